@@ -1,0 +1,33 @@
+namespace IWshRuntimeLibrary
+{
+    using System;
+    using System.ComponentModel;
+    using System.Reflection;
+    using System.Runtime.InteropServices;
+    using System.Security;
+
+    /// <summary>
+    /// COM view of a Windows Script Host shortcut; the GUID and dispatch IDs must match the
+    /// registered type library or calls bind to the wrong members.
+    /// </summary>
+    [ComImport, Guid("F935DC23-1CF0-11D0-ADB9-00C04FD58A0B"), DefaultMember("FullName")]
+    public interface IWshShortcut
+    {
+        [DispId(0)]
+        string FullName { [return: MarshalAs(UnmanagedType.BStr)] [DispId(0)] get; }
+
+        [DispId(0x3e9)]
+        string Description { [return: MarshalAs(UnmanagedType.BStr)] [DispId(0x3e9)] get; [param: MarshalAs(UnmanagedType.BStr), In] [DispId(0x3e9)]
+            set; }
+
+        [DispId(0x3ed)]
+        string TargetPath { [return: MarshalAs(UnmanagedType.BStr)] [DispId(0x3ed)] get; [param: In, MarshalAs(UnmanagedType.BStr)] [DispId(0x3ed)]
+            set; }
+
+        /// <summary>
+        /// Writes the shortcut file to the path given by FullName.
+        /// </summary>
+        [DispId(0x7d1)]
+        void Save();
+    }
+}

@@ -1,0 +1,30 @@
+using System;
+
+namespace VideoOS.RemoteClient.Data.ServiceChannelData
+{
+    /// <summary>
+    /// Describes Action
+    /// </summary>
+    public enum Action
+    {
+        /// <summary>
+        /// Unknown action
+        /// </summary>
+        Unknown = 0,
+
+        /// <summary>
+        /// Added
+        /// </summary>
+        Added,
+
+        /// <summary>
+        /// Updated
+        /// </summary>
+        Updated,
+
+        /// <summary>
+        /// Deleted
+        /// </summary>
+        Deleted,
+    }
+}

@@ -1,0 +1,20 @@
+namespace VideoOS.Event.Server.Alarm.Processors.UpdateAlarms.Entities
+{
+    /// <summary>
+    /// The three dictionary keys under which one composite value can arrive: its Guid, its number
+    /// or its name.
+    /// </summary>
+    internal sealed class UpdateCompositeKey : IUpdateCompositeKey
+    {
+        public string GeneralKey { get; }
+        public string IntKey { get; }
+        public string NameKey { get; }
+
+        public UpdateCompositeKey(string generalKey, string intKey, string nameKey)
+        {
+            GeneralKey = generalKey;
+            IntKey = intKey;
+            NameKey = nameKey;
+        }
+    }
+}

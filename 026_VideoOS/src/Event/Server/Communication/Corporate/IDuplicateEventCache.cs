@@ -1,0 +1,14 @@
+using VideoOS.Event.Server.Utils;
+
+namespace VideoOS.Event.Server.Communication.Corporate
+{
+    /// <summary>
+    /// Start before Contains and Close on shutdown.
+    /// </summary>
+    public interface IDuplicateEventCache
+    {
+        bool Contains(IEventStatus eventStatus);
+        void Start();
+        void Close();
+    }
+}

@@ -1,0 +1,16 @@
+using System.Linq;
+using VideoOS.EventServer.Alarms.Domain;
+
+namespace VideoOS.EventServer.Alarms.Infrastructure.Repository.AlarmSearchCriteriaConditionFactories
+{
+    internal sealed class GreaterThanSearchConditionProvider : ConditionProvider, ISearchConditionProvider
+    {
+        public string Get(AlarmSearchCriteria alarmSearchCriteria)
+        {
+            // Several values are AND-ed, so all lower bounds apply at once.
+            var filters = GetSafeValues(alarmSearchCriteria).Select(value => GetDbColumnName(alarmSearchCriteria) + " >= '" + value + "'");
+
+            return string.Join(" AND ", filters);
+        }
+    }
+}

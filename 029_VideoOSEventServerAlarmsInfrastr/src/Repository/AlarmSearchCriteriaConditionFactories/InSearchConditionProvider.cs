@@ -1,0 +1,20 @@
+using VideoOS.EventServer.Alarms.Domain;
+
+namespace VideoOS.EventServer.Alarms.Infrastructure.Repository.AlarmSearchCriteriaConditionFactories
+{
+    internal sealed class InSearchConditionProvider : ConditionProvider, ISearchConditionProvider
+    {
+        public string Get(AlarmSearchCriteria alarmSearchCriteria)
+        {
+            string[] values = GetSafeValues(alarmSearchCriteria);
+            // With no values the condition is empty, which the factory wraps as "()".
+            if (values.Length == 0)
+            {
+                return string.Empty;
+            }
+
+            // For example, values a and b give "Col IN ('a','b')".
+            return GetDbColumnName(alarmSearchCriteria) + " IN ('" + string.Join("','", values) + "')";
+        }
+    }
+}

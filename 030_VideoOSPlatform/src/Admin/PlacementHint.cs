@@ -1,0 +1,51 @@
+using System.Runtime.Serialization;
+
+namespace VideoOS.Platform.Admin
+{
+    /// <summary>
+    /// Specifies where a node is placed in the tree.
+    /// </summary>
+    [DataContract]
+    public enum PlacementHint
+    {
+        /// <summary>Default placement.</summary>
+        [EnumMember(Value = "0")]
+        Default,
+        /// <summary>Placed under Basics.</summary>
+        [EnumMember(Value = "1")]
+        Basics,
+        /// <summary>Placed under Servers.</summary>
+        [EnumMember(Value = "2")]
+        Servers,
+        /// <summary>Placed under Devices.</summary>
+        [EnumMember(Value = "3")]
+        Devices,
+        /// <summary>Placed under Client.</summary>
+        [EnumMember(Value = "4")]
+        Client,
+        /// <summary>Placed under Rules and Events.</summary>
+        [EnumMember(Value = "5")]
+        RulesEvents,
+        /// <summary>Placed under Security.</summary>
+        [EnumMember(Value = "6")]
+        Security,
+        /// <summary>Placed under Dashboard.</summary>
+        [EnumMember(Value = "7")]
+        Dashboard,
+        /// <summary>Placed under Logs.</summary>
+        [EnumMember(Value = "8")]
+        Logs,
+        /// <summary>Hidden.</summary>
+        [EnumMember(Value = "9")]
+        Hidden,
+        /// <summary>Placed at the root.</summary>
+        [EnumMember(Value = "10")]
+        Root,
+        /// <summary>Placed in the tree of the parent item.</summary>
+        [EnumMember(Value = "11")]
+        ParentItemTree,
+        /// <summary>Hidden in the left tree.</summary>
+        [EnumMember(Value = "12")]
+        HideInLeftTree,
+    }
+}

@@ -1,0 +1,17 @@
+namespace VideoOS.Platform
+{
+    /// <summary>
+    /// Color space of a bitmap.
+    /// </summary>
+    public enum BitmapColorSpace
+    {
+        /// <summary>No color space applies.</summary>
+        NotApplicable,
+        /// <summary>YCbCr as defined by JFIF.</summary>
+        YCbCr_JFIF,
+        /// <summary>YCbCr as defined by Rec. BT.601.</summary>
+        YCbCr_RecBT601,
+        /// <summary>YCbCr using the full range.</summary>
+        YCbCr_FullRange,
+    }
+}

@@ -1,0 +1,31 @@
+namespace VideoOS.Platform
+{
+    /// <summary>
+    /// Pixel format of a bitmap.
+    /// </summary>
+    public enum BitmapFormat
+    {
+        /// <summary>Unknown format.</summary>
+        Unknown,
+        /// <summary>24 bit RGB.</summary>
+        RGB24,
+        /// <summary>24 bit BGR.</summary>
+        BGR24,
+        /// <summary>32 bit RGB.</summary>
+        RGB32,
+        /// <summary>32 bit BGR.</summary>
+        BGR32,
+        /// <summary>Planar YCbCr 4:2:0.</summary>
+        YCbCr420_Planar,
+        /// <summary>Planar YCbCr 4:2:2.</summary>
+        YCbCr422_Planar,
+        /// <summary>Planar YCbCr 4:4:4.</summary>
+        YCbCr444_Planar,
+        /// <summary>RGB with alpha.</summary>
+        RGBA,
+        /// <summary>BGR with alpha.</summary>
+        BGRA,
+        /// <summary>Gray scale.</summary>
+        Gray,
+    }
+}

@@ -1,0 +1,120 @@
+using System;
+using System.Diagnostics.CodeAnalysis;
+using VideoOS.ConfigurationApi.ClientService;
+
+namespace VideoOS.Platform.ConfigurationItems
+{
+    /// <summary>
+    /// CustomSettingUser specific configuration item.
+    /// Inherits from general ConfigurationItem class.
+    /// Categories included are General.
+    /// </summary>
+    [ExcludeFromCodeCoverage] // Not annotated with "NoCoverageCommandLine" because it causes unit testing deadlocks.
+    public class CustomSettingUser : IConfigurationItem
+    {
+        /// <summary>
+        /// Create a CustomSettingUser item based on sub Item info.
+        /// </summary>
+        /// <param name="serverId"></param>
+        /// <param name="customSettingUser">sub Item including necessary Type and Configuration apiaccess info</param>
+        public CustomSettingUser(ServerId serverId, ConfigurationItem customSettingUser)
+          : base(serverId, customSettingUser)
+        {
+        }
+
+        /// <summary>
+        /// Create a CustomSettingUser item based on a path
+        /// </summary>
+        /// <param name="serverId">server id</param>
+        /// <param name="path">path of CustomSettingUser</param>
+        public CustomSettingUser(ServerId serverId, string path)
+          : base(serverId, path)
+        {
+        }
+
+        /// <summary>
+        /// Create a CustomSettingUser item based on a FQID
+        /// </summary>
+        /// <param name="fqid">FQID of CustomSettingUser</param>
+        public CustomSettingUser(FQID fqid)
+          : base(fqid)
+        {
+        }
+
+        /// <summary>
+        /// id
+        /// Applies to: DetectedDeviceCredentials,DigestServerCredentials,CustomSettingUser,CustomSettingGlobal,ServerCertificate,TokenCache,DataStorePlugin,Layout,DataStorePluginUser,ServerCertificateCollection,TokenCacheCollection,ViewLayouts,CredentialsCache,DataStorePluginGlobal,BasicUserCredentials,Search
+        /// </summary>
+        [SuppressMessage("Microsoft.Naming", "CA1704:IdentifiersShouldBeSpelledCorrectly", MessageId = "Id")]
+        public string Id
+        {
+            // Read-only; there is no setter.
+            get { return Wrapper.GetPropertyValue("Id"); }
+        }
+
+        /// <summary>
+        /// lastModified
+        /// Applies to: DetectedDeviceCredentials,DigestServerCredentials,CustomSettingUser,CustomSettingGlobal,ServerCertificate,TokenCache,Layout,DataStorePluginUser,ViewLayouts,CredentialsCache,DataStorePluginGlobal,BasicUserCredentials,Search
+        /// </summary>
+        [SuppressMessage("Microsoft.Naming", "CA1704:IdentifiersShouldBeSpelledCorrectly", MessageId = "LastModified")]
+        public DateTime LastModified
+        {
+            get
+            {
+                DateTime timeStamp;
+                // Parsed with the current culture, so how the text is read depends on the
+                // machine's locale.
+                if (DateTime.TryParse(Wrapper.GetPropertyValue("LastModified"), out timeStamp))
+                    return timeStamp;
+                // MinValue marks a missing or unparsable timestamp.
+                return DateTime.MinValue;
+            }
+        }
+
+        /// <summary>
+        /// DataXml
+        /// Applies to: TokenCache,Layout,ViewLayouts,CredentialsCache,CustomSettingUser,CustomSettingGlobal,ServerCertificate
+        /// </summary>
+        [SuppressMessage("Microsoft.Naming", "CA1704:IdentifiersShouldBeSpelledCorrectly", MessageId = "Xml")]
+        public string DataXml
+        {
+            set
+            {
+                // The XML string is stored as given, without validation.
+                Wrapper.SetPropertyValue("DataXml", value);
+                // Flags the item as modified so the new data is seen.
+                Wrapper.IsDirty = true; 
+            }
+            get { return Wrapper.GetPropertyValue("DataXml"); }
+        }
+
+        /// <summary>
+        /// dataVersion
+        /// Applies to: TokenCache,Layout,ViewLayouts,CredentialsCache,CustomSettingUser,CustomSettingGlobal,ServerCertificate
+        /// </summary>
+        [SuppressMessage("Microsoft.Naming", "CA1704:IdentifiersShouldBeSpelledCorrectly", MessageId = "Version")]
+        public int DataVersion
+        {
+            get
+            {
+                string propValue = Wrapper.GetPropertyValue("DataVersion");
+                int retValue;
+                // A missing or unparsable version reads as 0.
+                if (int.TryParse(propValue, out retValue))
+                    return retValue;
+                return 0;
+            }
+        }
+
+        /// <summary>
+        /// lastModifiedUser
+        /// Applies to: TokenCache,Layout,DataStorePluginUser,ViewLayouts,DataStorePluginGlobal,Search
+        /// </summary>
+        [SuppressMessage("Microsoft.Naming", "CA1704:IdentifiersShouldBeSpelledCorrectly", MessageId = "User")]
+        public string LastModifiedUser
+        {
+            // Read-only.
+            get { return Wrapper.GetPropertyValue("LastModifiedUser"); }
+        }
+    }
+}

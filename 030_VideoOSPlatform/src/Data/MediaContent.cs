@@ -1,0 +1,19 @@
+namespace VideoOS.Platform.Data
+{
+    /// <summary>
+    /// MediaContent specifies the type of data received on the MediaReceiver.
+    /// </summary>
+    public enum MediaContent
+    {
+        /// <summary>
+        /// Values start at 1, so 0 is not a valid content type and marks an unset value.
+        /// </summary>
+        Jpeg = 1,
+        H264 = 2,
+        Audio = 3,
+        MetaData = 4,
+        Mpeg = 5,
+        H265 = 6,
+        Pcm = 7
+    }
+}

@@ -1,0 +1,27 @@
+namespace VideoOS.Platform.Data.Speaker
+{
+    /// <summary>
+    /// ClientState is used to signal the current state of the client connection.
+    /// </summary>
+    internal enum ClientState
+    {
+        /// <summary>
+        /// ErrorDetected is set when some kind of error has been detected.
+        /// </summary>
+        ErrorDetected = -1,
+        /// <summary>
+        /// From 0 upward the values follow the life of a speak session: connect, initialise, speak,
+        /// then un-initialise. ErrorDetected is -1, outside that sequence, so a check for a value
+        /// greater than some state never counts it as progress.
+        /// </summary>
+        Disconnected = 0,
+        Connecting = 1,
+        Connected = 2,
+        Initializing = 3,
+        Initialized = 4,
+        BeginningSpeak = 5,
+        Speaking = 6,
+        EndingSpeak = 7,
+        UnInitializing = 8
+    }
+}

@@ -1,0 +1,19 @@
+namespace VideoOS.Platform
+{
+    /// <summary>
+    /// The kind of environment the code is running in.
+    /// </summary>
+    public enum EnvironmentType
+    {
+        /// <summary>Running in the administration client.</summary>
+        Administration,
+        /// <summary>Running in the Smart Client.</summary>
+        SmartClient,
+        /// <summary>Running as a standalone application.</summary>
+        Standalone,
+        /// <summary>Running as a service.</summary>
+        Service,
+        /// <summary>Running in the management server.</summary>
+        ManagementServer,
+    }
+}

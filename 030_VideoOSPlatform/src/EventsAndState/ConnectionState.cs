@@ -1,0 +1,33 @@
+namespace VideoOS.Platform.EventsAndState
+{
+    /// <summary>
+    /// The connection state for <see cref="IEventsAndStateSession"/>.
+    /// </summary>
+    public enum ConnectionState
+    {
+        /// <summary>
+        /// The manager is connecting.
+        /// </summary>
+        Connecting,
+
+        /// <summary>
+        /// The manager is connected to the server and is currently online.
+        /// </summary>
+        Online,
+
+        /// <summary>
+        /// The session is currently delayed and has not received a heart-beat in a while.
+        /// </summary>
+        Delayed,
+
+        /// <summary>
+        /// The manager is currently offline.
+        /// </summary>
+        Offline,
+
+        /// <summary>
+        /// The connection has been halted because of a configuration change.
+        /// </summary>
+        Halted
+    }
+}

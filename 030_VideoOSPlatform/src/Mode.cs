@@ -1,0 +1,21 @@
+namespace VideoOS.Platform
+{
+    /// <summary>
+    /// The mode the environment is in.
+    /// </summary>
+    public enum Mode
+    {
+        /// <summary>Server setup.</summary>
+        ServerSetup,
+        /// <summary>Client setup.</summary>
+        ClientSetup,
+        /// <summary>Client live mode.</summary>
+        ClientLive,
+        /// <summary>Client playback mode.</summary>
+        ClientPlayback,
+        /// <summary>Server service.</summary>
+        ServerService,
+        /// <summary>Standalone.</summary>
+        StandAlone,
+    }
+}

@@ -1,0 +1,75 @@
+using System;
+using System.Threading.Tasks;
+using System.Windows;
+using System.Windows.Controls;
+using System.Diagnostics.CodeAnalysis;
+using VideoOS.Platform.Data;
+
+namespace VideoOS.Platform.Search.Controls.Results
+{
+    internal partial class ListVideoSearchResultUserControl
+    {
+        [SuppressMessage("Microsoft.Performance", "CA1823:AvoidUnusedPrivateFields")]
+        internal Image PreviewImage;
+
+        private ICancelableRequest _imageRequest;
+
+        public ListVideoSearchResultUserControl()
+        {
+            InitializeComponent();
+        }
+
+        public override void Init(SearchResultData searchResultData)
+        {
+            if (searchResultData == null)
+            {
+                throw new ArgumentNullException("searchResultData");
+            }
+            // The row binds directly to the result data, unlike the tile, which binds to itself.
+            DataContext = searchResultData;
+            IsLoading = true;
+            // Requested at once because the row asks for an empty Size rather than one based on
+            // its own layout.
+            GeneratePreview();
+        }
+
+        public override void Close()
+        {
+            PreviewImage.Source = null;
+            if (_imageRequest != null)
+            {
+                _imageRequest.Canceled = true;
+                _imageRequest = null;
+            }
+        }
+
+        private void GeneratePreview()
+        {
+            var resultData = DataContext as SearchResultData;
+            if (resultData == null)
+            {
+                PreviewImage.Source = null;
+                if (_imageRequest != null)
+                {
+                    _imageRequest.Canceled = true;
+                    _imageRequest = null;
+                }
+            }
+            else
+            {
+                TaskScheduler originalScheduler = TaskScheduler.FromCurrentSynchronizationContext();
+                // The callback always converts BitmapData, with no handling of the no-image or
+                // failure cases that the tile shows.
+                _imageRequest = ThumbnailQueue.Instance.Enqueue(resultData.Item, resultData.TriggerTime, new Size(), data =>
+                {
+                    ThumbnailQueue.Instance.ConvertToBitmapSource(data.BitmapData).ContinueWith(task =>
+                    {
+                        var bitmapSource = task.Result;
+                        PreviewImage.Source = bitmapSource;
+                        IsLoading = false;
+                    }, originalScheduler);
+                });
+            }
+        }
+    }
+}

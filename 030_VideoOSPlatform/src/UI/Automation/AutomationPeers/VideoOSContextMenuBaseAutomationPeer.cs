@@ -1,0 +1,62 @@
+using System.Windows.Automation.Peers;
+using System.Windows.Automation.Provider;
+using System.Windows.Controls;
+using VideoOS.Platform.UI.Automation.Serialization;
+
+namespace VideoOS.Platform.UI.Automation.AutomationPeers
+{
+    /// <summary>
+    /// Custom Automation Peer implementation for UI Components.
+    /// </summary>
+    internal class VideoOSContextMenuBaseAutomationPeer : ContextMenuAutomationPeer, IValueProvider
+    {
+        internal VideoOSContextMenuBaseAutomationPeer(ContextMenu owner)
+            : base(owner)
+        { }
+
+        /// <summary>
+        /// Falls back to the control's class name when no automation name is set.
+        /// </summary>
+        protected override string GetNameCore()
+        {
+            var name = base.GetNameCore();
+
+            return string.IsNullOrWhiteSpace(name) ? GetClassNameCore() : name;
+        }
+
+        protected override string GetClassNameCore()
+        {
+            return Owner.GetType().Name;
+        }
+
+        public void SetValue(string value)
+        {
+            throw new System.InvalidOperationException("The value is read-only.");
+        }
+
+        /// <summary>
+        /// Reports the menu's state as serialized text through the Value pattern, with no path
+        /// patterns given.
+        /// </summary>
+        public string Value
+        {
+            get { return VideoOSAutomationPeerBase.GetValue(this.Owner); }
+        }
+
+        public bool IsReadOnly
+        {
+            get { return true; }
+        }
+
+        /// <summary>
+        /// Exposes this peer as the Value provider. Other patterns fall through to the base context
+        /// menu peer.
+        /// </summary>
+        public override object GetPattern(PatternInterface patternInterface)
+        {
+            if (patternInterface == PatternInterface.Value)
+                return this;
+            return base.GetPattern(patternInterface);
+        }
+    }
+}

@@ -1,0 +1,63 @@
+using System.Windows.Automation.Peers;
+using System.Windows.Automation.Provider;
+using System.Windows.Controls;
+using VideoOS.Platform.UI.Automation.Serialization;
+using VideoOS.Platform.UI.Controls;
+
+namespace VideoOS.Platform.UI.Automation.AutomationPeers
+{
+    /// <summary>
+    /// Custom Automation Peer implementation for UI Components.
+    /// </summary>
+    internal class VideoOSContextMenuItemAutomationPeer : MenuItemAutomationPeer, IValueProvider
+    {
+        internal VideoOSContextMenuItemAutomationPeer(VideoOSContextMenuItem owner)
+            : base(owner)
+        { }
+
+        /// <summary>
+        /// Falls back to the item's class name when no header-derived name is available.
+        /// </summary>
+        protected override string GetNameCore()
+        {
+            var name = base.GetNameCore();
+
+            return string.IsNullOrWhiteSpace(name) ? GetClassNameCore() : name;
+        }
+
+        protected override string GetClassNameCore()
+        {
+            return Owner.GetType().Name;
+        }
+
+        public void SetValue(string value)
+        {
+            throw new System.InvalidOperationException("The value is read-only.");
+        }
+
+        /// <summary>
+        /// Reports the item's state as serialized text through the Value pattern, with no path
+        /// patterns given.
+        /// </summary>
+        public string Value
+        {
+            get { return VideoOSAutomationPeerBase.GetValue(this.Owner); }
+        }
+
+        public bool IsReadOnly
+        {
+            get { return true; }
+        }
+
+        /// <summary>
+        /// Exposes this peer as the Value provider. Other patterns fall through to the menu item
+        /// peer.
+        /// </summary>
+        public override object GetPattern(PatternInterface patternInterface)
+        {
+            if (patternInterface == PatternInterface.Value)
+                return this;
+            return base.GetPattern(patternInterface);
+        }
+    }
+}

@@ -1,0 +1,19 @@
+using System.Windows;
+
+namespace VideoOS.Platform.UI.Automation.AutomationPeers
+{
+
+    /// <summary>
+    /// Custom Automation Peer implementation for UI Components.
+    /// </summary>
+    internal class VideoOSMenuButtonBaseAutomationPeer : VideoOSAutomationPeerBase
+    {
+        /// <summary>
+        /// Uses the shared base behaviour: a class-name fallback and read-only serialized Value.
+        /// </summary>
+        internal VideoOSMenuButtonBaseAutomationPeer(FrameworkElement owner)
+            : base(owner)
+        {
+        }
+    }
+}

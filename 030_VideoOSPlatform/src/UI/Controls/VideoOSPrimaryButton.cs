@@ -1,0 +1,15 @@
+using System.Linq;
+using System.Windows;
+using VideoOS.Platform.UI.ThemeManager;
+
+namespace VideoOS.Platform.UI.Controls
+{
+    public class VideoOSPrimaryButton : VideoOSButtonBase
+    {
+        /// <summary>
+        /// Style is taken from the first merged dictionary holding this key, or is null.
+        /// </summary>
+        public VideoOSPrimaryButton() => Style = ThemeManager.ThemeManager.Instance.StylesDictionary.MergedDictionaries.FirstOrDefault(d => d.Contains("VideoOSPrimaryButton"))?["VideoOSPrimaryButton"] as Style;
+        
+    }
+}

@@ -1,0 +1,16 @@
+using System.Linq;
+using System.Windows;
+using VideoOS.Platform.UI.ThemeManager;
+
+namespace VideoOS.Platform.UI.Controls
+{
+    public class VideoOSPrimaryDestructiveButton : VideoOSButtonBase
+    {
+        /// <summary>
+        /// Style lookup matches the other buttons, taking the first dictionary with the key, or
+        /// null.
+        /// </summary>
+        public VideoOSPrimaryDestructiveButton() => Style = ThemeManager.ThemeManager.Instance.StylesDictionary.MergedDictionaries.FirstOrDefault(d => d.Contains("VideoOSPrimaryDestructiveButton"))?["VideoOSPrimaryDestructiveButton"] as Style;
+        
+    }
+}

@@ -1,0 +1,16 @@
+using System.Linq;
+using System.Windows;
+using VideoOS.Platform.UI.ThemeManager;
+
+namespace VideoOS.Platform.UI.Controls
+{
+    public class VideoOSTransparentToggleButton : VideoOSToggleButtonBase
+    {
+        /// <summary>
+        /// Style comes from the first merged dictionary containing this key; with no match it is
+        /// null.
+        /// </summary>
+        public VideoOSTransparentToggleButton() => Style = ThemeManager.ThemeManager.Instance.StylesDictionary.MergedDictionaries.FirstOrDefault(d => d.Contains("VideoOSTransparentToggleButton"))?["VideoOSTransparentToggleButton"] as Style;
+        
+    }
+}

@@ -1,0 +1,16 @@
+using System.Linq;
+using System.Windows;
+using VideoOS.Platform.UI.ThemeManager;
+
+namespace VideoOS.Platform.UI.Controls
+{
+    public class VideoOSTransparentToggleDropDownButton : VideoOSToggleButtonBase
+    {
+        /// <summary>
+        /// Has a separate style key from VideoOSTransparentToggleButton, and is null when none
+        /// matches.
+        /// </summary>
+        public VideoOSTransparentToggleDropDownButton() => Style = ThemeManager.ThemeManager.Instance.StylesDictionary.MergedDictionaries.FirstOrDefault(d => d.Contains("VideoOSTransparentToggleDropDownButton"))?["VideoOSTransparentToggleDropDownButton"] as Style;
+        
+    }
+}

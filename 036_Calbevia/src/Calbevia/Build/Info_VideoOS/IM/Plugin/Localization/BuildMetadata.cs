@@ -1,0 +1,29 @@
+namespace Calbevia.Build.Info_VideoOS.IM.Plugin.Localization
+{
+	internal static class BuildMetadata
+	{
+		public const int VersionMajor = 23;
+		public const int VersionMinor = 2;
+		/// <summary>
+		/// Leading zeros are decimal in C#, so 001 is 1 and 019 is 19.
+		/// </summary>
+		public const int VersionRevision = 001;
+		public const int VersionBuildNumber = 019;
+		public const string VersionMajorString = "23";
+		public const string VersionMinorString = "2";
+		public const string VersionRevisionString = "1";
+		public const string VersionBuildNumberString = "19";
+		public const string CodeRevision = "295887";
+		public const string CodeBranch = "23.2.vNext";
+		public const string BuildId = "140545363";
+		public const string BuildServer = "https://build.example";
+		/// <summary>
+		/// Only major and minor appear here, so builds within 23.2 keep one assembly version.
+		/// </summary>
+		public const string AssemblyVersion = "23.2.0.0";
+		public const string AssemblyInformationalVersion = "23.2.19.1 [https://build.example-140545363]";
+		public const string AssemblyFileVersion = "23.2.19.1";
+		public const string AssemblyCopyright = "Copyright © Calbevia Systems A/S. All rights reserved";
+		public static readonly System.Version Version = new System.Version(VersionMajor, VersionMinor, VersionBuildNumber, VersionRevision);
+	}
+}

@@ -1,0 +1,29 @@
+namespace VideoOS.Configuration
+{
+	/// <summary>
+	/// Raw assembly info.
+	/// </summary>
+	abstract class AssemblyInfo
+	{
+		public const string MajorVersion = "1";
+		public const string MinorVersion = "0";
+		public const string BuildNumber = "0";
+		public const string Revision = "0";
+
+		public const string Version = MajorVersion + "." + MinorVersion + "." + BuildNumber + "." + Revision;
+		public const string FileVersion = MajorVersion + "." + MinorVersion + "." + BuildNumber + "." + Revision;
+
+		public const string Description = "Joystick Support Plugin Component";
+		public const string Comments = "";
+
+		public const string Configuration =
+#if DEBUG
+			"Debug"
+#else
+			"Release"
+#endif
+			;
+
+		public const string FullDescription = Description;
+	}
+}

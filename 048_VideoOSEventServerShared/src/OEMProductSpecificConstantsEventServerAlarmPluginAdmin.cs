@@ -1,0 +1,21 @@
+#region Auto-generated code
+
+namespace VideoOS.EventServer.Shared
+{
+	/// <summary>
+	/// Handles strings that may differ from OEM to OEM
+	/// </summary>
+	static class OEMProductSpecificConstantsEventServerAlarmPluginAdmin
+	{
+		/// <summary>
+		/// The company name followed by the long product name.
+		/// </summary>
+		internal const string CompanyAndLongProductName = "Calbevia MeltaLio Event Server Alarm Plugin";
+
+		/// <summary>
+		/// This is the product name to use in all GUI context.
+		/// </summary>
+		internal const string LongProductName = "MeltaLio Event Server Alarm Plugin";
+	}
+}
+#endregion Auto-generated code

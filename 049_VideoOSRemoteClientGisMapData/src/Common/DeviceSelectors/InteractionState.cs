@@ -1,0 +1,14 @@
+namespace VideoOS.RemoteClient.GisMapData.Common.DeviceSelectors
+{
+    /// <summary>
+    /// This is a separate enum from Common.InteractionState with the same name, so the namespace
+    /// must be used to tell them apart.
+    /// </summary>
+    public enum InteractionState
+    {
+        AddCamera = 0,
+        AddInput = 1,
+        AddOutput = 2,
+        AddMicrophone = 3
+    }
+}

@@ -1,0 +1,15 @@
+namespace VideoOS.RemoteClient.GisMapData.Common
+{
+    /// <summary>
+    /// The members have no explicit values, so inserting or reordering them shifts the numbers
+    /// behind every later member.
+    /// </summary>
+    public enum GoogleMapsMapType
+    {
+        RoadMap,
+        Mobile,
+        Satellite,
+        Terrain,
+        Hybrid
+    }
+}

@@ -1,0 +1,10 @@
+using System.Collections.Generic;
+using VideoOS.RemoteClient.GisMapData.MapLayers;
+
+namespace VideoOS.RemoteClient.GisMapData.Interfaces
+{
+    public interface ICompoundMapLayer
+    {
+        IReadOnlyList<MapLayer> SubLayers { get; }
+    }
+}

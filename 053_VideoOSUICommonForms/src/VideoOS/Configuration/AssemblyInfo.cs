@@ -1,0 +1,20 @@
+namespace VideoOS.Configuration
+{
+    /// <summary>
+    /// Version and FileVersion repeat the four parts above, so they must be kept in step by hand.
+    /// </summary>
+    internal abstract class AssemblyInfo
+    {
+        public const string MajorVersion = "1";
+        public const string MinorVersion = "0";
+        public const string BuildNumber = "0";
+        public const string Revision = "0";
+        public const string Version = "1.0.0.0";
+        public const string FileVersion = "1.0.0.0";
+        public const string Description = "Common Forms";
+        public const string Comments = "";
+        public const string Configuration = "Release";
+
+        public const string FullDescription = "Common Forms";
+    }
+}

@@ -1,0 +1,8 @@
+namespace VideoOS.DirectXMW.DirectInputMW;
+
+/// <summary>
+/// Declares no members.
+/// </summary>
+public class GuidHelper
+{
+}

@@ -1,0 +1,18 @@
+namespace VideoOS.RemoteClient.OpticalMediaRecorder
+{
+	/// <summary>
+	/// Some useful attribute values for an assembly.
+	/// </summary>
+	abstract class AssemblyInfo
+	{
+		internal const string	AssemblyVersion		= "1.0.0.0";
+
+		internal const string	ProductName			= "VideoOS";
+
+		internal const string	Description			= "Client Component";
+
+		internal const string	Comments			= "";
+
+		internal const string	FullDescription = "Client Component";
+	}
+}

@@ -1,0 +1,47 @@
+using System;
+using System.Net;
+
+namespace VideoOS.Management.VmoClient
+{
+    internal class SiteConnectionInfo : ISiteConnectionInfo
+    {
+        public SiteConnectionInfo(ISiteConnectionInfoTokenExchange siteConnectionInfoTokenExchange)
+        {
+            if (siteConnectionInfoTokenExchange == null)
+            {
+                throw new ArgumentNullException(nameof(siteConnectionInfoTokenExchange));
+            }
+
+            AllowUnsecure = siteConnectionInfoTokenExchange.AllowUnsecure;
+            // The ?? throw form means a missing site is reported as ArgumentException naming the
+            // whole source object.
+            Site = siteConnectionInfoTokenExchange.Site ?? throw new ArgumentException("Site can not be null.", nameof(siteConnectionInfoTokenExchange));
+            // Token exchange info leaves Credentials null and ForceLegacy false.
+            TrustedJwtAccessToken = siteConnectionInfoTokenExchange.TrustedJwtAccessToken ?? throw new ArgumentException("TrustedJwtAccessToken can not be null.", nameof(siteConnectionInfoTokenExchange));
+        }
+
+        public SiteConnectionInfo(ISiteConnectionInfoWindows siteConnectionInfoWindows)
+        {
+            if (siteConnectionInfoWindows == null)
+            {
+                throw new ArgumentNullException(nameof(siteConnectionInfoWindows));
+            }
+
+            AllowUnsecure = siteConnectionInfoWindows.AllowUnsecure;
+            // Windows info leaves TrustedJwtAccessToken null.
+            Site = siteConnectionInfoWindows.Site ?? throw new ArgumentException("Site can not be null.", nameof(siteConnectionInfoWindows));
+            Credentials = siteConnectionInfoWindows.Credentials ?? throw new ArgumentException("Credentials can not be null.", nameof(siteConnectionInfoWindows));
+            ForceLegacy = siteConnectionInfoWindows.ForceLegacy;
+        }
+
+        public ISite Site { get; }
+
+        /// <summary>
+        /// Gets ICredentials used to authenticate the request.
+        /// </summary>
+        public ICredentials Credentials { get; }
+        public string TrustedJwtAccessToken { get; }
+        public bool AllowUnsecure { get; }
+        public bool ForceLegacy { get; }
+    }
+}

@@ -1,0 +1,8 @@
+using System.CodeDom.Compiler;
+using System.Xml.Serialization;
+using VideoOS.Management.VmoClient;
+
+
+namespace VideoOS.Management.VmoClient
+{
+}

@@ -1,0 +1,3 @@
+using System.CodeDom.Compiler;
+using System.Xml.Serialization;
+using VideoOS.Management.VmoClient;

@@ -1,0 +1,10 @@
+namespace VideoOS.Server.Licensing
+{
+	/// <summary>
+	/// Creates licensing components for the licence manager.
+	/// </summary>
+	internal interface ILicenseManagerComponentsProvider
+	{
+		IDevicePackInfo CreateDevicePackInfo();
+	}
+}

@@ -1,0 +1,22 @@
+using System;
+
+namespace VideoOS.RemoteClient.Plugin.CameraNavigation.MapSelection.MapSelectionHelperClasses
+{
+    /// <summary>
+    /// Class for storing type, id pairs.
+    /// </summary>
+    internal class MapId
+    {
+        public Guid ServerId { get; }
+        public MapCommandToken.TypeForTree Map { get; }
+
+        /// <summary>
+        /// Pairs a map entry with the server it belongs to; both values are fixed once set.
+        /// </summary>
+        public MapId(MapCommandToken.TypeForTree map, Guid serverId)
+        {
+            Map = map;
+            ServerId = serverId;
+        }
+    }
+}

@@ -1,0 +1,7 @@
+namespace VideoOS.Common.Integration.BackupRestore
+{
+    /// <summary>
+    /// Asks whether the running action should be aborted.
+    /// </summary>
+    public delegate bool AbortRequested();
+}

@@ -1,0 +1,9 @@
+namespace VideoOS.Common.Integration.Command
+{
+
+    public enum RecorderStatusCommandErrorCode
+    {
+        UnknownError,
+
+    }
+}

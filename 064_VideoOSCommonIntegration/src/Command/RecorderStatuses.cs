@@ -1,0 +1,25 @@
+namespace VideoOS.Common.Integration.Command
+{
+    using System;
+    /// <summary>
+    /// Flags enum: the values are powers of two so conditions combine, for example
+    /// RepairingDatabase | StorageOffline = 1 + 4 = 5, and None = 0 means no condition is active.
+    /// New members must take the next free bit, which is 16.
+    /// </summary>
+    [Serializable]
+    [System.Runtime.Serialization.DataContractAttribute()]
+    [Flags]
+    public enum RecorderStatuses
+    {
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        None = 0,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        RepairingDatabase = 1,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        ArchivingStorageOffline = 2,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        StorageOffline = 4,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Failover = 8
+    }
+}

@@ -1,0 +1,51 @@
+using System;
+using System.Threading.Tasks;
+
+namespace VideoOS.Common.Integration.Command
+{
+    public class RemoveRecorderTaskCommand : CommonCommandBase
+    {
+        /// <summary>
+        /// Task ID of the task to be removed
+        /// </summary>
+        public long TaskId { get; set; }
+
+        /// <summary>
+        /// The id of the recorder task to remove.
+        /// </summary>
+        public RemoveRecorderTaskCommand(long taskId)
+        {
+            TaskId = taskId;
+        }
+        
+        /// <summary>
+        /// Calls the <see cref="ICommandVisitor.Visit(RemoveRecorderTaskCommand)"/> method.
+        /// </summary>
+        /// <param name="visitor">
+        /// The visitor of the object.
+        /// </param>
+        public override void Accept(ICommandVisitor visitor)
+        {
+            if (visitor == null)
+                throw new ArgumentNullException("visitor");
+            visitor.Visit(this);
+        }
+
+        /// <summary>
+        /// Calls the <see cref="ICommandVisitor.Visit(RemoveRecorderTaskCommand)"/> method to
+        /// complete the requests.
+        /// </summary>
+        /// <param name="visitor">
+        /// The visitor of the object.
+        /// </param>
+        /// <returns>
+        /// Task completing the execution of the request.
+        /// </returns>
+        public async override Task AcceptAsync(ICommonCommandVisitorAsync visitor)
+        {
+            if (visitor == null)
+                throw new ArgumentNullException("visitor");
+            await visitor.Visit(this);
+        }
+    }
+}

@@ -1,0 +1,7 @@
+namespace VideoOS.Common.Integration.Command
+{
+    public enum ReplaceHardwareCommandErrorCode
+    {
+        UnknownError
+    }
+}

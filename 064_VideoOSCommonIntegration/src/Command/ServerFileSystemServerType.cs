@@ -1,0 +1,16 @@
+namespace VideoOS.Common.Integration.Command
+{
+    using System;
+    /// <summary>
+    /// Selects whether the file-system request targets a recording server or the management server.
+    /// </summary>
+    [Serializable]
+    [System.Runtime.Serialization.DataContractAttribute()]
+    public enum ServerFileSystemServerType
+    {
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        RecordingServer,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        ManagementServer,
+    }
+}

@@ -1,0 +1,34 @@
+namespace VideoOS.Common.Integration.Command
+{
+    /// <summary>
+    /// AddHardware is pinned to 0 and the rest follow in order, so inserting a member shifts every
+    /// later value; add new members only at the end.
+    /// </summary>
+    public enum TaskType
+    {
+        AddHardware=0,
+        DeleteStorage,
+        MoveStorage,
+        DeleteArchive,
+        MoveArchive,
+        TruncateDeviceStorage,
+        MoveDevice,
+        SetEncryptionMethod,
+        SetEncryptionPassword,
+        Archiving,
+        Repairing,
+        MoveHardware,
+        ActivateLicense,
+        HardwareScan,
+        HardwareScanExpress,
+        DeleteHardware,
+        ChangeHardwarePassword,
+        UpdateHardware,
+        FirmwareUpgrade,
+        AddIdpAdmin,
+        DeleteIdpAdmin,
+        DeleteIdpUser,
+        GetDevicePresets,
+    }
+
+}

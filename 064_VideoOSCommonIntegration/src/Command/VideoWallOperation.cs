@@ -1,0 +1,12 @@
+namespace VideoOS.Common.Integration.Command
+{
+
+    public enum VideoWallOperation
+    {
+        SetPreset,
+        SetMonitorCameras,
+        SetMonitorView,
+        SetMonitorText,
+        RemoveMonitorCameras
+    }
+}

@@ -1,0 +1,27 @@
+using System;
+using System.Collections.Generic;
+
+namespace VideoOS.Common.Integration.Communication
+{
+    /// <summary>
+    /// DTO for ERM item that needs restore after the VMS database is restored
+    /// </summary>
+    [Serializable]
+    [Obsolete("We need to keep class only because it is used in legacy interfaces.")]
+    public class EvidenceLockRestoreDataDto
+    {
+        /// <summary>
+        /// Kept only for serialization compatibility with older interfaces, so the property names
+        /// and types here must not change.
+        /// </summary>
+        public string RetentionId { get; set; }
+        public string Header { get; set; }
+        public string UserName { get; set; }
+        public DateTime StartDate { get; set; }
+        public DateTime EndDate { get; set; }
+        public DateTime ExpiryDate { get; set; }
+        public long Size { get; set; }
+        public ICollection<string> Devices { get; set; }
+        public StickerSizeCollection StickerSizes { get; set; }
+    }
+}

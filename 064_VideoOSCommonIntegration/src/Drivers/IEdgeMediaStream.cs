@@ -1,0 +1,86 @@
+using VideoOS.Platform.Primitives;
+
+namespace VideoOS.Common.Integration.Drivers
+{
+    /// <summary>
+    /// Defines methods and properties required for edge stream feeding.
+    /// </summary>
+    public interface IEdgeMediaStream
+    {
+        /// <summary>
+        /// Opens the stream.
+        /// </summary>
+        /// <returns>True, if successfully opened the stream.</returns>
+        bool OpenStream(int mediaType);
+
+        /// <summary>
+        /// Closes the stream.
+        /// </summary>
+        void CloseStream();
+
+        /// <summary>
+        /// Retrieves the stream for the specified UTC start/end times.
+        /// </summary>
+        /// <returns>True, if successfully called Retrieve.</returns>
+        bool Retrieve(System.DateTime utcStartTime, System.DateTime utcEndTime);
+
+        /// <summary>
+        /// Gets the current state of the retrieve operation.
+        /// </summary>
+        /// <returns>RetrieveStatus.</returns>
+        RetrieveStatus RetrieveStatus();
+
+        /// <summary>
+        /// Gets the next available frame.
+        /// </summary>
+        /// <returns>ReadOnlySharedBuffer.</returns>
+        ReadOnlySharedBuffer GetNextFrame();
+    }
+
+    /// <summary>
+    /// Statuses returned when retrieving archived media from edge storage.
+    /// </summary>
+    public enum RetrieveStatus
+    {
+        /// <summary>
+        /// Unable to retrieve archive.
+        /// </summary>
+        InternalError = -1,
+
+        /// <summary>
+        /// Device is unable to retrieve archive. Try again later.
+        /// </summary>
+        DeviceError,
+
+        /// <summary>
+        /// All media was retrieved.
+        /// </summary>
+        All,
+
+        /// <summary>
+        /// Only partial media retrieved.
+        /// </summary>
+        Partial
+    }
+
+    /// <summary>
+    /// Statuses of a stream.
+    /// </summary>
+    public enum StreamState
+    {
+        /// <summary>
+        /// Stream has been started.
+        /// </summary>
+        Started,
+
+        /// <summary>
+        /// Stream has stopped, or not started.
+        /// </summary>
+        Stopped,
+
+        /// <summary>
+        /// Stream request error.
+        /// </summary>
+        Error
+    }
+}

@@ -1,0 +1,340 @@
+using System;
+
+namespace VideoOS.Common.Integration
+{
+    /// <summary>
+    /// Condition used when filtering log entries
+    /// </summary>
+    [System.Runtime.Serialization.DataContractAttribute()]
+    public enum LogFilterCondition
+    {
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Equal = 0,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        GreaterThan = 1,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        GreaterThanOrEqual = 2,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        LessThan = 3,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        LessThanOrEqual = 4,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        NotEqual = 5,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Like = 6,
+    }
+
+    /// <summary>
+    /// Log entry field used when filtering
+    /// </summary>
+    [System.Runtime.Serialization.DataContractAttribute()]
+    public enum LogFilterEntry
+    {
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Level = 0,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        SourceName = 1,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        ResourceName = 2,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        ResourceType = 3,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        ResourceHost = 4,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        EventName = 5,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        ServiceName = 6,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        UserName = 7,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        AuditCategory = 8,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        AuditId = 9,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Permission = 10,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Location = 11,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        RuleName = 12,
+    }
+
+    /// <summary>
+    /// Log level
+    /// </summary>
+    [System.Runtime.Serialization.DataContractAttribute()]
+    public enum LogLevel
+    {
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Undefined = 0,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Info = 1,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Warning = 2,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Error = 3,
+    }
+
+    /// <summary>
+    /// Log query format
+    /// </summary>
+    [System.Serializable()]
+    [System.Runtime.Serialization.DataContractAttribute()]
+    public enum LogQueryFormat
+    {
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        PageSize = 0,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        DateInterval = 1,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        DateEnd = 2,
+    }
+
+    /// <summary>
+    /// Log type
+    /// </summary>
+    [System.Runtime.Serialization.DataContractAttribute()]
+    public enum LogType
+    {
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        AuditLog = 0,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        SystemLog = 1,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        RuleLog = 2,
+    }
+
+    /// <summary>
+    /// Errors when mailing media
+    /// </summary>
+    public enum MailMediaError
+    {
+        MailMediaNoConfiguration = 0,
+        MailMediaErrorInConfiguration = 1,
+        MailMediaErrorCodecDoesNotSupportThisMedia = 2,
+        MailMediaErrorNoImagesAvailable = 3,
+        MailMediaErrorUnknownError = 4,
+        MailMediaErrorNoCodecSelected = 5,
+        MailMediaErrorConnectionBroken = 6,
+    }
+
+    /// <summary>
+    /// Move direction
+    /// </summary>
+    public enum MoveDirection
+    {
+        None = 0,
+        Left = 1,
+        Right = 2,
+        Up = 3,
+        Down = 4,
+        LeftUp = 5,
+        LeftDown = 6,
+        RightUp = 7,
+        RightDown = 8,
+        ZoomIn = 9,
+        ZoomOut = 10,
+    }
+
+    /// <summary>
+    /// Culture lookup option for resources
+    /// </summary>
+    public enum OemResourceCultureLookupOption
+    {
+        Exact = 0,
+        ExactThenParent = 1,
+    }
+
+    /// <summary>
+    /// Option type
+    /// </summary>
+    public enum OptionType
+    {
+        Unspecified = 0,
+        Days = 1,
+        Weeks = 2,
+        Month = 3,
+        Years = 4,
+        UserDefined = 5,
+        Indefinite = 6,
+    }
+
+    /// <summary>
+    /// Result of password validation
+    /// </summary>
+    public enum PasswordValidationResult
+    {
+        Success = 0,
+        NeedsDigits = 1,
+        NeedsLowercase = 2,
+        NeedsUppercase = 3,
+        MissingRequiredCharacter = 4,
+        UsesForbiddenCharacter = 5,
+    }
+
+    /// <summary>
+    /// Requested media data type
+    /// </summary>
+    public enum RequestMediaDataType
+    {
+        Media = 0,
+        Recording = 1,
+        Motion = 2,
+        Signature = 3,
+    }
+
+    /// <summary>
+    /// Search criteria for requested media
+    /// </summary>
+    public enum RequestMediaSearchCriteria
+    {
+        Nearest = 0,
+        Before = 1,
+        AtOrBefore = 2,
+        After = 3,
+        AtOrAfter = 4,
+    }
+
+    /// <summary>
+    /// Resource type
+    /// </summary>
+    [System.CodeDom.Compiler.GeneratedCode("CalbeviaLogUtil", "1.0.0.0")]
+    public enum ResourceType
+    {
+        Unknown = 0,
+        ManagementServer = 1,
+        Hardware = 2,
+        Camera = 3,
+        Microphone = 4,
+        Speaker = 5,
+        Output = 6,
+        Input = 7,
+        Rules = 8,
+        TimeProfile = 9,
+        Roles = 10,
+        RecordingServers = 11,
+        SmartWall = 12,
+        SmartWallMonitor = 13,
+        Map = 14,
+        Alert = 15,
+        UserDefinedEvents = 16,
+        Server = 17,
+        TimeProfiles = 18,
+        SmartWallPreset = 19,
+        ClientProfiles = 20,
+        FederatedArchitecture = 21,
+        Storage = 22,
+        GenericEvents = 23,
+        RemoteConnectServer = 24,
+        RemoteConnectHardware = 25,
+        BasicUser = 26,
+        SiteInfo = 27,
+        Metadata = 28,
+        RetentionOptionRoleRelation = 29,
+        MarkedData = 30,
+        PerformanceCounterRule = 31,
+        SystemDashboardConfiguration = 32,
+        AudioMessage = 35,
+        SaveSearches = 36,
+        MetadataSearch = 37,
+        IdentityProvider = 38,
+        ServiceRegistration = 39,
+        MediaRestriction = 40,
+    }
+
+    /// <summary>
+    /// Reason for broken server communication
+    /// </summary>
+    public enum ServerCommunicationBrokenReason
+    {
+        ServiceAuthentication = 0,
+        LimitedLicense = 1,
+        InvalidCertificate = 2,
+        EndpointNotFound = 3,
+    }
+
+    /// <summary>
+    /// Action performed on a setting
+    /// </summary>
+    public enum SettingChangedAction
+    {
+        Added = 1,
+        Modified = 2,
+        Deleted = 3,
+    }
+
+    /// <summary>
+    /// How settings are loaded
+    /// </summary>
+    public enum SettingsLoadMethod
+    {
+        Reload = 0,
+        Update = 1,
+    }
+
+    /// <summary>
+    /// Source type
+    /// </summary>
+    [System.Runtime.Serialization.DataContractAttribute()]
+    [System.CodeDom.Compiler.GeneratedCode("CalbeviaLogUtil", "1.0.0.0")]
+    public enum SourceType
+    {
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Unknown = 0,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        External = 1,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        System = 2,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Server = 3,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Recorder = 4,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Device = 5,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Database = 6,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Hardware = 7,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Failover = 8,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        IdentityProvider = 9,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Role = 9,
+    }
+
+    /// <summary>
+    /// Subtype
+    /// </summary>
+    [System.Runtime.Serialization.DataContractAttribute()]
+    public enum Subtype
+    {
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Unknown = 0,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Server = 1,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Device = 2,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Disk = 3,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Storage = 4,
+    }
+
+    /// <summary>
+    /// Days of the week
+    /// </summary>
+    [Flags]
+    public enum WeekDays
+    {
+        Monday = 1,
+        Tuesday = 2,
+        Wednesday = 4,
+        Thursday = 8,
+        Friday = 16,
+        Saturday = 32,
+        Sunday = 64,
+        WeekDays = 31,
+        WeekEnds = 96,
+        EveryDay = 127,
+    }
+}

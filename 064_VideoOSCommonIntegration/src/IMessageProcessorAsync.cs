@@ -1,0 +1,54 @@
+using System.Threading.Tasks;
+
+namespace VideoOS.Common.Integration
+{
+    /// <summary>
+    /// Manages a queue of messages and rotate processing of messages 
+    /// between a thread pool of worker threads.
+    /// </summary>
+    /// <typeparam name="T">Message type.</typeparam>
+    public interface IMessageProcessorAsync<T>
+    {
+        /// <summary>
+        /// Set (or retrieves) the number of messages 
+        /// which may be processing at any given time.
+        /// </summary>
+        int MaxProcessingMessages { get; set; }
+
+        /// <summary>
+        /// Enable or disable processing of messages.
+        /// </summary>
+        Task EnableProcessing(bool enable);
+
+        /// <summary>
+        /// Queue a message for processing.
+        /// </summary>
+        Task QueueMessage(T message);
+
+        /// <summary>
+        /// Queue a list of messages for processing.
+        /// </summary>
+        Task QueueMessages(T[] messages);
+
+        /// <summary>
+        /// Gets the number of messages waiting for processing.
+        /// </summary>
+        int PendingItemsCount { get; }
+
+        /// <summary>
+        /// Gets the current amount of items in processing.
+        /// </summary>
+        int ProcessingItemsCount { get; }
+
+        /// <summary>
+        /// Start the thread.
+        /// </summary>
+        /// <param name="enable">Specifies whether to start processing new messages right away.</param>
+        Task Start(bool enable);
+
+        /// <summary>
+        /// Stop the thread.
+        /// </summary>
+        void Stop();
+    }
+}

@@ -1,0 +1,21 @@
+namespace VideoOS.Common.Integration.LicenseInfo
+{
+    /// <summary>
+    /// License types
+    /// </summary>
+    public enum LicenseType
+    {
+        /// <summary>
+        /// Unknown kind of license
+        /// </summary>
+        Unknown,
+        /// <summary>
+        /// License based on hardware settings. Typically counting of cameras or IO devices.
+        /// </summary>
+        Hardware,
+        /// <summary>
+        /// License based on number of channels in use.
+        /// </summary>
+        Channel
+    };
+}

@@ -1,0 +1,13 @@
+namespace VideoOS.Common.Integration.Logging
+{
+    /// <summary>
+    /// Type of server log entry
+    /// </summary>
+    public enum ServerLogType
+    {
+        /// <summary>
+        /// Audit log entry
+        /// </summary>
+        Audit = 0,
+    }
+}

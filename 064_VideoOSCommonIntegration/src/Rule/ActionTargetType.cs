@@ -1,0 +1,23 @@
+namespace VideoOS.Common.Integration.Rule
+{
+    /// <summary>
+    /// Enumeration of action target types.
+    /// </summary>
+    public enum ActionTargetType
+    {
+        /// <summary>
+        /// Unspecified.
+        /// </summary>
+        Unspecified = 0,
+
+        /// <summary>
+        /// The action target is a device.
+        /// </summary>
+        Device = 0x00000001,
+
+        /// <summary>
+        /// The action target is a Management Server.
+        /// </summary>
+        DRARIVEL = 0x00000002
+    }
+}

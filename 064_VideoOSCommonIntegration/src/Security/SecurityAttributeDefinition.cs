@@ -1,0 +1,64 @@
+using System;
+using System.Globalization;
+using System.Xml;
+
+namespace VideoOS.Common.Integration.Security
+{
+    public class SecurityAttributeDefinition
+    {
+        private XmlDocument _definitionXml;
+
+        public XmlDocument DefinitionXml => _definitionXml;
+
+        public SecurityAttributeDefinition(string definitionXml)
+        {
+            _definitionXml = new XmlDocument();
+            try
+            {
+                _definitionXml.LoadXml(definitionXml);
+            }
+            catch (OutOfMemoryException)
+            {
+                throw;
+            }
+            catch (Exception)
+            {
+            }
+        }
+
+        public object GetDefaultAttributeValue()
+        {
+            XmlNode n = _definitionXml.DocumentElement.SelectSingleNode("enumeration/defaultvalue");
+            if (n == null)
+            {
+                n = _definitionXml.DocumentElement.SelectSingleNode("data/defaultvalue");
+            }
+
+            if (n != null)
+            {
+                if (int.TryParse(n.InnerText, out int i))
+                    return i;
+                return n.InnerText;
+            }
+
+            return null;
+        }
+
+        public object GetAdministratorAttributeValue()
+        {
+            XmlNode n = _definitionXml.DocumentElement.SelectSingleNode("enumeration/administratorvalue");
+            if (n != null)
+            {
+                return int.Parse(n.InnerText, CultureInfo.InvariantCulture);
+            }
+
+            XmlNode n2 = _definitionXml.DocumentElement.SelectSingleNode("data/administratorvalue");
+            if (n2 != null)
+            {
+                return int.Parse(n2.InnerText, CultureInfo.InvariantCulture);
+            }
+
+            return null;
+        }
+    }
+}

@@ -1,0 +1,25 @@
+namespace VideoOS.Common.Integration.Security
+{
+    /// <summary>
+    /// Security token status.
+    /// </summary>
+    public enum TokenStatus
+    {
+        /// <summary>
+        /// Token is ok.
+        /// </summary>
+        Ok,
+        /// <summary>
+        /// Token is expired.
+        /// </summary>
+        Expired,
+        /// <summary>
+        /// Token is invalid.
+        /// </summary>
+        Invalid,
+        /// <summary>
+        /// Token status is unavailable.
+        /// </summary>
+        Unavailable
+    }
+}

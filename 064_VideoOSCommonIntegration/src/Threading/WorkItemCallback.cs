@@ -1,0 +1,7 @@
+namespace VideoOS.Common.Integration.Threading
+{
+	/// <summary>
+	/// Receives the queued state object and returns an untyped result.
+	/// </summary>
+	public delegate object WorkItemCallback(object state);
+}

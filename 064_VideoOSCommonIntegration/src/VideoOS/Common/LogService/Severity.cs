@@ -1,0 +1,27 @@
+using System;
+using System.CodeDom.Compiler;
+using System.Xml.Serialization;
+
+namespace VideoOS.Common.LogService
+{
+
+    /// <remarks/>
+    [GeneratedCodeAttribute("wsdl", "2.0.50727.3038")]
+    [SerializableAttribute()]
+    [XmlTypeAttribute(Namespace="http://videoos.net/2/MeltaLioLogService")]
+    public enum Severity
+    {
+
+        /// <remarks/>
+        Error,
+
+        /// <remarks/>
+        Warning,
+
+        /// <remarks/>
+        Info,
+
+        /// <remarks/>
+        Debug,
+    }
+}

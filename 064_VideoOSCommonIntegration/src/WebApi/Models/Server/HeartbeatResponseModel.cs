@@ -1,0 +1,6 @@
+namespace VideoOS.Common.Integration.WebApi.Models.Server
+{
+    public class HeartbeatResponseModel : ResponseModel
+    {
+    }
+}

@@ -1,0 +1,14 @@
+using System.Reflection;
+using System.Runtime.CompilerServices;
+
+namespace VideoOS.RemoteClient.Application.UI
+{
+    internal abstract class AssemblyInfo
+    {
+        internal const string AssemblyVersion = "1.0.0.0";
+        internal const string ProductName = "VideoOS";
+        internal const string Description = "Client Component";
+        internal const string Comments = "";
+        internal const string FullDescription = Description;
+    }
+}

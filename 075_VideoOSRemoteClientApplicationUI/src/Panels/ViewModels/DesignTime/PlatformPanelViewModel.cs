@@ -1,0 +1,13 @@
+using VideoOS.RemoteClient.UI.Common.WPF.Utils.MvvmHelpers;
+
+namespace VideoOS.RemoteClient.Application.UI.Panels.ViewModels.DesignTime
+{
+    /// <summary>
+    /// The runtime type is named as a plain string that the compiler never checks.
+    /// </summary>
+    [DesignTimeDataType("VideoOS.RemoteClient.Application.UI.Panels.ViewModels.PlatformPanelViewModel")]
+    public class PlatformPanelViewModel : PanelViewModelBase
+    {
+        public object Content { get; set; }
+    }
+}

@@ -1,0 +1,28 @@
+using System.Windows;
+using System.Windows.Controls;
+using VideoOS.RemoteClient.Application.UI.Panels.ViewModels;
+using VideoOS.RemoteClient.Application.UI.Search.ViewModel;
+using VideoOS.RemoteClient.UI.Common.WPF.Utils;
+
+namespace VideoOS.RemoteClient.Application.UI.Search
+{
+    /// <summary>
+    /// Interaction logic for SearchResultsView.xaml
+    /// </summary>
+    public partial class SearchResultsView
+    {
+        #region Constructor
+
+        /// <summary>
+        /// Initializes a new instance of the <see cref="SearchResultsView"/> class.
+        /// </summary>
+        public SearchResultsView()
+        {
+            // The base type is not named in this partial declaration, so it comes from the root
+            // element of SearchResultsView.xaml.
+            InitializeComponent();
+        }
+
+        #endregion Constructor
+    }
+}

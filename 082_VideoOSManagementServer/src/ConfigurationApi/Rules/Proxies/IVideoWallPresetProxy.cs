@@ -1,0 +1,10 @@
+namespace VideoOS.Management.Server.ConfigurationApi.Rules.Proxies
+{
+    interface IVideoWallPresetProxy
+    {
+        /// <summary>
+        /// Looks up a video wall preset by its id.
+        /// </summary>
+        VideoWallPreset QueryVideoWallPreset(IGeminiRequestContext requestContext, string videoWallPresetId);
+    }
+}

@@ -1,0 +1,3 @@
+using System.Reflection;
+
+[assembly: AssemblyVersion("25.3.0.0")]

@@ -1,0 +1,11 @@
+namespace VideoOS.ServerConfigurator.Interfaces
+{
+    /// <summary>
+    /// None is the zero default.
+    /// </summary>
+    public enum SystemFeature
+    {
+        None,
+        IsManagementServer
+    }
+}

@@ -1,0 +1,9 @@
+using VideoOS.Platform.Data;
+
+namespace VideoOS.EventServer.Events.Domain
+{
+    public interface IEventSecurityVerifier
+    {
+        bool HasToBeVerified(BaseEvent baseEvent);
+    }
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace VideoOS.EventServer.Events.Domain.RuleItems
+{
+    public interface IConfiguration
+    {
+        event EventHandler ConfigurationChange;
+    }
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace VideoOS.EventServer.Events.Domain.Utils
+{
+    public interface IEventMessageConverter
+    {
+        Guid ConvertToMessageId(string triggeringEvent);
+    }
+}

@@ -1,0 +1,14 @@
+using Newtonsoft.Json;
+using VideoOS.Platform.AccessControl.Internal.Data;
+
+namespace VideoOS.EventServer.AccessControl.Plugin.RestService.Dto
+{
+    public class GetAccessControlPluginResponse
+    {
+        /// <summary>
+        /// The "data" key must be present when reading, but its value may be null.
+        /// </summary>
+        [JsonProperty("data", Required = Required.AllowNull)]
+        public AccessControlPlugin Data { get; set; }
+    }
+}

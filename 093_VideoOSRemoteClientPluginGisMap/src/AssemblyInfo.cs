@@ -1,0 +1,14 @@
+using Path = System.IO.Path;
+
+namespace VideoOS.RemoteClient.Plugin.GisMap
+{
+    internal abstract class AssemblyInfo
+    {
+        internal const string AssemblyVersion = "1.0.0.0";
+
+        internal const string ProductName = @"VideoOS";
+        internal const string Description = @"Client Component";
+        internal const string Comments = @"";
+        internal const string FullDescription = Description;
+    }
+}

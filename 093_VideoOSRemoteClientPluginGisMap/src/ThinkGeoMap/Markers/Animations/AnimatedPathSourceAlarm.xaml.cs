@@ -1,0 +1,10 @@
+using System.Windows;
+using System.Windows.Controls;
+
+namespace VideoOS.RemoteClient.Plugin.GisMap.ThinkGeoMap.Markers.Animations
+{
+    public partial class AnimatedPathSourceAlarm : ResourceDictionary
+    {
+
+    }
+}

@@ -1,0 +1,334 @@
+using System;
+using System.ComponentModel;
+using System.Runtime.CompilerServices;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Controls.Primitives;
+using System.Windows.Media;
+using VideoOS.Platform;
+using VideoOS.RemoteClient.Application.Common;
+using VideoOS.RemoteClient.GisMapData.MapItems.Microphones;
+using VideoOS.RemoteClient.Plugin.GisMap.ThinkGeoMap.Markers.Animations;
+using VideoOS.RemoteClient.GisMapData.resources.ContextMenu;
+using VideoOS.RemoteClient.GisMapData.Interfaces;
+using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
+using VideoOS.RemoteClient.UI.Common.WPF.Utils;
+using VideoOS.RemoteClient.Application.Controllers.WorkSpace;
+using VideoOS.RemoteClient.UI.Common.WPF.Utils.MvvmHelpers;
+using VideoOS.RemoteClient.GisMapData.MapItems;
+using VideoOS.RemoteClient.GisMapData.resources.Common;
+using VideoOS.RemoteClient.Plugin.GisMap.ThinkGeoMap.Settings;
+using VideoOS.RemoteClient.Plugin.GisMap.resources;
+using VideoOS.Utilities.Validation;
+
+namespace VideoOS.RemoteClient.Plugin.GisMap.ThinkGeoMap.Markers.DeviceMarkers.MicrophoneMarker
+{
+    /// <summary>
+    /// Interaction logic for MicrophoneMarkerContent.xaml
+    /// </summary>
+    internal sealed partial class MicrophoneMarkerContent : ISourceAlarmAnimable, IRelatedAlarmNotificable, INotifyPropertyChanged, IAlarmTooltipProvider
+    {
+        /// <inheritdoc />
+        public double SourceAnimationInitialRadius => TileDiameter / 2;
+
+        /// <inheritdoc />
+        public double RelatedAnimationReferenceDiameter => TileDiameter;
+
+        /// <inheritdoc />
+        public double RelatedAnimationScaleDiameter => 1.45;
+
+        /// <inheritdoc />
+        public double AlarmTooltipTriggerRadius => TileDiameter;
+
+        [CanBeNull]
+        private Popup _editMarkerPopup;
+        [NotNull]
+        private IThinkGeoMapExtentManager _mapExtentManager;
+        [NotNull]
+        private MicrophoneMapItem _microphoneMapItem;
+        private double _tileDiameter;
+        private double _tilePadding;
+        private ImageSource _iconImage;
+        
+        public event PropertyChangedEventHandler PropertyChanged;
+
+        /// <summary>
+        /// Diameter of the tile.
+        /// </summary>
+        public double TileDiameter
+        {
+            get => _tileDiameter;
+            set
+            {
+                _tileDiameter = value;
+                OnPropertyChanged();
+            }
+        }
+
+        /// <summary>
+        /// Distance between center point of BackgroundCircle and IconImage.
+        /// </summary>
+        public double TilePadding
+        {
+            get => _tilePadding;
+            set
+            {
+                _tilePadding = value;
+                // The diameter depends on the padding, so it is recomputed first, and the outlines
+                // are then drawn at the new size.
+                CalculateTileDiameter();
+                _itemOutlines.DrawItemOutlines(_microphoneMapItem.ItemOutlines, TileDiameter);
+            }
+        }
+
+        /// <summary>
+        /// IconImage for the specific microphone.
+        /// </summary>
+        public ImageSource IconImage
+        {
+            get => _iconImage;
+            set
+            {
+                _iconImage = value;
+                // The diameter is worked out from the map item's icon, not from the value just
+                // set.
+                CalculateTileDiameter();
+                _itemOutlines.DrawItemOutlines(_microphoneMapItem.ItemOutlines, TileDiameter);
+                OnPropertyChanged();
+            }
+        }
+
+        /// <summary>
+        /// This is computed each time it is read, so a change is only seen after a PropertyChanged
+        /// for "Tooltip".
+        /// </summary>
+        public string Tooltip =>
+            GetTooltipText(_microphoneMapItem.Model.Workroom.WorkSpaceController.WorkSpaceState == WorkSpaceState.Setup);
+
+        /// <summary>
+        /// Initializes new instance.
+        /// </summary>
+        /// <param name="microphoneMapItem">The <see cref="MicrophoneMapItem"/> that represents the microphone.</param>
+        /// <param name="mapExtentManager">The <see cref="IThinkGeoMapExtentManager"/> to use with this instance.</param>
+        public MicrophoneMarkerContent(
+            [NotNull] MicrophoneMapItem microphoneMapItem, 
+            [NotNull] IThinkGeoMapExtentManager mapExtentManager)
+        {
+            // Both arguments are checked before any UI is built.
+            microphoneMapItem.NullCheck();
+            mapExtentManager.NullCheck();
+            InitializeComponent();
+            // The map item must be set before IconImage is assigned, because the IconImage setter
+            // reads _microphoneMapItem.
+            DataContext = _microphoneMapItem = microphoneMapItem;
+            _microphoneMapItem.PropertyChanged += MicrophoneMapItemOnPropertyChanged;
+            // This sets the first diameter and draws the outlines. The marker's TilePadding
+            // initializer runs afterwards and redoes both.
+            IconImage = microphoneMapItem.IconImage;
+            // This subscription is only removed in Dispose.
+            _microphoneMapItem.Model.Workroom.WorkSpaceController.WorkSpaceStateChangedEvent += 
+                WorkSpaceController_WorkSpaceStateChangedEvent;
+            _mapExtentManager = mapExtentManager;
+        }
+
+        private void WorkSpaceController_WorkSpaceStateChangedEvent(object sender, WorkSpaceStateEventArgs e)
+        {
+            OnPropertyChanged("Tooltip");
+        }
+
+        private void MicrophoneMapItemOnPropertyChanged(object sender, PropertyChangedEventArgs e)
+        {
+            if (e.PropertyName == "IconImage")
+            {
+                IconImage = _microphoneMapItem.IconImage;
+                CalculateTileDiameter();
+                _itemOutlines.DrawItemOutlines(_microphoneMapItem.ItemOutlines, TileDiameter);
+            }
+
+            // With this we update the microphone accordingly and make it dissapear from the map 
+            // when we go to offline mode as we should not have access to it anymore
+            if (e.PropertyName == "State")
+            {
+                // The tooltip text depends on State, so it has to be refreshed here.
+                OnPropertyChanged("Tooltip");
+            }
+            
+            if (e.PropertyName == "ItemOutlines")
+            {
+                _itemOutlines.DrawItemOutlines(_microphoneMapItem.ItemOutlines, TileDiameter);
+            }
+        }
+
+        /// <summary>
+        /// The diagonal of the icon plus the padding on both sides. For example, a 24x32 icon with
+        /// padding 5 gives 40 + 10 = 50.
+        /// </summary>
+        private void CalculateTileDiameter()
+        {
+            // Without an icon the last diameter stays as it was, which is zero until an icon
+            // arrives.
+            if (_microphoneMapItem.IconImage == null)
+            {
+                // microphone not yet initialized
+                return;
+            }
+            var a = _microphoneMapItem.IconImage.Width;
+            var b = _microphoneMapItem.IconImage.Height;
+
+            // Calculate diagonal
+            TileDiameter = Math.Sqrt(Math.Pow(a, 2) + Math.Pow(b, 2)) + TilePadding * 2;
+            
+            // Dependencies
+            OnPropertyChanged(nameof(SourceAnimationInitialRadius));
+            // Both values are derived from TileDiameter, so bindings to them must be told as well.
+            OnPropertyChanged(nameof(RelatedAnimationReferenceDiameter));
+        }
+        
+        private string GetTooltipText(bool isInSetupMode)
+        {
+            // In setup mode, or when the item is disabled, only the name is shown.
+            if (isInSetupMode || _microphoneMapItem.IsDisabled)
+            {
+                return _microphoneMapItem.MicrophoneName;
+            }
+            // The tooltip offers to add the microphone when it is idle and to remove it while
+            // listening.
+            if (_microphoneMapItem.State == MicrophoneState.Microphone)
+            {
+                return Strings.MicrophoneMapItemTooltip_add + " ´" + _microphoneMapItem.MicrophoneName + "´";
+            }
+            else if (_microphoneMapItem.State == MicrophoneState.Listening)
+            {
+                return Strings.MicrophoneMapItemTooltip_remove + " ´" + _microphoneMapItem.MicrophoneName + "´";
+            }
+            return ""; // Unknown state
+        }
+
+        private bool _isVisibleOnCurrentLevel = true;
+        
+        [NotifyPropertyChangedInvocator]
+        private void OnPropertyChanged([CallerMemberName] string propertyName = null)
+        {
+            PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
+        }
+
+        internal void OpenEditControl()
+        {
+            // Tooltips are turned off while the popup is open, and they are turned back on in the
+            // Closed handler.
+            ToolTipService.SetIsEnabled(MainCanvas, false);
+            var microphoneEditControl = new MicrophoneEditControl();
+            var editViewModel = new MapItemEditViewModel(_microphoneMapItem);
+            editViewModel.PropertyChanged += EditViewModel_PropertyChanged;
+            microphoneEditControl.DataContext = editViewModel;
+
+            _editMarkerPopup = new Popup
+            {
+                AllowsTransparency = true,
+                PlacementTarget = this,
+                Placement = PlacementMode.Relative,
+                VerticalOffset = -10 - (BackgroundCircle.ActualHeight / 2),
+                HorizontalOffset = -(microphoneEditControl.Width / 2),
+                StaysOpen = false
+            };
+            _editMarkerPopup.Closed += _editMarkerPopup_Closed;
+
+            _editMarkerPopup.Child = microphoneEditControl;
+            _editMarkerPopup.FlowDirection = LanguageControl.SelectedFlowDirection;
+            _editMarkerPopup.IsOpen = true;
+            // The popup is added to the visual tree after it opens, and it is removed again when
+            // it closes.
+            MainGrid.Children.Add(_editMarkerPopup);
+            microphoneEditControl.ParentPopup = _editMarkerPopup;
+        }
+        private void EditViewModel_PropertyChanged(object sender, PropertyChangedEventArgs e)
+        {
+            if (e.PropertyName == "IsVisibleOnCurrentLevel")
+            {
+                var vm = (MapItemEditViewModel) sender;
+                _isVisibleOnCurrentLevel = vm.IsVisibleOnCurrentLevel;
+                // Hiding the item from the current level dims it while editing. The Closed handler
+                // clears the dimming.
+                _microphoneMapItem.IsDimmed = !_isVisibleOnCurrentLevel;
+            }
+        }
+
+        internal void CloseEditControl()
+        {
+            if (_editMarkerPopup != null)
+            {
+                // This only closes the popup, and the Closed handler does the cleanup.
+                _editMarkerPopup.IsOpen = false;
+            }
+        }
+
+        private async void _editMarkerPopup_Closed(object sender, EventArgs e)
+        {
+            // A null field means the cleanup has already run, so the remove and unsubscribe happen
+            // at most once.
+            if (_editMarkerPopup != null)
+            {
+                MainGrid.Children.Remove(_editMarkerPopup);
+                _editMarkerPopup.Closed -= _editMarkerPopup_Closed;
+                _editMarkerPopup = null;
+            }
+            
+            ToolTipService.SetIsEnabled(MainCanvas, true);
+
+            // An item that is no longer visible on this level is deselected before the edit ends.
+            if (!_isVisibleOnCurrentLevel)
+            {
+                // needs to be deselected, very tuned code!
+                _microphoneMapItem.Layer.Model.ModelController.DeselectMapItem(_microphoneMapItem);
+            }
+
+            ((IEditableMapItem) DataContext).EndEdit();
+            _microphoneMapItem.IsDimmed = false;
+            // Dimming is cleared before the refresh so the map draws the final state.
+            await _mapExtentManager.RequestRefreshAsync();
+        }
+
+        private void UserControl_Loaded(object sender, RoutedEventArgs e)
+        {
+            // A content created while its item is already in edit mode opens the popup once it is
+            // loaded.
+            if (_microphoneMapItem.IsEditMode)
+            {
+                OpenEditControl();
+            }
+        }
+
+        #region IDisposable
+
+        private bool _disposed;
+
+        private void Dispose(bool disposing)
+        {
+            // Only an explicit Dispose unhooks the handlers, and a second call does nothing.
+            if (_disposed || (!disposing))
+            {
+                return;
+            }
+
+            _disposed = true;
+
+            _microphoneMapItem.PropertyChanged -= MicrophoneMapItemOnPropertyChanged;
+            _microphoneMapItem.Model.Workroom.WorkSpaceController.WorkSpaceStateChangedEvent -=
+                WorkSpaceController_WorkSpaceStateChangedEvent;
+            
+            // After this point the handlers above would throw if raised, because they read these
+            // fields.
+            _microphoneMapItem = null;
+            _mapExtentManager = null;
+        }
+
+        /// <inheritdoc />
+        public void Dispose()
+        {
+            Dispose(true);
+            GC.SuppressFinalize(this);
+        }
+
+        #endregion
+    }
+}

@@ -1,0 +1,7 @@
+namespace VideoOS.Mobile.Portable.Interfaces
+{
+	internal interface ICloneable
+	{
+		object Clone();
+	}
+}

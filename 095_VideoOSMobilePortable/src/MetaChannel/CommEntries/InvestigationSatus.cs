@@ -1,0 +1,12 @@
+using VideoOS.Mobile.Portable.Common;
+
+namespace VideoOS.Mobile.Portable.MetaChannel.CommEntries {
+    /// <summary>
+    /// Save status of an investigation. Each Description text matches its member name.
+    /// </summary>
+    public enum InvestigationSatus {
+        [Description("Initial")] Initial = 0,
+        [Description("Saving")] Saving = 1,
+        [Description("Saved")] Saved = 2
+    }
+}

@@ -1,0 +1,12 @@
+namespace VideoOS.Mobile.Portable.Utilities.Transaction
+{
+    /// <summary>
+    /// OkWithWarning lies between success and failure.
+    /// </summary>
+    public enum TransactionResult
+    {
+        Ok,
+        OkWithWarning,
+        Failed
+    }
+}

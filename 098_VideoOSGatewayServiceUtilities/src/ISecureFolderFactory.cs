@@ -1,0 +1,12 @@
+using VideoOS.Utilities.Security;
+
+namespace VideoOS.GatewayService.Utilities
+{
+    public interface ISecureFolderFactory
+    {
+        /// <summary>
+        /// Returns a new instance each call.
+        /// </summary>
+        ISecureFolderWrapper GetSecureFolder();
+    }
+}

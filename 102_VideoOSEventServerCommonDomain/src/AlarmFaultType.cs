@@ -1,0 +1,31 @@
+using System.Runtime.Serialization;
+
+namespace VideoOS.EventServer.Common.Domain
+{
+    /// <summary>
+    /// Members are serialized by name under this contract name and namespace, so renaming one
+    /// breaks peers using the contract.
+    /// </summary>
+    [DataContract(Name = "AlarmFaultType", Namespace = "http://schemas.datacontract.org/2004/07/VideoOS.Platform.Proxy.Alarm")]
+    public enum AlarmFaultType
+    {
+        [EnumMember]
+        UnknownSession,
+        [EnumMember]
+        Unknown,
+        [EnumMember]
+        DbRead,
+        [EnumMember]
+        Read,
+        [EnumMember]
+        DbConnection,
+        [EnumMember]
+        Serialization,
+        [EnumMember]
+        DbWrite,
+        [EnumMember]
+        DbUpdate,
+        [EnumMember]
+        InvalidAuthentication
+    }
+}

@@ -1,0 +1,13 @@
+namespace VideoOS.EventServer.Common.Domain
+{
+    /// <summary>
+    /// Ok is zero, so an unassigned AuthorizationType reads as granted.
+    /// </summary>
+    public enum AuthorizationType
+    {
+        Ok,
+        NotOk,
+        Error,
+        Unknown
+    }
+}

@@ -1,0 +1,149 @@
+using System;
+using VideoOS.Platform;
+using VideoOS.Platform.Proxy.Alarm;
+using System.Runtime.Serialization;
+
+namespace VideoOS.EventServer.Common.Domain.Communication
+{
+    /// <summary>
+    /// All enums in this file share this contract namespace and are serialized by member name, so
+    /// the names must match the peers'.
+    /// </summary>
+    [DataContract(Name = "Order", Namespace = "http://schemas.datacontract.org/2004/07/VideoOS.Platform.Proxy.Alarm")]
+    public enum Order
+    {
+        [EnumMember]
+        Ascending,
+        [EnumMember]
+        Descending
+    }
+
+    /// <summary>
+    /// Each member names a field in the same contract namespace. Renaming or removing one breaks
+    /// serialized values already in use.
+    /// </summary>
+    [DataContract(Name = "Target", Namespace = "http://schemas.datacontract.org/2004/07/VideoOS.Platform.Proxy.Alarm")]
+    public enum Target
+    {
+        [EnumMember]
+        LocalId,
+        [EnumMember]
+        Id,
+        [EnumMember]
+        State,
+        [EnumMember]
+        Priority,
+        [EnumMember]
+        Timestamp,
+        [EnumMember]
+        SourceName,
+        [EnumMember]
+        Name,
+        [EnumMember]
+        AssignedTo,
+        [EnumMember]
+        Type,
+        [EnumMember]
+        TypeId,
+        [EnumMember]
+        RuleType,
+        [EnumMember]
+        Location,
+        [EnumMember]
+        Message,
+        [EnumMember]
+        CustomTag,
+        [EnumMember]
+        VendorName,
+        [EnumMember]
+        ObjectValue,
+        [EnumMember]
+        ObjectData,
+        [EnumMember]
+        Description,
+        [EnumMember]
+        ObjectId,
+        [EnumMember]
+        Modified,
+        [EnumMember]
+        PriorityName,
+        [EnumMember]
+        Category,
+        [EnumMember]
+        CategoryName,
+        [EnumMember]
+        StateName,
+        [EnumMember]
+        CameraId,
+        [EnumMember]
+        ZoneName
+    }
+
+    [DataContract(Name = "LogicalOperator", Namespace = "http://schemas.datacontract.org/2004/07/VideoOS.Platform.Proxy.Alarm")]
+    public enum LogicalOperator
+    {
+        [EnumMember]
+        And,
+        [EnumMember]
+        Or
+    }
+    /// <summary>
+    /// The first six members match SearchOperator in name and order, so their underlying values are
+    /// equal as well. Only those six survive a cast to SearchOperator.
+    /// </summary>
+    [DataContract(Name = "Operator", Namespace = "http://schemas.datacontract.org/2004/07/VideoOS.Platform.Proxy.Alarm")]
+    public enum Operator
+    {
+        [EnumMember]
+        Equals,
+        [EnumMember]
+        NotEquals,
+        [EnumMember]
+        LessThan,
+        [EnumMember]
+        GreaterThan,
+        [EnumMember]
+        Contains,
+        [EnumMember]
+        BeginsWith,
+        [EnumMember]
+        OneOf,
+        [EnumMember]
+        OtherThan,
+        [EnumMember]
+        ContainsOneOf
+    }
+
+    /// <summary>
+    /// Member for member the same as Order, yet a separate contract type; converting between them
+    /// needs an explicit cast.
+    /// </summary>
+    [DataContract(Name = "Direction", Namespace = "http://schemas.datacontract.org/2004/07/VideoOS.Platform.Proxy.Alarm")]
+    public enum Direction
+    {
+        [EnumMember]
+        Ascending,
+        [EnumMember]
+        Descending
+    }
+    
+    /// <summary>
+    /// Keep this member order in step with Operator so values cast between them keep their meaning.
+    /// </summary>
+    [DataContract(Name = "SearchOperator", Namespace = "http://schemas.datacontract.org/2004/07/VideoOS.Platform.Proxy.Alarm")]
+    public enum SearchOperator
+    {
+        [EnumMember]
+        Equals,
+        [EnumMember]
+        NotEquals,
+        [EnumMember]
+        LessThan,
+        [EnumMember]
+        GreaterThan,
+        [EnumMember]
+        Contains,
+        [EnumMember]
+        BeginsWith
+    }
+}

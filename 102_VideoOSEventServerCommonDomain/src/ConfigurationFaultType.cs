@@ -1,0 +1,23 @@
+using System.Runtime.Serialization;
+
+namespace VideoOS.EventServer.Common.Domain
+{
+    /// <summary>
+    /// Members travel by name under this namespace; renaming any breaks existing clients. Unknown
+    /// is zero.
+    /// </summary>
+    [DataContract(Name = "ConfigurationFaultType", Namespace = "http://eventserver.example/2/CentralServerConfigurationCommand")]
+    public enum ConfigurationFaultType
+    {
+        [EnumMember]
+        Unknown,
+        [EnumMember]
+        InvalidAuthentication,
+        [EnumMember]
+        InvalidID,
+        [EnumMember]
+        ExistingID,
+        [EnumMember]
+        InvalidParameter
+    }
+}

@@ -1,0 +1,21 @@
+using System.Diagnostics;
+using VideoOS.Installer.Logging;
+
+namespace VideoOS.Mobile.InstallerWizard
+{
+    /// <summary>
+    /// Instance adapter over the static LogManager so callers can take an ILogManager.
+    /// </summary>
+    public class LogManagerWrapper : ILogManager
+    {
+        public void Write(string logMessage)
+        {
+            LogManager.Write(logMessage);
+        }
+
+        public void Write(string logMessage, TraceEventType severity)
+        {
+            LogManager.Write(logMessage, severity);
+        }
+    }
+}

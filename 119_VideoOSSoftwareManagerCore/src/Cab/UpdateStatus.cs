@@ -1,0 +1,7 @@
+namespace VideoOS.SoftwareManager.Core.Cab
+{
+    /// <summary>
+    /// Passes one human-readable status line.
+    /// </summary>
+    public delegate void UpdateStatus(string message);
+}

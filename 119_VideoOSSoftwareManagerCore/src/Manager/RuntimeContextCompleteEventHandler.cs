@@ -1,0 +1,7 @@
+namespace VideoOS.SoftwareManager.Core.Manager
+{
+    /// <summary>
+    /// Raised with the RuntimeContext that has completed.
+    /// </summary>
+    public delegate void RuntimeContextCompleteEventHandler(RuntimeContext subject);
+}

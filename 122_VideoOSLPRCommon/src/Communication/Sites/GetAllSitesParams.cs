@@ -1,0 +1,55 @@
+using System;
+using System.Globalization;
+using System.IO;
+using System.Xml;
+using System.Xml.Serialization;
+
+namespace VideoOS.LPR.Common.Communication.Sites
+{
+    /// <summary>
+    /// Request message naming the site whose full site list is wanted.
+    /// </summary>
+    public class GetAllSitesParams
+    {
+        /// <summary>
+        /// Shared serializer, built once because construction is costly.
+        /// </summary>
+        private static readonly XmlSerializer _xmlSerializer = new XmlSerializer(typeof(GetAllSitesParams));
+
+        public Guid SiteId { get; set; }
+
+        public string Serialize()
+        {
+            using (var stringWriter = new StringWriter(CultureInfo.InvariantCulture))
+            {
+                _xmlSerializer.Serialize(stringWriter, this);
+                return stringWriter.ToString();
+            }
+        }
+
+        /// <summary>
+        /// Returns null instead of throwing when the XML is malformed or the input is null.
+        /// </summary>
+        public static GetAllSitesParams Deserialize(string value)
+        {
+            GetAllSitesParams getRulesParams = null;
+            try
+            {
+                using (var stringReader = new StringReader(value))
+                {
+                    // DTDs are prohibited and no resolver is set, so external entities are never
+                    // fetched.
+                    using (var xmlReader = new XmlTextReader(stringReader) { DtdProcessing = DtdProcessing.Prohibit, XmlResolver = null })
+                    {
+                        getRulesParams = (GetAllSitesParams)_xmlSerializer.Deserialize(xmlReader);
+                    }
+                }
+            }
+            catch (Exception)
+            {
+                //Nothing
+            }
+            return getRulesParams;
+        }
+    }
+}

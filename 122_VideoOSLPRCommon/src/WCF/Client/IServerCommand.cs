@@ -1,0 +1,58 @@
+#pragma warning disable CS1591
+
+namespace VideoOS.LPR.Common.WCF.Client
+{
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
+    [System.ServiceModel.ServiceContractAttribute(Namespace="http://videoos.net/2/LPRCommand", ConfigurationName="VideoOS.LPR.Common.WCF.Client.IServerCommand", SessionMode=System.ServiceModel.SessionMode.NotAllowed)]
+    public interface IServerCommand
+    {
+        
+        [System.ServiceModel.OperationContractAttribute(Action="http://videoos.net/2/LPRCommand/IServerCommand/GetVersion", ReplyAction="http://videoos.net/2/LPRCommand/IServerCommand/GetVersionResponse")]
+        [System.ServiceModel.FaultContractAttribute(typeof(Common.WCF.DataContracts.ServiceFault), Action="http://videoos.net/2/LPRCommand/IServerCommand/GetVersionServiceFaultFault", Name="ServiceFault")]
+        Common.WCF.DataContracts.GetVersionResp GetVersion(string token, Common.WCF.DataContracts.GetVersionParams parameters);
+        
+        [System.ServiceModel.OperationContractAttribute(Action="http://videoos.net/2/LPRCommand/IServerCommand/GetVersion", ReplyAction="http://videoos.net/2/LPRCommand/IServerCommand/GetVersionResponse")]
+        System.Threading.Tasks.Task<Common.WCF.DataContracts.GetVersionResp> GetVersionAsync(string token, Common.WCF.DataContracts.GetVersionParams parameters);
+        
+        [System.ServiceModel.OperationContractAttribute(Action="http://videoos.net/2/LPRCommand/IServerCommand/GetStatus", ReplyAction="http://videoos.net/2/LPRCommand/IServerCommand/GetStatusResponse")]
+        [System.ServiceModel.FaultContractAttribute(typeof(Common.WCF.DataContracts.ServiceFault), Action="http://videoos.net/2/LPRCommand/IServerCommand/GetStatusServiceFaultFault", Name="ServiceFault")]
+        Common.WCF.DataContracts.GetStatusResp GetStatus(string token, Common.WCF.DataContracts.GetStatusParams parameters);
+        
+        [System.ServiceModel.OperationContractAttribute(Action="http://videoos.net/2/LPRCommand/IServerCommand/GetStatus", ReplyAction="http://videoos.net/2/LPRCommand/IServerCommand/GetStatusResponse")]
+        System.Threading.Tasks.Task<Common.WCF.DataContracts.GetStatusResp> GetStatusAsync(string token, Common.WCF.DataContracts.GetStatusParams parameters);
+        
+        [System.ServiceModel.OperationContractAttribute(Action="http://videoos.net/2/LPRCommand/IServerCommand/GetIntradaCountryModules", ReplyAction="http://videoos.net/2/LPRCommand/IServerCommand/GetIntradaCountryModulesResponse")]
+        [System.ServiceModel.FaultContractAttribute(typeof(Common.WCF.DataContracts.ServiceFault), Action="http://videoos.net/2/LPRCommand/IServerCommand/GetIntradaCountryModulesServiceFaultFa" +
+            "ult", Name="ServiceFault")]
+        Common.WCF.DataContracts.GetIntradaCountryModulesResp GetIntradaCountryModules(string token, Common.WCF.DataContracts.GetIntradaCountryModulesParams parameters);
+        
+        [System.ServiceModel.OperationContractAttribute(Action="http://videoos.net/2/LPRCommand/IServerCommand/GetIntradaCountryModules", ReplyAction="http://videoos.net/2/LPRCommand/IServerCommand/GetIntradaCountryModulesResponse")]
+        System.Threading.Tasks.Task<Common.WCF.DataContracts.GetIntradaCountryModulesResp> GetIntradaCountryModulesAsync(string token, Common.WCF.DataContracts.GetIntradaCountryModulesParams parameters);
+        
+        [System.ServiceModel.OperationContractAttribute(Action="http://videoos.net/2/LPRCommand/IServerCommand/GetDetectedLicensePlates", ReplyAction="http://videoos.net/2/LPRCommand/IServerCommand/GetDetectedLicensePlatesResponse")]
+        [System.ServiceModel.FaultContractAttribute(typeof(Common.WCF.DataContracts.ServiceFault), Action="http://videoos.net/2/LPRCommand/IServerCommand/GetDetectedLicensePlatesServiceFaultFault" +
+            "", Name="ServiceFault")]
+        Common.WCF.DataContracts.GetDetectedLicensePlatesResp GetDetectedLicensePlates(string token, Common.WCF.DataContracts.GetDetectedLicensePlatesParams parameters);
+        
+        [System.ServiceModel.OperationContractAttribute(Action="http://videoos.net/2/LPRCommand/IServerCommand/GetDetectedLicensePlates", ReplyAction="http://videoos.net/2/LPRCommand/IServerCommand/GetDetectedLicensePlatesResponse")]
+        System.Threading.Tasks.Task<Common.WCF.DataContracts.GetDetectedLicensePlatesResp> GetDetectedLicensePlatesAsync(string token, Common.WCF.DataContracts.GetDetectedLicensePlatesParams parameters);
+        
+        [System.ServiceModel.OperationContractAttribute(Action="http://videoos.net/2/LPRCommand/IServerCommand/SystemConfigurationHasChanged", ReplyAction="http://videoos.net/2/LPRCommand/IServerCommand/SystemConfigurationHasChangedResponse" +
+            "")]
+        [System.ServiceModel.FaultContractAttribute(typeof(Common.WCF.DataContracts.ServiceFault), Action="http://videoos.net/2/LPRCommand/IServerCommand/SystemConfigurationHasChangedServic" +
+            "eFaultFault", Name="ServiceFault")]
+        Common.WCF.DataContracts.SystemConfigurationHasChangedResp SystemConfigurationHasChanged(string token, Common.WCF.DataContracts.SystemConfigurationHasChangedParams parameters);
+        
+        [System.ServiceModel.OperationContractAttribute(Action="http://videoos.net/2/LPRCommand/IServerCommand/SystemConfigurationHasChanged", ReplyAction="http://videoos.net/2/LPRCommand/IServerCommand/SystemConfigurationHasChangedResponse" +
+            "")]
+        System.Threading.Tasks.Task<Common.WCF.DataContracts.SystemConfigurationHasChangedResp> SystemConfigurationHasChangedAsync(string token, Common.WCF.DataContracts.SystemConfigurationHasChangedParams parameters);
+        
+        [System.ServiceModel.OperationContractAttribute(Action="http://videoos.net/2/LPRCommand/IServerCommand/AnalyzeJpeg", ReplyAction="http://videoos.net/2/LPRCommand/IServerCommand/AnalyzeJpegResponse")]
+        [System.ServiceModel.FaultContractAttribute(typeof(Common.WCF.DataContracts.ServiceFault), Action="http://videoos.net/2/LPRCommand/IServerCommand/AnalyzeJpegServiceFaultFault", Name="ServiceFault")]
+        Common.WCF.DataContracts.AnalyzeJpegResp AnalyzeJpeg(string token, Common.WCF.DataContracts.AnalyzeJpegParams parameters);
+        
+        [System.ServiceModel.OperationContractAttribute(Action="http://videoos.net/2/LPRCommand/IServerCommand/AnalyzeJpeg", ReplyAction="http://videoos.net/2/LPRCommand/IServerCommand/AnalyzeJpegResponse")]
+        System.Threading.Tasks.Task<Common.WCF.DataContracts.AnalyzeJpegResp> AnalyzeJpegAsync(string token, Common.WCF.DataContracts.AnalyzeJpegParams parameters);
+    }
+}
+#pragma warning restore CS1591

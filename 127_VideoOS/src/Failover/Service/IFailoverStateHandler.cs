@@ -1,0 +1,17 @@
+using System;
+
+using VideoOS.Common.Integration.Diagnostics;
+using VideoOS.Recorder;
+
+namespace VideoOS.Failover.Service
+{
+	/// <summary>
+	/// Reports failover state to performance counters, keyed by failover id.
+	/// </summary>
+	internal interface IFailoverStateHandler
+	{
+		void AddFailoverStartedPerformanceCounter(Guid failoverId, bool started);
+
+		void AddFailoverErrorStatePerformanceCounter(Guid failoverId, long counterValue);
+	}
+}

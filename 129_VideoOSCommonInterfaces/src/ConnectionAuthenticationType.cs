@@ -1,0 +1,17 @@
+namespace VideoOS.Common.Interfaces
+{
+    /// <summary>
+    /// Defines different Authentication type provided by customer source user or token by claim.
+    /// </summary>
+    public enum ConnectionAuthenticationType
+    {
+        /// <summary>
+        /// Zero is the default; the members after it are numbered 1 to 4 in order.
+        /// </summary>
+        Unknown = 0,
+        WindowsDefault,
+        Windows,
+        Basic,
+        External
+    }
+}

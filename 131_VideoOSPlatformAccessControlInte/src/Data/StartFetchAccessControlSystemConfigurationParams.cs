@@ -1,0 +1,28 @@
+using System;
+using System.Runtime.Serialization;
+using VideoOS.Platform.Util;
+
+namespace VideoOS.Platform.AccessControl.Internal.Data
+{
+    /// <summary>
+    /// Params used for SDK-API to start fetching access control system configuration declaration
+    /// </summary>
+    [DataContract(Name = "StartFetchAccessControlSystemConfigurationParams", Namespace = "urn:example-vendor")]
+    public class StartFetchAccessControlSystemConfigurationParams : IExtensibleDataObject
+    {
+        /// <summary>
+        /// Access Control System Id
+        /// </summary>
+        [DataMember]
+        public Guid AccessControlSystemId { get; set; }
+
+        #region IExtensibleDataObject Members
+
+        /// <summary>
+        /// Keeps unknown members from newer senders so they round trip.
+        /// </summary>
+        public ExtensionDataObject ExtensionData { get; set; }
+
+        #endregion
+    }
+}

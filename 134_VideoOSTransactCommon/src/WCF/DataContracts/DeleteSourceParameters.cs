@@ -1,0 +1,15 @@
+using System.Runtime.Serialization;
+
+namespace VideoOS.Transact.Common.WCF.DataContracts
+{
+    [DataContract(Namespace = "http://contracts.example/2/TransactService")]
+    public class DeleteSourceParameters : IExtensibleDataObject
+    {
+        /// <summary>
+        /// The only field sent; unknown members are kept in ExtensionData.
+        /// </summary>
+        [DataMember]
+        public System.Guid SourceId { get; set; }
+        public ExtensionDataObject ExtensionData { get; set; }
+    }
+}

@@ -1,0 +1,9 @@
+using System.ComponentModel;
+using System.CodeDom.Compiler;
+
+namespace VideoOS.Common.Proxy.Server
+{
+	/// <remarks/>
+	[GeneratedCodeAttribute("wsdl", "4.0.30319.17929")]
+	public delegate void BookmarkDeleteCompletedEventHandler(object sender, System.ComponentModel.AsyncCompletedEventArgs e);
+}

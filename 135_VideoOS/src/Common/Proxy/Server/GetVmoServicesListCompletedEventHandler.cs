@@ -1,0 +1,8 @@
+using System.CodeDom.Compiler;
+
+namespace VideoOS.Common.Proxy.Server
+{
+	/// <remarks/>
+	[GeneratedCodeAttribute("wsdl", "4.0.30319.17929")]
+	public delegate void GetVmoServicesListCompletedEventHandler(object sender, GetVmoServicesListCompletedEventArgs e);
+}

@@ -1,0 +1,22 @@
+using System;
+using System.CodeDom.Compiler;
+using System.Xml.Serialization;
+
+namespace VideoOS.Common.Proxy.Server
+{
+	/// <remarks/>
+	[GeneratedCodeAttribute("wsdl", "4.0.30319.17929")]
+	[SerializableAttribute()]
+	[XmlTypeAttribute(Namespace="http://videoos.net/2/MeltaLioCSServerCommand")]
+	public enum MediaDeviceType
+	{
+		/// <remarks/>
+		Camera,
+
+		/// <remarks/>
+		Microphone,
+
+		/// <remarks/>
+		Speaker,
+	}
+}

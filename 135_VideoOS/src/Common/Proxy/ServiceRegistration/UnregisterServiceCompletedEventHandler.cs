@@ -1,0 +1,9 @@
+using System.ComponentModel;
+using System.CodeDom.Compiler;
+
+namespace VideoOS.Common.Proxy.ServiceRegistration
+{
+	/// <remarks/>
+	[GeneratedCodeAttribute("wsdl", "4.0.30319.17929")]
+	public delegate void UnregisterServiceCompletedEventHandler(object sender, System.ComponentModel.AsyncCompletedEventArgs e);
+}

@@ -1,0 +1,13 @@
+using VideoOS.Shared.Configuration;
+
+namespace VideoOS.Shared.Rule
+{
+	/// <summary>
+	/// Unit of a periodic timer interval.
+	/// </summary>
+	enum PeriodicTimeGranularity
+	{
+		Seconds,
+		Minutes
+	}
+}

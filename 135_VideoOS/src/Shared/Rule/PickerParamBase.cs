@@ -1,0 +1,15 @@
+namespace VideoOS.Shared.Rule
+{
+    /// <summary>
+    /// Picker params base class.
+    /// </summary>
+    public abstract class PickerParamBase
+    {
+
+        /// <summary>
+        /// Create PickerParamBase
+        /// </summary>
+        protected PickerParamBase() {}
+
+    }
+}

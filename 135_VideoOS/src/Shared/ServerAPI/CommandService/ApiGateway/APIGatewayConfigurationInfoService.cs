@@ -1,0 +1,15 @@
+using System.Net.Http;
+using System.ServiceModel.Configuration;
+using Microsoft.Extensions.Logging;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Converters;
+using Newtonsoft.Json.Linq;
+using VideoOS.Shared.SDK.Common.REST.Query;
+using VideoOS.Shared.ServerAPI.CommandService.ServerAPI;
+using VideoOS.Shared.ServerAPI.Interface;
+using VideoOS.Shared.ServerAPI.Interface.ServerAPI;
+using VideoOS.Shared.ServerAPI.Shared.Common.Serialization;
+
+namespace VideoOS.Shared.ServerAPI.CommandService.ApiGateway
+{
+}

@@ -1,0 +1,30 @@
+using System.Web.Services;
+using System.Web.Services.Protocols;
+using System.CodeDom.Compiler;
+using System.Xml.Serialization;
+
+namespace VideoOS.Shared.ServerAPI.Interface
+{
+    /// <summary>
+    /// Resulttype from SetViewGroupData call
+    /// </summary>
+    public enum SetViewGroupDataResultType
+    {
+        /// <summary>
+        /// Unspecified error.
+        /// </summary>
+        UnspecifiedError = 0,
+        /// <summary>
+        /// Call successfull, return data is valid.
+        /// </summary>
+        Success = 1,
+        /// <summary>
+        /// Save not possible, this is a read only server.
+        /// </summary>
+        ReadOnlyError = 2,
+        /// <summary>
+        /// Save not possible, modified by other client.
+        /// </summary>
+        ModifiedError = 3,
+    }
+}

@@ -1,0 +1,7 @@
+namespace VideoOS.Shared.ServerAPI.WCF.Interface
+{
+    /// <summary>
+    /// Completed eventhandler typedef.
+    /// </summary>
+    public delegate void QueryRecorderInfoCompletedEventHandler(object sender, IQueryRecorderInfoCompletedEventArgs e);
+}

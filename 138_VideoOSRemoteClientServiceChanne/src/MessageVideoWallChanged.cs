@@ -1,0 +1,32 @@
+namespace VideoOS.RemoteClient.ServiceChannel
+{
+    /// <summary>
+    /// Message sent when a VideoWall has been changed.<br/>
+    /// Use the <see cref="MessageVideoWallChanged.TypeName"/> as the Type property of a <see cref="Message"/> to send or filter this Messagse. When polling via <see cref="VideoOS.RemoteClient.ServiceChannel.MessageService.ReceivePollMessages"/>
+    /// </summary>
+    public class MessageVideoWallChanged : Message
+    {
+        /// <summary>The Name registered for this Message, to be used as the Type property of the <see cref="Message"/> to send this Message or to filter a poll via <see cref="VideoOS.RemoteClient.ServiceChannel.MessageService.ReceivePollMessages"/></summary>
+        public const string TypeName = "VideoWallChanged";
+
+        /// <summary>
+        /// A video wall change uses the general MessageDataConfigItemChanged, not the part-changed
+        /// data that presets and monitors use. Data casts to MessageDataConfigItemChanged, so it
+        /// must match the object created here.
+        /// </summary>
+        internal MessageVideoWallChanged(int id, System.DateTime created) : base(id, TypeName, created, new MessageDataConfigItemChanged(TypeName)) { }
+
+        /// <summary>
+        /// Creates a basic Messages for sending from clients to servers.
+        /// If sent through the <see cref="VideoOS.RemoteClient.ServiceChannel.MessageService.SendMessage"/>,
+        /// the <see cref="Message.Id"/> and <see cref="Message.Created"/> will be set by the server.
+        /// </summary>
+        public MessageVideoWallChanged() : this(-1, System.DateTime.UtcNow) { }
+
+        /// <summary>Returns a more specific form of MessageData.<br/>
+        /// When this message is only inspected, and there would be no need to forward it, using this property is a convenience.<br/>
+        /// </summary>
+        /// <seealso cref="Message.Data"/>
+        public new MessageDataConfigItemChanged Data { get { return (MessageDataConfigItemChanged)base.Data; } }
+    }
+}

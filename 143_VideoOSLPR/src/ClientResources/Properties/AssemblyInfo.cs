@@ -1,0 +1,15 @@
+using System.Reflection;
+
+namespace VideoOS.LPR.ClientResources.Properties
+{
+    internal abstract class AssemblyInfo
+    {
+        private static readonly System.Version _version = Assembly.GetExecutingAssembly().GetName().Version;
+
+        internal static string Major => $"{_version.Major}";
+        internal static string Minor => $"{_version.Minor}";
+        internal static string Build => $"{_version.Build}";
+        internal static string Revision => $"{_version.Revision}";
+        internal static string Version => Major + "." + Minor + "." + Build + "." + Revision;
+    }
+}

@@ -1,0 +1,53 @@
+namespace VideoOS.WebService.Common.ServerCommandService {
+    
+    
+    /// <remarks/>
+    [System.Runtime.Serialization.DataContractAttribute(Namespace="http://videoos.net/2/MeltaLioCSServerCommand")]
+    public enum AuthorizationActionType {
+        
+        /// <remarks/>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        None,
+        
+        /// <remarks/>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        LogOn,
+    }
+
+    /// <remarks/>
+    [System.Runtime.Serialization.DataContractAttribute(Namespace="http://videoos.net/2/MeltaLioCSServerCommand")]
+    public enum EventSource {
+        
+        /// <remarks/>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Undefined,
+        
+        /// <remarks/>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Device,
+        
+        /// <remarks/>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        External,
+        
+        /// <remarks/>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Hardware,
+        
+        /// <remarks/>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Recorder,
+        
+        /// <remarks/>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Server,
+        
+        /// <remarks/>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        System,
+        
+        /// <remarks/>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Timer,
+    }
+}

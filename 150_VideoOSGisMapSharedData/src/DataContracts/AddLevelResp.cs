@@ -1,0 +1,13 @@
+using System.Runtime.Serialization;
+using VideoOS.GisMapSharedData.DataContracts.Attributes;
+
+namespace VideoOS.GisMapSharedData.DataContracts
+{
+    /// <summary>
+    /// Carries no fields of its own, only what its base class provides.
+    /// </summary>
+    [DataContract(Name = "AddLevelResp", Namespace = GisMapCommand.NS)]
+    public class AddLevelResp : UnsupportedRespBase
+    {
+    }
+}

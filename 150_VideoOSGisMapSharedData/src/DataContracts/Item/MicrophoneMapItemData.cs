@@ -1,0 +1,12 @@
+using VideoOS.GisMapSharedData.DataContracts.Attributes;
+
+namespace VideoOS.GisMapSharedData.DataContracts.Item
+{
+    /// <summary>
+    /// All data is inherited; the wire name tells it apart from other device items.
+    /// </summary>
+    [ClassDataProperty("MicrophoneMapItemData")]
+    public class MicrophoneMapItemData : DeviceMapItemData
+    {
+    }
+}

@@ -1,0 +1,19 @@
+using VideoOS.GisMapSharedData.DataContracts.Interfaces;
+
+namespace VideoOS.GisMapSharedData.DataContracts.Layer
+{
+    /// <summary>
+    /// Represents an unknown version of the MapLayerBrowseData data contract (of which this class is a subclass).
+    /// </summary>
+    public class UnknownMapLayerBrowseData : MapLayerBrowseData, IUnknownClassData
+    {
+		#region IUnknownClassData Members
+
+		/// <summary>
+		/// Gets/Sets the remote type name that could not be recognized.
+		/// </summary>
+		public string UnknownTypeName { get; set; }
+
+		#endregion
+    }
+}

@@ -1,0 +1,19 @@
+using VideoOS.GisMapSharedData.DataContracts.Interfaces;
+
+namespace VideoOS.GisMapSharedData.DataContracts.Map
+{
+    /// <summary>
+    ///   Represents an unknown version of the GisMapData data contract.
+    /// </summary>
+    public class UnknownGisMapData : GisMapBrowseData, IUnknownClassData
+    {
+        #region IUnknownClassData Members
+
+        /// <summary>
+        ///   Gets/Sets the remote type name that could not be recognized.
+        /// </summary>
+        public string UnknownTypeName { get; set; }
+
+        #endregion
+    }
+}

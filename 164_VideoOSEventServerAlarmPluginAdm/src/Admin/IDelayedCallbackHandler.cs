@@ -1,0 +1,12 @@
+namespace VideoOS.EventServer.AlarmPlugin.Admin.Admin
+{
+    /// <summary>
+    /// Interface with separate Start and Finish steps for a delayed callback.
+    /// </summary>
+    public interface IDelayedCallbackHandler
+    {
+        void Start();
+
+        void Finish();
+    }
+}

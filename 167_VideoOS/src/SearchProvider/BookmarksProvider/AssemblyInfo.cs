@@ -1,0 +1,14 @@
+// ReSharper disable CheckNamespace
+
+namespace VideoOS.SearchProvider.BookmarksProvider
+{
+    abstract class AssemblyInfo
+    {
+        internal const string AssemblyVersion = "1.0.0.0";
+
+        internal const string ProductName = "VideoOS";
+        internal const string Description = "Component";
+        internal const string Comments = "";
+        internal const string FullDescription = "Component";
+    }
+}

@@ -1,0 +1,64 @@
+using System;
+using System.Collections.Specialized;
+using VideoOS.Mobile.Helpers;
+using VideoOS.Mobile.Portable.Config;
+
+namespace VideoOS.Mobile.Configuration.Section
+{
+    [System.Runtime.Serialization.DataContract]
+    public class HttpSettingsConfig : IConfigSection
+    {
+        /// <summary>
+        /// Default of 5 seconds stays in effect if the key is missing or unparsable.
+        /// </summary>
+        public HttpSettingsConfig()
+        {
+            RequestTimeout = TimeSpan.FromSeconds(5);
+        }
+
+        [System.Runtime.Serialization.DataMember]
+        public TimeSpan RequestTimeout { get; private set; }
+
+        public const string NameRequestTimeout = "RequestTimeout";
+
+        #region IConfigSection Members
+
+        public string SectionName
+        {
+            get { return "HttpSettings"; }
+        }
+
+        public bool InitFromCollection(NameValueCollection section)
+        {
+            bool result = true;
+            try
+            {
+                // Whole seconds only; a missing or non-integer value throws, returns false and
+                // keeps the earlier timeout.
+                RequestTimeout = TimeSpan.FromSeconds(Int32.Parse(section[NameRequestTimeout]));
+            }
+            catch (Exception)
+            {
+                result = false;
+            }
+            return result;
+        }
+
+        public bool ConvToCollection(NameValueCollection serverSection)
+        {
+            bool result = true;
+            try
+            {
+                // Truncates to whole seconds, e.g. 7.9 s is saved as 7.
+                serverSection[NameRequestTimeout] = ((int)RequestTimeout.TotalSeconds).ToString();
+            }
+            catch (Exception)
+            {
+                result = false;
+            }
+            return result;
+        }
+
+        #endregion
+    }
+}

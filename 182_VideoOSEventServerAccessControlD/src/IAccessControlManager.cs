@@ -1,0 +1,18 @@
+using System;
+
+namespace VideoOS.EventServer.AccessControl.Domain
+{
+    /// <summary>
+    /// Interface responsible for managing access control systems within an <see cref="VideoOS.Platform.AccessControl.AccessControlPlugin"/> instance.
+    /// </summary>
+    public interface IAccessControlManager : IDisposable
+    {
+        /// <summary>
+        /// Gets a reference to an <see cref="IAccessControlSystem"/> instance that can be used to communicate with the 
+        /// accesscontrol system represented by the access control system id sent as parameter.
+        /// </summary>
+        /// <param name="accessControlSystemId">The ID of the actual access control system. See <see cref="VideoOS.Platform.AccessControl.Internal.Data.AccessControlSystem"/>.</param>
+        /// <returns>An instance of <see cref="IAccessControlSystem"/>.</returns>
+        IAccessControlSystem GetAccessControlSystem(Guid accessControlSystemId);
+    }
+}

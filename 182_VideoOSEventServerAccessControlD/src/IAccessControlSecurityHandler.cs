@@ -1,0 +1,17 @@
+using VideoOS.Common.UserAuthentication;
+
+namespace VideoOS.EventServer.AccessControl.Domain
+{
+    /// <summary>
+    /// An instance of an implementation of this interface is published in the <see cref="VideoOS.Platform.EventServer.SecurityApiService"/>
+    /// </summary>
+    public interface IAccessControlSecurityHandler
+    {
+        /// <summary>
+        /// Determines if a user has read access to access control resources
+        /// </summary>
+        /// <param name="userIds">The users that shall have access rights checked</param>
+        /// <returns>true if the users have access, otherwise false</returns>
+        bool HasAccessControlReadAccess(IUser[] userIds);
+    }
+}

@@ -1,0 +1,22 @@
+using System;
+using VideoOS.EventServer.Communication.AlarmClient;
+using VideoOS.Platform.Proxy.Alarm;
+
+namespace VideoOS.SearchAgents.LPR.SearchAgent
+{
+  public class TimeFilter : IFilter
+  {
+    public SearchGroup Group { get; }
+
+      public TimeFilter(DateTime from, DateTime to)
+    {
+      // Full-range bounds mean no time restriction, so Group stays null and no elements are added.
+      if (from != DateTime.MinValue || to != DateTime.MaxValue)
+      {
+        Group = Filter.CreateGroup(LogicalOperator.And,
+          Filter.CreateElement(Target.EventTime, SearchOperator.GreaterThanOrEquals, from),
+          Filter.CreateElement(Target.EventTime, SearchOperator.SmallerThanOrEquals, to));
+      }
+    }
+  }
+}

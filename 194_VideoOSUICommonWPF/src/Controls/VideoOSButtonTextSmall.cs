@@ -1,0 +1,21 @@
+using System.Windows;
+
+using VideoOS.UI.Common.WPF.Controls.Internal;
+
+namespace VideoOS.UI.Common.WPF.Controls
+{
+
+    /// <summary>
+    /// Represents a VideoOS button text style with small sized font.
+    /// </summary>
+    public class VideoOSButtonTextSmall : VideoOSButtonBase
+    {
+
+        static VideoOSButtonTextSmall()
+        {
+            // Points the default style key at this type so a theme style keyed by this type
+            // applies.
+            DefaultStyleKeyProperty.OverrideMetadata(typeof(VideoOSButtonTextSmall), new FrameworkPropertyMetadata(typeof(VideoOSButtonTextSmall)));
+        }
+    }
+}

@@ -1,0 +1,33 @@
+using System;
+
+namespace VideoOS.UI.Common.WPF.Dashboard
+{
+    /// <summary>
+    /// Flags, so values combine; Undefined is zero and so HasFlag(Undefined) is always true.
+    /// </summary>
+    [Flags]
+    public enum ConfigurableEntityCategory
+    {
+        Undefined = 0,
+        Server = 1,
+        ServerType = 2,
+        Camera = 4,
+        CameraGroup = 8,
+        CameraGrouping = 16,
+        ServerGrouping = 32
+    }
+
+    public interface IConfigurableEntity
+    {
+        Guid TypeId { get; set; }
+        Guid InstanceId { get; set; }
+        string DisplayName { get; set; }
+        ConfigurableEntityCategory Category { get; set; }
+        IPickerChoice PickerChoice { get; set; }
+        /// <summary>
+        /// True means the entry only becomes a concrete choice after the picker dialog sets its
+        /// IDs.
+        /// </summary>
+        bool RequiresPicking { get; }
+    }
+}

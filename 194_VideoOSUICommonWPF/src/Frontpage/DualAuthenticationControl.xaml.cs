@@ -1,0 +1,17 @@
+using System.Diagnostics.CodeAnalysis;
+using System.Windows;
+
+namespace VideoOS.UI.Common.WPF.Frontpage
+{
+    [ExcludeFromCodeCoverage]
+    public partial class DualAuthenticationControl
+    {
+        /// <summary>
+        /// Loads the XAML only; behaviour comes from the data context.
+        /// </summary>
+        public DualAuthenticationControl()
+        {
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,18 @@
+namespace VideoOS.UI.Common.WPF.TimelineLegacy
+{
+    /// <summary>
+    /// Defines the selection marker mode
+    /// </summary>
+    public enum SelectionMode
+    {
+        /// <summary>
+        /// Show and select from and to markers
+        /// </summary>
+        FromTo,
+
+        /// <summary>
+        /// Show from, center and to markers
+        /// </summary>
+        FromCenterTo
+    }
+}

@@ -1,0 +1,18 @@
+namespace VideoOS.UI.Common.WPF.TimelineLegacy
+{
+    /// <summary>
+    /// Specifies the timeline area display mode
+    /// </summary>
+    public enum TimelineAreaDisplayMode
+    {
+        /// <summary>
+        /// Full size
+        /// </summary>
+        Full,
+
+        /// <summary>
+        /// Narrow size of left and right panels
+        /// </summary>
+        Narrow
+    }
+}

@@ -1,0 +1,11 @@
+using System.Windows;
+
+namespace VideoOS.RemoteClient.Plugin.Map.WPFObjects
+{
+    /// <summary>
+    /// Interaction logic for MapWPFItem.xaml
+    /// </summary>
+    internal partial class MapWPFItem : ResourceDictionary
+    {
+    }
+}

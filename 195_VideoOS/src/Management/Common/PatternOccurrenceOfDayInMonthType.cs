@@ -1,0 +1,25 @@
+using System.Runtime.Serialization;
+
+namespace VideoOS.Management.Common
+{
+	/// <summary>
+	/// EnumMember serializes values by member name, so renaming one changes the contract; None (0)
+	/// is the default value.
+	/// </summary>
+	[DataContract]
+    	public enum PatternOccurrenceOfDayInMonthType
+    	{
+            [EnumMember]
+            None = 0,
+            [EnumMember]
+            First = 1,
+            [EnumMember]
+            Second = 2,
+            [EnumMember]
+            Third = 3,
+            [EnumMember]
+            Fourth = 4,
+            [EnumMember]
+			Last = 5
+    }
+}

@@ -1,0 +1,16 @@
+using System.Runtime.Serialization;
+
+namespace VideoOS.Management.Common
+{
+    /// <summary>
+    /// Explicit is 0, so it is the default value of an unset field.
+    /// </summary>
+    [DataContract]
+    public enum PatternType
+    {
+        [EnumMember]
+        Explicit = 0,
+        [EnumMember]
+        Calculated = 1
+    }
+}

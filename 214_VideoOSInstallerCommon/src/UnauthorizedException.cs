@@ -1,0 +1,42 @@
+using System;
+using System.Runtime.Serialization;
+
+namespace VideoOS.Installer.Common
+{
+    /// <summary>
+    /// Contain the UnauthorizedException.
+    /// </summary>
+    [Serializable]
+    public class UnauthorizedException : Exception
+    {
+        /// <summary>
+        /// Default constructor of UnauthorizedException
+        /// </summary>
+        public UnauthorizedException()
+        { }
+
+        /// <summary>
+        /// Constructor that takes a message as input
+        /// </summary>
+        /// <param name="message">the message</param>
+        public UnauthorizedException(string message)
+            : base(message)
+        { }
+
+        /// <summary>
+        /// Constructor that takes a message and innerException as input
+        /// </summary>
+        /// <param name="message">the message</param>
+        /// <param name="innerException">the inner exception</param>
+        public UnauthorizedException(string message, Exception innerException)
+            : base(message, innerException)
+        { }
+
+        /// <summary> Special constructor to enable to receive this exception re-mapped across the remote service connection. </summary>
+        /// <param name="info"> The data for serializing or deserializing the object. </param>
+        /// <param name="context"> Source and destination of the serialized stream associated with the object. </param>
+        protected UnauthorizedException(SerializationInfo info, StreamingContext context)
+            : base(info, context)
+        { }
+    }
+}

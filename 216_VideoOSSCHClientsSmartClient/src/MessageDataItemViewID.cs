@@ -1,0 +1,34 @@
+using System;
+
+namespace VideoOS.SCH.Clients.SmartClient
+{
+    /// <summary>
+    /// This class represents a message item of type <c>Guid</c>.  The <c>Guid</c> represents
+    /// a View ID.
+    /// </summary>
+    public class MessageDataItemViewID : MessageDataItemGuid
+    {
+        /// <summary>
+        /// The constant "ViewID", the registered name of this property in a message.
+        /// This is a protocol type, not an Enum name in a particular client API.
+        /// </summary>
+        public const string KeyName = "ViewID";   // Protocol layer name.
+
+        /// <summary>
+        /// Constructer with specific value to use.
+        /// </summary>
+        /// <param name="value"></param>
+        public MessageDataItemViewID(Guid value) :
+            base(KeyName, value)
+        {
+        }
+
+        /// <summary>
+        /// Default constructor - initializes <c>Value</c> with <c>DefaultValue</c>
+        /// </summary>
+        public MessageDataItemViewID() :
+            this(DefaultValue)
+        {
+        }
+    }
+}

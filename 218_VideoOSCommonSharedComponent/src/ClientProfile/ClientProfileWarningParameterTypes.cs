@@ -1,0 +1,18 @@
+namespace VideoOS.Common.SharedComponent.ClientProfile
+{
+    /// <summary>
+    /// The kinds of parts a warning message can consist of.
+    /// </summary>
+    public enum ClientProfileWarningParameterTypes
+    {
+        /// <summary>
+        /// Plain text
+        /// </summary>
+        Text = 0,
+
+        /// <summary>
+        /// Shown as a hyperlink
+        /// </summary>
+        Hyperlink = 1
+    }
+}

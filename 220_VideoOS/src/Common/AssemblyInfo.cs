@@ -1,0 +1,29 @@
+using System;
+using System.Globalization;
+
+
+namespace VideoOS.Common
+{
+	abstract class AssemblyInfo
+	{
+		protected AssemblyInfo()
+		{
+		}
+	
+		internal const string Version = Major + "." + Minor + "." + Build + "." + Revision;
+		internal const string Major = "13";
+		internal const string Minor = "1";
+		internal const string Build = "141";
+		internal const string Revision = "1";
+		internal const string BuildDate = "17-01-2019 14:09:45";
+		internal static string RevisionLetter
+		{
+			get
+			{
+				return new String(Convert.ToChar(int.Parse(Revision, CultureInfo.InvariantCulture) + 'a' - 1), 1);
+			}
+		}
+		
+		internal const string FileVersion = Major + "." + Minor + "." + Build + "." + Revision;
+	}
+}

@@ -1,0 +1,14 @@
+namespace VideoOS.Recorder
+{
+    /// <summary>
+    /// The pending states mark a recording start or stop that has been asked for but not yet
+    /// finished.
+    /// </summary>
+    internal enum RecordingState
+    {
+        RecordingStopped,
+        RecordingStartPending,
+        RecordingInProgress,
+        RecordingStopPending
+    }
+}

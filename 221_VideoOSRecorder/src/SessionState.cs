@@ -1,0 +1,12 @@
+namespace VideoOS.Recorder
+{
+    /// <summary>
+    /// Patrol session lifecycle states.
+    /// </summary>
+    internal enum SessionState
+    {
+        Stopped,
+        Running,
+        Paused
+    }
+}

@@ -1,0 +1,17 @@
+namespace VideoOS.Recorder
+{
+    /// <summary>
+    /// A mutable pair of width and height. Values are not checked here.
+    /// </summary>
+    sealed class Size
+    {
+        public int Width;
+        public int Height;
+
+        public Size(int width, int height)
+        {
+            Width = width;
+            Height = height;
+        }
+    }
+}

@@ -1,0 +1,23 @@
+namespace VideoOS.RemoteClient.Plugin.Map.Communication.CommObjects
+{
+    /// <summary>
+    /// Batch create request. The array reference is stored as passed, so later changes to the
+    /// caller's array are visible through VisualElem.
+    /// </summary>
+    internal class CreateObjects : RequestObject
+    {
+        private VideoOS.RemoteClient.Plugin.Map.MapCommandToken.VisualElement[] _visualElements;
+        internal VideoOS.RemoteClient.Plugin.Map.MapCommandToken.VisualElement[] VisualElem
+        {
+            get { return _visualElements; }
+        }
+
+        internal CreateObjects(
+            VideoOS.RemoteClient.Plugin.Map.MapCommandToken.VisualElement[] visualElements,
+                int requestID)
+        {
+            _requestID = requestID;
+            _visualElements = visualElements;
+        }
+    }
+}

@@ -1,0 +1,30 @@
+namespace VideoOS.RemoteClient.Plugin.Map.Communication.CommObjects
+{
+    /// <summary>
+    /// Batch update. One ForceUpdate flag applies to every element in the array, and the array is
+    /// stored by reference.
+    /// </summary>
+    internal class UpdateObjects : RequestObject
+    {
+        private VideoOS.RemoteClient.Plugin.Map.MapCommandToken.VisualElement[] _visualElements;
+        internal VideoOS.RemoteClient.Plugin.Map.MapCommandToken.VisualElement[] VisualElem
+        {
+            get { return _visualElements; }
+        }
+
+        private bool _forceUpdate;
+        internal bool ForceUpdate
+        {
+            get { return _forceUpdate; }
+        }
+
+        internal UpdateObjects(
+            VideoOS.RemoteClient.Plugin.Map.MapCommandToken.VisualElement[] visualElements,
+                bool forceUpdate, int requestID)
+        {
+            _visualElements = visualElements;
+            _forceUpdate = forceUpdate;
+            _requestID = requestID;
+        }
+    }
+}

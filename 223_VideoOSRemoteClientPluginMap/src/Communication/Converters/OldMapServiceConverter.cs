@@ -1,0 +1,175 @@
+using System;
+
+namespace VideoOS.RemoteClient.Plugin.Map.Communication.Converters
+{
+    /// <summary>
+    /// Maps map data from the MapCommandCredentials and StatusCommandCredentials types to the
+    /// matching MapCommandServices and StatusCommandServices types, copying field by field. Every
+    /// converter maps null to null and throws InvalidCastException if given an object of any other
+    /// type.
+    /// </summary>
+    public class OldMapServiceConverter : OldConverterBase
+    {
+        public override object ConvertToOldVisualElement(object newVisualElement, Type stopType)
+        {
+            return LocalConvertToOldVisualElement(newVisualElement, stopType);
+        }
+        
+        /// <summary>
+        /// The stopType argument is never read; the target type is fixed by the code. Nested
+        /// members go through the Local methods, so an override of a public method does not change
+        /// how an element's Bounds or IDs are converted.
+        /// </summary>
+        private object LocalConvertToOldVisualElement(object newVisualElement, Type stopType)
+        {
+            if (newVisualElement != null)
+            {
+                VideoOS.RemoteClient.Plugin.Map.MapCommandServices.VisualElement result = new VideoOS.RemoteClient.Plugin.Map.MapCommandServices.VisualElement();
+
+                VideoOS.RemoteClient.Plugin.Map.MapCommandCredentials.VisualElement _newVisualElement = (VideoOS.RemoteClient.Plugin.Map.MapCommandCredentials.VisualElement)newVisualElement;
+                result.Bounds = (VideoOS.RemoteClient.Plugin.Map.MapCommandServices.Bounds)LocalConvertToOldBounds(_newVisualElement.Bounds, typeof(VideoOS.RemoteClient.Plugin.Map.MapCommandServices.Bounds));
+                result.DisplayXML = _newVisualElement.DisplayXML;
+                // ExtensionData is passed across as the same object rather than copied, so members
+                // the old contract does not know about can still reach the server.
+                result.ExtensionData = _newVisualElement.ExtensionData;
+                // ID, RelationID and VisualOwnerID are converted one by one, and each one that is
+                // null stays null in the result.
+                result.ID = (VideoOS.RemoteClient.Plugin.Map.MapCommandServices.TypeID)LocalConvertToOldTypeId(_newVisualElement.ID, typeof(VideoOS.RemoteClient.Plugin.Map.MapCommandServices.TypeID));
+                result.Name = _newVisualElement.Name;
+                result.RelationID = (VideoOS.RemoteClient.Plugin.Map.MapCommandServices.TypeID)LocalConvertToOldTypeId(_newVisualElement.RelationID, typeof(VideoOS.RemoteClient.Plugin.Map.MapCommandServices.TypeID));
+                result.Timestamp = _newVisualElement.Timestamp;
+                result.VisualOwnerID = (VideoOS.RemoteClient.Plugin.Map.MapCommandServices.TypeID)LocalConvertToOldTypeId(_newVisualElement.VisualOwnerID, typeof(VideoOS.RemoteClient.Plugin.Map.MapCommandServices.TypeID));
+
+                return result;
+            }
+            return null;
+        }
+        
+        public override object[] ConvertToOldVisualElements(object[] newVisualElements, Type stopType)
+        {
+            return LocalConvertToOldVisualElements(newVisualElements, stopType);
+        }
+        
+        /// <summary>
+        /// The result has the same length and order as the input, so a caller can match results to
+        /// inputs by index. A null entry gives a null entry, and an empty array gives an empty
+        /// array.
+        /// </summary>
+        private object[] LocalConvertToOldVisualElements(object[] newVisualElements, Type stopType)
+        {
+            if (newVisualElements != null)
+            {
+                VideoOS.RemoteClient.Plugin.Map.MapCommandServices.VisualElement[] result = new VideoOS.RemoteClient.Plugin.Map.MapCommandServices.VisualElement[newVisualElements.Length];
+                for (int Index = 0; Index < result.Length; ++Index)
+                {
+                    result[Index] = (VideoOS.RemoteClient.Plugin.Map.MapCommandServices.VisualElement)LocalConvertToOldVisualElement(newVisualElements[Index], typeof(VideoOS.RemoteClient.Plugin.Map.MapCommandServices.VisualElement));
+                }
+                // The array is created as VisualElement[] and returned as object[] through array
+                // covariance. Because of this, a caller can cast it back to VisualElement[], but
+                // storing any other type into it throws ArrayTypeMismatchException.
+                object[] returnValue = result;
+                return returnValue;
+            }
+            return null;
+        }
+
+        public override object ConvertToOldBounds(object newBounds, Type stopType)
+        {
+            return LocalConvertToOldBounds(newBounds, stopType);
+        }
+
+        /// <summary>
+        /// IsRealGPS is copied unchanged, so the old server gets the same flag for deciding how to
+        /// read UpperLeftOrCenterPosition and LowerRightPosition. Either position may be null.
+        /// </summary>
+        private object LocalConvertToOldBounds(object newBounds, Type stopType)
+        {
+            if (newBounds != null)
+            {
+                VideoOS.RemoteClient.Plugin.Map.MapCommandServices.Bounds result = new VideoOS.RemoteClient.Plugin.Map.MapCommandServices.Bounds();
+
+                VideoOS.RemoteClient.Plugin.Map.MapCommandCredentials.Bounds _newBounds = (VideoOS.RemoteClient.Plugin.Map.MapCommandCredentials.Bounds)newBounds;
+                result.IsRealGPS = _newBounds.IsRealGPS;
+                result.ExtensionData = _newBounds.ExtensionData;
+                result.LowerRightPosition = (VideoOS.RemoteClient.Plugin.Map.MapCommandServices.Position)LocalConvertToOldPosition(_newBounds.LowerRightPosition, typeof(VideoOS.RemoteClient.Plugin.Map.MapCommandServices.Position));
+                result.UpperLeftOrCenterPosition = (VideoOS.RemoteClient.Plugin.Map.MapCommandServices.Position)LocalConvertToOldPosition(_newBounds.UpperLeftOrCenterPosition, typeof(VideoOS.RemoteClient.Plugin.Map.MapCommandServices.Position));
+
+                return result;
+            }
+            return null;
+        }
+
+        public override object ConvertToOldTypeId(object newTypeId, Type stopType)
+        {
+            return LocalConvertToOldTypeId(newTypeId, stopType);
+        }
+
+        private object LocalConvertToOldTypeId(object newTypeId, Type stopType)
+        {
+            if (newTypeId != null)
+            {
+                VideoOS.RemoteClient.Plugin.Map.MapCommandServices.TypeID result = new VideoOS.RemoteClient.Plugin.Map.MapCommandServices.TypeID();
+
+                VideoOS.RemoteClient.Plugin.Map.MapCommandCredentials.TypeID _newTypeId = (VideoOS.RemoteClient.Plugin.Map.MapCommandCredentials.TypeID)newTypeId;
+                result.ExtensionData = _newTypeId.ExtensionData;
+                result.ID = _newTypeId.ID;
+                result.ServerID = _newTypeId.ServerID;
+                result.Type = _newTypeId.Type;
+
+                return result;
+            }
+            return null;
+        }
+
+        public override object ConvertToOldPosition(object newPosition, Type stopType)
+        {
+            return LocalConvertToOldPosition(newPosition, stopType);
+        }
+
+        /// <summary>
+        /// Latitude, Longitude, Altitude and Angle are copied as they are, with no range checks or
+        /// unit conversion.
+        /// </summary>
+        private object LocalConvertToOldPosition(object newPosition, Type stopType)
+        {
+            if (newPosition != null)
+            {
+                VideoOS.RemoteClient.Plugin.Map.MapCommandServices.Position result = new VideoOS.RemoteClient.Plugin.Map.MapCommandServices.Position();
+
+                VideoOS.RemoteClient.Plugin.Map.MapCommandCredentials.Position _newPosition = (VideoOS.RemoteClient.Plugin.Map.MapCommandCredentials.Position)newPosition;
+                result.Altitude = _newPosition.Altitude;
+                result.Angle = _newPosition.Angle;
+                result.ExtensionData = _newPosition.ExtensionData;
+                result.Latitude = _newPosition.Latitude;
+                result.Longitude = _newPosition.Longitude;
+
+                return result;
+            }
+            return null;
+        }
+
+        public override object ConvertToOldVisualizationState(object newVisualizationState, Type stopType)
+        {
+            return LocalConvertToOldVisualizationState(newVisualizationState, stopType);
+        }
+
+        /// <summary>
+        /// Only Timestamp, Visualization and ExtensionData are carried over to the old type.
+        /// </summary>
+        private object LocalConvertToOldVisualizationState(object newVisualizationState, Type stopType)
+        {
+            if (newVisualizationState != null)
+            {
+                VideoOS.RemoteClient.Plugin.Map.StatusCommandServices.VisualizationState result = new VideoOS.RemoteClient.Plugin.Map.StatusCommandServices.VisualizationState();
+
+                VideoOS.RemoteClient.Plugin.Map.StatusCommandCredentials.VisualizationState _newVisualizationState = (VideoOS.RemoteClient.Plugin.Map.StatusCommandCredentials.VisualizationState)newVisualizationState;
+                result.ExtensionData = _newVisualizationState.ExtensionData;
+                result.Timestamp = _newVisualizationState.Timestamp;
+                result.Visualization = _newVisualizationState.Visualization;
+
+                return result;
+            }
+            return null;
+        }
+    }
+}

@@ -1,0 +1,192 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows;
+
+using VideoOS.Platform;
+using VideoOS.Platform.Client;
+using VideoOS.Event.PlatformPlugin.Resources.Strings;
+
+namespace VideoOS.Event.PlatformPlugin.Client.AlarmView
+{
+    public class FilterItemData : ItemData
+    {
+        private int _state;
+        private CustomAlarmFilter _filter;
+        /// <summary>
+        /// Server Guids whose statistics this node accepts; statistics for any other server are
+        /// ignored. Items or FQIDs that are null are skipped when filling it.
+        /// </summary>
+        private HashSet<Guid> _serverIds = new HashSet<Guid>();
+        private List<Item> _servers;
+        private string _name;
+        private string _filterDetails = "";
+        private ModeController.ViewMode _mode;
+        
+        // ServerId -> statistics value
+        Dictionary<ServerId, int> _statistics = new Dictionary<ServerId, int>();
+
+        public FilterItemData(int state, CustomAlarmFilter filter, string name, List<Item> servers, ModeController.ViewMode mode)
+        {
+            _mode = mode;
+            _state = state;
+            _filter = filter;
+            _name = name;
+            _servers = servers;
+
+            if (servers != null)
+            {
+                foreach (Item item in servers)
+                {
+                    if (item != null && item.FQID != null)
+                    {
+                        _serverIds.Add(item.FQID.ServerId.Id);
+                    }
+                }
+            }
+
+            SetFilterImage();
+            SetHeader();
+        }
+
+        public string Name
+        {
+            get {
+                return _name;
+            }
+        }
+
+        public CustomAlarmFilter Filter
+        {
+            get {
+                return _filter;
+            }
+        }
+
+        public List<Item> Servers
+        {
+            get {
+                // Returns a copy so callers cannot alter the list this node was built with; a null
+                // list makes this throw.
+                return _servers.ToList<Item>();
+            }
+        }
+
+        public Guid Id {
+            get {
+                return _filter.Id;
+            }
+        }
+
+        public string FilterDetails
+        {
+            get
+            {
+                return _filterDetails;
+            }
+            set
+            {
+                _filterDetails = value;
+                NotifyPropertyChanged("FilterDetails");
+            }
+        }
+
+        /// <summary>
+        /// Change to another theme
+        /// </summary>
+        public override void ThemeChange()
+        {
+            base.ThemeChange();
+            SetFilterImage();
+        }
+
+        public void UpdateStatistics(ServerId serverId, VideoOS.Platform.Proxy.Alarm.Statistic[] stats)
+        {
+
+            if (stats != null)
+            {
+                if (!_serverIds.Contains(serverId.Id))
+                {
+                    return;
+                }
+
+                // State 0 takes the total alarm count; any other state takes only the per-state
+                // count whose Number equals it.
+                if (_state == 0)
+                {
+                    // default display of Nr of Alarms 
+                    foreach (VideoOS.Platform.Proxy.Alarm.Statistic stat in stats)
+                    {
+                        if (stat.Type == VideoOS.Platform.Proxy.Alarm.StatisticType.NrAlarms)
+                        {
+                            // This branch stores the value but does not refresh the header, so the
+                            // displayed sum stays as it was until a later SetHeader call.
+                            _statistics[serverId] = stat.Value;
+                        }
+                    }
+                }  
+                else
+                {
+                    foreach (VideoOS.Platform.Proxy.Alarm.Statistic stat in stats)
+                    {
+                        if (stat.Type == VideoOS.Platform.Proxy.Alarm.StatisticType.NrAlarmsForState && stat.Number == _state)
+                        {
+                            // The header is rebuilt only when a server is first seen or its count
+                            // differs, and the loop stops at the first such match.
+                            if (!_statistics.ContainsKey(serverId))
+                            {
+                                _statistics.Add(serverId, stat.Value);
+                                SetHeader();
+                                return;
+                            }
+                            else
+                            {
+                                if (_statistics[serverId] != stat.Value)
+                                {
+                                    _statistics[serverId] = stat.Value;
+                                    SetHeader();
+                                    return;
+                                }
+                            }
+                        }
+                    }
+                }
+            }
+        }
+
+        private void SetFilterImage()
+        {
+            if (ClientControl.Instance.Theme.ThemeType == VideoOS.Platform.Client.ThemeType.Dark)
+            {
+                Image = LoadBitmap("alarm-filter-dark-16x16.png");
+            }
+            else
+            {
+                Image = LoadBitmap("alarm-filter-light-16x16.png");
+            }
+        }
+
+        private void SetHeader()
+        {
+            // In playback mode the header is the bare name without a count, since the live
+            // statistics are not shown there.
+            if (_mode == ModeController.ViewMode.PlaybackMode)
+            {
+                Header = _name;
+            }
+            else
+            {
+                int sum = 0;
+
+                foreach (int counter in _statistics.Values)
+                {
+                    sum += counter;
+                }
+
+                // Example: counts 3 and 5 from two servers give a sum of 8 formatted next to the
+                // name; with no statistics yet the sum is 0.
+                Header = String.Format(StringResources.FilterItemData_ItemNodeFormat, _name, sum);
+            }
+        }
+    }
+}

@@ -1,0 +1,59 @@
+using System;
+using System.IO;
+using System.Reflection;
+
+namespace VideoOS.SqlUpdate.Core.Logger
+{
+    /// <summary>
+    /// Appends each message to a fixed file in the directory of the executing assembly.
+    /// </summary>
+    public class FileLogger : ILogger
+    {
+        private const string _logFileName = "!slq_update_log.txt";
+        private readonly LogLevel _logLevel;
+
+        public FileLogger(LogLevel logLevel)
+        {
+            _logLevel = logLevel;
+        }
+
+        public void LogInformation(string message)
+        {
+            // A message is written only when the configured level is at or above its own level in
+            // the enum order.
+            if (_logLevel < LogLevel.Information)
+                return;
+
+            Write(message);
+        }
+
+        public void LogWarning(string message)
+        {
+            if (_logLevel < LogLevel.Warning)
+                return;
+
+            Write(message);
+        }
+
+        public void LogDebug(string message)
+        {
+            if (_logLevel < LogLevel.Debug)
+                return;
+
+            Write(message);
+        }
+
+        /// <summary>
+        /// Errors are always written, whatever the level, and only the exception message is kept.
+        /// </summary>
+        public void LogError(Exception e)
+        {
+            Write(e.Message);
+        }
+
+        private void Write(string message)
+        {
+            File.AppendAllText(Path.Combine(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location), _logFileName), message + Environment.NewLine);
+        }
+    }
+}

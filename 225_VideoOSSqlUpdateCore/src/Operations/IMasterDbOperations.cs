@@ -1,0 +1,13 @@
+namespace VideoOS.SqlUpdate.Core.Operations
+{
+    /// <summary>
+    /// Operations run against the server rather than the target database, which is why they take
+    /// connection strings.
+    /// </summary>
+    public interface IMasterDbOperations
+    {
+        void CreateDb(string connectionString);
+        bool DropDb(string connectionString);
+        int GetCompatibilityLevel(string connectionString);
+    }
+}

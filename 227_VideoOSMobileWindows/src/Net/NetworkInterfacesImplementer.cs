@@ -1,0 +1,43 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Net.NetworkInformation;
+using VideoOS.Mobile.Portable.Net;
+
+namespace VideoOS.Mobile.Windows.Net
+{
+    public class NetworkInterfacesImplementer : INetworkInterface
+    {
+        /// <summary>
+        /// Lists one entry per IPv4 or IPv6 unicast address of each interface that is up and has a
+        /// non-empty name; other address families are skipped.
+        /// </summary>
+        public IEnumerable<NetworkInterfaceProperties> GetAllNetworkInterfaces()
+        {
+            List<NetworkInterfaceProperties> networkInterfacesProperties = new List<NetworkInterfaceProperties>();
+
+            foreach (NetworkInterface networkInterface in NetworkInterface.GetAllNetworkInterfaces())
+            {
+                if (!networkInterface.Name.Equals(String.Empty) && networkInterface.OperationalStatus == OperationalStatus.Up)
+                {
+                    foreach (var ip in networkInterface.GetIPProperties().UnicastAddresses)
+                    {
+                        if (ip.Address.AddressFamily == System.Net.Sockets.AddressFamily.InterNetwork ||
+                            ip.Address.AddressFamily == System.Net.Sockets.AddressFamily.InterNetworkV6)
+                        {
+                            AddressFamily addressFamily = ip.Address.AddressFamily == System.Net.Sockets.AddressFamily.InterNetwork ? AddressFamily.IPv4 : AddressFamily.IPv6;
+
+                            string ipAddress = ip.Address.ToString();
+
+                            // Index comes from the IPv4 properties even for IPv6 entries, so every
+                            // address of one interface shares the same index.
+                            networkInterfacesProperties.Add(new NetworkInterfaceProperties() { Index = networkInterface.GetIPProperties().GetIPv4Properties().Index, Address = new Portable.Net.IPAddress() { Address = ipAddress, AddressFamily = addressFamily } }); 
+                        }
+                    }
+                }
+            }
+            // Returns an empty list, never null, when no interface qualifies.
+            return networkInterfacesProperties;
+        }
+    }
+}

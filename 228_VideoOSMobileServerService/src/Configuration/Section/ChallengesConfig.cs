@@ -1,0 +1,67 @@
+using System.Collections.Specialized;
+using VideoOS.Mobile.Configuration;
+using VideoOS.Mobile.Configuration.Section;
+using VideoOS.Mobile.Helpers;
+
+namespace VideoOS.Mobile.Server.Service.Configuration.Section
+{
+    /// <summary>
+    /// Settings section holding one Enabled flag, which stays false until a value is read.
+    /// </summary>
+    public class ChallengesConfig : IConfigSection
+    {
+        /// <summary>Name for <see cref="Enabled"/></summary>
+        public const string NameEnabled = "Enabled";
+
+        /// <inheritdoc />
+        public ChallengesConfig()
+        {
+            this.Enabled = false;
+        }
+
+        public bool Enabled { get; private set; }
+
+        /// <inheritdoc />
+        public string SectionName
+        {
+            get
+            {
+                return "Challenges";
+            }
+        }
+
+        /// <inheritdoc />
+        public bool InitFromCollection(NameValueCollection section)
+        {
+            bool result = true;
+            try
+            {
+                // If ToBool throws, Enabled keeps its earlier value and the method returns false.
+                // The caller decides whether to go on.
+                Enabled = CharactersSanitizer.ToBool(CharactersSanitizer.Sanitized(section[NameEnabled], null, '_'));
+            }
+            catch
+            {
+                result = false;
+            }
+
+            return result;
+        }
+
+        /// <inheritdoc />
+        public bool ConvToCollection(NameValueCollection serverSection)
+        {
+            bool result = true;
+            try
+            {
+                serverSection[NameEnabled] = Enabled.ToString();
+            }
+            catch
+            {
+                result = false;
+            }
+
+            return result;
+        }
+    }
+}

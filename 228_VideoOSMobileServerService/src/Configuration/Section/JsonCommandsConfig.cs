@@ -1,0 +1,66 @@
+using System.Collections.Specialized;
+using VideoOS.Mobile.Configuration;
+using VideoOS.Mobile.Configuration.Section;
+using VideoOS.Mobile.Helpers;
+
+namespace VideoOS.Mobile.Server.Service.Configuration.Section
+{
+    /// <summary>
+    /// Settings section holding one Enabled flag, which defaults to false.
+    /// </summary>
+    public class JsonCommandsConfig : IConfigSection
+    {
+        /// <summary>Name for <see cref="Enabled"/></summary>
+        public const string NameEnabled = "Enabled";
+
+        /// <inheritdoc />
+        public JsonCommandsConfig()
+        {
+            this.Enabled = false;
+        }
+
+        public bool Enabled { get; private set; }
+
+        /// <inheritdoc />
+        public string SectionName
+        {
+            get
+            {
+                return "JsonCommands";
+            }
+        }
+
+        /// <inheritdoc />
+        public bool InitFromCollection(NameValueCollection section)
+        {
+            bool result = true;
+            try
+            {
+                // If ToBool throws, Enabled keeps its earlier value and the method returns false.
+                Enabled = CharactersSanitizer.ToBool(CharactersSanitizer.Sanitized(section[NameEnabled], null, '_'));
+            }
+            catch
+            {
+                result = false;
+            }
+
+            return result;
+        }
+
+        /// <inheritdoc />
+        public bool ConvToCollection(NameValueCollection serverSection)
+        {
+            bool result = true;
+            try
+            {
+                serverSection[NameEnabled] = Enabled.ToString();
+            }
+            catch
+            {
+                result = false;
+            }
+
+            return result;
+        }
+    }
+}

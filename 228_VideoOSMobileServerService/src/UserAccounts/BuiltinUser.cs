@@ -1,0 +1,9 @@
+namespace VideoOS.Mobile.Server.Service.UserAccounts
+{
+    public enum BuiltinUser
+    {
+        None,
+        LocalService,
+        NetworkService
+    }
+}

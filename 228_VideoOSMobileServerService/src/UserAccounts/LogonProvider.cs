@@ -1,0 +1,7 @@
+namespace VideoOS.Mobile.Server.Service.UserAccounts
+{
+    public enum LogonProvider
+    {
+        Default = 0
+    }
+}

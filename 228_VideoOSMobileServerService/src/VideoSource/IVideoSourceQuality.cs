@@ -1,0 +1,12 @@
+using VideoOS.Mobile.Portable.MetaChannel.CommEntries;
+
+namespace VideoOS.Mobile.Server.Service.VideoSource
+{
+    /// <summary>
+    /// Reports the quality of the connection feeding a video source.
+    /// </summary>
+    internal interface IVideoSourceQuality
+    {
+        ConnectionQuality GetInputConnectionQuality();
+    }
+}

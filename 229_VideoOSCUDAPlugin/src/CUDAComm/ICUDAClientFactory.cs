@@ -1,0 +1,10 @@
+namespace VideoOS.CUDAPlugin.CUDAComm
+{
+    /// <summary>
+    /// Gives out ICUDAClient instances, which are IDisposable.
+    /// </summary>
+    public interface ICUDAClientFactory
+    {
+        ICUDAClient GetCUDAClient();
+    }
+}

@@ -1,0 +1,15 @@
+using System;
+using System.Diagnostics.CodeAnalysis;
+
+namespace VideoOS.EventServer.GisMap.Rest.Dto
+{
+    /// <summary>
+    /// Response echoing the ids of the deleted building levels; "ids" is required on read.
+    /// </summary>
+    [SuppressMessage("ReSharper", "ClassNeverInstantiated.Global")]
+    public class DeleteGisMapBuildingLevelsResponse
+    {
+        [Newtonsoft.Json.JsonProperty("ids", Required = Newtonsoft.Json.Required.Always)]
+        public Guid[] Ids { get; set; }
+    }
+}

@@ -1,0 +1,15 @@
+using System;
+using System.Diagnostics.CodeAnalysis;
+
+namespace VideoOS.EventServer.GisMap.Rest.Dto
+{
+    /// <summary>
+    /// Response echoing the ids of the updated buildings.
+    /// </summary>
+    [SuppressMessage("ReSharper", "ClassNeverInstantiated.Global")]
+    public class UpdateGisMapBuildingsResponse
+    {
+        [Newtonsoft.Json.JsonProperty("ids", Required = Newtonsoft.Json.Required.Always)]
+        public Guid[] Ids { get; set; }
+    }
+}

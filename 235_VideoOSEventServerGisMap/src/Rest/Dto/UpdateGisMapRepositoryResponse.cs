@@ -1,0 +1,14 @@
+using System.Diagnostics.CodeAnalysis;
+
+using Newtonsoft.Json;
+
+namespace VideoOS.EventServer.GisMap.Rest.Dto
+{
+    /// <summary>
+    /// Empty response; success carries no data.
+    /// </summary>
+    [SuppressMessage("ReSharper", "ClassNeverInstantiated.Global")]
+    public class UpdateGisMapRepositoryResponse
+    {
+    }
+}

@@ -1,0 +1,17 @@
+using System;
+using System.Diagnostics.CodeAnalysis;
+
+using Newtonsoft.Json;
+
+namespace VideoOS.EventServer.GisMap.Rest.Dto
+{
+    /// <summary>
+    /// Response echoing the id of the updated map.
+    /// </summary>
+    [SuppressMessage("ReSharper", "ClassNeverInstantiated.Global")]
+    public class UpdateGisMapResponse
+    {
+        [JsonProperty("id", Required = Required.Always)]
+        public Guid Id { get; set; }
+    }
+}

@@ -1,0 +1,76 @@
+using VideoOS.Mobile.Management;
+using VideoOS.Platform;
+
+namespace VideoOS.Mobile.Administrator.Admin.Mobile
+{
+	/// <summary>
+	/// Mode in which a panel is opened; UpstreamUserControl shows its match button only in Edit.
+	/// </summary>
+	public enum Mode
+	{
+		Add,
+		Edit,
+        AutomaticAdd
+    }
+
+	public interface IBaseUserControl
+	{
+		void CollectData(Item item);
+		void ApplyData(Item item);
+		void InitDefaultValues();
+	}
+
+	/// <summary>
+	/// Contract for settings panels: FillContent loads from an item, UpdateItem writes edits back
+	/// to it.
+	/// </summary>
+	internal interface IUserControl
+	{
+		event System.EventHandler ConfigurationChangedByUser;
+		bool ValidateData();
+		void FillContent(Item item);
+		void UpdateItem(Item item);
+		void ClearContent();
+		void InitDefaultValues();
+		IServerParams ServerParams { get; set; }
+		IBaseUserControl ParentUserControl { get; set; }
+		void OnActivated();
+		void OnDeactivated();
+		void Deinit();
+	}
+
+    /// <summary>
+    /// Identifies the server and how it is reached, passed to operations such as camera matching.
+    /// </summary>
+    public interface IServerParams
+    {
+       System.Guid ServerId { get;  }
+       ConnectionType ConnectionType { get;  }
+    }
+
+    /// <summary>
+    /// States when ChangeFolderForm.
+    /// </summary>
+    public enum ChangeFolderStates
+	{
+        /// <summary>
+        /// Equals to the 'after failure' and 'before processing retry or new operation' state.
+        /// </summary>
+		Change,
+
+        /// <summary>
+        /// Checking if anything is running state.
+        /// </summary>
+        Waiting,
+
+        /// <summary>
+        /// Ongoing state.
+        /// </summary>
+		Processing,
+
+        /// <summary>
+        /// Mobile Server is unreachable.
+        /// </summary>
+		Unreachable,
+	}
+}

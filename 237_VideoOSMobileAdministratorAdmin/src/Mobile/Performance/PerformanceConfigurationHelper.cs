@@ -1,0 +1,9 @@
+namespace VideoOS.Mobile.Administrator.Admin.Mobile.Performance
+{
+    /// <summary>
+    /// Holds no members.
+    /// </summary>
+    public class PerformanceConfigurationHelper
+    {
+    }
+}

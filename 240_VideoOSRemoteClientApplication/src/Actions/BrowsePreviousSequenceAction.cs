@@ -1,0 +1,85 @@
+using System;
+using System.Reflection;
+using VideoOS.RemoteClient.Application.Common.Plugin;
+using VideoOS.RemoteClient.Application.Controllers;
+using VideoOS.RemoteClient.Application.Controllers.Workroom;
+using VideoOS.RemoteClient.UI.Common.WPF.Properties;
+using VideoOS.Utilities.Validation;
+
+namespace VideoOS.RemoteClient.Application.Actions
+{
+    /// <summary>
+    /// Global build in previous sequence action
+    /// </summary>
+    public class BrowsePreviousSequenceAction : ActionBase, IButtonAction, IPluginExporter
+    {
+        /// <summary>
+        /// Unique id, remember to change the id if you copy this action :)
+        /// </summary>
+        public override Guid Id
+        {
+            get { return new Guid("AFCDEF26-D34C-49f0-BDAF-87815731B531"); }
+        }
+
+        /// <summary>
+        /// The action is always licensed
+        /// </summary>
+        public override bool PluginLicenseOk
+        {
+            get { return true; }
+        }
+
+        /// <summary>
+        /// The group this action belongs to. IActionGroup objects can be found in ActionGroupManager
+        /// </summary>
+        public override IActionGroup Group
+        {
+            get { return ActionGroupManager.BrowseGroup; }
+        }
+
+        /// <summary>
+        /// The workspace method info of this action.
+        /// </summary>
+        public override MethodInfo MethodInfo
+        {
+            // The string must match the public method name, or the action cannot be invoked.
+            get { return GetType().GetMethod("PreviousSequence", BindingFlags.Instance | BindingFlags.Public); }
+        }
+
+        /// <summary>
+        /// Action can be triggered from script
+        /// </summary>
+        public override bool ApiVisible => true;
+
+        /// <summary>
+        /// Previous sequence
+        /// </summary>
+        public void PreviousSequence()
+        {
+            // Calls made before the action is ready are dropped.
+            if (!IsReady)
+                return;
+
+            PreviousSequence(SelectedWorkroom);
+        }
+
+        /// <summary>
+        /// Previous sequence
+        /// </summary>
+        /// <param name="workroom">The workroom, where the action should be executed</param>
+        public static void PreviousSequence([NotNull] IWorkroom workroom)
+        {
+            workroom.NullCheck(nameof(workroom));
+
+            // Playback is stopped first so the jump to the previous sequence is not overtaken by
+            // running playback.
+            workroom.BrowseController.SetPlaybackMode(BrowseController.PlaybackModeType.Stop, true);
+            workroom.BrowseController.BrowsePreviousSequence();
+        }
+
+        /// <summary>
+        /// This action will be included in the export
+        /// </summary>
+        public bool IncludeInExport => true;
+    }
+}

@@ -1,0 +1,92 @@
+using System;
+using System.Reflection;
+using System.Drawing;
+
+using VideoOS.Common.Drivers;
+using VideoOS.RemoteClient.Application.Controllers;
+
+namespace VideoOS.RemoteClient.Application.Actions
+{
+	/// <summary>
+	/// Brightness down (until up) PTZ command.
+	/// </summary>
+	public class PtzBrightnessDownAction : ActionBase
+    {
+        /// <summary>
+        /// 
+        /// </summary>
+        public override Guid Id
+        {
+            get { return new Guid("43ACBAA1-7C25-4de5-B83E-E2264D98ABB4"); }
+        }
+
+
+        /// <summary>
+        /// 
+        /// </summary>
+        public override IActionGroup Group
+        {
+            get { return ActionGroupManager.PtzGroup; }
+        }
+
+
+        protected static Image _actionIcon;
+
+        /// <summary>
+        /// 
+        /// </summary>
+        public override Image Icon
+        {
+            get
+            {
+                if (_actionIcon == null)
+                {
+                    // The icon is loaded once and then shared by all instances of this class.
+                    _actionIcon = Image.FromStream(Assembly.GetExecutingAssembly().GetManifestResourceStream(Assembly.GetExecutingAssembly().GetName().Name + ".Actions.resources." + "icn16x16_single_PTZ.png"));
+                }
+                return _actionIcon;
+
+            }
+        }
+
+        /// <summary>
+        /// 
+        /// </summary>
+        public override MethodInfo MethodInfo
+        {
+            get
+            {
+                // This string must match the public method name below, or GetMethod returns null.
+                return this.GetType().GetMethod("PtzBrightnessDown");
+            }
+        }
+
+        /// <summary>
+        /// Brightness down (until up) for PTZ camera in selected view item.
+        /// </summary>
+        public void PtzBrightnessDown()
+        {
+            IControllerManager cm = ControllerManager.MultiWindowController.GetGlobalSelectedWindowControllerManager();
+            VideoOS.Shared.ServerAPI.Camera camera = cm.ApplicationController.GlobalSelectedCamera;
+            // The command goes only to a selected camera with neither Ipix nor panoramic lens
+            // enabled, and only in live mode. In any other case the call does nothing.
+            if (camera != null && 
+                !camera.IpixSettings.IpixEnabled && 
+                !camera.PanoramicLensSettings.PanoramicLensEnabled && 
+                cm.ApplicationController.ApplicationMode == ApplicationController.ApplicationModeType.LiveMode)
+            {
+                PTZArgs ptz = new PTZArgs();
+                // Relative brightness step -1 at speed 1; the reset and up actions differ only in
+                // this step, using 0 and 1.
+                ptz.SetMovement("brightness", -1);
+                ptz.SetSpeed("brightness", 1);
+                // The command is sent asynchronously, so this method returns before it completes.
+                cm.ServerCommandController.AsyncPtzMoveRelative(camera.DeviceId, ptz, null, true);
+            }
+        }
+
+
+
+
+    }
+}

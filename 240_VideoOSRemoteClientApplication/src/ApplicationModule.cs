@@ -1,0 +1,103 @@
+using Autofac;
+using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
+using VideoOS.RemoteClient.Application.Components.Search;
+using VideoOS.RemoteClient.Application.Controllers;
+using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
+using VideoOS.RemoteClient.Application.Data.Export.Validation;
+using VideoOS.RemoteClient.Application.ExtensionPlugins.Audio;
+using VideoOS.RemoteClient.Application.Managers;
+using VideoOS.RemoteClient.Application.Managers.OptionManagers;
+using VideoOS.RemoteClient.Application.Managers.TimeZone;
+using VideoOS.RemoteClient.Application.PerformanceCounters;
+using VideoOS.RemoteClient.Application.UI.Content.WorkspaceToolbar;
+using VideoOS.RemoteClient.Application.UI.GlobalTools.EvidenceLock;
+using VideoOS.RemoteClient.Application.UI.Help;
+using VideoOS.RemoteClient.Application.UI.Search;
+using VideoOS.RemoteClient.SharedComponent;
+using VideoOS.RemoteClient.UI.Common.WPF.Toast.Data;
+using VideoOS.RemoteClient.UI.Common.WPF.Toast.UI;
+using VideoOS.Shared.ServerAPI;
+using VideoOS.UI.Common.Controllers;
+using VideoOS.UI.Common.Managers;
+using VideoOS.Utilities.Validation;
+
+namespace VideoOS.RemoteClient.Application
+{
+    /// <summary>
+    /// Autofac module whose registrations depend on the managers passed to the constructor. Those
+    /// managers must be ready before the container is built.
+    /// </summary>
+    internal class ApplicationModule : Autofac.Module
+    {
+        [NotNull]
+        private readonly IControllerManager _controllerManager;
+
+        [NotNull]
+        private readonly IPerformanceProbesManager _performanceProbesManager;
+
+        [NotNull]
+        private readonly IOptionManager _optionManager;
+
+        [NotNull]
+        private readonly TimeZoneManager _timeZoneManager;
+
+        public ApplicationModule([NotNull] IControllerManager controllerManager, [NotNull] IPerformanceProbesManager performanceProbesManager, [NotNull] IOptionManager optionManager, [NotNull] TimeZoneManager timeZoneManager)
+        {
+            _controllerManager = controllerManager.NullCheck();
+            _performanceProbesManager = performanceProbesManager.NullCheck();
+            _optionManager = optionManager.NullCheck();
+            _timeZoneManager = timeZoneManager.NullCheck();
+        }
+
+        protected override void Load(ContainerBuilder builder)
+        {
+            builder.RegisterType<DateTimeCore>().As<IDateTime>().SingleInstance();
+            builder.RegisterType<SearchManager>().As<ISearchManager>().SingleInstance();
+
+            builder.RegisterType<DialogController>().As<IDialogController>().SingleInstance();
+
+            // Built when Load runs, so ApplicationController and its OpticalMediaRecorderManager
+            // must already be available at that point.
+            builder.RegisterInstance(new ExportDataValidatorOsHelpers(_controllerManager.ApplicationController.OpticalMediaRecorderManager)).As<IExportDataValidatorOsHelpers>();
+            builder.RegisterType<ExportDataValidator>().As<IExportDataValidator>().SingleInstance();
+
+            // Without SingleInstance, Autofac's default gives a new instance on every resolve.
+            builder.RegisterType<EvidenceLockManager>().As<IEvidenceLockManager>();
+            // The cast makes the interface the registered service, because RegisterInstance
+            // registers the argument's static type.
+            builder.RegisterInstance((IOemResourceController)new Controllers.OemResourceController.OemResourceControllerAdapter(Controllers.OemResourceController.Instance));
+
+            var configurationSearchAdapter = new ConfigurationSearchAdapter(_controllerManager.ApplicationController);
+            // One adapter object serves both the interface and the concrete type.
+            builder.RegisterInstance(configurationSearchAdapter).As<ISearchCategoryProvider>().As<ConfigurationSearchAdapter>();
+
+            builder.RegisterType<DefaultSearchProvider>().As<ISearchKeywordProvider>();
+
+            // The lambda reads ServerCommandController on each resolve and wraps it in a new
+            // adapter.
+            builder.Register(c => new Controllers.ServerCommandController.ServerCommandControllerAdapter(_controllerManager.ServerCommandController)).As<IServerCommandController>();
+
+
+            builder.RegisterInstance(new ServerConfigurationFactory(_controllerManager)).As<IServerConfigurationFactory>().SingleInstance();
+
+            // Registered under its static type IPerformanceProbesManager only.
+            builder.RegisterInstance(_performanceProbesManager);
+
+            builder.RegisterInstance((ITimeZoneManager)new TimeZoneManager.TimeZoneManagerAdapter(_timeZoneManager));
+
+            builder.RegisterType<PrivacyMaskManager>().As<IPrivacyMaskManager>().SingleInstance();
+            // The same controller object is returned for the concrete type and for the interface.
+            builder.RegisterInstance(new AudioPlayerController(_controllerManager)).As<AudioPlayerController>().As<IAudioPlayerController>();
+            builder.RegisterType<OutgoingAudioRelayProxy>().As<IOutgoingAudioRelay>();
+
+            builder.RegisterType<ToastManager>().As<IToastManager>().SingleInstance();
+            builder.RegisterType<MessageViewModelFactory>().As<IMessageViewModelFactory>().SingleInstance();
+            builder.RegisterType<ToastsViewModel>().SingleInstance();
+
+            // Created lazily on first resolve, then shared.
+            builder.Register<IHelpManager>(ctx => Common.HelpManager.HelpManagerClassFactory.Create()).SingleInstance();
+
+            builder.RegisterType<DRARIVELWorkspaceToolbarItemManagerFactory>().As<IMIPWorkspaceToolbarItemManagerFactory>().SingleInstance();
+        }
+    }
+}

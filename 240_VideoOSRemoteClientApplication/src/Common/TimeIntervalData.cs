@@ -1,0 +1,12 @@
+using VideoOS.RemoteClient.Application.Controllers;
+
+namespace VideoOS.RemoteClient.Application.Common
+{
+    /// <summary>
+    /// Wraps one date-time interval so it can be held as a settable object.
+    /// </summary>
+    class TimeIntervalData
+    {
+        public ApplicationController.DateTimeInterval TimeInterval { get; set; }
+    }
+}

@@ -1,0 +1,30 @@
+#nullable enable
+using System;
+using VideoOS.RemoteClient.Application.Controllers.Workroom;
+using VideoOS.Utilities.Validation;
+
+// ReSharper disable once CheckNamespace
+namespace VideoOS.RemoteClient.Application.Controllers.WorkroomController
+{
+    /// <summary>
+    /// Raised after the selected workroom has changed. OldWorkroom is null when no workroom was
+    /// selected before; NewWorkroom is never null.
+    /// </summary>
+    public class SelectedWorkroomChangedEventArgs : EventArgs
+    {
+        public SelectedWorkroomChangedEventArgs([VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations.CanBeNull] IWorkroom? oldWorkroom, [VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations.NotNull] IWorkroom newWorkroom)
+        {
+            newWorkroom.NullCheck(nameof(newWorkroom));
+            OldWorkroom = oldWorkroom;
+            NewWorkroom = newWorkroom;
+        }
+
+        /// <summary> Gets the old workroom, the workroom being deselected </summary>
+        [VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations.CanBeNull]
+        public IWorkroom? OldWorkroom { get; }
+
+        /// <summary> Gets the new workroom, the workroom becoming selected </summary>
+        [VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations.NotNull]
+        public IWorkroom NewWorkroom { get; }
+    }
+}

@@ -1,0 +1,22 @@
+using System;
+using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
+using VideoOS.RemoteClient.Application.Controllers.Workroom;
+using VideoOS.Utilities.Validation;
+
+namespace VideoOS.RemoteClient.Application.Controllers.WorkroomController
+{
+    /// <summary>
+    /// Carries the workroom that was just added; it is checked for null so handlers can use it
+    /// directly.
+    /// </summary>
+    public class WorkroomAddedEventArgs : EventArgs
+    {
+        public WorkroomAddedEventArgs([NotNull] IWorkroom addedWorkroom)
+        {
+            addedWorkroom.NullCheck();
+            AddedWorkroom = addedWorkroom;
+        }
+
+        public IWorkroom AddedWorkroom { get; }
+    }
+}

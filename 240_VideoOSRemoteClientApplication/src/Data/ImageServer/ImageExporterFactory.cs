@@ -1,0 +1,19 @@
+using VideoOS.ExportClient;
+using VideoOS.RemoteClient.Application.Common;
+using VideoOS.RemoteClient.UI.Common.Data.SequenceRetriever;
+using VideoOS.Shared.ServerAPI;
+
+namespace VideoOS.RemoteClient.Application.Data.ImageServer
+{
+    /// <summary>
+    /// Creates exporters that resolve cameras through the server configuration
+    /// (Zoom360Lens.Enabled).
+    /// </summary>
+    internal class ImageExporterFactory : IImageExporterFactory
+    {
+        public IImageExporter CreateImageExporter()
+        {
+            return new ImageExporter(ImageExporter.Zoom360Lens.Enabled);
+        }
+    }
+}

@@ -1,0 +1,18 @@
+#region
+
+
+#endregion
+
+namespace VideoOS.RemoteClient.Application.UI.SequencePreview.ThumbView
+{
+    internal enum SequencePreviewCameraState
+    {
+        /// <summary>
+        /// Values run from fully working to broken; Ok is zero and so is the default.
+        /// </summary>
+        Ok = 0,
+        NoSequences = 1,
+        PartlyFunctional = 2,
+        Broken = 3
+    }
+}

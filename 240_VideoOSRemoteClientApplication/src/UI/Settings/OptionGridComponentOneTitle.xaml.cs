@@ -1,0 +1,46 @@
+using System.Windows;
+using System.Windows.Controls;
+using VideoOS.RemoteClient.Application.Controllers.Theme;
+
+namespace VideoOS.RemoteClient.Application.UI.Settings
+{
+    /// <summary>
+    /// Interaction logic for OptionGridComponentOneTitle.xaml
+    /// </summary>
+    public partial class OptionGridComponentOneTitle : UserControl
+    {
+        readonly OptionGridComponentSorter _sorter = new OptionGridComponentSorter();
+        public OptionGridComponentOneTitle()
+        {
+            InitializeComponent();
+        }
+
+        public OptionGridComponentOneTitle(OptionGridComponentModel model, ThemeController themeController)
+        {
+            InitializeComponent();
+            themeController.AddWpfControl(this, true);
+            DataContext = model;
+            // Index 2 is the "Follow server" column in the XAML, and helper child and column 2
+            // size it. All three are removed together so the remaining widths stay aligned.
+            // Reordering the XAML columns means updating these indices.
+            if (model.FollowServerVisibility == Visibility.Collapsed)
+            {
+                _optionsGridView.Columns.RemoveAt(2);
+                _helperGrid.Children.RemoveAt(2);
+                _helperGrid.ColumnDefinitions.RemoveAt(2);
+            }
+        }
+
+        /// <summary>
+        /// Clicks from any button inside the list bubble here, such as checkboxes. Only column
+        /// header clicks sort.
+        /// </summary>
+        private void _listView_Click(object sender, RoutedEventArgs e)
+        {
+            if (e.OriginalSource is GridViewColumnHeader headerClicked)
+            {
+                _sorter.Sort(_listView, headerClicked);
+            }
+        }
+    }
+}

@@ -1,0 +1,9 @@
+namespace VideoOS.Management.Client
+{
+    /// <summary>
+    /// Permission set for archive storage.
+    /// </summary>
+    public sealed class ArchiveStoragePermissionSet : PermissionSetBase
+    {
+    }
+}

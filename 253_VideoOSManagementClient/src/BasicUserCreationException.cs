@@ -1,0 +1,48 @@
+using System;
+
+namespace VideoOS.Management.Client {
+    /// <summary>
+    /// Exception that is thrown when a create operation on a basic user object fails
+    /// </summary>
+    [Serializable]
+	public class BasicUserCreationException : VmoException
+    {
+        /// <summary>
+        /// Initializes a new instance of the <see cref="BasicUserCreationException"/> class.
+        /// </summary>
+        public BasicUserCreationException() : base()
+        {
+        }
+
+        /// <summary>
+        /// Initializes a new instance of the <see cref="BasicUserCreationException"/> class
+        /// with a short message and information to aid in the programmatic handling of this exception.
+        /// </summary>
+        /// <param name="message">A short message describing the exceptional condition.</param>
+        public BasicUserCreationException(string message)
+            : base(message)
+        {
+        }
+
+        /// <summary>
+        /// Initializes a new instance of the <see cref="BasicUserCreationException"/> class
+        /// with a short message and information to aid in the programmatic handling of this exception.
+        /// </summary>
+        /// <param name="message">A short message describing the exceptional condition.</param>
+        /// <param name="innerException">Underlying exception</param>
+        public BasicUserCreationException(string message, Exception innerException)
+            : base(message, innerException)
+        {
+        }
+
+        /// <summary>
+        /// Initializes a new instance of the <see cref="BasicUserCreationException"/> class with serialized data.
+        /// </summary>
+        /// <param name="serializationInfo">Serialization info</param>
+        /// <param name="streamingContext">Streaming context</param>
+        protected BasicUserCreationException(System.Runtime.Serialization.SerializationInfo serializationInfo, System.Runtime.Serialization.StreamingContext streamingContext)
+            : base(serializationInfo, streamingContext)
+        {
+        }
+    }
+}

@@ -1,0 +1,9 @@
+namespace VideoOS.Management.Client
+{
+    /// <summary>
+    /// Defines generic information about a device setting.
+    /// </summary>
+    public class DeviceSettingInfo
+    {
+    }
+}

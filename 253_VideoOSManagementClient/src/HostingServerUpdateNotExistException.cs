@@ -1,0 +1,56 @@
+using System;
+using System.Runtime.Serialization;
+
+namespace VideoOS.Management.Client
+{
+    /// <summary>
+    /// The exception that is thrown when the an attempt is made to 
+    /// update a Hosting Server that does not exist.
+    /// </summary>
+    [Serializable()]
+    public class HostingServerUpdateNotExistException : VmoException
+    {
+        /// <summary>
+        /// Initializes a new instance of the <see cref="T:VideoOS.Management.Client.HostingServerUpdateNotExistException"/> class.
+        /// <BR />
+        /// This exception is thrown when the an attempt is made to update a Hosting Server that does not exist.
+        /// </summary>
+        public HostingServerUpdateNotExistException()
+        {
+        }
+
+        /// <summary>
+        /// Initializes a new instance of the <see cref="T:VideoOS.Management.Client.HostingServerUpdateNotExistException"/> class.
+        /// with a specified error message.
+        /// <BR />
+        /// This exception is thrown when the an attempt is made to update a Hosting Server that does not exist.
+        /// </summary>
+        /// <param name="message">The message that describes the error.</param>
+        public HostingServerUpdateNotExistException(string message)  : base(message)
+        {
+        }
+
+        /// <summary>
+        /// Initializes a new instance of the <see cref="T:VideoOS.Management.Client.HostingServerUpdateNotExistException"/> class.
+        /// with a specified error message and a reference to the inner exception that is the cause of this exception.
+        /// <BR />
+        /// This exception is thrown when the an attempt is made to update a Hosting Server that does not exist.
+        /// </summary>
+        /// <param name="message">The error message that explains the reason for the exception.</param>
+        /// <param name="innerException">The exception that is the cause of the current exception. If the <paramref name="innerException"/> parameter is not null, the current exception is raised in a catch block that handles the inner exception.</param>
+        public HostingServerUpdateNotExistException(string message, Exception innerException)
+            : base(message, innerException)
+        {
+        }
+
+        /// <summary>
+        /// Initializes a new instance of the HostingServerUpdateNotExistException class with serialized data.
+        /// </summary>
+        /// <param name="serializationInfo">The object that holds the serialized object data.</param>
+        /// <param name="streamingContext">The contextual information about the source or destination.</param>
+        protected HostingServerUpdateNotExistException(SerializationInfo serializationInfo, StreamingContext streamingContext)
+            : base(serializationInfo, streamingContext)
+        {
+        }
+    }
+}

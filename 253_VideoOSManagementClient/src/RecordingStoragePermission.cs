@@ -1,0 +1,9 @@
+namespace VideoOS.Management.Client
+{
+    /// <summary>
+    /// Grant specific permission on RecordingStorage.
+    /// </summary>
+    public sealed class RecordingStoragePermission
+    {
+    }
+}

@@ -1,0 +1,49 @@
+using System;
+
+namespace VideoOS.Management.Client
+{
+    /// <summary>
+    /// Exception that is thrown when a create operation on a report fails
+    /// </summary>
+    [Serializable]
+    public class ReportCreationException : VmoException
+    {
+        /// <summary>
+        /// Initializes a new instance of the <see cref="ReportCreationException"/> class.
+        /// </summary>
+        public ReportCreationException() : base()
+        {
+        }
+
+        /// <summary>
+        /// Initializes a new instance of the <see cref="ReportCreationException"/> class
+        /// with a short message and information to aid in the programmatic handling of this exception.
+        /// </summary>
+        /// <param name="message">A short message describing the exceptional condition.</param>
+        public ReportCreationException(string message)
+            : base(message)
+        {
+        }
+
+        /// <summary>
+        /// Initializes a new instance of the <see cref="ReportCreationException"/> class
+        /// with a short message and information to aid in the programmatic handling of this exception.
+        /// </summary>
+        /// <param name="message">A short message describing the exceptional condition.</param>
+        /// <param name="innerException">Underlying exception</param>
+        public ReportCreationException(string message, Exception innerException)
+            : base(message, innerException)
+        {
+        }
+
+        /// <summary>
+        /// Initializes a new instance of the <see cref="ReportCreationException"/> class with serialized data.
+        /// </summary>
+        /// <param name="serializationInfo">Serialization info</param>
+        /// <param name="streamingContext">Streaming context</param>
+        protected ReportCreationException(System.Runtime.Serialization.SerializationInfo serializationInfo, System.Runtime.Serialization.StreamingContext streamingContext)
+            : base(serializationInfo, streamingContext)
+        {
+        }
+    }
+}

@@ -1,0 +1,34 @@
+using System;
+using System.Runtime.Serialization;
+
+namespace VideoOS.Management.Client.ViewerClient
+{
+    /// <summary>
+    /// The exception that is thrown when a command tries to remove a non existing video wall.
+    /// </summary>
+    [Serializable]
+    public class RemoveNonExistingVideoWallException : VmoException
+    {
+        /// <summary>
+        /// Initializes a new instance of the <see cref="RemoveNonExistingVideoWallException"/> class.
+        /// </summary>
+        public RemoveNonExistingVideoWallException() : base() { }
+        /// <summary>
+        /// Initializes a new instance of the <see cref="RemoveNonExistingVideoWallException"/> class.
+        /// </summary>
+        /// <param name="message">The exception message.</param>
+        public RemoveNonExistingVideoWallException(string message) : base(message) { }
+        /// <summary>
+        /// Initializes a new instance of the <see cref="RemoveNonExistingVideoWallException"/> class.
+        /// </summary>
+        /// <param name="message">The exception message.</param>
+        /// <param name="innerException">The inner exception.</param>
+        public RemoveNonExistingVideoWallException(string message, Exception innerException) : base(message, innerException) { }
+        /// <summary>
+        /// Initializes a new instance of the <see cref="RemoveNonExistingVideoWallException"/> class.
+        /// </summary>
+        /// <param name="serializationInfo">The serialization info.</param>
+        /// <param name="streamingContext">The streaming context.</param>
+        protected RemoveNonExistingVideoWallException(SerializationInfo serializationInfo, StreamingContext streamingContext) : base(serializationInfo, streamingContext) { }
+    }
+}

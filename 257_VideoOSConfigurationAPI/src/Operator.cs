@@ -1,0 +1,27 @@
+using System.Runtime.Serialization;
+
+namespace VideoOS.ConfigurationAPI
+{
+    /// <summary>
+    /// Members are serialized by name, so renaming one breaks existing WCF clients.
+    /// </summary>
+    [DataContract]
+    public enum Operator
+    {
+        /// <summary>
+        /// Later members take implicit values 1 to 5, so reordering changes them.
+        /// </summary>
+        [EnumMember]
+        Equals = 0,
+        [EnumMember]
+        NotEquals,
+        [EnumMember]
+        LessThan,
+        [EnumMember]
+        GreaterThan,
+        [EnumMember]
+        Contains,
+        [EnumMember]
+        BeginsWith,
+    }
+}

@@ -1,0 +1,20 @@
+using System;
+
+namespace VideoOS.Administration.Controls
+{
+    /// <summary>
+    /// Filter to determine which devices are allowed or not allowed in selection
+    /// </summary>
+    [Flags]
+    public enum DeviceFilters
+    {
+        /// <summary>
+        /// The filters are powers of two, so they combine; Ptz | EdgeStorage is 3.
+        /// </summary>
+        None = 0,
+
+        Ptz = 1,
+
+        EdgeStorage = 2
+    }
+}

@@ -1,0 +1,12 @@
+using VideoOS.Installer.Logging;
+using VideoOS.Installer.MSI;
+
+namespace VideoOS.Installer.Sequencer
+{
+    /// <summary>
+    /// EventHandler for the Action event.
+    /// </summary>
+    /// <param name="sender">Object issuing the event.</param>
+    /// <param name="e">ActionEventArgs data.</param>
+    public delegate void ActionEventHandler(object sender, ActionEventArgs e);
+}

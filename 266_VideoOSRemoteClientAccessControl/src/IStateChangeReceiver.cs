@@ -1,0 +1,10 @@
+namespace VideoOS.RemoteClient.AccessControl
+{
+    /// <summary>
+    /// Receives access control state change notifications.
+    /// </summary>
+    internal interface IStateChangeReceiver
+    {
+        void StateChanged(AccessControlStateChange accessControlStateChange);
+    }
+}

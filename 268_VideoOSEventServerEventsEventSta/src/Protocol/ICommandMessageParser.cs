@@ -1,0 +1,10 @@
+using VideoOS.EventServer.Events.EventStatusSubscriptionWsApi.Subscription;
+
+namespace VideoOS.EventServer.Events.EventStatusSubscriptionWsApi.Protocol
+{
+    public interface ICommandMessageParser
+    {
+        (CommandBase, ErrorResponse) GetCommand(string commandMessage);
+
+    }
+}

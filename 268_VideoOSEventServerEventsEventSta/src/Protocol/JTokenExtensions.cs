@@ -1,0 +1,49 @@
+using System;
+using Newtonsoft.Json.Linq;
+
+namespace VideoOS.EventServer.Events.EventStatusSubscriptionWsApi.Protocol
+{
+    public static class JTokenExtensions
+    {
+        /// <summary>
+        /// Supports integer types only, and any other type throws NotSupportedException.
+        /// </summary>
+        public static T ToObjectStrict<T>(this JToken token)
+        {
+            switch (Type.GetTypeCode(typeof(T)))
+            {
+                case TypeCode.SByte:
+                case TypeCode.Int16:
+                case TypeCode.Int32:
+                case TypeCode.Int64:
+                    // Works only when the boxed runtime type equals T exactly, so a JSON integer
+                    // read as long fails the cast for Int32.
+                    return (T)token.ToObject<object>();
+                case TypeCode.UInt64:
+                    // The value is first read as signed long, so a value above long.MaxValue fails
+                    // even though it fits in ulong.
+                    return
+                        ToObjectStrict<long>(token) >= 0
+                            ? (T)(object)token.ToObject<ulong>()
+                            : throw new InvalidCastException($"Unable to cast {token} to {typeof(T)} (value is negative)");
+                case TypeCode.UInt32:
+                    return
+                        ToObjectStrict<int>(token) >= 0
+                            ? (T)(object)token.ToObject<uint>()
+                            : throw new InvalidCastException($"Unable to cast {token} to {typeof(T)} (value is negative)");
+                case TypeCode.UInt16:
+                    return
+                        ToObjectStrict<short>(token) >= 0
+                            ? (T)(object)token.ToObject<ushort>()
+                            : throw new InvalidCastException($"Unable to cast {token} to {typeof(T)} (value is negative)");
+                case TypeCode.Byte:
+                    return
+                        ToObjectStrict<sbyte>(token) >= 0
+                            ? (T)(object)token.ToObject<byte>()
+                            : throw new InvalidCastException($"Unable to cast {token} to {typeof(T)}");
+                default:
+                    throw new NotSupportedException($"Cannot do strict conversion to the type {typeof(T)}");
+            }
+        }
+    }
+}

@@ -1,0 +1,31 @@
+namespace VideoOS.RemoteClient.Plugin.CentralizedSearch
+{
+    internal abstract class AssemblyInfo
+    {
+        #region Protected constructors
+
+        protected AssemblyInfo()
+        {
+        }
+
+        #endregion
+
+        #region Public constants
+
+        internal const string AssemblyVersion =
+            "1.0.0.0";
+
+        internal const string ProductName =
+            "VideoOS";
+
+        internal const string Description =
+            "Client Component";
+
+        internal const string Comments =
+            "";
+
+        internal const string FullDescription = "Client Component";
+
+        #endregion
+    }
+}

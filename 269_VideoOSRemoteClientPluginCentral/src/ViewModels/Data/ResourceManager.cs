@@ -1,0 +1,20 @@
+using System.Windows;
+
+namespace VideoOS.RemoteClient.Plugin.CentralizedSearch.ViewModels.Data
+{
+	public class ResourceManager : IResourceManager
+	{
+		public object FindResource(object resourceKey)
+		{
+			// This throws when the key is not found, and it requires Application.Current and its
+			// MainWindow to exist.
+			return Application.Current.MainWindow.FindResource(resourceKey);
+		}
+
+		public object TryFindResource(object resourceKey)
+		{
+			// This returns null instead of throwing when the key is not found.
+			return Application.Current.MainWindow.TryFindResource(resourceKey);
+		}
+	}
+}

@@ -1,0 +1,51 @@
+using System;
+using System.Runtime.Serialization;
+
+namespace VideoOS.GatewayService.InstallerPlugin
+{
+    /// <summary>
+    /// Exception thrown for Gateway Service registration failure.
+    /// </summary>
+    [Serializable]
+    public class GatewayServiceRegistrationException : Exception
+    {
+        /// <summary>
+        /// Initializes a new instance of the <see cref="GatewayServiceRegistrationException"/> class.
+        /// </summary>
+        public GatewayServiceRegistrationException()
+        {
+        }
+
+        /// <summary>
+        /// Initializes a new instance of the <see cref="GatewayServiceRegistrationException"/> class
+        /// with a specified error message.
+        /// </summary>
+        /// <param name="message">The message that describes the error.</param>
+        public GatewayServiceRegistrationException(string message)
+            : base(message)
+        {
+        }
+
+        /// <summary>
+        /// Initializes a new instance of the <see cref="GatewayServiceRegistrationException"/> class
+        /// with a specified error message and a reference to the inner exception that is the cause of this exception.
+        /// </summary>
+        /// <param name="message">The message that describes the error.</param>
+        /// <param name="inner">The exception that is the cause of the current exception.</param>
+        public GatewayServiceRegistrationException(string message, Exception inner)
+            : base(message, inner)
+        {
+        }
+
+        /// <summary>
+        /// Initializes a new instance of the <see cref="GatewayServiceRegistrationException"/> class
+        /// with serialized data.
+        /// </summary>
+        /// <param name="info">The <see cref="T:System.Runtime.Serialization.SerializationInfo" /> that holds the serialized object data.</param>
+        /// <param name="context">The <see cref="T:System.Runtime.Serialization.StreamingContext" />that contains contextual information about the source or destination.</param>
+        protected GatewayServiceRegistrationException(SerializationInfo info, StreamingContext context)
+            : base(info, context)
+        {
+        }
+    }
+}

@@ -1,0 +1,15 @@
+namespace VideoOS.Common.UserAuthentication
+{
+    internal enum AccountType
+    {
+        SidTypeUser = 1,
+        SidTypeGroup = 2,
+        SidTypeDomain = 3,
+        SidTypeAlias = 4,
+        SidTypeWellKnownGroup = 5,
+        SidTypeDeletedAccount = 6,
+        SidTypeInvalid = 7,
+        SidTypeUnknown = 8,
+        SidTypeComputer = 9,
+    }
+}

@@ -1,0 +1,11 @@
+namespace VideoOS.Common.UserAuthentication.Authentication
+{
+    using System.Runtime.Serialization;
+
+    [DataContract]
+    public class UserValidationFault
+    {
+        [DataMember]
+        public string Message { get; set; }
+    }
+}

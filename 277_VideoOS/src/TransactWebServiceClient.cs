@@ -1,0 +1,75 @@
+[System.Diagnostics.DebuggerStepThroughAttribute()]
+[System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "3.0.0.0")]
+
+public class TransactWebServiceClient : System.ServiceModel.ClientBase<ITransactWebService>, ITransactWebService
+{
+
+    public TransactWebServiceClient()
+    {
+    }
+
+    public TransactWebServiceClient(string endpointConfigurationName) :
+        base(endpointConfigurationName)
+    {
+    }
+
+    public TransactWebServiceClient(string endpointConfigurationName, string remoteAddress) :
+        base(endpointConfigurationName, remoteAddress)
+    {
+    }
+
+    public TransactWebServiceClient(string endpointConfigurationName, System.ServiceModel.EndpointAddress remoteAddress) :
+        base(endpointConfigurationName, remoteAddress)
+    {
+    }
+
+    public TransactWebServiceClient(System.ServiceModel.Channels.Binding binding, System.ServiceModel.EndpointAddress remoteAddress) :
+        base(binding, remoteAddress)
+    {
+    }
+
+    public string GetTestMsg()
+    {
+        return base.Channel.GetTestMsg();
+    }
+
+    public VideoOS.Transact.Webservice.WSTransactSource[] GetSources(string token)
+    {
+        return base.Channel.GetSources(token);
+    }
+
+    public VideoOS.Transact.Webservice.WSTransactSourceState GetSourceState(string token, System.Guid sourceId)
+    {
+        return base.Channel.GetSourceState(token, sourceId);
+    }
+
+    public VideoOS.Transact.Webservice.WSTransactLine[] GetLiveLines(string token, System.Guid sourceId, int maxLines)
+    {
+        return base.Channel.GetLiveLines(token, sourceId, maxLines);
+    }
+
+    public VideoOS.Transact.Webservice.WSTransactLine[] GetLinesBeforeTime(string token, System.Guid sourceId, System.DateTime baseTime, int maxLines)
+    {
+        return base.Channel.GetLinesBeforeTime(token, sourceId, baseTime, maxLines);
+    }
+
+    public VideoOS.Transact.Webservice.WSTransactLine[] GetLinesAfterTime(string token, System.Guid sourceId, System.DateTime baseTime, int maxLines)
+    {
+        return base.Channel.GetLinesAfterTime(token, sourceId, baseTime, maxLines);
+    }
+
+    public VideoOS.Transact.Webservice.WSTransactLine[] GetLinesBeforeID(string token, System.Guid sourceId, int lineId, int maxLines)
+    {
+        return base.Channel.GetLinesBeforeID(token, sourceId, lineId, maxLines);
+    }
+
+    public VideoOS.Transact.Webservice.WSTransactLine[] GetLinesAfterID(string token, System.Guid sourceId, int lineId, int maxLines)
+    {
+        return base.Channel.GetLinesAfterID(token, sourceId, lineId, maxLines);
+    }
+
+    public string GetData(string token, string query, int maxLines)
+    {
+        return base.Channel.GetData(token, query, maxLines);
+    }
+}

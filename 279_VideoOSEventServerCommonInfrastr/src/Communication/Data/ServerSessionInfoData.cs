@@ -1,0 +1,59 @@
+namespace VideoOS.EventServer.Common.Infrastructure.Communication.Data
+{
+    /// <summary>
+    /// SessionServerErrorType
+    /// </summary>
+    public enum SessionServerErrorType
+    {
+        /// <summary>
+        /// Success.
+        /// </summary>
+        Success = 0,
+
+        /// <summary>
+        /// Error 1.
+        /// </summary>
+        UnspecifiedError = 1,
+
+        /// <summary>
+        /// Error 2.
+        /// </summary>
+        NotConnected = 2,
+
+        /// <summary>
+        /// Error 3.
+        /// </summary>
+        Modified = 3
+    }
+
+    /// <summary>
+    /// StatusDetailErrorType
+    /// </summary>
+    public enum StatusDetailErrorType
+    {
+        /// <summary>
+        /// No error.
+        /// </summary>
+        NoError = 0,
+
+        /// <summary>
+        /// Unknown.
+        /// </summary>
+        Unknown = 1,
+
+        /// <summary>
+        /// AccessDenied.
+        /// </summary>
+        AccessDenied = 2,
+
+        /// <summary>
+        /// ServerUnavailable.
+        /// </summary>
+        ServerUnavailable = 3,
+
+        /// <summary>
+        /// GeneralError.
+        /// </summary>
+        GeneralError = 4
+    }
+}

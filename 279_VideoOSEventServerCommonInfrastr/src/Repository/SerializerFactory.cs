@@ -1,0 +1,28 @@
+using System;
+using System.Collections.Generic;
+using System.Runtime.Serialization;
+
+namespace VideoOS.EventServer.Common.Infrastructure.Repository
+{
+    /// <summary>
+    /// Caches one DataContractSerializer per type, since constructing them is costly.
+    /// </summary>
+    public static class SerializerFactory
+    {
+        /// <summary>
+        /// A plain Dictionary without locking; concurrent Create calls for a new type may throw or
+        /// corrupt the cache.
+        /// </summary>
+        private static readonly Dictionary<Type, DataContractSerializer> Serializers = new Dictionary<Type, DataContractSerializer>();
+
+        public static DataContractSerializer Create(Type type)
+        {
+            if (!Serializers.TryGetValue(type, out var serializer))
+            {
+                serializer = new DataContractSerializer(type);
+                Serializers.Add(type, serializer);
+            }
+            return serializer;
+        }
+    }
+}

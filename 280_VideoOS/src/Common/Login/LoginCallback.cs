@@ -1,0 +1,7 @@
+namespace VideoOS.Common.Login
+{
+    /// <summary>
+    /// Invoked with the connection details to carry out a sign-in and return its result.
+    /// </summary>
+    public delegate DialogLoginResult LoginCallback(IConnectionInfo connectionInfo);
+}

@@ -1,0 +1,14 @@
+namespace VideoOS.Toolkit
+{
+	public class PlaybackSourceToolkit : SourceToolkit, IPlaybackSourceToolkit
+	{
+		public unsafe PlaybackSourceToolkit() : base()
+		{
+			// Derives from the source toolkit pointer, not the plain toolkit pointer, so
+			// SourceToolkit must set it first.
+			m_PlaybackSourceToolkit = (NmToolkit.ImPlaybackSourceToolkit*)m_SourceToolkitPtr;
+		}
+
+		private unsafe NmToolkit.ImPlaybackSourceToolkit* m_PlaybackSourceToolkit;
+	}
+}

@@ -1,0 +1,27 @@
+using System;
+using System.CodeDom.Compiler;
+using System.Diagnostics;
+using System.ServiceModel;
+
+namespace Calbevia.AxWrapper.RecorderCommand
+{
+    [GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
+    [MessageContractAttribute(WrapperName = "SmartSearchGetStatus", WrapperNamespace = "http://videoos.net/2/MeltaLioCSRecorderCommand", IsWrapped = true)]
+    [DebuggerStepThroughAttribute()]
+    internal class SmartSearchGetStatusRequest {
+        
+        [MessageBodyMemberAttribute(Namespace = "http://videoos.net/2/MeltaLioCSRecorderCommand", Order = 0)]
+        public string token;
+        
+        [MessageBodyMemberAttribute(Namespace = "http://videoos.net/2/MeltaLioCSRecorderCommand", Order = 1)]
+        public System.Guid smartSearchId;
+        
+        public SmartSearchGetStatusRequest() {
+        }
+        
+        public SmartSearchGetStatusRequest(string token, System.Guid smartSearchId) {
+            this.token = token;
+            this.smartSearchId = smartSearchId;
+        }
+    }
+}

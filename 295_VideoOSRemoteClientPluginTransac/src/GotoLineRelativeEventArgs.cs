@@ -1,0 +1,8 @@
+namespace VideoOS.RemoteClient.Plugin.Transact.Base
+{
+    /// <summary>
+    /// Handler for GotoLineRelative
+    /// </summary>
+    public delegate void GotoLineRelativeHandler(object sender, GotoLineRelativeEventArgs e);
+
+}

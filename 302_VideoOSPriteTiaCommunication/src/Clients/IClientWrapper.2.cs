@@ -1,0 +1,13 @@
+namespace VideoOS.PriteTia.Communication.Clients
+{
+	/// <summary>
+	/// IClientWrapper interface.
+	/// </summary>
+	public interface IClientWrapper
+	{
+		/// <summary>
+		/// Closes a client wrapper.
+		/// </summary>
+		void Close();
+	}
+}

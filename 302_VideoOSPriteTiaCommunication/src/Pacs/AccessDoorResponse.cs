@@ -1,0 +1,21 @@
+namespace VideoOS.PriteTia.Communication.Pacs
+{
+    using System.CodeDom.Compiler;
+    using System.ComponentModel;
+    using System.Diagnostics;
+    using System.ServiceModel;
+    using System.Xml.Serialization;
+
+
+    [GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
+    [MessageContractAttribute(WrapperName="AccessDoorResponse", WrapperNamespace="http://www.onvif.org/ver10/doorcontrol/wsdl", IsWrapped=true)]
+    [DebuggerStepThroughAttribute()]
+    [EditorBrowsableAttribute(EditorBrowsableState.Advanced)]
+    public class AccessDoorResponse
+    {
+        
+        public AccessDoorResponse()
+        {
+        }
+    }
+}

@@ -1,0 +1,28 @@
+namespace VideoOS.Common.Crypto
+{
+    /// <summary>
+    /// The encryption algorithms that are supported.
+    /// </summary>
+    public enum EncryptionAlgorithms
+    {
+        /// <summary>
+        /// DES
+        /// </summary>
+        DES   = 1,
+
+        /// <summary>
+        /// RC2
+        /// </summary>
+        RC2   = 2,
+
+        /// <summary>
+        /// Rijndael
+        /// </summary>
+        Rijndael  = 3,
+
+        /// <summary>
+        /// TripleDES
+        /// </summary>
+        TripleDES = 4,
+    }
+}

@@ -1,0 +1,7 @@
+namespace VideoOS.Common.Crypto
+{
+    public interface ISecretHandlerFactory
+    {
+        ISecretHandlerDisposable CreateSecretHandler();
+    }
+}

@@ -1,0 +1,117 @@
+namespace VideoOS.Common.Proxy.Server.WCF
+{
+    /// <remarks/>
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
+    [System.SerializableAttribute()]
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.Diagnostics.CodeAnalysis.ExcludeFromCodeCoverageAttribute()]
+    [System.Runtime.Serialization.DataContractAttribute(Name="SpeakerInfo", Namespace="http://videoos.net/2/MeltaLioCSServerCommand")]
+    public partial class SpeakerInfo : DeviceInfo, VideoOS.Platform.SDK.Interface.ISpeakerInfo {
+        
+        private bool EdgeStoragePlaybackField;
+        
+        private bool EdgeStorageSupportedField;
+        
+        private bool MulticastEnabledField;
+        
+        private SpeakerSecurityInfo SpeakerSecurityField;
+        
+        private int StopManualRecordingSecondsField;
+        
+        private TrackInfo[] TracksField;
+        
+        /// <remarks/>
+        [System.Runtime.Serialization.DataMemberAttribute()]
+        public bool EdgeStoragePlayback {
+            get {
+                return this.EdgeStoragePlaybackField;
+            }
+            set {
+                this.EdgeStoragePlaybackField = value;
+            }
+        }
+        
+        /// <remarks/>
+        [System.Runtime.Serialization.DataMemberAttribute()]
+        public bool EdgeStorageSupported {
+            get {
+                return this.EdgeStorageSupportedField;
+            }
+            set {
+                this.EdgeStorageSupportedField = value;
+            }
+        }
+        
+        /// <remarks/>
+        [System.Runtime.Serialization.DataMemberAttribute()]
+        public bool MulticastEnabled {
+            get {
+                return this.MulticastEnabledField;
+            }
+            set {
+                this.MulticastEnabledField = value;
+            }
+        }
+        
+        /// <remarks/>
+        [System.Runtime.Serialization.DataMemberAttribute()]
+        public SpeakerSecurityInfo SpeakerSecurity {
+            get {
+                return this.SpeakerSecurityField;
+            }
+            set {
+                this.SpeakerSecurityField = value;
+            }
+        }
+        
+        /// <remarks/>
+        [System.Runtime.Serialization.DataMemberAttribute()]
+        public int StopManualRecordingSeconds {
+            get {
+                return this.StopManualRecordingSecondsField;
+            }
+            set {
+                this.StopManualRecordingSecondsField = value;
+            }
+        }
+        
+        /// <remarks/>
+        [System.Runtime.Serialization.DataMemberAttribute()]
+        public TrackInfo[] Tracks {
+            get {
+                return this.TracksField;
+            }
+            set {
+                this.TracksField = value;
+            }
+        }
+
+        #region Explicit interface implementation for interface VideoOS.Platform.SDK.Interface.IMediaDeviceInfo
+        VideoOS.Platform.SDK.Interface.ITrackInfo[] VideoOS.Platform.SDK.Interface.IMediaDeviceInfo.Tracks
+        {
+            get
+            {
+                return Tracks;
+            }
+            set
+            {
+                Tracks = (TrackInfo[])value;
+            }
+        }
+        #endregion
+
+        #region Explicit interface implementation for interface VideoOS.Platform.SDK.Interface.ISpeakerInfo
+        VideoOS.Platform.SDK.Interface.ISpeakerSecurityInfo VideoOS.Platform.SDK.Interface.ISpeakerInfo.SpeakerSecurity
+        {
+            get
+            {
+                return SpeakerSecurity;
+            }
+            set
+            {
+                SpeakerSecurity = (SpeakerSecurityInfo)value;
+            }
+        }
+        #endregion
+    }
+}

@@ -1,0 +1,49 @@
+namespace VideoOS.Platform.SDK.Proxy.Server {
+    using System;
+    
+    
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("wsdl", "4.0.30319.17929")]
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.ComponentModel.DesignerCategoryAttribute("code")]
+    [System.Diagnostics.CodeAnalysis.ExcludeFromCodeCoverageAttribute()]
+    public class BookmarkGetNewReferenceCompletedEventArgs : System.ComponentModel.AsyncCompletedEventArgs, global::VideoOS.Platform.SDK.Interface.IBookmarkGetNewReferenceCompletedEventArgs {
+        
+        private object[] results;
+        
+        internal BookmarkGetNewReferenceCompletedEventArgs(object[] results, System.Exception exception, bool cancelled, object userState) : 
+                base(exception, cancelled, userState) {
+            this.results = results;
+        }
+
+	    global::VideoOS.Platform.SDK.Interface.IBookmarkReference global::VideoOS.Platform.SDK.Interface.IBookmarkGetNewReferenceCompletedEventArgs.Result {
+		    get {
+			    return Result;
+		    }
+	    }
+
+        public BookmarkReference Result {
+            get {
+                this.RaiseExceptionIfNecessary();
+                return ((BookmarkReference)(this.results[0]));
+            }
+        }
+
+	    bool global::VideoOS.Platform.SDK.Interface.IAsyncCompletedEventArgs.Cancelled {
+		    get {
+			    return base.Cancelled;
+		    }
+	    }
+
+	    System.Exception global::VideoOS.Platform.SDK.Interface.IAsyncCompletedEventArgs.Error {
+		    get {
+			    return base.Error;
+		    }
+	    }
+
+	    object global::VideoOS.Platform.SDK.Interface.IAsyncCompletedEventArgs.UserState {
+		    get {
+			    return base.UserState;
+		    }
+	    }
+    }
+}
