@@ -8,7 +8,7 @@ namespace VideoOS.Common.Crypto
     /// </summary>
     public class RsaCngAsymmetricEncryption : IAsymmetricEncryption
     {
-        private readonly RSACng _cryptoServiceProvider;
+        private readonly RSA _cryptoServiceProvider;
         private readonly RSAEncryptionPadding _encryptionPadding;
         private string _keyInformation = null;
         private string _publicKey = null;
@@ -23,7 +23,7 @@ namespace VideoOS.Common.Crypto
             {
                 if (_keyInformation == null)
                 {
-                    _keyInformation = Convert.ToBase64String(_cryptoServiceProvider.Key.Export(CngKeyBlobFormat.GenericPrivateBlob));
+                    _keyInformation = Convert.ToBase64String(((RSACng)_cryptoServiceProvider).Key.Export(CngKeyBlobFormat.GenericPrivateBlob));
                 }
                 return _keyInformation;
             }
@@ -38,7 +38,7 @@ namespace VideoOS.Common.Crypto
             {
                 if(_publicKey == null)
                 {
-                    _publicKey = Convert.ToBase64String(_cryptoServiceProvider.Key.Export(CngKeyBlobFormat.GenericPublicBlob));
+                    _publicKey = Convert.ToBase64String(((RSACng)_cryptoServiceProvider).Key.Export(CngKeyBlobFormat.GenericPublicBlob));
                 }
                 return _publicKey;
             }
@@ -51,7 +51,22 @@ namespace VideoOS.Common.Crypto
         {
             _encryptionPadding = padding ?? throw new ArgumentNullException("padding");
 
-            _cryptoServiceProvider = new RSACng();
+            _cryptoServiceProvider = CreateRsa();
+        }
+
+        /// <summary>
+        /// RSACng where CNG exists; elsewhere (Mono, Linux) the platform's RSA, which has no CNG key to export
+        /// </summary>
+        private static RSA CreateRsa()
+        {
+            try
+            {
+                return new RSACng();
+            }
+            catch (Exception ex) when (ex is NotImplementedException || ex is PlatformNotSupportedException)
+            {
+                return RSA.Create();
+            }
         }
 
         /// <summary>

@@ -820,7 +820,7 @@ namespace VideoOS.Common.Definition
         /// <returns><c>true</c> if PTZ is supported, <c>false</c> otherwise.</returns>
         public static bool IsPtzEnabled(DeviceDefinition def, DriverSettings deviceSettings)
         {
-            return GetPtzSupportFromReferenceId(def, deviceSettings, PTZ.TypeReferenceIds.PTZEnabled);
+            return GetPtzSupportFromReferenceId(def, deviceSettings, TypeReferenceIds.PTZEnabled);
         }
 
         /// <summary>
@@ -831,7 +831,7 @@ namespace VideoOS.Common.Definition
         /// <returns><c>true</c> if Ipix is supported, <c>false</c> otherwise.</returns>
         public static bool IsIpix(DeviceDefinition def, DriverSettings deviceSettings)
         {
-            return GetPtzSupportFromReferenceId(def, deviceSettings, PTZ.TypeReferenceIds.PTZIpix);
+            return GetPtzSupportFromReferenceId(def, deviceSettings, TypeReferenceIds.PTZIpix);
         }
 
         /// <summary>
@@ -843,12 +843,12 @@ namespace VideoOS.Common.Definition
         public static DevicePtzSupport GetPtzSupport(DeviceDefinition def, DriverSettings deviceSettings)
         {
             DevicePtzSupport support = new DevicePtzSupport();
-            support.Enabled = GetPtzSupportFromReferenceId(def, deviceSettings, PTZ.TypeReferenceIds.PTZEnabled);
-            support.CenterAndZoomToRectangle = GetPtzSupportFromReferenceId(def, deviceSettings, PTZ.TypeReferenceIds.PTZCenterAndZoomToRectangle);
-            support.CenterOnPositionInView = GetPtzSupportFromReferenceId(def, deviceSettings, PTZ.TypeReferenceIds.PTZCenterOnPositionInView);
-            support.Diagonal = GetPtzSupportFromReferenceId(def, deviceSettings, PTZ.TypeReferenceIds.PTZDiagonalSupport);
-            support.Home = GetPtzSupportFromReferenceId(def, deviceSettings, PTZ.TypeReferenceIds.PTZHomeSupport);
-            support.Ipix = GetPtzSupportFromReferenceId(def, deviceSettings, PTZ.TypeReferenceIds.PTZIpix);
+            support.Enabled = GetPtzSupportFromReferenceId(def, deviceSettings, TypeReferenceIds.PTZEnabled);
+            support.CenterAndZoomToRectangle = GetPtzSupportFromReferenceId(def, deviceSettings, TypeReferenceIds.PTZCenterAndZoomToRectangle);
+            support.CenterOnPositionInView = GetPtzSupportFromReferenceId(def, deviceSettings, TypeReferenceIds.PTZCenterOnPositionInView);
+            support.Diagonal = GetPtzSupportFromReferenceId(def, deviceSettings, TypeReferenceIds.PTZDiagonalSupport);
+            support.Home = GetPtzSupportFromReferenceId(def, deviceSettings, TypeReferenceIds.PTZHomeSupport);
+            support.Ipix = GetPtzSupportFromReferenceId(def, deviceSettings, TypeReferenceIds.PTZIpix);
 
             return support;
         }
@@ -1007,7 +1007,7 @@ namespace VideoOS.Common.Definition
                 throw new Exception("Definition does not contain a PTZ settings section.");
             }
 
-            CapabilityDefinition foundCapability = def.PTZSettings.Capabilities.FindByTypeReferenceId(Definition.PTZ.TypeReferenceIds.PTZPresetConfiguration);
+            CapabilityDefinition foundCapability = def.PTZSettings.Capabilities.FindByTypeReferenceId(Definition.TypeReferenceIds.PTZPresetConfiguration);
             if (foundCapability == null)
             {
                 throw new Exception("Definition does not contain a preset configuration capability.");

@@ -27,6 +27,30 @@ namespace VideoOS.Common.Definition
         }
 
         /// <summary>
+        /// Returns the data type of the type definition
+        /// </summary>
+        public datatype DataType
+        {
+            get { return type.typedef.datatype; }
+        }
+
+        /// <summary>
+        /// Returns the reference id of the type
+        /// </summary>
+        public System.Guid ReferenceId
+        {
+            get { return new System.Guid(type.referenceid); }
+        }
+
+        /// <summary>
+        /// Returns the display name of the type in the language of the user
+        /// </summary>
+        public string DisplayNameResolved
+        {
+            get { return type.displayname.Resolve(); }
+        }
+
+        /// <summary>
         /// Returns the TypeContent
         /// </summary>
         public TypeContent TypeContent
