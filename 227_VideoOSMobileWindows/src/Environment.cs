@@ -64,10 +64,10 @@ namespace VideoOS.Mobile.Windows
 
 
             // The next line is telling the portable library where our HTTP web client implementation can be found.
-            WebClient.WebClientFactory = new WebClientFactory();
+            Portable.Http.WebClient.WebClient.WebClientFactory = new WebClientFactory();
 
             // The next line is telling the portable library where our Socket multicast client implementation can be found.
-            MulticastClient.MulticastClientFactory = new MulticastClientFactory();
+            MulticastClient.MulticastClientFactory = new Net.MulticastClientFactory();
 
             // The next line is telling the portable library where our Socket network interface implementation can be found.
             NewtorkInterface.NewtorkInterfaceFactory = new NetworkInterfacesFactory();

@@ -533,7 +533,7 @@ namespace VideoOS.Mobile.Portable.MetaChannel
         /// </summary>
         /// <param name="tType">Type of parameters</param>
         /// <returns>The parameters as a dictionary</returns>
-        public Dictionary<string, string> ConvertToDictionary(ParamsType tType)
+        public Dictionary<string, string> ConvertToDictionary(ParamsType tType = ParamsType.Input)
         {
             Dictionary<string, string> dict;
             List<Parameter> paramList;
@@ -568,7 +568,7 @@ namespace VideoOS.Mobile.Portable.MetaChannel
         /// <summary>
         /// Writes the cached dictionary back into the parameter list.
         /// </summary>
-        public List<Parameter> ConvertFromDictionary(ParamsType tType)
+        public List<Parameter> ConvertFromDictionary(ParamsType tType = ParamsType.Input)
         {
             List<Parameter> paramList;
             Dictionary<string, string> dict;
@@ -608,7 +608,7 @@ namespace VideoOS.Mobile.Portable.MetaChannel
         /// <summary>
         /// Getter to retrieve a dictionary from a command
         /// </summary>
-        public Dictionary<string, string> GetDictionary(ParamsType tType)
+        public Dictionary<string, string> GetDictionary(ParamsType tType = ParamsType.Input)
         {
             // Returns the live cached dictionary, so changes made by the caller persist until
             // ConvertToDictionary or ConvertFromDictionary runs.

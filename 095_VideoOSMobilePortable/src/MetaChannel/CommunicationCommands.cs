@@ -1,5 +1,3 @@
-using VideoOS.Mobile.Portable.HTTP;
-using VideoOS.Mobile.Portable.Xml;
 
 namespace VideoOS.Mobile.Portable.MetaChannel
 {

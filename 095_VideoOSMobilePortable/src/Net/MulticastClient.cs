@@ -2,11 +2,8 @@ using System.Net;
 
 namespace VideoOS.Mobile.Portable.Net
 {
-	public interface IMulticastClientFactory
-	{
-		IMulticastClient CreateMulticastClient(IPAddress multicastAddress, int port);
-	}
-
+	// IMulticastClientFactory is declared once, in IMulticastClientFactory.cs, the form that the
+	// factories implement.
 	public class MulticastClient
 	{
 		public static IMulticastClientFactory MulticastClientFactory { get; set; }

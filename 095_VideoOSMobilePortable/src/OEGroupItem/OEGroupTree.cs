@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 
-namespace VideoOS.Mobile.OEGroupItem
+namespace VideoOS.Mobile.Portable.OEGroupItem
 {
     /// <summary>
     /// This class implements IOEGroupTree and IOEGroupItem interfaces
@@ -16,6 +16,10 @@ namespace VideoOS.Mobile.OEGroupItem
         public Guid ObjectId { get; private set; }
         public Guid CameraId { get; private set; }
         public Guid ServerId { get; private set; }
+        /// <summary>
+        /// Whether the user may trigger the output or event; false until set.
+        /// </summary>
+        public bool CanActivate { get; set; }
 
         #region Constuctors
         /// <summary>

@@ -95,7 +95,7 @@ namespace VideoOS.Mobile.Portable.Upnp
 
         private string MulticastGroupProvider(NetworkInterfaceProperties networkInterfaceProperties)
         {
-            return networkInterfaceProperties.Address.AddressFamily == AddressFamilyType.InterNetwork ? SsdpConstants.UpnpMulticastAddress : SsdpConstants.UpnpMulticastAddressIPv6;
+            return networkInterfaceProperties.Address.AddressFamily == AddressFamily.InterNetwork ? SsdpConstants.UpnpMulticastAddress : SsdpConstants.UpnpMulticastAddressIPv6;
         }
 
         private IEnumerable<IMulticastClient> _clients = new List<IMulticastClient>();

@@ -229,8 +229,15 @@ namespace VideoOS.Mobile.Portable.Upnp
         { 
         }
 
+        /// <summary>
+        /// Platform serializer that does the work instead of this class when it is set.
+        /// </summary>
+        public IUpnpDeviceDescriptionSerializer Implementer { private get; set; }
+
         public string SerializeToString(UpnpDeviceDescription deviceDescription)
         {
+            if (Implementer != null)
+                return Implementer.SerializeToString(deviceDescription);
             var ns = new XmlSerializerNamespaces();
             // Maps the UPnP device namespace to the empty prefix, so it becomes the default
             // namespace and no other namespace declarations are written.
@@ -245,6 +252,8 @@ namespace VideoOS.Mobile.Portable.Upnp
 
         public UpnpDeviceDescription Deserialize(string description)
         {
+            if (Implementer != null)
+                return Implementer.Deserialize(description);
             using (var reader = new StringReader(description))
             using (var xmlReader = XmlReader.Create(reader, SecurityXmlReaderSettings.Settings))
             {

@@ -48,5 +48,21 @@ namespace VideoOS.Mobile.Portable.Utilities
             // dictionary on either side gives nothing.
             return source1.Keys.Intersect(source2.Keys).Where(key => intersectFunc(source1[key], source2[key]));
         }
+
+        /// <summary>
+        /// Adds the pairs to the dictionary and returns it; with overwrite a key already there takes
+        /// the new value, otherwise it keeps its own.
+        /// </summary>
+        public static Dictionary<TKey, TValue> AddRange<TKey, TValue>(this Dictionary<TKey, TValue> dictionary, IEnumerable<KeyValuePair<TKey, TValue>> pairs, bool overwrite)
+        {
+            foreach (var pair in pairs)
+            {
+                if (overwrite || !dictionary.ContainsKey(pair.Key))
+                {
+                    dictionary[pair.Key] = pair.Value;
+                }
+            }
+            return dictionary;
+        }
     }
 }

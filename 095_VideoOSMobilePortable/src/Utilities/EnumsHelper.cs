@@ -12,7 +12,7 @@ namespace VideoOS.Mobile.Portable.Utilities
         /// Returns the first Description attribute on the enum member, or the member name if it has
         /// none.
         /// </summary>
-        public static string GetDescription(Enum value)
+        public static string GetDescription(this Enum value)
         {
             // A combined or undefined value has no field of that name, so the lookup yields null
             // and the next line throws.
@@ -31,7 +31,7 @@ namespace VideoOS.Mobile.Portable.Utilities
         /// Matches the input case-insensitively against each member's descriptions, or against its
         /// name when it has no description; no match returns default(T).
         /// </summary>
-        public static T EnumConverter<T>(string szInput)
+        public static T EnumConverter<T>(this string szInput)
         {
             foreach (var fieldInfo in typeof (T).GetRuntimeFields().Where(f => f.IsStatic && f.IsPublic).ToList())
             {

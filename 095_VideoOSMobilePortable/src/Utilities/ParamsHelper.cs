@@ -11,7 +11,7 @@ namespace VideoOS.Mobile.Portable.Utilities
     /// Bit-mask driven conversion between string dictionaries and typed fields. A success mask bit
     /// is set only when its value was actually converted or copied.
     /// </summary>
-    public class ParamsHelper
+    public static class ParamsHelper
     {
         public delegate T Convertion<out T>(string szInput);
         public delegate T Convertions<out T>(Dictionary<string, string> szInputs);
@@ -144,7 +144,7 @@ namespace VideoOS.Mobile.Portable.Utilities
             return Convert.ToDouble(szInput, Provider);
         }
 
-        public static bool BoolConvertion(string szInput)
+        public static bool BoolConvertion(this string szInput)
         {
             // Only "Yes", in any case, is true; any other text, "true" included, is false. A null
             // input throws, and ConvertParameter logs it.
@@ -225,7 +225,7 @@ namespace VideoOS.Mobile.Portable.Utilities
             }
         }
 
-        public static string BoolConvertionTo(bool value)
+        public static string BoolConvertionTo(this bool value)
         {
             // Produces exactly the text BoolConvertion reads as true or false.
             return value ? "Yes" : "No";

@@ -9,6 +9,11 @@ namespace VideoOS.Mobile.Portable.Utilities
 
         private SystemEnvironment() { }
 
-        public string OsVersion => System.Environment.OSVersion.ToString();
+        /// <summary>
+        /// Platform code that gives the OS version; while it is not set, the runtime's is used.
+        /// </summary>
+        public ISystemEnvironmentImplementer Implementer { private get; set; }
+
+        public string OsVersion => Implementer?.OsVersion ?? System.Environment.OSVersion.ToString();
     }
 }

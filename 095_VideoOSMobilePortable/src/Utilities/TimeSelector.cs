@@ -54,7 +54,7 @@ namespace VideoOS.Mobile.Portable.Utilities
                 case SeekType.Time:
                     {
                         // here we search element, that is closest to the selected moment
-                        var absDiffs = dateTimeAndDiffs.Select(dateTimeAndDiff => new DateTimeAndDiffs(dateTimeAndDiff.DateTime, TimeSpan.FromTicks(Math.Abs(dateTimeAndDiff.TimeSpan.Ticks)))).ToArray();
+                        var absDiffs = dateTimeAndDiffs.Select(dateTimeAndDiff => new DateTimeAndDiffs(dateTimeAndDiff.DateTime, TimeSpan.FromTicks(System.Math.Abs(dateTimeAndDiff.TimeSpan.Ticks)))).ToArray();
                         if (absDiffs.Length > 0)
                         {
                             // Ties go to whichever item MinBy yields. Equal distances before and

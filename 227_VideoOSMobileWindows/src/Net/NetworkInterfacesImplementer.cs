@@ -25,7 +25,7 @@ namespace VideoOS.Mobile.Windows.Net
                         if (ip.Address.AddressFamily == System.Net.Sockets.AddressFamily.InterNetwork ||
                             ip.Address.AddressFamily == System.Net.Sockets.AddressFamily.InterNetworkV6)
                         {
-                            AddressFamily addressFamily = ip.Address.AddressFamily == System.Net.Sockets.AddressFamily.InterNetwork ? AddressFamily.IPv4 : AddressFamily.IPv6;
+                            AddressFamily addressFamily = ip.Address.AddressFamily == System.Net.Sockets.AddressFamily.InterNetwork ? AddressFamily.InterNetwork : AddressFamily.InterNetworkV6;
 
                             string ipAddress = ip.Address.ToString();
 

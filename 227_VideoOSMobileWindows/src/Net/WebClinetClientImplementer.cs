@@ -6,7 +6,7 @@ using VideoOS.Mobile.Portable.Log;
 
 namespace VideoOS.Mobile.Windows.Net
 {
-    public class CustomWebClient : WebClient
+    public class CustomWebClient : System.Net.WebClient
     {
         /// <summary>
         /// This flag is never read; GetWebRequest always sends requests without keep-alive.

@@ -10,7 +10,7 @@ namespace VideoOS.Mobile.Windows.Utilities
         /// </summary>
         public string OsVersion
         {
-            get { return Environment.OSVersion.ToString(); }
+            get { return System.Environment.OSVersion.ToString(); }
         }
     }
 }

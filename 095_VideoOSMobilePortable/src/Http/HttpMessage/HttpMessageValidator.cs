@@ -24,8 +24,8 @@ namespace VideoOS.Mobile.Portable.Http.HttpMessage
             {
                 foreach (var keyPair in headers)
                 {
-                    if (CharactersSanitizer.ValidateString(keyPair.Key, InvalidHeaderNameChars, HeaderNameLength) != ValidationErrorCodes.NoValidationError ||
-                        CharactersSanitizer.ValidateString(keyPair.Value, InvalidHeaderValueChars, HeaderValueLength) != ValidationErrorCodes.NoValidationError
+                    if (CharactersSanitizer.ValidateString(keyPair.Key, InvalidHeaderNameChars, HeaderNameLength) != SanitizerError.NoError ||
+                        CharactersSanitizer.ValidateString(keyPair.Value, InvalidHeaderValueChars, HeaderValueLength) != SanitizerError.NoError
                         )
                     {
                         retVal = false;

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using VideoOS.Mobile.Portable.Messaging;
 using VideoOS.Mobile.Portable.VideoChannel.Params;
 
 namespace VideoOS.Mobile.Portable.MetaChannel.CommEntries
@@ -22,7 +21,7 @@ namespace VideoOS.Mobile.Portable.MetaChannel.CommEntries
 			// the result.
 			return items
 				.Where(item => item.GetItemType() == SerializableItemTypes.Notification)
-				.Select(item => SerializableNotificationData.GetNotificationParams(item))
+				.Select(item => SerializableNotificationData.GetNotificationData(item))
 				.ToList();
 		}
 	}

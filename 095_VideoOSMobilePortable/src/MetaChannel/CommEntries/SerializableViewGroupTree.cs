@@ -4,7 +4,6 @@ using System.Linq;
 using VideoOS.Mobile.Portable.Utilities;
 using VideoOS.Mobile.Portable.ViewGroupItem;
 using VideoOS.Mobile.Portable.Interfaces;
-using VideoOS.Mobile.Portable.ConfigurationItems;
 
 namespace VideoOS.Mobile.Portable.MetaChannel.CommEntries
 {
@@ -53,9 +52,9 @@ namespace VideoOS.Mobile.Portable.MetaChannel.CommEntries
 			}
 
 			// The item type is mapped through the ViewItemType to SerializableItemType table.
-			item.SetItemType(tree.ItemType.GetValueByKey(SerializableItemTypesHelper.ViewItemTypeToSerializableItemType));            
+			item.SetItemType(SerializableItemTypesHelper.ViewItemTypeToSerializableItemType.GetValueByKey(tree.ItemType));            
             // Recursive, so the serialized depth matches the tree depth.
-            foreach (var member in tree.GetMembersList())
+            foreach (ViewGroupTree member in tree.GetMembersList())
             {
                 item.Children.Add(GetItem(member, manager));
             }            
@@ -75,7 +74,7 @@ namespace VideoOS.Mobile.Portable.MetaChannel.CommEntries
                 Guid cameraId = item.Type == ViewItemType.Camera.ToString() ? item.Id : Guid.Empty;
                 // The cast needs Properties to be a Dictionary<string, string> at runtime, or it
                 // throws.
-                viewGroupTree = new ViewGroupTree(item.GetItemType().GetValueByKey(SerializableItemTypesHelper.SerializableItemTypeToViewItemType), item.Name, item.Id, cameraId, 0, (Dictionary<string, string>)item.Properties);
+                viewGroupTree = new ViewGroupTree(SerializableItemTypesHelper.SerializableItemTypeToViewItemType.GetValueByKey(item.GetItemType()), item.Name, item.Id, cameraId, 0, (Dictionary<string, string>)item.Properties);
                 foreach (var child in item.Children)
                 {
                     // Children are rebuilt recursively in their serialized order.

@@ -96,7 +96,7 @@ namespace VideoOS.Mobile.Portable.Net.WebSockets
                 if (e is AggregateException)
                     e = (e as AggregateException).Flatten();
 
-                Log.Log.Error(nameof(WebSocketExt) + "." + nameof(WebSocketExt.SendAsync), string.Format("Send failed with error: {0}", e.Message), null);
+                Log.Log.Error("WebSocketExt.SendAsync", string.Format("Send failed with error: {0}", e.Message), null);
             }
             // Short sleep on every read keeps tight read loops from spinning.
             System.Threading.Thread.Sleep(1);

@@ -7,6 +7,7 @@ namespace VideoOS.Mobile.Portable.Utilities.Transaction
     {
         Ok,
         OkWithWarning,
+        Error,
         Failed
     }
 }

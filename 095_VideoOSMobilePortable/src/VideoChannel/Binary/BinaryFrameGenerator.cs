@@ -19,34 +19,34 @@ namespace VideoOS.Mobile.Portable.VideoChannel.Binary
             // mask further down overrides it, so this order matters.
             if (videoParams.CheckForMask(StreamParamsHelper.VideoParamMask.SrcStrides))
             {
-                headerSize.SrcStrideX = (uint) videoParams.SrcStrideX;
-                headerSize.SrcStrideY = (uint) videoParams.SrcStrideY;
+                headerSize.SrcStrideX = (int) videoParams.SrcStrideX;
+                headerSize.SrcStrideY = (int) videoParams.SrcStrideY;
                 headerSize.SrcLeft = 0;
                 headerSize.SrcTop = 0;
-                headerSize.SrcRight = (uint) videoParams.SrcStrideX;
-                headerSize.SrcBottom = (uint) videoParams.SrcStrideY;
+                headerSize.SrcRight = (int) videoParams.SrcStrideX;
+                headerSize.SrcBottom = (int) videoParams.SrcStrideY;
             }
 
             // Overrides the full-frame rectangle set from the strides whenever an explicit source
             // rectangle is flagged.
             if (videoParams.CheckForMask(StreamParamsHelper.VideoParamMask.SrcRect))
             {
-                headerSize.SrcLeft = (uint) videoParams.SrcRect.Left;
-                headerSize.SrcTop = (uint) videoParams.SrcRect.Top;
-                headerSize.SrcRight = (uint) videoParams.SrcRect.Right;
-                headerSize.SrcBottom = (uint) videoParams.SrcRect.Bottom;
+                headerSize.SrcLeft = (int) videoParams.SrcRect.Left;
+                headerSize.SrcTop = (int) videoParams.SrcRect.Top;
+                headerSize.SrcRight = (int) videoParams.SrcRect.Right;
+                headerSize.SrcBottom = (int) videoParams.SrcRect.Bottom;
             }
 
             // Reserved1 and Reserved2 repeat the destination size, and the resampling tag is reset
             // to 0 here so that a later ResamplingTag mask is what sets it.
             if (videoParams.CheckForMask(StreamParamsHelper.VideoParamMask.DstStrides))
             {
-                headerSize.DestStrideX = (uint) videoParams.DestWidth;
-                headerSize.DestStrideY = (uint) videoParams.DestHeight;
+                headerSize.DestStrideX = (int) videoParams.DestWidth;
+                headerSize.DestStrideY = (int) videoParams.DestHeight;
                 headerSize.ResamplingTag = 0;
                 headerSize.Reserved0 = 0;
-                headerSize.Reserved1 = (uint) videoParams.DestWidth;
-                headerSize.Reserved2 = (uint) videoParams.DestHeight;
+                headerSize.Reserved1 = (int) videoParams.DestWidth;
+                headerSize.Reserved2 = (int) videoParams.DestHeight;
             }
 
             if (videoParams.CheckForMask(StreamParamsHelper.VideoParamMask.ResamplingTag))

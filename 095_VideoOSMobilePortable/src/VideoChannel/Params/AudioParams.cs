@@ -39,7 +39,7 @@ namespace VideoOS.Mobile.Portable.VideoChannel.Params
                 _audioEncoding = value;
                 // Setting the property, not the field, is what marks AudioEncoding as present for
                 // ConvertToCommand and CompareTo.
-                _paramMask |= (uint)StreamParamsHelper.StreamParamsMask.AudioEncoding;
+                _paramMask |= (uint)StreamParamsHelper.AudioParamMask.AudioEncoding;
                 }
             }
 
@@ -49,7 +49,7 @@ namespace VideoOS.Mobile.Portable.VideoChannel.Params
             set
                 {
                 _audioSamplingRate = value;
-                _paramMask |= (uint)StreamParamsHelper.StreamParamsMask.AudioSamplingRate;
+                _paramMask |= (uint)StreamParamsHelper.AudioParamMask.AudioSamplingRate;
                 }
             }
         public uint AudioBitsPerSample
@@ -58,7 +58,7 @@ namespace VideoOS.Mobile.Portable.VideoChannel.Params
             set
                 {
                 _audioBitsPerSample = value;
-                _paramMask |= (uint)StreamParamsHelper.StreamParamsMask.AudioBitsPerSample;
+                _paramMask |= (uint)StreamParamsHelper.AudioParamMask.AudioBitsPerSample;
                 }
             }
         public uint AudioChannelsNumber
@@ -67,7 +67,7 @@ namespace VideoOS.Mobile.Portable.VideoChannel.Params
             set
                 {
                 _audioChannelsNumber = value;
-                _paramMask |= (uint)StreamParamsHelper.StreamParamsMask.AudioChannelsNumber;
+                _paramMask |= (uint)StreamParamsHelper.AudioParamMask.AudioChannelsNumber;
                 }
             }
 
@@ -99,11 +99,11 @@ namespace VideoOS.Mobile.Portable.VideoChannel.Params
 
                 base.InitFromCommand(tCommand, unMaskToCheck, bRequest);
 
-                ConvertParameter(dictInputParams, "AudioEncoding", ref _audioEncoding, (uint)StreamParamsHelper.StreamParamsMask.AudioEncoding, EnumsHelper.EnumConverter<StreamParamsHelper.AudioEncoding>, unMaskToCheck, bRequest);
+                ConvertParameter(dictInputParams, "AudioEncoding", ref _audioEncoding, (uint)StreamParamsHelper.AudioParamMask.AudioEncoding, EnumsHelper.EnumConverter<StreamParamsHelper.AudioEncoding>, unMaskToCheck, bRequest);
 
-                ConvertParameter(dictInputParams, "AudioSamplingRate", ref _audioSamplingRate, (uint)StreamParamsHelper.StreamParamsMask.AudioSamplingRate, Convert.ToUInt32, unMaskToCheck, bRequest);
-                ConvertParameter(dictInputParams, "AudioChannelsNumber", ref _audioChannelsNumber, (uint)StreamParamsHelper.StreamParamsMask.AudioChannelsNumber, Convert.ToUInt32, unMaskToCheck, bRequest);
-                ConvertParameter(dictInputParams, "AudioBitsPerSample", ref _audioBitsPerSample, (uint)StreamParamsHelper.StreamParamsMask.AudioBitsPerSample, Convert.ToUInt32, unMaskToCheck, bRequest);
+                ConvertParameter(dictInputParams, "AudioSamplingRate", ref _audioSamplingRate, (uint)StreamParamsHelper.AudioParamMask.AudioSamplingRate, Convert.ToUInt32, unMaskToCheck, bRequest);
+                ConvertParameter(dictInputParams, "AudioChannelsNumber", ref _audioChannelsNumber, (uint)StreamParamsHelper.AudioParamMask.AudioChannelsNumber, Convert.ToUInt32, unMaskToCheck, bRequest);
+                ConvertParameter(dictInputParams, "AudioBitsPerSample", ref _audioBitsPerSample, (uint)StreamParamsHelper.AudioParamMask.AudioBitsPerSample, Convert.ToUInt32, unMaskToCheck, bRequest);
                 }
             catch (Exception ex)
                 {
@@ -132,10 +132,10 @@ namespace VideoOS.Mobile.Portable.VideoChannel.Params
                     dictInputParams.Remove("ItemId");
                     }
 
-                ConvertParameterTo(dictInputParams, "AudioEncoding", _audioEncoding, (uint)StreamParamsHelper.StreamParamsMask.AudioEncoding, x => EnumsHelper.GetDescription(x));
-                ConvertParameterTo(dictInputParams, "AudioChannelsNumber", _audioChannelsNumber, (uint)StreamParamsHelper.StreamParamsMask.AudioChannelsNumber);
-                ConvertParameterTo(dictInputParams, "AudioBitsPerSample", _audioBitsPerSample, (uint)StreamParamsHelper.StreamParamsMask.AudioBitsPerSample);
-                ConvertParameterTo(dictInputParams, "AudioSamplingRate", _audioSamplingRate, (uint)StreamParamsHelper.StreamParamsMask.AudioSamplingRate);
+                ConvertParameterTo(dictInputParams, "AudioEncoding", _audioEncoding, (uint)StreamParamsHelper.AudioParamMask.AudioEncoding, x => EnumsHelper.GetDescription(x));
+                ConvertParameterTo(dictInputParams, "AudioChannelsNumber", _audioChannelsNumber, (uint)StreamParamsHelper.AudioParamMask.AudioChannelsNumber);
+                ConvertParameterTo(dictInputParams, "AudioBitsPerSample", _audioBitsPerSample, (uint)StreamParamsHelper.AudioParamMask.AudioBitsPerSample);
+                ConvertParameterTo(dictInputParams, "AudioSamplingRate", _audioSamplingRate, (uint)StreamParamsHelper.AudioParamMask.AudioSamplingRate);
 
                 // The dictionary is written back before the loop. The ItemId entries are added
                 // straight to InputParams afterwards, because a dictionary can hold only one
@@ -175,10 +175,10 @@ namespace VideoOS.Mobile.Portable.VideoChannel.Params
 
             // SetField is called on the source instance with this object's mask passed by ref.
             // Which fields get copied is decided inside SetField.
-            tAnother.SetField(ref _audioEncoding, ref tAnother._audioEncoding, (uint)StreamParamsHelper.StreamParamsMask.AudioEncoding, ref _paramMask);
-            tAnother.SetField(ref _audioSamplingRate, ref tAnother._audioSamplingRate, (uint)StreamParamsHelper.StreamParamsMask.AudioSamplingRate, ref _paramMask);
-            tAnother.SetField(ref _audioBitsPerSample, ref tAnother._audioBitsPerSample, (uint)StreamParamsHelper.StreamParamsMask.AudioBitsPerSample, ref _paramMask);
-            tAnother.SetField(ref _audioChannelsNumber, ref tAnother._audioChannelsNumber, (uint)StreamParamsHelper.StreamParamsMask.AudioChannelsNumber, ref _paramMask);
+            tAnother.SetField(ref _audioEncoding, ref tAnother._audioEncoding, (uint)StreamParamsHelper.AudioParamMask.AudioEncoding, ref _paramMask);
+            tAnother.SetField(ref _audioSamplingRate, ref tAnother._audioSamplingRate, (uint)StreamParamsHelper.AudioParamMask.AudioSamplingRate, ref _paramMask);
+            tAnother.SetField(ref _audioBitsPerSample, ref tAnother._audioBitsPerSample, (uint)StreamParamsHelper.AudioParamMask.AudioBitsPerSample, ref _paramMask);
+            tAnother.SetField(ref _audioChannelsNumber, ref tAnother._audioChannelsNumber, (uint)StreamParamsHelper.AudioParamMask.AudioChannelsNumber, ref _paramMask);
             }
         /// <summary>
         /// Compares the base fields first, then encoding, sampling rate, bits per sample and
@@ -196,22 +196,22 @@ namespace VideoOS.Mobile.Portable.VideoChannel.Params
                 {
                 return nCompare;
                 }
-            ParamsHelper.CompareCheck(ref nCompare, (int)AudioEncoding, (int)other.AudioEncoding, Utilities.Math.CompareE, unMaskToCheck, (uint)StreamParamsHelper.StreamParamsMask.AudioEncoding);
+            ParamsHelper.CompareCheck(ref nCompare, (int)AudioEncoding, (int)other.AudioEncoding, Utilities.Math.CompareE, unMaskToCheck, (uint)StreamParamsHelper.AudioParamMask.AudioEncoding);
             if (nCompare != 0)
                 {
                 return nCompare;
                 }
-            ParamsHelper.CompareCheck(ref nCompare, AudioSamplingRate, other.AudioSamplingRate, Utilities.Math.CompareE, unMaskToCheck, (uint)StreamParamsHelper.StreamParamsMask.AudioSamplingRate);
+            ParamsHelper.CompareCheck(ref nCompare, AudioSamplingRate, other.AudioSamplingRate, Utilities.Math.CompareE, unMaskToCheck, (uint)StreamParamsHelper.AudioParamMask.AudioSamplingRate);
             if (nCompare != 0)
                 {
                 return nCompare;
                 }
-            ParamsHelper.CompareCheck(ref nCompare, AudioBitsPerSample, other.AudioBitsPerSample, Utilities.Math.CompareE, unMaskToCheck, (uint)StreamParamsHelper.StreamParamsMask.AudioBitsPerSample);
+            ParamsHelper.CompareCheck(ref nCompare, AudioBitsPerSample, other.AudioBitsPerSample, Utilities.Math.CompareE, unMaskToCheck, (uint)StreamParamsHelper.AudioParamMask.AudioBitsPerSample);
             if (nCompare != 0)
                 {
                 return nCompare;
                 }
-            ParamsHelper.CompareCheck(ref nCompare, AudioChannelsNumber, other.AudioChannelsNumber, Utilities.Math.CompareE, unMaskToCheck, (uint)StreamParamsHelper.StreamParamsMask.AudioChannelsNumber);
+            ParamsHelper.CompareCheck(ref nCompare, AudioChannelsNumber, other.AudioChannelsNumber, Utilities.Math.CompareE, unMaskToCheck, (uint)StreamParamsHelper.AudioParamMask.AudioChannelsNumber);
             return nCompare;
             }
         /// <summary>

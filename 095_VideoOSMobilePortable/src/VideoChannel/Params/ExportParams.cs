@@ -104,7 +104,7 @@ namespace VideoOS.Mobile.Portable.VideoChannel.Params
             // second set of cameras.
             _cameras.Clear();
             _cameras.AddRange(camerasGuids);
-            _paramMask |= (uint)ExportParamsHelper.ParamMask.Cameras;
+            _paramMask |= (uint)ExportParamsHelper.ParamMask.CameraId;
         }
 
         /// <summary>
@@ -122,7 +122,7 @@ namespace VideoOS.Mobile.Portable.VideoChannel.Params
             }
             _cameras.Clear();
             _cameras.AddRange(cameraRelatedIdsList);
-            _paramMask |= (uint)ExportParamsHelper.ParamMask.Cameras;
+            _paramMask |= (uint)ExportParamsHelper.ParamMask.CameraId;
         }
 
         /// <summary>
@@ -152,7 +152,7 @@ namespace VideoOS.Mobile.Portable.VideoChannel.Params
                     _cameras.Insert(0, new CameraRelatedIds { CameraId = value });
                 }
                 // The mask bit is set even when the id was already present.
-                _paramMask |= (uint)ExportParamsHelper.ParamMask.Cameras;
+                _paramMask |= (uint)ExportParamsHelper.ParamMask.CameraId;
             }
         }
         
@@ -522,12 +522,12 @@ namespace VideoOS.Mobile.Portable.VideoChannel.Params
 				{
 					// Cameras are read only when the caller's mask asks for them. Sub-export ids
 					// below are read regardless of the mask.
-					if ((unMaskToCheck & (uint)ExportParamsHelper.ParamMask.Cameras) == (uint)ExportParamsHelper.ParamMask.Cameras &&
+					if ((unMaskToCheck & (uint)ExportParamsHelper.ParamMask.CameraId) == (uint)ExportParamsHelper.ParamMask.CameraId &&
                         string.CompareOrdinal(param.ParamName, "CameraId") == 0
 						&& Guid.TryParse(param.ParamValue, out id))
 					{
 						_cameras.Add(new CameraRelatedIds { CameraId = id });
-                        _paramMask |= (uint)ExportParamsHelper.ParamMask.Cameras;
+                        _paramMask |= (uint)ExportParamsHelper.ParamMask.CameraId;
 					}
 
 					if (string.CompareOrdinal(param.ParamName, "SubExportId") == 0
@@ -603,7 +603,7 @@ namespace VideoOS.Mobile.Portable.VideoChannel.Params
                     tCommand.InputParams.Add(new Parameter(@"CameraId", camera.CameraId.ToString()));
                     // Writing a camera also marks the Cameras bit, so serialising changes
                     // ParamMask.
-                    _paramMask |= (uint)ExportParamsHelper.ParamMask.Cameras;
+                    _paramMask |= (uint)ExportParamsHelper.ParamMask.CameraId;
                 }
 
                 if (_subExportIds != null)

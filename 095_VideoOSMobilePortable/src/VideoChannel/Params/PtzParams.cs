@@ -137,8 +137,8 @@ namespace VideoOS.Mobile.Portable.VideoChannel.Params
         {
             try
             {
-                ConvToString<PtzParamsHelper.PtzMoves> convToMove = (x) => { return GetDescription(x); };
-                ConvToString<PtzParamsHelper.PtzMoveTypes> convToMoveType = (x) => { return GetDescription(x); };
+                ConvToString<PtzParamsHelper.PtzMoves> convToMove = (x) => { return EnumsHelper.GetDescription(x); };
+                ConvToString<PtzParamsHelper.PtzMoveTypes> convToMoveType = (x) => { return EnumsHelper.GetDescription(x); };
                 tCommand.ConvertToDictionary(Command.ParamsType.Input);
                 System.Collections.Generic.Dictionary<string, string> dictInputParams = tCommand.GetDictionary(Command.ParamsType.Input);
                 // The move type is written only when it holds the enum's default value; any other

@@ -6,6 +6,7 @@ using VideoOS.Mobile.Portable.MetaChannel;
 using VideoOS.Mobile.Portable.Utilities;
 using TimeSpan = System.TimeSpan;
 using Math = VideoOS.Mobile.Portable.Utilities.Math;
+using ICloneable = System.ICloneable;
 
 
 namespace VideoOS.Mobile.Portable.VideoChannel.Params

@@ -74,7 +74,7 @@ namespace VideoOS.Mobile.Portable.VideoChannel.Params
             set
             {
                 _streamId = value;
-                _paramMask |= (int)StreamParamsHelper.StreamParamMask.StreamId;
+                _paramMask |= (int)StreamParamsHelper.StreamParamMask.StreamID;
             }
         }
         /// <summary>
@@ -90,7 +90,7 @@ namespace VideoOS.Mobile.Portable.VideoChannel.Params
             set
             {
                 _itemId = value;
-                _paramMask |= (int)StreamParamsHelper.StreamParamMask.CameraId;
+                _paramMask |= (int)StreamParamsHelper.StreamParamMask.ItemId;
             }
         }
 
@@ -104,7 +104,7 @@ namespace VideoOS.Mobile.Portable.VideoChannel.Params
             set
             {
                 _itemsGuids = value;
-                _paramMask |= (int)StreamParamsHelper.StreamParamMask.CameraId;
+                _paramMask |= (int)StreamParamsHelper.StreamParamMask.ItemId;
             }
         }
 
@@ -121,7 +121,7 @@ namespace VideoOS.Mobile.Portable.VideoChannel.Params
             set
             {
                 _compressionLvl = value;
-                _paramMask |= (int)StreamParamsHelper.StreamParamMask.ComprLevel;
+                _paramMask |= (int)StreamParamsHelper.StreamParamMask.ComprLvl;
             }
         }
         /// <summary>
@@ -283,7 +283,7 @@ namespace VideoOS.Mobile.Portable.VideoChannel.Params
                 // an earlier call do not survive. Only keys that convert set their bits again.
                 _paramMask = 0;
                 ConvertParameter(dictInput, "CameraId", ref _itemId,
-                    (uint)StreamParamsHelper.StreamParamMask.CameraId, ParamsHelper.GuidConvertion, unMaskToCheck, bRequest);
+                    (uint)StreamParamsHelper.StreamParamMask.ItemId, ParamsHelper.GuidConvertion, unMaskToCheck, bRequest);
 
                 // This must run after CameraId is read, because the "ItemId" branch puts a
                 // non-empty _itemId at the front of the list and then resets _itemId from that
@@ -291,16 +291,16 @@ namespace VideoOS.Mobile.Portable.VideoChannel.Params
                 GetAllItemIdsFromInputParams(dictInput, tCommand, unMaskToCheck);
 
                 ConvertParameter(dictInput, "ComprLevel", ref _compressionLvl,
-                    (uint)StreamParamsHelper.StreamParamMask.ComprLevel, ParamsHelper.DoubleConvertion,
+                    (uint)StreamParamsHelper.StreamParamMask.ComprLvl, ParamsHelper.DoubleConvertion,
                     unMaskToCheck, bRequest);
                 //StreamId and VideoId is parameters doing the same (StreamIdUsed)
                 ConvertParameter(dictInput, "VideoId", ref _streamId,
-                    (uint)StreamParamsHelper.StreamParamMask.StreamId, ParamsHelper.GuidConvertion, unMaskToCheck);
+                    (uint)StreamParamsHelper.StreamParamMask.StreamID, ParamsHelper.GuidConvertion, unMaskToCheck);
 
                 // VideoId and StreamId both write _streamId and the same mask bit. StreamId is
                 // read second, so when both keys convert, its value is the one kept.
                 ConvertParameter(dictInput, "StreamId", ref _streamId,
-                    (uint)StreamParamsHelper.StreamParamMask.StreamId, ParamsHelper.GuidConvertion, unMaskToCheck);
+                    (uint)StreamParamsHelper.StreamParamMask.StreamID, ParamsHelper.GuidConvertion, unMaskToCheck);
 
                 ConvertParameter(dictInput, "SignalType", ref _signalType,
                     (uint)StreamParamsHelper.StreamParamMask.SignalType,
@@ -341,7 +341,7 @@ namespace VideoOS.Mobile.Portable.VideoChannel.Params
             if (dictInputParams.ContainsKey("ItemIds"))
             {
                 var csIds = string.Empty;
-                ConvertParameter(dictInputParams, "ItemIds", ref csIds, (uint)StreamParamsHelper.StreamParamMask.CameraId, ParamsHelper.StringConvertion,
+                ConvertParameter(dictInputParams, "ItemIds", ref csIds, (uint)StreamParamsHelper.StreamParamMask.ItemId, ParamsHelper.StringConvertion,
                                  unMaskToCheck, false);
                 // In this branch _itemId is left as read from "CameraId" and is not added to the
                 // list.
@@ -357,7 +357,7 @@ namespace VideoOS.Mobile.Portable.VideoChannel.Params
                             {
                                 Guid idC = Guid.Empty;
                                 Guid.TryParse(i.ParamValue, out idC);
-                                _paramMask |= (int)StreamParamsHelper.StreamParamMask.CameraId;
+                                _paramMask |= (int)StreamParamsHelper.StreamParamMask.ItemId;
                                 return idC;
                             }).ToList();
 
@@ -414,20 +414,20 @@ namespace VideoOS.Mobile.Portable.VideoChannel.Params
                 tCommand.ConvertToDictionary(Command.ParamsType.Input);
                 var dictInput = tCommand.GetDictionary(Command.ParamsType.Input);
                 ConvertParameterTo(dictInput, "CameraId", _itemId,
-                    (uint)StreamParamsHelper.StreamParamMask.CameraId, null);
+                    (uint)StreamParamsHelper.StreamParamMask.ItemId, null);
                 //"CameraId" differs between server versions, so "ItemId" is sent as well
                 ConvertParameterTo(dictInput, "ItemId", _itemId,
-                    (uint)StreamParamsHelper.StreamParamMask.CameraId, null);
+                    (uint)StreamParamsHelper.StreamParamMask.ItemId, null);
 
                 ConvertParameterTo(dictInput, "ComprLevel", _compressionLvl,
-                    (uint)StreamParamsHelper.StreamParamMask.ComprLevel, ParamsHelper.DoubleConvertionTo);
+                    (uint)StreamParamsHelper.StreamParamMask.ComprLvl, ParamsHelper.DoubleConvertionTo);
                 //StreamId and VideoId is using the same parameters (by server version), check what parameter we need to use
                 if ((StreamIdUsed & StreamParamsHelper.StreamIdUsed.VideoId) == StreamParamsHelper.StreamIdUsed.VideoId)
                     ConvertParameterTo(dictInput, "VideoId", _streamId,
-                        (uint)StreamParamsHelper.StreamParamMask.StreamId, null);
+                        (uint)StreamParamsHelper.StreamParamMask.StreamID, null);
                 if ((StreamIdUsed & StreamParamsHelper.StreamIdUsed.StreamId) == StreamParamsHelper.StreamIdUsed.StreamId)
                     ConvertParameterTo(dictInput, "StreamId", _streamId,
-                        (uint)StreamParamsHelper.StreamParamMask.StreamId, null);
+                        (uint)StreamParamsHelper.StreamParamMask.StreamID, null);
 
                 ConvertParameterTo(dictInput, "SignalType", _signalType,
                     (uint)StreamParamsHelper.StreamParamMask.SignalType,
@@ -483,9 +483,9 @@ namespace VideoOS.Mobile.Portable.VideoChannel.Params
         {
             // SetField is called on tAnother, so it is tAnother's mask that decides whether each
             // field is copied. Each copied field sets its bit in this instance's _paramMask.
-            tAnother.SetField(ref _itemId, ref tAnother._itemId, (uint)StreamParamsHelper.StreamParamMask.CameraId,
+            tAnother.SetField(ref _itemId, ref tAnother._itemId, (uint)StreamParamsHelper.StreamParamMask.ItemId,
                 ref _paramMask);
-            tAnother.SetField(ref _streamId, ref tAnother._streamId, (uint)StreamParamsHelper.StreamParamMask.StreamId,
+            tAnother.SetField(ref _streamId, ref tAnother._streamId, (uint)StreamParamsHelper.StreamParamMask.StreamID,
                 ref _paramMask);
             tAnother.SetField(ref _signalType, ref tAnother._signalType,
                 (uint)StreamParamsHelper.StreamParamMask.SignalType, ref _paramMask);
@@ -514,7 +514,7 @@ namespace VideoOS.Mobile.Portable.VideoChannel.Params
             // CloseConnectionOnError and the item list are not copied from tAnother.
             InitNonChangeableFields(tAnother);
             tAnother.SetField(ref _compressionLvl, ref tAnother._compressionLvl,
-                (uint)StreamParamsHelper.StreamParamMask.ComprLevel, ref _paramMask);
+                (uint)StreamParamsHelper.StreamParamMask.ComprLvl, ref _paramMask);
         }
         /// <summary>
         /// Inits the internal.
@@ -593,15 +593,15 @@ namespace VideoOS.Mobile.Portable.VideoChannel.Params
             // Only fields whose bits are in unMaskToCheck take part. CloseConnectionOnError is
             // never compared.
             ParamsHelper.CompareCheck(ref nResult, ItemId, other.ItemId, Utilities.Math.CompareE, unMaskToCheck,
-                (uint)StreamParamsHelper.StreamParamMask.CameraId);
+                (uint)StreamParamsHelper.StreamParamMask.ItemId);
             if (nResult != 0)
                 return nResult;
             ParamsHelper.CompareCheck(ref nResult, StreamId, other.StreamId, Utilities.Math.CompareE, unMaskToCheck,
-                (uint)StreamParamsHelper.StreamParamMask.StreamId);
+                (uint)StreamParamsHelper.StreamParamMask.StreamID);
             if (nResult != 0)
                 return nResult;
             ParamsHelper.CompareCheck(ref nResult, CompressionLvl, other.CompressionLvl, DoubleChecker, unMaskToCheck,
-                (uint)StreamParamsHelper.StreamParamMask.ComprLevel);
+                (uint)StreamParamsHelper.StreamParamMask.ComprLvl);
             if (nResult != 0)
                 return nResult;
             ParamsHelper.CompareCheck(ref nResult, (int)SignalType, (int)other.SignalType, Utilities.Math.CompareE,

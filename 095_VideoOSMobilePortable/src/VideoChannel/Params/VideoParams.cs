@@ -47,12 +47,12 @@ namespace VideoOS.Mobile.Portable.VideoChannel.Params
 
         public ErrorCodes ValidateParams()
         {
-            // Negative sizes, rates or strides are rejected, and zero is accepted. A NotSet stream
+            // Negative sizes, rates or strides are rejected, and zero is accepted. An Unknown stream
             // type is an error only when the StreamType bit is set, so leaving the stream type
             // unset passes.
             if (_destWidth < 0 || _destHeight < 0 || _fps < 0 || _srcStrideX < 0 || _srcStrideY < 0
                 || !_srcRect.ValidateRectParams() ||
-                (CheckForMask(StreamParamMask.StreamType) && _streamType == StreamType.NotSet))
+                (CheckForMask(StreamParamMask.StreamType) && _streamType == StreamType.Unknown))
                 return ErrorCodes.WrongInputParameter;
             return ErrorCodes.Ok;
         }
@@ -72,7 +72,7 @@ namespace VideoOS.Mobile.Portable.VideoChannel.Params
             set 
             { 
                 _destWidth = value; 
-                _paramMask |= (uint)VideoParamMask.DestWidth; 
+                _paramMask |= (uint)VideoParamMask.DstWidth; 
             }
         }
         public int DestHeight
@@ -81,7 +81,7 @@ namespace VideoOS.Mobile.Portable.VideoChannel.Params
             set 
             { 
                 _destHeight = value; 
-                _paramMask |= (uint)VideoParamMask.DestHeight; 
+                _paramMask |= (uint)VideoParamMask.DstHeight; 
             }
         }
         public double FPS
@@ -90,7 +90,7 @@ namespace VideoOS.Mobile.Portable.VideoChannel.Params
             set 
             { 
                 _fps = value; 
-                _paramMask |= (uint)VideoParamMask.Fps; 
+                _paramMask |= (uint)VideoParamMask.FPS; 
             }
         }
         public IntRect SrcRect
@@ -205,7 +205,7 @@ namespace VideoOS.Mobile.Portable.VideoChannel.Params
             set 
             {
                 _fragmentDuration = value;
-                _paramMask |= (uint)VideoParamMask.FragmentDuration;
+                _paramMask |= (uint)VideoParamMask.FragmentDurationMs;
             }
         }
         
@@ -214,7 +214,7 @@ namespace VideoOS.Mobile.Portable.VideoChannel.Params
         /// are rebuilt together from this command alone. If anything throws, the error is only
         /// logged, and the fields parsed before the failure keep their new values.
         /// </summary>
-        public override void InitFromCommand(Command tCommand, uint unMaskToCheck = (uint)ParamAllMask, bool bRequest = true) 
+        public override void InitFromCommand(Command tCommand, uint unMaskToCheck = (uint)VideoParamMask.All, bool bRequest = true) 
         {
             try
             {
@@ -227,21 +227,21 @@ namespace VideoOS.Mobile.Portable.VideoChannel.Params
                 ConvertParameter<int>(dictInputParams,
                                       "DestWidth",
                                       ref _destWidth,
-                                      (uint)VideoParamMask.DestWidth,
+                                      (uint)VideoParamMask.DstWidth,
                                       Convert.ToInt32,
                                       unMaskToCheck,
                                       bRequest);
                 ConvertParameter<int>(dictInputParams,
                                       "DestHeight",
                                       ref _destHeight,
-                                      (uint)VideoParamMask.DestHeight,
+                                      (uint)VideoParamMask.DstHeight,
                                       Convert.ToInt32,
                                       unMaskToCheck,
                                       bRequest);
                 ConvertParameter<double>(dictInputParams,
                                          "Fps",
                                          ref _fps,
-                                         (uint)VideoParamMask.Fps,
+                                         (uint)VideoParamMask.FPS,
                                          ParamsHelper.DoubleConvertion,
                                          unMaskToCheck,
                                          bRequest);
@@ -356,7 +356,7 @@ namespace VideoOS.Mobile.Portable.VideoChannel.Params
                 ConvertParameter<TimeSpan>(dictInputParams,
                                         "FragmentDurationMs",
                                         ref _fragmentDuration,
-                                        (uint)VideoParamMask.FragmentDuration,
+                                        (uint)VideoParamMask.FragmentDurationMs,
                                         ParamsHelper.TimeSpanConvertion,
                                         unMaskToCheck,
                                         bRequest);
@@ -393,15 +393,15 @@ namespace VideoOS.Mobile.Portable.VideoChannel.Params
                 ConvertParameterTo<int>(dictInputParams,
                                         "DestWidth",
                                         _destWidth, 
-                                        (uint)VideoParamMask.DestWidth);
+                                        (uint)VideoParamMask.DstWidth);
                 ConvertParameterTo<int>(dictInputParams, 
                                         "DestHeight", 
                                         _destHeight,
-                                        (uint)VideoParamMask.DestHeight);
+                                        (uint)VideoParamMask.DstHeight);
                 ConvertParameterTo<double>(dictInputParams,
                                         "Fps",
                                         _fps,
-                                        (uint)VideoParamMask.Fps,
+                                        (uint)VideoParamMask.FPS,
                                         ParamsHelper.DoubleConvertionTo);
 
                 ConvertParameterTo<int>(dictInputParams,
@@ -445,7 +445,7 @@ namespace VideoOS.Mobile.Portable.VideoChannel.Params
                                          ParamsHelper.BoolConvertionTo);
                 
                 // Each edge is written under its own bit, so a rectangle set through
-                // InitFromAnother (bit SrcXYWH) is emitted only where those bits overlap the edge
+                // InitFromAnother (the SrcRect bits) is emitted under the same edge
                 // bits.
                 ConvertParameterTo<int>(dictInputParams,
                                         "SrcLeft",
@@ -473,7 +473,7 @@ namespace VideoOS.Mobile.Portable.VideoChannel.Params
                 ConvertParameterTo<TimeSpan>(dictInputParams,
                                          "FragmentDurationMs",
                                          _fragmentDuration,
-                                         (uint)VideoParamMask.FragmentDuration,
+                                         (uint)VideoParamMask.FragmentDurationMs,
                                          ParamsHelper.TimeSpanConvertionTo);
 
                 tCommand.ConvertFromDictionary(Command.ParamsType.Input);
@@ -507,15 +507,15 @@ namespace VideoOS.Mobile.Portable.VideoChannel.Params
             // Copy field of channel
             tAnother.SetField(ref _destWidth,
                               ref tAnother._destWidth,
-                              (uint)VideoParamMask.DestWidth,
+                              (uint)VideoParamMask.DstWidth,
                               ref _paramMask);
             tAnother.SetField(ref _destHeight,
                               ref tAnother._destHeight,
-                              (uint)VideoParamMask.DestHeight,
+                              (uint)VideoParamMask.DstHeight,
                               ref _paramMask);
             tAnother.SetField(ref _fps,
                               ref tAnother._fps,
-                              (uint)VideoParamMask.Fps,
+                              (uint)VideoParamMask.FPS,
                               ref _paramMask);
             tAnother.SetField(ref _keyFramesOnly,
                               ref tAnother._keyFramesOnly,
@@ -549,10 +549,10 @@ namespace VideoOS.Mobile.Portable.VideoChannel.Params
                               ref tAnother._srcStrideY,
                               (uint)VideoParamMask.SrcStrideY,
                               ref _paramMask);
-            // The rectangle goes through CopyRects and uses the SrcXYWH bit, not SrcRect.
+            // The rectangle goes through CopyRects and uses the SrcRect bits.
             tAnother.SetField(ref _srcRect,
                               ref tAnother._srcRect,
-                              (uint)VideoParamMask.SrcXYWH,
+                              (uint)VideoParamMask.SrcRect,
                               ref _paramMask,
                               ParamsHelper.CopyRects);
             tAnother.SetField(ref _closeOldControllers,
@@ -561,7 +561,7 @@ namespace VideoOS.Mobile.Portable.VideoChannel.Params
                               ref _paramMask);
             tAnother.SetField(ref _fragmentDuration,
                               ref tAnother._fragmentDuration,
-                              (uint)VideoParamMask.FragmentDuration,
+                              (uint)VideoParamMask.FragmentDurationMs,
                               ref _paramMask);
             tAnother.SetField(ref _resamplingTag,
                               ref tAnother._resamplingTag,
@@ -589,7 +589,7 @@ namespace VideoOS.Mobile.Portable.VideoChannel.Params
         /// The base constructor parses the command first. InitInternal then resets the video
         /// defaults, and InitFromCommand parses again, clearing and rebuilding the mask.
         /// </summary>
-        public VideoParams(Command tCommand, uint unMaskToCheck = (uint) VideoParamMask.VideoAllMask, bool bRequest = true) 
+        public VideoParams(Command tCommand, uint unMaskToCheck = (uint) VideoParamMask.All, bool bRequest = true) 
             : base(tCommand, unMaskToCheck, bRequest)
         {
             InitInternal();
@@ -617,7 +617,7 @@ namespace VideoOS.Mobile.Portable.VideoChannel.Params
                      other.DestWidth,
                      Math.CompareE,
                      unMaskToCheck,
-                     (uint)VideoParamMask.DestWidth);
+                     (uint)VideoParamMask.DstWidth);
             if (iCompared != 0)
                 return iCompared;
 
@@ -626,7 +626,7 @@ namespace VideoOS.Mobile.Portable.VideoChannel.Params
                      other.DestHeight,
                      Math.CompareE,
                      unMaskToCheck,
-                     (uint)VideoParamMask.DestHeight);
+                     (uint)VideoParamMask.DstHeight);
             if (iCompared != 0)
                 return iCompared;
 
@@ -636,17 +636,17 @@ namespace VideoOS.Mobile.Portable.VideoChannel.Params
                      other.FPS,
                      DoubleChecker,
                      unMaskToCheck,
-                     (uint)VideoParamMask.Fps);
+                     (uint)VideoParamMask.FPS);
             if (iCompared != 0)
                 return iCompared;
 
-            // The rectangle is compared under SrcXYWH, the same bit InitFromAnother uses for it.
+            // The rectangle is compared under SrcRect, the same bit InitFromAnother uses for it.
             ParamsHelper.CompareCheck<IntRect>(ref iCompared,
                      SrcRect,
                      other.SrcRect,
                      Math.CompareE,
                      unMaskToCheck,
-                     (uint)VideoParamMask.SrcXYWH);
+                     (uint)VideoParamMask.SrcRect);
             if (iCompared != 0)
                 return iCompared;
 
@@ -745,7 +745,7 @@ namespace VideoOS.Mobile.Portable.VideoChannel.Params
                      other.FragmentDuration,
                      Math.CompareE,
                      unMaskToCheck,
-                     (uint)VideoParamMask.FragmentDuration);
+                     (uint)VideoParamMask.FragmentDurationMs);
 
             // The last comparison needs no early return, since its result is the answer.
             return iCompared;
@@ -753,7 +753,7 @@ namespace VideoOS.Mobile.Portable.VideoChannel.Params
 
         public int CompareTo(VideoParams other)
         {
-            return CompareTo(other, (uint)VideoParamMask.VideoAllMask);
+            return CompareTo(other, (uint)VideoParamMask.All);
         }
         /// <summary>
         /// Any object that is not a VideoParams becomes null and therefore compares as 1.

@@ -58,7 +58,7 @@ namespace VideoOS.Mobile.Portable.VideoChannel.Params
         /// this() runs InternalInit first, so the defaults are in place before the command is
         /// parsed.
         /// </summary>
-        public ViewParams(Command tCommand, uint unMaskToCheck = (uint)ViewParamsHelper.ParamMask.AllFilledParams)
+        public ViewParams(Command tCommand, uint unMaskToCheck = (uint)ViewParamsHelper.ParamMask.All)
             : this()
         {
             InitFromCommand(tCommand, unMaskToCheck);
@@ -98,7 +98,7 @@ namespace VideoOS.Mobile.Portable.VideoChannel.Params
         /// parsed with logging off. Errors are only logged, and this is returned so calls can be
         /// chained.
         /// </summary>
-        public ViewParams InitFromCommand(Command tCommand, uint unMaskToCheck = (uint)ViewParamsHelper.ParamMask.AllFilledParams)
+        public ViewParams InitFromCommand(Command tCommand, uint unMaskToCheck = (uint)ViewParamsHelper.ParamMask.All)
         {
             try
             {

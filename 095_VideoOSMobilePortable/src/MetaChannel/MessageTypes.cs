@@ -1,0 +1,12 @@
+namespace VideoOS.Mobile.Portable.MetaChannel
+{
+    /// <summary>
+    /// Serialisation of the meta-channel messages; chosen from the content type by
+    /// MessageTypeFactory.
+    /// </summary>
+    public enum MessageTypes
+    {
+        Xml = 0,
+        Json,
+    }
+}
