@@ -16,6 +16,15 @@ namespace VideoOS.Common.EnvironmentServices
         }
 
         /// <summary>
+        /// Not supported: the timer keeps no delay or period of its own to start with. Call
+        /// StartTimer(delay, period) instead.
+        /// </summary>
+        public void StartTimer()
+        {
+            throw new NotSupportedException();
+        }
+
+        /// <summary>
         /// Delay is the wait before the first callback. A period of Timeout.InfiniteTimeSpan gives
         /// a single shot.
         /// </summary>

@@ -7,7 +7,7 @@ namespace VideoOS.CommonUtility.Plugin
     /// <summary>
     /// Summary description for PluginDomain.
     /// </summary>
-    internal class PluginDomain : IPluginAssembly, IDisposable
+    internal class PluginDomain : MarshalByRefObject, IPluginAssembly, IDisposable
     {
         /// <summary>
         /// Lives inside the child domain created by LoadAssembly; this field holds the proxy that

@@ -1,0 +1,111 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+
+namespace VideoOS.CommonUtility.Plugin
+{
+    /// <summary>
+    /// Loads plug-in assemblies from folders, each into a domain of its own (PluginDomain), and
+    /// hands out the plug-ins of a given type.
+    /// </summary>
+    public static class PluginManager
+    {
+        /// <summary>
+        /// The plug-in definition file that a folder must hold for its assemblies to be loaded
+        /// when CheckPluginDefFile is set.
+        /// </summary>
+        private const string PluginDefFileName = "plugin.def";
+
+        private static readonly List<IPluginAssembly> assemblies = new List<IPluginAssembly>();
+
+        /// <summary>
+        /// When set, an assembly is loaded only if its folder holds a plug-in definition file.
+        /// </summary>
+        public static bool CheckPluginDefFile { get; set; }
+
+        /// <summary>
+        /// Every plug-in of every loaded assembly.
+        /// </summary>
+        public static ICollection LoadedPlugins
+        {
+            get { return GetPluginsOfType(typeof(object)); }
+        }
+
+        /// <summary>
+        /// Loads each assembly in the folder that matches the search pattern and holds a plug-in
+        /// of the given type. A folder that does not exist holds no plug-ins; a file that is no
+        /// loadable assembly is skipped.
+        /// </summary>
+        public static void LoadFromFolder(string folder, string searchPattern, Type pluginInterfaceType, bool includeSubFolders, bool createFileWatcher)
+        {
+            if (!Directory.Exists(folder))
+                return;
+
+            SearchOption searchOption = includeSubFolders ? SearchOption.AllDirectories : SearchOption.TopDirectoryOnly;
+            foreach (string file in Directory.GetFiles(folder, searchPattern, searchOption))
+            {
+                if (CheckPluginDefFile && !File.Exists(Path.Combine(Path.GetDirectoryName(file), PluginDefFileName)))
+                    continue;
+
+                PluginDomain pluginDomain = new PluginDomain();
+                try
+                {
+                    pluginDomain.LoadAssembly(file, pluginInterfaceType, createFileWatcher);
+                }
+                catch (Exception ex)
+                {
+                    Trace.WriteLine(string.Format("Plugin assembly {0} not loaded. Error: {1}", file, ex.Message));
+                    pluginDomain.Dispose();
+                    continue;
+                }
+
+                // An assembly without plug-ins of the type gives its domain back at once.
+                if (pluginDomain.Plugins.Count == 0)
+                {
+                    pluginDomain.Dispose();
+                    continue;
+                }
+                lock (assemblies)
+                {
+                    assemblies.Add(pluginDomain);
+                }
+            }
+        }
+
+        public static PluginCollection GetPluginsOfType(Type type)
+        {
+            return GetPluginsOfType(type, false);
+        }
+
+        /// <summary>
+        /// The loaded plug-ins that are instances of the type; with exactType only those whose own
+        /// type is the type itself.
+        /// </summary>
+        public static PluginCollection GetPluginsOfType(Type type, bool exactType)
+        {
+            PluginCollection result = new PluginCollection();
+            lock (assemblies)
+            {
+                foreach (IPluginAssembly pluginAssembly in assemblies)
+                {
+                    foreach (object plugin in pluginAssembly.Plugins)
+                    {
+                        if (exactType ? plugin.GetType() == type : type.IsInstanceOfType(plugin))
+                            result.Add(plugin);
+                    }
+                }
+            }
+            return result;
+        }
+
+        internal static void RemoveAssemblyFromList(IPluginAssembly pluginAssembly)
+        {
+            lock (assemblies)
+            {
+                assemblies.Remove(pluginAssembly);
+            }
+        }
+    }
+}
