@@ -33,7 +33,7 @@ namespace NmToolkit
 
     public enum DataKind { Media, Image, Vector }
 
-    public enum Status { Ok, NoData, Timeout, NotConnected }
+    public enum Status { Ok, NoData, Timeout, NotConnected, Cancelled }
 
     /// <summary>Audio toolkit states reported to the state callback.</summary>
     public enum AudioState { Connected, Disconnected }
@@ -123,7 +123,7 @@ namespace NmToolkit
 
         #region Sources
 
-        public static Status Connect(ImToolkit* toolkit, IEnumerable<string> requestedProperties, out List<string> availableProperties)
+        public static Status Connect(ImSourceToolkit* toolkit, IEnumerable<string> requestedProperties, out List<string> availableProperties)
         {
             var state = Get<ToolkitState>(toolkit);
             lock (state)
@@ -135,7 +135,7 @@ namespace NmToolkit
             return Status.Ok;
         }
 
-        public static void Disconnect(ImToolkit* toolkit)
+        public static void Disconnect(ImSourceToolkit* toolkit)
         {
             var state = Get<ToolkitState>(toolkit);
             lock (state)
@@ -148,22 +148,23 @@ namespace NmToolkit
         }
 
         /// <summary>A started live stream hands out one empty frame, then waits like a camera that sends nothing more.</summary>
-        public static void SetLive(ImToolkit* toolkit, bool start)
+        public static Status SetLive(ImSourceToolkit* toolkit, bool start)
         {
             var state = Get<ToolkitState>(toolkit);
             lock (state)
             {
                 if (start && !state.Connected)
                 {
-                    throw new InvalidOperationException("The source is not connected");
+                    return Status.NotConnected;
                 }
                 state.Live = start;
                 state.InitialFrameSent = false;
                 Monitor.PulseAll(state);
+                return Status.Ok;
             }
         }
 
-        public static Status GetLiveData(ImToolkit* toolkit, TimeSpan timeout, out ImData* data)
+        public static Status GetLiveData(ImSourceToolkit* toolkit, TimeSpan timeout, out ImData* data)
         {
             data = null;
             var state = Get<ToolkitState>(toolkit);
@@ -179,13 +180,14 @@ namespace NmToolkit
                     data = NewData(state.CreateFrame(DateTime.UtcNow));
                     return Status.Ok;
                 }
+                // Disconnecting, or stopping the stream, ends the wait early.
                 Monitor.Wait(state, timeout);
                 return state.Connected ? Status.Timeout : Status.NotConnected;
             }
         }
 
         /// <summary>Nothing is recorded, so the only frame a playback source has is the empty one at the time it was moved to.</summary>
-        public static Status MoveTo(ImToolkit* toolkit, DateTime time)
+        public static Status MoveTo(ImPlaybackSourceToolkit* toolkit, DateTime time)
         {
             var state = Get<ToolkitState>(toolkit);
             lock (state)
@@ -200,7 +202,7 @@ namespace NmToolkit
         }
 
         /// <summary>steps 0 keeps the current frame (first or last); any other step finds nothing.</summary>
-        public static Status Move(ImToolkit* toolkit, int steps)
+        public static Status Move(ImPlaybackSourceToolkit* toolkit, int steps)
         {
             var state = Get<ToolkitState>(toolkit);
             lock (state)
@@ -213,7 +215,7 @@ namespace NmToolkit
             }
         }
 
-        public static Status GetData(ImToolkit* toolkit, out ImData* data)
+        public static Status GetData(ImPlaybackSourceToolkit* toolkit, out ImData* data)
         {
             data = null;
             var state = Get<ToolkitState>(toolkit);
@@ -236,7 +238,7 @@ namespace NmToolkit
 
         #region Dictionary, export and audio toolkits
 
-        public static bool AddEntry(ImToolkit* toolkit, string name, string configurationXml)
+        public static bool AddEntry(ImDictionaryToolkit* toolkit, string name, string configurationXml)
         {
             var entries = Get<ToolkitState>(toolkit).Entries;
             lock (entries)
@@ -250,7 +252,7 @@ namespace NmToolkit
             }
         }
 
-        public static bool RemoveEntry(ImToolkit* toolkit, string name)
+        public static bool RemoveEntry(ImDictionaryToolkit* toolkit, string name)
         {
             var entries = Get<ToolkitState>(toolkit).Entries;
             lock (entries)
@@ -259,24 +261,38 @@ namespace NmToolkit
             }
         }
 
-        /// <summary>There is no media to write, so every export ends empty.</summary>
-        public static Status Export(ImToolkit* toolkit)
+        /// <summary>There is no media to write, so every export that is not cancelled ends empty.</summary>
+        public static Status Export(ImExportToolkit* toolkit)
         {
             var state = Get<ToolkitState>(toolkit);
             lock (state)
             {
                 state.Progress = 100;
-                return Status.NoData;
+                return state.Cancelled ? Status.Cancelled : Status.NoData;
             }
         }
 
-        public static Status EstimateSize(ImToolkit* toolkit, out ulong size)
+        /// <summary>Nothing would be written, so the estimate is 0 bytes.</summary>
+        public static Status EstimateSize(ImExportToolkit* toolkit, out ulong size)
         {
             size = 0;
-            return Status.NoData;
+            var state = Get<ToolkitState>(toolkit);
+            lock (state)
+            {
+                return state.Cancelled ? Status.Cancelled : Status.Ok;
+            }
         }
 
-        public static int GetProgress(ImToolkit* toolkit)
+        public static void CancelExport(ImExportToolkit* toolkit)
+        {
+            var state = Get<ToolkitState>(toolkit);
+            lock (state)
+            {
+                state.Cancelled = true;
+            }
+        }
+
+        public static int GetProgress(ImExportToolkit* toolkit)
         {
             var state = Get<ToolkitState>(toolkit);
             lock (state)
@@ -301,6 +317,16 @@ namespace NmToolkit
             state.AudioStateChanged?.Invoke(connect ? AudioState.Connected : AudioState.Disconnected);
         }
 
+        /// <summary>Plays live when from is null, else from that time; speed 0 pauses. No audio is decoded.</summary>
+        public static Status PlayAudio(ImToolkit* toolkit, DateTime? from, double speed)
+        {
+            var state = Get<ToolkitState>(toolkit);
+            lock (state)
+            {
+                return state.Connected ? Status.Ok : Status.NotConnected;
+            }
+        }
+
         #endregion
 
         #region Data
@@ -318,23 +344,24 @@ namespace NmToolkit
             return value;
         }
 
-        public static byte[] GetBody(ImData* data) => (byte[])Get<Frame>(data).Body.Clone();
+        public static byte[] GetBody(ImMediaData* data) => (byte[])Get<Frame>(data).Body.Clone();
 
         /// <summary>The body stays pinned, and the pointer valid, until the data is released.</summary>
-        public static IntPtr GetBodyPointer(ImData* data, out ulong length)
+        public static IntPtr GetBodyPointer(ImMediaData* data, out ulong length)
         {
             var frame = Get<Frame>(data);
             length = (ulong)frame.Body.Length;
             return frame.Pin();
         }
 
-        public static int GetWidth(ImData* data) => Get<Frame>(data).Width;
+        public static int GetWidth(ImImage* data) => Get<Frame>(data).Width;
 
-        public static int GetHeight(ImData* data) => Get<Frame>(data).Height;
+        public static int GetHeight(ImImage* data) => Get<Frame>(data).Height;
 
-        public static int GetBytesPerPixel(ImData* data) => Frame.BytesPerPixel;
+        public static int GetBytesPerPixel(ImImage* data) => Frame.BytesPerPixel;
 
-        public static ImData*[] GetVector(ImData* data) => new ImData*[0];
+        /// <summary>The stand-in hands out single records only, so no record holds others.</summary>
+        public static ImData*[] GetVector(ImMediaDataVector* data) => new ImData*[0];
 
         public static void ReleaseData(ImData* data)
         {
@@ -370,6 +397,7 @@ namespace NmToolkit
             internal bool InitialFrameSent;
             internal DateTime? Position;
             internal int Progress;
+            internal bool Cancelled;
             internal Action<AudioState> AudioStateChanged;
 
             internal ToolkitState(ToolkitKind kind, XElement config)

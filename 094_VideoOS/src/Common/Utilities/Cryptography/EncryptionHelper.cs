@@ -3,6 +3,7 @@ using System.Security.Cryptography;
 using System.IO;
 using System.Xml;
 using System.Text;
+using VideoOS.Common.Crypto;
 
 namespace VideoOS.Common.Utilities.Cryptography
 {
