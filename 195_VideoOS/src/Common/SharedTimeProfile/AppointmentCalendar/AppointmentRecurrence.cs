@@ -396,11 +396,11 @@ namespace VideoOS.Common.SharedTimeProfile.AppointmentCalendar
             var patternInterval = _patternInterval;
             var lastOccurence = GetEndOfLastOccurrence(rangeEnd);
             // The initial week counter is derived from the distance between the start date and the
-            // range start, plus the weekday of the range start. This counter then drives the
-            // every-Nth-week test below.
+            // range start, plus the weekday of the start date, so weeks count from the Sunday of the
+            // first week. This counter then drives the every-Nth-week test below.
             var daysInRange = (rangeStart.Date - OccurrenceStartTime.Date).Days;
             var dayOfWeekIndex = (int)rangeStart.Date.DayOfWeek;
-            var weeks = (daysInRange + dayOfWeekIndex) / 7;
+            var weeks = (daysInRange + (int)OccurrenceStartTime.DayOfWeek) / 7;
             var occurrenceStartTime = OccurrenceStartTime;
             var occurrenceEndTime = occurrenceStartTime + OccurrenceDuration;
             // Advances one day at a time, because the weekly filter works on individual days
