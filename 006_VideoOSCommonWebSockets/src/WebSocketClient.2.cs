@@ -6,6 +6,8 @@ using System.Threading.Tasks;
 using VideoOS.Common.EnvironmentServices.Web;
 using VideoOS.Common.EnvironmentServices.WebSockets;
 using HttpResponseMessage = System.Net.Http.HttpResponseMessage;
+using ClientWebSocket = System.Net.WebSockets.ClientWebSocket;
+using ClientWebSocketOptions = System.Net.WebSockets.ClientWebSocketOptions;
 
 namespace VideoOS.Common.WebSockets
 {

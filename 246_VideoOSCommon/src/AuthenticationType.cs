@@ -20,6 +20,10 @@ namespace VideoOS.Common
         /// <summary>
         /// Simple authentication for claims from custom STS.
         /// </summary>
-        Simple
+        Simple,
+        /// <summary>
+        /// Sign-in through an external login provider (see LoginProviderId).
+        /// </summary>
+        External
     }
 }

@@ -96,6 +96,11 @@ namespace VideoOS.Common
         }
 
         /// <summary>
+        /// Identifier of the external login provider to sign in with, when AuthenticationType is External.
+        /// </summary>
+        public string LoginProviderId { get; set; }
+
+        /// <summary>
         /// Unique identifier of the server type this connection information is related to.
         /// </summary>
         public Guid ServerTypeId
