@@ -1,8 +1,8 @@
 namespace VideoOS.Toolkit
 {
-	public class DictionaryToolkit : Toolkit, IDictionaryToolkit
+	public partial class DictionaryToolkit : Toolkit, IDictionaryToolkit
 	{
-		public unsafe DictionaryToolkit() : base()
+		public unsafe DictionaryToolkit(NmToolkit.ImToolkit* toolkit) : base(toolkit)
 		{
 			// Reinterprets the base toolkit pointer, so it is valid only after the base
 			// constructor has set it.

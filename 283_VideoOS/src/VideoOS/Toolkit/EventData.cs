@@ -2,7 +2,7 @@ namespace VideoOS.Toolkit
 {
 	public class EventData : Data, IEventData
 	{
-		public unsafe EventData() : base()
+		public unsafe EventData(NmToolkit.ImData* data) : base(data)
 		{
 			// Reuses the base data pointer as the event view; no separate native allocation is
 			// made here.

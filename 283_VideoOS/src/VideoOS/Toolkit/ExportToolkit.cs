@@ -1,8 +1,8 @@
 namespace VideoOS.Toolkit
 {
-	public class ExportToolkit : Toolkit, IExportToolkit
+	public partial class ExportToolkit : Toolkit, IExportToolkit
 	{
-		public unsafe ExportToolkit() : base()
+		public unsafe ExportToolkit(NmToolkit.ImToolkit* toolkit) : base(toolkit)
 		{
 			// Casts the base pointer set by the Toolkit constructor; base must run first.
 			m_ExportToolkit = (NmToolkit.ImExportToolkit*)m_ToolkitPtr;

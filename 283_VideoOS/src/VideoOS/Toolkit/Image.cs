@@ -1,8 +1,8 @@
 namespace VideoOS.Toolkit
 {
-	public class Image : MediaData, IImage
+	public partial class Image : MediaData, IImage
 	{
-		public unsafe Image() : base()
+		public unsafe Image(NmToolkit.ImData* data) : base(data)
 		{
 			// Same native object as the base data pointer, viewed through the image interface.
 			m_Image = (NmToolkit.ImImage*)m_DataPtr;

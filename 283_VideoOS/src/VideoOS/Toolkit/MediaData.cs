@@ -1,8 +1,8 @@
 namespace VideoOS.Toolkit
 {
-	public class MediaData : Data, IMediaData
+	public partial class MediaData : Data, IMediaData
 	{
-		public unsafe MediaData() : base()
+		public unsafe MediaData(NmToolkit.ImData* data) : base(data)
 		{
 			// Derived classes cast the same pointer again to their own interface.
 			m_MediaData = (NmToolkit.ImMediaData*)m_DataPtr;

@@ -1,8 +1,8 @@
 namespace VideoOS.Toolkit
 {
-	public class MediaDataVector : MediaData, IMediaDataVector
+	public partial class MediaDataVector : MediaData, IMediaDataVector
 	{
-		public unsafe MediaDataVector() : base()
+		public unsafe MediaDataVector(NmToolkit.ImData* data) : base(data)
 		{
 			m_MediaDataVector = (NmToolkit.ImMediaDataVector*)m_DataPtr;
 			// The managed array is built lazily; this flag marks it as not yet created.

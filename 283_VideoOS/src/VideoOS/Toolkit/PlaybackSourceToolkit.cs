@@ -1,8 +1,8 @@
 namespace VideoOS.Toolkit
 {
-	public class PlaybackSourceToolkit : SourceToolkit, IPlaybackSourceToolkit
+	public partial class PlaybackSourceToolkit : SourceToolkit, IPlaybackSourceToolkit
 	{
-		public unsafe PlaybackSourceToolkit() : base()
+		public unsafe PlaybackSourceToolkit(NmToolkit.ImToolkit* toolkit) : base(toolkit)
 		{
 			// Derives from the source toolkit pointer, not the plain toolkit pointer, so
 			// SourceToolkit must set it first.

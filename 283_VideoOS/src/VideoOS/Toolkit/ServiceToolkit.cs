@@ -2,7 +2,7 @@ namespace VideoOS.Toolkit
 {
 	public class ServiceToolkit : Toolkit, IServiceToolkit
 	{
-		public unsafe ServiceToolkit() : base()
+		public unsafe ServiceToolkit(NmToolkit.ImToolkit* toolkit) : base(toolkit)
 		{
 			// Casts the inherited toolkit pointer to the service interface after base
 			// construction.

@@ -1,0 +1,6 @@
+namespace VideoOS.Toolkit
+{
+	public interface IEventData : IData
+	{
+	}
+}
