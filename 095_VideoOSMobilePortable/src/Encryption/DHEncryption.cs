@@ -22,6 +22,18 @@ namespace VideoOS.Mobile.Portable.Encryption
 		}
 
 		/// <summary>
+		/// A new key pair for the padding and prime length that the client announces in Connect.
+		/// The key exchange knows the 1024-bit prime only, and the platform's AES crypter pads
+		/// with PKCS7.
+		/// </summary>
+		public DHEncryption(VideoChannel.Params.EncodingPadding padding, VideoChannel.Params.PrimeLength primeLength)
+			: this()
+		{
+			if (padding != VideoChannel.Params.EncodingPadding.Pkcs7 || primeLength != VideoChannel.Params.PrimeLength.Prime1024)
+				throw new NotSupportedException("Only PKCS7 padding with a 1024-bit prime is supported.");
+		}
+
+		/// <summary>
 		/// Own public key, Base64 of its little-endian bytes, to be sent to the other side.
 		/// </summary>
 		public string GetPublicKey()
@@ -35,7 +47,19 @@ namespace VideoOS.Mobile.Portable.Encryption
 		public void GenerateSecretKey(string publicKey)
 		{
 			var message = new BigInteger(Convert.FromBase64String(publicKey));
+			_otherPublicKey = message;
 			_pbe = new PBE(_keygen.GetSecretKeyBytes(PBE.KeyBytesSize, message, _keypair.GetPrivateKey()));
+		}
+
+		private BigInteger _otherPublicKey;
+
+		/// <summary>
+		/// The whole shared secret of the key exchange (GenerateSecretKey must have run), of which
+		/// the AES key and IV use the first bytes.
+		/// </summary>
+		public byte[] GetSecretKeyFull()
+		{
+			return BigInteger.ModPow(_otherPublicKey, _keypair.GetPrivateKey(), _keygen.Modulus).ToByteArray();
 		}
 
 		public string Encrypt(string text)
@@ -67,6 +91,8 @@ namespace VideoOS.Mobile.Portable.Encryption
 
 		private BigInteger _p;
 		private BigInteger _g;
+
+		public BigInteger Modulus => _p;
 
 		/// <summary>
 		/// Built here rather than statically, because BigInteger needs the platform factory.

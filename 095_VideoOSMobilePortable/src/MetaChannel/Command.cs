@@ -317,12 +317,68 @@ namespace VideoOS.Mobile.Portable.MetaChannel
             VerifySecondStepVerificationCode = 82,
             [Description("GetTileServers")] 
             GetTileServers = 83,
+            [Description("ExportInvestigation")]
+            ExportInvestigation = 84,
+            [Description("FastForwardToTime")]
+            FastForwardToTime = 85,
+            [Description("GetAccessControlCommands")]
+            GetAccessControlCommands = 86,
+            [Description("GetAccessRequestNotificationDetailsList")]
+            GetAccessRequestNotificationDetailsList = 87,
+            [Description("GetBookmarkSettings")]
+            GetBookmarkSettings = 88,
+            [Description("GetDefaultProfile")]
+            GetDefaultProfile = 89,
+            [Description("GetEnforcedLogoutTime")]
+            GetEnforcedLogoutTime = 90,
+            [Description("GetEvents")]
+            GetEvents = 91,
+            [Description("GetExportStatus")]
+            GetExportStatus = 92,
+            [Description("GetHardwareDevicesList")]
+            GetHardwareDevicesList = 93,
+            [Description("GetLiveVideos")]
+            GetLiveVideos = 94,
+            [Description("GetMapCommand")]
+            GetMapCommand = 95,
+            [Description("GetOutputList")]
+            GetOutputList = 96,
+            [Description("GetPlaybackPeriod")]
+            GetPlaybackPeriod = 97,
+            [Description("GetRelatedCamerasCommand")]
+            GetRelatedCamerasCommand = 98,
+            [Description("GetSharingProfiles")]
+            GetSharingProfiles = 99,
+            [Description("GetSmartMapCommand")]
+            GetSmartMapCommand = 100,
+            [Description("GetSmartMapMetadataCommand")]
+            GetSmartMapMetadataCommand = 101,
+            [Description("GetSmartMapTilesCommand")]
+            GetSmartMapTilesCommand = 102,
+            [Description("MethodInvokeRequest")]
+            MethodInvokeRequest = 103,
+            [Description("RequestImage")]
+            RequestImage = 104,
+            [Description("SaveConfiguration")]
+            SaveConfiguration = 105,
+            [Description("SearchApp")]
+            SearchApp = 106,
+            [Description("SendSmartConnectInformation")]
+            SendSmartConnectInformation = 107,
+            [Description("SmartConnectResponse")]
+            SmartConnectResponse = 108,
+            [Description("StartInvestigation")]
+            StartInvestigation = 109,
+            [Description("StopInvestigation")]
+            StopInvestigation = 110,
+            [Description("UsageReport")]
+            UsageReport = 111,
 
             /// <summary>
             /// Sentinel that sizes the lookup table. It is never sent as a real command.
             /// </summary>
             [Description("")]
-            CommandLast = 84
+            CommandLast = 112
         };
 
 

@@ -72,16 +72,16 @@ namespace VideoOS.Mobile.Portable.MetaChannel
             [Command.CommandKinds.Unknown] = new CommandMetaData { RequiredInputParams = new string[] {}, CanSkipIfChannelIsClosed = true, ProcessingContext = ProcessingContext.AsyncPossible },
             [Command.CommandKinds.Connect] = new CommandMetaData { RequiredInputParams = new string[] {}, CanSkipIfChannelIsClosed = false, ProcessingContext = ProcessingContext.SyncOnly, CommandPriority = CommandPriority.High, RelatedCommands = DisconnectRelatedGroup },
             [Command.CommandKinds.Disconnect] = new CommandMetaData { RequiredInputParams = new string[] {}, CanSkipIfChannelIsClosed = true, ProcessingContext = ProcessingContext.SyncOnly, RelatedCommands = new Command.CommandKinds[] {}},
-            [Command.CommandKinds.MessageForServer] = new CommandMetaData { RequiredInputParams = new string[] {"SignalType"}, CanSkipIfChannelIsClosed = true, ProcessingContext = ProcessingContext.AsyncPossible},
+            [Command.CommandKinds.RequestStream] = new CommandMetaData { RequiredInputParams = new string[] {"SignalType"}, CanSkipIfChannelIsClosed = true, ProcessingContext = ProcessingContext.AsyncPossible},
             [Command.CommandKinds.RequestActivation] = new CommandMetaData { RequiredInputParams = new string[] { "VideoId"}, CanSkipIfChannelIsClosed = false, ProcessingContext = ProcessingContext.SyncOnly, RelatedCommands=new Command.CommandKinds[] {} },
             [Command.CommandKinds.RequestImage] = new CommandMetaData { RequiredInputParams = new string[] { "VideoId"}, CanSkipIfChannelIsClosed = false, ProcessingContext = ProcessingContext.AsyncPossible },
             [Command.CommandKinds.MethodInvokeRequest] = new CommandMetaData { RequiredInputParams = new string[] { "SignalType", "MethodType" }, CanSkipIfChannelIsClosed = true, ProcessingContext = ProcessingContext.AsyncPossible},
-            [Command.CommandKinds.SignalBasedViews] = new CommandMetaData { RequiredInputParams = new string[] {"ViewId"}, CanSkipIfChannelIsClosed = true, ProcessingContext = ProcessingContext.AsyncPossible},
-            [Command.CommandKinds.GetServerInfo] = new CommandMetaData { RequiredInputParams = new string [] {}, CanSkipIfChannelIsClosed = true, ProcessingContext = ProcessingContext.AsyncPossible },
+            [Command.CommandKinds.GetViews] = new CommandMetaData { RequiredInputParams = new string[] {"ViewId"}, CanSkipIfChannelIsClosed = true, ProcessingContext = ProcessingContext.AsyncPossible},
+            [Command.CommandKinds.GetServerStatus] = new CommandMetaData { RequiredInputParams = new string [] {}, CanSkipIfChannelIsClosed = true, ProcessingContext = ProcessingContext.AsyncPossible },
             [Command.CommandKinds.ControlPTZ]= new CommandMetaData { RequiredInputParams = new string[] { "CameraId"}, CanSkipIfChannelIsClosed = true, ProcessingContext = ProcessingContext.AsyncPossible},
             [Command.CommandKinds.FastForwardToTime] = new CommandMetaData { RequiredInputParams = new string[] { "CameraId"}, CanSkipIfChannelIsClosed = true, ProcessingContext = ProcessingContext.SyncOnly},
             [Command.CommandKinds.GetLiveVideos] = new CommandMetaData { RequiredInputParams = new string [] {}, CanSkipIfChannelIsClosed = true, ProcessingContext = ProcessingContext.AsyncPossible},
-            [Command.CommandKinds.GetSourcesGroupTree] = new CommandMetaData { RequiredInputParams = new string [] {}, CanSkipIfChannelIsClosed = true, ProcessingContext = ProcessingContext.SyncOnly, RelatedCommands= new Command.CommandKinds[] {} },
+            [Command.CommandKinds.GetAllViewsAndCameras] = new CommandMetaData { RequiredInputParams = new string [] {}, CanSkipIfChannelIsClosed = true, ProcessingContext = ProcessingContext.SyncOnly, RelatedCommands= new Command.CommandKinds[] {} },
             [Command.CommandKinds.GetEvents] = new CommandMetaData { RequiredInputParams = new string [] {}, CanSkipIfChannelIsClosed = true, ProcessingContext = ProcessingContext.AsyncPossible },
             [Command.CommandKinds.ApplySetting] = new CommandMetaData { RequiredInputParams = new string[] { "ObjectId", "TriggerType"}, CanSkipIfChannelIsClosed = false, ProcessingContext = ProcessingContext.AsyncPossible, CommandPriority = CommandPriority.High},
             [Command.CommandKinds.SetConfiguration] = new CommandMetaData { RequiredInputParams = new string [] {}, CanSkipIfChannelIsClosed = false, ProcessingContext = ProcessingContext.SyncOnly, CommandPriority = CommandPriority.High, RelatedCommands=new Command.CommandKinds[] {}},
@@ -108,7 +108,7 @@ namespace VideoOS.Mobile.Portable.MetaChannel
                 ProcessingContext = ProcessingContext.SyncOnly, RelatedCommands = AlarmsCommandsGroup },
             [VideoOS.Mobile.Portable.MetaChannel.Command.CommandKinds.AcknowledgeAlarm] = new CommandMetaData { RequiredInputParams = new string[] {}, CanSkipIfChannelIsClosed = false, 
                 ProcessingContext = ProcessingContext.SyncOnly, RelatedCommands = AlarmsCommandsGroup, CommandPriority = CommandPriority.High},
-            [VideoOS.Mobile.Portable.MetaChannel.Command.CommandKinds.GetPTZPresets] = new CommandMetaData { RequiredInputParams = new string[] {}, CanSkipIfChannelIsClosed = false, 
+            [VideoOS.Mobile.Portable.MetaChannel.Command.CommandKinds.GetPtzPresets] = new CommandMetaData { RequiredInputParams = new string[] {}, CanSkipIfChannelIsClosed = false, 
                 ProcessingContext = ProcessingContext.SyncOnly, RelatedCommands = new Command.CommandKinds[] {}, CommandPriority = CommandPriority.High,
                 MaxParameterLengths = new Dictionary<string, int> {["X"] = 500}},
             [VideoOS.Mobile.Portable.MetaChannel.Command.CommandKinds.GetAccessControlCommands] = new CommandMetaData { RequiredInputParams = new string[] {}, CanSkipIfChannelIsClosed = false, 
@@ -157,19 +157,19 @@ namespace VideoOS.Mobile.Portable.MetaChannel
                 CanSkipIfChannelIsClosed = true, ProcessingContext = ProcessingContext.AsyncPossible},
             [VideoOS.Mobile.Portable.MetaChannel.Command.CommandKinds.SendSmartConnectInformation] = new CommandMetaData { RequiredInputParams = new string[]{"ServerId", "DeviceId"},
                 CanSkipIfChannelIsClosed = true, ProcessingContext = ProcessingContext.AsyncPossible},
-            [VideoOS.Mobile.Portable.MetaChannel.Command.CommandKinds.SendInvitationEmails] = new CommandMetaData { RequiredInputParams = new string[]{"Emails"},
+            [VideoOS.Mobile.Portable.MetaChannel.Command.CommandKinds.SendInvitation] = new CommandMetaData { RequiredInputParams = new string[]{"Emails"},
                 CanSkipIfChannelIsClosed = false, ProcessingContext = ProcessingContext.AsyncPossible, CommandPriority = CommandPriority.High},
             [VideoOS.Mobile.Portable.MetaChannel.Command.CommandKinds.GetTileServers] = new CommandMetaData
                 { RequiredInputParams = new string[]{}, CanSkipIfChannelIsClosed = true, ProcessingContext = ProcessingContext.AsyncPossible},
             [VideoOS.Mobile.Portable.MetaChannel.Command.CommandKinds.GetEnforcedLogoutTime] = new CommandMetaData
                 { RequiredInputParams = new string[] {}, CanSkipIfChannelIsClosed = false, ProcessingContext = ProcessingContext.AsyncPossible},
-            [VideoOS.Mobile.Portable.MetaChannel.Command.CommandKinds.SendSecondStepAuthenticationPin] = new CommandMetaData
+            [VideoOS.Mobile.Portable.MetaChannel.Command.CommandKinds.VerifySecondStepVerificationCode] = new CommandMetaData
                 { RequiredInputParams = new string[]{"SecondStepAuthenticationPin"},
                     CanSkipIfChannelIsClosed = true,
                     ProcessingContext = ProcessingContext.AsyncPossible},
             [VideoOS.Mobile.Portable.MetaChannel.Command.CommandKinds.GetMapCommand] = new CommandMetaData
                 { RequiredInputParams = new string[]{"MapId", "MapTimestamp"}, CanSkipIfChannelIsClosed = true, ProcessingContext = ProcessingContext.AsyncPossible},
-            [VideoOS.Mobile.Portable.MetaChannel.Command.CommandKinds.GetMapsCommand] = new CommandMetaData()
+            [VideoOS.Mobile.Portable.MetaChannel.Command.CommandKinds.GetMaps] = new CommandMetaData()
                 { RequiredInputParams = new string[]{}, CanSkipIfChannelIsClosed = true, ProcessingContext = ProcessingContext.AsyncPossible},
             [VideoOS.Mobile.Portable.MetaChannel.Command.CommandKinds.GetRelatedCamerasCommand] = new CommandMetaData()
                 { RequiredInputParams = new string[]{"ItemKind"},CanSkipIfChannelIsClosed = true, ProcessingContext = ProcessingContext.AsyncPossible},
@@ -269,7 +269,7 @@ namespace VideoOS.Mobile.Portable.MetaChannel
                 // still counts as present, and extra keys are ignored.
                 Dictionary<string, string> dictionary = command.GetDictionary(Command.ParamsType.Input);
 
-                string[] mandatoryParams = GetCommandMetaData(command.GetCommandKind()).RequiredInputParams;
+                string[] mandatoryParams = GetCommandMetaData(command.GetCommandKind()).RequiredInputParams.ToArray();
 
                 // Fields are checked in table order, and the first missing one stops the loop. The
                 // error string and the log therefore name only that one field. For example, with

@@ -25,5 +25,8 @@ namespace VideoOS.Mobile.Portable.MetaChannel
         UserIsDisabled,
         ErrorClientVersionNotSupported,
         SecondStepAuthentication,
+        TimeOut,
+        ConnectionDisconnecting,
+        ParameterSanitizingError,
     }
 }

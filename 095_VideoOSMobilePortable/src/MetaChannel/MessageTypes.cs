@@ -8,5 +8,10 @@ namespace VideoOS.Mobile.Portable.MetaChannel
     {
         Xml = 0,
         Json,
+
+        /// <summary>
+        /// Json when the server supports it, else Xml.
+        /// </summary>
+        Auto,
     }
 }

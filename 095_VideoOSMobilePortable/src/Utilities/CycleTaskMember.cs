@@ -33,6 +33,15 @@ namespace VideoOS.Mobile.Portable.Utilities
             _cycleTime = TimeSpan.FromMilliseconds(cycleTimeMs);
         }
 
+        /// <summary>
+        /// For a task function that does not report whether more work is waiting: it always
+        /// pauses the cycle time.
+        /// </summary>
+        public CycleTaskMember(Action taskFunc, Action taskStart, Action taskStop, int cycleTimeMs)
+            : this(() => { taskFunc(); return TaskFuncResult.SleepForaWhile; }, taskStart, taskStop, cycleTimeMs)
+        {
+        }
+
         public string Name { get; set; }
 
         /// <summary>

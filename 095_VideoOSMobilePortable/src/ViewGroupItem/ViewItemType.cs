@@ -52,6 +52,12 @@ namespace VideoOS.Mobile.Portable.ViewGroupItem
         /// <summary>
         /// Item containing metadata.
         /// </summary>
-        Metadata = 7
+        Metadata = 7,
+
+        Playlist = 8,
+
+        CaptureProgram = 9,
+
+        MobileServer = 10
     }
 }

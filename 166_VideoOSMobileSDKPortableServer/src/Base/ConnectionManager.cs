@@ -9,7 +9,7 @@ namespace VideoOS.Mobile.SDK.Portable.Server.Base
 
     using VideoOS.Mobile.Portable.Log;
     using VideoOS.Mobile.Portable.MetaChannel;
-    using VideoOS.Mobile.Portable.MetaChannel.Command;
+    using static VideoOS.Mobile.Portable.MetaChannel.Command;
     using VideoOS.Mobile.Portable.MetaChannel.CommEntries;
     using VideoOS.Mobile.Portable.VideoChannel.Params;
     using VideoOS.Mobile.Portable.Utilities;
@@ -133,14 +133,14 @@ namespace VideoOS.Mobile.SDK.Portable.Server.Base
 
             if (iResult.IsCompleted)
             {
-                this.Result = CommandResultTypes.Success;
+                this.Result = CommandResultTypes.ResultOk;
                 this.ErrorMessage = "";
             }
             else
             {
-                this.Result = CommandResultTypes.Timeout;
+                this.Result = CommandResultTypes.ResultError;
                 this.ErrorMessage = "Command Timed Out !";
-                this.ErrorCode = ErrorCodes.TimedOut;
+                this.ErrorCode = ErrorCodes.TimeOut;
             }
 
             //Return connections that are not returned correctly.

@@ -86,12 +86,12 @@ namespace VideoOS.Mobile.SDK.Portable.Server.Base
         }
 
         /// <summary>
-        /// Native sub-extensions are gated twice: the main NativeData flag and a bit in
+        /// Native sub-extensions are gated twice: the main NATIVE flag and a bit in
         /// HeaderExtensionNative, which must already have been extracted.
         /// </summary>
         public void ExtractNative<T>(Extractor<T> extractor, FrameHeaderHelper.NativeHeaderExtensionFlags checkFlag, ref T header, int sizeOfT, Invert<T> invertor) where T : struct
         {
-            if (FrameExtractor.CheckExtensionPresence(_header.HeaderExtensionFlags, FrameHeaderHelper.HeaderExtensionFlags.NativeData))
+            if (FrameExtractor.CheckExtensionPresence(_header.HeaderExtensionFlags, FrameHeaderHelper.HeaderExtensionFlags.NATIVE))
             {
                 if (FrameExtractor.CheckNativePresence(HeaderExtensionNative.NativeDataExtensionFlags, checkFlag))
                 {
@@ -114,7 +114,7 @@ namespace VideoOS.Mobile.SDK.Portable.Server.Base
         /// </summary>
         public void ExtractNativeVariable<T>(ExtractorVariable<T> extractor, FrameHeaderHelper.NativeHeaderExtensionFlags checkFlag, ref T header) where T : struct
         {
-            if (FrameExtractor.CheckExtensionPresence(this._header.HeaderExtensionFlags, FrameHeaderHelper.HeaderExtensionFlags.NativeData))
+            if (FrameExtractor.CheckExtensionPresence(this._header.HeaderExtensionFlags, FrameHeaderHelper.HeaderExtensionFlags.NATIVE))
             {
                 if (FrameExtractor.CheckNativePresence(this.HeaderExtensionNative.NativeDataExtensionFlags, checkFlag))
                 {

@@ -3,7 +3,6 @@ using VideoOS.Mobile.Portable.MetaChannel;
 using VideoOS.Mobile.Portable.VideoChannel.Params;
 using VideoOS.Mobile.SDK.Portable.Server.Base.CommandResults;
 using VideoOS.Mobile.SDK.Portable.Server.Base.Connection;
-using VideoOS.Mobile.SDK.Portable.Server.Base.Media;
 using VideoOS.Mobile.SDK.Portable.Server.Base.Video;
 using VideoOS.Mobile.SDK.Portable.Server.HTTP;
 using VideoOS.Mobile.SDK.Portable.Server.Interfaces;
@@ -33,7 +32,7 @@ namespace VideoOS.Mobile.SDK.Portable.Server.Base
         public IAsyncResult ChangePlayback(PlaybackParams tPlaybackParams, OnResponse<BaseCommandResponse> onSuccess = null, OnResponse<BaseCommandResponse> onFail = null)
         {
             var command = new Command();
-            command.SetCommandKind(Command.CommandKinds.UpdateStreamDuration);
+            command.SetCommandKind(Command.CommandKinds.ChangeStream);
             command.InputParams.Add(new Parameter("VideoId", this.StreamId.ToString()));
             tPlaybackParams.ConvertToCommand(ref command);
             this.PlaybackParams.InitFromAnother(tPlaybackParams);

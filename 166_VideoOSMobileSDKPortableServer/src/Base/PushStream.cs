@@ -6,7 +6,6 @@ using VideoOS.Mobile.Portable.Utilities;
 using VideoOS.Mobile.Portable.VideoChannel.Params;
 using VideoOS.Mobile.SDK.Portable.Server.Base.CommandResults;
 using VideoOS.Mobile.SDK.Portable.Server.Base.Connection;
-using VideoOS.Mobile.SDK.Portable.Server.Base.Media;
 using VideoOS.Mobile.SDK.Portable.Server.Base.Video;
 using VideoOS.Mobile.SDK.Portable.Server.HTTP;
 using VideoOS.Mobile.SDK.Portable.Server.Interfaces;
@@ -93,10 +92,10 @@ namespace VideoOS.Mobile.SDK.Portable.Server.Base
             // IConnectionEndPoint throws.
             switch (endPoint?.ChannelType)
             {
-                case ChannelTypes.NonSecure:
+                case ChannelTypes.Http:
                     _pushStreamSub = new HttpVideoPush<TFrame>(response, _alias, endPoint);
                     break;
-                case ChannelTypes.SecureChannel:
+                case ChannelTypes.Https:
                     _pushStreamSub = new HttpSecureVideoPush<TFrame>(response, _alias, endPoint);
                     break;
                 default:
@@ -143,7 +142,7 @@ namespace VideoOS.Mobile.SDK.Portable.Server.Base
             catch (Exception e)
             {
                 // Errors are logged and swallowed so the cycle task keeps running.
-                Logger.Instance.Log(LogContent.Critical, "PushStream.RunningThread", e.Message);
+                Logger.Instance.Log(LogContent.Error, "PushStream.RunningThread", e.Message);
             }
         }
 

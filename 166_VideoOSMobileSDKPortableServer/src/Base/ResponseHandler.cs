@@ -35,9 +35,9 @@ namespace VideoOS.Mobile.SDK.Portable.Server.Base
             else
             {
                 // A null response is treated as the command timing out.
-                Result = Command.CommandResultTypes.Fail;
+                Result = Command.CommandResultTypes.ResultError;
                 ErrorMessage = "Command Timed Out !";
-                ErrorCode = ErrorCodes.TimeoutError;
+                ErrorCode = ErrorCodes.TimeOut;
             }
             // Result fields are set before subscribers are notified, so handlers can read them.
             this.InvokeOnResponse(connectResponse);

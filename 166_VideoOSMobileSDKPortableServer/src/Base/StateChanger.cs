@@ -40,7 +40,7 @@ namespace VideoOS.Mobile.SDK.Portable.Server.Base
             }
             catch (Exception e)
             {
-                Logger.Instance.Log(LogContent.Critical, "Connection.ChangeState", e.Message);
+                Logger.Instance.Log(LogContent.Error, "Connection.ChangeState", e.Message);
             }
         }
     }

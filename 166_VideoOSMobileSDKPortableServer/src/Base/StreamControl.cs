@@ -59,7 +59,7 @@ namespace VideoOS.Mobile.SDK.Portable.Server.Base
         public IAsyncResult ChangeStream(T streamParams, OnResponse<BaseCommandResponse> onSuccess = null, OnResponse<BaseCommandResponse> onFail = null)
         {
             var command = new Command();
-            command.SetCommandKind(Command.CommandKinds.ChangeStreamRequest);
+            command.SetCommandKind(Command.CommandKinds.ChangeStream);
             // Only a non-empty id is applied, and it is written into the caller's own object, so
             // the caller sees its VideoId changed.
             if (_videoId != Guid.Empty)

@@ -99,8 +99,8 @@ namespace VideoOS.Mobile.SDK.Portable.Server.HTTP
             }
             catch (Exception e)
             {
-                Logger.Instance.Log(LogContent.UserInformation, "HttpEntry.Run() at " + webAddress, e.Message, null);
-                ProcessHttpException(e, ErrorCodes.UNKNOWN_ERROR);
+                Logger.Instance.Log(LogContent.Error, "HttpEntry.Run() at " + webAddress, e.Message, null);
+                ProcessHttpException(e, ErrorCodes.Unknown);
             }
         }
 
@@ -152,8 +152,8 @@ namespace VideoOS.Mobile.SDK.Portable.Server.HTTP
             }
             catch (Exception e)
             {
-                Logger.Instance.Log(LogContent.UserInformation, "HttpEntry.GetRequestStreamCallback() at " + webAddress, e.Message, null);
-                ProcessHttpException(e, ErrorCodes.UNKNOWN_ERROR);
+                Logger.Instance.Log(LogContent.Error, "HttpEntry.GetRequestStreamCallback() at " + webAddress, e.Message, null);
+                ProcessHttpException(e, ErrorCodes.Unknown);
             }
 
             // Release the WaitHandle
@@ -203,13 +203,13 @@ namespace VideoOS.Mobile.SDK.Portable.Server.HTTP
                 // response, not as silence.
                 if (_commSeparator.MessagesCount == 0)
                 {
-                    ProcessHttpException(new Exception("Incorrect server response"), ErrorCodes.RESPONSE_INVALID);
+                    ProcessHttpException(new Exception("Incorrect server response"), ErrorCodes.ParserError);
                 }
             }
             catch (Exception e)
             {
-                Logger.Instance.Log(LogContent.UserInformation, "HttpEntry.GetResponseCallback() at " + webAddress, e.Message, null);
-                ProcessHttpException(e, ErrorCodes.READ_ERROR);
+                Logger.Instance.Log(LogContent.Error, "HttpEntry.GetResponseCallback() at " + webAddress, e.Message, null);
+                ProcessHttpException(e, ErrorCodes.ChannelNotAvailable);
             }
         }
 
@@ -233,7 +233,7 @@ namespace VideoOS.Mobile.SDK.Portable.Server.HTTP
         }
 
         /// <summary>
-        /// Turns any failure into a normal FAILURE response for the same command number and kind,
+        /// Turns any failure into a normal ResultError response for the same command number and kind,
         /// so callers see errors on the response path.
         /// </summary>
         private void ProcessHttpException(Exception exception, ErrorCodes errorCode)
@@ -242,8 +242,8 @@ namespace VideoOS.Mobile.SDK.Portable.Server.HTTP
             var command = _entry.Command ?? _command;
             var errorCommand = new Command { CommandNumber = command.CommandNumber };
             errorCommand.SetCommandKind(command.GetCommandKind());
-            errorCommand.SetCommandType(Command.CommandTypes.RESPONSE);
-            errorCommand.SetCommandResult(Command.CommandResultTypes.FAILURE);
+            errorCommand.SetCommandType(Command.CommandTypes.Response);
+            errorCommand.SetCommandResult(Command.CommandResultTypes.ResultError);
             errorCommand.SetErrorCode(errorCode);
             errorCommand.ErrorString = exception.Message;
             response.Command = errorCommand;
@@ -328,7 +328,7 @@ namespace VideoOS.Mobile.SDK.Portable.Server.HTTP
         public static String ContentTypeFromMessageType(MessageTypes messageType)
         {
             // Any message type other than JSON is sent as XML.
-            return messageType == MessageTypes.JSON ? @"text/json" : @"text/xml";
+            return messageType == MessageTypes.Json ? @"text/json" : @"text/xml";
         }
     }
 }

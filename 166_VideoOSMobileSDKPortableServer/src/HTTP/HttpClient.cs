@@ -103,7 +103,7 @@ namespace VideoOS.Mobile.SDK.Portable.Server.HTTP
 
         private void OnFail(Exception exception, string origin)
         {
-            Logger.Instance.Log(LogContent.UserInformation, origin, exception.Message, null);
+            Logger.Instance.Log(LogContent.Error, origin, exception.Message, null);
             // A failure is reported by invoking the callback with null instead of a response.
             if (_asyncCallback != null)
                 _asyncCallback(null);

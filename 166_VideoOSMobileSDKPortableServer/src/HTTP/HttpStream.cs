@@ -49,7 +49,7 @@ namespace VideoOS.Mobile.SDK.Portable.Server.HTTP
 
             // The separator must match the byte order the server writes, so for big-endian streams
             // the id is inverted before its bytes are taken.
-            if (response.ByteOrder == StreamParamsHelper.ByteOrder.BE)
+            if (response.ByteOrder == StreamParamsHelper.ByteOrder.MostSignificantByteFirst)
             {
                 _bytesVideoId = EndiansInvertor.Invert(response.VideoId).ToByteArray();
             }
@@ -117,7 +117,7 @@ namespace VideoOS.Mobile.SDK.Portable.Server.HTTP
             }
             catch (Exception exception)
             {
-                Logger.Instance.Log(LogContent.NetworkError, "HttpVideo.Run", exception.Message);
+                Logger.Instance.Log(LogContent.Error, "HttpVideo.Run", exception.Message);
 
                 // A null frame tells the subscriber that this request failed.
                 OnVideoFrameCallback(null);
@@ -146,7 +146,7 @@ namespace VideoOS.Mobile.SDK.Portable.Server.HTTP
             }
             catch (Exception exception)
             {
-                Logger.Instance.Log(LogContent.NetworkError, "HttpVideo.GetResponseCallback", exception.Message);
+                Logger.Instance.Log(LogContent.Error, "HttpVideo.GetResponseCallback", exception.Message);
 
                 onVideoFrame(null);
             }
@@ -181,7 +181,7 @@ namespace VideoOS.Mobile.SDK.Portable.Server.HTTP
                 buffer.lenWritten += bytesRead;
 
                 FrameSeparator.ProcessBuffer(buffer, _bytesVideoId, onVideoFrame,
-                    _response.ByteOrder == StreamParamsHelper.ByteOrder.BE,
+                    _response.ByteOrder == StreamParamsHelper.ByteOrder.MostSignificantByteFirst,
                     OnRequireBiggerBuffer);
 
                 // Compact runs after each pass so consumed frames leave room for the next read.
@@ -196,7 +196,7 @@ namespace VideoOS.Mobile.SDK.Portable.Server.HTTP
             buffer.AddData(_bytesVideoId, 0, _bytesVideoId.Length);
             // No resize callback is passed here, since no more reads follow.
             FrameSeparator.ProcessBuffer(buffer, _bytesVideoId, onVideoFrame,
-                _response.ByteOrder == StreamParamsHelper.ByteOrder.BE, null);
+                _response.ByteOrder == StreamParamsHelper.ByteOrder.MostSignificantByteFirst, null);
         }
 
         /// <summary>
@@ -207,7 +207,7 @@ namespace VideoOS.Mobile.SDK.Portable.Server.HTTP
         {
             int bufferSize = buffer.size;
             int additionalChunk = (int)requiredSize / bufferSize + 1;
-            int sizeIncreaseInTimes = Math.Min(bufferSize * additionalChunk, MaximalBufferSize);
+            int sizeIncreaseInTimes = System.Math.Min(bufferSize * additionalChunk, MaximalBufferSize);
             buffer.Resize(sizeIncreaseInTimes);
         }
 

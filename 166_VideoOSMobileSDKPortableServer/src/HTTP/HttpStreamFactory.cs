@@ -18,7 +18,7 @@ namespace VideoOS.Mobile.SDK.Portable.Server.HTTP
             {
                 case ChannelTypes.Http:
                     return new HttpStream(response, alias, endPoint);
-                case ChannelTypes.SecureHttp:
+                case ChannelTypes.Https:
                     return new HttpSecureStream(response, alias, endPoint);
             }
 

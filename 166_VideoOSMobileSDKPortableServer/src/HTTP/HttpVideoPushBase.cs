@@ -84,7 +84,7 @@ namespace VideoOS.Mobile.SDK.Portable.Server.HTTP
             }
             catch (Exception exception)
             {
-                Logger.Instance.Log(LogContent.NetworkError, "HttpVideoPushBase.Run", exception.Message);
+                Logger.Instance.Log(LogContent.Error, "HttpVideoPushBase.Run", exception.Message);
 
                 // Passes no handle, so a blocking caller that throws here never waits.
                 OnError(exception, null);
@@ -113,7 +113,7 @@ namespace VideoOS.Mobile.SDK.Portable.Server.HTTP
             }
             catch (Exception exception)
             {
-                Logger.Instance.Log(LogContent.NetworkError, "HttpVideoPushBase.OnGetRequestStream", exception.Message);
+                Logger.Instance.Log(LogContent.Error, "HttpVideoPushBase.OnGetRequestStream", exception.Message);
                 OnError(exception, waitHandle);
             }
         }
@@ -146,7 +146,7 @@ namespace VideoOS.Mobile.SDK.Portable.Server.HTTP
             }
             catch (Exception exception)
             {
-                Logger.Instance.Log(LogContent.NetworkError, "HttpVideoPushBase.OnGetResponse", exception.Message);
+                Logger.Instance.Log(LogContent.Error, "HttpVideoPushBase.OnGetResponse", exception.Message);
                 OnError(exception, waitHandle);
             }
         }
@@ -167,7 +167,7 @@ namespace VideoOS.Mobile.SDK.Portable.Server.HTTP
             }
             catch (Exception exceptionInner)
             {
-                Logger.Instance.Log(LogContent.NetworkError, "HttpVideoPushBase.OnError.FailCallback", exceptionInner.Message);
+                Logger.Instance.Log(LogContent.Error, "HttpVideoPushBase.OnError.FailCallback", exceptionInner.Message);
             }
 
             EndTheTransmision(waitHandle);
@@ -187,7 +187,7 @@ namespace VideoOS.Mobile.SDK.Portable.Server.HTTP
             }
             catch (Exception exceptionInner)
             {
-                Logger.Instance.Log(LogContent.NetworkError, "HttpVideoPushBase.OnSuccess.SuccessCallback", exceptionInner.Message);
+                Logger.Instance.Log(LogContent.Error, "HttpVideoPushBase.OnSuccess.SuccessCallback", exceptionInner.Message);
             }
 
             EndTheTransmision(waitHandle);
@@ -204,7 +204,7 @@ namespace VideoOS.Mobile.SDK.Portable.Server.HTTP
             }
             catch (Exception exception)
             {
-                Logger.Instance.Log(LogContent.NetworkError, "HttpVideoPushBase.EndTheTransmision", exception.Message);
+                Logger.Instance.Log(LogContent.Error, "HttpVideoPushBase.EndTheTransmision", exception.Message);
             }
         }
 

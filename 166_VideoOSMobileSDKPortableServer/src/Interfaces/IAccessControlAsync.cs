@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using VideoOS.Mobile.Portable.VideoChannel.Params;
+using AccessControlParams = VideoOS.Mobile.Portable.VideoChannel.Params.AccessControlParams;
 
 namespace VideoOS.Mobile.SDK.Portable.Server.Interfaces
 {

@@ -1,6 +1,7 @@
 using VideoOS.Mobile.Portable.VideoChannel.Params;
 using VideoOS.Mobile.SDK.Portable.Server.Base.Audio;
 using VideoOS.Mobile.SDK.Portable.Server.Base.CommandResults;
+using VideoOS.Mobile.SDK.Portable.Server.Base.StreamHandling;
 
 namespace VideoOS.Mobile.SDK.Portable.Server.Interfaces
 {

@@ -54,6 +54,11 @@ namespace VideoOS.Mobile.SDK.Portable.Server.Interfaces
         bool JsonCommandsSupported { get; }
 
         /// <summary>
+        /// Identifier if the server accepts encrypted commands.
+        /// </summary>
+        bool CommandEncryptionSupported { get; }
+
+        /// <summary>
         /// Product code string.
         /// </summary>
         string ServerProductCode { get; }

@@ -1,5 +1,6 @@
 using VideoOS.Mobile.SDK.Portable.Server.Base.CommandResults;
 using VideoOS.Mobile.SDK.Portable.Server.Base.Video;
+using VideoOS.Mobile.SDK.Portable.Server.Base.StreamHandling;
 
 namespace VideoOS.Mobile.SDK.Portable.Server.Interfaces
 {

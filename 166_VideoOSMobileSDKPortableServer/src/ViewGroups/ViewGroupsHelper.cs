@@ -40,11 +40,11 @@ namespace VideoOS.Mobile.SDK.Portable.Server.ViewGroups
                     // Only View items record their own ID as parent id; every other item type gets
                     // Guid.Empty.
                     var parentId = viewItem.TypeItem == ViewItem.ItemType.View ? viewItem.ID : System.Guid.Empty;
-                    var nextViewGroupTree = new ViewGroupTree(viewItem.TypeItem, viewItem.Name, viewItem.ID, parentId, viewItem.Timeout, null);
+                    var nextViewGroupTree = new ViewGroupTree((ViewItemType)viewItem.TypeItem, viewItem.Name, viewItem.ID, parentId, viewItem.Timeout, null);
 
                     // Folders and other non-leaf items are expanded depth-first with one request
                     // per node, so deep trees cost one round trip each.
-                    if (!IsItemLeaf(viewItem.TypeItem))
+                    if (!IsItemLeaf((ViewItemType)viewItem.TypeItem))
                     {
                         GetViewTree(views, nextViewGroupTree, viewParams, timeout);
                     }
@@ -126,7 +126,7 @@ namespace VideoOS.Mobile.SDK.Portable.Server.ViewGroups
         {
             // Unlike the other getters this is one request returning the whole tree, with no
             // recursion.
-            GetAllViewsAndCamerasResponse response = views.GetAllViewsAndCameras(viewParams, timeout);
+            GetAllItemsResponse response = views.GetAllViewsAndCameras(viewParams, timeout);
 
             var tree = response.AllSubItems;
             // Any root other than the expected all-views Guid, or a missing tree, yields null; a

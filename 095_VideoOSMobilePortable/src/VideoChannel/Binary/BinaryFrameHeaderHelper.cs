@@ -25,6 +25,8 @@ namespace VideoOS.Mobile.Portable.VideoChannel.Binary
 
         public delegate void Inverter<T>(ref T item);
 
+        public delegate byte[] Writer<T>(T tObject, int sizeOfT, Inverter<T> inverter, bool invert);
+
         public T ReadStruct<T>(byte[] buffer)
         {
             return Implementer.ReadStruct<T>(buffer);
@@ -39,6 +41,70 @@ namespace VideoOS.Mobile.Portable.VideoChannel.Binary
             if (invert)
                 inverter(ref tObject);
             return Implementer.WriteStruct(tObject, sizeOfT);
+        }
+
+        /// <summary>
+        /// Reads a struct of sizeOfT bytes that starts at startIndex; returns the number of bytes
+        /// read, so the caller can move on to the next part of the frame header.
+        /// </summary>
+        public int ByteArrToStructure<T>(byte[] buffer, int startIndex, ref T obj, int sizeOfT)
+        {
+            var bytes = new byte[sizeOfT];
+            Array.Copy(buffer, startIndex, bytes, 0, sizeOfT);
+            obj = ReadStruct<T>(bytes);
+            return sizeOfT;
+        }
+
+        /// <summary>
+        /// Reads a native string extension (State, Length, then Length bytes of data), the layout
+        /// that BinaryFrameGenerator.ToByteArr writes; returns the number of bytes read.
+        /// </summary>
+        public static int ExtractFromByteArrCount(byte[] buffer, int startIndex, ref HeaderExtensionNativeString obj, bool networkByteOrder)
+        {
+            obj.State = BitConverter.ToUInt32(buffer, startIndex);
+            obj.Length = BitConverter.ToUInt32(buffer, startIndex + 4);
+            if (networkByteOrder)
+                BinaryFrameInvertor.Invert(ref obj);
+            obj.Data = new byte[obj.Length];
+            Array.Copy(buffer, startIndex + 8, obj.Data, 0, (int)obj.Length);
+            return 8 + (int)obj.Length;
+        }
+
+        /// <summary>
+        /// Bits of MainHeader.HeaderExtensionFlags: which extensions follow the main header.
+        /// </summary>
+        [Flags]
+        public enum HeaderExtensionFlags : ushort
+        {
+            SIZE = 0x01,
+            LIVEEVT = 0x02,
+            PLAYEVT = 0x04,
+            NATIVE = 0x08,
+            PLAYINFO = 0x20,
+            STREAM = 0x40,
+            CAROUSEL = 0x80,
+            LOCATION = 0x100,
+            DYNAMIC = 0x200,
+        }
+
+        /// <summary>
+        /// Bits of HeaderExtensionNative.NativeDataExtensionFlags: which native parts follow it.
+        /// </summary>
+        [Flags]
+        public enum NativeHeaderExtensionFlags : uint
+        {
+            PLAYBACK_SYNC = 0x01,
+            MOTIONSEQ = 0x02,
+            PRIVACYMSK = 0x04,
+            GOV_SIGNATURE = 0x08,
+        }
+
+        /// <summary>
+        /// Value of HeaderExtensionDynamicInfo.DataType.
+        /// </summary>
+        public enum DynamicTypes : uint
+        {
+            Location = 1,
         }
 
         /// <summary>

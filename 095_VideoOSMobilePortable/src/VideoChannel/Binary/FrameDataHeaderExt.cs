@@ -64,6 +64,11 @@ namespace VideoOS.Mobile.Portable.VideoChannel.Binary
     [StructLayout(LayoutKind.Sequential, CharSet = CharSet.Ansi, Size = 48)]
     public struct HeaderExtensionLocationInfo
     {
+        /// <summary>
+        /// Size in bytes of this extension on the wire.
+        /// </summary>
+        public const int LocationInfoSize = 48;
+
         ///Size of this header (48 bytes)
         public uint Length;
 

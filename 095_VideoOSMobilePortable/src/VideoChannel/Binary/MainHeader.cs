@@ -9,6 +9,24 @@ namespace VideoOS.Mobile.Portable.VideoChannel.Binary
 	[StructLayout(LayoutKind.Sequential, CharSet = CharSet.Ansi, Size = 36)]
     public struct MainHeader
     {
+        /// <summary>
+        /// Size in bytes of this header on the wire.
+        /// </summary>
+        public const int StandardHeaderSize = 36;
+
+        /// <summary>
+        /// Takes the fields of an extended header; the header size must fit in 16 bits.
+        /// </summary>
+        public void InitFromExtended(MainHeaderExt header)
+        {
+            VideoID = header.VideoID;
+            TimeStampUtcMs = header.TimeStampUtcMs;
+            FrameCount = header.FrameCount;
+            FrameSizeBytes = header.FrameSizeBytes;
+            HeaderSizeBytes = (ushort)header.HeaderSizeBytes;
+            HeaderExtensionFlags = header.HeaderExtensionFlags;
+        }
+
 		///<summary>
 		///Identify the video stream
 		///</summary>
@@ -63,6 +81,16 @@ namespace VideoOS.Mobile.Portable.VideoChannel.Binary
     [StructLayout(LayoutKind.Sequential, CharSet = CharSet.Ansi, Size = 40)]
     public struct MainHeaderExt
     {
+        /// <summary>
+        /// Size in bytes of this header on the wire.
+        /// </summary>
+        public const int ExtendedHeaderSize = 40;
+
+        /// <summary>
+        /// HeaderExtensionFlags bit of an attached HeaderExtensionLocationInfo.
+        /// </summary>
+        public const ushort ExtensionFlagLocationInfo = (ushort)BinaryFrameHeaderHelper.HeaderExtensionFlags.LOCATION;
+
         ///<summary>
         ///Identify the video stream
         ///</summary>

@@ -198,7 +198,7 @@ namespace VideoOS.Mobile.Portable.VideoChannel.Params
             /// So called network byte order
             /// </summary>
             [Description("Network")]
-            Network = 0x02,
+            MostSignificantByteFirst = 0x02,
         }
 
         /// <summary>

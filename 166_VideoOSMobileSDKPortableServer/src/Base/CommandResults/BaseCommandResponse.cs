@@ -41,7 +41,7 @@ namespace VideoOS.Mobile.SDK.Portable.Server.Base.CommandResults
             ErrorCodes ec = validator.ValidateParamsLength(command.GetDictionary(Command.ParamsType.Output), filteredInput);
 
             // No error so far? Sanitize parameters...
-            if (ec == ErrorCodes.Success)
+            if (ec == ErrorCodes.Ok)
             {
                 ec = validator.SanitizeCommandParams(command.GetDictionary(Command.ParamsType.Output), filteredInput);
             }
@@ -49,11 +49,11 @@ namespace VideoOS.Mobile.SDK.Portable.Server.Base.CommandResults
             // On any failure the command itself is changed: its output is replaced by the filtered
             // parameters and it is marked as an error, so every later reader of the same Command
             // sees the error too.
-            if (ec != ErrorCodes.Success)
+            if (ec != ErrorCodes.Ok)
             {
                 command.OutputParams = System.Linq.Enumerable.ToList(System.Linq.Enumerable.Select(filteredInput, kvp => new Parameter(kvp.Key, kvp.Value)));
                 command.SetErrorCode(ErrorCodes.ParameterSanitizingError);
-                command.SetCommandResult(Command.CommandResultTypes.Error);
+                command.SetCommandResult(Command.CommandResultTypes.ResultError);
                 command.ErrorString = "Wrong input parameter";
             }
             // Read after the rewrite, so on failure these properties reflect the filtered

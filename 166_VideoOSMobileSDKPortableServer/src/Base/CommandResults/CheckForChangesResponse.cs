@@ -16,7 +16,7 @@ namespace VideoOS.Mobile.SDK.Portable.Server.Base.CommandResults
         {
             // Each missing key leaves its property null, so callers comparing state ids must treat
             // null as "not reported" rather than as a change.
-            var retval = command.GetDictionary(Command.ParamsType.OutputParams);
+            var retval = command.GetDictionary(Command.ParamsType.Output);
             // The three ids are read independently; one absent key does not affect the others.
             InvestigationsChangesStateId = retval.ContainsKey("InvestigationsChangesStateId") ? retval["InvestigationsChangesStateId"] : null;
             OldExportsChangesStateId = retval.ContainsKey("OldExportsChangesStateId") ? retval["OldExportsChangesStateId"] : null;

@@ -47,7 +47,7 @@ namespace VideoOS.Mobile.SDK.Portable.Server.Base.CommandResults
         /// </summary>
         private void InternalInit()
         {
-            Result = Command.CommandResultTypes.Success;
+            Result = Command.CommandResultTypes.ResultOk;
             ErrorCode = ErrorCodes.Unknown;
             IsCompleted = false;
             CompletedSynchronously = false;

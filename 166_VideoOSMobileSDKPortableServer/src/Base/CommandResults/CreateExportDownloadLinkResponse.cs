@@ -19,7 +19,7 @@ namespace VideoOS.Mobile.SDK.Portable.Server.Base.CommandResults
             : base(command)
         {
             // The link is taken from the reply's output parameters.
-            var retval = command.GetDictionary(Command.ParamsType.OutputParams);
+            var retval = command.GetDictionary(Command.ParamsType.Output);
 
             // With no ExportLink key, ExportLink stays null; callers should check it before use.
             if (retval.ContainsKey("ExportLink"))

@@ -22,7 +22,7 @@ namespace VideoOS.Mobile.SDK.Portable.Server.Base.CommandResults
         {
             // The id is read from the "ItemId" output parameter, not from a key named after
             // investigations.
-            var retval = command.GetDictionary(Command.ParamsType.OutputParams);
+            var retval = command.GetDictionary(Command.ParamsType.Output);
 
             // When the key is missing, InvestigationId stays Guid.Empty, which callers can test
             // for.

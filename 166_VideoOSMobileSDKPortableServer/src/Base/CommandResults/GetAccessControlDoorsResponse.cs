@@ -26,7 +26,7 @@ namespace VideoOS.Mobile.SDK.Portable.Server.Base.CommandResults
             // The door list comes from the items; the systems count comes separately from the
             // output parameters.
             AccessControlDoorsSearchResults.AccessControlDoors = VideoOS.Mobile.Portable.MetaChannel.CommEntries.SerializableAccessControl.GetAccessControlDoors(command.Items);
-            var retval = command.GetDictionary(Command.ParamsType.OutputParams);
+            var retval = command.GetDictionary(Command.ParamsType.Output);
             // Without the key the count keeps its default. Convert.ToInt32 throws on a non-numeric
             // value.
             if (retval.ContainsKey("AccessControlSystemsCount")) AccessControlDoorsSearchResults.AccessControlSystemsCount = System.Convert.ToInt32(retval["AccessControlSystemsCount"]);

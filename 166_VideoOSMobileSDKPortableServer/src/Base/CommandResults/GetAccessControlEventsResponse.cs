@@ -25,7 +25,7 @@ namespace VideoOS.Mobile.SDK.Portable.Server.Base.CommandResults
             AccessControlEventsSearchResults = new AccessControlEventsSearchResults();
             // Events come from the items; both counts below come from the output parameters.
             AccessControlEventsSearchResults.AccessControlEvents = VideoOS.Mobile.Portable.MetaChannel.CommEntries.SerializableAccessControl.GetAccessControlEventsDetail(command.Items);
-            var retval = command.GetDictionary(Command.ParamsType.OutputParams);
+            var retval = command.GetDictionary(Command.ParamsType.Output);
             // The events count is whatever the server reports and may differ from the number of
             // events returned here.
             if (retval.ContainsKey("AccessControlEventsCount")) AccessControlEventsSearchResults.AccessControlEventsCount = System.Convert.ToInt32(retval["AccessControlEventsCount"]);

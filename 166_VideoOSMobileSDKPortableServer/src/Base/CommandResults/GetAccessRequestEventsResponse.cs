@@ -26,7 +26,7 @@ namespace VideoOS.Mobile.SDK.Portable.Server.Base.CommandResults
             AccessControlRequestsSearchResults = new AccessControlEventsSearchResults();
             // Events are parsed from the items; only the systems count is read afterwards.
             AccessControlRequestsSearchResults.AccessControlEvents = VideoOS.Mobile.Portable.MetaChannel.CommEntries.SerializableAccessControl.GetAccessControlEventsDetail(command.Items);
-            var retval = command.GetDictionary(Command.ParamsType.OutputParams);
+            var retval = command.GetDictionary(Command.ParamsType.Output);
             // Unlike access events, no events count is read here; only the systems count is set
             // when present.
             if (retval.ContainsKey("AccessControlSystemsCount")) AccessControlRequestsSearchResults.AccessControlSystemsCount = System.Convert.ToInt32(retval["AccessControlSystemsCount"]);

@@ -24,7 +24,7 @@ namespace VideoOS.Mobile.SDK.Portable.Server.Base.CommandResults
         {
             // Parameters are read from the output parameters, together with the constant 125u
             // passed to InvitationParams.
-            InvitationParams = new InvitationParams(command, 125u, Command.ParamsType.OutputParams);
+            InvitationParams = new InvitationParams(command, 125u, Command.ParamsType.Output);
         }
         /// <summary>
         /// Construct an instance using the information in <paramref name="other"/>.

@@ -23,7 +23,7 @@ namespace VideoOS.Mobile.SDK.Portable.Server.Base.CommandResults
             : base(command)
         {
             // The time is read from the "Time" output parameter.
-            var retval = command.GetDictionary(Command.ParamsType.OutputParams);
+            var retval = command.GetDictionary(Command.ParamsType.Output);
 
             // Without the key, RecordingTime stays default(DateTime), not
             // TimeConverter.DefaultTime.

@@ -20,7 +20,7 @@ namespace VideoOS.Mobile.SDK.Portable.Server.Base.CommandResults
             : base(command)
         {
             // The output parameters are read before checking the binary thumbnail.
-            var retval = command.GetDictionary(Command.ParamsType.OutputParams);
+            var retval = command.GetDictionary(Command.ParamsType.Output);
 
             // The thumbnail object on the command takes priority over the "Thumbnail" output
             // parameter.

@@ -5,7 +5,7 @@ namespace VideoOS.Mobile.SDK.Portable.Server.Base.CommandResults
     /// <summary>
     /// Fixes T to VideoParams, so StreamParams and VideoParams share one type.
     /// </summary>
-    public interface IRequestStreamResponseDownload : IRequestStreamResponse, IBaseRequestStreamResponseDownload<VideoParams>
+    public partial interface IRequestStreamResponseDownload : IRequestStreamResponse, IBaseRequestStreamResponseDownload<VideoParams>
     {
         /// <summary>
         /// The video parameters

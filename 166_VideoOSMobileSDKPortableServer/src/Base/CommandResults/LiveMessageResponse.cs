@@ -23,7 +23,7 @@ namespace VideoOS.Mobile.SDK.Portable.Server.Base.CommandResults {
             // are kept, in reply order.
             Notifications = command.Items == null
                 ? null
-                : command.Items.Where(item => item.GetItemType() == SerializableItemTypes.ItemNotificationData)
+                : command.Items.Where(item => item.GetItemType() == SerializableItemTypes.Notification)
                     .Select(item => SerializableNotificationData.GetNotificationData(item)).ToList();
         }
 

@@ -6,7 +6,7 @@ namespace VideoOS.Mobile.SDK.Portable.Server.Base.CommandResults {
     /// <summary>
     /// Combines the plain stream reply with the download members, fixed to video parameters.
     /// </summary>
-    public interface IRequestStreamResponseDownload : IRequestStreamResponse,
+    public partial interface IRequestStreamResponseDownload : IRequestStreamResponse,
         IBaseRequestStreamResponseDownload<VideoParams> {
     }
 

@@ -20,12 +20,12 @@ namespace VideoOS.Mobile.SDK.Portable.Server.Base.CommandResults {
             // Error codes in the reply override the parsed result, so a timeout or a lost
             // connection wins over any item content.
             switch (ErrorCode) {
-                case ErrorCodes.MC_E_HEARTBEAT_TIMED_OUT:
+                case ErrorCodes.TimeOut:
                     OperationResult.HeartbeatResult = HeartbeatResult.Timeout;
                     break;
-                case ErrorCodes.MC_E_INVALID_CONNECTION:
-                case ErrorCodes.MC_E_CONNECTION_LOST:
-                case ErrorCodes.MC_E_HEARTBEAT_FAILED:
+                case ErrorCodes.WrongConnectionID:
+                case ErrorCodes.ConnectionDisconnected:
+                case ErrorCodes.ChannelNotAvailable:
                     OperationResult.HeartbeatResult = HeartbeatResult.Invalid;
                     break;
             }

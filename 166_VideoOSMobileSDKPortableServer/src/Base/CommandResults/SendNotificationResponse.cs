@@ -8,9 +8,9 @@ namespace VideoOS.Mobile.SDK.Portable.Server.Base.CommandResults {
     /// </summary>
     public class SendNotificationResponse : BaseCommandResponse {
         public SendNotificationResponse(Command command) : base(command) {
-            // Unsent stands whenever the reply has no Result parameter, including when there are
+            // UnknownError stands whenever the reply has no Result parameter, including when there are
             // no parameters at all.
-            OperationResult = NotificationParamsHelper.NotificationResult.Unsent;
+            OperationResult = NotificationParamsHelper.NotificationResult.UnknownError;
 
             if (OutputParams == null || OutputParams.Count < 1 || !OutputParams.ContainsKey("Result"))
                 return;

@@ -50,7 +50,7 @@ namespace VideoOS.Mobile.SDK.Portable.Server.Base.Connection
             // A fresh Command is made per call, so parameters from one request never leak into
             // another.
             var cmd = new Command();
-            cmd.SetCommandKind(Command.CommandKinds.LoadAccessControlEvents);
+            cmd.SetCommandKind(Command.CommandKinds.GetAccessControlEvents);
 
             // The kind is set before the params are applied. Because cmd is passed by ref, what
             // gets sent is whatever this call leaves in cmd.
@@ -72,7 +72,7 @@ namespace VideoOS.Mobile.SDK.Portable.Server.Base.Connection
         public IAsyncResult GetAccessRequestEvents(OnResponse<GetAccessRequestEventsResponse> onSuccess = null, OnResponse<GetAccessRequestEventsResponse> onFail = null)
         {
             var cmd = new Command();
-            cmd.SetCommandKind(Command.CommandKinds.LoadAccessRequestEvents);
+            cmd.SetCommandKind(Command.CommandKinds.GetAccessRequestEvents);
 
             // Success and failure wrap the raw reply in the same response type, and a missing
             // callback is skipped.
@@ -90,7 +90,7 @@ namespace VideoOS.Mobile.SDK.Portable.Server.Base.Connection
         public IAsyncResult GetAccessControlDoor(Guid doorId, OnResponse<GetAccessControlDoorsResponse> onSuccess = null, OnResponse<GetAccessControlDoorsResponse> onFail = null)
         {
             var cmd = new Command();
-            cmd.SetCommandKind(Command.CommandKinds.LoadAccessControlDoors);
+            cmd.SetCommandKind(Command.CommandKinds.GetAccessControlDoors);
 
             // Guid.Empty is the "no filter" value: no door id parameter is sent and the request
             // asks for all doors, which is how GetAccessControlDoors is built on this method.
@@ -127,7 +127,7 @@ namespace VideoOS.Mobile.SDK.Portable.Server.Base.Connection
             // A fresh Command per call keeps filter parameters from carrying over between
             // requests.
             var cmd = new Command();
-            cmd.SetCommandKind(Command.CommandKinds.LoadAccessControlDoors);
+            cmd.SetCommandKind(Command.CommandKinds.GetAccessControlDoors);
 
             // Because cmd is passed by ref, what gets sent is whatever the params leave in cmd
             // after the kind has been set.
@@ -149,7 +149,7 @@ namespace VideoOS.Mobile.SDK.Portable.Server.Base.Connection
             OnResponse<GetAccessControlDoorStatesResponse> onFail = null)
         {
             var cmd = new Command();
-            cmd.SetCommandKind(Command.CommandKinds.LoadAccessControlDoorStates);
+            cmd.SetCommandKind(Command.CommandKinds.GetAccessControlDoorStates);
             // Both ids are always sent, with no Guid.Empty check like the one in
             // GetAccessControlDoor, so an empty id goes out as the all-zero string and is not
             // treated as "all".
@@ -171,7 +171,7 @@ namespace VideoOS.Mobile.SDK.Portable.Server.Base.Connection
             OnResponse<GetAccessRequestEventTypesResponse> onFail = null)
         {
             var cmd = new Command();
-            cmd.SetCommandKind(Command.CommandKinds.LoadAccessRequestEventTypes);
+            cmd.SetCommandKind(Command.CommandKinds.GetAccessRequestEventTypes);
             // Each id becomes its own parameter under the same name "AccessControlSystemId", so
             // three ids give three parameters with that name. An empty list sends the command with
             // no system id at all, and a null list throws here before anything is sent.
@@ -193,7 +193,7 @@ namespace VideoOS.Mobile.SDK.Portable.Server.Base.Connection
         public IAsyncResult GetAccessControlSystems(OnResponse<GetAccessControlSystemsResponse> onSuccess = null, OnResponse<GetAccessControlSystemsResponse> onFail = null)
         {
             var cmd = new Command();
-            cmd.SetCommandKind(Command.CommandKinds.LoadAccessControlSystems);
+            cmd.SetCommandKind(Command.CommandKinds.GetAccessControlSystems);
 
             return _connection.SendCommand(cmd, response => onSuccess?.Invoke(new GetAccessControlSystemsResponse(response)),
                 response => onFail?.Invoke(new GetAccessControlSystemsResponse(response)));
@@ -208,7 +208,7 @@ namespace VideoOS.Mobile.SDK.Portable.Server.Base.Connection
         public IAsyncResult GetAccessControlDoorCategories(OnResponse<GetAccessControlDoorCategoriesResponse> onSuccess = null, OnResponse<GetAccessControlDoorCategoriesResponse> onFail = null)
         {
             var cmd = new Command();
-            cmd.SetCommandKind(Command.CommandKinds.LoadAccessControlDoorCategories);
+            cmd.SetCommandKind(Command.CommandKinds.GetAccessControlDoorCategories);
             return _connection.SendCommand(cmd,
                 response => onSuccess?.Invoke(new GetAccessControlDoorCategoriesResponse(response)),
                 response => onFail?.Invoke(new GetAccessControlDoorCategoriesResponse(response)));
@@ -223,7 +223,7 @@ namespace VideoOS.Mobile.SDK.Portable.Server.Base.Connection
         public IAsyncResult GetAccessControlDoorTypes(OnResponse<GetAccessControlDoorTypesResponse> onSuccess = null, OnResponse<GetAccessControlDoorTypesResponse> onFail = null)
         {
             var cmd = new Command();
-            cmd.SetCommandKind(Command.CommandKinds.LoadAccessControlDoorTypes);
+            cmd.SetCommandKind(Command.CommandKinds.GetAccessControlDoorTypes);
             return _connection.SendCommand(cmd, response => onSuccess?.Invoke(new GetAccessControlDoorTypesResponse(response)),
                 response => onFail?.Invoke(new GetAccessControlDoorTypesResponse(response)));
         }
@@ -237,7 +237,7 @@ namespace VideoOS.Mobile.SDK.Portable.Server.Base.Connection
         public IAsyncResult GetAccessControlEventCategories(OnResponse<GetAccessControlEventCategoriesResponse> onSuccess = null, OnResponse<GetAccessControlEventCategoriesResponse> onFail = null)
         {
             var cmd = new Command();
-            cmd.SetCommandKind(Command.CommandKinds.LoadAccessControlEventCategories);
+            cmd.SetCommandKind(Command.CommandKinds.GetAccessControlEventCategories);
             // This overload takes the callbacks plus a factory instead of wrapping lambdas; the
             // factory builds the typed response from the raw reply.
             return _connection.SendCommand<GetAccessControlEventCategoriesResponse>(cmd, onSuccess, onFail,

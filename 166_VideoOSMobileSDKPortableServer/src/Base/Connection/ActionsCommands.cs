@@ -72,7 +72,7 @@ namespace VideoOS.Mobile.SDK.Portable.Server.Base.Connection
             OnResponse<GetActionsResponse> onFail = null)
         {
             var command = new Command();
-            command.SetCommandKind(Command.CommandKinds.GetActions);
+            command.SetCommandKind(Command.CommandKinds.GetOutputsAndEvents);
             // The command kind is set first and the parameters are then written into the same
             // command by reference, so the parameters fill in the fields of this command and do
             // not replace its kind.
@@ -97,7 +97,7 @@ namespace VideoOS.Mobile.SDK.Portable.Server.Base.Connection
             OnResponse<BaseCommandResponse> onFail = null)
         {
             var command = new Command();
-            command.SetCommandKind(Command.CommandKinds.ActivateAction);
+            command.SetCommandKind(Command.CommandKinds.RequestActivation);
             activateParams.ConvertToCommand(ref command);
             // No factory is given because the callbacks already take BaseCommandResponse.
             return _connection.SendCommand(command, onSuccess, onFail);

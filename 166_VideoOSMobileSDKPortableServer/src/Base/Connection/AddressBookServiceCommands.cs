@@ -61,7 +61,7 @@ namespace VideoOS.Mobile.SDK.Portable.Server.Base.Connection
             OnResponse<AddressBookServiceResponse> onFail = null)
         {
             var command = new Command();
-            command.SetCommandKind(Command.CommandKinds.ServerAccessibility);
+            command.SetCommandKind(Command.CommandKinds.CheckServerAccessibility);
             // The kind is set before the parameters are converted, so the parameters add their
             // fields to a command that already knows what it is.
             serverConfigurationParams.ConvertToCommand(ref command);

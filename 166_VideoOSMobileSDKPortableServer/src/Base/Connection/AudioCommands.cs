@@ -31,7 +31,7 @@ namespace VideoOS.Mobile.SDK.Portable.Server.Base.Connection
 			OnResponse<BaseRequestStreamResponseDownload<AudioParams>> onSuccess = null, OnResponse<BaseRequestStreamResponseDownload<AudioParams>> onFail = null)
 		{
 			var command = new Command();
-			command.SetCommandKind(Command.CommandKinds.ReqAudioStream);
+			command.SetCommandKind(Command.CommandKinds.RequestAudioStream);
 			// Optional playback settings are written before the audio settings, so any parameter
 			// both set is left with the audio value, assuming ConvertToCommand overwrites by name.
 			playbackParams?.ConvertToCommand(ref command);
@@ -49,7 +49,7 @@ namespace VideoOS.Mobile.SDK.Portable.Server.Base.Connection
 			OnResponse<RequestStreamResponseUpload> onFail = null)
 		{
 			var command = new Command();
-			command.SetCommandKind(Command.CommandKinds.ReqAudioStreamIn);
+			command.SetCommandKind(Command.CommandKinds.RequestAudioStreamIn);
 			// Stream-in and push differ only in command kind; both use the same upload response
 			// type.
 			audioParams.ConvertToCommand(ref command);
@@ -64,7 +64,7 @@ namespace VideoOS.Mobile.SDK.Portable.Server.Base.Connection
 			OnResponse<RequestStreamResponseUpload> onFail = null)
 		{
 			var command = new Command();
-			command.SetCommandKind(Command.CommandKinds.ReqAudioPush);
+			command.SetCommandKind(Command.CommandKinds.RequestAudioPush);
 			audioParams.ConvertToCommand(ref command);
 			return _connection.SendCommand(command, onSuccess, onFail,
 				response => new RequestStreamResponseUpload(response));

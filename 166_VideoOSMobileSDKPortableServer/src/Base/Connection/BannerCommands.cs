@@ -24,7 +24,7 @@ namespace VideoOS.Mobile.SDK.Portable.Server.Base.Connection
 			OnResponse<GetBannersResponse> onFail = null)
 		{
 			var command = new Command();
-			command.SetCommandKind(Command.CommandKinds.MobileGetBanners);
+			command.SetCommandKind(Command.CommandKinds.GetBanners);
 			// The factory turns the raw reply into a typed banner response before callbacks run.
 			return _connection.SendCommand(
 				command, onSuccess, onFail,
@@ -38,7 +38,7 @@ namespace VideoOS.Mobile.SDK.Portable.Server.Base.Connection
 			OnResponse<CheckForChangesResponse> onFail = null)
 		{
 			var command = new Command();
-			command.SetCommandKind(Command.CommandKinds.MobileCheckForChanges);
+			command.SetCommandKind(Command.CommandKinds.GetChangesStateId);
 			// This fixed parameter tells the server that the caller wants banner change state;
 			// without it the check has nothing to compare against.
 			command.InputParams.Add(new Parameter("BannerChangesStateId", "Yes"));

@@ -84,7 +84,7 @@ namespace VideoOS.Mobile.SDK.Portable.Server.Base.Connection
 			var command = new Command();
 			// Sends the RequestBookmark kind, which is separate from CreateBookmark, though the
 			// parameters are converted in the same way.
-			command.SetCommandKind(Command.CommandKinds.RequestBookmark);
+			command.SetCommandKind(Command.CommandKinds.RequestBookmarkCreation);
 			bookmarkParams.ConvertToCommand(ref command);
 
 			return _connection.SendCommand(command, onSuccess, onFail);

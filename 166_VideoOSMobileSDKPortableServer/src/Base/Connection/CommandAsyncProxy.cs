@@ -38,7 +38,7 @@ namespace VideoOS.Mobile.SDK.Portable.Server.Base.Connection
 			var errorResult = iAsyncResult as IErrorResult;
 			// Success only counts when the async result reports it through IErrorResult; a result
 			// without IErrorResult is taken as failure.
-			if (errorResult != null && errorResult.Result == Command.CommandResultTypes.Success)
+			if (errorResult != null && errorResult.Result == Command.CommandResultTypes.ResultOk)
 			{
 				if (OnSuccessCallback != null)
 				{

@@ -141,7 +141,7 @@ namespace VideoOS.Mobile.SDK.Portable.Server.Base.Connection
         private readonly ChallengesManager _challengesManager;
 
         /// <summary>
-        /// This is set only by the constructor, and only for NonSecureHTTP.
+        /// This is set only by the constructor, and only for Http.
         /// </summary>
         private readonly bool _challengesEnabled;
 
@@ -351,7 +351,7 @@ namespace VideoOS.Mobile.SDK.Portable.Server.Base.Connection
             // create channel for connection/situation/security/system commands communication
             switch (channelType)
             {
-                case VideoOS.Mobile.Portable.MetaChannel.ChannelTypes.NonSecureHTTP:
+                case VideoOS.Mobile.Portable.MetaChannel.ChannelTypes.Http:
                     {
                         channel = new VideoOS.Mobile.SDK.Portable.Server.HTTP.HttpChannel(ipAddress, port, CommunicationAlias,
                                                                                    () =>
@@ -366,7 +366,7 @@ namespace VideoOS.Mobile.SDK.Portable.Server.Base.Connection
                         _challengesEnabled = true;
                     }
                     break;
-                case VideoOS.Mobile.Portable.MetaChannel.ChannelTypes.SecureHTTP:
+                case VideoOS.Mobile.Portable.MetaChannel.ChannelTypes.Https:
                     {
                         channel = new VideoOS.Mobile.SDK.Portable.Server.HTTP.HttpSecureChannel(ipAddress, port, CommunicationAlias,
                                                                                          () =>
@@ -605,7 +605,7 @@ namespace VideoOS.Mobile.SDK.Portable.Server.Base.Connection
                                IsCompleted = true,
                                Result =
                                    VideoOS.Mobile.Portable.MetaChannel.Command.CommandResultTypes.
-                                       ResultFalse,
+                                       ResultError,
                                ErrorCode = VideoOS.Mobile.Portable.MetaChannel.ErrorCodes.ChannelNotAvailable
                            };
             }
@@ -628,7 +628,7 @@ namespace VideoOS.Mobile.SDK.Portable.Server.Base.Connection
             AddSecurityChallenge(queEntry.Entry);
 
             // There are three paths. Commands are queued for the Run loop when the channel is not
-            // synchronized or the mode is SingleThread. In AddAllToQueue mode they are sent
+            // synchronized or the mode is SingleThread. In SendDirect mode they are sent
             // directly on the caller's thread. In any other mode each command is sent from its own
             // task.
             if (!_iChannel.IsSynchronized || CommandsQueueing.SingleThread == CommandsQueueing)
@@ -637,7 +637,7 @@ namespace VideoOS.Mobile.SDK.Portable.Server.Base.Connection
             }
             else
             {
-                if (CommandsQueueing.AddAllToQueue == CommandsQueueing)
+                if (CommandsQueueing.SendDirect == CommandsQueueing)
                 {
                     CheckSendCommand(queEntry);
                 }
@@ -708,7 +708,7 @@ namespace VideoOS.Mobile.SDK.Portable.Server.Base.Connection
 
                 // The output dictionary must be built before ExtractSecurityChallenges and
                 // GetErrorCode read from it.
-                command.ConvertToDictionary(VideoOS.Mobile.Portable.MetaChannel.Command.ParamsType.OutputParam);
+                command.ConvertToDictionary(VideoOS.Mobile.Portable.MetaChannel.Command.ParamsType.Output);
 
                 // extract added security challenges
                 ExtractSecurityChallenges(command);
@@ -758,7 +758,7 @@ namespace VideoOS.Mobile.SDK.Portable.Server.Base.Connection
         {
             // The dictionary only answers whether the name occurs at all. The list is scanned
             // because a response can carry several "Challenge" parameters.
-            if (command.GetDictionary(MetaChannel.Command.ParamsType.OutputParam).ContainsKey("Challenge"))
+            if (command.GetDictionary(MetaChannel.Command.ParamsType.Output).ContainsKey("Challenge"))
             {
                 List<string> challeges = command.OutputParams
                     .Where(parameter => parameter.ParamName == "Challenge")
@@ -938,14 +938,14 @@ namespace VideoOS.Mobile.SDK.Portable.Server.Base.Connection
             VideoOS.Mobile.Portable.MetaChannel.ParamsValidator pv = new VideoOS.Mobile.Portable.MetaChannel.ParamsValidator(tCommand.GetCommandKind());
             VideoOS.Mobile.Portable.MetaChannel.ErrorCodes ec =
                 pv.ValidateParamsLength(
-                    tCommand.GetDictionary(VideoOS.Mobile.Portable.MetaChannel.Command.ParamsType.InputParam),
-                    tCommand.GetDictionary(VideoOS.Mobile.Portable.MetaChannel.Command.ParamsType.OutputParam));
+                    tCommand.GetDictionary(VideoOS.Mobile.Portable.MetaChannel.Command.ParamsType.Input),
+                    tCommand.GetDictionary(VideoOS.Mobile.Portable.MetaChannel.Command.ParamsType.Output));
             if (ec == VideoOS.Mobile.Portable.MetaChannel.ErrorCodes.OK)
             {
                 ec =
                 pv.SanitizeCommandParams(
-                    tCommand.GetDictionary(VideoOS.Mobile.Portable.MetaChannel.Command.ParamsType.InputParam),
-                    tCommand.GetDictionary(VideoOS.Mobile.Portable.MetaChannel.Command.ParamsType.OutputParam));
+                    tCommand.GetDictionary(VideoOS.Mobile.Portable.MetaChannel.Command.ParamsType.Input),
+                    tCommand.GetDictionary(VideoOS.Mobile.Portable.MetaChannel.Command.ParamsType.Output));
             }
 
             if (ec != VideoOS.Mobile.Portable.MetaChannel.ErrorCodes.OK)
@@ -955,7 +955,7 @@ namespace VideoOS.Mobile.SDK.Portable.Server.Base.Connection
                                IsCompleted = true,
                                Result =
                                    VideoOS.Mobile.Portable.MetaChannel.Command.CommandResultTypes.
-                                       ResultFalse,
+                                       ResultError,
                                ErrorCode = ec
                            };
             }
@@ -1001,9 +1001,9 @@ namespace VideoOS.Mobile.SDK.Portable.Server.Base.Connection
             }
             else
             {
-                Result = VideoOS.Mobile.Portable.MetaChannel.Command.CommandResultTypes.ResultFalse;
+                Result = VideoOS.Mobile.Portable.MetaChannel.Command.CommandResultTypes.ResultError;
                 ErrorMessage = "Command Timed Out !";
-                ErrorCode = VideoOS.Mobile.Portable.MetaChannel.ErrorCodes.ErrorCommanndTimeout;
+                ErrorCode = VideoOS.Mobile.Portable.MetaChannel.ErrorCodes.TimeOut;
             }
 
             return Server.Base.CommandResults.BaseCommandResponse.Get(iResult, this);
@@ -1115,11 +1115,11 @@ namespace VideoOS.Mobile.SDK.Portable.Server.Base.Connection
         private VideoOS.Mobile.Portable.MetaChannel.MessageTypes GetMessageTypeInternal()
         {
             // Json is used when forced, or when Auto and the server supports it. Every other case
-            // falls back to Classic.
+            // falls back to Xml.
             if (MessageType == VideoOS.Mobile.Portable.MetaChannel.MessageTypes.Json || (MessageType == VideoOS.Mobile.Portable.MetaChannel.MessageTypes.Auto && ServerCapabilities.JsonCommandsSupported))
                 return VideoOS.Mobile.Portable.MetaChannel.MessageTypes.Json;
 
-            return VideoOS.Mobile.Portable.MetaChannel.MessageTypes.Classic;
+            return VideoOS.Mobile.Portable.MetaChannel.MessageTypes.Xml;
         }
 
         #endregion
@@ -1158,12 +1158,12 @@ namespace VideoOS.Mobile.SDK.Portable.Server.Base.Connection
                 connectParams = new VideoOS.Mobile.Portable.VideoChannel.Params.ConnectParams();
 
             // The defaults apply only to fields the caller did not mark as set in the parameter
-            // mask: a 512-bit prime and PKCS7 padding.
+            // mask: a 1024-bit prime and PKCS7 padding.
             if (!connectParams.CheckForMask(VideoOS.Mobile.Portable.VideoChannel.Params.ConnectParamsHelper.ParamMask.PrimeLength))
-                connectParams.PrimeLength = VideoOS.Mobile.Portable.VideoChannel.Params.PrimeLength.Bits512;
+                connectParams.PrimeLength = VideoOS.Mobile.Portable.VideoChannel.Params.PrimeLength.Prime1024;
 
-            if (!connectParams.CheckForMask(VideoOS.Mobile.Portable.VideoChannel.Params.ConnectParamsHelper.ParamMask.EncodingPadding))
-                connectParams.EncodingPadding = VideoOS.Mobile.Portable.VideoChannel.Params.EncodingPadding.PKCS7;
+            if (!connectParams.CheckForMask(VideoOS.Mobile.Portable.VideoChannel.Params.ConnectParamsHelper.ParamMask.EncryptionPadding))
+                connectParams.EncodingPadding = VideoOS.Mobile.Portable.VideoChannel.Params.EncodingPadding.Pkcs7;
 
             // Every Connect creates a new key pair. Any secret from an earlier session is dropped,
             // so Login and challenges must follow this Connect.
@@ -1274,13 +1274,13 @@ namespace VideoOS.Mobile.SDK.Portable.Server.Base.Connection
             , OnResponse<SDK.Portable.Server.Base.CommandResults.BaseCommandResponse> onSuccess = null, OnResponse<SDK.Portable.Server.Base.CommandResults.BaseCommandResponse> onFail = null)
         {
             VideoOS.Mobile.Portable.MetaChannel.Command cmdLogIn = new VideoOS.Mobile.Portable.MetaChannel.Command();
-            cmdLogIn.SetCommandKind(VideoOS.Mobile.Portable.MetaChannel.Command.CommandKinds.Login);
+            cmdLogIn.SetCommandKind(VideoOS.Mobile.Portable.MetaChannel.Command.CommandKinds.LogIn);
 
             // The password is encrypted unless plain authentication is on. It is also left
-            // unencrypted when the settings pass CheckParams(1) and the login type is Auth. When
+            // unencrypted when the settings pass CheckParams(1) and the login type is External. When
             // CheckParams(1) fails, it is encrypted regardless of the login type.
             bool encryptPass = !_plainAuthentication && 
-                (loginSettings.CheckParams(1) == VideoOS.Mobile.Portable.MetaChannel.ErrorCodes.OK && loginSettings.LoginType != VideoOS.Mobile.Portable.VideoChannel.Params.UserType.Auth
+                (loginSettings.CheckParams(1) == VideoOS.Mobile.Portable.MetaChannel.ErrorCodes.OK && loginSettings.LoginType != VideoOS.Mobile.Portable.VideoChannel.Params.UserType.External
                 || loginSettings.CheckParams(1) != VideoOS.Mobile.Portable.MetaChannel.ErrorCodes.OK);
 
             loginSettings.ConvertToCommand(ref cmdLogIn, encryptPass, _encryption);

@@ -39,7 +39,7 @@ namespace VideoOS.Mobile.SDK.Portable.Server.Base.Connection
             OnResponse<GetExportResponse> onFail = null)
         {
             var command = new Command();
-            command.SetCommandKind(Command.CommandKinds.GetExportCommand);
+            command.SetCommandKind(Command.CommandKinds.GetExport);
             // The guid is sent in its default string form.
             command.InputParams.Add(new Parameter("ExportId", exportId.ToString()));
 
@@ -55,7 +55,7 @@ namespace VideoOS.Mobile.SDK.Portable.Server.Base.Connection
             OnResponse<CreateExportDownloadLinkResponse> onSuccess = null, OnResponse<CreateExportDownloadLinkResponse> onFail = null)
         {
             var command = new Command();
-            command.SetCommandKind(Command.CommandKinds.CreateExportDownloadLinkCommand);
+            command.SetCommandKind(Command.CommandKinds.CreateExportDownloadLink);
             command.InputParams.Add(new Parameter("ExportId", exportParams.ExportId.ToString()));
             command.InputParams.Add(new Parameter("InvestigationId", exportParams.InvestigationId.ToString()));
             command.InputParams.Add(new Parameter("Type", exportParams.Type.ToString()));

@@ -23,7 +23,7 @@ namespace VideoOS.Mobile.SDK.Portable.Server.Base.Connection
             OnResponse<RequestFootageStreamResponse> onFail = null)
         {
             var command = new Command();
-            command.SetCommandKind(Command.CommandKinds.UploadFootageStreamRequest);
+            command.SetCommandKind(Command.CommandKinds.RequestFootageStream);
             command.InputParams.Add(new Parameter("FileName", fileName));
             command.InputParams.Add(new Parameter("FileSize", ParamsHelper.LongConvertionTo(fileSize)));
             // FootageName is sent only when it contains non-whitespace text; null, empty or blank

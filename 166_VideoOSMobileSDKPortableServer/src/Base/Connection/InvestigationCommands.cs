@@ -92,7 +92,7 @@ namespace VideoOS.Mobile.SDK.Portable.Server.Base.Connection
             var command = new Command();
             // Getting a single investigation uses the plural GetInvestigations kind, narrowed by
             // the "ItemId" parameter.
-            command.SetCommandKind(Command.CommandKinds.GetInvestigations);
+            command.SetCommandKind(Command.CommandKinds.GetInvestigation);
             command.InputParams.Add(new Parameter("ItemId", investigationId.ToString()));
             // The flag is sent as text through ParamsHelper rather than as a bool, since
             // parameters carry string values.
@@ -105,7 +105,7 @@ namespace VideoOS.Mobile.SDK.Portable.Server.Base.Connection
         public IAsyncResult CheckForInvestigationChanges(OnResponse<CheckForChangesResponse> onSuccess = null, OnResponse<CheckForChangesResponse> onFail = null)
         {
             var command = new Command();
-            command.SetCommandKind(Command.CommandKinds.CheckForChanges);
+            command.SetCommandKind(Command.CommandKinds.GetChangesStateId);
             // Both flags are fixed to "Yes", so this call always asks about investigations and
             // about the exports state id together; callers cannot choose either one alone.
             command.InputParams.Add(new Parameter("Investigations", "Yes"));

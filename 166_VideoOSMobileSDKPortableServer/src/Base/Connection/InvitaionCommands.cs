@@ -41,7 +41,7 @@ namespace VideoOS.Mobile.SDK.Portable.Server.Base.Connection
         public IAsyncResult SendInvitation(InvitationParams invitationParams, OnResponse<BaseCommandResponse> onSuccess = null, OnResponse<BaseCommandResponse> onFail = null)
         {
             var command = new Command();
-            command.SetCommandKind(Command.CommandKinds.VidOvaSendInvitationMessage);
+            command.SetCommandKind(Command.CommandKinds.SendInvitation);
 
             // The invitation params fill in the command after its kind is set; they must not be
             // null.
@@ -56,7 +56,7 @@ namespace VideoOS.Mobile.SDK.Portable.Server.Base.Connection
             var command = new Command();
             // The command carries no input parameters; the server decides which links are
             // returned.
-            command.SetCommandKind(Command.CommandKinds.VidOvaGetInvitationLinks);
+            command.SetCommandKind(Command.CommandKinds.GetInvitationLinks);
 
             var asyncResult = _connection.SendCommand(command, onSuccess, onFail, response => { return new GetInvitationLinksResponse(response); });
             return asyncResult;

@@ -1,6 +1,5 @@
 using System;
 using VideoOS.Mobile.Portable.MetaChannel;
-using VideoOS.Mobile.Portable.SystemChannel;
 using VideoOS.Mobile.Portable.VideoChannel.Params;
 using VideoOS.Mobile.SDK.Portable.Server.Base.CommandResults;
 using VideoOS.Mobile.SDK.Portable.Server.Interfaces;
@@ -22,7 +21,7 @@ namespace VideoOS.Mobile.SDK.Portable.Server.Base.Connection
         public IAsyncResult CreatePlaybackController(VideoParams videoParams, PlaybackParams playbackParams, OnResponse<RequestPlaybackControllerResponse> onSuccess = null, OnResponse<RequestPlaybackControllerResponse> onFail = null)
         {
             var command = new Command();
-            command.SetCommandKind(Command.CommandKinds.MulticamCreate);
+            command.SetCommandKind(Command.CommandKinds.CreatePlaybackController);
 
             ((StreamParams)videoParams).ConvertToCommand(ref command);
             // Both parameter sets write into one command, so the playback values are added after

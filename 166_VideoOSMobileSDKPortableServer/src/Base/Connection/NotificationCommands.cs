@@ -34,25 +34,25 @@ namespace VideoOS.Mobile.SDK.Portable.Server.Base.Connection
             var videoOSConnection = _connection as Connection;
             // Each field is encrypted only when its bit check returns OK, so fields that are not
             // set are left untouched.
-            if (notificationParams.CheckNotificationParams(NotificationParams.NotificationParamsBits.ChannelInfo) == ErrorCodes.OK)
+            if (notificationParams.CheckNotificationParams((uint)NotificationParamsHelper.ParamMask.DeviceToken) == ErrorCodes.OK)
             {
                 // The parameter object is changed in place, so passing the same instance to this
                 // method again encrypts the values a second time.
                 notificationParams.DeviceToken = videoOSConnection.GetEncryptedText(notificationParams.DeviceToken);
             }
-            if (notificationParams.CheckNotificationParams(NotificationParams.NotificationParamsBits.OptionalX) == ErrorCodes.OK)
+            if (notificationParams.CheckNotificationParams((uint)NotificationParamsHelper.ParamMask.OptionalParamX) == ErrorCodes.OK)
             {
                 notificationParams.OptionalParamX = videoOSConnection.GetEncryptedText(notificationParams.OptionalParamX);
             }
-            if (notificationParams.CheckNotificationParams(NotificationParams.NotificationParamsBits.OptionalY) == ErrorCodes.OK)
+            if (notificationParams.CheckNotificationParams((uint)NotificationParamsHelper.ParamMask.OptionalParamY) == ErrorCodes.OK)
             {
                 notificationParams.OptionalParamY = videoOSConnection.GetEncryptedText(notificationParams.OptionalParamY);
             }
-            if (notificationParams.CheckNotificationParams(NotificationParams.NotificationParamsBits.OptionalZ) == ErrorCodes.OK)
+            if (notificationParams.CheckNotificationParams((uint)NotificationParamsHelper.ParamMask.OptionalParamZ) == ErrorCodes.OK)
             {
                 notificationParams.OptionalParamZ = videoOSConnection.GetEncryptedText(notificationParams.OptionalParamZ);
             }
-            if (notificationParams.CheckNotificationParams(NotificationParams.NotificationParamsBits.DeviceName) == ErrorCodes.OK)
+            if (notificationParams.CheckNotificationParams((uint)NotificationParamsHelper.ParamMask.DeviceName) == ErrorCodes.OK)
             {
                 notificationParams.DeviceName = videoOSConnection.GetEncryptedText(notificationParams.DeviceName);
             }
@@ -79,7 +79,7 @@ namespace VideoOS.Mobile.SDK.Portable.Server.Base.Connection
         {
             var command = new Command();
 
-            command.SetCommandKind(Command.CommandKinds.Heartbeat);
+            command.SetCommandKind(Command.CommandKinds.SendHeartbeat);
             
             // The heartbeat command carries exactly one item, built from the content supplied.
             command.Items = new List<SerializableItem>{SerializableHeartbeat.GetItem(content)};

@@ -103,7 +103,7 @@ namespace VideoOS.Mobile.SDK.Portable.Server.Base.Connection
             {
                 // Exact seek needs both the seek type and the time; a seek type with no time gives
                 // the server no target.
-                playbackParams.SeekType = PlaybackParamsHelper.SeekType.Exact;
+                playbackParams.SeekType = PlaybackParamsHelper.SeekType.Time;
                 playbackParams.Time = utcTime;
             }, onSuccess, onFail);
         }
@@ -118,7 +118,7 @@ namespace VideoOS.Mobile.SDK.Portable.Server.Base.Connection
         {
             return SendChangeStreamsCommand((playbackParams) =>
             {
-                playbackParams.SeekType = PlaybackParamsHelper.SeekType.NextSequence;
+                playbackParams.SeekType = PlaybackParamsHelper.SeekType.SequenceNext;
             }, onSuccess, onFail);
         }
 
@@ -132,7 +132,7 @@ namespace VideoOS.Mobile.SDK.Portable.Server.Base.Connection
         {
             return SendChangeStreamsCommand((playbackParams) =>
             {
-                playbackParams.SeekType = PlaybackParamsHelper.SeekType.PreviousSequence;
+                playbackParams.SeekType = PlaybackParamsHelper.SeekType.SequencePrevious;
             }, onSuccess, onFail);
         }
 
@@ -146,7 +146,7 @@ namespace VideoOS.Mobile.SDK.Portable.Server.Base.Connection
         {
             return SendChangeStreamsCommand((playbackParams) =>
             {
-                playbackParams.SeekType = PlaybackParamsHelper.SeekType.NextFrame;
+                playbackParams.SeekType = PlaybackParamsHelper.SeekType.FrameNext;
             }, onSuccess, onFail);
         }
 
@@ -160,7 +160,7 @@ namespace VideoOS.Mobile.SDK.Portable.Server.Base.Connection
         {
             return SendChangeStreamsCommand((playbackParams) =>
             {
-                playbackParams.SeekType = PlaybackParamsHelper.SeekType.PreviousFrame;
+                playbackParams.SeekType = PlaybackParamsHelper.SeekType.FramePrevious;
             }, onSuccess, onFail);
         }
         #endregion IPlaybackBase

@@ -21,7 +21,7 @@ namespace VideoOS.Mobile.SDK.Portable.Server.Base.Connection
         /// <param name="videoCommands">Videocommands to handle RequestStream.</param>
         /// <param name="playbackControllerId">PlaybackControllerId for commands and streams.</param>
         public PlaybackControllerCommands(IConnection connection, VideoCommands videoCommands, Guid playbackControllerId)
-            : base(connection, Command.CommandKinds.ControllerChangeStreams,
+            : base(connection, Command.CommandKinds.ChangeMultipleStreams,
                 (playbackParams) => playbackParams.ControllerId = playbackControllerId, null)
         {
             _controllerId = playbackControllerId;

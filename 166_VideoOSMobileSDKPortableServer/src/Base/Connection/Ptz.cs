@@ -83,7 +83,7 @@ namespace VideoOS.Mobile.SDK.Portable.Server.Base.Connection
             OnResponse<BaseCommandResponse> onFail = null)
         {
             Command tr = new Command();
-            tr.SetCommandKind(Command.CommandKinds.PTZ);
+            tr.SetCommandKind(Command.CommandKinds.ControlPTZ);
             // When bound to a video, the PTZ command becomes a ChangeStream on that video; the
             // second SetCommandKind replaces PTZ.
             if (_videoId != Guid.Empty)
@@ -110,7 +110,7 @@ namespace VideoOS.Mobile.SDK.Portable.Server.Base.Connection
             OnResponse<GetPtzPresetsResponse> onFail = null)
         {
             Command tr = new Command();
-            tr.SetCommandKind(Command.CommandKinds.GetPTZPresets);
+            tr.SetCommandKind(Command.CommandKinds.GetPtzPresets);
 
             // VideoId and CameraId are each added only when not Guid.Empty; both can be sent
             // together, and with both empty the command has no target.

@@ -43,7 +43,7 @@ namespace VideoOS.Mobile.SDK.Portable.Server.Base.Connection
         public IAsyncResult GetSequences(SequenceParams sequenceParams, OnResponse<GetSequencesResponse> onSuccess = null, OnResponse<GetSequencesResponse> onFail = null)
         {
             Command command = new Command();
-            command.SetCommandKind(Command.CommandKinds.GetSequencesAction);
+            command.SetCommandKind(Command.CommandKinds.GetSequences);
             sequenceParams.ConvertToCommand(ref command);
             return _connection.SendCommand(command, onSuccess, onFail, response => new GetSequencesResponse(response));
         }
@@ -51,7 +51,7 @@ namespace VideoOS.Mobile.SDK.Portable.Server.Base.Connection
         public IAsyncResult GetRecordingTime(PlaybackParams playbackParams, SequenceParams sequenceParams, OnResponse<GetRecordingTimeResponse> onSuccess = null, OnResponse<GetRecordingTimeResponse> onFail = null)
         {
             Command command = new Command();
-            command.SetCommandKind(Command.CommandKinds.GetRecordingTimeAction);
+            command.SetCommandKind(Command.CommandKinds.GetRecordingTime);
             // Both parameter sets write into the same command, playback first and sequence second.
             // If they both set the same field, the sequence value is the one that stays.
             playbackParams.ConvertToCommand(ref command);

@@ -8,7 +8,7 @@ namespace VideoOS.Mobile.SDK.Portable.Server.Base.Connection
     /// Holds the connection settings the server reports when a connection is made. Each value keeps
     /// its default when the server leaves its key out.
     /// </summary>
-    internal class ServerCapabilities : IServerCapabilities
+    internal class ServerCapabilities : IServerCapabilities, ICapabilities
     {
         private readonly Dictionary<string, string> _capabilities = new Dictionary<string, string>();
 

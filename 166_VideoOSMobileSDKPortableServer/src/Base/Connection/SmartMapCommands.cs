@@ -27,7 +27,7 @@ namespace VideoOS.Mobile.SDK.Portable.Server.Base.Connection
             OnResponse<GetTileServersResponse> onFail = null)
         {
             Command command = new Command();
-            command.SetCommandKind(Command.CommandKinds.GetTileServersAction);
+            command.SetCommandKind(Command.CommandKinds.GetTileServers);
             return _connection.SendCommand(command, onSuccess, onFail, response => new GetTileServersResponse(response));
         }
 

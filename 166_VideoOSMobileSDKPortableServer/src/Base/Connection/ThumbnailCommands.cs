@@ -41,11 +41,11 @@ namespace VideoOS.Mobile.SDK.Portable.Server.Base.Connection
         {
             // A new command per call, so concurrent requests never share or overwrite each other's
             // parameters.
-            VideoOS.Mobile.Portable.MetaChannel.Command command = new Portable.MetaChannel.Command();
+            VideoOS.Mobile.Portable.MetaChannel.Command command = new VideoOS.Mobile.Portable.MetaChannel.Command();
 
             // The kind is set before the video parameters are merged in, and it selects the latest
             // frame rather than a frame at a given time.
-            command.SetCommandKind(Portable.MetaChannel.Command.CommandKinds.ThumbnailLatest);
+            command.SetCommandKind(VideoOS.Mobile.Portable.MetaChannel.Command.CommandKinds.GetThumbnail);
             videoParams.ConvertToCommand(ref command);
 
             // The converter wraps the raw response so that the callbacks receive a
@@ -67,11 +67,11 @@ namespace VideoOS.Mobile.SDK.Portable.Server.Base.Connection
             OnResponse<GetThumbnailResponse> onSuccess = null,
             OnResponse<GetThumbnailResponse> onFail = null)
         {
-            VideoOS.Mobile.Portable.MetaChannel.Command command = new Portable.MetaChannel.Command();
+            VideoOS.Mobile.Portable.MetaChannel.Command command = new VideoOS.Mobile.Portable.MetaChannel.Command();
 
             // Same sequence as GetThumbnail, but with the time-based kind and with the playback
             // parameters appended after the video parameters.
-            command.SetCommandKind(Portable.MetaChannel.Command.CommandKinds.ThumbnailTime);
+            command.SetCommandKind(VideoOS.Mobile.Portable.MetaChannel.Command.CommandKinds.GetThumbnailByTime);
             videoParams.ConvertToCommand(ref command);
             playbackParams.ConvertToCommand(ref command);
 

@@ -37,7 +37,7 @@ namespace VideoOS.Mobile.SDK.Portable.Server.Base.Connection
             OnResponse<BaseCommandResponse> onSuccess = null,
             OnResponse<BaseCommandResponse> onFail = null)
         {
-            VideoOS.Mobile.Portable.MetaChannel.Command command = new Portable.MetaChannel.Command();
+            VideoOS.Mobile.Portable.MetaChannel.Command command = new VideoOS.Mobile.Portable.MetaChannel.Command();
 
             // This command carries no parameters; the server works out from the session which user
             // should receive the code.
@@ -57,7 +57,7 @@ namespace VideoOS.Mobile.SDK.Portable.Server.Base.Connection
            OnResponse<BaseCommandResponse> onSuccess = null,
            OnResponse<BaseCommandResponse> onFail = null)
         {
-            VideoOS.Mobile.Portable.MetaChannel.Command command = new Portable.MetaChannel.Command();
+            VideoOS.Mobile.Portable.MetaChannel.Command command = new VideoOS.Mobile.Portable.MetaChannel.Command();
 
             command.SetCommandKind(Command.CommandKinds.VerifySecondStepVerificationCode);
             // The code is passed exactly as given, with no trimming or validation applied here.

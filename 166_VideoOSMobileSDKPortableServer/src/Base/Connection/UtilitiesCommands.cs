@@ -95,7 +95,7 @@ namespace VideoOS.Mobile.SDK.Portable.Server.Base.Connection
                 OnResponse<GetServerStatusResponse> onFail = null
             )
         {
-            VideoOS.Mobile.Portable.MetaChannel.Command command = new Portable.MetaChannel.Command();
+            VideoOS.Mobile.Portable.MetaChannel.Command command = new VideoOS.Mobile.Portable.MetaChannel.Command();
 
             command.SetCommandKind(Command.CommandKinds.GetServerStatus);
             // Null parameters are allowed and simply send the bare status command with no options.
@@ -106,9 +106,9 @@ namespace VideoOS.Mobile.SDK.Portable.Server.Base.Connection
 
         public IAsyncResult ApplySettings(Dictionary<string, string> settings, OnResponse<BaseCommandResponse> onSuccess = null, OnResponse<BaseCommandResponse> onFail = null)
         {
-            VideoOS.Mobile.Portable.MetaChannel.Command command = new Portable.MetaChannel.Command();
+            VideoOS.Mobile.Portable.MetaChannel.Command command = new VideoOS.Mobile.Portable.MetaChannel.Command();
 
-            command.SetCommandKind(Command.CommandKinds.ApplySettings);
+            command.SetCommandKind(Command.CommandKinds.ApplySetting);
             // The settings are copied into the command's input dictionary and then converted back
             // into input parameters. Without the conversion, the copied entries would not reach
             // InputParams.
@@ -122,7 +122,7 @@ namespace VideoOS.Mobile.SDK.Portable.Server.Base.Connection
 
         public IAsyncResult GetConfiguration(string name, Guid id, OnResponse<GetConfigurationResponse> onSuccess = null, OnResponse<GetConfigurationResponse> onFail = null)
         {
-            VideoOS.Mobile.Portable.MetaChannel.Command command = new Portable.MetaChannel.Command();
+            VideoOS.Mobile.Portable.MetaChannel.Command command = new VideoOS.Mobile.Portable.MetaChannel.Command();
 
             command.SetCommandKind(Command.CommandKinds.GetConfiguration);
             // Each filter is added only when it is set, so a blank name or Guid.Empty sends no
@@ -137,7 +137,7 @@ namespace VideoOS.Mobile.SDK.Portable.Server.Base.Connection
 
         public IAsyncResult SetConfiguration(ConfigurationItem configItem, OnResponse<BaseCommandResponse> onSuccess = null, OnResponse<BaseCommandResponse> onFail = null)
         {
-            VideoOS.Mobile.Portable.MetaChannel.Command command = new Portable.MetaChannel.Command();
+            VideoOS.Mobile.Portable.MetaChannel.Command command = new VideoOS.Mobile.Portable.MetaChannel.Command();
 
             command.SetCommandKind(Command.CommandKinds.SetConfiguration);
             command.Configuration = configItem;
@@ -153,9 +153,9 @@ namespace VideoOS.Mobile.SDK.Portable.Server.Base.Connection
         /// <returns></returns>
         public IAsyncResult GetCapabilities(CapabilitiesParams tCapabilitiesParams, OnResponse<BaseCommandResponse> onSuccess = null, OnResponse<BaseCommandResponse> onFail = null)
         {
-            VideoOS.Mobile.Portable.MetaChannel.Command command = new Portable.MetaChannel.Command();
+            VideoOS.Mobile.Portable.MetaChannel.Command command = new VideoOS.Mobile.Portable.MetaChannel.Command();
 
-            command.SetCommandKind(Command.CommandKinds.Capabilities);
+            command.SetCommandKind(Command.CommandKinds.GetCapabilities);
             tCapabilitiesParams.ConvertToCommand(ref command);
             // The caller's onSuccess is wrapped so that server features can be extracted before
             // the caller is notified. onFail is passed through untouched.
@@ -187,9 +187,9 @@ namespace VideoOS.Mobile.SDK.Portable.Server.Base.Connection
         {
             // Unlike GetCapabilities, this overload does not wrap onSuccess, so the owner's server
             // features callback is never invoked even when the item kind is "Server".
-            VideoOS.Mobile.Portable.MetaChannel.Command command = new Portable.MetaChannel.Command();
+            VideoOS.Mobile.Portable.MetaChannel.Command command = new VideoOS.Mobile.Portable.MetaChannel.Command();
 
-            command.SetCommandKind(Command.CommandKinds.Capabilities);
+            command.SetCommandKind(Command.CommandKinds.GetCapabilities);
             tCapabilitiesParams.ConvertToCommand(ref command);
             return _connection.SendCommand(command, onSuccess, onFail);
         }

@@ -1,6 +1,7 @@
 using System;
 using System.Threading.Tasks;
 using VideoOS.Mobile.Portable;
+using VideoOS.Mobile.Portable.MetaChannel;
 using VideoOS.Mobile.Portable.Utilities;
 using VideoOS.Mobile.Portable.VideoChannel.Params;
 using VideoOS.Mobile.SDK.Portable.Server.Base.CommandResults;
@@ -43,7 +44,7 @@ namespace VideoOS.Mobile.SDK.Portable.Server.Base.Connection
             OnResponse<RequestStreamResponseDownload> onFail = null)
         {
             Command c = new Command();
-            c.SetCommandKind(Command.CommandKinds.StartStreamRequest);
+            c.SetCommandKind(Command.CommandKinds.RequestStream);
             // Video parameters are written first and playback parameters after, onto the same
             // command; passing null playback params requests live video.
             videoParams.ConvertToCommand(ref c);
@@ -72,10 +73,10 @@ namespace VideoOS.Mobile.SDK.Portable.Server.Base.Connection
             OnResponse<RequestStreamResponseUpload> onFail = null)
         {
             Command c = new Command();
-            c.SetCommandKind(Command.CommandKinds.StartStreamRequest);
+            c.SetCommandKind(Command.CommandKinds.RequestStream);
             // An upload differs from a download only by this signal type; no video parameters are
             // sent.
-            c.InputParams.Add(new Parameter("SignalType", StreamParamsHelper.SignalType.VideoUpload.GetDescription()));
+            c.InputParams.Add(new Parameter("SignalType", StreamParamsHelper.SignalType.Upload.GetDescription()));
 
             return _connection.SendCommand(c, onSuccess, onFail,
                 (response) =>

@@ -41,7 +41,7 @@ namespace VideoOS.Mobile.SDK.Portable.Server.Base.Connection
                 OnResponse<BaseCommandResponse> onFail = null)
         {
             Command command = new Command();
-            command.SetCommandKind(Command.CommandKinds.CarouselCommand);
+            command.SetCommandKind(Command.CommandKinds.ControlCarousel);
             // The command kind is set before the carousel parameters are written onto the command.
             carouselParams.ConvertToCommand(ref command);
 

@@ -59,7 +59,7 @@ namespace VideoOS.Mobile.SDK.Portable.Server.Base.File
             var endPoint = (IConnectionEndPoint)_connection;
             // Builds the per-stream upload URL. The scheme follows the channel type, so any type
             // other than HTTP uses https.
-            _webAddress = (endPoint.ChannelType == ChannelTypes.HTTP ? "http" : "https") +
+            _webAddress = (endPoint.ChannelType == ChannelTypes.Http ? "http" : "https") +
                                "://" + endPoint.IpAddress + ":" + endPoint.Port +
                                "/MeltaLioMobile/Stream/" + response.StreamId + "/";
 
@@ -174,7 +174,7 @@ namespace VideoOS.Mobile.SDK.Portable.Server.Base.File
                         }
                         catch (Exception e)
                         {
-                            Logger.Instance.Log(LogContent.OnlyException, "UploadData.StartUpload.Thread", e.Message);
+                            Logger.Instance.Log(LogContent.Error, "UploadData.StartUpload.Thread", e.Message);
                             OnError(e);
                             return;
                         }
@@ -221,7 +221,7 @@ namespace VideoOS.Mobile.SDK.Portable.Server.Base.File
                     HeaderExtensionFlags = 0
                 };
 
-                var mainHeaderArray = BinaryFrameHeaderHelper.Instance.WriteStruct(mainHeader, ChannelHeaderSize.Version1, BinaryFrameInvertor.Invert);
+                var mainHeaderArray = BinaryFrameHeaderHelper.Instance.WriteStruct(mainHeader, MainHeader.StandardHeaderSize, BinaryFrameInvertor.Invert);
                 postStream.Write(mainHeaderArray, 0, mainHeaderArray.Count());
 
                 postStream.Write(data, 0, data.Count());
@@ -233,7 +233,7 @@ namespace VideoOS.Mobile.SDK.Portable.Server.Base.File
             }
             catch (Exception ex)
             {
-                Logger.Instance.Log(LogContent.OnlyException, "UploadData.OnGetRequestStream", ex.Message);
+                Logger.Instance.Log(LogContent.Error, "UploadData.OnGetRequestStream", ex.Message);
                 OnError(ex);
             }
         }
@@ -266,7 +266,7 @@ namespace VideoOS.Mobile.SDK.Portable.Server.Base.File
             }
             catch (Exception ex)
             {
-                Logger.Instance.Log(LogContent.OnlyException, "UploadData.OnGetResponse", ex.Message);
+                Logger.Instance.Log(LogContent.Error, "UploadData.OnGetResponse", ex.Message);
                 OnError(ex);
             }
         }
@@ -295,7 +295,7 @@ namespace VideoOS.Mobile.SDK.Portable.Server.Base.File
             }
             catch (Exception ex)
             {
-                Logger.Instance.Log(LogContent.OnlyException, "UploadData.OnSuccess", ex.Message);
+                Logger.Instance.Log(LogContent.Error, "UploadData.OnSuccess", ex.Message);
             }
 
             EndTheTransmision(waitHandle);
@@ -312,7 +312,7 @@ namespace VideoOS.Mobile.SDK.Portable.Server.Base.File
             }
             catch (Exception ex)
             {
-                Logger.Instance.Log(LogContent.OnlyException, "UploadData.EndTheTransmision", ex.Message);
+                Logger.Instance.Log(LogContent.Error, "UploadData.EndTheTransmision", ex.Message);
             }
         }
 

@@ -83,7 +83,7 @@ namespace VideoOS.Mobile.SDK.Portable.Server.Base.Video
                 /* If the video server is restarted while the client is playing this will allow it to reconnect at the time it was at before the restart. 
                 * It will continue with normal frame rate and given the precise time that is a sanity check of the time will be done when connecting. 
                 */
-                PlaybackParams.SeekType = PlaybackParamsHelper.SeekType.Precise;
+                PlaybackParams.SeekType = PlaybackParamsHelper.SeekType.Time;
                 // Every frame with data overwrites the seek point, so a reconnect resumes at the
                 // last delivered frame with a precise seek.
                 PlaybackParams.Time = TimeConverter.FromLong((long)frame.MainHeader.TimeStampUtcMs);

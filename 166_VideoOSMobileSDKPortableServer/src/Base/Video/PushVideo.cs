@@ -174,7 +174,7 @@ namespace VideoOS.Mobile.SDK.Portable.Server.Base.Video
 
             // The reconnect request carries only the signal type, not StreamParams.
             command.InputParams.Add(new Parameter("SignalType",
-                EnumsHelper.GetDescription(StreamParamsHelper.SignalType.ProxyByMEG)));
+                EnumsHelper.GetDescription(StreamParamsHelper.SignalType.Upload)));
 
             ((IConnectionInternal)Connection).SendCommandInternal(command, OnReconnectSuccess,
                 null, new ReconnectStreamAsyncResult(Connection, this));

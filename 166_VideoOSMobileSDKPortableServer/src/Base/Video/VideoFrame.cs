@@ -98,7 +98,7 @@ namespace VideoOS.Mobile.SDK.Portable.Server.Base.Video
         {
             // The && short-circuits, so native flags are read only when the main header announces
             // the native extension.
-            return FrameExtractor.CheckExtensionPresence(MainHeader.HeaderExtensionFlags, BinaryFrameHeaderHelper.HeaderExtensionFlags.ExtensionNative)
+            return FrameExtractor.CheckExtensionPresence(MainHeader.HeaderExtensionFlags, BinaryFrameHeaderHelper.HeaderExtensionFlags.NATIVE)
                    &&
                    FrameExtractor.CheckNativePresence(HeaderExtensionNative.NativeDataExtensionFlags, nativeFlag);
         }

@@ -42,7 +42,7 @@ namespace VideoOS.Mobile.SDK.Portable.Server.Base.CommandResults.Processors {
         public CommandAsyncResultBase(IConnection iConnection) {
             Connection = iConnection;
             // Starts as Error, so a result read before ProcessResult never looks successful.
-            Result = Command.CommandResultTypes.Error;
+            Result = Command.CommandResultTypes.ResultError;
             IsCompleted = false;
             CompletedSynchronously = false;
             AsyncState = null;
@@ -154,7 +154,7 @@ namespace VideoOS.Mobile.SDK.Portable.Server.Base.CommandResults.Processors {
             var assignCommand = new Func<Command, Command, BaseCommandResponse>(OnCommand);
             BaseCommandResponse res = null;
             // Any result other than Success goes to onFail and OnError.
-            if (Result != Command.CommandResultTypes.Success) {
+            if (Result != Command.CommandResultTypes.ResultOk) {
                 callback = onFail;
                 assignCommand = OnError;
             }
@@ -165,11 +165,11 @@ namespace VideoOS.Mobile.SDK.Portable.Server.Base.CommandResults.Processors {
                 res = assignCommand(request.Command, response.Command);
             }
             catch (Exception e) {
-                Logger.Instance.Log(LogContent.Exception, "CommandAsyncResult.ProcessResult", e.Message, null);
+                Logger.Instance.Log(LogContent.Error, "CommandAsyncResult.ProcessResult", e.Message, null);
 
                 // A parse or hook failure turns even a success into an error. The failure response
                 // is then built from this object's own error fields.
-                Result = Command.CommandResultTypes.Error;
+                Result = Command.CommandResultTypes.ResultError;
                 ErrorMessage = "Wrong Server Response !";
                 callback = onFail;
                 res = BaseCommandResponse.Get(this, this);

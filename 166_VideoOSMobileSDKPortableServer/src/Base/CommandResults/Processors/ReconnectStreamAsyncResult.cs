@@ -34,13 +34,13 @@ namespace VideoOS.Mobile.SDK.Portable.Server.Base.CommandResults.Processors {
             BaseCommandResponse strangeResult = null;
             // Only CreateStream replies are parsed into typed responses. Any other kind is logged
             // and returned untyped.
-            if (response.GetCommandKind() == Command.CommandKinds.CreateStream) {
+            if (response.GetCommandKind() == Command.CommandKinds.RequestStream) {
                 // The signal type is read from the original request's input. The indexer throws
                 // KeyNotFoundException if the request had no SignalType.
                 request.ConvertToDictionary(Command.ParamsType.Input);
                 var outputParams = request.GetDictionary(Command.ParamsType.Input);
                 var signalType = outputParams["SignalType"];
-                var streamType = StreamParamsHelper.StreamType.Both.GetDescription();
+                var streamType = StreamParamsHelper.StreamType.Unknown.GetDescription();
                 if (outputParams.ContainsKey("StreamType"))
                     streamType = outputParams["StreamType"];
                 // A ByteOrder sent in the reply still overrides this value.
@@ -63,7 +63,7 @@ namespace VideoOS.Mobile.SDK.Portable.Server.Base.CommandResults.Processors {
                     throw new NotSupportedException();
             } else {
                 strangeResult = new BaseCommandResponse(response);
-                Logger.Instance.Log(LogContent.Exception, "ReconnectStreamAsyncResult.OnCommand",
+                Logger.Instance.Log(LogContent.Error, "ReconnectStreamAsyncResult.OnCommand",
                     "Wrong processing response object attached to this command kind: " +
                     response.GetCommandKind().ToString(), null);
             }

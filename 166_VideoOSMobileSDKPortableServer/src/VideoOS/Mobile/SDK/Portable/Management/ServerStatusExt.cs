@@ -148,12 +148,12 @@ namespace VideoOS.Mobile.SDK.Portable.Management
                 foreach (var connectionExt in user.UserConnections)
                 {
                     var conenction = connectionExt.Connection;
-                    if (conenction.GetConnectionType() == UserConnection.ConnectionTypes.Playbacks
+                    if (conenction.GetConnectionType() == UserConnection.ConnectionTypes.Playback
                         || !lives.Contains(conenction.ItemId))
                     {
                         InputBandKB += conenction.InputBandwidth.BandwidthInKB;
                         InputBandDecimalKB += conenction.InputBandwidth.BandwidthDecimalInKB;
-                        if (conenction.GetConnectionType() == UserConnection.ConnectionTypes.Lives)
+                        if (conenction.GetConnectionType() == UserConnection.ConnectionTypes.Live)
                         {
                             lives.Add(conenction.ItemId);
                         }
@@ -218,13 +218,13 @@ namespace VideoOS.Mobile.SDK.Portable.Management
                 // Connection types other than these three add to no counter.
                 switch (userConnection.GetConnectionType())
                 {
-                    case UserConnection.ConnectionTypes.Lives:
+                    case UserConnection.ConnectionTypes.Live:
                         LivesCount++;
                         break;
-                    case UserConnection.ConnectionTypes.Playbacks:
+                    case UserConnection.ConnectionTypes.Playback:
                         PlaybacksCount++;
                         break;
-                    case UserConnection.ConnectionTypes.Uploads:
+                    case UserConnection.ConnectionTypes.Upload:
                         UploadCount++;
                         break;
                 }
@@ -242,7 +242,7 @@ namespace VideoOS.Mobile.SDK.Portable.Management
                             TranscodedVideoStreamsCnt++;
                         }
                         break;
-                    case UserConnection.StreamType.FMp4:
+                    case UserConnection.StreamType.fMP4:
                         FMp4VideoStreamsCnt++;
                         break;
                 }
@@ -324,18 +324,18 @@ namespace VideoOS.Mobile.SDK.Portable.Management
                         var connType = conn.Connection.GetConnectionType();
                         switch (connType)
                         {
-                            case UserConnection.ConnectionTypes.Lives:
+                            case UserConnection.ConnectionTypes.Live:
                                 mob.LivesCount++;
                                 break;
-                            case UserConnection.ConnectionTypes.Playbacks:
+                            case UserConnection.ConnectionTypes.Playback:
                                 mob.PlaybacksCount++;
                                 break;
-                            case UserConnection.ConnectionTypes.Uploads:
+                            case UserConnection.ConnectionTypes.Upload:
                                 mob.UploadsCount++;
                                 break;
                             // Bandwidth is already added before an unknown type is logged.
                             default:
-                                Logger.Instance.Log(LogContent.Exception, "RecordingServerExt.InitMobileUsers", "Invalid conncetion type");
+                                Logger.Instance.Log(LogContent.Error, "RecordingServerExt.InitMobileUsers", "Invalid conncetion type");
                                 break;
                         }
                     }
@@ -383,17 +383,17 @@ namespace VideoOS.Mobile.SDK.Portable.Management
                         var connType = conn.GetConnectionType();
                         switch (connType)
                         {
-                            case UserConnection.ConnectionTypes.Lives:
+                            case UserConnection.ConnectionTypes.Live:
                                 LivesCount++;
                                 break;
-                            case UserConnection.ConnectionTypes.Playbacks:
+                            case UserConnection.ConnectionTypes.Playback:
                                 PlaybacksCount++;
                                 break;
-                            case UserConnection.ConnectionTypes.Uploads:
+                            case UserConnection.ConnectionTypes.Upload:
                                 UploadsCount++;
                                 break;
                             default:
-                                Logger.Instance.Log(LogContent.Exception, "RSCameraExt.RSCameraExt", "Wrong connection type");
+                                Logger.Instance.Log(LogContent.Error, "RSCameraExt.RSCameraExt", "Wrong connection type");
                                 break;
                         }
                     }

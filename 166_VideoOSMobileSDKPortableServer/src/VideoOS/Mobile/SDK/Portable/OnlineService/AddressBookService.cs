@@ -4,7 +4,7 @@ using VideoOS.Mobile.Portable;
 using VideoOS.Mobile.Portable.Interfaces;
 using VideoOS.Mobile.Portable.Log;
 using VideoOS.Mobile.Portable.MetaChannel;
-using VideoOS.Mobile.Portable.MetaChannel.Command;
+using static VideoOS.Mobile.Portable.MetaChannel.Command;
 using VideoOS.Mobile.Portable.Utilities;
 using VideoOS.Mobile.Portable.VideoChannel.Params;
 using VideoOS.Mobile.SDK.Portable.Server.Base;
@@ -78,7 +78,7 @@ namespace VideoOS.Mobile.SDK.Portable.OnlineService
                 }
                 catch (Exception e)
                 {
-                    Logger.Instance.Log(LogContent.Generic, "AddressBookService.UpdateServerCapabilities", e.Message);
+                    Logger.Instance.Log(LogContent.Error, "AddressBookService.UpdateServerCapabilities", e.Message);
                 }
 
                 if (asyncResult != null)
@@ -143,7 +143,7 @@ namespace VideoOS.Mobile.SDK.Portable.OnlineService
                 }
                 catch (Exception ex)
                 {
-                    Logger.Instance.Log(LogContent.Generic, "AddressBookService.CheckServerAccessibility",
+                    Logger.Instance.Log(LogContent.Error, "AddressBookService.CheckServerAccessibility",
                         ex.Message);
                 }
             }
@@ -162,7 +162,7 @@ namespace VideoOS.Mobile.SDK.Portable.OnlineService
                 }
                 catch (Exception ex)
                 {
-                    Logger.Instance.Log(LogContent.Generic, "AddressBookService.SetServerEndpoints", ex.Message);
+                    Logger.Instance.Log(LogContent.Error, "AddressBookService.SetServerEndpoints", ex.Message);
                 }
             }
             return ret;
@@ -180,7 +180,7 @@ namespace VideoOS.Mobile.SDK.Portable.OnlineService
                 }
                 catch (Exception ex)
                 {
-                    Logger.Instance.Log(LogContent.Generic, "AddressBookService.GetServerEndpoints", ex.Message);
+                    Logger.Instance.Log(LogContent.Error, "AddressBookService.GetServerEndpoints", ex.Message);
                 }
             }
             return ret;
@@ -199,7 +199,7 @@ namespace VideoOS.Mobile.SDK.Portable.OnlineService
                 }
                 catch (Exception ex)
                 {
-                    Logger.Instance.Log(LogContent.Generic, "AddressBookService.SendInvitation", ex.Message);
+                    Logger.Instance.Log(LogContent.Error, "AddressBookService.SendInvitation", ex.Message);
                 }
             }
             return ret;
@@ -216,7 +216,7 @@ namespace VideoOS.Mobile.SDK.Portable.OnlineService
                 }
                 catch (Exception ex)
                 {
-                    Logger.Instance.Log(LogContent.Generic, "AddressBookService.GetInvitationLinks", ex.Message);
+                    Logger.Instance.Log(LogContent.Error, "AddressBookService.GetInvitationLinks", ex.Message);
                 }
             }
             return ret;

@@ -53,7 +53,7 @@ namespace VideoOS.Mobile.SDK.Portable.OnlineService
             }
             catch (Exception ex)
             {
-                Logger.Instance.Log(LogContent.Generic, "InvitationLinks.OnGetInvitationLinksResponse", ex.Message);
+                Logger.Instance.Log(LogContent.Error, "InvitationLinks.OnGetInvitationLinksResponse", ex.Message);
             }
         }
     }

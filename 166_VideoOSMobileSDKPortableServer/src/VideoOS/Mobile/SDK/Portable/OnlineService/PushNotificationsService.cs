@@ -40,7 +40,7 @@ namespace VideoOS.Mobile.SDK.Portable.OnlineService
         /// <param name="deviceId"></param>
         /// <param name="mobileClientVersion"></param>
         /// <param name="cloud"></param>
-        public PushNotificationsService(System.UriBuilder uri, Guid deviceId, string mobileClientVersion = null, NotificationParamsHelper.CloudType cloud = NotificationParamsHelper.CloudType.Android)
+        public PushNotificationsService(System.UriBuilder uri, Guid deviceId, string mobileClientVersion = null, NotificationParamsHelper.CloudType cloud = NotificationParamsHelper.CloudType.Google)
         {
             _deviceId = deviceId;
             _cloudType = cloud;

@@ -1,0 +1,11 @@
+namespace VideoOS.Mobile.Portable.MetaChannel
+{
+    /// <summary>
+    /// Transport of a client connection to the mobile server: plain or TLS-secured HTTP.
+    /// </summary>
+    public enum ChannelTypes
+    {
+        Http,
+        Https,
+    }
+}

@@ -1,0 +1,9 @@
+namespace VideoOS.Mobile.SDK.Portable.Server.Interfaces
+{
+    /// <summary>
+    /// Capabilities of a microphone from the server capabilities request.
+    /// </summary>
+    public interface IMicrophoneCapabilities : IStreamingDeviceCapabilities
+    {
+    }
+}
