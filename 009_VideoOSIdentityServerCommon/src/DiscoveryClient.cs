@@ -6,6 +6,7 @@ using System.Net.Http;
 using System.Threading;
 using System.Threading.Tasks;
 using VideoOS.Common.EnvironmentServices.Web;
+using HttpClientFactory = VideoOS.Common.EnvironmentServices.Web.HttpClientFactory;
 using VideoOS.IdentityServer.Common.Model.Responses;
 
 namespace VideoOS.IdentityServer.Common

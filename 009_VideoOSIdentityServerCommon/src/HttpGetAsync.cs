@@ -1,3 +1,8 @@
+using System;
+using System.Net.Http;
+using System.Threading;
+using System.Threading.Tasks;
+
 namespace VideoOS.IdentityServer.Common
 {
     /// <summary>

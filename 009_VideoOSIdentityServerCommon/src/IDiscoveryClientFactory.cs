@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Net.Http;
-using VideoOS.IdentityServer.Common.Dependencies;
 
 namespace VideoOS.IdentityServer.Common
 {

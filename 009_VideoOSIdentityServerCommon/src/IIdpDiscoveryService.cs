@@ -25,6 +25,6 @@ namespace VideoOS.IdentityServer.Common
         /// Like the method above, but it also returns the http and https failures; either one can
         /// be null when that scheme did not fail.
         /// </summary>
-        Task<(IdpInfo idpInfo, Exception httpException, Exception httpsException)> ValidateFasterIdpServerOnBothSchemasWithErrors(Uri address, int timeout, CancellationToken cancellationToken, int extraTimeoutForHttps = 0, int defaultPortHttps = 443);
+        Task<(IdpInfo IdpInfo, Exception HttpException, Exception HttpsException)> ValidateFasterIdpServerOnBothSchemasWithErrors(Uri address, int timeout, CancellationToken cancellationToken, int extraTimeoutForHttps = 0, int defaultPortHttps = 443);
     }
 }

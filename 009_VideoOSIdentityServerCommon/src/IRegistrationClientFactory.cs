@@ -1,6 +1,5 @@
 using System;
 using System.Net;
-using VideoOS.IdentityServer.Common.Dependencies;
 
 namespace VideoOS.IdentityServer.Common
 {

@@ -10,6 +10,7 @@ using System.Web;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using VideoOS.Common.EnvironmentServices.Web;
+using HttpClientFactory = VideoOS.Common.EnvironmentServices.Web.HttpClientFactory;
 using VideoOS.IdentityServer.Common.Model.Responses;
 
 namespace VideoOS.IdentityServer.Common

@@ -109,7 +109,7 @@ namespace VideoOS.IdentityServer.Common
 				{
 					try
 					{
-						return await response.Content.ReadAsAsync<T>(MediaTypeFormatters, cancellationToken).ConfigureAwait(false);
+						return await response.Content.ReadAsAsync<T, MediaTypeFormatter>(MediaTypeFormatters, cancellationToken).ConfigureAwait(false);
 					}
 					catch (UnsupportedMediaTypeException ex)
 					{
@@ -165,7 +165,7 @@ namespace VideoOS.IdentityServer.Common
 			{
 				// An error body with a type outside JSON or problem+json leaves errorResponse
 				// null. The factory then works from the status code alone.
-				errorResponse = await response.Content.ReadAsAsync<ErrorResponse>(MediaTypeFormatters).ConfigureAwait(false);
+				errorResponse = await response.Content.ReadAsAsync<ErrorResponse, MediaTypeFormatter>(MediaTypeFormatters).ConfigureAwait(false);
 			}
 			catch (UnsupportedMediaTypeException)
 			{/*Let normal Api exception be thrown*/}

@@ -11,6 +11,7 @@ namespace VideoOS.IdentityServer.Common
     using Newtonsoft.Json;
 
     using VideoOS.Common.EnvironmentServices.Web;
+    using HttpClientFactory = VideoOS.Common.EnvironmentServices.Web.HttpClientFactory;
     using VideoOS.IdentityServer.Common.Model.Responses;
 
     /// <summary>

@@ -8,6 +8,7 @@ namespace VideoOS.IdentityServer.Common
     using System.Threading;
     using System.Threading.Tasks;
     using VideoOS.Common.EnvironmentServices.Web;
+    using HttpClientFactory = VideoOS.Common.EnvironmentServices.Web.HttpClientFactory;
 
     /// <summary>
     /// Identity server token client.
@@ -24,7 +25,7 @@ namespace VideoOS.IdentityServer.Common
         /// </summary>
         /// <param name="identityServerClientSettings">Identity server client settings.</param>
         public IdpTokenClient(IIdentityServerClientSettings identityServerClientSettings)
-            : this(null, identityServerClientSettings)
+            : this((ICredentials)null, identityServerClientSettings)
         {
         }
 

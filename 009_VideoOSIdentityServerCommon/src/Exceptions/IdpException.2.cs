@@ -67,40 +67,4 @@ namespace VideoOS.IdentityServer.Common.Exceptions
         }
 
     }
-
-    public sealed class IdpInvalidRefreshTokenException : Exception
-    {
-        public IdpInvalidRefreshTokenException()
-        {
-        }
-    }
-
-    public sealed class IdpNonceMismatchException : Exception
-    {
-        public IdpNonceMismatchException()
-        {
-        }
-    }
-
-
-    public sealed class IdpNullCodeException : Exception
-    {
-        public IdpNullCodeException()
-        {
-        }
-    }
-
-    public sealed class IdpNullTokenException : Exception
-    {
-        public IdpNullTokenException()
-        {
-        }
-    }
-
-    public sealed class IdpStateMismatchException : Exception
-    {
-        public IdpStateMismatchException()
-        {
-        }
-    }
 }

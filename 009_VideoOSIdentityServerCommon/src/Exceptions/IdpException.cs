@@ -26,4 +26,40 @@ namespace VideoOS.IdentityServer.Common.Exceptions
             Data.Add($"{GetType()} ({Guid.NewGuid()})", ToString());
         }
     }
+
+    public sealed class IdpInvalidRefreshTokenException : Exception
+    {
+        public IdpInvalidRefreshTokenException()
+        {
+        }
+    }
+
+    public sealed class IdpNonceMismatchException : Exception
+    {
+        public IdpNonceMismatchException()
+        {
+        }
+    }
+
+
+    public sealed class IdpNullCodeException : Exception
+    {
+        public IdpNullCodeException()
+        {
+        }
+    }
+
+    public sealed class IdpNullTokenException : Exception
+    {
+        public IdpNullTokenException()
+        {
+        }
+    }
+
+    public sealed class IdpStateMismatchException : Exception
+    {
+        public IdpStateMismatchException()
+        {
+        }
+    }
 }

@@ -96,12 +96,18 @@ namespace VideoOS.IdentityServer.Common.Handlers
         }
 
         /// <summary>
+        /// Gets the user name with its domain; the refresh and external caches prefix it with their
+        /// login kind, this cache has no domain and gives the user name.
+        /// </summary>
+        public virtual string UserAndDomainName => UserName;
+
+        /// <summary>
         /// Starts fetching of tokens.
         /// This is using the tokenHandler.GetTokenResponseAsync.
         /// </summary>
         /// <returns>A task</returns>
         /// <exception cref="ObjectDisposedException">Component already disposed</exception>
-        public Task Start()
+        public virtual Task Start()
         {
             CheckDisposed();
             return Start(CancellationToken.None);
@@ -117,7 +123,7 @@ namespace VideoOS.IdentityServer.Common.Handlers
         /// </returns>
         /// <exception cref="ObjectDisposedException">Component already disposed</exception>
         /// <exception cref="OperationCanceledException">Task has been cancelled</exception>
-        public Task Start(CancellationToken cancellationToken)
+        public virtual Task Start(CancellationToken cancellationToken)
         {
             CheckDisposed();
 
@@ -131,7 +137,7 @@ namespace VideoOS.IdentityServer.Common.Handlers
         /// <returns>The access token from the cache, refreshed if expired.</returns>
         /// <exception cref="System.InvalidOperationException">The call to the underlying <see cref="IIdentityServerTokenHandler">handler</see> failed.</exception>
         /// <exception cref="ObjectDisposedException">Component already disposed</exception>
-        public Task<JwtSecurityToken> RefreshToken()
+        public virtual Task<JwtSecurityToken> RefreshToken()
         {
             CheckDisposed();
             return RefreshToken(CancellationToken.None);
@@ -175,7 +181,7 @@ namespace VideoOS.IdentityServer.Common.Handlers
         /// <exception cref="System.InvalidOperationException">The call to the underlying <see cref="IIdentityServerTokenHandler">handler</see> failed.</exception>
         /// <exception cref="OperationCanceledException">Task has been cancelled</exception>
         /// <exception cref="ObjectDisposedException">Component already disposed</exception>
-        public async Task<JwtSecurityToken> RefreshToken(CancellationToken cancellationToken)
+        public virtual async Task<JwtSecurityToken> RefreshToken(CancellationToken cancellationToken)
         {
             CheckDisposed();
 
@@ -396,7 +402,7 @@ namespace VideoOS.IdentityServer.Common.Handlers
         /// </summary>
         /// <param name="accessToken">The access token.</param>
         /// <param name="idToken">The identifier token.</param>
-        private void SetTokens(string accessToken, string idToken)
+        protected void SetTokens(string accessToken, string idToken)
         {
             _cachedAccessToken = ReadToken(accessToken);
 

@@ -38,7 +38,13 @@ namespace VideoOS.IdentityServer.Common.ServiceModel
             var inspector = new BearerAuthorizationHeaderInspector(_tokenCache);
 
             // Added to the client runtime only; dispatch behaviour is left unchanged.
+            // On .NET Framework MessageInspectors is the collection ClientMessageInspectors gives;
+            // Mono, which runs the net48 build here, implements only MessageInspectors.
+#if NETFRAMEWORK
+            clientRuntime.MessageInspectors.Add(inspector);
+#else
             clientRuntime.ClientMessageInspectors.Add(inspector);
+#endif
         }
 
         /// <inheritdoc />

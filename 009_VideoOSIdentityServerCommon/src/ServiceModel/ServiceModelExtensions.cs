@@ -2,7 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.ServiceModel.Description;
 using VideoOS.IdentityServer.Common.Handlers;
+#if NETFRAMEWORK
 using IdentityConfiguration = System.IdentityModel.Configuration.IdentityConfiguration;
+#endif
 
 namespace VideoOS.IdentityServer.Common.ServiceModel
 {
@@ -18,9 +20,10 @@ namespace VideoOS.IdentityServer.Common.ServiceModel
         /// <param name="tokenCache">The token cache used to request tokens when configuring a client.</param>
         public static void AddBearerTokenBehavior(this ServiceEndpoint serviceEndpoint, ITokenCache tokenCache)
         {
-            serviceEndpoint.Behaviors.Add(new BearerTokenBehaviour(tokenCache));
+            serviceEndpoint.EndpointBehaviors.Add(new BearerTokenBehaviour(tokenCache));
         }
 
+#if NETFRAMEWORK
         /// <summary>
         /// Replaces the existing WCF <see cref="IdentityConfiguration"/> with one that uses
         /// IdentityServer claims validation.
@@ -41,5 +44,6 @@ namespace VideoOS.IdentityServer.Common.ServiceModel
             // Without this flag WCF ignores the configured identity managers.
             serviceCredentials.UseIdentityConfiguration = true;
         }
+#endif
     }
 }

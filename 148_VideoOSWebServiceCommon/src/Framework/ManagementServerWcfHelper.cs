@@ -95,8 +95,10 @@ public class ManagementServerWcfHelper : ManagementServerWcfHelperBase
             throw new ArgumentNullException(nameof(clientCredentials));
         }
 
+#if NETFRAMEWORK
         // Allows interactive credential prompts when the supplied credentials are not enough.
         clientCredentials.SupportInteractive = true;
+#endif
         if (serverAuthentication == ServerAuthentication.LegacyWindowsCurrentUser)
         {
             // The current user's default credentials are used and any given name or password is

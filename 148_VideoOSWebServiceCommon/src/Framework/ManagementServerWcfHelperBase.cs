@@ -62,7 +62,7 @@ public class ManagementServerWcfHelperBase
         // deserialization.
         foreach (OperationDescription operation in serviceEndpoint.Contract.Operations)
         {
-            IOperationBehavior operationBehavior = operation.Behaviors[typeof(DataContractSerializerOperationBehavior)];
+            IOperationBehavior operationBehavior = operation.Behaviors.Find<DataContractSerializerOperationBehavior>();
             if (operationBehavior == null)
             {
                 continue;

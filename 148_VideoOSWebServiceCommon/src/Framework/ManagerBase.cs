@@ -266,7 +266,13 @@ public abstract class ManagerBase<TCommunicationObject, TChannel> : ITimeoutSett
 
         public void ApplyClientBehavior(ServiceEndpoint endpoint, ClientRuntime clientRuntime)
         {
+            // On .NET Framework MessageInspectors is the collection ClientMessageInspectors gives;
+            // Mono, which runs the net48 build here, implements only MessageInspectors.
+#if NETFRAMEWORK
+            clientRuntime.MessageInspectors.Add(new AdditionalHeaderInspector(_extraHeaders));
+#else
             clientRuntime.ClientMessageInspectors.Add(new AdditionalHeaderInspector(_extraHeaders));
+#endif
         }
 
         public void ApplyDispatchBehavior(ServiceEndpoint endpoint, EndpointDispatcher endpointDispatcher)

@@ -7,6 +7,7 @@ namespace VideoOS.WebService.Common.ServerCommandService {
         public ServerCommandServiceClient() {
         }
        
+#if NETFRAMEWORK
         public ServerCommandServiceClient(string endpointConfigurationName) : 
                 base(endpointConfigurationName) {
         }
@@ -19,6 +20,7 @@ namespace VideoOS.WebService.Common.ServerCommandService {
                 base(endpointConfigurationName, remoteAddress) {
         }
         
+#endif
         public ServerCommandServiceClient(System.ServiceModel.Channels.Binding binding, System.ServiceModel.EndpointAddress remoteAddress) : 
                 base(binding, remoteAddress) {
         }

@@ -34,6 +34,7 @@ namespace VideoOS.WebService.Common.ServiceRegistrationService
         {
         }
 
+#if NETFRAMEWORK
         /// <summary>
         /// Contructor for the service registration client.
         /// </summary>
@@ -63,6 +64,7 @@ namespace VideoOS.WebService.Common.ServiceRegistrationService
         {
         }
 
+#endif
         /// <summary>
         /// Constructor for the service registration client.
         /// </summary>

@@ -1,3 +1,4 @@
+using System;
 using Microsoft.Extensions.Options;
 using VideoOS.Common.Crypto;
 using VideoOS.IdentityServer.Common.Handlers;

@@ -1,3 +1,5 @@
+using System;
+
 namespace VideoOS.IdentityServer.Common.Extensions.ClientCredentialsTokenCache
 {
     /// <summary>

@@ -46,6 +46,12 @@ namespace VideoOS.IdentityServer.Common.Model.Responses
             ServerMinorVersion = -1;
         }
 
+        public DiscoveryResponse(string reason, DiscoveryResponseBase[] errorResponses) : base(reason, errorResponses)
+        {
+            ServerMajorVersion = -1;
+            ServerMinorVersion = -1;
+        }
+
         // Constructor used when the response is good
         public DiscoveryResponse(Uri identityProviderUri, string httpContent) : base(identityProviderUri, httpContent)
         {

@@ -27,6 +27,10 @@ namespace VideoOS.IdentityServer.Common.Model.Responses
         {
         }
 
+        public ExternalProviderDiscoveryResponse(string reason, DiscoveryResponseBase[] errorResponses) : base(reason, errorResponses)
+        {
+        }
+
         // Constructor used when the response is good
         public ExternalProviderDiscoveryResponse(Uri identityProviderUri, string httpContent) : base(identityProviderUri, httpContent)
         {

@@ -1,5 +1,4 @@
 using System;
-using VideoOS.IdentityServer.Common.Configuration.Contracts;
 
 namespace VideoOS.IdentityServer.Common.Model.Responses
 {

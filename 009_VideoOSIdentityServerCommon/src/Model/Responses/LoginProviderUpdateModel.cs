@@ -1,4 +1,3 @@
-using VideoOS.IdentityServer.Common.Configuration.Contracts;
 
 namespace VideoOS.IdentityServer.Common.Model.Responses
 {

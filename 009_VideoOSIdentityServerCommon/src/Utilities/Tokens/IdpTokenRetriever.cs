@@ -17,7 +17,6 @@ using System.Threading;
 using System.Threading.Tasks;
 using System.Web;
 using VideoOS.IdentityServer.Common.Exceptions;
-using VideoOS.IdentityServer.Common.Configuration.Contracts;
 using VideoOS.IdentityServer.Common.Utilities.ServerValidation;
 
 namespace VideoOS.IdentityServer.Common.Utilities.Tokens
