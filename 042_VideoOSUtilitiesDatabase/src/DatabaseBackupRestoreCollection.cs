@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Reflection;
-using Microsoft.IdentityModel.Tokens;
 using VideoOS.Diagnostics.Logging;
 
 namespace VideoOS.Utilities.Database
@@ -188,7 +187,7 @@ namespace VideoOS.Utilities.Database
             {
                 logger.LogInfo($"Trying to delete backup from '{databaseConnectionInfo.DatabaseName}'.");
                 // Unlike the other loops, this connection gets no logger.
-                using (var connection = new DatabaseConnection(databaseConnectionInfo.CloneWithMasterDatabaseName().ConnectionString, null))
+                using (var connection = new DatabaseConnection(databaseConnectionInfo.CloneWithMasterDatabaseName().ConnectionString, (Microsoft.Extensions.Logging.ILogger)null))
                 {
                     DatabaseBackupInfo backupInfo = GetBackupInfoFromAffix(connection, databaseConnectionInfo.DatabaseName, backupAffix);
                     // A missing history row or missing file is skipped, so deleting when no backup
@@ -288,7 +287,7 @@ namespace VideoOS.Utilities.Database
         /// <exception cref="VideoOS.Utilities.Database.DatabaseException">a connection info is invalid</exception>
         private static void ValidateConnectionInfos(IEnumerable<IDatabaseConnectionInfo> databaseConnectionInfos)
         {
-            if (databaseConnectionInfos.IsNullOrEmpty())
+            if (databaseConnectionInfos == null || !databaseConnectionInfos.Any())
             {
                 throw new ArgumentNullException(nameof(databaseConnectionInfos));
             }

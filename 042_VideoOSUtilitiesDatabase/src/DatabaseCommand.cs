@@ -466,7 +466,7 @@ namespace VideoOS.Utilities.Database
         /// Adds the array of parameters to the command.
         /// </summary>
         /// <param name="parameters">The parameters.</param>
-        public void AddParameters(DatabaseParameter[] parameters)
+        public void AddParameters(params DatabaseParameter[] parameters)
         {
             // A null array throws ArgumentNullException from Select, and a null element throws
             // NullReferenceException, before anything is added, so a failure leaves the collection

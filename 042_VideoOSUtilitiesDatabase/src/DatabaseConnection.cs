@@ -42,6 +42,11 @@ public sealed class DatabaseConnection : DbConnection
     {
     }
 
+    public DatabaseConnection(string connectionString, VideoOS.Diagnostics.Logging.ILog logger)
+        : this(connectionString, null, logger == null ? null : new VideoOS.Utilities.Telemetry.LegacyLogWrapper(logger))
+    {
+    }
+
     private void ResetConnection()
     {
         // Each call builds a fresh, unopened SqlConnection; anything tied to the old one, such as

@@ -12,8 +12,8 @@ namespace VideoOS.SoftwareManager.Core.Arguments
         /// <summary>
         /// With no arguments the collection gets LicenseType.Unspecified.
         /// </summary>
-        public ArgumentCollection() : this(LicenseType.Unspecified) { }
-        public ArgumentCollection(LicenseType licenseType)
+        public ArgumentCollection() : this(Interfaces.LicenseType.Unspecified) { }
+        public ArgumentCollection(Interfaces.LicenseType licenseType)
         {
             LicenseType = licenseType;
         }
@@ -41,7 +41,7 @@ namespace VideoOS.SoftwareManager.Core.Arguments
             }
         }
 
-        public LicenseType LicenseType { get; private set; }
+        public Interfaces.LicenseType LicenseType { get; private set; }
 
         public IEnumerator<IArgument> GetEnumerator()
         {

@@ -265,7 +265,7 @@ namespace VideoOS.SoftwareManager.Core.Package
         private DynamicFile CreateDynamicArgument(List<Parameter> parameters, string packageLocation)
         {
             // Arguments are keyed by parameter name, so a repeated name keeps only the last value.
-            ArgumentCollection arguments = new ArgumentCollection(LicenseType.Trial);
+            ArgumentCollection arguments = new ArgumentCollection(Arguments.Interfaces.LicenseType.Trial);
 
             foreach (Parameter parameter in parameters)
             {
@@ -286,7 +286,7 @@ namespace VideoOS.SoftwareManager.Core.Package
 
             // Packages at version 13.4 or later get the Version2 XML format; older ones get
             // Version1.
-            ArgumentsXmlVersion xmlVersion = (_versionInfo >= new VersionInfo(13, 4, string.Empty, 0)) ? ArgumentsXmlVersion.Version2 : ArgumentsXmlVersion.Version1;
+            ArgumentsXmlVersion xmlVersion = (_versionInfo >= new VersionInfo(13, 4, string.Empty, 0)) ? ArgumentsXmlVersion.V2 : ArgumentsXmlVersion.V1;
 
             DynamicFile xmlFile = new DynamicFile();            
             using (MemoryStream xmlContent = new MemoryStream())

@@ -9,7 +9,7 @@ using System.Xml;
 using System.Xml.Schema;
 using System.Xml.XPath;
 using VideoOS.SoftwareManager.Core.Utils;
-using VideoOS.SoftwareManager.Core.Utils.Utils;
+using static VideoOS.SoftwareManager.Core.Utils.Utils;
 using VideoOS.SoftwareManager.Core.Xml;
 
 namespace VideoOS.SoftwareManager.Core.Package

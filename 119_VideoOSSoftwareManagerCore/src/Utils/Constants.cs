@@ -23,6 +23,14 @@ namespace VideoOS.SoftwareManager.Core.Utils
         /// <summary>
         /// Which principal (user, group) to use when applying ACL's to folders/files
         /// </summary>
+        /// <summary>
+        /// Error codes of the WMI service tasks beyond those Win32_Service returns.
+        /// </summary>
+        public enum WMIError
+        {
+            NotFound = 200
+        }
+
         public static WellKnownSidType DEFAULT_FILE_SECURITY_IDENTIFIER = WellKnownSidType.AuthenticatedUserSid;
     }
 }

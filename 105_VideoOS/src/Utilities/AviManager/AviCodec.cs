@@ -1,6 +1,6 @@
 using System;
 
-namespace VideoOS.Shared.Avi
+namespace VideoOS.Utilities.AviManager
 {
     /// <summary>
     /// Describes one codec and its compression settings; Serializable so the configured settings,

@@ -1,4 +1,4 @@
-namespace VideoOS.Shared.Avi
+namespace VideoOS.Utilities.AviManager
 {
 	/// <summary>
 	/// Class containing the required p/invoke declares 
@@ -126,10 +126,10 @@ namespace VideoOS.Shared.Avi
 		internal static extern System.IntPtr ICClose(System.IntPtr hIC);
 
 		[System.Runtime.InteropServices.DllImport("msvfw32.dll", EntryPoint="ICGetInfo")]
-		internal static extern int ICGetInfo(System.IntPtr hic, ref ICINFO lpicinfo, int cb);
+		internal static extern System.IntPtr ICGetInfo(System.IntPtr hic, ref ICINFO lpicinfo, int cb);
 
 		[System.Runtime.InteropServices.DllImport("msvfw32.dll", EntryPoint="ICSendMessage")]
-		internal static extern int ICSendMessage(System.IntPtr hic, uint wMsg, System.IntPtr dw1, System.IntPtr dw2);
+		internal static extern System.IntPtr ICSendMessage(System.IntPtr hic, uint wMsg, System.IntPtr dw1, System.IntPtr dw2);
 
 		[System.Runtime.InteropServices.DllImport("avifil32.dll", EntryPoint="AVIFileInit")]
 		internal static extern void AVIFileInit();

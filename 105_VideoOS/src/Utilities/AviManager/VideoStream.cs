@@ -5,7 +5,7 @@ using System.Runtime.InteropServices;
 using System.Globalization;
 
 
-namespace VideoOS.Shared.Avi
+namespace VideoOS.Utilities.AviManager
 {
     /// <summary>
     /// A video stream inside an AVI file that frames are written to.
@@ -84,7 +84,7 @@ namespace VideoOS.Shared.Avi
 
             // ICM_COMPRESS_QUERY with no output format only asks whether the compressor accepts
             // this input in some output format.
-            int verifyResult = NativeMethods.ICSendMessage(hCompressor, NativeMethods.ICM_COMPRESS_QUERY, format, (IntPtr)0);
+            long verifyResult = NativeMethods.ICSendMessage(hCompressor, NativeMethods.ICM_COMPRESS_QUERY, format, (IntPtr)0).ToInt64();
             Marshal.FreeHGlobal(format);
 
             return (verifyResult == NativeMethods.ICERR_OK);

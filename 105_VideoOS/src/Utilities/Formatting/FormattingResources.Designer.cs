@@ -1,4 +1,4 @@
-namespace VideoOS.Common.Utilities.Formatting {
+namespace VideoOS.Utilities.Formatting {
     using System;
     
     

@@ -143,7 +143,7 @@ namespace VideoOS.Utilities.Formatting
             // Only minutes are handled; any other unit throws.
             switch (inputTimeUnit)
             {
-                case TimeUnit.Minute:
+                case TimeUnit.Minutes:
                     //Special case when units are whole number of days
                     if (units > 0 && (units % (24 * 60)) == 0)
                     {

@@ -1,6 +1,6 @@
 using System.Runtime.InteropServices;
 
-namespace VideoOS.Common.Utilities.Globalization
+namespace VideoOS.Utilities.Globalization
 {
     internal static class NativeMethods
     {

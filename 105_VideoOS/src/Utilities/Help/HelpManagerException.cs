@@ -20,6 +20,10 @@ namespace VideoOS.Utilities.Help
         public HelpManagerException(string message, Exception inner)
             : base(message, inner)
         { }
+
+        protected HelpManagerException(System.Runtime.Serialization.SerializationInfo info, System.Runtime.Serialization.StreamingContext context)
+            : base(info, context)
+        { }
     }
 
     /// <summary>

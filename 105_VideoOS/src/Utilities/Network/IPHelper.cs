@@ -3,7 +3,7 @@ using System.Net;
 using System.Net.NetworkInformation;
 using System.Net.Sockets;
 
-namespace VideoOS.Common.Utilities.Network
+namespace VideoOS.Utilities.Network
 {
     /// <summary>
     /// Helper class for some network operation
@@ -394,7 +394,7 @@ namespace VideoOS.Common.Utilities.Network
 
             switch (validationType)
             {
-                case HostNameValidationType.Rfc1123:
+                case HostNameValidationType.Strict:
                     // see comments here: http://forums.devx.com/showthread.php?threadid=33504
                     // these are just very simple checks, there may be unicode hostnames or other custom
                     // settings that we do not allow

@@ -2,7 +2,7 @@ using System;
 using System.Text;
 using System.Xml;
 
-namespace VideoOS.Common.Utilities.OemResource
+namespace VideoOS.Utilities.OemResource
 {
     /// <summary>
     /// Oem Item Base

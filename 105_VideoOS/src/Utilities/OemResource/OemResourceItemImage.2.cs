@@ -5,7 +5,7 @@ using System.Xml;
 using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 
-namespace VideoOS.Common.Utilities.OemResource
+namespace VideoOS.Utilities.OemResource
 {
     public class OemResourceItemImage : OemResourceItemBase
     {

@@ -85,12 +85,12 @@ namespace VideoOS.Utilities.OnlineHelp
             if (tagID == 0)
             {
                 // Tag ID 0 is the "no topic" signal, so only the file itself is opened.
-                Help.ShowHelp(requestingControl, path);
+                System.Windows.Forms.Help.ShowHelp(requestingControl, path);
             }
             else
             {
                 // Any nonzero ID, including a negative one, is passed as a TopicId string.
-                Help.ShowHelp(requestingControl, path, HelpNavigator.TopicId, tagID.ToString());
+                System.Windows.Forms.Help.ShowHelp(requestingControl, path, HelpNavigator.TopicId, tagID.ToString());
             }
         }
         #endregion

@@ -3,6 +3,7 @@ using System.IO;
 using System.Xml;
 using VideoOS.Installer.Interfaces;
 using VideoOS.Common.XPEUtilities.Cryptography;
+using VideoOS.Common.Crypto;
 
 namespace VideoOS.Installer.LicensePlugin
 {
@@ -24,7 +25,7 @@ namespace VideoOS.Installer.LicensePlugin
 				{
 					if (fs.Length == 0)
 					{
-						return LicenseStatus.LicenseErrorLicenseIsInvalid;
+						return LicenseStatus.Invalid;
 					}
 
 					byte[] license = new byte[fs.Length];
@@ -48,22 +49,22 @@ namespace VideoOS.Installer.LicensePlugin
 				string slc = GetSlc();
 				if (String.Compare(productKey, 0, slc, 0, 3, true) != 0)
 				{
-					return LicenseStatus.LicenseErrorLicenseIsInvalid;
+					return LicenseStatus.Invalid;
 				}
 
 				return status;
 			}
 			catch (DirectoryNotFoundException)
 			{
-				return LicenseStatus.LicenseFileNotFound;
+				return LicenseStatus.NotFound;
 			}
 			catch (FileNotFoundException)
 			{
-				return LicenseStatus.LicenseFileNotFound;
+				return LicenseStatus.NotFound;
 			}
 			catch (Exception)
 			{
-				return LicenseStatus.LicenseErrorLicenseIsInvalid;
+				return LicenseStatus.Invalid;
 			}
 		}
 
@@ -87,14 +88,14 @@ namespace VideoOS.Installer.LicensePlugin
 					DateTime expires = DateTime.Parse(expiresNode.InnerText);
 					if (expires < DateTime.UtcNow)
 					{
-						return LicenseStatus.LicenseErrorLicenseIsExpired;
+						return LicenseStatus.Expired;
 					}
 				}
 				return LicenseStatus.Ok;
 			}
 			catch (Exception)
 			{
-				return LicenseStatus.LicenseErrorLicenseIsInvalid;
+				return LicenseStatus.Invalid;
 			}
 		}
 

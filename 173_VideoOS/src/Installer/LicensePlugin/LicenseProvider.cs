@@ -2,13 +2,13 @@ using VideoOS.Installer.Interfaces;
 
 namespace VideoOS.Installer.LicensePlugin
 {
-	public class LicenseProvider : ILicenseProvider
+	public class LicenseProvider : LicenseProviderBase
 	{
-		public LicenseStatus CheckLicense(string license, string licenseType, string productKey)
+		public override LicenseStatus CheckLicense(string license, string licenseType, string productKey)
 		{
 			if (license.Length == 0)
 			{
-				return LicenseStatus.LicenseFileNotFound;
+				return LicenseStatus.NotFound;
 			}
 			
 			switch (licenseType)
@@ -16,7 +16,7 @@ namespace VideoOS.Installer.LicensePlugin
 				case "LicenseFile": return CheckLicenseFile(license, productKey);
 				case "LicenseKey": return CheckLicenseKey(license);
 				case "LicenseService": return CheckLicenseService(license);
-				default: return LicenseStatus.LicenseFileNotFound;
+				default: return LicenseStatus.NotFound;
 			}
 		}
 
@@ -44,22 +44,22 @@ namespace VideoOS.Installer.LicensePlugin
 			}
 			if (key.Contains("expired"))
 			{
-				return LicenseStatus.LicenseErrorLicenseIsExpired;
+				return LicenseStatus.Expired;
 			}
 			if (key.Contains("invalid"))
 			{
-				return LicenseStatus.LicenseErrorLicenseIsInvalid;
+				return LicenseStatus.Invalid;
 			}
 			if (key.Contains("demo"))
 			{
-				return LicenseStatus.LicenseDemo;
+				return LicenseStatus.Demo;
 			}
 			if (key.Contains("trial"))
 			{
-				return LicenseStatus.LicenseTrial;
+				return LicenseStatus.Demo;
 			}
 
-			return LicenseStatus.LicenseErrorLicenseIsInvalid;
+			return LicenseStatus.Invalid;
 		}
 	}
 }

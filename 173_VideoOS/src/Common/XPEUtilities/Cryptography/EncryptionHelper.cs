@@ -5,6 +5,7 @@ using System.Text;
 using System.Xml;
 using System.Xml.XPath;
 using System.Security.Cryptography;
+using VideoOS.Common.Crypto;
 
 namespace VideoOS.Common.XPEUtilities.Cryptography
 {

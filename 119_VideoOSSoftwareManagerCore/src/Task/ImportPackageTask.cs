@@ -1,0 +1,9 @@
+namespace VideoOS.SoftwareManager.Core.Task
+{
+    /// <summary>
+    /// Imports a package file into a repository.
+    /// </summary>
+    public abstract class ImportPackageTask : Task
+    {
+    }
+}

@@ -1,0 +1,51 @@
+using System.IO;
+using System.Linq;
+using VideoOS.Installer.Configuration;
+using VideoOS.Installer.Configuration.Package;
+using Xunit;
+
+namespace VideoOS.Tests.Installer
+{
+    public class InstallerConfigManagerTests
+    {
+        [Fact]
+        public void ShippedProductConfigurationLoadsWithItsPackage()
+        {
+            // The XML ships beside the assembly; the test runner may shadow-copy the assembly
+            // itself, so the folder is given.
+            var config = InstallerConfigManager.LoadInstallerConfigFromFile("InstallerConfig.xml", System.AppDomain.CurrentDomain.BaseDirectory, false);
+
+            var package = Assert.Single(config.InstallerPackages);
+            Assert.Equal("Product", package.ID);
+            Assert.IsType<PackageType>(package.ProductManifest.ManifestData);
+            Assert.Equal(new[] { "Product" }, config.InstallExecuteSequence.Select(p => p.ID));
+        }
+
+        [Fact]
+        public void PackageWhoseManifestFailsToLoadIsDroppedFromPackagesAndSequence()
+        {
+            var dir = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+            Directory.CreateDirectory(dir);
+            try
+            {
+                File.WriteAllText(Path.Combine(dir, "Good.xml"), "<Package xmlns='urn:calbevia-systems' />");
+                File.WriteAllText(Path.Combine(dir, "Config.xml"),
+                    "<InstallerConfig xmlns='urn:calbevia-systems'><InstallerPackages>" +
+                    "<InstallerPackage ID='A'><ProductManifest Filename='Good.xml' Format='Ms_Build' /></InstallerPackage>" +
+                    "<InstallerPackage ID='B'><ProductManifest Filename='Missing.xml' Format='Ms_Build' /></InstallerPackage>" +
+                    "<InstallerPackage ID='C'><ProductManifest Filename='Good.xml' Format='Ms_Build' /></InstallerPackage>" +
+                    "</InstallerPackages><InstallExecuteSequence><Package ID='C' /><Package ID='B' /><Package ID='A' />" +
+                    "</InstallExecuteSequence></InstallerConfig>");
+
+                var config = InstallerConfigManager.LoadInstallerConfigFromFile("Config.xml", dir, false);
+
+                Assert.Equal(new[] { "A", "C" }, config.InstallerPackages.Select(p => p.ID));
+                Assert.Equal(new[] { "C", "A" }, config.InstallExecuteSequence.Select(p => p.ID));
+            }
+            finally
+            {
+                Directory.Delete(dir, true);
+            }
+        }
+    }
+}
