@@ -72,7 +72,6 @@ namespace VideoOS.UI.Common.Forms
             // btnConnect
             // 
             resources.ApplyResources(this.btnConnect, "btnConnect");
-            this.btnConnect.DialogResult = System.Windows.Forms.DialogResult.OK;
             this.btnConnect.Name = "btnConnect";
             this.btnConnect.UseVisualStyleBackColor = true;
             this.btnConnect.Click += new System.EventHandler(this.OnConnect);

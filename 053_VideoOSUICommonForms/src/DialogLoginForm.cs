@@ -9,6 +9,7 @@ using VideoOS.Common;
 using VideoOS.Common.UIThemes;
 using VideoOS.UI.Common.Forms.resources;
 using VideoOS.UI.Common.Forms.Properties;
+using ConnectionInfo = VideoOS.Common.Login.ConnectionInfo;
 
 namespace VideoOS.UI.Common.Forms
 {
@@ -65,7 +66,7 @@ namespace VideoOS.UI.Common.Forms
                     break;
 
                 case LoginViewMode.SmartClient:
-                    _loginControl = new SmartClientLoginWpfControl();
+                    _loginControl = CreateSmartClientLoginWpfControl();
                     break;
             }
 
@@ -402,8 +403,31 @@ namespace VideoOS.UI.Common.Forms
         // Initialize the logo and the login control.
         private void InitializeData()
         {
-            PictureLogo.Image = _uiConnectionInfo.LogoImage;
+            var logo = _uiConnectionInfo.LogoImage as System.Windows.Media.Imaging.BitmapSource;
+            PictureLogo.Image = logo != null ? ToImage(logo) : null;
             _loginControl.Initialize(panel1, _uiConnectionInfo);
+        }
+
+        /// <summary>
+        /// UIConnectionInfo holds the logo as a WPF image; the picture box takes a GDI+ one.
+        /// </summary>
+        private static Image ToImage(System.Windows.Media.Imaging.BitmapSource logo)
+        {
+            var encoder = new System.Windows.Media.Imaging.PngBitmapEncoder();
+            encoder.Frames.Add(System.Windows.Media.Imaging.BitmapFrame.Create(logo));
+            var stream = new System.IO.MemoryStream();
+            encoder.Save(stream);
+            return Image.FromStream(stream);
+        }
+
+        /// <summary>
+        /// The WPF control is made in a method of its own, so WPF is loaded only for the
+        /// SmartClient view and the Simple view also runs where WPF is missing (Mono).
+        /// </summary>
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        private static ILoginControl CreateSmartClientLoginWpfControl()
+        {
+            return new SmartClientLoginWpfControl();
         }
 
         private void InitializeData(Image logo)
@@ -412,8 +436,9 @@ namespace VideoOS.UI.Common.Forms
         }
 
         /// <summary>
-        /// btnConnect carries DialogResult.OK, which would close the dialog on click. Each branch
-        /// resets it to None and waits for the worker's events.
+        /// Each branch sets DialogResult to None and waits for the worker's events. btnConnect
+        /// carries no DialogResult: Mono closes a modal form after such a button's click even when
+        /// the handler sets None again.
         /// </summary>
         private void OnConnect(object sender, EventArgs e)
         {
@@ -460,7 +485,7 @@ namespace VideoOS.UI.Common.Forms
                 catch (UriFormatException)
                 {
                     Utils.ShowMessageAsError(Resources.LoginDialogTitle, Resources.URIError, this);
-                    _loginControl.SetFocus(DialogLoginControls.ServerURI);
+                    _loginControl.SetFocus(DialogLoginControls.ServerAddress);
                     // None keeps the dialog open so the input can be corrected.
                     DialogResult = DialogResult.None;
                     return;

@@ -2,7 +2,6 @@ using System;
 using System.Windows.Forms;
 
 using VideoOS.UI.Common.Forms;
-using VideoOS.UI.Common.Forms.Controls;
 using VideoOS.Common;
 using System.Drawing;
 using VideoOS.UI.Common.Forms.Properties;

@@ -10,6 +10,7 @@ using System.Drawing;
 
 using VideoOS.Common;
 using VideoOS.Common.UIThemes;
+using ConnectionInfo = VideoOS.Common.Login.ConnectionInfo;
 
 namespace VideoOS.UI.Common.Forms
 {
@@ -97,16 +98,9 @@ namespace VideoOS.UI.Common.Forms
             if (_isConnectingOrOpeningProject && Connect != null)
             {
                 _isConnectingOrOpeningProject = false;
-                // The open-project path never sets _dialogLoginResult, so it always raises Connect
-                // with empty arguments.
-                if (_dialogLoginResult != null && _dialogLoginResult.ShowDialog)
-                {
-                    Connect(this, new ConnectEventArgs(_dialogLoginResult.Message, _dialogLoginResult.MessageBoxIcon));
-                }
-                else
-                {
-                    Connect(this, new ConnectEventArgs());
-                }
+                // DialogLoginResult is a plain outcome that carries no message, so Connect is
+                // raised with empty arguments.
+                Connect(this, new ConnectEventArgs());
             }
         }
 
@@ -215,13 +209,13 @@ namespace VideoOS.UI.Common.Forms
                 }
                 // Checked before and after the callback: a cancel that arrives while the callback
                 // runs discards its result.
-                if (_connectionInfo.IsCancelled)
+                if (_connectionInfo.IsCanceled)
                 {
                     OnCancel();
                     return;
                 }
                 _dialogLoginResult = _loginCallback.Invoke(_connectionInfo);
-                if (_connectionInfo.IsCancelled)
+                if (_connectionInfo.IsCanceled)
                 {
                     OnCancel();
                     return;
@@ -230,15 +224,15 @@ namespace VideoOS.UI.Common.Forms
                 // ends silently.
                 if (_owner.IsHandleCreated)
                 {
-                    if (_dialogLoginResult.LoginSuccess)
+                    if (_dialogLoginResult == DialogLoginResult.Connect)
                     {
                         _owner.Invoke(new MethodInvoker(OnConnect));
                     }
                     else
                     {
-                        // A refused login is reported as a plain Exception carrying the result's
-                        // message.
-                        _exception = new Exception(_dialogLoginResult.Message);
+                        // A refused login is reported as a plain Exception with the sign-in
+                        // failed message.
+                        _exception = new Exception(Properties.Resources.LoginError);
                         _owner.Invoke(new MethodInvoker(OnError));
                     }
                 }
@@ -283,7 +277,7 @@ namespace VideoOS.UI.Common.Forms
                     {
                         _owner.Invoke(new MethodInvoker(OnDatabaseErrors));
                     }
-                    if (_dialogOpenProjectResult.Result == ResultTypes.OK)
+                    if (_dialogOpenProjectResult.Result == ResultTypes.Success)
                     {
                         _owner.Invoke(new MethodInvoker(OnConnect));
                     }
@@ -316,12 +310,12 @@ namespace VideoOS.UI.Common.Forms
 
         private void CancelConnectionInternal()
         {
-            // OpenProjectThread reads _isCancelled, while ConnectThread reads IsCancelled on the
+            // OpenProjectThread reads _isCancelled, while ConnectThread reads IsCanceled on the
             // connection info, which the login callback can also see.
             _isCancelled = true;
             if (_connectionInfo != null)
             {
-                _connectionInfo.IsCancelled = true;
+                _connectionInfo.IsCanceled = true;
             }
         }
 

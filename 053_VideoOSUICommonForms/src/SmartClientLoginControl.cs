@@ -237,7 +237,7 @@ namespace VideoOS.UI.Common.Forms
         {
             switch (controlToFocus)
             {
-                case DialogLoginControls.ServerName:
+                case DialogLoginControls.ServerAddress:
                     cbServerName.Focus();
                     break;
                 case DialogLoginControls.UserName:
@@ -252,8 +252,8 @@ namespace VideoOS.UI.Common.Forms
 
         private void SelectAuthenticationType(AuthenticationType authenticationType)
         {
-            // None means the server type's default is used.
-            if (authenticationType == AuthenticationType.None)
+            // Unknown means the server type's default is used.
+            if (authenticationType == AuthenticationType.Unknown)
             {
                 authenticationType = SelectedServerType.DefaultAuthenticationType;
             }
@@ -308,8 +308,8 @@ namespace VideoOS.UI.Common.Forms
                 }
             }
 
-            // Basic authentication hides the domain line.
-            lblDomain.Visible = (SelectedAuthenticationInfo.Type != AuthenticationType.Basic);
+            // Simple (basic) authentication hides the domain line.
+            lblDomain.Visible = (SelectedAuthenticationInfo.Type != AuthenticationType.Simple);
             chkRememberPassword.Enabled = SelectedAuthenticationInfo.SupportPassword;
             // This is called directly because CheckedChanged fires only when the value actually
             // changes; the call keeps auto login consistent with the new remember state.

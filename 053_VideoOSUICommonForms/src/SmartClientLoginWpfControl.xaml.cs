@@ -198,13 +198,13 @@ namespace VideoOS.UI.Common.Forms
         }
 
         /// <summary>
-        /// Default is resolved to the server type's default first. If no item matches, the first
+        /// Unknown is resolved to the server type's default first. If no item matches, the first
         /// item is chosen, so some item is always selected whenever the list is non-empty.
         /// </summary>
         private void SelectAuthenticationType(AuthenticationType authenticationType)
         {
             // initialize the DefaultAuthenticationType
-            if (authenticationType == AuthenticationType.Default)
+            if (authenticationType == AuthenticationType.Unknown)
                 authenticationType = SelectedServerType.DefaultAuthenticationType;
 
             for (int i = 0; i < cbAuthentication.Items.Count; i++)
@@ -246,7 +246,7 @@ namespace VideoOS.UI.Common.Forms
         {
             switch (controlToFocus)
             {
-                case DialogLoginControls.ServerName:
+                case DialogLoginControls.ServerAddress:
                     cbServerName.Focus();
                     break;
                 case DialogLoginControls.UserName:
@@ -308,7 +308,7 @@ namespace VideoOS.UI.Common.Forms
             chkRememberPassword_Checked(sender, e);
 
             txtPassword.IsEnabled = SelectedAuthenticationInfo.SupportPassword;
-            lblDomain.Visibility = SelectedAuthenticationInfo.Type == AuthenticationType.OAuth ? Visibility.Collapsed : Visibility.Visible;
+            lblDomain.Visibility = SelectedAuthenticationInfo.Type == AuthenticationType.External ? Visibility.Collapsed : Visibility.Visible;
             UpdateDomainNameInfo();
         }
 

@@ -270,7 +270,7 @@ namespace VideoOS.UI.Common.Forms
         /// <param name="caption">The caption.</param>
         /// <param name="ex">The ex.</param>
         /// <param name="owner">The owner.</param>
-        public static DialogResult ShowMessageAsError(string caption, Exception ex, IWin32Window owner)
+        public static DialogResult ShowMessageAsError(string caption, Exception ex, IWin32Window owner = null)
         {
             // Hand is shown as the Stop symbol. The text comes from ex.Message.
             return ShowMessage(caption, ex,
@@ -364,7 +364,7 @@ namespace VideoOS.UI.Common.Forms
         /// <param name="caption">The caption.</param>
         /// <param name="message">The message.</param>
         /// <param name="owner">The owner.</param>
-        public static DialogResult ShowMessageAsInformation(string caption, string message, IWin32Window owner)
+        public static DialogResult ShowMessageAsInformation(string caption, string message, IWin32Window owner = null)
         {
             // Shows the same dialog as ShowMessageOKButton without an icon.
             return ShowMessage(caption, message,

@@ -61,6 +61,9 @@ namespace VideoOS.Vms.Utilities.Oem
         /// <summary>SmartClientResources class instance.</summary>
         private SmartClientResources smartClientResources;
 
+        /// <summary>DataCollectorResources class instance.</summary>
+        private DataCollectorResources dataCollectorResources;
+
         /// <summary>
         /// Explicit interface member that always goes through the singleton, so calling it on a
         /// separately constructed instance still returns the singleton's App resources.
@@ -464,6 +467,28 @@ namespace VideoOS.Vms.Utilities.Oem
                     // resourcesSharedComponent.xml; every other component uses resources.xml.
                     smartClientResources = new SmartClientResources(SCResourcePackage);
                     return smartClientResources;
+                }
+            }
+        }
+
+        ///<summary>Gets the data collector resources.</summary>
+        public DataCollectorResources DataCollector
+        {
+            get
+            {
+                if (dataCollectorResources != null)
+                {
+                    return dataCollectorResources;
+                }
+
+                lock (sync)
+                {
+                    if (dataCollectorResources != null)
+                    {
+                        return dataCollectorResources;
+                    }
+                    dataCollectorResources = new DataCollectorResources(XPCOResourcePackage);
+                    return dataCollectorResources;
                 }
             }
         }
