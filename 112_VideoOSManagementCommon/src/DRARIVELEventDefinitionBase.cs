@@ -70,7 +70,7 @@ namespace VideoOS.Management.Common
         /// Rejects a definition whose GeneratorType does not parse or names a different type than
         /// the subclass expects.
         /// </summary>
-        protected DRARIVELEventDefinitionBase(GeneratorType generatorType, EventDefinition definition)
+        private protected DRARIVELEventDefinitionBase(GeneratorType generatorType, EventDefinition definition)
         {
             _eventDefinition = definition ?? throw new ArgumentNullException(nameof(definition));
 
@@ -84,7 +84,7 @@ namespace VideoOS.Management.Common
         /// Builds a fresh definition; fields that are not passed in start empty, with filter type
         /// None and the two flags true and false.
         /// </summary>
-        protected DRARIVELEventDefinitionBase(GeneratorType generatorType, Guid generatorId, string generatorName, string generatorGroupId, string generatorGroupName, Guid? stateGroupId, string state)
+        private protected DRARIVELEventDefinitionBase(GeneratorType generatorType, Guid generatorId, string generatorName, string generatorGroupId, string generatorGroupName, Guid? stateGroupId, string state)
         {
             _eventDefinition = new EventDefinition(
                 Guid.Empty,

@@ -119,7 +119,7 @@ namespace VideoOS.Management.Common
             return builtInDeviceType.ToString();
         }
 
-        internal static DeviceType FromBuiltInDeviceType(string value)
+        internal static DeviceType FromBuiltInDeviceType(this string value)
         {
             BuiltInDeviceType builtInDeviceType;
             // Enum.TryParse is case-sensitive and also accepts numeric strings. An unparsable

@@ -74,6 +74,14 @@ namespace VideoOS.Management.Common
         /// </summary>
         public string GeneratorGroupName { get; set; }
         /// <summary>
+        /// Gets or sets the id of the state group that the State of this event belongs to, if any.
+        /// </summary>
+        public Guid? StateGroupId { get; set; }
+        /// <summary>
+        /// Gets or sets the state, within the state group, that this event sets.
+        /// </summary>
+        public string State { get; set; }
+        /// <summary>
         /// Gets or sets a value indicating whether this event occurs globally, not on any particular source.
         /// </summary>
         /// <value><c>true</c> if [occurs globally]; otherwise, <c>false</c>.</value>
@@ -159,6 +167,16 @@ namespace VideoOS.Management.Common
             this.OccursGlobally = occursGlobally;
             this.BuiltIn = builtIn;
             this.CounterEventID = counterEventId;
+        }
+
+        /// <summary>
+        /// Initializes a new instance of the <see cref="EventDefinition"/> class with a state.
+        /// </summary>
+        public EventDefinition(Guid id, string name, string displayName, string displayNameReferenceId, string description, string descriptionReferenceId, string generatorType, string generatorSubtype, string generatorId, string generatorName, string generatorGroupId, string generatorGroupName, Guid? stateGroupId, string state, string sourceType, EventSource.FilterTypes filter, bool occursGlobally, bool builtIn, Guid counterEventId) :
+                this(id, name, displayName, displayNameReferenceId, description, descriptionReferenceId, generatorType, generatorSubtype, generatorId, generatorName, generatorGroupId, generatorGroupName, sourceType, filter, occursGlobally, builtIn, counterEventId)
+        {
+            this.StateGroupId = stateGroupId;
+            this.State = state;
         }
 
         /// <summary>
@@ -305,6 +323,13 @@ namespace VideoOS.Management.Common
             // Guid parsing throws FormatException on a bad value and does not fall back to
             // Guid.Empty.
             CounterEventID = new Guid(node.InnerText);
+
+            // StateGroupId and State are optional; an event without them sets no state.
+            node = definition.SelectSingleNode("EventType/StateGroupId");
+            StateGroupId = node != null ? new Guid(node.InnerText) : (Guid?)null;
+
+            node = definition.SelectSingleNode("EventType/State");
+            State = node?.InnerText;
         }
         #endregion
 
@@ -378,6 +403,11 @@ namespace VideoOS.Management.Common
             writer.WriteElementString("OccursGlobally", OccursGlobally.ToString());
             writer.WriteElementString("BuiltIn", BuiltIn.ToString());
             writer.WriteElementString("CounterEventId", CounterEventID.ToString());
+            if (StateGroupId.HasValue)
+            {
+                writer.WriteElementString("StateGroupId", StateGroupId.Value.ToString());
+                writer.WriteElementString("State", State);
+            }
             writer.WriteEndElement();
 
             if (includeHeader)

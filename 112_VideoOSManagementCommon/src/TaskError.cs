@@ -3,6 +3,7 @@ using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Linq;
 using System.Xml.Serialization;
+using VideoOS.Management.Common.Tasks;
 
 namespace VideoOS.Management.Common
 {

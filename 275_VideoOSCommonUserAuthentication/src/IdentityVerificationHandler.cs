@@ -31,7 +31,7 @@ namespace VideoOS.Common.UserAuthentication
                 {
                     // Searches by account name and returns the first match, or null when there is
                     // none.
-                    var result = securityProxy.ReadIdentities(SearchFactor.DomainAccountName, new[] { user.Username }, QueryMembership.InAllGroups);
+                    var result = securityProxy.ReadIdentities(SearchFactor.AccountName, new[] { user.Username }, QueryMembership.Expanded);
                     if (result == null)
                     {
                         return null;
@@ -56,11 +56,11 @@ namespace VideoOS.Common.UserAuthentication
                     if (!IdentityAccessor.IsActiveDirectoryUser(user.LocalSid, _logger))
                     {
                         _logger.LogDebug(this.GetPrefixedLogFormat("The user sid does not belong to an active directory user. Will attempt to lookup user {0}, using account name."), user.Name);
-                        result = securityProxy.ReadIdentities(SearchFactor.DomainAccountName, new[] { user.AccountName }, QueryMembership.InAllGroups);
+                        result = securityProxy.ReadIdentities(SearchFactor.AccountName, new[] { user.AccountName }, QueryMembership.Expanded);
                     }
                     if (result == null && !string.IsNullOrEmpty(user.LocalSid))
                     {
-                        result = securityProxy.ReadIdentities(SearchFactor.Sid, new[] { user.LocalSid }, QueryMembership.InAllGroups);
+                        result = securityProxy.ReadIdentities(SearchFactor.Sid, new[] { user.LocalSid }, QueryMembership.Expanded);
                     }
                     if (result == null)
                     {
@@ -79,7 +79,7 @@ namespace VideoOS.Common.UserAuthentication
             return CallWithLog(
                 securityProxy =>
                 {
-                    var result = securityProxy.ReadIdentities(SearchFactor.Sid, new[] { sid }, QueryMembership.InAllGroups);
+                    var result = securityProxy.ReadIdentities(SearchFactor.Sid, new[] { sid }, QueryMembership.Expanded);
                     if (result == null)
                     {
                         return null;

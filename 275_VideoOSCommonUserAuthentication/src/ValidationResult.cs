@@ -16,6 +16,10 @@ namespace VideoOS.Common.UserAuthentication
         /// <summary>
         /// The user has been denied.
         /// </summary>
-        Denied
+        Denied,
+        /// <summary>
+        /// A re-validation found the identity missing or deleted.
+        /// </summary>
+        Revoked
     }
 }

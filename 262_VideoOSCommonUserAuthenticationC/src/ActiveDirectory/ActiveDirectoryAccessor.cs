@@ -120,7 +120,7 @@ namespace VideoOS.Common.UserAuthenticationCache.ActiveDirectory
                         //
                         // NOTE: This is leveraged by the expansion that is occurring on the Management Server
                         //
-                        if (includeMembers && _identity != null && _identity.Type == IdentityType.Group)
+                        if (includeMembers && _identity != null && _identity.Type == IdentityType.WindowsGroup)
                         {
                             // The dictionary is rebuilt for every group, so members from an
                             // earlier query never leak into this one.
@@ -233,13 +233,13 @@ namespace VideoOS.Common.UserAuthenticationCache.ActiveDirectory
 
                     if (objectClass.Equals("user", StringComparison.OrdinalIgnoreCase))
                     {
-                        identity.Type = IdentityType.User;
+                        identity.Type = IdentityType.WindowsUser;
                         break;
                     }
 
                     if (objectClass.Equals("group", StringComparison.OrdinalIgnoreCase))
                     {
-                        identity.Type = IdentityType.Group;
+                        identity.Type = IdentityType.WindowsGroup;
                         break;
                     }
                 }
@@ -279,7 +279,7 @@ namespace VideoOS.Common.UserAuthenticationCache.ActiveDirectory
             if (string.IsNullOrEmpty(identity.Sid) || string.IsNullOrEmpty(identity.DistinguishedName) ||
                 string.IsNullOrEmpty(identity.Domain))
             {
-                identity.Type = IdentityType.Deleted;
+                identity.Deleted = true;
             }
 
             if (string.IsNullOrEmpty(identity.DisplayName))
@@ -311,13 +311,13 @@ namespace VideoOS.Common.UserAuthenticationCache.ActiveDirectory
 
                     if (objectClass.Equals("user", StringComparison.OrdinalIgnoreCase))
                     {
-                        identity.Type = IdentityType.User;
+                        identity.Type = IdentityType.WindowsUser;
                         break;
                     }
 
                     if (objectClass.Equals("group", StringComparison.OrdinalIgnoreCase))
                     {
-                        identity.Type = IdentityType.Group;
+                        identity.Type = IdentityType.WindowsGroup;
                         break;
                     }
                 }
@@ -355,7 +355,7 @@ namespace VideoOS.Common.UserAuthenticationCache.ActiveDirectory
             if (string.IsNullOrEmpty(identity.Sid) || string.IsNullOrEmpty(identity.DistinguishedName) ||
                 string.IsNullOrEmpty(identity.Domain))
             {
-                identity.Type = IdentityType.Deleted;
+                identity.Deleted = true;
             }
 
             if (string.IsNullOrEmpty(identity.DisplayName))
@@ -400,7 +400,7 @@ namespace VideoOS.Common.UserAuthenticationCache.ActiveDirectory
 
                             // Null or deleted identities are not passed on, so they never reach
                             // the member list.
-                            if ((identity != null) && (identity.Type != IdentityType.Deleted))
+                            if ((identity != null) && (!identity.Deleted))
                                 identityToProcess(identity);
                         }
                     }
@@ -439,7 +439,7 @@ namespace VideoOS.Common.UserAuthenticationCache.ActiveDirectory
 
                                 var identity = GetIdentityFromSearchResult(member);
 
-                                if ((identity != null) && (identity.Type != IdentityType.Deleted))
+                                if ((identity != null) && (!identity.Deleted))
                                     identityToProcess(identity);
                             }
                         }

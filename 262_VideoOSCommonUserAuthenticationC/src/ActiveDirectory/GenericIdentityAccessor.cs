@@ -31,16 +31,16 @@ namespace VideoOS.Common.UserAuthenticationCache.ActiveDirectory
             switch (_accountType)
             {
                 case NativeMethods.AccountType.SidTypeUser:
-                    identity.Type = IdentityType.User;
+                    identity.Type = IdentityType.WindowsUser;
                     break;
                 case NativeMethods.AccountType.SidTypeGroup:
                 case NativeMethods.AccountType.SidTypeWellKnownGroup:
-                    identity.Type = IdentityType.Group;
+                    identity.Type = IdentityType.WindowsGroup;
                     break;
                 // Account types other than user or group, such as aliases and computers, map to
                 // Unknown.
                 default:
-                    identity.Type = IdentityType.Unknown;
+                    identity.Type = IdentityType.UnknownIdentityType;
                     break;
             }
             return identity;
