@@ -45,7 +45,7 @@ namespace VideoOS.ServerConfigurator.RegistrationProxy
         /// </summary>
         public Status RegisterClient(Credential identityServerCredentials, System.Uri authorizationService)
         {
-            return Container.RegisterClient(identityServerCredentials, authorizationService).FromContainerStatus();
+            return Container.RegisterClient((System.Net.NetworkCredential) identityServerCredentials, authorizationService).FromContainerStatus();
         }
     }
 }

@@ -6,6 +6,7 @@ using VideoOS.Common.EnvironmentServices;
 using VideoOS.Common.EnvironmentServices.Web;
 using VideoOS.ServerConfigurator.CertificateRegistration;
 using VideoOS.Vms.Utilities.Oem;
+using IServiceControllerFactory = VideoOS.Common.EnvironmentServices.IServiceControllerFactory;
 namespace VideoOS.Failover.CertificateRegistration
 {
 	/// <summary>

@@ -1,5 +1,5 @@
 using System.Security.Principal;
-using VideoOS.Utilities.Networking.Http;
+using VideoOS.Utilities.Windows.Http;
 
 namespace VideoOS.CertificateRegistration.Common
 {

@@ -5,6 +5,7 @@ using JetBrains.Annotations;
 
 using VideoOS.IdentityServer.Common;
 using VideoOS.IdentityServer.Common.Handlers;
+using IdentityServerToken = VideoOS.IdentityServer.Common.Handlers.IdentityServerToken;
 using VideoOS.ServerConfigurator.CertificateRegistration;
 using VideoOS.WebService.Common;
 using VideoOS.WebService.Common.ServiceRegistrationService;
@@ -61,7 +62,7 @@ namespace VideoOS.CertificateRegistration.Common
             {
                 // An HTTPS provider address selects secure discovery; any other scheme uses plain
                 // automatic discovery.
-                var idpDiscoveryType = identityProvider.Scheme.Equals(Uri.UriSchemeHttps, StringComparison.OrdinalIgnoreCase) ? IdpDiscoveryType.SecureAuto : IdpDiscoveryType.Auto;
+                var idpDiscoveryType = identityProvider.Scheme.Equals(Uri.UriSchemeHttps, StringComparison.OrdinalIgnoreCase) ? IdpDiscoveryType.Secure : IdpDiscoveryType.Both;
                 // The asynchronous validation is waited on synchronously because a constructor
                 // cannot await.
                 var idpServer = new IdpServerValidation(new HttpGet(), IdpDiscoveryTimeout, idpDiscoveryType).ValidateIdpServerAsync(identityProvider).ConfigureAwait(false).GetAwaiter().GetResult();
@@ -100,7 +101,7 @@ namespace VideoOS.CertificateRegistration.Common
         public void Dispose()
         {
             // The proxy is disposed before the token cache and handler it depends on.
-            _implementation?.Dispose();
+            (_implementation as IDisposable)?.Dispose();
             _tokenCache?.Dispose();
             _tokenHandler?.Dispose();
         }

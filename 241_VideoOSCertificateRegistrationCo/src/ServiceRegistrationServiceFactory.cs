@@ -4,6 +4,7 @@ using System.ServiceModel;
 using System.ServiceModel.Channels;
 using VideoOS.CertificateRegistration.Common.ServiceRegistrationService;
 using VideoOS.Utilities;
+using VideoOS.WebService.Common;
 
 namespace VideoOS.CertificateRegistration.Common
 {

@@ -7,6 +7,7 @@ using JetBrains.Annotations;
 using VideoOS.Common.EnvironmentServices;
 using VideoOS.Common.EnvironmentServices.Web;
 using VideoOS.ServerConfigurator.CertificateRegistration;
+using IServiceControllerFactory = VideoOS.Common.EnvironmentServices.IServiceControllerFactory;
 
 namespace VideoOS.CertificateRegistration.Common
 {

@@ -23,9 +23,14 @@ namespace VideoOS.CertificateRegistration.Common
         public static readonly Guid DataCollectorService = Guid.Parse("F0DC5445-D3C6-40C8-9DB9-2E5CEA7561B7");
 
         /// <summary>
+        /// The Failover server's Api service app id
+        /// </summary>
+        public static readonly Guid FailoverApiService = Guid.Parse("EE97FE20-5CA3-444D-9E33-529B67C87CEF");
+
+        /// <summary>
         /// Gets a collection with the id of all known well known service app id
         /// </summary>
         public static IReadOnlyCollection<Guid> All { get { return new System.Collections.ObjectModel.ReadOnlyCollection<Guid>(new Guid[] 
-        { ServerApiService, RecorderApiService, DataCollectorService }); } }
+        { ServerApiService, RecorderApiService, DataCollectorService, FailoverApiService }); } }
     }
 }

@@ -4,6 +4,7 @@ using System.Runtime.CompilerServices;
 using System.ServiceProcess;
 using VideoOS.Common.EnvironmentServices;
 using VideoOS.ServerConfigurator.CertificateRegistration;
+using IServiceControllerFactory = VideoOS.Common.EnvironmentServices.IServiceControllerFactory;
 
 namespace VideoOS.CertificateRegistration.Common
 {

@@ -8,6 +8,7 @@ using VideoOS.Common.EnvironmentServices;
 using VideoOS.Common.EnvironmentServices.Web;
 using VideoOS.DataCollector.Oem;
 using VideoOS.ServerConfigurator.CertificateRegistration;
+using IServiceControllerFactory = VideoOS.Common.EnvironmentServices.IServiceControllerFactory;
 
 using static VideoOS.ServerConfigurator.CertificateRegistration.Status;
 
