@@ -243,7 +243,7 @@ namespace VideoOS.Platform
                 // and server items, are always kept whatever the hierarchy.
                 if ((o.FQID.FolderType == FolderType.SystemDefined && itemHierarchy != ItemHierarchy.UserDefined) 
                     || (o.FQID.FolderType == FolderType.UserDefined && itemHierarchy != ItemHierarchy.SystemDefined) 
-                    || o.FQID.FolderType == FolderType.NoFolder
+                    || o.FQID.FolderType == FolderType.No
                     || o.FQID.Kind == Kind.Server)
                 {
                     filteredConfigItemList.Add(o);
@@ -1182,7 +1182,7 @@ namespace VideoOS.Platform
         /// </summary>
         /// <param name="groupId">Guid to identify the group</param>
         /// <returns>An instance of the view group with the specified Guid, otherwise null.</returns>
-        public virtual ViewGroup GetViewGroup(Guid groupId)
+        public virtual VideoOS.Platform.Client.ViewGroup GetViewGroup(Guid groupId)
         {
             return null;
         }

@@ -5,6 +5,7 @@ using System.Diagnostics.CodeAnalysis;
 using System.Windows.Forms;
 using VideoOS.Platform.Data;
 using VideoOS.Platform.Messaging;
+using Message = VideoOS.Platform.Messaging.Message;
 
 namespace VideoOS.Platform.Client
 {

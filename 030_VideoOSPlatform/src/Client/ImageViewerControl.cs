@@ -887,9 +887,9 @@ namespace VideoOS.Platform.Client
         public bool FollowDigitalZoom
         {
             // Maps onto Placement, so only FollowDigitalZoom reads as true. Any other placement
-            // reads as false, and setting false then forces FollowScreen.
+            // reads as false, and setting false then forces FollowImageViewport (the non-zoom placement).
             get { return Placement == OverlayPlacement.FollowDigitalZoom; }
-            set { Placement = value ? OverlayPlacement.FollowDigitalZoom : OverlayPlacement.FollowScreen; }
+            set { Placement = value ? OverlayPlacement.FollowDigitalZoom : OverlayPlacement.FollowImageViewport; }
         }
 
         /// <summary>

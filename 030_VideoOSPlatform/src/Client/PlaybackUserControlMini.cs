@@ -5,12 +5,9 @@ using System.Diagnostics.CodeAnalysis;
 using System.Drawing;
 using System.Globalization;
 using System.Windows.Forms;
-using VideoOS.Platform.Client.BookMarkAccess;
 using VideoOS.Platform.Data;
-using VideoOS.Platform.Items;
 using VideoOS.Platform.Messaging;
 using VideoOS.Platform.Resources;
-using VideoOS.Platform.ScalingSupport;
 using VideoOS.Platform.WPF.Controls.TimeLine;
 using Message = VideoOS.Platform.Messaging.Message;
 

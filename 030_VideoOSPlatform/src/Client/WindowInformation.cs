@@ -97,7 +97,7 @@ namespace VideoOS.Platform.Client
             // to this window rather than a cached one.
             get 
             {
-                return VideoOS.Platform.Client.ClientControl.Instance.GetPlaybackController(this); 
+                return VideoOS.Platform.ClientControl.Instance.GetPlaybackController(this); 
             }
         }
 

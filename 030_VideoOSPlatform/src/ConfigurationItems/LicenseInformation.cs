@@ -2,6 +2,7 @@ using System;
 using System.Diagnostics.CodeAnalysis;
 using System.Security;
 using VideoOS.ConfigurationApi.ClientService;
+using VideoOS.Platform.Proxy.ConfigApi;
 
 namespace VideoOS.Platform.ConfigurationItems
 {

@@ -8,6 +8,7 @@ using VideoOS.Platform.Data.Speaker;
 using VideoOS.Platform.Login;
 using VideoOS.Platform.Messaging;
 using System.Timers;
+using ClientState = VideoOS.Platform.Data.Speaker.ClientState;
 
 
 namespace VideoOS.Platform.Data

@@ -6,6 +6,11 @@ namespace VideoOS.Platform.Data
     public enum MediaContent
     {
         /// <summary>
+        /// Unset value: no content type chosen.
+        /// </summary>
+        None = 0,
+
+        /// <summary>
         /// Values start at 1, so 0 is not a valid content type and marks an unset value.
         /// </summary>
         Jpeg = 1,

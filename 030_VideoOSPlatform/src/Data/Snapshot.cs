@@ -177,7 +177,7 @@ namespace VideoOS.Platform.Data
         /// Source for snapshot. Can be one of these types: camera (or none), full (full frame JPEG from camera), object (zoomed thumbnail), aux (non camera snapshot)
         /// </summary>
         [System.Runtime.Serialization.DataMemberAttribute(EmitDefaultValue = false, Order = 7)]
-        public VideoOS.Platform.Data.FQID FQID
+        public VideoOS.Platform.FQID FQID
         {
             get
             {

@@ -25,7 +25,7 @@ namespace VideoOS.Platform.License
         /// <param name="licenseInformation"></param>
         public void SaveLicenseInformation(LicenseInformation licenseInformation)
         {
-            if (EnvironmentManager.Instance.Mode != EnvironmentManager.ClientMode.ConfigurationClient)
+            if (EnvironmentManager.Instance.Mode != Mode.ServerSetup)
                 throw new ImplementationDRARIVELException("Only supported in ServerSetup mode");
 
             EnvironmentManager.Instance.LicenseManager.SaveLicenseInformation(licenseInformation);
@@ -70,7 +70,7 @@ namespace VideoOS.Platform.License
             cl.MachineName = Environment.MachineName;
 
             // Get the current windows user if not DotNetLogin.
-            var loginSettings = LoginSettings.GetLoginSettings(EnvironmentManager.Instance.MasterSite.ServerId);
+            var loginSettings = LoginSettingsCache.GetLoginSettings(EnvironmentManager.Instance.MasterSite.ServerId);
             if (loginSettings.UserName != "")
                 cl.WindowsUser = loginSettings.UserName;
             else

@@ -6,6 +6,7 @@ using System.IO.Compression;
 using System.Security.Cryptography;
 using System.Text;
 using System.Xml;
+using VideoOS.Platform.Util.Cryptography;
 
 namespace VideoOS.Platform.License
 {

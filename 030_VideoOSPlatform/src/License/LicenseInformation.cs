@@ -65,7 +65,7 @@ namespace VideoOS.Platform.License
 
         public void RegisterConfiguredLicenseItem(LicenseItem licenseItem)
         {
-            if (EnvironmentManager.Instance.Mode != EnvironmentMode.ServerSetup)
+            if (EnvironmentManager.Instance.Mode != Mode.ServerSetup)
                 throw new ImplementationDRARIVELException("Only supported in ServerSetup mode");
 
             bool newItem = false;

@@ -570,7 +570,7 @@ namespace VideoOS.Platform.License
                 _registrationItem = new Item(drarivelItemFQID, "Registrations");
                 string xml = compatibilityHandler.Encrypt("<QuadaRo></QuadaRo>");
                 _registrationItem.Properties["registrations"] = xml;
-                if (EnvironmentManager.Instance.EnvironmentType == EnvironmentType.Server)
+                if (EnvironmentManager.Instance.EnvironmentType == EnvironmentType.Service)
                     _registrationItemDirty = true;
                 // In an offline Smart Client, with no registrations, these features are granted so
                 // the client keeps working.
@@ -611,7 +611,7 @@ namespace VideoOS.Platform.License
         /// </summary>
         private void SaveLicenseInformation(LicenseInformation licenseInformation, bool savedByAdmin)
         {
-            if (EnvironmentManager.Instance.Mode != EnvironmentMode.ConfigMode)
+            if (EnvironmentManager.Instance.Mode != Mode.ServerSetup)
             {
                 throw new ImplementationDRARIVELException("Only supported in ServerSetup mode");
             }
@@ -677,7 +677,7 @@ namespace VideoOS.Platform.License
         [SuppressMessage("Microsoft.Globalization", "CA1305:SpecifyIFormatProvider", MessageId = "System.DateTime.ToString")]
         public void Save()
         {
-            if (_registrationItemDirty && Configuration.Instance != null && EnvironmentManager.Instance.EnvironmentType == EnvironmentType.Server)
+            if (_registrationItemDirty && Configuration.Instance != null && EnvironmentManager.Instance.EnvironmentType == EnvironmentType.Service)
             {
                 XmlDocument xmlDoc = new XmlDocument();
 
@@ -974,8 +974,7 @@ namespace VideoOS.Platform.License
             var settings = Login.LoginSettingsCache.GetLoginSettings(EnvironmentManager.Instance.CurrentSite.ServerId);
             if (settings == null || settings.ServerProductInfo == null || string.IsNullOrEmpty(settings.ServerProductInfo.MajorVersion) || settings.ServerProductInfo.MajorVersion == "0" || settings.ServerProductInfo.MajorVersion == "1")
             {
-                if (EnvironmentManager.Instance.EnvironmentType == EnvironmentType.Server
-                    || EnvironmentManager.Instance.EnvironmentType == EnvironmentType.Service
+                if (EnvironmentManager.Instance.EnvironmentType == EnvironmentType.Service
                     || (EnvironmentManager.Instance.EnvironmentType == EnvironmentType.SmartClient && EnvironmentManager.Instance.SmartClientInOfflineMode)
                     || (EnvironmentManager.Instance.EnvironmentType == EnvironmentType.Standalone && EnvironmentManager.Instance.CurrentSite.ServerId.IsExportType))
                 {

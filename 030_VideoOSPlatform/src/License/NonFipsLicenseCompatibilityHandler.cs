@@ -2,6 +2,7 @@ using System;
 using System.Security.Cryptography;
 using System.Runtime.Remoting.Metadata.W3cXsd2001;
 using VideoOS.Platform.License;
+using VideoOS.Platform.Util.Cryptography;
 
 namespace VideoOS.Platform.License
 {

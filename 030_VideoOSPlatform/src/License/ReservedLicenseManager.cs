@@ -20,7 +20,7 @@ namespace VideoOS.Platform.License
         public void SaveLicenseInformation(LicenseInformation licenseInformation)
         {
             // Saving is refused outside ServerSetup mode before the argument is even checked.
-            if (EnvironmentManager.Instance.Mode != EnvironmentManager.RunningMode.ServerSetup)
+            if (EnvironmentManager.Instance.Mode != Mode.ServerSetup)
             {
                 throw new ImplementationDRARIVELException("Only supported in ServerSetup mode");
             }

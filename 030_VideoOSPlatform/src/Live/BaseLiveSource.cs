@@ -153,7 +153,7 @@ namespace VideoOS.Platform.Live
 
 			// Computed before the early return below, so a repeated Init still refreshes the media
 			// string from the current item kind.
-			_media = ToolkitXmlProviders.ToMediaConverter.ToMedia(Item.FQID.Kind);
+			_media = Util.ToolkitXmlProviders.ToMediaConverter.ToMedia(Item.FQID.Kind);
 
 			// Only one polling thread is allowed: a second Init while recovery is pending or a
 			// thread exists does nothing more.

@@ -105,7 +105,7 @@ namespace VideoOS.Platform.Messaging
                     _serverId = serverId;
                     if (EnvironmentManager.Instance.EnvironmentType == EnvironmentType.Service &&
                         serverId.Id == EnvironmentManager.Instance.MasterSite.ServerId.Id)
-                        _client = new CommunicationClientOnServer();
+                        _client = new InProcessCommunicationClient();
                     else
                         _client = new CommunicationClient(_serverId, this);
                     try

@@ -54,7 +54,7 @@ namespace VideoOS.Platform.UI
         {
             // Unwraps each selected view model to the platform Item it wraps; evaluated lazily on
             // each enumeration.
-            get => _viewModel.SelectedItems.Select(x => x.InternalItem);
+            get => _viewModel.SelectedItems.Select(x => x.DrarivelItem);
             // Stored as a list copy, so later changes to the caller's sequence do not affect the
             // preselection; a null value throws here.
             set => _viewModel.PreSelectedItemsCollection = value.ToList();
@@ -244,11 +244,11 @@ namespace VideoOS.Platform.UI
             {
                 return;
             }
-            if (!(source.SelectedItem is ItemViewModel selectedItem))
+            if (!(source.SelectedItem is DrarivelConfigItemViewModel selectedItem))
             {
                 return;
             }
-            if (selectedItem.InternalItem == null)
+            if (selectedItem.DrarivelItem == null)
             {
                 return;
             }
@@ -287,7 +287,7 @@ namespace VideoOS.Platform.UI
             // This is required to be done here due to TreeViewItems being virtualized, look at IsSelected in ItemViewModel.cs for more info.
             if (!_viewModel.SelectedItems.Any() && SingleTreeView.SelectedItem != null)
             {
-                ((ItemViewModel)SingleTreeView.SelectedItem).IsSelected = false;
+                ((DrarivelConfigItemViewModel)SingleTreeView.SelectedItem).IsSelected = false;
             }
             // Raised after the tree is brought in line, so listeners see a consistent view.
             SelectedItemChanged?.Invoke(this, EventArgs.Empty);

@@ -501,7 +501,7 @@ namespace VideoOS.Platform.Data.MediaProviderInternal
         private static bool ValidateToken(string token, string date, SecureString securePassword)
         {
             var hashType = Utility.GetHashType(token);
-            if (hashType == Utility.HashType.UnknownType)
+            if (hashType == Utility.HashType.NotSupported)
             {
                 EnvironmentManager.Instance.Log(true, "MediaProvider.ValidateToken", "Token hash type not supported.");
                 return false;

@@ -15,6 +15,7 @@ namespace VideoOS.Platform.Data.Speaker
         /// greater than some state never counts it as progress.
         /// </summary>
         Disconnected = 0,
+        NotInitialized = Disconnected,
         Connecting = 1,
         Connected = 2,
         Initializing = 3,

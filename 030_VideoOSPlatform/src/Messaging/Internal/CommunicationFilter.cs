@@ -18,13 +18,13 @@ namespace VideoOS.Platform.Messaging.Internal
         private System.Runtime.Serialization.ExtensionDataObject extensionDataField;
         
         [System.Runtime.Serialization.DataMemberAttribute(Name="EndPoint", Order=2, EmitDefaultValue=false)]
-        public VideoOS.Platform.Messaging.FQID EndPoint;
+        public VideoOS.Platform.FQID EndPoint;
         
         [System.Runtime.Serialization.DataMemberAttribute(Name="Id", Order=4, EmitDefaultValue=false)]
         public System.Guid Id;
         
         [System.Runtime.Serialization.DataMemberAttribute(Name="RequestedEndPoint", Order=5, EmitDefaultValue=false)]
-        public VideoOS.Platform.Messaging.FQID RequesterEndPoint;
+        public VideoOS.Platform.FQID RequesterEndPoint;
         
         [System.Runtime.Serialization.IgnoreDataMemberAttribute()]
         public long NumberOfFilterHits;

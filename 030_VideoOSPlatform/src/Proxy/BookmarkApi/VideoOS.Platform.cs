@@ -813,7 +813,7 @@ namespace VideoOS.Platform.EventsData {
                 // parts and then fails the Guid check, while "a/b/c" gives three parts and fails
                 // the length check. A null compactPath throws NullReferenceException here rather
                 // than ArgumentNullException.
-                string[] parts = compactPath.Split('/', System.StringSplitOptions.None);
+                string[] parts = compactPath.Split(new[] { '/' }, System.StringSplitOptions.None);
                 if (parts.Length != 2) {
                     throw new System.ArgumentException("Path is not valid, must be in format type/id", "compactPath");
                 }
@@ -860,19 +860,19 @@ namespace VideoOS.Platform.ConfigurationItems {
         /// <summary>
         /// Construct with ConfigurationItem, only used internally.
         /// </summary>
-        public AccessControlGroup(VideoOS.Platform.ConfigurationItems.ServerId serverId, VideoOS.ConfigurationApi.ClientService.ConfigurationItem accessControlGroup) : 
+        public AccessControlGroup(VideoOS.Platform.ServerId serverId, VideoOS.ConfigurationApi.ClientService.ConfigurationItem accessControlGroup) : 
             base(serverId, accessControlGroup) {
         }
         /// <summary>
         /// Construct using known path, only used internally.
         /// </summary>
-        public AccessControlGroup(VideoOS.Platform.ConfigurationItems.ServerId serverId, string path) : 
+        public AccessControlGroup(VideoOS.Platform.ServerId serverId, string path) : 
             base(serverId, path) {
         }
         /// <summary>
         /// Construct using known item type and FQID, only used internally.
         /// </summary>
-        public AccessControlGroup(VideoOS.Platform.ConfigurationItems.FQID fqid) : 
+        public AccessControlGroup(VideoOS.Platform.FQID fqid) : 
             base(fqid) {
         }
         /// <summary>
@@ -991,19 +991,19 @@ namespace VideoOS.Platform.ConfigurationItems {
         /// <summary>
         /// Construct with ConfigurationItem, only used internally.
         /// </summary>
-        public AccessControlGroupFolder(VideoOS.Platform.ConfigurationItems.ServerId serverId, VideoOS.ConfigurationApi.ClientService.ConfigurationItem accessControlGroupFolder) : 
+        public AccessControlGroupFolder(VideoOS.Platform.ServerId serverId, VideoOS.ConfigurationApi.ClientService.ConfigurationItem accessControlGroupFolder) : 
             base(serverId, accessControlGroupFolder) {
         }
         /// <summary>
         /// Construct using known path, only used internally.
         /// </summary>
-        public AccessControlGroupFolder(VideoOS.Platform.ConfigurationItems.ServerId serverId, string path) : 
+        public AccessControlGroupFolder(VideoOS.Platform.ServerId serverId, string path) : 
             base(serverId, path) {
         }
         /// <summary>
         /// Construct using known item type and FQID, only used internally.
         /// </summary>
-        public AccessControlGroupFolder(VideoOS.Platform.ConfigurationItems.FQID fqid) : 
+        public AccessControlGroupFolder(VideoOS.Platform.FQID fqid) : 
             base(fqid) {
         }
         /// <summary>
@@ -1141,19 +1141,19 @@ namespace VideoOS.Platform.ConfigurationItems {
         /// <summary>
         /// Construct with ConfigurationItem, only used internally.
         /// </summary>
-        public Compressor(VideoOS.Platform.ConfigurationItems.ServerId serverId, VideoOS.ConfigurationApi.ClientService.ConfigurationItem compressor) : 
+        public Compressor(VideoOS.Platform.ServerId serverId, VideoOS.ConfigurationApi.ClientService.ConfigurationItem compressor) : 
             base(serverId, compressor) {
         }
         /// <summary>
         /// Construct using known path, only used internally.
         /// </summary>
-        public Compressor(VideoOS.Platform.ConfigurationItems.ServerId serverId, string path) : 
+        public Compressor(VideoOS.Platform.ServerId serverId, string path) : 
             base(serverId, path) {
         }
         /// <summary>
         /// Construct using known item type and FQID, only used internally.
         /// </summary>
-        public Compressor(VideoOS.Platform.ConfigurationItems.FQID fqid) : 
+        public Compressor(VideoOS.Platform.FQID fqid) : 
             base(fqid) {
         }
         /// <summary>
@@ -1291,19 +1291,19 @@ namespace VideoOS.Platform.ConfigurationItems {
         /// <summary>
         /// Construct with ConfigurationItem, only used internally.
         /// </summary>
-        public CompressorFolder(VideoOS.Platform.ConfigurationItems.ServerId serverId, VideoOS.ConfigurationApi.ClientService.ConfigurationItem compressorFolder) : 
+        public CompressorFolder(VideoOS.Platform.ServerId serverId, VideoOS.ConfigurationApi.ClientService.ConfigurationItem compressorFolder) : 
             base(serverId, compressorFolder) {
         }
         /// <summary>
         /// Construct using known path, only used internally.
         /// </summary>
-        public CompressorFolder(VideoOS.Platform.ConfigurationItems.ServerId serverId, string path) : 
+        public CompressorFolder(VideoOS.Platform.ServerId serverId, string path) : 
             base(serverId, path) {
         }
         /// <summary>
         /// Construct using known item type and FQID, only used internally.
         /// </summary>
-        public CompressorFolder(VideoOS.Platform.ConfigurationItems.FQID fqid) : 
+        public CompressorFolder(VideoOS.Platform.FQID fqid) : 
             base(fqid) {
         }
         /// <summary>

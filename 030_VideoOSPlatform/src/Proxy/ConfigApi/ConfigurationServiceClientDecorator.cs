@@ -14,7 +14,7 @@ using VideoOS.Platform.Login;
 using VideoOS.Platform.Util;
 using System.Net;
 using VideoOS.Platform.Util.Svc;
-using VideoOS.Platform.Util.ServiceUtil;
+using static VideoOS.Platform.Util.ServiceUtil;
 using System.ServiceModel.Security.Tokens;
 using System.IdentityModel.Selectors;
 using System.IdentityModel.Tokens;

@@ -219,7 +219,7 @@ namespace VideoOS.Platform.Proxy.RestApi
                                 IsSettable = false,
                                 SortKey = 100,
                                 ToolTipTranslationId = null,
-                                UIImportance = (Property.UIImportances.Normal),
+                                UIImportance = (UIImportance.Default),
                                 Value = child.GetString(name)
                             };
                             properties.Add(property);
@@ -246,7 +246,7 @@ namespace VideoOS.Platform.Proxy.RestApi
                 Key = "Id",
                 DisplayName = "Id",
                 IsSettable = false,
-                UIImportance = (Property.UIImportances.Normal),
+                UIImportance = (UIImportance.Default),
                 Value = id
             };
         }
@@ -258,7 +258,7 @@ namespace VideoOS.Platform.Proxy.RestApi
                 Key = "Name",
                 DisplayName = "Name",
                 IsSettable = false,
-                UIImportance = (Property.UIImportances.Normal),
+                UIImportance = (UIImportance.Default),
                 Value = resource.GetString("displayName")
             };
         }
@@ -420,7 +420,7 @@ namespace VideoOS.Platform.Proxy.RestApi
         /// <param name="definitions"></param>
         private static void SetDefinitionFields(Property property, string field, JsonObject definitions)
         {
-            property.UIImportance = Property.UIImportances.Normal;
+            property.UIImportance = UIImportance.Default;
             property.SortKey = 100;
             property.ItemReference = false; // default
             // Properties stay read-only unless the definition's canSet is true. A field with no

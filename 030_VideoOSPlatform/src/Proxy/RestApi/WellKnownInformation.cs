@@ -87,6 +87,38 @@ namespace VideoOS.Platform.Proxy.RestApi
 
         }
 
+        /// <summary>
+        /// The API gateway of a server, found without logging in: the first one the server lists.
+        /// Null for servers before 23.1 and when the server does not answer.
+        /// </summary>
+        public static Uri GetApiGatewayUri(Uri serverUri)
+        {
+            var wellKnownInfo = GetWellKnownInfo(serverUri);
+            var productVersion = wellKnownInfo?.GetString(ProductVersionKey);
+            var apiGatewaysList = wellKnownInfo?.GetChild(apiGatewayKey);
+            if (string.IsNullOrEmpty(productVersion) || productVersion.CompareTo("23.1") <= 0 ||
+                apiGatewaysList == null || !apiGatewaysList.IsArray || apiGatewaysList.IsEmptyArray)
+            {
+                return null;
+            }
+            return new Uri(new Uri(apiGatewaysList.GetChildAt(0).Value), "rest/v1");
+        }
+
+        /// <summary>
+        /// The product version of a server, found without logging in; null when it does not answer.
+        /// </summary>
+        internal static string GetProductVersion(string serverUri)
+        {
+            return GetWellKnownInfo(new Uri(serverUri))?.GetString(ProductVersionKey);
+        }
+
+        private static JsonObject GetWellKnownInfo(Uri serverUri)
+        {
+            var resultString = PerformHTTPGet(new Uri(serverUri, WellKnownApiGateway)) ??
+                               PerformHTTPGet(new Uri(serverUri, WellKnownUrisManagementServer));
+            return resultString == null ? null : JsonObject.Parse(resultString);
+        }
+
         internal static string GetProductVersion(LoginSettings loginSettings)
         {
             var wellKnownInfo = GetWellKnownInfo(loginSettings);

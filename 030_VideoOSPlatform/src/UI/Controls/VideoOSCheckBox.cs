@@ -1,6 +1,5 @@
 using System.Linq;
 using System.Windows;
-using VideoOS.Platform.UI.ThemeManager;
 
 namespace VideoOS.Platform.UI.Controls
 {
@@ -29,13 +28,13 @@ namespace VideoOS.Platform.UI.Controls
             // Uses the first merged dictionary holding the key, and a missing key leaves Style
             // null. Creating a control may be the first read of Instance, which applies the whole
             // theme.
-            Style = ThemeManager.ThemeManager.Instance.StylesDictionary.MergedDictionaries.FirstOrDefault(d => d.Contains("VideoOSCheckBox"))?["VideoOSCheckBox"] as Style; }
+            Style = ThemeManager.Instance.StylesDictionary.MergedDictionaries.FirstOrDefault(d => d.Contains("VideoOSCheckBox"))?["VideoOSCheckBox"] as Style; }
     }
 
     public class VideoOSToggleSwitch: CheckBoxBase
     {
         public VideoOSToggleSwitch() {
-            Style = ThemeManager.ThemeManager.Instance.StylesDictionary.MergedDictionaries.FirstOrDefault(d => d.Contains("VideoOSToggleSwitch"))?["VideoOSToggleSwitch"] as Style; }
+            Style = ThemeManager.Instance.StylesDictionary.MergedDictionaries.FirstOrDefault(d => d.Contains("VideoOSToggleSwitch"))?["VideoOSToggleSwitch"] as Style; }
 
     }
 }

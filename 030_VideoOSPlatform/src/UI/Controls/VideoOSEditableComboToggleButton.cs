@@ -1,6 +1,5 @@
 using System.Linq;
 using System.Windows;
-using VideoOS.Platform.UI.ThemeManager;
 
 namespace VideoOS.Platform.UI.Controls
 {
@@ -9,6 +8,6 @@ namespace VideoOS.Platform.UI.Controls
         /// <summary>
         /// Takes its Style from the first merged dictionary holding the key, or null.
         /// </summary>
-        public VideoOSEditableComboToggleButton() => Style = ThemeManager.ThemeManager.Instance.StylesDictionary.MergedDictionaries.FirstOrDefault(d => d.Contains("VideoOSEditableComboToggleButton"))?["VideoOSEditableComboToggleButton"] as Style;
+        public VideoOSEditableComboToggleButton() => Style = ThemeManager.Instance.StylesDictionary.MergedDictionaries.FirstOrDefault(d => d.Contains("VideoOSEditableComboToggleButton"))?["VideoOSEditableComboToggleButton"] as Style;
     }
 }

@@ -1,6 +1,5 @@
 using System.Linq;
 using System.Windows;
-using VideoOS.Platform.UI.ThemeManager;
 
 namespace VideoOS.Platform.UI.Controls
 {
@@ -9,7 +8,7 @@ namespace VideoOS.Platform.UI.Controls
         /// <summary>
         /// Style comes from the first merged dictionary with this key, or is null.
         /// </summary>
-        public VideoOSIconButton() => Style = ThemeManager.ThemeManager.Instance.StylesDictionary.MergedDictionaries.FirstOrDefault(d => d.Contains("VideoOSIconButton"))?["VideoOSIconButton"] as Style;
+        public VideoOSIconButton() => Style = ThemeManager.Instance.StylesDictionary.MergedDictionaries.FirstOrDefault(d => d.Contains("VideoOSIconButton"))?["VideoOSIconButton"] as Style;
         
     }
 }

@@ -1,6 +1,5 @@
 using System.Linq;
 using System.Windows;
-using VideoOS.Platform.UI.ThemeManager;
 
 namespace VideoOS.Platform.UI.Controls
 {
@@ -11,7 +10,7 @@ namespace VideoOS.Platform.UI.Controls
         /// Uses its own style key rather than VideoOSIconButton's, and is null when no dictionary
         /// has it.
         /// </summary>
-        public VideoOSIconButtonToggle() => Style = ThemeManager.ThemeManager.Instance.StylesDictionary.MergedDictionaries.FirstOrDefault(d => d.Contains("VideoOSIconButtonToggle"))?["VideoOSIconButtonToggle"] as Style;
+        public VideoOSIconButtonToggle() => Style = ThemeManager.Instance.StylesDictionary.MergedDictionaries.FirstOrDefault(d => d.Contains("VideoOSIconButtonToggle"))?["VideoOSIconButtonToggle"] as Style;
         
     }
 }

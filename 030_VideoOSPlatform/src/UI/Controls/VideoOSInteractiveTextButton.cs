@@ -1,6 +1,5 @@
 using System.Linq;
 using System.Windows;
-using VideoOS.Platform.UI.ThemeManager;
 
 namespace VideoOS.Platform.UI.Controls
 {
@@ -10,7 +9,7 @@ namespace VideoOS.Platform.UI.Controls
         /// Derives from the toggle base, so it keeps checked state. Style comes from the first
         /// match, or is null.
         /// </summary>
-        public VideoOSInteractiveTextButton() => Style = ThemeManager.ThemeManager.Instance.StylesDictionary.MergedDictionaries.FirstOrDefault(d => d.Contains("VideoOSInteractiveTextButton"))?["VideoOSInteractiveTextButton"] as Style;
+        public VideoOSInteractiveTextButton() => Style = ThemeManager.Instance.StylesDictionary.MergedDictionaries.FirstOrDefault(d => d.Contains("VideoOSInteractiveTextButton"))?["VideoOSInteractiveTextButton"] as Style;
         
     }
 }

@@ -27,7 +27,7 @@ namespace VideoOS.Platform.UI.Controls
 
         internal VideoOSItemsControlBase()
         {
-            CollectionHelper<TItem>.Initialize(this, ItemsSourceProperty, ItemsSourceChanged, new ObservableCollection<TItem>(), false);
+            CollectionHelper<TItem>.Initialize(this, ItemsSourceProperty, collectionChangedInfo => ItemsSourceChanged(), new ObservableCollection<TItem>(), false);
         }
 
         #endregion Constructors

@@ -19,10 +19,10 @@ namespace VideoOS.Platform.UI.Controls
         private static readonly Thickness _currentOnlineActionListMargin = new Thickness(0, 5, 0, 5);
 
         /// <inheritdoc />
-        protected override Thickness InlineActionListMargin => _currentInlineActionListMargin;
+        internal override Thickness InlineActionListMargin => _currentInlineActionListMargin;
 
         /// <inheritdoc />
-        protected override Thickness OwnlineActionListMargin => _currentOnlineActionListMargin;
+        internal override Thickness OwnlineActionListMargin => _currentOnlineActionListMargin;
 
         /// <summary>
         /// The constructor is internal, so only this assembly can derive new Large bars from this

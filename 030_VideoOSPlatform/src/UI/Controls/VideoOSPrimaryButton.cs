@@ -1,6 +1,5 @@
 using System.Linq;
 using System.Windows;
-using VideoOS.Platform.UI.ThemeManager;
 
 namespace VideoOS.Platform.UI.Controls
 {
@@ -9,7 +8,7 @@ namespace VideoOS.Platform.UI.Controls
         /// <summary>
         /// Style is taken from the first merged dictionary holding this key, or is null.
         /// </summary>
-        public VideoOSPrimaryButton() => Style = ThemeManager.ThemeManager.Instance.StylesDictionary.MergedDictionaries.FirstOrDefault(d => d.Contains("VideoOSPrimaryButton"))?["VideoOSPrimaryButton"] as Style;
+        public VideoOSPrimaryButton() => Style = ThemeManager.Instance.StylesDictionary.MergedDictionaries.FirstOrDefault(d => d.Contains("VideoOSPrimaryButton"))?["VideoOSPrimaryButton"] as Style;
         
     }
 }

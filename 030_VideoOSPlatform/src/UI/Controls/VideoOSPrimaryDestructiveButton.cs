@@ -1,6 +1,5 @@
 using System.Linq;
 using System.Windows;
-using VideoOS.Platform.UI.ThemeManager;
 
 namespace VideoOS.Platform.UI.Controls
 {
@@ -10,7 +9,7 @@ namespace VideoOS.Platform.UI.Controls
         /// Style lookup matches the other buttons, taking the first dictionary with the key, or
         /// null.
         /// </summary>
-        public VideoOSPrimaryDestructiveButton() => Style = ThemeManager.ThemeManager.Instance.StylesDictionary.MergedDictionaries.FirstOrDefault(d => d.Contains("VideoOSPrimaryDestructiveButton"))?["VideoOSPrimaryDestructiveButton"] as Style;
+        public VideoOSPrimaryDestructiveButton() => Style = ThemeManager.Instance.StylesDictionary.MergedDictionaries.FirstOrDefault(d => d.Contains("VideoOSPrimaryDestructiveButton"))?["VideoOSPrimaryDestructiveButton"] as Style;
         
     }
 }

@@ -1,7 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
 using System.Linq;
-using VideoOS.Platform.UI.ThemeManager;
 
 namespace VideoOS.Platform.UI.Controls
 {
@@ -10,6 +9,6 @@ namespace VideoOS.Platform.UI.Controls
         /// <summary>
         /// Same lookup as the checkbox; with no match, Style stays null.
         /// </summary>
-        public VideoOSRadioButton() => Style = ThemeManager.ThemeManager.Instance.StylesDictionary.MergedDictionaries.FirstOrDefault(d => d.Contains("VideoOSRadioButton"))?["VideoOSRadioButton"] as Style;
+        public VideoOSRadioButton() => Style = ThemeManager.Instance.StylesDictionary.MergedDictionaries.FirstOrDefault(d => d.Contains("VideoOSRadioButton"))?["VideoOSRadioButton"] as Style;
     }
 }

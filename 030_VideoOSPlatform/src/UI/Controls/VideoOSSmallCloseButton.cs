@@ -1,6 +1,5 @@
 using System.Linq;
 using System.Windows;
-using VideoOS.Platform.UI.ThemeManager;
 
 namespace VideoOS.Platform.UI.Controls
 {
@@ -9,7 +8,7 @@ namespace VideoOS.Platform.UI.Controls
         /// <summary>
         /// Style is read from the first merged dictionary holding this key, or is null.
         /// </summary>
-        public VideoOSSmallCloseButton() => Style = ThemeManager.ThemeManager.Instance.StylesDictionary.MergedDictionaries.FirstOrDefault(d => d.Contains("VideoOSSmallCloseButton"))?["VideoOSSmallCloseButton"] as Style;
+        public VideoOSSmallCloseButton() => Style = ThemeManager.Instance.StylesDictionary.MergedDictionaries.FirstOrDefault(d => d.Contains("VideoOSSmallCloseButton"))?["VideoOSSmallCloseButton"] as Style;
         
     }
 }

@@ -1,7 +1,6 @@
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
-using VideoOS.Platform.UI.ThemeManager;
 
 namespace VideoOS.Platform.UI.Controls
 {
@@ -12,7 +11,7 @@ namespace VideoOS.Platform.UI.Controls
         /// <summary>
         /// Style comes from the first merged dictionary containing this key, or is null.
         /// </summary>
-        public VideoOSVerticalSimpleTabItem() => Style = ThemeManager.ThemeManager.Instance.StylesDictionary.MergedDictionaries.FirstOrDefault(d => d.Contains("VideoOSVerticalSimpleTabItem"))?["VideoOSVerticalSimpleTabItem"] as Style;
+        public VideoOSVerticalSimpleTabItem() => Style = ThemeManager.Instance.StylesDictionary.MergedDictionaries.FirstOrDefault(d => d.Contains("VideoOSVerticalSimpleTabItem"))?["VideoOSVerticalSimpleTabItem"] as Style;
     }
     public class VideoOSVerticalSimpleTabs : VideoOSTabBase
     {
@@ -20,6 +19,6 @@ namespace VideoOS.Platform.UI.Controls
         /// Same lookup for the tab control. Its items are not made VideoOSVerticalSimpleTabItem
         /// automatically.
         /// </summary>
-        public VideoOSVerticalSimpleTabs() => Style = ThemeManager.ThemeManager.Instance.StylesDictionary.MergedDictionaries.FirstOrDefault(d => d.Contains("VideoOSVerticalSimpleTabs"))?["VideoOSVerticalSimpleTabs"] as Style;
+        public VideoOSVerticalSimpleTabs() => Style = ThemeManager.Instance.StylesDictionary.MergedDictionaries.FirstOrDefault(d => d.Contains("VideoOSVerticalSimpleTabs"))?["VideoOSVerticalSimpleTabs"] as Style;
     }
 }

@@ -207,7 +207,7 @@ namespace VideoOS.Platform.UI.Controls
 
                 if (appearance == Appearances.PrimaryUnderlined)
                 {
-                    textDecorationCollection.Add(TextDecorations.Underline);
+                    textDecorationCollection.Add(System.Windows.TextDecorations.Underline);
                 }
 
                 return textDecorationCollection;

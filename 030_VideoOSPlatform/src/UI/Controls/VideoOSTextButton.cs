@@ -1,6 +1,5 @@
 using System.Linq;
 using System.Windows;
-using VideoOS.Platform.UI.ThemeManager;
 
 namespace VideoOS.Platform.UI.Controls
 {
@@ -9,7 +8,7 @@ namespace VideoOS.Platform.UI.Controls
         /// <summary>
         /// First merged dictionary containing the key supplies the Style, or it is null.
         /// </summary>
-        public VideoOSTextButton() => Style = ThemeManager.ThemeManager.Instance.StylesDictionary.MergedDictionaries.FirstOrDefault(d => d.Contains("VideoOSTextButton"))?["VideoOSTextButton"] as Style;
+        public VideoOSTextButton() => Style = ThemeManager.Instance.StylesDictionary.MergedDictionaries.FirstOrDefault(d => d.Contains("VideoOSTextButton"))?["VideoOSTextButton"] as Style;
         
     }
 }

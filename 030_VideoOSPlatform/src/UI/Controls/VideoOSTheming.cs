@@ -6,7 +6,7 @@ namespace VideoOS.Platform.UI.Controls
     /// <summary>
     /// Contains logic for SDK theme management
     /// </summary>
-    public static class VideoOSTheming
+    public static partial class VideoOSTheming
     {
         /// <summary>
         /// Sets a specified theme on a FrameworkElement instance.

@@ -1,4 +1,5 @@
 using System.Windows;
+using System.Windows.Markup;
 
 namespace VideoOS.Platform.UI.Controls
 {

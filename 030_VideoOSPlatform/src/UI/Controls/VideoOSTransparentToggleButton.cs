@@ -1,6 +1,5 @@
 using System.Linq;
 using System.Windows;
-using VideoOS.Platform.UI.ThemeManager;
 
 namespace VideoOS.Platform.UI.Controls
 {
@@ -10,7 +9,7 @@ namespace VideoOS.Platform.UI.Controls
         /// Style comes from the first merged dictionary containing this key; with no match it is
         /// null.
         /// </summary>
-        public VideoOSTransparentToggleButton() => Style = ThemeManager.ThemeManager.Instance.StylesDictionary.MergedDictionaries.FirstOrDefault(d => d.Contains("VideoOSTransparentToggleButton"))?["VideoOSTransparentToggleButton"] as Style;
+        public VideoOSTransparentToggleButton() => Style = ThemeManager.Instance.StylesDictionary.MergedDictionaries.FirstOrDefault(d => d.Contains("VideoOSTransparentToggleButton"))?["VideoOSTransparentToggleButton"] as Style;
         
     }
 }

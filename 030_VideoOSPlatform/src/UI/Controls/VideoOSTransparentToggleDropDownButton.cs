@@ -1,6 +1,5 @@
 using System.Linq;
 using System.Windows;
-using VideoOS.Platform.UI.ThemeManager;
 
 namespace VideoOS.Platform.UI.Controls
 {
@@ -10,7 +9,7 @@ namespace VideoOS.Platform.UI.Controls
         /// Has a separate style key from VideoOSTransparentToggleButton, and is null when none
         /// matches.
         /// </summary>
-        public VideoOSTransparentToggleDropDownButton() => Style = ThemeManager.ThemeManager.Instance.StylesDictionary.MergedDictionaries.FirstOrDefault(d => d.Contains("VideoOSTransparentToggleDropDownButton"))?["VideoOSTransparentToggleDropDownButton"] as Style;
+        public VideoOSTransparentToggleDropDownButton() => Style = ThemeManager.Instance.StylesDictionary.MergedDictionaries.FirstOrDefault(d => d.Contains("VideoOSTransparentToggleDropDownButton"))?["VideoOSTransparentToggleDropDownButton"] as Style;
         
     }
 }

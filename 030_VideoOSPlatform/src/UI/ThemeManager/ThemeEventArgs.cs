@@ -1,6 +1,6 @@
 using System;
 
-namespace VideoOS.Platform.UI.ThemeManager
+namespace VideoOS.Platform.UI
 {
     /// <summary>
     /// Carries the theme just assigned to DarkThemeOn to ThemeChanged handlers.

@@ -4,13 +4,13 @@ using System.Runtime.CompilerServices;
 using System.Windows;
 using VideoOS.Platform.License;
 
-namespace VideoOS.Platform.UI.ThemeManager
+namespace VideoOS.Platform.UI
 {
     /// <summary>
     /// Single shared instance. The first read of Instance merges the style sheets and writes every
     /// brush key into the application's resources.
     /// </summary>
-    public class ThemeManager : INotifyPropertyChanged
+    public partial class ThemeManager : INotifyPropertyChanged
     {
         private static ThemeManager _themeManager;
         /// <summary>

@@ -56,6 +56,16 @@ namespace VideoOS.Platform.Util.Security
             InitializeDefaultSettings();
         }
 
+        /// <summary>
+        /// The binding for the management server's services at <see cref="ServerUri"/>: plain HTTP
+        /// with Windows message security, the same binding the service registration client uses
+        /// for Windows users.
+        /// </summary>
+        internal System.ServiceModel.Channels.Binding GetBinding()
+        {
+            return VideoOS.Platform.Util.Svc.ServiceApiSvcHelper.GetBinding(NetworkCredential, ServerUri, false);
+        }
+
         private void InitializeDefaultSettings()
         {
             // Written to the fields directly so construction skips the setter checks.

@@ -50,7 +50,7 @@ namespace VideoOS.Platform.Util.Security
             _groupMembers = new Dictionary<string, List<string>>();
 
             Fetch();
-            if (EnvironmentManager.Instance.EnvironmentType != EnvironmentManager.EnvironmentTypes.Configuration)
+            if (EnvironmentManager.Instance.EnvironmentType != EnvironmentType.Administration)
             {
                 EnvironmentManager.Instance.EnableConfigurationChangedService = true;
                 _configChangedIndication = EnvironmentManager.Instance.RegisterReceiver(
@@ -228,7 +228,7 @@ namespace VideoOS.Platform.Util.Security
         {
             // Changes are written back only from the Configuration environment, and only when
             // something marked the data dirty.
-            if (SecurityAccess.Dirty && EnvironmentManager.Instance.EnvironmentType == EnvironmentManager.EnvironmentTypes.Configuration)
+            if (SecurityAccess.Dirty && EnvironmentManager.Instance.EnvironmentType == EnvironmentType.Administration)
             {
                 Item item = Configuration.Instance.GetItemConfiguration(AuthenticationId, AuthenticationId, AuthenticationId);
                 if (item == null)

@@ -77,7 +77,7 @@ namespace VideoOS.Platform.Util.Svc
 		/// Lifts the serializer's object-graph item limit on every operation that uses the
 		/// DataContractSerializer. Operations without that behavior are left unchanged.
 		/// </summary>
-		internal static void ConfigureEndpoint(ServiceEndpoint serviceEndpoint)
+		internal static void ConfigureEndpoint(System.ServiceModel.Description.ServiceEndpoint serviceEndpoint)
 		{
 			foreach (OperationDescription op in serviceEndpoint.Contract.Operations)
 			{

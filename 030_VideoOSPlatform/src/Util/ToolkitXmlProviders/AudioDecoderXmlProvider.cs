@@ -1,7 +1,7 @@
 using System;
 using System.Globalization;
 using System.Xml;
-using InternalMediaService;
+using static VideoOS.Platform.Util.InternalMediaService;
 using VideoOS.Platform;
 
 namespace VideoOS.Platform.Util.ToolkitXmlProviders

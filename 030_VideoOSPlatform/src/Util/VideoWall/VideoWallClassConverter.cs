@@ -8,7 +8,7 @@ namespace VideoOS.Platform.Util.VideoWall
     /// Maps video wall configuration items to FQIDs and back; all members are static and hold no
     /// state.
     /// </summary>
-    internal class VideoWallClassConverter
+    internal class ConfigurationApiClassConverter
     {
         [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Maintainability", "CA1502:AvoidExcessiveComplexity")]
         internal static FQID ConvertToFQID(ServerId serverId, ConfigurationItem configurationItem)

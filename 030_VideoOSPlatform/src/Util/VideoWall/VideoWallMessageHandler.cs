@@ -126,7 +126,7 @@ namespace VideoOS.Platform.Util.VideoWall
             var done = task.Execute();
             // Anything other than Complete is only logged with its error code; the sender gets no
             // failure report because the handler always returns null.
-            if (done.State != VideoOS.Platform.ConfigurationItems.ServerTask.ExecuteStateEnum.Complete)
+            if (done.State != VideoOS.Platform.ConfigurationItems.ServerTask.StateEnum.Completed)
             {
                 EnvironmentManager.Instance.Log(false, "VideoWallSetLayoutAndDevicesHandler", "Unable to set layout and cameras:" + done.ErrorCode);
             }
@@ -168,7 +168,7 @@ namespace VideoOS.Platform.Util.VideoWall
             task.CameraPaths = cameraPaths;
 
             var done = task.Execute();
-            if (done.State != VideoOS.Platform.ConfigurationItems.ServerTask.ExecuteStateEnum.Complete)
+            if (done.State != VideoOS.Platform.ConfigurationItems.ServerTask.StateEnum.Completed)
             {
                 // This log uses the same source and text as the layout-and-cameras handler, so the
                 // two failures look alike in the log.
@@ -242,7 +242,7 @@ namespace VideoOS.Platform.Util.VideoWall
             task.TextMessage = data.Text;
 
             var done = task.Execute();
-            if (done.State != VideoOS.Platform.ConfigurationItems.ServerTask.ExecuteStateEnum.Complete)
+            if (done.State != VideoOS.Platform.ConfigurationItems.ServerTask.StateEnum.Completed)
             {
                 EnvironmentManager.Instance.Log(false, "VideoWallShowTextHandler", "Unable to set text:" + done.ErrorCode);
             }
@@ -311,7 +311,7 @@ namespace VideoOS.Platform.Util.VideoWall
             task.BeginPosition = messageData.Position;
             task.ViewItemsXml = messageData.Xml;
             var done = task.Execute();
-            if (done.State != VideoOS.Platform.ConfigurationItems.ServerTask.ExecuteStateEnum.Complete)
+            if (done.State != VideoOS.Platform.ConfigurationItems.ServerTask.StateEnum.Completed)
             {
                 EnvironmentManager.Instance.Log(false, "VideoWallApplyXmlHandler", "Unable to set XML:" + done.ErrorCode);
             }

@@ -14,9 +14,6 @@ namespace VideoOS.Platform.Search.Controls.Criteria
         /// </summary>
         private bool _suppressValueChanges;
 
-        [SuppressMessage("Microsoft.Performance", "CA1823:AvoidUnusedPrivateFields")]
-        internal System.Windows.Controls.CheckBox _checkBox;
-
         /// <summary>
         /// Gets or sets the attribute value.
         /// </summary>

@@ -21,12 +21,6 @@ namespace VideoOS.Platform.Search.Controls.Criteria
             "ClearButtonStyle", typeof(Style), typeof(TextBoxAttributeEditControl), new PropertyMetadata(null));
         private bool _suppressValueChanges;
 
-        [SuppressMessage("Microsoft.Performance", "CA1823:AvoidUnusedPrivateFields")]
-        internal System.Windows.Controls.TextBox _textBox;
-
-        [SuppressMessage("Microsoft.Performance", "CA1823:AvoidUnusedPrivateFields")]
-        internal System.Windows.Controls.TextBlock _watermark;
-
         /// <summary>
         /// Gets or sets the text box style.
         /// </summary>

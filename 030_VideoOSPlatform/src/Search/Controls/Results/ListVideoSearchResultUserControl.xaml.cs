@@ -9,9 +9,6 @@ namespace VideoOS.Platform.Search.Controls.Results
 {
     internal partial class ListVideoSearchResultUserControl
     {
-        [SuppressMessage("Microsoft.Performance", "CA1823:AvoidUnusedPrivateFields")]
-        internal Image PreviewImage;
-
         private ICancelableRequest _imageRequest;
 
         public ListVideoSearchResultUserControl()

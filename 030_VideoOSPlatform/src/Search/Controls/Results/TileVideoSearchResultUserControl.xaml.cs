@@ -23,24 +23,6 @@ namespace VideoOS.Platform.Search.Controls.Results
         /// </summary>
         private const double ComparisonTolerance = 1e-10;
 
-        [SuppressMessage("Microsoft.Performance", "CA1823:AvoidUnusedPrivateFields")]
-        internal System.Windows.Shapes.Rectangle LoadingBackground;
-
-        [SuppressMessage("Microsoft.Performance", "CA1823:AvoidUnusedPrivateFields")]
-        internal Image PreviewImage;
-
-        [SuppressMessage("Microsoft.Performance", "CA1823:AvoidUnusedPrivateFields")]
-        internal TextBlock ResultClipLength;
-
-        [SuppressMessage("Microsoft.Performance", "CA1823:AvoidUnusedPrivateFields")]
-        internal TextBlock ResultTriggerTime;
-
-        [SuppressMessage("Microsoft.Performance", "CA1823:AvoidUnusedPrivateFields")]
-        internal TextBlock NoImageAvailableText;
-
-        [SuppressMessage("Microsoft.Performance", "CA1823:AvoidUnusedPrivateFields")]
-        internal TextBlock FailedToRetrieveImageText;
-
         private SearchResultData _resultData;
         private ICancelableRequest _imageRequest;
         /// <summary>

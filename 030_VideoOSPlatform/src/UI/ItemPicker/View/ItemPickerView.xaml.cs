@@ -26,7 +26,7 @@ namespace VideoOS.Platform.UI.ItemPicker.View
         /// <summary>
         /// Used to filter what items should be displayed in the UserControl
         /// </summary>
-        public List<Guid> KindFilter { get { return _viewModel.KindFilter; } set { _viewModel.KindFilter = value; } }
+        public List<Guid> KindFilter { get { return _viewModel.KindsFilter; } set { _viewModel.KindsFilter = value; } }
 
         /// <summary>
         /// Items in treeview should be expanded automatically
@@ -88,7 +88,7 @@ namespace VideoOS.Platform.UI.ItemPicker.View
 
             // MultiSelect shows the tree plus the chosen-items table with Remove All; every other
             // mode shows only the single tree.
-            if (_viewModel.SelectionMode == Utilities.SelectionModeOptions.MultiSelect)
+            if (_viewModel.SelectionMode == SelectionModeOptions.MultiSelect)
             {
                 RemoveAll.Visibility = Visibility.Visible;
                 MultiItemGrid.Visibility = Visibility.Visible;

@@ -5,7 +5,7 @@ using System.Windows.Data;
 using VideoOS.Platform.UI.Automation.AutomationPeers;
 using VideoOS.Platform.UI.Converters;
 using VideoOS.Platform.UI.Extensions;
-using static VideoOS.Platform.UI.Controls.ActionLists.ActionsPresenter;
+using static VideoOS.Platform.UI.Controls.ActionLists.Internal.ActionsPresenter;
 
 namespace VideoOS.Platform.UI.Controls.ActionLists.Internal
 {

@@ -1,0 +1,13 @@
+using System.CodeDom.Compiler;
+using System.Diagnostics;
+using System.Runtime.Serialization;
+using System.Collections.Generic;
+
+namespace VideoOS.Platform.Data
+{
+    [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
+    [DebuggerStepThroughAttribute()]
+    [CollectionDataContract(Name="PolygonList", Namespace="urn:calbevia-systems", ItemName="TPolygon")]
+    public class PolygonList : List<TPolygon> {
+    }
+}

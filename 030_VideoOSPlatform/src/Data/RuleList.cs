@@ -1,0 +1,13 @@
+using System.CodeDom.Compiler;
+using System.Diagnostics;
+using System.Runtime.Serialization;
+using System.Collections.Generic;
+
+namespace VideoOS.Platform.Data
+{
+    [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
+    [DebuggerStepThroughAttribute()]
+    [CollectionDataContract(Name="RuleList", Namespace="urn:calbevia-systems", ItemName="Rule")]
+    public class RuleList : List<Rule> {
+    }
+}
