@@ -3,7 +3,7 @@ using System.Data.Common;
 using System.Security.Principal;
 using System.Text;
 using Microsoft.Extensions.Logging;
-using VideoOS.Utilities.Database.DatabaseClient;
+using VideoOS.Utilities.Database;
 
 namespace VideoOS.Utilities.Database.Authentication
 {

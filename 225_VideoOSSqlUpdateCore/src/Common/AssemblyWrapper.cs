@@ -18,6 +18,20 @@ namespace VideoOS.SqlUpdate.Core.Common
             _assembly = AppDomain.CurrentDomain.GetAssemblies().First(a => a.GetName().Name == assemblyName);
         }
 
+        /// <summary>
+        /// Wraps this assembly, the program's own, which holds its embedded baseline scripts.
+        /// </summary>
+        public AssemblyWrapper(ILogger logger)
+        {
+            _logger = logger;
+            _assembly = Assembly.GetExecutingAssembly();
+        }
+
+        public string GetExecutingAssemblyDirectory()
+        {
+            return System.IO.Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
+        }
+
         public System.IO.Stream GetManifestResourceStream(string resourceName)
         {
             try

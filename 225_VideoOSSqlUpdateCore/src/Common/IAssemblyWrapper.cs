@@ -18,5 +18,10 @@ namespace VideoOS.SqlUpdate.Core.Common
         /// Gets the names of all the resources in the assembly.
         /// </summary>
         string[] GetManifestResourceNames();
+
+        /// <summary>
+        /// Gets the folder of the running program, the default scripts path.
+        /// </summary>
+        string GetExecutingAssemblyDirectory();
     }
 }

@@ -2,7 +2,7 @@ using System;
 
 namespace VideoOS.SqlUpdate.Core.Configuration
 {
-    public class AppConfig
+    public partial class AppConfig
     {
         public string Product { get; }
         public string AccountName { get; }

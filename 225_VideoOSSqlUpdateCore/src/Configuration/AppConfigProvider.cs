@@ -8,7 +8,7 @@ using System.Xml;
 using VideoOS.SqlUpdate.Core.Common;
 using VideoOS.SqlUpdate.Core.Logger;
 using VideoOS.SqlUpdate.Core.Statics;
-using VideoOS.Utilities.Cryptography;
+using VideoOS.Common.Crypto;
 
 namespace VideoOS.SqlUpdate.Core.Configuration
 {

@@ -9,7 +9,7 @@ namespace VideoOS.SqlUpdate.Core.Connection
     {
         public DatabaseConnection CreateConnection(string connectionString)
         {
-            return new DatabaseConnection(connectionString);
+            return new DatabaseConnection(connectionString, (Microsoft.Extensions.Logging.ILogger)null);
         }
     }
 }

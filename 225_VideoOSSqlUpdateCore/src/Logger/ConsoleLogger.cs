@@ -1,5 +1,6 @@
 using System;
 using System.Globalization;
+using Microsoft.Extensions.Logging;
 using VideoOS.Diagnostics.Logging;
 
 namespace VideoOS.SqlUpdate.Core.Logger
@@ -8,12 +9,12 @@ namespace VideoOS.SqlUpdate.Core.Logger
     /// Writes every enabled message to standard output with Console.WriteLine. Error messages are
     /// written whatever level was chosen.
     /// </summary>
-    public class ConsoleLogger : ILog
+    public class ConsoleLogger : ILog, ILogger
     {
         private readonly LogLevel _logLevel;
-        public bool IsDebugEnabled => _logLevel <= LogLevel.Debug;
-        public bool IsInfoEnabled => _logLevel <= LogLevel.Information;
-        public bool IsWarningEnabled => _logLevel <= LogLevel.Warning;
+        public bool IsDebugEnabled => _logLevel >= LogLevel.Debug;
+        public bool IsInfoEnabled => _logLevel >= LogLevel.Information;
+        public bool IsWarningEnabled => _logLevel >= LogLevel.Warning;
         /// <summary>
         /// Errors cannot be turned off by the configured level.
         /// </summary>
@@ -80,6 +81,61 @@ namespace VideoOS.SqlUpdate.Core.Logger
 
         public void Flush()
         {
+        }
+
+        public void LogInformation(string message)
+        {
+            LogInfo(message);
+        }
+
+        public void LogError(Exception e)
+        {
+            LogError(e.Message);
+        }
+
+        public void Log<TState>(Microsoft.Extensions.Logging.LogLevel logLevel, EventId eventId, TState state, Exception exception, Func<TState, Exception, string> formatter)
+        {
+            var message = formatter(state, exception);
+            switch (logLevel)
+            {
+                case Microsoft.Extensions.Logging.LogLevel.Trace:
+                case Microsoft.Extensions.Logging.LogLevel.Debug:
+                    LogDebug(message);
+                    break;
+                case Microsoft.Extensions.Logging.LogLevel.Information:
+                    LogInfo(message);
+                    break;
+                case Microsoft.Extensions.Logging.LogLevel.Warning:
+                    LogWarning(message);
+                    break;
+                case Microsoft.Extensions.Logging.LogLevel.Error:
+                case Microsoft.Extensions.Logging.LogLevel.Critical:
+                    LogError(message);
+                    break;
+            }
+        }
+
+        public bool IsEnabled(Microsoft.Extensions.Logging.LogLevel logLevel)
+        {
+            switch (logLevel)
+            {
+                case Microsoft.Extensions.Logging.LogLevel.Trace:
+                case Microsoft.Extensions.Logging.LogLevel.Debug:
+                    return IsDebugEnabled;
+                case Microsoft.Extensions.Logging.LogLevel.Information:
+                    return IsInfoEnabled;
+                case Microsoft.Extensions.Logging.LogLevel.Warning:
+                    return IsWarningEnabled;
+                case Microsoft.Extensions.Logging.LogLevel.None:
+                    return false;
+                default:
+                    return IsErrorEnabled;
+            }
+        }
+
+        public IDisposable BeginScope<TState>(TState state)
+        {
+            return null;
         }
     }
 }

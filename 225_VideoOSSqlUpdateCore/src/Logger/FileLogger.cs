@@ -51,6 +51,37 @@ namespace VideoOS.SqlUpdate.Core.Logger
             Write(e.Message);
         }
 
+        public void Log<TState>(Microsoft.Extensions.Logging.LogLevel logLevel, Microsoft.Extensions.Logging.EventId eventId, TState state, Exception exception, Func<TState, Exception, string> formatter)
+        {
+            if (IsEnabled(logLevel))
+            {
+                Write(formatter(state, exception));
+            }
+        }
+
+        public bool IsEnabled(Microsoft.Extensions.Logging.LogLevel logLevel)
+        {
+            switch (logLevel)
+            {
+                case Microsoft.Extensions.Logging.LogLevel.None:
+                    return false;
+                case Microsoft.Extensions.Logging.LogLevel.Trace:
+                case Microsoft.Extensions.Logging.LogLevel.Debug:
+                    return _logLevel >= LogLevel.Debug;
+                case Microsoft.Extensions.Logging.LogLevel.Information:
+                    return _logLevel >= LogLevel.Information;
+                case Microsoft.Extensions.Logging.LogLevel.Warning:
+                    return _logLevel >= LogLevel.Warning;
+                default:
+                    return true;
+            }
+        }
+
+        public IDisposable BeginScope<TState>(TState state)
+        {
+            return null;
+        }
+
         private void Write(string message)
         {
             File.AppendAllText(Path.Combine(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location), _logFileName), message + Environment.NewLine);

@@ -6,6 +6,7 @@ namespace VideoOS.SqlUpdate.Core.Operations
     /// </summary>
     public interface IMasterDbOperations
     {
+        bool DbExists(string connectionString);
         void CreateDb(string connectionString);
         bool DropDb(string connectionString);
         int GetCompatibilityLevel(string connectionString);

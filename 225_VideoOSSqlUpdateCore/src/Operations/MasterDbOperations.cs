@@ -21,7 +21,7 @@ namespace VideoOS.SqlUpdate.Core.Operations
             _logger = logger;
         }
 
-        private bool DbExists(string connectionString)
+        public bool DbExists(string connectionString)
         {
             if (string.IsNullOrEmpty(connectionString))
             {

@@ -9,5 +9,10 @@ namespace VideoOS.SqlUpdate.Core.Scripts
         /// may run in a transaction.
         /// </summary>
         SqlScript CreateEmbedded(string fullyQualifiedScriptName, Version version = null, bool isUpgradeScript = false, bool isTempScript = false, bool supportsTransactions = false);
+
+        /// <summary>
+        /// A script read from a file of the scripts path.
+        /// </summary>
+        Script CreateFromFile(string filePath, Version version = null, bool isTempScript = false, bool addPostScript = false);
     }
 }

@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using Microsoft.Extensions.Logging;
+using VideoOS.Utilities.Database;
 
 namespace VideoOS.SqlUpdate.Core.Scripts
 {
@@ -7,7 +9,7 @@ namespace VideoOS.SqlUpdate.Core.Scripts
     /// A parsed script file. The version orders it among the other scripts, and the post-script,
     /// when present, runs after it.
     /// </summary>
-    public class Script : ScriptBase
+    public class Script : SqlScript
     {
         public string FilePath { get; }
 
@@ -26,12 +28,25 @@ namespace VideoOS.SqlUpdate.Core.Scripts
             Version version,
             IPostScript postScript,
             bool isTempScript
-        ) : base(name, statements, supportsTransactions)
+        ) : base(name, statements, version, isTempScript, version != null && !isTempScript, supportsTransactions)
         {
             FilePath = filePath;
             Version = version;
             PostScript = postScript;
             IsTempScript = isTempScript;
+        }
+
+        /// <summary>
+        /// Runs the statements, then the post-script of this version, if one is registered.
+        /// </summary>
+        public override void Execute(
+            DatabaseConnection dbConnection,
+            string dbSchema,
+            IEnumerable<KeyValuePair<string, string>> scriptContentReplacements,
+            ILogger logger)
+        {
+            base.Execute(dbConnection, dbSchema, scriptContentReplacements, logger);
+            PostScript?.Execute();
         }
     }
 }

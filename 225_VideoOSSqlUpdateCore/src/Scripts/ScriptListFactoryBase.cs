@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using Microsoft.Extensions.Logging;
 using VideoOS.SqlUpdate.Core.Common;
 using VideoOS.Utilities.Database;
@@ -28,6 +29,16 @@ namespace VideoOS.SqlUpdate.Core.Scripts
         }
 
         public string EmbeddedPath => _embeddedPath;
+
+        /// <summary>
+        /// The versioned upgrade steps, in the order they are listed.
+        /// </summary>
+        public abstract IReadOnlyList<ScriptBase> GetUpgradeScripts();
+
+        /// <summary>
+        /// The scripts that build the schema of an empty database.
+        /// </summary>
+        public abstract IReadOnlyList<ScriptBase> GetBaselineScripts();
 
         #region Create Collections
 

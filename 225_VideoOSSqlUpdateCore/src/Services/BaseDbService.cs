@@ -77,7 +77,7 @@ namespace VideoOS.SqlUpdate.Core.Services
                 throw new ArgumentNullException("appConfigProvider.Get()");
             }
 
-            _databaseVersionProvider = _databaseVersionProviderFactory.Create(_logger);
+            _databaseVersionProvider = _databaseVersionProviderFactory.Create(_logger, _appConfig.DbSchema);
             if (_databaseVersionProvider == null)
             {
                 throw new ArgumentNullException("_databaseVersionProvider.Create()");
@@ -129,7 +129,7 @@ namespace VideoOS.SqlUpdate.Core.Services
                     // fallback to Surveillance DB to read version
                     if (_currentDbVersion == null && !_vmsConnectionString.Equals(ConnectionString, StringComparison.Ordinal))
                     {
-                        var vmsDbVersionProvider = _databaseVersionProviderFactory.Create(_logger);
+                        var vmsDbVersionProvider = _databaseVersionProviderFactory.Create(_logger, _appConfig.DbSchema);
 
                         using (var connection = _databaseConnectionFactory.CreateConnection(_vmsConnectionString))
                         {
@@ -268,7 +268,7 @@ namespace VideoOS.SqlUpdate.Core.Services
 
             using (var connection = _databaseConnectionFactory.CreateConnection(ConnectionString))
             {
-                _scriptsExecutor.Execute(connection, baselineScripts, GetScriptContentReplacements());
+                _scriptsExecutor.Execute(connection, baselineScripts, GetScriptContentReplacements(), null, null);
             }
 
             _logger.LogDebug("Baseline scripts have been executed");
@@ -298,7 +298,7 @@ namespace VideoOS.SqlUpdate.Core.Services
 
             using (var connection = _databaseConnectionFactory.CreateConnection(ConnectionString))
             {
-                _scriptsExecutor.Execute(connection, _validScripts, GetScriptContentReplacements(), _databaseVersionProvider);
+                _scriptsExecutor.Execute(connection, _validScripts, GetScriptContentReplacements(), _databaseVersionProvider, _appConfig.DbSchema);
             }
         }
 

@@ -479,7 +479,7 @@ namespace VideoOS.SqlUpdate.Core.Services
                 return;
             }
 
-            if (encryptionKeyCreator.GetKeyManagementState() == KeyManagementState.KeyManagementUninitialized)
+            if (encryptionKeyCreator.GetKeyManagementState() == KeyManagementState.KeyMissing)
             {
                 encryptionKeyCreator.InsertPasswordAndKey(appConfig.Password, appConfig.AccountName);
             }
@@ -503,7 +503,7 @@ namespace VideoOS.SqlUpdate.Core.Services
 
             if (validateOnly)
             {
-                if (encryptionKeyReader.GetKeyManagementState() == KeyManagementState.KeyManagementUninitialized)
+                if (encryptionKeyReader.GetKeyManagementState() == KeyManagementState.KeyMissing)
                 {
                     return (string.Empty, string.Empty);
                 }

@@ -7,7 +7,7 @@ using VideoOS.SqlUpdate.Core.Logger;
 using VideoOS.SqlUpdate.Core.Operations;
 using VideoOS.SqlUpdate.Core.Providers;
 using VideoOS.SqlUpdate.Core.Scripts;
-using VideoOS.Utilities.Cryptography;
+using VideoOS.Common.Crypto;
 
 namespace VideoOS.SqlUpdate.Core.Services
 {
@@ -62,7 +62,7 @@ namespace VideoOS.SqlUpdate.Core.Services
             // This check queries the VMS database directly, not through the version that was
             // passed in.
             var currentDbType = _vmsDbOperations.GetVmsDbType();
-            if (currentDbType == VmsDbType.None)
+            if (currentDbType == VmsDbType.Unknown)
             {
                 // database probably is older than the vmsDbVersion320
                 // this check will be performed in the future upgrades
@@ -126,7 +126,7 @@ namespace VideoOS.SqlUpdate.Core.Services
             // The edition is written after the scripts, which may be what creates the place where
             // it is stored.
             var currentDbType = VmsDbTypeMapper.Map(_appConfig.Product);
-            _vmsDbOperations.SetVmsDbType(currentDbType, isBeforeVersion7: _vmsDbOperations.IsDatabaseBeforeVersion7());
+            _vmsDbOperations.SetVmsDbType(currentDbType, isDbBeforeVersion7: _vmsDbOperations.IsDatabaseBeforeVersion7());
         }
 
         public VmsDbService

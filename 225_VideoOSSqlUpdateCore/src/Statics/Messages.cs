@@ -1,3 +1,6 @@
+using System;
+using VideoOS.SqlUpdate.Core.Common;
+
 namespace VideoOS.SqlUpdate.Core.Statics
 {
     public static class Messages
@@ -33,6 +36,28 @@ namespace VideoOS.SqlUpdate.Core.Statics
         public static string DbAlreadyExists(string dbName)
         {
             return $"Can't create DB as it already exists. Name: {dbName}";
+        }
+
+        public const string NotPossibleToDeleteDbOnExternallyManagedDb = "An externally managed database can't be deleted.";
+
+        public static string NotSupportedArg(string arg)
+        {
+            return $"Argument not supported: '{arg}'. Use -? for the list of arguments.";
+        }
+
+        public static string InvalidScriptsPath(string path)
+        {
+            return $"Scripts path not found: '{path}'";
+        }
+
+        public static string VmsDbVersionTooLow(string dbName, Version currentVersion, Version minimumVersion)
+        {
+            return $"DB '{dbName}' has version {currentVersion}; it must be at least {minimumVersion} to be updated.";
+        }
+
+        public static string VmsDbTypeTooHigh(string dbName, VmsDbType currentType, VmsDbType newType)
+        {
+            return $"DB '{dbName}' is of type {currentType}, which can't be changed to the lower type {newType}.";
         }
 
     }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Microsoft.Extensions.Logging;
 using VideoOS.SqlUpdate.Core.Common;
 using VideoOS.SqlUpdate.Core.Configuration;
@@ -8,6 +9,7 @@ using VideoOS.SqlUpdate.Core.Operations;
 using VideoOS.SqlUpdate.Core.Providers;
 using VideoOS.SqlUpdate.Core.Scripts;
 using VideoOS.SqlUpdate.Core.Services;
+using VideoOS.SqlUpdate.Core.Statics;
 using VideoOS.Utilities.Database.KeyManagement;
 
 namespace VideoOS.SqlUpdate
@@ -29,6 +31,10 @@ namespace VideoOS.SqlUpdate
         private readonly IDatabaseVersionProvider _databaseVersionProvider;
         private readonly IDatabaseSkuProvider _databaseSkuProvider;
         private readonly IEncryptionKeyCreator _encryptionKeyCreator;
+
+        // The console program's form: it reads the command line and updates each database given.
+        private readonly IAppConfigProvider _appConfigProvider;
+        private readonly Lazy<BaseDbService[]> _dbServices;
 
         internal MainController(
             Microsoft.Extensions.Logging.ILogger logger,
@@ -56,8 +62,40 @@ namespace VideoOS.SqlUpdate
             _encryptionKeyCreator = encryptionKeyCreator;
         }
 
+        /// <summary>
+        /// The console program's controller: the VMS, IDP and Incident Manager database services
+        /// share the operations given here.
+        /// </summary>
+        internal MainController(
+            Core.Logger.ILogger logger,
+            IAppConfigProvider appConfigProvider,
+            IMasterDbOperations masterDbOperations,
+            IDbOperations dbOperations,
+            IVmsDbOperations vmsDbOperations,
+            IScriptsCollector scriptsCollector,
+            IScriptsExecutor scriptsExecutor,
+            IDatabaseConnectionFactory databaseConnectionFactory,
+            IDatabaseVersionProviderFactory databaseVersionProviderFactory)
+        {
+            _logger = logger;
+            _appConfigProvider = appConfigProvider;
+            // Built on the first Execute, once the command line has been found valid, since each
+            // service reads the configuration when it is created.
+            _dbServices = new Lazy<BaseDbService[]>(() => new BaseDbService[]
+            {
+                new VmsDbService(logger, appConfigProvider, masterDbOperations, dbOperations, vmsDbOperations, scriptsCollector, scriptsExecutor, databaseConnectionFactory, databaseVersionProviderFactory),
+                new IdpDbService(logger, appConfigProvider, masterDbOperations, dbOperations, scriptsCollector, scriptsExecutor, databaseConnectionFactory, databaseVersionProviderFactory),
+                new ImDbService(logger, appConfigProvider, masterDbOperations, dbOperations, scriptsCollector, scriptsExecutor, databaseConnectionFactory, databaseVersionProviderFactory),
+            });
+        }
+
         public bool Execute()
         {
+            if (_appConfigProvider != null)
+            {
+                return ExecuteDbServices();
+            }
+
             try
             {
                 var dbService = new DbService(_logger, _appConfig, _masterDbOperations, _dbOperations,
@@ -88,6 +126,49 @@ namespace VideoOS.SqlUpdate
             {
                 // Only the message is logged, without the stack trace.
                 _logger.LogError("{Excepton}", e.Message);
+                return false;
+            }
+        }
+
+        /// <summary>
+        /// Prints the help, or checks every database given on the command line and then updates
+        /// them in turn; a database that is not ready stops the run before any is changed.
+        /// </summary>
+        private bool ExecuteDbServices()
+        {
+            // A command line that is not valid has been logged when it was read.
+            if (!_appConfigProvider.IsValidConfiguration())
+            {
+                return false;
+            }
+
+            if (_appConfigProvider.Get().IsHelp)
+            {
+                Console.WriteLine(Help.Get());
+                return true;
+            }
+
+            try
+            {
+                var dbServices = _dbServices.Value.Where(dbService => dbService.ShouldExecute()).ToList();
+                foreach (var dbService in dbServices)
+                {
+                    if (!dbService.IsReadyToExecute())
+                    {
+                        throw new SqlUpdateException(dbService.Name + " database can't be updated");
+                    }
+                }
+
+                foreach (var dbService in dbServices)
+                {
+                    dbService.Execute();
+                }
+
+                return true;
+            }
+            catch (Exception e)
+            {
+                _logger.LogError("{Exception}", e.Message);
                 return false;
             }
         }

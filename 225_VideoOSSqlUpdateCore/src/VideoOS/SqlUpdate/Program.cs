@@ -38,7 +38,7 @@ namespace VideoOS.SqlUpdate
                 var appConfigProvider = new AppConfigProvider(consoleLogger, environmentWrapper, fileSystemWrapper, windowsIdentity, assemblyWrapper);
                 var connectionStringHelper = new ConnectionStringHelper();
                 var databaseConnectionFactory = new DatabaseConnectionFactory();
-                var masterDbOperations = new MasterDbOperations(databaseConnectionFactory);
+                var masterDbOperations = new MasterDbOperations(consoleLogger);
                 var vmsDbOperations = new VmsDbOperations(consoleLogger, appConfigProvider, databaseConnectionFactory);
                 var dbOperations = new DbOperations(consoleLogger);
                 // Post-scripts need VMS database access and the configuration, so they are
@@ -47,7 +47,7 @@ namespace VideoOS.SqlUpdate
                 var scriptFactory = new ScriptFactory(fileSystemWrapper, postScriptRegistrator, assemblyWrapper);
                 var scriptValidator = new ScriptValidator();
                 var scriptsCollector = new ScriptsCollector(consoleLogger, scriptFactory, fileSystemWrapper, scriptValidator);
-                var scriptsExecutor = new ScriptsExecutor(consoleLogger, appConfigProvider, dbOperations);
+                var scriptsExecutor = new ScriptsExecutor(consoleLogger, dbOperations);
                 var databaseVersionProviderFactory = new DatabaseVersionProviderFactory();
 
                 var mainController = new MainController

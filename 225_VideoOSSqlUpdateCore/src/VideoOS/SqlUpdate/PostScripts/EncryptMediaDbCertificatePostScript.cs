@@ -2,7 +2,7 @@ using System;
 using VideoOS.SqlUpdate.Core.Configuration;
 using VideoOS.SqlUpdate.Core.Operations;
 using VideoOS.SqlUpdate.Core.Scripts;
-using VideoOS.Utilities.Cryptography;
+using VideoOS.Common.Crypto;
 
 namespace VideoOS.SqlUpdate.PostScripts
 {

@@ -1,0 +1,4 @@
+using System.Runtime.CompilerServices;
+
+// The tests run the script collector, which is internal.
+[assembly: InternalsVisibleTo("VideoOS.Tests")]
