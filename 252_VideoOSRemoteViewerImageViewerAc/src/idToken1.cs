@@ -195,107 +195,83 @@ namespace VideoOS.RemoteViewer.ImageViewerActiveXDotNet
     /// attributes; a change to a method signature must be copied here, or binding the handler to
     /// the event fails.
     /// </summary>
-    [TypeLibType(TypeLibTypeFlags.FHidden)]
     [ComVisible(false)]
     public delegate void _DImageViewerEvents_onAlarmsReceivedEventHandler([In, MarshalAs(UnmanagedType.BStr)] string bstrAlarms);
     
     [ComVisible(false)]
-    [TypeLibType(TypeLibTypeFlags.FHidden)]
     public delegate void _DImageViewerEvents_onAviInfoReceivedEventHandler([In] short nFrameRate, [In] short nWidth, [In] short nHeight, [In] short nDepth);
     
-    [TypeLibType(TypeLibTypeFlags.FHidden)]
     [ComVisible(false)]
     public delegate void _DImageViewerEvents_onClickEventHandler();
     
     [ComVisible(false)]
-    [TypeLibType(TypeLibTypeFlags.FHidden)]
     public delegate void _DImageViewerEvents_onConnectResponseReceivedEventHandler([In] short bConnectionGranted);
     
     [ComVisible(false)]
-    [TypeLibType(TypeLibTypeFlags.FHidden)]
     public delegate void _DImageViewerEvents_onConnectionLostEventHandler();
     
     [ComVisible(false)]
-    [TypeLibType(TypeLibTypeFlags.FHidden)]
     public delegate void _DImageViewerEvents_onDoubleClickEventHandler();
     
-    [TypeLibType(TypeLibTypeFlags.FHidden)]
     [ComVisible(false)]
     public delegate void _DImageViewerEvents_onExportCompletedEventHandler([In] short bSuccess);
     
     [ComVisible(false)]
-    [TypeLibType(TypeLibTypeFlags.FHidden)]
     public delegate void _DImageViewerEvents_onExportProgressEventHandler([In] short iProcentage);
     
     [ComVisible(false)]
-    [TypeLibType(TypeLibTypeFlags.FHidden)]
     public delegate void _DImageViewerEvents_onGridMaskChangedEventHandler();
     
     /// <summary>
     /// The BSTR marshaling here must match onImageReceived, so the handler gets a managed string
     /// rather than a raw pointer.
     /// </summary>
-    [TypeLibType(TypeLibTypeFlags.FHidden)]
     [ComVisible(false)]
     public delegate void _DImageViewerEvents_onImageReceivedEventHandler([In, MarshalAs(UnmanagedType.BStr)] string bstrImageMilliseconds);
     
-    [TypeLibType(TypeLibTypeFlags.FHidden)]
     [ComVisible(false)]
     public delegate void _DImageViewerEvents_onKeyUpEventEventHandler([In] short nChar, [In] short nRepCnt, [In] short nFlags);
     
     [ComVisible(false)]
-    [TypeLibType(TypeLibTypeFlags.FHidden)]
     public delegate void _DImageViewerEvents_onLiveImageDisplayedEventHandler([In, MarshalAs(UnmanagedType.BStr)] string bstrCurrentImageMilliseconds);
     
     [ComVisible(false)]
-    [TypeLibType(TypeLibTypeFlags.FHidden)]
     public delegate void _DImageViewerEvents_onLiveInformationStatePackageChangedEventHandler([In, MarshalAs(UnmanagedType.BStr)] string bstrLiveInformationPackage);
     
-    [TypeLibType(TypeLibTypeFlags.FHidden)]
     [ComVisible(false)]
     public delegate void _DImageViewerEvents_onMiddleButtonClickEventHandler([In] short bCtrlKeyDown, [In] short bShiftKeyDown, [In] short bLeftMouseButtonDown, [In] short bMiddleMouseButtonDown, [In] short bRightMouseButtonDown, [In] short nCursorPosX, [In] short nCursorPosY);
     
     [ComVisible(false)]
-    [TypeLibType(TypeLibTypeFlags.FHidden)]
     public delegate void _DImageViewerEvents_onMouseControlledPtzCenterEventHandler([In] short nRefWidth, [In] short nRefHeight, [In] short nCenterX, [In] short nCenterY, [In] short nZoom);
     
-    [TypeLibType(TypeLibTypeFlags.FHidden)]
     [ComVisible(false)]
     public delegate void _DImageViewerEvents_onMouseControlledPtzRectangleEventHandler([In] short nRefWidth, [In] short nRefHeight, [In] short nLeft, [In] short nTop, [In] short nRight, [In] short nBottom);
     
-    [TypeLibType(TypeLibTypeFlags.FHidden)]
     [ComVisible(false)]
     public delegate void _DImageViewerEvents_onMouseHoverEventHandler();
     
-    [TypeLibType(TypeLibTypeFlags.FHidden)]
     [ComVisible(false)]
     public delegate void _DImageViewerEvents_onMouseLeaveEventHandler();
     
     /// <summary>
     /// Uses int rather than short because onMulticastStatsEvent passes 32-bit frame counts.
     /// </summary>
-    [TypeLibType(TypeLibTypeFlags.FHidden)]
     [ComVisible(false)]
     public delegate void _DImageViewerEvents_onMulticastStatsEventEventHandler([In] int good_frames, [In] int bad_frames);
     
-    [TypeLibType(TypeLibTypeFlags.FHidden)]
     [ComVisible(false)]
     public delegate void _DImageViewerEvents_onPresetListReceivedEventHandler([In] short iResult, [In, MarshalAs(UnmanagedType.BStr)] string sPresetListAsXml);
     
-    [TypeLibType(TypeLibTypeFlags.FHidden)]
     [ComVisible(false)]
     public delegate void _DImageViewerEvents_onRecordedImageDisplayedEventHandler([In, MarshalAs(UnmanagedType.BStr)] string bstrPreviousImageMilliseconds, [In, MarshalAs(UnmanagedType.BStr)] string bstrCurrentImageMilliseconds, [In, MarshalAs(UnmanagedType.BStr)] string bstrNextImageMilliseconds);
     
-    [TypeLibType(TypeLibTypeFlags.FHidden)]
     [ComVisible(false)]
     public delegate void _DImageViewerEvents_onRightClickEventHandler();
     
-    [TypeLibType(TypeLibTypeFlags.FHidden)]
     [ComVisible(false)]
     public delegate void _DImageViewerEvents_onScrollWheelEventHandler([In] short nScrollValue, [In] short bCtrlKeyDown, [In] short bShiftKeyDown, [In] short bLeftMouseButtonDown, [In] short bMiddleMouseButtonDown, [In] short bRightMouseButtonDown, [In] short nCursorPosX, [In] short nCursorPosY);
     
     [ComVisible(false)]
-    [TypeLibType(TypeLibTypeFlags.FHidden)]
     public delegate void _DImageViewerEvents_onSetPresetResponseReceivedEventHandler([In] short iResult);
 }
 #pragma warning restore 1591

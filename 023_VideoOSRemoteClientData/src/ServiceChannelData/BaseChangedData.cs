@@ -9,7 +9,7 @@ namespace VideoOS.RemoteClient.Data.ServiceChannelData
     /// optional parent id.
     /// </summary>
     [DebuggerDisplay("[{Action}] id: {Id} parent: {Parent}")]
-    public class BaseChangedData : EventArgs
+    public class BaseChangedData : System.EventArgs
     {
         private Guid _id;
         private Action _action;

@@ -5,7 +5,7 @@ namespace VideoOS.RemoteClient.Data.ServiceChannelData
     /// <summary>
     /// Not derived from BaseChangedData because the task id is a long. There is no ParentId.
     /// </summary>
-    public class RetrievalTaskDataEventArgs : EventArgs
+    public class RetrievalTaskDataEventArgs : System.EventArgs
     {
         private long _id;
         public long Id

@@ -121,7 +121,7 @@ namespace VideoOS.DirectXMW.DirectInputMW
 		public string Name;
 	}
 
-	public class ManagerMW : IDisposable
+	public partial class ManagerMW : IDisposable
 	{
 		private unsafe NativeManager* m_nativeManager;
 

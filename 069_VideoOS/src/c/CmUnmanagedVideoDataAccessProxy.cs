@@ -1,8 +1,8 @@
 using System.Runtime.InteropServices;
 using System.Runtime.CompilerServices;
-using c;
+using NativeProxies;
 
-namespace c
+namespace NativeProxies
 {
     /// <summary>
     /// Native video data access proxy, laid out as an opaque 32-byte block.

@@ -1,6 +1,6 @@
 using System;
 
-namespace VideoOS.Common.Utilities.Math
+namespace VideoOS.Utilities.Math
 {
     public class Normalization
     {

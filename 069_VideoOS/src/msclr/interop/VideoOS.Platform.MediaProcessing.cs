@@ -405,12 +405,22 @@ namespace VideoOS.Platform.MediaProcessing
     public class BlurryMaskSelector : MaskSelectorBase
     {
       public int Level;
+
+      public BlurryMaskSelector(int level, System.Collections.Generic.IEnumerable<System.Drawing.Point> coordinates) : base(coordinates)
+      {
+        Level = level;
+      }
     }
     
     /// <summary> Solid privacy mask configuration </summary>
     public class SolidMaskSelector : MaskSelectorBase
     {
       public System.Drawing.Color Color;
+
+      public SolidMaskSelector(System.Drawing.Color color, System.Collections.Generic.IEnumerable<System.Drawing.Point> coordinates) : base(coordinates)
+      {
+        Color = color;
+      }
     }
   }
 
@@ -1045,7 +1055,7 @@ namespace VideoOS.Platform.MediaProcessing
   }
 
   /// <summary>Position abstraction</summary>
-  public class Position : System.IDisposable
+  public partial class Position : System.IDisposable
   {
     protected unsafe NmMediaProcessing.CmSimpleImageRegion.CmPosition* m_pPosition;
 

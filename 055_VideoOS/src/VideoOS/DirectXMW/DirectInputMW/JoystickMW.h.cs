@@ -4,7 +4,7 @@ using System.Runtime.InteropServices;
 
 namespace VideoOS.DirectXMW.DirectInputMW;
 
-public class JoystickMW : System.IDisposable
+public partial class JoystickMW : System.IDisposable
 {
 	private GCHandle m_JoystickObjectsCallbackHandle;
 

@@ -6,7 +6,7 @@ using System.Security.Permissions;
 
 namespace VideoOS.DirectXMW.DirectSound
 {
-	public class CaptureBufferMW : IDisposable
+	public partial class CaptureBufferMW : IDisposable
 	{
 		private unsafe NativeCaptureBuffer* m_NativeCaptureBuffer;
 

@@ -6,7 +6,7 @@ using System.Security.Permissions;
 
 namespace VideoOS.DirectXMW.DirectSound
 {
-	public class CaptureMW : IDisposable
+	public partial class CaptureMW : IDisposable
 	{
 		private unsafe NativeCapture* m_NativeCapture;
 
