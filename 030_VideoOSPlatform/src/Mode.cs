@@ -17,5 +17,7 @@ namespace VideoOS.Platform
         ServerService,
         /// <summary>Standalone.</summary>
         StandAlone,
+        /// <summary>Client.</summary>
+        Client,
     }
 }

@@ -87,6 +87,62 @@ namespace VideoOS.Platform.AccessControl
         /// Access Point.
         /// </summary>
         public static readonly String AccessPoint = "AccessPoint";
+        /// <summary>
+        /// Door closed and locked, black and white.
+        /// </summary>
+        public static readonly String DoorClosedLockedBW = "DoorClosedLockedBW";
+        /// <summary>
+        /// Door open and locked, black and white.
+        /// </summary>
+        public static readonly String DoorOpenLockedBW = "DoorOpenLockedBW";
+        /// <summary>
+        /// Input.
+        /// </summary>
+        public static readonly String Input = "Input";
+        /// <summary>
+        /// Input connected.
+        /// </summary>
+        public static readonly String InputConnected = "InputConnected";
+        /// <summary>
+        /// Input connected and triggered.
+        /// </summary>
+        public static readonly String InputConnectedTriggered = "InputConnectedTriggered";
+        /// <summary>
+        /// Input disconnected or has problem.
+        /// </summary>
+        public static readonly String InputDisconnected = "InputDisconnected";
+        /// <summary>
+        /// Input triggered.
+        /// </summary>
+        public static readonly String InputTriggered = "InputTriggered";
+        /// <summary>
+        /// Input unknown state.
+        /// </summary>
+        public static readonly String InputUnknown = "InputUnknown";
+        /// <summary>
+        /// Output.
+        /// </summary>
+        public static readonly String Output = "Output";
+        /// <summary>
+        /// Output connected.
+        /// </summary>
+        public static readonly String OutputConnected = "OutputConnected";
+        /// <summary>
+        /// Output connected and triggered.
+        /// </summary>
+        public static readonly String OutputConnectedTriggered = "OutputConnectedTriggered";
+        /// <summary>
+        /// Output disconnected or has problem.
+        /// </summary>
+        public static readonly String OutputDisconnected = "OutputDisconnected";
+        /// <summary>
+        /// Output triggered.
+        /// </summary>
+        public static readonly String OutputTriggered = "OutputTriggered";
+        /// <summary>
+        /// Output unknown state.
+        /// </summary>
+        public static readonly String OutputUnknown = "OutputUnknown";
     }
 }
 

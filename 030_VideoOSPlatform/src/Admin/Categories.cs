@@ -39,6 +39,9 @@ namespace VideoOS.Platform.Admin
         /// <summary>Contains the configuration of smart map layouts</summary>
         [EnumMember(Value = "9")]
         Layout,
+        /// <summary>Contains master items of devices that are not cameras or I/O, such as access control systems and their units.</summary>
+        [EnumMember(Value = "10")]
+        DeviceMasterItems,
     }
 }
 

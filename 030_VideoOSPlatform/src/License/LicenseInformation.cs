@@ -31,7 +31,9 @@ namespace VideoOS.Platform.License
 
             CountByItemIdentifications,
 
-            CountByCounter
+            CountByCounter,
+
+            Declining
         }
 
         public CounterMethodEnum CounterMethod { get; set; }

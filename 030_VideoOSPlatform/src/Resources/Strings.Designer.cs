@@ -665,5 +665,41 @@ namespace VideoOS.Platform.Resources {
                 return ResourceManager.GetString("AllGisMapLocations", resourceCulture);
             }
         }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Access control system.
+        /// </summary>
+        public static string AccessControlSystem {
+            get {
+                return ResourceManager.GetString("AccessControlSystem", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Access control unit.
+        /// </summary>
+        public static string AccessControlUnit {
+            get {
+                return ResourceManager.GetString("AccessControlUnit", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Access control event source.
+        /// </summary>
+        public static string AccessControlEventSourceKind {
+            get {
+                return ResourceManager.GetString("AccessControlEventSourceKind", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Units.
+        /// </summary>
+        public static string AccessControlUnitGroupName {
+            get {
+                return ResourceManager.GetString("AccessControlUnitGroupName", resourceCulture);
+            }
+        }
     }
 }

@@ -22,5 +22,9 @@ namespace VideoOS.Platform.Telemetry
         /// Flush does nothing here either, so a caller cannot rely on it to send anything.
         /// </summary>
         public virtual void Flush() { }
+        /// <summary>
+        /// Flushes, waiting no longer than the given time; does nothing here either.
+        /// </summary>
+        public virtual void FlushWithMaximumWait(int maximumWaitMilliseconds) { }
     }
 }

@@ -10,6 +10,7 @@ namespace VideoOS.Platform.AccessControl.Elements
     /// <summary>
     /// Abstract base class for Access Control elements that are sent to and from servers.
     /// </summary>
+    [Serializable]
     [DataContract(Namespace = "")]
     public abstract class ACElement
     {
@@ -146,6 +147,7 @@ namespace VideoOS.Platform.AccessControl.Elements
     /// <summary>
     /// Abstract base class for Access Control instances that are sent to and from servers.
     /// </summary>
+    [Serializable]
     [DataContract(Namespace = "")]
     public abstract class ACInstance : ACElement
     {
@@ -207,6 +209,7 @@ namespace VideoOS.Platform.AccessControl.Elements
     /// <summary>
     /// Abstract base class for Access Control operationable instances that are sent to and from servers.
     /// </summary>
+    [Serializable]
     [DataContract(Namespace = "")]
     public abstract class ACOperationableInstance : ACInstance
     {
@@ -251,6 +254,13 @@ namespace VideoOS.Platform.AccessControl.Elements
         public IEnumerable<string> UnsupportedCommandTypeIds { get; set; }
 
         /// <summary>
+        /// Gets or sets whether this instance is enabled in the surveillance system (by its configuration and licenses).
+        /// True unless the surveillance system disables it.
+        /// </summary>
+        [DataMember]
+        public bool IsEnabled { get; set; } = true;
+
+        /// <summary>
         /// Determines whether the specified <see cref="object" />, is equal to this instance.
         /// </summary>
         /// <param name="obj">The <see cref="object" /> to compare with this instance.</param>
@@ -279,6 +289,7 @@ namespace VideoOS.Platform.AccessControl.Elements
     /// <summary>
     /// Abstract base class for Access Control types that are sent to and from servers.
     /// </summary>
+    [Serializable]
     [DataContract(Namespace = "")]
     public abstract class ACType : ACElement
     {
@@ -345,6 +356,7 @@ namespace VideoOS.Platform.AccessControl.Elements
     /// <summary>
     /// Abstract base class for Access Control operationable types that are sent to and from servers.
     /// </summary>
+    [Serializable]
     [DataContract(Namespace = "")]
     public abstract class ACOperationableType : ACType
     {
@@ -448,6 +460,7 @@ namespace VideoOS.Platform.AccessControl.Elements
     /// Represents an Access Control Server type that are sent to and from servers.
     /// </summary>
     /// /// <seealso cref="VideoOS.Platform.AccessControl.Elements.ACOperationableType" />
+    [Serializable]
     [DataContract(Namespace = "")]
     public sealed class ACServerType : ACOperationableType
     {
@@ -500,6 +513,7 @@ namespace VideoOS.Platform.AccessControl.Elements
     /// Represents an Access Control Server instance that are sent to and from servers.
     /// </summary>
     /// <seealso cref="VideoOS.Platform.AccessControl.Elements.ACOperationableInstance" />
+    [Serializable]
     [DataContract(Namespace = "")]
     public sealed class ACServer : ACOperationableInstance
     {
@@ -563,6 +577,7 @@ namespace VideoOS.Platform.AccessControl.Elements
     /// Represents an Access Control Command type that are sent to and from servers.
     /// </summary>
     /// <seealso cref="VideoOS.Platform.AccessControl.Elements.ACType" />
+    [Serializable]
     [DataContract(Namespace = "")]
     public sealed class ACCommandType : ACType
     {
@@ -624,6 +639,7 @@ namespace VideoOS.Platform.AccessControl.Elements
     /// Represents an Access Control Event type that are sent to and from servers.
     /// </summary>
     /// <seealso cref="VideoOS.Platform.AccessControl.Elements.ACType" />
+    [Serializable]
     [DataContract(Namespace = "")]
     public sealed class ACEventType : ACType
     {
@@ -650,6 +666,12 @@ namespace VideoOS.Platform.AccessControl.Elements
         }
 
         /// <summary>
+        /// Gets or sets whether events of this type are enabled in the surveillance system; false when the type is mapped to the "ignore" category.
+        /// </summary>
+        [DataMember]
+        public bool IsEnabled { get; set; } = true;
+
+        /// <summary>
         /// Determines whether the specified <see cref="object" />, is equal to this instance.
         /// </summary>
         /// <param name="obj">The <see cref="object" /> to compare with this instance.</param>
@@ -671,6 +693,7 @@ namespace VideoOS.Platform.AccessControl.Elements
     /// Represents an Access Control State type that are sent to and from servers.
     /// </summary>
     /// <seealso cref="VideoOS.Platform.AccessControl.Elements.ACType" />
+    [Serializable]
     [DataContract(Namespace = "")]
     public sealed class ACStateType : ACType
     {
@@ -718,6 +741,7 @@ namespace VideoOS.Platform.AccessControl.Elements
     /// Represents an Access Control Unit instance that are sent to and from servers.
     /// </summary>
     /// <seealso cref="VideoOS.Platform.AccessControl.Elements.ACOperationableInstance" />
+    [Serializable]
     [DataContract(Namespace = "")]
     public sealed class ACUnit : ACOperationableInstance
     {
@@ -768,6 +792,22 @@ namespace VideoOS.Platform.AccessControl.Elements
         public string ParentUnitId { get; private set; }
 
         /// <summary>
+        /// Gets the position of the unit as "latitude, longitude" (invariant culture), or null when it has none.
+        /// </summary>
+        [DataMember]
+        public string GisPoint { get; private set; }
+
+        /// <summary>
+        /// Sets the position of the unit.
+        /// </summary>
+        /// <param name="latitude">The latitude.</param>
+        /// <param name="longitude">The longitude.</param>
+        public void SetPosition(double latitude, double longitude)
+        {
+            GisPoint = string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0}, {1}", latitude, longitude);
+        }
+
+        /// <summary>
         /// Determines whether the specified <see cref="object" />, is equal to this instance.
         /// </summary>
         /// <param name="obj">The <see cref="object" /> to compare with this instance.</param>
@@ -795,6 +835,7 @@ namespace VideoOS.Platform.AccessControl.Elements
     /// Represents an Access Control Unit type that are sent to and from servers.
     /// </summary>
     /// <seealso cref="VideoOS.Platform.AccessControl.Elements.ACOperationableType" />
+    [Serializable]
     [DataContract(Namespace = "")]
     public sealed class ACUnitType : ACOperationableType
     {

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 
 namespace VideoOS.Platform.AccessControl.Plugin
 {
@@ -23,6 +24,53 @@ namespace VideoOS.Platform.AccessControl.Plugin
         /// Applies the configuration to the plugin.
         /// </summary>
         public abstract void ApplyConfiguration(ACConfiguration acConfiguration);
+        #endregion
+
+        #region Virtual methods
+        /// <summary>
+        /// Starts the fetch of the personalized configuration for a user (only relevant for personalized login).
+        /// The result is reported through <see cref="FetchPersonalizedConfigurationStatusChanged"/>.
+        /// </summary>
+        /// <param name="username">The user name in the access control system.</param>
+        /// <param name="password">The password in the access control system.</param>
+        /// <param name="configVersion">The version of the configuration the user already holds.</param>
+        /// <returns>True if the fetch was started; false (the default) if the plugin has no personalized configuration.</returns>
+        public virtual bool StartFetchPersonalizedConfiguration(string username, string password, string configVersion)
+        {
+            return false;
+        }
+
+        /// <summary>
+        /// Cancels the fetch of the personalized configuration for a user.
+        /// </summary>
+        /// <param name="username">The user name in the access control system.</param>
+        public virtual void CancelFetchPersonalizedConfiguration(string username)
+        {
+        }
+
+        /// <summary>
+        /// Tells the plugin that operationable instances were enabled or disabled in the surveillance system.
+        /// </summary>
+        /// <param name="acOperationableInstances">Pairs of operationable instance id and its new enabled state.</param>
+        public virtual void OperationableInstanceEnabledStateChanged(IEnumerable<Tuple<string, bool>> acOperationableInstances)
+        {
+        }
+
+        /// <summary>
+        /// Tells the plugin that event types were enabled or disabled (ignored) in the surveillance system.
+        /// </summary>
+        /// <param name="acEventTypes">Pairs of event type id and its new enabled state.</param>
+        public virtual void EventTypeEnabledStateChanged(IEnumerable<Tuple<string, bool>> acEventTypes)
+        {
+        }
+
+        /// <summary>
+        /// Tells the plugin that units were given a new position (latitude, longitude) in the surveillance system.
+        /// </summary>
+        /// <param name="acUnitPositions">Triples of unit id, latitude and longitude.</param>
+        public virtual void AccessControlUnitPositionChanged(IEnumerable<Tuple<string, double, double>> acUnitPositions)
+        {
+        }
         #endregion
 
         #region Events

@@ -18,6 +18,18 @@ namespace VideoOS.Platform.AccessControl.Plugin
         public abstract void Disconnect();
 
         /// <summary>
+        /// Validates a user's login-credentials towards the external access control system ("personalized login").
+        /// Only called when <see cref="ACSystem.PersonalizedLoginSupported"/> is true; unless overridden, no credentials are valid.
+        /// </summary>
+        /// <param name="username">The user name in the access control system.</param>
+        /// <param name="password">The password in the access control system.</param>
+        /// <returns>The result of the validation.</returns>
+        public virtual ACUserCredentialsValidationResult ValidateUserCredentials(string username, string password)
+        {
+            return new ACUserCredentialsValidationResult(false);
+        }
+
+        /// <summary>
         /// Event used for notifying the access control system about that the access control system connection state has been changed.
         /// This event may be raised multiple of times
         /// </summary>

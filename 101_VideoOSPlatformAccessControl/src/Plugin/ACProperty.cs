@@ -1,3 +1,4 @@
+using System;
 using System.Runtime.Serialization;
 
 namespace VideoOS.Platform.AccessControl.Plugin
@@ -5,6 +6,7 @@ namespace VideoOS.Platform.AccessControl.Plugin
     /// <summary>
     /// Value class, defines a key-value type
     /// </summary>
+    [Serializable]
     [DataContract(Namespace = "")]
     public sealed class ACProperty
     {

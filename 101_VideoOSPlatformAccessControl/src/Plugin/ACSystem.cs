@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using VideoOS.Platform.AccessControl.Alarms;
 
 namespace VideoOS.Platform.AccessControl.Plugin
 {
@@ -76,5 +77,16 @@ namespace VideoOS.Platform.AccessControl.Plugin
         /// Collection of commands that may be executed from within the Management client
         /// </summary>
         public abstract IEnumerable<ACExternalCommand> ExternalCommands { get; }
+
+        private IACAlarmRepository _acAlarmRepository;
+
+        /// <summary>
+        /// The surveillance system's alarms, through which the plugin fetches and updates the alarms of this system.
+        /// Created by the platform on first use.
+        /// </summary>
+        public IACAlarmRepository ACAlarmRepository
+        {
+            get { return _acAlarmRepository ?? (_acAlarmRepository = InternalAccessControlUtil.Instance.CreateACAlarmRepository()); }
+        }
     }
 }

@@ -54,5 +54,10 @@ namespace VideoOS.Platform.AccessControl.Plugin
         /// see ACUtil.EventServerVersion
         /// </summary>
         public abstract Version EventServerVersion { get; }
+
+        /// <summary>
+        /// see ACSystem.ACAlarmRepository
+        /// </summary>
+        public abstract Alarms.IACAlarmRepository CreateACAlarmRepository();
     }
 }

@@ -528,9 +528,9 @@ namespace VideoOS.Platform.AccessControl.Internal.AccessControlSystem
             {
                 // The save is wrapped in a mass update so the configuration change is committed as
                 // one batch.
-                Configuration.Instance.BeginMassUpdate();
+                Platform.Configuration.Instance.BeginMassUpdate();
                 EnvironmentManager.Instance.LicenseManager.ReservedLicenseManager.SaveLicenseInformation(_licenseInfo);
-                Configuration.Instance.EndMassUpdate();
+                Platform.Configuration.Instance.EndMassUpdate();
                 _dirty = false;
             }
         }
@@ -684,7 +684,7 @@ namespace VideoOS.Platform.AccessControl.Internal.AccessControlSystem
                 // cache changed.
                 if (updated && EnvironmentManager.Instance.Mode == Mode.ServerSetup)
                 {
-                    EnvironmentManager.Instance.PostMessage(new Message(Platform.Messaging.MessageId.System.LicenseAutomaticUpdateRequest));
+                    EnvironmentManager.Instance.PostMessage(new Platform.Messaging.Message(Platform.Messaging.MessageId.System.LicenseAutomaticUpdateRequest));
                 }
 
             }
@@ -862,7 +862,7 @@ namespace VideoOS.Platform.AccessControl.Internal.AccessControlSystem
             }
         }
 
-        private object LicenseChangedReceiver(Message message, FQID destination, FQID sender)
+        private object LicenseChangedReceiver(Platform.Messaging.Message message, FQID destination, FQID sender)
         {
             _licenseLock.EnterWriteLock();
             bool updated;

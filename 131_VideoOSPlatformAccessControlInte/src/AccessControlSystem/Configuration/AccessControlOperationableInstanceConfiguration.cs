@@ -74,7 +74,7 @@ namespace VideoOS.Platform.AccessControl.Internal.AccessControlSystem.Configurat
                 else if (operationableInstance is AccessControlUnit accessControlUnit)
                 {
                     // A unit below a door inherits the door's flag unless it has its own.
-                    var ancestorDoorUnit = accessControlUnit.GetDoorAncestorUnit(); //Possible AncestorDoorUnit
+                    var ancestorDoorUnit = DoorHelper.GetDoorAncestorUnit(accessControlUnit); //Possible AncestorDoorUnit
                     if (ancestorDoorUnit != null)
                     {
                         // this unit is a descendant of a door unit
@@ -91,11 +91,11 @@ namespace VideoOS.Platform.AccessControl.Internal.AccessControlSystem.Configurat
                     {
                         // A unit that is not below a door and has children which are neither doors
                         // nor access points counts as enabled.
-                        var children = accessControlUnit.Children?.Where(d => !d.IsDoorUnit() && !d.IsAccessPointUnit());
+                        var children = accessControlUnit.Children?.Where(d => !DoorHelper.IsDoorUnit(d) && !DoorHelper.IsAccessPointUnit(d));
                         if (children != null && children.Any())
                             return true;
 
-                        var descendantDoorUnits = accessControlUnit.GetDescendantDoorUnits();
+                        var descendantDoorUnits = DoorHelper.GetDescendantDoorUnits(accessControlUnit);
                         if (descendantDoorUnits != null && descendantDoorUnits.Any())
                         {
                             // Enabled if at least one descendant door is enabled or has no flag;

@@ -374,14 +374,14 @@ namespace VideoOS.Platform.AccessControl.Internal.AccessControlSystem.Configurat
         /// </summary>
         /// <param name="accessControlElement">The given <see cref="AccessControlElement" />.</param>
         /// <returns>The <see cref="AccessControlElement" /> properties. Could be an <c>empty list</c>.</returns>
-        internal IEnumerable<Data.Property> GetProperties(AccessControlElement accessControlElement)
+        internal IEnumerable<Platform.Data.Property> GetProperties(AccessControlElement accessControlElement)
         {
             lock (this)
             {
                 var acElement = LookupACElement(accessControlElement.Id);
                 if (acElement != null && acElement.Properties != null)
                 {
-                    return acElement.Properties.ToProperties();
+                    return PropertyConverter.ToProperties(acElement.Properties);
                 }
 
                 return new Property[0];

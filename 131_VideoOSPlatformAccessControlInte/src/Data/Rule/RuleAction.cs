@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using VideoOS.Platform.AccessControl.Internal.InternalSerializationClasses.RuleConfigurationSerializeData;
+using static VideoOS.Platform.AccessControl.Internal.InternalSerializationClasses.RuleConfigurationSerializeData;
 using System.Linq;
 
 namespace VideoOS.Platform.AccessControl.Internal.Data.Rule

@@ -1,5 +1,5 @@
 using System;
-using VideoOS.Platform.AccessControl.Internal.InternalSerializationClasses.RuleConfigurationSerializeData;
+using static VideoOS.Platform.AccessControl.Internal.InternalSerializationClasses.RuleConfigurationSerializeData;
 
 namespace VideoOS.Platform.AccessControl.Internal.Data.Rule
 {

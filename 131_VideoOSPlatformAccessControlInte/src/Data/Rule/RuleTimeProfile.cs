@@ -1,4 +1,4 @@
-using VideoOS.Platform.AccessControl.Internal.InternalSerializationClasses.RuleConfigurationSerializeData;
+using static VideoOS.Platform.AccessControl.Internal.InternalSerializationClasses.RuleConfigurationSerializeData;
 
 namespace VideoOS.Platform.AccessControl.Internal.Data.Rule
 {
