@@ -86,6 +86,11 @@ namespace VideoOS.Platform
             return serverId == null ? null : GetLoginSettings(serverId.Id);
         }
 
+        public LoginSettings GetLoginSettings(FQID fqid)
+        {
+            return fqid == null ? null : GetLoginSettings(fqid.ServerId);
+        }
+
         public void Clear()
         {
             lock (_lock)

@@ -7,7 +7,6 @@ using System.Xml;
 using VideoOS.Platform.Client;
 using VideoOS.Platform.Data;
 using VideoOS.Platform.Login;
-using VideoOS.Platform.Ocx;
 using VideoOS.Platform.Util;
 using VideoOS.Platform.Util.ToolkitXmlProviders;
 using VideoOS.Platform.Common.ToolkitXmlProviders;

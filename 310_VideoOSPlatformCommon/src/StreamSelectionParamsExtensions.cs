@@ -25,10 +25,10 @@ namespace VideoOS.Platform.Common
             {
                 switch (streamSelectionParams.StreamSelectionType)
                 {
-                    case StreamSelectionType.MaximumResolution:
+                    case StreamSelectionType.MaximalResolution:
                         liveStreamSelection = LiveStreamSelection.CreateLiveStreamSelection_MaxResolution();
                         break;
-                    case StreamSelectionType.StreamMostAdaptedToResolution:
+                    case StreamSelectionType.AdaptiveToResolution:
                         streamSelectionParams.GetStreamAdaptiveResolution(out int width, out int height);
                         liveStreamSelection = LiveStreamSelection.CreateLiveStreamSelection_AdaptToResolution(width, height);
                         break;

@@ -28,6 +28,26 @@ namespace VideoOS.Platform.EventsAndState
         /// <summary>
         /// The connection has been halted because of a configuration change.
         /// </summary>
-        Halted
+        Halted,
+
+        /// <summary>
+        /// The session is connected and its session on the server is active.
+        /// </summary>
+        Connected,
+
+        /// <summary>
+        /// The connection was lost and the session is connecting again.
+        /// </summary>
+        Reconnecting,
+
+        /// <summary>
+        /// The session is closed, or its session on the server was lost.
+        /// </summary>
+        Closed,
+
+        /// <summary>
+        /// The session gave up after an error it cannot recover from.
+        /// </summary>
+        Error
     }
 }

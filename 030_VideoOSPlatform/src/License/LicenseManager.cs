@@ -55,6 +55,7 @@ namespace VideoOS.Platform.License
         private object _lockObject = new object();
         private List<string> _features = new List<string>();
         private string _SLC = "";
+        private string _productionEnvironment = "";
         /// <summary>
         /// Stays MinValue when the registration item has no "Expire" property or it does not parse.
         /// </summary>
@@ -207,6 +208,21 @@ namespace VideoOS.Platform.License
                     LoadLicenseInformation();
                 }
                 return _SLC;
+            }
+        }
+
+        /// <summary>
+        /// Gets the environment that the SLC is issued for; empty for a production system.
+        /// </summary>
+        public string ProductionEnvironment
+        {
+            get
+            {
+                if (!_licenseLoaded)
+                {
+                    LoadLicenseInformation();
+                }
+                return _productionEnvironment;
             }
         }
 
@@ -533,6 +549,11 @@ namespace VideoOS.Platform.License
                 if (_registrationItem.Properties.ContainsKey("SLC"))
                 {
                     _SLC = _registrationItem.Properties["SLC"];
+                }
+
+                if (_registrationItem.Properties.ContainsKey("SLCEnvironment"))
+                {
+                    _productionEnvironment = _registrationItem.Properties["SLCEnvironment"];
                 }
 
                 if (_registrationItem.Properties.ContainsKey("Expire"))

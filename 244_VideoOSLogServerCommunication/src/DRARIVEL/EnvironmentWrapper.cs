@@ -6,12 +6,16 @@ using VideoOS.Platform.Login;
 
 namespace VideoOS.LogServer.Communication.DRARIVEL
 {
+    // VideoOS.Common.Utilities (for LogManager) also holds a VideoOS.Configuration namespace.
+    using Configuration = VideoOS.Platform.Configuration;
+
     /// <summary>
     /// Class allowing to get predefined parameters from DRARIVEL environment.
     /// </summary>
     internal class EnvironmentWrapper: IEnvironmentWrapper
     {
         private readonly Configuration _configuration;
+        private readonly ServerId _serverId;
 
         /// <summary>
         /// This lets callers test for DRARIVEL before constructing a wrapper, because the constructor
@@ -32,9 +36,18 @@ namespace VideoOS.LogServer.Communication.DRARIVEL
         }
 
         /// <summary>
+        /// A wrapper for the given server of the environment (a site other than the one logged in
+        /// to first); null means the environment's own server.
+        /// </summary>
+        public EnvironmentWrapper(ServerId serverId) : this()
+        {
+            _serverId = serverId;
+        }
+
+        /// <summary>
         /// Gets current <see cref="ServerId"/> in a read-only manner.
         /// </summary>
-        public ServerId ServerId => _configuration.ServerFQID.ServerId;
+        public ServerId ServerId => _serverId ?? _configuration.ServerFQID.ServerId;
 
         /// <summary>
         /// Gets current <see cref="LoginSettings"/> in a read-only manner.

@@ -40,5 +40,24 @@ namespace VideoOS.LogServer.Communication.Readers
             // and the plain client follows the same login state.
             return new LogReader(client, tokenClient, environmentWrapper);
         }
+
+        /// <summary>
+        /// Create a LogReader for the log server of the given server of the PRIBEZO environment,
+        /// with that server's login token.
+        /// </summary>
+        /// <param name="logger">Logger instance.</param>
+        /// <param name="serverId">The server whose log server is read.</param>
+        /// <returns>The LogReader.</returns>
+        public static ILogReader Create(ILog logger, VideoOS.Platform.ServerId serverId)
+        {
+            EnvironmentWrapper environmentWrapper = EnvironmentWrapper.IsInitialized ? new EnvironmentWrapper(serverId) : null;
+
+            ClientWrapper<LogReaderServiceClient> client =
+                new ClientWrapper<LogReaderServiceClient>(new LogReaderServiceClientFactory(environmentWrapper, logger), logger);
+            ClientWrapper<LogReaderTokenServiceClient> tokenClient =
+                new ClientWrapper<LogReaderTokenServiceClient>(new LogReaderTokenServiceClientFactory(environmentWrapper, logger), logger);
+
+            return new LogReader(client, tokenClient, environmentWrapper);
+        }
     }
 }

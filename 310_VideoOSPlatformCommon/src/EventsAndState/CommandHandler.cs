@@ -16,7 +16,7 @@ namespace VideoOS.Platform.Common.EventsAndState
     /// Matches each outgoing command to its response by a numeric id, and fails the waiting caller
     /// when no response arrives within the timeout.
     /// </summary>
-    internal class CommandHandler : ICommandHandler
+    internal class CommandHandler : ICommandHandler, IMessageProcessor<JObject>, IDisposable
     {
         private readonly object _lockObject = new object();
         private readonly Dictionary<ulong, PendingCommand> _pendingcommands =

@@ -11,7 +11,7 @@ namespace VideoOS.Platform.Common.EventsAndState
     /// <summary>
     /// Fans incoming event messages out to every registered receiver.
     /// </summary>
-    internal class EventHandler : IEventHandler
+    internal class EventHandler : IEventHandler, VideoOS.Common.WebSockets.IMessageProcessor<JObject>, IEventReceiver, System.IDisposable
     {
         private object _eventLock = new object();
         private List<IEventReceiver> _eventReceivers = new List<IEventReceiver>();

@@ -241,7 +241,7 @@ namespace VideoOS.Platform.Common.EventsAndState
         }
 
         /// <inheritdoc/>
-        public async Task<(Guid SessionId, int MinimalInactivetimeoutSeconds)> CreateSession(CancellationToken cancellationToken)
+        public async Task<(Guid sessionId, int inactiveTimeoutSeconds)> CreateSession(CancellationToken cancellationToken)
         {
             // Empty ids are sent as null, which requests a new session. A new session must come
             // back with 201, not 200.
@@ -254,7 +254,7 @@ namespace VideoOS.Platform.Common.EventsAndState
         }
 
         /// <inheritdoc/>
-        public async Task<(bool success, Guid SessionId, int MinimalInactivetimeoutSeconds)> ResumeSession(Guid sessionId, CancellationToken cancellationToken)
+        public async Task<(bool success, Guid sessionId, int inactiveTimeoutSeconds)> ResumeSession(Guid sessionId, CancellationToken cancellationToken)
         {
             var (httpStatus, id, timeout) = await StartSession(sessionId, Guid.Empty, cancellationToken);
             // On resume, 200 means the old session was resumed. Created still returns normally but
@@ -263,7 +263,7 @@ namespace VideoOS.Platform.Common.EventsAndState
         }
 
         /// <inheritdoc/>
-        public async Task<(bool success, Guid SessionId, int MinimalInactivetimeoutSeconds)> ResumeSession(Guid sessionId, Guid lastReceivedEvent, CancellationToken cancellationToken)
+        public async Task<(bool success, Guid sessionId, int inactiveTimeoutSeconds)> ResumeSession(Guid sessionId, Guid lastReceivedEvent, CancellationToken cancellationToken)
         {
             var (httpStatus, id, timeout) = await StartSession(sessionId, lastReceivedEvent, cancellationToken);
             return (httpStatus == (int)HttpStatusCode.OK, id, timeout);

@@ -41,8 +41,8 @@ namespace VideoOS.Platform.Common.EventsAndState
         /// If the session is not resumed within this time, it will be removed along with any associated event queues and subscriptions.
         /// </summary>
         /// <param name="cancellationToken">A token that can be used to cancel the operation.</param>
-        /// <returns>A tuple with id of the session and version of the protocol.</returns>
-        Task<(Guid sessionId, int protocolVersion)> CreateSession(CancellationToken cancellationToken);
+        /// <returns>A tuple with id of the session and the seconds the gateway keeps an inactive session.</returns>
+        Task<(Guid sessionId, int inactiveTimeoutSeconds)> CreateSession(CancellationToken cancellationToken);
 
         /// <summary>
         /// Resume a session by the gateway. This method should be called after a connection is established.
@@ -50,8 +50,8 @@ namespace VideoOS.Platform.Common.EventsAndState
         /// </summary>
         /// <param name="sessionId">The Id of previously created session.</param>
         /// <param name="cancellationToken">A token that can be used to cancel the operation.</param>
-        /// <returns>A tuple indicating if the session was created from scratch, the id of the sessoion and version of the protocol.</returns>
-        Task<(bool wasCreated, Guid sessionid, int protocolVersion)> ResumeSession(Guid sessionId, CancellationToken cancellationToken);
+        /// <returns>A tuple indicating if the session was resumed, the id of the sessoion and the seconds the gateway keeps an inactive session.</returns>
+        Task<(bool success, Guid sessionId, int inactiveTimeoutSeconds)> ResumeSession(Guid sessionId, CancellationToken cancellationToken);
 
         /// <summary>
         /// Resume a session on the gateway. This method should be called after a connection is established.
@@ -60,8 +60,8 @@ namespace VideoOS.Platform.Common.EventsAndState
         /// <param name="sessionId">The Id of previously created session.</param>
         /// <param name="lastReceivedEvent">Specifies the id of event after which events should be replayed.</param>
         /// <param name="cancellationToken">A token that can be used to cancel the operation.</param>
-        /// <returns>A tuple indicating if the session was created from scratch, the id of the sessoion and version of the protocol.</returns>
-        Task<(bool wasCreated, Guid sessionId, int protocolVersion)> ResumeSession(Guid sessionId, Guid lastReceivedEvent, CancellationToken cancellationToken);
+        /// <returns>A tuple indicating if the session was resumed, the id of the sessoion and the seconds the gateway keeps an inactive session.</returns>
+        Task<(bool success, Guid sessionId, int inactiveTimeoutSeconds)> ResumeSession(Guid sessionId, Guid lastReceivedEvent, CancellationToken cancellationToken);
 
         /// <summary>
         /// This methods requests gateway to add a setup of subscriptions (rules) to the current session. When a new subscription is activated

@@ -6,6 +6,7 @@ using VideoOS.Common.WebSockets;
 using VideoOS.Diagnostics.Logging;
 using VideoOS.EventServer.Events.EventStatusSubscriptionWsApi;
 using VideoOS.Platform.Common.EventsAndState.Protocol;
+using VideoOS.Platform.EventsAndState;
 using VideoOS.Platform.Util;
 
 namespace VideoOS.Platform.Common.EventsAndState
@@ -42,7 +43,7 @@ namespace VideoOS.Platform.Common.EventsAndState
             // CommandHandler
             CommandHandler = new CommandHandler(
                 messageDispatcher,
-                new Util.Factory<ITimer>(() => new ThreadingTimerService()),
+                new Factory<ITimer>(() => new ThreadingTimerService()),
                 TimeSpan.FromSeconds(30),
                 messageParser,
                 logger);
@@ -64,11 +65,11 @@ namespace VideoOS.Platform.Common.EventsAndState
             // fresh id.
             var websocket = new ClientWebSocket();
             return new WebSocketClient<string, string>(
-                        messageDispatcher: messageDispatcher,
-                        websocket: websocket,
+                        messageProcessor: messageDispatcher,
+                        webSocket: websocket,
                         reader: new WebSocketTextReader(websocket, Encoding.UTF8),
                         writer: new WebSocketTextWriter(websocket, Encoding.UTF8),
-                        clientId: EventsAndStateClient.GetUpdateClientId(),
+                        id: EventsAndStateClient.GetUpdateClientId(),
                         new WebSocketLoggerWrapper(logger));
         }
     }

@@ -34,6 +34,6 @@ namespace VideoOS.Platform.Common.Logging
         /// Writes an audit-style entry to the server logger with free-form parameters.
         /// </summary>
         void ServerLogger(string logType, string filterLogType, string logEntryId, string resourceType, string resourceName, string resourceLocation, string auditType, string description, Dictionary<string, string> parameters, string accessGranted);
-        (LogLevel, string) GetServerLogSettings();
+        (LogLevel LogLevel, string Culture) GetServerLogSettings();
     }
 }

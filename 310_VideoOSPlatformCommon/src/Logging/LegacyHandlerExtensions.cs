@@ -15,35 +15,35 @@ namespace VideoOS.Platform.Common.Logging
             {
                 "Error" => Severity.Error,
                 "Warning" => Severity.Warning,
-                "Info" => Severity.Information,
+                "Info" => Severity.Info,
                 "Debug" => Severity.Debug,
                 _ => Severity.Debug,
             };
         }
 
         /// <summary>
-        /// Unrecognized text maps to StatusQuo; "Failure" maps to Failed.
+        /// Unrecognized text maps to StatusQuo.
         /// </summary>
         internal static Status ToClientStatus(this string status)
         {
             return status switch
             {
                 "Success" => Status.Success,
-                "Failure" => Status.Failed,
+                "Failure" => Status.Failure,
                 "StatusQuo" => Status.StatusQuo,
                 _ => Status.StatusQuo,
             };
         }
 
         /// <summary>
-        /// Unrecognized text maps to System; "Rules" maps to RuleEngine.
+        /// Unrecognized text maps to System; "Rules" maps to Rule.
         /// </summary>
         internal static LogType ToLogReaderLogType(this string logType)
         {
             return logType switch
             {
                 "Audit" => LogType.Audit,
-                "Rules" => LogType.RuleEngine,
+                "Rules" => LogType.Rule,
                 "System" => LogType.System,
                 _ => LogType.System,
             };

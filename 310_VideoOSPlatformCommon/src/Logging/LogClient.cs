@@ -177,7 +177,7 @@ namespace VideoOS.Platform.Common.Logging
                         if (!string.IsNullOrEmpty(permissionState) && !"Default".Equals(permissionState, StringComparison.Ordinal))
                         {
                             personalDataList.Add(new VideoOS.Log.LogMessageUserField { FieldName = "AccessGranted", Type = FieldTypeEnum, Value = permissionState });
-                            personalDataList.Add(new VideoOS.Log.LogMessageUserField { FieldName = "AuditType", Type = FieldTypeEnum, Value = logMessage.CategoryName });
+                            personalDataList.Add(new VideoOS.Log.LogMessageUserField { FieldName = "AuditType", Type = FieldTypeEnum, Value = logMessage.Category });
                         }
 
                         logClientManager.LogClient.LogWrite(
@@ -218,7 +218,7 @@ namespace VideoOS.Platform.Common.Logging
                                                                     dictionary.ResourceType, 
                                                                     relatedItem.Name, 
                                                                     MachineName, 
-                                                                    logMessage.CategoryName, 
+                                                                    logMessage.Category, 
                                                                     logMessage.Message,
                                                                     parameters,
                                                                     permissionState

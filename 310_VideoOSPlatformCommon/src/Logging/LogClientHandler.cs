@@ -17,6 +17,8 @@ using VideoOS.LogServer.Communication.Readers;
 using VideoOS.Platform.JsonHandling;
 using VideoOS.Platform.Login;
 using VideoOS.Platform.Proxy.RestApi;
+using VideoOS.Platform.SDK.Log;
+using LogLevel = Microsoft.Extensions.Logging.LogLevel;
 
 namespace VideoOS.Platform.Common.Logging
 {

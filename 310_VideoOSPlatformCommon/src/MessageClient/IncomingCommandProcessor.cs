@@ -60,7 +60,7 @@ namespace VideoOS.Platform.Common.MessageClient
       }
       catch (Exception ex)
       {
-        EnvironmentManager.Instance?.Log(true, "MessageClient", $"Exception occurred while trying to deserialize {MessageTypes.Message}: {ex}");
+        EnvironmentManager.Instance?.Log(true, "MessageClient", $"Exception occurred while trying to deserialize {Commands.MessageV1}: {ex}");
         return;
       }
 

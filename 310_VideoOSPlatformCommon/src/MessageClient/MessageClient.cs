@@ -207,7 +207,7 @@ namespace VideoOS.Platform.Common.MessageClient
     {
       lock (_stateLock)
       {
-        State = ClientState.Reconnecting;
+        State = ClientState.ReconnectingWithSession;
       }
 
       await DoConnectWithRetry(System.Threading.CancellationToken.None).ConfigureAwait(false);
@@ -347,7 +347,7 @@ namespace VideoOS.Platform.Common.MessageClient
 
         lock (_stateLock)
         {
-          State = ClientState.ConnectionLost;
+          State = ClientState.ReconnectingWithoutSession;
         }
 
         throw;

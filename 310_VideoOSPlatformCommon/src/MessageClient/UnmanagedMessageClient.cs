@@ -8,6 +8,7 @@ using Microsoft.Extensions.Logging.Abstractions;
 using Newtonsoft.Json.Linq;
 using VideoOS.Common.EnvironmentServices.WebSockets;
 using VideoOS.Common.WebSockets;
+using ClientWebSocket = VideoOS.Common.EnvironmentServices.WebSockets.ClientWebSocket;
 
 namespace VideoOS.Platform.Common.MessageClient
 {

@@ -62,10 +62,10 @@ namespace VideoOS.Platform.Common.OAuth
         public DrarivelTokenCache(Uri address, string clientId, IdentityServerUtilities::Tokens.IIdpTokens idpTokens)
         {
             // The identity-provider tokens are exchanged using the refresh_token grant and the
-            // caller's clientId, and are held in an ExternalTokenCache.
-            var iIdentityServerTokenHandler = new IdentityServerHandlers::ExternalTokenHandler(idpTokens, new IdentityServerCommon::IdentityServerClientSettings(address, clientId, "refresh_token"));
+            // caller's clientId; the handler holds them, so a plain TokenCache keeps the result.
+            var iIdentityServerTokenHandler = new IdentityServerHandlers::RefreshTokenHandler(idpTokens, new IdentityServerCommon::IdentityServerClientSettings(address, clientId, "refresh_token"));
 
-            _tokenCache = new IdentityServerHandlers::ExternalTokenCache(iIdentityServerTokenHandler);
+            _tokenCache = new IdentityServerHandlers::TokenCache(iIdentityServerTokenHandler);
         }
 
         /// <summary>

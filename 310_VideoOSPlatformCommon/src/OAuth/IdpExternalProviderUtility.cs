@@ -1,9 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
-using VideoOS.IdentityServer.Common.Client;
+using VideoOS.IdentityServer.Common;
 using VideoOS.IdentityServer.Common.Model.Responses;
-using VideoOS.Platform.Discovery;
 
 namespace VideoOS.Platform.Common.OAuth
 {
@@ -25,8 +24,8 @@ namespace VideoOS.Platform.Common.OAuth
         {
             using var cancellationTokenSource = new System.Threading.CancellationTokenSource(TimeSpan.FromSeconds(Timeout));
 
-            var idpClient = new OidcClient();
-            var response = await idpClient.GetExternalLoginProvidersAsync(address, cancellationTokenSource.Token);
+            var idpClient = new DiscoveryClient(new[] { new Uri(address) });
+            var response = await idpClient.GetExternalProviderAsync(cancellationTokenSource.Token);
 
             if (!string.IsNullOrEmpty(response.Error))
             {
@@ -37,9 +36,9 @@ namespace VideoOS.Platform.Common.OAuth
 
             var externalProvider = new List<IdpExternalProviderInfo>();
 
-            foreach (var provider in response.Providers)
+            foreach (var provider in response.ExternalProviders)
             {
-                externalProvider.Add(new IdpExternalProviderInfo() {DisplayName = provider.DisplayName, LoginProviderId = provider.Id});
+                externalProvider.Add(new IdpExternalProviderInfo() {DisplayName = provider.DisplayName, LoginProviderId = provider.LoginProviderId});
             }
 
             return externalProvider;

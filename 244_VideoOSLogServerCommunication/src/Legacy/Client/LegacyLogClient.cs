@@ -131,6 +131,52 @@ namespace VideoOS.LogServer.Communication.Legacy.Client
             return result;
         }
 
+        public string[] GetColumnValues(string column, string culture, string table, string filter, int page, int pagesize)
+        {
+            try
+            {
+                return _clientWrapper.CallWithRetry(client => client.GetColumnValues(new GetColumnValues
+                {
+                    column = column, culture = culture, table = table, filter = filter, page = page, pagesize = pagesize
+                })) ?? new string[0];
+            }
+            catch (Exception e)
+            {
+                _logger.LogError("LegacyLogClient.GetColumnValues() error: {0}", e);
+                return new string[0];
+            }
+        }
+
+        public LegacyLogServer.Message[] GetLogMessages(string query, string culture, int page, int pagesize)
+        {
+            try
+            {
+                return _clientWrapper.CallWithRetry(client => client.GetLogMessages(new GetLogMessages
+                {
+                    query = query, culture = culture, page = page, pagesize = pagesize
+                })) ?? new LegacyLogServer.Message[0];
+            }
+            catch (Exception e)
+            {
+                _logger.LogError("LegacyLogClient.GetLogMessages() error: {0}", e);
+                return new LegacyLogServer.Message[0];
+            }
+        }
+
+        public string[] GetLogMessageColumnNames(string culture)
+        {
+            try
+            {
+                var columns = _clientWrapper.CallWithRetry(client => client.GetLogMessageColumns(new GetLogMessageColumns { culture = culture }));
+                return columns?.Select(c => c.name).ToArray() ?? new string[0];
+            }
+            catch (Exception e)
+            {
+                _logger.LogError("LegacyLogClient.GetLogMessageColumns() error: {0}", e);
+                return new string[0];
+            }
+        }
+
         public void LogWrite(string token,
             string objectType,
             string objectId,

@@ -224,6 +224,22 @@ namespace VideoOS.Log
         }
 
         /// <summary>
+        /// Reads a page of the values of a log column; returns how many were read.
+        /// </summary>
+        public int GetColumnValues(string column, string culture, string table, string filter, int page, int pagesize, out ArrayList result)
+        {
+            return DoGetColumnValues(column, culture, table, filter, page, pagesize, out result);
+        }
+
+        /// <summary>
+        /// Reads a page of the rows that a log query gives, and the names of the log's columns.
+        /// </summary>
+        public void GetLogMessages(string query, string culture, int page, int pagesize, out ArrayList result, out ArrayList names)
+        {
+            DoGetLogMessages(query, culture, page, pagesize, out result, out names);
+        }
+
+        /// <summary>
         /// Get the version number of the LogServer.
         /// </summary>
         public bool GetServerVersion(out int major, out int minor, out int revision)

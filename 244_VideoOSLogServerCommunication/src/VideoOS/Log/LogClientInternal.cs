@@ -9,7 +9,6 @@ using VideoOS.LogServer.Communication.Extensions;
 using VideoOS.LogServer.Communication.Legacy.Client;
 using VideoOS.LogServer.Communication.Legacy.Registration;
 using VideoOS.LogServer.Communication.Legacy.Registration.Data;
-using VideoOS.LogServer.Communication.Legacy.Util;
 using VideoOS.LogServer.Communication.Log;
 using VideoOS.LogServer.Communication.Writers;
 using DrarivelEnvironment = VideoOS.LogServer.Communication.DRARIVEL.EnvironmentWrapper;
@@ -119,6 +118,12 @@ namespace VideoOS.Log
             _logWriter = logWriter;
         }
 
+        /// <summary>
+        /// Whether LogWrite sends entries; switched off while the server takes its entries through
+        /// the API gateway's log endpoint instead, so that no entry is written twice.
+        /// </summary>
+        public static bool Enabled { get; set; } = true;
+
         private static VideoOS.Diagnostics.Logging.ILog CreateDefaultLogger()
         {
             try
@@ -132,6 +137,50 @@ namespace VideoOS.Log
             }
 
             return new TraceLogger();
+        }
+
+        /// <summary>
+        /// The values of a log column, a page at a time; only a legacy log server answers such
+        /// queries (the log server is read through its reader service).
+        /// </summary>
+        internal int DoGetColumnValues(string column, string culture, string table, string filter, int page, int pagesize, out ArrayList result)
+        {
+            result = new ArrayList();
+            if (_logServerUri == null)
+            {
+                _logger.LogError("GetColumnValues() called without setting valid server address.");
+                return 0;
+            }
+
+            if (IsLegacyServer())
+            {
+                result.AddRange(LegacyClient.GetColumnValues(column, culture, table, filter, page, pagesize));
+            }
+            return result.Count;
+        }
+
+        /// <summary>
+        /// The rows of a log query, a page at a time, each an ArrayList of its values, and the
+        /// names of the log's columns; only a legacy log server answers such queries.
+        /// </summary>
+        internal void DoGetLogMessages(string query, string culture, int page, int pagesize, out ArrayList result, out ArrayList names)
+        {
+            result = new ArrayList();
+            names = new ArrayList();
+            if (_logServerUri == null)
+            {
+                _logger.LogError("GetLogMessages() called without setting valid server address.");
+                return;
+            }
+
+            if (IsLegacyServer())
+            {
+                foreach (var message in LegacyClient.GetLogMessages(query, culture, page, pagesize))
+                {
+                    result.Add(new ArrayList(message.values ?? new string[0]));
+                }
+                names.AddRange(LegacyClient.GetLogMessageColumnNames(culture));
+            }
         }
 
         /// <summary>
@@ -425,6 +474,11 @@ namespace VideoOS.Log
         /// </summary>
         protected void DoLogWrite(string token, string objectType, string objectId, string objectName, string objectLocationId, string objectLocationName, DateTime timestamp, string version, string application, string component, string module, string group, string category, Status status, Severity severity, string messageId, string messageText, string messageCulture, System.Collections.Hashtable variables, List<LogMessageUserField> fields)
         {
+            if (!Enabled)
+            {
+                return;
+            }
+
             if (_logServerUri == null)
             {
                 _logger.LogError("LogWrite() called without setting valid server address");

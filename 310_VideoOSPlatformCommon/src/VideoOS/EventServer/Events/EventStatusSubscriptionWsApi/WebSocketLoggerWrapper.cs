@@ -1,3 +1,5 @@
+using System;
+using Microsoft.Extensions.Logging;
 using VideoOS.Common.WebSockets;
 using VideoOS.Diagnostics.Logging;
 
@@ -49,6 +51,44 @@ namespace VideoOS.EventServer.Events.EventStatusSubscriptionWsApi
         public void LogWarning(string entry, params object[] args)
         {
             _innerLogger.LogWarning(entry, args);
+        }
+
+        /// <summary>
+        /// The web socket connection logs through Microsoft.Extensions.Logging; each entry is
+        /// formatted there and passed on at the matching level of the wrapped log.
+        /// </summary>
+        public void Log<TState>(LogLevel logLevel, EventId eventId, TState state, Exception exception, Func<TState, Exception, string> formatter)
+        {
+            var entry = formatter(state, exception);
+            switch (logLevel)
+            {
+                case LogLevel.Trace:
+                case LogLevel.Debug:
+                    _innerLogger.LogDebug(entry);
+                    break;
+                case LogLevel.Information:
+                    _innerLogger.LogInfo(entry);
+                    break;
+                case LogLevel.Warning:
+                    _innerLogger.LogWarning(entry);
+                    break;
+                case LogLevel.Error:
+                case LogLevel.Critical:
+                    _innerLogger.LogError(entry);
+                    break;
+            }
+        }
+
+        /// <inheritdoc/>
+        public bool IsEnabled(LogLevel logLevel)
+        {
+            return logLevel != LogLevel.None;
+        }
+
+        /// <inheritdoc/>
+        public IDisposable BeginScope<TState>(TState state) where TState : notnull
+        {
+            return null;
         }
     }
 }
