@@ -8,6 +8,14 @@ namespace VideoOS.ServerConfigurator.Interfaces
         Success,
         UnspecifiedError,
         CouldNotStopServer,
-        CouldNotStartServer
+        CouldNotStartServer,
+        NoAccess,
+        CertificateMissingKey,
+        MultipleCertificates,
+        // Other names of the values above.
+        CertificateApplied = Success,
+        UnexpectedError = UnspecifiedError,
+        CouldNotStopService = CouldNotStopServer,
+        CouldNotStartService = CouldNotStartServer
     }
 }

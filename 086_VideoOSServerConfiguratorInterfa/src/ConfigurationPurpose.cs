@@ -6,6 +6,9 @@ namespace VideoOS.ServerConfigurator.Interfaces
     public enum ConfigurationPurpose
     {
         None,
-        ChangeHostName
+        ChangeHostName,
+        // Another name of ChangeHostName: the elements that search for the old host name and
+        // replace it.
+        Search = ChangeHostName
     }
 }

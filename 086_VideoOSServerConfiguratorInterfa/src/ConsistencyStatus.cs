@@ -7,6 +7,11 @@ namespace VideoOS.ServerConfigurator.Interfaces
     {
         Success,
         ClientEndpointSecuritySchemeDoesNotMatchServerEndpoint,
-        ServerCertificateIsNotTrusted
+        ServerCertificateIsNotTrusted,
+        // Other names of the values above.
+        OK = Success,
+        SecuritySchemeDoesNotMatch = ClientEndpointSecuritySchemeDoesNotMatchServerEndpoint,
+        ClientServerGroupAndManagementServerStateMismatch = ClientEndpointSecuritySchemeDoesNotMatchServerEndpoint,
+        ManagementServerIsSecureButNotAvailableForRemoteComputers = ServerCertificateIsNotTrusted
     }
 }

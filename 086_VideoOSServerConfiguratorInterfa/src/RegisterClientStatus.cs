@@ -1,8 +1,8 @@
 namespace VideoOS.ServerConfigurator.Interfaces
 {
     /// <summary>
-    /// Seven values, so this takes one digit when encoded. Adding a tenth value changes all encoded
-    /// numbers.
+    /// Sixteen values, so this takes two digits when encoded. Warning grades as a warning, every
+    /// other value except Success as an error.
     /// </summary>
     public enum RegisterClientStatus
     {
@@ -12,7 +12,25 @@ namespace VideoOS.ServerConfigurator.Interfaces
         AuthorizationServerNotFound,
         UnspecifiedError,
         CouldNotStopServer,
-        CouldNotStartServer
+        CouldNotStartServer,
+        Warning,
+        NotSupported,
+        NotAdmin,
+        UnknownEnvironment,
+        Error,
+        RegistrarUnhandledException,
+        RegistrarFailedSetup,
+        InnerRegistrationUnhandledException,
+        RequestStatusNotSuccesful,
+        // Other names of the values above.
+        OK = Success,
+        Ok = Success,
+        Forbidden = InsufficientCredentials,
+        Unauthorized = InvalidCredentials,
+        ManagementServerNotFound = AuthorizationServerNotFound,
+        UnexpectedError = UnspecifiedError,
+        CouldNotStopRegistrationService = CouldNotStopServer,
+        CouldNotStartRegistrationService = CouldNotStartServer
     }
 
 }

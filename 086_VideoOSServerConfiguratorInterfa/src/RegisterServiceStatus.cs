@@ -12,5 +12,16 @@ namespace VideoOS.ServerConfigurator.Interfaces
         CouldNotStartServer,
         InsufficientCredentials,
         ServiceRegistrationNotFound,
+        Error,
+        SecureConnectionError,
+        UnSecureConnectionError,
+        BinaryNotFoundConnectionError,
+        ServicesUnavaliable,
+        // Other names of the values above.
+        ForbiddenOrAccessDenied = InsufficientCredentials,
+        RegistrationServerNotFound = ManagementServerNotFound,
+        UnexpectedError = UnspecifiedError,
+        CouldNotStopRegistrationService = CouldNotStopServer,
+        CouldNotStartRegistrationService = CouldNotStartServer
     }
 }

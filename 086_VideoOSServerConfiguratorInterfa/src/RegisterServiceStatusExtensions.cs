@@ -12,7 +12,7 @@ namespace VideoOS.ServerConfigurator.Interfaces
             {
                 case RegisterServiceStatus.Success:
                     return RegistrationResultType.Success;
-                // This is the single status among all the extensions graded as a warning.
+                // This is the single status of this enum graded as a warning.
                 case RegisterServiceStatus.ServiceRegistrationNotFound:
                     return RegistrationResultType.Warning;
                 default:

@@ -92,12 +92,12 @@ namespace VideoOS.ServerConfigurator.Interfaces
         }
 
         /// <summary>
-        /// Each known enum has at most 7 values, so all take one digit. Reaching 10 values switches
-        /// that enum to two digits and shifts the places of every enum after it.
+        /// Other names of a value are not counted. An enum with 10 or more values takes two digits,
+        /// which shifts the places of every enum after it.
         /// </summary>
         private static int GetFactor(Type type)
         {
-            if (Enum.GetValues(type).Length >= 10)
+            if (Enum.GetValues(type).Cast<object>().Distinct().Count() >= 10)
             {
                 // 10s are insufficient
                 return 100;

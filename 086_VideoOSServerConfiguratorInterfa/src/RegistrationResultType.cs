@@ -7,6 +7,8 @@ namespace VideoOS.ServerConfigurator.Interfaces
     {
         Success,
         Warning,
-        Error
+        Error,
+        // Another name of Success.
+        OK = Success
     }
 }

@@ -1,7 +1,7 @@
 namespace VideoOS.ServerConfigurator.Interfaces
 {
     /// <summary>
-    /// Seven values, so this takes one digit when encoded. Every value except Success grades as an
+    /// Twelve values, so this takes two digits when encoded. Every value except Success grades as an
     /// error.
     /// </summary>
     public enum SetServerAddressStatus
@@ -12,6 +12,19 @@ namespace VideoOS.ServerConfigurator.Interfaces
         CouldNotStartServer,
         InsufficientCredentials,
         ManagementServerNotFound,
-        SetServerAddressNotAllowedWhenManagementServerIsLocal
+        SetServerAddressNotAllowedWhenManagementServerIsLocal,
+        RegistrarUnhandledException,
+        RegistrarFailedSetup,
+        InnerRegistrationUnhandledException,
+        FailedToFetchDiagnosticsFromServer,
+        RequestStatusNotSuccesful,
+        // Other names of the values above.
+        OK = Success,
+        ForbiddenOrAccessDenied = InsufficientCredentials,
+        RegistrationServerNotFound = ManagementServerNotFound,
+        NotAllowedWhenManagementServerIsLocal = SetServerAddressNotAllowedWhenManagementServerIsLocal,
+        UnexpectedError = UnspecifiedError,
+        CouldNotStopService = CouldNotStopServer,
+        CouldNotStartService = CouldNotStartServer
     }
 }

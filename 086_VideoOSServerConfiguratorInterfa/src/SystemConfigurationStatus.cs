@@ -1,14 +1,21 @@
 namespace VideoOS.ServerConfigurator.Interfaces
 {
     /// <summary>
-    /// Four values. Every value except Success grades as an error.
+    /// Six values. Warning grades as a warning, every other value except Success as an error.
     /// </summary>
     public enum SystemConfigurationStatus
     {
         Success,
         InsufficientCredentials,
         AuthorizationServerNotFound,
-        UnspecifiedError
+        UnspecifiedError,
+        Error,
+        Warning,
+        // Other names of the values above.
+        OK = Success,
+        Forbidden = InsufficientCredentials,
+        ManagementServerNotFound = AuthorizationServerNotFound,
+        UnexpectedError = UnspecifiedError
     }
 
 }

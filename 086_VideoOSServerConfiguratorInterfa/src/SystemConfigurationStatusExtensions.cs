@@ -4,7 +4,8 @@ namespace VideoOS.ServerConfigurator.Interfaces
     {
         public static RegistrationResultType ResultType(this SystemConfigurationStatus setServerAddressStatus)
         {
-            // Every outcome other than Success is an error.
+            // Every outcome other than Success and Warning is an error.
+            if (setServerAddressStatus == SystemConfigurationStatus.Warning) return RegistrationResultType.Warning;
             return setServerAddressStatus == SystemConfigurationStatus.Success
                 ? RegistrationResultType.Success
                 : RegistrationResultType.Error;

@@ -6,6 +6,8 @@ namespace VideoOS.ServerConfigurator.Interfaces
     public enum SystemFeature
     {
         None,
-        IsManagementServer
+        IsManagementServer,
+        // Another name of IsManagementServer.
+        ManagementServer = IsManagementServer
     }
 }

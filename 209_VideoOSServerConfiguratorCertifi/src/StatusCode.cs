@@ -126,6 +126,111 @@ namespace VideoOS.ServerConfigurator.CertificateRegistration
         ErrorUpdateAppSettingsFailed = 23,
 
         /// <summary>
+        /// The certificate could not be applied
+        /// </summary>
+        CertificateError = 24,
+
+        /// <summary>
+        /// The certificate has no private key
+        /// </summary>
+        CertificateMissingKey = 25,
+
+        /// <summary>
+        /// More than one certificate matches the thumbprint
+        /// </summary>
+        MultipleCertificates = 26,
+
+        /// <summary>
+        /// The registrar threw an exception it did not handle
+        /// </summary>
+        UnhandledException = 27,
+
+        /// <summary>
+        /// Some services could not be contacted
+        /// </summary>
+        UnContactedServices = 28,
+
+        /// <summary>
+        /// The server refused the credentials
+        /// </summary>
+        Unauthorized = 29,
+
+        /// <summary>
+        /// The security setup of the registrar failed
+        /// </summary>
+        SecuritySetupError = 30,
+
+        /// <summary>
+        /// A registration that runs inside this one threw an exception
+        /// </summary>
+        UnexpectedExceptionInInnerRegistration = 31,
+
+        /// <summary>
+        /// The server answered a request with a status that is not success
+        /// </summary>
+        RequestStatusNotSuccesful = 32,
+
+        /// <summary>
+        /// The operation is not supported
+        /// </summary>
+        NotSupported = 33,
+
+        /// <summary>
+        /// The operation needs administrator rights
+        /// </summary>
+        NotAdmin = 34,
+
+        /// <summary>
+        /// The environment is not known
+        /// </summary>
+        UnknownEnvironment = 35,
+
+        /// <summary>
+        /// The operation ended in an error
+        /// </summary>
+        Error = 36,
+
+        /// <summary>
+        /// The operation is not valid in the current state
+        /// </summary>
+        InvalidOperation = 37,
+
+        /// <summary>
+        /// The configuration is not valid
+        /// </summary>
+        InvalidConfiguration = 38,
+
+        /// <summary>
+        /// The secure connection failed
+        /// </summary>
+        SecureError = 39,
+
+        /// <summary>
+        /// The unsecure connection failed
+        /// </summary>
+        UnsecureError = 40,
+
+        /// <summary>
+        /// The server binary was not found
+        /// </summary>
+        CouldntFindServerBinary = 41,
+
+        /// <summary>
+        /// Overall error
+        /// </summary>
+        UnspecifiedError = 42,
+
+        /// <summary>
+        /// The services are unavailable
+        /// </summary>
+        ServicesUnavailable = 43,
+
+        /// <summary>
+        /// An HTTP request failed
+        /// </summary>
+        FailedHttpRequest = 44,
+
+        /// <summary>
         /// Same as Success
         /// </summary>
         Ok = Success,

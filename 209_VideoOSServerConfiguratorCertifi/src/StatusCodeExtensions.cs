@@ -14,5 +14,13 @@ namespace VideoOS.ServerConfigurator.CertificateRegistration
             // undefined enum values, counts as failure.
             return statusCode == StatusCode.Success;
         }
+
+        /// <summary>
+        /// Use this to tell a warning from an error among the codes that are not success.
+        /// </summary>
+        public static bool IsWarning(this StatusCode statusCode)
+        {
+            return statusCode == StatusCode.Warning;
+        }
     }
 }

@@ -114,8 +114,7 @@ namespace VideoOS.ServerConfigurator.CertificateConfigurator
 
             Dictionary<Guid, TInterface> ret = new Dictionary<Guid, TInterface>();
             result = StatusCode.Success;
-            // Shared across iterations and passed by reference so the activator can keep state
-            // between the instances it creates.
+            // Receives whether the activator created a new instance; it is not read here.
             bool instanceFlag = false;
             foreach (var endpointConfiguration in endpoints)
             {
@@ -138,7 +137,7 @@ namespace VideoOS.ServerConfigurator.CertificateConfigurator
 
                 // The wrapper is created in the remapped folder and then loads the registrar type
                 // by its assembly-qualified name from that same folder.
-                var unwrapper = activator.CreateInstance<CleanUpWrapper>(typeof(CleanUpWrapper).AssemblyQualifiedName, null, logger, false, ref instanceFlag, folder, false, Common.DefaultCompatibilityProvider.Instance);
+                var unwrapper = activator.CreateInstance<CleanUpWrapper>(typeof(CleanUpWrapper).AssemblyQualifiedName, null, logger, false, out instanceFlag, folder, false, Common.DefaultCompatibilityProvider.Instance);
                 unwrapper.CreateInnerImplementation(registrarElement.AssemblyQualifiedName, folder);
 
                 // TUnwrap adapts the string-based wrapper to the typed cleanup interface the

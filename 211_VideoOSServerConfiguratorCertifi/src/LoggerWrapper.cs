@@ -8,7 +8,7 @@ namespace VideoOS.ServerConfigurator.CertificateConfigurator
     /// Passed across an application-domain boundary to plugin registrars, so calls are marshalled
     /// back to the wrapped logger.
     /// </summary>
-    public class LoggerWrapper : MarshalByRefObject, CertificateRegistration.ILogger
+    public class LoggerWrapper : MarshalByRefObject, VideoOS.ServerConfigurator.CertificateRegistration.ILogger
     {
         private readonly ILogger _log;
         /// <summary>

@@ -5,7 +5,8 @@ using System.Xml;
 using VideoOS.Installer.Configuration;
 using VideoOS.Installer.Logging;
 using VideoOS.Installer.Common.Utilities;
-using VideoOS.Utilities.Cryptography;
+using VideoOS.Common.Crypto;
+using VideoOS.Common.Utilities.Cryptography;
 
 namespace VideoOS.Installer.Common
 {

@@ -180,7 +180,7 @@ namespace VideoOS.Installer.Common
                     throw new LicenseUpgradeException(UpgradeStatusEnum.InternalError, ex.Message);
                 }
 
-                if (result.UpgradeStatus.Status == UpgradeStatusEnum.Ok)
+                if (result.UpgradeStatus.Status == UpgradeStatusEnum.Success)
                     return result.LicFile;
                 else
                     throw new LicenseUpgradeException(result.UpgradeStatus.Status, result.UpgradeStatus.StatusMessage);

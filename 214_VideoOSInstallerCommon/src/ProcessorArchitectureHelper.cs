@@ -43,7 +43,7 @@ namespace VideoOS.Installer.Common
         /// Matches the upper-cased input against the enum names, so "x64" and "X64" both give X64;
         /// a null platform throws.
         /// </summary>
-        public static PlatformType ConvertToPlatform(string platform)
+        public static PlatformType ConvertToPlatform(this string platform)
         {
             if (platform.ToUpper() == PlatformType.X64.ToString())
                 return PlatformType.X64;

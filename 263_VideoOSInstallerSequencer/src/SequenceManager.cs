@@ -506,7 +506,7 @@ namespace VideoOS.Installer.Sequencer
                 // InvalidOperationException) or a reboot is needed or the last error is an
                 // InstallationAdapterException. A pending reboot alone ends the run with an
                 // exception and skips the normal post-command pass.
-                if (TaskSequencer.TaskSuite.Result == TaskResult.Failed &&
+                if (TaskSequencer.TaskSuite.Result == TaskResult.Error &&
                     TaskSequencer.TaskSuite.LastError is InvalidOperationException ||
                     ((InstallerTaskSuite)TaskSequencer.TaskSuite).NeedsReboot ||
                     TaskSequencer.TaskSuite.LastError is InstallationAdapterException)
@@ -631,10 +631,10 @@ namespace VideoOS.Installer.Sequencer
                     // ProductManifest.PackageData.ProductInfo.TargetPlatform set, or this throws.
                     PlatformType currentPackageTargetPlatform = installerPackage.ProductManifest.PackageData.ProductInfo.TargetPlatform.ConvertToPlatform();
 
-                    // Packages targeting All or Msi are always taken. A process platform of All
+                    // Packages targeting ANY or Msi are always taken. A process platform of ANY
                     // takes every package. If IDs repeat, the last one wins.
-                    if (currentPackageTargetPlatform == _platform || currentPackageTargetPlatform == PlatformType.All || 
-                        currentPackageTargetPlatform == PlatformType.Msi || _platform == PlatformType.All)
+                    if (currentPackageTargetPlatform == _platform || currentPackageTargetPlatform == PlatformType.ANY || 
+                        currentPackageTargetPlatform == PlatformType.Msi || _platform == PlatformType.ANY)
                     {
                         map[installerPackage.ID] = installerPackage;
                     }
@@ -1185,7 +1185,7 @@ namespace VideoOS.Installer.Sequencer
 
             // Packages without a plugin are queued only in MSI format. Any other format is logged
             // and skipped.
-            if (installerPackage.ProductManifest.Format == FormatType.Msi)
+            if (installerPackage.ProductManifest.Format == FormatType.Ms_Build)
             {
                 var msiTask = new MSIInstallerTask(_clMsiHandler, installerSourceDir, _currentInstallation.PackageParameters[installerPackage.ID]);
                 msiTask.ProductCode = installerPackage.ProductManifest.PackageData.ProductInfo.ProductCode;
@@ -1354,7 +1354,7 @@ namespace VideoOS.Installer.Sequencer
             try
             {
                 TaskSequencer.TaskSuite.Start();
-                if (TaskSequencer.TaskSuite.Result == TaskResult.Failed)
+                if (TaskSequencer.TaskSuite.Result == TaskResult.Error)
                 {
                     // A failed suite rethrows its own last error.
                     throw TaskSequencer.TaskSuite.LastError;
@@ -1464,7 +1464,7 @@ namespace VideoOS.Installer.Sequencer
             try
             {
                 TaskSequencer.TaskSuite.Start();
-                if (TaskSequencer.TaskSuite.Result == TaskResult.Failed)
+                if (TaskSequencer.TaskSuite.Result == TaskResult.Error)
                 {
                     throw TaskSequencer.TaskSuite.LastError;
                 }
@@ -1539,7 +1539,7 @@ namespace VideoOS.Installer.Sequencer
                 // As in Install, && binds before ||. An MSIRunException or an
                 // InstallationAdapterException as the last error is reported even when the suite
                 // result is not Failed.
-                if (TaskSequencer.TaskSuite.Result == TaskResult.Failed &&
+                if (TaskSequencer.TaskSuite.Result == TaskResult.Error &&
                     TaskSequencer.TaskSuite.LastError is InvalidOperationException ||
                     TaskSequencer.TaskSuite.LastError is MSIRunException ||
                     TaskSequencer.TaskSuite.LastError is InstallationAdapterException)

@@ -18,6 +18,7 @@ namespace VideoOS.SoftwareManager.Core.Cab
         private const uint SPFILENOTIFY_FILEINCABINET = 0x00000012;
         private const uint SPFILENOTIFY_FILEEXTRACTED = 0x00000013;
         private const uint FILEOP_DOCOPY = 1;
+        private const uint FILEOP_SKIP = 2;
         private const uint NO_ERROR = 0;
         private const uint ERROR_FILE_NOT_FOUND = 2;
 
@@ -48,6 +49,37 @@ namespace VideoOS.SoftwareManager.Core.Cab
             public uint Flags;
         }
 
+        private UpdateProgress _progress;
+        private UpdateStatus _status;
+
+        /// <summary>
+        /// During an extraction, progress hears the number of files extracted so far out of the
+        /// cabinet's count, and status the name of each file as it is extracted.
+        /// </summary>
+        public void SetProgressCallbacks(UpdateProgress progress, UpdateStatus status)
+        {
+            _progress = progress;
+            _status = status;
+        }
+
+        /// <summary>
+        /// Extracts every file of a cabinet file into the target directory, keeping the folders
+        /// that the cabinet names.
+        /// </summary>
+        public void ExtractAll(string cabinetFile, string targetDir)
+        {
+            Extract(cabinetFile, targetDir, null);
+        }
+
+        /// <summary>
+        /// Extracts only the files below one folder of a cabinet file (such as a language folder
+        /// "de-DE") into the target directory, keeping that folder in their paths.
+        /// </summary>
+        public void ExtractFolder(string cabinetFile, string targetDir, string folder)
+        {
+            Extract(cabinetFile, targetDir, folder.TrimEnd('\\', '/') + "\\");
+        }
+
         /// <summary>
         /// Extracts every file of the installer's cabinet into the target directory, keeping the
         /// folders that the cabinet names.
@@ -74,7 +106,7 @@ namespace VideoOS.SoftwareManager.Core.Cab
 
             try
             {
-                Extract(cabinetFile, targetDir);
+                Extract(cabinetFile, targetDir, null);
             }
             finally
             {
@@ -106,16 +138,36 @@ namespace VideoOS.SoftwareManager.Core.Cab
             return -1;
         }
 
-        private static void Extract(string cabinetFile, string targetDir)
+        private void Extract(string cabinetFile, string targetDir, string folderPrefix)
         {
             uint fileError = NO_ERROR;
+            int extracted = 0;
+            // The cabinet header (CFHEADER) holds the number of files at offset 28.
+            int total = 0;
+            if (File.Exists(cabinetFile))
+            {
+                using (var stream = File.OpenRead(cabinetFile))
+                {
+                    var header = new byte[30];
+                    if (stream.Read(header, 0, header.Length) == header.Length)
+                    {
+                        total = BitConverter.ToUInt16(header, 28);
+                    }
+                }
+            }
             FileCallback callback = (context, notification, param1, param2) =>
             {
                 switch (notification)
                 {
                     case SPFILENOTIFY_FILEINCABINET:
                         var info = (FileInCabinetInfo)Marshal.PtrToStructure(param1, typeof(FileInCabinetInfo));
-                        string target = Path.Combine(targetDir, Marshal.PtrToStringUni(info.NameInCabinet));
+                        string name = Marshal.PtrToStringUni(info.NameInCabinet);
+                        if (folderPrefix != null && !name.StartsWith(folderPrefix, StringComparison.OrdinalIgnoreCase))
+                        {
+                            return FILEOP_SKIP;
+                        }
+                        _status?.Invoke(name);
+                        string target = Path.Combine(targetDir, name);
                         Directory.CreateDirectory(Path.GetDirectoryName(target));
                         info.FullTargetName = target;
                         Marshal.StructureToPtr(info, param1, false);
@@ -123,6 +175,10 @@ namespace VideoOS.SoftwareManager.Core.Cab
                     case SPFILENOTIFY_FILEEXTRACTED:
                         var paths = (FilePaths)Marshal.PtrToStructure(param1, typeof(FilePaths));
                         fileError = paths.Win32Error;
+                        if (fileError == NO_ERROR)
+                        {
+                            _progress?.Invoke(++extracted, total);
+                        }
                         return paths.Win32Error;
                     case SPFILENOTIFY_NEEDNEWCABINET:
                         // Installer cabinets are never split over several files.

@@ -1,7 +1,6 @@
 using System;
 
 using VideoOS.Installer.Configuration;
-using VideoOS.Installer.Configuration.Requirement;
 using VideoOS.Installer.Core;
 using VideoOS.Installer.Core.Task;
 using VideoOS.Installer.Interfaces.Msi;
@@ -64,11 +63,11 @@ namespace VideoOS.Installer.Prerequisites.PrepareTasks
                 {
                     ProductInstallInfo productInfo = null;
                     // Any format other than an MSI manifest or a package leaves productInfo null.
-                    if (p.Value.PrerequisiteInfo.ProductManifest.Format == FormatType.MsiProductManifestFormat)
+                    if (p.Value.PrerequisiteInfo.ProductManifest.Format == FormatType.Microsoft)
                     {
                         productInfo = DoProductCheckPrerequisite(p.Value.PrerequisiteInfo.DisplayName.Value, p.Value.PrerequisiteInfo.ProductManifest.PrerequisitData, p.Value.PrerequisiteInfo.ProductManifest.Filename);
                     }
-                    else if (p.Value.PrerequisiteInfo.ProductManifest.Format == FormatType.Package)
+                    else if (p.Value.PrerequisiteInfo.ProductManifest.Format == FormatType.Ms_Build)
                     {
                         productInfo = DoPackageCheckPrerequisite();
                     }

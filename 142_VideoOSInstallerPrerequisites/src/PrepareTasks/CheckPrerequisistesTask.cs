@@ -82,7 +82,7 @@ namespace VideoOS.Installer.Prerequisites.PrepareTasks
                     if (checkPrereqisiteProp.Value.ProductInfo.ProductManifest != null &&
                         checkPrereqisiteProp.Value.ProductInfo.ProductManifest.ProductData != null)
                     {
-                        if (checkPrereqisiteProp.Value.ProductInfo.ProductManifest.Format == FormatType.ProductFile)
+                        if (checkPrereqisiteProp.Value.ProductInfo.ProductManifest.Format == FormatType.Microsoft)
                         {
                             productInstallInfo = DoProductCheckPrerequisite(
                                 checkPrereqisiteProp.Value.ProductInfo.DisplayName.Value,
@@ -90,7 +90,7 @@ namespace VideoOS.Installer.Prerequisites.PrepareTasks
                                 checkPrereqisiteProp.Value.ProductInfo.ProductManifest.Filename);
                         }
 
-                        else if (checkPrereqisiteProp.Value.ProductInfo.ProductManifest.Format == FormatType.PackageFile)
+                        else if (checkPrereqisiteProp.Value.ProductInfo.ProductManifest.Format == FormatType.Ms_Build)
                         {
                             productInstallInfo = DoPackageCheckPrerequisite();
                         }
@@ -144,7 +144,7 @@ namespace VideoOS.Installer.Prerequisites.PrepareTasks
             // Reset after notifying, matching PreRun and PostRun, which also keep the maximum at 0
             // outside DoRun.
             MaximumProgress = 0;
-            Status = TaskStatus.Done;
+            Status = TaskStatus.Completed;
             _result = TaskResult.Success;
         }
 
@@ -199,7 +199,7 @@ namespace VideoOS.Installer.Prerequisites.PrepareTasks
         protected override void PostRun()
         {
             MaximumProgress = 0;
-            Status = TaskStatus.Idle;
+            Status = TaskStatus.Completed;
             _result = TaskResult.Success;
         }
 

@@ -62,7 +62,7 @@ namespace VideoOS.Installer.Prerequisites.PrepareTasks
 
         protected override void PostRun()
         {
-            Status = TaskStatus.Ready;
+            Status = TaskStatus.Completed;
             _result = TaskResult.Success;
         }
     }

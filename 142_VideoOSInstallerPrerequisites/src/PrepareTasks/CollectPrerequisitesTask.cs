@@ -214,12 +214,12 @@ namespace VideoOS.Installer.Prerequisites.PrepareTasks
                         try
                         {
                             manifestFullPath = Path.Combine(TargetDir, Path.Combine(prerequisite.ProductInfo.InstallationFolder, prerequisite.ProductInfo.ProductManifest.Filename));
-                            if (prerequisite.ProductInfo.ProductManifest.Format == FormatType.Data)
+                            if (prerequisite.ProductInfo.ProductManifest.Format == FormatType.Ms_Build)
                             {
                                 prerequisite.ProductInfo.ProductManifest.ManifestData = InstallerConfigManager.LoadPackage(manifestFullPath);
                             }
 
-                            if (prerequisite.ProductInfo.ProductManifest.Format == FormatType.Metadata)
+                            if (prerequisite.ProductInfo.ProductManifest.Format == FormatType.Microsoft)
                             {
                                 prerequisite.ProductInfo.ProductManifest.ManifestData = InstallerConfigManager.LoadProduct(manifestFullPath);
                             }
@@ -235,7 +235,7 @@ namespace VideoOS.Installer.Prerequisites.PrepareTasks
 
         protected override void PostRun()
         {
-            Status = TaskStatus.Ready;
+            Status = TaskStatus.Completed;
             _result = TaskResult.Success;
         }
     }

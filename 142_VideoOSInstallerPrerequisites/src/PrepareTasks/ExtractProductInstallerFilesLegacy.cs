@@ -4,7 +4,7 @@ using System.Diagnostics;
 using System.IO;
 using VideoOS.Installer.Common.Exceptions;
 using VideoOS.Installer.Core;
-using VideoOS.Installer.Core.Cab;
+using VideoOS.SoftwareManager.Core.Cab;
 using VideoOS.Installer.Core.Task;
 using VideoOS.Installer.Interfaces;
 using VideoOS.Installer.Logging;
@@ -113,8 +113,8 @@ namespace VideoOS.Installer.Prerequisites.PrepareTasks
             }
 
             MaximumProgress = 1;
-            _result = TaskResult.SILENT_SUCCESS;
-            Status = TaskStatus.COMPLETED;
+            _result = TaskResult.Success;
+            Status = TaskStatus.Completed;
         }
 
         /// <summary>

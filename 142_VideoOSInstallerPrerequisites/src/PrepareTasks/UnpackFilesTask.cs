@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
-using VideoOS.Installer.Core.Cab;
+using VideoOS.SoftwareManager.Core.Cab;
 using VideoOS.Installer.Core.Task;
 using VideoOS.Installer.Logging;
 using VideoOS.Installer.Prerequisites.Log;
@@ -64,8 +64,8 @@ namespace VideoOS.Installer.Prerequisites.PrepareTasks
                 LogManager.Write(ex.TypeAndMessage(), ex.StackTrace, System.Diagnostics.TraceEventType.Error);
             }
             MaximumProgress = 0;
-            Status = TaskStatus.COMPLETED;
-            _result = TaskResult.SILENT_SUCCESS;
+            Status = TaskStatus.Completed;
+            _result = TaskResult.Success;
             NotifyObservers();
         }
 

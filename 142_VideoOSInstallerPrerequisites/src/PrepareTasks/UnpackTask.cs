@@ -1,7 +1,7 @@
 using System;
 using System.IO;
 using System.Reflection;
-using VideoOS.Installer.Core.Cab;
+using VideoOS.SoftwareManager.Core.Cab;
 using VideoOS.Installer.Core.Task;
 using VideoOS.Installer.Interfaces;
 using VideoOS.Installer.Logging;
@@ -89,8 +89,8 @@ namespace VideoOS.Installer.Prerequisites.PrepareTasks
             // Setting the maximum back to 0 after extraction discards the last file count reported
             // through GetProgress.
             MaximumProgress = 0;
-            Status = TaskStatus.COMPLETED;
-            _result = TaskResult.SILENT_SUCCESS;
+            Status = TaskStatus.Completed;
+            _result = TaskResult.Success;
             NotifyObservers();
         }
 
@@ -148,8 +148,7 @@ namespace VideoOS.Installer.Prerequisites.PrepareTasks
             {
                 // do nothing, but we need to at least try, if the file is still there we take the risk that we run out of disk space
             }
-            // PostRun overwrites the COMPLETED status that DoRun set.
-            Status = TaskStatus.IGNORED;
+            Status = TaskStatus.Completed;
         }
         #endregion Implementation of Task
     }

@@ -118,6 +118,21 @@ namespace VideoOS.Installer.Configuration
     public partial class InstallerPrerequisiteCollectionType
     {
         public PrerequisiteInfoType PrerequisiteInfo { get; set; }
+
+        [XmlAttribute]
+        public PrerequisiteType Type { get; set; }
+    }
+
+    /// <summary>
+    /// Who installs a missing prerequisite: the installer, or the user from the manufacturer's
+    /// site.
+    /// </summary>
+    [Serializable]
+    [XmlType(Namespace = "urn:calbevia-systems")]
+    public enum PrerequisiteType
+    {
+        ByInstaller,
+        ByUser,
     }
 
     [Serializable]
@@ -139,6 +154,17 @@ namespace VideoOS.Installer.Configuration
         /// </summary>
         [XmlAttribute]
         public string ManifestResourceFolderName { get; set; }
+
+        public Package.ProductInfoTypeDisplayName DisplayName { get; set; }
+
+        [XmlAttribute]
+        public string ProductCode { get; set; }
+
+        /// <summary>
+        /// Where the user gets the prerequisite when the installer cannot install it.
+        /// </summary>
+        [XmlAttribute]
+        public string ManufactureLink { get; set; }
     }
 
     /// <summary>
@@ -150,5 +176,31 @@ namespace VideoOS.Installer.Configuration
     public partial class InstallEnvironment
     {
         public KeyValueParameters<string, string>[] Parameters { get; set; }
+    }
+
+    /// <summary>
+    /// The license an installed product used: where LicenseHelper finds its location.
+    /// </summary>
+    [Serializable]
+    [DesignerCategory("code")]
+    [XmlType(Namespace = "urn:calbevia-systems")]
+    public partial class LicenseInfoType
+    {
+        public LicenseLocationType LicenseLocation { get; set; }
+    }
+
+    /// <summary>
+    /// A registry key (Path) and the name of its value that holds the license file's path.
+    /// </summary>
+    [Serializable]
+    [DesignerCategory("code")]
+    [XmlType(Namespace = "urn:calbevia-systems")]
+    public partial class LicenseLocationType
+    {
+        [XmlAttribute]
+        public string Path { get; set; }
+
+        [XmlAttribute]
+        public string Name { get; set; }
     }
 }

@@ -1,5 +1,6 @@
 using System;
 using System.Runtime.InteropServices;
+using VideoOS.Installer.Core.Cab;
 
 namespace VideoOS.Installer.Common.Cab {
     public delegate void UpdateStatus(string message);

@@ -1,3 +1,4 @@
+using VideoOS.WebService.Common.ServerCommandService;
 #pragma warning disable 1591
 
 namespace ServerCommandService {

@@ -1,3 +1,4 @@
+using VideoOS.WebService.Common.ServerCommandService;
 namespace ServerCommandService {
     [System.Diagnostics.DebuggerStepThroughAttribute()]
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]

@@ -8,7 +8,7 @@ namespace VideoOS.Installer.Common.Utilities
     /// Protects passwords with DPAPI for the current Windows user; another account cannot decrypt
     /// them.
     /// </summary>
-    public static class EncryptHelper
+    public static partial class EncryptHelper
     {
         /// <summary>
         /// The unicodePassword flag must match on decrypt. ASCII turns non-ASCII characters into

@@ -9,6 +9,7 @@ using System.ServiceModel.Channels;
 using System.ServiceModel.Security;
 using Newtonsoft.Json;
 using VideoOS.Common.EnvironmentServices.Web;
+using HttpClientFactory = VideoOS.Common.EnvironmentServices.Web.HttpClientFactory;
 using VideoOS.Installer.Common.Properties;
 using VideoOS.Installer.Logging;
 using WebException = VideoOS.Common.EnvironmentServices.Web.WebException;

@@ -7,7 +7,7 @@ using VideoOS.Installer.Sequencer.Prerequisite;
 
 #endregion
 
-namespace VideoOS.Installer.Sequencer.Interface
+namespace VideoOS.Installer.Sequencer
 {
     /// <summary>
     ///     This is the external interface into the installer engine.
@@ -45,7 +45,7 @@ namespace VideoOS.Installer.Sequencer.Interface
         ///     Information about any packages that failed during the install step. Key = package full path name, value = error
         ///     message.
         /// </summary>
-        Dictionary<string, string> FailedPackages { get; }
+        Dictionary<string, string> FailedInstallPackages { get; }
 
         /// <summary>
         ///     Information about any packages that failed during the uninstall step.
@@ -118,19 +118,6 @@ namespace VideoOS.Installer.Sequencer.Interface
         /// </summary>
         /// <param name="asyncResult"></param>
         void EndCancel(IAsyncResult asyncResult);
-
-        /// <summary>
-        ///     Rollback
-        /// </summary>
-        void Rollback();
-
-        /// <summary>
-        ///     BeginRollback
-        /// </summary>
-        /// <param name="callback"></param>
-        /// <param name="asyncState"></param>
-        /// <returns></returns>
-        IAsyncResult BeginRollback(AsyncCallback callback, Object asyncState);
 
         /// <summary>
         ///     Uninstall

@@ -4,7 +4,7 @@ using VideoOS.Installer.Common;
 
 #endregion
 
-namespace VideoOS.Installer.Sequencer.Interface
+namespace VideoOS.Installer.Sequencer
 {
     /// <summary>
     ///     Enables a sequencer (Install, Uninstall, Modify, Rollback) to fire off notifications.
@@ -61,5 +61,10 @@ namespace VideoOS.Installer.Sequencer.Interface
         ///     EnsureResults
         /// </summary>
         void EnsureResults();
+
+        /// <summary>
+        ///     The suite of tasks that the sequencer runs and reports on.
+        /// </summary>
+        TaskSequencerSuite TaskSuite { get; set; }
     }
 }

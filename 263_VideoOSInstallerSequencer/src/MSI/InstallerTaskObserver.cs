@@ -1,8 +1,8 @@
 using System;
-using VideoOS.SoftwareManager.Core.Observer;
-using VideoOS.SoftwareManager.Core.Task;
+using VideoOS.Installer.Core.Observer;
+using VideoOS.Installer.Core.Task;
 
-namespace VideoOS.Installer.Sequencer.MSI
+namespace VideoOS.Installer.Sequencer.InstallerObserver
 {
     public class InstallerTaskObserver : Observer
     {
@@ -23,7 +23,7 @@ namespace VideoOS.Installer.Sequencer.MSI
             if (subject is Interfaces.InstallerTask)
             {
                 Interfaces.InstallerTask installerTask = (Interfaces.InstallerTask)subject;
-                if (status == TaskStatus.Busy || status == TaskStatus.Terminating)
+                if (status == TaskStatus.Running || status == TaskStatus.Terminating)
                 {
                     _parent.UpdateCurrentTaskProgress(installerTask.CurrentProgress, installerTask.MaximumProgress);
                 }

@@ -1,11 +1,11 @@
 using System.Collections.Generic;
 using VideoOS.Installer.Configuration;
-using VideoOS.SoftwareManager.Core.Task;
-using VideoOS.SoftwareManager.Core.Observer;
+using VideoOS.Installer.Core.Task;
+using VideoOS.Installer.Core.Observer;
 
-namespace VideoOS.Installer.Sequencer.MSI
+namespace VideoOS.Installer.Sequencer.InstallerObserver
 {
-    public class InstallerTaskSuite : TaskSequencerSuite
+    public partial class InstallerTaskSuite : TaskSequencerSuite
     {
         /// <summary>
         /// True as soon as any task reports a reboot; every task is cast to InstallerTask, so any
@@ -35,7 +35,7 @@ namespace VideoOS.Installer.Sequencer.MSI
                 List<string> packageNames = new List<string>();
                 foreach (Task t in _tasks)
                 {
-                    if (t.Result == TaskResult.Failed)
+                    if (t.Result == TaskResult.Error)
                     {
                         packageNames.Add(t.Id.ToString());
                     }

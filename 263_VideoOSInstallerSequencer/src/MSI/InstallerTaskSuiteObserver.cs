@@ -1,8 +1,8 @@
 using System;
-using VideoOS.SoftwareManager.Core.Observer;
-using VideoOS.SoftwareManager.Core.Task;
+using VideoOS.Installer.Core.Observer;
+using VideoOS.Installer.Core.Task;
 
-namespace VideoOS.Installer.Sequencer.MSI
+namespace VideoOS.Installer.Sequencer.InstallerObserver
 {
     /// <summary>
     /// Relays status changes of a TaskSequencerSuite to the TaskSequencer it was built with;
@@ -10,9 +10,9 @@ namespace VideoOS.Installer.Sequencer.MSI
     /// </summary>
     public class InstallerTaskSuiteObserver : Observer
     {
-        private TaskSequencer _parent;
+        private ITaskSequencer _parent;
 
-        public InstallerTaskSuiteObserver(TaskSequencer parent)
+        public InstallerTaskSuiteObserver(ITaskSequencer parent)
         {
             this._parent = parent;
         }
@@ -33,7 +33,7 @@ namespace VideoOS.Installer.Sequencer.MSI
                 {
                     _parent.UpdateMessage(Properties.Resources.InstallerStatus_Started);
                 }
-                else if (status == TaskStatus.Busy)
+                else if (status == TaskStatus.Running)
                 {
                     // Only a busy suite forwards its live message, action and both progress pairs;
                     // every other status replaces the message with a fixed resource string.

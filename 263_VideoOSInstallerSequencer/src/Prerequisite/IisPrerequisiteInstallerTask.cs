@@ -42,9 +42,9 @@ namespace VideoOS.Installer.Sequencer.Prerequisite
             }
             else
             {
-                // OsNotSupportRight picks the workstation message, and every other failure uses
+                // NeedAddRole (a workstation) picks the workstation message, and every other failure uses
                 // the general one.
-                string error = instIIs7.ErrorType == IIS7.ErrorType.OsNotSupportRight ? Resources.Sequencer_IisIsntallFailedWorkstation : Resources.Sequencer_IisIsntallFailed;
+                string error = instIIs7.ErrorType == IIS7.ErrorType.NeedAddRole ? Resources.Sequencer_IisIsntallFailedWorkstation : Resources.Sequencer_IisIsntallFailed;
                 // An ErrorType value of 3010 replaces either message with the restart message and
                 // sets NeedsReboot before the throw.
                 if ((int) instIIs7.ErrorType == 3010)

@@ -7,7 +7,7 @@ namespace VideoOS.Utilities.OemResource
     /// <summary>
     /// OEM Resource Item based on <see cref="Icon"/>
     /// </summary>
-    public class OemResourceItemIcon : OemResourceItemBase
+    public partial class OemResourceItemIcon : OemResourceItemBase
     {
         /// <summary>
         /// Identifier string for resource type

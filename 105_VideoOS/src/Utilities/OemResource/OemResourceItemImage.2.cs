@@ -7,7 +7,7 @@ using System.Runtime.Serialization.Formatters.Binary;
 
 namespace VideoOS.Utilities.OemResource
 {
-    public class OemResourceItemImage : OemResourceItemBase
+    public partial class OemResourceItemImage : OemResourceItemBase
     {
         public OemResourceItemImage()
         {

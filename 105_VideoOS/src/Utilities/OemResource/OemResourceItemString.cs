@@ -6,7 +6,7 @@ namespace VideoOS.Utilities.OemResource
     /// <summary>
     /// OEM Resource Item based on <see cref="string"/>
     /// </summary>
-    public class OemResourceItemString : OemResourceItemBase
+    public partial class OemResourceItemString : OemResourceItemBase
     {
         /// <summary>
         /// Identifier string for resource type

@@ -1,3 +1,4 @@
+using System;
 using VideoOS.Installer.Core.Observer;
 
 namespace VideoOS.Installer.Core.Task
@@ -13,13 +14,28 @@ namespace VideoOS.Installer.Core.Task
         /// </summary>
         protected TaskResult _result = TaskResult.Unknown;
 
+        /// <summary>
+        /// Tells this task from the others of a suite.
+        /// </summary>
+        public Guid Id { get; } = Guid.NewGuid();
+
         public TaskResult Result => _result;
 
         public TaskStatus Status { get; protected set; } = TaskStatus.NotStarted;
 
         /// <summary>
-        /// Runs the task on the caller's thread. An exception from a step ends the run and
-        /// reaches the caller; the task is marked completed all the same.
+        /// The exception that made the task fail, or that a subclass recorded as its failure.
+        /// </summary>
+        public Exception LastError { get; protected set; }
+
+        /// <summary>
+        /// The last problem that the task reported without failing.
+        /// </summary>
+        public Exception LastWarning { get; protected set; }
+
+        /// <summary>
+        /// Runs the task on the caller's thread. An exception from a step ends the run: it is kept
+        /// in LastError and the task ends in Error. The task is marked completed either way.
         /// </summary>
         public virtual TaskResult Start()
         {
@@ -30,6 +46,11 @@ namespace VideoOS.Installer.Core.Task
                 PreRun();
                 DoRun();
                 PostRun();
+            }
+            catch (Exception e)
+            {
+                LastError = e;
+                _result = TaskResult.Error;
             }
             finally
             {

@@ -4,8 +4,9 @@ namespace VideoOS.Installer.Core.Task
 {
     /// <summary>
     /// A task that runs its tasks one after another, in the order they were added. The first
-    /// task that ends in Error or TerminatedByUser ends the suite with that result, and the tasks
-    /// after it do not run; otherwise the suite ends in Warning when a task did, else in Success.
+    /// task that ends in Error or TerminatedByUser ends the suite with that result and its
+    /// LastError, and the tasks after it do not run; otherwise the suite ends in Warning (with the
+    /// last warning) when a task did, else in Success.
     /// </summary>
     public class TaskSuite : Task
     {
@@ -32,11 +33,13 @@ namespace VideoOS.Installer.Core.Task
                 if (result == TaskResult.Error || result == TaskResult.TerminatedByUser)
                 {
                     _result = result;
+                    LastError = task.LastError;
                     return;
                 }
                 if (result == TaskResult.Warning)
                 {
                     _result = TaskResult.Warning;
+                    LastWarning = task.LastWarning;
                 }
             }
         }
