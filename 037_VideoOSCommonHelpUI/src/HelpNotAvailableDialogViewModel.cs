@@ -3,7 +3,6 @@ using System.Windows.Input;
 using System.Windows.Media;
 
 using QRCoder;
-using QRCoder.Xaml;
 
 namespace VideoOS.Common.Help.UI
 {

@@ -1,7 +1,7 @@
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
-using VideoOS.Common.Integration;
+using VideoOS.Vms.Utilities.Oem;
 
 namespace VideoOS.Common.Controls
 {

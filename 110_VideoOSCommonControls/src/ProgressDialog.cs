@@ -4,7 +4,8 @@ using System.ServiceModel;
 using System.Windows.Forms;
 
 using VideoOS.Common.Controls.Properties;
-using VideoOS.Common.Integration;
+using VideoOS.UI.Common.Forms;
+using VideoOS.Vms.Utilities.Oem;
 
 namespace VideoOS.Common.Controls
 {

@@ -24,9 +24,9 @@ namespace VideoOS.Common.Controls
         {
             try
             {
-                PictureLogo.Image = Integration.OemResources.Instance.Manager.LoginLogo;
-                statusProgressBar.GradientColor1 = System.Drawing.Color.FromName(Integration.OemResources.Instance.Manager.LoginBarColorName1);
-                statusProgressBar.GradientColor2 = System.Drawing.Color.FromName(Integration.OemResources.Instance.Manager.LoginBarColorName2);
+                PictureLogo.Image = Vms.Utilities.Oem.OemResources.Instance.Manager.LoginLogo;
+                statusProgressBar.GradientColor1 = System.Drawing.Color.FromName(Vms.Utilities.Oem.OemResources.Instance.Manager.LoginBarColorName1);
+                statusProgressBar.GradientColor2 = System.Drawing.Color.FromName(Vms.Utilities.Oem.OemResources.Instance.Manager.LoginBarColorName2);
             }
             catch (System.IO.FileNotFoundException)
             {

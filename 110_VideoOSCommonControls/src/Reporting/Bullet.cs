@@ -1,11 +1,9 @@
 #region Using directives
 
-using VideoOS.Common.Controls.Reporting.Rendering;
-using VideoOS.Common.Controls.Reporting.Style;
 
 #endregion 
 
-namespace VideoOS.Administration.Controls.Reporting
+namespace VideoOS.Common.Controls.Reporting
 {
     /// <summary>
     /// Represents a bullet

@@ -1,4 +1,4 @@
-namespace VideoOS.Administration.Controls.Reporting
+namespace VideoOS.Common.Controls.Reporting
 {
     #region Using directives
 

@@ -181,7 +181,7 @@ namespace VideoOS.Common.Controls.Reporting
 						Bottom = 0.5f * 72
 					};
 					break;
-				case MarginSize.Medium:
+				case MarginSize.Normal:
 				default:
 					_document.PageSettings.Margins = new PdfMargins
 					{
@@ -214,7 +214,7 @@ namespace VideoOS.Common.Controls.Reporting
 					break;
 
 				case FontType.CjkFont:
-					CjkFontFamily cjkFontFamilty;
+					PdfCjkFontFamily cjkFontFamilty;
 					// If the family name does not parse, the fonts stay null and any later text
 					// drawing will fail.
 					if (Enum.TryParse(pageSettings.FontFamily, out cjkFontFamilty))
@@ -234,7 +234,7 @@ namespace VideoOS.Common.Controls.Reporting
 					break;
 
 				default:
-					StandardFontFamily standardFontFamily;
+					PdfFontFamily standardFontFamily;
 					if (Enum.TryParse(pageSettings.FontFamily, out standardFontFamily))
 					{
 						_defaultFont = new PdfStandardFont(standardFontFamily, _defaultFontSize, PdfFontStyle.Regular);

@@ -3,7 +3,7 @@ using System.Collections.ObjectModel;
 using System.Drawing;
 using System.IO;
 using System.Xml.Serialization;
-using VideoOS.Common.Integration;
+using VideoOS.Vms.Utilities.Oem;
 
 namespace VideoOS.Common.Controls.Reporting
 {

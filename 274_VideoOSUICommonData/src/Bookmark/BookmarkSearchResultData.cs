@@ -6,7 +6,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using VideoOS.Platform.Data;
 using VideoOS.Platform.Search.Results;
-using VideoOS.UI.Common.Data.Resources;
+using VideoOS.Platform.Resources;
 
 namespace VideoOS.UI.Common.Data.Bookmark
 {

@@ -788,7 +788,7 @@ namespace VideoOS.UI.Common.Data.SequenceRetriever {
 				// deadlocking on commonLock.
 				OnStateEvent(new EndPointStateEventArgs(taskInfo.JobState.JobId, EndPointId, taskInfo.Direction == SequenceDirection.Initial ?
 				                                                                              EndPointStateEventArgs.StateEnum.NoSequences : 
-				                                                                              EndPointStateEventArgs.StateEnum.CommError));
+				                                                                              EndPointStateEventArgs.StateEnum.LoadErrorAfterInit));
 			}
 		}
 

@@ -51,7 +51,7 @@ namespace VideoOS.UI.Common.Data.SequenceRetriever {
 		}
 		public override string ToString() {
 			// Throws on an empty list.
-			return "Count=" + Count + " " + First().TimeBegin.ToString("yyyy-MM-dd HH:mm:ss.fff") + " " + Last().TimeEnd.ToString("yyyy-MM-dd HH:mm:ss.fff");
+			return "Count=" + Count + " " + this.First().TimeBegin.ToString("yyyy-MM-dd HH:mm:ss.fff") + " " + this.Last().TimeEnd.ToString("yyyy-MM-dd HH:mm:ss.fff");
 		}
 	}
 }

@@ -181,7 +181,7 @@ namespace VideoOS.UI.Common.Data.SmartSearch
         {
             // Items are looked up in the platform configuration by the FQID stored with each
             // selection.
-            return Deserialize(data, e => Configuration.Instance.GetItem(new FQID(e["FQID"].OuterXml)));
+            return Deserialize(data, e => VideoOS.Platform.Configuration.Instance.GetItem(new FQID(e["FQID"].OuterXml)));
         }
     }
 }
