@@ -3,7 +3,6 @@ using System.Windows;
 
 using JetBrains.Annotations;
 
-using VideoOS.UI.Common.WPF.BackwardCompatibility;
 using VideoOS.UI.Common.WPF.Utils;
 
 namespace VideoOS.UI.Common.WPF

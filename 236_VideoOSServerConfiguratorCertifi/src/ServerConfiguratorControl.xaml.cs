@@ -3,7 +3,6 @@ using System.Windows.Controls;
 using VideoOS.ServerConfigurator.CertificateConfigurator.UI.Globalization;
 using VideoOS.ServerConfigurator.Common;
 using VideoOS.ServerConfigurator.Interfaces;
-using VideoOS.UI.Common.WPF.Utils.LocalizationTools;
 
 namespace VideoOS.ServerConfigurator.CertificateConfigurator.UI
 {

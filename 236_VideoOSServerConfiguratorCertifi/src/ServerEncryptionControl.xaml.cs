@@ -1,5 +1,4 @@
 using VideoOS.ServerConfigurator.CertificateConfigurator.UI.Globalization;
-using VideoOS.UI.Common.WPF.Utils.LocalizationTools;
 using VideoOS.UI.Common.WPF.Utils.Converters;
 using System;
 using System.Windows;

@@ -33,5 +33,10 @@ namespace VideoOS.ServerConfigurator.CertificateConfigurator.UI {
         /// Client Registration
         /// </summary>
         Registration = 1,
+
+        /// <summary>
+        /// The encryption tab, where the servers' clients are registered after the certificates are applied
+        /// </summary>
+        Client = Encryption,
     }
 }

@@ -8,6 +8,7 @@ using System.Windows.Media;
 using System.Windows.Threading;
 using VideoOS.UI.Common.WPF.Behaviors.Input;
 using VideoOS.UI.Common.WPF.Utils;
+using InputEventArgs = VideoOS.UI.Common.WPF.Behaviors.Input.InputEventArgs;
 
 namespace VideoOS.UI.Common.WPF.Behaviors;
 

@@ -1,6 +1,6 @@
 using System.Windows;
 
-using VideoOS.UI.Common.WPF.Controls.Internal;
+using VideoOS.Platform.UI.Controls.Internal;
 
 namespace VideoOS.UI.Common.WPF.Controls
 {

@@ -11,7 +11,6 @@ using System.Windows.Input;
 using System.Windows.Media;
 using VideoOS.UI.Common.WPF.IO.FolderBrowser.resources;
 using VideoOS.UI.Common.WPF.Utils.Converters;
-using VideoOS.UI.Common.WPF.Utils.Logging;
 using VideoOS.UI.Common.WPF.Utils.Threading;
 using VideoOS.UI.Common.WPF.LoadAndGrowTreeView;
 

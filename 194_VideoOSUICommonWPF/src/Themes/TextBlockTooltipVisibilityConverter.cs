@@ -2,7 +2,7 @@ using System;
 using System.Windows;
 using System.Windows.Data;
 using System.Windows.Markup;
-using VideoOS.UI.Common.WPF.Controls.Internal;
+using VideoOS.Platform.UI.Controls.Internal;
 
 namespace VideoOS.UI.Common.WPF.Themes
 {

@@ -73,6 +73,16 @@ namespace VideoOS.UI.Common.WPF.VideoText
             _textColumn.Header = SlideListName;
         }
 
+        /// <summary>
+        /// Shows <paramref name="slides"/> as slides of the given type; edits in the list change that
+        /// collection when it is observable, else a copy of it.
+        /// </summary>
+        internal void Initialize(SlideType type, System.Collections.Generic.IList<SlideViewModel> slides)
+        {
+            Type = type;
+            Slides = slides as ObservableCollection<SlideViewModel> ?? new ObservableCollection<SlideViewModel>(slides);
+        }
+
         internal void ClearSelection()
         {
             _slidesList.SelectedItem = null;
@@ -176,7 +186,7 @@ namespace VideoOS.UI.Common.WPF.VideoText
         /// </summary>
         private void btnUp_Click(object sender, RoutedEventArgs e)
         {
-            int i = Slides.IndexOf(_slidesList.SelectedItem);
+            int i = Slides.IndexOf((SlideViewModel)_slidesList.SelectedItem);
             Slides.Move(i, i - 1);
             // Move can disturb the table's selection, so the moved item is selected again at its
             // new index.
@@ -192,7 +202,7 @@ namespace VideoOS.UI.Common.WPF.VideoText
         /// </summary>
         private void btnDown_Click(object sender, RoutedEventArgs e)
         {
-            int i = Slides.IndexOf(_slidesList.SelectedItem);
+            int i = Slides.IndexOf((SlideViewModel)_slidesList.SelectedItem);
             Slides.Move(i, i + 1);
             _slidesList.SelectedItem = Slides[i + 1];
 

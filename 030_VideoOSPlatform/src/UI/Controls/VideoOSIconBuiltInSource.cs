@@ -21,7 +21,8 @@ namespace VideoOS.Platform.UI.Controls
             Chevron_Right,
             Chevron_Double_Down,
             Chevron_Double_Down_With_Badge_Combined,
-            Ellipsis
+            Ellipsis,
+            Delete
         }
 
         public Icons Icon
@@ -79,6 +80,9 @@ namespace VideoOS.Platform.UI.Controls
                     break;
                 case Icons.Ellipsis:
                     data = "M2,8 A1.5,1.5 0 1 1 5,8 A1.5,1.5 0 1 1 2,8 Z M6.5,8 A1.5,1.5 0 1 1 9.5,8 A1.5,1.5 0 1 1 6.5,8 Z M11,8 A1.5,1.5 0 1 1 14,8 A1.5,1.5 0 1 1 11,8 Z";
+                    break;
+                case Icons.Delete:
+                    data = "M6,1 L10,1 10,2.5 14,2.5 14,4 2,4 2,2.5 6,2.5 Z M3,5 L13,5 12,15 4,15 Z";
                     break;
                 default:
                     return Geometry.Empty;

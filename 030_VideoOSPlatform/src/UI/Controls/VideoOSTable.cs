@@ -1,4 +1,5 @@
 using System.Collections;
+using System.Collections.ObjectModel;
 using System.Windows;
 using System.Windows.Automation.Peers;
 using System.Windows.Controls;
@@ -9,8 +10,9 @@ using VideoOS.Platform.UI.Controls.Tables.Internal;
 namespace VideoOS.Platform.UI.Controls
 {
     /// <summary>
-    /// A table of the elements of <see cref="ItemsSource"/>, one row each, shown by their text. The
-    /// rows are held by an inner data grid whose items and selection follow this control.
+    /// A table of the elements of <see cref="ItemsSource"/>, one row each, shown by its <see cref="Columns"/>
+    /// (by their text when it has none). The rows are held by an inner data grid whose items and selection
+    /// follow this control.
     /// </summary>
     public class VideoOSTable : ContentControl
     {
@@ -40,21 +42,38 @@ namespace VideoOS.Platform.UI.Controls
             nameof(SelectedItem), typeof(object), typeof(VideoOSTable),
             new FrameworkPropertyMetadata(null, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault));
 
+        private readonly VideoOSTableDataGrid _dataGrid;
+
         public VideoOSTable()
         {
-            var dataGrid = new VideoOSTableDataGrid
+            var dataGrid = _dataGrid = new VideoOSTableDataGrid
             {
                 AutoGenerateColumns = false,
                 IsReadOnly = true,
                 HeadersVisibility = DataGridHeadersVisibility.None,
                 SelectionMode = DataGridSelectionMode.Single
             };
-            // Each row shows the text of its element.
-            dataGrid.Columns.Add(new DataGridTextColumn { Binding = new Binding("."), Width = new DataGridLength(1, DataGridLengthUnitType.Star) });
+            // Without columns of its own, each row shows the text of its element.
+            Loaded += (sender, e) =>
+            {
+                if (dataGrid.Columns.Count == 0)
+                    dataGrid.Columns.Add(new DataGridTextColumn { Binding = new Binding("."), Width = new DataGridLength(1, DataGridLengthUnitType.Star) });
+            };
+            dataGrid.SelectionChanged += (sender, e) => SelectionChanged?.Invoke(this, e);
             dataGrid.SetBinding(ItemsControl.ItemsSourceProperty, new Binding(nameof(ItemsSource)) { Source = this });
             dataGrid.SetBinding(System.Windows.Controls.Primitives.Selector.SelectedItemProperty, new Binding(nameof(SelectedItem)) { Source = this, Mode = BindingMode.TwoWay });
             Content = dataGrid;
         }
+
+        /// <summary>
+        /// Raised when the selected row changes.
+        /// </summary>
+        public event SelectionChangedEventHandler SelectionChanged;
+
+        /// <summary>
+        /// The columns of the table.
+        /// </summary>
+        public ObservableCollection<DataGridColumn> Columns => _dataGrid.Columns;
 
         public IEnumerable ItemsSource
         {

@@ -47,7 +47,6 @@ namespace System.Windows
                     case Media.Media3D.Visual3D _:
                         current = Media.VisualTreeHelper.GetParent(current);
                         break;
-                    case FrameworkElement _:
                     case FrameworkContentElement _:
                         current = LogicalTreeHelper.GetParent(current);
                         break;

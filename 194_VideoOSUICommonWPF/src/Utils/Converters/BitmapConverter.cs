@@ -1,4 +1,6 @@
+using System;
 using System.IO;
+using System.Windows.Media;
 using System.Windows.Media.Imaging;
 
 namespace VideoOS.UI.Common.WPF.Utils.Converters
@@ -21,6 +23,23 @@ namespace VideoOS.UI.Common.WPF.Utils.Converters
             bitmapImage.BeginInit();
             bitmapImage.CacheOption = BitmapCacheOption.OnLoad;
             bitmapImage.StreamSource = stream;
+            bitmapImage.EndInit();
+            bitmapImage.Freeze();
+            return bitmapImage;
+        }
+
+        /// <summary>
+        /// Loads the image that <paramref name="uri"/> names (a file or a pack URI of a resource), read in
+        /// full and frozen so that any thread can use it.
+        /// </summary>
+        /// <param name="uri">Where the image is.</param>
+        /// <returns>The loaded image.</returns>
+        public static ImageSource ImageSourceFromUri(Uri uri)
+        {
+            var bitmapImage = new BitmapImage();
+            bitmapImage.BeginInit();
+            bitmapImage.CacheOption = BitmapCacheOption.OnLoad;
+            bitmapImage.UriSource = uri;
             bitmapImage.EndInit();
             bitmapImage.Freeze();
             return bitmapImage;

@@ -197,8 +197,7 @@ namespace VideoOS.UI.Common.WPF.Utils.DateTimePicker
         }
 
         /// <summary>
-        /// Not wired in the XAML shown; time edits refresh the Set button only if this is
-        /// subscribed elsewhere.
+        /// Time edits in either time picker refresh the Set button.
         /// </summary>
         private void FromOrToTime_OnTimeChanged(object sender, EventArgs e)
         {

@@ -1,0 +1,13 @@
+using System;
+
+namespace VideoOS.UI.Common.WPF.Annotations
+{
+    /// <summary>
+    /// Marks a value that may be null (a code-analysis annotation; it has no effect at run time).
+    /// </summary>
+    [AttributeUsage(AttributeTargets.Method | AttributeTargets.Parameter | AttributeTargets.Property |
+                    AttributeTargets.Delegate | AttributeTargets.Field | AttributeTargets.Event)]
+    public sealed class CanBeNullAttribute : Attribute
+    {
+    }
+}

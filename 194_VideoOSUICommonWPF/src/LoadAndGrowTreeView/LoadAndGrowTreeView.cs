@@ -1,0 +1,61 @@
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Data;
+
+namespace VideoOS.UI.Common.WPF.LoadAndGrowTreeView
+{
+    /// <summary>
+    /// A tree of <see cref="TreeViewItemData"/> nodes that grows as it is browsed: the first time a node is
+    /// expanded, <see cref="ItemHasBeenExpandedSynchronousEvent"/> is asked for its children.
+    /// </summary>
+    public class LoadAndGrowTreeView : TreeView
+    {
+        public LoadAndGrowTreeView()
+        {
+            var header = new FrameworkElementFactory(typeof(TextBlock));
+            header.SetBinding(TextBlock.TextProperty, new Binding(nameof(TreeViewItemData.Header)));
+            ItemTemplate = new HierarchicalDataTemplate(typeof(TreeViewItemData))
+            {
+                ItemsSource = new Binding(nameof(TreeViewItemData.Children)),
+                VisualTree = header
+            };
+
+            var containerStyle = new Style(typeof(TreeViewItem));
+            containerStyle.Setters.Add(new Setter(TreeViewItem.IsSelectedProperty, new Binding(nameof(TreeViewItemData.IsSelected)) { Mode = BindingMode.TwoWay }));
+            containerStyle.Setters.Add(new Setter(TreeViewItem.IsExpandedProperty, new Binding(nameof(TreeViewItemData.IsExpanded)) { Mode = BindingMode.TwoWay }));
+            ItemContainerStyle = containerStyle;
+
+            AddHandler(TreeViewItem.ExpandedEvent, new RoutedEventHandler(TreeViewItem_Expanded));
+            AddHandler(TreeViewItem.SelectedEvent, new RoutedEventHandler(TreeViewItem_Selected));
+        }
+
+        /// <summary>
+        /// Asked, on the UI thread, for the children of a node expanded for the first time.
+        /// </summary>
+        public event ItemHasBeenExpandedSynchronousEventHandler ItemHasBeenExpandedSynchronousEvent;
+
+        /// <summary>
+        /// The container of the selected node, or null.
+        /// </summary>
+        public TreeViewItem SelectedTreeViewItem { get; private set; }
+
+        private void TreeViewItem_Expanded(object sender, RoutedEventArgs e)
+        {
+            if (!(e.OriginalSource is TreeViewItem item) || !(item.DataContext is TreeViewItemData data) || data.ChildrenLoaded)
+            {
+                return;
+            }
+
+            var children = ItemHasBeenExpandedSynchronousEvent?.Invoke(this, new ItemHasBeenExpandedSynchronousArgs(data));
+            if (children != null)
+            {
+                data.SetChildren(children);
+            }
+        }
+
+        private void TreeViewItem_Selected(object sender, RoutedEventArgs e)
+        {
+            SelectedTreeViewItem = e.OriginalSource as TreeViewItem;
+        }
+    }
+}

@@ -1,0 +1,85 @@
+using System.Collections.ObjectModel;
+using System.ComponentModel;
+using System.Runtime.CompilerServices;
+using System.Windows;
+
+namespace VideoOS.UI.Common.WPF.LoadAndGrowTreeView
+{
+    /// <summary>
+    /// One node of a <see cref="LoadAndGrowTreeView"/>: what it stands for (<see cref="Identifier"/>), its
+    /// text, its parent and its children. A node that may have children and has not been expanded yet
+    /// holds one empty placeholder child, so the tree shows it as expandable; its real children are
+    /// loaded when it is first expanded.
+    /// </summary>
+    public class TreeViewItemData : DependencyObject, INotifyPropertyChanged
+    {
+        private bool _isSelected;
+        private bool _isExpanded;
+
+        public TreeViewItemData(object identifier, string header, bool hasPossibleSubitems, TreeViewItemData parent)
+        {
+            Identifier = identifier;
+            Header = header;
+            Parent = parent;
+            Children = new ObservableCollection<TreeViewItemData>();
+            if (hasPossibleSubitems)
+            {
+                Children.Add(new TreeViewItemData(null, string.Empty, false, this));
+            }
+
+            ChildrenLoaded = !hasPossibleSubitems;
+        }
+
+        public event PropertyChangedEventHandler PropertyChanged;
+
+        public object Identifier { get; }
+
+        public string Header { get; }
+
+        public TreeViewItemData Parent { get; }
+
+        public ObservableCollection<TreeViewItemData> Children { get; }
+
+        /// <summary>
+        /// Whether the real children have replaced the placeholder.
+        /// </summary>
+        public bool ChildrenLoaded { get; private set; }
+
+        public bool IsSelected
+        {
+            get => _isSelected;
+            set => SetField(ref _isSelected, value);
+        }
+
+        public bool IsExpanded
+        {
+            get => _isExpanded;
+            set => SetField(ref _isExpanded, value);
+        }
+
+        /// <summary>
+        /// Replaces the children, placeholder included, by <paramref name="children"/>.
+        /// </summary>
+        public void SetChildren(System.Collections.Generic.IEnumerable<TreeViewItemData> children)
+        {
+            Children.Clear();
+            foreach (var child in children)
+            {
+                Children.Add(child);
+            }
+
+            ChildrenLoaded = true;
+        }
+
+        private void SetField(ref bool field, bool value, [CallerMemberName] string propertyName = "")
+        {
+            if (field == value)
+            {
+                return;
+            }
+
+            field = value;
+            PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
+        }
+    }
+}

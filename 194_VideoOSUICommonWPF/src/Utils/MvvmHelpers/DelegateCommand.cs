@@ -1,0 +1,37 @@
+using System;
+using System.Windows.Input;
+
+namespace VideoOS.UI.Common.WPF.Utils.MvvmHelpers
+{
+    /// <summary>
+    /// A command that runs a delegate with the command parameter; it can always execute unless a
+    /// canExecute delegate says otherwise.
+    /// </summary>
+    public class DelegateCommand : ICommand
+    {
+        private readonly Action<object> _execute;
+        private readonly Func<object, bool> _canExecute;
+
+        public DelegateCommand(Action<object> execute, Func<object, bool> canExecute = null)
+        {
+            _execute = execute;
+            _canExecute = canExecute;
+        }
+
+        public event EventHandler CanExecuteChanged
+        {
+            add { CommandManager.RequerySuggested += value; }
+            remove { CommandManager.RequerySuggested -= value; }
+        }
+
+        public bool CanExecute(object parameter)
+        {
+            return _canExecute == null || _canExecute(parameter);
+        }
+
+        public void Execute(object parameter)
+        {
+            _execute(parameter);
+        }
+    }
+}
