@@ -9,6 +9,8 @@ namespace VideoOS.ServerConfigurator.Interfaces
         ChangeHostName,
         // Another name of ChangeHostName: the elements that search for the old host name and
         // replace it.
-        Search = ChangeHostName
+        Search = ChangeHostName,
+        AutoConfigure,
+        Manual
     }
 }

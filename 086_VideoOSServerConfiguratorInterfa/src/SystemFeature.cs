@@ -8,6 +8,8 @@ namespace VideoOS.ServerConfigurator.Interfaces
         None,
         IsManagementServer,
         // Another name of IsManagementServer.
-        ManagementServer = IsManagementServer
+        ManagementServer = IsManagementServer,
+        Logging,
+        MobileServer
     }
 }

@@ -1,9 +1,7 @@
 using Microsoft.Win32;
-using VideoOS.Installer.Common.Hosting;
 using System.Windows.Forms;
 using VideoOS.Installer.Logging;
 using VideoOS.Installer.Common.Utilities;
-using VideoOS.Installer.Common.Database;
 using VideoOS.Utilities.Database;
 
 namespace VideoOS.Installer.UI.Framework

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
 
 using VideoOS.Installer.Common;
-using VideoOS.Installer.Common.Hosting.Presentation;
 using VideoOS.Installer.Common.Utilities;
 using VideoOS.Installer.Logging;
 using VideoOS.Utilities.Database;
@@ -41,11 +40,11 @@ namespace VideoOS.Installer.UI.Framework
             if (parameters.ContainsKey("SQL-SERVER-LOCAL")
                 && String.Compare(parameters["SQL-SERVER-LOCAL"], "yes", StringComparison.OrdinalIgnoreCase) == 0
                 && !DatabaseCommon.IsDefaultInstancePresent())
-                GlobalData.SetValue<string>("InstallNewServerChecked", "1", "dbInstActionsPlugin.BeforeActivatePage()");
+                GlobalData.SetValue("InstallNewServerChecked", "1", "dbInstActionsPlugin.BeforeActivatePage()");
 
             // Indexed without a key check, so a missing SQL-CREATE-DATABASE entry throws
             // KeyNotFoundException before the method returns.
-            GlobalData.SetValue<string>("SQL-CREATE-DATABASE", parameters["SQL-CREATE-DATABASE"], "dbInstActionsPlugin.BeforeActivatePage()");
+            GlobalData.SetValue("SQL-CREATE-DATABASE", parameters["SQL-CREATE-DATABASE"], "dbInstActionsPlugin.BeforeActivatePage()");
             return true; // ok to go to next page
         }
 

@@ -161,7 +161,7 @@ namespace VideoOS.Installer.UI.Framework
                 LogManager.Write("IsIISManagementConsoleInstalled(): Checking if IIS-ManagementConsole is installed...", System.Diagnostics.TraceEventType.Information);
 #pragma warning disable 618 // Obsolete warning
                 session = new DismSession(new LogWrapper());
-                session.Initialize();
+                session.Initialize(null);
                 session.Open(); //open the session
 
                 FeatureInfo res = session.QueryFeatureInfo(Feature.IISManagementConsole);

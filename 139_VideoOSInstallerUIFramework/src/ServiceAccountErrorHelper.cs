@@ -1,6 +1,7 @@
 using System;
 using VideoOS.Installer.Common;
 using VideoOS.Installer.Common.Utilities;
+using ServiceAccountHelper = VideoOS.Installer.Common.ServiceAccountHelper;
 using VideoOS.Installer.Logging;
 using VideoOS.Installer.UI.Framework.IISSetup;
 using VideoOS.Installer.UI.Framework.Properties;

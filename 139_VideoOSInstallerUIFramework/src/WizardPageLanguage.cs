@@ -13,6 +13,7 @@ using VideoOS.Installer.Core.Cab;
 using VideoOS.Installer.Logging;
 using VideoOS.Installer.UI.Framework.Globalization;
 using VideoOS.Installer.UI.Framework.Properties;
+using VideoOS.SoftwareManager.Core.Cab;
 
 namespace VideoOS.Installer.UI.Framework
 {

@@ -7,6 +7,7 @@ using System.ServiceProcess;
 using System.Windows.Forms;
 using VideoOS.Installer.Common;
 using VideoOS.Installer.Common.Utilities;
+using ServiceAccountHelper = VideoOS.Installer.Common.ServiceAccountHelper;
 
 namespace VideoOS.Installer.UI.Framework
 {

@@ -1,7 +1,8 @@
 namespace VideoOS.Installer.Common
 {
     /// <summary>
-    /// The picture an InstallerMessageBox shows beside its message; None shows no picture.
+    /// The picture an InstallerMessageBox shows beside its message; None, and Information, which
+    /// has no picture of its own, show none.
     /// </summary>
     public enum InstallerMessageBoxIcon
     {
@@ -10,6 +11,7 @@ namespace VideoOS.Installer.Common
         Question,
         Exclamation,
         Error,
+        Information,
     }
 
     /// <summary>

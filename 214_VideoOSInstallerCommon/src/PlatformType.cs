@@ -3,7 +3,8 @@ namespace VideoOS.Installer.Common
     /// <summary>
     /// The processor architecture of the machine, or the one a package is built for (its name,
     /// upper-cased, as ProcessorArchitectureHelper.ConvertToPlatform reads it). ANY and Msi
-    /// packages install on every architecture.
+    /// packages install on every architecture. Current names the platform of the running
+    /// installer, for which a previous installation's configuration is read as 64-bit.
     /// </summary>
     public enum PlatformType
     {
@@ -13,5 +14,6 @@ namespace VideoOS.Installer.Common
         IA64,
         ANY,
         Msi,
+        Current,
     }
 }

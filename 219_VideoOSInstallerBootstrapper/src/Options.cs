@@ -5,7 +5,7 @@ using System.Text;
 
 namespace VideoOS.Installer.Bootstrapper
 {
-    public class Options
+    public class InstallerOptions
     {
         [Option(null, "arguments", "filename", HelpText = "- Sets the argument file in quiet mode")]
         public string ArgumentFile;
@@ -17,7 +17,7 @@ namespace VideoOS.Installer.Bootstrapper
         public string PartnerId;
 
         [Option(null, "idm_id", "id", HelpText = "- Sets the ID for the Internet Download Manager")]
-        public string IdmId;
+        public string IDMId;
 
         [Option(null, "quiet", null, HelpText = "- Installs the software in quiet mode")]
         public bool IsQuiet;
@@ -29,7 +29,7 @@ namespace VideoOS.Installer.Bootstrapper
         public bool IsDebugMode;
 
         [Option(null, "msilog", null, HelpText = "- Enables extended msi logging")]
-        public bool IsMsiLog;
+        public bool IsMSILog;
 
         [Option(null, "logpath", "filepath", HelpText = "- Sets the path to the log file")]
         public string LogFile;
@@ -111,6 +111,9 @@ namespace VideoOS.Installer.Bootstrapper
 
         [Option(null, "rebootOnPackageId", "packageId")]
         public string RebootOnPackageId;
+
+        [Option(null, "skipmsfailoverinstall", null)]
+        public bool SkipMsFailoverInstall;
 
         [Option(null, "password", "value", HelpText = "- Sets the system configuration password")]
         public string SystemPassword;

@@ -67,7 +67,7 @@ namespace VideoOS.Installer.UI
                 {
                     page = _stack.Pop();
                 }
-                WizardPageControl pageControl = page as WizardPageControl;
+                WizardPageBase pageControl = page as WizardPageBase;
                 _wizard.BackTo(pageControl.Page);
                 ActivePage = page;
             }
@@ -105,7 +105,7 @@ namespace VideoOS.Installer.UI
 
                 if (flowEvent == "NextPage")
                 {
-                    var currentPage = ActivePage as WizardPageControl;
+                    var currentPage = ActivePage as WizardPageBase;
                     // A finish page hands control to the wizard instead of following the route.
                     if (currentPage.Page.FinishPage == false)
                     {
@@ -176,7 +176,7 @@ namespace VideoOS.Installer.UI
 
             IWizardPage newPage = _pages[flowPage.NextStep];
 
-            WizardPageControl uipage = newPage as WizardPageControl;
+            WizardPageBase uipage = newPage as WizardPageBase;
             // The page becomes active before the checks, so a false result leaves the skipped page
             // active for the chained TriggerEvent.
             ActivePage = newPage;
@@ -239,7 +239,7 @@ namespace VideoOS.Installer.UI
 
         internal void SetContinueFromPage(FlowPage page)
         {
-            var uipage = _pages[page.Name] as WizardPageControl;
+            var uipage = _pages[page.Name] as WizardPageBase;
             _wizard.SetContinueFromPage(uipage.Page);
         }
 

@@ -148,7 +148,7 @@ namespace VideoOS.Installer.UI
             // Any property change in the view model runs page validation again.
             viewModel.PropertyChanged += (s, e) => TriggerValidation();
 
-            System.Windows.Controls.UserControl view = new CertificateCommonPage.ServerEncryptionControl();
+            System.Windows.Controls.UserControl view = new VideoOS.ServerConfigurator.CertificateConfigurator.UI.ServerEncryptionControl();
             // Each call creates a new view and hosts it in the setup control.
             _certificateSetup.Content = view;
             view.DataContext = viewModel;

@@ -185,7 +185,7 @@ namespace VideoOS.Installer.UI
                     ILog logger = null;
                     try
                     {
-                        logger = new LoggerWrapper(LogManager.InnerLog);
+                        logger = new LoggerWrapper(Installer.Logging.LogManager.InnerLog);
 
                         var serverUri = GetServerProxyServiceUri();
 

@@ -56,7 +56,7 @@ namespace VideoOS.Installer.UI
                 }
             }
             // The flow advances whether or not the survey was opened.
-            FlowManager.TriggerEvent();
+            FlowManager.TriggerEvent(null);
         }
 
         /// <summary>

@@ -1,10 +1,12 @@
-// Stand-in for Microsoft.Web.Administration (ServerManager, ApplicationPool, ProcessModel): reads the
-// application pools and their process identities from IIS's applicationHost.config. Without IIS the
-// file is absent and there are no pools.
+// Stand-in for Microsoft.Web.Administration (ServerManager, ApplicationPool, ProcessModel, Site,
+// Binding): reads the application pools with their process identities, and the sites with their
+// bindings, from IIS's applicationHost.config. Without IIS the file is absent and there are no pools
+// and no sites.
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Net;
 using System.Xml.Linq;
 
 namespace Microsoft.Web.Administration
@@ -25,13 +27,19 @@ namespace Microsoft.Web.Administration
 
         public ServerManager()
         {
-            var pools = File.Exists(ConfigPath)
-                ? XDocument.Load(ConfigPath).Descendants("applicationPools").Elements("add").Select(ApplicationPool.FromElement)
+            var config = File.Exists(ConfigPath) ? XDocument.Load(ConfigPath) : null;
+            var pools = config != null
+                ? config.Descendants("applicationPools").Elements("add").Select(ApplicationPool.FromElement)
                 : Enumerable.Empty<ApplicationPool>();
             ApplicationPools = new ApplicationPoolCollection(pools);
+            Sites = new SiteCollection(config != null
+                ? config.Descendants("sites").Elements("site").Select(Site.FromElement)
+                : Enumerable.Empty<Site>());
         }
 
         public ApplicationPoolCollection ApplicationPools { get; }
+
+        public SiteCollection Sites { get; }
 
         public void Dispose()
         {
@@ -82,5 +90,75 @@ namespace Microsoft.Web.Administration
         public ProcessModelIdentityType IdentityType { get; internal set; }
 
         public string UserName { get; internal set; }
+    }
+
+    public enum ObjectState
+    {
+        Starting = 0,
+        Started = 1,
+        Stopping = 2,
+        Stopped = 3,
+        Unknown = 4
+    }
+
+    public sealed class SiteCollection : IEnumerable<Site>
+    {
+        private readonly List<Site> _sites;
+
+        internal SiteCollection(IEnumerable<Site> sites)
+        {
+            _sites = sites.ToList();
+        }
+
+        public int Count => _sites.Count;
+
+        public IEnumerator<Site> GetEnumerator() => _sites.GetEnumerator();
+
+        System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator() => GetEnumerator();
+    }
+
+    public sealed class Site
+    {
+        public long Id { get; private set; }
+
+        public string Name { get; private set; }
+
+        /// <summary>The configuration holds no run state; a site that is not marked serverAutoStart="false" counts as started.</summary>
+        public ObjectState State { get; private set; }
+
+        public List<Binding> Bindings { get; private set; }
+
+        internal static Site FromElement(XElement site)
+        {
+            return new Site
+            {
+                Id = (long?)site.Attribute("id") ?? 0,
+                Name = (string)site.Attribute("name"),
+                State = (string)site.Attribute("serverAutoStart") == "false" ? ObjectState.Stopped : ObjectState.Started,
+                Bindings = site.Descendants("binding").Select(Binding.FromElement).ToList()
+            };
+        }
+    }
+
+    public sealed class Binding
+    {
+        public string Protocol { get; private set; }
+
+        /// <summary>Null when the binding information is not "address:port:host".</summary>
+        public IPEndPoint EndPoint { get; private set; }
+
+        internal static Binding FromElement(XElement binding)
+        {
+            // bindingInformation is "address:port:host"; "*" is every address.
+            var parts = ((string)binding.Attribute("bindingInformation") ?? string.Empty).Split(':');
+            IPEndPoint endPoint = null;
+            int port;
+            if (parts.Length >= 2 && int.TryParse(parts[1], out port))
+            {
+                IPAddress address;
+                endPoint = new IPEndPoint(parts[0] == "*" || !IPAddress.TryParse(parts[0], out address) ? IPAddress.Any : address, port);
+            }
+            return new Binding { Protocol = (string)binding.Attribute("protocol"), EndPoint = endPoint };
+        }
     }
 }

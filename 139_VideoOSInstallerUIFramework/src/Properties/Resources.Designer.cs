@@ -787,5 +787,169 @@ namespace VideoOS.Installer.UI.Framework.Properties {
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
+    
+
+        /// <summary>
+        ///   Looks up a localized string similar to Configuration backup.
+        /// </summary>
+        public static string DialogBackup_Title {
+            get {
+                return ResourceManager.GetString("DialogBackup_Title", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to Stopping the backup....
+        /// </summary>
+        public static string DialogBackup_AbortRequested {
+            get {
+                return ResourceManager.GetString("DialogBackup_AbortRequested", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to The backup has finished. Stopping....
+        /// </summary>
+        public static string DialogBackup_BackupFinishedAbortRequested {
+            get {
+                return ResourceManager.GetString("DialogBackup_BackupFinishedAbortRequested", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to The configuration backup has been copied..
+        /// </summary>
+        public static string DialogBackup_FinishedCopying {
+            get {
+                return ResourceManager.GetString("DialogBackup_FinishedCopying", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to Finished.
+        /// </summary>
+        public static string DialogBackup_Finished {
+            get {
+                return ResourceManager.GetString("DialogBackup_Finished", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to Validating the configuration....
+        /// </summary>
+        public static string DialogBackup_ValidatingSubtask {
+            get {
+                return ResourceManager.GetString("DialogBackup_ValidatingSubtask", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to Generating the backup....
+        /// </summary>
+        public static string DialogBackup_GeneratingBackupSubtask {
+            get {
+                return ResourceManager.GetString("DialogBackup_GeneratingBackupSubtask", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to Compressing....
+        /// </summary>
+        public static string DialogBackup_Compressing {
+            get {
+                return ResourceManager.GetString("DialogBackup_Compressing", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to Saving files....
+        /// </summary>
+        public static string DialogBackup_SavingFiles {
+            get {
+                return ResourceManager.GetString("DialogBackup_SavingFiles", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to The file copy was stopped..
+        /// </summary>
+        public static string FileCopy_Abort {
+            get {
+                return ResourceManager.GetString("FileCopy_Abort", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to No source file is given..
+        /// </summary>
+        public static string FileCopy_Validation_SourceStringIsEmpty {
+            get {
+                return ResourceManager.GetString("FileCopy_Validation_SourceStringIsEmpty", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to The source file does not exist..
+        /// </summary>
+        public static string FileCopy_Validation_SourceFileDoesNotExist {
+            get {
+                return ResourceManager.GetString("FileCopy_Validation_SourceFileDoesNotExist", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to No destination folder is given..
+        /// </summary>
+        public static string FileCopy_Validation_DestinationIsEmpty {
+            get {
+                return ResourceManager.GetString("FileCopy_Validation_DestinationIsEmpty", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to The destination folder does not exist..
+        /// </summary>
+        public static string FileCopy_Validation_DestinationDoesNotExist {
+            get {
+                return ResourceManager.GetString("FileCopy_Validation_DestinationDoesNotExist", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to Total progress:.
+        /// </summary>
+        public static string ProgressDialog_LabelTotal {
+            get {
+                return ResourceManager.GetString("ProgressDialog_LabelTotal", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to Cancel.
+        /// </summary>
+        public static string ProgressDialog_CancelDialogTitle {
+            get {
+                return ResourceManager.GetString("ProgressDialog_CancelDialogTitle", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to Do you want to cancel?.
+        /// </summary>
+        public static string ProgressDialog_CancelConfirmation {
+            get {
+                return ResourceManager.GetString("ProgressDialog_CancelConfirmation", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to Error.
+        /// </summary>
+        public static string ProgressDialog_ErrorNote {
+            get {
+                return ResourceManager.GetString("ProgressDialog_ErrorNote", resourceCulture);
+            }
+        }
     }
+
 }

@@ -9,7 +9,9 @@ namespace VideoOS.Installer.Interfaces.Content
         /// Zero is the default value of an unset field, so None means no change is planned.
         /// </summary>
         None = 0,
-        ChangeHostName = 1
+        ChangeHostName = 1,
+        AutoConfigure = 2,
+        Manual = 3
     }
 
     public enum SystemFeature
@@ -18,6 +20,8 @@ namespace VideoOS.Installer.Interfaces.Content
         /// None is zero and so is the default for an unset field.
         /// </summary>
         None = 0,
-        IsManagementServer = 1
+        IsManagementServer = 1,
+        Logging = 2,
+        Mobile = 3
     }
 }

@@ -87,6 +87,8 @@ namespace VideoOS.Installer.Configuration
         NeverInstall,
         SpecialMaintenance,
         ModeFinalizeOnly,
+        Fail,
+        SkipIfAlreadyInstalled,
     }
 
     public partial class InstallerPackageType
@@ -382,6 +384,8 @@ namespace VideoOS.Installer.Configuration
         NotSet,
         Contains,
         NotContain,
+        WhenExist,
+        WhenNotExist,
     }
 
     /// <summary>

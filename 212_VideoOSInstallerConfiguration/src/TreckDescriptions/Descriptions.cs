@@ -14,5 +14,26 @@ namespace VideoOS.Installer.Configuration.TreckDescriptions
     [XmlRoot(Namespace = "urn:calbevia-systems", IsNullable = false)]
     public partial class Descriptions
     {
+        [XmlAttribute]
+        public string Language { get; set; }
+
+        [XmlElement("TreckDescription")]
+        public TreckDescriptionType[] TreckDescriptions { get; set; }
+    }
+
+    /// <summary>
+    /// The texts of one track: its button and the text beside it.
+    /// </summary>
+    [Serializable]
+    [DesignerCategory("code")]
+    [XmlType(Namespace = "urn:calbevia-systems")]
+    public partial class TreckDescriptionType
+    {
+        [XmlAttribute]
+        public string Id { get; set; }
+
+        public string ButtonName { get; set; }
+
+        public string SideText { get; set; }
     }
 }

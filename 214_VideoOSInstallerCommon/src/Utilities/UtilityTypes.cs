@@ -2,12 +2,14 @@ namespace VideoOS.Installer.Common.Utilities
 {
     /// <summary>
     /// The security compliance level an installed product was set up with; NA when no product is
-    /// installed, V0 when it was installed before compliance levels were recorded.
+    /// installed, V0 when it was installed before compliance levels were recorded, which is the
+    /// level of a product that is not compliant (NotCompliant).
     /// </summary>
     public enum ProductComplianceVersion
     {
         NA = -1,
         V0 = 0,
+        NotCompliant = V0,
     }
 
     /// <summary>

@@ -1,6 +1,6 @@
 using System;
 using System.Drawing;
-using VideoOS.Installer.Common.GlobalData;
+using static VideoOS.Installer.Common.GlobalData;
 using VideoOS.ServerConfigurator.Interfaces;
 
 namespace VideoOS.Installer.Manager.CertificateCommon

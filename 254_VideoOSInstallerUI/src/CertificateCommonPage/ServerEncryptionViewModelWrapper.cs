@@ -25,7 +25,7 @@ namespace VideoOS.Installer.UI.CertificateCommonPage
                 serverCertificateQueryModel,
                 clientRegistrationQueryModel,
                 certificateCmdModel,
-                commonConfigurationProvider: null,
+                configurationProvider: null,
                 synchronizationService: new SynchronizationService(),
                 applicationResources: new ServerConfiguratorApplicationResources(),
                 new Activator(),

@@ -2,6 +2,8 @@ using System;
 using System.Diagnostics;
 using System.Globalization;
 using System.IO;
+using System.Linq;
+using Microsoft.Extensions.Logging;
 
 namespace VideoOS.Installer.Logging
 {
@@ -16,6 +18,48 @@ namespace VideoOS.Installer.Logging
         private static readonly TraceSource _source = new TraceSource("VideoOS.Installer", SourceLevels.All);
         private static string _logFilename = Path.Combine(Path.GetTempPath(), "Installer.log");
         private static TraceListener _fileListener;
+        private static ILogger _innerLog = new InstallerLog();
+
+        /// <summary>
+        /// The path of the running installer program, written at the top of the log by Init.
+        /// </summary>
+        public static string ApplicationPath { get; set; }
+
+        /// <summary>
+        /// The log as an ILogger, for components that log through Microsoft.Extensions.Logging.
+        /// </summary>
+        public static ILogger InnerLog
+        {
+            get { return _innerLog; }
+        }
+
+        /// <summary>
+        /// Sets the log instance that InnerLog hands out.
+        /// </summary>
+        public static void SetLogInstance(InstallerLog log)
+        {
+            _innerLog = log;
+        }
+
+        /// <summary>
+        /// Starts the log of a run: entries also go to the console (unless
+        /// ConsoleTraceListener.DisableConsoleLogging is set), and the program and its version are
+        /// written first.
+        /// </summary>
+        public static void Init()
+        {
+            lock (_lock)
+            {
+                if (!_source.Listeners.OfType<ConsoleTraceListener>().Any())
+                {
+                    _source.Listeners.Add(new ConsoleTraceListener());
+                }
+            }
+            string version = string.IsNullOrEmpty(ApplicationPath) || !File.Exists(ApplicationPath)
+                ? string.Empty
+                : FileVersionInfo.GetVersionInfo(ApplicationPath).FileVersion;
+            Write(string.Format(CultureInfo.InvariantCulture, "Installer {0} {1} started", ApplicationPath, version));
+        }
 
         /// <summary>
         /// Gets the full path of the log file.
