@@ -1,5 +1,4 @@
 using System;
-using VideoOS.Management.Client.Proxy;
 using VideoOS.Management.Common;
 
 namespace VideoOS.Management.Common
