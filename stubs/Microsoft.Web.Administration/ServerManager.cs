@@ -1,7 +1,7 @@
 // Stand-in for Microsoft.Web.Administration (ServerManager, ApplicationPool, ProcessModel, Site,
 // Binding): reads the application pools with their process identities, and the sites with their
 // bindings, from IIS's applicationHost.config. Without IIS the file is absent and there are no pools
-// and no sites.
+// and no sites. No web server runs here, so starting a site fails with a ServerManagerException.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -112,6 +112,10 @@ namespace Microsoft.Web.Administration
 
         public int Count => _sites.Count;
 
+        /// <summary>Null when no site has that name.</summary>
+        public Site this[string name] =>
+            _sites.FirstOrDefault(site => string.Equals(site.Name, name, StringComparison.OrdinalIgnoreCase));
+
         public IEnumerator<Site> GetEnumerator() => _sites.GetEnumerator();
 
         System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator() => GetEnumerator();
@@ -128,12 +132,20 @@ namespace Microsoft.Web.Administration
 
         public List<Binding> Bindings { get; private set; }
 
+        public bool ServerAutoStart { get; set; }
+
+        public void Start()
+        {
+            throw new ServerManagerException(string.Format("No web server runs here: the site '{0}' cannot be started.", Name));
+        }
+
         internal static Site FromElement(XElement site)
         {
             return new Site
             {
                 Id = (long?)site.Attribute("id") ?? 0,
                 Name = (string)site.Attribute("name"),
+                ServerAutoStart = (string)site.Attribute("serverAutoStart") != "false",
                 State = (string)site.Attribute("serverAutoStart") == "false" ? ObjectState.Stopped : ObjectState.Started,
                 Bindings = site.Descendants("binding").Select(Binding.FromElement).ToList()
             };
@@ -159,6 +171,14 @@ namespace Microsoft.Web.Administration
                 endPoint = new IPEndPoint(parts[0] == "*" || !IPAddress.TryParse(parts[0], out address) ? IPAddress.Any : address, port);
             }
             return new Binding { Protocol = (string)binding.Attribute("protocol"), EndPoint = endPoint };
+        }
+    }
+
+    public class ServerManagerException : Exception
+    {
+        public ServerManagerException(string message)
+            : base(message)
+        {
         }
     }
 }
