@@ -29,8 +29,7 @@ namespace VideoOS.Vms.BackupRestore
         {
             _sqlConnectionManager = sqlConnectionManager ?? throw new ArgumentNullException("sqlConnectionManager");
             //We want to create a connection to database master on the server used, therefore we must make a copy of the ISqlConnectionManager and set the database to master
-            SqlConnectionModifiedStorage modifiedStorage = new SqlConnectionModifiedStorage(_sqlConnectionManager.GetMemoryStorage(), _sqlConnectionManager.ServerName, "master");
-            _sqlConnectionManagerMaster = new SqlConnectionManager(modifiedStorage);
+            _sqlConnectionManagerMaster = new SqlConnectionManager(_sqlConnectionManager.GetConnectionInfo().CloneWithMasterDatabaseName());
         }
 
         /// <summary>
