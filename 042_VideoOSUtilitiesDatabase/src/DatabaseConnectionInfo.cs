@@ -8,7 +8,7 @@ namespace VideoOS.Utilities.Database;
 /// Connection information read from a connection string, or built from a server name, a database
 /// name and an <see cref="AuthenticationType"/>.
 /// </summary>
-public sealed class DatabaseConnectionInfo : IDatabaseConnectionInfo
+public class DatabaseConnectionInfo : IDatabaseConnectionInfo
 {
     public const string InvalidDatabaseConnectionMessage = "The database connection information is not valid.";
 

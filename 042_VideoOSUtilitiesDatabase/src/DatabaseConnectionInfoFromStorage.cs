@@ -1,0 +1,27 @@
+using Microsoft.Win32;
+
+namespace VideoOS.Utilities.Database;
+
+/// <summary>
+/// Connection information from the connection registry: the connection string stored for the
+/// server type under HKLM\SOFTWARE\VideoOS\Server\ConnectionString (64-bit view), in the value
+/// named after the type. Where none is stored, the connection string is empty.
+/// </summary>
+public class DatabaseConnectionInfoFromStorage : DatabaseConnectionInfo
+{
+    public const string ConnectionStringRegistryPath = @"SOFTWARE\VideoOS\Server\ConnectionString";
+
+    public DatabaseConnectionInfoFromStorage(SqlConnectionServerType serverType)
+        : base(ReadConnectionString(serverType))
+    {
+    }
+
+    private static string ReadConnectionString(SqlConnectionServerType serverType)
+    {
+        using (var localKey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Registry64))
+        using (var key = localKey.OpenSubKey(ConnectionStringRegistryPath))
+        {
+            return key?.GetValue(serverType.ToString()) as string ?? string.Empty;
+        }
+    }
+}

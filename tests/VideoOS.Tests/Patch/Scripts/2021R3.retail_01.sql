@@ -1,0 +1,1 @@
+UPDATE [Retail].[Store] SET [Hotfix] = 1

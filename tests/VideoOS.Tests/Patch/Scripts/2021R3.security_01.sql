@@ -1,0 +1,2 @@
+ALTER TABLE [Security].[Role] ADD [Hotfix] int NULL
+GO

@@ -1,0 +1,2 @@
+UPDATE [Security].[Role] SET [Hotfix] = 1
+GO

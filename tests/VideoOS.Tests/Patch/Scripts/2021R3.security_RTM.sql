@@ -1,0 +1,2 @@
+ALTER TABLE [Security].[Role] DROP COLUMN [Hotfix]
+GO

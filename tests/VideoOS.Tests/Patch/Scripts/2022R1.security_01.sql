@@ -1,0 +1,1 @@
+UPDATE [Security].[Role] SET [Hotfix] = 2
