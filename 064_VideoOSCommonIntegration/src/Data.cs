@@ -7,7 +7,7 @@ using System.Diagnostics;
 using VideoOS.Common.Integration.Configuration;
 using VideoOS.Common.Integration.Security;
 using ConfigurationDataSetTableAdapters = VideoOS.Common.Integration.Configuration.ConfigurationDataSetTableAdapters;
-using SecurityDatasetTableAdapters = VideoOS.Common.Integration.Security.SecurityDatasetTableAdapters;
+using SecurityDataSetTableAdapters = VideoOS.Common.Integration.Security.SecurityDataSetTableAdapters;
 
 namespace VideoOS.Common.Integration
 {
@@ -30,14 +30,14 @@ namespace VideoOS.Common.Integration
         public object ConfigurationDatasetCacheLock { [DebuggerStepThrough] get => _configurationDatasetCacheLock; }
 
         public ConfigurationDataSet ConfigurationDataSetCache { [DebuggerStepThrough] get => _configurationDataSetCache; }
-        private SecurityDataset _securityDatasetCache = null;
+        private SecurityDataSet _securityDatasetCache = null;
         private object _securityDatasetCacheLock = new object();
         public object SecurityDatasetCacheLock { [DebuggerStepThrough] get => _securityDatasetCacheLock; }
 
-        public SecurityDataset SecurityDatasetCache { [DebuggerStepThrough] get => _securityDatasetCache; }
+        public SecurityDataSet SecurityDatasetCache { [DebuggerStepThrough] get => _securityDatasetCache; }
 
         private List<ConfigurationDataSetTableAdapters.ITableAdapter> tableAdaptersConfig;
-        private List<SecurityDatasetTableAdapters.ITableAdapterSecurity> tableAdaptersSecurity;
+        private List<SecurityDataSetTableAdapters.ITableAdapterSecurity> tableAdaptersSecurity;
 
         public Data()
         {
@@ -90,17 +90,17 @@ namespace VideoOS.Common.Integration
             }
 
             // Setup security database tables
-            tableAdaptersSecurity = new List<SecurityDatasetTableAdapters.ITableAdapterSecurity>();
-            tableAdaptersSecurity.Add(new SecurityDatasetTableAdapters.SecurityAttributesTableAdapter());
-            tableAdaptersSecurity.Add(new SecurityDatasetTableAdapters.SecurityPermissionsDeviceTableAdapter());
-            tableAdaptersSecurity.Add(new SecurityDatasetTableAdapters.SecurityPermissionsEnterpriseServerTableAdapter());
-            tableAdaptersSecurity.Add(new SecurityDatasetTableAdapters.SecurityPermissionsTableAdapter());
-            tableAdaptersSecurity.Add(new SecurityDatasetTableAdapters.SecurityPermissionsViewGroupTableAdapter());
-            tableAdaptersSecurity.Add(new SecurityDatasetTableAdapters.SecurityPermissionsMatrixTableAdapter());
-            tableAdaptersSecurity.Add(new SecurityDatasetTableAdapters.SecurityRolesIdentityTableAdapter());
-            tableAdaptersSecurity.Add(new SecurityDatasetTableAdapters.SecurityRolesTableAdapter());
-            tableAdaptersSecurity.Add(new SecurityDatasetTableAdapters.SecurityIdentityTableAdapter());
-            foreach (SecurityDatasetTableAdapters.ITableAdapterSecurity adapter in tableAdaptersSecurity)
+            tableAdaptersSecurity = new List<SecurityDataSetTableAdapters.ITableAdapterSecurity>();
+            tableAdaptersSecurity.Add(new SecurityDataSetTableAdapters.SecurityAttributesTableAdapter());
+            tableAdaptersSecurity.Add(new SecurityDataSetTableAdapters.SecurityPermissionsDeviceTableAdapter());
+            tableAdaptersSecurity.Add(new SecurityDataSetTableAdapters.SecurityPermissionsEnterpriseServerTableAdapter());
+            tableAdaptersSecurity.Add(new SecurityDataSetTableAdapters.SecurityPermissionsTableAdapter());
+            tableAdaptersSecurity.Add(new SecurityDataSetTableAdapters.SecurityPermissionsViewGroupTableAdapter());
+            tableAdaptersSecurity.Add(new SecurityDataSetTableAdapters.SecurityPermissionsMatrixTableAdapter());
+            tableAdaptersSecurity.Add(new SecurityDataSetTableAdapters.SecurityRolesIdentityTableAdapter());
+            tableAdaptersSecurity.Add(new SecurityDataSetTableAdapters.SecurityRolesTableAdapter());
+            tableAdaptersSecurity.Add(new SecurityDataSetTableAdapters.SecurityIdentityTableAdapter());
+            foreach (SecurityDataSetTableAdapters.ITableAdapterSecurity adapter in tableAdaptersSecurity)
             {
                 adapter.SqlConnection = sqlConnection;
             }
@@ -295,15 +295,15 @@ namespace VideoOS.Common.Integration
         /// Gets or sets the security dataset.
         /// </summary>
         /// <value>The security dataset.</value>
-        public SecurityDataset SecurityDataset
+        public SecurityDataSet SecurityDataSet
         {
             get
             {
                 // Each read builds a new dataset from the database; it does not return the cache.
-                SecurityDataset securityDataset = new SecurityDataset();
+                SecurityDataSet securityDataset = new SecurityDataSet();
                 lock (_connectionLock)
                 {
-                    foreach (SecurityDatasetTableAdapters.ITableAdapterSecurity adapter in tableAdaptersSecurity)
+                    foreach (SecurityDataSetTableAdapters.ITableAdapterSecurity adapter in tableAdaptersSecurity)
                     {
                         adapter.Fill(securityDataset);
                     }
@@ -328,7 +328,7 @@ namespace VideoOS.Common.Integration
                             // The cache takes the changes before the database write; on failure
                             // RejectChanges below undoes them.
                             _securityDatasetCache.Merge(value);
-                            foreach (SecurityDatasetTableAdapters.ITableAdapterSecurity adapter in tableAdaptersSecurity)
+                            foreach (SecurityDataSetTableAdapters.ITableAdapterSecurity adapter in tableAdaptersSecurity)
                             {
                                 // Adapters run in list order inside one transaction, so all
                                 // security tables are committed or none are.
@@ -488,7 +488,7 @@ namespace VideoOS.Common.Integration
             {
                 // The security dataset cache is replaced by a full reload from every security
                 // adapter.
-                _securityDatasetCache = SecurityDataset;
+                _securityDatasetCache = SecurityDataSet;
             }
         }
     }

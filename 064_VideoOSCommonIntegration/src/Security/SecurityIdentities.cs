@@ -13,7 +13,7 @@ namespace VideoOS.Common.Integration.Security
         /// them apart by comparing with _securityManager.SecurityIdentities.
         /// </summary>
         private SecurityManager _securityManager;
-        private SecurityDataset.SecurityIdentityDataTable _table;
+        private SecurityDataSet.SecurityIdentityDataTable _table;
 
         /// <summary>
         /// Constructor for internal use only
@@ -30,7 +30,7 @@ namespace VideoOS.Common.Integration.Security
             foreach (System.Data.DataRowView rowview in view)
             {
 #pragma warning disable 0168
-                SecurityIdentity si = new SecurityIdentity(_securityManager, (SecurityDataset.SecurityIdentityRow)rowview.Row);
+                SecurityIdentity si = new SecurityIdentity(_securityManager, (SecurityDataSet.SecurityIdentityRow)rowview.Row);
                 // A constructor never returns null, so this check always passes.
                 if (si != null)
 				{
@@ -54,7 +54,7 @@ namespace VideoOS.Common.Integration.Security
             view.RowFilter = string.Format(System.Globalization.CultureInfo.InvariantCulture, "IDRole='{0}'", role.IDRole);
             foreach (System.Data.DataRowView rowview in view)
             {
-                string sid = ((SecurityDataset.SecurityRolesIdentityRow)rowview.Row).SID;
+                string sid = ((SecurityDataSet.SecurityRolesIdentityRow)rowview.Row).SID;
                 // Empty SIDs, and SIDs missing from the global cache, are skipped silently.
                 if (!string.IsNullOrEmpty(sid))
                 {
@@ -127,7 +127,7 @@ namespace VideoOS.Common.Integration.Security
             // row is shared by all roles.
             if (this.Equals(_securityManager.SecurityIdentities))
             {
-                SecurityDataset.SecurityIdentityRow row = _securityManager.Dataset.SecurityIdentity.AddSecurityIdentityRow(sid, Convert.ToByte(type), displayName, description, domain, accountName, distinguishedName, deleted, DateTime.UtcNow);
+                SecurityDataSet.SecurityIdentityRow row = _securityManager.Dataset.SecurityIdentity.AddSecurityIdentityRow(sid, Convert.ToByte(type), displayName, description, domain, accountName, distinguishedName, deleted, DateTime.UtcNow);
                 SecIdent = new SecurityIdentity(_securityManager, row);
             }
             else
@@ -165,7 +165,7 @@ namespace VideoOS.Common.Integration.Security
                     // Memberships are cleared before the row is deleted, so no link rows are left
                     // pointing to a deleted identity.
                     remove.Members.Clear();
-                    SecurityDataset.SecurityIdentityRow row = remove.DataRow;
+                    SecurityDataSet.SecurityIdentityRow row = remove.DataRow;
                     row.Delete();
                 }
             }

@@ -1,6 +1,6 @@
 using System;
 
-using VideoOS.Common.Integration.Security.SecurityDatasetTableAdapters;
+using VideoOS.Common.Integration.Security.SecurityDataSetTableAdapters;
 
 namespace VideoOS.Common.Integration.Security
 {
@@ -13,14 +13,14 @@ namespace VideoOS.Common.Integration.Security
         /// A wrapper that reads and writes a SecurityIdentity row directly.
         /// </summary>
         private SecurityManager _securityManager;
-        private SecurityDataset.SecurityIdentityRow _datarow;
+        private SecurityDataSet.SecurityIdentityRow _datarow;
 
         /// <summary>
         /// Constructor
         /// </summary>
         /// <param name="securityManager">SecurityManager</param>
         /// <param name="row">DataRow</param>
-        public SecurityIdentity(SecurityManager securityManager, SecurityDataset.SecurityIdentityRow row)
+        public SecurityIdentity(SecurityManager securityManager, SecurityDataSet.SecurityIdentityRow row)
         {
             _securityManager = securityManager;
             _datarow = row;
@@ -29,7 +29,7 @@ namespace VideoOS.Common.Integration.Security
         /// <summary>
         /// Gets datarow
         /// </summary>
-        public SecurityDataset.SecurityIdentityRow DataRow
+        public SecurityDataSet.SecurityIdentityRow DataRow
         {
             get { return _datarow; }
         }

@@ -16,7 +16,7 @@ namespace VideoOS.Common.Integration.Security
 		/// to.
 		/// </summary>
 		private SecurityManager _securityManager;
-		private SecurityDataset.SecurityRolesIdentityDataTable _table;
+		private SecurityDataSet.SecurityRolesIdentityDataTable _table;
 		private SecurityIdentity _securityIdentity;
 
 		/// <summary>
@@ -86,7 +86,7 @@ namespace VideoOS.Common.Integration.Security
 				Guid guid = Guid.Empty;
 				try
 				{
-					guid = new Guid(((SecurityDataset.SecurityRolesIdentityRow) rv.Row).IDRole);
+					guid = new Guid(((SecurityDataSet.SecurityRolesIdentityRow) rv.Row).IDRole);
 				}
 				catch (Exception)
 				{
@@ -134,7 +134,7 @@ namespace VideoOS.Common.Integration.Security
 			{
 				return false;
 			}
-			SecurityDataset.SecurityRolesIdentityRow row = _table.FindByIDRoleSID(role.IDRole.ToString(), _securityIdentity.Sid);
+			SecurityDataSet.SecurityRolesIdentityRow row = _table.FindByIDRoleSID(role.IDRole.ToString(), _securityIdentity.Sid);
 			if (row == null)
 			{
 				return false;
@@ -148,7 +148,7 @@ namespace VideoOS.Common.Integration.Security
 		public void Add(SecurityRole securityRole)
 		{
 			// If the identity already holds the role, nothing is added.
-			SecurityDataset.SecurityRolesIdentityRow row = _table.FindByIDRoleSID(securityRole.IDRole.ToString(), _securityIdentity.Sid);
+			SecurityDataSet.SecurityRolesIdentityRow row = _table.FindByIDRoleSID(securityRole.IDRole.ToString(), _securityIdentity.Sid);
 			if (row == null)
 			{
 				_table.AddSecurityRolesIdentityRow(securityRole.IDRole.ToString(), _securityIdentity.Sid, DateTime.UtcNow);
@@ -160,7 +160,7 @@ namespace VideoOS.Common.Integration.Security
 		/// </summary>
 		public void Remove(Guid roleId)
 		{
-			SecurityDataset.SecurityRolesIdentityRow row = _table.FindByIDRoleSID(roleId.ToString(), _securityIdentity.Sid);
+			SecurityDataSet.SecurityRolesIdentityRow row = _table.FindByIDRoleSID(roleId.ToString(), _securityIdentity.Sid);
 			// With no direct row, a role that still shows in the dictionary is treated as held
 			// through a group membership, and removing it is refused with an exception.
 			if (row == null)
@@ -190,7 +190,7 @@ namespace VideoOS.Common.Integration.Security
 				Guid guid = Guid.Empty;
 				try
 				{
-					guid = new Guid(((SecurityDataset.SecurityRolesIdentityRow) rv.Row).IDRole);
+					guid = new Guid(((SecurityDataSet.SecurityRolesIdentityRow) rv.Row).IDRole);
 				}
 				catch (Exception)
 				{

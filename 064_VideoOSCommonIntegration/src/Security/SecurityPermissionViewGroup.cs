@@ -7,10 +7,10 @@ namespace VideoOS.Common.Integration.Security
 	/// </summary>
 	public class SecurityPermissionViewGroup
 	{
-		private SecurityDataset.SecurityPermissionsViewGroupRow _datarow;
+		private SecurityDataSet.SecurityPermissionsViewGroupRow _datarow;
 		private SecurityManager _manager;	
 
-		public SecurityPermissionViewGroup(SecurityManager manager, SecurityDataset.SecurityPermissionsViewGroupRow row)
+		public SecurityPermissionViewGroup(SecurityManager manager, SecurityDataSet.SecurityPermissionsViewGroupRow row)
 		{
 			_manager = manager;
 			_datarow = row;

@@ -11,7 +11,7 @@ namespace VideoOS.Common.Integration.Security
 	public class SecurityPermissions : ICollection
 	{
 		private SecurityManager _securityManager;
-		private SecurityDataset.SecurityPermissionsDataTable _table;
+		private SecurityDataSet.SecurityPermissionsDataTable _table;
 		private SecurityRole _securityRole;
 
 		/// <summary>
@@ -39,7 +39,7 @@ namespace VideoOS.Common.Integration.Security
 			view.RowFilter=string.Format("IDRole='{0}'", _securityRole.IDRole.ToString());
 		   foreach (DataRowView row in view)
 			{
-				SecurityDataset.SecurityPermissionsRow r = (SecurityDataset.SecurityPermissionsRow) row.Row;
+				SecurityDataSet.SecurityPermissionsRow r = (SecurityDataSet.SecurityPermissionsRow) row.Row;
 			   list.Add(new SecurityPermission(_securityManager, r));
 			}
 		   return (list);
@@ -95,7 +95,7 @@ namespace VideoOS.Common.Integration.Security
 		{
 			// Adding an attribute that is already there does nothing, so the role never gets a
 			// duplicate row.
-			SecurityDataset.SecurityPermissionsRow datarow = _table.FindByIDRoleSecurityAttributeID(_securityRole.IDRole.ToString(), attribute.ID);
+			SecurityDataSet.SecurityPermissionsRow datarow = _table.FindByIDRoleSecurityAttributeID(_securityRole.IDRole.ToString(), attribute.ID);
 			if (datarow == null)
 			{
 				//Insert as a new security setting
@@ -119,7 +119,7 @@ namespace VideoOS.Common.Integration.Security
 			}
 			
 			//check if there is a security permission record on this attribute                                                                  
-			SecurityDataset.SecurityPermissionsRow datarow = _table.FindByIDRoleSecurityAttributeID(_securityRole.IDRole.ToString(), attribute.ID);
+			SecurityDataSet.SecurityPermissionsRow datarow = _table.FindByIDRoleSecurityAttributeID(_securityRole.IDRole.ToString(), attribute.ID);
 			if (null == datarow)
 			{
 				return false;
@@ -133,7 +133,7 @@ namespace VideoOS.Common.Integration.Security
 		/// <param name="attribute">The attribute to remove.</param>
 		public void Remove(SecurityAttribute attribute)
 		{
-			SecurityDataset.SecurityPermissionsRow datarow =
+			SecurityDataSet.SecurityPermissionsRow datarow =
 				_table.FindByIDRoleSecurityAttributeID(_securityRole.IDRole.ToString(), attribute.ID);
 			if (datarow != null)
 			{

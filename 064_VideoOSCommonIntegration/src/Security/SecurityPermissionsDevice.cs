@@ -12,7 +12,7 @@ namespace VideoOS.Common.Integration.Security
 	{
 		private SecurityRole _role;
 		private SecurityManager _securityManager;
-		private SecurityDataset.SecurityPermissionsDeviceDataTable _table;
+		private SecurityDataSet.SecurityPermissionsDeviceDataTable _table;
 
 		public SecurityPermissionsDevice(SecurityManager manager, SecurityRole role)
 		{
@@ -28,7 +28,7 @@ namespace VideoOS.Common.Integration.Security
 			view.RowFilter = string.Format("IDRole='{0}'", _role.IDRole.ToString());
 			foreach(DataRowView rowview in view)
 			{
-				SecurityDataset.SecurityPermissionsDeviceRow row = ((SecurityDataset.SecurityPermissionsDeviceRow)rowview.Row);
+				SecurityDataSet.SecurityPermissionsDeviceRow row = ((SecurityDataSet.SecurityPermissionsDeviceRow)rowview.Row);
 				arr.Add(new SecurityPermissionDevice(_securityManager,row));
 			}
 			return arr;
@@ -64,7 +64,7 @@ namespace VideoOS.Common.Integration.Security
 		public void Add(SecurityAttribute attribute, System.Guid DeviceID)
 		{
 			// Key is attribute, role and device; adding an existing right does nothing.
-			SecurityDataset.SecurityPermissionsDeviceRow row = _table.FindBySecurityAttributeIDIDRoleIDDevice(attribute.ID,_role.IDRole.ToString(),DeviceID.ToString());
+			SecurityDataSet.SecurityPermissionsDeviceRow row = _table.FindBySecurityAttributeIDIDRoleIDDevice(attribute.ID,_role.IDRole.ToString(),DeviceID.ToString());
 			if (row == null)
 			{
 				_table.AddSecurityPermissionsDeviceRow(System.DateTime.UtcNow, attribute.ID, _role.IDRole.ToString(), DeviceID.ToString(),"");
@@ -78,14 +78,14 @@ namespace VideoOS.Common.Integration.Security
 			if (_role == _securityManager.AdministratorRole)
 				return true;
 
-			SecurityDataset.SecurityPermissionsDeviceRow row = _table.FindBySecurityAttributeIDIDRoleIDDevice(attribute.ID,_role.IDRole.ToString(),DeviceID.ToString());
+			SecurityDataSet.SecurityPermissionsDeviceRow row = _table.FindBySecurityAttributeIDIDRoleIDDevice(attribute.ID,_role.IDRole.ToString(),DeviceID.ToString());
 			if (row == null) return false;
 			return true;
 		}
 
 		public void Remove(SecurityAttribute attribute, System.Guid DeviceID)
 		{
-			SecurityDataset.SecurityPermissionsDeviceRow row = _table.FindBySecurityAttributeIDIDRoleIDDevice(attribute.ID,_role.IDRole.ToString(),DeviceID.ToString());
+			SecurityDataSet.SecurityPermissionsDeviceRow row = _table.FindBySecurityAttributeIDIDRoleIDDevice(attribute.ID,_role.IDRole.ToString(),DeviceID.ToString());
 			if (row != null)
 			{
 				row.Delete();
@@ -118,7 +118,7 @@ namespace VideoOS.Common.Integration.Security
 
 		public object GetDeviceAttributeValue(SecurityAttribute attribute, System.Guid DeviceID)
 		{
-			SecurityDataset.SecurityPermissionsDeviceRow row = _table.FindBySecurityAttributeIDIDRoleIDDevice(attribute.ID,_role.IDRole.ToString(),DeviceID.ToString());
+			SecurityDataSet.SecurityPermissionsDeviceRow row = _table.FindBySecurityAttributeIDIDRoleIDDevice(attribute.ID,_role.IDRole.ToString(),DeviceID.ToString());
 			// Attributes without a value report just whether the right is granted, as a boolean.
 			if (!attribute.HasObject)
 			{

@@ -5,7 +5,7 @@ using System.Globalization;
 namespace VideoOS.Common.Integration.Security
 {
     /// <summary>
-    /// Security permissions filtered per viewgroup. Backed by SecurityDataset.SecurityPermissionsViewGroup.
+    /// Security permissions filtered per viewgroup. Backed by SecurityDataSet.SecurityPermissionsViewGroup.
     /// This type may be subject to change in the future. Version 6.0 or later of reference Device Drivers should use "SecurityPermission.SecurityPermissionViewGroups" instead.
     /// </summary>
     public class SecurityPermissionsViewGroup : System.Collections.ICollection
@@ -16,7 +16,7 @@ namespace VideoOS.Common.Integration.Security
         /// </summary>
         private SecurityRole _role;
         private SecurityManager _manager;
-        private SecurityDataset.SecurityPermissionsViewGroupDataTable _table;
+        private SecurityDataSet.SecurityPermissionsViewGroupDataTable _table;
 
         /// <summary>
         /// Constructor for internal use only
@@ -51,8 +51,8 @@ namespace VideoOS.Common.Integration.Security
 
             foreach (System.Data.DataRowView rowview in view)
             {
-                SecurityDataset.SecurityPermissionsViewGroupRow row =
-                    (SecurityDataset.SecurityPermissionsViewGroupRow)rowview.Row;
+                SecurityDataSet.SecurityPermissionsViewGroupRow row =
+                    (SecurityDataSet.SecurityPermissionsViewGroupRow)rowview.Row;
                 All.Add(new SecurityPermissionViewGroup(_manager, row));
             }
             return new System.Collections.ArrayList(All);
@@ -118,7 +118,7 @@ namespace VideoOS.Common.Integration.Security
         /// <param name="viewGroupId">View group Id</param>
         public void Add(SecurityAttribute attribute, Guid viewGroupId)
         {
-            SecurityDataset.SecurityPermissionsViewGroupRow row =
+            SecurityDataSet.SecurityPermissionsViewGroupRow row =
                 _table.FindBySecurityAttributeIDIDRoleIDViewGroup(attribute.ID,
                     _role.IDRole.ToString(), viewGroupId.ToString());
             // Adding an existing attribute, role and view-group triple does nothing, so duplicates
@@ -149,7 +149,7 @@ namespace VideoOS.Common.Integration.Security
         /// <param name="viewGroupId"></param>
         public void Remove(SecurityAttribute attribute, Guid viewGroupId)
         {
-            SecurityDataset.SecurityPermissionsViewGroupRow row =
+            SecurityDataSet.SecurityPermissionsViewGroupRow row =
                 _table.FindBySecurityAttributeIDIDRoleIDViewGroup(attribute.ID,
                     _role.IDRole.ToString(), viewGroupId.ToString());
             // Removing a missing permission does nothing; Delete marks the row until changes are

@@ -16,7 +16,7 @@ namespace VideoOS.Common.Integration.Security
 		/// always reflects the current rows.
 		/// </summary>
 		private SecurityManager _securityManager;
-		private SecurityDataset.SecurityRolesIdentityDataTable _table;
+		private SecurityDataSet.SecurityRolesIdentityDataTable _table;
 
 		private SecurityRole _securityRole;
 
@@ -90,7 +90,7 @@ namespace VideoOS.Common.Integration.Security
 			dataView.RowFilter = string.Format(CultureInfo.InvariantCulture, "IDRole='{0}'", _securityRole.IDRole);
 			foreach (DataRowView rv in dataView)
 			{
-				string sid = ((SecurityDataset.SecurityRolesIdentityRow) rv.Row).SID;
+				string sid = ((SecurityDataSet.SecurityRolesIdentityRow) rv.Row).SID;
 				if (string.IsNullOrEmpty(sid))
 					continue;
 				SecurityIdentity securityIdentity = _securityManager.SecurityIdentities[sid];
@@ -136,7 +136,7 @@ namespace VideoOS.Common.Integration.Security
 			}
 			// The lookup goes by the composite key of role ID string and SID, so no dictionary is
 			// built.
-			SecurityDataset.SecurityRolesIdentityRow row = _table.FindByIDRoleSID(_securityRole.IDRole.ToString(), securityIdentity.Sid);
+			SecurityDataSet.SecurityRolesIdentityRow row = _table.FindByIDRoleSID(_securityRole.IDRole.ToString(), securityIdentity.Sid);
 			if (row == null)
 			{
 				return false;
@@ -153,7 +153,7 @@ namespace VideoOS.Common.Integration.Security
 			{
 				throw new ArgumentNullException("sid");
 			}
-			SecurityDataset.SecurityRolesIdentityRow row = _table.FindByIDRoleSID(_securityRole.IDRole.ToString(), sid);
+			SecurityDataSet.SecurityRolesIdentityRow row = _table.FindByIDRoleSID(_securityRole.IDRole.ToString(), sid);
 			if (row == null)
 			{
 				return false;
@@ -172,7 +172,7 @@ namespace VideoOS.Common.Integration.Security
 				throw new Exception("Identity does not exists");
 			}
 			// Adding an existing member does nothing, so the call can safely be repeated.
-			SecurityDataset.SecurityRolesIdentityRow row = _table.FindByIDRoleSID(_securityRole.IDRole.ToString(), securityIdentity.Sid);
+			SecurityDataSet.SecurityRolesIdentityRow row = _table.FindByIDRoleSID(_securityRole.IDRole.ToString(), securityIdentity.Sid);
 			if (row == null)
 			{
 				_table.AddSecurityRolesIdentityRow(_securityRole.IDRole.ToString(), securityIdentity.Sid, DateTime.UtcNow);
@@ -186,7 +186,7 @@ namespace VideoOS.Common.Integration.Security
 		{
 			// Removing a SID that is not a member does nothing. Delete marks an existing row as
 			// deleted and leaves it to be removed on save.
-			SecurityDataset.SecurityRolesIdentityRow row = _table.FindByIDRoleSID(_securityRole.IDRole.ToString(), sid);
+			SecurityDataSet.SecurityRolesIdentityRow row = _table.FindByIDRoleSID(_securityRole.IDRole.ToString(), sid);
 			if (row != null)
 			{
 				row.Delete();
@@ -205,7 +205,7 @@ namespace VideoOS.Common.Integration.Security
 			List<string> uniqueKeys = new List<string>();
 			foreach (DataRowView rv in dataView)
 			{
-				string sid = ((SecurityDataset.SecurityRolesIdentityRow) rv.Row).SID;
+				string sid = ((SecurityDataSet.SecurityRolesIdentityRow) rv.Row).SID;
 				if (string.IsNullOrEmpty(sid))
 					continue;
 				uniqueKeys.Add(sid);

@@ -18,7 +18,7 @@ namespace VideoOS.Common.Integration.Security
         /// Backing table of the manager's dataset; only the internal constructor sets it, so it
         /// stays null for collections built from an identity.
         /// </summary>
-        SecurityDataset.SecurityRolesDataTable _table;
+        SecurityDataSet.SecurityRolesDataTable _table;
         protected SecurityManager _securityManager;
 
         /// <summary>
@@ -34,7 +34,7 @@ namespace VideoOS.Common.Integration.Security
             securityDataView.RowFilter = "Enabled=true";
             foreach (DataRowView row in securityDataView)
             {
-                SecurityRole securityRole = new SecurityRole(securityManager, (SecurityDataset.SecurityRolesRow)row.Row);
+                SecurityRole securityRole = new SecurityRole(securityManager, (SecurityDataSet.SecurityRolesRow)row.Row);
                 // A constructor never returns null, so this check always passes.
                 if (securityRole != null)
                     Dictionary.Add(securityRole.IDRole, securityRole);
@@ -69,7 +69,7 @@ namespace VideoOS.Common.Integration.Security
                 Guid IDRole = Guid.Empty;
                 try
                 {
-                    IDRole = new Guid(((SecurityDataset.SecurityRolesIdentityRow) row.Row).IDRole);
+                    IDRole = new Guid(((SecurityDataSet.SecurityRolesIdentityRow) row.Row).IDRole);
                     // An all-zero ID is not looked up.
                     if (IDRole != Guid.Empty)
                     {
@@ -151,7 +151,7 @@ namespace VideoOS.Common.Integration.Security
         /// Adds an SecurityRole object to the collection observred.
         /// </summary>
         /// <returns>A pointer to the newly stored security role item.</returns>
-        public SecurityRole Add(SecurityDataset.SecurityRolesRow row)
+        public SecurityRole Add(SecurityDataSet.SecurityRolesRow row)
         {
             // Wraps an existing row without touching the dataset; throws if a role with the same
             // IDRole is already present.
@@ -180,7 +180,7 @@ namespace VideoOS.Common.Integration.Security
             if (Equals(_securityManager.SecurityRoles))
             {
                 // New rows get the current UTC time, a fresh Guid as text and Enabled set to true.
-                SecurityDataset.SecurityRolesRow row = _securityManager.Dataset.SecurityRoles.AddSecurityRolesRow(DateTime.UtcNow, Guid.NewGuid().ToString(), name, description, builtIn, true);
+                SecurityDataSet.SecurityRolesRow row = _securityManager.Dataset.SecurityRoles.AddSecurityRolesRow(DateTime.UtcNow, Guid.NewGuid().ToString(), name, description, builtIn, true);
                 securityRole = new SecurityRole(_securityManager, row);
             }
             else
@@ -225,7 +225,7 @@ namespace VideoOS.Common.Integration.Security
         {
             // Throws NullReferenceException when the ID is not present, because the indexer
             // returns null.
-            SecurityDataset.SecurityRolesRow row = this[IDRole].DataRow;
+            SecurityDataSet.SecurityRolesRow row = this[IDRole].DataRow;
             Dictionary.Remove(IDRole);
             // Delete only marks the row; the database is changed when the dataset is saved.
             row.Delete();

@@ -1,0 +1,3479 @@
+namespace VideoOS.Common.Integration.Configuration {
+    using System;
+    using System.Data;
+
+    /// <summary>
+    ///Represents a strongly typed in-memory cache of the configuration: recorders, hardware and devices,
+    ///groups, rules, profiles, licenses and settings. Each table has the columns, keys, relations and row
+    ///properties that the configuration classes use.
+    ///</summary>
+    [global::System.Serializable]
+    [global::System.ComponentModel.DesignerCategoryAttribute("code")]
+    public partial class ConfigurationDataSet : global::System.Data.DataSet {
+        private AlertTypeGroupsDataTable tableAlertTypeGroups;
+        private AlertTypesDataTable tableAlertTypes;
+        private ArchiveDatabasesDataTable tableArchiveDatabases;
+        private ClientProfileDataTable tableClientProfile;
+        private ClientProfileRoleRelationDataTable tableClientProfileRoleRelation;
+        private CompressorsDataTable tableCompressors;
+        private CustomSettingsDataTable tableCustomSettings;
+        private DeviceDataDistributionDataTable tableDeviceDataDistribution;
+        private DeviceGroupMembersDataTable tableDeviceGroupMembers;
+        private DeviceGroupsDataTable tableDeviceGroups;
+        private DeviceLinksDataTable tableDeviceLinks;
+        private DevicePrivacyMaskDataTable tableDevicePrivacyMask;
+        private DevicesDataTable tableDevices;
+        private EnterpriseServersDataTable tableEnterpriseServers;
+        private EventTypesDataTable tableEventTypes;
+        private HardwareDataTable tableHardware;
+        private HardwareBlockDataTable tableHardwareBlock;
+        private HardwareDefinitionDataTable tableHardwareDefinition;
+        private HardwareDriverRecorderDataTable tableHardwareDriverRecorder;
+        private HostedHardwareDataTable tableHostedHardware;
+        private HostingServerDataTable tableHostingServer;
+        private LicenseDataTable tableLicense;
+        private MatrixDataTable tableMatrix;
+        private MediaDatabasesDataTable tableMediaDatabases;
+        private NotificationProfilesDataTable tableNotificationProfiles;
+        private NotificationSettingsDataTable tableNotificationSettings;
+        private NotificationTypesDataTable tableNotificationTypes;
+        private PatrollingProfilesDataTable tablePatrollingProfiles;
+        private RecorderGroupsDataTable tableRecorderGroups;
+        private RecorderPluginDeviceDataTable tableRecorderPluginDevice;
+        private RecorderPluginRecorderDataTable tableRecorderPluginRecorder;
+        private RecorderPluginsDataTable tableRecorderPlugins;
+        private RecordersDataTable tableRecorders;
+        private RecordingServerServiceDataTable tableRecordingServerService;
+        private RecordingServerServiceConfigurableDataTable tableRecordingServerServiceConfigurable;
+        private RecordingServerServiceRecorderDataTable tableRecordingServerServiceRecorder;
+        private RecordingStorageDeviceDataTable tableRecordingStorageDevice;
+        private RegisteredDeviceTypesDataTable tableRegisteredDeviceTypes;
+        private RegisteredServersDataTable tableRegisteredServers;
+        private RuleGroupsDataTable tableRuleGroups;
+        private RuleVariablesDataTable tableRuleVariables;
+        private RulesDataTable tableRules;
+        private ServerGroupDataTable tableServerGroup;
+        private ServerGroupMembershipDataTable tableServerGroupMembership;
+        private SystemSettingsDataTable tableSystemSettings;
+        private TimeProfileDataTable tableTimeProfile;
+        private ViewGroupDataDataTable tableViewGroupData;
+        private ViewGroupsDataTable tableViewGroups;
+        private ExternalPluginsDataTable tableExternalPlugins;
+        private RuleActionsDataTable tableRuleActions;
+        private RuleActionLocationDataTable tableRuleActionLocation;
+        private RecordingStorageDataTable tableRecordingStorage;
+        private ArchiveStorageDataTable tableArchiveStorage;
+        private TimeProfilesDataTable tableTimeProfiles;
+
+        public ConfigurationDataSet() {
+            this.DataSetName = "ConfigurationDataSet";
+            this.Namespace = "http://www.tempuri.org/ConfigurationDataSet.xsd";
+            this.InitTables();
+        }
+
+        protected ConfigurationDataSet(global::System.Runtime.Serialization.SerializationInfo info, global::System.Runtime.Serialization.StreamingContext context) : base(info, context, false) {
+            // The base constructor reads the serialized schema and rows into untyped tables;
+            // they are read again into the typed tables.
+            DataSet serialized = new DataSet();
+            foreach (DataTable table in this.Tables) {
+                serialized.Tables.Add(table.Copy());
+            }
+            this.Tables.Clear();
+            this.Relations.Clear();
+            this.InitTables();
+            this.Merge(serialized, false, MissingSchemaAction.Ignore);
+        }
+
+        private void InitTables() {
+            base.Tables.Add(this.tableAlertTypeGroups = new AlertTypeGroupsDataTable());
+            base.Tables.Add(this.tableAlertTypes = new AlertTypesDataTable());
+            base.Tables.Add(this.tableArchiveDatabases = new ArchiveDatabasesDataTable());
+            base.Tables.Add(this.tableClientProfile = new ClientProfileDataTable());
+            base.Tables.Add(this.tableClientProfileRoleRelation = new ClientProfileRoleRelationDataTable());
+            base.Tables.Add(this.tableCompressors = new CompressorsDataTable());
+            base.Tables.Add(this.tableCustomSettings = new CustomSettingsDataTable());
+            base.Tables.Add(this.tableDeviceDataDistribution = new DeviceDataDistributionDataTable());
+            base.Tables.Add(this.tableDeviceGroupMembers = new DeviceGroupMembersDataTable());
+            base.Tables.Add(this.tableDeviceGroups = new DeviceGroupsDataTable());
+            base.Tables.Add(this.tableDeviceLinks = new DeviceLinksDataTable());
+            base.Tables.Add(this.tableDevicePrivacyMask = new DevicePrivacyMaskDataTable());
+            base.Tables.Add(this.tableDevices = new DevicesDataTable());
+            base.Tables.Add(this.tableEnterpriseServers = new EnterpriseServersDataTable());
+            base.Tables.Add(this.tableEventTypes = new EventTypesDataTable());
+            base.Tables.Add(this.tableHardware = new HardwareDataTable());
+            base.Tables.Add(this.tableHardwareBlock = new HardwareBlockDataTable());
+            base.Tables.Add(this.tableHardwareDefinition = new HardwareDefinitionDataTable());
+            base.Tables.Add(this.tableHardwareDriverRecorder = new HardwareDriverRecorderDataTable());
+            base.Tables.Add(this.tableHostedHardware = new HostedHardwareDataTable());
+            base.Tables.Add(this.tableHostingServer = new HostingServerDataTable());
+            base.Tables.Add(this.tableLicense = new LicenseDataTable());
+            base.Tables.Add(this.tableMatrix = new MatrixDataTable());
+            base.Tables.Add(this.tableMediaDatabases = new MediaDatabasesDataTable());
+            base.Tables.Add(this.tableNotificationProfiles = new NotificationProfilesDataTable());
+            base.Tables.Add(this.tableNotificationSettings = new NotificationSettingsDataTable());
+            base.Tables.Add(this.tableNotificationTypes = new NotificationTypesDataTable());
+            base.Tables.Add(this.tablePatrollingProfiles = new PatrollingProfilesDataTable());
+            base.Tables.Add(this.tableRecorderGroups = new RecorderGroupsDataTable());
+            base.Tables.Add(this.tableRecorderPluginDevice = new RecorderPluginDeviceDataTable());
+            base.Tables.Add(this.tableRecorderPluginRecorder = new RecorderPluginRecorderDataTable());
+            base.Tables.Add(this.tableRecorderPlugins = new RecorderPluginsDataTable());
+            base.Tables.Add(this.tableRecorders = new RecordersDataTable());
+            base.Tables.Add(this.tableRecordingServerService = new RecordingServerServiceDataTable());
+            base.Tables.Add(this.tableRecordingServerServiceConfigurable = new RecordingServerServiceConfigurableDataTable());
+            base.Tables.Add(this.tableRecordingServerServiceRecorder = new RecordingServerServiceRecorderDataTable());
+            base.Tables.Add(this.tableRecordingStorageDevice = new RecordingStorageDeviceDataTable());
+            base.Tables.Add(this.tableRegisteredDeviceTypes = new RegisteredDeviceTypesDataTable());
+            base.Tables.Add(this.tableRegisteredServers = new RegisteredServersDataTable());
+            base.Tables.Add(this.tableRuleGroups = new RuleGroupsDataTable());
+            base.Tables.Add(this.tableRuleVariables = new RuleVariablesDataTable());
+            base.Tables.Add(this.tableRules = new RulesDataTable());
+            base.Tables.Add(this.tableServerGroup = new ServerGroupDataTable());
+            base.Tables.Add(this.tableServerGroupMembership = new ServerGroupMembershipDataTable());
+            base.Tables.Add(this.tableSystemSettings = new SystemSettingsDataTable());
+            base.Tables.Add(this.tableTimeProfile = new TimeProfileDataTable());
+            base.Tables.Add(this.tableViewGroupData = new ViewGroupDataDataTable());
+            base.Tables.Add(this.tableViewGroups = new ViewGroupsDataTable());
+            base.Tables.Add(this.tableExternalPlugins = new ExternalPluginsDataTable());
+            base.Tables.Add(this.tableRuleActions = new RuleActionsDataTable());
+            base.Tables.Add(this.tableRuleActionLocation = new RuleActionLocationDataTable());
+            base.Tables.Add(this.tableRecordingStorage = new RecordingStorageDataTable());
+            base.Tables.Add(this.tableArchiveStorage = new ArchiveStorageDataTable());
+            base.Tables.Add(this.tableTimeProfiles = new TimeProfilesDataTable());
+        }
+
+        public AlertTypeGroupsDataTable AlertTypeGroups {
+            get { return this.tableAlertTypeGroups; }
+        }
+
+        public AlertTypesDataTable AlertTypes {
+            get { return this.tableAlertTypes; }
+        }
+
+        public ArchiveDatabasesDataTable ArchiveDatabases {
+            get { return this.tableArchiveDatabases; }
+        }
+
+        public ClientProfileDataTable ClientProfile {
+            get { return this.tableClientProfile; }
+        }
+
+        public ClientProfileRoleRelationDataTable ClientProfileRoleRelation {
+            get { return this.tableClientProfileRoleRelation; }
+        }
+
+        public CompressorsDataTable Compressors {
+            get { return this.tableCompressors; }
+        }
+
+        public CustomSettingsDataTable CustomSettings {
+            get { return this.tableCustomSettings; }
+        }
+
+        public DeviceDataDistributionDataTable DeviceDataDistribution {
+            get { return this.tableDeviceDataDistribution; }
+        }
+
+        public DeviceGroupMembersDataTable DeviceGroupMembers {
+            get { return this.tableDeviceGroupMembers; }
+        }
+
+        public DeviceGroupsDataTable DeviceGroups {
+            get { return this.tableDeviceGroups; }
+        }
+
+        public DeviceLinksDataTable DeviceLinks {
+            get { return this.tableDeviceLinks; }
+        }
+
+        public DevicePrivacyMaskDataTable DevicePrivacyMask {
+            get { return this.tableDevicePrivacyMask; }
+        }
+
+        public DevicesDataTable Devices {
+            get { return this.tableDevices; }
+        }
+
+        public EnterpriseServersDataTable EnterpriseServers {
+            get { return this.tableEnterpriseServers; }
+        }
+
+        public EventTypesDataTable EventTypes {
+            get { return this.tableEventTypes; }
+        }
+
+        public HardwareDataTable Hardware {
+            get { return this.tableHardware; }
+        }
+
+        public HardwareBlockDataTable HardwareBlock {
+            get { return this.tableHardwareBlock; }
+        }
+
+        public HardwareDefinitionDataTable HardwareDefinition {
+            get { return this.tableHardwareDefinition; }
+        }
+
+        public HardwareDriverRecorderDataTable HardwareDriverRecorder {
+            get { return this.tableHardwareDriverRecorder; }
+        }
+
+        public HostedHardwareDataTable HostedHardware {
+            get { return this.tableHostedHardware; }
+        }
+
+        public HostingServerDataTable HostingServer {
+            get { return this.tableHostingServer; }
+        }
+
+        public LicenseDataTable License {
+            get { return this.tableLicense; }
+        }
+
+        public MatrixDataTable Matrix {
+            get { return this.tableMatrix; }
+        }
+
+        public MediaDatabasesDataTable MediaDatabases {
+            get { return this.tableMediaDatabases; }
+        }
+
+        public NotificationProfilesDataTable NotificationProfiles {
+            get { return this.tableNotificationProfiles; }
+        }
+
+        public NotificationSettingsDataTable NotificationSettings {
+            get { return this.tableNotificationSettings; }
+        }
+
+        public NotificationTypesDataTable NotificationTypes {
+            get { return this.tableNotificationTypes; }
+        }
+
+        public PatrollingProfilesDataTable PatrollingProfiles {
+            get { return this.tablePatrollingProfiles; }
+        }
+
+        public RecorderGroupsDataTable RecorderGroups {
+            get { return this.tableRecorderGroups; }
+        }
+
+        public RecorderPluginDeviceDataTable RecorderPluginDevice {
+            get { return this.tableRecorderPluginDevice; }
+        }
+
+        public RecorderPluginRecorderDataTable RecorderPluginRecorder {
+            get { return this.tableRecorderPluginRecorder; }
+        }
+
+        public RecorderPluginsDataTable RecorderPlugins {
+            get { return this.tableRecorderPlugins; }
+        }
+
+        public RecordersDataTable Recorders {
+            get { return this.tableRecorders; }
+        }
+
+        public RecordingServerServiceDataTable RecordingServerService {
+            get { return this.tableRecordingServerService; }
+        }
+
+        public RecordingServerServiceConfigurableDataTable RecordingServerServiceConfigurable {
+            get { return this.tableRecordingServerServiceConfigurable; }
+        }
+
+        public RecordingServerServiceRecorderDataTable RecordingServerServiceRecorder {
+            get { return this.tableRecordingServerServiceRecorder; }
+        }
+
+        public RecordingStorageDeviceDataTable RecordingStorageDevice {
+            get { return this.tableRecordingStorageDevice; }
+        }
+
+        public RegisteredDeviceTypesDataTable RegisteredDeviceTypes {
+            get { return this.tableRegisteredDeviceTypes; }
+        }
+
+        public RegisteredServersDataTable RegisteredServers {
+            get { return this.tableRegisteredServers; }
+        }
+
+        public RuleGroupsDataTable RuleGroups {
+            get { return this.tableRuleGroups; }
+        }
+
+        public RuleVariablesDataTable RuleVariables {
+            get { return this.tableRuleVariables; }
+        }
+
+        public RulesDataTable Rules {
+            get { return this.tableRules; }
+        }
+
+        public ServerGroupDataTable ServerGroup {
+            get { return this.tableServerGroup; }
+        }
+
+        public ServerGroupMembershipDataTable ServerGroupMembership {
+            get { return this.tableServerGroupMembership; }
+        }
+
+        public SystemSettingsDataTable SystemSettings {
+            get { return this.tableSystemSettings; }
+        }
+
+        public TimeProfileDataTable TimeProfile {
+            get { return this.tableTimeProfile; }
+        }
+
+        public ViewGroupDataDataTable ViewGroupData {
+            get { return this.tableViewGroupData; }
+        }
+
+        public ViewGroupsDataTable ViewGroups {
+            get { return this.tableViewGroups; }
+        }
+
+        public ExternalPluginsDataTable ExternalPlugins {
+            get { return this.tableExternalPlugins; }
+        }
+
+        public RuleActionsDataTable RuleActions {
+            get { return this.tableRuleActions; }
+        }
+
+        public RuleActionLocationDataTable RuleActionLocation {
+            get { return this.tableRuleActionLocation; }
+        }
+
+        public RecordingStorageDataTable RecordingStorage {
+            get { return this.tableRecordingStorage; }
+        }
+
+        public ArchiveStorageDataTable ArchiveStorage {
+            get { return this.tableArchiveStorage; }
+        }
+
+        public TimeProfilesDataTable TimeProfiles {
+            get { return this.tableTimeProfiles; }
+        }
+
+        public override DataSet Clone() {
+            ConfigurationDataSet clone = (ConfigurationDataSet)base.Clone();
+            clone.BindTables();
+            return clone;
+        }
+
+        private void BindTables() {
+            this.tableAlertTypeGroups = (AlertTypeGroupsDataTable)base.Tables["AlertTypeGroups"];
+            this.tableAlertTypes = (AlertTypesDataTable)base.Tables["AlertTypes"];
+            this.tableArchiveDatabases = (ArchiveDatabasesDataTable)base.Tables["ArchiveDatabases"];
+            this.tableClientProfile = (ClientProfileDataTable)base.Tables["ClientProfile"];
+            this.tableClientProfileRoleRelation = (ClientProfileRoleRelationDataTable)base.Tables["ClientProfileRoleRelation"];
+            this.tableCompressors = (CompressorsDataTable)base.Tables["Compressors"];
+            this.tableCustomSettings = (CustomSettingsDataTable)base.Tables["CustomSettings"];
+            this.tableDeviceDataDistribution = (DeviceDataDistributionDataTable)base.Tables["DeviceDataDistribution"];
+            this.tableDeviceGroupMembers = (DeviceGroupMembersDataTable)base.Tables["DeviceGroupMembers"];
+            this.tableDeviceGroups = (DeviceGroupsDataTable)base.Tables["DeviceGroups"];
+            this.tableDeviceLinks = (DeviceLinksDataTable)base.Tables["DeviceLinks"];
+            this.tableDevicePrivacyMask = (DevicePrivacyMaskDataTable)base.Tables["DevicePrivacyMask"];
+            this.tableDevices = (DevicesDataTable)base.Tables["Devices"];
+            this.tableEnterpriseServers = (EnterpriseServersDataTable)base.Tables["EnterpriseServers"];
+            this.tableEventTypes = (EventTypesDataTable)base.Tables["EventTypes"];
+            this.tableHardware = (HardwareDataTable)base.Tables["Hardware"];
+            this.tableHardwareBlock = (HardwareBlockDataTable)base.Tables["HardwareBlock"];
+            this.tableHardwareDefinition = (HardwareDefinitionDataTable)base.Tables["HardwareDefinition"];
+            this.tableHardwareDriverRecorder = (HardwareDriverRecorderDataTable)base.Tables["HardwareDriverRecorder"];
+            this.tableHostedHardware = (HostedHardwareDataTable)base.Tables["HostedHardware"];
+            this.tableHostingServer = (HostingServerDataTable)base.Tables["HostingServer"];
+            this.tableLicense = (LicenseDataTable)base.Tables["License"];
+            this.tableMatrix = (MatrixDataTable)base.Tables["Matrix"];
+            this.tableMediaDatabases = (MediaDatabasesDataTable)base.Tables["MediaDatabases"];
+            this.tableNotificationProfiles = (NotificationProfilesDataTable)base.Tables["NotificationProfiles"];
+            this.tableNotificationSettings = (NotificationSettingsDataTable)base.Tables["NotificationSettings"];
+            this.tableNotificationTypes = (NotificationTypesDataTable)base.Tables["NotificationTypes"];
+            this.tablePatrollingProfiles = (PatrollingProfilesDataTable)base.Tables["PatrollingProfiles"];
+            this.tableRecorderGroups = (RecorderGroupsDataTable)base.Tables["RecorderGroups"];
+            this.tableRecorderPluginDevice = (RecorderPluginDeviceDataTable)base.Tables["RecorderPluginDevice"];
+            this.tableRecorderPluginRecorder = (RecorderPluginRecorderDataTable)base.Tables["RecorderPluginRecorder"];
+            this.tableRecorderPlugins = (RecorderPluginsDataTable)base.Tables["RecorderPlugins"];
+            this.tableRecorders = (RecordersDataTable)base.Tables["Recorders"];
+            this.tableRecordingServerService = (RecordingServerServiceDataTable)base.Tables["RecordingServerService"];
+            this.tableRecordingServerServiceConfigurable = (RecordingServerServiceConfigurableDataTable)base.Tables["RecordingServerServiceConfigurable"];
+            this.tableRecordingServerServiceRecorder = (RecordingServerServiceRecorderDataTable)base.Tables["RecordingServerServiceRecorder"];
+            this.tableRecordingStorageDevice = (RecordingStorageDeviceDataTable)base.Tables["RecordingStorageDevice"];
+            this.tableRegisteredDeviceTypes = (RegisteredDeviceTypesDataTable)base.Tables["RegisteredDeviceTypes"];
+            this.tableRegisteredServers = (RegisteredServersDataTable)base.Tables["RegisteredServers"];
+            this.tableRuleGroups = (RuleGroupsDataTable)base.Tables["RuleGroups"];
+            this.tableRuleVariables = (RuleVariablesDataTable)base.Tables["RuleVariables"];
+            this.tableRules = (RulesDataTable)base.Tables["Rules"];
+            this.tableServerGroup = (ServerGroupDataTable)base.Tables["ServerGroup"];
+            this.tableServerGroupMembership = (ServerGroupMembershipDataTable)base.Tables["ServerGroupMembership"];
+            this.tableSystemSettings = (SystemSettingsDataTable)base.Tables["SystemSettings"];
+            this.tableTimeProfile = (TimeProfileDataTable)base.Tables["TimeProfile"];
+            this.tableViewGroupData = (ViewGroupDataDataTable)base.Tables["ViewGroupData"];
+            this.tableViewGroups = (ViewGroupsDataTable)base.Tables["ViewGroups"];
+            this.tableExternalPlugins = (ExternalPluginsDataTable)base.Tables["ExternalPlugins"];
+            this.tableRuleActions = (RuleActionsDataTable)base.Tables["RuleActions"];
+            this.tableRuleActionLocation = (RuleActionLocationDataTable)base.Tables["RuleActionLocation"];
+            this.tableRecordingStorage = (RecordingStorageDataTable)base.Tables["RecordingStorage"];
+            this.tableArchiveStorage = (ArchiveStorageDataTable)base.Tables["ArchiveStorage"];
+            this.tableTimeProfiles = (TimeProfilesDataTable)base.Tables["TimeProfiles"];
+        }
+
+        public partial class AlertTypeGroupsDataTable : TypedTableBase<AlertTypeGroupsRow> {
+            public AlertTypeGroupsDataTable() : base("AlertTypeGroups") {
+            }
+
+            public int Count {
+                get { return this.Rows.Count; }
+            }
+
+            public AlertTypeGroupsRow this[int index] {
+                get { return (AlertTypeGroupsRow)this.Rows[index]; }
+            }
+
+            public AlertTypeGroupsRow NewAlertTypeGroupsRow() {
+                return (AlertTypeGroupsRow)this.NewRow();
+            }
+
+            public void AddAlertTypeGroupsRow(AlertTypeGroupsRow row) {
+                this.Rows.Add(row);
+            }
+
+            public void RemoveAlertTypeGroupsRow(AlertTypeGroupsRow row) {
+                this.Rows.Remove(row);
+            }
+
+            protected override DataRow NewRowFromBuilder(DataRowBuilder builder) {
+                return new AlertTypeGroupsRow(builder);
+            }
+
+            protected override Type GetRowType() {
+                return typeof(AlertTypeGroupsRow);
+            }
+        }
+
+        public partial class AlertTypeGroupsRow : DataRow {
+            internal AlertTypeGroupsRow(DataRowBuilder rb) : base(rb) {
+            }
+
+        }
+
+        public partial class AlertTypesDataTable : TypedTableBase<AlertTypesRow> {
+            public AlertTypesDataTable() : base("AlertTypes") {
+            }
+
+            public int Count {
+                get { return this.Rows.Count; }
+            }
+
+            public AlertTypesRow this[int index] {
+                get { return (AlertTypesRow)this.Rows[index]; }
+            }
+
+            public AlertTypesRow NewAlertTypesRow() {
+                return (AlertTypesRow)this.NewRow();
+            }
+
+            public void AddAlertTypesRow(AlertTypesRow row) {
+                this.Rows.Add(row);
+            }
+
+            public void RemoveAlertTypesRow(AlertTypesRow row) {
+                this.Rows.Remove(row);
+            }
+
+            protected override DataRow NewRowFromBuilder(DataRowBuilder builder) {
+                return new AlertTypesRow(builder);
+            }
+
+            protected override Type GetRowType() {
+                return typeof(AlertTypesRow);
+            }
+        }
+
+        public partial class AlertTypesRow : DataRow {
+            internal AlertTypesRow(DataRowBuilder rb) : base(rb) {
+            }
+
+        }
+
+        public partial class ArchiveDatabasesDataTable : TypedTableBase<ArchiveDatabasesRow> {
+            public ArchiveDatabasesDataTable() : base("ArchiveDatabases") {
+            }
+
+            public int Count {
+                get { return this.Rows.Count; }
+            }
+
+            public ArchiveDatabasesRow this[int index] {
+                get { return (ArchiveDatabasesRow)this.Rows[index]; }
+            }
+
+            public ArchiveDatabasesRow NewArchiveDatabasesRow() {
+                return (ArchiveDatabasesRow)this.NewRow();
+            }
+
+            public void AddArchiveDatabasesRow(ArchiveDatabasesRow row) {
+                this.Rows.Add(row);
+            }
+
+            public void RemoveArchiveDatabasesRow(ArchiveDatabasesRow row) {
+                this.Rows.Remove(row);
+            }
+
+            protected override DataRow NewRowFromBuilder(DataRowBuilder builder) {
+                return new ArchiveDatabasesRow(builder);
+            }
+
+            protected override Type GetRowType() {
+                return typeof(ArchiveDatabasesRow);
+            }
+        }
+
+        public partial class ArchiveDatabasesRow : DataRow {
+            internal ArchiveDatabasesRow(DataRowBuilder rb) : base(rb) {
+            }
+
+        }
+
+        public partial class ClientProfileDataTable : TypedTableBase<ClientProfileRow> {
+            public ClientProfileDataTable() : base("ClientProfile") {
+            }
+
+            public int Count {
+                get { return this.Rows.Count; }
+            }
+
+            public ClientProfileRow this[int index] {
+                get { return (ClientProfileRow)this.Rows[index]; }
+            }
+
+            public ClientProfileRow NewClientProfileRow() {
+                return (ClientProfileRow)this.NewRow();
+            }
+
+            public void AddClientProfileRow(ClientProfileRow row) {
+                this.Rows.Add(row);
+            }
+
+            public void RemoveClientProfileRow(ClientProfileRow row) {
+                this.Rows.Remove(row);
+            }
+
+            protected override DataRow NewRowFromBuilder(DataRowBuilder builder) {
+                return new ClientProfileRow(builder);
+            }
+
+            protected override Type GetRowType() {
+                return typeof(ClientProfileRow);
+            }
+        }
+
+        public partial class ClientProfileRow : DataRow {
+            internal ClientProfileRow(DataRowBuilder rb) : base(rb) {
+            }
+
+        }
+
+        public partial class ClientProfileRoleRelationDataTable : TypedTableBase<ClientProfileRoleRelationRow> {
+            public ClientProfileRoleRelationDataTable() : base("ClientProfileRoleRelation") {
+            }
+
+            public int Count {
+                get { return this.Rows.Count; }
+            }
+
+            public ClientProfileRoleRelationRow this[int index] {
+                get { return (ClientProfileRoleRelationRow)this.Rows[index]; }
+            }
+
+            public ClientProfileRoleRelationRow NewClientProfileRoleRelationRow() {
+                return (ClientProfileRoleRelationRow)this.NewRow();
+            }
+
+            public void AddClientProfileRoleRelationRow(ClientProfileRoleRelationRow row) {
+                this.Rows.Add(row);
+            }
+
+            public void RemoveClientProfileRoleRelationRow(ClientProfileRoleRelationRow row) {
+                this.Rows.Remove(row);
+            }
+
+            protected override DataRow NewRowFromBuilder(DataRowBuilder builder) {
+                return new ClientProfileRoleRelationRow(builder);
+            }
+
+            protected override Type GetRowType() {
+                return typeof(ClientProfileRoleRelationRow);
+            }
+        }
+
+        public partial class ClientProfileRoleRelationRow : DataRow {
+            internal ClientProfileRoleRelationRow(DataRowBuilder rb) : base(rb) {
+            }
+
+        }
+
+        public partial class CompressorsDataTable : TypedTableBase<CompressorsRow> {
+            public CompressorsDataTable() : base("Compressors") {
+            }
+
+            public int Count {
+                get { return this.Rows.Count; }
+            }
+
+            public CompressorsRow this[int index] {
+                get { return (CompressorsRow)this.Rows[index]; }
+            }
+
+            public CompressorsRow NewCompressorsRow() {
+                return (CompressorsRow)this.NewRow();
+            }
+
+            public void AddCompressorsRow(CompressorsRow row) {
+                this.Rows.Add(row);
+            }
+
+            public void RemoveCompressorsRow(CompressorsRow row) {
+                this.Rows.Remove(row);
+            }
+
+            protected override DataRow NewRowFromBuilder(DataRowBuilder builder) {
+                return new CompressorsRow(builder);
+            }
+
+            protected override Type GetRowType() {
+                return typeof(CompressorsRow);
+            }
+        }
+
+        public partial class CompressorsRow : DataRow {
+            internal CompressorsRow(DataRowBuilder rb) : base(rb) {
+            }
+
+        }
+
+        public partial class CustomSettingsDataTable : TypedTableBase<CustomSettingsRow> {
+            public CustomSettingsDataTable() : base("CustomSettings") {
+            }
+
+            public int Count {
+                get { return this.Rows.Count; }
+            }
+
+            public CustomSettingsRow this[int index] {
+                get { return (CustomSettingsRow)this.Rows[index]; }
+            }
+
+            public CustomSettingsRow NewCustomSettingsRow() {
+                return (CustomSettingsRow)this.NewRow();
+            }
+
+            public void AddCustomSettingsRow(CustomSettingsRow row) {
+                this.Rows.Add(row);
+            }
+
+            public void RemoveCustomSettingsRow(CustomSettingsRow row) {
+                this.Rows.Remove(row);
+            }
+
+            protected override DataRow NewRowFromBuilder(DataRowBuilder builder) {
+                return new CustomSettingsRow(builder);
+            }
+
+            protected override Type GetRowType() {
+                return typeof(CustomSettingsRow);
+            }
+        }
+
+        public partial class CustomSettingsRow : DataRow {
+            internal CustomSettingsRow(DataRowBuilder rb) : base(rb) {
+            }
+
+        }
+
+        public partial class DeviceDataDistributionDataTable : TypedTableBase<DeviceDataDistributionRow> {
+            public DeviceDataDistributionDataTable() : base("DeviceDataDistribution") {
+            }
+
+            public int Count {
+                get { return this.Rows.Count; }
+            }
+
+            public DeviceDataDistributionRow this[int index] {
+                get { return (DeviceDataDistributionRow)this.Rows[index]; }
+            }
+
+            public DeviceDataDistributionRow NewDeviceDataDistributionRow() {
+                return (DeviceDataDistributionRow)this.NewRow();
+            }
+
+            public void AddDeviceDataDistributionRow(DeviceDataDistributionRow row) {
+                this.Rows.Add(row);
+            }
+
+            public void RemoveDeviceDataDistributionRow(DeviceDataDistributionRow row) {
+                this.Rows.Remove(row);
+            }
+
+            protected override DataRow NewRowFromBuilder(DataRowBuilder builder) {
+                return new DeviceDataDistributionRow(builder);
+            }
+
+            protected override Type GetRowType() {
+                return typeof(DeviceDataDistributionRow);
+            }
+        }
+
+        public partial class DeviceDataDistributionRow : DataRow {
+            internal DeviceDataDistributionRow(DataRowBuilder rb) : base(rb) {
+            }
+
+        }
+
+        public partial class DeviceGroupMembersDataTable : TypedTableBase<DeviceGroupMembersRow> {
+            public DeviceGroupMembersDataTable() : base("DeviceGroupMembers") {
+                this.Columns.Add("LastModified", typeof(DateTime));
+                this.Columns.Add("IDDeviceGroup", typeof(Guid));
+                this.Columns.Add("IDDevice", typeof(Guid));
+                this.PrimaryKey = new DataColumn[] { this.Columns["IDDeviceGroup"], this.Columns["IDDevice"] };
+            }
+
+            public DataColumn LastModifiedColumn {
+                get { return this.Columns["LastModified"]; }
+            }
+
+            public DataColumn IDDeviceGroupColumn {
+                get { return this.Columns["IDDeviceGroup"]; }
+            }
+
+            public DataColumn IDDeviceColumn {
+                get { return this.Columns["IDDevice"]; }
+            }
+
+            public int Count {
+                get { return this.Rows.Count; }
+            }
+
+            public DeviceGroupMembersRow this[int index] {
+                get { return (DeviceGroupMembersRow)this.Rows[index]; }
+            }
+
+            public DeviceGroupMembersRow NewDeviceGroupMembersRow() {
+                return (DeviceGroupMembersRow)this.NewRow();
+            }
+
+            public void AddDeviceGroupMembersRow(DeviceGroupMembersRow row) {
+                this.Rows.Add(row);
+            }
+
+            public void RemoveDeviceGroupMembersRow(DeviceGroupMembersRow row) {
+                this.Rows.Remove(row);
+            }
+
+            public DeviceGroupMembersRow FindByIDDeviceGroupIDDevice(Guid IDDeviceGroup, Guid IDDevice) {
+                return (DeviceGroupMembersRow)this.Rows.Find(new object[] { IDDeviceGroup, IDDevice });
+            }
+
+            protected override DataRow NewRowFromBuilder(DataRowBuilder builder) {
+                return new DeviceGroupMembersRow(builder);
+            }
+
+            protected override Type GetRowType() {
+                return typeof(DeviceGroupMembersRow);
+            }
+        }
+
+        public partial class DeviceGroupMembersRow : DataRow {
+            internal DeviceGroupMembersRow(DataRowBuilder rb) : base(rb) {
+            }
+
+            public DateTime LastModified {
+                get { return this.Field<DateTime>("LastModified"); }
+                set { this["LastModified"] = value; }
+            }
+
+            public Guid IDDeviceGroup {
+                get { return this.Field<Guid>("IDDeviceGroup"); }
+                set { this["IDDeviceGroup"] = value; }
+            }
+
+            public Guid IDDevice {
+                get { return this.Field<Guid>("IDDevice"); }
+                set { this["IDDevice"] = value; }
+            }
+
+        }
+
+        public partial class DeviceGroupsDataTable : TypedTableBase<DeviceGroupsRow> {
+            public DeviceGroupsDataTable() : base("DeviceGroups") {
+                this.Columns.Add("LastModified", typeof(DateTime));
+                this.Columns.Add("IDParentDeviceGroup", typeof(Guid));
+                this.Columns.Add("DeviceType", typeof(string));
+                this.Columns.Add("Name", typeof(string));
+                this.Columns.Add("Description", typeof(string));
+                this.Columns.Add("BuiltIn", typeof(bool));
+                this.Columns.Add("AutoInsertNew", typeof(bool));
+                this.Columns.Add("IsUserControlled", typeof(bool));
+                this.Columns.Add("IDDeviceGroup", typeof(Guid));
+                this.PrimaryKey = new DataColumn[] { this.Columns["IDDeviceGroup"] };
+            }
+
+            public DataColumn LastModifiedColumn {
+                get { return this.Columns["LastModified"]; }
+            }
+
+            public DataColumn IDParentDeviceGroupColumn {
+                get { return this.Columns["IDParentDeviceGroup"]; }
+            }
+
+            public DataColumn DeviceTypeColumn {
+                get { return this.Columns["DeviceType"]; }
+            }
+
+            public DataColumn NameColumn {
+                get { return this.Columns["Name"]; }
+            }
+
+            public DataColumn DescriptionColumn {
+                get { return this.Columns["Description"]; }
+            }
+
+            public DataColumn BuiltInColumn {
+                get { return this.Columns["BuiltIn"]; }
+            }
+
+            public DataColumn AutoInsertNewColumn {
+                get { return this.Columns["AutoInsertNew"]; }
+            }
+
+            public DataColumn IsUserControlledColumn {
+                get { return this.Columns["IsUserControlled"]; }
+            }
+
+            public DataColumn IDDeviceGroupColumn {
+                get { return this.Columns["IDDeviceGroup"]; }
+            }
+
+            public int Count {
+                get { return this.Rows.Count; }
+            }
+
+            public DeviceGroupsRow this[int index] {
+                get { return (DeviceGroupsRow)this.Rows[index]; }
+            }
+
+            public DeviceGroupsRow NewDeviceGroupsRow() {
+                return (DeviceGroupsRow)this.NewRow();
+            }
+
+            public void AddDeviceGroupsRow(DeviceGroupsRow row) {
+                this.Rows.Add(row);
+            }
+
+            public void RemoveDeviceGroupsRow(DeviceGroupsRow row) {
+                this.Rows.Remove(row);
+            }
+
+            public DeviceGroupsRow FindByIDDeviceGroup(Guid IDDeviceGroup) {
+                return (DeviceGroupsRow)this.Rows.Find(IDDeviceGroup);
+            }
+
+            protected override DataRow NewRowFromBuilder(DataRowBuilder builder) {
+                return new DeviceGroupsRow(builder);
+            }
+
+            protected override Type GetRowType() {
+                return typeof(DeviceGroupsRow);
+            }
+        }
+
+        public partial class DeviceGroupsRow : DataRow {
+            internal DeviceGroupsRow(DataRowBuilder rb) : base(rb) {
+            }
+
+            public DateTime LastModified {
+                get { return this.Field<DateTime>("LastModified"); }
+                set { this["LastModified"] = value; }
+            }
+
+            public Guid IDParentDeviceGroup {
+                get { return this.Field<Guid>("IDParentDeviceGroup"); }
+                set { this["IDParentDeviceGroup"] = value; }
+            }
+
+            public bool IsIDParentDeviceGroupNull() {
+                return this.IsNull("IDParentDeviceGroup");
+            }
+
+            public void SetIDParentDeviceGroupNull() {
+                this["IDParentDeviceGroup"] = Convert.DBNull;
+            }
+
+            public string DeviceType {
+                get { return this.IsNull("DeviceType") ? null : (string)this["DeviceType"]; }
+                set { this["DeviceType"] = value; }
+            }
+
+            public string Name {
+                get { return this.IsNull("Name") ? null : (string)this["Name"]; }
+                set { this["Name"] = value; }
+            }
+
+            public string Description {
+                get { return this.IsNull("Description") ? null : (string)this["Description"]; }
+                set { this["Description"] = value; }
+            }
+
+            public bool BuiltIn {
+                get { return this.Field<bool>("BuiltIn"); }
+                set { this["BuiltIn"] = value; }
+            }
+
+            public bool AutoInsertNew {
+                get { return this.Field<bool>("AutoInsertNew"); }
+                set { this["AutoInsertNew"] = value; }
+            }
+
+            public bool IsUserControlled {
+                get { return this.Field<bool>("IsUserControlled"); }
+                set { this["IsUserControlled"] = value; }
+            }
+
+            public Guid IDDeviceGroup {
+                get { return this.Field<Guid>("IDDeviceGroup"); }
+                set { this["IDDeviceGroup"] = value; }
+            }
+
+        }
+
+        public partial class DeviceLinksDataTable : TypedTableBase<DeviceLinksRow> {
+            public DeviceLinksDataTable() : base("DeviceLinks") {
+                this.Columns.Add("LastModified", typeof(DateTime));
+                this.Columns.Add("Priority", typeof(int));
+                this.Columns.Add("IDDevice", typeof(Guid));
+                this.Columns.Add("IDDeviceLinked", typeof(Guid));
+                this.PrimaryKey = new DataColumn[] { this.Columns["IDDevice"], this.Columns["IDDeviceLinked"] };
+            }
+
+            public DataColumn LastModifiedColumn {
+                get { return this.Columns["LastModified"]; }
+            }
+
+            public DataColumn PriorityColumn {
+                get { return this.Columns["Priority"]; }
+            }
+
+            public DataColumn IDDeviceColumn {
+                get { return this.Columns["IDDevice"]; }
+            }
+
+            public DataColumn IDDeviceLinkedColumn {
+                get { return this.Columns["IDDeviceLinked"]; }
+            }
+
+            public int Count {
+                get { return this.Rows.Count; }
+            }
+
+            public DeviceLinksRow this[int index] {
+                get { return (DeviceLinksRow)this.Rows[index]; }
+            }
+
+            public DeviceLinksRow NewDeviceLinksRow() {
+                return (DeviceLinksRow)this.NewRow();
+            }
+
+            public void AddDeviceLinksRow(DeviceLinksRow row) {
+                this.Rows.Add(row);
+            }
+
+            public void RemoveDeviceLinksRow(DeviceLinksRow row) {
+                this.Rows.Remove(row);
+            }
+
+            public DeviceLinksRow FindByIDDeviceIDDeviceLinked(Guid IDDevice, Guid IDDeviceLinked) {
+                return (DeviceLinksRow)this.Rows.Find(new object[] { IDDevice, IDDeviceLinked });
+            }
+
+            protected override DataRow NewRowFromBuilder(DataRowBuilder builder) {
+                return new DeviceLinksRow(builder);
+            }
+
+            protected override Type GetRowType() {
+                return typeof(DeviceLinksRow);
+            }
+        }
+
+        public partial class DeviceLinksRow : DataRow {
+            internal DeviceLinksRow(DataRowBuilder rb) : base(rb) {
+            }
+
+            public DateTime LastModified {
+                get { return this.Field<DateTime>("LastModified"); }
+                set { this["LastModified"] = value; }
+            }
+
+            public int Priority {
+                get { return this.Field<int>("Priority"); }
+                set { this["Priority"] = value; }
+            }
+
+            public Guid IDDevice {
+                get { return this.Field<Guid>("IDDevice"); }
+                set { this["IDDevice"] = value; }
+            }
+
+            public Guid IDDeviceLinked {
+                get { return this.Field<Guid>("IDDeviceLinked"); }
+                set { this["IDDeviceLinked"] = value; }
+            }
+
+        }
+
+        public partial class DevicePrivacyMaskDataTable : TypedTableBase<DevicePrivacyMaskRow> {
+            public DevicePrivacyMaskDataTable() : base("DevicePrivacyMask") {
+            }
+
+            public int Count {
+                get { return this.Rows.Count; }
+            }
+
+            public DevicePrivacyMaskRow this[int index] {
+                get { return (DevicePrivacyMaskRow)this.Rows[index]; }
+            }
+
+            public DevicePrivacyMaskRow NewDevicePrivacyMaskRow() {
+                return (DevicePrivacyMaskRow)this.NewRow();
+            }
+
+            public void AddDevicePrivacyMaskRow(DevicePrivacyMaskRow row) {
+                this.Rows.Add(row);
+            }
+
+            public void RemoveDevicePrivacyMaskRow(DevicePrivacyMaskRow row) {
+                this.Rows.Remove(row);
+            }
+
+            protected override DataRow NewRowFromBuilder(DataRowBuilder builder) {
+                return new DevicePrivacyMaskRow(builder);
+            }
+
+            protected override Type GetRowType() {
+                return typeof(DevicePrivacyMaskRow);
+            }
+        }
+
+        public partial class DevicePrivacyMaskRow : DataRow {
+            internal DevicePrivacyMaskRow(DataRowBuilder rb) : base(rb) {
+            }
+
+        }
+
+        public partial class DevicesDataTable : TypedTableBase<DevicesRow> {
+            public DevicesDataTable() : base("Devices") {
+                this.Columns.Add("LastModified", typeof(DateTime));
+                this.Columns.Add("IDHardware", typeof(Guid));
+                this.Columns.Add("Name", typeof(string));
+                this.Columns.Add("Description", typeof(string));
+                this.Columns.Add("Location", typeof(string));
+                this.Columns.Add("DeviceType", typeof(string));
+                this.Columns.Add("Enabled", typeof(bool));
+                this.Columns.Add("Settings", typeof(string));
+                this.Columns.Add("Presets", typeof(string));
+                this.Columns.Add("Shortcut", typeof(string));
+                this.Columns.Add("MulticastEnabled", typeof(bool));
+                this.Columns.Add("Streams", typeof(string));
+                this.Columns.Add("DeviceIndex", typeof(int));
+                this.Columns.Add("SubType", typeof(int));
+                this.Columns.Add("FailoverLiveOnly", typeof(bool));
+                this.Columns.Add("DisableOnFailover", typeof(bool));
+                this.Columns.Add("PtzManualSessionTimeout", typeof(int));
+                this.Columns.Add("PtzReservedSessionTimeout", typeof(int));
+                this.Columns.Add("PtzExtendedManualSessionTimeout", typeof(int));
+                this.Columns.Add("EdgeTrackId", typeof(string));
+                this.Columns.Add("GisPointString", typeof(string));
+                this.Columns.Add("ShortName", typeof(string));
+                this.Columns.Add("Icon", typeof(string));
+                this.Columns.Add("CoverageDirection", typeof(double));
+                this.Columns.Add("CoverageDepth", typeof(double));
+                this.Columns.Add("CoverageFieldOfView", typeof(double));
+                this.Columns.Add("IDDevice", typeof(Guid));
+                this.PrimaryKey = new DataColumn[] { this.Columns["IDDevice"] };
+            }
+
+            public DataColumn LastModifiedColumn {
+                get { return this.Columns["LastModified"]; }
+            }
+
+            public DataColumn IDHardwareColumn {
+                get { return this.Columns["IDHardware"]; }
+            }
+
+            public DataColumn NameColumn {
+                get { return this.Columns["Name"]; }
+            }
+
+            public DataColumn DescriptionColumn {
+                get { return this.Columns["Description"]; }
+            }
+
+            public DataColumn LocationColumn {
+                get { return this.Columns["Location"]; }
+            }
+
+            public DataColumn DeviceTypeColumn {
+                get { return this.Columns["DeviceType"]; }
+            }
+
+            public DataColumn EnabledColumn {
+                get { return this.Columns["Enabled"]; }
+            }
+
+            public DataColumn SettingsColumn {
+                get { return this.Columns["Settings"]; }
+            }
+
+            public DataColumn PresetsColumn {
+                get { return this.Columns["Presets"]; }
+            }
+
+            public DataColumn ShortcutColumn {
+                get { return this.Columns["Shortcut"]; }
+            }
+
+            public DataColumn MulticastEnabledColumn {
+                get { return this.Columns["MulticastEnabled"]; }
+            }
+
+            public DataColumn StreamsColumn {
+                get { return this.Columns["Streams"]; }
+            }
+
+            public DataColumn DeviceIndexColumn {
+                get { return this.Columns["DeviceIndex"]; }
+            }
+
+            public DataColumn SubTypeColumn {
+                get { return this.Columns["SubType"]; }
+            }
+
+            public DataColumn FailoverLiveOnlyColumn {
+                get { return this.Columns["FailoverLiveOnly"]; }
+            }
+
+            public DataColumn DisableOnFailoverColumn {
+                get { return this.Columns["DisableOnFailover"]; }
+            }
+
+            public DataColumn PtzManualSessionTimeoutColumn {
+                get { return this.Columns["PtzManualSessionTimeout"]; }
+            }
+
+            public DataColumn PtzReservedSessionTimeoutColumn {
+                get { return this.Columns["PtzReservedSessionTimeout"]; }
+            }
+
+            public DataColumn PtzExtendedManualSessionTimeoutColumn {
+                get { return this.Columns["PtzExtendedManualSessionTimeout"]; }
+            }
+
+            public DataColumn EdgeTrackIdColumn {
+                get { return this.Columns["EdgeTrackId"]; }
+            }
+
+            public DataColumn GisPointStringColumn {
+                get { return this.Columns["GisPointString"]; }
+            }
+
+            public DataColumn ShortNameColumn {
+                get { return this.Columns["ShortName"]; }
+            }
+
+            public DataColumn IconColumn {
+                get { return this.Columns["Icon"]; }
+            }
+
+            public DataColumn CoverageDirectionColumn {
+                get { return this.Columns["CoverageDirection"]; }
+            }
+
+            public DataColumn CoverageDepthColumn {
+                get { return this.Columns["CoverageDepth"]; }
+            }
+
+            public DataColumn CoverageFieldOfViewColumn {
+                get { return this.Columns["CoverageFieldOfView"]; }
+            }
+
+            public DataColumn IDDeviceColumn {
+                get { return this.Columns["IDDevice"]; }
+            }
+
+            public int Count {
+                get { return this.Rows.Count; }
+            }
+
+            public DevicesRow this[int index] {
+                get { return (DevicesRow)this.Rows[index]; }
+            }
+
+            public DevicesRow NewDevicesRow() {
+                return (DevicesRow)this.NewRow();
+            }
+
+            public void AddDevicesRow(DevicesRow row) {
+                this.Rows.Add(row);
+            }
+
+            public void RemoveDevicesRow(DevicesRow row) {
+                this.Rows.Remove(row);
+            }
+
+            public DevicesRow FindByIDDevice(Guid IDDevice) {
+                return (DevicesRow)this.Rows.Find(IDDevice);
+            }
+
+            protected override DataRow NewRowFromBuilder(DataRowBuilder builder) {
+                return new DevicesRow(builder);
+            }
+
+            protected override Type GetRowType() {
+                return typeof(DevicesRow);
+            }
+        }
+
+        public partial class DevicesRow : DataRow {
+            internal DevicesRow(DataRowBuilder rb) : base(rb) {
+            }
+
+            public DateTime LastModified {
+                get { return this.Field<DateTime>("LastModified"); }
+                set { this["LastModified"] = value; }
+            }
+
+            public Guid IDHardware {
+                get { return this.Field<Guid>("IDHardware"); }
+                set { this["IDHardware"] = value; }
+            }
+
+            public string Name {
+                get { return this.IsNull("Name") ? null : (string)this["Name"]; }
+                set { this["Name"] = value; }
+            }
+
+            public string Description {
+                get { return this.IsNull("Description") ? null : (string)this["Description"]; }
+                set { this["Description"] = value; }
+            }
+
+            public string Location {
+                get { return this.IsNull("Location") ? null : (string)this["Location"]; }
+                set { this["Location"] = value; }
+            }
+
+            public string DeviceType {
+                get { return this.IsNull("DeviceType") ? null : (string)this["DeviceType"]; }
+                set { this["DeviceType"] = value; }
+            }
+
+            public bool Enabled {
+                get { return this.Field<bool>("Enabled"); }
+                set { this["Enabled"] = value; }
+            }
+
+            public string Settings {
+                get { return this.IsNull("Settings") ? null : (string)this["Settings"]; }
+                set { this["Settings"] = value; }
+            }
+
+            public bool IsSettingsNull() {
+                return this.IsNull("Settings");
+            }
+
+            public void SetSettingsNull() {
+                this["Settings"] = Convert.DBNull;
+            }
+
+            public string Presets {
+                get { return this.IsNull("Presets") ? null : (string)this["Presets"]; }
+                set { this["Presets"] = value; }
+            }
+
+            public bool IsPresetsNull() {
+                return this.IsNull("Presets");
+            }
+
+            public void SetPresetsNull() {
+                this["Presets"] = Convert.DBNull;
+            }
+
+            public string Shortcut {
+                get { return this.IsNull("Shortcut") ? null : (string)this["Shortcut"]; }
+                set { this["Shortcut"] = value; }
+            }
+
+            public bool MulticastEnabled {
+                get { return this.Field<bool>("MulticastEnabled"); }
+                set { this["MulticastEnabled"] = value; }
+            }
+
+            public string Streams {
+                get { return this.IsNull("Streams") ? null : (string)this["Streams"]; }
+                set { this["Streams"] = value; }
+            }
+
+            public int DeviceIndex {
+                get { return this.Field<int>("DeviceIndex"); }
+                set { this["DeviceIndex"] = value; }
+            }
+
+            public int SubType {
+                get { return this.Field<int>("SubType"); }
+                set { this["SubType"] = value; }
+            }
+
+            public bool FailoverLiveOnly {
+                get { return this.Field<bool>("FailoverLiveOnly"); }
+                set { this["FailoverLiveOnly"] = value; }
+            }
+
+            public bool DisableOnFailover {
+                get { return this.Field<bool>("DisableOnFailover"); }
+                set { this["DisableOnFailover"] = value; }
+            }
+
+            public int PtzManualSessionTimeout {
+                get { return this.Field<int>("PtzManualSessionTimeout"); }
+                set { this["PtzManualSessionTimeout"] = value; }
+            }
+
+            public int PtzReservedSessionTimeout {
+                get { return this.Field<int>("PtzReservedSessionTimeout"); }
+                set { this["PtzReservedSessionTimeout"] = value; }
+            }
+
+            public int PtzExtendedManualSessionTimeout {
+                get { return this.Field<int>("PtzExtendedManualSessionTimeout"); }
+                set { this["PtzExtendedManualSessionTimeout"] = value; }
+            }
+
+            public string EdgeTrackId {
+                get { return this.IsNull("EdgeTrackId") ? null : (string)this["EdgeTrackId"]; }
+                set { this["EdgeTrackId"] = value; }
+            }
+
+            public string GisPointString {
+                get { return this.IsNull("GisPointString") ? null : (string)this["GisPointString"]; }
+                set { this["GisPointString"] = value; }
+            }
+
+            public string ShortName {
+                get { return this.IsNull("ShortName") ? null : (string)this["ShortName"]; }
+                set { this["ShortName"] = value; }
+            }
+
+            public string Icon {
+                get { return this.IsNull("Icon") ? null : (string)this["Icon"]; }
+                set { this["Icon"] = value; }
+            }
+
+            public double CoverageDirection {
+                get { return this.Field<double>("CoverageDirection"); }
+                set { this["CoverageDirection"] = value; }
+            }
+
+            public double CoverageDepth {
+                get { return this.Field<double>("CoverageDepth"); }
+                set { this["CoverageDepth"] = value; }
+            }
+
+            public double CoverageFieldOfView {
+                get { return this.Field<double>("CoverageFieldOfView"); }
+                set { this["CoverageFieldOfView"] = value; }
+            }
+
+            public Guid IDDevice {
+                get { return this.Field<Guid>("IDDevice"); }
+                set { this["IDDevice"] = value; }
+            }
+
+        }
+
+        public partial class EnterpriseServersDataTable : TypedTableBase<EnterpriseServersRow> {
+            public EnterpriseServersDataTable() : base("EnterpriseServers") {
+            }
+
+            public int Count {
+                get { return this.Rows.Count; }
+            }
+
+            public EnterpriseServersRow this[int index] {
+                get { return (EnterpriseServersRow)this.Rows[index]; }
+            }
+
+            public EnterpriseServersRow NewEnterpriseServersRow() {
+                return (EnterpriseServersRow)this.NewRow();
+            }
+
+            public void AddEnterpriseServersRow(EnterpriseServersRow row) {
+                this.Rows.Add(row);
+            }
+
+            public void RemoveEnterpriseServersRow(EnterpriseServersRow row) {
+                this.Rows.Remove(row);
+            }
+
+            protected override DataRow NewRowFromBuilder(DataRowBuilder builder) {
+                return new EnterpriseServersRow(builder);
+            }
+
+            protected override Type GetRowType() {
+                return typeof(EnterpriseServersRow);
+            }
+        }
+
+        public partial class EnterpriseServersRow : DataRow {
+            internal EnterpriseServersRow(DataRowBuilder rb) : base(rb) {
+            }
+
+        }
+
+        public partial class EventTypesDataTable : TypedTableBase<EventTypesRow> {
+            public EventTypesDataTable() : base("EventTypes") {
+            }
+
+            public int Count {
+                get { return this.Rows.Count; }
+            }
+
+            public EventTypesRow this[int index] {
+                get { return (EventTypesRow)this.Rows[index]; }
+            }
+
+            public EventTypesRow NewEventTypesRow() {
+                return (EventTypesRow)this.NewRow();
+            }
+
+            public void AddEventTypesRow(EventTypesRow row) {
+                this.Rows.Add(row);
+            }
+
+            public void RemoveEventTypesRow(EventTypesRow row) {
+                this.Rows.Remove(row);
+            }
+
+            protected override DataRow NewRowFromBuilder(DataRowBuilder builder) {
+                return new EventTypesRow(builder);
+            }
+
+            protected override Type GetRowType() {
+                return typeof(EventTypesRow);
+            }
+        }
+
+        public partial class EventTypesRow : DataRow {
+            internal EventTypesRow(DataRowBuilder rb) : base(rb) {
+            }
+
+        }
+
+        public partial class HardwareDataTable : TypedTableBase<HardwareRow> {
+            public HardwareDataTable() : base("Hardware") {
+                this.Columns.Add("LastModified", typeof(DateTime));
+                this.Columns.Add("IDHardwareDriver", typeof(Guid));
+                this.Columns.Add("Name", typeof(string));
+                this.Columns.Add("Description", typeof(string));
+                this.Columns.Add("URI", typeof(string));
+                this.Columns.Add("LoginID", typeof(string));
+                this.Columns.Add("EncryptedPassword", typeof(string));
+                this.Columns.Add("IDRecorder", typeof(Guid));
+                this.Columns.Add("Enabled", typeof(bool));
+                this.Columns.Add("C18NDigest", typeof(string));
+                this.Columns.Add("Settings", typeof(string));
+                this.Columns.Add("EventSettings", typeof(string));
+                this.Columns.Add("VendorProductID", typeof(string));
+                this.Columns.Add("DriverNumber", typeof(int));
+                this.Columns.Add("DriverProxyName", typeof(string));
+                this.Columns.Add("HostedHardware_id", typeof(int));
+                this.Columns.Add("CameraData", typeof(string));
+                this.Columns.Add("EdgeSettings", typeof(string));
+                this.Columns.Add("SubType", typeof(int));
+                this.Columns.Add("IDHardware", typeof(Guid));
+                this.PrimaryKey = new DataColumn[] { this.Columns["IDHardware"] };
+            }
+
+            public DataColumn LastModifiedColumn {
+                get { return this.Columns["LastModified"]; }
+            }
+
+            public DataColumn IDHardwareDriverColumn {
+                get { return this.Columns["IDHardwareDriver"]; }
+            }
+
+            public DataColumn NameColumn {
+                get { return this.Columns["Name"]; }
+            }
+
+            public DataColumn DescriptionColumn {
+                get { return this.Columns["Description"]; }
+            }
+
+            public DataColumn URIColumn {
+                get { return this.Columns["URI"]; }
+            }
+
+            public DataColumn LoginIDColumn {
+                get { return this.Columns["LoginID"]; }
+            }
+
+            public DataColumn EncryptedPasswordColumn {
+                get { return this.Columns["EncryptedPassword"]; }
+            }
+
+            public DataColumn IDRecorderColumn {
+                get { return this.Columns["IDRecorder"]; }
+            }
+
+            public DataColumn EnabledColumn {
+                get { return this.Columns["Enabled"]; }
+            }
+
+            public DataColumn C18NDigestColumn {
+                get { return this.Columns["C18NDigest"]; }
+            }
+
+            public DataColumn SettingsColumn {
+                get { return this.Columns["Settings"]; }
+            }
+
+            public DataColumn EventSettingsColumn {
+                get { return this.Columns["EventSettings"]; }
+            }
+
+            public DataColumn VendorProductIDColumn {
+                get { return this.Columns["VendorProductID"]; }
+            }
+
+            public DataColumn DriverNumberColumn {
+                get { return this.Columns["DriverNumber"]; }
+            }
+
+            public DataColumn DriverProxyNameColumn {
+                get { return this.Columns["DriverProxyName"]; }
+            }
+
+            public DataColumn HostedHardware_idColumn {
+                get { return this.Columns["HostedHardware_id"]; }
+            }
+
+            public DataColumn CameraDataColumn {
+                get { return this.Columns["CameraData"]; }
+            }
+
+            public DataColumn EdgeSettingsColumn {
+                get { return this.Columns["EdgeSettings"]; }
+            }
+
+            public DataColumn SubTypeColumn {
+                get { return this.Columns["SubType"]; }
+            }
+
+            public DataColumn IDHardwareColumn {
+                get { return this.Columns["IDHardware"]; }
+            }
+
+            public int Count {
+                get { return this.Rows.Count; }
+            }
+
+            public HardwareRow this[int index] {
+                get { return (HardwareRow)this.Rows[index]; }
+            }
+
+            public HardwareRow NewHardwareRow() {
+                return (HardwareRow)this.NewRow();
+            }
+
+            public void AddHardwareRow(HardwareRow row) {
+                this.Rows.Add(row);
+            }
+
+            public void RemoveHardwareRow(HardwareRow row) {
+                this.Rows.Remove(row);
+            }
+
+            public HardwareRow FindByIDHardware(Guid IDHardware) {
+                return (HardwareRow)this.Rows.Find(IDHardware);
+            }
+
+            protected override DataRow NewRowFromBuilder(DataRowBuilder builder) {
+                return new HardwareRow(builder);
+            }
+
+            protected override Type GetRowType() {
+                return typeof(HardwareRow);
+            }
+        }
+
+        public partial class HardwareRow : DataRow {
+            internal HardwareRow(DataRowBuilder rb) : base(rb) {
+            }
+
+            public DateTime LastModified {
+                get { return this.Field<DateTime>("LastModified"); }
+                set { this["LastModified"] = value; }
+            }
+
+            public Guid IDHardwareDriver {
+                get { return this.Field<Guid>("IDHardwareDriver"); }
+                set { this["IDHardwareDriver"] = value; }
+            }
+
+            public string Name {
+                get { return this.IsNull("Name") ? null : (string)this["Name"]; }
+                set { this["Name"] = value; }
+            }
+
+            public string Description {
+                get { return this.IsNull("Description") ? null : (string)this["Description"]; }
+                set { this["Description"] = value; }
+            }
+
+            public string URI {
+                get { return this.IsNull("URI") ? null : (string)this["URI"]; }
+                set { this["URI"] = value; }
+            }
+
+            public string LoginID {
+                get { return this.IsNull("LoginID") ? null : (string)this["LoginID"]; }
+                set { this["LoginID"] = value; }
+            }
+
+            public string EncryptedPassword {
+                get { return this.IsNull("EncryptedPassword") ? null : (string)this["EncryptedPassword"]; }
+                set { this["EncryptedPassword"] = value; }
+            }
+
+            public Guid IDRecorder {
+                get { return this.Field<Guid>("IDRecorder"); }
+                set { this["IDRecorder"] = value; }
+            }
+
+            public bool Enabled {
+                get { return this.Field<bool>("Enabled"); }
+                set { this["Enabled"] = value; }
+            }
+
+            public string C18NDigest {
+                get { return this.IsNull("C18NDigest") ? null : (string)this["C18NDigest"]; }
+                set { this["C18NDigest"] = value; }
+            }
+
+            public string Settings {
+                get { return this.IsNull("Settings") ? null : (string)this["Settings"]; }
+                set { this["Settings"] = value; }
+            }
+
+            public bool IsSettingsNull() {
+                return this.IsNull("Settings");
+            }
+
+            public void SetSettingsNull() {
+                this["Settings"] = Convert.DBNull;
+            }
+
+            public string EventSettings {
+                get { return this.IsNull("EventSettings") ? null : (string)this["EventSettings"]; }
+                set { this["EventSettings"] = value; }
+            }
+
+            public bool IsEventSettingsNull() {
+                return this.IsNull("EventSettings");
+            }
+
+            public void SetEventSettingsNull() {
+                this["EventSettings"] = Convert.DBNull;
+            }
+
+            public string VendorProductID {
+                get { return this.IsNull("VendorProductID") ? null : (string)this["VendorProductID"]; }
+                set { this["VendorProductID"] = value; }
+            }
+
+            public bool IsVendorProductIDNull() {
+                return this.IsNull("VendorProductID");
+            }
+
+            public void SetVendorProductIDNull() {
+                this["VendorProductID"] = Convert.DBNull;
+            }
+
+            public int DriverNumber {
+                get { return this.Field<int>("DriverNumber"); }
+                set { this["DriverNumber"] = value; }
+            }
+
+            public string DriverProxyName {
+                get { return this.IsNull("DriverProxyName") ? null : (string)this["DriverProxyName"]; }
+                set { this["DriverProxyName"] = value; }
+            }
+
+            public int HostedHardware_id {
+                get { return this.Field<int>("HostedHardware_id"); }
+                set { this["HostedHardware_id"] = value; }
+            }
+
+            public bool IsHostedHardware_idNull() {
+                return this.IsNull("HostedHardware_id");
+            }
+
+            public void SetHostedHardware_idNull() {
+                this["HostedHardware_id"] = Convert.DBNull;
+            }
+
+            public string CameraData {
+                get { return this.IsNull("CameraData") ? null : (string)this["CameraData"]; }
+                set { this["CameraData"] = value; }
+            }
+
+            public bool IsCameraDataNull() {
+                return this.IsNull("CameraData");
+            }
+
+            public void SetCameraDataNull() {
+                this["CameraData"] = Convert.DBNull;
+            }
+
+            public string EdgeSettings {
+                get { return this.IsNull("EdgeSettings") ? null : (string)this["EdgeSettings"]; }
+                set { this["EdgeSettings"] = value; }
+            }
+
+            public int SubType {
+                get { return this.Field<int>("SubType"); }
+                set { this["SubType"] = value; }
+            }
+
+            public Guid IDHardware {
+                get { return this.Field<Guid>("IDHardware"); }
+                set { this["IDHardware"] = value; }
+            }
+
+        }
+
+        public partial class HardwareBlockDataTable : TypedTableBase<HardwareBlockRow> {
+            public HardwareBlockDataTable() : base("HardwareBlock") {
+            }
+
+            public int Count {
+                get { return this.Rows.Count; }
+            }
+
+            public HardwareBlockRow this[int index] {
+                get { return (HardwareBlockRow)this.Rows[index]; }
+            }
+
+            public HardwareBlockRow NewHardwareBlockRow() {
+                return (HardwareBlockRow)this.NewRow();
+            }
+
+            public void AddHardwareBlockRow(HardwareBlockRow row) {
+                this.Rows.Add(row);
+            }
+
+            public void RemoveHardwareBlockRow(HardwareBlockRow row) {
+                this.Rows.Remove(row);
+            }
+
+            protected override DataRow NewRowFromBuilder(DataRowBuilder builder) {
+                return new HardwareBlockRow(builder);
+            }
+
+            protected override Type GetRowType() {
+                return typeof(HardwareBlockRow);
+            }
+        }
+
+        public partial class HardwareBlockRow : DataRow {
+            internal HardwareBlockRow(DataRowBuilder rb) : base(rb) {
+            }
+
+        }
+
+        public partial class HardwareDefinitionDataTable : TypedTableBase<HardwareDefinitionRow> {
+            public HardwareDefinitionDataTable() : base("HardwareDefinition") {
+                this.Columns.Add("C18NDigest", typeof(string));
+                this.Columns.Add("Definition", typeof(string));
+            }
+
+            public DataColumn C18NDigestColumn {
+                get { return this.Columns["C18NDigest"]; }
+            }
+
+            public DataColumn DefinitionColumn {
+                get { return this.Columns["Definition"]; }
+            }
+
+            public int Count {
+                get { return this.Rows.Count; }
+            }
+
+            public HardwareDefinitionRow this[int index] {
+                get { return (HardwareDefinitionRow)this.Rows[index]; }
+            }
+
+            public HardwareDefinitionRow NewHardwareDefinitionRow() {
+                return (HardwareDefinitionRow)this.NewRow();
+            }
+
+            public void AddHardwareDefinitionRow(HardwareDefinitionRow row) {
+                this.Rows.Add(row);
+            }
+
+            public void RemoveHardwareDefinitionRow(HardwareDefinitionRow row) {
+                this.Rows.Remove(row);
+            }
+
+            protected override DataRow NewRowFromBuilder(DataRowBuilder builder) {
+                return new HardwareDefinitionRow(builder);
+            }
+
+            protected override Type GetRowType() {
+                return typeof(HardwareDefinitionRow);
+            }
+        }
+
+        public partial class HardwareDefinitionRow : DataRow {
+            internal HardwareDefinitionRow(DataRowBuilder rb) : base(rb) {
+            }
+
+            public string C18NDigest {
+                get { return this.IsNull("C18NDigest") ? null : (string)this["C18NDigest"]; }
+                set { this["C18NDigest"] = value; }
+            }
+
+            public string Definition {
+                get { return this.IsNull("Definition") ? null : (string)this["Definition"]; }
+                set { this["Definition"] = value; }
+            }
+
+        }
+
+        public partial class HardwareDriverRecorderDataTable : TypedTableBase<HardwareDriverRecorderRow> {
+            public HardwareDriverRecorderDataTable() : base("HardwareDriverRecorder") {
+            }
+
+            public int Count {
+                get { return this.Rows.Count; }
+            }
+
+            public HardwareDriverRecorderRow this[int index] {
+                get { return (HardwareDriverRecorderRow)this.Rows[index]; }
+            }
+
+            public HardwareDriverRecorderRow NewHardwareDriverRecorderRow() {
+                return (HardwareDriverRecorderRow)this.NewRow();
+            }
+
+            public void AddHardwareDriverRecorderRow(HardwareDriverRecorderRow row) {
+                this.Rows.Add(row);
+            }
+
+            public void RemoveHardwareDriverRecorderRow(HardwareDriverRecorderRow row) {
+                this.Rows.Remove(row);
+            }
+
+            protected override DataRow NewRowFromBuilder(DataRowBuilder builder) {
+                return new HardwareDriverRecorderRow(builder);
+            }
+
+            protected override Type GetRowType() {
+                return typeof(HardwareDriverRecorderRow);
+            }
+        }
+
+        public partial class HardwareDriverRecorderRow : DataRow {
+            internal HardwareDriverRecorderRow(DataRowBuilder rb) : base(rb) {
+            }
+
+        }
+
+        public partial class HostedHardwareDataTable : TypedTableBase<HostedHardwareRow> {
+            public HostedHardwareDataTable() : base("HostedHardware") {
+            }
+
+            public int Count {
+                get { return this.Rows.Count; }
+            }
+
+            public HostedHardwareRow this[int index] {
+                get { return (HostedHardwareRow)this.Rows[index]; }
+            }
+
+            public HostedHardwareRow NewHostedHardwareRow() {
+                return (HostedHardwareRow)this.NewRow();
+            }
+
+            public void AddHostedHardwareRow(HostedHardwareRow row) {
+                this.Rows.Add(row);
+            }
+
+            public void RemoveHostedHardwareRow(HostedHardwareRow row) {
+                this.Rows.Remove(row);
+            }
+
+            protected override DataRow NewRowFromBuilder(DataRowBuilder builder) {
+                return new HostedHardwareRow(builder);
+            }
+
+            protected override Type GetRowType() {
+                return typeof(HostedHardwareRow);
+            }
+        }
+
+        public partial class HostedHardwareRow : DataRow {
+            internal HostedHardwareRow(DataRowBuilder rb) : base(rb) {
+            }
+
+        }
+
+        public partial class HostingServerDataTable : TypedTableBase<HostingServerRow> {
+            public HostingServerDataTable() : base("HostingServer") {
+            }
+
+            public int Count {
+                get { return this.Rows.Count; }
+            }
+
+            public HostingServerRow this[int index] {
+                get { return (HostingServerRow)this.Rows[index]; }
+            }
+
+            public HostingServerRow NewHostingServerRow() {
+                return (HostingServerRow)this.NewRow();
+            }
+
+            public void AddHostingServerRow(HostingServerRow row) {
+                this.Rows.Add(row);
+            }
+
+            public void RemoveHostingServerRow(HostingServerRow row) {
+                this.Rows.Remove(row);
+            }
+
+            protected override DataRow NewRowFromBuilder(DataRowBuilder builder) {
+                return new HostingServerRow(builder);
+            }
+
+            protected override Type GetRowType() {
+                return typeof(HostingServerRow);
+            }
+        }
+
+        public partial class HostingServerRow : DataRow {
+            internal HostingServerRow(DataRowBuilder rb) : base(rb) {
+            }
+
+        }
+
+        public partial class LicenseDataTable : TypedTableBase<LicenseRow> {
+            public LicenseDataTable() : base("License") {
+            }
+
+            public int Count {
+                get { return this.Rows.Count; }
+            }
+
+            public LicenseRow this[int index] {
+                get { return (LicenseRow)this.Rows[index]; }
+            }
+
+            public LicenseRow NewLicenseRow() {
+                return (LicenseRow)this.NewRow();
+            }
+
+            public void AddLicenseRow(LicenseRow row) {
+                this.Rows.Add(row);
+            }
+
+            public void RemoveLicenseRow(LicenseRow row) {
+                this.Rows.Remove(row);
+            }
+
+            protected override DataRow NewRowFromBuilder(DataRowBuilder builder) {
+                return new LicenseRow(builder);
+            }
+
+            protected override Type GetRowType() {
+                return typeof(LicenseRow);
+            }
+        }
+
+        public partial class LicenseRow : DataRow {
+            internal LicenseRow(DataRowBuilder rb) : base(rb) {
+            }
+
+        }
+
+        public partial class MatrixDataTable : TypedTableBase<MatrixRow> {
+            public MatrixDataTable() : base("Matrix") {
+            }
+
+            public int Count {
+                get { return this.Rows.Count; }
+            }
+
+            public MatrixRow this[int index] {
+                get { return (MatrixRow)this.Rows[index]; }
+            }
+
+            public MatrixRow NewMatrixRow() {
+                return (MatrixRow)this.NewRow();
+            }
+
+            public void AddMatrixRow(MatrixRow row) {
+                this.Rows.Add(row);
+            }
+
+            public void RemoveMatrixRow(MatrixRow row) {
+                this.Rows.Remove(row);
+            }
+
+            protected override DataRow NewRowFromBuilder(DataRowBuilder builder) {
+                return new MatrixRow(builder);
+            }
+
+            protected override Type GetRowType() {
+                return typeof(MatrixRow);
+            }
+        }
+
+        public partial class MatrixRow : DataRow {
+            internal MatrixRow(DataRowBuilder rb) : base(rb) {
+            }
+
+        }
+
+        public partial class MediaDatabasesDataTable : TypedTableBase<MediaDatabasesRow> {
+            public MediaDatabasesDataTable() : base("MediaDatabases") {
+            }
+
+            public int Count {
+                get { return this.Rows.Count; }
+            }
+
+            public MediaDatabasesRow this[int index] {
+                get { return (MediaDatabasesRow)this.Rows[index]; }
+            }
+
+            public MediaDatabasesRow NewMediaDatabasesRow() {
+                return (MediaDatabasesRow)this.NewRow();
+            }
+
+            public void AddMediaDatabasesRow(MediaDatabasesRow row) {
+                this.Rows.Add(row);
+            }
+
+            public void RemoveMediaDatabasesRow(MediaDatabasesRow row) {
+                this.Rows.Remove(row);
+            }
+
+            protected override DataRow NewRowFromBuilder(DataRowBuilder builder) {
+                return new MediaDatabasesRow(builder);
+            }
+
+            protected override Type GetRowType() {
+                return typeof(MediaDatabasesRow);
+            }
+        }
+
+        public partial class MediaDatabasesRow : DataRow {
+            internal MediaDatabasesRow(DataRowBuilder rb) : base(rb) {
+            }
+
+        }
+
+        public partial class NotificationProfilesDataTable : TypedTableBase<NotificationProfilesRow> {
+            public NotificationProfilesDataTable() : base("NotificationProfiles") {
+            }
+
+            public int Count {
+                get { return this.Rows.Count; }
+            }
+
+            public NotificationProfilesRow this[int index] {
+                get { return (NotificationProfilesRow)this.Rows[index]; }
+            }
+
+            public NotificationProfilesRow NewNotificationProfilesRow() {
+                return (NotificationProfilesRow)this.NewRow();
+            }
+
+            public void AddNotificationProfilesRow(NotificationProfilesRow row) {
+                this.Rows.Add(row);
+            }
+
+            public void RemoveNotificationProfilesRow(NotificationProfilesRow row) {
+                this.Rows.Remove(row);
+            }
+
+            protected override DataRow NewRowFromBuilder(DataRowBuilder builder) {
+                return new NotificationProfilesRow(builder);
+            }
+
+            protected override Type GetRowType() {
+                return typeof(NotificationProfilesRow);
+            }
+        }
+
+        public partial class NotificationProfilesRow : DataRow {
+            internal NotificationProfilesRow(DataRowBuilder rb) : base(rb) {
+            }
+
+        }
+
+        public partial class NotificationSettingsDataTable : TypedTableBase<NotificationSettingsRow> {
+            public NotificationSettingsDataTable() : base("NotificationSettings") {
+            }
+
+            public int Count {
+                get { return this.Rows.Count; }
+            }
+
+            public NotificationSettingsRow this[int index] {
+                get { return (NotificationSettingsRow)this.Rows[index]; }
+            }
+
+            public NotificationSettingsRow NewNotificationSettingsRow() {
+                return (NotificationSettingsRow)this.NewRow();
+            }
+
+            public void AddNotificationSettingsRow(NotificationSettingsRow row) {
+                this.Rows.Add(row);
+            }
+
+            public void RemoveNotificationSettingsRow(NotificationSettingsRow row) {
+                this.Rows.Remove(row);
+            }
+
+            protected override DataRow NewRowFromBuilder(DataRowBuilder builder) {
+                return new NotificationSettingsRow(builder);
+            }
+
+            protected override Type GetRowType() {
+                return typeof(NotificationSettingsRow);
+            }
+        }
+
+        public partial class NotificationSettingsRow : DataRow {
+            internal NotificationSettingsRow(DataRowBuilder rb) : base(rb) {
+            }
+
+        }
+
+        public partial class NotificationTypesDataTable : TypedTableBase<NotificationTypesRow> {
+            public NotificationTypesDataTable() : base("NotificationTypes") {
+            }
+
+            public int Count {
+                get { return this.Rows.Count; }
+            }
+
+            public NotificationTypesRow this[int index] {
+                get { return (NotificationTypesRow)this.Rows[index]; }
+            }
+
+            public NotificationTypesRow NewNotificationTypesRow() {
+                return (NotificationTypesRow)this.NewRow();
+            }
+
+            public void AddNotificationTypesRow(NotificationTypesRow row) {
+                this.Rows.Add(row);
+            }
+
+            public void RemoveNotificationTypesRow(NotificationTypesRow row) {
+                this.Rows.Remove(row);
+            }
+
+            protected override DataRow NewRowFromBuilder(DataRowBuilder builder) {
+                return new NotificationTypesRow(builder);
+            }
+
+            protected override Type GetRowType() {
+                return typeof(NotificationTypesRow);
+            }
+        }
+
+        public partial class NotificationTypesRow : DataRow {
+            internal NotificationTypesRow(DataRowBuilder rb) : base(rb) {
+            }
+
+        }
+
+        public partial class PatrollingProfilesDataTable : TypedTableBase<PatrollingProfilesRow> {
+            public PatrollingProfilesDataTable() : base("PatrollingProfiles") {
+            }
+
+            public int Count {
+                get { return this.Rows.Count; }
+            }
+
+            public PatrollingProfilesRow this[int index] {
+                get { return (PatrollingProfilesRow)this.Rows[index]; }
+            }
+
+            public PatrollingProfilesRow NewPatrollingProfilesRow() {
+                return (PatrollingProfilesRow)this.NewRow();
+            }
+
+            public void AddPatrollingProfilesRow(PatrollingProfilesRow row) {
+                this.Rows.Add(row);
+            }
+
+            public void RemovePatrollingProfilesRow(PatrollingProfilesRow row) {
+                this.Rows.Remove(row);
+            }
+
+            protected override DataRow NewRowFromBuilder(DataRowBuilder builder) {
+                return new PatrollingProfilesRow(builder);
+            }
+
+            protected override Type GetRowType() {
+                return typeof(PatrollingProfilesRow);
+            }
+        }
+
+        public partial class PatrollingProfilesRow : DataRow {
+            internal PatrollingProfilesRow(DataRowBuilder rb) : base(rb) {
+            }
+
+        }
+
+        public partial class RecorderGroupsDataTable : TypedTableBase<RecorderGroupsRow> {
+            public RecorderGroupsDataTable() : base("RecorderGroups") {
+            }
+
+            public int Count {
+                get { return this.Rows.Count; }
+            }
+
+            public RecorderGroupsRow this[int index] {
+                get { return (RecorderGroupsRow)this.Rows[index]; }
+            }
+
+            public RecorderGroupsRow NewRecorderGroupsRow() {
+                return (RecorderGroupsRow)this.NewRow();
+            }
+
+            public void AddRecorderGroupsRow(RecorderGroupsRow row) {
+                this.Rows.Add(row);
+            }
+
+            public void RemoveRecorderGroupsRow(RecorderGroupsRow row) {
+                this.Rows.Remove(row);
+            }
+
+            protected override DataRow NewRowFromBuilder(DataRowBuilder builder) {
+                return new RecorderGroupsRow(builder);
+            }
+
+            protected override Type GetRowType() {
+                return typeof(RecorderGroupsRow);
+            }
+        }
+
+        public partial class RecorderGroupsRow : DataRow {
+            internal RecorderGroupsRow(DataRowBuilder rb) : base(rb) {
+            }
+
+        }
+
+        public partial class RecorderPluginDeviceDataTable : TypedTableBase<RecorderPluginDeviceRow> {
+            public RecorderPluginDeviceDataTable() : base("RecorderPluginDevice") {
+                this.Columns.Add("LastModified", typeof(DateTime));
+                this.Columns.Add("ProcessOrder", typeof(int));
+                this.Columns.Add("Settings", typeof(string));
+                this.Columns.Add("Enabled", typeof(bool));
+                this.Columns.Add("IDDevice", typeof(Guid));
+                this.Columns.Add("IDRecorderPlugin", typeof(Guid));
+                this.PrimaryKey = new DataColumn[] { this.Columns["IDDevice"], this.Columns["IDRecorderPlugin"] };
+            }
+
+            public DataColumn LastModifiedColumn {
+                get { return this.Columns["LastModified"]; }
+            }
+
+            public DataColumn ProcessOrderColumn {
+                get { return this.Columns["ProcessOrder"]; }
+            }
+
+            public DataColumn SettingsColumn {
+                get { return this.Columns["Settings"]; }
+            }
+
+            public DataColumn EnabledColumn {
+                get { return this.Columns["Enabled"]; }
+            }
+
+            public DataColumn IDDeviceColumn {
+                get { return this.Columns["IDDevice"]; }
+            }
+
+            public DataColumn IDRecorderPluginColumn {
+                get { return this.Columns["IDRecorderPlugin"]; }
+            }
+
+            public int Count {
+                get { return this.Rows.Count; }
+            }
+
+            public RecorderPluginDeviceRow this[int index] {
+                get { return (RecorderPluginDeviceRow)this.Rows[index]; }
+            }
+
+            public RecorderPluginDeviceRow NewRecorderPluginDeviceRow() {
+                return (RecorderPluginDeviceRow)this.NewRow();
+            }
+
+            public void AddRecorderPluginDeviceRow(RecorderPluginDeviceRow row) {
+                this.Rows.Add(row);
+            }
+
+            public void RemoveRecorderPluginDeviceRow(RecorderPluginDeviceRow row) {
+                this.Rows.Remove(row);
+            }
+
+            public RecorderPluginDeviceRow FindByIDDeviceIDRecorderPlugin(Guid IDDevice, Guid IDRecorderPlugin) {
+                return (RecorderPluginDeviceRow)this.Rows.Find(new object[] { IDDevice, IDRecorderPlugin });
+            }
+
+            protected override DataRow NewRowFromBuilder(DataRowBuilder builder) {
+                return new RecorderPluginDeviceRow(builder);
+            }
+
+            protected override Type GetRowType() {
+                return typeof(RecorderPluginDeviceRow);
+            }
+        }
+
+        public partial class RecorderPluginDeviceRow : DataRow {
+            internal RecorderPluginDeviceRow(DataRowBuilder rb) : base(rb) {
+            }
+
+            public DateTime LastModified {
+                get { return this.Field<DateTime>("LastModified"); }
+                set { this["LastModified"] = value; }
+            }
+
+            public int ProcessOrder {
+                get { return this.Field<int>("ProcessOrder"); }
+                set { this["ProcessOrder"] = value; }
+            }
+
+            public string Settings {
+                get { return this.IsNull("Settings") ? null : (string)this["Settings"]; }
+                set { this["Settings"] = value; }
+            }
+
+            public bool Enabled {
+                get { return this.Field<bool>("Enabled"); }
+                set { this["Enabled"] = value; }
+            }
+
+            public Guid IDDevice {
+                get { return this.Field<Guid>("IDDevice"); }
+                set { this["IDDevice"] = value; }
+            }
+
+            public Guid IDRecorderPlugin {
+                get { return this.Field<Guid>("IDRecorderPlugin"); }
+                set { this["IDRecorderPlugin"] = value; }
+            }
+
+        }
+
+        public partial class RecorderPluginRecorderDataTable : TypedTableBase<RecorderPluginRecorderRow> {
+            public RecorderPluginRecorderDataTable() : base("RecorderPluginRecorder") {
+            }
+
+            public int Count {
+                get { return this.Rows.Count; }
+            }
+
+            public RecorderPluginRecorderRow this[int index] {
+                get { return (RecorderPluginRecorderRow)this.Rows[index]; }
+            }
+
+            public RecorderPluginRecorderRow NewRecorderPluginRecorderRow() {
+                return (RecorderPluginRecorderRow)this.NewRow();
+            }
+
+            public void AddRecorderPluginRecorderRow(RecorderPluginRecorderRow row) {
+                this.Rows.Add(row);
+            }
+
+            public void RemoveRecorderPluginRecorderRow(RecorderPluginRecorderRow row) {
+                this.Rows.Remove(row);
+            }
+
+            protected override DataRow NewRowFromBuilder(DataRowBuilder builder) {
+                return new RecorderPluginRecorderRow(builder);
+            }
+
+            protected override Type GetRowType() {
+                return typeof(RecorderPluginRecorderRow);
+            }
+        }
+
+        public partial class RecorderPluginRecorderRow : DataRow {
+            internal RecorderPluginRecorderRow(DataRowBuilder rb) : base(rb) {
+            }
+
+        }
+
+        public partial class RecorderPluginsDataTable : TypedTableBase<RecorderPluginsRow> {
+            public RecorderPluginsDataTable() : base("RecorderPlugins") {
+            }
+
+            public int Count {
+                get { return this.Rows.Count; }
+            }
+
+            public RecorderPluginsRow this[int index] {
+                get { return (RecorderPluginsRow)this.Rows[index]; }
+            }
+
+            public RecorderPluginsRow NewRecorderPluginsRow() {
+                return (RecorderPluginsRow)this.NewRow();
+            }
+
+            public void AddRecorderPluginsRow(RecorderPluginsRow row) {
+                this.Rows.Add(row);
+            }
+
+            public void RemoveRecorderPluginsRow(RecorderPluginsRow row) {
+                this.Rows.Remove(row);
+            }
+
+            protected override DataRow NewRowFromBuilder(DataRowBuilder builder) {
+                return new RecorderPluginsRow(builder);
+            }
+
+            protected override Type GetRowType() {
+                return typeof(RecorderPluginsRow);
+            }
+        }
+
+        public partial class RecorderPluginsRow : DataRow {
+            internal RecorderPluginsRow(DataRowBuilder rb) : base(rb) {
+            }
+
+        }
+
+        public partial class RecordersDataTable : TypedTableBase<RecordersRow> {
+            public RecordersDataTable() : base("Recorders") {
+            }
+
+            public int Count {
+                get { return this.Rows.Count; }
+            }
+
+            public RecordersRow this[int index] {
+                get { return (RecordersRow)this.Rows[index]; }
+            }
+
+            public RecordersRow NewRecordersRow() {
+                return (RecordersRow)this.NewRow();
+            }
+
+            public void AddRecordersRow(RecordersRow row) {
+                this.Rows.Add(row);
+            }
+
+            public void RemoveRecordersRow(RecordersRow row) {
+                this.Rows.Remove(row);
+            }
+
+            protected override DataRow NewRowFromBuilder(DataRowBuilder builder) {
+                return new RecordersRow(builder);
+            }
+
+            protected override Type GetRowType() {
+                return typeof(RecordersRow);
+            }
+        }
+
+        public partial class RecordersRow : DataRow {
+            internal RecordersRow(DataRowBuilder rb) : base(rb) {
+            }
+
+        }
+
+        public partial class RecordingServerServiceDataTable : TypedTableBase<RecordingServerServiceRow> {
+            public RecordingServerServiceDataTable() : base("RecordingServerService") {
+            }
+
+            public int Count {
+                get { return this.Rows.Count; }
+            }
+
+            public RecordingServerServiceRow this[int index] {
+                get { return (RecordingServerServiceRow)this.Rows[index]; }
+            }
+
+            public RecordingServerServiceRow NewRecordingServerServiceRow() {
+                return (RecordingServerServiceRow)this.NewRow();
+            }
+
+            public void AddRecordingServerServiceRow(RecordingServerServiceRow row) {
+                this.Rows.Add(row);
+            }
+
+            public void RemoveRecordingServerServiceRow(RecordingServerServiceRow row) {
+                this.Rows.Remove(row);
+            }
+
+            protected override DataRow NewRowFromBuilder(DataRowBuilder builder) {
+                return new RecordingServerServiceRow(builder);
+            }
+
+            protected override Type GetRowType() {
+                return typeof(RecordingServerServiceRow);
+            }
+        }
+
+        public partial class RecordingServerServiceRow : DataRow {
+            internal RecordingServerServiceRow(DataRowBuilder rb) : base(rb) {
+            }
+
+        }
+
+        public partial class RecordingServerServiceConfigurableDataTable : TypedTableBase<RecordingServerServiceConfigurableRow> {
+            public RecordingServerServiceConfigurableDataTable() : base("RecordingServerServiceConfigurable") {
+            }
+
+            public int Count {
+                get { return this.Rows.Count; }
+            }
+
+            public RecordingServerServiceConfigurableRow this[int index] {
+                get { return (RecordingServerServiceConfigurableRow)this.Rows[index]; }
+            }
+
+            public RecordingServerServiceConfigurableRow NewRecordingServerServiceConfigurableRow() {
+                return (RecordingServerServiceConfigurableRow)this.NewRow();
+            }
+
+            public void AddRecordingServerServiceConfigurableRow(RecordingServerServiceConfigurableRow row) {
+                this.Rows.Add(row);
+            }
+
+            public void RemoveRecordingServerServiceConfigurableRow(RecordingServerServiceConfigurableRow row) {
+                this.Rows.Remove(row);
+            }
+
+            protected override DataRow NewRowFromBuilder(DataRowBuilder builder) {
+                return new RecordingServerServiceConfigurableRow(builder);
+            }
+
+            protected override Type GetRowType() {
+                return typeof(RecordingServerServiceConfigurableRow);
+            }
+        }
+
+        public partial class RecordingServerServiceConfigurableRow : DataRow {
+            internal RecordingServerServiceConfigurableRow(DataRowBuilder rb) : base(rb) {
+            }
+
+        }
+
+        public partial class RecordingServerServiceRecorderDataTable : TypedTableBase<RecordingServerServiceRecorderRow> {
+            public RecordingServerServiceRecorderDataTable() : base("RecordingServerServiceRecorder") {
+            }
+
+            public int Count {
+                get { return this.Rows.Count; }
+            }
+
+            public RecordingServerServiceRecorderRow this[int index] {
+                get { return (RecordingServerServiceRecorderRow)this.Rows[index]; }
+            }
+
+            public RecordingServerServiceRecorderRow NewRecordingServerServiceRecorderRow() {
+                return (RecordingServerServiceRecorderRow)this.NewRow();
+            }
+
+            public void AddRecordingServerServiceRecorderRow(RecordingServerServiceRecorderRow row) {
+                this.Rows.Add(row);
+            }
+
+            public void RemoveRecordingServerServiceRecorderRow(RecordingServerServiceRecorderRow row) {
+                this.Rows.Remove(row);
+            }
+
+            protected override DataRow NewRowFromBuilder(DataRowBuilder builder) {
+                return new RecordingServerServiceRecorderRow(builder);
+            }
+
+            protected override Type GetRowType() {
+                return typeof(RecordingServerServiceRecorderRow);
+            }
+        }
+
+        public partial class RecordingServerServiceRecorderRow : DataRow {
+            internal RecordingServerServiceRecorderRow(DataRowBuilder rb) : base(rb) {
+            }
+
+        }
+
+        public partial class RecordingStorageDeviceDataTable : TypedTableBase<RecordingStorageDeviceRow> {
+            public RecordingStorageDeviceDataTable() : base("RecordingStorageDevice") {
+                this.Columns.Add("recordingstorage_id", typeof(Guid));
+                this.Columns.Add("device_id", typeof(Guid));
+                this.Columns.Add("recording_enabled", typeof(bool));
+                this.Columns.Add("recording_framerate", typeof(int));
+                this.Columns.Add("prebuffer_enabled", typeof(bool));
+                this.Columns.Add("prebuffer_seconds", typeof(int));
+                this.Columns.Add("prebuffer_in_memory", typeof(bool));
+                this.Columns.Add("edgestorage_enabled", typeof(bool));
+                this.Columns.Add("edgestorage_playback", typeof(bool));
+                this.Columns.Add("record_keyframes", typeof(bool));
+                this.Columns.Add("manual_timeout_enabled", typeof(bool));
+                this.Columns.Add("manual_timeout", typeof(int));
+                this.Columns.Add("record_on_related_devices", typeof(bool));
+                this.Columns.Add("LastModified", typeof(DateTime));
+                this.PrimaryKey = new DataColumn[] { this.Columns["recordingstorage_id"] };
+            }
+
+            public DataColumn recordingstorage_idColumn {
+                get { return this.Columns["recordingstorage_id"]; }
+            }
+
+            public DataColumn device_idColumn {
+                get { return this.Columns["device_id"]; }
+            }
+
+            public DataColumn recording_enabledColumn {
+                get { return this.Columns["recording_enabled"]; }
+            }
+
+            public DataColumn recording_framerateColumn {
+                get { return this.Columns["recording_framerate"]; }
+            }
+
+            public DataColumn prebuffer_enabledColumn {
+                get { return this.Columns["prebuffer_enabled"]; }
+            }
+
+            public DataColumn prebuffer_secondsColumn {
+                get { return this.Columns["prebuffer_seconds"]; }
+            }
+
+            public DataColumn prebuffer_in_memoryColumn {
+                get { return this.Columns["prebuffer_in_memory"]; }
+            }
+
+            public DataColumn edgestorage_enabledColumn {
+                get { return this.Columns["edgestorage_enabled"]; }
+            }
+
+            public DataColumn edgestorage_playbackColumn {
+                get { return this.Columns["edgestorage_playback"]; }
+            }
+
+            public DataColumn record_keyframesColumn {
+                get { return this.Columns["record_keyframes"]; }
+            }
+
+            public DataColumn manual_timeout_enabledColumn {
+                get { return this.Columns["manual_timeout_enabled"]; }
+            }
+
+            public DataColumn manual_timeoutColumn {
+                get { return this.Columns["manual_timeout"]; }
+            }
+
+            public DataColumn record_on_related_devicesColumn {
+                get { return this.Columns["record_on_related_devices"]; }
+            }
+
+            public DataColumn LastModifiedColumn {
+                get { return this.Columns["LastModified"]; }
+            }
+
+            public int Count {
+                get { return this.Rows.Count; }
+            }
+
+            public RecordingStorageDeviceRow this[int index] {
+                get { return (RecordingStorageDeviceRow)this.Rows[index]; }
+            }
+
+            public RecordingStorageDeviceRow NewRecordingStorageDeviceRow() {
+                return (RecordingStorageDeviceRow)this.NewRow();
+            }
+
+            public void AddRecordingStorageDeviceRow(RecordingStorageDeviceRow row) {
+                this.Rows.Add(row);
+            }
+
+            public void RemoveRecordingStorageDeviceRow(RecordingStorageDeviceRow row) {
+                this.Rows.Remove(row);
+            }
+
+            public RecordingStorageDeviceRow FindByrecordingstorage_id(Guid recordingstorage_id) {
+                return (RecordingStorageDeviceRow)this.Rows.Find(recordingstorage_id);
+            }
+
+            protected override DataRow NewRowFromBuilder(DataRowBuilder builder) {
+                return new RecordingStorageDeviceRow(builder);
+            }
+
+            protected override Type GetRowType() {
+                return typeof(RecordingStorageDeviceRow);
+            }
+        }
+
+        public partial class RecordingStorageDeviceRow : DataRow {
+            internal RecordingStorageDeviceRow(DataRowBuilder rb) : base(rb) {
+            }
+
+            public Guid recordingstorage_id {
+                get { return this.Field<Guid>("recordingstorage_id"); }
+                set { this["recordingstorage_id"] = value; }
+            }
+
+            public Guid device_id {
+                get { return this.Field<Guid>("device_id"); }
+                set { this["device_id"] = value; }
+            }
+
+            public bool recording_enabled {
+                get { return this.Field<bool>("recording_enabled"); }
+                set { this["recording_enabled"] = value; }
+            }
+
+            public int recording_framerate {
+                get { return this.Field<int>("recording_framerate"); }
+                set { this["recording_framerate"] = value; }
+            }
+
+            public bool prebuffer_enabled {
+                get { return this.Field<bool>("prebuffer_enabled"); }
+                set { this["prebuffer_enabled"] = value; }
+            }
+
+            public int prebuffer_seconds {
+                get { return this.Field<int>("prebuffer_seconds"); }
+                set { this["prebuffer_seconds"] = value; }
+            }
+
+            public bool prebuffer_in_memory {
+                get { return this.Field<bool>("prebuffer_in_memory"); }
+                set { this["prebuffer_in_memory"] = value; }
+            }
+
+            public bool edgestorage_enabled {
+                get { return this.Field<bool>("edgestorage_enabled"); }
+                set { this["edgestorage_enabled"] = value; }
+            }
+
+            public bool edgestorage_playback {
+                get { return this.Field<bool>("edgestorage_playback"); }
+                set { this["edgestorage_playback"] = value; }
+            }
+
+            public bool record_keyframes {
+                get { return this.Field<bool>("record_keyframes"); }
+                set { this["record_keyframes"] = value; }
+            }
+
+            public bool manual_timeout_enabled {
+                get { return this.Field<bool>("manual_timeout_enabled"); }
+                set { this["manual_timeout_enabled"] = value; }
+            }
+
+            public int manual_timeout {
+                get { return this.Field<int>("manual_timeout"); }
+                set { this["manual_timeout"] = value; }
+            }
+
+            public bool record_on_related_devices {
+                get { return this.Field<bool>("record_on_related_devices"); }
+                set { this["record_on_related_devices"] = value; }
+            }
+
+            public DateTime LastModified {
+                get { return this.Field<DateTime>("LastModified"); }
+                set { this["LastModified"] = value; }
+            }
+
+        }
+
+        public partial class RegisteredDeviceTypesDataTable : TypedTableBase<RegisteredDeviceTypesRow> {
+            public RegisteredDeviceTypesDataTable() : base("RegisteredDeviceTypes") {
+            }
+
+            public int Count {
+                get { return this.Rows.Count; }
+            }
+
+            public RegisteredDeviceTypesRow this[int index] {
+                get { return (RegisteredDeviceTypesRow)this.Rows[index]; }
+            }
+
+            public RegisteredDeviceTypesRow NewRegisteredDeviceTypesRow() {
+                return (RegisteredDeviceTypesRow)this.NewRow();
+            }
+
+            public void AddRegisteredDeviceTypesRow(RegisteredDeviceTypesRow row) {
+                this.Rows.Add(row);
+            }
+
+            public void RemoveRegisteredDeviceTypesRow(RegisteredDeviceTypesRow row) {
+                this.Rows.Remove(row);
+            }
+
+            protected override DataRow NewRowFromBuilder(DataRowBuilder builder) {
+                return new RegisteredDeviceTypesRow(builder);
+            }
+
+            protected override Type GetRowType() {
+                return typeof(RegisteredDeviceTypesRow);
+            }
+        }
+
+        public partial class RegisteredDeviceTypesRow : DataRow {
+            internal RegisteredDeviceTypesRow(DataRowBuilder rb) : base(rb) {
+            }
+
+        }
+
+        public partial class RegisteredServersDataTable : TypedTableBase<RegisteredServersRow> {
+            public RegisteredServersDataTable() : base("RegisteredServers") {
+            }
+
+            public int Count {
+                get { return this.Rows.Count; }
+            }
+
+            public RegisteredServersRow this[int index] {
+                get { return (RegisteredServersRow)this.Rows[index]; }
+            }
+
+            public RegisteredServersRow NewRegisteredServersRow() {
+                return (RegisteredServersRow)this.NewRow();
+            }
+
+            public void AddRegisteredServersRow(RegisteredServersRow row) {
+                this.Rows.Add(row);
+            }
+
+            public void RemoveRegisteredServersRow(RegisteredServersRow row) {
+                this.Rows.Remove(row);
+            }
+
+            protected override DataRow NewRowFromBuilder(DataRowBuilder builder) {
+                return new RegisteredServersRow(builder);
+            }
+
+            protected override Type GetRowType() {
+                return typeof(RegisteredServersRow);
+            }
+        }
+
+        public partial class RegisteredServersRow : DataRow {
+            internal RegisteredServersRow(DataRowBuilder rb) : base(rb) {
+            }
+
+        }
+
+        public partial class RuleGroupsDataTable : TypedTableBase<RuleGroupsRow> {
+            public RuleGroupsDataTable() : base("RuleGroups") {
+            }
+
+            public int Count {
+                get { return this.Rows.Count; }
+            }
+
+            public RuleGroupsRow this[int index] {
+                get { return (RuleGroupsRow)this.Rows[index]; }
+            }
+
+            public RuleGroupsRow NewRuleGroupsRow() {
+                return (RuleGroupsRow)this.NewRow();
+            }
+
+            public void AddRuleGroupsRow(RuleGroupsRow row) {
+                this.Rows.Add(row);
+            }
+
+            public void RemoveRuleGroupsRow(RuleGroupsRow row) {
+                this.Rows.Remove(row);
+            }
+
+            protected override DataRow NewRowFromBuilder(DataRowBuilder builder) {
+                return new RuleGroupsRow(builder);
+            }
+
+            protected override Type GetRowType() {
+                return typeof(RuleGroupsRow);
+            }
+        }
+
+        public partial class RuleGroupsRow : DataRow {
+            internal RuleGroupsRow(DataRowBuilder rb) : base(rb) {
+            }
+
+        }
+
+        public partial class RuleVariablesDataTable : TypedTableBase<RuleVariablesRow> {
+            public RuleVariablesDataTable() : base("RuleVariables") {
+            }
+
+            public int Count {
+                get { return this.Rows.Count; }
+            }
+
+            public RuleVariablesRow this[int index] {
+                get { return (RuleVariablesRow)this.Rows[index]; }
+            }
+
+            public RuleVariablesRow NewRuleVariablesRow() {
+                return (RuleVariablesRow)this.NewRow();
+            }
+
+            public void AddRuleVariablesRow(RuleVariablesRow row) {
+                this.Rows.Add(row);
+            }
+
+            public void RemoveRuleVariablesRow(RuleVariablesRow row) {
+                this.Rows.Remove(row);
+            }
+
+            protected override DataRow NewRowFromBuilder(DataRowBuilder builder) {
+                return new RuleVariablesRow(builder);
+            }
+
+            protected override Type GetRowType() {
+                return typeof(RuleVariablesRow);
+            }
+        }
+
+        public partial class RuleVariablesRow : DataRow {
+            internal RuleVariablesRow(DataRowBuilder rb) : base(rb) {
+            }
+
+        }
+
+        public partial class RulesDataTable : TypedTableBase<RulesRow> {
+            public RulesDataTable() : base("Rules") {
+            }
+
+            public int Count {
+                get { return this.Rows.Count; }
+            }
+
+            public RulesRow this[int index] {
+                get { return (RulesRow)this.Rows[index]; }
+            }
+
+            public RulesRow NewRulesRow() {
+                return (RulesRow)this.NewRow();
+            }
+
+            public void AddRulesRow(RulesRow row) {
+                this.Rows.Add(row);
+            }
+
+            public void RemoveRulesRow(RulesRow row) {
+                this.Rows.Remove(row);
+            }
+
+            protected override DataRow NewRowFromBuilder(DataRowBuilder builder) {
+                return new RulesRow(builder);
+            }
+
+            protected override Type GetRowType() {
+                return typeof(RulesRow);
+            }
+        }
+
+        public partial class RulesRow : DataRow {
+            internal RulesRow(DataRowBuilder rb) : base(rb) {
+            }
+
+        }
+
+        public partial class ServerGroupDataTable : TypedTableBase<ServerGroupRow> {
+            public ServerGroupDataTable() : base("ServerGroup") {
+            }
+
+            public int Count {
+                get { return this.Rows.Count; }
+            }
+
+            public ServerGroupRow this[int index] {
+                get { return (ServerGroupRow)this.Rows[index]; }
+            }
+
+            public ServerGroupRow NewServerGroupRow() {
+                return (ServerGroupRow)this.NewRow();
+            }
+
+            public void AddServerGroupRow(ServerGroupRow row) {
+                this.Rows.Add(row);
+            }
+
+            public void RemoveServerGroupRow(ServerGroupRow row) {
+                this.Rows.Remove(row);
+            }
+
+            protected override DataRow NewRowFromBuilder(DataRowBuilder builder) {
+                return new ServerGroupRow(builder);
+            }
+
+            protected override Type GetRowType() {
+                return typeof(ServerGroupRow);
+            }
+        }
+
+        public partial class ServerGroupRow : DataRow {
+            internal ServerGroupRow(DataRowBuilder rb) : base(rb) {
+            }
+
+        }
+
+        public partial class ServerGroupMembershipDataTable : TypedTableBase<ServerGroupMembershipRow> {
+            public ServerGroupMembershipDataTable() : base("ServerGroupMembership") {
+            }
+
+            public int Count {
+                get { return this.Rows.Count; }
+            }
+
+            public ServerGroupMembershipRow this[int index] {
+                get { return (ServerGroupMembershipRow)this.Rows[index]; }
+            }
+
+            public ServerGroupMembershipRow NewServerGroupMembershipRow() {
+                return (ServerGroupMembershipRow)this.NewRow();
+            }
+
+            public void AddServerGroupMembershipRow(ServerGroupMembershipRow row) {
+                this.Rows.Add(row);
+            }
+
+            public void RemoveServerGroupMembershipRow(ServerGroupMembershipRow row) {
+                this.Rows.Remove(row);
+            }
+
+            protected override DataRow NewRowFromBuilder(DataRowBuilder builder) {
+                return new ServerGroupMembershipRow(builder);
+            }
+
+            protected override Type GetRowType() {
+                return typeof(ServerGroupMembershipRow);
+            }
+        }
+
+        public partial class ServerGroupMembershipRow : DataRow {
+            internal ServerGroupMembershipRow(DataRowBuilder rb) : base(rb) {
+            }
+
+        }
+
+        public partial class SystemSettingsDataTable : TypedTableBase<SystemSettingsRow> {
+            public SystemSettingsDataTable() : base("SystemSettings") {
+            }
+
+            public int Count {
+                get { return this.Rows.Count; }
+            }
+
+            public SystemSettingsRow this[int index] {
+                get { return (SystemSettingsRow)this.Rows[index]; }
+            }
+
+            public SystemSettingsRow NewSystemSettingsRow() {
+                return (SystemSettingsRow)this.NewRow();
+            }
+
+            public void AddSystemSettingsRow(SystemSettingsRow row) {
+                this.Rows.Add(row);
+            }
+
+            public void RemoveSystemSettingsRow(SystemSettingsRow row) {
+                this.Rows.Remove(row);
+            }
+
+            protected override DataRow NewRowFromBuilder(DataRowBuilder builder) {
+                return new SystemSettingsRow(builder);
+            }
+
+            protected override Type GetRowType() {
+                return typeof(SystemSettingsRow);
+            }
+        }
+
+        public partial class SystemSettingsRow : DataRow {
+            internal SystemSettingsRow(DataRowBuilder rb) : base(rb) {
+            }
+
+        }
+
+        public partial class TimeProfileDataTable : TypedTableBase<TimeProfileRow> {
+            public TimeProfileDataTable() : base("TimeProfile") {
+            }
+
+            public int Count {
+                get { return this.Rows.Count; }
+            }
+
+            public TimeProfileRow this[int index] {
+                get { return (TimeProfileRow)this.Rows[index]; }
+            }
+
+            public TimeProfileRow NewTimeProfileRow() {
+                return (TimeProfileRow)this.NewRow();
+            }
+
+            public void AddTimeProfileRow(TimeProfileRow row) {
+                this.Rows.Add(row);
+            }
+
+            public void RemoveTimeProfileRow(TimeProfileRow row) {
+                this.Rows.Remove(row);
+            }
+
+            protected override DataRow NewRowFromBuilder(DataRowBuilder builder) {
+                return new TimeProfileRow(builder);
+            }
+
+            protected override Type GetRowType() {
+                return typeof(TimeProfileRow);
+            }
+        }
+
+        public partial class TimeProfileRow : DataRow {
+            internal TimeProfileRow(DataRowBuilder rb) : base(rb) {
+            }
+
+        }
+
+        public partial class ViewGroupDataDataTable : TypedTableBase<ViewGroupDataRow> {
+            public ViewGroupDataDataTable() : base("ViewGroupData") {
+            }
+
+            public int Count {
+                get { return this.Rows.Count; }
+            }
+
+            public ViewGroupDataRow this[int index] {
+                get { return (ViewGroupDataRow)this.Rows[index]; }
+            }
+
+            public ViewGroupDataRow NewViewGroupDataRow() {
+                return (ViewGroupDataRow)this.NewRow();
+            }
+
+            public void AddViewGroupDataRow(ViewGroupDataRow row) {
+                this.Rows.Add(row);
+            }
+
+            public void RemoveViewGroupDataRow(ViewGroupDataRow row) {
+                this.Rows.Remove(row);
+            }
+
+            protected override DataRow NewRowFromBuilder(DataRowBuilder builder) {
+                return new ViewGroupDataRow(builder);
+            }
+
+            protected override Type GetRowType() {
+                return typeof(ViewGroupDataRow);
+            }
+        }
+
+        public partial class ViewGroupDataRow : DataRow {
+            internal ViewGroupDataRow(DataRowBuilder rb) : base(rb) {
+            }
+
+        }
+
+        public partial class ViewGroupsDataTable : TypedTableBase<ViewGroupsRow> {
+            public ViewGroupsDataTable() : base("ViewGroups") {
+            }
+
+            public int Count {
+                get { return this.Rows.Count; }
+            }
+
+            public ViewGroupsRow this[int index] {
+                get { return (ViewGroupsRow)this.Rows[index]; }
+            }
+
+            public ViewGroupsRow NewViewGroupsRow() {
+                return (ViewGroupsRow)this.NewRow();
+            }
+
+            public void AddViewGroupsRow(ViewGroupsRow row) {
+                this.Rows.Add(row);
+            }
+
+            public void RemoveViewGroupsRow(ViewGroupsRow row) {
+                this.Rows.Remove(row);
+            }
+
+            protected override DataRow NewRowFromBuilder(DataRowBuilder builder) {
+                return new ViewGroupsRow(builder);
+            }
+
+            protected override Type GetRowType() {
+                return typeof(ViewGroupsRow);
+            }
+        }
+
+        public partial class ViewGroupsRow : DataRow {
+            internal ViewGroupsRow(DataRowBuilder rb) : base(rb) {
+            }
+
+        }
+
+        public partial class ExternalPluginsDataTable : TypedTableBase<ExternalPluginsRow> {
+            public ExternalPluginsDataTable() : base("ExternalPlugins") {
+            }
+
+            public int Count {
+                get { return this.Rows.Count; }
+            }
+
+            public ExternalPluginsRow this[int index] {
+                get { return (ExternalPluginsRow)this.Rows[index]; }
+            }
+
+            public ExternalPluginsRow NewExternalPluginsRow() {
+                return (ExternalPluginsRow)this.NewRow();
+            }
+
+            public void AddExternalPluginsRow(ExternalPluginsRow row) {
+                this.Rows.Add(row);
+            }
+
+            public void RemoveExternalPluginsRow(ExternalPluginsRow row) {
+                this.Rows.Remove(row);
+            }
+
+            protected override DataRow NewRowFromBuilder(DataRowBuilder builder) {
+                return new ExternalPluginsRow(builder);
+            }
+
+            protected override Type GetRowType() {
+                return typeof(ExternalPluginsRow);
+            }
+        }
+
+        public partial class ExternalPluginsRow : DataRow {
+            internal ExternalPluginsRow(DataRowBuilder rb) : base(rb) {
+            }
+
+        }
+
+        public partial class RuleActionsDataTable : TypedTableBase<RuleActionsRow> {
+            public RuleActionsDataTable() : base("RuleActions") {
+            }
+
+            public int Count {
+                get { return this.Rows.Count; }
+            }
+
+            public RuleActionsRow this[int index] {
+                get { return (RuleActionsRow)this.Rows[index]; }
+            }
+
+            public RuleActionsRow NewRuleActionsRow() {
+                return (RuleActionsRow)this.NewRow();
+            }
+
+            public void AddRuleActionsRow(RuleActionsRow row) {
+                this.Rows.Add(row);
+            }
+
+            public void RemoveRuleActionsRow(RuleActionsRow row) {
+                this.Rows.Remove(row);
+            }
+
+            protected override DataRow NewRowFromBuilder(DataRowBuilder builder) {
+                return new RuleActionsRow(builder);
+            }
+
+            protected override Type GetRowType() {
+                return typeof(RuleActionsRow);
+            }
+        }
+
+        public partial class RuleActionsRow : DataRow {
+            internal RuleActionsRow(DataRowBuilder rb) : base(rb) {
+            }
+
+        }
+
+        public partial class RuleActionLocationDataTable : TypedTableBase<RuleActionLocationRow> {
+            public RuleActionLocationDataTable() : base("RuleActionLocation") {
+            }
+
+            public int Count {
+                get { return this.Rows.Count; }
+            }
+
+            public RuleActionLocationRow this[int index] {
+                get { return (RuleActionLocationRow)this.Rows[index]; }
+            }
+
+            public RuleActionLocationRow NewRuleActionLocationRow() {
+                return (RuleActionLocationRow)this.NewRow();
+            }
+
+            public void AddRuleActionLocationRow(RuleActionLocationRow row) {
+                this.Rows.Add(row);
+            }
+
+            public void RemoveRuleActionLocationRow(RuleActionLocationRow row) {
+                this.Rows.Remove(row);
+            }
+
+            protected override DataRow NewRowFromBuilder(DataRowBuilder builder) {
+                return new RuleActionLocationRow(builder);
+            }
+
+            protected override Type GetRowType() {
+                return typeof(RuleActionLocationRow);
+            }
+        }
+
+        public partial class RuleActionLocationRow : DataRow {
+            internal RuleActionLocationRow(DataRowBuilder rb) : base(rb) {
+            }
+
+        }
+
+        public partial class RecordingStorageDataTable : TypedTableBase<RecordingStorageRow> {
+            public RecordingStorageDataTable() : base("RecordingStorage") {
+            }
+
+            public int Count {
+                get { return this.Rows.Count; }
+            }
+
+            public RecordingStorageRow this[int index] {
+                get { return (RecordingStorageRow)this.Rows[index]; }
+            }
+
+            public RecordingStorageRow NewRecordingStorageRow() {
+                return (RecordingStorageRow)this.NewRow();
+            }
+
+            public void AddRecordingStorageRow(RecordingStorageRow row) {
+                this.Rows.Add(row);
+            }
+
+            public void RemoveRecordingStorageRow(RecordingStorageRow row) {
+                this.Rows.Remove(row);
+            }
+
+            protected override DataRow NewRowFromBuilder(DataRowBuilder builder) {
+                return new RecordingStorageRow(builder);
+            }
+
+            protected override Type GetRowType() {
+                return typeof(RecordingStorageRow);
+            }
+        }
+
+        public partial class RecordingStorageRow : DataRow {
+            internal RecordingStorageRow(DataRowBuilder rb) : base(rb) {
+            }
+
+        }
+
+        public partial class ArchiveStorageDataTable : TypedTableBase<ArchiveStorageRow> {
+            public ArchiveStorageDataTable() : base("ArchiveStorage") {
+            }
+
+            public int Count {
+                get { return this.Rows.Count; }
+            }
+
+            public ArchiveStorageRow this[int index] {
+                get { return (ArchiveStorageRow)this.Rows[index]; }
+            }
+
+            public ArchiveStorageRow NewArchiveStorageRow() {
+                return (ArchiveStorageRow)this.NewRow();
+            }
+
+            public void AddArchiveStorageRow(ArchiveStorageRow row) {
+                this.Rows.Add(row);
+            }
+
+            public void RemoveArchiveStorageRow(ArchiveStorageRow row) {
+                this.Rows.Remove(row);
+            }
+
+            protected override DataRow NewRowFromBuilder(DataRowBuilder builder) {
+                return new ArchiveStorageRow(builder);
+            }
+
+            protected override Type GetRowType() {
+                return typeof(ArchiveStorageRow);
+            }
+        }
+
+        public partial class ArchiveStorageRow : DataRow {
+            internal ArchiveStorageRow(DataRowBuilder rb) : base(rb) {
+            }
+
+        }
+
+        public partial class TimeProfilesDataTable : TypedTableBase<TimeProfilesRow> {
+            public TimeProfilesDataTable() : base("TimeProfiles") {
+            }
+
+            public int Count {
+                get { return this.Rows.Count; }
+            }
+
+            public TimeProfilesRow this[int index] {
+                get { return (TimeProfilesRow)this.Rows[index]; }
+            }
+
+            public TimeProfilesRow NewTimeProfilesRow() {
+                return (TimeProfilesRow)this.NewRow();
+            }
+
+            public void AddTimeProfilesRow(TimeProfilesRow row) {
+                this.Rows.Add(row);
+            }
+
+            public void RemoveTimeProfilesRow(TimeProfilesRow row) {
+                this.Rows.Remove(row);
+            }
+
+            protected override DataRow NewRowFromBuilder(DataRowBuilder builder) {
+                return new TimeProfilesRow(builder);
+            }
+
+            protected override Type GetRowType() {
+                return typeof(TimeProfilesRow);
+            }
+        }
+
+        public partial class TimeProfilesRow : DataRow {
+            internal TimeProfilesRow(DataRowBuilder rb) : base(rb) {
+            }
+
+        }
+
+    }
+}

@@ -1,0 +1,16 @@
+namespace VideoOS.Common.Integration.Definition
+{
+    /// <summary>
+    /// The kinds of device that a hardware definition and the configuration know.
+    /// </summary>
+    public enum DeviceTypeEnum
+    {
+        Unknown,
+        Camera,
+        AudioInput,
+        AudioOutput,
+        Input,
+        Output,
+        Metadata,
+    }
+}
