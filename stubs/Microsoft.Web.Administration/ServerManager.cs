@@ -1,7 +1,9 @@
 // Stand-in for Microsoft.Web.Administration (ServerManager, ApplicationPool, ProcessModel, Site,
-// Binding): reads the application pools with their process identities, and the sites with their
-// bindings, from IIS's applicationHost.config. Without IIS the file is absent and there are no pools
-// and no sites. No web server runs here, so starting a site fails with a ServerManagerException.
+// Binding, Application, Configuration): reads the application pools with their process identities,
+// and the sites with their bindings and applications, from IIS's applicationHost.config; added or
+// removed applications and changed configuration sections are written back by CommitChanges.
+// Without IIS the file is absent and there are no pools and no sites. No web server runs here, so
+// starting or stopping a site or a pool fails with a ServerManagerException.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -25,9 +27,11 @@ namespace Microsoft.Web.Administration
         private static readonly string ConfigPath = Path.Combine(
             Environment.GetFolderPath(Environment.SpecialFolder.System), "inetsrv", "config", "applicationHost.config");
 
+        private readonly XDocument _config;
+
         public ServerManager()
         {
-            var config = File.Exists(ConfigPath) ? XDocument.Load(ConfigPath) : null;
+            var config = _config = File.Exists(ConfigPath) ? XDocument.Load(ConfigPath) : null;
             var pools = config != null
                 ? config.Descendants("applicationPools").Elements("add").Select(ApplicationPool.FromElement)
                 : Enumerable.Empty<ApplicationPool>();
@@ -41,12 +45,24 @@ namespace Microsoft.Web.Administration
 
         public SiteCollection Sites { get; }
 
+        public Configuration GetApplicationHostConfiguration() => new Configuration(_config);
+
+        /// <summary>Writes the changed configuration back to applicationHost.config.</summary>
+        public void CommitChanges()
+        {
+            if (_config == null)
+            {
+                throw new ServerManagerException("IIS is not installed: " + ConfigPath + " does not exist.");
+            }
+            _config.Save(ConfigPath);
+        }
+
         public void Dispose()
         {
         }
     }
 
-    public sealed class ApplicationPoolCollection
+    public sealed class ApplicationPoolCollection : IEnumerable<ApplicationPool>
     {
         private readonly List<ApplicationPool> _pools;
 
@@ -58,11 +74,28 @@ namespace Microsoft.Web.Administration
         /// <summary>Null when no pool has that name.</summary>
         public ApplicationPool this[string name] =>
             _pools.FirstOrDefault(pool => string.Equals(pool.Name, name, StringComparison.OrdinalIgnoreCase));
+
+        public IEnumerator<ApplicationPool> GetEnumerator() => _pools.GetEnumerator();
+
+        System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator() => GetEnumerator();
     }
 
     public sealed class ApplicationPool
     {
         public string Name { get; private set; }
+
+        /// <summary>The configuration holds no run state; a pool that is not marked autoStart="false" counts as started.</summary>
+        public ObjectState State { get; private set; }
+
+        public ObjectState Start()
+        {
+            throw new ServerManagerException(string.Format("No web server runs here: the application pool '{0}' cannot be started.", Name));
+        }
+
+        public ObjectState Stop()
+        {
+            throw new ServerManagerException(string.Format("No web server runs here: the application pool '{0}' cannot be stopped.", Name));
+        }
 
         public ApplicationPoolProcessModel ProcessModel { get; private set; }
 
@@ -74,6 +107,7 @@ namespace Microsoft.Web.Administration
             return new ApplicationPool
             {
                 Name = (string)add.Attribute("name"),
+                State = (string)add.Attribute("autoStart") == "false" ? ObjectState.Stopped : ObjectState.Started,
                 ProcessModel = new ApplicationPoolProcessModel
                 {
                     IdentityType = identity == null
@@ -132,6 +166,8 @@ namespace Microsoft.Web.Administration
 
         public List<Binding> Bindings { get; private set; }
 
+        public ApplicationCollection Applications { get; private set; }
+
         public bool ServerAutoStart { get; set; }
 
         public void Start()
@@ -147,7 +183,8 @@ namespace Microsoft.Web.Administration
                 Name = (string)site.Attribute("name"),
                 ServerAutoStart = (string)site.Attribute("serverAutoStart") != "false",
                 State = (string)site.Attribute("serverAutoStart") == "false" ? ObjectState.Stopped : ObjectState.Started,
-                Bindings = site.Descendants("binding").Select(Binding.FromElement).ToList()
+                Bindings = site.Descendants("binding").Select(Binding.FromElement).ToList(),
+                Applications = new ApplicationCollection(site)
             };
         }
     }
@@ -179,6 +216,114 @@ namespace Microsoft.Web.Administration
         public ServerManagerException(string message)
             : base(message)
         {
+        }
+    }
+
+    /// <summary>The applications of a site, kept in its element of the configuration.</summary>
+    public sealed class ApplicationCollection
+    {
+        private readonly XElement _site;
+
+        internal ApplicationCollection(XElement site)
+        {
+            _site = site;
+        }
+
+        /// <summary>Null when the site has no application at that path.</summary>
+        public Application this[string path]
+        {
+            get
+            {
+                var element = _site.Elements("application")
+                    .FirstOrDefault(application => string.Equals((string)application.Attribute("path"), path, StringComparison.OrdinalIgnoreCase));
+                return element == null ? null : new Application(element);
+            }
+        }
+
+        public Application Add(string path, string physicalPath)
+        {
+            var element = new XElement("application", new XAttribute("path", path),
+                new XElement("virtualDirectory", new XAttribute("path", "/"), new XAttribute("physicalPath", physicalPath)));
+            _site.Add(element);
+            return new Application(element);
+        }
+
+        public void Remove(Application application)
+        {
+            application.Element.Remove();
+        }
+    }
+
+    public sealed class Application
+    {
+        internal Application(XElement element)
+        {
+            Element = element;
+        }
+
+        internal XElement Element { get; }
+
+        public string Path => (string)Element.Attribute("path");
+
+        public string ApplicationPoolName
+        {
+            get => (string)Element.Attribute("applicationPool");
+            set => Element.SetAttributeValue("applicationPool", value);
+        }
+    }
+
+    /// <summary>applicationHost.config's sections, each at the root or in a location element.</summary>
+    public sealed class Configuration
+    {
+        private readonly XDocument _config;
+
+        internal Configuration(XDocument config)
+        {
+            _config = config;
+        }
+
+        /// <summary>The section at its path (such as "system.webServer/security/..."), made where it is missing.</summary>
+        public ConfigurationSection GetSection(string sectionPath, string locationPath)
+        {
+            if (_config == null)
+            {
+                throw new ServerManagerException("IIS is not installed: there is no applicationHost.config.");
+            }
+            var location = _config.Root.Elements("location").FirstOrDefault(l => (string)l.Attribute("path") == locationPath);
+            if (location == null)
+            {
+                location = new XElement("location", new XAttribute("path", locationPath));
+                _config.Root.Add(location);
+            }
+            var element = location;
+            foreach (var name in sectionPath.Split('/'))
+            {
+                var child = element.Element(name);
+                if (child == null)
+                {
+                    child = new XElement(name);
+                    element.Add(child);
+                }
+                element = child;
+            }
+            return new ConfigurationSection(element);
+        }
+    }
+
+    public sealed class ConfigurationSection
+    {
+        private readonly XElement _element;
+
+        internal ConfigurationSection(XElement element)
+        {
+            _element = element;
+        }
+
+        /// <summary>An attribute of the section; a bool is written as IIS writes it, "true" or "false".</summary>
+        public object this[string attributeName]
+        {
+            get => (string)_element.Attribute(attributeName);
+            set => _element.SetAttributeValue(attributeName, value is bool flag ? (flag ? "true" : "false") : value);
         }
     }
 }
