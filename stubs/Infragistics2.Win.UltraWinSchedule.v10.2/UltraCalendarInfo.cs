@@ -69,6 +69,15 @@ namespace Infragistics.Win.UltraWinSchedule
         }
 
         /// <summary>
+        /// The day of the given date; the stand-in holds every day, so create has no effect.
+        /// </summary>
+        public Day GetDay(DateTime date, bool create)
+        {
+            var start = date.Date;
+            return new Day(start, GetAppointmentsInRange(start, start.AddDays(1).AddTicks(-1)));
+        }
+
+        /// <summary>
         /// A date with an offset is converted to local time; one without is read as local time.
         /// </summary>
         internal static DateTime ReadDate(XmlElement element)
