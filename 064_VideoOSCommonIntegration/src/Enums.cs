@@ -103,19 +103,7 @@ namespace VideoOS.Common.Integration
         RuleLog = 2,
     }
 
-    /// <summary>
-    /// Errors when mailing media
-    /// </summary>
-    public enum MailMediaError
-    {
-        MailMediaNoConfiguration = 0,
-        MailMediaErrorInConfiguration = 1,
-        MailMediaErrorCodecDoesNotSupportThisMedia = 2,
-        MailMediaErrorNoImagesAvailable = 3,
-        MailMediaErrorUnknownError = 4,
-        MailMediaErrorNoCodecSelected = 5,
-        MailMediaErrorConnectionBroken = 6,
-    }
+    // MailMediaError (the errors when mailing media) stands in MailGenerator.cs.
 
     /// <summary>
     /// Move direction

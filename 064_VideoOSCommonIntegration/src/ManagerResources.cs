@@ -2,7 +2,7 @@ using System;
 using System.Drawing;
 using System.Globalization;
 using System.IO;
-using VideoOS.Utilities.Colors.ColorConverter;
+using static VideoOS.Utilities.Colors.ColorConverter;
 using VideoOS.Utilities.OemResource;
 
 namespace VideoOS.Common.Integration

@@ -17,7 +17,7 @@ namespace VideoOS.Common.Integration
         /// Raw membership rows as returned by the data provider; null means the load failed, and
         /// then every query returns an empty answer.
         /// </summary>
-        private Management.Common.Membership[] _memberships;
+        private Membership[] _memberships;
         private bool _membershipsLoaded;
         /// <summary>
         /// Group SID to all members, both direct and nested; it is built from the expanded

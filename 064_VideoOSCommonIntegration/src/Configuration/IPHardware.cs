@@ -6,8 +6,6 @@ using System.Globalization;
 using System.Collections.Generic;
 
 using VideoOS.Utilities;
-using VideoOS.Common.Proxy.Server.WCF;
-using ConfigurationDataSet = VideoOS.Common.Proxy.Server.WCF.ConfigurationDataSet;
 using VideoOS.Common.Integration.Definition;
 
 namespace VideoOS.Common.Integration.Configuration

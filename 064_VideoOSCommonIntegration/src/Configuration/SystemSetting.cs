@@ -2,7 +2,7 @@ using System;
 using System.Linq;
 using System.Data;
 
-using ConfigurationData=VideoOS.Common.Integration.ConfigurationDataSet;
+using ConfigurationData=VideoOS.Common.Integration.Configuration.ConfigurationDataSet;
 
 namespace VideoOS.Common.Integration.Configuration
 {

@@ -5,7 +5,7 @@ using System.IO;
 using System.Globalization;
 using System.Text;
 
-namespace VideoOS.Common.Integration.Image
+namespace VideoOS.Common.Integration.Configuration
 {
     /// <summary>
     /// Generic class for creating a grid area of fillable regions. Supports both single and multi-select to enable actions 

@@ -2,7 +2,7 @@ using System;
 using System.Globalization;
 using VideoOS.Common.Integration.Command;
 using VideoOS.Common.Integration.Rule;
-using VideoOS.Common.Integration.Rule.EventMetaData;
+using static VideoOS.Common.Integration.Rule.EventMetaData;
 using VideoOS.Management.Common;
 
 namespace VideoOS.Common.Integration.Communication.Internal

@@ -1,7 +1,7 @@
 using System;
 using VideoOS.Common.Integration.Command;
 
-namespace VideoOS.Administration.Client
+namespace VideoOS.Common.Integration.Communication
 {
     /// <summary>
     /// Sends commands to and receives responses from a HardwareSetupInfo server asynchronously.
