@@ -99,12 +99,6 @@ namespace VideoOS.ServerConfigurator.RegistrationContainer
                 {
                     verified = false;
                 }
-                catch (NotSupportedException)
-                {
-                    // The runtime has no strong-name COM verifier (Mono): the assembly counts as
-                    // unverified.
-                    verified = false;
-                }
 
                 if (!verified)
                 {

@@ -31,9 +31,31 @@ namespace VideoOS.ServerConfigurator.RegistrationContainer
                 // new thread and is filled lazily.
                 if (s_StrongName == null)
                 {
-                    s_StrongName = (ICLRStrongName)RuntimeEnvironment.GetRuntimeInterfaceAsObject(CLSID_CLRStrongName, IID_ICLRStrongName);
+                    try
+                    {
+                        s_StrongName = (ICLRStrongName)RuntimeEnvironment.GetRuntimeInterfaceAsObject(CLSID_CLRStrongName, IID_ICLRStrongName);
+                    }
+                    catch (NotSupportedException)
+                    {
+                        // The runtime has no strong-name COM verifier (Mono): the StrongNameInterop
+                        // library verifies the signature.
+                        s_StrongName = new LibraryStrongName();
+                    }
                 }
                 return s_StrongName;
+            }
+        }
+
+        /// <summary>
+        /// Hands the check on to the StrongNameInterop library, which throws SecurityException for a
+        /// file whose signature does not verify.
+        /// </summary>
+        private sealed class LibraryStrongName : ICLRStrongName
+        {
+            public sbyte StrongNameSignatureVerificationEx(string pwzFilePath, sbyte fForceVerification)
+            {
+                global::StrongNameInterop.StrongName.StrongNameSignatureVerificationEx(pwzFilePath, fForceVerification);
+                return 1;
             }
         }
     }

@@ -39,8 +39,9 @@ namespace VideoOS.Tests.ServerConfigurator
                 Assert.False(loadedGroup.SelectedCertificateIsValid);
 
                 // The group's status tells that it has no certificate to apply; the registrar that
-                // would apply it cannot be verified here (no strong name), so the engine refuses the
-                // apply and the server stays to be installed.
+                // would apply it is verified and loaded, but stops at its OEM resource package, which
+                // is not beside it here, so the engine refuses the apply and the server stays to be
+                // installed.
                 Assert.Throws<InvalidOperationException>(() => model.ApplyCertificatesForEndpointsToBeInstalled(new[] { pending.Id }));
                 Assert.Single(model.ServerEndpointsToBeInstalled);
                 Assert.Empty(model.ServerEndpointsInstalled);
