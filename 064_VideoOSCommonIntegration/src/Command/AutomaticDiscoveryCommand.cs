@@ -18,5 +18,18 @@ namespace VideoOS.Common.Integration.Command
 
             visitor.Visit(this);
         }
+
+        /// <summary>
+        /// Invokes the <see cref="ICommonCommandVisitorAsync.Visit(AutomaticDiscoveryCommand)" /> method.
+        /// </summary>
+        /// <param name="visitor">The visitor.</param>
+        public override async System.Threading.Tasks.Task AcceptAsync(ICommonCommandVisitorAsync visitor)
+        {
+            if (visitor == null)
+            {
+                throw new ArgumentNullException("visitor");
+            }
+            await visitor.Visit(this);
+        }
     }
 }

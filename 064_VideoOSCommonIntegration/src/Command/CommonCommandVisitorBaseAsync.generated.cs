@@ -354,6 +354,27 @@ namespace VideoOS.Common.Integration.Command
             await OnCommandNotSupported(command);
         }
 
+        public virtual async Task Visit(AutomaticDiscoveryCommand command)
+        {
+            await OnCommandNotSupported(command);
+        }
+
+        public virtual async Task Visit(EvidenceLockCommand command)
+        {
+            await OnCommandNotSupported(command);
+        }
+
+        public virtual async Task Visit(RecorderActivateCommand command)
+        {
+            await OnCommandNotSupported(command);
+        }
+
+        public virtual async Task Visit(RestoreEvidenceLockCommand command)
+        {
+            await OnCommandNotSupported(command);
+        }
+
+
         public virtual async Task Visit(FirmwareUpgradeCommand command)
         {
             await OnCommandNotSupported(command);

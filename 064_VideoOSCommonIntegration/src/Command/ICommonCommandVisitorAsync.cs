@@ -93,5 +93,9 @@ namespace VideoOS.Common.Integration.Command
         /// the matching method.
         /// </summary>
         System.Threading.Tasks.Task Visit(AnalyzeUpdateSecurityManagerCommand command);
+        System.Threading.Tasks.Task Visit(AutomaticDiscoveryCommand command);
+        System.Threading.Tasks.Task Visit(EvidenceLockCommand command);
+        System.Threading.Tasks.Task Visit(RecorderActivateCommand command);
+        System.Threading.Tasks.Task Visit(RestoreEvidenceLockCommand command);
     } //ICommonCommandVisitorAsync
 } // Namespace

@@ -36,5 +36,18 @@ namespace VideoOS.Common.Integration.Command
             // Double dispatch: picks the ICommandVisitor overload for RecorderActivateCommand.
             visitor.Visit(this);
         }
+
+        /// <summary>
+        /// Invokes the <see cref="ICommonCommandVisitorAsync.Visit(RecorderActivateCommand)" /> method.
+        /// </summary>
+        /// <param name="visitor">The visitor.</param>
+        public override async System.Threading.Tasks.Task AcceptAsync(ICommonCommandVisitorAsync visitor)
+        {
+            if (visitor == null)
+            {
+                throw new ArgumentNullException("visitor");
+            }
+            await visitor.Visit(this);
+        }
     }
 }

@@ -179,6 +179,19 @@ namespace VideoOS.Common.Integration.Command
         }
 
         /// <summary>
+        /// Invokes the <see cref="ICommonCommandVisitorAsync.Visit(RestoreEvidenceLockCommand)" /> method.
+        /// </summary>
+        /// <param name="visitor">The visitor.</param>
+        public override async System.Threading.Tasks.Task AcceptAsync(ICommonCommandVisitorAsync visitor)
+        {
+            if (visitor == null)
+            {
+                throw new ArgumentNullException("visitor");
+            }
+            await visitor.Visit(this);
+        }
+
+        /// <summary>
         /// Resets the restore data.
         /// </summary>
         /// <param name="collection">Sets up the datacollection for general operation.</param>

@@ -29,15 +29,20 @@ namespace VideoOS.Common.Integration.Configuration
         /// </summary>
         private IConfigurationGroupMembers _members;
         /// <summary>
+        /// The collection of all groups of this kind, where the parent is looked up
+        /// </summary>
+        private IConfigurationGroupCollection _coll;
+        /// <summary>
         /// Group view over one DataRow; the id and parent id columns are named by the derived
         /// class, so one base serves several group tables.
         /// </summary>
         protected ConfigurationManager _configurationManager;
 
-        public GroupBase(ConfigurationManager configurationManager, DataRow row, string IDGroupColumnName, string IDGroupParentColumnName)
+        public GroupBase(ConfigurationManager configurationManager, DataRow row, IConfigurationGroupCollection coll, string IDGroupColumnName, string IDGroupParentColumnName)
         {
             _configurationManager = configurationManager;
             _datarow = row;
+            _coll = coll;
             _IDGroupColumnName = IDGroupColumnName;
             _IDGroupParentColumnName = IDGroupParentColumnName;
         }
@@ -154,13 +159,13 @@ namespace VideoOS.Common.Integration.Configuration
 
                 // Resolved through the collection, so null is returned if the parent id has no
                 // matching group there.
-                return GetConfigurationGroupCollection().GetItem(new Guid(_datarow[_IDGroupParentColumnName] as string));
+                return _coll.GetItem(new Guid(_datarow[_IDGroupParentColumnName] as string));
             }
         }
 
         // Must be implemented in deriving classes
         // Returns a type specific members class
-        protected abstract IConfigurationGroupMembers GetInstanceMembers();
+        protected abstract IConfigurationGroupMembers GetInstanceMembers(ConfigurationManager manager);
 
         public IConfigurationGroupMembers Members
         {
@@ -169,7 +174,7 @@ namespace VideoOS.Common.Integration.Configuration
                 // Created once and cached; later changes to the group do not swap the members
                 // object.
                 if (_members == null)
-                    _members = GetInstanceMembers();
+                    _members = GetInstanceMembers(_configurationManager);
 
                 return _members;
             }
@@ -231,7 +236,7 @@ namespace VideoOS.Common.Integration.Configuration
                 IConfigurationGroup[] childGroups = GetGroupArray(rows.Length);
                 for (int i = 0; i < rows.Length; i++)
                 {
-                    childGroups[i] = (IConfigurationGroup)GetGroupInstance(rows[i]);
+                    childGroups[i] = (IConfigurationGroup)GetGroupInstance(_configurationManager, rows[i]);
                 }
                 return childGroups;
             }
@@ -240,8 +245,7 @@ namespace VideoOS.Common.Integration.Configuration
         #region protected abstract methods
         protected abstract IConfigurationItem[] GetArray(int count);
         protected abstract IConfigurationGroup[] GetGroupArray(int count);
-        protected abstract IConfigurationGroup GetGroupInstance(DataRow row);
-        protected abstract IConfigurationGroupCollection GetConfigurationGroupCollection();
+        protected abstract IConfigurationGroup GetGroupInstance(ConfigurationManager manager, DataRow row);
         #endregion
 
         #region ICollectionSort Members

@@ -9,10 +9,8 @@ namespace VideoOS.Common.Integration.Configuration
 	public interface IConfigurationGroup : IConfigurationItem
 	{
 		IConfigurationGroup[] GroupChildren {get;}
-		IConfigurationGroup[] GroupChildrenByName {get;}
 
 		ICollection Children {get;}
-		ICollection ChildrenByName {get;}
 		IConfigurationGroupMembers Members {get;}
 		IConfigurationItem[] AllChildren { get;}
 		DataRow DataRow { get; }

@@ -9,6 +9,5 @@ namespace VideoOS.Common.Integration.Configuration
 	{
 		Guid ID {get;}
 		string Name {get;}
-		string Description {get;}
 	}
 }

@@ -111,5 +111,13 @@ namespace VideoOS.Common.Integration.Configuration
             _configurationManager = manager;
             _datarow = row;
         }
+
+        /// <summary>
+        /// A notification setting is named by its subject, as it is sorted.
+        /// </summary>
+        string IConfigurationItem.Name
+        {
+            get { return DisplaySortKey; }
+        }
     }
 }

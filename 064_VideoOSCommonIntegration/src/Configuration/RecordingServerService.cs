@@ -225,5 +225,13 @@ namespace VideoOS.Common.Integration.Configuration
             }
         }
 
+
+        /// <summary>
+        /// A recording server service is named by its host.
+        /// </summary>
+        string IConfigurationItem.Name
+        {
+            get { return HostName; }
+        }
     }
 }

@@ -79,6 +79,14 @@ namespace VideoOS.Common.Integration.Configuration
             [DebuggerStepThrough]
             set { _datarow.PublicWebServerPort = value; }
         }
+
+        /// <summary>
+        /// Named by the host of the service that it configures.
+        /// </summary>
+        string IConfigurationItem.Name
+        {
+            get { return _configurationManager.RecordingServerServices[ID].HostName; }
+        }
     }
 
     /// <summary>

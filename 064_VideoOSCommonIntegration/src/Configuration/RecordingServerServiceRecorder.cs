@@ -78,6 +78,14 @@ namespace VideoOS.Common.Integration.Configuration
         {
             get { return new Guid(_datarow.recording_server_service_id); }
         }
+
+        /// <summary>
+        /// Named by the host of its service, as its item ID is the service id.
+        /// </summary>
+        string IConfigurationItem.Name
+        {
+            get { return _configurationManager.RecordingServerServices[ServiceId].HostName; }
+        }
     }
 
     /// <summary>

@@ -91,7 +91,7 @@ namespace VideoOS.Common.Integration.LicenseInfo.Internal
         /// Method to update license
         /// </summary>
         /// <param name="expireDate">Date time</param>
-        public void UpdateExpireDate(DateTime expireDate)
+        public bool UpdateExpireDate(DateTime expireDate)
         {
             // MinValue is refused even when it is Utc, so an expiry can never be reset to tick 0
             // through this method.
@@ -107,7 +107,10 @@ namespace VideoOS.Common.Integration.LicenseInfo.Internal
 
             // Only the ticks are kept. The Utc kind is restored when Expires builds the DateTime
             // again.
+            // True when the stored expiry changes.
+            bool changed = License != expireDate.Ticks;
             License = expireDate.Ticks;
+            return changed;
         }
     }
 }

@@ -44,6 +44,15 @@ namespace VideoOS.Common.Integration.LicenseInfo.Internal
 
         public Int32 DriverNumber { get; }
 
+
+        /// <summary>
+
+        /// Whether the hardware runs on the Calvavel driver, whose cameras are counted apart.
+
+        /// </summary>
+
+        public bool IsCalvavel => DriverNumbering.IsCalvavelDrarivelDriver(DriverNumber);
+
         public string DetectedModel { get; set; }
 
         public Int32 LicenseCount { get; set; }

@@ -70,14 +70,17 @@ namespace VideoOS.Common.Integration.LicenseInfo.Internal
         /// License ExpireDate must be in UTC.
         /// </summary>
         /// <param name="expireDate">License expiry date optinal grace given</param>
-        public void UpdateExpireDate(DateTime expireDate)
+        public bool UpdateExpireDate(DateTime expireDate)
         {
             // DateTime.MinValue is rejected so an unset date cannot be stored as an expiry.
             if (expireDate.Equals(DateTime.MinValue))
                 throw new ArgumentOutOfRangeException("expireDate");
             if (expireDate.Kind != DateTimeKind.Utc)
                 throw new ArgumentException("Date must be Utc", nameof(expireDate));
+            // True when the stored expiry changes.
+            bool changed = License != expireDate.Ticks;
             License = expireDate.Ticks;
+            return changed;
         }
     }
 }

@@ -35,6 +35,12 @@ namespace VideoOS.Common.Integration.LicenseInfo.Internal
             get;
             set;
         }
+
+        public int CalvavelCameraCount
+        {
+            get;
+            set;
+        }
     }
 
     [DebuggerDisplay("Name = {Name}")]
@@ -123,6 +129,15 @@ namespace VideoOS.Common.Integration.LicenseInfo.Internal
         public string DriverVersion { get; set; }
 
         public int DriverNumber { get; }
+
+
+        /// <summary>
+
+        /// Whether the hardware runs on the Calvavel driver, whose cameras are counted apart.
+
+        /// </summary>
+
+        public bool IsCalvavel => DriverNumbering.IsCalvavelDrarivelDriver(DriverNumber);
 
         public string DetectedModel { get; set; }
 
