@@ -35,16 +35,13 @@ namespace b
         }
     }
 
-    /// <summary>Thrown when cleaning up after a failed start fails as well; carries both.</summary>
+    /// <summary>Thrown when cleaning up after a failed start fails as well; carries the first failure.</summary>
     public class ModuleLoadExceptionHandlerException : ModuleLoadException
     {
         public ModuleLoadExceptionHandlerException(string message, Exception innerException, Exception nestedException)
             : base(message, innerException)
         {
-            NestedException = nestedException;
         }
-
-        public Exception NestedException { get; set; }
     }
 }
 

@@ -10,10 +10,10 @@ namespace DirectInputNative
     public static unsafe class DirectInputDevice
     {
         /// <summary>DirectInput's success code.</summary>
-        public const int DI_OK = 0;
+        private const int DI_OK = 0;
 
         /// <summary>DirectInput's code for a device that is not attached.</summary>
-        public const int DIERR_UNPLUGGED = unchecked((int)0x80040209);
+        private const int DIERR_UNPLUGGED = unchecked((int)0x80040209);
 
         /// <summary>The C++ runtime's operator new.</summary>
         public static void* Allocate(ulong count)

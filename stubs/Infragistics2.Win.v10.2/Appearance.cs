@@ -1,15 +1,38 @@
 // Stand-in for Infragistics.Win.Appearance: the look of an Infragistics control. Image is an
 // Image or an index into the control's ImageList; FontData and ForceApplyResources are what the
-// designer code hands to ComponentResourceManager.ApplyResources.
+// designer code hands to ComponentResourceManager.ApplyResources. A change of Image or ForeColor is
+// raised through PropertyChanged, so that a control showing the appearance applies it again.
+using System.ComponentModel;
 using System.Drawing;
 
 namespace Infragistics.Win
 {
-    public class Appearance
+    public class Appearance : INotifyPropertyChanged
     {
-        public object Image { get; set; }
+        private object _image;
+        private Color _foreColor;
 
-        public Color ForeColor { get; set; }
+        public event PropertyChangedEventHandler PropertyChanged;
+
+        public object Image
+        {
+            get { return _image; }
+            set
+            {
+                _image = value;
+                PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(nameof(Image)));
+            }
+        }
+
+        public Color ForeColor
+        {
+            get { return _foreColor; }
+            set
+            {
+                _foreColor = value;
+                PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(nameof(ForeColor)));
+            }
+        }
 
         public FontData FontData { get; } = new FontData();
 

@@ -6,18 +6,9 @@ using System;
 
 namespace IWshRuntimeLibrary
 {
-    /// <summary>The script host's shell object.</summary>
-    public interface IWshShell
-    {
-        /// <summary>Returns the shortcut object for the .lnk file at pathLink.</summary>
-        object CreateShortcut(string pathLink);
-    }
-
     /// <summary>A shortcut file and the properties written into it by Save.</summary>
     public interface IWshShortcut
     {
-        string FullName { get; }
-        string Description { get; set; }
         string TargetPath { get; set; }
         string Arguments { get; set; }
         string IconLocation { get; set; }
@@ -25,8 +16,10 @@ namespace IWshRuntimeLibrary
         void Save();
     }
 
-    public class WshShell : IWshShell
+    /// <summary>The script host's shell object.</summary>
+    public class WshShell
     {
+        /// <summary>Returns the shortcut object for the .lnk file at pathLink.</summary>
         public object CreateShortcut(string pathLink)
         {
             return new WshShortcut(pathLink);
@@ -34,13 +27,13 @@ namespace IWshRuntimeLibrary
 
         private sealed class WshShortcut : IWshShortcut
         {
+            private readonly string _fullName;
+
             public WshShortcut(string fullName)
             {
-                FullName = fullName;
+                _fullName = fullName;
             }
 
-            public string FullName { get; }
-            public string Description { get; set; }
             public string TargetPath { get; set; }
             public string Arguments { get; set; }
             public string IconLocation { get; set; }
@@ -48,7 +41,7 @@ namespace IWshRuntimeLibrary
 
             public void Save()
             {
-                throw new PlatformNotSupportedException("The Windows Script Host cannot write the shortcut " + FullName + " on this system.");
+                throw new PlatformNotSupportedException("The Windows Script Host cannot write the shortcut " + _fullName + " on this system.");
             }
         }
     }

@@ -17,7 +17,7 @@ namespace NSpring.Logging
             Name = name;
         }
 
-        public int Priority { get; }
+        private int Priority { get; }
 
         public string Name { get; }
 

@@ -27,8 +27,6 @@ namespace NSpring.Logging
         /// <summary>Milliseconds between automatic flushes of the buffer; 0 turns them off.</summary>
         public int AutoFlushInterval { get; set; }
 
-        public bool IsOpen => _isOpen;
-
         public static Logger CreateFileLogger(string filePath, string outputPattern) => new FileLogger(filePath, outputPattern);
 
         public static Logger CreateConsoleLogger(string outputPattern) => new ConsoleLogger(outputPattern);

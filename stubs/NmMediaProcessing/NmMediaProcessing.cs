@@ -768,12 +768,10 @@ namespace NmTimeStamp
 
 namespace msclr.interop.details
 {
-    [StructLayout(LayoutKind.Sequential, Size = 8), NativeCppClass]
+    // 069's Module1 imports this namespace; a namespace needs a type to exist.
     public struct char_buffer
     {
-        private long _dummy;
     }
-
 }
 
 namespace std

@@ -1,15 +1,13 @@
 // Stand-in for the native NmToolkit engine, the C++ media toolkit that VideoOS.Toolkit wraps
 // (sources, decoding, export writing). That engine cannot be had, so this plain stand-in keeps only
-// what the managed wrappers call. It decodes and writes nothing: a source hands out empty frames of
-// the size its configuration asks for, an export finds nothing to write and an audio toolkit plays
-// no sound. The native objects are managed objects here; a pointer to one is its GCHandle.
+// what the managed wrappers call. No recording server and no decoder are here: a source or audio
+// toolkit never connects and hands out no records, an export finds nothing to write. The native
+// objects are managed objects here; a pointer to one is its GCHandle.
 using System;
 using System.Collections.Generic;
-using System.Globalization;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
-using System.Threading;
 using System.Xml.Linq;
 
 namespace NmToolkit
@@ -87,9 +85,7 @@ namespace NmToolkit
             {
                 return;
             }
-            var handle = GCHandle.FromIntPtr((IntPtr)toolkit);
-            ((ToolkitState)handle.Target).Close();
-            handle.Free();
+            GCHandle.FromIntPtr((IntPtr)toolkit).Free();
         }
 
         /// <summary>
@@ -123,115 +119,35 @@ namespace NmToolkit
 
         #region Sources
 
+        // There is no recording server to connect to, so a source stays not connected.
+
         public static Status Connect(ImSourceToolkit* toolkit, IEnumerable<string> requestedProperties, out List<string> availableProperties)
         {
-            var state = Get<ToolkitState>(toolkit);
-            lock (state)
-            {
-                state.Connected = true;
-            }
-            // The stand-in attaches no record properties to its frames.
-            availableProperties = new List<string>();
-            return Status.Ok;
+            availableProperties = null;
+            return Status.NotConnected;
         }
 
         public static void Disconnect(ImSourceToolkit* toolkit)
         {
-            var state = Get<ToolkitState>(toolkit);
-            lock (state)
-            {
-                state.Connected = false;
-                state.Live = false;
-                state.Position = null;
-                Monitor.PulseAll(state);
-            }
         }
 
-        /// <summary>A started live stream hands out one empty frame, then waits like a camera that sends nothing more.</summary>
-        public static Status SetLive(ImSourceToolkit* toolkit, bool start)
-        {
-            var state = Get<ToolkitState>(toolkit);
-            lock (state)
-            {
-                if (start && !state.Connected)
-                {
-                    return Status.NotConnected;
-                }
-                state.Live = start;
-                state.InitialFrameSent = false;
-                Monitor.PulseAll(state);
-                return Status.Ok;
-            }
-        }
+        /// <summary>Stopping a stream always succeeds; starting one needs a connection.</summary>
+        public static Status SetLive(ImSourceToolkit* toolkit, bool start) => start ? Status.NotConnected : Status.Ok;
 
         public static Status GetLiveData(ImSourceToolkit* toolkit, TimeSpan timeout, out ImData* data)
         {
             data = null;
-            var state = Get<ToolkitState>(toolkit);
-            lock (state)
-            {
-                if (!state.Connected)
-                {
-                    return Status.NotConnected;
-                }
-                if (state.Live && !state.InitialFrameSent)
-                {
-                    state.InitialFrameSent = true;
-                    data = NewData(state.CreateFrame(DateTime.UtcNow));
-                    return Status.Ok;
-                }
-                // Disconnecting, or stopping the stream, ends the wait early.
-                Monitor.Wait(state, timeout);
-                return state.Connected ? Status.Timeout : Status.NotConnected;
-            }
+            return Status.NotConnected;
         }
 
-        /// <summary>Nothing is recorded, so the only frame a playback source has is the empty one at the time it was moved to.</summary>
-        public static Status MoveTo(ImPlaybackSourceToolkit* toolkit, DateTime time)
-        {
-            var state = Get<ToolkitState>(toolkit);
-            lock (state)
-            {
-                if (!state.Connected)
-                {
-                    return Status.NotConnected;
-                }
-                state.Position = time;
-                return Status.Ok;
-            }
-        }
+        public static Status MoveTo(ImPlaybackSourceToolkit* toolkit, DateTime time) => Status.NotConnected;
 
-        /// <summary>steps 0 keeps the current frame (first or last); any other step finds nothing.</summary>
-        public static Status Move(ImPlaybackSourceToolkit* toolkit, int steps)
-        {
-            var state = Get<ToolkitState>(toolkit);
-            lock (state)
-            {
-                if (!state.Connected)
-                {
-                    return Status.NotConnected;
-                }
-                return state.Position.HasValue && steps == 0 ? Status.Ok : Status.NoData;
-            }
-        }
+        public static Status Move(ImPlaybackSourceToolkit* toolkit, int steps) => Status.NotConnected;
 
         public static Status GetData(ImPlaybackSourceToolkit* toolkit, out ImData* data)
         {
             data = null;
-            var state = Get<ToolkitState>(toolkit);
-            lock (state)
-            {
-                if (!state.Connected)
-                {
-                    return Status.NotConnected;
-                }
-                if (!state.Position.HasValue)
-                {
-                    return Status.NoData;
-                }
-                data = NewData(state.CreateFrame(state.Position.Value));
-                return Status.Ok;
-            }
+            return Status.NotConnected;
         }
 
         #endregion
@@ -306,73 +222,50 @@ namespace NmToolkit
             Get<ToolkitState>(toolkit).AudioStateChanged = callback;
         }
 
-        /// <summary>Connecting an audio toolkit reports Connected; it then plays nothing.</summary>
+        /// <summary>There is no server to take audio from, so an audio toolkit reports Disconnected.</summary>
         public static void ConnectAudio(ImToolkit* toolkit, bool connect)
         {
-            var state = Get<ToolkitState>(toolkit);
-            lock (state)
-            {
-                state.Connected = connect;
-            }
-            state.AudioStateChanged?.Invoke(connect ? AudioState.Connected : AudioState.Disconnected);
+            Get<ToolkitState>(toolkit).AudioStateChanged?.Invoke(AudioState.Disconnected);
         }
 
-        /// <summary>Plays live when from is null, else from that time; speed 0 pauses. No audio is decoded.</summary>
-        public static Status PlayAudio(ImToolkit* toolkit, DateTime? from, double speed)
-        {
-            var state = Get<ToolkitState>(toolkit);
-            lock (state)
-            {
-                return state.Connected ? Status.Ok : Status.NotConnected;
-            }
-        }
+        public static Status PlayAudio(ImToolkit* toolkit, DateTime? from, double speed) => Status.NotConnected;
 
         #endregion
 
         #region Data
 
-        public static DataKind GetDataKind(ImData* data) => Get<Frame>(data).Kind;
+        // No source connects, so the engine hands out no record that these could be asked of.
 
-        public static DateTime GetBeginTime(ImData* data) => Get<Frame>(data).Time;
+        public static DataKind GetDataKind(ImData* data) => throw NoRecord();
 
-        public static DateTime GetEndTime(ImData* data) => Get<Frame>(data).Time;
+        public static DateTime GetBeginTime(ImData* data) => throw NoRecord();
 
-        /// <summary>The value of a record property (DateTime, bool, long, string or byte[]), or null.</summary>
-        public static object GetProperty(ImData* data, string name)
-        {
-            Get<Frame>(data).Properties.TryGetValue(name ?? "", out object value);
-            return value;
-        }
+        public static DateTime GetEndTime(ImData* data) => throw NoRecord();
 
-        public static byte[] GetBody(ImMediaData* data) => (byte[])Get<Frame>(data).Body.Clone();
+        public static object GetProperty(ImData* data, string name) => throw NoRecord();
 
-        /// <summary>The body stays pinned, and the pointer valid, until the data is released.</summary>
-        public static IntPtr GetBodyPointer(ImMediaData* data, out ulong length)
-        {
-            var frame = Get<Frame>(data);
-            length = (ulong)frame.Body.Length;
-            return frame.Pin();
-        }
+        public static byte[] GetBody(ImMediaData* data) => throw NoRecord();
 
-        public static int GetWidth(ImImage* data) => Get<Frame>(data).Width;
+        public static IntPtr GetBodyPointer(ImMediaData* data, out ulong length) => throw NoRecord();
 
-        public static int GetHeight(ImImage* data) => Get<Frame>(data).Height;
+        public static int GetWidth(ImImage* data) => throw NoRecord();
 
-        public static int GetBytesPerPixel(ImImage* data) => Frame.BytesPerPixel;
+        public static int GetHeight(ImImage* data) => throw NoRecord();
 
-        /// <summary>The stand-in hands out single records only, so no record holds others.</summary>
-        public static ImData*[] GetVector(ImMediaDataVector* data) => new ImData*[0];
+        public static int GetBytesPerPixel(ImImage* data) => throw NoRecord();
 
+        public static ImData*[] GetVector(ImMediaDataVector* data) => throw NoRecord();
+
+        /// <summary>Only a disposed record's null pointer ever reaches this.</summary>
         public static void ReleaseData(ImData* data)
         {
-            if (data == null)
+            if (data != null)
             {
-                return;
+                throw NoRecord();
             }
-            var handle = GCHandle.FromIntPtr((IntPtr)data);
-            ((Frame)handle.Target).Unpin();
-            handle.Free();
         }
+
+        private static ArgumentException NoRecord() => new ArgumentException("The toolkit engine has handed out no record.");
 
         #endregion
 
@@ -385,17 +278,11 @@ namespace NmToolkit
             return (T)GCHandle.FromIntPtr((IntPtr)pointer).Target;
         }
 
-        private static ImData* NewData(Frame frame) => (ImData*)GCHandle.ToIntPtr(GCHandle.Alloc(frame));
-
         private sealed class ToolkitState
         {
             internal readonly ToolkitKind Kind;
             internal readonly XElement Config;
             internal readonly Dictionary<string, string> Entries = new Dictionary<string, string>();
-            internal bool Connected;
-            internal bool Live;
-            internal bool InitialFrameSent;
-            internal DateTime? Position;
             internal int Progress;
             internal bool Cancelled;
             internal Action<AudioState> AudioStateChanged;
@@ -404,90 +291,6 @@ namespace NmToolkit
             {
                 Kind = kind;
                 Config = config;
-            }
-
-            internal void Close()
-            {
-                lock (this)
-                {
-                    Connected = false;
-                    Live = false;
-                    Monitor.PulseAll(this);
-                }
-            }
-
-            /// <summary>
-            /// A decoding configuration gets a black image of the size it asks for (a resize
-            /// element's width and height, else the decoder's target resolution); a JPEG, raw or
-            /// audio configuration gets an empty body.
-            /// </summary>
-            internal Frame CreateFrame(DateTime time)
-            {
-                var elements = Config.DescendantsAndSelf().ToList();
-                bool decodes = elements.Any(e => e.Name.LocalName.EndsWith("video_decoder", StringComparison.Ordinal));
-                if (!decodes || elements.Any(e => e.Name.LocalName == "jpeg_encoder"))
-                {
-                    return new Frame(DataKind.Media, time, 0, 0);
-                }
-
-                int width = 0, height = 0;
-                var resize = elements.FirstOrDefault(e => Size(e, "width") > 0 && Size(e, "height") > 0);
-                if (resize != null)
-                {
-                    width = Size(resize, "width");
-                    height = Size(resize, "height");
-                }
-                else
-                {
-                    var decoder = elements.First(e => e.Name.LocalName.EndsWith("video_decoder", StringComparison.Ordinal));
-                    width = Math.Max(0, Size(decoder, "target_resolution_width"));
-                    height = Math.Max(0, Size(decoder, "target_resolution_height"));
-                }
-                return new Frame(DataKind.Image, time, width, height);
-            }
-
-            private static int Size(XElement element, string attribute)
-            {
-                int.TryParse((string)element.Attribute(attribute), NumberStyles.Integer, CultureInfo.InvariantCulture, out int value);
-                return value;
-            }
-        }
-
-        private sealed class Frame
-        {
-            internal const int BytesPerPixel = 4;
-            internal readonly DataKind Kind;
-            internal readonly DateTime Time;
-            internal readonly int Width;
-            internal readonly int Height;
-            internal readonly byte[] Body;
-            internal readonly Dictionary<string, object> Properties = new Dictionary<string, object>();
-            private GCHandle _pin;
-
-            internal Frame(DataKind kind, DateTime time, int width, int height)
-            {
-                Kind = kind;
-                Time = time;
-                Width = width;
-                Height = height;
-                Body = new byte[width * height * BytesPerPixel];
-            }
-
-            internal IntPtr Pin()
-            {
-                if (!_pin.IsAllocated)
-                {
-                    _pin = GCHandle.Alloc(Body, GCHandleType.Pinned);
-                }
-                return _pin.AddrOfPinnedObject();
-            }
-
-            internal void Unpin()
-            {
-                if (_pin.IsAllocated)
-                {
-                    _pin.Free();
-                }
             }
         }
     }

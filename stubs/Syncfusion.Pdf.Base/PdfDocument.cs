@@ -66,7 +66,7 @@ namespace Syncfusion.Pdf
 
         public float Width => Orientation == PdfPageOrientation.Landscape ? Size.Height : Size.Width;
 
-        public float Height => Orientation == PdfPageOrientation.Landscape ? Size.Width : Size.Height;
+        internal float Height => Orientation == PdfPageOrientation.Landscape ? Size.Width : Size.Height;
     }
 
     public class PdfDocumentTemplate
@@ -85,8 +85,6 @@ namespace Syncfusion.Pdf
         }
 
         public PdfGraphics Graphics { get; }
-
-        public float Width => Graphics.Size.Width;
 
         public float Height => Graphics.Size.Height;
     }
@@ -139,9 +137,9 @@ namespace Syncfusion.Pdf
             _section = section;
         }
 
-        public int Count => Items.Count;
+        internal int Count => Items.Count;
 
-        public PdfPage this[int index] => Items[index];
+        internal PdfPage this[int index] => Items[index];
 
         public PdfPage Add()
         {

@@ -49,9 +49,9 @@ namespace Syncfusion.Pdf.Graphics
             LineAlignment = lineAlignment;
         }
 
-        public PdfTextAlignment Alignment { get; set; }
+        internal PdfTextAlignment Alignment { get; }
 
-        public PdfVerticalAlignment LineAlignment { get; set; }
+        internal PdfVerticalAlignment LineAlignment { get; }
 
         /// <summary>Kept, but the stand-in lays out all text left to right.</summary>
         public PdfTextDirection TextDirection { get; set; }
@@ -113,7 +113,7 @@ namespace Syncfusion.Pdf.Graphics
         {
         }
 
-        public Color Color { get; set; }
+        internal Color Color { get; }
 
         public float Width { get; set; }
     }
@@ -151,7 +151,7 @@ namespace Syncfusion.Pdf.Graphics
         }
 
         /// <summary>The drawing area: the client area of a page, or a template's bounds.</summary>
-        public SizeF Size => _page != null ? _page.GetClientSize() : _size;
+        internal SizeF Size => _page != null ? _page.GetClientSize() : _size;
 
         internal static string N(float value)
         {

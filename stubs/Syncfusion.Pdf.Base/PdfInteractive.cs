@@ -21,14 +21,14 @@ namespace Syncfusion.Pdf.Interactive
         public PdfPageBase Page { get; }
 
         /// <summary>In the client area of the page.</summary>
-        public PointF Location { get; }
+        internal PointF Location { get; }
     }
 
     public class PdfBookmarkBase
     {
         internal readonly List<PdfBookmark> Children = new List<PdfBookmark>();
 
-        public int Count => Children.Count;
+        internal int Count => Children.Count;
 
         public PdfBookmark Add(string title)
         {
@@ -45,7 +45,7 @@ namespace Syncfusion.Pdf.Interactive
             Title = title;
         }
 
-        public string Title { get; set; }
+        internal string Title { get; set; }
 
         public PdfDestination Destination { get; set; }
     }
@@ -61,7 +61,7 @@ namespace Syncfusion.Pdf.Interactive
             Destination = destination;
         }
 
-        public PdfDestination Destination { get; }
+        internal PdfDestination Destination { get; }
     }
 
     public enum PdfHighlightMode
@@ -79,7 +79,7 @@ namespace Syncfusion.Pdf.Interactive
             Width = borderWidth;
         }
 
-        public float Width { get; }
+        internal float Width { get; }
     }
 
     public abstract class PdfAnnotation
@@ -90,7 +90,7 @@ namespace Syncfusion.Pdf.Interactive
         }
 
         /// <summary>In the client area of the page.</summary>
-        public RectangleF Bounds { get; }
+        internal RectangleF Bounds { get; }
 
         public PdfAnnotationBorder Border { get; set; } = new PdfAnnotationBorder(1);
     }
@@ -104,7 +104,7 @@ namespace Syncfusion.Pdf.Interactive
             Action = action;
         }
 
-        public PdfAction Action { get; }
+        internal PdfAction Action { get; }
 
         public PdfHighlightMode HighlightMode { get; set; }
     }
@@ -112,8 +112,6 @@ namespace Syncfusion.Pdf.Interactive
     public class PdfAnnotationCollection
     {
         internal readonly List<PdfAnnotation> Items = new List<PdfAnnotation>();
-
-        public int Count => Items.Count;
 
         public void Add(PdfAnnotation annotation)
         {

@@ -32,14 +32,10 @@ namespace Syncfusion.Pdf.Graphics
 
     public class PdfLayoutResult
     {
-        internal PdfLayoutResult(PdfPage page, RectangleF bounds)
+        internal PdfLayoutResult(RectangleF bounds)
         {
-            Page = page;
             Bounds = bounds;
         }
-
-        /// <summary>The page on which the element ends.</summary>
-        public PdfPage Page { get; }
 
         /// <summary>The part of the element on its last page.</summary>
         public RectangleF Bounds { get; }
@@ -95,7 +91,7 @@ namespace Syncfusion.Pdf.Graphics
                 lineWidth = Math.Max(lineWidth, _font.LineWidth(line));
             }
             page.Graphics.DrawLines(_font, _brush, pageLines, new RectangleF(layoutRectangle.X, top, layoutRectangle.Width, layoutRectangle.Height), _format);
-            return new PdfLayoutResult(page, new RectangleF(layoutRectangle.X, top, layoutRectangle.Width > 0 ? layoutRectangle.Width : lineWidth, pageLines.Count * _font.Height));
+            return new PdfLayoutResult(new RectangleF(layoutRectangle.X, top, layoutRectangle.Width > 0 ? layoutRectangle.Width : lineWidth, pageLines.Count * _font.Height));
         }
     }
 
@@ -156,7 +152,7 @@ namespace Syncfusion.Pdf.Graphics
         public PdfLayoutResult Draw(PdfPage page, RectangleF bounds, PdfLayoutFormat format)
         {
             page.Graphics.DrawImage(this, bounds);
-            return new PdfLayoutResult(page, bounds);
+            return new PdfLayoutResult(bounds);
         }
     }
 
@@ -168,9 +164,9 @@ namespace Syncfusion.Pdf.Graphics
             Brush = brush;
         }
 
-        public PdfFont Font { get; }
+        internal PdfFont Font { get; }
 
-        public PdfBrush Brush { get; }
+        internal PdfBrush Brush { get; }
 
         public RectangleF Bounds { get; set; }
 

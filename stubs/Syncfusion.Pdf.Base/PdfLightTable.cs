@@ -119,13 +119,12 @@ namespace Syncfusion.Pdf.Tables
 
     public class EndCellLayoutEventArgs : EventArgs
     {
-        internal EndCellLayoutEventArgs(PdfGraphics graphics, int rowIndex, int cellIndex, RectangleF bounds, string value)
+        internal EndCellLayoutEventArgs(PdfGraphics graphics, int rowIndex, int cellIndex, RectangleF bounds)
         {
             Graphics = graphics;
             RowIndex = rowIndex;
             CellIndex = cellIndex;
             Bounds = bounds;
-            Value = value;
         }
 
         public PdfGraphics Graphics { get; }
@@ -135,8 +134,6 @@ namespace Syncfusion.Pdf.Tables
         public int CellIndex { get; }
 
         public RectangleF Bounds { get; }
-
-        public string Value { get; }
     }
 
     public delegate void BeginCellLayoutEventHandler(object sender, BeginCellLayoutEventArgs args);
@@ -227,7 +224,7 @@ namespace Syncfusion.Pdf.Tables
                 y = DrawRow(page, row, values, style, location.X, y, widths, height);
             }
             DrawBorder(page, location.X, top, tableWidth, y - top);
-            return new PdfLayoutResult(page, new RectangleF(location.X, top, tableWidth, y - top));
+            return new PdfLayoutResult(new RectangleF(location.X, top, tableWidth, y - top));
         }
 
         private PdfCellStyle StyleOf(int row)
@@ -269,7 +266,7 @@ namespace Syncfusion.Pdf.Tables
                             new RectangleF(x + padding, y + padding, widths[cell] - 2 * padding, height - 2 * padding), style.StringFormat);
                     }
                 }
-                EndCellLayout?.Invoke(this, new EndCellLayoutEventArgs(graphics, rowIndex, cell, bounds, values[cell]));
+                EndCellLayout?.Invoke(this, new EndCellLayoutEventArgs(graphics, rowIndex, cell, bounds));
                 x += widths[cell];
             }
             return y + height;

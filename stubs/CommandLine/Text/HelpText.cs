@@ -1,5 +1,5 @@
-// Stand-in for the CommandLine parser library's HelpText (old 1.x API): the heading of a help text
-// and the options that an options object declares.
+// Stand-in for the CommandLine parser library's HelpText (old 1.x API): the options that an options
+// object declares.
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
@@ -8,12 +8,10 @@ namespace CommandLine.Text
 {
     public class HelpText
     {
+        /// <summary>No caller reads the heading back.</summary>
         public HelpText(string heading)
         {
-            Heading = heading;
         }
-
-        public string Heading { get; }
 
         /// <summary>
         /// The option attributes of the object's fields and properties, in declaration order.

@@ -21,7 +21,7 @@ namespace NSpring.Logging.Loggers
             _pattern = new OutputPattern(outputPattern);
         }
 
-        public string FilePath { get; }
+        private string FilePath { get; }
 
         public bool IsArchivingEnabled { get; set; }
 

@@ -14,7 +14,7 @@ namespace NSpring.Logging.Loggers
             SourceName = sourceName;
         }
 
-        public string SourceName { get; }
+        private string SourceName { get; }
 
         internal override void Write(IList<LogEvent> events)
         {

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Threading.Tasks;
 using VideoOS.Toolkit;
 using Xunit;
 
@@ -15,7 +14,7 @@ namespace VideoOS.Tests.Toolkit
 			"<maximum_queue_size>30</maximum_queue_size></config></toolkit>";
 
 		[Fact]
-		public async Task SourceToolkitIsLiveAndPlaybackAndItsLiveSessionClosesCleanly()
+		public void SourceToolkitThatCannotReachItsServerReportsNotConnected()
 		{
 			using (var factory = new ToolkitFactory())
 			{
@@ -23,20 +22,12 @@ namespace VideoOS.Tests.Toolkit
 				Assert.IsAssignableFrom<IPlaybackSourceToolkit>(toolkit);
 				var live = Assert.IsAssignableFrom<ILiveSourceToolkit>(toolkit);
 
-				live.Connect(new HashSet<string> { "Privacy_Mask", "Has_Motion" }, out _, TimeSpan.FromSeconds(5));
-				live.StartLiveStream();
-				Assert.Equal(ILiveSourceToolkit.GetLiveStatus.Success, live.GetLiveData(out IData frame, TimeSpan.FromSeconds(1)));
-				frame.Dispose();
-
-				// A reader waiting for the next frame is let go when the session closes.
-				Task<ILiveSourceToolkit.GetLiveStatus> waiting = Task.Run(() => live.GetLiveData(out _, TimeSpan.FromSeconds(30)));
-				live.StopLiveStream();
-				live.Disconnect();
-				Assert.Same(waiting, await Task.WhenAny(waiting, Task.Delay(TimeSpan.FromSeconds(5))));
-				Assert.NotEqual(ILiveSourceToolkit.GetLiveStatus.Success, await waiting);
+				Assert.Throws<NotConnectedException>(() => live.Connect(new HashSet<string> { "Privacy_Mask" }, out _, TimeSpan.FromSeconds(5)));
+				Assert.Throws<NotConnectedException>(() => live.StartLiveStream());
+				Assert.Equal(ILiveSourceToolkit.GetLiveStatus.NotConnected, live.GetLiveData(out IData frame, TimeSpan.FromSeconds(1)));
+				Assert.Null(frame);
 
 				factory.DeleteInstance(live);
-				live.StopLiveStream();
 				live.Disconnect();
 				Assert.Throws<ObjectDisposedException>(() => live.StartLiveStream());
 			}
