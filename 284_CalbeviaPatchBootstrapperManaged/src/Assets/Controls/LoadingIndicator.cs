@@ -1,0 +1,15 @@
+using System.Windows.Controls;
+
+namespace Calbevia.Patch.Bootstrapper.ManagedApplication.Assets.Controls
+{
+    /// <summary>
+    /// Shows that work goes on while its length is unknown.
+    /// </summary>
+    public class LoadingIndicator : ProgressBar
+    {
+        public LoadingIndicator()
+        {
+            IsIndeterminate = true;
+        }
+    }
+}

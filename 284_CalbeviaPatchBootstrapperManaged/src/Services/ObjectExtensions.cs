@@ -1,0 +1,18 @@
+using System.Linq;
+
+namespace Calbevia.Patch.Bootstrapper.ManagedApplication.Services
+{
+    internal static class ObjectExtensions
+    {
+        /// <summary>
+        /// The public properties of an object as "Name=Value" pairs, for the log.
+        /// </summary>
+        public static string GetObjectValues(this object value)
+        {
+            return value == null
+                ? string.Empty
+                : string.Join(", ", value.GetType().GetProperties().Where(p => p.GetIndexParameters().Length == 0)
+                    .Select(p => p.Name + "=" + p.GetValue(value)));
+        }
+    }
+}
