@@ -8,6 +8,7 @@ using System.Text;
 using VideoOS.Installer.Common;
 using VideoOS.Installer.Common.Utilities;
 using VideoOS.Installer.LogServerWarningPlugin.SReg;
+using VideoOS.WebService.Common;
 using VideoOS.Installer.UI.Framework;
 
 namespace VideoOS.Installer.LogServerWarningPlugin

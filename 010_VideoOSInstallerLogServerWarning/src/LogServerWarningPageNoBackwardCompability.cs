@@ -13,6 +13,7 @@ using VideoOS.Installer.Common.Utilities;
 using VideoOS.Installer.Interfaces.Content;
 using VideoOS.Installer.LogServerWarningPlugin.Properties;
 using VideoOS.Installer.LogServerWarningPlugin.SReg;
+using VideoOS.WebService.Common;
 using VideoOS.Utilities.OemResource;
 
 namespace VideoOS.Installer.LogServerWarningPlugin

@@ -56,9 +56,9 @@ namespace VideoOS.Installer.LogServerPlugins
             if (!RunOnlyPlugin)
                 base.DoRun();
             else
-                _result = VideoOS.SoftwareManager.Core.Task.TaskResult.Success;
+                _result = VideoOS.Installer.Core.Task.TaskResult.Success;
 
-            if (Result == VideoOS.SoftwareManager.Core.Task.TaskResult.Success)
+            if (Result == VideoOS.Installer.Core.Task.TaskResult.Success)
             {
                 Message = DefaultMessage;
                 NotifyObservers();

@@ -30,6 +30,10 @@ namespace VideoOS.Installer.Interfaces
         /// </summary>
         public bool NeedsReboot { set; get; }
         /// <summary>
+        /// Needs reinstall is set to true, when the product must be installed again after the reboot
+        /// </summary>
+        public bool NeedsReinstall { set; get; }
+        /// <summary>
         /// Component Display Name
         /// </summary>
         public string DisplayName { set; get; }

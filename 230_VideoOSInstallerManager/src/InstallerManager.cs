@@ -165,8 +165,9 @@ namespace VideoOS.Installer.Manager
         }
 
         /// <summary>
-        /// Loads the wizard-page plug-ins, the custom page setup actions, the page subscriptions
-        /// and the licence provider that the configuration names, from the installer's folder.
+        /// Loads the wizard-page plug-ins, the custom page setup actions, the page subscriptions, the
+        /// packages' installation tasks and the licence provider that the configuration names, from
+        /// the installer's folder.
         /// </summary>
         private void LoadPlugins()
         {
@@ -175,6 +176,7 @@ namespace VideoOS.Installer.Manager
             PageSetupActions = loader.LoadCustomPageSetup();
             SubscriptionPlugins = loader.LoadSubscriptionPlugins();
             SubscriptionPlugins.BypassFilter = new SubscriptionBypassFilter(InstallerConfig);
+            loader.LoadInstallationTaskPlugins();
 
             LicenseProvider = null;
             var licenseAssembly = InstallerConfig.LicenseProvider?.PluginAssembly?.Filename;

@@ -248,6 +248,45 @@ namespace VideoOS.Installer.Manager
             return pageSubscriptions;
         }
 
+        /// <summary>
+        /// Creates the installation and uninstallation tasks that the packages' InstallationTaskPlugin
+        /// entries name, from their plug-in assemblies. A task type that its assembly does not hold
+        /// throws InvalidOperationException.
+        /// </summary>
+        public void LoadInstallationTaskPlugins()
+        {
+            foreach (var package in _installerConfig.InstallerPackages ?? new InstallerPackageType[0])
+            {
+                var taskPlugin = package.InstallationTaskPlugin;
+                if (taskPlugin?.PluginAssembly == null)
+                {
+                    continue;
+                }
+
+                string path = taskPlugin.PluginAssembly.Filename;
+                List<Type> taskTypes = CollectSpecificTypes<IInstallationAdapter>(path);
+                taskPlugin.InstallationTask = CreateInstallationTask(taskTypes, taskPlugin.InstallationTaskType, path);
+                taskPlugin.UninstallationTask = CreateInstallationTask(taskTypes, taskPlugin.UninstallationTaskType, path);
+            }
+        }
+
+        private static object CreateInstallationTask(List<Type> taskTypes, string typeName, string path)
+        {
+            if (string.IsNullOrEmpty(typeName))
+            {
+                return null;
+            }
+
+            Type taskType = taskTypes.FirstOrDefault(t => t.FullName == typeName);
+            if (taskType == null)
+            {
+                throw new InvalidOperationException(string.Format(CultureInfo.InvariantCulture, "Installation task {0} was not found in plug-in {1}.", typeName, path));
+            }
+
+            LogManager.Write(string.Format(CultureInfo.InvariantCulture, "Plug-in {0} with type {1} was loaded.", path, typeName), TraceEventType.Information);
+            return Activator.CreateInstance(taskType);
+        }
+
         private List<Type> CollectSpecificTypes<TInterface>(string assemblyFilename)
         {
             return CollectSpecificTypes<TInterface>(new[] { assemblyFilename });

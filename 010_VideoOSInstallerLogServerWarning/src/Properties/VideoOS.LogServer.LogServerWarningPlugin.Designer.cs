@@ -113,5 +113,53 @@ namespace VideoOS.Installer.LogServerWarningPlugin.Properties {
                 return ResourceManager.GetString("StringTitle", resourceCulture);
             }
         }
+        
+        internal static string BodyTextMoreSecureLog {
+            get {
+                return ResourceManager.GetString("BodyTextMoreSecureLog", resourceCulture);
+            }
+        }
+        
+        internal static string BodyTextNoBackwardCompability {
+            get {
+                return ResourceManager.GetString("BodyTextNoBackwardCompability", resourceCulture);
+            }
+        }
+        
+        internal static string DetailTextMoreSecureLog {
+            get {
+                return ResourceManager.GetString("DetailTextMoreSecureLog", resourceCulture);
+            }
+        }
+        
+        internal static string DetailTextNoBackwardCompability {
+            get {
+                return ResourceManager.GetString("DetailTextNoBackwardCompability", resourceCulture);
+            }
+        }
+        
+        internal static string HeadlineMoreSecureLog {
+            get {
+                return ResourceManager.GetString("HeadlineMoreSecureLog", resourceCulture);
+            }
+        }
+        
+        internal static string HeadlineNoBackwardCompability {
+            get {
+                return ResourceManager.GetString("HeadlineNoBackwardCompability", resourceCulture);
+            }
+        }
+        
+        internal static string HelpText {
+            get {
+                return ResourceManager.GetString("HelpText", resourceCulture);
+            }
+        }
+        
+        internal static string SubHeading {
+            get {
+                return ResourceManager.GetString("SubHeading", resourceCulture);
+            }
+        }
     }
 }

@@ -389,14 +389,21 @@ namespace VideoOS.Installer.Configuration
     }
 
     /// <summary>
-    /// The plug-in tasks that install and uninstall the package instead of a plain MSI task; the
-    /// installer sets them when it loads the plug-in.
+    /// The plug-in tasks that install and uninstall the package instead of a plain MSI task: the
+    /// plug-in's assembly and the full names of its task types; the installer sets the tasks when it
+    /// loads the plug-in.
     /// </summary>
     [Serializable]
     [DesignerCategory("code")]
     [XmlType(AnonymousType = true, Namespace = "urn:calbevia-systems")]
-    public partial class InstallerPackageTypeInstallationTaskPlugin
+    public partial class InstallerPackageTypeInstallationTaskPlugin : PluginReferenceType
     {
+        [XmlAttribute("InstallationTask")]
+        public string InstallationTaskType { get; set; }
+
+        [XmlAttribute("UninstallationTask")]
+        public string UninstallationTaskType { get; set; }
+
         [XmlIgnore]
         public object InstallationTask { get; set; }
 

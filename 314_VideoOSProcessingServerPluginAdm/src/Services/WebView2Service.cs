@@ -1,5 +1,6 @@
 using System;
 using System.Diagnostics;
+using JetBrains.Annotations;
 using Microsoft.Web.WebView2.Core;
 using VideoOS.ProcessingServer.Plugin.Admin.WarningWizardPage.Properties;
 

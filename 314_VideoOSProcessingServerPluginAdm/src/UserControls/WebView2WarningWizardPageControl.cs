@@ -1,6 +1,7 @@
 using System;
 using System.Threading;
 using System.Threading.Tasks;
+using JetBrains.Annotations;
 using VideoOS.Installer.UI.Framework;
 using VideoOS.ProcessingServer.Plugin.Admin.WarningWizardPage.Properties;
 using VideoOS.ProcessingServer.Plugin.Admin.WarningWizardPage.Services;
