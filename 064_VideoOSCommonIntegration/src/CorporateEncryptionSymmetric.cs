@@ -1,5 +1,6 @@
 using System;
 using VideoOS.Utilities.Cryptography;
+using VideoOS.Common.Crypto;
 
 namespace VideoOS.Common.Integration
 {

@@ -4,6 +4,7 @@ using System.Text;
 using System.Security.Cryptography;
 using System.Xml;
 using VideoOS.Utilities.Cryptography;
+using VideoOS.Common.Utilities.Cryptography;
 using System.Text.RegularExpressions;
 
 

@@ -1,5 +1,6 @@
 using System;
 using VideoOS.Utilities.Cryptography;
+using VideoOS.Common.Utilities.Cryptography;
 
 namespace VideoOS.Common.Integration
 {

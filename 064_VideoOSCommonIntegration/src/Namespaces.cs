@@ -9,10 +9,12 @@ namespace VideoOS.Common.Integration.Utility { }
 namespace VideoOS.Common.Integration.Communication.DTO { }
 
 // Namespaces of other assemblies that files here import (Communication/IServerRecorderConnection.cs,
+// Communication/AutomaticScanResultDto.cs,
 // Configuration/IPHardwareBlock.cs and three others, Configuration/ViewGroupData.cs,
 // Rule/TimeProfile.cs, Definition/Event/BuiltInEventTypes.cs, Rule/RuleProcessor.cs) but from which
 // they use no type; none of them stands in the tree.
 namespace VideoOS.Common.Client.Server.Config { }
+namespace VideoOS.Common.Discovery { }
 namespace Calbevia.UtilityLibrary { }
 namespace VideoOS.Common.Utilities.Collections { }
 namespace VideoOS.Platform.Administration { }

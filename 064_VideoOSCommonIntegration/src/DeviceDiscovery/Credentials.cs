@@ -5,6 +5,7 @@ using System.IO;
 using System.Xml;
 using System.Xml.Serialization;
 using VideoOS.Utilities.Cryptography;
+using VideoOS.Common.Crypto;
 
 namespace VideoOS.Common.Integration.DeviceDiscovery
 {

@@ -6,6 +6,8 @@ using System.Text;
 using System.Threading;
 using System.Xml.Serialization;
 using VideoOS.Utilities.Cryptography;
+using VideoOS.Common.Crypto;
+using VideoOS.Common.Utilities.Cryptography;
 
 namespace VideoOS.Common.Integration.DeviceDiscovery
 {

@@ -1,3 +1,5 @@
+using VideoOS.Common.Media;
+
 namespace VideoOS.Common.Integration.Media
 {
 	/// <summary>

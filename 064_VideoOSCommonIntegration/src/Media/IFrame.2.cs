@@ -1,4 +1,5 @@
 using System;
+using VideoOS.Common.Media;
 
 namespace VideoOS.Common.Integration.Media
 {

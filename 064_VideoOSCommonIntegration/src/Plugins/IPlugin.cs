@@ -1,4 +1,5 @@
 using System;
+using VideoOS.Common.Plugins;
 using VideoOS.Common.Integration.Media;
 
 namespace VideoOS.Common.Integration.Plugins

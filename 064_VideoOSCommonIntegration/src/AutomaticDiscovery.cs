@@ -1,7 +1,7 @@
 using System;
 using System.Xml.Serialization;
 
-namespace VideoOS.Common.Discovery
+namespace VideoOS.Common.Integration
 {
     /// <summary>
     /// A device that the recording server found by itself, as the scan result carries it.
