@@ -1,9 +1,10 @@
-// Stand-in for Windows Installer (msi.dll) behind the installer's IClMsiHandler: it installs
-// nothing. It records, in order, each package it is asked to install and each product or package
-// it is asked to remove. A package file that does not exist cannot be installed: the call ends as a
-// failed installation (1603) with the error text in CustomErrorMessage, as Windows Installer reports
-// it through its error record. It has no product database, so it knows of no installed product,
-// version, upgrade code or related product.
+// Test double for Windows Installer (msi.dll) behind the installer's IClMsiHandler (the program
+// uses 159's ClMsiHandler, which only runs on Windows): it installs nothing. It records, in order,
+// each package it is asked to install and each product or package it is asked to remove. A package
+// file that does not exist cannot be installed: the call ends as a failed installation (1603) with
+// the error text in CustomErrorMessage, as Windows Installer reports it through its error record. It
+// has no product database, so it knows of no installed product, version, upgrade code or related
+// product.
 using System;
 using System.Collections.Generic;
 using System.IO;
