@@ -80,7 +80,7 @@ namespace VideoOS.Platform
         public abstract bool TraceFunctionCalls { get; set; }
 
         /// <summary>Writes a line to the host's log.</summary>
-        public abstract void Log(string nameOfClass, bool error, string where, string text, object[] args);
+        public abstract void Log(string nameOfClass, bool error, string where, string text, params object[] args);
 
         /// <summary>Logs an exception.</summary>
         public abstract void ExceptionHandler(string where, Exception exception);

@@ -2,7 +2,7 @@ using System;
 using System.Threading;
 using Microsoft.Extensions.Logging;
 using VideoOS.IM.Plugin.Service.Properties;
-using VideoOS.Utilities.Telemetry;
+using VideoOS.Common.Telemetry;
 
 namespace VideoOS.IM.Plugin.Service.Loggers
 {

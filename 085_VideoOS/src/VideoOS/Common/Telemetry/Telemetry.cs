@@ -14,4 +14,9 @@ public static class Telemetry
     /// off until the host sets a configured factory: the default factory's loggers write nothing.
     /// </summary>
     public static ILoggerFactory ProcessLoggerFactoryInstance { get; set; } = NullLoggerFactory.Instance;
+
+    /// <summary>
+    /// A logger of the given name from the process's logger factory.
+    /// </summary>
+    public static ILogger GetILogger(string categoryName) => ProcessLoggerFactoryInstance.CreateLogger(categoryName);
 }
