@@ -1484,6 +1484,16 @@ namespace VideoOS.Installer.Sequencer
         }
 
         /// <summary>
+        /// Removes the packages that the last run installed, as Uninstall removes packages. Before
+        /// any run there is nothing to list, and Uninstall throws.
+        /// </summary>
+        public void Rollback()
+        {
+            PackagesToUninstall = InstalledPackages;
+            Uninstall();
+        }
+
+        /// <summary>
         /// Call this method to uninstall the complete product.
         /// </summary>
         public void Uninstall()
@@ -1622,6 +1632,15 @@ namespace VideoOS.Installer.Sequencer
         {
             BeginUninstallDelegate del = (BeginUninstallDelegate)asyncResult.AsyncState;
             del.EndInvoke(asyncResult);
+        }
+
+        /// <summary>
+        /// Rollback shares the Uninstall delegate type, so EndUninstall ends it.
+        /// </summary>
+        public IAsyncResult BeginRollback(AsyncCallback callback, object asyncState)
+        {
+            BeginUninstallDelegate del = new BeginUninstallDelegate(Rollback);
+            return del.BeginInvoke(callback, del);
         }
 
         #endregion Async Methods

@@ -120,6 +120,19 @@ namespace VideoOS.Installer.Sequencer
         void EndCancel(IAsyncResult asyncResult);
 
         /// <summary>
+        ///     Rollback
+        /// </summary>
+        void Rollback();
+
+        /// <summary>
+        ///     BeginRollback
+        /// </summary>
+        /// <param name="callback"></param>
+        /// <param name="asyncState"></param>
+        /// <returns></returns>
+        IAsyncResult BeginRollback(AsyncCallback callback, Object asyncState);
+
+        /// <summary>
         ///     Uninstall
         /// </summary>
         void Uninstall();

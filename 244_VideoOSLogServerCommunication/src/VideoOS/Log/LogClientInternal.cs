@@ -119,8 +119,8 @@ namespace VideoOS.Log
         }
 
         /// <summary>
-        /// Whether LogWrite sends entries; switched off while the server takes its entries through
-        /// the API gateway's log endpoint instead, so that no entry is written twice.
+        /// Whether LogWrite sends entries; the hosts set it from their own log settings (310's
+        /// LogClientHandler, 059's Server, 026's event server).
         /// </summary>
         public static bool Enabled { get; set; } = true;
 
