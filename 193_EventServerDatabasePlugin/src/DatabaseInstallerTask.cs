@@ -8,7 +8,7 @@ using EventServerDbUpdate.UpdateActions;
 using VideoOS.Installer.Interfaces;
 using VideoOS.Installer.Logging;
 using VideoOS.Installer.MSI;
-using VideoOS.SoftwareManager.Core.Task;
+using VideoOS.Installer.Core.Task;
 
 namespace EventServerDatabasePlugin
 {

@@ -111,7 +111,7 @@ namespace EventServerDatabasePlugin
             string serviceAccount = parameterSet.ContainsKey(InstallationParmeters.ServiceAccount) ? parameterSet[InstallationParmeters.ServiceAccount] : "";
             try
             {
-                return new AddDbUserAction(connectionString, dataBaseSource, databaseName, userAccount, serviceAccount, new SqlExecuteHelper());
+                return new AddDbUserAction(connectionString, databaseName, dataBaseSource, userAccount, serviceAccount, new SqlExecuteHelper());
             }
             catch (Exception ex)
             {
@@ -169,9 +169,9 @@ namespace EventServerDatabasePlugin
         }
 
         /// <summary>
-        /// An explicit BASESYSTEM value wins: "corporate" in any case gives Corporate and any other
-        /// value, including empty, gives Advanced. Without it the edition is auto-detected through
-        /// the service registration URI.
+        /// An explicit BASESYSTEM value wins: "corporate" in any case gives Corporate (XPCO) and any
+        /// other value, including empty, gives Advanced (XPE). Without it the edition is
+        /// auto-detected through the service registration URI.
         /// </summary>
         private SKU GetSKU(List<IPackageParameter> installParameters)
         {
@@ -184,7 +184,7 @@ namespace EventServerDatabasePlugin
             var parameterSet = InstallParamerterHelper.FilterParameters(installParameters, filter);
             string sku;
             if (parameterSet.TryGetValue(InstallationParmeters.Sku, out sku))          
-                return (sku.ToUpperInvariant() == "CORPORATE") ? SKU.Corporate : SKU.Advanced;
+                return (sku.ToUpperInvariant() == "CORPORATE") ? SKU.XPCO : SKU.XPE;
             
             else
             {

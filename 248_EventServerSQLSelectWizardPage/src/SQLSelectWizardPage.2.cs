@@ -13,7 +13,7 @@ using Microsoft.Win32;
 using VideoOS.Installer.UI.ErrorHandling;
 using VideoOS.Installer.UI.Framework;
 
-using EventServerSQLSelectWizardPage.Utils;
+using EventServerDbUpdate;
 
 namespace EventServerSQLSelectWizardPage
 {
@@ -427,7 +427,7 @@ namespace EventServerSQLSelectWizardPage
 			    }
 			    comboBoxServerName.Enabled = true;
 			    Wizard.NavigationPanel.Hide();
-			    ErrorInfo.SetErrorInfo(EventServerSQLSelectWizardPage.Resources.EventServerSQLSelectWizardPage.ErrorTextHeader, EventServerSQLSelectWizardPage.Resources.EventServerSQLSelectWizardPage.ErrorTextSubline, null, string.Format(EventServerSQLSelectWizardPage.Resources.EventServerSQLSelectWizardPage.ErrorTextDetail, error.Message), true);
+			    ErrorInfo.SetErrorInfo(EventServerSQLSelectWizardPage.Resources.EventServerSQLSelectWizardPage.ErrorTextHeader, EventServerSQLSelectWizardPage.Resources.EventServerSQLSelectWizardPage.ErrorTextSubline, null, string.Format(EventServerSQLSelectWizardPage.Resources.EventServerSQLSelectWizardPage.ErrorTextDetail, EventServerSQLSelectWizardPage.Resources.EventServerSQLSelectWizardPage.UnableToAquireServers, _connectionString, error.Message), true);
 			    // Clearing both ids makes every outstanding server and database query stale, so no
 			    // late result can refill the combo boxes behind the error page.
 			    _databaseServersQueryId = Guid.Empty;
@@ -460,7 +460,7 @@ namespace EventServerSQLSelectWizardPage
 			    	_guiChanging = false;
 			    }
 			    Wizard.NavigationPanel.Hide();
-			    ErrorInfo.SetErrorInfo(EventServerSQLSelectWizardPage.Resources.EventServerSQLSelectWizardPage.ErrorTextHeader, EventServerSQLSelectWizardPage.Resources.EventServerSQLSelectWizardPage.ErrorTextSubline, null, string.Format(EventServerSQLSelectWizardPage.Resources.EventServerSQLSelectWizardPage.ErrorTextDetail, error.Message), true);
+			    ErrorInfo.SetErrorInfo(EventServerSQLSelectWizardPage.Resources.EventServerSQLSelectWizardPage.ErrorTextHeader, EventServerSQLSelectWizardPage.Resources.EventServerSQLSelectWizardPage.ErrorTextSubline, null, string.Format(EventServerSQLSelectWizardPage.Resources.EventServerSQLSelectWizardPage.ErrorTextDetail, string.Format(EventServerSQLSelectWizardPage.Resources.EventServerSQLSelectWizardPage.UnableToAquireDatabases, ExtractDatabaseServer()), _connectionString, error.Message), true);
 			    _databaseServersQueryId = Guid.Empty;
 			    _databasesQueryId = Guid.Empty;
 				ErrorHandler.ShowError();

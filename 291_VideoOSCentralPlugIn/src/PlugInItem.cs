@@ -22,7 +22,7 @@ namespace VideoOS.Central.PlugIn
 		/// Create a new plug-in instance.
 		/// </summary>
 		public PlugInItem(System.Guid parentGuid,string parent,System.Guid type,string id,string name,System.Guid guid):
-			base(parentGuid,parent,ItemType.Plugin,id,name,guid)
+			base(parentGuid,parent,ItemType.plugin,id,name,guid)
 		{
 			_children=new Hashtable();
 			// The plug-in type is kept apart from the base item type, which is always the generic

@@ -46,7 +46,9 @@ using VideoOS.Central.Configuration;
 //       documentation for more information on this.
 //
 [assembly: AssemblyDelaySign(AssemblyInfo.DelaySign)]
+#if (!DEBUG)
 [assembly: AssemblyKeyFile(AssemblyInfo.KeyFileDirectory + @"\" + AssemblyInfo.KeyFileName)]
+#endif
 [assembly: AssemblyKeyName("")]
 
 // AssemblyVersion, AssemblyCulture, AssemblyTitle, and AssemblyDescription are constructed from MajorVersion, MinorVersion, etc
