@@ -4,7 +4,8 @@ public enum SetupMode
 {
     None,
     Install,
-    Uninstall
+    Uninstall,
+    Dismiss
 }
 /// <summary>
 /// Values follow Windows Installer return codes, e.g. 1602 for user exit and 1603 for fatal

@@ -6,6 +6,8 @@ namespace Calbevia.Patch.Bootstrapper.NET8.Views;
 public enum TransitionType
 {
     None,
+    /// <summary>The page appears without animation (TransitionControl's name for None).</summary>
+    Normal = None,
     Left,
     Right,
 }
