@@ -210,7 +210,7 @@ namespace VideoOS.Management.VmoClient
                 // OriginalString keeps the URL text as it was entered, without normalization. A
                 // null ServerUrl throws here.
                 serverAddress.URL = address.ServerUrl.OriginalString;
-                serverAddress.Type = address.AddressType;
+                serverAddress.Type = (VideoOS.Management.Common.ServerAddressType)address.AddressType;
                 serverAddresses.Add(serverAddress);
             }
 

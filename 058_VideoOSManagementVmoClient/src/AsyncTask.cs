@@ -6,7 +6,6 @@ using System.Text.RegularExpressions;
 using VideoOS.Management.Common;
 using VideoOS.Management.Common.Tasks;
 using VideoOS.Management.VmoClient.BusinessObjects.ServerTask;
-using VMOEnvironment = VideoOS.Management.VmoClient.Environment;
 using TaskError = VideoOS.Management.Common.Tasks.TaskError;
 
 namespace VideoOS.Management.VmoClient
@@ -188,7 +187,7 @@ namespace VideoOS.Management.VmoClient
             if (arguments == null)
                 throw new ArgumentNullException(nameof(arguments));
 
-            CultureInfo cultureInfo = VMOEnvironment.ResolveUICulture();
+            CultureInfo cultureInfo = VmoClient.Environment.ResolveUICulture();
             // Example: code 42 is looked up as the resource key "VMO42", without zero padding.
             string localizedUnformattedMessage = VmoResourcesLookup.GetErrorMessage(string.Format(CultureInfo.InvariantCulture, "VMO{0}", code), cultureInfo);
 

@@ -85,7 +85,7 @@ namespace VideoOS.Management.VmoClient
         /// <summary>
         /// Type of this device.
         /// </summary>
-        public override DeviceType DeviceType => DeviceType.InputEvent;
+        public override DeviceType DeviceType => DeviceType.Input;
 
         /// <summary>
         /// Create instance of <see cref="DeviceSearchInputDeviceInfo"/>.

@@ -13,7 +13,7 @@ namespace VideoOS.Management.VmoClient
     /// <summary>
     /// Contains methods for converting exceptions on the server to exceptions on the client.
     /// </summary>
-    class ExceptionConverter
+    static class ExceptionConverter
     {
         /// <summary>
         /// Non-legacy form: a MessageSecurityException only becomes a credential error when its
@@ -102,7 +102,7 @@ namespace VideoOS.Management.VmoClient
             return null;
         }
 
-        internal static VmoException ConvertException(FaultException ex)
+        internal static VmoException ConvertException(this FaultException ex)
         {
             // The fault code name carries the server-side exception type name used for mapping; a
             // missing or empty name gives a generic VmoException.

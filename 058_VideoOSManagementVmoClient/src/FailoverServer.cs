@@ -634,14 +634,14 @@ namespace VideoOS.Management.VmoClient
             {
                 // Reorders the management server's list. This can be the source, the target or
                 // both.
-                managementServer.FailoverServers.Refresh(updateRelations: true);
+                managementServer.FailoverServers.Refresh(refreshChildObjects: true);
             }
 
             // Refresh failover server group to update failover server position in parent
             if (source != null)
             {
                 // Reorders the old group's list. The new group is refreshed by the public caller.
-                source.FailoverServers.Refresh(updateRelations: true);
+                source.FailoverServers.Refresh(refreshChildObjects: true);
             }
         }
         #endregion

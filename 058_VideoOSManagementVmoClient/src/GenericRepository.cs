@@ -158,13 +158,13 @@ namespace VideoOS.Management.VmoClient
 				}
 				else
 				{
-					CultureInfo ci = Environment.ResolveUICulture();
+					CultureInfo ci = VmoClient.Environment.ResolveUICulture();
 					throw new ObjectNotFoundException(VmoResourcesLookup.GetErrorMessage("VMO61032", ci));
 				}
 			}
 			else
 			{
-				CultureInfo ci = Environment.ResolveUICulture();
+				CultureInfo ci = VmoClient.Environment.ResolveUICulture();
 				throw new ObjectNotFoundException(VmoResourcesLookup.GetErrorMessage("VMO61032", ci));
 			}
 		}

@@ -11,7 +11,7 @@ namespace VideoOS.Management.VmoClient
         /// are first requested.
         /// </summary>
         internal HardwareCollection(LoadMethod loadHardware, VmoObject parent, bool isInitialized)
-            : base(loadHardware, parent, isInitialized)
+            : base(loadHardware.Invoke, parent, isInitialized)
         {}
     }
 }

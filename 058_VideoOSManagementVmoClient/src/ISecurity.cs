@@ -1,5 +1,8 @@
 using VideoOS.Management.VmoClient.Proxy;
 using VideoOS.Management.Common;
+using AccessControlEntry = VideoOS.Management.Client.Proxy.AccessControlEntry;
+using AccessControlTimeProfileEntry = VideoOS.Management.Client.Proxy.AccessControlTimeProfileEntry;
+using SecurityAction = VideoOS.Management.Client.Proxy.SecurityAction;
 
 namespace VideoOS.Management.VmoClient
 {

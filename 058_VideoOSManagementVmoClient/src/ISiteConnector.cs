@@ -1,3 +1,4 @@
+using System;
 using System.Threading;
 using System.Threading.Tasks;
 
@@ -13,6 +14,14 @@ namespace VideoOS.Management.VmoClient
         /// </summary>
         /// <returns>If domain joined machine an ISiteConnector object is returned, else null.</returns>
         ISiteConnector Create();
+    }
+
+    /// <summary>
+    /// Connects to a VMS site and hands back a VMO client for it.
+    /// </summary>
+    public interface ISiteConnector : IDisposable
+    {
+        ISiteConnectionResult GetSiteConnection(ISiteConnectionInfo siteConnectionInfo);
     }
 
     /// <summary>

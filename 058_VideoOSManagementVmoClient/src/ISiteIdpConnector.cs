@@ -18,6 +18,6 @@ namespace VideoOS.Management.VmoClient
         /// Returns one entry per address, carrying either the resolved info or the exception, so
         /// one failing address does not hide the rest.
         /// </summary>
-        Task<IEnumerable<(Uri address, IdpInfo idpInfo, Exception exception)>> GetIdpInfoOrError(IEnumerable<Uri> addresses, bool useLongTimeout, bool allowUnsecure, CancellationToken cancellationToken);
+        Task<IEnumerable<(Uri Url, IdpInfo Info, Exception Error)>> GetIdpInfoOrError(IEnumerable<Uri> addresses, bool useLongTimeout, bool allowUnsecure, CancellationToken cancellationToken);
     }
 }

@@ -36,7 +36,7 @@ namespace VideoOS.Management.VmoClient
         /// server rather than served as they are.
         /// </summary>
         TObject GetObjectById<TObject>(int id, bool refreshCachedObjects) where TObject : VmoObjectIntBased;
-        TObject GetObjectById<TObject>(Guid id, bool refreshCachedObjects) where TObject : VmoObjectGuidBased;
+        TObject GetObjectById<TObject>(Guid id, bool refreshCachedObjects = false) where TObject : VmoObjectGuidBased;
         TObject[] GetObjectsByIds<TObject>(int[] id, bool refreshCachedObjects) where TObject : VmoObjectIntBased;
         TObject[] GetObjectsByIds<TObject>(Guid[] id, bool refreshCachedObjects) where TObject : VmoObjectGuidBased;
         /// <summary>

@@ -240,7 +240,7 @@ namespace VideoOS.Management.VmoClient
                     {
                         // new Uri throws UriFormatException when a stored URL is not absolute and
                         // well formed. One bad entry makes the whole getter fail.
-                        Address address = new Address(new Uri(serverAddress.URL), serverAddress.Type);
+                        Address address = new Address(new Uri(serverAddress.URL), (AddressType)serverAddress.Type);
                         _addresses.Add(address);
                     }
                 }
@@ -258,7 +258,7 @@ namespace VideoOS.Management.VmoClient
             get
             {
                 ReadOnlyAddressCollection addresses = new ReadOnlyAddressCollection();
-                foreach (var address in Addresses)
+                foreach (Address address in Addresses)
                 {
                     addresses.Add(new ReadOnlyAddress(address.ServerUrl, address.AddressType));
                 }
@@ -1256,15 +1256,15 @@ namespace VideoOS.Management.VmoClient
 
             return CreateDeviceSearchResult(serviceObjects);
 
-            // null counts as no types. Duplicates and DeviceType.None are removed, and the keys
-            // are invariant-culture indexes. Example: [Camera, Camera, None, Microphone] gives
+            // null counts as no types. Duplicates and DeviceType.Unknown are removed, and the keys
+            // are invariant-culture indexes. Example: [Camera, Camera, Unknown, Microphone] gives
             // {"0": "Camera", "1": "Microphone"}.
             VmoPropertyCollection CreateDeviceTypesPropertyCollection(IEnumerable<DeviceType> selectedDeviceTypes)
             {
                 var propertyCollection = new VmoPropertyCollection();
 
                 var index = 0;
-                foreach (var selectedDeviceType in (selectedDeviceTypes ?? Array.Empty<DeviceType>()).Distinct().Where(t => t != DeviceType.None))
+                foreach (var selectedDeviceType in (selectedDeviceTypes ?? Array.Empty<DeviceType>()).Distinct().Where(t => t != DeviceType.Unknown))
                 {
                     propertyCollection.Add(index++.ToString(CultureInfo.InvariantCulture), selectedDeviceType.ToString());
                 }

@@ -198,10 +198,10 @@ namespace VideoOS.Management.VmoClient
         }
 
         /// <summary>
-        /// The storage size comes from the NumberOfPermissions member, so it must stay last in the
+        /// The storage size comes from the NumberOfElements member, so it must stay last in the
         /// enum; any permission placed after it would index past the end of the storage.
         /// </summary>
-        protected override int NumberOfElements => (int)MicrophoneDevicePermissionSetValue.NumberOfPermissions;
+        protected override int NumberOfElements => (int)MicrophoneDevicePermissionSetValue.NumberOfElements;
 
         /// <summary>
         /// Initializes a new instance of the <see cref="MicrophoneDevicePermissionSet"/> class
@@ -218,7 +218,7 @@ namespace VideoOS.Management.VmoClient
         public MicrophoneDevicePermissionSet(MicrophoneDevicePermission permission)
         {
             // The permission's Value is cast straight to an index, so a permission whose value is
-            // at or beyond NumberOfPermissions would fall outside the storage.
+            // at or beyond NumberOfElements would fall outside the storage.
             SetBit(permission);
         }
 

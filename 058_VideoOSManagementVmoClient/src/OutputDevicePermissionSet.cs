@@ -45,10 +45,10 @@ namespace VideoOS.Management.VmoClient
         }
 
         /// <summary>
-        /// The storage length follows NumberOfPermissions, which must stay the last member of the
+        /// The storage length follows NumberOfElements, which must stay the last member of the
         /// enum for all indexes to fit.
         /// </summary>
-        protected override int NumberOfElements => (int)OutputDevicePermissionSetValue.NumberOfPermissions;
+        protected override int NumberOfElements => (int)OutputDevicePermissionSetValue.NumberOfElements;
 
         /// <summary>
         /// Initializes a new instance of the <see cref="OutputDevicePermissionSet"/> class

@@ -33,7 +33,7 @@ namespace VideoOS.Management.VmoClient
             // This runs after ReadDefinition, so the default XML is built before the camera id is
             // set. Any later WriteDefinition parses this id as a Guid and throws if it is missing
             // or malformed.
-            SetPropertyValue(VmoPropertyName.CameraDeviceId, cameraDeviceId.ToString());
+            SetPropertyValue(PatrollingProfilePropertyName.CameraDeviceId, cameraDeviceId.ToString());
         }
 
         /// <summary>
@@ -155,10 +155,10 @@ namespace VideoOS.Management.VmoClient
         /// </summary>
         public DateTime LastModified { get { return GetPropertyValue<DateTime>(VmoPropertyName.LastModified); } }
 
-        internal string CameraId { get { return GetPropertyValue<string>(VmoPropertyName.CameraDeviceId); } }
+        internal string CameraId { get { return GetPropertyValue<string>(PatrollingProfilePropertyName.CameraDeviceId); } }
         public CameraDevice CameraDevice { get { return GetObjectById<CameraDevice>(CameraId); } }
 
-        internal string DefinitionXml { get { return GetPropertyValue<string>(VmoPropertyName.DefinitionXml); } set { SetPropertyValue(VmoPropertyName.DefinitionXml, value); } }
+        internal string DefinitionXml { get { return GetPropertyValue<string>(PatrollingProfilePropertyName.DefinitionXml); } set { SetPropertyValue(PatrollingProfilePropertyName.DefinitionXml, value); } }
 
         /// <summary>
         /// Reloads from the server and then parses the XML again, so any steps or speeds not yet

@@ -64,8 +64,8 @@ namespace VideoOS.Management.VmoClient
         /// </summary>
         public double CriticalThreshold
         {
-            get { return ObjectProperties.GetPropertyValue<double>(VmoPropertyName.CriticalThreshold); }
-            set { ObjectProperties.SetPropertyValue(VmoPropertyName.CriticalThreshold, value); }
+            get { return ObjectProperties.GetPropertyValue<double>(PerformanceStateRuleConfigurationPropertyName.CriticalThreshold); }
+            set { ObjectProperties.SetPropertyValue(PerformanceStateRuleConfigurationPropertyName.CriticalThreshold, value); }
         }
 
         /// <summary>
@@ -73,8 +73,8 @@ namespace VideoOS.Management.VmoClient
         /// </summary>
         public double WarningThreshold
         {
-            get { return ObjectProperties.GetPropertyValue<double>(VmoPropertyName.WarningThreshold); }
-            set { ObjectProperties.SetPropertyValue(VmoPropertyName.WarningThreshold, value); }
+            get { return ObjectProperties.GetPropertyValue<double>(PerformanceStateRuleConfigurationPropertyName.WarningThreshold); }
+            set { ObjectProperties.SetPropertyValue(PerformanceStateRuleConfigurationPropertyName.WarningThreshold, value); }
         }
 
         /// <summary>
@@ -83,8 +83,8 @@ namespace VideoOS.Management.VmoClient
         public int TimeWindow
         {
             // Per the summary, this counts samples and not a time unit.
-            get { return ObjectProperties.GetPropertyValue<int>(VmoPropertyName.TimeWindow); }
-            set { ObjectProperties.SetPropertyValue(VmoPropertyName.TimeWindow, value); }
+            get { return ObjectProperties.GetPropertyValue<int>(PerformanceStateRuleConfigurationPropertyName.TimeWindow); }
+            set { ObjectProperties.SetPropertyValue(PerformanceStateRuleConfigurationPropertyName.TimeWindow, value); }
         }
 
         public string Name
@@ -98,26 +98,26 @@ namespace VideoOS.Management.VmoClient
         /// </summary>
         public int RuleType
         {
-            get { return ObjectProperties.GetPropertyValue<int>(VmoPropertyName.RuleType); }
-            set { ObjectProperties.SetPropertyValue(VmoPropertyName.RuleType, value); }
+            get { return ObjectProperties.GetPropertyValue<int>(PerformanceStateRuleConfigurationPropertyName.RuleType); }
+            set { ObjectProperties.SetPropertyValue(PerformanceStateRuleConfigurationPropertyName.RuleType, value); }
         }
 
         public bool Direction
         {
-            get { return ObjectProperties.GetPropertyValue<bool>(VmoPropertyName.Direction); }
-            set { ObjectProperties.SetPropertyValue(VmoPropertyName.Direction, value); }
+            get { return ObjectProperties.GetPropertyValue<bool>(PerformanceStateRuleConfigurationPropertyName.Direction); }
+            set { ObjectProperties.SetPropertyValue(PerformanceStateRuleConfigurationPropertyName.Direction, value); }
         }
 
         public bool Disabled
         {
-            get { return ObjectProperties.GetPropertyValue<bool>(VmoPropertyName.Disabled); }
-            set { ObjectProperties.SetPropertyValue(VmoPropertyName.Disabled, value); }
+            get { return ObjectProperties.GetPropertyValue<bool>(PerformanceStateRuleConfigurationPropertyName.Disabled); }
+            set { ObjectProperties.SetPropertyValue(PerformanceStateRuleConfigurationPropertyName.Disabled, value); }
         }
 
         public long Unit
         {
-            get { return ObjectProperties.GetPropertyValue<long>(VmoPropertyName.Unit); }
-            set { ObjectProperties.SetPropertyValue(VmoPropertyName.Unit, value); }
+            get { return ObjectProperties.GetPropertyValue<long>(PerformanceStateRuleConfigurationPropertyName.Unit); }
+            set { ObjectProperties.SetPropertyValue(PerformanceStateRuleConfigurationPropertyName.Unit, value); }
         }
 
         #region VmoObject specific

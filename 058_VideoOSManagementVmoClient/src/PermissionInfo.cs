@@ -1,5 +1,6 @@
 using System;
 using VideoOS.Management.VmoClient.Proxy;
+using AccessControlEntry = VideoOS.Management.Client.Proxy.AccessControlEntry;
 
 namespace VideoOS.Management.VmoClient
 {

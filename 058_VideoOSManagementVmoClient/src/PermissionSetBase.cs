@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Text;
 using VideoOS.Management.VmoClient.Proxy;
+using AccessControlEntry = VideoOS.Management.Client.Proxy.AccessControlEntry;
 
 namespace VideoOS.Management.VmoClient
 {

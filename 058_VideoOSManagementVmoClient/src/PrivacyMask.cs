@@ -1,6 +1,6 @@
 using System;
 using VideoOS.Management.Common;
-using VideoOS.Management.Common.GridSize;
+using static VideoOS.Management.Common.GridSize;
 using VideoOS.Management.VmoClient.Proxy;
 
 namespace VideoOS.Management.VmoClient

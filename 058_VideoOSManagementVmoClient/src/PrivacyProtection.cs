@@ -43,7 +43,7 @@ namespace VideoOS.Management.VmoClient
                     string xmlString = GetPropertyValue<string>("MaskXml");
                     // The mask is parsed lazily on first read and then kept, so later reads return
                     // this same instance.
-                    _mask = PrivacyMask.FromXml(xmlString);
+                    _mask = VideoOS.Management.Common.PrivacyMask.FromXml(xmlString);
                     // Every mask edit is written back into MaskXml, but it reaches the server only
                     // after Update is called.
                     _mask.Changed += MaskChanged;
@@ -88,7 +88,7 @@ namespace VideoOS.Management.VmoClient
             }
         }
 
-        private PrivacyMask _mask;
+        private VideoOS.Management.Common.PrivacyMask _mask;
 
         /// <summary>
         /// Refreshes the object. If the object has been deleted by another client it will make the object as deleted.

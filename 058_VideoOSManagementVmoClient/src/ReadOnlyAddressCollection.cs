@@ -148,7 +148,7 @@ namespace VideoOS.Management.VmoClient
             {
                 VideoOS.Management.Common.ServerAddress serverAddress = new VideoOS.Management.Common.ServerAddress();
                 serverAddress.URL = address.ServerUrl.OriginalString;
-                serverAddress.Type = address.AddressType;
+                serverAddress.Type = (VideoOS.Management.Common.ServerAddressType)address.AddressType;
                 serverAddresses.Add(serverAddress);
             }
 

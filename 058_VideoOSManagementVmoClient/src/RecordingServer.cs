@@ -471,7 +471,7 @@ namespace VideoOS.Management.VmoClient
             {
                 var markedDataObject = new MarkedData(markedDataWo.Id, markedDataWo.Properties, Repositories, true);
                 // make sure this is evidencelock & don't add (BookmarkAndEvidenceLock) to results
-                if (markedDataObject.MarkedDataType == VideoOS.Management.Common.MarkedDataDefinitions.MarkedDataTypes.EvidenceLock)
+                if (markedDataObject.MarkedDataType == VideoOS.Management.Common.MarkedDataDefinitions.MarkedDataTypes.MarkedData)
                 {
                     markedData.Add(markedDataObject);
                 }

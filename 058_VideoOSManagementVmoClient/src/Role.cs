@@ -320,7 +320,7 @@ namespace VideoOS.Management.VmoClient
 
             // The identity is read from its source, such as a directory, so accounts that are not
             // yet known to the server can still be added.
-            var basicUserIdentity = Repositories.ServerCommunication.ReadIdentityFromSource(SearchFactor.DomainAccountName, domainAccountName);
+            var basicUserIdentity = Repositories.ServerCommunication.ReadIdentityFromSource(SearchFactor.AccountName, domainAccountName);
             // An unknown account fails loudly when adding; removing does not, as shown below.
             if (basicUserIdentity == null)
                 throw new UserNotExistsException();
@@ -366,7 +366,7 @@ namespace VideoOS.Management.VmoClient
 
             // Removal uses ReadIdentity rather than ReadIdentityFromSource, so only identities the
             // server already knows are looked up.
-            Identity basicUserIdentity = Repositories.ServerCommunication.ReadIdentity(SearchFactor.DomainAccountName, domainAccountName);
+            Identity basicUserIdentity = Repositories.ServerCommunication.ReadIdentity(SearchFactor.AccountName, domainAccountName, QueryMembership.None);
             // An account that is not found is skipped without an error, so removing a non-member
             // does nothing.
             if (basicUserIdentity != null)

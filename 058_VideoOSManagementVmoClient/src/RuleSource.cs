@@ -83,8 +83,8 @@ namespace VideoOS.Management.VmoClient
         /// </summary>
         public int DataCollectorId
         {
-            get { return ObjectProperties.GetPropertyValue<int>(VmoPropertyName.DataCollectorId); }
-            set { ObjectProperties.SetPropertyValue(VmoPropertyName.DataCollectorId, value); }
+            get { return ObjectProperties.GetPropertyValue<int>(RuleSourcesPropertyName.DataCollectorId); }
+            set { ObjectProperties.SetPropertyValue(RuleSourcesPropertyName.DataCollectorId, value); }
         }
 
         /// <summary>
@@ -92,8 +92,8 @@ namespace VideoOS.Management.VmoClient
         /// </summary>
         public double CriticalThreshold
         {
-            get { return ObjectProperties.GetPropertyValue<double>(VmoPropertyName.CriticalThreshold); }
-            set { ObjectProperties.SetPropertyValue(VmoPropertyName.CriticalThreshold, value); }
+            get { return ObjectProperties.GetPropertyValue<double>(RuleSourcesPropertyName.CriticalThreshold); }
+            set { ObjectProperties.SetPropertyValue(RuleSourcesPropertyName.CriticalThreshold, value); }
         }
 
         /// <summary>
@@ -101,8 +101,8 @@ namespace VideoOS.Management.VmoClient
         /// </summary>
         public double WarningThreshold
         {
-            get { return ObjectProperties.GetPropertyValue<double>(VmoPropertyName.WarningThreshold); }
-            set { ObjectProperties.SetPropertyValue(VmoPropertyName.WarningThreshold, value); }
+            get { return ObjectProperties.GetPropertyValue<double>(RuleSourcesPropertyName.WarningThreshold); }
+            set { ObjectProperties.SetPropertyValue(RuleSourcesPropertyName.WarningThreshold, value); }
         }
 
         /// <summary>
@@ -110,8 +110,8 @@ namespace VideoOS.Management.VmoClient
         /// </summary>
         public int TimeWindow
         {
-            get { return ObjectProperties.GetPropertyValue<int>(VmoPropertyName.TimeWindow); }
-            set { ObjectProperties.SetPropertyValue(VmoPropertyName.TimeWindow, value); }
+            get { return ObjectProperties.GetPropertyValue<int>(RuleSourcesPropertyName.TimeWindow); }
+            set { ObjectProperties.SetPropertyValue(RuleSourcesPropertyName.TimeWindow, value); }
         }
 
         public string Name
@@ -122,38 +122,38 @@ namespace VideoOS.Management.VmoClient
 
         public string CounterRuleId
         {
-            get { return ObjectProperties.GetPropertyValue<string>(VmoPropertyName.CounterRuleId); }
-            set { ObjectProperties.SetPropertyValue(VmoPropertyName.CounterRuleId, value); }
+            get { return ObjectProperties.GetPropertyValue<string>(RuleSourcesPropertyName.CounterRuleId); }
+            set { ObjectProperties.SetPropertyValue(RuleSourcesPropertyName.CounterRuleId, value); }
         }
 
         public int RuleType
         {
-            get { return ObjectProperties.GetPropertyValue<int>(VmoPropertyName.RuleType); }
-            set { ObjectProperties.SetPropertyValue(VmoPropertyName.RuleType, value); }
+            get { return ObjectProperties.GetPropertyValue<int>(RuleSourcesPropertyName.RuleType); }
+            set { ObjectProperties.SetPropertyValue(RuleSourcesPropertyName.RuleType, value); }
         }
 
         public bool Configurable
         {
-            get { return ObjectProperties.GetPropertyValue<bool>(VmoPropertyName.Configurable); }
-            set { ObjectProperties.SetPropertyValue(VmoPropertyName.Configurable, value); }
+            get { return ObjectProperties.GetPropertyValue<bool>(RuleSourcesPropertyName.Configurable); }
+            set { ObjectProperties.SetPropertyValue(RuleSourcesPropertyName.Configurable, value); }
         }
 
         public int CounterId
         {
-            get { return ObjectProperties.GetPropertyValue<int>(VmoPropertyName.CounterId); }
-            set { ObjectProperties.SetPropertyValue(VmoPropertyName.CounterId, value); }
+            get { return ObjectProperties.GetPropertyValue<int>(RuleSourcesPropertyName.CounterId); }
+            set { ObjectProperties.SetPropertyValue(RuleSourcesPropertyName.CounterId, value); }
         }
 
         public string CounterPath
         {
-            get { return ObjectProperties.GetPropertyValue<string>(VmoPropertyName.CounterPath); }
-            set { ObjectProperties.SetPropertyValue(VmoPropertyName.CounterPath, value); }
+            get { return ObjectProperties.GetPropertyValue<string>(RuleSourcesPropertyName.CounterPath); }
+            set { ObjectProperties.SetPropertyValue(RuleSourcesPropertyName.CounterPath, value); }
         }
 
         public string ParentId
         {
-            get { return ObjectProperties.GetPropertyValue<string>(VmoPropertyName.ParentId); }
-            set { ObjectProperties.SetPropertyValue(VmoPropertyName.ParentId, value); }
+            get { return ObjectProperties.GetPropertyValue<string>(RuleSourcesPropertyName.ParentId); }
+            set { ObjectProperties.SetPropertyValue(RuleSourcesPropertyName.ParentId, value); }
         }
 
         #region VmoObject specific

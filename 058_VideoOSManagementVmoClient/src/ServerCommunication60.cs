@@ -39,7 +39,7 @@ namespace VideoOS.Management.VmoClient
                     vmoWsoToCreate = new VMOWebserviceObject(properties, null, string.Empty, type);
                     vmoWso = _vmoClient.ServerConnection.GetClientProxy<ManagementServerProxy>().CreateBasicUser(vmoWsoToCreate);
                     break;
-                case TaskRequestEdgeStorage.EntityName:
+                case EntityName.TaskRequestEdgeStorage:
                     // Only the nested "InputParameters" values are read; a missing entry arrives
                     // as the type's default, for example DateTime.MinValue for a start time.
                     vmoWso = _vmoClient.ServerConnection.GetClientProxy<ManagementServerProxy>().RequestEdgeStorageRetrieval(
@@ -61,7 +61,7 @@ namespace VideoOS.Management.VmoClient
                     List<VmoRelation> serverGroupRelations = new List<VmoRelation>();
                     foreach (var relation in parentRelations)
                     {
-                        serverGroupRelations.Add(new VmoRelation(FailoverServerGroup.EntityName, relation.Id, true));
+                        serverGroupRelations.Add(new VmoRelation(EntityName.FailoverServerGroup, relation.Id, true));
                     }
                     vmoWsoToCreate = new VMOWebserviceObject(properties, null, string.Empty, type);
                     // The flag tells the proxy whether the parent is the top-level group.
@@ -124,7 +124,7 @@ namespace VideoOS.Management.VmoClient
                 case "BasicUser":
                     vmoWso = _vmoClient.ServerConnection.GetClientProxy<ManagementServerProxy>().QueryBasicUserById(id);
                     break;
-                case TaskRequestEdgeStorage.EntityName:
+                case EntityName.TaskRequestEdgeStorage:
                     vmoWso = _vmoClient.ServerConnection.GetClientProxy<ManagementServerProxy>().QueryTask(id);
                     break;
                 case "FailoverServer":
@@ -179,21 +179,21 @@ namespace VideoOS.Management.VmoClient
                 case "BasicUser":
                     // Basic users are listed only under the management server; for any other
                     // parent, relationIds stays null.
-                    if (string.Equals(parentEntityName, ManagementServer.EntityName, System.StringComparison.Ordinal))
+                    if (string.Equals(parentEntityName, EntityName.ManagementServer, System.StringComparison.Ordinal))
                     {
                         vmoWsoCollection = _vmoClient.ServerConnection.GetClientProxy<ManagementServerProxy>().QueryBasicUsers();
                         relationIds = vmoWsoCollection.Select(wso => wso.Id).ToArray();
                     }
                     break;
-                case TaskRequestEdgeStorage.EntityName:
-                    if(string.Equals(parentEntityName, RecordingServer.EntityName, StringComparison.Ordinal))
+                case EntityName.TaskRequestEdgeStorage:
+                    if(string.Equals(parentEntityName, EntityName.RecordingServer, StringComparison.Ordinal))
                     {
                         vmoWsoCollection = _vmoClient.ServerConnection.GetClientProxy<ManagementServerProxy>().QueryTasks(parentId);
                         relationIds = vmoWsoCollection.Select(wso => wso.Id).ToArray();
                     }
                     break;
                 case "FailoverServer":
-                    if (string.Equals(parentEntityName, FailoverServerGroup.EntityName, System.StringComparison.Ordinal))
+                    if (string.Equals(parentEntityName, EntityName.FailoverServerGroup, System.StringComparison.Ordinal))
                     {
                         // A parent group must already be in the repository cache, otherwise the
                         // query is refused.
@@ -205,7 +205,7 @@ namespace VideoOS.Management.VmoClient
                         }
                     }
 
-                    if (string.Equals(parentEntityName, ManagementServer.EntityName, System.StringComparison.Ordinal))
+                    if (string.Equals(parentEntityName, EntityName.ManagementServer, System.StringComparison.Ordinal))
                     {
                         // Servers listed under the management server are treated as members of the
                         // top-level group.
@@ -217,7 +217,7 @@ namespace VideoOS.Management.VmoClient
                     List<VmoRelation> newRelations = new List<VmoRelation>();
                     foreach (var relation in relations)
                     {
-                        newRelations.Add(new VmoRelation(FailoverServerGroup.EntityName, relation.Id, true));
+                        newRelations.Add(new VmoRelation(EntityName.FailoverServerGroup, relation.Id, true));
                     }
                     // The root flag is worked out from parentId after the substitution above, so a
                     // management server parent always counts as root.
@@ -270,7 +270,7 @@ namespace VideoOS.Management.VmoClient
             // unassigned; the id check ignores case here.
             if (!string.Equals(newParentGroupId, RootServerGroupId, StringComparison.OrdinalIgnoreCase))
             {
-                unassignedFailoverServerInCache.Relations.Add(new VmoRelation(FailoverServerGroup.EntityName, newParentGroupId, true));
+                unassignedFailoverServerInCache.Relations.Add(new VmoRelation(EntityName.FailoverServerGroup, newParentGroupId, true));
             }
         }
 

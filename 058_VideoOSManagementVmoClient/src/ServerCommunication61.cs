@@ -52,7 +52,7 @@ namespace VideoOS.Management.VmoClient
                     // and the parent is the management server or a group of the same type;
                     // otherwise the result is empty and relationIds is null.
                     if (Enum.TryParse(deviceType.ToString(), out deviceGroupType) &&
-                        (string.Equals(parentEntityName, ManagementServer.EntityName, System.StringComparison.Ordinal) ||
+                        (string.Equals(parentEntityName, EntityName.ManagementServer, System.StringComparison.Ordinal) ||
                          string.Equals(parentEntityName, entityName, System.StringComparison.Ordinal)))
                     {
                         vmoWsoCollection = _vmoClient.ServerConnection.GetClientProxy<DeviceProxy>().QueryDeviceGroups(parentId, deviceGroupType);
@@ -70,7 +70,7 @@ namespace VideoOS.Management.VmoClient
                 {
                     // Groups under the management server get no extra relations; nested groups are
                     // linked to their parent and also take on every relation of that parent.
-                    if (!string.Equals(parentEntityName, ManagementServer.EntityName, System.StringComparison.Ordinal))
+                    if (!string.Equals(parentEntityName, EntityName.ManagementServer, System.StringComparison.Ordinal))
                     {
                         wso.Relations.Add(new VmoRelation(parentEntityName, parentId));
 

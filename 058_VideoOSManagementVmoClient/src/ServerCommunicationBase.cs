@@ -3,6 +3,9 @@ using System.Collections.Generic;
 using System.Security.Principal;
 using VideoOS.Management.Common;
 using VideoOS.Management.VmoClient.Proxy;
+using AccessControlEntry = VideoOS.Management.Client.Proxy.AccessControlEntry;
+using AccessControlTimeProfileEntry = VideoOS.Management.Client.Proxy.AccessControlTimeProfileEntry;
+using SecurityAction = VideoOS.Management.Client.Proxy.SecurityAction;
 
 namespace VideoOS.Management.VmoClient
 {

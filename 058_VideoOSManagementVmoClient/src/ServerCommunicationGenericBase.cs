@@ -6,6 +6,10 @@ using VideoOS.Management.VmoClient.Proxy;
 using VideoOS.Management.Common;
 using VideoOS.Management.ManagedMetadata;
 using System.Xml;
+using AccessControlEntry = VideoOS.Management.Client.Proxy.AccessControlEntry;
+using AccessControlTimeProfileEntry = VideoOS.Management.Client.Proxy.AccessControlTimeProfileEntry;
+using SecurityAction = VideoOS.Management.Client.Proxy.SecurityAction;
+using ServerGroupInfo = VideoOS.Management.Client.Proxy.ServerGroupInfo;
 
 namespace VideoOS.Management.VmoClient
 {
@@ -1125,8 +1129,8 @@ namespace VideoOS.Management.VmoClient
             var userName = _vmoClient.ServerConnection.LogOnName;
 
             // The identity is looked up by the connection's log-on name with members requested;
-            // without QueryMembers the MemberOfRoles list may not be filled in.
-            Identity user = ReadIdentity(SearchFactor.LogOnName, userName, QueryMembership.QueryMembers);
+            // without its memberships the MemberOfRoles list may not be filled in.
+            Identity user = ReadIdentity(SearchFactor.AccountName, userName, QueryMembership.Direct);
             // A missing user or a null role list counts as "not administrator" rather than
             // throwing, so this never fails just because the server returned nothing.
             return user != null && user.MemberOfRoles != null && user.MemberOfRoles.Any(f => f == administratorRoleId);

@@ -1743,7 +1743,7 @@ namespace VideoOS.Management.VmoClient
             string loggedOnIdentity = _vmoClient.ServerConnection.LogOnName;
             // The logon name is looked up as a SID string, with memberships included. A null
             // identity, or one with no role list, counts as not an administrator.
-            Identity identity = ReadIdentity(SearchFactor.SidString, loggedOnIdentity, QueryMembership.Add);
+            Identity identity = ReadIdentity(SearchFactor.Sid, loggedOnIdentity, QueryMembership.Direct);
             if ((identity != null) && (identity.MemberOfRoles != null))
             {
                 // The current user is an administrator only if one of their roles equals the fixed

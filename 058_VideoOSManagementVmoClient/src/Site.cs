@@ -140,7 +140,7 @@ namespace VideoOS.Management.VmoClient
                         {
                             // new Uri throws UriFormatException on a relative or malformed URL,
                             // and that exception reaches the caller of this getter.
-                            ReadOnlyAddress ipadr = new ReadOnlyAddress(new Uri(addr.URL), addr.Type);
+                            ReadOnlyAddress ipadr = new ReadOnlyAddress(new Uri(addr.URL), (AddressType)addr.Type);
                             _addresses.Add(ipadr);
                         }
                     }

@@ -317,7 +317,7 @@ namespace VideoOS.Management.VmoClient
                 {
                     // An empty user name means Windows login as the current user through the
                     // identity provider.
-                    tokenCache = new TokenCache(new IdentityServerWindowsTokenHandler(new Uri(serverAddress, IdentityProviderServiceName)));
+                    tokenCache = new TokenCache(new IdentityServerWindowsTokenHandler(new IdentityServerClientSettings(new Uri(serverAddress, IdentityProviderServiceName), ClientTokenSettings.ApiClientId, IdentityServerClientSettings.GrantTypeWindows)));
                 }
                 else
                 {
@@ -334,7 +334,7 @@ namespace VideoOS.Management.VmoClient
                     }
 
                     networkCredential.Password = password;
-                    tokenCache = new TokenCache(new IdentityServerWindowsTokenHandler(new Uri(serverAddress, IdentityProviderServiceName), networkCredential));
+                    tokenCache = new TokenCache(new IdentityServerWindowsTokenHandler(networkCredential, new IdentityServerClientSettings(new Uri(serverAddress, IdentityProviderServiceName), ClientTokenSettings.ApiClientId, IdentityServerClientSettings.GrantTypeWindows)));
                 }
 
                 // This evicts a single entry once the count exceeds the limit, and disposes it
@@ -396,7 +396,7 @@ namespace VideoOS.Management.VmoClient
             Uri resultAddress = null;
             // Discovery is given the timeout in seconds.
             var idpValidation = new IdpServerValidation(new HttpGet(), IdpDiscoveryTimeout, default(IdpDiscoveryType), null);
-            idpValidation.ValidateIdpServer(
+            idpValidation.ValidateIdpServerAsync(
                     siteAddresses,
                     serverInformation =>
                     {
@@ -433,7 +433,7 @@ namespace VideoOS.Management.VmoClient
                         }
 
                         return false;
-                    });
+                    }).GetAwaiter().GetResult();
             return resultAddress;
         }
 
@@ -446,9 +446,9 @@ namespace VideoOS.Management.VmoClient
 
             // Discovery uses the same scheme as the address, so an https address is never probed
             // over http.
-            var discoveryType = siteAddress.Scheme.Equals(Uri.UriSchemeHttps) ? IdpDiscoveryType.Https : IdpDiscoveryType.Http;
+            var discoveryType = siteAddress.Scheme.Equals(Uri.UriSchemeHttps) ? IdpDiscoveryType.Secure : IdpDiscoveryType.Unsecure;
             var idpValidation = new IdpServerValidation(new HttpGet(), IdpDiscoveryTimeout, discoveryType, null);
-            var serverInformation = idpValidation.ValidateIdpServer(siteAddress);
+            var serverInformation = idpValidation.ValidateIdpServerAsync(siteAddress).GetAwaiter().GetResult();
             // When OAuth is not supported, this returns null and the caller falls back to
             // discovery over the other addresses.
             return serverInformation.IsOAuthSupported ? siteAddress : null;
@@ -539,7 +539,7 @@ namespace VideoOS.Management.VmoClient
                         // the result.
                         while (this._threadsDoneCount < threadCount && this._returnValue == null)
                         {
-                            Monitor.Wait(this._locker);
+                            System.Threading.Monitor.Wait(this._locker);
                         }
                     }
                 }
@@ -585,7 +585,7 @@ namespace VideoOS.Management.VmoClient
                     // at once with no client.
                     while (this._threadsDoneCount < threadCount && this._returnValue == null)
                     {
-                        Monitor.Wait(this._locker);
+                        System.Threading.Monitor.Wait(this._locker);
                     }
                 }
             }
@@ -674,7 +674,7 @@ namespace VideoOS.Management.VmoClient
                     lock (this._locker)
                     {
                         this._threadsDoneCount++;
-                        Monitor.Pulse(this._locker);
+                        System.Threading.Monitor.Pulse(this._locker);
                     }
 
                     return;
@@ -706,7 +706,7 @@ namespace VideoOS.Management.VmoClient
                     lock (this._locker)
                     {
                         this._threadsDoneCount++;
-                        Monitor.Pulse(this._locker);
+                        System.Threading.Monitor.Pulse(this._locker);
                     }
 
                     return;
@@ -740,7 +740,7 @@ namespace VideoOS.Management.VmoClient
                     lock (this._locker)
                     {
                         this._threadsDoneCount++;
-                        Monitor.Pulse(this._locker);
+                        System.Threading.Monitor.Pulse(this._locker);
                     }
 
                     return;
@@ -774,7 +774,7 @@ namespace VideoOS.Management.VmoClient
                         lock (this._locker)
                         {
                             this._threadsDoneCount++;
-                            Monitor.Pulse(this._locker);
+                            System.Threading.Monitor.Pulse(this._locker);
                         }
 
                         return;
@@ -809,7 +809,7 @@ namespace VideoOS.Management.VmoClient
                     lock (this._locker)
                     {
                         this._threadsDoneCount++;
-                        Monitor.Pulse(this._locker);
+                        System.Threading.Monitor.Pulse(this._locker);
                     }
 
                     return;
@@ -826,7 +826,7 @@ namespace VideoOS.Management.VmoClient
                     }
 
                     this._threadsDoneCount++;
-                    Monitor.Pulse(this._locker);
+                    System.Threading.Monitor.Pulse(this._locker);
                 }
             }
             catch (Exception e)

@@ -22,7 +22,7 @@ namespace VideoOS.Management.VmoClient
         /// <param name="clientTokenSettings"></param>
         public SiteConnectorFactory(ISiteTokenCacheStore siteTokenCacheStore, IClientTokenSettings clientTokenSettings)
             : this(
-                siteVmoConnector: new SiteVmoConnector(new ServerConnectionFactory(), new VmoClientFactory(), new VmoClientValidator()),
+                siteVmoConnector: new SiteVmoConnector(new ServerConnectionFactory(), new ClientFactoryVmo(), new VmoClientValidator()),
                 siteAddressCache: new SiteAddressCache(),
                 siteIdpConnector: new SiteIdpConnector(VideoOS.IdentityServer.Common.IdpDiscoveryService.Instance),
                 siteTokenCacheStore: siteTokenCacheStore,

@@ -2,6 +2,7 @@ namespace VideoOS.Management.VmoClient
 {
     using System;
     using Proxy;
+    using AccessControlTimeProfileEntry = VideoOS.Management.Client.Proxy.AccessControlTimeProfileEntry;
 
     /// <summary>
     /// Class representing information for a specific time profile permission entry.

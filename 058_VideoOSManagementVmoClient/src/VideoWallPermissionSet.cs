@@ -17,7 +17,7 @@ namespace VideoOS.Management.VmoClient
         {
             get
             {
-                return PermissionStorage[(int)VideoWallPermission.VideoWallPermissionValue.Read];
+                return PermissionStorage[(int)VideoWallPermissionSetValue.Read];
             }
         }
 
@@ -28,7 +28,7 @@ namespace VideoOS.Management.VmoClient
         {
             get
             {
-                return PermissionStorage[(int)VideoWallPermission.VideoWallPermissionValue.Write];
+                return PermissionStorage[(int)VideoWallPermissionSetValue.Edit];
             }
         }
 
@@ -39,7 +39,7 @@ namespace VideoOS.Management.VmoClient
         {
             get
             {
-                return PermissionStorage[(int)VideoWallPermission.VideoWallPermissionValue.Delete];
+                return PermissionStorage[(int)VideoWallPermissionSetValue.Delete];
             }
         }
 
@@ -50,7 +50,7 @@ namespace VideoOS.Management.VmoClient
         {
             get
             {
-                return PermissionStorage[(int)VideoWallPermission.VideoWallPermissionValue.Operate];
+                return PermissionStorage[(int)VideoWallPermissionSetValue.Operate];
             }
         }
 
@@ -61,7 +61,7 @@ namespace VideoOS.Management.VmoClient
         {
             get
             {
-                return PermissionStorage[(int)VideoWallPermission.VideoWallPermissionValue.AdministrateSecurity];
+                return PermissionStorage[(int)VideoWallPermissionSetValue.AdministrateSecurity];
             }
         }
 
@@ -72,7 +72,7 @@ namespace VideoOS.Management.VmoClient
         {
             get
             {
-                return PermissionStorage[(int)VideoWallPermission.VideoWallPermissionValue.Playback];
+                return PermissionStorage[(int)VideoWallPermissionSetValue.Playback];
             }
         }
 
@@ -325,17 +325,17 @@ namespace VideoOS.Management.VmoClient
             // PermissionEnumToActionId, or a set will not survive a round trip through action ids.
             switch (value)
             {
-                case (int)VideoWallPermission.VideoWallPermissionValue.Read:
+                case (int)VideoWallPermissionSetValue.Read:
                     return "GENERIC_READ";
-                case (int)VideoWallPermission.VideoWallPermissionValue.Write:
+                case (int)VideoWallPermissionSetValue.Edit:
                     return "GENERIC_WRITE";
-                case (int)VideoWallPermission.VideoWallPermissionValue.Delete:
+                case (int)VideoWallPermissionSetValue.Delete:
                     return "DELETE";
-                case (int)VideoWallPermission.VideoWallPermissionValue.Operate:
+                case (int)VideoWallPermissionSetValue.Operate:
                     return "OPERATE";
-                case (int)VideoWallPermission.VideoWallPermissionValue.AdministrateSecurity:
+                case (int)VideoWallPermissionSetValue.AdministrateSecurity:
                     return "ADMIN_SECURITY";
-                case (int)VideoWallPermission.VideoWallPermissionValue.Playback:
+                case (int)VideoWallPermissionSetValue.Playback:
                     return "PLAYBACK";
             }
 
@@ -357,8 +357,7 @@ namespace VideoOS.Management.VmoClient
                 case "GENERIC_READ":
                     return new VideoWallPermission(VideoWallPermissionSetValue.Read);
                 case "GENERIC_WRITE":
-                    // GENERIC_WRITE corresponds to the Edit value here, while the storage side
-                    // calls the same permission Write.
+                    // GENERIC_WRITE corresponds to the Edit value.
                     return new VideoWallPermission(VideoWallPermissionSetValue.Edit);
                 case "DELETE":
                     return new VideoWallPermission(VideoWallPermissionSetValue.Delete);

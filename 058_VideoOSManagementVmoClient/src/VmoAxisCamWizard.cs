@@ -156,7 +156,7 @@ namespace VideoOS.Management.VmoClient
     public class AxisTunnelServerCollection : VmoObjectIntBasedCollection<AxisTunnelServer>
     {
         internal AxisTunnelServerCollection(LoadMethod loadMethod, VmoObject parent, bool isInitialized)
-            : base(loadMethod, parent, isInitialized)
+            : base(loadMethod.Invoke, parent, isInitialized)
     {
     }
     }
@@ -174,7 +174,7 @@ namespace VideoOS.Management.VmoClient
         /// AxisOneClickCamera instances.
         /// </summary>
         internal AxisOneClickCameraCollection(LoadMethod loadMethod, VmoObject parent, bool isInitialized)
-            : base(loadMethod, parent, isInitialized)
+            : base(loadMethod.Invoke, parent, isInitialized)
         {
         }
     }

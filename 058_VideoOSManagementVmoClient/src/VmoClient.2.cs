@@ -10,7 +10,7 @@ namespace VideoOS.Management.VmoClient
     /// <summary>
     /// Factory class for creating instances of VMO client objects.
     /// </summary>
-    public sealed class ClientFactoryVmo : IClientFactoryVmo
+    public sealed class ClientFactoryVmo : IVmoClientFactory
     {
         /// <inheritdoc/>
         public IVmoClient Create(IServerConnection serverConnection)

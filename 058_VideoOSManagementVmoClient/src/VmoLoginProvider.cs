@@ -10,7 +10,7 @@ namespace VideoOS.Management.VmoClient
     public class LoginProviderCollection : VmoObjectGuidBasedCollection<LoginProvider>
     {
         internal LoginProviderCollection(LoadMethod loadMethod, VmoObject parent, bool isInitialized)
-            : base(loadMethod, parent, isInitialized)
+            : base(loadMethod.Invoke, parent, isInitialized)
         {
         }
     }

@@ -4,6 +4,7 @@ using System.Linq;
 using VideoOS.IdentityServer.Common;
 using VideoOS.Management.Common;
 using VideoOS.Management.VmoClient.Proxy;
+using AccessControlEntry = VideoOS.Management.Client.Proxy.AccessControlEntry;
 
 namespace VideoOS.Management.VmoClient
 {
@@ -69,7 +70,7 @@ namespace VideoOS.Management.VmoClient
         /// 	<list type="bullet">
         /// 		<item>GlobalPermissions</item>
         /// 	</list></remarks>
-        protected void Allow(PermissionSetBase permissions, String[] identities)
+        protected void Allow(PermissionSetBase permissions, params String[] identities)
         {
             if (permissions == null)
                 throw new ArgumentNullException(nameof(permissions));
@@ -114,7 +115,7 @@ namespace VideoOS.Management.VmoClient
         /// 	<list type="bullet">
         /// 		<item>GlobalPermissions</item>
         /// 	</list></remarks>
-        protected void Deny(PermissionSetBase permissions, String[] identities)
+        protected void Deny(PermissionSetBase permissions, params String[] identities)
         {
             if (permissions == null)
                 throw new ArgumentNullException(nameof(permissions));
@@ -154,7 +155,7 @@ namespace VideoOS.Management.VmoClient
         /// 	<list type="bullet">
         /// 		<item>GlobalPermissions</item>
         /// 	</list></remarks>
-        protected void Revoke(PermissionSetBase permissions, String[] identities)
+        protected void Revoke(PermissionSetBase permissions, params String[] identities)
         {
             if (permissions == null)
                 throw new ArgumentNullException(nameof(permissions));

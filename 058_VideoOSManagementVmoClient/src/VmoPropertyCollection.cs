@@ -5,6 +5,7 @@ using System.ComponentModel;
 using System.Globalization;
 using System.Linq;
 using VideoOS.Management.VmoClient.Proxy;
+using KeyValueInfo = VideoOS.Management.Client.Proxy.KeyValueInfo;
 
 namespace VideoOS.Management.VmoClient
 {

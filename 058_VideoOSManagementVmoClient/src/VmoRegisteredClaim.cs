@@ -9,7 +9,7 @@ namespace VideoOS.Management.VmoClient
     public class RegisteredClaimCollection : VmoObjectIntBasedCollection<RegisteredClaim>
     {
         internal RegisteredClaimCollection(LoadMethod loadMethod, VmoObject parent, bool isInitialized)
-            : base(loadMethod, parent, isInitialized)
+            : base(loadMethod.Invoke, parent, isInitialized)
         {
         }
     }

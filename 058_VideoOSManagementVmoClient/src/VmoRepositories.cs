@@ -194,6 +194,19 @@ namespace VideoOS.Management.VmoClient
             return repo as GenericRepository<V>;
         }
 
+        /// <summary>
+        /// The repository and the notification engine as the server communicators reach them.
+        /// </summary>
+        internal GenericRepository<V> GetGenericRepository<V>() where V : VmoObject
+        {
+            return ((IVmoRepositories)this).GetGenericRepository<V>();
+        }
+
+        internal INotificationEngine Notification
+        {
+            get { return _notification; }
+        }
+
         GenericRepositoryBase IVmoRepositories.GetGenericRepositoryBase(Type type)
         {
             GenericRepositoryBase repo = null;
@@ -302,7 +315,7 @@ namespace VideoOS.Management.VmoClient
         /// <param name="refreshCachedObjects">
         /// false = Return a cached version of the object if it has been cached before, 
         /// true = Return a cached version of the object if it has been cached before, but all the properties will be refreshed.</param>
-        public TObject GetObjectById<TObject>(Guid id, bool refreshCachedObjects) where TObject : VmoObjectGuidBased
+        public TObject GetObjectById<TObject>(Guid id, bool refreshCachedObjects = false) where TObject : VmoObjectGuidBased
         {
             // Guids are keyed by their default "D" form, lower case with hyphens; caches that
             // compare ids ignoring case accept either case.

@@ -103,7 +103,7 @@ namespace VideoOS.Management.VmoClient
     public class TrustedIssuerCollection : VmoObjectIntBasedCollection<TrustedIssuer>
     {
         internal TrustedIssuerCollection(LoadMethod loadMethod, VmoObject parent, bool isInitialized)
-            : base(loadMethod, parent, isInitialized)
+            : base(loadMethod.Invoke, parent, isInitialized)
         {}
     }
 }

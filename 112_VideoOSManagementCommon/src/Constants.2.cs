@@ -185,7 +185,11 @@ namespace VideoOS.Management.Common
         /// <summary>
         /// Metadata device
         /// </summary>
-        Metadata = 8
+        Metadata = 8,
+        /// <summary>
+        /// Incidents, which bookmark searches of servers from version 7.0 on can ask for
+        /// </summary>
+        Incident = 9
     }
     /// <summary>
     /// These are the old DeviceTypes, used only when performing missing restore on 5.x MCone

@@ -25,16 +25,16 @@ namespace VideoOS.Management.Client
         }
 
         /// <summary>
-        /// Address type. Defined by AddressType.
+        /// Address type. Defined by ServerAddressType.
         /// </summary>
-        public AddressType Type { get; set; }
+        public ServerAddressType Type { get; set; }
 
         /// <summary>
         /// Address type class constructor.
         /// </summary>
         /// <param name="serverUrl">Address URL.</param>
-        /// <param name="type">Address type. Defined by AddressType.</param>
-        public Address(Uri serverUrl, AddressType type)
+        /// <param name="type">Address type. Defined by ServerAddressType.</param>
+        public Address(Uri serverUrl, ServerAddressType type)
         {
             ServerUrl = serverUrl;
             Type = type;

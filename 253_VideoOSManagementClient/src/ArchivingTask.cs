@@ -18,7 +18,7 @@ namespace VideoOS.Management.Client
 
         public override string Name
         {
-            get { return Properties.Resources.TaskArchiving; }
+            get { return VideoOS.Management.Client.Properties.Resources.TaskArchiving; }
         }
 
         public override string EntityName

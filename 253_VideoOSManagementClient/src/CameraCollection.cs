@@ -38,7 +38,7 @@ namespace VideoOS.Management.Client
         protected override IDataContract[] GetDataContractObjects()
         {
             // Asks the server for cameras only, so the collection holds only cameras.
-            return Parent.GetProxy<DeviceClient>().QueryDevicesByType(Parent.GetObjectId(), DeviceTypes.Cameras);
+            return Parent.GetProxy<DeviceClient>().QueryDevicesByType(Parent.GetObjectId(), DeviceTypes.Camera);
         }
     }
 }

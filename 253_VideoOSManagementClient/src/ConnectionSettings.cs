@@ -342,12 +342,12 @@ namespace VideoOS.Management.Client
             if (n < minValue)
             {
                 throw new InvalidPropertyValueException(string.Format(CultureInfo.InvariantCulture, Resources.InvalidPropertyValue, n.ToString(), propertyName,
-                    string.Format(CultureInfo.InvariantCulture, Resources.InvalidPropertyValueReasonIntBelowMin, (object)(minValue))));
+                    string.Format(CultureInfo.InvariantCulture, Resources.InvalidPropertyValueReasonIntBelowMin, propertyName, minValue)));
             }
             if (n > maxValue)
             {
                 throw new InvalidPropertyValueException(string.Format(CultureInfo.InvariantCulture, Resources.InvalidPropertyValue, n.ToString(), propertyName,
-                    string.Format(CultureInfo.InvariantCulture, Resources.InvalidPropertyValueReasonIntAboveMax, (object)(maxValue))));
+                    string.Format(CultureInfo.InvariantCulture, Resources.InvalidPropertyValueReasonIntAboveMax, propertyName, maxValue)));
             }
         }
 

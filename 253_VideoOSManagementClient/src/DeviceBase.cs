@@ -46,7 +46,7 @@ namespace VideoOS.Management.Client
         /// <summary>
         /// The device type of this device like 'Video Source', 'Microphone', 'Speaker', etc.
         /// </summary>
-        public DeviceType DeviceType => DeviceInfoContract.DeviceType;
+        public DeviceType DeviceType => (DeviceType)DeviceInfoContract.DeviceType;
 
         /// <summary>
         /// This property indicates whether the device is (or will be) enabled.
@@ -114,6 +114,16 @@ namespace VideoOS.Management.Client
         public void DisableDevice()
         {
             EnableDevice(true);
+        }
+
+        /// <summary>
+        /// Switches the device off when <paramref name="disable"/> is true, on otherwise, and sends
+        /// the change to the server.
+        /// </summary>
+        private void EnableDevice(bool disable)
+        {
+            DeviceInfoContract.DeviceOptions.Enabled = !disable;
+            UpdateInternal();
         }
         #endregion
 

@@ -66,15 +66,15 @@ namespace VideoOS.Management.Client
             if(devKey == null) throw new InternalVmoException();
             switch(devKey.DeviceType)
             {
-                case DeviceTypes.Cameras:
+                case DeviceTypes.Camera:
                     return new CameraDevice(this, key, state);
-                case DeviceTypes.Microphones:
+                case DeviceTypes.Microphone:
                     return new MicrophoneDevice(this, key, state);
-                case DeviceTypes.Speakers:
+                case DeviceTypes.Speaker:
                     return new SpeakerDevice(this, key, state);
-                case DeviceTypes.Inputs:
+                case DeviceTypes.Input:
                     return new InputDevice(this, key, state);
-                case DeviceTypes.Outputs:
+                case DeviceTypes.Output:
                     return new OutputDevice(this, key, state);
                 default:
                     // Only the five listed device types are supported. Any other value throws.

@@ -199,7 +199,7 @@ namespace VideoOS.Management.Client
                 throw new ArgumentNullException("failoverGroup");
 
             if (newParent.State != VmoObjectState.Existing)
-                throw new FailedVmoOperationException(Properties.Resources.OnlyInExistingState);
+                throw new FailedVmoOperationException(VideoOS.Management.Client.Properties.Resources.OnlyInExistingState);
 
             try
             {
@@ -216,7 +216,7 @@ namespace VideoOS.Management.Client
             }
             catch (Exception ex)
             {
-                throw new FailedVmoOperationException(Properties.Resources.MoveToGroup, this, ex);
+                throw new FailedVmoOperationException(VideoOS.Management.Client.Properties.Resources.MoveToGroup, this, ex);
             }
         }
 
@@ -245,9 +245,9 @@ namespace VideoOS.Management.Client
         public void Stop()
         {
             this.GetProxy<FailoverServerClient>().StopFailoverService(Id.ToString());
-            // Once stopped, the server is marked unavailable and its state set to Deleted on this
+            // Once stopped, the server is marked stopped and its state set to Deleted on this
             // side.
-            Status = ServiceStatus.NotAvailable;
+            Status = ServiceStatus.Stopped;
             SetState(VmoObjectState.Deleted);
         }
 

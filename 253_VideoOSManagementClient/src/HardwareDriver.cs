@@ -66,5 +66,20 @@ namespace VideoOS.Management.Client
             var info = GetProxy<RecordingServerClient>().QueryHardwareDriver(Parent.GetObjectId(), GetObjectId());
             return SetDataContract(info);
         }
+
+        protected override void CreateVmoObject()
+        {
+            throw new System.NotSupportedException();
+        }
+
+        protected override void UpdateVmoObject()
+        {
+            throw new System.NotSupportedException();
+        }
+
+        protected override void DeleteVmoObject()
+        {
+            throw new System.NotSupportedException();
+        }
     }
 }

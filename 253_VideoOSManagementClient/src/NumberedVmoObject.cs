@@ -52,7 +52,7 @@ namespace VideoOS.Management.Client
                     ObjectKeyBase oldKey = Key;
 
                     // move the object between collections if needed
-                    if (ParentCollection != null && State != VmoObjectState.Unknown && State != VmoObjectState.Creating)
+                    if (ParentCollection != null && State != VmoObjectState.Pending && State != VmoObjectState.Creating)
                     {
                         // The object is removed under its old key and added back under the new
                         // one, because its place in the parent collection depends on the key.

@@ -26,7 +26,7 @@ namespace VideoOS.Management.Client
 
         public override string Name
         {
-            get { return Properties.Resources.TaskDeleteArchive; }
+            get { return VideoOS.Management.Client.Properties.Resources.TaskDeleteArchive; }
         }
 
         public override string EntityName

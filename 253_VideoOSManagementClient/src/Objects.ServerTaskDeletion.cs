@@ -23,7 +23,7 @@ namespace VideoOS.Management.Client
 
         public override string Name
         {
-            get { return Properties.Resources.TaskDeleteStorage; }
+            get { return VideoOS.Management.Client.Properties.Resources.TaskDeleteStorage; }
         }
 
         public override string EntityName

@@ -24,7 +24,7 @@ namespace VideoOS.Management.Client
 
         public override string Name
         {
-            get { return Properties.Resources.TaskMoveDevice; }
+            get { return VideoOS.Management.Client.Properties.Resources.TaskMoveDevice; }
         }
 
         public override string EntityName

@@ -36,7 +36,7 @@ namespace VideoOS.Management.Client
 
         public override string Name
         {
-            get { return Properties.Resources.TaskMoveArchiveStorage; }
+            get { return VideoOS.Management.Client.Properties.Resources.TaskMoveArchiveStorage; }
         }
 
         public override string EntityName

@@ -18,7 +18,7 @@ namespace VideoOS.Management.Client
 
         public override string Name
         {
-            get { return Properties.Resources.TaskSetEncryptionMethod; }
+            get { return VideoOS.Management.Client.Properties.Resources.TaskSetEncryptionMethod; }
         }
 
         public override string EntityName
@@ -50,7 +50,7 @@ namespace VideoOS.Management.Client
                 throw new ArgumentNullException("parent");
             }
             // Relies on an implicit conversion from the client enum to the proxy enum.
-            VideoOS.Management.Client.Proxy.EncryptionMethod proxyEncMethod = encryptionMethod;
+            VideoOS.Management.Client.Proxy.EncryptionMethod proxyEncMethod = (VideoOS.Management.Client.Proxy.EncryptionMethod)encryptionMethod;
             TaskInfo proxyObject = parent.GetProxy<ManagementServerClient>().ChangeRecordingStorageEncryptionMethod(recordingStorageId.ToString(), proxyEncMethod, password);
             SetEncryptionMethodTask taskObject = new SetEncryptionMethodTask(parent, proxyObject);
             taskObject.SetState(VmoObjectState.Existing);

@@ -18,7 +18,7 @@ namespace VideoOS.Management.Client
 
         public override string Name
         {
-            get { return Properties.Resources.TaskSetEncryptionPassword; }
+            get { return VideoOS.Management.Client.Properties.Resources.TaskSetEncryptionPassword; }
         }
 
         public override string EntityName

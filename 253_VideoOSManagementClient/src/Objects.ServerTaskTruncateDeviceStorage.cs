@@ -20,7 +20,7 @@ namespace VideoOS.Management.Client
 
         public override string Name
         {
-            get { return Properties.Resources.TaskTruncateDeviceStorage; }
+            get { return VideoOS.Management.Client.Properties.Resources.TaskTruncateDeviceStorage; }
         }
 
         public override string EntityName

@@ -25,7 +25,7 @@ namespace VideoOS.Management.Client
 
         public override string Name
         {
-            get { return Properties.Resources.TaskUpgradingMediaDbDevice; }
+            get { return VideoOS.Management.Client.Properties.Resources.TaskUpgradingMediaDbDevice; }
         }
 
         public override string EntityName

@@ -106,6 +106,26 @@ namespace VideoOS.Management.Client
             // from their end time.
             GetProxy<DeviceClient>().DeleteServerTasksByDeviceBeforeTime(deviceId.ToString(), time);
         }
+
+        protected override bool LoadVmoObject()
+        {
+            return SetDataContract(GetProxy<ManagementServerClient>().QueryTask(((SimpleObjectKey)Key).Id));
+        }
+
+        protected override void CreateVmoObject()
+        {
+            throw new NotSupportedException();
+        }
+
+        protected override void UpdateVmoObject()
+        {
+            throw new NotSupportedException();
+        }
+
+        protected override void DeleteVmoObject()
+        {
+            throw new NotSupportedException();
+        }
     }
 
 }

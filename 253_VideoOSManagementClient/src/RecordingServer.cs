@@ -443,6 +443,15 @@ namespace VideoOS.Management.Client
         }
 
         /// <summary>
+        /// Deletes the physical object.
+        /// </summary>
+        protected override void DeleteVmoObject()
+        {
+            // Recording servers cannot be deleted from this client either.
+            throw new InvalidOperationException();
+        }
+
+        /// <summary>
         /// Updates the physical object.
         /// </summary>
         protected override void UpdateVmoObject()

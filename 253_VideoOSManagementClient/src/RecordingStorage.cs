@@ -81,7 +81,7 @@ namespace VideoOS.Management.Client
             {
                 // The path can only be set before the storage exists on the server; afterwards it
                 // changes through Move.
-                if (State != VmoObjectState.New && State != VmoObjectState.Creating)
+                if (State != VmoObjectState.Pending && State != VmoObjectState.Creating)
                     throw new PropertyReadOnlyException("path");
                 RecordingStorageInfoContract.Path = value;
             }
@@ -148,8 +148,8 @@ namespace VideoOS.Management.Client
         /// </remarks>
         public EncryptionMethod Encryption
         {
-            get { return RecordingStorageInfoContract.RecordingStorageOptions.Encryption; }
-            set { RecordingStorageInfoContract.RecordingStorageOptions.Encryption = value; }
+            get { return (EncryptionMethod)RecordingStorageInfoContract.RecordingStorageOptions.Encryption; }
+            set { RecordingStorageInfoContract.RecordingStorageOptions.Encryption = (Proxy.EncryptionMethod)value; }
         }
 
         /// <summary>
@@ -282,7 +282,7 @@ namespace VideoOS.Management.Client
         public AsyncTaskBase[] EnableEncryption(EncryptionMethod encryptionMethod, string password)
         {
             // Implicit conversion from the client enum to the proxy enum.
-            Proxy.EncryptionMethod encryptionMethodEnum = encryptionMethod;
+            Proxy.EncryptionMethod encryptionMethodEnum = (Proxy.EncryptionMethod)encryptionMethod;
             Proxy.TaskInfo[] taskInfo = GetProxy<Proxy.ManagementServerClient>().EnableRecordingStorageEncryption(GetObjectId(), encryptionMethodEnum, password);
             // Refresh runs before the tasks are built so Encryption reflects what the server
             // reports now.

@@ -40,7 +40,7 @@ namespace VideoOS.Management.Client
 
         public override string Name
         {
-            get { return Properties.Resources.TaskRepairing; }
+            get { return VideoOS.Management.Client.Properties.Resources.TaskRepairing; }
         }
 
         public override string EntityName

@@ -66,7 +66,7 @@ namespace VideoOS.Management.Client
         /// </summary>
         public override string Name
         {
-            get { return Properties.Resources.TaskRetrievingEdgeRecordings; }
+            get { return VideoOS.Management.Client.Properties.Resources.TaskRetrievingEdgeRecordings; }
         }
 
         /// <summary>

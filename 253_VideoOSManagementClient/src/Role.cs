@@ -182,7 +182,7 @@ namespace VideoOS.Management.Client
 
                 // Resolved against the identity source by name; the role is then changed by the
                 // identity's SID.
-                Identity identity = GetProxy<SecurityClient>().ReadIdentityFromSource(SearchFactor.Name, name);
+                Identity identity = GetProxy<SecurityClient>().ReadIdentityFromSource(SearchFactor.AccountName, name);
                 if (identity == null)
                     throw new FailedVmoOperationException(Resources.UserDoesNotExist);
 
@@ -228,7 +228,7 @@ namespace VideoOS.Management.Client
                         name = string.Format(CultureInfo.InvariantCulture, "[BASIC]\\{0}", name);
                 }
 
-                Identity identity = GetProxy<SecurityClient>().ReadIdentity(SearchFactor.Name, name, default(QueryMembership));
+                Identity identity = GetProxy<SecurityClient>().ReadIdentity(SearchFactor.AccountName, name, default(QueryMembership));
 
                 // An unknown member is ignored, so removal is idempotent.
                 if (identity != null)

@@ -50,9 +50,9 @@ namespace VideoOS.Management.Client
                 {
                     ObjectKeyBase key = Key;
 
-                    // Transient and Creating objects are not yet keyed in the collection, so only
+                    // Pending and Creating objects are not yet keyed in the collection, so only
                     // the key changes for them.
-                    if (ParentCollection != null && State != VmoObjectState.Transient && State != VmoObjectState.Creating)
+                    if (ParentCollection != null && State != VmoObjectState.Pending && State != VmoObjectState.Creating)
                     {
                         // Removal must use the old key before the id is changed, or the stale
                         // entry would stay in the collection's storage.

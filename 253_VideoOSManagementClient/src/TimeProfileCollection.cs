@@ -52,5 +52,15 @@ namespace VideoOS.Management.Client
             // element type.
             return typeof(TimeProfileBase);
         }
+
+        protected override VmoObject GetVmoObjectInstance(ObjectKeyBase key, VmoObjectState state)
+        {
+            throw new System.NotImplementedException();
+        }
+
+        protected override IDataContract[] GetDataContractObjects()
+        {
+            throw new System.NotImplementedException();
+        }
     }
 }

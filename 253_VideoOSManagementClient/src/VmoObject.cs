@@ -1406,10 +1406,10 @@ namespace VideoOS.Management.Client
             {
                 // Names are looked up on the server first, then in the identity source. An unknown
                 // name throws before anything is sent, so no entries are added.
-                Identity identity = GetProxy<SecurityClient>().ReadIdentity(SearchFactor.Name, name, QueryMembership.Depth0);
+                Identity identity = GetProxy<SecurityClient>().ReadIdentity(SearchFactor.AccountName, name, QueryMembership.None);
                 if (identity == null)
                 {
-                    identity = GetProxy<SecurityClient>().ReadIdentityFromSource(SearchFactor.Name, name);
+                    identity = GetProxy<SecurityClient>().ReadIdentityFromSource(SearchFactor.AccountName, name);
                 }
 
                 if (identity == null)
@@ -1435,10 +1435,10 @@ namespace VideoOS.Management.Client
             List<AccessControlEntry> allACE = new List<AccessControlEntry>();
             foreach (string name in identities)
             {
-                Identity identity = GetProxy<SecurityClient>().ReadIdentity(SearchFactor.Name, name, QueryMembership.Depth0);
+                Identity identity = GetProxy<SecurityClient>().ReadIdentity(SearchFactor.AccountName, name, QueryMembership.None);
                 if (identity == null)
                 {
-                    identity = GetProxy<SecurityClient>().ReadIdentityFromSource(SearchFactor.Name, name);
+                    identity = GetProxy<SecurityClient>().ReadIdentityFromSource(SearchFactor.AccountName, name);
                 }
 
                 if (identity == null)
@@ -1464,7 +1464,7 @@ namespace VideoOS.Management.Client
             {
                 // Revoke looks only at identities already on the server, with no fallback to the
                 // identity source.
-                Identity identity = GetProxy<SecurityClient>().ReadIdentity(SearchFactor.Name, name, QueryMembership.Depth0);
+                Identity identity = GetProxy<SecurityClient>().ReadIdentity(SearchFactor.AccountName, name, QueryMembership.None);
                 if (identity == null)
                 {
                     throw new IdentityNotFoundException();
@@ -1517,7 +1517,7 @@ namespace VideoOS.Management.Client
         /// </summary>
         protected T[] EnumPermissions<T>(string identity, PermissionSetBase permissions) where T : PermissionInfo, new()
         {
-            Identity ident = GetProxy<SecurityClient>().ReadIdentity(SearchFactor.Name, identity, QueryMembership.Depth0);
+            Identity ident = GetProxy<SecurityClient>().ReadIdentity(SearchFactor.AccountName, identity, QueryMembership.None);
             if (ident == null)
             {
                 throw new IdentityNotFoundException();
@@ -1536,10 +1536,10 @@ namespace VideoOS.Management.Client
         {
             string[] actionIds = permissions.ToArray();
 
-            Identity ident = GetProxy<SecurityClient>().ReadIdentity(SearchFactor.Name, identity, QueryMembership.Depth0);
+            Identity ident = GetProxy<SecurityClient>().ReadIdentity(SearchFactor.AccountName, identity, QueryMembership.None);
             if (ident == null)
             {
-                ident = GetProxy<SecurityClient>().ReadIdentityFromSource(SearchFactor.Name, identity);
+                ident = GetProxy<SecurityClient>().ReadIdentityFromSource(SearchFactor.AccountName, identity);
             }
 
             if (ident == null)

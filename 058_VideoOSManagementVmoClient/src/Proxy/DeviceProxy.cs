@@ -28,7 +28,7 @@ namespace VideoOS.Management.VmoClient.Proxy
         /// </summary>
         public override ICommunicationObject CommunicationObject => ServiceClient?.ChannelFactory;
 
-        internal DeviceProxy(Proxy.ServerConnection serverConnection) : base(serverConnection)
+        internal DeviceProxy(ServerConnection serverConnection) : base(serverConnection)
         {
         }
 
@@ -147,7 +147,7 @@ namespace VideoOS.Management.VmoClient.Proxy
             {
                 // Only the hardware id and type go to the service; the recording server id is
                 // attached to the results afterwards.
-                deviceInfos = CallWithRetry(() => ServiceClient.QueryDevicesByType(hardwareId, deviceType));
+                deviceInfos = CallWithRetry(() => ServiceClient.QueryDevicesByType(hardwareId, (Common.DeviceTypes)deviceType));
             }
             catch (Exception ex)
             {
@@ -191,7 +191,7 @@ namespace VideoOS.Management.VmoClient.Proxy
             {
                 // The device type both filters the query on the service side and is checked again
                 // for each returned group during conversion.
-                deviceGroupInfos = CallWithRetry(() => ServiceClient.QueryDeviceGroups(parentGroupId, deviceType));
+                deviceGroupInfos = CallWithRetry(() => ServiceClient.QueryDeviceGroups(parentGroupId, (Common.DeviceTypes)deviceType));
             }
             catch (Exception ex)
             {
@@ -318,11 +318,11 @@ namespace VideoOS.Management.VmoClient.Proxy
         {
             // Devices whose type is the enum default are dropped: this returns null and the list
             // converter skips nulls, so a query can return fewer objects than the service sent.
-            if (deviceInfo.DeviceType == default(Common.DeviceTypesOld))
+            if (deviceInfo.DeviceType == default(Common.DeviceTypes))
                 return null;
             // The device type is converted from the older enum before resolving the entity name,
             // and the converted value is what gets stored under "DeviceType".
-            Common.DeviceType dt = deviceInfo.DeviceType.ToDeviceType();
+            Common.DeviceType dt = ((Common.DeviceTypesOld)deviceInfo.DeviceType).ToDeviceType();
             string deviceEntityName = DeviceTypeUtilities.ResolveDeviceEntityNameFromDeviceType(dt);
             var properties = new VmoPropertyCollection();
             properties.Add("Id", deviceInfo.Id);
@@ -374,7 +374,7 @@ namespace VideoOS.Management.VmoClient.Proxy
         {
             // Only groups whose type matches the requested device type are kept; a group of any
             // other type yields null and is left out of the result.
-            if (deviceGroupInfo.Type != deviceTypes)
+            if (deviceGroupInfo.Type != (Common.DeviceTypes)deviceTypes)
                 return null;
             Common.DeviceType dt = deviceTypes.ToDeviceType();
             // The entity name is resolved from the requested type; the type check above makes it

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.ServiceModel;
 using VideoOS.Management.Common;
+using VideoOS.Management.Client.Proxy;
 
 namespace VideoOS.Management.VmoClient.Proxy
 {

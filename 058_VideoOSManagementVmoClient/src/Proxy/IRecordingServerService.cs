@@ -1,5 +1,6 @@
 #pragma warning disable 1591
 
+using VideoOS.Management.Client.Proxy;
 namespace VideoOS.Management.VmoClient.Proxy {
     
     

@@ -1,3 +1,4 @@
+using VideoOS.Management.Client.Proxy;
 namespace VideoOS.Management.VmoClient.Proxy {
     using System;
     

@@ -1,3 +1,4 @@
+using VideoOS.Management.Client.Proxy;
 namespace VideoOS.Management.VmoClient.Proxy {
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
     [System.ServiceModel.ServiceContractAttribute(Namespace="http://schemas.videoos/ServerService/2008/05/Vmo/01", ConfigurationName="VideoOS.Management.VmoClient.Proxy.IServerService")]

@@ -106,19 +106,19 @@ namespace VideoOS.Management.VmoClient.Proxy {
         /// the "2" methods take a string id. Results from the two families are different types, so
         /// they cannot be mixed.
         /// </summary>
-        public VideoOS.Management.VmoClient.Proxy.GenericObjectInfo QueryObject(string objectName, VideoOS.Management.Client.Proxy.GenericObjectKey objectKey, string[] propertiesToLoad) {
+        public VideoOS.Management.Client.Proxy.GenericObjectInfo QueryObject(string objectName, VideoOS.Management.Client.Proxy.GenericObjectKey objectKey, string[] propertiesToLoad) {
             return base.Channel.QueryObject(objectName, objectKey, propertiesToLoad);
         }
         
-        public VideoOS.Management.VmoClient.Proxy.GenericObjectInfo[] QueryObjectCollection(string objectName, VideoOS.Management.Client.Proxy.GenericObjectKey objectKey, string[] propertiesToLoad) {
+        public VideoOS.Management.Client.Proxy.GenericObjectInfo[] QueryObjectCollection(string objectName, VideoOS.Management.Client.Proxy.GenericObjectKey objectKey, string[] propertiesToLoad) {
             return base.Channel.QueryObjectCollection(objectName, objectKey, propertiesToLoad);
         }
         
-        public VideoOS.Management.VmoClient.Proxy.GenericObjectInfo CreateObject(string objectName, VideoOS.Management.VmoClient.Proxy.ObjectPropertyInfo[] properties) {
+        public VideoOS.Management.Client.Proxy.GenericObjectInfo CreateObject(string objectName, VideoOS.Management.Client.Proxy.ObjectPropertyInfo[] properties) {
             return base.Channel.CreateObject(objectName, properties);
         }
         
-        public VideoOS.Management.VmoClient.Proxy.GenericObjectInfo UpdateObject(string objectName, VideoOS.Management.VmoClient.Proxy.GenericObjectInfo genericObject) {
+        public VideoOS.Management.Client.Proxy.GenericObjectInfo UpdateObject(string objectName, VideoOS.Management.Client.Proxy.GenericObjectInfo genericObject) {
             return base.Channel.UpdateObject(objectName, genericObject);
         }
         
@@ -130,23 +130,23 @@ namespace VideoOS.Management.VmoClient.Proxy {
         /// Here parentGroupId picks the level in the group tree whose child groups are listed, and
         /// groupStructureType picks the tree. Both strings are sent through without being checked.
         /// </summary>
-        public VideoOS.Management.VmoClient.Proxy.ServerGroupInfo[] QueryServerGroups(string groupStructureType, string parentGroupId) {
+        public VideoOS.Management.Client.Proxy.ServerGroupInfo[] QueryServerGroups(string groupStructureType, string parentGroupId) {
             return base.Channel.QueryServerGroups(groupStructureType, parentGroupId);
         }
         
-        public VideoOS.Management.VmoClient.Proxy.ServerGroupInfo QueryServerGroupById(string parentGroupId, string serverGroupId) {
+        public VideoOS.Management.Client.Proxy.ServerGroupInfo QueryServerGroupById(string parentGroupId, string serverGroupId) {
             return base.Channel.QueryServerGroupById(parentGroupId, serverGroupId);
         }
         
-        public VideoOS.Management.VmoClient.Proxy.ServerGroupInfo QueryServerGroupByName(string parentGroupId, string name) {
+        public VideoOS.Management.Client.Proxy.ServerGroupInfo QueryServerGroupByName(string parentGroupId, string name) {
             return base.Channel.QueryServerGroupByName(parentGroupId, name);
         }
         
-        public VideoOS.Management.VmoClient.Proxy.ServerGroupInfo CreateServerGroup(string name, string description, string groupStructureType, string parentGroupId, VideoOS.Management.VmoClient.Proxy.ServerGroupOptions serverGroupOptions) {
+        public VideoOS.Management.Client.Proxy.ServerGroupInfo CreateServerGroup(string name, string description, string groupStructureType, string parentGroupId, VideoOS.Management.Client.Proxy.ServerGroupOptions serverGroupOptions) {
             return base.Channel.CreateServerGroup(name, description, groupStructureType, parentGroupId, serverGroupOptions);
         }
         
-        public VideoOS.Management.VmoClient.Proxy.ServerGroupInfo UpdateServerGroup(string serverGroupId, string name, string description, VideoOS.Management.VmoClient.Proxy.ServerGroupOptions serverGroupOptions) {
+        public VideoOS.Management.Client.Proxy.ServerGroupInfo UpdateServerGroup(string serverGroupId, string name, string description, VideoOS.Management.Client.Proxy.ServerGroupOptions serverGroupOptions) {
             return base.Channel.UpdateServerGroup(serverGroupId, name, description, serverGroupOptions);
         }
         
@@ -178,19 +178,19 @@ namespace VideoOS.Management.VmoClient.Proxy {
             base.Channel.DeleteCustomProperty(objectId, name);
         }
         
-        public VideoOS.Management.VmoClient.Proxy.UserDefinedEventInfo[] QueryUserDefinedEvents(string parentId) {
+        public VideoOS.Management.Client.Proxy.UserDefinedEventInfo[] QueryUserDefinedEvents(string parentId) {
             return base.Channel.QueryUserDefinedEvents(parentId);
         }
         
-        public VideoOS.Management.VmoClient.Proxy.UserDefinedEventInfo QueryUserDefinedEvent(string parentId, string name) {
+        public VideoOS.Management.Client.Proxy.UserDefinedEventInfo QueryUserDefinedEvent(string parentId, string name) {
             return base.Channel.QueryUserDefinedEvent(parentId, name);
         }
         
-        public VideoOS.Management.VmoClient.Proxy.UserDefinedEventInfo CreateUserDefinedEvent(string parentId, string name, string subtype) {
+        public VideoOS.Management.Client.Proxy.UserDefinedEventInfo CreateUserDefinedEvent(string parentId, string name, string subtype) {
             return base.Channel.CreateUserDefinedEvent(parentId, name, subtype);
         }
         
-        public VideoOS.Management.VmoClient.Proxy.UserDefinedEventInfo UpdateUserDefinedEvent(string userDefinedEventId, string name) {
+        public VideoOS.Management.Client.Proxy.UserDefinedEventInfo UpdateUserDefinedEvent(string userDefinedEventId, string name) {
             return base.Channel.UpdateUserDefinedEvent(userDefinedEventId, name);
         }
         
@@ -226,23 +226,23 @@ namespace VideoOS.Management.VmoClient.Proxy {
             base.Channel.TriggerPluginEventBulk(pluginEvents);
         }
         
-        public VideoOS.Management.VmoClient.Proxy.SiteInfo[] QueryAllSlaveSites() {
+        public VideoOS.Management.Client.Proxy.SiteInfo[] QueryAllSlaveSites() {
             return base.Channel.QueryAllSlaveSites();
         }
         
-        public VideoOS.Management.VmoClient.Proxy.SiteInfo[] QuerySlaveSites(string siteId) {
+        public VideoOS.Management.Client.Proxy.SiteInfo[] QuerySlaveSites(string siteId) {
             return base.Channel.QuerySlaveSites(siteId);
         }
         
-        public VideoOS.Management.VmoClient.Proxy.SiteInfo QuerySlaveSite(string siteId) {
+        public VideoOS.Management.Client.Proxy.SiteInfo QuerySlaveSite(string siteId) {
             return base.Channel.QuerySlaveSite(siteId);
         }
         
-        public VideoOS.Management.VmoClient.Proxy.SiteInfo QueryHomeSite() {
+        public VideoOS.Management.Client.Proxy.SiteInfo QueryHomeSite() {
             return base.Channel.QueryHomeSite();
         }
         
-        public VideoOS.Management.VmoClient.Proxy.SiteInfo QueryMasterSite() {
+        public VideoOS.Management.Client.Proxy.SiteInfo QueryMasterSite() {
             return base.Channel.QueryMasterSite();
         }
         
@@ -250,15 +250,15 @@ namespace VideoOS.Management.VmoClient.Proxy {
         /// Each site address is passed as a structured ServerAddress here, while AttachSlaveSite2
         /// and AttachMasterSite2 take the addresses as one XML string.
         /// </summary>
-        public VideoOS.Management.VmoClient.Proxy.SiteInfo CreateSlaveSite(string slaveSiteId, VideoOS.Management.Common.ServerAddress[] slaveSiteAddresses, string slaveSiteVersion) {
+        public VideoOS.Management.Client.Proxy.SiteInfo CreateSlaveSite(string slaveSiteId, VideoOS.Management.Common.ServerAddress[] slaveSiteAddresses, string slaveSiteVersion) {
             return base.Channel.CreateSlaveSite(slaveSiteId, slaveSiteAddresses, slaveSiteVersion);
         }
         
-        public VideoOS.Management.VmoClient.Proxy.SiteInfo CreateMasterSite(string masterSiteId, VideoOS.Management.Common.ServerAddress[] masterSiteAddresses, string masterSiteVersion) {
+        public VideoOS.Management.Client.Proxy.SiteInfo CreateMasterSite(string masterSiteId, VideoOS.Management.Common.ServerAddress[] masterSiteAddresses, string masterSiteVersion) {
             return base.Channel.CreateMasterSite(masterSiteId, masterSiteAddresses, masterSiteVersion);
         }
         
-        public VideoOS.Management.VmoClient.Proxy.SiteInfo UpdateSite(string name, string description, VideoOS.Management.Common.ServerAddress[] addresses) {
+        public VideoOS.Management.Client.Proxy.SiteInfo UpdateSite(string name, string description, VideoOS.Management.Common.ServerAddress[] addresses) {
             return base.Channel.UpdateSite(name, description, addresses);
         }
         
@@ -266,7 +266,7 @@ namespace VideoOS.Management.VmoClient.Proxy {
             base.Channel.DeleteSite(siteId);
         }
         
-        public VideoOS.Management.VmoClient.Proxy.SiteInfo AuthorizeMaster() {
+        public VideoOS.Management.Client.Proxy.SiteInfo AuthorizeMaster() {
             return base.Channel.AuthorizeMaster();
         }
         
@@ -282,15 +282,15 @@ namespace VideoOS.Management.VmoClient.Proxy {
             base.Channel.TriggerFullSiteSynchronization();
         }
         
-        public VideoOS.Management.VmoClient.Proxy.TaskInfo[] QueryTasks() {
+        public VideoOS.Management.Client.Proxy.TaskInfo[] QueryTasks() {
             return base.Channel.QueryTasks();
         }
         
-        public VideoOS.Management.VmoClient.Proxy.TaskInfo[] QueryTasksByRecordingServer(string recordingServerId) {
+        public VideoOS.Management.Client.Proxy.TaskInfo[] QueryTasksByRecordingServer(string recordingServerId) {
             return base.Channel.QueryTasksByRecordingServer(recordingServerId);
         }
         
-        public VideoOS.Management.VmoClient.Proxy.TaskInfo QueryTask(string taskId) {
+        public VideoOS.Management.Client.Proxy.TaskInfo QueryTask(string taskId) {
             return base.Channel.QueryTask(taskId);
         }
         
@@ -299,7 +299,7 @@ namespace VideoOS.Management.VmoClient.Proxy {
         /// to finish. Progress can be followed with QueryTask, and CleanupTask is called once the
         /// task is done.
         /// </summary>
-        public VideoOS.Management.VmoClient.Proxy.TaskInfo MoveRecordingStorage(string recordingStorageId, string newPath) {
+        public VideoOS.Management.Client.Proxy.TaskInfo MoveRecordingStorage(string recordingStorageId, string newPath) {
             return base.Channel.MoveRecordingStorage(recordingStorageId, newPath);
         }
         
@@ -307,19 +307,19 @@ namespace VideoOS.Management.VmoClient.Proxy {
         /// The deleteIfOffline flag is sent as given, so the server decides whether an unreachable
         /// storage may be removed.
         /// </summary>
-        public VideoOS.Management.VmoClient.Proxy.TaskInfo DeleteRecordingStorage(string recordingStorageId, bool deleteIfOffline) {
+        public VideoOS.Management.Client.Proxy.TaskInfo DeleteRecordingStorage(string recordingStorageId, bool deleteIfOffline) {
             return base.Channel.DeleteRecordingStorage(recordingStorageId, deleteIfOffline);
         }
         
-        public VideoOS.Management.VmoClient.Proxy.TaskInfo MoveArchiveStorage(string archiveStorageId, string newPath) {
+        public VideoOS.Management.Client.Proxy.TaskInfo MoveArchiveStorage(string archiveStorageId, string newPath) {
             return base.Channel.MoveArchiveStorage(archiveStorageId, newPath);
         }
         
-        public VideoOS.Management.VmoClient.Proxy.TaskInfo DeleteArchiveStorage(string archiveStorageId, bool deleteIfOffline) {
+        public VideoOS.Management.Client.Proxy.TaskInfo DeleteArchiveStorage(string archiveStorageId, bool deleteIfOffline) {
             return base.Channel.DeleteArchiveStorage(archiveStorageId, deleteIfOffline);
         }
         
-        public VideoOS.Management.VmoClient.Proxy.TaskInfo TruncateDeviceStorage(string deviceId) {
+        public VideoOS.Management.Client.Proxy.TaskInfo TruncateDeviceStorage(string deviceId) {
             return base.Channel.TruncateDeviceStorage(deviceId);
         }
         
@@ -327,7 +327,7 @@ namespace VideoOS.Management.VmoClient.Proxy {
         /// If moveData is false, only the device's storage assignment changes on the server.
         /// Existing recordings are not moved by this call.
         /// </summary>
-        public VideoOS.Management.VmoClient.Proxy.TaskInfo ChangeDeviceRecordingStorage(string deviceId, string newStorageId, bool moveData) {
+        public VideoOS.Management.Client.Proxy.TaskInfo ChangeDeviceRecordingStorage(string deviceId, string newStorageId, bool moveData) {
             return base.Channel.ChangeDeviceRecordingStorage(deviceId, newStorageId, moveData);
         }
         
@@ -336,15 +336,15 @@ namespace VideoOS.Management.VmoClient.Proxy {
         /// binding as plain method data, so the binding's security settings decide how it is
         /// protected in transit.
         /// </summary>
-        public VideoOS.Management.VmoClient.Proxy.TaskInfo[] EnableRecordingStorageEncryption(string recordingStorageId, VideoOS.Management.Client.Proxy.EncryptionMethod encryptionMethod, string password) {
+        public VideoOS.Management.Client.Proxy.TaskInfo[] EnableRecordingStorageEncryption(string recordingStorageId, VideoOS.Management.Client.Proxy.EncryptionMethod encryptionMethod, string password) {
             return base.Channel.EnableRecordingStorageEncryption(recordingStorageId, encryptionMethod, password);
         }
         
-        public VideoOS.Management.VmoClient.Proxy.TaskInfo[] DisableRecordingStorageEncryption(string recordingStorageId, string password) {
+        public VideoOS.Management.Client.Proxy.TaskInfo[] DisableRecordingStorageEncryption(string recordingStorageId, string password) {
             return base.Channel.DisableRecordingStorageEncryption(recordingStorageId, password);
         }
         
-        public VideoOS.Management.VmoClient.Proxy.TaskInfo ChangeRecordingStorageEncryptionMethod(string recordingStorageId, VideoOS.Management.Client.Proxy.EncryptionMethod encryptionMethod, string password) {
+        public VideoOS.Management.Client.Proxy.TaskInfo ChangeRecordingStorageEncryptionMethod(string recordingStorageId, VideoOS.Management.Client.Proxy.EncryptionMethod encryptionMethod, string password) {
             return base.Channel.ChangeRecordingStorageEncryptionMethod(recordingStorageId, encryptionMethod, password);
         }
         
@@ -352,7 +352,7 @@ namespace VideoOS.Management.VmoClient.Proxy {
         /// Both passwords are sent in a single call, so the server can check the old password
         /// before it applies the new one.
         /// </summary>
-        public VideoOS.Management.VmoClient.Proxy.TaskInfo ChangeRecordingStorageEncryptionPassword(string recordingStorageId, string oldPassword, string newPassword) {
+        public VideoOS.Management.Client.Proxy.TaskInfo ChangeRecordingStorageEncryptionPassword(string recordingStorageId, string oldPassword, string newPassword) {
             return base.Channel.ChangeRecordingStorageEncryptionPassword(recordingStorageId, oldPassword, newPassword);
         }
         
@@ -361,7 +361,7 @@ namespace VideoOS.Management.VmoClient.Proxy {
         /// serialization carries their Kind with them. Mixing local and UTC times can therefore
         /// select a different range than intended.
         /// </summary>
-        public VideoOS.Management.VmoClient.Proxy.TaskInfo RequestEdgeStorageRetrieval(string deviceId, System.DateTime startTime, System.DateTime endTime, string metadata) {
+        public VideoOS.Management.Client.Proxy.TaskInfo RequestEdgeStorageRetrieval(string deviceId, System.DateTime startTime, System.DateTime endTime, string metadata) {
             return base.Channel.RequestEdgeStorageRetrieval(deviceId, startTime, endTime, metadata);
         }
         
@@ -373,19 +373,19 @@ namespace VideoOS.Management.VmoClient.Proxy {
             base.Channel.CleanupTask(taskId);
         }
         
-        public VideoOS.Management.VmoClient.Proxy.BasicUserInfo[] QueryBasicUsers() {
+        public VideoOS.Management.Client.Proxy.BasicUserInfo[] QueryBasicUsers() {
             return base.Channel.QueryBasicUsers();
         }
         
-        public VideoOS.Management.VmoClient.Proxy.BasicUserInfo QueryBasicUserById(string id) {
+        public VideoOS.Management.Client.Proxy.BasicUserInfo QueryBasicUserById(string id) {
             return base.Channel.QueryBasicUserById(id);
         }
         
-        public VideoOS.Management.VmoClient.Proxy.BasicUserInfo QueryBasicUserBySid(string sid) {
+        public VideoOS.Management.Client.Proxy.BasicUserInfo QueryBasicUserBySid(string sid) {
             return base.Channel.QueryBasicUserBySid(sid);
         }
         
-        public VideoOS.Management.VmoClient.Proxy.BasicUserInfo[] QueryBasicUsersByIds(string[] ids) {
+        public VideoOS.Management.Client.Proxy.BasicUserInfo[] QueryBasicUsersByIds(string[] ids) {
             return base.Channel.QueryBasicUsersByIds(ids);
         }
         
@@ -393,11 +393,11 @@ namespace VideoOS.Management.VmoClient.Proxy {
         /// The password is sent only when the user is created, because UpdateBasicUser carries no
         /// password. ChangePasswordBasicUser is the separate call for replacing one.
         /// </summary>
-        public VideoOS.Management.VmoClient.Proxy.BasicUserInfo CreateBasicUser(string id, string userName, string password, string description, bool canChangePassword) {
+        public VideoOS.Management.Client.Proxy.BasicUserInfo CreateBasicUser(string id, string userName, string password, string description, bool canChangePassword) {
             return base.Channel.CreateBasicUser(id, userName, password, description, canChangePassword);
         }
         
-        public VideoOS.Management.VmoClient.Proxy.BasicUserInfo UpdateBasicUser(string id, string userName, string description, bool canChangePassword) {
+        public VideoOS.Management.Client.Proxy.BasicUserInfo UpdateBasicUser(string id, string userName, string description, bool canChangePassword) {
             return base.Channel.UpdateBasicUser(id, userName, description, canChangePassword);
         }
         

@@ -337,6 +337,32 @@ namespace VideoOS.Management.VmoClient.Proxy
             ServiceClient = serviceClient;
         }
 
+        /// <summary>
+        /// A call with retry whose failure reaches the caller as the client's converted exception
+        /// where there is one.
+        /// </summary>
+        protected TResult Call<TResult>(Func<TResult> call)
+        {
+            try
+            {
+                return CallWithRetry(call);
+            }
+            catch (Exception ex)
+            {
+                ThrowConvertedExceptionIfNeeded(ex);
+                throw;
+            }
+        }
+
+        protected void Call(Action call)
+        {
+            Call(() =>
+            {
+                call();
+                return false;
+            });
+        }
+
         protected void CallWithRetry(Action call)
         {
             CallWithRetry(() =>

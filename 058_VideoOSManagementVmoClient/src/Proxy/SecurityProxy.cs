@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.ServiceModel;
 using VideoOS.Management.Common;
+using VideoOS.Management.Client.Proxy;
 
 namespace VideoOS.Management.VmoClient.Proxy
 {

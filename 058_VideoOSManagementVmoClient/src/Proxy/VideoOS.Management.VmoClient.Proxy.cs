@@ -62,7 +62,7 @@ namespace VideoOS.Management.VmoClient.Proxy {
             "onse")]
         [System.ServiceModel.FaultContractAttribute(typeof(VideoOS.Management.Common.VMOExceptionDetail), Action="http://schemas.videoos/DeviceService/2008/05/Vmo/01/IDeviceService/QueryHardwareVMOEx" +
             "ceptionDetailFault", Name="VMOExceptionDetail", Namespace="http://schemas.datacontract.org/2004/07/VideoOS.Management.Common")]
-        VideoOS.Management.VmoClient.Proxy.HardwareInfo[] QueryHardware(string recordingServerId);
+        VideoOS.Management.Client.Proxy.HardwareInfo[] QueryHardware(string recordingServerId);
         
         /// <summary>
         /// Query for a hardware attached the recording server that the call is directed to.
@@ -72,47 +72,47 @@ namespace VideoOS.Management.VmoClient.Proxy {
             "nse")]
         [System.ServiceModel.FaultContractAttribute(typeof(VideoOS.Management.Common.VMOExceptionDetail), Action="http://schemas.videoos/DeviceService/2008/05/Vmo/01/IDeviceService/QueryHardwareById" +
             "VMOExceptionDetailFault", Name="VMOExceptionDetail", Namespace="http://schemas.datacontract.org/2004/07/VideoOS.Management.Common")]
-        VideoOS.Management.VmoClient.Proxy.HardwareInfo QueryHardwareById(string recordingServerId, string hardwareId);
+        VideoOS.Management.Client.Proxy.HardwareInfo QueryHardwareById(string recordingServerId, string hardwareId);
         
         [System.ServiceModel.OperationContractAttribute(Action="http://schemas.videoos/DeviceService/2008/05/Vmo/01/IDeviceService/QueryDevices", ReplyAction="http://schemas.videoos/DeviceService/2008/05/Vmo/01/IDeviceService/QueryDevicesRe" +
             "sponse")]
         [System.ServiceModel.FaultContractAttribute(typeof(VideoOS.Management.Common.VMOExceptionDetail), Action="http://schemas.videoos/DeviceService/2008/05/Vmo/01/IDeviceService/QueryDevicesVMO" +
             "ExceptionDetailFault", Name="VMOExceptionDetail", Namespace="http://schemas.datacontract.org/2004/07/VideoOS.Management.Common")]
-        VideoOS.Management.VmoClient.Proxy.DeviceInfo[] QueryDevices(string hardwareId);
+        VideoOS.Management.Client.Proxy.DeviceInfo[] QueryDevices(string hardwareId);
         
         [System.ServiceModel.OperationContractAttribute(Action="http://schemas.videoos/DeviceService/2008/05/Vmo/01/IDeviceService/QueryDevicesByTy" +
             "pe", ReplyAction="http://schemas.videoos/DeviceService/2008/05/Vmo/01/IDeviceService/QueryDevicesByTyp" +
             "eResponse")]
         [System.ServiceModel.FaultContractAttribute(typeof(VideoOS.Management.Common.VMOExceptionDetail), Action="http://schemas.videoos/DeviceService/2008/05/Vmo/01/IDeviceService/QueryDevicesByTy" +
             "peVMOExceptionDetailFault", Name="VMOExceptionDetail", Namespace="http://schemas.datacontract.org/2004/07/VideoOS.Management.Common")]
-        VideoOS.Management.VmoClient.Proxy.DeviceInfo[] QueryDevicesByType(string hardwareId, VideoOS.Management.Common.DeviceTypesOld deviceTypes);
+        VideoOS.Management.Client.Proxy.DeviceInfo[] QueryDevicesByType(string hardwareId, VideoOS.Management.Common.DeviceTypesOld deviceTypes);
         
         [System.ServiceModel.OperationContractAttribute(Action="http://schemas.videoos/DeviceService/2008/05/Vmo/01/IDeviceService/QueryDeviceById" +
             "", ReplyAction="http://schemas.videoos/DeviceService/2008/05/Vmo/01/IDeviceService/QueryDeviceByIdResp" +
             "onse")]
         [System.ServiceModel.FaultContractAttribute(typeof(VideoOS.Management.Common.VMOExceptionDetail), Action="http://schemas.videoos/DeviceService/2008/05/Vmo/01/IDeviceService/QueryDeviceById" +
             "VMOExceptionDetailFault", Name="VMOExceptionDetail", Namespace="http://schemas.datacontract.org/2004/07/VideoOS.Management.Common")]
-        VideoOS.Management.VmoClient.Proxy.DeviceInfo QueryDeviceById(string hardwareId, string deviceId);
+        VideoOS.Management.Client.Proxy.DeviceInfo QueryDeviceById(string hardwareId, string deviceId);
         
         [System.ServiceModel.OperationContractAttribute(Action="http://schemas.videoos/DeviceService/2008/05/Vmo/01/IDeviceService/QueryDevicesByGr" +
             "oup", ReplyAction="http://schemas.videoos/DeviceService/2008/05/Vmo/01/IDeviceService/QueryDevicesByGro" +
             "upResponse")]
         [System.ServiceModel.FaultContractAttribute(typeof(VideoOS.Management.Common.VMOExceptionDetail), Action="http://schemas.videoos/DeviceService/2008/05/Vmo/01/IDeviceService/QueryDevicesByGr" +
             "oupVMOExceptionDetailFault", Name="VMOExceptionDetail", Namespace="http://schemas.datacontract.org/2004/07/VideoOS.Management.Common")]
-        VideoOS.Management.VmoClient.Proxy.DeviceInfo[] QueryDevicesByGroup(string deviceGroupId, VideoOS.Management.Common.DeviceTypesOld deviceTypes);
+        VideoOS.Management.Client.Proxy.DeviceInfo[] QueryDevicesByGroup(string deviceGroupId, VideoOS.Management.Common.DeviceTypesOld deviceTypes);
         
         [System.ServiceModel.OperationContractAttribute(Action="http://schemas.videoos/DeviceService/2008/05/Vmo/01/IDeviceService/UpdateDevice", ReplyAction="http://schemas.videoos/DeviceService/2008/05/Vmo/01/IDeviceService/UpdateDeviceRes" +
             "ponse")]
         [System.ServiceModel.FaultContractAttribute(typeof(VideoOS.Management.Common.VMOExceptionDetail), Action="http://schemas.videoos/DeviceService/2008/05/Vmo/01/IDeviceService/UpdateDeviceVMO" +
             "ExceptionDetailFault", Name="VMOExceptionDetail", Namespace="http://schemas.datacontract.org/2004/07/VideoOS.Management.Common")]
-        VideoOS.Management.VmoClient.Proxy.DeviceInfo UpdateDevice(string deviceId, string name, string description, VideoOS.Management.VmoClient.Proxy.DeviceOptions deviceOptions);
+        VideoOS.Management.Client.Proxy.DeviceInfo UpdateDevice(string deviceId, string name, string description, VideoOS.Management.Client.Proxy.DeviceOptions deviceOptions);
         
         [System.ServiceModel.OperationContractAttribute(Action="http://schemas.videoos/DeviceService/2008/05/Vmo/01/IDeviceService/QueryDeviceGroup" +
             "s", ReplyAction="http://schemas.videoos/DeviceService/2008/05/Vmo/01/IDeviceService/QueryDeviceGroupsRe" +
             "sponse")]
         [System.ServiceModel.FaultContractAttribute(typeof(VideoOS.Management.Common.VMOExceptionDetail), Action="http://schemas.videoos/DeviceService/2008/05/Vmo/01/IDeviceService/QueryDeviceGroup" +
             "sVMOExceptionDetailFault", Name="VMOExceptionDetail", Namespace="http://schemas.datacontract.org/2004/07/VideoOS.Management.Common")]
-        VideoOS.Management.VmoClient.Proxy.DeviceGroupInfo[] QueryDeviceGroups(string parentGroupId, VideoOS.Management.Common.DeviceTypesOld deviceTypes);
+        VideoOS.Management.Client.Proxy.DeviceGroupInfo[] QueryDeviceGroups(string parentGroupId, VideoOS.Management.Common.DeviceTypesOld deviceTypes);
         
         [System.ServiceModel.OperationContractAttribute(Action="http://schemas.videoos/DeviceService/2008/05/Vmo/01/IDeviceService/EnableRecordin" +
             "g", ReplyAction="http://schemas.videoos/DeviceService/2008/05/Vmo/01/IDeviceService/EnableRecordingRe" +
@@ -158,7 +158,7 @@ namespace VideoOS.Management.VmoClient.Proxy {
             "e/QueryFailoverServersResponse")]
         [System.ServiceModel.FaultContractAttribute(typeof(VideoOS.Management.Common.VMOExceptionDetail), Action="http://schemas.videoos/FailoverServerService/2008/06/Vmo/01/IFailoverServerServic" +
             "e/QueryFailoverServersVMOExceptionDetailFault", Name="VMOExceptionDetail", Namespace="http://schemas.datacontract.org/2004/07/VideoOS.Management.Common")]
-        VideoOS.Management.VmoClient.Proxy.FailoverServerInfo[] QueryFailoverServers(string serverGroupId);
+        VideoOS.Management.Client.Proxy.FailoverServerInfo[] QueryFailoverServers(string serverGroupId);
         
         /// <summary>
         /// Operation to query for a FailoverServer.
@@ -168,7 +168,7 @@ namespace VideoOS.Management.VmoClient.Proxy {
             "e/QueryFailoverServerResponse")]
         [System.ServiceModel.FaultContractAttribute(typeof(VideoOS.Management.Common.VMOExceptionDetail), Action="http://schemas.videoos/FailoverServerService/2008/06/Vmo/01/IFailoverServerServic" +
             "e/QueryFailoverServerVMOExceptionDetailFault", Name="VMOExceptionDetail", Namespace="http://schemas.datacontract.org/2004/07/VideoOS.Management.Common")]
-        VideoOS.Management.VmoClient.Proxy.FailoverServerInfo QueryFailoverServer(string failoverId);
+        VideoOS.Management.Client.Proxy.FailoverServerInfo QueryFailoverServer(string failoverId);
         
         /// <summary>
         /// Operation to create a FailoverServer.
@@ -178,7 +178,7 @@ namespace VideoOS.Management.VmoClient.Proxy {
             "e/CreateFailoverServerResponse")]
         [System.ServiceModel.FaultContractAttribute(typeof(VideoOS.Management.Common.VMOExceptionDetail), Action="http://schemas.videoos/FailoverServerService/2008/06/Vmo/01/IFailoverServerServic" +
             "e/CreateFailoverServerVMOExceptionDetailFault", Name="VMOExceptionDetail", Namespace="http://schemas.datacontract.org/2004/07/VideoOS.Management.Common")]
-        VideoOS.Management.VmoClient.Proxy.FailoverServerInfo CreateFailoverServer(string parentId, string name, string description, int position, VideoOS.Management.VmoClient.Proxy.FailoverServerOptions failoverServerOptions);
+        VideoOS.Management.Client.Proxy.FailoverServerInfo CreateFailoverServer(string parentId, string name, string description, int position, VideoOS.Management.Client.Proxy.FailoverServerOptions failoverServerOptions);
         
         /// <summary>
         /// Operation to modify a FailoverServer.
@@ -188,7 +188,7 @@ namespace VideoOS.Management.VmoClient.Proxy {
             "e/UpdateFailoverServerResponse")]
         [System.ServiceModel.FaultContractAttribute(typeof(VideoOS.Management.Common.VMOExceptionDetail), Action="http://schemas.videoos/FailoverServerService/2008/06/Vmo/01/IFailoverServerServic" +
             "e/UpdateFailoverServerVMOExceptionDetailFault", Name="VMOExceptionDetail", Namespace="http://schemas.datacontract.org/2004/07/VideoOS.Management.Common")]
-        VideoOS.Management.VmoClient.Proxy.FailoverServerInfo UpdateFailoverServer(string failoverServerId, string name, string description, string hotStandbyRecorderId, VideoOS.Management.VmoClient.Proxy.FailoverServerOptions failoverServerOptions);
+        VideoOS.Management.Client.Proxy.FailoverServerInfo UpdateFailoverServer(string failoverServerId, string name, string description, string hotStandbyRecorderId, VideoOS.Management.Client.Proxy.FailoverServerOptions failoverServerOptions);
         
         /// <summary>
         /// Operation to delete a FailoverServer.

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.ServiceModel;
 using VideoOS.Management.VmoClient.Properties;
+using VideoOS.Management.Client.Proxy;
 
 namespace VideoOS.Management.VmoClient.Proxy
 {
@@ -1183,7 +1184,7 @@ namespace VideoOS.Management.VmoClient.Proxy
             }
             if (vmoWebserviceObject.Properties.ContainsKey("TitleBar"))
             {
-                videoWallInfo.VideoWallOptions.TitleBar = vmoWebserviceObject.Properties.GetPropertyValue<TitleBar>("TitleBar");
+                videoWallInfo.VideoWallOptions.TitleBar = (VideoOS.Management.Client.Proxy.TitleBar)vmoWebserviceObject.Properties.GetPropertyValue<TitleBar>("TitleBar");
             }
             if (vmoWebserviceObject.Properties.ContainsKey("CreatedDate"))
             {
@@ -1238,7 +1239,7 @@ namespace VideoOS.Management.VmoClient.Proxy
             };
             // The location is always assigned, even when neither coordinate key is present. In
             // that case it defaults to 0,0.
-            var monitorLocation = new MonitorLocationInfo();
+            var monitorLocation = new VideoOS.Management.Client.Proxy.MonitorLocationInfo();
 
             monitorInfo.Id = vmoWebserviceObject.Id;
 
@@ -1260,7 +1261,7 @@ namespace VideoOS.Management.VmoClient.Proxy
             }
             if (vmoWebserviceObject.Properties.ContainsKey("AspectRatio"))
             {
-                monitorInfo.MonitorOptions.AspectRatio = vmoWebserviceObject.Properties.GetPropertyValue<AspectRatioInfo>("AspectRatio");
+                monitorInfo.MonitorOptions.AspectRatio = (VideoOS.Management.Client.Proxy.AspectRatioInfo)vmoWebserviceObject.Properties.GetPropertyValue<AspectRatioInfo>("AspectRatio");
             }
             if (vmoWebserviceObject.Properties.ContainsKey("MonitorSize"))
             {
@@ -1272,7 +1273,7 @@ namespace VideoOS.Management.VmoClient.Proxy
             }
             if (vmoWebserviceObject.Properties.ContainsKey("InsertionMethod"))
             {
-                monitorInfo.MonitorOptions.InsertionMethod = vmoWebserviceObject.Properties.GetPropertyValue<ElementInsertionMethodInfo>("InsertionMethod");
+                monitorInfo.MonitorOptions.InsertionMethod = (VideoOS.Management.Client.Proxy.ElementInsertionMethodInfo)vmoWebserviceObject.Properties.GetPropertyValue<ElementInsertionMethodInfo>("InsertionMethod");
             }
             if (vmoWebserviceObject.Properties.ContainsKey("LocationX"))
             {

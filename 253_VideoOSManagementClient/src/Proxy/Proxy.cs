@@ -416,7 +416,7 @@ namespace VideoOS.Management.Client.Proxy {
     [System.Runtime.Serialization.KnownTypeAttribute(typeof(VideoOS.Management.Common.MachineProperty))]
     [System.Runtime.Serialization.KnownTypeAttribute(typeof(System.ServiceModel.ExceptionDetail))]
     [System.Runtime.Serialization.KnownTypeAttribute(typeof(EncryptionMethod))]
-    [System.Runtime.Serialization.KnownTypeAttribute(typeof(PerformanceCounterType))]
+    [System.Runtime.Serialization.KnownTypeAttribute(typeof(System.Diagnostics.PerformanceCounterType))]
     [System.Runtime.Serialization.KnownTypeAttribute(typeof(KeyValueInfo[]))]
     [System.Runtime.Serialization.KnownTypeAttribute(typeof(AsyncStatusInfo))]
     [System.Runtime.Serialization.KnownTypeAttribute(typeof(ExceptionStatusInfo))]

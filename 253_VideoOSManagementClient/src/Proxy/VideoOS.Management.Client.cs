@@ -668,7 +668,7 @@ namespace VideoOS.Management.Client {
             set 
             {
                 if ((State != VmoObjectState.Creating) &&
-                    (State != (VmoObjectState.Changed | VmoObjectState.Creating)))
+                    (State != (VmoObjectState.Modified | VmoObjectState.Creating)))
                     throw new PropertyReadOnlyException("Path");
 
                 ArchiveStorageInfoContract.Path = value; 
@@ -779,7 +779,7 @@ namespace VideoOS.Management.Client {
             get { return ArchiveStorageInfoContract.ArchiveStorageOptions.FramerateReductionEnabled; }
             set {
                 if ((State != VmoObjectState.Creating) &&
-                    (State != (VmoObjectState.Changed | VmoObjectState.Creating)))
+                    (State != (VmoObjectState.Modified | VmoObjectState.Creating)))
                     throw new PropertyReadOnlyException("FramerateReductionEnabled");
 
                 ArchiveStorageInfoContract.ArchiveStorageOptions.FramerateReductionEnabled = value; 

@@ -506,7 +506,7 @@ namespace VideoOS.Management.Client.ViewerClient
                                                                                   MonitorPermissionSet.
                                                                                       PermissionEnumToActionId(
                                                                                       (int)
-                                                                                      MonitorPermission.ApplyLayout),
+                                                                                      MonitorPermission.ApplyLayout.Value),
                                                                                       GetObjectId());
         }
 
@@ -528,7 +528,7 @@ namespace VideoOS.Management.Client.ViewerClient
                                                                           MonitorPermissionSet.
                                                                               PermissionEnumToActionId(
                                                                               (int)
-                                                                              MonitorPermission.ApplyLayout),
+                                                                              MonitorPermission.ApplyLayout.Value),
                                                                           GetObjectId(), timeProfileId,
                                                                           isDefaultTimeProfile);
                 // The operation counts as successful only when the server returns an entry with a
@@ -556,7 +556,7 @@ namespace VideoOS.Management.Client.ViewerClient
                 AccessControlTimeProfileEntry serverSecurityEntry = GetProxy<VideoOS.Management.Client.Proxy.SecurityClient>().QueryTimeBasedAccessEntry(identity, MonitorPermissionSet.
                                                                                       PermissionEnumToActionId(
                                                                                       (int)
-                                                                                      MonitorPermission.ApplyLayout),
+                                                                                      MonitorPermission.ApplyLayout.Value),
                                                                                       GetObjectId());
                 // An entry with an empty ActionId is treated the same as no entry at all.
                 if (serverSecurityEntry != null)

@@ -314,7 +314,7 @@ namespace VideoOS.Management.Client.ViewerClient
             // with no server call.
             if (permission == VideoWallPresetPermission.Activate)
             {
-                GetProxy<SecurityClient>().DeleteTimeBasedAccessEntry(identity, VideoWallPresetPermissionSet.PermissionEnumToActionId(VideoWallPresetPermission.Activate),
+                GetProxy<SecurityClient>().DeleteTimeBasedAccessEntry(identity, VideoWallPresetPermissionSet.PermissionEnumToActionId((int)VideoWallPresetPermission.Activate.Value),
                                                                         GetObjectId());
                 return;
             }
@@ -333,7 +333,7 @@ namespace VideoOS.Management.Client.ViewerClient
             {
                 // The action id is built from Activate and the preset's object id, so entries are
                 // kept per preset and per identity.
-                AccessControlTimeProfileEntry result = GetProxy<SecurityClient>().CreateUpdateTimeBasedAccessEntry(identity, VideoWallPresetPermissionSet.PermissionEnumToActionId(VideoWallPresetPermission.Activate),
+                AccessControlTimeProfileEntry result = GetProxy<SecurityClient>().CreateUpdateTimeBasedAccessEntry(identity, VideoWallPresetPermissionSet.PermissionEnumToActionId((int)VideoWallPresetPermission.Activate.Value),
                                                                     GetObjectId(), timeProfileId, isDefaultTimeProfile);
                 // Success means the server returned an entry that has an ActionId. A null entry or
                 // an empty ActionId gives false, as does any permission other than Activate.
@@ -355,7 +355,7 @@ namespace VideoOS.Management.Client.ViewerClient
             // For permissions other than Activate, or when no entry exists, the result stays null.
             if (permission == VideoWallPresetPermission.Activate)
             {
-                AccessControlTimeProfileEntry actcEntry = GetProxy<SecurityClient>().QueryTimeBasedAccessEntry(identity, VideoWallPresetPermissionSet.PermissionEnumToActionId(VideoWallPresetPermission.Activate),
+                AccessControlTimeProfileEntry actcEntry = GetProxy<SecurityClient>().QueryTimeBasedAccessEntry(identity, VideoWallPresetPermissionSet.PermissionEnumToActionId((int)VideoWallPresetPermission.Activate.Value),
                                                                     GetObjectId());
                 // An entry without an ActionId counts as absent and yields null.
                 if (actcEntry != null && !string.IsNullOrEmpty(actcEntry.ActionId))

@@ -191,5 +191,15 @@ namespace VideoOS.Management.Client.ViewerClient
             // The server's returned contract replaces the local one.
             SetDataContract(GetProxy<ViewerClientClient>().UpdateViewItem(ViewItemInfoContract));
         }
+
+        protected override void CreateVmoObject()
+        {
+            throw new NotSupportedException();
+        }
+
+        protected override void DeleteVmoObject()
+        {
+            throw new NotSupportedException();
+        }
     }
 }

@@ -6,14 +6,14 @@ using VideoOS.Management.Common;
 namespace VideoOS.Management.Client
 {
     /// <summary>
-    /// Simple key tagged with a DeviceTypesOld value.
+    /// Simple key tagged with a DeviceTypes value.
     /// </summary>
     internal class DeviceObjectKey : SimpleObjectKey
     {
         [DataMember]
-        internal DeviceTypesOld DeviceType { get; set; }
+        internal DeviceTypes DeviceType { get; set; }
 
-        internal DeviceObjectKey(string id, DeviceTypesOld deviceType)
+        internal DeviceObjectKey(string id, DeviceTypes deviceType)
             : base(id)
         {
             DeviceType = deviceType;

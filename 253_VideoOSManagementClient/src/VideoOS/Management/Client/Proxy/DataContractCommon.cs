@@ -43,7 +43,7 @@ namespace VideoOS.Management.Client.Proxy
 
     public interface IDeviceDataContract : ISimpleDataContract, IDataContract
     {
-        DeviceTypesOld DeviceType { get; set; }
+        DeviceTypes DeviceType { get; set; }
     }
 
     public interface ITaskDataContract : ISimpleDataContract, IDataContract
