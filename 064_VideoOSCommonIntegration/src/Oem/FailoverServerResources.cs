@@ -9,7 +9,7 @@ namespace VideoOS.Common.Integration.Oem
     /// </summary>
     public class FailoverServerResources : ApplicationResources, IFailoverServerResources
     {
-        internal FailoverServerResources(OemResource.OemResourcePackage resourcePackage) :
+        internal FailoverServerResources(VideoOS.Utilities.OemResource.OemResourcePackage resourcePackage) :
             base(resourcePackage)
         {
         }

@@ -11,7 +11,7 @@ namespace VideoOS.Common.Integration.Oem
         /// <summary>
         /// Internal; the package passed in decides which branded text is returned.
         /// </summary>
-        internal IncidentManagerResources(OemResource.OemResourcePackage resourcePackage) :
+        internal IncidentManagerResources(VideoOS.Utilities.OemResource.OemResourcePackage resourcePackage) :
             base(resourcePackage)
         {
 

@@ -12,7 +12,7 @@ namespace VideoOS.Common.Integration.Oem
         /// Internal, so instances come only from within this assembly, each given the resource
         /// package it reads from.
         /// </summary>
-        internal ManagementFailoverResources(OemResource.OemResourcePackage resourcePackage) :
+        internal ManagementFailoverResources(VideoOS.Utilities.OemResource.OemResourcePackage resourcePackage) :
             base(resourcePackage)
         {
 

@@ -11,7 +11,7 @@ namespace VideoOS.Common.Integration.Oem
         /// <summary>
         /// Internal; built with the resource package it reads from.
         /// </summary>
-        internal MobileServerResources(OemResource.OemResourcePackage resourcePackage) :
+        internal MobileServerResources(VideoOS.Utilities.OemResource.OemResourcePackage resourcePackage) :
             base(resourcePackage)
         {
 

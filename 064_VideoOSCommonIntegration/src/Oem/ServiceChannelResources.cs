@@ -8,7 +8,7 @@ namespace VideoOS.Common.Integration.Oem
     public class ServiceChannelResources : ApplicationResources
     {
 
-        internal ServiceChannelResources(OemResource.OemResourcePackage resourcePackage) :
+        internal ServiceChannelResources(VideoOS.Utilities.OemResource.OemResourcePackage resourcePackage) :
             base(resourcePackage)
         {
 

@@ -9,7 +9,7 @@ namespace VideoOS.Common.Integration.Oem
     public class VideoWallResources : ApplicationResources
     {
 
-        internal VideoWallResources(OemResource.OemResourcePackage resourcePackage) :
+        internal VideoWallResources(VideoOS.Utilities.OemResource.OemResourcePackage resourcePackage) :
             base(resourcePackage)
         {
 
