@@ -8,7 +8,7 @@ namespace VideoOS.Platform.Primitives
 	/// A read-only view of native bytes that several buffers share without copying. The bytes live
 	/// in one ByteBuffer, which is freed when the last buffer over it is disposed.
 	/// </summary>
-	public class ReadOnlySharedBuffer : IDisposable
+	public class ReadOnlySharedBuffer : IReadOnlyBuffer, IDisposable
 	{
 		/// <summary>
 		/// Copies length bytes from data into a new native buffer, so the source may be freed as

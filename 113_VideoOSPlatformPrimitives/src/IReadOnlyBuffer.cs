@@ -1,0 +1,10 @@
+namespace VideoOS.Platform.Primitives
+{
+	/// <summary>
+	/// A read-only view of a buffer of bytes, as frames and signatures hand out their data.
+	/// </summary>
+	public interface IReadOnlyBuffer
+	{
+		ulong Length { get; }
+	}
+}
