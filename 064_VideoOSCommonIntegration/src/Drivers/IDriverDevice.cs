@@ -1,0 +1,32 @@
+using System;
+
+namespace VideoOS.Common.Integration.Drivers
+{
+    /// <summary>
+    /// A device of a hardware driver, known by its id.
+    /// </summary>
+    public interface IDriverDevice
+    {
+        Guid Id { get; }
+    }
+
+    /// <summary>
+    /// The settings of one device that a hardware driver is loaded with.
+    /// </summary>
+    public interface IDeviceSetupInfo
+    {
+        Guid DeviceId { get; }
+
+        Definition.DeviceHwid Hwid { get; }
+
+        string SettingsXml { get; }
+    }
+
+    /// <summary>
+    /// Reports that a driver proxy has become unavailable.
+    /// </summary>
+    public interface IDriverProxyEvents
+    {
+        event EventHandler<DriverProxyEventArgs> DriverProxyUnavailable;
+    }
+}
