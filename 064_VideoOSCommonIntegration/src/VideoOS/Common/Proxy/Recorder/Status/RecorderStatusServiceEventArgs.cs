@@ -83,4 +83,10 @@ namespace VideoOS.Common.Proxy.Recorder.Status2 {
         }
     }
 
+    public partial class GetMetadataDeviceStatisticsCompletedEventArgs : System.ComponentModel.AsyncCompletedEventArgs {
+        internal GetMetadataDeviceStatisticsCompletedEventArgs(System.Exception exception, bool cancelled, object userState) :
+                base(exception, cancelled, userState) {
+        }
+    }
+
 }

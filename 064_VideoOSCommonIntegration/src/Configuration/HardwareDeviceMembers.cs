@@ -1,0 +1,182 @@
+using System;
+using System.Collections;
+using VideoOS.Common.Integration.Internal;
+
+namespace VideoOS.Common.Integration.Configuration
+{
+	/// <summary>
+	/// Represents the collection of devices in a Hardware group.
+	/// </summary>
+	public class HardwareDeviceMembers : MembersBase
+	{
+		// Private variables..
+		private ConfigurationManager _configurationManager;
+		private ConfigurationDataSet.DevicesDataTable _table;
+		private IPHardware _hardware;
+
+		// ----------------- Constructors ------------------
+
+		/// <summary>
+		/// Empty constructor. Use only for calling static functions.
+		/// </summary>
+		public HardwareDeviceMembers()
+		{
+		}
+
+		/// <summary>
+		/// Create a HardwareDeviceMembers object for the specified Hardware.
+		/// </summary>
+		/// <param name="manager">Configuration manager instance that contains the Hardware.</param>
+		/// <param name="hardware">Hardware to look for devices on.</param>
+		public HardwareDeviceMembers(ConfigurationManager manager, IPHardware hardware)
+		{
+			_configurationManager = manager;
+			_table = _configurationManager.Dataset.Devices;
+			_hardware = hardware;
+		}
+
+		/// <summary>
+		/// Build dictionary of metadata belonging to this group
+		/// </summary>
+		/// <returns></returns>
+		protected override Hashtable BuildDictionary()
+		{
+			//Setup a filtered view of the configuration data for the specified device type
+			Hashtable d = new Hashtable();
+
+			// The dictionary is rebuilt from the dataset on every call, so members always reflect
+			// current rows, but each lookup pays for a full filtered scan.
+			System.Data.DataView dv = new System.Data.DataView(_table);
+			string filter = "IDHardware='" + _hardware.ID.ToString() + "'";
+			dv.RowFilter = filter;
+			ConfigurationDataSet.DevicesRow dr;
+			Device group;
+
+			foreach (System.Data.DataRowView drv in dv)
+			{
+				dr = (ConfigurationDataSet.DevicesRow)drv.Row;
+				// Returns the shared Device instance from the manager rather than a new one; rows
+				// that have no entry there are skipped.
+				group = _configurationManager.Devices[new Guid(dr.IDDevice)];
+				if (group != null)
+					d.Add(group.ID, group);
+			}
+			return d;
+		}
+
+		/// <summary>
+		/// Get a collection of all devices, sorted by name.
+		/// </summary>
+		public ICollection ValuesByName
+		{
+			get { return this.Sort(this.BuildDictionary().Values); }
+		}
+
+        /// <summary>
+        /// Get a collection of all devices of a certain type
+        /// </summary>
+        /// <returns></returns>
+        public ICollection GetValuesOfType(string type)
+        {
+            ArrayList res = new ArrayList();
+            foreach (Device dev in BuildDictionary().Values)
+                if (type.Trim() == dev.DeviceType.Trim()) res.Add(dev);
+            return res;
+        }
+        
+
+		/// <summary>
+		/// Get a collection of all devices sort by device type name and for each type by name. Fall back device types sorted as unknown.
+		/// </summary>
+		public ICollection ValuesByTypeName
+		{
+			get
+			{
+				SortedList nameSortedDevices = new SortedList(new NumericStringSortComparer());
+				foreach (Device device in BuildDictionary().Values)
+					if (!nameSortedDevices.ContainsKey(device.Name))
+						nameSortedDevices.Add(device.Name, device);
+
+				ArrayList list = new ArrayList();
+
+				// Lists devices grouped in registered type order, and sorted by name inside each
+				// type.
+				foreach (RegisteredDeviceType deviceType in _configurationManager.RegisteredDeviceTypes.ValuesBySortOrder)
+					foreach (Device dev in nameSortedDevices.Values)
+						if (dev.DeviceType.Trim() == deviceType.DeviceType.Trim()) list.Add(dev);
+
+				// Appends anything left out above, such as devices of unregistered types or
+				// duplicate names, so no device is lost.
+				foreach (Device device in BuildDictionary().Values)
+					if (!list.Contains(device)) list.Add(device);
+
+				return list;
+			}
+		}
+
+	
+
+		// ------------------ Methods (Add, Contains, Remove, Clear) ---------------------
+
+		/// <summary>
+		/// Add a device to a Hardware.
+		/// </summary>
+		/// <param name="device">Device to add.</param>
+		public void Add(Device device)
+		{
+			ConfigurationDataSet.DevicesRow row = _table.FindByIDDevice(device.ID.ToString());
+			// Adding moves the device by changing its hardware reference; a device not in the
+			// table is silently ignored.
+			if (row != null)
+				row.IDHardware = _hardware.ID.ToString();
+		}
+
+		/// <summary>
+		/// Test if the device belongs to this Hardware.
+		/// </summary>
+		/// <param name="device">Device to check if belongs to this Hardware</param>
+		/// <returns>True if the Device is located in this Hardware.</returns>
+		public bool Contains(Device device)
+		{
+			return this.BuildDictionary().ContainsKey(device.ID);
+		}
+
+		/// <summary>
+		/// Test if a device object belongs to this Hardware.
+		/// </summary>
+		/// <param name="ID">ID of device to check if belongs to this Hardware</param>
+		/// <returns>True if the Device defined by the ID is located in this Hardware.</returns>
+		public bool Contains(Guid ID)
+		{
+			return this.BuildDictionary().ContainsKey(ID);
+		}
+
+		/// <summary>
+		/// Gets the device that belongs to this Hardware instance with the specified ID.
+		/// </summary>
+		public Device this[Guid ID]
+		{
+			get { return this.BuildDictionary()[ID] as Device; }
+		}
+
+		/// <summary>
+		/// Remove a device from the Hardware.
+		/// </summary>
+		/// <param name="device">Device to remove.</param>
+		public void Remove(Device device)
+		{
+			_configurationManager.Devices.Remove(device.ID);
+		}
+
+		/// <summary>
+		/// Remove all devices belonging to this Hardware..
+		/// </summary>
+		public void Clear()
+		{
+			// Each Remove deletes the device from the manager, so this relies on Values being a
+			// snapshot taken before the loop.
+			foreach (Device device in this.Values)
+				this.Remove(device);
+		}
+	}
+}
