@@ -87,7 +87,7 @@ namespace VideoOS.EventServer.Authentication
                     try
                     {
                         client.Open();
-                        identities = client.ReadIdentities(SearchFactor.AccountName, new string[] {userName}, QueryMembership.MemberOf);
+                        identities = client.ReadIdentities(SearchFactor.AccountName, new string[] {userName}, QueryMembership.Expanded);
                     }
                     finally
                     {
@@ -179,8 +179,8 @@ namespace VideoOS.EventServer.Authentication
                     case VideoOS.Management.Common.IdentityType.UnknownIdentityType:
                         type = VideoOS.EventServer.Authentication.Data.UserIdType.UnknownIdentityType;
                         break;
-                    case VideoOS.Management.Common.IdentityType.WindowsAccount:
-                       // WindowsAccount is mapped to WindowsGroup.
+                    case VideoOS.Management.Common.IdentityType.WindowsGroup:
+                       // A Windows group is mapped to WindowsGroup.
                        type = VideoOS.EventServer.Authentication.Data.UserIdType.WindowsGroup;
                         break;
                     case VideoOS.Management.Common.IdentityType.WindowsUser:

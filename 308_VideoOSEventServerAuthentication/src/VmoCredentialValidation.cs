@@ -5,7 +5,6 @@ using System.Threading;
 using System.ServiceModel;
 using VideoOS.Management.Client.Proxy;
 using VideoOS.Management.Common;
-using System.ServiceModel.Channels;
 using VideoOS.EventServer.Authentication.Data;
 using VideoOS.Platform.Messaging;
 using VideoOS.Platform;
@@ -201,7 +200,7 @@ namespace VideoOS.EventServer.Authentication
         }
 
         /// <summary>
-        /// Gets an identity based on its SID or NetBIOS name.
+        /// Gets an identity based on its SID or account name.
         /// </summary>
         /// <param name="userID">The UserId that is used to filter out the identity.</param>
         /// <returns>The identity found.</returns>
@@ -224,16 +223,16 @@ namespace VideoOS.EventServer.Authentication
 
                         Identity[] identities = null;
 
-                        // The Sid is preferred. The NetBIOS name is used only when the Sid is null
-                        // or empty. MemberOf is requested so that CreateUserID can copy group
+                        // The Sid is preferred. The account name is used only when the Sid is null
+                        // or empty. Expanded membership is requested so that CreateUserID can copy group
                         // membership.
                         if (!String.IsNullOrEmpty(userID.Sid))
                         {
-                            identities = securityServiceClient.ReadIdentities(SearchFactor.Sid, new String[] { userID.Sid }, QueryMembership.MemberOf);
+                            identities = securityServiceClient.ReadIdentities(SearchFactor.Sid, new String[] { userID.Sid }, QueryMembership.Expanded);
                         }
                         else if (!String.IsNullOrEmpty(userID.Name))
                         {
-                            identities = securityServiceClient.ReadIdentities(SearchFactor.NetbiosName, new String[] { userID.Name }, QueryMembership.MemberOf);
+                            identities = securityServiceClient.ReadIdentities(SearchFactor.AccountName, new String[] { userID.Name }, QueryMembership.Expanded);
                         }
 
                         if (identities != null && identities.Length > 0)
@@ -450,13 +449,13 @@ namespace VideoOS.EventServer.Authentication
 
                 switch (identity.Type)
                 {
-                    case IdentityType.Invalid:
+                    case IdentityType.InvalidIdentity:
                         userID.Type = UserIdType.InvalidIdentity;
                         break;
                     case IdentityType.Role:
                         userID.Type = UserIdType.Role;
                         break;
-                    case IdentityType.Unknown:
+                    case IdentityType.UnknownIdentityType:
                         userID.Type = UserIdType.UnknownIdentityType;
                         break;
                     case IdentityType.WindowsGroup:
