@@ -28,7 +28,7 @@ using VideoOS.IM.Common.GlobalDefinitions.GeneralForms;
 using VideoOS.IM.Common.GlobalDefinitions.Localization;
 using VideoOS.IM.Common.GlobalDefinitions.Telemetry;
 using VideoOS.IM.Common.GlobalDefinitions.Utilities;
-using VideoOS.IM.Common.GlobalDefinitions.Utilities.Constants;
+using static VideoOS.IM.Common.GlobalDefinitions.Utilities.Constants;
 using VideoOS.IM.Common.Service.Abstractions;
 using VideoOS.IM.Common.Service.Interfaces.Common;
 using VideoOS.IM.Plugin.Localization.Resources;

@@ -13,7 +13,7 @@ using VideoOS.Platform;
 using VideoOS.Platform.Client;
 using VideoOS.Platform.Data;
 using VideoOS.Platform.Messaging;
-using VideoOS.UI.Common.Annotations;
+using JetBrains.Annotations;
 using Component = System.ComponentModel.Component;
 using EnvironmentManager = VideoOS.Platform.EnvironmentManager;
 using Mode = VideoOS.Platform.Mode;

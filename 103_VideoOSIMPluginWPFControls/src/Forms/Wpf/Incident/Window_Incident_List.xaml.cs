@@ -69,7 +69,7 @@ namespace VideoOS.IM.Plugin.WPFControls.Forms.Wpf.Incident
         /// <summary>
         /// Action ids other than Cancel and SelectIncident are ignored and leave the window open.
         /// </summary>
-        private void IncidentManagerContentsViewModelOnUserActionExecuted(object sender, UserActionEventArguments<DtoIncident, Enums.IncidentContentActionId> e)
+        private void IncidentManagerContentsViewModelOnUserActionExecuted(object sender, UserActionEventArguments<DtoIncident, SmartClient.Enums.IncidentContentActionId> e)
         {
             if (e.ActionId == Enums.IncidentContentActionId.Cancel)
             {
