@@ -1,4 +1,4 @@
-namespace VideoOS.LPR.Plugin.ClientResources {
+namespace VideoOS.LPR.ClientResources {
     [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Resources.Tools.StronglyTypedResourceBuilder", "17.0.0.0")]
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
     [global::System.Runtime.CompilerServices.CompilerGeneratedAttribute()]
