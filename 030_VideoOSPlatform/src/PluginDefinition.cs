@@ -28,10 +28,10 @@ namespace VideoOS.Platform
         public abstract string Name { get; }
 
         /// <summary>Called once by the host after the plug-in is loaded.</summary>
-        public abstract void Init();
+        public virtual void Init() { }
 
         /// <summary>Called once by the host before it closes.</summary>
-        public abstract void Close();
+        public virtual void Close() { }
 
         /// <summary>The manufacturer of the plug-in.</summary>
         public virtual string Manufacturer { get { return ""; } }

@@ -113,14 +113,14 @@ namespace VideoOS.Transact.Common.AuditLog
             // registration failure is swallowed and the write is still attempted.
             await RegisterMessages(_logWriter, token);
             // Keys must match the placeholders in the resource text, here {transactSourceName}.
-            var lines = new Dictionary<string, string>() { { "logType", LogType.AuditLogType.ToString() },{ "transactSourceName", transactSourceName } };
-            var logMessageId = TransactionSourceAddedLogMessageId[(int)LogType.AuditLogType];
+            var lines = new Dictionary<string, string>() { { "logType", LogType.Audit.ToString() },{ "transactSourceName", transactSourceName } };
+            var logMessageId = TransactionSourceAddedLogMessageId[(int)LogType.Audit];
             // A null token selects the credential-based write; any other value, even empty, goes
             // through the token-based call.
             if (token == null)
-                await _logWriter.WriteLoglineAsync(logMessageId, lines, DateTime.UtcNow, _sourceName, "", "", "", "", "");
+                await _logWriter.WriteLoglineAsync(logMessageId, lines, DateTime.UtcNow, _sourceName, "", "", "", "", "", LogLevel.Info, PermissionType.Default);
             else
-                await _logWriter.WriteLoglineTokenAsync(token, logMessageId, lines, DateTime.UtcNow, _sourceName, "", "", "", "", "");
+                await _logWriter.WriteLoglineTokenAsync(token, logMessageId, lines, DateTime.UtcNow, _sourceName, "", "", "", "", "", LogLevel.Info, PermissionType.Default);
         }
 
         public async Task TransactionSourceRemoved(string transactSourceName)
@@ -131,12 +131,12 @@ namespace VideoOS.Transact.Common.AuditLog
         public async Task TransactionSourceRemoved(string transactSourceName, string token)
         {
             await RegisterMessages(_logWriter, token);
-            var lines = new Dictionary<string, string>() { { "logType", LogType.AuditLogType.ToString() }, { "transactSourceName", transactSourceName } };
-            var logMessageId = TransactionSourceDeletedLogMessageId[(int)LogType.AuditLogType];
+            var lines = new Dictionary<string, string>() { { "logType", LogType.Audit.ToString() }, { "transactSourceName", transactSourceName } };
+            var logMessageId = TransactionSourceDeletedLogMessageId[(int)LogType.Audit];
             if (token == null)
-                await _logWriter.WriteLoglineAsync(logMessageId, lines, DateTime.UtcNow, _sourceName, "", "", "", "", "");
+                await _logWriter.WriteLoglineAsync(logMessageId, lines, DateTime.UtcNow, _sourceName, "", "", "", "", "", LogLevel.Info, PermissionType.Default);
             else
-                await _logWriter.WriteLoglineTokenAsync(token, logMessageId, lines, DateTime.UtcNow, _sourceName, "", "", "", "", "");
+                await _logWriter.WriteLoglineTokenAsync(token, logMessageId, lines, DateTime.UtcNow, _sourceName, "", "", "", "", "", LogLevel.Info, PermissionType.Default);
 
         }
 
@@ -152,18 +152,18 @@ namespace VideoOS.Transact.Common.AuditLog
             // {numberOfLines} in the search message text.
             var parameters = new Dictionary<string, string>()
             {
-                {"logType", LogType.AuditLogType.ToString() },
+                {"logType", LogType.Audit.ToString() },
                 {"searchText", searchText ?? string.Empty },
                 {"utcFrom", utcFrom.ToLocalTime().ToString() },
                 {"utcTo", (utcTo.Date ==  DateTime.MaxValue.Date ? DateTime.Now.ToString() : utcTo.ToLocalTime().ToString()) },
                 {"sources", string.Join(",", sourcesNames) },
                 {"numberOfLines", lines.ToString() }
             };
-            var logMessageId = TransactionLinesSearchMessageId[(int)LogType.AuditLogType];
+            var logMessageId = TransactionLinesSearchMessageId[(int)LogType.Audit];
             if (token == null)
-                await _logWriter.WriteLoglineAsync(logMessageId, parameters, DateTime.UtcNow, _sourceName, "", "", "", "", "");
+                await _logWriter.WriteLoglineAsync(logMessageId, parameters, DateTime.UtcNow, _sourceName, "", "", "", "", "", LogLevel.Info, PermissionType.Default);
             else
-                await _logWriter.WriteLoglineTokenAsync(token, logMessageId, parameters, DateTime.UtcNow, _sourceName, "", "", "", "", "");
+                await _logWriter.WriteLoglineTokenAsync(token, logMessageId, parameters, DateTime.UtcNow, _sourceName, "", "", "", "", "", LogLevel.Info, PermissionType.Default);
         }
 
         public async Task TransactionDefinitionSaved(string definitionName)
@@ -174,13 +174,13 @@ namespace VideoOS.Transact.Common.AuditLog
         public async Task TransactionDefinitionSaved(string definitionName, string token)
         {
             await RegisterMessages(_logWriter, token);
-            var lines = new Dictionary<string, string>() { { "logType", LogType.AuditLogType.ToString() },
+            var lines = new Dictionary<string, string>() { { "logType", LogType.Audit.ToString() },
                 { "definitionName", definitionName } };
-            var logMessageId = TransactionDefinitionSavedMessageId[(int)LogType.AuditLogType];
+            var logMessageId = TransactionDefinitionSavedMessageId[(int)LogType.Audit];
             if (token == null)
-                await _logWriter.WriteLoglineAsync(logMessageId, lines, DateTime.UtcNow, _sourceName, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty);
+                await _logWriter.WriteLoglineAsync(logMessageId, lines, DateTime.UtcNow, _sourceName, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, LogLevel.Info, PermissionType.Default);
             else
-                await _logWriter.WriteLoglineTokenAsync(token, logMessageId, lines, DateTime.UtcNow, _sourceName, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty);
+                await _logWriter.WriteLoglineTokenAsync(token, logMessageId, lines, DateTime.UtcNow, _sourceName, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, LogLevel.Info, PermissionType.Default);
         }
 
         public async Task TransactionDefinitionRemoved(string definitionName)
@@ -191,13 +191,13 @@ namespace VideoOS.Transact.Common.AuditLog
         public async Task TransactionDefinitionRemoved(string definitionName, string token)
         {
             await RegisterMessages(_logWriter, token);
-            var lines = new Dictionary<string, string>() { { "logType", LogType.AuditLogType.ToString() },
+            var lines = new Dictionary<string, string>() { { "logType", LogType.Audit.ToString() },
                 { "definitionName", definitionName } };
-            var logMessageId = TransactionDefinitionRemovedMessageId[(int)LogType.AuditLogType];
+            var logMessageId = TransactionDefinitionRemovedMessageId[(int)LogType.Audit];
             if (token == null)
-                await _logWriter.WriteLoglineAsync(logMessageId, lines, DateTime.UtcNow, _sourceName, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty);
+                await _logWriter.WriteLoglineAsync(logMessageId, lines, DateTime.UtcNow, _sourceName, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, LogLevel.Info, PermissionType.Default);
             else
-                await _logWriter.WriteLoglineTokenAsync(token, logMessageId, lines, DateTime.UtcNow, _sourceName, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty);
+                await _logWriter.WriteLoglineTokenAsync(token, logMessageId, lines, DateTime.UtcNow, _sourceName, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, LogLevel.Info, PermissionType.Default);
         }
 
         /// <summary>
@@ -244,10 +244,10 @@ namespace VideoOS.Transact.Common.AuditLog
             {
                 new LogMessage
                 {
-                    Id = TransactionSourceDeletedLogMessageId[(int)LogType.AuditLogType],
-                    LogType = LogType.AuditLogType,
+                    Id = TransactionSourceDeletedLogMessageId[(int)LogType.Audit],
+                    LogType = LogType.Audit,
                     Category = CategoryId,
-                    SourceType = LogType.AuditLogType.ToString(),
+                    SourceType = LogType.Audit.ToString(),
                     MessageTexts = GetStringInAllLanguages(nameof(Resources.Strings.TransactionSourceDeletedAuditLogMessage)).Select(t => new LogMessageText
                     {
                         LanguageCode = t.Key,
@@ -256,10 +256,10 @@ namespace VideoOS.Transact.Common.AuditLog
                 },
                 new LogMessage
                 {
-                    Id = TransactionSourceAddedLogMessageId[(int)LogType.AuditLogType],
-                    LogType = LogType.AuditLogType,
+                    Id = TransactionSourceAddedLogMessageId[(int)LogType.Audit],
+                    LogType = LogType.Audit,
                     Category = CategoryId,
-                    SourceType = LogType.AuditLogType.ToString(),
+                    SourceType = LogType.Audit.ToString(),
                     MessageTexts = GetStringInAllLanguages(nameof(Resources.Strings.TransactionSourceAddedAuditLogMessage)).Select(t => new LogMessageText
                     {
                         LanguageCode = t.Key,
@@ -268,10 +268,10 @@ namespace VideoOS.Transact.Common.AuditLog
                 },
                 new LogMessage
                 {
-                    Id = TransactionLinesSearchMessageId[(int)LogType.AuditLogType],
-                    LogType = LogType.AuditLogType,
+                    Id = TransactionLinesSearchMessageId[(int)LogType.Audit],
+                    LogType = LogType.Audit,
                     Category = CategoryId,
-                    SourceType = LogType.AuditLogType.ToString(),
+                    SourceType = LogType.Audit.ToString(),
                     MessageTexts = GetStringInAllLanguages(nameof(Resources.Strings.TransactionLinesSearchAuditLogMessage)).Select(t => new LogMessageText
                     {
                         LanguageCode = t.Key,
@@ -280,10 +280,10 @@ namespace VideoOS.Transact.Common.AuditLog
                 },
                 new LogMessage
                 {
-                    Id = TransactionDefinitionSavedMessageId[(int)LogType.AuditLogType],
-                    LogType = LogType.AuditLogType,
+                    Id = TransactionDefinitionSavedMessageId[(int)LogType.Audit],
+                    LogType = LogType.Audit,
                     Category = CategoryId,
-                    SourceType = LogType.AuditLogType.ToString(),
+                    SourceType = LogType.Audit.ToString(),
                     MessageTexts = GetStringInAllLanguages(nameof(Resources.Strings.TransactionDefinitionSavedLogMessage)).Select(t => new LogMessageText
                     {
                         LanguageCode = t.Key,
@@ -292,10 +292,10 @@ namespace VideoOS.Transact.Common.AuditLog
                 },
                 new LogMessage
                 {
-                    Id = TransactionDefinitionRemovedMessageId[(int)LogType.AuditLogType],
-                    LogType = LogType.AuditLogType,
+                    Id = TransactionDefinitionRemovedMessageId[(int)LogType.Audit],
+                    LogType = LogType.Audit,
                     Category = CategoryId,
-                    SourceType = LogType.AuditLogType.ToString(),
+                    SourceType = LogType.Audit.ToString(),
                     MessageTexts = GetStringInAllLanguages(nameof(Resources.Strings.TransactionDefinitionRemovedLogMessage)).Select(t => new LogMessageText
                     {
                         LanguageCode = t.Key,
@@ -315,7 +315,7 @@ namespace VideoOS.Transact.Common.AuditLog
             {
                 new LogMessageSourceType()
                 {
-                    Id = LogType.SystemLogType.ToString(),
+                    Id = LogType.System.ToString(),
                     LogMessageSourceTypeTexts = GetStringInAllLanguages(nameof(Resources.Strings.AuditLogSourceTypeSystem)).Select(t => new LogMessageSourceTypeText
                     {
                         LanguageCode = t.Key,
@@ -324,7 +324,7 @@ namespace VideoOS.Transact.Common.AuditLog
                 },
                 new LogMessageSourceType()
                 {
-                    Id = LogType.AuditLogType.ToString(),
+                    Id = LogType.Audit.ToString(),
                     LogMessageSourceTypeTexts = GetStringInAllLanguages(nameof(Resources.Strings.AuditLogSourceTypeAudit)).Select(t => new LogMessageSourceTypeText
                     {
                         LanguageCode = t.Key,
@@ -333,7 +333,7 @@ namespace VideoOS.Transact.Common.AuditLog
                 },
                 new LogMessageSourceType()
                 {
-                    Id = LogType.RuleLogType.ToString(),
+                    Id = LogType.Rule.ToString(),
                     LogMessageSourceTypeTexts = GetStringInAllLanguages(nameof(Resources.Strings.AuditLogSourceTypeRule)).Select(t => new LogMessageSourceTypeText
                     {
                         LanguageCode = t.Key,

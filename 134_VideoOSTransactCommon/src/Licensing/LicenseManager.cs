@@ -50,7 +50,7 @@ namespace VideoOS.Transact.Common.Licensing
                         // get items for sources actually in use, current count is standard license usage
                         PluginId = Constants.TransactPluginId,
                         LicenseType = _licenseType,
-                        CounterMethod = LicenseInformation.CounterMethodEnum.CounterNumberOfSourceItems,
+                        CounterMethod = LicenseInformation.CounterMethodEnum.CountByItemIdentifications,
                         CustomData = ""
                     };
                     if (_licenseInfo != null)
@@ -338,7 +338,7 @@ namespace VideoOS.Transact.Common.Licensing
         private void LoadLicense()
         {
             // Only master site will administrate the license information
-            if (EnvironmentManager.Instance.Mode == Mode.Master)
+            if (EnvironmentManager.Instance.Mode == Mode.ServerSetup)
             {
                 // Licence saved in site license manager.
                 LicenseInformation siteLicenseInfo = EnvironmentManager.Instance.LicenseManager.GetLicense(Constants.TransactPluginId, _licenseType);
@@ -472,7 +472,7 @@ namespace VideoOS.Transact.Common.Licensing
                         PluginId = Constants.TransactPluginId,
                         LicenseType = _licenseType,
                         Counter = _xpeTrialLicenseCount,
-                        CounterMethod = LicenseInformation.CounterMethodEnum.CounterNumberOfSourceItems,
+                        CounterMethod = LicenseInformation.CounterMethodEnum.CountByItemIdentifications,
                         CustomData = "",
                         TrialMode = true,
                         Expire = DateTime.UtcNow + TimeSpan.FromDays(_xpeTrialLength),
@@ -533,7 +533,7 @@ namespace VideoOS.Transact.Common.Licensing
         /// </summary>
         private void SaveLicense()
         {
-            if (EnvironmentManager.Instance.Mode != Mode.Master)
+            if (EnvironmentManager.Instance.Mode != Mode.ServerSetup)
             {
                 //  Only administration site will handle the license information
                 return;
@@ -543,9 +543,9 @@ namespace VideoOS.Transact.Common.Licensing
             {
                 // The save is wrapped in a mass update so the configuration change is applied as
                 // one batch.
-                Configuration.Instance.BeginMassUpdate();
+                Platform.Configuration.Instance.BeginMassUpdate();
                 EnvironmentManager.Instance.LicenseManager.ReservedLicenseManager.SaveLicenseInformation(_licenseInfo);
-                Configuration.Instance.EndMassUpdate();
+                Platform.Configuration.Instance.EndMassUpdate();
             }
         }
 
