@@ -961,7 +961,7 @@ namespace VideoOS.IM.Plugin
                     },
                     FiltersType = new Dictionary<string, string>()
                     {
-                        { nameof(DtoDraftSequence.DraftSequenceIdentificationMsUSerId), EFilterTypes.Equals.ToString() }
+                        { nameof(DtoDraftSequence.DraftSequenceIdentificationMsUSerId), EFilterTypes.eq.ToString() }
                     }
                 };
                 var draftSequenceListResp = dal?.GetDraftSequenceDAL()?.GetList(pagingReq);

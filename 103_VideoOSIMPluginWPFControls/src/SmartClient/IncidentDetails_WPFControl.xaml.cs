@@ -150,7 +150,7 @@ namespace VideoOS.IM.Plugin.WPFControls.SmartClient
                         },
                         FiltersType = new Dictionary<string, string>()
                         {
-                            { "IncidentId", EFilterTypes.Equal.ToString() }
+                            { "IncidentId", EFilterTypes.eq.ToString() }
                         }
                     };
                     // A null anywhere along this chain yields an empty list, so the grid is
@@ -236,7 +236,7 @@ namespace VideoOS.IM.Plugin.WPFControls.SmartClient
                         },
                         FiltersType = new Dictionary<string, string>()
                         {
-                            { "IncidentId", EFilterTypes.Equal.ToString() }
+                            { "IncidentId", EFilterTypes.eq.ToString() }
                         }
                     };
                     var listFromDb = dtoDAL?.GetIncidentCallDAL()?.GetList(dtoPaging)?.Value?.ToList();
@@ -314,7 +314,7 @@ namespace VideoOS.IM.Plugin.WPFControls.SmartClient
                         },
                         FiltersType = new Dictionary<string, string>()
                         {
-                            { "IncidentId", EFilterTypes.Equal.ToString() }
+                            { "IncidentId", EFilterTypes.eq.ToString() }
                         }
                     };
                     var tmpList = dtoDAL?.GetIncidentSequenceDAL()?.GetList(dtoPaging)?.Value?.ToList();
@@ -421,7 +421,7 @@ namespace VideoOS.IM.Plugin.WPFControls.SmartClient
                         },
                         FiltersType = new Dictionary<string, string>()
                         {
-                            { "IncidentId", EFilterTypes.Equal.ToString() }
+                            { "IncidentId", EFilterTypes.eq.ToString() }
                         }
                     };
                     var listFromDb = dtoDAL?.GetIncidentCommentDAL()?.GetList(dtoPaging)?.Value?.ToList();

@@ -41,7 +41,7 @@ namespace VideoOS.IM.Plugin.WPFControls.SmartClient
 
             e.Column.SortDirection = newSortDirection;
 
-            ESortTypes sortType = e.Column.SortDirection == ListSortDirection.Ascending ? ESortTypes.Acending : ESortTypes.Decending;
+            ESortTypes sortType = e.Column.SortDirection == ListSortDirection.Ascending ? ESortTypes.Ascending : ESortTypes.Descending;
 
             _viewModel.Sort(e.Column.SortMemberPath, sortType);
 

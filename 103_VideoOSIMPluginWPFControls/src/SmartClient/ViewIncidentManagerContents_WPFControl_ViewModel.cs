@@ -421,7 +421,7 @@ namespace VideoOS.IM.Plugin.WPFControls.SmartClient
                 },
                 FiltersType = new Dictionary<string, string>
                 {
-                    { nameof(DtoIncidentSequence.IncidentId), EFilterTypes.EQUALS.ToString() }
+                    { nameof(DtoIncidentSequence.IncidentId), EFilterTypes.eq.ToString() }
                 }
             };
 
@@ -450,14 +450,14 @@ namespace VideoOS.IM.Plugin.WPFControls.SmartClient
                 // parses them the same way whatever the client locale.
                 filters.Add(EDtoAttributeNames.Start.ToString(),
                     SearchIncidentStartDate.Value.ConvertLocalToUtcTime().ToString(CultureInfo.InvariantCulture));
-                filtersType.Add(EDtoAttributeNames.Start.ToString(), EFilterTypes.GREATER_THAN_OR_EQUAL_TO.ToString());
+                filtersType.Add(EDtoAttributeNames.Start.ToString(), EFilterTypes.gtoe.ToString());
             }
 
             if (SearchIncidentEndDate.HasValue)
             {
                 filters.Add(EDtoAttributeNames.End.ToString(),
                     SearchIncidentEndDate.Value.ConvertLocalToUtcTime().ToString(CultureInfo.InvariantCulture));
-                filtersType.Add(EDtoAttributeNames.End.ToString(), EFilterTypes.LESS_THAN_OR_EQUAL_TO.ToString());
+                filtersType.Add(EDtoAttributeNames.End.ToString(), EFilterTypes.ltoe.ToString());
             }
 
             // Empty strings and null both mean "no filter", so clearing a text box removes the
@@ -465,13 +465,13 @@ namespace VideoOS.IM.Plugin.WPFControls.SmartClient
             if (!string.IsNullOrEmpty(SearchIncidentDescription))
             {
                 filters.Add(EDtoAttributeNames.Description.ToString(), SearchIncidentDescription);
-                filtersType.Add(EDtoAttributeNames.Description.ToString(), EFilterTypes.CONTAINS.ToString());
+                filtersType.Add(EDtoAttributeNames.Description.ToString(), EFilterTypes.co.ToString());
             }
 
             if (!string.IsNullOrEmpty(SearchIncidentId))
             {
                 filters.Add(EDtoAttributeNames.Id.ToString(), SearchIncidentId);
-                filtersType.Add(EDtoAttributeNames.Id.ToString(), EFilterTypes.CONTAINS.ToString());
+                filtersType.Add(EDtoAttributeNames.Id.ToString(), EFilterTypes.co.ToString());
             }
         }
 

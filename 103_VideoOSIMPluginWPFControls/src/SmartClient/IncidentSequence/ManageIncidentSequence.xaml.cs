@@ -584,7 +584,7 @@ public partial class ManageIncidentSequence : UserControl, INotifyPropertyChange
             FiltersType = new Dictionary<string, string>()
             {
                 {
-                    nameof(DtoIncidentSequence.IncidentId), EFilterTypes.Equals.ToString()
+                    nameof(DtoIncidentSequence.IncidentId), EFilterTypes.eq.ToString()
                 },
             }
         };

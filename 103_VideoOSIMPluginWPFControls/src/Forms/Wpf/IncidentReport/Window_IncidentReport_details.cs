@@ -197,7 +197,7 @@ namespace VideoOS.IM.Plugin.WPFControls.Forms.Wpf.IncidentReport
                 },
                 FiltersType = new Dictionary<string, string>()
                 {
-                    {"IncidentId", EFilterTypes.Equal.ToString() }
+                    {"IncidentId", EFilterTypes.eq.ToString() }
                 }
             };
         }
