@@ -24,20 +24,20 @@ namespace VideoOS.Common.Integration.Vmo
         /// <summary>
         /// A null tokenCache makes the connection depend on AuthenticationType and use fixed ports.
         /// </summary>
-        public VmoClient.VmoClient CreateClient(IConnectionInfo connectionInfo, ITokenCache tokenCache)
+        public Management.VmoClient.VmoClient CreateClient(IConnectionInfo connectionInfo, ITokenCache tokenCache)
         {
-            return new VmoClient.VmoClient(CreateServerConnection(connectionInfo, tokenCache));
+            return new Management.VmoClient.VmoClient(CreateServerConnection(connectionInfo, tokenCache));
         }
 
         /// <summary>
         /// Takes the token cache from the container's ITokenCacheFactory.
         /// </summary>
-        public VmoClient.VmoClient CreateClient(IConnectionInfo connectionInfo)
+        public Management.VmoClient.VmoClient CreateClient(IConnectionInfo connectionInfo)
         {
-            return new VmoClient.VmoClient(CreateServerConnection(connectionInfo));
+            return new Management.VmoClient.VmoClient(CreateServerConnection(connectionInfo));
         }
 
-        public VmoClient.VmoClient CreateClient(Uri serverAddress, ITokenCache tokenCache)
+        public Management.VmoClient.VmoClient CreateClient(Uri serverAddress, ITokenCache tokenCache)
         {
             if (serverAddress == null)
             {
@@ -59,10 +59,10 @@ namespace VideoOS.Common.Integration.Vmo
                 NetworkProtocol = isHttpsServerUri ? NetworkProtocol.HTTPS : NetworkProtocol.HTTP
             };
 
-            return new VmoClient.VmoClient(serverConnection);
+            return new Management.VmoClient.VmoClient(serverConnection);
         }
 
-        public VmoClient.VmoClient CreateLegacyClient(Uri serverAddress, NetworkCredential networkCredential)
+        public Management.VmoClient.VmoClient CreateLegacyClient(Uri serverAddress, NetworkCredential networkCredential)
         {
             if (serverAddress == null)
             {
@@ -88,7 +88,7 @@ namespace VideoOS.Common.Integration.Vmo
                 // https.
                 serverConnection.NetworkProtocol = serverAddress.Scheme.Equals(Uri.UriSchemeHttps) ? NetworkProtocol.HTTPS : NetworkProtocol.HTTP;
                 serverConnection.ServerPort = serverAddress.Port;
-                return new VmoClient.VmoClient(serverConnection);
+                return new Management.VmoClient.VmoClient(serverConnection);
             }
         }
 
