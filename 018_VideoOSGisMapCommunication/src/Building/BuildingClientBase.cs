@@ -3,7 +3,6 @@ using System.ServiceModel;
 using System.Threading.Tasks;
 using VideoOS.GisMapCommunication.Building.Client;
 using VideoOS.GisMapSharedData.DataContracts;
-using VideoOS.GisMapSharedData.GisServices;
 using VideoOS.Platform;
 
 namespace VideoOS.GisMapCommunication.Building
@@ -36,7 +35,7 @@ namespace VideoOS.GisMapCommunication.Building
 		{
 			// Each call passes a factory that takes a fresh client and returns the operation, so a
 			// retry can rebuild the call on a new client instead of reusing one that failed.
-			return await CallWithRetryAsync(
+			return await CallWithRetryAsync<AddBuildingResp>(
 				(client) => async ()
 					=> await client.AddBuildingAsync(parameters).ConfigureAwait(false));
 		}
@@ -46,7 +45,7 @@ namespace VideoOS.GisMapCommunication.Building
 		{
 			// Batch add is retried as a whole, so if an earlier attempt reached the server before
 			// failing, the server may see the same batch more than once.
-			return await CallWithRetryAsync(
+			return await CallWithRetryAsync<AddBuildingsResp>(
 				(client) => async ()
 					=> await client.AddBuildingsAsync(parameters).ConfigureAwait(false));
 		}
@@ -56,7 +55,7 @@ namespace VideoOS.GisMapCommunication.Building
 		{
 			// Same retry pattern as the single add; parameters are captured by the lambda and
 			// resent unchanged on every attempt.
-			return await CallWithRetryAsync(
+			return await CallWithRetryAsync<UpdateBuildingResp>(
 				(client) => async ()
 					=> await client.UpdateBuildingAsync(parameters).ConfigureAwait(false));
 		}
@@ -65,7 +64,7 @@ namespace VideoOS.GisMapCommunication.Building
 		public async Task<UpdateBuildingsResp> UpdateBuildingsAsync(UpdateBuildingsParams parameters)
 		{
 			// Batch update goes through the same retry path as the single update.
-			return await CallWithRetryAsync(
+			return await CallWithRetryAsync<UpdateBuildingsResp>(
 				(client) => async ()
 					=> await client.UpdateBuildingsAsync(parameters).ConfigureAwait(false));
 		}
@@ -75,7 +74,7 @@ namespace VideoOS.GisMapCommunication.Building
 		{
 			// Read calls use the same retry path, so a repeated attempt returns fresh data rather
 			// than the failed attempt's result.
-			return await CallWithRetryAsync(
+			return await CallWithRetryAsync<GetBuildingResp>(
 				(client) => async ()
 					=> await client.GetBuildingAsync(parameters).ConfigureAwait(false));
 		}
@@ -85,7 +84,7 @@ namespace VideoOS.GisMapCommunication.Building
 		{
 			// Returns the buildings for the map named in the parameters, using the same retry
 			// path.
-			return await CallWithRetryAsync(
+			return await CallWithRetryAsync<GetBuildingsByMapResp>(
 				(client) => async ()
 					=> await client.GetBuildingsByMapAsync(parameters).ConfigureAwait(false));
 		}
@@ -95,7 +94,7 @@ namespace VideoOS.GisMapCommunication.Building
 		{
 			// Delete is retried like every other call, so a repeat may reach a building the first
 			// attempt already removed.
-			return await CallWithRetryAsync(
+			return await CallWithRetryAsync<DeleteBuildingResp>(
 				(client) => async ()
 					=> await client.DeleteBuildingAsync(parameters).ConfigureAwait(false));
 		}
@@ -103,7 +102,7 @@ namespace VideoOS.GisMapCommunication.Building
 		/// <inheritdoc />
 		public async Task<DeleteBuildingsResp> DeleteBuildingsAsync(DeleteBuildingsParams parameters)
 		{
-			return await CallWithRetryAsync(
+			return await CallWithRetryAsync<DeleteBuildingsResp>(
 				(client) => async ()
 					=> await client.DeleteBuildingsAsync(parameters).ConfigureAwait(false));
 		}
@@ -112,7 +111,7 @@ namespace VideoOS.GisMapCommunication.Building
 		public async Task<AddLevelResp> AddLevelAsync(AddLevelParams parameters)
 		{
 			// Level calls share the same client and retry pattern as the building calls.
-			return await CallWithRetryAsync(
+			return await CallWithRetryAsync<AddLevelResp>(
 				(client) => async ()
 					=> await client.AddLevelAsync(parameters).ConfigureAwait(false));
 		}
@@ -120,7 +119,7 @@ namespace VideoOS.GisMapCommunication.Building
 		/// <inheritdoc />
 		public async Task<AddLevelsResp> AddLevelsAsync(AddLevelsParams parameters)
 		{
-			return await CallWithRetryAsync(
+			return await CallWithRetryAsync<AddLevelsResp>(
 				(client) => async ()
 					=> await client.AddLevelsAsync(parameters).ConfigureAwait(false));
 		}
@@ -128,7 +127,7 @@ namespace VideoOS.GisMapCommunication.Building
 		/// <inheritdoc />
 		public async Task<UpdateLevelResp> UpdateLevelAsync(UpdateLevelParams parameters)
 		{
-			return await CallWithRetryAsync(
+			return await CallWithRetryAsync<UpdateLevelResp>(
 				(client) => async ()
 					=> await client.UpdateLevelAsync(parameters).ConfigureAwait(false));
 		}
@@ -136,7 +135,7 @@ namespace VideoOS.GisMapCommunication.Building
 		/// <inheritdoc />
 		public async Task<UpdateLevelsResp> UpdateLevelsAsync(UpdateLevelsParams parameters)
 		{
-			return await CallWithRetryAsync(
+			return await CallWithRetryAsync<UpdateLevelsResp>(
 				(client) => async ()
 					=> await client.UpdateLevelsAsync(parameters).ConfigureAwait(false));
 		}
@@ -144,7 +143,7 @@ namespace VideoOS.GisMapCommunication.Building
 		/// <inheritdoc />
 		public async Task<GetLevelsByBuildingResp> GetLevelsByBuildingAsync(GetLevelsByBuildingParams parameters)
 		{
-			return await CallWithRetryAsync(
+			return await CallWithRetryAsync<GetLevelsByBuildingResp>(
 				(client) => async ()
 					=> await client.GetLevelsByBuildingAsync(parameters).ConfigureAwait(false));
 		}
@@ -152,7 +151,7 @@ namespace VideoOS.GisMapCommunication.Building
 		/// <inheritdoc />
 		public async Task<DeleteLevelResp> DeleteLevelAsync(DeleteLevelParams parameters)
 		{
-			return await CallWithRetryAsync(
+			return await CallWithRetryAsync<DeleteLevelResp>(
 				(client) => async ()
 					=> await client.DeleteLevelAsync(parameters).ConfigureAwait(false));
 		}
@@ -160,7 +159,7 @@ namespace VideoOS.GisMapCommunication.Building
 		/// <inheritdoc />
 		public async Task<DeleteLevelsResp> DeleteLevelsAsync(DeleteLevelsParams parameters)
 		{
-			return await CallWithRetryAsync(
+			return await CallWithRetryAsync<DeleteLevelsResp>(
 				(client) => async ()
 					=> await client.DeleteLevelsAsync(parameters).ConfigureAwait(false));
 		}
@@ -169,7 +168,7 @@ namespace VideoOS.GisMapCommunication.Building
 		public async Task<ReorderLevelsResp> ReorderLevelsAsync(ReorderLevelsParams parameters)
 		{
 			// Reorder sends the whole ordering in one call, so a retry resends the same order.
-			return await CallWithRetryAsync(
+			return await CallWithRetryAsync<ReorderLevelsResp>(
 				(client) => async ()
 					=> await client.ReorderLevelsAsync(parameters).ConfigureAwait(false));
 		}
@@ -179,7 +178,7 @@ namespace VideoOS.GisMapCommunication.Building
 		{
 			// ConfigureAwait(false) keeps the continuation off the caller's synchronization
 			// context, so a UI caller blocking on this task does not deadlock here.
-			return await CallWithRetryAsync(
+			return await CallWithRetryAsync<GetLayersByLevelResp>(
 				(client) => async ()
 					=> await client.GetLayersByLevelAsync(parameters).ConfigureAwait(false));
 		}
@@ -194,7 +193,7 @@ namespace VideoOS.GisMapCommunication.Building
 		{
 			// Blocking counterparts mirror the awaitable methods one for one and go through the
 			// blocking retry path.
-			return CallWithRetry(
+			return CallWithRetry<AddBuildingResp>(
 				(client) => ()
 					=> client.AddBuilding(parameters));
 		}
@@ -202,7 +201,7 @@ namespace VideoOS.GisMapCommunication.Building
 		/// <inheritdoc />
 		public AddBuildingsResp AddBuildings(AddBuildingsParams parameters)
 		{
-			return CallWithRetry(
+			return CallWithRetry<AddBuildingsResp>(
 				(client) => ()
 					=> client.AddBuildings(parameters));
 		}
@@ -210,7 +209,7 @@ namespace VideoOS.GisMapCommunication.Building
 		/// <inheritdoc />
 		public UpdateBuildingResp UpdateBuilding(UpdateBuildingParams parameters)
 		{
-			return CallWithRetry(
+			return CallWithRetry<UpdateBuildingResp>(
 				(client) => ()
 					=> client.UpdateBuilding(parameters));
 		}
@@ -218,7 +217,7 @@ namespace VideoOS.GisMapCommunication.Building
 		/// <inheritdoc />
 		public UpdateBuildingsResp UpdateBuildings(UpdateBuildingsParams parameters)
 		{
-			return CallWithRetry(
+			return CallWithRetry<UpdateBuildingsResp>(
 				(client) => ()
 					=> client.UpdateBuildings(parameters));
 		}
@@ -226,7 +225,7 @@ namespace VideoOS.GisMapCommunication.Building
 		/// <inheritdoc />
 		public GetBuildingResp GetBuilding(GetBuildingParams parameters)
 		{
-			return CallWithRetry(
+			return CallWithRetry<GetBuildingResp>(
 				(client) => ()
 					=> client.GetBuilding(parameters));
 		}
@@ -234,7 +233,7 @@ namespace VideoOS.GisMapCommunication.Building
 		/// <inheritdoc />
 		public GetBuildingsByMapResp GetBuildingsByMap(GetBuildingsByMapParams parameters)
 		{
-			return CallWithRetry(
+			return CallWithRetry<GetBuildingsByMapResp>(
 				(client) => ()
 					=> client.GetBuildingsByMap(parameters));
 		}
@@ -242,7 +241,7 @@ namespace VideoOS.GisMapCommunication.Building
 		/// <inheritdoc />
 		public DeleteBuildingResp DeleteBuilding(DeleteBuildingParams parameters)
 		{
-			return CallWithRetry(
+			return CallWithRetry<DeleteBuildingResp>(
 				(client) => ()
 					=> client.DeleteBuilding(parameters));
 		}
@@ -250,7 +249,7 @@ namespace VideoOS.GisMapCommunication.Building
 		/// <inheritdoc />
 		public DeleteBuildingsResp DeleteBuildings(DeleteBuildingsParams parameters)
 		{
-			return CallWithRetry(
+			return CallWithRetry<DeleteBuildingsResp>(
 				(client) => ()
 					=> client.DeleteBuildings(parameters));
 		}
@@ -258,7 +257,7 @@ namespace VideoOS.GisMapCommunication.Building
 		/// <inheritdoc />
 		public AddLevelResp AddLevel(AddLevelParams parameters)
 		{
-			return CallWithRetry(
+			return CallWithRetry<AddLevelResp>(
 				(client) => ()
 					=> client.AddLevel(parameters));
 		}
@@ -266,7 +265,7 @@ namespace VideoOS.GisMapCommunication.Building
 		/// <inheritdoc />
 		public AddLevelsResp AddLevels(AddLevelsParams parameters)
 		{
-			return CallWithRetry(
+			return CallWithRetry<AddLevelsResp>(
 				(client) => ()
 					=> client.AddLevels(parameters));
 		}
@@ -274,7 +273,7 @@ namespace VideoOS.GisMapCommunication.Building
 		/// <inheritdoc />
 		public UpdateLevelResp UpdateLevel(UpdateLevelParams parameters)
 		{
-			return CallWithRetry(
+			return CallWithRetry<UpdateLevelResp>(
 				(client) => ()
 					=> client.UpdateLevel(parameters));
 		}
@@ -282,7 +281,7 @@ namespace VideoOS.GisMapCommunication.Building
 		/// <inheritdoc />
 		public UpdateLevelsResp UpdateLevels(UpdateLevelsParams parameters)
 		{
-			return CallWithRetry(
+			return CallWithRetry<UpdateLevelsResp>(
 				(client) => ()
 					=> client.UpdateLevels(parameters));
 		}
@@ -290,7 +289,7 @@ namespace VideoOS.GisMapCommunication.Building
 		/// <inheritdoc />
 		public GetLevelsByBuildingResp GetLevelsByBuilding(GetLevelsByBuildingParams parameters)
 		{
-			return CallWithRetry(
+			return CallWithRetry<GetLevelsByBuildingResp>(
 				(client) => ()
 					=> client.GetLevelsByBuilding(parameters));
 		}
@@ -298,7 +297,7 @@ namespace VideoOS.GisMapCommunication.Building
 		/// <inheritdoc />
 		public DeleteLevelResp DeleteLevel(DeleteLevelParams parameters)
 		{
-			return CallWithRetry(
+			return CallWithRetry<DeleteLevelResp>(
 				(client) => ()
 					=> client.DeleteLevel(parameters));
 		}
@@ -306,7 +305,7 @@ namespace VideoOS.GisMapCommunication.Building
 		/// <inheritdoc />
 		public DeleteLevelsResp DeleteLevels(DeleteLevelsParams parameters)
 		{
-			return CallWithRetry(
+			return CallWithRetry<DeleteLevelsResp>(
 				(client) => ()
 					=> client.DeleteLevels(parameters));
 		}
@@ -314,7 +313,7 @@ namespace VideoOS.GisMapCommunication.Building
 		/// <inheritdoc />
 		public ReorderLevelsResp ReorderLevels(ReorderLevelsParams parameters)
 		{
-			return CallWithRetry(
+			return CallWithRetry<ReorderLevelsResp>(
 				(client) => ()
 					=> client.ReorderLevels(parameters));
 		}
@@ -324,7 +323,7 @@ namespace VideoOS.GisMapCommunication.Building
 		{
 			// Keep this list in step with the awaitable methods above so both call styles offer
 			// the same operations.
-			return CallWithRetry(
+			return CallWithRetry<GetLayersByLevelResp>(
 				(client) => ()
 					=> client.GetLayersByLevel(parameters));
 		}

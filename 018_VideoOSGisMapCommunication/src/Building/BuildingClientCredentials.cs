@@ -2,7 +2,6 @@ using System;
 using System.ServiceModel;
 using VideoOS.GisMapCommunication.Building.Client;
 using VideoOS.GisMapCommunication.Exceptions;
-using VideoOS.GisMapSharedData.GisServices;
 using VideoOS.Platform;
 using VideoOS.Platform.Login;
 using VideoOS.Platform.Util;

@@ -36,44 +36,44 @@ namespace VideoOS.GisMapCommunication.Drarivel
     {
       // The factory returns a delegate per client, so each retry can run the call again on a
       // freshly created client.
-      return await CallWithRetryAsync(c => async () => await c.GetDrarivelItemsByKindAndAreaAsync(parameters).ConfigureAwait(false));
+      return await CallWithRetryAsync<GetDrarivelItemsByKindAndAreaResp>(c => async () => await c.GetDrarivelItemsByKindAndAreaAsync(parameters).ConfigureAwait(false));
     }
 
     public async Task<GetDrarivelItemsByKindResp> GetDrarivelItemsByKindAsync(GetDrarivelItemsByKindParams parameters)
     {
-      return await CallWithRetryAsync(c => async () => await c.GetDrarivelItemsByKindAsync(parameters).ConfigureAwait(false));
+      return await CallWithRetryAsync<GetDrarivelItemsByKindResp>(c => async () => await c.GetDrarivelItemsByKindAsync(parameters).ConfigureAwait(false));
     }
 
     public async Task<GetQuadaRoResp> GetQuadaRoAsync(GetQuadaRoParams parameters)
     {
-      return await CallWithRetryAsync(c => async () => await c.GetQuadaRoAsync(parameters).ConfigureAwait(false));
+      return await CallWithRetryAsync<GetQuadaRoResp>(c => async () => await c.GetQuadaRoAsync(parameters).ConfigureAwait(false));
     }
 
     public async Task<GetDrarivelItemMenuActionsResp> GetDrarivelItemMenuActionsAsync(GetDrarivelItemMenuActionsParams parameters)
     {
-      return await CallWithRetryAsync(c => async () => await c.GetDrarivelItemMenuActionsAsync(parameters).ConfigureAwait(false));
+      return await CallWithRetryAsync<GetDrarivelItemMenuActionsResp>(c => async () => await c.GetDrarivelItemMenuActionsAsync(parameters).ConfigureAwait(false));
     }
     #endregion
     #region Sync
     public GetDrarivelItemsByKindAndAreaResp GetDrarivelItemsByKindAndArea(GetDrarivelItemsByKindAndAreaParams parameters)
     {
       // Same retry wrapper as the async forms, but it blocks the calling thread.
-      return CallWithRetry(c => () => c.GetDrarivelItemsByKindAndArea(parameters));
+      return CallWithRetry<GetDrarivelItemsByKindAndAreaResp>(c => () => c.GetDrarivelItemsByKindAndArea(parameters));
     }
 
     public GetDrarivelItemsByKindResp GetDrarivelItemsByKind(GetDrarivelItemsByKindParams parameters)
     {
-      return CallWithRetry(c => () => c.GetDrarivelItemsByKind(parameters));
+      return CallWithRetry<GetDrarivelItemsByKindResp>(c => () => c.GetDrarivelItemsByKind(parameters));
     }
 
     public GetQuadaRoResp GetQuadaRo(GetQuadaRoParams parameters)
     {
-      return CallWithRetry(c => () => c.GetQuadaRo(parameters));
+      return CallWithRetry<GetQuadaRoResp>(c => () => c.GetQuadaRo(parameters));
     }
 
     public GetDrarivelItemMenuActionsResp GetDrarivelItemMenuActions(GetDrarivelItemMenuActionsParams parameters)
     {
-      return CallWithRetry(c => () => c.GetDrarivelItemMenuActions(parameters));
+      return CallWithRetry<GetDrarivelItemMenuActionsResp>(c => () => c.GetDrarivelItemMenuActions(parameters));
     }
 
     /// <summary>
@@ -82,12 +82,12 @@ namespace VideoOS.GisMapCommunication.Drarivel
     /// </summary>
     public ActivatePluginActionResp ActivatePluginAction(ActivatePluginActionParams parameters)
     {
-      return CallWithRetry(c => () => c.ActivatePluginAction(parameters));
+      return CallWithRetry<ActivatePluginActionResp>(c => () => c.ActivatePluginAction(parameters));
     }
 
     public async Task<ActivatePluginActionResp> ActivatePluginActionAsync(ActivatePluginActionParams parameters)
     {
-      return await CallWithRetryAsync(c => async () => await c.ActivatePluginActionAsync(parameters).ConfigureAwait(false));
+      return await CallWithRetryAsync<ActivatePluginActionResp>(c => async () => await c.ActivatePluginActionAsync(parameters).ConfigureAwait(false));
     }
     #endregion
   }

@@ -2,8 +2,6 @@ namespace VideoOS.GisMapCommunication.Drarivel
 {
   using global::VideoOS.GisMapCommunication.Drarivel.Client;
   using System;
-  using VideoOS.GisMapCommunication.Features;
-  using VideoOS.GisMapCommunication.Login;
   using VideoOS.GisMapSharedData.DataContracts;
   using VideoOS.Platform;
   using VideoOS.Platform.Login;

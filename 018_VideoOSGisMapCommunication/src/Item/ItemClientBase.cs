@@ -31,49 +31,49 @@ namespace VideoOS.GisMapCommunication.Item
         {
             // The lambda returns a factory instead of a started task, so the retry helper can
             // build a fresh call on a fresh client for every attempt.
-            return await CallWithRetryAsync(client => async () =>
+            return await CallWithRetryAsync<AddItemResp>(client => async () =>
                 await client.AddItemAsync(parameters).ConfigureAwait(false)).ConfigureAwait(false);
         }
 
         public async Task<AddItemsResp> AddItemsAsync(AddItemsParams parameters)
         {
-            return await CallWithRetryAsync(client => async () =>
+            return await CallWithRetryAsync<AddItemsResp>(client => async () =>
                 await client.AddItemsAsync(parameters).ConfigureAwait(false)).ConfigureAwait(false);
         }
 
         public async Task<UpdateItemResp> UpdateItemAsync(UpdateItemParams parameters)
         {
-            return await CallWithRetryAsync(client => async () =>
+            return await CallWithRetryAsync<UpdateItemResp>(client => async () =>
                 await client.UpdateItemAsync(parameters).ConfigureAwait(false)).ConfigureAwait(false);
         }
 
         public async Task<UpdateItemsResp> UpdateItemsAsync(UpdateItemsParams parameters)
         {
-            return await CallWithRetryAsync(client => async () =>
+            return await CallWithRetryAsync<UpdateItemsResp>(client => async () =>
                 await client.UpdateItemsAsync(parameters).ConfigureAwait(false)).ConfigureAwait(false);
         }
 
         public async Task<GetItemResp> GetItemAsync(GetItemParams parameters)
         {
-            return await CallWithRetryAsync(client => async () =>
+            return await CallWithRetryAsync<GetItemResp>(client => async () =>
                 await client.GetItemAsync(parameters).ConfigureAwait(false)).ConfigureAwait(false);
         }
 
         public async Task<GetItemsByLayerResp> GetItemsByLayerAsync(GetItemsByLayerParams parameters)
         {
-            return await CallWithRetryAsync(client => async () =>
+            return await CallWithRetryAsync<GetItemsByLayerResp>(client => async () =>
                 await client.GetItemsByLayerAsync(parameters).ConfigureAwait(false)).ConfigureAwait(false);
         }
 
         public async Task<DeleteItemResp> DeleteItemAsync(DeleteItemParams parameters)
         {
-            return await CallWithRetryAsync(client => async () =>
+            return await CallWithRetryAsync<DeleteItemResp>(client => async () =>
                 await client.DeleteItemAsync(parameters).ConfigureAwait(false)).ConfigureAwait(false);
         }
 
         public async Task<DeleteItemsResp> DeleteItemsAsync(DeleteItemsParams parameters)
         {
-            return await CallWithRetryAsync(client => async () =>
+            return await CallWithRetryAsync<DeleteItemsResp>(client => async () =>
                 await client.DeleteItemsAsync(parameters).ConfigureAwait(false)).ConfigureAwait(false);
         }
 
@@ -87,42 +87,42 @@ namespace VideoOS.GisMapCommunication.Item
         /// </summary>
         public AddItemResp AddItem(AddItemParams parameters)
         {
-            return CallWithRetry(client => () => client.AddItem(parameters));
+            return CallWithRetry<AddItemResp>(client => () => client.AddItem(parameters));
         }
 
         public AddItemsResp AddItems(AddItemsParams parameters)
         {
-            return CallWithRetry(client => () => client.AddItems(parameters));
+            return CallWithRetry<AddItemsResp>(client => () => client.AddItems(parameters));
         }
 
         public UpdateItemResp UpdateItem(UpdateItemParams parameters)
         {
-            return CallWithRetry(client => () => client.UpdateItem(parameters));
+            return CallWithRetry<UpdateItemResp>(client => () => client.UpdateItem(parameters));
         }
 
         public UpdateItemsResp UpdateItems(UpdateItemsParams parameters)
         {
-            return CallWithRetry(client => () => client.UpdateItems(parameters));
+            return CallWithRetry<UpdateItemsResp>(client => () => client.UpdateItems(parameters));
         }
 
         public GetItemResp GetItem(GetItemParams parameters)
         {
-            return CallWithRetry(client => () => client.GetItem(parameters));
+            return CallWithRetry<GetItemResp>(client => () => client.GetItem(parameters));
         }
 
         public GetItemsByLayerResp GetItemsByLayer(GetItemsByLayerParams parameters)
         {
-            return CallWithRetry(client => () => client.GetItemsByLayer(parameters));
+            return CallWithRetry<GetItemsByLayerResp>(client => () => client.GetItemsByLayer(parameters));
         }
 
         public DeleteItemResp DeleteItem(DeleteItemParams parameters)
         {
-            return CallWithRetry(client => () => client.DeleteItem(parameters));
+            return CallWithRetry<DeleteItemResp>(client => () => client.DeleteItem(parameters));
         }
 
         public DeleteItemsResp DeleteItems(DeleteItemsParams parameters)
         {
-            return CallWithRetry(client => () => client.DeleteItems(parameters));
+            return CallWithRetry<DeleteItemsResp>(client => () => client.DeleteItems(parameters));
         }
 
         #endregion Sync - IItemClient

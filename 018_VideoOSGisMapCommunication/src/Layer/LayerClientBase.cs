@@ -52,7 +52,7 @@ namespace VideoOS.GisMapCommunication.Layer
             // against whichever client instance the helper supplies. Capturing a single client
             // here would defeat that. ConfigureAwait(false) keeps the continuation off the
             // caller's synchronization context.
-            return await CallWithRetryAsync(client => (async () => await client.AddLayerAsync(parameters).ConfigureAwait(false)));
+            return await CallWithRetryAsync<AddLayerResp>(client => (async () => await client.AddLayerAsync(parameters).ConfigureAwait(false)));
         }
 
         /// <summary>
@@ -60,7 +60,7 @@ namespace VideoOS.GisMapCommunication.Layer
         /// </summary>
         public async Task<AddLayersResp> AddLayersAsync(AddLayersParams parameters)
         {
-            return await CallWithRetryAsync(client => (async () => await client.AddLayersAsync(parameters).ConfigureAwait(false)));
+            return await CallWithRetryAsync<AddLayersResp>(client => (async () => await client.AddLayersAsync(parameters).ConfigureAwait(false)));
         }
 
         /// <summary>
@@ -68,7 +68,7 @@ namespace VideoOS.GisMapCommunication.Layer
         /// </summary>
         public async Task<UpdateLayerResp> UpdateLayerAsync(UpdateLayerParams parameters)
         {
-            return await CallWithRetryAsync(client => (async () => await client.UpdateLayerAsync(parameters).ConfigureAwait(false)));
+            return await CallWithRetryAsync<UpdateLayerResp>(client => (async () => await client.UpdateLayerAsync(parameters).ConfigureAwait(false)));
         }
 
         /// <summary>
@@ -76,7 +76,7 @@ namespace VideoOS.GisMapCommunication.Layer
         /// </summary>
         public async Task<GetLayersByMapResp> GetLayersByMapAsync(GetLayersByMapParams parameters)
         {
-            return await CallWithRetryAsync(client => (async () => await client.GetLayersByMapAsync(parameters).ConfigureAwait(false)));
+            return await CallWithRetryAsync<GetLayersByMapResp>(client => (async () => await client.GetLayersByMapAsync(parameters).ConfigureAwait(false)));
         }
 
         /// <summary>
@@ -84,7 +84,7 @@ namespace VideoOS.GisMapCommunication.Layer
         /// </summary>
         public async Task<GetLayerResp> GetLayerAsync(GetLayerParams parameters)
         {
-            return await CallWithRetryAsync(client => (async () => await client.GetLayerAsync(parameters).ConfigureAwait(false)));
+            return await CallWithRetryAsync<GetLayerResp>(client => (async () => await client.GetLayerAsync(parameters).ConfigureAwait(false)));
         }
 
         /// <summary>
@@ -92,7 +92,7 @@ namespace VideoOS.GisMapCommunication.Layer
         /// </summary>
         public async Task<DeleteLayerResp> DeleteLayerAsync(DeleteLayerParams parameters)
         {
-            return await CallWithRetryAsync(client => (async () => await client.DeleteLayerAsync(parameters).ConfigureAwait(false)));
+            return await CallWithRetryAsync<DeleteLayerResp>(client => (async () => await client.DeleteLayerAsync(parameters).ConfigureAwait(false)));
         }
 
         /// <summary>
@@ -100,7 +100,7 @@ namespace VideoOS.GisMapCommunication.Layer
         /// </summary>
         public async Task<DeleteLayersResp> DeleteLayersAsync(DeleteLayersParams parameters)
         {
-            return await CallWithRetryAsync(client => (async () => await client.DeleteLayersAsync(parameters).ConfigureAwait(false)));
+            return await CallWithRetryAsync<DeleteLayersResp>(client => (async () => await client.DeleteLayersAsync(parameters).ConfigureAwait(false)));
         }
 
         /// <summary>
@@ -108,7 +108,7 @@ namespace VideoOS.GisMapCommunication.Layer
         /// </summary>
         public async Task<ReorderLayersResp> ReorderLayersAsync(ReorderLayersParams parameters)
         {
-            return await CallWithRetryAsync(client => (async () => await client.ReorderLayersAsync(parameters).ConfigureAwait(false)));
+            return await CallWithRetryAsync<ReorderLayersResp>(client => (async () => await client.ReorderLayersAsync(parameters).ConfigureAwait(false)));
         }
 
         /// <summary>
@@ -118,7 +118,7 @@ namespace VideoOS.GisMapCommunication.Layer
         {
             // This is the synchronous counterpart. It wraps the blocking WCF call in the same
             // client-to-delegate shape so the same retry policy applies.
-            return this.CallWithRetry(client => (() => client.AddLayer(parameters)));
+            return this.CallWithRetry<AddLayerResp>(client => (() => client.AddLayer(parameters)));
         }
 
         /// <summary>
@@ -126,7 +126,7 @@ namespace VideoOS.GisMapCommunication.Layer
         /// </summary>
         public AddLayersResp AddLayers(AddLayersParams parameters)
         {
-            return this.CallWithRetry(client => (() => client.AddLayers(parameters)));
+            return this.CallWithRetry<AddLayersResp>(client => (() => client.AddLayers(parameters)));
         }
 
         /// <summary>
@@ -134,7 +134,7 @@ namespace VideoOS.GisMapCommunication.Layer
         /// </summary>
         public UpdateLayerResp UpdateLayer(UpdateLayerParams parameters)
         {
-            return this.CallWithRetry(client => (() => client.UpdateLayer(parameters)));
+            return this.CallWithRetry<UpdateLayerResp>(client => (() => client.UpdateLayer(parameters)));
         }
 
         /// <summary>
@@ -142,7 +142,7 @@ namespace VideoOS.GisMapCommunication.Layer
         /// </summary>
         public GetLayerResp GetLayer(GetLayerParams parameters)
         {
-            return this.CallWithRetry(client => (() => client.GetLayer(parameters)));
+            return this.CallWithRetry<GetLayerResp>(client => (() => client.GetLayer(parameters)));
         }
 
         /// <summary>
@@ -150,7 +150,7 @@ namespace VideoOS.GisMapCommunication.Layer
         /// </summary>
         public GetLayersByMapResp GetLayersByMap(GetLayersByMapParams parameters)
         {
-            return this.CallWithRetry(client => (() => client.GetLayersByMap(parameters)));
+            return this.CallWithRetry<GetLayersByMapResp>(client => (() => client.GetLayersByMap(parameters)));
         }
 
         /// <summary>
@@ -158,7 +158,7 @@ namespace VideoOS.GisMapCommunication.Layer
         /// </summary>
         public DeleteLayerResp DeleteLayer(DeleteLayerParams parameters)
         {
-            return this.CallWithRetry(client => (() => client.DeleteLayer(parameters)));
+            return this.CallWithRetry<DeleteLayerResp>(client => (() => client.DeleteLayer(parameters)));
         }
 
         /// <summary>
@@ -166,7 +166,7 @@ namespace VideoOS.GisMapCommunication.Layer
         /// </summary>
         public DeleteLayersResp DeleteLayers(DeleteLayersParams parameters)
         {
-            return this.CallWithRetry(client => (() => client.DeleteLayers(parameters)));
+            return this.CallWithRetry<DeleteLayersResp>(client => (() => client.DeleteLayers(parameters)));
         }
 
         /// <summary>
@@ -174,7 +174,7 @@ namespace VideoOS.GisMapCommunication.Layer
         /// </summary>
         public ReorderLayersResp ReorderLayers(ReorderLayersParams parameters)
         {
-            return this.CallWithRetry(client => (() => client.ReorderLayers(parameters)));
+            return this.CallWithRetry<ReorderLayersResp>(client => (() => client.ReorderLayers(parameters)));
         }
     }
 

@@ -41,49 +41,49 @@ namespace VideoOS.GisMapCommunication.Map
     {
       // The lambda creates a new task for each attempt, so a retry resends the request rather than
       // awaiting a failed task again.
-      return await CallWithRetryAsync(c => async () => await c.AddMapAsync(parameters).ConfigureAwait(false));
+      return await CallWithRetryAsync<AddMapResp>(c => async () => await c.AddMapAsync(parameters).ConfigureAwait(false));
     }
 
     public async Task<UpdateMapResp> UpdateMapAsync(UpdateMapParams parameters)
     {
-      return await CallWithRetryAsync(c => async () => await c.UpdateMapAsync(parameters).ConfigureAwait(false));
+      return await CallWithRetryAsync<UpdateMapResp>(c => async () => await c.UpdateMapAsync(parameters).ConfigureAwait(false));
     }
 
     public async Task<BrowseMapsResp> BrowseMapsAsync(BrowseMapsParams parameters)
     {
-      return await CallWithRetryAsync(c => async () => await c.BrowseMapsAsync(parameters).ConfigureAwait(false));
+      return await CallWithRetryAsync<BrowseMapsResp>(c => async () => await c.BrowseMapsAsync(parameters).ConfigureAwait(false));
     }
 
     public async Task<GetMapResp> GetMapAsync(GetMapParams parameters)
     {
-      return await CallWithRetryAsync(c => async () => await c.GetMapAsync(parameters).ConfigureAwait(false));
+      return await CallWithRetryAsync<GetMapResp>(c => async () => await c.GetMapAsync(parameters).ConfigureAwait(false));
     }
 
     public async Task<DeleteMapResp> DeleteMapAsync(DeleteMapParams parameters)
     {
-      return await CallWithRetryAsync(c => async () => await c.DeleteMapAsync(parameters).ConfigureAwait(false));
+      return await CallWithRetryAsync<DeleteMapResp>(c => async () => await c.DeleteMapAsync(parameters).ConfigureAwait(false));
     }
     #endregion
     #region Sync
     public AddMapResp AddMap(AddMapParams parameters)
     {
       // Adding a map is retried too, so a lost reply can leave a duplicate map on the server.
-      return CallWithRetry(c => () => c.AddMap(parameters));
+      return CallWithRetry<AddMapResp>(c => () => c.AddMap(parameters));
     }
 
     public UpdateMapResp UpdateMap(UpdateMapParams parameters)
     {
-      return CallWithRetry(c => () => c.UpdateMap(parameters));
+      return CallWithRetry<UpdateMapResp>(c => () => c.UpdateMap(parameters));
     }
 
     public BrowseMapsResp BrowseMaps(BrowseMapsParams parameters)
     {
-      return CallWithRetry(c => () => c.BrowseMaps(parameters));
+      return CallWithRetry<BrowseMapsResp>(c => () => c.BrowseMaps(parameters));
     }
 
     public GetMapResp GetMap(GetMapParams parameters)
     {
-      return CallWithRetry(c => () => c.GetMap(parameters));
+      return CallWithRetry<GetMapResp>(c => () => c.GetMap(parameters));
     }
 
     /// <summary>
@@ -92,7 +92,7 @@ namespace VideoOS.GisMapCommunication.Map
     /// </summary>
     public DeleteMapResp DeleteMap(DeleteMapParams parameters)
     {
-      return CallWithRetry(c => () => c.DeleteMap(parameters));
+      return CallWithRetry<DeleteMapResp>(c => () => c.DeleteMap(parameters));
     }
     #endregion // Sync
   }

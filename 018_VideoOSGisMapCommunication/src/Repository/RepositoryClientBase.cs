@@ -30,7 +30,7 @@ namespace VideoOS.GisMapCommunication.Repository
         /// </summary>
         public async System.Threading.Tasks.Task<AddRepositoryResp> AddRepositoryAsync(AddRepositoryParams parameters)
         {
-            return await CallWithRetryAsync(client =>
+            return await CallWithRetryAsync<AddRepositoryResp>(client =>
             {
                 return async () => await client.AddRepositoryAsync(parameters).ConfigureAwait(false);
             });
@@ -38,7 +38,7 @@ namespace VideoOS.GisMapCommunication.Repository
 
         public async System.Threading.Tasks.Task<UpdateRepositoryResp> UpdateRepositoryAsync(UpdateRepositoryParams parameters)
         {
-            return await CallWithRetryAsync(client =>
+            return await CallWithRetryAsync<UpdateRepositoryResp>(client =>
             {
                 return async () => await client.UpdateRepositoryAsync(parameters).ConfigureAwait(false);
             });
@@ -46,7 +46,7 @@ namespace VideoOS.GisMapCommunication.Repository
 
         public async System.Threading.Tasks.Task<GetRepositoryResp> GetRepositoryAsync(GetRepositoryParams parameters)
         {
-            return await CallWithRetryAsync(client =>
+            return await CallWithRetryAsync<GetRepositoryResp>(client =>
             {
                 return async () => await client.GetRepositoryAsync(parameters).ConfigureAwait(false);
             });
@@ -59,7 +59,7 @@ namespace VideoOS.GisMapCommunication.Repository
         /// </summary>
         public AddRepositoryResp AddRepository(AddRepositoryParams parameters)
         {
-            return CallWithRetry(client =>
+            return CallWithRetry<AddRepositoryResp>(client =>
             {
                 return () => client.AddRepository(parameters);
             });
@@ -67,7 +67,7 @@ namespace VideoOS.GisMapCommunication.Repository
 
         public UpdateRepositoryResp UpdateRepository(UpdateRepositoryParams parameters)
         {
-            return CallWithRetry(client =>
+            return CallWithRetry<UpdateRepositoryResp>(client =>
             {
                 return () => client.UpdateRepository(parameters);
             });
@@ -75,7 +75,7 @@ namespace VideoOS.GisMapCommunication.Repository
 
         public GetRepositoryResp GetRepository(GetRepositoryParams parameters)
         {
-            return CallWithRetry(client =>
+            return CallWithRetry<GetRepositoryResp>(client =>
             {
                 return () => client.GetRepository(parameters);
             });

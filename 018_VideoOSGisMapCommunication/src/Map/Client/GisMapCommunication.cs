@@ -47,7 +47,7 @@ namespace VideoOS.GisMapCommunication.Drarivel {
     using System;
     
     
-    public interface IDrarivelClient : VideoOS.Platform.IClientBase, System.IDisposable {
+    public interface IDrarivelClient : VideoOS.GisMapCommunication.IClientBase, System.IDisposable {
         
         System.Threading.Tasks.Task<VideoOS.GisMapSharedData.DataContracts.GetDrarivelItemsByKindAndAreaResp> GetDrarivelItemsByKindAndAreaAsync(VideoOS.GisMapSharedData.DataContracts.GetDrarivelItemsByKindAndAreaParams parameters);
         
@@ -135,7 +135,7 @@ namespace VideoOS.GisMapCommunication.Repository {
     using System;
     
     
-    public interface IRepositoryClient : VideoOS.Platform.IClientBase, System.IDisposable {
+    public interface IRepositoryClient : VideoOS.GisMapCommunication.IClientBase, System.IDisposable {
         
         System.Threading.Tasks.Task<VideoOS.GisMapSharedData.DataContracts.AddRepositoryResp> AddRepositoryAsync(VideoOS.GisMapSharedData.DataContracts.AddRepositoryParams parameters);
         
