@@ -199,7 +199,7 @@ namespace VideoOS.Log.LPRService_en_US
                 }
                 
                 exceptionvars.Add("legacy", exceptionmsg);
-                m_LogClient.LogWrite(token, @"", objId, objName, objLocationId, objLocationName, timestamp, @"", @"", @"", @"", @"", @"", Status.Unknown, Severity.Informational, @"", @"{legacy}", @"en-US", exceptionvars, fields);
+                m_LogClient.LogWrite(token, @"", objId, objName, objLocationId, objLocationName, timestamp, @"", @"", @"", @"", @"", @"", Status.StatusQuo, Severity.Info, @"", @"{legacy}", @"en-US", exceptionvars, fields);
             }
         }
         
@@ -209,7 +209,7 @@ namespace VideoOS.Log.LPRService_en_US
             string unknownMsg = "Unknown message - legacy id = '" + Id + "' values are : " + vars.ToString();
             unknownVar.Add("legacy", unknownMsg);
             
-            m_LogClient.LogWrite(token, @"", objId, objName, objLocationId, objLocationName, timestamp, @"", @"", @"", @"", @"", @"", Status.Unknown, Severity.Informational, @"", @"{legacy}", @"en-US", unknownVar, fields);
+            m_LogClient.LogWrite(token, @"", objId, objName, objLocationId, objLocationName, timestamp, @"", @"", @"", @"", @"", @"", Status.StatusQuo, Severity.Info, @"", @"{legacy}", @"en-US", unknownVar, fields);
         }
 
         #region Variable legacy setup
@@ -395,7 +395,7 @@ namespace VideoOS.Log.LPRService_en_US
                             field.Value = EventType;
                             fields.Add(field);
 
-                    m_LogClient.LogWrite(token, "Service", objId, objName, objLocationId, objLocationName, timestamp, "4.0.14","LPRService","Service","","System","",Status.Success,Severity.Informational,"ServiceStarted","The LPR Server service has started.", "en-US", vars, fields);
+                    m_LogClient.LogWrite(token, "Service", objId, objName, objLocationId, objLocationName, timestamp, "4.0.14","LPRService","Service","","System","",Status.Success,Severity.Info,"ServiceStarted","The LPR Server service has started.", "en-US", vars, fields);
                 }
 
 
@@ -413,7 +413,7 @@ namespace VideoOS.Log.LPRService_en_US
                             field.Value = EventType;
                             fields.Add(field);
 
-                    m_LogClient.LogWrite(token, "Service", objId, objName, objLocationId, objLocationName, timestamp, "4.0.14","LPRService","Service","","System","",Status.Success,Severity.Informational,"ServiceStopped","The LPR Server service has stopped.", "en-US", vars, fields);
+                    m_LogClient.LogWrite(token, "Service", objId, objName, objLocationId, objLocationName, timestamp, "4.0.14","LPRService","Service","","System","",Status.Success,Severity.Info,"ServiceStopped","The LPR Server service has stopped.", "en-US", vars, fields);
                 }
 
 
@@ -431,7 +431,7 @@ namespace VideoOS.Log.LPRService_en_US
                             field.Value = EventType;
                             fields.Add(field);
 
-                    m_LogClient.LogWrite(token, "Service", objId, objName, objLocationId, objLocationName, timestamp, "4.0.14","LPRService","Service","","System","",Status.Success,Severity.Informational,"VideoSourceStateChangedToOK","The LPR camera state has been changed to 'OK'.", "en-US", vars, fields);
+                    m_LogClient.LogWrite(token, "Service", objId, objName, objLocationId, objLocationName, timestamp, "4.0.14","LPRService","Service","","System","",Status.Success,Severity.Info,"VideoSourceStateChangedToOK","The LPR camera state has been changed to 'OK'.", "en-US", vars, fields);
                 }
 
 
@@ -449,7 +449,7 @@ namespace VideoOS.Log.LPRService_en_US
                             field.Value = EventType;
                             fields.Add(field);
 
-                    m_LogClient.LogWrite(token, "Service", objId, objName, objLocationId, objLocationName, timestamp, "4.0.14","LPRService","Service","","System","",Status.Success,Severity.Informational,"VideoSourceStateChangedToWarning","The LPR camera state has been changed to 'Warning'.", "en-US", vars, fields);
+                    m_LogClient.LogWrite(token, "Service", objId, objName, objLocationId, objLocationName, timestamp, "4.0.14","LPRService","Service","","System","",Status.Success,Severity.Info,"VideoSourceStateChangedToWarning","The LPR camera state has been changed to 'Warning'.", "en-US", vars, fields);
                 }
 
 
@@ -467,7 +467,7 @@ namespace VideoOS.Log.LPRService_en_US
                             field.Value = EventType;
                             fields.Add(field);
 
-                    m_LogClient.LogWrite(token, "Service", objId, objName, objLocationId, objLocationName, timestamp, "4.0.14","LPRService","Service","","System","",Status.Success,Severity.Informational,"VideoSourceStateChangedToError","The LPR camera state has been changed to 'Error'.", "en-US", vars, fields);
+                    m_LogClient.LogWrite(token, "Service", objId, objName, objLocationId, objLocationName, timestamp, "4.0.14","LPRService","Service","","System","",Status.Success,Severity.Info,"VideoSourceStateChangedToError","The LPR camera state has been changed to 'Error'.", "en-US", vars, fields);
                 }
 
             }
@@ -648,7 +648,7 @@ namespace VideoOS.Log.LPRService_en_US
                             field.Value = Enum.GetName(typeof(ueListType), ListType);
                             fields.Add(field);
 
-                    m_LogClient.LogWrite(token, "LPR license plate list", objId, objName, objLocationId, objLocationName, timestamp, "4.0.14","LPRClient","Client","","Audit","Edit_LPR_license_plate_list",Status.Success,Severity.Informational,"LPRListsAdd","License plate: {plateName} added to LPR license plate list: {listName}.", "en-US", vars, fields);
+                    m_LogClient.LogWrite(token, "LPR license plate list", objId, objName, objLocationId, objLocationName, timestamp, "4.0.14","LPRClient","Client","","Audit","Edit_LPR_license_plate_list",Status.Success,Severity.Info,"LPRListsAdd","License plate: {plateName} added to LPR license plate list: {listName}.", "en-US", vars, fields);
                 }
 
 
@@ -668,7 +668,7 @@ namespace VideoOS.Log.LPRService_en_US
                             field.Value = Enum.GetName(typeof(ueListType), ListType);
                             fields.Add(field);
 
-                    m_LogClient.LogWrite(token, "LPR license plate list", objId, objName, objLocationId, objLocationName, timestamp, "4.0.14","LPRClient","Client","","Audit","Edit_LPR_license_plate_list",Status.Success,Severity.Informational,"LPRListsDelete","License plate: {plateName} deleted from LPR license plate list: {listName}.", "en-US", vars, fields);
+                    m_LogClient.LogWrite(token, "LPR license plate list", objId, objName, objLocationId, objLocationName, timestamp, "4.0.14","LPRClient","Client","","Audit","Edit_LPR_license_plate_list",Status.Success,Severity.Info,"LPRListsDelete","License plate: {plateName} deleted from LPR license plate list: {listName}.", "en-US", vars, fields);
                 }
 
 
@@ -688,7 +688,7 @@ namespace VideoOS.Log.LPRService_en_US
                             field.Value = Enum.GetName(typeof(ueListType), ListType);
                             fields.Add(field);
 
-                    m_LogClient.LogWrite(token, "LPR license plate list", objId, objName, objLocationId, objLocationName, timestamp, "4.0.14","LPRClient","Client","","Audit","Edit_LPR_license_plate_list",Status.Success,Severity.Informational,"LPRListsSearch","Searched license plate: {plateName} in LPR license plate list: {listName}.", "en-US", vars, fields);
+                    m_LogClient.LogWrite(token, "LPR license plate list", objId, objName, objLocationId, objLocationName, timestamp, "4.0.14","LPRClient","Client","","Audit","Edit_LPR_license_plate_list",Status.Success,Severity.Info,"LPRListsSearch","Searched license plate: {plateName} in LPR license plate list: {listName}.", "en-US", vars, fields);
                 }
 
 
@@ -715,7 +715,7 @@ namespace VideoOS.Log.LPRService_en_US
                             field.Value = "LPR";
                             fields.Add(field);
 
-                    m_LogClient.LogWrite(token, "LPR event search", objId, objName, objLocationId, objLocationName, timestamp, "4.0.14","LPRClient","Client","","Audit","LPRSearch",Status.Success,Severity.Informational,"LPREventSearch","Searched license plate event with filter: {searchFilter}.", "en-US", vars, fields);
+                    m_LogClient.LogWrite(token, "LPR event search", objId, objName, objLocationId, objLocationName, timestamp, "4.0.14","LPRClient","Client","","Audit","LPRSearch",Status.Success,Severity.Info,"LPREventSearch","Searched license plate event with filter: {searchFilter}.", "en-US", vars, fields);
                 }
             }
     }
