@@ -381,7 +381,7 @@ namespace VideoOS.IM.Plugin.WPFControls.SmartClient
 
                 // The camera may have been removed from the configuration since the sequence was
                 // recorded; such clips are skipped rather than failing the whole export.
-                var cameraItem = Configuration.Instance.GetItem(s.CameraId, Kind.Camera);
+                var cameraItem = VideoOS.Platform.Configuration.Instance.GetItem(s.CameraId, Kind.Camera);
                 if (cameraItem == null)
                 {
                     EnvironmentManager.Instance.Log(true, nameof(AddIncidentSequencesToExportAsync), $"Camera with Id={s.CameraId} not found in configuration");

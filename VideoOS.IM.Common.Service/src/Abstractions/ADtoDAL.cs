@@ -22,14 +22,14 @@ namespace VideoOS.IM.Common.Service.Abstractions
         /// </summary>
         public static GlobalSettingsManager GlobalSettingsManager { get; private set; }
 
-        protected IDtoIncidentDAL IncidentDALService { get; set; }
-        protected IDtoDraftSequenceDAL DraftSequenceDALService { get; set; }
-        protected IDtoDynamicalDataTypesAndOptionsDAL DynamicalDataTypesAndOptionsDALService { get; set; }
-        protected IDtoIncidentCallDAL IncidentCallDALService { get; set; }
-        protected IDtoIncidentSequenceDAL IncidentSequenceDALService { get; set; }
-        protected IDtoIncidentCommentDAL IncidentCommentDALService { get; set; }
-        protected IDtoIncidentActivityLogDAL IncidentActivityLogDALService { get; set; }
-        protected IDtoGlobalSettingsDAL GlobalSettingsDALService { get; set; }
+        public IDtoIncidentDAL IncidentDALService { get; protected set; }
+        public IDtoDraftSequenceDAL DraftSequenceDALService { get; protected set; }
+        public IDtoDynamicalDataTypesAndOptionsDAL DynamicalDataTypesAndOptionsDALService { get; protected set; }
+        public IDtoIncidentCallDAL IncidentCallDALService { get; protected set; }
+        public IDtoIncidentSequenceDAL IncidentSequenceDALService { get; protected set; }
+        public IDtoIncidentCommentDAL IncidentCommentDALService { get; protected set; }
+        public IDtoIncidentActivityLogDAL IncidentActivityLogDALService { get; protected set; }
+        public IDtoGlobalSettingsDAL GlobalSettingsDALService { get; protected set; }
 
         public IDtoIncidentDAL GetIncidentDAL() => IncidentDALService;
         public IDtoDraftSequenceDAL GetDraftSequenceDAL() => DraftSequenceDALService;

@@ -36,7 +36,7 @@ namespace VideoOS.IM.Plugin.WPFControls.CommonCode.Converters
             StringBuilder incidentActivityLogsDescriptionBuiler;
             // Only keys with the translation prefix are looked up; any other key is shown as
             // literal text.
-            if (incidentActivityLogsDescriptionWrapper.Key.StartsWith(Constants.Translations.TranslationPrefix))
+            if (incidentActivityLogsDescriptionWrapper.Key.StartsWith(Common.GlobalDefinitions.Utilities.Constants.Translations.TranslationPrefix))
             {
                 var localizedMessage = LocalizationStrategy.GetLocalizedResource(incidentActivityLogsDescriptionWrapper.Key);
                 foreach (var logParameter in incidentActivityLogsDescriptionWrapper.Parameters)

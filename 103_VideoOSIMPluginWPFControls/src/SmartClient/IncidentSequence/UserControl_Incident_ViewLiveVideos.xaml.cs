@@ -196,7 +196,7 @@ namespace VideoOS.IM.Plugin.WPFControls.SmartClient.IncidentSequence {
                 if (inSelectedClip.StartTime != null) {
                     if (inSelectedClip.EndTime != null) {
                         if (inSelectedClip.CameraId != Guid.Empty) {
-                            Item item = Configuration.Instance.GetItem(inSelectedClip.CameraId, Kind.Camera);
+                            Item item = VideoOS.Platform.Configuration.Instance.GetItem(inSelectedClip.CameraId, Kind.Camera);
 
                             if (item != null) {
                                 // This disconnects the viewer before it is pointed at the new
@@ -228,7 +228,7 @@ namespace VideoOS.IM.Plugin.WPFControls.SmartClient.IncidentSequence {
                                 _imageViewerControl.Selected = true;
 
                                 // Switch to playback mode
-                                EnvironmentManager.Instance.Mode = Mode.Playback;
+                                EnvironmentManager.Instance.Mode = Mode.ClientPlayback;
 
                                 // Enable Playback Control + PlaybackImageViewer
                                 EnablePlayback(inSelectedClip);

@@ -33,5 +33,13 @@ namespace VideoOS.UI.Common.WPF.Utils.MvvmHelpers
         {
             _execute(parameter);
         }
+
+        /// <summary>
+        /// Makes the bound controls ask <see cref="CanExecute"/> again.
+        /// </summary>
+        public void FireCanExecuteChanged()
+        {
+            CommandManager.InvalidateRequerySuggested();
+        }
     }
 }

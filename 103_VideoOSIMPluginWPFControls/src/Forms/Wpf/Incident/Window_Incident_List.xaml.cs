@@ -71,13 +71,13 @@ namespace VideoOS.IM.Plugin.WPFControls.Forms.Wpf.Incident
         /// </summary>
         private void IncidentManagerContentsViewModelOnUserActionExecuted(object sender, UserActionEventArguments<DtoIncident, SmartClient.Enums.IncidentContentActionId> e)
         {
-            if (e.ActionId == Enums.IncidentContentActionId.Cancel)
+            if (e.ActionId == SmartClient.Enums.IncidentContentActionId.Cancel)
             {
                 // Cancel passes no incident, so subscribers receive null.
                 NotifyMyActionChosen(MyFormActions.Cancel);
                 this.Close();
             }
-            else if (e.ActionId == Enums.IncidentContentActionId.SelectIncident)
+            else if (e.ActionId == SmartClient.Enums.IncidentContentActionId.SelectIncident)
             {
                 NotifyMyActionChosen(MyFormActions.SelectIncident, e.SelectedObjectInstance);
                 this.Close();
