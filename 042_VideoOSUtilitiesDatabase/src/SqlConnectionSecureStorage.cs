@@ -83,4 +83,21 @@ namespace VideoOS.Utilities.Database
             return builder.ConnectionString;
         }
     }
+
+    /// <summary>
+    /// Storage of one server type's SQL connection string in the connection registry; it is also
+    /// the connection information that a <see cref="SqlConnectionManager"/> connects with.
+    /// </summary>
+    public sealed class SqlConnectionSecureStorage : DatabaseConnectionInfoFromStorage, ISqlConnectionSecureStorage
+    {
+        public SqlConnectionSecureStorage(SqlConnectionServerType serverType)
+            : base(serverType)
+        {
+        }
+
+        public string ReadAndSecureConnectionString()
+        {
+            return ConnectionString;
+        }
+    }
 }

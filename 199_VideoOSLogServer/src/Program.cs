@@ -24,6 +24,8 @@ using VideoOS.LogServer.WebService.LegacyLogServer;
 using VideoOS.Utilities;
 using VideoOS.Utilities.Database;
 using VideoOS.Utilities.OemResource;
+using VideoOS.Utilities.Telemetry;
+using VideoOS.WebService.Common;
 using VideoOS.WebService.Common.ServiceRegistrationService;
 
 namespace VideoOS.LogServer
@@ -63,7 +65,7 @@ namespace VideoOS.LogServer
                 // attempts with one-second pauses if the management server cannot be reached.
                 UpdateServiceInstanceCertificate(oemResources, managementServerUri);
 
-                using (var userAuthentication = UserAuthenticationFactory.Create(managementServerUri, logger))
+                using (var userAuthentication = UserAuthenticationFactory.Create(managementServerUri, new LegacyLogWrapper(logger)))
                 {
                     using (var userAuthenticationWrapper = new UserAuthenticationWrapper(userAuthentication))
                     {

@@ -4,7 +4,9 @@ using System.Globalization;
 using System.Linq;
 using System.Threading.Tasks;
 using VideoOS.LogServer.Resources;
-using VideoOS.LogServer.WebService.DataContracts;
+using LogLevel = VideoOS.LogServer.WebService.DataContracts.LogLevel;
+using LogType = VideoOS.LogServer.WebService.DataContracts.LogType;
+using PermissionType = VideoOS.LogServer.WebService.DataContracts.PermissionType;
 using VideoOS.LogServer.Writers;
 using VideoOS.LogServer.Writers.Data;
 

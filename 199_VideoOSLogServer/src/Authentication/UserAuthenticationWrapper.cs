@@ -69,6 +69,14 @@ namespace VideoOS.LogServer.Authentication
         }
 
         /// <summary>
+        /// Validate the user by its SID.
+        /// </summary>
+        public IUser ValidateWithSid(string sid)
+        {
+            return _userAuthentication.ValidateWithSid(sid);
+        }
+
+        /// <summary>
         /// Checks if a user has a permission.
         /// </summary>
         /// <param name="user">For which to check the permission. A user can be retrieved by calling <see cref="ValidateWithToken(string)"/> and <see cref="ValidateWithCredentials()"/>.</param>

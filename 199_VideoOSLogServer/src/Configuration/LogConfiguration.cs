@@ -1,6 +1,6 @@
 using System;
 using System.Data;
-using System.Data.SqlClient;
+using Microsoft.Data.SqlClient;
 using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
 using System.Globalization;
@@ -13,6 +13,7 @@ using VideoOS.LogServer.Configuration.Data;
 using VideoOS.LogServer.DB;
 using VideoOS.LogServer.DB.ColumnParsers;
 using VideoOS.LogServer.WebService.DataContracts;
+using LogRetentions = VideoOS.LogServer.Configuration.Data.LogRetentions;
 using VideoOS.Utilities.Database;
 
 namespace VideoOS.LogServer.Configuration

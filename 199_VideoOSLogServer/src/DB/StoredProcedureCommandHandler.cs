@@ -1,6 +1,6 @@
 using System;
 using System.Data;
-using System.Data.SqlClient;
+using Microsoft.Data.SqlClient;
 using System.Globalization;
 using System.Linq;
 using System.Threading.Tasks;
@@ -80,7 +80,7 @@ namespace VideoOS.LogServer.DB
                     {
                         await connection.OpenAsync();
 
-                        command = new SqlCommand(procedureName, connection) { CommandType = CommandType.StoredProcedure };
+                        command = new SqlCommand(procedureName, connection.Connection) { CommandType = CommandType.StoredProcedure };
 
                         if (commandTimeout.HasValue)
                         {

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
-using System.Data.SqlClient;
+using Microsoft.Data.SqlClient;
 using System.Globalization;
 using System.Linq;
 using System.Threading.Tasks;
@@ -67,7 +67,7 @@ namespace VideoOS.LogServer.DB
                     {
                         await connection.OpenAsync();
 
-                        command = new SqlCommand(procedureName, connection) { CommandType = CommandType.StoredProcedure };
+                        command = new SqlCommand(procedureName, connection.Connection) { CommandType = CommandType.StoredProcedure };
 
                         if (timeout.HasValue)
                         {
@@ -143,7 +143,7 @@ namespace VideoOS.LogServer.DB
                     {
                         await connection.OpenAsync();
 
-                        command = new SqlCommand(procedureName, connection) { CommandType = CommandType.StoredProcedure };
+                        command = new SqlCommand(procedureName, connection.Connection) { CommandType = CommandType.StoredProcedure };
 
                         if (timeout.HasValue)
                         {

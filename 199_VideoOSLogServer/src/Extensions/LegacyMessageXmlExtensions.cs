@@ -28,7 +28,7 @@ namespace VideoOS.LogServer.Extensions
                 yield return new LegacyLogMessage
                 {
                     Id = e.UName,
-                    LogType = e.LogType,
+                    LogType = (WebService.DataContracts.LogType)e.LogType,
                     MessageTexts = new []
                     {
                         new LogMessageText

@@ -8,6 +8,7 @@ using VideoOS.LogServer.Exceptions;
 using VideoOS.LogServer.PerformanceCounters;
 using VideoOS.LogServer.Readers.Data;
 using VideoOS.LogServer.WebService.DataContracts;
+using AuditLogline = VideoOS.LogServer.Readers.Data.AuditLogline;
 
 namespace VideoOS.LogServer.Readers
 {

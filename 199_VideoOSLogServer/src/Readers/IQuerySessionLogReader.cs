@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using System.Threading.Tasks;
 using VideoOS.LogServer.Readers.Data;
 using VideoOS.LogServer.WebService.DataContracts;
+using LoglineBase = VideoOS.LogServer.Readers.Data.LoglineBase;
+using QueryFilters = VideoOS.LogServer.Readers.Data.QueryFilters;
 
 namespace VideoOS.LogServer.Readers
 {

@@ -7,6 +7,8 @@ using VideoOS.LogServer.Exceptions;
 using VideoOS.LogServer.Readers.Data;
 using VideoOS.LogServer.Storage;
 using VideoOS.LogServer.WebService.DataContracts;
+using LoglineBase = VideoOS.LogServer.Readers.Data.LoglineBase;
+using QueryFilters = VideoOS.LogServer.Readers.Data.QueryFilters;
 
 namespace VideoOS.LogServer.Readers
 {

@@ -6,6 +6,8 @@ using System.Reflection;
 using System.Runtime.CompilerServices;
 using System.Configuration;
 
+[assembly: InternalsVisibleTo("VideoOS.Tests")]
+
 namespace VideoOS
 {
     abstract class AssemblyInfo

@@ -4,6 +4,8 @@ using VideoOS.LogServer.WebService.DataContracts;
 
 namespace VideoOS.LogServer.WebService
 {
+    // The operations are named as .NET Framework names them (without Async); Mono's WCF keeps
+    // the method name.
     /// <summary>
     ///     Service for configuring the Log Server. Using plugin client authentication (with credentials).
     /// </summary>
@@ -14,7 +16,7 @@ namespace VideoOS.LogServer.WebService
         ///     Gets the log retentions.
         /// </summary>
         /// <returns>The retention values for Audit, System and Rule logs.</returns>
-        [OperationContract]
+        [OperationContract(Name = "GetLogRetentions")]
         [FaultContract(typeof(UserValidationFault))]
         Task<GetLogRetentionsResp> GetLogRetentionsAsync();
 
@@ -22,7 +24,7 @@ namespace VideoOS.LogServer.WebService
         /// Gets the anonymous logging flag
         /// </summary>
         /// <returns>The Anonymous Logging parameter.</returns>
-        [OperationContract]
+        [OperationContract(Name = "GetAnonymousLogging")]
         [FaultContract(typeof(UserValidationFault))]
         Task<GetAnonymousLoggingResp> GetAnonymousLoggingAsync();
 
@@ -30,7 +32,7 @@ namespace VideoOS.LogServer.WebService
         ///     Updates the log retentions.
         /// </summary>
         /// <param name="parameters">Retention values for Audit, System and Rule logs.</param>
-        [OperationContract]
+        [OperationContract(Name = "UpdateLogRetentions")]
         [FaultContract(typeof(UserValidationFault))]
         Task<UpdateLogRetentionsResp> UpdateLogRetentionsAsync(UpdateLogRetentionsParams parameters);
 
@@ -38,7 +40,7 @@ namespace VideoOS.LogServer.WebService
         /// Updates the anonymous logging flag
         /// </summary>
         /// <param name="parameters">The Anonymous logging flag</param>
-        [OperationContract]
+        [OperationContract(Name = "UpdateAnonymousLogging")]
         [FaultContract(typeof(UserValidationFault))]
         Task<UpdateAnonymousLoggingResp> UpdateAnonymousLoggingAsync(UpdateAnonymousLoggingParams parameters);
     }
@@ -54,7 +56,7 @@ namespace VideoOS.LogServer.WebService
         /// </summary>
         /// <param name="token">An user authentication token.</param>
         /// <returns>The retention values for Audit, System and Rule logs.</returns>
-        [OperationContract]
+        [OperationContract(Name = "GetLogRetentionsToken")]
         [FaultContract(typeof(UserValidationFault))]
         Task<GetLogRetentionsResp> GetLogRetentionsTokenAsync(string token);
 
@@ -63,7 +65,7 @@ namespace VideoOS.LogServer.WebService
         /// </summary>
         /// <param name="token">An user authentication token.</param>
         /// <returns>The Anonymous Logging parameter.</returns>
-        [OperationContract]
+        [OperationContract(Name = "GetAnonymousLoggingToken")]
         [FaultContract(typeof(UserValidationFault))]
         Task<GetAnonymousLoggingResp> GetAnonymousLoggingTokenAsync(string token);
 
@@ -72,7 +74,7 @@ namespace VideoOS.LogServer.WebService
         /// </summary>
         /// <param name="parameters">Retention values for Audit, System and Rule logs.</param>
         /// <param name="token">An user authentication token.</param>
-        [OperationContract]
+        [OperationContract(Name = "UpdateLogRetentionsToken")]
         [FaultContract(typeof(UserValidationFault))]
         Task<UpdateLogRetentionsResp> UpdateLogRetentionsTokenAsync(UpdateLogRetentionsParams parameters, string token);
 
@@ -81,7 +83,7 @@ namespace VideoOS.LogServer.WebService
         /// </summary>
         /// <param name="parameters">The Anonymous logging flag</param>
         /// <param name="token">An user authentication token.</param>
-        [OperationContract]
+        [OperationContract(Name = "UpdateAnonymousLoggingToken")]
         [FaultContract(typeof(UserValidationFault))]
         Task<UpdateAnonymousLoggingResp> UpdateAnonymousLoggingTokenAsync(UpdateAnonymousLoggingParams parameters, string token);
     }

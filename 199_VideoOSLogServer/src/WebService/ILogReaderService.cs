@@ -4,6 +4,8 @@ using VideoOS.LogServer.WebService.DataContracts;
 
 namespace VideoOS.LogServer.WebService
 {
+    // The operations are named as .NET Framework names them (without Async); Mono's WCF keeps
+    // the method name.
     /// <summary>
     /// Query contract for reading logs: a session is started, its lines are fetched by log type,
     /// and it is ended. Each call declares the same three typed faults, so clients can tell bad
@@ -15,7 +17,7 @@ namespace VideoOS.LogServer.WebService
         /// <summary>
         /// Opens the query session that the fetch, filter-value and end calls below run against.
         /// </summary>
-        [OperationContract]
+        [OperationContract(Name = "StartQuerySession")]
         [FaultContract(typeof(UserValidationFault))]
         [FaultContract(typeof(UnknownSessionFault))]
         [FaultContract(typeof(QueryTimeoutFault))]
@@ -25,19 +27,19 @@ namespace VideoOS.LogServer.WebService
         /// Fetch calls share one parameter type and differ only in which log they read and the
         /// response type they return.
         /// </summary>
-        [OperationContract]
+        [OperationContract(Name = "FetchAuditLoglines")]
         [FaultContract(typeof(UserValidationFault))]
         [FaultContract(typeof(UnknownSessionFault))]
         [FaultContract(typeof(QueryTimeoutFault))]
         Task<FetchAuditLoglinesResp> FetchAuditLoglinesAsync(FetchLoglinesParams parameters);
 
-        [OperationContract]
+        [OperationContract(Name = "FetchSystemLoglines")]
         [FaultContract(typeof(UserValidationFault))]
         [FaultContract(typeof(UnknownSessionFault))]
         [FaultContract(typeof(QueryTimeoutFault))]
         Task<FetchSystemLoglinesResp> FetchSystemLoglinesAsync(FetchLoglinesParams parameters);
 
-        [OperationContract]
+        [OperationContract(Name = "FetchRuleLoglines")]
         [FaultContract(typeof(UserValidationFault))]
         [FaultContract(typeof(UnknownSessionFault))]
         [FaultContract(typeof(QueryTimeoutFault))]
@@ -47,13 +49,13 @@ namespace VideoOS.LogServer.WebService
         /// Ends the session; a later call against that session would fall under the unknown-session
         /// fault.
         /// </summary>
-        [OperationContract]
+        [OperationContract(Name = "EndQuerySession")]
         [FaultContract(typeof(UserValidationFault))]
         [FaultContract(typeof(UnknownSessionFault))]
         [FaultContract(typeof(QueryTimeoutFault))]
         Task<EndQuerySessionResp> EndQuerySessionAsync(EndQuerySessionParams parameters);
 
-        [OperationContract]
+        [OperationContract(Name = "GetFilterValues")]
         [FaultContract(typeof(UserValidationFault))]
         [FaultContract(typeof(UnknownSessionFault))]
         [FaultContract(typeof(QueryTimeoutFault))]
@@ -62,7 +64,7 @@ namespace VideoOS.LogServer.WebService
         /// <summary>
         /// Same response as GetFilterValuesAsync; only the parameter type differs.
         /// </summary>
-        [OperationContract]
+        [OperationContract(Name = "GetFilterValuesTimestamp")]
         [FaultContract(typeof(UserValidationFault))]
         [FaultContract(typeof(UnknownSessionFault))]
         [FaultContract(typeof(QueryTimeoutFault))]
@@ -76,30 +78,30 @@ namespace VideoOS.LogServer.WebService
     [ServiceContract()]
     public interface ILogReaderTokenService
     {
-        [OperationContract]
+        [OperationContract(Name = "StartQuerySessionToken")]
         [FaultContract(typeof(UserValidationFault))]
         Task<StartQuerySessionResp> StartQuerySessionTokenAsync(string token, StartQuerySessionParams parameters);
 
-        [OperationContract]
+        [OperationContract(Name = "FetchAuditLoglinesToken")]
         [FaultContract(typeof(UserValidationFault))]
         Task<FetchAuditLoglinesResp> FetchAuditLoglinesTokenAsync(string token, FetchLoglinesParams parameters);
 
-        [OperationContract]
+        [OperationContract(Name = "FetchSystemLoglinesToken")]
         [FaultContract(typeof(UserValidationFault))]
         Task<FetchSystemLoglinesResp> FetchSystemLoglinesTokenAsync(string token, FetchLoglinesParams parameters);
 
-        [OperationContract]
+        [OperationContract(Name = "FetchRuleLoglinesToken")]
         [FaultContract(typeof(UserValidationFault))]
         Task<FetchRuleLoglinesResp> FetchRuleLoglinesTokenAsync(string token, FetchLoglinesParams parameters);
 
-        [OperationContract]
+        [OperationContract(Name = "EndQuerySessionToken")]
         [FaultContract(typeof(UserValidationFault))]
         Task<EndQuerySessionResp> EndQuerySessionTokenAsync(string token, EndQuerySessionParams parameters);
 
         /// <summary>
         /// There is no token variant of GetFilterValuesTimestampAsync in this contract.
         /// </summary>
-        [OperationContract]
+        [OperationContract(Name = "GetFilterValuesToken")]
         [FaultContract(typeof(UserValidationFault))]
         Task<GetFilterValuesResp> GetFilterValuesTokenAsync(string token, GetFilterValuesParams parameters);
    }

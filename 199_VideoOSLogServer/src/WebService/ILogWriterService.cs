@@ -4,6 +4,8 @@ using VideoOS.LogServer.WebService.DataContracts;
 
 namespace VideoOS.LogServer.WebService
 {
+    // The operations are named as .NET Framework names them (without Async); Mono's WCF keeps
+    // the method name.
     /// <summary>
     /// Writer contract: source types, categories and messages are registered, and lines are
     /// written. Legacy operations take their own parameter types but return the same responses as
@@ -12,15 +14,15 @@ namespace VideoOS.LogServer.WebService
     [ServiceContract()]
     public interface ILogWriterService
     {
-        [OperationContract]
+        [OperationContract(Name = "RegisterSourceType")]
         [FaultContract(typeof(UserValidationFault))]
         Task<RegisterSourceTypeResp> RegisterSourceTypeAsync(RegisterSourceTypeParams parameters);
 
-        [OperationContract]
+        [OperationContract(Name = "RegisterCategory")]
         [FaultContract(typeof(UserValidationFault))]
         Task<RegisterCategoryResp> RegisterCategoryAsync(RegisterCategoryParams parameters);
 
-        [OperationContract]
+        [OperationContract(Name = "RegisterLogMessages")]
         [FaultContract(typeof(UserValidationFault))]
         Task<RegisterLogMessagesResp> RegisterLogMessagesAsync(RegisterLogMessagesParams parameters);
 
@@ -28,18 +30,18 @@ namespace VideoOS.LogServer.WebService
         /// Returns the same response type as RegisterLogMessagesAsync, so callers handle both paths
         /// alike.
         /// </summary>
-        [OperationContract]
+        [OperationContract(Name = "RegisterLegacyLogMessages")]
         [FaultContract(typeof(UserValidationFault))]
         Task<RegisterLogMessagesResp> RegisterLegacyLogMessagesAsync(RegisterLegacyLogMessagesParams parameters);
 
-        [OperationContract]
+        [OperationContract(Name = "WriteLogline")]
         [FaultContract(typeof(UserValidationFault))]
         Task<WriteLoglineResp> WriteLoglineAsync(WriteLoglineParams parameters);
 
         /// <summary>
         /// Shares WriteLoglineResp with WriteLoglineAsync; only the input shape differs.
         /// </summary>
-        [OperationContract]
+        [OperationContract(Name = "WriteLegacyLogline")]
         [FaultContract(typeof(UserValidationFault))]
         Task<WriteLoglineResp> WriteLegacyLoglineAsync(WriteLegacyLoglineParams parameters);
     }
@@ -50,27 +52,27 @@ namespace VideoOS.LogServer.WebService
     [ServiceContract()]
     public interface ILogWriterTokenService
     {
-        [OperationContract]
+        [OperationContract(Name = "RegisterSourceTypeToken")]
         [FaultContract(typeof(UserValidationFault))]
         Task<RegisterSourceTypeResp> RegisterSourceTypeTokenAsync(string token, RegisterSourceTypeParams parameters);
 
-        [OperationContract]
+        [OperationContract(Name = "RegisterCategoryToken")]
         [FaultContract(typeof(UserValidationFault))]
         Task<RegisterCategoryResp> RegisterCategoryTokenAsync(string token, RegisterCategoryParams parameters);
 
-        [OperationContract]
+        [OperationContract(Name = "RegisterLogMessagesToken")]
         [FaultContract(typeof(UserValidationFault))]
         Task<RegisterLogMessagesResp> RegisterLogMessagesTokenAsync(string token, RegisterLogMessagesParams parameters);
 
-        [OperationContract]
+        [OperationContract(Name = "RegisterLegacyLogMessagesToken")]
         [FaultContract(typeof(UserValidationFault))]
         Task<RegisterLogMessagesResp> RegisterLegacyLogMessagesTokenAsync(string token, RegisterLegacyLogMessagesParams parameters);
 
-        [OperationContract]
+        [OperationContract(Name = "WriteLoglineToken")]
         [FaultContract(typeof(UserValidationFault))]
         Task<WriteLoglineResp> WriteLoglineTokenAsync(string token, WriteLoglineParams parameters);
 
-        [OperationContract]
+        [OperationContract(Name = "WriteLegacyLoglineToken")]
         [FaultContract(typeof(UserValidationFault))]
         Task<WriteLoglineResp> WriteLegacyLoglineTokenAsync(string token, WriteLegacyLoglineParams parameters);
     }

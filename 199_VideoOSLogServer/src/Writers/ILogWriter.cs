@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Threading.Tasks;
-using VideoOS.LogServer.WebService.DataContracts;
 using VideoOS.LogServer.Writers.Data;
 
 namespace VideoOS.LogServer.Writers

@@ -9,6 +9,8 @@ namespace VideoOS.LogServer.Communication.LogReaderServiceReference
 {
     // The data contracts and clients of the log server's reader services (ILogReaderService and
     // ILogReaderTokenService in Reference.cs). Names and members follow the server's data contracts.
+    // The Task-based calls run the plain operation on the thread pool: Mono's WCF client sends a
+    // Task-based operation under its method name and cannot read its reply.
 
     [DataContract(Namespace = "http://schemas.datacontract.org/2004/07/VideoOS.LogServer.WebService")]
     public class StartQuerySessionParams
@@ -159,19 +161,19 @@ namespace VideoOS.LogServer.Communication.LogReaderServiceReference
         }
 
         public StartQuerySessionResp StartQuerySession(StartQuerySessionParams parameters) => Channel.StartQuerySession(parameters);
-        public Task<StartQuerySessionResp> StartQuerySessionAsync(StartQuerySessionParams parameters) => Channel.StartQuerySessionAsync(parameters);
+        public Task<StartQuerySessionResp> StartQuerySessionAsync(StartQuerySessionParams parameters) => Task.Run(() => Channel.StartQuerySession(parameters));
         public FetchAuditLoglinesResp FetchAuditLoglines(FetchLoglinesParams parameters) => Channel.FetchAuditLoglines(parameters);
-        public Task<FetchAuditLoglinesResp> FetchAuditLoglinesAsync(FetchLoglinesParams parameters) => Channel.FetchAuditLoglinesAsync(parameters);
+        public Task<FetchAuditLoglinesResp> FetchAuditLoglinesAsync(FetchLoglinesParams parameters) => Task.Run(() => Channel.FetchAuditLoglines(parameters));
         public FetchSystemLoglinesResp FetchSystemLoglines(FetchLoglinesParams parameters) => Channel.FetchSystemLoglines(parameters);
-        public Task<FetchSystemLoglinesResp> FetchSystemLoglinesAsync(FetchLoglinesParams parameters) => Channel.FetchSystemLoglinesAsync(parameters);
+        public Task<FetchSystemLoglinesResp> FetchSystemLoglinesAsync(FetchLoglinesParams parameters) => Task.Run(() => Channel.FetchSystemLoglines(parameters));
         public FetchRuleLoglinesResp FetchRuleLoglines(FetchLoglinesParams parameters) => Channel.FetchRuleLoglines(parameters);
-        public Task<FetchRuleLoglinesResp> FetchRuleLoglinesAsync(FetchLoglinesParams parameters) => Channel.FetchRuleLoglinesAsync(parameters);
+        public Task<FetchRuleLoglinesResp> FetchRuleLoglinesAsync(FetchLoglinesParams parameters) => Task.Run(() => Channel.FetchRuleLoglines(parameters));
         public EndQuerySessionResp EndQuerySession(EndQuerySessionParams parameters) => Channel.EndQuerySession(parameters);
-        public Task<EndQuerySessionResp> EndQuerySessionAsync(EndQuerySessionParams parameters) => Channel.EndQuerySessionAsync(parameters);
+        public Task<EndQuerySessionResp> EndQuerySessionAsync(EndQuerySessionParams parameters) => Task.Run(() => Channel.EndQuerySession(parameters));
         public GetFilterValuesResp GetFilterValues(GetFilterValuesParams parameters) => Channel.GetFilterValues(parameters);
-        public Task<GetFilterValuesResp> GetFilterValuesAsync(GetFilterValuesParams parameters) => Channel.GetFilterValuesAsync(parameters);
+        public Task<GetFilterValuesResp> GetFilterValuesAsync(GetFilterValuesParams parameters) => Task.Run(() => Channel.GetFilterValues(parameters));
         public GetFilterValuesResp GetFilterValuesTimestamp(GetFilterValuesTimestampParams parameters) => Channel.GetFilterValuesTimestamp(parameters);
-        public Task<GetFilterValuesResp> GetFilterValuesTimestampAsync(GetFilterValuesTimestampParams parameters) => Channel.GetFilterValuesTimestampAsync(parameters);
+        public Task<GetFilterValuesResp> GetFilterValuesTimestampAsync(GetFilterValuesTimestampParams parameters) => Task.Run(() => Channel.GetFilterValuesTimestamp(parameters));
     }
 
     public class LogReaderTokenServiceClient : ClientBase<ILogReaderTokenService>, ILogReaderTokenService
@@ -181,16 +183,16 @@ namespace VideoOS.LogServer.Communication.LogReaderServiceReference
         }
 
         public StartQuerySessionResp StartQuerySessionToken(string token, StartQuerySessionParams parameters) => Channel.StartQuerySessionToken(token, parameters);
-        public Task<StartQuerySessionResp> StartQuerySessionTokenAsync(string token, StartQuerySessionParams parameters) => Channel.StartQuerySessionTokenAsync(token, parameters);
+        public Task<StartQuerySessionResp> StartQuerySessionTokenAsync(string token, StartQuerySessionParams parameters) => Task.Run(() => Channel.StartQuerySessionToken(token, parameters));
         public FetchAuditLoglinesResp FetchAuditLoglinesToken(string token, FetchLoglinesParams parameters) => Channel.FetchAuditLoglinesToken(token, parameters);
-        public Task<FetchAuditLoglinesResp> FetchAuditLoglinesTokenAsync(string token, FetchLoglinesParams parameters) => Channel.FetchAuditLoglinesTokenAsync(token, parameters);
+        public Task<FetchAuditLoglinesResp> FetchAuditLoglinesTokenAsync(string token, FetchLoglinesParams parameters) => Task.Run(() => Channel.FetchAuditLoglinesToken(token, parameters));
         public FetchSystemLoglinesResp FetchSystemLoglinesToken(string token, FetchLoglinesParams parameters) => Channel.FetchSystemLoglinesToken(token, parameters);
-        public Task<FetchSystemLoglinesResp> FetchSystemLoglinesTokenAsync(string token, FetchLoglinesParams parameters) => Channel.FetchSystemLoglinesTokenAsync(token, parameters);
+        public Task<FetchSystemLoglinesResp> FetchSystemLoglinesTokenAsync(string token, FetchLoglinesParams parameters) => Task.Run(() => Channel.FetchSystemLoglinesToken(token, parameters));
         public FetchRuleLoglinesResp FetchRuleLoglinesToken(string token, FetchLoglinesParams parameters) => Channel.FetchRuleLoglinesToken(token, parameters);
-        public Task<FetchRuleLoglinesResp> FetchRuleLoglinesTokenAsync(string token, FetchLoglinesParams parameters) => Channel.FetchRuleLoglinesTokenAsync(token, parameters);
+        public Task<FetchRuleLoglinesResp> FetchRuleLoglinesTokenAsync(string token, FetchLoglinesParams parameters) => Task.Run(() => Channel.FetchRuleLoglinesToken(token, parameters));
         public EndQuerySessionResp EndQuerySessionToken(string token, EndQuerySessionParams parameters) => Channel.EndQuerySessionToken(token, parameters);
-        public Task<EndQuerySessionResp> EndQuerySessionTokenAsync(string token, EndQuerySessionParams parameters) => Channel.EndQuerySessionTokenAsync(token, parameters);
+        public Task<EndQuerySessionResp> EndQuerySessionTokenAsync(string token, EndQuerySessionParams parameters) => Task.Run(() => Channel.EndQuerySessionToken(token, parameters));
         public GetFilterValuesResp GetFilterValuesToken(string token, GetFilterValuesParams parameters) => Channel.GetFilterValuesToken(token, parameters);
-        public Task<GetFilterValuesResp> GetFilterValuesTokenAsync(string token, GetFilterValuesParams parameters) => Channel.GetFilterValuesTokenAsync(token, parameters);
+        public Task<GetFilterValuesResp> GetFilterValuesTokenAsync(string token, GetFilterValuesParams parameters) => Task.Run(() => Channel.GetFilterValuesToken(token, parameters));
     }
 }

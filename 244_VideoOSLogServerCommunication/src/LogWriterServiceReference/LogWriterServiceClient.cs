@@ -9,6 +9,8 @@ namespace VideoOS.LogServer.Communication.LogWriterServiceReference
 {
     // The data contracts and clients of the log server's writer services (ILogWriterService and
     // ILogWriterTokenService in Reference.cs). Names and members follow the server's data contracts.
+    // The Task-based calls run the plain operation on the thread pool: Mono's WCF client sends a
+    // Task-based operation under its method name and cannot read its reply.
 
     [DataContract(Namespace = "http://schemas.datacontract.org/2004/07/VideoOS.LogServer.WebService.DataContracts")]
     public class LogMessageSourceType
@@ -151,17 +153,17 @@ namespace VideoOS.LogServer.Communication.LogWriterServiceReference
         }
 
         public RegisterSourceTypeResp RegisterSourceType(RegisterSourceTypeParams parameters) => Channel.RegisterSourceType(parameters);
-        public Task<RegisterSourceTypeResp> RegisterSourceTypeAsync(RegisterSourceTypeParams parameters) => Channel.RegisterSourceTypeAsync(parameters);
+        public Task<RegisterSourceTypeResp> RegisterSourceTypeAsync(RegisterSourceTypeParams parameters) => Task.Run(() => Channel.RegisterSourceType(parameters));
         public RegisterCategoryResp RegisterCategory(RegisterCategoryParams parameters) => Channel.RegisterCategory(parameters);
-        public Task<RegisterCategoryResp> RegisterCategoryAsync(RegisterCategoryParams parameters) => Channel.RegisterCategoryAsync(parameters);
+        public Task<RegisterCategoryResp> RegisterCategoryAsync(RegisterCategoryParams parameters) => Task.Run(() => Channel.RegisterCategory(parameters));
         public RegisterLogMessagesResp RegisterLogMessages(RegisterLogMessagesParams parameters) => Channel.RegisterLogMessages(parameters);
-        public Task<RegisterLogMessagesResp> RegisterLogMessagesAsync(RegisterLogMessagesParams parameters) => Channel.RegisterLogMessagesAsync(parameters);
+        public Task<RegisterLogMessagesResp> RegisterLogMessagesAsync(RegisterLogMessagesParams parameters) => Task.Run(() => Channel.RegisterLogMessages(parameters));
         public RegisterLogMessagesResp RegisterLegacyLogMessages(RegisterLegacyLogMessagesParams parameters) => Channel.RegisterLegacyLogMessages(parameters);
-        public Task<RegisterLogMessagesResp> RegisterLegacyLogMessagesAsync(RegisterLegacyLogMessagesParams parameters) => Channel.RegisterLegacyLogMessagesAsync(parameters);
+        public Task<RegisterLogMessagesResp> RegisterLegacyLogMessagesAsync(RegisterLegacyLogMessagesParams parameters) => Task.Run(() => Channel.RegisterLegacyLogMessages(parameters));
         public WriteLoglineResp WriteLogline(WriteLoglineParams parameters) => Channel.WriteLogline(parameters);
-        public Task<WriteLoglineResp> WriteLoglineAsync(WriteLoglineParams parameters) => Channel.WriteLoglineAsync(parameters);
+        public Task<WriteLoglineResp> WriteLoglineAsync(WriteLoglineParams parameters) => Task.Run(() => Channel.WriteLogline(parameters));
         public WriteLoglineResp WriteLegacyLogline(WriteLegacyLoglineParams parameters) => Channel.WriteLegacyLogline(parameters);
-        public Task<WriteLoglineResp> WriteLegacyLoglineAsync(WriteLegacyLoglineParams parameters) => Channel.WriteLegacyLoglineAsync(parameters);
+        public Task<WriteLoglineResp> WriteLegacyLoglineAsync(WriteLegacyLoglineParams parameters) => Task.Run(() => Channel.WriteLegacyLogline(parameters));
     }
 
     public class LogWriterTokenServiceClient : ClientBase<ILogWriterTokenService>, ILogWriterTokenService
@@ -171,16 +173,16 @@ namespace VideoOS.LogServer.Communication.LogWriterServiceReference
         }
 
         public RegisterSourceTypeResp RegisterSourceTypeToken(string token, RegisterSourceTypeParams parameters) => Channel.RegisterSourceTypeToken(token, parameters);
-        public Task<RegisterSourceTypeResp> RegisterSourceTypeTokenAsync(string token, RegisterSourceTypeParams parameters) => Channel.RegisterSourceTypeTokenAsync(token, parameters);
+        public Task<RegisterSourceTypeResp> RegisterSourceTypeTokenAsync(string token, RegisterSourceTypeParams parameters) => Task.Run(() => Channel.RegisterSourceTypeToken(token, parameters));
         public RegisterCategoryResp RegisterCategoryToken(string token, RegisterCategoryParams parameters) => Channel.RegisterCategoryToken(token, parameters);
-        public Task<RegisterCategoryResp> RegisterCategoryTokenAsync(string token, RegisterCategoryParams parameters) => Channel.RegisterCategoryTokenAsync(token, parameters);
+        public Task<RegisterCategoryResp> RegisterCategoryTokenAsync(string token, RegisterCategoryParams parameters) => Task.Run(() => Channel.RegisterCategoryToken(token, parameters));
         public RegisterLogMessagesResp RegisterLogMessagesToken(string token, RegisterLogMessagesParams parameters) => Channel.RegisterLogMessagesToken(token, parameters);
-        public Task<RegisterLogMessagesResp> RegisterLogMessagesTokenAsync(string token, RegisterLogMessagesParams parameters) => Channel.RegisterLogMessagesTokenAsync(token, parameters);
+        public Task<RegisterLogMessagesResp> RegisterLogMessagesTokenAsync(string token, RegisterLogMessagesParams parameters) => Task.Run(() => Channel.RegisterLogMessagesToken(token, parameters));
         public RegisterLogMessagesResp RegisterLegacyLogMessagesToken(string token, RegisterLegacyLogMessagesParams parameters) => Channel.RegisterLegacyLogMessagesToken(token, parameters);
-        public Task<RegisterLogMessagesResp> RegisterLegacyLogMessagesTokenAsync(string token, RegisterLegacyLogMessagesParams parameters) => Channel.RegisterLegacyLogMessagesTokenAsync(token, parameters);
+        public Task<RegisterLogMessagesResp> RegisterLegacyLogMessagesTokenAsync(string token, RegisterLegacyLogMessagesParams parameters) => Task.Run(() => Channel.RegisterLegacyLogMessagesToken(token, parameters));
         public WriteLoglineResp WriteLoglineToken(string token, WriteLoglineParams parameters) => Channel.WriteLoglineToken(token, parameters);
-        public Task<WriteLoglineResp> WriteLoglineTokenAsync(string token, WriteLoglineParams parameters) => Channel.WriteLoglineTokenAsync(token, parameters);
+        public Task<WriteLoglineResp> WriteLoglineTokenAsync(string token, WriteLoglineParams parameters) => Task.Run(() => Channel.WriteLoglineToken(token, parameters));
         public WriteLoglineResp WriteLegacyLoglineToken(string token, WriteLegacyLoglineParams parameters) => Channel.WriteLegacyLoglineToken(token, parameters);
-        public Task<WriteLoglineResp> WriteLegacyLoglineTokenAsync(string token, WriteLegacyLoglineParams parameters) => Channel.WriteLegacyLoglineTokenAsync(token, parameters);
+        public Task<WriteLoglineResp> WriteLegacyLoglineTokenAsync(string token, WriteLegacyLoglineParams parameters) => Task.Run(() => Channel.WriteLegacyLoglineToken(token, parameters));
     }
 }

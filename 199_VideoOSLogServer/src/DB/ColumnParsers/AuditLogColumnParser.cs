@@ -4,6 +4,7 @@ using System.Threading.Tasks;
 using VideoOS.LogServer.Extensions;
 using VideoOS.LogServer.Readers.Data;
 using VideoOS.LogServer.WebService.DataContracts;
+using AuditLogline = VideoOS.LogServer.Readers.Data.AuditLogline;
 
 namespace VideoOS.LogServer.DB.ColumnParsers
 {

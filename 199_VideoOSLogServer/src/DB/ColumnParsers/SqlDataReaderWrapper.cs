@@ -1,6 +1,6 @@
 using System;
 using System.Threading.Tasks;
-using System.Data.SqlClient;
+using Microsoft.Data.SqlClient;
 
 namespace VideoOS.LogServer.DB.ColumnParsers
 {

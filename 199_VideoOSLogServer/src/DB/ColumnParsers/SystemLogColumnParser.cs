@@ -6,6 +6,7 @@ using VideoOS.Diagnostics.Logging;
 using VideoOS.LogServer.Extensions;
 using VideoOS.LogServer.Readers.Data;
 using VideoOS.LogServer.WebService.DataContracts;
+using SystemLogline = VideoOS.LogServer.Readers.Data.SystemLogline;
 
 namespace VideoOS.LogServer.DB.ColumnParsers
 {
