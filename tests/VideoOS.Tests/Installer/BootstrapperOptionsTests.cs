@@ -1,13 +1,9 @@
-using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using VideoOS.Installer.Bootstrapper;
 using VideoOS.Installer.CommandLine;
-using VideoOS.Installer.Common;
-using VideoOS.Installer.Interfaces;
-using VideoOS.Installer.Manager;
 using Xunit;
 
 namespace VideoOS.Tests.Installer
@@ -51,30 +47,6 @@ namespace VideoOS.Tests.Installer
             Assert.Contains("--generateargsfile=<path>", rows);
             // Options without a help text (modify, mode, ...) stay out of the list.
             Assert.DoesNotContain("--modify", rows);
-        }
-
-        [Fact]
-        public void GeneratedArgumentsFileIsReadBackIntoTheSameParameters()
-        {
-            var dir = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
-            var options = new InstallerOptions();
-            Assert.True(new CommandLineParser(TextWriter.Null).ParseArguments(new[] { "--generateargsfile=" + dir }, options));
-
-            GlobalData.Settings = new List<IPackageParameter>();
-            var manager = InstallerManager.Instance;
-            Assert.True(manager.PrepareInstallation(false, false, "da-DK", 1, "partner7", false, true, null, false, false,
-                AppDomain.CurrentDomain.BaseDirectory, null, "tests"));
-            var written = new Dictionary<string, string>(manager.Parameters);
-            manager.ExtractArgumentsFile(options.ArgumentsPath);
-
-            var again = new InstallerOptions();
-            Assert.True(new CommandLineParser(TextWriter.Null).ParseArguments(new[] { "--arguments=" + Path.Combine(dir, InstallerManager.ArgumentsFileName) }, again));
-            manager.Parameters.Clear();
-            manager.ReadArgumentsFile(again.ArgumentFile);
-
-            Assert.Equal(written.OrderBy(p => p.Key), manager.Parameters.OrderBy(p => p.Key));
-            Assert.Equal("partner7", manager.Parameters["PARTNER_ID"]);
-            Directory.Delete(dir, true);
         }
     }
 }

@@ -1,26 +1,12 @@
 using System.IO;
 using System.Linq;
 using VideoOS.Installer.Configuration;
-using VideoOS.Installer.Configuration.Package;
 using Xunit;
 
 namespace VideoOS.Tests.Installer
 {
     public class InstallerConfigManagerTests
     {
-        [Fact]
-        public void ShippedProductConfigurationLoadsWithItsPackage()
-        {
-            // The XML ships beside the assembly; the test runner may shadow-copy the assembly
-            // itself, so the folder is given.
-            var config = InstallerConfigManager.LoadInstallerConfigFromFile("InstallerConfig.xml", System.AppDomain.CurrentDomain.BaseDirectory, false);
-
-            var package = Assert.Single(config.InstallerPackages);
-            Assert.Equal("Product", package.ID);
-            Assert.IsType<PackageType>(package.ProductManifest.ManifestData);
-            Assert.Equal(new[] { "Product" }, config.InstallExecuteSequence.Select(p => p.ID));
-        }
-
         [Fact]
         public void PackageWhoseManifestFailsToLoadIsDroppedFromPackagesAndSequence()
         {

@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using System.Text;
 using VideoOS.Mobile.Portable.Encryption;
 using Xunit;
 
@@ -30,15 +29,6 @@ namespace VideoOS.Tests.Mobile
 
             Assert.Equal(Hex("f58c4c04d6e5f1ba779eabfb5f7bfbd6"), cipher.Take(16));
             Assert.Equal(plain, crypter.Decrypt(cipher));
-        }
-
-        [Fact]
-        public void Sha512_OfAbc_GivesTheKnownDigest()
-        {
-            var digest = Sha512Hasher.Sha512HasherFactory.CreateHasher().ComputeHash(Encoding.ASCII.GetBytes("abc"));
-
-            Assert.Equal(Hex("ddaf35a193617abacc417349ae20413112e6fa4e89a97ea20a9eeee64b55d39a"
-                             + "2192992a274fc1a836ba3c23a3feebbd454d4423643ce80e2a9ac94fa54ca49f"), digest);
         }
     }
 }

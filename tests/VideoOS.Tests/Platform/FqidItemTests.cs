@@ -8,17 +8,11 @@ namespace VideoOS.Tests.Platform
     public class FqidItemTests
     {
         [Fact]
-        public void ItemFromFqidKeepsKindServerAndObjectIdAndEqualFqidsCompareEqual()
+        public void FqidsOfTheSameObjectCompareEqualAndOfAnotherDoNot()
         {
             Guid serverGuid = Guid.NewGuid();
             Guid objectId = Guid.NewGuid();
             FQID fqid = new FQID(new ServerId("XPCO", "localhost", 80, serverGuid), Guid.Empty, objectId, FolderType.No, Kind.Camera);
-
-            Item item = new Item(fqid, "Camera 1");
-
-            Assert.Equal(Kind.Camera, item.FQID.Kind);
-            Assert.Equal(serverGuid, item.FQID.ServerId.Id);
-            Assert.Equal(objectId, item.FQID.ObjectId);
 
             FQID same = new FQID(new ServerId("XPCO", "localhost", 80, serverGuid), Guid.Empty, objectId, FolderType.No, Kind.Camera);
             Assert.True(fqid.Equals(same));

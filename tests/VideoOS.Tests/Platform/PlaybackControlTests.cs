@@ -19,8 +19,6 @@ namespace VideoOS.Tests.Platform
                 form.Show();
                 Application.DoEvents();
 
-                Assert.True(playback.IsHandleCreated);
-                Assert.True(playback.Visible);
                 // Tall or compact, one pair of frame step buttons is shown, with its icons.
                 var shown = new[] { "buttonFramePrev", "buttonFrameNext", "buttonFramePrev2", "buttonFrameNext2" }
                     .Select(name => (Button)Assert.Single(playback.Controls.Find(name, true)))

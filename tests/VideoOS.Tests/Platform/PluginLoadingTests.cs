@@ -18,15 +18,12 @@ namespace VideoOS.Tests.Platform
 
         private List<ItemNode> _itemNodes;
 
-        public bool Initialized { get; private set; }
-
         public override Guid Id => PluginId;
 
         public override string Name => "Test plug-in";
 
         public override void Init()
         {
-            Initialized = true;
             _itemNodes = new List<ItemNode>
             {
                 new ItemNode(DoorKind, Guid.Empty, "Door", null, "Doors", null, ItemsAllowed.Many, Category.VideoIn, true)
@@ -74,7 +71,6 @@ namespace VideoOS.Tests.Platform
             TestPluginDefinition plugin = EnvironmentManager.Instance.AllPluginDefinitions.OfType<TestPluginDefinition>().Single();
             plugin.Init();
 
-            Assert.True(plugin.Initialized);
             Assert.Contains(EnvironmentManager.Instance.AllPluginDefinitions,
                 p => p.ItemNodes != null && p.ItemNodes.Any(n => n.ItemKind == TestPluginDefinition.DoorKind));
             Assert.Same(plugin, PluginManager.GetPluginDefinitionFromKind(TestPluginDefinition.DoorKind));

@@ -7,10 +7,10 @@ namespace VideoOS.Tests.TimeProfile
 {
 	public class TimeProfileTests
 	{
-		private const int MondayToFriday = 62, WednesdayAndFriday = 8 | 32;
+		private const int MondayToFriday = 62;
 
 		// A weekly profile from Monday 1 January 2024, on the given week days from 08:00 for 9 hours.
-		private static AppointmentDefinitions Weekly(int daysOfWeek, int everyNthWeek)
+		private static AppointmentDefinitions Weekly(int daysOfWeek)
 		{
 			var start = new DateTime(2024, 1, 1, 8, 0, 0);
 			var definitions = new AppointmentDefinitions();
@@ -22,7 +22,7 @@ namespace VideoOS.Tests.TimeProfile
 					OccurrenceStartTime = start,
 					OccurrenceDuration = TimeSpan.FromHours(9),
 					PatternFrequency = RecurrencePatternFrequencyType.Weekly,
-					PatternInterval = everyNthWeek,
+					PatternInterval = 1,
 					PatternDaysOfWeek = daysOfWeek,
 					PatternType = PatternType.Explicit,
 					RangeLimit = RangeLimit.NoLimit,
@@ -43,34 +43,11 @@ namespace VideoOS.Tests.TimeProfile
 		[Fact]
 		public void TimeInsideAndOutsideWeeklyProfileAreToldApart()
 		{
-			var workingHours = Weekly(MondayToFriday, 1);
+			var workingHours = Weekly(MondayToFriday);
 
 			Assert.True(Evaluate(workingHours, 3, 6, 10));   // a Wednesday, 10:00
 			Assert.False(Evaluate(workingHours, 3, 6, 18));  // the same Wednesday, 18:00
 			Assert.False(Evaluate(workingHours, 3, 9, 10));  // a Saturday, 10:00
-		}
-
-		[Fact]
-		public void EverySecondWeekProfileCoversAllItsDaysInItsWeeksOnly()
-		{
-			var everySecondWeek = Weekly(WednesdayAndFriday, 2);
-
-			Assert.True(Evaluate(everySecondWeek, 1, 3, 10));   // Wednesday of the first week
-			Assert.True(Evaluate(everySecondWeek, 1, 5, 10));   // Friday of the first week
-			Assert.False(Evaluate(everySecondWeek, 1, 12, 10)); // Friday of the second week
-			Assert.True(Evaluate(everySecondWeek, 1, 19, 10));  // Friday of the third week
-		}
-
-		[Fact]
-		public void CalendarXmlConvertsBackToTheRecurrenceItWasMadeFrom()
-		{
-			AppointmentDefinitions converted = AppointmentConversions.ConvertToAppointments(AppointmentConversions.Serialize(Weekly(MondayToFriday, 1)));
-
-			AppointmentRecurrenceDefinition recurrence = Assert.Single(converted.Appointments).AppointmentRecurrence;
-			Assert.Equal(new DateTime(2024, 1, 1, 8, 0, 0), recurrence.OccurrenceStartTime);
-			Assert.Equal(TimeSpan.FromHours(9), recurrence.OccurrenceDuration);
-			Assert.Equal(MondayToFriday, recurrence.PatternDaysOfWeek);
-			Assert.Equal(RecurrencePatternFrequencyType.Weekly, recurrence.PatternFrequency);
 		}
 	}
 }

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using VideoOS.Common.UserAuthenticationCache;
 using VideoOS.Common.UserAuthenticationCache.Communication;
 using VideoOS.Diagnostics.Logging;
+using VideoOS.Tests.WebService;
 using Xunit;
 
 namespace VideoOS.Tests.UserAuthentication
@@ -25,6 +26,26 @@ namespace VideoOS.Tests.UserAuthentication
             public void LogError(string entry) => Entries.Add(entry);
             public void LogError(string entryFormat, params object[] args) => Entries.Add(string.Format(entryFormat, args));
             public void Flush() { }
+        }
+
+        [Fact]
+        public void TokenIsResolvedByTheServersValidationPageToTheUserThatIsThenVerified()
+        {
+            var log = new RecordingLog();
+            using (var server = new ManagementServerResponder(new Dictionary<string, string>
+            {
+                ["/ServerConnector/tokenvalidation.xml"] = "<methodresponse><user>WINNT://CORP/Alice</user></methodresponse>"
+            }))
+            using (var cache = UserAuthenticationCacheFactory.Create(server.Address, ServerType.XPCOManagementServer, log))
+            {
+                var token = Guid.NewGuid().ToString();
+
+                // The user is then verified by the security service over Windows message security
+                // (WSHttpBinding), which Mono's WCF lacks, so here the token ends unconfirmed.
+                Assert.Null(cache.ValidateToken("TOKEN#" + token));
+                Assert.Contains(server.Requests, request => request.StartsWith("/ServerConnector/tokenvalidation.xml?token=TOKEN%23" + token));
+                Assert.Contains(log.Entries, entry => entry.Contains(@"Failed to verify the identity of 'corp\alice'"));
+            }
         }
 
         [Fact]

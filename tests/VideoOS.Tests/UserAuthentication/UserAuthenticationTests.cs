@@ -4,6 +4,10 @@ using System.Net;
 using System.Net.Sockets;
 using Microsoft.Extensions.Logging;
 using VideoOS.Common.UserAuthentication;
+using VideoOS.IdentityServer.Common;
+using VideoOS.IdentityServer.Common.Handlers;
+using VideoOS.Tests.IdentityServer;
+using VideoOS.Tests.WebService;
 using Xunit;
 
 namespace VideoOS.Tests.UserAuthentication
@@ -26,6 +30,38 @@ namespace VideoOS.Tests.UserAuthentication
             int port = ((IPEndPoint)listener.LocalEndpoint).Port;
             listener.Stop();
             return port;
+        }
+
+        /// <summary>The security service's answer for the account CORP\Alice.</summary>
+        internal const string AliceIdentity =
+            "<ReadIdentitiesResponse xmlns=\"http://schemas.videoos/SecurityService/2008/05/Vmo/01\">" +
+            "<ReadIdentitiesResult xmlns:a=\"http://schemas.datacontract.org/2004/07/VideoOS.Management.Common\"><a:Identity>" +
+            "<a:AccountName>Alice</a:AccountName><a:Domain>CORP</a:Domain><a:Sid>S-1-5-21-1-2-3-1001</a:Sid><a:Type>WindowsUser</a:Type>" +
+            "</a:Identity></ReadIdentitiesResult></ReadIdentitiesResponse>";
+
+        [Fact]
+        public void TokenIsResolvedToItsUserWhomTheSecurityServiceConfirms()
+        {
+            // With a token cache both services are called over plain SOAP with the bearer token.
+            using (var idp = new IdpStub())
+            using (var tokenCache = new TokenCache(new IdentityServerTokenHandler(
+                       new IdentityServerClientSettings(idp.Address, "test-client"), "managementserver", "secret")))
+            using (var server = new ManagementServerResponder(new Dictionary<string, string>
+            {
+                ["/ManagementServer/ServerCommandServiceOAuth.svc"] =
+                    "<GetUserInfoResponse xmlns=\"http://videoos.net/2/MeltaLioCSServerCommand\"><GetUserInfoResult>" +
+                    "<name>WINNT://CORP/Alice</name><sid>S-1-5-21-1-2-3-1001</sid></GetUserInfoResult></GetUserInfoResponse>",
+                ["/ManagementServer/SecurityServiceOAuth.svc"] = AliceIdentity
+            }))
+            using (IUserAuthentication authentication = UserAuthenticationFactory.CreateOAuth(server.Address, tokenCache, new RecordingLogger()))
+            {
+                IUser user = authentication.ValidateWithToken("TOKEN#" + Guid.NewGuid() + "#127.0.0.1//ServerConnector#");
+
+                Assert.Equal(@"corp\alice", user.Name);
+                Assert.Equal("S-1-5-21-1-2-3-1001", user.Sid);
+                // The server command service's WINNT:// form is asked for as domain\account.
+                Assert.Contains(server.Requests, request => request.StartsWith("/ManagementServer/SecurityServiceOAuth.svc") && request.Contains(@"corp\alice"));
+            }
         }
 
         [Fact]

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.ServiceModel;
 using VideoOS.IdentityServer.Common;
 using VideoOS.IdentityServer.Common.Handlers;
@@ -19,6 +20,24 @@ namespace VideoOS.Tests.WebService
             {
                 Handled = ex;
                 return false;
+            }
+        }
+
+        [Fact]
+        public void ClientWithATokenCacheSendsItsBearerTokenAndGetsTheServersAnswer()
+        {
+            using (var idp = new IdpStub())
+            using (var server = new ManagementServerResponder(new Dictionary<string, string>
+            {
+                ["/ManagementServer/ServerCommandServiceOAuth.svc"] =
+                    "<GetVersionResponse xmlns=\"http://videoos.net/2/MeltaLioCSServerCommand\"><GetVersionResult>7</GetVersionResult></GetVersionResponse>"
+            }))
+            using (var cache = new TokenCache(new IdentityServerTokenHandler(
+                       new IdentityServerClientSettings(idp.Address, "test-client"), "managementserver", "secret")))
+            using (var proxy = ServerCommandServiceProxy.CreateNew("127.0.0.1", server.Address.Port, false, cache))
+            {
+                Assert.Equal(7, proxy.GetVersion());
+                Assert.Contains(server.Requests, request => request.Contains(" Bearer ey"));
             }
         }
 
