@@ -19,3 +19,10 @@ namespace Calbevia.UtilityLibrary { }
 namespace VideoOS.Common.Utilities.Collections { }
 namespace VideoOS.Platform.Administration { }
 namespace VideoOS.Management.Service { }
+
+// 064's own diagnostics namespace, whose older classes stay out of the build (256's
+// VideoOS.Vms.Utilities.Diagnostics are built); SqlLogEntry.cs imports it without using a type.
+// The data access namespace that SqlLogEntry.cs also imports stands nowhere; it uses 112's
+// VideoOS.Management.Common.DataAccess.
+namespace VideoOS.Common.Integration.Diagnostics { }
+namespace VideoOS.Database.Common.DataAccess { }

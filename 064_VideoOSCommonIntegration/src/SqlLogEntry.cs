@@ -10,6 +10,7 @@ using System.Xml.XPath;
 using VideoOS.Common.Integration.Diagnostics;
 using VideoOS.Common.Integration.Exceptions;
 using VideoOS.Database.Common.DataAccess;
+using VideoOS.Management.Common.DataAccess;
 
 
 namespace VideoOS.Common.Integration
@@ -39,7 +40,7 @@ namespace VideoOS.Common.Integration
         /// <param name="deadlockPause">An <see style="Integer"/> that represents the number of seconds to wait after deadlock detection.</param>
         /// <param name="deadlockRetries">An <see style="Integer"/> that represents the number of database connection retries after deadlock detection.</param>
         protected SqlLogResourceComponentBase(VideoOS.Utilities.Database.ISqlConnectionSecureStorage connectionStorage, int deadlockPause, int deadlockRetries)
-            : base(connectionStorage, deadlockPause, deadlockRetries) { }
+            : base(connectionStorage.ReadAndSecureConnectionString(), deadlockPause, deadlockRetries) { }
 
         /// <summary>
         /// Appends a log entry that the database connection was lost.

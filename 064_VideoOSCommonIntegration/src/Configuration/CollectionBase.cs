@@ -18,6 +18,27 @@ namespace VideoOS.Common.Integration.Configuration
         private bool _modified;
         private List<IConfigurationItem> _deletedItems;
 
+        /// <summary>
+        /// The groups of these items (device, hardware or alert type groups), for the collections
+        /// whose new items join the groups that insert new members automatically.
+        /// </summary>
+        protected IEnumerable _groups;
+
+        /// <summary>
+        /// For a filtered collection, whose constructor sets the manager, table and groups and loads
+        /// only the rows that it selects.
+        /// </summary>
+        protected CollectionBase()
+        {
+            _deletedItems = new List<IConfigurationItem>();
+        }
+
+        public CollectionBase(ConfigurationManager manager, DataTable table, IEnumerable groups)
+            : this(manager, table)
+        {
+            _groups = groups;
+        }
+
         public CollectionBase(ConfigurationManager manager, DataTable table)
         {
             _configurationManager = manager;
@@ -67,7 +88,27 @@ namespace VideoOS.Common.Integration.Configuration
 
         virtual protected IConfigurationItem Add(DataRow row)
         {
-            return AddInternal(row);
+            return AddInternal(row, true);
+        }
+
+        /// <summary>
+        /// Adds the item of a row; a new item (autoGroupAdd) also joins the automatic groups.
+        /// </summary>
+        protected IConfigurationItem AddInternal(DataRow row, bool autoGroupAdd)
+        {
+            IConfigurationItem item = AddInternal(row);
+            if (autoGroupAdd && _groups != null)
+            {
+                CheckAutoGroupAdd(item);
+            }
+            return item;
+        }
+
+        /// <summary>
+        /// Lets a new item join the groups that insert new members automatically.
+        /// </summary>
+        protected virtual void CheckAutoGroupAdd(IConfigurationItem item)
+        {
         }
 
         protected IConfigurationItem AddInternal(DataRow row)

@@ -91,12 +91,11 @@ namespace VideoOS.Common.Integration.Configuration
         protected override void CheckAutoGroupAdd(IConfigurationItem item)
         {
             // Every auto-insert group whose DeviceType matches the new device gets it as a member.
-            foreach (DeviceGroup g in _groups.Values)
+            foreach (DeviceGroup g in _groups)
             {
                 Device d = item as Device;
-                // The membership test passes the group itself rather than the item.
-                if (g.AutoInsertNew && g.DeviceType == d.DeviceType && (!g.Members.Contains(g)))
-                    g.Members.Add(item);
+                if (((ConfigurationDataSet.DeviceGroupsRow)g.DataRow).AutoInsertNew && g.DeviceType == d.DeviceType && (!g.Devices.Contains(d)))
+                    g.Devices.Add(d);
             }
         }
 
