@@ -110,11 +110,8 @@ namespace VideoOS.Platform
 
         #region Defaults that hosts may override
 
-        /// <summary>The mode the host runs in.</summary>
-        public virtual Mode Mode
-        {
-            get { return Mode.ClientLive; }
-        }
+        /// <summary>The mode the host runs in; a plug-in switches the client between live and playback.</summary>
+        public virtual Mode Mode { get; set; } = Mode.ClientLive;
 
         /// <summary>The name of the host product.</summary>
         public virtual string EnvironmentProduct

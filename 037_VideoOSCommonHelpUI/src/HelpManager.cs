@@ -103,7 +103,7 @@ namespace VideoOS.Common.Help.UI
         /// <param name="version">The help version number.</param>
         /// <param name="localeId">The help language culture.</param>
         /// <param name="workOffline">if set to <c>true</c> then use offline help always.</param>
-        public bool Initialize(string url, string offlineUrl, string version, string localeId, bool workOffline)
+        public bool Initialize(string url, string offlineUrl, string version, string localeId, bool workOffline = false)
         {
             return Initialize(url, offlineUrl, version, localeId, workOffline, null);
         }

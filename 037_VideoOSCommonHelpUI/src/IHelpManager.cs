@@ -45,7 +45,7 @@ namespace VideoOS.Common.Help.UI
         /// <param name="version">The help version number.</param>
         /// <param name="localeId">The help language culture.</param>
         /// <param name="workOffline">if set to <c>true</c> then use offline help always.</param>
-        bool Initialize(string url, string offlineUrl, string version, string localeId, bool workOffline);
+        bool Initialize(string url, string offlineUrl, string version, string localeId, bool workOffline = false);
         
         /// <summary>
         /// Initializes the help manager.

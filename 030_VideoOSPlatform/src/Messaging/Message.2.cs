@@ -96,6 +96,23 @@ namespace VideoOS.Platform.Messaging
     }
 
     /// <summary>
+    /// Input data to the AddToExportCommand, as described in <see cref="VideoOS.Platform.Messaging.MessageId.SmartClient.AddToExportCommand"/>:
+    /// the cameras and intervals to add to the export list.
+    /// </summary>
+    public class AddToExportCommandData
+    {
+        /// <summary>
+        /// The camera and the interval of each clip to export.
+        /// </summary>
+        public IEnumerable<(FQID fqid, Util.TimeInterval interval)> ItemsToExport { get; set; }
+
+        /// <summary>
+        /// Whether the host confirms each added clip with a toast.
+        /// </summary>
+        public bool ShowConfirmationToasts { get; set; }
+    }
+
+    /// <summary>
     /// This class is used as input data to the ShowTextCommand, as described in <see cref="VideoOS.Platform.Messaging.MessageId.Display.ShowTextCommand"/>.
     /// </summary>
     public class VideoWallShowTextCommandData

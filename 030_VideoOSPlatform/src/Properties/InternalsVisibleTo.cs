@@ -3,3 +3,7 @@ using System.Runtime.CompilerServices;
 // VideoOS.Platform.Common implements the platform's internal messaging client (IManagedMessageClient,
 // InternalMessagesClientFactory) and overrides ClientControl's internal TelemetryClient.
 [assembly: InternalsVisibleTo("VideoOS.Platform.Common")]
+
+// The incident manager plug-in (202) and its WPF controls (103) track their events through ClientControl's TelemetryClient.
+[assembly: InternalsVisibleTo("VideoOS.IM.Plugin")]
+[assembly: InternalsVisibleTo("VideoOS.IM.Plugin.WPFControls")]

@@ -16,5 +16,21 @@ namespace VideoOS.Platform.Util
         /// Set when permissions were changed locally and must be written back to the server.
         /// </summary>
         public static bool Dirty { get; set; }
+
+        /// <summary>
+        /// The administration rights of the user in the Management Client; the host sets its own.
+        /// </summary>
+        public static DifferentiatedAdministrationRights DifferentiatedAdministrationRights { get; set; } = new DifferentiatedAdministrationRights();
+
+        /// <summary>
+        /// Checks that the logged-on user may perform the action on the item: it returns when allowed and throws
+        /// <see cref="NotAuthorizedDRARIVELException"/> when not. The permissions are the site's security service's;
+        /// no security service of a site is connected here, so no action is allowed.
+        /// </summary>
+        public static void CheckPermission(Item item, string actionId)
+        {
+            throw new NotAuthorizedDRARIVELException(string.Format(System.Globalization.CultureInfo.InvariantCulture,
+                "Action {0} on {1} is not allowed: no security service of the site is connected", actionId, item?.Name));
+        }
     }
 }

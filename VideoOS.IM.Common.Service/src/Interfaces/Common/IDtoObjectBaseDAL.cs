@@ -21,6 +21,8 @@ namespace VideoOS.IM.Common.Service.Interfaces.Common
     {
         TDtoResponse Create(TDto inObject);
 
+        Task<TDtoResponse> CreateAsync(TDto inObject, CancellationToken cancellationToken = default);
+
         TDtoResponse Delete(TIdType inObjectId);
 
         Task<TDtoResponse> DeleteAsync(TIdType inObjectId, CancellationToken cancellationToken = default);
