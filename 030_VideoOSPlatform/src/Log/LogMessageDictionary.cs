@@ -38,6 +38,15 @@ namespace VideoOS.Platform.Log
         }
 
         /// <summary>
+        /// Initializes a new instance with the application's display name beside its identifier.
+        /// </summary>
+        public LogMessageDictionary(string culture, string version, string application, string applicationName, string component, Dictionary<string, LogMessage> logMessages, string resourceType)
+            : this(culture, version, application, component, logMessages, resourceType)
+        {
+            ApplicationName = applicationName;
+        }
+
+        /// <summary>
         ///     Constructor. Instance the dictionary with the given properties.
         /// </summary>
         /// <param name="culture">Two character culture identifier, i.e. da, nl, en, ua. See environment ISO language identification, ISO 639-1.</param>
@@ -86,6 +95,11 @@ namespace VideoOS.Platform.Log
         public string Application { get; set; }
 
         /// <summary>
+        ///     The application's display name.
+        /// </summary>
+        public string ApplicationName { get; set; }
+
+        /// <summary>
         ///     The component that the issue occurred in.
         /// </summary>
         public string Component { get; set; }
@@ -132,6 +146,11 @@ namespace VideoOS.Platform.Log
         /// </summary>
         /// <value>The category.</value>
         public string Category { get; set; }
+
+        /// <summary>
+        ///     Gets or sets the category's display name.
+        /// </summary>
+        public string CategoryName { get; set; }
 
         /// <summary>
         ///     Gets or sets the status.

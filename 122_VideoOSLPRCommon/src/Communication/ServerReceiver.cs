@@ -88,7 +88,7 @@ namespace VideoOS.LPR.Common.Communication
             {
                 try
                 {
-                    List<ServiceURIInfo> lprInfos = Configuration.Instance.GetRegisteredServiceUriInfo(ServiceTypes.ServiceType_LPRServerService, siteItem.FQID.ServerId);
+                    List<ServiceURIInfo> lprInfos = VideoOS.Platform.Configuration.Instance.GetRegisteredServiceUriInfo(ServiceTypes.ServiceType_LPRServerService, siteItem.FQID.ServerId);
 
                     // Both counts are checked because a registration can exist with no URIs.
                     if (lprInfos.Count > 0 && lprInfos[0].UriArray.Count > 0)
@@ -116,7 +116,7 @@ namespace VideoOS.LPR.Common.Communication
             {
                 try
                 {
-                    List<ServiceURIInfo> eventServerInfos = Configuration.Instance.GetRegisteredServiceUriInfo(ServiceTypes.ServiceType_EventServerService, siteItem.FQID.ServerId);
+                    List<ServiceURIInfo> eventServerInfos = VideoOS.Platform.Configuration.Instance.GetRegisteredServiceUriInfo(ServiceTypes.ServiceType_EventServerService, siteItem.FQID.ServerId);
 
                     if (eventServerInfos.Count > 0 && eventServerInfos[0].UriArray.Count > 0)
                     {
@@ -200,7 +200,7 @@ namespace VideoOS.LPR.Common.Communication
         {
             try
             {
-                List<ServiceURIInfo> uriInfo = Configuration.Instance.GetRegisteredServiceUriInfo(ServiceTypes.ServiceType_LPRServerService, server.FQID.ServerId);
+                List<ServiceURIInfo> uriInfo = VideoOS.Platform.Configuration.Instance.GetRegisteredServiceUriInfo(ServiceTypes.ServiceType_LPRServerService, server.FQID.ServerId);
                 if (uriInfo.Count > 0 && uriInfo[0].UriArray.Count > 0)
                 {
                     return true;

@@ -83,7 +83,7 @@ namespace VideoOS.LPR.Common.Config
 
         private void UpdateCameraName(FQID cameraFqid)
         {
-            var configuration = Configuration.Instance;
+            var configuration = VideoOS.Platform.Configuration.Instance;
 
             // Without a platform configuration the stored name is kept.
             if (configuration == null) return;

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Globalization;
-using VideoOS.LPR.Plugin.ClientResources;
+using VideoOS.LPR.ClientResources;
 using VideoOS.LPR.Common.WCF.DataContracts;
 using VideoOS.LPR.Common.UI.Resources;
 

@@ -7,7 +7,7 @@ using System.Text.RegularExpressions;
 using System.Xml;
 
 using VideoOS.Platform;
-using VideoOS.Platform.Configuration;
+using static VideoOS.Platform.Configuration;
 
 namespace VideoOS.LPR.Common.Utils
 {

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text.RegularExpressions;
 
-using VideoOS.LPR.Plugin.ClientResources;
+using VideoOS.LPR.ClientResources;
 
 namespace VideoOS.LPR.Common.VehicleProperties
 {

@@ -47,6 +47,9 @@ namespace VideoOS.Platform.Proxy.Alarm {
         public string ObjectValue { get; set; }
 
         [System.Runtime.Serialization.DataMemberAttribute()]
+        public string ObjectData { get; set; }
+
+        [System.Runtime.Serialization.DataMemberAttribute()]
         public System.Guid CameraId { get; set; }
     }
 }

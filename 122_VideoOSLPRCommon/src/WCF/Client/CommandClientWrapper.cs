@@ -12,6 +12,7 @@ using VideoOS.LPR.LogService;
 using System.ServiceModel.Security;
 using VideoOS.Platform.Login;
 using VideoOS.Utilities;
+using VideoOS.WebService.Common;
 
 namespace VideoOS.LPR.Common.WCF.Client
 {

@@ -6,7 +6,7 @@ namespace VideoOS.LPR.Common.WCF.DataContracts
     /// Country Code and its license plate styles 
     /// <remarks>Example: CDN (LicencePlateStyles: CHI, MAN...)</remarks>
     /// </summary>
-    [DataContract(Namespace = Namespaces.LPRCommand)]
+    [DataContract(Namespace = WebService.Namespace)]
     public class CountryModuleWithLicensePlateStyles : IExtensibleDataObject
     {
         /// <summary>

@@ -5,7 +5,7 @@ using VideoOS.Platform;
 
 namespace VideoOS.LPR.Common.WCF.DataContracts
 {
-    [DataContract(Namespace = Namespaces.LPRCommand)]
+    [DataContract(Namespace = WebService.Namespace)]
     public class DetectedLicensePlate : IExtensibleDataObject
     {
         /// <summary>

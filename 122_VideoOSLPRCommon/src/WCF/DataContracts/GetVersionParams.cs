@@ -6,7 +6,7 @@ namespace VideoOS.LPR.Common.WCF.DataContracts
     /// <summary>
     /// Each request carries the management server ID so the server can scope its answer.
     /// </summary>
-    [DataContract(Namespace = Namespaces.LPRCommand)]
+    [DataContract(Namespace = WebService.Namespace)]
     public class GetVersionParams : IExtensibleDataObject
     {
         [DataMember]
@@ -15,7 +15,7 @@ namespace VideoOS.LPR.Common.WCF.DataContracts
         public ExtensionDataObject ExtensionData { get; set; }
     }
 
-    [DataContract(Namespace = Namespaces.LPRCommand)]
+    [DataContract(Namespace = WebService.Namespace)]
     public class GetStatusParams : IExtensibleDataObject
     {
         [DataMember]
@@ -24,7 +24,7 @@ namespace VideoOS.LPR.Common.WCF.DataContracts
         public ExtensionDataObject ExtensionData { get; set; }
     }
 
-    [DataContract(Namespace = Namespaces.LPRCommand)]
+    [DataContract(Namespace = WebService.Namespace)]
     public class GetIntradaCountryModulesParams : IExtensibleDataObject
     {
         [DataMember]
@@ -33,7 +33,7 @@ namespace VideoOS.LPR.Common.WCF.DataContracts
         public ExtensionDataObject ExtensionData { get; set; }
     }
 
-    [DataContract(Namespace = Namespaces.LPRCommand)]
+    [DataContract(Namespace = WebService.Namespace)]
     public class GetDetectedLicensePlatesParams : IExtensibleDataObject
     {
         /// <summary>
@@ -51,7 +51,7 @@ namespace VideoOS.LPR.Common.WCF.DataContracts
     /// <summary>
     /// Tells the server to reload after a configuration change on the given management server.
     /// </summary>
-    [DataContract(Namespace = Namespaces.LPRCommand)]
+    [DataContract(Namespace = WebService.Namespace)]
     public class SystemConfigurationHasChangedParams : IExtensibleDataObject
     {
         [DataMember]

@@ -4,7 +4,7 @@ using VideoOS.Platform;
 
 namespace VideoOS.LPR.Common.WCF.DataContracts
 {
-    [DataContract(Namespace = Namespaces.LPRCommand)]
+    [DataContract(Namespace = WebService.Namespace)]
     public class LicensePlateList : IExtensibleDataObject
     {
         /// <summary>

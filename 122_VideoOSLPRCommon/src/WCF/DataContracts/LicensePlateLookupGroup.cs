@@ -3,7 +3,7 @@ using System.Runtime.Serialization;
 
 namespace VideoOS.LPR.Common.WCF.DataContracts
 {
-    [DataContract(Namespace = Namespaces.LPRCommand)]
+    [DataContract(Namespace = WebService.Namespace)]
     public class LicensePlateLookupGroup : IExtensibleDataObject
     {
         /// <summary>
