@@ -64,6 +64,19 @@ namespace VideoOS.Common.Integration.Configuration {
         private RecordingStorageDataTable tableRecordingStorage;
         private ArchiveStorageDataTable tableArchiveStorage;
         private TimeProfilesDataTable tableTimeProfiles;
+        private AlertTypeGroupMembersDataTable tableAlertTypeGroupMembers;
+        private EventTypeGroupMembersDataTable tableEventTypeGroupMembers;
+        private EventTypeGroupsDataTable tableEventTypeGroups;
+        private HardwareGroupMembersDataTable tableHardwareGroupMembers;
+        private HardwareGroupsDataTable tableHardwareGroups;
+        private NotificationProfileGroupMembersDataTable tableNotificationProfileGroupMembers;
+        private NotificationProfileGroupsDataTable tableNotificationProfileGroups;
+        private PatrollingProfileGroupMembersDataTable tablePatrollingProfileGroupMembers;
+        private PatrollingProfileGroupsDataTable tablePatrollingProfileGroups;
+        private RecorderGroupMembersDataTable tableRecorderGroupMembers;
+        private RuleGroupMembersDataTable tableRuleGroupMembers;
+        private TimeProfileGroupMembersDataTable tableTimeProfileGroupMembers;
+        private TimeProfileGroupsDataTable tableTimeProfileGroups;
 
         public ConfigurationDataSet() {
             this.DataSetName = "ConfigurationDataSet";
@@ -139,6 +152,19 @@ namespace VideoOS.Common.Integration.Configuration {
             base.Tables.Add(this.tableRecordingStorage = new RecordingStorageDataTable());
             base.Tables.Add(this.tableArchiveStorage = new ArchiveStorageDataTable());
             base.Tables.Add(this.tableTimeProfiles = new TimeProfilesDataTable());
+            base.Tables.Add(this.tableAlertTypeGroupMembers = new AlertTypeGroupMembersDataTable());
+            base.Tables.Add(this.tableEventTypeGroupMembers = new EventTypeGroupMembersDataTable());
+            base.Tables.Add(this.tableEventTypeGroups = new EventTypeGroupsDataTable());
+            base.Tables.Add(this.tableHardwareGroupMembers = new HardwareGroupMembersDataTable());
+            base.Tables.Add(this.tableHardwareGroups = new HardwareGroupsDataTable());
+            base.Tables.Add(this.tableNotificationProfileGroupMembers = new NotificationProfileGroupMembersDataTable());
+            base.Tables.Add(this.tableNotificationProfileGroups = new NotificationProfileGroupsDataTable());
+            base.Tables.Add(this.tablePatrollingProfileGroupMembers = new PatrollingProfileGroupMembersDataTable());
+            base.Tables.Add(this.tablePatrollingProfileGroups = new PatrollingProfileGroupsDataTable());
+            base.Tables.Add(this.tableRecorderGroupMembers = new RecorderGroupMembersDataTable());
+            base.Tables.Add(this.tableRuleGroupMembers = new RuleGroupMembersDataTable());
+            base.Tables.Add(this.tableTimeProfileGroupMembers = new TimeProfileGroupMembersDataTable());
+            base.Tables.Add(this.tableTimeProfileGroups = new TimeProfileGroupsDataTable());
         }
 
         public AlertTypeGroupsDataTable AlertTypeGroups {
@@ -357,6 +383,58 @@ namespace VideoOS.Common.Integration.Configuration {
             get { return this.tableTimeProfiles; }
         }
 
+        public AlertTypeGroupMembersDataTable AlertTypeGroupMembers {
+            get { return this.tableAlertTypeGroupMembers; }
+        }
+
+        public EventTypeGroupMembersDataTable EventTypeGroupMembers {
+            get { return this.tableEventTypeGroupMembers; }
+        }
+
+        public EventTypeGroupsDataTable EventTypeGroups {
+            get { return this.tableEventTypeGroups; }
+        }
+
+        public HardwareGroupMembersDataTable HardwareGroupMembers {
+            get { return this.tableHardwareGroupMembers; }
+        }
+
+        public HardwareGroupsDataTable HardwareGroups {
+            get { return this.tableHardwareGroups; }
+        }
+
+        public NotificationProfileGroupMembersDataTable NotificationProfileGroupMembers {
+            get { return this.tableNotificationProfileGroupMembers; }
+        }
+
+        public NotificationProfileGroupsDataTable NotificationProfileGroups {
+            get { return this.tableNotificationProfileGroups; }
+        }
+
+        public PatrollingProfileGroupMembersDataTable PatrollingProfileGroupMembers {
+            get { return this.tablePatrollingProfileGroupMembers; }
+        }
+
+        public PatrollingProfileGroupsDataTable PatrollingProfileGroups {
+            get { return this.tablePatrollingProfileGroups; }
+        }
+
+        public RecorderGroupMembersDataTable RecorderGroupMembers {
+            get { return this.tableRecorderGroupMembers; }
+        }
+
+        public RuleGroupMembersDataTable RuleGroupMembers {
+            get { return this.tableRuleGroupMembers; }
+        }
+
+        public TimeProfileGroupMembersDataTable TimeProfileGroupMembers {
+            get { return this.tableTimeProfileGroupMembers; }
+        }
+
+        public TimeProfileGroupsDataTable TimeProfileGroups {
+            get { return this.tableTimeProfileGroups; }
+        }
+
         public override DataSet Clone() {
             ConfigurationDataSet clone = (ConfigurationDataSet)base.Clone();
             clone.BindTables();
@@ -418,6 +496,19 @@ namespace VideoOS.Common.Integration.Configuration {
             this.tableRecordingStorage = (RecordingStorageDataTable)base.Tables["RecordingStorage"];
             this.tableArchiveStorage = (ArchiveStorageDataTable)base.Tables["ArchiveStorage"];
             this.tableTimeProfiles = (TimeProfilesDataTable)base.Tables["TimeProfiles"];
+            this.tableAlertTypeGroupMembers = (AlertTypeGroupMembersDataTable)base.Tables["AlertTypeGroupMembers"];
+            this.tableEventTypeGroupMembers = (EventTypeGroupMembersDataTable)base.Tables["EventTypeGroupMembers"];
+            this.tableEventTypeGroups = (EventTypeGroupsDataTable)base.Tables["EventTypeGroups"];
+            this.tableHardwareGroupMembers = (HardwareGroupMembersDataTable)base.Tables["HardwareGroupMembers"];
+            this.tableHardwareGroups = (HardwareGroupsDataTable)base.Tables["HardwareGroups"];
+            this.tableNotificationProfileGroupMembers = (NotificationProfileGroupMembersDataTable)base.Tables["NotificationProfileGroupMembers"];
+            this.tableNotificationProfileGroups = (NotificationProfileGroupsDataTable)base.Tables["NotificationProfileGroups"];
+            this.tablePatrollingProfileGroupMembers = (PatrollingProfileGroupMembersDataTable)base.Tables["PatrollingProfileGroupMembers"];
+            this.tablePatrollingProfileGroups = (PatrollingProfileGroupsDataTable)base.Tables["PatrollingProfileGroups"];
+            this.tableRecorderGroupMembers = (RecorderGroupMembersDataTable)base.Tables["RecorderGroupMembers"];
+            this.tableRuleGroupMembers = (RuleGroupMembersDataTable)base.Tables["RuleGroupMembers"];
+            this.tableTimeProfileGroupMembers = (TimeProfileGroupMembersDataTable)base.Tables["TimeProfileGroupMembers"];
+            this.tableTimeProfileGroups = (TimeProfileGroupsDataTable)base.Tables["TimeProfileGroups"];
         }
 
         public partial class AlertTypeGroupsDataTable : TypedTableBase<AlertTypeGroupsRow> {
@@ -461,6 +552,21 @@ namespace VideoOS.Common.Integration.Configuration {
 
         public partial class AlertTypesDataTable : TypedTableBase<AlertTypesRow> {
             public AlertTypesDataTable() : base("AlertTypes") {
+                this.Columns.Add("Description", typeof(string));
+                this.Columns.Add("IDAlertType", typeof(string));
+                this.Columns.Add("Name", typeof(string));
+            }
+
+            public DataColumn DescriptionColumn {
+                get { return this.Columns["Description"]; }
+            }
+
+            public DataColumn IDAlertTypeColumn {
+                get { return this.Columns["IDAlertType"]; }
+            }
+
+            public DataColumn NameColumn {
+                get { return this.Columns["Name"]; }
             }
 
             public int Count {
@@ -496,10 +602,55 @@ namespace VideoOS.Common.Integration.Configuration {
             internal AlertTypesRow(DataRowBuilder rb) : base(rb) {
             }
 
+            public string Description {
+                get { return this.IsNull("Description") ? null : (string)this["Description"]; }
+                set { this["Description"] = value; }
+            }
+
+            public string IDAlertType {
+                get { return this.IsNull("IDAlertType") ? null : (string)this["IDAlertType"]; }
+                set { this["IDAlertType"] = value; }
+            }
+
+            public string Name {
+                get { return this.IsNull("Name") ? null : (string)this["Name"]; }
+                set { this["Name"] = value; }
+            }
+
         }
 
         public partial class ArchiveDatabasesDataTable : TypedTableBase<ArchiveDatabasesRow> {
             public ArchiveDatabasesDataTable() : base("ArchiveDatabases") {
+                this.Columns.Add("Definition", typeof(string));
+                this.Columns.Add("Description", typeof(string));
+                this.Columns.Add("IDArchiveDatabase", typeof(string));
+                this.Columns.Add("IDRecorder", typeof(string));
+                this.Columns.Add("IsDefault", typeof(bool));
+                this.Columns.Add("Name", typeof(string));
+            }
+
+            public DataColumn DefinitionColumn {
+                get { return this.Columns["Definition"]; }
+            }
+
+            public DataColumn DescriptionColumn {
+                get { return this.Columns["Description"]; }
+            }
+
+            public DataColumn IDArchiveDatabaseColumn {
+                get { return this.Columns["IDArchiveDatabase"]; }
+            }
+
+            public DataColumn IDRecorderColumn {
+                get { return this.Columns["IDRecorder"]; }
+            }
+
+            public DataColumn IsDefaultColumn {
+                get { return this.Columns["IsDefault"]; }
+            }
+
+            public DataColumn NameColumn {
+                get { return this.Columns["Name"]; }
             }
 
             public int Count {
@@ -535,10 +686,80 @@ namespace VideoOS.Common.Integration.Configuration {
             internal ArchiveDatabasesRow(DataRowBuilder rb) : base(rb) {
             }
 
+            public string Definition {
+                get { return this.IsNull("Definition") ? null : (string)this["Definition"]; }
+                set { this["Definition"] = value; }
+            }
+
+            public string Description {
+                get { return this.IsNull("Description") ? null : (string)this["Description"]; }
+                set { this["Description"] = value; }
+            }
+
+            public string IDArchiveDatabase {
+                get { return this.IsNull("IDArchiveDatabase") ? null : (string)this["IDArchiveDatabase"]; }
+                set { this["IDArchiveDatabase"] = value; }
+            }
+
+            public string IDRecorder {
+                get { return this.IsNull("IDRecorder") ? null : (string)this["IDRecorder"]; }
+                set { this["IDRecorder"] = value; }
+            }
+
+            public bool IsDefault {
+                get { return this.Field<bool>("IsDefault"); }
+                set { this["IsDefault"] = value; }
+            }
+
+            public string Name {
+                get { return this.IsNull("Name") ? null : (string)this["Name"]; }
+                set { this["Name"] = value; }
+            }
+
         }
 
         public partial class ClientProfileDataTable : TypedTableBase<ClientProfileRow> {
             public ClientProfileDataTable() : base("ClientProfile") {
+                this.Columns.Add("DefaultProfile", typeof(bool));
+                this.Columns.Add("Description", typeof(string));
+                this.Columns.Add("IDClientProfile", typeof(string));
+                this.Columns.Add("LastModified", typeof(DateTime));
+                this.Columns.Add("Name", typeof(string));
+                this.Columns.Add("Priority", typeof(int));
+                this.Columns.Add("Settings", typeof(string));
+                this.Columns.Add("SettingsLastModified", typeof(DateTime));
+            }
+
+            public DataColumn DefaultProfileColumn {
+                get { return this.Columns["DefaultProfile"]; }
+            }
+
+            public DataColumn DescriptionColumn {
+                get { return this.Columns["Description"]; }
+            }
+
+            public DataColumn IDClientProfileColumn {
+                get { return this.Columns["IDClientProfile"]; }
+            }
+
+            public DataColumn LastModifiedColumn {
+                get { return this.Columns["LastModified"]; }
+            }
+
+            public DataColumn NameColumn {
+                get { return this.Columns["Name"]; }
+            }
+
+            public DataColumn PriorityColumn {
+                get { return this.Columns["Priority"]; }
+            }
+
+            public DataColumn SettingsColumn {
+                get { return this.Columns["Settings"]; }
+            }
+
+            public DataColumn SettingsLastModifiedColumn {
+                get { return this.Columns["SettingsLastModified"]; }
             }
 
             public int Count {
@@ -574,10 +795,60 @@ namespace VideoOS.Common.Integration.Configuration {
             internal ClientProfileRow(DataRowBuilder rb) : base(rb) {
             }
 
+            public bool DefaultProfile {
+                get { return this.Field<bool>("DefaultProfile"); }
+                set { this["DefaultProfile"] = value; }
+            }
+
+            public string Description {
+                get { return this.IsNull("Description") ? null : (string)this["Description"]; }
+                set { this["Description"] = value; }
+            }
+
+            public string IDClientProfile {
+                get { return this.IsNull("IDClientProfile") ? null : (string)this["IDClientProfile"]; }
+                set { this["IDClientProfile"] = value; }
+            }
+
+            public DateTime LastModified {
+                get { return this.Field<DateTime>("LastModified"); }
+                set { this["LastModified"] = value; }
+            }
+
+            public string Name {
+                get { return this.IsNull("Name") ? null : (string)this["Name"]; }
+                set { this["Name"] = value; }
+            }
+
+            public int Priority {
+                get { return this.Field<int>("Priority"); }
+                set { this["Priority"] = value; }
+            }
+
+            public string Settings {
+                get { return this.IsNull("Settings") ? null : (string)this["Settings"]; }
+                set { this["Settings"] = value; }
+            }
+
+            public DateTime SettingsLastModified {
+                get { return this.Field<DateTime>("SettingsLastModified"); }
+                set { this["SettingsLastModified"] = value; }
+            }
+
         }
 
         public partial class ClientProfileRoleRelationDataTable : TypedTableBase<ClientProfileRoleRelationRow> {
             public ClientProfileRoleRelationDataTable() : base("ClientProfileRoleRelation") {
+                this.Columns.Add("IDClientProfile", typeof(string));
+                this.Columns.Add("IDRole", typeof(string));
+            }
+
+            public DataColumn IDClientProfileColumn {
+                get { return this.Columns["IDClientProfile"]; }
+            }
+
+            public DataColumn IDRoleColumn {
+                get { return this.Columns["IDRole"]; }
             }
 
             public int Count {
@@ -613,10 +884,55 @@ namespace VideoOS.Common.Integration.Configuration {
             internal ClientProfileRoleRelationRow(DataRowBuilder rb) : base(rb) {
             }
 
+            public string IDClientProfile {
+                get { return this.IsNull("IDClientProfile") ? null : (string)this["IDClientProfile"]; }
+                set { this["IDClientProfile"] = value; }
+            }
+
+            public string IDRole {
+                get { return this.IsNull("IDRole") ? null : (string)this["IDRole"]; }
+                set { this["IDRole"] = value; }
+            }
+
         }
 
         public partial class CompressorsDataTable : TypedTableBase<CompressorsRow> {
             public CompressorsDataTable() : base("Compressors") {
+                this.Columns.Add("ConfigData", typeof(byte[]));
+                this.Columns.Add("DataRate", typeof(int));
+                this.Columns.Add("Flags", typeof(int));
+                this.Columns.Add("Handler", typeof(int));
+                this.Columns.Add("IDCodec", typeof(string));
+                this.Columns.Add("KeyFrames", typeof(int));
+                this.Columns.Add("Quality", typeof(int));
+            }
+
+            public DataColumn ConfigDataColumn {
+                get { return this.Columns["ConfigData"]; }
+            }
+
+            public DataColumn DataRateColumn {
+                get { return this.Columns["DataRate"]; }
+            }
+
+            public DataColumn FlagsColumn {
+                get { return this.Columns["Flags"]; }
+            }
+
+            public DataColumn HandlerColumn {
+                get { return this.Columns["Handler"]; }
+            }
+
+            public DataColumn IDCodecColumn {
+                get { return this.Columns["IDCodec"]; }
+            }
+
+            public DataColumn KeyFramesColumn {
+                get { return this.Columns["KeyFrames"]; }
+            }
+
+            public DataColumn QualityColumn {
+                get { return this.Columns["Quality"]; }
             }
 
             public int Count {
@@ -652,10 +968,83 @@ namespace VideoOS.Common.Integration.Configuration {
             internal CompressorsRow(DataRowBuilder rb) : base(rb) {
             }
 
+            public byte[] ConfigData {
+                get { return this.IsNull("ConfigData") ? null : (byte[])this["ConfigData"]; }
+                set { this["ConfigData"] = value; }
+            }
+
+            public bool IsConfigDataNull() {
+                return this.IsNull("ConfigData");
+            }
+
+            public void SetConfigDataNull() {
+                this["ConfigData"] = Convert.DBNull;
+            }
+
+            public int DataRate {
+                get { return this.Field<int>("DataRate"); }
+                set { this["DataRate"] = value; }
+            }
+
+            public int Flags {
+                get { return this.Field<int>("Flags"); }
+                set { this["Flags"] = value; }
+            }
+
+            public int Handler {
+                get { return this.Field<int>("Handler"); }
+                set { this["Handler"] = value; }
+            }
+
+            public string IDCodec {
+                get { return this.IsNull("IDCodec") ? null : (string)this["IDCodec"]; }
+                set { this["IDCodec"] = value; }
+            }
+
+            public int KeyFrames {
+                get { return this.Field<int>("KeyFrames"); }
+                set { this["KeyFrames"] = value; }
+            }
+
+            public int Quality {
+                get { return this.Field<int>("Quality"); }
+                set { this["Quality"] = value; }
+            }
+
         }
 
         public partial class CustomSettingsDataTable : TypedTableBase<CustomSettingsRow> {
             public CustomSettingsDataTable() : base("CustomSettings") {
+                this.Columns.Add("DataVersion", typeof(int));
+                this.Columns.Add("IDCustomSetting", typeof(string));
+                this.Columns.Add("ModifiedDate", typeof(DateTime));
+                this.Columns.Add("ModifiedUser", typeof(string));
+                this.Columns.Add("OwnerSID", typeof(string));
+                this.Columns.Add("SettingDataXml", typeof(string));
+            }
+
+            public DataColumn DataVersionColumn {
+                get { return this.Columns["DataVersion"]; }
+            }
+
+            public DataColumn IDCustomSettingColumn {
+                get { return this.Columns["IDCustomSetting"]; }
+            }
+
+            public DataColumn ModifiedDateColumn {
+                get { return this.Columns["ModifiedDate"]; }
+            }
+
+            public DataColumn ModifiedUserColumn {
+                get { return this.Columns["ModifiedUser"]; }
+            }
+
+            public DataColumn OwnerSIDColumn {
+                get { return this.Columns["OwnerSID"]; }
+            }
+
+            public DataColumn SettingDataXmlColumn {
+                get { return this.Columns["SettingDataXml"]; }
             }
 
             public int Count {
@@ -691,10 +1080,55 @@ namespace VideoOS.Common.Integration.Configuration {
             internal CustomSettingsRow(DataRowBuilder rb) : base(rb) {
             }
 
+            public int DataVersion {
+                get { return this.Field<int>("DataVersion"); }
+                set { this["DataVersion"] = value; }
+            }
+
+            public string IDCustomSetting {
+                get { return this.IsNull("IDCustomSetting") ? null : (string)this["IDCustomSetting"]; }
+                set { this["IDCustomSetting"] = value; }
+            }
+
+            public DateTime ModifiedDate {
+                get { return this.Field<DateTime>("ModifiedDate"); }
+                set { this["ModifiedDate"] = value; }
+            }
+
+            public string ModifiedUser {
+                get { return this.IsNull("ModifiedUser") ? null : (string)this["ModifiedUser"]; }
+                set { this["ModifiedUser"] = value; }
+            }
+
+            public string OwnerSID {
+                get { return this.IsNull("OwnerSID") ? null : (string)this["OwnerSID"]; }
+                set { this["OwnerSID"] = value; }
+            }
+
+            public string SettingDataXml {
+                get { return this.IsNull("SettingDataXml") ? null : (string)this["SettingDataXml"]; }
+                set { this["SettingDataXml"] = value; }
+            }
+
         }
 
         public partial class DeviceDataDistributionDataTable : TypedTableBase<DeviceDataDistributionRow> {
             public DeviceDataDistributionDataTable() : base("DeviceDataDistribution") {
+                this.Columns.Add("device_id", typeof(string));
+                this.Columns.Add("recorder_id", typeof(string));
+                this.Columns.Add("track_id", typeof(string));
+            }
+
+            public DataColumn device_idColumn {
+                get { return this.Columns["device_id"]; }
+            }
+
+            public DataColumn recorder_idColumn {
+                get { return this.Columns["recorder_id"]; }
+            }
+
+            public DataColumn track_idColumn {
+                get { return this.Columns["track_id"]; }
             }
 
             public int Count {
@@ -730,13 +1164,28 @@ namespace VideoOS.Common.Integration.Configuration {
             internal DeviceDataDistributionRow(DataRowBuilder rb) : base(rb) {
             }
 
+            public string device_id {
+                get { return this.IsNull("device_id") ? null : (string)this["device_id"]; }
+                set { this["device_id"] = value; }
+            }
+
+            public string recorder_id {
+                get { return this.IsNull("recorder_id") ? null : (string)this["recorder_id"]; }
+                set { this["recorder_id"] = value; }
+            }
+
+            public string track_id {
+                get { return this.IsNull("track_id") ? null : (string)this["track_id"]; }
+                set { this["track_id"] = value; }
+            }
+
         }
 
         public partial class DeviceGroupMembersDataTable : TypedTableBase<DeviceGroupMembersRow> {
             public DeviceGroupMembersDataTable() : base("DeviceGroupMembers") {
                 this.Columns.Add("LastModified", typeof(DateTime));
-                this.Columns.Add("IDDeviceGroup", typeof(Guid));
-                this.Columns.Add("IDDevice", typeof(Guid));
+                this.Columns.Add("IDDeviceGroup", typeof(string));
+                this.Columns.Add("IDDevice", typeof(string));
                 this.PrimaryKey = new DataColumn[] { this.Columns["IDDeviceGroup"], this.Columns["IDDevice"] };
             }
 
@@ -772,7 +1221,7 @@ namespace VideoOS.Common.Integration.Configuration {
                 this.Rows.Remove(row);
             }
 
-            public DeviceGroupMembersRow FindByIDDeviceGroupIDDevice(Guid IDDeviceGroup, Guid IDDevice) {
+            public DeviceGroupMembersRow FindByIDDeviceGroupIDDevice(string IDDeviceGroup, string IDDevice) {
                 return (DeviceGroupMembersRow)this.Rows.Find(new object[] { IDDeviceGroup, IDDevice });
             }
 
@@ -794,14 +1243,22 @@ namespace VideoOS.Common.Integration.Configuration {
                 set { this["LastModified"] = value; }
             }
 
-            public Guid IDDeviceGroup {
-                get { return this.Field<Guid>("IDDeviceGroup"); }
+            public string IDDeviceGroup {
+                get { return this.IsNull("IDDeviceGroup") ? null : (string)this["IDDeviceGroup"]; }
                 set { this["IDDeviceGroup"] = value; }
             }
 
-            public Guid IDDevice {
-                get { return this.Field<Guid>("IDDevice"); }
+            public string GetIDDeviceGroup(DataRowVersion version = DataRowVersion.Default) {
+                return (string)this["IDDeviceGroup", version];
+            }
+
+            public string IDDevice {
+                get { return this.IsNull("IDDevice") ? null : (string)this["IDDevice"]; }
                 set { this["IDDevice"] = value; }
+            }
+
+            public string GetIDDevice(DataRowVersion version = DataRowVersion.Default) {
+                return (string)this["IDDevice", version];
             }
 
         }
@@ -809,14 +1266,14 @@ namespace VideoOS.Common.Integration.Configuration {
         public partial class DeviceGroupsDataTable : TypedTableBase<DeviceGroupsRow> {
             public DeviceGroupsDataTable() : base("DeviceGroups") {
                 this.Columns.Add("LastModified", typeof(DateTime));
-                this.Columns.Add("IDParentDeviceGroup", typeof(Guid));
+                this.Columns.Add("IDParentDeviceGroup", typeof(string));
                 this.Columns.Add("DeviceType", typeof(string));
                 this.Columns.Add("Name", typeof(string));
                 this.Columns.Add("Description", typeof(string));
                 this.Columns.Add("BuiltIn", typeof(bool));
                 this.Columns.Add("AutoInsertNew", typeof(bool));
                 this.Columns.Add("IsUserControlled", typeof(bool));
-                this.Columns.Add("IDDeviceGroup", typeof(Guid));
+                this.Columns.Add("IDDeviceGroup", typeof(string));
                 this.PrimaryKey = new DataColumn[] { this.Columns["IDDeviceGroup"] };
             }
 
@@ -876,7 +1333,7 @@ namespace VideoOS.Common.Integration.Configuration {
                 this.Rows.Remove(row);
             }
 
-            public DeviceGroupsRow FindByIDDeviceGroup(Guid IDDeviceGroup) {
+            public DeviceGroupsRow FindByIDDeviceGroup(string IDDeviceGroup) {
                 return (DeviceGroupsRow)this.Rows.Find(IDDeviceGroup);
             }
 
@@ -898,8 +1355,8 @@ namespace VideoOS.Common.Integration.Configuration {
                 set { this["LastModified"] = value; }
             }
 
-            public Guid IDParentDeviceGroup {
-                get { return this.Field<Guid>("IDParentDeviceGroup"); }
+            public string IDParentDeviceGroup {
+                get { return this.IsNull("IDParentDeviceGroup") ? null : (string)this["IDParentDeviceGroup"]; }
                 set { this["IDParentDeviceGroup"] = value; }
             }
 
@@ -941,9 +1398,13 @@ namespace VideoOS.Common.Integration.Configuration {
                 set { this["IsUserControlled"] = value; }
             }
 
-            public Guid IDDeviceGroup {
-                get { return this.Field<Guid>("IDDeviceGroup"); }
+            public string IDDeviceGroup {
+                get { return this.IsNull("IDDeviceGroup") ? null : (string)this["IDDeviceGroup"]; }
                 set { this["IDDeviceGroup"] = value; }
+            }
+
+            public string GetIDDeviceGroup(DataRowVersion version = DataRowVersion.Default) {
+                return (string)this["IDDeviceGroup", version];
             }
 
         }
@@ -952,8 +1413,8 @@ namespace VideoOS.Common.Integration.Configuration {
             public DeviceLinksDataTable() : base("DeviceLinks") {
                 this.Columns.Add("LastModified", typeof(DateTime));
                 this.Columns.Add("Priority", typeof(int));
-                this.Columns.Add("IDDevice", typeof(Guid));
-                this.Columns.Add("IDDeviceLinked", typeof(Guid));
+                this.Columns.Add("IDDevice", typeof(string));
+                this.Columns.Add("IDDeviceLinked", typeof(string));
                 this.PrimaryKey = new DataColumn[] { this.Columns["IDDevice"], this.Columns["IDDeviceLinked"] };
             }
 
@@ -993,7 +1454,7 @@ namespace VideoOS.Common.Integration.Configuration {
                 this.Rows.Remove(row);
             }
 
-            public DeviceLinksRow FindByIDDeviceIDDeviceLinked(Guid IDDevice, Guid IDDeviceLinked) {
+            public DeviceLinksRow FindByIDDeviceIDDeviceLinked(string IDDevice, string IDDeviceLinked) {
                 return (DeviceLinksRow)this.Rows.Find(new object[] { IDDevice, IDDeviceLinked });
             }
 
@@ -1020,20 +1481,38 @@ namespace VideoOS.Common.Integration.Configuration {
                 set { this["Priority"] = value; }
             }
 
-            public Guid IDDevice {
-                get { return this.Field<Guid>("IDDevice"); }
+            public string IDDevice {
+                get { return this.IsNull("IDDevice") ? null : (string)this["IDDevice"]; }
                 set { this["IDDevice"] = value; }
             }
 
-            public Guid IDDeviceLinked {
-                get { return this.Field<Guid>("IDDeviceLinked"); }
+            public string GetIDDevice(DataRowVersion version = DataRowVersion.Default) {
+                return (string)this["IDDevice", version];
+            }
+
+            public string IDDeviceLinked {
+                get { return this.IsNull("IDDeviceLinked") ? null : (string)this["IDDeviceLinked"]; }
                 set { this["IDDeviceLinked"] = value; }
+            }
+
+            public string GetIDDeviceLinked(DataRowVersion version = DataRowVersion.Default) {
+                return (string)this["IDDeviceLinked", version];
             }
 
         }
 
         public partial class DevicePrivacyMaskDataTable : TypedTableBase<DevicePrivacyMaskRow> {
             public DevicePrivacyMaskDataTable() : base("DevicePrivacyMask") {
+                this.Columns.Add("IDDevice", typeof(string));
+                this.Columns.Add("LastModified", typeof(DateTime));
+            }
+
+            public DataColumn IDDeviceColumn {
+                get { return this.Columns["IDDevice"]; }
+            }
+
+            public DataColumn LastModifiedColumn {
+                get { return this.Columns["LastModified"]; }
             }
 
             public int Count {
@@ -1069,12 +1548,22 @@ namespace VideoOS.Common.Integration.Configuration {
             internal DevicePrivacyMaskRow(DataRowBuilder rb) : base(rb) {
             }
 
+            public string IDDevice {
+                get { return this.IsNull("IDDevice") ? null : (string)this["IDDevice"]; }
+                set { this["IDDevice"] = value; }
+            }
+
+            public DateTime LastModified {
+                get { return this.Field<DateTime>("LastModified"); }
+                set { this["LastModified"] = value; }
+            }
+
         }
 
         public partial class DevicesDataTable : TypedTableBase<DevicesRow> {
             public DevicesDataTable() : base("Devices") {
                 this.Columns.Add("LastModified", typeof(DateTime));
-                this.Columns.Add("IDHardware", typeof(Guid));
+                this.Columns.Add("IDHardware", typeof(string));
                 this.Columns.Add("Name", typeof(string));
                 this.Columns.Add("Description", typeof(string));
                 this.Columns.Add("Location", typeof(string));
@@ -1099,7 +1588,13 @@ namespace VideoOS.Common.Integration.Configuration {
                 this.Columns.Add("CoverageDirection", typeof(double));
                 this.Columns.Add("CoverageDepth", typeof(double));
                 this.Columns.Add("CoverageFieldOfView", typeof(double));
-                this.Columns.Add("IDDevice", typeof(Guid));
+                this.Columns.Add("IDDevice", typeof(string));
+                this.Columns.Add("ArchiveEnabled", typeof(bool));
+                this.Columns.Add("DbEnabled", typeof(bool));
+                this.Columns.Add("DbSettings", typeof(string));
+                this.Columns.Add("IDArchiveDatabase", typeof(string));
+                this.Columns.Add("IDMediaDatabase", typeof(string));
+                this.Columns.Add("Locked", typeof(bool));
                 this.PrimaryKey = new DataColumn[] { this.Columns["IDDevice"] };
             }
 
@@ -1211,6 +1706,30 @@ namespace VideoOS.Common.Integration.Configuration {
                 get { return this.Columns["IDDevice"]; }
             }
 
+            public DataColumn ArchiveEnabledColumn {
+                get { return this.Columns["ArchiveEnabled"]; }
+            }
+
+            public DataColumn DbEnabledColumn {
+                get { return this.Columns["DbEnabled"]; }
+            }
+
+            public DataColumn DbSettingsColumn {
+                get { return this.Columns["DbSettings"]; }
+            }
+
+            public DataColumn IDArchiveDatabaseColumn {
+                get { return this.Columns["IDArchiveDatabase"]; }
+            }
+
+            public DataColumn IDMediaDatabaseColumn {
+                get { return this.Columns["IDMediaDatabase"]; }
+            }
+
+            public DataColumn LockedColumn {
+                get { return this.Columns["Locked"]; }
+            }
+
             public int Count {
                 get { return this.Rows.Count; }
             }
@@ -1231,7 +1750,7 @@ namespace VideoOS.Common.Integration.Configuration {
                 this.Rows.Remove(row);
             }
 
-            public DevicesRow FindByIDDevice(Guid IDDevice) {
+            public DevicesRow FindByIDDevice(string IDDevice) {
                 return (DevicesRow)this.Rows.Find(IDDevice);
             }
 
@@ -1253,8 +1772,8 @@ namespace VideoOS.Common.Integration.Configuration {
                 set { this["LastModified"] = value; }
             }
 
-            public Guid IDHardware {
-                get { return this.Field<Guid>("IDHardware"); }
+            public string IDHardware {
+                get { return this.IsNull("IDHardware") ? null : (string)this["IDHardware"]; }
                 set { this["IDHardware"] = value; }
             }
 
@@ -1394,15 +1913,64 @@ namespace VideoOS.Common.Integration.Configuration {
                 set { this["CoverageFieldOfView"] = value; }
             }
 
-            public Guid IDDevice {
-                get { return this.Field<Guid>("IDDevice"); }
+            public string IDDevice {
+                get { return this.IsNull("IDDevice") ? null : (string)this["IDDevice"]; }
                 set { this["IDDevice"] = value; }
+            }
+
+            public string GetIDDevice(DataRowVersion version = DataRowVersion.Default) {
+                return (string)this["IDDevice", version];
+            }
+
+            public bool ArchiveEnabled {
+                get { return this.Field<bool>("ArchiveEnabled"); }
+                set { this["ArchiveEnabled"] = value; }
+            }
+
+            public bool DbEnabled {
+                get { return this.Field<bool>("DbEnabled"); }
+                set { this["DbEnabled"] = value; }
+            }
+
+            public string DbSettings {
+                get { return this.IsNull("DbSettings") ? null : (string)this["DbSettings"]; }
+                set { this["DbSettings"] = value; }
+            }
+
+            public string IDArchiveDatabase {
+                get { return this.IsNull("IDArchiveDatabase") ? null : (string)this["IDArchiveDatabase"]; }
+                set { this["IDArchiveDatabase"] = value; }
+            }
+
+            public string IDMediaDatabase {
+                get { return this.IsNull("IDMediaDatabase") ? null : (string)this["IDMediaDatabase"]; }
+                set { this["IDMediaDatabase"] = value; }
+            }
+
+            public bool Locked {
+                get { return this.Field<bool>("Locked"); }
+                set { this["Locked"] = value; }
             }
 
         }
 
         public partial class EnterpriseServersDataTable : TypedTableBase<EnterpriseServersRow> {
             public EnterpriseServersDataTable() : base("EnterpriseServers") {
+                this.Columns.Add("Address", typeof(string));
+                this.Columns.Add("IDEnterpriseServer", typeof(string));
+                this.Columns.Add("Name", typeof(string));
+            }
+
+            public DataColumn AddressColumn {
+                get { return this.Columns["Address"]; }
+            }
+
+            public DataColumn IDEnterpriseServerColumn {
+                get { return this.Columns["IDEnterpriseServer"]; }
+            }
+
+            public DataColumn NameColumn {
+                get { return this.Columns["Name"]; }
             }
 
             public int Count {
@@ -1438,10 +2006,30 @@ namespace VideoOS.Common.Integration.Configuration {
             internal EnterpriseServersRow(DataRowBuilder rb) : base(rb) {
             }
 
+            public string Address {
+                get { return this.IsNull("Address") ? null : (string)this["Address"]; }
+                set { this["Address"] = value; }
+            }
+
+            public string IDEnterpriseServer {
+                get { return this.IsNull("IDEnterpriseServer") ? null : (string)this["IDEnterpriseServer"]; }
+                set { this["IDEnterpriseServer"] = value; }
+            }
+
+            public string Name {
+                get { return this.IsNull("Name") ? null : (string)this["Name"]; }
+                set { this["Name"] = value; }
+            }
+
         }
 
         public partial class EventTypesDataTable : TypedTableBase<EventTypesRow> {
             public EventTypesDataTable() : base("EventTypes") {
+                this.Columns.Add("Definition", typeof(string));
+            }
+
+            public DataColumn DefinitionColumn {
+                get { return this.Columns["Definition"]; }
             }
 
             public int Count {
@@ -1477,18 +2065,23 @@ namespace VideoOS.Common.Integration.Configuration {
             internal EventTypesRow(DataRowBuilder rb) : base(rb) {
             }
 
+            public string Definition {
+                get { return this.IsNull("Definition") ? null : (string)this["Definition"]; }
+                set { this["Definition"] = value; }
+            }
+
         }
 
         public partial class HardwareDataTable : TypedTableBase<HardwareRow> {
             public HardwareDataTable() : base("Hardware") {
                 this.Columns.Add("LastModified", typeof(DateTime));
-                this.Columns.Add("IDHardwareDriver", typeof(Guid));
+                this.Columns.Add("IDHardwareDriver", typeof(string));
                 this.Columns.Add("Name", typeof(string));
                 this.Columns.Add("Description", typeof(string));
                 this.Columns.Add("URI", typeof(string));
                 this.Columns.Add("LoginID", typeof(string));
                 this.Columns.Add("EncryptedPassword", typeof(string));
-                this.Columns.Add("IDRecorder", typeof(Guid));
+                this.Columns.Add("IDRecorder", typeof(string));
                 this.Columns.Add("Enabled", typeof(bool));
                 this.Columns.Add("C18NDigest", typeof(string));
                 this.Columns.Add("Settings", typeof(string));
@@ -1500,7 +2093,10 @@ namespace VideoOS.Common.Integration.Configuration {
                 this.Columns.Add("CameraData", typeof(string));
                 this.Columns.Add("EdgeSettings", typeof(string));
                 this.Columns.Add("SubType", typeof(int));
-                this.Columns.Add("IDHardware", typeof(Guid));
+                this.Columns.Add("IDHardware", typeof(string));
+                this.Columns.Add("CredentialsLastModified", typeof(DateTime));
+                this.Columns.Add("HardwareDataLastUpdated", typeof(DateTime));
+                this.Columns.Add("ResolveCameraData", typeof(string));
                 this.PrimaryKey = new DataColumn[] { this.Columns["IDHardware"] };
             }
 
@@ -1584,6 +2180,18 @@ namespace VideoOS.Common.Integration.Configuration {
                 get { return this.Columns["IDHardware"]; }
             }
 
+            public DataColumn CredentialsLastModifiedColumn {
+                get { return this.Columns["CredentialsLastModified"]; }
+            }
+
+            public DataColumn HardwareDataLastUpdatedColumn {
+                get { return this.Columns["HardwareDataLastUpdated"]; }
+            }
+
+            public DataColumn ResolveCameraDataColumn {
+                get { return this.Columns["ResolveCameraData"]; }
+            }
+
             public int Count {
                 get { return this.Rows.Count; }
             }
@@ -1604,7 +2212,7 @@ namespace VideoOS.Common.Integration.Configuration {
                 this.Rows.Remove(row);
             }
 
-            public HardwareRow FindByIDHardware(Guid IDHardware) {
+            public HardwareRow FindByIDHardware(string IDHardware) {
                 return (HardwareRow)this.Rows.Find(IDHardware);
             }
 
@@ -1626,8 +2234,8 @@ namespace VideoOS.Common.Integration.Configuration {
                 set { this["LastModified"] = value; }
             }
 
-            public Guid IDHardwareDriver {
-                get { return this.Field<Guid>("IDHardwareDriver"); }
+            public string IDHardwareDriver {
+                get { return this.IsNull("IDHardwareDriver") ? null : (string)this["IDHardwareDriver"]; }
                 set { this["IDHardwareDriver"] = value; }
             }
 
@@ -1656,8 +2264,8 @@ namespace VideoOS.Common.Integration.Configuration {
                 set { this["EncryptedPassword"] = value; }
             }
 
-            public Guid IDRecorder {
-                get { return this.Field<Guid>("IDRecorder"); }
+            public string IDRecorder {
+                get { return this.IsNull("IDRecorder") ? null : (string)this["IDRecorder"]; }
                 set { this["IDRecorder"] = value; }
             }
 
@@ -1756,15 +2364,65 @@ namespace VideoOS.Common.Integration.Configuration {
                 set { this["SubType"] = value; }
             }
 
-            public Guid IDHardware {
-                get { return this.Field<Guid>("IDHardware"); }
+            public string IDHardware {
+                get { return this.IsNull("IDHardware") ? null : (string)this["IDHardware"]; }
                 set { this["IDHardware"] = value; }
+            }
+
+            public string GetIDHardware(DataRowVersion version = DataRowVersion.Default) {
+                return (string)this["IDHardware", version];
+            }
+
+            public DateTime CredentialsLastModified {
+                get { return this.Field<DateTime>("CredentialsLastModified"); }
+                set { this["CredentialsLastModified"] = value; }
+            }
+
+            public bool IsCredentialsLastModifiedNull() {
+                return this.IsNull("CredentialsLastModified");
+            }
+
+            public void SetCredentialsLastModifiedNull() {
+                this["CredentialsLastModified"] = Convert.DBNull;
+            }
+
+            public DateTime HardwareDataLastUpdated {
+                get { return this.Field<DateTime>("HardwareDataLastUpdated"); }
+                set { this["HardwareDataLastUpdated"] = value; }
+            }
+
+            public bool IsHardwareDataLastUpdatedNull() {
+                return this.IsNull("HardwareDataLastUpdated");
+            }
+
+            public void SetHardwareDataLastUpdatedNull() {
+                this["HardwareDataLastUpdated"] = Convert.DBNull;
+            }
+
+            public string ResolveCameraData {
+                get { return this.IsNull("ResolveCameraData") ? null : (string)this["ResolveCameraData"]; }
+                set { this["ResolveCameraData"] = value; }
             }
 
         }
 
         public partial class HardwareBlockDataTable : TypedTableBase<HardwareBlockRow> {
             public HardwareBlockDataTable() : base("HardwareBlock") {
+                this.Columns.Add("expires", typeof(DateTime));
+                this.Columns.Add("hardware_id", typeof(string));
+                this.Columns.Add("pkid", typeof(string));
+            }
+
+            public DataColumn expiresColumn {
+                get { return this.Columns["expires"]; }
+            }
+
+            public DataColumn hardware_idColumn {
+                get { return this.Columns["hardware_id"]; }
+            }
+
+            public DataColumn pkidColumn {
+                get { return this.Columns["pkid"]; }
             }
 
             public int Count {
@@ -1798,6 +2456,21 @@ namespace VideoOS.Common.Integration.Configuration {
 
         public partial class HardwareBlockRow : DataRow {
             internal HardwareBlockRow(DataRowBuilder rb) : base(rb) {
+            }
+
+            public DateTime expires {
+                get { return this.Field<DateTime>("expires"); }
+                set { this["expires"] = value; }
+            }
+
+            public string hardware_id {
+                get { return this.IsNull("hardware_id") ? null : (string)this["hardware_id"]; }
+                set { this["hardware_id"] = value; }
+            }
+
+            public string pkid {
+                get { return this.IsNull("pkid") ? null : (string)this["pkid"]; }
+                set { this["pkid"] = value; }
             }
 
         }
@@ -1863,6 +2536,31 @@ namespace VideoOS.Common.Integration.Configuration {
 
         public partial class HardwareDriverRecorderDataTable : TypedTableBase<HardwareDriverRecorderRow> {
             public HardwareDriverRecorderDataTable() : base("HardwareDriverRecorder") {
+                this.Columns.Add("AssemblyFile", typeof(string));
+                this.Columns.Add("ClassName", typeof(string));
+                this.Columns.Add("Definition", typeof(string));
+                this.Columns.Add("IDHardwareDriver", typeof(string));
+                this.Columns.Add("IDRecorder", typeof(string));
+            }
+
+            public DataColumn AssemblyFileColumn {
+                get { return this.Columns["AssemblyFile"]; }
+            }
+
+            public DataColumn ClassNameColumn {
+                get { return this.Columns["ClassName"]; }
+            }
+
+            public DataColumn DefinitionColumn {
+                get { return this.Columns["Definition"]; }
+            }
+
+            public DataColumn IDHardwareDriverColumn {
+                get { return this.Columns["IDHardwareDriver"]; }
+            }
+
+            public DataColumn IDRecorderColumn {
+                get { return this.Columns["IDRecorder"]; }
             }
 
             public int Count {
@@ -1898,10 +2596,75 @@ namespace VideoOS.Common.Integration.Configuration {
             internal HardwareDriverRecorderRow(DataRowBuilder rb) : base(rb) {
             }
 
+            public string AssemblyFile {
+                get { return this.IsNull("AssemblyFile") ? null : (string)this["AssemblyFile"]; }
+                set { this["AssemblyFile"] = value; }
+            }
+
+            public string ClassName {
+                get { return this.IsNull("ClassName") ? null : (string)this["ClassName"]; }
+                set { this["ClassName"] = value; }
+            }
+
+            public string Definition {
+                get { return this.IsNull("Definition") ? null : (string)this["Definition"]; }
+                set { this["Definition"] = value; }
+            }
+
+            public string IDHardwareDriver {
+                get { return this.IsNull("IDHardwareDriver") ? null : (string)this["IDHardwareDriver"]; }
+                set { this["IDHardwareDriver"] = value; }
+            }
+
+            public string IDRecorder {
+                get { return this.IsNull("IDRecorder") ? null : (string)this["IDRecorder"]; }
+                set { this["IDRecorder"] = value; }
+            }
+
         }
 
         public partial class HostedHardwareDataTable : TypedTableBase<HostedHardwareRow> {
             public HostedHardwareDataTable() : base("HostedHardware") {
+                this.Columns.Add("custom_data", typeof(string));
+                this.Columns.Add("hosting_info", typeof(string));
+                this.Columns.Add("hosting_server_id", typeof(string));
+                this.Columns.Add("manufacturer_id", typeof(string));
+                this.Columns.Add("name", typeof(string));
+                this.Columns.Add("password", typeof(string));
+                this.Columns.Add("pkid", typeof(string));
+                this.Columns.Add("user_name", typeof(string));
+            }
+
+            public DataColumn custom_dataColumn {
+                get { return this.Columns["custom_data"]; }
+            }
+
+            public DataColumn hosting_infoColumn {
+                get { return this.Columns["hosting_info"]; }
+            }
+
+            public DataColumn hosting_server_idColumn {
+                get { return this.Columns["hosting_server_id"]; }
+            }
+
+            public DataColumn manufacturer_idColumn {
+                get { return this.Columns["manufacturer_id"]; }
+            }
+
+            public DataColumn nameColumn {
+                get { return this.Columns["name"]; }
+            }
+
+            public DataColumn passwordColumn {
+                get { return this.Columns["password"]; }
+            }
+
+            public DataColumn pkidColumn {
+                get { return this.Columns["pkid"]; }
+            }
+
+            public DataColumn user_nameColumn {
+                get { return this.Columns["user_name"]; }
             }
 
             public int Count {
@@ -1937,10 +2700,80 @@ namespace VideoOS.Common.Integration.Configuration {
             internal HostedHardwareRow(DataRowBuilder rb) : base(rb) {
             }
 
+            public string custom_data {
+                get { return this.IsNull("custom_data") ? null : (string)this["custom_data"]; }
+                set { this["custom_data"] = value; }
+            }
+
+            public string hosting_info {
+                get { return this.IsNull("hosting_info") ? null : (string)this["hosting_info"]; }
+                set { this["hosting_info"] = value; }
+            }
+
+            public string hosting_server_id {
+                get { return this.IsNull("hosting_server_id") ? null : (string)this["hosting_server_id"]; }
+                set { this["hosting_server_id"] = value; }
+            }
+
+            public string manufacturer_id {
+                get { return this.IsNull("manufacturer_id") ? null : (string)this["manufacturer_id"]; }
+                set { this["manufacturer_id"] = value; }
+            }
+
+            public string name {
+                get { return this.IsNull("name") ? null : (string)this["name"]; }
+                set { this["name"] = value; }
+            }
+
+            public string password {
+                get { return this.IsNull("password") ? null : (string)this["password"]; }
+                set { this["password"] = value; }
+            }
+
+            public string pkid {
+                get { return this.IsNull("pkid") ? null : (string)this["pkid"]; }
+                set { this["pkid"] = value; }
+            }
+
+            public string user_name {
+                get { return this.IsNull("user_name") ? null : (string)this["user_name"]; }
+                set { this["user_name"] = value; }
+            }
+
         }
 
         public partial class HostingServerDataTable : TypedTableBase<HostingServerRow> {
             public HostingServerDataTable() : base("HostingServer") {
+                this.Columns.Add("internal_address", typeof(string));
+                this.Columns.Add("name", typeof(string));
+                this.Columns.Add("password", typeof(string));
+                this.Columns.Add("pkid", typeof(string));
+                this.Columns.Add("type", typeof(string));
+                this.Columns.Add("user_name", typeof(string));
+            }
+
+            public DataColumn internal_addressColumn {
+                get { return this.Columns["internal_address"]; }
+            }
+
+            public DataColumn nameColumn {
+                get { return this.Columns["name"]; }
+            }
+
+            public DataColumn passwordColumn {
+                get { return this.Columns["password"]; }
+            }
+
+            public DataColumn pkidColumn {
+                get { return this.Columns["pkid"]; }
+            }
+
+            public DataColumn typeColumn {
+                get { return this.Columns["type"]; }
+            }
+
+            public DataColumn user_nameColumn {
+                get { return this.Columns["user_name"]; }
             }
 
             public int Count {
@@ -1976,10 +2809,55 @@ namespace VideoOS.Common.Integration.Configuration {
             internal HostingServerRow(DataRowBuilder rb) : base(rb) {
             }
 
+            public string internal_address {
+                get { return this.IsNull("internal_address") ? null : (string)this["internal_address"]; }
+                set { this["internal_address"] = value; }
+            }
+
+            public string name {
+                get { return this.IsNull("name") ? null : (string)this["name"]; }
+                set { this["name"] = value; }
+            }
+
+            public string password {
+                get { return this.IsNull("password") ? null : (string)this["password"]; }
+                set { this["password"] = value; }
+            }
+
+            public string pkid {
+                get { return this.IsNull("pkid") ? null : (string)this["pkid"]; }
+                set { this["pkid"] = value; }
+            }
+
+            public string type {
+                get { return this.IsNull("type") ? null : (string)this["type"]; }
+                set { this["type"] = value; }
+            }
+
+            public string user_name {
+                get { return this.IsNull("user_name") ? null : (string)this["user_name"]; }
+                set { this["user_name"] = value; }
+            }
+
         }
 
         public partial class LicenseDataTable : TypedTableBase<LicenseRow> {
             public LicenseDataTable() : base("License") {
+                this.Columns.Add("Data", typeof(string));
+                this.Columns.Add("IDLicense", typeof(string));
+                this.Columns.Add("LastModified", typeof(DateTime));
+            }
+
+            public DataColumn DataColumn {
+                get { return this.Columns["Data"]; }
+            }
+
+            public DataColumn IDLicenseColumn {
+                get { return this.Columns["IDLicense"]; }
+            }
+
+            public DataColumn LastModifiedColumn {
+                get { return this.Columns["LastModified"]; }
             }
 
             public int Count {
@@ -2015,10 +2893,55 @@ namespace VideoOS.Common.Integration.Configuration {
             internal LicenseRow(DataRowBuilder rb) : base(rb) {
             }
 
+            public string Data {
+                get { return this.IsNull("Data") ? null : (string)this["Data"]; }
+                set { this["Data"] = value; }
+            }
+
+            public string IDLicense {
+                get { return this.IsNull("IDLicense") ? null : (string)this["IDLicense"]; }
+                set { this["IDLicense"] = value; }
+            }
+
+            public DateTime LastModified {
+                get { return this.Field<DateTime>("LastModified"); }
+                set { this["LastModified"] = value; }
+            }
+
         }
 
         public partial class MatrixDataTable : TypedTableBase<MatrixRow> {
             public MatrixDataTable() : base("Matrix") {
+                this.Columns.Add("Address", typeof(string));
+                this.Columns.Add("Description", typeof(string));
+                this.Columns.Add("IDMatrix", typeof(string));
+                this.Columns.Add("Name", typeof(string));
+                this.Columns.Add("Password", typeof(string));
+                this.Columns.Add("Port", typeof(int));
+            }
+
+            public DataColumn AddressColumn {
+                get { return this.Columns["Address"]; }
+            }
+
+            public DataColumn DescriptionColumn {
+                get { return this.Columns["Description"]; }
+            }
+
+            public DataColumn IDMatrixColumn {
+                get { return this.Columns["IDMatrix"]; }
+            }
+
+            public DataColumn NameColumn {
+                get { return this.Columns["Name"]; }
+            }
+
+            public DataColumn PasswordColumn {
+                get { return this.Columns["Password"]; }
+            }
+
+            public DataColumn PortColumn {
+                get { return this.Columns["Port"]; }
             }
 
             public int Count {
@@ -2054,10 +2977,70 @@ namespace VideoOS.Common.Integration.Configuration {
             internal MatrixRow(DataRowBuilder rb) : base(rb) {
             }
 
+            public string Address {
+                get { return this.IsNull("Address") ? null : (string)this["Address"]; }
+                set { this["Address"] = value; }
+            }
+
+            public string Description {
+                get { return this.IsNull("Description") ? null : (string)this["Description"]; }
+                set { this["Description"] = value; }
+            }
+
+            public string IDMatrix {
+                get { return this.IsNull("IDMatrix") ? null : (string)this["IDMatrix"]; }
+                set { this["IDMatrix"] = value; }
+            }
+
+            public string Name {
+                get { return this.IsNull("Name") ? null : (string)this["Name"]; }
+                set { this["Name"] = value; }
+            }
+
+            public string Password {
+                get { return this.IsNull("Password") ? null : (string)this["Password"]; }
+                set { this["Password"] = value; }
+            }
+
+            public int Port {
+                get { return this.Field<int>("Port"); }
+                set { this["Port"] = value; }
+            }
+
         }
 
         public partial class MediaDatabasesDataTable : TypedTableBase<MediaDatabasesRow> {
             public MediaDatabasesDataTable() : base("MediaDatabases") {
+                this.Columns.Add("Description", typeof(string));
+                this.Columns.Add("IDMediaDatabase", typeof(string));
+                this.Columns.Add("IDRecorder", typeof(string));
+                this.Columns.Add("IsDefault", typeof(bool));
+                this.Columns.Add("Name", typeof(string));
+                this.Columns.Add("Path", typeof(string));
+            }
+
+            public DataColumn DescriptionColumn {
+                get { return this.Columns["Description"]; }
+            }
+
+            public DataColumn IDMediaDatabaseColumn {
+                get { return this.Columns["IDMediaDatabase"]; }
+            }
+
+            public DataColumn IDRecorderColumn {
+                get { return this.Columns["IDRecorder"]; }
+            }
+
+            public DataColumn IsDefaultColumn {
+                get { return this.Columns["IsDefault"]; }
+            }
+
+            public DataColumn NameColumn {
+                get { return this.Columns["Name"]; }
+            }
+
+            public DataColumn PathColumn {
+                get { return this.Columns["Path"]; }
             }
 
             public int Count {
@@ -2093,10 +3076,55 @@ namespace VideoOS.Common.Integration.Configuration {
             internal MediaDatabasesRow(DataRowBuilder rb) : base(rb) {
             }
 
+            public string Description {
+                get { return this.IsNull("Description") ? null : (string)this["Description"]; }
+                set { this["Description"] = value; }
+            }
+
+            public string IDMediaDatabase {
+                get { return this.IsNull("IDMediaDatabase") ? null : (string)this["IDMediaDatabase"]; }
+                set { this["IDMediaDatabase"] = value; }
+            }
+
+            public string IDRecorder {
+                get { return this.IsNull("IDRecorder") ? null : (string)this["IDRecorder"]; }
+                set { this["IDRecorder"] = value; }
+            }
+
+            public bool IsDefault {
+                get { return this.Field<bool>("IsDefault"); }
+                set { this["IsDefault"] = value; }
+            }
+
+            public string Name {
+                get { return this.IsNull("Name") ? null : (string)this["Name"]; }
+                set { this["Name"] = value; }
+            }
+
+            public string Path {
+                get { return this.IsNull("Path") ? null : (string)this["Path"]; }
+                set { this["Path"] = value; }
+            }
+
         }
 
         public partial class NotificationProfilesDataTable : TypedTableBase<NotificationProfilesRow> {
             public NotificationProfilesDataTable() : base("NotificationProfiles") {
+                this.Columns.Add("Description", typeof(string));
+                this.Columns.Add("IDNotificationProfile", typeof(string));
+                this.Columns.Add("Name", typeof(string));
+            }
+
+            public DataColumn DescriptionColumn {
+                get { return this.Columns["Description"]; }
+            }
+
+            public DataColumn IDNotificationProfileColumn {
+                get { return this.Columns["IDNotificationProfile"]; }
+            }
+
+            public DataColumn NameColumn {
+                get { return this.Columns["Name"]; }
             }
 
             public int Count {
@@ -2132,10 +3160,45 @@ namespace VideoOS.Common.Integration.Configuration {
             internal NotificationProfilesRow(DataRowBuilder rb) : base(rb) {
             }
 
+            public string Description {
+                get { return this.IsNull("Description") ? null : (string)this["Description"]; }
+                set { this["Description"] = value; }
+            }
+
+            public string IDNotificationProfile {
+                get { return this.IsNull("IDNotificationProfile") ? null : (string)this["IDNotificationProfile"]; }
+                set { this["IDNotificationProfile"] = value; }
+            }
+
+            public string Name {
+                get { return this.IsNull("Name") ? null : (string)this["Name"]; }
+                set { this["Name"] = value; }
+            }
+
         }
 
         public partial class NotificationSettingsDataTable : TypedTableBase<NotificationSettingsRow> {
             public NotificationSettingsDataTable() : base("NotificationSettings") {
+                this.Columns.Add("IDNotificationProfile", typeof(string));
+                this.Columns.Add("IDNotificationSetting", typeof(string));
+                this.Columns.Add("IDNotificationType", typeof(string));
+                this.Columns.Add("Settings", typeof(string));
+            }
+
+            public DataColumn IDNotificationProfileColumn {
+                get { return this.Columns["IDNotificationProfile"]; }
+            }
+
+            public DataColumn IDNotificationSettingColumn {
+                get { return this.Columns["IDNotificationSetting"]; }
+            }
+
+            public DataColumn IDNotificationTypeColumn {
+                get { return this.Columns["IDNotificationType"]; }
+            }
+
+            public DataColumn SettingsColumn {
+                get { return this.Columns["Settings"]; }
             }
 
             public int Count {
@@ -2171,10 +3234,53 @@ namespace VideoOS.Common.Integration.Configuration {
             internal NotificationSettingsRow(DataRowBuilder rb) : base(rb) {
             }
 
+            public string IDNotificationProfile {
+                get { return this.IsNull("IDNotificationProfile") ? null : (string)this["IDNotificationProfile"]; }
+                set { this["IDNotificationProfile"] = value; }
+            }
+
+            public string IDNotificationSetting {
+                get { return this.IsNull("IDNotificationSetting") ? null : (string)this["IDNotificationSetting"]; }
+                set { this["IDNotificationSetting"] = value; }
+            }
+
+            public string IDNotificationType {
+                get { return this.IsNull("IDNotificationType") ? null : (string)this["IDNotificationType"]; }
+                set { this["IDNotificationType"] = value; }
+            }
+
+            public string Settings {
+                get { return this.IsNull("Settings") ? null : (string)this["Settings"]; }
+                set { this["Settings"] = value; }
+            }
+
+            public bool IsSettingsNull() {
+                return this.IsNull("Settings");
+            }
+
+            public void SetSettingsNull() {
+                this["Settings"] = Convert.DBNull;
+            }
+
         }
 
         public partial class NotificationTypesDataTable : TypedTableBase<NotificationTypesRow> {
             public NotificationTypesDataTable() : base("NotificationTypes") {
+                this.Columns.Add("IDNotificationType", typeof(string));
+                this.Columns.Add("Name", typeof(string));
+                this.Columns.Add("PageName", typeof(string));
+            }
+
+            public DataColumn IDNotificationTypeColumn {
+                get { return this.Columns["IDNotificationType"]; }
+            }
+
+            public DataColumn NameColumn {
+                get { return this.Columns["Name"]; }
+            }
+
+            public DataColumn PageNameColumn {
+                get { return this.Columns["PageName"]; }
             }
 
             public int Count {
@@ -2210,10 +3316,50 @@ namespace VideoOS.Common.Integration.Configuration {
             internal NotificationTypesRow(DataRowBuilder rb) : base(rb) {
             }
 
+            public string IDNotificationType {
+                get { return this.IsNull("IDNotificationType") ? null : (string)this["IDNotificationType"]; }
+                set { this["IDNotificationType"] = value; }
+            }
+
+            public string Name {
+                get { return this.IsNull("Name") ? null : (string)this["Name"]; }
+                set { this["Name"] = value; }
+            }
+
+            public string PageName {
+                get { return this.IsNull("PageName") ? null : (string)this["PageName"]; }
+                set { this["PageName"] = value; }
+            }
+
         }
 
         public partial class PatrollingProfilesDataTable : TypedTableBase<PatrollingProfilesRow> {
             public PatrollingProfilesDataTable() : base("PatrollingProfiles") {
+                this.Columns.Add("Definition", typeof(string));
+                this.Columns.Add("Description", typeof(string));
+                this.Columns.Add("IDDevice", typeof(string));
+                this.Columns.Add("IDPatrollingProfile", typeof(string));
+                this.Columns.Add("Name", typeof(string));
+            }
+
+            public DataColumn DefinitionColumn {
+                get { return this.Columns["Definition"]; }
+            }
+
+            public DataColumn DescriptionColumn {
+                get { return this.Columns["Description"]; }
+            }
+
+            public DataColumn IDDeviceColumn {
+                get { return this.Columns["IDDevice"]; }
+            }
+
+            public DataColumn IDPatrollingProfileColumn {
+                get { return this.Columns["IDPatrollingProfile"]; }
+            }
+
+            public DataColumn NameColumn {
+                get { return this.Columns["Name"]; }
             }
 
             public int Count {
@@ -2247,6 +3393,31 @@ namespace VideoOS.Common.Integration.Configuration {
 
         public partial class PatrollingProfilesRow : DataRow {
             internal PatrollingProfilesRow(DataRowBuilder rb) : base(rb) {
+            }
+
+            public string Definition {
+                get { return this.IsNull("Definition") ? null : (string)this["Definition"]; }
+                set { this["Definition"] = value; }
+            }
+
+            public string Description {
+                get { return this.IsNull("Description") ? null : (string)this["Description"]; }
+                set { this["Description"] = value; }
+            }
+
+            public string IDDevice {
+                get { return this.IsNull("IDDevice") ? null : (string)this["IDDevice"]; }
+                set { this["IDDevice"] = value; }
+            }
+
+            public string IDPatrollingProfile {
+                get { return this.IsNull("IDPatrollingProfile") ? null : (string)this["IDPatrollingProfile"]; }
+                set { this["IDPatrollingProfile"] = value; }
+            }
+
+            public string Name {
+                get { return this.IsNull("Name") ? null : (string)this["Name"]; }
+                set { this["Name"] = value; }
             }
 
         }
@@ -2296,8 +3467,8 @@ namespace VideoOS.Common.Integration.Configuration {
                 this.Columns.Add("ProcessOrder", typeof(int));
                 this.Columns.Add("Settings", typeof(string));
                 this.Columns.Add("Enabled", typeof(bool));
-                this.Columns.Add("IDDevice", typeof(Guid));
-                this.Columns.Add("IDRecorderPlugin", typeof(Guid));
+                this.Columns.Add("IDDevice", typeof(string));
+                this.Columns.Add("IDRecorderPlugin", typeof(string));
                 this.PrimaryKey = new DataColumn[] { this.Columns["IDDevice"], this.Columns["IDRecorderPlugin"] };
             }
 
@@ -2345,7 +3516,7 @@ namespace VideoOS.Common.Integration.Configuration {
                 this.Rows.Remove(row);
             }
 
-            public RecorderPluginDeviceRow FindByIDDeviceIDRecorderPlugin(Guid IDDevice, Guid IDRecorderPlugin) {
+            public RecorderPluginDeviceRow FindByIDDeviceIDRecorderPlugin(string IDDevice, string IDRecorderPlugin) {
                 return (RecorderPluginDeviceRow)this.Rows.Find(new object[] { IDDevice, IDRecorderPlugin });
             }
 
@@ -2382,20 +3553,33 @@ namespace VideoOS.Common.Integration.Configuration {
                 set { this["Enabled"] = value; }
             }
 
-            public Guid IDDevice {
-                get { return this.Field<Guid>("IDDevice"); }
+            public string IDDevice {
+                get { return this.IsNull("IDDevice") ? null : (string)this["IDDevice"]; }
                 set { this["IDDevice"] = value; }
             }
 
-            public Guid IDRecorderPlugin {
-                get { return this.Field<Guid>("IDRecorderPlugin"); }
+            public string GetIDDevice(DataRowVersion version = DataRowVersion.Default) {
+                return (string)this["IDDevice", version];
+            }
+
+            public string IDRecorderPlugin {
+                get { return this.IsNull("IDRecorderPlugin") ? null : (string)this["IDRecorderPlugin"]; }
                 set { this["IDRecorderPlugin"] = value; }
+            }
+
+            public string GetIDRecorderPlugin(DataRowVersion version = DataRowVersion.Default) {
+                return (string)this["IDRecorderPlugin", version];
             }
 
         }
 
         public partial class RecorderPluginRecorderDataTable : TypedTableBase<RecorderPluginRecorderRow> {
             public RecorderPluginRecorderDataTable() : base("RecorderPluginRecorder") {
+                this.Columns.Add("IDRecorderPlugin", typeof(string));
+            }
+
+            public DataColumn IDRecorderPluginColumn {
+                get { return this.Columns["IDRecorderPlugin"]; }
             }
 
             public int Count {
@@ -2431,10 +3615,30 @@ namespace VideoOS.Common.Integration.Configuration {
             internal RecorderPluginRecorderRow(DataRowBuilder rb) : base(rb) {
             }
 
+            public string IDRecorderPlugin {
+                get { return this.IsNull("IDRecorderPlugin") ? null : (string)this["IDRecorderPlugin"]; }
+                set { this["IDRecorderPlugin"] = value; }
+            }
+
         }
 
         public partial class RecorderPluginsDataTable : TypedTableBase<RecorderPluginsRow> {
             public RecorderPluginsDataTable() : base("RecorderPlugins") {
+                this.Columns.Add("Description", typeof(string));
+                this.Columns.Add("IDRecorderPlugin", typeof(string));
+                this.Columns.Add("Name", typeof(string));
+            }
+
+            public DataColumn DescriptionColumn {
+                get { return this.Columns["Description"]; }
+            }
+
+            public DataColumn IDRecorderPluginColumn {
+                get { return this.Columns["IDRecorderPlugin"]; }
+            }
+
+            public DataColumn NameColumn {
+                get { return this.Columns["Name"]; }
             }
 
             public int Count {
@@ -2470,10 +3674,75 @@ namespace VideoOS.Common.Integration.Configuration {
             internal RecorderPluginsRow(DataRowBuilder rb) : base(rb) {
             }
 
+            public string Description {
+                get { return this.IsNull("Description") ? null : (string)this["Description"]; }
+                set { this["Description"] = value; }
+            }
+
+            public string IDRecorderPlugin {
+                get { return this.IsNull("IDRecorderPlugin") ? null : (string)this["IDRecorderPlugin"]; }
+                set { this["IDRecorderPlugin"] = value; }
+            }
+
+            public string Name {
+                get { return this.IsNull("Name") ? null : (string)this["Name"]; }
+                set { this["Name"] = value; }
+            }
+
         }
 
         public partial class RecordersDataTable : TypedTableBase<RecordersRow> {
             public RecordersDataTable() : base("Recorders") {
+                this.Columns.Add("Description", typeof(string));
+                this.Columns.Add("Enabled", typeof(bool));
+                this.Columns.Add("IdRecorder", typeof(string));
+                this.Columns.Add("IDFailoverPrimaryGroup", typeof(string));
+                this.Columns.Add("IDFailoverSecondaryGroup", typeof(string));
+                this.Columns.Add("IDRecorder", typeof(string));
+                this.Columns.Add("LastModified", typeof(DateTime));
+                this.Columns.Add("MulticastSettings", typeof(string));
+                this.Columns.Add("Name", typeof(string));
+                this.Columns.Add("SynchronizationTime", typeof(DateTime));
+            }
+
+            public DataColumn DescriptionColumn {
+                get { return this.Columns["Description"]; }
+            }
+
+            public DataColumn EnabledColumn {
+                get { return this.Columns["Enabled"]; }
+            }
+
+            public DataColumn IdRecorderColumn {
+                get { return this.Columns["IdRecorder"]; }
+            }
+
+            public DataColumn IDFailoverPrimaryGroupColumn {
+                get { return this.Columns["IDFailoverPrimaryGroup"]; }
+            }
+
+            public DataColumn IDFailoverSecondaryGroupColumn {
+                get { return this.Columns["IDFailoverSecondaryGroup"]; }
+            }
+
+            public DataColumn IDRecorderColumn {
+                get { return this.Columns["IDRecorder"]; }
+            }
+
+            public DataColumn LastModifiedColumn {
+                get { return this.Columns["LastModified"]; }
+            }
+
+            public DataColumn MulticastSettingsColumn {
+                get { return this.Columns["MulticastSettings"]; }
+            }
+
+            public DataColumn NameColumn {
+                get { return this.Columns["Name"]; }
+            }
+
+            public DataColumn SynchronizationTimeColumn {
+                get { return this.Columns["SynchronizationTime"]; }
             }
 
             public int Count {
@@ -2509,10 +3778,135 @@ namespace VideoOS.Common.Integration.Configuration {
             internal RecordersRow(DataRowBuilder rb) : base(rb) {
             }
 
+            public string Description {
+                get { return this.IsNull("Description") ? null : (string)this["Description"]; }
+                set { this["Description"] = value; }
+            }
+
+            public bool Enabled {
+                get { return this.Field<bool>("Enabled"); }
+                set { this["Enabled"] = value; }
+            }
+
+            public string IdRecorder {
+                get { return this.IsNull("IdRecorder") ? null : (string)this["IdRecorder"]; }
+                set { this["IdRecorder"] = value; }
+            }
+
+            public string GetIdRecorder(DataRowVersion version = DataRowVersion.Default) {
+                return (string)this["IdRecorder", version];
+            }
+
+            public string IDFailoverPrimaryGroup {
+                get { return this.IsNull("IDFailoverPrimaryGroup") ? null : (string)this["IDFailoverPrimaryGroup"]; }
+                set { this["IDFailoverPrimaryGroup"] = value; }
+            }
+
+            public bool IsIDFailoverPrimaryGroupNull() {
+                return this.IsNull("IDFailoverPrimaryGroup");
+            }
+
+            public void SetIDFailoverPrimaryGroupNull() {
+                this["IDFailoverPrimaryGroup"] = Convert.DBNull;
+            }
+
+            public string IDFailoverSecondaryGroup {
+                get { return this.IsNull("IDFailoverSecondaryGroup") ? null : (string)this["IDFailoverSecondaryGroup"]; }
+                set { this["IDFailoverSecondaryGroup"] = value; }
+            }
+
+            public bool IsIDFailoverSecondaryGroupNull() {
+                return this.IsNull("IDFailoverSecondaryGroup");
+            }
+
+            public void SetIDFailoverSecondaryGroupNull() {
+                this["IDFailoverSecondaryGroup"] = Convert.DBNull;
+            }
+
+            public string IDRecorder {
+                get { return this.IsNull("IDRecorder") ? null : (string)this["IDRecorder"]; }
+                set { this["IDRecorder"] = value; }
+            }
+
+            public DateTime LastModified {
+                get { return this.Field<DateTime>("LastModified"); }
+                set { this["LastModified"] = value; }
+            }
+
+            public string MulticastSettings {
+                get { return this.IsNull("MulticastSettings") ? null : (string)this["MulticastSettings"]; }
+                set { this["MulticastSettings"] = value; }
+            }
+
+            public string Name {
+                get { return this.IsNull("Name") ? null : (string)this["Name"]; }
+                set { this["Name"] = value; }
+            }
+
+            public DateTime SynchronizationTime {
+                get { return this.Field<DateTime>("SynchronizationTime"); }
+                set { this["SynchronizationTime"] = value; }
+            }
+
         }
 
         public partial class RecordingServerServiceDataTable : TypedTableBase<RecordingServerServiceRow> {
             public RecordingServerServiceDataTable() : base("RecordingServerService") {
+                this.Columns.Add("certificate_configured", typeof(string));
+                this.Columns.Add("devicepack_info", typeof(string));
+                this.Columns.Add("failover_udp_port", typeof(string));
+                this.Columns.Add("host_name", typeof(string));
+                this.Columns.Add("last_modified", typeof(string));
+                this.Columns.Add("pkid", typeof(string));
+                this.Columns.Add("scan_ranges", typeof(string));
+                this.Columns.Add("time_zone_name", typeof(string));
+                this.Columns.Add("webserver_hostname", typeof(string));
+                this.Columns.Add("webserver_port", typeof(string));
+                this.Columns.Add("x64", typeof(string));
+            }
+
+            public DataColumn certificate_configuredColumn {
+                get { return this.Columns["certificate_configured"]; }
+            }
+
+            public DataColumn devicepack_infoColumn {
+                get { return this.Columns["devicepack_info"]; }
+            }
+
+            public DataColumn failover_udp_portColumn {
+                get { return this.Columns["failover_udp_port"]; }
+            }
+
+            public DataColumn host_nameColumn {
+                get { return this.Columns["host_name"]; }
+            }
+
+            public DataColumn last_modifiedColumn {
+                get { return this.Columns["last_modified"]; }
+            }
+
+            public DataColumn pkidColumn {
+                get { return this.Columns["pkid"]; }
+            }
+
+            public DataColumn scan_rangesColumn {
+                get { return this.Columns["scan_ranges"]; }
+            }
+
+            public DataColumn time_zone_nameColumn {
+                get { return this.Columns["time_zone_name"]; }
+            }
+
+            public DataColumn webserver_hostnameColumn {
+                get { return this.Columns["webserver_hostname"]; }
+            }
+
+            public DataColumn webserver_portColumn {
+                get { return this.Columns["webserver_port"]; }
+            }
+
+            public DataColumn x64Column {
+                get { return this.Columns["x64"]; }
             }
 
             public int Count {
@@ -2548,10 +3942,100 @@ namespace VideoOS.Common.Integration.Configuration {
             internal RecordingServerServiceRow(DataRowBuilder rb) : base(rb) {
             }
 
+            public string certificate_configured {
+                get { return this.IsNull("certificate_configured") ? null : (string)this["certificate_configured"]; }
+                set { this["certificate_configured"] = value; }
+            }
+
+            public string devicepack_info {
+                get { return this.IsNull("devicepack_info") ? null : (string)this["devicepack_info"]; }
+                set { this["devicepack_info"] = value; }
+            }
+
+            public string failover_udp_port {
+                get { return this.IsNull("failover_udp_port") ? null : (string)this["failover_udp_port"]; }
+                set { this["failover_udp_port"] = value; }
+            }
+
+            public string host_name {
+                get { return this.IsNull("host_name") ? null : (string)this["host_name"]; }
+                set { this["host_name"] = value; }
+            }
+
+            public string last_modified {
+                get { return this.IsNull("last_modified") ? null : (string)this["last_modified"]; }
+                set { this["last_modified"] = value; }
+            }
+
+            public string pkid {
+                get { return this.IsNull("pkid") ? null : (string)this["pkid"]; }
+                set { this["pkid"] = value; }
+            }
+
+            public string scan_ranges {
+                get { return this.IsNull("scan_ranges") ? null : (string)this["scan_ranges"]; }
+                set { this["scan_ranges"] = value; }
+            }
+
+            public string time_zone_name {
+                get { return this.IsNull("time_zone_name") ? null : (string)this["time_zone_name"]; }
+                set { this["time_zone_name"] = value; }
+            }
+
+            public string webserver_hostname {
+                get { return this.IsNull("webserver_hostname") ? null : (string)this["webserver_hostname"]; }
+                set { this["webserver_hostname"] = value; }
+            }
+
+            public string webserver_port {
+                get { return this.IsNull("webserver_port") ? null : (string)this["webserver_port"]; }
+                set { this["webserver_port"] = value; }
+            }
+
+            public string x64 {
+                get { return this.IsNull("x64") ? null : (string)this["x64"]; }
+                set { this["x64"] = value; }
+            }
+
         }
 
         public partial class RecordingServerServiceConfigurableDataTable : TypedTableBase<RecordingServerServiceConfigurableRow> {
             public RecordingServerServiceConfigurableDataTable() : base("RecordingServerServiceConfigurable") {
+                this.Columns.Add("LastModified", typeof(DateTime));
+                this.Columns.Add("MulticastServerAddress", typeof(string));
+                this.Columns.Add("PKID", typeof(string));
+                this.Columns.Add("PublicAccessEnabled", typeof(bool));
+                this.Columns.Add("PublicWebServerHostname", typeof(string));
+                this.Columns.Add("PublicWebServerPort", typeof(int));
+                this.Columns.Add("ShutdownOnStorageFailure", typeof(string));
+            }
+
+            public DataColumn LastModifiedColumn {
+                get { return this.Columns["LastModified"]; }
+            }
+
+            public DataColumn MulticastServerAddressColumn {
+                get { return this.Columns["MulticastServerAddress"]; }
+            }
+
+            public DataColumn PKIDColumn {
+                get { return this.Columns["PKID"]; }
+            }
+
+            public DataColumn PublicAccessEnabledColumn {
+                get { return this.Columns["PublicAccessEnabled"]; }
+            }
+
+            public DataColumn PublicWebServerHostnameColumn {
+                get { return this.Columns["PublicWebServerHostname"]; }
+            }
+
+            public DataColumn PublicWebServerPortColumn {
+                get { return this.Columns["PublicWebServerPort"]; }
+            }
+
+            public DataColumn ShutdownOnStorageFailureColumn {
+                get { return this.Columns["ShutdownOnStorageFailure"]; }
             }
 
             public int Count {
@@ -2587,10 +4071,70 @@ namespace VideoOS.Common.Integration.Configuration {
             internal RecordingServerServiceConfigurableRow(DataRowBuilder rb) : base(rb) {
             }
 
+            public DateTime LastModified {
+                get { return this.Field<DateTime>("LastModified"); }
+                set { this["LastModified"] = value; }
+            }
+
+            public string MulticastServerAddress {
+                get { return this.IsNull("MulticastServerAddress") ? null : (string)this["MulticastServerAddress"]; }
+                set { this["MulticastServerAddress"] = value; }
+            }
+
+            public string PKID {
+                get { return this.IsNull("PKID") ? null : (string)this["PKID"]; }
+                set { this["PKID"] = value; }
+            }
+
+            public bool PublicAccessEnabled {
+                get { return this.Field<bool>("PublicAccessEnabled"); }
+                set { this["PublicAccessEnabled"] = value; }
+            }
+
+            public string PublicWebServerHostname {
+                get { return this.IsNull("PublicWebServerHostname") ? null : (string)this["PublicWebServerHostname"]; }
+                set { this["PublicWebServerHostname"] = value; }
+            }
+
+            public int PublicWebServerPort {
+                get { return this.Field<int>("PublicWebServerPort"); }
+                set { this["PublicWebServerPort"] = value; }
+            }
+
+            public string ShutdownOnStorageFailure {
+                get { return this.IsNull("ShutdownOnStorageFailure") ? null : (string)this["ShutdownOnStorageFailure"]; }
+                set { this["ShutdownOnStorageFailure"] = value; }
+            }
+
         }
 
         public partial class RecordingServerServiceRecorderDataTable : TypedTableBase<RecordingServerServiceRecorderRow> {
             public RecordingServerServiceRecorderDataTable() : base("RecordingServerServiceRecorder") {
+                this.Columns.Add("active", typeof(bool));
+                this.Columns.Add("last_modified", typeof(string));
+                this.Columns.Add("recorder_id", typeof(string));
+                this.Columns.Add("recording_server_service_id", typeof(string));
+                this.Columns.Add("type", typeof(string));
+            }
+
+            public DataColumn activeColumn {
+                get { return this.Columns["active"]; }
+            }
+
+            public DataColumn last_modifiedColumn {
+                get { return this.Columns["last_modified"]; }
+            }
+
+            public DataColumn recorder_idColumn {
+                get { return this.Columns["recorder_id"]; }
+            }
+
+            public DataColumn recording_server_service_idColumn {
+                get { return this.Columns["recording_server_service_id"]; }
+            }
+
+            public DataColumn typeColumn {
+                get { return this.Columns["type"]; }
             }
 
             public int Count {
@@ -2626,12 +4170,37 @@ namespace VideoOS.Common.Integration.Configuration {
             internal RecordingServerServiceRecorderRow(DataRowBuilder rb) : base(rb) {
             }
 
+            public bool active {
+                get { return this.Field<bool>("active"); }
+                set { this["active"] = value; }
+            }
+
+            public string last_modified {
+                get { return this.IsNull("last_modified") ? null : (string)this["last_modified"]; }
+                set { this["last_modified"] = value; }
+            }
+
+            public string recorder_id {
+                get { return this.IsNull("recorder_id") ? null : (string)this["recorder_id"]; }
+                set { this["recorder_id"] = value; }
+            }
+
+            public string recording_server_service_id {
+                get { return this.IsNull("recording_server_service_id") ? null : (string)this["recording_server_service_id"]; }
+                set { this["recording_server_service_id"] = value; }
+            }
+
+            public string type {
+                get { return this.IsNull("type") ? null : (string)this["type"]; }
+                set { this["type"] = value; }
+            }
+
         }
 
         public partial class RecordingStorageDeviceDataTable : TypedTableBase<RecordingStorageDeviceRow> {
             public RecordingStorageDeviceDataTable() : base("RecordingStorageDevice") {
-                this.Columns.Add("recordingstorage_id", typeof(Guid));
-                this.Columns.Add("device_id", typeof(Guid));
+                this.Columns.Add("recordingstorage_id", typeof(string));
+                this.Columns.Add("device_id", typeof(string));
                 this.Columns.Add("recording_enabled", typeof(bool));
                 this.Columns.Add("recording_framerate", typeof(int));
                 this.Columns.Add("prebuffer_enabled", typeof(bool));
@@ -2644,6 +4213,8 @@ namespace VideoOS.Common.Integration.Configuration {
                 this.Columns.Add("manual_timeout", typeof(int));
                 this.Columns.Add("record_on_related_devices", typeof(bool));
                 this.Columns.Add("LastModified", typeof(DateTime));
+                this.Columns.Add("DeviceId", typeof(string));
+                this.Columns.Add("RecordingStorageId", typeof(string));
                 this.PrimaryKey = new DataColumn[] { this.Columns["recordingstorage_id"] };
             }
 
@@ -2703,6 +4274,14 @@ namespace VideoOS.Common.Integration.Configuration {
                 get { return this.Columns["LastModified"]; }
             }
 
+            public DataColumn DeviceIdColumn {
+                get { return this.Columns["DeviceId"]; }
+            }
+
+            public DataColumn RecordingStorageIdColumn {
+                get { return this.Columns["RecordingStorageId"]; }
+            }
+
             public int Count {
                 get { return this.Rows.Count; }
             }
@@ -2723,7 +4302,7 @@ namespace VideoOS.Common.Integration.Configuration {
                 this.Rows.Remove(row);
             }
 
-            public RecordingStorageDeviceRow FindByrecordingstorage_id(Guid recordingstorage_id) {
+            public RecordingStorageDeviceRow FindByrecordingstorage_id(string recordingstorage_id) {
                 return (RecordingStorageDeviceRow)this.Rows.Find(recordingstorage_id);
             }
 
@@ -2740,13 +4319,13 @@ namespace VideoOS.Common.Integration.Configuration {
             internal RecordingStorageDeviceRow(DataRowBuilder rb) : base(rb) {
             }
 
-            public Guid recordingstorage_id {
-                get { return this.Field<Guid>("recordingstorage_id"); }
+            public string recordingstorage_id {
+                get { return this.IsNull("recordingstorage_id") ? null : (string)this["recordingstorage_id"]; }
                 set { this["recordingstorage_id"] = value; }
             }
 
-            public Guid device_id {
-                get { return this.Field<Guid>("device_id"); }
+            public string device_id {
+                get { return this.IsNull("device_id") ? null : (string)this["device_id"]; }
                 set { this["device_id"] = value; }
             }
 
@@ -2810,10 +4389,53 @@ namespace VideoOS.Common.Integration.Configuration {
                 set { this["LastModified"] = value; }
             }
 
+            public string DeviceId {
+                get { return this.IsNull("DeviceId") ? null : (string)this["DeviceId"]; }
+                set { this["DeviceId"] = value; }
+            }
+
+            public string GetDeviceId(DataRowVersion version = DataRowVersion.Default) {
+                return (string)this["DeviceId", version];
+            }
+
+            public string RecordingStorageId {
+                get { return this.IsNull("RecordingStorageId") ? null : (string)this["RecordingStorageId"]; }
+                set { this["RecordingStorageId"] = value; }
+            }
+
+            public string GetRecordingStorageId(DataRowVersion version = DataRowVersion.Default) {
+                return (string)this["RecordingStorageId", version];
+            }
+
         }
 
         public partial class RegisteredDeviceTypesDataTable : TypedTableBase<RegisteredDeviceTypesRow> {
             public RegisteredDeviceTypesDataTable() : base("RegisteredDeviceTypes") {
+                this.Columns.Add("Description", typeof(string));
+                this.Columns.Add("DeviceType", typeof(string));
+                this.Columns.Add("IsRecordingDevice", typeof(bool));
+                this.Columns.Add("PrimaryIconNumber", typeof(int));
+                this.Columns.Add("SortOrder", typeof(int));
+            }
+
+            public DataColumn DescriptionColumn {
+                get { return this.Columns["Description"]; }
+            }
+
+            public DataColumn DeviceTypeColumn {
+                get { return this.Columns["DeviceType"]; }
+            }
+
+            public DataColumn IsRecordingDeviceColumn {
+                get { return this.Columns["IsRecordingDevice"]; }
+            }
+
+            public DataColumn PrimaryIconNumberColumn {
+                get { return this.Columns["PrimaryIconNumber"]; }
+            }
+
+            public DataColumn SortOrderColumn {
+                get { return this.Columns["SortOrder"]; }
             }
 
             public int Count {
@@ -2849,10 +4471,80 @@ namespace VideoOS.Common.Integration.Configuration {
             internal RegisteredDeviceTypesRow(DataRowBuilder rb) : base(rb) {
             }
 
+            public string Description {
+                get { return this.IsNull("Description") ? null : (string)this["Description"]; }
+                set { this["Description"] = value; }
+            }
+
+            public string DeviceType {
+                get { return this.IsNull("DeviceType") ? null : (string)this["DeviceType"]; }
+                set { this["DeviceType"] = value; }
+            }
+
+            public bool IsRecordingDevice {
+                get { return this.Field<bool>("IsRecordingDevice"); }
+                set { this["IsRecordingDevice"] = value; }
+            }
+
+            public int PrimaryIconNumber {
+                get { return this.Field<int>("PrimaryIconNumber"); }
+                set { this["PrimaryIconNumber"] = value; }
+            }
+
+            public int SortOrder {
+                get { return this.Field<int>("SortOrder"); }
+                set { this["SortOrder"] = value; }
+            }
+
         }
 
         public partial class RegisteredServersDataTable : TypedTableBase<RegisteredServersRow> {
             public RegisteredServersDataTable() : base("RegisteredServers") {
+                this.Columns.Add("Addresses", typeof(string));
+                this.Columns.Add("CustomData", typeof(string));
+                this.Columns.Add("Description", typeof(string));
+                this.Columns.Add("Enabled", typeof(bool));
+                this.Columns.Add("EndpointDefinitions", typeof(string));
+                this.Columns.Add("IDServer", typeof(string));
+                this.Columns.Add("Name", typeof(string));
+                this.Columns.Add("Trusted", typeof(string));
+                this.Columns.Add("Type", typeof(string));
+            }
+
+            public DataColumn AddressesColumn {
+                get { return this.Columns["Addresses"]; }
+            }
+
+            public DataColumn CustomDataColumn {
+                get { return this.Columns["CustomData"]; }
+            }
+
+            public DataColumn DescriptionColumn {
+                get { return this.Columns["Description"]; }
+            }
+
+            public DataColumn EnabledColumn {
+                get { return this.Columns["Enabled"]; }
+            }
+
+            public DataColumn EndpointDefinitionsColumn {
+                get { return this.Columns["EndpointDefinitions"]; }
+            }
+
+            public DataColumn IDServerColumn {
+                get { return this.Columns["IDServer"]; }
+            }
+
+            public DataColumn NameColumn {
+                get { return this.Columns["Name"]; }
+            }
+
+            public DataColumn TrustedColumn {
+                get { return this.Columns["Trusted"]; }
+            }
+
+            public DataColumn TypeColumn {
+                get { return this.Columns["Type"]; }
             }
 
             public int Count {
@@ -2886,6 +4578,51 @@ namespace VideoOS.Common.Integration.Configuration {
 
         public partial class RegisteredServersRow : DataRow {
             internal RegisteredServersRow(DataRowBuilder rb) : base(rb) {
+            }
+
+            public string Addresses {
+                get { return this.IsNull("Addresses") ? null : (string)this["Addresses"]; }
+                set { this["Addresses"] = value; }
+            }
+
+            public string CustomData {
+                get { return this.IsNull("CustomData") ? null : (string)this["CustomData"]; }
+                set { this["CustomData"] = value; }
+            }
+
+            public string Description {
+                get { return this.IsNull("Description") ? null : (string)this["Description"]; }
+                set { this["Description"] = value; }
+            }
+
+            public bool Enabled {
+                get { return this.Field<bool>("Enabled"); }
+                set { this["Enabled"] = value; }
+            }
+
+            public string EndpointDefinitions {
+                get { return this.IsNull("EndpointDefinitions") ? null : (string)this["EndpointDefinitions"]; }
+                set { this["EndpointDefinitions"] = value; }
+            }
+
+            public string IDServer {
+                get { return this.IsNull("IDServer") ? null : (string)this["IDServer"]; }
+                set { this["IDServer"] = value; }
+            }
+
+            public string Name {
+                get { return this.IsNull("Name") ? null : (string)this["Name"]; }
+                set { this["Name"] = value; }
+            }
+
+            public string Trusted {
+                get { return this.IsNull("Trusted") ? null : (string)this["Trusted"]; }
+                set { this["Trusted"] = value; }
+            }
+
+            public string Type {
+                get { return this.IsNull("Type") ? null : (string)this["Type"]; }
+                set { this["Type"] = value; }
             }
 
         }
@@ -2931,6 +4668,31 @@ namespace VideoOS.Common.Integration.Configuration {
 
         public partial class RuleVariablesDataTable : TypedTableBase<RuleVariablesRow> {
             public RuleVariablesDataTable() : base("RuleVariables") {
+                this.Columns.Add("Description", typeof(string));
+                this.Columns.Add("IDVariable", typeof(string));
+                this.Columns.Add("Name", typeof(string));
+                this.Columns.Add("Reset", typeof(string));
+                this.Columns.Add("Value", typeof(string));
+            }
+
+            public DataColumn DescriptionColumn {
+                get { return this.Columns["Description"]; }
+            }
+
+            public DataColumn IDVariableColumn {
+                get { return this.Columns["IDVariable"]; }
+            }
+
+            public DataColumn NameColumn {
+                get { return this.Columns["Name"]; }
+            }
+
+            public DataColumn ResetColumn {
+                get { return this.Columns["Reset"]; }
+            }
+
+            public DataColumn ValueColumn {
+                get { return this.Columns["Value"]; }
             }
 
             public int Count {
@@ -2966,10 +4728,65 @@ namespace VideoOS.Common.Integration.Configuration {
             internal RuleVariablesRow(DataRowBuilder rb) : base(rb) {
             }
 
+            public string Description {
+                get { return this.IsNull("Description") ? null : (string)this["Description"]; }
+                set { this["Description"] = value; }
+            }
+
+            public string IDVariable {
+                get { return this.IsNull("IDVariable") ? null : (string)this["IDVariable"]; }
+                set { this["IDVariable"] = value; }
+            }
+
+            public string Name {
+                get { return this.IsNull("Name") ? null : (string)this["Name"]; }
+                set { this["Name"] = value; }
+            }
+
+            public string Reset {
+                get { return this.IsNull("Reset") ? null : (string)this["Reset"]; }
+                set { this["Reset"] = value; }
+            }
+
+            public string Value {
+                get { return this.IsNull("Value") ? null : (string)this["Value"]; }
+                set { this["Value"] = value; }
+            }
+
         }
 
         public partial class RulesDataTable : TypedTableBase<RulesRow> {
             public RulesDataTable() : base("Rules") {
+                this.Columns.Add("Definition", typeof(string));
+                this.Columns.Add("Description", typeof(string));
+                this.Columns.Add("Enabled", typeof(bool));
+                this.Columns.Add("Priority", typeof(int));
+                this.Columns.Add("IDRule", typeof(string));
+                this.Columns.Add("Name", typeof(string));
+            }
+
+            public DataColumn DefinitionColumn {
+                get { return this.Columns["Definition"]; }
+            }
+
+            public DataColumn DescriptionColumn {
+                get { return this.Columns["Description"]; }
+            }
+
+            public DataColumn EnabledColumn {
+                get { return this.Columns["Enabled"]; }
+            }
+
+            public DataColumn PriorityColumn {
+                get { return this.Columns["Priority"]; }
+            }
+
+            public DataColumn IDRuleColumn {
+                get { return this.Columns["IDRule"]; }
+            }
+
+            public DataColumn NameColumn {
+                get { return this.Columns["Name"]; }
             }
 
             public int Count {
@@ -3005,10 +4822,62 @@ namespace VideoOS.Common.Integration.Configuration {
             internal RulesRow(DataRowBuilder rb) : base(rb) {
             }
 
+            public string Definition {
+                get { return this.IsNull("Definition") ? null : (string)this["Definition"]; }
+                set { this["Definition"] = value; }
+            }
+
+            public string GetDefinition(DataRowVersion version = DataRowVersion.Default) {
+                return (string)this["Definition", version];
+            }
+
+            public string Description {
+                get { return this.IsNull("Description") ? null : (string)this["Description"]; }
+                set { this["Description"] = value; }
+            }
+
+            public bool Enabled {
+                get { return this.Field<bool>("Enabled"); }
+                set { this["Enabled"] = value; }
+            }
+
+            public bool GetEnabled(DataRowVersion version = DataRowVersion.Default) {
+                return (bool)this["Enabled", version];
+            }
+
+            public int Priority {
+                get { return this.Field<int>("Priority"); }
+                set { this["Priority"] = value; }
+            }
+
+            public int GetPriority(DataRowVersion version = DataRowVersion.Default) {
+                return (int)this["Priority", version];
+            }
+
+            public string IDRule {
+                get { return this.IsNull("IDRule") ? null : (string)this["IDRule"]; }
+                set { this["IDRule"] = value; }
+            }
+
+            public string Name {
+                get { return this.IsNull("Name") ? null : (string)this["Name"]; }
+                set { this["Name"] = value; }
+            }
+
         }
 
         public partial class ServerGroupDataTable : TypedTableBase<ServerGroupRow> {
             public ServerGroupDataTable() : base("ServerGroup") {
+                this.Columns.Add("IDServerGroup", typeof(string));
+                this.Columns.Add("IDParentGroup", typeof(string));
+            }
+
+            public DataColumn IDServerGroupColumn {
+                get { return this.Columns["IDServerGroup"]; }
+            }
+
+            public DataColumn IDParentGroupColumn {
+                get { return this.Columns["IDParentGroup"]; }
             }
 
             public int Count {
@@ -3044,10 +4913,34 @@ namespace VideoOS.Common.Integration.Configuration {
             internal ServerGroupRow(DataRowBuilder rb) : base(rb) {
             }
 
+            public string IDServerGroup {
+                get { return this.IsNull("IDServerGroup") ? null : (string)this["IDServerGroup"]; }
+                set { this["IDServerGroup"] = value; }
+            }
+
+            public string GetIDServerGroup(DataRowVersion version = DataRowVersion.Default) {
+                return (string)this["IDServerGroup", version];
+            }
+
+            public string IDParentGroup {
+                get { return this.IsNull("IDParentGroup") ? null : (string)this["IDParentGroup"]; }
+                set { this["IDParentGroup"] = value; }
+            }
+
         }
 
         public partial class ServerGroupMembershipDataTable : TypedTableBase<ServerGroupMembershipRow> {
             public ServerGroupMembershipDataTable() : base("ServerGroupMembership") {
+                this.Columns.Add("IDObject", typeof(string));
+                this.Columns.Add("IDServerGroup", typeof(string));
+            }
+
+            public DataColumn IDObjectColumn {
+                get { return this.Columns["IDObject"]; }
+            }
+
+            public DataColumn IDServerGroupColumn {
+                get { return this.Columns["IDServerGroup"]; }
             }
 
             public int Count {
@@ -3083,10 +4976,38 @@ namespace VideoOS.Common.Integration.Configuration {
             internal ServerGroupMembershipRow(DataRowBuilder rb) : base(rb) {
             }
 
+            public string IDObject {
+                get { return this.IsNull("IDObject") ? null : (string)this["IDObject"]; }
+                set { this["IDObject"] = value; }
+            }
+
+            public string GetIDObject(DataRowVersion version = DataRowVersion.Default) {
+                return (string)this["IDObject", version];
+            }
+
+            public string IDServerGroup {
+                get { return this.IsNull("IDServerGroup") ? null : (string)this["IDServerGroup"]; }
+                set { this["IDServerGroup"] = value; }
+            }
+
+            public string GetIDServerGroup(DataRowVersion version = DataRowVersion.Default) {
+                return (string)this["IDServerGroup", version];
+            }
+
         }
 
         public partial class SystemSettingsDataTable : TypedTableBase<SystemSettingsRow> {
             public SystemSettingsDataTable() : base("SystemSettings") {
+                this.Columns.Add("Name", typeof(string));
+                this.Columns.Add("Setting", typeof(string));
+            }
+
+            public DataColumn NameColumn {
+                get { return this.Columns["Name"]; }
+            }
+
+            public DataColumn SettingColumn {
+                get { return this.Columns["Setting"]; }
             }
 
             public int Count {
@@ -3122,10 +5043,50 @@ namespace VideoOS.Common.Integration.Configuration {
             internal SystemSettingsRow(DataRowBuilder rb) : base(rb) {
             }
 
+            public string Name {
+                get { return this.IsNull("Name") ? null : (string)this["Name"]; }
+                set { this["Name"] = value; }
+            }
+
+            public string Setting {
+                get { return this.IsNull("Setting") ? null : (string)this["Setting"]; }
+                set { this["Setting"] = value; }
+            }
+
         }
 
         public partial class TimeProfileDataTable : TypedTableBase<TimeProfileRow> {
             public TimeProfileDataTable() : base("TimeProfile") {
+                this.Columns.Add("Pkid", typeof(string));
+                this.Columns.Add("description", typeof(string));
+                this.Columns.Add("name", typeof(string));
+                this.Columns.Add("pkid", typeof(string));
+                this.Columns.Add("type", typeof(string));
+                this.Columns.Add("xml_data", typeof(string));
+            }
+
+            public DataColumn PkidColumn {
+                get { return this.Columns["Pkid"]; }
+            }
+
+            public DataColumn descriptionColumn {
+                get { return this.Columns["description"]; }
+            }
+
+            public DataColumn nameColumn {
+                get { return this.Columns["name"]; }
+            }
+
+            public DataColumn pkidColumn {
+                get { return this.Columns["pkid"]; }
+            }
+
+            public DataColumn typeColumn {
+                get { return this.Columns["type"]; }
+            }
+
+            public DataColumn xml_dataColumn {
+                get { return this.Columns["xml_data"]; }
             }
 
             public int Count {
@@ -3161,10 +5122,79 @@ namespace VideoOS.Common.Integration.Configuration {
             internal TimeProfileRow(DataRowBuilder rb) : base(rb) {
             }
 
+            public string Pkid {
+                get { return this.IsNull("Pkid") ? null : (string)this["Pkid"]; }
+                set { this["Pkid"] = value; }
+            }
+
+            public string GetPkid(DataRowVersion version = DataRowVersion.Default) {
+                return (string)this["Pkid", version];
+            }
+
+            public string description {
+                get { return this.IsNull("description") ? null : (string)this["description"]; }
+                set { this["description"] = value; }
+            }
+
+            public string name {
+                get { return this.IsNull("name") ? null : (string)this["name"]; }
+                set { this["name"] = value; }
+            }
+
+            public string pkid {
+                get { return this.IsNull("pkid") ? null : (string)this["pkid"]; }
+                set { this["pkid"] = value; }
+            }
+
+            public string type {
+                get { return this.IsNull("type") ? null : (string)this["type"]; }
+                set { this["type"] = value; }
+            }
+
+            public string xml_data {
+                get { return this.IsNull("xml_data") ? null : (string)this["xml_data"]; }
+                set { this["xml_data"] = value; }
+            }
+
         }
 
         public partial class ViewGroupDataDataTable : TypedTableBase<ViewGroupDataRow> {
             public ViewGroupDataDataTable() : base("ViewGroupData") {
+                this.Columns.Add("DataVersion", typeof(int));
+                this.Columns.Add("GroupDataXml", typeof(string));
+                this.Columns.Add("IDViewGroup", typeof(string));
+                this.Columns.Add("IDViewGroupType", typeof(string));
+                this.Columns.Add("ModifiedDate", typeof(DateTime));
+                this.Columns.Add("ModifiedUser", typeof(string));
+                this.Columns.Add("XmlVersion", typeof(int));
+            }
+
+            public DataColumn DataVersionColumn {
+                get { return this.Columns["DataVersion"]; }
+            }
+
+            public DataColumn GroupDataXmlColumn {
+                get { return this.Columns["GroupDataXml"]; }
+            }
+
+            public DataColumn IDViewGroupColumn {
+                get { return this.Columns["IDViewGroup"]; }
+            }
+
+            public DataColumn IDViewGroupTypeColumn {
+                get { return this.Columns["IDViewGroupType"]; }
+            }
+
+            public DataColumn ModifiedDateColumn {
+                get { return this.Columns["ModifiedDate"]; }
+            }
+
+            public DataColumn ModifiedUserColumn {
+                get { return this.Columns["ModifiedUser"]; }
+            }
+
+            public DataColumn XmlVersionColumn {
+                get { return this.Columns["XmlVersion"]; }
             }
 
             public int Count {
@@ -3200,10 +5230,65 @@ namespace VideoOS.Common.Integration.Configuration {
             internal ViewGroupDataRow(DataRowBuilder rb) : base(rb) {
             }
 
+            public int DataVersion {
+                get { return this.Field<int>("DataVersion"); }
+                set { this["DataVersion"] = value; }
+            }
+
+            public string GroupDataXml {
+                get { return this.IsNull("GroupDataXml") ? null : (string)this["GroupDataXml"]; }
+                set { this["GroupDataXml"] = value; }
+            }
+
+            public string IDViewGroup {
+                get { return this.IsNull("IDViewGroup") ? null : (string)this["IDViewGroup"]; }
+                set { this["IDViewGroup"] = value; }
+            }
+
+            public string IDViewGroupType {
+                get { return this.IsNull("IDViewGroupType") ? null : (string)this["IDViewGroupType"]; }
+                set { this["IDViewGroupType"] = value; }
+            }
+
+            public DateTime ModifiedDate {
+                get { return this.Field<DateTime>("ModifiedDate"); }
+                set { this["ModifiedDate"] = value; }
+            }
+
+            public string ModifiedUser {
+                get { return this.IsNull("ModifiedUser") ? null : (string)this["ModifiedUser"]; }
+                set { this["ModifiedUser"] = value; }
+            }
+
+            public int XmlVersion {
+                get { return this.Field<int>("XmlVersion"); }
+                set { this["XmlVersion"] = value; }
+            }
+
         }
 
         public partial class ViewGroupsDataTable : TypedTableBase<ViewGroupsRow> {
             public ViewGroupsDataTable() : base("ViewGroups") {
+                this.Columns.Add("IDViewGroup", typeof(string));
+                this.Columns.Add("Name", typeof(string));
+                this.Columns.Add("OwnerSID", typeof(string));
+                this.Columns.Add("Type", typeof(string));
+            }
+
+            public DataColumn IDViewGroupColumn {
+                get { return this.Columns["IDViewGroup"]; }
+            }
+
+            public DataColumn NameColumn {
+                get { return this.Columns["Name"]; }
+            }
+
+            public DataColumn OwnerSIDColumn {
+                get { return this.Columns["OwnerSID"]; }
+            }
+
+            public DataColumn TypeColumn {
+                get { return this.Columns["Type"]; }
             }
 
             public int Count {
@@ -3239,10 +5324,45 @@ namespace VideoOS.Common.Integration.Configuration {
             internal ViewGroupsRow(DataRowBuilder rb) : base(rb) {
             }
 
+            public string IDViewGroup {
+                get { return this.IsNull("IDViewGroup") ? null : (string)this["IDViewGroup"]; }
+                set { this["IDViewGroup"] = value; }
+            }
+
+            public string Name {
+                get { return this.IsNull("Name") ? null : (string)this["Name"]; }
+                set { this["Name"] = value; }
+            }
+
+            public string OwnerSID {
+                get { return this.IsNull("OwnerSID") ? null : (string)this["OwnerSID"]; }
+                set { this["OwnerSID"] = value; }
+            }
+
+            public string Type {
+                get { return this.IsNull("Type") ? null : (string)this["Type"]; }
+                set { this["Type"] = value; }
+            }
+
         }
 
         public partial class ExternalPluginsDataTable : TypedTableBase<ExternalPluginsRow> {
             public ExternalPluginsDataTable() : base("ExternalPlugins") {
+                this.Columns.Add("Data", typeof(string));
+                this.Columns.Add("PluginID", typeof(string));
+                this.Columns.Add("PluginType", typeof(string));
+            }
+
+            public DataColumn DataColumn {
+                get { return this.Columns["Data"]; }
+            }
+
+            public DataColumn PluginIDColumn {
+                get { return this.Columns["PluginID"]; }
+            }
+
+            public DataColumn PluginTypeColumn {
+                get { return this.Columns["PluginType"]; }
             }
 
             public int Count {
@@ -3276,6 +5396,21 @@ namespace VideoOS.Common.Integration.Configuration {
 
         public partial class ExternalPluginsRow : DataRow {
             internal ExternalPluginsRow(DataRowBuilder rb) : base(rb) {
+            }
+
+            public string Data {
+                get { return this.IsNull("Data") ? null : (string)this["Data"]; }
+                set { this["Data"] = value; }
+            }
+
+            public string PluginID {
+                get { return this.IsNull("PluginID") ? null : (string)this["PluginID"]; }
+                set { this["PluginID"] = value; }
+            }
+
+            public string PluginType {
+                get { return this.IsNull("PluginType") ? null : (string)this["PluginType"]; }
+                set { this["PluginType"] = value; }
             }
 
         }
@@ -3471,6 +5606,513 @@ namespace VideoOS.Common.Integration.Configuration {
 
         public partial class TimeProfilesRow : DataRow {
             internal TimeProfilesRow(DataRowBuilder rb) : base(rb) {
+            }
+
+        }
+
+        public partial class AlertTypeGroupMembersDataTable : TypedTableBase<AlertTypeGroupMembersRow> {
+            public AlertTypeGroupMembersDataTable() : base("AlertTypeGroupMembers") {
+            }
+
+            public int Count {
+                get { return this.Rows.Count; }
+            }
+
+            public AlertTypeGroupMembersRow this[int index] {
+                get { return (AlertTypeGroupMembersRow)this.Rows[index]; }
+            }
+
+            public AlertTypeGroupMembersRow NewAlertTypeGroupMembersRow() {
+                return (AlertTypeGroupMembersRow)this.NewRow();
+            }
+
+            public void AddAlertTypeGroupMembersRow(AlertTypeGroupMembersRow row) {
+                this.Rows.Add(row);
+            }
+
+            public void RemoveAlertTypeGroupMembersRow(AlertTypeGroupMembersRow row) {
+                this.Rows.Remove(row);
+            }
+
+            protected override DataRow NewRowFromBuilder(DataRowBuilder builder) {
+                return new AlertTypeGroupMembersRow(builder);
+            }
+
+            protected override Type GetRowType() {
+                return typeof(AlertTypeGroupMembersRow);
+            }
+        }
+
+        public partial class AlertTypeGroupMembersRow : DataRow {
+            internal AlertTypeGroupMembersRow(DataRowBuilder rb) : base(rb) {
+            }
+
+        }
+
+        public partial class EventTypeGroupMembersDataTable : TypedTableBase<EventTypeGroupMembersRow> {
+            public EventTypeGroupMembersDataTable() : base("EventTypeGroupMembers") {
+            }
+
+            public int Count {
+                get { return this.Rows.Count; }
+            }
+
+            public EventTypeGroupMembersRow this[int index] {
+                get { return (EventTypeGroupMembersRow)this.Rows[index]; }
+            }
+
+            public EventTypeGroupMembersRow NewEventTypeGroupMembersRow() {
+                return (EventTypeGroupMembersRow)this.NewRow();
+            }
+
+            public void AddEventTypeGroupMembersRow(EventTypeGroupMembersRow row) {
+                this.Rows.Add(row);
+            }
+
+            public void RemoveEventTypeGroupMembersRow(EventTypeGroupMembersRow row) {
+                this.Rows.Remove(row);
+            }
+
+            protected override DataRow NewRowFromBuilder(DataRowBuilder builder) {
+                return new EventTypeGroupMembersRow(builder);
+            }
+
+            protected override Type GetRowType() {
+                return typeof(EventTypeGroupMembersRow);
+            }
+        }
+
+        public partial class EventTypeGroupMembersRow : DataRow {
+            internal EventTypeGroupMembersRow(DataRowBuilder rb) : base(rb) {
+            }
+
+        }
+
+        public partial class EventTypeGroupsDataTable : TypedTableBase<EventTypeGroupsRow> {
+            public EventTypeGroupsDataTable() : base("EventTypeGroups") {
+            }
+
+            public int Count {
+                get { return this.Rows.Count; }
+            }
+
+            public EventTypeGroupsRow this[int index] {
+                get { return (EventTypeGroupsRow)this.Rows[index]; }
+            }
+
+            public EventTypeGroupsRow NewEventTypeGroupsRow() {
+                return (EventTypeGroupsRow)this.NewRow();
+            }
+
+            public void AddEventTypeGroupsRow(EventTypeGroupsRow row) {
+                this.Rows.Add(row);
+            }
+
+            public void RemoveEventTypeGroupsRow(EventTypeGroupsRow row) {
+                this.Rows.Remove(row);
+            }
+
+            protected override DataRow NewRowFromBuilder(DataRowBuilder builder) {
+                return new EventTypeGroupsRow(builder);
+            }
+
+            protected override Type GetRowType() {
+                return typeof(EventTypeGroupsRow);
+            }
+        }
+
+        public partial class EventTypeGroupsRow : DataRow {
+            internal EventTypeGroupsRow(DataRowBuilder rb) : base(rb) {
+            }
+
+        }
+
+        public partial class HardwareGroupMembersDataTable : TypedTableBase<HardwareGroupMembersRow> {
+            public HardwareGroupMembersDataTable() : base("HardwareGroupMembers") {
+            }
+
+            public int Count {
+                get { return this.Rows.Count; }
+            }
+
+            public HardwareGroupMembersRow this[int index] {
+                get { return (HardwareGroupMembersRow)this.Rows[index]; }
+            }
+
+            public HardwareGroupMembersRow NewHardwareGroupMembersRow() {
+                return (HardwareGroupMembersRow)this.NewRow();
+            }
+
+            public void AddHardwareGroupMembersRow(HardwareGroupMembersRow row) {
+                this.Rows.Add(row);
+            }
+
+            public void RemoveHardwareGroupMembersRow(HardwareGroupMembersRow row) {
+                this.Rows.Remove(row);
+            }
+
+            protected override DataRow NewRowFromBuilder(DataRowBuilder builder) {
+                return new HardwareGroupMembersRow(builder);
+            }
+
+            protected override Type GetRowType() {
+                return typeof(HardwareGroupMembersRow);
+            }
+        }
+
+        public partial class HardwareGroupMembersRow : DataRow {
+            internal HardwareGroupMembersRow(DataRowBuilder rb) : base(rb) {
+            }
+
+        }
+
+        public partial class HardwareGroupsDataTable : TypedTableBase<HardwareGroupsRow> {
+            public HardwareGroupsDataTable() : base("HardwareGroups") {
+            }
+
+            public int Count {
+                get { return this.Rows.Count; }
+            }
+
+            public HardwareGroupsRow this[int index] {
+                get { return (HardwareGroupsRow)this.Rows[index]; }
+            }
+
+            public HardwareGroupsRow NewHardwareGroupsRow() {
+                return (HardwareGroupsRow)this.NewRow();
+            }
+
+            public void AddHardwareGroupsRow(HardwareGroupsRow row) {
+                this.Rows.Add(row);
+            }
+
+            public void RemoveHardwareGroupsRow(HardwareGroupsRow row) {
+                this.Rows.Remove(row);
+            }
+
+            protected override DataRow NewRowFromBuilder(DataRowBuilder builder) {
+                return new HardwareGroupsRow(builder);
+            }
+
+            protected override Type GetRowType() {
+                return typeof(HardwareGroupsRow);
+            }
+        }
+
+        public partial class HardwareGroupsRow : DataRow {
+            internal HardwareGroupsRow(DataRowBuilder rb) : base(rb) {
+            }
+
+        }
+
+        public partial class NotificationProfileGroupMembersDataTable : TypedTableBase<NotificationProfileGroupMembersRow> {
+            public NotificationProfileGroupMembersDataTable() : base("NotificationProfileGroupMembers") {
+            }
+
+            public int Count {
+                get { return this.Rows.Count; }
+            }
+
+            public NotificationProfileGroupMembersRow this[int index] {
+                get { return (NotificationProfileGroupMembersRow)this.Rows[index]; }
+            }
+
+            public NotificationProfileGroupMembersRow NewNotificationProfileGroupMembersRow() {
+                return (NotificationProfileGroupMembersRow)this.NewRow();
+            }
+
+            public void AddNotificationProfileGroupMembersRow(NotificationProfileGroupMembersRow row) {
+                this.Rows.Add(row);
+            }
+
+            public void RemoveNotificationProfileGroupMembersRow(NotificationProfileGroupMembersRow row) {
+                this.Rows.Remove(row);
+            }
+
+            protected override DataRow NewRowFromBuilder(DataRowBuilder builder) {
+                return new NotificationProfileGroupMembersRow(builder);
+            }
+
+            protected override Type GetRowType() {
+                return typeof(NotificationProfileGroupMembersRow);
+            }
+        }
+
+        public partial class NotificationProfileGroupMembersRow : DataRow {
+            internal NotificationProfileGroupMembersRow(DataRowBuilder rb) : base(rb) {
+            }
+
+        }
+
+        public partial class NotificationProfileGroupsDataTable : TypedTableBase<NotificationProfileGroupsRow> {
+            public NotificationProfileGroupsDataTable() : base("NotificationProfileGroups") {
+            }
+
+            public int Count {
+                get { return this.Rows.Count; }
+            }
+
+            public NotificationProfileGroupsRow this[int index] {
+                get { return (NotificationProfileGroupsRow)this.Rows[index]; }
+            }
+
+            public NotificationProfileGroupsRow NewNotificationProfileGroupsRow() {
+                return (NotificationProfileGroupsRow)this.NewRow();
+            }
+
+            public void AddNotificationProfileGroupsRow(NotificationProfileGroupsRow row) {
+                this.Rows.Add(row);
+            }
+
+            public void RemoveNotificationProfileGroupsRow(NotificationProfileGroupsRow row) {
+                this.Rows.Remove(row);
+            }
+
+            protected override DataRow NewRowFromBuilder(DataRowBuilder builder) {
+                return new NotificationProfileGroupsRow(builder);
+            }
+
+            protected override Type GetRowType() {
+                return typeof(NotificationProfileGroupsRow);
+            }
+        }
+
+        public partial class NotificationProfileGroupsRow : DataRow {
+            internal NotificationProfileGroupsRow(DataRowBuilder rb) : base(rb) {
+            }
+
+        }
+
+        public partial class PatrollingProfileGroupMembersDataTable : TypedTableBase<PatrollingProfileGroupMembersRow> {
+            public PatrollingProfileGroupMembersDataTable() : base("PatrollingProfileGroupMembers") {
+            }
+
+            public int Count {
+                get { return this.Rows.Count; }
+            }
+
+            public PatrollingProfileGroupMembersRow this[int index] {
+                get { return (PatrollingProfileGroupMembersRow)this.Rows[index]; }
+            }
+
+            public PatrollingProfileGroupMembersRow NewPatrollingProfileGroupMembersRow() {
+                return (PatrollingProfileGroupMembersRow)this.NewRow();
+            }
+
+            public void AddPatrollingProfileGroupMembersRow(PatrollingProfileGroupMembersRow row) {
+                this.Rows.Add(row);
+            }
+
+            public void RemovePatrollingProfileGroupMembersRow(PatrollingProfileGroupMembersRow row) {
+                this.Rows.Remove(row);
+            }
+
+            protected override DataRow NewRowFromBuilder(DataRowBuilder builder) {
+                return new PatrollingProfileGroupMembersRow(builder);
+            }
+
+            protected override Type GetRowType() {
+                return typeof(PatrollingProfileGroupMembersRow);
+            }
+        }
+
+        public partial class PatrollingProfileGroupMembersRow : DataRow {
+            internal PatrollingProfileGroupMembersRow(DataRowBuilder rb) : base(rb) {
+            }
+
+        }
+
+        public partial class PatrollingProfileGroupsDataTable : TypedTableBase<PatrollingProfileGroupsRow> {
+            public PatrollingProfileGroupsDataTable() : base("PatrollingProfileGroups") {
+            }
+
+            public int Count {
+                get { return this.Rows.Count; }
+            }
+
+            public PatrollingProfileGroupsRow this[int index] {
+                get { return (PatrollingProfileGroupsRow)this.Rows[index]; }
+            }
+
+            public PatrollingProfileGroupsRow NewPatrollingProfileGroupsRow() {
+                return (PatrollingProfileGroupsRow)this.NewRow();
+            }
+
+            public void AddPatrollingProfileGroupsRow(PatrollingProfileGroupsRow row) {
+                this.Rows.Add(row);
+            }
+
+            public void RemovePatrollingProfileGroupsRow(PatrollingProfileGroupsRow row) {
+                this.Rows.Remove(row);
+            }
+
+            protected override DataRow NewRowFromBuilder(DataRowBuilder builder) {
+                return new PatrollingProfileGroupsRow(builder);
+            }
+
+            protected override Type GetRowType() {
+                return typeof(PatrollingProfileGroupsRow);
+            }
+        }
+
+        public partial class PatrollingProfileGroupsRow : DataRow {
+            internal PatrollingProfileGroupsRow(DataRowBuilder rb) : base(rb) {
+            }
+
+        }
+
+        public partial class RecorderGroupMembersDataTable : TypedTableBase<RecorderGroupMembersRow> {
+            public RecorderGroupMembersDataTable() : base("RecorderGroupMembers") {
+            }
+
+            public int Count {
+                get { return this.Rows.Count; }
+            }
+
+            public RecorderGroupMembersRow this[int index] {
+                get { return (RecorderGroupMembersRow)this.Rows[index]; }
+            }
+
+            public RecorderGroupMembersRow NewRecorderGroupMembersRow() {
+                return (RecorderGroupMembersRow)this.NewRow();
+            }
+
+            public void AddRecorderGroupMembersRow(RecorderGroupMembersRow row) {
+                this.Rows.Add(row);
+            }
+
+            public void RemoveRecorderGroupMembersRow(RecorderGroupMembersRow row) {
+                this.Rows.Remove(row);
+            }
+
+            protected override DataRow NewRowFromBuilder(DataRowBuilder builder) {
+                return new RecorderGroupMembersRow(builder);
+            }
+
+            protected override Type GetRowType() {
+                return typeof(RecorderGroupMembersRow);
+            }
+        }
+
+        public partial class RecorderGroupMembersRow : DataRow {
+            internal RecorderGroupMembersRow(DataRowBuilder rb) : base(rb) {
+            }
+
+        }
+
+        public partial class RuleGroupMembersDataTable : TypedTableBase<RuleGroupMembersRow> {
+            public RuleGroupMembersDataTable() : base("RuleGroupMembers") {
+            }
+
+            public int Count {
+                get { return this.Rows.Count; }
+            }
+
+            public RuleGroupMembersRow this[int index] {
+                get { return (RuleGroupMembersRow)this.Rows[index]; }
+            }
+
+            public RuleGroupMembersRow NewRuleGroupMembersRow() {
+                return (RuleGroupMembersRow)this.NewRow();
+            }
+
+            public void AddRuleGroupMembersRow(RuleGroupMembersRow row) {
+                this.Rows.Add(row);
+            }
+
+            public void RemoveRuleGroupMembersRow(RuleGroupMembersRow row) {
+                this.Rows.Remove(row);
+            }
+
+            protected override DataRow NewRowFromBuilder(DataRowBuilder builder) {
+                return new RuleGroupMembersRow(builder);
+            }
+
+            protected override Type GetRowType() {
+                return typeof(RuleGroupMembersRow);
+            }
+        }
+
+        public partial class RuleGroupMembersRow : DataRow {
+            internal RuleGroupMembersRow(DataRowBuilder rb) : base(rb) {
+            }
+
+        }
+
+        public partial class TimeProfileGroupMembersDataTable : TypedTableBase<TimeProfileGroupMembersRow> {
+            public TimeProfileGroupMembersDataTable() : base("TimeProfileGroupMembers") {
+            }
+
+            public int Count {
+                get { return this.Rows.Count; }
+            }
+
+            public TimeProfileGroupMembersRow this[int index] {
+                get { return (TimeProfileGroupMembersRow)this.Rows[index]; }
+            }
+
+            public TimeProfileGroupMembersRow NewTimeProfileGroupMembersRow() {
+                return (TimeProfileGroupMembersRow)this.NewRow();
+            }
+
+            public void AddTimeProfileGroupMembersRow(TimeProfileGroupMembersRow row) {
+                this.Rows.Add(row);
+            }
+
+            public void RemoveTimeProfileGroupMembersRow(TimeProfileGroupMembersRow row) {
+                this.Rows.Remove(row);
+            }
+
+            protected override DataRow NewRowFromBuilder(DataRowBuilder builder) {
+                return new TimeProfileGroupMembersRow(builder);
+            }
+
+            protected override Type GetRowType() {
+                return typeof(TimeProfileGroupMembersRow);
+            }
+        }
+
+        public partial class TimeProfileGroupMembersRow : DataRow {
+            internal TimeProfileGroupMembersRow(DataRowBuilder rb) : base(rb) {
+            }
+
+        }
+
+        public partial class TimeProfileGroupsDataTable : TypedTableBase<TimeProfileGroupsRow> {
+            public TimeProfileGroupsDataTable() : base("TimeProfileGroups") {
+            }
+
+            public int Count {
+                get { return this.Rows.Count; }
+            }
+
+            public TimeProfileGroupsRow this[int index] {
+                get { return (TimeProfileGroupsRow)this.Rows[index]; }
+            }
+
+            public TimeProfileGroupsRow NewTimeProfileGroupsRow() {
+                return (TimeProfileGroupsRow)this.NewRow();
+            }
+
+            public void AddTimeProfileGroupsRow(TimeProfileGroupsRow row) {
+                this.Rows.Add(row);
+            }
+
+            public void RemoveTimeProfileGroupsRow(TimeProfileGroupsRow row) {
+                this.Rows.Remove(row);
+            }
+
+            protected override DataRow NewRowFromBuilder(DataRowBuilder builder) {
+                return new TimeProfileGroupsRow(builder);
+            }
+
+            protected override Type GetRowType() {
+                return typeof(TimeProfileGroupsRow);
+            }
+        }
+
+        public partial class TimeProfileGroupsRow : DataRow {
+            internal TimeProfileGroupsRow(DataRowBuilder rb) : base(rb) {
             }
 
         }

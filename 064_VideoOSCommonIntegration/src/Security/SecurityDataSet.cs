@@ -122,6 +122,56 @@ namespace VideoOS.Common.Integration.Security {
 
         public partial class SecurityAttributesDataTable : TypedTableBase<SecurityAttributesRow> {
             public SecurityAttributesDataTable() : base("SecurityAttributes") {
+                this.Columns.Add("Definition", typeof(string));
+                this.Columns.Add("Description", typeof(string));
+                this.Columns.Add("DisplayOrder", typeof(int));
+                this.Columns.Add("HasObject", typeof(bool));
+                this.Columns.Add("Name", typeof(string));
+                this.Columns.Add("ParentSecurityAttributeName", typeof(string));
+                this.Columns.Add("SecurityAttributeID", typeof(string));
+                this.Columns.Add("SecurityType", typeof(string));
+                this.Columns.Add("TimeBackwardBased", typeof(string));
+                this.Columns.Add("TimeProfileBased", typeof(string));
+            }
+
+            public DataColumn DefinitionColumn {
+                get { return this.Columns["Definition"]; }
+            }
+
+            public DataColumn DescriptionColumn {
+                get { return this.Columns["Description"]; }
+            }
+
+            public DataColumn DisplayOrderColumn {
+                get { return this.Columns["DisplayOrder"]; }
+            }
+
+            public DataColumn HasObjectColumn {
+                get { return this.Columns["HasObject"]; }
+            }
+
+            public DataColumn NameColumn {
+                get { return this.Columns["Name"]; }
+            }
+
+            public DataColumn ParentSecurityAttributeNameColumn {
+                get { return this.Columns["ParentSecurityAttributeName"]; }
+            }
+
+            public DataColumn SecurityAttributeIDColumn {
+                get { return this.Columns["SecurityAttributeID"]; }
+            }
+
+            public DataColumn SecurityTypeColumn {
+                get { return this.Columns["SecurityType"]; }
+            }
+
+            public DataColumn TimeBackwardBasedColumn {
+                get { return this.Columns["TimeBackwardBased"]; }
+            }
+
+            public DataColumn TimeProfileBasedColumn {
+                get { return this.Columns["TimeProfileBased"]; }
             }
 
             public int Count {
@@ -157,10 +207,85 @@ namespace VideoOS.Common.Integration.Security {
             internal SecurityAttributesRow(DataRowBuilder rb) : base(rb) {
             }
 
+            public string Definition {
+                get { return this.IsNull("Definition") ? null : (string)this["Definition"]; }
+                set { this["Definition"] = value; }
+            }
+
+            public string Description {
+                get { return this.IsNull("Description") ? null : (string)this["Description"]; }
+                set { this["Description"] = value; }
+            }
+
+            public int DisplayOrder {
+                get { return this.Field<int>("DisplayOrder"); }
+                set { this["DisplayOrder"] = value; }
+            }
+
+            public bool HasObject {
+                get { return this.Field<bool>("HasObject"); }
+                set { this["HasObject"] = value; }
+            }
+
+            public string Name {
+                get { return this.IsNull("Name") ? null : (string)this["Name"]; }
+                set { this["Name"] = value; }
+            }
+
+            public string ParentSecurityAttributeName {
+                get { return this.IsNull("ParentSecurityAttributeName") ? null : (string)this["ParentSecurityAttributeName"]; }
+                set { this["ParentSecurityAttributeName"] = value; }
+            }
+
+            public string SecurityAttributeID {
+                get { return this.IsNull("SecurityAttributeID") ? null : (string)this["SecurityAttributeID"]; }
+                set { this["SecurityAttributeID"] = value; }
+            }
+
+            public string SecurityType {
+                get { return this.IsNull("SecurityType") ? null : (string)this["SecurityType"]; }
+                set { this["SecurityType"] = value; }
+            }
+
+            public string TimeBackwardBased {
+                get { return this.IsNull("TimeBackwardBased") ? null : (string)this["TimeBackwardBased"]; }
+                set { this["TimeBackwardBased"] = value; }
+            }
+
+            public string TimeProfileBased {
+                get { return this.IsNull("TimeProfileBased") ? null : (string)this["TimeProfileBased"]; }
+                set { this["TimeProfileBased"] = value; }
+            }
+
         }
 
         public partial class SecurityGroupAccessEntryDataTable : TypedTableBase<SecurityGroupAccessEntryRow> {
             public SecurityGroupAccessEntryDataTable() : base("SecurityGroupAccessEntry") {
+                this.Columns.Add("access_deny", typeof(string));
+                this.Columns.Add("action_name", typeof(string));
+                this.Columns.Add("namespace_id", typeof(string));
+                this.Columns.Add("object_id", typeof(string));
+                this.Columns.Add("user_sid", typeof(string));
+            }
+
+            public DataColumn access_denyColumn {
+                get { return this.Columns["access_deny"]; }
+            }
+
+            public DataColumn action_nameColumn {
+                get { return this.Columns["action_name"]; }
+            }
+
+            public DataColumn namespace_idColumn {
+                get { return this.Columns["namespace_id"]; }
+            }
+
+            public DataColumn object_idColumn {
+                get { return this.Columns["object_id"]; }
+            }
+
+            public DataColumn user_sidColumn {
+                get { return this.Columns["user_sid"]; }
             }
 
             public int Count {
@@ -196,10 +321,75 @@ namespace VideoOS.Common.Integration.Security {
             internal SecurityGroupAccessEntryRow(DataRowBuilder rb) : base(rb) {
             }
 
+            public string access_deny {
+                get { return this.IsNull("access_deny") ? null : (string)this["access_deny"]; }
+                set { this["access_deny"] = value; }
+            }
+
+            public string action_name {
+                get { return this.IsNull("action_name") ? null : (string)this["action_name"]; }
+                set { this["action_name"] = value; }
+            }
+
+            public string namespace_id {
+                get { return this.IsNull("namespace_id") ? null : (string)this["namespace_id"]; }
+                set { this["namespace_id"] = value; }
+            }
+
+            public string object_id {
+                get { return this.IsNull("object_id") ? null : (string)this["object_id"]; }
+                set { this["object_id"] = value; }
+            }
+
+            public string user_sid {
+                get { return this.IsNull("user_sid") ? null : (string)this["user_sid"]; }
+                set { this["user_sid"] = value; }
+            }
+
         }
 
         public partial class SecurityIdentityDataTable : TypedTableBase<SecurityIdentityRow> {
             public SecurityIdentityDataTable() : base("SecurityIdentity") {
+                this.Columns.Add("AccountName", typeof(string));
+                this.Columns.Add("Deleted", typeof(bool));
+                this.Columns.Add("Description", typeof(string));
+                this.Columns.Add("DisplayName", typeof(string));
+                this.Columns.Add("DistinguishedName", typeof(string));
+                this.Columns.Add("Domain", typeof(string));
+                this.Columns.Add("SID", typeof(string));
+                this.Columns.Add("Type", typeof(string));
+            }
+
+            public DataColumn AccountNameColumn {
+                get { return this.Columns["AccountName"]; }
+            }
+
+            public DataColumn DeletedColumn {
+                get { return this.Columns["Deleted"]; }
+            }
+
+            public DataColumn DescriptionColumn {
+                get { return this.Columns["Description"]; }
+            }
+
+            public DataColumn DisplayNameColumn {
+                get { return this.Columns["DisplayName"]; }
+            }
+
+            public DataColumn DistinguishedNameColumn {
+                get { return this.Columns["DistinguishedName"]; }
+            }
+
+            public DataColumn DomainColumn {
+                get { return this.Columns["Domain"]; }
+            }
+
+            public DataColumn SIDColumn {
+                get { return this.Columns["SID"]; }
+            }
+
+            public DataColumn TypeColumn {
+                get { return this.Columns["Type"]; }
             }
 
             public int Count {
@@ -235,10 +425,70 @@ namespace VideoOS.Common.Integration.Security {
             internal SecurityIdentityRow(DataRowBuilder rb) : base(rb) {
             }
 
+            public string AccountName {
+                get { return this.IsNull("AccountName") ? null : (string)this["AccountName"]; }
+                set { this["AccountName"] = value; }
+            }
+
+            public bool Deleted {
+                get { return this.Field<bool>("Deleted"); }
+                set { this["Deleted"] = value; }
+            }
+
+            public string Description {
+                get { return this.IsNull("Description") ? null : (string)this["Description"]; }
+                set { this["Description"] = value; }
+            }
+
+            public string DisplayName {
+                get { return this.IsNull("DisplayName") ? null : (string)this["DisplayName"]; }
+                set { this["DisplayName"] = value; }
+            }
+
+            public string DistinguishedName {
+                get { return this.IsNull("DistinguishedName") ? null : (string)this["DistinguishedName"]; }
+                set { this["DistinguishedName"] = value; }
+            }
+
+            public string Domain {
+                get { return this.IsNull("Domain") ? null : (string)this["Domain"]; }
+                set { this["Domain"] = value; }
+            }
+
+            public string SID {
+                get { return this.IsNull("SID") ? null : (string)this["SID"]; }
+                set { this["SID"] = value; }
+            }
+
+            public string Type {
+                get { return this.IsNull("Type") ? null : (string)this["Type"]; }
+                set { this["Type"] = value; }
+            }
+
         }
 
         public partial class SecurityPermissionsDataTable : TypedTableBase<SecurityPermissionsRow> {
             public SecurityPermissionsDataTable() : base("SecurityPermissions") {
+                this.Columns.Add("IDRole", typeof(string));
+                this.Columns.Add("IDTimeProfile", typeof(string));
+                this.Columns.Add("IsDefaultTimeProfile", typeof(bool));
+                this.Columns.Add("SecurityAttributeID", typeof(string));
+            }
+
+            public DataColumn IDRoleColumn {
+                get { return this.Columns["IDRole"]; }
+            }
+
+            public DataColumn IDTimeProfileColumn {
+                get { return this.Columns["IDTimeProfile"]; }
+            }
+
+            public DataColumn IsDefaultTimeProfileColumn {
+                get { return this.Columns["IsDefaultTimeProfile"]; }
+            }
+
+            public DataColumn SecurityAttributeIDColumn {
+                get { return this.Columns["SecurityAttributeID"]; }
             }
 
             public int Count {
@@ -274,10 +524,73 @@ namespace VideoOS.Common.Integration.Security {
             internal SecurityPermissionsRow(DataRowBuilder rb) : base(rb) {
             }
 
+            public string IDRole {
+                get { return this.IsNull("IDRole") ? null : (string)this["IDRole"]; }
+                set { this["IDRole"] = value; }
+            }
+
+            public string IDTimeProfile {
+                get { return this.IsNull("IDTimeProfile") ? null : (string)this["IDTimeProfile"]; }
+                set { this["IDTimeProfile"] = value; }
+            }
+
+            public bool IsIDTimeProfileNull() {
+                return this.IsNull("IDTimeProfile");
+            }
+
+            public void SetIDTimeProfileNull() {
+                this["IDTimeProfile"] = Convert.DBNull;
+            }
+
+            public bool IsDefaultTimeProfile {
+                get { return this.Field<bool>("IsDefaultTimeProfile"); }
+                set { this["IsDefaultTimeProfile"] = value; }
+            }
+
+            public string SecurityAttributeID {
+                get { return this.IsNull("SecurityAttributeID") ? null : (string)this["SecurityAttributeID"]; }
+                set { this["SecurityAttributeID"] = value; }
+            }
+
         }
 
         public partial class SecurityPermissionsDeviceDataTable : TypedTableBase<SecurityPermissionsDeviceRow> {
             public SecurityPermissionsDeviceDataTable() : base("SecurityPermissionsDevice") {
+                this.Columns.Add("IDDevice", typeof(string));
+                this.Columns.Add("IDRole", typeof(string));
+                this.Columns.Add("IDTimeProfile", typeof(string));
+                this.Columns.Add("IsDefaultTimeProfile", typeof(bool));
+                this.Columns.Add("SecurityAttributeID", typeof(string));
+                this.Columns.Add("TimeBackward", typeof(string));
+                this.Columns.Add("Value", typeof(string));
+            }
+
+            public DataColumn IDDeviceColumn {
+                get { return this.Columns["IDDevice"]; }
+            }
+
+            public DataColumn IDRoleColumn {
+                get { return this.Columns["IDRole"]; }
+            }
+
+            public DataColumn IDTimeProfileColumn {
+                get { return this.Columns["IDTimeProfile"]; }
+            }
+
+            public DataColumn IsDefaultTimeProfileColumn {
+                get { return this.Columns["IsDefaultTimeProfile"]; }
+            }
+
+            public DataColumn SecurityAttributeIDColumn {
+                get { return this.Columns["SecurityAttributeID"]; }
+            }
+
+            public DataColumn TimeBackwardColumn {
+                get { return this.Columns["TimeBackward"]; }
+            }
+
+            public DataColumn ValueColumn {
+                get { return this.Columns["Value"]; }
             }
 
             public int Count {
@@ -313,10 +626,68 @@ namespace VideoOS.Common.Integration.Security {
             internal SecurityPermissionsDeviceRow(DataRowBuilder rb) : base(rb) {
             }
 
+            public string IDDevice {
+                get { return this.IsNull("IDDevice") ? null : (string)this["IDDevice"]; }
+                set { this["IDDevice"] = value; }
+            }
+
+            public string IDRole {
+                get { return this.IsNull("IDRole") ? null : (string)this["IDRole"]; }
+                set { this["IDRole"] = value; }
+            }
+
+            public string IDTimeProfile {
+                get { return this.IsNull("IDTimeProfile") ? null : (string)this["IDTimeProfile"]; }
+                set { this["IDTimeProfile"] = value; }
+            }
+
+            public bool IsIDTimeProfileNull() {
+                return this.IsNull("IDTimeProfile");
+            }
+
+            public void SetIDTimeProfileNull() {
+                this["IDTimeProfile"] = Convert.DBNull;
+            }
+
+            public bool IsDefaultTimeProfile {
+                get { return this.Field<bool>("IsDefaultTimeProfile"); }
+                set { this["IsDefaultTimeProfile"] = value; }
+            }
+
+            public string SecurityAttributeID {
+                get { return this.IsNull("SecurityAttributeID") ? null : (string)this["SecurityAttributeID"]; }
+                set { this["SecurityAttributeID"] = value; }
+            }
+
+            public string TimeBackward {
+                get { return this.IsNull("TimeBackward") ? null : (string)this["TimeBackward"]; }
+                set { this["TimeBackward"] = value; }
+            }
+
+            public string Value {
+                get { return this.IsNull("Value") ? null : (string)this["Value"]; }
+                set { this["Value"] = value; }
+            }
+
         }
 
         public partial class SecurityPermissionsEnterpriseServerDataTable : TypedTableBase<SecurityPermissionsEnterpriseServerRow> {
             public SecurityPermissionsEnterpriseServerDataTable() : base("SecurityPermissionsEnterpriseServer") {
+                this.Columns.Add("IDEnterpriseServer", typeof(string));
+                this.Columns.Add("SecurityAttributeID", typeof(string));
+                this.Columns.Add("Value", typeof(string));
+            }
+
+            public DataColumn IDEnterpriseServerColumn {
+                get { return this.Columns["IDEnterpriseServer"]; }
+            }
+
+            public DataColumn SecurityAttributeIDColumn {
+                get { return this.Columns["SecurityAttributeID"]; }
+            }
+
+            public DataColumn ValueColumn {
+                get { return this.Columns["Value"]; }
             }
 
             public int Count {
@@ -352,10 +723,45 @@ namespace VideoOS.Common.Integration.Security {
             internal SecurityPermissionsEnterpriseServerRow(DataRowBuilder rb) : base(rb) {
             }
 
+            public string IDEnterpriseServer {
+                get { return this.IsNull("IDEnterpriseServer") ? null : (string)this["IDEnterpriseServer"]; }
+                set { this["IDEnterpriseServer"] = value; }
+            }
+
+            public string SecurityAttributeID {
+                get { return this.IsNull("SecurityAttributeID") ? null : (string)this["SecurityAttributeID"]; }
+                set { this["SecurityAttributeID"] = value; }
+            }
+
+            public string Value {
+                get { return this.IsNull("Value") ? null : (string)this["Value"]; }
+                set { this["Value"] = value; }
+            }
+
         }
 
         public partial class SecurityPermissionsViewGroupDataTable : TypedTableBase<SecurityPermissionsViewGroupRow> {
             public SecurityPermissionsViewGroupDataTable() : base("SecurityPermissionsViewGroup") {
+                this.Columns.Add("IDRole", typeof(string));
+                this.Columns.Add("IDViewGroup", typeof(string));
+                this.Columns.Add("SecurityAttributeID", typeof(string));
+                this.Columns.Add("Value", typeof(string));
+            }
+
+            public DataColumn IDRoleColumn {
+                get { return this.Columns["IDRole"]; }
+            }
+
+            public DataColumn IDViewGroupColumn {
+                get { return this.Columns["IDViewGroup"]; }
+            }
+
+            public DataColumn SecurityAttributeIDColumn {
+                get { return this.Columns["SecurityAttributeID"]; }
+            }
+
+            public DataColumn ValueColumn {
+                get { return this.Columns["Value"]; }
             }
 
             public int Count {
@@ -389,6 +795,26 @@ namespace VideoOS.Common.Integration.Security {
 
         public partial class SecurityPermissionsViewGroupRow : DataRow {
             internal SecurityPermissionsViewGroupRow(DataRowBuilder rb) : base(rb) {
+            }
+
+            public string IDRole {
+                get { return this.IsNull("IDRole") ? null : (string)this["IDRole"]; }
+                set { this["IDRole"] = value; }
+            }
+
+            public string IDViewGroup {
+                get { return this.IsNull("IDViewGroup") ? null : (string)this["IDViewGroup"]; }
+                set { this["IDViewGroup"] = value; }
+            }
+
+            public string SecurityAttributeID {
+                get { return this.IsNull("SecurityAttributeID") ? null : (string)this["SecurityAttributeID"]; }
+                set { this["SecurityAttributeID"] = value; }
+            }
+
+            public string Value {
+                get { return this.IsNull("Value") ? null : (string)this["Value"]; }
+                set { this["Value"] = value; }
             }
 
         }
@@ -434,6 +860,21 @@ namespace VideoOS.Common.Integration.Security {
 
         public partial class SecurityRolesDataTable : TypedTableBase<SecurityRolesRow> {
             public SecurityRolesDataTable() : base("SecurityRoles") {
+                this.Columns.Add("IDRole", typeof(string));
+                this.Columns.Add("Name", typeof(string));
+                this.Columns.Add("PtzReservedAsAnonymous", typeof(string));
+            }
+
+            public DataColumn IDRoleColumn {
+                get { return this.Columns["IDRole"]; }
+            }
+
+            public DataColumn NameColumn {
+                get { return this.Columns["Name"]; }
+            }
+
+            public DataColumn PtzReservedAsAnonymousColumn {
+                get { return this.Columns["PtzReservedAsAnonymous"]; }
             }
 
             public int Count {
@@ -469,10 +910,35 @@ namespace VideoOS.Common.Integration.Security {
             internal SecurityRolesRow(DataRowBuilder rb) : base(rb) {
             }
 
+            public string IDRole {
+                get { return this.IsNull("IDRole") ? null : (string)this["IDRole"]; }
+                set { this["IDRole"] = value; }
+            }
+
+            public string Name {
+                get { return this.IsNull("Name") ? null : (string)this["Name"]; }
+                set { this["Name"] = value; }
+            }
+
+            public string PtzReservedAsAnonymous {
+                get { return this.IsNull("PtzReservedAsAnonymous") ? null : (string)this["PtzReservedAsAnonymous"]; }
+                set { this["PtzReservedAsAnonymous"] = value; }
+            }
+
         }
 
         public partial class SecurityRolesIdentityDataTable : TypedTableBase<SecurityRolesIdentityRow> {
             public SecurityRolesIdentityDataTable() : base("SecurityRolesIdentity") {
+                this.Columns.Add("IDRole", typeof(string));
+                this.Columns.Add("SID", typeof(string));
+            }
+
+            public DataColumn IDRoleColumn {
+                get { return this.Columns["IDRole"]; }
+            }
+
+            public DataColumn SIDColumn {
+                get { return this.Columns["SID"]; }
             }
 
             public int Count {
@@ -508,10 +974,30 @@ namespace VideoOS.Common.Integration.Security {
             internal SecurityRolesIdentityRow(DataRowBuilder rb) : base(rb) {
             }
 
+            public string IDRole {
+                get { return this.IsNull("IDRole") ? null : (string)this["IDRole"]; }
+                set { this["IDRole"] = value; }
+            }
+
+            public string SID {
+                get { return this.IsNull("SID") ? null : (string)this["SID"]; }
+                set { this["SID"] = value; }
+            }
+
         }
 
         public partial class TimeProfileDefaultRoleRelationDataTable : TypedTableBase<TimeProfileDefaultRoleRelationRow> {
             public TimeProfileDefaultRoleRelationDataTable() : base("TimeProfileDefaultRoleRelation") {
+                this.Columns.Add("IDRole", typeof(string));
+                this.Columns.Add("IDTimeProfile", typeof(string));
+            }
+
+            public DataColumn IDRoleColumn {
+                get { return this.Columns["IDRole"]; }
+            }
+
+            public DataColumn IDTimeProfileColumn {
+                get { return this.Columns["IDTimeProfile"]; }
             }
 
             public int Count {
@@ -545,6 +1031,16 @@ namespace VideoOS.Common.Integration.Security {
 
         public partial class TimeProfileDefaultRoleRelationRow : DataRow {
             internal TimeProfileDefaultRoleRelationRow(DataRowBuilder rb) : base(rb) {
+            }
+
+            public string IDRole {
+                get { return this.IsNull("IDRole") ? null : (string)this["IDRole"]; }
+                set { this["IDRole"] = value; }
+            }
+
+            public string IDTimeProfile {
+                get { return this.IsNull("IDTimeProfile") ? null : (string)this["IDTimeProfile"]; }
+                set { this["IDTimeProfile"] = value; }
             }
 
         }
