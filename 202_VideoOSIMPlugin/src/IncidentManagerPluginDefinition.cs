@@ -41,6 +41,7 @@ using VideoOS.IM.Plugin.WPFControls.CommonCode.OEM;
 using VideoOS.IM.Plugin.WPFControls.Forms.Wpf.Incident;
 using VideoOS.Platform;
 using VideoOS.Platform.Admin;
+using License = VideoOS.Platform.License;
 using VideoOS.Platform.Background;
 using VideoOS.Platform.Client;
 using VideoOS.Platform.Login;

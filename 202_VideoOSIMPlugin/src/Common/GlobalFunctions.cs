@@ -7,6 +7,7 @@ using System.Windows;
 using VideoOS.IM.Common.Dto.DtoModels.Implementations.Incident;
 using VideoOS.IM.Common.Dto.DtoModels.Implementations.IncidentSequence;
 using VideoOS.IM.Common.GlobalDefinitions;
+using GeneralForms = VideoOS.IM.Common.GlobalDefinitions.GeneralForms;
 using VideoOS.IM.Common.GlobalDefinitions.Telemetry;
 using VideoOS.IM.Common.Service.Abstractions;
 using VideoOS.IM.Plugin.WPFControls.CommonCode;
