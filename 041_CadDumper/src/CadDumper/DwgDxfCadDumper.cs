@@ -3,10 +3,9 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.Windows;
-using DalreNia.MapSuite.Drawing;
-using DalreNia.MapSuite.Shapes;
-using DalreNia.MapSuite.Styles;
-using Teigha;
+using ThinkGeo.MapSuite.Drawing;
+using ThinkGeo.MapSuite.Shapes;
+using ThinkGeo.MapSuite.Styles;
 using Teigha.Core;
 using Teigha.TD;
 
@@ -443,6 +442,26 @@ namespace CadDumper
             // 0.1 so the line still draws.
             returnValue = (float)(returnValue <= 0 ? Convert.ToSingle(.1) : returnValue);
             return returnValue;
+        }
+
+        private LineDashStyle GetLineDashStyle(OdDbEntity entity)
+        {
+            string linetype = entity.linetype();
+
+            // By-layer takes the linetype of the entity's layer, as the colour and weight do.
+            if (linetype.ToUpperInvariant().Equals("BYLAYER"))
+            {
+                OdDbLayerTableRecord layer = (OdDbLayerTableRecord)entity.layerId().safeOpenObject();
+                linetype = ((OdDbLinetypeTableRecord)layer.linetypeObjectId().safeOpenObject()).getName();
+            }
+
+            // Linetypes are matched by their usual names; any other, such as CONTINUOUS, is solid.
+            linetype = linetype.ToUpperInvariant();
+            if (linetype.Contains("DASHDOTDOT") || linetype.Contains("DIVIDE")) return LineDashStyle.DashDotDot;
+            if (linetype.Contains("DASHDOT") || linetype.Contains("CENTER")) return LineDashStyle.DashDot;
+            if (linetype.Contains("DASH") || linetype.Contains("HIDDEN")) return LineDashStyle.Dash;
+            if (linetype.Contains("DOT")) return LineDashStyle.Dot;
+            return LineDashStyle.Solid;
         }
 
         private GeoColor GetColor(OdDbEntity entity, GeoColor color)

@@ -1,0 +1,75 @@
+// Stand-in for the style types of ThinkGeo Map Suite 10 (ThinkGeo.MapSuite.Styles): styles keep
+// their pens, brushes and symbols; nothing is drawn.
+using ThinkGeo.MapSuite.Drawing;
+
+namespace ThinkGeo.MapSuite.Styles
+{
+    public abstract class Style
+    {
+    }
+
+    public class AreaStyle : Style
+    {
+        public AreaStyle(GeoPen outlinePen)
+        {
+            OutlinePen = outlinePen;
+        }
+
+        public AreaStyle(GeoSolidBrush fillSolidBrush)
+        {
+            FillSolidBrush = fillSolidBrush;
+        }
+
+        public GeoPen OutlinePen { get; set; }
+
+        public GeoSolidBrush FillSolidBrush { get; set; }
+    }
+
+    public class LineStyle : Style
+    {
+        public LineStyle(GeoPen outerPen)
+        {
+            OuterPen = outerPen;
+        }
+
+        public GeoPen OuterPen { get; set; }
+    }
+
+    public enum PointSymbolType
+    {
+        Diamond2
+    }
+
+    public class PointStyle : Style
+    {
+        public PointStyle(PointSymbolType symbolType, GeoSolidBrush symbolSolidBrush, float symbolSize)
+        {
+            SymbolType = symbolType;
+            SymbolSolidBrush = symbolSolidBrush;
+            SymbolSize = symbolSize;
+        }
+
+        public PointSymbolType SymbolType { get; set; }
+
+        public GeoSolidBrush SymbolSolidBrush { get; set; }
+
+        public float SymbolSize { get; set; }
+    }
+
+    public static class LineStyles
+    {
+        /// <summary>A line of one pen of the given colour, width and dash style.</summary>
+        public static LineStyle CreateSimpleLineStyle(GeoColor lineColor, float lineWidth, LineDashStyle lineDashStyle, bool areRoundEndCaps)
+        {
+            return new LineStyle(new GeoPen(lineColor, lineWidth) { DashStyle = lineDashStyle });
+        }
+    }
+
+    public static class PointStyles
+    {
+        public static PointStyle CreateSimplePointStyle(PointSymbolType pointSymbolType, GeoColor fillColor, float size)
+        {
+            return new PointStyle(pointSymbolType, new GeoSolidBrush(fillColor), size);
+        }
+    }
+}
