@@ -24,7 +24,7 @@ namespace VideoOS.Transact.Server.DRARIVEL
             // The requested culture is applied only for the duration of this block, so the group
             // name is read from resources in that language and the caller's culture is put back
             // afterwards.
-            using (new ThreadCulturePreserver(culture: culture, preservedCulture: CultureInfo.CurrentCulture))
+            using (new ThreadCulturePreserver(resourceCulture: culture, formatCulture: CultureInfo.CurrentCulture))
             {
                 return new Collection<EventGroup>()
                 {
@@ -43,7 +43,7 @@ namespace VideoOS.Transact.Server.DRARIVEL
         /// </summary>
         public override Collection<EventType> GetKnownEventTypes(CultureInfo culture)
         {
-            using (new ThreadCulturePreserver(culture: culture, preservedCulture: CultureInfo.CurrentCulture))
+            using (new ThreadCulturePreserver(resourceCulture: culture, formatCulture: CultureInfo.CurrentCulture))
             {
                 // ToList runs inside the culture scope on purpose; left lazy, the rule names would
                 // be read after the previous culture was restored.

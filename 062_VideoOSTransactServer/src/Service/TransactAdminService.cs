@@ -29,17 +29,17 @@ namespace VideoOS.Transact.Server.Service
         {
             // Authentication failures are reported with the "Sender" fault code, so the client
             // knows to fix its token; server and database faults below use "Receiver".
-            return new FaultException<AdminServiceFaultDetail>(new AdminServiceFaultDetail { ErrorCode = (int)AdminServiceErrorCode.InvalidAuthentication }, "Invalid authentication", new FaultCode("Sender"));
+            return new FaultException<AdminServiceFaultDetail>(new AdminServiceFaultDetail { ErrorCode = (int)AdminServiceFaultErrorCodes.InvalidAuthentication }, "Invalid authentication", new FaultCode("Sender"));
         }
 
         protected override FaultException CreateServerFaultException()
         {
-            return new FaultException<AdminServiceFaultDetail>(new AdminServiceFaultDetail { ErrorCode = (int)AdminServiceErrorCode.ServerException }, "Server exception", new FaultCode("Receiver"));
+            return new FaultException<AdminServiceFaultDetail>(new AdminServiceFaultDetail { ErrorCode = (int)AdminServiceFaultErrorCodes.Unclassified }, "Server exception", new FaultCode("Receiver"));
         }
 
         protected override FaultException CreateDatabaseFaultException(DatabaseException ex)
         {
-            return new FaultException<AdminServiceFaultDetail>(new AdminServiceFaultDetail { ErrorCode = (int)AdminServiceErrorCode.DatabaseException }, "Generic database exception", new FaultCode("Receiver"));
+            return new FaultException<AdminServiceFaultDetail>(new AdminServiceFaultDetail { ErrorCode = (int)AdminServiceFaultErrorCodes.GenericDatabaseException }, "Generic database exception", new FaultCode("Receiver"));
         }
 
         /// <summary>
@@ -49,7 +49,7 @@ namespace VideoOS.Transact.Server.Service
         private Exception LogAndCreateInvalidConnectorIdFaultException(Guid connectorId, [CallerMemberName] string methodName = "")
         {
             _log.Error(this, string.Format(CultureInfo.InvariantCulture, "Invalid connector id in call: {0}. ConnectorId = {1}", methodName, connectorId));
-            return new FaultException<AdminServiceFaultDetail>(new AdminServiceFaultDetail { ErrorCode = (int)AdminServiceErrorCode.InvalidConnectorId }, "Invalid connector id", new FaultCode("Sender"));
+            return new FaultException<AdminServiceFaultDetail>(new AdminServiceFaultDetail { ErrorCode = (int)AdminServiceFaultErrorCodes.InvalidConnectorId }, "Invalid connector id", new FaultCode("Sender"));
         }
 
         /// <summary>
@@ -84,7 +84,7 @@ namespace VideoOS.Transact.Server.Service
                 // The null check keeps the log line readable when the client left the culture name
                 // out.
                 _log.Error(this, string.Format(CultureInfo.InvariantCulture, "Unable to resolve culture name parameter in call: {0}. CultureName = {1}", methodName, cultureName ?? "<null>"));
-                throw new FaultException<AdminServiceFaultDetail>(new AdminServiceFaultDetail { ErrorCode = (int)AdminServiceErrorCode.InvalidCultureName }, "Invalid culture name", new FaultCode("Sender"));
+                throw new FaultException<AdminServiceFaultDetail>(new AdminServiceFaultDetail { ErrorCode = (int)AdminServiceFaultErrorCodes.InvalidCultureName }, "Invalid culture name", new FaultCode("Sender"));
             }
         }
 

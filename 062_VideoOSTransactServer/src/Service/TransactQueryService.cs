@@ -39,7 +39,7 @@ namespace VideoOS.Transact.Server.Service
         {
             return new FaultException<QueryServiceFaultDetail>(new QueryServiceFaultDetail()
             {
-                ErrorCode = (int)QueryServiceErrorCodes.InvalidAuthentication,
+                ErrorCode = (int)QueryServiceFaultErrorCodes.InvalidAuthentication,
             }, "Invalid authentication", new FaultCode("Sender"));
         }
 
@@ -47,7 +47,7 @@ namespace VideoOS.Transact.Server.Service
         {
             return new FaultException<QueryServiceFaultDetail>(new QueryServiceFaultDetail()
             {
-                ErrorCode = (int)QueryServiceErrorCodes.GeneralServerError,
+                ErrorCode = (int)QueryServiceFaultErrorCodes.Unclassified,
             }, "Server exception", new FaultCode("Receiver"));
         }
 
@@ -60,17 +60,17 @@ namespace VideoOS.Transact.Server.Service
             if (databaseException is UnknownSourceDatabaseException)
                 return new FaultException<QueryServiceFaultDetail>(new QueryServiceFaultDetail()
                 {
-                    ErrorCode = (int)QueryServiceErrorCodes.UnknownSource,
+                    ErrorCode = (int)QueryServiceFaultErrorCodes.UnknownSource,
                 }, "Unknown source id", new FaultCode("Sender"));
             if (databaseException is UnlicensedSourceDatabaseException)
                 return new FaultException<QueryServiceFaultDetail>(new QueryServiceFaultDetail()
                 {
-                    ErrorCode = (int)QueryServiceErrorCodes.UnlicsensedSource,
+                    ErrorCode = (int)QueryServiceFaultErrorCodes.UnlicensedSource,
                 }, "Unlicensed source", new FaultCode("Sender"));
 
             return new FaultException<QueryServiceFaultDetail>(new QueryServiceFaultDetail()
             {
-                ErrorCode = (int)QueryServiceErrorCodes.GeneralDatabaseError,
+                ErrorCode = (int)QueryServiceFaultErrorCodes.GenericDatabaseException,
             }, "Generic database exception", new FaultCode("Receiver"));
         }
 
@@ -83,7 +83,7 @@ namespace VideoOS.Transact.Server.Service
             _log.Error(this, string.Format(CultureInfo.InvariantCulture, "Invalid session id in call: {0}. SessionId = {1}", methodName, sessionId));
             return new FaultException<QueryServiceFaultDetail>(new QueryServiceFaultDetail()
             {
-                ErrorCode = (int)QueryServiceErrorCodes.InvalidSessionId,
+                ErrorCode = (int)QueryServiceFaultErrorCodes.InvalidSessionId,
             }, "Invalid session id", new FaultCode("Sender"));
         }
         public async Task<GetTransactionLinesResult> GetLinesForTransactionAsync(string token, GetLinesForTransactionParameters parameters)
@@ -149,7 +149,7 @@ namespace VideoOS.Transact.Server.Service
                     {
                         throw new FaultException<QueryServiceFaultDetail>(new QueryServiceFaultDetail()
                         {
-                            ErrorCode = (int)QueryServiceErrorCodes.GeneralServerError,
+                            ErrorCode = (int)QueryServiceFaultErrorCodes.Unclassified,
                         }, "Session manager closed.", new FaultCode("Receiver"));
                     }
                     // DateTime.MaxValue as the anchor with zero lines after yields the newest

@@ -10,6 +10,8 @@ using VideoOS.Transact.Server.Session;
 
 namespace VideoOS.Transact.Server.Service
 {
+    using ServiceHost = System.ServiceModel.ServiceHost;
+
     /// <summary>
     /// Hosts the admin and query services twice each, once behind credential login over WSHttp and
     /// once behind token login over BasicHttp.

@@ -9,6 +9,8 @@ using System.ServiceModel.Security;
 
 namespace VideoOS.Transact.Server.Service
 {
+    using ServiceHost = System.ServiceModel.ServiceHost;
+
     internal static class WebServiceSettings
     {
         public static int PluginWebServicePort

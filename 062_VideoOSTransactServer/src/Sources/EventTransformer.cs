@@ -42,7 +42,7 @@ namespace VideoOS.Transact.Server.Sources
             _relatedCameras = new ReferenceList();
             foreach (var reference in _sourceItem.RelatedCameras)
             {
-                var item = Configuration.Instance.GetItem(reference, Kind.Camera);
+                var item = Platform.Configuration.Instance.GetItem(reference, Kind.Camera);
 
                 if (item != null)
                 {

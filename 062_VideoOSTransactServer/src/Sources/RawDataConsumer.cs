@@ -207,8 +207,8 @@ namespace VideoOS.Transact.Server.Sources
                 _log.Error(this, string.Format(CultureInfo.InvariantCulture,"The transaction definition {0} for source {1} is invalid. It lacks a proper start pattern to find transactions. Transactions will not be read from source",_transactionDefinition.Name, _sourceItem.Name));
                 return false;
             }
-            // Without a NewLineAfter filter no line would ever end, so nothing would be written.
-            if (!_transactionDefinition.Filters.Any(filter => filter.Action == FilterAction.NewLineAfter))
+            // Without a NewLine filter no line would ever end, so nothing would be written.
+            if (!_transactionDefinition.Filters.Any(filter => filter.Action == FilterAction.NewLine))
             {
                 _log.Error(this, string.Format(CultureInfo.InvariantCulture, "The transaction definition {0} for source {1} is invalid. It lacks a new line filter to define lines. Transactions will not be read from source", _transactionDefinition.Name, _sourceItem.Name));
                 return false;
@@ -306,13 +306,13 @@ namespace VideoOS.Transact.Server.Sources
                 IFragmentSink transformer;
                 switch (transactFilter.Action)
                 {
-                    case FilterAction.Replace:
+                    case FilterAction.Substitute:
                         transformer = new ReplaceTransformer(transactFilter.GetParsedFilterText(definition.Encoding), transactFilter.Substitution);
                         break;
-                    case FilterAction.Remove:
+                    case FilterAction.Omit:
                         transformer = new ReplaceTransformer(transactFilter.GetParsedFilterText(definition.Encoding), string.Empty);                        
                         break;
-                    case FilterAction.NewLineAfter:
+                    case FilterAction.NewLine:
                         transformer = new LineTerminatorTransformer(transactFilter.GetParsedFilterText(definition.Encoding));                        
                         break;
                     default:

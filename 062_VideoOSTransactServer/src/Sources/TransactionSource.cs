@@ -182,7 +182,7 @@ namespace VideoOS.Transact.Server.Sources
             get { return _sourceItem.Name; }
         }
 
-        internal DateTime MinimalAcceptedTimestamp
+        public DateTime MinimalAcceptedTimestamp
         {
             get
             {
