@@ -382,7 +382,7 @@ namespace VideoOS.IM.Plugin
                 inCameraName = null;
                 if (String.IsNullOrWhiteSpace(inCameraName) == true)
                 {
-                    var camItem = Configuration.Instance.GetItem(CameraGuid, Kind.Camera);
+                    var camItem = VideoOS.Platform.Configuration.Instance.GetItem(CameraGuid, Kind.Camera);
                     if ((object)camItem != null)
                     {
                         inCameraName = camItem.Name;
@@ -871,7 +871,7 @@ namespace VideoOS.IM.Plugin
                         Window_NewIncidentDetailToSave win = new Window_NewIncidentDetailToSave(GlobalIncidentManagerPluginDtoDALInstanceSelector.AllAvailableDynamicalDataOptions);
                         win.MyActionChosen += (inAction2, inNewObject) =>
                         {
-                            if (inAction2 == Window_NewIncidentDetailToSave.MyFormActions.Store)
+                            if (inAction2 == Window_NewIncidentDetailToSave.MyFormActions.Save)
                             {
                                 //start and end of incident - pick up from this plugin
                                 inNewObject.Start = incidentTracker.StartOfIncident;
@@ -926,7 +926,7 @@ namespace VideoOS.IM.Plugin
                     Window_NewIncidentDetailToSave win = new Window_NewIncidentDetailToSave(GlobalIncidentManagerPluginDtoDALInstanceSelector.AllAvailableDynamicalDataOptions);
                     win.MyActionChosen += (inAction2, inNewObject) =>
                     {
-                        if (inAction2 == Window_NewIncidentDetailToSave.MyFormActions.Store)
+                        if (inAction2 == Window_NewIncidentDetailToSave.MyFormActions.Save)
                         {
                             inNewObject.Start = DateTime.UtcNow;
                             inNewObject.End = DateTime.UtcNow;
@@ -1054,12 +1054,12 @@ namespace VideoOS.IM.Plugin
             try
             {
                 //Only if item configuration does not exist yet
-                var buildInFolder = Configuration.Instance.GetItemConfiguration(Constants.IncidentManagerPluginId, kind, kind);
+                var buildInFolder = VideoOS.Platform.Configuration.Instance.GetItemConfiguration(Constants.IncidentManagerPluginId, kind, kind);
                 if (buildInFolder == null)
                 {
                     //Note: Guid.Empty is correct, do not change
                     buildInFolder = new Item(EnvironmentManager.Instance.MasterSite.ServerId, Guid.Empty, kind, name, FolderType.No, kind);
-                    Configuration.Instance.SaveItemConfiguration(Constants.IncidentManagerPluginId, buildInFolder);
+                    VideoOS.Platform.Configuration.Instance.SaveItemConfiguration(Constants.IncidentManagerPluginId, buildInFolder);
                 }
             }
             catch (Exception ex)

@@ -42,6 +42,8 @@ namespace VideoOS.Platform.Admin
         /// <summary>Contains master items of devices that are not cameras or I/O, such as access control systems and their units.</summary>
         [EnumMember(Value = "10")]
         DeviceMasterItems,
+        [EnumMember(Value = "11")]
+        Group,
     }
 }
 
@@ -65,6 +67,8 @@ namespace VideoOS.Platform
         /// <summary>Places a folder or item on the first level under Advanced configuration.</summary>
         [EnumMember(Value = "2")]
         Root,
+        [EnumMember(Value = "3")]
+        Licenses,
     }
 
     /// <summary>

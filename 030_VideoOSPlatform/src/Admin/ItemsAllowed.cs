@@ -11,5 +11,6 @@ namespace VideoOS.Platform.Admin
         One,
         /// <summary>Many items are allowed.</summary>
         Many,
+        Single = One,
     }
 }

@@ -47,5 +47,7 @@ namespace VideoOS.Platform.Admin
         /// <summary>Hidden in the left tree.</summary>
         [EnumMember(Value = "12")]
         HideInLeftTree,
+        [EnumMember(Value = "13")]
+        First_900,
     }
 }

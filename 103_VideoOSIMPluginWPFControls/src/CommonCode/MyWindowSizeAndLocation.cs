@@ -15,7 +15,7 @@ namespace VideoOS.IM.Plugin.WPFControls.CommonCode
         /// rectangle. On an exception the fields set so far are kept and the rest keep their
         /// defaults.
         /// </summary>
-        public MyWindowSizeAndLocation(double inLeft, double inTop, Size inSize, WindowState inState, ContentControl inControl, Window inWindow = null)
+        public MyWindowSizeAndLocation(double inLeft, double inTop, Size inSize, WindowState inState, ContentControl inControl = null, Window inWindow = null)
         {
             try
             {

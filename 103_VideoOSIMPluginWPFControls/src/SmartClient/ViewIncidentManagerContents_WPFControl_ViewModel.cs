@@ -67,7 +67,7 @@ namespace VideoOS.IM.Plugin.WPFControls.SmartClient
         public event EventHandler<UserActionEventArguments<DtoIncident, IncidentContentActionId>> UserActionExecuted =
             delegate { };
 
-        public ViewIncidentManagerContents_WPFControl_ViewModel(EListDialogPurpose dialogPurpose)
+        public ViewIncidentManagerContents_WPFControl_ViewModel(EListDialogPurpose dialogPurpose = EListDialogPurpose.ListPurpose)
         {
             // The DAL factory may be unset, leaving this null; every load, delete and export then
             // relies on it being present.

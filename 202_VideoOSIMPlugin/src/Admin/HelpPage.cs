@@ -24,7 +24,7 @@ namespace VideoOS.IM.Plugin.Admin
             _bannerMiddle.BackgroundImage = OemResourcesController.Instance.BannerMiddle;
             _bannerRight.BackgroundImage = OemResourcesController.Instance.BannerRight;
             _incidentsIcon.Image = Properties.Resources.IncidentManager;
-            _incidentsLabel.Text = Resources.Strings.Incidents + ":";
+            _incidentsLabel.Text = Localization.Resources.Strings.Incidents + ":";
 
             // The folder name must match the UI culture name exactly, for example "de-DE".
             string relHtmlPath = $@"{HTML_FOLDER}\{Thread.CurrentThread.CurrentUICulture}\{HTML_HELPFILE}";

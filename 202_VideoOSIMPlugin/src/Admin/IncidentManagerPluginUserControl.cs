@@ -200,7 +200,7 @@ namespace VideoOS.IM.Plugin.Admin
 
             switch (e.ActionId)
             {
-                case EManageDynamicalDataTypesAndOptionsActionId.Add:
+                case EManageDynamicalDataTypesAndOptionsActionId.CreateNew:
                 {
                     // The new record takes the scope of the control that raised the action, so it
                     // belongs to that tab's list.

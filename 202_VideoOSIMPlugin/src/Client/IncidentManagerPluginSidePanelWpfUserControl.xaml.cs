@@ -37,7 +37,7 @@ namespace VideoOS.IM.Plugin.Client
 			// control.
 			ButtonsOnBottom_WPFControl_SideMenuControl.MyActionChosen += delegate (ButtonsOnBottom_WPFControl_v.MyFormActions inAction)
 			{
-				if (inAction == ButtonsOnBottom_WPFControl_v.MyFormActions.OpenMenu)
+				if (inAction == ButtonsOnBottom_WPFControl_v.MyFormActions.Menus)
 				{
 					// Init may run before Loaded has set the owner window, so the main window is
 					// fetched here as well.
@@ -58,7 +58,7 @@ namespace VideoOS.IM.Plugin.Client
 				if (inAction == ButtonsOnBottom_WPFControl_v.MyFormActions.StartIncident)
 					GlobalFunctions.Action_StartLiveIncident?.Invoke();
 
-				if (inAction == ButtonsOnBottom_WPFControl_v.MyFormActions.StartLiveIncident)
+				if (inAction == ButtonsOnBottom_WPFControl_v.MyFormActions.StartIncident)
 					GlobalFunctions.Action_StartLiveIncidentNoClips?.Invoke();
 			};
 

@@ -17,7 +17,7 @@ namespace VideoOS.IM.Plugin.Client
         public override void PropertiesLoaded()
         {
 			string storedId = GetProperty("SelectedGUID");
-			_configItems = Configuration.Instance.GetItemConfigurations(Constants.IncidentManagerPluginId, null, IncidentManagerPluginDefinition.IncidentManagerPluginKind);
+			_configItems = VideoOS.Platform.Configuration.Instance.GetItemConfigurations(Constants.IncidentManagerPluginId, null, IncidentManagerPluginDefinition.IncidentManagerPluginKind);
 			// Stored id is applied only when configurations are loaded, so SomeName can be
 			// resolved from them.
 			if (storedId != null && _configItems != null)

@@ -104,7 +104,7 @@ namespace VideoOS.IM.Plugin.Client
                             // the picker's StartTime and EndTime at that moment.
                             wTime.MyActionChosen += delegate (Window_StartEndTimePicker.MyFormActions inMyFormActionWTime)
                             {
-                                if (inMyFormActionWTime == Window_StartEndTimePicker.MyFormActions.Save)
+                                if (inMyFormActionWTime == Window_StartEndTimePicker.MyFormActions.OK)
                                 {
                                     //Sending Telemetry
                                     VideoOS.Platform.ClientControl.Instance.TelemetryClient.TrackEvent(TelemetryStringConstants.AddCameraToDraftSequence, null, null);
@@ -145,14 +145,14 @@ namespace VideoOS.IM.Plugin.Client
                             WPFControls.Forms.Wpf.Window_StartEndTimePicker wTime2 = new(relatedCameraId, IncidentManagerBackgroundPlugin.PlaybackInfoHolderClassInstance);
                             wTime2.MyActionChosen += delegate (Window_StartEndTimePicker.MyFormActions inMyFormActionWTime)
                             {
-                                if (inMyFormActionWTime == Window_StartEndTimePicker.MyFormActions.Save)
+                                if (inMyFormActionWTime == Window_StartEndTimePicker.MyFormActions.OK)
                                 {
                                     // The incident list opens only after the time span is saved,
                                     // so both dialogs must be completed before anything is
                                     // created.
                                     Common.GlobalFunctions.OpenWindow_IncidentList(EListDialogPurpose.SelectEntity, delegate (Window_Incident_List.MyFormActions inAction, DtoIncident? inSelectedObject)
                                     {
-                                        if (inAction == Window_Incident_List.MyFormActions.SelectClicked)
+                                        if (inAction == Window_Incident_List.MyFormActions.SelectIncident)
                                         {
                                             // If Select is clicked with nothing selected, nothing
                                             // is created and no telemetry is sent.
@@ -194,7 +194,7 @@ namespace VideoOS.IM.Plugin.Client
                             WPFControls.Forms.Wpf.Window_StartEndTimePicker wTime3 = new(relatedCameraId, IncidentManagerBackgroundPlugin.PlaybackInfoHolderClassInstance);
                             wTime3.MyActionChosen += delegate (Window_StartEndTimePicker.MyFormActions inMyFormActionWTime)
                             {
-                                if (inMyFormActionWTime == Window_StartEndTimePicker.MyFormActions.Save)
+                                if (inMyFormActionWTime == Window_StartEndTimePicker.MyFormActions.OK)
                                 {
                                     // The new incident form gets the dynamic data options from the
                                     // DAL selector.

@@ -48,7 +48,7 @@ namespace VideoOS.IM.Plugin.Client
         {
             // Only the report and details actions are handled; any other action id, or a null
             // selected incident, does nothing.
-            if (e.ActionId == IncidentContentActionId.DetailsIncidentReport)
+            if (e.ActionId == IncidentContentActionId.IncidentReport)
             {
                 if (e.SelectedObjectInstance != null)
                 {
@@ -57,7 +57,7 @@ namespace VideoOS.IM.Plugin.Client
                     window.ShowDialog();
                 }
             }
-            else if (e.ActionId == IncidentContentActionId.DetailsIncident)
+            else if (e.ActionId == IncidentContentActionId.SelectIncident)
             {
                 if (e.SelectedObjectInstance != null)
                 {

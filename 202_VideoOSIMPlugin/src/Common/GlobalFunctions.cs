@@ -88,6 +88,14 @@ namespace VideoOS.IM.Plugin.Common
         /// The owner geometry is applied first, and the geometry the menu actually ends up with is
         /// then stored in the _Incident property.
         /// </summary>
+        /// <summary>
+        /// The toolbar picture of an icon resource: a bitmap of its own, or null when there is no icon.
+        /// </summary>
+        public static System.Drawing.Bitmap GetBitmapFromIcon(System.Drawing.Image icon)
+        {
+            return icon == null ? null : new System.Drawing.Bitmap(icon);
+        }
+
         public static void OpenWindow_Menus_SubOptions()
         {
             Client.Forms.MainOptions_Menus_SubOptions f_menusOption = new Client.Forms.MainOptions_Menus_SubOptions();
@@ -160,7 +168,7 @@ namespace VideoOS.IM.Plugin.Common
             //Subscribe to action
             wViewDraftSequence.MyActionChosen += (Window_ViewDraftSequence.MyFormActions inMyFormAction) =>
             {
-                if (inMyFormAction == Window_ViewDraftSequence.MyFormActions.AddAllToExistingIncident)
+                if (inMyFormAction == Window_ViewDraftSequence.MyFormActions.ViewDraftSequence_AddAllToIncident)
                 {
                     Window_Incident_List w_incidentList = new Window_Incident_List(GeneralForms.EListDialogPurpose.Select);
                     // The handler runs during ShowDialog, while the draft window still holds its
@@ -171,7 +179,7 @@ namespace VideoOS.IM.Plugin.Common
                     return;
                 }
 
-                if (inMyFormAction == Window_ViewDraftSequence.MyFormActions.PlaySelected)
+                if (inMyFormAction == Window_ViewDraftSequence.MyFormActions.ViewDraftSequence_PlayClip)
                 {
                     // A null incident lets the selected draft sequences play without an incident.
                     Window_Incident_ViewLiveVideos w_liveVideos = new Window_Incident_ViewLiveVideos(null);
@@ -181,7 +189,7 @@ namespace VideoOS.IM.Plugin.Common
                     return;
                 }
 
-                if (inMyFormAction == Window_ViewDraftSequence.MyFormActions.CreateNewIncident)
+                if (inMyFormAction == Window_ViewDraftSequence.MyFormActions.ViewDraftSequence_SaveAllAsNew)
                 {
                     // A null DAL is not rejected here; SaveNewIncidentWithSequences reports it as
                     // a failed create.
@@ -212,7 +220,7 @@ namespace VideoOS.IM.Plugin.Common
                     return;
                 }
 
-                if (inMyFormAction == Window_ViewDraftSequence.MyFormActions.AddSelectedToExistingIncident)
+                if (inMyFormAction == Window_ViewDraftSequence.MyFormActions.ViewDraftSequence_SelectiveSave)
                 {
                     Window_Incident_List w_incidentList = new Window_Incident_List(GeneralForms.EListDialogPurpose.Select);
                     // Only the first selected sequence is attached, see
@@ -232,7 +240,7 @@ namespace VideoOS.IM.Plugin.Common
         /// </summary>
         private static void AddAllSequencesToIncident(Window_ViewDraftSequence wViewDraftSequence, Window_Incident_List.MyFormActions inAction, DtoIncident inSelectedObject)
         {
-            if (inAction == Window_Incident_List.MyFormActions.Select && inSelectedObject != null)
+            if (inAction == Window_Incident_List.MyFormActions.SelectIncident && inSelectedObject != null)
             {
                 ADtoDAL aDtoDal = GlobalIncidentManagerPluginDtoDALInstanceSelector.GetDtoDALImplementation?.Invoke();
                 List<DtoIncidentSequence> sequences = wViewDraftSequence.GetAllSequences();
@@ -267,7 +275,7 @@ namespace VideoOS.IM.Plugin.Common
         /// </summary>
         private static void AddSelectedSequenceToIncident(Window_ViewDraftSequence wViewDraftSequence, Window_Incident_List.MyFormActions inAction, DtoIncident inSelectedObject)
         {
-            if (inAction == Window_Incident_List.MyFormActions.Select && inSelectedObject != null)
+            if (inAction == Window_Incident_List.MyFormActions.SelectIncident && inSelectedObject != null)
             {
                 ADtoDAL aDtoDal = GlobalIncidentManagerPluginDtoDALInstanceSelector.GetDtoDALImplementation?.Invoke();
                 DtoIncidentSequence sequence = wViewDraftSequence.GetAllSelectedSequences()?.FirstOrDefault();
@@ -333,7 +341,7 @@ namespace VideoOS.IM.Plugin.Common
             // ViewVideos handler.
             win_incident.MyActionChosen += (Window_incidentDetail.MyFormActions inAction2, DtoIncident inSelectedObject) =>
             {
-                if (inAction2 == Window_incidentDetail.MyFormActions.ViewVideos)
+                if (inAction2 == Window_incidentDetail.MyFormActions.Main_Video)
                 {
                     Window_Incident_ViewLiveVideos w_liveVideos = new Window_Incident_ViewLiveVideos(inSelectedObject);
                     // The sequences come from the detail window as it is when the action fires.
