@@ -231,6 +231,21 @@ namespace VideoOS.ServerConfigurator.CertificateRegistration
         FailedHttpRequest = 44,
 
         /// <summary>
+        /// The registry keys of the server could not be written or removed
+        /// </summary>
+        ErrorUpdatingRegistryKeys = 45,
+
+        /// <summary>
+        /// The server's public key could not be stored with its registered service
+        /// </summary>
+        ErrorUpdatingPublicKeyInRegisteredServices = 46,
+
+        /// <summary>
+        /// Same as Success
+        /// </summary>
+        OK = Success,
+
+        /// <summary>
         /// Same as Success
         /// </summary>
         Ok = Success,

@@ -33,6 +33,16 @@ namespace VideoOS.LogServer.Registrars
         {
         }
 
+        /// <summary>
+        /// The registrar stops and starts the log server's Windows service, named by the OEM
+        /// resources, around the change of its configuration.
+        /// </summary>
+        private LogServerCertificateRegistrar(ILogServerConfigHelper logServerConfigHelper, ILogServerOemResources logServerOemResources)
+            : base(logServerOemResources.LogServerServiceName)
+        {
+            _logServerConfigHelper = logServerConfigHelper;
+        }
+
         /// <inheritdoc/>
         protected override Status ModifyConfiguration(bool encryptionEnabled, string thumbprint)
         {

@@ -9,6 +9,7 @@ namespace VideoOS.LogServer.Registrars
     using VideoOS.LogServer.Utilities.Oem;
     using VideoOS.ServerConfigurator.CertificateRegistration;
     using VideoOS.Utilities.OemResource;
+    using IServiceControllerFactory = VideoOS.Common.EnvironmentServices.IServiceControllerFactory;
 
     public partial class LogServerSetManagementServerRegistrar : SetManagementServerRegistrarBase
     {
@@ -51,6 +52,22 @@ namespace VideoOS.LogServer.Registrars
                 serviceControllerFactory,
                 webRequestFactory)
         {
+        }
+
+        private LogServerSetManagementServerRegistrar(
+            ILogServerConfigHelper logServerConfigHelper,
+            ICustomDataUpdater customDataUpdater,
+            ILogServerOemResources logServerOemResources,
+            TimeSpan timeSpan,
+            IRegistryService registryTools,
+            IServiceControllerFactory serviceControllerFactory,
+            IWebRequestFactory webRequestFactory)
+            : base(logServerOemResources.LogServerServiceName, timeSpan, serviceControllerFactory, webRequestFactory)
+        {
+            _logServerConfigHelper = logServerConfigHelper;
+            _customDataUpdater = customDataUpdater;
+            _logServerOemResources = logServerOemResources;
+            _registryTools = registryTools;
         }
 
         /// <inheritdoc />
