@@ -105,6 +105,14 @@ namespace VideoOS.Common.Integration.Configuration
         }
 
         /// <summary>
+        /// Adds the item of a row that was loaded into the dataset, not created there.
+        /// </summary>
+        internal IConfigurationItem AddLoaded(DataRow row)
+        {
+            return AddInternal(row, false);
+        }
+
+        /// <summary>
         /// Lets a new item join the groups that insert new members automatically.
         /// </summary>
         protected virtual void CheckAutoGroupAdd(IConfigurationItem item)
