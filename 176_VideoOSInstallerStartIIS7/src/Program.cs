@@ -2,6 +2,7 @@ using System;
 using System.Globalization;
 using System.Windows.Forms;
 using Microsoft.Web.Administration;
+using Application = System.Windows.Forms.Application;
 using System.ComponentModel;
 using System.ServiceProcess;
 using System.Threading;
