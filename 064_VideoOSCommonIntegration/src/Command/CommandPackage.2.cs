@@ -41,6 +41,25 @@ namespace VideoOS.Common.Integration.Command
         /// </summary>
         [System.Runtime.Serialization.EnumMemberAttribute()]
         VerifyStorageAndArchiveOnline = 5,
+        // The operations on storages and archives that the recorder carries out for the server.
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        CreateStorage = 6,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        CreateArchive = 7,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        RemoveStorage = 8,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        RemoveArchive = 9,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        EmptyTable = 10,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        DeleteTable = 11,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        MoveDevice = 12,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        StorageExists = 13,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        FilterDeviceIdsToThoseWithoutMediaOnRecorder = 14,
     }
 
     /// <summary>

@@ -206,7 +206,7 @@ namespace VideoOS.Common.Integration.Configuration
                 // Loads with DefaultToClasses, unlike the getter path, which uses the plain
                 // LoadXml overload.
                 _datarow.Settings = value;
-                Settings.LoadXml(value, SettingsLoadMethod.DefaultToClasses);
+                Settings.LoadXml(value);
             }
         }
 

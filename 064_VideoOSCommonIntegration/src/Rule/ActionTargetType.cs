@@ -18,6 +18,12 @@ namespace VideoOS.Common.Integration.Rule
         /// <summary>
         /// The action target is a Management Server.
         /// </summary>
-        DRARIVEL = 0x00000002
+        DRARIVEL = 0x00000002,
+        DeviceGroup = 0x00000004,
+
+        /// <summary>
+        /// The action takes no targets from the rule.
+        /// </summary>
+        None = Unspecified
     }
 }

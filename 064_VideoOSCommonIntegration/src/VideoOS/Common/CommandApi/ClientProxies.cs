@@ -244,7 +244,9 @@ namespace VideoOS.Common.Integration.Definition {
     public enum Subtypes {
         None = 0,
         Standard = 1,
-        InterconnectedProduct = 2
+        InterconnectedProduct = 2,
+        DrarivelDriver = 4,
+        DrarivelCalvavelDriver = 8
     }
 }
 
