@@ -194,6 +194,16 @@ namespace VideoOS.Common.Integration
 		}
 
 		/// <summary>
+		/// Creates an audit log entry whose audit type and access are not given: they keep their
+		/// default values (AuditType.Unknown, AccessGranted.Default). The description and arguments
+		/// are set afterwards.
+		/// </summary>
+		public LogEntryAudit(LogEntryId logEntryId, string location, SourceType sourceType, string sourceName, string userCredentials, ResourceType resourceType, string resourceName, string resourceLocation, string resourceId) :
+			this(logEntryId, location, sourceType, sourceName, userCredentials, resourceType, resourceName, resourceLocation, resourceId, AuditType.Unknown, AccessGranted.Default)
+		{
+		}
+
+		/// <summary>
 		/// Creates a log entry based based on a <see cref="LogEntryDefinition"/> for non-identifiable sources, ie generic VMS subsystem level audit.
 		/// </summary>
 		/// <param name="location"> Audit of location </param>

@@ -203,8 +203,6 @@ namespace VideoOS.Common.Integration.Configuration
             }
             set
             {
-                // Loads with DefaultToClasses, unlike the getter path, which uses the plain
-                // LoadXml overload.
                 _datarow.Settings = value;
                 Settings.LoadXml(value);
             }
