@@ -3,6 +3,7 @@ using System.Reflection;
 
 [assembly: AssemblyCompany(VideoOS.Transact.Server.AssemblyInfo.CompanyName)]
 [assembly: AssemblyConfiguration(VideoOS.Transact.Server.AssemblyInfo.Configuration)]
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("VideoOS.Tests")]
 
 namespace VideoOS.Transact.Server
 {
