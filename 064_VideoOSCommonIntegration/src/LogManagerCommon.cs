@@ -167,30 +167,30 @@ namespace VideoOS.Common.Integration
 		/// Creates a log entry based based on a <see cref="LogEntryId"/>. Source and description has to be explicitly specified.
 		/// </summary>
 		/// <param name="logEntryId">Id from which the log type and the description is taken</param>
-		/// <param name="location"> Audit of location </param>
+		/// <param name="adminClientIP">The address of the client that made the change (the audit location)</param>
 		/// <param name="sourceType">The source type</param>
 		/// <param name="sourceName">The source name (e.g. client computer network name)</param>
 		/// <param name="userCredentials">User credentials</param>
 		/// <param name="auditType">The type of audit</param>
 		/// <param name="accessGranted">Whether access was granted</param>
-		/// <param name="resourceType">What type of resource is affected, e.g. cameras</param>
-		/// <param name="resourceName">Human-readable device name of the resource affected, e.g. camera Name</param>
-		/// <param name="resourceLocation">Human-readable device location on the resource affected, e.g. physical location, UNC, UM host name etc</param>
-		/// <param name="resourceId">The id of the resource affected, e.g. camera ID</param>
+		/// <param name="objectType">What type of resource is affected, e.g. cameras</param>
+		/// <param name="objectName">Human-readable device name of the resource affected, e.g. camera Name</param>
+		/// <param name="managementServerName">Human-readable device location on the resource affected, e.g. physical location, UNC, UM host name etc</param>
+		/// <param name="objectId">The id of the resource affected, e.g. camera ID</param>
 		/// <param name="arguments">The arguments for the description</param>
-		public LogEntryAudit(LogEntryId logEntryId, string location, SourceType sourceType, string sourceName, string userCredentials, ResourceType resourceType, string resourceName, string resourceLocation, string resourceId, AuditType auditType, AccessGranted accessGranted, params string[] arguments) :
+		public LogEntryAudit(LogEntryId logEntryId, string adminClientIP, SourceType sourceType, string sourceName, string userCredentials, ResourceType objectType, string objectName, string managementServerName, string objectId, AuditType auditType, AccessGranted accessGranted, params string[] arguments) :
 			base((int)logEntryId, Guid.Empty, sourceType, sourceName, arguments)
 		{
-			_location = location;
+			_location = adminClientIP;
 			_userCredentials = userCredentials == null ? string.Empty : userCredentials.ToUpperInvariant();
 			AuditTypeValue = auditType.ToString();
 			AccessGrantedValue = accessGranted.ToString();
-			_resourceLocation = resourceLocation;
-			_resourceName = resourceName;
+			_resourceLocation = managementServerName;
+			_resourceName = objectName;
 			// Enums are stored as names rather than numbers. GetResourceType and the related
 			// helpers parse them back case-insensitively, falling back to Unknown or Default.
-			ResourceTypeValue = resourceType.ToString();
-			_resourceId = resourceId;
+			ResourceTypeValue = objectType.ToString();
+			_resourceId = objectId;
 		}
 
 		/// <summary>

@@ -512,7 +512,8 @@ namespace VideoOS.Common.Integration.Configuration {
         }
 
         public partial class AlertTypeGroupsDataTable : TypedTableBase<AlertTypeGroupsRow> {
-            public AlertTypeGroupsDataTable() : base("AlertTypeGroups") {
+            public AlertTypeGroupsDataTable() {
+                this.TableName = "AlertTypeGroups";
             }
 
             public int Count {
@@ -551,7 +552,8 @@ namespace VideoOS.Common.Integration.Configuration {
         }
 
         public partial class AlertTypesDataTable : TypedTableBase<AlertTypesRow> {
-            public AlertTypesDataTable() : base("AlertTypes") {
+            public AlertTypesDataTable() {
+                this.TableName = "AlertTypes";
                 this.Columns.Add("Description", typeof(string));
                 this.Columns.Add("IDAlertType", typeof(string));
                 this.Columns.Add("Name", typeof(string));
@@ -620,7 +622,8 @@ namespace VideoOS.Common.Integration.Configuration {
         }
 
         public partial class ArchiveDatabasesDataTable : TypedTableBase<ArchiveDatabasesRow> {
-            public ArchiveDatabasesDataTable() : base("ArchiveDatabases") {
+            public ArchiveDatabasesDataTable() {
+                this.TableName = "ArchiveDatabases";
                 this.Columns.Add("Definition", typeof(string));
                 this.Columns.Add("Description", typeof(string));
                 this.Columns.Add("IDArchiveDatabase", typeof(string));
@@ -719,7 +722,8 @@ namespace VideoOS.Common.Integration.Configuration {
         }
 
         public partial class ClientProfileDataTable : TypedTableBase<ClientProfileRow> {
-            public ClientProfileDataTable() : base("ClientProfile") {
+            public ClientProfileDataTable() {
+                this.TableName = "ClientProfile";
                 this.Columns.Add("DefaultProfile", typeof(bool));
                 this.Columns.Add("Description", typeof(string));
                 this.Columns.Add("IDClientProfile", typeof(string));
@@ -838,7 +842,8 @@ namespace VideoOS.Common.Integration.Configuration {
         }
 
         public partial class ClientProfileRoleRelationDataTable : TypedTableBase<ClientProfileRoleRelationRow> {
-            public ClientProfileRoleRelationDataTable() : base("ClientProfileRoleRelation") {
+            public ClientProfileRoleRelationDataTable() {
+                this.TableName = "ClientProfileRoleRelation";
                 this.Columns.Add("IDClientProfile", typeof(string));
                 this.Columns.Add("IDRole", typeof(string));
             }
@@ -897,7 +902,8 @@ namespace VideoOS.Common.Integration.Configuration {
         }
 
         public partial class CompressorsDataTable : TypedTableBase<CompressorsRow> {
-            public CompressorsDataTable() : base("Compressors") {
+            public CompressorsDataTable() {
+                this.TableName = "Compressors";
                 this.Columns.Add("ConfigData", typeof(byte[]));
                 this.Columns.Add("DataRate", typeof(int));
                 this.Columns.Add("Flags", typeof(int));
@@ -1014,7 +1020,8 @@ namespace VideoOS.Common.Integration.Configuration {
         }
 
         public partial class CustomSettingsDataTable : TypedTableBase<CustomSettingsRow> {
-            public CustomSettingsDataTable() : base("CustomSettings") {
+            public CustomSettingsDataTable() {
+                this.TableName = "CustomSettings";
                 this.Columns.Add("DataVersion", typeof(int));
                 this.Columns.Add("IDCustomSetting", typeof(string));
                 this.Columns.Add("ModifiedDate", typeof(DateTime));
@@ -1113,7 +1120,8 @@ namespace VideoOS.Common.Integration.Configuration {
         }
 
         public partial class DeviceDataDistributionDataTable : TypedTableBase<DeviceDataDistributionRow> {
-            public DeviceDataDistributionDataTable() : base("DeviceDataDistribution") {
+            public DeviceDataDistributionDataTable() {
+                this.TableName = "DeviceDataDistribution";
                 this.Columns.Add("device_id", typeof(string));
                 this.Columns.Add("recorder_id", typeof(string));
                 this.Columns.Add("track_id", typeof(string));
@@ -1182,7 +1190,8 @@ namespace VideoOS.Common.Integration.Configuration {
         }
 
         public partial class DeviceGroupMembersDataTable : TypedTableBase<DeviceGroupMembersRow> {
-            public DeviceGroupMembersDataTable() : base("DeviceGroupMembers") {
+            public DeviceGroupMembersDataTable() {
+                this.TableName = "DeviceGroupMembers";
                 this.Columns.Add("LastModified", typeof(DateTime));
                 this.Columns.Add("IDDeviceGroup", typeof(string));
                 this.Columns.Add("IDDevice", typeof(string));
@@ -1264,7 +1273,8 @@ namespace VideoOS.Common.Integration.Configuration {
         }
 
         public partial class DeviceGroupsDataTable : TypedTableBase<DeviceGroupsRow> {
-            public DeviceGroupsDataTable() : base("DeviceGroups") {
+            public DeviceGroupsDataTable() {
+                this.TableName = "DeviceGroups";
                 this.Columns.Add("LastModified", typeof(DateTime));
                 this.Columns.Add("IDParentDeviceGroup", typeof(string));
                 this.Columns.Add("DeviceType", typeof(string));
@@ -1410,7 +1420,8 @@ namespace VideoOS.Common.Integration.Configuration {
         }
 
         public partial class DeviceLinksDataTable : TypedTableBase<DeviceLinksRow> {
-            public DeviceLinksDataTable() : base("DeviceLinks") {
+            public DeviceLinksDataTable() {
+                this.TableName = "DeviceLinks";
                 this.Columns.Add("LastModified", typeof(DateTime));
                 this.Columns.Add("Priority", typeof(int));
                 this.Columns.Add("IDDevice", typeof(string));
@@ -1502,7 +1513,8 @@ namespace VideoOS.Common.Integration.Configuration {
         }
 
         public partial class DevicePrivacyMaskDataTable : TypedTableBase<DevicePrivacyMaskRow> {
-            public DevicePrivacyMaskDataTable() : base("DevicePrivacyMask") {
+            public DevicePrivacyMaskDataTable() {
+                this.TableName = "DevicePrivacyMask";
                 this.Columns.Add("IDDevice", typeof(string));
                 this.Columns.Add("LastModified", typeof(DateTime));
             }
@@ -1561,7 +1573,8 @@ namespace VideoOS.Common.Integration.Configuration {
         }
 
         public partial class DevicesDataTable : TypedTableBase<DevicesRow> {
-            public DevicesDataTable() : base("Devices") {
+            public DevicesDataTable() {
+                this.TableName = "Devices";
                 this.Columns.Add("LastModified", typeof(DateTime));
                 this.Columns.Add("IDHardware", typeof(string));
                 this.Columns.Add("Name", typeof(string));
@@ -1955,7 +1968,8 @@ namespace VideoOS.Common.Integration.Configuration {
         }
 
         public partial class EnterpriseServersDataTable : TypedTableBase<EnterpriseServersRow> {
-            public EnterpriseServersDataTable() : base("EnterpriseServers") {
+            public EnterpriseServersDataTable() {
+                this.TableName = "EnterpriseServers";
                 this.Columns.Add("Address", typeof(string));
                 this.Columns.Add("IDEnterpriseServer", typeof(string));
                 this.Columns.Add("Name", typeof(string));
@@ -2024,7 +2038,8 @@ namespace VideoOS.Common.Integration.Configuration {
         }
 
         public partial class EventTypesDataTable : TypedTableBase<EventTypesRow> {
-            public EventTypesDataTable() : base("EventTypes") {
+            public EventTypesDataTable() {
+                this.TableName = "EventTypes";
                 this.Columns.Add("Definition", typeof(string));
             }
 
@@ -2073,7 +2088,8 @@ namespace VideoOS.Common.Integration.Configuration {
         }
 
         public partial class HardwareDataTable : TypedTableBase<HardwareRow> {
-            public HardwareDataTable() : base("Hardware") {
+            public HardwareDataTable() {
+                this.TableName = "Hardware";
                 this.Columns.Add("LastModified", typeof(DateTime));
                 this.Columns.Add("IDHardwareDriver", typeof(string));
                 this.Columns.Add("Name", typeof(string));
@@ -2407,7 +2423,8 @@ namespace VideoOS.Common.Integration.Configuration {
         }
 
         public partial class HardwareBlockDataTable : TypedTableBase<HardwareBlockRow> {
-            public HardwareBlockDataTable() : base("HardwareBlock") {
+            public HardwareBlockDataTable() {
+                this.TableName = "HardwareBlock";
                 this.Columns.Add("expires", typeof(DateTime));
                 this.Columns.Add("hardware_id", typeof(string));
                 this.Columns.Add("pkid", typeof(string));
@@ -2476,7 +2493,8 @@ namespace VideoOS.Common.Integration.Configuration {
         }
 
         public partial class HardwareDefinitionDataTable : TypedTableBase<HardwareDefinitionRow> {
-            public HardwareDefinitionDataTable() : base("HardwareDefinition") {
+            public HardwareDefinitionDataTable() {
+                this.TableName = "HardwareDefinition";
                 this.Columns.Add("C18NDigest", typeof(string));
                 this.Columns.Add("Definition", typeof(string));
             }
@@ -2535,7 +2553,8 @@ namespace VideoOS.Common.Integration.Configuration {
         }
 
         public partial class HardwareDriverRecorderDataTable : TypedTableBase<HardwareDriverRecorderRow> {
-            public HardwareDriverRecorderDataTable() : base("HardwareDriverRecorder") {
+            public HardwareDriverRecorderDataTable() {
+                this.TableName = "HardwareDriverRecorder";
                 this.Columns.Add("AssemblyFile", typeof(string));
                 this.Columns.Add("ClassName", typeof(string));
                 this.Columns.Add("Definition", typeof(string));
@@ -2624,7 +2643,8 @@ namespace VideoOS.Common.Integration.Configuration {
         }
 
         public partial class HostedHardwareDataTable : TypedTableBase<HostedHardwareRow> {
-            public HostedHardwareDataTable() : base("HostedHardware") {
+            public HostedHardwareDataTable() {
+                this.TableName = "HostedHardware";
                 this.Columns.Add("custom_data", typeof(string));
                 this.Columns.Add("hosting_info", typeof(string));
                 this.Columns.Add("hosting_server_id", typeof(string));
@@ -2743,7 +2763,8 @@ namespace VideoOS.Common.Integration.Configuration {
         }
 
         public partial class HostingServerDataTable : TypedTableBase<HostingServerRow> {
-            public HostingServerDataTable() : base("HostingServer") {
+            public HostingServerDataTable() {
+                this.TableName = "HostingServer";
                 this.Columns.Add("internal_address", typeof(string));
                 this.Columns.Add("name", typeof(string));
                 this.Columns.Add("password", typeof(string));
@@ -2842,7 +2863,8 @@ namespace VideoOS.Common.Integration.Configuration {
         }
 
         public partial class LicenseDataTable : TypedTableBase<LicenseRow> {
-            public LicenseDataTable() : base("License") {
+            public LicenseDataTable() {
+                this.TableName = "License";
                 this.Columns.Add("Data", typeof(string));
                 this.Columns.Add("IDLicense", typeof(string));
                 this.Columns.Add("LastModified", typeof(DateTime));
@@ -2911,7 +2933,8 @@ namespace VideoOS.Common.Integration.Configuration {
         }
 
         public partial class MatrixDataTable : TypedTableBase<MatrixRow> {
-            public MatrixDataTable() : base("Matrix") {
+            public MatrixDataTable() {
+                this.TableName = "Matrix";
                 this.Columns.Add("Address", typeof(string));
                 this.Columns.Add("Description", typeof(string));
                 this.Columns.Add("IDMatrix", typeof(string));
@@ -3010,7 +3033,8 @@ namespace VideoOS.Common.Integration.Configuration {
         }
 
         public partial class MediaDatabasesDataTable : TypedTableBase<MediaDatabasesRow> {
-            public MediaDatabasesDataTable() : base("MediaDatabases") {
+            public MediaDatabasesDataTable() {
+                this.TableName = "MediaDatabases";
                 this.Columns.Add("Description", typeof(string));
                 this.Columns.Add("IDMediaDatabase", typeof(string));
                 this.Columns.Add("IDRecorder", typeof(string));
@@ -3109,7 +3133,8 @@ namespace VideoOS.Common.Integration.Configuration {
         }
 
         public partial class NotificationProfilesDataTable : TypedTableBase<NotificationProfilesRow> {
-            public NotificationProfilesDataTable() : base("NotificationProfiles") {
+            public NotificationProfilesDataTable() {
+                this.TableName = "NotificationProfiles";
                 this.Columns.Add("Description", typeof(string));
                 this.Columns.Add("IDNotificationProfile", typeof(string));
                 this.Columns.Add("Name", typeof(string));
@@ -3178,7 +3203,8 @@ namespace VideoOS.Common.Integration.Configuration {
         }
 
         public partial class NotificationSettingsDataTable : TypedTableBase<NotificationSettingsRow> {
-            public NotificationSettingsDataTable() : base("NotificationSettings") {
+            public NotificationSettingsDataTable() {
+                this.TableName = "NotificationSettings";
                 this.Columns.Add("IDNotificationProfile", typeof(string));
                 this.Columns.Add("IDNotificationSetting", typeof(string));
                 this.Columns.Add("IDNotificationType", typeof(string));
@@ -3265,7 +3291,8 @@ namespace VideoOS.Common.Integration.Configuration {
         }
 
         public partial class NotificationTypesDataTable : TypedTableBase<NotificationTypesRow> {
-            public NotificationTypesDataTable() : base("NotificationTypes") {
+            public NotificationTypesDataTable() {
+                this.TableName = "NotificationTypes";
                 this.Columns.Add("IDNotificationType", typeof(string));
                 this.Columns.Add("Name", typeof(string));
                 this.Columns.Add("PageName", typeof(string));
@@ -3334,7 +3361,8 @@ namespace VideoOS.Common.Integration.Configuration {
         }
 
         public partial class PatrollingProfilesDataTable : TypedTableBase<PatrollingProfilesRow> {
-            public PatrollingProfilesDataTable() : base("PatrollingProfiles") {
+            public PatrollingProfilesDataTable() {
+                this.TableName = "PatrollingProfiles";
                 this.Columns.Add("Definition", typeof(string));
                 this.Columns.Add("Description", typeof(string));
                 this.Columns.Add("IDDevice", typeof(string));
@@ -3423,7 +3451,8 @@ namespace VideoOS.Common.Integration.Configuration {
         }
 
         public partial class RecorderGroupsDataTable : TypedTableBase<RecorderGroupsRow> {
-            public RecorderGroupsDataTable() : base("RecorderGroups") {
+            public RecorderGroupsDataTable() {
+                this.TableName = "RecorderGroups";
             }
 
             public int Count {
@@ -3462,7 +3491,8 @@ namespace VideoOS.Common.Integration.Configuration {
         }
 
         public partial class RecorderPluginDeviceDataTable : TypedTableBase<RecorderPluginDeviceRow> {
-            public RecorderPluginDeviceDataTable() : base("RecorderPluginDevice") {
+            public RecorderPluginDeviceDataTable() {
+                this.TableName = "RecorderPluginDevice";
                 this.Columns.Add("LastModified", typeof(DateTime));
                 this.Columns.Add("ProcessOrder", typeof(int));
                 this.Columns.Add("Settings", typeof(string));
@@ -3574,7 +3604,8 @@ namespace VideoOS.Common.Integration.Configuration {
         }
 
         public partial class RecorderPluginRecorderDataTable : TypedTableBase<RecorderPluginRecorderRow> {
-            public RecorderPluginRecorderDataTable() : base("RecorderPluginRecorder") {
+            public RecorderPluginRecorderDataTable() {
+                this.TableName = "RecorderPluginRecorder";
                 this.Columns.Add("IDRecorderPlugin", typeof(string));
             }
 
@@ -3623,7 +3654,8 @@ namespace VideoOS.Common.Integration.Configuration {
         }
 
         public partial class RecorderPluginsDataTable : TypedTableBase<RecorderPluginsRow> {
-            public RecorderPluginsDataTable() : base("RecorderPlugins") {
+            public RecorderPluginsDataTable() {
+                this.TableName = "RecorderPlugins";
                 this.Columns.Add("Description", typeof(string));
                 this.Columns.Add("IDRecorderPlugin", typeof(string));
                 this.Columns.Add("Name", typeof(string));
@@ -3692,7 +3724,8 @@ namespace VideoOS.Common.Integration.Configuration {
         }
 
         public partial class RecordersDataTable : TypedTableBase<RecordersRow> {
-            public RecordersDataTable() : base("Recorders") {
+            public RecordersDataTable() {
+                this.TableName = "Recorders";
                 this.Columns.Add("Description", typeof(string));
                 this.Columns.Add("Enabled", typeof(bool));
                 this.Columns.Add("IdRecorder", typeof(string));
@@ -3851,7 +3884,8 @@ namespace VideoOS.Common.Integration.Configuration {
         }
 
         public partial class RecordingServerServiceDataTable : TypedTableBase<RecordingServerServiceRow> {
-            public RecordingServerServiceDataTable() : base("RecordingServerService") {
+            public RecordingServerServiceDataTable() {
+                this.TableName = "RecordingServerService";
                 this.Columns.Add("certificate_configured", typeof(string));
                 this.Columns.Add("devicepack_info", typeof(string));
                 this.Columns.Add("failover_udp_port", typeof(string));
@@ -4000,7 +4034,8 @@ namespace VideoOS.Common.Integration.Configuration {
         }
 
         public partial class RecordingServerServiceConfigurableDataTable : TypedTableBase<RecordingServerServiceConfigurableRow> {
-            public RecordingServerServiceConfigurableDataTable() : base("RecordingServerServiceConfigurable") {
+            public RecordingServerServiceConfigurableDataTable() {
+                this.TableName = "RecordingServerServiceConfigurable";
                 this.Columns.Add("LastModified", typeof(DateTime));
                 this.Columns.Add("MulticastServerAddress", typeof(string));
                 this.Columns.Add("PKID", typeof(string));
@@ -4109,7 +4144,8 @@ namespace VideoOS.Common.Integration.Configuration {
         }
 
         public partial class RecordingServerServiceRecorderDataTable : TypedTableBase<RecordingServerServiceRecorderRow> {
-            public RecordingServerServiceRecorderDataTable() : base("RecordingServerServiceRecorder") {
+            public RecordingServerServiceRecorderDataTable() {
+                this.TableName = "RecordingServerServiceRecorder";
                 this.Columns.Add("active", typeof(bool));
                 this.Columns.Add("last_modified", typeof(string));
                 this.Columns.Add("recorder_id", typeof(string));
@@ -4198,7 +4234,8 @@ namespace VideoOS.Common.Integration.Configuration {
         }
 
         public partial class RecordingStorageDeviceDataTable : TypedTableBase<RecordingStorageDeviceRow> {
-            public RecordingStorageDeviceDataTable() : base("RecordingStorageDevice") {
+            public RecordingStorageDeviceDataTable() {
+                this.TableName = "RecordingStorageDevice";
                 this.Columns.Add("recordingstorage_id", typeof(string));
                 this.Columns.Add("device_id", typeof(string));
                 this.Columns.Add("recording_enabled", typeof(bool));
@@ -4410,7 +4447,8 @@ namespace VideoOS.Common.Integration.Configuration {
         }
 
         public partial class RegisteredDeviceTypesDataTable : TypedTableBase<RegisteredDeviceTypesRow> {
-            public RegisteredDeviceTypesDataTable() : base("RegisteredDeviceTypes") {
+            public RegisteredDeviceTypesDataTable() {
+                this.TableName = "RegisteredDeviceTypes";
                 this.Columns.Add("Description", typeof(string));
                 this.Columns.Add("DeviceType", typeof(string));
                 this.Columns.Add("IsRecordingDevice", typeof(bool));
@@ -4499,7 +4537,8 @@ namespace VideoOS.Common.Integration.Configuration {
         }
 
         public partial class RegisteredServersDataTable : TypedTableBase<RegisteredServersRow> {
-            public RegisteredServersDataTable() : base("RegisteredServers") {
+            public RegisteredServersDataTable() {
+                this.TableName = "RegisteredServers";
                 this.Columns.Add("Addresses", typeof(string));
                 this.Columns.Add("CustomData", typeof(string));
                 this.Columns.Add("Description", typeof(string));
@@ -4628,7 +4667,8 @@ namespace VideoOS.Common.Integration.Configuration {
         }
 
         public partial class RuleGroupsDataTable : TypedTableBase<RuleGroupsRow> {
-            public RuleGroupsDataTable() : base("RuleGroups") {
+            public RuleGroupsDataTable() {
+                this.TableName = "RuleGroups";
             }
 
             public int Count {
@@ -4667,7 +4707,8 @@ namespace VideoOS.Common.Integration.Configuration {
         }
 
         public partial class RuleVariablesDataTable : TypedTableBase<RuleVariablesRow> {
-            public RuleVariablesDataTable() : base("RuleVariables") {
+            public RuleVariablesDataTable() {
+                this.TableName = "RuleVariables";
                 this.Columns.Add("Description", typeof(string));
                 this.Columns.Add("IDVariable", typeof(string));
                 this.Columns.Add("Name", typeof(string));
@@ -4756,7 +4797,8 @@ namespace VideoOS.Common.Integration.Configuration {
         }
 
         public partial class RulesDataTable : TypedTableBase<RulesRow> {
-            public RulesDataTable() : base("Rules") {
+            public RulesDataTable() {
+                this.TableName = "Rules";
                 this.Columns.Add("Definition", typeof(string));
                 this.Columns.Add("Description", typeof(string));
                 this.Columns.Add("Enabled", typeof(bool));
@@ -4867,7 +4909,8 @@ namespace VideoOS.Common.Integration.Configuration {
         }
 
         public partial class ServerGroupDataTable : TypedTableBase<ServerGroupRow> {
-            public ServerGroupDataTable() : base("ServerGroup") {
+            public ServerGroupDataTable() {
+                this.TableName = "ServerGroup";
                 this.Columns.Add("IDServerGroup", typeof(string));
                 this.Columns.Add("IDParentGroup", typeof(string));
             }
@@ -4930,7 +4973,8 @@ namespace VideoOS.Common.Integration.Configuration {
         }
 
         public partial class ServerGroupMembershipDataTable : TypedTableBase<ServerGroupMembershipRow> {
-            public ServerGroupMembershipDataTable() : base("ServerGroupMembership") {
+            public ServerGroupMembershipDataTable() {
+                this.TableName = "ServerGroupMembership";
                 this.Columns.Add("IDObject", typeof(string));
                 this.Columns.Add("IDServerGroup", typeof(string));
             }
@@ -4997,7 +5041,8 @@ namespace VideoOS.Common.Integration.Configuration {
         }
 
         public partial class SystemSettingsDataTable : TypedTableBase<SystemSettingsRow> {
-            public SystemSettingsDataTable() : base("SystemSettings") {
+            public SystemSettingsDataTable() {
+                this.TableName = "SystemSettings";
                 this.Columns.Add("Name", typeof(string));
                 this.Columns.Add("Setting", typeof(string));
             }
@@ -5056,7 +5101,8 @@ namespace VideoOS.Common.Integration.Configuration {
         }
 
         public partial class TimeProfileDataTable : TypedTableBase<TimeProfileRow> {
-            public TimeProfileDataTable() : base("TimeProfile") {
+            public TimeProfileDataTable() {
+                this.TableName = "TimeProfile";
                 this.Columns.Add("Pkid", typeof(string));
                 this.Columns.Add("description", typeof(string));
                 this.Columns.Add("name", typeof(string));
@@ -5159,7 +5205,8 @@ namespace VideoOS.Common.Integration.Configuration {
         }
 
         public partial class ViewGroupDataDataTable : TypedTableBase<ViewGroupDataRow> {
-            public ViewGroupDataDataTable() : base("ViewGroupData") {
+            public ViewGroupDataDataTable() {
+                this.TableName = "ViewGroupData";
                 this.Columns.Add("DataVersion", typeof(int));
                 this.Columns.Add("GroupDataXml", typeof(string));
                 this.Columns.Add("IDViewGroup", typeof(string));
@@ -5268,7 +5315,8 @@ namespace VideoOS.Common.Integration.Configuration {
         }
 
         public partial class ViewGroupsDataTable : TypedTableBase<ViewGroupsRow> {
-            public ViewGroupsDataTable() : base("ViewGroups") {
+            public ViewGroupsDataTable() {
+                this.TableName = "ViewGroups";
                 this.Columns.Add("IDViewGroup", typeof(string));
                 this.Columns.Add("Name", typeof(string));
                 this.Columns.Add("OwnerSID", typeof(string));
@@ -5347,7 +5395,8 @@ namespace VideoOS.Common.Integration.Configuration {
         }
 
         public partial class ExternalPluginsDataTable : TypedTableBase<ExternalPluginsRow> {
-            public ExternalPluginsDataTable() : base("ExternalPlugins") {
+            public ExternalPluginsDataTable() {
+                this.TableName = "ExternalPlugins";
                 this.Columns.Add("Data", typeof(string));
                 this.Columns.Add("PluginID", typeof(string));
                 this.Columns.Add("PluginType", typeof(string));
@@ -5416,7 +5465,8 @@ namespace VideoOS.Common.Integration.Configuration {
         }
 
         public partial class RuleActionsDataTable : TypedTableBase<RuleActionsRow> {
-            public RuleActionsDataTable() : base("RuleActions") {
+            public RuleActionsDataTable() {
+                this.TableName = "RuleActions";
             }
 
             public int Count {
@@ -5455,7 +5505,8 @@ namespace VideoOS.Common.Integration.Configuration {
         }
 
         public partial class RuleActionLocationDataTable : TypedTableBase<RuleActionLocationRow> {
-            public RuleActionLocationDataTable() : base("RuleActionLocation") {
+            public RuleActionLocationDataTable() {
+                this.TableName = "RuleActionLocation";
             }
 
             public int Count {
@@ -5494,7 +5545,8 @@ namespace VideoOS.Common.Integration.Configuration {
         }
 
         public partial class RecordingStorageDataTable : TypedTableBase<RecordingStorageRow> {
-            public RecordingStorageDataTable() : base("RecordingStorage") {
+            public RecordingStorageDataTable() {
+                this.TableName = "RecordingStorage";
             }
 
             public int Count {
@@ -5533,7 +5585,8 @@ namespace VideoOS.Common.Integration.Configuration {
         }
 
         public partial class ArchiveStorageDataTable : TypedTableBase<ArchiveStorageRow> {
-            public ArchiveStorageDataTable() : base("ArchiveStorage") {
+            public ArchiveStorageDataTable() {
+                this.TableName = "ArchiveStorage";
             }
 
             public int Count {
@@ -5572,7 +5625,8 @@ namespace VideoOS.Common.Integration.Configuration {
         }
 
         public partial class TimeProfilesDataTable : TypedTableBase<TimeProfilesRow> {
-            public TimeProfilesDataTable() : base("TimeProfiles") {
+            public TimeProfilesDataTable() {
+                this.TableName = "TimeProfiles";
             }
 
             public int Count {
@@ -5611,7 +5665,8 @@ namespace VideoOS.Common.Integration.Configuration {
         }
 
         public partial class AlertTypeGroupMembersDataTable : TypedTableBase<AlertTypeGroupMembersRow> {
-            public AlertTypeGroupMembersDataTable() : base("AlertTypeGroupMembers") {
+            public AlertTypeGroupMembersDataTable() {
+                this.TableName = "AlertTypeGroupMembers";
             }
 
             public int Count {
@@ -5650,7 +5705,8 @@ namespace VideoOS.Common.Integration.Configuration {
         }
 
         public partial class EventTypeGroupMembersDataTable : TypedTableBase<EventTypeGroupMembersRow> {
-            public EventTypeGroupMembersDataTable() : base("EventTypeGroupMembers") {
+            public EventTypeGroupMembersDataTable() {
+                this.TableName = "EventTypeGroupMembers";
             }
 
             public int Count {
@@ -5689,7 +5745,8 @@ namespace VideoOS.Common.Integration.Configuration {
         }
 
         public partial class EventTypeGroupsDataTable : TypedTableBase<EventTypeGroupsRow> {
-            public EventTypeGroupsDataTable() : base("EventTypeGroups") {
+            public EventTypeGroupsDataTable() {
+                this.TableName = "EventTypeGroups";
             }
 
             public int Count {
@@ -5728,7 +5785,8 @@ namespace VideoOS.Common.Integration.Configuration {
         }
 
         public partial class HardwareGroupMembersDataTable : TypedTableBase<HardwareGroupMembersRow> {
-            public HardwareGroupMembersDataTable() : base("HardwareGroupMembers") {
+            public HardwareGroupMembersDataTable() {
+                this.TableName = "HardwareGroupMembers";
             }
 
             public int Count {
@@ -5767,7 +5825,8 @@ namespace VideoOS.Common.Integration.Configuration {
         }
 
         public partial class HardwareGroupsDataTable : TypedTableBase<HardwareGroupsRow> {
-            public HardwareGroupsDataTable() : base("HardwareGroups") {
+            public HardwareGroupsDataTable() {
+                this.TableName = "HardwareGroups";
             }
 
             public int Count {
@@ -5806,7 +5865,8 @@ namespace VideoOS.Common.Integration.Configuration {
         }
 
         public partial class NotificationProfileGroupMembersDataTable : TypedTableBase<NotificationProfileGroupMembersRow> {
-            public NotificationProfileGroupMembersDataTable() : base("NotificationProfileGroupMembers") {
+            public NotificationProfileGroupMembersDataTable() {
+                this.TableName = "NotificationProfileGroupMembers";
             }
 
             public int Count {
@@ -5845,7 +5905,8 @@ namespace VideoOS.Common.Integration.Configuration {
         }
 
         public partial class NotificationProfileGroupsDataTable : TypedTableBase<NotificationProfileGroupsRow> {
-            public NotificationProfileGroupsDataTable() : base("NotificationProfileGroups") {
+            public NotificationProfileGroupsDataTable() {
+                this.TableName = "NotificationProfileGroups";
             }
 
             public int Count {
@@ -5884,7 +5945,8 @@ namespace VideoOS.Common.Integration.Configuration {
         }
 
         public partial class PatrollingProfileGroupMembersDataTable : TypedTableBase<PatrollingProfileGroupMembersRow> {
-            public PatrollingProfileGroupMembersDataTable() : base("PatrollingProfileGroupMembers") {
+            public PatrollingProfileGroupMembersDataTable() {
+                this.TableName = "PatrollingProfileGroupMembers";
             }
 
             public int Count {
@@ -5923,7 +5985,8 @@ namespace VideoOS.Common.Integration.Configuration {
         }
 
         public partial class PatrollingProfileGroupsDataTable : TypedTableBase<PatrollingProfileGroupsRow> {
-            public PatrollingProfileGroupsDataTable() : base("PatrollingProfileGroups") {
+            public PatrollingProfileGroupsDataTable() {
+                this.TableName = "PatrollingProfileGroups";
             }
 
             public int Count {
@@ -5962,7 +6025,8 @@ namespace VideoOS.Common.Integration.Configuration {
         }
 
         public partial class RecorderGroupMembersDataTable : TypedTableBase<RecorderGroupMembersRow> {
-            public RecorderGroupMembersDataTable() : base("RecorderGroupMembers") {
+            public RecorderGroupMembersDataTable() {
+                this.TableName = "RecorderGroupMembers";
             }
 
             public int Count {
@@ -6001,7 +6065,8 @@ namespace VideoOS.Common.Integration.Configuration {
         }
 
         public partial class RuleGroupMembersDataTable : TypedTableBase<RuleGroupMembersRow> {
-            public RuleGroupMembersDataTable() : base("RuleGroupMembers") {
+            public RuleGroupMembersDataTable() {
+                this.TableName = "RuleGroupMembers";
             }
 
             public int Count {
@@ -6040,7 +6105,8 @@ namespace VideoOS.Common.Integration.Configuration {
         }
 
         public partial class TimeProfileGroupMembersDataTable : TypedTableBase<TimeProfileGroupMembersRow> {
-            public TimeProfileGroupMembersDataTable() : base("TimeProfileGroupMembers") {
+            public TimeProfileGroupMembersDataTable() {
+                this.TableName = "TimeProfileGroupMembers";
             }
 
             public int Count {
@@ -6079,7 +6145,8 @@ namespace VideoOS.Common.Integration.Configuration {
         }
 
         public partial class TimeProfileGroupsDataTable : TypedTableBase<TimeProfileGroupsRow> {
-            public TimeProfileGroupsDataTable() : base("TimeProfileGroups") {
+            public TimeProfileGroupsDataTable() {
+                this.TableName = "TimeProfileGroups";
             }
 
             public int Count {

@@ -121,7 +121,8 @@ namespace VideoOS.Common.Integration.Security {
         }
 
         public partial class SecurityAttributesDataTable : TypedTableBase<SecurityAttributesRow> {
-            public SecurityAttributesDataTable() : base("SecurityAttributes") {
+            public SecurityAttributesDataTable() {
+                this.TableName = "SecurityAttributes";
                 this.Columns.Add("Definition", typeof(string));
                 this.Columns.Add("Description", typeof(string));
                 this.Columns.Add("DisplayOrder", typeof(int));
@@ -260,7 +261,8 @@ namespace VideoOS.Common.Integration.Security {
         }
 
         public partial class SecurityGroupAccessEntryDataTable : TypedTableBase<SecurityGroupAccessEntryRow> {
-            public SecurityGroupAccessEntryDataTable() : base("SecurityGroupAccessEntry") {
+            public SecurityGroupAccessEntryDataTable() {
+                this.TableName = "SecurityGroupAccessEntry";
                 this.Columns.Add("access_deny", typeof(string));
                 this.Columns.Add("action_name", typeof(string));
                 this.Columns.Add("namespace_id", typeof(string));
@@ -349,7 +351,8 @@ namespace VideoOS.Common.Integration.Security {
         }
 
         public partial class SecurityIdentityDataTable : TypedTableBase<SecurityIdentityRow> {
-            public SecurityIdentityDataTable() : base("SecurityIdentity") {
+            public SecurityIdentityDataTable() {
+                this.TableName = "SecurityIdentity";
                 this.Columns.Add("AccountName", typeof(string));
                 this.Columns.Add("Deleted", typeof(bool));
                 this.Columns.Add("Description", typeof(string));
@@ -468,7 +471,8 @@ namespace VideoOS.Common.Integration.Security {
         }
 
         public partial class SecurityPermissionsDataTable : TypedTableBase<SecurityPermissionsRow> {
-            public SecurityPermissionsDataTable() : base("SecurityPermissions") {
+            public SecurityPermissionsDataTable() {
+                this.TableName = "SecurityPermissions";
                 this.Columns.Add("IDRole", typeof(string));
                 this.Columns.Add("IDTimeProfile", typeof(string));
                 this.Columns.Add("IsDefaultTimeProfile", typeof(bool));
@@ -555,7 +559,8 @@ namespace VideoOS.Common.Integration.Security {
         }
 
         public partial class SecurityPermissionsDeviceDataTable : TypedTableBase<SecurityPermissionsDeviceRow> {
-            public SecurityPermissionsDeviceDataTable() : base("SecurityPermissionsDevice") {
+            public SecurityPermissionsDeviceDataTable() {
+                this.TableName = "SecurityPermissionsDevice";
                 this.Columns.Add("IDDevice", typeof(string));
                 this.Columns.Add("IDRole", typeof(string));
                 this.Columns.Add("IDTimeProfile", typeof(string));
@@ -672,7 +677,8 @@ namespace VideoOS.Common.Integration.Security {
         }
 
         public partial class SecurityPermissionsEnterpriseServerDataTable : TypedTableBase<SecurityPermissionsEnterpriseServerRow> {
-            public SecurityPermissionsEnterpriseServerDataTable() : base("SecurityPermissionsEnterpriseServer") {
+            public SecurityPermissionsEnterpriseServerDataTable() {
+                this.TableName = "SecurityPermissionsEnterpriseServer";
                 this.Columns.Add("IDEnterpriseServer", typeof(string));
                 this.Columns.Add("SecurityAttributeID", typeof(string));
                 this.Columns.Add("Value", typeof(string));
@@ -741,7 +747,8 @@ namespace VideoOS.Common.Integration.Security {
         }
 
         public partial class SecurityPermissionsViewGroupDataTable : TypedTableBase<SecurityPermissionsViewGroupRow> {
-            public SecurityPermissionsViewGroupDataTable() : base("SecurityPermissionsViewGroup") {
+            public SecurityPermissionsViewGroupDataTable() {
+                this.TableName = "SecurityPermissionsViewGroup";
                 this.Columns.Add("IDRole", typeof(string));
                 this.Columns.Add("IDViewGroup", typeof(string));
                 this.Columns.Add("SecurityAttributeID", typeof(string));
@@ -820,7 +827,8 @@ namespace VideoOS.Common.Integration.Security {
         }
 
         public partial class SecurityPermissionsMatrixDataTable : TypedTableBase<SecurityPermissionsMatrixRow> {
-            public SecurityPermissionsMatrixDataTable() : base("SecurityPermissionsMatrix") {
+            public SecurityPermissionsMatrixDataTable() {
+                this.TableName = "SecurityPermissionsMatrix";
             }
 
             public int Count {
@@ -859,7 +867,8 @@ namespace VideoOS.Common.Integration.Security {
         }
 
         public partial class SecurityRolesDataTable : TypedTableBase<SecurityRolesRow> {
-            public SecurityRolesDataTable() : base("SecurityRoles") {
+            public SecurityRolesDataTable() {
+                this.TableName = "SecurityRoles";
                 this.Columns.Add("IDRole", typeof(string));
                 this.Columns.Add("Name", typeof(string));
                 this.Columns.Add("PtzReservedAsAnonymous", typeof(string));
@@ -928,7 +937,8 @@ namespace VideoOS.Common.Integration.Security {
         }
 
         public partial class SecurityRolesIdentityDataTable : TypedTableBase<SecurityRolesIdentityRow> {
-            public SecurityRolesIdentityDataTable() : base("SecurityRolesIdentity") {
+            public SecurityRolesIdentityDataTable() {
+                this.TableName = "SecurityRolesIdentity";
                 this.Columns.Add("IDRole", typeof(string));
                 this.Columns.Add("SID", typeof(string));
             }
@@ -987,7 +997,8 @@ namespace VideoOS.Common.Integration.Security {
         }
 
         public partial class TimeProfileDefaultRoleRelationDataTable : TypedTableBase<TimeProfileDefaultRoleRelationRow> {
-            public TimeProfileDefaultRoleRelationDataTable() : base("TimeProfileDefaultRoleRelation") {
+            public TimeProfileDefaultRoleRelationDataTable() {
+                this.TableName = "TimeProfileDefaultRoleRelation";
                 this.Columns.Add("IDRole", typeof(string));
                 this.Columns.Add("IDTimeProfile", typeof(string));
             }
