@@ -514,6 +514,47 @@ namespace VideoOS.Common.Integration.Configuration {
         public partial class AlertTypeGroupsDataTable : TypedTableBase<AlertTypeGroupsRow> {
             public AlertTypeGroupsDataTable() {
                 this.TableName = "AlertTypeGroups";
+                this.Columns.Add("LastModified", typeof(DateTime));
+                this.Columns.Add("IDAlertTypeGroup", typeof(string));
+                this.Columns.Add("IDParentAlertTypeGroup", typeof(string));
+                this.Columns.Add("Name", typeof(string));
+                this.Columns.Add("Description", typeof(string));
+                this.Columns.Add("BuiltIn", typeof(bool));
+                this.Columns.Add("AutoInsertNew", typeof(bool));
+                this.Columns.Add("IsUserControlled", typeof(bool));
+                this.PrimaryKey = new DataColumn[] { this.Columns["IDAlertTypeGroup"] };
+            }
+
+            public DataColumn LastModifiedColumn {
+                get { return this.Columns["LastModified"]; }
+            }
+
+            public DataColumn IDAlertTypeGroupColumn {
+                get { return this.Columns["IDAlertTypeGroup"]; }
+            }
+
+            public DataColumn IDParentAlertTypeGroupColumn {
+                get { return this.Columns["IDParentAlertTypeGroup"]; }
+            }
+
+            public DataColumn NameColumn {
+                get { return this.Columns["Name"]; }
+            }
+
+            public DataColumn DescriptionColumn {
+                get { return this.Columns["Description"]; }
+            }
+
+            public DataColumn BuiltInColumn {
+                get { return this.Columns["BuiltIn"]; }
+            }
+
+            public DataColumn AutoInsertNewColumn {
+                get { return this.Columns["AutoInsertNew"]; }
+            }
+
+            public DataColumn IsUserControlledColumn {
+                get { return this.Columns["IsUserControlled"]; }
             }
 
             public int Count {
@@ -532,8 +573,19 @@ namespace VideoOS.Common.Integration.Configuration {
                 this.Rows.Add(row);
             }
 
+            public AlertTypeGroupsRow AddAlertTypeGroupsRow(DateTime LastModified, string IDAlertTypeGroup, string IDParentAlertTypeGroup, string Name, string Description, bool BuiltIn, bool AutoInsertNew, bool IsUserControlled) {
+                AlertTypeGroupsRow row = this.NewAlertTypeGroupsRow();
+                row.ItemArray = new object[] { LastModified, IDAlertTypeGroup, IDParentAlertTypeGroup, Name, Description, BuiltIn, AutoInsertNew, IsUserControlled };
+                this.Rows.Add(row);
+                return row;
+            }
+
             public void RemoveAlertTypeGroupsRow(AlertTypeGroupsRow row) {
                 this.Rows.Remove(row);
+            }
+
+            public AlertTypeGroupsRow FindByIDAlertTypeGroup(string IDAlertTypeGroup) {
+                return (AlertTypeGroupsRow)this.Rows.Find(IDAlertTypeGroup);
             }
 
             protected override DataRow NewRowFromBuilder(DataRowBuilder builder) {
@@ -549,18 +601,68 @@ namespace VideoOS.Common.Integration.Configuration {
             internal AlertTypeGroupsRow(DataRowBuilder rb) : base(rb) {
             }
 
+            public DateTime LastModified {
+                get { return this.Field<DateTime>("LastModified"); }
+                set { this["LastModified"] = value; }
+            }
+
+            public string IDAlertTypeGroup {
+                get { return this.IsNull("IDAlertTypeGroup") ? null : (string)this["IDAlertTypeGroup"]; }
+                set { this["IDAlertTypeGroup"] = value; }
+            }
+
+            public string IDParentAlertTypeGroup {
+                get { return this.IsNull("IDParentAlertTypeGroup") ? null : (string)this["IDParentAlertTypeGroup"]; }
+                set { this["IDParentAlertTypeGroup"] = value; }
+            }
+
+            public bool IsIDParentAlertTypeGroupNull() {
+                return this.IsNull("IDParentAlertTypeGroup");
+            }
+
+            public void SetIDParentAlertTypeGroupNull() {
+                this["IDParentAlertTypeGroup"] = Convert.DBNull;
+            }
+
+            public string Name {
+                get { return this.IsNull("Name") ? null : (string)this["Name"]; }
+                set { this["Name"] = value; }
+            }
+
+            public string Description {
+                get { return this.IsNull("Description") ? null : (string)this["Description"]; }
+                set { this["Description"] = value; }
+            }
+
+            public bool BuiltIn {
+                get { return this.Field<bool>("BuiltIn"); }
+                set { this["BuiltIn"] = value; }
+            }
+
+            public bool AutoInsertNew {
+                get { return this.Field<bool>("AutoInsertNew"); }
+                set { this["AutoInsertNew"] = value; }
+            }
+
+            public bool IsUserControlled {
+                get { return this.Field<bool>("IsUserControlled"); }
+                set { this["IsUserControlled"] = value; }
+            }
+
         }
 
         public partial class AlertTypesDataTable : TypedTableBase<AlertTypesRow> {
             public AlertTypesDataTable() {
                 this.TableName = "AlertTypes";
-                this.Columns.Add("Description", typeof(string));
+                this.Columns.Add("LastModified", typeof(DateTime));
                 this.Columns.Add("IDAlertType", typeof(string));
                 this.Columns.Add("Name", typeof(string));
+                this.Columns.Add("Description", typeof(string));
+                this.PrimaryKey = new DataColumn[] { this.Columns["IDAlertType"] };
             }
 
-            public DataColumn DescriptionColumn {
-                get { return this.Columns["Description"]; }
+            public DataColumn LastModifiedColumn {
+                get { return this.Columns["LastModified"]; }
             }
 
             public DataColumn IDAlertTypeColumn {
@@ -569,6 +671,10 @@ namespace VideoOS.Common.Integration.Configuration {
 
             public DataColumn NameColumn {
                 get { return this.Columns["Name"]; }
+            }
+
+            public DataColumn DescriptionColumn {
+                get { return this.Columns["Description"]; }
             }
 
             public int Count {
@@ -587,8 +693,19 @@ namespace VideoOS.Common.Integration.Configuration {
                 this.Rows.Add(row);
             }
 
+            public AlertTypesRow AddAlertTypesRow(DateTime LastModified, string IDAlertType, string Name, string Description) {
+                AlertTypesRow row = this.NewAlertTypesRow();
+                row.ItemArray = new object[] { LastModified, IDAlertType, Name, Description };
+                this.Rows.Add(row);
+                return row;
+            }
+
             public void RemoveAlertTypesRow(AlertTypesRow row) {
                 this.Rows.Remove(row);
+            }
+
+            public AlertTypesRow FindByIDAlertType(string IDAlertType) {
+                return (AlertTypesRow)this.Rows.Find(IDAlertType);
             }
 
             protected override DataRow NewRowFromBuilder(DataRowBuilder builder) {
@@ -604,9 +721,9 @@ namespace VideoOS.Common.Integration.Configuration {
             internal AlertTypesRow(DataRowBuilder rb) : base(rb) {
             }
 
-            public string Description {
-                get { return this.IsNull("Description") ? null : (string)this["Description"]; }
-                set { this["Description"] = value; }
+            public DateTime LastModified {
+                get { return this.Field<DateTime>("LastModified"); }
+                set { this["LastModified"] = value; }
             }
 
             public string IDAlertType {
@@ -619,25 +736,28 @@ namespace VideoOS.Common.Integration.Configuration {
                 set { this["Name"] = value; }
             }
 
+            public string Description {
+                get { return this.IsNull("Description") ? null : (string)this["Description"]; }
+                set { this["Description"] = value; }
+            }
+
         }
 
         public partial class ArchiveDatabasesDataTable : TypedTableBase<ArchiveDatabasesRow> {
             public ArchiveDatabasesDataTable() {
                 this.TableName = "ArchiveDatabases";
-                this.Columns.Add("Definition", typeof(string));
-                this.Columns.Add("Description", typeof(string));
+                this.Columns.Add("LastModified", typeof(DateTime));
                 this.Columns.Add("IDArchiveDatabase", typeof(string));
                 this.Columns.Add("IDRecorder", typeof(string));
-                this.Columns.Add("IsDefault", typeof(bool));
                 this.Columns.Add("Name", typeof(string));
+                this.Columns.Add("Description", typeof(string));
+                this.Columns.Add("Definition", typeof(string));
+                this.Columns.Add("IsDefault", typeof(bool));
+                this.PrimaryKey = new DataColumn[] { this.Columns["IDArchiveDatabase"] };
             }
 
-            public DataColumn DefinitionColumn {
-                get { return this.Columns["Definition"]; }
-            }
-
-            public DataColumn DescriptionColumn {
-                get { return this.Columns["Description"]; }
+            public DataColumn LastModifiedColumn {
+                get { return this.Columns["LastModified"]; }
             }
 
             public DataColumn IDArchiveDatabaseColumn {
@@ -648,12 +768,20 @@ namespace VideoOS.Common.Integration.Configuration {
                 get { return this.Columns["IDRecorder"]; }
             }
 
-            public DataColumn IsDefaultColumn {
-                get { return this.Columns["IsDefault"]; }
-            }
-
             public DataColumn NameColumn {
                 get { return this.Columns["Name"]; }
+            }
+
+            public DataColumn DescriptionColumn {
+                get { return this.Columns["Description"]; }
+            }
+
+            public DataColumn DefinitionColumn {
+                get { return this.Columns["Definition"]; }
+            }
+
+            public DataColumn IsDefaultColumn {
+                get { return this.Columns["IsDefault"]; }
             }
 
             public int Count {
@@ -672,8 +800,19 @@ namespace VideoOS.Common.Integration.Configuration {
                 this.Rows.Add(row);
             }
 
+            public ArchiveDatabasesRow AddArchiveDatabasesRow(DateTime LastModified, string IDArchiveDatabase, string IDRecorder, string Name, string Description, string Definition, bool IsDefault) {
+                ArchiveDatabasesRow row = this.NewArchiveDatabasesRow();
+                row.ItemArray = new object[] { LastModified, IDArchiveDatabase, IDRecorder, Name, Description, Definition, IsDefault };
+                this.Rows.Add(row);
+                return row;
+            }
+
             public void RemoveArchiveDatabasesRow(ArchiveDatabasesRow row) {
                 this.Rows.Remove(row);
+            }
+
+            public ArchiveDatabasesRow FindByIDArchiveDatabase(string IDArchiveDatabase) {
+                return (ArchiveDatabasesRow)this.Rows.Find(IDArchiveDatabase);
             }
 
             protected override DataRow NewRowFromBuilder(DataRowBuilder builder) {
@@ -689,14 +828,9 @@ namespace VideoOS.Common.Integration.Configuration {
             internal ArchiveDatabasesRow(DataRowBuilder rb) : base(rb) {
             }
 
-            public string Definition {
-                get { return this.IsNull("Definition") ? null : (string)this["Definition"]; }
-                set { this["Definition"] = value; }
-            }
-
-            public string Description {
-                get { return this.IsNull("Description") ? null : (string)this["Description"]; }
-                set { this["Description"] = value; }
+            public DateTime LastModified {
+                get { return this.Field<DateTime>("LastModified"); }
+                set { this["LastModified"] = value; }
             }
 
             public string IDArchiveDatabase {
@@ -709,14 +843,24 @@ namespace VideoOS.Common.Integration.Configuration {
                 set { this["IDRecorder"] = value; }
             }
 
-            public bool IsDefault {
-                get { return this.Field<bool>("IsDefault"); }
-                set { this["IsDefault"] = value; }
-            }
-
             public string Name {
                 get { return this.IsNull("Name") ? null : (string)this["Name"]; }
                 set { this["Name"] = value; }
+            }
+
+            public string Description {
+                get { return this.IsNull("Description") ? null : (string)this["Description"]; }
+                set { this["Description"] = value; }
+            }
+
+            public string Definition {
+                get { return this.IsNull("Definition") ? null : (string)this["Definition"]; }
+                set { this["Definition"] = value; }
+            }
+
+            public bool IsDefault {
+                get { return this.Field<bool>("IsDefault"); }
+                set { this["IsDefault"] = value; }
             }
 
         }
@@ -724,46 +868,47 @@ namespace VideoOS.Common.Integration.Configuration {
         public partial class ClientProfileDataTable : TypedTableBase<ClientProfileRow> {
             public ClientProfileDataTable() {
                 this.TableName = "ClientProfile";
-                this.Columns.Add("DefaultProfile", typeof(bool));
-                this.Columns.Add("Description", typeof(string));
                 this.Columns.Add("IDClientProfile", typeof(string));
-                this.Columns.Add("LastModified", typeof(DateTime));
                 this.Columns.Add("Name", typeof(string));
+                this.Columns.Add("Description", typeof(string));
+                this.Columns.Add("LastModified", typeof(DateTime));
                 this.Columns.Add("Priority", typeof(int));
-                this.Columns.Add("Settings", typeof(string));
                 this.Columns.Add("SettingsLastModified", typeof(DateTime));
-            }
-
-            public DataColumn DefaultProfileColumn {
-                get { return this.Columns["DefaultProfile"]; }
-            }
-
-            public DataColumn DescriptionColumn {
-                get { return this.Columns["Description"]; }
+                this.Columns.Add("Settings", typeof(string));
+                this.Columns.Add("DefaultProfile", typeof(bool));
+                this.PrimaryKey = new DataColumn[] { this.Columns["IDClientProfile"] };
             }
 
             public DataColumn IDClientProfileColumn {
                 get { return this.Columns["IDClientProfile"]; }
             }
 
-            public DataColumn LastModifiedColumn {
-                get { return this.Columns["LastModified"]; }
-            }
-
             public DataColumn NameColumn {
                 get { return this.Columns["Name"]; }
+            }
+
+            public DataColumn DescriptionColumn {
+                get { return this.Columns["Description"]; }
+            }
+
+            public DataColumn LastModifiedColumn {
+                get { return this.Columns["LastModified"]; }
             }
 
             public DataColumn PriorityColumn {
                 get { return this.Columns["Priority"]; }
             }
 
+            public DataColumn SettingsLastModifiedColumn {
+                get { return this.Columns["SettingsLastModified"]; }
+            }
+
             public DataColumn SettingsColumn {
                 get { return this.Columns["Settings"]; }
             }
 
-            public DataColumn SettingsLastModifiedColumn {
-                get { return this.Columns["SettingsLastModified"]; }
+            public DataColumn DefaultProfileColumn {
+                get { return this.Columns["DefaultProfile"]; }
             }
 
             public int Count {
@@ -782,8 +927,19 @@ namespace VideoOS.Common.Integration.Configuration {
                 this.Rows.Add(row);
             }
 
+            public ClientProfileRow AddClientProfileRow(string IDClientProfile, string Name, string Description, DateTime LastModified, int Priority, DateTime SettingsLastModified, string Settings, bool DefaultProfile) {
+                ClientProfileRow row = this.NewClientProfileRow();
+                row.ItemArray = new object[] { IDClientProfile, Name, Description, LastModified, Priority, SettingsLastModified, Settings, DefaultProfile };
+                this.Rows.Add(row);
+                return row;
+            }
+
             public void RemoveClientProfileRow(ClientProfileRow row) {
                 this.Rows.Remove(row);
+            }
+
+            public ClientProfileRow FindByIDClientProfile(string IDClientProfile) {
+                return (ClientProfileRow)this.Rows.Find(IDClientProfile);
             }
 
             protected override DataRow NewRowFromBuilder(DataRowBuilder builder) {
@@ -799,24 +955,9 @@ namespace VideoOS.Common.Integration.Configuration {
             internal ClientProfileRow(DataRowBuilder rb) : base(rb) {
             }
 
-            public bool DefaultProfile {
-                get { return this.Field<bool>("DefaultProfile"); }
-                set { this["DefaultProfile"] = value; }
-            }
-
-            public string Description {
-                get { return this.IsNull("Description") ? null : (string)this["Description"]; }
-                set { this["Description"] = value; }
-            }
-
             public string IDClientProfile {
                 get { return this.IsNull("IDClientProfile") ? null : (string)this["IDClientProfile"]; }
                 set { this["IDClientProfile"] = value; }
-            }
-
-            public DateTime LastModified {
-                get { return this.Field<DateTime>("LastModified"); }
-                set { this["LastModified"] = value; }
             }
 
             public string Name {
@@ -824,9 +965,24 @@ namespace VideoOS.Common.Integration.Configuration {
                 set { this["Name"] = value; }
             }
 
+            public string Description {
+                get { return this.IsNull("Description") ? null : (string)this["Description"]; }
+                set { this["Description"] = value; }
+            }
+
+            public DateTime LastModified {
+                get { return this.Field<DateTime>("LastModified"); }
+                set { this["LastModified"] = value; }
+            }
+
             public int Priority {
                 get { return this.Field<int>("Priority"); }
                 set { this["Priority"] = value; }
+            }
+
+            public DateTime SettingsLastModified {
+                get { return this.Field<DateTime>("SettingsLastModified"); }
+                set { this["SettingsLastModified"] = value; }
             }
 
             public string Settings {
@@ -834,9 +990,9 @@ namespace VideoOS.Common.Integration.Configuration {
                 set { this["Settings"] = value; }
             }
 
-            public DateTime SettingsLastModified {
-                get { return this.Field<DateTime>("SettingsLastModified"); }
-                set { this["SettingsLastModified"] = value; }
+            public bool DefaultProfile {
+                get { return this.Field<bool>("DefaultProfile"); }
+                set { this["DefaultProfile"] = value; }
             }
 
         }
@@ -846,6 +1002,7 @@ namespace VideoOS.Common.Integration.Configuration {
                 this.TableName = "ClientProfileRoleRelation";
                 this.Columns.Add("IDClientProfile", typeof(string));
                 this.Columns.Add("IDRole", typeof(string));
+                this.PrimaryKey = new DataColumn[] { this.Columns["IDClientProfile"], this.Columns["IDRole"] };
             }
 
             public DataColumn IDClientProfileColumn {
@@ -872,8 +1029,19 @@ namespace VideoOS.Common.Integration.Configuration {
                 this.Rows.Add(row);
             }
 
+            public ClientProfileRoleRelationRow AddClientProfileRoleRelationRow(string IDClientProfile, string IDRole) {
+                ClientProfileRoleRelationRow row = this.NewClientProfileRoleRelationRow();
+                row.ItemArray = new object[] { IDClientProfile, IDRole };
+                this.Rows.Add(row);
+                return row;
+            }
+
             public void RemoveClientProfileRoleRelationRow(ClientProfileRoleRelationRow row) {
                 this.Rows.Remove(row);
+            }
+
+            public ClientProfileRoleRelationRow FindByIDClientProfileIDRole(string IDClientProfile, string IDRole) {
+                return (ClientProfileRoleRelationRow)this.Rows.Find(new object[] { IDClientProfile, IDRole });
             }
 
             protected override DataRow NewRowFromBuilder(DataRowBuilder builder) {
@@ -904,41 +1072,47 @@ namespace VideoOS.Common.Integration.Configuration {
         public partial class CompressorsDataTable : TypedTableBase<CompressorsRow> {
             public CompressorsDataTable() {
                 this.TableName = "Compressors";
-                this.Columns.Add("ConfigData", typeof(byte[]));
-                this.Columns.Add("DataRate", typeof(int));
-                this.Columns.Add("Flags", typeof(int));
-                this.Columns.Add("Handler", typeof(int));
+                this.Columns.Add("LastModified", typeof(DateTime));
                 this.Columns.Add("IDCodec", typeof(string));
-                this.Columns.Add("KeyFrames", typeof(int));
+                this.Columns.Add("Handler", typeof(int));
+                this.Columns.Add("Flags", typeof(int));
                 this.Columns.Add("Quality", typeof(int));
+                this.Columns.Add("KeyFrames", typeof(int));
+                this.Columns.Add("DataRate", typeof(int));
+                this.Columns.Add("ConfigData", typeof(byte[]));
+                this.PrimaryKey = new DataColumn[] { this.Columns["IDCodec"] };
             }
 
-            public DataColumn ConfigDataColumn {
-                get { return this.Columns["ConfigData"]; }
-            }
-
-            public DataColumn DataRateColumn {
-                get { return this.Columns["DataRate"]; }
-            }
-
-            public DataColumn FlagsColumn {
-                get { return this.Columns["Flags"]; }
-            }
-
-            public DataColumn HandlerColumn {
-                get { return this.Columns["Handler"]; }
+            public DataColumn LastModifiedColumn {
+                get { return this.Columns["LastModified"]; }
             }
 
             public DataColumn IDCodecColumn {
                 get { return this.Columns["IDCodec"]; }
             }
 
-            public DataColumn KeyFramesColumn {
-                get { return this.Columns["KeyFrames"]; }
+            public DataColumn HandlerColumn {
+                get { return this.Columns["Handler"]; }
+            }
+
+            public DataColumn FlagsColumn {
+                get { return this.Columns["Flags"]; }
             }
 
             public DataColumn QualityColumn {
                 get { return this.Columns["Quality"]; }
+            }
+
+            public DataColumn KeyFramesColumn {
+                get { return this.Columns["KeyFrames"]; }
+            }
+
+            public DataColumn DataRateColumn {
+                get { return this.Columns["DataRate"]; }
+            }
+
+            public DataColumn ConfigDataColumn {
+                get { return this.Columns["ConfigData"]; }
             }
 
             public int Count {
@@ -957,8 +1131,19 @@ namespace VideoOS.Common.Integration.Configuration {
                 this.Rows.Add(row);
             }
 
+            public CompressorsRow AddCompressorsRow(DateTime LastModified, string IDCodec, int Handler, int Flags, int Quality, int KeyFrames, int DataRate, byte[] ConfigData) {
+                CompressorsRow row = this.NewCompressorsRow();
+                row.ItemArray = new object[] { LastModified, IDCodec, Handler, Flags, Quality, KeyFrames, DataRate, ConfigData };
+                this.Rows.Add(row);
+                return row;
+            }
+
             public void RemoveCompressorsRow(CompressorsRow row) {
                 this.Rows.Remove(row);
+            }
+
+            public CompressorsRow FindByIDCodec(string IDCodec) {
+                return (CompressorsRow)this.Rows.Find(IDCodec);
             }
 
             protected override DataRow NewRowFromBuilder(DataRowBuilder builder) {
@@ -974,6 +1159,41 @@ namespace VideoOS.Common.Integration.Configuration {
             internal CompressorsRow(DataRowBuilder rb) : base(rb) {
             }
 
+            public DateTime LastModified {
+                get { return this.Field<DateTime>("LastModified"); }
+                set { this["LastModified"] = value; }
+            }
+
+            public string IDCodec {
+                get { return this.IsNull("IDCodec") ? null : (string)this["IDCodec"]; }
+                set { this["IDCodec"] = value; }
+            }
+
+            public int Handler {
+                get { return this.Field<int>("Handler"); }
+                set { this["Handler"] = value; }
+            }
+
+            public int Flags {
+                get { return this.Field<int>("Flags"); }
+                set { this["Flags"] = value; }
+            }
+
+            public int Quality {
+                get { return this.Field<int>("Quality"); }
+                set { this["Quality"] = value; }
+            }
+
+            public int KeyFrames {
+                get { return this.Field<int>("KeyFrames"); }
+                set { this["KeyFrames"] = value; }
+            }
+
+            public int DataRate {
+                get { return this.Field<int>("DataRate"); }
+                set { this["DataRate"] = value; }
+            }
+
             public byte[] ConfigData {
                 get { return this.IsNull("ConfigData") ? null : (byte[])this["ConfigData"]; }
                 set { this["ConfigData"] = value; }
@@ -987,55 +1207,39 @@ namespace VideoOS.Common.Integration.Configuration {
                 this["ConfigData"] = Convert.DBNull;
             }
 
-            public int DataRate {
-                get { return this.Field<int>("DataRate"); }
-                set { this["DataRate"] = value; }
-            }
-
-            public int Flags {
-                get { return this.Field<int>("Flags"); }
-                set { this["Flags"] = value; }
-            }
-
-            public int Handler {
-                get { return this.Field<int>("Handler"); }
-                set { this["Handler"] = value; }
-            }
-
-            public string IDCodec {
-                get { return this.IsNull("IDCodec") ? null : (string)this["IDCodec"]; }
-                set { this["IDCodec"] = value; }
-            }
-
-            public int KeyFrames {
-                get { return this.Field<int>("KeyFrames"); }
-                set { this["KeyFrames"] = value; }
-            }
-
-            public int Quality {
-                get { return this.Field<int>("Quality"); }
-                set { this["Quality"] = value; }
-            }
-
         }
 
         public partial class CustomSettingsDataTable : TypedTableBase<CustomSettingsRow> {
             public CustomSettingsDataTable() {
                 this.TableName = "CustomSettings";
-                this.Columns.Add("DataVersion", typeof(int));
+                this.Columns.Add("LastModified", typeof(DateTime));
                 this.Columns.Add("IDCustomSetting", typeof(string));
+                this.Columns.Add("OwnerSID", typeof(string));
+                this.Columns.Add("DataVersion", typeof(int));
+                this.Columns.Add("SettingDataXml", typeof(string));
                 this.Columns.Add("ModifiedDate", typeof(DateTime));
                 this.Columns.Add("ModifiedUser", typeof(string));
-                this.Columns.Add("OwnerSID", typeof(string));
-                this.Columns.Add("SettingDataXml", typeof(string));
+                this.PrimaryKey = new DataColumn[] { this.Columns["IDCustomSetting"] };
+            }
+
+            public DataColumn LastModifiedColumn {
+                get { return this.Columns["LastModified"]; }
+            }
+
+            public DataColumn IDCustomSettingColumn {
+                get { return this.Columns["IDCustomSetting"]; }
+            }
+
+            public DataColumn OwnerSIDColumn {
+                get { return this.Columns["OwnerSID"]; }
             }
 
             public DataColumn DataVersionColumn {
                 get { return this.Columns["DataVersion"]; }
             }
 
-            public DataColumn IDCustomSettingColumn {
-                get { return this.Columns["IDCustomSetting"]; }
+            public DataColumn SettingDataXmlColumn {
+                get { return this.Columns["SettingDataXml"]; }
             }
 
             public DataColumn ModifiedDateColumn {
@@ -1044,14 +1248,6 @@ namespace VideoOS.Common.Integration.Configuration {
 
             public DataColumn ModifiedUserColumn {
                 get { return this.Columns["ModifiedUser"]; }
-            }
-
-            public DataColumn OwnerSIDColumn {
-                get { return this.Columns["OwnerSID"]; }
-            }
-
-            public DataColumn SettingDataXmlColumn {
-                get { return this.Columns["SettingDataXml"]; }
             }
 
             public int Count {
@@ -1070,8 +1266,19 @@ namespace VideoOS.Common.Integration.Configuration {
                 this.Rows.Add(row);
             }
 
+            public CustomSettingsRow AddCustomSettingsRow(DateTime LastModified, string IDCustomSetting, string OwnerSID, int DataVersion, string SettingDataXml, DateTime ModifiedDate, string ModifiedUser) {
+                CustomSettingsRow row = this.NewCustomSettingsRow();
+                row.ItemArray = new object[] { LastModified, IDCustomSetting, OwnerSID, DataVersion, SettingDataXml, ModifiedDate, ModifiedUser };
+                this.Rows.Add(row);
+                return row;
+            }
+
             public void RemoveCustomSettingsRow(CustomSettingsRow row) {
                 this.Rows.Remove(row);
+            }
+
+            public CustomSettingsRow FindByIDCustomSetting(string IDCustomSetting) {
+                return (CustomSettingsRow)this.Rows.Find(IDCustomSetting);
             }
 
             protected override DataRow NewRowFromBuilder(DataRowBuilder builder) {
@@ -1087,14 +1294,29 @@ namespace VideoOS.Common.Integration.Configuration {
             internal CustomSettingsRow(DataRowBuilder rb) : base(rb) {
             }
 
-            public int DataVersion {
-                get { return this.Field<int>("DataVersion"); }
-                set { this["DataVersion"] = value; }
+            public DateTime LastModified {
+                get { return this.Field<DateTime>("LastModified"); }
+                set { this["LastModified"] = value; }
             }
 
             public string IDCustomSetting {
                 get { return this.IsNull("IDCustomSetting") ? null : (string)this["IDCustomSetting"]; }
                 set { this["IDCustomSetting"] = value; }
+            }
+
+            public string OwnerSID {
+                get { return this.IsNull("OwnerSID") ? null : (string)this["OwnerSID"]; }
+                set { this["OwnerSID"] = value; }
+            }
+
+            public int DataVersion {
+                get { return this.Field<int>("DataVersion"); }
+                set { this["DataVersion"] = value; }
+            }
+
+            public string SettingDataXml {
+                get { return this.IsNull("SettingDataXml") ? null : (string)this["SettingDataXml"]; }
+                set { this["SettingDataXml"] = value; }
             }
 
             public DateTime ModifiedDate {
@@ -1105,16 +1327,6 @@ namespace VideoOS.Common.Integration.Configuration {
             public string ModifiedUser {
                 get { return this.IsNull("ModifiedUser") ? null : (string)this["ModifiedUser"]; }
                 set { this["ModifiedUser"] = value; }
-            }
-
-            public string OwnerSID {
-                get { return this.IsNull("OwnerSID") ? null : (string)this["OwnerSID"]; }
-                set { this["OwnerSID"] = value; }
-            }
-
-            public string SettingDataXml {
-                get { return this.IsNull("SettingDataXml") ? null : (string)this["SettingDataXml"]; }
-                set { this["SettingDataXml"] = value; }
             }
 
         }
@@ -1226,6 +1438,13 @@ namespace VideoOS.Common.Integration.Configuration {
                 this.Rows.Add(row);
             }
 
+            public DeviceGroupMembersRow AddDeviceGroupMembersRow(DateTime LastModified, string IDDeviceGroup, string IDDevice) {
+                DeviceGroupMembersRow row = this.NewDeviceGroupMembersRow();
+                row.ItemArray = new object[] { LastModified, IDDeviceGroup, IDDevice };
+                this.Rows.Add(row);
+                return row;
+            }
+
             public void RemoveDeviceGroupMembersRow(DeviceGroupMembersRow row) {
                 this.Rows.Remove(row);
             }
@@ -1276,6 +1495,7 @@ namespace VideoOS.Common.Integration.Configuration {
             public DeviceGroupsDataTable() {
                 this.TableName = "DeviceGroups";
                 this.Columns.Add("LastModified", typeof(DateTime));
+                this.Columns.Add("IDDeviceGroup", typeof(string));
                 this.Columns.Add("IDParentDeviceGroup", typeof(string));
                 this.Columns.Add("DeviceType", typeof(string));
                 this.Columns.Add("Name", typeof(string));
@@ -1283,12 +1503,15 @@ namespace VideoOS.Common.Integration.Configuration {
                 this.Columns.Add("BuiltIn", typeof(bool));
                 this.Columns.Add("AutoInsertNew", typeof(bool));
                 this.Columns.Add("IsUserControlled", typeof(bool));
-                this.Columns.Add("IDDeviceGroup", typeof(string));
                 this.PrimaryKey = new DataColumn[] { this.Columns["IDDeviceGroup"] };
             }
 
             public DataColumn LastModifiedColumn {
                 get { return this.Columns["LastModified"]; }
+            }
+
+            public DataColumn IDDeviceGroupColumn {
+                get { return this.Columns["IDDeviceGroup"]; }
             }
 
             public DataColumn IDParentDeviceGroupColumn {
@@ -1319,10 +1542,6 @@ namespace VideoOS.Common.Integration.Configuration {
                 get { return this.Columns["IsUserControlled"]; }
             }
 
-            public DataColumn IDDeviceGroupColumn {
-                get { return this.Columns["IDDeviceGroup"]; }
-            }
-
             public int Count {
                 get { return this.Rows.Count; }
             }
@@ -1337,6 +1556,13 @@ namespace VideoOS.Common.Integration.Configuration {
 
             public void AddDeviceGroupsRow(DeviceGroupsRow row) {
                 this.Rows.Add(row);
+            }
+
+            public DeviceGroupsRow AddDeviceGroupsRow(DateTime LastModified, string IDDeviceGroup, string IDParentDeviceGroup, string DeviceType, string Name, string Description, bool BuiltIn, bool AutoInsertNew, bool IsUserControlled) {
+                DeviceGroupsRow row = this.NewDeviceGroupsRow();
+                row.ItemArray = new object[] { LastModified, IDDeviceGroup, IDParentDeviceGroup, DeviceType, Name, Description, BuiltIn, AutoInsertNew, IsUserControlled };
+                this.Rows.Add(row);
+                return row;
             }
 
             public void RemoveDeviceGroupsRow(DeviceGroupsRow row) {
@@ -1363,6 +1589,15 @@ namespace VideoOS.Common.Integration.Configuration {
             public DateTime LastModified {
                 get { return this.Field<DateTime>("LastModified"); }
                 set { this["LastModified"] = value; }
+            }
+
+            public string IDDeviceGroup {
+                get { return this.IsNull("IDDeviceGroup") ? null : (string)this["IDDeviceGroup"]; }
+                set { this["IDDeviceGroup"] = value; }
+            }
+
+            public string GetIDDeviceGroup(DataRowVersion version = DataRowVersion.Default) {
+                return (string)this["IDDeviceGroup", version];
             }
 
             public string IDParentDeviceGroup {
@@ -1408,33 +1643,20 @@ namespace VideoOS.Common.Integration.Configuration {
                 set { this["IsUserControlled"] = value; }
             }
 
-            public string IDDeviceGroup {
-                get { return this.IsNull("IDDeviceGroup") ? null : (string)this["IDDeviceGroup"]; }
-                set { this["IDDeviceGroup"] = value; }
-            }
-
-            public string GetIDDeviceGroup(DataRowVersion version = DataRowVersion.Default) {
-                return (string)this["IDDeviceGroup", version];
-            }
-
         }
 
         public partial class DeviceLinksDataTable : TypedTableBase<DeviceLinksRow> {
             public DeviceLinksDataTable() {
                 this.TableName = "DeviceLinks";
                 this.Columns.Add("LastModified", typeof(DateTime));
-                this.Columns.Add("Priority", typeof(int));
                 this.Columns.Add("IDDevice", typeof(string));
                 this.Columns.Add("IDDeviceLinked", typeof(string));
+                this.Columns.Add("Priority", typeof(int));
                 this.PrimaryKey = new DataColumn[] { this.Columns["IDDevice"], this.Columns["IDDeviceLinked"] };
             }
 
             public DataColumn LastModifiedColumn {
                 get { return this.Columns["LastModified"]; }
-            }
-
-            public DataColumn PriorityColumn {
-                get { return this.Columns["Priority"]; }
             }
 
             public DataColumn IDDeviceColumn {
@@ -1443,6 +1665,10 @@ namespace VideoOS.Common.Integration.Configuration {
 
             public DataColumn IDDeviceLinkedColumn {
                 get { return this.Columns["IDDeviceLinked"]; }
+            }
+
+            public DataColumn PriorityColumn {
+                get { return this.Columns["Priority"]; }
             }
 
             public int Count {
@@ -1459,6 +1685,13 @@ namespace VideoOS.Common.Integration.Configuration {
 
             public void AddDeviceLinksRow(DeviceLinksRow row) {
                 this.Rows.Add(row);
+            }
+
+            public DeviceLinksRow AddDeviceLinksRow(DateTime LastModified, string IDDevice, string IDDeviceLinked, int Priority) {
+                DeviceLinksRow row = this.NewDeviceLinksRow();
+                row.ItemArray = new object[] { LastModified, IDDevice, IDDeviceLinked, Priority };
+                this.Rows.Add(row);
+                return row;
             }
 
             public void RemoveDeviceLinksRow(DeviceLinksRow row) {
@@ -1487,11 +1720,6 @@ namespace VideoOS.Common.Integration.Configuration {
                 set { this["LastModified"] = value; }
             }
 
-            public int Priority {
-                get { return this.Field<int>("Priority"); }
-                set { this["Priority"] = value; }
-            }
-
             public string IDDevice {
                 get { return this.IsNull("IDDevice") ? null : (string)this["IDDevice"]; }
                 set { this["IDDevice"] = value; }
@@ -1510,21 +1738,37 @@ namespace VideoOS.Common.Integration.Configuration {
                 return (string)this["IDDeviceLinked", version];
             }
 
+            public int Priority {
+                get { return this.Field<int>("Priority"); }
+                set { this["Priority"] = value; }
+            }
+
         }
 
         public partial class DevicePrivacyMaskDataTable : TypedTableBase<DevicePrivacyMaskRow> {
             public DevicePrivacyMaskDataTable() {
                 this.TableName = "DevicePrivacyMask";
-                this.Columns.Add("IDDevice", typeof(string));
                 this.Columns.Add("LastModified", typeof(DateTime));
+                this.Columns.Add("IDDevice", typeof(string));
+                this.Columns.Add("PrivacyMask", typeof(string));
+                this.Columns.Add("Enabled", typeof(bool));
+                this.PrimaryKey = new DataColumn[] { this.Columns["LastModified"], this.Columns["IDDevice"] };
+            }
+
+            public DataColumn LastModifiedColumn {
+                get { return this.Columns["LastModified"]; }
             }
 
             public DataColumn IDDeviceColumn {
                 get { return this.Columns["IDDevice"]; }
             }
 
-            public DataColumn LastModifiedColumn {
-                get { return this.Columns["LastModified"]; }
+            public DataColumn PrivacyMaskColumn {
+                get { return this.Columns["PrivacyMask"]; }
+            }
+
+            public DataColumn EnabledColumn {
+                get { return this.Columns["Enabled"]; }
             }
 
             public int Count {
@@ -1543,8 +1787,19 @@ namespace VideoOS.Common.Integration.Configuration {
                 this.Rows.Add(row);
             }
 
+            public DevicePrivacyMaskRow AddDevicePrivacyMaskRow(DateTime LastModified, string IDDevice, string PrivacyMask, bool Enabled) {
+                DevicePrivacyMaskRow row = this.NewDevicePrivacyMaskRow();
+                row.ItemArray = new object[] { LastModified, IDDevice, PrivacyMask, Enabled };
+                this.Rows.Add(row);
+                return row;
+            }
+
             public void RemoveDevicePrivacyMaskRow(DevicePrivacyMaskRow row) {
                 this.Rows.Remove(row);
+            }
+
+            public DevicePrivacyMaskRow FindByLastModifiedIDDevice(DateTime LastModified, string IDDevice) {
+                return (DevicePrivacyMaskRow)this.Rows.Find(new object[] { LastModified, IDDevice });
             }
 
             protected override DataRow NewRowFromBuilder(DataRowBuilder builder) {
@@ -1560,14 +1815,24 @@ namespace VideoOS.Common.Integration.Configuration {
             internal DevicePrivacyMaskRow(DataRowBuilder rb) : base(rb) {
             }
 
+            public DateTime LastModified {
+                get { return this.Field<DateTime>("LastModified"); }
+                set { this["LastModified"] = value; }
+            }
+
             public string IDDevice {
                 get { return this.IsNull("IDDevice") ? null : (string)this["IDDevice"]; }
                 set { this["IDDevice"] = value; }
             }
 
-            public DateTime LastModified {
-                get { return this.Field<DateTime>("LastModified"); }
-                set { this["LastModified"] = value; }
+            public string PrivacyMask {
+                get { return this.IsNull("PrivacyMask") ? null : (string)this["PrivacyMask"]; }
+                set { this["PrivacyMask"] = value; }
+            }
+
+            public bool Enabled {
+                get { return this.Field<bool>("Enabled"); }
+                set { this["Enabled"] = value; }
             }
 
         }
@@ -1576,15 +1841,23 @@ namespace VideoOS.Common.Integration.Configuration {
             public DevicesDataTable() {
                 this.TableName = "Devices";
                 this.Columns.Add("LastModified", typeof(DateTime));
+                this.Columns.Add("IDDevice", typeof(string));
                 this.Columns.Add("IDHardware", typeof(string));
+                this.Columns.Add("IDMediaDatabase", typeof(string));
+                this.Columns.Add("IDArchiveDatabase", typeof(string));
+                this.Columns.Add("ArchiveEnabled", typeof(bool));
                 this.Columns.Add("Name", typeof(string));
                 this.Columns.Add("Description", typeof(string));
                 this.Columns.Add("Location", typeof(string));
                 this.Columns.Add("DeviceType", typeof(string));
-                this.Columns.Add("Enabled", typeof(bool));
+                this.Columns.Add("Locked", typeof(bool));
+                this.Columns.Add("HasVideo", typeof(bool));
                 this.Columns.Add("Settings", typeof(string));
                 this.Columns.Add("Presets", typeof(string));
+                this.Columns.Add("DbEnabled", typeof(bool));
+                this.Columns.Add("DbSettings", typeof(string));
                 this.Columns.Add("Shortcut", typeof(string));
+                this.Columns.Add("Enabled", typeof(bool));
                 this.Columns.Add("MulticastEnabled", typeof(bool));
                 this.Columns.Add("Streams", typeof(string));
                 this.Columns.Add("DeviceIndex", typeof(int));
@@ -1601,13 +1874,6 @@ namespace VideoOS.Common.Integration.Configuration {
                 this.Columns.Add("CoverageDirection", typeof(double));
                 this.Columns.Add("CoverageDepth", typeof(double));
                 this.Columns.Add("CoverageFieldOfView", typeof(double));
-                this.Columns.Add("IDDevice", typeof(string));
-                this.Columns.Add("ArchiveEnabled", typeof(bool));
-                this.Columns.Add("DbEnabled", typeof(bool));
-                this.Columns.Add("DbSettings", typeof(string));
-                this.Columns.Add("IDArchiveDatabase", typeof(string));
-                this.Columns.Add("IDMediaDatabase", typeof(string));
-                this.Columns.Add("Locked", typeof(bool));
                 this.PrimaryKey = new DataColumn[] { this.Columns["IDDevice"] };
             }
 
@@ -1615,8 +1881,24 @@ namespace VideoOS.Common.Integration.Configuration {
                 get { return this.Columns["LastModified"]; }
             }
 
+            public DataColumn IDDeviceColumn {
+                get { return this.Columns["IDDevice"]; }
+            }
+
             public DataColumn IDHardwareColumn {
                 get { return this.Columns["IDHardware"]; }
+            }
+
+            public DataColumn IDMediaDatabaseColumn {
+                get { return this.Columns["IDMediaDatabase"]; }
+            }
+
+            public DataColumn IDArchiveDatabaseColumn {
+                get { return this.Columns["IDArchiveDatabase"]; }
+            }
+
+            public DataColumn ArchiveEnabledColumn {
+                get { return this.Columns["ArchiveEnabled"]; }
             }
 
             public DataColumn NameColumn {
@@ -1635,8 +1917,12 @@ namespace VideoOS.Common.Integration.Configuration {
                 get { return this.Columns["DeviceType"]; }
             }
 
-            public DataColumn EnabledColumn {
-                get { return this.Columns["Enabled"]; }
+            public DataColumn LockedColumn {
+                get { return this.Columns["Locked"]; }
+            }
+
+            public DataColumn HasVideoColumn {
+                get { return this.Columns["HasVideo"]; }
             }
 
             public DataColumn SettingsColumn {
@@ -1647,8 +1933,20 @@ namespace VideoOS.Common.Integration.Configuration {
                 get { return this.Columns["Presets"]; }
             }
 
+            public DataColumn DbEnabledColumn {
+                get { return this.Columns["DbEnabled"]; }
+            }
+
+            public DataColumn DbSettingsColumn {
+                get { return this.Columns["DbSettings"]; }
+            }
+
             public DataColumn ShortcutColumn {
                 get { return this.Columns["Shortcut"]; }
+            }
+
+            public DataColumn EnabledColumn {
+                get { return this.Columns["Enabled"]; }
             }
 
             public DataColumn MulticastEnabledColumn {
@@ -1715,34 +2013,6 @@ namespace VideoOS.Common.Integration.Configuration {
                 get { return this.Columns["CoverageFieldOfView"]; }
             }
 
-            public DataColumn IDDeviceColumn {
-                get { return this.Columns["IDDevice"]; }
-            }
-
-            public DataColumn ArchiveEnabledColumn {
-                get { return this.Columns["ArchiveEnabled"]; }
-            }
-
-            public DataColumn DbEnabledColumn {
-                get { return this.Columns["DbEnabled"]; }
-            }
-
-            public DataColumn DbSettingsColumn {
-                get { return this.Columns["DbSettings"]; }
-            }
-
-            public DataColumn IDArchiveDatabaseColumn {
-                get { return this.Columns["IDArchiveDatabase"]; }
-            }
-
-            public DataColumn IDMediaDatabaseColumn {
-                get { return this.Columns["IDMediaDatabase"]; }
-            }
-
-            public DataColumn LockedColumn {
-                get { return this.Columns["Locked"]; }
-            }
-
             public int Count {
                 get { return this.Rows.Count; }
             }
@@ -1757,6 +2027,13 @@ namespace VideoOS.Common.Integration.Configuration {
 
             public void AddDevicesRow(DevicesRow row) {
                 this.Rows.Add(row);
+            }
+
+            public DevicesRow AddDevicesRow(DateTime LastModified, string IDDevice, string IDHardware, string IDMediaDatabase, string IDArchiveDatabase, bool ArchiveEnabled, string Name, string Description, string Location, string DeviceType, bool Locked, bool HasVideo, string Settings, string Presets, bool DbEnabled, string DbSettings, string Shortcut) {
+                DevicesRow row = this.NewDevicesRow();
+                row.ItemArray = new object[] { LastModified, IDDevice, IDHardware, IDMediaDatabase, IDArchiveDatabase, ArchiveEnabled, Name, Description, Location, DeviceType, Locked, HasVideo, Settings, Presets, DbEnabled, DbSettings, Shortcut };
+                this.Rows.Add(row);
+                return row;
             }
 
             public void RemoveDevicesRow(DevicesRow row) {
@@ -1785,9 +2062,33 @@ namespace VideoOS.Common.Integration.Configuration {
                 set { this["LastModified"] = value; }
             }
 
+            public string IDDevice {
+                get { return this.IsNull("IDDevice") ? null : (string)this["IDDevice"]; }
+                set { this["IDDevice"] = value; }
+            }
+
+            public string GetIDDevice(DataRowVersion version = DataRowVersion.Default) {
+                return (string)this["IDDevice", version];
+            }
+
             public string IDHardware {
                 get { return this.IsNull("IDHardware") ? null : (string)this["IDHardware"]; }
                 set { this["IDHardware"] = value; }
+            }
+
+            public string IDMediaDatabase {
+                get { return this.IsNull("IDMediaDatabase") ? null : (string)this["IDMediaDatabase"]; }
+                set { this["IDMediaDatabase"] = value; }
+            }
+
+            public string IDArchiveDatabase {
+                get { return this.IsNull("IDArchiveDatabase") ? null : (string)this["IDArchiveDatabase"]; }
+                set { this["IDArchiveDatabase"] = value; }
+            }
+
+            public bool ArchiveEnabled {
+                get { return this.Field<bool>("ArchiveEnabled"); }
+                set { this["ArchiveEnabled"] = value; }
             }
 
             public string Name {
@@ -1810,9 +2111,14 @@ namespace VideoOS.Common.Integration.Configuration {
                 set { this["DeviceType"] = value; }
             }
 
-            public bool Enabled {
-                get { return this.Field<bool>("Enabled"); }
-                set { this["Enabled"] = value; }
+            public bool Locked {
+                get { return this.Field<bool>("Locked"); }
+                set { this["Locked"] = value; }
+            }
+
+            public bool HasVideo {
+                get { return this.Field<bool>("HasVideo"); }
+                set { this["HasVideo"] = value; }
             }
 
             public string Settings {
@@ -1841,9 +2147,24 @@ namespace VideoOS.Common.Integration.Configuration {
                 this["Presets"] = Convert.DBNull;
             }
 
+            public bool DbEnabled {
+                get { return this.Field<bool>("DbEnabled"); }
+                set { this["DbEnabled"] = value; }
+            }
+
+            public string DbSettings {
+                get { return this.IsNull("DbSettings") ? null : (string)this["DbSettings"]; }
+                set { this["DbSettings"] = value; }
+            }
+
             public string Shortcut {
                 get { return this.IsNull("Shortcut") ? null : (string)this["Shortcut"]; }
                 set { this["Shortcut"] = value; }
+            }
+
+            public bool Enabled {
+                get { return this.Field<bool>("Enabled"); }
+                set { this["Enabled"] = value; }
             }
 
             public bool MulticastEnabled {
@@ -1926,57 +2247,20 @@ namespace VideoOS.Common.Integration.Configuration {
                 set { this["CoverageFieldOfView"] = value; }
             }
 
-            public string IDDevice {
-                get { return this.IsNull("IDDevice") ? null : (string)this["IDDevice"]; }
-                set { this["IDDevice"] = value; }
-            }
-
-            public string GetIDDevice(DataRowVersion version = DataRowVersion.Default) {
-                return (string)this["IDDevice", version];
-            }
-
-            public bool ArchiveEnabled {
-                get { return this.Field<bool>("ArchiveEnabled"); }
-                set { this["ArchiveEnabled"] = value; }
-            }
-
-            public bool DbEnabled {
-                get { return this.Field<bool>("DbEnabled"); }
-                set { this["DbEnabled"] = value; }
-            }
-
-            public string DbSettings {
-                get { return this.IsNull("DbSettings") ? null : (string)this["DbSettings"]; }
-                set { this["DbSettings"] = value; }
-            }
-
-            public string IDArchiveDatabase {
-                get { return this.IsNull("IDArchiveDatabase") ? null : (string)this["IDArchiveDatabase"]; }
-                set { this["IDArchiveDatabase"] = value; }
-            }
-
-            public string IDMediaDatabase {
-                get { return this.IsNull("IDMediaDatabase") ? null : (string)this["IDMediaDatabase"]; }
-                set { this["IDMediaDatabase"] = value; }
-            }
-
-            public bool Locked {
-                get { return this.Field<bool>("Locked"); }
-                set { this["Locked"] = value; }
-            }
-
         }
 
         public partial class EnterpriseServersDataTable : TypedTableBase<EnterpriseServersRow> {
             public EnterpriseServersDataTable() {
                 this.TableName = "EnterpriseServers";
-                this.Columns.Add("Address", typeof(string));
+                this.Columns.Add("LastModified", typeof(DateTime));
                 this.Columns.Add("IDEnterpriseServer", typeof(string));
                 this.Columns.Add("Name", typeof(string));
+                this.Columns.Add("Address", typeof(string));
+                this.PrimaryKey = new DataColumn[] { this.Columns["IDEnterpriseServer"] };
             }
 
-            public DataColumn AddressColumn {
-                get { return this.Columns["Address"]; }
+            public DataColumn LastModifiedColumn {
+                get { return this.Columns["LastModified"]; }
             }
 
             public DataColumn IDEnterpriseServerColumn {
@@ -1985,6 +2269,10 @@ namespace VideoOS.Common.Integration.Configuration {
 
             public DataColumn NameColumn {
                 get { return this.Columns["Name"]; }
+            }
+
+            public DataColumn AddressColumn {
+                get { return this.Columns["Address"]; }
             }
 
             public int Count {
@@ -2003,8 +2291,19 @@ namespace VideoOS.Common.Integration.Configuration {
                 this.Rows.Add(row);
             }
 
+            public EnterpriseServersRow AddEnterpriseServersRow(DateTime LastModified, string IDEnterpriseServer, string Name, string Address) {
+                EnterpriseServersRow row = this.NewEnterpriseServersRow();
+                row.ItemArray = new object[] { LastModified, IDEnterpriseServer, Name, Address };
+                this.Rows.Add(row);
+                return row;
+            }
+
             public void RemoveEnterpriseServersRow(EnterpriseServersRow row) {
                 this.Rows.Remove(row);
+            }
+
+            public EnterpriseServersRow FindByIDEnterpriseServer(string IDEnterpriseServer) {
+                return (EnterpriseServersRow)this.Rows.Find(IDEnterpriseServer);
             }
 
             protected override DataRow NewRowFromBuilder(DataRowBuilder builder) {
@@ -2020,9 +2319,9 @@ namespace VideoOS.Common.Integration.Configuration {
             internal EnterpriseServersRow(DataRowBuilder rb) : base(rb) {
             }
 
-            public string Address {
-                get { return this.IsNull("Address") ? null : (string)this["Address"]; }
-                set { this["Address"] = value; }
+            public DateTime LastModified {
+                get { return this.Field<DateTime>("LastModified"); }
+                set { this["LastModified"] = value; }
             }
 
             public string IDEnterpriseServer {
@@ -2035,16 +2334,52 @@ namespace VideoOS.Common.Integration.Configuration {
                 set { this["Name"] = value; }
             }
 
+            public string Address {
+                get { return this.IsNull("Address") ? null : (string)this["Address"]; }
+                set { this["Address"] = value; }
+            }
+
         }
 
         public partial class EventTypesDataTable : TypedTableBase<EventTypesRow> {
             public EventTypesDataTable() {
                 this.TableName = "EventTypes";
+                this.Columns.Add("LastModified", typeof(DateTime));
+                this.Columns.Add("IDEventType", typeof(string));
                 this.Columns.Add("Definition", typeof(string));
+                this.Columns.Add("GeneratorType", typeof(string));
+                this.Columns.Add("GeneratorID", typeof(string));
+                this.Columns.Add("BuiltIn", typeof(bool));
+                this.Columns.Add("Name", typeof(string));
+                this.PrimaryKey = new DataColumn[] { this.Columns["IDEventType"] };
+            }
+
+            public DataColumn LastModifiedColumn {
+                get { return this.Columns["LastModified"]; }
+            }
+
+            public DataColumn IDEventTypeColumn {
+                get { return this.Columns["IDEventType"]; }
             }
 
             public DataColumn DefinitionColumn {
                 get { return this.Columns["Definition"]; }
+            }
+
+            public DataColumn GeneratorTypeColumn {
+                get { return this.Columns["GeneratorType"]; }
+            }
+
+            public DataColumn GeneratorIDColumn {
+                get { return this.Columns["GeneratorID"]; }
+            }
+
+            public DataColumn BuiltInColumn {
+                get { return this.Columns["BuiltIn"]; }
+            }
+
+            public DataColumn NameColumn {
+                get { return this.Columns["Name"]; }
             }
 
             public int Count {
@@ -2063,8 +2398,19 @@ namespace VideoOS.Common.Integration.Configuration {
                 this.Rows.Add(row);
             }
 
+            public EventTypesRow AddEventTypesRow(DateTime LastModified, string IDEventType, string Definition, string GeneratorType, string GeneratorID, bool BuiltIn, string Name) {
+                EventTypesRow row = this.NewEventTypesRow();
+                row.ItemArray = new object[] { LastModified, IDEventType, Definition, GeneratorType, GeneratorID, BuiltIn, Name };
+                this.Rows.Add(row);
+                return row;
+            }
+
             public void RemoveEventTypesRow(EventTypesRow row) {
                 this.Rows.Remove(row);
+            }
+
+            public EventTypesRow FindByIDEventType(string IDEventType) {
+                return (EventTypesRow)this.Rows.Find(IDEventType);
             }
 
             protected override DataRow NewRowFromBuilder(DataRowBuilder builder) {
@@ -2080,9 +2426,39 @@ namespace VideoOS.Common.Integration.Configuration {
             internal EventTypesRow(DataRowBuilder rb) : base(rb) {
             }
 
+            public DateTime LastModified {
+                get { return this.Field<DateTime>("LastModified"); }
+                set { this["LastModified"] = value; }
+            }
+
+            public string IDEventType {
+                get { return this.IsNull("IDEventType") ? null : (string)this["IDEventType"]; }
+                set { this["IDEventType"] = value; }
+            }
+
             public string Definition {
                 get { return this.IsNull("Definition") ? null : (string)this["Definition"]; }
                 set { this["Definition"] = value; }
+            }
+
+            public string GeneratorType {
+                get { return this.IsNull("GeneratorType") ? null : (string)this["GeneratorType"]; }
+                set { this["GeneratorType"] = value; }
+            }
+
+            public string GeneratorID {
+                get { return this.IsNull("GeneratorID") ? null : (string)this["GeneratorID"]; }
+                set { this["GeneratorID"] = value; }
+            }
+
+            public bool BuiltIn {
+                get { return this.Field<bool>("BuiltIn"); }
+                set { this["BuiltIn"] = value; }
+            }
+
+            public string Name {
+                get { return this.IsNull("Name") ? null : (string)this["Name"]; }
+                set { this["Name"] = value; }
             }
 
         }
@@ -2091,6 +2467,7 @@ namespace VideoOS.Common.Integration.Configuration {
             public HardwareDataTable() {
                 this.TableName = "Hardware";
                 this.Columns.Add("LastModified", typeof(DateTime));
+                this.Columns.Add("IDHardware", typeof(string));
                 this.Columns.Add("IDHardwareDriver", typeof(string));
                 this.Columns.Add("Name", typeof(string));
                 this.Columns.Add("Description", typeof(string));
@@ -2099,25 +2476,27 @@ namespace VideoOS.Common.Integration.Configuration {
                 this.Columns.Add("EncryptedPassword", typeof(string));
                 this.Columns.Add("IDRecorder", typeof(string));
                 this.Columns.Add("Enabled", typeof(bool));
-                this.Columns.Add("C18NDigest", typeof(string));
                 this.Columns.Add("Settings", typeof(string));
                 this.Columns.Add("EventSettings", typeof(string));
                 this.Columns.Add("VendorProductID", typeof(string));
+                this.Columns.Add("C18NDigest", typeof(string));
                 this.Columns.Add("DriverNumber", typeof(int));
                 this.Columns.Add("DriverProxyName", typeof(string));
                 this.Columns.Add("HostedHardware_id", typeof(int));
                 this.Columns.Add("CameraData", typeof(string));
                 this.Columns.Add("EdgeSettings", typeof(string));
                 this.Columns.Add("SubType", typeof(int));
-                this.Columns.Add("IDHardware", typeof(string));
-                this.Columns.Add("CredentialsLastModified", typeof(DateTime));
                 this.Columns.Add("HardwareDataLastUpdated", typeof(DateTime));
-                this.Columns.Add("ResolveCameraData", typeof(string));
+                this.Columns.Add("CredentialsLastModified", typeof(DateTime));
                 this.PrimaryKey = new DataColumn[] { this.Columns["IDHardware"] };
             }
 
             public DataColumn LastModifiedColumn {
                 get { return this.Columns["LastModified"]; }
+            }
+
+            public DataColumn IDHardwareColumn {
+                get { return this.Columns["IDHardware"]; }
             }
 
             public DataColumn IDHardwareDriverColumn {
@@ -2152,10 +2531,6 @@ namespace VideoOS.Common.Integration.Configuration {
                 get { return this.Columns["Enabled"]; }
             }
 
-            public DataColumn C18NDigestColumn {
-                get { return this.Columns["C18NDigest"]; }
-            }
-
             public DataColumn SettingsColumn {
                 get { return this.Columns["Settings"]; }
             }
@@ -2166,6 +2541,10 @@ namespace VideoOS.Common.Integration.Configuration {
 
             public DataColumn VendorProductIDColumn {
                 get { return this.Columns["VendorProductID"]; }
+            }
+
+            public DataColumn C18NDigestColumn {
+                get { return this.Columns["C18NDigest"]; }
             }
 
             public DataColumn DriverNumberColumn {
@@ -2192,20 +2571,12 @@ namespace VideoOS.Common.Integration.Configuration {
                 get { return this.Columns["SubType"]; }
             }
 
-            public DataColumn IDHardwareColumn {
-                get { return this.Columns["IDHardware"]; }
-            }
-
-            public DataColumn CredentialsLastModifiedColumn {
-                get { return this.Columns["CredentialsLastModified"]; }
-            }
-
             public DataColumn HardwareDataLastUpdatedColumn {
                 get { return this.Columns["HardwareDataLastUpdated"]; }
             }
 
-            public DataColumn ResolveCameraDataColumn {
-                get { return this.Columns["ResolveCameraData"]; }
+            public DataColumn CredentialsLastModifiedColumn {
+                get { return this.Columns["CredentialsLastModified"]; }
             }
 
             public int Count {
@@ -2222,6 +2593,13 @@ namespace VideoOS.Common.Integration.Configuration {
 
             public void AddHardwareRow(HardwareRow row) {
                 this.Rows.Add(row);
+            }
+
+            public HardwareRow AddHardwareRow(DateTime LastModified, string IDHardware, string IDHardwareDriver, string Name, string Description, string URI, string LoginID, string EncryptedPassword, string IDRecorder, bool Enabled, string Settings, string EventSettings, string VendorProductID, string C18NDigest, int DriverNumber, string DriverProxyName, int HostedHardware_id, string CameraData, string EdgeSettings, int SubType, DateTime HardwareDataLastUpdated, DateTime CredentialsLastModified) {
+                HardwareRow row = this.NewHardwareRow();
+                row.ItemArray = new object[] { LastModified, IDHardware, IDHardwareDriver, Name, Description, URI, LoginID, EncryptedPassword, IDRecorder, Enabled, Settings, EventSettings, VendorProductID, C18NDigest, DriverNumber, DriverProxyName, HostedHardware_id, CameraData, EdgeSettings, SubType, HardwareDataLastUpdated, CredentialsLastModified };
+                this.Rows.Add(row);
+                return row;
             }
 
             public void RemoveHardwareRow(HardwareRow row) {
@@ -2248,6 +2626,15 @@ namespace VideoOS.Common.Integration.Configuration {
             public DateTime LastModified {
                 get { return this.Field<DateTime>("LastModified"); }
                 set { this["LastModified"] = value; }
+            }
+
+            public string IDHardware {
+                get { return this.IsNull("IDHardware") ? null : (string)this["IDHardware"]; }
+                set { this["IDHardware"] = value; }
+            }
+
+            public string GetIDHardware(DataRowVersion version = DataRowVersion.Default) {
+                return (string)this["IDHardware", version];
             }
 
             public string IDHardwareDriver {
@@ -2290,11 +2677,6 @@ namespace VideoOS.Common.Integration.Configuration {
                 set { this["Enabled"] = value; }
             }
 
-            public string C18NDigest {
-                get { return this.IsNull("C18NDigest") ? null : (string)this["C18NDigest"]; }
-                set { this["C18NDigest"] = value; }
-            }
-
             public string Settings {
                 get { return this.IsNull("Settings") ? null : (string)this["Settings"]; }
                 set { this["Settings"] = value; }
@@ -2332,6 +2714,11 @@ namespace VideoOS.Common.Integration.Configuration {
 
             public void SetVendorProductIDNull() {
                 this["VendorProductID"] = Convert.DBNull;
+            }
+
+            public string C18NDigest {
+                get { return this.IsNull("C18NDigest") ? null : (string)this["C18NDigest"]; }
+                set { this["C18NDigest"] = value; }
             }
 
             public int DriverNumber {
@@ -2380,28 +2767,6 @@ namespace VideoOS.Common.Integration.Configuration {
                 set { this["SubType"] = value; }
             }
 
-            public string IDHardware {
-                get { return this.IsNull("IDHardware") ? null : (string)this["IDHardware"]; }
-                set { this["IDHardware"] = value; }
-            }
-
-            public string GetIDHardware(DataRowVersion version = DataRowVersion.Default) {
-                return (string)this["IDHardware", version];
-            }
-
-            public DateTime CredentialsLastModified {
-                get { return this.Field<DateTime>("CredentialsLastModified"); }
-                set { this["CredentialsLastModified"] = value; }
-            }
-
-            public bool IsCredentialsLastModifiedNull() {
-                return this.IsNull("CredentialsLastModified");
-            }
-
-            public void SetCredentialsLastModifiedNull() {
-                this["CredentialsLastModified"] = Convert.DBNull;
-            }
-
             public DateTime HardwareDataLastUpdated {
                 get { return this.Field<DateTime>("HardwareDataLastUpdated"); }
                 set { this["HardwareDataLastUpdated"] = value; }
@@ -2415,9 +2780,17 @@ namespace VideoOS.Common.Integration.Configuration {
                 this["HardwareDataLastUpdated"] = Convert.DBNull;
             }
 
-            public string ResolveCameraData {
-                get { return this.IsNull("ResolveCameraData") ? null : (string)this["ResolveCameraData"]; }
-                set { this["ResolveCameraData"] = value; }
+            public DateTime CredentialsLastModified {
+                get { return this.Field<DateTime>("CredentialsLastModified"); }
+                set { this["CredentialsLastModified"] = value; }
+            }
+
+            public bool IsCredentialsLastModifiedNull() {
+                return this.IsNull("CredentialsLastModified");
+            }
+
+            public void SetCredentialsLastModifiedNull() {
+                this["CredentialsLastModified"] = Convert.DBNull;
             }
 
         }
@@ -2497,6 +2870,7 @@ namespace VideoOS.Common.Integration.Configuration {
                 this.TableName = "HardwareDefinition";
                 this.Columns.Add("C18NDigest", typeof(string));
                 this.Columns.Add("Definition", typeof(string));
+                this.PrimaryKey = new DataColumn[] { this.Columns["C18NDigest"] };
             }
 
             public DataColumn C18NDigestColumn {
@@ -2523,8 +2897,19 @@ namespace VideoOS.Common.Integration.Configuration {
                 this.Rows.Add(row);
             }
 
+            public HardwareDefinitionRow AddHardwareDefinitionRow(string C18NDigest, string Definition) {
+                HardwareDefinitionRow row = this.NewHardwareDefinitionRow();
+                row.ItemArray = new object[] { C18NDigest, Definition };
+                this.Rows.Add(row);
+                return row;
+            }
+
             public void RemoveHardwareDefinitionRow(HardwareDefinitionRow row) {
                 this.Rows.Remove(row);
+            }
+
+            public HardwareDefinitionRow FindByC18NDigest(string C18NDigest) {
+                return (HardwareDefinitionRow)this.Rows.Find(C18NDigest);
             }
 
             protected override DataRow NewRowFromBuilder(DataRowBuilder builder) {
@@ -2555,23 +2940,17 @@ namespace VideoOS.Common.Integration.Configuration {
         public partial class HardwareDriverRecorderDataTable : TypedTableBase<HardwareDriverRecorderRow> {
             public HardwareDriverRecorderDataTable() {
                 this.TableName = "HardwareDriverRecorder";
-                this.Columns.Add("AssemblyFile", typeof(string));
-                this.Columns.Add("ClassName", typeof(string));
-                this.Columns.Add("Definition", typeof(string));
+                this.Columns.Add("LastModified", typeof(DateTime));
                 this.Columns.Add("IDHardwareDriver", typeof(string));
                 this.Columns.Add("IDRecorder", typeof(string));
+                this.Columns.Add("ClassName", typeof(string));
+                this.Columns.Add("AssemblyFile", typeof(string));
+                this.Columns.Add("Definition", typeof(string));
+                this.PrimaryKey = new DataColumn[] { this.Columns["IDHardwareDriver"], this.Columns["IDRecorder"] };
             }
 
-            public DataColumn AssemblyFileColumn {
-                get { return this.Columns["AssemblyFile"]; }
-            }
-
-            public DataColumn ClassNameColumn {
-                get { return this.Columns["ClassName"]; }
-            }
-
-            public DataColumn DefinitionColumn {
-                get { return this.Columns["Definition"]; }
+            public DataColumn LastModifiedColumn {
+                get { return this.Columns["LastModified"]; }
             }
 
             public DataColumn IDHardwareDriverColumn {
@@ -2580,6 +2959,18 @@ namespace VideoOS.Common.Integration.Configuration {
 
             public DataColumn IDRecorderColumn {
                 get { return this.Columns["IDRecorder"]; }
+            }
+
+            public DataColumn ClassNameColumn {
+                get { return this.Columns["ClassName"]; }
+            }
+
+            public DataColumn AssemblyFileColumn {
+                get { return this.Columns["AssemblyFile"]; }
+            }
+
+            public DataColumn DefinitionColumn {
+                get { return this.Columns["Definition"]; }
             }
 
             public int Count {
@@ -2598,8 +2989,19 @@ namespace VideoOS.Common.Integration.Configuration {
                 this.Rows.Add(row);
             }
 
+            public HardwareDriverRecorderRow AddHardwareDriverRecorderRow(DateTime LastModified, string IDHardwareDriver, string IDRecorder, string ClassName, string AssemblyFile, string Definition) {
+                HardwareDriverRecorderRow row = this.NewHardwareDriverRecorderRow();
+                row.ItemArray = new object[] { LastModified, IDHardwareDriver, IDRecorder, ClassName, AssemblyFile, Definition };
+                this.Rows.Add(row);
+                return row;
+            }
+
             public void RemoveHardwareDriverRecorderRow(HardwareDriverRecorderRow row) {
                 this.Rows.Remove(row);
+            }
+
+            public HardwareDriverRecorderRow FindByIDHardwareDriverIDRecorder(string IDHardwareDriver, string IDRecorder) {
+                return (HardwareDriverRecorderRow)this.Rows.Find(new object[] { IDHardwareDriver, IDRecorder });
             }
 
             protected override DataRow NewRowFromBuilder(DataRowBuilder builder) {
@@ -2615,19 +3017,9 @@ namespace VideoOS.Common.Integration.Configuration {
             internal HardwareDriverRecorderRow(DataRowBuilder rb) : base(rb) {
             }
 
-            public string AssemblyFile {
-                get { return this.IsNull("AssemblyFile") ? null : (string)this["AssemblyFile"]; }
-                set { this["AssemblyFile"] = value; }
-            }
-
-            public string ClassName {
-                get { return this.IsNull("ClassName") ? null : (string)this["ClassName"]; }
-                set { this["ClassName"] = value; }
-            }
-
-            public string Definition {
-                get { return this.IsNull("Definition") ? null : (string)this["Definition"]; }
-                set { this["Definition"] = value; }
+            public DateTime LastModified {
+                get { return this.Field<DateTime>("LastModified"); }
+                set { this["LastModified"] = value; }
             }
 
             public string IDHardwareDriver {
@@ -2638,6 +3030,21 @@ namespace VideoOS.Common.Integration.Configuration {
             public string IDRecorder {
                 get { return this.IsNull("IDRecorder") ? null : (string)this["IDRecorder"]; }
                 set { this["IDRecorder"] = value; }
+            }
+
+            public string ClassName {
+                get { return this.IsNull("ClassName") ? null : (string)this["ClassName"]; }
+                set { this["ClassName"] = value; }
+            }
+
+            public string AssemblyFile {
+                get { return this.IsNull("AssemblyFile") ? null : (string)this["AssemblyFile"]; }
+                set { this["AssemblyFile"] = value; }
+            }
+
+            public string Definition {
+                get { return this.IsNull("Definition") ? null : (string)this["Definition"]; }
+                set { this["Definition"] = value; }
             }
 
         }
@@ -2865,21 +3272,22 @@ namespace VideoOS.Common.Integration.Configuration {
         public partial class LicenseDataTable : TypedTableBase<LicenseRow> {
             public LicenseDataTable() {
                 this.TableName = "License";
-                this.Columns.Add("Data", typeof(string));
-                this.Columns.Add("IDLicense", typeof(string));
                 this.Columns.Add("LastModified", typeof(DateTime));
+                this.Columns.Add("IDLicense", typeof(string));
+                this.Columns.Add("Data", typeof(string));
+                this.PrimaryKey = new DataColumn[] { this.Columns["IDLicense"] };
             }
 
-            public DataColumn DataColumn {
-                get { return this.Columns["Data"]; }
+            public DataColumn LastModifiedColumn {
+                get { return this.Columns["LastModified"]; }
             }
 
             public DataColumn IDLicenseColumn {
                 get { return this.Columns["IDLicense"]; }
             }
 
-            public DataColumn LastModifiedColumn {
-                get { return this.Columns["LastModified"]; }
+            public DataColumn DataColumn {
+                get { return this.Columns["Data"]; }
             }
 
             public int Count {
@@ -2898,8 +3306,19 @@ namespace VideoOS.Common.Integration.Configuration {
                 this.Rows.Add(row);
             }
 
+            public LicenseRow AddLicenseRow(DateTime LastModified, string IDLicense, string Data) {
+                LicenseRow row = this.NewLicenseRow();
+                row.ItemArray = new object[] { LastModified, IDLicense, Data };
+                this.Rows.Add(row);
+                return row;
+            }
+
             public void RemoveLicenseRow(LicenseRow row) {
                 this.Rows.Remove(row);
+            }
+
+            public LicenseRow FindByIDLicense(string IDLicense) {
+                return (LicenseRow)this.Rows.Find(IDLicense);
             }
 
             protected override DataRow NewRowFromBuilder(DataRowBuilder builder) {
@@ -2915,9 +3334,9 @@ namespace VideoOS.Common.Integration.Configuration {
             internal LicenseRow(DataRowBuilder rb) : base(rb) {
             }
 
-            public string Data {
-                get { return this.IsNull("Data") ? null : (string)this["Data"]; }
-                set { this["Data"] = value; }
+            public DateTime LastModified {
+                get { return this.Field<DateTime>("LastModified"); }
+                set { this["LastModified"] = value; }
             }
 
             public string IDLicense {
@@ -2925,9 +3344,9 @@ namespace VideoOS.Common.Integration.Configuration {
                 set { this["IDLicense"] = value; }
             }
 
-            public DateTime LastModified {
-                get { return this.Field<DateTime>("LastModified"); }
-                set { this["LastModified"] = value; }
+            public string Data {
+                get { return this.IsNull("Data") ? null : (string)this["Data"]; }
+                set { this["Data"] = value; }
             }
 
         }
@@ -2935,20 +3354,14 @@ namespace VideoOS.Common.Integration.Configuration {
         public partial class MatrixDataTable : TypedTableBase<MatrixRow> {
             public MatrixDataTable() {
                 this.TableName = "Matrix";
-                this.Columns.Add("Address", typeof(string));
-                this.Columns.Add("Description", typeof(string));
                 this.Columns.Add("IDMatrix", typeof(string));
                 this.Columns.Add("Name", typeof(string));
-                this.Columns.Add("Password", typeof(string));
+                this.Columns.Add("Description", typeof(string));
+                this.Columns.Add("Address", typeof(string));
                 this.Columns.Add("Port", typeof(int));
-            }
-
-            public DataColumn AddressColumn {
-                get { return this.Columns["Address"]; }
-            }
-
-            public DataColumn DescriptionColumn {
-                get { return this.Columns["Description"]; }
+                this.Columns.Add("Password", typeof(string));
+                this.Columns.Add("LastModified", typeof(DateTime));
+                this.PrimaryKey = new DataColumn[] { this.Columns["IDMatrix"] };
             }
 
             public DataColumn IDMatrixColumn {
@@ -2959,12 +3372,24 @@ namespace VideoOS.Common.Integration.Configuration {
                 get { return this.Columns["Name"]; }
             }
 
-            public DataColumn PasswordColumn {
-                get { return this.Columns["Password"]; }
+            public DataColumn DescriptionColumn {
+                get { return this.Columns["Description"]; }
+            }
+
+            public DataColumn AddressColumn {
+                get { return this.Columns["Address"]; }
             }
 
             public DataColumn PortColumn {
                 get { return this.Columns["Port"]; }
+            }
+
+            public DataColumn PasswordColumn {
+                get { return this.Columns["Password"]; }
+            }
+
+            public DataColumn LastModifiedColumn {
+                get { return this.Columns["LastModified"]; }
             }
 
             public int Count {
@@ -2983,8 +3408,19 @@ namespace VideoOS.Common.Integration.Configuration {
                 this.Rows.Add(row);
             }
 
+            public MatrixRow AddMatrixRow(string IDMatrix, string Name, string Description, string Address, int Port, string Password, DateTime LastModified) {
+                MatrixRow row = this.NewMatrixRow();
+                row.ItemArray = new object[] { IDMatrix, Name, Description, Address, Port, Password, LastModified };
+                this.Rows.Add(row);
+                return row;
+            }
+
             public void RemoveMatrixRow(MatrixRow row) {
                 this.Rows.Remove(row);
+            }
+
+            public MatrixRow FindByIDMatrix(string IDMatrix) {
+                return (MatrixRow)this.Rows.Find(IDMatrix);
             }
 
             protected override DataRow NewRowFromBuilder(DataRowBuilder builder) {
@@ -3000,16 +3436,6 @@ namespace VideoOS.Common.Integration.Configuration {
             internal MatrixRow(DataRowBuilder rb) : base(rb) {
             }
 
-            public string Address {
-                get { return this.IsNull("Address") ? null : (string)this["Address"]; }
-                set { this["Address"] = value; }
-            }
-
-            public string Description {
-                get { return this.IsNull("Description") ? null : (string)this["Description"]; }
-                set { this["Description"] = value; }
-            }
-
             public string IDMatrix {
                 get { return this.IsNull("IDMatrix") ? null : (string)this["IDMatrix"]; }
                 set { this["IDMatrix"] = value; }
@@ -3020,9 +3446,14 @@ namespace VideoOS.Common.Integration.Configuration {
                 set { this["Name"] = value; }
             }
 
-            public string Password {
-                get { return this.IsNull("Password") ? null : (string)this["Password"]; }
-                set { this["Password"] = value; }
+            public string Description {
+                get { return this.IsNull("Description") ? null : (string)this["Description"]; }
+                set { this["Description"] = value; }
+            }
+
+            public string Address {
+                get { return this.IsNull("Address") ? null : (string)this["Address"]; }
+                set { this["Address"] = value; }
             }
 
             public int Port {
@@ -3030,21 +3461,33 @@ namespace VideoOS.Common.Integration.Configuration {
                 set { this["Port"] = value; }
             }
 
+            public string Password {
+                get { return this.IsNull("Password") ? null : (string)this["Password"]; }
+                set { this["Password"] = value; }
+            }
+
+            public DateTime LastModified {
+                get { return this.Field<DateTime>("LastModified"); }
+                set { this["LastModified"] = value; }
+            }
+
         }
 
         public partial class MediaDatabasesDataTable : TypedTableBase<MediaDatabasesRow> {
             public MediaDatabasesDataTable() {
                 this.TableName = "MediaDatabases";
-                this.Columns.Add("Description", typeof(string));
+                this.Columns.Add("LastModified", typeof(DateTime));
                 this.Columns.Add("IDMediaDatabase", typeof(string));
                 this.Columns.Add("IDRecorder", typeof(string));
-                this.Columns.Add("IsDefault", typeof(bool));
                 this.Columns.Add("Name", typeof(string));
+                this.Columns.Add("Description", typeof(string));
                 this.Columns.Add("Path", typeof(string));
+                this.Columns.Add("IsDefault", typeof(bool));
+                this.PrimaryKey = new DataColumn[] { this.Columns["IDMediaDatabase"] };
             }
 
-            public DataColumn DescriptionColumn {
-                get { return this.Columns["Description"]; }
+            public DataColumn LastModifiedColumn {
+                get { return this.Columns["LastModified"]; }
             }
 
             public DataColumn IDMediaDatabaseColumn {
@@ -3055,16 +3498,20 @@ namespace VideoOS.Common.Integration.Configuration {
                 get { return this.Columns["IDRecorder"]; }
             }
 
-            public DataColumn IsDefaultColumn {
-                get { return this.Columns["IsDefault"]; }
-            }
-
             public DataColumn NameColumn {
                 get { return this.Columns["Name"]; }
             }
 
+            public DataColumn DescriptionColumn {
+                get { return this.Columns["Description"]; }
+            }
+
             public DataColumn PathColumn {
                 get { return this.Columns["Path"]; }
+            }
+
+            public DataColumn IsDefaultColumn {
+                get { return this.Columns["IsDefault"]; }
             }
 
             public int Count {
@@ -3083,8 +3530,19 @@ namespace VideoOS.Common.Integration.Configuration {
                 this.Rows.Add(row);
             }
 
+            public MediaDatabasesRow AddMediaDatabasesRow(DateTime LastModified, string IDMediaDatabase, string IDRecorder, string Name, string Description, string Path, bool IsDefault) {
+                MediaDatabasesRow row = this.NewMediaDatabasesRow();
+                row.ItemArray = new object[] { LastModified, IDMediaDatabase, IDRecorder, Name, Description, Path, IsDefault };
+                this.Rows.Add(row);
+                return row;
+            }
+
             public void RemoveMediaDatabasesRow(MediaDatabasesRow row) {
                 this.Rows.Remove(row);
+            }
+
+            public MediaDatabasesRow FindByIDMediaDatabase(string IDMediaDatabase) {
+                return (MediaDatabasesRow)this.Rows.Find(IDMediaDatabase);
             }
 
             protected override DataRow NewRowFromBuilder(DataRowBuilder builder) {
@@ -3100,9 +3558,9 @@ namespace VideoOS.Common.Integration.Configuration {
             internal MediaDatabasesRow(DataRowBuilder rb) : base(rb) {
             }
 
-            public string Description {
-                get { return this.IsNull("Description") ? null : (string)this["Description"]; }
-                set { this["Description"] = value; }
+            public DateTime LastModified {
+                get { return this.Field<DateTime>("LastModified"); }
+                set { this["LastModified"] = value; }
             }
 
             public string IDMediaDatabase {
@@ -3115,14 +3573,14 @@ namespace VideoOS.Common.Integration.Configuration {
                 set { this["IDRecorder"] = value; }
             }
 
-            public bool IsDefault {
-                get { return this.Field<bool>("IsDefault"); }
-                set { this["IsDefault"] = value; }
-            }
-
             public string Name {
                 get { return this.IsNull("Name") ? null : (string)this["Name"]; }
                 set { this["Name"] = value; }
+            }
+
+            public string Description {
+                get { return this.IsNull("Description") ? null : (string)this["Description"]; }
+                set { this["Description"] = value; }
             }
 
             public string Path {
@@ -3130,18 +3588,25 @@ namespace VideoOS.Common.Integration.Configuration {
                 set { this["Path"] = value; }
             }
 
+            public bool IsDefault {
+                get { return this.Field<bool>("IsDefault"); }
+                set { this["IsDefault"] = value; }
+            }
+
         }
 
         public partial class NotificationProfilesDataTable : TypedTableBase<NotificationProfilesRow> {
             public NotificationProfilesDataTable() {
                 this.TableName = "NotificationProfiles";
-                this.Columns.Add("Description", typeof(string));
+                this.Columns.Add("LastModified", typeof(DateTime));
                 this.Columns.Add("IDNotificationProfile", typeof(string));
                 this.Columns.Add("Name", typeof(string));
+                this.Columns.Add("Description", typeof(string));
+                this.PrimaryKey = new DataColumn[] { this.Columns["IDNotificationProfile"] };
             }
 
-            public DataColumn DescriptionColumn {
-                get { return this.Columns["Description"]; }
+            public DataColumn LastModifiedColumn {
+                get { return this.Columns["LastModified"]; }
             }
 
             public DataColumn IDNotificationProfileColumn {
@@ -3150,6 +3615,10 @@ namespace VideoOS.Common.Integration.Configuration {
 
             public DataColumn NameColumn {
                 get { return this.Columns["Name"]; }
+            }
+
+            public DataColumn DescriptionColumn {
+                get { return this.Columns["Description"]; }
             }
 
             public int Count {
@@ -3168,8 +3637,19 @@ namespace VideoOS.Common.Integration.Configuration {
                 this.Rows.Add(row);
             }
 
+            public NotificationProfilesRow AddNotificationProfilesRow(DateTime LastModified, string IDNotificationProfile, string Name, string Description) {
+                NotificationProfilesRow row = this.NewNotificationProfilesRow();
+                row.ItemArray = new object[] { LastModified, IDNotificationProfile, Name, Description };
+                this.Rows.Add(row);
+                return row;
+            }
+
             public void RemoveNotificationProfilesRow(NotificationProfilesRow row) {
                 this.Rows.Remove(row);
+            }
+
+            public NotificationProfilesRow FindByIDNotificationProfile(string IDNotificationProfile) {
+                return (NotificationProfilesRow)this.Rows.Find(IDNotificationProfile);
             }
 
             protected override DataRow NewRowFromBuilder(DataRowBuilder builder) {
@@ -3185,9 +3665,9 @@ namespace VideoOS.Common.Integration.Configuration {
             internal NotificationProfilesRow(DataRowBuilder rb) : base(rb) {
             }
 
-            public string Description {
-                get { return this.IsNull("Description") ? null : (string)this["Description"]; }
-                set { this["Description"] = value; }
+            public DateTime LastModified {
+                get { return this.Field<DateTime>("LastModified"); }
+                set { this["LastModified"] = value; }
             }
 
             public string IDNotificationProfile {
@@ -3200,31 +3680,42 @@ namespace VideoOS.Common.Integration.Configuration {
                 set { this["Name"] = value; }
             }
 
+            public string Description {
+                get { return this.IsNull("Description") ? null : (string)this["Description"]; }
+                set { this["Description"] = value; }
+            }
+
         }
 
         public partial class NotificationSettingsDataTable : TypedTableBase<NotificationSettingsRow> {
             public NotificationSettingsDataTable() {
                 this.TableName = "NotificationSettings";
-                this.Columns.Add("IDNotificationProfile", typeof(string));
+                this.Columns.Add("LastModified", typeof(DateTime));
                 this.Columns.Add("IDNotificationSetting", typeof(string));
-                this.Columns.Add("IDNotificationType", typeof(string));
                 this.Columns.Add("Settings", typeof(string));
+                this.Columns.Add("IDNotificationType", typeof(string));
+                this.Columns.Add("IDNotificationProfile", typeof(string));
+                this.PrimaryKey = new DataColumn[] { this.Columns["IDNotificationSetting"] };
             }
 
-            public DataColumn IDNotificationProfileColumn {
-                get { return this.Columns["IDNotificationProfile"]; }
+            public DataColumn LastModifiedColumn {
+                get { return this.Columns["LastModified"]; }
             }
 
             public DataColumn IDNotificationSettingColumn {
                 get { return this.Columns["IDNotificationSetting"]; }
             }
 
+            public DataColumn SettingsColumn {
+                get { return this.Columns["Settings"]; }
+            }
+
             public DataColumn IDNotificationTypeColumn {
                 get { return this.Columns["IDNotificationType"]; }
             }
 
-            public DataColumn SettingsColumn {
-                get { return this.Columns["Settings"]; }
+            public DataColumn IDNotificationProfileColumn {
+                get { return this.Columns["IDNotificationProfile"]; }
             }
 
             public int Count {
@@ -3243,8 +3734,19 @@ namespace VideoOS.Common.Integration.Configuration {
                 this.Rows.Add(row);
             }
 
+            public NotificationSettingsRow AddNotificationSettingsRow(DateTime LastModified, string IDNotificationSetting, string Settings, string IDNotificationType, string IDNotificationProfile) {
+                NotificationSettingsRow row = this.NewNotificationSettingsRow();
+                row.ItemArray = new object[] { LastModified, IDNotificationSetting, Settings, IDNotificationType, IDNotificationProfile };
+                this.Rows.Add(row);
+                return row;
+            }
+
             public void RemoveNotificationSettingsRow(NotificationSettingsRow row) {
                 this.Rows.Remove(row);
+            }
+
+            public NotificationSettingsRow FindByIDNotificationSetting(string IDNotificationSetting) {
+                return (NotificationSettingsRow)this.Rows.Find(IDNotificationSetting);
             }
 
             protected override DataRow NewRowFromBuilder(DataRowBuilder builder) {
@@ -3260,19 +3762,14 @@ namespace VideoOS.Common.Integration.Configuration {
             internal NotificationSettingsRow(DataRowBuilder rb) : base(rb) {
             }
 
-            public string IDNotificationProfile {
-                get { return this.IsNull("IDNotificationProfile") ? null : (string)this["IDNotificationProfile"]; }
-                set { this["IDNotificationProfile"] = value; }
+            public DateTime LastModified {
+                get { return this.Field<DateTime>("LastModified"); }
+                set { this["LastModified"] = value; }
             }
 
             public string IDNotificationSetting {
                 get { return this.IsNull("IDNotificationSetting") ? null : (string)this["IDNotificationSetting"]; }
                 set { this["IDNotificationSetting"] = value; }
-            }
-
-            public string IDNotificationType {
-                get { return this.IsNull("IDNotificationType") ? null : (string)this["IDNotificationType"]; }
-                set { this["IDNotificationType"] = value; }
             }
 
             public string Settings {
@@ -3288,14 +3785,30 @@ namespace VideoOS.Common.Integration.Configuration {
                 this["Settings"] = Convert.DBNull;
             }
 
+            public string IDNotificationType {
+                get { return this.IsNull("IDNotificationType") ? null : (string)this["IDNotificationType"]; }
+                set { this["IDNotificationType"] = value; }
+            }
+
+            public string IDNotificationProfile {
+                get { return this.IsNull("IDNotificationProfile") ? null : (string)this["IDNotificationProfile"]; }
+                set { this["IDNotificationProfile"] = value; }
+            }
+
         }
 
         public partial class NotificationTypesDataTable : TypedTableBase<NotificationTypesRow> {
             public NotificationTypesDataTable() {
                 this.TableName = "NotificationTypes";
+                this.Columns.Add("LastModified", typeof(DateTime));
                 this.Columns.Add("IDNotificationType", typeof(string));
                 this.Columns.Add("Name", typeof(string));
                 this.Columns.Add("PageName", typeof(string));
+                this.PrimaryKey = new DataColumn[] { this.Columns["IDNotificationType"] };
+            }
+
+            public DataColumn LastModifiedColumn {
+                get { return this.Columns["LastModified"]; }
             }
 
             public DataColumn IDNotificationTypeColumn {
@@ -3326,8 +3839,19 @@ namespace VideoOS.Common.Integration.Configuration {
                 this.Rows.Add(row);
             }
 
+            public NotificationTypesRow AddNotificationTypesRow(DateTime LastModified, string IDNotificationType, string Name, string PageName) {
+                NotificationTypesRow row = this.NewNotificationTypesRow();
+                row.ItemArray = new object[] { LastModified, IDNotificationType, Name, PageName };
+                this.Rows.Add(row);
+                return row;
+            }
+
             public void RemoveNotificationTypesRow(NotificationTypesRow row) {
                 this.Rows.Remove(row);
+            }
+
+            public NotificationTypesRow FindByIDNotificationType(string IDNotificationType) {
+                return (NotificationTypesRow)this.Rows.Find(IDNotificationType);
             }
 
             protected override DataRow NewRowFromBuilder(DataRowBuilder builder) {
@@ -3341,6 +3865,11 @@ namespace VideoOS.Common.Integration.Configuration {
 
         public partial class NotificationTypesRow : DataRow {
             internal NotificationTypesRow(DataRowBuilder rb) : base(rb) {
+            }
+
+            public DateTime LastModified {
+                get { return this.Field<DateTime>("LastModified"); }
+                set { this["LastModified"] = value; }
             }
 
             public string IDNotificationType {
@@ -3363,31 +3892,37 @@ namespace VideoOS.Common.Integration.Configuration {
         public partial class PatrollingProfilesDataTable : TypedTableBase<PatrollingProfilesRow> {
             public PatrollingProfilesDataTable() {
                 this.TableName = "PatrollingProfiles";
-                this.Columns.Add("Definition", typeof(string));
-                this.Columns.Add("Description", typeof(string));
-                this.Columns.Add("IDDevice", typeof(string));
+                this.Columns.Add("LastModified", typeof(DateTime));
                 this.Columns.Add("IDPatrollingProfile", typeof(string));
+                this.Columns.Add("IDDevice", typeof(string));
                 this.Columns.Add("Name", typeof(string));
+                this.Columns.Add("Description", typeof(string));
+                this.Columns.Add("Definition", typeof(string));
+                this.PrimaryKey = new DataColumn[] { this.Columns["IDPatrollingProfile"] };
             }
 
-            public DataColumn DefinitionColumn {
-                get { return this.Columns["Definition"]; }
-            }
-
-            public DataColumn DescriptionColumn {
-                get { return this.Columns["Description"]; }
-            }
-
-            public DataColumn IDDeviceColumn {
-                get { return this.Columns["IDDevice"]; }
+            public DataColumn LastModifiedColumn {
+                get { return this.Columns["LastModified"]; }
             }
 
             public DataColumn IDPatrollingProfileColumn {
                 get { return this.Columns["IDPatrollingProfile"]; }
             }
 
+            public DataColumn IDDeviceColumn {
+                get { return this.Columns["IDDevice"]; }
+            }
+
             public DataColumn NameColumn {
                 get { return this.Columns["Name"]; }
+            }
+
+            public DataColumn DescriptionColumn {
+                get { return this.Columns["Description"]; }
+            }
+
+            public DataColumn DefinitionColumn {
+                get { return this.Columns["Definition"]; }
             }
 
             public int Count {
@@ -3406,8 +3941,19 @@ namespace VideoOS.Common.Integration.Configuration {
                 this.Rows.Add(row);
             }
 
+            public PatrollingProfilesRow AddPatrollingProfilesRow(DateTime LastModified, string IDPatrollingProfile, string IDDevice, string Name, string Description, string Definition) {
+                PatrollingProfilesRow row = this.NewPatrollingProfilesRow();
+                row.ItemArray = new object[] { LastModified, IDPatrollingProfile, IDDevice, Name, Description, Definition };
+                this.Rows.Add(row);
+                return row;
+            }
+
             public void RemovePatrollingProfilesRow(PatrollingProfilesRow row) {
                 this.Rows.Remove(row);
+            }
+
+            public PatrollingProfilesRow FindByIDPatrollingProfile(string IDPatrollingProfile) {
+                return (PatrollingProfilesRow)this.Rows.Find(IDPatrollingProfile);
             }
 
             protected override DataRow NewRowFromBuilder(DataRowBuilder builder) {
@@ -3423,19 +3969,9 @@ namespace VideoOS.Common.Integration.Configuration {
             internal PatrollingProfilesRow(DataRowBuilder rb) : base(rb) {
             }
 
-            public string Definition {
-                get { return this.IsNull("Definition") ? null : (string)this["Definition"]; }
-                set { this["Definition"] = value; }
-            }
-
-            public string Description {
-                get { return this.IsNull("Description") ? null : (string)this["Description"]; }
-                set { this["Description"] = value; }
-            }
-
-            public string IDDevice {
-                get { return this.IsNull("IDDevice") ? null : (string)this["IDDevice"]; }
-                set { this["IDDevice"] = value; }
+            public DateTime LastModified {
+                get { return this.Field<DateTime>("LastModified"); }
+                set { this["LastModified"] = value; }
             }
 
             public string IDPatrollingProfile {
@@ -3443,9 +3979,24 @@ namespace VideoOS.Common.Integration.Configuration {
                 set { this["IDPatrollingProfile"] = value; }
             }
 
+            public string IDDevice {
+                get { return this.IsNull("IDDevice") ? null : (string)this["IDDevice"]; }
+                set { this["IDDevice"] = value; }
+            }
+
             public string Name {
                 get { return this.IsNull("Name") ? null : (string)this["Name"]; }
                 set { this["Name"] = value; }
+            }
+
+            public string Description {
+                get { return this.IsNull("Description") ? null : (string)this["Description"]; }
+                set { this["Description"] = value; }
+            }
+
+            public string Definition {
+                get { return this.IsNull("Definition") ? null : (string)this["Definition"]; }
+                set { this["Definition"] = value; }
             }
 
         }
@@ -3453,6 +4004,47 @@ namespace VideoOS.Common.Integration.Configuration {
         public partial class RecorderGroupsDataTable : TypedTableBase<RecorderGroupsRow> {
             public RecorderGroupsDataTable() {
                 this.TableName = "RecorderGroups";
+                this.Columns.Add("LastModified", typeof(DateTime));
+                this.Columns.Add("IDRecorderGroup", typeof(string));
+                this.Columns.Add("IDParentRecorderGroup", typeof(string));
+                this.Columns.Add("Name", typeof(string));
+                this.Columns.Add("Description", typeof(string));
+                this.Columns.Add("BuiltIn", typeof(bool));
+                this.Columns.Add("AutoInsertNew", typeof(bool));
+                this.Columns.Add("IsUserControlled", typeof(bool));
+                this.PrimaryKey = new DataColumn[] { this.Columns["IDRecorderGroup"] };
+            }
+
+            public DataColumn LastModifiedColumn {
+                get { return this.Columns["LastModified"]; }
+            }
+
+            public DataColumn IDRecorderGroupColumn {
+                get { return this.Columns["IDRecorderGroup"]; }
+            }
+
+            public DataColumn IDParentRecorderGroupColumn {
+                get { return this.Columns["IDParentRecorderGroup"]; }
+            }
+
+            public DataColumn NameColumn {
+                get { return this.Columns["Name"]; }
+            }
+
+            public DataColumn DescriptionColumn {
+                get { return this.Columns["Description"]; }
+            }
+
+            public DataColumn BuiltInColumn {
+                get { return this.Columns["BuiltIn"]; }
+            }
+
+            public DataColumn AutoInsertNewColumn {
+                get { return this.Columns["AutoInsertNew"]; }
+            }
+
+            public DataColumn IsUserControlledColumn {
+                get { return this.Columns["IsUserControlled"]; }
             }
 
             public int Count {
@@ -3471,8 +4063,19 @@ namespace VideoOS.Common.Integration.Configuration {
                 this.Rows.Add(row);
             }
 
+            public RecorderGroupsRow AddRecorderGroupsRow(DateTime LastModified, string IDRecorderGroup, string IDParentRecorderGroup, string Name, string Description, bool BuiltIn, bool AutoInsertNew, bool IsUserControlled) {
+                RecorderGroupsRow row = this.NewRecorderGroupsRow();
+                row.ItemArray = new object[] { LastModified, IDRecorderGroup, IDParentRecorderGroup, Name, Description, BuiltIn, AutoInsertNew, IsUserControlled };
+                this.Rows.Add(row);
+                return row;
+            }
+
             public void RemoveRecorderGroupsRow(RecorderGroupsRow row) {
                 this.Rows.Remove(row);
+            }
+
+            public RecorderGroupsRow FindByIDRecorderGroup(string IDRecorderGroup) {
+                return (RecorderGroupsRow)this.Rows.Find(IDRecorderGroup);
             }
 
             protected override DataRow NewRowFromBuilder(DataRowBuilder builder) {
@@ -3488,17 +4091,65 @@ namespace VideoOS.Common.Integration.Configuration {
             internal RecorderGroupsRow(DataRowBuilder rb) : base(rb) {
             }
 
+            public DateTime LastModified {
+                get { return this.Field<DateTime>("LastModified"); }
+                set { this["LastModified"] = value; }
+            }
+
+            public string IDRecorderGroup {
+                get { return this.IsNull("IDRecorderGroup") ? null : (string)this["IDRecorderGroup"]; }
+                set { this["IDRecorderGroup"] = value; }
+            }
+
+            public string IDParentRecorderGroup {
+                get { return this.IsNull("IDParentRecorderGroup") ? null : (string)this["IDParentRecorderGroup"]; }
+                set { this["IDParentRecorderGroup"] = value; }
+            }
+
+            public bool IsIDParentRecorderGroupNull() {
+                return this.IsNull("IDParentRecorderGroup");
+            }
+
+            public void SetIDParentRecorderGroupNull() {
+                this["IDParentRecorderGroup"] = Convert.DBNull;
+            }
+
+            public string Name {
+                get { return this.IsNull("Name") ? null : (string)this["Name"]; }
+                set { this["Name"] = value; }
+            }
+
+            public string Description {
+                get { return this.IsNull("Description") ? null : (string)this["Description"]; }
+                set { this["Description"] = value; }
+            }
+
+            public bool BuiltIn {
+                get { return this.Field<bool>("BuiltIn"); }
+                set { this["BuiltIn"] = value; }
+            }
+
+            public bool AutoInsertNew {
+                get { return this.Field<bool>("AutoInsertNew"); }
+                set { this["AutoInsertNew"] = value; }
+            }
+
+            public bool IsUserControlled {
+                get { return this.Field<bool>("IsUserControlled"); }
+                set { this["IsUserControlled"] = value; }
+            }
+
         }
 
         public partial class RecorderPluginDeviceDataTable : TypedTableBase<RecorderPluginDeviceRow> {
             public RecorderPluginDeviceDataTable() {
                 this.TableName = "RecorderPluginDevice";
                 this.Columns.Add("LastModified", typeof(DateTime));
+                this.Columns.Add("IDDevice", typeof(string));
                 this.Columns.Add("ProcessOrder", typeof(int));
+                this.Columns.Add("IDRecorderPlugin", typeof(string));
                 this.Columns.Add("Settings", typeof(string));
                 this.Columns.Add("Enabled", typeof(bool));
-                this.Columns.Add("IDDevice", typeof(string));
-                this.Columns.Add("IDRecorderPlugin", typeof(string));
                 this.PrimaryKey = new DataColumn[] { this.Columns["IDDevice"], this.Columns["IDRecorderPlugin"] };
             }
 
@@ -3506,8 +4157,16 @@ namespace VideoOS.Common.Integration.Configuration {
                 get { return this.Columns["LastModified"]; }
             }
 
+            public DataColumn IDDeviceColumn {
+                get { return this.Columns["IDDevice"]; }
+            }
+
             public DataColumn ProcessOrderColumn {
                 get { return this.Columns["ProcessOrder"]; }
+            }
+
+            public DataColumn IDRecorderPluginColumn {
+                get { return this.Columns["IDRecorderPlugin"]; }
             }
 
             public DataColumn SettingsColumn {
@@ -3516,14 +4175,6 @@ namespace VideoOS.Common.Integration.Configuration {
 
             public DataColumn EnabledColumn {
                 get { return this.Columns["Enabled"]; }
-            }
-
-            public DataColumn IDDeviceColumn {
-                get { return this.Columns["IDDevice"]; }
-            }
-
-            public DataColumn IDRecorderPluginColumn {
-                get { return this.Columns["IDRecorderPlugin"]; }
             }
 
             public int Count {
@@ -3540,6 +4191,13 @@ namespace VideoOS.Common.Integration.Configuration {
 
             public void AddRecorderPluginDeviceRow(RecorderPluginDeviceRow row) {
                 this.Rows.Add(row);
+            }
+
+            public RecorderPluginDeviceRow AddRecorderPluginDeviceRow(DateTime LastModified, string IDDevice, int ProcessOrder, string IDRecorderPlugin, string Settings, bool Enabled) {
+                RecorderPluginDeviceRow row = this.NewRecorderPluginDeviceRow();
+                row.ItemArray = new object[] { LastModified, IDDevice, ProcessOrder, IDRecorderPlugin, Settings, Enabled };
+                this.Rows.Add(row);
+                return row;
             }
 
             public void RemoveRecorderPluginDeviceRow(RecorderPluginDeviceRow row) {
@@ -3568,9 +4226,27 @@ namespace VideoOS.Common.Integration.Configuration {
                 set { this["LastModified"] = value; }
             }
 
+            public string IDDevice {
+                get { return this.IsNull("IDDevice") ? null : (string)this["IDDevice"]; }
+                set { this["IDDevice"] = value; }
+            }
+
+            public string GetIDDevice(DataRowVersion version = DataRowVersion.Default) {
+                return (string)this["IDDevice", version];
+            }
+
             public int ProcessOrder {
                 get { return this.Field<int>("ProcessOrder"); }
                 set { this["ProcessOrder"] = value; }
+            }
+
+            public string IDRecorderPlugin {
+                get { return this.IsNull("IDRecorderPlugin") ? null : (string)this["IDRecorderPlugin"]; }
+                set { this["IDRecorderPlugin"] = value; }
+            }
+
+            public string GetIDRecorderPlugin(DataRowVersion version = DataRowVersion.Default) {
+                return (string)this["IDRecorderPlugin", version];
             }
 
             public string Settings {
@@ -3583,34 +4259,27 @@ namespace VideoOS.Common.Integration.Configuration {
                 set { this["Enabled"] = value; }
             }
 
-            public string IDDevice {
-                get { return this.IsNull("IDDevice") ? null : (string)this["IDDevice"]; }
-                set { this["IDDevice"] = value; }
-            }
-
-            public string GetIDDevice(DataRowVersion version = DataRowVersion.Default) {
-                return (string)this["IDDevice", version];
-            }
-
-            public string IDRecorderPlugin {
-                get { return this.IsNull("IDRecorderPlugin") ? null : (string)this["IDRecorderPlugin"]; }
-                set { this["IDRecorderPlugin"] = value; }
-            }
-
-            public string GetIDRecorderPlugin(DataRowVersion version = DataRowVersion.Default) {
-                return (string)this["IDRecorderPlugin", version];
-            }
-
         }
 
         public partial class RecorderPluginRecorderDataTable : TypedTableBase<RecorderPluginRecorderRow> {
             public RecorderPluginRecorderDataTable() {
                 this.TableName = "RecorderPluginRecorder";
+                this.Columns.Add("LastModified", typeof(DateTime));
                 this.Columns.Add("IDRecorderPlugin", typeof(string));
+                this.Columns.Add("IDRecorder", typeof(string));
+                this.PrimaryKey = new DataColumn[] { this.Columns["IDRecorderPlugin"], this.Columns["IDRecorder"] };
+            }
+
+            public DataColumn LastModifiedColumn {
+                get { return this.Columns["LastModified"]; }
             }
 
             public DataColumn IDRecorderPluginColumn {
                 get { return this.Columns["IDRecorderPlugin"]; }
+            }
+
+            public DataColumn IDRecorderColumn {
+                get { return this.Columns["IDRecorder"]; }
             }
 
             public int Count {
@@ -3629,8 +4298,19 @@ namespace VideoOS.Common.Integration.Configuration {
                 this.Rows.Add(row);
             }
 
+            public RecorderPluginRecorderRow AddRecorderPluginRecorderRow(DateTime LastModified, string IDRecorderPlugin, string IDRecorder) {
+                RecorderPluginRecorderRow row = this.NewRecorderPluginRecorderRow();
+                row.ItemArray = new object[] { LastModified, IDRecorderPlugin, IDRecorder };
+                this.Rows.Add(row);
+                return row;
+            }
+
             public void RemoveRecorderPluginRecorderRow(RecorderPluginRecorderRow row) {
                 this.Rows.Remove(row);
+            }
+
+            public RecorderPluginRecorderRow FindByIDRecorderPluginIDRecorder(string IDRecorderPlugin, string IDRecorder) {
+                return (RecorderPluginRecorderRow)this.Rows.Find(new object[] { IDRecorderPlugin, IDRecorder });
             }
 
             protected override DataRow NewRowFromBuilder(DataRowBuilder builder) {
@@ -3646,9 +4326,19 @@ namespace VideoOS.Common.Integration.Configuration {
             internal RecorderPluginRecorderRow(DataRowBuilder rb) : base(rb) {
             }
 
+            public DateTime LastModified {
+                get { return this.Field<DateTime>("LastModified"); }
+                set { this["LastModified"] = value; }
+            }
+
             public string IDRecorderPlugin {
                 get { return this.IsNull("IDRecorderPlugin") ? null : (string)this["IDRecorderPlugin"]; }
                 set { this["IDRecorderPlugin"] = value; }
+            }
+
+            public string IDRecorder {
+                get { return this.IsNull("IDRecorder") ? null : (string)this["IDRecorder"]; }
+                set { this["IDRecorder"] = value; }
             }
 
         }
@@ -3656,13 +4346,15 @@ namespace VideoOS.Common.Integration.Configuration {
         public partial class RecorderPluginsDataTable : TypedTableBase<RecorderPluginsRow> {
             public RecorderPluginsDataTable() {
                 this.TableName = "RecorderPlugins";
-                this.Columns.Add("Description", typeof(string));
+                this.Columns.Add("LastModified", typeof(DateTime));
                 this.Columns.Add("IDRecorderPlugin", typeof(string));
                 this.Columns.Add("Name", typeof(string));
+                this.Columns.Add("Description", typeof(string));
+                this.PrimaryKey = new DataColumn[] { this.Columns["IDRecorderPlugin"] };
             }
 
-            public DataColumn DescriptionColumn {
-                get { return this.Columns["Description"]; }
+            public DataColumn LastModifiedColumn {
+                get { return this.Columns["LastModified"]; }
             }
 
             public DataColumn IDRecorderPluginColumn {
@@ -3671,6 +4363,10 @@ namespace VideoOS.Common.Integration.Configuration {
 
             public DataColumn NameColumn {
                 get { return this.Columns["Name"]; }
+            }
+
+            public DataColumn DescriptionColumn {
+                get { return this.Columns["Description"]; }
             }
 
             public int Count {
@@ -3689,8 +4385,19 @@ namespace VideoOS.Common.Integration.Configuration {
                 this.Rows.Add(row);
             }
 
+            public RecorderPluginsRow AddRecorderPluginsRow(DateTime LastModified, string IDRecorderPlugin, string Name, string Description) {
+                RecorderPluginsRow row = this.NewRecorderPluginsRow();
+                row.ItemArray = new object[] { LastModified, IDRecorderPlugin, Name, Description };
+                this.Rows.Add(row);
+                return row;
+            }
+
             public void RemoveRecorderPluginsRow(RecorderPluginsRow row) {
                 this.Rows.Remove(row);
+            }
+
+            public RecorderPluginsRow FindByIDRecorderPlugin(string IDRecorderPlugin) {
+                return (RecorderPluginsRow)this.Rows.Find(IDRecorderPlugin);
             }
 
             protected override DataRow NewRowFromBuilder(DataRowBuilder builder) {
@@ -3706,9 +4413,9 @@ namespace VideoOS.Common.Integration.Configuration {
             internal RecorderPluginsRow(DataRowBuilder rb) : base(rb) {
             }
 
-            public string Description {
-                get { return this.IsNull("Description") ? null : (string)this["Description"]; }
-                set { this["Description"] = value; }
+            public DateTime LastModified {
+                get { return this.Field<DateTime>("LastModified"); }
+                set { this["LastModified"] = value; }
             }
 
             public string IDRecorderPlugin {
@@ -3719,6 +4426,11 @@ namespace VideoOS.Common.Integration.Configuration {
             public string Name {
                 get { return this.IsNull("Name") ? null : (string)this["Name"]; }
                 set { this["Name"] = value; }
+            }
+
+            public string Description {
+                get { return this.IsNull("Description") ? null : (string)this["Description"]; }
+                set { this["Description"] = value; }
             }
 
         }
@@ -4449,31 +5161,37 @@ namespace VideoOS.Common.Integration.Configuration {
         public partial class RegisteredDeviceTypesDataTable : TypedTableBase<RegisteredDeviceTypesRow> {
             public RegisteredDeviceTypesDataTable() {
                 this.TableName = "RegisteredDeviceTypes";
-                this.Columns.Add("Description", typeof(string));
+                this.Columns.Add("LastModified", typeof(DateTime));
                 this.Columns.Add("DeviceType", typeof(string));
-                this.Columns.Add("IsRecordingDevice", typeof(bool));
-                this.Columns.Add("PrimaryIconNumber", typeof(int));
+                this.Columns.Add("Description", typeof(string));
                 this.Columns.Add("SortOrder", typeof(int));
+                this.Columns.Add("PrimaryIconNumber", typeof(int));
+                this.Columns.Add("IsRecordingDevice", typeof(bool));
+                this.PrimaryKey = new DataColumn[] { this.Columns["DeviceType"] };
             }
 
-            public DataColumn DescriptionColumn {
-                get { return this.Columns["Description"]; }
+            public DataColumn LastModifiedColumn {
+                get { return this.Columns["LastModified"]; }
             }
 
             public DataColumn DeviceTypeColumn {
                 get { return this.Columns["DeviceType"]; }
             }
 
-            public DataColumn IsRecordingDeviceColumn {
-                get { return this.Columns["IsRecordingDevice"]; }
+            public DataColumn DescriptionColumn {
+                get { return this.Columns["Description"]; }
+            }
+
+            public DataColumn SortOrderColumn {
+                get { return this.Columns["SortOrder"]; }
             }
 
             public DataColumn PrimaryIconNumberColumn {
                 get { return this.Columns["PrimaryIconNumber"]; }
             }
 
-            public DataColumn SortOrderColumn {
-                get { return this.Columns["SortOrder"]; }
+            public DataColumn IsRecordingDeviceColumn {
+                get { return this.Columns["IsRecordingDevice"]; }
             }
 
             public int Count {
@@ -4492,8 +5210,19 @@ namespace VideoOS.Common.Integration.Configuration {
                 this.Rows.Add(row);
             }
 
+            public RegisteredDeviceTypesRow AddRegisteredDeviceTypesRow(DateTime LastModified, string DeviceType, string Description, int SortOrder, int PrimaryIconNumber, bool IsRecordingDevice) {
+                RegisteredDeviceTypesRow row = this.NewRegisteredDeviceTypesRow();
+                row.ItemArray = new object[] { LastModified, DeviceType, Description, SortOrder, PrimaryIconNumber, IsRecordingDevice };
+                this.Rows.Add(row);
+                return row;
+            }
+
             public void RemoveRegisteredDeviceTypesRow(RegisteredDeviceTypesRow row) {
                 this.Rows.Remove(row);
+            }
+
+            public RegisteredDeviceTypesRow FindByDeviceType(string DeviceType) {
+                return (RegisteredDeviceTypesRow)this.Rows.Find(DeviceType);
             }
 
             protected override DataRow NewRowFromBuilder(DataRowBuilder builder) {
@@ -4509,9 +5238,9 @@ namespace VideoOS.Common.Integration.Configuration {
             internal RegisteredDeviceTypesRow(DataRowBuilder rb) : base(rb) {
             }
 
-            public string Description {
-                get { return this.IsNull("Description") ? null : (string)this["Description"]; }
-                set { this["Description"] = value; }
+            public DateTime LastModified {
+                get { return this.Field<DateTime>("LastModified"); }
+                set { this["LastModified"] = value; }
             }
 
             public string DeviceType {
@@ -4519,14 +5248,9 @@ namespace VideoOS.Common.Integration.Configuration {
                 set { this["DeviceType"] = value; }
             }
 
-            public bool IsRecordingDevice {
-                get { return this.Field<bool>("IsRecordingDevice"); }
-                set { this["IsRecordingDevice"] = value; }
-            }
-
-            public int PrimaryIconNumber {
-                get { return this.Field<int>("PrimaryIconNumber"); }
-                set { this["PrimaryIconNumber"] = value; }
+            public string Description {
+                get { return this.IsNull("Description") ? null : (string)this["Description"]; }
+                set { this["Description"] = value; }
             }
 
             public int SortOrder {
@@ -4534,32 +5258,64 @@ namespace VideoOS.Common.Integration.Configuration {
                 set { this["SortOrder"] = value; }
             }
 
+            public int PrimaryIconNumber {
+                get { return this.Field<int>("PrimaryIconNumber"); }
+                set { this["PrimaryIconNumber"] = value; }
+            }
+
+            public bool IsRecordingDevice {
+                get { return this.Field<bool>("IsRecordingDevice"); }
+                set { this["IsRecordingDevice"] = value; }
+            }
+
         }
 
         public partial class RegisteredServersDataTable : TypedTableBase<RegisteredServersRow> {
             public RegisteredServersDataTable() {
                 this.TableName = "RegisteredServers";
-                this.Columns.Add("Addresses", typeof(string));
-                this.Columns.Add("CustomData", typeof(string));
+                this.Columns.Add("LastModified", typeof(DateTime));
+                this.Columns.Add("IDServer", typeof(string));
+                this.Columns.Add("Type", typeof(string));
+                this.Columns.Add("Name", typeof(string));
                 this.Columns.Add("Description", typeof(string));
+                this.Columns.Add("Addresses", typeof(string));
+                this.Columns.Add("Trusted", typeof(bool));
+                this.Columns.Add("CustomData", typeof(string));
                 this.Columns.Add("Enabled", typeof(bool));
                 this.Columns.Add("EndpointDefinitions", typeof(string));
-                this.Columns.Add("IDServer", typeof(string));
-                this.Columns.Add("Name", typeof(string));
-                this.Columns.Add("Trusted", typeof(string));
-                this.Columns.Add("Type", typeof(string));
+                this.PrimaryKey = new DataColumn[] { this.Columns["IDServer"] };
+            }
+
+            public DataColumn LastModifiedColumn {
+                get { return this.Columns["LastModified"]; }
+            }
+
+            public DataColumn IDServerColumn {
+                get { return this.Columns["IDServer"]; }
+            }
+
+            public DataColumn TypeColumn {
+                get { return this.Columns["Type"]; }
+            }
+
+            public DataColumn NameColumn {
+                get { return this.Columns["Name"]; }
+            }
+
+            public DataColumn DescriptionColumn {
+                get { return this.Columns["Description"]; }
             }
 
             public DataColumn AddressesColumn {
                 get { return this.Columns["Addresses"]; }
             }
 
-            public DataColumn CustomDataColumn {
-                get { return this.Columns["CustomData"]; }
+            public DataColumn TrustedColumn {
+                get { return this.Columns["Trusted"]; }
             }
 
-            public DataColumn DescriptionColumn {
-                get { return this.Columns["Description"]; }
+            public DataColumn CustomDataColumn {
+                get { return this.Columns["CustomData"]; }
             }
 
             public DataColumn EnabledColumn {
@@ -4568,22 +5324,6 @@ namespace VideoOS.Common.Integration.Configuration {
 
             public DataColumn EndpointDefinitionsColumn {
                 get { return this.Columns["EndpointDefinitions"]; }
-            }
-
-            public DataColumn IDServerColumn {
-                get { return this.Columns["IDServer"]; }
-            }
-
-            public DataColumn NameColumn {
-                get { return this.Columns["Name"]; }
-            }
-
-            public DataColumn TrustedColumn {
-                get { return this.Columns["Trusted"]; }
-            }
-
-            public DataColumn TypeColumn {
-                get { return this.Columns["Type"]; }
             }
 
             public int Count {
@@ -4602,8 +5342,19 @@ namespace VideoOS.Common.Integration.Configuration {
                 this.Rows.Add(row);
             }
 
+            public RegisteredServersRow AddRegisteredServersRow(DateTime LastModified, string IDServer, string Type, string Name, string Description, string Addresses, bool Trusted, string CustomData, bool Enabled, string EndpointDefinitions) {
+                RegisteredServersRow row = this.NewRegisteredServersRow();
+                row.ItemArray = new object[] { LastModified, IDServer, Type, Name, Description, Addresses, Trusted, CustomData, Enabled, EndpointDefinitions };
+                this.Rows.Add(row);
+                return row;
+            }
+
             public void RemoveRegisteredServersRow(RegisteredServersRow row) {
                 this.Rows.Remove(row);
+            }
+
+            public RegisteredServersRow FindByIDServer(string IDServer) {
+                return (RegisteredServersRow)this.Rows.Find(IDServer);
             }
 
             protected override DataRow NewRowFromBuilder(DataRowBuilder builder) {
@@ -4619,19 +5370,44 @@ namespace VideoOS.Common.Integration.Configuration {
             internal RegisteredServersRow(DataRowBuilder rb) : base(rb) {
             }
 
-            public string Addresses {
-                get { return this.IsNull("Addresses") ? null : (string)this["Addresses"]; }
-                set { this["Addresses"] = value; }
+            public DateTime LastModified {
+                get { return this.Field<DateTime>("LastModified"); }
+                set { this["LastModified"] = value; }
             }
 
-            public string CustomData {
-                get { return this.IsNull("CustomData") ? null : (string)this["CustomData"]; }
-                set { this["CustomData"] = value; }
+            public string IDServer {
+                get { return this.IsNull("IDServer") ? null : (string)this["IDServer"]; }
+                set { this["IDServer"] = value; }
+            }
+
+            public string Type {
+                get { return this.IsNull("Type") ? null : (string)this["Type"]; }
+                set { this["Type"] = value; }
+            }
+
+            public string Name {
+                get { return this.IsNull("Name") ? null : (string)this["Name"]; }
+                set { this["Name"] = value; }
             }
 
             public string Description {
                 get { return this.IsNull("Description") ? null : (string)this["Description"]; }
                 set { this["Description"] = value; }
+            }
+
+            public string Addresses {
+                get { return this.IsNull("Addresses") ? null : (string)this["Addresses"]; }
+                set { this["Addresses"] = value; }
+            }
+
+            public bool Trusted {
+                get { return this.Field<bool>("Trusted"); }
+                set { this["Trusted"] = value; }
+            }
+
+            public string CustomData {
+                get { return this.IsNull("CustomData") ? null : (string)this["CustomData"]; }
+                set { this["CustomData"] = value; }
             }
 
             public bool Enabled {
@@ -4644,31 +5420,52 @@ namespace VideoOS.Common.Integration.Configuration {
                 set { this["EndpointDefinitions"] = value; }
             }
 
-            public string IDServer {
-                get { return this.IsNull("IDServer") ? null : (string)this["IDServer"]; }
-                set { this["IDServer"] = value; }
-            }
-
-            public string Name {
-                get { return this.IsNull("Name") ? null : (string)this["Name"]; }
-                set { this["Name"] = value; }
-            }
-
-            public string Trusted {
-                get { return this.IsNull("Trusted") ? null : (string)this["Trusted"]; }
-                set { this["Trusted"] = value; }
-            }
-
-            public string Type {
-                get { return this.IsNull("Type") ? null : (string)this["Type"]; }
-                set { this["Type"] = value; }
-            }
-
         }
 
         public partial class RuleGroupsDataTable : TypedTableBase<RuleGroupsRow> {
             public RuleGroupsDataTable() {
                 this.TableName = "RuleGroups";
+                this.Columns.Add("LastModified", typeof(DateTime));
+                this.Columns.Add("IDRuleGroup", typeof(string));
+                this.Columns.Add("IDParentRuleGroup", typeof(string));
+                this.Columns.Add("Name", typeof(string));
+                this.Columns.Add("Description", typeof(string));
+                this.Columns.Add("BuiltIn", typeof(bool));
+                this.Columns.Add("AutoInsertNew", typeof(bool));
+                this.Columns.Add("IsUserControlled", typeof(bool));
+                this.PrimaryKey = new DataColumn[] { this.Columns["IDRuleGroup"] };
+            }
+
+            public DataColumn LastModifiedColumn {
+                get { return this.Columns["LastModified"]; }
+            }
+
+            public DataColumn IDRuleGroupColumn {
+                get { return this.Columns["IDRuleGroup"]; }
+            }
+
+            public DataColumn IDParentRuleGroupColumn {
+                get { return this.Columns["IDParentRuleGroup"]; }
+            }
+
+            public DataColumn NameColumn {
+                get { return this.Columns["Name"]; }
+            }
+
+            public DataColumn DescriptionColumn {
+                get { return this.Columns["Description"]; }
+            }
+
+            public DataColumn BuiltInColumn {
+                get { return this.Columns["BuiltIn"]; }
+            }
+
+            public DataColumn AutoInsertNewColumn {
+                get { return this.Columns["AutoInsertNew"]; }
+            }
+
+            public DataColumn IsUserControlledColumn {
+                get { return this.Columns["IsUserControlled"]; }
             }
 
             public int Count {
@@ -4687,8 +5484,19 @@ namespace VideoOS.Common.Integration.Configuration {
                 this.Rows.Add(row);
             }
 
+            public RuleGroupsRow AddRuleGroupsRow(DateTime LastModified, string IDRuleGroup, string IDParentRuleGroup, string Name, string Description, bool BuiltIn, bool AutoInsertNew, bool IsUserControlled) {
+                RuleGroupsRow row = this.NewRuleGroupsRow();
+                row.ItemArray = new object[] { LastModified, IDRuleGroup, IDParentRuleGroup, Name, Description, BuiltIn, AutoInsertNew, IsUserControlled };
+                this.Rows.Add(row);
+                return row;
+            }
+
             public void RemoveRuleGroupsRow(RuleGroupsRow row) {
                 this.Rows.Remove(row);
+            }
+
+            public RuleGroupsRow FindByIDRuleGroup(string IDRuleGroup) {
+                return (RuleGroupsRow)this.Rows.Find(IDRuleGroup);
             }
 
             protected override DataRow NewRowFromBuilder(DataRowBuilder builder) {
@@ -4704,20 +5512,70 @@ namespace VideoOS.Common.Integration.Configuration {
             internal RuleGroupsRow(DataRowBuilder rb) : base(rb) {
             }
 
+            public DateTime LastModified {
+                get { return this.Field<DateTime>("LastModified"); }
+                set { this["LastModified"] = value; }
+            }
+
+            public string IDRuleGroup {
+                get { return this.IsNull("IDRuleGroup") ? null : (string)this["IDRuleGroup"]; }
+                set { this["IDRuleGroup"] = value; }
+            }
+
+            public string IDParentRuleGroup {
+                get { return this.IsNull("IDParentRuleGroup") ? null : (string)this["IDParentRuleGroup"]; }
+                set { this["IDParentRuleGroup"] = value; }
+            }
+
+            public bool IsIDParentRuleGroupNull() {
+                return this.IsNull("IDParentRuleGroup");
+            }
+
+            public void SetIDParentRuleGroupNull() {
+                this["IDParentRuleGroup"] = Convert.DBNull;
+            }
+
+            public string Name {
+                get { return this.IsNull("Name") ? null : (string)this["Name"]; }
+                set { this["Name"] = value; }
+            }
+
+            public string Description {
+                get { return this.IsNull("Description") ? null : (string)this["Description"]; }
+                set { this["Description"] = value; }
+            }
+
+            public bool BuiltIn {
+                get { return this.Field<bool>("BuiltIn"); }
+                set { this["BuiltIn"] = value; }
+            }
+
+            public bool AutoInsertNew {
+                get { return this.Field<bool>("AutoInsertNew"); }
+                set { this["AutoInsertNew"] = value; }
+            }
+
+            public bool IsUserControlled {
+                get { return this.Field<bool>("IsUserControlled"); }
+                set { this["IsUserControlled"] = value; }
+            }
+
         }
 
         public partial class RuleVariablesDataTable : TypedTableBase<RuleVariablesRow> {
             public RuleVariablesDataTable() {
                 this.TableName = "RuleVariables";
-                this.Columns.Add("Description", typeof(string));
+                this.Columns.Add("LastModified", typeof(DateTime));
                 this.Columns.Add("IDVariable", typeof(string));
                 this.Columns.Add("Name", typeof(string));
-                this.Columns.Add("Reset", typeof(string));
+                this.Columns.Add("Description", typeof(string));
                 this.Columns.Add("Value", typeof(string));
+                this.Columns.Add("Reset", typeof(bool));
+                this.PrimaryKey = new DataColumn[] { this.Columns["IDVariable"] };
             }
 
-            public DataColumn DescriptionColumn {
-                get { return this.Columns["Description"]; }
+            public DataColumn LastModifiedColumn {
+                get { return this.Columns["LastModified"]; }
             }
 
             public DataColumn IDVariableColumn {
@@ -4728,12 +5586,16 @@ namespace VideoOS.Common.Integration.Configuration {
                 get { return this.Columns["Name"]; }
             }
 
-            public DataColumn ResetColumn {
-                get { return this.Columns["Reset"]; }
+            public DataColumn DescriptionColumn {
+                get { return this.Columns["Description"]; }
             }
 
             public DataColumn ValueColumn {
                 get { return this.Columns["Value"]; }
+            }
+
+            public DataColumn ResetColumn {
+                get { return this.Columns["Reset"]; }
             }
 
             public int Count {
@@ -4752,8 +5614,19 @@ namespace VideoOS.Common.Integration.Configuration {
                 this.Rows.Add(row);
             }
 
+            public RuleVariablesRow AddRuleVariablesRow(DateTime LastModified, string IDVariable, string Name, string Description, string Value, bool Reset) {
+                RuleVariablesRow row = this.NewRuleVariablesRow();
+                row.ItemArray = new object[] { LastModified, IDVariable, Name, Description, Value, Reset };
+                this.Rows.Add(row);
+                return row;
+            }
+
             public void RemoveRuleVariablesRow(RuleVariablesRow row) {
                 this.Rows.Remove(row);
+            }
+
+            public RuleVariablesRow FindByIDVariable(string IDVariable) {
+                return (RuleVariablesRow)this.Rows.Find(IDVariable);
             }
 
             protected override DataRow NewRowFromBuilder(DataRowBuilder builder) {
@@ -4769,9 +5642,9 @@ namespace VideoOS.Common.Integration.Configuration {
             internal RuleVariablesRow(DataRowBuilder rb) : base(rb) {
             }
 
-            public string Description {
-                get { return this.IsNull("Description") ? null : (string)this["Description"]; }
-                set { this["Description"] = value; }
+            public DateTime LastModified {
+                get { return this.Field<DateTime>("LastModified"); }
+                set { this["LastModified"] = value; }
             }
 
             public string IDVariable {
@@ -4784,9 +5657,9 @@ namespace VideoOS.Common.Integration.Configuration {
                 set { this["Name"] = value; }
             }
 
-            public string Reset {
-                get { return this.IsNull("Reset") ? null : (string)this["Reset"]; }
-                set { this["Reset"] = value; }
+            public string Description {
+                get { return this.IsNull("Description") ? null : (string)this["Description"]; }
+                set { this["Description"] = value; }
             }
 
             public string Value {
@@ -4794,33 +5667,28 @@ namespace VideoOS.Common.Integration.Configuration {
                 set { this["Value"] = value; }
             }
 
+            public bool Reset {
+                get { return this.Field<bool>("Reset"); }
+                set { this["Reset"] = value; }
+            }
+
         }
 
         public partial class RulesDataTable : TypedTableBase<RulesRow> {
             public RulesDataTable() {
                 this.TableName = "Rules";
-                this.Columns.Add("Definition", typeof(string));
-                this.Columns.Add("Description", typeof(string));
-                this.Columns.Add("Enabled", typeof(bool));
-                this.Columns.Add("Priority", typeof(int));
+                this.Columns.Add("LastModified", typeof(DateTime));
                 this.Columns.Add("IDRule", typeof(string));
                 this.Columns.Add("Name", typeof(string));
+                this.Columns.Add("Description", typeof(string));
+                this.Columns.Add("Definition", typeof(string));
+                this.Columns.Add("Enabled", typeof(bool));
+                this.Columns.Add("Priority", typeof(int));
+                this.PrimaryKey = new DataColumn[] { this.Columns["IDRule"] };
             }
 
-            public DataColumn DefinitionColumn {
-                get { return this.Columns["Definition"]; }
-            }
-
-            public DataColumn DescriptionColumn {
-                get { return this.Columns["Description"]; }
-            }
-
-            public DataColumn EnabledColumn {
-                get { return this.Columns["Enabled"]; }
-            }
-
-            public DataColumn PriorityColumn {
-                get { return this.Columns["Priority"]; }
+            public DataColumn LastModifiedColumn {
+                get { return this.Columns["LastModified"]; }
             }
 
             public DataColumn IDRuleColumn {
@@ -4829,6 +5697,22 @@ namespace VideoOS.Common.Integration.Configuration {
 
             public DataColumn NameColumn {
                 get { return this.Columns["Name"]; }
+            }
+
+            public DataColumn DescriptionColumn {
+                get { return this.Columns["Description"]; }
+            }
+
+            public DataColumn DefinitionColumn {
+                get { return this.Columns["Definition"]; }
+            }
+
+            public DataColumn EnabledColumn {
+                get { return this.Columns["Enabled"]; }
+            }
+
+            public DataColumn PriorityColumn {
+                get { return this.Columns["Priority"]; }
             }
 
             public int Count {
@@ -4847,8 +5731,19 @@ namespace VideoOS.Common.Integration.Configuration {
                 this.Rows.Add(row);
             }
 
+            public RulesRow AddRulesRow(DateTime LastModified, string IDRule, string Name, string Description, string Definition, bool Enabled, int Priority) {
+                RulesRow row = this.NewRulesRow();
+                row.ItemArray = new object[] { LastModified, IDRule, Name, Description, Definition, Enabled, Priority };
+                this.Rows.Add(row);
+                return row;
+            }
+
             public void RemoveRulesRow(RulesRow row) {
                 this.Rows.Remove(row);
+            }
+
+            public RulesRow FindByIDRule(string IDRule) {
+                return (RulesRow)this.Rows.Find(IDRule);
             }
 
             protected override DataRow NewRowFromBuilder(DataRowBuilder builder) {
@@ -4864,6 +5759,26 @@ namespace VideoOS.Common.Integration.Configuration {
             internal RulesRow(DataRowBuilder rb) : base(rb) {
             }
 
+            public DateTime LastModified {
+                get { return this.Field<DateTime>("LastModified"); }
+                set { this["LastModified"] = value; }
+            }
+
+            public string IDRule {
+                get { return this.IsNull("IDRule") ? null : (string)this["IDRule"]; }
+                set { this["IDRule"] = value; }
+            }
+
+            public string Name {
+                get { return this.IsNull("Name") ? null : (string)this["Name"]; }
+                set { this["Name"] = value; }
+            }
+
+            public string Description {
+                get { return this.IsNull("Description") ? null : (string)this["Description"]; }
+                set { this["Description"] = value; }
+            }
+
             public string Definition {
                 get { return this.IsNull("Definition") ? null : (string)this["Definition"]; }
                 set { this["Definition"] = value; }
@@ -4871,11 +5786,6 @@ namespace VideoOS.Common.Integration.Configuration {
 
             public string GetDefinition(DataRowVersion version = DataRowVersion.Default) {
                 return (string)this["Definition", version];
-            }
-
-            public string Description {
-                get { return this.IsNull("Description") ? null : (string)this["Description"]; }
-                set { this["Description"] = value; }
             }
 
             public bool Enabled {
@@ -4894,16 +5804,6 @@ namespace VideoOS.Common.Integration.Configuration {
 
             public int GetPriority(DataRowVersion version = DataRowVersion.Default) {
                 return (int)this["Priority", version];
-            }
-
-            public string IDRule {
-                get { return this.IsNull("IDRule") ? null : (string)this["IDRule"]; }
-                set { this["IDRule"] = value; }
-            }
-
-            public string Name {
-                get { return this.IsNull("Name") ? null : (string)this["Name"]; }
-                set { this["Name"] = value; }
             }
 
         }
@@ -5103,36 +6003,42 @@ namespace VideoOS.Common.Integration.Configuration {
         public partial class TimeProfileDataTable : TypedTableBase<TimeProfileRow> {
             public TimeProfileDataTable() {
                 this.TableName = "TimeProfile";
-                this.Columns.Add("Pkid", typeof(string));
-                this.Columns.Add("description", typeof(string));
                 this.Columns.Add("name", typeof(string));
-                this.Columns.Add("pkid", typeof(string));
+                this.Columns.Add("description", typeof(string));
                 this.Columns.Add("type", typeof(string));
+                this.Columns.Add("pkid", typeof(string));
                 this.Columns.Add("xml_data", typeof(string));
-            }
-
-            public DataColumn PkidColumn {
-                get { return this.Columns["Pkid"]; }
-            }
-
-            public DataColumn descriptionColumn {
-                get { return this.Columns["description"]; }
+                this.Columns.Add("created", typeof(DateTime));
+                this.Columns.Add("last_modified", typeof(DateTime));
+                this.PrimaryKey = new DataColumn[] { this.Columns["pkid"] };
             }
 
             public DataColumn nameColumn {
                 get { return this.Columns["name"]; }
             }
 
-            public DataColumn pkidColumn {
-                get { return this.Columns["pkid"]; }
+            public DataColumn descriptionColumn {
+                get { return this.Columns["description"]; }
             }
 
             public DataColumn typeColumn {
                 get { return this.Columns["type"]; }
             }
 
+            public DataColumn pkidColumn {
+                get { return this.Columns["pkid"]; }
+            }
+
             public DataColumn xml_dataColumn {
                 get { return this.Columns["xml_data"]; }
+            }
+
+            public DataColumn createdColumn {
+                get { return this.Columns["created"]; }
+            }
+
+            public DataColumn last_modifiedColumn {
+                get { return this.Columns["last_modified"]; }
             }
 
             public int Count {
@@ -5151,8 +6057,19 @@ namespace VideoOS.Common.Integration.Configuration {
                 this.Rows.Add(row);
             }
 
+            public TimeProfileRow AddTimeProfileRow(string name, string description, string type, string pkid, string xml_data, DateTime created, DateTime last_modified) {
+                TimeProfileRow row = this.NewTimeProfileRow();
+                row.ItemArray = new object[] { name, description, type, pkid, xml_data, created, last_modified };
+                this.Rows.Add(row);
+                return row;
+            }
+
             public void RemoveTimeProfileRow(TimeProfileRow row) {
                 this.Rows.Remove(row);
+            }
+
+            public TimeProfileRow FindBypkid(string pkid) {
+                return (TimeProfileRow)this.Rows.Find(pkid);
             }
 
             protected override DataRow NewRowFromBuilder(DataRowBuilder builder) {
@@ -5168,13 +6085,9 @@ namespace VideoOS.Common.Integration.Configuration {
             internal TimeProfileRow(DataRowBuilder rb) : base(rb) {
             }
 
-            public string Pkid {
-                get { return this.IsNull("Pkid") ? null : (string)this["Pkid"]; }
-                set { this["Pkid"] = value; }
-            }
-
-            public string GetPkid(DataRowVersion version = DataRowVersion.Default) {
-                return (string)this["Pkid", version];
+            public string name {
+                get { return this.IsNull("name") ? null : (string)this["name"]; }
+                set { this["name"] = value; }
             }
 
             public string description {
@@ -5182,9 +6095,9 @@ namespace VideoOS.Common.Integration.Configuration {
                 set { this["description"] = value; }
             }
 
-            public string name {
-                get { return this.IsNull("name") ? null : (string)this["name"]; }
-                set { this["name"] = value; }
+            public string type {
+                get { return this.IsNull("type") ? null : (string)this["type"]; }
+                set { this["type"] = value; }
             }
 
             public string pkid {
@@ -5192,14 +6105,19 @@ namespace VideoOS.Common.Integration.Configuration {
                 set { this["pkid"] = value; }
             }
 
-            public string type {
-                get { return this.IsNull("type") ? null : (string)this["type"]; }
-                set { this["type"] = value; }
-            }
-
             public string xml_data {
                 get { return this.IsNull("xml_data") ? null : (string)this["xml_data"]; }
                 set { this["xml_data"] = value; }
+            }
+
+            public DateTime created {
+                get { return this.Field<DateTime>("created"); }
+                set { this["created"] = value; }
+            }
+
+            public DateTime last_modified {
+                get { return this.Field<DateTime>("last_modified"); }
+                set { this["last_modified"] = value; }
             }
 
         }
@@ -5317,10 +6235,16 @@ namespace VideoOS.Common.Integration.Configuration {
         public partial class ViewGroupsDataTable : TypedTableBase<ViewGroupsRow> {
             public ViewGroupsDataTable() {
                 this.TableName = "ViewGroups";
+                this.Columns.Add("LastModified", typeof(DateTime));
                 this.Columns.Add("IDViewGroup", typeof(string));
                 this.Columns.Add("Name", typeof(string));
-                this.Columns.Add("OwnerSID", typeof(string));
                 this.Columns.Add("Type", typeof(string));
+                this.Columns.Add("OwnerSID", typeof(string));
+                this.PrimaryKey = new DataColumn[] { this.Columns["IDViewGroup"] };
+            }
+
+            public DataColumn LastModifiedColumn {
+                get { return this.Columns["LastModified"]; }
             }
 
             public DataColumn IDViewGroupColumn {
@@ -5331,12 +6255,12 @@ namespace VideoOS.Common.Integration.Configuration {
                 get { return this.Columns["Name"]; }
             }
 
-            public DataColumn OwnerSIDColumn {
-                get { return this.Columns["OwnerSID"]; }
-            }
-
             public DataColumn TypeColumn {
                 get { return this.Columns["Type"]; }
+            }
+
+            public DataColumn OwnerSIDColumn {
+                get { return this.Columns["OwnerSID"]; }
             }
 
             public int Count {
@@ -5355,8 +6279,19 @@ namespace VideoOS.Common.Integration.Configuration {
                 this.Rows.Add(row);
             }
 
+            public ViewGroupsRow AddViewGroupsRow(DateTime LastModified, string IDViewGroup, string Name, string Type, string OwnerSID) {
+                ViewGroupsRow row = this.NewViewGroupsRow();
+                row.ItemArray = new object[] { LastModified, IDViewGroup, Name, Type, OwnerSID };
+                this.Rows.Add(row);
+                return row;
+            }
+
             public void RemoveViewGroupsRow(ViewGroupsRow row) {
                 this.Rows.Remove(row);
+            }
+
+            public ViewGroupsRow FindByIDViewGroup(string IDViewGroup) {
+                return (ViewGroupsRow)this.Rows.Find(IDViewGroup);
             }
 
             protected override DataRow NewRowFromBuilder(DataRowBuilder builder) {
@@ -5372,6 +6307,11 @@ namespace VideoOS.Common.Integration.Configuration {
             internal ViewGroupsRow(DataRowBuilder rb) : base(rb) {
             }
 
+            public DateTime LastModified {
+                get { return this.Field<DateTime>("LastModified"); }
+                set { this["LastModified"] = value; }
+            }
+
             public string IDViewGroup {
                 get { return this.IsNull("IDViewGroup") ? null : (string)this["IDViewGroup"]; }
                 set { this["IDViewGroup"] = value; }
@@ -5382,14 +6322,14 @@ namespace VideoOS.Common.Integration.Configuration {
                 set { this["Name"] = value; }
             }
 
-            public string OwnerSID {
-                get { return this.IsNull("OwnerSID") ? null : (string)this["OwnerSID"]; }
-                set { this["OwnerSID"] = value; }
-            }
-
             public string Type {
                 get { return this.IsNull("Type") ? null : (string)this["Type"]; }
                 set { this["Type"] = value; }
+            }
+
+            public string OwnerSID {
+                get { return this.IsNull("OwnerSID") ? null : (string)this["OwnerSID"]; }
+                set { this["OwnerSID"] = value; }
             }
 
         }
@@ -5397,13 +6337,15 @@ namespace VideoOS.Common.Integration.Configuration {
         public partial class ExternalPluginsDataTable : TypedTableBase<ExternalPluginsRow> {
             public ExternalPluginsDataTable() {
                 this.TableName = "ExternalPlugins";
-                this.Columns.Add("Data", typeof(string));
+                this.Columns.Add("LastModified", typeof(DateTime));
                 this.Columns.Add("PluginID", typeof(string));
                 this.Columns.Add("PluginType", typeof(string));
+                this.Columns.Add("Data", typeof(string));
+                this.PrimaryKey = new DataColumn[] { this.Columns["PluginID"] };
             }
 
-            public DataColumn DataColumn {
-                get { return this.Columns["Data"]; }
+            public DataColumn LastModifiedColumn {
+                get { return this.Columns["LastModified"]; }
             }
 
             public DataColumn PluginIDColumn {
@@ -5412,6 +6354,10 @@ namespace VideoOS.Common.Integration.Configuration {
 
             public DataColumn PluginTypeColumn {
                 get { return this.Columns["PluginType"]; }
+            }
+
+            public DataColumn DataColumn {
+                get { return this.Columns["Data"]; }
             }
 
             public int Count {
@@ -5430,8 +6376,19 @@ namespace VideoOS.Common.Integration.Configuration {
                 this.Rows.Add(row);
             }
 
+            public ExternalPluginsRow AddExternalPluginsRow(DateTime LastModified, string PluginID, string PluginType, string Data) {
+                ExternalPluginsRow row = this.NewExternalPluginsRow();
+                row.ItemArray = new object[] { LastModified, PluginID, PluginType, Data };
+                this.Rows.Add(row);
+                return row;
+            }
+
             public void RemoveExternalPluginsRow(ExternalPluginsRow row) {
                 this.Rows.Remove(row);
+            }
+
+            public ExternalPluginsRow FindByPluginID(string PluginID) {
+                return (ExternalPluginsRow)this.Rows.Find(PluginID);
             }
 
             protected override DataRow NewRowFromBuilder(DataRowBuilder builder) {
@@ -5447,9 +6404,9 @@ namespace VideoOS.Common.Integration.Configuration {
             internal ExternalPluginsRow(DataRowBuilder rb) : base(rb) {
             }
 
-            public string Data {
-                get { return this.IsNull("Data") ? null : (string)this["Data"]; }
-                set { this["Data"] = value; }
+            public DateTime LastModified {
+                get { return this.Field<DateTime>("LastModified"); }
+                set { this["LastModified"] = value; }
             }
 
             public string PluginID {
@@ -5460,6 +6417,11 @@ namespace VideoOS.Common.Integration.Configuration {
             public string PluginType {
                 get { return this.IsNull("PluginType") ? null : (string)this["PluginType"]; }
                 set { this["PluginType"] = value; }
+            }
+
+            public string Data {
+                get { return this.IsNull("Data") ? null : (string)this["Data"]; }
+                set { this["Data"] = value; }
             }
 
         }
@@ -5667,6 +6629,22 @@ namespace VideoOS.Common.Integration.Configuration {
         public partial class AlertTypeGroupMembersDataTable : TypedTableBase<AlertTypeGroupMembersRow> {
             public AlertTypeGroupMembersDataTable() {
                 this.TableName = "AlertTypeGroupMembers";
+                this.Columns.Add("LastModified", typeof(DateTime));
+                this.Columns.Add("IDAlertTypeGroup", typeof(string));
+                this.Columns.Add("IDAlertType", typeof(string));
+                this.PrimaryKey = new DataColumn[] { this.Columns["IDAlertTypeGroup"], this.Columns["IDAlertType"] };
+            }
+
+            public DataColumn LastModifiedColumn {
+                get { return this.Columns["LastModified"]; }
+            }
+
+            public DataColumn IDAlertTypeGroupColumn {
+                get { return this.Columns["IDAlertTypeGroup"]; }
+            }
+
+            public DataColumn IDAlertTypeColumn {
+                get { return this.Columns["IDAlertType"]; }
             }
 
             public int Count {
@@ -5685,8 +6663,19 @@ namespace VideoOS.Common.Integration.Configuration {
                 this.Rows.Add(row);
             }
 
+            public AlertTypeGroupMembersRow AddAlertTypeGroupMembersRow(DateTime LastModified, string IDAlertTypeGroup, string IDAlertType) {
+                AlertTypeGroupMembersRow row = this.NewAlertTypeGroupMembersRow();
+                row.ItemArray = new object[] { LastModified, IDAlertTypeGroup, IDAlertType };
+                this.Rows.Add(row);
+                return row;
+            }
+
             public void RemoveAlertTypeGroupMembersRow(AlertTypeGroupMembersRow row) {
                 this.Rows.Remove(row);
+            }
+
+            public AlertTypeGroupMembersRow FindByIDAlertTypeGroupIDAlertType(string IDAlertTypeGroup, string IDAlertType) {
+                return (AlertTypeGroupMembersRow)this.Rows.Find(new object[] { IDAlertTypeGroup, IDAlertType });
             }
 
             protected override DataRow NewRowFromBuilder(DataRowBuilder builder) {
@@ -5702,11 +6691,42 @@ namespace VideoOS.Common.Integration.Configuration {
             internal AlertTypeGroupMembersRow(DataRowBuilder rb) : base(rb) {
             }
 
+            public DateTime LastModified {
+                get { return this.Field<DateTime>("LastModified"); }
+                set { this["LastModified"] = value; }
+            }
+
+            public string IDAlertTypeGroup {
+                get { return this.IsNull("IDAlertTypeGroup") ? null : (string)this["IDAlertTypeGroup"]; }
+                set { this["IDAlertTypeGroup"] = value; }
+            }
+
+            public string IDAlertType {
+                get { return this.IsNull("IDAlertType") ? null : (string)this["IDAlertType"]; }
+                set { this["IDAlertType"] = value; }
+            }
+
         }
 
         public partial class EventTypeGroupMembersDataTable : TypedTableBase<EventTypeGroupMembersRow> {
             public EventTypeGroupMembersDataTable() {
                 this.TableName = "EventTypeGroupMembers";
+                this.Columns.Add("LastModified", typeof(DateTime));
+                this.Columns.Add("IDEventTypeGroup", typeof(string));
+                this.Columns.Add("IDEventType", typeof(string));
+                this.PrimaryKey = new DataColumn[] { this.Columns["IDEventTypeGroup"], this.Columns["IDEventType"] };
+            }
+
+            public DataColumn LastModifiedColumn {
+                get { return this.Columns["LastModified"]; }
+            }
+
+            public DataColumn IDEventTypeGroupColumn {
+                get { return this.Columns["IDEventTypeGroup"]; }
+            }
+
+            public DataColumn IDEventTypeColumn {
+                get { return this.Columns["IDEventType"]; }
             }
 
             public int Count {
@@ -5725,8 +6745,19 @@ namespace VideoOS.Common.Integration.Configuration {
                 this.Rows.Add(row);
             }
 
+            public EventTypeGroupMembersRow AddEventTypeGroupMembersRow(DateTime LastModified, string IDEventTypeGroup, string IDEventType) {
+                EventTypeGroupMembersRow row = this.NewEventTypeGroupMembersRow();
+                row.ItemArray = new object[] { LastModified, IDEventTypeGroup, IDEventType };
+                this.Rows.Add(row);
+                return row;
+            }
+
             public void RemoveEventTypeGroupMembersRow(EventTypeGroupMembersRow row) {
                 this.Rows.Remove(row);
+            }
+
+            public EventTypeGroupMembersRow FindByIDEventTypeGroupIDEventType(string IDEventTypeGroup, string IDEventType) {
+                return (EventTypeGroupMembersRow)this.Rows.Find(new object[] { IDEventTypeGroup, IDEventType });
             }
 
             protected override DataRow NewRowFromBuilder(DataRowBuilder builder) {
@@ -5742,11 +6773,67 @@ namespace VideoOS.Common.Integration.Configuration {
             internal EventTypeGroupMembersRow(DataRowBuilder rb) : base(rb) {
             }
 
+            public DateTime LastModified {
+                get { return this.Field<DateTime>("LastModified"); }
+                set { this["LastModified"] = value; }
+            }
+
+            public string IDEventTypeGroup {
+                get { return this.IsNull("IDEventTypeGroup") ? null : (string)this["IDEventTypeGroup"]; }
+                set { this["IDEventTypeGroup"] = value; }
+            }
+
+            public string IDEventType {
+                get { return this.IsNull("IDEventType") ? null : (string)this["IDEventType"]; }
+                set { this["IDEventType"] = value; }
+            }
+
         }
 
         public partial class EventTypeGroupsDataTable : TypedTableBase<EventTypeGroupsRow> {
             public EventTypeGroupsDataTable() {
                 this.TableName = "EventTypeGroups";
+                this.Columns.Add("LastModified", typeof(DateTime));
+                this.Columns.Add("IDEventTypeGroup", typeof(string));
+                this.Columns.Add("IDParentEventTypeGroup", typeof(string));
+                this.Columns.Add("Name", typeof(string));
+                this.Columns.Add("Description", typeof(string));
+                this.Columns.Add("BuiltIn", typeof(bool));
+                this.Columns.Add("AutoInsertNew", typeof(bool));
+                this.Columns.Add("IsUserControlled", typeof(bool));
+                this.PrimaryKey = new DataColumn[] { this.Columns["IDEventTypeGroup"] };
+            }
+
+            public DataColumn LastModifiedColumn {
+                get { return this.Columns["LastModified"]; }
+            }
+
+            public DataColumn IDEventTypeGroupColumn {
+                get { return this.Columns["IDEventTypeGroup"]; }
+            }
+
+            public DataColumn IDParentEventTypeGroupColumn {
+                get { return this.Columns["IDParentEventTypeGroup"]; }
+            }
+
+            public DataColumn NameColumn {
+                get { return this.Columns["Name"]; }
+            }
+
+            public DataColumn DescriptionColumn {
+                get { return this.Columns["Description"]; }
+            }
+
+            public DataColumn BuiltInColumn {
+                get { return this.Columns["BuiltIn"]; }
+            }
+
+            public DataColumn AutoInsertNewColumn {
+                get { return this.Columns["AutoInsertNew"]; }
+            }
+
+            public DataColumn IsUserControlledColumn {
+                get { return this.Columns["IsUserControlled"]; }
             }
 
             public int Count {
@@ -5765,8 +6852,19 @@ namespace VideoOS.Common.Integration.Configuration {
                 this.Rows.Add(row);
             }
 
+            public EventTypeGroupsRow AddEventTypeGroupsRow(DateTime LastModified, string IDEventTypeGroup, string IDParentEventTypeGroup, string Name, string Description, bool BuiltIn, bool AutoInsertNew, bool IsUserControlled) {
+                EventTypeGroupsRow row = this.NewEventTypeGroupsRow();
+                row.ItemArray = new object[] { LastModified, IDEventTypeGroup, IDParentEventTypeGroup, Name, Description, BuiltIn, AutoInsertNew, IsUserControlled };
+                this.Rows.Add(row);
+                return row;
+            }
+
             public void RemoveEventTypeGroupsRow(EventTypeGroupsRow row) {
                 this.Rows.Remove(row);
+            }
+
+            public EventTypeGroupsRow FindByIDEventTypeGroup(string IDEventTypeGroup) {
+                return (EventTypeGroupsRow)this.Rows.Find(IDEventTypeGroup);
             }
 
             protected override DataRow NewRowFromBuilder(DataRowBuilder builder) {
@@ -5782,11 +6880,75 @@ namespace VideoOS.Common.Integration.Configuration {
             internal EventTypeGroupsRow(DataRowBuilder rb) : base(rb) {
             }
 
+            public DateTime LastModified {
+                get { return this.Field<DateTime>("LastModified"); }
+                set { this["LastModified"] = value; }
+            }
+
+            public string IDEventTypeGroup {
+                get { return this.IsNull("IDEventTypeGroup") ? null : (string)this["IDEventTypeGroup"]; }
+                set { this["IDEventTypeGroup"] = value; }
+            }
+
+            public string IDParentEventTypeGroup {
+                get { return this.IsNull("IDParentEventTypeGroup") ? null : (string)this["IDParentEventTypeGroup"]; }
+                set { this["IDParentEventTypeGroup"] = value; }
+            }
+
+            public bool IsIDParentEventTypeGroupNull() {
+                return this.IsNull("IDParentEventTypeGroup");
+            }
+
+            public void SetIDParentEventTypeGroupNull() {
+                this["IDParentEventTypeGroup"] = Convert.DBNull;
+            }
+
+            public string Name {
+                get { return this.IsNull("Name") ? null : (string)this["Name"]; }
+                set { this["Name"] = value; }
+            }
+
+            public string Description {
+                get { return this.IsNull("Description") ? null : (string)this["Description"]; }
+                set { this["Description"] = value; }
+            }
+
+            public bool BuiltIn {
+                get { return this.Field<bool>("BuiltIn"); }
+                set { this["BuiltIn"] = value; }
+            }
+
+            public bool AutoInsertNew {
+                get { return this.Field<bool>("AutoInsertNew"); }
+                set { this["AutoInsertNew"] = value; }
+            }
+
+            public bool IsUserControlled {
+                get { return this.Field<bool>("IsUserControlled"); }
+                set { this["IsUserControlled"] = value; }
+            }
+
         }
 
         public partial class HardwareGroupMembersDataTable : TypedTableBase<HardwareGroupMembersRow> {
             public HardwareGroupMembersDataTable() {
                 this.TableName = "HardwareGroupMembers";
+                this.Columns.Add("LastModified", typeof(DateTime));
+                this.Columns.Add("IDHardwareGroup", typeof(string));
+                this.Columns.Add("IDHardware", typeof(string));
+                this.PrimaryKey = new DataColumn[] { this.Columns["IDHardwareGroup"], this.Columns["IDHardware"] };
+            }
+
+            public DataColumn LastModifiedColumn {
+                get { return this.Columns["LastModified"]; }
+            }
+
+            public DataColumn IDHardwareGroupColumn {
+                get { return this.Columns["IDHardwareGroup"]; }
+            }
+
+            public DataColumn IDHardwareColumn {
+                get { return this.Columns["IDHardware"]; }
             }
 
             public int Count {
@@ -5805,8 +6967,19 @@ namespace VideoOS.Common.Integration.Configuration {
                 this.Rows.Add(row);
             }
 
+            public HardwareGroupMembersRow AddHardwareGroupMembersRow(DateTime LastModified, string IDHardwareGroup, string IDHardware) {
+                HardwareGroupMembersRow row = this.NewHardwareGroupMembersRow();
+                row.ItemArray = new object[] { LastModified, IDHardwareGroup, IDHardware };
+                this.Rows.Add(row);
+                return row;
+            }
+
             public void RemoveHardwareGroupMembersRow(HardwareGroupMembersRow row) {
                 this.Rows.Remove(row);
+            }
+
+            public HardwareGroupMembersRow FindByIDHardwareGroupIDHardware(string IDHardwareGroup, string IDHardware) {
+                return (HardwareGroupMembersRow)this.Rows.Find(new object[] { IDHardwareGroup, IDHardware });
             }
 
             protected override DataRow NewRowFromBuilder(DataRowBuilder builder) {
@@ -5822,11 +6995,67 @@ namespace VideoOS.Common.Integration.Configuration {
             internal HardwareGroupMembersRow(DataRowBuilder rb) : base(rb) {
             }
 
+            public DateTime LastModified {
+                get { return this.Field<DateTime>("LastModified"); }
+                set { this["LastModified"] = value; }
+            }
+
+            public string IDHardwareGroup {
+                get { return this.IsNull("IDHardwareGroup") ? null : (string)this["IDHardwareGroup"]; }
+                set { this["IDHardwareGroup"] = value; }
+            }
+
+            public string IDHardware {
+                get { return this.IsNull("IDHardware") ? null : (string)this["IDHardware"]; }
+                set { this["IDHardware"] = value; }
+            }
+
         }
 
         public partial class HardwareGroupsDataTable : TypedTableBase<HardwareGroupsRow> {
             public HardwareGroupsDataTable() {
                 this.TableName = "HardwareGroups";
+                this.Columns.Add("LastModified", typeof(DateTime));
+                this.Columns.Add("IDHardwareGroup", typeof(string));
+                this.Columns.Add("IDParentHardwareGroup", typeof(string));
+                this.Columns.Add("Name", typeof(string));
+                this.Columns.Add("Description", typeof(string));
+                this.Columns.Add("BuiltIn", typeof(bool));
+                this.Columns.Add("AutoInsertNew", typeof(bool));
+                this.Columns.Add("IsUserControlled", typeof(bool));
+                this.PrimaryKey = new DataColumn[] { this.Columns["IDHardwareGroup"] };
+            }
+
+            public DataColumn LastModifiedColumn {
+                get { return this.Columns["LastModified"]; }
+            }
+
+            public DataColumn IDHardwareGroupColumn {
+                get { return this.Columns["IDHardwareGroup"]; }
+            }
+
+            public DataColumn IDParentHardwareGroupColumn {
+                get { return this.Columns["IDParentHardwareGroup"]; }
+            }
+
+            public DataColumn NameColumn {
+                get { return this.Columns["Name"]; }
+            }
+
+            public DataColumn DescriptionColumn {
+                get { return this.Columns["Description"]; }
+            }
+
+            public DataColumn BuiltInColumn {
+                get { return this.Columns["BuiltIn"]; }
+            }
+
+            public DataColumn AutoInsertNewColumn {
+                get { return this.Columns["AutoInsertNew"]; }
+            }
+
+            public DataColumn IsUserControlledColumn {
+                get { return this.Columns["IsUserControlled"]; }
             }
 
             public int Count {
@@ -5845,8 +7074,19 @@ namespace VideoOS.Common.Integration.Configuration {
                 this.Rows.Add(row);
             }
 
+            public HardwareGroupsRow AddHardwareGroupsRow(DateTime LastModified, string IDHardwareGroup, string IDParentHardwareGroup, string Name, string Description, bool BuiltIn, bool AutoInsertNew, bool IsUserControlled) {
+                HardwareGroupsRow row = this.NewHardwareGroupsRow();
+                row.ItemArray = new object[] { LastModified, IDHardwareGroup, IDParentHardwareGroup, Name, Description, BuiltIn, AutoInsertNew, IsUserControlled };
+                this.Rows.Add(row);
+                return row;
+            }
+
             public void RemoveHardwareGroupsRow(HardwareGroupsRow row) {
                 this.Rows.Remove(row);
+            }
+
+            public HardwareGroupsRow FindByIDHardwareGroup(string IDHardwareGroup) {
+                return (HardwareGroupsRow)this.Rows.Find(IDHardwareGroup);
             }
 
             protected override DataRow NewRowFromBuilder(DataRowBuilder builder) {
@@ -5862,11 +7102,75 @@ namespace VideoOS.Common.Integration.Configuration {
             internal HardwareGroupsRow(DataRowBuilder rb) : base(rb) {
             }
 
+            public DateTime LastModified {
+                get { return this.Field<DateTime>("LastModified"); }
+                set { this["LastModified"] = value; }
+            }
+
+            public string IDHardwareGroup {
+                get { return this.IsNull("IDHardwareGroup") ? null : (string)this["IDHardwareGroup"]; }
+                set { this["IDHardwareGroup"] = value; }
+            }
+
+            public string IDParentHardwareGroup {
+                get { return this.IsNull("IDParentHardwareGroup") ? null : (string)this["IDParentHardwareGroup"]; }
+                set { this["IDParentHardwareGroup"] = value; }
+            }
+
+            public bool IsIDParentHardwareGroupNull() {
+                return this.IsNull("IDParentHardwareGroup");
+            }
+
+            public void SetIDParentHardwareGroupNull() {
+                this["IDParentHardwareGroup"] = Convert.DBNull;
+            }
+
+            public string Name {
+                get { return this.IsNull("Name") ? null : (string)this["Name"]; }
+                set { this["Name"] = value; }
+            }
+
+            public string Description {
+                get { return this.IsNull("Description") ? null : (string)this["Description"]; }
+                set { this["Description"] = value; }
+            }
+
+            public bool BuiltIn {
+                get { return this.Field<bool>("BuiltIn"); }
+                set { this["BuiltIn"] = value; }
+            }
+
+            public bool AutoInsertNew {
+                get { return this.Field<bool>("AutoInsertNew"); }
+                set { this["AutoInsertNew"] = value; }
+            }
+
+            public bool IsUserControlled {
+                get { return this.Field<bool>("IsUserControlled"); }
+                set { this["IsUserControlled"] = value; }
+            }
+
         }
 
         public partial class NotificationProfileGroupMembersDataTable : TypedTableBase<NotificationProfileGroupMembersRow> {
             public NotificationProfileGroupMembersDataTable() {
                 this.TableName = "NotificationProfileGroupMembers";
+                this.Columns.Add("LastModified", typeof(DateTime));
+                this.Columns.Add("IDNotificationProfileGroup", typeof(string));
+                this.Columns.Add("IDNotificationProfile", typeof(string));
+                this.PrimaryKey = new DataColumn[] { this.Columns["IDNotificationProfileGroup"], this.Columns["IDNotificationProfile"] };
+            }
+
+            public DataColumn LastModifiedColumn {
+                get { return this.Columns["LastModified"]; }
+            }
+
+            public DataColumn IDNotificationProfileGroupColumn {
+                get { return this.Columns["IDNotificationProfileGroup"]; }
+            }
+
+            public DataColumn IDNotificationProfileColumn {
+                get { return this.Columns["IDNotificationProfile"]; }
             }
 
             public int Count {
@@ -5885,8 +7189,19 @@ namespace VideoOS.Common.Integration.Configuration {
                 this.Rows.Add(row);
             }
 
+            public NotificationProfileGroupMembersRow AddNotificationProfileGroupMembersRow(DateTime LastModified, string IDNotificationProfileGroup, string IDNotificationProfile) {
+                NotificationProfileGroupMembersRow row = this.NewNotificationProfileGroupMembersRow();
+                row.ItemArray = new object[] { LastModified, IDNotificationProfileGroup, IDNotificationProfile };
+                this.Rows.Add(row);
+                return row;
+            }
+
             public void RemoveNotificationProfileGroupMembersRow(NotificationProfileGroupMembersRow row) {
                 this.Rows.Remove(row);
+            }
+
+            public NotificationProfileGroupMembersRow FindByIDNotificationProfileGroupIDNotificationProfile(string IDNotificationProfileGroup, string IDNotificationProfile) {
+                return (NotificationProfileGroupMembersRow)this.Rows.Find(new object[] { IDNotificationProfileGroup, IDNotificationProfile });
             }
 
             protected override DataRow NewRowFromBuilder(DataRowBuilder builder) {
@@ -5902,11 +7217,67 @@ namespace VideoOS.Common.Integration.Configuration {
             internal NotificationProfileGroupMembersRow(DataRowBuilder rb) : base(rb) {
             }
 
+            public DateTime LastModified {
+                get { return this.Field<DateTime>("LastModified"); }
+                set { this["LastModified"] = value; }
+            }
+
+            public string IDNotificationProfileGroup {
+                get { return this.IsNull("IDNotificationProfileGroup") ? null : (string)this["IDNotificationProfileGroup"]; }
+                set { this["IDNotificationProfileGroup"] = value; }
+            }
+
+            public string IDNotificationProfile {
+                get { return this.IsNull("IDNotificationProfile") ? null : (string)this["IDNotificationProfile"]; }
+                set { this["IDNotificationProfile"] = value; }
+            }
+
         }
 
         public partial class NotificationProfileGroupsDataTable : TypedTableBase<NotificationProfileGroupsRow> {
             public NotificationProfileGroupsDataTable() {
                 this.TableName = "NotificationProfileGroups";
+                this.Columns.Add("LastModified", typeof(DateTime));
+                this.Columns.Add("IDNotificationProfileGroup", typeof(string));
+                this.Columns.Add("IDParentNotificationProfileGroup", typeof(string));
+                this.Columns.Add("Name", typeof(string));
+                this.Columns.Add("Description", typeof(string));
+                this.Columns.Add("BuiltIn", typeof(bool));
+                this.Columns.Add("AutoInsertNew", typeof(bool));
+                this.Columns.Add("IsUserControlled", typeof(bool));
+                this.PrimaryKey = new DataColumn[] { this.Columns["IDNotificationProfileGroup"] };
+            }
+
+            public DataColumn LastModifiedColumn {
+                get { return this.Columns["LastModified"]; }
+            }
+
+            public DataColumn IDNotificationProfileGroupColumn {
+                get { return this.Columns["IDNotificationProfileGroup"]; }
+            }
+
+            public DataColumn IDParentNotificationProfileGroupColumn {
+                get { return this.Columns["IDParentNotificationProfileGroup"]; }
+            }
+
+            public DataColumn NameColumn {
+                get { return this.Columns["Name"]; }
+            }
+
+            public DataColumn DescriptionColumn {
+                get { return this.Columns["Description"]; }
+            }
+
+            public DataColumn BuiltInColumn {
+                get { return this.Columns["BuiltIn"]; }
+            }
+
+            public DataColumn AutoInsertNewColumn {
+                get { return this.Columns["AutoInsertNew"]; }
+            }
+
+            public DataColumn IsUserControlledColumn {
+                get { return this.Columns["IsUserControlled"]; }
             }
 
             public int Count {
@@ -5925,8 +7296,19 @@ namespace VideoOS.Common.Integration.Configuration {
                 this.Rows.Add(row);
             }
 
+            public NotificationProfileGroupsRow AddNotificationProfileGroupsRow(DateTime LastModified, string IDNotificationProfileGroup, string IDParentNotificationProfileGroup, string Name, string Description, bool BuiltIn, bool AutoInsertNew, bool IsUserControlled) {
+                NotificationProfileGroupsRow row = this.NewNotificationProfileGroupsRow();
+                row.ItemArray = new object[] { LastModified, IDNotificationProfileGroup, IDParentNotificationProfileGroup, Name, Description, BuiltIn, AutoInsertNew, IsUserControlled };
+                this.Rows.Add(row);
+                return row;
+            }
+
             public void RemoveNotificationProfileGroupsRow(NotificationProfileGroupsRow row) {
                 this.Rows.Remove(row);
+            }
+
+            public NotificationProfileGroupsRow FindByIDNotificationProfileGroup(string IDNotificationProfileGroup) {
+                return (NotificationProfileGroupsRow)this.Rows.Find(IDNotificationProfileGroup);
             }
 
             protected override DataRow NewRowFromBuilder(DataRowBuilder builder) {
@@ -5942,11 +7324,75 @@ namespace VideoOS.Common.Integration.Configuration {
             internal NotificationProfileGroupsRow(DataRowBuilder rb) : base(rb) {
             }
 
+            public DateTime LastModified {
+                get { return this.Field<DateTime>("LastModified"); }
+                set { this["LastModified"] = value; }
+            }
+
+            public string IDNotificationProfileGroup {
+                get { return this.IsNull("IDNotificationProfileGroup") ? null : (string)this["IDNotificationProfileGroup"]; }
+                set { this["IDNotificationProfileGroup"] = value; }
+            }
+
+            public string IDParentNotificationProfileGroup {
+                get { return this.IsNull("IDParentNotificationProfileGroup") ? null : (string)this["IDParentNotificationProfileGroup"]; }
+                set { this["IDParentNotificationProfileGroup"] = value; }
+            }
+
+            public bool IsIDParentNotificationProfileGroupNull() {
+                return this.IsNull("IDParentNotificationProfileGroup");
+            }
+
+            public void SetIDParentNotificationProfileGroupNull() {
+                this["IDParentNotificationProfileGroup"] = Convert.DBNull;
+            }
+
+            public string Name {
+                get { return this.IsNull("Name") ? null : (string)this["Name"]; }
+                set { this["Name"] = value; }
+            }
+
+            public string Description {
+                get { return this.IsNull("Description") ? null : (string)this["Description"]; }
+                set { this["Description"] = value; }
+            }
+
+            public bool BuiltIn {
+                get { return this.Field<bool>("BuiltIn"); }
+                set { this["BuiltIn"] = value; }
+            }
+
+            public bool AutoInsertNew {
+                get { return this.Field<bool>("AutoInsertNew"); }
+                set { this["AutoInsertNew"] = value; }
+            }
+
+            public bool IsUserControlled {
+                get { return this.Field<bool>("IsUserControlled"); }
+                set { this["IsUserControlled"] = value; }
+            }
+
         }
 
         public partial class PatrollingProfileGroupMembersDataTable : TypedTableBase<PatrollingProfileGroupMembersRow> {
             public PatrollingProfileGroupMembersDataTable() {
                 this.TableName = "PatrollingProfileGroupMembers";
+                this.Columns.Add("LastModified", typeof(DateTime));
+                this.Columns.Add("IDPatrollingProfileGroup", typeof(string));
+                this.Columns.Add("IDPatrollingProfile", typeof(string));
+                this.PrimaryKey = new DataColumn[] { this.Columns["IDPatrollingProfileGroup"], this.Columns["IDPatrollingProfile"] };
+            }
+
+            public DataColumn LastModifiedColumn {
+                get { return this.Columns["LastModified"]; }
+            }
+
+            public DataColumn IDPatrollingProfileGroupColumn {
+                get { return this.Columns["IDPatrollingProfileGroup"]; }
+            }
+
+            public DataColumn IDPatrollingProfileColumn {
+                get { return this.Columns["IDPatrollingProfile"]; }
             }
 
             public int Count {
@@ -5965,8 +7411,19 @@ namespace VideoOS.Common.Integration.Configuration {
                 this.Rows.Add(row);
             }
 
+            public PatrollingProfileGroupMembersRow AddPatrollingProfileGroupMembersRow(DateTime LastModified, string IDPatrollingProfileGroup, string IDPatrollingProfile) {
+                PatrollingProfileGroupMembersRow row = this.NewPatrollingProfileGroupMembersRow();
+                row.ItemArray = new object[] { LastModified, IDPatrollingProfileGroup, IDPatrollingProfile };
+                this.Rows.Add(row);
+                return row;
+            }
+
             public void RemovePatrollingProfileGroupMembersRow(PatrollingProfileGroupMembersRow row) {
                 this.Rows.Remove(row);
+            }
+
+            public PatrollingProfileGroupMembersRow FindByIDPatrollingProfileGroupIDPatrollingProfile(string IDPatrollingProfileGroup, string IDPatrollingProfile) {
+                return (PatrollingProfileGroupMembersRow)this.Rows.Find(new object[] { IDPatrollingProfileGroup, IDPatrollingProfile });
             }
 
             protected override DataRow NewRowFromBuilder(DataRowBuilder builder) {
@@ -5982,11 +7439,67 @@ namespace VideoOS.Common.Integration.Configuration {
             internal PatrollingProfileGroupMembersRow(DataRowBuilder rb) : base(rb) {
             }
 
+            public DateTime LastModified {
+                get { return this.Field<DateTime>("LastModified"); }
+                set { this["LastModified"] = value; }
+            }
+
+            public string IDPatrollingProfileGroup {
+                get { return this.IsNull("IDPatrollingProfileGroup") ? null : (string)this["IDPatrollingProfileGroup"]; }
+                set { this["IDPatrollingProfileGroup"] = value; }
+            }
+
+            public string IDPatrollingProfile {
+                get { return this.IsNull("IDPatrollingProfile") ? null : (string)this["IDPatrollingProfile"]; }
+                set { this["IDPatrollingProfile"] = value; }
+            }
+
         }
 
         public partial class PatrollingProfileGroupsDataTable : TypedTableBase<PatrollingProfileGroupsRow> {
             public PatrollingProfileGroupsDataTable() {
                 this.TableName = "PatrollingProfileGroups";
+                this.Columns.Add("LastModified", typeof(DateTime));
+                this.Columns.Add("IDPatrollingProfileGroup", typeof(string));
+                this.Columns.Add("IDParentPatrollingProfileGroup", typeof(string));
+                this.Columns.Add("Name", typeof(string));
+                this.Columns.Add("Description", typeof(string));
+                this.Columns.Add("BuiltIn", typeof(bool));
+                this.Columns.Add("AutoInsertNew", typeof(bool));
+                this.Columns.Add("IsUserControlled", typeof(bool));
+                this.PrimaryKey = new DataColumn[] { this.Columns["IDPatrollingProfileGroup"] };
+            }
+
+            public DataColumn LastModifiedColumn {
+                get { return this.Columns["LastModified"]; }
+            }
+
+            public DataColumn IDPatrollingProfileGroupColumn {
+                get { return this.Columns["IDPatrollingProfileGroup"]; }
+            }
+
+            public DataColumn IDParentPatrollingProfileGroupColumn {
+                get { return this.Columns["IDParentPatrollingProfileGroup"]; }
+            }
+
+            public DataColumn NameColumn {
+                get { return this.Columns["Name"]; }
+            }
+
+            public DataColumn DescriptionColumn {
+                get { return this.Columns["Description"]; }
+            }
+
+            public DataColumn BuiltInColumn {
+                get { return this.Columns["BuiltIn"]; }
+            }
+
+            public DataColumn AutoInsertNewColumn {
+                get { return this.Columns["AutoInsertNew"]; }
+            }
+
+            public DataColumn IsUserControlledColumn {
+                get { return this.Columns["IsUserControlled"]; }
             }
 
             public int Count {
@@ -6005,8 +7518,19 @@ namespace VideoOS.Common.Integration.Configuration {
                 this.Rows.Add(row);
             }
 
+            public PatrollingProfileGroupsRow AddPatrollingProfileGroupsRow(DateTime LastModified, string IDPatrollingProfileGroup, string IDParentPatrollingProfileGroup, string Name, string Description, bool BuiltIn, bool AutoInsertNew, bool IsUserControlled) {
+                PatrollingProfileGroupsRow row = this.NewPatrollingProfileGroupsRow();
+                row.ItemArray = new object[] { LastModified, IDPatrollingProfileGroup, IDParentPatrollingProfileGroup, Name, Description, BuiltIn, AutoInsertNew, IsUserControlled };
+                this.Rows.Add(row);
+                return row;
+            }
+
             public void RemovePatrollingProfileGroupsRow(PatrollingProfileGroupsRow row) {
                 this.Rows.Remove(row);
+            }
+
+            public PatrollingProfileGroupsRow FindByIDPatrollingProfileGroup(string IDPatrollingProfileGroup) {
+                return (PatrollingProfileGroupsRow)this.Rows.Find(IDPatrollingProfileGroup);
             }
 
             protected override DataRow NewRowFromBuilder(DataRowBuilder builder) {
@@ -6022,11 +7546,75 @@ namespace VideoOS.Common.Integration.Configuration {
             internal PatrollingProfileGroupsRow(DataRowBuilder rb) : base(rb) {
             }
 
+            public DateTime LastModified {
+                get { return this.Field<DateTime>("LastModified"); }
+                set { this["LastModified"] = value; }
+            }
+
+            public string IDPatrollingProfileGroup {
+                get { return this.IsNull("IDPatrollingProfileGroup") ? null : (string)this["IDPatrollingProfileGroup"]; }
+                set { this["IDPatrollingProfileGroup"] = value; }
+            }
+
+            public string IDParentPatrollingProfileGroup {
+                get { return this.IsNull("IDParentPatrollingProfileGroup") ? null : (string)this["IDParentPatrollingProfileGroup"]; }
+                set { this["IDParentPatrollingProfileGroup"] = value; }
+            }
+
+            public bool IsIDParentPatrollingProfileGroupNull() {
+                return this.IsNull("IDParentPatrollingProfileGroup");
+            }
+
+            public void SetIDParentPatrollingProfileGroupNull() {
+                this["IDParentPatrollingProfileGroup"] = Convert.DBNull;
+            }
+
+            public string Name {
+                get { return this.IsNull("Name") ? null : (string)this["Name"]; }
+                set { this["Name"] = value; }
+            }
+
+            public string Description {
+                get { return this.IsNull("Description") ? null : (string)this["Description"]; }
+                set { this["Description"] = value; }
+            }
+
+            public bool BuiltIn {
+                get { return this.Field<bool>("BuiltIn"); }
+                set { this["BuiltIn"] = value; }
+            }
+
+            public bool AutoInsertNew {
+                get { return this.Field<bool>("AutoInsertNew"); }
+                set { this["AutoInsertNew"] = value; }
+            }
+
+            public bool IsUserControlled {
+                get { return this.Field<bool>("IsUserControlled"); }
+                set { this["IsUserControlled"] = value; }
+            }
+
         }
 
         public partial class RecorderGroupMembersDataTable : TypedTableBase<RecorderGroupMembersRow> {
             public RecorderGroupMembersDataTable() {
                 this.TableName = "RecorderGroupMembers";
+                this.Columns.Add("LastModified", typeof(DateTime));
+                this.Columns.Add("IDRecorderGroup", typeof(string));
+                this.Columns.Add("IDRecorder", typeof(string));
+                this.PrimaryKey = new DataColumn[] { this.Columns["IDRecorderGroup"], this.Columns["IDRecorder"] };
+            }
+
+            public DataColumn LastModifiedColumn {
+                get { return this.Columns["LastModified"]; }
+            }
+
+            public DataColumn IDRecorderGroupColumn {
+                get { return this.Columns["IDRecorderGroup"]; }
+            }
+
+            public DataColumn IDRecorderColumn {
+                get { return this.Columns["IDRecorder"]; }
             }
 
             public int Count {
@@ -6045,8 +7633,19 @@ namespace VideoOS.Common.Integration.Configuration {
                 this.Rows.Add(row);
             }
 
+            public RecorderGroupMembersRow AddRecorderGroupMembersRow(DateTime LastModified, string IDRecorderGroup, string IDRecorder) {
+                RecorderGroupMembersRow row = this.NewRecorderGroupMembersRow();
+                row.ItemArray = new object[] { LastModified, IDRecorderGroup, IDRecorder };
+                this.Rows.Add(row);
+                return row;
+            }
+
             public void RemoveRecorderGroupMembersRow(RecorderGroupMembersRow row) {
                 this.Rows.Remove(row);
+            }
+
+            public RecorderGroupMembersRow FindByIDRecorderGroupIDRecorder(string IDRecorderGroup, string IDRecorder) {
+                return (RecorderGroupMembersRow)this.Rows.Find(new object[] { IDRecorderGroup, IDRecorder });
             }
 
             protected override DataRow NewRowFromBuilder(DataRowBuilder builder) {
@@ -6062,11 +7661,42 @@ namespace VideoOS.Common.Integration.Configuration {
             internal RecorderGroupMembersRow(DataRowBuilder rb) : base(rb) {
             }
 
+            public DateTime LastModified {
+                get { return this.Field<DateTime>("LastModified"); }
+                set { this["LastModified"] = value; }
+            }
+
+            public string IDRecorderGroup {
+                get { return this.IsNull("IDRecorderGroup") ? null : (string)this["IDRecorderGroup"]; }
+                set { this["IDRecorderGroup"] = value; }
+            }
+
+            public string IDRecorder {
+                get { return this.IsNull("IDRecorder") ? null : (string)this["IDRecorder"]; }
+                set { this["IDRecorder"] = value; }
+            }
+
         }
 
         public partial class RuleGroupMembersDataTable : TypedTableBase<RuleGroupMembersRow> {
             public RuleGroupMembersDataTable() {
                 this.TableName = "RuleGroupMembers";
+                this.Columns.Add("LastModified", typeof(DateTime));
+                this.Columns.Add("IDRuleGroup", typeof(string));
+                this.Columns.Add("IDRule", typeof(string));
+                this.PrimaryKey = new DataColumn[] { this.Columns["IDRuleGroup"], this.Columns["IDRule"] };
+            }
+
+            public DataColumn LastModifiedColumn {
+                get { return this.Columns["LastModified"]; }
+            }
+
+            public DataColumn IDRuleGroupColumn {
+                get { return this.Columns["IDRuleGroup"]; }
+            }
+
+            public DataColumn IDRuleColumn {
+                get { return this.Columns["IDRule"]; }
             }
 
             public int Count {
@@ -6085,8 +7715,19 @@ namespace VideoOS.Common.Integration.Configuration {
                 this.Rows.Add(row);
             }
 
+            public RuleGroupMembersRow AddRuleGroupMembersRow(DateTime LastModified, string IDRuleGroup, string IDRule) {
+                RuleGroupMembersRow row = this.NewRuleGroupMembersRow();
+                row.ItemArray = new object[] { LastModified, IDRuleGroup, IDRule };
+                this.Rows.Add(row);
+                return row;
+            }
+
             public void RemoveRuleGroupMembersRow(RuleGroupMembersRow row) {
                 this.Rows.Remove(row);
+            }
+
+            public RuleGroupMembersRow FindByIDRuleGroupIDRule(string IDRuleGroup, string IDRule) {
+                return (RuleGroupMembersRow)this.Rows.Find(new object[] { IDRuleGroup, IDRule });
             }
 
             protected override DataRow NewRowFromBuilder(DataRowBuilder builder) {
@@ -6102,11 +7743,42 @@ namespace VideoOS.Common.Integration.Configuration {
             internal RuleGroupMembersRow(DataRowBuilder rb) : base(rb) {
             }
 
+            public DateTime LastModified {
+                get { return this.Field<DateTime>("LastModified"); }
+                set { this["LastModified"] = value; }
+            }
+
+            public string IDRuleGroup {
+                get { return this.IsNull("IDRuleGroup") ? null : (string)this["IDRuleGroup"]; }
+                set { this["IDRuleGroup"] = value; }
+            }
+
+            public string IDRule {
+                get { return this.IsNull("IDRule") ? null : (string)this["IDRule"]; }
+                set { this["IDRule"] = value; }
+            }
+
         }
 
         public partial class TimeProfileGroupMembersDataTable : TypedTableBase<TimeProfileGroupMembersRow> {
             public TimeProfileGroupMembersDataTable() {
                 this.TableName = "TimeProfileGroupMembers";
+                this.Columns.Add("LastModified", typeof(DateTime));
+                this.Columns.Add("IDTimeProfileGroup", typeof(string));
+                this.Columns.Add("IDTimeProfile", typeof(string));
+                this.PrimaryKey = new DataColumn[] { this.Columns["IDTimeProfileGroup"], this.Columns["IDTimeProfile"] };
+            }
+
+            public DataColumn LastModifiedColumn {
+                get { return this.Columns["LastModified"]; }
+            }
+
+            public DataColumn IDTimeProfileGroupColumn {
+                get { return this.Columns["IDTimeProfileGroup"]; }
+            }
+
+            public DataColumn IDTimeProfileColumn {
+                get { return this.Columns["IDTimeProfile"]; }
             }
 
             public int Count {
@@ -6125,8 +7797,19 @@ namespace VideoOS.Common.Integration.Configuration {
                 this.Rows.Add(row);
             }
 
+            public TimeProfileGroupMembersRow AddTimeProfileGroupMembersRow(DateTime LastModified, string IDTimeProfileGroup, string IDTimeProfile) {
+                TimeProfileGroupMembersRow row = this.NewTimeProfileGroupMembersRow();
+                row.ItemArray = new object[] { LastModified, IDTimeProfileGroup, IDTimeProfile };
+                this.Rows.Add(row);
+                return row;
+            }
+
             public void RemoveTimeProfileGroupMembersRow(TimeProfileGroupMembersRow row) {
                 this.Rows.Remove(row);
+            }
+
+            public TimeProfileGroupMembersRow FindByIDTimeProfileGroupIDTimeProfile(string IDTimeProfileGroup, string IDTimeProfile) {
+                return (TimeProfileGroupMembersRow)this.Rows.Find(new object[] { IDTimeProfileGroup, IDTimeProfile });
             }
 
             protected override DataRow NewRowFromBuilder(DataRowBuilder builder) {
@@ -6142,11 +7825,67 @@ namespace VideoOS.Common.Integration.Configuration {
             internal TimeProfileGroupMembersRow(DataRowBuilder rb) : base(rb) {
             }
 
+            public DateTime LastModified {
+                get { return this.Field<DateTime>("LastModified"); }
+                set { this["LastModified"] = value; }
+            }
+
+            public string IDTimeProfileGroup {
+                get { return this.IsNull("IDTimeProfileGroup") ? null : (string)this["IDTimeProfileGroup"]; }
+                set { this["IDTimeProfileGroup"] = value; }
+            }
+
+            public string IDTimeProfile {
+                get { return this.IsNull("IDTimeProfile") ? null : (string)this["IDTimeProfile"]; }
+                set { this["IDTimeProfile"] = value; }
+            }
+
         }
 
         public partial class TimeProfileGroupsDataTable : TypedTableBase<TimeProfileGroupsRow> {
             public TimeProfileGroupsDataTable() {
                 this.TableName = "TimeProfileGroups";
+                this.Columns.Add("LastModified", typeof(DateTime));
+                this.Columns.Add("IDTimeProfileGroup", typeof(string));
+                this.Columns.Add("IDParentTimeProfileGroup", typeof(string));
+                this.Columns.Add("Name", typeof(string));
+                this.Columns.Add("Description", typeof(string));
+                this.Columns.Add("BuiltIn", typeof(bool));
+                this.Columns.Add("AutoInsertNew", typeof(bool));
+                this.Columns.Add("IsUserControlled", typeof(bool));
+                this.PrimaryKey = new DataColumn[] { this.Columns["IDTimeProfileGroup"] };
+            }
+
+            public DataColumn LastModifiedColumn {
+                get { return this.Columns["LastModified"]; }
+            }
+
+            public DataColumn IDTimeProfileGroupColumn {
+                get { return this.Columns["IDTimeProfileGroup"]; }
+            }
+
+            public DataColumn IDParentTimeProfileGroupColumn {
+                get { return this.Columns["IDParentTimeProfileGroup"]; }
+            }
+
+            public DataColumn NameColumn {
+                get { return this.Columns["Name"]; }
+            }
+
+            public DataColumn DescriptionColumn {
+                get { return this.Columns["Description"]; }
+            }
+
+            public DataColumn BuiltInColumn {
+                get { return this.Columns["BuiltIn"]; }
+            }
+
+            public DataColumn AutoInsertNewColumn {
+                get { return this.Columns["AutoInsertNew"]; }
+            }
+
+            public DataColumn IsUserControlledColumn {
+                get { return this.Columns["IsUserControlled"]; }
             }
 
             public int Count {
@@ -6165,8 +7904,19 @@ namespace VideoOS.Common.Integration.Configuration {
                 this.Rows.Add(row);
             }
 
+            public TimeProfileGroupsRow AddTimeProfileGroupsRow(DateTime LastModified, string IDTimeProfileGroup, string IDParentTimeProfileGroup, string Name, string Description, bool BuiltIn, bool AutoInsertNew, bool IsUserControlled) {
+                TimeProfileGroupsRow row = this.NewTimeProfileGroupsRow();
+                row.ItemArray = new object[] { LastModified, IDTimeProfileGroup, IDParentTimeProfileGroup, Name, Description, BuiltIn, AutoInsertNew, IsUserControlled };
+                this.Rows.Add(row);
+                return row;
+            }
+
             public void RemoveTimeProfileGroupsRow(TimeProfileGroupsRow row) {
                 this.Rows.Remove(row);
+            }
+
+            public TimeProfileGroupsRow FindByIDTimeProfileGroup(string IDTimeProfileGroup) {
+                return (TimeProfileGroupsRow)this.Rows.Find(IDTimeProfileGroup);
             }
 
             protected override DataRow NewRowFromBuilder(DataRowBuilder builder) {
@@ -6180,6 +7930,54 @@ namespace VideoOS.Common.Integration.Configuration {
 
         public partial class TimeProfileGroupsRow : DataRow {
             internal TimeProfileGroupsRow(DataRowBuilder rb) : base(rb) {
+            }
+
+            public DateTime LastModified {
+                get { return this.Field<DateTime>("LastModified"); }
+                set { this["LastModified"] = value; }
+            }
+
+            public string IDTimeProfileGroup {
+                get { return this.IsNull("IDTimeProfileGroup") ? null : (string)this["IDTimeProfileGroup"]; }
+                set { this["IDTimeProfileGroup"] = value; }
+            }
+
+            public string IDParentTimeProfileGroup {
+                get { return this.IsNull("IDParentTimeProfileGroup") ? null : (string)this["IDParentTimeProfileGroup"]; }
+                set { this["IDParentTimeProfileGroup"] = value; }
+            }
+
+            public bool IsIDParentTimeProfileGroupNull() {
+                return this.IsNull("IDParentTimeProfileGroup");
+            }
+
+            public void SetIDParentTimeProfileGroupNull() {
+                this["IDParentTimeProfileGroup"] = Convert.DBNull;
+            }
+
+            public string Name {
+                get { return this.IsNull("Name") ? null : (string)this["Name"]; }
+                set { this["Name"] = value; }
+            }
+
+            public string Description {
+                get { return this.IsNull("Description") ? null : (string)this["Description"]; }
+                set { this["Description"] = value; }
+            }
+
+            public bool BuiltIn {
+                get { return this.Field<bool>("BuiltIn"); }
+                set { this["BuiltIn"] = value; }
+            }
+
+            public bool AutoInsertNew {
+                get { return this.Field<bool>("AutoInsertNew"); }
+                set { this["AutoInsertNew"] = value; }
+            }
+
+            public bool IsUserControlled {
+                get { return this.Field<bool>("IsUserControlled"); }
+                set { this["IsUserControlled"] = value; }
             }
 
         }

@@ -123,56 +123,67 @@ namespace VideoOS.Common.Integration.Security {
         public partial class SecurityAttributesDataTable : TypedTableBase<SecurityAttributesRow> {
             public SecurityAttributesDataTable() {
                 this.TableName = "SecurityAttributes";
-                this.Columns.Add("Definition", typeof(string));
-                this.Columns.Add("Description", typeof(string));
-                this.Columns.Add("DisplayOrder", typeof(int));
-                this.Columns.Add("HasObject", typeof(bool));
+                this.Columns.Add("LastModified", typeof(DateTime));
                 this.Columns.Add("Name", typeof(string));
+                this.Columns.Add("DisplayName", typeof(string));
+                this.Columns.Add("Description", typeof(string));
                 this.Columns.Add("ParentSecurityAttributeName", typeof(string));
-                this.Columns.Add("SecurityAttributeID", typeof(string));
                 this.Columns.Add("SecurityType", typeof(string));
-                this.Columns.Add("TimeBackwardBased", typeof(string));
-                this.Columns.Add("TimeProfileBased", typeof(string));
+                this.Columns.Add("HasObject", typeof(bool));
+                this.Columns.Add("DisplayOrder", typeof(int));
+                this.Columns.Add("Definition", typeof(string));
+                this.Columns.Add("TimeProfileBased", typeof(bool));
+                this.Columns.Add("TimeBackwardBased", typeof(bool));
+                this.Columns.Add("SecurityAttributeID", typeof(string));
+                this.PrimaryKey = new DataColumn[] { this.Columns["Name"] };
             }
 
-            public DataColumn DefinitionColumn {
-                get { return this.Columns["Definition"]; }
-            }
-
-            public DataColumn DescriptionColumn {
-                get { return this.Columns["Description"]; }
-            }
-
-            public DataColumn DisplayOrderColumn {
-                get { return this.Columns["DisplayOrder"]; }
-            }
-
-            public DataColumn HasObjectColumn {
-                get { return this.Columns["HasObject"]; }
+            public DataColumn LastModifiedColumn {
+                get { return this.Columns["LastModified"]; }
             }
 
             public DataColumn NameColumn {
                 get { return this.Columns["Name"]; }
             }
 
-            public DataColumn ParentSecurityAttributeNameColumn {
-                get { return this.Columns["ParentSecurityAttributeName"]; }
+            public DataColumn DisplayNameColumn {
+                get { return this.Columns["DisplayName"]; }
             }
 
-            public DataColumn SecurityAttributeIDColumn {
-                get { return this.Columns["SecurityAttributeID"]; }
+            public DataColumn DescriptionColumn {
+                get { return this.Columns["Description"]; }
+            }
+
+            public DataColumn ParentSecurityAttributeNameColumn {
+                get { return this.Columns["ParentSecurityAttributeName"]; }
             }
 
             public DataColumn SecurityTypeColumn {
                 get { return this.Columns["SecurityType"]; }
             }
 
-            public DataColumn TimeBackwardBasedColumn {
-                get { return this.Columns["TimeBackwardBased"]; }
+            public DataColumn HasObjectColumn {
+                get { return this.Columns["HasObject"]; }
+            }
+
+            public DataColumn DisplayOrderColumn {
+                get { return this.Columns["DisplayOrder"]; }
+            }
+
+            public DataColumn DefinitionColumn {
+                get { return this.Columns["Definition"]; }
             }
 
             public DataColumn TimeProfileBasedColumn {
                 get { return this.Columns["TimeProfileBased"]; }
+            }
+
+            public DataColumn TimeBackwardBasedColumn {
+                get { return this.Columns["TimeBackwardBased"]; }
+            }
+
+            public DataColumn SecurityAttributeIDColumn {
+                get { return this.Columns["SecurityAttributeID"]; }
             }
 
             public int Count {
@@ -191,8 +202,19 @@ namespace VideoOS.Common.Integration.Security {
                 this.Rows.Add(row);
             }
 
+            public SecurityAttributesRow AddSecurityAttributesRow(DateTime LastModified, string Name, string DisplayName, string Description, string ParentSecurityAttributeName, string SecurityType, bool HasObject, int DisplayOrder, string Definition, bool TimeProfileBased, bool TimeBackwardBased) {
+                SecurityAttributesRow row = this.NewSecurityAttributesRow();
+                row.ItemArray = new object[] { LastModified, Name, DisplayName, Description, ParentSecurityAttributeName, SecurityType, HasObject, DisplayOrder, Definition, TimeProfileBased, TimeBackwardBased };
+                this.Rows.Add(row);
+                return row;
+            }
+
             public void RemoveSecurityAttributesRow(SecurityAttributesRow row) {
                 this.Rows.Remove(row);
+            }
+
+            public SecurityAttributesRow FindByName(string Name) {
+                return (SecurityAttributesRow)this.Rows.Find(Name);
             }
 
             protected override DataRow NewRowFromBuilder(DataRowBuilder builder) {
@@ -208,24 +230,9 @@ namespace VideoOS.Common.Integration.Security {
             internal SecurityAttributesRow(DataRowBuilder rb) : base(rb) {
             }
 
-            public string Definition {
-                get { return this.IsNull("Definition") ? null : (string)this["Definition"]; }
-                set { this["Definition"] = value; }
-            }
-
-            public string Description {
-                get { return this.IsNull("Description") ? null : (string)this["Description"]; }
-                set { this["Description"] = value; }
-            }
-
-            public int DisplayOrder {
-                get { return this.Field<int>("DisplayOrder"); }
-                set { this["DisplayOrder"] = value; }
-            }
-
-            public bool HasObject {
-                get { return this.Field<bool>("HasObject"); }
-                set { this["HasObject"] = value; }
+            public DateTime LastModified {
+                get { return this.Field<DateTime>("LastModified"); }
+                set { this["LastModified"] = value; }
             }
 
             public string Name {
@@ -233,14 +240,19 @@ namespace VideoOS.Common.Integration.Security {
                 set { this["Name"] = value; }
             }
 
+            public string DisplayName {
+                get { return this.IsNull("DisplayName") ? null : (string)this["DisplayName"]; }
+                set { this["DisplayName"] = value; }
+            }
+
+            public string Description {
+                get { return this.IsNull("Description") ? null : (string)this["Description"]; }
+                set { this["Description"] = value; }
+            }
+
             public string ParentSecurityAttributeName {
                 get { return this.IsNull("ParentSecurityAttributeName") ? null : (string)this["ParentSecurityAttributeName"]; }
                 set { this["ParentSecurityAttributeName"] = value; }
-            }
-
-            public string SecurityAttributeID {
-                get { return this.IsNull("SecurityAttributeID") ? null : (string)this["SecurityAttributeID"]; }
-                set { this["SecurityAttributeID"] = value; }
             }
 
             public string SecurityType {
@@ -248,14 +260,34 @@ namespace VideoOS.Common.Integration.Security {
                 set { this["SecurityType"] = value; }
             }
 
-            public string TimeBackwardBased {
-                get { return this.IsNull("TimeBackwardBased") ? null : (string)this["TimeBackwardBased"]; }
+            public bool HasObject {
+                get { return this.Field<bool>("HasObject"); }
+                set { this["HasObject"] = value; }
+            }
+
+            public int DisplayOrder {
+                get { return this.Field<int>("DisplayOrder"); }
+                set { this["DisplayOrder"] = value; }
+            }
+
+            public string Definition {
+                get { return this.IsNull("Definition") ? null : (string)this["Definition"]; }
+                set { this["Definition"] = value; }
+            }
+
+            public bool TimeProfileBased {
+                get { return this.Field<bool>("TimeProfileBased"); }
+                set { this["TimeProfileBased"] = value; }
+            }
+
+            public bool TimeBackwardBased {
+                get { return this.Field<bool>("TimeBackwardBased"); }
                 set { this["TimeBackwardBased"] = value; }
             }
 
-            public string TimeProfileBased {
-                get { return this.IsNull("TimeProfileBased") ? null : (string)this["TimeProfileBased"]; }
-                set { this["TimeProfileBased"] = value; }
+            public string SecurityAttributeID {
+                get { return this.IsNull("SecurityAttributeID") ? null : (string)this["SecurityAttributeID"]; }
+                set { this["SecurityAttributeID"] = value; }
             }
 
         }
@@ -353,38 +385,16 @@ namespace VideoOS.Common.Integration.Security {
         public partial class SecurityIdentityDataTable : TypedTableBase<SecurityIdentityRow> {
             public SecurityIdentityDataTable() {
                 this.TableName = "SecurityIdentity";
-                this.Columns.Add("AccountName", typeof(string));
-                this.Columns.Add("Deleted", typeof(bool));
-                this.Columns.Add("Description", typeof(string));
-                this.Columns.Add("DisplayName", typeof(string));
-                this.Columns.Add("DistinguishedName", typeof(string));
-                this.Columns.Add("Domain", typeof(string));
                 this.Columns.Add("SID", typeof(string));
-                this.Columns.Add("Type", typeof(string));
-            }
-
-            public DataColumn AccountNameColumn {
-                get { return this.Columns["AccountName"]; }
-            }
-
-            public DataColumn DeletedColumn {
-                get { return this.Columns["Deleted"]; }
-            }
-
-            public DataColumn DescriptionColumn {
-                get { return this.Columns["Description"]; }
-            }
-
-            public DataColumn DisplayNameColumn {
-                get { return this.Columns["DisplayName"]; }
-            }
-
-            public DataColumn DistinguishedNameColumn {
-                get { return this.Columns["DistinguishedName"]; }
-            }
-
-            public DataColumn DomainColumn {
-                get { return this.Columns["Domain"]; }
+                this.Columns.Add("Type", typeof(byte));
+                this.Columns.Add("DisplayName", typeof(string));
+                this.Columns.Add("Description", typeof(string));
+                this.Columns.Add("Domain", typeof(string));
+                this.Columns.Add("AccountName", typeof(string));
+                this.Columns.Add("DistinguishedName", typeof(string));
+                this.Columns.Add("Deleted", typeof(bool));
+                this.Columns.Add("LastModified", typeof(DateTime));
+                this.PrimaryKey = new DataColumn[] { this.Columns["SID"] };
             }
 
             public DataColumn SIDColumn {
@@ -393,6 +403,34 @@ namespace VideoOS.Common.Integration.Security {
 
             public DataColumn TypeColumn {
                 get { return this.Columns["Type"]; }
+            }
+
+            public DataColumn DisplayNameColumn {
+                get { return this.Columns["DisplayName"]; }
+            }
+
+            public DataColumn DescriptionColumn {
+                get { return this.Columns["Description"]; }
+            }
+
+            public DataColumn DomainColumn {
+                get { return this.Columns["Domain"]; }
+            }
+
+            public DataColumn AccountNameColumn {
+                get { return this.Columns["AccountName"]; }
+            }
+
+            public DataColumn DistinguishedNameColumn {
+                get { return this.Columns["DistinguishedName"]; }
+            }
+
+            public DataColumn DeletedColumn {
+                get { return this.Columns["Deleted"]; }
+            }
+
+            public DataColumn LastModifiedColumn {
+                get { return this.Columns["LastModified"]; }
             }
 
             public int Count {
@@ -411,8 +449,19 @@ namespace VideoOS.Common.Integration.Security {
                 this.Rows.Add(row);
             }
 
+            public SecurityIdentityRow AddSecurityIdentityRow(string SID, byte Type, string DisplayName, string Description, string Domain, string AccountName, string DistinguishedName, bool Deleted, DateTime LastModified) {
+                SecurityIdentityRow row = this.NewSecurityIdentityRow();
+                row.ItemArray = new object[] { SID, Type, DisplayName, Description, Domain, AccountName, DistinguishedName, Deleted, LastModified };
+                this.Rows.Add(row);
+                return row;
+            }
+
             public void RemoveSecurityIdentityRow(SecurityIdentityRow row) {
                 this.Rows.Remove(row);
+            }
+
+            public SecurityIdentityRow FindBySID(string SID) {
+                return (SecurityIdentityRow)this.Rows.Find(SID);
             }
 
             protected override DataRow NewRowFromBuilder(DataRowBuilder builder) {
@@ -428,19 +477,14 @@ namespace VideoOS.Common.Integration.Security {
             internal SecurityIdentityRow(DataRowBuilder rb) : base(rb) {
             }
 
-            public string AccountName {
-                get { return this.IsNull("AccountName") ? null : (string)this["AccountName"]; }
-                set { this["AccountName"] = value; }
+            public string SID {
+                get { return this.IsNull("SID") ? null : (string)this["SID"]; }
+                set { this["SID"] = value; }
             }
 
-            public bool Deleted {
-                get { return this.Field<bool>("Deleted"); }
-                set { this["Deleted"] = value; }
-            }
-
-            public string Description {
-                get { return this.IsNull("Description") ? null : (string)this["Description"]; }
-                set { this["Description"] = value; }
+            public byte Type {
+                get { return this.Field<byte>("Type"); }
+                set { this["Type"] = value; }
             }
 
             public string DisplayName {
@@ -448,9 +492,9 @@ namespace VideoOS.Common.Integration.Security {
                 set { this["DisplayName"] = value; }
             }
 
-            public string DistinguishedName {
-                get { return this.IsNull("DistinguishedName") ? null : (string)this["DistinguishedName"]; }
-                set { this["DistinguishedName"] = value; }
+            public string Description {
+                get { return this.IsNull("Description") ? null : (string)this["Description"]; }
+                set { this["Description"] = value; }
             }
 
             public string Domain {
@@ -458,14 +502,24 @@ namespace VideoOS.Common.Integration.Security {
                 set { this["Domain"] = value; }
             }
 
-            public string SID {
-                get { return this.IsNull("SID") ? null : (string)this["SID"]; }
-                set { this["SID"] = value; }
+            public string AccountName {
+                get { return this.IsNull("AccountName") ? null : (string)this["AccountName"]; }
+                set { this["AccountName"] = value; }
             }
 
-            public string Type {
-                get { return this.IsNull("Type") ? null : (string)this["Type"]; }
-                set { this["Type"] = value; }
+            public string DistinguishedName {
+                get { return this.IsNull("DistinguishedName") ? null : (string)this["DistinguishedName"]; }
+                set { this["DistinguishedName"] = value; }
+            }
+
+            public bool Deleted {
+                get { return this.Field<bool>("Deleted"); }
+                set { this["Deleted"] = value; }
+            }
+
+            public DateTime LastModified {
+                get { return this.Field<DateTime>("LastModified"); }
+                set { this["LastModified"] = value; }
             }
 
         }
@@ -473,14 +527,24 @@ namespace VideoOS.Common.Integration.Security {
         public partial class SecurityPermissionsDataTable : TypedTableBase<SecurityPermissionsRow> {
             public SecurityPermissionsDataTable() {
                 this.TableName = "SecurityPermissions";
+                this.Columns.Add("LastModified", typeof(DateTime));
                 this.Columns.Add("IDRole", typeof(string));
+                this.Columns.Add("SecurityAttributeID", typeof(string));
                 this.Columns.Add("IDTimeProfile", typeof(string));
                 this.Columns.Add("IsDefaultTimeProfile", typeof(bool));
-                this.Columns.Add("SecurityAttributeID", typeof(string));
+                this.PrimaryKey = new DataColumn[] { this.Columns["IDRole"], this.Columns["SecurityAttributeID"] };
+            }
+
+            public DataColumn LastModifiedColumn {
+                get { return this.Columns["LastModified"]; }
             }
 
             public DataColumn IDRoleColumn {
                 get { return this.Columns["IDRole"]; }
+            }
+
+            public DataColumn SecurityAttributeIDColumn {
+                get { return this.Columns["SecurityAttributeID"]; }
             }
 
             public DataColumn IDTimeProfileColumn {
@@ -489,10 +553,6 @@ namespace VideoOS.Common.Integration.Security {
 
             public DataColumn IsDefaultTimeProfileColumn {
                 get { return this.Columns["IsDefaultTimeProfile"]; }
-            }
-
-            public DataColumn SecurityAttributeIDColumn {
-                get { return this.Columns["SecurityAttributeID"]; }
             }
 
             public int Count {
@@ -511,8 +571,19 @@ namespace VideoOS.Common.Integration.Security {
                 this.Rows.Add(row);
             }
 
+            public SecurityPermissionsRow AddSecurityPermissionsRow(DateTime LastModified, string IDRole, string SecurityAttributeID, string IDTimeProfile) {
+                SecurityPermissionsRow row = this.NewSecurityPermissionsRow();
+                row.ItemArray = new object[] { LastModified, IDRole, SecurityAttributeID, IDTimeProfile };
+                this.Rows.Add(row);
+                return row;
+            }
+
             public void RemoveSecurityPermissionsRow(SecurityPermissionsRow row) {
                 this.Rows.Remove(row);
+            }
+
+            public SecurityPermissionsRow FindByIDRoleSecurityAttributeID(string IDRole, string SecurityAttributeID) {
+                return (SecurityPermissionsRow)this.Rows.Find(new object[] { IDRole, SecurityAttributeID });
             }
 
             protected override DataRow NewRowFromBuilder(DataRowBuilder builder) {
@@ -528,9 +599,19 @@ namespace VideoOS.Common.Integration.Security {
             internal SecurityPermissionsRow(DataRowBuilder rb) : base(rb) {
             }
 
+            public DateTime LastModified {
+                get { return this.Field<DateTime>("LastModified"); }
+                set { this["LastModified"] = value; }
+            }
+
             public string IDRole {
                 get { return this.IsNull("IDRole") ? null : (string)this["IDRole"]; }
                 set { this["IDRole"] = value; }
+            }
+
+            public string SecurityAttributeID {
+                get { return this.IsNull("SecurityAttributeID") ? null : (string)this["SecurityAttributeID"]; }
+                set { this["SecurityAttributeID"] = value; }
             }
 
             public string IDTimeProfile {
@@ -551,31 +632,40 @@ namespace VideoOS.Common.Integration.Security {
                 set { this["IsDefaultTimeProfile"] = value; }
             }
 
-            public string SecurityAttributeID {
-                get { return this.IsNull("SecurityAttributeID") ? null : (string)this["SecurityAttributeID"]; }
-                set { this["SecurityAttributeID"] = value; }
-            }
-
         }
 
         public partial class SecurityPermissionsDeviceDataTable : TypedTableBase<SecurityPermissionsDeviceRow> {
             public SecurityPermissionsDeviceDataTable() {
                 this.TableName = "SecurityPermissionsDevice";
-                this.Columns.Add("IDDevice", typeof(string));
+                this.Columns.Add("LastModified", typeof(DateTime));
+                this.Columns.Add("SecurityAttributeID", typeof(string));
                 this.Columns.Add("IDRole", typeof(string));
+                this.Columns.Add("IDDevice", typeof(string));
+                this.Columns.Add("Value", typeof(string));
                 this.Columns.Add("IDTimeProfile", typeof(string));
                 this.Columns.Add("IsDefaultTimeProfile", typeof(bool));
-                this.Columns.Add("SecurityAttributeID", typeof(string));
                 this.Columns.Add("TimeBackward", typeof(string));
-                this.Columns.Add("Value", typeof(string));
+                this.PrimaryKey = new DataColumn[] { this.Columns["SecurityAttributeID"], this.Columns["IDRole"], this.Columns["IDDevice"] };
+            }
+
+            public DataColumn LastModifiedColumn {
+                get { return this.Columns["LastModified"]; }
+            }
+
+            public DataColumn SecurityAttributeIDColumn {
+                get { return this.Columns["SecurityAttributeID"]; }
+            }
+
+            public DataColumn IDRoleColumn {
+                get { return this.Columns["IDRole"]; }
             }
 
             public DataColumn IDDeviceColumn {
                 get { return this.Columns["IDDevice"]; }
             }
 
-            public DataColumn IDRoleColumn {
-                get { return this.Columns["IDRole"]; }
+            public DataColumn ValueColumn {
+                get { return this.Columns["Value"]; }
             }
 
             public DataColumn IDTimeProfileColumn {
@@ -586,16 +676,8 @@ namespace VideoOS.Common.Integration.Security {
                 get { return this.Columns["IsDefaultTimeProfile"]; }
             }
 
-            public DataColumn SecurityAttributeIDColumn {
-                get { return this.Columns["SecurityAttributeID"]; }
-            }
-
             public DataColumn TimeBackwardColumn {
                 get { return this.Columns["TimeBackward"]; }
-            }
-
-            public DataColumn ValueColumn {
-                get { return this.Columns["Value"]; }
             }
 
             public int Count {
@@ -614,8 +696,19 @@ namespace VideoOS.Common.Integration.Security {
                 this.Rows.Add(row);
             }
 
+            public SecurityPermissionsDeviceRow AddSecurityPermissionsDeviceRow(DateTime LastModified, string SecurityAttributeID, string IDRole, string IDDevice, string Value) {
+                SecurityPermissionsDeviceRow row = this.NewSecurityPermissionsDeviceRow();
+                row.ItemArray = new object[] { LastModified, SecurityAttributeID, IDRole, IDDevice, Value };
+                this.Rows.Add(row);
+                return row;
+            }
+
             public void RemoveSecurityPermissionsDeviceRow(SecurityPermissionsDeviceRow row) {
                 this.Rows.Remove(row);
+            }
+
+            public SecurityPermissionsDeviceRow FindBySecurityAttributeIDIDRoleIDDevice(string SecurityAttributeID, string IDRole, string IDDevice) {
+                return (SecurityPermissionsDeviceRow)this.Rows.Find(new object[] { SecurityAttributeID, IDRole, IDDevice });
             }
 
             protected override DataRow NewRowFromBuilder(DataRowBuilder builder) {
@@ -631,14 +724,29 @@ namespace VideoOS.Common.Integration.Security {
             internal SecurityPermissionsDeviceRow(DataRowBuilder rb) : base(rb) {
             }
 
-            public string IDDevice {
-                get { return this.IsNull("IDDevice") ? null : (string)this["IDDevice"]; }
-                set { this["IDDevice"] = value; }
+            public DateTime LastModified {
+                get { return this.Field<DateTime>("LastModified"); }
+                set { this["LastModified"] = value; }
+            }
+
+            public string SecurityAttributeID {
+                get { return this.IsNull("SecurityAttributeID") ? null : (string)this["SecurityAttributeID"]; }
+                set { this["SecurityAttributeID"] = value; }
             }
 
             public string IDRole {
                 get { return this.IsNull("IDRole") ? null : (string)this["IDRole"]; }
                 set { this["IDRole"] = value; }
+            }
+
+            public string IDDevice {
+                get { return this.IsNull("IDDevice") ? null : (string)this["IDDevice"]; }
+                set { this["IDDevice"] = value; }
+            }
+
+            public string Value {
+                get { return this.IsNull("Value") ? null : (string)this["Value"]; }
+                set { this["Value"] = value; }
             }
 
             public string IDTimeProfile {
@@ -659,19 +767,9 @@ namespace VideoOS.Common.Integration.Security {
                 set { this["IsDefaultTimeProfile"] = value; }
             }
 
-            public string SecurityAttributeID {
-                get { return this.IsNull("SecurityAttributeID") ? null : (string)this["SecurityAttributeID"]; }
-                set { this["SecurityAttributeID"] = value; }
-            }
-
             public string TimeBackward {
                 get { return this.IsNull("TimeBackward") ? null : (string)this["TimeBackward"]; }
                 set { this["TimeBackward"] = value; }
-            }
-
-            public string Value {
-                get { return this.IsNull("Value") ? null : (string)this["Value"]; }
-                set { this["Value"] = value; }
             }
 
         }
@@ -679,17 +777,28 @@ namespace VideoOS.Common.Integration.Security {
         public partial class SecurityPermissionsEnterpriseServerDataTable : TypedTableBase<SecurityPermissionsEnterpriseServerRow> {
             public SecurityPermissionsEnterpriseServerDataTable() {
                 this.TableName = "SecurityPermissionsEnterpriseServer";
-                this.Columns.Add("IDEnterpriseServer", typeof(string));
+                this.Columns.Add("LastModified", typeof(DateTime));
                 this.Columns.Add("SecurityAttributeID", typeof(string));
+                this.Columns.Add("IDRole", typeof(string));
+                this.Columns.Add("IDEnterpriseServer", typeof(string));
                 this.Columns.Add("Value", typeof(string));
+                this.PrimaryKey = new DataColumn[] { this.Columns["SecurityAttributeID"], this.Columns["IDRole"], this.Columns["IDEnterpriseServer"] };
             }
 
-            public DataColumn IDEnterpriseServerColumn {
-                get { return this.Columns["IDEnterpriseServer"]; }
+            public DataColumn LastModifiedColumn {
+                get { return this.Columns["LastModified"]; }
             }
 
             public DataColumn SecurityAttributeIDColumn {
                 get { return this.Columns["SecurityAttributeID"]; }
+            }
+
+            public DataColumn IDRoleColumn {
+                get { return this.Columns["IDRole"]; }
+            }
+
+            public DataColumn IDEnterpriseServerColumn {
+                get { return this.Columns["IDEnterpriseServer"]; }
             }
 
             public DataColumn ValueColumn {
@@ -712,8 +821,19 @@ namespace VideoOS.Common.Integration.Security {
                 this.Rows.Add(row);
             }
 
+            public SecurityPermissionsEnterpriseServerRow AddSecurityPermissionsEnterpriseServerRow(DateTime LastModified, string SecurityAttributeID, string IDRole, string IDEnterpriseServer, string Value) {
+                SecurityPermissionsEnterpriseServerRow row = this.NewSecurityPermissionsEnterpriseServerRow();
+                row.ItemArray = new object[] { LastModified, SecurityAttributeID, IDRole, IDEnterpriseServer, Value };
+                this.Rows.Add(row);
+                return row;
+            }
+
             public void RemoveSecurityPermissionsEnterpriseServerRow(SecurityPermissionsEnterpriseServerRow row) {
                 this.Rows.Remove(row);
+            }
+
+            public SecurityPermissionsEnterpriseServerRow FindBySecurityAttributeIDIDRoleIDEnterpriseServer(string SecurityAttributeID, string IDRole, string IDEnterpriseServer) {
+                return (SecurityPermissionsEnterpriseServerRow)this.Rows.Find(new object[] { SecurityAttributeID, IDRole, IDEnterpriseServer });
             }
 
             protected override DataRow NewRowFromBuilder(DataRowBuilder builder) {
@@ -729,14 +849,24 @@ namespace VideoOS.Common.Integration.Security {
             internal SecurityPermissionsEnterpriseServerRow(DataRowBuilder rb) : base(rb) {
             }
 
-            public string IDEnterpriseServer {
-                get { return this.IsNull("IDEnterpriseServer") ? null : (string)this["IDEnterpriseServer"]; }
-                set { this["IDEnterpriseServer"] = value; }
+            public DateTime LastModified {
+                get { return this.Field<DateTime>("LastModified"); }
+                set { this["LastModified"] = value; }
             }
 
             public string SecurityAttributeID {
                 get { return this.IsNull("SecurityAttributeID") ? null : (string)this["SecurityAttributeID"]; }
                 set { this["SecurityAttributeID"] = value; }
+            }
+
+            public string IDRole {
+                get { return this.IsNull("IDRole") ? null : (string)this["IDRole"]; }
+                set { this["IDRole"] = value; }
+            }
+
+            public string IDEnterpriseServer {
+                get { return this.IsNull("IDEnterpriseServer") ? null : (string)this["IDEnterpriseServer"]; }
+                set { this["IDEnterpriseServer"] = value; }
             }
 
             public string Value {
@@ -749,10 +879,20 @@ namespace VideoOS.Common.Integration.Security {
         public partial class SecurityPermissionsViewGroupDataTable : TypedTableBase<SecurityPermissionsViewGroupRow> {
             public SecurityPermissionsViewGroupDataTable() {
                 this.TableName = "SecurityPermissionsViewGroup";
+                this.Columns.Add("LastModified", typeof(DateTime));
+                this.Columns.Add("SecurityAttributeID", typeof(string));
                 this.Columns.Add("IDRole", typeof(string));
                 this.Columns.Add("IDViewGroup", typeof(string));
-                this.Columns.Add("SecurityAttributeID", typeof(string));
                 this.Columns.Add("Value", typeof(string));
+                this.PrimaryKey = new DataColumn[] { this.Columns["SecurityAttributeID"], this.Columns["IDRole"], this.Columns["IDViewGroup"] };
+            }
+
+            public DataColumn LastModifiedColumn {
+                get { return this.Columns["LastModified"]; }
+            }
+
+            public DataColumn SecurityAttributeIDColumn {
+                get { return this.Columns["SecurityAttributeID"]; }
             }
 
             public DataColumn IDRoleColumn {
@@ -761,10 +901,6 @@ namespace VideoOS.Common.Integration.Security {
 
             public DataColumn IDViewGroupColumn {
                 get { return this.Columns["IDViewGroup"]; }
-            }
-
-            public DataColumn SecurityAttributeIDColumn {
-                get { return this.Columns["SecurityAttributeID"]; }
             }
 
             public DataColumn ValueColumn {
@@ -787,8 +923,19 @@ namespace VideoOS.Common.Integration.Security {
                 this.Rows.Add(row);
             }
 
+            public SecurityPermissionsViewGroupRow AddSecurityPermissionsViewGroupRow(DateTime LastModified, string SecurityAttributeID, string IDRole, string IDViewGroup, string Value) {
+                SecurityPermissionsViewGroupRow row = this.NewSecurityPermissionsViewGroupRow();
+                row.ItemArray = new object[] { LastModified, SecurityAttributeID, IDRole, IDViewGroup, Value };
+                this.Rows.Add(row);
+                return row;
+            }
+
             public void RemoveSecurityPermissionsViewGroupRow(SecurityPermissionsViewGroupRow row) {
                 this.Rows.Remove(row);
+            }
+
+            public SecurityPermissionsViewGroupRow FindBySecurityAttributeIDIDRoleIDViewGroup(string SecurityAttributeID, string IDRole, string IDViewGroup) {
+                return (SecurityPermissionsViewGroupRow)this.Rows.Find(new object[] { SecurityAttributeID, IDRole, IDViewGroup });
             }
 
             protected override DataRow NewRowFromBuilder(DataRowBuilder builder) {
@@ -804,6 +951,16 @@ namespace VideoOS.Common.Integration.Security {
             internal SecurityPermissionsViewGroupRow(DataRowBuilder rb) : base(rb) {
             }
 
+            public DateTime LastModified {
+                get { return this.Field<DateTime>("LastModified"); }
+                set { this["LastModified"] = value; }
+            }
+
+            public string SecurityAttributeID {
+                get { return this.IsNull("SecurityAttributeID") ? null : (string)this["SecurityAttributeID"]; }
+                set { this["SecurityAttributeID"] = value; }
+            }
+
             public string IDRole {
                 get { return this.IsNull("IDRole") ? null : (string)this["IDRole"]; }
                 set { this["IDRole"] = value; }
@@ -812,11 +969,6 @@ namespace VideoOS.Common.Integration.Security {
             public string IDViewGroup {
                 get { return this.IsNull("IDViewGroup") ? null : (string)this["IDViewGroup"]; }
                 set { this["IDViewGroup"] = value; }
-            }
-
-            public string SecurityAttributeID {
-                get { return this.IsNull("SecurityAttributeID") ? null : (string)this["SecurityAttributeID"]; }
-                set { this["SecurityAttributeID"] = value; }
             }
 
             public string Value {
@@ -869,9 +1021,18 @@ namespace VideoOS.Common.Integration.Security {
         public partial class SecurityRolesDataTable : TypedTableBase<SecurityRolesRow> {
             public SecurityRolesDataTable() {
                 this.TableName = "SecurityRoles";
+                this.Columns.Add("LastModified", typeof(DateTime));
                 this.Columns.Add("IDRole", typeof(string));
                 this.Columns.Add("Name", typeof(string));
+                this.Columns.Add("Description", typeof(string));
+                this.Columns.Add("BuiltIn", typeof(bool));
+                this.Columns.Add("Enabled", typeof(bool));
                 this.Columns.Add("PtzReservedAsAnonymous", typeof(string));
+                this.PrimaryKey = new DataColumn[] { this.Columns["IDRole"] };
+            }
+
+            public DataColumn LastModifiedColumn {
+                get { return this.Columns["LastModified"]; }
             }
 
             public DataColumn IDRoleColumn {
@@ -880,6 +1041,18 @@ namespace VideoOS.Common.Integration.Security {
 
             public DataColumn NameColumn {
                 get { return this.Columns["Name"]; }
+            }
+
+            public DataColumn DescriptionColumn {
+                get { return this.Columns["Description"]; }
+            }
+
+            public DataColumn BuiltInColumn {
+                get { return this.Columns["BuiltIn"]; }
+            }
+
+            public DataColumn EnabledColumn {
+                get { return this.Columns["Enabled"]; }
             }
 
             public DataColumn PtzReservedAsAnonymousColumn {
@@ -902,8 +1075,19 @@ namespace VideoOS.Common.Integration.Security {
                 this.Rows.Add(row);
             }
 
+            public SecurityRolesRow AddSecurityRolesRow(DateTime LastModified, string IDRole, string Name, string Description, bool BuiltIn, bool Enabled) {
+                SecurityRolesRow row = this.NewSecurityRolesRow();
+                row.ItemArray = new object[] { LastModified, IDRole, Name, Description, BuiltIn, Enabled };
+                this.Rows.Add(row);
+                return row;
+            }
+
             public void RemoveSecurityRolesRow(SecurityRolesRow row) {
                 this.Rows.Remove(row);
+            }
+
+            public SecurityRolesRow FindByIDRole(string IDRole) {
+                return (SecurityRolesRow)this.Rows.Find(IDRole);
             }
 
             protected override DataRow NewRowFromBuilder(DataRowBuilder builder) {
@@ -919,6 +1103,11 @@ namespace VideoOS.Common.Integration.Security {
             internal SecurityRolesRow(DataRowBuilder rb) : base(rb) {
             }
 
+            public DateTime LastModified {
+                get { return this.Field<DateTime>("LastModified"); }
+                set { this["LastModified"] = value; }
+            }
+
             public string IDRole {
                 get { return this.IsNull("IDRole") ? null : (string)this["IDRole"]; }
                 set { this["IDRole"] = value; }
@@ -927,6 +1116,21 @@ namespace VideoOS.Common.Integration.Security {
             public string Name {
                 get { return this.IsNull("Name") ? null : (string)this["Name"]; }
                 set { this["Name"] = value; }
+            }
+
+            public string Description {
+                get { return this.IsNull("Description") ? null : (string)this["Description"]; }
+                set { this["Description"] = value; }
+            }
+
+            public bool BuiltIn {
+                get { return this.Field<bool>("BuiltIn"); }
+                set { this["BuiltIn"] = value; }
+            }
+
+            public bool Enabled {
+                get { return this.Field<bool>("Enabled"); }
+                set { this["Enabled"] = value; }
             }
 
             public string PtzReservedAsAnonymous {
@@ -941,6 +1145,8 @@ namespace VideoOS.Common.Integration.Security {
                 this.TableName = "SecurityRolesIdentity";
                 this.Columns.Add("IDRole", typeof(string));
                 this.Columns.Add("SID", typeof(string));
+                this.Columns.Add("LastModified", typeof(DateTime));
+                this.PrimaryKey = new DataColumn[] { this.Columns["IDRole"], this.Columns["SID"] };
             }
 
             public DataColumn IDRoleColumn {
@@ -949,6 +1155,10 @@ namespace VideoOS.Common.Integration.Security {
 
             public DataColumn SIDColumn {
                 get { return this.Columns["SID"]; }
+            }
+
+            public DataColumn LastModifiedColumn {
+                get { return this.Columns["LastModified"]; }
             }
 
             public int Count {
@@ -967,8 +1177,19 @@ namespace VideoOS.Common.Integration.Security {
                 this.Rows.Add(row);
             }
 
+            public SecurityRolesIdentityRow AddSecurityRolesIdentityRow(string IDRole, string SID, DateTime LastModified) {
+                SecurityRolesIdentityRow row = this.NewSecurityRolesIdentityRow();
+                row.ItemArray = new object[] { IDRole, SID, LastModified };
+                this.Rows.Add(row);
+                return row;
+            }
+
             public void RemoveSecurityRolesIdentityRow(SecurityRolesIdentityRow row) {
                 this.Rows.Remove(row);
+            }
+
+            public SecurityRolesIdentityRow FindByIDRoleSID(string IDRole, string SID) {
+                return (SecurityRolesIdentityRow)this.Rows.Find(new object[] { IDRole, SID });
             }
 
             protected override DataRow NewRowFromBuilder(DataRowBuilder builder) {
@@ -992,6 +1213,11 @@ namespace VideoOS.Common.Integration.Security {
             public string SID {
                 get { return this.IsNull("SID") ? null : (string)this["SID"]; }
                 set { this["SID"] = value; }
+            }
+
+            public DateTime LastModified {
+                get { return this.Field<DateTime>("LastModified"); }
+                set { this["LastModified"] = value; }
             }
 
         }
