@@ -1,6 +1,6 @@
 using VideoOS.Platform.Search.FilterConfigurations;
 
-namespace VideoOS.UI.Common.Data.SmartSearch
+namespace VideoOS.SearchAgents.Shared
 {
     /// <summary>
     /// This class configures how the SmartSearchFilter will behave.

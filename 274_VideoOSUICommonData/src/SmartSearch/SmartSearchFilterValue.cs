@@ -9,7 +9,7 @@ using System.Xml;
 using VideoOS.Platform;
 using VideoOS.Platform.Search.FilterValues;
 
-namespace VideoOS.UI.Common.Data.SmartSearch
+namespace VideoOS.SearchAgents.Shared
 {
     /// <summary>
     /// This class Represents search on regions of recordings and/or Smart Search events on those regions.

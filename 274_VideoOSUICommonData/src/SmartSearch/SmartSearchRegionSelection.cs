@@ -2,7 +2,7 @@ using System;
 using System.Drawing;
 using VideoOS.Platform;
 
-namespace VideoOS.UI.Common.Data.SmartSearch
+namespace VideoOS.SearchAgents.Shared
 {
     /// <summary>
     /// This class represents a region selection in <see cref="SmartSearchFilterValue"/>.
