@@ -61,7 +61,7 @@ namespace VideoOS.GisMapSharedData.CustomHeader
 
             // A new inspector is added to each client runtime this behavior is applied to. All of
             // them share the same factory sequence.
-            clientRuntime.ClientMessageInspectors.Add(new CustomHeaderMessageInspector(_factoryMethods));
+            clientRuntime.MessageInspectors.Add(new CustomHeaderMessageInspector(_factoryMethods));
         }
         #region Private members
 
