@@ -60,6 +60,27 @@ namespace VideoOS.PriteTia.Communication.Pacs {
         }
     }
     
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
+    public partial class GetAccessControllerInfoListCompletedEventArgs : System.ComponentModel.AsyncCompletedEventArgs {
+        private object[] results;
+        public GetAccessControllerInfoListCompletedEventArgs(object[] results, System.Exception exception, bool cancelled, object userState) : base(exception, cancelled, userState) {
+            this.results = results;
+        }
+        public AccessControllerInfo[] AccessControllerInfo {
+            get {
+                base.RaiseExceptionIfNecessary();
+                return ((AccessControllerInfo[])(this.results[0]));
+            }
+        }
+        public string Result {
+            get {
+                base.RaiseExceptionIfNecessary();
+                return ((string)(this.results[1]));
+            }
+        }
+    }
+    
     [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Advanced)]
     [System.Diagnostics.DebuggerStepThroughAttribute()]
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
@@ -203,6 +224,27 @@ namespace VideoOS.PriteTia.Communication.Pacs {
     public partial class GetAccessPointInfoResponse {
         
         public GetAccessPointInfoResponse() {
+        }
+    }
+    
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
+    public partial class GetAccessPointListCompletedEventArgs : System.ComponentModel.AsyncCompletedEventArgs {
+        private object[] results;
+        public GetAccessPointListCompletedEventArgs(object[] results, System.Exception exception, bool cancelled, object userState) : base(exception, cancelled, userState) {
+            this.results = results;
+        }
+        public AccessPoint[] AccessPoint {
+            get {
+                base.RaiseExceptionIfNecessary();
+                return ((AccessPoint[])(this.results[0]));
+            }
+        }
+        public string Result {
+            get {
+                base.RaiseExceptionIfNecessary();
+                return ((string)(this.results[1]));
+            }
         }
     }
     
@@ -447,6 +489,27 @@ namespace VideoOS.PriteTia.Communication.Pacs {
     public partial class GetAreaInfoResponse {
         
         public GetAreaInfoResponse() {
+        }
+    }
+    
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
+    public partial class GetAreaListCompletedEventArgs : System.ComponentModel.AsyncCompletedEventArgs {
+        private object[] results;
+        public GetAreaListCompletedEventArgs(object[] results, System.Exception exception, bool cancelled, object userState) : base(exception, cancelled, userState) {
+            this.results = results;
+        }
+        public Area[] Area {
+            get {
+                base.RaiseExceptionIfNecessary();
+                return ((Area[])(this.results[0]));
+            }
+        }
+        public string Result {
+            get {
+                base.RaiseExceptionIfNecessary();
+                return ((string)(this.results[1]));
+            }
         }
     }
     
@@ -817,6 +880,21 @@ namespace VideoOS.PriteTia.Communication.Pacs {
         }
     }
     
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
+    public partial class GetDoorConfigurationInfoCompletedEventArgs : System.ComponentModel.AsyncCompletedEventArgs {
+        private object[] results;
+        public GetDoorConfigurationInfoCompletedEventArgs(object[] results, System.Exception exception, bool cancelled, object userState) : base(exception, cancelled, userState) {
+            this.results = results;
+        }
+        public ConfigurationInfo[] Result {
+            get {
+                base.RaiseExceptionIfNecessary();
+                return ((ConfigurationInfo[])(this.results[0]));
+            }
+        }
+    }
+    
     [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Advanced)]
     [System.Diagnostics.DebuggerStepThroughAttribute()]
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
@@ -1173,6 +1251,36 @@ namespace VideoOS.PriteTia.Communication.Pacs {
         
         public GetRuleOperatorsResponse(RuleOperator[] RuleOperator) {
             this.RuleOperator = RuleOperator;
+        }
+    }
+    
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
+    public partial class GetStandAloneModeCompletedEventArgs : System.ComponentModel.AsyncCompletedEventArgs {
+        private object[] results;
+        public GetStandAloneModeCompletedEventArgs(object[] results, System.Exception exception, bool cancelled, object userState) : base(exception, cancelled, userState) {
+            this.results = results;
+        }
+        public bool Result {
+            get {
+                base.RaiseExceptionIfNecessary();
+                return ((bool)(this.results[0]));
+            }
+        }
+    }
+    
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
+    public partial class GetStandardAttributeListCompletedEventArgs : System.ComponentModel.AsyncCompletedEventArgs {
+        private object[] results;
+        public GetStandardAttributeListCompletedEventArgs(object[] results, System.Exception exception, bool cancelled, object userState) : base(exception, cancelled, userState) {
+            this.results = results;
+        }
+        public Attribute[] Result {
+            get {
+                base.RaiseExceptionIfNecessary();
+                return ((Attribute[])(this.results[0]));
+            }
         }
     }
     

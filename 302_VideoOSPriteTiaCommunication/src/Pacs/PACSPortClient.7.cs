@@ -1,6 +1,4 @@
 namespace VideoOS.PriteTia.Communication.Pacs {
-    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
-    [System.Diagnostics.DebuggerStepThroughAttribute()]
     public partial class PACSPortClient : System.ServiceModel.ClientBase<PACSPort>, PACSPort {
         
         [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Advanced)]

@@ -4,8 +4,6 @@ namespace VideoOS.PriteTia.Communication.Pacs {
     using System.CodeDom.Compiler;
     
     
-    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
-    [System.Diagnostics.DebuggerStepThroughAttribute()]
     public partial class PACSPortClient : System.ServiceModel.ClientBase<VideoOS.PriteTia.Communication.Pacs.PACSPort>, VideoOS.PriteTia.Communication.Pacs.PACSPort {
         
         private System.ServiceModel.ClientBase<PACSPort>.BeginOperationDelegate onBeginGetServiceCapabilitiesDelegate;
