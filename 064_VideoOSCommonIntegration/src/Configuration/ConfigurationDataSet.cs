@@ -3058,8 +3058,9 @@ namespace VideoOS.Common.Integration.Configuration {
                 this.Columns.Add("manufacturer_id", typeof(string));
                 this.Columns.Add("name", typeof(string));
                 this.Columns.Add("password", typeof(string));
-                this.Columns.Add("pkid", typeof(string));
+                this.Columns.Add("pkid", typeof(int));
                 this.Columns.Add("user_name", typeof(string));
+                this.PrimaryKey = new DataColumn[] { this.Columns["pkid"] };
             }
 
             public DataColumn custom_dataColumn {
@@ -3114,6 +3115,10 @@ namespace VideoOS.Common.Integration.Configuration {
                 this.Rows.Remove(row);
             }
 
+            public HostedHardwareRow FindBypkid(int pkid) {
+                return (HostedHardwareRow)this.Rows.Find(pkid);
+            }
+
             protected override DataRow NewRowFromBuilder(DataRowBuilder builder) {
                 return new HostedHardwareRow(builder);
             }
@@ -3157,8 +3162,8 @@ namespace VideoOS.Common.Integration.Configuration {
                 set { this["password"] = value; }
             }
 
-            public string pkid {
-                get { return this.IsNull("pkid") ? null : (string)this["pkid"]; }
+            public int pkid {
+                get { return this.Field<int>("pkid"); }
                 set { this["pkid"] = value; }
             }
 
@@ -3175,9 +3180,10 @@ namespace VideoOS.Common.Integration.Configuration {
                 this.Columns.Add("internal_address", typeof(string));
                 this.Columns.Add("name", typeof(string));
                 this.Columns.Add("password", typeof(string));
-                this.Columns.Add("pkid", typeof(string));
+                this.Columns.Add("pkid", typeof(int));
                 this.Columns.Add("type", typeof(string));
                 this.Columns.Add("user_name", typeof(string));
+                this.PrimaryKey = new DataColumn[] { this.Columns["pkid"] };
             }
 
             public DataColumn internal_addressColumn {
@@ -3224,6 +3230,10 @@ namespace VideoOS.Common.Integration.Configuration {
                 this.Rows.Remove(row);
             }
 
+            public HostingServerRow FindBypkid(int pkid) {
+                return (HostingServerRow)this.Rows.Find(pkid);
+            }
+
             protected override DataRow NewRowFromBuilder(DataRowBuilder builder) {
                 return new HostingServerRow(builder);
             }
@@ -3252,8 +3262,8 @@ namespace VideoOS.Common.Integration.Configuration {
                 set { this["password"] = value; }
             }
 
-            public string pkid {
-                get { return this.IsNull("pkid") ? null : (string)this["pkid"]; }
+            public int pkid {
+                get { return this.Field<int>("pkid"); }
                 set { this["pkid"] = value; }
             }
 
@@ -4609,6 +4619,7 @@ namespace VideoOS.Common.Integration.Configuration {
                 this.Columns.Add("webserver_hostname", typeof(string));
                 this.Columns.Add("webserver_port", typeof(string));
                 this.Columns.Add("x64", typeof(string));
+                this.PrimaryKey = new DataColumn[] { this.Columns["pkid"] };
             }
 
             public DataColumn certificate_configuredColumn {
@@ -4673,6 +4684,10 @@ namespace VideoOS.Common.Integration.Configuration {
 
             public void RemoveRecordingServerServiceRow(RecordingServerServiceRow row) {
                 this.Rows.Remove(row);
+            }
+
+            public RecordingServerServiceRow FindBypkid(string pkid) {
+                return (RecordingServerServiceRow)this.Rows.Find(pkid);
             }
 
             protected override DataRow NewRowFromBuilder(DataRowBuilder builder) {
@@ -4755,6 +4770,7 @@ namespace VideoOS.Common.Integration.Configuration {
                 this.Columns.Add("PublicWebServerHostname", typeof(string));
                 this.Columns.Add("PublicWebServerPort", typeof(int));
                 this.Columns.Add("ShutdownOnStorageFailure", typeof(string));
+                this.PrimaryKey = new DataColumn[] { this.Columns["PKID"] };
             }
 
             public DataColumn LastModifiedColumn {
@@ -4803,6 +4819,10 @@ namespace VideoOS.Common.Integration.Configuration {
 
             public void RemoveRecordingServerServiceConfigurableRow(RecordingServerServiceConfigurableRow row) {
                 this.Rows.Remove(row);
+            }
+
+            public RecordingServerServiceConfigurableRow FindByPKID(string PKID) {
+                return (RecordingServerServiceConfigurableRow)this.Rows.Find(PKID);
             }
 
             protected override DataRow NewRowFromBuilder(DataRowBuilder builder) {
@@ -6103,6 +6123,10 @@ namespace VideoOS.Common.Integration.Configuration {
             public string pkid {
                 get { return this.IsNull("pkid") ? null : (string)this["pkid"]; }
                 set { this["pkid"] = value; }
+            }
+
+            public string Getpkid(DataRowVersion version = DataRowVersion.Default) {
+                return (string)this["pkid", version];
             }
 
             public string xml_data {
