@@ -297,6 +297,9 @@ namespace VideoOS.PriteTia.Communication.Pacs {
     [System.SerializableAttribute()]
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://www.axis.com/vapix/ws/DoorControl")]
     public partial class DoorConfiguration : DataEntity {
+        /// <summary>The door's settings by name, such as "DoubleLock.Type".</summary>
+        [System.Xml.Serialization.XmlElementAttribute("Configuration", Order=0)]
+        public NameValue[] Configuration { get; set; }
     }
 
     [System.CodeDom.Compiler.GeneratedCodeAttribute("svcutil", "4.0.30319.17929")]
