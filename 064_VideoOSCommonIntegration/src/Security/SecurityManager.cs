@@ -96,6 +96,42 @@ namespace VideoOS.Common.Integration.Security
         protected SecurityDataSet SecurityDataSet { get; private set; }
 
         /// <summary>
+        /// The security dataset that the roles, identities and permissions collections read and edit.
+        /// </summary>
+        public SecurityDataSet Dataset
+        {
+            get { return SecurityDataSet; }
+        }
+
+        private SecurityIdentities _securityIdentities;
+
+        /// <summary>
+        /// All identities of the security configuration, by SID.
+        /// </summary>
+        public SecurityIdentities SecurityIdentities
+        {
+            get { return _securityIdentities ?? (_securityIdentities = new SecurityIdentities(this)); }
+        }
+
+        private SecurityRoles _securityRoles;
+
+        /// <summary>
+        /// All enabled roles of the security configuration, by id.
+        /// </summary>
+        public SecurityRoles SecurityRoles
+        {
+            get { return _securityRoles ?? (_securityRoles = new SecurityRoles(this)); }
+        }
+
+        /// <summary>
+        /// The built-in administrators role, or null when the configuration has none.
+        /// </summary>
+        public SecurityRole AdministratorRole
+        {
+            get { return SecurityRoles[AdministratorRoleId]; }
+        }
+
+        /// <summary>
         /// Occurs when the dataset changes.
         /// </summary>
         event EventHandler<DataRowChangeEventArgs> _dataChanged;
