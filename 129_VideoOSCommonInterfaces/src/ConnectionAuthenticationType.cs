@@ -12,6 +12,14 @@ namespace VideoOS.Common.Interfaces
         WindowsDefault,
         Windows,
         Basic,
-        External
+        External,
+        // Values the licence and connection code of the common integration (064) uses; appended so
+        // that the numbers above stay.
+        NotSet,
+        Anonymous,
+        WindowsLogin,
+        WindowsCredentials,
+        WindowsAuthentication,
+        OpenIdLogin,
     }
 }

@@ -7,5 +7,8 @@ namespace VideoOS.Common.Interfaces.Licensing
         /// </summary>
         Unknown = 0,
         ZeroLicenseType,
+        // Values the licence and connection code of the common integration (064) uses; appended so
+        // that the numbers above stay.
+        UnknownLicenseType,
     }
 }

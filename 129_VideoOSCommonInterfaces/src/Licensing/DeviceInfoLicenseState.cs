@@ -31,5 +31,20 @@ namespace VideoOS.Common.Interfaces.Licensing
         /// Both a driver and a device object have been detected, to avoid duplicate used licenses, only 1 can have a valid licenses
         /// </summary>
         UnlicensedDuplicate,
+        // Values the licence and connection code of the common integration (064) uses; appended so
+        // that the numbers above stay.
+        None,
+        Activated,
+        ActivatedFailover,
+        Extracted,
+        FailoverGrace,
+        HardReferenced,
+        HardReferencedNotExtracted,
+        LandlordActivated,
+        LandlordFailoverGrace,
+        LandlordGrace,
+        Manual,
+        Referenced,
+        Trial,
     }
 }

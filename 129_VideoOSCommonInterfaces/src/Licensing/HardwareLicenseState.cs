@@ -57,5 +57,10 @@ namespace VideoOS.Common.Interfaces.Licensing
         /// Used to indicate that hardware is completely free
         /// </summary>
         NoLicenseRequired,
+        // Values the licence and connection code of the common integration (064) uses; appended so
+        // that the numbers above stay.
+        None,
+        NotChecked,
+        ZeroLicenseType,
     }
 }

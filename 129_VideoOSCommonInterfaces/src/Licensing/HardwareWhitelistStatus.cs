@@ -7,6 +7,11 @@ namespace VideoOS.Common.Interfaces.Licensing
         /// </summary>
         NotSet = 0,
         Whitelisted,
-        NotWhitelisted
+        NotWhitelisted,
+        // Values the licence and connection code of the common integration (064) uses; appended so
+        // that the numbers above stay.
+        NotChecked,
+        WhitelistMatch,
+        WhitelistNotMatch,
     }
 }

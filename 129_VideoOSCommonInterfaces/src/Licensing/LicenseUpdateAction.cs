@@ -11,6 +11,9 @@ namespace VideoOS.Common.Interfaces.Licensing
         None = 0,
         Insert = 1,
         Delete = 2,
-        Update = 3
+        Update = 3,
+        // Values the licence and connection code of the common integration (064) uses; appended so
+        // that the numbers above stay.
+        NoAction,
     }
 }
