@@ -161,6 +161,11 @@ namespace VideoOS.Platform.Search
         public Icon Icon { get; }
 
         /// <summary>
+        /// The icon source of this <see cref="SearchFilterCategory"/>, or <c>null</c> when undefined.
+        /// </summary>
+        public VideoOS.Platform.UI.Controls.VideoOSIconSourceBase IconSource { get; }
+
+        /// <summary>
         /// Gets the <see cref="VideoOS.Platform.Search.SearchFilter"/>s as defined by this <see cref="VideoOS.Platform.Search.SearchFilterCategory"/>.
         /// </summary>
         public IEnumerable<SearchFilter> Filters { get; }
@@ -187,6 +192,15 @@ namespace VideoOS.Platform.Search
             // A null filter list becomes an empty sequence, so callers can enumerate Filters
             // without a null check; a non-null sequence is kept as given, not copied.
             this.Filters = filters ?? Enumerable.Empty<SearchFilter>();
+        }
+
+        /// <summary>
+        /// Creates a new <see cref="SearchFilterCategory"/> instance with an icon source instead of an icon.
+        /// </summary>
+        protected SearchFilterCategory(string name, VideoOS.Platform.UI.Controls.VideoOSIconSourceBase iconSource, IEnumerable<SearchFilter> filters)
+            : this(name, (Icon)null, filters)
+        {
+            this.IconSource = iconSource;
         }
     }
 

@@ -8,11 +8,11 @@ using VideoOS.Platform.Search.Results;
 namespace VideoOS.Platform.Search
 {
     /// <summary>
-    /// Base class for one result of a search. A search agent derives from it, fills in the times,
+    /// One result of a search, and the base class of richer ones. A search agent creates or derives from it, fills in the times,
     /// title and item, and overrides the Get...Async methods for the details that are fetched on
     /// demand. Details are cached until <see cref="ClearCachedData"/> is called.
     /// </summary>
-    public abstract class SearchResultData
+    public class SearchResultData
     {
         private readonly object _cacheLock = new object();
         private Task<ICollection<ResultProperty>> _propertiesTask;
@@ -22,7 +22,7 @@ namespace VideoOS.Platform.Search
         /// Initializes a new instance of the <see cref="SearchResultData"/> class.
         /// </summary>
         /// <param name="id">The result identifier, unique within the search definition.</param>
-        protected SearchResultData(Guid id)
+        public SearchResultData(Guid id)
         {
             Id = id;
         }

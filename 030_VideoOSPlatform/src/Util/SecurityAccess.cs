@@ -32,5 +32,10 @@ namespace VideoOS.Platform.Util
             throw new NotAuthorizedDRARIVELException(string.Format(System.Globalization.CultureInfo.InvariantCulture,
                 "Action {0} on {1} is not allowed: no security service of the site is connected", actionId, item?.Name));
         }
+
+        public static void CheckPermission(Item item, PermissionType permissionType)
+        {
+            CheckPermission(item, permissionType.ToString());
+        }
     }
 }

@@ -17,5 +17,10 @@ namespace VideoOS.Platform.Search.FilterCategories
             : base(name, icon, customSearchFilters)
         {
         }
+
+        public OtherSearchFilterCategory(string name, VideoOS.Platform.UI.Controls.VideoOSIconSourceBase iconSource, IEnumerable<SearchFilter> customSearchFilters)
+            : base(name, iconSource, customSearchFilters)
+        {
+        }
     }
 }

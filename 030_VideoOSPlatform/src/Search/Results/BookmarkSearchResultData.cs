@@ -11,7 +11,7 @@ namespace VideoOS.Platform.Search.Results
     /// <summary>
     /// Provides access to the properties of a bookmark.
     /// </summary>
-    public sealed class BookmarkSearchResultData : SearchResultData
+    public class BookmarkSearchResultData : SearchResultData
     {
         /// <summary>
         /// Gets the underlying bookmark.

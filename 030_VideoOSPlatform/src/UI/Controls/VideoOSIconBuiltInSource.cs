@@ -22,7 +22,32 @@ namespace VideoOS.Platform.UI.Controls
             Chevron_Double_Down,
             Chevron_Double_Down_With_Badge_Combined,
             Ellipsis,
-            Delete
+            Delete,
+            Recording,
+            Motion
+        }
+
+        /// <summary>
+        /// How a built-in icon is drawn.
+        /// </summary>
+        public enum Appearances
+        {
+            BuiltIn
+        }
+
+        private Appearances __appearance;
+
+        public Appearances Appearance
+        {
+            get => __appearance;
+            set
+            {
+                if (__appearance != value)
+                {
+                    __appearance = value;
+                    OnPropertyChanged();
+                }
+            }
         }
 
         public Icons Icon
