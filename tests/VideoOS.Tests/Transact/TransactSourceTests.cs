@@ -13,6 +13,10 @@ using VideoOS.Transact.Server.Session;
 using VideoOS.Transact.Server.Sources;
 using Xunit;
 
+// The test waits on the source's connection and on the live session's polls, one after another, as the query
+// service's client polls.
+#pragma warning disable xUnit1031
+
 namespace VideoOS.Tests.Transact
 {
     public class TransactSourceTests
@@ -82,10 +86,7 @@ namespace VideoOS.Tests.Transact
                     var deadline = DateTime.UtcNow.AddSeconds(20);
                     while (lines.Count < 3 && DateTime.UtcNow < deadline)
                     {
-                        // Waited on, not awaited: as the query service's poll, the next poll starts only after this one returned.
-#pragma warning disable xUnit1031
                         lines.AddRange(liveSession.GetLinesAsync(TimeSpan.FromSeconds(2)).Result.Select(l => l.Content));
-#pragma warning restore xUnit1031
                     }
 
                     Assert.Equal(new[] { "BEGIN 17", "MILK 1.20 €", "TOTAL 1.20 €" }, lines);
