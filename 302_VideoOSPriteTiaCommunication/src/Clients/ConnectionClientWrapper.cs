@@ -24,7 +24,7 @@ namespace VideoOS.PriteTia.Communication.Clients
         {
             GetPeerListRequest request = new GetPeerListRequest();
 
-            GetPeerListResponse response = await this.CallWithRetryAsync(
+            GetPeerListResponse response = await this.CallWithRetryAsync<GetPeerListResponse>(
                 (client) => (callback, state) => client.BeginGetPeerList(request, callback, state),
                 (client) => (result) => client.EndGetPeerList(result));
 

@@ -46,7 +46,7 @@ namespace VideoOS.PriteTia.Communication.Clients
                 // resend the same page.
                 GetDoorConfigurationListRequest request = new GetDoorConfigurationListRequest(ItemLimit, startNode);
 
-                GetDoorConfigurationListResponse response = await this.CallWithRetryAsync(
+                GetDoorConfigurationListResponse response = await this.CallWithRetryAsync<GetDoorConfigurationListResponse>(
                     (client) => (callback, state) => client.BeginGetDoorConfigurationList(request, callback, state), 
                     (client) => (result) => client.EndGetDoorConfigurationList(result));
 

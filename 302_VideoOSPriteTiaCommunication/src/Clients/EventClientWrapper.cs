@@ -36,7 +36,7 @@ namespace VideoOS.PriteTia.Communication.Clients {
             var request = new CreatePullPointSubscriptionRequest {
                 InitialTerminationTime = "PT2M"
             };
-            CreatePullPointSubscriptionResponse response = await CallWithRetryAsync(client => {
+            CreatePullPointSubscriptionResponse response = await CallWithRetryAsync<CreatePullPointSubscriptionResponse>(client => {
                 return (AsyncCallback callback, object state) => client.BeginCreatePullPointSubscription(request, callback, state);
             }, client => { return result => client.EndCreatePullPointSubscription(result); });
 
@@ -63,7 +63,7 @@ namespace VideoOS.PriteTia.Communication.Clients {
 
         public async Task<IEnumerable<MessageDescription>> GetEventPropertiesAsync() {
             var request = new GetEventPropertiesRequest();
-            GetEventPropertiesResponse response = await CallWithRetryAsync(client => {
+            GetEventPropertiesResponse response = await CallWithRetryAsync<GetEventPropertiesResponse>(client => {
                 return (AsyncCallback callback, object state) => client.BeginGetEventProperties(request, callback, state);
             }, client => { return result => client.EndGetEventProperties(result); });
 

@@ -46,7 +46,7 @@ namespace VideoOS.PriteTia.Communication.Clients
 				var request = new GetAccessControllerListRequest(100, startReference);
 				// Each page goes through CallWithRetryAsync separately, so a retried failure
 				// repeats only that page and keeps the pages already collected.
-				response = await CallWithRetryAsync(
+				response = await CallWithRetryAsync<GetAccessControllerListResponse>(
 				client => (callback, state) => client.BeginGetAccessControllerList(request, callback, state),
 				client => client.EndGetAccessControllerList);
 				accessControllers.AddRange(response.AccessController);
@@ -68,7 +68,7 @@ namespace VideoOS.PriteTia.Communication.Clients
 			do
 			{
 				var request = new GetAccessPointListRequest(100, startReference);
-				response = await CallWithRetryAsync(
+				response = await CallWithRetryAsync<GetAccessPointListResponse>(
 				client => (callback, state) => client.BeginGetAccessPointList(request, callback, state),
 				client => client.EndGetAccessPointList);
 				accessPoints.AddRange(response.AccessPoint);
@@ -88,7 +88,7 @@ namespace VideoOS.PriteTia.Communication.Clients
 			do
 			{
 				var request = new GetAccessProfileInfoListRequest(100, startReference);
-				response = await CallWithRetryAsync(
+				response = await CallWithRetryAsync<GetAccessProfileInfoListResponse>(
 				client => (callback, state) => client.BeginGetAccessProfileInfoList(request, callback, state),
 				client => client.EndGetAccessProfileInfoList);
 				accessProfileInfos.AddRange(response.AccessProfileInfo);
@@ -108,7 +108,7 @@ namespace VideoOS.PriteTia.Communication.Clients
 			do
 			{
 				var request = new GetCredentialListRequest(100, startReference);
-				response = await CallWithRetryAsync(
+				response = await CallWithRetryAsync<GetCredentialListResponse>(
 				client => (callback, state) => client.BeginGetCredentialList(request, callback, state),
 				client => client.EndGetCredentialList);
 				credentials.AddRange(response.Credential);
@@ -125,7 +125,7 @@ namespace VideoOS.PriteTia.Communication.Clients
 		public async Task<Credential[]> GetCredentialsAsync(string[] ids)
 		{
 			var request = new GetCredentialRequest(ids);
-			var response = await CallWithRetryAsync(
+			var response = await CallWithRetryAsync<GetCredentialResponse>(
 				client => (callback, state) => client.BeginGetCredential(request, callback, state),
 				client => client.EndGetCredential);
 			return response.Credential;

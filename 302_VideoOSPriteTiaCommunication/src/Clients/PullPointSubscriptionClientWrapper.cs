@@ -61,7 +61,7 @@ namespace VideoOS.PriteTia.Communication.Clients
 			// Waits up to three seconds (ISO 8601 duration "PT3S") and takes at most 100 messages
 			// per pull.
 			var request = new PullMessagesRequest("PT3S", 100, null);
-			var response = await CallWithRetryAsync(client => (callback, state) => client.BeginPullMessages(request, callback, state),
+			var response = await CallWithRetryAsync<PullMessagesResponse>(client => (callback, state) => client.BeginPullMessages(request, callback, state),
 				client => client.EndPullMessages);
 
 			var result = new List<NotificationMessage>();

@@ -52,7 +52,7 @@ namespace VideoOS.PriteTia.Communication.Clients
 				// Asks for at most 100 entries per page; nextRef is null on the first request,
 				// meaning start from the beginning.
 				var request = new GetScheduleInfoListRequest(100, nextRef);
-				var response = await CallWithRetryAsync(client => (callback, state) => client.BeginGetScheduleInfoList(request, callback, state),
+				var response = await CallWithRetryAsync<GetScheduleInfoListResponse>(client => (callback, state) => client.BeginGetScheduleInfoList(request, callback, state),
 					client => client.EndGetScheduleInfoList);
 
 				schedules.AddRange(response.ScheduleInfo);

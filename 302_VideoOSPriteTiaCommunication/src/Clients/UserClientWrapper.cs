@@ -59,7 +59,7 @@ namespace VideoOS.PriteTia.Communication.Clients
                 // user; later pages pass the reference the previous response returned.
                 var request = new GetUserListRequest(100, nextReference);
 
-                var response = await CallWithRetryAsync(client => (callback, state) => client.BeginGetUserList(request, callback, state), 
+                var response = await CallWithRetryAsync<GetUserListResponse>(client => (callback, state) => client.BeginGetUserList(request, callback, state), 
                     client => result => client.EndGetUserList(result));
 
                 users.AddRange(response.User);
@@ -78,7 +78,7 @@ namespace VideoOS.PriteTia.Communication.Clients
             // returns for no ids.
             var request = new GetUserRequest(userIds);
 
-            var response = await CallWithRetryAsync(client => (callback, state) => client.BeginGetUser(request, callback, state), 
+            var response = await CallWithRetryAsync<GetUserResponse>(client => (callback, state) => client.BeginGetUser(request, callback, state), 
                 client => result => client.EndGetUser(result));
 
             return response.User;
@@ -88,7 +88,7 @@ namespace VideoOS.PriteTia.Communication.Clients
         {
             var request = new GetUserInfoByCredentialTokenRequest(credentialId);
 
-            var response = await CallWithRetryAsync(client => (callback, state) => client.BeginGetUserInfoByCredentialToken(request, callback, state),
+            var response = await CallWithRetryAsync<GetUserInfoByCredentialTokenResponse>(client => (callback, state) => client.BeginGetUserInfoByCredentialToken(request, callback, state),
                 client => result => client.EndGetUserInfoByCredentialToken(result));
 
             // Only the first match is used; its token is looked up again to get the full user.

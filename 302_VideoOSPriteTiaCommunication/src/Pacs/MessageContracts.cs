@@ -213,7 +213,15 @@ namespace VideoOS.PriteTia.Communication.Pacs {
     [System.ServiceModel.MessageContractAttribute(WrapperName="GetAccessPointInfo", WrapperNamespace="http://www.onvif.org/ver10/accesscontrol/wsdl", IsWrapped=true)]
     public partial class GetAccessPointInfoRequest {
         
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.onvif.org/ver10/accesscontrol/wsdl", Order=0)]
+        [System.Xml.Serialization.XmlElementAttribute("Token")]
+        public string[] Token;
+        
         public GetAccessPointInfoRequest() {
+        }
+        
+        public GetAccessPointInfoRequest(string[] Token) {
+            this.Token = Token;
         }
     }
     
@@ -223,7 +231,15 @@ namespace VideoOS.PriteTia.Communication.Pacs {
     [System.ServiceModel.MessageContractAttribute(WrapperName="GetAccessPointInfoResponse", WrapperNamespace="http://www.onvif.org/ver10/accesscontrol/wsdl", IsWrapped=true)]
     public partial class GetAccessPointInfoResponse {
         
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.onvif.org/ver10/accesscontrol/wsdl", Order=0)]
+        [System.Xml.Serialization.XmlElementAttribute("AccessPointInfo")]
+        public AccessPointInfo[] AccessPointInfo;
+        
         public GetAccessPointInfoResponse() {
+        }
+        
+        public GetAccessPointInfoResponse(AccessPointInfo[] AccessPointInfo) {
+            this.AccessPointInfo = AccessPointInfo;
         }
     }
     
@@ -259,6 +275,57 @@ namespace VideoOS.PriteTia.Communication.Pacs {
             get {
                 base.RaiseExceptionIfNecessary();
                 return ((AccessPointState)(this.results[0]));
+            }
+        }
+    }
+    
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
+    public partial class GetAccessProfileCompletedEventArgs : System.ComponentModel.AsyncCompletedEventArgs {
+        private object[] results;
+        public GetAccessProfileCompletedEventArgs(object[] results, System.Exception exception, bool cancelled, object userState) : base(exception, cancelled, userState) {
+            this.results = results;
+        }
+        public AccessProfile[] Result {
+            get {
+                base.RaiseExceptionIfNecessary();
+                return ((AccessProfile[])(this.results[0]));
+            }
+        }
+    }
+    
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
+    public partial class GetAccessProfileInfoCompletedEventArgs : System.ComponentModel.AsyncCompletedEventArgs {
+        private object[] results;
+        public GetAccessProfileInfoCompletedEventArgs(object[] results, System.Exception exception, bool cancelled, object userState) : base(exception, cancelled, userState) {
+            this.results = results;
+        }
+        public AccessProfileInfo[] Result {
+            get {
+                base.RaiseExceptionIfNecessary();
+                return ((AccessProfileInfo[])(this.results[0]));
+            }
+        }
+    }
+    
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
+    public partial class GetAccessProfileInfoListCompletedEventArgs : System.ComponentModel.AsyncCompletedEventArgs {
+        private object[] results;
+        public GetAccessProfileInfoListCompletedEventArgs(object[] results, System.Exception exception, bool cancelled, object userState) : base(exception, cancelled, userState) {
+            this.results = results;
+        }
+        public AccessProfileInfo[] _AccessProfileInfo {
+            get {
+                base.RaiseExceptionIfNecessary();
+                return ((AccessProfileInfo[])(this.results[0]));
+            }
+        }
+        public string Result {
+            get {
+                base.RaiseExceptionIfNecessary();
+                return ((string)(this.results[1]));
             }
         }
     }
@@ -339,6 +406,27 @@ namespace VideoOS.PriteTia.Communication.Pacs {
         
         public GetAccessProfileInfoResponse(AccessProfileInfo[] AccessProfileInfo) {
             this.AccessProfileInfo = AccessProfileInfo;
+        }
+    }
+    
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
+    public partial class GetAccessProfileListCompletedEventArgs : System.ComponentModel.AsyncCompletedEventArgs {
+        private object[] results;
+        public GetAccessProfileListCompletedEventArgs(object[] results, System.Exception exception, bool cancelled, object userState) : base(exception, cancelled, userState) {
+            this.results = results;
+        }
+        public object AccessProfile {
+            get {
+                base.RaiseExceptionIfNecessary();
+                return ((object)(this.results[0]));
+            }
+        }
+        public string Result {
+            get {
+                base.RaiseExceptionIfNecessary();
+                return ((string)(this.results[1]));
+            }
         }
     }
     
@@ -478,7 +566,15 @@ namespace VideoOS.PriteTia.Communication.Pacs {
     [System.ServiceModel.MessageContractAttribute(WrapperName="GetAreaInfo", WrapperNamespace="http://www.onvif.org/ver10/accesscontrol/wsdl", IsWrapped=true)]
     public partial class GetAreaInfoRequest {
         
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.onvif.org/ver10/accesscontrol/wsdl", Order=0)]
+        [System.Xml.Serialization.XmlElementAttribute("Token")]
+        public string[] Token;
+        
         public GetAreaInfoRequest() {
+        }
+        
+        public GetAreaInfoRequest(string[] Token) {
+            this.Token = Token;
         }
     }
     
@@ -488,7 +584,15 @@ namespace VideoOS.PriteTia.Communication.Pacs {
     [System.ServiceModel.MessageContractAttribute(WrapperName="GetAreaInfoResponse", WrapperNamespace="http://www.onvif.org/ver10/accesscontrol/wsdl", IsWrapped=true)]
     public partial class GetAreaInfoResponse {
         
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.onvif.org/ver10/accesscontrol/wsdl", Order=0)]
+        [System.Xml.Serialization.XmlElementAttribute("AreaInfo")]
+        public AreaInfo[] AreaInfo;
+        
         public GetAreaInfoResponse() {
+        }
+        
+        public GetAreaInfoResponse(AreaInfo[] AreaInfo) {
+            this.AreaInfo = AreaInfo;
         }
     }
     
@@ -503,6 +607,57 @@ namespace VideoOS.PriteTia.Communication.Pacs {
             get {
                 base.RaiseExceptionIfNecessary();
                 return ((Area[])(this.results[0]));
+            }
+        }
+        public string Result {
+            get {
+                base.RaiseExceptionIfNecessary();
+                return ((string)(this.results[1]));
+            }
+        }
+    }
+    
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
+    public partial class GetAuthenticationProfileCompletedEventArgs : System.ComponentModel.AsyncCompletedEventArgs {
+        private object[] results;
+        public GetAuthenticationProfileCompletedEventArgs(object[] results, System.Exception exception, bool cancelled, object userState) : base(exception, cancelled, userState) {
+            this.results = results;
+        }
+        public AuthenticationProfile[] Result {
+            get {
+                base.RaiseExceptionIfNecessary();
+                return ((AuthenticationProfile[])(this.results[0]));
+            }
+        }
+    }
+    
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
+    public partial class GetAuthenticationProfileInfoCompletedEventArgs : System.ComponentModel.AsyncCompletedEventArgs {
+        private object[] results;
+        public GetAuthenticationProfileInfoCompletedEventArgs(object[] results, System.Exception exception, bool cancelled, object userState) : base(exception, cancelled, userState) {
+            this.results = results;
+        }
+        public AuthenticationProfileInfo[] Result {
+            get {
+                base.RaiseExceptionIfNecessary();
+                return ((AuthenticationProfileInfo[])(this.results[0]));
+            }
+        }
+    }
+    
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
+    public partial class GetAuthenticationProfileInfoListCompletedEventArgs : System.ComponentModel.AsyncCompletedEventArgs {
+        private object[] results;
+        public GetAuthenticationProfileInfoListCompletedEventArgs(object[] results, System.Exception exception, bool cancelled, object userState) : base(exception, cancelled, userState) {
+            this.results = results;
+        }
+        public object AuthenticationProfileInfo {
+            get {
+                base.RaiseExceptionIfNecessary();
+                return ((object)(this.results[0]));
             }
         }
         public string Result {
@@ -592,6 +747,27 @@ namespace VideoOS.PriteTia.Communication.Pacs {
         }
     }
     
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
+    public partial class GetAuthenticationProfileListCompletedEventArgs : System.ComponentModel.AsyncCompletedEventArgs {
+        private object[] results;
+        public GetAuthenticationProfileListCompletedEventArgs(object[] results, System.Exception exception, bool cancelled, object userState) : base(exception, cancelled, userState) {
+            this.results = results;
+        }
+        public AuthenticationProfile[] AuthenticationProfile {
+            get {
+                base.RaiseExceptionIfNecessary();
+                return ((AuthenticationProfile[])(this.results[0]));
+            }
+        }
+        public string Result {
+            get {
+                base.RaiseExceptionIfNecessary();
+                return ((string)(this.results[1]));
+            }
+        }
+    }
+    
     [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Advanced)]
     [System.Diagnostics.DebuggerStepThroughAttribute()]
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
@@ -668,6 +844,21 @@ namespace VideoOS.PriteTia.Communication.Pacs {
         
         public GetAuthenticationProfileResponse(AuthenticationProfile[] AuthenticationProfile) {
             this.AuthenticationProfile = AuthenticationProfile;
+        }
+    }
+    
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
+    public partial class GetCredentialCompletedEventArgs : System.ComponentModel.AsyncCompletedEventArgs {
+        private object[] results;
+        public GetCredentialCompletedEventArgs(object[] results, System.Exception exception, bool cancelled, object userState) : base(exception, cancelled, userState) {
+            this.results = results;
+        }
+        public Credential[] Result {
+            get {
+                base.RaiseExceptionIfNecessary();
+                return ((Credential[])(this.results[0]));
+            }
         }
     }
     
@@ -783,6 +974,27 @@ namespace VideoOS.PriteTia.Communication.Pacs {
         
         public GetCredentialInfoResponse(CredentialInfo[] CredentialInfo) {
             this.CredentialInfo = CredentialInfo;
+        }
+    }
+    
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
+    public partial class GetCredentialListCompletedEventArgs : System.ComponentModel.AsyncCompletedEventArgs {
+        private object[] results;
+        public GetCredentialListCompletedEventArgs(object[] results, System.Exception exception, bool cancelled, object userState) : base(exception, cancelled, userState) {
+            this.results = results;
+        }
+        public Credential[] _Credential {
+            get {
+                base.RaiseExceptionIfNecessary();
+                return ((Credential[])(this.results[0]));
+            }
+        }
+        public string Result {
+            get {
+                base.RaiseExceptionIfNecessary();
+                return ((string)(this.results[1]));
+            }
         }
     }
     
@@ -1145,6 +1357,21 @@ namespace VideoOS.PriteTia.Communication.Pacs {
         }
     }
     
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
+    public partial class GetIdMatchOperatorsCompletedEventArgs : System.ComponentModel.AsyncCompletedEventArgs {
+        private object[] results;
+        public GetIdMatchOperatorsCompletedEventArgs(object[] results, System.Exception exception, bool cancelled, object userState) : base(exception, cancelled, userState) {
+            this.results = results;
+        }
+        public IdMatchOperator[] Result {
+            get {
+                base.RaiseExceptionIfNecessary();
+                return ((IdMatchOperator[])(this.results[0]));
+            }
+        }
+    }
+    
     [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Advanced)]
     [System.Diagnostics.DebuggerStepThroughAttribute()]
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
@@ -1226,6 +1453,21 @@ namespace VideoOS.PriteTia.Communication.Pacs {
         }
     }
     
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
+    public partial class GetRuleOperatorsCompletedEventArgs : System.ComponentModel.AsyncCompletedEventArgs {
+        private object[] results;
+        public GetRuleOperatorsCompletedEventArgs(object[] results, System.Exception exception, bool cancelled, object userState) : base(exception, cancelled, userState) {
+            this.results = results;
+        }
+        public RuleOperator[] Result {
+            get {
+                base.RaiseExceptionIfNecessary();
+                return ((RuleOperator[])(this.results[0]));
+            }
+        }
+    }
+    
     [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Advanced)]
     [System.Diagnostics.DebuggerStepThroughAttribute()]
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
@@ -1251,6 +1493,21 @@ namespace VideoOS.PriteTia.Communication.Pacs {
         
         public GetRuleOperatorsResponse(RuleOperator[] RuleOperator) {
             this.RuleOperator = RuleOperator;
+        }
+    }
+    
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
+    public partial class GetServiceCapabilitiesCompletedEventArgs : System.ComponentModel.AsyncCompletedEventArgs {
+        private object[] results;
+        public GetServiceCapabilitiesCompletedEventArgs(object[] results, System.Exception exception, bool cancelled, object userState) : base(exception, cancelled, userState) {
+            this.results = results;
+        }
+        public ServiceCapabilities Result {
+            get {
+                base.RaiseExceptionIfNecessary();
+                return ((ServiceCapabilities)(this.results[0]));
+            }
         }
     }
     
@@ -1736,6 +1993,21 @@ namespace VideoOS.PriteTia.Communication.Pacs {
         }
     }
     
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
+    public partial class SetAccessProfileCompletedEventArgs : System.ComponentModel.AsyncCompletedEventArgs {
+        private object[] results;
+        public SetAccessProfileCompletedEventArgs(object[] results, System.Exception exception, bool cancelled, object userState) : base(exception, cancelled, userState) {
+            this.results = results;
+        }
+        public string[] Result {
+            get {
+                base.RaiseExceptionIfNecessary();
+                return ((string[])(this.results[0]));
+            }
+        }
+    }
+    
     [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Advanced)]
     [System.Diagnostics.DebuggerStepThroughAttribute()]
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
@@ -1823,6 +2095,21 @@ namespace VideoOS.PriteTia.Communication.Pacs {
         }
     }
     
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
+    public partial class SetAuthenticationProfileCompletedEventArgs : System.ComponentModel.AsyncCompletedEventArgs {
+        private object[] results;
+        public SetAuthenticationProfileCompletedEventArgs(object[] results, System.Exception exception, bool cancelled, object userState) : base(exception, cancelled, userState) {
+            this.results = results;
+        }
+        public string[] Result {
+            get {
+                base.RaiseExceptionIfNecessary();
+                return ((string[])(this.results[0]));
+            }
+        }
+    }
+    
     [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Advanced)]
     [System.Diagnostics.DebuggerStepThroughAttribute()]
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
@@ -1856,6 +2143,21 @@ namespace VideoOS.PriteTia.Communication.Pacs {
         
         public SetAuthenticationProfileResponse(string[] Token) {
             this.Token = Token;
+        }
+    }
+    
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
+    public partial class SetCredentialCompletedEventArgs : System.ComponentModel.AsyncCompletedEventArgs {
+        private object[] results;
+        public SetCredentialCompletedEventArgs(object[] results, System.Exception exception, bool cancelled, object userState) : base(exception, cancelled, userState) {
+            this.results = results;
+        }
+        public string[] Result {
+            get {
+                base.RaiseExceptionIfNecessary();
+                return ((string[])(this.results[0]));
+            }
         }
     }
     

@@ -48,152 +48,60 @@ namespace VideoOS.PriteTia.Communication.Pacs
         }
 
         /// <summary>
-        /// Each completion event keeps its own backing field, so handlers for one operation never
-        /// fire for another; a new event needs a new field passed to both accessors.
+        /// Each completion event keeps its own handler list, so handlers for one operation never
+        /// fire for another.
         /// </summary>
-        public event System.EventHandler<System.ComponentModel.AsyncCompletedEventArgs> DisableAccessPointCompleted
-        {
-            add { SubscribeHandler(ref gy, value); }
-            remove { UnsubscribeHandler(ref gy, value); }
-        }
+        public event System.EventHandler<System.ComponentModel.AsyncCompletedEventArgs> DisableAccessPointCompleted;
 
         /// <summary>
         /// Operations that return no result use plain AsyncCompletedEventArgs, which carries only
         /// Error, Cancelled and UserState.
         /// </summary>
-        public event System.EventHandler<System.ComponentModel.AsyncCompletedEventArgs> ExternalAuthorizationCompleted
-        {
-            add { SubscribeHandler(ref gz, value); }
-            remove { UnsubscribeHandler(ref gz, value); }
-        }
+        public event System.EventHandler<System.ComponentModel.AsyncCompletedEventArgs> ExternalAuthorizationCompleted;
 
         /// <summary>
         /// Operations that return data use a dedicated args type holding the typed result.
         /// </summary>
-        public event System.EventHandler<GetAccessPointListCompletedEventArgs> GetAccessPointListCompleted
-        {
-            add { SubscribeHandler(ref ha, value); }
-            remove { UnsubscribeHandler(ref ha, value); }
-        }
+        public event System.EventHandler<GetAccessPointListCompletedEventArgs> GetAccessPointListCompleted;
 
-        public event System.EventHandler<GetAccessPointCompletedEventArgs> GetAccessPointCompleted
-        {
-            add { SubscribeHandler(ref hb, value); }
-            remove { UnsubscribeHandler(ref hb, value); }
-        }
+        public event System.EventHandler<GetAccessPointCompletedEventArgs> GetAccessPointCompleted;
 
-        public event System.EventHandler<SetAccessPointCompletedEventArgs> SetAccessPointCompleted
-        {
-            add { SubscribeHandler(ref hc, value); }
-            remove { UnsubscribeHandler(ref hc, value); }
-        }
+        public event System.EventHandler<SetAccessPointCompletedEventArgs> SetAccessPointCompleted;
 
-        public event System.EventHandler<System.ComponentModel.AsyncCompletedEventArgs> RemoveAccessPointCompleted
-        {
-            add { SubscribeHandler(ref hd, value); }
-            remove { UnsubscribeHandler(ref hd, value); }
-        }
+        public event System.EventHandler<System.ComponentModel.AsyncCompletedEventArgs> RemoveAccessPointCompleted;
 
-        public event System.EventHandler<GetAreaListCompletedEventArgs> GetAreaListCompleted
-        {
-            add { SubscribeHandler(ref he, value); }
-            remove { UnsubscribeHandler(ref he, value); }
-        }
+        public event System.EventHandler<GetAreaListCompletedEventArgs> GetAreaListCompleted;
 
-        public event System.EventHandler<GetAreaCompletedEventArgs> GetAreaCompleted
-        {
-            add { SubscribeHandler(ref hf, value); }
-            remove { UnsubscribeHandler(ref hf, value); }
-        }
+        public event System.EventHandler<GetAreaCompletedEventArgs> GetAreaCompleted;
 
-        public event System.EventHandler<SetAreaCompletedEventArgs> SetAreaCompleted
-        {
-            add { SubscribeHandler(ref hg, value); }
-            remove { UnsubscribeHandler(ref hg, value); }
-        }
+        public event System.EventHandler<SetAreaCompletedEventArgs> SetAreaCompleted;
 
-        public event System.EventHandler<System.ComponentModel.AsyncCompletedEventArgs> RemoveAreaCompleted
-        {
-            add { SubscribeHandler(ref hh, value); }
-            remove { UnsubscribeHandler(ref hh, value); }
-        }
+        public event System.EventHandler<System.ComponentModel.AsyncCompletedEventArgs> RemoveAreaCompleted;
 
-        public event System.EventHandler<GetAccessControllerInfoListCompletedEventArgs> GetAccessControllerInfoListCompleted
-        {
-            add { SubscribeHandler(ref hi, value); }
-            remove { UnsubscribeHandler(ref hi, value); }
-        }
+        public event System.EventHandler<GetAccessControllerInfoListCompletedEventArgs> GetAccessControllerInfoListCompleted;
 
-        public event System.EventHandler<GetAccessControllerInfoCompletedEventArgs> GetAccessControllerInfoCompleted
-        {
-            add { SubscribeHandler(ref hj, value); }
-            remove { UnsubscribeHandler(ref hj, value); }
-        }
+        public event System.EventHandler<GetAccessControllerInfoCompletedEventArgs> GetAccessControllerInfoCompleted;
 
-        public event System.EventHandler<GetAccessControllerListCompletedEventArgs> GetAccessControllerListCompleted
-        {
-            add { SubscribeHandler(ref hk, value); }
-            remove { UnsubscribeHandler(ref hk, value); }
-        }
+        public event System.EventHandler<GetAccessControllerListCompletedEventArgs> GetAccessControllerListCompleted;
 
-        public event System.EventHandler<GetAccessControllerCompletedEventArgs> GetAccessControllerCompleted
-        {
-            add { SubscribeHandler(ref hl, value); }
-            remove { UnsubscribeHandler(ref hl, value); }
-        }
+        public event System.EventHandler<GetAccessControllerCompletedEventArgs> GetAccessControllerCompleted;
 
-        public event System.EventHandler<SetAccessControllerCompletedEventArgs> SetAccessControllerCompleted
-        {
-            add { SubscribeHandler(ref hm, value); }
-            remove { UnsubscribeHandler(ref hm, value); }
-        }
+        public event System.EventHandler<SetAccessControllerCompletedEventArgs> SetAccessControllerCompleted;
 
-        public event System.EventHandler<System.ComponentModel.AsyncCompletedEventArgs> RemoveAccessControllerCompleted
-        {
-            add { SubscribeHandler(ref hn, value); }
-            remove { UnsubscribeHandler(ref hn, value); }
-        }
+        public event System.EventHandler<System.ComponentModel.AsyncCompletedEventArgs> RemoveAccessControllerCompleted;
 
-        public event System.EventHandler<GetStandardAttributeListCompletedEventArgs> GetStandardAttributeListCompleted
-        {
-            add { SubscribeHandler(ref ho, value); }
-            remove { UnsubscribeHandler(ref ho, value); }
-        }
+        public event System.EventHandler<GetStandardAttributeListCompletedEventArgs> GetStandardAttributeListCompleted;
 
-        public event System.EventHandler<GetVendorAttributeListCompletedEventArgs> GetVendorAttributeListCompleted
-        {
-            add { SubscribeHandler(ref hp, value); }
-            remove { UnsubscribeHandler(ref hp, value); }
-        }
+        public event System.EventHandler<GetVendorAttributeListCompletedEventArgs> GetVendorAttributeListCompleted;
 
-        public event System.EventHandler<VerifyRequestCompletedEventArgs> VerifyRequestCompleted
-        {
-            add { SubscribeHandler(ref hq, value); }
-            remove { UnsubscribeHandler(ref hq, value); }
-        }
+        public event System.EventHandler<VerifyRequestCompletedEventArgs> VerifyRequestCompleted;
 
-        public event System.EventHandler<RequestAccessCompletedEventArgs> RequestAccessCompleted
-        {
-            add { SubscribeHandler(ref hr, value); }
-            remove { UnsubscribeHandler(ref hr, value); }
-        }
+        public event System.EventHandler<RequestAccessCompletedEventArgs> RequestAccessCompleted;
 
-        public event System.EventHandler<GetCredentialInfoListCompletedEventArgs> GetCredentialInfoListCompleted
-        {
-            add { SubscribeHandler(ref hs, value); }
-            remove { UnsubscribeHandler(ref hs, value); }
-        }
+        public event System.EventHandler<GetCredentialInfoListCompletedEventArgs> GetCredentialInfoListCompleted;
 
-        public event System.EventHandler<GetCredentialInfoCompletedEventArgs> GetCredentialInfoCompleted
-        {
-            add { SubscribeHandler(ref ht, value); }
-            remove { UnsubscribeHandler(ref ht, value); }
-        }
+        public event System.EventHandler<GetCredentialInfoCompletedEventArgs> GetCredentialInfoCompleted;
 
-        public event System.EventHandler<System.ComponentModel.AsyncCompletedEventArgs> EnableCredentialCompleted
-        {
-            add { SubscribeHandler(ref hu, value); }
-            remove { UnsubscribeHandler(ref hu, value); }
-        }
+        public event System.EventHandler<System.ComponentModel.AsyncCompletedEventArgs> EnableCredentialCompleted;
     }
 }

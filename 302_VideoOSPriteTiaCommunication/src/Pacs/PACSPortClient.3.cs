@@ -4,7 +4,6 @@ using System.ComponentModel;
 using System.ServiceModel;
 using System.Xml.Serialization;
 using Microsoft;
-using Microsoft.Threading.Tasks;
 
 namespace VideoOS.PriteTia.Communication.Pacs
 {

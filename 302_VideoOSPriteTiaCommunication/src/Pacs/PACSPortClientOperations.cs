@@ -1,11 +1,32 @@
 #pragma warning disable 1591
 
-// The PACSPort client's GetServiceCapabilities and GetAccessPointInfoList operations, which the other
-// pieces of PACSPortClient call (OnEndGetAccessPointInfoList, the GetServiceCapabilities delegates
-// and event) without holding them.
+// The PACSPort client's GetServiceCapabilities and GetAccessPointInfoList operations and completion
+// events, which the other pieces of PACSPortClient call (OnEndGetAccessPointInfoList, the
+// GetServiceCapabilities delegates and event, the completed handlers) without holding them.
 namespace VideoOS.PriteTia.Communication.Pacs {
     
     public partial class PACSPortClient {
+        
+        // The completion events that the client's other pieces raise and declare nowhere.
+        public event System.EventHandler<System.ComponentModel.AsyncCompletedEventArgs> DisableCredentialCompleted;
+        public event System.EventHandler<GetAccessProfileCompletedEventArgs> GetAccessProfileCompleted;
+        public event System.EventHandler<GetAccessProfileInfoCompletedEventArgs> GetAccessProfileInfoCompleted;
+        public event System.EventHandler<GetAccessProfileInfoListCompletedEventArgs> GetAccessProfileInfoListCompleted;
+        public event System.EventHandler<GetAccessProfileListCompletedEventArgs> GetAccessProfileListCompleted;
+        public event System.EventHandler<GetAuthenticationProfileCompletedEventArgs> GetAuthenticationProfileCompleted;
+        public event System.EventHandler<GetAuthenticationProfileInfoCompletedEventArgs> GetAuthenticationProfileInfoCompleted;
+        public event System.EventHandler<GetAuthenticationProfileInfoListCompletedEventArgs> GetAuthenticationProfileInfoListCompleted;
+        public event System.EventHandler<GetAuthenticationProfileListCompletedEventArgs> GetAuthenticationProfileListCompleted;
+        public event System.EventHandler<GetCredentialCompletedEventArgs> GetCredentialCompleted;
+        public event System.EventHandler<GetCredentialListCompletedEventArgs> GetCredentialListCompleted;
+        public event System.EventHandler<GetIdMatchOperatorsCompletedEventArgs> GetIdMatchOperatorsCompleted;
+        public event System.EventHandler<GetRuleOperatorsCompletedEventArgs> GetRuleOperatorsCompleted;
+        public event System.EventHandler<System.ComponentModel.AsyncCompletedEventArgs> RemoveAccessProfileCompleted;
+        public event System.EventHandler<System.ComponentModel.AsyncCompletedEventArgs> RemoveAuthenticationProfileCompleted;
+        public event System.EventHandler<System.ComponentModel.AsyncCompletedEventArgs> RemoveCredentialCompleted;
+        public event System.EventHandler<SetAccessProfileCompletedEventArgs> SetAccessProfileCompleted;
+        public event System.EventHandler<SetAuthenticationProfileCompletedEventArgs> SetAuthenticationProfileCompleted;
+        public event System.EventHandler<SetCredentialCompletedEventArgs> SetCredentialCompleted;
         
         public ServiceCapabilities GetServiceCapabilities() {
             return base.Channel.GetServiceCapabilities();
@@ -92,21 +113,6 @@ namespace VideoOS.PriteTia.Communication.Pacs {
             GetAccessPointInfoListResponse retVal = ((PACSPort)(this)).EndGetAccessPointInfoList(result);
             AccessPointInfo = retVal.AccessPointInfo;
             return retVal.NextStartReference;
-        }
-    }
-    
-    [System.Diagnostics.DebuggerStepThroughAttribute()]
-    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
-    public partial class GetServiceCapabilitiesCompletedEventArgs : System.ComponentModel.AsyncCompletedEventArgs {
-        private object[] results;
-        public GetServiceCapabilitiesCompletedEventArgs(object[] results, System.Exception exception, bool cancelled, object userState) : base(exception, cancelled, userState) {
-            this.results = results;
-        }
-        public ServiceCapabilities Result {
-            get {
-                base.RaiseExceptionIfNecessary();
-                return ((ServiceCapabilities)(this.results[0]));
-            }
         }
     }
 }

@@ -109,9 +109,9 @@ namespace VideoOS.PriteTia.Communication.Pacs {
         }
         
         private void OnGetAuthenticationProfileListCompleted(object state) {
-            if ((this.ij != null)) {
+            if ((this.GetAuthenticationProfileListCompleted != null)) {
                 System.ServiceModel.ClientBase<PACSPort>.InvokeAsyncCompletedEventArgs e = ((System.ServiceModel.ClientBase<PACSPort>.InvokeAsyncCompletedEventArgs)(state));
-                this.ij(this, new GetAuthenticationProfileListCompletedEventArgs(e.Results, e.Error, e.Cancelled, e.UserState));
+                this.GetAuthenticationProfileListCompleted(this, new GetAuthenticationProfileListCompletedEventArgs(e.Results, e.Error, e.Cancelled, e.UserState));
             }
         }
         
@@ -181,9 +181,9 @@ namespace VideoOS.PriteTia.Communication.Pacs {
         }
         
         private void OnGetAuthenticationProfileCompleted(object state) {
-            if ((this.ik != null)) {
+            if ((this.GetAuthenticationProfileCompleted != null)) {
                 System.ServiceModel.ClientBase<PACSPort>.InvokeAsyncCompletedEventArgs e = ((System.ServiceModel.ClientBase<PACSPort>.InvokeAsyncCompletedEventArgs)(state));
-                this.ik(this, new GetAuthenticationProfileCompletedEventArgs(e.Results, e.Error, e.Cancelled, e.UserState));
+                this.GetAuthenticationProfileCompleted(this, new GetAuthenticationProfileCompletedEventArgs(e.Results, e.Error, e.Cancelled, e.UserState));
             }
         }
         
@@ -252,9 +252,9 @@ namespace VideoOS.PriteTia.Communication.Pacs {
         }
         
         private void OnSetAuthenticationProfileCompleted(object state) {
-            if ((this.il != null)) {
+            if ((this.SetAuthenticationProfileCompleted != null)) {
                 System.ServiceModel.ClientBase<PACSPort>.InvokeAsyncCompletedEventArgs e = ((System.ServiceModel.ClientBase<PACSPort>.InvokeAsyncCompletedEventArgs)(state));
-                this.il(this, new SetAuthenticationProfileCompletedEventArgs(e.Results, e.Error, e.Cancelled, e.UserState));
+                this.SetAuthenticationProfileCompleted(this, new SetAuthenticationProfileCompletedEventArgs(e.Results, e.Error, e.Cancelled, e.UserState));
             }
         }
         
@@ -320,9 +320,9 @@ namespace VideoOS.PriteTia.Communication.Pacs {
         }
         
         private void OnRemoveAuthenticationProfileCompleted(object state) {
-            if ((this.im != null)) {
+            if ((this.RemoveAuthenticationProfileCompleted != null)) {
                 System.ServiceModel.ClientBase<PACSPort>.InvokeAsyncCompletedEventArgs e = ((System.ServiceModel.ClientBase<PACSPort>.InvokeAsyncCompletedEventArgs)(state));
-                this.im(this, new System.ComponentModel.AsyncCompletedEventArgs(e.Error, e.Cancelled, e.UserState));
+                this.RemoveAuthenticationProfileCompleted(this, new System.ComponentModel.AsyncCompletedEventArgs(e.Error, e.Cancelled, e.UserState));
             }
         }
         
@@ -388,9 +388,9 @@ namespace VideoOS.PriteTia.Communication.Pacs {
         }
         
         private void OnGetIdMatchOperatorsCompleted(object state) {
-            if ((this.io != null)) {
+            if ((this.GetIdMatchOperatorsCompleted != null)) {
                 System.ServiceModel.ClientBase<PACSPort>.InvokeAsyncCompletedEventArgs e = ((System.ServiceModel.ClientBase<PACSPort>.InvokeAsyncCompletedEventArgs)(state));
-                this.io(this, new GetIdMatchOperatorsCompletedEventArgs(e.Results, e.Error, e.Cancelled, e.UserState));
+                this.GetIdMatchOperatorsCompleted(this, new GetIdMatchOperatorsCompletedEventArgs(e.Results, e.Error, e.Cancelled, e.UserState));
             }
         }
         
@@ -455,9 +455,9 @@ namespace VideoOS.PriteTia.Communication.Pacs {
         }
         
         private void OnGetRuleOperatorsCompleted(object state) {
-            if ((this.ip != null)) {
+            if ((this.GetRuleOperatorsCompleted != null)) {
                 System.ServiceModel.ClientBase<PACSPort>.InvokeAsyncCompletedEventArgs e = ((System.ServiceModel.ClientBase<PACSPort>.InvokeAsyncCompletedEventArgs)(state));
-                this.ip(this, new GetRuleOperatorsCompletedEventArgs(e.Results, e.Error, e.Cancelled, e.UserState));
+                this.GetRuleOperatorsCompleted(this, new GetRuleOperatorsCompletedEventArgs(e.Results, e.Error, e.Cancelled, e.UserState));
             }
         }
         
