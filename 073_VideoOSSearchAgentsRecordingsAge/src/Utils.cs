@@ -16,14 +16,12 @@ namespace VideoOS.SearchAgents.RecordingsAgent
         }
 
         /// <summary>
-        /// Any other sort order, including relevance without a descending suffix, is treated as
-        /// ascending time.
+        /// Any other sort order is treated as ascending time.
         /// </summary>
         public static bool IsDescending(SearchSortOrder sortOrder)
         {
-            return sortOrder == SearchSortOrder.TimeDescending ||
-                   sortOrder == SearchSortOrder.RelevanceWithTimestampDescending ||
-                   sortOrder == SearchSortOrder.ThumbnailRelevanceDescending;
+            return sortOrder == SearchSortOrder.NewestStartTime ||
+                   sortOrder == SearchSortOrder.NewestEventTime;
         }
     }
 }

@@ -45,7 +45,7 @@ namespace VideoOS.SearchAgents.RecordingsAgent.SearchHelpers
                 return;
             }
 
-            using (ItemRequestQueue itemRequestQueue = new ItemRequestQueue(itemRequestThreadPoolSize: 100))
+            using (ItemRequestQueue itemRequestQueue = new ItemRequestQueue(totalRequestsInParallel: 100, sitesInParallel: int.MaxValue, serversPerSiteInParallel: int.MaxValue, requestsPerServerInParallel: int.MaxValue))
             {
                 List<ItemRequestHandler> itemRequestHandlers = new List<ItemRequestHandler>();
 
@@ -135,7 +135,7 @@ namespace VideoOS.SearchAgents.RecordingsAgent.SearchHelpers
                         {
                             // Fetches only before the center time, back to _fromTime, and reverses
                             // the result.
-                            sequenceData = InternalCommandService.Instance.SequencesGetAroundWithSpan(_item.FQID, _sequenceType, _nextRequestCenterTime, _nextRequestCenterTime - _fromTime, MaxResultsPerRequestCount, TimeSpan.Zero, 0, true).Reverse().ToList();
+                            sequenceData = InternalCommandService.Instance.SequencesGetAroundWithSpan(_item.FQID, _sequenceType, _nextRequestCenterTime, _nextRequestCenterTime - _fromTime, MaxResultsPerRequestCount, TimeSpan.Zero, 0, true).AsEnumerable().Reverse().ToList();
                         }
                         else
                         {

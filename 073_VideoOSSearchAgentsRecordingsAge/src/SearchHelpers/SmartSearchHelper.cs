@@ -47,11 +47,11 @@ namespace VideoOS.SearchAgents.RecordingsAgent.SearchHelpers
                 serverRequestInfos.Add(requestInfo);
             }
 
-            // At most 10 searches run at once per request type, so many cameras are polled in
+            // At most 10 searches run at once per server, so many cameras are polled in
             // batches.
             using (var itemRequestQueue =
-                new ItemRequestQueue(maxConsecutiveRequestsByRequestType: 100, maxExecutors: int.MaxValue,
-                    maxConsecutiveRequestsAll: int.MaxValue, maxExecutorsByRequestType: 10))
+                new ItemRequestQueue(totalRequestsInParallel: int.MaxValue, sitesInParallel: int.MaxValue,
+                    serversPerSiteInParallel: int.MaxValue, requestsPerServerInParallel: 10))
             {
                 // Shared across all regions so a hit on the same camera and image time is reported
                 // once, even when several regions on that camera match it.
