@@ -41,12 +41,11 @@ namespace VideoOS.SearchAgents.BookmarksAgent
         /// <param name="cancellationToken">Token to determine if operation has been cancelled</param>
         protected override void Search(SearchInput searchInput, CancellationToken cancellationToken)
         {
-            // Only these three sort orders count as descending; every other order searches oldest
-            // first.
+            // Only the newest-first sort orders count as descending; every other order searches
+            // oldest first.
             bool descendingSortOrder = 
-                searchInput.SortOrder == SearchSortOrder.TimeNewestFirst ||
-                searchInput.SortOrder == SearchSortOrder.ItemNameDescending ||
-                searchInput.SortOrder == SearchSortOrder.ItemNewestFirst;
+                searchInput.SortOrder == SearchSortOrder.NewestStartTime ||
+                searchInput.SortOrder == SearchSortOrder.NewestEventTime;
 
             Search(searchInput.SessionId, searchInput.From, searchInput.To, searchInput.Items, descendingSortOrder,
                 cancellationToken);
@@ -91,7 +90,7 @@ namespace VideoOS.SearchAgents.BookmarksAgent
             
             var optUsers = new List<string>();
             var myBookmarksFilterValues = SearchCriteria.GetFilterValues(BookmarksAgentPlugin.MyBookmarksOnlySearchFilter);
-            var myBookmarksSpecificValue = myBookmarksFilterValues.OfType<FilterValues.BoolFilterValue>().FirstOrDefault();
+            var myBookmarksSpecificValue = myBookmarksFilterValues.OfType<Platform.Search.FilterValues.BoolFilterValue>().FirstOrDefault();
             // An empty user list is passed on when the checkbox is off or missing.
             if ((myBookmarksSpecificValue?.Value ?? false)
                 // Check "My bookmarks only" is checked
@@ -220,7 +219,7 @@ namespace VideoOS.SearchAgents.BookmarksAgent
                                 bookmarks = _bookmarkDataSource
                                     .BookmarkSearchTime(_item.FQID.ServerId, _toTime,
                                         _fromTime - _toTime, MaxResultsPerRequestCount, new[] { _item.FQID.Kind },
-                                        new[] { _item.FQID }, _users, _containsText, _whereToSearchInEnum).Reverse().ToList();
+                                        new[] { _item.FQID }, _users, _containsText, _whereToSearchInEnum).AsEnumerable().Reverse().ToList();
                             }
                             else
                             {
@@ -228,7 +227,7 @@ namespace VideoOS.SearchAgents.BookmarksAgent
                                 bookmarks = _bookmarkDataSource.BookmarkSearchFromBookmark(
                                         _nextRequestFromBookmark.BookmarkFQID,
                                         _fromTime - _nextRequestFromBookmark.TimeTrigged,
-                                        MaxResultsPerRequestCount, new[] { _item.FQID.Kind }, new[] { _item.FQID }, _users, _containsText, _whereToSearchInEnum).Reverse()
+                                        MaxResultsPerRequestCount, new[] { _item.FQID.Kind }, new[] { _item.FQID }, _users, _containsText, _whereToSearchInEnum).AsEnumerable().Reverse()
                                     .ToList();
                             }
                         }

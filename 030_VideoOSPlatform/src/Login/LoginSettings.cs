@@ -98,6 +98,17 @@ namespace VideoOS.Platform.Login
             get { return NetworkCredential?.UserName; }
         }
 
+        /// <summary>The user name logged on with, after its domain (domain\user) where it has one.</summary>
+        public string FullyQualifiedUserName
+        {
+            get
+            {
+                if (string.IsNullOrEmpty(NetworkCredential?.Domain))
+                    return UserName;
+                return NetworkCredential.Domain + "\\" + NetworkCredential.UserName;
+            }
+        }
+
         /// <summary>
         /// What the server told about the logged-in user (account name, SID, group memberships),
         /// or null when it is not known.

@@ -50,6 +50,8 @@ namespace VideoOS.Platform.Search.FilterConfigurations
         /// A good example of where this mode is appropriate is text filters with lots of different options that will not have a neat fixed/stretchable width.
         /// Does not apply to the mobile clients.
         /// </summary>
-        InDialog
+        InDialog,
+
+        OnScopeChangeOrShow
     }
 }

@@ -24,7 +24,8 @@ namespace VideoOS.Platform.UI.Controls
             Ellipsis,
             Delete,
             Recording,
-            Motion
+            Motion,
+            Bookmarked
         }
 
         /// <summary>
@@ -32,7 +33,8 @@ namespace VideoOS.Platform.UI.Controls
         /// </summary>
         public enum Appearances
         {
-            BuiltIn
+            BuiltIn,
+            InformationBackground
         }
 
         private Appearances __appearance;
