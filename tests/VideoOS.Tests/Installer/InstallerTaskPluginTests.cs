@@ -1,14 +1,20 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Data.SqlClient;
 using System.Linq;
+using System.Windows.Forms;
 using Microsoft.Extensions.Logging.Abstractions;
 using VideoOS.Installer.Common;
 using VideoOS.Installer.Configuration;
+using VideoOS.Installer.Core.Task;
 using VideoOS.Installer.Interfaces;
 using VideoOS.Installer.Manager;
 using VideoOS.Installer.Sequencer;
 using VideoOS.Installer.Sequencer.ErrorHandling;
+using VideoOS.Installer.SQLExpressAdapter;
+using VideoOS.Installer.VCRedistributableInstallPlugin;
+using VideoOS.Utilities.Database;
 using WindowsInstaller;
 using Xunit;
 
@@ -21,7 +27,7 @@ namespace VideoOS.Tests.Installer
         /// A configuration in a folder of its own whose packages name the plug-in task, loaded as
         /// the manager loads it, and the sequence manager over Windows Installer's test double.
         /// </summary>
-        private static ISequenceManager Sequence(string dir, MsiHandler windowsInstaller, string taskPlugin, params string[] ids)
+        private static ISequenceManager Sequence(string dir, MsiHandler windowsInstaller, string taskPlugin, List<IPackageParameter> parameters, params string[] ids)
         {
             foreach (var id in ids)
             {
@@ -37,8 +43,7 @@ namespace VideoOS.Tests.Installer
                 "<InstallerSettings /><UninstallerInfo><UninstallerSequencer /></UninstallerInfo></InstallerConfig>");
             var config = InstallerConfigManager.LoadInstallerConfigFromFile("InstallerConfig.xml", dir, false);
             new PluginLoader(config, new PluginTypeLoader(AppDomain.CurrentDomain.BaseDirectory)).LoadInstallationTaskPlugins();
-            var parameters = config.InstallerPackages.ToDictionary(p => p.ID, p => new List<IPackageParameter> { new PackageParameter("PARTNER_ID", "partner7") });
-            return new SequenceManagerWrapper(windowsInstaller, new InstallationParams(dir, config, new InstallInfo(), parameters),
+            return new SequenceManagerWrapper(windowsInstaller, new InstallationParams(dir, config, new InstallInfo(), config.InstallerPackages.ToDictionary(p => p.ID, p => parameters)),
                 null, NullLogger.Instance, PlatformType.X64, 0, false).SequenceManager;
         }
 
@@ -54,7 +59,7 @@ namespace VideoOS.Tests.Installer
                 var windowsInstaller = new MsiHandler();
                 var sequencer = Sequence(dir, windowsInstaller,
                     "<InstallationTaskPlugin InstallationTask='VideoOS.Installer.ServerTaskPlugin.ServerTask'><PluginAssembly Filename='VideoOS.Installer.ServerTaskPlugin.dll' /></InstallationTaskPlugin>",
-                    "A", "B");
+                    new List<IPackageParameter> { new PackageParameter("PARTNER_ID", "partner7") }, "A", "B");
 
                 var error = Assert.Throws<InstallerSequencerException>(() => sequencer.Install());
 
@@ -73,6 +78,91 @@ namespace VideoOS.Tests.Installer
                 GlobalData.Settings = new List<IPackageParameter>();
                 Directory.Delete(dir, true);
             }
+        }
+            [Fact]
+        public void LogServerTaskInstallsItsPackageAndStoresItsDatabaseConnectionThenNeedsTheSignedBranding()
+        {
+            var dir = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+            Directory.CreateDirectory(dir);
+            var storage = new SqlConnectionStorageConfigurator(SqlConnectionServerType.LogServer);
+            // Without the product's signed branding file the certificate model's first use reports
+            // it in the installer's message box; the user closes it.
+            var user = new Timer { Interval = 100 };
+            user.Tick += (sender, e) =>
+                Application.OpenForms.OfType<Form>().FirstOrDefault(f => f.GetType().Name == "InstallerMessageBox" && f.Visible)?.Close();
+            try
+            {
+                GlobalData.Settings = new List<IPackageParameter>();
+                File.WriteAllText(Path.Combine(dir, "L.msi"), "");
+                var windowsInstaller = new MsiHandler();
+                var sequencer = Sequence(dir, windowsInstaller,
+                    "<InstallationTaskPlugin InstallationTask='VideoOS.Installer.LogServerPlugins.LogServerInstallTask' UninstallationTask='VideoOS.Installer.LogServerPlugins.LogServerUninstallTask'>" +
+                    "<PluginAssembly Filename='VideoOS.Installer.LogServerPlugins.dll' /></InstallationTaskPlugin>",
+                    new List<IPackageParameter>
+                    {
+                        new PackageParameter("INSTALLDIR", dir), new PackageParameter("SQLINSTANCENAME", @"localhost\LOGS"),
+                        new PackageParameter("SQLDATABASENAME", "LogDb"), new PackageParameter("SQL_CONNECTION_STRING_LOG", "")
+                    }, "L");
+
+                user.Start();
+                sequencer.Install();
+                user.Stop();
+
+                Assert.StartsWith("install " + Path.Combine(dir, "L.msi"), Assert.Single(windowsInstaller.Calls));
+                // No connection string is given, so it is built from the instance and the database.
+                var stored = new SqlConnectionStringBuilder(storage.RetrieveConnectionString());
+                Assert.Equal(@"localhost\LOGS", stored.DataSource);
+                Assert.Equal("LogDb", stored.InitialCatalog);
+                Assert.True(stored.IntegratedSecurity);
+                // The log server's certificates are configured under the product's branding, which
+                // is not here: the package fails there.
+                Assert.Equal(new[] { "L" }, sequencer.FailedInstallPackages.Keys);
+                Assert.Empty(sequencer.InstalledPackages);
+            }
+            finally
+            {
+                user.Dispose();
+                Directory.Delete(dir, true);
+            }
+        }
+            [Fact]
+        public void VcRedistributableTaskRunsOnlyConfiguredPackagesAndReportsOneThatCannotRun()
+        {
+            var nothingConfigured = new VCRedistributableInstallTask();
+            Assert.True(nothingConfigured.CheckPrequisite(null, new List<IPackageParameter>()));
+            nothingConfigured.Install(null, new List<IPackageParameter>());
+            Assert.NotEqual(TaskResult.Error, nothingConfigured.Start());
+
+            var notAProgram = Path.GetTempFileName();
+            try
+            {
+                var task = new VCRedistributableInstallTask();
+                var parameters = new List<IPackageParameter> { new PackageParameter("vcredisttorunx64", notAProgram) };
+                Assert.False(task.CheckPrequisite(null, parameters));
+                task.Install(null, parameters);
+
+                Assert.Equal(TaskResult.Error, task.Start());
+                var error = Assert.IsType<InstallationAdapterException>(task.LastError);
+                Assert.StartsWith("Error while installing " + notAProgram + ": ", error.Message);
+            }
+            finally
+            {
+                File.Delete(notAProgram);
+            }
+        }
+
+        [Fact]
+        public void SqlExpressIsNeededOnlyForALocalInstanceThatIsNotThere()
+        {
+            var task = new SQLExpressInstallationTask();
+            Func<string, List<IPackageParameter>> parameters = local => new List<IPackageParameter>
+            {
+                new PackageParameter("SQL-INSTANCE-NAME", "VIDEOOSDB"), new PackageParameter("SQL-SERVER-LOCAL", local)
+            };
+
+            Assert.True(task.CheckPrequisite(null, parameters("no")));
+            Assert.False(task.CheckPrequisite(null, parameters("yes")));
+            Assert.False(task.CheckPrequisite(null, new List<IPackageParameter> { new PackageParameter("SQL-SERVER-LOCAL", "no") }));
         }
     }
 }
