@@ -16,6 +16,9 @@ using VideoOS.Platform.Messaging;
 
 namespace VideoOS.Generic.Events
 {
+    // Every part declares a VideoOS.Configuration namespace, which would hide this class here.
+    using Configuration = VideoOS.Platform.Configuration;
+
     /// <summary>
     /// Plug-in entry point: registers the admin tree node, the background plug-in, the settings
     /// dialog and the message ids, and holds a lazily rebuilt, priority-sorted list of event

@@ -44,6 +44,9 @@ namespace VideoOS.Platform.Admin
         DeviceMasterItems,
         [EnumMember(Value = "11")]
         Group,
+        /// <summary>Contains the definitions of events that alarms and rules can be triggered by.</summary>
+        [EnumMember(Value = "12")]
+        AlarmDefinition,
     }
 }
 

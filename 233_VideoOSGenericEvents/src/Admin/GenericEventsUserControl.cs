@@ -5,10 +5,14 @@ using VideoOS.Platform.Admin;
 using System.Drawing;
 using System.Windows.Forms;
 using VideoOS.Platform.ConfigurationItems;
+using GenericEventRuleExpressionTree = VideoOS.Generic.Events.GenericEventRules.ILogicalExpression;
 
 
 namespace VideoOS.Generic.Events.Admin
 {
+    // Every part declares a VideoOS.Configuration namespace, which would hide this class here.
+    using Configuration = VideoOS.Platform.Configuration;
+
     /// <summary>
     /// This is the user interface associated with each GenericEvent item
     /// </summary>

@@ -9,7 +9,6 @@ using System.IO;
 using VideoOS.Generic.Events.Properties;
 using VideoOS.Platform;
 using VideoOS.Platform.Admin;
-using VideoOS.Platform.Configuration;
 using VideoOS.Platform.Messaging;
 using System.Xml;
 using System.Text.RegularExpressions;
@@ -17,6 +16,9 @@ using System.Linq;
 
 namespace VideoOS.Generic.Events.Admin
 {
+    // Every part declares a VideoOS.Configuration namespace, which would hide this class here.
+    using Configuration = VideoOS.Platform.Configuration;
+
     public partial class GenericsEventsToolsOptionsDialogUserControl : ToolsOptionsDialogUserControl
     {
         #region Private fields
@@ -256,7 +258,7 @@ namespace VideoOS.Generic.Events.Admin
                 {
                 }
 
-                Message msg = new Message(GenericEventsDefinition.DataSourceChangeIndication, string.Empty);
+                VideoOS.Platform.Messaging.Message msg = new VideoOS.Platform.Messaging.Message(GenericEventsDefinition.DataSourceChangeIndication, string.Empty);
                 EnvironmentManager.Instance.PostMessage(msg);
 
                 return settings;

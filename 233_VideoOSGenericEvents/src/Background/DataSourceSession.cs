@@ -11,6 +11,9 @@ using VideoOS.Platform.Messaging;
 
 namespace VideoOS.Generic.Events.Background
 {
+    // Every part declares a VideoOS.Configuration namespace, which would hide this class here.
+    using Configuration = VideoOS.Platform.Configuration;
+
     /// <summary>
     /// One session per TCP connection or per UDP datagram. A TCP session reads records until the
     /// peer closes, a read fails or a block record ends it. A UDP session handles its single
@@ -428,7 +431,7 @@ namespace VideoOS.Generic.Events.Background
                 }
 
                 // Echo received bytes
-                if (_dataSource.Echo == DataSourceBase.EchoType.All && !errorOccurred)
+                if (_dataSource.Echo == DataSourceBase.EchoType.Full && !errorOccurred)
                 {
                     try
                     {
@@ -511,7 +514,7 @@ namespace VideoOS.Generic.Events.Background
                     }
 
                     // Echo received bytes
-                    if (_dataSource.Echo == DataSourceBase.EchoType.All && !errorOccurred)
+                    if (_dataSource.Echo == DataSourceBase.EchoType.Full && !errorOccurred)
                     {
                         try
                         {
