@@ -78,5 +78,14 @@ namespace VideoOS.Common.Crypto
         {
             return new RsaCngAsymmetricEncryption(key, RSAEncryptionPadding.OaepSHA1);
         }
+
+        /// <summary>
+        /// The licence encryption over a key given as a base64 blob of the given format (the site's
+        /// licence key as the system setting holds it).
+        /// </summary>
+        public static IAsymmetricEncryption CreateAsymmetricForLicense(string keyBase64, CngKeyBlobFormat format)
+        {
+            return CreateAsymmetricForLicense(CngKey.Import(Convert.FromBase64String(keyBase64), format));
+        }
     }
 }
