@@ -179,7 +179,7 @@ namespace VideoOS.PriteTia.Plugin
                     propertyTypeIds.Add("DoorOpenTooLongWarn");
 
                 // Only added when an alarm is set; an unmatched alarm value would add an empty id.
-                if (AlarmState != DoorAlarmState.None)
+                if (AlarmState != DoorAlarmState.Normal)
                     propertyTypeIds.Add(GetDoorAlarmState(AlarmState));
 
                 return new ACState(Id, propertyTypeIds, GetDoorStateIconKey(Mode, State, AlarmState, Warning), Properties.Empty);
@@ -200,9 +200,9 @@ namespace VideoOS.PriteTia.Plugin
         /// </summary>
         internal void ResetStatus()
         {
-            Mode = DoorMode.DoorModeUnknown;
-            State = DoorPhysicalState.DoorUnknown;
-            AlarmState = DoorAlarmState.None;
+            Mode = DoorMode.Unknown;
+            State = DoorPhysicalState.Unknown;
+            AlarmState = DoorAlarmState.Normal;
             Warning = false;
         }
 
@@ -211,7 +211,7 @@ namespace VideoOS.PriteTia.Plugin
         /// </summary>
         private static string GetDoorStateIconKey(DoorMode mode, DoorPhysicalState state, DoorAlarmState alarmState, bool warning)
         {
-            if (alarmState != DoorAlarmState.None || warning)
+            if (alarmState != DoorAlarmState.Normal || warning)
                 return ACBuiltInIconKeys.DoorError;
 
             switch (state)
@@ -233,13 +233,13 @@ namespace VideoOS.PriteTia.Plugin
                         case DoorMode.Accessed:
                             return state == DoorPhysicalState.Open ? ACBuiltInIconKeys.DoorOpenUnlocked : ACBuiltInIconKeys.DoorClosedUnlocked;
 
-                        case DoorMode.DoorModeUnknown:
+                        case DoorMode.Unknown:
                         default:
                             return ACBuiltInIconKeys.DoorUnknown;
                     }
-                case DoorPhysicalState.Error:
+                case DoorPhysicalState.Fault:
                     return ACBuiltInIconKeys.DoorError;
-                case DoorPhysicalState.DoorUnknown:
+                case DoorPhysicalState.Unknown:
                 default:
                     return ACBuiltInIconKeys.DoorUnknown;
             }
@@ -276,7 +276,7 @@ namespace VideoOS.PriteTia.Plugin
                     return "DoorOpen";
                 case DoorPhysicalState.Closed:
                     return "DoorClosed";
-                case DoorPhysicalState.Error:
+                case DoorPhysicalState.Fault:
                     return "DoorFault";
                 default:
                     return "DoorPhysicalStateUnknown";

@@ -571,10 +571,10 @@ namespace VideoOS.PriteTia.Plugin
                     switch (state)
                     {
                         case "DoorForcedOpen":
-                            door.AlarmState = DoorAlarmState.ForcedOpen;
+                            door.AlarmState = DoorAlarmState.DoorForcedOpen;
                             break;
                         case "DoorOpenTooLong":
-                            door.AlarmState = DoorAlarmState.OpenTooLong;
+                            door.AlarmState = DoorAlarmState.DoorOpenTooLong;
                             // An open-too-long alarm replaces the earlier warning, so the warning
                             // flag is cleared at the same time.
                             door.Warning = false;

@@ -347,4 +347,29 @@ namespace VideoOS.PriteTia.Communication.Pacs {
         [System.Xml.Serialization.XmlElementAttribute(Order=0)]
         public string LastKnownAddress { get; set; }
     }
+    /// <summary>The door's mode, as the door control service reports it.</summary>
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("svcutil", "4.0.30319.17929")]
+    [System.SerializableAttribute()]
+    [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://www.onvif.org/ver10/doorcontrol/wsdl")]
+    public enum DoorMode {
+        Unknown,
+        Locked,
+        Unlocked,
+        Accessed,
+        Blocked,
+        LockedDown,
+        LockedOpen,
+        DoubleLocked,
+    }
+
+    /// <summary>Whether the door stands open or closed, as its door monitor reports it.</summary>
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("svcutil", "4.0.30319.17929")]
+    [System.SerializableAttribute()]
+    [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://www.onvif.org/ver10/doorcontrol/wsdl")]
+    public enum DoorPhysicalState {
+        Unknown,
+        Open,
+        Closed,
+        Fault,
+    }
 }
