@@ -26,6 +26,7 @@ namespace VideoOS.Platform.UI
         private static Dictionary<Guid, Admin.Category> _kindToCategory;
         private static int _sdkToolIx;
         private static int _pluginIx;
+        private static int _sdkVsIx;
 
         /// <summary>
         /// The category of each built-in kind, from <see cref="Kind.DefaultTypeToCategoryTable"/>.
@@ -93,6 +94,18 @@ namespace VideoOS.Platform.UI
         }
 
         /// <summary>
+        /// The index of the SDK plug-in project image.
+        /// </summary>
+        public static int SDK_VSIx
+        {
+            get
+            {
+                EnsureTables();
+                return _sdkVsIx;
+            }
+        }
+
+        /// <summary>
         /// The index of the plug-in image.
         /// </summary>
         public static int PluginIx
@@ -156,6 +169,8 @@ namespace VideoOS.Platform.UI
                 _sdkToolIx = imageList.Images.Count;
                 imageList.Images.Add(CreatePlaceholder());
                 _pluginIx = imageList.Images.Count;
+                imageList.Images.Add(CreatePlaceholder());
+                _sdkVsIx = imageList.Images.Count;
                 imageList.Images.Add(CreatePlaceholder());
 
                 _kindToImageIndex = kindToImageIndex;
