@@ -1,5 +1,6 @@
 using System;
 using System.Security.Cryptography;
+using VideoOS.Common.Crypto;
 using VideoOS.Common.Interfaces.Licensing;
 using VideoOS.Licensing;
 using VideoOS.Utilities.Cryptography;
@@ -27,7 +28,7 @@ namespace VideoOS.Common.Integration.LicenseInfo
             string encrypted = null;
             try
             {
-                LicenseFileHelper.ContentType contentType = LicenseFileHelper.ContentType.UnknownLicense;
+                LicenseFileHelper.ContentType contentType = LicenseFileHelper.ContentType.Unknown;
                 // The type is read from the file header; the initial assignment is overwritten at
                 // once.
                 contentType = LicenseFileHelper.DetermineLicenseType(newLicense);
@@ -35,21 +36,21 @@ namespace VideoOS.Common.Integration.LicenseInfo
                 LicenseFileHelper licenseFileHelper = new LicenseFileHelper();
                 switch (contentType)
                 {
-                    case LicenseFileHelper.ContentType.UnknownLicense:
-                    // SLC files are rejected here like unknown content.
-                    case LicenseFileHelper.ContentType.SLC:
+                    case LicenseFileHelper.ContentType.Unknown:
+                    // Licence request files are rejected here like unknown content.
+                    case LicenseFileHelper.ContentType.Request:
                         throw new LicenseException("Invalid license", LicenseErrorNumber.InvalidLicenseFile);
 
-                    case LicenseFileHelper.ContentType.ActivatedLicense:
+                    case LicenseFileHelper.ContentType.Activated:
                         // The key object is disposed as soon as the content has been read.
-                        using (IAsymmetricEncryption asymm = EncryptionFactory.CreateAsymmetricForLicense(Keys.SiteSpecificPrivatePublicKey, CngKeyBlobFormat.GenericPrivateBlob))
+                        using (IAsymmetricEncryption asymm = EncryptionFactory.CreateAsymmetricForLicense(VideoOS.Common.Crypto.Keys.SiteSpecificPrivatePublicKey, CngKeyBlobFormat.GenericPrivateBlob))
                         {
                             encrypted = licenseFileHelper.GetContentFromActivatedLicenseFile(newLicense, asymm);
                         }
 
                         break;
 
-                    case LicenseFileHelper.ContentType.InitialLicense:
+                    case LicenseFileHelper.ContentType.Initial:
                         encrypted = licenseFileHelper.GetContentFromInitialLicenseFile(newLicense);
                         break;
                 }
