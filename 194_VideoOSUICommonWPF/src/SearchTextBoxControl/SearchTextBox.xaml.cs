@@ -2,10 +2,9 @@ using System;
 using System.Windows.Input;
 using System.Windows.Markup;
 using System.Windows.Threading;
-using VideoOS.LPR.Common;
 using ConditionalAttribute = System.Diagnostics.ConditionalAttribute;
 
-namespace VideoOS.LPR.Plugin.Client.LPRWorkspace.SearchTextBoxControl
+namespace VideoOS.UI.Common.WPF.SearchTextBoxControl
 {
     public partial class SearchTextBox
     {

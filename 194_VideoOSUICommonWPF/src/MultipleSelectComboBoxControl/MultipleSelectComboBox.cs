@@ -1,0 +1,71 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Controls.Primitives;
+using System.Windows.Data;
+
+namespace VideoOS.UI.Common.WPF.MultipleSelectComboBoxControl
+{
+    /// <summary>
+    /// A combo box whose drop-down lists its <see cref="Item"/>s with a check box each; the closed box shows
+    /// the checked texts. Its items are its ItemsSource or, where none is bound, its DataContext.
+    /// </summary>
+    public class MultipleSelectComboBox : ComboBox
+    {
+        /// <summary>Raised when the user checks or clears an item.</summary>
+        public event EventHandler SelectedItemsChanged = delegate { };
+
+        public MultipleSelectComboBox()
+        {
+            IsEditable = true;
+            IsReadOnly = true;
+            ItemTemplate = CreateItemTemplate();
+            SetBinding(ItemsSourceProperty, new Binding());
+            AddHandler(ToggleButton.ClickEvent, new RoutedEventHandler(OnItemClicked));
+            Loaded += (sender, e) => Update();
+        }
+
+        public IEnumerable<Item> SelectedItems
+        {
+            get { return Items.OfType<Item>().Where(item => item.IsSelected).ToList(); }
+        }
+
+        public bool IsAllItemsSelected
+        {
+            get { return Items.OfType<Item>().All(item => item.IsSelected); }
+        }
+
+        /// <summary>Shows the checked texts again after the items were changed in code.</summary>
+        public void Update()
+        {
+            Text = IsAllItemsSelected ? "All" : string.Join(", ", SelectedItems.Select(item => item.Text));
+        }
+
+        protected override void OnItemsSourceChanged(IEnumerable oldValue, IEnumerable newValue)
+        {
+            base.OnItemsSourceChanged(oldValue, newValue);
+            Update();
+        }
+
+        private void OnItemClicked(object sender, RoutedEventArgs e)
+        {
+            if (e.OriginalSource is CheckBox)
+            {
+                Update();
+                SelectedItemsChanged.Invoke(this, EventArgs.Empty);
+            }
+        }
+
+        private static DataTemplate CreateItemTemplate()
+        {
+            var checkBox = new FrameworkElementFactory(typeof(CheckBox));
+            checkBox.SetBinding(ContentControl.ContentProperty, new Binding(nameof(Item.Text)));
+            checkBox.SetBinding(ToggleButton.IsCheckedProperty, new Binding(nameof(Item.IsSelected)));
+            checkBox.SetBinding(ToolTipProperty, new Binding(nameof(Item.Tooltip)));
+            return new DataTemplate(typeof(Item)) { VisualTree = checkBox };
+        }
+    }
+}
