@@ -12,6 +12,8 @@ using UFilterCommon;
 using VideoOS.Platform;
 using VideoOS.Platform.Live;
 using VideoOS.Platform.UI;
+using Point = System.Drawing.Point;
+using Size = System.Drawing.Size;
 
 namespace UFilter.Admin
 {
@@ -195,7 +197,7 @@ namespace UFilter.Admin
                 {
                     switch (args)
                     {
-                        case LiveStatusEventArgs statusArgs when (statusArgs.CurrentStatusFlags & LiveStatusFlags.CameraConnectionLost) != 0:
+                        case LiveStatusEventArgs statusArgs when (statusArgs.CurrentStatusFlags & StatusFlags.CameraConnectionLost) != 0:
                             // Unsubscribing before Close keeps later frames from reaching a
                             // completed TaskCompletionSource, where SetCanceled would throw.
                             source.LiveContentEvent -= ReceiveSnapshot;

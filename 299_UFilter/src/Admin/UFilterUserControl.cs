@@ -112,7 +112,7 @@ namespace UFilter.Admin
             };
 
             config.ForwardType = (ForwardType) _sendingModeCombobox.SelectedIndex;
-            // The duration is stored even when StartStopSequence hides its input.
+            // The duration is stored even when UNTIL_STOPPED hides its input.
             config.OnceModeDurationInSec = (uint)_durationOnce.Value;
             config.CooldownInSec = (uint)_coolDownInput.Value;
             config.FrameRate = (int)_frameRateInput.Value;
@@ -186,17 +186,17 @@ namespace UFilter.Admin
         }
 
         /// <summary>
-        /// Only OncePerSequence uses a duration. Any other index, including -1, throws.
+        /// Only ONCE uses a duration. Any other index, including -1, throws.
         /// </summary>
         private void _changeForwardTypeParamVisibility()
         {
             switch ((ForwardType)_sendingModeCombobox.SelectedIndex)
             {
-                case ForwardType.OncePerSequence:
+                case ForwardType.ONCE:
                     _sampleCountLabel.Show();
                     _durationOnce.Show();
                     break;
-                case ForwardType.StartStopSequence:
+                case ForwardType.UNTIL_STOPPED:
                     _sampleCountLabel.Hide();
                     _durationOnce.Hide();
                     break;
