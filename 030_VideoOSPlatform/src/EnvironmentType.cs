@@ -15,7 +15,5 @@ namespace VideoOS.Platform
         Service,
         /// <summary>Running in the management server.</summary>
         ManagementServer,
-        /// <summary>Running in the recording server.</summary>
-        RecordingServer,
     }
 }

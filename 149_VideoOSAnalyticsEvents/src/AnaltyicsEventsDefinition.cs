@@ -12,6 +12,9 @@ using VideoOS.Analytics.Events.Resources;
 
 namespace VideoOS.Analytics.Events
 {
+    // Every part declares a VideoOS.Configuration namespace, which would hide this class here.
+    using Configuration = VideoOS.Platform.Configuration;
+
     /// <summary>
     /// Analytics Events PluginDefinition 
     /// A global registration (id is hardcoded) that is a singleton object used by both the Management Client and Event Server
@@ -82,20 +85,20 @@ namespace VideoOS.Analytics.Events
                                  aeIcon, // shown in tree
                                  StringResources.AnalyticsEvents, // shown in top
                                  aeIcon, // shown in top
-                                 Category.Events,
+                                 Category.AlarmDefinition,
                                  false,
                                  ItemsAllowed.Many,
                                  new AnalyticsEventItemManager(),
                                 null, null);
                 // Placement and sort key fix where the node appears among the event rules.
                 _analyticsEventsNode.SortKey = 1000;
-                _analyticsEventsNode.PlacementHint = PlacementHint.Rule;
+                _analyticsEventsNode.PlacementHint = PlacementHint.RulesEvents;
                 _analyticsEventsNode.PropertyHeading = StringResources.PropertyHeading;
 
                 _itemNodes.Clear();
                 _itemNodes.Add(_analyticsEventsNode);
             }
-            AdminPlacementHint = AdminPlacementHint.Top;
+            AdminPlacementHint = AdminPlacementHint.Root;
         }
 
         /// <summary>

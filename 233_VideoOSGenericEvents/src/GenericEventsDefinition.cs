@@ -192,7 +192,7 @@ namespace VideoOS.Generic.Events
                     VideoOS.Platform.Admin.ItemsAllowed.Many,
                     new GenericEventsItemManager(GenericEventsKind),
                     null);
-                _mainItemNode.PlacementHint = PlacementHint.Events;
+                _mainItemNode.PlacementHint = PlacementHint.RulesEvents;
                 _mainItemNode.PropertyHeading = VideoOS.Generic.Events.Properties.Resources.PropertyHeading;
                 _itemNodes.Add(_mainItemNode);
             }

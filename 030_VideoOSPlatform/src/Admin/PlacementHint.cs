@@ -49,8 +49,5 @@ namespace VideoOS.Platform.Admin
         HideInLeftTree,
         [EnumMember(Value = "13")]
         First_900,
-        /// <summary>Placed under Rules and Events.</summary>
-        [EnumMember(Value = "14")]
-        Events,
     }
 }

@@ -17,6 +17,9 @@ using System.Windows.Forms;
 
 namespace VideoOS.Analytics.Events.Admin
 {
+    // Every part declares a VideoOS.Configuration namespace, which would hide this class here.
+    using Configuration = VideoOS.Platform.Configuration;
+
     /// <summary>
     /// The item manager that is responsible for managing the Analytic events in the configuration.
     /// </summary>
@@ -127,7 +130,7 @@ namespace VideoOS.Analytics.Events.Admin
             _items = null;
         }
 
-        private object GetAnalyticsMessagesHandler(Message message, FQID dest, FQID source)
+        private object GetAnalyticsMessagesHandler(VideoOS.Platform.Messaging.Message message, FQID dest, FQID source)
         {
             List<AnalyticsMessageData> messages = new List<AnalyticsMessageData>();
 

@@ -13,6 +13,9 @@ using System.Resources;
 
 namespace VideoOS.Analytics.Events.Admin
 {
+    // Every part declares a VideoOS.Configuration namespace, which would hide this class here.
+    using Configuration = VideoOS.Platform.Configuration;
+
     internal class AnalyticsEventOptionsDialogPluginConstants
     {
         /// <summary>

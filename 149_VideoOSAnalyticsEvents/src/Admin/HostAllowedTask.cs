@@ -8,6 +8,9 @@ using VideoOS.Platform;
 
 namespace VideoOS.Analytics.Events.Admin
 {
+    // Every part declares a VideoOS.Configuration namespace, which would hide this class here.
+    using Configuration = VideoOS.Platform.Configuration;
+
     /// <summary>
     /// Checks that this machine may send events to the event server, and keeps the event server
     /// address for SendEventTask.

@@ -10,6 +10,9 @@ using VideoOS.Analytics.Events.Settings;
 
 namespace VideoOS.Analytics.Events.Server
 {
+    // Every part declares a VideoOS.Configuration namespace, which would hide this class here.
+    using Configuration = VideoOS.Platform.Configuration;
+
     /// <summary>
     /// BackgroundPlugin example
     /// </summary>

@@ -11,6 +11,9 @@ using VideoOS.Platform.Messaging;
 
 namespace VideoOS.Analytics.Events.Server
 {
+    // Every part declares a VideoOS.Configuration namespace, which would hide this class here.
+    using Configuration = VideoOS.Platform.Configuration;
+
     /// <summary>
     /// Wraps one received document. CreateAlarm must run before FillSource and FillMessageId, which
     /// do nothing useful until the event has been parsed.

@@ -19,7 +19,7 @@ namespace VideoOS.Analytics.Events.Server
         /// <param name="channel">The internal channel number on the device. 0 is typcially used in case the device only has one channel/stream</param>
         public virtual FQID LookupDevice(string address, int port, int channel)
         {
-            ISqlConnectionSecureStorage sqlConnectionSecureStorage = new SqlConnectionSecureStorage(SqlConnectionServerType.Surveillance);
+            SqlConnectionSecureStorage sqlConnectionSecureStorage = new SqlConnectionSecureStorage(SqlConnectionServerType.ManagementServer);
             // Without a stored connection string no database connection can be made, so the lookup
             // returns null at once.
             if (String.IsNullOrEmpty(sqlConnectionSecureStorage.ReadAndSecureConnectionString()))
@@ -48,7 +48,7 @@ namespace VideoOS.Analytics.Events.Server
                                   channel,
                                   uri.ToString().Replace("'", "''"));
 
-                using (DatabaseConnection databaseConnection = sqlConnectionManager.GetSqlConnection())
+                using (VideoOS.Utilities.Database.DatabaseConnection databaseConnection = sqlConnectionManager.GetSqlConnection())
                 {
                     using (DatabaseCommand databaseCommand = databaseConnection.CreateCommand(sqlCommand))
                     {

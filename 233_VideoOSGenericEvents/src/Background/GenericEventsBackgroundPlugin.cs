@@ -152,8 +152,8 @@ namespace VideoOS.Generic.Events.Background
         /// </summary>
         public override List<EnvironmentType> TargetEnvironments
         {
-            // Loaded only in the recording server environment.
-            get { return new List<EnvironmentType> { EnvironmentType.RecordingServer }; }
+            // Loaded only in the server (service) environment.
+            get { return new List<EnvironmentType> { EnvironmentType.Service }; }
         }
     }
 }
