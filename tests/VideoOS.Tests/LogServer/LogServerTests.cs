@@ -93,9 +93,9 @@ namespace VideoOS.Tests.LogServer
             var userAuthenticationWrapper = new UserAuthenticationWrapper(userAuthentication);
             var storageFactory = new SqlServerFactory(log, new PerformanceCountersHandler(),
                 new SqlConnectionManager(new SqlConnectionSecureStorage(SqlConnectionServerType.LogServer)));
-            var logWriterServiceHost = new ServiceHost(new LogWriterService(log, storageFactory.CreateLogWriter(), userAuthenticationWrapper));
+            var logWriterServiceHost = new System.ServiceModel.ServiceHost(new LogWriterService(log, storageFactory.CreateLogWriter(), userAuthenticationWrapper));
             logWriterServiceHost.AddServiceEndpoint(typeof(ILogWriterTokenService), new BasicHttpBinding(), baseAddress + "LogWriterToken");
-            var logReaderServiceHost = new ServiceHost(new LogReaderService(log,
+            var logReaderServiceHost = new System.ServiceModel.ServiceHost(new LogReaderService(log,
                 new QuerySessionLogReader(new MemoryCacheWrapper<ILogReader>(), storageFactory), userAuthenticationWrapper,
                 new AuditLogger(storageFactory.CreateLogWriter())));
             logReaderServiceHost.AddServiceEndpoint(typeof(VideoOS.LogServer.WebService.ILogReaderTokenService), new BasicHttpBinding(), baseAddress + "LogReaderToken");
@@ -201,7 +201,7 @@ namespace VideoOS.Tests.LogServer
         [Fact]
         public void LegacyServiceFollowsTheAnonymousLoggingSwitch()
         {
-            var host = new ServiceHost(new VideoOS.LogServer.WebService.LegacyLogServer.LegacyLogServerService(new RecordingLog(), new RecordingWriter()));
+            var host = new System.ServiceModel.ServiceHost(new VideoOS.LogServer.WebService.LegacyLogServer.LegacyLogServerService(new RecordingLog(), new RecordingWriter()));
             host.AddServiceEndpoint(typeof(VideoOS.LogServer.WebService.LegacyLogServer.LogServicePortType), new BasicHttpBinding(), "http://127.0.0.1:" + FreePort() + "/LogServer/");
             var log = new RecordingLog();
             using (var service = new Service(log, () => new[] { new NamedCommunicationObject { Service = host, ServiceName = "LegacyLogServer", ShouldBeStarted = false } }))
