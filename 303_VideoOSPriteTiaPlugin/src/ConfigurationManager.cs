@@ -165,13 +165,13 @@ namespace VideoOS.PriteTia.Plugin
                 {
                     var message = string.Format(CultureInfo.InvariantCulture, "Error fetching configuration: {0}", ex.Message);
                     ACUtil.Log(true, "AxisDoorController.ConfigurationManager", message);
-                    FireFetchConfigurationStatusChanged(new ACFetchConfigurationStatusChangedEventArgs(StringResources.FetchConfigError));
+                    FireFetchConfigurationStatusChanged(new ACFetchConfigurationStatusChangedEventArgs(string.Format(CultureInfo.CurrentCulture, StringResources.FetchConfigError, ex.Message)));
                 }
                 catch (ACConfigurationException ex)
                 {
                     var message = string.Format(CultureInfo.InvariantCulture, "Error creating configuration: {0}", ex.Message);
                     ACUtil.Log(true, "AxisDoorController.ConfigurationManager", message);
-                    FireFetchConfigurationStatusChanged(new ACFetchConfigurationStatusChangedEventArgs(StringResources.FetchConfigError));
+                    FireFetchConfigurationStatusChanged(new ACFetchConfigurationStatusChangedEventArgs(string.Format(CultureInfo.CurrentCulture, StringResources.FetchConfigError, ex.Message)));
                 }
                 catch (OperationCanceledException)
                 {
