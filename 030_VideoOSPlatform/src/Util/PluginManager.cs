@@ -267,7 +267,7 @@ namespace VideoOS.Platform.Util
 
         private static IEnumerable<Type> PluginTypesOf(Assembly assembly, Type baseType)
         {
-            if (assembly.IsDynamic || !ReferencesPlatform(assembly))
+            if (assembly.IsDynamic || !ReferencesAssemblyOf(assembly, baseType))
                 return Enumerable.Empty<Type>();
             Type[] types;
             try
@@ -302,10 +302,12 @@ namespace VideoOS.Platform.Util
             }
         }
 
-        private static bool ReferencesPlatform(Assembly assembly)
+        /// <summary>Whether the assembly is, or references, the one that declares the plug-in base type
+        /// (an access-control plug-in references VideoOS.Platform.AccessControl, not VideoOS.Platform).</summary>
+        private static bool ReferencesAssemblyOf(Assembly assembly, Type baseType)
         {
-            string platformName = typeof(PluginDefinition).Assembly.GetName().Name;
-            if (assembly == typeof(PluginDefinition).Assembly)
+            string platformName = baseType.Assembly.GetName().Name;
+            if (assembly == baseType.Assembly)
                 return true;
             return assembly.GetReferencedAssemblies().Any(a => string.Equals(a.Name, platformName, StringComparison.OrdinalIgnoreCase));
         }
