@@ -1,6 +1,6 @@
 using System;
 
-using VideoOS.SoftwareManager.Core.Task;
+using VideoOS.Installer.Core.Task;
 using VideoOS.Installer.Sequencer;
 using VideoOS.SoftwareManager.Core.Utils;
 
@@ -16,6 +16,7 @@ namespace VideoOS.IDM
         #region Instance variables
         private WebService _webService;
 
+        private TaskSequencerSuite _taskSuite;
         private DownloadTask _downloadTask;
         private ExecuteInstallerTask _executeTask;
 
@@ -70,7 +71,7 @@ namespace VideoOS.IDM
         public TaskResult Download()
         {
             DownloadTaskSuiteObserver obs = new DownloadTaskSuiteObserver(this);
-            _taskSuite = new DownloadTaskSuite(VideoOS.Installer.Sequencer.TaskSeqencerDirection.UP);
+            _taskSuite = new DownloadTaskSuite(VideoOS.Installer.Sequencer.TaskSeqencerDirection.Forward);
 
             _downloadTask = new DownloadTask(_webService, LanguageId);
             _executeTask = new ExecuteInstallerTask(LanguageId, PartnerId, IDMId);

@@ -7,8 +7,7 @@ using System.Globalization;
 using VideoOS.Installer.Interfaces;
 using VideoOS.Installer.Logging;
 
-using VideoOS.SoftwareManager.Core.Task;
-using VideoOS.SoftwareManager.Core.Observer;
+using VideoOS.Installer.Core.Task;
 
 using VideoOS.IDM.IDM2LocalService;
 using VideoOS.IDM.Properties;
@@ -69,7 +68,7 @@ namespace VideoOS.IDM
                                     continue;
                                 }
                                 // If this task has been cancelled, abort completely without waiting for a result
-                                if (Status == TaskStatus.Cancelled)
+                                if (Status == TaskStatus.Terminating)
                                     return;
 
                                 try
@@ -122,7 +121,7 @@ namespace VideoOS.IDM
                                                 continue;
                                             }
                                             // If this task has been cancelled, abort completely without waiting for a result (cleanup will be done in PostRun)
-                                            if (Status == TaskStatus.Cancelled)
+                                            if (Status == TaskStatus.Terminating)
                                                 return;
 
                                             // Start reading bytes - will throw exception - handled below
@@ -176,7 +175,7 @@ namespace VideoOS.IDM
                     NotifyObservers();
 
                     LastError = new Exception(Message);
-                    _result = TaskResult.Failure;
+                    _result = TaskResult.Error;
                 }
             }
             catch (Exception ex)

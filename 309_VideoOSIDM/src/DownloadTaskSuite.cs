@@ -2,7 +2,7 @@ using System;
 using System.Diagnostics;
 
 using VideoOS.Installer.Logging;
-using VideoOS.Installer.Sequencer.MSI;
+using VideoOS.Installer.Sequencer;
 using VideoOS.IDM.Properties;
 
 namespace VideoOS.IDM

@@ -1,6 +1,6 @@
-using VideoOS.SoftwareManager.Core.Observer;
-using VideoOS.SoftwareManager.Core.Task;
-using VideoOS.Installer.Sequencer.MSI;
+using VideoOS.Installer.Core.Observer;
+using VideoOS.Installer.Core.Task;
+using VideoOS.Installer.Sequencer;
 
 namespace VideoOS.IDM
 {

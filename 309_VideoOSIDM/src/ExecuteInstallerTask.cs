@@ -4,8 +4,6 @@ using System.Diagnostics;
 using VideoOS.Installer.Interfaces;
 using VideoOS.Installer.Logging;
 
-using VideoOS.SoftwareManager.Core.Task;
-using VideoOS.SoftwareManager.Core.Observer;
 
 using VideoOS.IDM.IDM2LocalService;
 using VideoOS.IDM.Properties;

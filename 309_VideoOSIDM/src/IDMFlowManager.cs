@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using VideoOS.Installer.Interfaces;
 using VideoOS.Installer.UI.Framework;
 
@@ -19,6 +20,8 @@ namespace VideoOS.IDM
             _wizard = wizard;
         }
 
+        public Dictionary<string, IPageSetupActions> PageSetupActions { get; set; }
+
         public void Back() { }
 
         public void Next() { }
@@ -35,6 +38,14 @@ namespace VideoOS.IDM
             {
                  _wizard.Next();
             }
+        }
+
+        /// <summary>
+        /// The parameters are not used: every event advances the wizard one step.
+        /// </summary>
+        public void TriggerEventWithParameters(string eventName, Dictionary<string, string> parameters)
+        {
+            TriggerEvent(eventName);
         }
     }
 }

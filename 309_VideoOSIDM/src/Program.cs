@@ -1,6 +1,6 @@
 using System;
 using System.Windows.Forms;
-using VideoOS.IDM.Logging;
+using VideoOS.Installer.Logging;
 using System.IO;
 using VideoOS.IDM;
 using VideoOS.IDM.Properties;
@@ -21,12 +21,12 @@ namespace VideoOS.IDM
                 try
                 {
                     // Master Path to install executables
-                    IDMLogger.ApplicationPath = Path.Combine(Environment.CurrentDirectory, Environment.GetCommandLineArgs()[0]);
+                    LogManager.ApplicationPath = Path.Combine(Environment.CurrentDirectory, Environment.GetCommandLineArgs()[0]);
 
                     // List Path to installer log file(s)
                     var location = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), @"ExampleVendor\IDM");
-                    var logFile = Path.Combine(location, Path.GetFileName(IDMLogger.GetLogFilename()));
-                    IDMLogger.SetLogFilename(logFile);
+                    var logFile = Path.Combine(location, Path.GetFileName(LogManager.GetLogFilename()));
+                    LogManager.SetLogFilename(logFile);
 
                     Application.EnableVisualStyles();
                     Application.SetCompatibleTextRenderingDefault(false);

@@ -46,6 +46,9 @@ namespace VideoOS.Installer.Core.Task
                 PreRun();
                 DoRun();
                 PostRun();
+                // A task that was stopped and set no result of its own ends as stopped by the user.
+                if (_result == TaskResult.Unknown && Status == TaskStatus.Terminating)
+                    _result = TaskResult.TerminatedByUser;
             }
             catch (Exception e)
             {
@@ -68,6 +71,15 @@ namespace VideoOS.Installer.Core.Task
             Status = TaskStatus.Terminating;
             NotifyObservers();
             return _result;
+        }
+
+        /// <summary>
+        /// Marks the task as paused; a running step waits where it checks for that.
+        /// </summary>
+        public virtual void Pause()
+        {
+            Status = TaskStatus.Paused;
+            NotifyObservers();
         }
 
         protected virtual void PreRun()

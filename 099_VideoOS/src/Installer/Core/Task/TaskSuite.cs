@@ -14,6 +14,11 @@ namespace VideoOS.Installer.Core.Task
 
         public List<Task> Tasks => _tasks;
 
+        /// <summary>
+        /// The task that runs now, or null between tasks.
+        /// </summary>
+        public Task CurrentTask { get; private set; }
+
         public void AddTask(Task task)
         {
             _tasks.Add(task);
@@ -27,9 +32,12 @@ namespace VideoOS.Installer.Core.Task
         protected override void DoRun()
         {
             _result = TaskResult.Success;
-            foreach (Task task in _tasks)
+            for (int i = 0; i < _tasks.Count; i++)
             {
+                Task task = _tasks[i];
+                CurrentTask = task;
                 TaskResult result = task.Start();
+                CurrentTask = null;
                 if (result == TaskResult.Error || result == TaskResult.TerminatedByUser)
                 {
                     _result = result;
@@ -41,7 +49,25 @@ namespace VideoOS.Installer.Core.Task
                     _result = TaskResult.Warning;
                     LastWarning = task.LastWarning;
                 }
+                DoRunUpdate(i);
             }
+        }
+
+        /// <summary>
+        /// Stops the task that runs now as well, so the suite ends with its result.
+        /// </summary>
+        public override TaskResult Stop()
+        {
+            CurrentTask?.Stop();
+            return base.Stop();
+        }
+
+        /// <summary>
+        /// Called after the task at the given index has run and the suite goes on, so a subclass
+        /// can hand its results to the next task.
+        /// </summary>
+        protected virtual void DoRunUpdate(int currentTask)
+        {
         }
     }
 }
