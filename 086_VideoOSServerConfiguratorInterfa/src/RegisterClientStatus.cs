@@ -1,7 +1,7 @@
 namespace VideoOS.ServerConfigurator.Interfaces
 {
     /// <summary>
-    /// Sixteen values, so this takes two digits when encoded. Warning grades as a warning, every
+    /// Eighteen values, so this takes two digits when encoded. Warning grades as a warning, every
     /// other value except Success as an error.
     /// </summary>
     public enum RegisterClientStatus
@@ -22,6 +22,8 @@ namespace VideoOS.ServerConfigurator.Interfaces
         RegistrarFailedSetup,
         InnerRegistrationUnhandledException,
         RequestStatusNotSuccesful,
+        ImpersonationFailed,
+        ImpersonationOfExplorerApplicationUserFailed,
         // Other names of the values above.
         OK = Success,
         Ok = Success,
