@@ -19,5 +19,7 @@ namespace VideoOS.Platform
         StandAlone,
         /// <summary>Client.</summary>
         Client,
+        /// <summary>Not known (a window whose mode is not given).</summary>
+        Undefined,
     }
 }

@@ -51,7 +51,7 @@ namespace VideoOS.Transact.ClientPlugin
 
             var transactSourceItemManager = new TransactSourceItemManager(LicenseManager);
             ItemNodes.Add(
-                    new TransactSourceItemNode(transactSourceItemManager, Resources.Strings.SourceItemNodeSingleName, Resources.Strings.SourceItemNodeMultipleName)
+                    new TransactSourceItemNode(transactSourceItemManager, Resources.Strings.SourceItemNodeSingleName, Resources.Strings.SourceItemNodeMultipleName, new List<SecurityAction>())
                 );
 
             // The try block below only sets this flag, so the guarded branch is always taken.

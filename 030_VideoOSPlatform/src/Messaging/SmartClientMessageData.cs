@@ -1,3 +1,4 @@
+using System;
 using VideoOS.Platform.Client;
 
 namespace VideoOS.Platform.Messaging
@@ -86,5 +87,37 @@ namespace VideoOS.Platform.Messaging
         /// Id can be used to update status, should only be used if a new message is coming with the same id. Not displayed immediately.
         /// </summary>
         Low = 2
+    }
+
+    /// <summary>
+    /// A notice for the desktop client's message area, posted with the
+    /// "SmartClient.SmartClientMessageCommand" message: an error, a warning or a task with its progress.
+    /// A notice with the id of an earlier one replaces it.
+    /// </summary>
+    public class SmartClientMessageData
+    {
+        /// <summary>The notice's id.</summary>
+        public Guid MessageId { get; set; }
+
+        /// <summary>The text shown; empty clears the notice.</summary>
+        public string Message { get; set; }
+
+        /// <summary>What kind of notice it is.</summary>
+        public SmartClientMessageDataType MessageType { get; set; }
+
+        /// <summary>Where the notice goes in the list.</summary>
+        public SmartClientMessageDataPriority Priority { get; set; }
+
+        /// <summary>Whether the user may close the notice.</summary>
+        public bool IsClosable { get; set; }
+
+        /// <summary>The state of a task notice.</summary>
+        public SmartClientMessageDataTaskState TaskState { get; set; }
+
+        /// <summary>The progress of a task notice, from 0 to 1.</summary>
+        public double TaskProgress { get; set; }
+
+        /// <summary>The text beside a task's progress.</summary>
+        public string TaskText { get; set; }
     }
 }

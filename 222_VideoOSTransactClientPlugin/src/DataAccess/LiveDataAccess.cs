@@ -78,14 +78,14 @@ namespace VideoOS.Transact.ClientPlugin.DataAccess
                     // are shown to the user and rethrown. Every other fault is retried once a
                     // second until cancelled.
                     if (ex.InnerException is FaultException<QueryServiceFaultDetail> serviceException &&
-                        serviceException.Detail.ErrorCode == QueryServiceErrorCodes.UnknownSource)
+                        serviceException.Detail.ErrorCode == QueryServiceFaultErrorCodes.UnknownSource)
                     {
                         ShowErrorMessage(Strings.LiveDataAccess_UnknownSourceError);
                         throw;
                     }
 
                     if (ex.InnerException is FaultException<QueryServiceFaultDetail> serviceException2 &&
-                        serviceException2.Detail.ErrorCode == QueryServiceErrorCodes.UnlicensedSource)
+                        serviceException2.Detail.ErrorCode == QueryServiceFaultErrorCodes.UnlicensedSource)
                     {
                         ShowErrorMessage(Strings.TransactDataUnlicensedSourceError);
                         throw;
@@ -143,7 +143,7 @@ namespace VideoOS.Transact.ClientPlugin.DataAccess
                 {
                     // Queue containing unknown session:  Start new session
                     if (ex.InnerException is FaultException<QueryServiceFaultDetail> serviceException &&
-                        serviceException.Detail.ErrorCode == QueryServiceErrorCodes.UnknownSession)
+                        serviceException.Detail.ErrorCode == QueryServiceFaultErrorCodes.InvalidSessionId)
                     {
                         EnvironmentManager.Instance.Log(true, "Transact", string.Format(CultureInfo.InvariantCulture, "Failed to get lines for session '{0}' - Starting new session. Error: {1}", _currentSessionId, ex.Message));
                         // Clearing the session id makes the next loop pass start a new session.
@@ -155,7 +155,7 @@ namespace VideoOS.Transact.ClientPlugin.DataAccess
                     // While live, these source errors are shown and retried instead of thrown,
                     // unlike at session start.
                     if (ex.InnerException is FaultException<QueryServiceFaultDetail> serviceException2 &&
-                        serviceException2.Detail.ErrorCode == QueryServiceErrorCodes.UnknownSource)
+                        serviceException2.Detail.ErrorCode == QueryServiceFaultErrorCodes.UnknownSource)
                     {
                         ShowErrorMessage(Strings.LiveDataAccess_UnknownSourceError);
                         await Task.Delay(_retryDelay, cancellationToken);
@@ -163,7 +163,7 @@ namespace VideoOS.Transact.ClientPlugin.DataAccess
                     }
 
                     if (ex.InnerException is FaultException<QueryServiceFaultDetail> serviceException3 &&
-                        serviceException3.Detail.ErrorCode == QueryServiceErrorCodes.UnlicensedSource)
+                        serviceException3.Detail.ErrorCode == QueryServiceFaultErrorCodes.UnlicensedSource)
                     {
                         ShowErrorMessage(Strings.TransactDataUnlicensedSourceError);
                         await Task.Delay(_retryDelay, cancellationToken);
@@ -215,7 +215,7 @@ namespace VideoOS.Transact.ClientPlugin.DataAccess
             {
                 MessageId = _errorMessageId,
                 MessageType = SmartClientMessageDataType.Error,
-                Priority = SmartClientMessageDataPriority.Medium,
+                Priority = SmartClientMessageDataPriority.Normal,
                 IsClosable = true,
                 Message = messageContent
             };

@@ -146,7 +146,7 @@ namespace VideoOS.Transact.ClientPlugin.DataAccess
             VideoOS.Platform.Messaging.SmartClientMessageData data = new VideoOS.Platform.Messaging.SmartClientMessageData();
             data.MessageId = _notificationId;
             data.MessageType = SmartClientMessageDataType.Error;
-            data.Priority = SmartClientMessageDataPriority.Medium;
+            data.Priority = SmartClientMessageDataPriority.Normal;
             data.IsClosable = true;
             data.Message = message;
 

@@ -503,7 +503,7 @@ namespace VideoOS.Transact.ClientPlugin.Export
             {
                 MessageId = Guid.NewGuid(),
                 MessageType = SmartClientMessageDataType.Error,
-                Priority = SmartClientMessageDataPriority.Medium,
+                Priority = SmartClientMessageDataPriority.Normal,
                 IsClosable = true,
                 Message = message
             };

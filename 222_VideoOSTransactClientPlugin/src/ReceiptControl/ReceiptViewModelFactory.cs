@@ -23,13 +23,13 @@ namespace VideoOS.Transact.ClientPlugin.ReceiptControl
         /// </summary>
         internal ReceiptViewModel Create(Guid sourceId, int maxReceiptItems, Mode mode)
         {
-            if (mode == Mode.Live || (mode == Mode.Undefined && ClientControl.Instance.ShownWorkSpace.FQID.ObjectId == ClientControl.LiveBuildInWorkSpaceId))
+            if (mode == Mode.ClientLive || (mode == Mode.Undefined && ClientControl.Instance.ShownWorkSpace.FQID.ObjectId == ClientControl.LiveBuildInWorkSpaceId))
             {
                 return new LiveReceiptViewModel(new LiveDataAccess(_queryClient, sourceId), maxReceiptItems);
             }
             if (EnvironmentManager.Instance.SmartClientInOfflineMode)
                 return new PlaybackReceiptViewModel(new OfflineDataAccess(_importManager, sourceId), maxReceiptItems);
-            if (mode == Mode.Playback || (mode == Mode.Undefined && ClientControl.Instance.ShownWorkSpace.FQID.ObjectId == ClientControl.PlaybackBuildInWorkSpaceId))
+            if (mode == Mode.ClientPlayback || (mode == Mode.Undefined && ClientControl.Instance.ShownWorkSpace.FQID.ObjectId == ClientControl.PlaybackBuildInWorkSpaceId))
                 return new PlaybackReceiptViewModel(new PlaybackDataAccess(_queryClient, sourceId), maxReceiptItems);
             return null;
         }

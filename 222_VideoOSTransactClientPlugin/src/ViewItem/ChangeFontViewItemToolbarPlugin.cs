@@ -43,6 +43,6 @@ namespace VideoOS.Transact.ClientPlugin.ViewItem
         /// With Never, the button always stays on the toolbar and is never moved into an overflow
         /// menu.
         /// </summary>
-        public override ToolbarPluginOverflowMode ToolbarPluginOverflowMode { get { return ToolbarPluginOverflowMode.Never; } }
+        public override ToolbarPluginOverflowMode ToolbarPluginOverflowMode { get { return ToolbarPluginOverflowMode.NeverInOverflow; } }
     }
 }

@@ -1,3 +1,4 @@
+using VideoOS.Platform;
 using VideoOS.Platform.Client;
 using VideoOS.Transact.ClientPlugin.ReceiptControl;
 using VideoOS.Transact.Common;

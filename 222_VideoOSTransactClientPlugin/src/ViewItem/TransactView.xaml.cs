@@ -202,7 +202,7 @@ namespace VideoOS.Transact.ClientPlugin.ViewItem
             // Add cameras
             if (_userControlLoaded && _viewItemManager.ShowCameras && _viewItemManager.FirstCameraSelection != Guid.Empty)
             {
-                Item cameraItem = Configuration.Instance.GetItem(_viewItemManager.FirstCameraSelection, VideoOS.Platform.Kind.Camera);
+                Item cameraItem = Platform.Configuration.Instance.GetItem(_viewItemManager.FirstCameraSelection, VideoOS.Platform.Kind.Camera);
                 if (cameraItem != null)
                 {
                     // The first camera takes the top-left cell of the camera band (row 1 for
@@ -217,7 +217,7 @@ namespace VideoOS.Transact.ClientPlugin.ViewItem
                 // camera can appear alone in its single cell.
                 if (_viewItemManager.SecondCameraSelection != Guid.Empty)
                 {
-                    Item cameraItem2 = Configuration.Instance.GetItem(_viewItemManager.SecondCameraSelection, VideoOS.Platform.Kind.Camera);
+                    Item cameraItem2 = Platform.Configuration.Instance.GetItem(_viewItemManager.SecondCameraSelection, VideoOS.Platform.Kind.Camera);
                     if (cameraItem2 != null)
                     {
                         // The second camera takes the other cell of the band: row 1 for Left and

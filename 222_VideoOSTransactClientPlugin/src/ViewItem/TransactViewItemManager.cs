@@ -77,7 +77,7 @@ namespace VideoOS.Transact.ClientPlugin.ViewItem
                         return sourceItem.RelatedCameras
                             .Select(rc =>
                             {
-                                var item = Configuration.Instance.GetItem(rc, Kind.Camera);
+                                var item = Platform.Configuration.Instance.GetItem(rc, Kind.Camera);
                                 // Cameras the configuration cannot resolve are dropped by the
                                 // Where below.
                                 return item != null ? item.FQID : null;

@@ -66,7 +66,7 @@ namespace VideoOS.Transact.ClientPlugin.ViewItem
         private void FillCameras(TransactSourceItem source)
         {
             var cameras = (source?.RelatedCameras ?? Enumerable.Empty<Guid>().ToList().AsReadOnly())
-                .Select(id => Configuration.Instance.GetItem(id, Kind.Camera))
+                .Select(id => Platform.Configuration.Instance.GetItem(id, Kind.Camera))
                 .Where(camera => camera != null)
                 .Select(camera => Option(camera.FQID.ObjectId, camera.Name))
                 .ToList();

@@ -247,9 +247,9 @@ namespace VideoOS.Transact.ClientPlugin.WorkspaceViewItem
             var message = new SmartClientMessageData
             {
                 MessageId = taskId,
-                MessageType = SmartClientMessageDataType.TaskStatus,
+                MessageType = SmartClientMessageDataType.Task,
                 Priority = SmartClientMessageDataPriority.Low,
-                TaskState = progress < 1 ? SmartClientMessageDataTaskState.Running : SmartClientMessageDataTaskState.Closed,
+                TaskState = progress < 1 ? SmartClientMessageDataTaskState.Running : SmartClientMessageDataTaskState.Complete,
                 TaskProgress = progress,
                 TaskText = text,
                 Message = Strings.Print_MessageText,

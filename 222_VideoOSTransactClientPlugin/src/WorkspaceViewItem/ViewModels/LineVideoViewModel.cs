@@ -23,7 +23,7 @@ namespace VideoOS.Transact.ClientPlugin.WorkspaceViewItem.ViewModels
             {
                 foreach (var cameraId in lineModel.CameraIds)
                 {
-                    var cameraItem = Configuration.Instance.GetItem(cameraId, Kind.Camera);
+                    var cameraItem = Platform.Configuration.Instance.GetItem(cameraId, Kind.Camera);
                     if (cameraItem != null)
                         _transactionCameras.Add(cameraItem);
                 }

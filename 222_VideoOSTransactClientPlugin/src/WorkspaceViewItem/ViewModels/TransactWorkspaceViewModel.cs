@@ -64,7 +64,7 @@ namespace VideoOS.Transact.ClientPlugin.WorkspaceViewItem.ViewModels
             });
             _previousPageCommand = new DelegateCommand(_ => DecreasePageAndSearch(), _ => HasPreviousPage());
             _nextPageCommand = new DelegateCommand(_ => IncreasePageAndSearch(), _ => HasNextPage());
-            Sorting = nameof(TransactQueryResultLineSortOrder.TimeDescending);
+            Sorting = nameof(Platform.Transact.SortOrder.TimeDescending);
 
             _sources = new ObservableCollection<Item<Platform.Item>>();
             
@@ -272,7 +272,7 @@ namespace VideoOS.Transact.ClientPlugin.WorkspaceViewItem.ViewModels
 
                 // For time-descending order the page is sorted again on the client by
                 // LineTimestamp; other sort orders keep the server's order.
-                if (Sorting == nameof(TransactQueryResultLineSortOrder.TimeDescending))
+                if (Sorting == nameof(Platform.Transact.SortOrder.TimeDescending))
                 {
                     lines = result.TransactionLines.OrderByDescending(l => l.LineTimestamp);
                 }
@@ -289,7 +289,7 @@ namespace VideoOS.Transact.ClientPlugin.WorkspaceViewItem.ViewModels
                 // A fault with the UnknownSource code gets its own message; a wrapped
                 // TimeoutException gets the timeout message, and anything else the generic fetch
                 // error.
-                if (queryServiceException != null && queryServiceException.Detail.ErrorCode == (int)QueryServiceErrorCode.UnknownSource)
+                if (queryServiceException != null && queryServiceException.Detail.ErrorCode == QueryServiceFaultErrorCodes.UnknownSource)
                 {
                     ErrorText = Strings.TransactDataUnknownSourceError;
                 }
