@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using System.Drawing;
 using VideoOS.Platform;
 using VideoOS.Platform.Admin;
+using VideoOS.Platform.Background;
+using VideoOS.Platform.RuleAction;
 
 namespace VideoOS.CUDAPlugin
 {
@@ -80,11 +82,24 @@ namespace VideoOS.CUDAPlugin
         public override string Manufacturer => "VideoOS plugin";
 
         /// <summary>
+        /// The action that the event server's rules run, and the background plugin that forwards what it sends.
+        /// </summary>
+        private CUDAActionManager _actionManager;
+
+        private List<BackgroundPlugin> _backgroundPlugins;
+
+        /// <summary>
         /// Initializes the plugin
         /// </summary>
         public override void Init()
         {
+            _actionManager = new CUDAActionManager();
+            _backgroundPlugins = new List<BackgroundPlugin> { new CUDABackgroundPlugin(_actionManager) };
         }
+
+        public override List<BackgroundPlugin> BackgroundPlugins => _backgroundPlugins;
+
+        public override ActionManager ActionManager => _actionManager;
 
         /// <summary>
         /// A list of ToolsOptionsDialogAddon objects. One entry for each dialog to be added under Tools->Options.

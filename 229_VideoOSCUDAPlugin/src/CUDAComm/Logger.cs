@@ -6,8 +6,9 @@ namespace VideoOS.CUDAPlugin.CUDAComm
 {
     /// <summary>
     /// Forwards ILogger calls to the platform log; every level is enabled and scopes do nothing.
+    /// It is also the plug-in's VideoOS.Utilities logger, which its data, state and sending parts take.
     /// </summary>
-    public class Logger : ILogger
+    public class Logger : ILogger, VideoOS.Utilities.Diagnostics.Logging.ILogger
     {
         private readonly object _scopeToken = new object();
 
@@ -28,6 +29,11 @@ namespace VideoOS.CUDAPlugin.CUDAComm
             // Only Warning and above pass true first; the source name carries the level, e.g.
             // CUDAPlugin:Information.
             EnvironmentManager.Instance.Log(logLevel >= LogLevel.Warning, "CUDAPlugin:" + logLevel, formatter(state, exception));
+        }
+
+        public void Log(bool isError, string text)
+        {
+            EnvironmentManager.Instance.Log(isError, "CUDAPlugin", text);
         }
     }
 }

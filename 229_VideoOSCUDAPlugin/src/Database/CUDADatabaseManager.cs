@@ -8,6 +8,7 @@ using System.Reflection;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Xml.Serialization;
+using VideoOS.CUDAPlugin.CUDAComm;
 using VideoOS.CUDAPlugin.MessageHandlers;
 using VideoOS.Platform;
 using VideoOS.Utilities.Database;

@@ -15,11 +15,11 @@ namespace VideoOS.CUDAPlugin.MessageHandlers
         public CUDAInfo() 
         {
         }
-        public CUDAInfo(int code, CUDAType type, bool error)
+        public CUDAInfo(int code, CUDAType type, bool active)
         {
             Type = type;
             Code = code;
-            Error = error;
+            Error = active;
         }
 
         public string Message { get; set; }

@@ -9,7 +9,7 @@ namespace VideoOS.CUDAPlugin.MessageHandlers
     {
         public static Item GetItem(FQID fqid)
         {
-            return Configuration.Instance.GetItem(fqid);
+            return VideoOS.Platform.Configuration.Instance.GetItem(fqid);
         }
 
         /// <summary>
@@ -17,12 +17,12 @@ namespace VideoOS.CUDAPlugin.MessageHandlers
         /// </summary>
         public static Item GetParent(FQID fqid)
         {
-            return Configuration.Instance.GetItem(fqid.ServerId, fqid.ParentId, Kind.Server);
+            return VideoOS.Platform.Configuration.Instance.GetItem(fqid.ServerId, fqid.ParentId, Kind.Server);
         }
 
         public static Item GetParent(Item source)
         {
-            return Configuration.Instance.GetItem(source.FQID.ServerId, source.FQID.ParentId, Kind.Server);
+            return VideoOS.Platform.Configuration.Instance.GetItem(source.FQID.ServerId, source.FQID.ParentId, Kind.Server);
         }
     }
 }
