@@ -16,7 +16,9 @@ namespace VideoOS.IDM.IDM2LocalService
     {
         public WebService()
         {
-            Url = ConfigurationManager.AppSettings["IDM2LocalServiceUrl"];
+            var url = ConfigurationManager.AppSettings["IDM2LocalServiceUrl"];
+            if (url != null)
+                Url = url;
         }
 
         /// <summary>
