@@ -5,6 +5,7 @@ using System.Security.Cryptography;
 using System.Xml;
 using VideoOS.Utilities.Cryptography;
 using VideoOS.Common.Utilities.Cryptography;
+using VideoOS.Common.Crypto;
 using System.Text.RegularExpressions;
 
 

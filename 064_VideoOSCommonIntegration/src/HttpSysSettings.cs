@@ -164,12 +164,12 @@ namespace VideoOS.Common.Integration
                             }
                             catch (System.Exception ex)
                             {
-                                throw new ChangeEncryptionException(Properties.ChangeEncryptionTextResources.FindRecorderServiceUserFailed, ex);
+                                throw new ChangeEncryptionException(Properties.ChangeEncryptionTextResources.FindServiceUserFailed, ex);
                             }
 
                             if (sid == null)
                             {
-                                throw new ChangeEncryptionException(Properties.ChangeEncryptionTextResources.FindRecorderServiceUserSidFailed);
+                                throw new ChangeEncryptionException(Properties.ChangeEncryptionTextResources.FindServiceUserSidFailed);
                             }
                         }
 
@@ -235,12 +235,12 @@ namespace VideoOS.Common.Integration
                         }
                         catch (System.Exception ex)
                         {
-                            throw new ChangeEncryptionException(Properties.ChangeEncryptionTextResources.FindRecorderServiceUserFailed, ex);
+                            throw new ChangeEncryptionException(Properties.ChangeEncryptionTextResources.FindServiceUserFailed, ex);
                         }
 
                         if (sid == null)
                         {
-                            throw new ChangeEncryptionException(Properties.ChangeEncryptionTextResources.FindRecorderServiceUserSidFailed);
+                            throw new ChangeEncryptionException(Properties.ChangeEncryptionTextResources.FindServiceUserSidFailed);
                         }
                     }
 

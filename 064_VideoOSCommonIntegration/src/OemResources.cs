@@ -42,6 +42,7 @@ namespace VideoOS.Common.Integration
         private VideoWallResources videoWallResources;
         private ServiceChannelResources serviceChannelResources;
         private SmartClientResources smartClientResources;
+        private DataCollectorResources dataCollectorResources;
 
         /// <summary>
         /// Explicit interface member routes through the singleton, not this object, so a
@@ -432,6 +433,25 @@ namespace VideoOS.Common.Integration
             }
         }
 
+
+        /// <summary>
+        /// Access Data Collector-specific resource objects.
+        /// </summary>
+        public DataCollectorResources DataCollector
+        {
+            get
+            {
+                if (dataCollectorResources != null)
+                    return dataCollectorResources;
+                lock (sync)
+                {
+                    if (dataCollectorResources != null)
+                        return dataCollectorResources;
+                    dataCollectorResources = new DataCollectorResources(XPCOResourcePackage);
+                    return dataCollectorResources;
+                }
+            }
+        }
 
         /// <summary>
         /// Access Smart Client-specific resource objects.

@@ -10,6 +10,11 @@ namespace VideoOS.Common.Integration.Command
         /// <summary>
         /// Name of unsupported hardware.
         /// </summary>
+        /// <summary>Error codes: the remote system's type, or its version, is unknown; the version is not supported.</summary>
+        public const int UnknownType = 1;
+        public const int UnknownVersion = 2;
+        public const int Unsupported = 3;
+
         [System.Runtime.Serialization.DataMember]
         public string ProductName { get; private set; }
 

@@ -1687,5 +1687,176 @@ namespace VideoOS.Common.Integration.Properties {
                 return ResourceManager.GetString("VideoCreateError", resourceCulture);
             }
         }
+        /// <summary>
+        ///   Looks up a localized string similar to TriggerTime.
+        /// </summary>
+        internal static string BookmarkEntryAliasTriggerTime {
+            get {
+                return ResourceManager.GetString("BookmarkEntryAliasTriggerTime", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to EventName.
+        /// </summary>
+        internal static string BookmarkEntryAliasEventName {
+            get {
+                return ResourceManager.GetString("BookmarkEntryAliasEventName", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to DeviceName.
+        /// </summary>
+        internal static string BookmarkEntryAliasDeviceName {
+            get {
+                return ResourceManager.GetString("BookmarkEntryAliasDeviceName", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to RuleName.
+        /// </summary>
+        internal static string BookmarkEntryAliasRuleName {
+            get {
+                return ResourceManager.GetString("BookmarkEntryAliasRuleName", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to RecorderName.
+        /// </summary>
+        internal static string BookmarkEntryAliasRecorderName {
+            get {
+                return ResourceManager.GetString("BookmarkEntryAliasRecorderName", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to TriggerTime.
+        /// </summary>
+        internal static string LogEntryAliasTypeTriggerTime {
+            get {
+                return ResourceManager.GetString("LogEntryAliasTypeTriggerTime", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to EventName.
+        /// </summary>
+        internal static string LogEntryAliasTypeEventName {
+            get {
+                return ResourceManager.GetString("LogEntryAliasTypeEventName", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to DeviceName.
+        /// </summary>
+        internal static string LogEntryAliasTypeDeviceName {
+            get {
+                return ResourceManager.GetString("LogEntryAliasTypeDeviceName", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to RuleName.
+        /// </summary>
+        internal static string LogEntryAliasTypeRuleName {
+            get {
+                return ResourceManager.GetString("LogEntryAliasTypeRuleName", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to RecorderName.
+        /// </summary>
+        internal static string LogEntryAliasTypeRecorderName {
+            get {
+                return ResourceManager.GetString("LogEntryAliasTypeRecorderName", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to TriggerTime.
+        /// </summary>
+        internal static string NotificationEntryAliasTriggerTime {
+            get {
+                return ResourceManager.GetString("NotificationEntryAliasTriggerTime", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to DeviceName.
+        /// </summary>
+        internal static string NotificationEntryAliasDeviceName {
+            get {
+                return ResourceManager.GetString("NotificationEntryAliasDeviceName", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to HardwareName.
+        /// </summary>
+        internal static string NotificationEntryAliasHardwareName {
+            get {
+                return ResourceManager.GetString("NotificationEntryAliasHardwareName", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to RuleName.
+        /// </summary>
+        internal static string NotificationEntryAliasRuleName {
+            get {
+                return ResourceManager.GetString("NotificationEntryAliasRuleName", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to RecorderName.
+        /// </summary>
+        internal static string NotificationEntryAliasRecorderName {
+            get {
+                return ResourceManager.GetString("NotificationEntryAliasRecorderName", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to The PTZ arguments are missing..
+        /// </summary>
+        internal static string PtzArgsNull {
+            get {
+                return ResourceManager.GetString("PtzArgsNull", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Default Client Profile.
+        /// </summary>
+        internal static string ClientProfileDefaultProfileName {
+            get {
+                return ResourceManager.GetString("ClientProfileDefaultProfileName", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to The default client profile.
+        /// </summary>
+        internal static string ClientProfileDefaultProfileDescription {
+            get {
+                return ResourceManager.GetString("ClientProfileDefaultProfileDescription", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Basic authentication.
+        /// </summary>
+        internal static string ServerTypeNameBasic {
+            get {
+                return ResourceManager.GetString("ServerTypeNameBasic", resourceCulture);
+            }
+        }
+        
     }
 }
