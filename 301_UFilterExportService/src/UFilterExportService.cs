@@ -62,7 +62,7 @@ namespace UFilterExportService
                 Settings settings = Util.GetLoginSettings();
                 _recordingServers = settings.RecordingServers;
                 Uri serverUri = new Uri(settings.CalbeviaUrl);
-                if (settings.Mode == LoginMode.Windows)
+                if (settings.Mode == LoginMode.DEFAULT)
                     Environment.AddServer(false, serverUri, CredentialCache.DefaultNetworkCredentials, false);
                 else
                     Environment.AddServer(false, serverUri,
@@ -141,7 +141,7 @@ namespace UFilterExportService
                     UFilterConfig config = UFilterConfig.FromProperties(message.Data as Dictionary<string, string>);
                     switch (config.ForwardType)
                     {
-                        case ForwardType.Once:
+                        case ForwardType.ONCE:
                             var success =
                                 _cameraManager.StartUntilDateTime(cameraId, config, ts);
                             // The run span is set whether or not the start succeeded.
@@ -149,7 +149,7 @@ namespace UFilterExportService
                             if (success)
                                 StartJpegSource(cameraItem, config.FrameRate);
                             break;
-                        case ForwardType.UntilEndOfEvent:
+                        case ForwardType.UNTIL_STOPPED:
                             var res =
                                 _cameraManager.StartUntilEndEvent(cameraId, config, ts);
                             if (res)
@@ -408,7 +408,7 @@ namespace UFilterExportService
             {
                 BoundingBox = new BoundingBox
                 {
-                    Color = box.Type == ClassType.Person ? PersonColor : VehicleColor,
+                    Color = box.Type == ClassType.PERSON ? PersonColor : VehicleColor,
                     Left = box.X1,
                     Top = box.Y1,
                     Right = box.X1 + box.W,
