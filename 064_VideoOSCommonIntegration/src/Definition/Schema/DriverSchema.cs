@@ -7,7 +7,7 @@ namespace VideoOS.Common.Integration.Definition.Schema {
   [System.SerializableAttribute()]
   [System.Diagnostics.DebuggerStepThroughAttribute()]
   [System.ComponentModel.DesignerCategoryAttribute("code")]
-  public class deviceType {
+  public partial class deviceType {
     
     private implementationType implementationField;
     
@@ -162,7 +162,7 @@ namespace VideoOS.Common.Integration.Definition.Schema {
     [System.SerializableAttribute()]
     [System.Diagnostics.DebuggerStepThroughAttribute()]
     [System.ComponentModel.DesignerCategoryAttribute("code")]
-    public class streamType {
+    public partial class streamType {
         
         private string nameField;
         
@@ -324,7 +324,7 @@ namespace VideoOS.Common.Integration.Definition.Schema {
     [System.SerializableAttribute()]
     [System.ComponentModel.DesignerCategoryAttribute("code")]
     [System.Diagnostics.DebuggerStepThroughAttribute()]
-    public class typedefType
+    public partial class typedefType
     {
         private typedefcontentType[] itemsField;
 
@@ -404,7 +404,7 @@ namespace VideoOS.Common.Integration.Definition.Schema {
     [System.SerializableAttribute()]
     [System.Diagnostics.DebuggerStepThroughAttribute()]
     [System.ComponentModel.DesignerCategoryAttribute("code")]
-    public class eventType {
+    public partial class eventType {
         
         private string nameField;
         
@@ -558,7 +558,7 @@ namespace VideoOS.Common.Integration.Definition.Schema {
     [System.SerializableAttribute()]
     [System.ComponentModel.DesignerCategoryAttribute("code")]
     [System.Diagnostics.DebuggerStepThroughAttribute()]
-    public class enumValueType
+    public partial class enumValueType
     {
         private string nameField;
         private string tagField;
@@ -668,7 +668,7 @@ namespace VideoOS.Common.Integration.Definition.Schema {
     [System.SerializableAttribute()]
     [System.Diagnostics.DebuggerStepThroughAttribute()]
     [System.ComponentModel.DesignerCategoryAttribute("code")]
-    public class driverType {
+    public partial class driverType {
         
         private string versionField;
         
@@ -748,11 +748,11 @@ namespace VideoOS.Common.Integration.Definition.Schema {
     /// </summary>
     /// <param name="type">The type to find</param>
     /// <returns>The capability with the specified type or null</returns>
-    public VideoOS.Common.Definition.Schema.capabilityType FindCapabilityByType(typeType type) {
+    public capabilityType FindCapabilityByType(typeType type) {
       if (type == null)
         return null;
       
-      return FindCapabilityByType(type.name);
+      return FindCapabilityByTypeName(type.name);
     }
 
     /// <summary>
@@ -760,7 +760,7 @@ namespace VideoOS.Common.Integration.Definition.Schema {
     /// </summary>
     /// <param name="type">The type name to find</param>
     /// <returns>The capability with the specified type or null</returns>
-    public VideoOS.Common.Definition.Schema.capabilityType FindCapabilityByType(string typeName) {
+    public capabilityType FindCapabilityByTypeName(string typeName) {
       foreach (capabilityType c in capability) {
 	if (c.type == typeName)
 	  return c;
@@ -768,7 +768,7 @@ namespace VideoOS.Common.Integration.Definition.Schema {
       return null;
     }
 
-    public VideoOS.Common.Definition.Schema.capabilityType FindCapabilityByName(string name) {
+    public capabilityType FindCapabilityByName(string name) {
       foreach (capabilityType c in capability) {
         if (c.name == name)
           return c;
@@ -776,7 +776,7 @@ namespace VideoOS.Common.Integration.Definition.Schema {
       return null;
     }
 
-    public VideoOS.Common.Definition.Schema.capabilityType FindCapabilityByTypeNames(string[] typeNames) {
+    public capabilityType FindCapabilityByTypeNames(string[] typeNames) {
       foreach (string typeName in typeNames) {
         foreach (capabilityType c in capability) {
           if (c.type == typeName)
@@ -814,7 +814,7 @@ namespace VideoOS.Common.Integration.Definition.Schema {
     [System.SerializableAttribute()]
     [System.Diagnostics.DebuggerStepThroughAttribute()]
     [System.ComponentModel.DesignerCategoryAttribute("code")]
-    public class capabilityType {
+    public partial class capabilityType {
         
         private string nameField;
         
@@ -1475,4 +1475,115 @@ namespace VideoOS.Common.Integration.Definition.Schema {
         }
     }
 
+}
+
+namespace VideoOS.Common.Integration.Definition.Schema {
+  // Members of the newer schema that the definition classes read.
+
+  public partial class deviceType {
+
+    /// <remarks/>
+    [System.Xml.Serialization.XmlArrayItemAttribute("supportedstreamtype", IsNullable=false)]
+    public supportedstreamtypeType[] supportedstreamtypes { get; set; }
+
+    /// <remarks/>
+    [System.Xml.Serialization.XmlArrayItemAttribute("metadataitem", IsNullable=false)]
+    public metadataitemType[] metadataitems { get; set; }
+
+    /// <remarks/>
+    [System.Xml.Serialization.XmlArrayItemAttribute("event", IsNullable=false)]
+    public supportedeventType[] supportedevents { get; set; }
+
+    /// <summary>The device's index, from the hwid of its capabilities.</summary>
+    public int GetDeviceIndex() {
+      return new VideoOS.Common.Integration.Definition.DeviceHwid(capabilities.hwid).Index;
+    }
+
+    /// <summary>The device's type (a DeviceTypeEnum value), from the hwid of its capabilities.</summary>
+    public int GetDeviceType() {
+      return (int)new VideoOS.Common.Integration.Definition.DeviceHwid(capabilities.hwid).Type;
+    }
+  }
+
+  public partial class driverType {
+
+    /// <remarks/>
+    [System.Xml.Serialization.XmlAttributeAttribute()]
+    public string number { get; set; }
+
+    /// <remarks/>
+    public proxyprocessType proxyprocess { get; set; }
+
+    /// <remarks/>
+    public deviceconnectionType deviceconnection { get; set; }
+  }
+
+  [System.SerializableAttribute()]
+  [System.ComponentModel.DesignerCategoryAttribute("code")]
+  public class proxyprocessType {
+
+    /// <remarks/>
+    [System.Xml.Serialization.XmlAttributeAttribute()]
+    public bool supportsdistribution { get; set; }
+  }
+
+  public partial class eventType {
+
+    /// <remarks/>
+    [System.Xml.Serialization.XmlAttributeAttribute()]
+    public string countereventreferenceid { get; set; }
+
+    /// <remarks/>
+    [System.Xml.Serialization.XmlArrayItemAttribute("metadataentry", IsNullable=false)]
+    public metadataentryType[] metadata { get; set; }
+
+    /// <remarks/>
+    [System.Xml.Serialization.XmlAttributeAttribute()]
+    public string dynamic { get; set; }
+  }
+
+  public partial class streamType {
+
+    /// <remarks/>
+    [System.Xml.Serialization.XmlAttributeAttribute()]
+    public string streamtype { get; set; }
+  }
+
+  public partial class enumValueType {
+
+    /// <remarks/>
+    [System.Xml.Serialization.XmlAttributeAttribute()]
+    public string select { get; set; }
+  }
+
+  public partial class typedefType {
+
+    /// <remarks/>
+    [System.Xml.Serialization.XmlAttributeAttribute()]
+    public string select { get; set; }
+  }
+
+  public partial class capabilityType {
+
+    /// <remarks/>
+    [System.Xml.Serialization.XmlAttributeAttribute()]
+    public bool initset { get; set; }
+
+    /// <remarks/>
+    [System.Xml.Serialization.XmlIgnoreAttribute()]
+    public bool initsetSpecified { get; set; }
+  }
+
+  public partial class eventsType {
+
+    /// <remarks/>
+    [System.Xml.Serialization.XmlAttributeAttribute()]
+    public string maxcount { get; set; }
+  }
+
+  public partial class metadataitemType {
+
+    /// <remarks/>
+    public displaynameType displayname { get; set; }
+  }
 }
