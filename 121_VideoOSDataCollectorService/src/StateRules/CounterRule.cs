@@ -18,12 +18,12 @@ namespace VideoOS.DataCollector.Service
         }
 
         /// <summary>
-        /// A counter that is not active (no value) changes nothing.
+        /// A counter that is not active (no value), or has no value yet, changes nothing.
         /// </summary>
         protected override StateChange DoSample()
         {
             PerformanceCounterValue value = _sampler.GetCounterSample(CounterPath);
-            if (value == null)
+            if (value == null || value is UnknownPerformanceCounterValue)
             {
                 return null;
             }
