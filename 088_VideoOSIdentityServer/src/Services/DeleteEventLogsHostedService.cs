@@ -8,6 +8,7 @@ using VideoOS.IdentityServer.Helper;
 using VideoOS.IdentityServer.Repositories.Interfaces;
 using VideoOS.Utilities;
 using VideoOS.Utilities.Timers;
+using ITimer = VideoOS.Utilities.Timers.ITimer;
 
 namespace VideoOS.IdentityServer.Services;
 
