@@ -257,6 +257,8 @@ namespace VideoOS.Common.Integration
     {
         Reload = 0,
         Update = 1,
+        MergeSetting = 2,
+        ClearExisting = 3,
     }
 
     /// <summary>
