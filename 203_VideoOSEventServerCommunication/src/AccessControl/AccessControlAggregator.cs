@@ -15,7 +15,7 @@ namespace VideoOS.EventServer.Communication.AccessControl
     /// the response or the exception as a FailInfo. One server's failure never hides another
     /// server's answer.
     /// </summary>
-    public class AccessControlAggregator
+    public partial class AccessControlAggregator
     {
         private AccessControlClientManager _manager;
 
