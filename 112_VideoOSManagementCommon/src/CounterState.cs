@@ -10,7 +10,11 @@ namespace VideoOS.Management.Common
         Undefined = 0,
         Normal = 1,
         Warning = 2,
-        Critical = 3
+        Critical = 3,
+        // Other names of the values above, which the data collector service uses: a removed
+        // rule's state is no longer available.
+        Ok = Normal,
+        NotAvailable = Undefined
     }
 }
 #pragma warning restore

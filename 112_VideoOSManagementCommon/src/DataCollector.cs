@@ -73,6 +73,12 @@ namespace VideoOS.Management.Common
         [OperationContract]
         void DeleteStateData(CounterStateChangeData data);
 
+        /// <summary>
+        /// Deletes the collector's states on every path but the active ones.
+        /// </summary>
+        [OperationContract]
+        void DeleteStateDataFromDataCollector(int dataCollectorId, string[] activePaths);
+
         [OperationContract]
         HistoricSample[] GetHistoricSamples(HistoricSampleRequestData data);
     }

@@ -206,6 +206,11 @@ namespace VideoOS.Management.Common
             Channel.DeleteStateData(data);
         }
 
+        public void DeleteStateDataFromDataCollector(int dataCollectorId, string[] activePaths)
+        {
+            Channel.DeleteStateDataFromDataCollector(dataCollectorId, activePaths);
+        }
+
         /// <summary>
         /// Gets the historic samples.
         /// </summary>

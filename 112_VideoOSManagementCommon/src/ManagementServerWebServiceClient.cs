@@ -188,6 +188,11 @@ namespace VideoOS.Management.Common
             _manager.CallWithRetryLock(c => c.DeleteStateData(data), null);
         }
 
+        public void DeleteStateDataFromDataCollector(int dataCollectorId, string[] activePaths)
+        {
+            _manager.CallWithRetryLock(c => c.DeleteStateDataFromDataCollector(dataCollectorId, activePaths), null);
+        }
+
         /// <summary>
         /// Disposing closes the manager's current connection. SuppressFinalize stops the finalizer
         /// from running afterwards.

@@ -39,6 +39,21 @@ namespace VideoOS.Utilities.Service
 
         public bool StartOnInstall { get; set; }
 
+        /// <summary>
+        /// The command line the service is installed with; empty keeps the installed assembly's
+        /// path.
+        /// </summary>
+        public string Path { get; set; }
+
+        public override void Install(System.Collections.IDictionary stateSaver)
+        {
+            if (!string.IsNullOrEmpty(Path))
+            {
+                Context.Parameters["assemblypath"] = Path;
+            }
+            base.Install(stateSaver);
+        }
+
         protected override void OnAfterInstall(System.Collections.IDictionary savedState)
         {
             base.OnAfterInstall(savedState);
