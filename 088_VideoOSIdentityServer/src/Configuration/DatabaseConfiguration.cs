@@ -9,7 +9,7 @@ namespace VideoOS.IdentityServer.Configuration
     {
         public DatabaseConfiguration()
         {
-            var secureStorage = new SqlConnectionSecureStorage(SqlConnectionServerType.IdentityServerConfiguration);
+            var secureStorage = new SqlConnectionSecureStorage(SqlConnectionServerType.IDP);
             ConnectionString = secureStorage.ReadAndSecureConnectionString();
         }
 

@@ -18,10 +18,10 @@ namespace VideoOS.IdentityServer.Model
         public ErrorResponse ClientNotFound(string clientId) =>
             Error("ClientNotFound", $"Client '{clientId}' was not found.");
 
-        public ErrorResponse LoginProviderNotFound(string providerId) =>
+        public ErrorResponse LoginProviderNotFound(Guid providerId) =>
             Error("LoginProviderNotFound", $"Login provider '{providerId}' was not found.");
 
-        public ErrorResponse DuplicateLoginProvider(string providerId) =>
+        public ErrorResponse DuplicateLoginProvider(Guid providerId) =>
             Error("DuplicateLoginProvider", $"Login provider '{providerId}' already exists.");
 
         public ErrorResponse DuplicateDisplayName(string displayName) =>

@@ -7,6 +7,10 @@ namespace VideoOS.IdentityServer.Model
     /// </summary>
     public class ApiError
     {
+        public ApiError()
+        {
+        }
+
         public ApiError(string code, string description)
         {
             Code = code;
@@ -18,8 +22,8 @@ namespace VideoOS.IdentityServer.Model
         {
         }
 
-        public string Code { get; }
+        public string Code { get; set; }
 
-        public string Description { get; }
+        public string Description { get; set; }
     }
 }

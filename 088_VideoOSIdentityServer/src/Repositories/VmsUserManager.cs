@@ -118,12 +118,12 @@ namespace VideoOS.IdentityServer.Repositories
                 var claimType = resourceParameters.ClaimType.Trim();
                 // The type and value filters are applied independently. Together they can match a
                 // user whose type and value come from different claims.
-                query = query.Where(a => a.Claims.SingleOrDefault(s => s.ClaimType == claimType) is not null);
+                query = query.Where(a => a.Claims.SingleOrDefault(s => s.ClaimType == claimType) != null);
             }
             if (resourceParameters.ClaimValue != null)
             {
                 var claimValue = resourceParameters.ClaimValue.Trim();
-                query = query.Where(a => a.Claims.SingleOrDefault(s => s.ClaimValue == claimValue) is not null);
+                query = query.Where(a => a.Claims.SingleOrDefault(s => s.ClaimValue == claimValue) != null);
             }
             return await query.ToListAsync();
         }

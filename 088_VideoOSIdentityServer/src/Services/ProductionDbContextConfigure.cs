@@ -44,7 +44,7 @@ namespace VideoOS.IdentityServer.Services
 
                         // Enable retries on failure
                         sql.EnableRetryOnFailure(
-                           retryCount: 10,
+                           maxRetryCount: 10,
                            maxRetryDelay: TimeSpan.FromSeconds(30),
                            errorNumbersToAdd: SqlErrorCodesToRetryOn.ErrorCodes);
                     });

@@ -137,11 +137,12 @@ namespace VideoOS.IdentityServer.Areas.Identity.Pages.ExternalLogin
 
             var identityResult = await _userManager.CreateUserAsync(
                 user,
-                loginInfo: new UserLoginInfo(
+                password: null,
+                userLoginInfo: new UserLoginInfo(
                     info.LoginProvider.ToUpperInvariant(),
                     info.ProviderKey,
                     info.ProviderDisplayName),
-                externalClaims: externalClaims);
+                claims: externalClaims);
 
             return identityResult;
         }
