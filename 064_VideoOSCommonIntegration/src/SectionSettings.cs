@@ -150,6 +150,16 @@ namespace VideoOS.Common.Integration
             }
         }
 
+        protected SettingEntry FindEntry(string section, string name)
+        {
+            lock (_data)
+            {
+                SettingsCollection sectionTable;
+                SettingEntry entry;
+                return _data.TryGetValue(section, out sectionTable) && sectionTable.TryGetValue(name, out entry) ? entry : null;
+            }
+        }
+
         /// <summary>The entry of the section whose type id is <paramref name="typeId"/> (compared without case), or null.</summary>
         protected SettingEntry FindByTypeId(string section, string typeId)
         {
@@ -408,6 +418,12 @@ namespace VideoOS.Common.Integration
         public void CreateOrUpdate(string section, string name, string value, string typeId)
         {
             base.Set(section, name, value, typeId);
+        }
+
+        /// <summary>The type id of a setting, or null.</summary>
+        public string GetTypeId(string section, string name)
+        {
+            return FindEntry(section, name)?.TypeId;
         }
 
         /// <summary>The value of the section's setting of the given type, or null.</summary>

@@ -250,6 +250,15 @@ namespace VideoOS.Common.Integration.Definition
 		/// Falls back to the raw product id, or null when none is set, when no supported product id
 		/// has a matching name.
 		/// </summary>
+		/// <summary>
+		/// The display text of the current value of the capability whose type has the given reference id,
+		/// or null when the hardware has no such capability.
+		/// </summary>
+		public string GetCapabilityDisplayValue(DriverSettings settings, Guid typeReferenceId)
+		{
+			return DefinitionUtility.GetCapabilityDisplayValue(this, settings, typeReferenceId);
+		}
+
 		public string ProductIdDisplayNameResolved()
 		{
 			foreach (Schema.enumValueType et in this.mainDefinition.Base.GetSupportedProductIds())

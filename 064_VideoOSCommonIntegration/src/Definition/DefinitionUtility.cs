@@ -1,0 +1,206 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Security.Cryptography;
+using System.Text;
+using System.Xml;
+
+namespace VideoOS.Common.Integration.Definition
+{
+    /// <summary>
+    /// Helpers over the driver definition schema: typed values, static settings, display names,
+    /// the type ids of settings and the key under which a hardware definition is stored.
+    /// </summary>
+    public static class DefinitionUtility
+    {
+        /// <summary>
+        /// Decodes a value into the type of <paramref name="type"/> with <paramref name="provider"/>;
+        /// null stays null.
+        /// </summary>
+        public static object DecodeTypedValue(Schema.datatype type, object value, IFormatProvider provider)
+        {
+            if (value == null)
+                return null;
+            switch (type)
+            {
+                case Schema.datatype.@bool:
+                    return Convert.ToBoolean(value, provider);
+                case Schema.datatype.@int:
+                    return Convert.ToInt32(value, provider);
+                case Schema.datatype.@double:
+                    return Convert.ToDouble(value, provider);
+                case Schema.datatype.@string:
+                    return Convert.ToString(value, provider);
+                default:
+                    throw new NotSupportedException();
+            }
+        }
+
+        /// <summary>
+        /// The value of the static setting <paramref name="name"/> of the hardware element
+        /// <paramref name="hwid"/> in the definition's properties, or null.
+        /// </summary>
+        public static string GetStaticSettingValue(Schema.definition def, string hwid, string name)
+        {
+            if (def.properties == null)
+                return null;
+            foreach (Schema.settingsType settings in def.properties)
+            {
+                if (settings.hwid != hwid)
+                    continue;
+                if (settings.setting != null)
+                {
+                    foreach (Schema.settingType setting in settings.setting)
+                    {
+                        if (setting.name == name)
+                            return setting.value;
+                    }
+                }
+                return null;
+            }
+            return null;
+        }
+
+        /// <summary>
+        /// The text of a display name.
+        /// </summary>
+        public static string ResolveDisplayName(Schema.displaynameType displayName)
+        {
+            return displayName.Value;
+        }
+
+        /// <summary>
+        /// The key under which a hardware definition is stored: the Base64 SHA-256 digest of its XML,
+        /// so that equal definitions share one key.
+        /// </summary>
+        public static string CreateUniqueHardwareDefinitionKey(string definitionXml)
+        {
+            if (definitionXml == null)
+                throw new ArgumentNullException(nameof(definitionXml));
+            using (SHA256 sha = SHA256.Create())
+            {
+                return Convert.ToBase64String(sha.ComputeHash(Encoding.UTF8.GetBytes(definitionXml)));
+            }
+        }
+
+        /// <summary>
+        /// Removes the settings of the one unit (the definition's top-level properties) from a hardware
+        /// definition, leaving what all units of the driver share.
+        /// </summary>
+        public static string RemoveHardwareSpecificInfoFromHardwareDefinitionXml(string definitionXml)
+        {
+            if (string.IsNullOrEmpty(definitionXml))
+                return definitionXml;
+            var doc = new XmlDocument { XmlResolver = null, PreserveWhitespace = true };
+            doc.LoadXml(definitionXml);
+            var remove = new List<XmlNode>();
+            foreach (XmlNode node in doc.DocumentElement.ChildNodes)
+            {
+                if (string.Equals(node.Name, SectionSettings.XmlRootName, StringComparison.OrdinalIgnoreCase))
+                    remove.Add(node);
+            }
+            if (remove.Count == 0)
+                return definitionXml;
+            foreach (XmlNode node in remove)
+                doc.DocumentElement.RemoveChild(node);
+            return doc.OuterXml;
+        }
+
+        /// <summary>
+        /// Gives each setting of the settings XML the reference id of the type of its capability in the
+        /// definition; settings that already have one keep it unless <paramref name="replaceExisting"/>.
+        /// </summary>
+        public static string InsertTypeAttributeInHardwareSettingXml(string settingsXml, string definitionXml, bool replaceExisting)
+        {
+            return InsertTypeAttributeInHardwareSettingXml(settingsXml, MainDefinition.LoadXml(definitionXml), replaceExisting);
+        }
+
+        /// <summary>
+        /// Gives each setting of the settings XML the reference id of the type of its capability in the
+        /// definition; settings that already have one keep it unless <paramref name="replaceExisting"/>.
+        /// </summary>
+        public static string InsertTypeAttributeInHardwareSettingXml(string settingsXml, MainDefinition definition, bool replaceExisting)
+        {
+            if (string.IsNullOrEmpty(settingsXml) || definition == null)
+                return settingsXml;
+            Schema.definition def = definition.Base;
+            var settings = new DriverSettings(settingsXml);
+            var capabilities = new Dictionary<string, Schema.capabilitiesType>(StringComparer.Ordinal);
+            foreach (Schema.capabilitiesType caps in AllCapabilities(def))
+            {
+                if (caps != null && caps.hwid != null && !capabilities.ContainsKey(caps.hwid))
+                    capabilities.Add(caps.hwid, caps);
+            }
+            foreach (string section in settings.GetSectionNames())
+            {
+                Schema.capabilitiesType caps;
+                if (!capabilities.TryGetValue(section, out caps) || caps.capability == null)
+                    continue;
+                foreach (string name in settings.GetSectionSettingNames(section))
+                {
+                    Schema.capabilityType capability = caps.FindCapabilityByName(name);
+                    Schema.typeType type = capability == null ? null : def.FindTypeByName(capability.type);
+                    if (type == null || string.IsNullOrEmpty(type.referenceid))
+                        continue;
+                    if (!replaceExisting && settings.GetTypeId(section, name) != null)
+                        continue;
+                    settings.CreateOrUpdate(section, name, settings.Get(section, name), type.referenceid);
+                }
+            }
+            return settings.SaveAsXml();
+        }
+
+        /// <summary>
+        /// The display text of the current value of the hardware capability whose type has the reference id
+        /// <paramref name="typeReferenceId"/>: the display name of an enumeration value, else the value
+        /// itself; null when the hardware has no such capability.
+        /// </summary>
+        public static string GetCapabilityDisplayValue(HardwareDefinition hardwareDefinition, DriverSettings settings, Guid typeReferenceId)
+        {
+            if (hardwareDefinition == null)
+                throw new ArgumentNullException(nameof(hardwareDefinition));
+            CapabilityDefinition capability = hardwareDefinition.Capabilities.FindByTypeReferenceId(typeReferenceId);
+            if (capability == null)
+                return null;
+            string value = settings?.Get(hardwareDefinition.Hwid.Text, capability.Name);
+            if (value == null)
+            {
+                TypeContent content = capability.TypeDefinition.GetActiveTypeContent();
+                value = content?.DefaultValue;
+            }
+            TypeContent typeContent = capability.TypeDefinition.GetActiveTypeContent();
+            if (value != null && typeContent != null && typeContent.IsEnumeration)
+            {
+                foreach (EnumerationValue enumValue in typeContent.AsEnumeration.Values)
+                {
+                    if (string.Equals(enumValue.Name, value, StringComparison.Ordinal))
+                        return enumValue.DisplayNameResolved;
+                }
+            }
+            return value;
+        }
+
+        private static IEnumerable<Schema.capabilitiesType> AllCapabilities(Schema.definition def)
+        {
+            if (def.hardware == null)
+                yield break;
+            yield return def.hardware.capabilities;
+            if (def.hardware.devices == null)
+                yield break;
+            foreach (Schema.deviceType device in def.hardware.devices)
+            {
+                yield return device.capabilities;
+                if (device.streams != null)
+                {
+                    foreach (Schema.streamType stream in device.streams)
+                        yield return stream.capabilities;
+                }
+                if (device.metadataitems != null)
+                {
+                    foreach (Schema.metadataitemType item in device.metadataitems)
+                        yield return item.capabilities;
+                }
+            }
+        }
+    }
+}
