@@ -7,10 +7,13 @@ using System.Threading.Tasks;
 using Microsoft.Win32;
 using VideoOS.Diagnostics.Logging;
 using VideoOS.DataCollector.Media;
+using VideoOS.Common.Crypto;
+using VideoOS.IdentityServer.Common;
 using VideoOS.IdentityServer.Common.Exceptions;
 using VideoOS.IdentityServer.Common.Handlers;
 using VideoOS.Management.Common;
 using VideoOS.Vms.Utilities.Oem;
+using VideoOS.DataCollector.Service.PerfCounterConfiguration.Commands.ReportMachineConfiguration;
 using System.Linq;
 using System.Diagnostics;
 
@@ -240,7 +243,7 @@ namespace VideoOS.DataCollector.Service
         {
             try
             {
-                var secretProvider = new FileSecretProvider(OemResources.Instance.DataCollector.CommonApplicationDataFolder);
+                var secretProvider = new FileSecretProvider(OemResources.Instance.DataCollector.CommonApplicationDataFolder, "idp.tmp", "idp.sec");
                 using (var secretHandler = new SecretHandler(secretProvider))
                 {
                     try
@@ -252,7 +255,7 @@ namespace VideoOS.DataCollector.Service
                         LogInfo("Unable to remove secret file");
                     }
 
-                    var serviceToken = new IdentityServerTokenHandler(Config.AuthorizationServerUri, Config.ClientRegistrationId.ToString(), "managementserver", new string(secretHandler.ReadSecret()));
+                    var serviceToken = new IdentityServerTokenHandler(new IdentityServerClientSettings(Config.AuthorizationServerUri, Config.ClientRegistrationId.ToString()), "managementserver", new string(secretHandler.ReadSecret()));
                     return new TokenCache(serviceToken);
                 }
             }
@@ -638,7 +641,7 @@ namespace VideoOS.DataCollector.Service
                     // Services are reported with inverted values: 0 means running and 1 means not
                     // running. Only services not seen on an earlier refresh are reported, because
                     // InstallerServices is replaced with the new list afterwards.
-                    var value = ServiceControlManager.IsRunning(service.Value)? 0 : 1;
+                    var value = new ServiceControlManager().IsRunning(service.Value)? 0 : 1;
                     addedCollectors.Add(new PerformanceCounterValue
                     {
                         CalculatedValue = (float)value,
@@ -692,7 +695,7 @@ namespace VideoOS.DataCollector.Service
                    // A GUID embedded in the instance name is replaced with just "[guid]". The
                    // collector and the dictionary keep the original name; only the copies sent to
                    // the server change.
-                   i.InstanceName = PerformanceCounterInstance.InstanceNameContainsId(i.InstanceName, out guid)
+                   i.InstanceName = WebService.Common.DataCollectorService.PerformanceCounterInstance.InstanceNameContainsId(i.InstanceName, out guid)
                                     ? $"[{guid.ToString()}]" : i.InstanceName;
                    return i;
                }).ToArray();

@@ -238,7 +238,7 @@ namespace VideoOS.DataCollector.Service
                                                        // bracketed guid alone; this changes the objects in
                                                        // the batch in place, so a requeued batch keeps the
                                                        // reduced names.
-                                                       i.InstanceName = VideoOS.Management.Common.PerformanceCounterInstance.InstanceNameContainsId(instanceName, out guid) ? '[' + guid.ToString() + ']' : instanceName;
+                                                       i.InstanceName = WebService.Common.DataCollectorService.PerformanceCounterInstance.InstanceNameContainsId(instanceName, out guid) ? '[' + guid.ToString() + ']' : instanceName;
                                                        return i;
                                                    }).ToArray();
                 _client.AddPerformanceCounterData(pcd);
