@@ -85,8 +85,12 @@ namespace Duende.IdentityServer.Hosting
 
         internal static string BaseUrl(HttpContext context) => context.Request.Scheme + "://" + context.Request.Host + context.Request.PathBase;
 
-        internal static string Issuer(HttpContext context) =>
-            context.RequestServices.GetRequiredService<IdentityServerOptions>().IssuerUri ?? BaseUrl(context);
+        /// <summary>The configured issuer, else the server's base address.</summary>
+        internal static string Issuer(HttpContext context)
+        {
+            var issuer = context.RequestServices.GetRequiredService<IdentityServerOptions>().IssuerUri;
+            return string.IsNullOrEmpty(issuer) ? BaseUrl(context) : issuer;
+        }
 
         private static async Task DiscoveryAsync(HttpContext context)
         {
