@@ -12,7 +12,7 @@ namespace VideoOS.EventServer.Communication.AccessControl
 {
     /// <summary>
     /// Sends one request type to many recording servers at once and records, per server id, either
-    /// the response or the exception as a FailInfo. One server's failure never hides another
+    /// the response or the exception. One server's failure never hides another
     /// server's answer.
     /// </summary>
     public partial class AccessControlAggregator
@@ -51,21 +51,23 @@ namespace VideoOS.EventServer.Communication.AccessControl
             // succeeded.
             var aggregationResult = await AggregateGetAccessControlEventsAsync(serverIds, parameters).ConfigureAwait(false);
 
-            if (aggregationResult.NumFailedServers > 0)
-                return new SyntheticResponse<GetAccessControlEventsResp>(new AggregationResult<GetAccessControlEventsResp>(aggregationResult.FailedServers));
+            if (aggregationResult.ExceptionResults.Any())
+                return new SyntheticResponse<GetAccessControlEventsResp> { AggregationResult = aggregationResult };
 
             // This loop runs at most once. The first successful server's response becomes the
             // answer, with that server as the responsible one. This works because every server is
             // assumed to hold the same combined events. Answers from any other successful servers
             // are dropped.
-            foreach (var kv in aggregationResult.SuccessfulServers)
+            foreach (var kv in aggregationResult.ProperResults)
             {
                 var response = kv.Value;
-                // The sorted list replaces Events on the response object itself. ToList forces the
+                // The sorted list replaces Result on the response object itself. ToArray forces the
                 // deferred query to run here, so sorting errors surface inside this method.
-                response.Events = AggregateOrderAccessControlEvents(response.Events, parameters.SearchOrders).ToList();
-                return new SyntheticResponse<GetAccessControlEventsResp>(response)
+                response.Result = AggregateOrderAccessControlEvents(response.Result, parameters.SearchOrders).ToArray();
+                return new SyntheticResponse<GetAccessControlEventsResp>
                 {
+                    Response = response,
+                    AggregationResult = aggregationResult,
                     ResponsibleServerId = kv.Key
                 };
             }
@@ -89,20 +91,22 @@ namespace VideoOS.EventServer.Communication.AccessControl
             // succeeded.
             var aggregationResult = await AggregateGetAccessControlEventsWithDowntimesAsync(serverIds, parameters).ConfigureAwait(false);
 
-            if (aggregationResult.NumFailedServers > 0)
-                return new SyntheticResponse<GetAccessControlEventsWithDowntimesResp>(new AggregationResult<GetAccessControlEventsWithDowntimesResp>(aggregationResult.FailedServers));
+            if (aggregationResult.ExceptionResults.Any())
+                return new SyntheticResponse<GetAccessControlEventsWithDowntimesResp> { AggregationResult = aggregationResult };
 
             // This loop runs at most once. The first successful server's response becomes the
             // answer, together with its server id. Answers from any other successful servers are
             // dropped.
-            foreach (var kv in aggregationResult.SuccessfulServers)
+            foreach (var kv in aggregationResult.ProperResults)
             {
                 var response = kv.Value;
-                // The sorted list replaces Events on the response object itself. ToList runs the
+                // The sorted list replaces Result on the response object itself. ToArray runs the
                 // deferred query at this point.
-                response.Events = AggregateOrderAccessControlEvents(response.Events, parameters.SearchOrders).ToList();
-                return new SyntheticResponse<GetAccessControlEventsWithDowntimesResp>(response)
+                response.Result = AggregateOrderAccessControlEvents(response.Result, parameters.SearchOrders).ToArray();
+                return new SyntheticResponse<GetAccessControlEventsWithDowntimesResp>
                 {
+                    Response = response,
+                    AggregationResult = aggregationResult,
                     ResponsibleServerId = kv.Key
                 };
             }
@@ -186,7 +190,7 @@ namespace VideoOS.EventServer.Communication.AccessControl
 
             var data = new AggregationResult<ServerId, GetAccessControlPluginsResp>();
             // Results are awaited in the order the ids were given. A faulted task only moves its
-            // own server into FailedServers, and the loop then continues with the rest.
+            // own server into the exception results, and the loop then continues with the rest.
             foreach (var clientEntry in clientTasks)
             {
                 try
@@ -195,12 +199,12 @@ namespace VideoOS.EventServer.Communication.AccessControl
                     // synchronization context. This avoids deadlocks when a caller blocks on the
                     // returned task.
                     GetAccessControlPluginsResp resp = await clientEntry.Value.ConfigureAwait(false);
-                    data.SuccessfulServers.Add(clientEntry.Key, resp);
+                    data.SetResult(clientEntry.Key, resp);
                 }
                 // case of downtime. Any field availability settings are likely not relevant.
                 catch (Exception e)
                 {
-                    data.FailedServers.Add(clientEntry.Key, new FailInfo(e));
+                    data.SetException(clientEntry.Key, e);
                 }
             }
 
@@ -225,12 +229,12 @@ namespace VideoOS.EventServer.Communication.AccessControl
             {
                 try
                 {
-                    data.SuccessfulServers.Add(clientEntry.Key, await clientEntry.Value.ConfigureAwait(false));
+                    data.SetResult(clientEntry.Key, await clientEntry.Value.ConfigureAwait(false));
                 }
                 // case of downtime. Any field availability settings are likely not relevant.
                 catch (Exception e)
                 {
-                    data.FailedServers.Add(clientEntry.Key, new FailInfo(e));
+                    data.SetException(clientEntry.Key, e);
                 }
             }
 
@@ -258,12 +262,12 @@ namespace VideoOS.EventServer.Communication.AccessControl
             {
                 try
                 {
-                    data.SuccessfulServers.Add(clientEntry.Key, await clientEntry.Value.ConfigureAwait(false));
+                    data.SetResult(clientEntry.Key, await clientEntry.Value.ConfigureAwait(false));
                 }
                 // case of downtime. Any field availability settings are likely not relevant.
                 catch (Exception e)
                 {
-                    data.FailedServers.Add(clientEntry.Key, new FailInfo(e));
+                    data.SetException(clientEntry.Key, e);
                 }
             }
 
@@ -290,12 +294,12 @@ namespace VideoOS.EventServer.Communication.AccessControl
             {
                 try
                 {
-                    data.SuccessfulServers.Add(clientEntry.Key, await clientEntry.Value.ConfigureAwait(false));
+                    data.SetResult(clientEntry.Key, await clientEntry.Value.ConfigureAwait(false));
                 }
                 // case of downtime. 
                 catch (Exception e)
                 {
-                    data.FailedServers.Add(clientEntry.Key, new FailInfo(e));
+                    data.SetException(clientEntry.Key, e);
                 }
             }
 
@@ -323,12 +327,12 @@ namespace VideoOS.EventServer.Communication.AccessControl
             {
                 try
                 {
-                    data.SuccessfulServers.Add(clientEntry.Key, await clientEntry.Value.ConfigureAwait(false));
+                    data.SetResult(clientEntry.Key, await clientEntry.Value.ConfigureAwait(false));
                 }
                 // case of downtime. 
                 catch (Exception e)
                 {
-                    data.FailedServers.Add(clientEntry.Key, new FailInfo(e));
+                    data.SetException(clientEntry.Key, e);
                 }
             }
 
@@ -360,12 +364,12 @@ namespace VideoOS.EventServer.Communication.AccessControl
                 try
                 {
                     GetAccessControlEventsResp resp = await clientEntry.Value.ConfigureAwait(false);
-                    data.SuccessfulServers.Add(clientEntry.Key, resp);
+                    data.SetResult(clientEntry.Key, resp);
                 }
                 // case of downtime. Any field availability settings are likely not relevant.
                 catch (Exception e)
                 {
-                    data.FailedServers.Add(clientEntry.Key, new FailInfo(e));
+                    data.SetException(clientEntry.Key, e);
                 }
             }
 
@@ -397,12 +401,12 @@ namespace VideoOS.EventServer.Communication.AccessControl
                 try
                 {
                     GetAccessControlEventsWithDowntimesResp resp = await clientEntry.Value.ConfigureAwait(false);
-                    data.SuccessfulServers.Add(clientEntry.Key, resp);
+                    data.SetResult(clientEntry.Key, resp);
                 }
                 // case of downtime. Any field availability settings are likely not relevant.
                 catch (Exception e)
                 {
-                    data.FailedServers.Add(clientEntry.Key, new FailInfo(e));
+                    data.SetException(clientEntry.Key, e);
                 }
             }
 
@@ -436,12 +440,12 @@ namespace VideoOS.EventServer.Communication.AccessControl
                 try
                 {
                     GetAccessControlEventPageResp resp = await clientEntry.Value.ConfigureAwait(false);
-                    data.SuccessfulServers.Add(clientEntry.Key, resp);
+                    data.SetResult(clientEntry.Key, resp);
                 }
                 // case of downtime. Any field availability settings are likely not relevant.
                 catch (Exception e)
                 {
-                    data.FailedServers.Add(clientEntry.Key, new FailInfo(e));
+                    data.SetException(clientEntry.Key, e);
                 }
             }
 
@@ -475,12 +479,12 @@ namespace VideoOS.EventServer.Communication.AccessControl
                 try
                 {
                     GetAccessControlEventPageWithDowntimesResp resp = await clientEntry.Value.ConfigureAwait(false);
-                    data.SuccessfulServers.Add(clientEntry.Key, resp);
+                    data.SetResult(clientEntry.Key, resp);
                 }
                 // case of downtime. Any field availability settings are likely not relevant. 
                 catch (Exception e)
                 {
-                    data.FailedServers.Add(clientEntry.Key, new FailInfo(e));
+                    data.SetException(clientEntry.Key, e);
                 }
             }
 
@@ -511,12 +515,12 @@ namespace VideoOS.EventServer.Communication.AccessControl
                 try
                 {
                     GetAccessControlEventCountResp resp = await clientEntry.Value.ConfigureAwait(false);
-                    data.SuccessfulServers.Add(clientEntry.Key, resp);
+                    data.SetResult(clientEntry.Key, resp);
                 }
                 // case of downtime. Any field availability settings are likely not relevant.
                 catch (Exception e)
                 {
-                    data.FailedServers.Add(clientEntry.Key, new FailInfo(e));
+                    data.SetException(clientEntry.Key, e);
                 }
             }
 
@@ -542,12 +546,12 @@ namespace VideoOS.EventServer.Communication.AccessControl
             {
                 try
                 {
-                    data.SuccessfulServers.Add(clientEntry.Key, await clientEntry.Value.ConfigureAwait(false));
+                    data.SetResult(clientEntry.Key, await clientEntry.Value.ConfigureAwait(false));
                 }
                 // case of downtime. Any field availability settings are likely not relevant.
                 catch (Exception e)
                 {
-                    data.FailedServers.Add(clientEntry.Key, new FailInfo(e));
+                    data.SetException(clientEntry.Key, e);
                 }
             }
 
@@ -574,12 +578,12 @@ namespace VideoOS.EventServer.Communication.AccessControl
             {
                 try
                 {
-                    data.SuccessfulServers.Add(clientEntry.Key, await clientEntry.Value.ConfigureAwait(false));
+                    data.SetResult(clientEntry.Key, await clientEntry.Value.ConfigureAwait(false));
                 }
                 // case of downtime. Any field availability settings are likely not relevant.
                 catch (Exception e)
                 {
-                    data.FailedServers.Add(clientEntry.Key, new FailInfo(e));
+                    data.SetException(clientEntry.Key, e);
                 }
             }
 
@@ -607,12 +611,12 @@ namespace VideoOS.EventServer.Communication.AccessControl
                 try
                 {
                     GetAccessControlSystemsResp resp = await clientEntry.Value.ConfigureAwait(false);
-                    data.SuccessfulServers.Add(clientEntry.Key, resp);
+                    data.SetResult(clientEntry.Key, resp);
                 }
                 // case of downtime. Any field availability settings are likely not relevant.
                 catch (Exception e)
                 {
-                    data.FailedServers.Add(clientEntry.Key, new FailInfo(e));
+                    data.SetException(clientEntry.Key, e);
                 }
             }
 
@@ -661,12 +665,12 @@ namespace VideoOS.EventServer.Communication.AccessControl
             {
                 try
                 {
-                    data.SuccessfulServers.Add(clientEntry.Key, await clientEntry.Value.ConfigureAwait(false));
+                    data.SetResult(clientEntry.Key, await clientEntry.Value.ConfigureAwait(false));
                 }
                 // case of downtime. Any field availability settings are likely not relevant.
                 catch (Exception e)
                 {
-                    data.FailedServers.Add(clientEntry.Key, new FailInfo(e));
+                    data.SetException(clientEntry.Key, e);
                 }
             }
 
@@ -697,12 +701,12 @@ namespace VideoOS.EventServer.Communication.AccessControl
                 try
                 {
                     GetStatesResp resp = await clientEntry.Value.ConfigureAwait(false);
-                    data.SuccessfulServers.Add(clientEntry.Key, resp);
+                    data.SetResult(clientEntry.Key, resp);
                 }
                 // case of downtime. Any field availability settings are likely not relevant.
                 catch (Exception e)
                 {
-                    data.FailedServers.Add(clientEntry.Key, new FailInfo(e));
+                    data.SetException(clientEntry.Key, e);
                 }
             }
 
@@ -729,12 +733,12 @@ namespace VideoOS.EventServer.Communication.AccessControl
             {
                 try
                 {
-                    data.SuccessfulServers.Add(clientEntry.Key, await clientEntry.Value.ConfigureAwait(false));
+                    data.SetResult(clientEntry.Key, await clientEntry.Value.ConfigureAwait(false));
                 }
                 // case of downtime. Any field availability settings are likely not relevant.
                 catch (Exception e)
                 {
-                    data.FailedServers.Add(clientEntry.Key, new FailInfo(e));
+                    data.SetException(clientEntry.Key, e);
                 }
             }
 
@@ -762,12 +766,12 @@ namespace VideoOS.EventServer.Communication.AccessControl
             {
                 try
                 {
-                    data.SuccessfulServers.Add(clientEntry.Key, await clientEntry.Value.ConfigureAwait(false));
+                    data.SetResult(clientEntry.Key, await clientEntry.Value.ConfigureAwait(false));
                 }
                 // case of downtime. Any field availability settings are likely not relevant.
                 catch (Exception e)
                 {
-                    data.FailedServers.Add(clientEntry.Key, new FailInfo(e));
+                    data.SetException(clientEntry.Key, e);
                 }
             }
 

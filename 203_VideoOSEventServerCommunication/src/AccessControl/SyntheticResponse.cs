@@ -16,5 +16,10 @@ namespace VideoOS.EventServer.Communication.AccessControl
         /// Aggregation information
         /// </summary>
         public AggregationResult<VideoOS.Platform.ServerId, T> AggregationResult { get; set; }
+
+        /// <summary>
+        /// The server whose response is the top object
+        /// </summary>
+        public VideoOS.Platform.ServerId ResponsibleServerId { get; set; }
     }
 }
