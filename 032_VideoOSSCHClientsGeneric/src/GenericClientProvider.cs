@@ -5,7 +5,6 @@ using System.ServiceModel;
 using System.Security.Principal;
 using System.ServiceModel.Security;
 using VideoOS.SCH.Clients.Generic;
-using VideoOS.SCH.Handlers;
 using VideoOS.IdentityServer.Common.Handlers;
 using VideoOS.SCH.Clients.Generic.Contracts;
 

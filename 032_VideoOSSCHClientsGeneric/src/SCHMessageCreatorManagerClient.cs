@@ -7,7 +7,7 @@ namespace VideoOS.SCH.Clients.Generic
 	/// <summary>
 	/// This class is used in the Channel factory to create a connection
 	/// </summary>
-	internal class SCHMessageCreatorManagerClient : ClientBase<ISCHMessageCreatorManager>, ISCHMessageCreatorManager
+	internal class SCHMessageCreatorManagerClient : ClientBase<ISCHMessageCreatorManager>, ISCHMessageCreatorManager, ISCHProxyClientBase
 	{
 		/// <summary>
 		/// Store the ServiceBaseUrl for this service

@@ -12,7 +12,7 @@ namespace VideoOS.SCH.Clients.Generic
 	/// <summary>
 	/// This proxy handles the SCHMessageCreatorManager service
 	/// </summary>
-	internal class SCHMessageCreatorManagerProxy : WebServiceManagerBase<SCHMessageCreatorManagerClient, ISCHMessageCreatorManager>, ISCHMessageCreatorManager
+	internal class SCHMessageCreatorManagerProxy : WebServiceManagerBase<SCHMessageCreatorManagerClient, ISCHMessageCreatorManager>, ISCHMessageCreatorManager, ISCHProxyClientBase
 	{
 		/// <summary>
 		/// This is passed to the base class with every constructor, so all sign-in modes share the

@@ -7,7 +7,7 @@ namespace VideoOS.SCH.Clients.Generic
 	/// <summary>
 	/// This class is used in the Channel factory to create a connection
 	/// </summary>
-	internal class SCHMessageWatchManagerClient : ClientBase<ISCHMessageWatchManager>, ISCHMessageWatchManager
+	internal class SCHMessageWatchManagerClient : ClientBase<ISCHMessageWatchManager>, ISCHMessageWatchManager, ISCHProxyClientBase
 	{
 		/// <summary>
 		/// Store the ServiceBaseUrl for this service
@@ -48,7 +48,7 @@ namespace VideoOS.SCH.Clients.Generic
 		/// <summary>
 		/// Service operation EndSession
 		/// </summary>
-		public OperationStatus EndSession(string sessionID, string identityToken)
+		public Contracts.schMain.OperationStatus EndSession(string sessionID, string identityToken)
 		{
 			// Ends the session that BeginSession opened on the server.
 			return Channel.EndSession(sessionID, identityToken);
@@ -57,7 +57,7 @@ namespace VideoOS.SCH.Clients.Generic
 		/// <summary>
 		/// Service operation AddMessageWatch
 		/// </summary>
-		public OperationStatus AddMessageWatch(string sessionID, string messageTypeName, string identityToken)
+		public Contracts.schMain.OperationStatus AddMessageWatch(string sessionID, string messageTypeName, string identityToken)
 		{
 			// Watches are tied to a session and a message type name.
 			return Channel.AddMessageWatch(sessionID, messageTypeName, identityToken);
@@ -66,7 +66,7 @@ namespace VideoOS.SCH.Clients.Generic
 		/// <summary>
 		/// Service operation RemoveMessageWatch
 		/// </summary>
-		public OperationStatus RemoveMessageWatch(string sessionID, string messageTypeName, string identityToken)
+		public Contracts.schMain.OperationStatus RemoveMessageWatch(string sessionID, string messageTypeName, string identityToken)
 		{
 			return Channel.RemoveMessageWatch(sessionID, messageTypeName, identityToken);
 		}
@@ -84,7 +84,7 @@ namespace VideoOS.SCH.Clients.Generic
 		/// <summary>
 		/// Service operation RemoveMatchExpressions
 		/// </summary>
-		public OperationStatus RemoveMatchExpressions(SCHwatchItem[] watchItems, string identityToken)
+		public Contracts.schMain.OperationStatus RemoveMatchExpressions(SCHwatchItem[] watchItems, string identityToken)
 		{
 			return Channel.RemoveMatchExpressions(watchItems, identityToken);
 		}
@@ -92,7 +92,7 @@ namespace VideoOS.SCH.Clients.Generic
 		/// <summary>
 		/// Service operation ClearMessageWatchers
 		/// </summary>
-		public OperationStatus ClearMessageWatchers(string sessionID, string identityToken)
+		public Contracts.schMain.OperationStatus ClearMessageWatchers(string sessionID, string identityToken)
 		{
 			// Clears the watchers for the given session.
 			return Channel.ClearMessageWatchers(sessionID, identityToken);

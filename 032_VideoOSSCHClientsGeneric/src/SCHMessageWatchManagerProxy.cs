@@ -12,7 +12,7 @@ namespace VideoOS.SCH.Clients.Generic
 	/// <summary>
 	/// This proxy handles the SCHMessageWatchManager service
 	/// </summary>
-	internal class SCHMessageWatchManagerProxy : WebServiceManagerBase<SCHMessageWatchManagerClient, ISCHMessageWatchManager>, ISCHMessageWatchManager
+	internal class SCHMessageWatchManagerProxy : WebServiceManagerBase<SCHMessageWatchManagerClient, ISCHMessageWatchManager>, ISCHMessageWatchManager, ISCHProxyClientBase
 	{
 		/// <summary>
 		/// This namespace is used for every sign-in mode of the watch service.
@@ -47,7 +47,7 @@ namespace VideoOS.SCH.Clients.Generic
 		/// <summary>
 		/// Service method AddMessageWatch, can throw FaultException, TimeoutException or CommunicationException
 		/// </summary>
-		public OperationStatus AddMessageWatch(string sessionID, string messageTypeName, string identityToken)
+		public Contracts.schMain.OperationStatus AddMessageWatch(string sessionID, string messageTypeName, string identityToken)
 		{
 			return CallWithRetry(client => client.AddMessageWatch(sessionID, messageTypeName, identityToken));
 		}
@@ -74,7 +74,7 @@ namespace VideoOS.SCH.Clients.Generic
 		/// <summary>
 		/// Service method ClearMessageWatchers, can throw FaultException, TimeoutException or CommunicationException
 		/// </summary>
-		public OperationStatus ClearMessageWatchers(string sessionID, string identityToken)
+		public Contracts.schMain.OperationStatus ClearMessageWatchers(string sessionID, string identityToken)
 		{
 			return CallWithRetry(client => client.ClearMessageWatchers(sessionID, identityToken));
 		}
@@ -82,7 +82,7 @@ namespace VideoOS.SCH.Clients.Generic
 		/// <summary>
 		/// Service method EndSession, can throw FaultException, TimeoutException or CommunicationException
 		/// </summary>
-		public OperationStatus EndSession(string sessionID, string identityToken)
+		public Contracts.schMain.OperationStatus EndSession(string sessionID, string identityToken)
 		{
 			return CallWithRetry(client => client.EndSession(sessionID, identityToken));
 		}
@@ -90,7 +90,7 @@ namespace VideoOS.SCH.Clients.Generic
 		/// <summary>
 		/// Service method RemoveMatchExpressions, can throw FaultException, TimeoutException or CommunicationException
 		/// </summary>
-		public OperationStatus RemoveMatchExpressions(SCHwatchItem[] watchItems, string identityToken)
+		public Contracts.schMain.OperationStatus RemoveMatchExpressions(SCHwatchItem[] watchItems, string identityToken)
 		{
 			return CallWithRetry(client => client.RemoveMatchExpressions(watchItems, identityToken));
 		}
@@ -98,7 +98,7 @@ namespace VideoOS.SCH.Clients.Generic
 		/// <summary>
 		/// Service method RemoveMessageWatch, can throw FaultException, TimeoutException or CommunicationException
 		/// </summary>
-		public OperationStatus RemoveMessageWatch(string sessionID, string messageTypeName, string identityToken)
+		public Contracts.schMain.OperationStatus RemoveMessageWatch(string sessionID, string messageTypeName, string identityToken)
 		{
 			return CallWithRetry(client => client.RemoveMessageWatch(sessionID, messageTypeName, identityToken));
 		}

@@ -7,7 +7,7 @@ namespace VideoOS.SCH.Clients.Generic
 	/// <summary>
 	/// This class is used in the Channel factory to create a connection
 	/// </summary>
-	internal class SCHOperationInfoManagerClient : ClientBase<ISCHOperationInfoManager>, ISCHOperationInfoManager
+	internal class SCHOperationInfoManagerClient : ClientBase<ISCHOperationInfoManager>, ISCHOperationInfoManager, ISCHProxyClientBase
 	{
 		/// <summary>
 		/// Store the ServiceBaseUrl for this service

@@ -13,7 +13,7 @@ namespace VideoOS.SCH.Clients.Generic
 	/// A proxy for the operation-info service; it is created only through
 	/// CreateSchOperationInfoManagerProxy.
 	/// </summary>
-	internal class SCHOperationInfoManagerProxy : WebServiceManagerBase<SCHOperationInfoManagerClient, ISCHOperationInfoManager>, ISCHOperationInfoManager
+	internal class SCHOperationInfoManagerProxy : WebServiceManagerBase<SCHOperationInfoManagerClient, ISCHOperationInfoManager>, ISCHOperationInfoManager, ISCHProxyClientBase
 	{
 		/// <summary>
 		/// The base class receives this value as the contract namespace for every constructor

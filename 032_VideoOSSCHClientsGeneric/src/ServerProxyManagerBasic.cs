@@ -148,13 +148,13 @@ namespace VideoOS.SCH.Clients.Generic
         /// <returns>
         /// OperationStatus object. Null if an exception occurs.
         /// </returns>
-        public static OperationStatus EndSession_Basic(string localSessionIDCopy, GenericClient genericClient)
+        public static Contracts.schMain.OperationStatus EndSession_Basic(string localSessionIDCopy, GenericClient genericClient)
         {
             schMessageWatchManagerProxy proxy = null;
             try
             {
                 proxy = ProxyUtil.GetMessageWatchManagerProxy_Basic(genericClient.CommSettings.CalculateServerBaseUrl(), genericClient.CommSettings.ConnectAsUserName, genericClient.CommSettings.ConnectAsPassword, genericClient.CommSettings.TimeoutInSeconds);
-                OperationStatus opStatus = proxy.EndSession(localSessionIDCopy, genericClient.CommSettings.IdentityToken);
+                Contracts.schMain.OperationStatus opStatus = proxy.EndSession(localSessionIDCopy, genericClient.CommSettings.IdentityToken);
                 proxy.Close();
                 genericClient.SetUrlToWorking(proxy.ServiceBaseUrl);
                 return opStatus;
@@ -250,14 +250,14 @@ namespace VideoOS.SCH.Clients.Generic
         /// <returns>
         /// OperationStatus object. Null if an exception occurs.
         /// </returns>
-        public static OperationStatus RemoveMessageWatchFromServer_Basic(string messageTypeName, string localSessionIDCopy, GenericClient genericClient)
+        public static Contracts.schMain.OperationStatus RemoveMessageWatchFromServer_Basic(string messageTypeName, string localSessionIDCopy, GenericClient genericClient)
         {
             schMessageWatchManagerProxy proxy = null;
             try
             {
                 proxy = ProxyUtil.GetMessageWatchManagerProxy_Basic(genericClient.CommSettings.CalculateServerBaseUrl(), genericClient.CommSettings.ConnectAsUserName, genericClient.CommSettings.ConnectAsPassword, genericClient.CommSettings.TimeoutInSeconds);
                 // Only watches of the given message type for this session are removed.
-                OperationStatus opStatus = proxy.RemoveMessageWatch(localSessionIDCopy, messageTypeName, genericClient.CommSettings.IdentityToken);
+                Contracts.schMain.OperationStatus opStatus = proxy.RemoveMessageWatch(localSessionIDCopy, messageTypeName, genericClient.CommSettings.IdentityToken);
                 proxy.Close();
                 genericClient.SetUrlToWorking(proxy.ServiceBaseUrl);
                 return opStatus;
@@ -283,14 +283,14 @@ namespace VideoOS.SCH.Clients.Generic
         /// <returns>
         /// OperationStatus object. Null if an exception occurs.
         /// </returns>
-        public static OperationStatus RemoveExpressionsFromServer_Basic(string localSessionIDCopy, List<SCHwatchItem> watchItemsToSend, GenericClient genericClient)
+        public static Contracts.schMain.OperationStatus RemoveExpressionsFromServer_Basic(string localSessionIDCopy, List<SCHwatchItem> watchItemsToSend, GenericClient genericClient)
         {
             schMessageWatchManagerProxy proxy = null;
             try
             {
                 proxy = ProxyUtil.GetMessageWatchManagerProxy_Basic(genericClient.CommSettings.CalculateServerBaseUrl(), genericClient.CommSettings.ConnectAsUserName, genericClient.CommSettings.ConnectAsPassword, genericClient.CommSettings.TimeoutInSeconds);
                 // As with adding, the session is taken from the watch items themselves.
-                OperationStatus opStatus = proxy.RemoveMatchExpressions(watchItemsToSend.ToArray(), genericClient.CommSettings.IdentityToken);
+                Contracts.schMain.OperationStatus opStatus = proxy.RemoveMatchExpressions(watchItemsToSend.ToArray(), genericClient.CommSettings.IdentityToken);
                 proxy.Close();
                 genericClient.SetUrlToWorking(proxy.ServiceBaseUrl);
                 return opStatus;
@@ -315,7 +315,7 @@ namespace VideoOS.SCH.Clients.Generic
         /// <returns>
         /// OperationStatus object. Null if an exception occurs.
         /// </returns>
-        public static OperationStatus ClearMessageWatchersFromServer_Basic(string localSessionIDCopy, GenericClient genericClient)
+        public static Contracts.schMain.OperationStatus ClearMessageWatchersFromServer_Basic(string localSessionIDCopy, GenericClient genericClient)
         {
             schMessageWatchManagerProxy proxy = null;
             try
@@ -323,7 +323,7 @@ namespace VideoOS.SCH.Clients.Generic
                 proxy = ProxyUtil.GetMessageWatchManagerProxy_Basic(genericClient.CommSettings.CalculateServerBaseUrl(), genericClient.CommSettings.ConnectAsUserName, genericClient.CommSettings.ConnectAsPassword, genericClient.CommSettings.TimeoutInSeconds);
                 // Removes every watcher for the session but leaves the session open; EndSession
                 // closes it.
-                OperationStatus opStatus = proxy.ClearMessageWatchers(localSessionIDCopy, genericClient.CommSettings.IdentityToken);
+                Contracts.schMain.OperationStatus opStatus = proxy.ClearMessageWatchers(localSessionIDCopy, genericClient.CommSettings.IdentityToken);
                 proxy.Close();
                 genericClient.SetUrlToWorking(proxy.ServiceBaseUrl);
                 return opStatus;

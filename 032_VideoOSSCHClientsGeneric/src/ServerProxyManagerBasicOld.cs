@@ -167,7 +167,7 @@ namespace VideoOS.SCH.Clients.Generic
         /// <param name="localSessionIDCopy"> Identifier for the copy of the local session. </param>
         /// <param name="genericClient">  The generic coordinator client. </param>
         /// <returns> An OperationStatus. </returns>
-        public static OperationStatus EndSession_Basic(string localSessionIDCopy, GenericClientOld genericClient)
+        public static Contracts.schMain.OperationStatus EndSession_Basic(string localSessionIDCopy, GenericClientOld genericClient)
         {
             SCHMessageWatchManagerClient proxy = null;
             try
@@ -278,7 +278,7 @@ namespace VideoOS.SCH.Clients.Generic
         /// <param name="localSessionIDCopy">       Identifier for the copy of the local session. </param>
         /// <param name="genericClient">  The generic coordinator client. </param>
         /// <returns> An OperationStatus. </returns>
-        public static OperationStatus RemoveMessageWatchFromServer_Basic(string messageTypeName, string localSessionIDCopy, GenericClientOld genericClient)
+        public static Contracts.schMain.OperationStatus RemoveMessageWatchFromServer_Basic(string messageTypeName, string localSessionIDCopy, GenericClientOld genericClient)
         {
             SCHMessageWatchManagerClient proxy = null;
             try
@@ -315,7 +315,7 @@ namespace VideoOS.SCH.Clients.Generic
         /// <param name="watchItemsToSend"> The watch items to send. </param>
         /// <param name="genericClient">  The generic coordinator client. </param>
         /// <returns> An OperationStatus. </returns>
-        public static OperationStatus RemoveExpressionsFromServer_Basic(string localSessionIDCopy, List<SCHwatchItem> watchItemsToSend, GenericClientOld genericClient)
+        public static Contracts.schMain.OperationStatus RemoveExpressionsFromServer_Basic(string localSessionIDCopy, List<SCHwatchItem> watchItemsToSend, GenericClientOld genericClient)
         {
             SCHMessageWatchManagerClient proxy = null;
             try
@@ -349,7 +349,7 @@ namespace VideoOS.SCH.Clients.Generic
         /// <param name="localSessionIDCopy"> Identifier for the copy of the local session. </param>
         /// <param name="genericClient">  The generic coordinator client. </param>
         /// <returns> An OperationStatus. </returns>
-        public static OperationStatus ClearMessageWatchersFromServer_Basic(string localSessionIDCopy, GenericClientOld genericClient)
+        public static Contracts.schMain.OperationStatus ClearMessageWatchersFromServer_Basic(string localSessionIDCopy, GenericClientOld genericClient)
         {
             SCHMessageWatchManagerClient proxy = null;
             try

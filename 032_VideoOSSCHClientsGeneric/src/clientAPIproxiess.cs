@@ -81,17 +81,17 @@ namespace VideoOS.SCH.Clients.Generic
             return Channel.BeginSession(clientName, identityToken);
         }
 
-        public OperationStatus EndSession(string sessionID, string identityToken)
+        public Contracts.schMain.OperationStatus EndSession(string sessionID, string identityToken)
         {
             return Channel.EndSession(sessionID, identityToken);
         }
 
-        public OperationStatus AddMessageWatch(string sessionID, string messageTypeName, string identityToken)
+        public Contracts.schMain.OperationStatus AddMessageWatch(string sessionID, string messageTypeName, string identityToken)
         {
             return Channel.AddMessageWatch(sessionID, messageTypeName, identityToken);
         }
 
-        public OperationStatus RemoveMessageWatch(string sessionID, string messageTypeName, string identityToken)
+        public Contracts.schMain.OperationStatus RemoveMessageWatch(string sessionID, string messageTypeName, string identityToken)
         {
             return Channel.RemoveMessageWatch(sessionID, messageTypeName, identityToken);
         }
@@ -105,12 +105,12 @@ namespace VideoOS.SCH.Clients.Generic
             return Channel.AddMatchExpressions(watchItems, identityToken);
         }
 
-        public OperationStatus RemoveMatchExpressions(SCHwatchItem[] watchItems, string identityToken)
+        public Contracts.schMain.OperationStatus RemoveMatchExpressions(SCHwatchItem[] watchItems, string identityToken)
         {
             return Channel.RemoveMatchExpressions(watchItems, identityToken);
         }
 
-        public OperationStatus ClearMessageWatchers(string sessionID, string identityToken)
+        public Contracts.schMain.OperationStatus ClearMessageWatchers(string sessionID, string identityToken)
         {
             return Channel.ClearMessageWatchers(sessionID, identityToken);
         }

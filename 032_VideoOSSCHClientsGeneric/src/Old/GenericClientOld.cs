@@ -8,7 +8,6 @@ using System.ServiceModel;
 using VideoOS.SCH.Clients.Generic;
 using System.ServiceModel.Channels;
 using VideoOS.SCH.Clients.Generic.Contracts.schMain;
-using VideoOS.SCH.Clients.Generic.Contracts.Registration;
 
 namespace VideoOS.SCH.Clients.Generic.Old
 {
