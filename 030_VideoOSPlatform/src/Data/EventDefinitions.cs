@@ -11,7 +11,7 @@ namespace VideoOS.Platform.Data
     /// <summary>
     /// A data contract class that extends all event classes that should be sent to the event sources.
     /// </summary>
-    [DataContract(Name = "BaseEvent", Namespace = "urn:sample-vendor")]
+    [DataContract(Name = "BaseEvent", Namespace = "urn:calbevia-systems")]
     [KnownType(typeof(AnalyticsEvent))]
     [KnownType(typeof(EventData))]
     [KnownType(typeof(AccessControlEvent))]
