@@ -3,7 +3,7 @@ namespace VideoOS.Common.Integration.LicenseInfo
 	/// <summary>
 	/// Total License Info of MeltaLio Corporate version
 	/// </summary>
-	public class TotalLicense
+	public class TotalLicense : VideoOS.Common.Interfaces.Licensing.ITotalLicense
 	{
 		/// <summary>
 		/// Licensed total hardware counts
@@ -19,6 +19,8 @@ namespace VideoOS.Common.Integration.LicenseInfo
 		/// Licensed total ICP camera count
 		/// </summary>
 		public int ICPCameraCount { get; set; }
+
+		public int CalvavelCameraCount { get; set; }
 
 		/// <summary>
 		/// TotalLicense constructor
