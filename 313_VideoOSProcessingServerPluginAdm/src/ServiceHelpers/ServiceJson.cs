@@ -94,6 +94,28 @@ namespace VideoOS.ProcessingServer.Plugin.Admin.ServiceHelpers
     }
 
     /// <summary>
+    /// The processing server (bridge) that a service description or licence plan comes from.
+    /// </summary>
+    public class Bridge
+    {
+        public string id { get; set; }
+        public string name { get; set; }
+    }
+
+    /// <summary>
+    /// An application of the processing server and the topics it offers.
+    /// </summary>
+    public class App
+    {
+        public string id { get; set; }
+        public string name { get; set; }
+        public Manufacturer manufacturer { get; set; }
+        public List<EventTopic> eventTopics { get; set; }
+        public List<MetadataTopic> metadataTopics { get; set; }
+        public List<VideoTopic> videoTopics { get; set; }
+    }
+
+    /// <summary>
     /// Root of the service description; each list may be null when its key is absent from the JSON.
     /// </summary>
     public class ServiceJson

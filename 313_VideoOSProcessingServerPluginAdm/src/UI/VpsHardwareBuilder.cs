@@ -69,13 +69,13 @@ namespace VideoOS.ProcessingServer.Plugin.Admin.UI
                 ServerTask result = addCameraGroupTask.Execute();
                 
                 // Polls every 500 ms with no timeout until the server task succeeds or fails.
-                while ((result.State != StateEnum.Success) && (result.State != StateEnum.Error))
+                while ((result.State != ServerTask.StateEnum.Success) && (result.State != ServerTask.StateEnum.Failed))
                 {
                     Thread.Sleep(500);
                     result.UpdateState();
                 }
                 
-                if(result.State == StateEnum.Success)
+                if(result.State == ServerTask.StateEnum.Success)
                     cameraDeviceGroup = new CameraGroup(Configuration.Instance.ServerFQID.ServerId, result.Path);
             }
             // If group creation failed, the device is left without a group and no error is raised.
@@ -88,13 +88,13 @@ namespace VideoOS.ProcessingServer.Plugin.Admin.UI
                 addMetadataGroupTask.GroupName = metadataGroupName;
                 addMetadataGroupTask.GroupDescription = "";
                 ServerTask result = addMetadataGroupTask.Execute();
-                while ((result.State != StateEnum.Success) && (result.State != StateEnum.Error))
+                while ((result.State != ServerTask.StateEnum.Success) && (result.State != ServerTask.StateEnum.Failed))
                 {
                     Thread.Sleep(500);
                     result.UpdateState();
                 }
 
-                if (result.State == StateEnum.Success)
+                if (result.State == ServerTask.StateEnum.Success)
                     metadataDeviceGroup = new MetadataGroup(Configuration.Instance.ServerFQID.ServerId, result.Path);
             }
             metadataDeviceGroup?.MetadataFolder.AddDeviceGroupMember(vpsMetadata.Path);
@@ -141,13 +141,13 @@ namespace VideoOS.ProcessingServer.Plugin.Admin.UI
                 pass); //drvPath from OnPrepareForCreate
 
             // Blocks the calling thread, polling every 500 ms, until the add task finishes.
-            while (task.State != StateEnum.Success && task.State != StateEnum.Error)
+            while (task.State != ServerTask.StateEnum.Success && task.State != ServerTask.StateEnum.Failed)
             {
                 Thread.Sleep(500);
                 task.UpdateState();
             }
 
-            if (task.State == StateEnum.Error)
+            if (task.State == ServerTask.StateEnum.Failed)
             {
                 throw new DRARIVELException("Hardware add error: " + task.ErrorText);
             }
