@@ -179,7 +179,7 @@ namespace VideoOS.SCH.Clients.Generic
                 {
                     if (WriteToTextLog != null)
                     {
-                        WriteToTextLog(0, "SetUrlStatus to '" + urlStatus.ToString() + "' failed for url '" + url + "'.", LogType.ErrorLog);
+                        WriteToTextLog(0, "SetUrlStatus to '" + urlStatus.ToString() + "' failed for url '" + url + "'.", LogType.Error);
                     }
                 }
             }

@@ -269,15 +269,15 @@ namespace VideoOS.SCH.Clients.Generic
                 // If user has provided a cached OAuth token, use OAuth.
                 if (TokenCache != null)
                 {
-                    return _isOAuthSecure ? ServerAuthentication.OAuthSecure : ServerAuthentication.OAuthUnsecured;
+                    return _isOAuthSecure ? ServerAuthentication.OAuthSecure : ServerAuthentication.OAuthUnsecure;
                 }
                 if (IsWindows)
                 {
                     // A non-empty ConnectAsUserName switches Windows authentication to explicit
                     // Windows credentials; null or empty keeps the current identity.
-                    return !String.IsNullOrEmpty(CommSettings.ConnectAsUserName) ? ServerAuthentication.WindowsWithCredentials : ServerAuthentication.Windows;
+                    return !String.IsNullOrEmpty(CommSettings.ConnectAsUserName) ? ServerAuthentication.LegacyWindows : ServerAuthentication.LegacyWindowsCurrentUser;
                 }
-                return ServerAuthentication.Basic;
+                return ServerAuthentication.LegacyBasic;
             }
         }
 
@@ -362,7 +362,7 @@ namespace VideoOS.SCH.Clients.Generic
         /// <param name="serverTextLogFolder">Full pathname of folder where the server writes its text log.</param>
         public void CreateTextLogger(string serverTextLogConfigName, string serverTextLogFolder)
         {
-            TextLogger = new TextLogger(serverTextLogConfigName, serverTextLogFolder);
+            TextLogger = new TextLogger(serverTextLogConfigName);
         }
 
         /// <summary>
@@ -449,13 +449,13 @@ namespace VideoOS.SCH.Clients.Generic
                 return false;
             try
             {
-                WriteToTextLog(0, "Forcing message check to end, closePermanently = " + closePermanently.ToString(CultureInfo.InvariantCulture) + ".", LogType.Debug);
+                WriteToTextLog(0, "Forcing message check to end, closePermanently = " + closePermanently.ToString(CultureInfo.InvariantCulture) + ".", LogType.Information);
                 // A non-null result means the wait for the active timer callback ended without
                 // that callback finishing; it is only logged and the stop continues regardless.
                 string waitBusyError = _msgChkData.WaitForInactiveMsgChk();
                 if (waitBusyError != null)
                 {
-                    WriteToTextLog(0, waitBusyError, LogType.Debug);
+                    WriteToTextLog(0, waitBusyError, LogType.Information);
                 }
                 if (_sessionID != null)
                 {
@@ -744,7 +744,7 @@ namespace VideoOS.SCH.Clients.Generic
             }
             catch (Exception exc)
             {
-                WriteToTextLog(exc, "Exception occurred during Generic ClientError event.", LogType.Fatal);
+                WriteToTextLog(exc, "Exception occurred during Generic ClientError event.", LogType.Error);
             }
         }
 
@@ -783,7 +783,7 @@ namespace VideoOS.SCH.Clients.Generic
                     WriteToTextLog(exc,
                             "Exception occurred during the ServerError event: "
                             + exc.Message,
-                            LogType.Fatal);
+                            LogType.Error);
                 }
             }
         }
@@ -808,7 +808,7 @@ namespace VideoOS.SCH.Clients.Generic
                     WriteToTextLog(exc,
                             "Exception occurred during the ClientError event: "
                             + exc.Message,
-                            LogType.Fatal);
+                            LogType.Error);
                 }
             }
         }
@@ -833,7 +833,7 @@ namespace VideoOS.SCH.Clients.Generic
                     WriteToTextLog(exc,
                             "Exception occurred during the MessageReceived event: "
                             + exc.Message,
-                            LogType.Fatal);
+                            LogType.Error);
                 }
             }
         }
@@ -858,7 +858,7 @@ namespace VideoOS.SCH.Clients.Generic
                     WriteToTextLog(exc,
                             "Exception occurred during the MsgChkModeChanged event: "
                             + exc.Message,
-                            LogType.Fatal);
+                            LogType.Error);
                 }
             }
         }
@@ -929,7 +929,7 @@ namespace VideoOS.SCH.Clients.Generic
                 // Exceptions from the proxy or from event handlers are reported through
                 // ClientError and logged, and never escape the timer thread.
                 PrepareAndFireClientError(exc);
-                WriteToTextLog(exc, null, LogType.Fatal);
+                WriteToTextLog(exc, null, LogType.Error);
             }
             finally
             {
@@ -959,15 +959,15 @@ namespace VideoOS.SCH.Clients.Generic
                     bool beginSessionSuccess = true;
                     if (_sessionID == null)
                     {
-                        WriteToTextLog(0, "Session variable is null. Trying to create a new session.", LogType.Debug);
+                        WriteToTextLog(0, "Session variable is null. Trying to create a new session.", LogType.Information);
                         beginSessionSuccess = BeginSession();
                         if (beginSessionSuccess)
                         {
-                            WriteToTextLog(0, "Session started: '" + SessionID.ToString() + "'; Connect credentials: " + GetConnectCredToDisplay() + ".", LogType.Debug);
+                            WriteToTextLog(0, "Session started: '" + SessionID.ToString() + "'; Connect credentials: " + GetConnectCredToDisplay() + ".", LogType.Information);
                         }
                         else
                         {
-                            WriteToTextLog(0, "BeginSession failed in BeginSessionIfNone(). ClientName: '" + ClientName + "'; Connect credentials: " + GetConnectCredToDisplay() +".", LogType.Fatal);
+                            WriteToTextLog(0, "BeginSession failed in BeginSessionIfNone(). ClientName: '" + ClientName + "'; Connect credentials: " + GetConnectCredToDisplay() +".", LogType.Error);
                         }
                     }
                     if (beginSessionSuccess)
@@ -982,7 +982,7 @@ namespace VideoOS.SCH.Clients.Generic
                         else
                         {
                             _msgChkData.AllWatchersSentToServer = false;
-                            WriteToTextLog(0, "AddWatchAndExpressionsToServer for " + ClientName + " failed in BeginSessionIfNone().", LogType.Fatal);
+                            WriteToTextLog(0, "AddWatchAndExpressionsToServer for " + ClientName + " failed in BeginSessionIfNone().", LogType.Error);
                         }
                     }
                 }
@@ -1025,7 +1025,7 @@ namespace VideoOS.SCH.Clients.Generic
                 }
                 else
                 {
-                    WriteToTextLog(0, "BeginSession completed but msgOut.SessionID '" + msgOut.SessionID + "' could not be converted to a Guid.", LogType.Fatal);
+                    WriteToTextLog(0, "BeginSession completed but msgOut.SessionID '" + msgOut.SessionID + "' could not be converted to a Guid.", LogType.Error);
                 }
             }
             return false;
@@ -1038,7 +1038,7 @@ namespace VideoOS.SCH.Clients.Generic
             string strLocalSessionId = _sessionID;
             if (strLocalSessionId == null)
             {
-                WriteToTextLog(0, "SessionID is null, now exiting from EndSession().", LogType.Fatal);
+                WriteToTextLog(0, "SessionID is null, now exiting from EndSession().", LogType.Error);
                 return false;
             }
 
@@ -1065,7 +1065,7 @@ namespace VideoOS.SCH.Clients.Generic
             string strLocalSessionId = _sessionID;
             if (strLocalSessionId == null)
             {
-                WriteToTextLog(0, "SessionID is null, now exiting from CheckForServerMessages().", LogType.Fatal);
+                WriteToTextLog(0, "SessionID is null, now exiting from CheckForServerMessages().", LogType.Error);
                 return;
             }
 
@@ -1116,7 +1116,7 @@ namespace VideoOS.SCH.Clients.Generic
             string strLocalSessionId = _sessionID;
             if (strLocalSessionId == null)
             {
-                WriteToTextLog(0, "SessionID is null, now exiting from AddWatchAndExpressionsToServer().", LogType.Fatal);
+                WriteToTextLog(0, "SessionID is null, now exiting from AddWatchAndExpressionsToServer().", LogType.Error);
                 return false;
             }
 
@@ -1173,7 +1173,7 @@ namespace VideoOS.SCH.Clients.Generic
             string strLocalSessionId = _sessionID;
             if (strLocalSessionId == null)
             {
-                WriteToTextLog(0, "SessionID is null, now exiting from RemoveMessageWatchFromServer().", LogType.Fatal);
+                WriteToTextLog(0, "SessionID is null, now exiting from RemoveMessageWatchFromServer().", LogType.Error);
                 return false;
             }
 
@@ -1205,7 +1205,7 @@ namespace VideoOS.SCH.Clients.Generic
             string strLocalSessionId = _sessionID;
             if (strLocalSessionId == null)
             {
-                WriteToTextLog(0, "SessionID is null, now exiting from RemoveExpressionsFromServer(MessageWatch).", LogType.Fatal);
+                WriteToTextLog(0, "SessionID is null, now exiting from RemoveExpressionsFromServer(MessageWatch).", LogType.Error);
                 return false;
             }
 
@@ -1248,7 +1248,7 @@ namespace VideoOS.SCH.Clients.Generic
             string strLocalSessionId = _sessionID;
             if (strLocalSessionId == null)
             {
-                WriteToTextLog(0, "SessionID is null, now exiting from ClearMessageWatchersFromServer().", LogType.Fatal);
+                WriteToTextLog(0, "SessionID is null, now exiting from ClearMessageWatchersFromServer().", LogType.Error);
                 return false;
             }
             // As with expression removal, a null status is not guarded and throws into the
@@ -1284,7 +1284,7 @@ namespace VideoOS.SCH.Clients.Generic
                     _sessionID = null;
                     if (serverErrorEventArgs.SessionNotFoundErrorOccurred)
                     {
-                        WriteToTextLog(0, "Error SessionNotFound received. Setting session variable to null.", LogType.Debug);
+                        WriteToTextLog(0, "Error SessionNotFound received. Setting session variable to null.", LogType.Information);
                     }
                     if (serverErrorEventArgs.AccessDeniedErrorOccurred)
                     {
@@ -1317,7 +1317,7 @@ namespace VideoOS.SCH.Clients.Generic
             if (_msgChkData.DiffStateAndNotStopping(MsgChkStateEnum.Running))
             {
                 MsgChkStateEnum oldState = _msgChkData.MsgChkState;
-                WriteToTextLog(0, "Activating Running state [assembly version: " + Assembly.GetExecutingAssembly().GetName().Version.ToString() + "]", LogType.Debug);
+                WriteToTextLog(0, "Activating Running state [assembly version: " + Assembly.GetExecutingAssembly().GetName().Version.ToString() + "]", LogType.Information);
                 // The timer is rearmed before the state is set, so a callback could already fire
                 // with the old state; it is serialized by the active flag.
                 _msgChkTimer.Change(MsgChkRunningInterval, MsgChkRunningInterval);
@@ -1333,7 +1333,7 @@ namespace VideoOS.SCH.Clients.Generic
             if (_msgChkData.DiffStateAndNotStopping(MsgChkStateEnum.RunningError))
             {
                 MsgChkStateEnum oldState = _msgChkData.MsgChkState;
-                WriteToTextLog(0, "Activating RunningError state", LogType.Debug);
+                WriteToTextLog(0, "Activating RunningError state", LogType.Information);
                 _msgChkTimer.Change(
                     MsgChkRunningErrorInterval, MsgChkRunningErrorInterval);
                 _msgChkData.MsgChkState = MsgChkStateEnum.RunningError;
@@ -1349,7 +1349,7 @@ namespace VideoOS.SCH.Clients.Generic
             _msgChkTimer.Change(Timeout.Infinite, Timeout.Infinite);
             MsgChkStateEnum oldState = _msgChkData.MsgChkState;
             _msgChkData.MsgChkState = MsgChkStateEnum.Stopped;
-            WriteToTextLog(0, "Activating Stopped state", LogType.Debug);
+            WriteToTextLog(0, "Activating Stopped state", LogType.Information);
             MsgChkStateChangedEventArgs args = new MsgChkStateChangedEventArgs(
                 oldState, MsgChkStateEnum.Stopped);
             OnMsgChkModeChanged(args);

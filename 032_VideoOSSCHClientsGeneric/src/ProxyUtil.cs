@@ -154,23 +154,23 @@ namespace VideoOS.SCH.Clients.Generic
 			// OAuth type get HTTP.
 			switch (authenticationType)
 			{
-				case ServerAuthentication.OAuth:
+				case ServerAuthentication.OAuthSecure:
 
 					uriBuilder.Path += string.Format(CultureInfo.InvariantCulture, path, OAuthPath);
 					uriBuilder.Scheme = Uri.UriSchemeHttps;
 					break;
-				case ServerAuthentication.OAuthUnencryptedDebugOnly:
+				case ServerAuthentication.OAuthUnsecure:
 
 					uriBuilder.Path += string.Format(CultureInfo.InvariantCulture, path, OAuthPath);
 					uriBuilder.Scheme = Uri.UriSchemeHttp;
 					break;
-				case ServerAuthentication.Windows:
-				case ServerAuthentication.Anonymous:
+				case ServerAuthentication.LegacyWindows:
+				case ServerAuthentication.LegacyWindowsCurrentUser:
 					
 					uriBuilder.Path += string.Format(CultureInfo.InvariantCulture, path, string.Empty);
 					uriBuilder.Scheme = Uri.UriSchemeHttp;
 					break;
-				case ServerAuthentication.IdentityServer:
+				case ServerAuthentication.LegacyBasic:
 
 					uriBuilder.Path += string.Format(CultureInfo.InvariantCulture, path, string.Empty);
 					uriBuilder.Scheme = Uri.UriSchemeHttps;

@@ -7,6 +7,7 @@ namespace VideoOS.SCH.Clients.Generic
     using Contracts.schMain;
     using Utilities.Security;
     using Utilities;
+    using VideoOS.WebService.Common;
 
     /// <summary> Creates the service proxies used by the old client. Intended only for backwards compatibility. </summary>
     internal class ProxyUtilOld

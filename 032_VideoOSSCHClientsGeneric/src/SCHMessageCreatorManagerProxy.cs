@@ -80,15 +80,15 @@ namespace VideoOS.SCH.Clients.Generic
 			string password;
 			switch (genericClient.ServerAuthenticationType)
 			{
-				case ServerAuthentication.OAuth:
-				case ServerAuthentication.OAuthUnencryptedDebugOnly:
+				case ServerAuthentication.OAuthSecure:
+				case ServerAuthentication.OAuthUnsecure:
 					// Both OAuth types use only the token cache; the configured user name and
 					// password are ignored. HTTP versus HTTPS was already settled in the URL.
 					return new SCHMessageCreatorManagerProxy(serverUrl, genericClient.TokenCache);
-				case ServerAuthentication.Anonymous: // No authentication
+				case ServerAuthentication.LegacyWindowsCurrentUser: // No authentication
 					return new SCHMessageCreatorManagerProxy(serverUrl);
 
-				case ServerAuthentication.Windows:
+				case ServerAuthentication.LegacyWindows:
 					// The check must come before the user name is split, because splitting a null
 					// name would throw.
 					ProxyUtil.VerifyUserNameAndPasswordNotNull(userName, genericClient.CommSettings.ConnectAsPassword);
@@ -98,7 +98,7 @@ namespace VideoOS.SCH.Clients.Generic
 					// constructor, which takes a string.
 					password = SecureStringUtil.DecryptSecureString(genericClient.CommSettings.ConnectAsPassword);
 					return new SCHMessageCreatorManagerProxy(serverUrl, userName, password, domain);
-				case ServerAuthentication.IdentityServer:
+				case ServerAuthentication.LegacyBasic:
 					ProxyUtil.VerifyUserNameAndPasswordNotNull(userName, genericClient.CommSettings.ConnectAsPassword);
 					// The domain part is removed: "DOM\bob" is sent as "bob". Unlike the Windows
 					// branch, no domain is passed on.

@@ -135,15 +135,15 @@ namespace VideoOS.SCH.Clients.Generic
 			string password;
 			switch (genericClient.ServerAuthenticationType)
 			{
-				case ServerAuthentication.OAuth:
-				case ServerAuthentication.OAuthUnencryptedDebugOnly:
+				case ServerAuthentication.OAuthSecure:
+				case ServerAuthentication.OAuthUnsecure:
 					// OAuth sign-in relies on the token cache alone; user name and password are
 					// not used.
 					return new SCHMessageWatchManagerProxy(serverUrl, genericClient.TokenCache);
-				case ServerAuthentication.Anonymous: // No authentication
+				case ServerAuthentication.LegacyWindowsCurrentUser: // No authentication
 					return new SCHMessageWatchManagerProxy(serverUrl);
 
-				case ServerAuthentication.Windows:
+				case ServerAuthentication.LegacyWindows:
 					// Verify before splitting, since the split methods cannot take a null name.
 					ProxyUtil.VerifyUserNameAndPasswordNotNull(userName, genericClient.CommSettings.ConnectAsPassword);
 					domain = ProxyUtil.GetDomainFromUserName(userName);
@@ -152,7 +152,7 @@ namespace VideoOS.SCH.Clients.Generic
 					// Windows sign-in passes the domain separately. A name without a backslash
 					// uses the local machine name as its domain.
 					return new SCHMessageWatchManagerProxy(serverUrl, userName, password, domain);
-				case ServerAuthentication.IdentityServer:
+				case ServerAuthentication.LegacyBasic:
 					ProxyUtil.VerifyUserNameAndPasswordNotNull(userName, genericClient.CommSettings.ConnectAsPassword);
 					// IdentityServer receives only the part after the backslash.
 					userName = ProxyUtil.GetNameFromUserName(userName);

@@ -86,15 +86,15 @@ namespace VideoOS.SCH.Clients.Generic
 			string password;
 			switch (genericClient.ServerAuthenticationType)
 			{
-				case ServerAuthentication.OAuth:
-				case ServerAuthentication.OAuthUnencryptedDebugOnly:
+				case ServerAuthentication.OAuthSecure:
+				case ServerAuthentication.OAuthUnsecure:
 					// Both OAuth types use the token cache; the credentials in the settings are
 					// ignored.
 					return new SCHOperationInfoManagerProxy(serverUrl, genericClient.TokenCache);
-				case ServerAuthentication.Anonymous: // No authentication
+				case ServerAuthentication.LegacyWindowsCurrentUser: // No authentication
 					return new SCHOperationInfoManagerProxy(serverUrl);
 
-				case ServerAuthentication.Windows:
+				case ServerAuthentication.LegacyWindows:
 					// Verify before splitting, since the split methods cannot take a null name.
 					ProxyUtil.VerifyUserNameAndPasswordNotNull(userName, genericClient.CommSettings.ConnectAsPassword);
 					domain = ProxyUtil.GetDomainFromUserName(userName);
@@ -103,7 +103,7 @@ namespace VideoOS.SCH.Clients.Generic
 					// "DOM\bob" becomes user "bob" with domain "DOM"; plain "bob" gets the machine
 					// name as its domain.
 					return new SCHOperationInfoManagerProxy(serverUrl, userName, password, domain);
-				case ServerAuthentication.IdentityServer:
+				case ServerAuthentication.LegacyBasic:
 					ProxyUtil.VerifyUserNameAndPasswordNotNull(userName, genericClient.CommSettings.ConnectAsPassword);
 					// The domain is dropped for IdentityServer; only the bare name is sent.
 					userName = ProxyUtil.GetNameFromUserName(userName);

@@ -43,7 +43,7 @@ namespace VideoOS.SCH.Clients.Generic
                     proxy.Abort();
                     genericClient.SetUrlToNotWorking(proxy.ServiceBaseUrl);
                 }
-                genericClient.WriteToTextLog(inner, "Exception occurred during " + genericClient.GetMethodName() + "()", LogType.Exception);
+                genericClient.WriteToTextLog(inner, "Exception occurred during " + genericClient.GetMethodName() + "()", LogType.Error);
                 // Sending rethrows, unlike the session and watch calls below, so callers see the
                 // failure directly.
                 throw;
@@ -72,7 +72,7 @@ namespace VideoOS.SCH.Clients.Generic
                     proxy.Abort();
                     genericClient.SetUrlToNotWorking(proxy.ServiceBaseUrl);
                 }
-                genericClient.WriteToTextLog(inner, "Exception occurred during " + genericClient.GetMethodName() + "()", LogType.Exception);
+                genericClient.WriteToTextLog(inner, "Exception occurred during " + genericClient.GetMethodName() + "()", LogType.Error);
                 // This query rethrows after logging; callers must handle the exception.
                 throw;
             }
@@ -100,7 +100,7 @@ namespace VideoOS.SCH.Clients.Generic
                     proxy.Abort();
                     genericClient.SetUrlToNotWorking(proxy.ServiceBaseUrl);
                 }
-                genericClient.WriteToTextLog(inner, "Exception occurred during " + genericClient.GetMethodName() + "()", LogType.Exception);
+                genericClient.WriteToTextLog(inner, "Exception occurred during " + genericClient.GetMethodName() + "()", LogType.Error);
                 // Rethrown after logging, as for the other informational queries.
                 throw;
             }
@@ -134,7 +134,7 @@ namespace VideoOS.SCH.Clients.Generic
                 // Session calls report the error through the client's error event and swallow it,
                 // returning null.
                 genericClient.PrepareAndFireClientError(inner);
-                genericClient.WriteToTextLog(inner, "Exception occurred during " + genericClient.GetMethodName() + "()", LogType.Exception);
+                genericClient.WriteToTextLog(inner, "Exception occurred during " + genericClient.GetMethodName() + "()", LogType.Error);
             }
             // Null here always means the call failed; callers must check for it before using the
             // result.
@@ -167,7 +167,7 @@ namespace VideoOS.SCH.Clients.Generic
                     genericClient.SetUrlToNotWorking(proxy.ServiceBaseUrl);
                 }
                 genericClient.PrepareAndFireClientError(inner);
-                genericClient.WriteToTextLog(inner, "Exception occurred during " + genericClient.GetMethodName() + "()", LogType.Exception);
+                genericClient.WriteToTextLog(inner, "Exception occurred during " + genericClient.GetMethodName() + "()", LogType.Error);
             }
             // Null means the call failed and the session may still exist on the server.
             return null;
@@ -205,7 +205,7 @@ namespace VideoOS.SCH.Clients.Generic
                 genericClient.PrepareAndFireClientError(inner);
                 // No text is passed here, unlike the other calls; this runs repeatedly from
                 // polling, so each failure still logs the exception.
-                genericClient.WriteToTextLog(inner, null, LogType.Exception);
+                genericClient.WriteToTextLog(inner, null, LogType.Error);
             }
             return null;
         }
@@ -238,7 +238,7 @@ namespace VideoOS.SCH.Clients.Generic
                     genericClient.SetUrlToNotWorking(proxy.ServiceBaseUrl);
                 }
                 genericClient.PrepareAndFireClientError(inner);
-                genericClient.WriteToTextLog(inner, "Exception occurred during " + genericClient.GetMethodName() + "()", LogType.Exception);
+                genericClient.WriteToTextLog(inner, "Exception occurred during " + genericClient.GetMethodName() + "()", LogType.Error);
             }
             return null;
         }
@@ -270,7 +270,7 @@ namespace VideoOS.SCH.Clients.Generic
                     genericClient.SetUrlToNotWorking(proxy.ServiceBaseUrl);
                 }
                 genericClient.PrepareAndFireClientError(inner);
-                genericClient.WriteToTextLog(inner, "Exception occurred during " + genericClient.GetMethodName() + "()", LogType.Exception);
+                genericClient.WriteToTextLog(inner, "Exception occurred during " + genericClient.GetMethodName() + "()", LogType.Error);
             }
             return null;
         }
@@ -303,7 +303,7 @@ namespace VideoOS.SCH.Clients.Generic
                     genericClient.SetUrlToNotWorking(proxy.ServiceBaseUrl);
                 }
                 genericClient.PrepareAndFireClientError(inner);
-                genericClient.WriteToTextLog(inner, "Exception occurred during " + genericClient.GetMethodName() + "()", LogType.Exception);
+                genericClient.WriteToTextLog(inner, "Exception occurred during " + genericClient.GetMethodName() + "()", LogType.Error);
             }
             return null;
         }
@@ -336,7 +336,7 @@ namespace VideoOS.SCH.Clients.Generic
                     genericClient.SetUrlToNotWorking(proxy.ServiceBaseUrl);
                 }
                 genericClient.PrepareAndFireClientError(inner);
-                genericClient.WriteToTextLog(inner, "Exception occurred during " + genericClient.GetMethodName() + "()", LogType.Exception);
+                genericClient.WriteToTextLog(inner, "Exception occurred during " + genericClient.GetMethodName() + "()", LogType.Error);
             }
             return null;
         }

@@ -50,7 +50,7 @@ namespace VideoOS.SCH.Clients.Generic
                     genericClient.SetUrlToNotWorking(proxy.ServiceBaseUrl);
                 }
 
-                genericClient.WriteToTextLog(ex, "Exception occurred during " + genericClient.GetMethodName() + "()", LogType.SevereError);
+                genericClient.WriteToTextLog(ex, "Exception occurred during " + genericClient.GetMethodName() + "()", LogType.Error);
                 // The send and info methods rethrow after logging. The session and watch methods
                 // instead fire a client error event and return null.
                 throw;
@@ -86,7 +86,7 @@ namespace VideoOS.SCH.Clients.Generic
                     genericClient.SetUrlToNotWorking(proxy.ServiceBaseUrl);
                 }
 
-                genericClient.WriteToTextLog(ex, "Exception occurred during " + genericClient.GetMethodName() + "()", LogType.SevereError);
+                genericClient.WriteToTextLog(ex, "Exception occurred during " + genericClient.GetMethodName() + "()", LogType.Error);
                 throw;
             }
         }
@@ -118,7 +118,7 @@ namespace VideoOS.SCH.Clients.Generic
                     genericClient.SetUrlToNotWorking(proxy.ServiceBaseUrl);
                 }
 
-                genericClient.WriteToTextLog(ex, "Exception occurred during " + genericClient.GetMethodName() + "()", LogType.SevereError);
+                genericClient.WriteToTextLog(ex, "Exception occurred during " + genericClient.GetMethodName() + "()", LogType.Error);
                 throw;
             }
         }
@@ -155,7 +155,7 @@ namespace VideoOS.SCH.Clients.Generic
                 // The error is raised to subscribers before logging. Callers must treat a null
                 // result as failure.
                 genericClient.PrepareAndFireClientError(ex);
-                genericClient.WriteToTextLog(ex, "Exception occurred during " + genericClient.GetMethodName() + "()", LogType.SevereError);
+                genericClient.WriteToTextLog(ex, "Exception occurred during " + genericClient.GetMethodName() + "()", LogType.Error);
             }
             // Null is returned only from the catch path. A successful call returns the server's
             // result, which may itself be null.
@@ -193,7 +193,7 @@ namespace VideoOS.SCH.Clients.Generic
                 }
 
                 genericClient.PrepareAndFireClientError(ex);
-                genericClient.WriteToTextLog(ex, "Exception occurred during " + genericClient.GetMethodName() + "()", LogType.SevereError);
+                genericClient.WriteToTextLog(ex, "Exception occurred during " + genericClient.GetMethodName() + "()", LogType.Error);
             }
             return null;
         }
@@ -231,7 +231,7 @@ namespace VideoOS.SCH.Clients.Generic
                 genericClient.PrepareAndFireClientError(ex);
                 // A null log text is passed here, unlike the other methods. Repeated polling
                 // failures are therefore logged without the method name.
-                genericClient.WriteToTextLog(ex, null, LogType.SevereError);
+                genericClient.WriteToTextLog(ex, null, LogType.Error);
             }
             return null;
         }
@@ -267,7 +267,7 @@ namespace VideoOS.SCH.Clients.Generic
                 }
 
                 genericClient.PrepareAndFireClientError(ex);
-                genericClient.WriteToTextLog(ex, "Exception occurred during " + genericClient.GetMethodName() + "()", LogType.SevereError);
+                genericClient.WriteToTextLog(ex, "Exception occurred during " + genericClient.GetMethodName() + "()", LogType.Error);
             }
             return null;
         }
@@ -304,7 +304,7 @@ namespace VideoOS.SCH.Clients.Generic
                 }
 
                 genericClient.PrepareAndFireClientError(ex);
-                genericClient.WriteToTextLog(ex, "Exception occurred during " + genericClient.GetMethodName() + "()", LogType.SevereError);
+                genericClient.WriteToTextLog(ex, "Exception occurred during " + genericClient.GetMethodName() + "()", LogType.Error);
             }
             return null;
         }
@@ -339,7 +339,7 @@ namespace VideoOS.SCH.Clients.Generic
                 }
 
                 genericClient.PrepareAndFireClientError(ex);
-                genericClient.WriteToTextLog(ex, "Exception occurred during " + genericClient.GetMethodName() + "()", LogType.SevereError);
+                genericClient.WriteToTextLog(ex, "Exception occurred during " + genericClient.GetMethodName() + "()", LogType.Error);
             }
             return null;
         }
@@ -373,7 +373,7 @@ namespace VideoOS.SCH.Clients.Generic
                 }
 
                 genericClient.PrepareAndFireClientError(ex);
-                genericClient.WriteToTextLog(ex, "Exception occurred during " + genericClient.GetMethodName() + "()", LogType.SevereError);
+                genericClient.WriteToTextLog(ex, "Exception occurred during " + genericClient.GetMethodName() + "()", LogType.Error);
             }
             return null;
         }

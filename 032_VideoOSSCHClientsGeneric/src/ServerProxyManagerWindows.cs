@@ -118,7 +118,7 @@ namespace VideoOS.SCH.Clients.Generic
     /// The caller passes a copy of the session ID, so the value used for this call stays the same
     /// even if the client's own session ID changes meanwhile.
     /// </summary>
-    public static OperationStatus EndSession(string localSessionIDCopy, GenericClient genericClient)
+    public static Contracts.schMain.OperationStatus EndSession(string localSessionIDCopy, GenericClient genericClient)
     {
       SCHMessageWatchManagerProxy schMessageWatchManagerProxy = null;
       try
@@ -198,7 +198,7 @@ namespace VideoOS.SCH.Clients.Generic
     /// <summary>
     /// Only the watch for the given message type name is removed, within the given session.
     /// </summary>
-    public static OperationStatus RemoveMessageWatchFromServer(string messageTypeName, string localSessionIDCopy, GenericClient genericClient)
+    public static Contracts.schMain.OperationStatus RemoveMessageWatchFromServer(string messageTypeName, string localSessionIDCopy, GenericClient genericClient)
     {
       SCHMessageWatchManagerProxy schMessageWatchManagerProxy = null;
       try
@@ -222,7 +222,7 @@ namespace VideoOS.SCH.Clients.Generic
     /// <summary>
     /// The whole list is sent as one array in a single call, as in AddWatchAndExpressionsToServer.
     /// </summary>
-    public static OperationStatus RemoveExpressionsFromServer(string localSessionIDCopy, List<SCHwatchItem> watchItemsToSend, GenericClient genericClient)
+    public static Contracts.schMain.OperationStatus RemoveExpressionsFromServer(string localSessionIDCopy, List<SCHwatchItem> watchItemsToSend, GenericClient genericClient)
     {
       SCHMessageWatchManagerProxy schMessageWatchManagerProxy = null;
       try
@@ -247,7 +247,7 @@ namespace VideoOS.SCH.Clients.Generic
     /// All message watchers for the given session are removed in one call. A failure returns null,
     /// as in the other watch methods.
     /// </summary>
-    public static OperationStatus ClearMessageWatchersFromServer(string localSessionIDCopy, GenericClient genericClient)
+    public static Contracts.schMain.OperationStatus ClearMessageWatchersFromServer(string localSessionIDCopy, GenericClient genericClient)
     {
       SCHMessageWatchManagerProxy schMessageWatchManagerProxy = null;
       try

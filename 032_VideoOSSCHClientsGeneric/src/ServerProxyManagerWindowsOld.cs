@@ -168,14 +168,14 @@ namespace VideoOS.SCH.Clients.Generic
         /// Ends the given session. On failure it returns null instead of an OperationStatus, and
         /// the error goes through the client error and running-error path.
         /// </summary>
-        public static OperationStatus EndSession_Windows(string localSessionIDCopy, GenericClientOld genericClient)
+        public static Contracts.schMain.OperationStatus EndSession_Windows(string localSessionIDCopy, GenericClientOld genericClient)
         {
             SCHMessageWatchManagerClient proxy = null;
             try
             {
                 proxy = ProxyUtilOld.GetMessageWatchManagerProxy(genericClient.CommSettings.CalculateServerBaseUrl(), genericClient.CommSettings.UseServiceChannelLogicalAddress, genericClient.CommSettings.ConnectAsUserName, genericClient.CommSettings.ConnectAsPassword, genericClient.CommSettings.ConnectAsAnonymous, genericClient.CommSettings.TimeoutInSeconds, genericClient.CommSettings.MaxClockSkewInMinutes);
 
-                OperationStatus result = proxy.EndSession(localSessionIDCopy, genericClient.CommSettings.IdentityToken);
+                Contracts.schMain.OperationStatus result = proxy.EndSession(localSessionIDCopy, genericClient.CommSettings.IdentityToken);
 
                 proxy.Close();
 
@@ -289,14 +289,14 @@ namespace VideoOS.SCH.Clients.Generic
         /// takes the session id first and the type name second, the reverse of this method's
         /// parameters.
         /// </summary>
-        public static OperationStatus RemoveMessageWatchFromServer_Windows(string messageTypeName, string localSessionIDCopy, GenericClientOld genericClient)
+        public static Contracts.schMain.OperationStatus RemoveMessageWatchFromServer_Windows(string messageTypeName, string localSessionIDCopy, GenericClientOld genericClient)
         {
             SCHMessageWatchManagerClient proxy = null;
             try
             {
                 proxy = ProxyUtilOld.GetMessageWatchManagerProxy(genericClient.CommSettings.CalculateServerBaseUrl(), genericClient.CommSettings.UseServiceChannelLogicalAddress, genericClient.CommSettings.ConnectAsUserName, genericClient.CommSettings.ConnectAsPassword, genericClient.CommSettings.ConnectAsAnonymous, genericClient.CommSettings.TimeoutInSeconds, genericClient.CommSettings.MaxClockSkewInMinutes);
 
-                OperationStatus result = proxy.RemoveMessageWatch(localSessionIDCopy, messageTypeName, genericClient.CommSettings.IdentityToken);
+                Contracts.schMain.OperationStatus result = proxy.RemoveMessageWatch(localSessionIDCopy, messageTypeName, genericClient.CommSettings.IdentityToken);
 
                 proxy.Close();
 
@@ -328,14 +328,14 @@ namespace VideoOS.SCH.Clients.Generic
         /// Removes the given match expressions. Returns null on failure, after reporting the error
         /// to the client.
         /// </summary>
-        public static OperationStatus RemoveExpressionsFromServer_Windows(string localSessionIDCopy, List<SCHwatchItem> watchItemsToSend, GenericClientOld genericClient)
+        public static Contracts.schMain.OperationStatus RemoveExpressionsFromServer_Windows(string localSessionIDCopy, List<SCHwatchItem> watchItemsToSend, GenericClientOld genericClient)
         {
             SCHMessageWatchManagerClient proxy = null;
             try
             {
                 proxy = ProxyUtilOld.GetMessageWatchManagerProxy(genericClient.CommSettings.CalculateServerBaseUrl(), genericClient.CommSettings.UseServiceChannelLogicalAddress, genericClient.CommSettings.ConnectAsUserName, genericClient.CommSettings.ConnectAsPassword, genericClient.CommSettings.ConnectAsAnonymous, genericClient.CommSettings.TimeoutInSeconds, genericClient.CommSettings.MaxClockSkewInMinutes);
 
-                OperationStatus result = proxy.RemoveMatchExpressions(watchItemsToSend.ToArray(), genericClient.CommSettings.IdentityToken);
+                Contracts.schMain.OperationStatus result = proxy.RemoveMatchExpressions(watchItemsToSend.ToArray(), genericClient.CommSettings.IdentityToken);
 
                 proxy.Close();
 
@@ -366,14 +366,14 @@ namespace VideoOS.SCH.Clients.Generic
         /// <summary>
         /// Removes every message watcher from the session. Returns null on failure.
         /// </summary>
-        public static OperationStatus ClearMessageWatchersFromServer_Windows(string localSessionIDCopy, GenericClientOld genericClient)
+        public static Contracts.schMain.OperationStatus ClearMessageWatchersFromServer_Windows(string localSessionIDCopy, GenericClientOld genericClient)
         {
             SCHMessageWatchManagerClient proxy = null;
             try
             {
                 proxy = ProxyUtilOld.GetMessageWatchManagerProxy(genericClient.CommSettings.CalculateServerBaseUrl(), genericClient.CommSettings.UseServiceChannelLogicalAddress, genericClient.CommSettings.ConnectAsUserName, genericClient.CommSettings.ConnectAsPassword, genericClient.CommSettings.ConnectAsAnonymous, genericClient.CommSettings.TimeoutInSeconds, genericClient.CommSettings.MaxClockSkewInMinutes);
 
-                OperationStatus result = proxy.ClearMessageWatchers(localSessionIDCopy, genericClient.CommSettings.IdentityToken);
+                Contracts.schMain.OperationStatus result = proxy.ClearMessageWatchers(localSessionIDCopy, genericClient.CommSettings.IdentityToken);
 
                 proxy.Close();
 

@@ -304,7 +304,7 @@ namespace VideoOS.SCH.Clients.Generic
                             if (AddNoLock(url))
                             {
                                 if (WriteToTextLog != null)
-                                    WriteToTextLog(0, "Valid service url retrieved from server: '" + url + "'.", LogType.Verbose);
+                                    WriteToTextLog(0, "Valid service url retrieved from server: '" + url + "'.", LogType.Information);
                             }
                             else
                             {

@@ -405,7 +405,7 @@ namespace VideoOS.SCH.Clients.Generic.Old
         /// If the parameter is set to null, logging will be done in mipserver folder.</param>
         public void CreateTextLogger(string serverTextLogConfigName, string serverTextLogFolder)
         {
-            TextLogger = new TextLogger(serverTextLogConfigName, serverTextLogFolder);
+            TextLogger = new TextLogger(serverTextLogConfigName);
         }
 
         /// <summary>
@@ -497,14 +497,14 @@ namespace VideoOS.SCH.Clients.Generic.Old
                 {
                     WriteToTextLog(0, "Forcing message check to end, " +
                         "closePermanently = " + closePermanently.ToString(CultureInfo.InvariantCulture) + ".",
-                        LogType.Trace);
+                        LogType.Information);
 
                     // Waits for a timer callback that is already running to finish, so the session
                     // is not ended while a server call is still using it.
                     string waitErrMsg = _msgChkData.WaitForInactiveMsgChk();
                     if (waitErrMsg != null)
                     {
-                        WriteToTextLog(0, waitErrMsg, LogType.Trace);
+                        WriteToTextLog(0, waitErrMsg, LogType.Information);
                     }
                     if (_sessionID != null)
                     {
@@ -1051,12 +1051,12 @@ namespace VideoOS.SCH.Clients.Generic.Old
                     if (_sessionID == null)
                     {
                         WriteToTextLog(0, "Session variable is null. " +
-                                          "Trying to create a new session.", LogType.Trace);
+                                          "Trying to create a new session.", LogType.Information);
                         _sessionInitialized = BeginSession();
                         if (_sessionInitialized)
                         {
                             WriteToTextLog(0, "Session started: '" + SessionID.ToString() + "'; " +
-                                          "Connect credentials: " + GetConnectCredToDisplay() + ".", LogType.Trace);
+                                          "Connect credentials: " + GetConnectCredToDisplay() + ".", LogType.Information);
                         }
                         else
                         {
@@ -1472,7 +1472,7 @@ namespace VideoOS.SCH.Clients.Generic.Old
                     if (serverErrorEventArgs.SessionNotFoundErrorOccurred)
                     {
                         WriteToTextLog(0, "Error SessionNotFound received. " +
-                            "Setting session variable to null.", LogType.Trace);
+                            "Setting session variable to null.", LogType.Information);
                     }
                     if(serverErrorEventArgs.AccessDeniedErrorOccurred)
                     {
@@ -1494,8 +1494,8 @@ namespace VideoOS.SCH.Clients.Generic.Old
             switch (CommSettings.SecurityMode)
             {
                 case CommSecurityMode.Windows:
-                case CommSecurityMode.Basic:
-                case CommSecurityMode.WindowsBasic:
+                case CommSecurityMode.WindowsViaTransport:
+                case CommSecurityMode.WindowsViaMessage:
                     connectCred += CommSettings.SecurityMode.ToString();
                     connectCred += ", user name = '" + CommSettings.ConnectAsUserName + "'";
                     connectCred += ", connect as anon = '" + CommSettings.ConnectAsAnonymous.ToString() + "'";
@@ -1531,7 +1531,7 @@ namespace VideoOS.SCH.Clients.Generic.Old
             CommSecurityMode oldSecurityMode = CommSettings.SecurityMode;
             CommSettings.ShiftCommSecurityMode();
             WriteToTextLog(0, "CommSecurityMode was shifted from " + oldSecurityMode.ToString() +
-                " to " + CommSettings.SecurityMode.ToString(), LogType.Trace);
+                " to " + CommSettings.SecurityMode.ToString(), LogType.Information);
         }
 
         #region Switches between MessageCheckState state
@@ -1548,7 +1548,7 @@ namespace VideoOS.SCH.Clients.Generic.Old
                 MsgChkStateEnum oldState = _msgChkData.MsgChkState;
                 WriteToTextLog(0, "Activating Running state " +
                     "[assembly version: " + Assembly.GetExecutingAssembly().GetName().Version.ToString() + "], " +
-                    "CommSecurityMode: " + CommSettings.SecurityMode.ToString(), LogType.Trace);
+                    "CommSecurityMode: " + CommSettings.SecurityMode.ToString(), LogType.Information);
                 // Restarts the period from now with the normal interval, replacing the longer
                 // interval used in RunningError.
                 _msgChkTimer.Change(MsgChkRunningInterval, MsgChkRunningInterval);
@@ -1566,7 +1566,7 @@ namespace VideoOS.SCH.Clients.Generic.Old
             if (_msgChkData.DiffStateAndNotStopping(MsgChkStateEnum.RunningError))
             {
                 MsgChkStateEnum oldState = _msgChkData.MsgChkState;
-                WriteToTextLog(0, "Activating RunningError state", LogType.Trace);
+                WriteToTextLog(0, "Activating RunningError state", LogType.Information);
                 // Once the state changes, the timer ticks every MsgChkRunningErrorInterval ms
                 // (30000 by default) until a Completed response brings Running back.
                 _msgChkTimer.Change(MsgChkRunningErrorInterval, MsgChkRunningErrorInterval);
@@ -1586,7 +1586,7 @@ namespace VideoOS.SCH.Clients.Generic.Old
             _msgChkTimer.Change(-1, -1);
             MsgChkStateEnum oldState = _msgChkData.MsgChkState;
             _msgChkData.MsgChkState = MsgChkStateEnum.Stopped;
-            WriteToTextLog(0, "Activating Stopped state", LogType.Trace);
+            WriteToTextLog(0, "Activating Stopped state", LogType.Information);
             MsgChkStateChangedEventArgs msgChkStateChangedEventArgs = new MsgChkStateChangedEventArgs(oldState, MsgChkStateEnum.Stopped);
             OnMsgChkModeChanged(msgChkStateChangedEventArgs);
         }
