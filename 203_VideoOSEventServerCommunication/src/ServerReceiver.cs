@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using VideoOS.Platform.Configuration;
+using static VideoOS.Platform.Configuration;
 using VideoOS.Platform.Messaging;
 using VideoOS.ConfigurationAPI;
 using System.ServiceModel.Channels;

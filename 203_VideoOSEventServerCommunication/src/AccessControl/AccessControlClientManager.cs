@@ -93,7 +93,7 @@ namespace VideoOS.EventServer.Communication.AccessControl
             try
             {
                 // Lookup registerd services for specified server Id
-                List<Configuration.ServiceURIInfo> serviceUriInfos = config.GetRegisteredServiceUriInfo(ServiceTypes.ServiceType_EventServerService, serverId);
+                List<VideoOS.Platform.Configuration.ServiceURIInfo> serviceUriInfos = config.GetRegisteredServiceUriInfo(ServiceTypes.ServiceType_EventServerService, serverId);
                 // Only the first registered service and its first address are used; an empty list
                 // or empty address array counts as not registered.
                 if (serviceUriInfos.Count == 0 || serviceUriInfos[0].UriArray.Count == 0)

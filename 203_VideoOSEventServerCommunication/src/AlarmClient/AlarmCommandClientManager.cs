@@ -27,7 +27,7 @@ namespace VideoOS.EventServer.Communication.AlarmClient
         /// The last registration looked up for each server. It is kept after Close and after a
         /// client is replaced.
         /// </summary>
-        private Dictionary<ServerId, Configuration.ServiceURIInfo> _serviceUris = new Dictionary<ServerId, Configuration.ServiceURIInfo>();
+        private Dictionary<ServerId, VideoOS.Platform.Configuration.ServiceURIInfo> _serviceUris = new Dictionary<ServerId, VideoOS.Platform.Configuration.ServiceURIInfo>();
         /// <summary>
         /// Guards both dictionaries. The events are raised without it.
         /// </summary>
@@ -293,7 +293,7 @@ namespace VideoOS.EventServer.Communication.AlarmClient
                 Configuration config = Configuration.Instance;
                 try
                 {
-                    System.Collections.Generic.List<Configuration.ServiceURIInfo> uriInfos = config.GetRegisteredServiceUriInfo(ServiceTypes.ServiceType_EventServerService, serverId);
+                    System.Collections.Generic.List<VideoOS.Platform.Configuration.ServiceURIInfo> uriInfos = config.GetRegisteredServiceUriInfo(ServiceTypes.ServiceType_EventServerService, serverId);
                     // A server with no registration, or a registration with no address, is
                     // reported as not registered instead of failing on an index.
                     if (uriInfos.Count == 0 || uriInfos[0].UriArray.Count == 0)
@@ -406,11 +406,11 @@ namespace VideoOS.EventServer.Communication.AlarmClient
             }
         }
 
-        public Configuration.ServiceURIInfo GetServiceURIInfo(ServerId serverId)
+        public VideoOS.Platform.Configuration.ServiceURIInfo GetServiceURIInfo(ServerId serverId)
         {
             lock (_lockObject)
             {
-                Configuration.ServiceURIInfo serviceUriInfo;
+                VideoOS.Platform.Configuration.ServiceURIInfo serviceUriInfo;
                 // Returns null when this server has never had a client created since the manager
                 // was constructed.
                 _serviceUris.TryGetValue(serverId, out serviceUriInfo);

@@ -1,8 +1,6 @@
 using VideoOS.EventServer.Communication.AlarmSecurity.Client;
 using VideoOS.Management.Common;
-using VideoOS.Management.Proxy;
 using VideoOS.Platform;
-using VideoOS.Platform.Infrastructure;
 using VideoOS.Platform.Login;
 using System;
 using System.ServiceModel;

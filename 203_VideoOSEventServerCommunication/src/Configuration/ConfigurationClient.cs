@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Net.Sockets;
 
 using System.ServiceModel;
-using VideoOS.Event.PlatformPlugin.ConfigurationClient;
 
 namespace VideoOS.EventServer.Communication.Configuration
 {

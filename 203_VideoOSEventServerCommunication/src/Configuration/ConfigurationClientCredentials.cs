@@ -7,7 +7,6 @@ using System.Threading;
 using System.Xml.Serialization;
 using VideoOS.Platform;
 using System.ServiceModel.Description;
-using VideoOS.Event.PlatformPlugin.ConfigurationClient;
 
 namespace VideoOS.EventServer.Communication.Configuration
 {

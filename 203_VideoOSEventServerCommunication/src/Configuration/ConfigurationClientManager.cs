@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.ServiceModel;
-using VideoOS.Event.PlatformPlugin.ConfigurationClient;
 using VideoOS.Platform;
 
 namespace VideoOS.EventServer.Communication.Configuration

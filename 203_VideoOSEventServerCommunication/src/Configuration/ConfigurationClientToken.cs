@@ -5,7 +5,6 @@ using System.ServiceModel;
 using System.ServiceModel.Channels;
 using System.ServiceModel.Description;
 using System.Threading;
-using VideoOS.Event.PlatformPlugin.ConfigurationClient;
 using VideoOS.Platform;
 using VideoOS.Platform.Login;
 

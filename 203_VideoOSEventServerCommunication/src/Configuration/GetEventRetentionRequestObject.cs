@@ -1,4 +1,3 @@
-using VideoOS.EventServer.Shared.Configuration;
 
 namespace VideoOS.EventServer.Communication.Configuration
 {

@@ -5,7 +5,6 @@ using VideoOS.Platform;
 using VideoOS.EventServer.Communication.Status.Client;
 using System.ServiceModel;
 using VideoOS.Platform.Login;
-using VideoOS.EventServer.Communication.Status.LogonManager;
 
 namespace VideoOS.EventServer.Communication.Status
 {

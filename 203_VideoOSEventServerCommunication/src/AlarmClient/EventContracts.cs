@@ -1,0 +1,45 @@
+using System;
+using System.Runtime.Serialization;
+
+namespace VideoOS.EventServer.Communication.AlarmClient
+{
+    /// <summary>
+    /// The GetEventCountResp data contract of the event server's alarm command service (its client side).
+    /// </summary>
+    [DataContract(Name = "GetEventCountResp", Namespace = "http://schemas.datacontract.org/2004/07/VideoOS.Platform.Proxy.Alarm")]
+    public class GetEventCountResp : IExtensibleDataObject
+    {
+        [DataMember]
+        public int Count { get; set; }
+
+        public ExtensionDataObject ExtensionData { get; set; }
+    }
+
+    /// <summary>
+    /// The GetEventsResp data contract of the event server's alarm command service (its client side).
+    /// </summary>
+    [DataContract(Name = "GetEventsResp", Namespace = "http://schemas.datacontract.org/2004/07/VideoOS.Platform.Proxy.Alarm")]
+    public class GetEventsResp : IExtensibleDataObject
+    {
+        [DataMember]
+        public VideoOS.Platform.Data.BaseEvent[] Events { get; set; }
+
+        public ExtensionDataObject ExtensionData { get; set; }
+    }
+
+    /// <summary>
+    /// The AlarmSearchCriteria data contract of the event server's alarm command service (its client side).
+    /// </summary>
+    [KnownType(typeof(VideoOS.Platform.Proxy.Alarm.NameNumberPairValue))]
+    [DataContract(Name = "AlarmSearchCriteria", Namespace = "http://schemas.datacontract.org/2004/07/VideoOS.Platform.Proxy.Alarm")]
+    public class AlarmSearchCriteria : IExtensibleDataObject
+    {
+        [DataMember]
+        public string Criteria { get; set; }
+
+        [DataMember]
+        public object[] Values { get; set; }
+
+        public ExtensionDataObject ExtensionData { get; set; }
+    }
+}
