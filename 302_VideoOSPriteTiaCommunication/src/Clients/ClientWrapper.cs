@@ -1,5 +1,6 @@
 using System;
 using System.ServiceModel;
+using System.Threading;
 using System.Threading.Tasks;
 
 namespace VideoOS.PriteTia.Communication.Clients
@@ -18,6 +19,9 @@ namespace VideoOS.PriteTia.Communication.Clients
         protected const int ItemLimit = 100;
 
         private object _clientLock = new object();
+        // Mono's WCF client cannot end two outstanding asynchronous calls on one channel (the
+        // second End never returns), so the calls through one client take turns.
+        private readonly SemaphoreSlim _callLock = new SemaphoreSlim(1, 1);
         private T _client = null;
 
         public ClientWrapper(Uri baseUri, String userName, String password)
@@ -126,10 +130,18 @@ namespace VideoOS.PriteTia.Communication.Clients
                 {
                     client = Client;
 
-                    await Task.Factory.FromAsync(
-                        beginFactory(client),
-                        endFactory(client),
-                        null);
+                    await _callLock.WaitAsync();
+                    try
+                    {
+                        await Task.Factory.FromAsync(
+                            beginFactory(client),
+                            endFactory(client),
+                            null);
+                    }
+                    finally
+                    {
+                        _callLock.Release();
+                    }
 
                     break;
                 }
@@ -181,10 +193,18 @@ namespace VideoOS.PriteTia.Communication.Clients
                 {
                     client = Client;
 
-                    return await Task.Factory.FromAsync<TRet>(
-                        beginFactory(client),
-                        endFactory(client),
-                        null);
+                    await _callLock.WaitAsync();
+                    try
+                    {
+                        return await Task.Factory.FromAsync<TRet>(
+                            beginFactory(client),
+                            endFactory(client),
+                            null);
+                    }
+                    finally
+                    {
+                        _callLock.Release();
+                    }
                 }
                 catch (TimeoutException e)
                 {
