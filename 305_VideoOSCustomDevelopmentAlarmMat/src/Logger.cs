@@ -7,7 +7,7 @@ namespace VideoOS.CustomDevelopment.AlarmMatrix.Common
     /// <summary>
     /// Logger encapsulates the Calbevia SDK logging/tracing as well as file logging functionality.
     /// </summary>
-    public static class Logger
+    public static partial class Logger
     {
         /// The Log_Name identifies the Log using Name exactly
         public static string Log_Name = "AlarmMatrix";
