@@ -59,12 +59,12 @@ namespace VideoOS.Common.Integration.Configuration.ConfigurationDataSetTableAdap
             return dataSet.Devices;
         }
 
-        public virtual int ForceUpdate(DateTime LastModified, Guid IDHardware, string Name, string Description, string Location, string DeviceType, bool Enabled, string Settings, string Presets, string Shortcut, bool MulticastEnabled, string Streams, int DeviceIndex, int SubType, bool FailoverLiveOnly, bool DisableOnFailover, int PtzManualSessionTimeout, int PtzReservedSessionTimeout, int PtzExtendedManualSessionTimeout, string EdgeTrackId, string GisPointString, string ShortName, string Icon, double CoverageDirection, double CoverageDepth, double CoverageFieldOfView, Guid IDDevice) {
+        public virtual int ForceUpdate(DateTime LastModified, string IDHardware, string Name, string Description, string Location, string DeviceType, bool Enabled, string Settings, string Presets, string Shortcut, bool MulticastEnabled, string Streams, int DeviceIndex, int SubType, bool FailoverLiveOnly, bool DisableOnFailover, int PtzManualSessionTimeout, int PtzReservedSessionTimeout, int PtzExtendedManualSessionTimeout, string EdgeTrackId, string GisPointString, string ShortName, string Icon, double CoverageDirection, double CoverageDepth, double CoverageFieldOfView, string IDDevice) {
             return ForceUpdateValues(new global::System.Collections.Generic.Dictionary<string, object> { { "LastModified", LastModified }, { "IDHardware", IDHardware }, { "Name", Name }, { "Description", Description }, { "Location", Location }, { "DeviceType", DeviceType }, { "Enabled", Enabled }, { "Settings", Settings }, { "Presets", Presets }, { "Shortcut", Shortcut }, { "MulticastEnabled", MulticastEnabled }, { "Streams", Streams }, { "DeviceIndex", DeviceIndex }, { "SubType", SubType }, { "FailoverLiveOnly", FailoverLiveOnly }, { "DisableOnFailover", DisableOnFailover }, { "PtzManualSessionTimeout", PtzManualSessionTimeout }, { "PtzReservedSessionTimeout", PtzReservedSessionTimeout }, { "PtzExtendedManualSessionTimeout", PtzExtendedManualSessionTimeout }, { "EdgeTrackId", EdgeTrackId }, { "GisPointString", GisPointString }, { "ShortName", ShortName }, { "Icon", Icon }, { "CoverageDirection", CoverageDirection }, { "CoverageDepth", CoverageDepth }, { "CoverageFieldOfView", CoverageFieldOfView }, { "IDDevice", IDDevice } },
                 new global::System.Collections.Generic.Dictionary<string, object> { { "IDDevice", IDDevice } });
         }
 
-        public virtual int ForceDelete(Guid IDDevice) {
+        public virtual int ForceDelete(string IDDevice) {
             return ForceDeleteValues(new global::System.Collections.Generic.Dictionary<string, object> { { "IDDevice", IDDevice } });
         }
     }
@@ -77,12 +77,12 @@ namespace VideoOS.Common.Integration.Configuration.ConfigurationDataSetTableAdap
             return dataSet.DeviceGroups;
         }
 
-        public virtual int ForceUpdate(DateTime LastModified, Guid IDParentDeviceGroup, string DeviceType, string Name, string Description, bool BuiltIn, bool AutoInsertNew, bool IsUserControlled, Guid IDDeviceGroup) {
+        public virtual int ForceUpdate(DateTime LastModified, string IDParentDeviceGroup, string DeviceType, string Name, string Description, bool BuiltIn, bool AutoInsertNew, bool IsUserControlled, string IDDeviceGroup) {
             return ForceUpdateValues(new global::System.Collections.Generic.Dictionary<string, object> { { "LastModified", LastModified }, { "IDParentDeviceGroup", IDParentDeviceGroup }, { "DeviceType", DeviceType }, { "Name", Name }, { "Description", Description }, { "BuiltIn", BuiltIn }, { "AutoInsertNew", AutoInsertNew }, { "IsUserControlled", IsUserControlled }, { "IDDeviceGroup", IDDeviceGroup } },
                 new global::System.Collections.Generic.Dictionary<string, object> { { "IDDeviceGroup", IDDeviceGroup } });
         }
 
-        public virtual int ForceDelete(Guid IDDeviceGroup) {
+        public virtual int ForceDelete(string IDDeviceGroup) {
             return ForceDeleteValues(new global::System.Collections.Generic.Dictionary<string, object> { { "IDDeviceGroup", IDDeviceGroup } });
         }
     }
@@ -95,12 +95,12 @@ namespace VideoOS.Common.Integration.Configuration.ConfigurationDataSetTableAdap
             return dataSet.DeviceGroupMembers;
         }
 
-        public virtual int ForceUpdate(DateTime LastModified, Guid IDDeviceGroup, Guid IDDevice) {
+        public virtual int ForceUpdate(DateTime LastModified, string IDDeviceGroup, string IDDevice) {
             return ForceUpdateValues(new global::System.Collections.Generic.Dictionary<string, object> { { "LastModified", LastModified }, { "IDDeviceGroup", IDDeviceGroup }, { "IDDevice", IDDevice } },
                 new global::System.Collections.Generic.Dictionary<string, object> { { "IDDeviceGroup", IDDeviceGroup }, { "IDDevice", IDDevice } });
         }
 
-        public virtual int ForceDelete(Guid IDDeviceGroup, Guid IDDevice) {
+        public virtual int ForceDelete(string IDDeviceGroup, string IDDevice) {
             return ForceDeleteValues(new global::System.Collections.Generic.Dictionary<string, object> { { "IDDeviceGroup", IDDeviceGroup }, { "IDDevice", IDDevice } });
         }
     }
@@ -149,12 +149,12 @@ namespace VideoOS.Common.Integration.Configuration.ConfigurationDataSetTableAdap
             return dataSet.Hardware;
         }
 
-        public virtual int ForceUpdate(DateTime LastModified, Guid IDHardwareDriver, string Name, string Description, string URI, string LoginID, string EncryptedPassword, Guid IDRecorder, bool Enabled, string C18NDigest, string Settings, string EventSettings, string VendorProductID, int DriverNumber, string DriverProxyName, int HostedHardware_id, string CameraData, string EdgeSettings, int SubType, Guid IDHardware) {
+        public virtual int ForceUpdate(DateTime LastModified, string IDHardwareDriver, string Name, string Description, string URI, string LoginID, string EncryptedPassword, string IDRecorder, bool Enabled, string C18NDigest, string Settings, string EventSettings, string VendorProductID, int DriverNumber, string DriverProxyName, int? HostedHardware_id, string CameraData, string EdgeSettings, int SubType, string IDHardware) {
             return ForceUpdateValues(new global::System.Collections.Generic.Dictionary<string, object> { { "LastModified", LastModified }, { "IDHardwareDriver", IDHardwareDriver }, { "Name", Name }, { "Description", Description }, { "URI", URI }, { "LoginID", LoginID }, { "EncryptedPassword", EncryptedPassword }, { "IDRecorder", IDRecorder }, { "Enabled", Enabled }, { "C18NDigest", C18NDigest }, { "Settings", Settings }, { "EventSettings", EventSettings }, { "VendorProductID", VendorProductID }, { "DriverNumber", DriverNumber }, { "DriverProxyName", DriverProxyName }, { "HostedHardware_id", HostedHardware_id }, { "CameraData", CameraData }, { "EdgeSettings", EdgeSettings }, { "SubType", SubType }, { "IDHardware", IDHardware } },
                 new global::System.Collections.Generic.Dictionary<string, object> { { "IDHardware", IDHardware } });
         }
 
-        public virtual int ForceDelete(Guid IDHardware) {
+        public virtual int ForceDelete(string IDHardware) {
             return ForceDeleteValues(new global::System.Collections.Generic.Dictionary<string, object> { { "IDHardware", IDHardware } });
         }
     }
@@ -239,12 +239,12 @@ namespace VideoOS.Common.Integration.Configuration.ConfigurationDataSetTableAdap
             return dataSet.RecorderPluginDevice;
         }
 
-        public virtual int ForceUpdate(DateTime LastModified, int ProcessOrder, string Settings, bool Enabled, Guid IDDevice, Guid IDRecorderPlugin) {
+        public virtual int ForceUpdate(DateTime LastModified, int ProcessOrder, string Settings, bool Enabled, string IDDevice, string IDRecorderPlugin) {
             return ForceUpdateValues(new global::System.Collections.Generic.Dictionary<string, object> { { "LastModified", LastModified }, { "ProcessOrder", ProcessOrder }, { "Settings", Settings }, { "Enabled", Enabled }, { "IDDevice", IDDevice }, { "IDRecorderPlugin", IDRecorderPlugin } },
                 new global::System.Collections.Generic.Dictionary<string, object> { { "IDDevice", IDDevice }, { "IDRecorderPlugin", IDRecorderPlugin } });
         }
 
-        public virtual int ForceDelete(Guid IDDevice, Guid IDRecorderPlugin) {
+        public virtual int ForceDelete(string IDDevice, string IDRecorderPlugin) {
             return ForceDeleteValues(new global::System.Collections.Generic.Dictionary<string, object> { { "IDDevice", IDDevice }, { "IDRecorderPlugin", IDRecorderPlugin } });
         }
     }
@@ -347,12 +347,12 @@ namespace VideoOS.Common.Integration.Configuration.ConfigurationDataSetTableAdap
             return dataSet.DeviceLinks;
         }
 
-        public virtual int ForceUpdate(DateTime LastModified, int Priority, Guid IDDevice, Guid IDDeviceLinked) {
+        public virtual int ForceUpdate(DateTime LastModified, int Priority, string IDDevice, string IDDeviceLinked) {
             return ForceUpdateValues(new global::System.Collections.Generic.Dictionary<string, object> { { "LastModified", LastModified }, { "Priority", Priority }, { "IDDevice", IDDevice }, { "IDDeviceLinked", IDDeviceLinked } },
                 new global::System.Collections.Generic.Dictionary<string, object> { { "IDDevice", IDDevice }, { "IDDeviceLinked", IDDeviceLinked } });
         }
 
-        public virtual int ForceDelete(Guid IDDevice, Guid IDDeviceLinked) {
+        public virtual int ForceDelete(string IDDevice, string IDDeviceLinked) {
             return ForceDeleteValues(new global::System.Collections.Generic.Dictionary<string, object> { { "IDDevice", IDDevice }, { "IDDeviceLinked", IDDeviceLinked } });
         }
     }
@@ -405,12 +405,12 @@ namespace VideoOS.Common.Integration.Configuration.ConfigurationDataSetTableAdap
             return dataSet.RecordingStorageDevice;
         }
 
-        public virtual int ForceUpdate(Guid recordingstorage_id, Guid device_id, bool recording_enabled, int recording_framerate, bool prebuffer_enabled, int prebuffer_seconds, bool prebuffer_in_memory, bool edgestorage_enabled, bool edgestorage_playback, bool record_keyframes, bool manual_timeout_enabled, int manual_timeout, bool record_on_related_devices, DateTime LastModified, Guid Original_device_id) {
+        public virtual int ForceUpdate(string recordingstorage_id, string device_id, bool recording_enabled, int recording_framerate, bool prebuffer_enabled, int prebuffer_seconds, bool prebuffer_in_memory, bool edgestorage_enabled, bool edgestorage_playback, bool record_keyframes, bool manual_timeout_enabled, int manual_timeout, bool record_on_related_devices, DateTime LastModified, string Original_device_id) {
             return ForceUpdateValues(new global::System.Collections.Generic.Dictionary<string, object> { { "recordingstorage_id", recordingstorage_id }, { "device_id", device_id }, { "recording_enabled", recording_enabled }, { "recording_framerate", recording_framerate }, { "prebuffer_enabled", prebuffer_enabled }, { "prebuffer_seconds", prebuffer_seconds }, { "prebuffer_in_memory", prebuffer_in_memory }, { "edgestorage_enabled", edgestorage_enabled }, { "edgestorage_playback", edgestorage_playback }, { "record_keyframes", record_keyframes }, { "manual_timeout_enabled", manual_timeout_enabled }, { "manual_timeout", manual_timeout }, { "record_on_related_devices", record_on_related_devices }, { "LastModified", LastModified } },
                 new global::System.Collections.Generic.Dictionary<string, object> { { "device_id", Original_device_id } });
         }
 
-        public virtual int ForceDelete(Guid recordingstorage_id) {
+        public virtual int ForceDelete(string recordingstorage_id) {
             return ForceDeleteValues(new global::System.Collections.Generic.Dictionary<string, object> { { "recordingstorage_id", recordingstorage_id } });
         }
     }
