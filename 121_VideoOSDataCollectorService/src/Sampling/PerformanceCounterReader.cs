@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Concurrent;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.Threading;
 using VideoOS.Management.Common;
@@ -7,8 +8,8 @@ using VideoOS.Management.Common;
 namespace VideoOS.DataCollector.Service
 {
     /// <summary>
-    /// Reads whole performance counter categories, at most once each minimum sample interval, and
-    /// computes a counter's value from the last two readings. The newer worker's version of this
+    /// Reads performance counters by category, at most once each minimum sample interval, and
+    /// computes a counter's value from its last two readings. The newer worker's version of this
     /// class is Sample/Services/PerformanceCounterReaderService.cs.
     /// </summary>
     internal class PerformanceCounterReader : IDisposable
@@ -56,18 +57,21 @@ namespace VideoOS.DataCollector.Service
     {
     }
 
+    /// <summary>
+    /// The counters read in one category. Each counter that has been asked for is sampled on its
+    /// own (Mono reads no whole category), all of them together at most once each minimum sample
+    /// interval.
+    /// </summary>
     internal class PerformanceCounterReaderCategory : IDisposable
     {
-        private readonly PerformanceCounterCategory _category;
+        private readonly string _categoryName;
         private readonly ReaderWriterLockSlim _lock = new ReaderWriterLockSlim(LockRecursionPolicy.SupportsRecursion);
+        private readonly Dictionary<string, CounterReading> _counters = new Dictionary<string, CounterReading>(StringComparer.OrdinalIgnoreCase);
         private DateTime _collectionTime = DateTime.MinValue;
-        private InstanceDataCollectionCollection _data;
-        private InstanceDataCollectionCollection _previousData;
-        private bool _initialized;
 
         internal PerformanceCounterReaderCategory(string categoryName)
         {
-            _category = new PerformanceCounterCategory(categoryName);
+            _categoryName = categoryName;
         }
 
         internal void DoSample()
@@ -79,35 +83,49 @@ namespace VideoOS.DataCollector.Service
         }
 
         /// <summary>
-        /// The first read of a category takes two readings, one minimum sample interval apart.
+        /// A counter read for the first time takes two readings, one minimum sample interval apart.
         /// </summary>
         internal PerformanceCounterValue GetValue(string counterName, string instanceName)
         {
-            if (!_initialized)
+            CounterReading reading;
+            _lock.EnterWriteLock();
+            try
             {
-                DoSample();
+                string key = counterName + "\\" + instanceName;
+                if (!_counters.TryGetValue(key, out reading))
+                {
+                    reading = new CounterReading(new PerformanceCounter(_categoryName, counterName, instanceName, true));
+                    _counters.Add(key, reading);
+                }
+            }
+            finally
+            {
+                _lock.ExitWriteLock();
+            }
+
+            if (!reading.HasTwoSamples)
+            {
+                Sample(reading);
                 Thread.Sleep(Config.CounterStateMinSampleIntervalMS);
-                DoSample();
-                _initialized = true;
+                Sample(reading);
             }
 
             _lock.EnterReadLock();
             try
             {
-                if (!HasInstanceData(_data, counterName, instanceName) || !HasInstanceData(_previousData, counterName, instanceName))
+                if (!reading.HasTwoSamples)
                 {
                     return new UnknownPerformanceCounterValue();
                 }
 
-                CounterSample currentSample = _data[counterName][instanceName].Sample;
                 return new PerformanceCounterValue
                 {
-                    CategoryName = _category.CategoryName,
+                    CategoryName = _categoryName,
                     CounterName = counterName,
                     InstanceName = instanceName,
                     CollectionTime = _collectionTime,
-                    RawValue = currentSample.RawValue,
-                    CalculatedValue = GetCalculatedValue(_previousData[counterName][instanceName].Sample, currentSample, counterName)
+                    RawValue = reading.Current.RawValue,
+                    CalculatedValue = GetCalculatedValue(reading.Previous, reading.Current, counterName)
                 };
             }
             finally
@@ -124,19 +142,14 @@ namespace VideoOS.DataCollector.Service
             }
             catch (InvalidOperationException ex)
             {
-                DataCollectorEngine.Logger.LogError("Failed to sample for {0} {1}: {2}", _category.CategoryName, counterName, ex);
+                DataCollectorEngine.Logger.LogError("Failed to sample for {0} {1}: {2}", _categoryName, counterName, ex);
                 return 0.0f;
             }
             catch (System.ComponentModel.Win32Exception ex)
             {
-                DataCollectorEngine.Logger.LogError("Failed to sample for {0} {1}: {2}", _category.CategoryName, counterName, ex);
+                DataCollectorEngine.Logger.LogError("Failed to sample for {0} {1}: {2}", _categoryName, counterName, ex);
                 return 0.0f;
             }
-        }
-
-        private static bool HasInstanceData(InstanceDataCollectionCollection data, string counterName, string instanceName)
-        {
-            return data != null && data[counterName] != null && data[counterName][instanceName] != null;
         }
 
         private bool TimeToCollect()
@@ -161,9 +174,27 @@ namespace VideoOS.DataCollector.Service
                 {
                     return;
                 }
-                InstanceDataCollectionCollection currentData = _category.ReadCategory();
-                _previousData = _data;
-                _data = currentData;
+                foreach (CounterReading reading in _counters.Values)
+                {
+                    Sample(reading);
+                }
+                _collectionTime = DateTime.UtcNow;
+            }
+            finally
+            {
+                _lock.ExitWriteLock();
+            }
+        }
+
+        /// <summary>
+        /// A counter or instance that cannot be read keeps its last samples.
+        /// </summary>
+        private void Sample(CounterReading reading)
+        {
+            _lock.EnterWriteLock();
+            try
+            {
+                reading.Add(reading.Counter.NextSample());
                 _collectionTime = DateTime.UtcNow;
             }
             catch (InvalidOperationException ex)
@@ -186,7 +217,33 @@ namespace VideoOS.DataCollector.Service
 
         public void Dispose()
         {
+            foreach (CounterReading reading in _counters.Values)
+            {
+                reading.Counter.Dispose();
+            }
             _lock.Dispose();
+        }
+
+        private class CounterReading
+        {
+            private int _count;
+
+            internal CounterReading(PerformanceCounter counter)
+            {
+                Counter = counter;
+            }
+
+            internal PerformanceCounter Counter { get; private set; }
+            internal CounterSample Previous { get; private set; }
+            internal CounterSample Current { get; private set; }
+            internal bool HasTwoSamples => _count >= 2;
+
+            internal void Add(CounterSample sample)
+            {
+                Previous = Current;
+                Current = sample;
+                _count++;
+            }
         }
     }
 }
