@@ -7,3 +7,6 @@ using System.Runtime.CompilerServices;
 // The incident manager plug-in (202) and its WPF controls (103) track their events through ClientControl's TelemetryClient.
 [assembly: InternalsVisibleTo("VideoOS.IM.Plugin")]
 [assembly: InternalsVisibleTo("VideoOS.IM.Plugin.WPFControls")]
+
+// The event server's REST resource converter (203) maps item types to resource names through NameConvert.
+[assembly: InternalsVisibleTo("VideoOS.EventServer.Communication")]
