@@ -62,6 +62,86 @@ namespace VideoOS.Common.Integration.Command
         #region ICommonResponseVisitor
 
         /// <summary>
+        /// Visits the AutomaticDiscoveryResponse object instance: calls the <see cref="OnResponseNotSupported"/> method.
+        /// </summary>
+        public virtual void Visit(AutomaticDiscoveryResponse response)
+        {
+            OnResponseNotSupported(response);
+        }
+
+        /// <summary>
+        /// Visits the DatabaseResponseCreateArchive object instance: calls the <see cref="OnResponseNotSupported"/> method.
+        /// </summary>
+        public virtual void Visit(DatabaseResponseCreateArchive response)
+        {
+            OnResponseNotSupported(response);
+        }
+
+        /// <summary>
+        /// Visits the DatabaseResponseCreateStorage object instance: calls the <see cref="OnResponseNotSupported"/> method.
+        /// </summary>
+        public virtual void Visit(DatabaseResponseCreateStorage response)
+        {
+            OnResponseNotSupported(response);
+        }
+
+        /// <summary>
+        /// Visits the DatabaseResponseDeviceIdsWithoutMediaOnRecorder object instance: calls the <see cref="OnResponseNotSupported"/> method.
+        /// </summary>
+        public virtual void Visit(DatabaseResponseDeviceIdsWithoutMediaOnRecorder response)
+        {
+            OnResponseNotSupported(response);
+        }
+
+        /// <summary>
+        /// Visits the DatabaseResponseVerifyNewArchivePath object instance: calls the <see cref="OnResponseNotSupported"/> method.
+        /// </summary>
+        public virtual void Visit(DatabaseResponseVerifyNewArchivePath response)
+        {
+            OnResponseNotSupported(response);
+        }
+
+        /// <summary>
+        /// Visits the DatabaseResponseVerifyStoragePath object instance: calls the <see cref="OnResponseNotSupported"/> method.
+        /// </summary>
+        public virtual void Visit(DatabaseResponseVerifyStoragePath response)
+        {
+            OnResponseNotSupported(response);
+        }
+
+        /// <summary>
+        /// Visits the ExceptionResponseDataContract object instance: calls the <see cref="OnResponseNotSupported"/> method.
+        /// </summary>
+        public virtual void Visit(ExceptionResponseDataContract response)
+        {
+            OnResponseNotSupported(response);
+        }
+
+        /// <summary>
+        /// Visits the ResponseEvidenceLock object instance: calls the <see cref="OnResponseNotSupported"/> method.
+        /// </summary>
+        public virtual void Visit(ResponseEvidenceLock response)
+        {
+            OnResponseNotSupported(response);
+        }
+
+        /// <summary>
+        /// Visits the ResponseEvidenceLock2 object instance: calls the <see cref="OnResponseNotSupported"/> method.
+        /// </summary>
+        public virtual void Visit(ResponseEvidenceLock2 response)
+        {
+            OnResponseNotSupported(response);
+        }
+
+        /// <summary>
+        /// Visits the ResponseRestoreEvidenceLock object instance: calls the <see cref="OnResponseNotSupported"/> method.
+        /// </summary>
+        public virtual void Visit(ResponseRestoreEvidenceLock response)
+        {
+            OnResponseNotSupported(response);
+        }
+
+        /// <summary>
         /// Visits the RecorderNotFoundResponse object instance.
         /// </summary>
         /// <remarks>

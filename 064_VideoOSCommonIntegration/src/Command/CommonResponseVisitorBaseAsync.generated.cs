@@ -303,6 +303,11 @@ namespace VideoOS.Common.Integration.Command
             await OnResponseNotSupported(response);
         }
 
+        public virtual async Task Visit(ExceptionResponseDataContract response)
+        {
+            await OnResponseNotSupported(response);
+        }
+
         /// <summary>
         /// Public and not virtual, so callers can route any ResponseBase that has no matching Visit
         /// overload. It still goes through OnResponseNotSupported, so an override of that method

@@ -56,6 +56,28 @@ namespace VideoOS.Common.Integration.Command
         }
 
         /// <summary>
+        /// Instantiates a database response from the response of the command that carried out the
+        /// operation: a database response gives its status and message, an exception response an error
+        /// with the exception's message, anything else success.
+        /// </summary>
+        public DatabaseResponse(DatabaseOperation databaseOperationType, ResponseBase response)
+            : this(databaseOperationType)
+        {
+            var databaseResponse = response as DatabaseResponse;
+            var exceptionResponse = response as ExceptionResponse;
+            if (databaseResponse != null)
+            {
+                Status = databaseResponse.Status;
+                Message = databaseResponse.Message;
+            }
+            else if (exceptionResponse != null)
+            {
+                Status = DatabaseResponseStatus.Error;
+                Message = exceptionResponse.Exception?.Message ?? string.Empty;
+            }
+        }
+
+        /// <summary>
         /// Get a string representation of this object.
         /// </summary>
         /// <returns></returns>

@@ -291,7 +291,7 @@ namespace VideoOS.Common.Integration.Command
             : base(taskXml)
         {
             // Moving storage is allowed more retries than the base class default.
-            MaxRetries = 5;
+            MaxRetryCount = 5;
         }
 
         /// <summary>
@@ -496,7 +496,7 @@ namespace VideoOS.Common.Integration.Command
             : base(taskXml)
         {
             // Moving a device is given 5 retries.
-            MaxRetries = 5;
+            MaxRetryCount = 5;
         }
 
         /// <summary>
@@ -555,7 +555,7 @@ namespace VideoOS.Common.Integration.Command
         public DatabaseSetEncryptionMethodCommand(string taskXml)
             : base(taskXml)
         {
-            MaxRetries = 5;
+            MaxRetryCount = 5;
         }
 
         /// <summary>
@@ -596,7 +596,7 @@ namespace VideoOS.Common.Integration.Command
         public DatabaseSetEncryptionPasswordCommand(string taskXml)
             : base(taskXml)
         {
-            MaxRetries = 5;
+            MaxRetryCount = 5;
         }
 
         /// <summary>
@@ -635,7 +635,7 @@ namespace VideoOS.Common.Integration.Command
         public DatabaseArchivingCommand(string taskXml)
             : base(taskXml)
         {
-            MaxRetries = 5;
+            MaxRetryCount = 5;
         }
 
         /// <summary>
@@ -667,7 +667,7 @@ namespace VideoOS.Common.Integration.Command
         public DatabaseRepairingCommand(string taskXml)
             : base(taskXml)
         {
-            MaxRetries = 5;
+            MaxRetryCount = 5;
         }
 
         /// <summary>

@@ -86,5 +86,9 @@ namespace VideoOS.Common.Integration.Command
         /// the matching method.
         /// </summary>
         void Visit(AnalyzeUpdateSecurityManagerCommand command);
+        void Visit(AutomaticDiscoveryCommand command);
+        void Visit(EvidenceLockCommand command);
+        void Visit(RecorderActivateCommand command);
+        void Visit(RestoreEvidenceLockCommand command);
     }
 }

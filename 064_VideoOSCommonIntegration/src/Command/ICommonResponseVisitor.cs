@@ -78,5 +78,15 @@ namespace VideoOS.Common.Integration.Command
         /// the matching method.
         /// </summary>
         void Visit(AnalyzeUpdateSecurityManagerResponse response);
+        void Visit(AutomaticDiscoveryResponse response);
+        void Visit(DatabaseResponseCreateArchive response);
+        void Visit(DatabaseResponseCreateStorage response);
+        void Visit(DatabaseResponseDeviceIdsWithoutMediaOnRecorder response);
+        void Visit(DatabaseResponseVerifyNewArchivePath response);
+        void Visit(DatabaseResponseVerifyStoragePath response);
+        void Visit(ExceptionResponseDataContract response);
+        void Visit(ResponseEvidenceLock response);
+        void Visit(ResponseEvidenceLock2 response);
+        void Visit(ResponseRestoreEvidenceLock response);
     } // ICommonResponseVisitor
 } // Namespace

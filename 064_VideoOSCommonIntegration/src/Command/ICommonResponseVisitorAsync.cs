@@ -64,6 +64,7 @@ namespace VideoOS.Common.Integration.Command
         Task Visit(FirmwareUpgradeSuccessResponse response);
         Task Visit(MsFailoverStatusResponse response);
         Task Visit(AnalyzeUpdateSecurityManagerResponse response);
+        Task Visit(ExceptionResponseDataContract response);
     }
 
 }
