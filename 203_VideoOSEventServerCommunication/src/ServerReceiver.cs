@@ -119,6 +119,40 @@ namespace VideoOS.EventServer.Communication
         }
 
         /// <summary>
+        /// Return list of servers hosting event servers of at least the given version
+        /// </summary>
+        /// <param name="requiredMinimumVersion">minimum version (major.minor) of event service</param>
+        public List<Item> ServersWithEventServer(Version requiredMinimumVersion)
+        {
+            return Servers().Where(server =>
+            {
+                List<ServiceURIInfo> uriInfoList = Platform.Configuration.Instance.GetRegisteredServiceUriInfo(ServiceTypes.ServiceType_EventServerService, server.FQID.ServerId);
+                return uriInfoList.Count > 0 && uriInfoList[0].UriArray.Count > 0 && GetEventServerVersion2(uriInfoList[0]) >= requiredMinimumVersion;
+            }).ToList();
+        }
+
+        /// <summary>
+        /// Read an Event server version (major.minor) from a registered service record; 1.0 when the
+        /// record carries no version
+        /// </summary>
+        public static Version GetEventServerVersion2(ServiceURIInfo eventServerURIInfo)
+        {
+            if (!string.IsNullOrEmpty(eventServerURIInfo.ServiceData))
+            {
+                XmlDocument doc = new XmlDocument();
+                doc.XmlResolver = null;
+                doc.LoadXml(eventServerURIInfo.ServiceData);
+                XmlNode node = doc.SelectSingleNode("EventServer/Version");
+                Match match = node == null ? Match.Empty : Regex.Match(node.InnerText, @"^(?<major>\d+)\.(?<minor>\d+)(?<revision>[a-z]?)$");
+                if (match.Success)
+                {
+                    return new Version(int.Parse(match.Groups["major"].Value), int.Parse(match.Groups["minor"].Value), 0, 0);
+                }
+            }
+            return new Version(1, 0, 0, 0);
+        }
+
+        /// <summary>
         /// Filters a list of servers to contain only those, that are registered as an event server
         /// </summary>
         /// <param name="servers">Servers to filter</param>

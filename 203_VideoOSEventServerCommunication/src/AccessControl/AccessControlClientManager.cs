@@ -88,7 +88,7 @@ namespace VideoOS.EventServer.Communication.AccessControl
 
         private static AccessControlClient CreateAccessControlClient(ServerId serverId, TimeSpan requestTimeout)
         {
-            Configuration config = Configuration.Instance;
+            VideoOS.Platform.Configuration config = VideoOS.Platform.Configuration.Instance;
 
             try
             {

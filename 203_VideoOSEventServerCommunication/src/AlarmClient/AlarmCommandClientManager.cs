@@ -290,7 +290,7 @@ namespace VideoOS.EventServer.Communication.AlarmClient
         {
             try
             {
-                Configuration config = Configuration.Instance;
+                VideoOS.Platform.Configuration config = VideoOS.Platform.Configuration.Instance;
                 try
                 {
                     System.Collections.Generic.List<VideoOS.Platform.Configuration.ServiceURIInfo> uriInfos = config.GetRegisteredServiceUriInfo(ServiceTypes.ServiceType_EventServerService, serverId);

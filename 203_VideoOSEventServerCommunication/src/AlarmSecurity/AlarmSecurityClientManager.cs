@@ -90,8 +90,8 @@ namespace VideoOS.EventServer.Communication.AlarmSecurity
         /// </summary>
         private AlarmSecurityClient CreateAlarmSecurityClient(ServerId serverId)
         {
-            Configuration config = Configuration.Instance;
-            List<Configuration.ServiceURIInfo> infoList;
+            VideoOS.Platform.Configuration config = VideoOS.Platform.Configuration.Instance;
+            List<VideoOS.Platform.Configuration.ServiceURIInfo> infoList;
             try
             {
                 infoList = config.GetRegisteredServiceUriInfo(ServiceTypes.ServiceType_EventServerService, serverId);

@@ -249,6 +249,10 @@ namespace VideoOS.EventServer.Communication.Configuration
 								DeleteSuppressStatusItem(gg.SourceId, gg.SuppressStatusItemId);
 								FireDeleteSuppressStatusItem(gg.RequestId);
 							}
+							else if (r is ClientSessionHeartbeatRequestObject)
+							{
+								ClientSessionHeartbeat((r as ClientSessionHeartbeatRequestObject).HeartbeatParams);
+							}
 						}
 					}
 					catch (Exception ex)
@@ -336,6 +340,20 @@ namespace VideoOS.EventServer.Communication.Configuration
 	        }
 	        return requestId;
         }
+
+        public abstract HeartbeatResp ClientSessionHeartbeat(HeartbeatParams heartbeatParams);
+        /// <summary>
+        /// Queues a heartbeat of the client session; the caller gives the request id
+        /// </summary>
+        public void BeginClientSessionHeartbeat(int requestId, HeartbeatParams heartbeatParams)
+        {
+	        lock (_threadLock)
+	        {
+		        _requests.Enqueue(new ClientSessionHeartbeatRequestObject(requestId, heartbeatParams));
+	        }
+        }
+
+        public abstract UpdateEventsExpirationResp UpdateEventsExpiration(UpdateEventsExpirationParams updateEventsExpirationParams);
 
         public abstract SuppressStatusItem[] GetSuppressStatusItems();
         public int BeginGetSuppressStatusItems()

@@ -695,6 +695,44 @@ namespace VideoOS.EventServer.Communication.Configuration
                 }
             }
         }
+        public override HeartbeatResp ClientSessionHeartbeat(HeartbeatParams heartbeatParams)
+        {
+            int retriesLeft = 3;
+            while (retriesLeft-- > 0)
+            {
+                try
+                {
+                    return _client.ClientSessionHeartbeat(heartbeatParams);
+                }
+                catch (Exception)
+                {
+                    if (retriesLeft == 0)
+                        throw;
+                    CreateClient();
+                }
+            }
+            return null;
+        }
+
+        public override UpdateEventsExpirationResp UpdateEventsExpiration(UpdateEventsExpirationParams updateEventsExpirationParams)
+        {
+            int retriesLeft = 3;
+            while (retriesLeft-- > 0)
+            {
+                try
+                {
+                    return _client.UpdateEventsExpiration(updateEventsExpirationParams);
+                }
+                catch (Exception)
+                {
+                    if (retriesLeft == 0)
+                        throw;
+                    CreateClient();
+                }
+            }
+            return null;
+        }
+
 
         /// <summary>
         /// Get all suppressStatus saved in database

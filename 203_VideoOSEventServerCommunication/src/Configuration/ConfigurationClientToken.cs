@@ -625,6 +625,48 @@ namespace VideoOS.EventServer.Communication.Configuration
                 }
             }       
         }
+        public override HeartbeatResp ClientSessionHeartbeat(HeartbeatParams heartbeatParams)
+        {
+            for (int attempts = 3; attempts-- > 0; )
+            {
+                try
+                {
+                    LoginSettings ls = LoginSettingsCache.GetLoginSettings(_serverId);
+                    return _client.ClientSessionHeartbeat(ls.Token, heartbeatParams);
+                }
+                catch (Exception)
+                {
+                    if (attempts == 0)
+                    {
+                        throw;
+                    }
+                    CreateClient();
+                }
+            }
+            return null;
+        }
+
+        public override UpdateEventsExpirationResp UpdateEventsExpiration(UpdateEventsExpirationParams updateEventsExpirationParams)
+        {
+            for (int attempts = 3; attempts-- > 0; )
+            {
+                try
+                {
+                    LoginSettings ls = LoginSettingsCache.GetLoginSettings(_serverId);
+                    return _client.UpdateEventsExpiration(ls.Token, updateEventsExpirationParams);
+                }
+                catch (Exception)
+                {
+                    if (attempts == 0)
+                    {
+                        throw;
+                    }
+                    CreateClient();
+                }
+            }
+            return null;
+        }
+
 
         public override SuppressStatusItem[] GetSuppressStatusItems()
         {

@@ -134,10 +134,10 @@ namespace VideoOS.EventServer.Communication.Map
 
         private MapClient CreateMapClient(ServerId serverId)
         {
-            Configuration configuration = Configuration.Instance;
+            VideoOS.Platform.Configuration configuration = VideoOS.Platform.Configuration.Instance;
             try
             {
-                List<Configuration.ServiceURIInfo> serviceUriInfoList = configuration.GetRegisteredServiceUriInfo(ServiceTypes.ServiceType_EventServerService, serverId);
+                List<VideoOS.Platform.Configuration.ServiceURIInfo> serviceUriInfoList = configuration.GetRegisteredServiceUriInfo(ServiceTypes.ServiceType_EventServerService, serverId);
                 // Only the first registered entry and its first URI are ever used; an empty list
                 // or an entry without URIs counts as not registered.
                 if (serviceUriInfoList.Count == 0 || serviceUriInfoList[0].UriArray.Count == 0)

@@ -101,7 +101,7 @@ namespace VideoOS.EventServer.Communication.Rest
             var folderType = objectId == Guid.Empty ? FolderType.SystemDefined : FolderType.No;
             // The FQID always uses the local configuration's server id, whichever server the
             // resource came from.
-            return new FQID(Configuration.Instance.ServerFQID.ServerId, Guid.Empty, objectId, folderType, kind);
+            return new FQID(VideoOS.Platform.Configuration.Instance.ServerFQID.ServerId, Guid.Empty, objectId, folderType, kind);
         }
 
         /// <summary>

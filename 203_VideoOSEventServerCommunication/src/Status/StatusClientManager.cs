@@ -114,7 +114,7 @@ namespace VideoOS.EventServer.Communication.Status
         {
             //Get the registered service from the system configuration.
             VideoOS.Platform.Configuration config = VideoOS.Platform.Configuration.Instance;
-            List<Configuration.ServiceURIInfo> addresses;
+            List<VideoOS.Platform.Configuration.ServiceURIInfo> addresses;
 
             try
             {
