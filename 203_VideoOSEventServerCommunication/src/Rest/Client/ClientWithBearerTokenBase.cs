@@ -54,5 +54,25 @@ namespace VideoOS.EventServer.Communication.Rest.Client
             var retryPeriodMs = 500;
             return await WithRetryAsync(call, retryRetryCount, retryPeriodMs, exceptionToStatusCode).ConfigureAwait(false);
         }
+
+        /// <summary>
+        /// Runs the call, and runs it again, up to retryCount more times and retryPeriodMs apart,
+        /// while it fails with 401 Unauthorized: the bearer token has expired, and the next request
+        /// takes a fresh one from <see cref="BearerTokenProvider"/>. Other failures are thrown at once.
+        /// </summary>
+        public static async Task<T> WithRetryAsync<T, TApiException>(Func<Task<T>> call, int retryCount, int retryPeriodMs, Func<TApiException, int> exceptionToStatusCode) where TApiException : Exception
+        {
+            for (int attempt = 0; ; attempt++)
+            {
+                try
+                {
+                    return await call().ConfigureAwait(false);
+                }
+                catch (TApiException e) when (attempt < retryCount && exceptionToStatusCode(e) == (int)System.Net.HttpStatusCode.Unauthorized)
+                {
+                }
+                await Task.Delay(retryPeriodMs).ConfigureAwait(false);
+            }
+        }
     }
 }
