@@ -5,12 +5,14 @@ using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Threading;
+using System.Threading.Tasks;
 using VideoOS.Platform;
 using VideoOS.Platform.AccessControl;
 using VideoOS.Platform.AccessControl.Alarms;
 using VideoOS.Platform.AccessControl.Elements;
 using VideoOS.Platform.AccessControl.Internal.PluginWrappers;
 using VideoOS.Platform.AccessControl.Plugin;
+using VideoOS.Platform.AccessControl.TypeCategories;
 using VideoOS.Platform.Util;
 using VideoOS.Tests.Platform;
 using Xunit;
@@ -78,7 +80,7 @@ namespace VideoOS.Tests.DoorControllers
         }
 
         [Fact]
-        public void AControllerAtAClosedPortReportsThatItsConfigurationCannotBeFetched()
+        public async Task AControllerAtAClosedPortReportsThatItsConfigurationCannotBeFetched()
         {
             ACSystemWrapper system = LoadPlugin().GenerateAccessControlSystem();
             system.Init(null);
@@ -92,7 +94,8 @@ namespace VideoOS.Tests.DoorControllers
                 if (e.ErrorMessage != null || e.ACConfiguration != null)
                     done.Set();
             };
-            system.ConfigurationManager.StartFetchConfiguration();
+            // Started from a thread of the service, which has no synchronization context.
+            await Task.Run(() => system.ConfigurationManager.StartFetchConfiguration());
 
             Assert.True(done.Wait(TimeSpan.FromSeconds(60)));
             ACFetchConfigurationStatusChangedEventArgs result = results.Last();
@@ -138,6 +141,8 @@ namespace VideoOS.Tests.DoorControllers
             {
                 new ACServerType("Server", "Server", ACBuiltInIconKeys.Server, null, null, null, null, null),
                 new ACServer("server", "door-1.example.com", ACBuiltInIconKeys.Server, null, "Server"),
+                new ACUnitType("AccessController", "Controller", ACBuiltInIconKeys.Controller, null, null, null, null, null),
+                new ACUnitType("Door", "Door", ACBuiltInIconKeys.Door, null, new[] { ACBuiltInUnitTypeCategories.Door }, null, null, null),
                 new ACUnit("front", "Front controller", ACBuiltInIconKeys.Controller, new[] { new ACProperty("Uri", "http://door-2.example.com:8080/") }, "AccessController", ""),
                 new ACUnit("back", "Back controller", ACBuiltInIconKeys.Controller, null, "AccessController", ""),
                 new ACUnit("door", "Front door", ACBuiltInIconKeys.Door, null, "Door", "front"),
