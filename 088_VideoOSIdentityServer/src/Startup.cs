@@ -275,9 +275,9 @@ namespace VideoOS.IdentityServer
                 options.IterationCount = 100000;
             });
 
-            // Profiles are scanned in every assembly loaded at this point, so an assembly that
-            // loads later adds no mappings.
-            services.AddAutoMapper(AppDomain.CurrentDomain.GetAssemblies());
+            // Profiles are scanned in this assembly: the .NET Framework libraries loaded beside it
+            // hold types that .NET cannot load.
+            services.AddAutoMapper(typeof(Startup).Assembly);
             services.AddSingleton<IDateTimeHelper, DateTimeHelper>();
             services.AddTransient<IEventLogService, EventLogService>();
 
