@@ -30,7 +30,7 @@ namespace VideoOS.SCH.Clients.Generic
         // The proxy is still null if ProxyUtil threw before returning, so there is nothing to
         // abort. Abort is used instead of Close because Close on a faulted channel throws again
         // and would hide the original exception.
-        if (schMessageCreatorManagerProxy != null && schMessageCreatorManagerProxy.Instance.State != CommunicationState.Closed)
+        if (schMessageCreatorManagerProxy?.Instance != null && schMessageCreatorManagerProxy.Instance.State != CommunicationState.Closed)
           schMessageCreatorManagerProxy.Instance.Abort();
         // The error is logged here and then rethrown, so the caller still has to handle it. Unlike
         // the watch methods, this path fires no client error and sets no error state.
@@ -55,7 +55,7 @@ namespace VideoOS.SCH.Clients.Generic
       }
       catch (Exception ex)
       {
-        if (opInfoManagerProxy != null && opInfoManagerProxy.Instance.State != CommunicationState.Closed)
+        if (opInfoManagerProxy?.Instance != null && opInfoManagerProxy.Instance.State != CommunicationState.Closed)
           opInfoManagerProxy.Instance.Abort();
         genericClient.WriteToTextLog(ex, "Exception occurred during " + genericClient.GetMethodName() + "()", LogType.Error);
         throw;
@@ -77,7 +77,7 @@ namespace VideoOS.SCH.Clients.Generic
       }
       catch (Exception ex)
       {
-        if (opInfoManagerProxy != null && opInfoManagerProxy.Instance.State != CommunicationState.Closed)
+        if (opInfoManagerProxy?.Instance != null && opInfoManagerProxy.Instance.State != CommunicationState.Closed)
           opInfoManagerProxy.Instance.Abort();
         genericClient.WriteToTextLog(ex, "Exception occurred during " + genericClient.GetMethodName() + "()", LogType.Error);
 
@@ -101,7 +101,7 @@ namespace VideoOS.SCH.Clients.Generic
       }
       catch (Exception ex)
       {
-        if (schMessageWatchManagerProxy != null && schMessageWatchManagerProxy.Instance.State != CommunicationState.Closed)
+        if (schMessageWatchManagerProxy?.Instance != null && schMessageWatchManagerProxy.Instance.State != CommunicationState.Closed)
           schMessageWatchManagerProxy.Instance.Abort();
         // The error is reported before the error state is set and before the log entry is written.
         // This keeps listeners told of the failure even if logging then throws.
@@ -130,7 +130,7 @@ namespace VideoOS.SCH.Clients.Generic
       }
       catch (Exception ex)
       {
-        if (schMessageWatchManagerProxy != null && schMessageWatchManagerProxy.Instance.State != CommunicationState.Closed)
+        if (schMessageWatchManagerProxy?.Instance != null && schMessageWatchManagerProxy.Instance.State != CommunicationState.Closed)
           schMessageWatchManagerProxy.Instance.Abort();
         genericClient.PrepareAndFireClientError(ex);
         genericClient.ActivateRunningErrorState();
@@ -159,7 +159,7 @@ namespace VideoOS.SCH.Clients.Generic
       }
       catch (Exception ex)
       {
-        if (schMessageWatchManagerProxy != null && schMessageWatchManagerProxy.Instance.State != CommunicationState.Closed)
+        if (schMessageWatchManagerProxy?.Instance != null && schMessageWatchManagerProxy.Instance.State != CommunicationState.Closed)
           schMessageWatchManagerProxy.Instance.Abort();
         genericClient.PrepareAndFireClientError(ex);
         genericClient.ActivateRunningErrorState();
@@ -186,7 +186,7 @@ namespace VideoOS.SCH.Clients.Generic
       }
       catch (Exception ex)
       {
-        if (schMessageWatchManagerProxy != null && schMessageWatchManagerProxy.Instance.State != CommunicationState.Closed)
+        if (schMessageWatchManagerProxy?.Instance != null && schMessageWatchManagerProxy.Instance.State != CommunicationState.Closed)
           schMessageWatchManagerProxy.Instance.Abort();
         genericClient.PrepareAndFireClientError(ex);
         genericClient.ActivateRunningErrorState();
@@ -210,7 +210,7 @@ namespace VideoOS.SCH.Clients.Generic
       }
       catch (Exception ex)
       {
-        if (schMessageWatchManagerProxy != null && schMessageWatchManagerProxy.Instance.State != CommunicationState.Closed)
+        if (schMessageWatchManagerProxy?.Instance != null && schMessageWatchManagerProxy.Instance.State != CommunicationState.Closed)
           schMessageWatchManagerProxy.Instance.Abort();
         genericClient.PrepareAndFireClientError(ex);
         genericClient.ActivateRunningErrorState();
@@ -234,7 +234,7 @@ namespace VideoOS.SCH.Clients.Generic
       }
       catch (Exception ex)
       {
-        if (schMessageWatchManagerProxy != null && schMessageWatchManagerProxy.Instance.State != CommunicationState.Closed)
+        if (schMessageWatchManagerProxy?.Instance != null && schMessageWatchManagerProxy.Instance.State != CommunicationState.Closed)
           schMessageWatchManagerProxy.Instance.Abort();
         genericClient.PrepareAndFireClientError(ex);
         genericClient.ActivateRunningErrorState();
@@ -259,7 +259,7 @@ namespace VideoOS.SCH.Clients.Generic
       }
       catch (Exception ex)
       {
-        if (schMessageWatchManagerProxy != null && schMessageWatchManagerProxy.Instance.State != CommunicationState.Closed)
+        if (schMessageWatchManagerProxy?.Instance != null && schMessageWatchManagerProxy.Instance.State != CommunicationState.Closed)
           schMessageWatchManagerProxy.Instance.Abort();
         genericClient.PrepareAndFireClientError(ex);
         genericClient.ActivateRunningErrorState();
