@@ -113,9 +113,9 @@ namespace SmartClientUnzip
                 }
 
                 var events = new FastZipEvents();
-                events.ProcessFile  += new ProcessFileDelegate(ProcessFile);
-                events.FileFailure += new ICSharpCode.SharpZipLib.Core.FileFailureDelegate(FileFailureDelegate);
-                events.DirectoryFailure += new ICSharpCode.SharpZipLib.Core.DirectoryFailureDelegate(DirectoryFailureDelegate);
+                events.ProcessFile  += new ProcessFileHandler(ProcessFile);
+                events.FileFailure += new ICSharpCode.SharpZipLib.Core.FileFailureHandler(FileFailureDelegate);
+                events.DirectoryFailure += new ICSharpCode.SharpZipLib.Core.DirectoryFailureHandler(DirectoryFailureDelegate);
 
                 var fastZip = new FastZip(events);
                 string fileFilter = "";
