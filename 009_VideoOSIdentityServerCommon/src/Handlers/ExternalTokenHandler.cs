@@ -11,7 +11,7 @@ namespace VideoOS.IdentityServer.Common.Handlers
     /// Use this IdentityServerHandler together with a foreign identity provider for these tokens.
     /// The caller must be in possession of an externalToken for this client.
     /// </summary>
-    public class ExternalTokenHandler : RefreshTokenHandlerBase, IDisposable
+    public class ExternalTokenHandler : RefreshTokenHandlerBase, IIdentityServerExternalTokenHandler, IDisposable
     {
         /// <summary>
         /// "provider" is added beside the standard scopes; the retriever receives this list
@@ -99,6 +99,23 @@ namespace VideoOS.IdentityServer.Common.Handlers
             // The client id comes from the settings checked in the base constructor, so it is
             // never read from a null settings object.
             return await _idpTokenRetriever.RetrieveTokensAsync(this.IdpClient, _provider, this.IdentityServerClientSettings.ClientId, cancellationToken).ConfigureAwait(false);
+        }
+
+        /// <inheritdoc />
+        public bool IsInitialized => IdpTokens != null;
+
+        /// <inheritdoc />
+        public Task<IIdpTokens> InitializeAsync()
+        {
+            return InitializeAsync(CancellationToken.None);
+        }
+
+        /// <inheritdoc />
+        public async Task<IIdpTokens> InitializeAsync(CancellationToken cancellationToken)
+        {
+            // The first token request is the sign-in (InitialLoginAsync); it stores the tokens.
+            await GetTokenResponseAsync(cancellationToken).ConfigureAwait(false);
+            return IdpTokens;
         }
 
         private bool _disposedValue;
