@@ -5,6 +5,8 @@ using VideoOS.IdentityServer.Common.Handlers;
 
 namespace VideoOS.Common.Integration
 {
+    using IConnectionInfo = VideoOS.Common.Interfaces.IConnectionInfo;
+
     /// <summary>
     /// Used for creating <see cref="ITokenCache"/> objects.
     /// </summary>

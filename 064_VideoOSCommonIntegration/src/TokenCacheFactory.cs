@@ -7,6 +7,8 @@ using VideoOS.IdentityServer.Common.Handlers;
 
 namespace VideoOS.Common.Integration
 {
+    using IConnectionInfo = VideoOS.Common.Interfaces.IConnectionInfo;
+
     /// <summary>
     /// Contains settings for a Client.
     /// </summary>
@@ -112,8 +114,8 @@ namespace VideoOS.Common.Integration
                             connectionInfo.DomainName),
                         new IdentityServerClientSettings(idpAddress, _tokenSettings.ClientId)));
                 case ConnectionAuthenticationType.External:
-                    return new ExternalTokenCache(new ExternalTokenHandler(new VideoOS.IdentityServer.Common.Utilities.Tokens.IdpTokenRetriever(idpAddress.AbsoluteUri), connectionInfo.LoginProviderId,
-                        new IdentityServerClientSettings(idpAddress, _tokenSettings.ClientId, "refresh_token")));
+                    return new ExternalTokenCache(new ExternalTokenHandler(connectionInfo.LoginProviderId,
+                        new IdentityServerClientSettings(idpAddress, _tokenSettings.ClientId, "refresh_token"), connectionInfo.SupportedScopes));
                 default: throw new InvalidOperationException("Authentication type not supported.");
             }
         }

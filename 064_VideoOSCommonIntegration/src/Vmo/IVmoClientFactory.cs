@@ -6,6 +6,8 @@ using VideoOS.Management.VmoClient;
 
 namespace VideoOS.Common.Integration.Vmo
 {
+    using IConnectionInfo = VideoOS.Common.Interfaces.IConnectionInfo;
+
     /// <summary>
     /// Creates server connections and clients for the management server.
     /// </summary>

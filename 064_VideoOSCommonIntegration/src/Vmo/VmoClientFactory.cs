@@ -8,6 +8,8 @@ using VideoOS.Management.VmoClient;
 
 namespace VideoOS.Common.Integration.Vmo
 {
+    using IConnectionInfo = VideoOS.Common.Interfaces.IConnectionInfo;
+
     /// <summary>
     /// Builds ServerConnection objects from an address, connection info or credentials, wrapped in
     /// VmoClient.
@@ -56,7 +58,7 @@ namespace VideoOS.Common.Integration.Vmo
                 tokenCache)
             {
                 ServerPort = serverAddress.Port,
-                NetworkProtocol = isHttpsServerUri ? NetworkProtocol.HTTPS : NetworkProtocol.HTTP
+                NetworkProtocol = isHttpsServerUri ? NetworkProtocol.Https : NetworkProtocol.Http
             };
 
             return new Management.VmoClient.VmoClient(serverConnection);
@@ -76,17 +78,16 @@ namespace VideoOS.Common.Integration.Vmo
             // Disposed on return; the connection receives only the resolved user domain name.
             using (var tokenCacheList = new TokenCacheList())
             {
-                var siteConnector = new SiteConnectorFactory(tokenCacheList).Create();
                 var serverConnection = IsWindowsUser()
                     ? new ServerConnection(
                         serverAddress.Host,
-                        siteConnector.GetUserDomainNameOrEmpty(networkCredential),
+                        SiteConnector.GetUserDomainNameOrEmpty(networkCredential),
                         networkCredential.Password)
                     : new ServerConnection(serverAddress.Host);
 
                 // Port and protocol come from the URI, so the defaults are 80 for http and 443 for
                 // https.
-                serverConnection.NetworkProtocol = serverAddress.Scheme.Equals(Uri.UriSchemeHttps) ? NetworkProtocol.HTTPS : NetworkProtocol.HTTP;
+                serverConnection.NetworkProtocol = serverAddress.Scheme.Equals(Uri.UriSchemeHttps) ? NetworkProtocol.Https : NetworkProtocol.Http;
                 serverConnection.ServerPort = serverAddress.Port;
                 return new Management.VmoClient.VmoClient(serverConnection);
             }
@@ -111,7 +112,7 @@ namespace VideoOS.Common.Integration.Vmo
                     tokenCache)
                 {
                     ServerPort = connectionInfo.ServerAddress.Port,
-                    NetworkProtocol = connectionInfo.UseSecureConnection ? NetworkProtocol.HTTPS : NetworkProtocol.HTTP
+                    NetworkProtocol = connectionInfo.UseSecureConnection ? NetworkProtocol.Https : NetworkProtocol.Http
                 };
                 return serverConnection;
             }
@@ -124,7 +125,7 @@ namespace VideoOS.Common.Integration.Vmo
                     serverConnection = new ServerConnection(connectionInfo.ServerAddress.Host)
                     {
                         ServerPort = 80,
-                        NetworkProtocol = NetworkProtocol.HTTP
+                        NetworkProtocol = NetworkProtocol.Http
                     };
                     break;
                 case ConnectionAuthenticationType.WindowsLogin:
@@ -134,7 +135,7 @@ namespace VideoOS.Common.Integration.Vmo
                         connectionInfo.Password)
                     {
                         ServerPort = 80,
-                        NetworkProtocol = NetworkProtocol.HTTP
+                        NetworkProtocol = NetworkProtocol.Http
                     };
                     break;
                 // OpenId logins always use HTTPS on port 443, whatever UseSecureConnection says.
@@ -145,7 +146,7 @@ namespace VideoOS.Common.Integration.Vmo
                         connectionInfo.Password)
                     {
                         ServerPort = 443,
-                        NetworkProtocol = NetworkProtocol.HTTPS
+                        NetworkProtocol = NetworkProtocol.Https
                     };
                     break;
                 // Any other AuthenticationType throws rather than returning null.
