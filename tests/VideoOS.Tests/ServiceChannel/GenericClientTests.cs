@@ -21,7 +21,7 @@ namespace VideoOS.Tests.ServiceChannel
     public class GenericClientTests
     {
         /// <summary>The caller's token cache, as a sign-in would hand it in: an unsigned token.</summary>
-        private sealed class TokenCache : ITokenCache
+        internal sealed class TokenCache : ITokenCache
         {
             private readonly JwtSecurityToken _token = new JwtSecurityToken(
                 new JwtSecurityTokenHandler().WriteToken(new JwtSecurityToken("tests", "sch")));
