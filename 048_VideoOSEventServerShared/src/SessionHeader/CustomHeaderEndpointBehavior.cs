@@ -42,7 +42,9 @@ namespace VideoOS.EventServer.Shared.SessionHeader
             if (clientRuntime == null)
                 throw new ArgumentException("clientRuntime was null");
 
-            clientRuntime.ClientMessageInspectors.Add(new CustomHeaderMessageInspector(_factoryMethods));
+            // On .NET Framework MessageInspectors is the collection ClientMessageInspectors gives;
+            // Mono, which runs this net48 build here, implements only MessageInspectors.
+            clientRuntime.MessageInspectors.Add(new CustomHeaderMessageInspector(_factoryMethods));
         }
     }
 }
