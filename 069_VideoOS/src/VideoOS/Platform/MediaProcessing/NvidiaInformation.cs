@@ -8,7 +8,7 @@ using NmHardwareInformation;
 namespace VideoOS.Platform.MediaProcessing
 {
 	/// <summary>
-	/// The native GPU query object is freed on dispose with no null check.
+	/// The native GPU query object, if one was made, is freed on dispose.
 	/// </summary>
 	public class NvidiaInformation : IDisposable
 	{
@@ -16,7 +16,12 @@ namespace VideoOS.Platform.MediaProcessing
 
 		private unsafe void DisposeNative()
 		{
-			Module1.delete(m_pNvidiaInformation, 1ul);
+			// Deleting a null native object does nothing (the queries run over the management
+			// library, so none is made).
+			if (m_pNvidiaInformation != null)
+			{
+				Module1.delete(m_pNvidiaInformation, 1ul);
+			}
 			m_pNvidiaInformation = null;
 		}
 
