@@ -2800,7 +2800,7 @@ namespace VideoOS.Common.Integration.Configuration {
                 this.TableName = "HardwareBlock";
                 this.Columns.Add("expires", typeof(DateTime));
                 this.Columns.Add("hardware_id", typeof(string));
-                this.Columns.Add("pkid", typeof(string));
+                this.Columns.Add("pkid", typeof(int));
             }
 
             public DataColumn expiresColumn {
@@ -2858,8 +2858,8 @@ namespace VideoOS.Common.Integration.Configuration {
                 set { this["hardware_id"] = value; }
             }
 
-            public string pkid {
-                get { return this.IsNull("pkid") ? null : (string)this["pkid"]; }
+            public int pkid {
+                get { return this.Field<int>("pkid"); }
                 set { this["pkid"] = value; }
             }
 
@@ -3054,7 +3054,7 @@ namespace VideoOS.Common.Integration.Configuration {
                 this.TableName = "HostedHardware";
                 this.Columns.Add("custom_data", typeof(string));
                 this.Columns.Add("hosting_info", typeof(string));
-                this.Columns.Add("hosting_server_id", typeof(string));
+                this.Columns.Add("hosting_server_id", typeof(int));
                 this.Columns.Add("manufacturer_id", typeof(string));
                 this.Columns.Add("name", typeof(string));
                 this.Columns.Add("password", typeof(string));
@@ -3142,8 +3142,8 @@ namespace VideoOS.Common.Integration.Configuration {
                 set { this["hosting_info"] = value; }
             }
 
-            public string hosting_server_id {
-                get { return this.IsNull("hosting_server_id") ? null : (string)this["hosting_server_id"]; }
+            public int hosting_server_id {
+                get { return this.Field<int>("hosting_server_id"); }
                 set { this["hosting_server_id"] = value; }
             }
 
@@ -4457,7 +4457,7 @@ namespace VideoOS.Common.Integration.Configuration {
                 this.Columns.Add("LastModified", typeof(DateTime));
                 this.Columns.Add("MulticastSettings", typeof(string));
                 this.Columns.Add("Name", typeof(string));
-                this.Columns.Add("SynchronizationTime", typeof(DateTime));
+                this.Columns.Add("SynchronizationTime", typeof(int));
             }
 
             public DataColumn DescriptionColumn {
@@ -4598,8 +4598,8 @@ namespace VideoOS.Common.Integration.Configuration {
                 set { this["Name"] = value; }
             }
 
-            public DateTime SynchronizationTime {
-                get { return this.Field<DateTime>("SynchronizationTime"); }
+            public int SynchronizationTime {
+                get { return this.Field<int>("SynchronizationTime"); }
                 set { this["SynchronizationTime"] = value; }
             }
 
@@ -4608,17 +4608,17 @@ namespace VideoOS.Common.Integration.Configuration {
         public partial class RecordingServerServiceDataTable : TypedTableBase<RecordingServerServiceRow> {
             public RecordingServerServiceDataTable() {
                 this.TableName = "RecordingServerService";
-                this.Columns.Add("certificate_configured", typeof(string));
+                this.Columns.Add("certificate_configured", typeof(bool));
                 this.Columns.Add("devicepack_info", typeof(string));
-                this.Columns.Add("failover_udp_port", typeof(string));
+                this.Columns.Add("failover_udp_port", typeof(int));
                 this.Columns.Add("host_name", typeof(string));
-                this.Columns.Add("last_modified", typeof(string));
+                this.Columns.Add("last_modified", typeof(DateTime));
                 this.Columns.Add("pkid", typeof(string));
                 this.Columns.Add("scan_ranges", typeof(string));
                 this.Columns.Add("time_zone_name", typeof(string));
                 this.Columns.Add("webserver_hostname", typeof(string));
-                this.Columns.Add("webserver_port", typeof(string));
-                this.Columns.Add("x64", typeof(string));
+                this.Columns.Add("webserver_port", typeof(int));
+                this.Columns.Add("x64", typeof(bool));
                 this.PrimaryKey = new DataColumn[] { this.Columns["pkid"] };
             }
 
@@ -4703,8 +4703,8 @@ namespace VideoOS.Common.Integration.Configuration {
             internal RecordingServerServiceRow(DataRowBuilder rb) : base(rb) {
             }
 
-            public string certificate_configured {
-                get { return this.IsNull("certificate_configured") ? null : (string)this["certificate_configured"]; }
+            public bool certificate_configured {
+                get { return this.Field<bool>("certificate_configured"); }
                 set { this["certificate_configured"] = value; }
             }
 
@@ -4713,8 +4713,8 @@ namespace VideoOS.Common.Integration.Configuration {
                 set { this["devicepack_info"] = value; }
             }
 
-            public string failover_udp_port {
-                get { return this.IsNull("failover_udp_port") ? null : (string)this["failover_udp_port"]; }
+            public int failover_udp_port {
+                get { return this.Field<int>("failover_udp_port"); }
                 set { this["failover_udp_port"] = value; }
             }
 
@@ -4723,8 +4723,8 @@ namespace VideoOS.Common.Integration.Configuration {
                 set { this["host_name"] = value; }
             }
 
-            public string last_modified {
-                get { return this.IsNull("last_modified") ? null : (string)this["last_modified"]; }
+            public DateTime last_modified {
+                get { return this.Field<DateTime>("last_modified"); }
                 set { this["last_modified"] = value; }
             }
 
@@ -4748,13 +4748,13 @@ namespace VideoOS.Common.Integration.Configuration {
                 set { this["webserver_hostname"] = value; }
             }
 
-            public string webserver_port {
-                get { return this.IsNull("webserver_port") ? null : (string)this["webserver_port"]; }
+            public int webserver_port {
+                get { return this.Field<int>("webserver_port"); }
                 set { this["webserver_port"] = value; }
             }
 
-            public string x64 {
-                get { return this.IsNull("x64") ? null : (string)this["x64"]; }
+            public bool x64 {
+                get { return this.Field<bool>("x64"); }
                 set { this["x64"] = value; }
             }
 
@@ -4769,7 +4769,7 @@ namespace VideoOS.Common.Integration.Configuration {
                 this.Columns.Add("PublicAccessEnabled", typeof(bool));
                 this.Columns.Add("PublicWebServerHostname", typeof(string));
                 this.Columns.Add("PublicWebServerPort", typeof(int));
-                this.Columns.Add("ShutdownOnStorageFailure", typeof(string));
+                this.Columns.Add("ShutdownOnStorageFailure", typeof(bool));
                 this.PrimaryKey = new DataColumn[] { this.Columns["PKID"] };
             }
 
@@ -4868,8 +4868,8 @@ namespace VideoOS.Common.Integration.Configuration {
                 set { this["PublicWebServerPort"] = value; }
             }
 
-            public string ShutdownOnStorageFailure {
-                get { return this.IsNull("ShutdownOnStorageFailure") ? null : (string)this["ShutdownOnStorageFailure"]; }
+            public bool ShutdownOnStorageFailure {
+                get { return this.Field<bool>("ShutdownOnStorageFailure"); }
                 set { this["ShutdownOnStorageFailure"] = value; }
             }
 
@@ -4879,10 +4879,10 @@ namespace VideoOS.Common.Integration.Configuration {
             public RecordingServerServiceRecorderDataTable() {
                 this.TableName = "RecordingServerServiceRecorder";
                 this.Columns.Add("active", typeof(bool));
-                this.Columns.Add("last_modified", typeof(string));
+                this.Columns.Add("last_modified", typeof(DateTime));
                 this.Columns.Add("recorder_id", typeof(string));
                 this.Columns.Add("recording_server_service_id", typeof(string));
-                this.Columns.Add("type", typeof(string));
+                this.Columns.Add("type", typeof(int));
             }
 
             public DataColumn activeColumn {
@@ -4943,8 +4943,8 @@ namespace VideoOS.Common.Integration.Configuration {
                 set { this["active"] = value; }
             }
 
-            public string last_modified {
-                get { return this.IsNull("last_modified") ? null : (string)this["last_modified"]; }
+            public DateTime last_modified {
+                get { return this.Field<DateTime>("last_modified"); }
                 set { this["last_modified"] = value; }
             }
 
@@ -4958,8 +4958,8 @@ namespace VideoOS.Common.Integration.Configuration {
                 set { this["recording_server_service_id"] = value; }
             }
 
-            public string type {
-                get { return this.IsNull("type") ? null : (string)this["type"]; }
+            public int type {
+                get { return this.Field<int>("type"); }
                 set { this["type"] = value; }
             }
 
@@ -6262,7 +6262,7 @@ namespace VideoOS.Common.Integration.Configuration {
                 this.Columns.Add("LastModified", typeof(DateTime));
                 this.Columns.Add("IDViewGroup", typeof(string));
                 this.Columns.Add("Name", typeof(string));
-                this.Columns.Add("Type", typeof(string));
+                this.Columns.Add("Type", typeof(int));
                 this.Columns.Add("OwnerSID", typeof(string));
                 this.PrimaryKey = new DataColumn[] { this.Columns["IDViewGroup"] };
             }
@@ -6303,7 +6303,7 @@ namespace VideoOS.Common.Integration.Configuration {
                 this.Rows.Add(row);
             }
 
-            public ViewGroupsRow AddViewGroupsRow(DateTime LastModified, string IDViewGroup, string Name, string Type, string OwnerSID) {
+            public ViewGroupsRow AddViewGroupsRow(DateTime LastModified, string IDViewGroup, string Name, int Type, string OwnerSID) {
                 ViewGroupsRow row = this.NewViewGroupsRow();
                 row.ItemArray = new object[] { LastModified, IDViewGroup, Name, Type, OwnerSID };
                 this.Rows.Add(row);
@@ -6346,8 +6346,8 @@ namespace VideoOS.Common.Integration.Configuration {
                 set { this["Name"] = value; }
             }
 
-            public string Type {
-                get { return this.IsNull("Type") ? null : (string)this["Type"]; }
+            public int Type {
+                get { return this.Field<int>("Type"); }
                 set { this["Type"] = value; }
             }
 

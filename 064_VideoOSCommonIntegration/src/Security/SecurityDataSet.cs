@@ -295,9 +295,9 @@ namespace VideoOS.Common.Integration.Security {
         public partial class SecurityGroupAccessEntryDataTable : TypedTableBase<SecurityGroupAccessEntryRow> {
             public SecurityGroupAccessEntryDataTable() {
                 this.TableName = "SecurityGroupAccessEntry";
-                this.Columns.Add("access_deny", typeof(string));
+                this.Columns.Add("access_deny", typeof(bool));
                 this.Columns.Add("action_name", typeof(string));
-                this.Columns.Add("namespace_id", typeof(string));
+                this.Columns.Add("namespace_id", typeof(Guid));
                 this.Columns.Add("object_id", typeof(string));
                 this.Columns.Add("user_sid", typeof(string));
             }
@@ -355,8 +355,8 @@ namespace VideoOS.Common.Integration.Security {
             internal SecurityGroupAccessEntryRow(DataRowBuilder rb) : base(rb) {
             }
 
-            public string access_deny {
-                get { return this.IsNull("access_deny") ? null : (string)this["access_deny"]; }
+            public bool access_deny {
+                get { return this.Field<bool>("access_deny"); }
                 set { this["access_deny"] = value; }
             }
 
@@ -365,8 +365,8 @@ namespace VideoOS.Common.Integration.Security {
                 set { this["action_name"] = value; }
             }
 
-            public string namespace_id {
-                get { return this.IsNull("namespace_id") ? null : (string)this["namespace_id"]; }
+            public Guid namespace_id {
+                get { return this.Field<Guid>("namespace_id"); }
                 set { this["namespace_id"] = value; }
             }
 
@@ -644,7 +644,7 @@ namespace VideoOS.Common.Integration.Security {
                 this.Columns.Add("Value", typeof(string));
                 this.Columns.Add("IDTimeProfile", typeof(string));
                 this.Columns.Add("IsDefaultTimeProfile", typeof(bool));
-                this.Columns.Add("TimeBackward", typeof(string));
+                this.Columns.Add("TimeBackward", typeof(int));
                 this.PrimaryKey = new DataColumn[] { this.Columns["SecurityAttributeID"], this.Columns["IDRole"], this.Columns["IDDevice"] };
             }
 
@@ -767,8 +767,8 @@ namespace VideoOS.Common.Integration.Security {
                 set { this["IsDefaultTimeProfile"] = value; }
             }
 
-            public string TimeBackward {
-                get { return this.IsNull("TimeBackward") ? null : (string)this["TimeBackward"]; }
+            public int TimeBackward {
+                get { return this.Field<int>("TimeBackward"); }
                 set { this["TimeBackward"] = value; }
             }
 
@@ -1027,7 +1027,7 @@ namespace VideoOS.Common.Integration.Security {
                 this.Columns.Add("Description", typeof(string));
                 this.Columns.Add("BuiltIn", typeof(bool));
                 this.Columns.Add("Enabled", typeof(bool));
-                this.Columns.Add("PtzReservedAsAnonymous", typeof(string));
+                this.Columns.Add("PtzReservedAsAnonymous", typeof(bool));
                 this.PrimaryKey = new DataColumn[] { this.Columns["IDRole"] };
             }
 
@@ -1133,8 +1133,8 @@ namespace VideoOS.Common.Integration.Security {
                 set { this["Enabled"] = value; }
             }
 
-            public string PtzReservedAsAnonymous {
-                get { return this.IsNull("PtzReservedAsAnonymous") ? null : (string)this["PtzReservedAsAnonymous"]; }
+            public bool PtzReservedAsAnonymous {
+                get { return this.Field<bool>("PtzReservedAsAnonymous"); }
                 set { this["PtzReservedAsAnonymous"] = value; }
             }
 
