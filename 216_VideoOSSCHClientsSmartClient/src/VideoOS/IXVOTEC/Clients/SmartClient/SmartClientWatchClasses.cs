@@ -1,9 +1,9 @@
 // Contains the watch classes that model what a trigger is, on the Smart Client.
 
 
-using VideoOS.IXVOTEC.Clients.Generic;
+using VideoOS.SCH.Clients.Generic;
 
-namespace VideoOS.IXVOTEC.Clients.SmartClient
+namespace VideoOS.SCH.Clients.SmartClient
 {
     #region "Types"
 
