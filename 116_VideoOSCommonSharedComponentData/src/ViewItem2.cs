@@ -1,4 +1,4 @@
-namespace VideoOS.RemoteClient.Data
+namespace VideoOS.Common.SharedComponent.Data
 {
     using System;
     using System.Xml;
@@ -6,7 +6,7 @@ namespace VideoOS.RemoteClient.Data
     /// <summary>
     /// View item entity
     /// </summary>
-    public class ViewItem : PropertyBase
+    public class ViewItem2 : PropertyBase
     {
         private string _type;
         private string _viewiteminfo;
@@ -14,7 +14,7 @@ namespace VideoOS.RemoteClient.Data
         /// <summary>
         ///     Initializes a new instance of the ViewItem class.
         /// </summary>
-        public ViewItem()
+        public ViewItem2()
             : base("viewitem")
         {
         }
