@@ -1,5 +1,7 @@
 using System;
 using VideoOS.SCH.Clients.Generic;
+using VideoOS.SCH.Clients.Generic.Old;
+using VideoOS.Utilities.Security;
 
 namespace VideoOS.SCH.Clients.SmartClient
 {
@@ -22,9 +24,9 @@ namespace VideoOS.SCH.Clients.SmartClient
         /// This class holds no settings of its own; every property reads and writes the generic
         /// client's CommSettings straight through.
         /// </summary>
-        GenericClient _genClient;
+        GenericClientOld _genClient;
 
-        internal CommunicationSettings(GenericClient genClient)
+        internal CommunicationSettings(GenericClientOld genClient)
         {
             _genClient = genClient;
         }
@@ -81,14 +83,14 @@ namespace VideoOS.SCH.Clients.SmartClient
         {
             get
             {
-                return _genClient.CommSettings.ConnectAsPassword;
+                return _genClient.CommSettings.ConnectAsPassword?.DecryptSecureString();
             }
 
             set
             {
                 // This is passed through as it is; the value is only used when SecurityMode uses
                 // username and password authentication.
-                _genClient.CommSettings.ConnectAsPassword = value;
+                _genClient.CommSettings.ConnectAsPassword = value?.EncryptString();
             }
         }
 

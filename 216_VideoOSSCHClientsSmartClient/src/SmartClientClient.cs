@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using VideoOS.SCH.Clients.Generic;
+using VideoOS.SCH.Clients.Generic.Old;
 
 namespace VideoOS.SCH.Clients.SmartClient
 {
@@ -22,7 +23,7 @@ namespace VideoOS.SCH.Clients.SmartClient
         /// <summary>
         /// The protocol generic client, not to be accessed unless explicitly needed and the user really know what they are doing
         /// </summary>
-        public GenericClient GenericClient;
+        public GenericClientOld GenericClient;
         #endregion // Public members
 
         #region Public properties
@@ -67,7 +68,7 @@ namespace VideoOS.SCH.Clients.SmartClient
             // GenericClient has to exist before WatchList and CommunicationSettings, because both
             // are built around it. It is not null for the rest of this object's life unless the
             // public field is reassigned.
-            GenericClient = new GenericClient(securityMode);
+            GenericClient = new GenericClientOld { CommSettings = { SecurityMode = securityMode } };
             Watchers = new WatchList(GenericClient);
             CommSettings = new CommunicationSettings(GenericClient);
             // Every generic event is routed through a handler here that swallows subscriber
@@ -83,7 +84,7 @@ namespace VideoOS.SCH.Clients.SmartClient
         /// Creates various sub object duplicates from generic client to easily get access to properties
         /// </summary>
         public SmartClientClient()
-            : this(CommSecurityMode.None)
+            : this(CommSecurityMode.Windows)
         {
         }
 

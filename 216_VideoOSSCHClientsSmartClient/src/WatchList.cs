@@ -2,6 +2,7 @@ using System.Collections;
 using System.Collections.Generic;
 using VideoOS.SCH.Base;
 using VideoOS.SCH.Clients.Generic;
+using VideoOS.SCH.Clients.Generic.Old;
 
 namespace VideoOS.SCH.Clients.SmartClient
 {
@@ -32,9 +33,9 @@ namespace VideoOS.SCH.Clients.SmartClient
         /// This list keeps no watches of its own; every operation reads or changes the generic
         /// client's MessageWatchers.
         /// </summary>
-        GenericClient _genClient;
+        GenericClientOld _genClient;
 
-        internal WatchList(GenericClient genClient)
+        internal WatchList(GenericClientOld genClient)
         {
             _genClient = genClient;
         }
@@ -212,7 +213,7 @@ namespace VideoOS.SCH.Clients.SmartClient
                                         "', operatorName = '" + expression.OperatorName +
                                         "', value = '" + expression.DataItem.Value +
                                         "'.",
-                                        LogType.EC);
+                                        LogType.Error);
                         }
                     }
                     break;
@@ -223,7 +224,7 @@ namespace VideoOS.SCH.Clients.SmartClient
                     ServiceChannelException scException = new ServiceChannelException(
                         "Unknown ExpressionUpdateType in WatchList.HandleExpressionUpdated(): " +
                         updType.ToString() + ".");
-                    _genClient.WriteToTextLog(scException, null, LogType.CO);
+                    _genClient.WriteToTextLog(scException, null, LogType.Error);
 
                     throw scException;
             }
@@ -301,7 +302,7 @@ namespace VideoOS.SCH.Clients.SmartClient
                         "', operatorName = '" + matchExpression.OperatorName +
                         "', value = '" + matchExpression.Data.Value +
                         "'."),
-                        null, LogType.CO);
+                        null, LogType.Error);
                 }
             }
 
