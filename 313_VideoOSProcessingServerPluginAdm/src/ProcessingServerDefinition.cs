@@ -5,6 +5,8 @@ using VideoOS.Platform;
 using VideoOS.Platform.Admin;
 using VideoOS.ProcessingServer.Plugin.Admin.UI;
 
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("VideoOS.Tests")]
+
 namespace VideoOS.ProcessingServer.Plugin.Admin
 {
     /// <summary>

@@ -4,10 +4,12 @@ using VideoOS.Analytics.Events.Admin;
 using VideoOS.Analytics.Events.Server;
 using VideoOS.Platform;
 using VideoOS.Platform.Data;
+using VideoOS.Tests.GenericEvents;
 using Xunit;
 
 namespace VideoOS.Tests.AnalyticsEvents
 {
+    [Collection("EnvironmentManager.Instance")]
     public class AlarmManagerTests
     {
         private static ServerSettingsManager Settings(bool securityEnabled, params string[] allowedHosts)
@@ -43,6 +45,8 @@ namespace VideoOS.Tests.AnalyticsEvents
         [Fact]
         public void AnEventWhoseMessageIsNoConfiguredAnalyticsEventIsNotRaised()
         {
+            // An event registers its migration receiver with the host when it is created.
+            EnvironmentManager.Instance = new RecordingServiceHost();
             var analyticsEvent = new AnalyticsEvent { EventHeader = new EventHeader { ID = Guid.NewGuid(), Timestamp = DateTime.UtcNow, Message = "Car parked" } };
             Assert.Equal(AlarmManager.Result.UnknownEventMessage, Handle(AnalyticsEventsTests.Post(AnalyticsEventsTests.Serialize(analyticsEvent))).Result);
         }

@@ -61,6 +61,7 @@ namespace VideoOS.Tests.GenericEvents
         public override Item GetItem(ServerId serverId, Guid objectId, Guid kind) => null;
         public override List<Item> GetItemsByKind(Guid kind) => new List<Item>();
         public override XmlNode GetOptionsConfiguration(Guid optionsDialogId, bool userPrivate) => Options.TryGetValue(optionsDialogId, out XmlNode node) ? node : null;
+        public override void SaveOptionsConfiguration(Guid optionsDialogId, bool userPrivate, XmlNode xmlNode) => Options[optionsDialogId] = xmlNode;
         public override List<Item> GetItemConfigurations(Guid pluginDefinitionId, Item parentItem, Guid itemKind) => PluginItems.FindAll(item => item.FQID.Kind == itemKind);
     }
 
