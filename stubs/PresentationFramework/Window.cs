@@ -1,6 +1,8 @@
 // Stand-in for WPF's PresentationFramework (System.Windows), which Mono lacks. It declares the window
 // and user control types that classes of platform plug-ins hold fields of or derive from (202's owner
-// window, its side panel control), so that those classes load; no window or control is ever shown here.
+// window, its side panel control), and the progress bar that 158's window holds, so that those classes
+// load; no window or control is ever shown here. As in WPF, a window belongs to the dispatcher of the
+// thread that made it (Mono's WindowsBase holds the dispatcher).
 using System.Reflection;
 
 [assembly: AssemblyVersion("4.0.0.0")]
@@ -10,8 +12,15 @@ namespace System.Windows
     /// <summary>
     /// A top-level WPF window.
     /// </summary>
-    public class Window
+    public class Window : System.Windows.Threading.DispatcherObject
     {
+        /// <summary>
+        /// Makes a window on the current thread, whose dispatcher WPF starts with its first object.
+        /// </summary>
+        public Window()
+        {
+            _ = System.Windows.Threading.Dispatcher.CurrentDispatcher;
+        }
     }
 }
 
@@ -21,6 +30,13 @@ namespace System.Windows.Controls
     /// A WPF user control.
     /// </summary>
     public class UserControl
+    {
+    }
+
+    /// <summary>
+    /// A WPF progress bar.
+    /// </summary>
+    public class ProgressBar
     {
     }
 }

@@ -119,7 +119,7 @@ namespace SmartClientUnzip
 
                 var fastZip = new FastZip(events);
                 string fileFilter = "";
-                fastZip.ExtractZip("Client.Zip", folderPath, fileFilter);
+                fastZip.ExtractZip("Client.zip", folderPath, fileFilter);
 
                 UpdateProgressBar(100);
             }
