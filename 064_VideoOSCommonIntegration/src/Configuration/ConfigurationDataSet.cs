@@ -510,6 +510,11 @@ namespace VideoOS.Common.Integration.Configuration {
             this.tableTimeProfileGroupMembers = (TimeProfileGroupMembersDataTable)base.Tables["TimeProfileGroupMembers"];
             this.tableTimeProfileGroups = (TimeProfileGroupsDataTable)base.Tables["TimeProfileGroups"];
         }
+        /// <summary>
+        /// An instance that is only read, for the tables' column names.
+        /// </summary>
+        public static readonly ConfigurationDataSet ReadOnlyInstance = new ConfigurationDataSet();
+
 
         public partial class AlertTypeGroupsDataTable : TypedTableBase<AlertTypeGroupsRow> {
             public AlertTypeGroupsDataTable() {
@@ -4982,8 +4987,6 @@ namespace VideoOS.Common.Integration.Configuration {
                 this.Columns.Add("manual_timeout", typeof(int));
                 this.Columns.Add("record_on_related_devices", typeof(bool));
                 this.Columns.Add("LastModified", typeof(DateTime));
-                this.Columns.Add("DeviceId", typeof(string));
-                this.Columns.Add("RecordingStorageId", typeof(string));
                 this.PrimaryKey = new DataColumn[] { this.Columns["recordingstorage_id"] };
             }
 
@@ -5041,14 +5044,6 @@ namespace VideoOS.Common.Integration.Configuration {
 
             public DataColumn LastModifiedColumn {
                 get { return this.Columns["LastModified"]; }
-            }
-
-            public DataColumn DeviceIdColumn {
-                get { return this.Columns["DeviceId"]; }
-            }
-
-            public DataColumn RecordingStorageIdColumn {
-                get { return this.Columns["RecordingStorageId"]; }
             }
 
             public int Count {
@@ -5158,22 +5153,12 @@ namespace VideoOS.Common.Integration.Configuration {
                 set { this["LastModified"] = value; }
             }
 
-            public string DeviceId {
-                get { return this.IsNull("DeviceId") ? null : (string)this["DeviceId"]; }
-                set { this["DeviceId"] = value; }
-            }
-
             public string GetDeviceId(DataRowVersion version = DataRowVersion.Default) {
-                return (string)this["DeviceId", version];
-            }
-
-            public string RecordingStorageId {
-                get { return this.IsNull("RecordingStorageId") ? null : (string)this["RecordingStorageId"]; }
-                set { this["RecordingStorageId"] = value; }
+                return (string)this["device_id", version];
             }
 
             public string GetRecordingStorageId(DataRowVersion version = DataRowVersion.Default) {
-                return (string)this["RecordingStorageId", version];
+                return (string)this["recordingstorage_id", version];
             }
 
         }
@@ -6125,10 +6110,6 @@ namespace VideoOS.Common.Integration.Configuration {
                 set { this["pkid"] = value; }
             }
 
-            public string Getpkid(DataRowVersion version = DataRowVersion.Default) {
-                return (string)this["pkid", version];
-            }
-
             public string xml_data {
                 get { return this.IsNull("xml_data") ? null : (string)this["xml_data"]; }
                 set { this["xml_data"] = value; }
@@ -6142,6 +6123,10 @@ namespace VideoOS.Common.Integration.Configuration {
             public DateTime last_modified {
                 get { return this.Field<DateTime>("last_modified"); }
                 set { this["last_modified"] = value; }
+            }
+
+            public string GetPkid(DataRowVersion version = DataRowVersion.Default) {
+                return (string)this["pkid", version];
             }
 
         }

@@ -45,8 +45,8 @@ namespace VideoOS.Common.Integration.Rule
             foreach (ConfigurationDataSet.TimeProfileRow row in dataset.TimeProfile.Rows)
             {
                 // One variable is reused for every row. ConvertTimeProfileType writes the
-                // converted type into it by ref before each AddTimeProfile.
-                TimeProfileManager.ConvertTimeProfileType(row.type, ref timeProfileType);
+                // converted type into it (out) before each AddTimeProfile.
+                TimeProfileManager.ConvertTimeProfileType(row.type, out timeProfileType);
                 newTimeProfileManager.AddTimeProfile(new Guid(row.pkid), row.xml_data, timeProfileType);
                 // The caches are cleared after each added profile so that no appointment result
                 // computed from the earlier state survives.
@@ -95,7 +95,7 @@ namespace VideoOS.Common.Integration.Rule
                             case DataRowState.Modified:
                                 // Added and Modified are handled alike, so AddTimeProfile must
                                 // also accept an id that is already present.
-                                TimeProfileManager.ConvertTimeProfileType(row.type, ref timeProfileType);
+                                TimeProfileManager.ConvertTimeProfileType(row.type, out timeProfileType);
                                 this.timeProfileManager.AddTimeProfile(new Guid(row.pkid), row.xml_data, timeProfileType);
                                 this.timeProfileManager.ClearAppointmentCaches();
                                 break;
