@@ -58,6 +58,7 @@ namespace VideoOS.Tests.EventServerCommunication
         internal static Uri ClosedPort() => new Uri("http://127.0.0.1:" + FreePort() + "/");
     }
 
+    [Collection("EnvironmentManager.Instance")]
     public class AlarmCommandClientTests
     {
         [Fact]
