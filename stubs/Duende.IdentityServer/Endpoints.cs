@@ -12,6 +12,7 @@ using System.Security.Claims;
 using System.Security.Cryptography;
 using System.Text;
 using System.Text.Encodings.Web;
+using System.Text.Json;
 using System.Threading.Tasks;
 using Duende.IdentityServer.Configuration;
 using Duende.IdentityServer.EntityFramework.Interfaces;
@@ -121,7 +122,7 @@ namespace Duende.IdentityServer.Hosting
                 // "~/" stands for the server's base address.
                 document[entry.Key] = entry.Value is string s && s.StartsWith("~/") ? baseUrl + s.Substring(1) : entry.Value;
             }
-            await context.Response.WriteAsJsonAsync(document);
+            await WriteJsonAsync(context, document);
         }
 
         private static async Task JwksAsync(HttpContext context)
@@ -129,7 +130,7 @@ namespace Duende.IdentityServer.Hosting
             var keys = await context.RequestServices.GetRequiredService<KeyMaterial>().GetKeysAsync();
             var jwks = keys.Select(k => JsonWebKeyConverter.ConvertFromRSASecurityKey(new RsaSecurityKey(((RsaKeyContainer)k).Parameters.PublicOnly()) { KeyId = k.Id }))
                 .Select(j => new { kty = j.Kty, use = "sig", kid = j.Kid, e = j.E, n = j.N, alg = SecurityAlgorithms.RsaSha256 });
-            await context.Response.WriteAsJsonAsync(new { keys = jwks });
+            await WriteJsonAsync(context, new { keys = jwks });
         }
 
         private static async Task TokenAsync(HttpContext context)
@@ -241,7 +242,7 @@ namespace Duende.IdentityServer.Hosting
                 response[entry.Key] = entry.Value;
             }
             context.Response.Headers.CacheControl = "no-store";
-            await context.Response.WriteAsJsonAsync(response);
+            await WriteJsonAsync(context, response);
         }
 
         private static bool SecretMatches(IEnumerable<EntityFramework.Entities.ClientSecret> secrets, string secret) =>
@@ -295,6 +296,12 @@ namespace Duende.IdentityServer.Hosting
             return types.Distinct().ToList();
         }
 
+        private static Task WriteJsonAsync(HttpContext context, object value)
+        {
+            context.Response.ContentType = "application/json; charset=UTF-8";
+            return context.Response.WriteAsync(JsonSerializer.Serialize(value));
+        }
+
         private static async Task ErrorAsync(HttpContext context, GrantValidationResult result)
         {
             var response = new Dictionary<string, object> { ["error"] = result.Error };
@@ -306,7 +313,7 @@ namespace Duende.IdentityServer.Hosting
             }
             context.Response.StatusCode = StatusCodes.Status400BadRequest;
             context.Response.Headers.CacheControl = "no-store";
-            await context.Response.WriteAsJsonAsync(response);
+            await WriteJsonAsync(context, response);
         }
     }
 
