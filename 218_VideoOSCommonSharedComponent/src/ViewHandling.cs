@@ -7,7 +7,6 @@ using System.Text;
 using System.Xml;
 using System.Xml.Serialization;
 using VideoOS.Common.SharedComponent.Data.ViewLayout;
-using VideoOS.Common.SharedComponent.DataController;
 using VideoOS.Common.SharedComponent.ViewHandlingInterfaces;
 
 using System.Threading.Tasks;

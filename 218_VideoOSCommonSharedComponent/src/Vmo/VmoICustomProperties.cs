@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Linq;
 using VideoOS.Common.SharedComponent.ViewHandlingInterfaces;
 using VideoOS.Management.Client;
+using ICustomProperties = VideoOS.Common.SharedComponent.ViewHandlingInterfaces.ICustomProperties;
 
 namespace VideoOS.Common.SharedComponent.Vmo
 {
@@ -61,7 +62,7 @@ namespace VideoOS.Common.SharedComponent.Vmo
             // The wrappers are copied into a list first, so the returned enumerator reflects the
             // collection as it was when enumeration began.
             var idCustomProperties = new List<ICustomProperty>();
-            foreach (var customProperty in _customProperties)
+            foreach (CustomProperty customProperty in _customProperties)
             {
                 idCustomProperties.Add(new VmoICustomProperty(customProperty));
             }

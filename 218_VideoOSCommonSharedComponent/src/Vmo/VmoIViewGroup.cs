@@ -1,6 +1,7 @@
 using System;
 using VideoOS.Common.SharedComponent.ViewHandlingInterfaces;
 using VideoOS.Management.Client;
+using ICustomProperties = VideoOS.Common.SharedComponent.ViewHandlingInterfaces.ICustomProperties;
 using VideoOS.Management.Client.ViewerClient;
 
 namespace VideoOS.Common.SharedComponent.Vmo

@@ -75,7 +75,7 @@ namespace VideoOS.Common.SharedComponent.Vmo
             // The list snapshot means changes to the collection during enumeration do not affect
             // the items already yielded.
             var idViewGroups = new List<IViewGroup>();
-            foreach (var viewGroup in _viewGroups)
+            foreach (ViewGroup viewGroup in _viewGroups)
             {
                 idViewGroups.Add(new VmoIViewGroup(viewGroup));
             }

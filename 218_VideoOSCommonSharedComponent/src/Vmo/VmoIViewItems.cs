@@ -49,7 +49,7 @@ namespace VideoOS.Common.SharedComponent.Vmo
         {
             // Enumeration uses a snapshot list of new wrappers around the current items.
             var idViewItems = new List<IViewItem>();
-            foreach (var viewItem in _viewItems)
+            foreach (ViewItem viewItem in _viewItems)
             {
                 idViewItems.Add(new VmoIViewItem(viewItem));
             }

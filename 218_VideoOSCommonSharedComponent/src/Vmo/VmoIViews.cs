@@ -75,7 +75,7 @@ namespace VideoOS.Common.SharedComponent.Vmo
         {
             // The list snapshot isolates enumeration from later changes to the collection.
             var idViews = new List<IView>();
-            foreach (var view in _views)
+            foreach (View view in _views)
             {
                 idViews.Add(new VmoIView(view));
             }
