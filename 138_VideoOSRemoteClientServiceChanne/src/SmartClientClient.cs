@@ -5,7 +5,7 @@ using System.Globalization;
 using System.Linq;
 using VideoOS.IdentityServer.Common.Handlers;
 using VideoOS.RemoteClient.ServiceChannel.GenericClient;
-using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
+using JetBrains.Annotations;
 using VideoOS.SCH.Base;
 using ITokenCache = VideoOS.IdentityServer.Common.Handlers.ITokenCache;
 
