@@ -1,15 +1,13 @@
 using System;
-using System.Runtime.Versioning;
 using System.Security.Cryptography;
 using System.Security.Cryptography.X509Certificates;
-using VideoOS.Common.EnvironmentServices.KeyManagement.Encryption;
-using VideoOS.Common.EnvironmentServices.KeyManagement.KeyProvider;
-using VideoOS.Common.EnvironmentServices.KeyManagement.PasswordProvider;
+using VideoOS.Utilities.Database.KeyManagement.Encryption;
+using VideoOS.Utilities.Database.KeyManagement.KeyProvider;
+using VideoOS.Utilities.Database.KeyManagement.PasswordProvider;
 using VideoOS.Diagnostics.Logging;
 
-namespace VideoOS.Common.EnvironmentServices.KeyManagement
+namespace VideoOS.Utilities.Database.KeyManagement
 {
-    [SupportedOSPlatform("Windows")]
     internal class KeyStorage : IKeyStorage
     {
         private readonly IPasswordProvider _passwordProvider;

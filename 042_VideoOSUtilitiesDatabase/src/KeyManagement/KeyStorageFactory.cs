@@ -1,12 +1,11 @@
 using System;
 using System.IO;
-using VideoOS.Common.EnvironmentServices.KeyManagement.Encryption;
-using VideoOS.Common.EnvironmentServices.KeyManagement.KeyProvider;
-using VideoOS.Common.EnvironmentServices.KeyManagement.PasswordProvider;
+using VideoOS.Utilities.Database.KeyManagement.Encryption;
+using VideoOS.Utilities.Database.KeyManagement.KeyProvider;
+using VideoOS.Utilities.Database.KeyManagement.PasswordProvider;
 using VideoOS.Diagnostics.Logging;
-using VideoOS.Utilities.Database;
 
-namespace VideoOS.Common.EnvironmentServices.KeyManagement
+namespace VideoOS.Utilities.Database.KeyManagement
 {
     public static class KeyStorageFactory
     {
@@ -17,10 +16,10 @@ namespace VideoOS.Common.EnvironmentServices.KeyManagement
         /// Creates the KeyStorage using a filepassword provider and a database key provider
         /// </summary>
         /// <param name="manufacturerName">The name of the manufacturer creating the provider. Will be part of the creation of the path for the password file</param>
-        /// <param name="sqlConnectionStorage">SQL connection used for accessing the key in the database.</param>
+        /// <param name="sqlConnectionManager">SQL connection used for accessing the key in the database.</param>
         /// <param name="logger">Logger</param>
         /// <returns>IKeyStorage instance</returns>
-        public static IKeyStorage CreateKeyStorage(string manufacturerName, ISqlConnectionReadonlyStorage sqlConnectionStorage, ILog logger)
+        public static IKeyStorage CreateKeyStorage(string manufacturerName, ISqlConnectionManager sqlConnectionManager, ILog logger)
         {
             // An empty manufacturer name is rejected because it forms the first path segment of
             // the password folder.
@@ -29,9 +28,9 @@ namespace VideoOS.Common.EnvironmentServices.KeyManagement
                 throw new ArgumentNullException(nameof(manufacturerName));
             }
 
-            if (sqlConnectionStorage == null)
+            if (sqlConnectionManager == null)
             {
-                throw new ArgumentNullException(nameof(sqlConnectionStorage));
+                throw new ArgumentNullException(nameof(sqlConnectionManager));
             }
 
             if (logger == null)
@@ -46,7 +45,7 @@ namespace VideoOS.Common.EnvironmentServices.KeyManagement
             var encryptionProvider = new EncryptionProvider();
             // The key itself lives in SQL Server while only the password is on disk, so both
             // stores are needed to recover the key.
-            var keyProvider = new DatabaseKeyProvider(sqlConnectionStorage, logger);
+            var keyProvider = new DatabaseKeyProvider(sqlConnectionManager);
 
             return new KeyStorage(passwordProvider, encryptionProvider, keyProvider, logger);
         }

@@ -3,7 +3,7 @@ using System;
 namespace VideoOS.Utilities.Database.KeyManagement.KeyProvider
 {
     /// <inheritdoc />
-    public class DatabaseKeyProvider : DatabaseKeyReader, IDatabaseKeyProvider
+    public class DatabaseKeyProvider : DatabaseKeyReader, IDatabaseKeyProvider, IKeyProvider
     {
         public DatabaseKeyProvider(ISqlConnectionManager sqlConnectionManager) : base(sqlConnectionManager)
         {
