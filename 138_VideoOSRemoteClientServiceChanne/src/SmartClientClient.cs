@@ -309,7 +309,7 @@ namespace VideoOS.RemoteClient.ServiceChannel
         /// </summary>
         private bool MoveDataToSpecificMessage(GenericClient.Message genericMsg, Message smartClientMsg)
         {
-            foreach(MessageData msgData in genericMsg.Data)
+            foreach(GenericClient.MessageData msgData in genericMsg.Data)
             {
                 if(!smartClientMsg.Data.TrySetDataItem(msgData.Key, msgData.Value))
                 {
@@ -339,7 +339,7 @@ namespace VideoOS.RemoteClient.ServiceChannel
             // ID and creation time are carried over so a fallback message can still be matched to
             // the original.
             MessageGeneric smartClientGenMsg = new MessageGeneric(genMsg.MessageTypeName, genMsg.ID, genMsg.Created);
-            foreach(MessageData messageData in genMsg.Data)
+            foreach(GenericClient.MessageData messageData in genMsg.Data)
             {
                 // Every value is kept as a string; no typed parsing is attempted for generic
                 // messages.

@@ -317,13 +317,13 @@ namespace VideoOS.RemoteClient.ServiceChannel.GenericClient
             {
                 //If there is a token cache then it is meant for OAuth authentication
                 if (TokenCache != null)
-                    return _isOAuthSecure ? ServerAuthentication.WideOpenOAuth : ServerAuthentication.OAuth;
+                    return _isOAuthSecure ? ServerAuthentication.OAuthSecure : ServerAuthentication.OAuthUnsecure;
 
                 //Use windows identification for local client calls where the Token can't be used (ServerURL=localhost)
                 if (IsWindows)
-                    return string.IsNullOrEmpty(CommSettings.ConnectAsUserName) ? ServerAuthentication.IentityForwarding : ServerAuthentication.ImpersonationAsUser;
+                    return string.IsNullOrEmpty(CommSettings.ConnectAsUserName) ? ServerAuthentication.LegacyWindowsCurrentUser : ServerAuthentication.LegacyWindows;
 
-                return ServerAuthentication.Anonymous;
+                return ServerAuthentication.LegacyBasic;
             }
         }
 

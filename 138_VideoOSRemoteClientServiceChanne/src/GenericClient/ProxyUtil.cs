@@ -96,7 +96,7 @@ namespace VideoOS.RemoteClient.ServiceChannel.GenericClient
 
             switch (authenticationType)
             {
-                case ServerAuthentication.Azure:
+                case ServerAuthentication.OAuthSecure:
                     // Path is appended, so the base URL must end with "/" for the file name to
                     // form its own segment.
                     endpoint.Path += string.Format(CultureInfo.InvariantCulture, path, OAuthPath);
@@ -104,16 +104,16 @@ namespace VideoOS.RemoteClient.ServiceChannel.GenericClient
                     // the default of the new scheme.
                     endpoint.Scheme = Uri.UriSchemeHttps;
                     break;
-                case ServerAuthentication.ApiGatewayHTTP:
+                case ServerAuthentication.OAuthUnsecure:
                     endpoint.Path += string.Format(CultureInfo.InvariantCulture, path, OAuthPath);
                     endpoint.Scheme = Uri.UriSchemeHttp;
                     break;
-                case ServerAuthentication.NTLM:
-                case ServerAuthentication.KnownUser:
+                case ServerAuthentication.LegacyWindows:
+                case ServerAuthentication.LegacyWindowsCurrentUser:
                     endpoint.Path += string.Format(CultureInfo.InvariantCulture, path, string.Empty);
                     endpoint.Scheme = Uri.UriSchemeHttp;
                     break;
-                case ServerAuthentication.WindowsDefault:
+                case ServerAuthentication.LegacyBasic:
                     endpoint.Path += string.Format(CultureInfo.InvariantCulture, path, string.Empty);
                     endpoint.Scheme = Uri.UriSchemeHttps;
                     break;

@@ -90,14 +90,14 @@ namespace VideoOS.RemoteClient.ServiceChannel.GenericClient
             {
                 // Both token kinds share one constructor; how the token is obtained is left to the
                 // cache.
-                case VideoOS.WebService.Common.ServerAuthentication.TokenWithIdp:
-                case VideoOS.WebService.Common.ServerAuthentication.TokenWindows:
+                case VideoOS.WebService.Common.ServerAuthentication.OAuthSecure:
+                case VideoOS.WebService.Common.ServerAuthentication.OAuthUnsecure:
                     return new SCHMessageCreatorManagerProxy(serverUrl, genericClient.TokenCache);
-                case VideoOS.WebService.Common.ServerAuthentication.NoAuthentication:
+                case VideoOS.WebService.Common.ServerAuthentication.LegacyWindowsCurrentUser:
                     return new SCHMessageCreatorManagerProxy(serverUrl);
                 // Credentials are checked before the name is split, so a missing name or password
                 // fails early rather than inside the split helpers.
-                case VideoOS.WebService.Common.ServerAuthentication.WindowsAuthentication:
+                case VideoOS.WebService.Common.ServerAuthentication.LegacyWindows:
                     {
                         ProxyUtil.VerifyUserNameAndPasswordNotNull(userName, genericClient.CommSettings.ConnectAsPassword);
                         // The domain is taken from the same combined name that the user part comes
@@ -110,7 +110,7 @@ namespace VideoOS.RemoteClient.ServiceChannel.GenericClient
                         return new SCHMessageCreatorManagerProxy(serverUrl, user, password, domain);
                     }
                 // Basic sends no domain; only the name part of the account is kept.
-                case VideoOS.WebService.Common.ServerAuthentication.BasicAuthentication:
+                case VideoOS.WebService.Common.ServerAuthentication.LegacyBasic:
                     {
                         ProxyUtil.VerifyUserNameAndPasswordNotNull(userName, genericClient.CommSettings.ConnectAsPassword);
                         var user = ProxyUtil.GetNameFromUserName(userName);

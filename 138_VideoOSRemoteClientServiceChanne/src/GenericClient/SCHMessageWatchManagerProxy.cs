@@ -84,14 +84,14 @@ namespace VideoOS.RemoteClient.ServiceChannel.GenericClient
             var userName = genericClient.CommSettings.ConnectAsUserName;
             switch (genericClient.ServerAuthenticationType)
             {
-                case VideoOS.WebService.Common.ServerAuthentication.TokenWithIdp:
-                case VideoOS.WebService.Common.ServerAuthentication.TokenWindows:
+                case VideoOS.WebService.Common.ServerAuthentication.OAuthSecure:
+                case VideoOS.WebService.Common.ServerAuthentication.OAuthUnsecure:
                     return new SCHMessageWatchManagerProxy(serverUrl, genericClient.TokenCache);
-                case VideoOS.WebService.Common.ServerAuthentication.NoAuthentication:
+                case VideoOS.WebService.Common.ServerAuthentication.LegacyWindowsCurrentUser:
                     return new SCHMessageWatchManagerProxy(serverUrl);
                 // Same credential handling as the other proxies: verify, split, decrypt,
                 // construct.
-                case VideoOS.WebService.Common.ServerAuthentication.WindowsAuthentication:
+                case VideoOS.WebService.Common.ServerAuthentication.LegacyWindows:
                     {
                         // Fails before any split or decrypt when the name or password is null.
                         ProxyUtil.VerifyUserNameAndPasswordNotNull(userName, genericClient.CommSettings.ConnectAsPassword);
@@ -102,7 +102,7 @@ namespace VideoOS.RemoteClient.ServiceChannel.GenericClient
                         return new SCHMessageWatchManagerProxy(serverUrl, user, password, domain);
                     }
                 // Basic keeps only the name part of the account; no domain is sent.
-                case VideoOS.WebService.Common.ServerAuthentication.BasicAuthentication:
+                case VideoOS.WebService.Common.ServerAuthentication.LegacyBasic:
                     {
                         ProxyUtil.VerifyUserNameAndPasswordNotNull(userName, genericClient.CommSettings.ConnectAsPassword);
                         var user = ProxyUtil.GetNameFromUserName(userName);

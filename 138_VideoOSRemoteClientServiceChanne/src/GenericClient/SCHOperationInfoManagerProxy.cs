@@ -83,14 +83,14 @@ namespace VideoOS.RemoteClient.ServiceChannel.GenericClient
             var userName = genericClient.CommSettings.ConnectAsUserName;
             switch (genericClient.ServerAuthenticationType)
             {
-                case VideoOS.WebService.Common.ServerAuthentication.TokenWithIdp:
-                case VideoOS.WebService.Common.ServerAuthentication.TokenWindows:
+                case VideoOS.WebService.Common.ServerAuthentication.OAuthSecure:
+                case VideoOS.WebService.Common.ServerAuthentication.OAuthUnsecure:
                     return new SCHOperationInfoManagerProxy(serverUrl, genericClient.TokenCache);
-                case VideoOS.WebService.Common.ServerAuthentication.NoAuthentication:
+                case VideoOS.WebService.Common.ServerAuthentication.LegacyWindowsCurrentUser:
                     return new SCHOperationInfoManagerProxy(serverUrl);
                 // Verify, split into domain and name, decrypt, then construct; the order keeps
                 // null credentials from reaching the helpers.
-                case VideoOS.WebService.Common.ServerAuthentication.WindowsAuthentication:
+                case VideoOS.WebService.Common.ServerAuthentication.LegacyWindows:
                     {
                         ProxyUtil.VerifyUserNameAndPasswordNotNull(userName, genericClient.CommSettings.ConnectAsPassword);
                         var domain = ProxyUtil.GetDomainFromUserName(userName);
@@ -99,7 +99,7 @@ namespace VideoOS.RemoteClient.ServiceChannel.GenericClient
                         return new SCHOperationInfoManagerProxy(serverUrl, user, password, domain);
                     }
                 // Basic drops the domain and sends only the name.
-                case VideoOS.WebService.Common.ServerAuthentication.BasicAuthentication:
+                case VideoOS.WebService.Common.ServerAuthentication.LegacyBasic:
                     {
                         ProxyUtil.VerifyUserNameAndPasswordNotNull(userName, genericClient.CommSettings.ConnectAsPassword);
                         var user = ProxyUtil.GetNameFromUserName(userName);
