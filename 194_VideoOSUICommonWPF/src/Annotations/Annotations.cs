@@ -10,4 +10,13 @@ namespace VideoOS.UI.Common.WPF.Annotations
     public sealed class CanBeNullAttribute : Attribute
     {
     }
+
+    /// <summary>
+    /// Marks a value that is never null (a code-analysis annotation; it has no effect at run time).
+    /// </summary>
+    [AttributeUsage(AttributeTargets.Method | AttributeTargets.Parameter | AttributeTargets.Property |
+                    AttributeTargets.Delegate | AttributeTargets.Field | AttributeTargets.Event)]
+    public sealed class NotNullAttribute : Attribute
+    {
+    }
 }
