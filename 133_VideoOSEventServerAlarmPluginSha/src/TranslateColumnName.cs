@@ -29,7 +29,7 @@ namespace VideoOS.EventServer.AlarmPlugin.Shared
                     return StringResources.ListColumnCategory;
                 case Communication.Configuration.AlarmListColumn.CategoryName:
                     return StringResources.ListColumnCategoryName;
-                case Communication.Configuration.AlarmListColumn.ID:
+                case Communication.Configuration.AlarmListColumn.Id:
                     return StringResources.ListColumnId;
                 case Communication.Configuration.AlarmListColumn.Time:
                     return StringResources.ListColumnTime;
@@ -86,7 +86,7 @@ namespace VideoOS.EventServer.AlarmPlugin.Shared
                     return StringResources.ListColumnCategory;
                 case Alarms.RestApi.Client.AlarmListColumn.CategoryName:
                     return StringResources.ListColumnCategoryName;
-                case Alarms.RestApi.Client.AlarmListColumn.ID:
+                case Alarms.RestApi.Client.AlarmListColumn.Id:
                     return StringResources.ListColumnId;
                 case Alarms.RestApi.Client.AlarmListColumn.Time:
                     return StringResources.ListColumnTime;

@@ -63,6 +63,9 @@ namespace VideoOS.EventServer.Communication.Configuration
 
         [System.Runtime.Serialization.EnumMemberAttribute()]
         ServerName = 19,
+
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Zones = 20,
 	}
 
 	[System.CodeDom.Compiler.GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]

@@ -157,5 +157,8 @@ namespace VideoOS.EventServer.Alarms.RestApi.Client
 
         [System.Runtime.Serialization.EnumMember(Value = @"ServerName")]
         ServerName = 19,
+
+        [System.Runtime.Serialization.EnumMember(Value = @"Zones")]
+        Zones = 20,
     }
 }
