@@ -1292,7 +1292,12 @@ namespace VideoOS.Management.Common
         /// Basic user type.
         /// </summary>
         [EnumMember]
-        BasicUser
+        BasicUser,
+        /// <summary>
+        /// A Windows identity at server level (the identity DTOs send it as unknown).
+        /// </summary>
+        [EnumMember]
+        WindowsServerLevel
     }
 
     /// <summary>
