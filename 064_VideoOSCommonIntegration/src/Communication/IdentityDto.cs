@@ -8,6 +8,8 @@ using VideoOS.Management.Common;
 
 namespace VideoOS.Common.Integration.Communication
 {
+    using Identity = VideoOS.Management.Common.Identity;
+
     /// <summary>
     /// Information about an Identity
     /// </summary>

@@ -4,6 +4,8 @@ using VideoOS.Common.Integration.Security;
 
 namespace VideoOS.Common.Integration.Communication
 {
+    using SecurityToken = VideoOS.Common.Integration.Security.SecurityToken;
+
     /// <summary>
     /// DTO-class for <see cref="SecurityToken"/>.
     /// </summary>

@@ -4,6 +4,8 @@ using VideoOS.Common.Integration.Security;
 
 namespace VideoOS.Common.Integration.Communication
 {
+    using SecurityToken = VideoOS.Common.Integration.Security.SecurityToken;
+
     [Serializable]
     [DataContract]
     public sealed class SecurityTokenWithServerTimeDto

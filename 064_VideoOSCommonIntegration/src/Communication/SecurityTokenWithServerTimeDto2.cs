@@ -6,6 +6,8 @@ using VideoOS.Common.Integration.Security;
 #nullable enable
 namespace VideoOS.Common.Integration.Communication
 {
+    using SecurityToken = VideoOS.Common.Integration.Security.SecurityToken;
+
     /// <summary>
     /// Dto for transmitting <see cref="SecurityToken"/> over the network
     /// </summary>

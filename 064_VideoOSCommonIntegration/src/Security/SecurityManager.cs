@@ -8,6 +8,8 @@ using VideoOS.Management.Common;
 
 namespace VideoOS.Common.Integration.Security
 {
+    using Identity = VideoOS.Management.Common.Identity;
+
     //<summary>
     // Wrapper for a WeakReference that is used by the SecurityManager.DataChanged event to avoid memory leaks.
     //</summary>

@@ -1,7 +1,9 @@
 using System;
 
-namespace VideoOS.Common
+namespace VideoOS.Common.Integration.Security
 {
+    using Identity = VideoOS.Management.Common.Identity;
+
     /// <summary>
     /// A class that abstracts a security token from each connection type on the different server implementations.
     /// </summary>
@@ -29,7 +31,13 @@ namespace VideoOS.Common
         public Identity Identity
         {
             get { return _identity; }
+            set { _identity = value; }
         }
+
+        /// <summary>
+        /// Whether the token was issued to a management client.
+        /// </summary>
+        public bool ManagementClientToken { get; private set; }
 
         /// <summary>
         /// Accessor to the value of the SecurityToken in it's original form as a string.
@@ -134,6 +142,23 @@ namespace VideoOS.Common
         /// </summary>
         public SecurityToken(Identity identity, string lanAddress, string wanAddress):this(identity, NewToken(lanAddress, wanAddress), DateTime.UtcNow, DefaultExpires)
         {
+        }
+
+        /// <summary>
+        /// A new token that expires after <paramref name="timeoutMinutes"/> minutes.
+        /// </summary>
+        public SecurityToken(Identity identity, string lanAddress, string wanAddress, int timeoutMinutes)
+            : this(identity, NewToken(lanAddress, wanAddress), DateTime.UtcNow, TimeSpan.FromMinutes(timeoutMinutes))
+        {
+        }
+
+        /// <summary>
+        /// A token as another service issued it.
+        /// </summary>
+        public SecurityToken(Identity identity, string token, DateTime registrationTime, TimeSpan expires, bool managementClientToken)
+            : this(identity, token, registrationTime, expires)
+        {
+            ManagementClientToken = managementClientToken;
         }
 
         private static string NewToken(string lanAddress, string wanAddress)

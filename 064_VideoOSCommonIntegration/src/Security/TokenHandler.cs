@@ -8,6 +8,8 @@ using VideoOS.Management.Common;
 
 namespace VideoOS.Common.Integration.Security
 {
+    using Identity = VideoOS.Management.Common.Identity;
+
     /// <summary>
     /// Client side handling of security tokens received from a Service running on a different computer.
     /// </summary>

@@ -7,6 +7,8 @@ using VideoOS.Management.Common;
 
 namespace VideoOS.Common.Integration.Communication.Internal
 {
+    using IdentityType = VideoOS.Management.Common.IdentityType;
+
 	/// <summary>
 	/// Converts between internal enumerations and their wire-format DTO counterparts. Every mapping
 	/// is by name, not numeric value, so the two enums may be renumbered independently; an unmapped
@@ -21,7 +23,7 @@ namespace VideoOS.Common.Integration.Communication.Internal
 		/// ToIdentityType maps that back to UnknownIdentityType, so the server-level distinction is
 		/// lost on the wire.
 		/// </summary>
-		public static IdentityTypeDto ToIdentityTypeDto(IdentityType identityType)
+		public static IdentityTypeDto ToIdentityTypeDto(this IdentityType identityType)
 		{
 			switch (identityType)
 			{
@@ -47,7 +49,7 @@ namespace VideoOS.Common.Integration.Communication.Internal
 		/// There is no DTO value that produces WindowsServerLevel, so a received identity never has
 		/// that type.
 		/// </summary>
-		public static IdentityType ToIdentityType(IdentityTypeDto identityTypeDto)
+		public static IdentityType ToIdentityType(this IdentityTypeDto identityTypeDto)
 		{
 			switch (identityTypeDto)
 			{
@@ -63,6 +65,25 @@ namespace VideoOS.Common.Integration.Communication.Internal
 				throw new ArgumentException(string.Format(CultureInfo.InvariantCulture, "Tried to convert an unsupported enumeration value. {0}", identityTypeDto));
 			}
 		}
+
+		#endregion
+
+		#region EvidenceLockResponseCode
+
+		/// <summary>
+		/// The two enumerations hold the same names; a value is converted by its name.
+		/// </summary>
+#pragma warning disable 618 // the DTO enumeration is kept for the legacy interfaces
+		public static EvidenceLockResponseCodeDto ToEvidenceLockResponseCodeDto(EvidenceLockResponseCode responseCode)
+		{
+			return (EvidenceLockResponseCodeDto)Enum.Parse(typeof(EvidenceLockResponseCodeDto), responseCode.ToString());
+		}
+
+		public static EvidenceLockResponseCode ToEvidenceLockResponseCode(EvidenceLockResponseCodeDto responseCodeDto)
+		{
+			return (EvidenceLockResponseCode)Enum.Parse(typeof(EvidenceLockResponseCode), responseCodeDto.ToString());
+		}
+#pragma warning restore 618
 
 		#endregion
 

@@ -6,6 +6,8 @@ using System.ComponentModel.DataAnnotations;
 
 namespace VideoOS.Common.Integration.WebApi.Models.Server
 {
+    using SecurityToken = VideoOS.Common.Integration.Security.SecurityToken;
+
     /// <summary>
     /// Represents all configuration data objects.
     /// </summary>
