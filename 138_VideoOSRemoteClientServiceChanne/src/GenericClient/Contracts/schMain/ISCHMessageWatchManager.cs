@@ -11,28 +11,28 @@ namespace VideoOS.RemoteClient.ServiceChannel.GenericClient.Contracts.schMain
     [ServiceContract(Namespace = SCHServices.MessageWatchNamespace, SessionMode = SessionMode.NotAllowed)]
     internal interface ISCHMessageWatchManager
     {
-        [OperationContract(AsyncPattern = true, ProtectionLevel = ProtectionLevel.None)]
+        [OperationContract(ProtectionLevel = ProtectionLevel.None)]
         Task<BeginSessionMsgOut> BeginSessionAsync(string clientName, string identityToken);
 
-        [OperationContract(AsyncPattern = true, ProtectionLevel = ProtectionLevel.None)]
+        [OperationContract(ProtectionLevel = ProtectionLevel.None)]
         Task<OperationStatus> EndSessionAsync(string sessionID, string identityToken);
 
-        [OperationContract(AsyncPattern = true, ProtectionLevel = ProtectionLevel.None)]
+        [OperationContract(ProtectionLevel = ProtectionLevel.None)]
         Task<OperationStatus> AddMessageWatchAsync(string sessionID, string messageTypeName, string identityToken);
 
-        [OperationContract(AsyncPattern = true, ProtectionLevel = ProtectionLevel.None)]
+        [OperationContract(ProtectionLevel = ProtectionLevel.None)]
         Task<OperationStatus> RemoveMessageWatchAsync(string sessionID, string messageTypeName, string identityToken);
 
-        [OperationContract(AsyncPattern = true, ProtectionLevel = ProtectionLevel.None)]
+        [OperationContract(ProtectionLevel = ProtectionLevel.None)]
         Task<AddMatchExpressionsMsgOut> AddMatchExpressionsAsync(SCHwatchItem[] watchItems, string identityToken);
 
-        [OperationContract(AsyncPattern = true, ProtectionLevel = ProtectionLevel.None)]
+        [OperationContract(ProtectionLevel = ProtectionLevel.None)]
         Task<OperationStatus> RemoveMatchExpressionsAsync(SCHwatchItem[] watchItems, string identityToken);
 
-        [OperationContract(AsyncPattern = true, ProtectionLevel = ProtectionLevel.None)]
+        [OperationContract(ProtectionLevel = ProtectionLevel.None)]
         Task<OperationStatus> ClearMessageWatchersAsync(string sessionID, string identityToken);
 
-        [OperationContract(AsyncPattern = true, ProtectionLevel = ProtectionLevel.None)]
+        [OperationContract(ProtectionLevel = ProtectionLevel.None)]
         Task<CheckForMessagesMsgOut> CheckForMessagesAsync(string sessionID, int millisecsToWaitForMsgs, string identityToken);
     }
 }

@@ -11,10 +11,10 @@ namespace VideoOS.RemoteClient.ServiceChannel.GenericClient.Contracts.schMain
     [ServiceContract(Namespace = SCHServices.OperationInfoNamespace, SessionMode = SessionMode.NotAllowed)]
     internal interface ISCHOperationInfoManager
     {
-        [OperationContract(AsyncPattern = true, ProtectionLevel = ProtectionLevel.None)]
+        [OperationContract(ProtectionLevel = ProtectionLevel.None)]
         Task<GetConnectedClientsMsgOut> GetConnectedClientsAsync(string identityToken);
 
-        [OperationContract(AsyncPattern = true, ProtectionLevel = ProtectionLevel.None)]
+        [OperationContract(ProtectionLevel = ProtectionLevel.None)]
         Task<GetAllMatchOperatorsMsgOut> GetAllMatchOperatorsAsync(string identityToken);
     }
 }
