@@ -8,7 +8,7 @@ namespace VideoOS.Common.Integration.Configuration
     /// <summary>
     /// Base class for configuration model collections
     /// </summary>
-    public abstract class CollectionBase : DictionaryBase
+    public abstract class CollectionBase : DictionaryBase, IConfigurationCollection
     {
         abstract protected IConfigurationItem GetInstance(DataRow row);
 
@@ -63,6 +63,29 @@ namespace VideoOS.Common.Integration.Configuration
             get
             {
                 return (IConfigurationItem)(Dictionary[id]);
+            }
+        }
+
+        /// <summary>
+        /// The item with the given id, or null.
+        /// </summary>
+        public IConfigurationItem GetItem(Guid id)
+        {
+            return this[id];
+        }
+
+        /// <summary>
+        /// The items sorted by name (in natural order, so "Cam 2" comes before "Cam 10").
+        /// </summary>
+        public ICollection ValuesByName
+        {
+            get
+            {
+                var list = new List<IConfigurationItem>();
+                foreach (IConfigurationItem item in Values)
+                    list.Add(item);
+                list.Sort((x, y) => StringLogicalComparer.Compare(x.Name, y.Name));
+                return list;
             }
         }
 

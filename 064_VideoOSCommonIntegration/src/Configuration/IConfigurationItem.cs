@@ -9,5 +9,6 @@ namespace VideoOS.Common.Integration.Configuration
 	{
 		Guid ID {get;}
 		string Name {get;}
+		System.Data.DataRow DataRow {get;}
 	}
 }
