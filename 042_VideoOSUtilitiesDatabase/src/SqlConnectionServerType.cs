@@ -32,7 +32,11 @@ namespace VideoOS.Utilities.Database
         /// <summary>
         /// Log server
         /// </summary>
-        LogServer
+        LogServer,
+        /// <summary>
+        /// The master database of the SQL Server
+        /// </summary>
+        MasterSql
     }
 
 }

@@ -13,7 +13,7 @@ using VideoOS.Event.Server.TrayController.Resources;
 using VideoOS.EventServer.Util.Resources;
 using VideoOS.Diagnostics.Logging;
 using VideoOS.Utilities.Database;
-using VideoOS.Utilities.KeyManagement;
+using VideoOS.Utilities.Database.KeyManagement;
 using System.Security.AccessControl;
 using System.Security.Principal;
 

@@ -13,6 +13,7 @@ using System;
 [assembly: System.Reflection.AssemblyVersionAttribute("1.0.0.0")]
 [assembly: System.Reflection.AssemblyFileVersionAttribute("23.2.30.1")]
 [assembly: System.Runtime.InteropServices.ComVisibleAttribute(false)]
+[assembly: InternalsVisibleTo("VideoOS.Tests")]
 
 internal abstract class AssemblyInfo
   {

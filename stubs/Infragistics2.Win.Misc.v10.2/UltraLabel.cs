@@ -18,5 +18,14 @@ namespace Infragistics.Win.Misc
                     ForeColor = value.ForeColor;
             }
         }
+
+        /// <summary>
+        /// The label's own back colour (the designer sets it to Transparent).
+        /// </summary>
+        public System.Drawing.Color BackColorInternal
+        {
+            get { return BackColor; }
+            set { BackColor = value; }
+        }
     }
 }

@@ -9,5 +9,10 @@ namespace VideoOS.Event.Server.TrayController.KeyManagement
             InitializeComponent();
           
         }
+
+        private void PasswordBox_PasswordChanged(object sender, System.Windows.RoutedEventArgs e)
+        {
+            ((SystemConfigurationPasswordViewModel)DataContext).Password = passwordBox.SecurePassword;
+        }
     }
 }

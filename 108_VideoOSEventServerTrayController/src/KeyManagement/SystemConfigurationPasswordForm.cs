@@ -19,13 +19,13 @@ namespace VideoOS.Event.Server.TrayController.KeyManagement
         private ElementHost elementHost1;
         private LogoHorizontalResizable logoHorizontalResizable1;
 
-        private readonly SystemConfigurationPasswordWindow _wpfWindow;
+        private readonly SystemConfigurationPasswordControl _wpfWindow;
         
         public SystemConfigurationPasswordForm(ITrayControllerHelp trayControllerHelp) : base(trayControllerHelp)
         {
             InitializeComponent();
             
-            _wpfWindow = new SystemConfigurationPasswordWindow();
+            _wpfWindow = new SystemConfigurationPasswordControl();
             // The WPF window's buttons are only usable after its own InitializeComponent has run.
             _wpfWindow.InitializeComponent();
             _wpfWindow.btnHelp.Click += (s, e) => { ShowHelp(); };

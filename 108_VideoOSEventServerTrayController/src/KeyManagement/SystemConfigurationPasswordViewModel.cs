@@ -4,7 +4,7 @@ using System.Windows.Input;
 using VideoOS.Central.Util.Properties.Annotations;
 using VideoOS.Event.Server.TrayController.KeyManagement.Log;
 using VideoOS.UI.Common.WPF.Utils.MvvmHelpers;
-using VideoOS.Utilities.KeyManagement;
+using VideoOS.Utilities.Database.KeyManagement;
 using VideoOS.Utilities.Security;
 using VideoOS.Utilities.Validation;
 

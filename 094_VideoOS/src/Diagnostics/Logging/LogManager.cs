@@ -61,13 +61,15 @@ namespace VideoOS.Diagnostics.Logging
             private object _value;
             private object _value2;
             private string _logtype;
+            private string _logName;
 
-            public LogInitializeParameterEventArgs(string key, object value, object value2, string logtype)
+            public LogInitializeParameterEventArgs(string key, object value, object value2, string logtype, string logName)
             {
                 this._key = key;
                 this._value = value;
                 this._value2 = value2;
                 this._logtype = logtype;
+                this._logName = logName;
             }
 
             public string Key
@@ -107,6 +109,17 @@ namespace VideoOS.Diagnostics.Logging
                 get
                 {
                     return this._logtype;
+                }
+            }
+
+            /// <summary>
+            /// The name of the logger being created.
+            /// </summary>
+            public string LogName
+            {
+                get
+                {
+                    return this._logName;
                 }
             }
         }
@@ -171,13 +184,13 @@ namespace VideoOS.Diagnostics.Logging
                                 if (ModifyLogParameter != null)
                                 {
                                     LogInitializeParameterEventArgs e = new LogInitializeParameterEventArgs("Filename",
-                                        fileLogPath, fileFilter, (loggerConfig.Appenders[0].AppenderType).ToString());
+                                        fileLogPath, fileFilter, (loggerConfig.Appenders[0].AppenderType).ToString(), name);
                                     ModifyLogParameter.Invoke(null, e);
                                     // Value is read back with "as string", so a handler that
                                     // stores a non-string makes the path null.
                                     fileLogPath = e.Value as string;
                                     e = new LogInitializeParameterEventArgs("Archive", archivePath,
-                                        archiveFilter, (loggerConfig.Appenders[0].AppenderType).ToString());
+                                        archiveFilter, (loggerConfig.Appenders[0].AppenderType).ToString(), name);
                                     ModifyLogParameter.Invoke(null, e);
                                     archivePath = e.Value as string;
                                 }
@@ -305,7 +318,7 @@ namespace VideoOS.Diagnostics.Logging
                                         LogInitializeParameterEventArgs e = new LogInitializeParameterEventArgs(
                                             "Filename",
                                             fileLogPath, fileFilter,
-                                            (app.AppenderType).ToString());
+                                            (app.AppenderType).ToString(), name);
                                         ModifyLogParameter.Invoke(null, e);
                                         fileLogPath = e.Value as string;
                                     }

@@ -9,6 +9,7 @@ using VideoOS.Central.Util.Properties.Annotations;
 using VideoOS.Diagnostics.Logging;
 using VideoOS.EventServer.Util.Resources;
 using VideoOS.Utilities.Help;
+using VideoOS.Utilities.Telemetry;
 using VideoOS.Utilities.Validation;
 
 namespace VideoOS.Event.Server.TrayController.KeyManagement.Help
@@ -37,7 +38,7 @@ namespace VideoOS.Event.Server.TrayController.KeyManagement.Help
         private const int DefaultServerPort = 80;
         private const string DefaultCultureName = "en-US";
 
-        private readonly HelpManager _helpManager = new HelpManager();
+        private readonly HelpManager _helpManager = new HelpManager(HelpDisplayer.Instance.Value, HelpUriChecker.Instance.Value);
 
         /// <summary>
         /// Create an instance to show help topics when called from the KeyManager dialog.
@@ -62,7 +63,7 @@ namespace VideoOS.Event.Server.TrayController.KeyManagement.Help
             // Closing first allows Initialize to be called again to re-initialize the manager.
             _helpManager.Close();
             _helpManager.Initialize(OemResources.ManagerApplicationHelpUrl, helpUrlFormat, productVersion,
-                DefaultCultureName, false, _logger);
+                DefaultCultureName, false, new LegacyLogWrapper(_logger));
         }
 
         /// <summary>
