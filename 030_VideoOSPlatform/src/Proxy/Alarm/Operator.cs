@@ -22,5 +22,14 @@ namespace VideoOS.Platform.Proxy.Alarm {
         
         [System.Runtime.Serialization.EnumMemberAttribute()]
         BeginsWith = 5,
+        
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        SingleValue = 6,
+        
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        WildcardString = 7,
+        
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        GreaterThanOrEqualTo = 8,
     }
 }

@@ -73,5 +73,11 @@ namespace VideoOS.Platform.Proxy.Alarm {
         
         [System.Runtime.Serialization.EnumMemberAttribute()]
         CameraId = 22,
+        
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        CameraIdAsGuid = 23,
+        
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        EventTimestampUtc = 24,
     }
 }

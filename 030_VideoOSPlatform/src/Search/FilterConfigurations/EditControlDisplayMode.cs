@@ -52,6 +52,8 @@ namespace VideoOS.Platform.Search.FilterConfigurations
         /// </summary>
         InDialog,
 
-        OnScopeChangeOrShow
+        OnScopeChangeOrShow,
+
+        Both
     }
 }

@@ -25,7 +25,8 @@ namespace VideoOS.Platform.UI.Controls
             Delete,
             Recording,
             Motion,
-            Bookmarked
+            Bookmarked,
+            Alarm
         }
 
         /// <summary>
@@ -34,7 +35,8 @@ namespace VideoOS.Platform.UI.Controls
         public enum Appearances
         {
             BuiltIn,
-            InformationBackground
+            InformationBackground,
+            Normal
         }
 
         private Appearances __appearance;
