@@ -92,7 +92,7 @@ namespace VideoOS.SearchAgents.Event
             // configuration instance.
             if (ServerSettings.ServerId.UserContext == null)
             {
-                return Configuration.Instance.GetItem(cameraId, kind);
+                return VideoOS.Platform.Configuration.Instance.GetItem(cameraId, kind);
             }
 
             return ServerSettings.ServerId.UserContext.Configuration.GetItem(cameraId, kind);
