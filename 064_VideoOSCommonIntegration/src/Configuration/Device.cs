@@ -193,6 +193,14 @@ namespace VideoOS.Common.Integration.Configuration
         }
 
         /// <summary>
+        /// The utilities over this device's section of its settings.
+        /// </summary>
+        public DeviceSettingUtilities SettingUtilities
+        {
+            get { return new DeviceSettingUtilities(Settings, Hwid.Type, Hwid.Index); }
+        }
+
+        /// <summary>
         /// For internal use only
         /// </summary>
         public string SettingsAsXml
@@ -206,6 +214,14 @@ namespace VideoOS.Common.Integration.Configuration
                 _datarow.Settings = value;
                 Settings.LoadXml(value);
             }
+        }
+
+        /// <summary>
+        /// The device's hardware id: its type and its index on the hardware.
+        /// </summary>
+        public DeviceHwid Hwid
+        {
+            get { return new DeviceHwid(DeviceType, _datarow.DeviceIndex); }
         }
 
         /// <summary>
@@ -270,7 +286,7 @@ namespace VideoOS.Common.Integration.Configuration
                 if (_definition == null)
                 {
                     MainDefinition mainDefinition = MainDefinition.LoadXml(IPHardware.DefinitionAsXml);
-                    _definition = mainDefinition.HardwareDefinition.GetDeviceDefinition(this.ID);
+                    _definition = mainDefinition.HardwareDefinition.GetDeviceDefinition(this.Hwid);
                 }
                 return _definition;
             }

@@ -164,12 +164,12 @@ namespace VideoOS.Common.Integration.Configuration
                 // dev.IPHardware can still be reached.
                 dev.IPHardware.LastModified = System.DateTime.UtcNow;
                 // Remove this device from any device groups
-                foreach (DeviceGroup dg in _configurationManager.DeviceGroups.Values)
+                foreach (DeviceGroup dg in _configurationManager.DeviceGroups)
                 {
                     // Group memberships are cleared first so that no group keeps a member whose
                     // row has been deleted.
-                    if (dg.Members.Contains(dev))
-                        dg.Members.Remove(dev);
+                    if (dg.Devices.Contains(dev))
+                        dg.Devices.Remove(dev);
                 }
                 // Remove this device from any patrolling profiles
                 _configurationManager.PatrollingProfiles.RemoveProfilesForDevice(ID);

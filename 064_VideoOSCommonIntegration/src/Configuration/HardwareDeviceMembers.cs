@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using VideoOS.Common.Integration.Internal;
 
 namespace VideoOS.Common.Integration.Configuration
@@ -7,7 +8,7 @@ namespace VideoOS.Common.Integration.Configuration
 	/// <summary>
 	/// Represents the collection of devices in a Hardware group.
 	/// </summary>
-	public class HardwareDeviceMembers : MembersBase
+	public class HardwareDeviceMembers : MembersBase, IEnumerable<Device>
 	{
 		// Private variables..
 		private ConfigurationManager _configurationManager;
@@ -122,6 +123,42 @@ namespace VideoOS.Common.Integration.Configuration
 		/// Add a device to a Hardware.
 		/// </summary>
 		/// <param name="device">Device to add.</param>
+		/// <summary>
+		/// Adds a new device to the hardware, and links a recording device to its recording storage.
+		/// </summary>
+		public Device AddNew(Guid id, string name, string description, string location, string deviceType, string settings, string presets,
+			string motionDefinition, bool multicastEnabled, string streams, int deviceIndex, Guid recordingStorageId, bool enabled,
+			bool failoverLiveOnly, bool disableOnFailover, int ptzManualSessionTimeout, int ptzReservedSessionTimeout, int ptzExtendedManualSessionTimeout)
+		{
+			Device device = _configurationManager.Devices.Add(id, Guid.Empty, Guid.Empty, false, name, description, location, deviceType,
+				_hardware, settings, presets, false, false, string.Empty, string.Empty);
+			ConfigurationDataSet.DevicesRow row = _table.FindByIDDevice(id.ToString());
+			row.Enabled = enabled;
+			row.MulticastEnabled = multicastEnabled;
+			row.Streams = streams;
+			row.DeviceIndex = deviceIndex;
+			row.FailoverLiveOnly = failoverLiveOnly;
+			row.DisableOnFailover = disableOnFailover;
+			row.PtzManualSessionTimeout = ptzManualSessionTimeout;
+			row.PtzReservedSessionTimeout = ptzReservedSessionTimeout;
+			row.PtzExtendedManualSessionTimeout = ptzExtendedManualSessionTimeout;
+			if (recordingStorageId != Guid.Empty)
+			{
+				ConfigurationDataSet.RecordingStorageDeviceRow storageRow = _configurationManager.Dataset.RecordingStorageDevice.NewRecordingStorageDeviceRow();
+				storageRow.recordingstorage_id = recordingStorageId.ToString();
+				storageRow.device_id = id.ToString();
+				storageRow.LastModified = DateTime.UtcNow;
+				_configurationManager.Dataset.RecordingStorageDevice.AddRecordingStorageDeviceRow(storageRow);
+			}
+			return device;
+		}
+
+		IEnumerator<Device> IEnumerable<Device>.GetEnumerator()
+		{
+			foreach (Device device in BuildDictionary().Values)
+				yield return device;
+		}
+
 		public void Add(Device device)
 		{
 			ConfigurationDataSet.DevicesRow row = _table.FindByIDDevice(device.ID.ToString());
