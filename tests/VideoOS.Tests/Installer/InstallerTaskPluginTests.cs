@@ -27,7 +27,7 @@ namespace VideoOS.Tests.Installer
         /// A configuration in a folder of its own whose packages name the plug-in task, loaded as
         /// the manager loads it, and the sequence manager over Windows Installer's test double.
         /// </summary>
-        private static ISequenceManager Sequence(string dir, MsiHandler windowsInstaller, string taskPlugin, List<IPackageParameter> parameters, params string[] ids)
+        internal static ISequenceManager Sequence(string dir, MsiHandler windowsInstaller, string taskPlugin, List<IPackageParameter> parameters, params string[] ids)
         {
             foreach (var id in ids)
             {
