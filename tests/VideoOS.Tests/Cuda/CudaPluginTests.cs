@@ -209,7 +209,7 @@ namespace VideoOS.Tests.Cuda
         public async Task TheClientAsksTheReceiverForItsKeyWithTheSiteAndSendsNoNotificationWithoutTheLicencesKey()
         {
             EnvironmentManager.Instance = new CudaHostEnvironment();
-            int port = new Random().Next(50000, 59000);
+            int port = VideoOS.Tests.GenericEvents.GenericEventsTests.FreePort();
             var requests = new List<Tuple<string, string>>();
             using (var http = new HttpListener())
             {

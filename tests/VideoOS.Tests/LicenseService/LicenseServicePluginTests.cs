@@ -57,7 +57,7 @@ namespace VideoOS.Tests.LicenseService
         {
             var host = new TestHostEnvironment();
             EnvironmentManager.Instance = host;
-            int port = new Random().Next(50000, 59000);
+            int port = VideoOS.Tests.GenericEvents.GenericEventsTests.FreePort();
             VideoOS.Platform.Configuration.Instance = new LicenseServiceSite(port);
             string folder = Path.Combine(Path.GetTempPath(), "LicenseService-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(folder);
