@@ -129,7 +129,7 @@ namespace VideoOS.Common.Integration.Configuration
             PixelStep = 3;
             UseRegions = false;
             Enabled = true;
-            HardwareAcceleration = HardwareAccelerationMode.HardwareAccelerationModeType.Auto;
+            HardwareAcceleration = HardwareAccelerationMode.HardwareAccelerationModeType.Automatic;
             AllowNvidiaDecoding = false;
             // Resetting this flag makes the next Xml2Config clear the existing settings instead of
             // merging into them.
@@ -276,7 +276,7 @@ namespace VideoOS.Common.Integration.Configuration
             {
                 return (HardwareAccelerationMode.HardwareAccelerationModeType)Enum.Parse(typeof(HardwareAccelerationMode.HardwareAccelerationModeType), settingValue);
             }
-            return HardwareAccelerationMode.HardwareAccelerationModeType.Auto;
+            return HardwareAccelerationMode.HardwareAccelerationModeType.Automatic;
         }
 
         /// <summary>

@@ -1,0 +1,77 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Xml;
+using VideoOS.Common.Integration.Definition;
+
+namespace VideoOS.Common.Integration.Configuration
+{
+    /// <summary>
+    /// The streams of a device as its Streams XML holds them: &lt;streams&gt;&lt;stream hwid="..."&gt;&lt;name&gt;...&lt;/name&gt;...&lt;/stream&gt;&lt;/streams&gt;.
+    /// A stream's other elements are kept as they are.
+    /// </summary>
+    public class StreamsConfiguration : IEnumerable<StreamInfo>
+    {
+        private XmlDocument _document;
+        private readonly List<StreamInfo> _streams = new List<StreamInfo>();
+
+        public int Count => _streams.Count;
+
+        public void LoadXml(string xml)
+        {
+            _streams.Clear();
+            _document = new XmlDocument { XmlResolver = null };
+            if (string.IsNullOrEmpty(xml))
+            {
+                _document.AppendChild(_document.CreateElement("streams"));
+                return;
+            }
+            _document.LoadXml(xml);
+            foreach (XmlNode node in _document.DocumentElement.ChildNodes)
+            {
+                if (node is XmlElement element && element.Name == "stream")
+                    _streams.Add(new StreamInfo(element));
+            }
+        }
+
+        public string SaveXml()
+        {
+            return _document?.OuterXml ?? string.Empty;
+        }
+
+        public IEnumerator<StreamInfo> GetEnumerator()
+        {
+            return _streams.GetEnumerator();
+        }
+
+        IEnumerator IEnumerable.GetEnumerator()
+        {
+            return GetEnumerator();
+        }
+    }
+
+    /// <summary>
+    /// One stream of a device's streams XML.
+    /// </summary>
+    public class StreamInfo
+    {
+        private readonly XmlElement _element;
+
+        internal StreamInfo(XmlElement element)
+        {
+            _element = element;
+        }
+
+        public StreamHwid Hwid => new StreamHwid(_element.GetAttribute("hwid"));
+
+        public string Name
+        {
+            get { return _element["name"]?.InnerText; }
+            set
+            {
+                XmlElement name = _element["name"] ?? (XmlElement)_element.AppendChild(_element.OwnerDocument.CreateElement("name"));
+                name.InnerText = value;
+            }
+        }
+    }
+}
