@@ -25,6 +25,14 @@ namespace VideoOS.LogServer.Communication.LogReaderServiceReference
         [DataMember] public DateTime FromTime { get; set; }
         [DataMember] public DateTime ToTime { get; set; }
         [DataMember] public LogType LogType { get; set; }
+        [DataMember] public Filter[] Filters { get; set; }
+    }
+
+    [DataContract(Namespace = "http://schemas.datacontract.org/2004/07/VideoOS.LogServer.WebService.DataContracts")]
+    public class Filter
+    {
+        [DataMember] public FilterType FilterType { get; set; }
+        [DataMember] public string Value { get; set; }
     }
 
     [DataContract(Namespace = "http://schemas.datacontract.org/2004/07/VideoOS.LogServer.WebService.DataContracts")]

@@ -8,7 +8,7 @@ namespace VideoOS.UI.Common.WPF.Utils.MvvmHelpers
     /// A command that starts an asynchronous delegate with the command parameter; it can always execute
     /// unless a canExecute delegate says otherwise.
     /// </summary>
-    public class AsyncDelegateCommand : ICommand
+    public class AsyncDelegateCommand : IAsyncCommand
     {
         private readonly Func<object, Task> _execute;
         private readonly Func<object, bool> _canExecute;
@@ -33,6 +33,11 @@ namespace VideoOS.UI.Common.WPF.Utils.MvvmHelpers
         public async void Execute(object parameter)
         {
             await _execute(parameter);
+        }
+
+        public Task ExecuteAsync(object parameter)
+        {
+            return _execute(parameter);
         }
     }
 }
