@@ -21,6 +21,15 @@ public class LogItem
         ResourceManager = resourceManager;
     }
 
+    /// <summary>
+    /// A value that is a composite format, filled in with <paramref name="args"/> (invariant culture)
+    /// when there are any.
+    /// </summary>
+    public LogItem(string name, string format, object[] args)
+        : this(name, args == null || args.Length == 0 || format == null ? format : string.Format(System.Globalization.CultureInfo.InvariantCulture, format, args), (ResourceManager)null)
+    {
+    }
+
     public string Name { get; }
 
     public object Value { get; }
