@@ -69,7 +69,7 @@ namespace VideoOS.Common.Integration.Configuration
 			// The owning recorder's timestamp is updated first so it is marked as changed along
 			// with the new hardware. A null recorder or uri throws here before any row is added.
 			recorder.LastModified = DateTime.UtcNow;
-			IPHardware hardware = Add(recorder.Hardware.AddNew(IDHardware, name, description, true, uri, loginId, password, IDHardwareDriver, definition, settings, eventSettings, productId, 0, null, customSettings, null, Subtypes.Standard).DataRow) as IPHardware;
+			IPHardware hardware = Add(recorder.Hardware.AddNew(IDHardware, name, description, true, uri, loginId, password, IDHardwareDriver, definition, settings, eventSettings, productId, 0, null, customSettings, null, Definition.Subtypes.Standard).DataRow) as IPHardware;
 			return hardware;
 		}
 

@@ -7,6 +7,8 @@ using VideoOS.Common.Integration.Properties;
 
 namespace VideoOS.Common.Integration.Logging
 {
+    using LogLevel = Microsoft.Extensions.Logging.LogLevel;
+
     /// <summary>
     /// Enables generation of Server Log(or System Logs) and Audit Logs of various log types defined in LogDefinitions.
     /// They also provide the localized content and for audit log messages support for localization and write to server logs as per key localization strings.
