@@ -43,7 +43,7 @@ namespace VideoOS.SCH.Clients.Generic
                     proxy.Abort();
                     genericClient.SetUrlToNotWorking(proxy.ServiceBaseUrl);
                 }
-                genericClient.WriteToTextLog(inner, "Exception occurred during " + genericClient.GetMethodName() + "()", LogType.Error);
+                genericClient.WriteToTextLog(inner, "Exception occurred during " + genericClient.GetMethodName() + "()", LogType.Exception);
                 // Sending rethrows, unlike the session and watch calls below, so callers see the
                 // failure directly.
                 throw;
@@ -72,7 +72,7 @@ namespace VideoOS.SCH.Clients.Generic
                     proxy.Abort();
                     genericClient.SetUrlToNotWorking(proxy.ServiceBaseUrl);
                 }
-                genericClient.WriteToTextLog(inner, "Exception occurred during " + genericClient.GetMethodName() + "()", LogType.Error);
+                genericClient.WriteToTextLog(inner, "Exception occurred during " + genericClient.GetMethodName() + "()", LogType.Exception);
                 // This query rethrows after logging; callers must handle the exception.
                 throw;
             }
@@ -100,7 +100,7 @@ namespace VideoOS.SCH.Clients.Generic
                     proxy.Abort();
                     genericClient.SetUrlToNotWorking(proxy.ServiceBaseUrl);
                 }
-                genericClient.WriteToTextLog(inner, "Exception occurred during " + genericClient.GetMethodName() + "()", LogType.Error);
+                genericClient.WriteToTextLog(inner, "Exception occurred during " + genericClient.GetMethodName() + "()", LogType.Exception);
                 // Rethrown after logging, as for the other informational queries.
                 throw;
             }
@@ -134,7 +134,7 @@ namespace VideoOS.SCH.Clients.Generic
                 // Session calls report the error through the client's error event and swallow it,
                 // returning null.
                 genericClient.PrepareAndFireClientError(inner);
-                genericClient.WriteToTextLog(inner, "Exception occurred during " + genericClient.GetMethodName() + "()", LogType.Error);
+                genericClient.WriteToTextLog(inner, "Exception occurred during " + genericClient.GetMethodName() + "()", LogType.Exception);
             }
             // Null here always means the call failed; callers must check for it before using the
             // result.
@@ -148,13 +148,13 @@ namespace VideoOS.SCH.Clients.Generic
         /// <returns>
         /// OperationStatus object. Null if an exception occurs.
         /// </returns>
-        public static Contracts.schMain.OperationStatus EndSession_Basic(string localSessionIDCopy, GenericClient genericClient)
+        public static OperationStatus EndSession_Basic(string localSessionIDCopy, GenericClient genericClient)
         {
             schMessageWatchManagerProxy proxy = null;
             try
             {
                 proxy = ProxyUtil.GetMessageWatchManagerProxy_Basic(genericClient.CommSettings.CalculateServerBaseUrl(), genericClient.CommSettings.ConnectAsUserName, genericClient.CommSettings.ConnectAsPassword, genericClient.CommSettings.TimeoutInSeconds);
-                Contracts.schMain.OperationStatus opStatus = proxy.EndSession(localSessionIDCopy, genericClient.CommSettings.IdentityToken);
+                OperationStatus opStatus = proxy.EndSession(localSessionIDCopy, genericClient.CommSettings.IdentityToken);
                 proxy.Close();
                 genericClient.SetUrlToWorking(proxy.ServiceBaseUrl);
                 return opStatus;
@@ -167,7 +167,7 @@ namespace VideoOS.SCH.Clients.Generic
                     genericClient.SetUrlToNotWorking(proxy.ServiceBaseUrl);
                 }
                 genericClient.PrepareAndFireClientError(inner);
-                genericClient.WriteToTextLog(inner, "Exception occurred during " + genericClient.GetMethodName() + "()", LogType.Error);
+                genericClient.WriteToTextLog(inner, "Exception occurred during " + genericClient.GetMethodName() + "()", LogType.Exception);
             }
             // Null means the call failed and the session may still exist on the server.
             return null;
@@ -205,7 +205,7 @@ namespace VideoOS.SCH.Clients.Generic
                 genericClient.PrepareAndFireClientError(inner);
                 // No text is passed here, unlike the other calls; this runs repeatedly from
                 // polling, so each failure still logs the exception.
-                genericClient.WriteToTextLog(inner, null, LogType.Error);
+                genericClient.WriteToTextLog(inner, null, LogType.Exception);
             }
             return null;
         }
@@ -238,7 +238,7 @@ namespace VideoOS.SCH.Clients.Generic
                     genericClient.SetUrlToNotWorking(proxy.ServiceBaseUrl);
                 }
                 genericClient.PrepareAndFireClientError(inner);
-                genericClient.WriteToTextLog(inner, "Exception occurred during " + genericClient.GetMethodName() + "()", LogType.Error);
+                genericClient.WriteToTextLog(inner, "Exception occurred during " + genericClient.GetMethodName() + "()", LogType.Exception);
             }
             return null;
         }
@@ -250,14 +250,14 @@ namespace VideoOS.SCH.Clients.Generic
         /// <returns>
         /// OperationStatus object. Null if an exception occurs.
         /// </returns>
-        public static Contracts.schMain.OperationStatus RemoveMessageWatchFromServer_Basic(string messageTypeName, string localSessionIDCopy, GenericClient genericClient)
+        public static OperationStatus RemoveMessageWatchFromServer_Basic(string messageTypeName, string localSessionIDCopy, GenericClient genericClient)
         {
             schMessageWatchManagerProxy proxy = null;
             try
             {
                 proxy = ProxyUtil.GetMessageWatchManagerProxy_Basic(genericClient.CommSettings.CalculateServerBaseUrl(), genericClient.CommSettings.ConnectAsUserName, genericClient.CommSettings.ConnectAsPassword, genericClient.CommSettings.TimeoutInSeconds);
                 // Only watches of the given message type for this session are removed.
-                Contracts.schMain.OperationStatus opStatus = proxy.RemoveMessageWatch(localSessionIDCopy, messageTypeName, genericClient.CommSettings.IdentityToken);
+                OperationStatus opStatus = proxy.RemoveMessageWatch(localSessionIDCopy, messageTypeName, genericClient.CommSettings.IdentityToken);
                 proxy.Close();
                 genericClient.SetUrlToWorking(proxy.ServiceBaseUrl);
                 return opStatus;
@@ -270,7 +270,7 @@ namespace VideoOS.SCH.Clients.Generic
                     genericClient.SetUrlToNotWorking(proxy.ServiceBaseUrl);
                 }
                 genericClient.PrepareAndFireClientError(inner);
-                genericClient.WriteToTextLog(inner, "Exception occurred during " + genericClient.GetMethodName() + "()", LogType.Error);
+                genericClient.WriteToTextLog(inner, "Exception occurred during " + genericClient.GetMethodName() + "()", LogType.Exception);
             }
             return null;
         }
@@ -283,14 +283,14 @@ namespace VideoOS.SCH.Clients.Generic
         /// <returns>
         /// OperationStatus object. Null if an exception occurs.
         /// </returns>
-        public static Contracts.schMain.OperationStatus RemoveExpressionsFromServer_Basic(string localSessionIDCopy, List<SCHwatchItem> watchItemsToSend, GenericClient genericClient)
+        public static OperationStatus RemoveExpressionsFromServer_Basic(string localSessionIDCopy, List<SCHwatchItem> watchItemsToSend, GenericClient genericClient)
         {
             schMessageWatchManagerProxy proxy = null;
             try
             {
                 proxy = ProxyUtil.GetMessageWatchManagerProxy_Basic(genericClient.CommSettings.CalculateServerBaseUrl(), genericClient.CommSettings.ConnectAsUserName, genericClient.CommSettings.ConnectAsPassword, genericClient.CommSettings.TimeoutInSeconds);
                 // As with adding, the session is taken from the watch items themselves.
-                Contracts.schMain.OperationStatus opStatus = proxy.RemoveMatchExpressions(watchItemsToSend.ToArray(), genericClient.CommSettings.IdentityToken);
+                OperationStatus opStatus = proxy.RemoveMatchExpressions(watchItemsToSend.ToArray(), genericClient.CommSettings.IdentityToken);
                 proxy.Close();
                 genericClient.SetUrlToWorking(proxy.ServiceBaseUrl);
                 return opStatus;
@@ -303,7 +303,7 @@ namespace VideoOS.SCH.Clients.Generic
                     genericClient.SetUrlToNotWorking(proxy.ServiceBaseUrl);
                 }
                 genericClient.PrepareAndFireClientError(inner);
-                genericClient.WriteToTextLog(inner, "Exception occurred during " + genericClient.GetMethodName() + "()", LogType.Error);
+                genericClient.WriteToTextLog(inner, "Exception occurred during " + genericClient.GetMethodName() + "()", LogType.Exception);
             }
             return null;
         }
@@ -315,7 +315,7 @@ namespace VideoOS.SCH.Clients.Generic
         /// <returns>
         /// OperationStatus object. Null if an exception occurs.
         /// </returns>
-        public static Contracts.schMain.OperationStatus ClearMessageWatchersFromServer_Basic(string localSessionIDCopy, GenericClient genericClient)
+        public static OperationStatus ClearMessageWatchersFromServer_Basic(string localSessionIDCopy, GenericClient genericClient)
         {
             schMessageWatchManagerProxy proxy = null;
             try
@@ -323,7 +323,7 @@ namespace VideoOS.SCH.Clients.Generic
                 proxy = ProxyUtil.GetMessageWatchManagerProxy_Basic(genericClient.CommSettings.CalculateServerBaseUrl(), genericClient.CommSettings.ConnectAsUserName, genericClient.CommSettings.ConnectAsPassword, genericClient.CommSettings.TimeoutInSeconds);
                 // Removes every watcher for the session but leaves the session open; EndSession
                 // closes it.
-                Contracts.schMain.OperationStatus opStatus = proxy.ClearMessageWatchers(localSessionIDCopy, genericClient.CommSettings.IdentityToken);
+                OperationStatus opStatus = proxy.ClearMessageWatchers(localSessionIDCopy, genericClient.CommSettings.IdentityToken);
                 proxy.Close();
                 genericClient.SetUrlToWorking(proxy.ServiceBaseUrl);
                 return opStatus;
@@ -336,7 +336,7 @@ namespace VideoOS.SCH.Clients.Generic
                     genericClient.SetUrlToNotWorking(proxy.ServiceBaseUrl);
                 }
                 genericClient.PrepareAndFireClientError(inner);
-                genericClient.WriteToTextLog(inner, "Exception occurred during " + genericClient.GetMethodName() + "()", LogType.Error);
+                genericClient.WriteToTextLog(inner, "Exception occurred during " + genericClient.GetMethodName() + "()", LogType.Exception);
             }
             return null;
         }
