@@ -227,6 +227,7 @@ namespace VideoOS.Common.Integration
         IdentityProvider = 38,
         ServiceRegistration = 39,
         MediaRestriction = 40,
+        System = 41,
     }
 
     /// <summary>

@@ -508,6 +508,7 @@ namespace VideoOS.Common.Integration
         AuditOutputActivatedTimeBased = 14002,              // Level 1, from generic
         AuditUserDefinedEventActivated = 14101,             // Level 1, from generic
         AuditUserDefinedEventActivatedTimeBased = 14102,    // Level 1, from generic
+        AuditAlertsRequested = 14201,                       // Level 1, from generic
         AuditRecordingSequencesRequested = 14301,           // Level 1, from generic
         AuditGenericEventsActivated = 14401,                // Level 1, from generic
         AuditGenericEventsDeactivated = 14402,              // Level 1, from generic

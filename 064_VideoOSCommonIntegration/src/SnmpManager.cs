@@ -100,7 +100,7 @@ namespace VideoOS.Common.Integration
 
 			// rem - (remotable)
 			RemotingServices.Marshal(_snmpAgentCommObject, "SNMPAgentComm.rem");
-            using (ServiceController sc = new ServiceController("SNMP"))
+            using (System.ServiceProcess.ServiceController sc = new System.ServiceProcess.ServiceController("SNMP"))
             {
                 try
                 {

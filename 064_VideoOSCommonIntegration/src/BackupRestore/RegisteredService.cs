@@ -263,7 +263,7 @@ namespace VideoOS.Common.Integration.BackupRestore
 			{
 				return (ServerAddressType)Enum.Parse(typeof(ServerAddressType), serverAddressType, true);
 			}
-			return ServerAddressType.Normal;
+			return default(ServerAddressType);
 		}
 		#endregion Public Methods
 	}

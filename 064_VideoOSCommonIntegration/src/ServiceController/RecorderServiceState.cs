@@ -34,14 +34,14 @@ namespace VideoOS.Common.Integration.ServiceController
                 RecorderId = RecorderId,
                 RecorderEndPoint = RecorderEndPoint,
                 Position = Position,
-                Errors = Errors
+                Errors = (VideoOS.Management.Common.CommunicationErrors)Errors
             };
         }
 
         public static RecorderWatchItem FromDto(RecorderWatchItemDto dto)
         {
             if(dto == null) throw new ArgumentNullException(nameof(dto));
-            return new RecorderWatchItem(dto.RecorderId, dto.RecorderEndPoint, dto.Position, dto.Errors);
+            return new RecorderWatchItem(dto.RecorderId, dto.RecorderEndPoint, dto.Position, (RecorderWatchItemErrors)dto.Errors);
         }
     }
 
