@@ -35,6 +35,11 @@ namespace VideoOS.UI.Common.WPF.LoadAndGrowTreeView
         public event ItemHasBeenExpandedSynchronousEventHandler ItemHasBeenExpandedSynchronousEvent;
 
         /// <summary>
+        /// Told of a node expanded for the first time; its handler hands the children back later.
+        /// </summary>
+        public event ItemHasBeenExpandedASynchronousEventHandler ItemHasBeenExpandedASynchronousEvent;
+
+        /// <summary>
         /// The container of the selected node, or null.
         /// </summary>
         public TreeViewItem SelectedTreeViewItem { get; private set; }
@@ -51,6 +56,8 @@ namespace VideoOS.UI.Common.WPF.LoadAndGrowTreeView
             {
                 data.SetChildren(children);
             }
+
+            ItemHasBeenExpandedASynchronousEvent?.Invoke(this, new ItemHasBeenExpandedASynchronousArgs(data, (parent, items) => parent.SetChildren(items)));
         }
 
         private void TreeViewItem_Selected(object sender, RoutedEventArgs e)
