@@ -118,6 +118,16 @@ namespace msclr.interop
         }
 
         /// <summary>
+        /// msclr's marshal_as to const char*: an ANSI copy that this context frees when it is disposed.
+        /// </summary>
+        public unsafe sbyte* MarshalAsAnsi(String _from_object)
+        {
+            var node = new HGlobalAnsiString(Marshal.StringToHGlobalAnsi(_from_object));
+            _clean_up_list.AddLast(node);
+            return (sbyte*)node._ip.ToPointer();
+        }
+
+        /// <summary>
         /// Disposes every node in insertion order and skips entries that are not IDisposable. An
         /// empty list does nothing.
         /// </summary>
@@ -156,6 +166,24 @@ namespace msclr.interop
             Dispose(true);
             GC.SuppressFinalize(this);
             GC.KeepAlive(this);
+        }
+    }
+
+    internal class HGlobalAnsiString : context_node_base, IDisposable
+    {
+        internal readonly IntPtr _ip;
+
+        public HGlobalAnsiString(IntPtr ip)
+        {
+            _ip = ip;
+        }
+
+        public void Dispose()
+        {
+            if (_ip != IntPtr.Zero)
+            {
+                Marshal.FreeHGlobal(_ip);
+            }
         }
     }
 
