@@ -135,7 +135,7 @@ namespace VideoOS.Tests.ServiceChannel
         }
 
         private readonly MessageWatchService _service = new MessageWatchService();
-        private readonly ServiceHost _host;
+        private readonly System.ServiceModel.ServiceHost _host;
         private readonly IGenericClient _client;
 
         public MessageWatchServiceTests()
@@ -145,7 +145,7 @@ namespace VideoOS.Tests.ServiceChannel
             int port = ((System.Net.IPEndPoint)listener.LocalEndpoint).Port;
             listener.Stop();
             string baseUrl = "http://127.0.0.1:" + port + "/ManagementServer/";
-            _host = new ServiceHost(_service);
+            _host = new System.ServiceModel.ServiceHost(_service);
             _host.AddServiceEndpoint(typeof(IMessageWatchService), new BasicHttpBinding(), baseUrl + "SCHMessageWatchManagerOAuth.1.svc");
             _host.Open();
             _client = new GenericClient(new GenericClientTests.TokenCache(), false) { ServiceChannelBaseUrl = baseUrl, MsgChkRunningInterval = 100, ClientName = "tests" };
