@@ -41,7 +41,7 @@ namespace VideoOS.Common.Integration
         /// <param name="version">The version.</param>
         public SCVersion(string version)
         {
-            // Parse is not shown here; this constructor only copies the fields of the version it
+            // Parse reads the text; this constructor only copies the fields of the version it
             // returns.
             var v = Parse(version);
             Major = v.Major;
@@ -261,6 +261,26 @@ namespace VideoOS.Common.Integration
         }
 
         #region Static members
+
+        /// <summary>
+        /// Reads a version as <see cref="ToString"/> writes it: "Major.Minor" and the revision after the
+        /// minor number's digits, e.g. "1.2b3" is 1, 2 and "b3".
+        /// </summary>
+        /// <exception cref="FormatException">The text does not start with two numbers separated by a dot.</exception>
+        public static SCVersion Parse(string version)
+        {
+            if (version == null)
+                throw new ArgumentNullException(nameof(version));
+            int dot = version.IndexOf('.');
+            int end = dot + 1;
+            while (end < version.Length && char.IsDigit(version[end]))
+                end++;
+            if (dot <= 0 || end == dot + 1)
+                throw new FormatException("Not a version: " + version);
+            return new SCVersion(int.Parse(version.Substring(0, dot), System.Globalization.CultureInfo.InvariantCulture),
+                int.Parse(version.Substring(dot + 1, end - dot - 1), System.Globalization.CultureInfo.InvariantCulture),
+                version.Substring(end));
+        }
 
         /// <summary>
         /// Returns a value indicating if two <see cref="SCVersion"/> objects is identical.
