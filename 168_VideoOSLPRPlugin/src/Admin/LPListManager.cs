@@ -7,6 +7,7 @@ using VideoOS.Platform;
 using VideoOS.Platform.Proxy.Alarm;
 
 using VideoOS.LPR.Common.WCF.DataContracts;
+using VideoOS.LPR.Plugin.Search;
 using VideoOS.LPR.Common.WCF.Client;
 using VideoOS.LPR.Plugin.PlateLists;
 using VideoOS.LPR.Plugin.WebService;

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.ObjectModel;
 using VideoOS.Platform;
-using VideoOS.Platform.Configuration;
+using static VideoOS.Platform.Configuration;
 
 namespace VideoOS.LPR.Plugin.Background
 {

@@ -4,7 +4,7 @@ using System.Globalization;
 using System.Linq;
 using System.Threading;
 using VideoOS.Platform;
-using VideoOS.Platform.Configuration;
+using static VideoOS.Platform.Configuration;
 using VideoOS.LPR.Common.WCF;
 using VideoOS.LPR.Common.WCF.Client;
 using VideoOS.LPR.Common.WCF.DataContracts;

@@ -8,7 +8,7 @@ using VideoOS.LPR.Plugin.PlateLists;
 using VideoOS.LPR.Plugin.WebService;
 using VideoOS.Platform;
 using VideoOS.Platform.Admin;
-using VideoOS.Platform.Configuration;
+using static VideoOS.Platform.Configuration;
 using VideoOS.Platform.Messaging;
 using VideoOS.Platform.Util;
 

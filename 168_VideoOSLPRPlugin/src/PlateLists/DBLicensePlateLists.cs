@@ -4,6 +4,7 @@ using System.Threading.Tasks;
 using VideoOS.EventServer.Authentication;
 using VideoOS.EventServer.Authentication.Data;
 using VideoOS.LPR.Common.WCF.DataContracts;
+using VideoOS.LPR.Plugin.Search;
 using VideoOS.LPR.Plugin.DB;
 using VideoOS.LPR.Plugin.PlateLists.DB;
 using VideoOS.LPR.Plugin.PlateLists.DB.QueryHandlers;

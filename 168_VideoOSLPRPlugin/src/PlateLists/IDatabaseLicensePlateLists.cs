@@ -1,6 +1,7 @@
 using System;
 using System.Threading.Tasks;
 using VideoOS.LPR.Common.WCF.DataContracts;
+using VideoOS.LPR.Plugin.Search;
 using VideoOS.LPR.Plugin.DB;
 using VideoOS.Platform.Proxy.Alarm;
 

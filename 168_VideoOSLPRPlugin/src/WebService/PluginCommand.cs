@@ -17,6 +17,7 @@ using VideoOS.LPR.Plugin.PlateLists;
 using VideoOS.Platform;
 using VideoOS.Platform.Proxy.Alarm;
 using VideoOS.Platform.Util;
+using IPluginCommand = VideoOS.LPR.Common.WCF.Server.IPluginCommand;
 
 namespace VideoOS.LPR.Plugin.WebService
 {

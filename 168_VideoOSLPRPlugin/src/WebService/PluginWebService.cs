@@ -8,6 +8,7 @@ using VideoOS.LPR.Common.WCF;
 using VideoOS.LPR.Common.WCF.Server;
 using VideoOS.LPR.Plugin.PlateLists;
 using VideoOS.Platform;
+using ServiceHost = System.ServiceModel.ServiceHost;
 
 namespace VideoOS.LPR.Plugin.WebService
 {

@@ -11,6 +11,7 @@ using VideoOS.LPR.Common.ExtensionMethods;
 using VideoOS.Platform;
 using VideoOS.Platform.Login;
 using VideoOS.Toolkit;
+using Image = System.Drawing.Image;
 
 namespace VideoOS.LPR.Plugin.Admin.VideoSource
 {

@@ -4,6 +4,7 @@ using System.Drawing;
 using System.Linq;
 using VideoOS.LPR.Common.WCF.DataContracts;
 using VideoOS.LPR.Plugin.Admin.VideoSource;
+using Point = System.Drawing.Point;
 
 namespace VideoOS.LPR.Plugin.Admin.Wizard
 {

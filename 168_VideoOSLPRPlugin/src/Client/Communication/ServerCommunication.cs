@@ -14,9 +14,7 @@ using VideoOS.LPR.Common.WCF.DataContracts;
 using VideoOS.LPR.Plugin.Utils;
 using VideoOS.LPRPlugin.Communication;
 using VideoOS.Platform;
-using VideoOS.RemoteClient.LPR.BusinessObjects.Communication;
-using VideoOS.RemoteClient.LPR.BusinessObjects;
-using VideoOS.RemoteClient.LPR.ConfigurationItems;
+using SearchGroup = VideoOS.EventServer.Communication.AlarmClient.SearchGroup;
 
 namespace VideoOS.LPR.Plugin.Client.Communication
 {

@@ -11,6 +11,7 @@ using System.Threading.Tasks;
 using System.Xml;
 
 using VideoOS.LPR.Common.WCF.DataContracts;
+using VideoOS.LPR.Plugin.Search;
 using VideoOS.LPR.Plugin.DB;
 using VideoOS.LPR.Plugin.DB.Exceptions;
 using VideoOS.Platform;

@@ -15,7 +15,7 @@ using VideoOS.LPR.Plugin.Admin.Controls.UserControls;
 using VideoOS.LPR.Plugin.Admin.VideoSource;
 using VideoOS.LPR.Plugin.Resources;
 using VideoOS.Platform;
-using VideoOS.Platform.Configuration;
+using static VideoOS.Platform.Configuration;
 
 namespace VideoOS.LPR.Plugin.Admin.Wizard.WizardPages
 {

@@ -19,11 +19,7 @@ namespace VideoOS.LPR.Plugin.Admin.Wizard.WizardPages
         private readonly PluginCommandClientWrapper _pluginCommandClientWrapper;
         private readonly Guid _lprDeviceId;
 
-        [SuppressMessage("Microsoft.Performance", "CA1823:AvoidUnusedPrivateFields", Justification="The InitializeComponent() will link up the XAML element to the private field - but Microsoft code analysis can't see it")]
-        internal System.Windows.Controls.TextBlock _progressTextBlock;
 
-        [SuppressMessage("Microsoft.Performance", "CA1823:AvoidUnusedPrivateFields", Justification="The InitializeComponent() will link up the XAML element to the private field - but Microsoft code analysis can't see it")]
-        internal System.Windows.Controls.ProgressBar _progressBar;
 
         public SaveSnapshotsWizardPage(PluginCommandClientWrapper pluginCommandClientWrapper, Guid lprDeviceId)
         {

@@ -16,11 +16,7 @@ namespace VideoOS.LPR.Plugin.Admin.Wizard.WizardPages
     {
         private readonly Collection<Item> _existingVideoSources;
 
-        [SuppressMessage("Microsoft.Performance", "CA1823:AvoidUnusedPrivateFields", Justification="The InitializeComponent() will link up the XAML element to the private field - but Microsoft code analysis can't see it")]
-        internal System.Windows.Controls.TextBox _cameraTextBox;
 
-        [SuppressMessage("Microsoft.Performance", "CA1823:AvoidUnusedPrivateFields", Justification="The InitializeComponent() will link up the XAML element to the private field - but Microsoft code analysis can't see it")]
-        internal System.Windows.Controls.Button _selectCameraButton;
 
         public SelectCameraWizardPage(Collection<Item> existingVideoSources)
         {

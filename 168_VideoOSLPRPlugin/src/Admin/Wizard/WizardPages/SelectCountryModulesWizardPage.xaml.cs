@@ -18,10 +18,6 @@ namespace VideoOS.LPR.Plugin.Admin.Wizard.WizardPages
 
         private object _state;
 
-        [SuppressMessage("Microsoft.Performance", "CA1823:AvoidUnusedPrivateFields",
-            Justification =
-                "The InitializeComponent() will link up the XAML element to the private field - but Microsoft code analysis can't see it")]
-        internal SelectCountryModulesUserControl _selectCountryModulesUserControl;
 
         public SelectCountryModulesWizardPage(PluginCommandClientWrapper pluginCommandClientWrapper, Guid lprServerId,
             LicenseHandler licenseHandler)

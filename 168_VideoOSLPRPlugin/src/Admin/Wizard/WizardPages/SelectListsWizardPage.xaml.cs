@@ -18,8 +18,6 @@ namespace VideoOS.LPR.Plugin.Admin.Wizard.WizardPages
         /// </summary>
         private object _state;
 
-        [SuppressMessage("Microsoft.Performance", "CA1823:AvoidUnusedPrivateFields", Justification="The InitializeComponent() will link up the XAML element to the private field - but Microsoft code analysis can't see it")]
-        internal SelectListsUserControl _selectListsUserControl;
 
         public SelectListsWizardPage()
         {

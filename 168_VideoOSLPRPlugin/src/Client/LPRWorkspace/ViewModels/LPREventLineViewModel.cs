@@ -11,6 +11,7 @@ using VideoOS.LPR.Common.WCF.DataContracts;
 using VideoOS.LPR.Plugin.Client.Communication;
 using VideoOS.LPR.Plugin.Utils;
 using VideoOS.Platform.Proxy.Alarm;
+using SearchOrder = VideoOS.EventServer.Communication.AlarmClient.SearchOrder;
 
 namespace VideoOS.LPR.Plugin.Client.LPRWorkspace.ViewModels
 {
