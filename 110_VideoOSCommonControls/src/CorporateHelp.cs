@@ -64,7 +64,7 @@ namespace VideoOS.Common.Controls
         private const string _defaultCultureName = "en-US";
 
 		ILog Logger = LogManager.GetLogger("MainApplication");
-		private readonly HelpManager _helpManager = new HelpManager();
+		private readonly HelpManager _helpManager = new HelpManager(HelpDisplayer.Instance.Value, HelpUriChecker.Instance.Value);
 
         private static object sync = new object();
 
@@ -138,7 +138,7 @@ namespace VideoOS.Common.Controls
 
             // Initialize help
             _helpManager.Initialize(OemResources.Instance.Manager.ApplicationHelpUrl, urlFormat, version, currentCulture,
-                                    !UseOnlineHelp, Logger);
+                                    !UseOnlineHelp, new VideoOS.Utilities.Telemetry.LegacyLogWrapper(Logger));
         }
 
         /// <summary>

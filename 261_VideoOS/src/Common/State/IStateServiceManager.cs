@@ -1,4 +1,5 @@
 using System;
+using VideoOS.Common.Integration.StateServiceRef;
 
 namespace VideoOS.Common.State
 {
