@@ -15,6 +15,9 @@ using Xunit;
 
 namespace VideoOS.Tests.PlatformCommon
 {
+	// Named here: a VideoOS.Event namespace in the test project (108's) hides the type.
+	using Event = VideoOS.Platform.EventsAndState.Event;
+
 	public class EventsAndStateClientTests
 	{
 		private class Subscriber : IEventReceiver
