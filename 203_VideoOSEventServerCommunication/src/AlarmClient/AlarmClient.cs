@@ -442,6 +442,12 @@ namespace VideoOS.EventServer.Communication.AlarmClient
         public abstract EventLine[] GetEventLines(int from, int maxCount, EventFilter filter);
 
         /// <summary>
+        /// The alarms whose source, related sources or relay match the criteria (a "Page" criterion
+        /// picks the page of maxCount lines). Called directly, not through the request queue.
+        /// </summary>
+        public abstract AlarmLine[] GetAlarmsWithRelatedHardware(int maxCount, AlarmSearchCriteria[] filter);
+
+        /// <summary>
         /// Does not go through the request queue or raise an event. Callers use the Begin/End async
         /// pattern and must call EndGetEventLines2 with the returned IAsyncResult.
         /// </summary>

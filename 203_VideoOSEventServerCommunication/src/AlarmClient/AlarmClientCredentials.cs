@@ -188,6 +188,11 @@ namespace VideoOS.EventServer.Communication.AlarmClient
             return Retry(() => _client.GetEventLines(from, maxCount, filter));
         }
 
+        public override AlarmLine[] GetAlarmsWithRelatedHardware(int maxCount, AlarmSearchCriteria[] filter)
+        {
+            return Retry(() => _client.GetAlarmsWithRelatedHardware(maxCount, filter));
+        }
+
         public override Statistic[] GetStatistics()
         {
             return Retry(() => _client.GetStatistics());

@@ -160,6 +160,11 @@ namespace VideoOS.EventServer.Communication.AlarmClient
             return Retry(() => _client.GetEventLines(GetToken(), from, maxCount, filter));
         }
 
+        public override AlarmLine[] GetAlarmsWithRelatedHardware(int maxCount, AlarmSearchCriteria[] filter)
+        {
+            return Retry(() => _client.GetAlarmsWithRelatedHardware(GetToken(), maxCount, filter));
+        }
+
         public override Statistic[] GetStatistics()
         {
             return Retry(() => _client.GetStatistics(GetToken()));

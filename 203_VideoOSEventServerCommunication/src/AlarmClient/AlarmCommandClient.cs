@@ -107,6 +107,10 @@ namespace VideoOS.EventServer.Communication.AlarmClient
         public VideoOS.Platform.Proxy.Alarm.EventLine[] GetEventLines(int from, int maxCount, VideoOS.Platform.Proxy.Alarm.EventFilter filter) {
             return base.Channel.GetEventLines(from, maxCount, filter);
         }
+
+        public VideoOS.Platform.Proxy.Alarm.AlarmLine[] GetAlarmsWithRelatedHardware(int maxCount, VideoOS.Platform.Proxy.Alarm.AlarmSearchCriteria[] filter) {
+            return base.Channel.GetAlarmsWithRelatedHardware(maxCount, filter);
+        }
         
         public VideoOS.Platform.Proxy.Alarm.Statistic[] GetStatistics() {
             return base.Channel.GetStatistics();

@@ -605,6 +605,11 @@ namespace VideoOS.EventServer.Communication.AlarmClient
             return base.Channel.GetEventLines(token, from, maxCount, filter);            
         }
 
+        public VideoOS.Platform.Proxy.Alarm.AlarmLine[] GetAlarmsWithRelatedHardware(String token, int maxCount, AlarmSearchCriteria[] filter)
+        {
+            return base.Channel.GetAlarmsWithRelatedHardware(token, maxCount, filter);
+        }
+
         public Statistic[] GetStatistics(String token)
         {
             return base.Channel.GetStatistics(token);            

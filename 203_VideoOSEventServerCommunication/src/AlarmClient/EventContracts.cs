@@ -26,20 +26,4 @@ namespace VideoOS.EventServer.Communication.AlarmClient
 
         public ExtensionDataObject ExtensionData { get; set; }
     }
-
-    /// <summary>
-    /// The AlarmSearchCriteria data contract of the event server's alarm command service (its client side).
-    /// </summary>
-    [KnownType(typeof(VideoOS.Platform.Proxy.Alarm.NameNumberPairValue))]
-    [DataContract(Name = "AlarmSearchCriteria", Namespace = "http://schemas.datacontract.org/2004/07/VideoOS.Platform.Proxy.Alarm")]
-    public class AlarmSearchCriteria : IExtensibleDataObject
-    {
-        [DataMember]
-        public string Criteria { get; set; }
-
-        [DataMember]
-        public object[] Values { get; set; }
-
-        public ExtensionDataObject ExtensionData { get; set; }
-    }
 }

@@ -355,6 +355,11 @@ namespace VideoOS.EventServer.Communication.Configuration
 
         public abstract UpdateEventsExpirationResp UpdateEventsExpiration(UpdateEventsExpirationParams updateEventsExpirationParams);
 
+        /// <summary>
+        /// The alarm priorities, states, categories and close reasons that the event server holds.
+        /// </summary>
+        public abstract AlarmDataSettings GetAlarmDataSettings();
+
         public abstract SuppressStatusItem[] GetSuppressStatusItems();
         public int BeginGetSuppressStatusItems()
         {

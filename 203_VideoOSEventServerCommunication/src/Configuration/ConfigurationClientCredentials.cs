@@ -879,7 +879,7 @@ namespace VideoOS.EventServer.Communication.Configuration
         /// Gets the current settings for handling alarm attachments and storage size.
         /// </summary>
         /// <returns></returns>
-        public AlarmDataSettings GetAlarmDataSettings()
+        public override AlarmDataSettings GetAlarmDataSettings()
         {
             int retriesLeft = 3;
             while (retriesLeft-- > 0)

@@ -796,7 +796,7 @@ namespace VideoOS.EventServer.Communication.Configuration
             }         
         }
 
-        public AlarmDataSettings GetAlarmDataSettings()
+        public override AlarmDataSettings GetAlarmDataSettings()
         {
             for (int attempts = 3; attempts-- > 0; )
             {

@@ -79,5 +79,15 @@ namespace VideoOS.Platform.Proxy.Alarm {
         
         [System.Runtime.Serialization.EnumMemberAttribute()]
         EventTimestampUtc = 24,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        SourceOrRelatedSourcesAndRelay = 25,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        TimeRange = 26,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        EventId = 27,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        OwnerId = 28,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Source = 29,
     }
 }

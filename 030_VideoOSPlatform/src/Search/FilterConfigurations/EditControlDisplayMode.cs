@@ -54,6 +54,11 @@ namespace VideoOS.Platform.Search.FilterConfigurations
 
         OnScopeChangeOrShow,
 
-        Both
+        Both,
+
+        /// <summary>
+        /// The selection is shown as text.
+        /// </summary>
+        Text
     }
 }

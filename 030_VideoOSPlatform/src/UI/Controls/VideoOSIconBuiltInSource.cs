@@ -36,7 +36,8 @@ namespace VideoOS.Platform.UI.Controls
         {
             BuiltIn,
             InformationBackground,
-            Normal
+            Normal,
+            Default
         }
 
         private Appearances __appearance;
