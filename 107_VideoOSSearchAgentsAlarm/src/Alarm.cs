@@ -49,7 +49,7 @@ namespace VideoOS.SearchAgents.Alarm
             // the lookup uses the configuration of that server's user context.
             if (ServerId.UserContext == null)
             {
-                return Configuration.Instance.GetItem(cameraId, kind);
+                return VideoOS.Platform.Configuration.Instance.GetItem(cameraId, kind);
             }
 
             return ServerId.UserContext.Configuration.GetItem(cameraId, kind);
