@@ -24,6 +24,15 @@ namespace VideoOS.LPR.Common
         public static Guid LprServerKind => new Guid("6b1845a7-851f-4f0b-9644-940463a5c2e7");
 
         /// <summary>
+        /// The same ids under the names that the plug-in (168) reads.
+        /// </summary>
+        public static Guid LPRPluginDefId => LprPluginDefId;
+
+        public static Guid LPRVideoSourceKind => LprVideoSourceKind;
+
+        public static Guid LPRServerKind => LprServerKind;
+
+        /// <summary>
         /// This is the ID of the LPR tray client controller
         /// </summary>
         public static Guid LprTrayControllerId => new Guid("DE77E5C2-5719-45A0-BAD1-CC0FFEF5F54E");

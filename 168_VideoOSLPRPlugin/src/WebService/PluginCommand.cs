@@ -18,6 +18,8 @@ using VideoOS.Platform;
 using VideoOS.Platform.Proxy.Alarm;
 using VideoOS.Platform.Util;
 using IPluginCommand = VideoOS.LPR.Common.WCF.Server.IPluginCommand;
+using VideoOS.LPR.Plugin.LicensePlateStyles;
+using VideoOS.LPR.Plugin.LicensePlateStyles.DB;
 
 namespace VideoOS.LPR.Plugin.WebService
 {
@@ -29,6 +31,8 @@ namespace VideoOS.LPR.Plugin.WebService
         private readonly TokenValidation _tokenValidation;
         private readonly SnapshotRepository _snapshotRepository;
         private readonly LPRRecognitionHandler _lprRecognitionHandler;
+        private readonly AliasRepository _aliasRepository;
+        private readonly CountryModulesWithLicensePlateStylesRepository _countryModulesRepository;
 
         public PluginCommand(
             DBLicensePlateLists licensePlateLists, 
@@ -40,6 +44,8 @@ namespace VideoOS.LPR.Plugin.WebService
             _commandClientManager = commandClientManager;
             _lprRecognitionHandler = new LPRRecognitionHandler(_licensePlateLists);
             _snapshotRepository = new SnapshotRepository(_licensePlateLists.DatabaseManager);
+            _aliasRepository = new AliasRepository(_licensePlateLists.DatabaseManager);
+            _countryModulesRepository = new CountryModulesWithLicensePlateStylesRepository(_licensePlateLists.DatabaseManager);
         }
 
         /// <summary>
@@ -655,6 +661,158 @@ namespace VideoOS.LPR.Plugin.WebService
             catch (Exception ex)
             {
                 EnvironmentManager.Instance.Log(true, "LPR.PluginCommand.GetSnapshotsAsync", ex.Message);
+                throw CreateFaultException(Common.WCF.DataContracts.ErrorCode.Unknown, ex.Message);
+            }
+        }
+
+        public Task<GetIntradaCountryModulesResp> GetIntradaCountryModulesAsync(string token, Guid serverId, GetIntradaCountryModulesParams parameters)
+        {
+            return Task.Run(() => GetIntradaCountryModules(token, serverId, parameters));
+        }
+
+        // The match list operations take the same parameters and answers as the synchronous list
+        // and plate operations above, which do the work.
+        public Task<GetLicensePlateListsResp> GetMatchListsAsync(string token, GetLicensePlateListsParams parameters)
+        {
+            return Task.Run(() => GetLicensePlateLists(token, parameters));
+        }
+
+        public Task<AddLicensePlateListResp> AddMatchListAsync(string token, AddLicensePlateListParams parameters)
+        {
+            return Task.Run(() => AddLicensePlateList(token, parameters));
+        }
+
+        public Task<DeleteLicensePlateListResp> DeleteMatchListAsync(string token, DeleteLicensePlateListParams parameters)
+        {
+            return Task.Run(() => DeleteLicensePlateList(token, parameters));
+        }
+
+        public Task<RenameLicensePlateListResp> RenameMatchListAsync(string token, RenameLicensePlateListParams parameters)
+        {
+            return Task.Run(() => RenameLicensePlateList(token, parameters));
+        }
+
+        public Task<ModifyLicensePlateListResp> ModifyMatchListAsync(string token, ModifyLicensePlateListParams parameters)
+        {
+            return Task.Run(() => ModifyLicensePlateList(token, parameters));
+        }
+
+        public Task<AddLicensePlatesResp> AddMatchListItemsAsync(string token, AddLicensePlatesParams parameters)
+        {
+            return Task.Run(() => AddLicensePlates(token, parameters));
+        }
+
+        public Task<DeleteLicensePlatesResp> DeleteMatchListItemsAsync(string token, DeleteLicensePlatesParams parameters)
+        {
+            return Task.Run(() => DeleteLicensePlates(token, parameters));
+        }
+
+        public Task<ClearLicensePlatesResp> ClearMatchListItemsAsync(string token, ClearLicensePlatesParams parameters)
+        {
+            return Task.Run(() => ClearLicensePlates(token, parameters));
+        }
+
+        public Task<GetLicensePlateCountResp> GetMatchListItemsCountAsync(string token, GetLicensePlateCountParams parameters)
+        {
+            return Task.Run(() => GetLicensePlateCount(token, parameters));
+        }
+
+        public Task<GetLicensePlatesResp> GetMatchListItemsAsync(string token, GetLicensePlatesParams parameters)
+        {
+            return Task.Run(() => GetLicensePlates(token, parameters));
+        }
+
+        public Task<LookupLicensePlateInfosResp> LookupMatchListItemInfosAsync(string token, LookupLicensePlateInfosParams parameters)
+        {
+            return Task.Run(() => LookupLicensePlateInfos(token, parameters));
+        }
+
+        /// <summary>
+        /// The country modules with their plate styles, all of them or those of the codes asked for.
+        /// </summary>
+        public async Task<GetCountryModulesWithLicensePlateStylesResp> GetCountryModulesWithLicensePlateStylesAsync(string token, GetCountryModulesWithLicensePlateStylesParams parameters)
+        {
+            try
+            {
+                var countryModules = await _countryModulesRepository.GetAsync();
+                var codes = parameters.CountryModuleCodes ?? new string[0];
+                if (codes.Length > 0)
+                {
+                    var filters = codes.Select(code => new FilterByCountryModuleCode(code)).ToList();
+                    countryModules = countryModules.Where(countryModule => filters.Any(filter => filter.IsSatisfiedBy(countryModule)));
+                }
+
+                return new GetCountryModulesWithLicensePlateStylesResp() { CountryModuleWithLicensePlateStyles = countryModules.ToArray() };
+            }
+            catch (Exception ex)
+            {
+                EnvironmentManager.Instance.Log(true, "LPR.PluginCommand.GetCountryModulesWithLicensePlateStylesAsync", ex.Message);
+                throw CreateFaultException(Common.WCF.DataContracts.ErrorCode.Unknown, ex.Message);
+            }
+        }
+
+        public async Task<PatchCountryModulesLicensePlateStylesResp> PatchCountryModulesPlateStylesAsync(string token, PatchCountryModulesLicensePlateStylesParams parameters)
+        {
+            try
+            {
+                await _countryModulesRepository.UpdateAsync(parameters.CountryModulesWithLicensePlateStyles);
+                return new PatchCountryModulesLicensePlateStylesResp();
+            }
+            catch (Exception ex)
+            {
+                EnvironmentManager.Instance.Log(true, "LPR.PluginCommand.PatchCountryModulesPlateStylesAsync", ex.Message);
+                throw CreateFaultException(Common.WCF.DataContracts.ErrorCode.Unknown, ex.Message);
+            }
+        }
+
+        /// <summary>
+        /// The plate style aliases, all of them or those asked for.
+        /// </summary>
+        public async Task<GetLicensePlateStyleAliasResp> GetLicensePlateStyleAliasesAsync(string token, GetLicensePlateStyleAliasParams parameters)
+        {
+            try
+            {
+                var aliases = await _aliasRepository.GetAsync();
+                var names = parameters.LicensePlateStyleAliases ?? new string[0];
+                if (names.Length > 0)
+                {
+                    var filters = names.Select(name => new FilterByAlias(name)).ToList();
+                    aliases = aliases.Where(alias => filters.Any(filter => filter.IsSatisfiedBy(alias)));
+                }
+
+                return new GetLicensePlateStyleAliasResp() { LicensePlateStyleAliases = aliases.ToArray() };
+            }
+            catch (Exception ex)
+            {
+                EnvironmentManager.Instance.Log(true, "LPR.PluginCommand.GetLicensePlateStyleAliasesAsync", ex.Message);
+                throw CreateFaultException(Common.WCF.DataContracts.ErrorCode.Unknown, ex.Message);
+            }
+        }
+
+        public async Task<PatchLicensePlateStyleAliasResp> PatchLicensePlateStyleAliasesAsync(string token, PatchLicensePlateStyleAliasParams parameters)
+        {
+            try
+            {
+                await _aliasRepository.UpdateAsync(parameters.LicensePlateStyleAliases);
+                return new PatchLicensePlateStyleAliasResp() { LicensePlateStyleAliases = parameters.LicensePlateStyleAliases };
+            }
+            catch (Exception ex)
+            {
+                EnvironmentManager.Instance.Log(true, "LPR.PluginCommand.PatchLicensePlateStyleAliasesAsync", ex.Message);
+                throw CreateFaultException(Common.WCF.DataContracts.ErrorCode.Unknown, ex.Message);
+            }
+        }
+
+        public async Task<DeleteLicensePlateStyleAliasResp> DeleteLicensePlateStyleAliasesAsync(string token, DeleteLicensePlateStyleAliasParams parameters)
+        {
+            try
+            {
+                await _aliasRepository.RemoveAsync(parameters.LicensePlateStyleAliases);
+                return new DeleteLicensePlateStyleAliasResp() { LicensePlateStyleAliases = parameters.LicensePlateStyleAliases };
+            }
+            catch (Exception ex)
+            {
+                EnvironmentManager.Instance.Log(true, "LPR.PluginCommand.DeleteLicensePlateStyleAliasesAsync", ex.Message);
                 throw CreateFaultException(Common.WCF.DataContracts.ErrorCode.Unknown, ex.Message);
             }
         }

@@ -138,6 +138,33 @@ namespace VideoOS.LPR.Common.WCF.Client
         }
 
         /// <summary>
+        /// The forms for operations that pass their own token (or none): the same two-attempt rules.
+        /// </summary>
+        public void CallWithRetry(Action<TClient> operation, [CallerMemberName]string methodName = "")
+        {
+            operation.NullCheck();
+            CallWithRetry((client, token) => operation(client), methodName);
+        }
+
+        public TResult CallWithRetry<TResult>(Func<TClient, TResult> operation, [CallerMemberName]string methodName = "")
+        {
+            operation.NullCheck();
+            return CallWithRetry((client, token) => operation(client), methodName);
+        }
+
+        public Task CallWithRetryAsync(Func<TClient, Task> operation, [CallerMemberName]string methodName = "")
+        {
+            operation.NullCheck();
+            return CallWithRetryAsync((client, token) => operation(client), methodName);
+        }
+
+        public Task<TResult> CallWithRetryAsync<TResult>(Func<TClient, Task<TResult>> operation, [CallerMemberName]string methodName = "")
+        {
+            operation.NullCheck();
+            return CallWithRetryAsync((client, token) => operation(client), methodName);
+        }
+
+        /// <summary>
         /// At most two attempts. Timeouts, service faults and protocol errors throw at once. Other
         /// communication errors and any other exception get one retry. methodName defaults to the
         /// caller's name.

@@ -53,6 +53,22 @@ namespace VideoOS.LPR.Common.WCF.Client
         
         [System.ServiceModel.OperationContractAttribute(Action="http://videoos.net/2/LPRCommand/IServerCommand/AnalyzeJpeg", ReplyAction="http://videoos.net/2/LPRCommand/IServerCommand/AnalyzeJpegResponse")]
         System.Threading.Tasks.Task<Common.WCF.DataContracts.AnalyzeJpegResp> AnalyzeJpegAsync(string token, Common.WCF.DataContracts.AnalyzeJpegParams parameters);
+
+        [System.ServiceModel.OperationContractAttribute(Action="http://videoos.net/2/LPRCommand/IServerCommand/TestPreviewStart", ReplyAction="http://videoos.net/2/LPRCommand/IServerCommand/TestPreviewStartResponse")]
+        [System.ServiceModel.FaultContractAttribute(typeof(Common.WCF.DataContracts.ServiceFault), Action="http://videoos.net/2/LPRCommand/IServerCommand/TestPreviewStartServiceFaultFault", Name="ServiceFault")]
+        Common.WCF.DataContracts.TestPreviewStartResp TestPreviewStart(string token, Common.WCF.DataContracts.TestPreviewStartParams parameters);
+
+        [System.ServiceModel.OperationContractAttribute(Action="http://videoos.net/2/LPRCommand/IServerCommand/TestPreviewStop", ReplyAction="http://videoos.net/2/LPRCommand/IServerCommand/TestPreviewStopResponse")]
+        [System.ServiceModel.FaultContractAttribute(typeof(Common.WCF.DataContracts.ServiceFault), Action="http://videoos.net/2/LPRCommand/IServerCommand/TestPreviewStopServiceFaultFault", Name="ServiceFault")]
+        Common.WCF.DataContracts.TestPreviewStopResp TestPreviewStop(string token, Common.WCF.DataContracts.TestPreviewStopParams parameters);
+
+        [System.ServiceModel.OperationContractAttribute(Action="http://videoos.net/2/LPRCommand/IServerCommand/TestPreviewGetStatus", ReplyAction="http://videoos.net/2/LPRCommand/IServerCommand/TestPreviewGetStatusResponse")]
+        [System.ServiceModel.FaultContractAttribute(typeof(Common.WCF.DataContracts.ServiceFault), Action="http://videoos.net/2/LPRCommand/IServerCommand/TestPreviewGetStatusServiceFaultFault", Name="ServiceFault")]
+        Common.WCF.DataContracts.TestPreviewGetStatusResp TestPreviewGetStatus(string token, Common.WCF.DataContracts.TestPreviewGetStatusParams parameters);
+
+        [System.ServiceModel.OperationContractAttribute(Action="http://videoos.net/2/LPRCommand/IServerCommand/TestPreviewGetDetectedLicensePlates", ReplyAction="http://videoos.net/2/LPRCommand/IServerCommand/TestPreviewGetDetectedLicensePlatesResponse")]
+        [System.ServiceModel.FaultContractAttribute(typeof(Common.WCF.DataContracts.ServiceFault), Action="http://videoos.net/2/LPRCommand/IServerCommand/TestPreviewGetDetectedLicensePlatesServiceFaultFault", Name="ServiceFault")]
+        Common.WCF.DataContracts.TestPreviewGetDetectedLicensePlatesResp TestPreviewGetDetectedLicensePlates(string token, Common.WCF.DataContracts.TestPreviewGetDetectedLicensePlatesParams parameters);
     }
 }
 #pragma warning restore CS1591

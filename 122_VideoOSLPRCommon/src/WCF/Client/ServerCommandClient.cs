@@ -82,6 +82,26 @@ namespace VideoOS.LPR.Common.WCF.Client
             return base.Channel.SystemConfigurationHasChangedAsync(token, parameters);
         }
 
+        public TestPreviewStartResp TestPreviewStart(string token, TestPreviewStartParams parameters)
+        {
+            return base.Channel.TestPreviewStart(token, parameters);
+        }
+
+        public TestPreviewStopResp TestPreviewStop(string token, TestPreviewStopParams parameters)
+        {
+            return base.Channel.TestPreviewStop(token, parameters);
+        }
+
+        public TestPreviewGetStatusResp TestPreviewGetStatus(string token, TestPreviewGetStatusParams parameters)
+        {
+            return base.Channel.TestPreviewGetStatus(token, parameters);
+        }
+
+        public TestPreviewGetDetectedLicensePlatesResp TestPreviewGetDetectedLicensePlates(string token, TestPreviewGetDetectedLicensePlatesParams parameters)
+        {
+            return base.Channel.TestPreviewGetDetectedLicensePlates(token, parameters);
+        }
+
         public Task<AnalyzeJpegResp> AnalyzeJpegAsync(string token, AnalyzeJpegParams parameters)
         {
             return base.Channel.AnalyzeJpegAsync(token, parameters);

@@ -5,7 +5,6 @@ using System.Windows.Forms.Integration;
 using VideoOS.LPR.Common.UI.LPRServiceStatus;
 using VideoOS.LPR.Common.WCF.DataContracts;
 using VideoOS.LPR.Plugin.Background;
-using VideoOS.LPR.Plugin.LicenseMonitor;
 using VideoOS.Platform;
 
 namespace VideoOS.LPR.Plugin.Admin.LPRServer
