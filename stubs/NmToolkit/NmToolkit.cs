@@ -36,7 +36,7 @@ namespace NmToolkit
     /// <summary>Audio toolkit states reported to the state callback.</summary>
     public enum AudioState { Connected, Disconnected }
 
-    public static unsafe class Engine
+    public static unsafe partial class Engine
     {
         public static bool CoreToolkitsLoaded { get; private set; }
 

@@ -55,6 +55,15 @@ namespace VideoOS.Toolkit
 			return Property.Create(name, NmToolkit.Engine.GetProperty(m_DataPtr, name));
 		}
 
+		/// <summary>
+		/// The engine's records carry no header of their own, so this is the body.
+		/// </summary>
+		public unsafe byte[] GetData()
+		{
+			CheckNotDisposed();
+			return NmToolkit.Engine.GetBody((NmToolkit.ImMediaData*)m_DataPtr);
+		}
+
 		protected unsafe void CheckNotDisposed()
 		{
 			if (m_DataPtr == null)

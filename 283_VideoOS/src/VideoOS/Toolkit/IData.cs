@@ -15,5 +15,10 @@ namespace VideoOS.Toolkit
 		/// The record property of that name, or null when the record has none.
 		/// </summary>
 		IProperty GetProperty(string name);
+
+		/// <summary>
+		/// The whole record as the engine holds it.
+		/// </summary>
+		byte[] GetData();
 	}
 }

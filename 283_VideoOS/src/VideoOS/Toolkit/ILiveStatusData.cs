@@ -1,9 +1,11 @@
+using System;
+
 namespace VideoOS.Toolkit
 {
 	/// <summary>
 	/// A live record that carries the state of the camera instead of media.
 	/// </summary>
-	public interface ILiveStatusData : IData
+	public interface ILiveStatusData : IOutOfBandData
 	{
 		public enum StatusValue
 		{
@@ -13,5 +15,21 @@ namespace VideoOS.Toolkit
 		}
 
 		StatusValue GetCameraConnectionLost();
+
+		DateTime GetStatusTime();
+
+		StatusValue GetCameraDatabaseFail();
+
+		StatusValue GetCameraEventNotification();
+
+		StatusValue GetCameraLiveFeedStarted();
+
+		StatusValue GetCameraLiveMotion();
+
+		StatusValue GetCameraRecording();
+
+		StatusValue GetClientLiveFeedStopped();
+
+		StatusValue GetServerRunningOutOfDiskSpace();
 	}
 }

@@ -76,4 +76,14 @@ namespace VideoOS.Toolkit
 		{
 		}
 	}
+
+	/// <summary>
+	/// The engine cannot do what was asked on this machine, such as rendering without a usable graphics device.
+	/// </summary>
+	public class NotSupportedException : ToolkitException
+	{
+		public NotSupportedException(string message) : base(message)
+		{
+		}
+	}
 }
