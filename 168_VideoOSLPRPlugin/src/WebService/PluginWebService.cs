@@ -8,7 +8,6 @@ using VideoOS.LPR.Common.WCF;
 using VideoOS.LPR.Common.WCF.Server;
 using VideoOS.LPR.Plugin.PlateLists;
 using VideoOS.Platform;
-using ServiceHost = System.ServiceModel.ServiceHost;
 
 namespace VideoOS.LPR.Plugin.WebService
 {
@@ -18,7 +17,7 @@ namespace VideoOS.LPR.Plugin.WebService
     /// </summary>
     public class PluginWebService : IDisposable
     {
-        private ServiceHost _pluginCommandService;
+        private System.ServiceModel.ServiceHost _pluginCommandService;
         private readonly TokenValidation _tokenValidation;
 
         public PluginWebService(DBLicensePlateLists licensePlateLists, ServerCommandClientManager commandClientManager)
@@ -42,7 +41,7 @@ namespace VideoOS.LPR.Plugin.WebService
             // Appending to AbsoluteUri gives ".../LPR/PluginCommand2"; the two bindings need
             // distinct addresses on the same port.
             var baseAddress2 = new Uri(baseAddress.AbsoluteUri + "2");
-            _pluginCommandService = new ServiceHost(pluginCommand, baseAddress);
+            _pluginCommandService = new System.ServiceModel.ServiceHost(pluginCommand, baseAddress);
 
             var binding = WebServiceSettings.CreateServerWSHttpBinding();
             var endpoint = _pluginCommandService.AddServiceEndpoint(typeof(IPluginCommand), binding, baseAddress);

@@ -703,7 +703,7 @@ namespace VideoOS.LPR.Plugin.Admin.LPRServer
         /// Updates _serverItems based on entries in services.
         /// </summary>
         /// <param name="services">Collection of services</param>
-        private void UpdateServerItems(Collection<Configuration.ServiceURIInfo> services)
+        private void UpdateServerItems(Collection<VideoOS.Platform.Configuration.ServiceURIInfo> services)
         {
             HashSet<Guid> updatedServices = new HashSet<Guid>();
             lock (_serverLock)

@@ -4,9 +4,7 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 
-using VideoOS.LPR.Common.License;
 using VideoOS.Platform;
-using VideoOS.UI.Window;
 
 namespace VideoOS.LPR.Plugin.Admin.PlateList
 {

@@ -3,7 +3,6 @@ using VideoOS.Platform;
 using System;
 using System.Windows;
 using System.Windows.Forms;
-using ConfigurationChangingEventArgs = VideoOS.Platform.Admin.ConfigurationChangingEventArgs;
 
 namespace VideoOS.LPR.Plugin.Admin.PlateList
 {

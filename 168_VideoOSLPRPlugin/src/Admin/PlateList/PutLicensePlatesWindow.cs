@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Windows;
 using VideoOS.LPR.Common.WCF.DataContracts;
-using VideoOS.LPR.Plugin.Admin.PlateList.ObjectModel;
 using VideoOS.Platform.UI;
 
 namespace VideoOS.LPR.Plugin.Admin.PlateList

@@ -6,7 +6,6 @@ using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
 using VideoOS.LPR.Common.WCF.DataContracts;
-using VideoOS.LPR.Common.WCF.ServiceContracts;
 using VideoOS.LPR.Plugin.Resources;
 
 namespace VideoOS.LPR.Plugin.Admin.PlateList

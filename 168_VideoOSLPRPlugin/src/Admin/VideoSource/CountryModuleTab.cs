@@ -6,7 +6,6 @@ using System.Threading;
 using System.Windows.Forms;
 using VideoOS.LPR.Common;
 using VideoOS.LPR.Common.Config;
-using VideoOS.LPR.Common.Filter;
 using VideoOS.LPR.Common.WCF.Client;
 using VideoOS.LPR.Common.WCF.DataContracts;
 using VideoOS.LPR.Plugin.Resources;

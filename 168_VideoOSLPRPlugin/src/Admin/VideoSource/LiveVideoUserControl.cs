@@ -7,7 +7,6 @@ using System.Threading;
 using System.Windows.Forms;
 using System.Xml;
 using VideoOS.LPR.Common.Domain;
-using VideoOS.LPR.Common.ExtensionMethods;
 using VideoOS.Platform;
 using VideoOS.Platform.Login;
 using VideoOS.Toolkit;

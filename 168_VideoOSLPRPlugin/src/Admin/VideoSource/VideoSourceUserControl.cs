@@ -2,7 +2,6 @@ using System;
 using System.ComponentModel;
 using System.Windows.Forms;
 using VideoOS.LPR.Common.Config;
-using VideoOS.LPR.Common.DataAccessObjects;
 using VideoOS.LPR.Plugin.WebService;
 
 namespace VideoOS.LPR.Plugin.Admin.VideoSource

@@ -2,7 +2,6 @@ using System;
 using System.Drawing;
 using System.Windows.Forms;
 using System.Windows.Forms.Integration;
-using VideoOS.LPR.Plugin.Admin.PlateStyles.LicensePlateStylesTab.Views;
 using VideoOS.LPR.Plugin.Admin.PlateStyles.ViewModels;
 
 namespace VideoOS.LPR.Plugin.Admin.PlateStyles.Views

@@ -11,7 +11,6 @@ using VideoOS.LPR.Common.Config;
 using VideoOS.LPR.Common.UI.Wizard;
 using VideoOS.LPR.Common.WCF.Client;
 using VideoOS.LPR.Common.WCF.DataContracts;
-using VideoOS.LPR.Plugin.Admin.Controls.UserControls;
 using VideoOS.LPR.Plugin.Admin.VideoSource;
 using VideoOS.LPR.Plugin.Resources;
 using VideoOS.Platform;

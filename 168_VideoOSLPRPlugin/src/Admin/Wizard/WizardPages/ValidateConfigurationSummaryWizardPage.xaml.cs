@@ -3,7 +3,6 @@ using System.Collections.ObjectModel;
 using System.Globalization;
 using System.Linq;
 using System.Windows.Media;
-using VideoOS.LPR.Common.UI.Annotations;
 using VideoOS.LPR.Common.UI.Wizard;
 using VideoOS.LPR.Common.WCF.DataContracts.RecognitionDetails;
 using VideoOS.LPR.Plugin.Admin.VideoSource;

@@ -13,7 +13,6 @@ using VideoOS.LPR.Common.UI.Wizard;
 using VideoOS.LPR.Common.WCF.DataContracts.RecognitionDetails;
 using VideoOS.LPR.Plugin.Admin.VideoSource;
 using VideoOS.LPR.Plugin.Resources;
-using VideoOS.LPR.Resources;
 using Rectangle = System.Windows.Shapes.Rectangle;
 
 namespace VideoOS.LPR.Plugin.Admin.Wizard.WizardPages
