@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using VideoOS.SCH.Clients.SmartClient;
 
 namespace VideoOS.RemoteClient.ServiceChannel
 {

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using VideoOS.SCH.Clients.SmartClient;
 
 namespace VideoOS.RemoteClient.ServiceChannel
 {

@@ -1,5 +1,6 @@
 using System;
 using System.Globalization;
+using VideoOS.SCH.Clients.SmartClient;
 
 namespace VideoOS.RemoteClient.ServiceChannel
 {

@@ -1,4 +1,5 @@
 using System.Globalization;
+using VideoOS.SCH.Clients.SmartClient;
 
 namespace VideoOS.RemoteClient.ServiceChannel
 {

@@ -1,4 +1,5 @@
 using System;
+using VideoOS.SCH.Clients.SmartClient;
 
 namespace VideoOS.RemoteClient.ServiceChannel
 {

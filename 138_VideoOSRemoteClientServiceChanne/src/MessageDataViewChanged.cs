@@ -1,3 +1,5 @@
+using VideoOS.SCH.Clients.SmartClient;
+
 namespace VideoOS.RemoteClient.ServiceChannel
 {
     /// <summary>

@@ -8,6 +8,7 @@ using VideoOS.RemoteClient.ServiceChannel.GenericClient;
 using JetBrains.Annotations;
 using VideoOS.SCH.Base;
 using ITokenCache = VideoOS.IdentityServer.Common.Handlers.ITokenCache;
+using VideoOS.SCH.Clients.SmartClient;
 
 namespace VideoOS.RemoteClient.ServiceChannel
 {

@@ -4,6 +4,8 @@ using System.Linq;
 using VideoOS.RemoteClient.ServiceChannel.GenericClient;
 using VideoOS.SCH.Base;
 using Microsoft.Extensions.Logging;
+using VideoOS.SCH.Clients.SmartClient;
+using ExpressionUpdateType = VideoOS.SCH.Clients.SmartClient.ExpressionUpdateType;
 
 namespace VideoOS.RemoteClient.ServiceChannel
 {

@@ -1,5 +1,6 @@
 using System;
 using VideoOS.RemoteClient.ServiceChannel;
+using ConfigChangeEnum = VideoOS.SCH.Clients.SmartClient.ConfigChangeEnum;
 using Xunit;
 
 namespace VideoOS.Tests.ServiceChannel
