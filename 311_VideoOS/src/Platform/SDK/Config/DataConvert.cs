@@ -7,7 +7,7 @@ using VSProxyServer = VideoOS.Platform.SDK.Proxy.Server;
 using SDK = VideoOS.Platform.SDK;
 using VideoOS.Platform;
 using VideoOS.Platform.SDK.Proxy.Evidence;
-using VideoOS.Platform.SDK.Svc;
+using VideoOS.Platform.SDK.Interface;
 using VideoOS.Platform.Proxy.Alarm;
 
 namespace VideoOS.Platform.SDK.Config

@@ -33,7 +33,7 @@ namespace VideoOS.Platform.SDK.Config
         /// <summary>
         /// This is an internal method, please ignore.
         /// </summary>
-        public VideoOS.Platform.SDK.Svc.IConfigurationInfo CorporateSystemInfo // Hack to handle different in EE and Corp systeminfo
+        public VideoOS.Platform.SDK.Interface.IConfigurationInfo CorporateSystemInfo // Hack to handle different in EE and Corp systeminfo
         {
             get { return _corporateSystemInfo; }
         }
@@ -123,7 +123,7 @@ namespace VideoOS.Platform.SDK.Config
             }
         }
         
-        internal override VideoOS.Platform.SDK.Svc.ILoginInfo LoginService(System.Guid instanceGuid, string currentToken)
+        internal override VideoOS.Platform.SDK.Interface.ILoginInfo LoginService(System.Guid instanceGuid, string currentToken)
         {
             return _serverService.Login(instanceGuid, currentToken);
         }
@@ -617,79 +617,79 @@ namespace VideoOS.Platform.SDK.Config
             }
         }
 
-        private VideoOS.Platform.SDK.Svc.BookmarkSearchTimeCompletedEventHandler m_BookmarkSearchTimeCompletedEventHandler = null;
+        private VideoOS.Platform.SDK.Interface.BookmarkSearchTimeCompletedEventHandler m_BookmarkSearchTimeCompletedEventHandler = null;
 
-        private event VideoOS.Platform.SDK.Svc.BookmarkSearchTimeCompletedEventHandler _bookmarkSearchTimeCompletedEventHandler
+        private event VideoOS.Platform.SDK.Interface.BookmarkSearchTimeCompletedEventHandler _bookmarkSearchTimeCompletedEventHandler
         {
             add
             {
-                VideoOS.Platform.SDK.Svc.BookmarkSearchTimeCompletedEventHandler _originalHandler;
-                VideoOS.Platform.SDK.Svc.BookmarkSearchTimeCompletedEventHandler _currentHandler = m_BookmarkSearchTimeCompletedEventHandler;
+                VideoOS.Platform.SDK.Interface.BookmarkSearchTimeCompletedEventHandler _originalHandler;
+                VideoOS.Platform.SDK.Interface.BookmarkSearchTimeCompletedEventHandler _currentHandler = m_BookmarkSearchTimeCompletedEventHandler;
                 do
                 {
                     _originalHandler = _currentHandler;
-                    VideoOS.Platform.SDK.Svc.BookmarkSearchTimeCompletedEventHandler _newHandler = (VideoOS.Platform.SDK.Svc.BookmarkSearchTimeCompletedEventHandler)System.Delegate.Combine(_originalHandler, value);
+                    VideoOS.Platform.SDK.Interface.BookmarkSearchTimeCompletedEventHandler _newHandler = (VideoOS.Platform.SDK.Interface.BookmarkSearchTimeCompletedEventHandler)System.Delegate.Combine(_originalHandler, value);
                     _currentHandler = System.Threading.Interlocked.CompareExchange(ref m_BookmarkSearchTimeCompletedEventHandler, _newHandler, _originalHandler);
                 }
                 while ((object)_currentHandler != (object)_originalHandler);
             }
             remove
             {
-                VideoOS.Platform.SDK.Svc.BookmarkSearchTimeCompletedEventHandler _originalHandler;
-                VideoOS.Platform.SDK.Svc.BookmarkSearchTimeCompletedEventHandler _currentHandler = m_BookmarkSearchTimeCompletedEventHandler;
+                VideoOS.Platform.SDK.Interface.BookmarkSearchTimeCompletedEventHandler _originalHandler;
+                VideoOS.Platform.SDK.Interface.BookmarkSearchTimeCompletedEventHandler _currentHandler = m_BookmarkSearchTimeCompletedEventHandler;
                 do
                 {
                     _originalHandler = _currentHandler;
-                    VideoOS.Platform.SDK.Svc.BookmarkSearchTimeCompletedEventHandler _newHandler = (VideoOS.Platform.SDK.Svc.BookmarkSearchTimeCompletedEventHandler)System.Delegate.Remove(_originalHandler, value);
+                    VideoOS.Platform.SDK.Interface.BookmarkSearchTimeCompletedEventHandler _newHandler = (VideoOS.Platform.SDK.Interface.BookmarkSearchTimeCompletedEventHandler)System.Delegate.Remove(_originalHandler, value);
                     _currentHandler = System.Threading.Interlocked.CompareExchange(ref m_BookmarkSearchTimeCompletedEventHandler, _newHandler, _originalHandler);
                 }
                 while ((object)_currentHandler != (object)_originalHandler);
             }
         }
 
-        public VideoOS.Platform.SDK.Svc.BookmarkSearchTimeCompletedEventHandler BookmarkSearchTimeCompletedEventHandler
+        public VideoOS.Platform.SDK.Interface.BookmarkSearchTimeCompletedEventHandler BookmarkSearchTimeCompletedEventHandler
         {
             get { return this.m_BookmarkSearchTimeCompletedEventHandler; }
             set { this.m_BookmarkSearchTimeCompletedEventHandler = value; }
         }
 
-        private VideoOS.Platform.SDK.Svc.BookmarkSearchFromBookmarkCompletedEventHandler m_BookmarkSearchFromBookmarkCompletedEventHandler = null;
+        private VideoOS.Platform.SDK.Interface.BookmarkSearchFromBookmarkCompletedEventHandler m_BookmarkSearchFromBookmarkCompletedEventHandler = null;
 
-        private event VideoOS.Platform.SDK.Svc.BookmarkSearchFromBookmarkCompletedEventHandler _bookmarkSearchFromBookmarkCompletedEventHandler
+        private event VideoOS.Platform.SDK.Interface.BookmarkSearchFromBookmarkCompletedEventHandler _bookmarkSearchFromBookmarkCompletedEventHandler
         {
             add
             {
-                VideoOS.Platform.SDK.Svc.BookmarkSearchFromBookmarkCompletedEventHandler _originalHandler;
-                VideoOS.Platform.SDK.Svc.BookmarkSearchFromBookmarkCompletedEventHandler _currentHandler = m_BookmarkSearchFromBookmarkCompletedEventHandler;
+                VideoOS.Platform.SDK.Interface.BookmarkSearchFromBookmarkCompletedEventHandler _originalHandler;
+                VideoOS.Platform.SDK.Interface.BookmarkSearchFromBookmarkCompletedEventHandler _currentHandler = m_BookmarkSearchFromBookmarkCompletedEventHandler;
                 do
                 {
                     _originalHandler = _currentHandler;
-                    VideoOS.Platform.SDK.Svc.BookmarkSearchFromBookmarkCompletedEventHandler _newHandler = (VideoOS.Platform.SDK.Svc.BookmarkSearchFromBookmarkCompletedEventHandler)System.Delegate.Combine(_originalHandler, value);
+                    VideoOS.Platform.SDK.Interface.BookmarkSearchFromBookmarkCompletedEventHandler _newHandler = (VideoOS.Platform.SDK.Interface.BookmarkSearchFromBookmarkCompletedEventHandler)System.Delegate.Combine(_originalHandler, value);
                     _currentHandler = System.Threading.Interlocked.CompareExchange(ref m_BookmarkSearchFromBookmarkCompletedEventHandler, _newHandler, _originalHandler);
                 }
                 while ((object)_currentHandler != (object)_originalHandler);
             }
             remove
             {
-                VideoOS.Platform.SDK.Svc.BookmarkSearchFromBookmarkCompletedEventHandler _originalHandler;
-                VideoOS.Platform.SDK.Svc.BookmarkSearchFromBookmarkCompletedEventHandler _currentHandler = m_BookmarkSearchFromBookmarkCompletedEventHandler;
+                VideoOS.Platform.SDK.Interface.BookmarkSearchFromBookmarkCompletedEventHandler _originalHandler;
+                VideoOS.Platform.SDK.Interface.BookmarkSearchFromBookmarkCompletedEventHandler _currentHandler = m_BookmarkSearchFromBookmarkCompletedEventHandler;
                 do
                 {
                     _originalHandler = _currentHandler;
-                    VideoOS.Platform.SDK.Svc.BookmarkSearchFromBookmarkCompletedEventHandler _newHandler = (VideoOS.Platform.SDK.Svc.BookmarkSearchFromBookmarkCompletedEventHandler)System.Delegate.Remove(_originalHandler, value);
+                    VideoOS.Platform.SDK.Interface.BookmarkSearchFromBookmarkCompletedEventHandler _newHandler = (VideoOS.Platform.SDK.Interface.BookmarkSearchFromBookmarkCompletedEventHandler)System.Delegate.Remove(_originalHandler, value);
                     _currentHandler = System.Threading.Interlocked.CompareExchange(ref m_BookmarkSearchFromBookmarkCompletedEventHandler, _newHandler, _originalHandler);
                 }
                 while ((object)_currentHandler != (object)_originalHandler);
             }
         }
 
-        public VideoOS.Platform.SDK.Svc.BookmarkSearchFromBookmarkCompletedEventHandler BookmarkSearchFromBookmarkCompletedEventHandler
+        public VideoOS.Platform.SDK.Interface.BookmarkSearchFromBookmarkCompletedEventHandler BookmarkSearchFromBookmarkCompletedEventHandler
         {
             get { return this.m_BookmarkSearchFromBookmarkCompletedEventHandler; }
             set { this.m_BookmarkSearchFromBookmarkCompletedEventHandler = value; }
         }
 
-        public void BookmarkSearchFromBookmarkAsync(System.Guid fromBookmarkId, VideoOS.Platform.SDK.Proxy.Server.TimeDuration timeLimit, int countLimit, VideoOS.Platform.SDK.Svc.MediaDeviceType[] deviceTypes, System.Guid[] optDeviceIds, string[] optUsers, string optSearchStr, object searchData)
+        public void BookmarkSearchFromBookmarkAsync(System.Guid fromBookmarkId, VideoOS.Platform.SDK.Proxy.Server.TimeDuration timeLimit, int countLimit, VideoOS.Platform.SDK.Interface.MediaDeviceType[] deviceTypes, System.Guid[] optDeviceIds, string[] optUsers, string optSearchStr, object searchData)
         {
             var deviceTypesSoap = new VideoOS.Platform.SDK.Proxy.Server.MediaDeviceType[deviceTypes.Length];
             for (int i = 0; i < deviceTypes.Length; ++i)
@@ -698,7 +698,7 @@ namespace VideoOS.Platform.SDK.Config
             CallWithRetry(client => client.BookmarkSearchFromBookmarkAsync(_systemInfo.Token, fromBookmarkId, timeLimit, countLimit, deviceTypesSoap, optDeviceIds ?? new Guid[0], optUsers ?? new string[0], optSearchStr ?? "", searchData));
         }
 
-        public void BookmarkSearchTimeAsync(System.DateTime time, VideoOS.Platform.SDK.Proxy.Server.TimeDuration timeLimit, int countLimit, VideoOS.Platform.SDK.Svc.MediaDeviceType[] deviceTypes, System.Guid[] optDeviceIds, string[] optUsers, string optSearchStr, object searchData)
+        public void BookmarkSearchTimeAsync(System.DateTime time, VideoOS.Platform.SDK.Proxy.Server.TimeDuration timeLimit, int countLimit, VideoOS.Platform.SDK.Interface.MediaDeviceType[] deviceTypes, System.Guid[] optDeviceIds, string[] optUsers, string optSearchStr, object searchData)
         {
             var deviceTypesSoap = new VideoOS.Platform.SDK.Proxy.Server.MediaDeviceType[deviceTypes.Length];
             for (int i = 0; i < deviceTypes.Length; ++i)
@@ -707,7 +707,7 @@ namespace VideoOS.Platform.SDK.Config
             CallWithRetry(client => client.BookmarkSearchTimeAsync(_systemInfo.Token, time, timeLimit, countLimit, deviceTypesSoap, optDeviceIds ?? new Guid[0], optUsers ?? new string[0], optSearchStr ?? "", searchData));
         }
 
-        public VideoOS.Platform.SDK.Svc.IChange[] QueryChanges(System.DateTime changesFrom)
+        public VideoOS.Platform.SDK.Interface.IChange[] QueryChanges(System.DateTime changesFrom)
         {
             try
             {
@@ -720,7 +720,7 @@ namespace VideoOS.Platform.SDK.Config
             return null;
         }
 
-        public VideoOS.Platform.SDK.Svc.IRecorderInfo QueryRecorderInfo(System.Guid recorderId)
+        public VideoOS.Platform.SDK.Interface.IRecorderInfo QueryRecorderInfo(System.Guid recorderId)
         {
             try
             {
@@ -733,7 +733,7 @@ namespace VideoOS.Platform.SDK.Config
             return null;
         }
 
-        public VideoOS.Platform.SDK.Svc.IAlertOccurrence[] GetAlerts(Guid guid, DateTime time, VideoOS.Platform.SDK.Svc.ITimeDuration timeBefore, int maxCountBefore, VideoOS.Platform.SDK.Svc.ITimeDuration timeAfter, int maxCountAfter)
+        public VideoOS.Platform.SDK.Interface.IAlertOccurrence[] GetAlerts(Guid guid, DateTime time, VideoOS.Platform.SDK.Interface.ITimeDuration timeBefore, int maxCountBefore, VideoOS.Platform.SDK.Interface.ITimeDuration timeAfter, int maxCountAfter)
         {
             return _serverService.AlertsGetAroundWithSpan(_systemInfo.Token, 
                 new System.Guid[] { guid }, 
@@ -754,7 +754,7 @@ namespace VideoOS.Platform.SDK.Config
             _serverService.EventTrigger(_systemInfo.Token, eventGuid);
         }
 
-        public void EventTriggerWithMetadata(System.Guid eventGuid, VideoOS.Platform.SDK.Svc.IKeyValue[] metadata)
+        public void EventTriggerWithMetadata(System.Guid eventGuid, VideoOS.Platform.SDK.Interface.IKeyValue[] metadata)
         {
             var metadataSoap = new VideoOS.Platform.SDK.Proxy.Server.KeyValue[metadata.Length];
 
@@ -769,12 +769,12 @@ namespace VideoOS.Platform.SDK.Config
             _serverService.EventTriggerWithMetadata(_systemInfo.Token, eventGuid, metadataSoap);
         }
 
-        public VideoOS.Platform.SDK.Svc.ICustomSetting GetCustomSettingDataGlobal(Guid platformDefinitionId)
+        public VideoOS.Platform.SDK.Interface.ICustomSetting GetCustomSettingDataGlobal(Guid platformDefinitionId)
         {
             return _serverService.GetCustomSettingDataGlobal(_systemInfo.Token, platformDefinitionId);
         }
 
-        public VideoOS.Platform.SDK.Svc.IBookmarkReference BookmarkGetNewReference(Guid deviceId, bool live)
+        public VideoOS.Platform.SDK.Interface.IBookmarkReference BookmarkGetNewReference(Guid deviceId, bool live)
         {
             return CallWithRetry(client=>client.BookmarkGetNewReference(_systemInfo.Token, deviceId, live));
         }
@@ -784,12 +784,12 @@ namespace VideoOS.Platform.SDK.Config
             CallWithRetry(client => client.BookmarkDelete(_systemInfo.Token, bookmarkId));
         }
 
-        public VideoOS.Platform.SDK.Svc.IBookmark BookmarkCreate(Guid deviceId, DateTime timeBegin, DateTime timeTrigged, DateTime timeEnd, string reference, string header, string description)
+        public VideoOS.Platform.SDK.Interface.IBookmark BookmarkCreate(Guid deviceId, DateTime timeBegin, DateTime timeTrigged, DateTime timeEnd, string reference, string header, string description)
         {
             return CallWithRetry(client => client.BookmarkCreate(_systemInfo.Token, deviceId, timeBegin, timeTrigged, timeEnd, reference, header, description));
         }
 
-        public VideoOS.Platform.SDK.Svc.IBookmark[] BookmarkSearchTime(DateTime time, VideoOS.Platform.SDK.Svc.ITimeDuration timeLimit, int countLimit, VideoOS.Platform.SDK.Svc.MediaDeviceType[] deviceTypes, Guid[] optDeviceIds, string[] optUsers, string optSearchStr)
+        public VideoOS.Platform.SDK.Interface.IBookmark[] BookmarkSearchTime(DateTime time, VideoOS.Platform.SDK.Interface.ITimeDuration timeLimit, int countLimit, VideoOS.Platform.SDK.Interface.MediaDeviceType[] deviceTypes, Guid[] optDeviceIds, string[] optUsers, string optSearchStr)
         {
             var deviceTypesSoap = new VideoOS.Platform.SDK.Proxy.Server.MediaDeviceType[deviceTypes.Length];
             for (int i = 0; i < deviceTypes.Length; ++i)
@@ -798,17 +798,17 @@ namespace VideoOS.Platform.SDK.Config
             return CallWithRetry(client => client.BookmarkSearchTime(_systemInfo.Token, time, new VideoOS.Platform.SDK.Proxy.Server.TimeDuration { MicroSeconds = timeLimit.MicroSeconds }, countLimit, deviceTypesSoap, optDeviceIds ?? new Guid[0], optUsers ?? new string[0], optSearchStr ?? ""));
         }
 
-        public VideoOS.Platform.SDK.Svc.IBookmark BookmarkGet(Guid bookmarkId)
+        public VideoOS.Platform.SDK.Interface.IBookmark BookmarkGet(Guid bookmarkId)
         {
             return CallWithRetry(client => client.BookmarkGet(_systemInfo.Token, bookmarkId));
         }
 
-        public VideoOS.Platform.SDK.Svc.IBookmark BookmarkUpdate(Guid bookmarkId, Guid deviceId, DateTime timeBegin, DateTime timeTrigged, DateTime timeEnd, string reference, string header, string description)
+        public VideoOS.Platform.SDK.Interface.IBookmark BookmarkUpdate(Guid bookmarkId, Guid deviceId, DateTime timeBegin, DateTime timeTrigged, DateTime timeEnd, string reference, string header, string description)
         {
             return CallWithRetry(client => client.BookmarkUpdate(_systemInfo.Token, bookmarkId, deviceId, timeBegin, timeTrigged, timeEnd, reference, header, description));
         }
 
-        public VideoOS.Platform.SDK.Svc.IBookmark[] BookmarkSearchFromBookmark(Guid fromBookmarkId, VideoOS.Platform.SDK.Svc.ITimeDuration timeLimit, int countLimit, VideoOS.Platform.SDK.Svc.MediaDeviceType[] deviceTypes, Guid[] optDeviceIds, string[] optUsers, string optSearchStr)
+        public VideoOS.Platform.SDK.Interface.IBookmark[] BookmarkSearchFromBookmark(Guid fromBookmarkId, VideoOS.Platform.SDK.Interface.ITimeDuration timeLimit, int countLimit, VideoOS.Platform.SDK.Interface.MediaDeviceType[] deviceTypes, Guid[] optDeviceIds, string[] optUsers, string optSearchStr)
         {
             var deviceTypesSoap = new VideoOS.Platform.SDK.Proxy.Server.MediaDeviceType[deviceTypes.Length];
             for (int i = 0; i < deviceTypes.Length; ++i)
@@ -817,17 +817,17 @@ namespace VideoOS.Platform.SDK.Config
             return CallWithRetry(client => client.BookmarkSearchFromBookmark(_systemInfo.Token, fromBookmarkId, new VideoOS.Platform.SDK.Proxy.Server.TimeDuration { MicroSeconds = timeLimit.MicroSeconds }, countLimit, deviceTypesSoap, optDeviceIds ?? new Guid[0], optUsers ?? new string[0], optSearchStr ?? ""));
         }
 
-        public VideoOS.Platform.SDK.Svc.IViewGroup GetViewGroupData(Guid groupId)
+        public VideoOS.Platform.SDK.Interface.IViewGroup GetViewGroupData(Guid groupId)
         {
             return CallWithRetry(client => client.GetViewGroupData(_systemInfo.Token, groupId));
         }
 
-        public VideoOS.Platform.SDK.Svc.IViewGroupInfo[] GetViewGroups()
+        public VideoOS.Platform.SDK.Interface.IViewGroupInfo[] GetViewGroups()
         {
             return CallWithRetry(client => client.GetViewGroups(_systemInfo.Token));
         }
 
-        public VideoOS.Platform.SDK.Svc.IPresetInfo[] GetPresets(Guid deviceId)
+        public VideoOS.Platform.SDK.Interface.IPresetInfo[] GetPresets(Guid deviceId)
         {
             return CallWithRetry(client => client.GetPresets(_systemInfo.Token, deviceId));
         }

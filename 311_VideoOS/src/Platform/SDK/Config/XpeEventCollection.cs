@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Xml;
 
-using VideoOS.Platform.SDK.Svc;
+using VideoOS.Platform.SDK.Interface;
 
 namespace VideoOS.Platform.SDK.Config
 {

@@ -4,7 +4,7 @@ using VideoOS.Platform.SDK.Config;
 
 #pragma warning disable 1591
 
-namespace VideoOS.Platform.SDK.Svc
+namespace VideoOS.Platform.SDK.Interface
 {
     /// <remarks/>
     public interface IRecorderInfo

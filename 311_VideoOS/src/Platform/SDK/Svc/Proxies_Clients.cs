@@ -8,7 +8,7 @@ using System.Web.Services.Protocols;
 using System.Xml;
 using System.Xml.Serialization;
 
-namespace VideoOS.Platform.SDK.Svc
+namespace VideoOS.Platform.SDK.Interface
 {
     /// <remarks/>
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Xml", "4.0.30319.1")]

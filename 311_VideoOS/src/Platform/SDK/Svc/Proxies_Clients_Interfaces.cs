@@ -4,7 +4,7 @@ using System.Xml;
 
 #pragma warning disable 1591
 
-namespace VideoOS.Platform.SDK.Svc
+namespace VideoOS.Platform.SDK.Interface
 {
     /// <summary>
     /// Mirrors AsyncCompletedEventArgs so results can be passed around as interfaces; read Result

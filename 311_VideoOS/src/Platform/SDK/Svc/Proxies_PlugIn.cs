@@ -8,7 +8,7 @@ using VideoOS.Platform.Util;
 
 #pragma warning disable 1591
 
-namespace VideoOS.Platform.SDK.Svc
+namespace VideoOS.Platform.SDK.Interface
 {
     /// <remarks/>
     public interface IConfigurationInfo
@@ -282,25 +282,6 @@ namespace VideoOS.Platform.SDK.Svc
         }
     }
 
-    /// <remarks/>
-    public interface ISpeakerGroupInfo : IGroupInfo
-    {
-
-        /// <remarks/>
-        ISpeakerGroupInfo[] SpeakerGroups
-        {
-            // Child groups plus speaker ids; the ids resolve against recorder speakers.
-            get;
-            set;
-        }
-
-        /// <remarks/>
-        System.Guid[] Speakers
-        {
-            get;
-            set;
-        }
-    }
 
     /// <remarks/>
     public interface IEventTypeGroupInfo : IGroupInfo
@@ -1270,23 +1251,6 @@ namespace VideoOS.Platform.SDK.Svc
         }
     }
 
-    /// <remarks/>
-    public interface ISmartClientSecurityInfo
-    {
-        /// <remarks/>
-        bool ActionConfigureViewLayout
-        {
-            get;
-            set;
-        }
-	
-        /// <remarks/>
-        bool ActionConfigurePlugInLayout
-        {
-            get;
-            set;
-        }
-    }
 
     /// <remarks/>
     public interface IDeviceMappingInfo

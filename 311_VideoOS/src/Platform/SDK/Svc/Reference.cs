@@ -1,6 +1,6 @@
 #pragma warning disable 1591
 
-namespace VideoOS.Platform.SDK.Svc {
+namespace VideoOS.Platform.SDK.Interface {
     using System;
     
     
