@@ -2,7 +2,7 @@ using System;
 using System.Diagnostics;
 using System.Globalization;
 
-namespace VideoOS.RemoteClient.Application.Common.Utils
+namespace VideoOS.UI.Common.WPF.VideoPlayer.Util
 {
 	/// <summary>
 	/// Frame rate information that is calculated by FrameRateCounter class.
