@@ -24,10 +24,16 @@ namespace VideoOS.Platform.Client
         /// 
         /// Size should be 16x16
         /// </summary>
-        public abstract Image Icon
+        public virtual Image Icon
         {
-            get;
+            // A plug-in that gives its icon as an IconSource leaves this null.
+            get { return null; }
         }
+
+        /// <summary>
+        /// Icon that visually represents the ViewItemPlugin, as an icon source (16x16)
+        /// </summary>
+        public virtual VideoOS.Platform.UI.Controls.VideoOSIconSourceBase IconSource { get; protected set; }
 
         /// <summary>
         /// ViewItemPlugin name

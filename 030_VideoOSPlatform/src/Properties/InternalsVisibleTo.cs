@@ -10,3 +10,6 @@ using System.Runtime.CompilerServices;
 
 // The event server's REST resource converter (203) maps item types to resource names through NameConvert.
 [assembly: InternalsVisibleTo("VideoOS.EventServer.Communication")]
+
+// The LPR plug-in (168) keeps its view item out of permanent views through ViewItemPlugin.PreventInclusion.
+[assembly: InternalsVisibleTo("VideoOS.LPR.Plugin")]
