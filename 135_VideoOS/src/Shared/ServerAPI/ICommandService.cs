@@ -957,56 +957,6 @@ namespace VideoOS.Shared.ServerAPI.Interface
     }
 
     /// <summary>
-    /// A delegate that points to methods with the specified signature. The first parameter that passes to
-    /// any method that accepts this delegate is always a reference to this structure.
-    /// </summary>
-    public delegate void BookmarkCreateCompletedEventHandler(object sender, IBookmarkCreateCompletedEventArgs e);
-    /// <summary>
-    /// A delegate that points to methods with the specified signature. The first parameter that passes to
-    /// any method that accepts this delegate is always a reference to this structure.
-    /// </summary>
-    public delegate void BookmarkDeleteCompletedEventHandler(object sender, System.ComponentModel.AsyncCompletedEventArgs e);
-    /// <summary>
-    /// A delegate that points to methods with the specified signature. The first parameter that passes to
-    /// any method that accepts this delegate is always a reference to this structure.
-    /// </summary>
-    public delegate void BookmarkGetCompletedEventHandler(object sender, IBookmarkGetCompletedEventArgs e);
-    /// <summary>
-    /// A delegate that points to methods with the specified signature. The first parameter that passes to
-    /// any method that accepts this delegate is always a reference to this structure.
-    /// </summary>
-    public delegate void BookmarkGetNewReferenceCompletedEventHandler(object sender, IBookmarkGetNewReferenceCompletedEventArgs e);
-    /// <summary>
-    /// A delegate that points to methods with the specified signature. The first parameter that passes to
-    /// any method that accepts this delegate is always a reference to this structure.
-    /// </summary>
-    public delegate void BookmarkSearchFromBookmarkCompletedEventHandler(object sender, IBookmarkSearchFromBookmarkCompletedEventArgs e);
-    /// <summary>
-    /// A delegate that points to methods with the specified signature. The first parameter that passes to
-    /// any method that accepts this delegate is always a reference to this structure.
-    /// </summary>
-    public delegate void BookmarkSearchTimeCompletedEventHandler(object sender, IBookmarkSearchTimeCompletedEventArgs e);
-    /// <summary>
-    /// A delegate that points to methods with the specified signature. The first parameter that passes to
-    /// any method that accepts this delegate is always a reference to this structure.
-    /// </summary>
-    public delegate void BookmarkUpdateCompletedEventHandler(object sender, IBookmarkUpdateCompletedEventArgs e);
-    /// <summary>
-    /// A delegate that points to methods with the specified signature. The first parameter that passes to
-    /// any method that accepts this delegate is always a reference to this structure.
-    /// </summary>
-    public delegate void CheckSmartClientVersionCompletedEventHandler(object sender, ICheckSmartClientVersionCompletedEventArgs e);
-    /// <summary>
-    /// A delegate that points to methods with the specified signature. The first parameter that passes to
-    /// any method that accepts this delegate is always a reference to this structure.
-    /// </summary>
-    public delegate void CreatePresetCompletedEventHandler(object sender, ICreatePresetCompletedEventArgs e);
-    /// <summary>
-    /// A delegate that points to methods with the specified signature. The first parameter that passes to
-    /// any method that accepts this delegate is always a reference to this structure.
-    /// </summary>
-    public delegate void DeletePresetCompletedEventHandler(object sender, System.ComponentModel.AsyncCompletedEventArgs e);
-    /// <summary>
     /// EventSource
     /// </summary>
     public enum EventSource
@@ -1024,29 +974,4 @@ namespace VideoOS.Shared.ServerAPI.Interface
         System,
         Timer
     }
-    /// <summary>
-    /// A delegate that points to methods with the specified signature. The first parameter that passes to
-    /// any method that accepts this delegate is always a reference to this structure.
-    /// </summary>
-    public delegate void EventTriggerCompletedEventHandler(object sender, System.ComponentModel.AsyncCompletedEventArgs e);
-    /// <summary>
-    /// A delegate that points to methods with the specified signature. The first parameter that passes to
-    /// any method that accepts this delegate is always a reference to this structure.
-    /// </summary>
-    public delegate void EventTriggerWithMetadataCompletedEventHandler(object sender, System.ComponentModel.AsyncCompletedEventArgs e);
-    /// <summary>
-    /// A delegate that points to methods with the specified signature. The first parameter that passes to
-    /// any method that accepts this delegate is always a reference to this structure.
-    /// </summary>
-    public delegate void GetClientProfileCompletedEventHandler(object sender, IGetClientProfileCompletedEventArgs e);
-    /// <summary>
-    /// A delegate that points to methods with the specified signature. The first parameter that passes to
-    /// any method that accepts this delegate is always a reference to this structure.
-    /// </summary>
-    public delegate void GetConfigurationCompletedEventHandler(object sender, IGetConfigurationCompletedEventArgs e);
-    /// <summary>
-    /// A delegate that points to methods with the specified signature. The first parameter that passes to
-    /// any method that accepts this delegate is always a reference to this structure.
-    /// </summary>
-    public delegate void GetCustomSettingDataGlobalCompletedEventHandler(object sender, IGetCustomSettingDataGlobalCompletedEventArgs e);
 }

@@ -45,8 +45,6 @@ namespace VideoOS.Shared.ServerAPI.Interface
     public delegate void MatrixMonitorActivateCameraCompletedEventHandler(object sender, System.ComponentModel.AsyncCompletedEventArgs e);
     public delegate void QueryChangesCompletedEventHandler(object sender, IQueryChangesCompletedEventArgs e);
     public delegate void QueryRecorderInfoCompletedEventHandler(object sender, IQueryRecorderInfoCompletedEventArgs e);
-    public delegate void SetCustomSettingDataGlobalCompletedEventHandler(object sender, ISetCustomSettingDataGlobalCompletedEventArgs e);
-    public delegate void SetCustomSettingDataUserCompletedEventHandler(object sender, ISetCustomSettingDataUserCompletedEventArgs e);
     public delegate void BookmarkCreateCompletedEventHandler(object sender, IBookmarkCreateCompletedEventArgs e);
     public delegate void BookmarkUpdateCompletedEventHandler(object sender, IBookmarkUpdateCompletedEventArgs e);
     public delegate void BookmarkSearchTimeCompletedEventHandler(object sender, IBookmarkSearchTimeCompletedEventArgs e);
@@ -80,8 +78,6 @@ namespace VideoOS.Shared.ServerAPI.Interface
     /// with the plain AsyncCompletedEventArgs. Only CreatePreset reports a value.
     /// </summary>
     public delegate void OrderPresetsCompletedEventHandler(object sender, System.ComponentModel.AsyncCompletedEventArgs e);
-    public delegate void UpdatePresetNameCompletedEventHandler(object sender, System.ComponentModel.AsyncCompletedEventArgs e);
-    public delegate void UpdatePresetPositionCompletedEventHandler(object sender, System.ComponentModel.AsyncCompletedEventArgs e);
     public delegate void CreatePresetCompletedEventHandler(object sender, ICreatePresetCompletedEventArgs e);
     public delegate void DeletePresetCompletedEventHandler(object sender, System.ComponentModel.AsyncCompletedEventArgs e);
 
