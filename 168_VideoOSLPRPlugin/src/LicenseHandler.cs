@@ -18,8 +18,8 @@ namespace VideoOS.LPR.Plugin
     /// </summary>
     public class LicenseHandler
     {
-        internal const string VideoSourceLicenseType = "LPRVideoSource";
-        internal const string CountryModuleLicenseType = "LPRCountryModule";
+        internal const string VideoSourceLicenseType = Constants.CameraLicenseId;
+        internal const string CountryModuleLicenseType = Constants.LibraryLicenseId;
 
         private readonly object _lock = new object();
         private readonly Dictionary<Guid, VideoSourceLicense> _videoSources = new Dictionary<Guid, VideoSourceLicense>();
