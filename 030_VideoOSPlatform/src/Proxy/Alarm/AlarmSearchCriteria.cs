@@ -1,3 +1,4 @@
+using System.Linq;
 using System.Runtime.Serialization;
 
 namespace VideoOS.Platform.Proxy.Alarm
@@ -13,8 +14,18 @@ namespace VideoOS.Platform.Proxy.Alarm
         [DataMember]
         public string Criteria { get; set; }
 
+        private object[] _values;
+
+        /// <summary>
+        /// The service takes an array of objects; a typed array that a caller hands in (such as a
+        /// string[]) is kept as one, as the serializer writes no array of another element type here.
+        /// </summary>
         [DataMember]
-        public object[] Values { get; set; }
+        public object[] Values
+        {
+            get => _values;
+            set => _values = value == null || value.GetType() == typeof(object[]) ? value : value.Cast<object>().ToArray();
+        }
 
         public ExtensionDataObject ExtensionData { get; set; }
     }
