@@ -181,6 +181,30 @@ namespace VideoOS.Platform.Util
         }
 
         /// <summary>
+        /// The standalone SDK's counterpart of PluginInitCheckForStandalone at logout: closes each plug-in that it
+        /// initialised, so that the next login initialises them again.
+        /// </summary>
+        public static void CloseCheckForStandalone()
+        {
+            foreach (PluginDefinition pluginDefinition in Snapshot())
+            {
+                lock (_lock)
+                {
+                    if (!_initializedPluginIds.Remove(pluginDefinition.Id))
+                        continue;
+                }
+                try
+                {
+                    pluginDefinition.Close();
+                }
+                catch (Exception ex)
+                {
+                    EnvironmentManager.Instance?.ExceptionHandler("PluginManager.CloseCheckForStandalone " + pluginDefinition.Name, ex);
+                }
+            }
+        }
+
+        /// <summary>
         /// Loads plug-ins of another base type from the sub-folders of the plug-in folder that hold the given
         /// definition file, and returns new instances of them.
         /// </summary>
