@@ -49,6 +49,15 @@ namespace VideoOS.LPR.Plugin
         /// Expression-bodied properties build a new Guid on every read; the value is fixed, so
         /// equality comparisons still hold.
         /// </summary>
+        /// <summary>
+        /// The plug-in, its item kinds and view items, as the common library (122) names them.
+        /// </summary>
+        public static Guid LPRPluginDefId => Common.Constants.LprPluginDefId;
+        public static Guid LPRVideoSourceKind => Common.Constants.LprVideoSourceKind;
+        public static Guid LPRServerKind => Common.Constants.LprServerKind;
+        internal static Guid LPRViewItemId => Common.Constants.LPRViewItemId;
+        internal static Guid LPRViewItemEventsViewItemPluginId => Common.Constants.LPRViewItemEventsViewItemPluginId;
+
         public static Guid LPRPluginServerId => new Guid("6f714690-e09f-4d6a-a0ca-9f913ca125e8");
         public static Guid LPRPluginClientId => new Guid("DD258552-403D-47CC-A486-D3ECCD93AF9E");
         internal static Guid PlateListKind => new Guid("FE3450D5-4FCA-4EA4-9424-A03BC1B988F2");

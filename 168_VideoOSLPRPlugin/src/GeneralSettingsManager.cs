@@ -37,7 +37,7 @@ namespace VideoOS.LPR.Plugin
 
         internal static int ReadDaysToKeepLPREvents()
         {
-            var settings = Configuration.Instance.GetOptionsConfiguration(LPRPluginDefinition.GeneralSettingsOptionsDialogPluginId, false);
+            var settings = VideoOS.Platform.Configuration.Instance.GetOptionsConfiguration(LPRPluginDefinition.GeneralSettingsOptionsDialogPluginId, false);
             var value = settings?.Attributes?[DaysToKeepLPREventsAttributeName]?.Value;
             return int.TryParse(value, NumberStyles.Integer, CultureInfo.InvariantCulture, out var days) && days > 0 ? days : DefaultDaysToKeepLPREvents;
         }
@@ -47,7 +47,7 @@ namespace VideoOS.LPR.Plugin
             var document = new XmlDocument();
             var settings = document.CreateElement(SettingsElementName);
             settings.SetAttribute(DaysToKeepLPREventsAttributeName, days.ToString(CultureInfo.InvariantCulture));
-            Configuration.Instance.SaveOptionsConfiguration(LPRPluginDefinition.GeneralSettingsOptionsDialogPluginId, false, settings);
+            VideoOS.Platform.Configuration.Instance.SaveOptionsConfiguration(LPRPluginDefinition.GeneralSettingsOptionsDialogPluginId, false, settings);
         }
     }
 }

@@ -47,7 +47,7 @@ namespace VideoOS.LPR.Plugin
             var licenseManager = EnvironmentManager.Instance.LicenseManager;
             var videoSourceLicense = licenseManager.GetLicense(Common.Constants.LPRPluginDefId, VideoSourceLicenseType);
             var countryModuleLicense = licenseManager.GetLicense(Common.Constants.LPRPluginDefId, CountryModuleLicenseType);
-            var items = Configuration.Instance.GetItemConfigurations(Common.Constants.LPRPluginDefId, null, Common.Constants.LPRVideoSourceKind) ?? new List<Item>();
+            var items = VideoOS.Platform.Configuration.Instance.GetItemConfigurations(Common.Constants.LPRPluginDefId, null, Common.Constants.LPRVideoSourceKind) ?? new List<Item>();
 
             lock (_lock)
             {

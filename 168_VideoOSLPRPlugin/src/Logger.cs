@@ -45,7 +45,7 @@ namespace VideoOS.LPR.Plugin
             _locationName = "";
             try
             {
-                var serviceUriInfos = Configuration.Instance.GetRegisteredServiceUriInfo(ServiceTypes.ServiceType_EventServerService, managementServerId);
+                var serviceUriInfos = VideoOS.Platform.Configuration.Instance.GetRegisteredServiceUriInfo(ServiceTypes.ServiceType_EventServerService, managementServerId);
                 if (serviceUriInfos != null && serviceUriInfos.Count > 0 && serviceUriInfos[0].UriArray != null && serviceUriInfos[0].UriArray.Count > 0)
                 {
                     Uri uri;
@@ -219,7 +219,7 @@ namespace VideoOS.LPR.Plugin
                     try
                     {
                         // get the log server uri
-                        var serviceUriInfos = Configuration.Instance.GetRegisteredServiceUriInfo(ServiceTypes.ServiceType_LogService, _managementServerId);
+                        var serviceUriInfos = VideoOS.Platform.Configuration.Instance.GetRegisteredServiceUriInfo(ServiceTypes.ServiceType_LogService, _managementServerId);
                         if (serviceUriInfos.Count > 0 && serviceUriInfos[0].UriArray.Count > 0)
                         {
                             _logServerAddress = serviceUriInfos[0].UriArray[0];

@@ -73,7 +73,7 @@ namespace VideoOS.LPR.Plugin.Admin
             _itemPicker.ValidateSelectionEvent += ValidateSelectionEvent;
 
             // Items load asynchronously, and the picker stays empty until AsyncItemsHandler runs.
-            Configuration.Instance.GetItemsAsync(AsyncItemsHandler, this, null);
+            VideoOS.Platform.Configuration.Instance.GetItemsAsync(AsyncItemsHandler, this, null);
         }
 
         /// <summary>

@@ -9,7 +9,7 @@ namespace VideoOS.LPR.Plugin.Admin
     /// </summary>
     public class LicensePlateListConfigItem : Item
     {
-        public LicensePlateListConfigItem(System.Guid id, string name, LicensePlatePropertyDefinition[] propertyDefinitions, FQID[] triggerEventIds) : base(new FQID(Configuration.Instance.ServerFQID.ServerId,System.Guid.Empty, id, FolderType.No, Constants.PlateListKind), name)
+        public LicensePlateListConfigItem(System.Guid id, string name, LicensePlatePropertyDefinition[] propertyDefinitions, FQID[] triggerEventIds) : base(new FQID(VideoOS.Platform.Configuration.Instance.ServerFQID.ServerId,System.Guid.Empty, id, FolderType.No, Constants.PlateListKind), name)
         {
             // Null definitions become a shared empty array; trigger ids are kept as given, null
             // included.

@@ -402,7 +402,7 @@ namespace VideoOS.LPR.Plugin.Admin
                 {
                     foreach (FQID fqid in licIcenseConfigItem.TriggerEventIds)
                     {
-                        Item eventItem = Configuration.Instance.GetItem(fqid);
+                        Item eventItem = VideoOS.Platform.Configuration.Instance.GetItem(fqid);
                         // An event id that the configuration no longer resolves is still counted
                         // and shown with a placeholder name, so it is not silently dropped.
                         triggerEvents.Add(eventItem != null ? eventItem.Name : Strings.ItemSummaryUnknownEvent);
@@ -467,7 +467,7 @@ namespace VideoOS.LPR.Plugin.Admin
                             triggerEvents.Add("...");
                             break;
                         }
-                        Item eventItem = Configuration.Instance.GetItem(fqid);
+                        Item eventItem = VideoOS.Platform.Configuration.Instance.GetItem(fqid);
                         triggerEvents.Add(eventItem != null ? eventItem.Name : Strings.ItemSummaryUnknownEvent);
                     }
                 }

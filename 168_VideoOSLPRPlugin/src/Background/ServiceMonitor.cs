@@ -68,7 +68,7 @@ namespace VideoOS.LPR.Plugin.Background
             List<ServiceURIInfo> serviceUriInfoList = null;
             try
             {
-                serviceUriInfoList = Configuration.Instance.GetRegisteredServiceUriInfo(Constants.LPRServerServiceType, EnvironmentManager.Instance.CurrentSite.ServerId) ?? new List<ServiceURIInfo>();
+                serviceUriInfoList = VideoOS.Platform.Configuration.Instance.GetRegisteredServiceUriInfo(Constants.LPRServerServiceType, EnvironmentManager.Instance.CurrentSite.ServerId) ?? new List<ServiceURIInfo>();
 
                 bool fireServicesChanged;
                 lock (_serviceLock)

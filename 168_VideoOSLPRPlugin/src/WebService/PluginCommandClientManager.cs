@@ -26,7 +26,7 @@ namespace VideoOS.LPR.Plugin.WebService
                         ServiceURIInfo? eventServerServiceUriInfo = null;
                         try
                         {
-                            var infoList = Configuration.Instance.GetRegisteredServiceUriInfo(Constants.EventServerServiceType, EnvironmentManager.Instance.CurrentSite.ServerId);
+                            var infoList = VideoOS.Platform.Configuration.Instance.GetRegisteredServiceUriInfo(Constants.EventServerServiceType, EnvironmentManager.Instance.CurrentSite.ServerId);
                             // Takes the first registered event server that has at least one URI.
                             foreach (ServiceURIInfo info in infoList)
                             {

@@ -28,7 +28,7 @@ namespace VideoOS.LPR.Plugin.WebService
                     ServiceURIInfo? eventServerServiceUriInfo = null;
                     try
                     {
-                        var infoList = Configuration.Instance.GetRegisteredServiceUriInfo(Constants.LPRServerServiceType, EnvironmentManager.Instance.CurrentSite.ServerId);
+                        var infoList = VideoOS.Platform.Configuration.Instance.GetRegisteredServiceUriInfo(Constants.LPRServerServiceType, EnvironmentManager.Instance.CurrentSite.ServerId);
                         foreach (ServiceURIInfo info in infoList)
                         {
                             // The id must match and the entry must have a URI; otherwise

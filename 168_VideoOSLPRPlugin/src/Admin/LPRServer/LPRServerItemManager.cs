@@ -229,10 +229,10 @@ namespace VideoOS.LPR.Plugin.Admin.LPRServer
             item.Properties["Description"] = "LPR Server instance created by Admin (debug feature)";
             item.Properties["ServiceData"] = "";
 
-            ServerId serverId = Configuration.Instance.ServerFQID.ServerId;
+            ServerId serverId = VideoOS.Platform.Configuration.Instance.ServerFQID.ServerId;
             try
             {
-                Configuration.Instance.RegisterServiceUri(Constants.LPRServerServiceType, serverId, instance, uri, name, "LPR Server", "");
+                VideoOS.Platform.Configuration.Instance.RegisterServiceUri(Constants.LPRServerServiceType, serverId, instance, uri, name, "LPR Server", "");
                 return item;
             }
             catch (CommunicationDRARIVELException ex)
@@ -247,10 +247,10 @@ namespace VideoOS.LPR.Plugin.Admin.LPRServer
 
         public override void DeleteItem(Item item)
         {
-            ServerId serverId = Configuration.Instance.ServerFQID.ServerId;
+            ServerId serverId = VideoOS.Platform.Configuration.Instance.ServerFQID.ServerId;
             // Only the registration is removed. The item list itself is updated when the service
             // monitor raises its change event.
-            Configuration.Instance.UnRegisterServiceUri(serverId, item.FQID.ObjectId);
+            VideoOS.Platform.Configuration.Instance.UnRegisterServiceUri(serverId, item.FQID.ObjectId);
         }
 
         [SuppressMessage("Microsoft.Design", "CA1002:DoNotExposeGenericLists")]
@@ -708,7 +708,7 @@ namespace VideoOS.LPR.Plugin.Admin.LPRServer
             HashSet<Guid> updatedServices = new HashSet<Guid>();
             lock (_serverLock)
             {
-                foreach (Configuration.ServiceURIInfo info in services)
+                foreach (VideoOS.Platform.Configuration.ServiceURIInfo info in services)
                 {
                     // Only the first URI of each registration is used. Host, port and instance id
                     // together form the item's ServerId.
@@ -755,15 +755,15 @@ namespace VideoOS.LPR.Plugin.Admin.LPRServer
             }
 
             // unregister and register
-            ServerId serverId = Configuration.Instance.ServerFQID.ServerId;
+            ServerId serverId = VideoOS.Platform.Configuration.Instance.ServerFQID.ServerId;
             Guid instance = item.FQID.ObjectId;
             Uri uri = item.FQID.ServerId.Uri;
             item.Properties.TryGetValue("Description", out string description);
             item.Properties.TryGetValue("ServiceData", out string serviceData);
             try
             {
-                Configuration.Instance.UnRegisterServiceUri(serverId, instance);
-                Configuration.Instance.RegisterServiceUri(Constants.LPRServerServiceType, serverId, instance, uri, name, description, serviceData);
+                VideoOS.Platform.Configuration.Instance.UnRegisterServiceUri(serverId, instance);
+                VideoOS.Platform.Configuration.Instance.RegisterServiceUri(Constants.LPRServerServiceType, serverId, instance, uri, name, description, serviceData);
             }
             catch (CommunicationDRARIVELException ex)
             {

@@ -53,7 +53,7 @@ namespace VideoOS.LPR.Plugin.Admin.MatchLists
 			_itemPicker.Init();
 			_itemPicker.ValidateSelectionEvent += ValidateSelectionEvent;
 			// The list to pick from stays empty until AsyncItemsHandler receives the items.
-			Configuration.Instance.GetItemsAsync(AsyncItemsHandler, this, null);
+			VideoOS.Platform.Configuration.Instance.GetItemsAsync(AsyncItemsHandler, this, null);
 		}
 
 		private void ValidateSelectionEvent(ItemPickerForm.ValidateEventArgs e)

@@ -29,7 +29,7 @@ namespace VideoOS.LPR.Plugin.Admin.MatchLists
             string name,
             LicensePlatePropertyDefinition[] propertyDefinitions,
             FQID[] triggerEventIds)
-            : base(new FQID(Configuration.Instance.ServerFQID.ServerId, Guid.Empty, id, FolderType.No, Constants.PlateListKind),
+            : base(new FQID(VideoOS.Platform.Configuration.Instance.ServerFQID.ServerId, Guid.Empty, id, FolderType.No, Constants.PlateListKind),
                   name)
         {
             PropertyDefinitions = propertyDefinitions ?? EmptyPropertyDefinitions;

@@ -414,7 +414,7 @@ namespace VideoOS.LPR.Plugin.Admin.MatchLists
                 {
                     foreach (FQID fqid in listItem.TriggerEventIds)
                     {
-                        var eventItem = Configuration.Instance.GetItem(fqid);
+                        var eventItem = VideoOS.Platform.Configuration.Instance.GetItem(fqid);
                         // Events that can no longer be resolved in the configuration are listed
                         // under a placeholder rather than left out, so the count of entries still
                         // matches TriggerEventIds.
@@ -476,7 +476,7 @@ namespace VideoOS.LPR.Plugin.Admin.MatchLists
                             break;
                         }
 
-                        var eventItem = Configuration.Instance.GetItem(fqid);
+                        var eventItem = VideoOS.Platform.Configuration.Instance.GetItem(fqid);
                         eventNames.Add(eventItem?.Name ?? Strings.ItemSummaryUnknownEvent);
                     }
                 }

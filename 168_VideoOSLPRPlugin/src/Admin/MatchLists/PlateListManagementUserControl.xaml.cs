@@ -151,7 +151,7 @@ namespace VideoOS.LPR.Plugin.Admin.MatchLists
 
             foreach (var fqid in triggerEventIds)
             {
-                var item = Configuration.Instance.GetItem(fqid);
+                var item = VideoOS.Platform.Configuration.Instance.GetItem(fqid);
                 // An id that no longer resolves keeps a placeholder name instead of being dropped.
                 // That way it stays selected and is written back unchanged on save.
                 if (item == null)

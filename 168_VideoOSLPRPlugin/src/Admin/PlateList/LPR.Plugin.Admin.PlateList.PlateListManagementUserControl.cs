@@ -199,7 +199,7 @@ namespace VideoOS.LPR.Plugin.Admin.PlateList
             
             foreach (var fqid in triggerEventIds)
             {
-                Item item = Configuration.Instance.GetItem(fqid);
+                Item item = VideoOS.Platform.Configuration.Instance.GetItem(fqid);
                 if (item == null)
                 {
                     // Ids that no longer resolve in the configuration are kept under a placeholder

@@ -83,7 +83,7 @@ namespace VideoOS.LPR.Plugin.Admin.VideoSource
         {
             DataContext = _model;
 
-            Item item = Configuration.Instance.GetItem(_videoSourceItem.CameraFQID);
+            Item item = VideoOS.Platform.Configuration.Instance.GetItem(_videoSourceItem.CameraFQID);
             if (item != null)
             {
                 _model.CameraName = item.Name;

@@ -132,7 +132,7 @@ namespace VideoOS.LPR.Plugin.Admin.VideoSource
                     bool parentIdChanged = videoSourceItem.FQID.ParentId != _detailUserControlManager.VideoSourceItem.FQID.ParentId;
                     videoSourceItem.ApplyConfiguration(_detailUserControlManager.VideoSourceItem);
                     _detailUserControlManager.ItemSaved();
-                    Configuration.Instance.SaveItemConfiguration(Constants.LPRPluginDefId, videoSourceItem);
+                    VideoOS.Platform.Configuration.Instance.SaveItemConfiguration(Constants.LPRPluginDefId, videoSourceItem);
                     // Registered again after every save, so the licence handler sees the new
                     // configuration.
                     _licenseHandler.RegisterVideoSource(videoSourceItem);
@@ -219,7 +219,7 @@ namespace VideoOS.LPR.Plugin.Admin.VideoSource
                 _currentXPEPre2014SP3ContextMenuItem = null;
             }
 
-            List<Item> items = Configuration.Instance.GetItemConfigurations(Constants.LPRPluginDefId, parentItem, _kind);
+            List<Item> items = VideoOS.Platform.Configuration.Instance.GetItemConfigurations(Constants.LPRPluginDefId, parentItem, _kind);
             // A null result from the configuration store is returned as an empty list.
             if (items == null)
             {
@@ -234,7 +234,7 @@ namespace VideoOS.LPR.Plugin.Admin.VideoSource
             // stored, give null.
             if (fqid != null && fqid.Kind == _kind)
             {
-                Item item = Configuration.Instance.GetItemConfiguration(Constants.LPRPluginDefId, _kind, fqid.ObjectId);
+                Item item = VideoOS.Platform.Configuration.Instance.GetItemConfiguration(Constants.LPRPluginDefId, _kind, fqid.ObjectId);
                 if (item == null)
                 {
                     return null;
@@ -268,7 +268,7 @@ namespace VideoOS.LPR.Plugin.Admin.VideoSource
                 }
 
                 //delete configuration
-                Configuration.Instance.DeleteItemConfiguration(Constants.LPRPluginDefId, item);
+                VideoOS.Platform.Configuration.Instance.DeleteItemConfiguration(Constants.LPRPluginDefId, item);
                 // The licence slot is released and saved even when snapshot removal failed.
                 _licenseHandler.UnregisterVideoSource(item.FQID.ObjectId);
                 _licenseHandler.Save();
@@ -428,7 +428,7 @@ namespace VideoOS.LPR.Plugin.Admin.VideoSource
                 }
 
             }
-            Configuration.Instance.SaveItemConfiguration(Constants.LPRPluginDefId, videoSourceItem);
+            VideoOS.Platform.Configuration.Instance.SaveItemConfiguration(Constants.LPRPluginDefId, videoSourceItem);
             _licenseHandler.RegisterVideoSource(videoSourceItem);
             _licenseHandler.Save();
 

@@ -65,7 +65,7 @@ namespace VideoOS.LPR.Plugin.Admin.VideoSource
 				{
 					try
 					{
-						List<VideoOS.Platform.Configuration.ServiceURIInfo> registeredServers = Configuration.Instance.GetRegisteredServiceUriInfo(VideoOS.Common.Services.ServiceTypes.ServiceType_EventServerService, e.Item.FQID.ServerId);
+						List<VideoOS.Platform.Configuration.ServiceURIInfo> registeredServers = VideoOS.Platform.Configuration.Instance.GetRegisteredServiceUriInfo(VideoOS.Common.Services.ServiceTypes.ServiceType_EventServerService, e.Item.FQID.ServerId);
 
 						// The server is shown only when it has no registered event server service,
 						// since cameras from such servers appear through the event server objects

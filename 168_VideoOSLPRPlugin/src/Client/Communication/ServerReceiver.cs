@@ -101,7 +101,7 @@ namespace VideoOS.LPR.Plugin.Client.Communication
             {
                 try
                 {
-                    List<Configuration.ServiceURIInfo> regServiceUriInfoList = Configuration.Instance.GetRegisteredServiceUriInfo(ServiceTypes.ServiceType_LPRServerService, serverTaskItem.FQID.ServerId);
+                    List<VideoOS.Platform.Configuration.ServiceURIInfo> regServiceUriInfoList = VideoOS.Platform.Configuration.Instance.GetRegisteredServiceUriInfo(ServiceTypes.ServiceType_LPRServerService, serverTaskItem.FQID.ServerId);
                     // The first URI of the first registered entry is used; an empty list or an
                     // entry with no URIs gives "".
                     if (regServiceUriInfoList.Count > 0 && regServiceUriInfoList[0].UriArray.Count > 0)
@@ -129,7 +129,7 @@ namespace VideoOS.LPR.Plugin.Client.Communication
             {
                 try
                 {
-                    List<Configuration.ServiceURIInfo> regServiceUriInfoList = Configuration.Instance.GetRegisteredServiceUriInfo(ServiceTypes.ServiceType_EventServerService, serverTaskItem.FQID.ServerId);
+                    List<VideoOS.Platform.Configuration.ServiceURIInfo> regServiceUriInfoList = VideoOS.Platform.Configuration.Instance.GetRegisteredServiceUriInfo(ServiceTypes.ServiceType_EventServerService, serverTaskItem.FQID.ServerId);
                     if (regServiceUriInfoList.Count > 0 && regServiceUriInfoList[0].UriArray.Count > 0)
                     {
                         return regServiceUriInfoList[0].UriArray[0];
@@ -216,7 +216,7 @@ namespace VideoOS.LPR.Plugin.Client.Communication
             {
                 // Any registered LPR service with at least one URI counts; a
                 // CommunicationDRARIVELException is logged and counts as no service.
-                List<Configuration.ServiceURIInfo> regServiceUriInfoList = Configuration.Instance.GetRegisteredServiceUriInfo(ServiceTypes.ServiceType_LPRServerService, server.FQID.ServerId);
+                List<VideoOS.Platform.Configuration.ServiceURIInfo> regServiceUriInfoList = VideoOS.Platform.Configuration.Instance.GetRegisteredServiceUriInfo(ServiceTypes.ServiceType_LPRServerService, server.FQID.ServerId);
                 if (regServiceUriInfoList.Count > 0 && regServiceUriInfoList[0].UriArray.Count > 0)
                 {
                     return true;

@@ -35,7 +35,7 @@ namespace VideoOS.LPR.Plugin.Client.LPRViewItem
             {
                 foreach (var site in sites)
                 {
-                    var serverItem = Configuration.Instance.GetItem(site.Id, Kind.Server);
+                    var serverItem = VideoOS.Platform.Configuration.Instance.GetItem(site.Id, Kind.Server);
                     if (serverItem != null)
                     {
                         // Start must run before Get for the same server id, since the filter is

@@ -98,7 +98,7 @@ namespace VideoOS.LPR.Plugin.Client.LPRViewItem
                 return;
             }
 
-            Item cameraItem = Configuration.Instance.GetItem(_configuration.Camera.CameraId, Kind.Camera);
+            Item cameraItem = VideoOS.Platform.Configuration.Instance.GetItem(_configuration.Camera.CameraId, Kind.Camera);
             if (cameraItem == null)
             {
                 return;

@@ -40,7 +40,7 @@ namespace VideoOS.LPR.Plugin.Admin.DetailUserControls.InfoTab
             _licenseHandler = licenseHandler;
 
             // The camera may not be found, in which case a placeholder text is shown.
-            Item item = Configuration.Instance.GetItem(_videoSourceItem.Config.CameraFQID);
+            Item item = VideoOS.Platform.Configuration.Instance.GetItem(_videoSourceItem.Config.CameraFQID);
 
             _enableCheckBox.IsChecked = _videoSourceItem.Enabled; // Enabled - Note: This is a property on the VideoSourceItem, not in the underlying config class
             _cameraTextBox.Text = item != null ? item.Name : Strings.InfoTab_NoCameraSelectedText;
@@ -108,7 +108,7 @@ namespace VideoOS.LPR.Plugin.Admin.DetailUserControls.InfoTab
                 itemPickerForm.Text = Strings.LPRServerPickerCaption;
                 itemPickerForm.TopLabel = string.Empty;
                 itemPickerForm.KindFilter = Constants.LPRServerKind;
-                itemPickerForm.Init(Configuration.Instance.GetItemsByKind(Constants.LPRServerKind), ItemHierarchy.SystemDefined);
+                itemPickerForm.Init(VideoOS.Platform.Configuration.Instance.GetItemsByKind(Constants.LPRServerKind), ItemHierarchy.SystemDefined);
                     
                 // Cancel, or a pick without an FQID, leaves any earlier pending choice untouched.
                 if (itemPickerForm.ShowDialog() == System.Windows.Forms.DialogResult.OK && itemPickerForm.SelectedItem != null && itemPickerForm.SelectedItem.FQID != null)

@@ -139,13 +139,13 @@ namespace VideoOS.LPR.Plugin.Admin.Wizard.WizardPages
             VideoSourceItem.Config.RecognitionSettings.ApplyAll(recognitionSettingsItemConfig);
             VideoSourceItem.Config.StoppingCriterion.ApplyAll(stoppingCriterionItemConfig);
 
-            Configuration.Instance.SaveItemConfiguration(Constants.LPRPluginDefId, VideoSourceItem);
+            VideoOS.Platform.Configuration.Instance.SaveItemConfiguration(Constants.LPRPluginDefId, VideoSourceItem);
 
             EnvironmentManager.Instance.SendMessage(new Message(MessageId.System.ApplicationRefreshTreeViewCommand, Constants.LPRVideoSourceKind));
 
             // Mass update is ended only after the item is saved and the tree refresh has been
             // sent.
-            Configuration.Instance.EndMassUpdate();                
+            VideoOS.Platform.Configuration.Instance.EndMassUpdate();                
 
             // The source is registered with the licence handler and saved only after its
             // configuration is stored. This method has no failure path and always returns true.

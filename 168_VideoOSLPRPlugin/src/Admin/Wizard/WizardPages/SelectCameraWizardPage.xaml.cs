@@ -65,9 +65,9 @@ namespace VideoOS.LPR.Plugin.Admin.Wizard.WizardPages
                 videoSourcePickerForm.TopLabel = string.Empty;
                 // On an "XPE" server, the picker is given the system-defined item tree. On other
                 // server types it uses its parameterless Init.
-                if (Configuration.Instance.ServerFQID.ServerId.ServerType == "XPE")
+                if (VideoOS.Platform.Configuration.Instance.ServerFQID.ServerId.ServerType == "XPE")
                 {
-                    videoSourcePickerForm.Init(Configuration.Instance.GetItems(ItemHierarchy.SystemDefined));
+                    videoSourcePickerForm.Init(VideoOS.Platform.Configuration.Instance.GetItems(ItemHierarchy.SystemDefined));
                 }
                 else
                 {
