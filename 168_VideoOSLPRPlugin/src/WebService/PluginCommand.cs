@@ -242,7 +242,7 @@ namespace VideoOS.LPR.Plugin.WebService
             catch (DbHandlerException de)
             {
                 EnvironmentManager.Instance.Log(true, "LPR.PluginCommand.AddLicensePlateList", de.Message);
-                throw CreateFaultException(ErrorCode.Unknown, de.Message);
+                throw CreateFaultException(ErrorCode.UnknownError, de.Message);
             }
         }
 
@@ -262,7 +262,7 @@ namespace VideoOS.LPR.Plugin.WebService
             catch (DbHandlerException de)
             {
                 EnvironmentManager.Instance.Log(true, "LPR.PluginCommand.DeleteLicensePlateList", de.Message);
-                throw CreateFaultException(ErrorCode.Unknown, de.Message);
+                throw CreateFaultException(ErrorCode.UnknownError, de.Message);
             }
         }
 
@@ -282,7 +282,7 @@ namespace VideoOS.LPR.Plugin.WebService
             catch (DbHandlerException de)
             {
                 EnvironmentManager.Instance.Log(true, "LPR.PluginCommand.RenameLicensePlateList", de.Message);
-                throw CreateFaultException(ErrorCode.Unknown, de.Message);
+                throw CreateFaultException(ErrorCode.UnknownError, de.Message);
             }
         }
 
@@ -297,7 +297,7 @@ namespace VideoOS.LPR.Plugin.WebService
             catch (DbHandlerException de)
             {
                 EnvironmentManager.Instance.Log(true, "LPR.PluginCommand.ModifyLicensePlateList", de.Message);
-                throw CreateFaultException(ErrorCode.Unknown, de.Message);
+                throw CreateFaultException(ErrorCode.UnknownError, de.Message);
             }
         }
 
@@ -336,7 +336,7 @@ namespace VideoOS.LPR.Plugin.WebService
             catch (DbHandlerException de)
             {
                 EnvironmentManager.Instance.Log(true, "LPR.PluginCommand.AddLicensePlatesAsync", de.Message);
-                throw CreateFaultException(ErrorCode.Unknown, de.Message);
+                throw CreateFaultException(ErrorCode.UnknownError, de.Message);
             }
         }
 
@@ -358,7 +358,7 @@ namespace VideoOS.LPR.Plugin.WebService
             catch (DbHandlerException de)
             {
                 EnvironmentManager.Instance.Log(true, "LPR.PluginCommand.DeleteLicensePlatesAsync", de.Message);
-                throw CreateFaultException(ErrorCode.Unknown, de.Message);
+                throw CreateFaultException(ErrorCode.UnknownError, de.Message);
             }
         }
         
@@ -378,7 +378,7 @@ namespace VideoOS.LPR.Plugin.WebService
             catch (DbHandlerException de)
             {
                 EnvironmentManager.Instance.Log(true, "LPR.PluginCommand.ClearLicensePlatesAsync", de.Message);
-                throw CreateFaultException(ErrorCode.Unknown, de.Message);
+                throw CreateFaultException(ErrorCode.UnknownError, de.Message);
             }
         }
 
@@ -398,7 +398,7 @@ namespace VideoOS.LPR.Plugin.WebService
             catch (DbHandlerException de)
             {
                 EnvironmentManager.Instance.Log(true, "LPR.PluginCommand.GetLicensePlateCount", de.Message);
-                throw CreateFaultException(ErrorCode.Unknown, de.Message);
+                throw CreateFaultException(ErrorCode.UnknownError, de.Message);
             }
         }
 
@@ -418,7 +418,7 @@ namespace VideoOS.LPR.Plugin.WebService
             catch (DbHandlerException de)
             {
                 EnvironmentManager.Instance.Log(true, "LPR.PluginCommand.GetLicensePlateLists", de.Message);
-                throw CreateFaultException(ErrorCode.Unknown, de.Message);
+                throw CreateFaultException(ErrorCode.UnknownError, de.Message);
             }
         }
 
@@ -440,7 +440,7 @@ namespace VideoOS.LPR.Plugin.WebService
             catch (DbHandlerException de)
             {
                 EnvironmentManager.Instance.Log(true, "LPR.PluginCommand.GetLicensePlates", de.Message);
-                throw CreateFaultException(ErrorCode.Unknown, de.Message);
+                throw CreateFaultException(ErrorCode.UnknownError, de.Message);
             }
         }
 
@@ -454,7 +454,7 @@ namespace VideoOS.LPR.Plugin.WebService
             catch (DbHandlerException de)
             {
                 EnvironmentManager.Instance.Log(true, "LPR.PluginCommand.LookupLicensePlates", de.Message);
-                throw CreateFaultException(ErrorCode.Unknown, de.Message);
+                throw CreateFaultException(ErrorCode.UnknownError, de.Message);
             }
         }
 
@@ -479,7 +479,7 @@ namespace VideoOS.LPR.Plugin.WebService
             catch (DbHandlerException de)
             {
                 EnvironmentManager.Instance.Log(true, "LPR.PluginCommand.SearchLicensePlateEvents", de.Message);
-                throw CreateFaultException(ErrorCode.Unknown, de.Message);
+                throw CreateFaultException(ErrorCode.UnknownError, de.Message);
             }
         }
 
@@ -520,7 +520,7 @@ namespace VideoOS.LPR.Plugin.WebService
             catch (Exception ex)
             {
                 EnvironmentManager.Instance.Log(true, "LPR.PluginCommand.GetVideoSources", ex.Message);
-                throw CreateFaultException(Common.WCF.DataContracts.ErrorCode.Unknown, ex.Message);
+                throw CreateFaultException(Common.WCF.DataContracts.ErrorCode.UnknownError, ex.Message);
             }
         }
 
@@ -583,7 +583,7 @@ namespace VideoOS.LPR.Plugin.WebService
             catch (Exception ex)
             {
                 EnvironmentManager.Instance.Log(true, "LPR.PluginCommand.GetAllCountryCodes", ex.Message);
-                throw CreateFaultException(Common.WCF.DataContracts.ErrorCode.Unknown, ex.Message);
+                throw CreateFaultException(Common.WCF.DataContracts.ErrorCode.UnknownError, ex.Message);
             }
         }
 
@@ -603,7 +603,7 @@ namespace VideoOS.LPR.Plugin.WebService
             catch (Exception ex)
             {
                 EnvironmentManager.Instance.Log(true, "LPR.PluginCommand.AnalyzeJpegAsync", ex.Message);
-                throw CreateFaultException(Common.WCF.DataContracts.ErrorCode.Unknown, ex.Message);
+                throw CreateFaultException(Common.WCF.DataContracts.ErrorCode.UnknownError, ex.Message);
             }
         }
 
@@ -623,7 +623,7 @@ namespace VideoOS.LPR.Plugin.WebService
             catch (Exception ex)
             {
                 EnvironmentManager.Instance.Log(true, "LPR.PluginCommand.SetSnapshotsAsync", ex.Message);
-                throw CreateFaultException(Common.WCF.DataContracts.ErrorCode.Unknown, ex.Message);
+                throw CreateFaultException(Common.WCF.DataContracts.ErrorCode.UnknownError, ex.Message);
             }
         }
 
@@ -642,7 +642,7 @@ namespace VideoOS.LPR.Plugin.WebService
             catch (Exception ex)
             {
                 EnvironmentManager.Instance.Log(true, "LPR.PluginCommand.DeleteSnapshotsAsync", ex.Message);
-                throw CreateFaultException(Common.WCF.DataContracts.ErrorCode.Unknown, ex.Message);
+                throw CreateFaultException(Common.WCF.DataContracts.ErrorCode.UnknownError, ex.Message);
             }
         }
 
@@ -661,7 +661,7 @@ namespace VideoOS.LPR.Plugin.WebService
             catch (Exception ex)
             {
                 EnvironmentManager.Instance.Log(true, "LPR.PluginCommand.GetSnapshotsAsync", ex.Message);
-                throw CreateFaultException(Common.WCF.DataContracts.ErrorCode.Unknown, ex.Message);
+                throw CreateFaultException(Common.WCF.DataContracts.ErrorCode.UnknownError, ex.Message);
             }
         }
 
@@ -747,7 +747,7 @@ namespace VideoOS.LPR.Plugin.WebService
             catch (Exception ex)
             {
                 EnvironmentManager.Instance.Log(true, "LPR.PluginCommand.GetCountryModulesWithLicensePlateStylesAsync", ex.Message);
-                throw CreateFaultException(Common.WCF.DataContracts.ErrorCode.Unknown, ex.Message);
+                throw CreateFaultException(Common.WCF.DataContracts.ErrorCode.UnknownError, ex.Message);
             }
         }
 
@@ -761,7 +761,7 @@ namespace VideoOS.LPR.Plugin.WebService
             catch (Exception ex)
             {
                 EnvironmentManager.Instance.Log(true, "LPR.PluginCommand.PatchCountryModulesPlateStylesAsync", ex.Message);
-                throw CreateFaultException(Common.WCF.DataContracts.ErrorCode.Unknown, ex.Message);
+                throw CreateFaultException(Common.WCF.DataContracts.ErrorCode.UnknownError, ex.Message);
             }
         }
 
@@ -785,7 +785,7 @@ namespace VideoOS.LPR.Plugin.WebService
             catch (Exception ex)
             {
                 EnvironmentManager.Instance.Log(true, "LPR.PluginCommand.GetLicensePlateStyleAliasesAsync", ex.Message);
-                throw CreateFaultException(Common.WCF.DataContracts.ErrorCode.Unknown, ex.Message);
+                throw CreateFaultException(Common.WCF.DataContracts.ErrorCode.UnknownError, ex.Message);
             }
         }
 
@@ -799,7 +799,7 @@ namespace VideoOS.LPR.Plugin.WebService
             catch (Exception ex)
             {
                 EnvironmentManager.Instance.Log(true, "LPR.PluginCommand.PatchLicensePlateStyleAliasesAsync", ex.Message);
-                throw CreateFaultException(Common.WCF.DataContracts.ErrorCode.Unknown, ex.Message);
+                throw CreateFaultException(Common.WCF.DataContracts.ErrorCode.UnknownError, ex.Message);
             }
         }
 
@@ -813,7 +813,7 @@ namespace VideoOS.LPR.Plugin.WebService
             catch (Exception ex)
             {
                 EnvironmentManager.Instance.Log(true, "LPR.PluginCommand.DeleteLicensePlateStyleAliasesAsync", ex.Message);
-                throw CreateFaultException(Common.WCF.DataContracts.ErrorCode.Unknown, ex.Message);
+                throw CreateFaultException(Common.WCF.DataContracts.ErrorCode.UnknownError, ex.Message);
             }
         }
     }

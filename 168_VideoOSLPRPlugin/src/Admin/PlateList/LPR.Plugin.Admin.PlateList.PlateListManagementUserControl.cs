@@ -156,7 +156,7 @@ namespace VideoOS.LPR.Plugin.Admin.PlateList
         {
             using (var dialog = new CustomItemPickerForm())
             {
-                dialog.Text = Resources.Strings.PlateList_EventSelection;
+                dialog.Text = VideoOS.LPR.Plugin.Resources.Strings.PlateList_EventSelection;
 
                 dialog.KindFilter = new List<Guid> { Kind.Output, Kind.TriggerEvent };
 
@@ -204,7 +204,7 @@ namespace VideoOS.LPR.Plugin.Admin.PlateList
                 {
                     // Ids that no longer resolve in the configuration are kept under a placeholder
                     // name, so saving does not silently drop them.
-                    item = new Item(fqid, Resources.Strings.PlateList_UnknownItem);
+                    item = new Item(fqid, VideoOS.LPR.Plugin.Resources.Strings.PlateList_UnknownItem);
                 }
 
                 _triggerEvents.Add(item);

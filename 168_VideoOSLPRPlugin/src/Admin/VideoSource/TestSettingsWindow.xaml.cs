@@ -196,7 +196,7 @@ namespace VideoOS.LPR.Plugin.Admin.VideoSource
                 testPreviewStartResp = client.TestPreviewStart(_lprServerId, new TestPreviewStartParams() { SerializedVideoSourceItem = _videoSourceItem.SerializeItem(), ManagementServerId = VideoOS.Platform.EnvironmentManager.Instance.CurrentSite.ServerId.Id});
                 if (testPreviewStartResp.TestPreviewId == Guid.Empty)
                 {
-                    SetStatusThreadSafe(Resources.Strings.ErrorCodeUnknownError);
+                    SetStatusThreadSafe(VideoOS.LPR.Plugin.Resources.Strings.ErrorCodeUnknownError);
                     return;
                 }
 
@@ -213,7 +213,7 @@ namespace VideoOS.LPR.Plugin.Admin.VideoSource
                         // other value is shown as running.
                         if (testPreviewStatusResp.VideoSourceStatus.Errors.ToString().StartsWith("Error", StringComparison.Ordinal))
                         {
-                            SetStatusThreadSafe(Resources.Strings.TestSettingsWindowStatusLprStarting);
+                            SetStatusThreadSafe(VideoOS.LPR.Plugin.Resources.Strings.TestSettingsWindowStatusLprStarting);
                         }
                         else
                         {
@@ -222,7 +222,7 @@ namespace VideoOS.LPR.Plugin.Admin.VideoSource
                     }
                     else
                     {
-                        SetStatusThreadSafe(Resources.Strings.TestSettingsWindowStatusStoppedByServer);
+                        SetStatusThreadSafe(VideoOS.LPR.Plugin.Resources.Strings.TestSettingsWindowStatusStoppedByServer);
                         return;
                     }
 
@@ -243,14 +243,14 @@ namespace VideoOS.LPR.Plugin.Admin.VideoSource
                         int detectedLicensePlatesCount = AddDetectedLicensePlatesThreadSafe(detectedLicensePlatesResp.DetectedLicensePlates);
                         if (detectedLicensePlatesCount >= MAX_DETECTED_LICENSE_PLATE_COUNT)
                         {
-                            SetStatusThreadSafe(Resources.Strings.TestSettingsWindowStatusMaxLicensePlatesDetected);
+                            SetStatusThreadSafe(VideoOS.LPR.Plugin.Resources.Strings.TestSettingsWindowStatusMaxLicensePlatesDetected);
                             break;
                         }
                     }
 
                     if (DateTime.UtcNow >= stopTime)
                     {
-                        SetStatusThreadSafe(Resources.Strings.TestSettingsWindowStatusMaxRunTime);
+                        SetStatusThreadSafe(VideoOS.LPR.Plugin.Resources.Strings.TestSettingsWindowStatusMaxRunTime);
                         break;
                     }
                 }

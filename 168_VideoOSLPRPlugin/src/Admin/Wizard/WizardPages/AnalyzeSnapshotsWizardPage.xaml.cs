@@ -86,7 +86,7 @@ namespace VideoOS.LPR.Plugin.Admin.Wizard.WizardPages
 		{
 			Contract.Requires(cancellationToken != null && cancellationToken.CanBeCanceled);
 
-			_descriptionTextBlock.Text = Resources.Strings.WizardPageAnalyzeSnapshots_Description;
+			_descriptionTextBlock.Text = VideoOS.LPR.Plugin.Resources.Strings.WizardPageAnalyzeSnapshots_Description;
 			_progressBar.Minimum = 0;
 			// The bar runs from 0 to count + 1 and starts at 1, so it shows some progress before
 			// the first reply; with no snapshots it is already full and the page moves on at once.
@@ -132,7 +132,7 @@ namespace VideoOS.LPR.Plugin.Admin.Wizard.WizardPages
 					if (!cancellationToken.IsCancellationRequested)
 					{
 						var errorMessage = GetErrorMessage(serviceFaultException.ErrorCode);
-						_descriptionTextBlock.Text = String.Format(CultureInfo.CurrentCulture, Resources.Strings.WizardPageAnalyzeSnapshots_Error, errorMessage);
+						_descriptionTextBlock.Text = String.Format(CultureInfo.CurrentCulture, VideoOS.LPR.Plugin.Resources.Strings.WizardPageAnalyzeSnapshots_Error, errorMessage);
 						_progressBar.Value = _progressBar.Maximum;
 						_progressBar.Foreground = new System.Windows.Media.SolidColorBrush(System.Windows.Media.Colors.Red);
 					}
@@ -201,14 +201,14 @@ namespace VideoOS.LPR.Plugin.Admin.Wizard.WizardPages
 			switch (errorCode)
 			{
 				case ErrorCode.EventServerNotResponding:
-					return Resources.Strings.WizardPageAnalyzeSnapshots_EventServerNotResponding;
+					return VideoOS.LPR.Plugin.Resources.Strings.WizardPageAnalyzeSnapshots_EventServerNotResponding;
 				case ErrorCode.LprPluginNotResponding:
-					return Resources.Strings.WizardPageAnalyzeSnapshots_LPRServerNotResponding;
+					return VideoOS.LPR.Plugin.Resources.Strings.WizardPageAnalyzeSnapshots_LPRServerNotResponding;
 				case ErrorCode.GeneralEventServerError:
 				case ErrorCode.NotAuthorized:
-					return Resources.Strings.WizardPageAnalyzeSnapshots_EventServerError;
+					return VideoOS.LPR.Plugin.Resources.Strings.WizardPageAnalyzeSnapshots_EventServerError;
 				default:
-					return Resources.Strings.WizardPageAnalyzeSnapshots_LPRServerError;
+					return VideoOS.LPR.Plugin.Resources.Strings.WizardPageAnalyzeSnapshots_LPRServerError;
 			}
 		}
 

@@ -71,7 +71,7 @@ namespace VideoOS.LPR.Plugin.Admin.Wizard.WizardPages
 				// enabled, since the constructor disables and hides all buttons.
 				if (result == null)
 				{
-					_progressTextBlock.Text = Resources.Strings.WizardPageAutoConfigureProgress_ProgressTextAutoConfigureProgressFailed;
+					_progressTextBlock.Text = VideoOS.LPR.Plugin.Resources.Strings.WizardPageAutoConfigureProgress_ProgressTextAutoConfigureProgressFailed;
 					_progressBar.IsIndeterminate = false;
 					_progressBar.SetValue(ForegroundProperty, new System.Windows.Media.SolidColorBrush(System.Windows.Media.Colors.Red));
 					EnableBackwardNavigation = true;

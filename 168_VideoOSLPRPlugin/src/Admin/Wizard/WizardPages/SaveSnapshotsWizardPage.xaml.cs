@@ -81,7 +81,7 @@ namespace VideoOS.LPR.Plugin.Admin.Wizard.WizardPages
             // re-enabled, but forward stays disabled.
             if (result == false)
             {
-                _progressTextBlock.Text = Resources.Strings.WizardPageSaveSnapshots_ProgressTextSaveSnapshotsFailed;
+                _progressTextBlock.Text = VideoOS.LPR.Plugin.Resources.Strings.WizardPageSaveSnapshots_ProgressTextSaveSnapshotsFailed;
                 _progressBar.IsIndeterminate = false;
                 _progressBar.SetValue(System.Windows.Controls.ProgressBar.ForegroundProperty, new SolidColorBrush(Colors.Red));
 

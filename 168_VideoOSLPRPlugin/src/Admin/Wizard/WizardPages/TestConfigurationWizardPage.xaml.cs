@@ -37,7 +37,7 @@ namespace VideoOS.LPR.Plugin.Admin.Wizard.WizardPages
             // progress area keeps a fixed width and the arrow buttons do not shift as the index
             // changes.
             _progressFillerTextBlock.Text = string.Format(System.Globalization.CultureInfo.InvariantCulture,
-                                                          Resources.Strings.WizardPageValidateSnapshots_ProgressTextValidating,
+                                                          VideoOS.LPR.Plugin.Resources.Strings.WizardPageValidateSnapshots_ProgressTextValidating,
                                                           999, 999);
         }
 
@@ -157,9 +157,9 @@ namespace VideoOS.LPR.Plugin.Admin.Wizard.WizardPages
                 _noRecognitionResult.Visibility = Visibility.Collapsed;
                 _recognitionResultGrid.Visibility = Visibility.Visible;
                 _processingTimeTextBlock.Text = recognitionResult.RecognitionTime == null
-                                                ? Resources.Strings.WizardTestConfiguration_NoValue
+                                                ? VideoOS.LPR.Plugin.Resources.Strings.WizardTestConfiguration_NoValue
                                                 : string.Format(System.Globalization.CultureInfo.CurrentCulture,
-                                                    Resources.Strings.
+                                                    VideoOS.LPR.Plugin.Resources.Strings.
                                                         WizardTestConfiguration_RecognitionTimeValue,
                                                     recognitionResult.RecognitionTime.Value.TotalMilliseconds);
 
@@ -190,7 +190,7 @@ namespace VideoOS.LPR.Plugin.Admin.Wizard.WizardPages
                     _heightTextBlock.Text = result.CharacterHeight.ToString("P1",
                                                                             System.Globalization.CultureInfo.CurrentCulture);
                     _configdenceTextBlock.Text = result.Confidence == null
-                                                     ? Resources.Strings.WizardTestConfiguration_NoValue
+                                                     ? VideoOS.LPR.Plugin.Resources.Strings.WizardTestConfiguration_NoValue
                                                      : result.Confidence.Value.ToString("P0",
                                                                                         System.Globalization.CultureInfo
                                                                                                .CurrentCulture);
@@ -246,7 +246,7 @@ namespace VideoOS.LPR.Plugin.Admin.Wizard.WizardPages
             }
 
             _progressTextBlock.Text = string.Format(System.Globalization.CultureInfo.InvariantCulture,
-                                                    Resources.Strings.WizardPageValidateSnapshots_ProgressTextValidating,
+                                                    VideoOS.LPR.Plugin.Resources.Strings.WizardPageValidateSnapshots_ProgressTextValidating,
                                                     _currentSnapshotIndex + 1, Snapshots.Count);
 
             _previousSnapshotButton.IsEnabled = _currentSnapshotIndex > 0;
