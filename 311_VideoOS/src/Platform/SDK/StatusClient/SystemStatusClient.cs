@@ -5,7 +5,7 @@ using System.Collections.ObjectModel;
 using System.Runtime.Caching;
 using VideoOS.Platform.Messaging;
 using VideoOS.Platform.SDK.Config;
-using VideoOS.Platform.SDK.Environment;
+using static VideoOS.Platform.SDK.Environment;
 using VideoOS.Platform.SDK.Interface;
 using VideoOS.Platform.SDK.Platform;
 using VideoOS.Platform.SDK.StatusClient.StatusEventArgs;

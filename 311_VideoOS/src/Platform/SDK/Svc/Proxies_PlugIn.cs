@@ -3,7 +3,7 @@ using System.CodeDom.Compiler;
 using System.ComponentModel;
 using System.Xml.Serialization;
 using System.ServiceModel;
-using VideoOS.Platform.SDK.Environment;
+using static VideoOS.Platform.SDK.Environment;
 using VideoOS.Platform.Util;
 
 #pragma warning disable 1591

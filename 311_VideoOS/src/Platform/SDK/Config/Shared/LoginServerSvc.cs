@@ -11,7 +11,7 @@ using System.Xml;
 using VideoOS.Common.Proxy.Server.WCF.Net;
 using VideoOS.IdentityServer.Common.Exceptions;
 using VideoOS.Platform.License;
-using VideoOS.Platform.SDK.Environment;
+using static VideoOS.Platform.SDK.Environment;
 using VideoOS.Platform.SDK.Interface;
 using VideoOS.Platform.SDK.Platform;
 using VideoOS.Platform.SDK.Proxy;
