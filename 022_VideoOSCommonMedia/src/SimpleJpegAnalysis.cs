@@ -9,7 +9,7 @@ namespace VideoOS.Common.Media
         /// <summary>
         /// Analyzes a frame and determines whether the frame is a jpeg frame.
         /// </summary>
-        public bool IsJpeg(IFrame frame)
+        public bool IsJpeg(global::VideoOS.Common.Integration.Media.IFrame frame)
         {
             if (frame is null)
             {
@@ -28,7 +28,7 @@ namespace VideoOS.Common.Media
             }
         }
 
-        public VideoFrameJpegInfo FindVideoFrameJpegInfo(IFrame frame)
+        public VideoFrameJpegInfo FindVideoFrameJpegInfo(global::VideoOS.Common.Integration.Media.IFrame frame)
         {
             if (frame is null)
             {

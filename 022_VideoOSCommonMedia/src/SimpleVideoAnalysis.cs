@@ -17,7 +17,7 @@ namespace VideoOS.Common.Media
         /// Finds information about the first keyframe from the list.
         /// </summary>
         /// <param name="keyframe">Keyframe that will be analyzed.</param>
-        public VideoFrameInfo FindVideoFrameInfo(IFrame keyframe)
+        public VideoFrameInfo FindVideoFrameInfo(global::VideoOS.Common.Integration.Media.IFrame keyframe)
         {
             if (keyframe is null)
             {
@@ -49,7 +49,7 @@ namespace VideoOS.Common.Media
         /// Finds the size of the video frame.
         /// </summary>
         /// <param name="keyframe">Keyframe to analyze.</param>
-        public VideoSize FindVideoSize(IFrame keyframe)
+        public VideoSize FindVideoSize(global::VideoOS.Common.Integration.Media.IFrame keyframe)
         {
             if (keyframe is null)
             {
