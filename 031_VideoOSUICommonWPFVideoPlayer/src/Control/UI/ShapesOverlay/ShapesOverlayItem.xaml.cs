@@ -13,7 +13,7 @@ namespace VideoOS.UI.Common.WPF.VideoPlayer.Control.UI.ShapesOverlay
         private ShapesOverlayItemModel _shapesOverlayItemModel;
 
         private System.Windows.Int32Rect _lastImageViewport = System.Windows.Int32Rect.Empty;
-        private ImageInfo _imageInfo = VideoPlayer.ImageInfo.Empty;
+        private ImageInfo _imageInfo = ImageInfo.Empty;
         #endregion
 
         /// <summary>
@@ -101,7 +101,7 @@ namespace VideoOS.UI.Common.WPF.VideoPlayer.Control.UI.ShapesOverlay
 
             // The viewport is recorded before this check, so incomplete image info leaves the
             // canvas at its last position and size.
-            if (ImageInfo == VideoPlayer.ImageInfo.Empty ||
+            if (ImageInfo == ImageInfo.Empty ||
                 ImageInfo.ImageViewport == Int32Rect.Empty ||
                 ImageInfo.OriginalImageSize == System.Drawing.Size.Empty)
             {
