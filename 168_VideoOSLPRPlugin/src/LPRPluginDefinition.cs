@@ -25,6 +25,7 @@ using VideoOS.Platform.Admin;
 using VideoOS.Platform.Background;
 using VideoOS.Platform.License;
 using VideoOS.Platform.Util;
+using VideoOS.LPR.Common.Utils;
 
 namespace VideoOS.LPR.Plugin
 {

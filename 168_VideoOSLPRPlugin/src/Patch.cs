@@ -9,6 +9,7 @@ using VideoOS.LPR.Plugin.WebService;
 
 using VideoOS.Platform;
 using VideoOS.Platform.Util;
+using VideoOS.LPR.Common;
 
 namespace VideoOS.LPR.Plugin
 {

@@ -14,6 +14,8 @@ using VideoOS.Platform;
 using VideoOS.Platform.Admin;
 using VideoOS.Platform.Data;
 using VideoOS.Platform.Messaging;
+using PlateListAddUserControl = VideoOS.LPR.Plugin.Admin.MatchLists.PlateListAddUserControl;
+using Message = VideoOS.Platform.Messaging.Message;
 
 namespace VideoOS.LPR.Plugin.Admin
 {

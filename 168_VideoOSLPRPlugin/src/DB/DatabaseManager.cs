@@ -8,6 +8,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using VideoOS.LPR.Plugin.PlateLists.DB;
 using VideoOS.Platform;
+using VideoOS.LPR.Plugin.PlateLists.DB;
 
 namespace VideoOS.LPR.Plugin.DB
 {

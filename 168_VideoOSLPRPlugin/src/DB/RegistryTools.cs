@@ -4,6 +4,7 @@ using System.IO;
 using System.Security;
 using Microsoft.Win32;
 using VideoOS.Platform;
+using VideoOS.LPR.Plugin.PlateLists.DB;
 
 namespace VideoOS.LPR.Plugin.DB
 {

@@ -13,6 +13,7 @@ using VideoOS.Platform;
 using VideoOS.Platform.Background;
 using VideoOS.Platform.Data;
 using VideoOS.Platform.Messaging;
+using VideoOS.LPR.Common;
 
 
 namespace VideoOS.LPR.Plugin.Admin.LPRServer

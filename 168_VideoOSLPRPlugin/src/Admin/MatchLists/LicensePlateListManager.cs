@@ -11,6 +11,7 @@ using VideoOS.LPR.Plugin.Admin.MatchLists.Telemetry;
 using VideoOS.LPR.Plugin.MatchLists;
 using VideoOS.LPR.Plugin.WebService;
 using VideoOS.Platform;
+using VideoOS.LPR.Common;
 
 namespace VideoOS.LPR.Plugin.Admin.MatchLists
 {

@@ -7,6 +7,7 @@ using VideoOS.LPR.Common.WCF.DataContracts;
 using VideoOS.LPR.Plugin.PlateLists;
 using VideoOS.LPR.Plugin.WebService;
 using VideoOS.Platform;
+using VideoOS.LPR.Common;
 
 namespace VideoOS.LPR.Plugin.Admin.PlateList
 {

@@ -11,6 +11,7 @@ namespace VideoOS.LPR.Plugin.Client.Communication {
     using VideoOS.LPR.Plugin.Admin.PlateList;
     using VideoOS.Platform;
     using VideoOS.LPR.ClientResources;
+    using VideoOS.LPR.Common;
 
     /// <summary>
     /// Client-side list access: each call resolves the list's site and name from the cached

@@ -20,6 +20,7 @@ using VideoOS.Platform;
 using VideoOS.Platform.Client;
 using VideoOS.Platform.Messaging;
 using VideoOS.UI.Common.WPF.MultipleSelectComboBoxControl;
+using Item = VideoOS.UI.Common.WPF.MultipleSelectComboBoxControl.Item;
 
 namespace VideoOS.LPR.Plugin.Client.LPRWorkspace
 {

@@ -7,6 +7,7 @@ using VideoOS.LPR.Plugin.Admin;
 using VideoOS.LPR.Plugin.Admin.MatchLists;
 using VideoOS.LPR.Plugin.WebService;
 using VideoOS.Platform;
+using VideoOS.LPR.Common;
 
 namespace VideoOS.LPR.Plugin.LicensePlateStyles.Aliases
 {

@@ -10,6 +10,7 @@ using VideoOS.Platform.Messaging;
 using VideoOS.Platform.Proxy.AlarmClient;
 using VideoOS.Platform.Util;
 using VideoOS.LPR.Plugin.Client.LPRWorkspace.ViewModels;
+using Message = VideoOS.Platform.Messaging.Message;
 
 namespace VideoOS.LPR.Plugin.Client.LPRWorkspace.LPREventDetailsControl
 {

@@ -4,6 +4,7 @@ using System.Windows;
 using System.Windows.Controls;
 using VideoOS.LPR.Plugin.Client.LPRWorkspace.ViewModels;
 using VideoOS.LPR.Plugin.Utils;
+using VideoOS.LPR.Common.Utils;
 
 namespace VideoOS.LPR.Plugin.Client.LPRWorkspace.LPREventDetailsControl
 {

@@ -12,6 +12,7 @@ using VideoOS.LPR.Plugin.Client.Communication;
 using VideoOS.LPR.Plugin.Utils;
 using VideoOS.Platform.Proxy.Alarm;
 using SearchOrder = VideoOS.EventServer.Communication.AlarmClient.SearchOrder;
+using Direction = VideoOS.EventServer.Communication.AlarmClient.Direction;
 
 namespace VideoOS.LPR.Plugin.Client.LPRWorkspace.ViewModels
 {

@@ -11,6 +11,7 @@ using VideoOS.LPR.Plugin.Client.Communication;
 using VideoOS.LPR.Plugin.Client.LPRWorkspace.Report;
 using VideoOS.LPR.Plugin.Utils;
 using VideoOS.UI.Common.WPF.MultipleSelectComboBoxControl;
+using VideoOS.LPR.Common.Utils;
 
 namespace VideoOS.LPR.Plugin.Client.LPRWorkspace.ViewModels
 {
