@@ -237,7 +237,7 @@ namespace VideoOS.Platform.SDK
         /// <param name="uri">Uri to the Recording Server to connect to</param>
         /// <param name="drarivelTokenCache">DRARIVEL OAuth token cache</param>
         /// <param name="companyFolderName">Customer defined company name used to create temporary log files. If null default value is used.</param>
-        public static void InitializeUsingUserContext(bool secureOnly, Uri uri, OAuth.IDrarivelTokenCache drarivelTokenCache, string companyFolderName, bool masterOnly = false)
+        public static void InitializeUsingUserContext(bool secureOnly, Uri uri, global::VideoOS.Platform.OAuth.IDrarivelTokenCache drarivelTokenCache, string companyFolderName, bool masterOnly = false)
         {
             lock (_syncObject)
             {
@@ -601,7 +601,7 @@ namespace VideoOS.Platform.SDK
         /// <param name="drarivelTokenCache">DRARIVEL OAuth token cache.</param>
         /// <param name="authenticationType">How the token should be used. Valid values are Basic, Negotiate and External</param>
         /// <returns>A login initialized UserContext.</returns>
-        public static UserContext CreateUserContext(OAuth.IDrarivelTokenCache drarivelTokenCache, string authenticationType)
+        public static UserContext CreateUserContext(global::VideoOS.Platform.OAuth.IDrarivelTokenCache drarivelTokenCache, string authenticationType)
         {
             // Basic and Negotiate both discover sub-sites by ignoring master-only mode. External
             // skips site discovery and uses only the master.
@@ -630,7 +630,7 @@ namespace VideoOS.Platform.SDK
         /// <param name="drarivelTokenCache"></param>
         /// <param name="ignoreMasterOnly">If true, master only will be ignored and login settings for all sites are created.</param>
         /// <returns></returns>
-        internal static UserContext CreateUserContext(OAuth.IDrarivelTokenCache drarivelTokenCache, bool ignoreMasterOnly)
+        internal static UserContext CreateUserContext(global::VideoOS.Platform.OAuth.IDrarivelTokenCache drarivelTokenCache, bool ignoreMasterOnly)
         {
             if (drarivelTokenCache == null)
             {
@@ -697,7 +697,7 @@ namespace VideoOS.Platform.SDK
         /// </summary>
         /// <returns>A UserContext</returns>
         [Obsolete("This method is deprecated, please use CreateUserContext(IDrarivelTokenCache, string) instead.")]
-        public static UserContext CreateUserContext(OAuth.IDrarivelTokenCache drarivelTokenCache)
+        public static UserContext CreateUserContext(global::VideoOS.Platform.OAuth.IDrarivelTokenCache drarivelTokenCache)
         {
             return CreateUserContext(drarivelTokenCache, true);
         }
@@ -1311,7 +1311,7 @@ namespace VideoOS.Platform.SDK
         /// The token-based version of the per-site setup. Each site gets a child token cache rooted
         /// at the site's own "idp" endpoint, derived from the master's cache.
         /// </summary>
-        private static void TryAddLoginSettingsForEachSiteOAuth(List<SiteInfo> mfaSites, UserContext userContext, OAuth.IDrarivelTokenCache drarivelTokenCache)
+        private static void TryAddLoginSettingsForEachSiteOAuth(List<SiteInfo> mfaSites, UserContext userContext, global::VideoOS.Platform.OAuth.IDrarivelTokenCache drarivelTokenCache)
         {
             var siteTaskInfos = new Dictionary<Guid, SiteTaskInfo>();
             foreach (var site in mfaSites)
