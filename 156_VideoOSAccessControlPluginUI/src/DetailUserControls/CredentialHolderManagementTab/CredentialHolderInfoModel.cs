@@ -15,7 +15,7 @@ using VideoOS.AccessControl.Plugin.UI.ModalDialog;
 using VideoOS.Platform;
 using VideoOS.Platform.AccessControl.Internal.AccessControlSystem;
 using VideoOS.Platform.Data;
-using VideoOS.Platform.Util.SecurityAccess;
+using static VideoOS.Platform.Util.SecurityAccess;
 using VideoOS.UI.Common.WPF.Utils.Converters;
 using VideoOS.UI.Common.WPF.Utils.MvvmHelpers;
 using Rectangle = System.Drawing.Rectangle;

@@ -10,7 +10,7 @@ using VideoOS.Platform;
 using VideoOS.Platform.AccessControl.Internal;
 using VideoOS.Platform.AccessControl.Internal.AccessControlSystem;
 using VideoOS.Platform.Util;
-using VideoOS.Platform.Util.SecurityAccess;
+using static VideoOS.Platform.Util.SecurityAccess;
 using MessageUtils = VideoOS.AccessControl.Plugin.UI.ModalDialog.Utils;
 
 namespace VideoOS.AccessControl.Plugin.UI.DetailUserControls.GeneralTab

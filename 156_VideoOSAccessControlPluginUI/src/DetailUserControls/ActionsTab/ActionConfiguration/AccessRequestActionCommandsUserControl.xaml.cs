@@ -10,7 +10,7 @@ using VideoOS.Platform;
 using VideoOS.Platform.AccessControl.Internal;
 using VideoOS.Platform.AccessControl.Internal.AccessControlElements;
 using VideoOS.Platform.AccessControl.Internal.AccessControlSystem;
-using VideoOS.Platform.AccessControl.Internal.Data.Rule.AccessRequestRuleAction;
+using static VideoOS.Platform.AccessControl.Internal.Data.Rule.AccessRequestRuleAction;
 using VideoOS.Platform.AccessControl.Internal.Util;
 using VideoOS.Platform.UI;
 using Category = VideoOS.Platform.Admin.Category;
