@@ -50,6 +50,14 @@ namespace VideoOS.Common.Integration.LicenseInfo
         }
 
         /// <summary>
+        /// Create ILicenseReader
+        /// </summary>
+        public static ILicenseReader CreateLicenseReader()
+        {
+            return new LicenseReader();
+        }
+
+        /// <summary>
         /// Create ILicenseImporter
         /// </summary>
         public static ILicenseImporter CreateLicenseImporter()

@@ -3,6 +3,7 @@ using VideoOS.Common.Crypto;
 using VideoOS.Common.Integration;
 using VideoOS.Common.Integration.LicenseInfo;
 using VideoOS.Common.SharedComponent;
+using VideoOS.Common.Utilities.Cryptography;
 using VideoOS.SqlUpdate.Core.Common;
 using VideoOS.SqlUpdate.Core.Providers;
 using VideoOS.SqlUpdate.Core.Services;
