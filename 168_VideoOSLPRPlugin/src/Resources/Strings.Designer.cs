@@ -1731,5 +1731,131 @@ namespace VideoOS.LPR.Plugin.Resources {
                 return ResourceManager.GetString("WizardTestConfiguration_Title", resourceCulture);
             }
         }
+        
+        public static string AdvancedSettings_Unrestricted {
+            get {
+                return ResourceManager.GetString("AdvancedSettings_Unrestricted", resourceCulture);
+            }
+        }
+        
+        public static string ErrorCodeAuthenticationError {
+            get {
+                return ResourceManager.GetString("ErrorCodeAuthenticationError", resourceCulture);
+            }
+        }
+        
+        public static string ErrorCodeEventServerCommunicationError {
+            get {
+                return ResourceManager.GetString("ErrorCodeEventServerCommunicationError", resourceCulture);
+            }
+        }
+        
+        public static string ErrorCodeEventServerNotRegistered {
+            get {
+                return ResourceManager.GetString("ErrorCodeEventServerNotRegistered", resourceCulture);
+            }
+        }
+        
+        public static string ErrorCodeImageServerCommunicationError {
+            get {
+                return ResourceManager.GetString("ErrorCodeImageServerCommunicationError", resourceCulture);
+            }
+        }
+        
+        public static string ErrorCodeLPRServerCommunicationError {
+            get {
+                return ResourceManager.GetString("ErrorCodeLPRServerCommunicationError", resourceCulture);
+            }
+        }
+        
+        public static string ErrorCodeLPRServerNotRegistered {
+            get {
+                return ResourceManager.GetString("ErrorCodeLPRServerNotRegistered", resourceCulture);
+            }
+        }
+        
+        public static string ErrorCodeUnknownError {
+            get {
+                return ResourceManager.GetString("ErrorCodeUnknownError", resourceCulture);
+            }
+        }
+        
+        public static string LicensePlateAliasWindow_AliasCannotBeEmptyDescription {
+            get {
+                return ResourceManager.GetString("LicensePlateAliasWindow_AliasCannotBeEmptyDescription", resourceCulture);
+            }
+        }
+        
+        public static string LicensePlateAliasWindow_AliasCannotBeEmptyTitle {
+            get {
+                return ResourceManager.GetString("LicensePlateAliasWindow_AliasCannotBeEmptyTitle", resourceCulture);
+            }
+        }
+        
+        public static string LicensePlateAliasWindow_DuplicatedAliasMessageBoxDescription {
+            get {
+                return ResourceManager.GetString("LicensePlateAliasWindow_DuplicatedAliasMessageBoxDescription", resourceCulture);
+            }
+        }
+        
+        public static string LicensePlateAliasWindow_DuplicatedAliasMessageBoxTitle {
+            get {
+                return ResourceManager.GetString("LicensePlateAliasWindow_DuplicatedAliasMessageBoxTitle", resourceCulture);
+            }
+        }
+        
+        public static string MatchListEmptyNameErrorMessage {
+            get {
+                return ResourceManager.GetString("MatchListEmptyNameErrorMessage", resourceCulture);
+            }
+        }
+        
+        public static string MatchListNotUniqueNameErrorMessage {
+            get {
+                return ResourceManager.GetString("MatchListNotUniqueNameErrorMessage", resourceCulture);
+            }
+        }
+        
+        public static string TestSettingsWindowStatusInitializing {
+            get {
+                return ResourceManager.GetString("TestSettingsWindowStatusInitializing", resourceCulture);
+            }
+        }
+        
+        public static string TestSettingsWindowStatusLprRunning {
+            get {
+                return ResourceManager.GetString("TestSettingsWindowStatusLprRunning", resourceCulture);
+            }
+        }
+        
+        public static string TestSettingsWindowStatusLprStarting {
+            get {
+                return ResourceManager.GetString("TestSettingsWindowStatusLprStarting", resourceCulture);
+            }
+        }
+        
+        public static string TestSettingsWindowStatusMaxLicensePlatesDetected {
+            get {
+                return ResourceManager.GetString("TestSettingsWindowStatusMaxLicensePlatesDetected", resourceCulture);
+            }
+        }
+        
+        public static string TestSettingsWindowStatusMaxRunTime {
+            get {
+                return ResourceManager.GetString("TestSettingsWindowStatusMaxRunTime", resourceCulture);
+            }
+        }
+        
+        public static string TestSettingsWindowStatusStoppedByServer {
+            get {
+                return ResourceManager.GetString("TestSettingsWindowStatusStoppedByServer", resourceCulture);
+            }
+        }
+        
+        public static string TestSettingsWindowStatusUnknownCamera {
+            get {
+                return ResourceManager.GetString("TestSettingsWindowStatusUnknownCamera", resourceCulture);
+            }
+        }
     }
 }
