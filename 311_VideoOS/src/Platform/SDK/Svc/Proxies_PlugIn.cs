@@ -547,7 +547,7 @@ namespace VideoOS.Platform.SDK.Interface
     }
 
     /// <remarks/>
-    public interface ICameraInfo : IDeviceInfo
+    public interface ICameraInfo : IMediaDeviceInfo
     {
         /// <remarks/>
         double MaxFPS
@@ -731,7 +731,7 @@ namespace VideoOS.Platform.SDK.Interface
     }
 
     /// <remarks/>
-    public interface IMicrophoneInfo : IDeviceInfo
+    public interface IMicrophoneInfo : IMediaDeviceInfo
     {
         /// <remarks/>
         IMicrophoneSecurityInfo MicrophoneSecurity

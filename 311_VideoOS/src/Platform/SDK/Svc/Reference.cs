@@ -423,7 +423,7 @@ namespace VideoOS.Platform.SDK.Interface {
         Guid[] Speakers { get; set; }
     }
     
-    public interface ISpeakerInfo : IDeviceInfo {
+    public interface ISpeakerInfo : IMediaDeviceInfo {
         ISpeakerSecurityInfo SpeakerSecurity { get; set; }
         bool MulticastEnabled { get; set; }
         bool EdgeStorageSupported { get; set; }
