@@ -1,7 +1,7 @@
 using System;
 using System.Data;
 
-using VideoOS.Shared.Configuration.DataSet.ConfigurationDataSet;
+using static VideoOS.Shared.Configuration.DataSet.ConfigurationDataSet;
 
 namespace VideoOS.Shared.Configuration
 {

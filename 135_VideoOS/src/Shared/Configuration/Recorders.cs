@@ -34,7 +34,7 @@ namespace VideoOS.Shared.Configuration
 				description,scanRanges,timeZoneName)) as Recorder;
 		}
 
-		public override VideoOS.Shared.Configuration.CollectionBase.IConfigurationItem GetInstance(DataRow row)
+		public override VideoOS.Shared.Configuration.IConfigurationItem GetInstance(DataRow row)
 		{
 			return new Recorder(_configurationManager, row as DataSet.ConfigurationDataSet.RecordersRow);
 		}

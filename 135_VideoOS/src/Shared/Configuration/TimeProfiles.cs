@@ -32,7 +32,7 @@ namespace VideoOS.Shared.Configuration
 				Xml)) as TimeProfile;
 		}
 
-		public override VideoOS.Shared.Configuration.CollectionBase.IConfigurationItem GetInstance(DataRow row)
+		public override VideoOS.Shared.Configuration.IConfigurationItem GetInstance(DataRow row)
 		{
 			return new TimeProfile(_configurationManager, row as DataSet.ConfigurationDataSet.TimeProfilesRow);
 		}
