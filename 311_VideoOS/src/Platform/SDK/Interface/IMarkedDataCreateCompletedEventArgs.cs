@@ -1,0 +1,7 @@
+namespace VideoOS.Platform.SDK.Interface
+{
+    public interface IMarkedDataCreateCompletedEventArgs : IAsyncCompletedEventArgs
+    {
+        IMarkedDataResult Result { get; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace VideoOS.Platform.SDK.Interface
+{
+    public interface IMarkedDataGetCompletedEventArgs : IAsyncCompletedEventArgs
+    {
+        IMarkedData Result { get; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace VideoOS.Platform.SDK.Interface
+{
+    public interface IMarkedDataGetNewReferenceCompletedEventArgs : IAsyncCompletedEventArgs
+    {
+        IMarkedDataReference Result { get; }
+    }
+}
