@@ -1,5 +1,8 @@
 namespace VideoOS.Platform.SDK.Interface
 {
+    /// <summary>
+    /// The rights of the user on a device, common to the camera, microphone and speaker security infos.
+    /// </summary>
     public interface IDeviceSecurityInfo
     {
         bool BookmarkAdd { get; set; }
@@ -10,14 +13,10 @@ namespace VideoOS.Platform.SDK.Interface
         bool ExportDatabase { get; set; }
         bool GetSequences { get; set; }
         bool Live { get; set; }
-        bool RestrictedMediaCreate { get; set; }
-        bool RestrictedMediaRemove { get; set; }
-        bool RestrictedMediaView { get; set; }
         bool RetentionCreate { get; set; }
         bool RetentionRemove { get; set; }
         bool RetentionView { get; set; }
         bool RetrieveEdgeRecordings { get; set; }
         bool StartRecording { get; set; }
-        bool StopRecording { get; set; }
     }
 }

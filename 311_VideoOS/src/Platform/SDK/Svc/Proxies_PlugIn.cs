@@ -620,7 +620,7 @@ namespace VideoOS.Platform.SDK.Interface
     }
 
     /// <remarks/>
-    public interface ICameraSecurityInfo
+    public interface ICameraSecurityInfo : IDeviceSecurityInfo
     {
         /// <remarks/>
         bool Live
@@ -758,7 +758,7 @@ namespace VideoOS.Platform.SDK.Interface
     }
 
     /// <remarks/>
-    public interface IMicrophoneSecurityInfo
+    public interface IMicrophoneSecurityInfo : IDeviceSecurityInfo
     {
         /// <remarks/>
         bool Live

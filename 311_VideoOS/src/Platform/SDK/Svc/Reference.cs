@@ -433,7 +433,7 @@ namespace VideoOS.Platform.SDK.Interface {
     /// Each flag grants one separate right. For example, Live does not imply Browse, and
     /// BookmarkView does not imply BookmarkAdd.
     /// </summary>
-    public interface ISpeakerSecurityInfo {
+    public interface ISpeakerSecurityInfo : IDeviceSecurityInfo {
         bool Live { get; set; }
         bool Browse { get; set; }
         bool Speak { get; set; }
