@@ -22,6 +22,13 @@ internal static unsafe class Module1
 
     public static void DestroyDiscovery(DiscoveryInterface* discovery) => DriverProxy.DestroyDiscovery(discovery);
 
+    public static void* LoadDriverLibrary(string driverDll, out uint error) => DriverProxy.LoadDriverLibrary(driverDll, out error);
+
+    public static uint CallDriverLibrary(void* library, string function, object[] arguments, out object[] results) =>
+        DriverProxy.CallDriverLibrary(library, function, arguments, out results);
+
+    public static void FreeDriverLibrary(void* library) => DriverProxy.FreeDriverLibrary(library);
+
     public static uint GetProxyErrorCode(uint error) => DriverProxy.GetProxyErrorCode(error);
 
     public static void DeleteNative(void* block) => DriverProxy.DeleteNative(block);

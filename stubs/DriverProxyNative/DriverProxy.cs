@@ -72,6 +72,25 @@ namespace DriverProxyNative
         {
         }
 
+        /// <summary>Loads a device pack's driver library to read its definition; no device pack can be
+        /// loaded here.</summary>
+        public static void* LoadDriverLibrary(string driverDll, out uint error)
+        {
+            error = ProxyNotRunning;
+            return null;
+        }
+
+        /// <summary>Calls a function of a loaded driver library; none is ever loaded here.</summary>
+        public static uint CallDriverLibrary(void* library, string function, object[] arguments, out object[] results)
+        {
+            results = null;
+            return ProxyNotRunning;
+        }
+
+        public static void FreeDriverLibrary(void* library)
+        {
+        }
+
         /// <summary>The proxy's own code, below the category byte.</summary>
         public static uint GetProxyErrorCode(uint error)
         {
