@@ -1,5 +1,4 @@
 using System;
-using VideoOS.Common.Integration.Text;
 using VideoOS.Common.Integration.DeviceDiscovery;
 namespace VideoOS.IO.Drivers {
     /// <summary>

@@ -9,7 +9,6 @@ using System.Reflection;
 using VideoOS.Common.Integration.Definition;
 using VideoOS.Common.Integration.DeviceDiscovery;
 using VideoOS.Common.Integration.Drivers;
-using VideoOS.Common.Integration.Log;
 using VideoOS.IO.Drivers.Interop;
 
 namespace VideoOS.IO.Drivers

@@ -13,6 +13,7 @@ using System.Xml;
 using System.Xml.Schema;
 using VideoOS.Common.Integration;
 using VideoOS.Common.Integration.Definition;
+using VideoOS.Common.Integration.Command;
 using VideoOS.Common.Integration.Drivers;
 
 namespace VideoOS.IO.Drivers

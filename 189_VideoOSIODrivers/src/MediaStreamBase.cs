@@ -1,6 +1,6 @@
 using System;
 using VideoOS.Common.Integration;
-using VideoOS.Common.Integration.Diagnostics;
+using VideoOS.Vms.Utilities.Diagnostics;
 using VideoOS.Common.Integration.Drivers;
 using VideoOS.Common.Integration.Definition;
 using VideoOS.Platform.Primitives;
