@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.Runtime.InteropServices;
-using Microsoft.Extensions.Logging;
 using VideoOS.Toolkit;
 using VideoOS.UI.Common.WPF.VideoPlayer.Util;
 
@@ -151,9 +150,8 @@ namespace VideoOS.UI.Common.WPF.VideoPlayer.Toolkit
                     _sourceIds[id] = add.SourceId;
                 }
             }
-            catch (ToolkitException ex)
+            catch (ToolkitException)
             {
-                VideoPlayer.Logger?.LogError("The renderer refused the source configuration: {ExceptionMessage}", ex.Message);
                 SourceStateChanged(this, new SourceStateEventArgs(add.SourceId, new ConnectionState(ConnectionStateState.ConnectionFailed, ConnectionStateFlags.None)));
             }
         }
