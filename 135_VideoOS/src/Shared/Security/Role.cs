@@ -1,6 +1,6 @@
 using System;
 using VideoOS.Shared.Configuration;
-using VideoOS.Shared.Security.DataSet.SecurityDataset;
+using static VideoOS.Shared.Security.DataSet.SecurityDataset;
 
 namespace VideoOS.Shared.Security
 {

@@ -1,5 +1,5 @@
 using System;
-using VideoOS.Shared.Security.DataSet.SecurityDataset;
+using static VideoOS.Shared.Security.DataSet.SecurityDataset;
 
 namespace VideoOS.Shared.Security
 {
