@@ -39,6 +39,21 @@ namespace VideoOS.LPR.Common.Config
         Size FixedMaskSize { get; }
 
         /// <summary>
+        /// Gets or sets the reading direction: the rotation of the plates in degrees.
+        /// </summary>
+        int Angle { get; set; }
+
+        /// <summary>
+        /// Gets or sets whether the image is mirrored.
+        /// </summary>
+        bool Flipped { get; set; }
+
+        /// <summary>
+        /// Gets or sets whether the colors of the image are inverted.
+        /// </summary>
+        bool Inverted { get; set; }
+
+        /// <summary>
         /// Applies all the settings of the provided <paramref name="recognitionSettings"/> to this one.
         /// </summary>
         /// <param name="recognitionSettings">The settings to replicate or clone over to this.</param>

@@ -35,6 +35,11 @@ namespace VideoOS.LPR.Common.Config
         /// </summary>
         float PartialRecognitionAvoidance { get; set; }
 
+        /// <summary>
+        /// Gets or sets the confidence above which recognition of a frame stops.
+        /// </summary>
+        float StopRecognitionAbove { get; set; }
+
         void ApplyAll(IStoppingCriterion stoppingCriterion);
     }
 }

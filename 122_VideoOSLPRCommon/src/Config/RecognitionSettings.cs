@@ -12,6 +12,9 @@ namespace VideoOS.LPR.Common.Config
         public Size MaskSize { get; set; }
         public float MaxHeight { get; set; }
         public float MinHeight { get; set; }
+        public int Angle { get; set; }
+        public bool Flipped { get; set; }
+        public bool Inverted { get; set; }
         /// <summary>
         /// Constant 32x32 regardless of MaskSize.
         /// </summary>
@@ -36,6 +39,9 @@ namespace VideoOS.LPR.Common.Config
             MaskSize = recognitionSettings.MaskSize;
             MinHeight = recognitionSettings.MinHeight;
             MaxHeight = recognitionSettings.MaxHeight;
+            Angle = recognitionSettings.Angle;
+            Flipped = recognitionSettings.Flipped;
+            Inverted = recognitionSettings.Inverted;
         }
     }
 
@@ -50,6 +56,9 @@ namespace VideoOS.LPR.Common.Config
         private Size? _maskSize;
         private float? _minHeight;
         private float? _maxHeight;
+        private int? _angle;
+        private bool? _flipped;
+        private bool? _inverted;
 
         public RectangleF Area
         {
@@ -131,6 +140,54 @@ namespace VideoOS.LPR.Common.Config
             }
         }
 
+        public int Angle
+        {
+            get
+            {
+                if (!_angle.HasValue)
+                    _angle = GetProperty("Angle", 0);
+
+                return _angle.Value;
+            }
+            set
+            {
+                _angle = value;
+                SetProperty("Angle", value);
+            }
+        }
+
+        public bool Flipped
+        {
+            get
+            {
+                if (!_flipped.HasValue)
+                    _flipped = GetProperty("Flipped", false);
+
+                return _flipped.Value;
+            }
+            set
+            {
+                _flipped = value;
+                SetProperty("Flipped", value);
+            }
+        }
+
+        public bool Inverted
+        {
+            get
+            {
+                if (!_inverted.HasValue)
+                    _inverted = GetProperty("Inverted", false);
+
+                return _inverted.Value;
+            }
+            set
+            {
+                _inverted = value;
+                SetProperty("Inverted", value);
+            }
+        }
+
         public Size FixedMaskSize => new Size(32, 32);
 
         public RecognitionSettingsItemConfig(System.Collections.Generic.Dictionary<string, string> properties)
@@ -139,7 +196,7 @@ namespace VideoOS.LPR.Common.Config
         }
 
         /// <summary>
-        /// Every assignment goes through a setter, so all five values are written back to the
+        /// Every assignment goes through a setter, so all eight values are written back to the
         /// property dictionary.
         /// </summary>
         public void ApplyAll(IRecognitionSettings recognitionSettings)
@@ -152,6 +209,9 @@ namespace VideoOS.LPR.Common.Config
             MaskSize = recognitionSettings.MaskSize;
             MinHeight = recognitionSettings.MinHeight;
             MaxHeight = recognitionSettings.MaxHeight;
+            Angle = recognitionSettings.Angle;
+            Flipped = recognitionSettings.Flipped;
+            Inverted = recognitionSettings.Inverted;
         }
     }
 }

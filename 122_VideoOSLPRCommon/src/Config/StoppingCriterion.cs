@@ -13,6 +13,7 @@ namespace VideoOS.LPR.Common.Config
         public float DiscardRecognitionsBelow { get; set; }
         public int MaxTimePerFrame { get; set; }
         public float PartialRecognitionAvoidance { get; set; }
+        public float StopRecognitionAbove { get; set; }
 
         public StoppingCriterion()
         {
@@ -34,6 +35,7 @@ namespace VideoOS.LPR.Common.Config
             FrameRate = stoppingCriterion.FrameRate;
             Interlaced = stoppingCriterion.Interlaced;
             PartialRecognitionAvoidance = stoppingCriterion.PartialRecognitionAvoidance;
+            StopRecognitionAbove = stoppingCriterion.StopRecognitionAbove;
         }
     }
 
@@ -49,6 +51,7 @@ namespace VideoOS.LPR.Common.Config
         private float? _frameRate;
         private bool? _interlaced;
         private float? _partialRecognitionAvoidance;
+        private float? _stopRecognitionAbove;
 
         public int MaxTimePerFrame
         {
@@ -146,6 +149,22 @@ namespace VideoOS.LPR.Common.Config
             }
         }
 
+        public float StopRecognitionAbove
+        {
+            get
+            {
+                if (!_stopRecognitionAbove.HasValue)
+                    _stopRecognitionAbove = GetProperty("MinConfidence", -1f);
+
+                return _stopRecognitionAbove.Value;
+            }
+            set
+            {
+                _stopRecognitionAbove = value;
+                SetProperty("MinConfidence", value);
+            }
+        }
+
         public StoppingCriterionItemConfig(System.Collections.Generic.Dictionary<string, string> properties)
             : base(properties, "StoppingCriterion_")
         {
@@ -165,6 +184,7 @@ namespace VideoOS.LPR.Common.Config
             FrameRate = stoppingCriterion.FrameRate;
             Interlaced = stoppingCriterion.Interlaced;
             PartialRecognitionAvoidance = stoppingCriterion.PartialRecognitionAvoidance;
+            StopRecognitionAbove = stoppingCriterion.StopRecognitionAbove;
         }
     }
 }

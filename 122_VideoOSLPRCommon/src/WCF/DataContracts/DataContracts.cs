@@ -117,6 +117,15 @@ namespace VideoOS.LPR.Common.WCF.DataContracts
 		public Size? MaskSize { get; set; }
 
 		[DataMember]
+		public int? Angle { get; set; }
+
+		[DataMember]
+		public bool? Flipped { get; set; }
+
+		[DataMember]
+		public bool? Inverted { get; set; }
+
+		[DataMember]
 		public float? MinHeight { get; set; }
 
 		[DataMember]
@@ -139,6 +148,9 @@ namespace VideoOS.LPR.Common.WCF.DataContracts
 
 		[DataMember]
 		public float? RejectConfidence { get; set; }
+
+		[DataMember]
+		public float? MinConfidence { get; set; }
 
 		[DataMember]
 		public float? FrameRate { get; set; }

@@ -297,15 +297,15 @@ namespace VideoOS.LPR.Plugin.Admin.VideoSource
                 propertyDictionary.Add(Strings.ConfigReportFlipped, videoSourceItem.Config.RecognitionSettings.Flipped ? Strings.ConfigReportTrue : Strings.ConfigReportFalse);
                 propertyDictionary.Add(Strings.ConfigReportColorsInverted, videoSourceItem.Config.RecognitionSettings.Inverted ? Strings.ConfigReportTrue : Strings.ConfigReportFalse);
                 // In the stopping criteria, -1 means no limit is set.
-                propertyDictionary.Add(Strings.ConfigReportTimeLimit, videoSourceItem.Config.StoppingCriterion.TimeLimit == -1 ?
-                    Strings.ConfigReportNone : string.Format(CultureInfo.CurrentCulture, Strings.ConfigReportMilliSecUnit, videoSourceItem.Config.StoppingCriterion.TimeLimit));
+                propertyDictionary.Add(Strings.ConfigReportTimeLimit, videoSourceItem.Config.StoppingCriterion.MaxTimePerFrame == -1 ?
+                    Strings.ConfigReportNone : string.Format(CultureInfo.CurrentCulture, Strings.ConfigReportMilliSecUnit, videoSourceItem.Config.StoppingCriterion.MaxTimePerFrame));
                 // The confidence is a fraction. Example: 0.8 is shown as 80.
-                propertyDictionary.Add(Strings.ConfigReportMinConfidence, videoSourceItem.Config.StoppingCriterion.MinConfidence == -1 ?
-                    Strings.ConfigReportNone : string.Format(CultureInfo.CurrentCulture, Strings.ConfigReportPercentUnit, videoSourceItem.Config.StoppingCriterion.MinConfidence * 100));
+                propertyDictionary.Add(Strings.ConfigReportMinConfidence, videoSourceItem.Config.StoppingCriterion.StopRecognitionAbove == -1 ?
+                    Strings.ConfigReportNone : string.Format(CultureInfo.CurrentCulture, Strings.ConfigReportPercentUnit, videoSourceItem.Config.StoppingCriterion.StopRecognitionAbove * 100));
                 propertyDictionary.Add(Strings.ConfigReportMaxPlates, videoSourceItem.Config.StoppingCriterion.MaxPlates == -1 ?
                     Strings.ConfigReportNone : videoSourceItem.Config.StoppingCriterion.MaxPlates.ToString(NumberFormatInfo.CurrentInfo));
-                propertyDictionary.Add(Strings.ConfigReportRejectConfidence, videoSourceItem.Config.StoppingCriterion.RejectConfidence == -1 ?
-                    Strings.ConfigReportNone : string.Format(CultureInfo.CurrentCulture, Strings.ConfigReportPercentUnit, videoSourceItem.Config.StoppingCriterion.RejectConfidence * 100));
+                propertyDictionary.Add(Strings.ConfigReportRejectConfidence, videoSourceItem.Config.StoppingCriterion.DiscardRecognitionsBelow == -1 ?
+                    Strings.ConfigReportNone : string.Format(CultureInfo.CurrentCulture, Strings.ConfigReportPercentUnit, videoSourceItem.Config.StoppingCriterion.DiscardRecognitionsBelow * 100));
                 propertyDictionary.Add(Strings.ConfigReportLicensePlateLists, string.Join(", ", GetLicensePlateListNames(videoSourceItem.Config.LicensePlateLists)));
                 
                 propertyDictionary.Add(Strings.ConfigReportCountryModules, string.Join(", ", videoSourceItem.Config.CountryModules));

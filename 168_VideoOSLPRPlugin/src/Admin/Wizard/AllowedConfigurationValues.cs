@@ -23,6 +23,7 @@ namespace VideoOS.LPR.Plugin.Admin.Wizard
         private readonly ReadOnlyCollection<float> _allowedMinimumConfidence = CreateAllowedMinimumConfidence();
         private readonly ReadOnlyCollection<float> _allowedRejectConfidence = CreateAllowedRejectConfidence();
         private readonly ReadOnlyCollection<float> _allowedCharacterHeights = CreateAllowedCharacterHeights();
+        private readonly ReadOnlyCollection<float> _allowedPartialRecognitionAvoidance = CreateAllowedPartialRecognitionAvoidance();
 
 
         public ReadOnlyCollection<float> AllowedFrameRates { get { return _allowedFrameRates; } }
@@ -31,6 +32,7 @@ namespace VideoOS.LPR.Plugin.Admin.Wizard
         public ReadOnlyCollection<float> AllowedMinimumConfidence { get { return _allowedMinimumConfidence; } }
         public ReadOnlyCollection<float> AllowedRejectConfidence { get { return _allowedRejectConfidence; } }
         public ReadOnlyCollection<float> AllowedCharacterHeights { get { return _allowedCharacterHeights; } }
+        public ReadOnlyCollection<float> AllowedPartialRecognitionAvoidance { get { return _allowedPartialRecognitionAvoidance; } }
 
 
         public float GetBestPossibleFrameRateValue(float value)
@@ -109,6 +111,15 @@ namespace VideoOS.LPR.Plugin.Admin.Wizard
                         .Select(val => val / 100f)
                         .Concat(Enumerable.Repeat(0, 1).Select(f => DisableMinimumConfidence))
                         .ToList());
+        }
+
+        /// <summary>
+        /// Creates a ReadOnlyCollection of the allowed partial recognition avoidance levels.
+        /// </summary>
+        /// <returns>The levels 0 (off, the default) to 5.</returns>
+        private static ReadOnlyCollection<float> CreateAllowedPartialRecognitionAvoidance()
+        {
+            return new ReadOnlyCollection<float>(new[] { 0.0f, 1.0f, 2.0f, 3.0f, 4.0f, 5.0f });
         }
 
         /// <summary>

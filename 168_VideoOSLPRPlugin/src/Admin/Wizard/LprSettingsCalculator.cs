@@ -67,8 +67,8 @@ namespace VideoOS.LPR.Plugin.Admin.Wizard
 
             // The reject confidence below is capped at this same 0.8, so it never exceeds the
             // minimum confidence.
-            calculationResult.StoppingCriterion.MinConfidence = 0.8f;
-            calculationResult.StoppingCriterion.RejectConfidence = CalculcateRejectConfidence(plateRecognitions);
+            calculationResult.StoppingCriterion.StopRecognitionAbove = 0.8f;
+            calculationResult.StoppingCriterion.DiscardRecognitionsBelow = CalculcateRejectConfidence(plateRecognitions);
 
             var mask = CalculateMask(plateRecognitions);
             calculationResult.RecognitionSettings.MaskSize = mask.Size;

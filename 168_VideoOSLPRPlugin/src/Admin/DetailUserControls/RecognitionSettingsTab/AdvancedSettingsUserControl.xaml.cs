@@ -215,7 +215,7 @@ namespace VideoOS.LPR.Plugin.Admin.DetailUserControls.RecognitionSettingsTab
 
         public static SettingsSliderValue GetBestPossibleMaxTimePerFrameValue(int value)
         {
-            var bestAllowedValue = AllowedConfigurationValues.GetBestPossibleMaxTimePerFrameValue(value);
+            var bestAllowedValue = AllowedConfigurationValues.GetBestPossibleTimeLimitValue(value);
             return MaxTimePerFrame[bestAllowedValue];
         }
 
@@ -227,12 +227,12 @@ namespace VideoOS.LPR.Plugin.Admin.DetailUserControls.RecognitionSettingsTab
 
         public static SettingsSliderValue GetBestPossibleStopRecognitionAboveValue(float value)
         {
-            var bestAllowedValue = AllowedConfigurationValues.GetBestPossibleStopRecognitionAboveValue(value);
+            var bestAllowedValue = AllowedConfigurationValues.GetBestPossibleMinConfidenceValue(value);
             return StopRecognitionAbove[bestAllowedValue];
         }
         public static SettingsSliderValue GetBestPossibleDiscardRecognitionsBelowValue(float value)
         {
-            var bestAllowedValue = AllowedConfigurationValues.GetBestPossibleDiscardRecognitionsBelowValue(value);
+            var bestAllowedValue = AllowedConfigurationValues.GetBestPossibleRejectConfidenceValue(value);
             return DiscardRecognitionsBelow[bestAllowedValue];
         }
 
@@ -253,7 +253,7 @@ namespace VideoOS.LPR.Plugin.Admin.DetailUserControls.RecognitionSettingsTab
         private static System.Collections.Generic.Dictionary<float, SettingsSliderValue> InitializeDiscardRecognitionsBelow()
         {
             // -1 is shown as "0"; other values are shown as percentages, so 0.4 shows as "40".
-            return AllowedConfigurationValues.AllowedDiscardRecognitionsBelow.ToDictionary(value => value, value => new SettingsSliderValue { Value = value, DisplayName = value.Equals(-1f) ? "0" : string.Format(System.Globalization.CultureInfo.CurrentCulture, @"{0}", value * 100) });
+            return AllowedConfigurationValues.AllowedRejectConfidence.ToDictionary(value => value, value => new SettingsSliderValue { Value = value, DisplayName = value.Equals(-1f) ? "0" : string.Format(System.Globalization.CultureInfo.CurrentCulture, @"{0}", value * 100) });
         }
         private static System.Collections.Generic.Dictionary<float, SettingsSliderValue> InitializePartialRecognitionAvoidance()
         {
@@ -262,7 +262,7 @@ namespace VideoOS.LPR.Plugin.Admin.DetailUserControls.RecognitionSettingsTab
         private static System.Collections.Generic.Dictionary<float, SettingsSliderValue> InitializeStopRecognitionAbove()
         {
             // -1 is shown as "100", matching its top place in the sorted list.
-            return AllowedConfigurationValues.AllowedStopRecognitionAbove.ToDictionary(value => value, value => new SettingsSliderValue { Value = value, DisplayName = value.Equals(-1f) ? "100" : string.Format(System.Globalization.CultureInfo.CurrentCulture, @"{0}", value * 100) });
+            return AllowedConfigurationValues.AllowedMinimumConfidence.ToDictionary(value => value, value => new SettingsSliderValue { Value = value, DisplayName = value.Equals(-1f) ? "100" : string.Format(System.Globalization.CultureInfo.CurrentCulture, @"{0}", value * 100) });
         }
 
         private static System.Collections.Generic.Dictionary<int, SettingsSliderValue> InitializeMaxPlates()
@@ -273,7 +273,7 @@ namespace VideoOS.LPR.Plugin.Admin.DetailUserControls.RecognitionSettingsTab
         private static System.Collections.Generic.Dictionary<int, SettingsSliderValue> InitializeMaxTimePerFrame()
         {
             // Stored in milliseconds and shown in seconds, for example 1500 shows as "1.5".
-            return AllowedConfigurationValues.AllowedMaxTimePerFrame.ToDictionary(value => value, value => new SettingsSliderValue { Value = value, DisplayName = value == -1 ? Strings.AdvancedSettings_Unrestricted : string.Format(System.Globalization.CultureInfo.CurrentCulture, "{0}", (value / 1000d)) });
+            return AllowedConfigurationValues.AllowedTimeLimits.ToDictionary(value => value, value => new SettingsSliderValue { Value = value, DisplayName = value == -1 ? Strings.AdvancedSettings_Unrestricted : string.Format(System.Globalization.CultureInfo.CurrentCulture, "{0}", (value / 1000d)) });
         }
 
         private static System.Collections.Generic.Dictionary<float, SettingsSliderValue> InitializeFrameRates()

@@ -45,10 +45,10 @@ namespace VideoOS.LPR.Plugin.Admin.Wizard.WizardPages
 			// snapshot.
 			StoppingCriterion = new VideoOS.LPR.Common.Config.StoppingCriterion
 			{
-				TimeLimit = -1,
-				MinConfidence = -1f,
+				MaxTimePerFrame = -1,
+				StopRecognitionAbove = -1f,
 				MaxPlates = 1,
-				RejectConfidence = -1f,
+				DiscardRecognitionsBelow = -1f,
 			};
 		}
 
@@ -171,9 +171,9 @@ namespace VideoOS.LPR.Plugin.Admin.Wizard.WizardPages
 				FrameRate = stoppingCriterion.FrameRate,
 				Interlaced = stoppingCriterion.Interlaced,
 				MaxPlates = stoppingCriterion.MaxPlates,
-				MinConfidence = stoppingCriterion.MinConfidence,
-				RejectConfidence = stoppingCriterion.RejectConfidence,
-				TimeLimit = stoppingCriterion.TimeLimit,
+				MinConfidence = stoppingCriterion.StopRecognitionAbove,
+				RejectConfidence = stoppingCriterion.DiscardRecognitionsBelow,
+				TimeLimit = stoppingCriterion.MaxTimePerFrame,
 			};
 		}
 
