@@ -260,6 +260,10 @@ namespace VideoOS.Common.Integration
         Update = 1,
         MergeSetting = 2,
         ClearExisting = 3,
+        Initial = 4,
+        Merge = 5,
+        OverwriteAll = 6,
+        UpdateOrDelete = 7,
     }
 
     /// <summary>

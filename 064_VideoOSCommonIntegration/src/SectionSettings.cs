@@ -261,8 +261,10 @@ namespace VideoOS.Common.Integration
         }
 
         /// <summary>
-        /// Loads settings from XML. Reload and ClearExisting report every loaded setting (ClearExisting
-        /// drops the settings held before); Update and MergeSetting report only the settings whose value changes.
+        /// Loads settings from XML. Reload, Initial, OverwriteAll and ClearExisting report every loaded
+        /// setting (ClearExisting drops the settings held before); Update, Merge and MergeSetting report
+        /// only the settings whose value changes; UpdateOrDelete does so too and deletes the settings
+        /// that the XML no longer holds.
         /// </summary>
         public void LoadXml(string xml, SettingsLoadMethod loadMethod)
         {
@@ -271,7 +273,9 @@ namespace VideoOS.Common.Integration
             var doc = new XmlDocument { XmlResolver = null };
             doc.LoadXml(xml);
             var changes = new List<SettingChangedEventData>();
-            bool reportAll = loadMethod == SettingsLoadMethod.Reload || loadMethod == SettingsLoadMethod.ClearExisting;
+            bool reportAll = loadMethod == SettingsLoadMethod.Reload || loadMethod == SettingsLoadMethod.ClearExisting
+                || loadMethod == SettingsLoadMethod.Initial || loadMethod == SettingsLoadMethod.OverwriteAll;
+            var loaded = new HashSet<SettingEntry>();
             lock (_data)
             {
                 if (loadMethod == SettingsLoadMethod.ClearExisting)
@@ -303,6 +307,7 @@ namespace VideoOS.Common.Integration
                         SettingEntry entry;
                         if (sectionTable.TryGetValue(cName.InnerText, out entry))
                         {
+                            loaded.Add(entry);
                             string oldValue = entry.Value;
                             entry.Value = value;
                             if (typeId != null)
@@ -314,13 +319,37 @@ namespace VideoOS.Common.Integration
                         {
                             entry = new SettingEntry(section, cName.InnerText, value, typeId);
                             sectionTable.Add(entry);
+                            loaded.Add(entry);
                             changes.Add(new SettingChangedEventData(SettingChangedAction.Added, section, entry.Clone(), null, value));
+                        }
+                    }
+                }
+                if (loadMethod == SettingsLoadMethod.UpdateOrDelete)
+                {
+                    foreach (var pair in _data)
+                    {
+                        foreach (var entry in pair.Value.Where(e => !loaded.Contains(e)).ToList())
+                        {
+                            pair.Value.Remove(entry);
+                            changes.Add(new SettingChangedEventData(SettingChangedAction.Deleted, pair.Key, entry, entry.Value, null));
                         }
                     }
                 }
             }
             if (changes.Count > 0)
                 FireSettingsChanged(new SettingsEventArgs(changes.ToArray()));
+        }
+
+        /// <summary>
+        /// Every setting of every section.
+        /// </summary>
+        public IEnumerable<SettingEntry> AllEntries
+        {
+            get
+            {
+                lock (_data)
+                    return _data.Values.SelectMany(c => c).ToList();
+            }
         }
 
         private SettingsCollection GetOrAddSection(string section)
