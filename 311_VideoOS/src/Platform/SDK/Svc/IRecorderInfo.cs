@@ -9,6 +9,9 @@ namespace VideoOS.Platform.SDK.Interface
     /// <remarks/>
     public interface IRecorderInfo
     {
+        /// <remarks/>
+        IMetadataDeviceInfo[] MetadataDevices { get; set; }
+
 
         /// <remarks/>
         System.Guid RecorderId

@@ -14,6 +14,12 @@ namespace VideoOS.Platform.SDK.Interface
     public interface IConfigurationInfo
     {
         /// <remarks/>
+        IRetentionSettingInfo RetentionSettings { get; set; }
+
+        /// <remarks/>
+        IMetadataDeviceGroupInfo[] MetadataDeviceGroups { get; set; }
+
+        /// <remarks/>
         System.Guid ServerId
         {
             // Identifies the server that produced this configuration; the name and description

@@ -1,0 +1,7 @@
+namespace VideoOS.Platform.SDK.Interface
+{
+    public interface IGetSystemLicenseInfoCompletedEventArgs : IAsyncCompletedEventArgs
+    {
+        ISystemLicenseInfo Result { get; }
+    }
+}
