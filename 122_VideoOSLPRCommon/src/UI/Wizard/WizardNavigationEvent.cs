@@ -4,7 +4,9 @@ namespace VideoOS.LPR.Common.UI.Wizard
     {
         ForwardNavigation,
         BackwardNavigation,
-        WizardCancellation
+        WizardCancellation,
+        // Finishes the wizard from the current page, as its finish button does.
+        ForwardExit
     }
 
     /// <summary>

@@ -159,6 +159,9 @@ namespace VideoOS.LPR.Common.UI.Wizard
                 case NavigationType.WizardCancellation:
                     _cancelButton_OnClick(this, null);
                     break;
+                case NavigationType.ForwardExit:
+                    _finishButton_OnClick(this, null);
+                    break;
             }
         }
 

@@ -391,17 +391,17 @@ namespace VideoOS.LPR.Plugin.Admin.MatchLists
 
                 switch (faultException.ErrorCode)
                 {
-                    case ErrorCode.ImageServerConnectionFailed:
+                    case ErrorCode.ImageServerCommunicationError:
                         // Marks the whole manager disconnected, so every later call returns its
                         // failure value until the flag is set again elsewhere.
                         _connectionManager.IsConnected = false;
                         clientErrorMessage = ClientStrings.ErrorDialogImageServerConnectionFailed;
                         break;
-                    case ErrorCode.PluginNotRegistered:
+                    case ErrorCode.EventServerNotRegistered:
                         _connectionManager.IsConnected = false;
                         clientErrorMessage = ClientStrings.ErrorDialogEventServerNotRegistered;
                         break;
-                    case ErrorCode.EventServerConnectionTimeout:
+                    case ErrorCode.EventServerCommunicationError:
                         _connectionManager.IsConnected = false;
                         clientErrorMessage = ClientStrings.ErrorDialogEventServerConnectionFailed;
                         break;

@@ -177,7 +177,7 @@ namespace VideoOS.LPR.Plugin.Admin.PlateList
                                      };
 
                     await wcfClient.CallWithRetryAsync(
-                        (wcfClient1, token) => wcfClient1.ModifyLicensePlateListAsync(token, parameters));
+                        (wcfClient1, token) => wcfClient1.ModifyMatchListAsync(token, parameters));
 
                     return true;
                 }
@@ -215,7 +215,7 @@ namespace VideoOS.LPR.Plugin.Admin.PlateList
                     };
 
                     var getLicensePlatesBLResp = await wcfClient.CallWithRetryAsync(
-                        (wcfClient1, token) => wcfClient1.GetLicensePlatesAsync(token, parameters));
+                        (wcfClient1, token) => wcfClient1.GetMatchListItemsAsync(token, parameters));
 
                     return getLicensePlatesBLResp.LicensePlateInfos;
                 }
@@ -295,7 +295,7 @@ namespace VideoOS.LPR.Plugin.Admin.PlateList
                     };
 
                     var addLicensePlatesBLResp = await wcfClient.CallWithRetryAsync(
-                        (wcfClient1, token) => wcfClient1.AddLicensePlatesAsync(token, parameters));
+                        (wcfClient1, token) => wcfClient1.AddMatchListItemsAsync(token, parameters));
 
                     return addLicensePlatesBLResp.Count;
                 }
@@ -334,7 +334,7 @@ namespace VideoOS.LPR.Plugin.Admin.PlateList
                     };
 
                     var deleteLicensePlatesResp = await wcfClient.CallWithRetryAsync(
-                        (wcfClient1, token) => wcfClient1.DeleteLicensePlatesAsync(token, parameters));
+                        (wcfClient1, token) => wcfClient1.DeleteMatchListItemsAsync(token, parameters));
 
                     return deleteLicensePlatesResp.Count;
                 }
@@ -372,7 +372,7 @@ namespace VideoOS.LPR.Plugin.Admin.PlateList
                     };
 
                     await wcfClient.CallWithRetryAsync(
-                        (wcfClient1, token) => wcfClient1.ClearLicensePlatesAsync(token, parameters));
+                        (wcfClient1, token) => wcfClient1.ClearMatchListItemsAsync(token, parameters));
 
                     return true;
                 }
@@ -404,7 +404,7 @@ namespace VideoOS.LPR.Plugin.Admin.PlateList
                     };
 
                     var getLicensePlateCountResp = await wcfClient.CallWithRetryAsync(
-                        (wcfClient1, token) => wcfClient1.GetLicensePlateCountAsync(token, parameters));
+                        (wcfClient1, token) => wcfClient1.GetMatchListItemsCountAsync(token, parameters));
 
                     return getLicensePlateCountResp.Count;
                 }
@@ -425,7 +425,7 @@ namespace VideoOS.LPR.Plugin.Admin.PlateList
             {
                 // The image server fault is also treated as a lost event server connection for
                 // this manager.
-                case (ErrorCode)LPRError.ImageServerFailed:
+                case ErrorCode.ImageServerCommunicationError:
                     {
                         // These three fault codes clear IsConnected, so every later call on this
                         // manager skips the server until something sets it back to true. Other
@@ -434,13 +434,13 @@ namespace VideoOS.LPR.Plugin.Admin.PlateList
                         errorMessage = ClientResources.ClientStrings.ErrorDialogImageServerConnectionFailed;
                         break;
                     }
-                case (ErrorCode)LPRError.EventServerNotRegistered:
+                case ErrorCode.EventServerNotRegistered:
                     {
                         _connectionManager.IsConnected = false;
                         errorMessage = ClientResources.ClientStrings.ErrorDialogEventServerNotRegistered;
                         break;
                     }
-                case (ErrorCode)LPRError.EventServerFailed:
+                case ErrorCode.EventServerCommunicationError:
                     {
                         _connectionManager.IsConnected = false;
                         errorMessage = ClientResources.ClientStrings.ErrorDialogEventServerConnectionFailed;

@@ -286,25 +286,25 @@ namespace VideoOS.LPR.Plugin.Admin.VideoSource
         {
             switch (errorCode)
             {
-                case ErrorCode.AdminAuthenticationError:
+                case ErrorCode.AuthenticationError:
                     return Strings.ErrorCodeAuthenticationError;
                     
-                case ErrorCode.AdminEventServerCommunicationError:
+                case ErrorCode.EventServerCommunicationError:
                     return Strings.ErrorCodeEventServerCommunicationError;
                     
-                case ErrorCode.AdminEventServerNotRegistered:
+                case ErrorCode.EventServerNotRegistered:
                     return Strings.ErrorCodeEventServerNotRegistered;
                     
-                case ErrorCode.AdminImageServerCommunicationError:
+                case ErrorCode.ImageServerCommunicationError:
                     return Strings.ErrorCodeImageServerCommunicationError;
                     
-                case ErrorCode.AdminLPRServerCommunicationError:
+                case ErrorCode.LPRServerCommunicationError:
                     return Strings.ErrorCodeLPRServerCommunicationError;
                     
-                case ErrorCode.AdminLPRServerNotRegistered:
+                case ErrorCode.LPRServerNotRegistered:
                     return Strings.ErrorCodeLPRServerNotRegistered;
                     
-                case ErrorCode.LPRServerRegisteredOnAnotherSystem:
+                case ErrorCode.LPRServerRunningOnOtherSystem:
                     return ClientResources.ClientStrings.ServiceStatusLPRServerRegisteredOnAnotherSystem;
 
             }

@@ -112,13 +112,13 @@ namespace VideoOS.LPR.Plugin.Client.Communication {
             string errorMessage;
             // Unrecognised error codes all map to the generic internal-error text.
             switch (faultException.ErrorCode) {
-                case ErrorCode.ImageServerConnectionFailed:
+                case ErrorCode.ImageServerCommunicationError:
                     errorMessage = ClientStrings.ErrorDialogImageServerConnectionFailed;
                     break;
                 case ErrorCode.EventServerNotRegistered:
                     errorMessage = ClientStrings.ErrorDialogEventServerNotRegistered;
                     break;
-                case ErrorCode.EventServerConnectionFailed:
+                case ErrorCode.EventServerCommunicationError:
                     errorMessage = ClientStrings.ErrorDialogEventServerConnectionFailed;
                     break;
                 default:

@@ -238,7 +238,7 @@ namespace VideoOS.LPR.Plugin.Client.Communication
                 {
                     var resp =
                         await
-                            _pluginCommandClient.CallWithRetryAsync((client, token) => client.GetLicensePlatesAsync(token, parameters));
+                            _pluginCommandClient.CallWithRetryAsync((client, token) => client.GetMatchListItemsAsync(token, parameters));
 
                     // The response may carry full infos or only bare plates. Infos are preferred.
                     // Bare plates are wrapped as infos with an empty property array, so callers
@@ -290,7 +290,7 @@ namespace VideoOS.LPR.Plugin.Client.Communication
                 try
                 {
                     var resp =
-                        await _pluginCommandClient.CallWithRetryAsync((client, token) => client.AddLicensePlatesAsync(token, parameters));
+                        await _pluginCommandClient.CallWithRetryAsync((client, token) => client.AddMatchListItemsAsync(token, parameters));
 
                     // One audit entry per requested plate, written after the call succeeds,
                     // whatever count the server returns.
@@ -327,7 +327,7 @@ namespace VideoOS.LPR.Plugin.Client.Communication
                 try
                 {
                     var resp =
-                        await _pluginCommandClient.CallWithRetryAsync((client, token) => client.DeleteLicensePlatesAsync(token, parameters));
+                        await _pluginCommandClient.CallWithRetryAsync((client, token) => client.DeleteMatchListItemsAsync(token, parameters));
 
                     foreach (var plate in licensePlates)
                     {
@@ -359,7 +359,7 @@ namespace VideoOS.LPR.Plugin.Client.Communication
 
                 try
                 {
-                    await _pluginCommandClient.CallWithRetryAsync((client, token) => client.ClearLicensePlatesAsync(token, parameters));
+                    await _pluginCommandClient.CallWithRetryAsync((client, token) => client.ClearMatchListItemsAsync(token, parameters));
 
                     _auditLogger.LogClearLicensePlates(listName);
 
@@ -388,7 +388,7 @@ namespace VideoOS.LPR.Plugin.Client.Communication
                 try
                 {
                     var resp = await
-                        _pluginCommandClient.CallWithRetryAsync((client, token) => client.GetLicensePlateCountAsync(token, parameters));
+                        _pluginCommandClient.CallWithRetryAsync((client, token) => client.GetMatchListItemsCountAsync(token, parameters));
 
                     return resp.Count;
                 }
@@ -514,7 +514,7 @@ namespace VideoOS.LPR.Plugin.Client.Communication
                 try
                 {
                     resp = await _pluginCommandClient.CallWithRetryAsync(
-                        (client, token) => client.LookupLicensePlateInfosAsync(token, pararms));
+                        (client, token) => client.LookupMatchListItemInfosAsync(token, pararms));
                 }
                 catch (ServiceFaultException fault)
                 {

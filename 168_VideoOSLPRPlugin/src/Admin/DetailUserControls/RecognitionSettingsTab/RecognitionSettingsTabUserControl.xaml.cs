@@ -48,8 +48,8 @@ namespace VideoOS.LPR.Plugin.Admin.DetailUserControls.RecognitionSettingsTab
             _recognitionSettingsUserControl.Show(_videoSourceItem.FQID.ParentId, _videoSourceItem.FQID.ObjectId,
                 VideoOS.Platform.Configuration.Instance.GetItem(_videoSourceItem.Config.CameraFQID),
                 new Collection<string>(countryModules.ToList()),
-                new RecognitionSettings(_videoSourceItem.Config.RecognitionSettings),
-                new StoppingCriterion(_videoSourceItem.Config.StoppingCriterion), state);
+                new VideoOS.LPR.Common.Config.RecognitionSettings(_videoSourceItem.Config.RecognitionSettings),
+                new VideoOS.LPR.Common.Config.StoppingCriterion(_videoSourceItem.Config.StoppingCriterion), state);
         }
 
         public object Close()

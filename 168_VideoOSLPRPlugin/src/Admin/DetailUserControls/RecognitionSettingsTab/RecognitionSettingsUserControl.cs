@@ -293,10 +293,10 @@ namespace VideoOS.LPR.Plugin.Admin.DetailUserControls.RecognitionSettingsTab
             // with fewer snapshots than it was given.
             Collection<Snapshot> snapshots = new Collection<Snapshot>(_snapshots.ToList());
 
-            ValidateConfigurationWizard wizard = new ValidateConfigurationWizard(_pluginCommandClientWrapper, _lprServerId, _countryModules, RecognitionSettings, StoppingCriterion, snapshots, _plateStyleAliasProvider);
+            ValidateConfigurationWizard wizard = new ValidateConfigurationWizard(_pluginCommandClientWrapper, _lprServerId, _countryModules, RecognitionSettings, StoppingCriterion, snapshots);
             wizard.ShowWizard();
 
-            if (wizard.WizardResult == Common.UI.Wizard.WizardResult.Finished)
+            if (wizard.WizardResult == Common.UI.Wizard.WizardResult.Completed)
             {
                 if (wizard.Snapshots.Count < _snapshots.Count)
                 {
@@ -317,7 +317,7 @@ namespace VideoOS.LPR.Plugin.Admin.DetailUserControls.RecognitionSettingsTab
             AutoConfigureWizard autoConfigureWizard = new AutoConfigureWizard(snapshots);
 
             autoConfigureWizard.ShowWizard();
-            if (autoConfigureWizard.WizardResult == Common.UI.Wizard.WizardResult.Finished)
+            if (autoConfigureWizard.WizardResult == Common.UI.Wizard.WizardResult.Completed)
             {
                 RecognitionSettings = autoConfigureWizard.RecognitionSettings;
                 StoppingCriterion = autoConfigureWizard.StoppingCriterion;
@@ -768,9 +768,9 @@ namespace VideoOS.LPR.Plugin.Admin.DetailUserControls.RecognitionSettingsTab
                 return;
             }
 
-            AddSnapshotsWizard wizard = new AddSnapshotsWizard(_pluginCommandClientWrapper, _plateStyleAliasProvider, _lprServerId, _lprDeviceId,_cameraItem, _countryModules, new Collection<Snapshot>(_snapshots));
+            AddSnapshotsWizard wizard = new AddSnapshotsWizard(_pluginCommandClientWrapper, _lprServerId, _lprDeviceId,_cameraItem, _countryModules, new Collection<Snapshot>(_snapshots));
             wizard.ShowWizard();
-            if (wizard.WizardResult == Common.UI.Wizard.WizardResult.Finished)
+            if (wizard.WizardResult == Common.UI.Wizard.WizardResult.Completed)
             {
                 _selectedSnapShotIndex = 0;
                 _snapshots.Clear();

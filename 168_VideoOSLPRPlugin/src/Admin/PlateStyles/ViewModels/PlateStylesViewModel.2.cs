@@ -40,13 +40,13 @@ namespace VideoOS.LPR.Plugin.Admin.PlateStyles.ViewModels
             // code falls back to the generic internal error text.
             switch (faultException.ErrorCode)
             {
-                case ErrorCode.ImageServerConnectionFailed:
+                case ErrorCode.ImageServerCommunicationError:
                     msg = ClientStrings.ErrorDialogImageServerConnectionFailed;
                     break;
                 case ErrorCode.EventServerNotRegistered:
                     msg = ClientStrings.ErrorDialogEventServerNotRegistered;
                     break;
-                case ErrorCode.EventServerConnectionFailed:
+                case ErrorCode.EventServerCommunicationError:
                     msg = ClientStrings.ErrorDialogEventServerConnectionFailed;
                     break;
                 default:

@@ -151,7 +151,7 @@ namespace VideoOS.LPR.Plugin.Admin.Wizard.WizardPages
 			// Cancels and disposes the source before moving on, so a later PageHided finds it null
 			// and does nothing.
 			CloseCancellationToken();
-			RequestNavigation(NavigationType.Next);
+			RequestNavigation(NavigationType.ForwardNavigation);
 		}
 
 		private void CloseCancellationToken()
@@ -200,12 +200,12 @@ namespace VideoOS.LPR.Plugin.Admin.Wizard.WizardPages
 		{
 			switch (errorCode)
 			{
-				case ErrorCode.EventServerNotResponding:
+				case ErrorCode.EventServerCommunicationError:
 					return VideoOS.LPR.Plugin.Resources.Strings.WizardPageAnalyzeSnapshots_EventServerNotResponding;
-				case ErrorCode.LprPluginNotResponding:
+				case ErrorCode.LPRServerCommunicationError:
 					return VideoOS.LPR.Plugin.Resources.Strings.WizardPageAnalyzeSnapshots_LPRServerNotResponding;
-				case ErrorCode.GeneralEventServerError:
-				case ErrorCode.NotAuthorized:
+				case ErrorCode.EventServerNotRegistered:
+				case ErrorCode.AuthenticationError:
 					return VideoOS.LPR.Plugin.Resources.Strings.WizardPageAnalyzeSnapshots_EventServerError;
 				default:
 					return VideoOS.LPR.Plugin.Resources.Strings.WizardPageAnalyzeSnapshots_LPRServerError;

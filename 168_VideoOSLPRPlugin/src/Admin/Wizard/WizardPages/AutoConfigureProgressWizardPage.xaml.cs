@@ -83,7 +83,7 @@ namespace VideoOS.LPR.Plugin.Admin.Wizard.WizardPages
 					// settings in place.
 					RecognitionSettings = result.RecognitionSettings;
 					StoppingCriterion = result.StoppingCriterion;
-					RequestNavigation(NavigationType.Next);
+					RequestNavigation(NavigationType.ForwardNavigation);
 				}
 			}));
 		}

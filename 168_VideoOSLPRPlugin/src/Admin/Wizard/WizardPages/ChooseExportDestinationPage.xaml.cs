@@ -61,7 +61,7 @@ namespace VideoOS.LPR.Plugin.Admin.Wizard.WizardPages
 			Justification = "We need to handle a large amount of different exception types.")]
 		public override bool ApproveNavigation(NavigationType navigationType)
 		{
-			if (navigationType == NavigationType.Forward)
+			if (navigationType == NavigationType.ForwardNavigation)
 			{
 				// Building the FileInfo from typed text can throw for a malformed or unsupported
 				// path; the error is shown and forward navigation is refused instead of the wizard

@@ -140,7 +140,7 @@ namespace VideoOS.LPR.Plugin.Admin.Wizard.WizardPages
             // On failure the page stays put, with back and cancel enabled by ShowExportFailiure.
             if (success)
             {
-                RequestNavigation(NavigationType.Forward);
+                RequestNavigation(NavigationType.ForwardNavigation);
             }
         }
 

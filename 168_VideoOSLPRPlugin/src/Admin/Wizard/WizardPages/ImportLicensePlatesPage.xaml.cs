@@ -115,7 +115,7 @@ namespace VideoOS.LPR.Plugin.Admin.Wizard.WizardPages
                 {
                     await Task.Delay(TimeSpan.FromSeconds(2) - (endTime - startTime));
                 }
-                RequestNavigation(NavigationType.Forward);
+                RequestNavigation(NavigationType.ForwardNavigation);
             }
             catch (Exception ex)
             {

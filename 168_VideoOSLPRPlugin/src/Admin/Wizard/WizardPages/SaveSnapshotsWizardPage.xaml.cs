@@ -91,7 +91,7 @@ namespace VideoOS.LPR.Plugin.Admin.Wizard.WizardPages
             else
             {
                 // On success the wizard moves forward without the user pressing anything.
-                RequestNavigation(NavigationType.Forward);
+                RequestNavigation(NavigationType.ForwardNavigation);
             }
         }
     }

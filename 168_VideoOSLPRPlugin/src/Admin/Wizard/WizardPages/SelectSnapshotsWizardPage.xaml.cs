@@ -283,7 +283,7 @@ namespace VideoOS.LPR.Plugin.Admin.Wizard.WizardPages
         {
             // On Cancel the earlier Snapshots collection is left as it was, so removals and
             // additions on this page are thrown away.
-            if (navigationType != NavigationType.Cancel)
+            if (navigationType != NavigationType.WizardCancellation)
             {
                 Snapshots =
                     new Collection<Snapshot>(

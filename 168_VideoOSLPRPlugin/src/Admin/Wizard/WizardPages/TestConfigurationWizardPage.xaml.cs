@@ -74,7 +74,7 @@ namespace VideoOS.LPR.Plugin.Admin.Wizard.WizardPages
         {
             // Removal is applied only when leaving forward; Back or Cancel leaves Snapshots
             // untouched.
-            if (navigationType == NavigationType.Forward)
+            if (navigationType == NavigationType.ForwardNavigation)
             {
                 foreach (Snapshot snapshot in _snapshotsToDelete)
                 {
