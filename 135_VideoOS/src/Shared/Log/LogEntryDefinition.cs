@@ -3,6 +3,8 @@ using System.Collections.Generic;
 
 namespace VideoOS.Shared.Log
 {
+    using ILogEntryDefinition = VideoOS.Common.Integration.ILogEntryDefinition;
+
 	/// <summary>
 	/// List the definition of an Event Log Entry.
 	/// </summary>

@@ -1,5 +1,7 @@
 namespace VideoOS.Shared.Log
 {
+    using ILogEntryDefinition = VideoOS.Common.Integration.ILogEntryDefinition;
+
 	/// <summary>
 	/// The definition for Set and Clear state with added functionality to handle released output state.
 	/// </summary>

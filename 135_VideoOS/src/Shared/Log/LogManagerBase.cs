@@ -5,6 +5,8 @@ using VideoOS.Shared.Log;
 
 namespace VideoOS.Shared.Log
 {
+    using ILogEntryDefinition = VideoOS.Common.Integration.ILogEntryDefinition;
+
     /// <summary>
     /// Abstract base class for log handling, containing static log information and methods to access this information 
     /// </summary>
