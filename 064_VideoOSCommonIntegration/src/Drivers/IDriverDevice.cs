@@ -5,9 +5,17 @@ namespace VideoOS.Common.Integration.Drivers
     /// <summary>
     /// A device of a hardware driver, known by its id.
     /// </summary>
-    public interface IDriverDevice
+    public interface IDriverDevice : IDisposable
     {
         Guid Id { get; }
+
+        Definition.DeviceHwid Hwid { get; }
+
+        string DeviceType { get; }
+
+        string SettingsAsXml { get; }
+
+        IDeviceMetaDataLookup MetaDataLookup { get; set; }
     }
 
     /// <summary>

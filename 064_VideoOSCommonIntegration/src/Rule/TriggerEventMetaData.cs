@@ -131,6 +131,10 @@ namespace VideoOS.Common.Integration.Rule
         public enum MetaTypeEnum
         {
             /// <summary>
+            /// raw (no type given)
+            /// </summary>
+            Raw = 0,
+            /// <summary>
             /// identifier
             /// </summary>
             Identifier = 1,

@@ -1117,6 +1117,10 @@ namespace VideoOS.Common.Integration.Definition.Schema {
                 this.implementationField = value;
             }
         }
+
+        /// <remarks/>
+        [System.Xml.Serialization.XmlArrayItemAttribute("macaddressidentifier", IsNullable = false)]
+        public string[] macaddressidentifiers { get; set; }
     }
 
     /// <remarks/>
@@ -1163,7 +1167,9 @@ namespace VideoOS.Common.Integration.Definition.Schema {
         
         ptzcontrol,
 
-        ptzpresets
+        ptzpresets,
+
+        enumerationValue
     }
 
     /// <remarks/>
@@ -1177,6 +1183,9 @@ namespace VideoOS.Common.Integration.Definition.Schema {
 
         /// <remarks/>
         data,
+
+        /// <remarks/>
+        itemtypedef,
     }
 
     /// <remarks/>
@@ -1186,13 +1195,19 @@ namespace VideoOS.Common.Integration.Definition.Schema {
     {
 
         /// <remarks/>
-        TCP,
+        tcp,
 
         /// <remarks/>
-        SMTP,
+        smtp,
 
         /// <remarks/>
-        FTP,
+        http,
+
+        /// <remarks/>
+        alert,
+
+        /// <remarks/>
+        poll,
     }
 
   [System.CodeDom.Compiler.GeneratedCodeAttribute("xsd", "2.0.50727.42")]

@@ -254,7 +254,8 @@ namespace VideoOS.Common.Integration.Drivers {
     public enum IOState {
         NotAvailable = 0,
         Activated = 1,
-        Deactivated = 2
+        Deactivated = 2,
+        Closed = 3
     }
 
     public interface IPTZName {
