@@ -17,7 +17,6 @@ using VideoOS.Server.DataComponents.Interfaces;
 using VideoOS.Server.DRARIVEL;
 using VideoOS.Server.Security;
 using VideoOS.Server.ServiceChannel;
-using VideoOS.Server.Utilities;
 using VideoOS.WebService.Common;
 using VideoOS.WebService.Common.ServerCommandService;
 using LogEntryId = VideoOS.Common.Integration.LogEntryId;

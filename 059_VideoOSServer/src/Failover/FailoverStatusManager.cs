@@ -12,7 +12,6 @@ using VideoOS.Common.Integration.ServiceController;
 using VideoOS.Management.Common;
 using VideoOS.Server.DataComponents.ConfigurationObjects;
 using VideoOS.Server.Logging;
-using VideoOS.Server.Rules;
 using VideoOS.Utilities.Collections;
 using VideoOS.Utilities.Database;
 using VideoOS.Vms.Types;

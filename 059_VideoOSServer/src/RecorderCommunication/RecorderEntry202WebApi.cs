@@ -190,7 +190,7 @@ namespace VideoOS.Server.RecorderCommunication
             return QueueCommand(new Command.CommandPackage(command, callContextInfo));
         }
 
-        public override Guid UpdateUserSecurityTokensAsync(Security.SecurityToken[] securityTokens, ICallContextInfo callContextInfo)
+        public override Guid UpdateUserSecurityTokensAsync(VideoOS.Common.Integration.Security.SecurityToken[] securityTokens, ICallContextInfo callContextInfo)
         {
             if (!EntryIsCompatible)
             {
