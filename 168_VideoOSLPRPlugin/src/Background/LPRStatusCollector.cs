@@ -234,47 +234,48 @@ namespace VideoOS.LPR.Plugin.Background
         }
 
         /// <summary>
-        /// Missing LPR or LR frames do not count as errors; any value not listed, including new
+        /// Warnings do not count as errors; any value not listed, including new
         /// ones, counts as an error.
         /// </summary>
         private static bool IsVideoSourceInError(VideoSourceError videoSourceError)
         {
             switch (videoSourceError)
             {
-                case VideoSourceError.NoError:
-                case VideoSourceError.NoLprFrames:
-                case VideoSourceError.NoLrFrames:
+                case VideoSourceError.None:
+                case VideoSourceError.WarningUnspecified:
+                case VideoSourceError.WarningIntradaProcessWarning:
                     return false;
 
-                case VideoSourceError.RecordingFailed:
-                case VideoSourceError.LprFail:
-                case VideoSourceError.LrFail:
-                case VideoSourceError.CameraMissing:
-                case VideoSourceError.StorageMissing:
-                case VideoSourceError.ConfigurationError:
-                case VideoSourceError.FormatError:
-                case VideoSourceError.CameraStopped:
-                case VideoSourceError.EventError:
-                case VideoSourceError.RtspStreamSourceError:
+                case VideoSourceError.ErrorUnspecified:
+                case VideoSourceError.ErrorCameraNotAvailable:
+                case VideoSourceError.ErrorVideoSourceLicenseInvalid:
+                case VideoSourceError.ErrorVideoSourceLicenseExpired:
+                case VideoSourceError.ErrorCountryModuleLicenseInvalid:
+                case VideoSourceError.ErrorCountryModuleLicenseExpired:
+                case VideoSourceError.ErrorFailedToStartIntradaProcess:
+                case VideoSourceError.ErrorFailedToStartIntradaProcessNoCountry:
+                case VideoSourceError.ErrorIntradaProcessError:
+                case VideoSourceError.ErrorVideoFeedLost:
                     return true;
                 default:
                     return true;
             }
         }
         /// <summary>
-        /// Anything other than NoError, including unlisted values, counts as an error.
+        /// Anything other than None, including unlisted values, counts as an error.
         /// </summary>
         private static bool IsServiceInError(ServiceErrors serviceError)
         {
             switch (serviceError)
             {
-                case ServiceErrors.NoError:
+                case ServiceErrors.None:
                     return false;
 
-                case ServiceErrors.ClientIdMissing:
-                case ServiceErrors.ConfigurationError:
-                case ServiceErrors.CurrentConfigurationIsOutdated:
-                case ServiceErrors.LicenseMissing:
+                case ServiceErrors.UnspecifiedError:
+                case ServiceErrors.SurveillanceSystemConnectionError:
+                case ServiceErrors.WebServiceError:
+                case ServiceErrors.LicensePlatesPollError:
+                case ServiceErrors.RunningOnOtherSystem:
                     return true;
                 default:
                     return true;

@@ -203,9 +203,9 @@ namespace VideoOS.LPR.Plugin.Search
         {
             switch (searchElement.SearchOperator)
             {
-                case SearchOperator.Equal:
+                case SearchOperator.Equals:
                     return "=";
-                case SearchOperator.NotEqual:
+                case SearchOperator.NotEquals:
                     return "!=";
                 case SearchOperator.LessThan:
                     return "<";

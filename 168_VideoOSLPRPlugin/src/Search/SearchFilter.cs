@@ -158,9 +158,9 @@ namespace VideoOS.LPR.Plugin.Search
         {
             switch (op)
             {
-                case SearchOperator.Equal:
+                case SearchOperator.Equals:
                     return " = ";
-                case SearchOperator.NotEqual:
+                case SearchOperator.NotEquals:
                     return " != ";
                 case SearchOperator.LessThan:
                     return " < ";

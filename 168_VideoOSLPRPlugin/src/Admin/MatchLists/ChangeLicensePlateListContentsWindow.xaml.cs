@@ -173,7 +173,7 @@ namespace VideoOS.LPR.Plugin.Admin.MatchLists
 			// Once bound, clearing the text box writes an empty string to Value, so changing the
 			// type discards the entered plate.
 			MatchListItemValueTextBox.Clear();
-			IsMatchListAliasComboBoxVisible = (MatchListItemType)MatchListItemTypeComboBox.SelectedValue == MatchListItemType.CountryModule;
+			IsMatchListAliasComboBoxVisible = (MatchListItemType)MatchListItemTypeComboBox.SelectedValue == MatchListItemType.Alias;
 			IsMatchListItemValueTextBoxVisible = (MatchListItemType)MatchListItemTypeComboBox.SelectedValue == MatchListItemType.LicensePlate;
 		}
 

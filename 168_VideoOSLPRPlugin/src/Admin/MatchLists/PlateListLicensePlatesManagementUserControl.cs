@@ -162,7 +162,7 @@ namespace VideoOS.LPR.Plugin.Admin.MatchLists
             // Only the aliases that appear as rows on the current page are passed on, matched by
             // their id formatted with the invariant culture.
             var currentAliasViewModel = MatchListItemsGrid.ItemsSource.OfType<MatchListItemViewModel>()
-                .Where(vm => vm.MatchListItemType == MatchListItemType.LprAlias)
+                .Where(vm => vm.MatchListItemType == MatchListItemType.Alias)
                 .Select(vm => vm.Value).ToList();
             var aliasList = _licensePlateStyleAliasProvider.Get()
                 .Where(alias => currentAliasViewModel.Contains(alias.PlateStyleAliasId.ToString(CultureInfo.InvariantCulture)));

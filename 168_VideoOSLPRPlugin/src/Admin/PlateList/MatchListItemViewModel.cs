@@ -20,7 +20,7 @@ namespace VideoOS.LPR.Plugin.Admin.PlateList
         {
             Value = string.Empty;
             DisplayValue = string.Empty;
-            MatchListItemType = MatchListItemType.Text;
+            MatchListItemType = MatchListItemType.LicensePlate;
         }
     }
 }

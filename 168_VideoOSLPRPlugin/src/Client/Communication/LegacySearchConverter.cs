@@ -86,22 +86,22 @@ namespace VideoOS.LPR.Plugin.Client.Communication
         /// <returns></returns>
         private static DataContracts.SearchOperator ConvertToLegacy(SearchOperator searchOperator)
         {
-            // Any operator not listed, including EqualTo and any value added to the enum later,
-            // maps to EqualTo.
+            // Any operator not listed, including Equals and any value added to the enum later,
+            // maps to Equals.
             switch (searchOperator)
             {
-                case SearchOperator.NotEqualTo:
-                    return DataContracts.SearchOperator.NotEqualTo;
+                case SearchOperator.NotEquals:
+                    return DataContracts.SearchOperator.NotEquals;
                 case SearchOperator.GreaterThan:
                     return DataContracts.SearchOperator.GreaterThan;
-                case SearchOperator.GreaterThanOrEqualTo:
-                    return DataContracts.SearchOperator.GreaterThanOrEqualTo;
                 case SearchOperator.LessThan:
                     return DataContracts.SearchOperator.LessThan;
-                case SearchOperator.LessThanOrEqualTo:
-                    return DataContracts.SearchOperator.LessThanOrEqualTo;
+                case SearchOperator.Contains:
+                    return DataContracts.SearchOperator.Contains;
+                case SearchOperator.BeginsWith:
+                    return DataContracts.SearchOperator.BeginsWith;
                 default:
-                    return DataContracts.SearchOperator.EqualTo;
+                    return DataContracts.SearchOperator.Equals;
             }
         }
 

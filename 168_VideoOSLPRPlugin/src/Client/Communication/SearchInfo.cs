@@ -118,11 +118,11 @@ namespace VideoOS.LPR.Plugin.Client.Communication
         {
             switch (direction)
             {
-                case Direction.Down:
+                case Direction.Descending:
                     return " DESC ";
-                // Any direction other than Down is shown as ascending.
+                // Any direction other than Descending is shown as ascending.
                 default:
-                case Direction.Up:
+                case Direction.Ascending:
                     return " ASC ";
             }
         }
@@ -132,17 +132,17 @@ namespace VideoOS.LPR.Plugin.Client.Communication
             switch (op)
             {
 
-                case SearchOperator.Equal:
+                case SearchOperator.Equals:
                     return " = ";
-                case SearchOperator.NotEqual:
+                case SearchOperator.NotEquals:
                     return " != ";
                 case SearchOperator.LessThan:
                     return " < ";
                 case SearchOperator.GreaterThan:
                     return " > ";
-                // SoundsLike and Contains are both shown as LIKE, so the log text cannot tell them
+                // BeginsWith and Contains are both shown as LIKE, so the log text cannot tell them
                 // apart.
-                case SearchOperator.SoundsLike:
+                case SearchOperator.BeginsWith:
                 case SearchOperator.Contains:
                     return " LIKE ";
                 // Unknown operators give an empty string, so the target and value are joined
@@ -160,9 +160,8 @@ namespace VideoOS.LPR.Plugin.Client.Communication
                     return " AND ";
                 case LogicalOperator.Or:
                     return " OR ";
-                // Not and unknown operators give an empty string, so the terms they join run
-                // together in the text.
-                case LogicalOperator.Not:
+                // Unknown operators give an empty string, so the terms they join run together in
+                // the text.
                 default:
                     return "";
             }

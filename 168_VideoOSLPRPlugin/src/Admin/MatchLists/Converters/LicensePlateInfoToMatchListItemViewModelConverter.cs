@@ -51,9 +51,9 @@ namespace VideoOS.LPR.Plugin.Admin.MatchLists.Converters
         {
             switch (licensePlateInfo.LicensePlate.MatchListItemType)
             {
-                case MatchListItemType.RegistrationNumber:
+                case MatchListItemType.LicensePlate:
                     return licensePlateInfo.LicensePlate.RegistrationNumber;
-                case MatchListItemType.PlateStyleAlias:
+                case MatchListItemType.Alias:
                     return GetAlias(licensePlateInfo.LicensePlate.RegistrationNumber);
                 default:
                     // Any new MatchListItemType must be added here or Convert will throw.

@@ -53,9 +53,9 @@ namespace VideoOS.LPR.Plugin.Admin.PlateList.Converters
         {
             switch (licensePlateInfo.LicensePlate.MatchListItemType)
             {
-                case MatchListItemType.Text:
+                case MatchListItemType.LicensePlate:
                     return licensePlateInfo.LicensePlate.RegistrationNumber;
-                case MatchListItemType.PlateStyleAlias:
+                case MatchListItemType.Alias:
                     return GetAlias(licensePlateInfo.LicensePlate.RegistrationNumber);
                 default:
                     throw new NotSupportedException();

@@ -273,7 +273,7 @@ namespace VideoOS.LPR.Plugin.Client.LPRWorkspace.ViewModels
             {
                 case "CustomTag":
                     {
-                        if (orderBy.Direction == Direction.Desc)
+                        if (orderBy.Direction == Direction.Descending)
                         {
                             return items.OrderByDescending(item => item.Country).ThenBy(item => item.Timestamp);
                         }
@@ -284,7 +284,7 @@ namespace VideoOS.LPR.Plugin.Client.LPRWorkspace.ViewModels
                     }
                 case "ObjectValue":
                     {
-                        if (orderBy.Direction == Direction.Desc)
+                        if (orderBy.Direction == Direction.Descending)
                         {
                             return items.OrderByDescending(item => item.Number).ThenBy(item => item.Timestamp);
                         }
@@ -295,7 +295,7 @@ namespace VideoOS.LPR.Plugin.Client.LPRWorkspace.ViewModels
                     }
                 case "SourceName":
                     {
-                        if (orderBy.Direction == Direction.Desc)
+                        if (orderBy.Direction == Direction.Descending)
                         {
                             return items.OrderByDescending(item => item.Source).ThenBy(item => item.Timestamp);
                         }
@@ -306,7 +306,7 @@ namespace VideoOS.LPR.Plugin.Client.LPRWorkspace.ViewModels
                     }
                 case "Timestamp":
                     {
-                        if (orderBy.Direction == Direction.Desc)
+                        if (orderBy.Direction == Direction.Descending)
                         {
                             return items.OrderByDescending(item => item.Timestamp);
                         }
@@ -317,7 +317,7 @@ namespace VideoOS.LPR.Plugin.Client.LPRWorkspace.ViewModels
                     }
                 case "Message":
                     {
-                        if (orderBy.Direction == Direction.Desc)
+                        if (orderBy.Direction == Direction.Descending)
                         {
                             return items.OrderByDescending(item => item.List);
                         }

@@ -233,7 +233,7 @@ namespace VideoOS.LPR.Plugin.Client.LPRWorkspace.ViewModels
                         {
                             new SearchElement
                             {
-                                SearchOperator = SearchOperator.Is,
+                                SearchOperator = SearchOperator.Equals,
                                 SearchTarget = "Type",
                                 SearchValue = "LPR Event"
                             }
@@ -262,7 +262,7 @@ namespace VideoOS.LPR.Plugin.Client.LPRWorkspace.ViewModels
                         searchElements.Add(
                             new SearchElement
                             {
-                                SearchOperator = SearchOperator.Is,
+                                SearchOperator = SearchOperator.Equals,
                                 SearchTarget = "ObjectValue",
                                 SearchValue = val
                             });
@@ -302,13 +302,13 @@ namespace VideoOS.LPR.Plugin.Client.LPRWorkspace.ViewModels
                         {
                             new SearchElement
                                     {
-                                        SearchOperator = SearchOperator.GreaterThanEqual,
+                                        SearchOperator = SearchOperator.GreaterThan,
                                         SearchTarget = "Timestamp",
                                         SearchValue = SearchFromTime
                                     },
                             new SearchElement
                                     {
-                                        SearchOperator = SearchOperator.LessThanEqual,
+                                        SearchOperator = SearchOperator.LessThan,
                                         SearchTarget = "Timestamp",
                                         SearchValue = SearchToTime
                                     }
@@ -354,7 +354,7 @@ namespace VideoOS.LPR.Plugin.Client.LPRWorkspace.ViewModels
                     {
                         objectsToRemoveList.Add(new SearchElement
                         {
-                            SearchOperator = SearchOperator.DoesNotInclude,
+                            SearchOperator = SearchOperator.NotEquals,
                             SearchTarget = "CustomTag",
                             SearchValue = item.Tag
                         });
@@ -381,7 +381,7 @@ namespace VideoOS.LPR.Plugin.Client.LPRWorkspace.ViewModels
                         {
                             objectsToRemoveList.Add(new SearchElement
                             {
-                                SearchOperator = SearchOperator.Is,
+                                SearchOperator = SearchOperator.Equals,
                                 SearchTarget = "CustomTag",
                                 SearchValue = item.Tag
                             });
@@ -421,7 +421,7 @@ namespace VideoOS.LPR.Plugin.Client.LPRWorkspace.ViewModels
                 {
                     objectsToRemoveList.Add(new SearchElement
                     {
-                        SearchOperator = SearchOperator.Is,
+                        SearchOperator = SearchOperator.Equals,
                         SearchTarget = "SourceName",
                         SearchValue = item.Text
                     });
@@ -466,7 +466,7 @@ namespace VideoOS.LPR.Plugin.Client.LPRWorkspace.ViewModels
 
                         objectsToRemoveList.Add(new SearchElement
                         {
-                            SearchOperator = SearchOperator.Is,
+                            SearchOperator = SearchOperator.Equals,
                             SearchTarget = "Message",
                             SearchValue = searchValue
                         });
