@@ -15,5 +15,7 @@ namespace VideoOS.Platform
         Service,
         /// <summary>Running in the management server.</summary>
         ManagementServer,
+        /// <summary>Running in a Smart Wall.</summary>
+        SmartWall,
     }
 }

@@ -15,6 +15,11 @@ namespace VideoOS.Platform.Messaging
         Server = 1,
 
         /// <summary>
+        /// The message communication's server endpoint: the name that newer callers give Server.
+        /// </summary>
+        MessageCommunication = Server,
+
+        /// <summary>
         /// Client endpoints
         /// </summary>
         [EnumMember]

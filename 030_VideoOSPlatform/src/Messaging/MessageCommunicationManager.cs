@@ -33,7 +33,9 @@ namespace VideoOS.Platform.Messaging
         {
             High = 1,
             Normal = 2,
-            Low = 3
+            Low = 3,
+            /// <summary>Clients may transmit command and indication messages: the name that newer callers give Low.</summary>
+            AllowTransmit = Low
         }
 
         private static SecurityLevel _securityLevel = SecurityLevel.Normal;

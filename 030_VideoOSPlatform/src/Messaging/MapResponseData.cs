@@ -1,0 +1,13 @@
+using System;
+
+namespace VideoOS.Platform.Messaging
+{
+	/// <summary>
+	/// The data of a Server.GetMapResponse: the map that the server answers a Server.GetMapRequest
+	/// with, which the message communication hands on to the client that asked.
+	/// </summary>
+	[Serializable]
+	public class MapResponseData
+	{
+	}
+}
