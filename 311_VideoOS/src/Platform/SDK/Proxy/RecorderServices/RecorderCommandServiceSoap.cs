@@ -1,3 +1,5 @@
+using VideoOS.Platform.SDK.Proxy.RecorderServices.Net;
+
 namespace VideoOS.Platform.SDK.Proxy.RecorderServices
 {
     [System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Tools.ServiceModel.Svcutil", "2.1.0")]

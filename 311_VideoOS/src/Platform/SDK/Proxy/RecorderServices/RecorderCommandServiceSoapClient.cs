@@ -32,19 +32,19 @@ namespace VideoOS.Platform.SDK.Proxy.RecorderServices {
             return base.Channel.GetVersionAsync();
         }
         
-        public void PTZMoveAbsolute(string token, System.Guid deviceId, VideoOS.Platform.SDK.Proxy.RecorderServices.PTZArgs ptzArgs) {
+        public void PTZMoveAbsolute(string token, System.Guid deviceId, VideoOS.Platform.SDK.Proxy.RecorderServices.Net.PTZArgs ptzArgs) {
             base.Channel.PTZMoveAbsolute(token, deviceId, ptzArgs);
         }
         
-        public System.Threading.Tasks.Task PTZMoveAbsoluteAsync(string token, System.Guid deviceId, VideoOS.Platform.SDK.Proxy.RecorderServices.PTZArgs ptzArgs) {
+        public System.Threading.Tasks.Task PTZMoveAbsoluteAsync(string token, System.Guid deviceId, VideoOS.Platform.SDK.Proxy.RecorderServices.Net.PTZArgs ptzArgs) {
             return base.Channel.PTZMoveAbsoluteAsync(token, deviceId, ptzArgs);
         }
         
-        public void PTZMoveRelative(string token, System.Guid deviceId, VideoOS.Platform.SDK.Proxy.RecorderServices.PTZArgs ptzArgs) {
+        public void PTZMoveRelative(string token, System.Guid deviceId, VideoOS.Platform.SDK.Proxy.RecorderServices.Net.PTZArgs ptzArgs) {
             base.Channel.PTZMoveRelative(token, deviceId, ptzArgs);
         }
         
-        public System.Threading.Tasks.Task PTZMoveRelativeAsync(string token, System.Guid deviceId, VideoOS.Platform.SDK.Proxy.RecorderServices.PTZArgs ptzArgs) {
+        public System.Threading.Tasks.Task PTZMoveRelativeAsync(string token, System.Guid deviceId, VideoOS.Platform.SDK.Proxy.RecorderServices.Net.PTZArgs ptzArgs) {
             return base.Channel.PTZMoveRelativeAsync(token, deviceId, ptzArgs);
         }
         
@@ -56,11 +56,11 @@ namespace VideoOS.Platform.SDK.Proxy.RecorderServices {
             return base.Channel.PTZMoveHomeAsync(token, deviceId);
         }
         
-        public void PTZMoveStart(string token, System.Guid deviceId, VideoOS.Platform.SDK.Proxy.RecorderServices.PTZArgs ptzArgs) {
+        public void PTZMoveStart(string token, System.Guid deviceId, VideoOS.Platform.SDK.Proxy.RecorderServices.Net.PTZArgs ptzArgs) {
             base.Channel.PTZMoveStart(token, deviceId, ptzArgs);
         }
         
-        public System.Threading.Tasks.Task PTZMoveStartAsync(string token, System.Guid deviceId, VideoOS.Platform.SDK.Proxy.RecorderServices.PTZArgs ptzArgs) {
+        public System.Threading.Tasks.Task PTZMoveStartAsync(string token, System.Guid deviceId, VideoOS.Platform.SDK.Proxy.RecorderServices.Net.PTZArgs ptzArgs) {
             return base.Channel.PTZMoveStartAsync(token, deviceId, ptzArgs);
         }
         
@@ -88,11 +88,11 @@ namespace VideoOS.Platform.SDK.Proxy.RecorderServices {
             return base.Channel.PTZRectangleAsync(token, deviceId, refWidth, refHeight, left, top, bottom, right);
         }
         
-        public VideoOS.Platform.SDK.Proxy.RecorderServices.PTZArgs PTZGetAbsolutePosition(string token, System.Guid deviceId) {
+        public VideoOS.Platform.SDK.Proxy.RecorderServices.Net.PTZArgs PTZGetAbsolutePosition(string token, System.Guid deviceId) {
             return base.Channel.PTZGetAbsolutePosition(token, deviceId);
         }
         
-        public System.Threading.Tasks.Task<VideoOS.Platform.SDK.Proxy.RecorderServices.PTZArgs> PTZGetAbsolutePositionAsync(string token, System.Guid deviceId) {
+        public System.Threading.Tasks.Task<VideoOS.Platform.SDK.Proxy.RecorderServices.Net.PTZArgs> PTZGetAbsolutePositionAsync(string token, System.Guid deviceId) {
             return base.Channel.PTZGetAbsolutePositionAsync(token, deviceId);
         }
         
@@ -104,11 +104,11 @@ namespace VideoOS.Platform.SDK.Proxy.RecorderServices {
             return base.Channel.PTZExtendedManualSessionAsync(token, deviceId);
         }
         
-        public VideoOS.Platform.SDK.Proxy.RecorderServices.PtzSessionInfo PTZGetSessionInfo(string token, System.Guid deviceId) {
+        public VideoOS.Platform.SDK.Proxy.RecorderServices.Net.PtzSessionInfo PTZGetSessionInfo(string token, System.Guid deviceId) {
             return base.Channel.PTZGetSessionInfo(token, deviceId);
         }
         
-        public System.Threading.Tasks.Task<VideoOS.Platform.SDK.Proxy.RecorderServices.PtzSessionInfo> PTZGetSessionInfoAsync(string token, System.Guid deviceId) {
+        public System.Threading.Tasks.Task<VideoOS.Platform.SDK.Proxy.RecorderServices.Net.PtzSessionInfo> PTZGetSessionInfoAsync(string token, System.Guid deviceId) {
             return base.Channel.PTZGetSessionInfoAsync(token, deviceId);
         }
         
@@ -184,51 +184,51 @@ namespace VideoOS.Platform.SDK.Proxy.RecorderServices {
             return base.Channel.OutputDeactivateAsync(token, deviceId);
         }
         
-        public void OutputTrigger(string token, System.Guid deviceId, VideoOS.Platform.SDK.Proxy.RecorderServices.TimeDuration duration) {
+        public void OutputTrigger(string token, System.Guid deviceId, VideoOS.Platform.SDK.Proxy.RecorderServices.Net.TimeDuration duration) {
             base.Channel.OutputTrigger(token, deviceId, duration);
         }
         
-        public System.Threading.Tasks.Task OutputTriggerAsync(string token, System.Guid deviceId, VideoOS.Platform.SDK.Proxy.RecorderServices.TimeDuration duration) {
+        public System.Threading.Tasks.Task OutputTriggerAsync(string token, System.Guid deviceId, VideoOS.Platform.SDK.Proxy.RecorderServices.Net.TimeDuration duration) {
             return base.Channel.OutputTriggerAsync(token, deviceId, duration);
         }
         
-        public VideoOS.Platform.SDK.Proxy.RecorderServices.IOState OutputGetState(string token, System.Guid deviceId) {
+        public VideoOS.Platform.SDK.Proxy.RecorderServices.Net.IOState OutputGetState(string token, System.Guid deviceId) {
             return base.Channel.OutputGetState(token, deviceId);
         }
         
-        public System.Threading.Tasks.Task<VideoOS.Platform.SDK.Proxy.RecorderServices.IOState> OutputGetStateAsync(string token, System.Guid deviceId) {
+        public System.Threading.Tasks.Task<VideoOS.Platform.SDK.Proxy.RecorderServices.Net.IOState> OutputGetStateAsync(string token, System.Guid deviceId) {
             return base.Channel.OutputGetStateAsync(token, deviceId);
         }
         
-        public VideoOS.Platform.SDK.Proxy.RecorderServices.SequenceType[] SequencesGetTypes(string token, System.Guid deviceId) {
+        public VideoOS.Platform.SDK.Proxy.RecorderServices.Net.SequenceType[] SequencesGetTypes(string token, System.Guid deviceId) {
             return base.Channel.SequencesGetTypes(token, deviceId);
         }
         
-        public System.Threading.Tasks.Task<VideoOS.Platform.SDK.Proxy.RecorderServices.SequenceType[]> SequencesGetTypesAsync(string token, System.Guid deviceId) {
+        public System.Threading.Tasks.Task<VideoOS.Platform.SDK.Proxy.RecorderServices.Net.SequenceType[]> SequencesGetTypesAsync(string token, System.Guid deviceId) {
             return base.Channel.SequencesGetTypesAsync(token, deviceId);
         }
         
-        public VideoOS.Platform.SDK.Proxy.RecorderServices.SequenceEntry[] SequencesGet(string token, System.Guid deviceId, System.Guid sequenceType, System.DateTime minTime, System.DateTime maxTime, int maxCount) {
+        public VideoOS.Platform.SDK.Proxy.RecorderServices.Net.SequenceEntry[] SequencesGet(string token, System.Guid deviceId, System.Guid sequenceType, System.DateTime minTime, System.DateTime maxTime, int maxCount) {
             return base.Channel.SequencesGet(token, deviceId, sequenceType, minTime, maxTime, maxCount);
         }
         
-        public System.Threading.Tasks.Task<VideoOS.Platform.SDK.Proxy.RecorderServices.SequenceEntry[]> SequencesGetAsync(string token, System.Guid deviceId, System.Guid sequenceType, System.DateTime minTime, System.DateTime maxTime, int maxCount) {
+        public System.Threading.Tasks.Task<VideoOS.Platform.SDK.Proxy.RecorderServices.Net.SequenceEntry[]> SequencesGetAsync(string token, System.Guid deviceId, System.Guid sequenceType, System.DateTime minTime, System.DateTime maxTime, int maxCount) {
             return base.Channel.SequencesGetAsync(token, deviceId, sequenceType, minTime, maxTime, maxCount);
         }
         
-        public VideoOS.Platform.SDK.Proxy.RecorderServices.SequenceEntry[] SequencesGetAround(string token, System.Guid deviceId, System.Guid sequenceType, System.DateTime centerTime, int maxCountBefore, int maxCountAfter) {
+        public VideoOS.Platform.SDK.Proxy.RecorderServices.Net.SequenceEntry[] SequencesGetAround(string token, System.Guid deviceId, System.Guid sequenceType, System.DateTime centerTime, int maxCountBefore, int maxCountAfter) {
             return base.Channel.SequencesGetAround(token, deviceId, sequenceType, centerTime, maxCountBefore, maxCountAfter);
         }
         
-        public System.Threading.Tasks.Task<VideoOS.Platform.SDK.Proxy.RecorderServices.SequenceEntry[]> SequencesGetAroundAsync(string token, System.Guid deviceId, System.Guid sequenceType, System.DateTime centerTime, int maxCountBefore, int maxCountAfter) {
+        public System.Threading.Tasks.Task<VideoOS.Platform.SDK.Proxy.RecorderServices.Net.SequenceEntry[]> SequencesGetAroundAsync(string token, System.Guid deviceId, System.Guid sequenceType, System.DateTime centerTime, int maxCountBefore, int maxCountAfter) {
             return base.Channel.SequencesGetAroundAsync(token, deviceId, sequenceType, centerTime, maxCountBefore, maxCountAfter);
         }
         
-        public VideoOS.Platform.SDK.Proxy.RecorderServices.SequenceEntry[] SequencesGetAroundWithSpan(string token, System.Guid deviceId, System.Guid sequenceType, System.DateTime centerTime, VideoOS.Platform.SDK.Proxy.RecorderServices.TimeDuration maxTimeBefore, int maxCountBefore, VideoOS.Platform.SDK.Proxy.RecorderServices.TimeDuration maxTimeAfter, int maxCountAfter) {
+        public VideoOS.Platform.SDK.Proxy.RecorderServices.Net.SequenceEntry[] SequencesGetAroundWithSpan(string token, System.Guid deviceId, System.Guid sequenceType, System.DateTime centerTime, VideoOS.Platform.SDK.Proxy.RecorderServices.Net.TimeDuration maxTimeBefore, int maxCountBefore, VideoOS.Platform.SDK.Proxy.RecorderServices.Net.TimeDuration maxTimeAfter, int maxCountAfter) {
             return base.Channel.SequencesGetAroundWithSpan(token, deviceId, sequenceType, centerTime, maxTimeBefore, maxCountBefore, maxTimeAfter, maxCountAfter);
         }
         
-        public System.Threading.Tasks.Task<VideoOS.Platform.SDK.Proxy.RecorderServices.SequenceEntry[]> SequencesGetAroundWithSpanAsync(string token, System.Guid deviceId, System.Guid sequenceType, System.DateTime centerTime, VideoOS.Platform.SDK.Proxy.RecorderServices.TimeDuration maxTimeBefore, int maxCountBefore, VideoOS.Platform.SDK.Proxy.RecorderServices.TimeDuration maxTimeAfter, int maxCountAfter) {
+        public System.Threading.Tasks.Task<VideoOS.Platform.SDK.Proxy.RecorderServices.Net.SequenceEntry[]> SequencesGetAroundWithSpanAsync(string token, System.Guid deviceId, System.Guid sequenceType, System.DateTime centerTime, VideoOS.Platform.SDK.Proxy.RecorderServices.Net.TimeDuration maxTimeBefore, int maxCountBefore, VideoOS.Platform.SDK.Proxy.RecorderServices.Net.TimeDuration maxTimeAfter, int maxCountAfter) {
             return base.Channel.SequencesGetAroundWithSpanAsync(token, deviceId, sequenceType, centerTime, maxTimeBefore, maxCountBefore, maxTimeAfter, maxCountAfter);
         }
         
@@ -240,19 +240,19 @@ namespace VideoOS.Platform.SDK.Proxy.RecorderServices {
             return base.Channel.GetRetentionTimeLimitAsync(token, deviceId);
         }
         
-        public VideoOS.Platform.SDK.Proxy.RecorderServices.TimeLineInformationData[] TimeLineInformationGet(string token, System.Guid deviceId, System.Guid[] timeLineInformationTypes, System.DateTime timeLineInformationBeginTime, VideoOS.Platform.SDK.Proxy.RecorderServices.TimeDuration timeLineInformationInterval, int timeLineInformationCount) {
+        public VideoOS.Platform.SDK.Proxy.RecorderServices.Net.TimeLineInformationData[] TimeLineInformationGet(string token, System.Guid deviceId, System.Guid[] timeLineInformationTypes, System.DateTime timeLineInformationBeginTime, VideoOS.Platform.SDK.Proxy.RecorderServices.Net.TimeDuration timeLineInformationInterval, int timeLineInformationCount) {
             return base.Channel.TimeLineInformationGet(token, deviceId, timeLineInformationTypes, timeLineInformationBeginTime, timeLineInformationInterval, timeLineInformationCount);
         }
         
-        public System.Threading.Tasks.Task<VideoOS.Platform.SDK.Proxy.RecorderServices.TimeLineInformationData[]> TimeLineInformationGetAsync(string token, System.Guid deviceId, System.Guid[] timeLineInformationTypes, System.DateTime timeLineInformationBeginTime, VideoOS.Platform.SDK.Proxy.RecorderServices.TimeDuration timeLineInformationInterval, int timeLineInformationCount) {
+        public System.Threading.Tasks.Task<VideoOS.Platform.SDK.Proxy.RecorderServices.Net.TimeLineInformationData[]> TimeLineInformationGetAsync(string token, System.Guid deviceId, System.Guid[] timeLineInformationTypes, System.DateTime timeLineInformationBeginTime, VideoOS.Platform.SDK.Proxy.RecorderServices.Net.TimeDuration timeLineInformationInterval, int timeLineInformationCount) {
             return base.Channel.TimeLineInformationGetAsync(token, deviceId, timeLineInformationTypes, timeLineInformationBeginTime, timeLineInformationInterval, timeLineInformationCount);
         }
         
-        public System.Guid SmartSearchStart(string token, System.Guid deviceId, System.DateTime searchBeginTime, System.DateTime searchEndTime, int sensitivity, VideoOS.Platform.SDK.Proxy.RecorderServices.TimeDuration searchInterval, VideoOS.Platform.SDK.Proxy.RecorderServices.ImageMask searchMask, bool ignoreInitialMotion, VideoOS.Platform.SDK.Proxy.RecorderServices.Size resultMotionMaskSize) {
+        public System.Guid SmartSearchStart(string token, System.Guid deviceId, System.DateTime searchBeginTime, System.DateTime searchEndTime, int sensitivity, VideoOS.Platform.SDK.Proxy.RecorderServices.Net.TimeDuration searchInterval, VideoOS.Platform.SDK.Proxy.RecorderServices.Net.ImageMask searchMask, bool ignoreInitialMotion, VideoOS.Platform.SDK.Proxy.RecorderServices.Net.Size resultMotionMaskSize) {
             return base.Channel.SmartSearchStart(token, deviceId, searchBeginTime, searchEndTime, sensitivity, searchInterval, searchMask, ignoreInitialMotion, resultMotionMaskSize);
         }
         
-        public System.Threading.Tasks.Task<System.Guid> SmartSearchStartAsync(string token, System.Guid deviceId, System.DateTime searchBeginTime, System.DateTime searchEndTime, int sensitivity, VideoOS.Platform.SDK.Proxy.RecorderServices.TimeDuration searchInterval, VideoOS.Platform.SDK.Proxy.RecorderServices.ImageMask searchMask, bool ignoreInitialMotion, VideoOS.Platform.SDK.Proxy.RecorderServices.Size resultMotionMaskSize) {
+        public System.Threading.Tasks.Task<System.Guid> SmartSearchStartAsync(string token, System.Guid deviceId, System.DateTime searchBeginTime, System.DateTime searchEndTime, int sensitivity, VideoOS.Platform.SDK.Proxy.RecorderServices.Net.TimeDuration searchInterval, VideoOS.Platform.SDK.Proxy.RecorderServices.Net.ImageMask searchMask, bool ignoreInitialMotion, VideoOS.Platform.SDK.Proxy.RecorderServices.Net.Size resultMotionMaskSize) {
             return base.Channel.SmartSearchStartAsync(token, deviceId, searchBeginTime, searchEndTime, sensitivity, searchInterval, searchMask, ignoreInitialMotion, resultMotionMaskSize);
         }
         
@@ -264,59 +264,59 @@ namespace VideoOS.Platform.SDK.Proxy.RecorderServices {
             return base.Channel.SmartSearchCancelAsync(token, smartSearchId);
         }
         
-        public VideoOS.Platform.SDK.Proxy.RecorderServices.SmartSearchStatus SmartSearchGetStatus(string token, System.Guid smartSearchId) {
+        public VideoOS.Platform.SDK.Proxy.RecorderServices.Net.SmartSearchStatus SmartSearchGetStatus(string token, System.Guid smartSearchId) {
             return base.Channel.SmartSearchGetStatus(token, smartSearchId);
         }
         
-        public System.Threading.Tasks.Task<VideoOS.Platform.SDK.Proxy.RecorderServices.SmartSearchStatus> SmartSearchGetStatusAsync(string token, System.Guid smartSearchId) {
+        public System.Threading.Tasks.Task<VideoOS.Platform.SDK.Proxy.RecorderServices.Net.SmartSearchStatus> SmartSearchGetStatusAsync(string token, System.Guid smartSearchId) {
             return base.Channel.SmartSearchGetStatusAsync(token, smartSearchId);
         }
         
-        public VideoOS.Platform.SDK.Proxy.RecorderServices.SmartSearchResult SmartSearchGetResult(string token, System.Guid smartSearchId, bool continueSearch) {
+        public VideoOS.Platform.SDK.Proxy.RecorderServices.Net.SmartSearchResult SmartSearchGetResult(string token, System.Guid smartSearchId, bool continueSearch) {
             return base.Channel.SmartSearchGetResult(token, smartSearchId, continueSearch);
         }
         
-        public System.Threading.Tasks.Task<VideoOS.Platform.SDK.Proxy.RecorderServices.SmartSearchResult> SmartSearchGetResultAsync(string token, System.Guid smartSearchId, bool continueSearch) {
+        public System.Threading.Tasks.Task<VideoOS.Platform.SDK.Proxy.RecorderServices.Net.SmartSearchResult> SmartSearchGetResultAsync(string token, System.Guid smartSearchId, bool continueSearch) {
             return base.Channel.SmartSearchGetResultAsync(token, smartSearchId, continueSearch);
         }
         
-        public VideoOS.Platform.SDK.Proxy.RecorderServices.JPEGData JPEGGetAt(string token, System.Guid deviceId, System.DateTime time) {
+        public VideoOS.Platform.SDK.Proxy.RecorderServices.Net.JPEGData JPEGGetAt(string token, System.Guid deviceId, System.DateTime time) {
             return base.Channel.JPEGGetAt(token, deviceId, time);
         }
         
-        public System.Threading.Tasks.Task<VideoOS.Platform.SDK.Proxy.RecorderServices.JPEGData> JPEGGetAtAsync(string token, System.Guid deviceId, System.DateTime time) {
+        public System.Threading.Tasks.Task<VideoOS.Platform.SDK.Proxy.RecorderServices.Net.JPEGData> JPEGGetAtAsync(string token, System.Guid deviceId, System.DateTime time) {
             return base.Channel.JPEGGetAtAsync(token, deviceId, time);
         }
         
-        public VideoOS.Platform.SDK.Proxy.RecorderServices.JPEGData JPEGGetAtOrBefore(string token, System.Guid deviceId, System.DateTime time) {
+        public VideoOS.Platform.SDK.Proxy.RecorderServices.Net.JPEGData JPEGGetAtOrBefore(string token, System.Guid deviceId, System.DateTime time) {
             return base.Channel.JPEGGetAtOrBefore(token, deviceId, time);
         }
         
-        public System.Threading.Tasks.Task<VideoOS.Platform.SDK.Proxy.RecorderServices.JPEGData> JPEGGetAtOrBeforeAsync(string token, System.Guid deviceId, System.DateTime time) {
+        public System.Threading.Tasks.Task<VideoOS.Platform.SDK.Proxy.RecorderServices.Net.JPEGData> JPEGGetAtOrBeforeAsync(string token, System.Guid deviceId, System.DateTime time) {
             return base.Channel.JPEGGetAtOrBeforeAsync(token, deviceId, time);
         }
         
-        public VideoOS.Platform.SDK.Proxy.RecorderServices.JPEGData JPEGGetAtOrAfter(string token, System.Guid deviceId, System.DateTime time) {
+        public VideoOS.Platform.SDK.Proxy.RecorderServices.Net.JPEGData JPEGGetAtOrAfter(string token, System.Guid deviceId, System.DateTime time) {
             return base.Channel.JPEGGetAtOrAfter(token, deviceId, time);
         }
         
-        public System.Threading.Tasks.Task<VideoOS.Platform.SDK.Proxy.RecorderServices.JPEGData> JPEGGetAtOrAfterAsync(string token, System.Guid deviceId, System.DateTime time) {
+        public System.Threading.Tasks.Task<VideoOS.Platform.SDK.Proxy.RecorderServices.Net.JPEGData> JPEGGetAtOrAfterAsync(string token, System.Guid deviceId, System.DateTime time) {
             return base.Channel.JPEGGetAtOrAfterAsync(token, deviceId, time);
         }
         
-        public VideoOS.Platform.SDK.Proxy.RecorderServices.JPEGData JPEGGetLive(string token, System.Guid deviceId, int maxWidth, int maxHeight) {
+        public VideoOS.Platform.SDK.Proxy.RecorderServices.Net.JPEGData JPEGGetLive(string token, System.Guid deviceId, int maxWidth, int maxHeight) {
             return base.Channel.JPEGGetLive(token, deviceId, maxWidth, maxHeight);
         }
         
-        public System.Threading.Tasks.Task<VideoOS.Platform.SDK.Proxy.RecorderServices.JPEGData> JPEGGetLiveAsync(string token, System.Guid deviceId, int maxWidth, int maxHeight) {
+        public System.Threading.Tasks.Task<VideoOS.Platform.SDK.Proxy.RecorderServices.Net.JPEGData> JPEGGetLiveAsync(string token, System.Guid deviceId, int maxWidth, int maxHeight) {
             return base.Channel.JPEGGetLiveAsync(token, deviceId, maxWidth, maxHeight);
         }
         
-        public VideoOS.Platform.SDK.Proxy.RecorderServices.IOState InputGetState(string token, System.Guid deviceId) {
+        public VideoOS.Platform.SDK.Proxy.RecorderServices.Net.IOState InputGetState(string token, System.Guid deviceId) {
             return base.Channel.InputGetState(token, deviceId);
         }
         
-        public System.Threading.Tasks.Task<VideoOS.Platform.SDK.Proxy.RecorderServices.IOState> InputGetStateAsync(string token, System.Guid deviceId) {
+        public System.Threading.Tasks.Task<VideoOS.Platform.SDK.Proxy.RecorderServices.Net.IOState> InputGetStateAsync(string token, System.Guid deviceId) {
             return base.Channel.InputGetStateAsync(token, deviceId);
         }
         
@@ -344,11 +344,11 @@ namespace VideoOS.Platform.SDK.Proxy.RecorderServices {
             return base.Channel.SendDriverCommandWithResponseAsync(token, deviceId, command, parameter);
         }
         
-        public VideoOS.Platform.SDK.Proxy.RecorderServices.MulticastInfo[] MulticastStart(string token, System.Guid[] deviceIds, VideoOS.Platform.SDK.Proxy.RecorderServices.ClientCapabilities clientCapabilities) {
+        public VideoOS.Platform.SDK.Proxy.RecorderServices.Net.MulticastInfo[] MulticastStart(string token, System.Guid[] deviceIds, VideoOS.Platform.SDK.Proxy.RecorderServices.Net.ClientCapabilities clientCapabilities) {
             return base.Channel.MulticastStart(token, deviceIds, clientCapabilities);
         }
         
-        public System.Threading.Tasks.Task<VideoOS.Platform.SDK.Proxy.RecorderServices.MulticastInfo[]> MulticastStartAsync(string token, System.Guid[] deviceIds, VideoOS.Platform.SDK.Proxy.RecorderServices.ClientCapabilities clientCapabilities) {
+        public System.Threading.Tasks.Task<VideoOS.Platform.SDK.Proxy.RecorderServices.Net.MulticastInfo[]> MulticastStartAsync(string token, System.Guid[] deviceIds, VideoOS.Platform.SDK.Proxy.RecorderServices.Net.ClientCapabilities clientCapabilities) {
             return base.Channel.MulticastStartAsync(token, deviceIds, clientCapabilities);
         }
         
@@ -368,27 +368,27 @@ namespace VideoOS.Platform.SDK.Proxy.RecorderServices {
             return base.Channel.MulticastStopAsync(token, multicastSessionIds);
         }
         
-        public VideoOS.Platform.SDK.Proxy.RecorderServices.ManualRecordingInfo[] IsManualRecording(string token, System.Guid[] deviceIds) {
+        public VideoOS.Platform.SDK.Proxy.RecorderServices.Net.ManualRecordingInfo[] IsManualRecording(string token, System.Guid[] deviceIds) {
             return base.Channel.IsManualRecording(token, deviceIds);
         }
         
-        public System.Threading.Tasks.Task<VideoOS.Platform.SDK.Proxy.RecorderServices.ManualRecordingInfo[]> IsManualRecordingAsync(string token, System.Guid[] deviceIds) {
+        public System.Threading.Tasks.Task<VideoOS.Platform.SDK.Proxy.RecorderServices.Net.ManualRecordingInfo[]> IsManualRecordingAsync(string token, System.Guid[] deviceIds) {
             return base.Channel.IsManualRecordingAsync(token, deviceIds);
         }
         
-        public VideoOS.Platform.SDK.Proxy.RecorderServices.ManualRecordingResult[] StartManualRecording(string token, System.Guid[] deviceIds) {
+        public VideoOS.Platform.SDK.Proxy.RecorderServices.Net.ManualRecordingResult[] StartManualRecording(string token, System.Guid[] deviceIds) {
             return base.Channel.StartManualRecording(token, deviceIds);
         }
         
-        public System.Threading.Tasks.Task<VideoOS.Platform.SDK.Proxy.RecorderServices.ManualRecordingResult[]> StartManualRecordingAsync(string token, System.Guid[] deviceIds) {
+        public System.Threading.Tasks.Task<VideoOS.Platform.SDK.Proxy.RecorderServices.Net.ManualRecordingResult[]> StartManualRecordingAsync(string token, System.Guid[] deviceIds) {
             return base.Channel.StartManualRecordingAsync(token, deviceIds);
         }
         
-        public VideoOS.Platform.SDK.Proxy.RecorderServices.ManualRecordingResult[] StopManualRecording(string token, System.Guid[] deviceIds) {
+        public VideoOS.Platform.SDK.Proxy.RecorderServices.Net.ManualRecordingResult[] StopManualRecording(string token, System.Guid[] deviceIds) {
             return base.Channel.StopManualRecording(token, deviceIds);
         }
         
-        public System.Threading.Tasks.Task<VideoOS.Platform.SDK.Proxy.RecorderServices.ManualRecordingResult[]> StopManualRecordingAsync(string token, System.Guid[] deviceIds) {
+        public System.Threading.Tasks.Task<VideoOS.Platform.SDK.Proxy.RecorderServices.Net.ManualRecordingResult[]> StopManualRecordingAsync(string token, System.Guid[] deviceIds) {
             return base.Channel.StopManualRecordingAsync(token, deviceIds);
         }
         
