@@ -18,6 +18,7 @@ using VideoOS.IO.Drivers.DriverFrameworkShared;
 using VideoOS.Utilities.Reflection;
 using VideoOS.Diagnostics;
 using VideoOS.Diagnostics.Logging;
+using DllScanner = VideoOS.Utilities.Reflection.DllScanner;
 
 namespace VideoOS.IO.Drivers
 {
@@ -607,32 +608,32 @@ namespace VideoOS.IO.Drivers
                             // implementation they had.
                             switch ((DeviceTypeEnum)device.GetDeviceType())
                             {
-                                case DeviceTypeEnum.audioIn:
+                                case DeviceTypeEnum.AudioInput:
                                     device.implementation.assemblyfilename = InteropDriverTypeInfo.GetAssemblyLocation(interopTypeInfo.AudioInputDeviceType);
                                     device.implementation.assemblyclassname = InteropDriverTypeInfo.GetClassName(interopTypeInfo.AudioInputDeviceType);
                                     break;
 
-                                case DeviceTypeEnum.audioOut:
+                                case DeviceTypeEnum.AudioOutput:
                                     device.implementation.assemblyfilename = InteropDriverTypeInfo.GetAssemblyLocation(interopTypeInfo.AudioOutputDeviceType);
                                     device.implementation.assemblyclassname = InteropDriverTypeInfo.GetClassName(interopTypeInfo.AudioOutputDeviceType);
                                     break;
 
-                                case DeviceTypeEnum.camera:
+                                case DeviceTypeEnum.Camera:
                                     device.implementation.assemblyfilename = InteropDriverTypeInfo.GetAssemblyLocation(interopTypeInfo.PtzCameraDeviceType);
                                     device.implementation.assemblyclassname = InteropDriverTypeInfo.GetClassName(interopTypeInfo.PtzCameraDeviceType);
                                     break;
                                 
-                                case DeviceTypeEnum.metadata:
+                                case DeviceTypeEnum.Metadata:
                                     device.implementation.assemblyfilename = InteropDriverTypeInfo.GetAssemblyLocation(interopTypeInfo.MetadataDeviceType);
                                     device.implementation.assemblyclassname = InteropDriverTypeInfo.GetClassName(interopTypeInfo.MetadataDeviceType);
                                     break;
 
-                                case DeviceTypeEnum.input:
+                                case DeviceTypeEnum.Input:
                                     device.implementation.assemblyfilename = InteropDriverTypeInfo.GetAssemblyLocation(interopTypeInfo.InputDeviceType);
                                     device.implementation.assemblyclassname = InteropDriverTypeInfo.GetClassName(interopTypeInfo.InputDeviceType);
                                     break;
 
-                                case DeviceTypeEnum.output:
+                                case DeviceTypeEnum.Output:
                                     device.implementation.assemblyfilename = InteropDriverTypeInfo.GetAssemblyLocation(interopTypeInfo.OutputDeviceType);
                                     device.implementation.assemblyclassname = InteropDriverTypeInfo.GetClassName(interopTypeInfo.OutputDeviceType);
                                     break;

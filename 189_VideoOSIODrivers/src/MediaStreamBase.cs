@@ -153,7 +153,7 @@ namespace VideoOS.IO.Drivers
             frame = GetNextFrameInternal();
             if (frame != null)
             {
-                long bytes = frame.Length;
+                long bytes = (long)frame.Length;
 
                 _pcFPSDevice.Increment();
                 _pcFPSStream.Increment();
