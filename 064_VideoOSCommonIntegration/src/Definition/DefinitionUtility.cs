@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using System.Linq;
 using System.Security.Cryptography;
 using System.Text;
 using System.Xml;
@@ -201,6 +202,128 @@ namespace VideoOS.Common.Integration.Definition
                         yield return item.capabilities;
                 }
             }
+        }
+
+        /// <summary>
+        /// Sets the initial value of each capability in <paramref name="settings"/>, under the
+        /// capabilities' hwid: the static setting of the definition's properties where there is one,
+        /// else the default of the capability's type. Capabilities of unknown types get none; the
+        /// settings already held are not cleared.
+        /// </summary>
+        public static void InitializeSettings(MainDefinition definition, CapabilitiesCollection capabilities, DriverSettings settings)
+        {
+            if (capabilities == null)
+                return;
+            foreach (CapabilityDefinition capability in capabilities)
+            {
+                string hwid = capability.Hwid.ToString();
+                string value = GetStaticSettingValue(definition.Base, hwid, capability.Name);
+                if (value == null)
+                {
+                    if (definition.Base.FindTypeByName(capability.Base.type) == null)
+                        continue;
+                    TypeContent content = capability.TypeDefinition.GetActiveTypeContent();
+                    if (content == null)
+                        continue;
+                    value = content.DefaultValue;
+                }
+                settings.Set(hwid, capability.Name, value);
+            }
+        }
+
+        /// <summary>
+        /// Repeats each device element of the hardware by its repeatcount attribute (the count then
+        /// reads 1 on every copy); a definition with nothing to repeat comes back unchanged.
+        /// </summary>
+        public static string ExpandRepeatCount(string definitionXml)
+        {
+            var doc = new XmlDocument { XmlResolver = null };
+            doc.LoadXml(definitionXml);
+            XmlNode devices = doc.DocumentElement["hardware"]?["devices"];
+            if (devices == null)
+                return definitionXml;
+            bool multiplied = false;
+            foreach (XmlNode device in new List<XmlNode>(devices.ChildNodes.Cast<XmlNode>()))
+            {
+                XmlAttribute repeatCount = device.Attributes?["repeatcount"];
+                if (repeatCount == null)
+                    continue;
+                int repeat = Convert.ToInt32(repeatCount.Value, CultureInfo.InvariantCulture);
+                repeatCount.Value = "1";
+                for (int n = 0; n < repeat - 1; n++)
+                {
+                    devices.AppendChild(device.CloneNode(true));
+                    multiplied = true;
+                }
+            }
+            return multiplied ? doc.OuterXml : definitionXml;
+        }
+
+        /// <summary>
+        /// Marks every capability whose initset is not given as one to initialize.
+        /// </summary>
+        public static string EnsureAllSettingsInitialized(string definitionXml)
+        {
+            var doc = new XmlDocument { XmlResolver = null };
+            doc.LoadXml(definitionXml);
+            foreach (XmlElement capability in doc.GetElementsByTagName("capability"))
+            {
+                if (!capability.HasAttribute("initset"))
+                    capability.SetAttribute("initset", "true");
+            }
+            return doc.OuterXml;
+        }
+
+        /// <summary>
+        /// Removes the device and stream ids (ID attributes), so that each unit set up from the
+        /// definition gets its own.
+        /// </summary>
+        public static string RemoveIdsFromHardwareDefinitionXml(string definitionXml)
+        {
+            var doc = new XmlDocument { XmlResolver = null };
+            doc.LoadXml(definitionXml);
+            foreach (XmlElement element in doc.GetElementsByTagName("*"))
+                element.RemoveAttribute("ID");
+            return doc.OuterXml;
+        }
+
+        /// <summary>
+        /// Removes what a driver reference does not keep of a driver's definition: its comments.
+        /// </summary>
+        public static string RemoveContentForDriverReference(string definitionXml)
+        {
+            var doc = new XmlDocument { XmlResolver = null };
+            doc.LoadXml(definitionXml);
+            foreach (XmlNode comment in doc.SelectNodes("//comment()").Cast<XmlNode>().ToList())
+                comment.ParentNode.RemoveChild(comment);
+            return doc.OuterXml;
+        }
+
+        /// <summary>
+        /// Writes the driver number into the definition's driver element.
+        /// </summary>
+        public static string InsertDriverNumberInHardwareDefinitionXml(string definitionXml, int driverNumber)
+        {
+            return SetDriverAttribute(definitionXml, "number", driverNumber.ToString(CultureInfo.InvariantCulture));
+        }
+
+        /// <summary>
+        /// Writes the installed device pack's version into the definition's driver element.
+        /// </summary>
+        public static string InsertDevicePackVersion(string definitionXml, string devicePackVersion)
+        {
+            return SetDriverAttribute(definitionXml, "devicepackversion", devicePackVersion ?? string.Empty);
+        }
+
+        private static string SetDriverAttribute(string definitionXml, string name, string value)
+        {
+            var doc = new XmlDocument { XmlResolver = null };
+            doc.LoadXml(definitionXml);
+            XmlElement driver = doc.DocumentElement["driver"];
+            if (driver == null)
+                throw new InvalidDefinitionException("The definition has no driver element.");
+            driver.SetAttribute(name, value);
+            return doc.OuterXml;
         }
     }
 }

@@ -1,7 +1,6 @@
 using System;
-using VideoOS.Common.Integration.Drivers;
 
-namespace VideoOS.Common.Integration
+namespace VideoOS.Common.Integration.Drivers
 {
     /// <summary>
     /// A hardware driver set up on new hardware from its definition, as a driver reference creates
