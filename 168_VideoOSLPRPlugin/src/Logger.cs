@@ -72,7 +72,7 @@ namespace VideoOS.LPR.Plugin
                 Log.Client logger = GetLogger();
                 if (logger != null)
                 {
-                    logger.LPRListsAdd(GetToken(), "", _fullHostName, _locationId, _locationName, DateTime.Now, LogTypes.ueSourceType.LPR, LogTypes.ueListType.LPR, licensePlate, listName);
+                    logger.LPRListsAdd(GetToken(), "", _fullHostName, _locationId, _locationName, DateTime.Now, LogTypes.ueSourceType.LPRClient, LogTypes.ueListType.Edit_LPR_license_plate_list, licensePlate, listName);
                 }
             }
         }
@@ -84,7 +84,7 @@ namespace VideoOS.LPR.Plugin
                 Log.Client logger = GetLogger();
                 if (logger != null)
                 {
-                    logger.LPRListsDelete(GetToken(), "", _fullHostName, _locationId, _locationName, DateTime.Now, LogTypes.ueSourceType.LPR, LogTypes.ueListType.LPR, licensePlate, listName);
+                    logger.LPRListsDelete(GetToken(), "", _fullHostName, _locationId, _locationName, DateTime.Now, LogTypes.ueSourceType.LPRClient, LogTypes.ueListType.Edit_LPR_license_plate_list, licensePlate, listName);
                 }
             }
         }
@@ -98,7 +98,7 @@ namespace VideoOS.LPR.Plugin
                 {
                     // "[All plates]" fills the plate field, so clearing a list is audited as a
                     // delete.
-                    logger.LPRListsDelete(GetToken(), "", _fullHostName, _locationId, _locationName, DateTime.Now, LogTypes.ueSourceType.LPR, LogTypes.ueListType.LPR, "[All plates]", listName);
+                    logger.LPRListsDelete(GetToken(), "", _fullHostName, _locationId, _locationName, DateTime.Now, LogTypes.ueSourceType.LPRClient, LogTypes.ueListType.Edit_LPR_license_plate_list, "[All plates]", listName);
                 }
             }
         }
@@ -110,7 +110,7 @@ namespace VideoOS.LPR.Plugin
                 Log.Client logger = GetLogger();
                 if (logger != null)
                 {
-                    logger.LPRListsSearch(GetToken(), "", _fullHostName, _locationId, _locationName, DateTime.Now, LogTypes.ueSourceType.LPR, LogTypes.ueListType.LPR, licensePlate, listName);
+                    logger.LPRListsSearch(GetToken(), "", _fullHostName, _locationId, _locationName, DateTime.Now, LogTypes.ueSourceType.LPRClient, LogTypes.ueListType.Edit_LPR_license_plate_list, licensePlate, listName);
                 }
             }
         }
@@ -124,7 +124,7 @@ namespace VideoOS.LPR.Plugin
                 {
                     // Event searches use the Events list type and carry only the filter, not a
                     // list name.
-                    logger.LPREventSearch(GetToken(), "", _fullHostName, _locationId, _locationName, DateTime.Now, LogTypes.ueSourceType.LPR, LogTypes.ueListType.Events, filter);
+                    logger.LPREventSearch(GetToken(), "", _fullHostName, _locationId, _locationName, DateTime.Now, LogTypes.ueSourceType.LPRClient, LogTypes.ueListType.Search_LPR_events, filter);
                 }
             }
         }
@@ -162,7 +162,7 @@ namespace VideoOS.LPR.Plugin
                     if (VideoOS.Platform.EnvironmentManager.Instance.LoginNetworkCredential.Equals(CredentialCache.DefaultNetworkCredentials))
                     {
                         lprServerLog.SetUserId(System.Environment.UserDomainName + "\\" + System.Environment.UserName);
-                        lprServerLog.SetAuthentication(VideoOS.Log.Authentication.Windows);
+                        lprServerLog.SetAuthentication(VideoOS.Log.Authentication.NTLMAuthentication);
                     }
                     else
                     {
@@ -170,13 +170,13 @@ namespace VideoOS.LPR.Plugin
                         {
                             string domainUserName = string.Format(CultureInfo.InvariantCulture, "{0}\\{1}", VideoOS.Platform.EnvironmentManager.Instance.LoginNetworkCredential.Domain, VideoOS.Platform.EnvironmentManager.Instance.LoginNetworkCredential.UserName);
                             lprServerLog.SetUserId(domainUserName);
-                            lprServerLog.SetAuthentication(VideoOS.Log.Authentication.Windows);
+                            lprServerLog.SetAuthentication(VideoOS.Log.Authentication.NTLMAuthentication);
                             lprServerLog.SetCredentials(domainUserName, VideoOS.Platform.EnvironmentManager.Instance.LoginNetworkCredential.Password);
                         }
                         else
                         {
                             lprServerLog.SetUserId(VideoOS.Platform.EnvironmentManager.Instance.LoginNetworkCredential.UserName);
-                            lprServerLog.SetAuthentication(VideoOS.Log.Authentication.Basic);
+                            lprServerLog.SetAuthentication(VideoOS.Log.Authentication.BasicAuthentication);
                             lprServerLog.SetCredentials(VideoOS.Platform.EnvironmentManager.Instance.LoginNetworkCredential.UserName, VideoOS.Platform.EnvironmentManager.Instance.LoginNetworkCredential.Password);
                         }
                     }

@@ -44,8 +44,8 @@ namespace VideoOS.LPR.Plugin.WebService
             _commandClientManager = commandClientManager;
             _lprRecognitionHandler = new LPRRecognitionHandler(_licensePlateLists);
             _snapshotRepository = new SnapshotRepository(_licensePlateLists.DatabaseManager);
-            _aliasRepository = new AliasRepository(_licensePlateLists.DatabaseManager);
-            _countryModulesRepository = new CountryModulesWithLicensePlateStylesRepository(_licensePlateLists.DatabaseManager);
+            _aliasRepository = new AliasRepository(new LicensePlateStylesDatabaseManager());
+            _countryModulesRepository = new CountryModulesWithLicensePlateStylesRepository(new LicensePlateStylesDatabaseManager());
         }
 
         /// <summary>

@@ -68,7 +68,7 @@ namespace VideoOS.LPR.Plugin.Client.Loggers
             lock (_lock)
             {
                 var logger = GetLogger();
-                logger?.LPRListsAdd(GetToken(), string.Empty, _fullHostName, _locationId, _locationName, DateTime.Now, ueSourceType.sourceTypeManagementClient, ueListType.Whitelist, licensePlate, listName);
+                logger?.LPRListsAdd(GetToken(), string.Empty, _fullHostName, _locationId, _locationName, DateTime.Now, ueSourceType.LPRClient, ueListType.Edit_LPR_license_plate_list, licensePlate, listName);
             }
         }
 
@@ -77,7 +77,7 @@ namespace VideoOS.LPR.Plugin.Client.Loggers
             lock (_lock)
             {
                 var logger = GetLogger();
-                logger?.LPRListsDelete(GetToken(), string.Empty, _fullHostName, _locationId, _locationName, DateTime.Now, ueSourceType.sourceTypeManagementClient, ueListType.Whitelist, licensePlate, listName);
+                logger?.LPRListsDelete(GetToken(), string.Empty, _fullHostName, _locationId, _locationName, DateTime.Now, ueSourceType.LPRClient, ueListType.Edit_LPR_license_plate_list, licensePlate, listName);
             }
         }
 
@@ -87,7 +87,7 @@ namespace VideoOS.LPR.Plugin.Client.Loggers
             {
                 var logger = GetLogger();
                 // Clearing a list is logged as a delete of the fixed plate text "[All plates]".
-                logger?.LPRListsDelete(GetToken(), string.Empty, _fullHostName, _locationId, _locationName, DateTime.Now, ueSourceType.sourceTypeManagementClient, ueListType.Whitelist, "[All plates]", listName);
+                logger?.LPRListsDelete(GetToken(), string.Empty, _fullHostName, _locationId, _locationName, DateTime.Now, ueSourceType.LPRClient, ueListType.Edit_LPR_license_plate_list, "[All plates]", listName);
             }
         }
 
@@ -96,7 +96,7 @@ namespace VideoOS.LPR.Plugin.Client.Loggers
             lock (_lock)
             {
                 var logger = GetLogger();
-                logger?.LPRListsSearch(GetToken(), string.Empty, _fullHostName, _locationId, _locationName, DateTime.Now, ueSourceType.sourceTypeManagementClient, ueListType.Whitelist, licensePlate, listName);
+                logger?.LPRListsSearch(GetToken(), string.Empty, _fullHostName, _locationId, _locationName, DateTime.Now, ueSourceType.LPRClient, ueListType.Edit_LPR_license_plate_list, licensePlate, listName);
             }
         }
 
@@ -105,7 +105,7 @@ namespace VideoOS.LPR.Plugin.Client.Loggers
             lock (_lock)
             {
                 var logger = GetLogger();
-                logger?.LPREventSearch(GetToken(), string.Empty, _fullHostName, _locationId, _locationName, DateTime.Now, ueSourceType.sourceTypeManagementClient, ueListType.List, filter);
+                logger?.LPREventSearch(GetToken(), string.Empty, _fullHostName, _locationId, _locationName, DateTime.Now, ueSourceType.LPRClient, ueListType.Edit_LPR_license_plate_list, filter);
             }
         }
 
@@ -154,13 +154,13 @@ namespace VideoOS.LPR.Plugin.Client.Loggers
                     var logger = new LogServiceClient();
                     logger.SetServer(logServerAddress);
 
-                    var oLoginSettings = LoginSettings.GetLoginSettings(EnvironmentManager.Instance.MasterSite.ServerId);
+                    var oLoginSettings = LoginSettingsCache.GetLoginSettings(EnvironmentManager.Instance.MasterSite.ServerId);
                     // Identity order: OAuth first, then the current Windows user, then explicit
                     // credentials, Windows when a domain is given, Basic otherwise.
                     if (IsOAuthIdentity(oLoginSettings))
                     {
                         logger.SetUserId(oLoginSettings.FullyQualifiedUserName);
-                        logger.SetAuthentication(Authentication.OAuth);
+                        logger.SetAuthentication(Authentication.NoAuthentication);
                     }
                     else
                     {
@@ -168,7 +168,7 @@ namespace VideoOS.LPR.Plugin.Client.Loggers
                         if (EnvironmentManager.Instance.LoginNetworkCredential.Equals(CredentialCache.DefaultNetworkCredentials))
                         {
                             logger.SetUserId(string.Format(CultureInfo.InvariantCulture, "{0}\\{1}", Environment.UserDomainName, Environment.UserName));
-                            logger.SetAuthentication(Authentication.Windows);
+                            logger.SetAuthentication(Authentication.NTLMAuthentication);
                         }
                         else
                         {
@@ -178,13 +178,13 @@ namespace VideoOS.LPR.Plugin.Client.Loggers
                                 // For example domain "CORP" and user "ann" give "CORP\ann".
                                 var basicUserName = string.Format(CultureInfo.InvariantCulture, "{0}\\{1}", EnvironmentManager.Instance.LoginNetworkCredential.Domain, EnvironmentManager.Instance.LoginNetworkCredential.UserName);
                                 logger.SetUserId(basicUserName);
-                                logger.SetAuthentication(Authentication.Windows);
+                                logger.SetAuthentication(Authentication.NTLMAuthentication);
                                 logger.SetCredentials(basicUserName, EnvironmentManager.Instance.LoginNetworkCredential.Password);
                             }
                             else
                             {
                                 logger.SetUserId(EnvironmentManager.Instance.LoginNetworkCredential.UserName);
-                                logger.SetAuthentication(Authentication.Basic);
+                                logger.SetAuthentication(Authentication.BasicAuthentication);
                                 logger.SetCredentials(EnvironmentManager.Instance.LoginNetworkCredential.UserName, EnvironmentManager.Instance.LoginNetworkCredential.Password);
                             }
                         }

@@ -13,7 +13,7 @@ using VideoOS.LPR.Plugin.LicensePlateStyles.Specification;
 using VideoOS.Platform;
 using VideoOS.Utilities.Database;
 using VideoOS.Utilities.Validation;
-using DatabaseManager = VideoOS.LPR.Plugin.DB.DatabaseManager;
+using DatabaseManager = VideoOS.LPR.Plugin.LicensePlateStyles.DB.LicensePlateStylesDatabaseManager;
 
 namespace VideoOS.LPR.Plugin.LicensePlateStyles.DB
 {
