@@ -27,11 +27,9 @@ namespace VideoOS.RemoteClient.Properties { }
 namespace VideoOS.RemoteClient.SharedComponent { }
 namespace VideoOS.RemoteClient.UI.Common.WPF.Interface { }
 namespace VideoOS.RemoteClient.UI.Common.WPF.Properties { }
-namespace VideoOS.RemoteClient.UI.Common.WPF.VideoPlayer { }
 namespace VideoOS.RemoteClient.Universal { }
 namespace VideoOS.RemoteClient.Universal.Recorder.Client { }
 namespace VideoOS.RemoteClient.Universal.Utilities { }
-namespace VideoOS.RemoteClient.Universal.Utilities.Configuration.ApplicationConfiguration { }
 namespace VideoOS.RemoteClient.Universal.Utilities.Threading { }
 namespace VideoOS.RemoteClient.VMOData { }
 namespace VideoOS.RemoteClient.WPF.Common.Utilities.Login { }

@@ -4,8 +4,8 @@ using System.IdentityModel.Tokens;
 using System.Reflection;
 using System.Runtime;
 using VideoOS.Platform.Data;
-using VideoOS.RemoteClient.UI.Common.WPF.VideoPlayer;
-using VideoOS.RemoteClient.Universal.Utilities.Configuration.ApplicationConfiguration;
+using VideoOS.UI.Common.WPF.VideoPlayer;
+using VideoOS.Universal.Utilities.Configuration.ApplicationConfiguration;
 using System.Linq;
 
 namespace VideoOS.Shared

@@ -14,6 +14,6 @@ namespace VideoOS.Common.Proxy.Recorder
         /// Status is paired with CurrentSearchTime, the point the search has reached.
         /// </summary>
         public DateTime CurrentSearchTime { get; set; }
-        public SmartSearchStatusType Status { get; set; }
+        public VideoOS.Shared.ServerAPI.BusinessData.SmartSearchStatusType Status { get; set; }
     }
 }

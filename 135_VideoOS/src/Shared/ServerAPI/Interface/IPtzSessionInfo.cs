@@ -27,7 +27,7 @@ namespace VideoOS.Shared.ServerAPI.Interface
         /// <summary> 
         /// User that created the PTZ session
         /// </summary>
-        IUserInfo User { get; set; }
+        RecorderAPI.IUserInfo User { get; set; }
 
         /// <summary>
         /// Priority level compared to other PTZ sessions
