@@ -61,7 +61,7 @@ namespace VideoOS.LPR.Plugin.Admin.PlateList
 
             // Disposing the CsvReader here also disposes the caller's reader once enumeration
             // finishes. Because of yield, nothing runs until the result is enumerated.
-            using (var csvReader = new CsvReader(textReader))
+            using (var csvReader = new CsvReader(textReader, System.Globalization.CultureInfo.CurrentCulture))
             {
                 csvReader.Configuration.HasHeaderRecord = false;
                 csvReader.Configuration.Delimiter = RecordDelimiter;

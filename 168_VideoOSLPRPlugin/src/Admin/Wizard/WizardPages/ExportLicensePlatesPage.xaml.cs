@@ -154,7 +154,7 @@ namespace VideoOS.LPR.Plugin.Admin.Wizard.WizardPages
                 ProgressBar.Maximum = plateCount;
 
                 using (StreamWriter streamWriter = ExportFile.CreateText())
-                using (CsvWriter csvWriter = new CsvWriter(streamWriter))
+                using (CsvWriter csvWriter = new CsvWriter(streamWriter, System.Globalization.CultureInfo.CurrentCulture))
                 {
                     // Must be set before the first field is written.
                     csvWriter.Configuration.Delimiter = RecordDelimiter;
