@@ -1,4 +1,4 @@
-using VideoOS.Common.Integration.Data;
+using static VideoOS.Common.Integration.Data;
 using VideoOS.Common.Integration.Security;
 using VideoOS.Management.Common;
 using VideoOS.Server.Properties;

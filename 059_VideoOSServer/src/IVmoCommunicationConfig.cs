@@ -1,4 +1,4 @@
-using VideoOS.Server.ServerConfig;
+using static VideoOS.Server.ServerConfig;
 using VideoOS.Vms.Utilities;
 
 namespace VideoOS.Server

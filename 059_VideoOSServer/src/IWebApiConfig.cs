@@ -1,6 +1,6 @@
 using System;
 using System.Net;
-using VideoOS.Server.ServerConfig;
+using static VideoOS.Server.ServerConfig;
 using VideoOS.Vms.Utilities;
 
 namespace VideoOS.Server

@@ -1,7 +1,7 @@
 using System;
 
 using VideoOS.Common.Integration.Command;
-using VideoOS.Common.Integration.Data;
+using static VideoOS.Common.Integration.Data;
 using VideoOS.Common.Integration.Security;
 using VideoOS.Common.Integration.Communication;
 

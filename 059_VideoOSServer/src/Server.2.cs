@@ -21,7 +21,7 @@ using VideoOS.Common.Crypto;
 using VideoOS.Common.Integration;
 using VideoOS.Common.Integration.Command;
 using VideoOS.Common.Integration.Configuration;
-using VideoOS.Common.Integration.Data;
+using static VideoOS.Common.Integration.Data;
 using VideoOS.Common.Integration.Logging;
 using VideoOS.Common.Integration.Monitoring;
 using VideoOS.Common.Interfaces.Licensing;

@@ -88,7 +88,7 @@ using VideoOS.Common.Integration.Communications.MediaOpenChannel;
 using VideoOS.Plugin;
 using VideoOS.Server.Configuration.Integration.Data.Interfaces;
 using VideoOS.Server.Configuration.Integration.Data.WhatsNew;
-using VideoOS.Server.DeviceDataDistribution;
+using static VideoOS.Server.DeviceDataDistribution;
 using VideoOS.Server.IntegrationLogic.FileIndexing;
 using VideoOS.Server.DataCollector;
 using VideoOS.Common.Integration.Security;

@@ -8,7 +8,7 @@ using VideoOS.Common.Integration.Command;
 using VideoOS.Common.Integration.Communication;
 using VideoOS.Common.Integration.Config;
 using VideoOS.Common.Integration.Configuration;
-using VideoOS.Common.Integration.Data;
+using static VideoOS.Common.Integration.Data;
 using VideoOS.Common.Integration.Logging;
 using VideoOS.Common.Integration.Properties;
 using VideoOS.Common.Integration.Security;

@@ -9,7 +9,7 @@ using VideoOS.Common.Integration.Backup;
 using VideoOS.Common.Integration.ClusterManager;
 using VideoOS.Common.Integration.Command;
 using VideoOS.Common.Integration.Configuration;
-using VideoOS.Common.Integration.Data;
+using static VideoOS.Common.Integration.Data;
 using VideoOS.Common.Integration.Discovery;
 using VideoOS.Common.Integration.GlobalVersion;
 using VideoOS.Common.Integration.Health;

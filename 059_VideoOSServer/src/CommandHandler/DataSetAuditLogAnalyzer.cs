@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Data;
 using VideoOS.Common.Integration;
-using VideoOS.Common.Integration.Data;
+using static VideoOS.Common.Integration.Data;
 using VideoOS.Common.Integration.Logging;
 using VideoOS.Common.Integration.Properties;
 using VideoOS.Common.Integration.Security;

@@ -1,7 +1,7 @@
 using System;
 using Microsoft.Extensions.Logging;
 using VideoOS.Common.Integration;
-using VideoOS.Common.Integration.Data;
+using static VideoOS.Common.Integration.Data;
 using VideoOS.Common.Integration.Command;
 using VideoOS.Common.Integration.Logging;
 using VideoOS.Management.Common.Tasks;

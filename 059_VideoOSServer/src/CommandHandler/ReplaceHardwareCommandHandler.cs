@@ -9,7 +9,7 @@ using VideoOS.Common.Integration;
 using VideoOS.Common.Integration.Command;
 using VideoOS.Common.Integration.Configuration;
 using VideoOS.Common.Integration.Definition;
-using VideoOS.Common.Integration.Data;
+using static VideoOS.Common.Integration.Data;
 using VideoOS.Server.RecorderCommunication;
 using HardwareAccelerationModeType = VideoOS.Management.Common.HardwareAccelerationMode.HardwareAccelerationModeType;
 

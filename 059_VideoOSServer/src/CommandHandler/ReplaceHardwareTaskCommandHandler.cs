@@ -9,7 +9,7 @@ using Microsoft.Extensions.Logging;
 using VideoOS.Common.Integration;
 using VideoOS.Common.Integration.Command;
 using VideoOS.Common.Integration.Configuration;
-using VideoOS.Common.Integration.Data;
+using static VideoOS.Common.Integration.Data;
 using VideoOS.Common.Integration.Extensions;
 using VideoOS.Management.Common;
 using VideoOS.Management.Common.Tasks;

@@ -1,6 +1,6 @@
 using System;
 using VideoOS.Common.Integration;
-using VideoOS.Common.Integration.Data;
+using static VideoOS.Common.Integration.Data;
 using VideoOS.Common.Interfaces.Licensing;
 using VideoOS.Utilities;
 using VideoOS.Vms.BackupRestore;

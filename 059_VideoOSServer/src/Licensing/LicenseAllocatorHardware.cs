@@ -1,6 +1,6 @@
 using System;
 using Microsoft.Extensions.Logging;
-using VideoOS.Common.Integration.Data;
+using static VideoOS.Common.Integration.Data;
 
 namespace VideoOS.Server.Licensing
 {

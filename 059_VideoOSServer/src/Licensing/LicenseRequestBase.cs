@@ -8,7 +8,7 @@ using System.Xml;
 using Newtonsoft.Json;
 using VideoOS.Common.Collections;
 using VideoOS.Common.Integration;
-using VideoOS.Common.Integration.Data;
+using static VideoOS.Common.Integration.Data;
 using VideoOS.Common.Integration.LicenseInfo;
 using VideoOS.Common.Interfaces.Licensing;
 using VideoOS.Common.Security;

@@ -11,7 +11,7 @@ using System.Linq;
 using System.Net.Http;
 using System.Net.Http.Formatting;
 using System.Threading.Tasks;
-using VideoOS.Common.Integration.Data;
+using static VideoOS.Common.Integration.Data;
 using DtoConvert = VideoOS.Common.Integration.Communication.Internal.DtoConvert;
 
 namespace VideoOS.Server.RecorderCommunication

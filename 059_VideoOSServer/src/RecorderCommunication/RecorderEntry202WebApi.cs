@@ -5,7 +5,7 @@ using Microsoft.Extensions.Logging;
 using VideoOS.Common.Integration;
 using VideoOS.Common.Integration.Communication;
 using VideoOS.Common.Integration.Configuration;
-using VideoOS.Common.Integration.Data;
+using static VideoOS.Common.Integration.Data;
 using VideoOS.Common.Integration.WebApi;
 using VideoOS.Common.Integration.WebApi.Models.Recorder;
 using VideoOS.Common.ServerLog;

@@ -8,7 +8,7 @@ using VideoOS.Common.Integration.Command;
 using VideoOS.Common.Integration.Communication;
 using VideoOS.Common.Integration.Communication.Exceptions;
 using VideoOS.Common.Integration.Configuration;
-using VideoOS.Common.Integration.Data;
+using static VideoOS.Common.Integration.Data;
 using VideoOS.Common.Integration.WebApi;
 using VideoOS.Common.Integration.WebApi.Models;
 using VideoOS.Common.Integration.WebApi.Models.Recorder;

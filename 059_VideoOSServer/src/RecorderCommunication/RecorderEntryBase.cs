@@ -10,7 +10,7 @@ using VideoOS.Common.Integration.Communication;
 using VideoOS.Common.Integration.Configuration;
 using VideoOS.Common.Integration.Security;
 using VideoOS.Rules.Interfaces;
-using VideoOS.Server.Extensions;
+using static VideoOS.Server.Extensions;
 using VideoOS.Utilities.Validation;
 
 namespace VideoOS.Server.RecorderCommunication

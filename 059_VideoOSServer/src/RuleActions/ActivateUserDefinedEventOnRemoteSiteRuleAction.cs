@@ -3,7 +3,7 @@ using System.Xml;
 using Microsoft.Extensions.Logging;
 using VideoOS.Common.Integration;
 using VideoOS.Common.Integration.Command;
-using VideoOS.Common.Integration.Data;
+using static VideoOS.Common.Integration.Data;
 using VideoOS.Rules;
 using VideoOS.Rules.Adapters.Services;
 using VideoOS.Rules.Interfaces;

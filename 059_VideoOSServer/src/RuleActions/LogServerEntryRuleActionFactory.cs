@@ -4,7 +4,7 @@ using VideoOS.Rules.Interfaces;
 using System.Xml;
 using VideoOS.Common.Integration;
 using VideoOS.Common.Integration.Logging;
-using VideoOS.Common.Integration.LogEntryAlias;
+using static VideoOS.Common.Integration.LogEntryAlias;
 using VideoOS.Common.Integration.Definition;
 using VideoOS.Common.ServerLog;
 using VideoOS.Server.DataComponents;
