@@ -1,3 +1,5 @@
+using System;
+using System.Collections.Generic;
 using System.Net.Http;
 using VideoOS.EventServer.Alarms.RestApi.Client;
 using VideoOS.EventServer.Communication.Rest.Client;
@@ -11,6 +13,14 @@ namespace VideoOS.EventServer.Communication.AlarmsRestApiClient
         /// base supplies.
         /// </summary>
         public AlarmsRestApiClientManager() : base((address, httpClient) => new Client(address, httpClient))
+        { }
+
+        /// <summary>
+        /// Its clients also send the headers that createHeaders gives, read again for each request
+        /// (see <see cref="RestApiCustomHeaderFactory"/>).
+        /// </summary>
+        public AlarmsRestApiClientManager(Func<IEnumerable<KeyValuePair<string, string>>> createHeaders)
+            : base((address, httpClient) => new Client(address, httpClient) { CustomHeaders = createHeaders })
         { }
     }
 }
