@@ -9,6 +9,7 @@ using VideoOS.Platform.SDK.Interface;
 using VideoOS.Platform.SDK.Proxy.RecorderServices.Net;
 using VideoOS.Platform.Util;
 using VideoOS.Utilities.Xml;
+using SequenceType = VideoOS.Platform.SDK.Proxy.RecorderServices.Net.SequenceType;
 
 namespace VideoOS.Platform.SDK.Config
 {

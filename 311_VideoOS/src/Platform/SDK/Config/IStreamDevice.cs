@@ -9,7 +9,7 @@ namespace VideoOS.Platform.SDK.Config
     internal interface IStreamDevice : IDevice
     {
         ISystemInfo SystemInfo { get; }
-        SequenceType[] GetSequenceTypes();
+        VideoOS.Platform.SDK.Proxy.RecorderServices.Net.SequenceType[] GetSequenceTypes();
         SequenceCollection GetSequenceAtTimeMinutes(DateTime Time, TimeSpan minutesBefore, int maxCountBefore, TimeSpan minutesAfter, int maxCountAfter, Guid seqType);
         ITrackInfo[] Tracks { get; }
     }
