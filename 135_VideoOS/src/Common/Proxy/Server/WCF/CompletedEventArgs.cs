@@ -7,7 +7,7 @@ namespace VideoOS.Common.Proxy.Server.WCF {
 
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
     [System.Diagnostics.DebuggerStepThroughAttribute()]
-    public partial class SetViewGroupDataCompletedEventArgs : System.ComponentModel.AsyncCompletedEventArgs, ISetViewGroupDataCompletedEventArgs, IAsyncCompletedEventArgs {
+    public partial class SetViewGroupDataCompletedEventArgs : System.ComponentModel.AsyncCompletedEventArgs {
 
         private object[] results;
 
@@ -20,30 +20,6 @@ namespace VideoOS.Common.Proxy.Server.WCF {
             get {
                 this.RaiseExceptionIfNecessary();
                 return ((SetViewGroupDataResultType)(this.results[0]));
-            }
-        }
-
-        VideoOS.Common.Proxy.Server.WCF.SetViewGroupDataResultType ISetViewGroupDataCompletedEventArgs.Result {
-            get {
-                return this.Result;
-            }
-        }
-
-        bool IAsyncCompletedEventArgs.Cancelled {
-            get {
-                return this.Cancelled;
-            }
-        }
-
-        System.Exception IAsyncCompletedEventArgs.Error {
-            get {
-                return this.Error;
-            }
-        }
-
-        object IAsyncCompletedEventArgs.UserState {
-            get {
-                return this.UserState;
             }
         }
     }
@@ -308,7 +284,7 @@ namespace VideoOS.Common.Proxy.Server.WCF {
 
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
     [System.Diagnostics.DebuggerStepThroughAttribute()]
-    public partial class IsOnlineCompletedEventArgs : System.ComponentModel.AsyncCompletedEventArgs, IIsOnlineCompletedEventArgs, IAsyncCompletedEventArgs {
+    public partial class IsOnlineCompletedEventArgs : System.ComponentModel.AsyncCompletedEventArgs {
 
         private object[] results;
 
@@ -323,35 +299,11 @@ namespace VideoOS.Common.Proxy.Server.WCF {
                 return ((bool)(this.results[0]));
             }
         }
-
-        bool IIsOnlineCompletedEventArgs.Result {
-            get {
-                return this.Result;
-            }
-        }
-
-        bool IAsyncCompletedEventArgs.Cancelled {
-            get {
-                return this.Cancelled;
-            }
-        }
-
-        System.Exception IAsyncCompletedEventArgs.Error {
-            get {
-                return this.Error;
-            }
-        }
-
-        object IAsyncCompletedEventArgs.UserState {
-            get {
-                return this.UserState;
-            }
-        }
     }
 
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
     [System.Diagnostics.DebuggerStepThroughAttribute()]
-    public partial class GetViewGroupsCompletedEventArgs : System.ComponentModel.AsyncCompletedEventArgs, IGetViewGroupsCompletedEventArgs, IAsyncCompletedEventArgs {
+    public partial class GetViewGroupsCompletedEventArgs : System.ComponentModel.AsyncCompletedEventArgs {
 
         private object[] results;
 
@@ -366,35 +318,11 @@ namespace VideoOS.Common.Proxy.Server.WCF {
                 return ((ViewGroupInfo[])(this.results[0]));
             }
         }
-
-        VideoOS.Shared.ServerAPI.Interface.IViewGroupInfo[] IGetViewGroupsCompletedEventArgs.Result {
-            get {
-                return this.Result;
-            }
-        }
-
-        bool IAsyncCompletedEventArgs.Cancelled {
-            get {
-                return this.Cancelled;
-            }
-        }
-
-        System.Exception IAsyncCompletedEventArgs.Error {
-            get {
-                return this.Error;
-            }
-        }
-
-        object IAsyncCompletedEventArgs.UserState {
-            get {
-                return this.UserState;
-            }
-        }
     }
 
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
     [System.Diagnostics.DebuggerStepThroughAttribute()]
-    public partial class GetViewGroupDataCompletedEventArgs : System.ComponentModel.AsyncCompletedEventArgs, IGetViewGroupDataCompletedEventArgs, IAsyncCompletedEventArgs {
+    public partial class GetViewGroupDataCompletedEventArgs : System.ComponentModel.AsyncCompletedEventArgs {
 
         private object[] results;
 
@@ -409,35 +337,11 @@ namespace VideoOS.Common.Proxy.Server.WCF {
                 return ((ViewGroupInternal)(this.results[0]));
             }
         }
-
-        VideoOS.Shared.ServerAPI.Interface.IViewGroup IGetViewGroupDataCompletedEventArgs.Result {
-            get {
-                return this.Result;
-            }
-        }
-
-        bool IAsyncCompletedEventArgs.Cancelled {
-            get {
-                return this.Cancelled;
-            }
-        }
-
-        System.Exception IAsyncCompletedEventArgs.Error {
-            get {
-                return this.Error;
-            }
-        }
-
-        object IAsyncCompletedEventArgs.UserState {
-            get {
-                return this.UserState;
-            }
-        }
     }
 
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
     [System.Diagnostics.DebuggerStepThroughAttribute()]
-    public partial class GetVersionCompletedEventArgs : System.ComponentModel.AsyncCompletedEventArgs, IGetVersionCompletedEventArgs, IAsyncCompletedEventArgs {
+    public partial class GetVersionCompletedEventArgs : System.ComponentModel.AsyncCompletedEventArgs {
 
         private object[] results;
 
@@ -450,30 +354,6 @@ namespace VideoOS.Common.Proxy.Server.WCF {
             get {
                 this.RaiseExceptionIfNecessary();
                 return ((int)(this.results[0]));
-            }
-        }
-
-        int IGetVersionCompletedEventArgs.Result {
-            get {
-                return this.Result;
-            }
-        }
-
-        bool IAsyncCompletedEventArgs.Cancelled {
-            get {
-                return this.Cancelled;
-            }
-        }
-
-        System.Exception IAsyncCompletedEventArgs.Error {
-            get {
-                return this.Error;
-            }
-        }
-
-        object IAsyncCompletedEventArgs.UserState {
-            get {
-                return this.UserState;
             }
         }
     }
@@ -867,7 +747,7 @@ namespace VideoOS.Common.Proxy.Server.WCF {
 
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
     [System.Diagnostics.DebuggerStepThroughAttribute()]
-    public partial class CheckSmartClientVersionCompletedEventArgs : System.ComponentModel.AsyncCompletedEventArgs, ICheckSmartClientVersionCompletedEventArgs, IAsyncCompletedEventArgs {
+    public partial class CheckSmartClientVersionCompletedEventArgs : System.ComponentModel.AsyncCompletedEventArgs {
 
         private object[] results;
 
@@ -882,35 +762,11 @@ namespace VideoOS.Common.Proxy.Server.WCF {
                 return ((SmartClientVersion)(this.results[0]));
             }
         }
-
-        ISmartClientVersion ICheckSmartClientVersionCompletedEventArgs.Result {
-            get {
-                return this.Result;
-            }
-        }
-
-        bool IAsyncCompletedEventArgs.Cancelled {
-            get {
-                return this.Cancelled;
-            }
-        }
-
-        System.Exception IAsyncCompletedEventArgs.Error {
-            get {
-                return this.Error;
-            }
-        }
-
-        object IAsyncCompletedEventArgs.UserState {
-            get {
-                return this.UserState;
-            }
-        }
     }
 
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
     [System.Diagnostics.DebuggerStepThroughAttribute()]
-    public partial class AuthorizeCompletedEventArgs : System.ComponentModel.AsyncCompletedEventArgs, IAuthorizeCompletedEventArgs, IAsyncCompletedEventArgs {
+    public partial class AuthorizeCompletedEventArgs : System.ComponentModel.AsyncCompletedEventArgs {
 
         private object[] results;
 
@@ -923,30 +779,6 @@ namespace VideoOS.Common.Proxy.Server.WCF {
             get {
                 this.RaiseExceptionIfNecessary();
                 return ((string)(this.results[0]));
-            }
-        }
-
-        string IAuthorizeCompletedEventArgs.Result {
-            get {
-                return this.Result;
-            }
-        }
-
-        bool IAsyncCompletedEventArgs.Cancelled {
-            get {
-                return this.Cancelled;
-            }
-        }
-
-        System.Exception IAsyncCompletedEventArgs.Error {
-            get {
-                return this.Error;
-            }
-        }
-
-        object IAsyncCompletedEventArgs.UserState {
-            get {
-                return this.UserState;
             }
         }
     }

@@ -2,8 +2,6 @@ namespace VideoOS.Common.Proxy.Server.WCF {
     using System;
     
     
-    [System.Diagnostics.DebuggerStepThroughAttribute()]
-    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
     public partial class ServerCommandServiceClient : System.ServiceModel.ClientBase<IServerCommandService>, IServerCommandService {
         private System.ServiceModel.ClientBase<IServerCommandService>.BeginOperationDelegate onBeginGetVersionDelegate;
         
