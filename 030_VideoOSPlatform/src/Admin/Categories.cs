@@ -47,6 +47,9 @@ namespace VideoOS.Platform.Admin
         /// <summary>Contains the definitions of events that alarms and rules can be triggered by.</summary>
         [EnumMember(Value = "12")]
         AlarmDefinition,
+        /// <summary>Contains hardware that is not a camera or I/O, such as recognition servers and their lists.</summary>
+        [EnumMember(Value = "13")]
+        Hardware,
     }
 }
 
@@ -72,6 +75,9 @@ namespace VideoOS.Platform
         Root,
         [EnumMember(Value = "3")]
         Licenses,
+        /// <summary>Placed under the server configuration.</summary>
+        [EnumMember(Value = "4")]
+        ServerConfiguration,
     }
 
     /// <summary>

@@ -592,7 +592,12 @@ namespace VideoOS.Platform.Admin
             /// <summary>
             /// Individual Tab
             /// </summary>
-            Individual
+            Individual,
+
+            /// <summary>
+            /// The item manager gives the tabs itself, through the detail user controls it creates
+            /// </summary>
+            ManagerDefined
 
         }
 

@@ -15,5 +15,7 @@ namespace VideoOS.Platform.Admin
         Error,
         /// <summary>The item is ok and active.</summary>
         OkActive,
+        /// <summary>The item has no operational state to show.</summary>
+        None,
     }
 }

@@ -49,5 +49,8 @@ namespace VideoOS.Platform.Admin
         HideInLeftTree,
         [EnumMember(Value = "13")]
         First_900,
+        /// <summary>Placed at the bottom of its group.</summary>
+        [EnumMember(Value = "14")]
+        Bottom,
     }
 }

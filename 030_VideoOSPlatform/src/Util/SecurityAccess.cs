@@ -33,6 +33,16 @@ namespace VideoOS.Platform.Util
                 "Action {0} on {1} is not allowed: no security service of the site is connected", actionId, item?.Name));
         }
 
+        /// <summary>
+        /// Checks a plug-in's security action on a server in the same way: the plug-in's permissions are the
+        /// site's security service's.
+        /// </summary>
+        public static void CheckPermission(Guid securityNamespace, string actionId, ServerId serverId)
+        {
+            throw new NotAuthorizedDRARIVELException(string.Format(System.Globalization.CultureInfo.InvariantCulture,
+                "Action {0} of {1} on {2} is not allowed: no security service of the site is connected", actionId, securityNamespace, serverId?.Id));
+        }
+
         public static void CheckPermission(Item item, PermissionType permissionType)
         {
             CheckPermission(item, permissionType.ToString());

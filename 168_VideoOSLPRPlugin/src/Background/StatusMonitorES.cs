@@ -69,7 +69,7 @@ namespace VideoOS.LPR.Plugin.Background
         [SuppressMessage("Microsoft.Design", "CA1002:DoNotExposeGenericLists")]
         public override List<EnvironmentType> TargetEnvironments
         {
-            get { return new List<EnvironmentType>() { VideoOS.Platform.EnvironmentType.IndependentEventServer }; }
+            get { return new List<EnvironmentType>() { VideoOS.Platform.EnvironmentType.Service }; }
         }
 
         public static bool EventExpireFeature

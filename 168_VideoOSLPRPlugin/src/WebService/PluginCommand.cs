@@ -20,6 +20,7 @@ using VideoOS.Platform.Util;
 using IPluginCommand = VideoOS.LPR.Common.WCF.Server.IPluginCommand;
 using VideoOS.LPR.Plugin.LicensePlateStyles;
 using VideoOS.LPR.Plugin.LicensePlateStyles.DB;
+using VideoOS.LPR.Plugin.Search;
 
 namespace VideoOS.LPR.Plugin.WebService
 {
@@ -331,7 +332,7 @@ namespace VideoOS.LPR.Plugin.WebService
             catch (ArgumentException argex)
             {
                 EnvironmentManager.Instance.Log(true, "LPR.PluginCommand.AddLicensePlatesAsync", argex.Message);
-                throw CreateFaultException(ErrorCode.MalformedArgument, argex.Message);
+                throw CreateFaultException(ErrorCode.InvalidParameters, argex.Message);
             }
             catch (DbHandlerException de)
             {
@@ -463,7 +464,7 @@ namespace VideoOS.LPR.Plugin.WebService
             var userId = _tokenValidation.Validate(token);
             if (userId == null)
             {
-                throw CreateFaultException(ErrorCode.UserUnknown, "User not known in the system");
+                throw CreateFaultException(ErrorCode.AuthenticationError, "User not known in the system");
             }
 
             try

@@ -41,14 +41,14 @@ namespace VideoOS.LPR.Plugin.WebService
                         {
                             // Communication failures are wrapped as ServiceFaultException, which
                             // callers such as the status thread catch.
-                            throw new ServiceFaultException(ErrorCode.CommunicationError, "GetRegisteredServiceUriInfo", ex);
+                            throw new ServiceFaultException(ErrorCode.EventServerCommunicationError, "GetRegisteredServiceUriInfo", ex);
                         }
 
                         if (!eventServerServiceUriInfo.HasValue)
                         {
-                            // No event server with a URI gives NoResponseError, and no client is
+                            // No event server with a URI gives EventServerNotRegistered, and no client is
                             // cached, so the next call tries again.
-                            throw new ServiceFaultException(ErrorCode.NoResponseError, "GetRegisteredServiceUriInfo", null);
+                            throw new ServiceFaultException(ErrorCode.EventServerNotRegistered, "GetRegisteredServiceUriInfo", null);
                         }
 
                         _pluginCommandClient = new PluginCommandClientWrapper(EnvironmentManager.Instance.CurrentSite.ServerId, new Uri(eventServerServiceUriInfo.Value.UriArray[0]));

@@ -42,12 +42,12 @@ namespace VideoOS.LPR.Plugin.WebService
                     }
                     catch (CommunicationDRARIVELException ex)
                     {
-                        throw new ServiceFaultException(ErrorCode.CommunicationError, "GetRegisteredServiceUriInfo", ex);
+                        throw new ServiceFaultException(ErrorCode.EventServerCommunicationError, "GetRegisteredServiceUriInfo", ex);
                     }
 
                     if (!eventServerServiceUriInfo.HasValue)
                     {
-                        throw new ServiceFaultException(ErrorCode.LprServerNotFoundError, "GetRegisteredServiceUriInfo", null);
+                        throw new ServiceFaultException(ErrorCode.LPRServerNotRegistered, "GetRegisteredServiceUriInfo", null);
                     }
 
                     serverCommandClient = new ServerCommandClientWrapper(new Uri(eventServerServiceUriInfo.Value.UriArray[0]));

@@ -48,7 +48,7 @@ namespace VideoOS.LPR.Plugin.Client.Communication
         {
             // Restricting to the desktop client keeps this component from loading in other
             // environments.
-            get { return new List<EnvironmentType>() { EnvironmentType.IntelligentClient }; }
+            get { return new List<EnvironmentType>() { EnvironmentType.SmartClient }; }
         }
     }
 }
