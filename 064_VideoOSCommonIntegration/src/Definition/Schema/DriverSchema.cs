@@ -1167,9 +1167,7 @@ namespace VideoOS.Common.Integration.Definition.Schema {
         
         ptzcontrol,
 
-        ptzpresets,
-
-        enumerationValue
+        ptzpresets
     }
 
     /// <remarks/>
@@ -1183,9 +1181,6 @@ namespace VideoOS.Common.Integration.Definition.Schema {
 
         /// <remarks/>
         data,
-
-        /// <remarks/>
-        itemtypedef,
     }
 
     /// <remarks/>
