@@ -1089,8 +1089,8 @@ namespace VideoOS.IO.Drivers
             {
                 new typedefType
                 {
-                    datatype = datatype.enumerationValue,
-                    typename = typename.itemtypedef,
+                    datatype = datatype.@string,
+                    typename = typename.enumeration,
                     Items = new enumerationType[]
                     {
                         new enumerationType
