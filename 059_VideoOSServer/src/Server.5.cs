@@ -495,7 +495,7 @@ namespace VideoOS.Server
         {
             lock (runningAttachsLock)
             {
-                if (runningAttachs >= VideoOS.Server.Hardware.RecorderCommManager.MaxSimultaniousRecorderConfigRequests)
+                if (runningAttachs >= RecorderCommunication.RecorderCommManager.MaxSimultaniousRecorderConfigRequests)
                     return false;
                 runningAttachs++;
             }

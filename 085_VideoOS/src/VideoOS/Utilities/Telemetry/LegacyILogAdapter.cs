@@ -8,7 +8,7 @@ using VideoOS.Diagnostics.Logging;
 
 namespace VideoOS.Utilities.Telemetry
 {
-    internal sealed class LegacyILogAdapter : ILog
+    public sealed class LegacyILogAdapter : ILog
     {
         private readonly ILogger _logger;
 
