@@ -1,6 +1,6 @@
 namespace VideoOS.Platform.SDK.Interface
 {
-    public interface IGetSystemLicenseInfoCompletedEventArgs : IAsyncCompletedEventArgs
+    public interface IGetSystemLicenseInfoCompletedEventArgs
     {
         ISystemLicenseInfo Result { get; }
     }

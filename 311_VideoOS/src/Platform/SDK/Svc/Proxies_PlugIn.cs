@@ -1179,6 +1179,13 @@ namespace VideoOS.Platform.SDK.Interface
     {
 
         /// <remarks/>
+        bool Locked
+        {
+            get;
+            set;
+        }
+
+        /// <remarks/>
         string Name
         {
             get;
