@@ -10,6 +10,8 @@ namespace VideoOS.Tests.InstallerTools
     /// SSCMRegister run in-process; no system config manager runs here, so components go to the
     /// plug-in installer (its stand-in keeps them in the Plugins folder beside the program).
     /// </summary>
+    // Console.Out is the process's: the program tests that capture it run one at a time.
+    [Collection("Console output")]
     public class SSCMRegisterProgramTests : IDisposable
     {
         private readonly string _folder = Path.Combine(Path.GetTempPath(), "sscmregister-" + Guid.NewGuid().ToString("N"));

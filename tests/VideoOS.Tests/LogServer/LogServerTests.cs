@@ -30,8 +30,16 @@ namespace VideoOS.Tests.LogServer
     /// resources.xml that Program reads first must carry the product's signature, which no file
     /// here has, so the hosts are built here from that point on.
     /// </summary>
+    // The log clients look the log server up in the platform's configuration when one is set, and
+    // the plug-in tests set it process-wide: these tests start without one, with those tests.
+    [Collection("EnvironmentManager.Instance")]
     public class LogServerTests
     {
+        public LogServerTests()
+        {
+            VideoOS.Platform.Configuration.Instance = null;
+        }
+
         internal sealed class RecordingLog : ILog
         {
             private readonly List<string> _entries = new List<string>();

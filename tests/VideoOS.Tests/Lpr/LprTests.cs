@@ -21,8 +21,16 @@ using StorageLegacyLogline = VideoOS.LogServer.Writers.Data.WriteLegacyLoglinePa
 
 namespace VideoOS.Tests.Lpr
 {
+    // The log clients look the log server up in the platform's configuration when one is set, and
+    // the plug-in tests set it process-wide: these tests start without one, with those tests.
+    [Collection("EnvironmentManager.Instance")]
     public class LprTests
     {
+        public LprTests()
+        {
+            VideoOS.Platform.Configuration.Instance = null;
+        }
+
         private static int FreePort()
         {
             var listener = new TcpListener(IPAddress.Loopback, 0);

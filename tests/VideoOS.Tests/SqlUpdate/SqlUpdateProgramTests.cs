@@ -5,6 +5,8 @@ using Xunit;
 
 namespace VideoOS.Tests.SqlUpdate
 {
+    // Console.Out is the process's: the program tests that capture it run one at a time.
+    [Collection("Console output")]
     public class SqlUpdateProgramTests
     {
         private static (int exitCode, string output) Run(params string[] args)
