@@ -5,6 +5,7 @@ using VideoOS.EventServer.AlarmPlugin.Admin.Util;
 using VideoOS.EventServer.AlarmPlugin.Shared;
 using VideoOS.EventServer.AlarmPlugin.Shared.Resources.Strings;
 using VideoOS.EventServer.Alarms.RestApi.Client;
+using AlarmPriority = VideoOS.EventServer.Alarms.RestApi.Client.AlarmPriority;
 using VideoOS.EventServer.Communication.Configuration;
 using VideoOS.Platform;
 using VideoOS.Platform.Admin;

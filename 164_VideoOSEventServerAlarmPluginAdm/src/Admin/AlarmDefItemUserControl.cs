@@ -18,6 +18,7 @@ using VideoOS.EventServer.AlarmPlugin.Shared.Enums;
 using VideoOS.EventServer.AlarmPlugin.Shared.Resources;
 using VideoOS.EventServer.AlarmPlugin.Shared.Resources.Strings;
 using VideoOS.EventServer.Alarms.RestApi.Client;
+using AlarmCategory = VideoOS.EventServer.Alarms.RestApi.Client.AlarmCategory;
 using VideoOS.EventServer.Communication.AlarmSecurity;
 using VideoOS.EventServer.Communication.Configuration;
 using VideoOS.EventServer.Communication.Map;
