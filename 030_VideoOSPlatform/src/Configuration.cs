@@ -371,6 +371,25 @@ namespace VideoOS.Platform
         }
 
         /// <summary>
+        /// Gets the top level items, as GetItems does, on a thread of the pool and hands them to the handler on the
+        /// control's thread (on the pool thread when no control with a window is given).
+        /// </summary>
+        /// <param name="asyncItemsHandler">The result handler to call with the items.</param>
+        /// <param name="control">The control whose thread calls the handler.</param>
+        /// <param name="callerReference">An object that is passed back to the caller in asyncItemsHandler.</param>
+        public virtual void GetItemsAsync(AsyncItemsHandler asyncItemsHandler, Control control, object callerReference)
+        {
+            System.Threading.ThreadPool.QueueUserWorkItem(state =>
+            {
+                List<Item> items = GetItems();
+                if (control != null && control.IsHandleCreated)
+                    control.BeginInvoke(asyncItemsHandler, items, callerReference);
+                else
+                    asyncItemsHandler(items, callerReference);
+            });
+        }
+
+        /// <summary>
         /// Gets a list of configuration items created by a method in this class or other plug-in code.
         /// This list is not stored in the Configuration, but created as needed into a shared memory storage.
         /// The purpose is to save configuration data for faster retrieval and to share data between plug-in executables (7.1a or later).
