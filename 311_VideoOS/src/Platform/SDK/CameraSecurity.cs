@@ -9,7 +9,7 @@ namespace VideoOS.Platform.SDK
     using Config;
 
     /// <summary>Security on a Camera</summary>
-    internal class CameraSecurity : DeviceSecurity<ICameraSecurityInfo, Common.Proxy.Server.WCF.Net.CameraSecurityInfo>
+    internal class CameraSecurity : DeviceSecurity<ICameraSecurityInfo, global::VideoOS.Common.Proxy.Server.WCF.Net.CameraSecurityInfo>
     {
         /// <summary>
         /// The initializer already sets _events to true; this assignment repeats it, so Events is

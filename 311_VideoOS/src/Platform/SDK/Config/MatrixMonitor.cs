@@ -6,7 +6,7 @@ namespace VideoOS.Platform.SDK.Config
     /// <summary>
     /// A matrix monitor of the system's configuration.
     /// </summary>
-    internal class MatrixMonitor
+    public class MatrixMonitor
     {
         internal MatrixMonitor(IMatrixMonitorInfo info)
         {

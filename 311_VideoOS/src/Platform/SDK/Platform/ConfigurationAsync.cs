@@ -9,7 +9,7 @@ using VideoOS.Platform.Util;
 using System.Windows.Forms;
 using System.Threading;
 using VideoOS.Platform.ConfigurationItems;
-using VideoOS.Platform.Proxy.ConfigAPI;
+using VideoOS.Platform.Proxy.ConfigApi;
 using VideoOS.Platform.SDK.Common;
 using VideoOS.Platform.SDK.Interface;
 using VideoOS.Platform.SDK.Server;
