@@ -354,6 +354,11 @@ namespace VideoOS.Common.Integration.Command
             await OnCommandNotSupported(command);
         }
 
+        public virtual async Task Visit(EvidenceLockOnOldRecorderCommand2 command)
+        {
+            await OnCommandNotSupported(command);
+        }
+
         public virtual async Task Visit(AutomaticDiscoveryCommand command)
         {
             await OnCommandNotSupported(command);

@@ -73,6 +73,7 @@ namespace VideoOS.Common.Integration.Command
         void Visit(AddHardwareUserCommand command);
         void Visit(QueryDeviceEvidenceLockSizesCommand command);
         void Visit(EvidenceLockOnOldRecorderCommand command);
+        void Visit(EvidenceLockOnOldRecorderCommand2 command);
         void Visit(SetupInitialHardwareUserCommand command);
         void Visit(FirmwareUpgradeCommand command);
         void Visit(FileUploadCommand command);

@@ -80,6 +80,7 @@ namespace VideoOS.Common.Integration.Command
         System.Threading.Tasks.Task Visit(DeleteHardwareUserCommand command);
         System.Threading.Tasks.Task Visit(QueryDeviceEvidenceLockSizesCommand command);
         System.Threading.Tasks.Task Visit(EvidenceLockOnOldRecorderCommand command);
+        System.Threading.Tasks.Task Visit(EvidenceLockOnOldRecorderCommand2 command);
         System.Threading.Tasks.Task Visit(SetupInitialHardwareUserCommand command);
         System.Threading.Tasks.Task Visit(FirmwareUpgradeCommand command);
         System.Threading.Tasks.Task Visit(FileUploadCommand command);
