@@ -133,13 +133,4 @@ namespace VideoOS.IO.Drivers.DriverFrameworkShared
         [DataMember] public string MacAddress { get; set; }
     }
 
-    /// <summary>
-    /// The hardware's settings as the plug-in driver describes them.
-    /// </summary>
-    [DataContract]
-    public class HardwareInfo
-    {
-        [DataMember]
-        public Dictionary<string, string> HardwareSettings { get; set; }
-    }
 }
