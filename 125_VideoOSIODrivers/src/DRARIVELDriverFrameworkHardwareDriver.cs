@@ -9,6 +9,7 @@ using VideoOS.Common.Integration.Definition.Schema;
 using VideoOS.Common.Integration.Drivers;
 using VideoOS.Common.Integration.Rule;
 using VideoOS.IO.Drivers.DriverFrameworkShared;
+using StreamDefinition = VideoOS.IO.Drivers.DriverFrameworkShared.StreamDefinition;
 
 namespace VideoOS.IO.Drivers
 {
@@ -1015,7 +1016,7 @@ namespace VideoOS.IO.Drivers
                         displayname = new displaynameType { referenceid = field.DisplayNameReferenceId, Value = field.DisplayName },
                         referenceid = field.ReferenceId,
                         name = field.Key,
-                        access = field.ReadOnly ? access.getonly : access.setget,
+                        access = field.ReadOnly ? access.read : access.readwrite,
                         visible = field.Visible,
                         visibleSpecified = true
                     };
@@ -1026,8 +1027,8 @@ namespace VideoOS.IO.Drivers
                             datacontentType sdef = new datacontentType { defaultvalue = field.DefaultValue };
                             newField.typedef = new typedefType[] {
                                 new typedefType {
-                                    datatype = datatype.String,
-                                    typename = typename.normal,
+                                    datatype = datatype.@string,
+                                    typename = typename.data,
                                     Items = new [] { sdef }
                                 }
                             };
@@ -1042,8 +1043,8 @@ namespace VideoOS.IO.Drivers
                             edef.value = enumValueList.ToArray();
                             newField.typedef = new typedefType[] {
                                 new typedefType {
-                                    datatype = datatype.String,
-                                    typename = typename.typedef,
+                                    datatype = datatype.@string,
+                                    typename = typename.enumeration,
                                     Items = new [] { edef }
                                 }
                             };
@@ -1052,8 +1053,8 @@ namespace VideoOS.IO.Drivers
                             datacontentType bdef = new datacontentType { defaultvalue = field.DefaultValue };
                             newField.typedef = new typedefType[] { 
                                 new typedefType { 
-                                    datatype = datatype.Bool,
-                                    typename = typename.normal,
+                                    datatype = datatype.@bool,
+                                    typename = typename.data,
                                     Items = new [] { bdef }
                                 } 
                             };
@@ -1068,8 +1069,8 @@ namespace VideoOS.IO.Drivers
                             };
                             newField.typedef = new typedefType[] { 
                                 new typedefType { 
-                                    datatype = datatype.Int, 
-                                    typename = typename.normal,  
+                                    datatype = datatype.@int, 
+                                    typename = typename.data,  
                                     Items = new [] { idef }
                                 } 
                             };
@@ -1085,8 +1086,8 @@ namespace VideoOS.IO.Drivers
                             };
                             newField.typedef = new typedefType[] {
                                 new typedefType { 
-                                    datatype = datatype.Double, 
-                                    typename = typename.normal, 
+                                    datatype = datatype.@double, 
+                                    typename = typename.data, 
                                     Items = new [] { ddef }
                                 } 
                             };

@@ -6,6 +6,7 @@ using VideoOS.Common.Integration.Definition;
 using VideoOS.Common.Integration.Drivers;
 using VideoOS.IO.Drivers.Data;
 using VideoOS.IO.Drivers.DriverFrameworkShared;
+using StreamDefinition = VideoOS.Common.Integration.Definition.StreamDefinition;
 
 namespace VideoOS.IO.Drivers
 {
@@ -67,6 +68,36 @@ namespace VideoOS.IO.Drivers
             bool temp = false;
             // A missing or unparsable value means no edge support.
             EdgeSupport = bool.TryParse(edgeSupported, out temp) && temp;
+        }
+
+        /// <summary>
+        /// Creates the stream of the given hwid; the driver framework process knows it by the
+        /// reference id of its definition.
+        /// </summary>
+        public override IMediaStream CreateStream(StreamHwid streamHwid, string deviceName, string streamName)
+        {
+            foreach (StreamDefinition sd in DeviceDefinitionInternal.Streams)
+            {
+                if (sd.Hwid.Text == streamHwid.Text)
+                {
+                    var stream = new DRARIVELDriverFrameworkMediaStream(this, streamHwid, deviceName, streamName, sd.ReferenceId);
+                    lock (streamList)
+                    {
+                        streamList[streamHwid] = stream;
+                    }
+                    return stream;
+                }
+            }
+            throw new ArgumentException("No stream of the device has the hwid " + streamHwid.Text, nameof(streamHwid));
+        }
+
+        /// <inheritdoc />
+        public override void ReleaseStream(StreamHwid streamHwid)
+        {
+            lock (streamList)
+            {
+                streamList.Remove(streamHwid);
+            }
         }
 
         /// <summary>

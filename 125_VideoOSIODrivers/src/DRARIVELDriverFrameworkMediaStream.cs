@@ -381,7 +381,7 @@ namespace VideoOS.IO.Drivers
                     TimeSpan.FromSeconds(1.0),
                     out buffer);
 
-                if (status == StreamLiveStatus.Ok)
+                if (status == StreamLiveStatus.Frame)
                 {
                     readOnlySharedBuffer = buffer;
                 }

@@ -6,6 +6,7 @@ using VideoOS.Common.Integration.Definition;
 using VideoOS.Common.Integration.Drivers;
 using VideoOS.Common.Integration.Rule;
 using VideoOS.IO.Drivers.DriverFrameworkShared;
+using StreamDefinition = VideoOS.Common.Integration.Definition.StreamDefinition;
 
 namespace VideoOS.IO.Drivers
 {

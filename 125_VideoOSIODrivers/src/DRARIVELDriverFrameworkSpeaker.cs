@@ -8,7 +8,6 @@ using VideoOS.IO.Drivers.DriverFrameworkShared;
 using VideoOS.Common.Integration.Definition;
 using VideoOS.Common.Integration.Drivers;
 using VideoOS.Common.Integration.Rule;
-using VideoOS.Platform.Logger;
 
 namespace VideoOS.IO.Drivers
 {

@@ -5,6 +5,7 @@ using System.Linq;
 using VideoOS.Common.Integration.Definition;
 using VideoOS.Common.Integration.Definition.Schema;
 using VideoOS.IO.Drivers.DriverFrameworkShared;
+using StreamDefinition = VideoOS.IO.Drivers.DriverFrameworkShared.StreamDefinition;
 
 namespace VideoOS.IO.Drivers
 {
