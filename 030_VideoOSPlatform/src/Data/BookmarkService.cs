@@ -305,6 +305,46 @@ namespace VideoOS.Platform.Data
         }
 
         /// <summary>
+        /// Get bookmark data for a bookmark id, as the user of userContext sees it
+        /// </summary>
+        public virtual Bookmark BookmarkGet(UserContext userContext, Guid objectId)
+        {
+            return null;
+        }
+
+        /// <summary>
+        /// Search for bookmarks meeting search criterias, as the user of userContext sees them
+        /// </summary>
+        public virtual Bookmark[] BookmarkSearchTime(UserContext userContext, DateTime time, long timeLimitUSec, int countLimit, Guid[] kinds, FQID[] fqids, string[] optUsers, string optSearchStr)
+        {
+            return null;
+        }
+
+        /// <summary>
+        /// Search for bookmarks meeting search criterias, as the user of userContext sees them
+        /// </summary>
+        public virtual Bookmark[] BookmarkSearchTime(UserContext userContext, DateTime time, long timeLimitUSec, int countLimit, Guid[] kinds, FQID[] fqids, string[] optUsers, string optSearchStr, bool searchHeader, bool searchDescription, bool searchReference, bool searchUser, string headerFilter, string descriptionFilter)
+        {
+            return null;
+        }
+
+        /// <summary>
+        /// Search for bookmarks from a previous bookmark, as the user of userContext sees them
+        /// </summary>
+        public virtual Bookmark[] BookmarkSearchFromBookmark(UserContext userContext, Guid fromBookmarkID, long timeLimitUSec, int countLimit, Guid[] kinds, FQID[] fqids, string[] optUsers, string optSearchStr)
+        {
+            return null;
+        }
+
+        /// <summary>
+        /// Search for bookmarks from a previous bookmark, as the user of userContext sees them
+        /// </summary>
+        public virtual Bookmark[] BookmarkSearchFromBookmark(UserContext userContext, Guid fromBookmarkID, long timeLimitUSec, int countLimit, Guid[] kinds, FQID[] fqids, string[] optUsers, string optSearchStr, bool searchHeader, bool searchDescription, bool searchReference, bool searchUser, string headerFilter, string descriptionFilter)
+        {
+            return null;
+        }
+
+        /// <summary>
         /// Updates a bookmark with header and description field.
         /// Only the header and description is updated
         /// </summary>
