@@ -1,7 +1,7 @@
-using System = global::System;
-
 namespace VideoOS.Shared.ServerAPI.ApiGatewayClient
 {
+    using System = global::System;
+
     public partial class ApiGatewayClient : IApiGatewayClient
     {
         /// <summary>
