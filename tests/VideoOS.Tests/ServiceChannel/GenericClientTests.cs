@@ -67,7 +67,8 @@ namespace VideoOS.Tests.ServiceChannel
             Assert.True(reported.Wait(TimeSpan.FromSeconds(60)), "no ClientError was reported");
             Assert.IsAssignableFrom<EndpointNotFoundException>(error.ClientException);
             Assert.Equal("BeginSession", error.ErrorContext);
-            Assert.Equal(MsgChkStateEnum.RunningError, client.MsgChkState);
+            // The client raises the error before it moves to the error state.
+            Assert.True(SpinWait.SpinUntil(() => client.MsgChkState == MsgChkStateEnum.RunningError, TimeSpan.FromSeconds(10)));
             client.ForceStopMessageCheck(true);
         }
     }
