@@ -9,5 +9,15 @@ namespace VideoOS.Common.Integration.Logging
         /// Audit log entry
         /// </summary>
         Audit = 0,
+
+        /// <summary>
+        /// System log entry
+        /// </summary>
+        Server = 1,
+
+        /// <summary>
+        /// Rule log entry
+        /// </summary>
+        Rule = 2,
     }
 }
