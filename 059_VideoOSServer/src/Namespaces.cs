@@ -1,3 +1,8 @@
+// The localized logger of the server logs and its factory, which files here import from
+// VideoOS.Common.ServerLog, stand in 085's VideoOS.Utilities.Telemetry.
+global using ILocalizedLogger = VideoOS.Utilities.Telemetry.ILocalizedLogger;
+global using ILocalizedLoggerFactory = VideoOS.Utilities.Telemetry.ILocalizedLoggerFactory;
+
 // Namespaces of this assembly that files import (Server.cs and its pieces Server.2-7.cs,
 // ServerCallContext.cs and others) but from which they use no type. Declared here so that those
 // using directives resolve.
@@ -137,6 +142,7 @@ namespace VideoOS.Common.Interfaces.SystemInformation { }
 namespace VideoOS.Common.NameResolver { }
 namespace VideoOS.Common.Proxy.Server { }
 namespace VideoOS.Common.Rest { }
+namespace VideoOS.Common.ServerLog.Configuration { }
 namespace VideoOS.Common.Security { }
 namespace VideoOS.Common.WebService.Common.UsageCounters { }
 namespace VideoOS.EventServer.Adapters { }

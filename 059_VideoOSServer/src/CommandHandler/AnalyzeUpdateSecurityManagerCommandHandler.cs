@@ -138,7 +138,7 @@ namespace VideoOS.Server.CommandHandler
         /// Writes one audit entry per analyzed change; any failure other than out-of-memory is
         /// ignored so auditing never blocks the update.
         /// </summary>
-        private static void AuditLogChanges(VideoOS.Common.ServerLog.ILocalizedLogger auditAndSystemLogger, SecurityDataSet allChanges, ICallContextInfo callContextInfo)
+        private static void AuditLogChanges(ILocalizedLogger auditAndSystemLogger, SecurityDataSet allChanges, ICallContextInfo callContextInfo)
         {
             if (allChanges == null)
             {
