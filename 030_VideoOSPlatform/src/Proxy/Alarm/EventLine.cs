@@ -51,5 +51,8 @@ namespace VideoOS.Platform.Proxy.Alarm {
 
         [System.Runtime.Serialization.DataMemberAttribute()]
         public System.Guid CameraId { get; set; }
+
+        [System.Runtime.Serialization.DataMemberAttribute()]
+        public System.Guid MessageId { get; set; }
     }
 }

@@ -59,6 +59,11 @@ namespace VideoOS.LPR.Plugin.Client.Communication
         /// <summary>
         /// True if timeout error during search
         /// </summary>
+        /// <summary>
+        /// Set when the search failed.
+        /// </summary>
+        public bool Error { get; set; }
+
         public  bool TimeoutError
         {
             get { return _timeoutError; }

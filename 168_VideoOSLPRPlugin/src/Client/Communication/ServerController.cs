@@ -29,6 +29,7 @@ namespace VideoOS.LPR.Plugin.Client.Communication
         private readonly ServerId _serverId;
 
         private readonly PluginCommandClientWrapper _pluginCommandClient;
+        private readonly AlarmCommandClientManager _alarmCommandClientManager = new AlarmCommandClientManager();
 
         private readonly AlarmClient _alarmClient;
 
@@ -144,13 +145,13 @@ namespace VideoOS.LPR.Plugin.Client.Communication
             _countryMoudleTimer.Stop();
             try
             {
-                var task = _pluginCommandClient.CallWithRetryAsync((client, token) => client.GetAllCountryCodesAsync(token,
+                var task = _pluginCommandClient.CallWithRetryAsync<GetAllCountryCodesResp>((client, token) => client.GetAllCountryCodesAsync(token,
                     new GetAllCountryCodesParams()));
                 task.ContinueWith(t =>
                 {
                     if (!t.IsFaulted)
                     {
-                        if ((t.Result != null) && !t.Result.Faulted && (t.Result.CountryCodes != null)
+                        if ((t.Result != null) && (t.Result.CountryCodes != null)
                             && t.Result.CountryCodes.Any())
                         {
                             OnSearchListsResultEvent(new SearchListsResultEventArgs(t.Result, _serverId.Id));
@@ -430,7 +431,7 @@ namespace VideoOS.LPR.Plugin.Client.Communication
             List<VideoSourceInfo> infos = new List<VideoSourceInfo>();
             var resp =
                 _pluginCommandClient.CallWithRetry((wcfClient, token) =>
-                    wcfClient.GetVideoSources(token, new GetVideoSourcesParams()));
+                    wcfClient.GetVideoSources(token, new VideoOS.LPR.Common.WCF.DataContracts.GetVideoSourcesParams()));
             if (resp != null && resp.VideoSources != null)
             {
                 foreach (var item in resp.VideoSources)
@@ -472,7 +473,7 @@ namespace VideoOS.LPR.Plugin.Client.Communication
         public Task<SearchResult> SearchLPREvents(SearchInfo searchInfo)
         {
             // If the version cannot be read (null), the legacy path is used.
-            var version = ServerReceiver.GetEventServerVersion2(_serverId);
+            var version = VideoOS.LPR.Common.Utils.VersionHelper.GetEventServerVersion2(_serverId);
 
             return version != null && version >= new Version(3, 1, 0, 0)
                 ? DoSearchLPREvents(searchInfo)
@@ -551,6 +552,29 @@ namespace VideoOS.LPR.Plugin.Client.Communication
         }
 
         /// <summary>
+        /// Counts this site's events that match the search group, through the event server's alarm
+        /// service.
+        /// </summary>
+        public Task<int> GetLicensePlateEventCountAsync(VideoOS.EventServer.Communication.AlarmClient.SearchGroup searchGroup)
+        {
+            AlarmClient alarmClient = _alarmCommandClientManager.GetAlarmCommandClient(_serverId);
+            return Task<GetEventCountResp>.Factory.FromAsync(alarmClient.BeginGetEventCount, alarmClient.EndGetEventCount,
+                new GetEventCountParams { SearchGroup = searchGroup }, null).ContinueWith(t => t.Result.Count);
+        }
+
+        /// <summary>
+        /// Gets one page of this site's events for the search, as license plate events of this site;
+        /// a failed or timed out search gives a result flagged ErrorOccurred.
+        /// </summary>
+        public async Task<GetLicensePlateEventsResult> GetLicensePlateEventsAsync(SearchInfo searchInfo)
+        {
+            SearchResult searchResult = await SearchLPREvents(searchInfo).ConfigureAwait(false);
+            if (searchResult.Error || searchResult.TimeoutError || searchResult.Result == null)
+                return new GetLicensePlateEventsResult(SiteId, null, true);
+            return new GetLicensePlateEventsResult(SiteId, searchResult.Result.Select(line => new LicensePlateEvent(line, null, null, null)), false);
+        }
+
+        /// <summary>
         /// Retrieves license plate events from an Event Server of version 3.1 or later.
         /// </summary>
         private Task<SearchResult> DoSearchLPREvents(SearchInfo searchInfo)
@@ -564,18 +588,18 @@ namespace VideoOS.LPR.Plugin.Client.Communication
                 try
                 {
                     var resp = await _pluginCommandClient.CallWithRetryAsync((client, token) =>
-                        client.SearchLicensePlateEventsAsync(token, new SearchLicensePlateEventsParams
+                        Task.Run(() => client.SearchLicensePlateEvents(token, new SearchLicensePlateEventsParams
                         {
                             SearchId = searchInfo.SearchId,
-                            SearchGroup = searchInfo.SearchGroup,
-                            SearchOrders = searchInfo.SearchOrders,
+                            SearchGroup = LegacySearchConverter.ConvertToLegacy(searchInfo.SearchGroup),
+                            SearchOrders = LegacySearchConverter.ConvertToLegacy(searchInfo.SearchOrders),
                             Page = searchInfo.Page,
                             PageSize = searchInfo.PageSize
-                        }));
+                        })));
 
                     if (resp?.Result != null)
                     {
-                        List<LicensePlateEvent> licensePlateInfoEvents = new List<LicensePlateEvent>();
+                        List<EventLine> licensePlateInfoEvents = new List<EventLine>();
 
                         foreach (var licensePlateInfoEvent in resp.Result)
                         {
@@ -585,23 +609,10 @@ namespace VideoOS.LPR.Plugin.Client.Communication
                             licensePlateInfoEvent.Timestamp =
                                 licensePlateInfoEvent.Timestamp.AddMilliseconds(3);
 
-                            licensePlateInfoEvents.Add(new LicensePlateEvent()
-                            {
-                                Id = licensePlateInfoEvent.Id,
-                                Timestamp = licensePlateInfoEvent.Timestamp,
-                                SourceId = licensePlateInfoEvent.SourceId,
-                                SourceName = licensePlateInfoEvent.SourceName,
-                                EventType = licensePlateInfoEvent.EventType,
-                                ObjectValue = licensePlateInfoEvent.ObjectValue,
-                                ObjectAttribute = licensePlateInfoEvent.ObjectAttribute,
-                                Descriptor = licensePlateInfoEvent.Descriptor,
-                                MessageId = licensePlateInfoEvent.MessageId,
-                                Properties = licensePlateInfoEvent.Properties,
-                                BaseEvent = licensePlateInfoEvent.BaseEvent,
-                            });
+                            licensePlateInfoEvents.Add(licensePlateInfoEvent);
                         }
 
-                        taskCompletionSource.SetResult(new SearchResult(licensePlateInfoEvents, resp.SearchId,
+                        taskCompletionSource.SetResult(new SearchResult(licensePlateInfoEvents.ToArray(), resp.SearchId,
                             _serverId.Id));
                         // The audit entry is written after the result is published, so a slow
                         // audit write does not delay the caller.
@@ -661,7 +672,7 @@ namespace VideoOS.LPR.Plugin.Client.Communication
                     PageSize = searchInfo.PageSize
                 };
                 var searchTask = _pluginCommandClient.CallWithRetryAsync((client, token) =>
-                    client.SearchLicensePlateEventsAsync(token, parameters));
+                    Task.Run(() => client.SearchLicensePlateEvents(token, parameters)));
                 searchTask.ContinueWith(t =>
                 {
                     if (!t.IsFaulted)
