@@ -19,6 +19,55 @@ using VideoOS.Utilities.Validation;
 
 namespace VideoOS.Shared.ServerAPI.WCF
 {
+    // The WCF decorator implements the WCF IServerService: its delegates, results and enums are the
+    // WCF interface's (the SOAP-side copies in VideoOS.Shared.ServerAPI.Interface have the same names).
+    using AuthorizationActionType = VideoOS.Shared.ServerAPI.WCF.Interface.AuthorizationActionType;
+    using BookmarkCreateCompletedEventHandler = VideoOS.Shared.ServerAPI.WCF.Interface.BookmarkCreateCompletedEventHandler;
+    using BookmarkDeleteCompletedEventHandler = VideoOS.Shared.ServerAPI.WCF.Interface.BookmarkDeleteCompletedEventHandler;
+    using BookmarkGetCompletedEventHandler = VideoOS.Shared.ServerAPI.WCF.Interface.BookmarkGetCompletedEventHandler;
+    using BookmarkGetNewReferenceCompletedEventHandler = VideoOS.Shared.ServerAPI.WCF.Interface.BookmarkGetNewReferenceCompletedEventHandler;
+    using BookmarkSearchFromBookmarkCompletedEventHandler = VideoOS.Shared.ServerAPI.WCF.Interface.BookmarkSearchFromBookmarkCompletedEventHandler;
+    using BookmarkSearchTimeCompletedEventHandler = VideoOS.Shared.ServerAPI.WCF.Interface.BookmarkSearchTimeCompletedEventHandler;
+    using BookmarkUpdateCompletedEventHandler = VideoOS.Shared.ServerAPI.WCF.Interface.BookmarkUpdateCompletedEventHandler;
+    using CreatePresetCompletedEventHandler = VideoOS.Shared.ServerAPI.WCF.Interface.CreatePresetCompletedEventHandler;
+    using DeletePresetCompletedEventHandler = VideoOS.Shared.ServerAPI.WCF.Interface.DeletePresetCompletedEventHandler;
+    using EventTriggerCompletedEventHandler = VideoOS.Shared.ServerAPI.WCF.Interface.EventTriggerCompletedEventHandler;
+    using EventTriggerWithMetadataCompletedEventHandler = VideoOS.Shared.ServerAPI.WCF.Interface.EventTriggerWithMetadataCompletedEventHandler;
+    using GetPresetsCompletedEventHandler = VideoOS.Shared.ServerAPI.WCF.Interface.GetPresetsCompletedEventHandler;
+    using GetServerVersionCompletedEventHandler = VideoOS.Shared.ServerAPI.WCF.Interface.GetServerVersionCompletedEventHandler;
+    using GetUserInfoCompletedEventHandler = VideoOS.Shared.ServerAPI.WCF.Interface.GetUserInfoCompletedEventHandler;
+    using GetVmoServicesListCompletedEventHandler = VideoOS.Shared.ServerAPI.WCF.Interface.GetVmoServicesListCompletedEventHandler;
+    using IClientProfile = VideoOS.Shared.ServerAPI.WCF.Interface.IClientProfile;
+    using IMarkedData = VideoOS.Shared.ServerAPI.WCF.Interface.IMarkedData;
+    using IMarkedDataResult = VideoOS.Shared.ServerAPI.WCF.Interface.IMarkedDataResult;
+    using IRetentionOption = VideoOS.Shared.ServerAPI.Interface.ServerAPI.IRetentionOption;
+    using IServerService = VideoOS.Shared.ServerAPI.WCF.Interface.IServerService;
+    using ISmartClientVersion = VideoOS.Shared.ServerAPI.WCF.Interface.ISmartClientVersion;
+    using ISystemLicenseInfo = VideoOS.Shared.ServerAPI.WCF.Interface.ISystemLicenseInfo;
+    using IUserInfo = VideoOS.Shared.ServerAPI.Interface.ServerAPI.IUserInfo;
+    using LoginCompletedEventHandler = VideoOS.Shared.ServerAPI.WCF.Interface.LoginCompletedEventHandler;
+    using LogoutCompletedEventHandler = VideoOS.Shared.ServerAPI.WCF.Interface.LogoutCompletedEventHandler;
+    using MarkedDataCreateCompletedEventHandler = VideoOS.Shared.ServerAPI.WCF.Interface.MarkedDataCreateCompletedEventHandler;
+    using MarkedDataDeleteCompletedEventHandler = VideoOS.Shared.ServerAPI.WCF.Interface.MarkedDataDeleteCompletedEventHandler;
+    using MarkedDataGetCompletedEventHandler = VideoOS.Shared.ServerAPI.WCF.Interface.MarkedDataGetCompletedEventHandler;
+    using MarkedDataGetNewReferenceCompletedEventHandler = VideoOS.Shared.ServerAPI.WCF.Interface.MarkedDataGetNewReferenceCompletedEventHandler;
+    using MarkedDataSearchCompletedEventHandler = VideoOS.Shared.ServerAPI.WCF.Interface.MarkedDataSearchCompletedEventHandler;
+    using MarkedDataUpdateCompletedEventHandler = VideoOS.Shared.ServerAPI.WCF.Interface.MarkedDataUpdateCompletedEventHandler;
+    using MatrixMonitorActivateCameraCompletedEventHandler = VideoOS.Shared.ServerAPI.WCF.Interface.MatrixMonitorActivateCameraCompletedEventHandler;
+    using MediaDeviceType = VideoOS.Shared.ServerAPI.WCF.Interface.MediaDeviceType;
+    using OrderPresetsCompletedEventHandler = VideoOS.Shared.ServerAPI.WCF.Interface.OrderPresetsCompletedEventHandler;
+    using QueryChangesCompletedEventHandler = VideoOS.Shared.ServerAPI.WCF.Interface.QueryChangesCompletedEventHandler;
+    using QueryRecorderInfoCompletedEventHandler = VideoOS.Shared.ServerAPI.WCF.Interface.QueryRecorderInfoCompletedEventHandler;
+    using RestrictedMediaCreateCompletedEventHandler = VideoOS.Shared.ServerAPI.WCF.Interface.RestrictedMediaCreateCompletedEventHandler;
+    using RestrictedMediaDeleteCompletedEventHandler = VideoOS.Shared.ServerAPI.WCF.Interface.RestrictedMediaDeleteCompletedEventHandler;
+    using RestrictedMediaLiveDeleteCompletedEventHandler = VideoOS.Shared.ServerAPI.WCF.Interface.RestrictedMediaLiveDeleteCompletedEventHandler;
+    using RestrictedMediaLiveModeEnterCompletedEventHandler = VideoOS.Shared.ServerAPI.WCF.Interface.RestrictedMediaLiveModeEnterCompletedEventHandler;
+    using RestrictedMediaLiveModeExitCompletedEventHandler = VideoOS.Shared.ServerAPI.WCF.Interface.RestrictedMediaLiveModeExitCompletedEventHandler;
+    using RestrictedMediaLiveQueryAllCompletedEventHandler = VideoOS.Shared.ServerAPI.WCF.Interface.RestrictedMediaLiveQueryAllCompletedEventHandler;
+    using RestrictedMediaLiveUpdateCompletedEventHandler = VideoOS.Shared.ServerAPI.WCF.Interface.RestrictedMediaLiveUpdateCompletedEventHandler;
+    using RestrictedMediaQueryAllCompletedEventHandler = VideoOS.Shared.ServerAPI.WCF.Interface.RestrictedMediaQueryAllCompletedEventHandler;
+    using RestrictedMediaUpdateCompletedEventHandler = VideoOS.Shared.ServerAPI.WCF.Interface.RestrictedMediaUpdateCompletedEventHandler;
+
     /// <summary>
     /// This class decorates the IServerService interface with additional methods matching the ones in IServerCommandService
     /// </summary>
