@@ -26,7 +26,6 @@ namespace VideoOS.RemoteClient.Data.View { }
 namespace VideoOS.RemoteClient.Properties { }
 namespace VideoOS.RemoteClient.SharedComponent { }
 namespace VideoOS.RemoteClient.UI.Common.WPF.Interface { }
-namespace VideoOS.RemoteClient.UI.Common.WPF.Properties { }
 namespace VideoOS.RemoteClient.Universal { }
 namespace VideoOS.RemoteClient.Universal.Recorder.Client { }
 namespace VideoOS.RemoteClient.Universal.Utilities { }

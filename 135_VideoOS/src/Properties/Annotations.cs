@@ -19,3 +19,12 @@ namespace VideoOS.UI.Common.WPF.Annotations
     [AttributeUsage(AttributeTargets.Method | AttributeTargets.Parameter | AttributeTargets.Property | AttributeTargets.Delegate | AttributeTargets.Field | AttributeTargets.Event)]
     internal sealed class CanBeNullAttribute : Attribute { }
 }
+
+namespace VideoOS.RemoteClient.UI.Common.WPF.Properties
+{
+    [AttributeUsage(AttributeTargets.Method | AttributeTargets.Parameter | AttributeTargets.Property | AttributeTargets.Delegate | AttributeTargets.Field | AttributeTargets.Event)]
+    internal sealed class NotNullAttribute : Attribute { }
+
+    [AttributeUsage(AttributeTargets.Method | AttributeTargets.Parameter | AttributeTargets.Property | AttributeTargets.Delegate | AttributeTargets.Field | AttributeTargets.Event)]
+    internal sealed class CanBeNullAttribute : Attribute { }
+}

@@ -67,6 +67,9 @@ namespace VideoOS.Shared.ServerAPI.WCF
     using RestrictedMediaLiveUpdateCompletedEventHandler = VideoOS.Shared.ServerAPI.WCF.Interface.RestrictedMediaLiveUpdateCompletedEventHandler;
     using RestrictedMediaQueryAllCompletedEventHandler = VideoOS.Shared.ServerAPI.WCF.Interface.RestrictedMediaQueryAllCompletedEventHandler;
     using RestrictedMediaUpdateCompletedEventHandler = VideoOS.Shared.ServerAPI.WCF.Interface.RestrictedMediaUpdateCompletedEventHandler;
+    using SetCustomSettingDataGlobalCompletedEventHandler = VideoOS.Shared.ServerAPI.WCF.Interface.SetCustomSettingDataGlobalCompletedEventHandler;
+    using UpdatePresetNameCompletedEventHandler = VideoOS.Shared.ServerAPI.WCF.Interface.UpdatePresetNameCompletedEventHandler;
+    using UpdatePresetPositionCompletedEventHandler = VideoOS.Shared.ServerAPI.WCF.Interface.UpdatePresetPositionCompletedEventHandler;
 
     /// <summary>
     /// This class decorates the IServerService interface with additional methods matching the ones in IServerCommandService
