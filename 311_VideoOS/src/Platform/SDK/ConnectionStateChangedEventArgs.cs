@@ -1,6 +1,7 @@
 using System;
+using VideoOS.Platform.SDK.Config;
 
-namespace VideoOS.Platform.SDK.Config
+namespace VideoOS.Platform.SDK
 {
     /// <summary>
     /// The new state of a connection (to a management server, or a status session to a recording server).
