@@ -21,7 +21,7 @@ namespace VideoOS.Common.Media
             _decoder.VideoDataAccess = this;
             // useNvidia selects the configured hardware acceleration mode; otherwise frames are
             // decoded in software.
-            _decoder.Parameters.Implementation = useNvidia ? ConfiguredHardwareAcceleration : VideoDecoderParameters.decoderImplementation_t.Frames;
+            _decoder.Parameters.Implementation = useNvidia ? ConfiguredHardwareAcceleration : VideoDecoderParameters.decoderImplementation_t.none;
             Reset();
         }
 
@@ -184,32 +184,32 @@ namespace VideoOS.Common.Media
             }
             else
             {
-                // Defaults to FindPreviousOrCurrentFrame for any criterion not listed below.
-                GopMediaSearchCriteria criteria = GopMediaSearchCriteria.FindPreviousOrCurrentFrame;
+                // Defaults to AtOrBefore for any criterion not listed below.
+                GopMediaSearchCriteria criteria = GopMediaSearchCriteria.AtOrBefore;
                 switch (matchCriterion)
                 {
                     case IVideoDataAccess.matchCriterion.beforeTime:
-                        criteria = GopMediaSearchCriteria.FindPreviousFrame;
+                        criteria = GopMediaSearchCriteria.Before;
                         break;
 
                     case IVideoDataAccess.matchCriterion.afterTime:
-                        criteria = GopMediaSearchCriteria.FindNextFrame;
+                        criteria = GopMediaSearchCriteria.After;
                         break;
 
                     case IVideoDataAccess.matchCriterion.beforeOrEqual:
-                        criteria = GopMediaSearchCriteria.FindPreviousOrCurrentFrame;
+                        criteria = GopMediaSearchCriteria.AtOrBefore;
                         break;
 
                     case IVideoDataAccess.matchCriterion.afterOrEqual:
-                        criteria = GopMediaSearchCriteria.FindNextOrCurrentFrame;
+                        criteria = GopMediaSearchCriteria.AtOrAfter;
                         break;
 
                     case IVideoDataAccess.matchCriterion.bestMatch:
-                        criteria = GopMediaSearchCriteria.FindClosestFrame;
+                        criteria = GopMediaSearchCriteria.Nearest;
                         break;
 
                     case IVideoDataAccess.matchCriterion.exactMatch:
-                        criteria = GopMediaSearchCriteria.FindCurrentFrame;
+                        criteria = GopMediaSearchCriteria.Exact;
                         break;
                 }
                 result = _currentGop.FindFrameIndex(timestamp, criteria, false);

@@ -43,7 +43,7 @@ namespace VideoOS.Common.Media
             _decoder.Parameters.LowDelay = true;
             // The decoder delivers images back through OnImage on this object.
             _decoder.Consumer = this;
-            _decoder.Parameters.Implementation = useNvidia ? ConfiguredHardwareAcceleration : VideoDecoderParameters.decoderImplementation_t.Cpu;
+            _decoder.Parameters.Implementation = useNvidia ? ConfiguredHardwareAcceleration : VideoDecoderParameters.decoderImplementation_t.none;
         }
 
         /// <summary>

@@ -385,35 +385,35 @@ namespace VideoOS.Common.Media
                 switch (this.HardwareAcceleration)
                 {
                     case VideoOS.Management.Common.HardwareAccelerationMode.HardwareAccelerationModeType.Off:
-                        _streamMotionDetection.Parameters.decoderMode = VideoOS.Platform.MediaProcessing.StreamMotionDetectionParameters.decoderMode_t.CPU;
+                        _streamMotionDetection.Parameters.decoderMode = VideoOS.Platform.MediaProcessing.StreamMotionDetectionParameters.decoderMode_t.none;
                         break;
-                    case VideoOS.Management.Common.HardwareAccelerationMode.HardwareAccelerationModeType.Force:
-                        // Force without Nvidia permission falls back to CPUHardwareLowest rather
+                    case VideoOS.Management.Common.HardwareAccelerationMode.HardwareAccelerationModeType.Automatic:
+                        // Automatic without Nvidia permission falls back to onlyIntel rather
                         // than the priority-configured mode.
-                        _streamMotionDetection.Parameters.decoderMode = this.AllowNvidiaDecoding ? ConfiguredHardwareAcceleration : VideoOS.Platform.MediaProcessing.StreamMotionDetectionParameters.decoderMode_t.CPUHardwareLowest;
+                        _streamMotionDetection.Parameters.decoderMode = this.AllowNvidiaDecoding ? ConfiguredHardwareAcceleration : VideoOS.Platform.MediaProcessing.StreamMotionDetectionParameters.decoderMode_t.onlyIntel;
                         break;
 
                     default:
-                        _streamMotionDetection.Parameters.decoderMode = VideoOS.Platform.MediaProcessing.StreamMotionDetectionParameters.decoderMode_t.CPU;
+                        _streamMotionDetection.Parameters.decoderMode = VideoOS.Platform.MediaProcessing.StreamMotionDetectionParameters.decoderMode_t.none;
                         break;
                 }
                 _streamMotionDetection.Parameters.minimumInterval = TimeSpan.FromMilliseconds(this.TimeThresholdMs);
                 _streamMotionDetection.Parameters.forceLowDelayDecoding = true;
                 _streamMotionDetection.Parameters.detectionScope = this.KeyframesOnly ?
-                    VideoOS.Platform.MediaProcessing.StreamMotionDetectionParameters.detectionScope_t.keyframesOnly :
+                    VideoOS.Platform.MediaProcessing.StreamMotionDetectionParameters.detectionScope_t.keyFramesOnly :
                     VideoOS.Platform.MediaProcessing.StreamMotionDetectionParameters.detectionScope_t.allFrames;
                 // PixelStep values other than 1, 2 or 3 leave detectionResolution at the new
                 // detector's default.
                 switch (this.PixelStep)
                 {
                     case 1:
-                        _streamMotionDetection.Parameters.detectionResolution = VideoOS.Platform.MediaProcessing.StreamMotionDetectionParameters.detectionResolution_t.ScanAllPixels;
+                        _streamMotionDetection.Parameters.detectionResolution = VideoOS.Platform.MediaProcessing.StreamMotionDetectionParameters.detectionResolution_t.res_1_1;
                         break;
                     case 2:
-                        _streamMotionDetection.Parameters.detectionResolution = VideoOS.Platform.MediaProcessing.StreamMotionDetectionParameters.detectionResolution_t.ScanEveryOtherPixel;
+                        _streamMotionDetection.Parameters.detectionResolution = VideoOS.Platform.MediaProcessing.StreamMotionDetectionParameters.detectionResolution_t.res_1_2;
                         break;
                     case 3:
-                        _streamMotionDetection.Parameters.detectionResolution = VideoOS.Platform.MediaProcessing.StreamMotionDetectionParameters.detectionResolution_t.ScanEveryThirdPixel;
+                        _streamMotionDetection.Parameters.detectionResolution = VideoOS.Platform.MediaProcessing.StreamMotionDetectionParameters.detectionResolution_t.res_1_3;
                         break;
                 }
 
@@ -463,21 +463,20 @@ namespace VideoOS.Common.Media
         {
             get
             {
-                // An unrecognised priority value falls back to CPUHardwareAccelerationAllowed, the
-                // same as PrioritizeCPU.
+                // An unrecognised priority value falls back to automatic.
                 var priorityConfiguration = Management.Common.HardwareAccelerationPriorityHelper.PriorityConfiguration;
                 switch (priorityConfiguration)
                 {
-                    case Management.Common.HardwareAccelerationPriority.NoPriority:
-                        return VideoOS.Platform.MediaProcessing.StreamMotionDetectionParameters.decoderMode_t.CPUHardwareLowest;
+                    case Management.Common.HardwareAccelerationPriority.OnlyIntel:
+                        return VideoOS.Platform.MediaProcessing.StreamMotionDetectionParameters.decoderMode_t.onlyIntel;
 
-                    case Management.Common.HardwareAccelerationPriority.PrioritizeGPU:
-                        return VideoOS.Platform.MediaProcessing.StreamMotionDetectionParameters.decoderMode_t.NvidiaHardwareAccelerationAllowed;
+                    case Management.Common.HardwareAccelerationPriority.OnlyNvidia:
+                        return VideoOS.Platform.MediaProcessing.StreamMotionDetectionParameters.decoderMode_t.onlyNvidia;
 
-                    case Management.Common.HardwareAccelerationPriority.PrioritizeCPU:
-                        return VideoOS.Platform.MediaProcessing.StreamMotionDetectionParameters.decoderMode_t.CPUHardwareAccelerationAllowed;
+                    case Management.Common.HardwareAccelerationPriority.AutoNvidia:
+                        return VideoOS.Platform.MediaProcessing.StreamMotionDetectionParameters.decoderMode_t.autoNvidia;
                 }
-                return VideoOS.Platform.MediaProcessing.StreamMotionDetectionParameters.decoderMode_t.CPUHardwareAccelerationAllowed;
+                return VideoOS.Platform.MediaProcessing.StreamMotionDetectionParameters.decoderMode_t.automatic;
             }
         }
         public virtual void ProcessFrame(Integration.Media.IFrame frame)
@@ -604,15 +603,15 @@ namespace VideoOS.Common.Media
                 {
                     switch (ev.m_eType)
                     {
-                        case VideoOS.Platform.MediaProcessing.MotionDetectionResult.MotionDetectionEvent.eventType_t.OnMask:
+                        case VideoOS.Platform.MediaProcessing.MotionDetectionResult.MotionDetectionEvent.eventType_t.motionOn:
                             _motionEvents.Add(new MotionTransition(MotionTransition.TransitionType.MotionOn, ev.m_timeStamp));
                             break;
-                        case VideoOS.Platform.MediaProcessing.MotionDetectionResult.MotionDetectionEvent.eventType_t.OnNoMask:
+                        case VideoOS.Platform.MediaProcessing.MotionDetectionResult.MotionDetectionEvent.eventType_t.motionOff:
                             _motionEvents.Add(new MotionTransition(MotionTransition.TransitionType.MotionOff, ev.m_timeStamp));
                             break;
                         // OnData and other event types produce no transition, so the list holds
                         // only on/off changes.
-                        case VideoOS.Platform.MediaProcessing.MotionDetectionResult.MotionDetectionEvent.eventType_t.OnData:
+                        case VideoOS.Platform.MediaProcessing.MotionDetectionResult.MotionDetectionEvent.eventType_t.motionLevel:
                             break;
                     }
                 }

@@ -32,19 +32,19 @@ namespace VideoOS.Common.Media
             switch (privacyMask.NumberOfXCells)
             {
                 case 1:
-                    gridSize = IPrivacyMaskSource.GridSize.SingleCell;
+                    gridSize = IPrivacyMaskSource.GridSize.Size_1x1;
                     break;
                 case 8:
-                    gridSize = IPrivacyMaskSource.GridSize.Num8x8;
+                    gridSize = IPrivacyMaskSource.GridSize.Size_8x8;
                     break;
                 case 16:
-                    gridSize = IPrivacyMaskSource.GridSize.Num16x16;
+                    gridSize = IPrivacyMaskSource.GridSize.Size_16x16;
                     break;
                 case 32:
-                    gridSize = IPrivacyMaskSource.GridSize.Num32x32;
+                    gridSize = IPrivacyMaskSource.GridSize.Size_32x32;
                     break;
                 case 64:
-                    gridSize = IPrivacyMaskSource.GridSize.Num64x64;
+                    gridSize = IPrivacyMaskSource.GridSize.Size_64x64;
                     break;
                 default:
                     throw new InvalidOperationException("Unexpected privacy mask size");
@@ -63,7 +63,7 @@ namespace VideoOS.Common.Media
                             selectors.Add(solidSelector);
                             break;
                         }
-                    case MaskType.Blur:
+                    case MaskType.Blurring:
                         {
                             // Blur methods must be BlurMaskingMethod here, or the cast throws.
                             // Their level must be 1 to 10, or Transform throws.

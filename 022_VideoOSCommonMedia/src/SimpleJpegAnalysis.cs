@@ -23,7 +23,7 @@ namespace VideoOS.Common.Media
             }
             using (var genericByteData = new GenericByteData(frame.FrameBuffer))
             {
-                return (genericByteData.CodecType == (int)Codec.MJpeg)
+                return (genericByteData.CodecType == (int)Codec.Jpeg)
                 || (genericByteData.CodecType == (int)Codec.UncompressedCbYCrY8888);
             }
         }

@@ -24,17 +24,17 @@ namespace VideoOS.Common.Media
             get
             {
                 // Unknown configuration values fall back to automatic acceleration, the same as
-                // Low.
+                // AutoNvidia.
                 switch (HardwareAccelerationPriorityHelper.PriorityConfiguration)
                 {
-                    case HardwareAccelerationPriority.Off:
-                        return VideoDecoderParameters.decoderImplementation_t.Frames;
-                    case HardwareAccelerationPriority.High:
-                        return VideoDecoderParameters.decoderImplementation_t.ForceAcceleratedDecoding;
-                    case HardwareAccelerationPriority.Low:
-                        return VideoDecoderParameters.decoderImplementation_t.AutoAcceleratedDecoding;
+                    case HardwareAccelerationPriority.OnlyIntel:
+                        return VideoDecoderParameters.decoderImplementation_t.onlyIntel;
+                    case HardwareAccelerationPriority.OnlyNvidia:
+                        return VideoDecoderParameters.decoderImplementation_t.onlyNvidia;
+                    case HardwareAccelerationPriority.AutoNvidia:
+                        return VideoDecoderParameters.decoderImplementation_t.autoNvidia;
                     default:
-                        return VideoDecoderParameters.decoderImplementation_t.AutoAcceleratedDecoding;
+                        return VideoDecoderParameters.decoderImplementation_t.autoNvidia;
                 }
             }
         }

@@ -26,7 +26,7 @@ namespace VideoOS.Common.Media
         {
             // Uncompressed CbYCrY frames are also counted as JPEG here, matching
             // SimpleJpegAnalysis.IsJpeg.
-            this.IsJpeg = (codec == Codec.MJpeg) || (codec == Codec.UncompressedCbYCrY8888);
+            this.IsJpeg = (codec == Codec.Jpeg) || (codec == Codec.UncompressedCbYCrY8888);
             this.TranscodingNeeded = transcodingNeeded;
         }
     }

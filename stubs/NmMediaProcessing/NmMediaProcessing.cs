@@ -264,6 +264,8 @@ public enum __scrt_native_startup_state
 
 public enum streamAnalyserErrorCode_t
 {
+    noError = 0,
+    invalidFrame = -3030
 }
 
 namespace NmBuffers

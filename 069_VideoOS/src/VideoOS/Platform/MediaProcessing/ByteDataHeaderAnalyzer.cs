@@ -11,6 +11,48 @@ namespace VideoOS.Platform.MediaProcessing
 		private streamAnalyserErrorCode_t m_ErrorCode;
 
 		/// <summary>
+		/// Reads packet headers in managed code; the native stream analyzer is not created.
+		/// </summary>
+		public ByteDataHeaderAnalyzer()
+		{
+			m_ErrorCode = streamAnalyserErrorCode_t.noError;
+		}
+
+		/// <summary>
+		/// Reads the data type, time stamp, sequence number and sync point of a generic byte data
+		/// packet. False, with the invalid frame error code, where the buffer holds no whole packet.
+		/// </summary>
+		public bool Analyze(Primitives.ReadOnlySharedBuffer data, out ByteDataHeaderAnalysisResult result)
+		{
+			result = new ByteDataHeaderAnalysisResult();
+			using (GenericByteData byteData = new GenericByteData(data))
+			{
+				if (!byteData.HasHeader)
+				{
+					m_ErrorCode = streamAnalyserErrorCode_t.invalidFrame;
+					return false;
+				}
+				switch (byteData.HeaderDataType)
+				{
+				case GenericByteData.VideoDataType:
+					result.DataType = ByteDataHeaderAnalysisResult.dataType_t.video;
+					break;
+				case GenericByteData.AudioDataType:
+					result.DataType = ByteDataHeaderAnalysisResult.dataType_t.audio;
+					break;
+				default:
+					result.DataType = ByteDataHeaderAnalysisResult.dataType_t.metadata;
+					break;
+				}
+				result.TimeStamp = byteData.HeaderTimeStamp;
+				result.SequenceNumber = byteData.HeaderSequenceNumber;
+				result.SyncPoint = byteData.HeaderSyncFrame;
+			}
+			m_ErrorCode = streamAnalyserErrorCode_t.noError;
+			return true;
+		}
+
+		/// <summary>
 		/// This does the same as DisposeNative, and both clear the pointer, so a second call does
 		/// nothing.
 		/// </summary>

@@ -12,6 +12,39 @@ namespace VideoOS.Platform.MediaProcessing
 		/// </summary>
 		protected unsafe CmSimpleJPEGEncoderWrapper* m_pEncoder;
 
+		private bool m_disposed;
+
+		/// <summary>
+		/// Encodes through the stand-in engine (stubs/NmMediaProcessing); the native encoder is
+		/// not created.
+		/// </summary>
+		public Encoder()
+		{
+		}
+
+		/// <summary>
+		/// Encodes the image as a JPEG of the quality (1-100) into a new generic byte data; false,
+		/// and no data, where the engine gives no JPEG.
+		/// </summary>
+		public unsafe bool EncodeImageToJpeg(Image image, int quality, bool interlaced, ref GenericByteData result)
+		{
+			if (m_disposed)
+			{
+				throw new ObjectDisposedException("VideoOS.Platform.MediaProcessing.Encoder");
+			}
+			if (!CmMediaEngine.EncodeJpeg(image.GetNative(), quality, out byte* jpeg, out ulong length))
+			{
+				GC.KeepAlive(image);
+				return false;
+			}
+			GC.KeepAlive(image);
+			using (Primitives.ReadOnlySharedBuffer buffer = new Primitives.ReadOnlySharedBuffer((IntPtr)jpeg, length))
+			{
+				result = new GenericByteData(buffer);
+			}
+			return true;
+		}
+
 		public unsafe CmSimpleJPEGEncoderWrapper* GetNative()
 		{
 			if (m_pEncoder == null)
@@ -27,6 +60,7 @@ namespace VideoOS.Platform.MediaProcessing
 		[HandleProcessCorruptedStateExceptions]
 		protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
 		{
+			m_disposed = true;
 			DisposeNative();
 		}
 

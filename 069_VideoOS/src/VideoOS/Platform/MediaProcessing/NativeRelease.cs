@@ -88,6 +88,47 @@ namespace VideoOS.Platform.MediaProcessing
 		{
 			throw new NotSupportedException();
 		}
+
+		/// <summary>
+		/// Not supported: the picture's time is held in the native engine's image.
+		/// </summary>
+		public DateTime TimeStamp
+		{
+			get { throw new NotSupportedException(); }
+		}
+
+		/// <summary>
+		/// Not supported: bringing the pixels into plain RGB order needs the native engine's
+		/// colour conversion.
+		/// </summary>
+		public void Normalize()
+		{
+			throw new NotSupportedException();
+		}
+
+		/// <summary>
+		/// Not supported: drawing one image over another needs the native engine's image memory.
+		/// </summary>
+		public void Overlay(Image overlay)
+		{
+			throw new NotSupportedException();
+		}
+
+		/// <summary>
+		/// Not supported: masking and blurring the pixels needs the native engine's filters.
+		/// </summary>
+		public void ApplyPrivacyMask(IPrivacyMaskSource privacyMask)
+		{
+			throw new NotSupportedException();
+		}
+
+		/// <summary>
+		/// Not supported: resizing needs the native engine's resize transformation.
+		/// </summary>
+		public Image GetResized(int maxWidth, int maxHeight, bool keepAspectRatio, bool allowUpsizing)
+		{
+			throw new NotSupportedException();
+		}
 	}
 
 	public partial class MotionHistogramGrid

@@ -19,7 +19,63 @@ namespace VideoOS.Platform.MediaProcessing
 
 		public VideoDecoderParameters Parameters => m_pParameters;
 
-		public IVideoDataAccess VideoDataAccess => m_pAccess;
+		public IVideoDataAccess VideoDataAccess
+		{
+			get
+			{
+				return m_pAccess;
+			}
+			set
+			{
+				m_pAccess = value;
+			}
+		}
+
+		/// <summary>
+		/// Decodes through the stand-in engine (stubs/NmMediaProcessing); the native decoder is
+		/// not created.
+		/// </summary>
+		public RandomAccessVideoDecoder()
+		{
+			m_pParameters = new VideoDecoderParameters();
+		}
+
+		/// <summary>
+		/// The image of the frame that the data access finds for the time; null where it finds
+		/// none or the frame gives no image.
+		/// </summary>
+		public unsafe Image GetImage(DateTime timeStamp, IVideoDataAccess.matchCriterion matchCriterion)
+		{
+			if (m_pParameters == null)
+			{
+				throw new ObjectDisposedException("VideoOS.Platform.MediaProcessing.RandomAccessVideoDecoder");
+			}
+			GenericByteData data = null;
+			if (m_pAccess == null || !m_pAccess.GetVideoData(timeStamp, matchCriterion, false, ref data) || data == null)
+			{
+				return null;
+			}
+			using (data)
+			{
+				Primitives.ReadOnlySharedBuffer body = data.BodyData;
+				if (!CmMediaEngine.Decode(body.Data, body.Length, (int)m_pParameters.Implementation, m_pParameters.LowDelay, out CmImage* image) || image == null)
+				{
+					return null;
+				}
+				return new Image(image);
+			}
+		}
+
+		/// <summary>
+		/// Forgets the frames decoded so far; the next image is decoded from its key frame.
+		/// </summary>
+		public void Reset()
+		{
+			if (m_pParameters == null)
+			{
+				throw new ObjectDisposedException("VideoOS.Platform.MediaProcessing.RandomAccessVideoDecoder");
+			}
+		}
 
 		/// <summary>
 		/// The parameters and the managed proxy go first, then the native decoder.

@@ -18,6 +18,59 @@ namespace VideoOS.Platform.MediaProcessing
 
 		public VideoDecoderParameters Parameters => m_pParameters;
 
+		/// <summary>
+		/// Decodes through the stand-in engine (stubs/NmMediaProcessing); the native decoder is
+		/// not created.
+		/// </summary>
+		public SequentialVideoDecoder()
+		{
+			m_pParameters = new VideoDecoderParameters();
+		}
+
+		/// <summary>
+		/// Decodes the next frame of the stream. Each image decoded goes to the consumer; a frame
+		/// that gives none is reported to it as an error.
+		/// </summary>
+		public unsafe bool Decode(GenericByteData data)
+		{
+			if (m_pParameters == null)
+			{
+				throw new ObjectDisposedException("VideoOS.Platform.MediaProcessing.SequentialVideoDecoder");
+			}
+			Primitives.ReadOnlySharedBuffer body = data.BodyData;
+			bool decoded = CmMediaEngine.Decode(body.Data, body.Length, (int)m_pParameters.Implementation, m_pParameters.LowDelay, out CmImage* image);
+			GC.KeepAlive(data);
+			DeliverImage(decoded, image);
+			return decoded;
+		}
+
+		/// <summary>
+		/// Hands the consumer the images that the decoder still holds.
+		/// </summary>
+		public unsafe void EndStream()
+		{
+			if (m_pParameters == null)
+			{
+				throw new ObjectDisposedException("VideoOS.Platform.MediaProcessing.SequentialVideoDecoder");
+			}
+			while (CmMediaEngine.Flush(out CmImage* image))
+			{
+				DeliverImage(true, image);
+			}
+		}
+
+		private unsafe void DeliverImage(bool decoded, CmImage* image)
+		{
+			if (decoded && image != null)
+			{
+				m_pConsumer?.OnImage(new Image(image));
+			}
+			else
+			{
+				m_pConsumer?.OnError();
+			}
+		}
+
 		public IImageConsumer Consumer
 		{
 			get

@@ -48,6 +48,48 @@ namespace VideoOS.Platform.MediaProcessing
 
 		private DecodingParametersChanged m_listener;
 
+		private bool m_lowDelay;
+
+		private decoderImplementation_t m_implementation;
+
+		/// <summary>
+		/// The settings of a decoder that the stand-in engine takes; no native parameter block is
+		/// made.
+		/// </summary>
+		public VideoDecoderParameters()
+		{
+			m_implementation = decoderImplementation_t.none;
+		}
+
+		/// <summary>
+		/// Images are handed out as soon as they are decoded, not held back for reordering.
+		/// </summary>
+		public bool LowDelay
+		{
+			get
+			{
+				return m_lowDelay;
+			}
+			set
+			{
+				m_lowDelay = value;
+				m_listener?.Invoke();
+			}
+		}
+
+		public decoderImplementation_t Implementation
+		{
+			get
+			{
+				return m_implementation;
+			}
+			set
+			{
+				m_implementation = value;
+				m_listener?.Invoke();
+			}
+		}
+
 		public unsafe decodingScope_t DecodingScope
 		{
 			get
