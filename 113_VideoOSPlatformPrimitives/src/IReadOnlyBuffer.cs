@@ -6,5 +6,7 @@ namespace VideoOS.Platform.Primitives
 	public interface IReadOnlyBuffer
 	{
 		ulong Length { get; }
+
+		void CopyTo(ulong sourceIndex, byte[] destination, int destinationIndex, ulong count);
 	}
 }

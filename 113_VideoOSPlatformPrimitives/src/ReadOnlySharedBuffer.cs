@@ -78,6 +78,16 @@ namespace VideoOS.Platform.Primitives
 			get { return _length; }
 		}
 
+		/// <summary>
+		/// Copies count bytes from sourceIndex on into destination at destinationIndex.
+		/// </summary>
+		unsafe public void CopyTo(ulong sourceIndex, byte[] destination, int destinationIndex, ulong count)
+		{
+			if (sourceIndex + count > _length)
+				throw new ArgumentOutOfRangeException(nameof(count));
+			Marshal.Copy(new IntPtr(Data + sourceIndex), destination, destinationIndex, checked((int)count));
+		}
+
 		unsafe protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
 		{
 			if (disposing)
