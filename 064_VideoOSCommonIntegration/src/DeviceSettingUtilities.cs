@@ -11,11 +11,105 @@ namespace VideoOS.Common.Integration
     {
         private readonly DriverSettings _driverSettings;
         private readonly string _section;
+        private readonly string _ptzSection;
 
         public DeviceSettingUtilities(DriverSettings settings, DeviceTypeEnum deviceType, int deviceIndex)
         {
             _driverSettings = settings ?? throw new ArgumentNullException(nameof(settings));
             _section = new DeviceHwid(deviceType, deviceIndex).Text;
+        }
+
+        /// <summary>
+        /// Over the settings XML of one device: its device section and its PTZ section.
+        /// </summary>
+        public DeviceSettingUtilities(string settingsXml)
+        {
+            _driverSettings = new DriverSettings(settingsXml);
+            foreach (string section in _driverSettings.GetSectionNames())
+            {
+                if (section.StartsWith("deviceptz", StringComparison.Ordinal))
+                    _ptzSection = section;
+                else if (section.StartsWith("device", StringComparison.Ordinal))
+                    _section = section;
+            }
+        }
+
+        public bool IsPtzEnabled
+        {
+            get { return IsPtzTrue(TypeReferenceIds.PtzEnabled); }
+        }
+
+        public bool IsPtzHomeSupported
+        {
+            get { return IsPtzTrue(TypeReferenceIds.PtzHomeSupport); }
+        }
+
+        public DevicePtzSupport PtzSupport
+        {
+            get
+            {
+                return new DevicePtzSupport
+                {
+                    Enabled = IsPtzEnabled,
+                    CenterOnPositionInView = IsPtzTrue(TypeReferenceIds.PtzCenterOnPositionInView),
+                    CenterAndZoomToRectangle = IsPtzTrue(TypeReferenceIds.PtzCenterAndZoomToRectangle),
+                    Home = IsPtzHomeSupported,
+                    Diagonal = IsPtzTrue(TypeReferenceIds.PtzDiagonalSupport)
+                };
+            }
+        }
+
+        /// <summary>
+        /// The moves of the pan axis (none where the device has no pan setting).
+        /// </summary>
+        public DevicePtzCapabilityControl Pan
+        {
+            get { return GetPtzControl(TypeReferenceIds.PtzPan); }
+        }
+
+        public DevicePtzCapabilityControl Tilt
+        {
+            get { return GetPtzControl(TypeReferenceIds.PtzTilt); }
+        }
+
+        public DevicePtzCapabilityControl Zoom
+        {
+            get { return GetPtzControl(TypeReferenceIds.PtzZoom); }
+        }
+
+        /// <summary>
+        /// Whether the device has PTZ with a preset configuration.
+        /// </summary>
+        public bool IsPresetEnabled
+        {
+            get { return IsPtzEnabled && GetPtzValue(TypeReferenceIds.PtzPresetConfiguration) != null; }
+        }
+
+        /// <summary>
+        /// Whether the device's internal presets can be loaded from it.
+        /// </summary>
+        public bool CanLoadPresetsFromDevice
+        {
+            get
+            {
+                string xml = GetPtzValue(TypeReferenceIds.PtzPresetConfiguration);
+                return xml != null && DevicePresetConfiguration.LoadXml(xml).Internal?.CanLoadFromDevice == true;
+            }
+        }
+
+        private string GetPtzValue(Guid typeId)
+        {
+            return _ptzSection == null ? null : _driverSettings.GetValueByTypeId(_ptzSection, typeId.ToString());
+        }
+
+        private bool IsPtzTrue(Guid typeId)
+        {
+            return string.Equals(GetPtzValue(typeId), "true", StringComparison.OrdinalIgnoreCase);
+        }
+
+        private DevicePtzCapabilityControl GetPtzControl(Guid typeId)
+        {
+            return new DevicePtzCapabilityControl(typeId, null, null, GetPtzValue(typeId) ?? "<control />");
         }
 
         /// <summary>

@@ -180,6 +180,11 @@ namespace VideoOS.Common.Integration
         AtOrBefore = 2,
         After = 3,
         AtOrAfter = 4,
+        All = 5,
+        PreMotion = 6,
+        Motion = 7,
+        MotionSpecific = 8,
+        MotionLevel = 9,
     }
 
     /// <summary>

@@ -160,6 +160,12 @@ namespace VideoOS.Common.Integration
             }
         }
 
+        /// <summary>The entry of the section whose type id is <paramref name="typeId"/>, or null.</summary>
+        public SettingEntry GetSettingEntryByTypeId(string section, string typeId)
+        {
+            return FindByTypeId(section, typeId);
+        }
+
         /// <summary>The entry of the section whose type id is <paramref name="typeId"/> (compared without case), or null.</summary>
         protected SettingEntry FindByTypeId(string section, string typeId)
         {

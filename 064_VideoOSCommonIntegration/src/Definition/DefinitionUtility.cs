@@ -315,6 +315,23 @@ namespace VideoOS.Common.Integration.Definition
             return SetDriverAttribute(definitionXml, "devicepackversion", devicePackVersion ?? string.Empty);
         }
 
+        /// <summary>
+        /// The preset configuration of a PTZ device, from the setting of its preset configuration
+        /// capability.
+        /// </summary>
+        public static DevicePresetConfiguration GetDevicePresetConfiguration(DeviceDefinition def, DriverSettings deviceSettings)
+        {
+            if (def.PtzSettings == null)
+                throw new InvalidDefinitionException("Definition does not contain a PTZ settings section.");
+            CapabilityDefinition capability = def.PtzSettings.Capabilities.FindByTypeReferenceId(TypeReferenceIds.PtzPresetConfiguration);
+            if (capability == null)
+                throw new InvalidDefinitionException("Definition does not contain a preset configuration capability.");
+            string xml = deviceSettings.Get(capability.Hwid.Text, capability.Name);
+            if (xml == null)
+                throw new InvalidDefinitionException("No preset configuration setting was found for the device.");
+            return DevicePresetConfiguration.LoadXml(xml);
+        }
+
         private static string SetDriverAttribute(string definitionXml, string name, string value)
         {
             var doc = new XmlDocument { XmlResolver = null };

@@ -12,5 +12,9 @@ namespace VideoOS.Common.Integration.Definition
         Input,
         Output,
         Metadata,
+        Microphone = AudioInput,
+        Speaker = AudioOutput,
+        InputUnit = Input,
+        RelayOutput = Output,
     }
 }

@@ -511,18 +511,18 @@ namespace VideoOS.Common.Integration.Drivers
         /// <param name="sourceId">The source ID.</param>
         /// <param name="type">The event Type guid.</param>
         /// <param name="delegateEvent">True if the event is a delegated event, false otherwise.</param>
-        /// <param name="data">Event data.</param>
-        /// <param name="metadata">Event metadata.</param>
-        public DriverEventArgs(Guid sourceId, Guid type, bool delegateEvent, object data, Rule.EventMetaDataCollection metadata)
+        /// <param name="value">Event data.</param>
+        /// <param name="metaData">Event metadata.</param>
+        public DriverEventArgs(Guid sourceId, Guid type, bool delegateEvent = false, object value = null, Rule.EventMetaDataCollection metaData = null)
         {
             SourceId = sourceId;
             Type = type;
-            Data = data;
+            Data = value;
 
             // MetaData is never null after construction. A null argument is replaced with an empty
             // collection.
-            if(metadata != null)
-                MetaData = metadata;
+            if(metaData != null)
+                MetaData = metaData;
             else
                 MetaData = new Rule.EventMetaDataCollection();
 

@@ -19,5 +19,10 @@ namespace VideoOS.Common.Integration.Drivers
         void LogError(string entry);
 
         void LogException(Exception exception, string comment);
+
+        /// <summary>
+        /// Logs a call of the calling method.
+        /// </summary>
+        void LogMethod(bool entering, [System.Runtime.CompilerServices.CallerMemberName] string methodName = null);
     }
 }

@@ -8,7 +8,9 @@ namespace VideoOS.Common.Integration.Drivers
     public enum DriverRequestSequenceType
     {
         Recording,
-        Motion
+        Motion,
+        Sequence,
+        TimeEvidence
     }
 
     /// <summary>

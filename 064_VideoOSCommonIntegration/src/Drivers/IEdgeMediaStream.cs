@@ -60,7 +60,17 @@ namespace VideoOS.Common.Integration.Drivers
         /// <summary>
         /// Only partial media retrieved.
         /// </summary>
-        Partial
+        Partial,
+
+        /// <summary>
+        /// Some of the data asked for was retrieved.
+        /// </summary>
+        Some,
+
+        /// <summary>
+        /// None of the data asked for was retrieved.
+        /// </summary>
+        None
     }
 
     /// <summary>
@@ -81,6 +91,11 @@ namespace VideoOS.Common.Integration.Drivers
         /// <summary>
         /// Stream request error.
         /// </summary>
-        Error
+        Error,
+
+        /// <summary>
+        /// The stream failed.
+        /// </summary>
+        Failed
     }
 }

@@ -81,6 +81,13 @@ namespace VideoOS.Common.Integration.Definition.Schema {
                 this.referenceidField = value;
             }
         }
+
+        /// <remarks/>
+        public displaynameType displayname { get; set; }
+
+        /// <remarks/>
+        [System.Xml.Serialization.XmlAttributeAttribute()]
+        public string name { get; set; }
     }
 
     [System.SerializableAttribute()]

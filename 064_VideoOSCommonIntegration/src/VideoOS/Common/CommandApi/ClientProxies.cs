@@ -255,7 +255,10 @@ namespace VideoOS.Common.Integration.Drivers {
         NotAvailable = 0,
         Activated = 1,
         Deactivated = 2,
-        Closed = 3
+        Closed = 3,
+        Unknown = 4,
+        Triggered = 5,
+        Inactive = 6
     }
 
     public interface IPTZName {
