@@ -25,7 +25,7 @@ namespace VideoOS.IO.Drivers
             // given URI.
             var secureUri = ConstructSecureUriIfNeeded(uri, inputParameters);
 
-            var detectionResult = DetectionResult.NotFound;
+            var detectionResult = DetectionResult.NoMatchFound;
             // Defaults returned when nothing is found; found is reported only when a session opens
             // and product information comes back.
             string macAddress = "000000000000";
@@ -45,7 +45,7 @@ namespace VideoOS.IO.Drivers
                     ProductInformation info = proxy.GetProductInformation(sessionId);
                     if (info != null)
                     {
-                        detectionResult = DetectionResult.Found;
+                        detectionResult = DetectionResult.MatchFound;
                         macAddress = info.MacAddress;
                         ProductId = info.ProductId.ToString("D", CultureInfo.InvariantCulture);
                     }
@@ -93,7 +93,7 @@ namespace VideoOS.IO.Drivers
                 UriBuilder uriBuilder = new UriBuilder(
                     Uri.UriSchemeHttps,
                     baseUri.Host,
-                    inputParameters.HttpsPort.Value,
+                    (int)inputParameters.HttpsPort.Value,
                     baseUri.AbsolutePath);
 
                 return uriBuilder.Uri;

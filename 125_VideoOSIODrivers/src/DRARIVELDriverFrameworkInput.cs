@@ -5,6 +5,7 @@ using System.Linq;
 using VideoOS.Common.Integration;
 using VideoOS.Common.Integration.Definition;
 using VideoOS.Common.Integration.Drivers;
+using VideoOS.Common.Integration.Rule;
 using VideoOS.IO.Drivers.DriverFrameworkShared;
 
 namespace VideoOS.IO.Drivers

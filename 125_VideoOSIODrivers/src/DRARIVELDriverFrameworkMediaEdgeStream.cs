@@ -119,7 +119,7 @@ namespace VideoOS.IO.Drivers
                 {
                     // The first call seeks to startTime and takes the next media at or after it.
                     // Every later call steps forward one item.
-                    moveSuccess = mediaBrowser.MoveTo(startTime, RequestMediaSearchCriteria.RequestMediaSearchCriteriaNext);
+                    moveSuccess = mediaBrowser.MoveTo(startTime, VideoOS.Common.Integration.RequestMediaSearchCriteria.AtOrAfter);
                     firstMove = false;
                 }
                 else

@@ -25,7 +25,10 @@ namespace VideoOS.IO.Drivers
             Stopped,
             Started,
             FeedStarted,
-            Reconnecting
+            Reconnecting,
+            Starting,
+            ShutDownFinished,
+            Closed
         }
 
         /// <summary>

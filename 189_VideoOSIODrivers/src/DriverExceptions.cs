@@ -27,6 +27,46 @@ namespace VideoOS.IO.Drivers
     }
 
     /// <summary>
+    /// A call through a driver proxy failed.
+    /// </summary>
+    [Serializable]
+    public class DriverProxyException : Exception
+    {
+        public DriverProxyException()
+        {
+        }
+
+        public DriverProxyException(string message) : base(message)
+        {
+        }
+
+        public DriverProxyException(string message, Exception inner) : base(message, inner)
+        {
+        }
+
+        public DriverProxyException(string message, int errorCode) : base(message)
+        {
+            ErrorCode = errorCode;
+        }
+
+        protected DriverProxyException(SerializationInfo info, StreamingContext context) : base(info, context)
+        {
+            ErrorCode = info.GetInt32(nameof(ErrorCode));
+        }
+
+        /// <summary>
+        /// The driver's own error code (1001: log-on refused).
+        /// </summary>
+        public int ErrorCode { get; }
+
+        public override void GetObjectData(SerializationInfo info, StreamingContext context)
+        {
+            base.GetObjectData(info, context);
+            info.AddValue(nameof(ErrorCode), ErrorCode);
+        }
+    }
+
+    /// <summary>
     /// A driver could not give its hardware definition XML.
     /// </summary>
     [Serializable]

@@ -35,7 +35,11 @@ namespace VideoOS.IO.Drivers
             /// <summary>
             /// Driver started
             /// </summary>
-            Started
+            Started,
+            /// <summary>
+            /// Driver closed
+            /// </summary>
+            Closed
         }
         #region Private fields
         /// <summary>

@@ -124,7 +124,7 @@ namespace VideoOS.IO.Drivers.DriverFrameworkShared
     [DataContract]
     public class ProductInformation
     {
-        [DataMember] public string ProductId { get; set; }
+        [DataMember] public Guid ProductId { get; set; }
         [DataMember] public string ProductName { get; set; }
         [DataMember] public string ProductVersion { get; set; }
         [DataMember] public string HardwareName { get; set; }

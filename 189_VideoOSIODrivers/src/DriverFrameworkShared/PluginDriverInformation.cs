@@ -25,6 +25,12 @@ namespace VideoOS.IO.Drivers.DriverFrameworkShared
         [DataMember]
         public string GroupName { get; set; }
 
+        /// <summary>
+        /// How many hardware connections one driver framework process may serve for this driver.
+        /// </summary>
+        [DataMember]
+        public int MaxHardwarePerProcess { get; set; }
+
         [DataMember]
         public ICollection<SchemeInformation> SchemeInformation { get; set; } = new List<SchemeInformation>();
 

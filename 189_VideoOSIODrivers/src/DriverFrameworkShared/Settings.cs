@@ -1,3 +1,4 @@
+using System;
 using System.Runtime.Serialization;
 
 namespace VideoOS.IO.Drivers.DriverFrameworkShared
@@ -51,7 +52,7 @@ namespace VideoOS.IO.Drivers.DriverFrameworkShared
         public string DeviceId { get; set; }
 
         [DataMember]
-        public string StreamId { get; set; }
+        public Guid StreamId { get; set; }
 
         [DataMember]
         public string Key { get; set; }
@@ -70,10 +71,10 @@ namespace VideoOS.IO.Drivers.DriverFrameworkShared
         public string DeviceId { get; set; }
 
         [DataMember]
-        public string StreamId { get; set; }
+        public Guid StreamId { get; set; }
 
         [DataMember]
-        public string MetadataType { get; set; }
+        public Guid MetadataType { get; set; }
 
         [DataMember]
         public string Key { get; set; }
