@@ -7,6 +7,7 @@ using System.Net;
 using System.Xml;
 using VideoOS.Common.CommandApi;
 using VideoOS.Common.Proxy.Server;
+using VideoOS.Common.Proxy.Server.WCF;
 
 namespace VideoOS.Common.CommandApi
 {
