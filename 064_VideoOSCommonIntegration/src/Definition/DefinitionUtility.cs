@@ -63,11 +63,20 @@ namespace VideoOS.Common.Integration.Definition
         }
 
         /// <summary>
-        /// The text of a display name.
+        /// The localized texts of display names, where the program has them; null: none.
+        /// </summary>
+        public static IDriverResourcesLookup DriverResourcesLookup { get; set; }
+
+        /// <summary>
+        /// The text of a display name: its localized text in the UI culture where the lookup has one,
+        /// else its own value.
         /// </summary>
         public static string ResolveDisplayName(Schema.displaynameType displayName)
         {
-            return displayName.Value;
+            string localized = DriverResourcesLookup != null && !string.IsNullOrEmpty(displayName.referenceid)
+                ? DriverResourcesLookup.GetDisplayNameByGuid(displayName.referenceid, CultureInfo.CurrentUICulture)
+                : null;
+            return string.IsNullOrEmpty(localized) ? displayName.Value : localized;
         }
 
         /// <summary>
