@@ -96,6 +96,11 @@ namespace VideoOS.Platform.Client
         public virtual ViewControlItem SelectedItem { get; set; }
 
         /// <summary>
+        /// Whether the view items of this view show their toolbars.
+        /// </summary>
+        public bool EnabledViewItemToolbars { get; set; }
+
+        /// <summary>
         /// Occurs when the data for a ViewControlItem has changed.
         /// </summary>
         public event EventHandler<ViewControlItemDataArgs> ItemDataChanged;

@@ -95,5 +95,39 @@ namespace VideoOS.LPR.Common.Utils
             DateTime timezoneDateTime = TimeZoneInfo.ConvertTime(dateTime, ClientControl.Instance.SelectedTimeZoneInfo);
             return timezoneDateTime.ToString(culture.DateTimeFormat.FullDateTimePattern, culture);
         }
+
+        /// <summary>
+        ///     The short date of <paramref name="dateTime" /> in the client's time zone and the current culture.
+        /// </summary>
+        public static string ToShortDate(this DateTime dateTime)
+        {
+            return ToTimezonedShortDate(dateTime, CultureInfo.CurrentCulture);
+        }
+
+        /// <summary>
+        ///     The long time of <paramref name="dateTime" /> in the client's time zone and the current culture.
+        /// </summary>
+        public static string ToLongTime(this DateTime dateTime)
+        {
+            return ToTimezonedLongTime(dateTime, CultureInfo.CurrentCulture);
+        }
+
+        /// <summary>
+        ///     The long date of <paramref name="dateTime" /> in the client's time zone and the current culture.
+        /// </summary>
+        public static string ToLongDate(this DateTime dateTime)
+        {
+            DateTime timezoneDateTime = TimeZoneInfo.ConvertTime(dateTime, ClientControl.Instance.SelectedTimeZoneInfo);
+            return timezoneDateTime.ToString(CultureInfo.CurrentCulture.DateTimeFormat.LongDatePattern, CultureInfo.CurrentCulture);
+        }
+
+        /// <summary>
+        ///     The short date and long time of <paramref name="dateTime" /> in the client's time zone and the current
+        ///     culture.
+        /// </summary>
+        public static string ToShortDateLongTime(this DateTime dateTime)
+        {
+            return ToTimezonedShortDateLongTime(dateTime, CultureInfo.CurrentCulture);
+        }
     }
 }

@@ -2421,6 +2421,12 @@ namespace VideoOS.LPR.ClientResources {
             }
         }
         
+        public static string LPRWorkSpaceView_CountryCodeUnknownName {
+            get {
+                return ResourceManager.GetString("LPRWorkSpaceView_CountryCodeUnknownName", resourceCulture);
+            }
+        }
+        
         public static string LPRWorkSpaceView_CountryCodeUnknownToolTip {
             get {
                 return ResourceManager.GetString("LPRWorkSpaceView_CountryCodeUnknownToolTip", resourceCulture);

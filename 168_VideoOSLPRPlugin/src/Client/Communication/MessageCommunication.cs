@@ -83,6 +83,8 @@ namespace VideoOS.LPR.Plugin.Client.Communication
             // Message ids are registered before the receivers for them are attached.
             RegisterDRARIVELMessages();
             RegisterReceivers();
+            // Tells the view items that the server communication is up.
+            EnvironmentManager.Instance.PostMessage(new Message(MessageIds.MessageCommunicationInitialized));
         }
 
         /// <summary>

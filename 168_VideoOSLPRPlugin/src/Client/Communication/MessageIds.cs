@@ -6,6 +6,7 @@ namespace VideoOS.LPR.Plugin.Client.Communication
     internal static class MessageIds
     {
         internal static string GetSitesMessageId = "VideoOS.LPRPlugin.Communication.GetSitesMessageId";
+        internal static string MessageCommunicationInitialized = "VideoOS.LPRPlugin.Communication.MessageCommunicationInitialized";
         internal static string GetAllSitesMessageId = "VideoOS.LPRPlugin.Communication.GetAllSitesMessageId";
         internal static string GetVideoSourcesMessageId = "VideoOS.LPRPlugin.Communication.GetVideoSourcesMessageId";
         internal static string AddToListMessageId = "VideoOS.LPRPlugin.Communication.AddToListMessageId";

@@ -43,6 +43,14 @@ namespace VideoOS.LPR.Plugin.Client.Communication
             get { return _serverControllers.Count; }
         }
 
+        /// <summary>
+        /// True once every LPR site has delivered its plate lists.
+        /// </summary>
+        public bool IsLicensePlateListsComplete
+        {
+            get { return _listNotReceived.IsEmpty; }
+        }
+
         public void Init()
         {
             var servers = ServerReceiver.ServersWithLPRServer();

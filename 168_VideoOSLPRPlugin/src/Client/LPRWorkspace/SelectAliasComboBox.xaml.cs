@@ -151,7 +151,7 @@ namespace VideoOS.LPR.Plugin.Client.LPRWorkspace
         }
         private void Initialize()
         {
-            TypedDataContext.ForEach(x => x.IsSelected = true);
+            TypedDataContext.ToList().ForEach(x => x.IsSelected = true);
             _originalDataContext = TypedDataContext.ToList();
         }
         private void OnFilterChanged(object sender, EventArgs e)

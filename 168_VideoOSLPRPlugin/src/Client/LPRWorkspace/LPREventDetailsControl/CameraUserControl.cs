@@ -196,8 +196,8 @@ namespace VideoOS.LPR.Plugin.Client.LPRWorkspace.LPREventDetailsControl
             if (siteItem == null)
                 return;
 
-            AlarmClientManager alarmClientManager = new AlarmClientManager();
-            IAlarmClient alarmClient = alarmClientManager.GetAlarmClient(siteItem.FQID.ServerId);
+            var alarmClientManager = new VideoOS.EventServer.Communication.AlarmClient.AlarmCommandClientManager();
+            var alarmClient = alarmClientManager.GetAlarmCommandClient(siteItem.FQID.ServerId);
             var @event = alarmClient.GetEvent(lprEventLineViewModel.Id);
             if (!(@event is AnalyticsEvent analyticsEvent))
                 return;

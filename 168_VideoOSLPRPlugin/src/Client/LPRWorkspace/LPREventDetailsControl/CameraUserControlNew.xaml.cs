@@ -94,8 +94,8 @@ namespace VideoOS.LPR.Plugin.Client.LPRWorkspace.LPREventDetailsControl
             var siteItem = lprEventLineViewModel != null ? EnvironmentManager.Instance.GetSiteItem(lprEventLineViewModel.SiteId) : null;
             if (siteItem!=null)
             {
-                var alarmClientManager = new AlarmClientManager();
-                var alarmClient = alarmClientManager.GetAlarmClient(siteItem.FQID.ServerId);
+                var alarmClientManager = new VideoOS.EventServer.Communication.AlarmClient.AlarmCommandClientManager();
+                var alarmClient = alarmClientManager.GetAlarmCommandClient(siteItem.FQID.ServerId);
                 var eventData = alarmClient.GetEvent(lprEventLineViewModel.Id) as AnalyticsEvent;
 
                 if (eventData != null)

@@ -4,6 +4,7 @@ using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using VideoOS.LPR.ClientResources;
 using VideoOS.LPR.Plugin.Utils;
+using VideoOS.LPR.Common.Utils;
 using VideoOS.Platform;
 
 // ReSharper disable once CheckNamespace

@@ -532,7 +532,7 @@ namespace VideoOS.LPR.Plugin.Client.LPRWorkspace.ViewModels
 
             // The loop below handles the per-site tasks in the order they complete, not the order
             // they were started.
-            var searchTasks = _serverCommunication.SearchLPREventsAsync(searchInfo).ToList();
+            var searchTasks = _serverCommunication.SearchLPREventsAsync(searchInfo, null).ToList();
 
             Task<SearchResult> searchTask;
             do
