@@ -6,6 +6,19 @@ namespace VideoOS.Shared.ServerAPI.Interface
     // (VideoOS.Common.Proxy.Server: ClientProfile, ClientProfileSetting, FaultDevice, MarkedData,
     // MarkedDataResult, RetentionOption) implement for the SOAP IServerService.
 
+    /// <summary>
+    /// The base of the completion arguments: whether the call was cancelled, its error and its
+    /// user state.
+    /// </summary>
+    public interface IAsyncCompletedEventArgs
+    {
+        bool Cancelled { get; }
+
+        Exception Error { get; }
+
+        object UserState { get; }
+    }
+
     public interface IClientProfile
     {
         Guid Id { get; set; }
