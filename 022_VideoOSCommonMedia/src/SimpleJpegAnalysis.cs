@@ -23,8 +23,8 @@ namespace VideoOS.Common.Media
             }
             using (var genericByteData = new GenericByteData(frame.FrameBuffer))
             {
-                return (genericByteData.CodecType == (int)Codec.Jpeg)
-                || (genericByteData.CodecType == (int)Codec.UncompressedCbYCrY8888);
+                return (genericByteData.CodecType == (int)Integration.Media.Codec.Jpeg)
+                || (genericByteData.CodecType == (int)Integration.Media.Codec.UncompressedCbYCrY8888);
             }
         }
 
@@ -39,7 +39,7 @@ namespace VideoOS.Common.Media
             {
                 // A flipped, rotated or interlaced frame needs transcoding even when it is JPEG,
                 // so its stored bytes cannot be served as they are.
-                return new VideoFrameJpegInfo((Codec)genericByteData.CodecType, (genericByteData.FlippedVertically || genericByteData.FlippedHorizontally || genericByteData.Rotated90Right || genericByteData.Interlaced));
+                return new VideoFrameJpegInfo((Integration.Media.Codec)genericByteData.CodecType, (genericByteData.FlippedVertically || genericByteData.FlippedHorizontally || genericByteData.Rotated90Right || genericByteData.Interlaced));
             }
         }
     }

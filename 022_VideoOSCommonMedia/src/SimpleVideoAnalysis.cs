@@ -41,7 +41,7 @@ namespace VideoOS.Common.Media
                 }
 
                 // The colour channel count is always reported as 3.
-                return new VideoFrameInfo((Codec)genericByteData.CodecType, width, height, 3, (genericByteData.FlippedVertically || genericByteData.FlippedHorizontally || genericByteData.Rotated90Right || genericByteData.Interlaced));
+                return new VideoFrameInfo((Integration.Media.Codec)genericByteData.CodecType, width, height, 3, (genericByteData.FlippedVertically || genericByteData.FlippedHorizontally || genericByteData.Rotated90Right || genericByteData.Interlaced));
             }
         }
 

@@ -22,11 +22,11 @@ namespace VideoOS.Common.Media
         /// </summary>
         /// <param name="codec">Codec used to encode the frame.</param> 
         /// <param name="transcodingNeeded">Defines if frame has to be transcoded before displaying.</param> 
-        public VideoFrameJpegInfo(Codec codec, bool transcodingNeeded)
+        public VideoFrameJpegInfo(Integration.Media.Codec codec, bool transcodingNeeded)
         {
             // Uncompressed CbYCrY frames are also counted as JPEG here, matching
             // SimpleJpegAnalysis.IsJpeg.
-            this.IsJpeg = (codec == Codec.Jpeg) || (codec == Codec.UncompressedCbYCrY8888);
+            this.IsJpeg = (codec == Integration.Media.Codec.Jpeg) || (codec == Integration.Media.Codec.UncompressedCbYCrY8888);
             this.TranscodingNeeded = transcodingNeeded;
         }
     }
@@ -39,7 +39,7 @@ namespace VideoOS.Common.Media
         /// <summary>
         /// Gets codec used to encode the frame.
         /// </summary>
-        public Codec Codec { get; }
+        public Integration.Media.Codec Codec { get; }
 
         /// <summary>
         /// Gets height of the frame.
@@ -64,7 +64,7 @@ namespace VideoOS.Common.Media
         /// <param name="height">Height of the frame</param> 
         /// <param name="colorChannels">Number of color channels in uncompressed video (-1 if not known)</param> 
         /// <param name="transcodingNeeded">Defines if frame has to be transcoded before displaying.</param> 
-        public VideoFrameInfo(Codec codec, int width, int height, int colorChannels, bool transcodingNeeded) : base(codec, transcodingNeeded)
+        public VideoFrameInfo(Integration.Media.Codec codec, int width, int height, int colorChannels, bool transcodingNeeded) : base(codec, transcodingNeeded)
         {
             Codec = codec;
             Width = width;

@@ -100,6 +100,10 @@ namespace VideoOS.Common.Integration.Media
         /// <summary>
         /// H265
         /// </summary>
-        H265 = 14
+        H265 = 14,
+        /// <summary>
+        /// Uncompressed 4:2:2 video, Cb Y Cr Y with 8 bits a sample. Its code is the next free one.
+        /// </summary>
+        UncompressedCbYCrY8888 = 15
     }
 }

@@ -982,6 +982,17 @@ namespace VideoOS.Platform.MediaProcessing
     }
 
     /// <summary>
+    /// The result of a frame that gave no image: no events and no grids.
+    /// </summary>
+    internal static MotionDetectionResult CreateWithoutImage()
+    {
+      MotionDetectionResult result = new MotionDetectionResult();
+      result.m_pMotionHistogramGrids = new System.Collections.Generic.List<MotionHistogramGrid>();
+      result.m_pMotionLevelGrids = new System.Collections.Generic.List<MotionLevelGrid>();
+      return result;
+    }
+
+    /// <summary>
     /// The fields are public and mutable. The Events getter returns the live list, so callers can
     /// change the result in place.
     /// </summary>
@@ -1001,6 +1012,10 @@ namespace VideoOS.Platform.MediaProcessing
 
     public enum decoderImplementation_t
     {
+      /// <summary>
+      /// No result yet: differs from every implementation a result gives.
+      /// </summary>
+      NotKnown = -1,
       none,
       onlyIntel,
       hardwareIntel,
@@ -1257,6 +1272,7 @@ namespace VideoOS.Platform.MediaProcessing
       green,
       semitransparentWhite,
       semitransparentGreen,
+      fullColor,
     }
 
     /// <summary>

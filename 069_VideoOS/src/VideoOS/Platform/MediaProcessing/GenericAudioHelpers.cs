@@ -5,5 +5,12 @@ namespace VideoOS.Platform.MediaProcessing
 	/// </summary>
 	public sealed class GenericAudioHelpers
 	{
+		/// <summary>
+		/// Not supported: the audio format of the silence is the native engine's.
+		/// </summary>
+		public static Primitives.ReadOnlySharedBuffer CreateSilenceAudioPacket(System.DateTime time, ushort seqNo)
+		{
+			throw new System.NotSupportedException();
+		}
 	}
 }

@@ -39,6 +39,14 @@ namespace VideoOS.Platform.MediaProcessing
 			return Module1.ConvertSecondsToDouble(sensitivity);
 		}
 
+		/// <summary>
+		/// Not supported: the regions of enabled cells are the native engine's image regions.
+		/// </summary>
+		public static System.Collections.Generic.List<SimpleMotionRegion> ConvertMotionDetectionRows(System.Collections.Generic.List<System.Collections.Generic.List<bool>> motionEnabled)
+		{
+			throw new System.NotSupportedException();
+		}
+
 		private MotionLegacy()
 		{
 		}

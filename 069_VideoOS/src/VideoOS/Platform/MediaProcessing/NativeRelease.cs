@@ -234,6 +234,18 @@ namespace VideoOS.Platform.MediaProcessing
 
 	public partial class SimpleMotionDetector
 	{
+		private readonly SimpleMotionRegion m_region;
+
+		private readonly double m_noiseSensitivity;
+
+		/// <summary>
+		/// A detector of one region for the stand-in engine; the native detector is not created.
+		/// </summary>
+		public SimpleMotionDetector(SimpleMotionRegion region, double noiseSensitivity)
+		{
+			m_region = region;
+			m_noiseSensitivity = noiseSensitivity;
+		}
 		private unsafe void ReleaseNative()
 		{
 			if (m_pDetector != null)
@@ -248,6 +260,25 @@ namespace VideoOS.Platform.MediaProcessing
 	{
 		private double m_onLevel;
 
+		private readonly System.Collections.Generic.List<SimpleMotionDetector> m_simpleRegions = new System.Collections.Generic.List<SimpleMotionDetector>();
+
+		/// <summary>
+		/// A region for the stand-in engine; the native detector and checker are not created.
+		/// </summary>
+		public RegionMotionDetection()
+		{
+		}
+
+		/// <summary>
+		/// How long motion is still reported on after it stops.
+		/// </summary>
+		public TimeSpan offDelay { get; set; }
+
+		public void AddSimpleRegion(SimpleMotionDetector detector)
+		{
+			m_simpleRegions.Add(detector);
+		}
+
 		/// <summary>
 		/// The motion level from which the region counts as in motion; the checker's threshold.
 		/// </summary>
@@ -259,7 +290,11 @@ namespace VideoOS.Platform.MediaProcessing
 			}
 			set
 			{
-				Module1.SetMotionCheckThreshold((CmBaseMotionCheck*)GetChecker(), value);
+				// A region of the stand-in engine has no native checker.
+				if (m_pChecker != null)
+				{
+					Module1.SetMotionCheckThreshold((CmBaseMotionCheck*)m_pChecker, value);
+				}
 				m_onLevel = value;
 				GC.KeepAlive(this);
 			}

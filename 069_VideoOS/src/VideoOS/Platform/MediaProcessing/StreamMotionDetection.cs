@@ -16,6 +16,74 @@ namespace VideoOS.Platform.MediaProcessing
 
 		public StreamMotionDetectionParameters Parameters => m_parameters;
 
+		private double m_noiseSensitivity;
+
+		/// <summary>
+		/// Detects through the stand-in engine (stubs/NmMediaProcessing); the native detection is
+		/// not created.
+		/// </summary>
+		public StreamMotionDetection()
+		{
+			m_parameters = new StreamMotionDetectionParameters();
+			m_regions = new List<RegionMotionDetection>();
+		}
+
+		public void SetNoiseSensitivity(double noiseSensitivity)
+		{
+			m_noiseSensitivity = noiseSensitivity;
+		}
+
+		public void AddRegion(RegionMotionDetection region)
+		{
+			m_regions.Add(region);
+		}
+
+		/// <summary>
+		/// Decodes the frame and measures its motion in the regions. A frame that gives no image
+		/// gives a result with no events.
+		/// </summary>
+		public unsafe MotionDetectionResult CheckMotionLevel(GenericByteData data)
+		{
+			if (m_parameters == null)
+			{
+				throw new ObjectDisposedException("VideoOS.Platform.MediaProcessing.StreamMotionDetection");
+			}
+			Primitives.ReadOnlySharedBuffer body = data.BodyData;
+			MotionDetectionResult result = MotionDetectionResult.CreateWithoutImage();
+			if (CmMediaEngine.DetectMotion(body.Data, body.Length, (int)m_parameters.decoderMode, out double motionLevel))
+			{
+				result.Events.Add(new MotionDetectionResult.MotionDetectionEvent { m_eType = MotionDetectionResult.MotionDetectionEvent.eventType_t.motionLevel, m_timeStamp = data.HeaderTimeStamp, m_motionLevel = motionLevel });
+			}
+			GC.KeepAlive(data);
+			return result;
+		}
+
+		/// <summary>
+		/// As CheckMotionLevel, and the mask of the motion as an image; none where the frame gives
+		/// no image.
+		/// </summary>
+		public MotionDetectionResult CheckMotionLevelAndGetMask(GenericByteData data, SimpleMotionDetector.maskType_t maskType, ref Image mask)
+		{
+			mask = null;
+			return CheckMotionLevel(data);
+		}
+
+		/// <summary>
+		/// The last image decoded in full; null while none is.
+		/// </summary>
+		public Image GetLastImage()
+		{
+			return null;
+		}
+
+		/// <summary>
+		/// The events that the detection still holds at the end of the stream.
+		/// </summary>
+		public MotionDetectionResult EndStream()
+		{
+			return MotionDetectionResult.CreateWithoutImage();
+		}
+
 		/// <summary>
 		/// Maps the decoder kind from the decoder parameter enum onto the result enum. Any value
 		/// that is not listed, such as an automatic mode, becomes none.

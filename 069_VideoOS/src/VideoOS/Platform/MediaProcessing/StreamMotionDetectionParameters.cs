@@ -23,6 +23,7 @@ namespace VideoOS.Platform.MediaProcessing
 		{
 			res_1_1 = 1,
 			res_1_2 = 2,
+			res_1_3 = 3,
 			res_1_4 = 4,
 			res_1_8 = 8,
 			autoSelectFromInput = 9
@@ -50,6 +51,42 @@ namespace VideoOS.Platform.MediaProcessing
 
 		private DetectionParametersChanged m_listener;
 
+		private TimeSpan m_minimumInterval;
+
+		/// <summary>
+		/// The settings of a detection that the stand-in engine takes; no native parameter block
+		/// is made.
+		/// </summary>
+		public StreamMotionDetectionParameters()
+		{
+			decoderMode = decoderMode_t.automatic;
+			detectionScope = detectionScope_t.allFrames;
+			detectionResolution = detectionResolution_t.autoSelectFromInput;
+		}
+
+		public bool provideFullColorImage { get; set; }
+
+		public bool automaticSensitivity { get; set; }
+
+		public bool motionLevelGridAutomaticSensitivity { get; set; }
+
+		public double motionLevelGridSensitivity { get; set; }
+
+		/// <summary>
+		/// Cells of the motion level grids; 0 makes no grids.
+		/// </summary>
+		public int motionLevelGridHeight { get; set; }
+
+		public int motionLevelGridWidth { get; set; }
+
+		public decoderMode_t decoderMode { get; set; }
+
+		public bool forceLowDelayDecoding { get; set; }
+
+		public detectionScope_t detectionScope { get; set; }
+
+		public detectionResolution_t detectionResolution { get; set; }
+
 		public unsafe TimeSpan minimumInterval
 		{
 			get
@@ -65,6 +102,10 @@ namespace VideoOS.Platform.MediaProcessing
 				// free the block while it is in use.
 				GC.KeepAlive(this);
 				return result;
+			}
+			set
+			{
+				m_minimumInterval = value;
 			}
 		}
 
