@@ -131,7 +131,7 @@ namespace VideoOS.Platform.Login
         public TimeSpan TokenTimeToLive { get; set; }
 
         /// <summary>The token of the login; setting it raises <see cref="TokenChangedEvent"/> when it changes.</summary>
-        public string Token
+        public virtual string Token
         {
             get { return _token; }
             set

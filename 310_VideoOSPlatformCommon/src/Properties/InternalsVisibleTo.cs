@@ -3,3 +3,6 @@ using System.Runtime.CompilerServices;
 // The SDK (311) plays audio through the audio player component and its event arguments, and keeps manual
 // tokens in the manual token cache.
 [assembly: InternalsVisibleTo("VideoOS.Platform.SDK")]
+
+// The admin client's core (276) builds its internal media service on InternalMediaServiceCommon.
+[assembly: InternalsVisibleTo("VideoOS.Administration.Client")]
