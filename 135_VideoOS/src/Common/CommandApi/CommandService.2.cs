@@ -429,10 +429,10 @@ namespace VideoOS.Common.CommandApi
             return VideoOS.Shared.ServerAPI.ViewGroupLoadSaveResult.UnspecifiedError;
         }
 
-        private static VideoOS.Shared.ServerAPI.Interface.MediaDeviceType[] ConvertMediaDeviceTypes(VideoOS.Shared.ServerAPI.MediaDeviceType[] types)
+        private static VideoOS.Shared.ServerAPI.WCF.Interface.MediaDeviceType[] ConvertMediaDeviceTypes(VideoOS.Shared.ServerAPI.MediaDeviceType[] types)
         {
             // The output keeps the input's length and order.
-            VideoOS.Shared.ServerAPI.Interface.MediaDeviceType[] retval = new VideoOS.Shared.ServerAPI.Interface.MediaDeviceType[types.Length];
+            VideoOS.Shared.ServerAPI.WCF.Interface.MediaDeviceType[] retval = new VideoOS.Shared.ServerAPI.WCF.Interface.MediaDeviceType[types.Length];
             for (int i = 0; i < types.Length; i++)
             {
                 retval[i] = ConvertMediaDeviceType(types[i]);
@@ -440,16 +440,16 @@ namespace VideoOS.Common.CommandApi
             return retval;
         }
 
-        private static VideoOS.Shared.ServerAPI.Interface.MediaDeviceType ConvertMediaDeviceType(VideoOS.Shared.ServerAPI.MediaDeviceType type)
+        private static VideoOS.Shared.ServerAPI.WCF.Interface.MediaDeviceType ConvertMediaDeviceType(VideoOS.Shared.ServerAPI.MediaDeviceType type)
         {
             switch (type)
             {
-                case VideoOS.Shared.ServerAPI.MediaDeviceType.Camera: return VideoOS.Shared.ServerAPI.Interface.MediaDeviceType.Camera;
-                case VideoOS.Shared.ServerAPI.MediaDeviceType.Microphone: return VideoOS.Shared.ServerAPI.Interface.MediaDeviceType.Microphone;
-                case VideoOS.Shared.ServerAPI.MediaDeviceType.Speaker: return VideoOS.Shared.ServerAPI.Interface.MediaDeviceType.Speaker;
+                case VideoOS.Shared.ServerAPI.MediaDeviceType.Camera: return VideoOS.Shared.ServerAPI.WCF.Interface.MediaDeviceType.Camera;
+                case VideoOS.Shared.ServerAPI.MediaDeviceType.Microphone: return VideoOS.Shared.ServerAPI.WCF.Interface.MediaDeviceType.Microphone;
+                case VideoOS.Shared.ServerAPI.MediaDeviceType.Speaker: return VideoOS.Shared.ServerAPI.WCF.Interface.MediaDeviceType.Speaker;
             }
             // Unlisted device types fall back to Camera.
-            return VideoOS.Shared.ServerAPI.Interface.MediaDeviceType.Camera;
+            return VideoOS.Shared.ServerAPI.WCF.Interface.MediaDeviceType.Camera;
         }
 
         private static VideoOS.Shared.ServerAPI.ServiceInfo[] ConvertServiceInfos(VideoOS.Shared.ServerAPI.Interface.IServiceInfo[] serviceInfos)

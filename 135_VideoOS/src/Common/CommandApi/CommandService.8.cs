@@ -358,10 +358,10 @@ namespace VideoOS.Common.CommandApi
         /// </summary>
         private class AsyncStateServer
         {
-            public VideoOS.Shared.ServerAPI.Interface.IServerService ServerService;
+            public VideoOS.Shared.ServerAPI.WCF.Interface.IServerService ServerService;
             public object AsyncStateCaller;
 
-            public AsyncStateServer(VideoOS.Shared.ServerAPI.Interface.IServerService serverService, System.Object asyncStateCaller)
+            public AsyncStateServer(VideoOS.Shared.ServerAPI.WCF.Interface.IServerService serverService, System.Object asyncStateCaller)
             {
                 ServerService = serverService;
                 AsyncStateCaller = asyncStateCaller;

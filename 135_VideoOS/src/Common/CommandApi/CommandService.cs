@@ -27,6 +27,9 @@ using VideoOS.Common.Proxy.Recorder;
 
 namespace VideoOS.Common.CommandApi
 {
+    // The server service that this command service creates is the WCF decorator's.
+    using IServerService = VideoOS.Shared.ServerAPI.WCF.Interface.IServerService;
+
     /// <summary>
     /// Main class for handling Server API communications.
     /// Use this class to get access to Recorders and to manage bookmarks, etc.
