@@ -18,6 +18,8 @@ using VideoOS.Common.Drivers;
 
 namespace VideoOS.Common.CommandApi
 {
+    using ICommandService = VideoOS.Shared.ServerAPI.ICommandService;
+
     ///<summary>
     /// Access to the server via this interface.
     ///</summary>

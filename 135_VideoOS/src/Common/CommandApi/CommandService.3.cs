@@ -17,6 +17,9 @@ using Video = VideoOS.UI.Common.WPF.VideoPlayer.Video;
 
 namespace VideoOS.Common.CommandApi
 {
+    using ICommandService = VideoOS.Shared.ServerAPI.ICommandService;
+    using SetCustomSettingResultType = VideoOS.Shared.ServerAPI.SetCustomSettingResultType;
+
     /// <summary>
     /// CommandService implements the ICommandService
     /// </summary>

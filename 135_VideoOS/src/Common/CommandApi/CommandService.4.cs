@@ -6,6 +6,8 @@ using VideoOS.Shared.ServerAPI.Interface;
 
 namespace VideoOS.Common.CommandApi
 {
+    using ICommandService = VideoOS.Shared.ServerAPI.ICommandService;
+
     /// <summary>
     /// This service class is used to execute 'command' operations towards the  VideoOS Recoder Service or the VideoOSServer.
     /// The CommandService class must be used with the Server.CommandService class instances to open, show login dialog, 

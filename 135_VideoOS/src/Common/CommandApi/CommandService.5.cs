@@ -10,6 +10,8 @@ using SortOrderOption = VideoOS.Shared.ServerAPI.SortOrderOption;
 using IPTZArgs = VideoOS.Common.Drivers.IPTZArgs;
 namespace VideoOS.Common.CommandApi
 {
+    using ICommandService = VideoOS.Shared.ServerAPI.ICommandService;
+
 	public partial class CommandService : ICommandService, IDisposable
 	{
 		/// <summary>

@@ -13,6 +13,10 @@ using VideoOS.UI.Common.WPF.Annotations;
 
 namespace VideoOS.Common.CommandApi
 {
+    using ICommandService = VideoOS.Shared.ServerAPI.ICommandService;
+    using ServiceInfo = VideoOS.Shared.ServerAPI.ServiceInfo;
+    using SmartWallActionPermissionToken = VideoOS.Shared.ServerAPI.SmartWallActionPermissionToken;
+
     /// <summary>
     /// This is the main handler for the .NET assembly/dll. The dll contains the WCF-interface that can communicate and fetch data from the VideoOS server. 
     /// Class to communicate with server including things done on the Recoding server through the server. 

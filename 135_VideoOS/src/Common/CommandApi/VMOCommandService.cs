@@ -19,6 +19,9 @@ using VideoOS.Utilities.Validation;
 
 namespace VideoOS.Common.CommandApi
 {
+    using ICommandService = VideoOS.Shared.ServerAPI.ICommandService;
+    using SmartWallActionPermissionToken = VideoOS.Shared.ServerAPI.SmartWallActionPermissionToken;
+
     /// <summary>
     /// Implementation of ICommandService that uses a VMO interface for communication with responding Mobile Server
     /// </summary>
