@@ -390,6 +390,26 @@ namespace VideoOS.Platform
         }
 
         /// <summary>
+        /// Gets the item of the FQID, as GetItem does, on a thread of the pool and hands it to the handler on the
+        /// control's thread (on the pool thread when no control with a window is given).
+        /// </summary>
+        /// <param name="fqid">The item to look up.</param>
+        /// <param name="asyncItemHandler">The result handler to call with the item (null when none is found).</param>
+        /// <param name="control">The control whose thread calls the handler.</param>
+        /// <param name="callerReference">An object that is passed back to the caller in asyncItemHandler.</param>
+        public virtual void GetItemAsync(FQID fqid, AsyncItemHandler asyncItemHandler, Control control, object callerReference)
+        {
+            System.Threading.ThreadPool.QueueUserWorkItem(state =>
+            {
+                Item item = GetItem(fqid);
+                if (control != null && control.IsHandleCreated)
+                    control.BeginInvoke(asyncItemHandler, item, callerReference);
+                else
+                    asyncItemHandler(item, callerReference);
+            });
+        }
+
+        /// <summary>
         /// Gets a list of configuration items created by a method in this class or other plug-in code.
         /// This list is not stored in the Configuration, but created as needed into a shared memory storage.
         /// The purpose is to save configuration data for faster retrieval and to share data between plug-in executables (7.1a or later).
