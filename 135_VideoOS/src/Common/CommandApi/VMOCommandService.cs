@@ -19,6 +19,9 @@ using VideoOS.Utilities.Validation;
 
 namespace VideoOS.Common.CommandApi
 {
+    using Monitor = VideoOS.RemoteClient.Data.VideoWall.Monitor;
+    using VideoWall = VideoOS.RemoteClient.Data.VideoWall.VideoWall;
+
     using ICommandService = VideoOS.Shared.ServerAPI.ICommandService;
     using SmartWallActionPermissionToken = VideoOS.Shared.ServerAPI.SmartWallActionPermissionToken;
 

@@ -22,6 +22,8 @@ using VideoOS.Shared.ServerAPI.Interface.ServerAPI;
 
 namespace VideoOS.Shared.ServerAPI.Interface
 {
+    using Monitor = VideoOS.RemoteClient.Data.VideoWall.Monitor;
+
     /// <summary>
     /// One client-side connection to a single management server. It brings in the custom-settings
     /// contract and is IDisposable, so whoever creates an instance owns it and must dispose it once

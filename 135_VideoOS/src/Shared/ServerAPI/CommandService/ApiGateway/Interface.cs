@@ -5,6 +5,8 @@ using VideoOS.Shared.ServerAPI.Interface.ServerAPI;
 
 namespace VideoOS.Shared.ServerAPI.CommandService.ApiGateway
 {
+    using IRetentionOption = VideoOS.Shared.ServerAPI.Interface.ServerAPI.IRetentionOption;
+
     /// <summary>
     /// RetentionUnits is read in the unit named by RetentionOptionType.
     /// </summary>

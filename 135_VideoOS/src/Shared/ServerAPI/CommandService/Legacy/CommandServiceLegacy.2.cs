@@ -31,6 +31,8 @@ using TimeDuration = VideoOS.Common.Proxy.Server.WCF.TimeDuration;
 
 namespace VideoOS.Shared.ServerAPI.CommandService.Legacy
 {
+    using IAsyncCompletedEventArgs = VideoOS.Shared.ServerAPI.WCF.Interface.IAsyncCompletedEventArgs;
+
     /// <summary>
     /// Communication service that routes commands directly to
     /// the relevant MeltaLio Server or uses the MeltaLio Server

@@ -17,6 +17,8 @@ using VideoOS.Shared.Properties;
 
 namespace VideoOS.Shared.ServerAPI.CommandService.Legacy
 {
+    using IAsyncCompletedEventArgs = VideoOS.Shared.ServerAPI.WCF.Interface.IAsyncCompletedEventArgs;
+
     public abstract partial class CommandServiceLegacy : ICommandService, ICommandServiceCustomSettings
     {
         /// <summary>
