@@ -19,5 +19,25 @@ namespace VideoOS.Rules.Interfaces
         /// The target designates a DRARIVEL plugin.
         /// </summary>
         DRARIVEL,
+
+        DeviceGroup = 0x00000004,
+
+        DeviceOrDeviceGroup = Device | DeviceGroup,
+
+        MultiDevice = 0x00000008,
+
+        MarkedResource = 0x00000010,
+
+        DeviceItem = 0x00000020,
+
+        AllSources = 0x00000040,
+
+        Recorder = 0x00000080,
+
+        CameraOrMicrophone = 0x00000100,
+
+        NoAction = 0x00000200,
+
+        None = Unspecified,
     }
 }
