@@ -145,7 +145,7 @@ namespace VideoOS.Platform.SDK.Config
 
         private static string GetExceptionMessageWithHostName(System.Exception ex, Uri uri)
         {
-            var newLine = Environment.NewLine;
+            var newLine = System.Environment.NewLine;
             // For example "Access denied" against host "vms01" gives "Access denied", a new line,
             // then "Host name: vms01".
             var message = $"{ex.Message}{newLine}Host name: {uri.DnsSafeHost}";

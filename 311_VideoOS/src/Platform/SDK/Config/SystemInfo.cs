@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Net;
 using System.Xml;
+using VideoOS.Platform.SDK.Config.Shared;
 using VideoOS.Platform.SDK.Interface;
 
 namespace VideoOS.Platform.SDK.Config

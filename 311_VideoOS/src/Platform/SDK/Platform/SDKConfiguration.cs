@@ -5,6 +5,7 @@ using System.Net;
 using System.Security;
 using VideoOS.Platform.Login;
 using VideoOS.Platform.SDK.Config;
+using VideoOS.Platform.SDK.Config.Shared;
 using VideoOS.Platform.SDK.Interface;
 using VideoOS.Platform.SDK.Util;
 

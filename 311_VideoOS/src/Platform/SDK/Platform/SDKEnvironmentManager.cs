@@ -83,7 +83,7 @@ namespace VideoOS.Platform.SDK.Platform
         public static string GetDecoderThreadsDefault()
         {
             // For more CPU's - set the amount pr decoder, but first verify that the process is running in 64 bit, so we dont run out of virtual memory
-            if (Environment.Is64BitProcess)
+            if (System.Environment.Is64BitProcess)
                 return "2,2";
             return "2,1";
         }
@@ -352,7 +352,7 @@ namespace VideoOS.Platform.SDK.Platform
         public override void ExceptionDialog(string where, Exception exception)
         {
             string tx = string.Format("{0} ({1})", where, "");
-            MessageBox.Show(tx + Environment.NewLine + exception.Message + Environment.NewLine + exception.StackTrace,
+            MessageBox.Show(tx + System.Environment.NewLine + exception.Message + System.Environment.NewLine + exception.StackTrace,
                 "Exception",
                 MessageBoxButtons.OK,
                 MessageBoxIcon.Error);
@@ -369,7 +369,7 @@ namespace VideoOS.Platform.SDK.Platform
         public override void ExceptionDialog(string nameOfClass, string where, Exception exception)
         {
             string tx = string.Format("{0} ({1})", where, nameOfClass);
-            MessageBox.Show(tx + Environment.NewLine + exception.Message + Environment.NewLine + exception.StackTrace,
+            MessageBox.Show(tx + System.Environment.NewLine + exception.Message + System.Environment.NewLine + exception.StackTrace,
                 "Exception",
                 MessageBoxButtons.OK,
                 MessageBoxIcon.Error);
@@ -597,32 +597,32 @@ namespace VideoOS.Platform.SDK.Platform
             if (e.InnerException != null)
             {
                 sb.Append(@"************** Inner Exception **************");
-                sb.Append(Environment.NewLine);
+                sb.Append(System.Environment.NewLine);
                 sb.Append(ExceptionToString(e.InnerException));
-                sb.Append(Environment.NewLine);
+                sb.Append(System.Environment.NewLine);
                 sb.Append(@"************** Outer Exception **************");
-                sb.Append(Environment.NewLine);
+                sb.Append(System.Environment.NewLine);
             }
             sb.Append(@"Exception source:      ");
             // When Source or TargetSite is null, the message is printed in its place so the line
             // is never empty.
             sb.Append((e.Source == null) ? e.Message : e.Source);
-            sb.Append(Environment.NewLine);
+            sb.Append(System.Environment.NewLine);
             sb.Append(@"Exception type:        ");
             sb.Append(e.GetType().FullName);
-            sb.Append(Environment.NewLine);
+            sb.Append(System.Environment.NewLine);
             sb.Append(@"Exception message:     ");
             sb.Append(e.Message);
-            sb.Append(Environment.NewLine);
+            sb.Append(System.Environment.NewLine);
             sb.Append(@"Exception target site: ");
             sb.Append((e.TargetSite == null) ? e.Message : e.TargetSite.Name);
-            sb.Append(Environment.NewLine);
+            sb.Append(System.Environment.NewLine);
             if (e.StackTrace != null)
             {
                 string stackTrace = e.StackTrace.ToString();
                 sb.Append(stackTrace);
             }
-            sb.Append(Environment.NewLine);
+            sb.Append(System.Environment.NewLine);
             return sb.ToString();
         }
 

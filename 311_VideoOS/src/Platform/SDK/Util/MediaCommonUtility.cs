@@ -48,7 +48,7 @@ namespace VideoOS.Platform.SDK.Util
         {
             // Same "initial,final" form as SoftwareDecodingThreads, so the result can be read by
             // GetDecoderThreads.
-            if (Environment.Is64BitProcess)
+            if (System.Environment.Is64BitProcess)
                 return "2,2";
             else
                 return "2,1";
