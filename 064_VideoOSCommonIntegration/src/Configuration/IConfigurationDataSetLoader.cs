@@ -11,6 +11,7 @@ namespace VideoOS.Common.Integration.Configuration
     {
         bool IsDynamicLoader { get; }
         ConfigurationDataSet GetLicenseByLicenseId(Guid licenseId);
+        ConfigurationDataSet GetLicensesByLicenseIds(Guid[] licenseIds);
         ConfigurationDataSet GetHardwareDefinitionByDigest(string digest);
         ConfigurationDataSet GetHardwareByRecorderId(Guid recorderId);
         ConfigurationDataSet GetHardwareByHardwareId(Guid hardwareId);
@@ -21,6 +22,7 @@ namespace VideoOS.Common.Integration.Configuration
         ConfigurationDataSet GetDevicesByRecorderId(Guid recorderId);
         ConfigurationDataSet GetDeviceByDeviceId(Guid deviceId);
         ConfigurationDataSet GetDevicesByDeviceIds(Guid[] deviceIds);
+        ConfigurationDataSet GetDeviceTracksByDeviceIds(Guid[] deviceIds);
         ConfigurationDataSet GetDeviceGroupByDeviceGroupId(Guid deviceGroupId);
         ConfigurationDataSet GetDeviceGroupsByParentDeviceGroupId(Guid parentDeviceGroupId);
         ConfigurationDataSet GetDeviceGroupMembersByDeviceGroupId(Guid deviceGroupId);

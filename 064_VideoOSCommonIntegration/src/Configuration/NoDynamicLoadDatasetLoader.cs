@@ -26,6 +26,16 @@ namespace VideoOS.Common.Integration.Configuration
             throw new NotSupportedException("ConfigurationDatasetLoader does not support dynamic loading.");
         }
 
+        ConfigurationDataSet IConfigurationDataSetLoader.GetLicensesByLicenseIds(Guid[] licenseIds)
+        {
+            throw new NotSupportedException("ConfigurationDatasetLoader does not support dynamic loading.");
+        }
+
+        ConfigurationDataSet IConfigurationDataSetLoader.GetDeviceTracksByDeviceIds(Guid[] deviceIds)
+        {
+            throw new NotSupportedException("ConfigurationDatasetLoader does not support dynamic loading.");
+        }
+
         /// <summary>
         /// Explicit implementation keeps these methods off the public surface of the class; they
         /// can be reached only through an IConfigurationDataSetLoader reference.
