@@ -24,7 +24,7 @@ namespace VideoOS.Tests.DataCollector
     /// </summary>
     public class DataCollectorServiceTests
     {
-        private const string CounterPath = @"\Processor(_Total)\% Processor Time";
+        private const string CounterPath = @"\Mono Memory\Total Physical Memory";
 
         [Fact]
         public void EngineSamplesTheConfiguredCounterAndSendsTheStateThatTheServersRuleGives()
@@ -45,10 +45,10 @@ namespace VideoOS.Tests.DataCollector
                 domain.DoCallBack(RunEngineUntilAStateIsSent);
 
                 var sent = (string[])domain.GetData("sent");
-                // The rule's critical threshold is 0 on a counter where higher is worse, so any
-                // processor load is critical.
+                // The rule's critical threshold is 0 on a counter where higher is worse, so the
+                // machine's memory (a counter whose value Mono gives steadily) is critical.
                 Assert.Equal(new[] { "0 rule-1 " + CounterPath + " " + (int)CounterState.Critical }, sent);
-                Assert.InRange((double)domain.GetData("trigger"), 0, 100);
+                Assert.True((double)domain.GetData("trigger") > 0);
             }
             finally
             {
@@ -113,7 +113,7 @@ namespace VideoOS.Tests.DataCollector
                         new PerformanceCounterConfiguration
                         {
                             SampleFrequency = 1,
-                            CounterInstance = new PerformanceCounterInstance { CategoryName = "Processor", CounterName = "% Processor Time", InstanceName = "_Total", CounterDirection = true }
+                            CounterInstance = new PerformanceCounterInstance { CategoryName = "Mono Memory", CounterName = "Total Physical Memory", InstanceName = "", CounterDirection = true }
                         }
                     }
                 };
@@ -127,7 +127,7 @@ namespace VideoOS.Tests.DataCollector
                     {
                         new CounterStateRuleConfiguration
                         {
-                            CounterRuleId = "rule-1", Name = "Processor load", CategoryName = "Processor", CounterName = "% Processor Time",
+                            CounterRuleId = "rule-1", Name = "Physical memory", CategoryName = "Mono Memory", CounterName = "Total Physical Memory",
                             CounterPath = CounterPath, WarningThreshold = -1, CriticalThreshold = 0, TimeWindow = 2
                         }
                     }
