@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using VideoOS.Management.VmoClient.Proxy;
 using VideoOS.Platform;
 using VideoOS.Platform.Admin;
-using VideoOS.Platform.AppLogin;
 using System.Linq;
 using VideoOS.Administration.Client;
 using VideoOS.Platform.Util;

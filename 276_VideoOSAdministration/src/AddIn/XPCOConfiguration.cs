@@ -14,6 +14,9 @@ using VideoOS.Platform.Proxy.ConfigApi;
 
 namespace VideoOS.Administration.AddIn
 {
+    // The namespace VideoOS.Configuration would hide the platform's Configuration class here.
+    using Configuration = VideoOS.Platform.Configuration;
+
     /// <summary>
     /// This class is used to allow access to the configuration database.
     /// </summary>

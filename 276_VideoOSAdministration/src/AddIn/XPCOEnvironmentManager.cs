@@ -10,14 +10,11 @@ using System.Reflection;
 using System.Security.Cryptography.X509Certificates;
 using System.Windows.Forms;
 using VideoOS.Administration.AddIn.PlatformAddIn.Environment;
-using VideoOS.Administration.AddIn.Telemetry;
 using VideoOS.Administration.Client;
-using VideoOS.Administration.Client.Login;
 using VideoOS.Administrator.Platform.UI;
 using VideoOS.Common.Controls;
 using VideoOS.Common.Integration;
 using VideoOS.Common.Integration.Command;
-using VideoOS.Common.Integration.Detailed;
 using VideoOS.IdentityServer.Common;
 using VideoOS.Management.VmoClient;
 using VideoOS.Platform;
@@ -28,7 +25,7 @@ using VideoOS.Platform.Common.Logging;
 using VideoOS.Platform.License;
 using VideoOS.Platform.Messaging;
 using VideoOS.Platform.Admin;
-using VideoOS.Administration.Client.StaticApp;
+using static VideoOS.Administration.Client.StaticApp;
 using VideoOS.Platform.Util;
 using VideoOS.Platform.Data;
 using VideoOS.Platform.Common.MessageClient;
@@ -42,7 +39,6 @@ using VideoOS.Telemetry;
 using System.Globalization;
 using VideoOS.Common.Interfaces; // ILocalUserOptions
 using VideoOS.Administration.Client; // IManagementClientTokenCacheFactory
-using App = VideoOS.Administration.Client.StaticApp.App;
 using Message = VideoOS.Platform.Messaging.Message;
 
 namespace VideoOS.Administration.AddIn

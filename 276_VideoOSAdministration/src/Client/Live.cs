@@ -19,7 +19,6 @@ namespace VideoOS.Administration.Client
     using VideoOS.Common.Integration.Drivers;
     using VideoOS.Common.Integration.Media;
     using VideoOS.Common.Media;
-    using VideoOS.EventServer.Events.EventStatusSubscriptionWsApi.Client;
     using VideoOS.Platform;
     using VideoOS.RecorderWebservice.Shared.Status2;
 

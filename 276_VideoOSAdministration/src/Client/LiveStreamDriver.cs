@@ -6,11 +6,9 @@ using System.Threading;
 using Microsoft.Win32;
 using VideoOS.Utilities.Network;
 using System.IO;
-using VideoOS.Platform.Discovery;
 using System.Globalization;
 using VideoOS.Platform;
 
-using VideoOS.Management.API;
 using System.Web;
 
 namespace VideoOS.Administration.Client

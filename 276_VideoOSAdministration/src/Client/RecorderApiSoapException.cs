@@ -5,6 +5,7 @@ using System.Security;
 using System.Web.Services.Protocols;
 using System.Xml;
 using VideoOS.Common.Integration.Communication;
+using VideoOS.Platform.Messaging;
 
 namespace VideoOS.Administration.Client
 {

@@ -18,7 +18,6 @@ using MessageBox = System.Windows.Forms.MessageBox;
 
 using VideoOS.Management.VmoClient;
 
-using VideoOS.Recorder.WebService.Shared;
 
 using VideoOS.Common.Integration;
 using VideoOS.Common.Integration.Command;

@@ -4,6 +4,7 @@ using System.Globalization;
 using System.Reflection;
 using VideoOS.Common.Integration;
 using VideoOS.Management.VmoClient;
+using VideoOS.Common.Login;
 
 namespace VideoOS.Administration.Client
 {

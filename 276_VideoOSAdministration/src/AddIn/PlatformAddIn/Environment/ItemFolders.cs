@@ -10,6 +10,7 @@ using VideoOS.Common.Integration;
 using VideoOS.Common.Integration.Configuration;
 using VideoOS.Management.Common;
 using VideoOS.Management.VmoClient;
+using DeviceGroup = VideoOS.Common.Integration.Configuration.DeviceGroup;
 using VideoOS.Platform;
 
 namespace VideoOS.Administration.AddIn.PlatformAddIn.Environment

@@ -3,7 +3,6 @@ using VideoOS.Platform.Client;
 using VideoOS.Platform.Admin;
 using VideoOS.Platform;
 using VideoOS.Telemetry;
-using VideoOS.Management.Common.Classes;
 using VideoOS.Platform.Common.Telemetry;
 
 namespace VideoOS.Administrator.Platform.UI
