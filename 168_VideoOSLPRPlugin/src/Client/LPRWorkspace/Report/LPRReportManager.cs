@@ -124,7 +124,7 @@ namespace VideoOS.LPR.Plugin.Client.LPRWorkspace.Report
         {
             // The chosen folder is persisted when creation starts, so the next report opens in the
             // same place.
-            Configuration.Instance.SaveOptionsConfiguration(SettingsOptionsId, true, BuildSettingsDocument(ReportPath));
+            VideoOS.Platform.Configuration.Instance.SaveOptionsConfiguration(SettingsOptionsId, true, BuildSettingsDocument(ReportPath));
         }
 
         public override GetReportFooterResult GetReportFooter(ReportCreateDialogValues reportCreateDialogValues, CancellationToken cancellationToken)
@@ -285,7 +285,7 @@ namespace VideoOS.LPR.Plugin.Client.LPRWorkspace.Report
                     reportTextProperties.Add(new ReportTextProperty
                     {
                         Key = new ReportText {Text = ClientStrings.LPRReportManager_ReportEventDetailTime},
-                        Value = new ReportText {Text = DateTimeFormatter.ToShortDateLongTime(item.Timestamp)}
+                        Value = new ReportText {Text = VideoOS.LPR.Common.Utils.DateTimeFormatter.ToShortDateLongTime(item.Timestamp)}
                     });
                     reportTextProperties.Add(new ReportTextProperty
                     {
@@ -316,7 +316,7 @@ namespace VideoOS.LPR.Plugin.Client.LPRWorkspace.Report
                     var snapShots = new List<ReportSnapshot>();
                     if (reportCreateDialogValues.IncludeSnapshots)
                     {
-                        var cameraItem = Configuration.Instance.GetItem(item.CameraId, Kind.Camera);
+                        var cameraItem = VideoOS.Platform.Configuration.Instance.GetItem(item.CameraId, Kind.Camera);
                         if (cameraItem != null)
                         {
                             // The full frame is always added first, and the cropped plate view
@@ -388,7 +388,7 @@ namespace VideoOS.LPR.Plugin.Client.LPRWorkspace.Report
         /// </summary>
         private static string GetPath()
         {
-            var xmlNode = Configuration.Instance.GetOptionsConfiguration(SettingsOptionsId, true);
+            var xmlNode = VideoOS.Platform.Configuration.Instance.GetOptionsConfiguration(SettingsOptionsId, true);
             if (xmlNode != null)
             {
                 string path;
@@ -406,7 +406,7 @@ namespace VideoOS.LPR.Plugin.Client.LPRWorkspace.Report
         private static string GetDefaultFileName()
         {
             var filename = String.Format(CultureInfo.CurrentCulture, ClientStrings.LPRReportManager_ReportFileName,
-                DateTimeFormatter.ToShortDateLongTime(DateTime.Now));
+                VideoOS.LPR.Common.Utils.DateTimeFormatter.ToShortDateLongTime(DateTime.Now));
 
             // The formatted date may contain separators such as '/' or ':' that are illegal in
             // file names; each one is replaced by '-'.

@@ -5,6 +5,7 @@ using System.Text;
 using System.Xml;
 using VideoOS.LPR.ClientResources;
 using VideoOS.LPR.Plugin.Utils;
+using VideoOS.LPR.Common.Utils;
 using VideoOS.Platform;
 
 namespace VideoOS.LPR.Plugin.Client.LPRWorkspace.Report
@@ -21,7 +22,7 @@ namespace VideoOS.LPR.Plugin.Client.LPRWorkspace.Report
 
         public static void SaveLprPathSettings(string reportPath)
         {
-            Configuration.Instance.SaveOptionsConfiguration(SettingsOptionsId, true, BuildSettingsDocument(reportPath));
+            VideoOS.Platform.Configuration.Instance.SaveOptionsConfiguration(SettingsOptionsId, true, BuildSettingsDocument(reportPath));
         }
 
         public static string GetLprReportPath()
@@ -82,7 +83,7 @@ namespace VideoOS.LPR.Plugin.Client.LPRWorkspace.Report
         private static string GetPathFromSavedProperties()
         {
             var path = string.Empty;
-            var settingsDocument = Configuration.Instance.GetOptionsConfiguration(SettingsOptionsId, true);
+            var settingsDocument = VideoOS.Platform.Configuration.Instance.GetOptionsConfiguration(SettingsOptionsId, true);
             if (settingsDocument != null)
             {
                 path = GetPathFromXmlDocument(settingsDocument);
