@@ -18,6 +18,7 @@ namespace VideoOS.LogServer.Communication
         MethodNotSupported,
         InvalidResponse,
         UnknownSessionError,
-        QueryTimeoutError
+        QueryTimeoutError,
+        UnknownError
     }
 }

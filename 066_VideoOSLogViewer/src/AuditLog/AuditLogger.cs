@@ -10,6 +10,8 @@ using VideoOS.LogServer.Communication.Writers;
 using VideoOS.Diagnostics.Logging;
 using LogType = VideoOS.LogServer.Communication.LogReaderServiceReference.LogType;
 using WriterLogType = VideoOS.LogServer.Communication.LogWriterServiceReference.LogType;
+using LogLevel = VideoOS.LogServer.Communication.LogWriterServiceReference.LogLevel;
+using PermissionType = VideoOS.LogServer.Communication.LogWriterServiceReference.PermissionType;
 
 namespace VideoOS.LogViewer.AuditLog
 {
@@ -118,11 +120,11 @@ namespace VideoOS.LogViewer.AuditLog
                 // one, goes through the token overload.
                 if (token == null)
                 {
-                    await logWriter.WriteLoglineAsync(messageId, properties, DateTime.UtcNow, string.Empty, string.Empty, string.Empty, String.Empty, String.Empty, String.Empty, LogLevel.Info, PermissionType.None);
+                    await logWriter.WriteLoglineAsync(messageId, properties, DateTime.UtcNow, string.Empty, string.Empty, string.Empty, String.Empty, String.Empty, String.Empty, LogLevel.Info, PermissionType.Default);
                 }
                 else
                 {
-                    await logWriter.WriteLoglineTokenAsync(token, messageId, properties, DateTime.UtcNow, string.Empty, string.Empty, string.Empty, String.Empty, String.Empty, String.Empty, LogLevel.Info, PermissionType.None);
+                    await logWriter.WriteLoglineTokenAsync(token, messageId, properties, DateTime.UtcNow, string.Empty, string.Empty, string.Empty, String.Empty, String.Empty, String.Empty, LogLevel.Info, PermissionType.Default);
                 }
             }
             catch (CommunicationServiceException)
@@ -163,11 +165,11 @@ namespace VideoOS.LogViewer.AuditLog
                 var messageId = ExportCompletedMessageId[(int)type];
                 if (token == null)
                 {
-                    await logWriter.WriteLoglineAsync(messageId, properties, DateTime.UtcNow, string.Empty, string.Empty, string.Empty, String.Empty, String.Empty, String.Empty, LogLevel.Info, PermissionType.None);
+                    await logWriter.WriteLoglineAsync(messageId, properties, DateTime.UtcNow, string.Empty, string.Empty, string.Empty, String.Empty, String.Empty, String.Empty, LogLevel.Info, PermissionType.Default);
                 }
                 else
                 {
-                    await logWriter.WriteLoglineTokenAsync(token, messageId, properties, DateTime.UtcNow, string.Empty, string.Empty, string.Empty, String.Empty, String.Empty, String.Empty, LogLevel.Info, PermissionType.None);
+                    await logWriter.WriteLoglineTokenAsync(token, messageId, properties, DateTime.UtcNow, string.Empty, string.Empty, string.Empty, String.Empty, String.Empty, String.Empty, LogLevel.Info, PermissionType.Default);
                 }
             }
             catch (CommunicationServiceException)
@@ -208,11 +210,11 @@ namespace VideoOS.LogViewer.AuditLog
                 var messageId = ExportCanceledMessageId[(int)type];
                 if (token == null)
                 {
-                    await logWriter.WriteLoglineAsync(messageId, properties, DateTime.UtcNow, string.Empty, string.Empty, string.Empty, String.Empty, String.Empty, String.Empty, LogLevel.Info, PermissionType.None);
+                    await logWriter.WriteLoglineAsync(messageId, properties, DateTime.UtcNow, string.Empty, string.Empty, string.Empty, String.Empty, String.Empty, String.Empty, LogLevel.Info, PermissionType.Default);
                 }
                 else
                 {
-                    await logWriter.WriteLoglineTokenAsync(token, messageId, properties, DateTime.UtcNow, string.Empty, string.Empty, string.Empty, String.Empty, String.Empty, String.Empty, LogLevel.Info, PermissionType.None);
+                    await logWriter.WriteLoglineTokenAsync(token, messageId, properties, DateTime.UtcNow, string.Empty, string.Empty, string.Empty, String.Empty, String.Empty, String.Empty, LogLevel.Info, PermissionType.Default);
                 }
             }
             catch (CommunicationServiceException)

@@ -19,13 +19,13 @@ namespace VideoOS.LogViewer.Communication
             // the unknown-error text, so the method never returns null.
             switch (cse.CommunicationExceptionMessage)
             {
-                case CommunicationExceptionMessage.ConnectionCommunicationError:
+                case CommunicationExceptionMessage.CommunicationError:
                     return Resources.Strings.CommunicationExceptionMessage_ConnectionCommunicationError;
 
-                case CommunicationExceptionMessage.ConnectionFaultError:
+                case CommunicationExceptionMessage.FaultError:
                     return Resources.Strings.CommunicationExceptionMessage_ConnectionFaultError;
 
-                case CommunicationExceptionMessage.ConnectionTimeoutError:
+                case CommunicationExceptionMessage.TimeoutError:
                     return Resources.Strings.CommunicationExceptionMessage_ConnectionTimeoutError;
 
                 case CommunicationExceptionMessage.FailedToObtainRegisteredServices:
@@ -40,7 +40,7 @@ namespace VideoOS.LogViewer.Communication
                 case CommunicationExceptionMessage.UserValidationError:
                     return Resources.Strings.CommunicationExceptionMessage_UserValidationError;
 
-                case CommunicationExceptionMessage.SessionExpiredError:
+                case CommunicationExceptionMessage.UnknownSessionError:
                     return Resources.Strings.CommunicationExceptionMessage_SessionExpiredError;
 
                 case CommunicationExceptionMessage.QueryTimeoutError:

@@ -144,7 +144,7 @@ namespace VideoOS.LogViewer.Export
             // The start entry is written before the try block, so a failure while writing it
             // escapes without setting IsExportCompleted.
             await _auditLogger.LogExportStarted(logTab.LogType, logTab.FromTime, logTab.ToTime,
-                isFilterUsed: logTab.Filters == null || logTab.Filters.Count == 0);
+                allLogs: logTab.Filters == null || logTab.Filters.Count == 0);
             
             try
             {
@@ -331,7 +331,7 @@ namespace VideoOS.LogViewer.Export
                 await exportWriter.WriteLineAsync();
                 
                 // Write to file for system log.
-                if (logTab.LogType == LogType.SystemLog)
+                if (logTab.LogType == LogType.System)
                 {
                     await exportWriter.WriteLineAsync(string.Join(",", SystemLogColumns));
 
@@ -361,7 +361,7 @@ namespace VideoOS.LogViewer.Export
                 }
 
                 // Write to file for audit log.
-                else if (logTab.LogType == LogType.AuditLog)
+                else if (logTab.LogType == LogType.Audit)
                 {
                     await exportWriter.WriteLineAsync(string.Join(",", AuditLogColumns));
                     
@@ -386,7 +386,7 @@ namespace VideoOS.LogViewer.Export
                 }
 
                 // Write to file for rule triggered log.
-                else if (logTab.LogType == LogType.RuleTriggeredLog)
+                else if (logTab.LogType == LogType.Rule)
                 {
                     await exportWriter.WriteLineAsync(string.Join(",", RuleTriggeredLogColumns));
 
@@ -414,7 +414,7 @@ namespace VideoOS.LogViewer.Export
                 if (_stopExporting)
                 {
                     await _auditLogger.LogExportCanceled(logTab.LogType, logTab.FromTime, logTab.ToTime,
-                        isFilterUsed: logTab.Filters == null || logTab.Filters.Count == 0);
+                        allLogs: logTab.Filters == null || logTab.Filters.Count == 0);
                     return;
                 }
                 else
@@ -422,7 +422,7 @@ namespace VideoOS.LogViewer.Export
                     // Force to flush any buffered data to stream
                     await exportWriter.FlushAsync();
                     await _auditLogger.LogExportCompleted(logTab.LogType, logTab.FromTime, logTab.ToTime,
-                        isFilterUsed: logTab.Filters == null || logTab.Filters.Count == 0);
+                        allLogs: logTab.Filters == null || logTab.Filters.Count == 0);
                 }
             }            
             catch (CommunicationServiceException ex)

@@ -1,6 +1,7 @@
 using System;
 using System.Windows;
 using System.Windows.Controls;
+using VideoOS.LogViewer.UI.ViewModels;
 
 namespace VideoOS.LogViewer.UI.Controls
 {

@@ -37,7 +37,7 @@ namespace VideoOS.LogViewer.UI.ViewModels
             SourceNameFilterViewModel = new FilterSelectionControlViewModel(FilterType.SourceName, ApplyFiltersCommand, Filters);
             SourceTypeFilterViewModel = new FilterSelectionControlViewModel(FilterType.SourceType, ApplyFiltersCommand, Filters);
             CategoryFilterViewModel = new FilterSelectionControlViewModel(FilterType.Category, ApplyFiltersCommand, Filters);
-            UserFilterViewModel = new FilterSelectionControlViewModel(FilterType.UserName, ApplyFiltersCommand, Filters);
+            UserFilterViewModel = new FilterSelectionControlViewModel(FilterType.User, ApplyFiltersCommand, Filters);
             UserLocationFilterViewModel = new FilterSelectionControlViewModel(FilterType.UserLocation, ApplyFiltersCommand, Filters);
             PermissionTypeFilterViewModel = new FilterSelectionControlViewModel(FilterType.PermissionType, ApplyFiltersCommand, Filters);
         }
@@ -64,18 +64,16 @@ namespace VideoOS.LogViewer.UI.ViewModels
             await ApplyFiltersAsync();
             await LoadFilterValues(async (logReader, language) =>
             {
-                var filterValues = await logReader.GetFilterValuesAsync(language,
+                var filterValues = await logReader.GetFilterValuesAsync(language, LogType, new[] {
                     FilterType.SourceName, FilterType.SourceType, FilterType.Category,
-                    FilterType.UserName, FilterType.UserLocation, FilterType.PermissionType
-                );
-                // The indexer expects the reader to return every requested filter type; a missing
-                // key throws here.
-                SourceNameFilterViewModel.AssignFilterValues(filterValues[FilterType.SourceName]);
-                SourceTypeFilterViewModel.AssignFilterValues(filterValues[FilterType.SourceType]);
-                CategoryFilterViewModel.AssignFilterValues(filterValues[FilterType.Category]);
-                UserFilterViewModel.AssignFilterValues(filterValues[FilterType.UserName]);
-                UserLocationFilterViewModel.AssignFilterValues(filterValues[FilterType.UserLocation]);
-                PermissionTypeFilterViewModel.AssignFilterValues(filterValues[FilterType.PermissionType]);
+                    FilterType.User, FilterType.UserLocation, FilterType.PermissionType
+                });
+                SourceNameFilterViewModel.FilterItems = GetFilterItemsList(filterValues, FilterType.SourceName);
+                SourceTypeFilterViewModel.FilterItems = GetFilterItemsList(filterValues, FilterType.SourceType);
+                CategoryFilterViewModel.FilterItems = GetFilterItemsList(filterValues, FilterType.Category);
+                UserFilterViewModel.FilterItems = GetFilterItemsList(filterValues, FilterType.User);
+                UserLocationFilterViewModel.FilterItems = GetFilterItemsList(filterValues, FilterType.UserLocation);
+                PermissionTypeFilterViewModel.FilterItems = GetFilterItemsList(filterValues, FilterType.PermissionType);
             });
 
             // Set only after both steps finish, so a failure lets a later call try again.
@@ -83,23 +81,19 @@ namespace VideoOS.LogViewer.UI.ViewModels
         }
 
         /// <summary>
-        /// Reloads only user name and user location, then restores the current selection from
-        /// Filters, since reassigning values could drop it.
+        /// Reloads only user name and user location within the tab's time range.
         /// </summary>
         private async Task LoadFilterValuesTimestamp()
         {
             await LoadFilterValues(async (logReader, language) =>
             {
-                var filterValues = await logReader.GetFilterValuesAsync(language,
-                   FilterType.UserName, FilterType.UserLocation);
+                var filterValues = await logReader.GetFilterValuesAsync(language, LogType,
+                    FromTime.ToUniversalTime(), ToTime.ToUniversalTime(), new[] { FilterType.User, FilterType.UserLocation });
 
-                UserFilterViewModel.AssignFilterValues(filterValues[FilterType.UserName]);
-                // Only the first selected user is restored; with no selection the empty string
-                // clears it.
-                UserFilterViewModel.SelectedItemValues = Filters.UserNames?.FirstOrDefault() ?? "";
-
-                UserLocationFilterViewModel.AssignFilterValues(filterValues[FilterType.UserLocation]);
-                UserLocationFilterViewModel.SelectedItemValues = Filters.UserLocations?.FirstOrDefault() ?? "";
+                // The current items are passed in, so the user's selections are kept for the
+                // values the server still lists.
+                UserFilterViewModel.FilterItems = GetFilterItemsList(filterValues, FilterType.User, UserFilterViewModel.FilterItems);
+                UserLocationFilterViewModel.FilterItems = GetFilterItemsList(filterValues, FilterType.UserLocation, UserLocationFilterViewModel.FilterItems);
             });
         }
 

@@ -30,14 +30,14 @@ namespace VideoOS.LogViewer.UI.ViewModels
         /// </summary>
         private Dictionary<FilterType, string> _filterTypeTitleMapping = new Dictionary<FilterType, string>
         {
-            { FilterType.CategoryType, Strings.CategoryFilterTitle },
+            { FilterType.Category, Strings.CategoryFilterTitle },
             { FilterType.EventType, Strings.EventTypeFilterTitle },
             { FilterType.LogLevel, Strings.LogLevelFilterTitle },
             { FilterType.RuleName, Strings.RuleNameFilterTitle },
             { FilterType.ServiceName, Strings.ServiceNameFilterTitle },
             { FilterType.SourceName, Strings.SourceNameFilterTitle },
             { FilterType.SourceType, Strings.SourceTypeFilterTitle },
-            { FilterType.UserName, Strings.UserFilterTitle },
+            { FilterType.User, Strings.UserFilterTitle },
             { FilterType.UserLocation, Strings.UserLocationFilterTitle },
             { FilterType.PermissionType, Strings.PermissionTypeFilterTitle}
         };

@@ -16,6 +16,8 @@ namespace VideoOS.LogViewer.UI.ViewModels
     internal class RuleLogTabViewModel : LogTabViewModelBase<RuleLogline>, ITab, IFetchLoglines
     {
         private bool _isInitialized;
+        // The filter types whose values the log server lists for this tab's selectors.
+        private static readonly FilterType[] FilterTypes = { FilterType.SourceName, FilterType.EventType, FilterType.RuleName, FilterType.ServiceName };
 
         public string Title => Strings.RuleTriggeredLogs;
 
@@ -30,7 +32,7 @@ namespace VideoOS.LogViewer.UI.ViewModels
         public FilterSelectionControlViewModel ServiceNameFilterViewModel { get; }
 
         public RuleLogTabViewModel(ILogReader logReader, string language)
-            : base(LogType.RuleLog, logReader, language)
+            : base(LogType.Rule, logReader, language)
         {
             // The commands are created before the filter view models because those constructors
             // take ApplyFiltersCommand; swapping the order would hand them a null command.
@@ -38,7 +40,7 @@ namespace VideoOS.LogViewer.UI.ViewModels
             InitializeCommand = new AsyncDelegateCommand(async _ => await InitializeAsync());
             LoadFilterValuesCommand = new AsyncDelegateCommand(async _ => await LoadFilterValuesTimestamp());
 
-            SourceNameFilterViewModel = new FilterSelectionControlViewModel(FilterType.Source, ApplyFiltersCommand, Filters);
+            SourceNameFilterViewModel = new FilterSelectionControlViewModel(FilterType.SourceName, ApplyFiltersCommand, Filters);
             EventTypeFilterViewModel = new FilterSelectionControlViewModel(FilterType.EventType, ApplyFiltersCommand, Filters);
             RuleNameFilterViewModel = new FilterSelectionControlViewModel(FilterType.RuleName, ApplyFiltersCommand, Filters);
             ServiceNameFilterViewModel = new FilterSelectionControlViewModel(FilterType.ServiceName, ApplyFiltersCommand, Filters);
@@ -72,8 +74,8 @@ namespace VideoOS.LogViewer.UI.ViewModels
             await ApplyFiltersAsync();
             await LoadFilterValues(async (logReader, language) =>
             {
-                var filters = await logReader.GetFilterValuesAsync(language);
-                SourceNameFilterViewModel.FilterItems = GetFilterItemsList(filters, FilterType.Source);
+                var filters = await logReader.GetFilterValuesAsync(language, LogType, FilterTypes);
+                SourceNameFilterViewModel.FilterItems = GetFilterItemsList(filters, FilterType.SourceName);
                 EventTypeFilterViewModel.FilterItems = GetFilterItemsList(filters, FilterType.EventType);
                 RuleNameFilterViewModel.FilterItems = GetFilterItemsList(filters, FilterType.RuleName);
                 ServiceNameFilterViewModel.FilterItems = GetFilterItemsList(filters, FilterType.ServiceName);
@@ -90,8 +92,8 @@ namespace VideoOS.LogViewer.UI.ViewModels
         {
             await LoadFilterValues(async (logReader, language) =>
             {
-                var filters = await logReader.GetFilterValuesAsync(language);
-                SourceNameFilterViewModel.FilterItems = GetFilterItemsList(filters, FilterType.Source, SourceNameFilterViewModel.FilterItems);
+                var filters = await logReader.GetFilterValuesAsync(language, LogType, FromTime.ToUniversalTime(), ToTime.ToUniversalTime(), FilterTypes);
+                SourceNameFilterViewModel.FilterItems = GetFilterItemsList(filters, FilterType.SourceName, SourceNameFilterViewModel.FilterItems);
                 EventTypeFilterViewModel.FilterItems = GetFilterItemsList(filters, FilterType.EventType, EventTypeFilterViewModel.FilterItems);
                 RuleNameFilterViewModel.FilterItems = GetFilterItemsList(filters, FilterType.RuleName, RuleNameFilterViewModel.FilterItems);
                 ServiceNameFilterViewModel.FilterItems = GetFilterItemsList(filters, FilterType.ServiceName, ServiceNameFilterViewModel.FilterItems);

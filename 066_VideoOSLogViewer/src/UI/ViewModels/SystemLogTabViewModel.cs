@@ -16,6 +16,8 @@ namespace VideoOS.LogViewer.UI.ViewModels
     internal class SystemLogTabViewModel : LogTabViewModelBase<SystemLogline>, ITab, IFetchLoglines
     {
         private bool _isInitialized;
+        // The filter types whose values the log server lists for this tab's selectors.
+        private static readonly FilterType[] FilterTypes = { FilterType.LogLevel, FilterType.SourceName, FilterType.SourceType, FilterType.Category, FilterType.EventType };
 
         public string Title => Strings.SystemLogs;
         public string AutomationId => "SystemLogTab";
@@ -31,7 +33,7 @@ namespace VideoOS.LogViewer.UI.ViewModels
         public FilterSelectionControlViewModel EventTypeFilterViewModel { get; }
 
         public SystemLogTabViewModel(ILogReader logReader, string language)
-            : base(LogType.SystemLog, logReader, language)
+            : base(LogType.System, logReader, language)
         {
             // Must run before the filter view models are built, since they receive
             // ApplyFiltersCommand in their constructors.
@@ -40,7 +42,7 @@ namespace VideoOS.LogViewer.UI.ViewModels
             LoadFilterValuesCommand = new AsyncDelegateCommand(async _ => await LoadFilterValuesTimestamp());
 
             LogLevelFilterViewModel = new FilterSelectionControlViewModel(FilterType.LogLevel, ApplyFiltersCommand, Filters);
-            SourceNameFilterViewModel = new FilterSelectionControlViewModel(FilterType.Source, ApplyFiltersCommand, Filters);
+            SourceNameFilterViewModel = new FilterSelectionControlViewModel(FilterType.SourceName, ApplyFiltersCommand, Filters);
             SourceTypeFilterViewModel = new FilterSelectionControlViewModel(FilterType.SourceType, ApplyFiltersCommand, Filters);
             CategoryFilterViewModel = new FilterSelectionControlViewModel(FilterType.Category, ApplyFiltersCommand, Filters);
             EventTypeFilterViewModel = new FilterSelectionControlViewModel(FilterType.EventType, ApplyFiltersCommand, Filters);
@@ -74,9 +76,9 @@ namespace VideoOS.LogViewer.UI.ViewModels
             await ApplyFiltersAsync();
             await LoadFilterValues(async (logReader, language) =>
             {
-                var filters = await logReader.GetFilterValuesAsync(language);
+                var filters = await logReader.GetFilterValuesAsync(language, LogType, FilterTypes);
                 LogLevelFilterViewModel.FilterItems = GetFilterItemsList(filters, FilterType.LogLevel);
-                SourceNameFilterViewModel.FilterItems = GetFilterItemsList(filters, FilterType.Source);
+                SourceNameFilterViewModel.FilterItems = GetFilterItemsList(filters, FilterType.SourceName);
                 SourceTypeFilterViewModel.FilterItems = GetFilterItemsList(filters, FilterType.SourceType);
                 CategoryFilterViewModel.FilterItems = GetFilterItemsList(filters, FilterType.Category);
                 EventTypeFilterViewModel.FilterItems = GetFilterItemsList(filters, FilterType.EventType);
@@ -93,9 +95,9 @@ namespace VideoOS.LogViewer.UI.ViewModels
         {
             await LoadFilterValues(async (logReader, language) =>
             {
-                var filters = await logReader.GetFilterValuesAsync(language);
+                var filters = await logReader.GetFilterValuesAsync(language, LogType, FromTime.ToUniversalTime(), ToTime.ToUniversalTime(), FilterTypes);
                 LogLevelFilterViewModel.FilterItems = GetFilterItemsList(filters, FilterType.LogLevel, LogLevelFilterViewModel.FilterItems);
-                SourceNameFilterViewModel.FilterItems = GetFilterItemsList(filters, FilterType.Source, SourceNameFilterViewModel.FilterItems);
+                SourceNameFilterViewModel.FilterItems = GetFilterItemsList(filters, FilterType.SourceName, SourceNameFilterViewModel.FilterItems);
                 SourceTypeFilterViewModel.FilterItems = GetFilterItemsList(filters, FilterType.SourceType, SourceTypeFilterViewModel.FilterItems);
                 CategoryFilterViewModel.FilterItems = GetFilterItemsList(filters, FilterType.Category, CategoryFilterViewModel.FilterItems);
                 EventTypeFilterViewModel.FilterItems = GetFilterItemsList(filters, FilterType.EventType, EventTypeFilterViewModel.FilterItems);
