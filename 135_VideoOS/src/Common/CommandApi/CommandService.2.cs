@@ -18,6 +18,8 @@ using VideoOS.Common.Drivers;
 
 namespace VideoOS.Common.CommandApi
 {
+    using PTZPairDouble = VideoOS.RemoteClient.Common.Drivers.PTZPairDouble;
+    using PTZPairBoolean = VideoOS.RemoteClient.Common.Drivers.PTZPairBoolean;
     using ICommandService = VideoOS.Shared.ServerAPI.ICommandService;
 
     ///<summary>
@@ -304,7 +306,7 @@ namespace VideoOS.Common.CommandApi
             return new CommandAPIInternalException("Internal error - " + ex.Message, ex);
         }
 
-        private VideoOS.Common.Proxy.Recorder.PTZArgs ConvertPTZArgsToService(VideoOS.Common.Drivers.IPTZArgs ptzArgs)
+        private VideoOS.Common.Proxy.Recorder.PTZArgs ConvertPTZArgsToService(VideoOS.RemoteClient.Common.Drivers.IPTZArgs ptzArgs)
         {
             VideoOS.Common.Proxy.Recorder.PTZArgs args = new VideoOS.Common.Proxy.Recorder.PTZArgs();
             // Each list is copied pair by pair into the recorder's proxy type. Empty lists become
@@ -343,9 +345,9 @@ namespace VideoOS.Common.CommandApi
             return args;
         }
 
-        private VideoOS.Common.Drivers.IPTZArgs ConvertPTZArgsFromService(VideoOS.Shared.ServerAPI.Interface.IPTZArgs ptzArgs)
+        private VideoOS.RemoteClient.Common.Drivers.IPTZArgs ConvertPTZArgsFromService(VideoOS.Shared.ServerAPI.Interface.IPTZArgs ptzArgs)
         {
-            var args = new VideoOS.Common.Drivers.PTZArgs();
+            var args = new VideoOS.RemoteClient.Common.Drivers.PTZArgs();
             // Proxy arrays can be null when the server omits them, so each one is checked. The
             // result then keeps its own lists as they are.
             if (ptzArgs.movement != null)

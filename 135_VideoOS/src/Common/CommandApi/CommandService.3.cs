@@ -238,7 +238,7 @@ namespace VideoOS.Common.CommandApi
         /// Get a list of System Monitor Dashboards equal to the set on the server.
         /// </summary>
         /// <returns>System Dashboards</returns>
-        public virtual List<Common.Interfaces.ISystemDashboard> GetSystemDashboards()
+        public virtual List<VideoOS.RemoteClient.Common.Interfaces.ISystemDashboard> GetSystemDashboards()
         {
             //not implemented by default.
             return null;
@@ -249,7 +249,7 @@ namespace VideoOS.Common.CommandApi
         /// </summary>
         /// <param name="ids">unique source ids to fetch data for. </param>
         /// <returns>System Monitor State Sources</returns>
-        public virtual List<Common.Interfaces.ISystemDashboardStateSource> GetSystemMonitorStateSourcesByIds(string[] ids)
+        public virtual List<VideoOS.RemoteClient.Common.Interfaces.ISystemDashboardStateSource> GetSystemMonitorStateSourcesByIds(string[] ids)
         {
             //not implemented by default.
             return null;
@@ -260,7 +260,7 @@ namespace VideoOS.Common.CommandApi
         /// </summary>
         /// <param name="types">List of types to fetch state sources of. Set to null to get all.</param>
         /// <returns>System Monitor State Sources</returns>
-        public virtual List<Common.Interfaces.ISystemDashboardStateSource> GetSystemMonitorStateSourcesByTypes(string[] types)
+        public virtual List<VideoOS.RemoteClient.Common.Interfaces.ISystemDashboardStateSource> GetSystemMonitorStateSourcesByTypes(string[] types)
         {
             //not implemented by default.
             return null;

@@ -7,7 +7,7 @@ using VideoOS.Shared.ServerAPI.Interface;
 using VideoOS.Common.Drivers;
 using VideoOS.Common.Log;
 using SortOrderOption = VideoOS.Shared.ServerAPI.SortOrderOption;
-using IPTZArgs = VideoOS.Common.Drivers.IPTZArgs;
+using IPTZArgs = VideoOS.RemoteClient.Common.Drivers.IPTZArgs;
 namespace VideoOS.Common.CommandApi
 {
     using ICommandService = VideoOS.Shared.ServerAPI.ICommandService;
@@ -849,7 +849,7 @@ namespace VideoOS.Common.CommandApi
 			try
 			{
 				ValidateAsyncResponse(e);
-				VideoOS.Common.Drivers.IPTZArgs result = ConvertPTZArgsFromService(e.Result);
+				VideoOS.RemoteClient.Common.Drivers.IPTZArgs result = ConvertPTZArgsFromService(e.Result);
 				FireAsyncResult(result, asyncState.AsyncStateCaller);
 			}
 			catch (Exception ex)

@@ -14,6 +14,7 @@ using VideoOS.Shared.ServerAPI.Interface;
 
 namespace VideoOS.Shared.ServerAPI
 {
+    using IPTZArgs = VideoOS.RemoteClient.Common.Drivers.IPTZArgs;
     /// <summary>
     /// Interface for public Command Service API.
     /// </summary>

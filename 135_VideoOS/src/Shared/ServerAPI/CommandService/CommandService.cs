@@ -27,6 +27,8 @@ using Monitor = VideoOS.RemoteClient.Data.VideoWall.Monitor;
 
 namespace VideoOS.Shared.ServerAPI.CommandService
 {
+    using IPTZArgs = VideoOS.RemoteClient.Common.Drivers.IPTZArgs;
+    using ICommandService = VideoOS.Shared.ServerAPI.Interface.ICommandService;
     /// <summary>
     /// Single entry point for server commands. Each call goes to one of two inner services: the VMO
     /// service or the API Gateway service. CommandServiceSelector picks between them from

@@ -22,6 +22,7 @@ using VideoOS.Shared.ServerAPI.Interface.ServerAPI;
 
 namespace VideoOS.Shared.ServerAPI.Interface
 {
+    using IPTZArgs = VideoOS.RemoteClient.Common.Drivers.IPTZArgs;
     using Monitor = VideoOS.RemoteClient.Data.VideoWall.Monitor;
 
     /// <summary>

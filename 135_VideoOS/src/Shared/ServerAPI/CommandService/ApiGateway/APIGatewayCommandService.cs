@@ -42,6 +42,8 @@ using VideoOS.WebService.Common;
 
 namespace VideoOS.Shared.ServerAPI.CommandService.ApiGateway
 {
+    using IPTZArgs = VideoOS.RemoteClient.Common.Drivers.IPTZArgs;
+    using ICommandService = VideoOS.Shared.ServerAPI.Interface.ICommandService;
     /// <summary>
     /// Implements the command service over the gateway REST API. Data the gateway does not serve is
     /// copied from the fallback command service, and members not supported here throw

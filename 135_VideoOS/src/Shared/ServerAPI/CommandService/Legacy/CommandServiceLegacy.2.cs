@@ -31,6 +31,7 @@ using TimeDuration = VideoOS.Common.Proxy.Server.WCF.TimeDuration;
 
 namespace VideoOS.Shared.ServerAPI.CommandService.Legacy
 {
+    using ICommandService = VideoOS.Shared.ServerAPI.Interface.ICommandService;
     using IAsyncCompletedEventArgs = VideoOS.Shared.ServerAPI.WCF.Interface.IAsyncCompletedEventArgs;
 
     /// <summary>

@@ -8,6 +8,7 @@ using VideoOS.Shared.ServerAPI.WCF.Interface;
 
 namespace VideoOS.Shared.ServerAPI.CommandService.Legacy
 {
+    using ICommandService = VideoOS.Shared.ServerAPI.Interface.ICommandService;
     /// <summary>
     /// Abstract class containing generic implementation for legacy API.
     /// Abstract implementation thta calls methods for the actual calling process, to be implemented in derived classes.

@@ -19,6 +19,7 @@ using VideoOS.Platform.Util;
 
 namespace VideoOS.Shared.ServerAPI.CommandService.Legacy
 {
+    using ICommandService = VideoOS.Shared.ServerAPI.Interface.ICommandService;
     public abstract partial class CommandServiceLegacy : ICommandService, ICommandServiceCustomSettings
     {
         #region MarkedData methods

@@ -17,6 +17,7 @@ using VideoOS.Shared.Properties;
 
 namespace VideoOS.Shared.ServerAPI.CommandService.Legacy
 {
+    using ICommandService = VideoOS.Shared.ServerAPI.Interface.ICommandService;
     using IAsyncCompletedEventArgs = VideoOS.Shared.ServerAPI.WCF.Interface.IAsyncCompletedEventArgs;
 
     public abstract partial class CommandServiceLegacy : ICommandService, ICommandServiceCustomSettings

@@ -1,5 +1,6 @@
 namespace VideoOS.Shared.ServerAPI.CommandService.Legacy
 {
+    using ICommandService = VideoOS.Shared.ServerAPI.Interface.ICommandService;
     using System;
     using System.Collections.Generic;
     using System.Globalization;

@@ -7,6 +7,7 @@ using VideoOS.Shared.ServerAPI.SOAP;
 
 namespace VideoOS.Shared.ServerAPI.CommandService.Legacy
 {
+    using ICommandService = VideoOS.Shared.ServerAPI.Interface.ICommandService;
     /// <summary>
     /// Abstract base class for command service operations, providing legacy PTZ, preset, sequence, JPEG,
     /// and smart search access via SOAP recorder client (sync and async).

@@ -47,6 +47,7 @@ using VideoOS.WebService.Common.DTO.Code3.TelemetryHelpers;
 using Monitor = VideoOS.RemoteClient.Data.VideoWall.Monitor;
 
 namespace VideoOS.Shared.ServerAPI.CommandService.Legacy {
+    using ICommandService = VideoOS.Shared.ServerAPI.Interface.ICommandService;
     /// <summary>
     /// The command service class. For performing direct communication with a server,
     /// including all the actions and updates.

@@ -7,6 +7,7 @@ using VideoOS.Utilities.Validation;
 
 namespace VideoOS.Shared.ServerAPI.CommandService.Selector
 {
+    using ICommandService = VideoOS.Shared.ServerAPI.Interface.ICommandService;
     internal class CommandServiceSelector
     {
         /// <summary>

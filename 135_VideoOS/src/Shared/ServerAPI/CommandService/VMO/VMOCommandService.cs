@@ -29,6 +29,7 @@ using Monitor = VideoOS.RemoteClient.Data.VideoWall.Monitor;
 
 namespace VideoOS.Shared.ServerAPI.CommandService.VMO
 {
+    using ICommandService = VideoOS.Shared.ServerAPI.Interface.ICommandService;
     /// <summary>
     /// Command service for VMO
     /// </summary>
