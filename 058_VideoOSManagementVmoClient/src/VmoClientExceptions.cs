@@ -276,6 +276,7 @@ namespace VideoOS.Management.VmoClient
     public class InternalVmoException : VmoException
     {
         public InternalVmoException(string message) : base(message) { }
+        public InternalVmoException() : base() { }
     }
 
     [Serializable]

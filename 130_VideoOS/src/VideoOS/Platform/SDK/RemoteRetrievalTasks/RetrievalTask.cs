@@ -123,9 +123,9 @@ namespace VideoOS.Platform.SDK.RemoteRetrievalTasks
                         return TaskState.Failed;
                     case AsyncTaskStatus.Inactive:
                         return TaskState.Inactive;
-                    case AsyncTaskStatus.Running:
+                    case AsyncTaskStatus.InProgress:
                         return TaskState.InProgress;
-                    case AsyncTaskStatus.Success:
+                    case AsyncTaskStatus.Succeeded:
                         return TaskState.Succeeded;
                     case AsyncTaskStatus.Stopped:
                         return TaskState.Stopped;

@@ -95,7 +95,7 @@ namespace VideoOS.Platform.SDK.RemoteRetrievalTasks
         /// <param name="password">The password.</param>
         /// <exception cref="ArgumentNullException">The serverAddress, userName or password is null.</exception>
         public RetrievalTaskManager(string serverAddress, int port, string userName, string password)
-            : this(serverAddress, port, userName, Util.ToSecureString(password))
+            : this(serverAddress, port, userName, Login.Util.ToSecureString(password))
         {
         }
 

@@ -81,7 +81,7 @@ namespace VideoOS.Platform.SDK.RemoteRetrievalTasks
         /// </summary>
         public IManagementServer CreateManagementServer()
         {
-            return new ManagementServerFacade(_serverConnection);
+            return new ManagementServerFacade(new VmoClient(_serverConnection));
         }
     }
 }
