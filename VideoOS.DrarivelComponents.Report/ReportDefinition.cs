@@ -1,5 +1,6 @@
 using System;
 using System.Collections.ObjectModel;
+using Syncfusion.Pdf.Graphics;
 
 namespace VideoOS.DrarivelComponents.Report
 {
@@ -19,30 +20,35 @@ namespace VideoOS.DrarivelComponents.Report
     {
         private static readonly ReadOnlyCollection<ReportFont> _fonts = new ReadOnlyCollection<ReportFont>(new[]
         {
-            new ReportFont(new Guid("5D0C6C1E-3B9A-4C2A-9E51-1F4B3B7F2A01"), "Arial", "Arial"),
-            new ReportFont(new Guid("5D0C6C1E-3B9A-4C2A-9E51-1F4B3B7F2A02"), "Times New Roman", "Times New Roman"),
-            new ReportFont(new Guid("5D0C6C1E-3B9A-4C2A-9E51-1F4B3B7F2A03"), "Courier New", "Courier New")
+            new ReportFont(new Guid("5D0C6C1E-3B9A-4C2A-9E51-1F4B3B7F2A01"), "Arial", PdfFontFamily.Helvetica),
+            new ReportFont(new Guid("5D0C6C1E-3B9A-4C2A-9E51-1F4B3B7F2A02"), "Times New Roman", PdfFontFamily.TimesRoman),
+            new ReportFont(new Guid("5D0C6C1E-3B9A-4C2A-9E51-1F4B3B7F2A03"), "Courier New", PdfFontFamily.Courier)
         });
 
-        public ReportFont(Guid id, string displayName, string familyName)
+        private readonly PdfFontFamily _fontFamily;
+
+        public ReportFont(Guid id, string displayName, PdfFontFamily fontFamily)
         {
             Id = id;
             DisplayName = displayName;
-            FamilyName = familyName;
+            _fontFamily = fontFamily;
         }
 
         public Guid Id { get; private set; }
 
         public string DisplayName { get; private set; }
 
-        /// <summary>
-        /// The font family that the report's text is drawn in.
-        /// </summary>
-        public string FamilyName { get; private set; }
-
         public static ReadOnlyCollection<ReportFont> Fonts { get { return _fonts; } }
 
         public static ReportFont DefaultFont { get { return _fonts[0]; } }
+
+        /// <summary>
+        /// The PDF font of this report font in the size and style.
+        /// </summary>
+        public PdfFont GetPdfFont(float size, PdfFontStyle style)
+        {
+            return new PdfStandardFont(_fontFamily, size, style);
+        }
     }
 
     /// <summary>

@@ -94,10 +94,7 @@ namespace VideoOS.DrarivelComponents.Report
             ReportFooter footer = GetReportFooter(reportCreateDialogValues, cancellationToken)?.Footer;
             Directory.CreateDirectory(ReportPath);
             string file = Path.Combine(ReportPath, ReportFileName + ".pdf");
-            using (var stream = File.Create(file))
-            {
-                new PdfReportWriter(reportDefinition).Write(result.ReportElements, footer, stream);
-            }
+            new PdfReportWriter(reportDefinition).Write(result.ReportElements, footer, file);
             return file;
         }
     }
