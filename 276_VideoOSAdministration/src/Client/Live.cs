@@ -21,6 +21,7 @@ namespace VideoOS.Administration.Client
     using VideoOS.Common.Media;
     using VideoOS.Platform;
     using VideoOS.RecorderWebservice.Shared.Status2;
+    using IOState = VideoOS.Common.Integration.Drivers.IOState;
 
     #region Live registration classes, including classes used when starting the camera or accessing device.
 

@@ -6,6 +6,7 @@ using VideoOS.Common.Integration;
 using VideoOS.Common.Integration.Configuration;
 using VideoOS.Common.Integration.Drivers;
 using VideoOS.RecorderWebservice.Shared;
+using PtzSessionInfo = VideoOS.RecorderWebservice.Shared.PtzSessionInfo;
 
 namespace VideoOS.Administration.Client
 {
