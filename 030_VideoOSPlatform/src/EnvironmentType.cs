@@ -17,5 +17,7 @@ namespace VideoOS.Platform
         ManagementServer,
         /// <summary>Running in a Smart Wall.</summary>
         SmartWall,
+        /// <summary>Running in the mobile server's client environment.</summary>
+        MobileClient,
     }
 }

@@ -30,8 +30,14 @@ namespace VideoOS.Platform
         /// <summary>The credentials of this user.</summary>
         public CredentialCache CredentialCache { get; set; }
 
-        /// <summary>The login to the first server of this user.</summary>
-        public LoginSettings LoginSettings { get; set; }
+        /// <summary>The logins of this user, one per server.</summary>
+        public List<LoginSettings> LoginSettings
+        {
+            get { return _loginSettings; }
+        }
+
+        /// <summary>The log of this user (the SDK sets it from its log client factory).</summary>
+        public VideoOS.Platform.Log.LogClient LogClient { get; set; }
 
         /// <summary>The kind of client this user logs on with.</summary>
         public string ClientType { get; set; }
@@ -78,6 +84,16 @@ namespace VideoOS.Platform
             lock (_lock)
             {
                 return _loginSettings.FirstOrDefault(l => l.Guid == serverId);
+            }
+        }
+
+        /// <summary>The login to the server at the host and port (any port when 0), or null.</summary>
+        public LoginSettings GetLoginSettings(string host, int port)
+        {
+            lock (_lock)
+            {
+                return _loginSettings.FirstOrDefault(l => l.Uri != null && (port == 0 || l.Uri.Port == port)
+                                                          && string.Equals(l.Uri.Host, host, StringComparison.OrdinalIgnoreCase));
             }
         }
 

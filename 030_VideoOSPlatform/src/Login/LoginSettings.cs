@@ -37,6 +37,18 @@ namespace VideoOS.Platform.Login
             IdentityTokenCache = identityTokenCache;
         }
 
+        public LoginSettings(Uri uri, CredentialCache credentialCache, Guid guid, string name, string serverType, bool secureOnly)
+            : this(uri, credentialCache, guid, name, secureOnly)
+        {
+            ServerType = serverType;
+        }
+
+        public LoginSettings(Uri uri, CredentialCache credentialCache, IDrarivelTokenCache identityTokenCache, Guid guid, string name, string serverType, bool secureOnly)
+            : this(uri, credentialCache, identityTokenCache, guid, name, secureOnly)
+        {
+            ServerType = serverType;
+        }
+
         private LoginSettings(Uri uri, Guid guid, string name, bool secureOnly)
         {
             Uri = uri;

@@ -75,6 +75,16 @@ namespace VideoOS.Platform.Login
             return fqid == null ? null : GetLoginSettings(fqid.ServerId);
         }
 
+        /// <summary>The login to the server at the host (any port), or null.</summary>
+        public static LoginSettings GetLoginSettings(string host)
+        {
+            lock (_lock)
+            {
+                return _loginSettings.FirstOrDefault(l => l.Uri != null
+                                                          && string.Equals(l.Uri.Host, host, StringComparison.OrdinalIgnoreCase));
+            }
+        }
+
         /// <summary>The login to the server at the host and port, or null.</summary>
         public static LoginSettings GetLoginSettings(string host, int port)
         {

@@ -13,3 +13,6 @@ using System.Runtime.CompilerServices;
 
 // The LPR plug-in (168) keeps its view item out of permanent views through ViewItemPlugin.PreventInclusion.
 [assembly: InternalsVisibleTo("VideoOS.LPR.Plugin")]
+
+// The standalone SDK (311) installs its messaging client factory and flushes ClientControl's TelemetryClient.
+[assembly: InternalsVisibleTo("VideoOS.Platform.SDK")]

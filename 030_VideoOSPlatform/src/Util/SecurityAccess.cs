@@ -43,6 +43,31 @@ namespace VideoOS.Platform.Util
                 "Action {0} of {1} on {2} is not allowed: no security service of the site is connected", actionId, securityNamespace, serverId?.Id));
         }
 
+        /// <summary>
+        /// Checks an action on an item of a given server in the same way.
+        /// </summary>
+        public static void CheckPermission(Item item, string actionId, ServerId serverId)
+        {
+            CheckPermission(item, actionId);
+        }
+
+        /// <summary>
+        /// True when the server lets the kind of client log on; no security service of a site is connected,
+        /// so no client kind is allowed.
+        /// </summary>
+        public static bool IsClientAllowed(ServerId serverId, string clientType)
+        {
+            return false;
+        }
+
+        /// <summary>
+        /// Forgets the permissions of the user who logs off, with changes not written back.
+        /// </summary>
+        public static void Logoff()
+        {
+            Dirty = false;
+        }
+
         public static void CheckPermission(Item item, PermissionType permissionType)
         {
             CheckPermission(item, permissionType.ToString());

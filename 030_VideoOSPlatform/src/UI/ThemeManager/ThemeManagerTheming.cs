@@ -26,6 +26,24 @@ namespace VideoOS.Platform.UI
         }
 
         /// <summary>
+        /// Starts the theming system with the host's brand colours: each colour becomes a brush under its
+        /// resource key in the application's resources, in place of the theme's own.
+        /// </summary>
+        public static void Init(System.Collections.Generic.IDictionary<string, System.Windows.Media.Color> brandColors)
+        {
+            InitializeThemingSystem();
+            if (brandColors == null)
+            {
+                return;
+            }
+
+            foreach (var brandColor in brandColors)
+            {
+                _application.Resources[brandColor.Key] = new System.Windows.Media.SolidColorBrush(brandColor.Value);
+            }
+        }
+
+        /// <summary>
         /// The theme of the application. It is the same setting as DarkThemeOn: setting it remaps
         /// the shared brushes through DarkThemeOn, then raises SelectedThemeChanged.
         /// </summary>

@@ -689,7 +689,7 @@ namespace VideoOS.Platform.SDK
         public static UserContext CreateUserContext(string clientId, IIdpTokens idpTokens)
         {
             return CreateUserContext(
-                new Common.OAuth.DrarivelTokenCacheInternal(new Uri(GetMasterServer().Uri, "idp"), clientId, idpTokens));
+                new VideoOS.Platform.Common.OAuth.DrarivelTokenCacheInternal(new Uri(GetMasterServer().Uri, "idp"), clientId, idpTokens));
         }
 
         /// <summary>
@@ -1347,7 +1347,7 @@ namespace VideoOS.Platform.SDK
                 {
                     var url = UrlUtil.BuildUri(siteTaskInfos[site.Id].FindBestAddressTask.Result);
 
-                    var childTokenCache = new Common.OAuth.DrarivelTokenCacheInternal(new Uri(url, "idp"), drarivelTokenCache);
+                    var childTokenCache = new VideoOS.Platform.Common.OAuth.DrarivelTokenCacheInternal(new Uri(url, "idp"), drarivelTokenCache);
                     Login.LoginSettings ls = new Login.LoginSettings(url, childTokenCache, Guid.Empty, url.DnsSafeHost,
                         siteTaskInfos[site.Id].SecureOnly)
                     {

@@ -34,7 +34,7 @@ namespace VideoOS.Platform.SDK.Audio
         /// This is the mode the player is actually in (Setup means idle), unlike _myMode, which is
         /// the mode the application asked for. Setup is also what Disconnect resets it to.
         /// </summary>
-        Mode _audioPlayerMode = Mode.Setup;
+        Mode _audioPlayerMode = Mode.ClientSetup;
         object _regObj1, _regObj2;
         DateTime _lastPlaybackResync;
         /// <summary>
@@ -208,7 +208,7 @@ namespace VideoOS.Platform.SDK.Audio
                 DeviceConnectionState = ConnectStates.NotConnected;
                 // The mode is reset so that the next successful connection re-applies the
                 // application mode from scratch.
-                _audioPlayerMode = Mode.Setup;
+                _audioPlayerMode = Mode.ClientSetup;
 
                 _nonUIAudioPlayer.Disconnect();
             }
@@ -305,14 +305,14 @@ namespace VideoOS.Platform.SDK.Audio
         public void StartBrowse()
         {
             if (HasSelectedDevice && DeviceConnectionState == ConnectStates.Connected &&
-                _audioPlayerMode != Mode.Browse)
+                _audioPlayerMode != Mode.ClientPlayback)
             {
                 // Live audio is stopped before switching to recordings. UpdatePlaybackState then
                 // decides whether recorded audio should actually start.
-                if (_audioPlayerMode == Mode.Playback)
+                if (_audioPlayerMode == Mode.ClientLive)
                 {
                     _nonUIAudioPlayer.StopLive();
-                    _audioPlayerMode = Mode.Setup;
+                    _audioPlayerMode = Mode.ClientSetup;
                 }
 
                 UpdatePlaybackState();
@@ -322,17 +322,17 @@ namespace VideoOS.Platform.SDK.Audio
         public void StartLive()
         {
             if (HasSelectedDevice && DeviceConnectionState == ConnectStates.Connected &&
-                _audioPlayerMode != Mode.Playback)
+                _audioPlayerMode != Mode.ClientLive)
             {
 
-                if (_audioPlayerMode == Mode.Browse)
+                if (_audioPlayerMode == Mode.ClientPlayback)
                 {
                     _nonUIAudioPlayer.StopPlayback();
                 }
 
                 // The mode is set before StartLive, so a Browse-to-Playback switch stops recorded
                 // audio first and records the live state.
-                _audioPlayerMode = Mode.Playback;
+                _audioPlayerMode = Mode.ClientLive;
                 _nonUIAudioPlayer.StartLive();
             }
         }
@@ -343,15 +343,15 @@ namespace VideoOS.Platform.SDK.Audio
             {
                 // Each active stream is stopped and the player falls back to idle. If the player
                 // is already in Setup, nothing happens.
-                if (_audioPlayerMode == Mode.Playback)
+                if (_audioPlayerMode == Mode.ClientLive)
                 {
-                    _audioPlayerMode = Mode.Setup;
+                    _audioPlayerMode = Mode.ClientSetup;
                     _nonUIAudioPlayer.StopLive();
                 }
 
-                if (_audioPlayerMode == Mode.Browse)
+                if (_audioPlayerMode == Mode.ClientPlayback)
                 {
-                    _audioPlayerMode = Mode.Setup;
+                    _audioPlayerMode = Mode.ClientSetup;
                     _nonUIAudioPlayer.StopPlayback();
                 }
             }
@@ -570,13 +570,13 @@ namespace VideoOS.Platform.SDK.Audio
 
             switch (applicationMode)
             {
-                case Mode.Playback:
+                case Mode.ClientLive:
                     StartLive();
                     break;
-                case Mode.Browse:
+                case Mode.ClientPlayback:
                     StartBrowse();
                     break;
-                case Mode.Setup:
+                case Mode.ClientSetup:
                     StartSetup();
                     break;
                 default:
@@ -616,7 +616,7 @@ namespace VideoOS.Platform.SDK.Audio
         {
             // Time changes matter only while recorded audio is playing. Resync is throttled here
             // and again in NonUIAudioPlayer.
-            if (HasSelectedDevice && _audioPlayerMode == Mode.Browse)
+            if (HasSelectedDevice && _audioPlayerMode == Mode.ClientPlayback)
             {
                 ResyncPlayback(e.Time);
             }
@@ -653,8 +653,8 @@ namespace VideoOS.Platform.SDK.Audio
 
             // Recorded audio plays only when the application is in Browse, the controller is
             // playing, and the speed is exactly 1.0. Any other speed, or a pause, stops the audio.
-            if (HasSelectedDevice && _myMode == Mode.Browse &&
-                _playbackController.PlaybackMode == PlaybackController.PlaybackModeType.Playback &&
+            if (HasSelectedDevice && _myMode == Mode.ClientPlayback &&
+                _playbackController.PlaybackMode == PlaybackController.PlaybackModeType.Forward &&
                 _playbackController.PlaybackSpeed == 1.0)
             {
                 startPlayback = true;
@@ -664,15 +664,15 @@ namespace VideoOS.Platform.SDK.Audio
             {
                 // The mode becomes Browse only if playback actually started, which requires a
                 // connection.
-                if (StartPlayback(_playbackController.BrowseTime))
+                if (StartPlayback(_playbackController.PlaybackTime))
                 {
-                    _audioPlayerMode = Mode.Browse;
+                    _audioPlayerMode = Mode.ClientPlayback;
                 }
             }
             else
             {
                 StopPlayback();
-                _audioPlayerMode = Mode.Setup;
+                _audioPlayerMode = Mode.ClientSetup;
             }
         }
 

@@ -35,7 +35,7 @@ namespace VideoOS.Platform.SDK.Config
 
 			this._systemInfo = systemInfo;
 
-            foreach (Svc.IAlertTypeInfo alertTypeInfo in this._systemInfo.ConfigurationInfo.AlertTypes)
+            foreach (Interface.IAlertTypeInfo alertTypeInfo in this._systemInfo.ConfigurationInfo.AlertTypes)
             {
                 // Every entry must be the proxy AlertTypeInfo type, or this cast throws
                 // InvalidCastException.

@@ -54,7 +54,7 @@ namespace VideoOS.Platform.SDK.Config
         {
             // Starts with an empty token so LoginInfo.Token can be read and reset before any login
             // has succeeded.
-            _loginInfo = new Common.Proxy.Server.WCF.Net.LoginInfo
+            _loginInfo = new global::VideoOS.Common.Proxy.Server.WCF.Net.LoginInfo
             {
                 Token = ""
             };

@@ -68,7 +68,7 @@ namespace VideoOS.Platform.SDK.Config
         {
             NewBookmarkReferenceDataModel newBookmarkReferenceDataModel = BookmarkApiClient.BookmarkGetNewReference(deviceId, live);
 
-            return new Common.Proxy.Server.WCF.Net.BookmarkReference()
+            return new global::VideoOS.Common.Proxy.Server.WCF.Net.BookmarkReference()
             {
                 Reference = newBookmarkReferenceDataModel.reference,
                 Time = DateTime.Parse(newBookmarkReferenceDataModel.time)
@@ -256,7 +256,7 @@ namespace VideoOS.Platform.SDK.Config
         /// </summary>
         private static IBookmark ConvertRestToWcfModel(BookmarkDataModel bookmarkDataModel)
         {
-            return new Common.Proxy.Server.WCF.Net.Bookmark()
+            return new global::VideoOS.Common.Proxy.Server.WCF.Net.Bookmark()
             {
                     DeviceId = bookmarkDataModel.devicePath.id,
                     TimeBegin = bookmarkDataModel.timeBegin.Value,

@@ -19,7 +19,7 @@ namespace VideoOS.Platform.SDK.Platform
         private Dictionary<string, string> _authorization;
 
         // Definition of children cannot be used for Camera Items
-        public DeviceItem(ServerId serverId, Guid parentId, Guid id, string name, Guid itemKind, List<Item> children, List<Item> related, Dictionary<string, string> properties = default(Dictionary<string, string>), IDevice device = default(IDevice))
+        public DeviceItem(ServerId serverId, Guid parentId, Guid id, string name, Guid itemKind, List<Item> children = null, List<Item> related = null, Dictionary<string, string> properties = default(Dictionary<string, string>), IDevice device = default(IDevice))
             : base(new FQID(serverId, parentId, id, FolderType.No, itemKind), name)
         {
             _children = children;
@@ -28,7 +28,7 @@ namespace VideoOS.Platform.SDK.Platform
             // children.
             HasChildren = _children != null && _children.Count > 0 ? HasChildren.Yes : HasChildren.No;
             // A null related list means not yet computed; GetRelated fills it on demand.
-            HasRelated = _related == null ? HasRelated.Unknown : _related.Count > 0 ? HasRelated.Yes : HasRelated.No;
+            HasRelated = _related == null ? HasRelated.Maybe : _related.Count > 0 ? HasRelated.Yes : HasRelated.No;
 
             // Presets are identified by name: the id argument is dropped and the name is used as
             // the object id string.
@@ -104,7 +104,7 @@ namespace VideoOS.Platform.SDK.Platform
             _children = children;
             _related = related;
             HasChildren = _children != null && _children.Count > 0 ? HasChildren.Yes : HasChildren.No;
-            HasRelated = _related == null ? HasRelated.Unknown : _related.Count > 0 ? HasRelated.Yes : HasRelated.No;
+            HasRelated = _related == null ? HasRelated.Maybe : _related.Count > 0 ? HasRelated.Yes : HasRelated.No;
 
             if (itemKind == Kind.Preset)
             {
@@ -170,7 +170,7 @@ namespace VideoOS.Platform.SDK.Platform
             if (_related == null)
             {
                 _related = new List<Item>();
-                ISystemInfo systemInfo = ConfigurationAsync.Instance.FindSystemInfo(FQID.ServerId, true);
+                ISystemInfo systemInfo = ((SDKConfiguration)FQID.ServerId.UserContext.Configuration).FindSystemInfo(FQID.ServerId, true);
 
                 foreach (ICamera camera in systemInfo.Cameras)
                 {
