@@ -6,7 +6,7 @@ using System.IO;
 using System.Threading;
 using System.Xml;
 using VideoOS.Common.Integration;
-using VideoOS.Common.Proxy.Server;
+using VideoOS.WebService.Common.ServerCommandService;
 using VideoOS.Server.Properties;
 
 namespace VideoOS.Server

@@ -140,7 +140,6 @@ namespace VideoOS.Common.Interfaces.Notification { }
 namespace VideoOS.Common.Interfaces.Security { }
 namespace VideoOS.Common.Interfaces.SystemInformation { }
 namespace VideoOS.Common.NameResolver { }
-namespace VideoOS.Common.Proxy.Server { }
 namespace VideoOS.Common.Rest { }
 namespace VideoOS.Common.ServerLog.Configuration { }
 namespace VideoOS.Common.Security { }

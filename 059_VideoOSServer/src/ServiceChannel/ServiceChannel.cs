@@ -4,10 +4,9 @@ namespace VideoOS.Server.ServiceChannel
     using System;
     
     
-    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Runtime.Serialization", "3.0.0.0")]
-    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    // GeneratedCode and DebuggerStepThrough stand on the message creator's part of this class.
     [System.Runtime.Serialization.DataContractAttribute(Name="SCHmessage", Namespace="urn:videoos:contracts:servicechannel:main:common:1")]
-    public class SCHmessage : object, System.Runtime.Serialization.IExtensibleDataObject {
+    public partial class SCHmessage : object, System.Runtime.Serialization.IExtensibleDataObject {
         
         private System.Runtime.Serialization.ExtensionDataObject extensionDataField;
 
@@ -65,6 +64,47 @@ namespace VideoOS.Server.ServiceChannel
             }
             set {
                 this.MsgTypeNameField = value;
+            }
+        }
+    }
+
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Runtime.Serialization", "3.0.0.0")]
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.Runtime.Serialization.DataContractAttribute(Name="SCHmessageDataItem", Namespace="urn:videoos:contracts:servicechannel:main:common:1")]
+    public class SCHmessageDataItem : object, System.Runtime.Serialization.IExtensibleDataObject {
+
+        private System.Runtime.Serialization.ExtensionDataObject extensionDataField;
+
+        private string KeyField;
+
+        private string ValueField;
+
+        public System.Runtime.Serialization.ExtensionDataObject ExtensionData {
+            get {
+                return this.extensionDataField;
+            }
+            set {
+                this.extensionDataField = value;
+            }
+        }
+
+        [System.Runtime.Serialization.DataMemberAttribute()]
+        public string Key {
+            get {
+                return this.KeyField;
+            }
+            set {
+                this.KeyField = value;
+            }
+        }
+
+        [System.Runtime.Serialization.DataMemberAttribute()]
+        public string Value {
+            get {
+                return this.ValueField;
+            }
+            set {
+                this.ValueField = value;
             }
         }
     }
