@@ -10,6 +10,7 @@ using SortOrderOption = VideoOS.Shared.ServerAPI.SortOrderOption;
 using IPTZArgs = VideoOS.RemoteClient.Common.Drivers.IPTZArgs;
 namespace VideoOS.Common.CommandApi
 {
+    using Preset = VideoOS.Shared.ServerAPI.Preset;
     using ICommandService = VideoOS.Shared.ServerAPI.ICommandService;
 
 	public partial class CommandService : ICommandService, IDisposable

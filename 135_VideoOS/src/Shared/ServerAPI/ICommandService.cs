@@ -14,6 +14,8 @@ using VideoOS.Shared.ServerAPI.Interface;
 
 namespace VideoOS.Shared.ServerAPI
 {
+    using ISystemDashboard = VideoOS.RemoteClient.Common.Interfaces.ISystemDashboard;
+    using ISystemDashboardStateSource = VideoOS.RemoteClient.Common.Interfaces.ISystemDashboardStateSource;
     using IPTZArgs = VideoOS.RemoteClient.Common.Drivers.IPTZArgs;
     /// <summary>
     /// Interface for public Command Service API.

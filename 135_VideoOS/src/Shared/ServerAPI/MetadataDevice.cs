@@ -192,7 +192,7 @@ namespace VideoOS.Shared.ServerAPI
         public Guid SourceId => (MetadataDeviceInfo as OfflineMetadataDeviceInfo).SourceId;
 
         /// <inheritdoc/>
-        public VideoOS.Common.Proxy.Server.WCF.OfflineDatabaseType DatabaseType
+        public VideoOS.Common.Proxy.Server.OfflineDatabaseType DatabaseType
         {
             // Read from the recorder for this SourceId on each access.
             get
@@ -201,7 +201,7 @@ namespace VideoOS.Shared.ServerAPI
                 if (Recorder.RawRecorder is OfflineRecorderInfo offlineRecorderInfo)
                     return offlineRecorderInfo.GetDatabaseType(SourceId);
                 // Unknown marks "no offline recorder" for callers.
-                return VideoOS.Common.Proxy.Server.WCF.OfflineDatabaseType.Unknown;
+                return VideoOS.Common.Proxy.Server.OfflineDatabaseType.Unknown;
             }
         }
 

@@ -93,7 +93,7 @@ namespace VideoOS.Shared.ServerAPI
         public System.Guid SourceId => (_microphoneInfo as OfflineMicrophoneInfo).SourceId;
 
         /// <inheritdoc/>
-        public VideoOS.Common.Proxy.Server.WCF.OfflineDatabaseType DatabaseType
+        public VideoOS.Common.Proxy.Server.OfflineDatabaseType DatabaseType
         {
             // Read from the recorder for this SourceId on each access.
             get
@@ -103,7 +103,7 @@ namespace VideoOS.Shared.ServerAPI
                     return offlineRecorderInfo.GetDatabaseType(SourceId);
                 // Unknown stands for "no offline recorder", so callers can tell it apart from a
                 // real type.
-                return VideoOS.Common.Proxy.Server.WCF.OfflineDatabaseType.Unknown;
+                return VideoOS.Common.Proxy.Server.OfflineDatabaseType.Unknown;
             }
         }
 

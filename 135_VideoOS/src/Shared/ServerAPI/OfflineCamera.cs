@@ -43,7 +43,7 @@ public class OfflineCamera : Camera, IOfflineDevice
 	/// </summary>
 	public Guid SourceId => (_cameraInfo as VideoOS.Common.Proxy.Server.WCF.OfflineCameraInfo).SourceId;
 
-	public VideoOS.Common.Proxy.Server.WCF.OfflineDatabaseType DatabaseType
+	public VideoOS.Common.Proxy.Server.OfflineDatabaseType DatabaseType
 	{
 		get
 		{
@@ -51,7 +51,7 @@ public class OfflineCamera : Camera, IOfflineDevice
 			{
 				return offlineRecorderInfo.GetDatabaseType(SourceId);
 			}
-			return VideoOS.Common.Proxy.Server.WCF.OfflineDatabaseType.Unknown;
+			return VideoOS.Common.Proxy.Server.OfflineDatabaseType.Unknown;
 		}
 	}
 

@@ -92,7 +92,7 @@ namespace VideoOS.Shared.ServerAPI
         public System.Guid SourceId => (_speakerInfo as OfflineSpeakerInfo).SourceId;
 
         /// <inheritdoc/>
-        public VideoOS.Common.Proxy.Server.WCF.OfflineDatabaseType DatabaseType
+        public VideoOS.Common.Proxy.Server.OfflineDatabaseType DatabaseType
         {
             // Read from the recorder for this SourceId on each access.
             get
@@ -101,7 +101,7 @@ namespace VideoOS.Shared.ServerAPI
                 if (Recorder.RawRecorder is OfflineRecorderInfo offlineRecorderInfo)
                     return offlineRecorderInfo.GetDatabaseType(SourceId);
                 // Unknown marks "no offline recorder" for callers.
-                return VideoOS.Common.Proxy.Server.WCF.OfflineDatabaseType.Unknown;
+                return VideoOS.Common.Proxy.Server.OfflineDatabaseType.Unknown;
             }
         }
 

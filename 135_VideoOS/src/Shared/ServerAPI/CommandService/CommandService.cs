@@ -27,6 +27,7 @@ using Monitor = VideoOS.RemoteClient.Data.VideoWall.Monitor;
 
 namespace VideoOS.Shared.ServerAPI.CommandService
 {
+    using IPatrollingProfile = VideoOS.RemoteClient.Data.PTZ.IPatrollingProfile;
     using IPTZArgs = VideoOS.RemoteClient.Common.Drivers.IPTZArgs;
     using ICommandService = VideoOS.Shared.ServerAPI.Interface.ICommandService;
     /// <summary>
@@ -1312,7 +1313,7 @@ namespace VideoOS.Shared.ServerAPI.CommandService
         }
 
         /// <inheritdoc />
-        public Task<Preset> GetVideoWallPresetAsync(VideoWall videoWall, Guid presetId, CancellationToken cancellationToken)
+        public Task<VideoOS.RemoteClient.Data.VideoWall.Preset> GetVideoWallPresetAsync(VideoWall videoWall, Guid presetId, CancellationToken cancellationToken)
         {
             return CallCommandServiceWithExceptionHandlingAsync(commandService => commandService.GetVideoWallPresetAsync(videoWall, presetId, cancellationToken), cancellationToken);
         }
@@ -1920,7 +1921,7 @@ namespace VideoOS.Shared.ServerAPI.CommandService
         }
 
         /// <inheritdoc />
-        public Task UpdateVideoWallPresetAsync(Guid videoWallId, Preset preset, CancellationToken cancellationToken)
+        public Task UpdateVideoWallPresetAsync(Guid videoWallId, VideoOS.RemoteClient.Data.VideoWall.Preset preset, CancellationToken cancellationToken)
         {
             return CallCommandServiceWithExceptionHandlingAsync(commandService => commandService.UpdateVideoWallPresetAsync(videoWallId, preset, cancellationToken), cancellationToken);
         }
@@ -1982,7 +1983,7 @@ namespace VideoOS.Shared.ServerAPI.CommandService
         }
 
         /// <inheritdoc />
-        public Task<(bool connected, Uri commandServiceUrl)> ConnectChildSiteAsync(IServerInfo site, bool allowUnsecureConnection, CancellationToken cancellationToken)
+        public Task<(bool, Uri)> ConnectChildSiteAsync(IServerInfo site, bool allowUnsecureConnection, CancellationToken cancellationToken)
         {
             // Direct forward. allowUnsecureConnection is passed on and not checked here.
             return GetCommandService().ConnectChildSiteAsync(site, allowUnsecureConnection, cancellationToken);

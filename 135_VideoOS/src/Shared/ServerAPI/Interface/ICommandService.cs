@@ -22,7 +22,6 @@ using VideoOS.Shared.ServerAPI.Interface.ServerAPI;
 
 namespace VideoOS.Shared.ServerAPI.Interface
 {
-    using IPTZArgs = VideoOS.RemoteClient.Common.Drivers.IPTZArgs;
     using Monitor = VideoOS.RemoteClient.Data.VideoWall.Monitor;
 
     /// <summary>
@@ -511,7 +510,7 @@ namespace VideoOS.Shared.ServerAPI.Interface
         /// <param name="deviceId"></param>
         /// <param name="ptzArgs"></param>
         /// <param name="asyncState"></param>
-        void AsyncPTZMoveAbsolute(Guid deviceId, IPTZArgs ptzArgs, object asyncState);
+        void AsyncPTZMoveAbsolute(Guid deviceId, VideoOS.RemoteClient.Common.Drivers.IPTZArgs ptzArgs, object asyncState);
 
         /// <summary> 
         /// PTZMoveHome
@@ -526,7 +525,7 @@ namespace VideoOS.Shared.ServerAPI.Interface
         /// <param name="deviceId"></param>
         /// <param name="ptzArgs"></param>
         /// <param name="asyncState"></param>
-        void AsyncPTZMoveRelative(Guid deviceId, IPTZArgs ptzArgs, object asyncState);
+        void AsyncPTZMoveRelative(Guid deviceId, VideoOS.RemoteClient.Common.Drivers.IPTZArgs ptzArgs, object asyncState);
 
         /// <summary> 
         /// PTZMoveStart
@@ -534,7 +533,7 @@ namespace VideoOS.Shared.ServerAPI.Interface
         /// <param name="deviceId"></param>
         /// <param name="ptzArgs"></param>
         /// <param name="asyncState"></param>
-        void AsyncPTZMoveStart(Guid deviceId, IPTZArgs ptzArgs, object asyncState);
+        void AsyncPTZMoveStart(Guid deviceId, VideoOS.RemoteClient.Common.Drivers.IPTZArgs ptzArgs, object asyncState);
 
         /// <summary> 
         /// PTZMoveStop
@@ -563,7 +562,7 @@ namespace VideoOS.Shared.ServerAPI.Interface
         /// <param name="ptzArgs"></param>
         /// <param name="command"></param>
         /// <param name="asyncState"></param>
-        void AsyncPTZSendDriverCommand(Guid deviceId, IPTZArgs ptzArgs, string command, object asyncState);
+        void AsyncPTZSendDriverCommand(Guid deviceId, VideoOS.RemoteClient.Common.Drivers.IPTZArgs ptzArgs, string command, object asyncState);
 
         /// <summary> 
         /// RestrictedMediaCreate
@@ -1136,7 +1135,7 @@ namespace VideoOS.Shared.ServerAPI.Interface
         /// Takes the whole VideoWall instead of its id, so the caller has to have loaded the wall
         /// first, for example through GetVideoWallAsync.
         /// </summary>
-        Task<Preset> GetVideoWallPresetAsync(VideoWall videoWall, Guid presetId, CancellationToken cancellationToken);
+        Task<VideoOS.RemoteClient.Data.VideoWall.Preset> GetVideoWallPresetAsync(VideoWall videoWall, Guid presetId, CancellationToken cancellationToken);
 
         Task<List<VideoWall>> GetVideoWallsAsync(CancellationToken cancellationToken);
 
@@ -1214,14 +1213,14 @@ namespace VideoOS.Shared.ServerAPI.Interface
         /// Returns IPTZArgs, the same type that PTZMoveAbsolute accepts, so a position that has
         /// been read can be passed back to move to it.
         /// </summary>
-        IPTZArgs PTZGetAbsolutePosition(Guid deviceId);
-        void PTZMoveAbsolute(Guid deviceId, IPTZArgs ptzArgs);
+        VideoOS.RemoteClient.Common.Drivers.IPTZArgs PTZGetAbsolutePosition(Guid deviceId);
+        void PTZMoveAbsolute(Guid deviceId, VideoOS.RemoteClient.Common.Drivers.IPTZArgs ptzArgs);
         void PTZMoveHome(Guid deviceId);
-        void PTZMoveRelative(Guid deviceId, IPTZArgs ptzArgs);
+        void PTZMoveRelative(Guid deviceId, VideoOS.RemoteClient.Common.Drivers.IPTZArgs ptzArgs);
         /// <summary>
         /// Starts a movement; PTZMoveStop ends it.
         /// </summary>
-        void PTZMoveStart(Guid deviceId, IPTZArgs ptzArgs);
+        void PTZMoveStart(Guid deviceId, VideoOS.RemoteClient.Common.Drivers.IPTZArgs ptzArgs);
         void PTZMoveStop(Guid deviceId);
         /// <summary>
         /// Takes the same refWidth and refHeight reference frame as PTZCenter. The edges here come
@@ -1378,7 +1377,7 @@ namespace VideoOS.Shared.ServerAPI.Interface
 
         Task UpdateVideoWallAsync(VideoWall videoWall, CancellationToken cancellationToken);
 
-        Task UpdateVideoWallPresetAsync(Guid videoWallId, Preset preset, CancellationToken cancellationToken);
+        Task UpdateVideoWallPresetAsync(Guid videoWallId, VideoOS.RemoteClient.Data.VideoWall.Preset preset, CancellationToken cancellationToken);
         /// <summary>
         /// Exposed as an id string, not as a TimeZoneInfo.
         /// </summary>

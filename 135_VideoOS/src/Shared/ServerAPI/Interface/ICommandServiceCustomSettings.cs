@@ -12,7 +12,7 @@ namespace VideoOS.Shared.ServerAPI.Interface
     {
         Task<CustomSetting> GetCustomSettingDataGlobalAsync(Guid customSettingsId, CancellationToken cancellationToken);
         Task<CustomSetting> GetCustomSettingDataUser2Async(Guid customSettingsId, CancellationToken cancellationToken);
-        Task<SetCustomSettingResultType> SetCustomSettingDataGlobalAsync(Guid customSettingsId, CustomSettingData customSettingData, bool forceOverride, CancellationToken cancellationToken);
-        Task<SetCustomSettingResultType> SetCustomSettingDataUser2Async(Guid customSettingsId, CustomSettingData customSettingData, bool forceOverride, CancellationToken cancellationToken);
+        Task<VideoOS.Shared.ServerAPI.SetCustomSettingResultType> SetCustomSettingDataGlobalAsync(Guid customSettingsId, CustomSettingData customSettingData, bool forceOverride, CancellationToken cancellationToken);
+        Task<VideoOS.Shared.ServerAPI.SetCustomSettingResultType> SetCustomSettingDataUser2Async(Guid customSettingsId, CustomSettingData customSettingData, bool forceOverride, CancellationToken cancellationToken);
     }
 }

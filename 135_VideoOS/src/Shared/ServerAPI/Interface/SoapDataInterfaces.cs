@@ -54,6 +54,8 @@ namespace VideoOS.Shared.ServerAPI.Interface
 
     public interface IRetentionOption
     {
+        RetentionOptionType RetentionOptionType { get; set; }
+
         int RetentionUnits { get; set; }
     }
 
@@ -95,5 +97,7 @@ namespace VideoOS.Shared.ServerAPI.Interface
         IMarkedData MarkedData { get; set; }
 
         IFaultDevice[] FaultDevices { get; set; }
+
+        ResultStatus Status { get; set; }
     }
 }

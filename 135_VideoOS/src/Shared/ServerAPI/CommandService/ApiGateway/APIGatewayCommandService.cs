@@ -42,6 +42,7 @@ using VideoOS.WebService.Common;
 
 namespace VideoOS.Shared.ServerAPI.CommandService.ApiGateway
 {
+    using IPatrollingProfile = VideoOS.RemoteClient.Data.PTZ.IPatrollingProfile;
     using IPTZArgs = VideoOS.RemoteClient.Common.Drivers.IPTZArgs;
     using ICommandService = VideoOS.Shared.ServerAPI.Interface.ICommandService;
     /// <summary>
@@ -1300,7 +1301,7 @@ namespace VideoOS.Shared.ServerAPI.CommandService.ApiGateway
             throw new NotImplementedException();
         }
 
-        public Task<(bool authenticationSuccessful, Uri masterServerUri)> ConnectChildSiteAsync(IServerInfo site, bool allowUnsecureConnection,
+        public Task<(bool, Uri)> ConnectChildSiteAsync(IServerInfo site, bool allowUnsecureConnection,
             CancellationToken cancellationToken)
         {
             throw new NotImplementedException();

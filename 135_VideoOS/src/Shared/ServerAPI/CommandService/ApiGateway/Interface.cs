@@ -5,6 +5,7 @@ using VideoOS.Shared.ServerAPI.Interface.ServerAPI;
 
 namespace VideoOS.Shared.ServerAPI.CommandService.ApiGateway
 {
+    using RetentionOptionType = VideoOS.Shared.ServerAPI.Interface.ServerAPI.RetentionOptionType;
     using IRetentionOption = VideoOS.Shared.ServerAPI.Interface.ServerAPI.IRetentionOption;
 
     /// <summary>

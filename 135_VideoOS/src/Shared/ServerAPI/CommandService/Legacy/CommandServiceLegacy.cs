@@ -105,7 +105,7 @@ namespace VideoOS.Shared.ServerAPI.CommandService.Legacy {
         #region CommandService methods
         public abstract Task<bool> ConnectMasterSiteAsync(CancellationToken cancellationToken);
 
-        public abstract Task<(bool LoggedIn, Uri Address)> ConnectChildSiteAsync(IServerInfo site, bool allowUnsecureConnection, CancellationToken cancellationToken);
+        public abstract Task<(bool, Uri)> ConnectChildSiteAsync(IServerInfo site, bool allowUnsecureConnection, CancellationToken cancellationToken);
 
         public abstract Task<List<VideoWall>> GetVideoWallsAsync(CancellationToken cancellationToken);
         public abstract Task<VideoWall> GetVideoWallAsync(Guid id, CancellationToken cancellationToken);
@@ -115,9 +115,9 @@ namespace VideoOS.Shared.ServerAPI.CommandService.Legacy {
 
         public abstract Task UpdateMonitorAsync(Guid videoWallId, Monitor monitor, CancellationToken cancellationToken);
 
-        public abstract Task<Preset> GetVideoWallPresetAsync(VideoWall videoWall, Guid presetId, CancellationToken cancellationToken);
+        public abstract Task<VideoOS.RemoteClient.Data.VideoWall.Preset> GetVideoWallPresetAsync(VideoWall videoWall, Guid presetId, CancellationToken cancellationToken);
 
-        public abstract Task UpdateVideoWallPresetAsync(Guid videoWallId, Preset preset, CancellationToken cancellationToken);
+        public abstract Task UpdateVideoWallPresetAsync(Guid videoWallId, VideoOS.RemoteClient.Data.VideoWall.Preset preset, CancellationToken cancellationToken);
 
         public abstract Task UpdateMonitorViewAndStateAsync(Guid videoWallId, Monitor monitor, CancellationToken cancellationToken);
 

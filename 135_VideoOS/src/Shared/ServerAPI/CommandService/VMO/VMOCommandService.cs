@@ -143,7 +143,7 @@ namespace VideoOS.Shared.ServerAPI.CommandService.VMO
         /// Might be another than the uri to talk to master site, due to client-to-server access using external addresses.
         /// It is the caller's responsibility to provide correct uri's in SiteInfo.Uri's
         /// </returns>
-        public override async Task<(bool success, Uri connectedUri)> ConnectChildSiteAsync(
+        public override async Task<(bool, Uri)> ConnectChildSiteAsync(
             IServerInfo site,
             bool allowUnsecureConnection,
             CancellationToken cancellationToken)
@@ -548,7 +548,7 @@ namespace VideoOS.Shared.ServerAPI.CommandService.VMO
         /// <exception cref="ClientAuthException">Thrown if the client is not authenticated.</exception>
         /// <exception cref="CommandAPIIOException">Thrown if there is a problem communicating with the VMS.</exception>
         /// <exception cref="CommandAPIVMOEntityNotFoundException">Thrown if a VMO exception is thrown by the VMS.</exception>
-        public override Task<Preset> GetVideoWallPresetAsync(Data.VideoWall.VideoWall videoWall,
+        public override Task<VideoOS.RemoteClient.Data.VideoWall.Preset> GetVideoWallPresetAsync(Data.VideoWall.VideoWall videoWall,
             Guid presetId,
             CancellationToken cancellationToken)
         {

@@ -1,0 +1,17 @@
+using System;
+using System.Collections.Generic;
+
+namespace VideoOS.Shared.ServerAPI
+{
+    /// <summary>
+    /// A device whose recordings are read from local (offline) databases: its source, the paths of
+    /// the source's databases, their password and database type.
+    /// </summary>
+    public interface IOfflineDevice
+    {
+        Guid SourceId { get; }
+        List<string> DatabasePaths { get; }
+        string Password { get; }
+        VideoOS.Common.Proxy.Server.OfflineDatabaseType DatabaseType { get; }
+    }
+}
