@@ -6,7 +6,7 @@ using VideoOS.Common.Integration;
 using VideoOS.Common.Integration.Definition;
 using VideoOS.Common.Integration.Drivers;
 using VideoOS.Common.Integration.Rule;
-using VideoOS.ICPDriver.Proxies.Central;
+using static VideoOS.ICPDriver.Proxies.Central;
 using VideoOS.ICPDriver.Proxies.Recorder;
 using VideoOS.ICPDriver.Proxies.Server;
 

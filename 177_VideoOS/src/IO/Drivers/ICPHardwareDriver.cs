@@ -13,7 +13,7 @@ using VideoOS.Common.Integration.Drivers;
 using VideoOS.Common.Integration.Drivers.Device;
 using VideoOS.Common.Integration.Rule;
 using VideoOS.ICPDriver.Configuration;
-using VideoOS.ICPDriver.Proxies.Central;
+using static VideoOS.ICPDriver.Proxies.Central;
 using VideoOS.ICPDriver.Proxies.Server;
 using VideoOS.Toolkit;
 

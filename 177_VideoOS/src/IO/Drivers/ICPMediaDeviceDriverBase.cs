@@ -52,6 +52,29 @@ namespace VideoOS.IO.Drivers
         }
 
         /// <summary>
+        /// Creates the live stream of one of the device's streams and keeps it among the device's
+        /// streams.
+        /// </summary>
+        public override IMediaStream CreateStream(StreamHwid streamHwid, string deviceName, string streamName)
+        {
+            var stream = new ICPMediaStream(this, streamHwid, deviceName, streamName);
+            lock (streamList)
+            {
+                streamList[streamHwid] = stream;
+            }
+            return stream;
+        }
+
+        /// <inheritdoc />
+        public override void ReleaseStream(StreamHwid streamHwid)
+        {
+            lock (streamList)
+            {
+                streamList.Remove(streamHwid);
+            }
+        }
+
+        /// <summary>
         /// Combined state for all streams back in time.
         /// States lower returned rank higher.
         /// Want live before playback.
