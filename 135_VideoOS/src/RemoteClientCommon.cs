@@ -91,3 +91,19 @@ namespace VideoOS.RemoteClient.Common.Types
         public string Name { get; set; }
     }
 }
+
+namespace VideoOS.RemoteClient.Common.Login
+{
+    /// <summary>
+    /// How the client logs in to the management server.
+    /// </summary>
+    public enum AuthenticationType
+    {
+        Unknown,
+        WindowsDefault,
+        Windows,
+        Basic,
+        Guest,
+        OpenIdTokenExchange,
+    }
+}

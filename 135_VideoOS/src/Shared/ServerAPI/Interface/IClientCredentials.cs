@@ -1,5 +1,6 @@
 using System;
 using System.Net;
+using VideoOS.RemoteClient.Common.Login;
 using VideoOS.WebService.Common;
 
 namespace VideoOS.Shared.ServerAPI.Interface

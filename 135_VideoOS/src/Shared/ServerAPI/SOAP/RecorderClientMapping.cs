@@ -1,7 +1,7 @@
 using System;
 using System.Linq;
 
-using Proxy = VideoOS.RemoteClient.Universal.Recorder.Client;
+using Proxy = VideoOS.Common.Proxy.Recorder;
 
 using DtoNS = VideoOS.Common.Proxy.Recorder;
 using BD = VideoOS.Shared.ServerAPI.BusinessData;

@@ -2510,7 +2510,7 @@ namespace VideoOS.Shared.ServerAPI.CommandService.ApiGateway
 
             try
             {
-                var viewData = RemoteClient.SharedComponent.ViewData.CreateFromXMLDefinition(monitor.ViewData);
+                var viewData = VideoOS.Common.SharedComponent.ViewData.CreateFromXMLDefinition(monitor.ViewData);
                 // The view is re-read first so the monitor's view XML is current; runtime state is
                 // read afterwards.
                 await UpdateMonitorViewInternalAsync(viewData.Id, monitor, cancellationToken).ConfigureAwait(false);
@@ -2630,7 +2630,7 @@ namespace VideoOS.Shared.ServerAPI.CommandService.ApiGateway
 
             try
             {
-                var viewData = RemoteClient.SharedComponent.ViewData.CreateFromXMLDefinition(monitor.ViewData);
+                var viewData = VideoOS.Common.SharedComponent.ViewData.CreateFromXMLDefinition(monitor.ViewData);
                 var body = new ApplyViewToView_RequestBody
                 {
                     ViewToApply = new Path_views
@@ -2655,7 +2655,7 @@ namespace VideoOS.Shared.ServerAPI.CommandService.ApiGateway
 
             try
             {
-                var viewData = RemoteClient.SharedComponent.ViewData.CreateFromXMLDefinition(monitor.ViewData);
+                var viewData = VideoOS.Common.SharedComponent.ViewData.CreateFromXMLDefinition(monitor.ViewData);
                 var body = new ClearView_RequestBody
                 {
                     ClientId = Guid.NewGuid().ToString()
@@ -2675,7 +2675,7 @@ namespace VideoOS.Shared.ServerAPI.CommandService.ApiGateway
 
             try
             {
-                var viewData = RemoteClient.SharedComponent.ViewData.CreateFromXMLDefinition(monitor.ViewData);
+                var viewData = VideoOS.Common.SharedComponent.ViewData.CreateFromXMLDefinition(monitor.ViewData);
                 var body = new ClearViewItem_RequestBody
                 {
                     ViewItemId = viewData.ViewItemsInfo[position].ViewItemData.Id.ToString("D", CultureInfo.InvariantCulture),
@@ -2877,7 +2877,7 @@ namespace VideoOS.Shared.ServerAPI.CommandService.ApiGateway
             // view data it already had.
             if (!string.IsNullOrEmpty(view.Xml))
             {
-                var viewData = RemoteClient.SharedComponent.ViewData.CreateFromXMLDefinition(view.Xml);
+                var viewData = VideoOS.Common.SharedComponent.ViewData.CreateFromXMLDefinition(view.Xml);
                 viewData.Id = viewId;
 
                 int position = 0;

@@ -754,8 +754,8 @@ namespace VideoOS.Shared.ServerAPI.CommandService.Legacy
             var viewGroup = _serverService.GetViewGroupData(LoginToken, vgi.Id);
             // A group without XML becomes an empty group rather than an error.
             var viewGroupData = viewGroup.ViewGroupData.ViewGroupDataXml != null
-                        ? RemoteClient.SharedComponent.ViewGroupData.CreateFromXML(viewGroup.ViewGroupData.ViewGroupDataXml.OuterXml)
-                        : new RemoteClient.SharedComponent.ViewGroupData();
+                        ? VideoOS.Common.SharedComponent.ViewGroupData.CreateFromXML(viewGroup.ViewGroupData.ViewGroupDataXml.OuterXml)
+                        : new VideoOS.Common.SharedComponent.ViewGroupData();
             var result = new ViewGroupDataInfo();
 
             // The server's name for the private group is compared case-insensitively and replaced
@@ -772,7 +772,7 @@ namespace VideoOS.Shared.ServerAPI.CommandService.Legacy
             return result;
         }
 
-        private static IList<GroupDataInfo> PopulateViewGroups(ReadOnlyCollection<RemoteClient.SharedComponent.GroupData> viewGroups)
+        private static IList<GroupDataInfo> PopulateViewGroups(ReadOnlyCollection<VideoOS.Common.SharedComponent.GroupData> viewGroups)
         {
             var groups = new List<GroupDataInfo>();
 
@@ -787,7 +787,7 @@ namespace VideoOS.Shared.ServerAPI.CommandService.Legacy
         /// <summary>
         /// Walks the nested groups depth-first, copying ids and partial XML into the client model.
         /// </summary>
-        private static GroupDataInfo PopulateViewGroup(RemoteClient.SharedComponent.GroupData viewGroup)
+        private static GroupDataInfo PopulateViewGroup(VideoOS.Common.SharedComponent.GroupData viewGroup)
         {
             var grouInfo = new GroupDataInfo();
             grouInfo.Data = new GroupData(viewGroup.Id, viewGroup.PartialXML);
@@ -799,7 +799,7 @@ namespace VideoOS.Shared.ServerAPI.CommandService.Legacy
             return grouInfo;
         }
 
-        private static IList<ViewData> PopulateViews(ReadOnlyCollection<RemoteClient.SharedComponent.ViewData> views)
+        private static IList<ViewData> PopulateViews(ReadOnlyCollection<VideoOS.Common.SharedComponent.ViewData> views)
         {
             var viewdatas = new List<ViewData>();
 
@@ -811,7 +811,7 @@ namespace VideoOS.Shared.ServerAPI.CommandService.Legacy
             return viewdatas;
         }
 
-        private static ViewData PopulateView(RemoteClient.SharedComponent.ViewData view)
+        private static ViewData PopulateView(VideoOS.Common.SharedComponent.ViewData view)
         {
             ViewData viewData;
 

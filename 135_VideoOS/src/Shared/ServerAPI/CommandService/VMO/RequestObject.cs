@@ -2,6 +2,7 @@ using VideoOS.RemoteClient.Data.EventArgs;
 
 namespace VideoOS.Shared.ServerAPI.CommandService.VMO
 {
+    using RequestType = VideoOS.Common.CommandApi.RequestType;
     // Superclass for the general request objects.
     internal class RequestObject
     {
