@@ -1,0 +1,50 @@
+using System;
+using System.Collections.Generic;
+
+namespace VideoOS.Platform.Telemetry
+{
+    /// <summary>
+    /// One telemetry event, named after the message or command that was handled, sent through the
+    /// client's telemetry client. A rate-limited event is sent at most once a minute by name.
+    /// </summary>
+    public class TrackEventData : ITrackData
+    {
+        private static readonly TimeSpan RateLimitInterval = TimeSpan.FromMinutes(1);
+        private static readonly Dictionary<string, DateTime> LastSent = new Dictionary<string, DateTime>();
+
+        private readonly string _eventName;
+        private readonly Dictionary<string, string> _properties = new Dictionary<string, string>();
+
+        public TrackEventData(string eventName)
+        {
+            _eventName = eventName;
+        }
+
+        void ITrackData.AddProperty(PropertyKeys property, string classFullName)
+        {
+            _properties[property.ToString()] = classFullName;
+        }
+
+        void ITrackData.AddDeprecatedProperty()
+        {
+            _properties[PropertyKeys.Deprecated.ToString()] = bool.TrueString;
+        }
+
+        public void Send(bool telemetryRateLimited = false)
+        {
+            if (telemetryRateLimited)
+            {
+                lock (LastSent)
+                {
+                    DateTime now = DateTime.UtcNow;
+                    if (LastSent.TryGetValue(_eventName, out DateTime last) && now - last < RateLimitInterval)
+                    {
+                        return;
+                    }
+                    LastSent[_eventName] = now;
+                }
+            }
+            ClientControl.Instance?.TelemetryClient.TrackEvent(_eventName, _properties);
+        }
+    }
+}
