@@ -139,8 +139,8 @@ namespace VideoOS.Platform.Login
 
         private string _userIdentity;
 
-        /// <summary>How long the token lasts.</summary>
-        public TimeSpan TokenTimeToLive { get; set; }
+        /// <summary>When the token expires (UTC).</summary>
+        public DateTime TokenTimeToLive { get; set; }
 
         /// <summary>The token of the login; setting it raises <see cref="TokenChangedEvent"/> when it changes.</summary>
         public virtual string Token

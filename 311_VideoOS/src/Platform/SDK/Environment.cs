@@ -25,6 +25,15 @@ namespace VideoOS.Platform.SDK
         public static EnvironmentProperties Properties { get { return _properties; } }
 
         /// <summary>
+        /// True when the settings of the standalone or of the multi-user environment keep the scheme of a login
+        /// server's address (no https/http probing).
+        /// </summary>
+        internal static bool KeepLoginServerUriSchemeAllEnvironments
+        {
+            get { return _properties.KeepLoginServerUriScheme || MultiUserEnvironment.Properties.KeepLoginServerUriScheme; }
+        }
+
+        /// <summary>
         /// Initialize the SDK environment: the environment manager, the configuration and the
         /// background threads. Call it before any other member.
         /// </summary>
@@ -44,7 +53,7 @@ namespace VideoOS.Platform.SDK
                 userContext.Configuration = configuration;
                 Configuration.Instance = configuration;
                 _environmentService = new EnvironmentService(userContext, _properties, environmentManager, configuration,
-                    new CredentialCacheService(), new SiteUtil(), new ClientControlFacade(), new PluginManagerFacade(),
+                    new CredentialCacheService(environmentManager), new SiteUtil(), new ClientControlFacade(), new PluginManagerFacade(),
                     new LoginSettingsCacheFacade(), new ServerTypeCacheFacade(), new ServerOfflineCacheFacade());
                 _environmentService.Init();
             }

@@ -556,7 +556,7 @@ namespace VideoOS.Platform.SDK
                 {
                     // If we try to find subsites and we are not allowed to we send a InvalidCredentialDRARIVELException
                     uc.Clear();
-                    throw new Platform.InvalidCredentialsDRARIVELException(_masterUri.DnsSafeHost);
+                    throw new VideoOS.Platform.InvalidCredentialsDRARIVELException(_masterUri.DnsSafeHost);
                 }
 
                 RemoveDuplicateServers(sites);
@@ -667,7 +667,7 @@ namespace VideoOS.Platform.SDK
                 {
                     // If we try to find subsites and we are not allowed to we send a InvalidCredentialDRARIVELException
                     uc.Clear();
-                    throw new Platform.InvalidCredentialsDRARIVELException(_masterUri.DnsSafeHost);
+                    throw new VideoOS.Platform.InvalidCredentialsDRARIVELException(_masterUri.DnsSafeHost);
                 }
 
                 RemoveDuplicateServers(sites);

@@ -44,6 +44,5 @@ namespace VideoOS.Platform.SDK.Config
         string GetIpixData();
         string GetPanoramicLensData();
         string GetPanoramicLensDataForXpco();
-        XmlDocument GetToolkitConfigurationXml(Guid streamId);
     }
 }

@@ -10,6 +10,6 @@ namespace VideoOS.Platform.SDK.Config
         bool IsEncrypted { get; set; }
         MicrophoneSecurity MicrophoneAccess { get; }
         string ConnectionXml { get; }
-        System.Xml.XmlDocument GetToolkitConfigurationXml(Guid streamId);
+        System.Xml.XmlDocument ConfigurationXml();
     }
 }

@@ -11,6 +11,5 @@ namespace VideoOS.Platform.SDK.Config
         string ConnectionXml { get; }
         XmlDocument ConfigurationXml();
         SpeakerSecurity SpeakerAccess { get; }
-        XmlDocument GetToolkitConfigurationXml(Guid streamId);
     }
 }

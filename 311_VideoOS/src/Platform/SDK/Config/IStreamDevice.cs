@@ -12,5 +12,6 @@ namespace VideoOS.Platform.SDK.Config
         VideoOS.Platform.SDK.Proxy.RecorderServices.Net.SequenceType[] GetSequenceTypes();
         SequenceCollection GetSequenceAtTimeMinutes(DateTime Time, TimeSpan minutesBefore, int maxCountBefore, TimeSpan minutesAfter, int maxCountAfter, Guid seqType);
         ITrackInfo[] Tracks { get; }
+        System.Xml.XmlDocument GetToolkitConfigurationXml(Guid streamId);
     }
 }

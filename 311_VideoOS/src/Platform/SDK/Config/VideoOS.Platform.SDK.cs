@@ -69,6 +69,14 @@ namespace VideoOS.Platform.SDK.Config
         {
             return new SequenceCollection();
         }
+
+        /// <summary>
+        /// A metadata device of a file has no toolkit configuration.
+        /// </summary>
+        public System.Xml.XmlDocument GetToolkitConfigurationXml(Guid streamId)
+        {
+            return null;
+        }
     }
 
     /// <summary>
@@ -314,6 +322,11 @@ namespace VideoOS.Platform.SDK.Config
         public SequenceCollection GetSequenceAtTimeMinutes(DateTime centerTime, TimeSpan maxTimeBefore, int maxCountBefore, TimeSpan maxTimeAfter, int maxCountAfter, Guid sequenceType)
         {
             return new SequenceCollection();
+        }
+
+        public System.Xml.XmlDocument ConfigurationXml()
+        {
+            return BuildConfigurationXml(_systemInfo.Token);
         }
 
         private System.Xml.XmlDocument BuildConfigurationXml(string securityToken)

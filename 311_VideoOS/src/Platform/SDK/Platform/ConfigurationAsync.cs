@@ -14,6 +14,8 @@ using VideoOS.Platform.SDK.Common;
 using VideoOS.Platform.SDK.Interface;
 using VideoOS.Platform.SDK.Server;
 using VideoOS.Platform.Server;
+using Speaker = VideoOS.Platform.SDK.Config.Speaker;
+using UserDefinedEvent = VideoOS.Platform.SDK.Config.UserDefinedEvent;
 
 namespace VideoOS.Platform.SDK.Platform
 {
@@ -55,7 +57,7 @@ namespace VideoOS.Platform.SDK.Platform
             // The empty list is replaced straight away; GetItems never returns null, so the
             // handler always receives a list.
             List<Item> items = new List<Item>();
-            items = GetItems(Guid.Empty, ItemHierarchy.SystemGrouped);
+            items = GetItems(Guid.Empty, ItemHierarchy.UserDefined);
             // BeginInvoke needs the control's window handle to exist; the null check only decides
             // between UI-thread and pool-thread delivery.
             if (tpc.Control != null)
@@ -178,15 +180,15 @@ namespace VideoOS.Platform.SDK.Platform
                             others.Add(new ServerFolderByTypeItem(info, kind));
                         }
 
-                        // With SystemGrouped an XPCO site yields only the by-group folder, with
-                        // SystemOnly only the by-type folder, and with any other hierarchy both.
+                        // With UserDefined an XPCO site yields only the by-group folder, with
+                        // SystemDefined only the by-type folder, and with any other hierarchy both.
                         if (info.ServerId.ServerType == "XPCO") // xp corporate site must also be kept as part of list for sub sites)
                         {
-                            if (itemHierarchy != ItemHierarchy.SystemGrouped)
+                            if (itemHierarchy != ItemHierarchy.UserDefined)
                             {
                                 others.Add(new ServerFolderByTypeItem(info, kind));
                             }
-                            if (itemHierarchy != ItemHierarchy.SystemOnly)
+                            if (itemHierarchy != ItemHierarchy.SystemDefined)
                             {
                                 others.Add(new ServerFolderByGroupItem(info, kind));
                             }

@@ -3,6 +3,7 @@ using System.Threading.Tasks;
 using System.Linq;
 using VideoOS.Platform.Data;
 using VideoOS.Platform.SDK.Interface;
+using SecurityToken = System.String;
 
 namespace VideoOS.Platform.SDK.Platform
 {

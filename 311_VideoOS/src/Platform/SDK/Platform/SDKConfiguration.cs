@@ -34,7 +34,7 @@ namespace VideoOS.Platform.SDK.Platform
             _configurationAsync = new ConfigurationAsync(userContext);
         }
 
-        internal UserContext UserContext { get; private set; }
+        internal UserContext UserContext { get; set; }
 
         public Dictionary<string, ISystemInfo> SystemInfoList
         {
@@ -96,6 +96,18 @@ namespace VideoOS.Platform.SDK.Platform
                 ? (ISystemInfo)new DBSystemInfo(loginSettings, UserContext)
                 : CreateSystemInfo(loginSettings, UserContext, masterOnly);
             AddConfiguration(systemInfo);
+        }
+
+        /// <summary>
+        /// Adds the servers of a user context's logins that are not added yet.
+        /// </summary>
+        public void AddConfiguration(List<LoginSettings> loginSettingsList, bool masterOnly)
+        {
+            foreach (var loginSettings in loginSettingsList.ToArray())
+            {
+                if (GetSystemInfo(loginSettings.Uri) == null)
+                    AddConfiguration(loginSettings, masterOnly);
+            }
         }
 
         /// <summary>
@@ -316,6 +328,65 @@ namespace VideoOS.Platform.SDK.Platform
                 if (!systemInfo.IsLoggedIn() && ServerOfflineCache.IsServerOnline(systemInfo.Uri) && systemInfo.LastException != null)
                     Login(systemInfo.Uri);
             }
+        }
+
+        internal void UnsubscribeToServerOfflineCacheChanged_IfNotLoggedInToAnyServer()
+        {
+            if (!IsLoggedInAny())
+                UnsubscribeToServerOfflineCacheChanged();
+        }
+
+        /// <summary>
+        /// The configuration changes of a system since a time (null when the system is not here or does not tell).
+        /// </summary>
+        internal IChange[] QueryChanges(DateTime changesFrom, Guid systemId)
+        {
+            return GetSystemInfo(systemId)?.QueryChanges(changesFrom);
+        }
+
+        /// <summary>
+        /// Reads the recorders that changed again, and tells the environment that the configuration changed.
+        /// </summary>
+        internal void OnRecorderInfoChange(IChange[] changes)
+        {
+            foreach (IChange change in changes)
+            {
+                Guid recorderId;
+                if (change?.ChangeType == null || !change.ChangeType.Recorder || !Guid.TryParse(change.Id, out recorderId))
+                    continue;
+                foreach (var systemInfo in SystemInfosCopy().Where(s => s.Recorders != null && s.Recorders.ContainsKey(recorderId)))
+                {
+                    IRecorder recorder = systemInfo.Recorders[recorderId];
+                    var recorderFqid = new FQID(recorder.ServerId, Guid.Empty, recorderId, FolderType.No, Kind.Server);
+                    systemInfo.RefreshRecorder(recorderFqid);
+                    EnvironmentManager.Instance.PostMessage(new VideoOS.Platform.Messaging.Message(VideoOS.Platform.Messaging.MessageId.System.SystemConfigurationChangedIndication, recorderFqid));
+                }
+            }
+        }
+
+        /// <summary>
+        /// How often each logged-in system is checked for changes: its failover check interval (seconds), zero
+        /// where it has none, and the given interval where its configuration is not read yet.
+        /// </summary>
+        internal Dictionary<Guid, TimeSpan> GetFailoverCheckIntervals(TimeSpan defaultInterval)
+        {
+            var result = new Dictionary<Guid, TimeSpan>();
+            foreach (var systemInfo in OnlineSystemInfos.Values)
+            {
+                var configurationInfo = systemInfo.ConfigurationInfo;
+                result[systemInfo.Id] = configurationInfo == null ? defaultInterval : TimeSpan.FromSeconds(Math.Max(0, configurationInfo.FailoverCheckInterval));
+            }
+            return result;
+        }
+
+        internal DateTime GetLastHardwareUpdate(Guid systemId)
+        {
+            return GetSystemInfo(systemId)?.LastHardwareUpdate ?? DateTime.MinValue;
+        }
+
+        internal IEnumerable<IRecorder> GetRecorders(Guid systemId)
+        {
+            return GetSystemInfo(systemId)?.Recorders;
         }
 
         private ISystemInfo[] SystemInfosCopy()

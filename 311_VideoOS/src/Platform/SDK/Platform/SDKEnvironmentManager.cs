@@ -177,6 +177,11 @@ namespace VideoOS.Platform.SDK.Platform
 
         public override bool TraceFunctionCalls { get; set; }
 
+        /// <summary>
+        /// When true, Log writes debug (non-error) messages too.
+        /// </summary>
+        public bool DebugLoggingEnabled { get; set; }
+
         public override List<PluginDefinition> AllPluginDefinitions
         {
             get { return PlatformManager.PlatformContentTypes(); }

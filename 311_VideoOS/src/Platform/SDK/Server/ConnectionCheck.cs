@@ -3,6 +3,7 @@ using System.Linq;
 using System.Net;
 using System.ServiceModel;
 using System.ServiceModel.Channels;
+using System.ServiceModel.Security;
 using System.Threading;
 using System.Threading.Tasks;
 using VideoOS.Common.Proxy.Server.WCF.Net;

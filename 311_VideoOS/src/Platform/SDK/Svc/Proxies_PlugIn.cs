@@ -501,6 +501,18 @@ namespace VideoOS.Platform.SDK.Interface
     public interface IDeviceInfo
     {
         /// <remarks/>
+        string GisPoint { get; set; }
+
+        /// <remarks/>
+        double CoverageDirection { get; set; }
+
+        /// <remarks/>
+        double CoverageDepth { get; set; }
+
+        /// <remarks/>
+        double CoverageFieldOfView { get; set; }
+
+        /// <remarks/>
         System.Guid RecorderId
         {
             get;

@@ -12,6 +12,8 @@ using VideoOS.IdentityServer.Common.ServiceModel;
 using VideoOS.Platform.Common.OAuth;
 using VideoOS.Platform.OAuth;
 using VideoOS.Platform.SDK.OAuth;
+using DrarivelTokenCache = VideoOS.Platform.SDK.OAuth.DrarivelTokenCache;
+using ManualDrarivelTokenCache = VideoOS.Platform.SDK.OAuth.ManualDrarivelTokenCache;
 
 namespace VideoOS.Platform.SDK.Util
 {

@@ -17,6 +17,10 @@ namespace VideoOS.Platform.SDK.Proxy.Status2.Net
         [XmlSerializerFormat(SupportFaults = true)]
         Guid StartStatusSession(string token);
 
+        [OperationContract(Action = "http://videoos.net/2/MeltaLioCSRecorderStatus2/StopStatusSession", ReplyAction = "*")]
+        [XmlSerializerFormat(SupportFaults = true)]
+        void StopStatusSession(string token, Guid statusSessionId);
+
         [OperationContract(Action = "http://videoos.net/2/MeltaLioCSRecorderStatus2/SubscribeDeviceStatus", ReplyAction = "*")]
         [XmlSerializerFormat(SupportFaults = true)]
         void SubscribeDeviceStatus(string token, Guid statusSessionId, ArrayOfGuid deviceIds);
@@ -47,6 +51,11 @@ namespace VideoOS.Platform.SDK.Proxy.Status2.Net
         public Guid StartStatusSession(string token)
         {
             return Channel.StartStatusSession(token);
+        }
+
+        public void StopStatusSession(string token, Guid statusSessionId)
+        {
+            Channel.StopStatusSession(token, statusSessionId);
         }
 
         public void SubscribeDeviceStatus(string token, Guid statusSessionId, ArrayOfGuid deviceIds)
