@@ -5,6 +5,7 @@ using System.Globalization;
 using VideoOS.Diagnostics.Logging;
 
 using VideoOS.Server.Licensing;
+using VideoOS.Common.Interfaces.Licensing;
 
 using VideoOS.Common.Integration;
 using VideoOS.Utilities.Validation;

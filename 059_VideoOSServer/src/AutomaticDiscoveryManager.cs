@@ -3,6 +3,7 @@ using System.Linq;
 using System.Threading;
 
 using VideoOS.Server.Licensing;
+using VideoOS.Common.Interfaces.Licensing;
 using VideoOS.Server.RecorderCommunication;
 using VideoOS.Server.DataComponents;
 using VideoOS.Common.Integration;

@@ -11,6 +11,8 @@ namespace VideoOS.Server
     using VideoOS.Management.Common;
     using VideoOS.Server.CommandHandler;
     using VideoOS.WebService.Common.ServerCommandService;
+    using AviConfig = VideoOS.Common.Integration.AviConfig;
+    using KeyValue = VideoOS.WebService.Common.ServerCommandService.KeyValue;
 
     /// <summary>
     /// Represents a contract for external communication with the server.

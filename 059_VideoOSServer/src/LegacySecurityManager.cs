@@ -3,6 +3,7 @@ using System.Net;
 using VideoOS.Server.DataComponents.ConfigurationObjects;
 using VideoOS.Management.Common;
 using VideoOS.Management.VmoClient;
+using Role = VideoOS.Server.DataComponents.ConfigurationObjects.Role;
 using System.Diagnostics.CodeAnalysis;
 
 namespace VideoOS.Server

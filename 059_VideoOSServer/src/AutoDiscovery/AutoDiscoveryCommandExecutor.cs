@@ -4,6 +4,7 @@ using System.Globalization;
 using VideoOS.Common.Integration;
 using VideoOS.Diagnostics.Logging;
 using VideoOS.Server.Licensing;
+using VideoOS.Common.Interfaces.Licensing;
 using VideoOS.Utilities.Validation;
 
 namespace VideoOS.Server.AutoDiscovery

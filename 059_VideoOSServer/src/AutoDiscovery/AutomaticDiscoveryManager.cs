@@ -6,6 +6,7 @@ using VideoOS.Diagnostics.Logging;
 using VideoOS.Management.Common;
 using VideoOS.Server.DataComponents;
 using VideoOS.Server.Licensing;
+using VideoOS.Common.Interfaces.Licensing;
 using VideoOS.Server.RecorderCommunication;
 using VideoOS.Utilities.Validation;
 using System.Threading;

@@ -22,6 +22,7 @@ using VideoOS.Platform;
 using VideoOS.Server.RecorderCommunication;
 using VideoOS.Server.Properties;
 using TypeDefinition = VideoOS.Common.Integration.Definition.TypeDefinition;
+using EventDefinition = VideoOS.Common.Integration.Definition.EventDefinition;
 
 namespace VideoOS.Server.CommandHandler
 {

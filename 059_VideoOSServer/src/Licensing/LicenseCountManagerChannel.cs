@@ -900,6 +900,22 @@ namespace VideoOS.Server.Licensing
         }
 
         /// <summary>
+        /// Non-interconnected, non-free hardware on the other recording servers whose licence is in
+        /// grace (a licence value below the permanent one), leaving out the changes without activation.
+        /// </summary>
+        /// <param name="recorderId">the recorder id to be excluded, because it is the initiator</param>
+        public Collection<string> FindNonIcpHardwareInGrace(Guid recorderId)
+        {
+            lock (_lockObject)
+            {
+                IEnumerable<string> macsNotRelatedToSet = _hardwareByMacAddress.Values
+                    .Where(h => h.LicensedValue < DateTime.MaxValue.Ticks && h.RecorderId != recorderId && h.Icp == false && h.IsFreeLicense == false).Select(h => h.Mac)
+                    .Except(_changesWithoutActivation);
+                return new Collection<string>(macsNotRelatedToSet.ToList());
+            }
+        }
+
+        /// <summary>
         /// Only applies to old license/btwom replace model.
         /// </summary>
         /// <param name="recorderId">the recorder id to be excluded in the count, because the license only applies to site level</param>
