@@ -18,6 +18,7 @@ using VideoOS.Common.Drivers;
 
 namespace VideoOS.Common.CommandApi
 {
+    using ILoginCompletedEventArgs = VideoOS.Shared.ServerAPI.WCF.Interface.ILoginCompletedEventArgs;
     using PTZPairDouble = VideoOS.RemoteClient.Common.Drivers.PTZPairDouble;
     using PTZPairBoolean = VideoOS.RemoteClient.Common.Drivers.PTZPairBoolean;
     using ICommandService = VideoOS.Shared.ServerAPI.ICommandService;
@@ -456,7 +457,7 @@ namespace VideoOS.Common.CommandApi
             return VideoOS.Shared.ServerAPI.WCF.Interface.MediaDeviceType.Camera;
         }
 
-        private static VideoOS.Shared.ServerAPI.ServiceInfo[] ConvertServiceInfos(VideoOS.Shared.ServerAPI.Interface.IServiceInfo[] serviceInfos)
+        private static VideoOS.Shared.ServerAPI.ServiceInfo[] ConvertServiceInfos(VideoOS.Shared.ServerAPI.Interface.ServerAPI.IServiceInfo[] serviceInfos)
         {
             // Each entry is wrapped one to one, keeping the order.
             VideoOS.Shared.ServerAPI.ServiceInfo[] retval = new VideoOS.Shared.ServerAPI.ServiceInfo[serviceInfos.Length];

@@ -17,6 +17,10 @@ using Video = VideoOS.UI.Common.WPF.VideoPlayer.Video;
 
 namespace VideoOS.Common.CommandApi
 {
+    using ILoginInfo = VideoOS.Shared.ServerAPI.WCF.Interface.ILoginInfo;
+    using ISetCustomSettingDataGlobalCompletedEventArgs = VideoOS.Shared.ServerAPI.WCF.Interface.ISetCustomSettingDataGlobalCompletedEventArgs;
+    using ISetCustomSettingDataUserCompletedEventArgs = VideoOS.Shared.ServerAPI.WCF.Interface.ISetCustomSettingDataUserCompletedEventArgs;
+    using IConfigurationInfo = VideoOS.Shared.ServerAPI.Interface.ServerAPI.IConfigurationInfo;
     using ICommandService = VideoOS.Shared.ServerAPI.ICommandService;
     using SetCustomSettingResultType = VideoOS.Shared.ServerAPI.SetCustomSettingResultType;
 

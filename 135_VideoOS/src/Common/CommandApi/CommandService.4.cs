@@ -6,6 +6,16 @@ using VideoOS.Shared.ServerAPI.Interface;
 
 namespace VideoOS.Common.CommandApi
 {
+    using IMarkedDataCreateCompletedEventArgs = VideoOS.Shared.ServerAPI.WCF.Interface.IMarkedDataCreateCompletedEventArgs;
+    using IMarkedDataUpdateCompletedEventArgs = VideoOS.Shared.ServerAPI.WCF.Interface.IMarkedDataUpdateCompletedEventArgs;
+    using IMarkedDataDeleteCompletedEventArgs = VideoOS.Shared.ServerAPI.WCF.Interface.IMarkedDataDeleteCompletedEventArgs;
+    using IBookmarkGetNewReferenceCompletedEventArgs = VideoOS.Shared.ServerAPI.WCF.Interface.IBookmarkGetNewReferenceCompletedEventArgs;
+    using IBookmarkCreateCompletedEventArgs = VideoOS.Shared.ServerAPI.WCF.Interface.IBookmarkCreateCompletedEventArgs;
+    using IBookmarkUpdateCompletedEventArgs = VideoOS.Shared.ServerAPI.WCF.Interface.IBookmarkUpdateCompletedEventArgs;
+    using IBookmarkGetCompletedEventArgs = VideoOS.Shared.ServerAPI.WCF.Interface.IBookmarkGetCompletedEventArgs;
+    using IBookmarkSearchTimeCompletedEventArgs = VideoOS.Shared.ServerAPI.WCF.Interface.IBookmarkSearchTimeCompletedEventArgs;
+    using IBookmarkSearchFromBookmarkCompletedEventArgs = VideoOS.Shared.ServerAPI.WCF.Interface.IBookmarkSearchFromBookmarkCompletedEventArgs;
+    using IMarkedDataGetNewReferenceCompletedEventArgs = VideoOS.Shared.ServerAPI.WCF.Interface.IMarkedDataGetNewReferenceCompletedEventArgs;
     using ICommandService = VideoOS.Shared.ServerAPI.ICommandService;
 
     /// <summary>
@@ -37,7 +47,7 @@ namespace VideoOS.Common.CommandApi
         /// <param name="deviceId"></param>
         /// <param name="ptzArgs"></param>
         /// <param name="asyncState"></param>
-        public void AsyncPTZMoveAbsolute(Guid deviceId, Drivers.IPTZArgs ptzArgs, Object asyncState)
+        public void AsyncPTZMoveAbsolute(Guid deviceId, VideoOS.RemoteClient.Common.Drivers.IPTZArgs ptzArgs, Object asyncState)
         {
             // Only errors raised while starting the call are thrown here. Errors from the recorder
             // itself arrive later in recorderService_PTZMoveAbsoluteCompleted.
@@ -108,7 +118,7 @@ namespace VideoOS.Common.CommandApi
         /// </summary>
         /// <param name="deviceId"></param>
         /// <param name="ptzArgs"></param>
-        public void PTZMoveRelative(Guid deviceId, Drivers.IPTZArgs ptzArgs)
+        public void PTZMoveRelative(Guid deviceId, VideoOS.RemoteClient.Common.Drivers.IPTZArgs ptzArgs)
         {
             // Synchronous variant. It blocks until the recorder answers, and any failure is thrown
             // after passing through HandleException.
@@ -136,7 +146,7 @@ namespace VideoOS.Common.CommandApi
         /// <param name="deviceId"></param>
         /// <param name="ptzArgs"></param>
         /// <param name="asyncState"></param>
-        public void AsyncPTZMoveRelative(Guid deviceId, Drivers.IPTZArgs ptzArgs, Object asyncState)
+        public void AsyncPTZMoveRelative(Guid deviceId, VideoOS.RemoteClient.Common.Drivers.IPTZArgs ptzArgs, Object asyncState)
         {
             // Only setup failures are thrown here. Failures of the move itself are delivered to
             // the callback.

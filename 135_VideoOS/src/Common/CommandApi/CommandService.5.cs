@@ -10,6 +10,11 @@ using SortOrderOption = VideoOS.Shared.ServerAPI.SortOrderOption;
 using IPTZArgs = VideoOS.RemoteClient.Common.Drivers.IPTZArgs;
 namespace VideoOS.Common.CommandApi
 {
+    using IGetPresetsCompletedEventArgs = VideoOS.Shared.ServerAPI.WCF.Interface.IGetPresetsCompletedEventArgs;
+    using IMarkedDataSearchCompletedEventArgs = VideoOS.Shared.ServerAPI.WCF.Interface.IMarkedDataSearchCompletedEventArgs;
+    using IMarkedDataGetCompletedEventArgs = VideoOS.Shared.ServerAPI.WCF.Interface.IMarkedDataGetCompletedEventArgs;
+    using ICreatePresetCompletedEventArgs = VideoOS.Shared.ServerAPI.WCF.Interface.ICreatePresetCompletedEventArgs;
+    using IGetClientProfileCompletedEventArgs = VideoOS.Shared.ServerAPI.WCF.Interface.IGetClientProfileCompletedEventArgs;
     using Preset = VideoOS.Shared.ServerAPI.Preset;
     using ICommandService = VideoOS.Shared.ServerAPI.ICommandService;
 

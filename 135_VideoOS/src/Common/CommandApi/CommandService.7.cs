@@ -13,6 +13,12 @@ using VideoOS.UI.Common.WPF.Annotations;
 
 namespace VideoOS.Common.CommandApi
 {
+    using IFailedRestrictedMediaResult = VideoOS.Shared.ServerAPI.WCF.Interface.IFailedRestrictedMediaResult;
+    using IRestrictedMediaResult = VideoOS.Shared.ServerAPI.WCF.Interface.IRestrictedMediaResult;
+    using IFailedRestrictedMediaLiveResult = VideoOS.Shared.ServerAPI.WCF.Interface.IFailedRestrictedMediaLiveResult;
+    using IRestrictedMediaLiveResult = VideoOS.Shared.ServerAPI.WCF.Interface.IRestrictedMediaLiveResult;
+    using IRestrictedMedia = VideoOS.Shared.ServerAPI.WCF.Interface.IRestrictedMedia;
+    using IRestrictedMediaLive = VideoOS.Shared.ServerAPI.WCF.Interface.IRestrictedMediaLive;
     using ICommandService = VideoOS.Shared.ServerAPI.ICommandService;
     using ServiceInfo = VideoOS.Shared.ServerAPI.ServiceInfo;
     using SmartWallActionPermissionToken = VideoOS.Shared.ServerAPI.SmartWallActionPermissionToken;

@@ -34,7 +34,7 @@ namespace VideoOS.Common.CommandApi
         /// Completion handlers for the asynchronous calls convert the raw API result, together with
         /// any failure info, into the same wrapped types the synchronous methods return.
         /// </summary>
-        private void _serverService_RestrictedMediaCreateCompleted(object sender, VideoOS.Shared.ServerAPI.Interface.IRestrictedMediaCreateCompletedEventArgs e)
+        private void _serverService_RestrictedMediaCreateCompleted(object sender, VideoOS.Shared.ServerAPI.WCF.Interface.IRestrictedMediaCreateCompletedEventArgs e)
         {
             this.HandleCompletedEventWithFailureInfo(e.Result, new System.Func<VideoOS.Shared.ServerAPI.Interface.IRestrictedMediaResult, VideoOS.Shared.ServerAPI.Interface.IFailedRestrictedMediaResult, VideoOS.Shared.ServerAPI.RestrictedMediaResult>(CreateRestrictedMediaResultFromApi), e, e.FailureInfo);
         }
@@ -80,7 +80,7 @@ namespace VideoOS.Common.CommandApi
         /// <summary>
         /// The list results carry no failure info, so the plain completion path is used here.
         /// </summary>
-        private void _serverService_RestrictedMediaQueryAllCompleted(object sender, VideoOS.Shared.ServerAPI.Interface.IRestrictedMediaQueryAllCompletedEventArgs e)
+        private void _serverService_RestrictedMediaQueryAllCompleted(object sender, VideoOS.Shared.ServerAPI.WCF.Interface.IRestrictedMediaQueryAllCompletedEventArgs e)
         {
             this.HandleCompletedEvent(e.Result, new System.Func<System.Collections.ObjectModel.ReadOnlyCollection<VideoOS.Shared.ServerAPI.Interface.IRestrictedMedia>, System.Collections.ObjectModel.ReadOnlyCollection<VideoOS.Shared.ServerAPI.RestrictedMedia>>(CreateRestrictedMediaResultCollectionFromApi), e);
         }
@@ -121,7 +121,7 @@ namespace VideoOS.Common.CommandApi
             }
         }
 
-        private void _serverService_RestrictedMediaUpdateCompleted(object sender, VideoOS.Shared.ServerAPI.Interface.IRestrictedMediaUpdateCompletedEventArgs e)
+        private void _serverService_RestrictedMediaUpdateCompleted(object sender, VideoOS.Shared.ServerAPI.WCF.Interface.IRestrictedMediaUpdateCompletedEventArgs e)
         {
             this.HandleCompletedEventWithFailureInfo(e.Result, new System.Func<VideoOS.Shared.ServerAPI.Interface.IRestrictedMediaResult, VideoOS.Shared.ServerAPI.Interface.IFailedRestrictedMediaResult, VideoOS.Shared.ServerAPI.RestrictedMediaResult>(CreateRestrictedMediaResultFromApi), e, e.FailureInfo);
         }
@@ -154,7 +154,7 @@ namespace VideoOS.Common.CommandApi
             }
         }
 
-        private void _serverService_RestrictedMediaDeleteCompleted(object sender, VideoOS.Shared.ServerAPI.Interface.IRestrictedMediaDeleteCompletedEventArgs e)
+        private void _serverService_RestrictedMediaDeleteCompleted(object sender, VideoOS.Shared.ServerAPI.WCF.Interface.IRestrictedMediaDeleteCompletedEventArgs e)
         {
             this.HandleCompletedEventWithFailureInfo(e.Result, new System.Func<VideoOS.Shared.ServerAPI.Interface.IRestrictedMediaResult, VideoOS.Shared.ServerAPI.Interface.IFailedRestrictedMediaResult, VideoOS.Shared.ServerAPI.RestrictedMediaResult>(CreateRestrictedMediaResultFromApi), e, e.FailureInfo);
         }
@@ -189,7 +189,7 @@ namespace VideoOS.Common.CommandApi
             }
         }
 
-        private void _serverService_RestrictedMediaLiveModeEnterCompleted(object sender, VideoOS.Shared.ServerAPI.Interface.IRestrictedMediaLiveModeEnterCompletedEventArgs e)
+        private void _serverService_RestrictedMediaLiveModeEnterCompleted(object sender, VideoOS.Shared.ServerAPI.WCF.Interface.IRestrictedMediaLiveModeEnterCompletedEventArgs e)
         {
             this.HandleCompletedEventWithFailureInfo(e.Result, new System.Func<VideoOS.Shared.ServerAPI.Interface.IRestrictedMediaLiveResult, VideoOS.Shared.ServerAPI.Interface.IFailedRestrictedMediaLiveResult, VideoOS.Shared.ServerAPI.RestrictedMediaLiveResult>(CreateRestrictedMediaLiveResultFromApi), e, e.FailureInfo);
         }
@@ -227,7 +227,7 @@ namespace VideoOS.Common.CommandApi
             }
         }
 
-        private void _serverService_RestrictedMediaLiveModeExitCompleted(object sender, VideoOS.Shared.ServerAPI.Interface.IRestrictedMediaLiveModeExitCompletedEventArgs e)
+        private void _serverService_RestrictedMediaLiveModeExitCompleted(object sender, VideoOS.Shared.ServerAPI.WCF.Interface.IRestrictedMediaLiveModeExitCompletedEventArgs e)
         {
             this.HandleCompletedEventWithFailureInfo(e.Result, new System.Func<VideoOS.Shared.ServerAPI.Interface.IRestrictedMediaResult, VideoOS.Shared.ServerAPI.Interface.IFailedRestrictedMediaResult, VideoOS.Shared.ServerAPI.RestrictedMediaResult>(CreateRestrictedMediaResultFromApi), e, e.FailureInfo);
         }
@@ -263,7 +263,7 @@ namespace VideoOS.Common.CommandApi
                 throw this.HandleException(e);
             }
         }
-        private void _serverService_RestrictedMediaLiveQueryAllCompleted(object sender, VideoOS.Shared.ServerAPI.Interface.IRestrictedMediaLiveQueryAllCompletedEventArgs e)
+        private void _serverService_RestrictedMediaLiveQueryAllCompleted(object sender, VideoOS.Shared.ServerAPI.WCF.Interface.IRestrictedMediaLiveQueryAllCompletedEventArgs e)
         {
             this.HandleCompletedEvent(e.Result, new System.Func<System.Collections.ObjectModel.ReadOnlyCollection<VideoOS.Shared.ServerAPI.Interface.IRestrictedMediaLive>, System.Collections.ObjectModel.ReadOnlyCollection<VideoOS.Shared.ServerAPI.RestrictedMediaLive>>(CreateRestrictedMediaLiveResultCollectionFromApi), e);
         }
@@ -297,7 +297,7 @@ namespace VideoOS.Common.CommandApi
             }
         }
 
-        private void _serverService_RestrictedMediaLiveUpdateCompleted(object sender, VideoOS.Shared.ServerAPI.Interface.IRestrictedMediaLiveUpdateCompletedEventArgs e)
+        private void _serverService_RestrictedMediaLiveUpdateCompleted(object sender, VideoOS.Shared.ServerAPI.WCF.Interface.IRestrictedMediaLiveUpdateCompletedEventArgs e)
         {
             this.HandleCompletedEventWithFailureInfo(e.Result, new System.Func<VideoOS.Shared.ServerAPI.Interface.IRestrictedMediaLiveResult, VideoOS.Shared.ServerAPI.Interface.IFailedRestrictedMediaLiveResult, VideoOS.Shared.ServerAPI.RestrictedMediaLiveResult>(CreateRestrictedMediaLiveResultFromApi), e, e.FailureInfo);
         }
@@ -331,7 +331,7 @@ namespace VideoOS.Common.CommandApi
             }
         }
 
-        private void _serverService_RestrictedMediaLiveDeleteCompleted(object sender, VideoOS.Shared.ServerAPI.Interface.IRestrictedMediaLiveDeleteCompletedEventArgs e)
+        private void _serverService_RestrictedMediaLiveDeleteCompleted(object sender, VideoOS.Shared.ServerAPI.WCF.Interface.IRestrictedMediaLiveDeleteCompletedEventArgs e)
         {
             this.HandleCompletedEventWithFailureInfo(e.Result, new System.Func<VideoOS.Shared.ServerAPI.Interface.IRestrictedMediaLiveResult, VideoOS.Shared.ServerAPI.Interface.IFailedRestrictedMediaLiveResult, VideoOS.Shared.ServerAPI.RestrictedMediaLiveResult>(CreateRestrictedMediaLiveResultFromApi), e, e.FailureInfo);
         }

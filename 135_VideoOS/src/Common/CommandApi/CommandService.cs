@@ -27,6 +27,8 @@ using VideoOS.Common.Proxy.Recorder;
 
 namespace VideoOS.Common.CommandApi
 {
+    using ILoginInfo = VideoOS.Shared.ServerAPI.WCF.Interface.ILoginInfo;
+    using IServiceRegistration = VideoOS.Shared.ServerAPI.WCF.Interface.IServiceRegistration;
     using ICommandService = VideoOS.Shared.ServerAPI.ICommandService;
 
     // The server service that this command service creates is the WCF decorator's.

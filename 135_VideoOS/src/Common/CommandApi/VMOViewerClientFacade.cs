@@ -34,6 +34,9 @@ using PatrollingStep = VideoOS.Management.VmoClient.PatrollingStep;
 
 namespace VideoOS.Common.CommandApi
 {
+    using GroupData = VideoOS.Shared.ServerAPI.GroupData;
+    using ViewGroupData = VideoOS.Shared.ServerAPI.ViewGroupData;
+
     /// <summary>
     /// The VMOViewerClientFacade is a facade for VMO data and functionality for the Viewer.
     /// This class will handle synchronization of requests, etc.

@@ -782,4 +782,47 @@ namespace VideoOS.Common.Proxy.Server.WCF {
             }
         }
     }
+
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    public partial class GetPresetsCompletedEventArgs : System.ComponentModel.AsyncCompletedEventArgs, IGetPresetsCompletedEventArgs, IAsyncCompletedEventArgs {
+
+        private object[] results;
+
+        public GetPresetsCompletedEventArgs(object[] results, System.Exception exception, bool cancelled, object userState) :
+                base(exception, cancelled, userState) {
+            this.results = results;
+        }
+
+        public PresetInfo[] Result {
+            get {
+                this.RaiseExceptionIfNecessary();
+                return ((PresetInfo[])(this.results[0]));
+            }
+        }
+
+        VideoOS.Shared.ServerAPI.Interface.ServerAPI.IPresetInfo[] IGetPresetsCompletedEventArgs.Result {
+            get {
+                return this.Result;
+            }
+        }
+
+        bool IAsyncCompletedEventArgs.Cancelled {
+            get {
+                return this.Cancelled;
+            }
+        }
+
+        System.Exception IAsyncCompletedEventArgs.Error {
+            get {
+                return this.Error;
+            }
+        }
+
+        object IAsyncCompletedEventArgs.UserState {
+            get {
+                return this.UserState;
+            }
+        }
+    }
 }

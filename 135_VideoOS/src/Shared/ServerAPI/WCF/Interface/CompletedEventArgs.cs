@@ -81,6 +81,11 @@ namespace VideoOS.Shared.ServerAPI.WCF.Interface
     {
         System.Guid Result { get; }
     }
+
+    public partial interface IGetPresetsCompletedEventArgs : IAsyncCompletedEventArgs
+    {
+        VideoOS.Shared.ServerAPI.Interface.ServerAPI.IPresetInfo[] Result { get; }
+    }
 }
 
 #pragma warning restore 1591
