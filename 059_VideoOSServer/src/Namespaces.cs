@@ -77,7 +77,6 @@ namespace VideoOS.Server.SmartClient.CacheHandler { }
 namespace VideoOS.Server.SysDiagnostic { }
 namespace VideoOS.Server.SystemMonitoringSNMP { }
 namespace VideoOS.Server.SystemMonitoringSNMP.System.Snmp.Security { }
-namespace VideoOS.Server.TaskHandling { }
 namespace VideoOS.Server.Tasks.Scheduler { }
 namespace VideoOS.Server.Util { }
 namespace VideoOS.Server.Utility { }

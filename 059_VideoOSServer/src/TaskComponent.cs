@@ -5,7 +5,7 @@ using System.Globalization;
 
 using VideoOS.Common.Crypto;
 using VideoOS.Common.Integration.Configuration;
-using VideoOS.Server.TaskHandling;
+using static VideoOS.Server.TaskHandling;
 using VideoOS.Utilities.Database;
 
 namespace VideoOS.Server
