@@ -65,9 +65,10 @@ namespace VideoOS.Server
             }
         }
 
-        Microsoft.Extensions.Logging.ILogger IBackupConfigManagerExternalCommunication.Logger
+        // 050's backup manager logs through the legacy ILog; the server's logger is handed on through 085's adapter.
+        VideoOS.Diagnostics.Logging.ILog IBackupConfigManagerExternalCommunication.Logger
         {
-            get { return Server.Instance.Logger; }
+            get { return new VideoOS.Utilities.Telemetry.LegacyILogAdapter(Server.Instance.Logger); }
         }
 
 
