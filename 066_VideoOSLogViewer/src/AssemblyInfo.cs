@@ -5,6 +5,8 @@ using System;
 using System.Diagnostics.CodeAnalysis;
 #endif
 
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("VideoOS.Tests")]
+
 namespace VideoOS.LogViewer {
 abstract class AssemblyInfo {
 	internal const string Major = "22";
