@@ -285,7 +285,7 @@ namespace VideoOS.UI.Common.Forms
         /// <param name="caption">The caption.</param>
         /// <param name="message">The message.</param>
         /// <param name="owner">The owner.</param>
-        public static DialogResult ShowMessageAsError(string caption, string message, IWin32Window owner)
+        public static DialogResult ShowMessageAsError(string caption, string message, IWin32Window owner = null)
         {
             // Hand is shown as the Stop symbol. The message travels as the Message of a wrapping
             // Exception.
@@ -302,7 +302,7 @@ namespace VideoOS.UI.Common.Forms
         /// <param name="message">The message.</param>
         /// <param name="ex">The ex.</param>
         /// <param name="owner">The owner.</param>
-        public static DialogResult ShowMessageAsError(string caption, string message, Exception ex, IWin32Window owner)
+        public static DialogResult ShowMessageAsError(string caption, string message, Exception ex, IWin32Window owner = null)
         {
             // Hand is shown as the Stop symbol. A non-empty message replaces the text derived from
             // ex.

@@ -8,6 +8,9 @@ using VideoOS.WebService.Common.ServerCommandService;
 
 namespace VideoOS.Administration.AddIn
 {
+    // The VideoOS.Configuration namespace would hide the platform's Configuration here.
+    using Configuration = VideoOS.Platform.Configuration;
+
      internal class MCRestrictedMediaService : VideoOS.Platform.Data.RestrictedMediaService
      {
         private readonly IServerProxyManager _serverProxyServiceClientManager;

@@ -25,7 +25,6 @@ using VideoOS.Platform.Common.Logging;
 using VideoOS.Platform.License;
 using VideoOS.Platform.Messaging;
 using VideoOS.Platform.Admin;
-using static VideoOS.Administration.Client.StaticApp;
 using VideoOS.Platform.Util;
 using VideoOS.Platform.Data;
 using VideoOS.Platform.Common.MessageClient;
@@ -43,11 +42,17 @@ using Message = VideoOS.Platform.Messaging.Message;
 
 namespace VideoOS.Administration.AddIn
 {
+    // The VideoOS.Configuration namespace would hide the platform's Configuration here.
+    using Configuration = VideoOS.Platform.Configuration;
+
     /// <summary>
     /// Defines an MeltaLio client environment, and provides all the necessary functions for interacting with the XPCO environment. It starts with the "Initialize" method, which creates and initializes an instance of the XPCOEnvironmentManager class.
     /// </summary>
     public class XPCOEnvironmentManager : EnvironmentManager
     {
+        // The running admin client's application state.
+        private static App App => StaticApp.App;
+
         /// <summary>
         /// Initializes the application
         /// </summary>

@@ -38,6 +38,8 @@ namespace VideoOS.Administration.Client
         /// </summary>
         public GenericFrame Frame { get; }
 
+        public bool HasFrame => Frame != null;
+
         public TypeOfData DataType { get; }
 
         public byte[] Data { get; }

@@ -19,6 +19,9 @@ using VideoOS.Common.Integration.Media;
 
 namespace VideoOS.Administration.Client
 {
+    // The VideoOS.Configuration namespace would hide the platform's Configuration here.
+    using Configuration = VideoOS.Platform.Configuration;
+
     /// <summary>
     /// Class handling live stream and device status
     /// </summary>
@@ -992,7 +995,7 @@ namespace VideoOS.Administration.Client
                 recorderStatus = null;
                 // Each LiveData creates a transcoder, including the short-lived ones made for
                 // status events.
-                _transcoder = MediaProcessingFactory.Instance.CreateLiveTranscoder(Platform.Client.StaticApp.App.FeatureManager.IsFeatureLicensed("NvidiaVMD"));
+                _transcoder = MediaProcessingFactory.Instance.CreateLiveTranscoder(StaticApp.App.FeatureManager.IsFeatureLicensed("NvidiaVMD"));
             }
 
             private LiveStreamMediaEventArgs media;

@@ -8,6 +8,7 @@ using VideoOS.Utilities.Network;
 using System.IO;
 using System.Globalization;
 using VideoOS.Platform;
+using Microsoft.Extensions.Logging;
 
 using System.Web;
 

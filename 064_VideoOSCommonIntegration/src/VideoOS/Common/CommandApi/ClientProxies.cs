@@ -258,7 +258,12 @@ namespace VideoOS.Common.Integration.Drivers {
         Closed = 3,
         Unknown = 4,
         Triggered = 5,
-        Inactive = 6
+        Inactive = 6,
+        Active = 7,
+        // The names under which the admin client's live status gives a recorder's reported state.
+        IsOn = Activated,
+        IsOff = Deactivated,
+        IsError = NotAvailable
     }
 
     public interface IPTZName {

@@ -13,6 +13,9 @@ using PluginManager = VideoOS.Platform.Util.PluginManager;
 
 namespace VideoOS.Administration.AddIn.PlatformAddIn.Environment
 {
+    // The VideoOS.Configuration namespace would hide the platform's Configuration here.
+    using Configuration = VideoOS.Platform.Configuration;
+
     /// <summary>
     /// Builds the configuration tree for one management server and resolves single items from an
     /// FQID, reading from the offline configuration cache.

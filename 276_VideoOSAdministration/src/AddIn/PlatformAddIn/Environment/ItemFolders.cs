@@ -15,6 +15,9 @@ using VideoOS.Platform;
 
 namespace VideoOS.Administration.AddIn.PlatformAddIn.Environment
 {
+    // The VideoOS.Configuration namespace would hide the platform's Configuration here.
+    using Configuration = VideoOS.Platform.Configuration;
+
 	/// <summary>
 	///   Implements a folder item containing all devices for one MeltaLio Corporate system.
 	/// </summary>
