@@ -8,6 +8,7 @@ namespace VideoOS.Common.Log { }
 namespace VideoOS.Common.Proxy.Server.WS { }
 namespace VideoOS.Common.Security { }
 namespace VideoOS.Common.Types { }
+namespace VideoOS.Common.Util { }
 namespace VideoOS.Diagnostics.Logging.Contracts { }
 namespace VideoOS.IdentityServer.Common.Contracts { }
 namespace VideoOS.IdentityServer.Common.Models.TokenModels { }
@@ -21,7 +22,6 @@ namespace VideoOS.RemoteClient.Common.Drivers { }
 namespace VideoOS.RemoteClient.Common.Interfaces { }
 namespace VideoOS.RemoteClient.Common.Login { }
 namespace VideoOS.RemoteClient.Common.Types { }
-namespace VideoOS.RemoteClient.Data.AuditLog { }
 namespace VideoOS.RemoteClient.Data.View { }
 namespace VideoOS.RemoteClient.Properties { }
 namespace VideoOS.RemoteClient.SharedComponent { }

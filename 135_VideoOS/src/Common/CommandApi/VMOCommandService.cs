@@ -19,6 +19,8 @@ using VideoOS.Utilities.Validation;
 
 namespace VideoOS.Common.CommandApi
 {
+    using ISystemDashboard = VideoOS.RemoteClient.Common.Interfaces.ISystemDashboard;
+    using ISystemDashboardStateSource = VideoOS.RemoteClient.Common.Interfaces.ISystemDashboardStateSource;
     using Monitor = VideoOS.RemoteClient.Data.VideoWall.Monitor;
     using VideoWall = VideoOS.RemoteClient.Data.VideoWall.VideoWall;
 

@@ -34,6 +34,10 @@ using PatrollingStep = VideoOS.Management.VmoClient.PatrollingStep;
 
 namespace VideoOS.Common.CommandApi
 {
+    using SystemDashboard = VideoOS.RemoteClient.Common.Types.SystemDashboard;
+    using ISystemDashboard = VideoOS.RemoteClient.Common.Interfaces.ISystemDashboard;
+    using ISystemDashboardStateSource = VideoOS.RemoteClient.Common.Interfaces.ISystemDashboardStateSource;
+    using SystemDashboardStateSource = VideoOS.RemoteClient.Common.Types.SystemDashboardStateSource;
     using GroupData = VideoOS.Shared.ServerAPI.GroupData;
     using ViewGroupData = VideoOS.Shared.ServerAPI.ViewGroupData;
 

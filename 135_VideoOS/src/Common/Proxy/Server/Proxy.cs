@@ -1,5 +1,8 @@
 namespace VideoOS.Common.Proxy.Server
 {
+    using AlertsGetAroundWithSpanCompletedEventArgs = VideoOS.Common.Proxy.Server.WCF.AlertsGetAroundWithSpanCompletedEventArgs;
+    using GetConfigurationCompletedEventArgs = VideoOS.Common.Proxy.Server.WCF.GetConfigurationCompletedEventArgs;
+    using GetCustomSettingDataGlobalCompletedEventArgs = VideoOS.Common.Proxy.Server.WCF.GetCustomSettingDataGlobalCompletedEventArgs;
 	/// <summary>
 	/// Event generator describes which kind of type which generates the event. The difference between Device and External is respectivly internal and user invoked events.
 	/// </summary>

@@ -9,6 +9,14 @@ using VideoOS.Common;
 
 namespace VideoOS.Common.Proxy.Server
 {
+    using CreatePresetCompletedEventArgs = VideoOS.Common.Proxy.Server.WCF.CreatePresetCompletedEventArgs;
+    using DeviceDisabledInfo = VideoOS.Common.Proxy.Server.WCF.DeviceDisabledInfo;
+    using HardwareInfo = VideoOS.Common.Proxy.Server.WCF.HardwareInfo;
+    using IsOnlineCompletedEventArgs = VideoOS.Common.Proxy.Server.WCF.IsOnlineCompletedEventArgs;
+    using MarkedDataReference = VideoOS.Common.Proxy.Server.WCF.MarkedDataReference;
+    using PresetInfo = VideoOS.Common.Proxy.Server.WCF.PresetInfo;
+    using RecorderInfo = VideoOS.Common.Proxy.Server.WCF.RecorderInfo;
+    using SystemLicenseInfo = VideoOS.Common.Proxy.Server.WCF.SystemLicenseInfo;
     [GeneratedCodeAttribute("wsdl", "4.6.1055.0")]
     public delegate void GetSystemLicenseInfoCompletedEventHandler(object sender, GetSystemLicenseInfoCompletedEventArgs e);
     

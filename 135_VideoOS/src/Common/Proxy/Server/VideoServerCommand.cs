@@ -11,6 +11,17 @@ using System.Globalization;
 
 namespace VideoOS.Common.Proxy.Server
 {
+    using GetCustomSettingDataUserCompletedEventArgs = VideoOS.Common.Proxy.Server.WCF.GetCustomSettingDataUserCompletedEventArgs;
+    using GetSmartClientVersionCompletedEventArgs = VideoOS.Common.Proxy.Server.WCF.GetSmartClientVersionCompletedEventArgs;
+    using GetVersionCompletedEventArgs = VideoOS.Common.Proxy.Server.WCF.GetVersionCompletedEventArgs;
+    using GetViewGroupDataCompletedEventArgs = VideoOS.Common.Proxy.Server.WCF.GetViewGroupDataCompletedEventArgs;
+    using GetViewGroupsCompletedEventArgs = VideoOS.Common.Proxy.Server.WCF.GetViewGroupsCompletedEventArgs;
+    using LoginCompletedEventArgs = VideoOS.Common.Proxy.Server.WCF.LoginCompletedEventArgs;
+    using QueryChangesCompletedEventArgs = VideoOS.Common.Proxy.Server.WCF.QueryChangesCompletedEventArgs;
+    using QueryRecorderInfoCompletedEventArgs = VideoOS.Common.Proxy.Server.WCF.QueryRecorderInfoCompletedEventArgs;
+    using SetCustomSettingDataGlobalCompletedEventArgs = VideoOS.Common.Proxy.Server.WCF.SetCustomSettingDataGlobalCompletedEventArgs;
+    using SetCustomSettingDataUserCompletedEventArgs = VideoOS.Common.Proxy.Server.WCF.SetCustomSettingDataUserCompletedEventArgs;
+    using SetViewGroupDataCompletedEventArgs = VideoOS.Common.Proxy.Server.WCF.SetViewGroupDataCompletedEventArgs;
 	[GeneratedCodeAttribute("wsdl", "2.0.50727.1432")]
 	public delegate void GetCustomSettingDataUserCompletedEventHandler(object sender, GetCustomSettingDataUserCompletedEventArgs e);
 	[GeneratedCodeAttribute("wsdl", "2.0.50727.1432")]

@@ -15,22 +15,20 @@ using VideoOS.Shared.ServerAPI.Interface.ProductUpdateApi.Universal;
 using VideoOS.Shared.ServerAPI.Interface.ServerAPI.Universal.FederatedArchive;
 using VideoOS.Shared.ServerAPI.Universal;
 using VideoOS.Shared.ServerAPI.WCF.Interface.Proxy;
-using GetArchivedSequencesResult = VideoOS.Shared.ServerAPI.WCF.Interface.GetArchivedSequencesResult;
 using IPTZArgs = VideoOS.RemoteClient.Common.Drivers.IPTZArgs;
 using IPTZPairBoolean = VideoOS.Shared.ServerAPI.Interface.IPTZPairBoolean;
 using IPTZPairDouble = VideoOS.Shared.ServerAPI.Interface.IPTZPairDouble;
-using ISequenceGetDataResult = VideoOS.Shared.ServerAPI.Interface.ISequenceGetDataResult;
 using ITimeDuration = VideoOS.Shared.ServerAPI.Interface.ITimeDuration;
-using MediaDeviceType = VideoOS.Shared.ServerAPI.CommandService.MediaDeviceType;
+using MediaDeviceType = VideoOS.Shared.ServerAPI.MediaDeviceType;
 using PTZArgs = VideoOS.RemoteClient.Common.Drivers.PTZArgs;
 using PTZPairBoolean = VideoOS.RemoteClient.Common.Drivers.PTZPairBoolean;
 using PTZPairDouble = VideoOS.RemoteClient.Common.Drivers.PTZPairDouble;
-using SequenceInfo = VideoOS.Shared.ServerAPI.WCF.Interface.SequenceInfo;
 using TimeDuration = VideoOS.Common.Proxy.Server.WCF.TimeDuration;
 
 
 namespace VideoOS.Shared.ServerAPI.CommandService.Legacy
 {
+    using ViewItemInfo = VideoOS.Common.SharedComponent.ViewItemInfo;
     using ICommandService = VideoOS.Shared.ServerAPI.Interface.ICommandService;
     using IAsyncCompletedEventArgs = VideoOS.Shared.ServerAPI.WCF.Interface.IAsyncCompletedEventArgs;
 

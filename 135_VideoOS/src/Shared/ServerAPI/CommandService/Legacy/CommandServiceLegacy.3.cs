@@ -13,7 +13,7 @@ namespace VideoOS.Shared.ServerAPI.CommandService.Legacy
     /// Abstract class containing generic implementation for legacy API.
     /// Abstract implementation thta calls methods for the actual calling process, to be implemented in derived classes.
     /// </summary>
-    public abstract partial class CommandServiceLegacy : ServerAPI.Interface.ICommandService, ICommandServiceCustomSettings, IDisposable, ICommandAPIExceptionConverter
+    public abstract partial class CommandServiceLegacy : ICommandService, ICommandServiceCustomSettings, IDisposable, ICommandAPIExceptionConverter
     {
         #region ICommandService implementation - VIEW METHODS
 

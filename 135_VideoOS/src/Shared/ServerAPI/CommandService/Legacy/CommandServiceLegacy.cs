@@ -84,7 +84,6 @@ namespace VideoOS.Shared.ServerAPI.CommandService.Legacy {
         /// </summary>
         private object _loginInfoLock = new object();
         private Guid _loginInstanceId = Guid.NewGuid();
-        protected IServerService _serverService;
         private int _protocolVersion = -1;
         private IServiceRegistration _serviceRegistrationService;
         private ILoginInfo _loginInfo;

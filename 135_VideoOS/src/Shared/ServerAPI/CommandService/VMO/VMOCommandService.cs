@@ -288,11 +288,11 @@ namespace VideoOS.Shared.ServerAPI.CommandService.VMO
         /// <exception cref="ClientAuthException">Thrown if the client is not authenticated.</exception>
         /// <exception cref="CommandAPIIOException">Thrown if there is a problem communicating with the VMS.</exception>
         /// <exception cref="CommandAPIVMOEntityNotFoundException">Thrown if a VMO exception is thrown by the VMS.</exception>
-        public override Task<List<Data.VideoWall.VideoWall>> GetVideoWallsAsync(CancellationToken cancellationToken)
+        public override Task<List<VideoOS.RemoteClient.Data.VideoWall.VideoWall>> GetVideoWallsAsync(CancellationToken cancellationToken)
         {
             // Wrapped in a completed task because the facade call is synchronous. The cancellation
             // token is not observed.
-            if (!_isloggedIn) return Task.FromResult<List<Data.VideoWall.VideoWall>>(null);
+            if (!_isloggedIn) return Task.FromResult<List<VideoOS.RemoteClient.Data.VideoWall.VideoWall>>(null);
 
             try 
             {
@@ -306,7 +306,7 @@ namespace VideoOS.Shared.ServerAPI.CommandService.VMO
                 if (e is FeatureNotInstalledException)
                 {
                     Trace.WriteLine("Feature is not installed. Exception: " + e.ToString());
-                    return Task.FromResult<List<Data.VideoWall.VideoWall>>(null);
+                    return Task.FromResult<List<VideoOS.RemoteClient.Data.VideoWall.VideoWall>>(null);
                 }
 
                 // The full exception text, including the stack, is logged here, where the other
@@ -401,9 +401,9 @@ namespace VideoOS.Shared.ServerAPI.CommandService.VMO
         /// <exception cref="ClientAuthException">Thrown if the client is not authenticated.</exception>
         /// <exception cref="CommandAPIIOException">Thrown if there is a problem communicating with the VMS.</exception>
         /// <exception cref="CommandAPIVMOEntityNotFoundException">Thrown if a VMO exception is thrown by the VMS.</exception>
-        public override Task<Data.VideoWall.VideoWall> GetVideoWallAsync(Guid id, CancellationToken cancellationToken)
+        public override Task<VideoOS.RemoteClient.Data.VideoWall.VideoWall> GetVideoWallAsync(Guid id, CancellationToken cancellationToken)
         {
-            if (!_isloggedIn) return Task.FromResult<Data.VideoWall.VideoWall>(null);
+            if (!_isloggedIn) return Task.FromResult<VideoOS.RemoteClient.Data.VideoWall.VideoWall>(null);
 
             try
             {
@@ -432,7 +432,7 @@ namespace VideoOS.Shared.ServerAPI.CommandService.VMO
         /// <exception cref="CommandAPIIOException">Thrown if there is a problem communicating with the VMS.</exception>
         /// <exception cref="CommandAPIVMOEntityNotFoundException">Thrown if a VMO exception is thrown by the VMS.</exception>
         /// In VMO CommandService, a VideoWall can have more than one monitors. A Monitor has same properties as VideoWall.
-        public override Task UpdateVideoWallAsync(Data.VideoWall.VideoWall videoWall, CancellationToken cancellationToken)
+        public override Task UpdateVideoWallAsync(VideoOS.RemoteClient.Data.VideoWall.VideoWall videoWall, CancellationToken cancellationToken)
         {
             if (!_isloggedIn) return Task.CompletedTask;
 
@@ -548,7 +548,7 @@ namespace VideoOS.Shared.ServerAPI.CommandService.VMO
         /// <exception cref="ClientAuthException">Thrown if the client is not authenticated.</exception>
         /// <exception cref="CommandAPIIOException">Thrown if there is a problem communicating with the VMS.</exception>
         /// <exception cref="CommandAPIVMOEntityNotFoundException">Thrown if a VMO exception is thrown by the VMS.</exception>
-        public override Task<VideoOS.RemoteClient.Data.VideoWall.Preset> GetVideoWallPresetAsync(Data.VideoWall.VideoWall videoWall,
+        public override Task<VideoOS.RemoteClient.Data.VideoWall.Preset> GetVideoWallPresetAsync(VideoOS.RemoteClient.Data.VideoWall.VideoWall videoWall,
             Guid presetId,
             CancellationToken cancellationToken)
         {
