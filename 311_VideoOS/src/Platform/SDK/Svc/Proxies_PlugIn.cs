@@ -444,6 +444,9 @@ namespace VideoOS.Platform.SDK.Interface
     public interface IHardwareInfo
     {
         /// <remarks/>
+        System.DateTime LastModified { get; set; }
+
+        /// <remarks/>
         System.Guid HardwareId
         {
             get;
