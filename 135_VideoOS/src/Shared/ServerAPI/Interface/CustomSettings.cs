@@ -1,5 +1,7 @@
 namespace VideoOS.Shared.ServerAPI.Interface
 {
+    using ISetCustomSettingDataGlobalCompletedEventArgs = VideoOS.Shared.ServerAPI.WCF.Interface.ISetCustomSettingDataGlobalCompletedEventArgs;
+    using ISetCustomSettingDataUserCompletedEventArgs = VideoOS.Shared.ServerAPI.WCF.Interface.ISetCustomSettingDataUserCompletedEventArgs;
     using System;
 
     #region Set Event Handler

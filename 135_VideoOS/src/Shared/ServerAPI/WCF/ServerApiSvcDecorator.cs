@@ -19,6 +19,8 @@ using VideoOS.Utilities.Validation;
 
 namespace VideoOS.Shared.ServerAPI.WCF
 {
+    using SetCustomSettingResultType = VideoOS.Shared.ServerAPI.WCF.Interface.SetCustomSettingResultType;
+    using SortOrderOption = VideoOS.Shared.ServerAPI.WCF.Interface.SortOrderOption;
     // The WCF decorator implements the WCF IServerService: its delegates, results and enums are the
     // WCF interface's (the SOAP-side copies in VideoOS.Shared.ServerAPI.Interface have the same names).
     using AuthorizationActionType = VideoOS.Shared.ServerAPI.WCF.Interface.AuthorizationActionType;
@@ -3194,6 +3196,12 @@ namespace VideoOS.Shared.ServerAPI.WCF
         /// <param name="token">The authentication key.</param>
         /// <param name="viewGroupId">The viewGroup identifier.</param>
         /// <returns>The viewGroup data.</returns>
+        public VideoOS.Common.Proxy.Server.WCF.SetViewGroupDataResultType SetViewGroupData(string token, Guid viewGroupId, IViewGroupData viewGroupdata)
+        {
+            var data = ConvertToWcf(viewGroupdata);
+            return CallWithRetry(client => client.SetViewGroupData(token, viewGroupId, data));
+        }
+
         public IViewGroup GetViewGroupData(string token, Guid viewGroupId)
         {
             // The retry covers only the server call. Converting the result, including XML parsing,
@@ -3509,6 +3517,16 @@ namespace VideoOS.Shared.ServerAPI.WCF
             result.ViewGroupInfo = ConvertFromWcf(viewGroup.ViewGroupInfo);
 
             return result;
+        }
+
+        private static VideoOS.Common.Proxy.Server.WCF.ViewGroupInternalData ConvertToWcf(IViewGroupData viewGroupData)
+        {
+            return new VideoOS.Common.Proxy.Server.WCF.ViewGroupInternalData
+            {
+                DataVersion = viewGroupData.DataVersion,
+                XmlVersion = viewGroupData.XmlVersion,
+                ViewGroupDataXml = viewGroupData.ViewGroupDataXml?.OuterXml
+            };
         }
 
         private static IViewGroupData ConvertFromWcf(VideoOS.Common.Proxy.Server.WCF.ViewGroupInternalData viewGroupData)

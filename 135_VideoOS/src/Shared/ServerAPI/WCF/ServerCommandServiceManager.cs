@@ -11,6 +11,7 @@ using VideoOS.Utilities.Validation;
 
 namespace VideoOS.Shared.ServerAPI.WCF
 {
+    using ServiceEndpoint = System.ServiceModel.Description.ServiceEndpoint;
     /// <summary>
     /// WebServiceManager for ServerCommand
     /// </summary>

@@ -116,7 +116,7 @@ namespace VideoOS.Shared.ServerAPI.WCF.Interface
 
         IMarkedData MarkedData { get; set; }
 
-        ResultStatus Status { get; }
+        ResultStatus Status { get; set; }
 
         IWarningDevice[] WarningDevices { get; set; }
     }
