@@ -54,7 +54,6 @@ using VideoOS.WebService.Common;
 using VideoOS.LogServer.Communication;
 using VideoOS.Management.Utilities;
 using VideoOS.Common.Crypto;
-using VideoOS.Common.Integration.Data.Settings;
 using VideoOS.Common.Telemetry;
 using VideoOS.Common.Integration.AlarmEngine.Services;
 using VideoOS.Common.Integration.AlarmEngine.Services.Local;
@@ -65,7 +64,6 @@ using VideoOS.Server.Configuration;
 using VideoOS.Server.ConfigurationAPI;
 using VideoOS.Server.CommandHandler;
 using VideoOS.Server.SystemMonitoringSNMP.System.Snmp.Security;
-using VideoOS.Common.Integration.Data.FileStorage;
 using VideoOS.Server.IntegrationLogic;
 using VideoOS.Common.Integration.Configuration;
 using VideoOS.Common.Interfaces;
@@ -102,7 +100,6 @@ using VideoOS.Server.Configuration.Integration.Data.LocalOnly;
 using VideoOS.Server.IntegrationLogic.EvidenceLocks;
 using VideoOS.Server.Configuration.Integration.Data.DRARIVELSearch;
 using VideoOS.Utilities.Database;
-using SNMPBDGE;
 
 namespace VideoOS.Server
 {

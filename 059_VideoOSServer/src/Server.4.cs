@@ -33,7 +33,6 @@ using VideoOS.SmartConnect;
 using VideoOS.Utilities.Database;
 using VideoOS.Vms.Rules.UserDefinedEventsPlugin.RecorderManager;
 using static VideoOS.Server.DataComponents.ConfigurationDataManager;
-using ExportDeviceInfo = VideoOS.Common.Integration.SyncPackage.ExportDeviceInfo;
 
 namespace VideoOS.Server
 {

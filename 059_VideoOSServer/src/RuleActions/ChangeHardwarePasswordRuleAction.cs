@@ -12,7 +12,6 @@ using VideoOS.Rules.Adapters.Services;
 using VideoOS.Rules.Interfaces;
 using VideoOS.Server.DataComponents.ConfigurationObjects;
 using VideoOS.Utilities.Database;
-using VmoEnvironment = VideoOS.Management.VmoClient.Environment;
 using VideoOS.Common.Integration.Logging;
 
 namespace VideoOS.Server.RuleActions
