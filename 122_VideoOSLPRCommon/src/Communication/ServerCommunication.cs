@@ -13,6 +13,8 @@ using VideoOS.LPR.Common.Communication.VideoSources;
 using VideoOS.LPR.Common.Utils;
 using VideoOS.LPR.Common.WCF.DataContracts;
 using VideoOS.Platform;
+using GetVideoSourcesParams = VideoOS.LPR.Common.Communication.VideoSources.GetVideoSourcesParams;
+using SearchGroup = VideoOS.EventServer.Communication.AlarmClient.SearchGroup;
 
 namespace VideoOS.LPR.Common.Communication
 {

@@ -14,6 +14,8 @@ using VideoOS.LPR.Common.WCF.Client;
 using VideoOS.LPR.Common.WCF.DataContracts;
 using VideoOS.Platform;
 using msEventLine = VideoOS.Platform.Proxy.Alarm.EventLine;
+using GetVideoSourcesParams = VideoOS.LPR.Common.WCF.DataContracts.GetVideoSourcesParams;
+using SearchGroup = VideoOS.EventServer.Communication.AlarmClient.SearchGroup;
 
 namespace VideoOS.LPR.Common.Communication
 {
@@ -410,6 +412,28 @@ namespace VideoOS.LPR.Common.Communication
                     _licensePlateStylesTimer.Start();
                 }
             }
+        }
+
+        /// <summary>
+        /// The number of this site's events that match the search group.
+        /// </summary>
+        public async Task<int> GetLicensePlateEventCountAsync(SearchGroup searchGroup)
+        {
+            GetEventCountResp resp = await Task<GetEventCountResp>.Factory.FromAsync(_alarmClient.BeginGetEventCount, _alarmClient.EndGetEventCount,
+                new GetEventCountParams { SearchGroup = searchGroup }, null).ConfigureAwait(false);
+            return resp.Count;
+        }
+
+        /// <summary>
+        /// One page of this site's events for the search, as license plate events of this site; a
+        /// failed search gives a result flagged ErrorOccurred.
+        /// </summary>
+        public async Task<GetLicensePlateEventsResult> GetLicensePlateEventsAsync(SearchInfo searchInfo)
+        {
+            SearchResult searchResult = await SearchLPREvents(searchInfo).ConfigureAwait(false);
+            if (searchResult.IsFaulted)
+                return new GetLicensePlateEventsResult(SiteId, null, true);
+            return new GetLicensePlateEventsResult(SiteId, searchResult.Result?.Select(line => new LicensePlateEvent(line, null, null, null)), false);
         }
 
 #pragma warning disable VSSP_11 // VSSP_11: Make this method async (or start task within it) and use await

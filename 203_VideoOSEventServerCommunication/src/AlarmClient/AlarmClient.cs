@@ -454,6 +454,15 @@ namespace VideoOS.EventServer.Communication.AlarmClient
         public abstract IAsyncResult BeginGetEventLines2(GetEventLines2Params parameters, AsyncCallback callback, Object asyncState);
         public abstract GetEventLines2Resp EndGetEventLines2(IAsyncResult result);
 
+        /// <summary>
+        /// BeginGetEventLines2 and EndGetEventLines2 as a task. The site's id is the id of the
+        /// event server that this client calls.
+        /// </summary>
+        public System.Threading.Tasks.Task<GetEventLines2Resp> GetEventLines2Async(Guid siteId, GetEventLines2Params parameters)
+        {
+            return System.Threading.Tasks.Task<GetEventLines2Resp>.Factory.FromAsync(BeginGetEventLines2, EndGetEventLines2, parameters, null);
+        }
+
         public delegate void GetStatisticsHandler(int requestId, Statistic[] statistics);
         public event GetStatisticsHandler GetStatisticsEvent;
         private void FireGetStatistics(int requestId, Statistic[] statistics)

@@ -21,6 +21,21 @@ namespace VideoOS.LPR.Common.Communication.Info
         public int PageSize;
 
         /// <summary>
+        /// The event server's search for this page of events.
+        /// </summary>
+        public GetEventLines2Params GetSearchEventLines()
+        {
+            return new GetEventLines2Params
+            {
+                SearchGroup = SearchGroup,
+                SearchOrders = SearchOrders,
+                SearchId = SearchId,
+                Page = Page,
+                PageSize = PageSize
+            };
+        }
+
+        /// <summary>
         /// Example: two elements joined by AND, sorted by time descending, give "( Number = AB12
         /// AND Source = Cam1 )  ORDER BY  Time  DESC ".
         /// </summary>
@@ -125,11 +140,11 @@ namespace VideoOS.LPR.Common.Communication.Info
                     return " < ";
                 case SearchOperator.GreaterThan:
                     return " > ";
-                // StartsWith and ContainsWith both render as LIKE, so the audit text does not tell
+                // BeginsWith and Contains both render as LIKE, so the audit text does not tell
                 // them apart.
-                case SearchOperator.StartsWith:
+                case SearchOperator.BeginsWith:
                     return " LIKE ";
-                case SearchOperator.ContainsWith:
+                case SearchOperator.Contains:
                     return " LIKE ";
                 // An unknown operator renders as nothing, so target and value run together.
                 default:
