@@ -168,6 +168,14 @@ namespace VideoOS.Common.Integration
         Recording = 1,
         Motion = 2,
         Signature = 3,
+        /// <summary>
+        /// The older name of Media.
+        /// </summary>
+        Data = Media,
+        /// <summary>
+        /// The time stamps (and sequence numbers) of the media.
+        /// </summary>
+        TimeStamp = 4,
     }
 
     /// <summary>
@@ -185,6 +193,26 @@ namespace VideoOS.Common.Integration
         Motion = 7,
         MotionSpecific = 8,
         MotionLevel = 9,
+        /// <summary>
+        /// The older name of AtOrAfter (the ICP driver's browser).
+        /// </summary>
+        DateTimeFallForward = AtOrAfter,
+        /// <summary>
+        /// The older name of AtOrBefore.
+        /// </summary>
+        DateTimeFallBackwards = AtOrBefore,
+        /// <summary>
+        /// The next backup mark of the remote system's recordings.
+        /// </summary>
+        BackupMark = 10,
+        /// <summary>
+        /// The start of the next recorded sequence.
+        /// </summary>
+        Sequence = 11,
+        /// <summary>
+        /// The next event mark of the remote system's recordings.
+        /// </summary>
+        EventMark = 12,
     }
 
     /// <summary>

@@ -28,7 +28,11 @@ namespace VideoOS.IO.Drivers
             Reconnecting,
             Starting,
             ShutDownFinished,
-            Closed
+            Closed,
+            /// <summary>
+            /// The older name of FeedStarted (the ICP driver's speaker).
+            /// </summary>
+            Running = FeedStarted
         }
 
         /// <summary>

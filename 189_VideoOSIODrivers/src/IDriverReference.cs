@@ -22,6 +22,16 @@ namespace VideoOS.IO.Drivers
         /// Also when error, user name and password are empty
         /// </summary>
         Error = 2,
+
+        /// <summary>
+        /// The older name of MatchFound (the ICP driver's detection).
+        /// </summary>
+        Ok = MatchFound,
+
+        /// <summary>
+        /// The older name of NoMatchFound.
+        /// </summary>
+        ItemNotFound = NoMatchFound,
     }
 
     /// <summary>

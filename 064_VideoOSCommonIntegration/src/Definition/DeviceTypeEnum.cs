@@ -16,5 +16,6 @@ namespace VideoOS.Common.Integration.Definition
         Speaker = AudioOutput,
         InputUnit = Input,
         RelayOutput = Output,
+        SpeakerChannel = AudioOutput,
     }
 }

@@ -10,7 +10,9 @@ namespace VideoOS.Common.Integration.Drivers
         Recording,
         Motion,
         Sequence,
-        TimeEvidence
+        TimeEvidence,
+        RequestSequenceData = Recording,
+        RequestSequenceMotion = Motion
     }
 
     /// <summary>

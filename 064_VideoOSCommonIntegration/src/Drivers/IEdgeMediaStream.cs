@@ -70,7 +70,22 @@ namespace VideoOS.Common.Integration.Drivers
         /// <summary>
         /// None of the data asked for was retrieved.
         /// </summary>
-        None
+        None,
+
+        /// <summary>
+        /// A new recorded segment starts with this frame.
+        /// </summary>
+        SegmentStart,
+
+        /// <summary>
+        /// The device has not answered yet; ask again.
+        /// </summary>
+        Pending,
+
+        /// <summary>
+        /// More data may follow; check back for more.
+        /// </summary>
+        CheckBackForMore
     }
 
     /// <summary>
@@ -96,6 +111,16 @@ namespace VideoOS.Common.Integration.Drivers
         /// <summary>
         /// The stream failed.
         /// </summary>
-        Failed
+        Failed,
+
+        /// <summary>
+        /// No stream is there to report on.
+        /// </summary>
+        NotAvailable,
+
+        /// <summary>
+        /// The stream is set up and waits for its feed to start.
+        /// </summary>
+        Ready
     }
 }

@@ -1550,6 +1550,12 @@ namespace VideoOS.Common.Integration.Definition.Schema {
     /// <remarks/>
     [System.Xml.Serialization.XmlAttributeAttribute()]
     public string dynamic { get; set; }
+
+    /// <summary>The event's reference id as a Guid.</summary>
+    public System.Guid GetReferenceGuid()
+    {
+      return new System.Guid(referenceid);
+    }
   }
 
   public partial class streamType {

@@ -260,6 +260,8 @@ namespace VideoOS.Common.Integration.Drivers {
         Triggered = 5,
         Inactive = 6,
         Active = 7,
+        // An output that the ICP driver is switching.
+        Changing = 8,
         // The names under which the admin client's live status gives a recorder's reported state.
         IsOn = Activated,
         IsOff = Deactivated,
