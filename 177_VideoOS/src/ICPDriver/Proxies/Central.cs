@@ -5,6 +5,15 @@ using System.Threading;
 
 namespace VideoOS.ICPDriver.Proxies
 {
+    /// <summary>Log-on state of the Central proxy.</summary>
+    public enum ConnectionState
+    {
+        NotLoggedIn,
+        LoggedIn,
+        LogOnFailed,
+        Stopped
+    }
+
     /// <summary>
     /// Client of the remote system's Central event service. It keeps a connection to the service's
     /// port open on a background thread, logs on with the remote system's token and reports the
@@ -13,15 +22,6 @@ namespace VideoOS.ICPDriver.Proxies
     /// </summary>
     public class Central
     {
-        /// <summary>Log-on state of the proxy.</summary>
-        public enum ConnectionState
-        {
-            NotLoggedIn,
-            LoggedIn,
-            LogOnFailed,
-            Stopped
-        }
-
         /// <summary>Connection state reported to the driver.</summary>
         public enum ConnectState
         {

@@ -13,7 +13,7 @@ namespace VideoOS.IO.Drivers
     /// </summary>
     class CentralProxyAgent
     {
-        private Central _proxy;
+        private VideoOS.ICPDriver.Proxies.Central _proxy;
         private IInfoProvider _infoProvider;
 
         /// <summary>
@@ -48,7 +48,7 @@ namespace VideoOS.IO.Drivers
             var logOnSuccessfull = false;
 
             IInfoProvider provider = new OnetimeInfoProvider(uri, userName, password, token);
-            Central proxy = CreateCentralProxy(provider);
+            VideoOS.ICPDriver.Proxies.Central proxy = CreateCentralProxy(provider);
 
             // Start takes the token here, while the instance Start call uses the info provider
             // alone.
@@ -95,13 +95,13 @@ namespace VideoOS.IO.Drivers
             }
         }
 
-        private static Central CreateCentralProxy(IInfoProvider infoProvider)
+        private static VideoOS.ICPDriver.Proxies.Central CreateCentralProxy(IInfoProvider infoProvider)
         {
             var host = infoProvider.Uri.Host;
             var port = FindPortFromRegisteredServices(infoProvider);
             // Connects over plain HTTP on the original host, whatever scheme the configured URI
             // uses.
-            return new Central(new UriBuilder(Uri.UriSchemeHttp, host, port).Uri, infoProvider);
+            return new VideoOS.ICPDriver.Proxies.Central(new UriBuilder(Uri.UriSchemeHttp, host, port).Uri, infoProvider);
         }
 
         private static int FindPortFromRegisteredServices(IInfoProvider infoProvider)

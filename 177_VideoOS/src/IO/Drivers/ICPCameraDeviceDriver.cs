@@ -9,6 +9,7 @@ using VideoOS.Common.Integration.Rule;
 using static VideoOS.ICPDriver.Proxies.Central;
 using VideoOS.ICPDriver.Proxies.Recorder;
 using VideoOS.ICPDriver.Proxies.Server;
+using VideoOS.WebService.Common.ServerCommandService;
 
 namespace VideoOS.IO.Drivers
 {

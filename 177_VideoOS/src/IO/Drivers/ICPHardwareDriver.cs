@@ -10,12 +10,12 @@ using VideoOS.Common.Integration;
 using VideoOS.Common.Integration.Definition;
 using VideoOS.Common.Integration.Definition.Schema;
 using VideoOS.Common.Integration.Drivers;
-using VideoOS.Common.Integration.Drivers.Device;
 using VideoOS.Common.Integration.Rule;
 using VideoOS.ICPDriver.Configuration;
 using static VideoOS.ICPDriver.Proxies.Central;
 using VideoOS.ICPDriver.Proxies.Server;
 using VideoOS.Toolkit;
+using VideoOS.WebService.Common.ServerCommandService;
 
 namespace VideoOS.IO.Drivers
 {

@@ -7,6 +7,7 @@ using VideoOS.ICPDriver.Proxies;
 using static VideoOS.ICPDriver.Proxies.Central;
 using VideoOS.Platform.Primitives;
 using VideoOS.Toolkit;
+using NotSupportedException = System.NotSupportedException;
 
 namespace VideoOS.IO.Drivers
 {
@@ -57,7 +58,7 @@ namespace VideoOS.IO.Drivers
 		{
 			// Only PIR element events are handled; every other device type raised by the parent
 			// hardware driver is ignored here.
-			if (e.Device.DeviceType != Central.DeviceType.PirElement) return;
+			if (e.Device.DeviceType != VideoOS.ICPDriver.Proxies.Central.DeviceType.PirElement) return;
 
 			Guid ePIRDeviceId = new Guid(e.Device.GuidId);
 			// Events are matched by the DeviceID from settings, so several input drivers on one

@@ -9,6 +9,7 @@ using VideoOS.Common.Integration.Configuration;
 using VideoOS.Common.Integration.Definition;
 using VideoOS.Common.Integration.Drivers;
 using VideoOS.Toolkit;
+using NotSupportedException = System.NotSupportedException;
 
 namespace VideoOS.IO.Drivers
 {

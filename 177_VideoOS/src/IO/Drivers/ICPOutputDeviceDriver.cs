@@ -6,6 +6,7 @@ using VideoOS.Common.Integration.Rule;
 using System.Globalization;
 using VideoOS.Common.Integration;
 using VideoOS.ICPDriver.Proxies.Recorder;
+using IOState = VideoOS.Common.Integration.Drivers.IOState;
 using System.Threading.Tasks;
 using System.Threading;
 

@@ -73,6 +73,12 @@ namespace VideoOS.ICPDriver.Proxies.Server
             }
         }
 
+        /// <summary>The PTZ presets of a device of the remote system.</summary>
+        public PresetInfo[] GetPresets(string token, Guid deviceId)
+        {
+            return _client.GetPresets(token, deviceId);
+        }
+
         public void Dispose()
         {
             if (_client.State == CommunicationState.Faulted)
