@@ -13,7 +13,6 @@ using VideoOS.Shared.ServerAPI.Interface;
 using VideoOS.UI.Common.Playback;
 using VideoOS.UI.Common.WPF.VideoPlayer;
 
-using Video = VideoOS.UI.Common.WPF.VideoPlayer.Video;
 
 namespace VideoOS.Common.CommandApi
 {

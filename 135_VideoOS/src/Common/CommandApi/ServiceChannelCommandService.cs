@@ -20,6 +20,7 @@ using MessageReceivedEventArgs = VideoOS.RemoteClient.ServiceChannel.MessageRece
 
 namespace VideoOS.Common.CommandApi
 {
+    using ConfigChangeEnum = VideoOS.SCH.Clients.SmartClient.ConfigChangeEnum;
     /// <summary>
     /// The ServiceChannelCommandService uses the VideoOS.RemoteClient.ServiceChannel.SmartClientClient
     /// to retrieve messages and errors from the server. Events are issued from this service for each received message.
@@ -786,7 +787,7 @@ namespace VideoOS.Common.CommandApi
             {
                 case ConfigChangeEnum.Added:
                     return Action.Added;
-                case ConfigChangeEnum.Removed:
+                case ConfigChangeEnum.Deleted:
                     return Action.Removed;
                 case ConfigChangeEnum.Updated:
                     return Action.Updated;

@@ -3,6 +3,7 @@ using VideoOS.Common.Proxy.Server;
 
 namespace VideoOS.Shared.ServerAPI
 {
+    using AlertTypeInfo = VideoOS.Common.Proxy.Server.WCF.AlertTypeInfo;
     /// <summary>
     /// Represents a specific alert type.
     /// </summary>

@@ -4,6 +4,7 @@ using VideoOS.Common.Proxy.Server;
 
 namespace VideoOS.Shared.ServerAPI
 {
+    using AlertTypeGroupInfo = VideoOS.Common.Proxy.Server.WCF.AlertTypeGroupInfo;
     /// <summary>
     /// Represents a group of alert types in an <see cref="ServerConfiguration"/>.
     /// </summary>

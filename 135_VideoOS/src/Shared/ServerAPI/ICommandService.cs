@@ -14,6 +14,7 @@ using VideoOS.Shared.ServerAPI.Interface;
 
 namespace VideoOS.Shared.ServerAPI
 {
+    using IConfigurationInfo = VideoOS.Shared.ServerAPI.Interface.ServerAPI.IConfigurationInfo;
     using ISystemDashboard = VideoOS.RemoteClient.Common.Interfaces.ISystemDashboard;
     using ISystemDashboardStateSource = VideoOS.RemoteClient.Common.Interfaces.ISystemDashboardStateSource;
     using IPTZArgs = VideoOS.RemoteClient.Common.Drivers.IPTZArgs;

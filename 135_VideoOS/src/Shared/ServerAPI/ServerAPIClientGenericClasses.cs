@@ -10,6 +10,7 @@ using VideoOS.Shared.ServerAPI.Interface;
 
 namespace VideoOS.Shared.ServerAPI
 {
+    using ISmartClientVersion = VideoOS.Shared.ServerAPI.WCF.Interface.ISmartClientVersion;
     #region SmartClientVersion
 
     /// <summary>

@@ -2,7 +2,6 @@ using System;
 
 namespace VideoOS.Common.Proxy.Server
 {
-    using ViewGroupInfo = VideoOS.Common.Proxy.Server.WCF.ViewGroupInfo;
 	/// <summary>
 	/// internal object - do not reference
 	/// </summary>

@@ -1,5 +1,6 @@
 namespace VideoOS.Shared.ServerAPI.Interface
 {
+    using IGroupInfo = VideoOS.Shared.ServerAPI.Interface.ServerAPI.IGroupInfo;
 	/// <summary>
 	/// Groups nest through AlertTypeGroups; either array may be null.
 	/// </summary>

@@ -2,6 +2,7 @@ using VideoOS.Diagnostics.Logging;
 
 namespace VideoOS.Shared.ServerAPI.Interface
 {
+    using IServerOption = VideoOS.Shared.ServerAPI.Interface.ServerAPI.IServerOption;
     public static class ServerOptionUtility
     {
         /// <summary>
