@@ -1,19 +1,20 @@
 // Stand-in for Microsoft.Xaml.Behaviors: the base of a behavior that is attached to one element
-// (103's numeric text box and repeat button behaviors derive from it).
+// (103's numeric text box and repeat button behaviors, 066's grid paging and 155's decimal text box
+// behaviors derive from it).
 using System.Windows;
 
 namespace Microsoft.Xaml.Behaviors
 {
     /// <summary>
-    /// A behavior of elements of type <typeparamref name="T"/>: it hooks the element when attached and unhooks it when detached.
+    /// A behavior: it hooks the element it is attached to and unhooks it when detached.
     /// </summary>
-    public abstract class Behavior<T> : DependencyObject where T : DependencyObject
+    public abstract class Behavior : DependencyObject
     {
-        protected T AssociatedObject { get; private set; }
+        protected DependencyObject AssociatedObject { get; private set; }
 
         public void Attach(DependencyObject dependencyObject)
         {
-            AssociatedObject = (T)dependencyObject;
+            AssociatedObject = dependencyObject;
             OnAttached();
         }
 
@@ -30,5 +31,13 @@ namespace Microsoft.Xaml.Behaviors
         protected virtual void OnDetaching()
         {
         }
+    }
+
+    /// <summary>
+    /// A behavior of elements of type <typeparamref name="T"/>.
+    /// </summary>
+    public abstract class Behavior<T> : Behavior where T : DependencyObject
+    {
+        protected new T AssociatedObject => (T)base.AssociatedObject;
     }
 }

@@ -16,6 +16,7 @@ using VideoOS.Platform.Search;
 using VideoOS.Platform.Search.FilterConfigurations;
 using VideoOS.Platform.Search.FilterCategories;
 using VideoOS.Platform.Search.SearchFilters;
+using ColorBuckets = VideoOS.MetadataSearch.Plugin.Search.ColorHandling.ColorBuckets;
 
 namespace VideoOS.MetadataSearch.Plugin.SearchAgent
 {
@@ -123,7 +124,8 @@ namespace VideoOS.MetadataSearch.Plugin.SearchAgent
                             StepSize = 1,
                             RangeMin = 0,
                             RangeMax = 250
-                        });
+                        },
+                        false);
 
                     // The second argument is passed as 1, the same value as the slider step.
                     var filterValueProvider = new RangeFilterValueProvider(heightFilter, 1);

@@ -1,6 +1,5 @@
 using System.Drawing;
 using System.Windows.Media;
-using VideoOS.MetadataSearch.Common.Data;
 
 namespace VideoOS.MetadataSearch.Plugin.Search.ColorHandling
 {

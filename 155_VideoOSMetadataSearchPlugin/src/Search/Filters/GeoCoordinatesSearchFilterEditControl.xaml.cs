@@ -124,9 +124,9 @@ namespace VideoOS.MetadataSearch.Plugin.Search.Filters
         /// <summary>
         /// Only the upper end of the range is used as the distance; the low end is ignored.
         /// </summary>
-        private void DistanceSelector_RangeChanged(object sender, VideoOS.UI.Common.WPF.RangeSelector.RangeChangedEventArgs e)
+        private void DistanceSelector_RangeChanged(object sender, VideoOS.Platform.Search.Controls.Criteria.RangeChangedEventArgs e)
         {
-            Edit(() => GeoCoordinatesFilterValue.Distance = e.High);
+            Edit(() => GeoCoordinatesFilterValue.Distance = e.RangeMax);
         }
 
         /// <summary>
