@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Collections.Generic;
 using System.Data;
 
@@ -29,6 +30,17 @@ namespace VideoOS.Common.Integration.Configuration
 		/// </summary>
 		public event EventHandler ChangesRejected;
 
+		/// <summary>
+		/// Raised when a row of the configuration is added, changed or deleted (not while a table
+		/// loads).
+		/// </summary>
+		public event DataRowChangeEventHandler DataChanged;
+
+		/// <summary>
+		/// Raised when saved changes are accepted.
+		/// </summary>
+		public event EventHandler DataSaved;
+
 		public ConfigurationManager(ConfigurationDataSet configurationDataSet)
 			: this(configurationDataSet, new NoDynamicLoadDatasetLoader())
 		{
@@ -48,8 +60,8 @@ namespace VideoOS.Common.Integration.Configuration
 			_configurationDataSetLoader = configurationDataSetLoader ?? throw new ArgumentNullException(nameof(configurationDataSetLoader));
 			foreach (DataTable table in _configurationDataSet.Tables)
 			{
-				table.RowChanged += DataChanged;
-				table.RowDeleted += DataChanged;
+				table.RowChanged += OnRowChanged;
+				table.RowDeleted += OnRowChanged;
 			}
 		}
 
@@ -93,11 +105,15 @@ namespace VideoOS.Common.Integration.Configuration
 			get { return _configurationDataSet.HasChanges(); }
 		}
 
-		private void DataChanged(object sender, DataRowChangeEventArgs e)
+		private void OnRowChanged(object sender, DataRowChangeEventArgs e)
 		{
 			if (!DisableEventHandling && e.Action != DataRowAction.Commit && e.Action != DataRowAction.Rollback)
 			{
 				_isDirty = true;
+			}
+			if (!DisableEventHandling)
+			{
+				DataChanged?.Invoke(sender, e);
 			}
 		}
 
@@ -143,6 +159,7 @@ namespace VideoOS.Common.Integration.Configuration
 			_configurationDataSet.AcceptChanges();
 			_isDirty = false;
 			ChangesAccepted?.Invoke(this, EventArgs.Empty);
+			DataSaved?.Invoke(this, EventArgs.Empty);
 		}
 
 		public void RejectChanges()
@@ -155,6 +172,24 @@ namespace VideoOS.Common.Integration.Configuration
 		public DeviceGroup FindDeviceGroupByDeviceGroupId(Guid deviceGroupId)
 		{
 			return DeviceGroupItems.GetDeviceGroupByDeviceGroupId(deviceGroupId);
+		}
+
+		/// <summary>
+		/// The device of the id, loaded when the configuration loads dynamically; null when none.
+		/// </summary>
+		public Device FindDeviceByDeviceId(Guid deviceId)
+		{
+			return DeviceItems.GetDevicesByDeviceIds(new[] { deviceId }, false).FirstOrDefault();
+		}
+
+		public IPHardware FindHardwareByHardwareId(Guid hardwareId)
+		{
+			return HardwareItems.GetHardwareByHardwareId(hardwareId);
+		}
+
+		public HostedHardware FindHostedHardwareById(int hostedHardwareId)
+		{
+			return HostedHardwareItems.GetHostedHardwareById(hostedHardwareId);
 		}
 
 		private Recorders _recorders;

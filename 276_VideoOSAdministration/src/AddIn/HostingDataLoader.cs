@@ -1,5 +1,4 @@
 using VideoOS.Administration.Client;
-using VideoOS.Administration.Client.StaticApp;
 using VideoOS.Common.Integration.Configuration;
 
 namespace VideoOS.Administration.AddIn
@@ -11,6 +10,9 @@ namespace VideoOS.Administration.AddIn
 	/// </summary>
 	internal class HostingDataLoader : IConfigurationDataSetLoader
 	{
+		// The running admin client's application state.
+		private static App App => StaticApp.App;
+
 		#region IConfigurationDataSetLoader Members
 
 		/// <summary>
@@ -78,6 +80,21 @@ namespace VideoOS.Administration.AddIn
 		}
 
 		ConfigurationDataSet IConfigurationDataSetLoader.GetDevicesByDeviceIds(System.Guid[] deviceIds)
+		{
+			throw new System.NotSupportedException("Do not use this data set for loading the selected entity.");
+		}
+
+		ConfigurationDataSet IConfigurationDataSetLoader.GetLicensesByLicenseIds(System.Guid[] licenseIds)
+		{
+			throw new System.NotSupportedException("Do not use this data set for loading the selected entity.");
+		}
+
+		ConfigurationDataSet IConfigurationDataSetLoader.GetDeviceTracksByDeviceIds(System.Guid[] deviceIds)
+		{
+			throw new System.NotSupportedException("Do not use this data set for loading the selected entity.");
+		}
+
+		ConfigurationDataSet IConfigurationDataSetLoader.GetRecordingStorageDevicesByRecorderId(System.Guid recorderId)
 		{
 			throw new System.NotSupportedException("Do not use this data set for loading the selected entity.");
 		}

@@ -13,6 +13,7 @@ using VideoOS.Common.Integration;
 using VideoOS.Common.Integration.AviConfig;
 using VideoOS.Common.Integration.Command;
 using VideoOS.Common.Integration.Communication;
+using CommunicationException = System.ServiceModel.CommunicationException;
 using VideoOS.Common.Integration.Configuration;
 using VideoOS.Common.Integration.Security;
 using VideoOS.Common.Interfaces;

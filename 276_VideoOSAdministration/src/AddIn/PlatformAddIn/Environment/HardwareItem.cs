@@ -13,6 +13,7 @@ using VideoOS.Platform;
 using VideoOS.Platform.Admin;
 using VideoOS.Platform.UI;
 using Device = VideoOS.Common.Integration.Configuration.Device;
+using HostedHardware = VideoOS.Common.Integration.Configuration.HostedHardware;
 
 namespace VideoOS.Administration.AddIn.PlatformAddIn.Environment
 {

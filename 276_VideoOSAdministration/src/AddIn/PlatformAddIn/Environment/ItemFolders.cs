@@ -11,6 +11,8 @@ using VideoOS.Common.Integration.Configuration;
 using VideoOS.Management.Common;
 using VideoOS.Management.VmoClient;
 using DeviceGroup = VideoOS.Common.Integration.Configuration.DeviceGroup;
+using Device = VideoOS.Common.Integration.Configuration.Device;
+using TimeProfile = VideoOS.Management.VmoClient.TimeProfile;
 using VideoOS.Platform;
 
 namespace VideoOS.Administration.AddIn.PlatformAddIn.Environment
