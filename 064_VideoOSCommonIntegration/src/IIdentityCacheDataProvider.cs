@@ -11,7 +11,7 @@ namespace VideoOS.Common.Integration
         /// <summary>
         /// Reads identity for the given Sid.
         /// </summary>
-        Identity ReadIdentity(string sid);
+        VideoOS.Management.Common.Identity ReadIdentity(string sid);
 
         /// <summary>
         /// Returns list of all group memberships.
