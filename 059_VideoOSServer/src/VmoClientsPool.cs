@@ -7,7 +7,7 @@ using VideoOS.Utilities.Timers;
 
 namespace VideoOS.Server
 {
-	internal sealed partial class VmoClientsPool : IVmoClientFactory, IDisposable
+	internal sealed partial class VmoClientsPool : CommandHandler.IVmoClientFactory, IDisposable
 	{
 		private readonly TimeSpan _keepAliveTimeout;
 		private readonly ILogger _logger;

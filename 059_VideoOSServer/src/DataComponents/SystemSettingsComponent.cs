@@ -1,6 +1,7 @@
 using System.Data.SqlClient;
 using VideoOS.Utilities.Database;
 using VideoOS.Vms.Utilities;
+using SystemSettings = VideoOS.Vms.Utilities.SystemSettings;
 
 namespace VideoOS.Server.DataComponents
 {
