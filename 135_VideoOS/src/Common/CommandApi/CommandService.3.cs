@@ -16,6 +16,7 @@ using VideoOS.UI.Common.WPF.VideoPlayer;
 
 namespace VideoOS.Common.CommandApi
 {
+    using IPTZArgs = VideoOS.RemoteClient.Common.Drivers.IPTZArgs;
     using ILoginInfo = VideoOS.Shared.ServerAPI.WCF.Interface.ILoginInfo;
     using ISetCustomSettingDataGlobalCompletedEventArgs = VideoOS.Shared.ServerAPI.WCF.Interface.ISetCustomSettingDataGlobalCompletedEventArgs;
     using ISetCustomSettingDataUserCompletedEventArgs = VideoOS.Shared.ServerAPI.WCF.Interface.ISetCustomSettingDataUserCompletedEventArgs;
@@ -235,6 +236,14 @@ namespace VideoOS.Common.CommandApi
             return ViewLayoutHelper.CreatePredefinedViewLayoutData();
         }
         #endregion
+
+        /// <summary>
+        /// Without a master/slave hierarchy the structure is this one server.
+        /// </summary>
+        public virtual ServerInfo GetMasterSlaveStructure()
+        {
+            return new ServerInfo(Guid.Empty, string.Empty, ServerUrl, ServerType);
+        }
 
         #region System Dashboard
         /// <summary>

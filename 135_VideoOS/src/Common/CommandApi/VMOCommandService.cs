@@ -19,6 +19,7 @@ using VideoOS.Utilities.Validation;
 
 namespace VideoOS.Common.CommandApi
 {
+    using Preset = VideoOS.RemoteClient.Data.VideoWall.Preset;
     using ISystemDashboard = VideoOS.RemoteClient.Common.Interfaces.ISystemDashboard;
     using ISystemDashboardStateSource = VideoOS.RemoteClient.Common.Interfaces.ISystemDashboardStateSource;
     using Monitor = VideoOS.RemoteClient.Data.VideoWall.Monitor;

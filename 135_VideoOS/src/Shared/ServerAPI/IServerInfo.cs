@@ -22,7 +22,7 @@ namespace VideoOS.Shared.ServerAPI
         Guid Id { get; set; }
         List<IServerInfo> Slaves { get; }
         ServerTypes ServerType { get; }
-        bool MasterSlaveAllowed { get; set; }
+        bool MasterSlaveAllowed { get; }
         int MasterSlaveVersion { get; }
         ServerInfo.ErrorTypes Error { get; set; }
         Dictionary<Guid, IServerInfo> Flatten();

@@ -852,7 +852,7 @@ namespace VideoOS.Shared.ServerAPI.Interface
             DateTime tagTimeFromTime, DateTime tagTimeToTime,
             DateTime retentionExpireFrom, DateTime retentionExpireTo,
             int pageIndex, int pageSize,
-            SortOrderOption sortOrder, bool sortAscending,
+            VideoOS.Shared.ServerAPI.SortOrderOption sortOrder, bool sortAscending,
             object asyncState);
 
         /// <summary> 
@@ -1011,7 +1011,7 @@ namespace VideoOS.Shared.ServerAPI.Interface
         /// <param name="action"></param>
         /// <param name="cancellationToken"></param>
         /// <returns></returns>
-        Task<bool> IsPermittedTimeBasedActionAsync(Guid videoWallId, SmartWallActionPermissionToken action, CancellationToken cancellationToken);
+        Task<bool> IsPermittedTimeBasedActionAsync(Guid videoWallId, VideoOS.Shared.ServerAPI.SmartWallActionPermissionToken action, CancellationToken cancellationToken);
 
         /// <summary>
         /// Get the current configuration
@@ -1526,7 +1526,7 @@ namespace VideoOS.Shared.ServerAPI.Interface
             DateTime tagTimeFromTime, DateTime tagTimeToTime,
             DateTime retentionExpireFrom, DateTime retentionExpireTo,
             int pageIndex, int pageSize,
-            SortOrderOption sortOrder, bool sortAscending);
+            VideoOS.Shared.ServerAPI.SortOrderOption sortOrder, bool sortAscending);
 
         /// <summary>
         /// Sets the value that DualAuthorizationId returns.

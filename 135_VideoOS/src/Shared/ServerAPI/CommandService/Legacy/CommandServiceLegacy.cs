@@ -287,6 +287,49 @@ namespace VideoOS.Shared.ServerAPI.CommandService.Legacy {
             _tokenExpireTimer.Change(Timeout.Infinite, Timeout.Infinite);
         }
 
+        /// <summary>
+        /// Takes over the other command service's connection settings that are set, then
+        /// initializes again.
+        /// </summary>
+        public Task AdaptAsync([NotNull] ICommandService commandService, CancellationToken cancellationToken)
+        {
+            commandService.NullCheck(nameof(commandService));
+            if (!string.IsNullOrWhiteSpace(commandService.DualAuthorizationId))
+            {
+                SetDualAuthorizationId(commandService.DualAuthorizationId);
+            }
+            if (commandService.ServerAddress != null)
+            {
+                ServerAddress = commandService.ServerAddress;
+            }
+            if (commandService.ServerType != ServerTypes.Unknown)
+            {
+                ServerType = commandService.ServerType;
+            }
+            if (commandService.ServerCommandServiceUrl != null)
+            {
+                ServerCommandServiceUrl = commandService.ServerCommandServiceUrl;
+            }
+            if (commandService.ServiceRegistrationServiceUrl != null)
+            {
+                ServiceRegistrationServiceUrl = commandService.ServiceRegistrationServiceUrl;
+            }
+            if (commandService.ApiGatewayServiceBaseUrl != null)
+            {
+                ApiGatewayServiceBaseUrl = commandService.ApiGatewayServiceBaseUrl;
+            }
+            return InitializeAsync(cancellationToken);
+        }
+
+        /// <summary>
+        /// Without a master/slave hierarchy the structure is this one server.
+        /// </summary>
+        public virtual Task<IServerInfo> GetMasterSlaveStructureAsync(CancellationToken cancellationToken)
+        {
+            IServerInfo info = new ServerInfo(Guid.Empty, string.Empty, ServerAddress, ServerType);
+            return Task.FromResult(info);
+        }
+
         public Task InitializeAsync(CancellationToken cancellationToken)
         {
             Reinitialize();

@@ -579,7 +579,7 @@ namespace VideoOS.Shared.ServerAPI.CommandService.VMO
         /// <exception cref="CommandAPIIOException">Thrown if there is a problem communicating with the VMS.</exception>
         /// <exception cref="CommandAPIVMOEntityNotFoundException">Thrown if a VMO exception is thrown by the VMS.</exception>
         public override Task UpdateVideoWallPresetAsync(Guid videoWallId,
-            Preset preset,
+            VideoOS.RemoteClient.Data.VideoWall.Preset preset,
             CancellationToken cancellationToken)
         {
             if (!_isloggedIn) return Task.CompletedTask;

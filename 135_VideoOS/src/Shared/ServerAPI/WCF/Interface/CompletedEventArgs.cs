@@ -82,6 +82,11 @@ namespace VideoOS.Shared.ServerAPI.WCF.Interface
         System.Guid Result { get; }
     }
 
+    public partial interface IGetSystemLicenseInfoCompletedEventArgs : IAsyncCompletedEventArgs
+    {
+        ISystemLicenseInfo Result { get; }
+    }
+
     public partial interface IGetPresetsCompletedEventArgs : IAsyncCompletedEventArgs
     {
         VideoOS.Shared.ServerAPI.Interface.ServerAPI.IPresetInfo[] Result { get; }
