@@ -1,5 +1,6 @@
 using System;
 using System.Drawing;
+using System.Windows.Forms;
 using SELRANO.Calbevia.UI.CustomControl;
 using Xunit;
 
@@ -60,6 +61,53 @@ namespace VideoOS.Tests.SmartDesk
                 preview.Add(picture, "2", "second", false);
 
                 Assert.Equal(new[] { first }, preview.PanelList.ConvertAll(p => p.Tag));
+            }
+        }
+
+        private class PointedFadeButton : FadeButton
+        {
+            public void Enter() { OnMouseEnter(EventArgs.Empty); }
+            public void Press() { OnMouseDown(new MouseEventArgs(MouseButtons.Left, 1, 1, 1, 0)); }
+        }
+
+        private static Bitmap Solid(Color color)
+        {
+            var bitmap = new Bitmap(8, 8);
+            using (var graphics = Graphics.FromImage(bitmap))
+            {
+                graphics.Clear(color);
+            }
+            return bitmap;
+        }
+
+        private static Color Shown(Control control)
+        {
+            using (var shot = new Bitmap(control.Width, control.Height))
+            {
+                control.DrawToBitmap(shot, new Rectangle(0, 0, shot.Width, shot.Height));
+                return shot.GetPixel(2, 2);
+            }
+        }
+
+        // A disabled button shows its disabled image, a pressed one under the pointer its down
+        // image, else its default image.
+        [Fact]
+        public void FadeButtonShowsTheImageOfItsState()
+        {
+            using (var button = new PointedFadeButton { Size = new Size(8, 8) })
+            {
+                button.DefaultImage = Solid(Color.Green);
+                button.HoverImage = Solid(Color.Yellow);
+                button.DownImage = Solid(Color.Blue);
+                button.DisabledImage = Solid(Color.Red);
+
+                Assert.Equal(Color.Green.ToArgb(), Shown(button).ToArgb());
+                button.Press();
+                Assert.Equal(Color.Green.ToArgb(), Shown(button).ToArgb());
+                button.Enter();
+                Assert.Equal(Color.Blue.ToArgb(), Shown(button).ToArgb());
+                button.Enabled = false;
+                Assert.Equal(Color.Red.ToArgb(), Shown(button).ToArgb());
             }
         }
     }
