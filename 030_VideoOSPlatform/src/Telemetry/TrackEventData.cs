@@ -5,7 +5,8 @@ namespace VideoOS.Platform.Telemetry
 {
     /// <summary>
     /// One telemetry event, named after the message or command that was handled, sent through the
-    /// client's telemetry client. A rate-limited event is sent at most once a minute by name.
+    /// client's telemetry client, with what the handler found (info) where given. An event is
+    /// rate-limited unless the caller says otherwise: it is then sent at most once a minute by name.
     /// </summary>
     public class TrackEventData : ITrackData
     {
@@ -15,9 +16,13 @@ namespace VideoOS.Platform.Telemetry
         private readonly string _eventName;
         private readonly Dictionary<string, string> _properties = new Dictionary<string, string>();
 
-        public TrackEventData(string eventName)
+        public TrackEventData(string eventName, string info = null)
         {
             _eventName = eventName;
+            if (info != null)
+            {
+                _properties["Info"] = info;
+            }
         }
 
         void ITrackData.AddProperty(PropertyKeys property, string classFullName)
@@ -30,7 +35,7 @@ namespace VideoOS.Platform.Telemetry
             _properties[PropertyKeys.Deprecated.ToString()] = bool.TrueString;
         }
 
-        public void Send(bool telemetryRateLimited = false)
+        public void Send(bool telemetryRateLimited = true)
         {
             if (telemetryRateLimited)
             {

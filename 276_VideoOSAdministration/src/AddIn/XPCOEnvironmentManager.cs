@@ -189,7 +189,7 @@ namespace VideoOS.Administration.AddIn
                 var tmpPlugins = new List<PluginDefinition>();
                 // A definition whose Init() throws is reported and left out of tmpPlugins. None of
                 // its background, options or tab plug-ins are then collected.
-                foreach (var plugin in PluginManager.GetPluginDefinitions())
+                foreach (PluginDefinition plugin in PluginManager.GetPluginDefinitions())
                 {
                     try
                     {
@@ -709,7 +709,7 @@ namespace VideoOS.Administration.AddIn
                     }
                 }
                 // all PluginDefinition's
-                foreach (var plugin in PluginManager.GetPluginDefinitions())
+                foreach (PluginDefinition plugin in PluginManager.GetPluginDefinitions())
                 {
                     try
                     {
@@ -1302,7 +1302,7 @@ namespace VideoOS.Administration.AddIn
             // first-time setup.
             EnvironmentManager.Instance.LicenseManager.Dirty = false;
 
-            foreach (var plugin in PluginManager.GetPluginDefinitions())
+            foreach (PluginDefinition plugin in PluginManager.GetPluginDefinitions())
             {
                 List<ItemNode> itemNodes = plugin.ItemNodes;
                 if (itemNodes != null)
@@ -1329,7 +1329,7 @@ namespace VideoOS.Administration.AddIn
         /// </summary>
         private void CloseItemManagers()
         {
-            foreach (var plugin in PluginManager.GetPluginDefinitions())
+            foreach (PluginDefinition plugin in PluginManager.GetPluginDefinitions())
             {
                 List<ItemNode> itemNodes = plugin.ItemNodes;
                 if (itemNodes != null)

@@ -105,7 +105,7 @@ namespace VideoOS.Administration.AddIn.PlatformAddIn.Environment
             {
                 return items;
             }
-            foreach (var pluginDefinition in PluginManager.GetPluginDefinitions())
+            foreach (PluginDefinition pluginDefinition in PluginManager.GetPluginDefinitions())
             {
                 if (pluginDefinition.ItemNodes != null)
                 {

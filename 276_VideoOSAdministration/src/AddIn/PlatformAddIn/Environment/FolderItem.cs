@@ -26,7 +26,7 @@ namespace VideoOS.Administration.AddIn.PlatformAddIn.Environment
         {
             if (childSite == null)
             {
-                foreach (var managementServerAddress in StaticApp.App.VmoClient.ManagementServer.Addresses)
+                foreach (VideoOS.Management.VmoClient.Address managementServerAddress in StaticApp.App.VmoClient.ManagementServer.Addresses)
                     Properties["URL_" + managementServerAddress.AddressType] = managementServerAddress.ServerUrl.ToString();
                 Properties["Description"] = StaticApp.App.VmoClient.ManagementServer.Description;
                 FQID = EnvironmentManager.Instance.MasterSite;
@@ -39,7 +39,7 @@ namespace VideoOS.Administration.AddIn.PlatformAddIn.Environment
                 // the first address. With no addresses, the host is empty and the port is 80.
                 var host = "";
                 var port = 80;
-                foreach (var siteAddress in childSite.Addresses)
+                foreach (VideoOS.Management.VmoClient.ReadOnlyAddress siteAddress in childSite.Addresses)
                 {
                     if (siteAddress.AddressType == AddressType.Client || string.IsNullOrEmpty(host))
                     {

@@ -91,7 +91,7 @@ namespace VideoOS.Administration.AddIn.PlatformAddIn.Environment
             {
                 if (_hardware.Devices != null)
                 {
-                    foreach (var dev in _hardware.Devices)
+                    foreach (Device dev in _hardware.Devices)
                     {
                         items.Add(new DeviceItem(dev));
                     }
