@@ -23,7 +23,6 @@ using ReplaceHardwareTaskEvent = VideoOS.Management.Common.Tasks.ReplaceHardware
 using ReplaceHardwareTaskEventCollection = VideoOS.Management.Common.Tasks.ReplaceHardwareTaskEventCollection;
 using ReplaceHardwareTaskResult = VideoOS.Management.Common.Tasks.ReplaceHardwareTaskResult;
 using ReplaceHardwareTaskDevice = VideoOS.Management.Common.Tasks.ReplaceHardwareTaskDevice;
-using ReplaceHardwareTaskPresetStream = VideoOS.Management.Common.Tasks.ReplaceHardwareTaskPresetStream;
 using ReplaceHardwareTaskPtzPreset = VideoOS.Management.Common.Tasks.ReplaceHardwareTaskPtzPreset;
 using ReplaceHardwareTaskStream = VideoOS.Management.Common.Tasks.ReplaceHardwareTaskStream;
 using ReplaceHardwareTaskPatrollingProfile = VideoOS.Management.Common.Tasks.ReplaceHardwareTaskPatrollingProfile;

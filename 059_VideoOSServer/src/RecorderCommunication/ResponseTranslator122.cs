@@ -5,7 +5,6 @@ using VideoOS.Common.Integration;
 using VideoOS.Common.Integration.Command;
 using VideoOS.Common.Integration.Communication;
 
-using MSG = VideoOS.Common.Integration.Messaging;
 
 namespace VideoOS.Server.RecorderCommunication
 {

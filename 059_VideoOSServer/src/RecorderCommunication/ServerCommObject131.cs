@@ -4,8 +4,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.Remoting;
 using System.Runtime.Remoting.Lifetime;
-using GenuineChannels.Exceptions;
-using GenuineChannels.Logging;
 using VideoOS.Common.Integration;
 using VideoOS.Common.Integration.Command;
 using VideoOS.Common.Integration.Communication;
