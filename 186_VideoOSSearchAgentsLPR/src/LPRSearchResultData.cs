@@ -96,7 +96,12 @@ namespace VideoOS.SearchAgents.LPR
 			try
 			{
 				// Waits up to 15 seconds for the event server.
-				c = await _alarmClient.GetEventsAsync(TimeSpan.FromMilliseconds(15000), cancellationToken, EventSource, null);
+				var getEvents = Task<GetEventsResp>.Factory.FromAsync(_alarmClient.BeginGetEvents, _alarmClient.EndGetEvents, new GetEventsParams { EventIds = new[] { Id } }, null);
+				if (await Task.WhenAny(getEvents, Task.Delay(TimeSpan.FromMilliseconds(15000), cancellationToken)) != getEvents)
+				{
+					return null;
+				}
+				c = await getEvents;
 			}
 			catch (System.Net.Sockets.SocketException sx)
 			{
@@ -107,13 +112,13 @@ namespace VideoOS.SearchAgents.LPR
 				return null;
 			}
 
-			if (c?.Events?.AnalyticsEvents == null || c.Events.AnalyticsEvents.Count == 0)
+			if (c?.Events == null || !c.Events.OfType<AnalyticsEvent>().Any())
 			{
 				return null;
 			}
 
 			// If several analytics events use division by EventHeader.ID
-			return c.Events.AnalyticsEvents.FirstOrDefault(e => e.EventHeader.ID == Id);
+			return c.Events.OfType<AnalyticsEvent>().FirstOrDefault(e => e.EventHeader.ID == Id);
 		}
 
 		/// <summary>

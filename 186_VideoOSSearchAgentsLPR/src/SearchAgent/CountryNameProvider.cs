@@ -1,6 +1,6 @@
 using System.Text;
 using VideoOS.LPR.Common;
-using VideoOS.LPR.Plugin.ClientResources;
+using VideoOS.LPR.ClientResources;
 using VideoOS.SearchAgents.LPR.Properties;
 
 namespace VideoOS.SearchAgents.LPR.SearchAgent

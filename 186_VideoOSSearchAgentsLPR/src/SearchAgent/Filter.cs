@@ -41,7 +41,7 @@ namespace VideoOS.SearchAgents.LPR.SearchAgent
 			};
 		}
 
-		public static SearchGroup CreateGroup(LogicalOperator logicalOperator, SearchElement[] searchElements)
+		public static SearchGroup CreateGroup(LogicalOperator logicalOperator, params SearchElement[] searchElements)
 		{
 			return new SearchGroup
 			{
@@ -64,9 +64,9 @@ namespace VideoOS.SearchAgents.LPR.SearchAgent
 			var searchElements = new List<SearchElement>();
 			cameras.ToList().ForEach(camera =>
 			{
-				searchElements.Add(Filter.CreateElement(Target.CameraGuid, SearchOperator.Equals, camera.FQID.ObjectId.ToString()));
+				searchElements.Add(Filter.CreateElement(Target.CameraId, SearchOperator.Equals, camera.FQID.ObjectId.ToString()));
 			});
-			Group = Filter.CreateGroup(LogicalOperator.OR, searchElements.ToArray());
+			Group = Filter.CreateGroup(LogicalOperator.Or, searchElements.ToArray());
 		}
 	}
 
@@ -99,7 +99,7 @@ namespace VideoOS.SearchAgents.LPR.SearchAgent
 			{
 				var group = new SearchGroup
 				{
-					GroupOperator = LogicalOperator.AND,
+					GroupOperator = LogicalOperator.And,
 					SearchGroups = _groups.ToArray()
 				};
 				return group;
@@ -124,12 +124,12 @@ namespace VideoOS.SearchAgents.LPR.SearchAgent
 			countryCodes.ToList().ForEach(
 				countryCode =>
 				{
-					searchElements.Add(Filter.CreateElement(Target.LicensePlateCountryTypeID, SearchOperator.Equals, countryCode));
+					searchElements.Add(Filter.CreateElement(Target.CustomTag, SearchOperator.Equals, countryCode));
 				});
 
 			if (searchElements.Count != 0)
 			{
-				Group = Filter.CreateGroup(LogicalOperator.OR, searchElements.ToArray());
+				Group = Filter.CreateGroup(LogicalOperator.Or, searchElements.ToArray());
 			}
 		}
 	}

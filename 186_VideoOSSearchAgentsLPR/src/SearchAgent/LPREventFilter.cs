@@ -4,7 +4,7 @@ using VideoOS.Platform.Proxy.Alarm;
 namespace VideoOS.SearchAgents.LPR.SearchAgent
 {
     /// <summary>
-    /// Restricts an event search to events whose category equals "LPR Event".
+    /// Restricts an event search to events whose type is "LPR Event".
     /// </summary>
     public class LPREventFilter : IFilter
     {
@@ -13,7 +13,7 @@ namespace VideoOS.SearchAgents.LPR.SearchAgent
         public LPREventFilter()
         {
             Group = Filter.CreateGroup(LogicalOperator.And,
-                Filter.CreateElement(Target.EventCategory,
+                Filter.CreateElement(Target.Type,
                     SearchOperator.Equals,
                     "LPR Event"));
         }

@@ -11,8 +11,6 @@ using VideoOS.Platform.Search;
 using VideoOS.Platform.Search.FilterCategories;
 using VideoOS.Platform.Search.FilterValues;
 using VideoOS.Platform.Search.FilterValues.Standard;
-using VideoOS.Platform.Search.SearchFilters.Standard;
-using VideoOS.Platform.Search.SearchFilters.Standard.TextFilters;
 using VideoOS.SearchAgents.LPR.SearchFilters;
 using static VideoOS.LPR.Common.VehicleProperties.Constants;
 
@@ -72,7 +70,7 @@ namespace VideoOS.SearchAgents.LPR.SearchAgent
                 {
                     new SearchOrder
                     {
-                        Direction = Direction.Desc,
+                        Direction = Direction.Descending,
                         Target = "Type"
                     }
                 }

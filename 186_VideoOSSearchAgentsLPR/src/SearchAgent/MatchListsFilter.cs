@@ -20,7 +20,7 @@ namespace VideoOS.SearchAgents.LPR.SearchAgent
         var searchElements = new List<SearchElement>();
         // One equality test on the event message per list, joined with OR, so an event matches if
         // it belongs to any chosen list.
-        matchLists.ToList().ForEach(matchList => searchElements.Add(Filter.CreateElement(Target.MessageString, SearchOperator.Equals, matchList)));
+        matchLists.ToList().ForEach(matchList => searchElements.Add(Filter.CreateElement(Target.Message, SearchOperator.Equals, matchList)));
         Group = Filter.CreateGroup(LogicalOperator.Or, searchElements.ToArray());
       }
     }

@@ -14,8 +14,8 @@ namespace VideoOS.SearchAgents.LPR.SearchAgent
       if (from != DateTime.MinValue || to != DateTime.MaxValue)
       {
         Group = Filter.CreateGroup(LogicalOperator.And,
-          Filter.CreateElement(Target.EventTime, SearchOperator.GreaterThanOrEquals, from),
-          Filter.CreateElement(Target.EventTime, SearchOperator.SmallerThanOrEquals, to));
+          Filter.CreateElement(Target.Timestamp, SearchOperator.GreaterThan, from),
+          Filter.CreateElement(Target.Timestamp, SearchOperator.LessThan, to));
       }
     }
   }

@@ -25,11 +25,11 @@ namespace VideoOS.SearchAgents.LPR.SearchAgent
           {
             // Quoted text needs an exact plate; bare words need only a substring, e.g. AB "CD 12"
             // gives Contains AB and Equals CD 12.
-            elementList.Add(Filter.CreateElement(Target.LicensePlate, SearchOperator.Equals, inputText));
+            elementList.Add(Filter.CreateElement(Target.ObjectValue, SearchOperator.Equals, inputText));
           }
           else
           {
-            elementList.Add(Filter.CreateElement(Target.LicensePlate, SearchOperator.Contains, inputText));
+            elementList.Add(Filter.CreateElement(Target.ObjectValue, SearchOperator.Contains, inputText));
           }
         }
 

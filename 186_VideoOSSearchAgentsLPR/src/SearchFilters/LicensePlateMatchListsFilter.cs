@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using VideoOS.Common.SearchAgents.SearchFilters;
 using VideoOS.LPR.Common.Communication;
-using VideoOS.LPR.Plugin.ClientResources;
+using VideoOS.LPR.ClientResources;
 using VideoOS.SearchAgents.LPR.Properties;
 
 namespace VideoOS.SearchAgents.LPR.SearchFilters

@@ -2,7 +2,7 @@ using System;
 using System.Windows;
 using System.Windows.Controls;
 using VideoOS.LPR.Common.Communication;
-using VideoOS.LPR.Plugin.ClientResources;
+using VideoOS.LPR.ClientResources;
 using VideoOS.Platform.Search;
 using VideoOS.Platform.Search.FilterValues;
 using VideoOS.SearchAgents.LPR;

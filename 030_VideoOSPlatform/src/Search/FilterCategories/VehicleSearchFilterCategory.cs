@@ -28,6 +28,14 @@ namespace VideoOS.Platform.Search.FilterCategories
         }
 
         /// <summary>
+        /// The vehicle colors by id, each with its name and color.
+        /// </summary>
+        public static IDictionary<Guid, (string name, Color color)> VehicleColorSearchFilterColors
+        {
+            get { return VehicleColorSearchFilter.Colors.ToDictionary(c => c.Item1, c => (c.Item2, c.Item3)); }
+        }
+
+        /// <summary>
         /// Gets the license plate simple name.
         /// </summary>
         public static string LicensePlateSearchFilterName
@@ -235,6 +243,14 @@ namespace VideoOS.Platform.Search.FilterCategories
             : base(name, icon, ResolveSearchFilters(standardSearchFilters, customSearchFilters))
         {
 
+        }
+
+        /// <summary>
+        /// Initializes a new instance of the <see cref="VehicleSearchFilterCategory"/> class with an icon source instead of an icon.
+        /// </summary>
+        public VehicleSearchFilterCategory([NotNull] string name, VideoOS.Platform.UI.Controls.VideoOSIconSourceBase iconSource, StandardSearchFilters standardSearchFilters, IEnumerable<SearchFilter> customSearchFilters)
+            : base(name, iconSource, ResolveSearchFilters(standardSearchFilters, customSearchFilters))
+        {
         }
 
         /// <summary>

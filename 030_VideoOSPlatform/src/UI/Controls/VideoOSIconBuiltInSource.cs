@@ -23,6 +23,7 @@ namespace VideoOS.Platform.UI.Controls
             Chevron_Double_Down_With_Badge_Combined,
             Ellipsis,
             Delete,
+            Cars,
             Recording,
             Motion,
             Bookmarked,
@@ -36,6 +37,7 @@ namespace VideoOS.Platform.UI.Controls
         {
             BuiltIn,
             InformationBackground,
+            Pencil,
             Normal,
             Default
         }
