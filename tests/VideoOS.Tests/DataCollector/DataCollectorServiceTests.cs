@@ -24,7 +24,7 @@ namespace VideoOS.Tests.DataCollector
     /// </summary>
     public class DataCollectorServiceTests
     {
-        private const string CounterPath = @"\Mono Memory\Total Physical Memory";
+        private const string CounterPath = @"\Mono Memory(_Total)\Total Physical Memory";
 
         [Fact]
         public void EngineSamplesTheConfiguredCounterAndSendsTheStateThatTheServersRuleGives()
@@ -113,7 +113,7 @@ namespace VideoOS.Tests.DataCollector
                         new PerformanceCounterConfiguration
                         {
                             SampleFrequency = 1,
-                            CounterInstance = new PerformanceCounterInstance { CategoryName = "Mono Memory", CounterName = "Total Physical Memory", InstanceName = "", CounterDirection = true }
+                            CounterInstance = new PerformanceCounterInstance { CategoryName = "Mono Memory", CounterName = "Total Physical Memory", InstanceName = "_Total", CounterDirection = true }
                         }
                     }
                 };
