@@ -78,6 +78,8 @@ namespace VideoOS.Platform
         /// <summary>Placed under the server configuration.</summary>
         [EnumMember(Value = "4")]
         ServerConfiguration,
+        [EnumMember(Value = "5")]
+        TopLevel,
     }
 
     /// <summary>
@@ -96,5 +98,7 @@ namespace VideoOS.Platform
         /// <summary>User can create new folders of that type.</summary>
         [EnumMember(Value = "2")]
         UserDefined,
+        [EnumMember(Value = "3")]
+        SubFolder,
     }
 }

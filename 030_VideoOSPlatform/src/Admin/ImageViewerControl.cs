@@ -13,6 +13,10 @@ namespace VideoOS.Platform.Admin
         Connected,
         /// <summary>Not connected to image provider.</summary>
         Closed,
+        /// <summary>Between two states, as the admin client's image viewer shows while it connects.</summary>
+        Transition,
+        /// <summary>Images are available from the image provider.</summary>
+        Available,
     }
 
     /// <summary>

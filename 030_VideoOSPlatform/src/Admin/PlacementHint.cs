@@ -52,5 +52,16 @@ namespace VideoOS.Platform.Admin
         /// <summary>Placed at the bottom of its group.</summary>
         [EnumMember(Value = "14")]
         Bottom,
+        // The admin client's own placements of its platform plug-in nodes.
+        [EnumMember(Value = "15")]
+        Internal,
+        [EnumMember(Value = "16")]
+        MaintenanceJobs,
+        [EnumMember(Value = "17")]
+        ServerLogs,
+        [EnumMember(Value = "18")]
+        Top,
+        [EnumMember(Value = "19")]
+        Auto,
     }
 }

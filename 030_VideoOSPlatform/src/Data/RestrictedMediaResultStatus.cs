@@ -35,5 +35,24 @@ namespace VideoOS.Platform.Data
         /// <summary>The user is not authorized.</summary>
         [EnumMember]
         Unauthorized,
+        // The outcomes of a restricted media action as the management server reports them.
+        [EnumMember]
+        ActionCompleted,
+        [EnumMember]
+        RestrictedMediaCouldNotBeFound,
+        [EnumMember]
+        AllOtherDevicesAreRestricted,
+        [EnumMember]
+        DeviceWithHigherPriorityFound,
+        [EnumMember]
+        Fault,
+        [EnumMember]
+        Warning,
+        [EnumMember]
+        RestrictedMediaLiveDoesNotExistForAllDevices,
+        [EnumMember]
+        RestrictedMediaLiveExistsForAllDevices,
+        [EnumMember]
+        RestrictedMediaLiveAlreadyExistsForDevice,
     }
 }

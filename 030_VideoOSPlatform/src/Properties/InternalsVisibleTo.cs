@@ -16,3 +16,6 @@ using System.Runtime.CompilerServices;
 
 // The standalone SDK (311) installs its messaging client factory and flushes ClientControl's TelemetryClient.
 [assembly: InternalsVisibleTo("VideoOS.Platform.SDK")]
+
+// The admin client's core (276) hosts platform plug-ins: it installs the messaging client factory and flushes ClientControl's TelemetryClient.
+[assembly: InternalsVisibleTo("VideoOS.Administration.Client")]

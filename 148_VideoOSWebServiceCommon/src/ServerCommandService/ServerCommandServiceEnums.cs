@@ -146,6 +146,42 @@ namespace VideoOS.WebService.Common.ServerCommandService {
         /// <remarks/>
         [System.Runtime.Serialization.EnumMemberAttribute()]
         Unauthorized,
+        
+        /// <remarks/>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        AllRestrictedMediaDevicesOk,
+        
+        /// <remarks/>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        RestrictedMediaCouldNotBeFound,
+        
+        /// <remarks/>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        AllOtherDevicesAreRestricted,
+        
+        /// <remarks/>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        DeviceWithHigherPriorityFound,
+        
+        /// <remarks/>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Fault,
+        
+        /// <remarks/>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Warning,
+        
+        /// <remarks/>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        RestrictedMediaLiveDoesNotExistForAllDevices,
+        
+        /// <remarks/>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        RestrictedMediaLiveExistsForAllDevices,
+        
+        /// <remarks/>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        RestrictedMediaLiveAlreadyExistsForDevice,
     }
     
     /// <summary>
