@@ -32,7 +32,12 @@ namespace VideoOS.Platform.Messaging
         /// <summary>
         /// Confirmation
         /// </summary>
-        Confirmation = 4
+        Confirmation = 4,
+
+        /// <summary>
+        /// Neither success nor failure: a closable note
+        /// </summary>
+        Inconclusive = 5
 #pragma warning restore CA1720 // Identifier contains type name
     }
 

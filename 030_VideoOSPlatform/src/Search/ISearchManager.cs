@@ -30,7 +30,19 @@ namespace VideoOS.Platform.Search
         /// <summary>
         /// Sorted by search result event time, oldest first
         /// </summary>
-        OldestEventTime
+        OldestEventTime,
+        /// <summary>
+        /// Sorted by the time the result arrived, oldest first
+        /// </summary>
+        ArrivalTimeAscending,
+        /// <summary>
+        /// Sorted by the start time of the result's content, oldest first
+        /// </summary>
+        ContentStartTimeAscending,
+        /// <summary>
+        /// Sorted by location, ascending
+        /// </summary>
+        LocationAscending
     }
 
     /// <summary>

@@ -64,11 +64,11 @@ namespace VideoOS.MetadataSearch.Plugin.SearchAgent
                 Results.BoundingShape tmp;
 
                 // A polygon takes precedence over a rectangle when both are present.
-                if (_boundingShape?.BoundingPolygon is Results.BoundingPolygon polygon)
+                if (_boundingShape?.BoundingPolygon is Results.PolygonBoundingShape polygon)
                 {
                     tmp = polygon;
                 }
-                else if (_boundingShape?.BoundingRectangle is Results.BoundingRectangle rectangle)
+                else if (_boundingShape?.BoundingRectangle is Results.RectangleBoundingShape rectangle)
                 {
                     tmp = rectangle;
                 }

@@ -50,7 +50,7 @@ namespace VideoOS.MetadataSearch.Plugin.SearchAgent
 
             SearchFilterCategory = new VehicleSearchFilterCategory(
                 "VehicleSearchFilterCategory",
-                null,
+                (System.Drawing.Icon)null,
                 _category.GetBuiltInVehicleFilters(),
                 _customSearchFilters);
         }

@@ -59,6 +59,11 @@ namespace VideoOS.Platform.Search.FilterConfigurations
         /// <summary>
         /// The selection is shown as text.
         /// </summary>
-        Text
+        Text,
+
+        /// <summary>
+        /// Only the edit control's content is shown, without a header
+        /// </summary>
+        OnlyContent
     }
 }

@@ -27,7 +27,8 @@ namespace VideoOS.Platform.UI.Controls
             Recording,
             Motion,
             Bookmarked,
-            Alarm
+            Alarm,
+            SearchLocation
         }
 
         /// <summary>
@@ -39,7 +40,8 @@ namespace VideoOS.Platform.UI.Controls
             InformationBackground,
             Pencil,
             Normal,
-            Default
+            Default,
+            LightBlue
         }
 
         private Appearances __appearance;
