@@ -36,14 +36,6 @@ namespace VideoOS.Platform.Search.FilterCategories
         }
 
         /// <summary>
-        /// The vehicle colors by id, each with its name and color.
-        /// </summary>
-        public static IDictionary<Guid, (string name, Color color)> VehicleColorSearchFilterColors
-        {
-            get { return VehicleColorSearchFilter.Colors.ToDictionary(c => c.Item1, c => (c.Item2, c.Item3)); }
-        }
-
-        /// <summary>
         /// Gets the license plate simple name.
         /// </summary>
         public static string LicensePlateSearchFilterName
