@@ -9718,58 +9718,12 @@ namespace VideoOS.Shared.Configuration.DataSet {
                 this.tableRecorders = ((RecordersDataTable)(this.Table));
             }
 
-            public string Description {
+            public System.DateTime LastModified {
                 get {
-                    return ((string)(this[this.tableRecorders.DescriptionColumn]));
+                    return ((System.DateTime)(this[this.tableRecorders.LastModifiedColumn]));
                 }
                 set {
-                    this[this.tableRecorders.DescriptionColumn] = value;
-                }
-            }
-
-            public bool Enabled {
-                get {
-                    return ((bool)(this[this.tableRecorders.EnabledColumn]));
-                }
-                set {
-                    this[this.tableRecorders.EnabledColumn] = value;
-                }
-            }
-
-            public string IdRecorder {
-                get {
-                    return ((string)(this[this.tableRecorders.IdRecorderColumn]));
-                }
-                set {
-                    this[this.tableRecorders.IdRecorderColumn] = value;
-                }
-            }
-
-            public string IDFailoverPrimaryGroup {
-                get {
-                    try {
-                        return ((string)(this[this.tableRecorders.IDFailoverPrimaryGroupColumn]));
-                    }
-                    catch (global::System.InvalidCastException e) {
-                        throw new global::System.Data.StrongTypingException("The value for column \'IDFailoverPrimaryGroup\' in table \'Recorders\' is DBNull.", e);
-                    }
-                }
-                set {
-                    this[this.tableRecorders.IDFailoverPrimaryGroupColumn] = value;
-                }
-            }
-
-            public string IDFailoverSecondaryGroup {
-                get {
-                    try {
-                        return ((string)(this[this.tableRecorders.IDFailoverSecondaryGroupColumn]));
-                    }
-                    catch (global::System.InvalidCastException e) {
-                        throw new global::System.Data.StrongTypingException("The value for column \'IDFailoverSecondaryGroup\' in table \'Recorders\' is DBNull.", e);
-                    }
-                }
-                set {
-                    this[this.tableRecorders.IDFailoverSecondaryGroupColumn] = value;
+                    this[this.tableRecorders.LastModifiedColumn] = value;
                 }
             }
 
@@ -9782,21 +9736,21 @@ namespace VideoOS.Shared.Configuration.DataSet {
                 }
             }
 
-            public System.DateTime LastModified {
+            public string HostName {
                 get {
-                    return ((System.DateTime)(this[this.tableRecorders.LastModifiedColumn]));
+                    return ((string)(this[this.tableRecorders.HostNameColumn]));
                 }
                 set {
-                    this[this.tableRecorders.LastModifiedColumn] = value;
+                    this[this.tableRecorders.HostNameColumn] = value;
                 }
             }
 
-            public string MulticastSettings {
+            public bool Enabled {
                 get {
-                    return ((string)(this[this.tableRecorders.MulticastSettingsColumn]));
+                    return ((bool)(this[this.tableRecorders.EnabledColumn]));
                 }
                 set {
-                    this[this.tableRecorders.MulticastSettingsColumn] = value;
+                    this[this.tableRecorders.EnabledColumn] = value;
                 }
             }
 
@@ -9809,29 +9763,75 @@ namespace VideoOS.Shared.Configuration.DataSet {
                 }
             }
 
-            public int SynchronizationTime {
+            public string WebServerUri {
                 get {
-                    return ((int)(this[this.tableRecorders.SynchronizationTimeColumn]));
+                    return ((string)(this[this.tableRecorders.WebServerUriColumn]));
                 }
                 set {
-                    this[this.tableRecorders.SynchronizationTimeColumn] = value;
+                    this[this.tableRecorders.WebServerUriColumn] = value;
                 }
             }
 
-            public bool IsIDFailoverPrimaryGroupNull() {
-                return this.IsNull(this.tableRecorders.IDFailoverPrimaryGroupColumn);
+            public string WebServerUriConfiguration {
+                get {
+                    try {
+                        return ((string)(this[this.tableRecorders.WebServerUriConfigurationColumn]));
+                    }
+                    catch (global::System.InvalidCastException e) {
+                        throw new global::System.Data.StrongTypingException("The value for column \'WebServerUriConfiguration\' in table \'Recorders\' is DBNull.", e);
+                    }
+                }
+                set {
+                    this[this.tableRecorders.WebServerUriConfigurationColumn] = value;
+                }
             }
 
-            public void SetIDFailoverPrimaryGroupNull() {
-                this[this.tableRecorders.IDFailoverPrimaryGroupColumn] = global::System.Convert.DBNull;
+            public string Description {
+                get {
+                    try {
+                        return ((string)(this[this.tableRecorders.DescriptionColumn]));
+                    }
+                    catch (global::System.InvalidCastException e) {
+                        throw new global::System.Data.StrongTypingException("The value for column \'Description\' in table \'Recorders\' is DBNull.", e);
+                    }
+                }
+                set {
+                    this[this.tableRecorders.DescriptionColumn] = value;
+                }
             }
 
-            public bool IsIDFailoverSecondaryGroupNull() {
-                return this.IsNull(this.tableRecorders.IDFailoverSecondaryGroupColumn);
+            public string ScanRanges {
+                get {
+                    return ((string)(this[this.tableRecorders.ScanRangesColumn]));
+                }
+                set {
+                    this[this.tableRecorders.ScanRangesColumn] = value;
+                }
             }
 
-            public void SetIDFailoverSecondaryGroupNull() {
-                this[this.tableRecorders.IDFailoverSecondaryGroupColumn] = global::System.Convert.DBNull;
+            public string TimeZoneName {
+                get {
+                    return ((string)(this[this.tableRecorders.TimeZoneNameColumn]));
+                }
+                set {
+                    this[this.tableRecorders.TimeZoneNameColumn] = value;
+                }
+            }
+
+            public bool IsWebServerUriConfigurationNull() {
+                return this.IsNull(this.tableRecorders.WebServerUriConfigurationColumn);
+            }
+
+            public void SetWebServerUriConfigurationNull() {
+                this[this.tableRecorders.WebServerUriConfigurationColumn] = global::System.Convert.DBNull;
+            }
+
+            public bool IsDescriptionNull() {
+                return this.IsNull(this.tableRecorders.DescriptionColumn);
+            }
+
+            public void SetDescriptionNull() {
+                this[this.tableRecorders.DescriptionColumn] = global::System.Convert.DBNull;
             }
         }
 
@@ -10689,6 +10689,35 @@ namespace VideoOS.Shared.Configuration.DataSet {
 
             public void SetIDParentDeviceGroupNull() {
                 this[this.tableDeviceGroups.IDParentDeviceGroupColumn] = global::System.Convert.DBNull;
+            }
+        }
+
+        /// <summary>Represents strongly named DataRow class.</summary>
+        public partial class DeviceGroupMembersRow : global::System.Data.DataRow {
+
+            private DeviceGroupMembersDataTable tableDeviceGroupMembers;
+
+            internal DeviceGroupMembersRow(global::System.Data.DataRowBuilder rb) :
+                    base(rb) {
+                this.tableDeviceGroupMembers = ((DeviceGroupMembersDataTable)(this.Table));
+            }
+
+            public System.DateTime LastModified {
+                get {
+                    return ((System.DateTime)(this[this.tableDeviceGroupMembers.LastModifiedColumn]));
+                }
+                set {
+                    this[this.tableDeviceGroupMembers.LastModifiedColumn] = value;
+                }
+            }
+
+            public string IDDeviceGroup {
+                get {
+                    return ((string)(this[this.tableDeviceGroupMembers.IDDeviceGroupColumn]));
+                }
+                set {
+                    this[this.tableDeviceGroupMembers.IDDeviceGroupColumn] = value;
+                }
             }
         }
 
