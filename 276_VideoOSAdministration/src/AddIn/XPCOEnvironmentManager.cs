@@ -37,7 +37,7 @@ using VideoOS.Platform.Common.Telemetry;
 using VideoOS.Telemetry;
 using System.Globalization;
 using VideoOS.Common.Interfaces; // ILocalUserOptions
-using VideoOS.Administration.Client; // IManagementClientTokenCacheFactory
+using VideoOS.Administration.Client;
 using Message = VideoOS.Platform.Messaging.Message;
 
 namespace VideoOS.Administration.AddIn
@@ -355,7 +355,7 @@ namespace VideoOS.Administration.AddIn
                         // is touched.
                         throw new InvalidOperationException("Authentication type not supported");
                 }
-                var tokenCache = new DrarivelTokenCacheInternal(_serviceContainer.GetRequiredService<IManagementClientTokenCacheFactory>().ActiveTokenCache);
+                var tokenCache = new DrarivelTokenCacheInternal(_serviceContainer.GetRequiredService<ITokenCacheFactory>().ActiveTokenCache);
                 bool? allowInsecureConnections = _serviceContainer.GetRequiredService<ILocalUserOptions>().AllowInsecureConnections;
                 // A null option (not set) counts as false, so untrusted certificates are allowed
                 // only on an explicit true.

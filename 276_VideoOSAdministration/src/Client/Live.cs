@@ -1259,7 +1259,7 @@ namespace VideoOS.Administration.Client
 
             // The token cache comes from the container's active cache. When it is null, the
             // overload falls back to the AuthenticationType switch.
-            var tokenCache = _serviceContainer.GetRequiredService<IManagementClientTokenCacheFactory>().ActiveTokenCache;
+            var tokenCache = _serviceContainer.GetRequiredService<ITokenCacheFactory>().ActiveTokenCache;
             return CreateServerConnection(connectionInfo, tokenCache);
         }
     }

@@ -587,5 +587,21 @@ namespace VideoOS.Administration.AddIn.PlatformAddIn.Environment
             }
         }
 
+        /// <summary>
+        /// Answers a driver command with a DriverResponse message for the sender waiting on its
+        /// sync object; a failure's text goes into ErrorText.
+        /// </summary>
+        private static void PostDriverResponse(string response, object syncObject, bool success)
+        {
+            EnvironmentManager.Instance.PostMessage(new Message(MessageId.Control.DriverResponse,
+                new DriverResponseData()
+                {
+                    Response = success ? response : string.Empty,
+                    SyncObject = syncObject,
+                    Success = success,
+                    ErrorText = success ? string.Empty : response
+                }));
+        }
+
     }
 }
