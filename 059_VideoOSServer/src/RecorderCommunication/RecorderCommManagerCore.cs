@@ -353,7 +353,15 @@ namespace VideoOS.Server.RecorderCommunication
 
         public void ProcessReceivedCommand(Guid serviceId, CommandBase command) => Receiver(serviceId).ProcessReceivedCommand(command, Server.CreateServerServiceCallContextUserInfo());
 
-        public void ProcessReceivedResponse(Guid serviceId, ResponseBase response) => Receiver(serviceId).ProcessReceivedResponse(response);
+        /// <summary>
+        /// The response goes to the entry that received it and to the message manager, which hands
+        /// it to the command that waits for it.
+        /// </summary>
+        public void ProcessReceivedResponse(Guid serviceId, ResponseBase response)
+        {
+            Receiver(serviceId).ProcessReceivedResponse(response);
+            Server.MessageManager?.ProcessResponse(response);
+        }
 
         public ConfigurationVersionDto GetCurrentConfigurationVersions(Guid serviceId) => Receiver(serviceId).GetCurrentConfigurationVersions();
 
