@@ -37,6 +37,13 @@ namespace VideoOS.LPR.PluginClient
 
         private ServerCommunication _serverCommunication;
 
+        /// <summary>
+        /// The LPR search agent's communication with the LPR servers (186 is written over 122's
+        /// version of the server communication; the workspace, toolbar, view items and background
+        /// plug-in use the LPR plug-in's own).
+        /// </summary>
+        private VideoOS.LPR.Common.Communication.ServerCommunication _searchServerCommunication;
+
         // Added by Install instance into management client tree
         private List<VideoOS.Platform.Admin.ItemNode> _itemNodes = new List<VideoOS.Platform.Admin.ItemNode>();
 
@@ -114,14 +121,17 @@ namespace VideoOS.LPR.PluginClient
 
                     _backgroundPlugins.Add(new CommunicationBackgroundPlugin(_serverCommunication));
 
+                    _searchServerCommunication = new VideoOS.LPR.Common.Communication.ServerCommunication();
+                    _searchServerCommunication.Init();
+
                     // Wait, until plugin descriptions have been received.
-                    while (!_serverCommunication.IsAllCompleted);
+                    while (!_searchServerCommunication.IsAllCompleted);
 
                     // Registered after the wait so the data provider and each LPRProvider are
                     // built from completed plugin descriptions; a new LPRProvider is created per
                     // set of search filters.
-                    _searchAgentPlugins.Add(new LPRSearchAgentPlugin(new LPRDataProvider(_serverCommunication),
-                        searchFilters => new LPRProvider(_serverCommunication, searchFilters)));
+                    _searchAgentPlugins.Add(new LPRSearchAgentPlugin(new LPRDataProvider(_searchServerCommunication),
+                        searchFilters => new LPRProvider(_searchServerCommunication, searchFilters)));
                 }
                 // Registered after the plugin lists so styling follows later theme switches; the
                 // handle is kept so Close can unregister it.
@@ -161,6 +171,7 @@ namespace VideoOS.LPR.PluginClient
             // Null-conditional because Init creates the server communication only in the Smart
             // Client.
             _serverCommunication?.Close();
+            _searchServerCommunication?.Close();
 
             _pluginCommandClientManager?.Close();
 
