@@ -21,5 +21,12 @@ namespace VideoOS.Common.Interfaces
         WindowsCredentials,
         WindowsAuthentication,
         OpenIdLogin,
+        // Values the management client's connections use (276): its directory login, the
+        // negotiated Windows login, the current Windows token, and a Windows user over HTTP or HTTPS.
+        AD,
+        NegotiateOrNtlm,
+        UseCurrentWindowsToken,
+        WindowsUserHttp,
+        WindowsUserHttps,
     }
 }

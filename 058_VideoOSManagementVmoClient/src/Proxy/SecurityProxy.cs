@@ -182,7 +182,7 @@ namespace VideoOS.Management.VmoClient.Proxy
 			}
 		}
 
-		internal SecurityNamespaceInfo[] QuerySecurityNamespaces(string namespaceId)
+		public SecurityNamespaceInfo[] QuerySecurityNamespaces(string namespaceId)
 		{
 			SecurityNamespaceInfo[] nameSpace = null;
 			try
@@ -399,7 +399,7 @@ namespace VideoOS.Management.VmoClient.Proxy
 			}
 		}
 
-		internal void RegisterObject(string objectId, string classId)
+		public void RegisterObject(string objectId, string classId)
 		{
 			try
 			{
@@ -478,7 +478,7 @@ namespace VideoOS.Management.VmoClient.Proxy
 			}
 		}
 
-		internal void CreateSecurityNamespace(SecurityNamespaceInfo info, string orderAfterNamespaceId)
+		public void CreateSecurityNamespace(SecurityNamespaceInfo info, string orderAfterNamespaceId)
 		{
 			try
 			{
@@ -491,7 +491,7 @@ namespace VideoOS.Management.VmoClient.Proxy
 			}
 		}
 
-		internal void UpdateSecurityNamespace(SecurityNamespaceInfo info)
+		public void UpdateSecurityNamespace(SecurityNamespaceInfo info)
 		{
 			try
 			{
