@@ -24,6 +24,12 @@ namespace VideoOS.Server
         internal VmoResourceComponent() : this(Server.Instance.SqlConnectionManager, Server.Instance.CorporateEncryptionSymmetric) { }
 
         /// <summary>
+        /// For the components that name their database by its connection string.
+        /// </summary>
+        internal VmoResourceComponent(string connectionString)
+            : this(new SqlConnectionManager(new DatabaseConnectionInfo(connectionString)), Server.Instance.CorporateEncryptionSymmetric) { }
+
+        /// <summary>
         /// Accepts injected dependencies so callers can supply their own connection manager and
         /// encryption in place of the server singleton.
         /// </summary>
