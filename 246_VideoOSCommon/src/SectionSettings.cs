@@ -511,5 +511,13 @@ namespace VideoOS.Common
                 FireSettingsChanged(eventOut);
             }
         }
+
+        /// <summary>
+        /// Loads settings from XML, reporting every loaded setting (as Reload does).
+        /// </summary>
+        public void LoadXml(string xml)
+        {
+            LoadXml(xml, SettingsLoadMethod.Reload);
+        }
     }
 }

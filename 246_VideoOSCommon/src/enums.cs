@@ -24,6 +24,12 @@ namespace VideoOS.Common
 		Reload = 0,
 		///<summary>Update</summary>
 		Update = 1,
+		///<summary>Merge into the existing settings</summary>
+		Merge = 2,
+		///<summary>Load over the settings that the classes hold by default</summary>
+		DefaultToClasses = 3,
+		///<summary>Add new settings and change existing ones</summary>
+		AddOrClear = 4,
 	}
 }
 

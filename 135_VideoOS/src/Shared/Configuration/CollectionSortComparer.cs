@@ -4,6 +4,7 @@ using VideoOS.Shared.Internal;
 
 namespace VideoOS.Shared.Configuration
 {
+    using StringLogicalComparer = VideoOS.Common.Integration.StringLogicalComparer;
 	/// <summary>
 	/// Comparer for sorting IConfigurationItems
 	/// </summary>

@@ -33,7 +33,7 @@ namespace VideoOS.Shared.Configuration
             string idparent = parent == null ? null : parent.ID.ToString();
             // Creates the row with the current UTC time as its modified stamp, then wraps and
             // registers it; a duplicate ID throws on the dictionary add.
-            VideoOS.Shared.Configuration.DataSet.ConfigurationDataSet.RecorderGroupsRow dr = _manager.Dataset.EventTypeGroups.AddEventTypeGroupsRow(System.DateTime.UtcNow, ID.ToString(), idparent, name, description, builtIn, autoInsertNew, isUserControlled);
+            VideoOS.Shared.Configuration.DataSet.ConfigurationDataSet.EventTypeGroupsRow dr = _manager.Dataset.EventTypeGroups.AddEventTypeGroupsRow(System.DateTime.UtcNow, ID.ToString(), idparent, name, description, builtIn, autoInsertNew, isUserControlled);
             EventTypeGroup newObject = new EventTypeGroup(_manager, dr);
             this.Dictionary.Add(newObject.ID, newObject);
             return newObject;

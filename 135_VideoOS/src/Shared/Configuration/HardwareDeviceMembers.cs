@@ -5,6 +5,7 @@ using VideoOS.Shared.Internal;
 
 namespace VideoOS.Shared.Configuration
 {
+    using NumericStringSortComparer = VideoOS.Common.Integration.NumericStringSortComparer;
 	/// <summary>
 	/// Represents the collection of devices in a Hardware group.
 	/// </summary>

@@ -110,8 +110,8 @@ namespace VideoOS.Shared.Rule
 		internal static readonly Guid TargetItemDeactivatedEventId = new Guid("B02CE8FA-21DC-469E-8C07-BD9616289694");
 		internal static readonly Guid DeviceGroupMemberAddedEventId = new Guid("A01CD5DA-EF57-476B-814B-344F776DA600");
 		internal static readonly Guid DeviceGroupMemberDeletedEventId = new Guid("A02E59BD-45D3-4DC7-901E-8B57C4DA31C9");
-		internal static readonly Guid PeriodicTimeEventId = VideoOS.Common.BuiltInEventTypes.EventIDs.PeriodicTimerEvent;
-		internal static readonly Guid RelativeTimeEventId = VideoOS.Common.BuiltInEventTypes.EventIDs.RelativeTimerEvent;
+		internal static readonly Guid PeriodicTimeEventId = VideoOS.Common.Integration.Definition.BuiltInEventTypes.EventIDs.PeriodicTimerEvent;
+		internal static readonly Guid RelativeTimeEventId = VideoOS.Common.Integration.Definition.BuiltInEventTypes.EventIDs.RelativeTimerEvent;
 		internal static readonly Guid Id = new Guid("A6EAFB52-F591-451d-B02E-522D3F875811");
 
 		/// <summary>

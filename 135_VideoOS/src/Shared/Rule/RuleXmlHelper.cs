@@ -204,7 +204,7 @@ namespace VideoOS.Shared.Rule
             {
                 // Same exact-string rule as SourceIsTriggeringDevice, here against the NoneDevice
                 // guid.
-                result = sourceHelper.SourceList[0] == VideoOS.Shared.Configuration.SourceGuid.NoneDevice.ToString();
+                result = sourceHelper.SourceList[0] == VideoOS.Shared.Rule.SourceGuid.NoneDevice.ToString();
             }
             return result;
         }
@@ -225,7 +225,7 @@ namespace VideoOS.Shared.Rule
         /// <returns></returns>
         public static string NoneDeviceSourceListXml()
         {
-            SourcesHelper sh = new SourcesHelper(new string[] { VideoOS.Shared.Configuration.SourceGuid.NoneDevice.ToString() }, new string[] { });
+            SourcesHelper sh = new SourcesHelper(new string[] { VideoOS.Shared.Rule.SourceGuid.NoneDevice.ToString() }, new string[] { });
             return SourceListToXml(sh);
         }
 

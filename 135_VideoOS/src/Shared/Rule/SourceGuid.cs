@@ -3,6 +3,7 @@ using VideoOS.Common.BuiltInEventTypes;
 
 namespace VideoOS.Shared.Rule
 {
+    using EventIDs = VideoOS.Common.Integration.Definition.BuiltInEventTypes.EventIDs;
     /// <summary>
     /// Source Guid
     /// </summary>

@@ -108,23 +108,15 @@ namespace VideoOS.Shared.Configuration.DataSet {
             private global::System.Data.DataColumn columnName;
             private global::System.Data.DataColumn columnDescription;
             private global::System.Data.DataColumn columnURI;
+            private global::System.Data.DataColumn columnType;
             private global::System.Data.DataColumn columnLoginID;
             private global::System.Data.DataColumn columnEncryptedPassword;
             private global::System.Data.DataColumn columnIDRecorder;
+            private global::System.Data.DataColumn columnLocked;
             private global::System.Data.DataColumn columnEnabled;
-            private global::System.Data.DataColumn columnSettings;
-            private global::System.Data.DataColumn columnEventSettings;
-            private global::System.Data.DataColumn columnVendorProductID;
-            private global::System.Data.DataColumn columnC18NDigest;
-            private global::System.Data.DataColumn columnDriverNumber;
-            private global::System.Data.DataColumn columnDriverProxyName;
-            private global::System.Data.DataColumn columnHostedHardware_id;
-            private global::System.Data.DataColumn columnCameraData;
-            private global::System.Data.DataColumn columnEdgeSettings;
-            private global::System.Data.DataColumn columnSubType;
-            private global::System.Data.DataColumn columnHardwareDataLastUpdated;
-            private global::System.Data.DataColumn columnCredentialsLastModified;
             private global::System.Data.DataColumn columnDefinition;
+            private global::System.Data.DataColumn columnSettings;
+            private global::System.Data.DataColumn columnVendorProductID;
 
             public HardwareDataTable() {
                 this.TableName = "Hardware";
@@ -189,6 +181,12 @@ namespace VideoOS.Shared.Configuration.DataSet {
                 }
             }
 
+            public global::System.Data.DataColumn TypeColumn {
+                get {
+                    return this.columnType;
+                }
+            }
+
             public global::System.Data.DataColumn LoginIDColumn {
                 get {
                     return this.columnLoginID;
@@ -207,9 +205,21 @@ namespace VideoOS.Shared.Configuration.DataSet {
                 }
             }
 
+            public global::System.Data.DataColumn LockedColumn {
+                get {
+                    return this.columnLocked;
+                }
+            }
+
             public global::System.Data.DataColumn EnabledColumn {
                 get {
                     return this.columnEnabled;
+                }
+            }
+
+            public global::System.Data.DataColumn DefinitionColumn {
+                get {
+                    return this.columnDefinition;
                 }
             }
 
@@ -219,75 +229,9 @@ namespace VideoOS.Shared.Configuration.DataSet {
                 }
             }
 
-            public global::System.Data.DataColumn EventSettingsColumn {
-                get {
-                    return this.columnEventSettings;
-                }
-            }
-
             public global::System.Data.DataColumn VendorProductIDColumn {
                 get {
                     return this.columnVendorProductID;
-                }
-            }
-
-            public global::System.Data.DataColumn C18NDigestColumn {
-                get {
-                    return this.columnC18NDigest;
-                }
-            }
-
-            public global::System.Data.DataColumn DriverNumberColumn {
-                get {
-                    return this.columnDriverNumber;
-                }
-            }
-
-            public global::System.Data.DataColumn DriverProxyNameColumn {
-                get {
-                    return this.columnDriverProxyName;
-                }
-            }
-
-            public global::System.Data.DataColumn HostedHardware_idColumn {
-                get {
-                    return this.columnHostedHardware_id;
-                }
-            }
-
-            public global::System.Data.DataColumn CameraDataColumn {
-                get {
-                    return this.columnCameraData;
-                }
-            }
-
-            public global::System.Data.DataColumn EdgeSettingsColumn {
-                get {
-                    return this.columnEdgeSettings;
-                }
-            }
-
-            public global::System.Data.DataColumn SubTypeColumn {
-                get {
-                    return this.columnSubType;
-                }
-            }
-
-            public global::System.Data.DataColumn HardwareDataLastUpdatedColumn {
-                get {
-                    return this.columnHardwareDataLastUpdated;
-                }
-            }
-
-            public global::System.Data.DataColumn CredentialsLastModifiedColumn {
-                get {
-                    return this.columnCredentialsLastModified;
-                }
-            }
-
-            public global::System.Data.DataColumn DefinitionColumn {
-                get {
-                    return this.columnDefinition;
                 }
             }
 
@@ -316,7 +260,7 @@ namespace VideoOS.Shared.Configuration.DataSet {
                 this.Rows.Add(row);
             }
 
-            public HardwareRow AddHardwareRow(System.DateTime LastModified, string IDHardware, string IDHardwareDriver, string Name, string Description, string URI, string LoginID, string EncryptedPassword, string IDRecorder, bool Enabled, string Settings, string EventSettings, string VendorProductID, string C18NDigest, int DriverNumber, string DriverProxyName, int HostedHardware_id, string CameraData, string EdgeSettings, int SubType, System.DateTime HardwareDataLastUpdated, System.DateTime CredentialsLastModified, string Definition) {
+            public HardwareRow AddHardwareRow(System.DateTime LastModified, string IDHardware, string IDHardwareDriver, string Name, string Description, string URI, string Type, string LoginID, string EncryptedPassword, string IDRecorder, bool Locked, bool Enabled, string Definition, string Settings, string VendorProductID) {
                 HardwareRow rowHardwareRow = ((HardwareRow)(this.NewRow()));
                 object[] columnValuesArray = new object[] {
                         LastModified,
@@ -325,23 +269,15 @@ namespace VideoOS.Shared.Configuration.DataSet {
                         Name,
                         Description,
                         URI,
+                        Type,
                         LoginID,
                         EncryptedPassword,
                         IDRecorder,
+                        Locked,
                         Enabled,
+                        Definition,
                         Settings,
-                        EventSettings,
-                        VendorProductID,
-                        C18NDigest,
-                        DriverNumber,
-                        DriverProxyName,
-                        HostedHardware_id,
-                        CameraData,
-                        EdgeSettings,
-                        SubType,
-                        HardwareDataLastUpdated,
-                        CredentialsLastModified,
-                        Definition};
+                        VendorProductID};
                 rowHardwareRow.ItemArray = columnValuesArray;
                 this.Rows.Add(rowHardwareRow);
                 return rowHardwareRow;
@@ -373,23 +309,15 @@ namespace VideoOS.Shared.Configuration.DataSet {
                 this.columnName = base.Columns["Name"];
                 this.columnDescription = base.Columns["Description"];
                 this.columnURI = base.Columns["URI"];
+                this.columnType = base.Columns["Type"];
                 this.columnLoginID = base.Columns["LoginID"];
                 this.columnEncryptedPassword = base.Columns["EncryptedPassword"];
                 this.columnIDRecorder = base.Columns["IDRecorder"];
+                this.columnLocked = base.Columns["Locked"];
                 this.columnEnabled = base.Columns["Enabled"];
-                this.columnSettings = base.Columns["Settings"];
-                this.columnEventSettings = base.Columns["EventSettings"];
-                this.columnVendorProductID = base.Columns["VendorProductID"];
-                this.columnC18NDigest = base.Columns["C18NDigest"];
-                this.columnDriverNumber = base.Columns["DriverNumber"];
-                this.columnDriverProxyName = base.Columns["DriverProxyName"];
-                this.columnHostedHardware_id = base.Columns["HostedHardware_id"];
-                this.columnCameraData = base.Columns["CameraData"];
-                this.columnEdgeSettings = base.Columns["EdgeSettings"];
-                this.columnSubType = base.Columns["SubType"];
-                this.columnHardwareDataLastUpdated = base.Columns["HardwareDataLastUpdated"];
-                this.columnCredentialsLastModified = base.Columns["CredentialsLastModified"];
                 this.columnDefinition = base.Columns["Definition"];
+                this.columnSettings = base.Columns["Settings"];
+                this.columnVendorProductID = base.Columns["VendorProductID"];
             }
 
             private void InitClass() {
@@ -405,57 +333,35 @@ namespace VideoOS.Shared.Configuration.DataSet {
                 base.Columns.Add(this.columnDescription);
                 this.columnURI = new global::System.Data.DataColumn("URI", typeof(string), null, global::System.Data.MappingType.Element);
                 base.Columns.Add(this.columnURI);
+                this.columnType = new global::System.Data.DataColumn("Type", typeof(string), null, global::System.Data.MappingType.Element);
+                base.Columns.Add(this.columnType);
                 this.columnLoginID = new global::System.Data.DataColumn("LoginID", typeof(string), null, global::System.Data.MappingType.Element);
                 base.Columns.Add(this.columnLoginID);
                 this.columnEncryptedPassword = new global::System.Data.DataColumn("EncryptedPassword", typeof(string), null, global::System.Data.MappingType.Element);
                 base.Columns.Add(this.columnEncryptedPassword);
                 this.columnIDRecorder = new global::System.Data.DataColumn("IDRecorder", typeof(string), null, global::System.Data.MappingType.Element);
                 base.Columns.Add(this.columnIDRecorder);
+                this.columnLocked = new global::System.Data.DataColumn("Locked", typeof(bool), null, global::System.Data.MappingType.Element);
+                base.Columns.Add(this.columnLocked);
                 this.columnEnabled = new global::System.Data.DataColumn("Enabled", typeof(bool), null, global::System.Data.MappingType.Element);
                 base.Columns.Add(this.columnEnabled);
-                this.columnSettings = new global::System.Data.DataColumn("Settings", typeof(string), null, global::System.Data.MappingType.Element);
-                base.Columns.Add(this.columnSettings);
-                this.columnEventSettings = new global::System.Data.DataColumn("EventSettings", typeof(string), null, global::System.Data.MappingType.Element);
-                base.Columns.Add(this.columnEventSettings);
-                this.columnVendorProductID = new global::System.Data.DataColumn("VendorProductID", typeof(string), null, global::System.Data.MappingType.Element);
-                base.Columns.Add(this.columnVendorProductID);
-                this.columnC18NDigest = new global::System.Data.DataColumn("C18NDigest", typeof(string), null, global::System.Data.MappingType.Element);
-                base.Columns.Add(this.columnC18NDigest);
-                this.columnDriverNumber = new global::System.Data.DataColumn("DriverNumber", typeof(int), null, global::System.Data.MappingType.Element);
-                base.Columns.Add(this.columnDriverNumber);
-                this.columnDriverProxyName = new global::System.Data.DataColumn("DriverProxyName", typeof(string), null, global::System.Data.MappingType.Element);
-                base.Columns.Add(this.columnDriverProxyName);
-                this.columnHostedHardware_id = new global::System.Data.DataColumn("HostedHardware_id", typeof(int), null, global::System.Data.MappingType.Element);
-                base.Columns.Add(this.columnHostedHardware_id);
-                this.columnCameraData = new global::System.Data.DataColumn("CameraData", typeof(string), null, global::System.Data.MappingType.Element);
-                base.Columns.Add(this.columnCameraData);
-                this.columnEdgeSettings = new global::System.Data.DataColumn("EdgeSettings", typeof(string), null, global::System.Data.MappingType.Element);
-                base.Columns.Add(this.columnEdgeSettings);
-                this.columnSubType = new global::System.Data.DataColumn("SubType", typeof(int), null, global::System.Data.MappingType.Element);
-                base.Columns.Add(this.columnSubType);
-                this.columnHardwareDataLastUpdated = new global::System.Data.DataColumn("HardwareDataLastUpdated", typeof(global::System.DateTime), null, global::System.Data.MappingType.Element);
-                base.Columns.Add(this.columnHardwareDataLastUpdated);
-                this.columnCredentialsLastModified = new global::System.Data.DataColumn("CredentialsLastModified", typeof(global::System.DateTime), null, global::System.Data.MappingType.Element);
-                base.Columns.Add(this.columnCredentialsLastModified);
                 this.columnDefinition = new global::System.Data.DataColumn("Definition", typeof(string), null, global::System.Data.MappingType.Element);
                 base.Columns.Add(this.columnDefinition);
+                this.columnSettings = new global::System.Data.DataColumn("Settings", typeof(string), null, global::System.Data.MappingType.Element);
+                base.Columns.Add(this.columnSettings);
+                this.columnVendorProductID = new global::System.Data.DataColumn("VendorProductID", typeof(string), null, global::System.Data.MappingType.Element);
+                base.Columns.Add(this.columnVendorProductID);
                 this.Constraints.Add(new global::System.Data.UniqueConstraint("Constraint1", new global::System.Data.DataColumn[] {
                                 this.columnIDHardware}, true));
                 this.columnLastModified.AllowDBNull = false;
                 this.columnIDHardware.AllowDBNull = false;
                 this.columnIDHardwareDriver.AllowDBNull = false;
                 this.columnName.AllowDBNull = false;
-                this.columnDescription.AllowDBNull = false;
                 this.columnURI.AllowDBNull = false;
-                this.columnLoginID.AllowDBNull = false;
-                this.columnEncryptedPassword.AllowDBNull = false;
+                this.columnType.AllowDBNull = false;
                 this.columnIDRecorder.AllowDBNull = false;
+                this.columnLocked.AllowDBNull = false;
                 this.columnEnabled.AllowDBNull = false;
-                this.columnC18NDigest.AllowDBNull = false;
-                this.columnDriverNumber.AllowDBNull = false;
-                this.columnDriverProxyName.AllowDBNull = false;
-                this.columnEdgeSettings.AllowDBNull = false;
-                this.columnSubType.AllowDBNull = false;
                 this.columnIDHardware.Unique = true;
             }
 
@@ -938,6 +844,9 @@ namespace VideoOS.Shared.Configuration.DataSet {
         /// <summary>Represents the strongly named DataTable class.</summary>
         [global::System.Serializable()]
         public partial class RuleActionLocationDataTable : global::System.Data.DataTable, global::System.Collections.IEnumerable {
+            private global::System.Data.DataColumn columnLastModified;
+            private global::System.Data.DataColumn columnIDRuleAction;
+            private global::System.Data.DataColumn columnIDLocation;
 
             public RuleActionLocationDataTable() {
                 this.TableName = "RuleActionLocation";
@@ -966,6 +875,24 @@ namespace VideoOS.Shared.Configuration.DataSet {
                 this.InitVars();
             }
 
+            public global::System.Data.DataColumn LastModifiedColumn {
+                get {
+                    return this.columnLastModified;
+                }
+            }
+
+            public global::System.Data.DataColumn IDRuleActionColumn {
+                get {
+                    return this.columnIDRuleAction;
+                }
+            }
+
+            public global::System.Data.DataColumn IDLocationColumn {
+                get {
+                    return this.columnIDLocation;
+                }
+            }
+
             [global::System.ComponentModel.Browsable(false)]
             public int Count {
                 get {
@@ -991,13 +918,21 @@ namespace VideoOS.Shared.Configuration.DataSet {
                 this.Rows.Add(row);
             }
 
-            public RuleActionLocationRow AddRuleActionLocationRow() {
+            public RuleActionLocationRow AddRuleActionLocationRow(System.DateTime LastModified, string IDRuleAction, string IDLocation) {
                 RuleActionLocationRow rowRuleActionLocationRow = ((RuleActionLocationRow)(this.NewRow()));
                 object[] columnValuesArray = new object[] {
-                        };
+                        LastModified,
+                        IDRuleAction,
+                        IDLocation};
                 rowRuleActionLocationRow.ItemArray = columnValuesArray;
                 this.Rows.Add(rowRuleActionLocationRow);
                 return rowRuleActionLocationRow;
+            }
+
+            public RuleActionLocationRow FindByIDRuleActionIDLocation(string IDRuleAction, string IDLocation) {
+                return ((RuleActionLocationRow)(this.Rows.Find(new object[] {
+                            IDRuleAction,
+                            IDLocation})));
             }
 
             public virtual global::System.Collections.IEnumerator GetEnumerator() {
@@ -1015,9 +950,24 @@ namespace VideoOS.Shared.Configuration.DataSet {
             }
 
             internal void InitVars() {
+                this.columnLastModified = base.Columns["LastModified"];
+                this.columnIDRuleAction = base.Columns["IDRuleAction"];
+                this.columnIDLocation = base.Columns["IDLocation"];
             }
 
             private void InitClass() {
+                this.columnLastModified = new global::System.Data.DataColumn("LastModified", typeof(global::System.DateTime), null, global::System.Data.MappingType.Element);
+                base.Columns.Add(this.columnLastModified);
+                this.columnIDRuleAction = new global::System.Data.DataColumn("IDRuleAction", typeof(string), null, global::System.Data.MappingType.Element);
+                base.Columns.Add(this.columnIDRuleAction);
+                this.columnIDLocation = new global::System.Data.DataColumn("IDLocation", typeof(string), null, global::System.Data.MappingType.Element);
+                base.Columns.Add(this.columnIDLocation);
+                this.Constraints.Add(new global::System.Data.UniqueConstraint("Constraint1", new global::System.Data.DataColumn[] {
+                                this.columnIDRuleAction,
+                                this.columnIDLocation}, true));
+                this.columnLastModified.AllowDBNull = false;
+                this.columnIDRuleAction.AllowDBNull = false;
+                this.columnIDLocation.AllowDBNull = false;
             }
 
             public RuleActionLocationRow NewRuleActionLocationRow() {
@@ -1608,7 +1558,6 @@ namespace VideoOS.Shared.Configuration.DataSet {
                 this.columnIDViewGroup.AllowDBNull = false;
                 this.columnName.AllowDBNull = false;
                 this.columnType.AllowDBNull = false;
-                this.columnOwnerSID.AllowDBNull = false;
                 this.columnIDViewGroup.Unique = true;
             }
 
@@ -3047,8 +2996,6 @@ namespace VideoOS.Shared.Configuration.DataSet {
             private global::System.Data.DataColumn columnIDGenerator;
             private global::System.Data.DataColumn columnBuiltin;
             private global::System.Data.DataColumn columnName;
-            private global::System.Data.DataColumn columnGeneratorID;
-            private global::System.Data.DataColumn columnBuiltIn;
 
             public EventTypesDataTable() {
                 this.TableName = "EventTypes";
@@ -3119,18 +3066,6 @@ namespace VideoOS.Shared.Configuration.DataSet {
                 }
             }
 
-            public global::System.Data.DataColumn GeneratorIDColumn {
-                get {
-                    return this.columnGeneratorID;
-                }
-            }
-
-            public global::System.Data.DataColumn BuiltInColumn {
-                get {
-                    return this.columnBuiltIn;
-                }
-            }
-
             [global::System.ComponentModel.Browsable(false)]
             public int Count {
                 get {
@@ -3156,7 +3091,7 @@ namespace VideoOS.Shared.Configuration.DataSet {
                 this.Rows.Add(row);
             }
 
-            public EventTypesRow AddEventTypesRow(System.DateTime LastModified, string IDEventType, string Definition, string GeneratorType, string IDGenerator, bool Builtin, string Name, string GeneratorID, bool BuiltIn) {
+            public EventTypesRow AddEventTypesRow(System.DateTime LastModified, string IDEventType, string Definition, string GeneratorType, string IDGenerator, bool Builtin, string Name) {
                 EventTypesRow rowEventTypesRow = ((EventTypesRow)(this.NewRow()));
                 object[] columnValuesArray = new object[] {
                         LastModified,
@@ -3165,9 +3100,7 @@ namespace VideoOS.Shared.Configuration.DataSet {
                         GeneratorType,
                         IDGenerator,
                         Builtin,
-                        Name,
-                        GeneratorID,
-                        BuiltIn};
+                        Name};
                 rowEventTypesRow.ItemArray = columnValuesArray;
                 this.Rows.Add(rowEventTypesRow);
                 return rowEventTypesRow;
@@ -3200,8 +3133,6 @@ namespace VideoOS.Shared.Configuration.DataSet {
                 this.columnIDGenerator = base.Columns["IDGenerator"];
                 this.columnBuiltin = base.Columns["Builtin"];
                 this.columnName = base.Columns["Name"];
-                this.columnGeneratorID = base.Columns["GeneratorID"];
-                this.columnBuiltIn = base.Columns["BuiltIn"];
             }
 
             private void InitClass() {
@@ -3219,10 +3150,6 @@ namespace VideoOS.Shared.Configuration.DataSet {
                 base.Columns.Add(this.columnBuiltin);
                 this.columnName = new global::System.Data.DataColumn("Name", typeof(string), null, global::System.Data.MappingType.Element);
                 base.Columns.Add(this.columnName);
-                this.columnGeneratorID = new global::System.Data.DataColumn("GeneratorID", typeof(string), null, global::System.Data.MappingType.Element);
-                base.Columns.Add(this.columnGeneratorID);
-                this.columnBuiltIn = new global::System.Data.DataColumn("BuiltIn", typeof(bool), null, global::System.Data.MappingType.Element);
-                base.Columns.Add(this.columnBuiltIn);
                 this.Constraints.Add(new global::System.Data.UniqueConstraint("Constraint1", new global::System.Data.DataColumn[] {
                                 this.columnIDEventType}, true));
                 this.columnLastModified.AllowDBNull = false;
@@ -3231,8 +3158,6 @@ namespace VideoOS.Shared.Configuration.DataSet {
                 this.columnGeneratorType.AllowDBNull = false;
                 this.columnBuiltin.AllowDBNull = false;
                 this.columnName.AllowDBNull = false;
-                this.columnGeneratorID.AllowDBNull = false;
-                this.columnBuiltIn.AllowDBNull = false;
                 this.columnIDEventType.Unique = true;
             }
 
@@ -8966,23 +8891,6 @@ namespace VideoOS.Shared.Configuration.DataSet {
             private global::System.Data.DataColumn columnDbEnabled;
             private global::System.Data.DataColumn columnDbSettings;
             private global::System.Data.DataColumn columnShortcut;
-            private global::System.Data.DataColumn columnHasVideo;
-            private global::System.Data.DataColumn columnMulticastEnabled;
-            private global::System.Data.DataColumn columnStreams;
-            private global::System.Data.DataColumn columnDeviceIndex;
-            private global::System.Data.DataColumn columnSubType;
-            private global::System.Data.DataColumn columnFailoverLiveOnly;
-            private global::System.Data.DataColumn columnDisableOnFailover;
-            private global::System.Data.DataColumn columnPtzManualSessionTimeout;
-            private global::System.Data.DataColumn columnPtzReservedSessionTimeout;
-            private global::System.Data.DataColumn columnPtzExtendedManualSessionTimeout;
-            private global::System.Data.DataColumn columnEdgeTrackId;
-            private global::System.Data.DataColumn columnGisPointString;
-            private global::System.Data.DataColumn columnShortName;
-            private global::System.Data.DataColumn columnIcon;
-            private global::System.Data.DataColumn columnCoverageDirection;
-            private global::System.Data.DataColumn columnCoverageDepth;
-            private global::System.Data.DataColumn columnCoverageFieldOfView;
 
             public DevicesDataTable() {
                 this.TableName = "Devices";
@@ -9113,108 +9021,6 @@ namespace VideoOS.Shared.Configuration.DataSet {
                 }
             }
 
-            public global::System.Data.DataColumn HasVideoColumn {
-                get {
-                    return this.columnHasVideo;
-                }
-            }
-
-            public global::System.Data.DataColumn MulticastEnabledColumn {
-                get {
-                    return this.columnMulticastEnabled;
-                }
-            }
-
-            public global::System.Data.DataColumn StreamsColumn {
-                get {
-                    return this.columnStreams;
-                }
-            }
-
-            public global::System.Data.DataColumn DeviceIndexColumn {
-                get {
-                    return this.columnDeviceIndex;
-                }
-            }
-
-            public global::System.Data.DataColumn SubTypeColumn {
-                get {
-                    return this.columnSubType;
-                }
-            }
-
-            public global::System.Data.DataColumn FailoverLiveOnlyColumn {
-                get {
-                    return this.columnFailoverLiveOnly;
-                }
-            }
-
-            public global::System.Data.DataColumn DisableOnFailoverColumn {
-                get {
-                    return this.columnDisableOnFailover;
-                }
-            }
-
-            public global::System.Data.DataColumn PtzManualSessionTimeoutColumn {
-                get {
-                    return this.columnPtzManualSessionTimeout;
-                }
-            }
-
-            public global::System.Data.DataColumn PtzReservedSessionTimeoutColumn {
-                get {
-                    return this.columnPtzReservedSessionTimeout;
-                }
-            }
-
-            public global::System.Data.DataColumn PtzExtendedManualSessionTimeoutColumn {
-                get {
-                    return this.columnPtzExtendedManualSessionTimeout;
-                }
-            }
-
-            public global::System.Data.DataColumn EdgeTrackIdColumn {
-                get {
-                    return this.columnEdgeTrackId;
-                }
-            }
-
-            public global::System.Data.DataColumn GisPointStringColumn {
-                get {
-                    return this.columnGisPointString;
-                }
-            }
-
-            public global::System.Data.DataColumn ShortNameColumn {
-                get {
-                    return this.columnShortName;
-                }
-            }
-
-            public global::System.Data.DataColumn IconColumn {
-                get {
-                    return this.columnIcon;
-                }
-            }
-
-            public global::System.Data.DataColumn CoverageDirectionColumn {
-                get {
-                    return this.columnCoverageDirection;
-                }
-            }
-
-            public global::System.Data.DataColumn CoverageDepthColumn {
-                get {
-                    return this.columnCoverageDepth;
-                }
-            }
-
-            public global::System.Data.DataColumn CoverageFieldOfViewColumn {
-                get {
-                    return this.columnCoverageFieldOfView;
-                }
-            }
-
             [global::System.ComponentModel.Browsable(false)]
             public int Count {
                 get {
@@ -9240,7 +9046,7 @@ namespace VideoOS.Shared.Configuration.DataSet {
                 this.Rows.Add(row);
             }
 
-            public DevicesRow AddDevicesRow(System.DateTime LastModified, string IDDevice, string IDHardware, string IDMediaDatabase, string IDArchiveDatabase, bool ArchiveEnabled, string Name, string Description, string Location, string DeviceType, bool Locked, bool Enabled, string Settings, string Presets, bool DbEnabled, string DbSettings, string Shortcut, bool HasVideo, bool MulticastEnabled, string Streams, int DeviceIndex, int SubType, bool FailoverLiveOnly, bool DisableOnFailover, int PtzManualSessionTimeout, int PtzReservedSessionTimeout, int PtzExtendedManualSessionTimeout, string EdgeTrackId, string GisPointString, string ShortName, string Icon, double CoverageDirection, double CoverageDepth, double CoverageFieldOfView) {
+            public DevicesRow AddDevicesRow(System.DateTime LastModified, string IDDevice, string IDHardware, string IDMediaDatabase, string IDArchiveDatabase, bool ArchiveEnabled, string Name, string Description, string Location, string DeviceType, bool Locked, bool Enabled, string Settings, string Presets, bool DbEnabled, string DbSettings, string Shortcut) {
                 DevicesRow rowDevicesRow = ((DevicesRow)(this.NewRow()));
                 object[] columnValuesArray = new object[] {
                         LastModified,
@@ -9259,24 +9065,7 @@ namespace VideoOS.Shared.Configuration.DataSet {
                         Presets,
                         DbEnabled,
                         DbSettings,
-                        Shortcut,
-                        HasVideo,
-                        MulticastEnabled,
-                        Streams,
-                        DeviceIndex,
-                        SubType,
-                        FailoverLiveOnly,
-                        DisableOnFailover,
-                        PtzManualSessionTimeout,
-                        PtzReservedSessionTimeout,
-                        PtzExtendedManualSessionTimeout,
-                        EdgeTrackId,
-                        GisPointString,
-                        ShortName,
-                        Icon,
-                        CoverageDirection,
-                        CoverageDepth,
-                        CoverageFieldOfView};
+                        Shortcut};
                 rowDevicesRow.ItemArray = columnValuesArray;
                 this.Rows.Add(rowDevicesRow);
                 return rowDevicesRow;
@@ -9319,23 +9108,6 @@ namespace VideoOS.Shared.Configuration.DataSet {
                 this.columnDbEnabled = base.Columns["DbEnabled"];
                 this.columnDbSettings = base.Columns["DbSettings"];
                 this.columnShortcut = base.Columns["Shortcut"];
-                this.columnHasVideo = base.Columns["HasVideo"];
-                this.columnMulticastEnabled = base.Columns["MulticastEnabled"];
-                this.columnStreams = base.Columns["Streams"];
-                this.columnDeviceIndex = base.Columns["DeviceIndex"];
-                this.columnSubType = base.Columns["SubType"];
-                this.columnFailoverLiveOnly = base.Columns["FailoverLiveOnly"];
-                this.columnDisableOnFailover = base.Columns["DisableOnFailover"];
-                this.columnPtzManualSessionTimeout = base.Columns["PtzManualSessionTimeout"];
-                this.columnPtzReservedSessionTimeout = base.Columns["PtzReservedSessionTimeout"];
-                this.columnPtzExtendedManualSessionTimeout = base.Columns["PtzExtendedManualSessionTimeout"];
-                this.columnEdgeTrackId = base.Columns["EdgeTrackId"];
-                this.columnGisPointString = base.Columns["GisPointString"];
-                this.columnShortName = base.Columns["ShortName"];
-                this.columnIcon = base.Columns["Icon"];
-                this.columnCoverageDirection = base.Columns["CoverageDirection"];
-                this.columnCoverageDepth = base.Columns["CoverageDepth"];
-                this.columnCoverageFieldOfView = base.Columns["CoverageFieldOfView"];
             }
 
             private void InitClass() {
@@ -9373,40 +9145,6 @@ namespace VideoOS.Shared.Configuration.DataSet {
                 base.Columns.Add(this.columnDbSettings);
                 this.columnShortcut = new global::System.Data.DataColumn("Shortcut", typeof(string), null, global::System.Data.MappingType.Element);
                 base.Columns.Add(this.columnShortcut);
-                this.columnHasVideo = new global::System.Data.DataColumn("HasVideo", typeof(bool), null, global::System.Data.MappingType.Element);
-                base.Columns.Add(this.columnHasVideo);
-                this.columnMulticastEnabled = new global::System.Data.DataColumn("MulticastEnabled", typeof(bool), null, global::System.Data.MappingType.Element);
-                base.Columns.Add(this.columnMulticastEnabled);
-                this.columnStreams = new global::System.Data.DataColumn("Streams", typeof(string), null, global::System.Data.MappingType.Element);
-                base.Columns.Add(this.columnStreams);
-                this.columnDeviceIndex = new global::System.Data.DataColumn("DeviceIndex", typeof(int), null, global::System.Data.MappingType.Element);
-                base.Columns.Add(this.columnDeviceIndex);
-                this.columnSubType = new global::System.Data.DataColumn("SubType", typeof(int), null, global::System.Data.MappingType.Element);
-                base.Columns.Add(this.columnSubType);
-                this.columnFailoverLiveOnly = new global::System.Data.DataColumn("FailoverLiveOnly", typeof(bool), null, global::System.Data.MappingType.Element);
-                base.Columns.Add(this.columnFailoverLiveOnly);
-                this.columnDisableOnFailover = new global::System.Data.DataColumn("DisableOnFailover", typeof(bool), null, global::System.Data.MappingType.Element);
-                base.Columns.Add(this.columnDisableOnFailover);
-                this.columnPtzManualSessionTimeout = new global::System.Data.DataColumn("PtzManualSessionTimeout", typeof(int), null, global::System.Data.MappingType.Element);
-                base.Columns.Add(this.columnPtzManualSessionTimeout);
-                this.columnPtzReservedSessionTimeout = new global::System.Data.DataColumn("PtzReservedSessionTimeout", typeof(int), null, global::System.Data.MappingType.Element);
-                base.Columns.Add(this.columnPtzReservedSessionTimeout);
-                this.columnPtzExtendedManualSessionTimeout = new global::System.Data.DataColumn("PtzExtendedManualSessionTimeout", typeof(int), null, global::System.Data.MappingType.Element);
-                base.Columns.Add(this.columnPtzExtendedManualSessionTimeout);
-                this.columnEdgeTrackId = new global::System.Data.DataColumn("EdgeTrackId", typeof(string), null, global::System.Data.MappingType.Element);
-                base.Columns.Add(this.columnEdgeTrackId);
-                this.columnGisPointString = new global::System.Data.DataColumn("GisPointString", typeof(string), null, global::System.Data.MappingType.Element);
-                base.Columns.Add(this.columnGisPointString);
-                this.columnShortName = new global::System.Data.DataColumn("ShortName", typeof(string), null, global::System.Data.MappingType.Element);
-                base.Columns.Add(this.columnShortName);
-                this.columnIcon = new global::System.Data.DataColumn("Icon", typeof(string), null, global::System.Data.MappingType.Element);
-                base.Columns.Add(this.columnIcon);
-                this.columnCoverageDirection = new global::System.Data.DataColumn("CoverageDirection", typeof(double), null, global::System.Data.MappingType.Element);
-                base.Columns.Add(this.columnCoverageDirection);
-                this.columnCoverageDepth = new global::System.Data.DataColumn("CoverageDepth", typeof(double), null, global::System.Data.MappingType.Element);
-                base.Columns.Add(this.columnCoverageDepth);
-                this.columnCoverageFieldOfView = new global::System.Data.DataColumn("CoverageFieldOfView", typeof(double), null, global::System.Data.MappingType.Element);
-                base.Columns.Add(this.columnCoverageFieldOfView);
                 this.Constraints.Add(new global::System.Data.UniqueConstraint("Constraint1", new global::System.Data.DataColumn[] {
                                 this.columnIDDevice}, true));
                 this.columnLastModified.AllowDBNull = false;
@@ -9422,23 +9160,6 @@ namespace VideoOS.Shared.Configuration.DataSet {
                 this.columnEnabled.AllowDBNull = false;
                 this.columnDbEnabled.AllowDBNull = false;
                 this.columnShortcut.AllowDBNull = false;
-                this.columnHasVideo.AllowDBNull = false;
-                this.columnMulticastEnabled.AllowDBNull = false;
-                this.columnStreams.AllowDBNull = false;
-                this.columnDeviceIndex.AllowDBNull = false;
-                this.columnSubType.AllowDBNull = false;
-                this.columnFailoverLiveOnly.AllowDBNull = false;
-                this.columnDisableOnFailover.AllowDBNull = false;
-                this.columnPtzManualSessionTimeout.AllowDBNull = false;
-                this.columnPtzReservedSessionTimeout.AllowDBNull = false;
-                this.columnPtzExtendedManualSessionTimeout.AllowDBNull = false;
-                this.columnEdgeTrackId.AllowDBNull = false;
-                this.columnGisPointString.AllowDBNull = false;
-                this.columnShortName.AllowDBNull = false;
-                this.columnIcon.AllowDBNull = false;
-                this.columnCoverageDirection.AllowDBNull = false;
-                this.columnCoverageDepth.AllowDBNull = false;
-                this.columnCoverageFieldOfView.AllowDBNull = false;
                 this.columnIDDevice.Unique = true;
             }
 
@@ -9883,7 +9604,12 @@ namespace VideoOS.Shared.Configuration.DataSet {
 
             public string Description {
                 get {
-                    return ((string)(this[this.tableHardware.DescriptionColumn]));
+                    try {
+                        return ((string)(this[this.tableHardware.DescriptionColumn]));
+                    }
+                    catch (global::System.InvalidCastException e) {
+                        throw new global::System.Data.StrongTypingException("The value for column \'Description\' in table \'Hardware\' is DBNull.", e);
+                    }
                 }
                 set {
                     this[this.tableHardware.DescriptionColumn] = value;
@@ -9899,9 +9625,23 @@ namespace VideoOS.Shared.Configuration.DataSet {
                 }
             }
 
+            public string Type {
+                get {
+                    return ((string)(this[this.tableHardware.TypeColumn]));
+                }
+                set {
+                    this[this.tableHardware.TypeColumn] = value;
+                }
+            }
+
             public string LoginID {
                 get {
-                    return ((string)(this[this.tableHardware.LoginIDColumn]));
+                    try {
+                        return ((string)(this[this.tableHardware.LoginIDColumn]));
+                    }
+                    catch (global::System.InvalidCastException e) {
+                        throw new global::System.Data.StrongTypingException("The value for column \'LoginID\' in table \'Hardware\' is DBNull.", e);
+                    }
                 }
                 set {
                     this[this.tableHardware.LoginIDColumn] = value;
@@ -9910,7 +9650,12 @@ namespace VideoOS.Shared.Configuration.DataSet {
 
             public string EncryptedPassword {
                 get {
-                    return ((string)(this[this.tableHardware.EncryptedPasswordColumn]));
+                    try {
+                        return ((string)(this[this.tableHardware.EncryptedPasswordColumn]));
+                    }
+                    catch (global::System.InvalidCastException e) {
+                        throw new global::System.Data.StrongTypingException("The value for column \'EncryptedPassword\' in table \'Hardware\' is DBNull.", e);
+                    }
                 }
                 set {
                     this[this.tableHardware.EncryptedPasswordColumn] = value;
@@ -9926,155 +9671,21 @@ namespace VideoOS.Shared.Configuration.DataSet {
                 }
             }
 
+            public bool Locked {
+                get {
+                    return ((bool)(this[this.tableHardware.LockedColumn]));
+                }
+                set {
+                    this[this.tableHardware.LockedColumn] = value;
+                }
+            }
+
             public bool Enabled {
                 get {
                     return ((bool)(this[this.tableHardware.EnabledColumn]));
                 }
                 set {
                     this[this.tableHardware.EnabledColumn] = value;
-                }
-            }
-
-            public string Settings {
-                get {
-                    try {
-                        return ((string)(this[this.tableHardware.SettingsColumn]));
-                    }
-                    catch (global::System.InvalidCastException e) {
-                        throw new global::System.Data.StrongTypingException("The value for column \'Settings\' in table \'Hardware\' is DBNull.", e);
-                    }
-                }
-                set {
-                    this[this.tableHardware.SettingsColumn] = value;
-                }
-            }
-
-            public string EventSettings {
-                get {
-                    try {
-                        return ((string)(this[this.tableHardware.EventSettingsColumn]));
-                    }
-                    catch (global::System.InvalidCastException e) {
-                        throw new global::System.Data.StrongTypingException("The value for column \'EventSettings\' in table \'Hardware\' is DBNull.", e);
-                    }
-                }
-                set {
-                    this[this.tableHardware.EventSettingsColumn] = value;
-                }
-            }
-
-            public string VendorProductID {
-                get {
-                    try {
-                        return ((string)(this[this.tableHardware.VendorProductIDColumn]));
-                    }
-                    catch (global::System.InvalidCastException e) {
-                        throw new global::System.Data.StrongTypingException("The value for column \'VendorProductID\' in table \'Hardware\' is DBNull.", e);
-                    }
-                }
-                set {
-                    this[this.tableHardware.VendorProductIDColumn] = value;
-                }
-            }
-
-            public string C18NDigest {
-                get {
-                    return ((string)(this[this.tableHardware.C18NDigestColumn]));
-                }
-                set {
-                    this[this.tableHardware.C18NDigestColumn] = value;
-                }
-            }
-
-            public int DriverNumber {
-                get {
-                    return ((int)(this[this.tableHardware.DriverNumberColumn]));
-                }
-                set {
-                    this[this.tableHardware.DriverNumberColumn] = value;
-                }
-            }
-
-            public string DriverProxyName {
-                get {
-                    return ((string)(this[this.tableHardware.DriverProxyNameColumn]));
-                }
-                set {
-                    this[this.tableHardware.DriverProxyNameColumn] = value;
-                }
-            }
-
-            public int HostedHardware_id {
-                get {
-                    try {
-                        return ((int)(this[this.tableHardware.HostedHardware_idColumn]));
-                    }
-                    catch (global::System.InvalidCastException e) {
-                        throw new global::System.Data.StrongTypingException("The value for column \'HostedHardware_id\' in table \'Hardware\' is DBNull.", e);
-                    }
-                }
-                set {
-                    this[this.tableHardware.HostedHardware_idColumn] = value;
-                }
-            }
-
-            public string CameraData {
-                get {
-                    try {
-                        return ((string)(this[this.tableHardware.CameraDataColumn]));
-                    }
-                    catch (global::System.InvalidCastException e) {
-                        throw new global::System.Data.StrongTypingException("The value for column \'CameraData\' in table \'Hardware\' is DBNull.", e);
-                    }
-                }
-                set {
-                    this[this.tableHardware.CameraDataColumn] = value;
-                }
-            }
-
-            public string EdgeSettings {
-                get {
-                    return ((string)(this[this.tableHardware.EdgeSettingsColumn]));
-                }
-                set {
-                    this[this.tableHardware.EdgeSettingsColumn] = value;
-                }
-            }
-
-            public int SubType {
-                get {
-                    return ((int)(this[this.tableHardware.SubTypeColumn]));
-                }
-                set {
-                    this[this.tableHardware.SubTypeColumn] = value;
-                }
-            }
-
-            public System.DateTime HardwareDataLastUpdated {
-                get {
-                    try {
-                        return ((System.DateTime)(this[this.tableHardware.HardwareDataLastUpdatedColumn]));
-                    }
-                    catch (global::System.InvalidCastException e) {
-                        throw new global::System.Data.StrongTypingException("The value for column \'HardwareDataLastUpdated\' in table \'Hardware\' is DBNull.", e);
-                    }
-                }
-                set {
-                    this[this.tableHardware.HardwareDataLastUpdatedColumn] = value;
-                }
-            }
-
-            public System.DateTime CredentialsLastModified {
-                get {
-                    try {
-                        return ((System.DateTime)(this[this.tableHardware.CredentialsLastModifiedColumn]));
-                    }
-                    catch (global::System.InvalidCastException e) {
-                        throw new global::System.Data.StrongTypingException("The value for column \'CredentialsLastModified\' in table \'Hardware\' is DBNull.", e);
-                    }
-                }
-                set {
-                    this[this.tableHardware.CredentialsLastModifiedColumn] = value;
                 }
             }
 
@@ -10092,60 +9703,56 @@ namespace VideoOS.Shared.Configuration.DataSet {
                 }
             }
 
-            public bool IsSettingsNull() {
-                return this.IsNull(this.tableHardware.SettingsColumn);
+            public string Settings {
+                get {
+                    try {
+                        return ((string)(this[this.tableHardware.SettingsColumn]));
+                    }
+                    catch (global::System.InvalidCastException e) {
+                        throw new global::System.Data.StrongTypingException("The value for column \'Settings\' in table \'Hardware\' is DBNull.", e);
+                    }
+                }
+                set {
+                    this[this.tableHardware.SettingsColumn] = value;
+                }
             }
 
-            public void SetSettingsNull() {
-                this[this.tableHardware.SettingsColumn] = global::System.Convert.DBNull;
+            public string VendorProductID {
+                get {
+                    try {
+                        return ((string)(this[this.tableHardware.VendorProductIDColumn]));
+                    }
+                    catch (global::System.InvalidCastException e) {
+                        throw new global::System.Data.StrongTypingException("The value for column \'VendorProductID\' in table \'Hardware\' is DBNull.", e);
+                    }
+                }
+                set {
+                    this[this.tableHardware.VendorProductIDColumn] = value;
+                }
             }
 
-            public bool IsEventSettingsNull() {
-                return this.IsNull(this.tableHardware.EventSettingsColumn);
+            public bool IsDescriptionNull() {
+                return this.IsNull(this.tableHardware.DescriptionColumn);
             }
 
-            public void SetEventSettingsNull() {
-                this[this.tableHardware.EventSettingsColumn] = global::System.Convert.DBNull;
+            public void SetDescriptionNull() {
+                this[this.tableHardware.DescriptionColumn] = global::System.Convert.DBNull;
             }
 
-            public bool IsVendorProductIDNull() {
-                return this.IsNull(this.tableHardware.VendorProductIDColumn);
+            public bool IsLoginIDNull() {
+                return this.IsNull(this.tableHardware.LoginIDColumn);
             }
 
-            public void SetVendorProductIDNull() {
-                this[this.tableHardware.VendorProductIDColumn] = global::System.Convert.DBNull;
+            public void SetLoginIDNull() {
+                this[this.tableHardware.LoginIDColumn] = global::System.Convert.DBNull;
             }
 
-            public bool IsHostedHardware_idNull() {
-                return this.IsNull(this.tableHardware.HostedHardware_idColumn);
+            public bool IsEncryptedPasswordNull() {
+                return this.IsNull(this.tableHardware.EncryptedPasswordColumn);
             }
 
-            public void SetHostedHardware_idNull() {
-                this[this.tableHardware.HostedHardware_idColumn] = global::System.Convert.DBNull;
-            }
-
-            public bool IsCameraDataNull() {
-                return this.IsNull(this.tableHardware.CameraDataColumn);
-            }
-
-            public void SetCameraDataNull() {
-                this[this.tableHardware.CameraDataColumn] = global::System.Convert.DBNull;
-            }
-
-            public bool IsHardwareDataLastUpdatedNull() {
-                return this.IsNull(this.tableHardware.HardwareDataLastUpdatedColumn);
-            }
-
-            public void SetHardwareDataLastUpdatedNull() {
-                this[this.tableHardware.HardwareDataLastUpdatedColumn] = global::System.Convert.DBNull;
-            }
-
-            public bool IsCredentialsLastModifiedNull() {
-                return this.IsNull(this.tableHardware.CredentialsLastModifiedColumn);
-            }
-
-            public void SetCredentialsLastModifiedNull() {
-                this[this.tableHardware.CredentialsLastModifiedColumn] = global::System.Convert.DBNull;
+            public void SetEncryptedPasswordNull() {
+                this[this.tableHardware.EncryptedPasswordColumn] = global::System.Convert.DBNull;
             }
 
             public bool IsDefinitionNull() {
@@ -10154,6 +9761,22 @@ namespace VideoOS.Shared.Configuration.DataSet {
 
             public void SetDefinitionNull() {
                 this[this.tableHardware.DefinitionColumn] = global::System.Convert.DBNull;
+            }
+
+            public bool IsSettingsNull() {
+                return this.IsNull(this.tableHardware.SettingsColumn);
+            }
+
+            public void SetSettingsNull() {
+                this[this.tableHardware.SettingsColumn] = global::System.Convert.DBNull;
+            }
+
+            public bool IsVendorProductIDNull() {
+                return this.IsNull(this.tableHardware.VendorProductIDColumn);
+            }
+
+            public void SetVendorProductIDNull() {
+                this[this.tableHardware.VendorProductIDColumn] = global::System.Convert.DBNull;
             }
         }
 
@@ -10304,6 +9927,33 @@ namespace VideoOS.Shared.Configuration.DataSet {
             internal RuleActionLocationRow(global::System.Data.DataRowBuilder rb) :
                     base(rb) {
                 this.tableRuleActionLocation = ((RuleActionLocationDataTable)(this.Table));
+            }
+
+            public System.DateTime LastModified {
+                get {
+                    return ((System.DateTime)(this[this.tableRuleActionLocation.LastModifiedColumn]));
+                }
+                set {
+                    this[this.tableRuleActionLocation.LastModifiedColumn] = value;
+                }
+            }
+
+            public string IDRuleAction {
+                get {
+                    return ((string)(this[this.tableRuleActionLocation.IDRuleActionColumn]));
+                }
+                set {
+                    this[this.tableRuleActionLocation.IDRuleActionColumn] = value;
+                }
+            }
+
+            public string IDLocation {
+                get {
+                    return ((string)(this[this.tableRuleActionLocation.IDLocationColumn]));
+                }
+                set {
+                    this[this.tableRuleActionLocation.IDLocationColumn] = value;
+                }
             }
         }
 
@@ -10467,11 +10117,24 @@ namespace VideoOS.Shared.Configuration.DataSet {
 
             public string OwnerSID {
                 get {
-                    return ((string)(this[this.tableViewGroups.OwnerSIDColumn]));
+                    try {
+                        return ((string)(this[this.tableViewGroups.OwnerSIDColumn]));
+                    }
+                    catch (global::System.InvalidCastException e) {
+                        throw new global::System.Data.StrongTypingException("The value for column \'OwnerSID\' in table \'ViewGroups\' is DBNull.", e);
+                    }
                 }
                 set {
                     this[this.tableViewGroups.OwnerSIDColumn] = value;
                 }
+            }
+
+            public bool IsOwnerSIDNull() {
+                return this.IsNull(this.tableViewGroups.OwnerSIDColumn);
+            }
+
+            public void SetOwnerSIDNull() {
+                this[this.tableViewGroups.OwnerSIDColumn] = global::System.Convert.DBNull;
             }
         }
 
