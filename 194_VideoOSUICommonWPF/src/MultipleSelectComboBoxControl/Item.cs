@@ -16,6 +16,10 @@ namespace VideoOS.UI.Common.WPF.MultipleSelectComboBoxControl
 
         public object Tag { get; set; }
 
+        public bool IsEnabled { get; set; }
+
+        public bool IsVisible { get; set; }
+
         public bool IsSelected
         {
             get { return _isSelected; }
