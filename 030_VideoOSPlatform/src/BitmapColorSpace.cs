@@ -13,5 +13,10 @@ namespace VideoOS.Platform
         YCbCr_RecBT601,
         /// <summary>YCbCr using the full range.</summary>
         YCbCr_FullRange,
+        // The colour spaces of the toolkit's decoded images.
+        BT601,
+        BT709,
+        JPEG,
+        BT709FullRange,
     }
 }

@@ -27,5 +27,15 @@ namespace VideoOS.Platform
         BGRA,
         /// <summary>Gray scale.</summary>
         Gray,
+        // The decoded picture formats of the toolkit's images.
+        BGRA_X,
+        BGR_X,
+        I420,
+        NV12,
+        RGB,
+        CS_RGBA,
+        X_RGB,
+        YUY2,
+        RGB16,
     }
 }

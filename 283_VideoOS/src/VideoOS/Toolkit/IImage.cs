@@ -58,7 +58,16 @@ namespace VideoOS.Toolkit
 			YUV420semiplanar,
 			YUV420semiplanarAlpha,
 			YUV422interleaved,
-			YUV422packed
+			YUV422packed,
+			// The decoded picture formats as the platform's bitmaps name them.
+			BGRA_X,
+			BGR_X,
+			RGBA,
+			RGB,
+			CS_RGBA,
+			X_RGB,
+			YUY2,
+			RGB16
 		}
 
 		public enum ImageColorSpaceDetail
@@ -82,7 +91,12 @@ namespace VideoOS.Toolkit
 			ALPHA_CHANNEL,
 			PRIMARY,
 			SECONDARY,
-			LEFT
+			LEFT,
+			// The colour spaces of a decoded picture as the platform's bitmaps name them.
+			BT601,
+			BT709,
+			JPEG,
+			BT709FullRange
 		}
 
 		ImageFormat Format { get; }
