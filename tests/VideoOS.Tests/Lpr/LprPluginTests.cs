@@ -1,9 +1,14 @@
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System;
+using System.Text;
 using CsvHelper;
 using VideoOS.LPR.Common.WCF.DataContracts;
 using VideoOS.LPR.Plugin.Admin.PlateList;
+using VideoOS.SearchAgents.LPR.SearchAgent;
+using LogicalOperator = VideoOS.EventServer.Communication.AlarmClient.LogicalOperator;
+using SearchOperator = VideoOS.EventServer.Communication.AlarmClient.SearchOperator;
 using Xunit;
 
 namespace VideoOS.Tests.Lpr
@@ -62,6 +67,27 @@ namespace VideoOS.Tests.Lpr
             Assert.Equal(Export(plates), Export(Import(Export(plates))));
         }
 
+        [Theory]
+        [InlineData("AB 123,Ford;Red\n", ",", "Ford;Red")]
+        [InlineData("AB 123\nCD 456\n", ",", null)]
+        public void MatchListFileDelimiterIsTheFirstCommaOrSemicolonOfItsFirstLine(string text, string delimiter, string make)
+        {
+            var parser = new LicensePlateCsvParser(Fields);
+
+            var plates = parser.ReadAll(new StreamReader(new MemoryStream(Encoding.UTF8.GetBytes(text)))).ToList();
+
+            Assert.Equal(delimiter, parser.RecordDelimiter);
+            Assert.Equal(make, plates[0].Properties.Single(p => p.ColumnIndex == 1).Value);
+        }
+
+        [Fact]
+        public void MatchListFileSkipsPlatesLongerThanTwentyCharacters()
+        {
+            var plates = Import("ABCDEFGHIJKLMNOPQRST;Ford;Red\nABCDEFGHIJKLMNOPQRSTU;Fiat;Blue\n");
+
+            Assert.Equal(new[] { "ABCDEFGHIJKLMNOPQRST" }, plates.Select(p => p.LicensePlate.RegistrationNumber));
+        }
+
         [Fact]
         public void MatchListFileWithABadLineStopsTheImportAtThatLine()
         {
@@ -69,6 +95,39 @@ namespace VideoOS.Tests.Lpr
 
             Assert.Equal(2, error.ReadingContext.Row);
             Assert.StartsWith("CD \"45\"6", error.ReadingContext.RawRecord);
+        }
+
+        [Fact]
+        public void LprSearchTextGivesEveryWordAsPartOfThePlateAndQuotedTextAsTheWholePlate()
+        {
+            var group = new ValueFilter("AB, \"CD 12\"").Group;
+
+            Assert.Equal(LogicalOperator.And, group.GroupOperator);
+            Assert.Equal(new[] { "ObjectValue Contains AB", "ObjectValue Equals CD 12" },
+                group.SearchElements.Select(e => e.SearchTarget + " " + e.SearchOperator + " " + e.SearchValue));
+            Assert.Null(new ValueFilter(" ").Group);
+        }
+
+        [Fact]
+        public void LprSearchAsksTheEventServerForLprEventsInTheTimeSpanUnderItsSearchTargetNames()
+        {
+            var from = new DateTime(2024, 1, 1);
+            var to = new DateTime(2024, 1, 2);
+            var filter = new CompositeFilter();
+            filter.Add(new LPREventFilter());
+            filter.Add(new TimeFilter(from, to));
+            // Without a country, a search term or a time span, no condition is added.
+            filter.Add(new CountryCodesFilter(new string[0]));
+            filter.Add(new ValueFilter(""));
+            filter.Add(new TimeFilter(DateTime.MinValue, DateTime.MaxValue));
+
+            var groups = filter.Group.SearchGroups;
+
+            Assert.Equal(2, groups.Length);
+            Assert.Equal(new object[] { "Type", SearchOperator.Equals, "LPR Event" },
+                new[] { groups[0].SearchElements[0].SearchTarget, groups[0].SearchElements[0].SearchOperator, groups[0].SearchElements[0].SearchValue });
+            Assert.Equal(new[] { "Timestamp GreaterThan " + from, "Timestamp LessThan " + to },
+                groups[1].SearchElements.Select(e => e.SearchTarget + " " + e.SearchOperator + " " + e.SearchValue));
         }
     }
 }
