@@ -92,6 +92,9 @@ namespace VideoOS.Platform.SDK.Platform
             if (loginSettings.Uri == null || string.IsNullOrEmpty(loginSettings.Uri.OriginalString))
                 throw new ArgumentException("The server address is empty.", nameof(loginSettings));
 
+            // The login servers of a system info find its login through the user context.
+            if (UserContext != null && !UserContext.LoginSettings.Contains(loginSettings))
+                UserContext.AddLoginSettings(loginSettings);
             ISystemInfo systemInfo = loginSettings.Uri.IsFile
                 ? (ISystemInfo)new DBSystemInfo(loginSettings, UserContext)
                 : CreateSystemInfo(loginSettings, UserContext, masterOnly);
@@ -120,7 +123,7 @@ namespace VideoOS.Platform.SDK.Platform
                 _systemInfoList[Key(systemInfo.LoginSettings.Uri)] = systemInfo;
                 _lastExceptions.Remove(Key(systemInfo.LoginSettings.Uri));
             }
-            if (UserContext != null && UserContext.GetLoginSettings(systemInfo.LoginSettings.Guid) == null)
+            if (UserContext != null && !UserContext.LoginSettings.Contains(systemInfo.LoginSettings))
                 UserContext.AddLoginSettings(systemInfo.LoginSettings);
             if (!_multiUser && LoginSettingsCache.GetLoginSettings(systemInfo.LoginSettings.Guid) == null)
                 LoginSettingsCache.AddLoginSettings(systemInfo.LoginSettings);

@@ -165,11 +165,18 @@ namespace VideoOS.Platform.SDK.Util
             // Custom mode hands server certificate checks to CustomSSLValidator for both the
             // message and the TLS paths.
             soapClient.ClientCredentials.ServiceCertificate.Authentication.CertificateValidationMode = X509CertificateValidationMode.Custom;
-            soapClient.ClientCredentials.ServiceCertificate.SslCertificateAuthentication = new X509ServiceCertificateAuthentication
+            try
             {
-                CertificateValidationMode = X509CertificateValidationMode.Custom,
-                CustomCertificateValidator = new CustomSSLValidator()
-            };
+                soapClient.ClientCredentials.ServiceCertificate.SslCertificateAuthentication = new X509ServiceCertificateAuthentication
+                {
+                    CertificateValidationMode = X509CertificateValidationMode.Custom,
+                    CustomCertificateValidator = new CustomSSLValidator()
+                };
+            }
+            catch (NotImplementedException)
+            {
+                // Mono's WCF has no separate TLS certificate authentication; the message check above stands.
+            }
         }
 
         /// <summary>

@@ -563,7 +563,7 @@ namespace VideoOS.Platform.SDK.Config.Shared
                 // Raises the object-graph item limit to int.MaxValue on every operation. Without
                 // this, large configuration replies could exceed the serializer's default limit
                 // and fail to deserialize.
-                var behaviour = op.Behaviors[typeof(DataContractSerializerOperationBehavior)];
+                var behaviour = op.Behaviors.Find<DataContractSerializerOperationBehavior>();
                 if (behaviour != null)
                 {
                     if (behaviour is DataContractSerializerOperationBehavior dataContractBehaviour)
