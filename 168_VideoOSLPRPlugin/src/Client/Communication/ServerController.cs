@@ -555,11 +555,14 @@ namespace VideoOS.LPR.Plugin.Client.Communication
         /// Counts this site's events that match the search group, through the event server's alarm
         /// service.
         /// </summary>
-        public Task<int> GetLicensePlateEventCountAsync(VideoOS.EventServer.Communication.AlarmClient.SearchGroup searchGroup)
+        public async Task<int> GetLicensePlateEventCountAsync(VideoOS.EventServer.Communication.AlarmClient.SearchGroup searchGroup)
         {
             AlarmClient alarmClient = _alarmCommandClientManager.GetAlarmCommandClient(_serverId);
-            return Task<GetEventCountResp>.Factory.FromAsync(alarmClient.BeginGetEventCount, alarmClient.EndGetEventCount,
-                new GetEventCountParams { SearchGroup = searchGroup }, null).ContinueWith(t => t.Result.Count);
+            // Awaited, so that a fault (such as a server without the count action) reaches the
+            // caller as itself.
+            GetEventCountResp resp = await Task<GetEventCountResp>.Factory.FromAsync(alarmClient.BeginGetEventCount, alarmClient.EndGetEventCount,
+                new GetEventCountParams { SearchGroup = searchGroup }, null).ConfigureAwait(false);
+            return resp.Count;
         }
 
         /// <summary>
