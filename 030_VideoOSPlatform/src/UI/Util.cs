@@ -27,6 +27,8 @@ namespace VideoOS.Platform.UI
         private static int _sdkToolIx;
         private static int _pluginIx;
         private static int _sdkVsIx;
+        private static int _hardwareIx;
+        private static int _interConnectedIx;
 
         /// <summary>
         /// The category of each built-in kind, from <see cref="Kind.DefaultTypeToCategoryTable"/>.
@@ -117,6 +119,30 @@ namespace VideoOS.Platform.UI
             }
         }
 
+        /// <summary>
+        /// The image of a hardware node in the admin client's plug-in item trees.
+        /// </summary>
+        public static int HardwareIx
+        {
+            get
+            {
+                EnsureTables();
+                return _hardwareIx;
+            }
+        }
+
+        /// <summary>
+        /// The image of an interconnected product's hardware node.
+        /// </summary>
+        public static int InterConnectedIx
+        {
+            get
+            {
+                EnsureTables();
+                return _interConnectedIx;
+            }
+        }
+
         public static Bitmap DisabledOverlay { get; } = CreatePlaceholder();
 
         public static Bitmap AttentionOverlay { get; } = CreatePlaceholder();
@@ -171,6 +197,10 @@ namespace VideoOS.Platform.UI
                 _pluginIx = imageList.Images.Count;
                 imageList.Images.Add(CreatePlaceholder());
                 _sdkVsIx = imageList.Images.Count;
+                imageList.Images.Add(CreatePlaceholder());
+                _hardwareIx = imageList.Images.Count;
+                imageList.Images.Add(CreatePlaceholder());
+                _interConnectedIx = imageList.Images.Count;
                 imageList.Images.Add(CreatePlaceholder());
 
                 _kindToImageIndex = kindToImageIndex;

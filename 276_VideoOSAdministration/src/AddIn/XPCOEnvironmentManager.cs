@@ -102,13 +102,15 @@ namespace VideoOS.Administration.AddIn
                 // This captures the home site connection info held by App at initialization time.
                 RestrictedMediaService.Instance = new MCRestrictedMediaService(App.HomeSiteConnectionInfo);
                 InternalMessagesClientFactory.Instance = new SdkMessagesClientFactory();
-                // The factory returns a session together with its close callback, so the caller
-                // can end the session without holding its type.
+                // The factory returns a session together with the call that connects it, so the
+                // caller starts the session without holding its type.
                 EventsAndStateSession.SetEventsAndSessionFactory((uri, tokenCache, messageHandler) =>
                 {
-                    var session = new EventsAndStateSession(uri, tokenCache, messageHandler);
-                    return (session, session.CloseSession);
-                });
+                    var session = new VideoOS.Platform.Common.EventsAndState.EventsAndStateSession(
+                        new VideoOS.Platform.Common.EventsAndState.GatewayProvider(uri), tokenCache, messageHandler,
+                        new VideoOS.Utilities.Telemetry.LegacyILogAdapter(Client.App.Logger));
+                    return (session, session.Connect);
+                }, null);
                 // The cast holds because Instance was set to this class a few lines above.
                 Application.ApplicationExit += new EventHandler(((XPCOEnvironmentManager)Instance).ApplicationExitHandler);
 
