@@ -91,7 +91,7 @@ namespace VideoOS.AccessControl.Plugin.ItemIntegration
                 }
             }
 
-            IntegrationItem integrationItem = _integrationItemHandler.GetIntegrationItem(fqid.ObjectId);
+            AccessControlIntegrationItem integrationItem = _integrationItemHandler.GetIntegrationItem(fqid.ObjectId);
             if (integrationItem != null)
             {
                 // FolderType.No in the requested FQID asks for a plain leaf. Any other folder type
