@@ -19,15 +19,16 @@ namespace VideoOS.MetadataSearch.Plugin.SearchAgent
 
         public MetadataSearchResultData(Guid id, string objectId, Item item, IMetadataBoundingShape boundingShape, DateTime startTime, DateTime endTime, Item metadataPlaybackSource) : base(id)
         {
+            // The titles' arguments: {0} the category (none here), {1} the object, {2} the camera,
+            // {3} the date and {4} the time of the hit.
+            var localStart = startTime.ToLocalTime();
             if (objectId == null)
             {
-                Title = Strings.MetadataSearchResultTitleWithoutObjectID;
+                Title = string.Format(CultureInfo.CurrentUICulture, Strings.MetadataSearchResultTitleWithoutObjectID, null, null, item?.Name, localStart.ToShortDateString(), localStart.ToLongTimeString());
             }
             else
             {
-                // The culture passed here is treated as a format argument, not as the format
-                // provider.
-                Title = string.Format(Strings.MetadataSearchResultTitleWithoutCategory, objectId, System.Globalization.CultureInfo.CurrentUICulture);
+                Title = string.Format(CultureInfo.CurrentUICulture, Strings.MetadataSearchResultTitleWithoutCategory, null, objectId, item?.Name, localStart.ToShortDateString(), localStart.ToLongTimeString());
                 _objectId = objectId;
             }
 

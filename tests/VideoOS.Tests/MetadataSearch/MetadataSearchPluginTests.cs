@@ -1,0 +1,148 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using VideoOS.MetadataSearch.Common;
+using VideoOS.MetadataSearch.Plugin;
+using VideoOS.MetadataSearch.Plugin.Configuration;
+using VideoOS.MetadataSearch.Plugin.Data;
+using VideoOS.MetadataSearch.Plugin.LoginPlugin;
+using VideoOS.MetadataSearch.Plugin.Search;
+using VideoOS.MetadataSearch.Plugin.SearchAgent;
+using VideoOS.Platform;
+using VideoOS.Platform.Data;
+using VideoOS.Platform.Search;
+using VideoOS.Platform.Search.FilterValues;
+using VideoOS.Platform.Util;
+using VideoOS.Tests.Platform;
+using Xunit;
+
+namespace VideoOS.Tests.MetadataSearch
+{
+    /// <summary>
+    /// The metadata search plug-in (155): its definition as the client loads it, and a vehicle search
+    /// over ONVIF metadata frames through its own search definition.
+    /// </summary>
+    [Collection("EnvironmentManager.Instance")]
+    public class MetadataSearchPluginTests
+    {
+        private static readonly Guid PluginId = new Guid("0A55275C-0A8D-435E-9831-DF3A4ACD1DF8");
+
+        [Fact]
+        public void PluginLoadsFromItsFolderAndOffersNoAgentsWithoutALicensedConfiguration()
+        {
+            EnvironmentManager.Instance = new TestHostEnvironment();
+            string folder = Path.Combine(Path.GetTempPath(), "MetadataSearch-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            foreach (string file in new[] { "VideoOS.MetadataSearch.Plugin.dll", "plugin.def" })
+                File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, file), Path.Combine(folder, file));
+
+            PluginManager.InitializeMore(folder);
+            PluginDefinition plugin = PluginManager.GetPluginDefinition(PluginId);
+            Assert.True(plugin != null, string.Join("\n", ((TestHostEnvironment)EnvironmentManager.Instance).LogLines));
+
+            // The login plug-in loads the configuration at login; before that the feature counts as
+            // not licensed, so Init creates no agent.
+            Assert.Equal("Metadata Search Plugin", Assert.Single(plugin.LoginPlugins).Name);
+            Assert.IsType<MetadataSearchUserControlsPlugin>(Assert.Single(plugin.SearchUserControlsPlugins));
+            plugin.Init();
+            Assert.Empty(plugin.SearchAgentPlugins);
+            plugin.Close();
+            Assert.Empty(plugin.SearchUserControlsPlugins);
+        }
+
+        private const string OnvifFrame =
+            "<tt:MetadataStream xmlns:tt=\"http://www.onvif.org/ver10/schema\"><tt:VideoAnalytics><tt:Frame UtcTime=\"2024-03-05T10:00:00Z\" Source=\"cam\">" +
+            "<tt:Object ObjectId=\"7\"><tt:Appearance><tt:Class><tt:Type>Vehicle</tt:Type></tt:Class>" +
+            "<tt:LicensePlateInfo><tt:PlateNumber>AB12345</tt:PlateNumber></tt:LicensePlateInfo></tt:Appearance></tt:Object>" +
+            "<tt:Object ObjectId=\"8\"><tt:Appearance><tt:Class><tt:Type>Vehicle</tt:Type></tt:Class>" +
+            "<tt:LicensePlateInfo><tt:PlateNumber>XY98765</tt:PlateNumber></tt:LicensePlateInfo></tt:Appearance></tt:Object>" +
+            "<tt:Object ObjectId=\"9\"><tt:Appearance><tt:Class><tt:Type>Human</tt:Type></tt:Class></tt:Appearance></tt:Object>" +
+            "</tt:Frame></tt:VideoAnalytics></tt:MetadataStream>";
+
+        private static MetadataSearchConfiguration VehicleConfiguration()
+        {
+            var tt = new MetadataSearchNamespace("tt", new Uri("http://www.onvif.org/ver10/schema"));
+            var vehicles = new MetadataCategory(Categories.Vehicles, true,
+                new[] { new MetadataFilter(Filters.LicensePlate, true, new[] { "Plate" }) }, new[] { "Vehicle" });
+            var objects = new MetadataObjectDefinition("//tt:Object", new[]
+            {
+                new MetadataPropertyDefinition(Guid.NewGuid(), "Class", "tt:Appearance/tt:Class/tt:Type"),
+                new MetadataPropertyDefinition(Guid.NewGuid(), "Plate", "tt:Appearance/tt:LicensePlateInfo/tt:PlateNumber"),
+            });
+            return new MetadataSearchConfiguration(new[] { vehicles }, new[] { tt }, new[] { objects });
+        }
+
+        private sealed class Scope : SearchScope
+        {
+            public override IEnumerable<Item> Items { get; protected set; }
+            public override DateTime From { get; protected set; }
+            public override DateTime To { get; protected set; }
+        }
+
+        /// <summary>A camera with one related metadata device, as the client's configuration lists it.</summary>
+        private sealed class Camera : Item
+        {
+            private readonly Item _metadata;
+
+            public Camera(ServerId recorder) : base(recorder, Guid.Empty, Guid.NewGuid(), "Camera 1", FolderType.No, Kind.Camera)
+            {
+                _metadata = new Item(recorder, Guid.Empty, Guid.NewGuid(), "Metadata 1", FolderType.No, Kind.Metadata);
+            }
+
+            public override List<Item> GetRelated() => new List<Item> { _metadata };
+        }
+
+        /// <summary>The recorded metadata of one device: the frames as the recorder hands them out.</summary>
+        private sealed class RecordedFrames : IMetadataFrameSource
+        {
+            private readonly IDeviceProfile _profile;
+            public RecordedFrames(IDeviceProfile profile) { _profile = profile; }
+            public string GetSourceId() => "metadata-1";
+            public bool IsEmpty() => false;
+            public IEnumerable<IMetadataFrame> GetFrames(CancellationToken cancellationToken)
+            {
+                yield return _profile.Parse(OnvifFrame, new DateTime(2024, 3, 5, 10, 0, 0, DateTimeKind.Utc));
+            }
+            public void Dispose() { }
+        }
+
+        private static List<MetadataSearchResultData> SearchPlates(string plate, out List<string> errors)
+        {
+            var agent = Assert.IsType<VehicleSearchAgentPlugin>(Assert.Single(SearchAgentFactory.CreateAgents(VehicleConfiguration())));
+            var definition = (MetadataSearchDefinition)agent.CreateSearchDefinition(new Scope());
+            if (plate != null)
+            {
+                SearchFilter plateFilter = agent.SearchFilterCategory.Filters.Single(f => f.CreateValue() is StringFilterValue);
+                var value = (StringFilterValue)plateFilter.CreateValue();
+                value.Text = plate;
+                definition.SearchCriteria.AddFilterValue(plateFilter, value);
+            }
+
+            var results = new List<MetadataSearchResultData>();
+            var errorList = new List<string>();
+            var camera = new Camera(new ServerId("XPCORS", "127.0.0.1", 1, Guid.NewGuid()));
+            definition.DoSearch(Guid.NewGuid(), DateTime.MinValue, DateTime.MaxValue, new[] { camera }, CancellationToken.None,
+                (session, found) => results.AddRange(found.Cast<MetadataSearchResultData>()), (session, error) => errorList.Add(error.ToString() + " " + (error as VideoOS.Platform.Search.Errors.UnknownSearchError)?.Exception),
+                (source, profile, from, to, ascending) => new RecordedFrames(profile), p => new MetadataSearchEngine(p));
+            errors = errorList;
+            return results;
+        }
+
+        [Fact]
+        public void VehicleSearchFindsTheVehiclesWhosePlateHoldsTheSearchedText()
+        {
+            var results = SearchPlates("AB12", out var errors);
+
+            Assert.True(errors.Count == 0, string.Join("\n", errors));
+            var result = Assert.Single(results);
+            Assert.Equal(new DateTime(2024, 3, 5, 10, 0, 0, DateTimeKind.Utc), result.TriggerTime);
+            Assert.StartsWith("7 detected at Camera 1 on ", result.Title);
+
+            // Without a plate every vehicle is found, and the person is not.
+            Assert.Equal(2, SearchPlates(null, out errors).Count);
+            Assert.Empty(SearchPlates("ZZ", out errors));
+        }
+    }
+}
