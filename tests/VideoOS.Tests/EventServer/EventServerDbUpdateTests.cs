@@ -49,7 +49,14 @@ namespace VideoOS.Tests.EventServer
                     Path.GetTempPath(), SKU.XPCO, new SqlExecuteHelper(), new SqlScriptExecution(new SqlScriptFinder()));
                 update.UpdateNotification += (sender, e) => messages.Add(e.Message);
 
-                var error = Assert.Throws<Exception>(() => update.Update());
+                // The update runs on a thread of its own, as in its program: a test before this one
+                // may have left a completed ambient transaction on the runner's thread, which
+                // Mono's SqlClient then refuses before it connects.
+                Exception thrown = null;
+                var thread = new System.Threading.Thread(() => thrown = Record.Exception(() => update.Update()));
+                thread.Start();
+                thread.Join();
+                var error = Assert.IsType<Exception>(thrown);
 
                 Assert.StartsWith("DatabaseUpdateAction(): Failed to update database with error message: ", error.Message);
                 Assert.Equal(new[] { "DatabaseUpdateAction(): ConnectionString = Data Source=" + server.DataSource + ";Integrated Security=SSPI;encrypt=true;trustServerCertificate=true" }, messages);
