@@ -21,6 +21,13 @@ namespace VideoOS.Common.Integration.Command
         public bool PersistChanges { get; set; }
 
         /// <summary>
+        /// Asks the server to answer with heartbeats while it applies the changes, so that a long
+        /// save does not time out on the client's side.
+        /// </summary>
+        [DataMember]
+        public bool SendHeartbeat { get; set; }
+
+        /// <summary>
         /// The DTO is stored without a null check.
         /// </summary>
         public UpdateConfigurationManagerCommand(ConfigurationManagerDataTransferObject configurationManagerDto)

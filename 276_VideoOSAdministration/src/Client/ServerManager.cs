@@ -623,7 +623,7 @@ namespace VideoOS.Administration.Client
             // that is sent.
             DataSetUtility.UpdateLastModified(configurationManager.Dataset, false);
 
-            ConfigurationDataSet? changes = configurationManager.Dataset.GetChanges();
+            ConfigurationDataSet? changes = (ConfigurationDataSet?)configurationManager.Dataset.GetChanges();
             // GetChanges returns null when no rows are added, modified or deleted, so nothing is
             // sent.
             if (changes == null)
@@ -687,7 +687,7 @@ namespace VideoOS.Administration.Client
 
             DataSetUtility.UpdateLastModified(securityManager.DataSet, false);
 
-            SecurityDataSet? changes = securityManager.DataSet.GetChanges();
+            SecurityDataSet? changes = (SecurityDataSet?)securityManager.DataSet.GetChanges();
             if (changes == null)
                 return true;
 
