@@ -3,6 +3,10 @@
 global using ILocalizedLogger = VideoOS.Utilities.Telemetry.ILocalizedLogger;
 global using ILocalizedLoggerFactory = VideoOS.Utilities.Telemetry.ILocalizedLoggerFactory;
 
+// The VMO message resources: the server's own copy (VideoOS.Server.Properties.VmoResources) stands
+// nowhere, the client's (058) holds the same messages and is visible to this assembly.
+global using VmoResources = VideoOS.Management.VmoClient.Properties.VmoResources;
+
 // Namespaces of this assembly that files import (Server.cs and its pieces Server.2-7.cs,
 // ServerCallContext.cs and others) but from which they use no type. Declared here so that those
 // using directives resolve.

@@ -115,7 +115,7 @@ namespace VideoOS.Server.CommandHandler
             // An unrecognised task type fails at once and is not retried.
             var taskError = new TaskError();
             taskError.ErrorCode = 60254;
-            taskError.ErrorText = VideoOS.Server.Properties.VmoResources.VMO60254;
+            taskError.ErrorText = VmoResources.VMO60254;
             return new TaskFailedResponse(true, taskError.ErrorText, taskError);
           }
 

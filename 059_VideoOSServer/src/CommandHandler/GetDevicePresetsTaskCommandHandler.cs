@@ -144,7 +144,7 @@ namespace VideoOS.Server.CommandHandler
             {
                 TaskError error = new TaskError();
                 error.ErrorCode = (UInt32)60143;
-                error.ErrorText = Properties.VmoResources.VMO60143;
+                error.ErrorText = VmoResources.VMO60143;
                 return new TaskFailedResponse(true, error.ErrorText, error);
             }
 
@@ -153,7 +153,7 @@ namespace VideoOS.Server.CommandHandler
             {
                 TaskError deviceCapabilityNotSupported = new TaskError();
                 deviceCapabilityNotSupported.ErrorCode = (UInt32)60311;
-                deviceCapabilityNotSupported.ErrorText = string.Format(CultureInfo.InvariantCulture, Properties.VmoResources.VMO60311, "GetDevicePresets");
+                deviceCapabilityNotSupported.ErrorText = string.Format(CultureInfo.InvariantCulture, VmoResources.VMO60311, "GetDevicePresets");
                 return new TaskFailedResponse(true, deviceCapabilityNotSupported.ErrorText, deviceCapabilityNotSupported);
             }
 
@@ -162,7 +162,7 @@ namespace VideoOS.Server.CommandHandler
             {
                 TaskError error = new TaskError();
                 error.ErrorCode = (UInt32)60144;
-                error.ErrorText = Properties.VmoResources.VMO60144;
+                error.ErrorText = VmoResources.VMO60144;
                 return new TaskFailedResponse(true, error.ErrorText, error);
             }
 
@@ -189,7 +189,7 @@ namespace VideoOS.Server.CommandHandler
 
                 TaskError error = new TaskError();
                 error.ErrorCode = (uint)67014;
-                error.ErrorText = Properties.VmoResources.VMO67014;
+                error.ErrorText = VmoResources.VMO67014;
                 return new TaskFailedResponse(true, error.ErrorText, error);
             }
 
@@ -281,7 +281,7 @@ namespace VideoOS.Server.CommandHandler
                             Logger.LogWarning("Failed to update PTZ Presets from the camera. Response: {Response}", response);
                             TaskError error = new TaskError();
                             error.ErrorCode = (UInt32)60197;
-                            error.ErrorText = Properties.VmoResources.VMO60197;
+                            error.ErrorText = VmoResources.VMO60197;
                             return new TaskFailedResponse(true, error.ErrorText, error);
                         }
                     }

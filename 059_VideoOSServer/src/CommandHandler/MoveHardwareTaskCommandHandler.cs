@@ -849,7 +849,7 @@ namespace VideoOS.Server.CommandHandler
                     if (targetData == null)
                     {
                         // Move completed with warnings as the device driver was not found in the target recording server.
-                        var warning = new TaskWarning(60298, VideoOS.Server.Properties.VmoResources.VMO60298);
+                        var warning = new TaskWarning(60298, VmoResources.VMO60298);
                         result.Warnings.Add(warning);
                         return;
                     }
@@ -858,7 +858,7 @@ namespace VideoOS.Server.CommandHandler
                         !string.Equals(sourceData.XmlVersion, targetData.XmlVersion, StringComparison.Ordinal))
                     {
                         // Move completed with warnings as the device driver loaded is not from the same driver version on source and target recording server.
-                        var warning = new TaskWarning(60299, VideoOS.Server.Properties.VmoResources.VMO60299);
+                        var warning = new TaskWarning(60299, VmoResources.VMO60299);
                         result.Warnings.Add(warning);
                         return;
                     }
@@ -868,7 +868,7 @@ namespace VideoOS.Server.CommandHandler
             {
                 // The move has completed (it is done at this point), but the user should be informed that we were unable to verify that the device driver
                 // got loaded as it should.
-                var warning = new TaskWarning(60300, VideoOS.Server.Properties.VmoResources.VMO60300); // Move completed with warnings because we were unable to verify that the device driver was successfully loaded.
+                var warning = new TaskWarning(60300, VmoResources.VMO60300); // Move completed with warnings because we were unable to verify that the device driver was successfully loaded.
                 result.Warnings.Add(warning);
             }
         }
