@@ -9,6 +9,7 @@ using VideoOS.Shared.Properties;
 
 namespace VideoOS.Shared.Notification
 {
+    using License = Quiksoft.EasyMail.SMTP.License;
     public class MailGenerator
     {
         private bool _imageError;

@@ -7220,14 +7220,14 @@ namespace VideoOS.Shared.Configuration.DataSet {
         /// <summary>Represents the strongly named DataTable class.</summary>
         [global::System.Serializable()]
         public partial class PatrollingProfileGroupsDataTable : global::System.Data.DataTable, global::System.Collections.IEnumerable {
+            private global::System.Data.DataColumn columnLastModified;
+            private global::System.Data.DataColumn columnIDPatrollingProfileGroup;
             private global::System.Data.DataColumn columnIDParentPatrollingProfileGroup;
             private global::System.Data.DataColumn columnName;
             private global::System.Data.DataColumn columnDescription;
             private global::System.Data.DataColumn columnBuiltIn;
             private global::System.Data.DataColumn columnAutoInsertNew;
             private global::System.Data.DataColumn columnIsUserControlled;
-            private global::System.Data.DataColumn columnLastModified;
-            private global::System.Data.DataColumn columnIDPatrollingProfileGroup;
 
             public PatrollingProfileGroupsDataTable() {
                 this.TableName = "PatrollingProfileGroups";
@@ -7254,6 +7254,18 @@ namespace VideoOS.Shared.Configuration.DataSet {
             protected PatrollingProfileGroupsDataTable(global::System.Runtime.Serialization.SerializationInfo info, global::System.Runtime.Serialization.StreamingContext context) :
                     base(info, context) {
                 this.InitVars();
+            }
+
+            public global::System.Data.DataColumn LastModifiedColumn {
+                get {
+                    return this.columnLastModified;
+                }
+            }
+
+            public global::System.Data.DataColumn IDPatrollingProfileGroupColumn {
+                get {
+                    return this.columnIDPatrollingProfileGroup;
+                }
             }
 
             public global::System.Data.DataColumn IDParentPatrollingProfileGroupColumn {
@@ -7292,18 +7304,6 @@ namespace VideoOS.Shared.Configuration.DataSet {
                 }
             }
 
-            public global::System.Data.DataColumn LastModifiedColumn {
-                get {
-                    return this.columnLastModified;
-                }
-            }
-
-            public global::System.Data.DataColumn IDPatrollingProfileGroupColumn {
-                get {
-                    return this.columnIDPatrollingProfileGroup;
-                }
-            }
-
             [global::System.ComponentModel.Browsable(false)]
             public int Count {
                 get {
@@ -7329,17 +7329,17 @@ namespace VideoOS.Shared.Configuration.DataSet {
                 this.Rows.Add(row);
             }
 
-            public PatrollingProfileGroupsRow AddPatrollingProfileGroupsRow(string IDParentPatrollingProfileGroup, string Name, string Description, bool BuiltIn, bool AutoInsertNew, bool IsUserControlled, System.DateTime LastModified, string IDPatrollingProfileGroup) {
+            public PatrollingProfileGroupsRow AddPatrollingProfileGroupsRow(System.DateTime LastModified, string IDPatrollingProfileGroup, string IDParentPatrollingProfileGroup, string Name, string Description, bool BuiltIn, bool AutoInsertNew, bool IsUserControlled) {
                 PatrollingProfileGroupsRow rowPatrollingProfileGroupsRow = ((PatrollingProfileGroupsRow)(this.NewRow()));
                 object[] columnValuesArray = new object[] {
+                        LastModified,
+                        IDPatrollingProfileGroup,
                         IDParentPatrollingProfileGroup,
                         Name,
                         Description,
                         BuiltIn,
                         AutoInsertNew,
-                        IsUserControlled,
-                        LastModified,
-                        IDPatrollingProfileGroup};
+                        IsUserControlled};
                 rowPatrollingProfileGroupsRow.ItemArray = columnValuesArray;
                 this.Rows.Add(rowPatrollingProfileGroupsRow);
                 return rowPatrollingProfileGroupsRow;
@@ -7365,17 +7365,21 @@ namespace VideoOS.Shared.Configuration.DataSet {
             }
 
             internal void InitVars() {
+                this.columnLastModified = base.Columns["LastModified"];
+                this.columnIDPatrollingProfileGroup = base.Columns["IDPatrollingProfileGroup"];
                 this.columnIDParentPatrollingProfileGroup = base.Columns["IDParentPatrollingProfileGroup"];
                 this.columnName = base.Columns["Name"];
                 this.columnDescription = base.Columns["Description"];
                 this.columnBuiltIn = base.Columns["BuiltIn"];
                 this.columnAutoInsertNew = base.Columns["AutoInsertNew"];
                 this.columnIsUserControlled = base.Columns["IsUserControlled"];
-                this.columnLastModified = base.Columns["LastModified"];
-                this.columnIDPatrollingProfileGroup = base.Columns["IDPatrollingProfileGroup"];
             }
 
             private void InitClass() {
+                this.columnLastModified = new global::System.Data.DataColumn("LastModified", typeof(global::System.DateTime), null, global::System.Data.MappingType.Element);
+                base.Columns.Add(this.columnLastModified);
+                this.columnIDPatrollingProfileGroup = new global::System.Data.DataColumn("IDPatrollingProfileGroup", typeof(string), null, global::System.Data.MappingType.Element);
+                base.Columns.Add(this.columnIDPatrollingProfileGroup);
                 this.columnIDParentPatrollingProfileGroup = new global::System.Data.DataColumn("IDParentPatrollingProfileGroup", typeof(string), null, global::System.Data.MappingType.Element);
                 base.Columns.Add(this.columnIDParentPatrollingProfileGroup);
                 this.columnName = new global::System.Data.DataColumn("Name", typeof(string), null, global::System.Data.MappingType.Element);
@@ -7388,18 +7392,14 @@ namespace VideoOS.Shared.Configuration.DataSet {
                 base.Columns.Add(this.columnAutoInsertNew);
                 this.columnIsUserControlled = new global::System.Data.DataColumn("IsUserControlled", typeof(bool), null, global::System.Data.MappingType.Element);
                 base.Columns.Add(this.columnIsUserControlled);
-                this.columnLastModified = new global::System.Data.DataColumn("LastModified", typeof(global::System.DateTime), null, global::System.Data.MappingType.Element);
-                base.Columns.Add(this.columnLastModified);
-                this.columnIDPatrollingProfileGroup = new global::System.Data.DataColumn("IDPatrollingProfileGroup", typeof(string), null, global::System.Data.MappingType.Element);
-                base.Columns.Add(this.columnIDPatrollingProfileGroup);
                 this.Constraints.Add(new global::System.Data.UniqueConstraint("Constraint1", new global::System.Data.DataColumn[] {
                                 this.columnIDPatrollingProfileGroup}, true));
+                this.columnLastModified.AllowDBNull = false;
+                this.columnIDPatrollingProfileGroup.AllowDBNull = false;
                 this.columnName.AllowDBNull = false;
                 this.columnBuiltIn.AllowDBNull = false;
                 this.columnAutoInsertNew.AllowDBNull = false;
                 this.columnIsUserControlled.AllowDBNull = false;
-                this.columnLastModified.AllowDBNull = false;
-                this.columnIDPatrollingProfileGroup.AllowDBNull = false;
                 this.columnIDPatrollingProfileGroup.Unique = true;
             }
 
