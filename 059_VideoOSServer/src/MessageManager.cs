@@ -228,10 +228,8 @@ namespace VideoOS.Server
                 }
                 catch (InvalidOperationException)
                 {
-                    // Disposed while the response arrived: nobody waits any more.
-                }
-                catch (ObjectDisposedException)
-                {
+                    // Completed or disposed (ObjectDisposedException) while the response arrived:
+                    // nobody waits any more.
                 }
             }
 
