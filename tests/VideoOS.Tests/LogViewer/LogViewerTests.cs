@@ -213,3 +213,64 @@ namespace VideoOS.Tests.LogViewer
         }
     }
 }
+
+namespace VideoOS.Tests.LogViewer
+{
+    /// <summary>
+    /// The log panel as the admin client (080) creates it, over the log server client (244) of a
+    /// site where no log server is registered.
+    /// </summary>
+    [Collection("EnvironmentManager.Instance")]
+    public class LogViewerPanelTests
+    {
+        private sealed class SiteWithoutLogServer : VideoOS.Platform.Configuration
+        {
+            private static readonly VideoOS.Platform.ServerId Site = new VideoOS.Platform.ServerId("XPCO", "127.0.0.1", 1, Guid.NewGuid());
+            public override VideoOS.Platform.FQID ServerFQID => new VideoOS.Platform.FQID(Site, VideoOS.Platform.FolderType.No, VideoOS.Platform.Kind.Server);
+            public override string ServerName => "site";
+            public override List<VideoOS.Platform.Item> GetItems() => new List<VideoOS.Platform.Item>();
+            public override VideoOS.Platform.Item GetItem(VideoOS.Platform.FQID fqid) => null;
+            public override VideoOS.Platform.Item GetItem(Guid objectId, Guid kind) => null;
+            public override VideoOS.Platform.Item GetItem(VideoOS.Platform.ServerId serverId, Guid objectId, Guid kind) => null;
+            public override List<VideoOS.Platform.Item> GetItemsByKind(Guid kind) => new List<VideoOS.Platform.Item>();
+            public override List<ServiceURIInfo> GetRegisteredServiceUriInfo(Guid serviceType, VideoOS.Platform.ServerId serverId) => new List<ServiceURIInfo>();
+        }
+
+        private sealed class Oem : VideoOS.LogViewer.Oem.IOemResourceHandler
+        {
+            public string ApplicationNameShort => "Management Client";
+            public System.Drawing.Icon ApplicationIcon => null;
+        }
+
+        [Fact]
+        public async Task PanelShowsTheVisibleLogsAndALogServerThatIsNotRegistered()
+        {
+            VideoOS.Platform.Configuration.Instance = new SiteWithoutLogServer();
+            try
+            {
+                var log = VideoOS.Diagnostics.Logging.LogManager.GetLogger("LogViewer");
+                var panel = (LogViewerPanelViewModel)LogViewerPanelViewModelFactory.Create(log, new Oem(), "en-US",
+                    new TabVisibility { IsSystemLogVisible = true, IsRuleLogVisible = true });
+                Assert.Equal(new[] { "SystemLogTab", "RuleLogTab" }, panel.Tabs.Select(t => t.AutomationId));
+                var tab = Assert.IsType<SystemLogTabViewModel>(panel.SelectedTab);
+
+                await tab.ApplyFiltersCommand.ExecuteAsync(null);
+                Assert.Equal(Strings.CommunicationExceptionMessage_LogServerNotRegistered, tab.ErrorMessage);
+
+                // Export of the tab: the log server is asked for the lines and cannot be reached.
+                var export = (VideoOS.LogViewer.Export.CSVExportHandler)new VideoOS.LogViewer.Export.ExportHandlerFactory(tab, log).CreateCSVExportHandler();
+                using (var writer = new System.IO.StreamWriter(new System.IO.MemoryStream()))
+                    await export.StartExportAsync(writer);
+                Assert.True(export.IsExportCompleted);
+                Assert.Equal(Strings.ExportWindow_LostConnectionToTheLogServerErrorMessage, export.ExportErrorMessage);
+
+                panel.Dispose();
+                Assert.Empty(panel.Tabs);
+            }
+            finally
+            {
+                VideoOS.Platform.Configuration.Instance = null;
+            }
+        }
+    }
+}
