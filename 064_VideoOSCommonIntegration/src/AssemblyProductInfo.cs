@@ -12,5 +12,21 @@ namespace VideoOS.Common.Integration
         public static int Major => ProductAssemblyVersion.Major;
 
         public static int Minor => ProductAssemblyVersion.Minor;
+
+        /// <summary>
+        /// The version as the product shows it: major.minor, with the revision as a letter (1 = a)
+        /// where there is one.
+        /// </summary>
+        public static string DisplayVersion
+        {
+            get
+            {
+                string displayVersion = Major + "." + Minor;
+                int revision = ProductAssemblyVersion.Revision;
+                if (revision > 0 && revision <= 26)
+                    displayVersion += (char)('a' + revision - 1);
+                return displayVersion;
+            }
+        }
     }
 }

@@ -12,6 +12,10 @@ namespace VideoOS.WebService.Common.ServerCommandService {
         /// <remarks/>
         [System.Runtime.Serialization.EnumMemberAttribute()]
         LogOn,
+        
+        /// <remarks/>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Authorize,
     }
 
     /// <remarks/>

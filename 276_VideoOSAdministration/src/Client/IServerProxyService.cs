@@ -12,6 +12,11 @@ namespace VideoOS.Administration.Client {
             "")]
         VideoOS.Common.Integration.Security.SecurityToken Login(string currentToken);
         
+        [System.ServiceModel.OperationContractAttribute(Action="http://schemas.videoos/ServerProxyService/2008/06/Vmo/01/IServerProxyService/Logout" +
+            "", ReplyAction="http://schemas.videoos/ServerProxyService/2008/06/Vmo/01/IServerProxyService/LogoutResponse" +
+            "")]
+        void Logout(string currentToken);
+        
         [System.ServiceModel.OperationContractAttribute(Action="http://schemas.videoos/ServerProxyService/2008/06/Vmo/01/IServerProxyService/Autho" +
             "rize", ReplyAction="http://schemas.videoos/ServerProxyService/2008/06/Vmo/01/IServerProxyService/Autho" +
             "rizeResponse")]

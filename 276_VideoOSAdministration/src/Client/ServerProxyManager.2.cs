@@ -414,6 +414,16 @@ namespace VideoOS.Administration.Client
         ConfigurationManagerDataTransferObject GetLicenseByLicenseId(Guid licenseId);
 
         /// <summary>
+        /// The licences of the given ids in one configuration (the server answers one licence a call).
+        /// </summary>
+        ConfigurationManagerDataTransferObject GetLicensesByLicenseIds(Guid[] licenseIds);
+
+        /// <summary>
+        /// Ends the session of the given token on the server.
+        /// </summary>
+        void Logout(string currentToken);
+
+        /// <summary>
         /// Get device privacy masks by device ids
         /// </summary>
         /// <param name="deviceIds">Device ids</param>

@@ -317,6 +317,18 @@ namespace VideoOS.Administration.Client
         #region IConfigurationProvider Members
         ConfigurationManagerDataTransferObject IServerProxyManager.GetLicenseByLicenseId(Guid licenseId) => CallWithLog(c => c.GetLicenseByLicenseId(licenseId));
 
+        ConfigurationManagerDataTransferObject IServerProxyManager.GetLicensesByLicenseIds(Guid[] licenseIds)
+        {
+            var licenses = new ConfigurationDataSet();
+            foreach (Guid licenseId in licenseIds)
+            {
+                licenses.Merge(((IServerProxyManager)this).GetLicenseByLicenseId(licenseId).DataSet);
+            }
+            return new ConfigurationManagerDataTransferObject(licenses);
+        }
+
+        void IServerProxyManager.Logout(string currentToken) => CallWithLog(c => c.Logout(currentToken));
+
         ConfigurationManagerDataTransferObject IServerProxyManager.GetDevicePrivacyMaskByDeviceIds(Guid[] deviceIds) => CallWithLog(c => c.GetDevicePrivacyMaskByDeviceIds(deviceIds));
 
         ConfigurationManagerDataTransferObject IServerProxyManager.GetDeviceTracksByDeviceIds(Guid[] deviceIds) => CallWithLog(c => c.GetDeviceTracksByDeviceIds(deviceIds));

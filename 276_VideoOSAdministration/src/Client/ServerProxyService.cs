@@ -266,6 +266,10 @@ namespace VideoOS.Administration.Client
         }
         
         /// <remarks/>
+        public void Logout(string currentToken) {
+            base.Channel.Logout(currentToken);
+        }
+        
         public global::VideoOS.Common.Integration.Configuration.ConfigurationManagerDataTransferObject GetLicenseByLicenseId(System.Guid licenseId) {
             return base.Channel.GetLicenseByLicenseId(licenseId);
         }
