@@ -50,6 +50,12 @@ namespace VideoOS.Platform.Admin
         /// <summary>Contains hardware that is not a camera or I/O, such as recognition servers and their lists.</summary>
         [EnumMember(Value = "13")]
         Hardware,
+        /// <summary>Contains the access control systems.</summary>
+        [EnumMember(Value = "14")]
+        AccessControl,
+        /// <summary>Contains the actions that rules can perform.</summary>
+        [EnumMember(Value = "15")]
+        Action,
     }
 }
 
@@ -80,6 +86,9 @@ namespace VideoOS.Platform
         ServerConfiguration,
         [EnumMember(Value = "5")]
         TopLevel,
+        /// <summary>Places a folder first among its siblings.</summary>
+        [EnumMember(Value = "6")]
+        FirstShow,
     }
 
     /// <summary>

@@ -597,7 +597,12 @@ namespace VideoOS.Platform.Admin
             /// <summary>
             /// The item manager gives the tabs itself, through the detail user controls it creates
             /// </summary>
-            ManagerDefined
+            ManagerDefined,
+
+            /// <summary>
+            /// Only the main tab, with no property tabs
+            /// </summary>
+            MainOnly
 
         }
 

@@ -165,6 +165,14 @@ namespace VideoOS.Platform.UI
             return item?.FQID != null && KindToImageIndex.TryGetValue(item.FQID.Kind, out var index) ? index : 0;
         }
 
+        /// <summary>
+        /// The image of the item's kind; null for a kind that is not one of the platform's own.
+        /// </summary>
+        public static Image BuiltInItemToImage(Item item)
+        {
+            return item?.FQID != null && KindToImageIndex.TryGetValue(item.FQID.Kind, out var index) ? ImageList.Images[index] : null;
+        }
+
         private static void EnsureTables()
         {
             lock (_lock)
