@@ -29,6 +29,25 @@ namespace VideoOS.UI.Common.WPF.Utils.Converters
         }
 
         /// <summary>
+        /// The image (a GDI+ image, such as an icon from a plug-in) as a frozen WPF image; null for
+        /// no image.
+        /// </summary>
+        public static ImageSource ConvertImageToImageSource(this System.Drawing.Image image)
+        {
+            if (image == null)
+            {
+                return null;
+            }
+
+            using (var stream = new MemoryStream())
+            {
+                image.Save(stream, System.Drawing.Imaging.ImageFormat.Png);
+                stream.Position = 0;
+                return BitmapSourceFromStream(stream);
+            }
+        }
+
+        /// <summary>
         /// Loads the image that <paramref name="uri"/> names (a file or a pack URI of a resource), read in
         /// full and frozen so that any thread can use it.
         /// </summary>

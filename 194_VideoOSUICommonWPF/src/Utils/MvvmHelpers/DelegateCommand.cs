@@ -24,9 +24,27 @@ namespace VideoOS.UI.Common.WPF.Utils.MvvmHelpers
             remove { CommandManager.RequerySuggested -= value; }
         }
 
+        /// <summary>
+        /// Switches the command off (and on again) whatever the canExecute delegate says.
+        /// </summary>
+        public bool Enabled
+        {
+            get { return _enabled; }
+            set
+            {
+                if (_enabled != value)
+                {
+                    _enabled = value;
+                    FireCanExecuteChanged();
+                }
+            }
+        }
+
+        private bool _enabled = true;
+
         public bool CanExecute(object parameter)
         {
-            return _canExecute == null || _canExecute(parameter);
+            return _enabled && (_canExecute == null || _canExecute(parameter));
         }
 
         public void Execute(object parameter)
