@@ -9,6 +9,10 @@ using VideoOS.Common.Integration.Communication;
 using VideoOS.Common.Integration.Communication.Internal;
 using VideoOS.Common.Integration.WebApi.Models.Recorder;
 using VideoOS.Common.Integration.WebApi.Models.Server;
+using SystemConfigurationModel = VideoOS.Common.Integration.WebApi.Models.Recorder.SystemConfigurationModel;
+using SecurityConfigurationModel = VideoOS.Common.Integration.WebApi.Models.Recorder.SecurityConfigurationModel;
+using GlobalEventModel = VideoOS.Common.Integration.WebApi.Models.Recorder.GlobalEventModel;
+using ExecuteRuleActionsModel = VideoOS.Common.Integration.WebApi.Models.Recorder.ExecuteRuleActionsModel;
 
 namespace VideoOS.Server.RecorderCommunication
 {

@@ -12,6 +12,10 @@ namespace VideoOS.Server.RecorderCommunication
     using VideoOS.Common.Integration.Communication.Internal;
     using VideoOS.Common.Integration.WebApi.Models.Recorder;
     using VideoOS.Common.Integration.WebApi.Models.Server;
+using SystemConfigurationModel = VideoOS.Common.Integration.WebApi.Models.Recorder.SystemConfigurationModel;
+using SecurityConfigurationModel = VideoOS.Common.Integration.WebApi.Models.Recorder.SecurityConfigurationModel;
+using GlobalEventModel = VideoOS.Common.Integration.WebApi.Models.Recorder.GlobalEventModel;
+using ExecuteRuleActionsModel = VideoOS.Common.Integration.WebApi.Models.Recorder.ExecuteRuleActionsModel;
 
     /// <summary>
     /// Visitor that turns each supported command into its request model and posts it to the

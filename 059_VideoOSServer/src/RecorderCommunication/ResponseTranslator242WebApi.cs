@@ -6,6 +6,10 @@ using VideoOS.Common.Integration.Command;
 using VideoOS.Common.Integration.WebApi;
 using VideoOS.Common.Integration.WebApi.Models;
 using VideoOS.Common.Integration.WebApi.Models.Server;
+using ErrorResponseModel = VideoOS.Common.Integration.WebApi.ErrorResponseModel;
+using WarningResponseModel = VideoOS.Common.Integration.WebApi.WarningResponseModel;
+using ExceptionResponseModel = VideoOS.Common.Integration.WebApi.ExceptionResponseModel;
+using BoolResponseModel = VideoOS.Common.Integration.WebApi.BoolResponseModel;
 using ResponseModel = VideoOS.Common.Integration.WebApi.ResponseModel;
 
 namespace VideoOS.Server.RecorderCommunication

@@ -8,6 +8,10 @@ using VideoOS.Common.Integration.Command;
 using VideoOS.Common.Integration.Command.RecordingServer;
 using VideoOS.Common.Integration.WebApi;
 using VideoOS.Common.Integration.WebApi.Models.Server;
+using ErrorResponseModel = VideoOS.Common.Integration.WebApi.ErrorResponseModel;
+using WarningResponseModel = VideoOS.Common.Integration.WebApi.WarningResponseModel;
+using ExceptionResponseModel = VideoOS.Common.Integration.WebApi.ExceptionResponseModel;
+using BoolResponseModel = VideoOS.Common.Integration.WebApi.BoolResponseModel;
 using VideoOS.Server.RecordingServerComponent;
 using ResponseModel = VideoOS.Common.Integration.WebApi.ResponseModel;
 

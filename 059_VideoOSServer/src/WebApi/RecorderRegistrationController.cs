@@ -6,6 +6,7 @@ using Microsoft.Extensions.Logging;
 using VideoOS.Common.Integration;
 using VideoOS.Common.Integration.WebApi;
 using VideoOS.Common.Integration.WebApi.Models.Server;
+using ErrorResponseModel = VideoOS.Common.Integration.WebApi.ErrorResponseModel;
 using VideoOS.IdentityServer.Common.Handlers;
 using VideoOS.Management.VmoClient;
 using VideoOS.Server.WebApi.Customizations;
