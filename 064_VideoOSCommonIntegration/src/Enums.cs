@@ -176,6 +176,18 @@ namespace VideoOS.Common.Integration
         /// The time stamps (and sequence numbers) of the media.
         /// </summary>
         TimeStamp = 4,
+        /// <summary>
+        /// The older driver's name of TimeStamp (the recording's sequence numbers).
+        /// </summary>
+        Sequence = TimeStamp,
+        /// <summary>
+        /// The older driver's name of Motion.
+        /// </summary>
+        HasMotion = Motion,
+        /// <summary>
+        /// The media with its signature (the older driver's request).
+        /// </summary>
+        DataAndSignature = 5,
     }
 
     /// <summary>
@@ -213,6 +225,22 @@ namespace VideoOS.Common.Integration
         /// The next event mark of the remote system's recordings.
         /// </summary>
         EventMark = 12,
+        /// <summary>
+        /// The older driver's exact time search.
+        /// </summary>
+        Equal = 13,
+        /// <summary>
+        /// The older driver's name of AtOrBefore.
+        /// </summary>
+        LessEqualThan = AtOrBefore,
+        /// <summary>
+        /// The older driver's name of AtOrAfter.
+        /// </summary>
+        LargerEqualThan = AtOrAfter,
+        /// <summary>
+        /// The older driver's name of Nearest.
+        /// </summary>
+        ClosestTo = Nearest,
     }
 
     /// <summary>

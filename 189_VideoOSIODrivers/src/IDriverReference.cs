@@ -32,6 +32,16 @@ namespace VideoOS.IO.Drivers
         /// The older name of NoMatchFound.
         /// </summary>
         ItemNotFound = NoMatchFound,
+
+        /// <summary>
+        /// The older name of MatchFound (the ICP Syvenex driver's detection).
+        /// </summary>
+        Supported = MatchFound,
+
+        /// <summary>
+        /// The older name of NoMatchFound.
+        /// </summary>
+        NotSupported = NoMatchFound,
     }
 
     /// <summary>

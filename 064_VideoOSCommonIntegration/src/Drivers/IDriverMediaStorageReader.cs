@@ -12,7 +12,8 @@ namespace VideoOS.Common.Integration.Drivers
         Sequence,
         TimeEvidence,
         RequestSequenceData = Recording,
-        RequestSequenceMotion = Motion
+        RequestSequenceMotion = Motion,
+        Recordings = Recording
     }
 
     /// <summary>

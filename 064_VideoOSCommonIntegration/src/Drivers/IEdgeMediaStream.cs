@@ -73,19 +73,34 @@ namespace VideoOS.Common.Integration.Drivers
         None,
 
         /// <summary>
-        /// A new recorded segment starts with this frame.
+        /// A new recorded segment starts with this frame (the ICP driver's name; more follows).
         /// </summary>
-        SegmentStart,
+        SegmentStart = Partial,
 
         /// <summary>
-        /// The device has not answered yet; ask again.
+        /// The device has not answered yet; ask again later (the ICP driver's name).
         /// </summary>
-        Pending,
+        Pending = DeviceError,
 
         /// <summary>
-        /// More data may follow; check back for more.
+        /// More data may follow; check back for more (the ICP driver's name).
         /// </summary>
-        CheckBackForMore
+        CheckBackForMore = Partial,
+
+        /// <summary>
+        /// The older driver's name of All.
+        /// </summary>
+        NoMoreData = All,
+
+        /// <summary>
+        /// The older driver's name of Partial.
+        /// </summary>
+        InterruptedAndMayResume = Partial,
+
+        /// <summary>
+        /// The older driver's name for a retrieval that may go on (Partial).
+        /// </summary>
+        Ok = Partial
     }
 
     /// <summary>
@@ -121,6 +136,16 @@ namespace VideoOS.Common.Integration.Drivers
         /// <summary>
         /// The stream is set up and waits for its feed to start.
         /// </summary>
-        Ready
+        Ready,
+
+        /// <summary>
+        /// Started, with the feed locked by the older driver.
+        /// </summary>
+        StartedLocked,
+
+        /// <summary>
+        /// Started, with the feed unlocked by the older driver.
+        /// </summary>
+        StartedUnlocked
     }
 }
