@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 
+using VideoOS.Common.Integration;
 using VideoOS.Common.Integration.Drivers;
 using VideoOS.Common.Integration.Definition;
 

@@ -6,6 +6,7 @@ using System.Linq;
 
 using VideoOS.Platform.Primitives;
 using VideoOS.Toolkit;
+using NotSupportedException = System.NotSupportedException;
 
 using VideoOS.Common.Integration;
 using VideoOS.Common.Integration.Definition;
@@ -67,6 +68,29 @@ namespace VideoOS.IO.Drivers
 			_recorderCommandServiceWrapper = new RecorderCommandServiceWrapper(ParentHardware);
 		}
 		#endregion
+
+		/// <summary>
+		/// Creates the live stream of one of the device's streams and keeps it among the device's
+		/// streams.
+		/// </summary>
+		public override IMediaStream CreateStream(StreamHwid streamHwid, string deviceName, string streamName)
+		{
+			var stream = new ICPSyvenexMediaStream(this, streamHwid, deviceName, streamName);
+			lock (streamList)
+			{
+				streamList[streamHwid] = stream;
+			}
+			return stream;
+		}
+
+		/// <inheritdoc />
+		public override void ReleaseStream(StreamHwid streamHwid)
+		{
+			lock (streamList)
+			{
+				streamList.Remove(streamHwid);
+			}
+		}
 
 		#region IDeviceDriver implementation
 		/// <summary>

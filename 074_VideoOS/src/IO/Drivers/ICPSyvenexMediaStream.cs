@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using VideoOS.Common.Integration;
 using VideoOS.Common.Integration.Definition;
 using VideoOS.Common.Integration.Drivers;
-using VideoOS.IO.Drivers.ICPCommon;
 using VideoOS.Platform.Primitives;
 using VideoOS.Toolkit;
 
