@@ -6,11 +6,13 @@ using VideoOS.Server.ServiceChannel;
 using VideoOS.Common.ServerLog;
 using VideoOS.Common.Integration;
 using VideoOS.SNMPCOMCommBridge;
-using Rules = VideoOS.Rules.Interfaces;
 using ServerLicenseManager = VideoOS.Common.Interfaces.Licensing.ILicenseManager;
 
 namespace VideoOS.Server
 {
+    // Inside the namespace, so that it comes before the VideoOS.Rules namespace.
+    using Rules = VideoOS.Rules.Interfaces;
+
     /// <summary>
     /// Gives access to the running server's services; most properties throw until the server
     /// instance exists.

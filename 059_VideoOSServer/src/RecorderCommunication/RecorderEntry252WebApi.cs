@@ -131,7 +131,7 @@ namespace VideoOS.Server.RecorderCommunication
 		public override Guid UpdateSystemConfigurationAsync(SystemConfigurationDto systemConfiguration, ICallContextInfo callContextInfo)
 		{
 			if (!EntryIsCompatible)
-				throw new VideoOS.Common.Integration.NotSupportedByLegacyRecorderException("The operation is not supported for legacy recording servers");
+				throw new NotSupportedByLegacyRecorderException("The operation is not supported for legacy recording servers");
 			UpdateSystemConfigurationCommand command = new UpdateSystemConfigurationCommand(systemConfiguration);
 			CommandPackage package = new CommandPackage(command, callContextInfo);
 			return QueueCommand(package);
@@ -140,7 +140,7 @@ namespace VideoOS.Server.RecorderCommunication
 		public override Guid ReplaceHardwareUpdateSystemConfigurationAsync(SystemConfigurationDto systemConfiguration, ICallContextInfo callContextInfo)
 		{
 			if (!EntryIsCompatible)
-				throw new VideoOS.Common.Integration.NotSupportedByLegacyRecorderException("The operation is not supported for legacy recording servers");
+				throw new NotSupportedByLegacyRecorderException("The operation is not supported for legacy recording servers");
 			var command = new ReplaceHardwareUpdateSystemConfigurationCommand(systemConfiguration);
 			var package = new CommandPackage(command, callContextInfo);
 			return QueueCommand(package);
@@ -149,7 +149,7 @@ namespace VideoOS.Server.RecorderCommunication
 		public override Guid UpdateSecurityConfigurationAsync(SecurityConfigurationDto securityConfigurationDto, ICallContextInfo callContextInfo)
 		{
 			if (!EntryIsCompatible)
-				throw new VideoOS.Common.Integration.NotSupportedByLegacyRecorderException("The operation is not supported for legacy recording servers");
+				throw new NotSupportedByLegacyRecorderException("The operation is not supported for legacy recording servers");
 			UpdateSecurityConfigurationCommand command = new UpdateSecurityConfigurationCommand(securityConfigurationDto);
 			CommandPackage package = new CommandPackage(command, callContextInfo);
 			return QueueCommand(package);
@@ -172,7 +172,7 @@ namespace VideoOS.Server.RecorderCommunication
 		public override Guid UpdateUserSecurityTokensAsync(SecurityToken[] securityTokens, ICallContextInfo callContextInfo)
 		{
 			if (!EntryIsCompatible)
-				throw new VideoOS.Common.Integration.NotSupportedByLegacyRecorderException("The operation is not supported for legacy recording servers");
+				throw new NotSupportedByLegacyRecorderException("The operation is not supported for legacy recording servers");
 			var tokens = SecurityTokenCollectionDto2.Create(securityTokens);
 			UpdateUserSecurityTokensCommand command = new UpdateUserSecurityTokensCommand(tokens);
 			CommandPackage package = new CommandPackage(command, callContextInfo);
@@ -182,7 +182,7 @@ namespace VideoOS.Server.RecorderCommunication
 		public override void SendUpdateSystemConfigurationCommand(UpdateSystemConfigurationCommand command, ICallContextInfo callContextInfo)
 		{
 			if (!EntryIsCompatible)
-				throw new VideoOS.Common.Integration.NotSupportedByLegacyRecorderException("The operation is not supported for legacy recording servers");
+				throw new NotSupportedByLegacyRecorderException("The operation is not supported for legacy recording servers");
 			CommandPackage package = new CommandPackage(command, callContextInfo);
 			QueueCommand(package);
 		}
@@ -190,7 +190,7 @@ namespace VideoOS.Server.RecorderCommunication
 		public override void SendHardwareSetupInformationCommand(HardwareSetupInformationCommand command, ICallContextInfo callContextInfo)
 		{
 			if (!EntryIsCompatible)
-				throw new VideoOS.Common.Integration.NotSupportedByLegacyRecorderException("The operation is not supported for legacy recording servers");
+				throw new NotSupportedByLegacyRecorderException("The operation is not supported for legacy recording servers");
 			CommandPackage package = new CommandPackage(command, callContextInfo);
 			QueueCommand(package);
 		}
@@ -198,7 +198,7 @@ namespace VideoOS.Server.RecorderCommunication
 		public override void SendGetAbsolutePtzPositionCommand(GetAbsolutePtzPositionCommand command, ICallContextInfo callContextInfo)
 		{
 			if (!EntryIsCompatible)
-				throw new VideoOS.Common.Integration.NotSupportedByLegacyRecorderException("The operation is not supported for legacy recording servers");
+				throw new NotSupportedByLegacyRecorderException("The operation is not supported for legacy recording servers");
 			CommandPackage package = new CommandPackage(command, callContextInfo);
 			QueueCommand(package);
 		}
@@ -206,7 +206,7 @@ namespace VideoOS.Server.RecorderCommunication
 		public override void SendGetPtzReserveSessionCommand(PtzReserveSessionCommand command, ICallContextInfo callContextInfo)
 		{
 			if (!EntryIsCompatible)
-				throw new VideoOS.Common.Integration.NotSupportedByLegacyRecorderException("The operation is not supported for legacy recording servers");
+				throw new NotSupportedByLegacyRecorderException("The operation is not supported for legacy recording servers");
 			CommandPackage package = new CommandPackage(command, callContextInfo);
 			QueueCommand(package);
 		}
@@ -214,7 +214,7 @@ namespace VideoOS.Server.RecorderCommunication
 		public override void SendPtzReleaseSessionCommand(PtzReleaseSessionCommand command, ICallContextInfo callContextInfo)
 		{
 			if (!EntryIsCompatible)
-				throw new VideoOS.Common.Integration.NotSupportedByLegacyRecorderException("The operation is not supported for legacy recording servers");
+				throw new NotSupportedByLegacyRecorderException("The operation is not supported for legacy recording servers");
 			CommandPackage package = new CommandPackage(command, callContextInfo);
 			QueueCommand(package);
 		}
@@ -222,7 +222,7 @@ namespace VideoOS.Server.RecorderCommunication
 		public override void SendPtzStopSessionCommand(PtzStopSessionCommand command, ICallContextInfo callContextInfo)
 		{
 			if (!EntryIsCompatible)
-				throw new VideoOS.Common.Integration.NotSupportedByLegacyRecorderException("The operation is not supported for legacy recording servers");
+				throw new NotSupportedByLegacyRecorderException("The operation is not supported for legacy recording servers");
 			CommandPackage package = new CommandPackage(command, callContextInfo);
 			QueueCommand(package);
 		}
@@ -230,7 +230,7 @@ namespace VideoOS.Server.RecorderCommunication
 		public override void SendHardwareScanCommand(HardwareScanCommand command, ICallContextInfo callContextInfo)
 		{
 			if (!EntryIsCompatible)
-				throw new VideoOS.Common.Integration.NotSupportedByLegacyRecorderException("The operation is not supported for legacy recording servers");
+				throw new NotSupportedByLegacyRecorderException("The operation is not supported for legacy recording servers");
 			CommandPackage package = new CommandPackage(command, callContextInfo);
 			QueueCommand(package);
 		}
@@ -238,7 +238,7 @@ namespace VideoOS.Server.RecorderCommunication
 		public override void SendSynchronizeDevicePresetsCommand(SynchronizeDevicePresetsCommand command, ICallContextInfo callContextInfo)
 		{
 			if (!EntryIsCompatible)
-				throw new VideoOS.Common.Integration.NotSupportedByLegacyRecorderException("The operation is not supported for legacy recording servers");
+				throw new NotSupportedByLegacyRecorderException("The operation is not supported for legacy recording servers");
 			CommandPackage package = new CommandPackage(command, callContextInfo);
 			QueueCommand(package);
 		}
@@ -246,7 +246,7 @@ namespace VideoOS.Server.RecorderCommunication
 		public override void SendDatabaseOperationCommand(DatabaseOperationCommand command, ICallContextInfo callContextInfo)
 		{
 			if (!EntryIsCompatible)
-				throw new VideoOS.Common.Integration.NotSupportedByLegacyRecorderException("The operation is not supported for legacy recording servers");
+				throw new NotSupportedByLegacyRecorderException("The operation is not supported for legacy recording servers");
 			CommandPackage package = new CommandPackage(command, callContextInfo);
 			QueueCommand(package);
 		}
@@ -270,7 +270,7 @@ namespace VideoOS.Server.RecorderCommunication
 		public override void SendPrepareMoveHardwareCommand(PrepareMoveHardwareCommand command, ICallContextInfo callContextInfo)
 		{
 			if (!EntryIsCompatible)
-				throw new VideoOS.Common.Integration.NotSupportedByLegacyRecorderException("The operation is not supported for legacy recording servers");
+				throw new NotSupportedByLegacyRecorderException("The operation is not supported for legacy recording servers");
 			CommandPackage package = new CommandPackage(command, callContextInfo);
 			QueueCommand(package);
 		}
@@ -278,7 +278,7 @@ namespace VideoOS.Server.RecorderCommunication
 		public override void SendChangeHardwarePasswordCommand(ChangeHardwarePasswordCommand command, ICallContextInfo callContextInfo)
 		{
 			if (!EntryIsCompatible)
-				throw new VideoOS.Common.Integration.NotSupportedByLegacyRecorderException("The operation is not supported for legacy recording servers");
+				throw new NotSupportedByLegacyRecorderException("The operation is not supported for legacy recording servers");
 			CommandPackage package = new CommandPackage(command, callContextInfo);
 			QueueCommand(package);
 		}
@@ -286,7 +286,7 @@ namespace VideoOS.Server.RecorderCommunication
 		public override void SendSetHardwareNetworkSettingsCommand(SetHardwareNetworkSettingsCommand command, ICallContextInfo callContextInfo)
 		{
 			if (!EntryIsCompatible)
-				throw new VideoOS.Common.Integration.NotSupportedByLegacyRecorderException("The operation is not supported for legacy recording servers");
+				throw new NotSupportedByLegacyRecorderException("The operation is not supported for legacy recording servers");
 			CommandPackage package = new CommandPackage(command, callContextInfo);
 			QueueCommand(package);
 		}
@@ -294,7 +294,7 @@ namespace VideoOS.Server.RecorderCommunication
 		public override void SendGetHardwareNetworkSettingsCommand(GetHardwareNetworkSettingsCommand command, ICallContextInfo callContextInfo)
 		{
 			if (!EntryIsCompatible)
-				throw new VideoOS.Common.Integration.NotSupportedByLegacyRecorderException("The operation is not supported for legacy recording servers");
+				throw new NotSupportedByLegacyRecorderException("The operation is not supported for legacy recording servers");
 			CommandPackage package = new CommandPackage(command, callContextInfo);
 			QueueCommand(package);
 		}
@@ -302,7 +302,7 @@ namespace VideoOS.Server.RecorderCommunication
 		public override void SendGetHardwareUsersCommand(GetHardwareUsersCommand command, ICallContextInfo callContextInfo)
 		{
 			if (!EntryIsCompatible)
-				throw new VideoOS.Common.Integration.NotSupportedByLegacyRecorderException("The operation is not supported for legacy recording servers");
+				throw new NotSupportedByLegacyRecorderException("The operation is not supported for legacy recording servers");
 			CommandPackage package = new CommandPackage(command, callContextInfo);
 			QueueCommand(package);
 		}
@@ -310,7 +310,7 @@ namespace VideoOS.Server.RecorderCommunication
 		public override void SendPingDeviceCommand(PingDeviceCommand command, ICallContextInfo callContextInfo)
 		{
 			if (!EntryIsCompatible)
-				throw new VideoOS.Common.Integration.NotSupportedByLegacyRecorderException("The operation is not supported for legacy recording servers");
+				throw new NotSupportedByLegacyRecorderException("The operation is not supported for legacy recording servers");
 			CommandPackage package = new CommandPackage(command, callContextInfo);
 			QueueCommand(package);
 		}
@@ -318,7 +318,7 @@ namespace VideoOS.Server.RecorderCommunication
 		public override void SendAddHardwareUserCommand(AddHardwareUserCommand command, ICallContextInfo callContextInfo)
 		{
 			if (!EntryIsCompatible)
-				throw new VideoOS.Common.Integration.NotSupportedByLegacyRecorderException("The operation is not supported for legacy recording servers");
+				throw new NotSupportedByLegacyRecorderException("The operation is not supported for legacy recording servers");
 			CommandPackage package = new CommandPackage(command, callContextInfo);
 			QueueCommand(package);
 		}
@@ -326,7 +326,7 @@ namespace VideoOS.Server.RecorderCommunication
 		public override void SendDeleteHardwareUserCommand(DeleteHardwareUserCommand command, ICallContextInfo callContextInfo)
 		{
 			if (!EntryIsCompatible)
-				throw new VideoOS.Common.Integration.NotSupportedByLegacyRecorderException("The operation is not supported for legacy recording servers");
+				throw new NotSupportedByLegacyRecorderException("The operation is not supported for legacy recording servers");
 			CommandPackage package = new CommandPackage(command, callContextInfo);
 			QueueCommand(package);
 		}
@@ -334,7 +334,7 @@ namespace VideoOS.Server.RecorderCommunication
 		public override void SendSetupInitialHardwareUserCommand(SetupInitialHardwareUserCommand command, ICallContextInfo callContextInfo)
 		{
 			if (!EntryIsCompatible)
-				throw new VideoOS.Common.Integration.NotSupportedByLegacyRecorderException("The operation is not supported for legacy recording servers");
+				throw new NotSupportedByLegacyRecorderException("The operation is not supported for legacy recording servers");
 			CommandPackage package = new CommandPackage(command, callContextInfo);
 			QueueCommand(package);
 		}
@@ -342,7 +342,7 @@ namespace VideoOS.Server.RecorderCommunication
 		public override void SendFirmwareUpgradeCommand(FirmwareUpgradeCommand command, ICallContextInfo callContextInfo)
 		{
 			if (!EntryIsCompatible)
-				throw new VideoOS.Common.Integration.NotSupportedByLegacyRecorderException("The operation is not supported for legacy recording servers");
+				throw new NotSupportedByLegacyRecorderException("The operation is not supported for legacy recording servers");
 			CommandPackage package = new CommandPackage(command, callContextInfo);
 			QueueCommand(package);
 		}
@@ -350,7 +350,7 @@ namespace VideoOS.Server.RecorderCommunication
 		public override void SendFileUploadCommand(FileUploadCommand command, ICallContextInfo callContextInfo)
 		{
 			if (!EntryIsCompatible)
-				throw new VideoOS.Common.Integration.NotSupportedByLegacyRecorderException("The operation is not supported for legacy recording servers");
+				throw new NotSupportedByLegacyRecorderException("The operation is not supported for legacy recording servers");
 			CommandPackage package = new CommandPackage(command, callContextInfo);
 			QueueCommand(package);
 		}
@@ -358,7 +358,7 @@ namespace VideoOS.Server.RecorderCommunication
 		public override void SendFilePresentOnRecordingServerCommand(CheckFilePresentOnRecorderCommand command, ICallContextInfo callContextInfo)
 		{
 			if (!EntryIsCompatible)
-				throw new VideoOS.Common.Integration.NotSupportedByLegacyRecorderException("The operation is not supported for legacy recording servers");
+				throw new NotSupportedByLegacyRecorderException("The operation is not supported for legacy recording servers");
 			CommandPackage package = new CommandPackage(command, callContextInfo);
 			QueueCommand(package);
 		}
@@ -366,7 +366,7 @@ namespace VideoOS.Server.RecorderCommunication
 		public override void SendCheckExternalRecorderRegistrationCommand(CheckExternalRecorderRegistrationCommand command, ICallContextInfo callContextInfo)
 		{
 			if (!EntryIsCompatible)
-				throw new VideoOS.Common.Integration.NotSupportedByLegacyRecorderException("The operation is not supported for legacy recording servers");
+				throw new NotSupportedByLegacyRecorderException("The operation is not supported for legacy recording servers");
 			CommandPackage package = new CommandPackage(command, callContextInfo);
 			QueueCommand(package);
 		}
@@ -454,21 +454,21 @@ namespace VideoOS.Server.RecorderCommunication
 		public override ServerTaskDto[] GetRecorderTasks(long previousSequenceNumber)
 		{
 			if (!EntryIsCompatible)
-				throw new VideoOS.Common.Integration.NotSupportedByLegacyRecorderException("The operation is not supported for legacy recording servers");
+				throw new NotSupportedByLegacyRecorderException("The operation is not supported for legacy recording servers");
 			return GetRecorderTasksBase(previousSequenceNumber);
 		}
 
 		public override ServerTaskDto[] GetRecorderTasksWithPendingStop()
 		{
 			if (!EntryIsCompatible)
-				throw new VideoOS.Common.Integration.NotSupportedByLegacyRecorderException("The operation is not supported for legacy recording servers");
+				throw new NotSupportedByLegacyRecorderException("The operation is not supported for legacy recording servers");
 			return base.GetRecorderTasksWithPendingStopBase();
 		}
 
 		public override void UpdateStatusData(string infoType, string data)
 		{
 			if (!EntryIsCompatible)
-				throw new VideoOS.Common.Integration.NotSupportedByLegacyRecorderException("The operation is not supported for legacy recording servers");
+				throw new NotSupportedByLegacyRecorderException("The operation is not supported for legacy recording servers");
 			UpdateStatusDataBase(infoType, data);
 		}
 
