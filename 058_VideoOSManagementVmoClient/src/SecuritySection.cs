@@ -365,7 +365,7 @@ namespace VideoOS.Management.VmoClient
         {
             return Repositories.ServerCommunication.HasPermissionByIdentityList(namespaceId, identityList, actionId, objectId);
         }
-        internal bool[] HasPermissionByActionList(string namespaceId, string identity, string[] actionList, string objectId)
+        public bool[] HasPermissionByActionList(string namespaceId, string identity, string[] actionList, string objectId)
         {
             return Repositories.ServerCommunication.HasPermissionByActionList(namespaceId, identity, actionList, objectId);
         }

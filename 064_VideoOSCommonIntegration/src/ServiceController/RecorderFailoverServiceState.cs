@@ -30,5 +30,19 @@ namespace VideoOS.Common.Integration.ServiceController
                 _connectStatus = value;
             }
         }
+
+        Guid _failingRecorderId;
+        /// <summary>
+        /// The recorder that the failover server stands in for; Guid.Empty while it stands in for none.
+        /// </summary>
+        public Guid FailingRecorderId
+        {
+            get { return _failingRecorderId; }
+            set
+            {
+                SequenceNumber++;
+                _failingRecorderId = value;
+            }
+        }
     }
 }

@@ -456,7 +456,7 @@ namespace VideoOS.Administration.Client
             {
                 // check only the current user
                 string userName = _vmoClient.ServerConnection.LogOnName;
-                Identity identity = _vmoClient.ManagementServer.SecuritySection.ReadIdentity(SearchFactor.Name, userName, QueryMembership.OnlyDirect);
+                Identity identity = _vmoClient.ManagementServer.SecuritySection.ReadIdentity(SearchFactor.AccountName, userName, QueryMembership.Direct);
                 bool IsAdmin = identity?.MemberOfRoles != null && identity.MemberOfRoles.Any(f => f == SecurityManager.AdministratorRoleId);
                 if (!IsAdmin)
                 {

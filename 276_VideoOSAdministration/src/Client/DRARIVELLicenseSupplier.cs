@@ -94,11 +94,11 @@ namespace VideoOS.Administration.Client
                                 tw.WriteStartElement("plugin");
                                 int counter = p.Counter;
 
-                                // && binds tighter than ||: ITEM_COUNT_TOTAL always counts items,
-                                // while ENV_TOTAL counts them only when at least one item is
+                                // && binds tighter than ||: CountByItemIdentifications always counts
+                                // items, while Auto counts them only when at least one item is
                                 // listed; otherwise the plugin's own Counter is sent.
-                                if (p.CounterMethod == VideoOS.Platform.License.LicenseInformation.CounterMethodEnum.ITEM_COUNT_TOTAL ||
-                                    p.CounterMethod == VideoOS.Platform.License.LicenseInformation.CounterMethodEnum.ENV_TOTAL &&
+                                if (p.CounterMethod == VideoOS.Platform.License.LicenseInformation.CounterMethodEnum.CountByItemIdentifications ||
+                                    p.CounterMethod == VideoOS.Platform.License.LicenseInformation.CounterMethodEnum.Auto &&
                                     p.ItemIdentifications != null && p.ItemIdentifications.Count > 0)
                                 {
                                     if (p.ItemIdentifications != null)

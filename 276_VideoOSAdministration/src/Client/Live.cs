@@ -1188,7 +1188,7 @@ namespace VideoOS.Administration.Client
                 var siteConnectorFactory = new Management.VmoClient.SiteConnectorFactory(tokenCacheStore, new Management.VmoClient.ClientTokenSettings("GrantValidatorClient"));
                 var siteConnector = siteConnectorFactory.Create();
                 var serverConnection = IsWindowsUser()
-                    ? new Management.VmoClient.ServerConnection(serverAddress.Host, siteConnector.GetUserDomainNameOrEmpty(networkCredential), networkCredential.Password)
+                    ? new Management.VmoClient.ServerConnection(serverAddress.Host, Management.VmoClient.SiteConnector.GetUserDomainNameOrEmpty(networkCredential), networkCredential.Password)
                     : new Management.VmoClient.ServerConnection(serverAddress.Host);
 
                 serverConnection.NetworkProtocol = serverAddress.Scheme.Equals(Uri.UriSchemeHttps) ? Management.VmoClient.NetworkProtocol.Https : Management.VmoClient.NetworkProtocol.Http;
