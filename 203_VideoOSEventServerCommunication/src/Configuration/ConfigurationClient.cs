@@ -360,6 +360,8 @@ namespace VideoOS.EventServer.Communication.Configuration
         /// </summary>
         public abstract AlarmDataSettings GetAlarmDataSettings();
 
+        public abstract SoundConfigurationItem[] GetSoundConfiguration();
+
         public abstract SuppressStatusItem[] GetSuppressStatusItems();
         public int BeginGetSuppressStatusItems()
         {

@@ -409,7 +409,7 @@ namespace VideoOS.EventServer.Communication.Configuration
         /// Returns defined sounds
         /// </summary>
         /// <returns></returns>
-        public SoundConfigurationItem[] GetSoundConfiguration()
+        public override SoundConfigurationItem[] GetSoundConfiguration()
         {
             int retriesLeft = 3;
             while (retriesLeft-- > 0)

@@ -356,7 +356,7 @@ namespace VideoOS.EventServer.Communication.Configuration
             return false;
         }
 
-        public SoundConfigurationItem[] GetSoundConfiguration()
+        public override SoundConfigurationItem[] GetSoundConfiguration()
         {
             for (int attempts = 3; attempts-- > 0; )
             {
