@@ -98,36 +98,51 @@ namespace VideoOS.Tests.MetadataSearch
         private sealed class RecordedFrames : IMetadataFrameSource
         {
             private readonly IDeviceProfile _profile;
-            public RecordedFrames(IDeviceProfile profile) { _profile = profile; }
+            private readonly string _frame;
+            public RecordedFrames(IDeviceProfile profile, string frame) { _profile = profile; _frame = frame; }
             public string GetSourceId() => "metadata-1";
             public bool IsEmpty() => false;
             public IEnumerable<IMetadataFrame> GetFrames(CancellationToken cancellationToken)
             {
-                yield return _profile.Parse(OnvifFrame, new DateTime(2024, 3, 5, 10, 0, 0, DateTimeKind.Utc));
+                yield return _profile.Parse(_frame, new DateTime(2024, 3, 5, 10, 0, 0, DateTimeKind.Utc));
             }
             public void Dispose() { }
         }
 
-        private static List<MetadataSearchResultData> SearchPlates(string plate, out List<string> errors)
+        /// <summary>
+        /// Runs the single agent of the configuration over one recorded frame, as the client's
+        /// search does, with the criteria that <paramref name="criteria"/> sets.
+        /// </summary>
+        private static List<MetadataSearchResultData> Search(MetadataSearchConfiguration configuration, string frame,
+            Action<SearchAgentPlugin, SearchCriteria> criteria, out List<string> errors)
         {
-            var agent = Assert.IsType<VehicleSearchAgentPlugin>(Assert.Single(SearchAgentFactory.CreateAgents(VehicleConfiguration())));
+            var agent = Assert.Single(SearchAgentFactory.CreateAgents(configuration));
             var definition = (MetadataSearchDefinition)agent.CreateSearchDefinition(new Scope());
-            if (plate != null)
-            {
-                SearchFilter plateFilter = agent.SearchFilterCategory.Filters.Single(f => f.CreateValue() is StringFilterValue);
-                var value = (StringFilterValue)plateFilter.CreateValue();
-                value.Text = plate;
-                definition.SearchCriteria.AddFilterValue(plateFilter, value);
-            }
+            criteria(agent, definition.SearchCriteria);
 
             var results = new List<MetadataSearchResultData>();
             var errorList = new List<string>();
             var camera = new Camera(new ServerId("XPCORS", "127.0.0.1", 1, Guid.NewGuid()));
             definition.DoSearch(Guid.NewGuid(), DateTime.MinValue, DateTime.MaxValue, new[] { camera }, CancellationToken.None,
-                (session, found) => results.AddRange(found.Cast<MetadataSearchResultData>()), (session, error) => errorList.Add(error.ToString() + " " + (error as VideoOS.Platform.Search.Errors.UnknownSearchError)?.Exception),
-                (source, profile, from, to, ascending) => new RecordedFrames(profile), p => new MetadataSearchEngine(p));
+                (session, found) => results.AddRange(found.Cast<MetadataSearchResultData>()),
+                (session, error) => errorList.Add(error.ToString() + " " + (error as VideoOS.Platform.Search.Errors.UnknownSearchError)?.Exception),
+                (source, profile, from, to, ascending) => new RecordedFrames(profile, frame), p => new MetadataSearchEngine(p));
             errors = errorList;
             return results;
+        }
+
+        private static List<MetadataSearchResultData> SearchPlates(string plate, out List<string> errors)
+        {
+            return Search(VehicleConfiguration(), OnvifFrame, (agent, criteria) =>
+            {
+                Assert.IsType<VehicleSearchAgentPlugin>(agent);
+                if (plate == null)
+                    return;
+                SearchFilter plateFilter = agent.SearchFilterCategory.Filters.Single(f => f.CreateValue() is StringFilterValue);
+                var value = (StringFilterValue)plateFilter.CreateValue();
+                value.Text = plate;
+                criteria.AddFilterValue(plateFilter, value);
+            }, out errors);
         }
 
         [Fact]
@@ -144,5 +159,38 @@ namespace VideoOS.Tests.MetadataSearch
             Assert.Equal(2, SearchPlates(null, out errors).Count);
             Assert.Empty(SearchPlates("ZZ", out errors));
         }
-    }
+    
+        private static string PeopleFrame(params (int id, string rgb)[] people) =>
+            "<tt:MetadataStream xmlns:tt=\"http://www.onvif.org/ver10/schema\"><tt:VideoAnalytics><tt:Frame UtcTime=\"2024-03-05T10:00:00Z\">" +
+            string.Concat(people.Select(p => "<tt:Object ObjectId=\"" + p.id + "\"><tt:Appearance><tt:Class><tt:Type>Human</tt:Type></tt:Class>" +
+                "<Top><Color " + p.rgb + " Colorspace=\"RGB\"/></Top></tt:Appearance></tt:Object>")) +
+            "</tt:Frame></tt:VideoAnalytics></tt:MetadataStream>";
+
+        [Fact]
+        public void PeopleSearchByTopColourMatchesTheColoursOfThePickedBucket()
+        {
+            var tt = new MetadataSearchNamespace("tt", new Uri("http://www.onvif.org/ver10/schema"));
+            var people = new MetadataCategory(Categories.People, true,
+                new[] { new MetadataFilter(Filters.ClothingTopColor, true, new[] { "TopColor" }) }, new[] { "Human" });
+            var objects = new MetadataObjectDefinition("//tt:Object", new[]
+            {
+                new MetadataPropertyDefinition(Guid.NewGuid(), "Class", "tt:Appearance/tt:Class/tt:Type"),
+                new MetadataPropertyDefinition(Guid.NewGuid(), "TopColor", "tt:Appearance/Top"),
+            });
+            var configuration = new MetadataSearchConfiguration(new[] { people }, new[] { tt }, new[] { objects });
+            // A dark red top, a blue one and a top whose colour is no ONVIF colour.
+            string frame = PeopleFrame((1, "X=\"200\" Y=\"10\" Z=\"20\""), (2, "X=\"10\" Y=\"20\" Z=\"230\""), (3, "X=\"red\" Y=\"0\" Z=\"0\""));
+
+            var results = Search(configuration, frame, (agent, criteria) =>
+            {
+                var topColour = agent.SearchFilterCategory.Filters.OfType<VideoOS.Platform.Search.SearchFilters.ColorSearchFilter>().Single();
+                var value = (SelectionFilterValue)topColour.CreateValue();
+                value.SetSelectedIds(new[] { VideoOS.MetadataSearch.Plugin.Search.ColorHandling.ClothingTopColors.Red });
+                criteria.AddFilterValue(topColour, value);
+            }, out var errors);
+
+            Assert.True(errors.Count == 0, string.Join("\n", errors));
+            Assert.StartsWith("1 detected", Assert.Single(results).Title);
+        }
+}
 }
