@@ -1,6 +1,6 @@
-// Stand-in for WPF's PresentationCore, which Mono lacks: the color value and the named colors that
-// the metadata search's (155) color filters and buckets hold, so that they load and compare where
-// WPF does not run.
+// Stand-in for WPF's PresentationCore, which Mono lacks: the color value that the SDK's brand-colour
+// signatures name (311's environment) and the named colors that the metadata search's (155) color
+// filters and buckets hold, so that they load and compare where WPF does not run.
 namespace System.Windows.Media
 {
     /// <summary>
