@@ -20,6 +20,8 @@ using VideoOS.UI.Common.WPF.FilterTree;
 
 namespace VideoOS.AccessControl.Plugin.UI.CameraToDoorMapper
 {
+    using Configuration = VideoOS.Platform.Configuration;
+
     /// <summary>
     /// Interaction logic for CameraToDoorMapperUserControl.xaml
     /// </summary>
@@ -86,7 +88,7 @@ namespace VideoOS.AccessControl.Plugin.UI.CameraToDoorMapper
                                 IsTabStop = true
                             };
                             if (cameraItem.HasChildren == HasChildren.Yes ||
-                                cameraItem.HasChildren == HasChildren.DontKnow)
+                                cameraItem.HasChildren == HasChildren.Maybe)
                             {
                                 // An empty placeholder child makes the tree draw an expander
                                 // without loading any children. The Expanded handler clears it and
@@ -137,7 +139,7 @@ namespace VideoOS.AccessControl.Plugin.UI.CameraToDoorMapper
                     if (child.FQID.Kind != Kind.Preset)
                     {
                         if (child.HasChildren == HasChildren.Yes ||
-                            child.HasChildren == HasChildren.DontKnow)
+                            child.HasChildren == HasChildren.Maybe)
                         {
                             childTreeItem.Items.Add(new TreeViewItem());
                         }

@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.Runtime.InteropServices;
 using System.Windows;
 using System.Windows.Interop;
@@ -43,17 +42,6 @@ namespace VideoOS.AccessControl.Plugin.UI.Helpers
             SendMessage(hwnd, WM_SETICON, new IntPtr(1), IntPtr.Zero);
             SendMessage(hwnd, WM_SETICON, IntPtr.Zero, IntPtr.Zero);
             SetWindowPos(hwnd, IntPtr.Zero, 0, 0, 0, 0, SWP_NOMOVE | SWP_NOSIZE | SWP_NOZORDER | SWP_FRAMECHANGED);
-        }
-
-        /// <summary>
-        /// Runs the action on each element of the sequence.
-        /// </summary>
-        public static void ForEach<T>(this IEnumerable<T> source, Action<T> action)
-        {
-            foreach (T element in source)
-            {
-                action(element);
-            }
         }
     }
 }

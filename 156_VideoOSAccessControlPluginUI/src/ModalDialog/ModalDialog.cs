@@ -244,7 +244,7 @@ namespace VideoOS.AccessControl.Plugin.UI.ModalDialog
             return ShowMessage(caption, new Exception(message), buttons, defaultButton, icon, owner, makeSounds);
         }
 
-        public static DialogResult ShowMessageOKButton(string caption, string message, IWin32Window owner)
+        public static DialogResult ShowMessageOKButton(string caption, string message, IWin32Window owner = null)
         {
             return ShowMessage(caption, message, MessageBoxButtons.OK, MessageBoxIcon.Information, owner);
         }
@@ -274,7 +274,7 @@ namespace VideoOS.AccessControl.Plugin.UI.ModalDialog
             return ShowMessage(caption, new MessageOnlyException(message, ex), MessageBoxButtons.OK, MessageBoxIcon.Error, owner);
         }
 
-        public static DialogResult ShowMessageAsError(string caption, string message, IWin32Window owner)
+        public static DialogResult ShowMessageAsError(string caption, string message, IWin32Window owner = null)
         {
             return ShowMessage(caption, message, MessageBoxButtons.OK, MessageBoxIcon.Error, owner);
         }
@@ -304,7 +304,7 @@ namespace VideoOS.AccessControl.Plugin.UI.ModalDialog
             return ShowMessage(caption, message, MessageBoxButtons.OK, MessageBoxIcon.Information, owner);
         }
 
-        public static DialogResult ShowMessageYesNoButtons(string caption, string message, IWin32Window owner)
+        public static DialogResult ShowMessageYesNoButtons(string caption, string message, IWin32Window owner = null)
         {
             return ShowMessage(caption, message, MessageBoxButtons.YesNo, MessageBoxIcon.Question, owner);
         }

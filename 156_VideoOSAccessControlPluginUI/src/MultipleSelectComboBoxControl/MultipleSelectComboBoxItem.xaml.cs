@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using VideoOS.UI.Common.WPF.MultipleSelectComboBoxControl;
 
 namespace VideoOS.AccessControl.Plugin.UI.MultipleSelectComboBoxControl
 {

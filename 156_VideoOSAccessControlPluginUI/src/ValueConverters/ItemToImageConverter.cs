@@ -6,6 +6,8 @@ using VideoOS.UI.Common.WPF.Utils.Converters;
 
 namespace VideoOS.AccessControl.Plugin.UI.ValueConverters
 {
+    using Util = VideoOS.Platform.UI.Util;
+
     /// <summary>
     /// Converts item to its image.
     /// </summary>

@@ -14,6 +14,8 @@ using VideoOS.Platform.AccessControl.Internal.Data.Rule;
 
 namespace VideoOS.AccessControl.Plugin.UI.DetailUserControls.ActionsTab
 {
+    using Configuration = VideoOS.Platform.Configuration;
+
     /// <summary>
     /// One row of the actions and access request profile grids: a rule of the access control
     /// system being edited (its trigger events, their sources, the time profiles and the actions),

@@ -10,6 +10,8 @@ using VideoOS.Platform.AccessControl.Internal.Data.Rule;
 
 namespace VideoOS.AccessControl.Plugin.UI.DetailUserControls.ActionsTab
 {
+    using Configuration = VideoOS.Platform.Configuration;
+
     /// <summary>
     /// Turns a rule's source list into a comma-separated summary for the sources cell of the
     /// actions grid.

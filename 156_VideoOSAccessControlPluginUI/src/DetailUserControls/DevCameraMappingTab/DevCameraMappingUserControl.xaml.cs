@@ -12,6 +12,8 @@ using VideoOS.Platform.UI;
 
 namespace VideoOS.AccessControl.Plugin.UI.DetailUserControls.DevCameraMappingTab
 {
+    using Configuration = VideoOS.Platform.Configuration;
+
     /// <summary>
     /// Interaction logic for DevCameraMappingUserControl.xaml
     /// </summary>

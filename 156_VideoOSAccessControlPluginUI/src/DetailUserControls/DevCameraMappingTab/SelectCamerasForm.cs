@@ -7,6 +7,8 @@ using VideoOS.Platform.UI;
 
 namespace VideoOS.AccessControl.Plugin.UI.DetailUserControls.DevCameraMappingTab
 {
+    using Configuration = VideoOS.Platform.Configuration;
+
     public class SelectCamerasForm : Form
     {
         private ItemPickerUserControl _surveillanceItemPickerUserControl;

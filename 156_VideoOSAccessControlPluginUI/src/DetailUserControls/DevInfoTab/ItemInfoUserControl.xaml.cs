@@ -12,6 +12,8 @@ using VideoOS.Platform.AccessControl.Internal.AccessControlSystem;
 
 namespace VideoOS.AccessControl.Plugin.UI.DetailUserControls.DevInfoTab
 {
+    using Configuration = VideoOS.Platform.Configuration;
+
     /// <summary>
     /// Interaction logic for ItemInfoUserControl.xaml
     /// </summary>

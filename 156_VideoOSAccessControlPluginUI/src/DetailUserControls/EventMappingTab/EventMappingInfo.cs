@@ -6,7 +6,6 @@ using VideoOS.AccessControl.Plugin.UI.MultipleSelectComboBoxControl;
 using VideoOS.Platform.AccessControl.Internal;
 using VideoOS.Platform.AccessControl.Internal.AccessControlElements;
 using VideoOS.Platform.AccessControl.Internal.Util;
-using VideoOS.UI.Common.WPF.MultipleSelectComboBoxControl;
 
 namespace VideoOS.AccessControl.Plugin.UI.DetailUserControls.EventMappingTab
 {

@@ -9,6 +9,7 @@ using VideoOS.EventServer.Communication.AccessControl;
 using VideoOS.Platform;
 using VideoOS.Platform.AccessControl.Internal;
 using VideoOS.Platform.AccessControl.Internal.AccessControlSystem;
+using VideoOS.Platform.AccessControl.Internal.Data;
 using VideoOS.Platform.Util;
 using static VideoOS.Platform.Util.SecurityAccess;
 using MessageUtils = VideoOS.AccessControl.Plugin.UI.ModalDialog.Utils;
@@ -63,7 +64,7 @@ namespace VideoOS.AccessControl.Plugin.UI.DetailUserControls.GeneralTab
             // The version text is appended after ", " only when it is not blank. For example, name
             // "X", version "2.1" and text "beta" fill the last placeholder with ", beta". A blank
             // text fills it with an empty string.
-            _pluginInfoTextBox.Text = string.Format(System.Globalization.CultureInfo.CurrentUICulture, VideoOS.AccessControl.Plugin.UI.Resources.Strings.StringResources.AccessControlPluginVersionString, plugin.Name, plugin.Version, (!string.IsNullOrWhiteSpace(plugin.VersionText) ? ", " + plugin.VersionText : string.Empty));
+            _pluginInfoTextBox.Text = string.Format(System.Globalization.CultureInfo.CurrentUICulture, VideoOS.AccessControl.Plugin.Resources.Strings.StringResources.AccessControlPluginVersionString, plugin.Name, plugin.Version, (!string.IsNullOrWhiteSpace(plugin.VersionText) ? ", " + plugin.VersionText : string.Empty));
             _configurationTimestampTextBox.Text = $"{accessControlSystemManager.GetAcConfiguration().Timestamp.ToLocalTime().ToShortDateString()} {accessControlSystemManager.GetAcConfiguration().Timestamp.ToLocalTime().ToShortTimeString()}";
 
             // The property editor is built from the plugin's definitions and filled with the
@@ -127,7 +128,7 @@ namespace VideoOS.AccessControl.Plugin.UI.DetailUserControls.GeneralTab
             // A name made only of whitespace is rejected the same way as an empty one.
             if (string.IsNullOrWhiteSpace(_nameTextBox.Text))
             {
-                SetValidationError(VideoOS.AccessControl.Plugin.UI.Resources.Strings.StringResources.Message_NameCannotBeEmpty);
+                SetValidationError(VideoOS.AccessControl.Plugin.Resources.Strings.StringResources.Message_NameCannotBeEmpty);
                 return false;
             }
 
@@ -138,7 +139,7 @@ namespace VideoOS.AccessControl.Plugin.UI.DetailUserControls.GeneralTab
                 // named "Door".
                 if (acSys.Id != _accessControlSystemManager.Id && acSys.Name == _nameTextBox.Text)
                 {
-                    SetValidationError(string.Format(System.Globalization.CultureInfo.InvariantCulture, VideoOS.AccessControl.Plugin.UI.Resources.Strings.StringResources.Message_NameAlreadyUsed, acSys.Name));
+                    SetValidationError(string.Format(System.Globalization.CultureInfo.InvariantCulture, VideoOS.AccessControl.Plugin.Resources.Strings.StringResources.Message_NameAlreadyUsed, acSys.Name));
                     return false;
                 }
             }
@@ -172,7 +173,7 @@ namespace VideoOS.AccessControl.Plugin.UI.DetailUserControls.GeneralTab
 
                 if (response == null)
                 {
-                    SetValidationError(VideoOS.AccessControl.Plugin.UI.Resources.Strings.StringResources.UnknownEventServerCommunicationError);
+                    SetValidationError(VideoOS.AccessControl.Plugin.Resources.Strings.StringResources.UnknownEventServerCommunicationError);
                     EnvironmentManager.Instance.Log(true, "GeneralTabUserControl", $"AccessControlClient.ValidateAccessControlSystemProperties() returned null response. Plugin id: {_accessControlSystemManager.PluginId}");
                     return false;
                 }
@@ -193,7 +194,7 @@ namespace VideoOS.AccessControl.Plugin.UI.DetailUserControls.GeneralTab
                 {
                     throw;
                 }
-                SetValidationError(VideoOS.AccessControl.Plugin.UI.Resources.Strings.StringResources.EventServerCommunicationError);
+                SetValidationError(VideoOS.AccessControl.Plugin.Resources.Strings.StringResources.EventServerCommunicationError);
             }
 
             return false;
@@ -269,7 +270,7 @@ namespace VideoOS.AccessControl.Plugin.UI.DetailUserControls.GeneralTab
             // saved or refreshed.
             if (!AccessControlAdminPluginDefinition.HasAdminEditRights())
             {
-                DifferentiatedAdministrationRights.ShowNotAllowedDialog();
+                SecurityAccess.DifferentiatedAdministrationRights.ShowNotAllowedDialog();
                 return;
             }
 
@@ -277,7 +278,7 @@ namespace VideoOS.AccessControl.Plugin.UI.DetailUserControls.GeneralTab
             // Answering anything other than Yes cancels the refresh.
             if (SomeConfigarationChangesPending)
             {
-                var result = MessageUtils.ShowMessageYesNoButtons(VideoOS.AccessControl.Plugin.UI.Resources.Strings.StringResources.GeneralTabUserControl_SaveChangesTitle, VideoOS.AccessControl.Plugin.UI.Resources.Strings.StringResources.GeneralTabUserControl_SaveChangesMessage, null);
+                var result = MessageUtils.ShowMessageYesNoButtons(VideoOS.AccessControl.Plugin.Resources.Strings.StringResources.GeneralTabUserControl_SaveChangesTitle, VideoOS.AccessControl.Plugin.Resources.Strings.StringResources.GeneralTabUserControl_SaveChangesMessage, null);
                 if (result != System.Windows.Forms.DialogResult.Yes)
                 {
                     return;
@@ -286,7 +287,7 @@ namespace VideoOS.AccessControl.Plugin.UI.DetailUserControls.GeneralTab
                 var isValid = ValidateConfiguration();
                 if (!isValid)
                 {
-                    MessageUtils.ShowMessageOKButton(VideoOS.AccessControl.Plugin.UI.Resources.Strings.StringResources.GeneralTabUserControl_SettingsInvalidTitle, VideoOS.AccessControl.Plugin.UI.Resources.Strings.StringResources.GeneralTabUserControl_SettingsInvalidMessage, null);
+                    MessageUtils.ShowMessageOKButton(VideoOS.AccessControl.Plugin.Resources.Strings.StringResources.GeneralTabUserControl_SettingsInvalidTitle, VideoOS.AccessControl.Plugin.Resources.Strings.StringResources.GeneralTabUserControl_SettingsInvalidMessage, null);
                     return;
                 }
 

@@ -5,6 +5,7 @@ using System.Windows;
 using System.Windows.Media;
 using System.Windows.Threading;
 using VideoOS.AccessControl.Plugin.Resources;
+using Strings = VideoOS.AccessControl.Plugin.Resources.Strings;
 using VideoOS.AccessControl.Plugin.UI.AddAccessControlSystemWizard;
 using VideoOS.EventServer.Communication.AccessControl;
 using VideoOS.Platform;

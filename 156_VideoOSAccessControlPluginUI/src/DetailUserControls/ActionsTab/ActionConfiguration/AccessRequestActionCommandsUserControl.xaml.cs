@@ -17,6 +17,8 @@ using Category = VideoOS.Platform.Admin.Category;
 
 namespace VideoOS.AccessControl.Plugin.UI.DetailUserControls.ActionsTab.ActionConfiguration
 {
+    using Configuration = VideoOS.Platform.Configuration;
+
     public partial class AccessRequestActionCommandsUserControl
     {
         private ObservableCollection<CommandModel> _commandModels { get; set; }

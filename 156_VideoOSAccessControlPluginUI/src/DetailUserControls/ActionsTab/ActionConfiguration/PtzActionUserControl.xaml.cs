@@ -12,6 +12,8 @@ using VideoOS.Platform.AccessControl.Internal.Util;
 
 namespace VideoOS.AccessControl.Plugin.UI.DetailUserControls.ActionsTab.ActionConfiguration
 {
+    using Configuration = VideoOS.Platform.Configuration;
+
     /// <summary>
     /// Interaction logic for PtzActionUserControl.xaml
     /// </summary>

@@ -13,6 +13,8 @@ using VideoOS.Platform.AccessControl.Internal.Util;
 
 namespace VideoOS.AccessControl.Plugin.UI.DetailUserControls.ActionsTab.ActionConfiguration
 {
+    using Configuration = VideoOS.Platform.Configuration;
+
     public partial class StartRecordingActionUserControl : UserControl, IActionConfigurationUserControl
     {
         private AccessControlSystemManager _accessControlSystemManager;

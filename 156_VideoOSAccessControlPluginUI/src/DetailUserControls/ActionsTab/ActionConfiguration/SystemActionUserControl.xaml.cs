@@ -11,6 +11,8 @@ using VideoOS.Platform.UI;
 
 namespace VideoOS.AccessControl.Plugin.UI.DetailUserControls.ActionsTab.ActionConfiguration
 {
+    using Configuration = VideoOS.Platform.Configuration;
+
     public partial class SystemActionUserControl : UserControl, IActionConfigurationUserControl
     {
         private AccessControlSystemManager _accessControlSystemManager;

@@ -11,6 +11,8 @@ using VideoOS.Platform.UI;
 
 namespace VideoOS.AccessControl.Plugin.UI.DetailUserControls.ActionsTab.Windows
 {
+    using Configuration = VideoOS.Platform.Configuration;
+
     public partial class AccessControlOperationableInstancePickerWindow
     {
         private ItemPickerUserControl _itemPickerUserControl;

@@ -8,6 +8,8 @@ using VideoOS.Platform.UI;
 
 namespace VideoOS.AccessControl.Plugin.UI.DetailUserControls.ActionsTab.Windows
 {
+    using Configuration = VideoOS.Platform.Configuration;
+
     public partial class ExternalEventPickerWindow
     {
         private ItemPickerUserControl _itemPickerUserControl;

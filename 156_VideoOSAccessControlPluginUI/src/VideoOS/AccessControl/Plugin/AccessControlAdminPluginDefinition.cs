@@ -12,9 +12,12 @@ using VideoOS.Platform.Admin;
 using VideoOS.Platform.AccessControl.Internal;
 using VideoOS.Platform.License;
 using VideoOS.Platform.Util;
+using Category = VideoOS.Platform.Admin.Category;
 
 namespace VideoOS.AccessControl.Plugin
 {
+    using Configuration = VideoOS.Platform.Configuration;
+
     internal class AccessControlAdminPluginDefinition : PluginDefinition
     {
         internal static Image AccessControlImage;
@@ -179,7 +182,7 @@ namespace VideoOS.AccessControl.Plugin
                 if (_itemNodes == null)
                 {
                     if (EnvironmentManager.Instance == null ||
-                        EnvironmentManager.Instance.EnvironmentType.Equals(EnvironmentType.Normal))
+                        EnvironmentManager.Instance.EnvironmentType.Equals(EnvironmentType.Administration))
                     {
                         if (IsEventServerRegistered)
                         {
@@ -187,7 +190,7 @@ namespace VideoOS.AccessControl.Plugin
                             // ItemsAllowed.Single makes this one root node stand for the whole
                             // access control section.
                             ItemNode root = new ItemNode(Constants.AccessControlSystemsKind, Guid.Empty, Resources.Strings.StringResources.Node_AccessControl, AccessControlServerImage, Resources.Strings.StringResources.Node_AccessControl, AccessControlImage, Category.AccessControl, true, ItemsAllowed.Single, new AccessControlPluginItemManager(_accessControlClientManager), null);
-                            root.PlacementHint = PlacementHint.Server;
+                            root.PlacementHint = PlacementHint.Servers;
                             itemNodeChildren.Add(root);
                             _itemNodes = itemNodeChildren;
                         }

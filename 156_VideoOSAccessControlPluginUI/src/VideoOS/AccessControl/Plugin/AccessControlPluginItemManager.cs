@@ -33,9 +33,13 @@ using System.Text;
 using System.Windows;
 using System.Windows.Interop;
 using AccessControlSystemManager = VideoOS.Platform.AccessControl.Internal.AccessControlSystem.AccessControlSystemManager;
+using Category = VideoOS.Platform.AccessControl.Internal.Category;
+using Message = VideoOS.Platform.Messaging.Message;
 
 namespace VideoOS.AccessControl.Plugin
 {
+    using Configuration = VideoOS.Platform.Configuration;
+
     internal class AccessControlPluginItemManager : ItemManager
     {
         private DetailUserControlManager _detailUserControlManager;

@@ -16,6 +16,8 @@ using Message = VideoOS.Platform.Messaging.Message;
 
 namespace VideoOS.AccessControl.Plugin
 {
+    using Configuration = VideoOS.Platform.Configuration;
+
     /// <summary>
     /// The management client's view of the access control systems that the event server holds:
     /// the integration plug-ins, each system's configuration (an AccessControlSystemManager), its
@@ -265,12 +267,8 @@ namespace VideoOS.AccessControl.Plugin
         {
             try
             {
-                SetCredentialHolderImageResp response = _accessControlClient.SetCredentialHolderImageAsync(new SetCredentialHolderImageParams
-                {
-                    AccessControlSystemId = accessControlSystemId,
-                    AccessControlCredentialHolderId = credentialHolderId,
-                    PictureData = pictureData
-                }).Result;
+                SetCredentialHolderImageResp response = _accessControlClient.SetCredentialHolderImageAsync(
+                    new SetCredentialHolderImageParams(accessControlSystemId, credentialHolderId) { PictureData = pictureData }).Result;
                 if (response == null)
                 {
                     return false;
@@ -554,7 +552,6 @@ namespace VideoOS.AccessControl.Plugin
                 return null;
             }
 
-            List<AccessControlOperationableInstance> invalidated = new List<AccessControlOperationableInstance>();
             foreach (AccessControlInternalMessage.StatesInvalidatedInfo info in data.StatesInvalidatedInfos)
             {
                 AccessControlSystemManager manager = GetAccessControlSystemManager(info.AccessControlSystemId);
@@ -563,22 +560,18 @@ namespace VideoOS.AccessControl.Plugin
                     continue;
                 }
 
-                IEnumerable<AccessControlOperationableInstance> instances = info.AccessControlOperationableInstanceIds != null && info.AccessControlOperationableInstanceIds.Any()
+                List<AccessControlOperationableInstance> invalidated = (info.AccessControlOperationableInstanceIds != null && info.AccessControlOperationableInstanceIds.Any()
                     ? info.AccessControlOperationableInstanceIds.Select(id => manager.GetAccessControlElement(id)).OfType<AccessControlOperationableInstance>()
-                    : manager.GetAccessControlElements(typeof(AccessControlOperationableInstance)).OfType<AccessControlOperationableInstance>();
+                    : manager.GetAccessControlElements(typeof(AccessControlOperationableInstance)).OfType<AccessControlOperationableInstance>()).ToList();
                 lock (_lock)
                 {
-                    foreach (AccessControlOperationableInstance instance in instances)
-                    {
-                        _states.Remove(instance.Id);
-                        invalidated.Add(instance);
-                    }
+                    invalidated.ForEach(instance => _states.Remove(instance.Id));
                 }
-            }
 
-            if (invalidated.Any())
-            {
-                StatesInvalidated?.Invoke(this, new StatesInvalidatedEventArgs(invalidated));
+                if (invalidated.Any())
+                {
+                    StatesInvalidated?.Invoke(this, new StatesInvalidatedEventArgs(manager, invalidated));
+                }
             }
             return null;
         }
@@ -622,7 +615,8 @@ namespace VideoOS.AccessControl.Plugin
 
             foreach (AccessControlInternalMessage.CredentialHoldersInvalidatedInfo info in data.CredentialHoldersInvalidatedInfos)
             {
-                if (GetAccessControlSystemManager(info.AccessControlSystemId) == null)
+                AccessControlSystemManager manager = GetAccessControlSystemManager(info.AccessControlSystemId);
+                if (manager == null)
                 {
                     continue;
                 }
@@ -642,7 +636,7 @@ namespace VideoOS.AccessControl.Plugin
                         }
                     }
                 }
-                CredentialHoldersInvalidated?.Invoke(this, new CredentialHoldersInvalidatedEventArgs(info.AccessControlSystemId, ids));
+                CredentialHoldersInvalidated?.Invoke(this, new CredentialHoldersInvalidatedEventArgs(manager, ids));
             }
             return null;
         }
@@ -692,9 +686,10 @@ namespace VideoOS.AccessControl.Plugin
             public IEnumerable<AccessControlState> ChangedStates { get; private set; }
         }
 
-        public class StatesInvalidatedEventArgs : EventArgs
+        public class StatesInvalidatedEventArgs : AccessControlSystemEventArgs
         {
-            public StatesInvalidatedEventArgs(IEnumerable<AccessControlOperationableInstance> invalidatedOperationableInstances)
+            public StatesInvalidatedEventArgs(AccessControlSystemManager accessControlSystem, IEnumerable<AccessControlOperationableInstance> invalidatedOperationableInstances)
+                : base(accessControlSystem)
             {
                 InvalidatedOperationableInstances = invalidatedOperationableInstances;
             }
@@ -712,15 +707,13 @@ namespace VideoOS.AccessControl.Plugin
             public Dictionary<string, AccessControlCredentialHolder> ChangedCredentialHolders { get; private set; }
         }
 
-        public class CredentialHoldersInvalidatedEventArgs : EventArgs
+        public class CredentialHoldersInvalidatedEventArgs : AccessControlSystemEventArgs
         {
-            public CredentialHoldersInvalidatedEventArgs(Guid accessControlSystemId, IEnumerable<string> invalidatedCredentialHolderIds)
+            public CredentialHoldersInvalidatedEventArgs(AccessControlSystemManager accessControlSystem, IEnumerable<string> invalidatedCredentialHolderIds)
+                : base(accessControlSystem)
             {
-                AccessControlSystemId = accessControlSystemId;
                 InvalidatedCredentialHolderIds = invalidatedCredentialHolderIds;
             }
-
-            public Guid AccessControlSystemId { get; private set; }
 
             /// <summary>
             /// Empty when every credential holder of the system is invalidated.

@@ -7,6 +7,8 @@ using VideoOS.Platform.AccessControl.Internal.Data;
 
 namespace VideoOS.AccessControl.Plugin
 {
+    using Configuration = VideoOS.Platform.Configuration;
+
     /// <summary>
     /// The access control page of the management client's options dialog: the event server's
     /// global access control settings (whether the development tabs are shown).

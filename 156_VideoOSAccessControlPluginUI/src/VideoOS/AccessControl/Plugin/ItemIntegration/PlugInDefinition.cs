@@ -8,6 +8,7 @@ using VideoOS.Platform;
 using VideoOS.Platform.Admin;
 using VideoOS.Platform.AccessControl.Internal;
 using VideoOS.Platform.RuleAction;
+using Category = VideoOS.Platform.Admin.Category;
 
 namespace VideoOS.AccessControl.Plugin.ItemIntegration
 {
