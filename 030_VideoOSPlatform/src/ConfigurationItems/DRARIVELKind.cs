@@ -178,5 +178,14 @@ namespace VideoOS.Platform.ConfigurationItems
             get => Wrapper.GetPropertyValue("SecurityAction");
             set => Wrapper.SetProperty("SecurityAction", value);
         }
+
+        /// <summary>
+        /// Gets or sets the display names of the security actions, in the order of SecurityAction.
+        /// </summary>
+        public string SecurityActionNames
+        { 
+            get => Wrapper.GetPropertyValue("SecurityActionNames");
+            set => Wrapper.SetProperty("SecurityActionNames", value);
+        }
     }
 }

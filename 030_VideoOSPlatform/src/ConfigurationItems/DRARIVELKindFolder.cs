@@ -51,6 +51,15 @@ namespace VideoOS.Platform.ConfigurationItems
         [SuppressMessage("Microsoft.Naming", "CA1704: IdentifiersShouldBeSpelledCorrectly")]
         public ServerTask AddDRARIVELKind(string id, string name, string pluginId, string pluginName, string kindType, bool displayOnGisMap, Guid parentKind, string securityAction)
         {
+            return AddDRARIVELKind(id, name, pluginId, pluginName, kindType, displayOnGisMap, parentKind, securityAction, null);
+        }
+
+        /// <summary>
+        /// Adds the kind with the display names of its security actions; null leaves them unset.
+        /// </summary>
+        [SuppressMessage("Microsoft.Naming", "CA1704: IdentifiersShouldBeSpelledCorrectly")]
+        public ServerTask AddDRARIVELKind(string id, string name, string pluginId, string pluginName, string kindType, bool displayOnGisMap, Guid parentKind, string securityAction, string securityActionNames)
+        {
             try
             {
                 // The first ExecuteMethod call obtains the method's argument item. Its properties
@@ -67,6 +76,10 @@ namespace VideoOS.Platform.ConfigurationItems
                 // DRARIVELKind.ParentKindId parses back.
                 returnItem.SetProperty("ParentKind", parentKind.ToString());
                 returnItem.SetProperty("SecurityAction", securityAction);
+                if (securityActionNames != null)
+                {
+                    returnItem.SetProperty("SecurityActionNames", securityActionNames);
+                }
 
                 return new ServerTask(returnItem.ExecuteMethod("AddDRARIVELKind", null));
             }

@@ -18,6 +18,13 @@ namespace VideoOS.Platform.Proxy.ConfigApi
         /// <summary>True to call the management server directly instead of through the API gateway.</summary>
         public static bool BypassApiGateway { get; set; }
 
+        /// <summary>
+        /// Whether answers of the configuration REST API may be cached. This client reads every item
+        /// from the server, so it holds no cache, and turning caching off (as the admin client, the
+        /// smart client and the event server do, so that changes show at once) keeps it that way.
+        /// </summary>
+        public static bool EnableRestApiCaching { get; set; }
+
         /// <summary>The client of the API of a server, created at the first call.</summary>
         internal IConfigurationClientDecorator GetConfigurationClient(ServerId serverId, string api)
         {
