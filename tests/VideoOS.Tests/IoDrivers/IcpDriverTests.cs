@@ -10,14 +10,11 @@ namespace VideoOS.Tests.IoDrivers
 {
 	public class IcpDriverTests : IDisposable
 	{
-		private const string DefinitionFile = "VideoOS.IO.Drivers.ICPDriver.xml";
-		private const string DriverFile = "VideoOS.IO.Drivers.ICPDriver.dll";
 		private readonly string _drivers = Path.Combine(Path.GetTempPath(), "drivers-" + Guid.NewGuid().ToString("N"));
 
 		public IcpDriverTests()
 		{
 			Directory.CreateDirectory(_drivers);
-			File.Copy(Path.Combine(Path.GetDirectoryName(typeof(ICPHardwareDriver).Assembly.Location), DefinitionFile), Path.Combine(_drivers, DefinitionFile));
 		}
 
 		public void Dispose()
@@ -25,22 +22,32 @@ namespace VideoOS.Tests.IoDrivers
 			try { Directory.Delete(_drivers, true); } catch (IOException) { } catch (UnauthorizedAccessException) { }
 		}
 
-		private static int ClosedPort()
+		private static Uri ClosedPort()
 		{
 			var listener = new TcpListener(IPAddress.Loopback, 0);
 			listener.Start();
 			int port = ((IPEndPoint)listener.LocalEndpoint).Port;
 			listener.Stop();
-			return port;
+			return new Uri("http://127.0.0.1:" + port + "/");
+		}
+
+		// A driver's build output copied to the drivers folder: its definition, and its DLL unless left out.
+		private void Install(Type driver, bool withDll = true)
+		{
+			string built = driver.Assembly.Location;
+			string definition = Path.ChangeExtension(built, ".xml");
+			File.Copy(definition, Path.Combine(_drivers, Path.GetFileName(definition)));
+			if (withDll)
+				File.Copy(built, Path.Combine(_drivers, Path.GetFileName(built)));
 		}
 
 		// As the driver list reads a managed driver's definition beside its DLL (the DLL's path made
 		// absolute); the recorder's driver factory then creates the driver from that DLL.
-		private DriverReference ReadDriverFolder()
+		private DriverReference ReadDefinition(string definitionFile)
 		{
 			var definition = MainDefinition.LoadXml(DefinitionUtility.RemoveHardwareSpecificInfoFromHardwareDefinitionXml(
 				DefinitionUtility.RemoveIdsFromHardwareDefinitionXml(DefinitionUtility.RemoveContentForDriverReference(
-					File.ReadAllText(Path.Combine(_drivers, DefinitionFile))))));
+					File.ReadAllText(Path.Combine(_drivers, definitionFile))))));
 			var implementation = definition.HardwareDefinition.Base.implementation;
 			implementation.assemblyfilename = Path.Combine(_drivers, implementation.assemblyfilename);
 			return new DriverReference(definition, definition.Driver.Name, definition.Driver.Number, string.Empty, string.Empty);
@@ -49,26 +56,37 @@ namespace VideoOS.Tests.IoDrivers
 		[Fact]
 		public void IcpHardwareDriverCreatedFromItsDllReportsTheRemoteSystemItCannotLogOnTo()
 		{
-			File.Copy(Path.Combine(Path.GetDirectoryName(typeof(ICPHardwareDriver).Assembly.Location), DriverFile), Path.Combine(_drivers, DriverFile));
-			var reference = ReadDriverFolder();
+			Install(typeof(ICPHardwareDriver));
+			var reference = ReadDefinition("VideoOS.IO.Drivers.ICPDriver.xml");
 			Assert.Equal(30000, reference.Number);
 			Assert.Equal(new[] { "ICPDriver" }, reference.SupportedProductIds);
 
-			// The new hardware's setup logs on to the remote system's server command service,
-			// which does not answer on a closed port of this machine.
-			var refused = Assert.Throws<ICPLogOnException>(() => reference.CreateSetupNewDriverInstance(
-				new Uri("http://127.0.0.1:" + ClosedPort() + "/"), "user", "pass", null, null, null, null));
+			// The new hardware's setup logs on to the remote system's server command service (over
+			// 148's client), which does not answer on a closed port of this machine.
+			var refused = Assert.Throws<ICPLogOnException>(() => reference.CreateSetupNewDriverInstance(ClosedPort(), "user", "pass", null, null, null, null));
+			Assert.Equal("Unable to log on to the remote system.", refused.Message);
+		}
+
+		[Fact]
+		public void IcpSyvenexHardwareDriverCreatedFromItsDllReportsTheRemoteSystemItCannotLogOnTo()
+		{
+			Install(typeof(ICPSyvenexHardwareDriver));
+			var reference = ReadDefinition("VideoOS.IO.Drivers.ICPSyvenexDriver.xml");
+			Assert.Equal(new[] { "ICPDriverSyvenex" }, reference.SupportedProductIds);
+
+			// Its setup logs on through its own SOAP client of the server command service.
+			var refused = Assert.Throws<ICPLogOnException>(() => reference.CreateSetupNewDriverInstance(ClosedPort(), "user", "pass", null, null, null, null));
 			Assert.Equal("Unable to log on to the remote system.", refused.Message);
 		}
 
 		[Fact]
 		public void DriverWhoseDllIsMissingIsReportedWhenItIsCreated()
 		{
-			var reference = ReadDriverFolder();
+			Install(typeof(ICPHardwareDriver), withDll: false);
+			var reference = ReadDefinition("VideoOS.IO.Drivers.ICPDriver.xml");
 
-			var missing = Assert.Throws<FileNotFoundException>(() => reference.CreateSetupNewDriverInstance(
-				new Uri("http://127.0.0.1:" + ClosedPort() + "/"), "user", "pass", null, null, null, null));
-			Assert.Contains(DriverFile, missing.FileName ?? missing.Message);
+			var missing = Assert.Throws<FileNotFoundException>(() => reference.CreateSetupNewDriverInstance(ClosedPort(), "user", "pass", null, null, null, null));
+			Assert.Contains("VideoOS.IO.Drivers.ICPDriver.dll", missing.FileName ?? missing.Message);
 		}
 	}
 }
