@@ -16,6 +16,19 @@ namespace VideoOS.Common.Integration.WebApi
         /// <summary>
         /// Unlicensed.
         /// </summary>
-        Unlicensed
+        Unlicensed,
+        /// <summary>
+        /// The recorder is registered already.
+        /// </summary>
+        RecorderAlreadyRegisteredErrorCode,
+        /// <summary>
+        /// The name under which the server answers an unlicensed recorder's registration.
+        /// </summary>
+        ServerUnlicensed = Unlicensed,
+        /// <summary>
+        /// The name under which the server answers a failover server whose recording server
+        /// (its parent) it cannot find.
+        /// </summary>
+        FailoverServer_MasterServerMissing = ParentRecorderNotFound,
     }
 }

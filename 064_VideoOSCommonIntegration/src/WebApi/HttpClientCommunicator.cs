@@ -14,8 +14,9 @@ namespace VideoOS.Common.Integration.WebApi
     /// that the token handler puts in its authorization header; the service's connection status
     /// hears of each outcome. A call that cannot reach the service throws a
     /// <see cref="WebApiException"/>; a call that reads a body throws a <see cref="ResponseException"/>
-    /// when the status is not a success, while the calls that return the response leave the status
-    /// to the caller.
+    /// (by its status: forbidden, service unavailable with its Retry-After, expectation failed) when
+    /// the status is not a success, while the calls that return the response leave the status to the
+    /// caller.
     /// </summary>
     public sealed class HttpClientCommunicator : ICommunicator
     {
@@ -145,12 +146,12 @@ namespace VideoOS.Common.Integration.WebApi
             using (HttpResponseMessage response = await SendCoreAsync(createRequest, cancellationToken).ConfigureAwait(false))
             {
                 string requestUri = response.RequestMessage?.RequestUri?.ToString() ?? endpoint;
+                string body = response.Content == null ? null : await response.Content.ReadAsStringAsync().ConfigureAwait(false);
                 if (!response.IsSuccessStatusCode)
                 {
-                    throw WebApiExceptionHelper.CreateResponseException(requestUri, response.StatusCode, null);
+                    throw WebApiExceptionHelper.CreateResponseException(requestUri, response.StatusCode, ParseContent(body), RetryAfterInSeconds(response));
                 }
 
-                string body = response.Content == null ? null : await response.Content.ReadAsStringAsync().ConfigureAwait(false);
                 if (string.IsNullOrEmpty(body))
                 {
                     return default(TRet);
@@ -158,6 +159,36 @@ namespace VideoOS.Common.Integration.WebApi
 
                 return JsonConvert.DeserializeObject<TRet>(body);
             }
+        }
+
+        /// <summary>
+        /// The body of a refused call as JSON, or null when it is empty or no JSON.
+        /// </summary>
+        private static Newtonsoft.Json.Linq.JToken ParseContent(string body)
+        {
+            if (string.IsNullOrWhiteSpace(body))
+                return null;
+            try
+            {
+                return Newtonsoft.Json.Linq.JToken.Parse(body);
+            }
+            catch (JsonReaderException)
+            {
+                return null;
+            }
+        }
+
+        /// <summary>
+        /// The Retry-After header in seconds (as a delay or a date), or 0 when there is none.
+        /// </summary>
+        private static int RetryAfterInSeconds(HttpResponseMessage response)
+        {
+            var retryAfter = response.Headers.RetryAfter;
+            if (retryAfter?.Delta != null)
+                return (int)retryAfter.Delta.Value.TotalSeconds;
+            if (retryAfter?.Date != null)
+                return Math.Max(0, (int)(retryAfter.Date.Value - DateTimeOffset.UtcNow).TotalSeconds);
+            return 0;
         }
 
         private async Task<HttpResponseMessage> SendCoreAsync(Func<HttpRequestMessage> createRequest, CancellationToken cancellationToken)
@@ -190,6 +221,10 @@ namespace VideoOS.Common.Integration.WebApi
 
                 _serviceConnectionStatus?.CommunicationError();
                 _logger.LogWarning("Request to {RequestUri} failed: {Message}", requestUri, ex.Message);
+                if (ex.InnerException is WebException sendException && sendException.Status == WebExceptionStatus.SendFailure)
+                {
+                    throw new SendFailureException(requestUri, ex);
+                }
                 throw new CommunicationException(requestUri, ex);
             }
 
