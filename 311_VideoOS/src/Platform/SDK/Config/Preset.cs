@@ -22,7 +22,8 @@ namespace VideoOS.Platform.SDK.Config
     }
 
     /// <summary>
-    /// The presets of a camera, as its login server lists them when the collection is read.
+    /// The presets of a camera, as its login server lists them when the collection is read (a camera of a
+    /// file has none).
     /// </summary>
     internal class PresetCollection : IEnumerable<Preset>
     {
@@ -37,6 +38,8 @@ namespace VideoOS.Platform.SDK.Config
 
         public IEnumerator<Preset> GetEnumerator()
         {
+            if (_camera is IDeviceInFile)
+                yield break;
             IPresetInfo[] presetInfos = _systemInfo.LoginServer.GetPresets(_camera.Guid) ?? new IPresetInfo[0];
             foreach (IPresetInfo presetInfo in presetInfos)
             {
