@@ -94,6 +94,51 @@ namespace VideoOS.Common.Integration.Configuration
         }		
 
         /// <summary>
+        /// The device's index on its hardware (camera 1, 2, ... of an encoder).
+        /// </summary>
+        public int Index
+        {
+            get { return _datarow.DeviceIndex; }
+        }
+
+        public DateTime LastModified
+        {
+            get { return _datarow.LastModified; }
+        }
+
+        /// <summary>
+        /// The device's position as Well Known Text ("POINT (x y)"), or null.
+        /// </summary>
+        public string GisPoint
+        {
+            get { return _datarow.GisPointString; }
+            set { _datarow.GisPointString = value; }
+        }
+
+        public double CoverageDirection
+        {
+            get { return _datarow.CoverageDirection; }
+        }
+
+        public double CoverageDepth
+        {
+            get { return _datarow.CoverageDepth; }
+        }
+
+        public double CoverageFieldOfView
+        {
+            get { return _datarow.CoverageFieldOfView; }
+        }
+
+        /// <summary>
+        /// The device's stream configuration as XML, or null.
+        /// </summary>
+        public string Streams
+        {
+            get { return _datarow.Streams; }
+        }
+
+        /// <summary>
         /// Gets a value indicating whether database support is enabled for this Device
         /// </summary>
         public bool DbEnabled

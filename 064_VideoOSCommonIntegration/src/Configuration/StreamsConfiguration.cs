@@ -17,6 +17,16 @@ namespace VideoOS.Common.Integration.Configuration
 
         public int Count => _streams.Count;
 
+        /// <summary>
+        /// The streams of a device's streams XML (empty for null or empty XML).
+        /// </summary>
+        public static StreamsConfiguration FromXml(string xml)
+        {
+            var configuration = new StreamsConfiguration();
+            configuration.LoadXml(xml);
+            return configuration;
+        }
+
         public void LoadXml(string xml)
         {
             _streams.Clear();
@@ -63,6 +73,26 @@ namespace VideoOS.Common.Integration.Configuration
         }
 
         public StreamHwid Hwid => new StreamHwid(_element.GetAttribute("hwid"));
+
+        /// <summary>
+        /// The id under which the recorder knows the stream ("referenceid"); Guid.Empty when none.
+        /// </summary>
+        public Guid StreamReferenceId => Guid.TryParse(_element["referenceid"]?.InnerText, out Guid id) ? id : Guid.Empty;
+
+        /// <summary>
+        /// True when the stream is the device's default live stream ("livedefault").
+        /// </summary>
+        public bool LiveDefault => IsTrue("livedefault");
+
+        /// <summary>
+        /// True when the stream is the primary recorded track of a hosted device ("primarytrack").
+        /// </summary>
+        public bool IsPrimaryTrack => IsTrue("primarytrack");
+
+        private bool IsTrue(string elementName)
+        {
+            return string.Equals(_element[elementName]?.InnerText, "True", StringComparison.OrdinalIgnoreCase);
+        }
 
         public string Name
         {
