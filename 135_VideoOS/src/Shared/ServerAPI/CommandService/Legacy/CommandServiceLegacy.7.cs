@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using VideoOS.Common.CommandApi;
+using VideoOS.Common.Proxy.Recorder;
 using VideoOS.RemoteClient.Universal.Recorder.Client;
 using VideoOS.Shared.ServerAPI.Interface;
 using VideoOS.Shared.ServerAPI.SOAP;
