@@ -12,6 +12,7 @@ using VideoOS.MetadataSearch.Plugin.Search;
 using VideoOS.MetadataSearch.Plugin.SearchAgent;
 using VideoOS.Platform;
 using VideoOS.Platform.Data;
+using VideoOS.Platform.Login;
 using VideoOS.Platform.Search;
 using VideoOS.Platform.Search.FilterValues;
 using VideoOS.Platform.Util;
@@ -29,10 +30,29 @@ namespace VideoOS.Tests.MetadataSearch
     {
         private static readonly Guid PluginId = new Guid("0A55275C-0A8D-435E-9831-DF3A4ACD1DF8");
 
-        [Fact]
-        public void PluginLoadsFromItsFolderAndOffersNoAgentsWithoutALicensedConfiguration()
+        /// <summary>The desktop client logged on to a site whose management server does not answer.</summary>
+        private sealed class LoggedOnClient : TestHostEnvironment
         {
-            EnvironmentManager.Instance = new TestHostEnvironment();
+            public static readonly ServerId Site = new ServerId("XPCO", "127.0.0.1", ClosedPort(), Guid.NewGuid());
+            public override FQID CurrentSite => new FQID(Site, FolderType.No, Kind.Server);
+
+            private static int ClosedPort()
+            {
+                var listener = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+                listener.Start();
+                int port = ((System.Net.IPEndPoint)listener.LocalEndpoint).Port;
+                listener.Stop();
+                return port;
+            }
+        }
+
+        [Fact]
+        public void PluginLoadsFromItsFolderAndWithoutItsConfigurationFromTheManagementServerOffersNoAgents()
+        {
+            var client = new LoggedOnClient();
+            EnvironmentManager.Instance = client;
+            var loginSettings = new LoginSettings(LoggedOnClient.Site.Uri, new System.Net.NetworkCredential("user", "pw"), LoggedOnClient.Site.Id, "site", false);
+            LoginSettingsCache.AddLoginSettings(loginSettings);
             string folder = Path.Combine(Path.GetTempPath(), "MetadataSearch-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(folder);
             foreach (string file in new[] { "VideoOS.MetadataSearch.Plugin.dll", "plugin.def" })
@@ -40,12 +60,22 @@ namespace VideoOS.Tests.MetadataSearch
 
             PluginManager.InitializeMore(folder);
             PluginDefinition plugin = PluginManager.GetPluginDefinition(PluginId);
-            Assert.True(plugin != null, string.Join("\n", ((TestHostEnvironment)EnvironmentManager.Instance).LogLines));
-
-            // The login plug-in loads the configuration at login; before that the feature counts as
-            // not licensed, so Init creates no agent.
-            Assert.Equal("Metadata Search Plugin", Assert.Single(plugin.LoginPlugins).Name);
+            Assert.True(plugin != null, string.Join("\n", client.LogLines));
             Assert.IsType<MetadataSearchUserControlsPlugin>(Assert.Single(plugin.SearchUserControlsPlugins));
+
+            // The login flow reads the configuration from the management server; it does not
+            // answer, so the error is logged, the feature stays unlicensed and Init creates no agent.
+            var login = Assert.Single(plugin.LoginPlugins);
+            Assert.True(login.IncludeInLoginFlow);
+            try
+            {
+                login.LoginFlowExecute();
+            }
+            finally
+            {
+                LoginSettingsCache.RemoveLoginSettings(loginSettings);
+            }
+            Assert.Contains(client.LogLines, l => l.Contains("There was error fetching configuration: VideoOS.Management.VmoClient.VmoException"));
             plugin.Init();
             Assert.Empty(plugin.SearchAgentPlugins);
             plugin.Close();
