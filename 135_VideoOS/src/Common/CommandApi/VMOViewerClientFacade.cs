@@ -34,6 +34,8 @@ using PatrollingStep = VideoOS.Management.VmoClient.PatrollingStep;
 
 namespace VideoOS.Common.CommandApi
 {
+    using ViewItem = VideoOS.Management.VmoClient.ViewItem;
+    using ViewItemData = VideoOS.Shared.ServerAPI.ViewItemData;
     using SystemDashboard = VideoOS.RemoteClient.Common.Types.SystemDashboard;
     using ISystemDashboard = VideoOS.RemoteClient.Common.Interfaces.ISystemDashboard;
     using ISystemDashboardStateSource = VideoOS.RemoteClient.Common.Interfaces.ISystemDashboardStateSource;

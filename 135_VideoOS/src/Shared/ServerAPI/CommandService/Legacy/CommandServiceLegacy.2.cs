@@ -28,6 +28,8 @@ using TimeDuration = VideoOS.Common.Proxy.Server.WCF.TimeDuration;
 
 namespace VideoOS.Shared.ServerAPI.CommandService.Legacy
 {
+    using AuthorizationActionType = VideoOS.Shared.ServerAPI.WCF.Interface.AuthorizationActionType;
+    using VMOViewerClientFacade = VideoOS.Shared.ServerAPI.CommandService.VMO.VMOViewerClientFacade;
     using ViewItemInfo = VideoOS.Common.SharedComponent.ViewItemInfo;
     using ICommandService = VideoOS.Shared.ServerAPI.Interface.ICommandService;
     using IAsyncCompletedEventArgs = VideoOS.Shared.ServerAPI.WCF.Interface.IAsyncCompletedEventArgs;

@@ -30,6 +30,7 @@ using VideoWall = VideoOS.RemoteClient.Data.VideoWall.VideoWall;
 using Preset = VideoOS.RemoteClient.Data.VideoWall.Preset;
 
 namespace VideoOS.Shared.ServerAPI.CommandService.VMO;
+using AuthenticationType = VideoOS.RemoteClient.Common.Login.AuthenticationType;
 
 internal class VMOViewerClientFacade : IDisposable
 {
