@@ -27,8 +27,8 @@ namespace VideoOS.Platform
         /// <summary>The configuration seen by this user.</summary>
         public Configuration Configuration { get; set; }
 
-        /// <summary>The credentials of this user.</summary>
-        public CredentialCache CredentialCache { get; set; }
+        /// <summary>The credentials of this user (empty until credentials are added).</summary>
+        public CredentialCache CredentialCache { get; set; } = new CredentialCache();
 
         /// <summary>The logins of this user, one per server.</summary>
         public List<LoginSettings> LoginSettings
