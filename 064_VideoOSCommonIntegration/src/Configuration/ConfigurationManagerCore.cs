@@ -240,6 +240,24 @@ namespace VideoOS.Common.Integration.Configuration
 			get { return _deviceGroups ?? (_deviceGroups = new DeviceGroups(this, null)); }
 		}
 
+		private MatrixViews _matrixViews;
+		public MatrixViews MatrixViews
+		{
+			get { return _matrixViews ?? (_matrixViews = new MatrixViews(this)); }
+		}
+
+		private RegisteredServers _registeredServers;
+		public RegisteredServers RegisteredServers
+		{
+			get { return _registeredServers ?? (_registeredServers = new RegisteredServers(this)); }
+		}
+
+		private SystemSettings _systemSettings;
+		public SystemSettings SystemSettings
+		{
+			get { return _systemSettings ?? (_systemSettings = new SystemSettings(this)); }
+		}
+
 		private Devices _devices;
 		public Devices Devices
 		{

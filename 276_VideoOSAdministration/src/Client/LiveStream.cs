@@ -19,9 +19,6 @@ using VideoOS.Common.Integration.Media;
 
 namespace VideoOS.Administration.Client
 {
-    // The VideoOS.Configuration namespace would hide the platform's Configuration here.
-    using Configuration = VideoOS.Platform.Configuration;
-
     /// <summary>
     /// Class handling live stream and device status
     /// </summary>
@@ -1075,25 +1072,23 @@ namespace VideoOS.Administration.Client
                         return;
                     }
 
-                    Device device = null;
+                    LiveStreamDeviceStatus device = null;
 
                     if(liveStatus != null)
                     {
                         status = liveStatus;
-
-                        if(liveStatus.Status != null)
-                            device = Configuration.Instance.GetDevice(liveStatus.Status.IdDevice);
+                        device = liveStatus.Status;
                     }
                     else if(liveRecorderStatus != null)
                     {
                         recorderStatus = liveRecorderStatus;
                     }
 
-                    // A status for an IO device also produces an IOChange, which is raised as a
-                    // DataReceived event.
-                    if (device != null && device.IOType != Device.IOTypeEnum.None)
+                    // A status for an IO device also produces an IOChange with its state, which is
+                    // raised as a DataReceived event.
+                    if (device != null && device.IsIODevice)
                     {
-                        ioChange = new LiveStreamIOEventArgs(device);
+                        ioChange = new LiveStreamIOEventArgs(device.State, device.IsChange, device.IdDevice);
                         return;
                     }
                 }
