@@ -15,5 +15,10 @@ namespace VideoOS.Common.Integration.Command
         AttachedPending,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         Attached,
+        /// <summary>
+        /// Not known yet, as for a recorder that registers and has not attached.
+        /// </summary>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Unknown,
     }
 }

@@ -14,5 +14,14 @@ namespace VideoOS.Common.Integration.Command
         Connected,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         ConnectionBroken,
+        /// <summary>
+        /// Not known yet, as for a recorder that registers and has not been reached.
+        /// </summary>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Unknown,
+        /// <summary>
+        /// The name under which the server's recorder entries ask whether a recorder is connected.
+        /// </summary>
+        Online = Connected,
     }
 }
