@@ -36,6 +36,7 @@ namespace VideoOS.AccessControl.Plugin
         private readonly Dictionary<Guid, AccessControlState> _states = new Dictionary<Guid, AccessControlState>();
         private readonly Dictionary<Guid, Dictionary<string, AccessControlCredentialHolder>> _credentialHolders = new Dictionary<Guid, Dictionary<string, AccessControlCredentialHolder>>();
         private MessageCommunication _messageCommunication;
+        private ServerId _serverId;
         private readonly List<object> _messageCommunicationFilters = new List<object>();
 
         public static AccessControlSystemConfigurationManager Instance
@@ -85,9 +86,22 @@ namespace VideoOS.AccessControl.Plugin
         public void Start(AccessControlClient accessControlClient, AccessControlClient accessControlClientExtendedTimeout)
         {
             _accessControlClient = accessControlClient;
-            Reload();
+            try
+            {
+                Reload();
+            }
+            catch (Exception ex)
+            {
+                // An event server that cannot be reached leaves the lists empty; a configuration
+                // change indication loads a system later.
+                if (!AccessControlClientExceptionHandler.HandleException(ex, nameof(AccessControlSystemConfigurationManager), "Loading the access control plug-ins and systems failed."))
+                {
+                    throw;
+                }
+            }
 
-            ServerId serverId = Configuration.Instance.ServerFQID.ServerId;
+            _serverId = Configuration.Instance.ServerFQID.ServerId;
+            ServerId serverId = _serverId;
             MessageCommunicationManager.Start(serverId);
             _messageCommunication = MessageCommunicationManager.Get(serverId);
             Register(ConfigurationChangedIndicationHandler, MessageId.Server.ConfigurationChangedIndication);
@@ -110,6 +124,7 @@ namespace VideoOS.AccessControl.Plugin
                 }
                 _messageCommunicationFilters.Clear();
                 _messageCommunication = null;
+                MessageCommunicationManager.Stop(_serverId);
             }
 
             lock (_lock)
