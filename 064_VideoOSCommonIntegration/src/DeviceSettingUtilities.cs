@@ -44,6 +44,16 @@ namespace VideoOS.Common.Integration
             get { return IsPtzTrue(TypeReferenceIds.PtzHomeSupport); }
         }
 
+        public bool IsPtzCenterOnPositionInViewSupported
+        {
+            get { return IsPtzTrue(TypeReferenceIds.PtzCenterOnPositionInView); }
+        }
+
+        public bool IsPtzCenterAndZoomToRectangleSupported
+        {
+            get { return IsPtzTrue(TypeReferenceIds.PtzCenterAndZoomToRectangle); }
+        }
+
         public DevicePtzSupport PtzSupport
         {
             get

@@ -149,7 +149,7 @@ namespace VideoOS.Administration.Client
                     if (registeredServer.Type == VideoOS.Common.Services.ServiceTypes.ServiceType_ReportService)
                         foreach (ServerAddress address in registeredServer.Addresses)
                         {
-                            if (address.Type == ServerAddressType.Default)
+                            if (address.Type == ServerAddressType.Internal)
                             {
                                 port = new Uri(address.URL).Port;
                             }

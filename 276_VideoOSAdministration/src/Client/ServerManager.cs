@@ -851,7 +851,7 @@ namespace VideoOS.Administration.Client
                                 // Reading the setting requires the offline configuration manager
                                 // to be created by RefreshOfflineManagers. The address is public
                                 // when it falls outside the configured local forward range.
-                                string localForwardRange = OfflineConfigurationManager.SystemSettings[SystemSettings.SettingList.LocalForwardRange].Value;
+                                string localForwardRange = OfflineConfigurationManager.SystemSettings[SettingList.LocalIPRanges].Value;
 
                                 _isPublicUserRequest = !LocalIPRangeXmlFormatter.IsInRange(userHostAddress, localForwardRange);
                             }

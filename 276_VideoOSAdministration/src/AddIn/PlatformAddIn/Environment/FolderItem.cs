@@ -180,7 +180,7 @@ namespace VideoOS.Administration.AddIn.PlatformAddIn.Environment
                 // down to them.
                 if (_itemHierarchy != ItemHierarchy.UserDefined)
                 {
-                    foreach (var childSite in StaticApp.App.ServerManager.OfflineConfigurationManager.Recorders.Values)
+                    foreach (Recorder childSite in StaticApp.App.ServerManager.OfflineConfigurationManager.Recorders.Values)
                     {
                         items.Add(new RecorderItemFolder(childSite, StaticApp.App.VmoClient.ManagementServer.Id, _filterKind));
                     }
