@@ -19,6 +19,9 @@ using VideoOS.Utilities.Validation;
 
 namespace VideoOS.Shared.ServerAPI.WCF
 {
+    using RestrictedMedia = VideoOS.Common.Proxy.Server.WCF.RestrictedMedia;
+    using RestrictedMediaLive = VideoOS.Common.Proxy.Server.WCF.RestrictedMediaLive;
+    using CustomSettingInternalData = VideoOS.Common.Proxy.Server.CustomSettingInternalData;
     using SetCustomSettingResultType = VideoOS.Shared.ServerAPI.WCF.Interface.SetCustomSettingResultType;
     using SortOrderOption = VideoOS.Shared.ServerAPI.WCF.Interface.SortOrderOption;
     // The WCF decorator implements the WCF IServerService: its delegates, results and enums are the
@@ -389,7 +392,7 @@ namespace VideoOS.Shared.ServerAPI.WCF
         {
             // The result is the proxy RetentionOption, which MarkedDataCreate and MarkedDataUpdate
             // cast to directly. RetentionUnits is copied unchanged.
-            RetentionOption result = new RetentionOption();
+            VideoOS.Common.Proxy.Server.WCF.RetentionOption result = new VideoOS.Common.Proxy.Server.WCF.RetentionOption();
             result.RetentionUnits = retentionOption.RetentionUnits;
             switch (retentionOption.RetentionOptionType)
             {

@@ -3,6 +3,7 @@ using VideoOS.Shared.ServerAPI.Interface;
 
 namespace VideoOS.Shared.ServerAPI.WCF.Converters
 {
+    using TimeDuration = VideoOS.Common.Proxy.Server.WCF.TimeDuration;
     public static class TimeDurationConverter
     {
         /// <summary>
