@@ -80,7 +80,7 @@ namespace VideoOS.Common.Integration.WebApi.Models.Recorder
         /// Any value outside the three named members, for example one cast from an int, throws
         /// NotSupportedException.
         /// </summary>
-        static EvidenceLockOperation ToOperation(EvidenceLockOperationModel value)
+        internal static EvidenceLockOperation ToOperation(EvidenceLockOperationModel value)
         {
             switch (value)
             {
@@ -98,7 +98,7 @@ namespace VideoOS.Common.Integration.WebApi.Models.Recorder
         /// <summary>
         /// Mirror of ToOperation; both must be extended together when a new operation is added.
         /// </summary>
-        static EvidenceLockOperationModel ToModel(EvidenceLockOperation value)
+        internal static EvidenceLockOperationModel ToModel(EvidenceLockOperation value)
         {
             switch (value)
             {
