@@ -18,6 +18,7 @@ using VideoOS.Common.Drivers;
 
 namespace VideoOS.Common.CommandApi
 {
+    using IAsyncCompletedEventArgs = VideoOS.Shared.ServerAPI.WCF.Interface.IAsyncCompletedEventArgs;
     using ILoginCompletedEventArgs = VideoOS.Shared.ServerAPI.WCF.Interface.ILoginCompletedEventArgs;
     using PTZPairDouble = VideoOS.RemoteClient.Common.Drivers.PTZPairDouble;
     using PTZPairBoolean = VideoOS.RemoteClient.Common.Drivers.PTZPairBoolean;

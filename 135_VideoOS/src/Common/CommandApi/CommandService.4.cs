@@ -6,6 +6,11 @@ using VideoOS.Shared.ServerAPI.Interface;
 
 namespace VideoOS.Common.CommandApi
 {
+    using IBookmark = VideoOS.Shared.ServerAPI.Interface.ServerAPI.IBookmark;
+    using IBookmarkReference = VideoOS.Shared.ServerAPI.Interface.ServerAPI.IBookmarkReference;
+    using IMarkedDataResult = VideoOS.Shared.ServerAPI.WCF.Interface.IMarkedDataResult;
+    using IMarkedData = VideoOS.Shared.ServerAPI.WCF.Interface.IMarkedData;
+    using IMarkedDataReference = VideoOS.Shared.ServerAPI.WCF.Interface.IMarkedDataReference;
     using IMarkedDataCreateCompletedEventArgs = VideoOS.Shared.ServerAPI.WCF.Interface.IMarkedDataCreateCompletedEventArgs;
     using IMarkedDataUpdateCompletedEventArgs = VideoOS.Shared.ServerAPI.WCF.Interface.IMarkedDataUpdateCompletedEventArgs;
     using IMarkedDataDeleteCompletedEventArgs = VideoOS.Shared.ServerAPI.WCF.Interface.IMarkedDataDeleteCompletedEventArgs;

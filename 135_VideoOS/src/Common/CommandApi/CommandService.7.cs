@@ -13,6 +13,7 @@ using VideoOS.UI.Common.WPF.Annotations;
 
 namespace VideoOS.Common.CommandApi
 {
+    using IAsyncCompletedEventArgs = VideoOS.Shared.ServerAPI.WCF.Interface.IAsyncCompletedEventArgs;
     using IFailedRestrictedMediaResult = VideoOS.Shared.ServerAPI.WCF.Interface.IFailedRestrictedMediaResult;
     using IRestrictedMediaResult = VideoOS.Shared.ServerAPI.WCF.Interface.IRestrictedMediaResult;
     using IFailedRestrictedMediaLiveResult = VideoOS.Shared.ServerAPI.WCF.Interface.IFailedRestrictedMediaLiveResult;

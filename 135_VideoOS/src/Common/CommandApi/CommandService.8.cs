@@ -36,7 +36,7 @@ namespace VideoOS.Common.CommandApi
         /// </summary>
         private void _serverService_RestrictedMediaCreateCompleted(object sender, VideoOS.Shared.ServerAPI.WCF.Interface.IRestrictedMediaCreateCompletedEventArgs e)
         {
-            this.HandleCompletedEventWithFailureInfo(e.Result, new System.Func<VideoOS.Shared.ServerAPI.Interface.IRestrictedMediaResult, VideoOS.Shared.ServerAPI.Interface.IFailedRestrictedMediaResult, VideoOS.Shared.ServerAPI.RestrictedMediaResult>(CreateRestrictedMediaResultFromApi), e, e.FailureInfo);
+            this.HandleCompletedEventWithFailureInfo(e.Result, new System.Func<VideoOS.Shared.ServerAPI.WCF.Interface.IRestrictedMediaResult, VideoOS.Shared.ServerAPI.WCF.Interface.IFailedRestrictedMediaResult, VideoOS.Shared.ServerAPI.RestrictedMediaResult>(CreateRestrictedMediaResultFromApi), e, e.FailureInfo);
         }
 
         public void AsyncRestrictedMediaQueryAll(System.Object asyncState)
@@ -67,7 +67,7 @@ namespace VideoOS.Common.CommandApi
                 // Each item is wrapped with the same server id, so items from different servers
                 // stay distinguishable once merged. A null result becomes an empty read-only list
                 // rather than null.
-                return result != null ? result.Select((VideoOS.Shared.ServerAPI.Interface.IRestrictedMedia restrictedMedia) => {
+                return result != null ? result.Select((VideoOS.Shared.ServerAPI.WCF.Interface.IRestrictedMedia restrictedMedia) => {
                         return new VideoOS.Shared.ServerAPI.RestrictedMedia(serverId, restrictedMedia);
                     }).ToList().AsReadOnly() : new System.Collections.Generic.List<VideoOS.Shared.ServerAPI.RestrictedMedia>().AsReadOnly();
             }
@@ -82,7 +82,7 @@ namespace VideoOS.Common.CommandApi
         /// </summary>
         private void _serverService_RestrictedMediaQueryAllCompleted(object sender, VideoOS.Shared.ServerAPI.WCF.Interface.IRestrictedMediaQueryAllCompletedEventArgs e)
         {
-            this.HandleCompletedEvent(e.Result, new System.Func<System.Collections.ObjectModel.ReadOnlyCollection<VideoOS.Shared.ServerAPI.Interface.IRestrictedMedia>, System.Collections.ObjectModel.ReadOnlyCollection<VideoOS.Shared.ServerAPI.RestrictedMedia>>(CreateRestrictedMediaResultCollectionFromApi), e);
+            this.HandleCompletedEvent(e.Result, new System.Func<System.Collections.ObjectModel.ReadOnlyCollection<VideoOS.Shared.ServerAPI.WCF.Interface.IRestrictedMedia>, System.Collections.ObjectModel.ReadOnlyCollection<VideoOS.Shared.ServerAPI.RestrictedMedia>>(CreateRestrictedMediaResultCollectionFromApi), e);
         }
 
         public void AsyncRestrictedMediaUpdate(System.Guid restrictedMediaId, System.Guid[] devicesToAdd, System.Guid[] devicesToRemove, string header, string description, System.DateTime timeStart, System.DateTime timeEnd, System.Object asyncState)
@@ -123,7 +123,7 @@ namespace VideoOS.Common.CommandApi
 
         private void _serverService_RestrictedMediaUpdateCompleted(object sender, VideoOS.Shared.ServerAPI.WCF.Interface.IRestrictedMediaUpdateCompletedEventArgs e)
         {
-            this.HandleCompletedEventWithFailureInfo(e.Result, new System.Func<VideoOS.Shared.ServerAPI.Interface.IRestrictedMediaResult, VideoOS.Shared.ServerAPI.Interface.IFailedRestrictedMediaResult, VideoOS.Shared.ServerAPI.RestrictedMediaResult>(CreateRestrictedMediaResultFromApi), e, e.FailureInfo);
+            this.HandleCompletedEventWithFailureInfo(e.Result, new System.Func<VideoOS.Shared.ServerAPI.WCF.Interface.IRestrictedMediaResult, VideoOS.Shared.ServerAPI.WCF.Interface.IFailedRestrictedMediaResult, VideoOS.Shared.ServerAPI.RestrictedMediaResult>(CreateRestrictedMediaResultFromApi), e, e.FailureInfo);
         }
 
         public void AsyncRestrictedMediaDelete(System.Guid restrictedMediaId, System.Object asyncState)
@@ -156,7 +156,7 @@ namespace VideoOS.Common.CommandApi
 
         private void _serverService_RestrictedMediaDeleteCompleted(object sender, VideoOS.Shared.ServerAPI.WCF.Interface.IRestrictedMediaDeleteCompletedEventArgs e)
         {
-            this.HandleCompletedEventWithFailureInfo(e.Result, new System.Func<VideoOS.Shared.ServerAPI.Interface.IRestrictedMediaResult, VideoOS.Shared.ServerAPI.Interface.IFailedRestrictedMediaResult, VideoOS.Shared.ServerAPI.RestrictedMediaResult>(CreateRestrictedMediaResultFromApi), e, e.FailureInfo);
+            this.HandleCompletedEventWithFailureInfo(e.Result, new System.Func<VideoOS.Shared.ServerAPI.WCF.Interface.IRestrictedMediaResult, VideoOS.Shared.ServerAPI.WCF.Interface.IFailedRestrictedMediaResult, VideoOS.Shared.ServerAPI.RestrictedMediaResult>(CreateRestrictedMediaResultFromApi), e, e.FailureInfo);
         }
 
         /// <summary>
@@ -191,7 +191,7 @@ namespace VideoOS.Common.CommandApi
 
         private void _serverService_RestrictedMediaLiveModeEnterCompleted(object sender, VideoOS.Shared.ServerAPI.WCF.Interface.IRestrictedMediaLiveModeEnterCompletedEventArgs e)
         {
-            this.HandleCompletedEventWithFailureInfo(e.Result, new System.Func<VideoOS.Shared.ServerAPI.Interface.IRestrictedMediaLiveResult, VideoOS.Shared.ServerAPI.Interface.IFailedRestrictedMediaLiveResult, VideoOS.Shared.ServerAPI.RestrictedMediaLiveResult>(CreateRestrictedMediaLiveResultFromApi), e, e.FailureInfo);
+            this.HandleCompletedEventWithFailureInfo(e.Result, new System.Func<VideoOS.Shared.ServerAPI.WCF.Interface.IRestrictedMediaLiveResult, VideoOS.Shared.ServerAPI.WCF.Interface.IFailedRestrictedMediaLiveResult, VideoOS.Shared.ServerAPI.RestrictedMediaLiveResult>(CreateRestrictedMediaLiveResultFromApi), e, e.FailureInfo);
         }
      
         /// <summary>
@@ -229,7 +229,7 @@ namespace VideoOS.Common.CommandApi
 
         private void _serverService_RestrictedMediaLiveModeExitCompleted(object sender, VideoOS.Shared.ServerAPI.WCF.Interface.IRestrictedMediaLiveModeExitCompletedEventArgs e)
         {
-            this.HandleCompletedEventWithFailureInfo(e.Result, new System.Func<VideoOS.Shared.ServerAPI.Interface.IRestrictedMediaResult, VideoOS.Shared.ServerAPI.Interface.IFailedRestrictedMediaResult, VideoOS.Shared.ServerAPI.RestrictedMediaResult>(CreateRestrictedMediaResultFromApi), e, e.FailureInfo);
+            this.HandleCompletedEventWithFailureInfo(e.Result, new System.Func<VideoOS.Shared.ServerAPI.WCF.Interface.IRestrictedMediaResult, VideoOS.Shared.ServerAPI.WCF.Interface.IFailedRestrictedMediaResult, VideoOS.Shared.ServerAPI.RestrictedMediaResult>(CreateRestrictedMediaResultFromApi), e, e.FailureInfo);
         }
 
         public void AsyncRestrictedMediaLiveQueryAll(System.Object asyncState)
@@ -254,7 +254,7 @@ namespace VideoOS.Common.CommandApi
             {
                 var result = _serverService.RestrictedMediaLiveQueryAll();
                 var serverId = CreateManagementServerServerId(ServerId, ServerUrl);
-                return result != null ? result.Select((VideoOS.Shared.ServerAPI.Interface.IRestrictedMediaLive apiRestrictedMediaLive) => {
+                return result != null ? result.Select((VideoOS.Shared.ServerAPI.WCF.Interface.IRestrictedMediaLive apiRestrictedMediaLive) => {
                         return new VideoOS.Shared.ServerAPI.RestrictedMediaLive(serverId, apiRestrictedMediaLive);
                     }).ToList().AsReadOnly() : new System.Collections.Generic.List<VideoOS.Shared.ServerAPI.RestrictedMediaLive>().AsReadOnly();
             }
@@ -265,7 +265,7 @@ namespace VideoOS.Common.CommandApi
         }
         private void _serverService_RestrictedMediaLiveQueryAllCompleted(object sender, VideoOS.Shared.ServerAPI.WCF.Interface.IRestrictedMediaLiveQueryAllCompletedEventArgs e)
         {
-            this.HandleCompletedEvent(e.Result, new System.Func<System.Collections.ObjectModel.ReadOnlyCollection<VideoOS.Shared.ServerAPI.Interface.IRestrictedMediaLive>, System.Collections.ObjectModel.ReadOnlyCollection<VideoOS.Shared.ServerAPI.RestrictedMediaLive>>(CreateRestrictedMediaLiveResultCollectionFromApi), e);
+            this.HandleCompletedEvent(e.Result, new System.Func<System.Collections.ObjectModel.ReadOnlyCollection<VideoOS.Shared.ServerAPI.WCF.Interface.IRestrictedMediaLive>, System.Collections.ObjectModel.ReadOnlyCollection<VideoOS.Shared.ServerAPI.RestrictedMediaLive>>(CreateRestrictedMediaLiveResultCollectionFromApi), e);
         }
 
         public void AsyncRestrictedMediaLiveUpdate(System.Guid[] devices, System.DateTime timeStart, System.Object asyncState)
@@ -299,7 +299,7 @@ namespace VideoOS.Common.CommandApi
 
         private void _serverService_RestrictedMediaLiveUpdateCompleted(object sender, VideoOS.Shared.ServerAPI.WCF.Interface.IRestrictedMediaLiveUpdateCompletedEventArgs e)
         {
-            this.HandleCompletedEventWithFailureInfo(e.Result, new System.Func<VideoOS.Shared.ServerAPI.Interface.IRestrictedMediaLiveResult, VideoOS.Shared.ServerAPI.Interface.IFailedRestrictedMediaLiveResult, VideoOS.Shared.ServerAPI.RestrictedMediaLiveResult>(CreateRestrictedMediaLiveResultFromApi), e, e.FailureInfo);
+            this.HandleCompletedEventWithFailureInfo(e.Result, new System.Func<VideoOS.Shared.ServerAPI.WCF.Interface.IRestrictedMediaLiveResult, VideoOS.Shared.ServerAPI.WCF.Interface.IFailedRestrictedMediaLiveResult, VideoOS.Shared.ServerAPI.RestrictedMediaLiveResult>(CreateRestrictedMediaLiveResultFromApi), e, e.FailureInfo);
         }
 
         public void AsyncRestrictedMediaLiveDelete(System.Guid[] devices, System.Object asyncState)
@@ -333,7 +333,7 @@ namespace VideoOS.Common.CommandApi
 
         private void _serverService_RestrictedMediaLiveDeleteCompleted(object sender, VideoOS.Shared.ServerAPI.WCF.Interface.IRestrictedMediaLiveDeleteCompletedEventArgs e)
         {
-            this.HandleCompletedEventWithFailureInfo(e.Result, new System.Func<VideoOS.Shared.ServerAPI.Interface.IRestrictedMediaLiveResult, VideoOS.Shared.ServerAPI.Interface.IFailedRestrictedMediaLiveResult, VideoOS.Shared.ServerAPI.RestrictedMediaLiveResult>(CreateRestrictedMediaLiveResultFromApi), e, e.FailureInfo);
+            this.HandleCompletedEventWithFailureInfo(e.Result, new System.Func<VideoOS.Shared.ServerAPI.WCF.Interface.IRestrictedMediaLiveResult, VideoOS.Shared.ServerAPI.WCF.Interface.IFailedRestrictedMediaLiveResult, VideoOS.Shared.ServerAPI.RestrictedMediaLiveResult>(CreateRestrictedMediaLiveResultFromApi), e, e.FailureInfo);
         }
 
         /// <summary>

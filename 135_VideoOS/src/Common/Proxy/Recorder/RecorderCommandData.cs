@@ -28,7 +28,7 @@ namespace VideoOS.Common.Proxy.Recorder {
     /// <remarks/>
     [System.SerializableAttribute()]
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://videoos.net/2/MeltaLioCSRecorderCommand")]
-    public partial class JPEGData {
+    public partial class JPEGData : VideoOS.Shared.ServerAPI.Interface.IJPEGData {
         
         /// <remarks/>
         public System.DateTime Time { get; set; }
@@ -136,7 +136,7 @@ namespace VideoOS.Common.Proxy.Recorder {
     /// <remarks/>
     [System.SerializableAttribute()]
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://videoos.net/2/MeltaLioCSRecorderCommand")]
-    public partial class PTZArgs {
+    public partial class PTZArgs : VideoOS.Shared.ServerAPI.Interface.IPTZArgs {
         
         /// <remarks/>
         public PTZPairDouble[] movement { get; set; }
@@ -149,12 +149,27 @@ namespace VideoOS.Common.Proxy.Recorder {
         
         /// <remarks/>
         public bool Normalized { get; set; }
+        
+        VideoOS.Shared.ServerAPI.Interface.IPTZPairDouble[] VideoOS.Shared.ServerAPI.Interface.IPTZArgs.movement {
+            get { return this.movement; }
+            set { this.movement = value == null ? null : System.Array.ConvertAll(value, p => (PTZPairDouble)p); }
+        }
+        
+        VideoOS.Shared.ServerAPI.Interface.IPTZPairDouble[] VideoOS.Shared.ServerAPI.Interface.IPTZArgs.speed {
+            get { return this.speed; }
+            set { this.speed = value == null ? null : System.Array.ConvertAll(value, p => (PTZPairDouble)p); }
+        }
+        
+        VideoOS.Shared.ServerAPI.Interface.IPTZPairBoolean[] VideoOS.Shared.ServerAPI.Interface.IPTZArgs.automatic {
+            get { return this.automatic; }
+            set { this.automatic = value == null ? null : System.Array.ConvertAll(value, p => (PTZPairBoolean)p); }
+        }
     }
     
     /// <remarks/>
     [System.SerializableAttribute()]
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://videoos.net/2/MeltaLioCSRecorderCommand")]
-    public partial class PTZPairBoolean {
+    public partial class PTZPairBoolean : VideoOS.Shared.ServerAPI.Interface.IPTZPairBoolean {
         
         /// <remarks/>
         public string name { get; set; }
@@ -166,7 +181,7 @@ namespace VideoOS.Common.Proxy.Recorder {
     /// <remarks/>
     [System.SerializableAttribute()]
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://videoos.net/2/MeltaLioCSRecorderCommand")]
-    public partial class PTZPairDouble {
+    public partial class PTZPairDouble : VideoOS.Shared.ServerAPI.Interface.IPTZPairDouble {
         
         /// <remarks/>
         public string name { get; set; }
@@ -220,7 +235,7 @@ namespace VideoOS.Common.Proxy.Recorder {
     /// <remarks/>
     [System.SerializableAttribute()]
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://videoos.net/2/MeltaLioCSRecorderCommand")]
-    public partial class SequenceEntry {
+    public partial class SequenceEntry : VideoOS.Shared.ServerAPI.Interface.ISequenceEntry {
         
         /// <remarks/>
         public System.DateTime TimeBegin { get; set; }
