@@ -450,5 +450,13 @@ namespace VideoOS.Platform.SDK.Platform
         }
 
         #endregion
+
+        /// <summary>
+        /// A live JPEG of a camera from its recorder: the frame's time and the image as Base64.
+        /// </summary>
+        internal Tuple<DateTime, string> GetliveJpeg(FQID cameraFqid, int width, int height)
+        {
+            return _configurationAsync.GetLiveJPEG(cameraFqid, width, height);
+        }
     }
 }
