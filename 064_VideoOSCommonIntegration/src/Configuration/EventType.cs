@@ -89,6 +89,22 @@ namespace VideoOS.Common.Integration.Configuration
 		}
 
 		/// <summary>
+		/// True for the event types that the product defines, false for user-defined ones.
+		/// </summary>
+		public bool BuiltIn
+		{
+			get { return _datarow.BuiltIn; }
+		}
+
+		/// <summary>
+		/// The generator subtype of the definition, e.g. "UserDefined" for a user-defined event.
+		/// </summary>
+		public string GeneratorSubtype
+		{
+			get { return Definition.GeneratorSubtype; }
+		}
+
+		/// <summary>
 		/// Not used, always empty.
 		/// </summary>
 		public string Description

@@ -21,6 +21,17 @@ namespace VideoOS.Common.Integration.Configuration
 				DateTime.UtcNow, IDEventType.ToString(), definition, generatorType, "", builtin, name)) as EventType;
 		}
 
+		/// <summary>
+		/// Adds a user-defined (external) event of the given subtype, raised by the system as a whole.
+		/// </summary>
+		public EventType AddNewExternalEvent(Guid id, string name, string subtype)
+		{
+			string external = EventGeneratorType.External.ToString();
+			VideoOS.Management.Common.EventDefinition definition = new VideoOS.Management.Common.EventDefinition(id, name, name, string.Empty, string.Empty, string.Empty,
+				external, subtype, string.Empty, string.Empty, external, VideoOS.Management.Common.EventSource.FilterTypes.None, true, false, id);
+			return Add(id, name, string.Empty, definition.SaveAsXml(), external, false);
+		}
+
 		#region CollectionBase Members
 
 		/// <summary>

@@ -322,7 +322,7 @@ namespace VideoOS.Administration.AddIn.PlatformAddIn.Environment
 			foreach (EventType eventType in configurationManager.EventTypes.Values)
 			{
 				// Hardware is the fallback when the generator type string does not parse. Such
-				// event types are never listed, because only Software types pass the filter below.
+				// event types are never listed, because only External types pass the filter below.
 				EventGeneratorType egType = EventGeneratorType.Hardware;
 				try
 				{
@@ -333,7 +333,7 @@ namespace VideoOS.Administration.AddIn.PlatformAddIn.Environment
 
 				// Only user-defined software (external) events are listed; built-in software
 				// events are left out.
-				if (egType == EventGeneratorType.Software && !eventType.BuiltIn)
+				if (egType == EventGeneratorType.External && !eventType.BuiltIn)
 				{
 					ExternalEventConfigItem item = new ExternalEventConfigItem(
 						 new FQID(FQID.ServerId, Guid.Empty, eventType.ID, FolderType.No, Kind.TriggerEvent)
@@ -565,12 +565,12 @@ namespace VideoOS.Administration.AddIn.PlatformAddIn.Environment
 			   string.Empty,
 			   string.Empty,
 			   string.Empty,
-			   EventGeneratorType.Software.ToString(),
+			   EventGeneratorType.External.ToString(),
 			   eventType.GeneratorSubtype,
 			   string.Empty,
 			   string.Empty,
-			   EventGeneratorType.Software.ToString(),
-			   EventSource.FilterTypes.NoFilter,
+			   EventGeneratorType.External.ToString(),
+			   EventSource.FilterTypes.None,
 			   true,
 			   eventType.BuiltIn,
 				eventType.ID);
