@@ -1,11 +1,11 @@
 using System;
 using Microsoft.Extensions.Logging;
 using VideoOS.Common.Integration;
-using VideoOS.Common.Integration.Logging;
 using VideoOS.Common.Integration.Properties;
 using VideoOS.Utilities.Telemetry;
 
-namespace VideoOS.Common.ServerLog
+// Beside the audit entries' extensions, in the namespace that their callers import.
+namespace VideoOS.Common.Integration.Logging
 {
     using LogLevel = Microsoft.Extensions.Logging.LogLevel;
 
