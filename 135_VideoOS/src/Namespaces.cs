@@ -55,7 +55,6 @@ namespace VideoOS.Shared.ServerAPI.EnvironmentProxy { }
 namespace VideoOS.Shared.ServerAPI.Exceptions { }
 namespace VideoOS.Shared.ServerAPI.Interface.ProductUpdateApi.Universal { }
 namespace VideoOS.Shared.ServerAPI.Interface.ServerAPI.Universal.FederatedArchive { }
-namespace VideoOS.Shared.ServerAPI.Shared.Common.Serialization { }
 namespace VideoOS.Shared.ServerAPI.Universal { }
 namespace VideoOS.Shared.ServerAPI.Util { }
 namespace VideoOS.Shared.ServerAPI.WCF.Interface.Proxy { }

@@ -8,7 +8,6 @@ using VideoOS.Shared.SDK.Common.REST.Query;
 using VideoOS.Shared.ServerAPI.CommandService.ServerAPI;
 using VideoOS.Shared.ServerAPI.Interface;
 using VideoOS.Shared.ServerAPI.Interface.ServerAPI;
-using VideoOS.Shared.ServerAPI.Shared.Common.Serialization;
 
 namespace VideoOS.Shared.ServerAPI.CommandService.ApiGateway
 {

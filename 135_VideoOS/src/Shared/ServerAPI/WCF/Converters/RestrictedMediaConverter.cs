@@ -7,6 +7,7 @@ using VideoOS.Shared.ServerAPI.WCF.Interface;
 
 namespace VideoOS.Shared.ServerAPI.WCF.Converters
 {
+    using Configuration = VideoOS.Platform.Configuration;
     /// <summary>
     /// A set of extension methods for converting server svc type of RestrictedMedia to
     /// classes for RestrictedMedia in client assembly.
