@@ -397,12 +397,12 @@ namespace Calbevia.MeltaLio
                     data.Success = false;
                 }
             }
-            catch (VideoOS.Platform.SDK.Platform.ServerNotFoundDRARIVELException sfmex)
+            catch (VideoOS.Platform.ServerNotFoundDRARIVELException sfmex)
             {
                 data.Success = false;
                 data.DeviceContract.ErrorText = "Failed to connect: " + sfmex.Message;
             }
-            catch (VideoOS.Platform.SDK.Platform.InvalidCredentialsDRARIVELException imip)
+            catch (VideoOS.Platform.InvalidCredentialsDRARIVELException imip)
             {
                 data.Success = false;
                 data.DeviceContract.ErrorText = "Failed to connect: " + imip.Message;

@@ -326,11 +326,11 @@ namespace Calbevia.MeltaLio
             var allCameras = new List<Item>();
             foreach (var folder in folders)
             {
-                if (folder.FQID.FolderType != VideoOS.Platform.FolderType.NoFolder)
+                if (folder.FQID.FolderType != VideoOS.Platform.FolderType.No)
                 {
                     allCameras.AddRange(FindAllCameras(folder.GetChildren()));
                 }
-                else if (folder.FQID.FolderType == VideoOS.Platform.FolderType.NoFolder && folder.FQID.Kind == VideoOS.Platform.Kind.Camera)
+                else if (folder.FQID.FolderType == VideoOS.Platform.FolderType.No && folder.FQID.Kind == VideoOS.Platform.Kind.Camera)
                 {
                     // A camera can sit in more than one group, and Contains keeps each one only
                     // once within this level.
@@ -352,11 +352,11 @@ namespace Calbevia.MeltaLio
             var allTriggers = new List<Item>();
             foreach (var folder in folders)
             {
-                if (folder.FQID.FolderType != VideoOS.Platform.FolderType.NoFolder)
+                if (folder.FQID.FolderType != VideoOS.Platform.FolderType.No)
                 {
                     allTriggers.AddRange(FindAllUserDefinedEvents(folder.GetChildren()));
                 }
-                else if (folder.FQID.FolderType == VideoOS.Platform.FolderType.NoFolder && folder.FQID.Kind == VideoOS.Platform.Kind.TriggerEvent)
+                else if (folder.FQID.FolderType == VideoOS.Platform.FolderType.No && folder.FQID.Kind == VideoOS.Platform.Kind.TriggerEvent)
                 {
                     allTriggers.Add(folder);
                 }
