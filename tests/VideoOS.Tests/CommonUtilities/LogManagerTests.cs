@@ -46,7 +46,8 @@ namespace VideoOS.Tests.CommonUtilities
 			}
 			finally
 			{
-				AppDomain.Unload(domain);
+				// The domain stays loaded: under Mono, AppDomain.Unload can leave the runtime in a state
+				// that crashes the test host in a later test.
 				File.Delete(configPath);
 				File.Delete(logPath);
 			}
