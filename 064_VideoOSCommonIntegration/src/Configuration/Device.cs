@@ -16,7 +16,7 @@ namespace VideoOS.Common.Integration.Configuration
 
         private DeviceRecorderPluginMembers _deviceRecorderPlugins;
         private DriverSettings _settings;
-        private Presets _presets;
+        private PtzPresetCollection _presets;
         private DeviceDefinition _definition;
 
         public Device(ConfigurationManager configurationManager, ConfigurationDataSet.DevicesRow row)
@@ -176,7 +176,7 @@ namespace VideoOS.Common.Integration.Configuration
         /// <summary>
         /// For internal use only
         /// </summary>
-        public Presets Presets
+        public PtzPresetCollection Presets
         {
             get
             {
@@ -185,7 +185,7 @@ namespace VideoOS.Common.Integration.Configuration
                 // only ones copied back to the row.
                 if (_presets == null)
                 {
-                    _presets = new Presets();
+                    _presets = new PtzPresetCollection();
                     if (!_datarow.IsPresetsNull())
                     {
                         _presets.LoadXml(_datarow.Presets);

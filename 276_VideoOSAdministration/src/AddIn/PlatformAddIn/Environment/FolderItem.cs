@@ -41,7 +41,7 @@ namespace VideoOS.Administration.AddIn.PlatformAddIn.Environment
                 var port = 80;
                 foreach (VideoOS.Management.VmoClient.ReadOnlyAddress siteAddress in childSite.Addresses)
                 {
-                    if (siteAddress.AddressType == AddressType.Client || string.IsNullOrEmpty(host))
+                    if (siteAddress.AddressType == AddressType.Internal || string.IsNullOrEmpty(host))
                     {
                         host = siteAddress.ServerUrl.DnsSafeHost;
                         port = siteAddress.ServerUrl.Port;

@@ -519,7 +519,7 @@ namespace VideoOS.Administration.AddIn.PlatformAddIn.Environment
             {
                 // The indexer is used here, so it overwrites instead of throwing.
                 properties["DBID"] = device.ID.ToString();
-                var recorderDevice = recorder.Repositories.GetObjectById<Hardware>(device.IPHardwareID, false).Devices[device.ID];
+                var recorderDevice = StaticApp.App.VmoClient.Repositories.GetObjectById<Hardware>(device.IPHardwareID, false).Devices[device.ID];
                 try
                 {
                     var macAddress = DefinitionUtility.GetCapabilityDisplayValue(device.IPHardware.Definition, device.IPHardware.Settings, TypeReferenceIds.MacAddress);
