@@ -17,12 +17,12 @@ namespace VideoOS.Platform.SDK.Media
             {
                 switch (streamSelectionParams.StreamSelectionType)
                 {
-                    case VideoOS.Platform.Util.AdaptiveStreaming.StreamSelectionType.Resolution:
+                    case VideoOS.Platform.Util.AdaptiveStreaming.StreamSelectionType.MaximalResolution:
                         liveStreamSelection = VideoOS.Toolkit.LiveStreamSelection.CreateLiveStreamSelection_MaxResolution();
                         break;
                     // The display size is read from the params and passed on unchanged, so a zero
                     // width or height reaches the toolkit as zero.
-                    case VideoOS.Platform.Util.AdaptiveStreaming.StreamSelectionType.AdaptiveResolution:
+                    case VideoOS.Platform.Util.AdaptiveStreaming.StreamSelectionType.AdaptiveToResolution:
                         int displayWidth = 0, displayHeight = 0;
                         streamSelectionParams.GetStreamAdaptiveResolution(out displayWidth, out displayHeight);
                         liveStreamSelection = VideoOS.Toolkit.LiveStreamSelection.CreateLiveStreamSelection_AdaptToResolution(displayWidth, displayHeight);

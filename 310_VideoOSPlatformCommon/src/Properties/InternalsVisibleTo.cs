@@ -6,3 +6,6 @@ using System.Runtime.CompilerServices;
 
 // The admin client's core (276) builds its internal media service on InternalMediaServiceCommon.
 [assembly: InternalsVisibleTo("VideoOS.Administration.Client")]
+
+// The SDK's media assembly (271) installs its media service over InternalMediaServiceCommon.
+[assembly: InternalsVisibleTo("VideoOS.Platform.SDK.Media")]
