@@ -70,9 +70,11 @@ namespace VideoOS.Common.Proxy.Server.WCF {
 
         public System.Runtime.Serialization.ExtensionDataObject ExtensionData { get; set; }
 
-        System.Guid VideoOS.Shared.ServerAPI.Interface.ServerAPI.IDeviceMappingInfo.DeviceA { get; set; }
+        [System.Runtime.Serialization.DataMemberAttribute()]
+        public System.Guid DeviceA { get; set; }
 
-        System.Guid VideoOS.Shared.ServerAPI.Interface.ServerAPI.IDeviceMappingInfo.DeviceB { get; set; }
+        [System.Runtime.Serialization.DataMemberAttribute()]
+        public System.Guid DeviceB { get; set; }
     }
 
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -81,11 +83,14 @@ namespace VideoOS.Common.Proxy.Server.WCF {
 
         public System.Runtime.Serialization.ExtensionDataObject ExtensionData { get; set; }
 
-        System.Guid VideoOS.Shared.ServerAPI.Interface.ServerAPI.IEventTypeInfo.EventTypeId { get; set; }
+        [System.Runtime.Serialization.DataMemberAttribute()]
+        public System.Guid EventTypeId { get; set; }
 
-        string VideoOS.Shared.ServerAPI.Interface.ServerAPI.IEventTypeInfo.Name { get; set; }
+        [System.Runtime.Serialization.DataMemberAttribute()]
+        public string Name { get; set; }
 
-        string VideoOS.Shared.ServerAPI.Interface.ServerAPI.IEventTypeInfo.Description { get; set; }
+        [System.Runtime.Serialization.DataMemberAttribute()]
+        public string Description { get; set; }
     }
 
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -110,7 +115,8 @@ namespace VideoOS.Common.Proxy.Server.WCF {
 
         public System.Runtime.Serialization.ExtensionDataObject ExtensionData { get; set; }
 
-        bool VideoOS.Shared.ServerAPI.Interface.ServerAPI.IInputSecurityInfo.ReadInput { get; set; }
+        [System.Runtime.Serialization.DataMemberAttribute()]
+        public bool ReadInput { get; set; }
     }
 
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -171,9 +177,11 @@ namespace VideoOS.Common.Proxy.Server.WCF {
 
         public System.Runtime.Serialization.ExtensionDataObject ExtensionData { get; set; }
 
-        System.Guid VideoOS.Shared.ServerAPI.Interface.ServerAPI.IMatrixMonitorInfo.MatrixMonitorId { get; set; }
+        [System.Runtime.Serialization.DataMemberAttribute()]
+        public System.Guid MatrixMonitorId { get; set; }
 
-        string VideoOS.Shared.ServerAPI.Interface.ServerAPI.IMatrixMonitorInfo.DisplayName { get; set; }
+        [System.Runtime.Serialization.DataMemberAttribute()]
+        public string DisplayName { get; set; }
     }
 
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -193,7 +201,8 @@ namespace VideoOS.Common.Proxy.Server.WCF {
 
         public System.Runtime.Serialization.ExtensionDataObject ExtensionData { get; set; }
 
-        bool VideoOS.Shared.ServerAPI.Interface.ServerAPI.IOutputSecurityInfo.Activate { get; set; }
+        [System.Runtime.Serialization.DataMemberAttribute()]
+        public bool Activate { get; set; }
     }
 
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -202,11 +211,14 @@ namespace VideoOS.Common.Proxy.Server.WCF {
 
         public System.Runtime.Serialization.ExtensionDataObject ExtensionData { get; set; }
 
-        double VideoOS.Shared.ServerAPI.Interface.ServerAPI.IPositionInfo.Pan { get; set; }
+        [System.Runtime.Serialization.DataMemberAttribute()]
+        public double Pan { get; set; }
 
-        double VideoOS.Shared.ServerAPI.Interface.ServerAPI.IPositionInfo.Tilt { get; set; }
+        [System.Runtime.Serialization.DataMemberAttribute()]
+        public double Tilt { get; set; }
 
-        double VideoOS.Shared.ServerAPI.Interface.ServerAPI.IPositionInfo.Zoom { get; set; }
+        [System.Runtime.Serialization.DataMemberAttribute()]
+        public double Zoom { get; set; }
     }
 
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -215,11 +227,14 @@ namespace VideoOS.Common.Proxy.Server.WCF {
 
         public System.Runtime.Serialization.ExtensionDataObject ExtensionData { get; set; }
 
-        bool VideoOS.Shared.ServerAPI.Interface.ServerAPI.IPtzSecurityInfo.ManualControl { get; set; }
+        [System.Runtime.Serialization.DataMemberAttribute()]
+        public bool ManualControl { get; set; }
 
-        bool VideoOS.Shared.ServerAPI.Interface.ServerAPI.IPtzSecurityInfo.PresetControl { get; set; }
+        [System.Runtime.Serialization.DataMemberAttribute()]
+        public bool PresetControl { get; set; }
 
-        bool VideoOS.Shared.ServerAPI.Interface.ServerAPI.IPtzSecurityInfo.ReserveControl { get; set; }
+        [System.Runtime.Serialization.DataMemberAttribute()]
+        public bool ReserveControl { get; set; }
     }
 
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -435,11 +450,14 @@ namespace VideoOS.Common.Proxy.Server.WCF {
 
         public System.Runtime.Serialization.ExtensionDataObject ExtensionData { get; set; }
 
-        System.Guid VideoOS.Shared.ServerAPI.Interface.ServerAPI.IStreamInfo.StreamId { get; set; }
+        [System.Runtime.Serialization.DataMemberAttribute()]
+        public System.Guid StreamId { get; set; }
 
-        string VideoOS.Shared.ServerAPI.Interface.ServerAPI.IStreamInfo.Name { get; set; }
+        [System.Runtime.Serialization.DataMemberAttribute()]
+        public string Name { get; set; }
 
-        bool VideoOS.Shared.ServerAPI.Interface.ServerAPI.IStreamInfo.Default { get; set; }
+        [System.Runtime.Serialization.DataMemberAttribute()]
+        public bool Default { get; set; }
     }
 
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -458,9 +476,11 @@ namespace VideoOS.Common.Proxy.Server.WCF {
 
         public System.Runtime.Serialization.ExtensionDataObject ExtensionData { get; set; }
 
-        System.Guid VideoOS.Shared.ServerAPI.Interface.ServerAPI.ITrackInfo.TrackId { get; set; }
+        [System.Runtime.Serialization.DataMemberAttribute()]
+        public System.Guid TrackId { get; set; }
 
-        bool VideoOS.Shared.ServerAPI.Interface.ServerAPI.ITrackInfo.Edge { get; set; }
+        [System.Runtime.Serialization.DataMemberAttribute()]
+        public bool Edge { get; set; }
     }
 
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
