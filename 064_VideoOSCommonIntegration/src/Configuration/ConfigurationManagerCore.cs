@@ -432,6 +432,21 @@ namespace VideoOS.Common.Integration.Configuration
 			get { return _hostingServers ?? (_hostingServers = new HostingServerItems(this)); }
 		}
 
+		/// <summary>
+		/// The site's licence as the configuration stores it (the licence text of the first
+		/// licence row that holds one), or null when the configuration holds no licence.
+		/// </summary>
+		public VideoOS.Common.Interfaces.Licensing.ILicenseDocument LicenseDocument
+		{
+			get
+			{
+				EnsureTableDataLoaded(Dataset.License);
+				ConfigurationDataSet.LicenseRow row = Dataset.License.Rows.Cast<ConfigurationDataSet.LicenseRow>()
+					.FirstOrDefault(r => r.RowState != DataRowState.Deleted && !string.IsNullOrEmpty(r.Data));
+				return row == null ? null : LicenseInfo.LicenseFactory.CreateLicenseLoader().CreateLicenseDocument(row.Data);
+			}
+		}
+
 		private LicenseItems _licenseItems;
 		internal LicenseItems LicenseItems
 		{
