@@ -9,3 +9,9 @@ using System.Runtime.CompilerServices;
 
 // The SDK's media assembly (271) installs its media service over InternalMediaServiceCommon.
 [assembly: InternalsVisibleTo("VideoOS.Platform.SDK.Media")]
+
+// The SDK's UI (312) plays audio through the audio player component and its event arguments.
+[assembly: InternalsVisibleTo("VideoOS.Platform.SDK.UI")]
+
+// The SDK's exporters (250) install their command service over InternalCommandServiceCommon.
+[assembly: InternalsVisibleTo("VideoOS.Platform.SDK.Export")]

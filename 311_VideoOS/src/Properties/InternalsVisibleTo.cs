@@ -9,3 +9,9 @@ using System.Runtime.CompilerServices;
 
 // The API gateway's session handler (282) creates its users' contexts with MultiUserEnvironment.CreateUserContext(tokenCache, ignoreMasterOnly).
 [assembly: InternalsVisibleTo("VideoOS.GatewayService.Session")]
+
+// The SDK's UI (312) plays a camera's audio and shows its video through the SDK's device configuration and multicast manager.
+[assembly: InternalsVisibleTo("VideoOS.Platform.SDK.UI")]
+
+// The SDK's exporters (250) read the SDK's system infos and devices.
+[assembly: InternalsVisibleTo("VideoOS.Platform.SDK.Export")]
