@@ -86,6 +86,13 @@ namespace VideoOS.Server
         }
 
         public int MaxCommandsToBulk { get; private set; }
+
+        /// <summary>
+        /// The connection string of the server's database, as the stored connection of the server
+        /// gives it (the server's SQL connection manager reads the same storage).
+        /// </summary>
+        public string DatabaseConnectionString => new VideoOS.Utilities.Database.DatabaseConnectionInfoFromStorage(VideoOS.Utilities.Database.SqlConnectionServerType.ImageServer).ConnectionString;
+
         public TimeSpan VmoClientPoolKeepAlive { get; private set; }
         public int NotificationTokenTimeout { get; private set; }
         public int ServerPort { get; private set; }
