@@ -7,6 +7,13 @@ using VideoOS.Shared.ServerAPI.WCF.Interface;
 
 namespace VideoOS.Shared.ServerAPI.WCF.Converters
 {
+    using RestrictedMedia = VideoOS.Platform.Data.RestrictedMedia;
+    using RestrictedMediaResult = VideoOS.Platform.Data.RestrictedMediaResult;
+    using RestrictedMediaLive = VideoOS.Platform.Data.RestrictedMediaLive;
+    using RestrictedMediaLiveResult = VideoOS.Platform.Data.RestrictedMediaLiveResult;
+    using FaultDevice = VideoOS.Platform.Data.FaultDevice;
+    using WarningDevice = VideoOS.Platform.Data.WarningDevice;
+    using RestrictedMediaResultStatus = VideoOS.Platform.Data.RestrictedMediaResultStatus;
     using Configuration = VideoOS.Platform.Configuration;
     /// <summary>
     /// A set of extension methods for converting server svc type of RestrictedMedia to
