@@ -1,3 +1,4 @@
+using VideoOS.WebService.Common.ServerCommandService;
 namespace VideoOS.Mobile.CorporateBasicLogin
 {
 	using System.Runtime.Serialization;

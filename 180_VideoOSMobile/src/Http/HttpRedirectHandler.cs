@@ -1,3 +1,4 @@
+using HttpStatuses = VideoOS.Mobile.Portable.Http.HttpStatuses;
 using VideoOS.Mobile.Log;
 using System;
 using System.Net;

@@ -1,3 +1,4 @@
+using ILogEntry = VideoOS.Mobile.Portable.Log.ILogEntry;
 using System;
 
 namespace VideoOS.Mobile.Log

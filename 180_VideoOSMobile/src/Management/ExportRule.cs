@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using VideoOS.Mobile.Portable.Config;
+using VideoOS.Mobile.Portable;
 using VideoOS.Platform;
 
 namespace VideoOS.Mobile.Management

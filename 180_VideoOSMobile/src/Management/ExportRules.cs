@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using VideoOS.Mobile.Portable.Config;
+using VideoOS.Mobile.Portable;
 using VideoOS.Platform;
 
 namespace VideoOS.Mobile.Management

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using System.Xml.Serialization;
-using VideoOS.Mobile.Portable.Config;
+using VideoOS.Mobile.Portable;
 using VideoOS.Mobile.Portable.Log;
 using VideoOS.Platform;
 

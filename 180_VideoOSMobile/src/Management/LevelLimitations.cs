@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
-using VideoOS.Mobile.Portable.Config;
+using VideoOS.Mobile.Portable;
 using VideoOS.Mobile.Utilities;
 using VideoOS.Platform;
 

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using VideoOS.ConfigurationAPI;
-using VideoOS.Mobile.Portable.Config;
+using VideoOS.Mobile.Portable;
 using VideoOS.Mobile.Portable.Log;
 using VideoOS.Platform;
 using VideoOS.Platform.ConfigurationItems;

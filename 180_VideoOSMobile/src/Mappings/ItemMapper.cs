@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 
 using VideoOS.Mobile.Management;
-using VideoOS.Mobile.Helpers;
+using VideoOS.Mobile.Portable;
 using VideoOS.Platform;
 
 namespace VideoOS.Mobile.Mappings

@@ -1,3 +1,4 @@
+using RecoverAction = VideoOS.Utilities.Service.RecoverAction;
 namespace VideoOS.Mobile.Utilities
 {
     public class FailureAction

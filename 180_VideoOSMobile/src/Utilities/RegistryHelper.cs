@@ -1,4 +1,4 @@
-using VideoOS.Mobile.Helpers;
+using VideoOS.Mobile.Portable;
 
 namespace VideoOS.Mobile.Utilities
 {

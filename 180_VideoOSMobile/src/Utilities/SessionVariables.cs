@@ -1,6 +1,6 @@
 using Microsoft.Deployment.WindowsInstaller;
 using System;
-using VideoOS.Mobile.Helpers;
+using VideoOS.Mobile.Portable;
 
 namespace VideoOS.Mobile.Utilities
 {

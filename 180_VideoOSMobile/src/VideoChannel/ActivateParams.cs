@@ -1,3 +1,4 @@
+using ErrorCodes = VideoOS.Mobile.Portable.MetaChannel.ErrorCodes;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,3 +1,5 @@
+using ErrorCodes = VideoOS.Mobile.Portable.MetaChannel.ErrorCodes;
+using ExportType = VideoOS.Mobile.Portable.VideoChannel.Params.ExportType;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

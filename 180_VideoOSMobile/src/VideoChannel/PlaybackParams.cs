@@ -1,3 +1,4 @@
+using PlaybackFlags = VideoOS.Mobile.Portable.VideoChannel.Params.PlaybackFlags;
 using VideoOS.Mobile.Enums;
 using VideoOS.Mobile.MetaChannel;
 using VideoOS.Mobile.Utilities;

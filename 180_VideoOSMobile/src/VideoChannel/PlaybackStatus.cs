@@ -1,3 +1,4 @@
+using PlaybackFlags = VideoOS.Mobile.Portable.VideoChannel.Params.PlaybackFlags;
 using System;
 
 namespace VideoOS.Mobile.VideoChannel

@@ -2,8 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.Linq;
-using VideoOS.Mobile.Helpers;
-using VideoOS.Mobile.Portable.Config;
+using VideoOS.Mobile.Portable;
 
 namespace VideoOS.Mobile.Configuration.Section
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Specialized;
-using VideoOS.Mobile.Helpers;
-using VideoOS.Mobile.Portable.Config;
+using VideoOS.Mobile.Portable;
 
 namespace VideoOS.Mobile.Configuration.Section
 {

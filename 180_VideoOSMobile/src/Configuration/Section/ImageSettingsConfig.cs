@@ -1,7 +1,6 @@
 using System.Collections.Specialized;
 using System.Globalization;
-using VideoOS.Mobile.Helpers;
-using VideoOS.Mobile.Portable.Config;
+using VideoOS.Mobile.Portable;
 
 namespace VideoOS.Mobile.Configuration.Section
 {

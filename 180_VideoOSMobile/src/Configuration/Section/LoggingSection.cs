@@ -1,7 +1,5 @@
 using System;
 using VideoOS.Mobile.Portable;
-using VideoOS.Mobile.Portable.Config;
-using VideoOS.Mobile.Helpers;
 using VideoOS.Mobile.Portable.Log;
 
 namespace VideoOS.Mobile.Configuration.Section

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Specialized;
 using System.Globalization;
-using VideoOS.Mobile.Portable.Config;
+using VideoOS.Mobile.Portable;
 
 namespace VideoOS.Mobile.Configuration.Section
 {

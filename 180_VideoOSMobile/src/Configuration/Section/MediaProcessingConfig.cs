@@ -1,6 +1,5 @@
 using System.Collections.Specialized;
-using VideoOS.Mobile.Helpers;
-using VideoOS.Mobile.Portable.Config;
+using VideoOS.Mobile.Portable;
 
 namespace VideoOS.Mobile.Configuration.Section
 {

@@ -1,3 +1,5 @@
+using ExportType = VideoOS.Mobile.Portable.VideoChannel.Params.ExportType;
+using IExportEntry = VideoOS.Mobile.Portable.MetaChannel.CommEntries.IExportEntry;
 using System;
 using System.Xml.Serialization;
 using VideoOS.Mobile.Enums;

@@ -1,3 +1,4 @@
+using IOEGroupItem = VideoOS.Mobile.Portable.OEGroupItem.IOEGroupItem;
 using System;
 using System.Collections.Generic;
 using System.Xml.Serialization;

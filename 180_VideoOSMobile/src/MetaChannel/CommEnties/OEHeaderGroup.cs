@@ -1,3 +1,4 @@
+using IOEGroupItem = VideoOS.Mobile.Portable.OEGroupItem.IOEGroupItem;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Xml.Serialization;

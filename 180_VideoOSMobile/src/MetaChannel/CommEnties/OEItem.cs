@@ -1,3 +1,4 @@
+using IOEGroupTree = VideoOS.Mobile.Portable.OEGroupItem.IOEGroupTree;
 using System;
 using System.Xml.Serialization;
 using VideoOS.Mobile.OEGroupItem;

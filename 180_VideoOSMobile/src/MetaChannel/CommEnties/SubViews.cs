@@ -1,3 +1,5 @@
+using IThumbnailManager = VideoOS.Mobile.Portable.Interfaces.IThumbnailManager;
+using IViewGroupItem = VideoOS.Mobile.Portable.ViewGroupItem.IViewGroupItem;
 using System.Collections.Generic;
 using System.Xml.Serialization;
 using VideoOS.Mobile.ViewGroupItem;

@@ -1,3 +1,5 @@
+using IThumbnailManager = VideoOS.Mobile.Portable.Interfaces.IThumbnailManager;
+using IViewGroupTree = VideoOS.Mobile.Portable.ViewGroupItem.IViewGroupTree;
 using System;
 using System.Xml;
 using System.Xml.Serialization;

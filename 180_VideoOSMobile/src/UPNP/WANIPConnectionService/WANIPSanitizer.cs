@@ -1,6 +1,6 @@
 using System;
 using System.Net.Sockets;
-using VideoOS.Mobile.Helpers;
+using VideoOS.Mobile.Portable;
 
 namespace VideoOS.Mobile.Upnp.WANIPConnectionService
 {

@@ -5,7 +5,7 @@ using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
 using System.Xml;
-using VideoOS.Mobile.Helpers;
+using VideoOS.Mobile.Portable;
 using VideoOS.Mobile.Portable.Log;
 using VideoOS.Mobile.Portable.Utilities;
 
