@@ -11,6 +11,7 @@ using ImageViewerControl = VideoOS.Platform.Client.ImageViewerControl;
 using DRARIVELException = VideoOS.Platform.DRARIVELException;
 using PlaybackController = VideoOS.Platform.Client.PlaybackController;
 using PlaybackControllerBase = VideoOS.Platform.Client.PlaybackControllerBase;
+using ShapesOverlayRenderParameters = VideoOS.Platform.Client.ShapesOverlayRenderParameters;
 
 namespace VideoOS.Platform.SDK
 {

@@ -11,7 +11,7 @@ using VideoOS.Platform.Login;
 using VideoOS.Platform.SDK.Audio;
 using VideoOS.Platform.SDK.UI;
 using VideoOS.Telemetry;
-using AudioRecorder = VideoOS.Platform.Common.Audio.AudioRecorder;
+using AudioRecorder = VideoOS.Platform.SDK.UI.Speaker.AudioRecorder;
 using VideoOS.Platform.Common.Invoke;
 
 namespace VideoOS.Platform.SDK

@@ -8,6 +8,7 @@ using System.Collections.Generic;
 using System.Windows.Shapes;
 using System.Drawing;
 using VideoOS.UI.Common.WPF.VideoPlayer;
+using ShapesOverlayRenderParameters = VideoOS.UI.Common.WPF.VideoPlayer.ShapesOverlayRenderParameters;
 
 namespace VideoOS.Platform.SDK.UI
 {

@@ -25,6 +25,8 @@ using WForms = System.Windows.Forms;
 using HorizontalAlignment = System.Windows.HorizontalAlignment;
 using OverlayPlacement = VideoOS.UI.Common.WPF.VideoPlayer.OverlayPlacement;
 using ShapesOverlayRenderParameters = VideoOS.Platform.Client.ShapesOverlayRenderParameters;
+using ConnectionStateEventArgs = VideoOS.UI.Common.WPF.VideoPlayer.ConnectionStateEventArgs;
+using FpsRate = VideoOS.Platform.Client.ImageViewerWpfControl.FpsRate;
 
 namespace VideoOS.Platform.SDK.UI
 {

@@ -9,6 +9,8 @@ using VideoOS.Platform.SDK.Config;
 using VideoOS.Platform.SDK.Platform;
 using VideoOS.Platform.SDK.UI.Audio;
 using Timer = System.Timers.Timer;
+using AudioPlayer = VideoOS.Platform.SDK.UI.Audio.AudioPlayer;
+using Message = VideoOS.Platform.Messaging.Message;
 
 namespace VideoOS.Platform.SDK.UI
 {
@@ -16,7 +18,7 @@ namespace VideoOS.Platform.SDK.UI
     {
         private System.ComponentModel.IContainer components;
         private IMicrophone _selectedMicrophone;
-        private Speaker _selectedSpeaker;
+        private Config.Speaker _selectedSpeaker;
         private ConnectStates _deviceConnectionState = ConnectStates.Disconnected;
         private FQID _fqid;
         private bool _mute;
