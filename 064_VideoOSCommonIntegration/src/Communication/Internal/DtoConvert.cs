@@ -205,7 +205,7 @@ namespace VideoOS.Common.Integration.Communication.Internal
 		/// The DTO type is HardwareScanOperationDto2; a new scan operation must be added to both
 		/// enums and to both switches here, or it throws.
 		/// </summary>
-		public static HardwareScanOperationDto2 ToHardwareScanOperationDto(HardwareScanOperation hardwareScanOperation)
+		public static HardwareScanOperationDto2 ToHardwareScanOperationDto(this HardwareScanOperation hardwareScanOperation)
 		{
 			switch (hardwareScanOperation)
 			{
@@ -288,7 +288,7 @@ namespace VideoOS.Common.Integration.Communication.Internal
 		/// Adding a DatabaseOperation member without a case here makes sending that command throw
 		/// ArgumentException.
 		/// </summary>
-		public static DatabaseOperationDto ToDatabaseOperationDto(DatabaseOperation databaseOperation)
+		public static DatabaseOperationDto ToDatabaseOperationDto(this DatabaseOperation databaseOperation)
 		{
 			switch (databaseOperation)
 			{
@@ -334,7 +334,7 @@ namespace VideoOS.Common.Integration.Communication.Internal
 
 		#region VideoWallOperation
 
-		public static VideoWallOperationDto ToVideoWallOperationDto(VideoWallOperation videoWallOperation)
+		public static VideoWallOperationDto ToVideoWallOperationDto(this VideoWallOperation videoWallOperation)
 		{
 			switch (videoWallOperation)
 			{
@@ -353,7 +353,7 @@ namespace VideoOS.Common.Integration.Communication.Internal
 			}
 		}
 
-		public static VideoWallOperation ToVideoWallOperation(VideoWallOperationDto videoWallOperationDto)
+		public static VideoWallOperation ToVideoWallOperation(this VideoWallOperationDto videoWallOperationDto)
 		{
 			switch (videoWallOperationDto)
 			{
@@ -393,7 +393,7 @@ namespace VideoOS.Common.Integration.Communication.Internal
 			}
 		}
 
-		public static ServerFileSystemServerTypeDto ToServerFileSystemServerTypeDto(ServerFileSystemServerType serverFileSystemServerType)
+		public static ServerFileSystemServerTypeDto ToServerFileSystemServerTypeDto(this ServerFileSystemServerType serverFileSystemServerType)
 		{
 			switch (serverFileSystemServerType)
 			{
@@ -428,7 +428,7 @@ namespace VideoOS.Common.Integration.Communication.Internal
 			}
 		}
 
-		public static ServerFileSystemOperationDto ToServerFileSystemOperationDto(ServerFileSystemOperation serverFileSystemOperation)
+		public static ServerFileSystemOperationDto ToServerFileSystemOperationDto(this ServerFileSystemOperation serverFileSystemOperation)
 		{
 			switch (serverFileSystemOperation)
 			{
@@ -483,7 +483,7 @@ namespace VideoOS.Common.Integration.Communication.Internal
 		/// RepairingDatabase | Failover gives the DTO RepairingDatabase | Failover; None gives
 		/// None.
 		/// </summary>
-		public static RecorderStatusesDto ToRecorderStatusesDto(RecorderStatuses status)
+		public static RecorderStatusesDto ToRecorderStatusesDto(this RecorderStatuses status)
 		{
 			RecorderStatusesDto result = RecorderStatusesDto.None;
 
@@ -516,7 +516,7 @@ namespace VideoOS.Common.Integration.Communication.Internal
 		/// Mirror of ToRecorderStatusesDto; the same four flags are copied and unknown bits are
 		/// dropped.
 		/// </summary>
-		public static RecorderStatuses ToRecorderStatuses(RecorderStatusesDto status)
+		public static RecorderStatuses ToRecorderStatuses(this RecorderStatusesDto status)
 		{
 			RecorderStatuses result = RecorderStatuses.None;
 
