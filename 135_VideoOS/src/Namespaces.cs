@@ -49,7 +49,6 @@ namespace VideoOS.Shared.Rule.ConditionToken.Primitive { }
 namespace VideoOS.Shared.SDK.Common.REST.Query { }
 namespace VideoOS.Shared.ServerAPI.ApiGatewayClient.ServerLogsSettings { }
 namespace VideoOS.Shared.ServerAPI.ClientSvc.Service { }
-namespace VideoOS.Shared.ServerAPI.CommandService.ServerAPI { }
 namespace VideoOS.Shared.ServerAPI.DRARIVEL { }
 namespace VideoOS.Shared.ServerAPI.EnvironmentProxy { }
 namespace VideoOS.Shared.ServerAPI.Exceptions { }

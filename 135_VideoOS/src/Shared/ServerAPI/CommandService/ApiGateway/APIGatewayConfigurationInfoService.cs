@@ -5,7 +5,6 @@ using Newtonsoft.Json;
 using Newtonsoft.Json.Converters;
 using Newtonsoft.Json.Linq;
 using VideoOS.Shared.SDK.Common.REST.Query;
-using VideoOS.Shared.ServerAPI.CommandService.ServerAPI;
 using VideoOS.Shared.ServerAPI.Interface;
 using VideoOS.Shared.ServerAPI.Interface.ServerAPI;
 
