@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Xml;
-using DBExporterXpco;
+using static VideoOS.Platform.SDK.Export.DBExporterXpco;
 using VideoOS.Platform.SDK.Export.Resources;
 using VideoOS.Platform.Data;
 

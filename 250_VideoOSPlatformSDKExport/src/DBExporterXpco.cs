@@ -317,7 +317,7 @@ namespace VideoOS.Platform.SDK.Export
                 var sequenceSignaturePerTrack = !PreventReExport;
 
                 string firstDataPath = null;
-                _scpFileHandler = new ScpFileHandler(Path);
+                _scpFileHandler = new ScrFileHandler(Path);
 
                 var dataDirectory = System.IO.Path.Combine(Path, "Data");
                 // Paths starting with \\ are UNC shares and need the \\?\UNC\ prefix form.
@@ -728,7 +728,7 @@ namespace VideoOS.Platform.SDK.Export
 
         private int _itemDataInfoPairs;
 
-        private ScpFileHandler _scpFileHandler;
+        private ScrFileHandler _scpFileHandler;
         private bool _hasFinished;
 
         internal class ExportJob
