@@ -8,6 +8,7 @@ namespace VideoOS.Mobile.Administrator.Admin.Mobile.TwoStepsVerification
     [Flags]
     public enum TokenSymbolsFlags
     {
+        None = 0,
         CapitalLetters = 1,
         SmallLetters = 2,
         Digits = 4,

@@ -1,3 +1,4 @@
+using VideoOS.Mobile.Administrator.Admin.Mobile.TwoStepsVerification;
 using System;
 using System.Collections.Generic;
 using System.Text;
