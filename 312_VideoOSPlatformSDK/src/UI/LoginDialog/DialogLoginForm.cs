@@ -737,7 +737,7 @@ namespace VideoOS.Platform.SDK.UI.LoginDialog
         private System.Windows.Forms.PictureBox PictureLogo;
         private System.Windows.Forms.Button btnCancel;
         private System.Windows.Forms.Button btnConnect;
-        private LoginProgressBar loginProgressBar;
+        private VideoOS.UI.Common.Forms.Login.LoginProgressBar loginProgressBar;
         private Panel panel1;
         private Line _lowerHorizontalLine;
 
@@ -764,7 +764,7 @@ namespace VideoOS.Platform.SDK.UI.LoginDialog
             this.btnCancel = new System.Windows.Forms.Button();
             this.btnConnect = new System.Windows.Forms.Button();
             this.panel1 = new System.Windows.Forms.Panel();
-            this.loginProgressBar = new VideoOS.Platform.SDK.UI.LoginProgressBar();
+            this.loginProgressBar = new VideoOS.UI.Common.Forms.Login.LoginProgressBar();
             this._lowerHorizontalLine = new VideoOS.Platform.SDK.UI.LoginDialog.Line();
             ((System.ComponentModel.ISupportInitialize)(this.PictureLogo)).BeginInit();
             this.SuspendLayout();
@@ -805,7 +805,7 @@ namespace VideoOS.Platform.SDK.UI.LoginDialog
             this.loginProgressBar.Interval = 10;
             this.loginProgressBar.Name = "loginProgressBar";
             this.loginProgressBar.Progress = 0;
-            this.loginProgressBar.ScrollWay = VideoOS.Platform.SDK.UI.LoginProgressBar.SCROLLGRADIENTALIGN.HORIZONTAL;
+            this.loginProgressBar.ScrollWay = VideoOS.UI.Common.Forms.Login.LoginProgressBar.SCROLLGRADIENTALIGN.HORIZONTAL;
             this.loginProgressBar.Speed = 0;
             // 
             // _lowerHorizontalLine
