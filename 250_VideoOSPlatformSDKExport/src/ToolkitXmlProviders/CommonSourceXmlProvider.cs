@@ -1,19 +1,19 @@
 namespace VideoOS.Platform.SDK.Export.ToolkitXmlProviders
 {
 
-    public class CommonSourceXmlProvider : Util.ToolkitXmlProviders.ProxyXmlProvider
+    public class CommonSourceXmlProvider : VideoOS.Platform.Util.ToolkitXmlProviders.ProxyXmlProvider
     {
         public CommonSourceXmlProvider(FQID fqid, System.Guid streamId)
             : this(GetRelevantProvider(fqid, streamId))
         {
         }
 
-        private CommonSourceXmlProvider(Util.ToolkitXmlProviders.BaseToolkitXmlProvider inner)
+        private CommonSourceXmlProvider(VideoOS.Platform.Util.ToolkitXmlProviders.BaseToolkitXmlProvider inner)
             : base(inner) 
         {
         }
 
-        public static Util.ToolkitXmlProviders.BaseToolkitXmlProvider GetRelevantProvider(FQID fqid, System.Guid streamId)
+        public static VideoOS.Platform.Util.ToolkitXmlProviders.BaseToolkitXmlProvider GetRelevantProvider(FQID fqid, System.Guid streamId)
         {
             string hostName = fqid.ServerId.ServerHostname;
             // A host name ending in .PQZ or .INI, in any letter case, names a local archive file
@@ -28,12 +28,12 @@ namespace VideoOS.Platform.SDK.Export.ToolkitXmlProviders
             // own database reader.
             if ("BLK".Equals(fqid.ServerId.ServerType))
             {
-                return new Util.ToolkitXmlProviders.XpcoDbSourceXmlProvider { Fqid = fqid };
+                return new VideoOS.Platform.Util.ToolkitXmlProviders.XpcoDbSourceXmlProvider { Fqid = fqid };
             }
 
             // Only this live or recorded stream reader is given the stream id; the other two
             // readers take just the FQID.
-            return new Util.ToolkitXmlProviders.IsSourceXmlProvider { Fqid = fqid, StreamId = streamId };
+            return new VideoOS.Platform.Util.ToolkitXmlProviders.IsSourceXmlProvider { Fqid = fqid, StreamId = streamId };
         }
     }
 }
