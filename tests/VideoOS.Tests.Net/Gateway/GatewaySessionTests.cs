@@ -4,7 +4,7 @@ using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
-using System.Threading;
+using System.Threading.Tasks;
 using Microsoft.Extensions.Logging.Abstractions;
 using VideoOS.GatewayService.Command;
 using VideoOS.GatewayService.Session;
@@ -56,6 +56,93 @@ namespace VideoOS.Tests.Gateway
             var executer = new CommandExecuter();
             var error = Assert.Throws<PathNotFoundDRARIVELException>(() => executer.GetLiveJpeg(Guid.NewGuid(), notLoggedIn, 320, 240));
             Assert.Equal("Camera not found.", error.Message);
+        }
+
+        /// <summary>An environment whose logins succeed (or not, or are not connected), counting what it is asked.</summary>
+        private class Environment : IMultiUserEnvironmentWrapper
+        {
+            public bool LoginFails;
+            public bool Connected = true;
+            public int Logins;
+            public readonly List<UserContext> LoggedOut = new List<UserContext>();
+
+            public UserContext CreateUserContext(IDrarivelTokenCache tokenCache)
+            {
+                var userContext = new UserContext();
+                userContext.AddLoginSettings(new LoginSettings(GetServerUri(), tokenCache, Guid.Empty, "127.0.0.1", false));
+                return userContext;
+            }
+
+            public void Login(UserContext userContext)
+            {
+                Logins++;
+                if (LoginFails)
+                    throw new InvalidCredentialsDRARIVELException("127.0.0.1");
+            }
+
+            public bool IsLoggedIn(UserContext userContext, Uri serverUri) => Connected;
+
+            public void Logout(UserContext userContext)
+            {
+                lock (LoggedOut)
+                    LoggedOut.Add(userContext);
+            }
+
+            public Uri GetServerUri() => new Uri("http://127.0.0.1:1/");
+        }
+
+        private static SessionHandler Sessions(Environment environment, TimeSpan cleanupInterval, TimeSpan sessionTimeout) =>
+            new SessionHandler(NullLoggerFactory.Instance, environment, cleanupInterval, sessionTimeout);
+
+        [Fact]
+        public void AUsersSessionIsKeptPerCallerSessionAndTakesTheUsersRefreshedToken()
+        {
+            var environment = new Environment();
+            var sessions = Sessions(environment, TimeSpan.FromHours(1), TimeSpan.FromHours(1));
+            string first = Token("user-1", "a"), refreshed = Token("user-1", "b");
+
+            UserContext context = sessions.GetUserContext("browser-1", first);
+            Assert.Same(context, sessions.GetUserContext("browser-1", refreshed));
+            Assert.Equal(1, environment.Logins);
+            Assert.Equal(refreshed, ((ManualDrarivelTokenCache)context.LoginSettings.First().IdentityTokenCache).Token);
+
+            // Another session of the same user, and the same session id of another user, log in apart.
+            Assert.NotSame(context, sessions.GetUserContext("browser-2", refreshed));
+            Assert.NotSame(context, sessions.GetUserContext("browser-1", Token("user-2", "c")));
+            Assert.Equal(3, environment.Logins);
+        }
+
+        [Fact]
+        public void ALoginThatFailsOrLeavesTheUserNotConnectedIsRefusedAndNotKept()
+        {
+            var environment = new Environment { LoginFails = true };
+            var sessions = Sessions(environment, TimeSpan.FromHours(1), TimeSpan.FromHours(1));
+
+            Assert.Throws<UnauthorizedAccessException>(() => sessions.GetUserContext("browser-1", Token("user-1", "a")));
+            environment.LoginFails = false;
+            environment.Connected = false;
+            var refused = Assert.Throws<UnauthorizedAccessException>(() => sessions.GetUserContext("browser-1", Token("user-1", "a")));
+            Assert.Equal("Failed to login user", refused.Message);
+
+            environment.Connected = true;
+            sessions.GetUserContext("browser-1", Token("user-1", "a"));
+            Assert.Equal(3, environment.Logins);
+            Assert.Throws<ArgumentNullException>(() => sessions.GetUserContext("browser-1", null));
+        }
+
+        [Fact]
+        public async Task AnIdleSessionIsLoggedOutAndTheUsersNextCallLogsInAgain()
+        {
+            var environment = new Environment();
+            var sessions = Sessions(environment, TimeSpan.FromMilliseconds(50), TimeSpan.FromMilliseconds(200));
+            UserContext context = sessions.GetUserContext("browser-1", Token("user-1", "a"));
+
+            for (int i = 0; i < 100 && environment.LoggedOut.Count == 0; i++)
+                await Task.Delay(50);
+
+            Assert.Equal(new[] { context }, environment.LoggedOut);
+            Assert.NotSame(context, sessions.GetUserContext("browser-1", Token("user-1", "a")));
+            Assert.Equal(2, environment.Logins);
         }
     }
 }
