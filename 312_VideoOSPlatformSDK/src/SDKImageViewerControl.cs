@@ -19,7 +19,7 @@ namespace VideoOS.Platform.SDK
     /// <summary>
     /// 
     /// </summary>
-    public class SDKImageViewerControl
+    internal class SDKImageViewerControl
     {
         internal readonly int DefaultFrameRateValue = 0;
 

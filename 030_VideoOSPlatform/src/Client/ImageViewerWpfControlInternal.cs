@@ -178,6 +178,34 @@ namespace VideoOS.Platform.Client
             return false;
         }
 
+        /// <summary>
+        /// Overlays of WPF elements on the video, as the image viewer add-on offers them; a viewer
+        /// that draws none adds no overlay (Guid.Empty) and finds no id to update.
+        /// </summary>
+        public virtual Guid ActiveElementsOverlayAdd(IEnumerable<FrameworkElement> activeElements, ActiveElementsOverlayRenderParameters renderParameters)
+        {
+            return Guid.Empty;
+        }
+
+        public virtual bool ActiveElementsOverlayUpdate(Guid id, IEnumerable<FrameworkElement> activeElements, ActiveElementsOverlayRenderParameters renderParameters)
+        {
+            return false;
+        }
+
+        public virtual bool ActiveElementsOverlayUpdate(Guid id, IEnumerable<FrameworkElement> activeElements)
+        {
+            return false;
+        }
+
+        public virtual bool ActiveElementsOverlayUpdate(Guid id, ActiveElementsOverlayRenderParameters renderParameters)
+        {
+            return false;
+        }
+
+        public virtual void ActiveElementsOverlayRemove(Guid id)
+        {
+        }
+
         public virtual bool ConfigureOverlayTextAndImage(bool enable, bool blank)
         {
             return false;
