@@ -1,12 +1,11 @@
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
-using VideoOS.Mobile.CommonUtilities;
 using VideoOS.Mobile.Portable;
 using VideoOS.Mobile.Portable.Interfaces;
 using VideoOS.Mobile.Portable.Log;
 using VideoOS.Mobile.Portable.Utilities;
-using VideoOS.Utilities.KeyManagement.PasswordProvider;
+using VideoOS.Utilities.Database.KeyManagement.PasswordProvider;
 
 namespace VideoOS.Mobile.KeyManagement
 {
@@ -63,8 +62,8 @@ namespace VideoOS.Mobile.KeyManagement
         {
             var saveDir = System.IO.Path.Combine(OemResources.Instance.CompanyNameShort, OemResources.Instance.MobileServerApplicationNameShort, PasswordFolder );
             var oldSaveDir = System.IO.Path.Combine(OemResources.Instance.CompanyNameShort, OemResources.Instance.MobileServerApplicationNameShort, OldPasswordFolder );
-            _passwordProvider = new VideoOS.Utilities.KeyManagement.PasswordProvider.FilePasswordProvider(saveDir, PasswordFile, true);
-            _oldPasswordProvider = new VideoOS.Utilities.KeyManagement.PasswordProvider.FilePasswordProvider(oldSaveDir, OldPasswordFile, false);
+            _passwordProvider = new VideoOS.Utilities.Database.KeyManagement.PasswordProvider.FilePasswordProvider(saveDir, PasswordFile, true);
+            _oldPasswordProvider = new VideoOS.Utilities.Database.KeyManagement.PasswordProvider.FilePasswordProvider(oldSaveDir, OldPasswordFile, false);
         }
 
         /// <summary>

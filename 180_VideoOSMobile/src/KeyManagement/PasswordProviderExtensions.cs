@@ -1,4 +1,4 @@
-using VideoOS.Utilities.KeyManagement.PasswordProvider;
+using VideoOS.Utilities.Database.KeyManagement.PasswordProvider;
 
 namespace VideoOS.Mobile.KeyManagement
 {

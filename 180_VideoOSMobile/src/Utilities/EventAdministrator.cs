@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using VideoOS.Mobile.Log;
+using VideoOS.Mobile.Portable.Utilities;
 
 namespace VideoOS.Mobile.Utilities
 {

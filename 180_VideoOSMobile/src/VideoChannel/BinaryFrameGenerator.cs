@@ -5,11 +5,11 @@ using System;
 using System.Linq;
 using System.Text;
 
-using BinaryFrameHeader = VideoOS.Mobile.VideoChannel.BinaryFrameHeaderHelper.Header;
-using BinaryFrameHeaderExtSizes = VideoOS.Mobile.VideoChannel.BinaryFrameHeaderHelper.HeaderExtSizes;
-using BinaryFrameHeaderExtLiveEvents = VideoOS.Mobile.VideoChannel.BinaryFrameHeaderHelper.HeaderExtLiveEvents;
-using BinaryFrameHeaderExtPlaybackEvents = VideoOS.Mobile.VideoChannel.BinaryFrameHeaderHelper.HeaderExtPlaybackEvents;
-using BinaryFrameHeaderExtNative = VideoOS.Mobile.VideoChannel.BinaryFrameHeaderHelper.HeaderExtNative;
+using BinaryFrameHeader = VideoOS.Mobile.Portable.VideoChannel.Binary.BinaryFrameHeader;
+using BinaryFrameHeaderExtSizes = VideoOS.Mobile.Portable.VideoChannel.Binary.BinaryFrameHeaderExtSizes;
+using BinaryFrameHeaderExtLiveEvents = VideoOS.Mobile.Portable.VideoChannel.Binary.BinaryFrameHeaderExtLiveEvents;
+using BinaryFrameHeaderExtPlaybackEvents = VideoOS.Mobile.Portable.VideoChannel.Binary.BinaryFrameHeaderExtPlaybackEvents;
+using BinaryFrameHeaderExtNative = VideoOS.Mobile.Portable.VideoChannel.Binary.BinaryFrameHeaderExtNative;
 using VideoOS.Mobile.Utilities;
 
 namespace VideoOS.Mobile.VideoChannel

@@ -4,12 +4,11 @@ using NativeHeaderExtString = VideoOS.Mobile.Portable.VideoChannel.Binary.Native
 using VideoOS.Mobile.Utilities;
 
 #region BinaryFrameHeader types
-using BinaryFrameHeader = VideoOS.Mobile.VideoChannel.BinaryFrameHeaderHelper.Header;
-using BinaryFrameHeaderExtSizes = VideoOS.Mobile.VideoChannel.BinaryFrameHeaderHelper.HeaderExtSizes;
-using BinaryFrameHeaderExtEvents = VideoOS.Mobile.VideoChannel.BinaryFrameHeaderHelper.HeaderExtEvents;
-using BinaryFrameHeaderExtLiveEvents = VideoOS.Mobile.VideoChannel.BinaryFrameHeaderHelper.HeaderExtLiveEvents;
-using BinaryFrameHeaderExtPlaybackEvents = VideoOS.Mobile.VideoChannel.BinaryFrameHeaderHelper.HeaderExtPlaybackEvents;
-using BinaryFrameHeaderExtNative = VideoOS.Mobile.VideoChannel.BinaryFrameHeaderHelper.HeaderExtNative;
+using BinaryFrameHeader = VideoOS.Mobile.Portable.VideoChannel.Binary.BinaryFrameHeader;
+using BinaryFrameHeaderExtSizes = VideoOS.Mobile.Portable.VideoChannel.Binary.BinaryFrameHeaderExtSizes;
+using BinaryFrameHeaderExtLiveEvents = VideoOS.Mobile.Portable.VideoChannel.Binary.BinaryFrameHeaderExtLiveEvents;
+using BinaryFrameHeaderExtPlaybackEvents = VideoOS.Mobile.Portable.VideoChannel.Binary.BinaryFrameHeaderExtPlaybackEvents;
+using BinaryFrameHeaderExtNative = VideoOS.Mobile.Portable.VideoChannel.Binary.BinaryFrameHeaderExtNative;
 #endregion
 
 

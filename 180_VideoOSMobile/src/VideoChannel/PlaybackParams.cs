@@ -5,7 +5,7 @@ using VideoOS.Mobile.Utilities;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
-using Math = VideoOS.Mobile.Utilities.Math;
+using Math = VideoOS.Mobile.Portable.Utilities.Math;
 
 namespace VideoOS.Mobile.VideoChannel
 {

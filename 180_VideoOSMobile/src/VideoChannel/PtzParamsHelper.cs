@@ -3,7 +3,7 @@ using System.ComponentModel;
 using VideoOS.Mobile.Enums;
 using VideoOS.Mobile.MetaChannel;
 using VideoOS.Mobile.Utilities;
-using Math = VideoOS.Mobile.Utilities.Math;
+using Math = VideoOS.Mobile.Portable.Utilities.Math;
 
 namespace VideoOS.Mobile.VideoChannel
 {

@@ -1,6 +1,5 @@
 using System;
 using System.ComponentModel;
-using VideoOS.Mobile.CommunicationService;
 using VideoOS.Mobile.Enums;
 using VideoOS.Mobile.MetaChannel;
 using VideoOS.Mobile.Utilities;

@@ -2,7 +2,7 @@ using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
 using VideoOS.Mobile.Portable.VideoChannel.Params;
-using VideoOS.Mobile.Utilities.Rect;
+using VideoOS.Mobile.Portable.Utilities.Rects;
 
 namespace VideoOS.Mobile.VideoSource
 {

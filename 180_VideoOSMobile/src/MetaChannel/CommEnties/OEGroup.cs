@@ -2,7 +2,7 @@ using IOEGroupItem = VideoOS.Mobile.Portable.OEGroupItem.IOEGroupItem;
 using System;
 using System.Collections.Generic;
 using System.Xml.Serialization;
-using VideoOS.Mobile.OEGroupItem;
+using VideoOS.Mobile.Portable.OEGroupItem;
 
 namespace VideoOS.Mobile.MetaChannel.CommEnties
 {

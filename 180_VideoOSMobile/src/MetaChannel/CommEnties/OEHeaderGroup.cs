@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Xml.Serialization;
 using VideoOS.Mobile.Enums;
-using VideoOS.Mobile.OEGroupItem;
+using VideoOS.Mobile.Portable.OEGroupItem;
 
 namespace VideoOS.Mobile.MetaChannel.CommEnties
 {

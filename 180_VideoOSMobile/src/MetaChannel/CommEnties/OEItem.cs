@@ -1,7 +1,7 @@
 using IOEGroupTree = VideoOS.Mobile.Portable.OEGroupItem.IOEGroupTree;
 using System;
 using System.Xml.Serialization;
-using VideoOS.Mobile.OEGroupItem;
+using VideoOS.Mobile.Portable.OEGroupItem;
 
 namespace VideoOS.Mobile.MetaChannel.CommEnties
 {

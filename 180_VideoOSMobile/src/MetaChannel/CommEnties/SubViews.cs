@@ -2,7 +2,7 @@ using IThumbnailManager = VideoOS.Mobile.Portable.Interfaces.IThumbnailManager;
 using IViewGroupItem = VideoOS.Mobile.Portable.ViewGroupItem.IViewGroupItem;
 using System.Collections.Generic;
 using System.Xml.Serialization;
-using VideoOS.Mobile.ViewGroupItem;
+using VideoOS.Mobile.Portable.ViewGroupItem;
 using VideoOS.Mobile.VideoSource;
 
 namespace VideoOS.Mobile.MetaChannel.CommEnties

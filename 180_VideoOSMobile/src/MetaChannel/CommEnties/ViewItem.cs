@@ -4,7 +4,7 @@ using System;
 using System.Xml;
 using System.Xml.Serialization;
 using VideoOS.Mobile.Enums;
-using VideoOS.Mobile.ViewGroupItem;
+using VideoOS.Mobile.Portable.ViewGroupItem;
 using VideoOS.Mobile.VideoSource;
 using VideoOS.Mobile.Log;
 
