@@ -24,7 +24,7 @@ namespace VideoOS.Platform.SDK
         /// Set to null by Dispose. The members that check for null then return false, null or
         /// Guid.Empty, or do nothing, instead of throwing.
         /// </summary>
-        private UI.SDKImageViewerControl _imageViewerControl;
+        private SDKImageViewerControl _imageViewerControl;
 
         private bool _enableLiveStreamInformation;
         private readonly SDKImageViewerParameters _viewItem;
