@@ -86,7 +86,7 @@ namespace VideoOS.Shared.ServerAPI.ApiGatewayClient.Config
             return content.ReadAsStringAsync();
         }
 
-        private static Task<Stream> ReadAsStreamAsync(HttpContent content, CancellationToken cancellationToken)
+        private static Task<System.IO.Stream> ReadAsStreamAsync(HttpContent content, CancellationToken cancellationToken)
         {
             return content.ReadAsStreamAsync();
         }

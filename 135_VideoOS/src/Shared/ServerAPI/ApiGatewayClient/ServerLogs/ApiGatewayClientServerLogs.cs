@@ -213,7 +213,7 @@ namespace VideoOS.Shared.ServerAPI.ApiGatewayClient.ServerLogs
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        private static Task<Stream> ReadAsStreamAsync(HttpContent content, CancellationToken cancellationToken)
+        private static Task<System.IO.Stream> ReadAsStreamAsync(HttpContent content, CancellationToken cancellationToken)
         {
             return content.ReadAsStreamAsync();
         }
