@@ -989,6 +989,61 @@ namespace VideoOS.Shared.ServerAPI.WCF
         /// </summary>
         /// <param name="cancellationToken">Token to monitor for cancellation requests. The value None is provided if cancellation is not needed.</param>
         /// <returns>An awaitable task that will provide the IProductInfo result value.</returns>
+        public string Authorize(string userDomainName, AuthorizationActionType type)
+        {
+            return CallWithRetry<string>(client => client.Authorize(userDomainName, (VideoOS.Common.Proxy.Server.WCF.AuthorizationActionType)type));
+        }
+
+        public ILoginInfo Login(Guid instanceId, string currentToken)
+        {
+            return CallWithRetry<ILoginInfo>(client => client.Login(instanceId, currentToken));
+        }
+
+        public bool IsOnline()
+        {
+            return CallWithRetry<bool>(client => client.IsOnline());
+        }
+
+        public IProductInfo GetProductInfo()
+        {
+            return CallWithRetry<IProductInfo>(client => client.GetProductInfo());
+        }
+
+        public ISmartClientVersion GetSmartClientVersion()
+        {
+            return CallWithRetry<ISmartClientVersion>(client => client.GetSmartClientVersion());
+        }
+
+        public ISmartClientVersion CheckSmartClientVersion(int major, int minor, string revision)
+        {
+            return CallWithRetry<ISmartClientVersion>(client => client.CheckSmartClientVersion(major, minor, revision));
+        }
+
+        public ISystemLicenseInfo GetSystemLicenseInfo()
+        {
+            return CallWithRetry<ISystemLicenseInfo>(client => client.GetSystemLicenseInfo());
+        }
+
+        public VideoOS.Shared.ServerAPI.Interface.ServerAPI.IConfigurationInfo GetConfiguration(string token)
+        {
+            return CallWithRetry<VideoOS.Shared.ServerAPI.Interface.ServerAPI.IConfigurationInfo>(client => client.GetConfiguration(token));
+        }
+
+        public IClientProfile GetClientProfile(string token, bool withSetting)
+        {
+            return CallWithRetry<IClientProfile>(client => client.GetClientProfile(token, withSetting));
+        }
+
+        public IClientProfile GetClientProfile2(string token, bool withSetting)
+        {
+            return CallWithRetry<IClientProfile>(client => client.GetClientProfile2(token, withSetting));
+        }
+
+        public IClientProfile GetClientProfile3(string token, bool withSetting)
+        {
+            return CallWithRetry<IClientProfile>(client => client.GetClientProfile3(token, withSetting));
+        }
+
         public Task<IProductInfo> GetProductInfoAsync(CancellationToken cancellationToken)
         {
             return CallWithRetryAsync<IProductInfo>(

@@ -195,6 +195,19 @@ namespace VideoOS.Shared.ServerAPI.WCF.Interface {
         string DualAuthorizationId { get; set; }
 
         Task<string> AuthorizeAsync(string userDomainName, AuthorizationActionType type, CancellationToken cancellationToken);
+
+        // The synchronous forms that the older command service (Common/CommandApi) calls.
+        string Authorize(string userDomainName, AuthorizationActionType type);
+        ILoginInfo Login(System.Guid instanceId, string currentToken);
+        bool IsOnline();
+        VideoOS.Shared.ServerAPI.Interface.ServerAPI.IProductInfo GetProductInfo();
+        ISmartClientVersion GetSmartClientVersion();
+        ISmartClientVersion CheckSmartClientVersion(int major, int minor, string revision);
+        ISystemLicenseInfo GetSystemLicenseInfo();
+        VideoOS.Shared.ServerAPI.Interface.ServerAPI.IConfigurationInfo GetConfiguration(string token);
+        IClientProfile GetClientProfile(string token, bool withSetting);
+        IClientProfile GetClientProfile2(string token, bool withSetting);
+        IClientProfile GetClientProfile3(string token, bool withSetting);
         
         /// <summary>
         /// Passing the current token lets an existing session be renewed under the same instance
