@@ -449,7 +449,7 @@ namespace VideoOS.Server
                 // The check and the increment happen under one lock, so two callers can never both
                 // take the last free slot. Every true result must be matched by one
                 // ReleaseGetCompleteConfigurationWork call.
-                if (runningRequests >= RecorderCommManager.MaxSimultaniousRecorderConfigRequests)
+                if (runningRequests >= RecorderCommunication.RecorderCommManager.MaxSimultaniousRecorderConfigRequests)
                 {
                     return false;
                 }
@@ -474,7 +474,7 @@ namespace VideoOS.Server
                 // With forceUpdate set, the limit is skipped but the counter is still raised, so
                 // it can go above MaxSimultaniousRecorderConfigRequests. The decrements below
                 // still balance it.
-                if (!forceUpdate && runningRequests >= RecorderCommManager.MaxSimultaniousRecorderConfigRequests)
+                if (!forceUpdate && runningRequests >= RecorderCommunication.RecorderCommManager.MaxSimultaniousRecorderConfigRequests)
                 {
                     return VideoOS.Common.Integration.Communication.ServerResponseStatusDto.RetryLater;
                 }

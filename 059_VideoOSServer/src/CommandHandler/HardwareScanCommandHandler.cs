@@ -16,6 +16,8 @@ namespace VideoOS.Server.CommandHandler
     using VideoOS.Server.DataComponents.ConfigurationObjects;
     using VideoOS.Server.RecorderCommunication;
     using VideoOS.Utilities.Database;
+    // The server, not the device discovery's Server that the usings above bring in.
+    using Server = VideoOS.Server.Server;
 
     /// <summary>
     /// Forwards a hardware scan command to the recording server that owns it and blocks the calling
