@@ -17,5 +17,6 @@ namespace VideoOS.AVIExporterClient
         ERROR_OPENING_AUDIO_STREAM = 2,
         ERROR_OPENING_IMAGE_STREAM = 1,
         NO_ERROR_OCCURRED = 0,
+        Success = NO_ERROR_OCCURRED,
     }
 }

@@ -61,6 +61,11 @@ namespace VideoOS.Platform.SDK.Export
         }
 
         /// <summary>
+        /// List (Item) of metadata devices; this exporter's client exports no metadata.
+        /// </summary>
+        public override List<Item> MetadataList { get; set; } = new List<Item>();
+
+        /// <summary>
         /// List (Item) of Audio devices to export.
         /// </summary>
         public override List<Item> AudioList

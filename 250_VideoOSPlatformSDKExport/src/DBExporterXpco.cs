@@ -68,9 +68,9 @@ namespace VideoOS.Platform.SDK.Export
 
         public override bool PreventReExport { get; set; }
 
-        public override bool SignErrorsDetected { get; set; }
+        public bool SignErrorsDetected { get; set; }
 
-        public override bool FailOnInvalidSignature { get; set; } = true;
+        public bool FailOnInvalidSignature { get; set; } = true;
 
         public override void Cancel()
         {

@@ -8,7 +8,7 @@ namespace VideoOS.Platform.SDK.Export.ToolkitXmlProviders
         {
         }
 
-        private CommonSourceXmlProvider(VideoOS.Platform.Util.ToolkitXmlProviders.BaseToolkitXmlProvider inner)
+        private CommonSourceXmlProvider(global::VideoOS.Platform.Util.ToolkitXmlProviders.BaseToolkitXmlProvider inner)
             : base(inner) 
         {
         }

@@ -1,0 +1,85 @@
+// The managed face of the media-storage database reader. The native storage engine that reads a
+// bank's tables and their media cannot be had, so this is a plain stand-in: a bank shows no tables
+// and a database does not open, which the callers report as their own error state.
+using System;
+using System.Collections.Generic;
+using VideoOS.DatabaseUtility;
+
+namespace VideoOS.DatabaseUtility.MediaStorage
+{
+    /// <summary>
+    /// One table of a bank: a device's live table or one of its archives.
+    /// </summary>
+    public class TableInfo
+    {
+        public string Name { get; }
+        public string Path { get; }
+
+        public TableInfo(string name, string path)
+        {
+            Name = name;
+            Path = path;
+        }
+    }
+
+    /// <summary>
+    /// The tables of the bank at a storage location, each live table with its archive tables.
+    /// </summary>
+    public class BankInfo : IDisposable
+    {
+        public string Path { get; }
+        public bool Encrypted { get; }
+        public Dictionary<TableInfo, List<TableInfo>> ArchiveMap { get; } = new Dictionary<TableInfo, List<TableInfo>>();
+
+        public BankInfo(string path)
+        {
+            Path = path;
+        }
+
+        public void Dispose()
+        {
+        }
+    }
+
+    /// <summary>
+    /// The media and sequence database of the given tables, opened with the bank's password.
+    /// </summary>
+    public class MediaStorageDatabase : IDatabaseMetaData
+    {
+        private readonly TableInfo[] _tables;
+
+        public MediaStorageDatabase(TableInfo[] tables, bool includeArchives, string password)
+        {
+            _tables = tables;
+        }
+
+        public bool Open()
+        {
+            return false;
+        }
+
+        public bool IsOpen()
+        {
+            return false;
+        }
+
+        public bool Close()
+        {
+            return true;
+        }
+
+        public SequencesResponse[] SequencesGetAroundWithSpan(SequenceType sequenceType, DateTime centerTime, TimeSpan maxTimeBefore, int maxCountBefore, TimeSpan maxTimeAfter, int maxCountAfter)
+        {
+            throw new UtilityException("The database is not open");
+        }
+
+        public TimelineResponse[] GetTimeLineInformation(MediaType mediaType, TimeLineInformationType activityType, DateTime beginTime, TimeSpan resolution, int count)
+        {
+            throw new UtilityException("The database is not open");
+        }
+
+        public void Dispose()
+        {
+        }
+    }
+}
