@@ -195,7 +195,7 @@ namespace VideoOS.Platform.SDK
         //
         // some private variables for general purpose
         //
-        private VideoOS.Platform.Mode _myMode = VideoOS.Platform.Mode.Live;
+        private VideoOS.Platform.Mode _myMode = VideoOS.Platform.Mode.ClientLive;
         /// <summary>
         /// 
         /// </summary>
@@ -784,7 +784,7 @@ namespace VideoOS.Platform.SDK
                 // mode is handled so that the stream does not keep running in Browse or Setup.
                 _myMode = (VideoOS.Platform.Mode)message.Data;
 
-                if (_myMode != VideoOS.Platform.Mode.Live)
+                if (_myMode != VideoOS.Platform.Mode.ClientLive)
                 {
                     ImageViewerLiveStop();
                 }
@@ -820,7 +820,7 @@ namespace VideoOS.Platform.SDK
 
             switch (applicationMode)
             {
-                case VideoOS.Platform.Mode.Live:
+                case VideoOS.Platform.Mode.ClientLive:
                     if (_multicastEnabled)
                     {
                         // Live mode always resets multicast to Stopped or Disabled, so
@@ -855,7 +855,7 @@ namespace VideoOS.Platform.SDK
                         }
                     }
                     break;
-                case VideoOS.Platform.Mode.Browse:
+                case VideoOS.Platform.Mode.ClientPlayback:
                     if (!_enableBrowseMode)
                     {
                         ShowImageViewer = false;
@@ -869,7 +869,7 @@ namespace VideoOS.Platform.SDK
                         StartBrowse();
                     }
                     break;
-                case VideoOS.Platform.Mode.Setup:
+                case VideoOS.Platform.Mode.ClientSetup:
                     if (!_enableSetupMode)
                     {
                         ShowImageViewer = false;
@@ -959,7 +959,7 @@ namespace VideoOS.Platform.SDK
                     _onImageReceivedActive = false;
                     _imageViewer.SetOnImageReceivedEventStatus(0);
                 }
-                if (_myMode == VideoOS.Platform.Mode.Browse && !_hidden)
+                if (_myMode == VideoOS.Platform.Mode.ClientPlayback && !_hidden)
                 {
                     if (_playbackController.PlaybackMode == SDKPlaybackController.PlaybackModeType.Stop)
                     {
@@ -977,7 +977,7 @@ namespace VideoOS.Platform.SDK
         {
             if (_selected || _isStandalone)
             {
-                if (_myMode == VideoOS.Platform.Mode.Browse)
+                if (_myMode == VideoOS.Platform.Mode.ClientPlayback)
                     ImageViewerBegin();
             }
         }
@@ -986,7 +986,7 @@ namespace VideoOS.Platform.SDK
         {
             if (_selected || _isStandalone)
             {
-                if (_myMode == VideoOS.Platform.Mode.Browse)
+                if (_myMode == VideoOS.Platform.Mode.ClientPlayback)
                     ImageViewerEnd();
             }
         }
@@ -995,7 +995,7 @@ namespace VideoOS.Platform.SDK
         {
             if (_selected || _isStandalone)
             {
-                if (_myMode == VideoOS.Platform.Mode.Browse)
+                if (_myMode == VideoOS.Platform.Mode.ClientPlayback)
                     ImageViewerNext();
             }
         }
@@ -1004,7 +1004,7 @@ namespace VideoOS.Platform.SDK
         {
             if (_selected || _isStandalone)
             {
-                if (_myMode == VideoOS.Platform.Mode.Browse)
+                if (_myMode == VideoOS.Platform.Mode.ClientPlayback)
                     ImageViewerPrevious();
             }
         }
@@ -1013,7 +1013,7 @@ namespace VideoOS.Platform.SDK
         {
             if (_selected || _isStandalone)
             {
-                if (_myMode == VideoOS.Platform.Mode.Browse)
+                if (_myMode == VideoOS.Platform.Mode.ClientPlayback)
                     ImageViewerNextSequence();
             }
         }
@@ -1022,7 +1022,7 @@ namespace VideoOS.Platform.SDK
         {
             if (_selected || _isStandalone)
             {
-                if (_myMode == VideoOS.Platform.Mode.Browse)
+                if (_myMode == VideoOS.Platform.Mode.ClientPlayback)
                     ImageViewerPreviousSequence();
             }
         }
@@ -1091,7 +1091,7 @@ namespace VideoOS.Platform.SDK
             // modes.
             if (UseDigitalZoom)
             {
-                if (_myMode == VideoOS.Platform.Mode.Setup)
+                if (_myMode == VideoOS.Platform.Mode.ClientSetup)
                 {
                     return; // Only allow ptz commands in Live/Playback modes
                 }
@@ -1113,7 +1113,7 @@ namespace VideoOS.Platform.SDK
                 if (capability == null || !capability.Relative)    // The camera does not support relative zoom so skip middle click feature
                     return;
 
-                if (_myMode != VideoOS.Platform.Mode.Live)   // Only allow ptz commands in Live mode
+                if (_myMode != VideoOS.Platform.Mode.ClientLive)   // Only allow ptz commands in Live mode
                     return;
 
                 PTZMoveAbsoluteCommandData data = new PTZMoveAbsoluteCommandData();
@@ -1147,13 +1147,13 @@ namespace VideoOS.Platform.SDK
             //2. Type of playback - live or recorded
             switch (_myMode)
             {
-                case VideoOS.Platform.Mode.Live:
+                case VideoOS.Platform.Mode.ClientLive:
                     StartLive();
                     break;
-                case VideoOS.Platform.Mode.Browse:
+                case VideoOS.Platform.Mode.ClientPlayback:
                     StartBrowse();
                     break;
-                case VideoOS.Platform.Mode.Setup:
+                case VideoOS.Platform.Mode.ClientSetup:
                     StartSetup();
                     break;
             }
@@ -1166,7 +1166,7 @@ namespace VideoOS.Platform.SDK
         {
             if (IsSelectedOrInAsyncBrowse)
             {
-                if (_myMode == VideoOS.Platform.Mode.Browse)
+                if (_myMode == VideoOS.Platform.Mode.ClientPlayback)
                 {
                     DateTime t = TimeConverter.FromString(e.bstrImageMilliseconds);
                     _onImageReceivedTime = t;
@@ -1921,7 +1921,7 @@ namespace VideoOS.Platform.SDK
                 // changing of the aspect ratio is ignored when the item is not selected
                 if (UseDigitalZoom || _cameraDevice.PanoramicLens.PanoramicLensEnabled)
                 {
-                    if (_myMode == VideoOS.Platform.Mode.Setup)
+                    if (_myMode == VideoOS.Platform.Mode.ClientSetup)
                     {
                         return; // Only allow ptz commands in Live/Playback modes
                     }
@@ -1946,7 +1946,7 @@ namespace VideoOS.Platform.SDK
                     if (capability == null || !capability.Relative)    // The camera does not support relative zoom so skip mouse wheel feature
                         return;
 
-                    if (_myMode != VideoOS.Platform.Mode.Live)   // Only allow ptz commands in Live mode
+                    if (_myMode != VideoOS.Platform.Mode.ClientLive)   // Only allow ptz commands in Live mode
                         return;
 
                     string direction = null;
@@ -2517,7 +2517,7 @@ namespace VideoOS.Platform.SDK
                 // Mouse PTZ is allowed for a selected item using local zoom outside Setup mode, or
                 // for any item with manual PTZ rights in Live mode. The && binds before ||, so the
                 // second part does not require selection.
-                if (_selected && ((UseDigitalZoom || _cameraDevice.PanoramicLens.PanoramicLensEnabled) && _myMode != VideoOS.Platform.Mode.Setup) || (_cameraDevice.CameraAccess.PtzSecurity.ManualControl && _myMode == VideoOS.Platform.Mode.Live))
+                if (_selected && ((UseDigitalZoom || _cameraDevice.PanoramicLens.PanoramicLensEnabled) && _myMode != VideoOS.Platform.Mode.ClientSetup) || (_cameraDevice.CameraAccess.PtzSecurity.ManualControl && _myMode == VideoOS.Platform.Mode.ClientLive))
                 {
                     _imageViewer.SetAllowMouseControlledPtzStatus(1);
                 }
@@ -2528,7 +2528,7 @@ namespace VideoOS.Platform.SDK
             }
 
             //digital zoom
-            if (UseDigitalZoom && _myMode != VideoOS.Platform.Mode.Setup)
+            if (UseDigitalZoom && _myMode != VideoOS.Platform.Mode.ClientSetup)
             {
                 _imageViewer.SetDigitalZoomEnabledStatus(1);
 
@@ -2550,7 +2550,7 @@ namespace VideoOS.Platform.SDK
             }
 
             // Image smoothing and image quality
-            if (UseDigitalZoom && _myMode != VideoOS.Platform.Mode.Setup)
+            if (UseDigitalZoom && _myMode != VideoOS.Platform.Mode.ClientSetup)
             {
                 _imageViewer.SetImageSmoothingStatus(1);
             }
@@ -2638,7 +2638,7 @@ namespace VideoOS.Platform.SDK
             bool show = false;
 
             //Do not show the info image in setup mode
-            if (_cameraDevice != null && UseDigitalZoom && _myMode != VideoOS.Platform.Mode.Setup)
+            if (_cameraDevice != null && UseDigitalZoom && _myMode != VideoOS.Platform.Mode.ClientSetup)
             {
                 SDKDigitalZoomController.DigitalZoomRectangle digitalZoomRectangle = _digitalZoomController.GetCurrentDigitalZoomRectangle(_viewItem);
                 if (digitalZoomRectangle != null)

@@ -23,10 +23,10 @@ namespace VideoOS.Platform.SDK.UI
         private FQID _fqid;
         private bool _mute;
         private double _volume = 1.0;
-        private Mode _audioPlayerMode = Mode.Setup;
+        private Mode _audioPlayerMode = Mode.ClientSetup;
         private PlaybackControllerBase _playbackController;
         private AudioPlayer _audioPlayerControl;
-        private Mode _myMode = Mode.Setup;
+        private Mode _myMode = Mode.ClientSetup;
         private object _regObj1;
         private object _regObj2;
 
@@ -190,7 +190,7 @@ namespace VideoOS.Platform.SDK.UI
                 DeviceConnectionState = ConnectStates.Disconnected;
                 // The mode is reset so that StartLive and StartBrowse will act again after the
                 // next successful connection.
-                _audioPlayerMode = Mode.Setup;
+                _audioPlayerMode = Mode.ClientSetup;
                 _audioPlayerControl.Disconnect();
             }
         }
@@ -281,12 +281,12 @@ namespace VideoOS.Platform.SDK.UI
             // Live audio is stopped first. UpdatePlaybackState then decides from the controller's
             // state whether browse playback really starts, so the player may end up in Setup
             // instead of Browse.
-            if (HasSelectedDevice && DeviceConnectionState == ConnectStates.Connected && _audioPlayerMode != Mode.Browse)
+            if (HasSelectedDevice && DeviceConnectionState == ConnectStates.Connected && _audioPlayerMode != Mode.ClientPlayback)
             {
-                if (_audioPlayerMode == Mode.Live)
+                if (_audioPlayerMode == Mode.ClientLive)
                 {
                     _audioPlayerControl.StopLive();
-                    _audioPlayerMode = Mode.Setup;
+                    _audioPlayerMode = Mode.ClientSetup;
                 }
                 UpdatePlaybackState();
             }
@@ -297,15 +297,15 @@ namespace VideoOS.Platform.SDK.UI
         /// </summary>
         public override void StartLive()
         {
-            if (HasSelectedDevice && DeviceConnectionState == ConnectStates.Connected && _audioPlayerMode != Mode.Live)
+            if (HasSelectedDevice && DeviceConnectionState == ConnectStates.Connected && _audioPlayerMode != Mode.ClientLive)
             {
                 // Browse playback must be stopped before live starts, because the player has only
                 // one active stream.
-                if (_audioPlayerMode == Mode.Browse)
+                if (_audioPlayerMode == Mode.ClientPlayback)
                 {
                     _audioPlayerControl.StopPlayback();
                 }
-                _audioPlayerMode = Mode.Live;
+                _audioPlayerMode = Mode.ClientLive;
                 _audioPlayerControl.StartLive();
             }
         }
@@ -319,14 +319,14 @@ namespace VideoOS.Platform.SDK.UI
         {
             if (HasSelectedDevice && DeviceConnectionState == ConnectStates.Connected)
             {
-                if (_audioPlayerMode == Mode.Live)
+                if (_audioPlayerMode == Mode.ClientLive)
                 {
-                    _audioPlayerMode = Mode.Setup;
+                    _audioPlayerMode = Mode.ClientSetup;
                     _audioPlayerControl.StopLive();
                 }
-                if (_audioPlayerMode == Mode.Browse)
+                if (_audioPlayerMode == Mode.ClientPlayback)
                 {
-                    _audioPlayerMode = Mode.Setup;
+                    _audioPlayerMode = Mode.ClientSetup;
                     _audioPlayerControl.StopPlayback();
                 }
 
@@ -540,13 +540,13 @@ namespace VideoOS.Platform.SDK.UI
             }
             switch (applicationMode)
             {
-                case Mode.Live:
+                case Mode.ClientLive:
                     StartLive();
                     break;
-                case Mode.Browse:
+                case Mode.ClientPlayback:
                     StartBrowse();
                     break;
-                case Mode.Setup:
+                case Mode.ClientSetup:
                     StartSetup();
                     break;
                 default:
@@ -588,7 +588,7 @@ namespace VideoOS.Platform.SDK.UI
         private void PlaybackController_browseTimeChangedEvent(object sender, PlaybackController.TimeEventArgs e)
         {
             // Time changes matter only while browse audio is actually playing.
-            if (HasSelectedDevice && _audioPlayerMode == Mode.Browse)
+            if (HasSelectedDevice && _audioPlayerMode == Mode.ClientPlayback)
             {
                 ResyncPlayback(e.Time);
             }
@@ -622,7 +622,7 @@ namespace VideoOS.Platform.SDK.UI
             // Audio playback runs only in Browse mode while the controller is Playing at exactly
             // 1.0 speed. Any other speed, a pause, or another mode stops the audio and drops the
             // player to Setup.
-            if (HasSelectedDevice && _myMode == Mode.Browse && _playbackController.PlaybackMode == PlaybackController.PlaybackModeType.Playing &&
+            if (HasSelectedDevice && _myMode == Mode.ClientPlayback && _playbackController.PlaybackMode == PlaybackController.PlaybackModeType.Playing &&
                 _playbackController.PlaybackSpeed == 1.0)
             {
                 startPlayback = true;
@@ -634,13 +634,13 @@ namespace VideoOS.Platform.SDK.UI
                 // player is not connected, the mode is left unchanged.
                 if (StartPlayback(_playbackController.BrowseTime))
                 {
-                    _audioPlayerMode = Mode.Browse;
+                    _audioPlayerMode = Mode.ClientPlayback;
                 }
             }
             else
             {
                 StopPlayback();
-                _audioPlayerMode = Mode.Setup;
+                _audioPlayerMode = Mode.ClientSetup;
             }
         }
 
