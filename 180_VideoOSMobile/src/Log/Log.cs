@@ -128,6 +128,8 @@ namespace VideoOS.Mobile.Log
 			Origin = origin;
 		}
 
+		public VideoOS.Mobile.Portable.Log.LogContent LogLevel => (VideoOS.Mobile.Portable.Log.LogContent)Enum.Parse(typeof(VideoOS.Mobile.Portable.Log.LogContent), LogType.ToString());
+
 		public string GetLogEntry()
 		{
 			return $"{Log.Logger.LogDateTime(DateTime)} {LogType.ToString().PadRight(8)} {Origin.PadRight(20)} {Text}";

@@ -157,7 +157,7 @@ namespace VideoOS.Mobile.LoginThread
         /// <summary>
         /// Get an item with a defined id and one of the standard kinds, first try camera, speaker, microphone and metadata
         /// </summary>
-        public static Item GetItem(this Configuration config, Guid itemId, List<Guid> kindOptions = null)
+        public static Item GetItem(this VideoOS.Platform.Configuration config, Guid itemId, List<Guid> kindOptions = null)
         {
             if (kindOptions == null)
             {

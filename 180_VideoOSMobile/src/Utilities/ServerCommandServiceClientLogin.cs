@@ -14,7 +14,7 @@ namespace VideoOS.Mobile.Utilities
                 base(binding, remoteAddress) {
         }
     
-        public VideoOS.Common.Proxy.Server.WCF.LoginInfo Login(System.Guid instanceId, string currentToken) {
+        public VideoOS.WebService.Common.ServerCommandService.LoginInfo Login(System.Guid instanceId, string currentToken) {
             return base.Channel.Login(instanceId, currentToken);
         }
     }
