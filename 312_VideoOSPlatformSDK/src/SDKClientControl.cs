@@ -58,7 +58,7 @@ namespace VideoOS.Platform.SDK
 		{
             // A null FQID is passed for the playback controller. Each viewer gets its own new
             // digital zoom controller.
-            return new PlatformImageViewerControl(GetPlaybackController(null), new SDKDigitalZoomController());
+            return new PlatformImageViewerControl(GetPlaybackController((FQID)null), new SDKDigitalZoomController());
         }
 
         public override ImageViewerControl GenerateImageViewerControl(WindowInformation windowInformation)
@@ -77,7 +77,7 @@ namespace VideoOS.Platform.SDK
         public override AudioPlayerControl GenerateAudioPlayerControl()
 		{
             // Zero size so the audio control takes no layout space.
-            return new SDKAudioControl(GetPlaybackController(null)) { Size = new System.Drawing.Size(0, 0) };
+            return new SDKAudioControl(GetPlaybackController((FQID)null)) { Size = new System.Drawing.Size(0, 0) };
 		}
 
         public override IAudioRecorder GeneratePcAudioRecorder()

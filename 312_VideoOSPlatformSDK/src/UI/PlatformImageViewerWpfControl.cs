@@ -120,7 +120,7 @@ namespace VideoOS.Platform.SDK.UI
         {
             // A null FQID gives the default shared playback controller until
             // PlaybackControllerFQID is set.
-            _playbackController = ClientControl.Instance.GetPlaybackController(null) as PlaybackControllerBase;
+            _playbackController = ClientControl.Instance.GetPlaybackController((FQID)null) as PlaybackControllerBase;
             _digitalZoomController = new SDKDigitalZoomController();
 
             InitializeComponent();

@@ -18,6 +18,9 @@ using Environment = VideoOS.Platform.SDK.Environment;
 
 namespace VideoOS.Platform.SDK.UI.LoginDialog
 {
+    // The SDK UI's own texts; the SDK's namespace VideoOS.Platform.SDK.Resources would hide them.
+    using Resources = VideoOS.Platform.SDK.UI.Properties.Resources;
+
     /// <summary>
     /// Login dialog  that usually is shown when a user logs on to a Video OS system.
     /// Add a call to this dialog in the initialization of the DRARIVEL plugin if users of the plugin need to access the management server 

@@ -11,6 +11,9 @@ using VideoOS.Platform.SDK.UI.Properties;
 
 namespace VideoOS.Platform.SDK.UI.LoginDialog
 {
+    // The SDK UI's own texts; the SDK's namespace VideoOS.Platform.SDK.Resources would hide them.
+    using Resources = VideoOS.Platform.SDK.UI.Properties.Resources;
+
     internal partial class LoginControl : UserControl
     {
         private UIConnectionInfo _uiConnectionInfo;
