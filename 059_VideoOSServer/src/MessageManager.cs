@@ -92,6 +92,12 @@ namespace VideoOS.Server
         #endregion
 
         /// <summary>
+        /// A hardware scan, whose progress responses go to the callback until its last one.
+        /// </summary>
+        public void SendCommand(Guid serviceId, HardwareScanCommand command, IMessageManagerCallback messageManagerCallback, TimeSpan timeout, ICallContextInfo callContextInfo)
+            => Send(serviceId, command, messageManagerCallback, timeout, sender => sender.SendHardwareScanCommand(command, callContextInfo));
+
+        /// <summary>
         /// The waiting command that the token names, or null.
         /// </summary>
         public CommandBase GetCommand(Guid token)

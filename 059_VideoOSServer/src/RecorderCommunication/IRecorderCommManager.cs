@@ -16,6 +16,8 @@ namespace VideoOS.Server.RecorderCommunication
         void TriggerCustomEventAsync(TriggerEvent triggerEvent, ICallContextInfo callContextInfo, bool isUsedInRule);
         void TriggerCustomEventAsync(Guid serviceId, TriggerEvent triggerEvent, ICallContextInfo callContextInfo, bool isUsedInRule);
         void TriggerEventAsGlobalAsync(Guid recorderId, Guid recorderSourceId, TriggerEvent triggerEvent, ICallContextInfo callContextInfo, bool isUserDefinedEvent);
+        void ExecuteRuleActionsAsync(Guid recorderId, RuleActionExecutionRequest[] ruleActionRequests, DateTime senderTimeUtc, ICallContextInfo callContextInfo);
+        void HardwareCancelScanAsync(Guid serviceId, Guid scanSessionId, ICallContextInfo callContextInfo);
         void UpdateSystemConfigurationAsync(Guid serviceId, SystemConfigurationDto systemConfiguration, ICallContextInfo callContextInfo);
         void ReplaceHardwareUpdateSystemConfigurationAsync(Guid serviceId, SystemConfigurationDto systemConfiguration, ICallContextInfo callContextInfo);
         void UpdateSecurityConfigurationAsync(Guid serviceId, SecurityConfigurationDto securityConfiguration, ICallContextInfo callContextInfo);

@@ -302,6 +302,29 @@ namespace VideoOS.Server.RecorderCommunication
             }
         }
 
+        /// <summary>
+        /// The rule actions go to the attached and connected services of the recorder; a recorder
+        /// without one is not found.
+        /// </summary>
+        public void ExecuteRuleActionsAsync(Guid recorderId, RuleActionExecutionRequest[] ruleActionRequests, DateTime senderTimeUtc, ICallContextInfo callContextInfo)
+        {
+            IRecorderEntry[] entries = _attachedRecorders.GetServices(recorderId).Where(IsAttachedAndConnected).ToArray();
+            if (entries.Length == 0)
+            {
+                throw new RecorderNotFoundException(string.Format(System.Globalization.CultureInfo.InvariantCulture, "No connected recorder service of the recorder {0}.", recorderId));
+            }
+            foreach (IRecorderEntry entry in entries)
+            {
+                entry.Sender.ExecuteRuleActionsAsync(recorderId, ruleActionRequests, senderTimeUtc, callContextInfo);
+            }
+        }
+
+        public void HardwareCancelScanAsync(Guid serviceId, Guid scanSessionId, ICallContextInfo callContextInfo)
+        {
+            IRecorderEntry entry = _attachedRecorders.GetRecorderEntry(serviceId);
+            entry.Sender.HardwareCancelScanAsync(entry.RecorderId, scanSessionId, callContextInfo);
+        }
+
         public void UpdateSystemConfigurationAsync(Guid serviceId, SystemConfigurationDto systemConfiguration, ICallContextInfo callContextInfo)
         {
             _attachedRecorders.GetRecorderEntry(serviceId).Sender.UpdateSystemConfigurationAsync(systemConfiguration, callContextInfo);
