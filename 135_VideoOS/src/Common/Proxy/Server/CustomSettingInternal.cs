@@ -8,7 +8,7 @@ namespace VideoOS.Common.Proxy.Server
 	/// internal object - do not reference
 	/// </summary>
 	[Serializable]
-	public class CustomSettingInternalData
+	public class CustomSettingInternalData : VideoOS.Shared.ServerAPI.WCF.Interface.ICustomSettingData
 	{
         /// <summary>
         /// Version number carried beside the custom setting XML.
@@ -32,13 +32,29 @@ namespace VideoOS.Common.Proxy.Server
 			get { return _customSettingDataXml; }
 			set { _customSettingDataXml = value; }
 		}
+
+		/// <summary>
+		/// The XML text read as a document; null when there is none.
+		/// </summary>
+		System.Xml.XmlNode VideoOS.Shared.ServerAPI.WCF.Interface.ICustomSettingData.CustomSettingDataXml
+		{
+			get
+			{
+				if (string.IsNullOrEmpty(_customSettingDataXml))
+					return null;
+				System.Xml.XmlDocument document = new System.Xml.XmlDocument();
+				document.XmlResolver = null;
+				document.LoadXml(_customSettingDataXml);
+				return document;
+			}
+		}
 	}
 	
 	/// <summary>
 	/// internal object - do not reference
 	/// </summary>
 	[Serializable]
-	public class CustomSettingInternal
+	public class CustomSettingInternal : VideoOS.Shared.ServerAPI.WCF.Interface.ICustomSetting
 	{
 		/// <summary>
 		/// Pairs the setting's info with its data; either part may be null until set.
@@ -61,6 +77,16 @@ namespace VideoOS.Common.Proxy.Server
 		{
 			get { return _customSettingData; }
             set { _customSettingData = value; }
+		}
+
+		VideoOS.Shared.ServerAPI.WCF.Interface.ICustomSettingInfo VideoOS.Shared.ServerAPI.WCF.Interface.ICustomSetting.CustomSettingInfo
+		{
+			get { return _customSettingInfo; }
+		}
+
+		VideoOS.Shared.ServerAPI.WCF.Interface.ICustomSettingData VideoOS.Shared.ServerAPI.WCF.Interface.ICustomSetting.CustomSettingData
+		{
+			get { return _customSettingData; }
 		}
 	}
 }

@@ -352,7 +352,7 @@ namespace VideoOS.Shared.ServerAPI.WCF
             // they cast. Only the XML and the version are copied.
             ICustomSettingData result = new CustomSettingInternalData
             {
-                CustomSettingDataXml = customSetting.CustomSettingDataXml,
+                CustomSettingDataXml = customSetting.CustomSettingDataXml?.OuterXml,
                 DataVersion = customSetting.DataVersion
             };
             return result;
