@@ -2,7 +2,6 @@ using System;
 using System.Globalization;
 using System.Windows.Data;
 using VideoOS.Administration.WpfControls.Wizards.Common.View;
-using VideoOS.Administration.WpfControls.Wizards.Common.ViewModel;
 
 namespace VideoOS.Administration.WpfControls.Wizards
 {

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using VideoOS.Administration.WpfControls.Wizards.Common.ViewModel;
 
 
 namespace VideoOS.Administration.WpfControls.Wizards

@@ -1,5 +1,4 @@
 using System;
-using VideoOS.Administration.WpfControls.Wizards.Common.ViewModel;
 using System.Windows.Controls;
 
 namespace VideoOS.Administration.WpfControls.Wizards
