@@ -18,5 +18,10 @@ namespace VideoOS.Platform
         BT709,
         JPEG,
         BT709FullRange,
+        // The plane details of the toolkit's images that the SDK's playback bitmap reports.
+        ALPHA_CHANNEL,
+        PRIMARY,
+        SECONDARY,
+        LEFT,
     }
 }

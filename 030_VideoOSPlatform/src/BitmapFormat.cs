@@ -37,5 +37,16 @@ namespace VideoOS.Platform
         X_RGB,
         YUY2,
         RGB16,
+        // The picture formats of the toolkit's images that the SDK's playback bitmap reports.
+        YUV_420,
+        BYTE,
+        ALPHA_CHANNEL,
+        R_8G_8B,
+        R_10G_10B_10,
+        R_12G_12B_12,
+        YUV_422,
+        YUV_440,
+        YUV_444,
+        YUV_411,
     }
 }

@@ -367,6 +367,15 @@ namespace VideoOS.Platform
         }
 
         /// <summary>
+        /// The id of the device whose media a device of a recorder on this server shows. A device
+        /// is its own source unless the configuration names another, and none does here.
+        /// </summary>
+        public string GetSourceId(Guid recorderId, Guid deviceId)
+        {
+            return deviceId.ToString();
+        }
+
+        /// <summary>
         /// Write as string
         /// </summary>
         /// <returns></returns>

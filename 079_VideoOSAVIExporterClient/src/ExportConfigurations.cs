@@ -129,14 +129,14 @@ namespace VideoOS.AVIExporterClient
     public class VideoExportConfiguration
     {
         public CameraConfiguration Camera;
-        public DateTime StartTime;
+        public DateTime BeginTime;
         public DateTime EndTime;
         public string OverlayText;
 
-        public VideoExportConfiguration(CameraConfiguration camera, DateTime startTime, DateTime endTime, string overlayText)
+        public VideoExportConfiguration(CameraConfiguration camera, DateTime beginTime, DateTime endTime, string overlayText)
         {
             Camera = camera;
-            StartTime = startTime;
+            BeginTime = beginTime;
             EndTime = endTime;
             OverlayText = overlayText;
         }

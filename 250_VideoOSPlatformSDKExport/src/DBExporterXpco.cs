@@ -492,6 +492,11 @@ namespace VideoOS.Platform.SDK.Export
             }
         }
 
+        private static IStreamDevice GetStreamDevice(Item item)
+        {
+            return SDKInternalCommandService.GetStreamDevice(item.FQID);
+        }
+
         private static IEnumerable<Guid> GetTracks(IStreamDevice device)
         {
             var tracks = device.Tracks;

@@ -30,6 +30,7 @@ using System.Xml;
 using System.Globalization;
 using Exception=System.Exception;
 using VideoOS.Platform.SDK.Proxy;
+using MediaCommonUtility = VideoOS.Platform.Common.Util.MediaCommonUtility;
 
 namespace VideoOS.Platform.SDK.Export
 {
@@ -38,7 +39,7 @@ namespace VideoOS.Platform.SDK.Export
 	/// <summary>
 	/// Handles command service calls from VideoOS.Platform.
 	/// </summary>
-    internal class SDKInternalCommandService : InternalCommandServiceCommon
+    internal partial class SDKInternalCommandService : InternalCommandServiceCommon
     {
         /// <summary>
         /// The toolkit factory is created lazily and then shared by every session of this service.
@@ -1657,19 +1658,19 @@ namespace VideoOS.Platform.SDK.Export
                         // without algorithm or strength attributes.
                         switch (encryptionStrength)
                         {
-                            case EncryptionStrength.LowDES56Bit:
+                            case EncryptionStrength.DES56:
                                 xw.WriteAttributeString("algorithm", "DES");
                                 xw.WriteAttributeString("strength", "56");
                                 break;
-                            case EncryptionStrength.LowAES128Bit:
+                            case EncryptionStrength.AES128:
                                 xw.WriteAttributeString("algorithm", "AES");
                                 xw.WriteAttributeString("strength", "128");
                                 break;
-                            case EncryptionStrength.MediumAES192Bit:
+                            case EncryptionStrength.AES192:
                                 xw.WriteAttributeString("algorithm", "AES");
                                 xw.WriteAttributeString("strength", "192");
                                 break;
-                            case EncryptionStrength.StrongAES256Bit:
+                            case EncryptionStrength.AES256:
                                 xw.WriteAttributeString("algorithm", "AES");
                                 xw.WriteAttributeString("strength", "256");
                                 break;

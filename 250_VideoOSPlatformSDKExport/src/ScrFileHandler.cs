@@ -12,7 +12,7 @@ namespace VideoOS.Platform.SDK.Export
     /// Keeps the offline Project.scp file that lists exported sources per kind and camera-to-device
     /// mappings.
     /// </summary>
-    internal class ScrFileHandler
+    internal partial class ScrFileHandler
     {
         private XmlDocument doc;
         private string _filePath;

@@ -115,3 +115,23 @@ namespace VideoOS.DBExporterClient
         }
     }
 }
+
+namespace VideoOS.DBExporterClient
+{
+    /// <summary>
+    /// Sets up and shuts down the native exporter's runtime; there is none to set up, so both
+    /// report success (0).
+    /// </summary>
+    public class ManagedWrapper
+    {
+        public static int minitialize()
+        {
+            return 0;
+        }
+
+        public static int mterminate()
+        {
+            return 0;
+        }
+    }
+}
