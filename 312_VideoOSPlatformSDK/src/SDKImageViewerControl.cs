@@ -1406,7 +1406,7 @@ namespace VideoOS.Platform.SDK
                 if (UseDigitalZoom)
                 {
                     SDKDigitalZoomController.DigitalZoomRectangle curRectangle = ImageViewerGetDigitalZoomRectangle();
-                    SDKDigitalZoomController.DigitalZoomRectangle newRectangle = _digitalZoomController.GetCurrentDigitalZoomRectangle(_viewItem);
+                    SDKDigitalZoomController.DigitalZoomRectangle newRectangle = SDKDigitalZoomController.GetCurrentDigitalZoomRectangle(_viewItem);
                     // A missing rectangle counts as zoomed fully out.
                     if (newRectangle == null || newRectangle.ZoomedAllOut)
                     {
@@ -2028,7 +2028,7 @@ namespace VideoOS.Platform.SDK
             {
                 _playbackController.browseTimeChangedEvent += new SDKPlaybackController.BrowseTimeChangedEventHandler(PlaybackController_browseTimeChangedEvent);
                 _playbackController.PlaybackSpeedChangedEvent += new EventHandler<SDKPlaybackController.PlaybackSpeedEventArgs>(PlaybackController_PlaybackSpeedChangedEvent);
-                _playbackController.PlaybackModeChangedEvent += new SDKPlaybackController.PlaybackModeChangedEventHandler(PlaybackController_PlaybackModeChangedEvent);
+                _playbackController.PlaybackModeChangedEvent += new EventHandler<SDKPlaybackController.PlaybackModeEventArgs>(PlaybackController_PlaybackModeChangedEvent);
                 _playbackController.BrowseGotoEvent += new SDKPlaybackController.BrowseGotoChangedEventHandler(PlaybackController_BrowseGotoChangedEvent);
                 _playbackController.BrowseBeginEvent += new EventHandler(PlaybackController_BrowseBeginEvent);
                 _playbackController.BrowseEndEvent += new EventHandler(PlaybackController_BrowseEndEvent);
@@ -2071,7 +2071,7 @@ namespace VideoOS.Platform.SDK
                 // Playback controller events
                 _playbackController.browseTimeChangedEvent -= new SDKPlaybackController.BrowseTimeChangedEventHandler(PlaybackController_browseTimeChangedEvent);
                 _playbackController.PlaybackSpeedChangedEvent -= new EventHandler<SDKPlaybackController.PlaybackSpeedEventArgs>(PlaybackController_PlaybackSpeedChangedEvent);
-                _playbackController.PlaybackModeChangedEvent -= new SDKPlaybackController.PlaybackModeChangedEventHandler(PlaybackController_PlaybackModeChangedEvent);
+                _playbackController.PlaybackModeChangedEvent -= new EventHandler<SDKPlaybackController.PlaybackModeEventArgs>(PlaybackController_PlaybackModeChangedEvent);
                 _playbackController.BrowseGotoEvent -= new SDKPlaybackController.BrowseGotoChangedEventHandler(PlaybackController_BrowseGotoChangedEvent);
 
                 _playbackController.BrowseBeginEvent -= new EventHandler(PlaybackController_BrowseBeginEvent);
@@ -2532,7 +2532,7 @@ namespace VideoOS.Platform.SDK
             {
                 _imageViewer.SetDigitalZoomEnabledStatus(1);
 
-                SDKDigitalZoomController.DigitalZoomRectangle digitalZoomRectangle = _digitalZoomController.GetCurrentDigitalZoomRectangle(_viewItem);
+                SDKDigitalZoomController.DigitalZoomRectangle digitalZoomRectangle = SDKDigitalZoomController.GetCurrentDigitalZoomRectangle(_viewItem);
                 if (digitalZoomRectangle != null)
                 {
                     SDKDigitalZoomController.DigitalZoomRectangle viewerDigitalZoomRectangle = ImageViewerGetDigitalZoomRectangle(); // Currently not used
@@ -2640,7 +2640,7 @@ namespace VideoOS.Platform.SDK
             //Do not show the info image in setup mode
             if (_cameraDevice != null && UseDigitalZoom && _myMode != VideoOS.Platform.Mode.ClientSetup)
             {
-                SDKDigitalZoomController.DigitalZoomRectangle digitalZoomRectangle = _digitalZoomController.GetCurrentDigitalZoomRectangle(_viewItem);
+                SDKDigitalZoomController.DigitalZoomRectangle digitalZoomRectangle = SDKDigitalZoomController.GetCurrentDigitalZoomRectangle(_viewItem);
                 if (digitalZoomRectangle != null)
                 {
                     if (!digitalZoomRectangle.ZoomedAllOut)

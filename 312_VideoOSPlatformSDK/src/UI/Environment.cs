@@ -33,7 +33,7 @@ namespace VideoOS.Platform.SDK.UI
             {
                 var telemetryKeyProvider = new TelemetryKeyProvider();
                 var telemetryEnabler = new DRARIVELTelemetryEnabler();
-                var telemetryManager = new TelemetryManager(new Platform.SDK.Telemetry.SDKTelemetryLogger(EnvironmentManager.Instance.DebugTelemetryLoggingEnabled), telemetryKeyProvider, telemetryEnabler);
+                var telemetryManager = new TelemetryManager(new VideoOS.Platform.SDK.Telemetry.SDKTelemetryLogger(EnvironmentManager.Instance.DebugTelemetryLoggingEnabled), telemetryKeyProvider, telemetryEnabler);
                 // The shared ClientControl instance is replaced before Init, so later SDK calls go
                 // through this SDK client and its telemetry manager.
                 VideoOS.Platform.ClientControl.Instance = new SDKClientControl("SDK", telemetryManager);

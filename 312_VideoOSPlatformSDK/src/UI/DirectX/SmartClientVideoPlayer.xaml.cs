@@ -24,7 +24,7 @@ namespace VideoOS.Platform.SDK.UI.DirectX
         /// </summary>
         static SmartClientVideoPlayer()
         {
-            VideoPlayer.Logger = Telemetry.ProcessLoggerFactoryInstance.CreateLogger("Client");
+            VideoPlayer.Logger = VideoOS.Common.Telemetry.Telemetry.ProcessLoggerFactoryInstance.CreateLogger("Client");
         }
 
 

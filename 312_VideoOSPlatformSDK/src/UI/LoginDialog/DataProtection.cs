@@ -7,6 +7,9 @@ using VideoOS.Platform.Login;
 
 namespace VideoOS.Platform.SDK.UI.LoginDialog
 {
+    // The platform's login helpers; the SDK's namespace VideoOS.Platform.SDK.Util would hide them.
+    using Util = VideoOS.Platform.Login.Util;
+
     internal static class DataProtection
     {
         internal static string Protect(SecureString data)
