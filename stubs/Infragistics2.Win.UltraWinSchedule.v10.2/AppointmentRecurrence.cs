@@ -1,66 +1,97 @@
-// Stand-in for Infragistics UltraWinSchedule: the recurrence of an appointment as the calendar XML
-// gives it, and the occurrences that it makes.
+// Stand-in for Infragistics UltraWinSchedule: the recurrence of an appointment, and the
+// occurrences that it makes.
 using System;
 using System.Collections.Generic;
-using System.Xml;
 
 namespace Infragistics.Win.UltraWinSchedule
 {
-    internal class AppointmentRecurrence
+    public class AppointmentRecurrence
     {
-        private readonly DateTime occurrenceStartTime;
-        private readonly TimeSpan occurrenceDuration;
-        private readonly string frequency;
-        private readonly int interval;
-        private readonly int daysOfWeek;
-        private readonly int dayOfMonth;
-        private readonly int monthOfYear;
-        private readonly string occurrenceOfDayInMonth;
-        private readonly bool calculated;
-        private readonly string rangeLimit;
-        private readonly int maxOccurrences;
-        private readonly DateTime rangeEndDate;
-
-        internal AppointmentRecurrence(XmlElement element)
+        public AppointmentRecurrence()
         {
-            occurrenceStartTime = UltraCalendarInfo.ReadDate(element["OccurrenceStartTime"]);
-            occurrenceDuration = XmlConvert.ToTimeSpan(element["OccurrenceDuration"].InnerText);
-            frequency = element["PatternFrequency"].InnerText;
-            interval = XmlConvert.ToInt32(element["PatternInterval"].InnerText);
-            daysOfWeek = ParseDaysOfWeek(element["PatternDaysOfWeek"].InnerText);
-            dayOfMonth = XmlConvert.ToInt32(element["PatternDayOfMonth"].InnerText);
-            monthOfYear = XmlConvert.ToInt32(element["PatternMonthOfYear"].InnerText);
-            occurrenceOfDayInMonth = element["PatternOccurrenceOfDayInMonth"].InnerText;
-            calculated = element["PatternType"].InnerText == "Calculated";
-            rangeLimit = element["RangeLimit"].InnerText;
-            maxOccurrences = XmlConvert.ToInt32(element["RangeMaxOccurrences"].InnerText);
-            rangeEndDate = UltraCalendarInfo.ReadDate(element["RangeEndDate"]);
+            Id = Guid.NewGuid();
+            PatternInterval = 1;
+            PatternDaysOfWeek = RecurrencePatternDaysOfWeek.All;
+            RangeMaxOccurrences = 10;
+        }
+
+        internal AppointmentRecurrence(Guid id) : this()
+        {
+            Id = id;
+        }
+
+        public Guid Id { get; }
+        public DateTime OccurrenceStartTime { get; set; }
+        public TimeSpan OccurrenceDuration { get; set; }
+        public RecurrencePatternFrequency PatternFrequency { get; set; }
+        public int PatternInterval { get; set; }
+        public RecurrencePatternDaysOfWeek PatternDaysOfWeek { get; set; }
+        public int PatternDayOfMonth { get; set; }
+        public int PatternMonthOfYear { get; set; }
+        public RecurrencePatternOccurrenceOfDayInMonth PatternOccurrenceOfDayInMonth { get; set; }
+        public RecurrencePatternType PatternType { get; set; }
+        public RecurrenceRangeLimit RangeLimit { get; set; }
+        public int RangeMaxOccurrences { get; set; }
+        public DateTime RangeStartDate { get; set; }
+        public DateTime RangeEndDate { get; set; }
+
+        /// <summary>
+        /// Takes the time of the appointment as the time of each occurrence, and its day as the
+        /// day the pattern starts from.
+        /// </summary>
+        public void InitializeFromAppointment(Appointment appointment)
+        {
+            OccurrenceStartTime = appointment.StartDateTime;
+            OccurrenceDuration = appointment.EndDateTime - appointment.StartDateTime;
+            RangeStartDate = appointment.StartDateTime.Date;
+            PatternDayOfMonth = appointment.StartDateTime.Day;
+            PatternMonthOfYear = appointment.StartDateTime.Month;
+        }
+
+        /// <summary>
+        /// Copies the pattern, times and range of another recurrence.
+        /// </summary>
+        public void InitializeFrom(AppointmentRecurrence source, bool copyId)
+        {
+            OccurrenceStartTime = source.OccurrenceStartTime;
+            OccurrenceDuration = source.OccurrenceDuration;
+            PatternFrequency = source.PatternFrequency;
+            PatternInterval = source.PatternInterval;
+            PatternDaysOfWeek = source.PatternDaysOfWeek;
+            PatternDayOfMonth = source.PatternDayOfMonth;
+            PatternMonthOfYear = source.PatternMonthOfYear;
+            PatternOccurrenceOfDayInMonth = source.PatternOccurrenceOfDayInMonth;
+            PatternType = source.PatternType;
+            RangeLimit = source.RangeLimit;
+            RangeMaxOccurrences = source.RangeMaxOccurrences;
+            RangeStartDate = source.RangeStartDate;
+            RangeEndDate = source.RangeEndDate;
         }
 
         /// <summary>
         /// Walks the days from the first occurrence to the end of the range, counting the
         /// occurrences so that a limit by number or by date ends the walk.
         /// </summary>
-        internal IEnumerable<Appointment> GetOccurrences(DateTime rangeStart, DateTime rangeEnd)
+        internal IEnumerable<Appointment> GetOccurrences(DateTime rangeStart, DateTime rangeEnd, Appointment root)
         {
             var result = new List<Appointment>();
             int count = 0;
-            for (var day = occurrenceStartTime.Date; day <= rangeEnd.Date; day = day.AddDays(1))
+            for (var day = OccurrenceStartTime.Date; day <= rangeEnd.Date; day = day.AddDays(1))
             {
                 if (!IsOccurrenceDay(day))
                 {
                     continue;
                 }
                 count++;
-                if ((rangeLimit == "LimitByNumberOfOccurrences" && count > maxOccurrences) || (rangeLimit == "LimitByDate" && day > rangeEndDate.Date))
+                if ((RangeLimit == RecurrenceRangeLimit.EndAfter && count > RangeMaxOccurrences) || (RangeLimit == RecurrenceRangeLimit.EndByDate && day > RangeEndDate.Date))
                 {
                     break;
                 }
-                var start = day + occurrenceStartTime.TimeOfDay;
-                var end = start + occurrenceDuration;
+                var start = day + OccurrenceStartTime.TimeOfDay;
+                var end = start + OccurrenceDuration;
                 if (end >= rangeStart && start <= rangeEnd)
                 {
-                    result.Add(new Appointment(start, end, false));
+                    result.Add(new Appointment(start, end, false) { RecurringAppointmentRoot = root, Subject = root?.Subject });
                 }
             }
             return result;
@@ -68,18 +99,19 @@ namespace Infragistics.Win.UltraWinSchedule
 
         private bool IsOccurrenceDay(DateTime day)
         {
-            var first = occurrenceStartTime.Date;
-            switch (frequency)
+            var first = OccurrenceStartTime.Date;
+            int interval = Math.Max(PatternInterval, 1);
+            switch (PatternFrequency)
             {
-                case "Daily":
+                case RecurrencePatternFrequency.Daily:
                     return (day - first).Days % interval == 0 && HasDay(day);
-                case "Weekly":
+                case RecurrencePatternFrequency.Weekly:
                     // Weeks are counted from the Sunday that starts each week.
                     return (day.AddDays(-(int)day.DayOfWeek) - first.AddDays(-(int)first.DayOfWeek)).Days / 7 % interval == 0 && HasDay(day);
-                case "Monthly":
+                case RecurrencePatternFrequency.Monthly:
                     return ((day.Year - first.Year) * 12 + day.Month - first.Month) % interval == 0 && IsDayOfMonth(day);
                 default:
-                    return day.Month == monthOfYear && IsDayOfMonth(day);
+                    return day.Month == PatternMonthOfYear && IsDayOfMonth(day);
             }
         }
 
@@ -89,15 +121,15 @@ namespace Infragistics.Win.UltraWinSchedule
         /// </summary>
         private bool IsDayOfMonth(DateTime day)
         {
-            if (!calculated)
+            if (PatternType == RecurrencePatternType.ExplicitDayOfMonth)
             {
-                return day.Day == Math.Min(dayOfMonth, DateTime.DaysInMonth(day.Year, day.Month));
+                return day.Day == Math.Min(PatternDayOfMonth, DateTime.DaysInMonth(day.Year, day.Month));
             }
             if (!HasDay(day))
             {
                 return false;
             }
-            if (occurrenceOfDayInMonth == "Last")
+            if (PatternOccurrenceOfDayInMonth == RecurrencePatternOccurrenceOfDayInMonth.Last)
             {
                 for (var later = day.AddDays(1); later.Month == day.Month; later = later.AddDays(1))
                 {
@@ -116,27 +148,12 @@ namespace Infragistics.Win.UltraWinSchedule
                     index++;
                 }
             }
-            return index == Array.IndexOf(new[] { "None", "First", "Second", "Third", "Fourth" }, occurrenceOfDayInMonth);
+            return index == (int)PatternOccurrenceOfDayInMonth;
         }
 
-        /// <summary>
-        /// Bit n of the week days stands for DayOfWeek n: Sunday is 1, Saturday 64.
-        /// </summary>
         private bool HasDay(DateTime day)
         {
-            return (daysOfWeek & (1 << (int)day.DayOfWeek)) != 0;
-        }
-
-        private static int ParseDaysOfWeek(string text)
-        {
-            var names = new[] { "Sunday", "Monday", "Tuesday", "Wednesday", "Thursday", "Friday", "Saturday" };
-            int result = 0;
-            foreach (var name in text.Split(new[] { ',', ' ' }, StringSplitOptions.RemoveEmptyEntries))
-            {
-                int bit = Array.IndexOf(names, name);
-                result |= bit >= 0 ? 1 << bit : name == "AllWeekdays" ? 62 : name == "All" ? 127 : 0;
-            }
-            return result;
+            return ((int)PatternDaysOfWeek & (1 << (int)day.DayOfWeek)) != 0;
         }
     }
 }

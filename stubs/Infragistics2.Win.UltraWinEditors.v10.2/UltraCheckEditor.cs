@@ -1,0 +1,17 @@
+// Stand-in for Infragistics.Win.UltraWinEditors.UltraCheckEditor: a Windows Forms check box.
+using System.ComponentModel;
+using System.Windows.Forms;
+
+namespace Infragistics.Win.UltraWinEditors
+{
+    public class UltraCheckEditor : CheckBox, ISupportInitialize
+    {
+        public void BeginInit()
+        {
+        }
+
+        public void EndInit()
+        {
+        }
+    }
+}

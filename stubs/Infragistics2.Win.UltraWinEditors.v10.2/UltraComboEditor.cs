@@ -1,0 +1,112 @@
+// Stand-in for Infragistics.Win.UltraWinEditors.UltraComboEditor: a Windows Forms combo box of
+// ValueListItems (or plain texts) whose Value is the selected item's DataValue; a change of the
+// selection or the typed text is reported as ValueChanged.
+using System;
+using System.ComponentModel;
+using System.Windows.Forms;
+
+namespace Infragistics.Win.UltraWinEditors
+{
+    public class UltraComboEditor : ComboBox, ISupportInitialize
+    {
+        public UltraComboEditor()
+        {
+            Items = new ValueListItemsCollection(base.Items);
+        }
+
+        public event EventHandler ValueChanged;
+
+        /// <summary>
+        /// The items of the list; a plain value added is shown by its text.
+        /// </summary>
+        public new ValueListItemsCollection Items { get; }
+
+        public new Infragistics.Win.DropDownStyle DropDownStyle
+        {
+            get { return base.DropDownStyle == ComboBoxStyle.DropDownList ? Infragistics.Win.DropDownStyle.DropDownList : Infragistics.Win.DropDownStyle.DropDown; }
+            set { base.DropDownStyle = value == Infragistics.Win.DropDownStyle.DropDownList ? ComboBoxStyle.DropDownList : ComboBoxStyle.DropDown; }
+        }
+
+        public Infragistics.Win.UIElementBorderStyle BorderStyle { get; set; }
+
+        public object Value
+        {
+            get
+            {
+                var item = SelectedItem as ValueListItem;
+                return item != null ? item.DataValue : (object)Text;
+            }
+            set
+            {
+                for (int i = 0; i < Items.Count; i++)
+                {
+                    if (Equals(Items[i].DataValue, value))
+                    {
+                        SelectedIndex = i;
+                        return;
+                    }
+                }
+                SelectedIndex = -1;
+                if (base.DropDownStyle != ComboBoxStyle.DropDownList)
+                    Text = value == null ? string.Empty : value.ToString();
+            }
+        }
+
+        protected override void OnSelectedIndexChanged(EventArgs e)
+        {
+            base.OnSelectedIndexChanged(e);
+            ValueChanged?.Invoke(this, e);
+        }
+
+        protected override void OnTextUpdate(EventArgs e)
+        {
+            base.OnTextUpdate(e);
+            ValueChanged?.Invoke(this, e);
+        }
+
+        public void BeginInit()
+        {
+        }
+
+        public void EndInit()
+        {
+        }
+    }
+
+    public class ValueListItemsCollection
+    {
+        private readonly ComboBox.ObjectCollection items;
+
+        internal ValueListItemsCollection(ComboBox.ObjectCollection items)
+        {
+            this.items = items;
+        }
+
+        public int Count
+        {
+            get { return items.Count; }
+        }
+
+        public ValueListItem this[int index]
+        {
+            get { return (ValueListItem)items[index]; }
+        }
+
+        public ValueListItem Add(object dataValue)
+        {
+            var item = dataValue as ValueListItem ?? new ValueListItem(dataValue, dataValue == null ? string.Empty : dataValue.ToString());
+            items.Add(item);
+            return item;
+        }
+
+        public void AddRange(ValueListItem[] valueListItems)
+        {
+            items.AddRange(valueListItems);
+        }
+
+        public void Clear()
+        {
+            items.Clear();
+        }
+    }
+}

@@ -1,0 +1,35 @@
+// Stand-in for Infragistics.Win.UltraWinEditors.UltraTextEditor: a Windows Forms text box that
+// reports each change of its text as ValueChanged.
+using System;
+using System.ComponentModel;
+using System.Windows.Forms;
+
+namespace Infragistics.Win.UltraWinEditors
+{
+    public class UltraTextEditor : TextBox, ISupportInitialize
+    {
+        public event EventHandler ValueChanged;
+
+        public bool AlwaysInEditMode { get; set; }
+
+        public object Value
+        {
+            get { return Text; }
+            set { Text = value == null ? string.Empty : value.ToString(); }
+        }
+
+        protected override void OnTextChanged(EventArgs e)
+        {
+            base.OnTextChanged(e);
+            ValueChanged?.Invoke(this, e);
+        }
+
+        public void BeginInit()
+        {
+        }
+
+        public void EndInit()
+        {
+        }
+    }
+}

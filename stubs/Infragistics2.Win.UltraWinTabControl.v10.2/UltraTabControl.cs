@@ -1,0 +1,180 @@
+// Stand-in for Infragistics.Win.UltraWinTabControl: a tab control whose tabs (each with a key and
+// the page control that it shows) are a row of buttons along the top; selecting a tab shows its
+// page and raises SelectedTabChanged.
+using System;
+using System.Collections.ObjectModel;
+using System.ComponentModel;
+using System.Drawing;
+using System.Windows.Forms;
+
+namespace Infragistics.Win.UltraWinTabControl
+{
+    public enum UltraTabControlStyle
+    {
+        Default,
+        VisualStudio2005
+    }
+
+    public delegate void SelectedTabChangedEventHandler(object sender, SelectedTabChangedEventArgs e);
+
+    public class SelectedTabChangedEventArgs : EventArgs
+    {
+        public SelectedTabChangedEventArgs(UltraTab previousSelectedTab, UltraTab tab)
+        {
+            PreviousSelectedTab = previousSelectedTab;
+            Tab = tab;
+        }
+
+        public UltraTab PreviousSelectedTab { get; }
+
+        public UltraTab Tab { get; }
+    }
+
+    /// <summary>
+    /// The page of one tab.
+    /// </summary>
+    public class UltraTabPageControl : Panel
+    {
+    }
+
+    /// <summary>
+    /// The page whose controls every tab shows.
+    /// </summary>
+    public class UltraTabSharedControlsPage : Panel
+    {
+    }
+
+    public class UltraTab
+    {
+        private string text;
+
+        internal UltraTabControl Owner { get; set; }
+        internal RadioButton Button { get; } = new RadioButton { Appearance = System.Windows.Forms.Appearance.Button, AutoSize = true };
+
+        public string Key { get; set; }
+
+        public UltraTabPageControl TabPage { get; set; }
+
+        public string Text
+        {
+            get { return text; }
+            set { text = value; Button.Text = value; }
+        }
+
+        public string ToolTipText { get; set; }
+
+        public bool Selected
+        {
+            get { return Owner != null && Owner.SelectedTab == this; }
+            set
+            {
+                if (value && Owner != null)
+                    Owner.SelectedTab = this;
+            }
+        }
+    }
+
+    public class UltraTabsCollection : Collection<UltraTab>
+    {
+        private readonly UltraTabControl owner;
+
+        internal UltraTabsCollection(UltraTabControl owner)
+        {
+            this.owner = owner;
+        }
+
+        public UltraTab this[string key]
+        {
+            get
+            {
+                foreach (var tab in this)
+                    if (tab.Key == key)
+                        return tab;
+                throw new ArgumentException("No tab has the key " + key, nameof(key));
+            }
+        }
+
+        public void AddRange(UltraTab[] tabs)
+        {
+            foreach (var tab in tabs)
+                Add(tab);
+        }
+
+        protected override void InsertItem(int index, UltraTab item)
+        {
+            base.InsertItem(index, item);
+            owner.Attach(item);
+        }
+    }
+
+    public class UltraTabControl : Panel, ISupportInitialize
+    {
+        private readonly FlowLayoutPanel header = new FlowLayoutPanel { Dock = DockStyle.Top, AutoSize = true };
+        private UltraTab selectedTab;
+
+        public UltraTabControl()
+        {
+            Tabs = new UltraTabsCollection(this);
+            Controls.Add(header);
+        }
+
+        public event SelectedTabChangedEventHandler SelectedTabChanged;
+
+        public UltraTabsCollection Tabs { get; }
+
+        public UltraTabSharedControlsPage SharedControlsPage { get; set; }
+
+        public UltraTabControlStyle Style { get; set; }
+
+        public Infragistics.Win.UIElementButtonStyle TabButtonStyle { get; set; }
+
+        public UltraTab SelectedTab
+        {
+            get { return selectedTab; }
+            set
+            {
+                if (value == selectedTab)
+                    return;
+                var previous = selectedTab;
+                selectedTab = value;
+                foreach (var tab in Tabs)
+                {
+                    tab.Button.Checked = tab == value;
+                    if (tab.TabPage != null)
+                    {
+                        tab.TabPage.Dock = DockStyle.Fill;
+                        tab.TabPage.Visible = tab == value;
+                        if (tab == value)
+                            tab.TabPage.BringToFront();
+                    }
+                }
+                SelectedTabChanged?.Invoke(this, new SelectedTabChangedEventArgs(previous, value));
+            }
+        }
+
+        internal void Attach(UltraTab tab)
+        {
+            tab.Owner = this;
+            tab.Button.CheckedChanged += (s, e) =>
+            {
+                if (tab.Button.Checked)
+                    SelectedTab = tab;
+            };
+            header.Controls.Add(tab.Button);
+            if (tab.TabPage != null)
+                tab.TabPage.Visible = false;
+        }
+
+        public void BeginInit()
+        {
+        }
+
+        public void EndInit()
+        {
+            if (SharedControlsPage != null)
+                SharedControlsPage.Visible = SharedControlsPage.Controls.Count > 0;
+            if (selectedTab == null && Tabs.Count > 0)
+                SelectedTab = Tabs[0];
+        }
+    }
+}

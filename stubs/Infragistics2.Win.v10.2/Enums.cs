@@ -1,0 +1,24 @@
+// Stand-in for Infragistics.Win's style enumerations that designer code sets.
+namespace Infragistics.Win
+{
+    public enum DropDownStyle
+    {
+        Default,
+        DropDown,
+        DropDownList
+    }
+
+    public enum UIElementBorderStyle
+    {
+        Default,
+        None,
+        Solid,
+        TabPageControl
+    }
+
+    public enum UIElementButtonStyle
+    {
+        Default,
+        VisualStudio2005GradientHotTrack
+    }
+}

@@ -1,0 +1,28 @@
+// Stand-in for Infragistics.Win.ValueListItem: an item of a combo editor or option set, a value
+// with the text that the list shows (which designer code fills from resources).
+namespace Infragistics.Win
+{
+    public class ValueListItem
+    {
+        public ValueListItem()
+        {
+        }
+
+        public ValueListItem(object dataValue, string displayText)
+        {
+            DataValue = dataValue;
+            DisplayText = displayText;
+        }
+
+        public object DataValue { get; set; }
+
+        public string DisplayText { get; set; }
+
+        public string ForceApplyResources { get; set; }
+
+        public override string ToString()
+        {
+            return DisplayText ?? (DataValue == null ? string.Empty : DataValue.ToString());
+        }
+    }
+}
