@@ -18,6 +18,7 @@ using VideoOS.Common.Drivers;
 
 namespace VideoOS.Common.CommandApi
 {
+    using AuthorizationActionType = VideoOS.Shared.ServerAPI.WCF.Interface.AuthorizationActionType;
     using IAsyncCompletedEventArgs = VideoOS.Shared.ServerAPI.WCF.Interface.IAsyncCompletedEventArgs;
     using ILoginCompletedEventArgs = VideoOS.Shared.ServerAPI.WCF.Interface.ILoginCompletedEventArgs;
     using PTZPairDouble = VideoOS.RemoteClient.Common.Drivers.PTZPairDouble;
@@ -410,13 +411,13 @@ namespace VideoOS.Common.CommandApi
             return duration;
         }
 
-        private static VideoOS.Shared.ServerAPI.SetCustomSettingResultType ConvertSetCustomSettingResultType(VideoOS.Shared.ServerAPI.Interface.SetCustomSettingResultType type)
+        private static VideoOS.Shared.ServerAPI.SetCustomSettingResultType ConvertSetCustomSettingResultType(VideoOS.Shared.ServerAPI.WCF.Interface.SetCustomSettingResultType type)
         {
             switch (type)
             {
-                case VideoOS.Shared.ServerAPI.Interface.SetCustomSettingResultType.ModifiedError: return VideoOS.Shared.ServerAPI.SetCustomSettingResultType.ModifiedError;
-                case VideoOS.Shared.ServerAPI.Interface.SetCustomSettingResultType.Success: return VideoOS.Shared.ServerAPI.SetCustomSettingResultType.Success;
-                case VideoOS.Shared.ServerAPI.Interface.SetCustomSettingResultType.UnspecifiedError: return VideoOS.Shared.ServerAPI.SetCustomSettingResultType.UnspecifiedError;
+                case VideoOS.Shared.ServerAPI.WCF.Interface.SetCustomSettingResultType.ModifiedError: return VideoOS.Shared.ServerAPI.SetCustomSettingResultType.ModifiedError;
+                case VideoOS.Shared.ServerAPI.WCF.Interface.SetCustomSettingResultType.Success: return VideoOS.Shared.ServerAPI.SetCustomSettingResultType.Success;
+                case VideoOS.Shared.ServerAPI.WCF.Interface.SetCustomSettingResultType.UnspecifiedError: return VideoOS.Shared.ServerAPI.SetCustomSettingResultType.UnspecifiedError;
             }
             // Any value not listed maps to UnspecifiedError instead of throwing.
             return VideoOS.Shared.ServerAPI.SetCustomSettingResultType.UnspecifiedError;

@@ -106,28 +106,28 @@ namespace VideoOS.Common.CommandApi
 		/// value without a case, including CreateTime itself or a value added later, falls through
 		/// to CreateTime, so a new option needs its own case or it silently sorts by creation time.
 		/// </summary>
-		private static VideoOS.Shared.ServerAPI.Interface.SortOrderOption ConvertSortOrderOption(VideoOS.Shared.ServerAPI.SortOrderOption sortOrderOption)
+		private static VideoOS.Shared.ServerAPI.WCF.Interface.SortOrderOption ConvertSortOrderOption(VideoOS.Shared.ServerAPI.SortOrderOption sortOrderOption)
 		{
 			switch (sortOrderOption)
 			{
 				case VideoOS.Shared.ServerAPI.SortOrderOption.Header:
-					return VideoOS.Shared.ServerAPI.Interface.SortOrderOption.Header;
+					return VideoOS.Shared.ServerAPI.WCF.Interface.SortOrderOption.Header;
 				case VideoOS.Shared.ServerAPI.SortOrderOption.Description:
-					return VideoOS.Shared.ServerAPI.Interface.SortOrderOption.Description;
+					return VideoOS.Shared.ServerAPI.WCF.Interface.SortOrderOption.Description;
 				case VideoOS.Shared.ServerAPI.SortOrderOption.StartTime:
-					return VideoOS.Shared.ServerAPI.Interface.SortOrderOption.StartTime;
+					return VideoOS.Shared.ServerAPI.WCF.Interface.SortOrderOption.StartTime;
 				case VideoOS.Shared.ServerAPI.SortOrderOption.TagTime:
-					return VideoOS.Shared.ServerAPI.Interface.SortOrderOption.TagTime;
+					return VideoOS.Shared.ServerAPI.WCF.Interface.SortOrderOption.TagTime;
 				case VideoOS.Shared.ServerAPI.SortOrderOption.EndTime:
-					return VideoOS.Shared.ServerAPI.Interface.SortOrderOption.EndTime;
+					return VideoOS.Shared.ServerAPI.WCF.Interface.SortOrderOption.EndTime;
 				case VideoOS.Shared.ServerAPI.SortOrderOption.RetentionExpireTime:
-					return VideoOS.Shared.ServerAPI.Interface.SortOrderOption.RetentionExpireTime;
+					return VideoOS.Shared.ServerAPI.WCF.Interface.SortOrderOption.RetentionExpireTime;
 				case VideoOS.Shared.ServerAPI.SortOrderOption.UserName:
-					return VideoOS.Shared.ServerAPI.Interface.SortOrderOption.UserName;
+					return VideoOS.Shared.ServerAPI.WCF.Interface.SortOrderOption.UserName;
 				case VideoOS.Shared.ServerAPI.SortOrderOption.Size:
-					return VideoOS.Shared.ServerAPI.Interface.SortOrderOption.Size;
+					return VideoOS.Shared.ServerAPI.WCF.Interface.SortOrderOption.Size;
 				default:
-					return VideoOS.Shared.ServerAPI.Interface.SortOrderOption.CreateTime;
+					return VideoOS.Shared.ServerAPI.WCF.Interface.SortOrderOption.CreateTime;
 			}
 		}
 
