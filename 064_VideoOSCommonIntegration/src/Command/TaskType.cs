@@ -29,6 +29,17 @@ namespace VideoOS.Common.Integration.Command
         DeleteIdpAdmin,
         DeleteIdpUser,
         GetDevicePresets,
+        ReplaceHardware,
+        DeleteRecorder,
+
+        // The names under which the server's task commands and handlers set some of the types above.
+        ArchivingDatabase = Archiving,
+        RepairingDatabase = Repairing,
+        AddIdPAdmin = AddIdpAdmin,
+        AddIdpAdministrator = AddIdpAdmin,
+        DeleteIdPAdmin = DeleteIdpAdmin,
+        DeleteIdpAdministrator = DeleteIdpAdmin,
+        DeleteIdPUser = DeleteIdpUser,
     }
 
 }
