@@ -8,6 +8,7 @@ using System.Security.AccessControl;
 using VideoOS.Common.Integration;
 using VideoOS.Server;
 using VideoOS.Management.Common;
+using VideoOS.Server.DataComponents;
 
 namespace VideoOS.Server
 {

@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Xml.XPath;
 using VideoOS.Common.Integration.Command;
+using VideoOS.Server.CommandHandler;
 namespace VideoOS.Server
 {
     /// <summary>
