@@ -2,6 +2,8 @@ using VideoOS.Mobile.Portable.Log;
 
 namespace VideoOS.Mobile.AudioSource
 {
+    using Log = VideoOS.Mobile.Portable.Log.Log;
+
     public interface IStreamSourceSettings
     {
         AudioCorrection AudioCorrection { get; }

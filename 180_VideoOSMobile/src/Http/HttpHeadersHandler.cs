@@ -5,6 +5,8 @@ using VideoOS.Mobile.Portable.Log;
 
 namespace VideoOS.Mobile.Http
 {
+    using Log = VideoOS.Mobile.Portable.Log.Log;
+
     public class HttpHeadersHandler
     {
         private static readonly HttpDictinaryHandler Handler = new HttpDictinaryHandler();

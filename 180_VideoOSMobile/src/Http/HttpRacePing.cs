@@ -8,6 +8,8 @@ using VideoOS.Mobile.Portable.Log;
 
 namespace VideoOS.Mobile.Http
 {
+    using Log = VideoOS.Mobile.Portable.Log.Log;
+
     /// <summary>
     /// Class with static methods for trying http pinging a number of addresses.
     /// The number of addresses (races) are raced against each other asynchronously until a 2xx response is given.

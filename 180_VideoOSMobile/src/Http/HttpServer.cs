@@ -12,6 +12,8 @@ using VideoOS.Mobile.Portable.Utilities;
 
 namespace VideoOS.Mobile.Http
 {
+    using Log = VideoOS.Mobile.Portable.Log.Log;
+
     /// <summary>
     /// Http server
     /// </summary>

@@ -4,6 +4,8 @@ using VideoOS.Mobile.Portable.Log;
 
 namespace VideoOS.Mobile.KeyManagement
 {
+    using Log = VideoOS.Mobile.Portable.Log.Log;
+
     public class FileSystemKeyUpdater : IKeyUpdater
     {
         private bool _inProgress;

@@ -8,6 +8,8 @@ using VideoOS.Mobile.Portable.Log;
 
 namespace VideoOS.Mobile.KeyManagement
 {
+    using Log = VideoOS.Mobile.Portable.Log.Log;
+
     public class KeyProvider : IKeyProvider
     {
         private const int KeySize = 32;

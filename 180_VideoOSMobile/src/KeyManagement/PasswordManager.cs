@@ -9,6 +9,8 @@ using VideoOS.Utilities.Database.KeyManagement.PasswordProvider;
 
 namespace VideoOS.Mobile.KeyManagement
 {
+    using Log = VideoOS.Mobile.Portable.Log.Log;
+
     /// <summary>
     /// Repository for storing credentials as used by VideoOS.Mobile.
     /// Required information is password for VideoOS user account and access control user account.

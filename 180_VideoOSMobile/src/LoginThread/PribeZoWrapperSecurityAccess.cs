@@ -7,6 +7,8 @@ using VideoOS.Platform.Util;
 
 namespace VideoOS.Mobile.LoginThread
 {
+    using Log = VideoOS.Mobile.Portable.Log.Log;
+
     public static class PribeZoWrapperSecurityAccess
     {
         public static readonly TimeSpan DefaultBetweenRetriesTimeout = TimeSpan.FromSeconds(1);

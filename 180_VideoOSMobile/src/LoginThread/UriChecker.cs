@@ -9,6 +9,8 @@ using VideoOS.Mobile.Portable.Log;
 
 namespace VideoOS.Mobile.LoginThread
 {
+    using Log = VideoOS.Mobile.Portable.Log.Log;
+
     /// <summary>
     /// Probes URIs in the background and reports each as available or timed out once all finish or
     /// the timeout elapses. The callback runs on a worker thread.

@@ -8,6 +8,8 @@ using VideoOS.Platform.Messaging;
 
 namespace VideoOS.Mobile.LoginThread
 {
+    using Log = VideoOS.Mobile.Portable.Log.Log;
+
     public class VmsChangeChecker
     {
         private bool _initialized;

@@ -7,6 +7,8 @@ using VideoOS.Platform;
 
 namespace VideoOS.Mobile.Management
 {
+    using Log = VideoOS.Mobile.Portable.Log.Log;
+
     /// <summary>
     /// Holds the alarm security client and a cached list of every user it reports. The cache stays
     /// at its last value, or null, until a refresh succeeds.

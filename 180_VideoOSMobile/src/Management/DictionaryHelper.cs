@@ -4,6 +4,8 @@ using VideoOS.Mobile.Portable.Log;
 
 namespace VideoOS.Mobile.Management
 {
+    using Log = VideoOS.Mobile.Portable.Log.Log;
+
     /// <summary>
     /// Simplify reading and writing values from and to Dictionaries.
     /// </summary>

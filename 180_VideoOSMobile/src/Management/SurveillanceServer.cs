@@ -8,6 +8,8 @@ using VideoOS.Mobile.Portable.VideoChannel.Params;
 
 namespace VideoOS.Mobile.Management
 {
+    using Log = VideoOS.Mobile.Portable.Log.Log;
+
     /// <summary>
     /// Singleton containing information about the connected server.
     /// </summary>

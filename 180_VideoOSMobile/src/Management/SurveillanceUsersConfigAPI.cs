@@ -8,6 +8,8 @@ using VideoOS.Platform.Util.Security;
 
 namespace VideoOS.Mobile.Management
 {
+    using Log = VideoOS.Mobile.Portable.Log.Log;
+
     /// <summary>
     /// API to retrieve the user profiles configured in the system using the ConfigurationItem API
     /// </summary>

@@ -9,6 +9,8 @@ using VideoOS.Platform.ConfigurationItems;
 
 namespace VideoOS.Mobile.Management
 {
+    using Log = VideoOS.Mobile.Portable.Log.Log;
+
     /// <summary>
     /// Each getter asks the management server for one tool option and falls back to a defaults
     /// object when the lookup fails, so callers never have to handle a missing option.

@@ -6,6 +6,8 @@ using VideoOS.Platform.ConfigurationItems;
 
 
 namespace VideoOS.Mobile.ManagementServer {
+    using Log = VideoOS.Mobile.Portable.Log.Log;
+
     public class LoginProviders {
         /// <summary>
         /// Get a list of initialized LoginProvider items from management server configuration

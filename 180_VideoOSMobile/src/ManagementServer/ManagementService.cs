@@ -4,6 +4,8 @@ using VideoOS.Mobile.Portable.Log;
 
 namespace VideoOS.Mobile.ManagementServer
 {
+    using Log = VideoOS.Mobile.Portable.Log.Log;
+
     /// <summary>
     /// A service to retrieve Management Server Options
     /// </summary>

@@ -2,6 +2,8 @@ using VideoOS.Mobile.Portable.Log;
 
 namespace VideoOS.Mobile.Oem
 {
+    using Log = VideoOS.Mobile.Portable.Log.Log;
+
     /// <summary>
     /// Thin static wrapper over the PRIBEZO OEM resource manager. Every lookup funnels through
     /// GetOemResource, so a failure never propagates to callers; they only ever see null.

@@ -6,6 +6,8 @@ using VideoOS.Mobile.Portable.Log;
 
 namespace VideoOS.Mobile.Utilities
 {
+    using Log = VideoOS.Mobile.Portable.Log.Log;
+
 	/// <summary>
 	/// Base class for entry managers
 	/// </summary>

@@ -8,6 +8,8 @@ using VideoOS.Mobile.Portable.Log;
 
 namespace VideoOS.Mobile.Utilities
 {
+    using Log = VideoOS.Mobile.Portable.Log.Log;
+
     /// <summary>
     /// Membership and lookup helpers over AccountManagement. The Check and IsMemberOf methods catch
     /// every exception, log it and return false, so a failed lookup reads the same as "not a

@@ -7,6 +7,8 @@ using VideoOS.Mobile.Portable.Log;
 
 namespace VideoOS.Mobile.Utilities
 {
+    using Log = VideoOS.Mobile.Portable.Log.Log;
+
     public class ResourceLoader
     {
         public List<string> ResourList

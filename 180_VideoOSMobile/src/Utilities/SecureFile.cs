@@ -6,6 +6,8 @@ using VideoOS.Mobile.Portable.Log;
 
 namespace VideoOS.Mobile.Utilities
 {
+    using Log = VideoOS.Mobile.Portable.Log.Log;
+
     /// <summary>
     /// This class is used to encypt/decrypt your files with AES using
     /// the given encryption key

@@ -5,6 +5,8 @@ using VideoOS.Mobile.Portable.Log;
 
 namespace VideoOS.Mobile.Utilities
 {
+    using Log = VideoOS.Mobile.Portable.Log.Log;
+
     /// <summary>
     /// Registers or removes the service through the installers in the given assembly. Failures are
     /// logged and reported as false, never thrown.

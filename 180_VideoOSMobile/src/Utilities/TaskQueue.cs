@@ -5,6 +5,8 @@ using VideoOS.Mobile.Portable.Utilities;
 
 namespace VideoOS.Mobile.Utilities
 {
+    using Log = VideoOS.Mobile.Portable.Log.Log;
+
     /// <summary>
     /// Queues the tasks in a safe way.
     /// </summary>

@@ -9,6 +9,8 @@ using VideoOS.Platform.Live;
 
 namespace VideoOS.Mobile.VideoSource
 {
+    using Log = VideoOS.Mobile.Portable.Log.Log;
+
     /// <summary>
     /// Base for live camera streams. It tracks start and stop state under a lock, forwards status
     /// events, and reports connection failures through OnFail.

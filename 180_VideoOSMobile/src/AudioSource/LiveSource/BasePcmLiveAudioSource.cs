@@ -11,6 +11,8 @@ using VideoOS.Platform.Util;
 
 namespace VideoOS.Mobile.AudioSource.LiveSource
 {
+    using Log = VideoOS.Mobile.Portable.Log.Log;
+
     public abstract class BasePcmLiveAudioSource : LiveStreamSource<AudioData>
     {
         protected PcmSourceSettings PcmSourceSettings { get; private set; }

@@ -12,6 +12,8 @@ using VideoOS.Mobile.Portable.VideoChannel.Params;
 
 namespace VideoOS.Mobile.Server.Service.VideoSegmentation
 {
+    using Log = VideoOS.Mobile.Portable.Log.Log;
+
     /// <summary>
     /// Keeps the initial information about the exported segment.
     /// </summary>
