@@ -19,3 +19,6 @@ using System.Runtime.CompilerServices;
 
 // The admin client's core (276) hosts platform plug-ins: it installs the messaging client factory and flushes ClientControl's TelemetryClient.
 [assembly: InternalsVisibleTo("VideoOS.Administration.Client")]
+
+// The SDK's UI (312) flushes ClientControl's TelemetryClient when the SDK is uninitialized.
+[assembly: InternalsVisibleTo("VideoOS.Platform.SDK.UI")]

@@ -55,7 +55,7 @@ namespace VideoOS.Platform.SDK.UI
                 // Pending telemetry is flushed while the client is still initialized, with the
                 // wait capped at 600.
                 VideoOS.Platform.ClientControl.Instance.TelemetryClient.FlushWithMaximumWait(600);
-                VideoOS.Platform.ClientControl.Instance.UnInitialize();
+                VideoOS.Platform.ClientControl.Instance.Close();
             }
         }
     }

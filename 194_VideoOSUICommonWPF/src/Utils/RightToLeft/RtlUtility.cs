@@ -8,10 +8,16 @@ namespace VideoOS.UI.Common.WPF.Utils.RightToLeft
     /// </summary>
     public static class RtlUtility
     {
+        private static FlowDirection? _selectedFlowDirection;
+
         /// <summary>
-        /// Right to left when the current UI culture writes right to left, else left to right.
+        /// Right to left when the current UI culture writes right to left, else left to right, until a
+        /// host sets it (the SDK's UI sets it from the thread culture when it is initialized).
         /// </summary>
-        public static FlowDirection SelectedFlowDirection =>
-            CultureInfo.CurrentUICulture.TextInfo.IsRightToLeft ? FlowDirection.RightToLeft : FlowDirection.LeftToRight;
+        public static FlowDirection SelectedFlowDirection
+        {
+            get => _selectedFlowDirection ?? (CultureInfo.CurrentUICulture.TextInfo.IsRightToLeft ? FlowDirection.RightToLeft : FlowDirection.LeftToRight);
+            set => _selectedFlowDirection = value;
+        }
     }
 }
