@@ -1,7 +1,5 @@
 using System.Windows.Forms;
 using VideoOS.Central.ClientControl.Connection;
-using VideoOS.Central.ClientControl.Controls.Classes;
-using VideoOS.Central.ClientControl.Management;
 using VideoOS.Central.ClientControl.Resources;
 using VideoOS.Central.ClientControl.Shared;
 using VideoOS.Central.ClientControl.Util;
@@ -9,7 +7,6 @@ using VideoOS.Central.Util;
 using VideoOS.Central.Shared.Command;
 using VideoOS.Central.Shared.Info;
 using VideoOS.Central.Shared.Util;
-using VideoOS.Central.Shared.Control;
 using VideoOS.Common.Utilities;
 
 namespace VideoOS.Central.ClientControl.Controls.TimeProfile

@@ -8,7 +8,6 @@ using VideoOS.Central.ClientControl.Resources;
 using VideoOS.Central.ClientControl.Shared;
 using VideoOS.Central.Shared.Alarm;
 using VideoOS.Central.Shared.Command;
-using VideoOS.Central.Shared.Control;
 using VideoOS.Central.Shared.Util;
 using VideoOS.Common.Utilities;
 using VideoOS.Central.ClientControl.ExceptionDialog;
