@@ -779,7 +779,7 @@ namespace VideoOS.Common.CommandApi
         }
 
         /// <summary>
-        /// Any change kind other than Added, Removed or Updated maps to Unknown.
+        /// Any change kind other than Added, Deleted or Updated maps to Unknown.
         /// </summary>
         private static Action ConvertAction(ConfigChangeEnum action)
         {
@@ -788,7 +788,7 @@ namespace VideoOS.Common.CommandApi
                 case ConfigChangeEnum.Added:
                     return Action.Added;
                 case ConfigChangeEnum.Deleted:
-                    return Action.Removed;
+                    return Action.Deleted;
                 case ConfigChangeEnum.Updated:
                     return Action.Updated;
                 default:
