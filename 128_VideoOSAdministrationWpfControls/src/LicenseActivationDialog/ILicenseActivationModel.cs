@@ -1,6 +1,5 @@
 using VideoOS.Common.Integration;
 using VideoOS.IdentityServer.Common;
-using VideoOS.UI.Common.WPF.Helpers;
 
 namespace VideoOS.Administration.WpfControls.LicenseActivationDialog;
 

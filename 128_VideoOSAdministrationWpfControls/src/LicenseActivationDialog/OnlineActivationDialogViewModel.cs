@@ -273,10 +273,10 @@ namespace VideoOS.Administration.WpfControls.LicenseActivationDialog
 
                 // Only show status description 2
                 if (_mode == Mode.EditCredentials)
-                    UI.Common.Forms.Utils.ShowMessageAsError(statusHeader, statusDescription2, win32Window);
+                    Common.Controls.Utils.ShowMessageAsError(statusHeader, statusDescription2, win32Window);
                 // Otherwise show both status 1 and 2 so the user is aware that it is the connection itself that failed
                 else
-                    UI.Common.Forms.Utils.ShowMessageAsError(statusHeader, statusDescription1 + "\n" + statusDescription2, win32Window);
+                    Common.Controls.Utils.ShowMessageAsError(statusHeader, statusDescription1 + "\n" + statusDescription2, win32Window);
 
                 return;
             }

@@ -9,12 +9,10 @@ using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Controls;
 using System.Windows.Input;
-using VideoOS.Administration.WpfControls.Session;
 using VideoOS.Common.Integration;
 using VideoOS.Common.Interfaces;
 using VideoOS.Common.Interfaces.Communication;
 using VideoOS.Common.Interfaces.ServerValidation;
-using VideoOS.Common.WpfControls.Util;
 
 namespace VideoOS.Administration.WpfControls.Login
 {

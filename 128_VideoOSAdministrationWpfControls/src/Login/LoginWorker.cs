@@ -9,7 +9,6 @@ using VideoOS.Common.Interfaces.Communication;
 using VideoOS.Common.Interfaces.ServerValidation;
 using VideoOS.IdentityServer.Common;
 using VideoOS.IdentityServer.Common.Handlers;
-using VideoOS.Common.WpfControls.Util;
 
 namespace VideoOS.Administration.WpfControls.Login
 {

@@ -12,6 +12,7 @@ using VideoOS.Common.Integration;
 using VideoOS.Common.Integration.Communication;
 using VideoOS.Common.Interfaces;
 using System.Security.Principal;
+using ServerType = VideoOS.Common.Integration.ServerType;
 
 namespace VideoOS.Administration.WpfControls.Login
 {

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
-using VideoOS.Administration.ClientControls;
 
 namespace VideoOS.Administration.WpfControls.Mvvm
 {

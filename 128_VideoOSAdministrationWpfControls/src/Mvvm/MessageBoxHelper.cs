@@ -2,7 +2,7 @@ using System;
 using System.Windows;
 using System.Windows.Input;
 using VideoOS.Administration.WpfControls.Interop;
-using Utils = VideoOS.UI.Common.Forms.Utils;
+using Utils = VideoOS.Common.Controls.Utils;
 
 namespace VideoOS.Administration.WpfControls.Mvvm
 {

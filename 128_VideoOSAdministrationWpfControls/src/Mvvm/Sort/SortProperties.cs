@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Markup;
-using VideoOS.Administration.WpfControls.Mvvm.Models;
 using VideoOS.Common.Integration.Extensions;
 
 namespace VideoOS.Administration.WpfControls.Mvvm.Sort

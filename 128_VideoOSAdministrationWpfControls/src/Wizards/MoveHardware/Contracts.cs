@@ -12,7 +12,7 @@ public enum MoveHardwareWizardPage
     /// <summary>
     /// The order is the wizard's page sequence; CheckEdgeJobs comes before a destination is chosen.
     /// </summary>
-    PreValidate,
+    PreValidation,
     SelectHardware,
     CheckEdgeJobs,
     SelectDestinationRecorder,

@@ -283,9 +283,9 @@ namespace VideoOS.Administration.WpfControls.Wizards.MoveHardware
                 {
                     return false;
                 }
-                // Status is Running only while CurrentOperation contains the MoveHardware bit; any
-                // other step reports NotStarted.
-                updatedProperties |= SetStatus((progress.CurrentOperation & MoveOperations.MoveHardware) == MoveOperations.MoveHardware ? MoveTaskStatus.Running : MoveTaskStatus.NotStarted);
+                // Status is MovingHardware only while CurrentOperation contains the MoveHardware bit;
+                // any other step reports Pending.
+                updatedProperties |= SetStatus((progress.CurrentOperation & MoveOperations.MoveHardware) == MoveOperations.MoveHardware ? MoveTaskStatus.MovingHardware : MoveTaskStatus.Pending);
                 updatedProperties |= SetProgress(progress.ProgressValue);
             }
 
