@@ -13,6 +13,7 @@ using VideoOS.Mobile.Portable;
 using VideoOS.Mobile.Portable.Http;
 using VideoOS.Mobile.Portable.Net;
 using VideoOS.Mobile.Portable.Utilities;
+using Math = System.Math;
 
 namespace VideoOS.Mobile.Http
 {

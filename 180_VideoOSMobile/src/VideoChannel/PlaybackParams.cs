@@ -1,3 +1,4 @@
+using TimeConverter = VideoOS.Mobile.Portable.Utilities.TimeConverter;
 using PlaybackFlags = VideoOS.Mobile.Portable.VideoChannel.Params.PlaybackFlags;
 using VideoOS.Mobile.Enums;
 using VideoOS.Mobile.MetaChannel;

@@ -1,3 +1,4 @@
+using TimeConverter = VideoOS.Mobile.Portable.Utilities.TimeConverter;
 using ErrorCodes = VideoOS.Mobile.Portable.MetaChannel.ErrorCodes;
 using System;
 using System.Collections.Generic;

@@ -1,3 +1,4 @@
+using TimeConverter = VideoOS.Mobile.Portable.Utilities.TimeConverter;
 using System;
 using System.Collections.Generic;
 using System.Runtime.Serialization;
