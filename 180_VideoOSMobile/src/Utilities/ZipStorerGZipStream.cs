@@ -82,7 +82,7 @@ namespace VideoOS.Mobile.Utilities
                 {
                     Close();
 
-                    VideoOS.Mobile.Utilities.Disposing.DisposeMember(ref _zipFile);
+                    VideoOS.Mobile.Portable.Utilities.Disposing.DisposeMember(ref _zipFile);
                 }
             }
             catch (Exception ex)

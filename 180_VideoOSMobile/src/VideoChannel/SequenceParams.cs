@@ -1,3 +1,4 @@
+using static VideoOS.Mobile.Portable.Utilities.EnumsHelper;
 using TimeConverter = VideoOS.Mobile.Portable.Utilities.TimeConverter;
 using ErrorCodes = VideoOS.Mobile.Portable.MetaChannel.ErrorCodes;
 using System;

@@ -1,5 +1,4 @@
-using Math = VideoOS.Mobile.Portable.Utilities.Math;
-using TimeConverter = VideoOS.Mobile.Portable.Utilities.TimeConverter;
+using static VideoOS.Mobile.Portable.Utilities.EnumsHelper;
 using ErrorCodes = VideoOS.Mobile.Portable.MetaChannel.ErrorCodes;
 using System;
 using System.Drawing;
@@ -7,6 +6,7 @@ using System.Collections.Generic;
 using VideoOS.Mobile.MetaChannel;
 using VideoOS.Mobile.Enums;
 using utils = VideoOS.Mobile.Utilities;
+using portable = VideoOS.Mobile.Portable.Utilities;
 
 namespace VideoOS.Mobile.VideoChannel
 {
@@ -400,9 +400,9 @@ namespace VideoOS.Mobile.VideoChannel
         ConvertParameter(dictInputParams, "ByteOrder", ref _byteOrder,
           VideoParamsHelper.ParamMask.ByteOrder, EnumsHelper.EnumConverter<VideoParamsHelper.ByteOrder>, unMaskToCheck, false);
         ConvertParameter(dictInputParams, "TimeRestrictionStart", ref _timeRestrictionStart,
-          VideoParamsHelper.ParamMask.TimeRestrictionStart, TimeConverter.FromString, unMaskToCheck, false);
+          VideoParamsHelper.ParamMask.TimeRestrictionStart, portable.TimeConverter.FromString, unMaskToCheck, false);
         ConvertParameter(dictInputParams, "TimeRestrictionEnd", ref _timeRestrictionEnd,
-          VideoParamsHelper.ParamMask.TimeRestrictionEnd, TimeConverter.FromString, unMaskToCheck, false);
+          VideoParamsHelper.ParamMask.TimeRestrictionEnd, portable.TimeConverter.FromString, unMaskToCheck, false);
         ConvertParameter(dictInputParams, "RequestPrevNextSyncTime", ref _requestPrevNextSyncTime,
           VideoParamsHelper.ParamMask.RequestPrevNextSyncTime, utils.ParamsHelper.BoolConvertion, unMaskToCheck, false);
         ConvertParameter(dictInputParams, "RequestMotionAndSequenceId", ref _requestMotionAndSequenceId,
@@ -475,9 +475,9 @@ namespace VideoOS.Mobile.VideoChannel
         ConvertParameterTo(dictInputParams, "ByteOrder", ByteOrder,
           VideoParamsHelper.ParamMask.ByteOrder, x => EnumsHelper.GetDescription(x));
         ConvertParameterTo(dictInputParams, "TimeRestrictionStart", TimeRestrictionStart,
-          VideoParamsHelper.ParamMask.TimeRestrictionStart, TimeConverter.ToMilisecString);
+          VideoParamsHelper.ParamMask.TimeRestrictionStart, portable.TimeConverter.ToMilisecString);
         ConvertParameterTo(dictInputParams, "TimeRestrictionEnd", TimeRestrictionEnd,
-          VideoParamsHelper.ParamMask.TimeRestrictionEnd, TimeConverter.ToMilisecString);
+          VideoParamsHelper.ParamMask.TimeRestrictionEnd, portable.TimeConverter.ToMilisecString);
         ConvertParameterTo(dictInputParams, "RequestPrevNextSyncTime", RequestPrevNextSyncTime,
           VideoParamsHelper.ParamMask.RequestPrevNextSyncTime, utils.ParamsHelper.BoolConvertionTo);
         ConvertParameterTo(dictInputParams, "RequestMotionAndSequenceId", RequestMotionAndSequenceId,
@@ -610,32 +610,32 @@ namespace VideoOS.Mobile.VideoChannel
       // 10.05 count as equal and do not ask for a new stream.
       utils.ParamsHelper.CompareFunc<double> comparerFloat = delegate(ref int nResult, double first, double second)
       {
-        Math.CompareE(ref nResult, first, second, 0.1);
+        portable.Math.CompareE(ref nResult, first, second, 0.1);
       };
       try
       {
         // The order of these checks decides which difference sets the result when the walk stops
         // early.
-        CompareCheck(ref result, VideoId, other.VideoId, Math.CompareE, unMaskToCheck, VideoParamsHelper.ParamMask.VideoID);
-        CompareCheck(ref result, CameraId, other.CameraId, Math.CompareE, unMaskToCheck, VideoParamsHelper.ParamMask.CameraId);
-        CompareCheck(ref result, DestWidth, other.DestWidth, Math.CompareE, unMaskToCheck, VideoParamsHelper.ParamMask.DstWidth);
-        CompareCheck(ref result, DestHeight, other.DestHeight, Math.CompareE, unMaskToCheck, VideoParamsHelper.ParamMask.DstHeight);
+        CompareCheck(ref result, VideoId, other.VideoId, portable.Math.CompareE, unMaskToCheck, VideoParamsHelper.ParamMask.VideoID);
+        CompareCheck(ref result, CameraId, other.CameraId, portable.Math.CompareE, unMaskToCheck, VideoParamsHelper.ParamMask.CameraId);
+        CompareCheck(ref result, DestWidth, other.DestWidth, portable.Math.CompareE, unMaskToCheck, VideoParamsHelper.ParamMask.DstWidth);
+        CompareCheck(ref result, DestHeight, other.DestHeight, portable.Math.CompareE, unMaskToCheck, VideoParamsHelper.ParamMask.DstHeight);
         CompareCheck(ref result, FPS, other.FPS, comparerFloat, unMaskToCheck, VideoParamsHelper.ParamMask.FPS);
         CompareCheck(ref result, CompressionLvl, other.CompressionLvl, comparerFloat, unMaskToCheck, VideoParamsHelper.ParamMask.ComprLvl);
-        CompareCheck(ref result, SrcRect, other.SrcRect, Math.CompareE, unMaskToCheck, VideoParamsHelper.ParamMask.SrcRect);
-        CompareCheck(ref result, ResamplingTag, other.ResamplingTag, Math.CompareE, unMaskToCheck, VideoParamsHelper.ParamMask.ResamplingTag);
-        CompareCheck(ref result, KeyFramesOnly, other.KeyFramesOnly, Math.CompareE, unMaskToCheck, VideoParamsHelper.ParamMask.KeyFramesOnly);
-        CompareCheck(ref result, SrcStrideX, other.SrcStrideX, Math.CompareE, unMaskToCheck, VideoParamsHelper.ParamMask.SrcStrideX);
-        CompareCheck(ref result, SrcStrideY, other.SrcStrideY, Math.CompareE, unMaskToCheck, VideoParamsHelper.ParamMask.SrcStrideY);
-        CompareCheck(ref result, (int)SignalType, (int)other.SignalType, Math.CompareE, unMaskToCheck, VideoParamsHelper.ParamMask.SignalType);
-        CompareCheck(ref result, (int)MethodType, (int)other.MethodType, Math.CompareE, unMaskToCheck, VideoParamsHelper.ParamMask.MethodType);
-        CompareCheck(ref result, (int)StreamType, (int)other.StreamType, Math.CompareE, unMaskToCheck, VideoParamsHelper.ParamMask.StreamType);
-        CompareCheck(ref result, (int)ByteOrder, (int)other.ByteOrder, Math.CompareE, unMaskToCheck, VideoParamsHelper.ParamMask.ByteOrder);
-        CompareCheck(ref result, TimeRestrictionStart, other.TimeRestrictionStart, Math.CompareE, unMaskToCheck, VideoParamsHelper.ParamMask.TimeRestrictionStart);
-        CompareCheck(ref result, TimeRestrictionEnd, other.TimeRestrictionEnd, Math.CompareE, unMaskToCheck, VideoParamsHelper.ParamMask.TimeRestrictionEnd);
-        CompareCheck(ref result, RequestMotionAndSequenceId, other.RequestMotionAndSequenceId, Math.CompareE, unMaskToCheck, VideoParamsHelper.ParamMask.RequestMotionAndSequenceId);
-        CompareCheck(ref result, RequestPrevNextSyncTime, other.RequestPrevNextSyncTime, Math.CompareE, unMaskToCheck, VideoParamsHelper.ParamMask.RequestPrevNextSyncTime);
-        CompareCheck(ref result, RequestSignatures, other.RequestSignatures, Math.CompareE, unMaskToCheck, VideoParamsHelper.ParamMask.RequestSignatures);
+        CompareCheck(ref result, SrcRect, other.SrcRect, portable.Math.CompareE, unMaskToCheck, VideoParamsHelper.ParamMask.SrcRect);
+        CompareCheck(ref result, ResamplingTag, other.ResamplingTag, portable.Math.CompareE, unMaskToCheck, VideoParamsHelper.ParamMask.ResamplingTag);
+        CompareCheck(ref result, KeyFramesOnly, other.KeyFramesOnly, portable.Math.CompareE, unMaskToCheck, VideoParamsHelper.ParamMask.KeyFramesOnly);
+        CompareCheck(ref result, SrcStrideX, other.SrcStrideX, portable.Math.CompareE, unMaskToCheck, VideoParamsHelper.ParamMask.SrcStrideX);
+        CompareCheck(ref result, SrcStrideY, other.SrcStrideY, portable.Math.CompareE, unMaskToCheck, VideoParamsHelper.ParamMask.SrcStrideY);
+        CompareCheck(ref result, (int)SignalType, (int)other.SignalType, portable.Math.CompareE, unMaskToCheck, VideoParamsHelper.ParamMask.SignalType);
+        CompareCheck(ref result, (int)MethodType, (int)other.MethodType, portable.Math.CompareE, unMaskToCheck, VideoParamsHelper.ParamMask.MethodType);
+        CompareCheck(ref result, (int)StreamType, (int)other.StreamType, portable.Math.CompareE, unMaskToCheck, VideoParamsHelper.ParamMask.StreamType);
+        CompareCheck(ref result, (int)ByteOrder, (int)other.ByteOrder, portable.Math.CompareE, unMaskToCheck, VideoParamsHelper.ParamMask.ByteOrder);
+        CompareCheck(ref result, TimeRestrictionStart, other.TimeRestrictionStart, portable.Math.CompareE, unMaskToCheck, VideoParamsHelper.ParamMask.TimeRestrictionStart);
+        CompareCheck(ref result, TimeRestrictionEnd, other.TimeRestrictionEnd, portable.Math.CompareE, unMaskToCheck, VideoParamsHelper.ParamMask.TimeRestrictionEnd);
+        CompareCheck(ref result, RequestMotionAndSequenceId, other.RequestMotionAndSequenceId, portable.Math.CompareE, unMaskToCheck, VideoParamsHelper.ParamMask.RequestMotionAndSequenceId);
+        CompareCheck(ref result, RequestPrevNextSyncTime, other.RequestPrevNextSyncTime, portable.Math.CompareE, unMaskToCheck, VideoParamsHelper.ParamMask.RequestPrevNextSyncTime);
+        CompareCheck(ref result, RequestSignatures, other.RequestSignatures, portable.Math.CompareE, unMaskToCheck, VideoParamsHelper.ParamMask.RequestSignatures);
       }
       catch (utils.EndOfComparationException)
       {

@@ -1,3 +1,4 @@
+using static VideoOS.Mobile.Portable.Utilities.EnumsHelper;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

@@ -1,3 +1,4 @@
+using static VideoOS.Mobile.Portable.Utilities.EnumsHelper;
 using TimeConverter = VideoOS.Mobile.Portable.Utilities.TimeConverter;
 using ExportType = VideoOS.Mobile.Portable.VideoChannel.Params.ExportType;
 using IExportEntry = VideoOS.Mobile.Portable.MetaChannel.CommEntries.IExportEntry;

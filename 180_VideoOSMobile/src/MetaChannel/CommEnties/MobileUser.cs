@@ -1,3 +1,4 @@
+using static VideoOS.Mobile.Portable.Utilities.EnumsHelper;
 using LoginState = VideoOS.Mobile.Portable.MetaChannel.CommEntries.LoginState;
 using System;
 using System.Collections.Generic;

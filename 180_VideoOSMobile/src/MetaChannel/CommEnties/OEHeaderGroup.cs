@@ -1,3 +1,4 @@
+using static VideoOS.Mobile.Portable.Utilities.EnumsHelper;
 using IOEGroupItem = VideoOS.Mobile.Portable.OEGroupItem.IOEGroupItem;
 using System.Collections.Generic;
 using System.ComponentModel;
