@@ -7,7 +7,6 @@ using System.Timers;
 using System.Collections;
 using System.Collections.Generic;
 using VideoOS.Shared.ServerAPI;
-using VideoOS.Shared.ServerAPI.RemoteAPI;
 using VideoOS.CentralControl;
 using VideoOS.CentralControl.Controls;
 using VideoOS.CentralControl.Controls.Alarm.Playback;

@@ -4,7 +4,6 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using VideoOS.Central.ClientControl.Connection;
 using VideoOS.Central.ClientControl.Controls.Alarm;
-using VideoOS.Central.ClientControl.Controls.InformationArea;
 using VideoOS.Central.ClientControl.Shared;
 using VideoOS.Central.ClientControl.Util;
 using VideoOS.Central.Shared;

@@ -6,9 +6,7 @@ using VideoOS.Central.Shared.Command;
 using System.Windows.Forms;
 using VideoOS.Central.ClientControl.Controls.Alarm;
 using VideoOS.Central.ClientControl.Controls;
-using VideoOS.Central.ClientControl.Controls.HelpDialogs;
 using System.Collections.Generic;
-using VideoOS.Central.Shared.Plugin.Client;
 using VideoOS.Central.ClientControl.Manager;
 namespace VideoOS.Central.ClientControl.Util
 {

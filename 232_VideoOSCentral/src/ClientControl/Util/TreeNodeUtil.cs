@@ -1,10 +1,8 @@
 using System;
 using System.Collections;
 using System.Windows.Forms;
-using VideoOS.Central.Shared.Access;
 using VideoOS.Central.Shared.Info;
 using VideoOS.Central.ClientControl.Shared;
-using VideoOS.Central.ClientControl.Controls.Device;
 using VideoOS.Central.ClientControl.Controls.General;
 
 namespace VideoOS.Central.ClientControl.Util

@@ -6,7 +6,7 @@ namespace VideoOS.Central.ClientControl.Controls.Playback
     /// The layouts of a matrix view's hotspot: none, one corner, or a double-size area along one
     /// side.
     /// </summary>
-    public enum HotspotViewStyles
+    internal enum HotspotViewStyles
     {
         None = 0,
         TopLeft,
@@ -22,7 +22,7 @@ namespace VideoOS.Central.ClientControl.Controls.Playback
     /// <summary>
     /// An item that a matrix view lays out and can maximize.
     /// </summary>
-    public interface IMatrixViewItem
+    internal interface IMatrixViewItem
     {
         MatrixView MatrixView { get; }
         bool IsMaximized { get; }
@@ -36,7 +36,7 @@ namespace VideoOS.Central.ClientControl.Controls.Playback
     /// <summary>
     /// A matrix view item that the matrix view connects to itself.
     /// </summary>
-    public interface IMatrixItemConnecter : IMatrixViewItem
+    internal interface IMatrixItemConnecter : IMatrixViewItem
     {
         new MatrixView MatrixView { set; get; }
     }

@@ -32,7 +32,7 @@ namespace VideoOS.Central.ClientControl.Panels.NavigationTree
 
         private Timer timer = new Timer();
 
-        private VideoOS.Central.ClientControl.Panels.NavigationTree.PlugInTree _plugInTree;
+        private VideoOS.Central.ClientControl.Panels.PlugInTree _plugInTree;
         private VideoOS.Central.ClientControl.Panels.NavigationTree.AlarmTree _alarmTree;
         private VideoOS.Central.ClientControl.Panels.NavigationTree.MapTree _mapTree;
         private VideoOS.Central.ClientControl.Panels.NavigationTree.RoleTree _roleTree;
