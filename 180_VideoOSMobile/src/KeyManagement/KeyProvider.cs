@@ -1,3 +1,4 @@
+using RandomGenerator = VideoOS.Mobile.Windows.Encryption.RandomGenerator;
 using System;
 using System.IO;
 using System.Reflection;

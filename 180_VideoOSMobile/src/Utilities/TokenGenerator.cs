@@ -1,3 +1,4 @@
+using RandomGenerator = VideoOS.Mobile.Windows.Encryption.RandomGenerator;
 using VideoOS.Mobile.Administrator.Admin.Mobile.TwoStepsVerification;
 using System;
 using System.Collections.Generic;
