@@ -16,12 +16,35 @@ namespace Infragistics.Win.Misc
                 _appearance = value;
                 if (value != null && !value.ForeColor.IsEmpty)
                     ForeColor = value.ForeColor;
+                if (value != null && !value.BackColor.IsEmpty)
+                    BackColor = value.BackColor;
+                if (value != null && value.TextHAlign != HAlign.Default)
+                    TextAlign = value.TextHAlign == HAlign.Left ? System.Drawing.ContentAlignment.MiddleLeft
+                        : value.TextHAlign == HAlign.Center ? System.Drawing.ContentAlignment.MiddleCenter : System.Drawing.ContentAlignment.MiddleRight;
             }
         }
 
         /// <summary>
         /// The label's own back colour (the designer sets it to Transparent).
         /// </summary>
+        /// <summary>
+        /// A solid outer border draws the label's frame.
+        /// </summary>
+        public UIElementBorderStyle BorderStyleOuter
+        {
+            get { return BorderStyle == BorderStyle.FixedSingle ? UIElementBorderStyle.Solid : UIElementBorderStyle.None; }
+            set { BorderStyle = value == UIElementBorderStyle.Solid ? BorderStyle.FixedSingle : BorderStyle.None; }
+        }
+
+        /// <summary>
+        /// Without wrapping, the label's text stays on one line.
+        /// </summary>
+        public bool WrapText
+        {
+            get { return !AutoEllipsis; }
+            set { AutoEllipsis = !value; }
+        }
+
         public System.Drawing.Color BackColorInternal
         {
             get { return BackColor; }

@@ -6,6 +6,12 @@ namespace Infragistics.Win.UltraWinEditors
 {
     public class UltraCheckEditor : CheckBox, ISupportInitialize
     {
+        public bool UseMnemonics
+        {
+            get { return UseMnemonic; }
+            set { UseMnemonic = value; }
+        }
+
         public void BeginInit()
         {
         }

@@ -52,6 +52,15 @@ namespace Infragistics.Win.UltraWinEditors
             }
         }
 
+        /// <summary>
+        /// Empties the editor's text and selection.
+        /// </summary>
+        public void Clear()
+        {
+            SelectedIndex = -1;
+            Text = string.Empty;
+        }
+
         protected override void OnSelectedIndexChanged(EventArgs e)
         {
             base.OnSelectedIndexChanged(e);

@@ -52,6 +52,20 @@ namespace Infragistics.Win.UltraWinSchedule
             this.owner = owner;
         }
 
+        /// <summary>
+        /// A copy of the selection.
+        /// </summary>
+        public object[] All
+        {
+            get
+            {
+                var result = new object[Count];
+                for (int i = 0; i < Count; i++)
+                    result[i] = this[i];
+                return result;
+            }
+        }
+
         protected override void InsertItem(int index, Appointment item)
         {
             base.InsertItem(index, item);

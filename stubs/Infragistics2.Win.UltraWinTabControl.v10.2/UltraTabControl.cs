@@ -63,6 +63,8 @@ namespace Infragistics.Win.UltraWinTabControl
 
         public string ToolTipText { get; set; }
 
+        public string ForceApplyResources { get; set; }
+
         public bool Selected
         {
             get { return Owner != null && Owner.SelectedTab == this; }

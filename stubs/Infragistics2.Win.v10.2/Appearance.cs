@@ -36,6 +36,12 @@ namespace Infragistics.Win
 
         public FontData FontData { get; } = new FontData();
 
+        public Color BackColor { get; set; }
+
+        public Color BorderColor { get; set; }
+
+        public HAlign TextHAlign { get; set; }
+
         public string ForceApplyResources { get; set; }
     }
 

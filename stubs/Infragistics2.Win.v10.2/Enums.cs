@@ -8,6 +8,14 @@ namespace Infragistics.Win
         DropDownList
     }
 
+    public enum HAlign
+    {
+        Default,
+        Left,
+        Center,
+        Right
+    }
+
     public enum UIElementBorderStyle
     {
         Default,

@@ -497,24 +497,24 @@ namespace VideoOS.Central.ClientControl.Dialogs.Config.Alarm
         private Control FindFirstFailingControl()
         {
             // Start date can not be empty or illegal
-            if (!Utilities.ValidateDate(dtpStartDate))
+            if (!Util.Utilities.ValidateDate(dtpStartDate))
                 return dtpStartDate;
 
             // Start time can not be empty or illegal
             if (!chkAllDayEvent.Checked)
             {
-                if (!Utilities.ValidateTime(cboStartTime.Text))
+                if (!Util.Utilities.ValidateTime(cboStartTime.Text))
                     return cboStartTime;
             }
 
             // End date can not be empty or illegal
-            if (!Utilities.ValidateDate(dtpEndDate))
+            if (!Util.Utilities.ValidateDate(dtpEndDate))
                 return dtpEndDate;
 
             // End time can not be empty or illegal
             if (!chkAllDayEvent.Checked)
             {
-                if (!Utilities.ValidateTime(cboEndTime.Text))
+                if (!Util.Utilities.ValidateTime(cboEndTime.Text))
                     return cboEndTime;
             }
 
