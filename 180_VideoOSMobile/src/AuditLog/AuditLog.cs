@@ -39,7 +39,7 @@ namespace VideoOS.Mobile.AuditLog
 		/// Fallback related item used when an entry names no camera; it is the first Server item,
 		/// or null if there is none.
 		/// </summary>
-		private static readonly Item _relatedItem = Configuration.Instance.GetItemsByKind(Kind.Server).FirstOrDefault();
+		private static readonly Item _relatedItem = VideoOS.Platform.Configuration.Instance.GetItemsByKind(Kind.Server).FirstOrDefault();
 		private LogClient _logClient;
 		
 		public AuditLog(LogClient logClient)

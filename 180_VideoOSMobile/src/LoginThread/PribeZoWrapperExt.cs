@@ -185,7 +185,7 @@ namespace VideoOS.Mobile.LoginThread
             // visible to readers comparing it.
             if (updateConfigurationId)
                 item.Properties["ConfigurationId"] = Guid.NewGuid().ToString(); //notify mobile servers about the change
-            Configuration.Instance.SaveItemConfiguration(pluginId, item);
+            VideoOS.Platform.Configuration.Instance.SaveItemConfiguration(pluginId, item);
         }
 
         /// <summary>

@@ -36,7 +36,7 @@ namespace VideoOS.Mobile.Management
         public static List<SurveillanceUser> GetSystemUsers()
         {
             List<SurveillanceUser> users = new List<SurveillanceUser>();
-            List<VideoOS.Platform.Item> items = Configuration.Instance.GetItemsByKind(VideoOS.Platform.Kind.Role, VideoOS.Platform.ItemHierarchy.SystemDefined);
+            List<VideoOS.Platform.Item> items = VideoOS.Platform.Configuration.Instance.GetItemsByKind(VideoOS.Platform.Kind.Role, VideoOS.Platform.ItemHierarchy.SystemDefined);
 
             // Only the first top-level item is examined. Its children are roles, and their
             // children are the member users.

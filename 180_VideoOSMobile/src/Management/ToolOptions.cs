@@ -56,7 +56,7 @@ namespace VideoOS.Mobile.Management
         {
             // A new ManagementServer is built for the master site on every call, so each lookup
             // reads the current option folder.
-            var managementServer = new ManagementServer(EnvironmentManager.Instance.MasterSite);
+            var managementServer = new VideoOS.Platform.ConfigurationItems.ManagementServer(EnvironmentManager.Instance.MasterSite);
 
             return managementServer.ToolOptionFolder.ToolOptions;
         }
@@ -76,7 +76,7 @@ namespace VideoOS.Mobile.Management
             }
 
             // If it's not there, then return defaults object
-            return new ToolOptionBookmark(Configuration.Instance.ServerFQID)
+            return new ToolOptionBookmark(VideoOS.Platform.Configuration.Instance.ServerFQID)
             {
                 BookmarkIdPrefix = DefaultBookmarkIdPrefix,
                 BookmarkPreTime = DefaultBookmarkPreTime,
@@ -96,7 +96,7 @@ namespace VideoOS.Mobile.Management
             }
 
             // If it's not there, then return defaults object
-            return new ToolOptionRecordingServer(Configuration.Instance.ServerFQID)
+            return new ToolOptionRecordingServer(VideoOS.Platform.Configuration.Instance.ServerFQID)
             {
                 PausePatrollingTimeoutSec = DefaultPausePatrollingTimeoutSec,
                 PtzManualSessionTimeoutSec = DefaultPtzManualSessionTimeoutSec,
@@ -117,7 +117,7 @@ namespace VideoOS.Mobile.Management
             }
 
             // If it's not there, then return defaults object
-            return new ToolOptionServerLog(Configuration.Instance.ServerFQID)
+            return new ToolOptionServerLog(VideoOS.Platform.Configuration.Instance.ServerFQID)
             {
                 AuditDaysToKeep = DefaultAuditDaysToKeep,
                 AuditPlaybackSequenceLogLength = DefaultAuditPlaybackSequenceLogLength,
@@ -152,7 +152,7 @@ namespace VideoOS.Mobile.Management
             }
 
             // If it's not there, then return defaults object
-            return new ToolOptionPrivacySetting(Configuration.Instance.ServerFQID)
+            return new ToolOptionPrivacySetting(VideoOS.Platform.Configuration.Instance.ServerFQID)
             {
                 CollectUsageDataEnabled = DefaultCollectUsageData
             };

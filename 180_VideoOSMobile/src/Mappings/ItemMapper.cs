@@ -43,7 +43,7 @@ namespace VideoOS.Mobile.Mappings
             Guid itemGuid = new Guid(itemValue);
             // Characters <, > and ' are replaced with '_'. A GetItem result of null would throw
             // here.
-            return Mobile.Portable.CharactersSanitizer.SanitizedCustom(Configuration.Instance.GetItem(itemGuid, kindGuid).Name, "<>\'", '_');
+            return Mobile.Portable.CharactersSanitizer.SanitizedCustom(VideoOS.Platform.Configuration.Instance.GetItem(itemGuid, kindGuid).Name, "<>\'", '_');
         }
 
     }

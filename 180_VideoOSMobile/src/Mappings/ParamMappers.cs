@@ -47,7 +47,7 @@ namespace VideoOS.Mobile.Mappings
             {
                 // An invalid GUID, an unknown camera, or a null item all end in the catch, giving
                 // null. Characters <, > and ' become '_'.
-                cameraId = Mobile.Portable.CharactersSanitizer.SanitizedCustom(Configuration.Instance.GetItem(new Guid(guidStr), Kind.Camera).Name, "<>\'", '_');
+                cameraId = Mobile.Portable.CharactersSanitizer.SanitizedCustom(VideoOS.Platform.Configuration.Instance.GetItem(new Guid(guidStr), Kind.Camera).Name, "<>\'", '_');
             }
             catch (Exception ex)
             {
