@@ -15,6 +15,11 @@ namespace VideoOS.Central.ClientControl.Controls.General
         private readonly MapDisplayControl _owner;
         private string _text = "";
 
+        /// <summary>
+        /// The map object being dragged.
+        /// </summary>
+        internal DrawObject drawObject;
+
         internal FormDrag(MapDisplayControl owner)
         {
             _owner = owner;
@@ -27,6 +32,7 @@ namespace VideoOS.Central.ClientControl.Controls.General
 
         internal void Draw(SharedGUIdata sharedGUIdata, DrawObject d)
         {
+            drawObject = d;
             _text = d.name;
             Size = new Size(d.TextWidth, d.TextHeight);
             Invalidate();
