@@ -1,3 +1,4 @@
+using ILogEntry = VideoOS.Mobile.Portable.Log.ILogEntry;
 using System;
 using System.IO;
 using System.Collections;

@@ -5,6 +5,7 @@ namespace VideoOS.Mobile.Utilities
 	using VideoOS.WebService.Common.ServerCommandService;
 	using VideoOS.IdentityServer.Common;
 	using VideoOS.IdentityServer.Common.Handlers;
+	using IdentityServerToken = VideoOS.IdentityServer.Common.Handlers.IdentityServerToken;
 
 	public class ADLoginClientLegacy : ILoginClient
 	{

@@ -9,6 +9,7 @@ namespace VideoOS.Mobile.Utilities
 	using System.Xml;
 	using VideoOS.IdentityServer.Common;
 	using VideoOS.IdentityServer.Common.Handlers;
+	using IdentityServerToken = VideoOS.IdentityServer.Common.Handlers.IdentityServerToken;
 	using VideoOS.Mobile.CorporateBasicLogin;
 	using VideoOS.WebService.Common.ServerCommandService;
 

@@ -150,7 +150,7 @@ namespace VideoOS.Mobile.VideoChannel
                 { 
                     // Non-ASCII characters are replaced during ASCII encoding, so the byte count
                     // equals the character count.
-                    extString.Data   = Encoding.ASCII.GetBytes(value);
+                    extString.Data   = System.Text.Encoding.ASCII.GetBytes(value);
                     extString.Length = (uint)extString.Data.Length;
                 }
             }
@@ -200,7 +200,7 @@ namespace VideoOS.Mobile.VideoChannel
         public static string GenerateFromHeaderExt(NativeHeaderExtString ext)
         {
             // Throws if Data is null, which is the case for a string extension marked empty.
-            return Encoding.ASCII.GetString(ext.Data);
+            return System.Text.Encoding.ASCII.GetString(ext.Data);
         }
 
         /// <summary>

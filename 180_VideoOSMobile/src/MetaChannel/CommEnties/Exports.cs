@@ -1,3 +1,4 @@
+using IExportEntry = VideoOS.Mobile.Portable.MetaChannel.CommEntries.IExportEntry;
 using System.Collections.Generic;
 using System.Xml.Serialization;
 using VideoOS.Mobile.VideoChannel;

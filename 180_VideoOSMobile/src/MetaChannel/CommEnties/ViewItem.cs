@@ -1,3 +1,4 @@
+using IThumbnail = VideoOS.Mobile.Portable.Interfaces.IThumbnail;
 using static VideoOS.Mobile.Portable.Utilities.EnumsHelper;
 using IThumbnailManager = VideoOS.Mobile.Portable.Interfaces.IThumbnailManager;
 using IViewGroupTree = VideoOS.Mobile.Portable.ViewGroupItem.IViewGroupTree;
