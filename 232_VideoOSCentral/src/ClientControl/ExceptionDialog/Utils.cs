@@ -149,6 +149,14 @@ namespace VideoOS.Central.ClientControl.ExceptionDialog
         }
 
         /// <summary>
+        /// Show an information message with an OK button
+        /// </summary>
+        public static DialogResult ShowMessageAsInformation(string caption, string message, IWin32Window owner)
+        {
+            return ShowMessage(caption, message, MessageBoxButtons.OK, MessageBoxIcon.Information, owner);
+        }
+
+        /// <summary>
         /// Show a question as a message with Yes or No buttons with question icon
         /// </summary>
         public static DialogResult ShowMessageYesNoButtons(string caption, string message, IWin32Window owner)
