@@ -69,6 +69,14 @@ namespace SharpDX.MediaFoundation
         public IntPtr PEvents;
     }
 
+    /// <summary>
+    /// The Media Foundation results that callers test for.
+    /// </summary>
+    public static class ResultCode
+    {
+        public static readonly Result NotAccepting = new Result(unchecked((int)0xC00D36B5));
+    }
+
     public class Transform : MediaAttributes
     {
         /// <summary>
