@@ -35,7 +35,6 @@ namespace VideoOS.Central.ClientControl.Shared
         public bool beepContinuesMode;
         public bool NavigationDragStart;
         public bool ServerTreeUpdateInProgress;
-        public bool AlarmNavigationTree;
         public string DisplayName = "";
         public string DemoMode = "";
         public int MaxPriorityInNEW;
@@ -56,7 +55,121 @@ namespace VideoOS.Central.ClientControl.Shared
         /// <summary>
         /// The alarm definitions that are disabled, as the server last reported them.
         /// </summary>
-        public Hashtable ConfigAlarmDisabled;
+        public Hashtable ConfigAlarmDisabled
+        {
+            get { return configAlarmDisabled; }
+            set
+            {
+                configAlarmDisabled = value;
+                ConfigAlarmDisabledChangedEvent?.Invoke();
+            }
+        }
+
+        private Hashtable configAlarmDisabled;
+
+        /// <summary>
+        /// Whether the alarm overview shows its navigation tree; a change is announced.
+        /// </summary>
+        public bool AlarmNavigationTree
+        {
+            get { return alarmNavigationTree; }
+            set
+            {
+                alarmNavigationTree = value;
+                AlarmNavigationTreeEvent?.Invoke();
+            }
+        }
+
+        private bool alarmNavigationTree;
+
+        /// <summary>
+        /// A control whose thread is the UI thread, for work that background threads hand on.
+        /// </summary>
+        public Control ControlOnUiThread;
+
+        public delegate void selectItemDelegate(TagInfo ti);
+        public delegate void dragDropCleanupDelegate();
+        public delegate void currentMapChangedDelegate(string mapId);
+        public delegate void alarmUpdateDelegate(long idnum);
+        public delegate bool ShowAlarmDetailDelegate(long idnum);
+        public delegate void videoDestinationChangedDelegate();
+
+        public event selectItemDelegate selectItemEvent;
+        public event dragDropCleanupDelegate dragDropCleanupEvent;
+        public event currentMapChangedDelegate currentMapChangedEvent;
+        public event alarmUpdateDelegate alarmUpdateEvent;
+        public event ShowAlarmDetailDelegate showAlarmDetailEvent;
+        public event videoDestinationChangedDelegate videoDestinationChangedEventOpen;
+        public event VoidFunctionDelegate GUIsettingsChangedEvent;
+        public event VoidFunctionDelegate ViewFilterValueChangedEvent;
+        public event VoidFunctionDelegate PriorityDefinitionValueChangedEvent;
+        public event VoidFunctionDelegate AlarmNavigationTreeEvent;
+        public event VoidFunctionDelegate ConfigAlarmDisabledChangedEvent;
+
+        /// <summary>
+        /// Makes the item the selected one in every panel (null: none).
+        /// </summary>
+        public void selectItem(TagInfo ti)
+        {
+            currSelectedItem = ti;
+            selectItemEvent?.Invoke(ti);
+        }
+
+        /// <summary>
+        /// Ends a drag: the panels drop what they show of it.
+        /// </summary>
+        public void dragDropCleanup()
+        {
+            dragDropCleanupEvent?.Invoke();
+        }
+
+        public void currentMapChanged(string mapId)
+        {
+            currentMapChangedEvent?.Invoke(mapId);
+        }
+
+        /// <summary>
+        /// A click on an alarm's button in the information panel: the alarm (the button's tag) is
+        /// updated in the alarm grid.
+        /// </summary>
+        public void alarmUpdate(object sender, EventArgs e)
+        {
+            alarmUpdateEvent?.Invoke((long)((Control)sender).Tag);
+        }
+
+        /// <summary>
+        /// Shows the alarm's details (0: those of the selected map item); false when no panel
+        /// shows them.
+        /// </summary>
+        public bool showAlarmDetail(long idnum)
+        {
+            return showAlarmDetailEvent != null && showAlarmDetailEvent(idnum);
+        }
+
+        public void videoDestinationChanged()
+        {
+            videoDestinationChangedEventOpen?.Invoke();
+        }
+
+        public void ViewFilterValueChanged()
+        {
+            ViewFilterValueChangedEvent?.Invoke();
+        }
+
+        public void toggleConfigMode()
+        {
+            configMode = !configMode;
+        }
+
+        public void toggleBeepMode()
+        {
+            beepMode = !beepMode;
+        }
+
+        public void toggleBeepContinuesMode()
+        {
+            beepContinuesMode = !beepContinuesMode;
+        }
 
         // A drag from a tree or a map: the item, the map it left, the grab offset, the start time
         // and the item's place before the drag.
