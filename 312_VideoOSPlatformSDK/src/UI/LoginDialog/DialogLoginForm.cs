@@ -20,6 +20,8 @@ namespace VideoOS.Platform.SDK.UI.LoginDialog
 {
     // The SDK UI's own texts; the SDK's namespace VideoOS.Platform.SDK.Resources would hide them.
     using Resources = VideoOS.Platform.SDK.UI.Properties.Resources;
+    // The SDK's Environment (AddServer, Login); the SDK UI's own Environment class would hide the alias above.
+    using Environment = VideoOS.Platform.SDK.Environment;
 
     /// <summary>
     /// Login dialog  that usually is shown when a user logs on to a Video OS system.
@@ -162,7 +164,7 @@ namespace VideoOS.Platform.SDK.UI.LoginDialog
             }
         }
 
-        private DialogLoginControls _controlToFocus = DialogLoginControls.User;
+        private DialogLoginControls _controlToFocus = DialogLoginControls.UserName;
         /// <summary>
         /// Specifies what control in the Login dialog to give focus to after Login Dialog is activated
         /// </summary>
