@@ -37,7 +37,7 @@ namespace VideoOS.Common.CommandApi
                     throw new Exception("No recorder found for deviceID=" + deviceId.ToString());
                 }
 
-                return recorder.PTZGetSessionInfo(LoginToken, deviceId);
+                return recorder.PTZGetSessionInfo(LoginToken, deviceId).ToDto();
             }
             catch (Exception ex)
             {
@@ -464,7 +464,7 @@ namespace VideoOS.Common.CommandApi
                     throw new Exception("No recorder found for deviceID=" + deviceId.ToString());
                 }
 
-                return recorder.SequencesGetTypes(LoginToken, deviceId);
+                return Array.ConvertAll(recorder.SequencesGetTypes(LoginToken, deviceId), (type) => type.ToDto());
             }
             catch (Exception ex)
             {
@@ -1034,7 +1034,7 @@ namespace VideoOS.Common.CommandApi
                     throw new Exception("No recorder found for deviceID=" + deviceId.ToString());
                 }
 
-                return recorder.SmartSearchGetStatus(LoginToken, smartSearchId);
+                return recorder.SmartSearchGetStatus(LoginToken, smartSearchId).ToDto();
             }
             catch (Exception ex)
             {
@@ -1094,7 +1094,7 @@ namespace VideoOS.Common.CommandApi
                     throw new Exception("No recorder found for deviceID=" + deviceId.ToString());
                 }
 
-                return recorder.SmartSearchGetResult(LoginToken, smartSearchId, continueSearch);
+                return recorder.SmartSearchGetResult(LoginToken, smartSearchId, continueSearch).ToDto();
             }
             catch (Exception ex)
             {

@@ -8,6 +8,7 @@ using VideoOS.Platform.Util;
 using VideoOS.Shared;
 using VideoOS.Shared.ServerAPI;
 using VideoOS.Shared.ServerAPI.Interface;
+using VideoOS.Shared.ServerAPI.SOAP;
 using VideoOS.Shared.ServerAPI.SOAP.Converters;
 using VideoOS.UI.Common.WPF.Annotations;
 
@@ -118,7 +119,7 @@ namespace VideoOS.Common.CommandApi
                 // The interval is converted to the recorder service's own duration type before it
                 // is sent. The count limits how many timeline items the recorder returns.
                 var result = recorderService.TimeLineInformationGet(LoginToken, deviceId, timeLineInformationTypes, timeLineInformationBeginTime, TimeDurationConverter.ConvertToRecorderWsdl(timeLineInformationInterval), timeLineInformationCount);
-                return result;
+                return Array.ConvertAll(result, (data) => data.ToDto());
             }
             catch (Exception exception)
             {

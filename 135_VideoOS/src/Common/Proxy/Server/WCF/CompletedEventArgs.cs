@@ -48,6 +48,11 @@ namespace VideoOS.Common.Proxy.Server.WCF {
             }
         }
 
+        VideoOS.Shared.ServerAPI.WCF.Interface.IFailedRestrictedMediaLiveResult IRestrictedMediaLiveUpdateCompletedEventArgs.FailureInfo {
+            get;
+            set;
+        }
+
         bool IAsyncCompletedEventArgs.Cancelled {
             get {
                 return this.Cancelled;
@@ -132,6 +137,11 @@ namespace VideoOS.Common.Proxy.Server.WCF {
             get {
                 return this.Result;
             }
+        }
+
+        VideoOS.Shared.ServerAPI.WCF.Interface.IFailedRestrictedMediaLiveResult IRestrictedMediaLiveDeleteCompletedEventArgs.FailureInfo {
+            get;
+            set;
         }
 
         bool IAsyncCompletedEventArgs.Cancelled {

@@ -17,6 +17,8 @@ using VideoOS.Shared.Properties;
 
 namespace VideoOS.Shared.ServerAPI.CommandService.Legacy
 {
+    using FaultDevice = VideoOS.Common.Proxy.Server.WCF.FaultDevice;
+    using WarningDevice = VideoOS.Common.Proxy.Server.WCF.WarningDevice;
     using ICommandService = VideoOS.Shared.ServerAPI.Interface.ICommandService;
     using IAsyncCompletedEventArgs = VideoOS.Shared.ServerAPI.WCF.Interface.IAsyncCompletedEventArgs;
 
@@ -125,7 +127,7 @@ namespace VideoOS.Shared.ServerAPI.CommandService.Legacy
                 new FaultDevice
                 {
                     DeviceId = deviceId,
-                    ErrorCode = FaultDeviceErrorCode.Undefined,
+                    ErrorCode = VideoOS.Shared.ServerAPI.FaultDevice.ErrorCodeUnknownError,
                     Message = Resources.RestrictedMediaFailedDeviceError
                 }).ToArray();
 
@@ -155,7 +157,7 @@ namespace VideoOS.Shared.ServerAPI.CommandService.Legacy
             var faultDevices = deviceIds.Select(deviceId => new FaultDevice
             {
                 DeviceId = deviceId,
-                ErrorCode = FaultDeviceErrorCode.Undefined,
+                ErrorCode = VideoOS.Shared.ServerAPI.FaultDevice.ErrorCodeUnknownError,
                 Message = Resources.RestrictedMediaFailedDeviceError
             }).ToArray();
 

@@ -8,6 +8,7 @@ using VideoOS.Shared.ServerAPI.SOAP;
 
 namespace VideoOS.Shared.ServerAPI.CommandService.Legacy
 {
+    using TimeDuration = VideoOS.Common.Proxy.Recorder.TimeDuration;
     using ICommandService = VideoOS.Shared.ServerAPI.Interface.ICommandService;
     /// <summary>
     /// Abstract base class for command service operations, providing legacy PTZ, preset, sequence, JPEG,

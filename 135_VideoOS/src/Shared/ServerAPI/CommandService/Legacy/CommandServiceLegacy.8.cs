@@ -12,6 +12,7 @@ using VideoOS.Shared.ServerAPI.Interface;
 
 namespace VideoOS.Shared.ServerAPI.CommandService.Legacy
 {
+    using TimeDuration = VideoOS.Common.Proxy.Recorder.TimeDuration;
     using ICommandService = VideoOS.Shared.ServerAPI.Interface.ICommandService;
     /// <summary>
     /// Legacy API for external communication with the recorder server.

@@ -10,6 +10,8 @@ namespace VideoOS.Shared.ServerAPI.WCF.Interface
     public partial interface IRestrictedMediaLiveUpdateCompletedEventArgs : IAsyncCompletedEventArgs
     {
         IRestrictedMediaLiveResult Result { get; }
+
+        IFailedRestrictedMediaLiveResult FailureInfo { get; set; }
     }
 
     public partial interface IRestrictedMediaLiveQueryAllCompletedEventArgs : IAsyncCompletedEventArgs
@@ -20,6 +22,8 @@ namespace VideoOS.Shared.ServerAPI.WCF.Interface
     public partial interface IRestrictedMediaLiveDeleteCompletedEventArgs : IAsyncCompletedEventArgs
     {
         IRestrictedMediaLiveResult Result { get; }
+
+        IFailedRestrictedMediaLiveResult FailureInfo { get; set; }
     }
 
     public partial interface IQueryRecorderInfoCompletedEventArgs : IAsyncCompletedEventArgs
