@@ -57,5 +57,28 @@ namespace VideoOS.Platform.SDK
             // InvalidCastException here.
             return (string)_properties[key];
         }
+
+        /// <summary>
+        /// Returns the position and size in pixels that is used when the panoramic camera is zoomed all the way out,
+        /// from the PanoramicViewPoint* properties of entry 0; a default DigitalZoomRectangle when any of them is missing.
+        /// </summary>
+        internal SDKDigitalZoomController.DigitalZoomRectangle GetPanoramicViewpointHomePositions()
+        {
+            string sizeW = GetProperty("PanoramicViewPointRefSizeWidth_0");
+            string sizeH = GetProperty("PanoramicViewPointRefSizeHeight_0");
+            string x = GetProperty("PanoramicViewPointZoomRectangleX_0");
+            string y = GetProperty("PanoramicViewPointZoomRectangleY_0");
+            string width = GetProperty("PanoramicViewPointZoomRectangleWidth_0");
+            string height = GetProperty("PanoramicViewPointZoomRectangleHeight_0");
+            if (sizeW != null && sizeH != null && x != null && y != null && width != null && height != null)
+            {
+                System.IFormatProvider invariant = System.Globalization.NumberFormatInfo.InvariantInfo;
+                return new SDKDigitalZoomController.DigitalZoomRectangle(
+                    new System.Drawing.Size(System.Convert.ToInt32(sizeW, invariant), System.Convert.ToInt32(sizeH, invariant)),
+                    new System.Drawing.Rectangle(System.Convert.ToInt32(x, invariant), System.Convert.ToInt32(y, invariant),
+                                                 System.Convert.ToInt32(width, invariant), System.Convert.ToInt32(height, invariant)));
+            }
+            return new SDKDigitalZoomController.DigitalZoomRectangle();
+        }
     }
 }
