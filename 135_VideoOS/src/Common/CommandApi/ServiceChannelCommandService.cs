@@ -68,17 +68,17 @@ namespace VideoOS.Common.CommandApi
             {
                 // Token-based authentication is chosen when the client is created. The branches
                 // below only cover Windows, Basic and current-user modes.
-                _serviceChannelClient = new SmartClientClient(identityTokenCache, (credentials.ServerAuthentication == ServerAuthentication.Token));
+                _serviceChannelClient = new SmartClientClient(identityTokenCache, credentials.IsOAuth);
 
                 string serviceChannelBaseUrl = null;
-                if ((credentials.ServerAuthentication == ServerAuthentication.WindowsAuthentication) || (credentials.ServerAuthentication == ServerAuthentication.BasicAuthentication))
+                if ((credentials.ServerAuthentication == ServerAuthentication.LegacyWindows) || (credentials.ServerAuthentication == ServerAuthentication.LegacyBasic))
                 {
                     _serviceChannelClient.GenericClient.IsWindows = (!credentials.IsBasicUser);
                     _serviceChannelClient.CommSettings.ConnectAsUserName = credentials.DomainAndUserName;
                     // The password is stored encrypted in the client's communication settings.
                     _serviceChannelClient.CommSettings.ConnectAsPassword = credentials.Password.EncryptString();
                 }
-                else if (credentials.ServerAuthentication == ServerAuthentication.CurrentWindowsUser)
+                else if (credentials.ServerAuthentication == ServerAuthentication.LegacyWindowsCurrentUser)
                 {
                     _serviceChannelClient.GenericClient.IsWindows = true;
                 }
@@ -86,7 +86,7 @@ namespace VideoOS.Common.CommandApi
                 // A base URL is built for every authentication mode except Windows authentication
                 // against a server with major version below 6. In that one case
                 // serviceChannelBaseUrl stays null.
-                if ((majorServerVersion >= 6) || (credentials.ServerAuthentication != ServerAuthentication.WindowsAuthentication))
+                if ((majorServerVersion >= 6) || (credentials.ServerAuthentication != ServerAuthentication.LegacyWindows))
                 {
                     UriBuilder ub = new UriBuilder(serverUri);
                     ub.Path = "ManagementServer";

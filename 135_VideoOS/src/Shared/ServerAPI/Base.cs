@@ -356,14 +356,14 @@ namespace VideoOS.Shared.ServerAPI
             {
                 switch (serverAuthentication)
                 {
-                    case VideoOS.WebService.Common.ServerAuthentication.OAuth2HTTPS:
+                    case VideoOS.WebService.Common.ServerAuthentication.OAuthSecure:
                         return (Authentication.Equals("OAuth", StringComparison.OrdinalIgnoreCase) && new System.Uri(Uri).Scheme == System.Uri.UriSchemeHttps);
-                    case VideoOS.WebService.Common.ServerAuthentication.OAuth2HTTP:
+                    case VideoOS.WebService.Common.ServerAuthentication.OAuthUnsecure:
                         return (Authentication.Equals("OAuth", StringComparison.OrdinalIgnoreCase) && new System.Uri(Uri).Scheme == System.Uri.UriSchemeHttp);
-                    case VideoOS.WebService.Common.ServerAuthentication.BasicHTTPS:
+                    case VideoOS.WebService.Common.ServerAuthentication.LegacyBasic:
                         return (Authentication.Equals("Basic", StringComparison.OrdinalIgnoreCase) && new System.Uri(Uri).Scheme == System.Uri.UriSchemeHttps);
-                    case VideoOS.WebService.Common.ServerAuthentication.HTTP:
-                    case VideoOS.WebService.Common.ServerAuthentication.WindowsHTTAPI:
+                    case VideoOS.WebService.Common.ServerAuthentication.LegacyWindows:
+                    case VideoOS.WebService.Common.ServerAuthentication.LegacyWindowsCurrentUser:
                         // This is intentional, Windows authentication is over http.
                         return (Authentication.Equals("Windows", StringComparison.OrdinalIgnoreCase) && new System.Uri(Uri).Scheme == System.Uri.UriSchemeHttp);
                 }

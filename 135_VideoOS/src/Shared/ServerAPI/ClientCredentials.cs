@@ -185,11 +185,11 @@ namespace VideoOS.Shared.ServerAPI
 	    {
 	        if (secure)
 	        {
-	            ServerAuthentication = ServerAuthentication.OAuth;
+	            ServerAuthentication = ServerAuthentication.OAuthSecure;
             }
 	        else
 	        {
-                ServerAuthentication = ServerAuthentication.UnSecureOAuth;
+                ServerAuthentication = ServerAuthentication.OAuthUnsecure;
             }
 	    }
 
@@ -202,7 +202,7 @@ namespace VideoOS.Shared.ServerAPI
 			{
 			    // Both secure and unsecure OAuth count, so callers that need HTTPS must check
 			    // ServerAuthentication itself.
-			    return ServerAuthentication == ServerAuthentication.OAuth || ServerAuthentication == ServerAuthentication.UnSecureOAuth;
+			    return ServerAuthentication == ServerAuthentication.OAuthSecure || ServerAuthentication == ServerAuthentication.OAuthUnsecure;
 		    }
 		}
         
@@ -229,16 +229,16 @@ namespace VideoOS.Shared.ServerAPI
 			switch (AuthenticationType)
 			{
                 case AuthenticationType.Windows:
-                    ServerAuthentication = ServerAuthentication.Windows;
+                    ServerAuthentication = ServerAuthentication.LegacyWindows;
                     break;
                 case AuthenticationType.WindowsDefault:
-					ServerAuthentication = ServerAuthentication.WindowsDefault;
+					ServerAuthentication = ServerAuthentication.LegacyWindowsCurrentUser;
 					break;
 				case AuthenticationType.Basic:
-					ServerAuthentication = ServerAuthentication.Basic;
+					ServerAuthentication = ServerAuthentication.LegacyBasic;
 					break;
 				case AuthenticationType.Guest:
-					ServerAuthentication = ServerAuthentication.None;
+					ServerAuthentication = ServerAuthentication.Unknown;
 					break;
 				default:
 					throw new InvalidOperationException(nameof(AuthenticationType));

@@ -368,12 +368,12 @@ namespace VideoOS.Shared.ServerAPI.WCF
             // The result is built as proxy KeyValue objects, so the array passes the cast in
             // EventTriggerWithMetadata. A null metadata throws here, and an empty one gives an
             // empty array.
-            KeyValue[] result = new KeyValue[metadata.Length];
+            VideoOS.Common.Proxy.Server.WCF.KeyValue[] result = new VideoOS.Common.Proxy.Server.WCF.KeyValue[metadata.Length];
             for (int i = 0; i < metadata.Length; i++)
             {
                 // Each pair is copied into a new object, so later changes to the input entries do
                 // not reach the array that is sent.
-                result[i] = new KeyValue();
+                result[i] = new VideoOS.Common.Proxy.Server.WCF.KeyValue();
                 result[i].Key = metadata[i].Key;
                 result[i].Value = metadata[i].Value;
             }
@@ -2943,7 +2943,7 @@ namespace VideoOS.Shared.ServerAPI.WCF
             // This is a hard cast, unlike the `as` casts elsewhere. An IRetentionOption that is
             // not the proxy RetentionOption throws InvalidCastException, while null passes
             // through. Create(RetentionOption) yields the right type.
-            return CallWithRetry(client => client.MarkedDataCreate(token, markedDataId, deviceIds, timeStart, timeTag, timeEnd, reference, header, description, markedDataType, useRetention, retentionExpire, (RetentionOption)retentionOption));
+            return CallWithRetry(client => client.MarkedDataCreate(token, markedDataId, deviceIds, timeStart, timeTag, timeEnd, reference, header, description, markedDataType, useRetention, retentionExpire, (VideoOS.Common.Proxy.Server.WCF.RetentionOption)retentionOption));
         }
 
         /// <summary>
@@ -2990,7 +2990,7 @@ namespace VideoOS.Shared.ServerAPI.WCF
             // InvalidCastException inside the retried call, so it reaches the handler as its
             // exception.
             await CallWithRetryAsync(
-                client => client.MarkedDataCreate(token, markedDataId, deviceIds, timeStart, timeTag, timeEnd, reference, header, description, markedDataType, useRetention, retentionExpire, (RetentionOption)retentionOption),
+                client => client.MarkedDataCreate(token, markedDataId, deviceIds, timeStart, timeTag, timeEnd, reference, header, description, markedDataType, useRetention, retentionExpire, (VideoOS.Common.Proxy.Server.WCF.RetentionOption)retentionOption),
                 (result, exception, isCanceled) => MarkedDataCreateCompleted.Invoke(
                     this,
                     new MarkedDataCreateCompletedEventArgs(new object[] { result }, exception, isCanceled, userState)));
@@ -3017,7 +3017,7 @@ namespace VideoOS.Shared.ServerAPI.WCF
         {
             // This is a hard cast as in MarkedDataCreate. Build the option with
             // Create(RetentionOption), or pass null.
-            return CallWithRetry(client => client.MarkedDataUpdate(token, markedDataId, deviceIds, timeStart, timeTag, timeEnd, reference, header, description, markedDataType, useRetention, retentionExpire, (RetentionOption)retentionOption));
+            return CallWithRetry(client => client.MarkedDataUpdate(token, markedDataId, deviceIds, timeStart, timeTag, timeEnd, reference, header, description, markedDataType, useRetention, retentionExpire, (VideoOS.Common.Proxy.Server.WCF.RetentionOption)retentionOption));
         }
 
         /// <summary>
@@ -3063,7 +3063,7 @@ namespace VideoOS.Shared.ServerAPI.WCF
             // The hard cast runs inside the retried delegate, so a wrong option type surfaces
             // through MarkedDataUpdateCompleted.
             await CallWithRetryAsync(
-                client => client.MarkedDataUpdate(token, markedDataId, deviceIds, timeStart, timeTag, timeEnd, reference, header, description, markedDataType, useRetention, retentionExpire, (RetentionOption)retentionOption),
+                client => client.MarkedDataUpdate(token, markedDataId, deviceIds, timeStart, timeTag, timeEnd, reference, header, description, markedDataType, useRetention, retentionExpire, (VideoOS.Common.Proxy.Server.WCF.RetentionOption)retentionOption),
                 (result, exception, isCanceled) => MarkedDataUpdateCompleted.Invoke(
                     this,
                     new MarkedDataUpdateCompletedEventArgs(new object[] { result }, exception, isCanceled, userState)));
@@ -3320,7 +3320,7 @@ namespace VideoOS.Shared.ServerAPI.WCF
         public async Task<IViewGroupInfo[]> GetViewGroupsAsync(string token, CancellationToken cancellationToken)
         {
             // As in GetViewGroups, a null array from the end method throws when enumerated.
-            ViewGroupInfo[] viewGroupInfoArray = await CallWithRetryAsync<ViewGroupInfo[]>(
+            VideoOS.Common.Proxy.Server.WCF.ViewGroupInfo[] viewGroupInfoArray = await CallWithRetryAsync<VideoOS.Common.Proxy.Server.WCF.ViewGroupInfo[]>(
                 (client, callback, asyncState) => client.BeginGetViewGroups(token, callback, asyncState),
                 (client, asyncResult) => client.EndGetViewGroups(asyncResult),
                 cancellationToken);
@@ -3367,13 +3367,13 @@ namespace VideoOS.Shared.ServerAPI.WCF
                         // passed to the constructor matters only for OAuth credentials.
                         _serverCommandServiceManager = new ServerCommandServiceManager(Url, _dualAuthorizationId, _identityTokenCache);
                     }
-                    else if (_credentials.ServerAuthentication == WebService.Common.ServerAuthentication.WindowsNegotiate)
+                    else if (_credentials.ServerAuthentication == WebService.Common.ServerAuthentication.LegacyWindowsCurrentUser)
                     {
                         // Negotiate passes no user name or password, so the manager has to
                         // authenticate as the current Windows identity.
                         _serverCommandServiceManager = new ServerCommandServiceManager(Url, _dualAuthorizationId);
                     }
-                    else if (_credentials.ServerAuthentication == WebService.Common.ServerAuthentication.Basic)
+                    else if (_credentials.ServerAuthentication == WebService.Common.ServerAuthentication.LegacyBasic)
                     {
                         _serverCommandServiceManager = new ServerCommandServiceManager(Url, _dualAuthorizationId, _credentials.UserName, _credentials.Password);
                     }
@@ -3507,7 +3507,7 @@ namespace VideoOS.Shared.ServerAPI.WCF
         {
             switch (type)
             {
-                case AuthorizationActionType.LogOn:
+                case AuthorizationActionType.Login:
                     return VideoOS.Common.Proxy.Server.WCF.AuthorizationActionType.LogOn;
                 default:
                     return VideoOS.Common.Proxy.Server.WCF.AuthorizationActionType.None;

@@ -99,7 +99,7 @@ namespace VideoOS.Shared.ServerAPI.WCF
 			return false;
 		}
 
-		internal static void SetCredentials(ClientCredentials clientCredentials, ICredentials credentials, Uri serverAddress)
+		internal static void SetCredentials(System.ServiceModel.Description.ClientCredentials clientCredentials, ICredentials credentials, Uri serverAddress)
         {
             var isBasicUser = IsBasicUser(credentials, serverAddress);
 

@@ -106,11 +106,11 @@ namespace VideoOS.Shared.ServerAPI.WCF
                     {
                         _serviceRegistrationServiceManager = new ServiceRegistrationServiceManager(Url, _identityTokenCache);
                     }
-                    else if (_credentials.ServerAuthentication == ServerAuthentication.WindowsDefault)
+                    else if (_credentials.ServerAuthentication == ServerAuthentication.LegacyWindowsCurrentUser)
                     {
                         _serviceRegistrationServiceManager = new ServiceRegistrationServiceManager(Url);
                     }
-                    else if (_credentials.ServerAuthentication == ServerAuthentication.Basic)
+                    else if (_credentials.ServerAuthentication == ServerAuthentication.LegacyBasic)
                     {
                         _serviceRegistrationServiceManager = new ServiceRegistrationServiceManager(Url, _credentials.UserName, _credentials.Password);
                     }
