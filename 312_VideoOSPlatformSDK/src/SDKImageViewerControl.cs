@@ -14,7 +14,8 @@ using System.Runtime.InteropServices;
 
 using System.Xml;
 
-namespace VideoOS.Platform.SDK
+// The SDK UI's image viewer control: PlatformImageViewerControl creates it as UI.SDKImageViewerControl.
+namespace VideoOS.Platform.SDK.UI
 {
     /// <summary>
     /// 
@@ -184,7 +185,7 @@ namespace VideoOS.Platform.SDK
         /// <summary>
         /// 
         /// </summary>
-        protected SDKPlaybackController _playbackController;
+        protected VideoOS.Platform.Client.PlaybackControllerBase _playbackController;
 
         //Controls for the digital zoom info image
         private Panel _digitalZoomInfoImageControlPanel;
@@ -242,9 +243,9 @@ namespace VideoOS.Platform.SDK
         /// </summary>
         /// <param name="sdkPlaybackController">PlaybackController instance of the client needing SDKImageViewerControls or null to provide PlayBackController later.</param>
         /// <param name="digitalZoomController">DigitalZoomController instance of the client needing SDKImageViewerControls.</param>
-        public SDKImageViewerControl(SDKPlaybackController sdkPlaybackController, SDKDigitalZoomController digitalZoomController)
+        public SDKImageViewerControl(VideoOS.Platform.Client.PlaybackController sdkPlaybackController, SDKDigitalZoomController digitalZoomController)
         {
-            _playbackController = sdkPlaybackController;
+            _playbackController = sdkPlaybackController as VideoOS.Platform.Client.PlaybackControllerBase;
             _digitalZoomController = digitalZoomController;
 
             _fullLayoutPanel = new Panel();
@@ -365,7 +366,7 @@ namespace VideoOS.Platform.SDK
         /// <summary>
         /// 
         /// </summary>
-        internal SDKPlaybackController PlaybackController
+        internal VideoOS.Platform.Client.PlaybackControllerBase PlaybackController
         {
             get
             {
