@@ -88,6 +88,26 @@ namespace VideoOS.Platform.SDK
         }
 
         /// <summary>
+        /// Sets the background image bitmap from the viewer's 24bpp RGB image data (imageHeight rows of imageStride bytes).
+        /// The pixels are copied, so the caller keeps its buffer.
+        /// </summary>
+        public void SetBackgroundImageBitmap(byte[] imageData, int imageWidth, int imageHeight, int imageStride)
+        {
+            System.Runtime.InteropServices.GCHandle handle = System.Runtime.InteropServices.GCHandle.Alloc(imageData, System.Runtime.InteropServices.GCHandleType.Pinned);
+            try
+            {
+                using (Bitmap view = new Bitmap(imageWidth, imageHeight, imageStride, System.Drawing.Imaging.PixelFormat.Format24bppRgb, handle.AddrOfPinnedObject()))
+                {
+                    SetBackgroundImageBitmap(new Bitmap(view));
+                }
+            }
+            finally
+            {
+                handle.Free();
+            }
+        }
+
+        /// <summary>
         /// Clears the background image bitmap.
         /// </summary>
         public void ClearBackgroundImageBitmap()
