@@ -133,7 +133,7 @@ namespace VideoOS.Shared.ServerAPI
                 // interface value therefore reads as Normal until it gets its own case.
                 switch (_viewGroupInfo.ViewGroupType)
                 {
-                    case VideoOS.Shared.ServerAPI.Interface.ViewGroupType.Normal:
+                    case VideoOS.Shared.ServerAPI.BusinessData.ViewGroupType.Normal:
                         { return ViewGroupType.Normal; }
                     default: { return ViewGroupType.Normal; }
                 }

@@ -1119,7 +1119,7 @@ namespace VideoOS.Shared.ServerAPI
                 var serviceRegistrations = serverInfo.ServiceRegistrations;
                 if (serviceRegistrations != null)
                 {
-                    List<ServiceRegistration> registrations = serviceRegistrations.GetServiceRegistrations();
+                    IList<ServiceRegistration> registrations = serviceRegistrations.GetServiceRegistrations();
                     return new ReadOnlyCollection<ServiceRegistration>(registrations);
                 }
             }
@@ -1136,7 +1136,7 @@ namespace VideoOS.Shared.ServerAPI
                 var serviceRegistrations = serverInfo.ServiceRegistrations;
                 if (serviceRegistrations != null)
                 {
-                    List<ServiceRegistration> registrations = serviceRegistrations.GetServiceRegistrations(serviceType);
+                    IList<ServiceRegistration> registrations = serviceRegistrations.GetServiceRegistrations(serviceType);
                     return new ReadOnlyCollection<ServiceRegistration>(registrations);
                 }
             }

@@ -181,6 +181,16 @@ namespace VideoOS.Shared.ServerAPI.WCF
         public event SetCustomSettingDataGlobalCompletedEventHandler SetCustomSettingDataGlobalCompleted;
 
         /// <summary>
+        /// Occurs when the Server process sets custom setting data user request successfully.
+        /// </summary>
+        public event VideoOS.Shared.ServerAPI.WCF.Interface.SetCustomSettingDataUserCompletedEventHandler SetCustomSettingDataUserCompleted;
+
+        /// <summary>
+        /// Occurs when the Server process completes a get client profile request.
+        /// </summary>
+        public event VideoOS.Shared.ServerAPI.WCF.Interface.GetClientProfileCompletedEventHandler GetClientProfileCompleted;
+
+        /// <summary>
         /// Occurs when the Server process sets bookmark create request successfully.
         /// </summary>
         public event BookmarkCreateCompletedEventHandler BookmarkCreateCompleted;

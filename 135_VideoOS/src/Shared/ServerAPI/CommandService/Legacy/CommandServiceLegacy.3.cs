@@ -8,6 +8,7 @@ using VideoOS.Shared.ServerAPI.WCF.Interface;
 
 namespace VideoOS.Shared.ServerAPI.CommandService.Legacy
 {
+    using SetViewGroupDataResultType = VideoOS.Common.Proxy.Server.WCF.SetViewGroupDataResultType;
     using ICommandService = VideoOS.Shared.ServerAPI.Interface.ICommandService;
     /// <summary>
     /// Abstract class containing generic implementation for legacy API.

@@ -240,7 +240,7 @@ namespace VideoOS.Shared.ServerAPI.WCF.Converters
 
             // Lookups run eagerly inside this loop, so every missing device is logged once per
             // occurrence at conversion time.
-            deviceIds.ForEach(device =>
+            deviceIds.ToList().ForEach(device =>
             {
                 var fqid = GetDeviceFQID(device, serverId);
                 if (fqid != null)

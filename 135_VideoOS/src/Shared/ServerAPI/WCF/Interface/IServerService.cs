@@ -38,6 +38,10 @@ namespace VideoOS.Shared.ServerAPI.WCF.Interface {
         event QueryRecorderInfoCompletedEventHandler QueryRecorderInfoCompleted;
         
         event SetCustomSettingDataGlobalCompletedEventHandler SetCustomSettingDataGlobalCompleted;
+
+        event SetCustomSettingDataUserCompletedEventHandler SetCustomSettingDataUserCompleted;
+
+        event GetClientProfileCompletedEventHandler GetClientProfileCompleted;
         
         event BookmarkCreateCompletedEventHandler BookmarkCreateCompleted;
         
