@@ -238,6 +238,29 @@ namespace VideoOS.Platform.SDK.UI
         /// </summary>
         public event _DImageViewerEvents_onRecordedImageDisplayedEventHandler ImageViewerRecordedImageDisplayedEvent;
 
+        /// <summary>Occurs on a middle button click in the viewer, with the cursor position.</summary>
+        public event MouseEventHandler MiddleClickEvent;
+        /// <summary>Occurs when a key is released while the viewer has focus.</summary>
+        public event KeyEventHandler KeyUpEvent;
+        /// <summary>Occurs when the mouse leaves the viewer.</summary>
+        public event EventHandler MouseLeaveEvent;
+        /// <summary>Occurs when the mouse hovers over the viewer.</summary>
+        public event EventHandler MouseHoverEvent;
+        /// <summary>Occurs when the mouse moves over the viewer.</summary>
+        public event EventHandler MouseMoveEvent;
+        /// <summary>Occurs when the viewer reports a new image size or painted size (ImageSize, PaintSize).</summary>
+        public event EventHandler OnImageOrPaintSizeChanged;
+
+        /// <summary>
+        /// The size of the camera image; 1000x1000 until the viewer first reports a size.
+        /// </summary>
+        internal Size ImageSize { get; private set; } = new Size(1000, 1000);
+
+        /// <summary>
+        /// The size in which the viewer paints the image.
+        /// </summary>
+        internal Size PaintSize { get; private set; }
+
         /// <summary>
         /// Constructor. Use this constructor in clients where there are not necessarily any PlaybackController or SDKDigitalZoomController instances.
         /// </summary>
@@ -1083,6 +1106,7 @@ namespace VideoOS.Platform.SDK.UI
 
         private void ImageViewer_onMiddleButtonClick(object sender, _DImageViewerEvents_onMiddleButtonClickEvent e)
         {
+            MiddleClickEvent?.Invoke(this, new MouseEventArgs(MouseButtons.Middle, 1, e.nCursorPosX, e.nCursorPosY, 0));
             if (_cameraDevice == null)
             {
                 return;
@@ -1439,8 +1463,30 @@ namespace VideoOS.Platform.SDK.UI
         private void ImageViewer_KeyUp(object sender, _DImageViewerEvents_onKeyUpEventEvent e)
         {
             Keys key = (Keys)e.nChar;
-            // The key event is converted here, but it is not raised as any event.
             KeyEventArgs eventArgs = new KeyEventArgs(key);
+            KeyUpEvent?.Invoke(this, eventArgs);
+        }
+
+        private void ImageViewer_onMouseLeave(object sender, EventArgs e)
+        {
+            MouseLeaveEvent?.Invoke(this, e);
+        }
+
+        private void ImageViewer_onMouseHover(object sender, EventArgs e)
+        {
+            MouseHoverEvent?.Invoke(this, e);
+        }
+
+        private void ImageViewer_onMouseMove(object sender, EventArgs e)
+        {
+            MouseMoveEvent?.Invoke(this, e);
+        }
+
+        private void ImageViewer_onImageOrPaintSizeChanged(object sender, _DImageViewerEvents_onImageOrPaintSizeChangedEvent e)
+        {
+            ImageSize = new Size(e.imageWidth, e.imageHeight);
+            PaintSize = new Size(e.paintWidth, e.paintHeight);
+            OnImageOrPaintSizeChanged?.Invoke(this, EventArgs.Empty);
         }
 
         #endregion
@@ -1539,6 +1585,10 @@ namespace VideoOS.Platform.SDK.UI
             _imageViewer.onConnectResponseReceived += new _DImageViewerEvents_onConnectResponseReceivedEventHandler(ImageViewer_onConnectResponseReceived);
             _imageViewer.onImageReceived += new _DImageViewerEvents_onImageReceivedEventHandler(ImageViewer_onImageReceived);
             _imageViewer.onKeyUpEvent += new _DImageViewerEvents_onKeyUpEventEventHandler(ImageViewer_KeyUp);
+            _imageViewer.onMouseLeave += ImageViewer_onMouseLeave;
+            _imageViewer.onMouseHover += ImageViewer_onMouseHover;
+            _imageViewer.onMouseMove += ImageViewer_onMouseMove;
+            _imageViewer.onImageOrPaintSizeChanged += ImageViewer_onImageOrPaintSizeChanged;
             // The .NET handlers are attached only for features that are enabled, matching the
             // event statuses that SetImageViewerEvents turns on in the viewer.
             if (_enableRecordedImageDisplayedEvent)
@@ -1573,6 +1623,10 @@ namespace VideoOS.Platform.SDK.UI
             _imageViewer.onConnectResponseReceived -= new _DImageViewerEvents_onConnectResponseReceivedEventHandler(ImageViewer_onConnectResponseReceived);
             _imageViewer.onImageReceived -= new _DImageViewerEvents_onImageReceivedEventHandler(ImageViewer_onImageReceived);
             _imageViewer.onKeyUpEvent -= new _DImageViewerEvents_onKeyUpEventEventHandler(ImageViewer_KeyUp);
+            _imageViewer.onMouseLeave -= ImageViewer_onMouseLeave;
+            _imageViewer.onMouseHover -= ImageViewer_onMouseHover;
+            _imageViewer.onMouseMove -= ImageViewer_onMouseMove;
+            _imageViewer.onImageOrPaintSizeChanged -= ImageViewer_onImageOrPaintSizeChanged;
             if (_enableRecordedImageDisplayedEvent)
                 _imageViewer.onRecordedImageDisplayed -= new _DImageViewerEvents_onRecordedImageDisplayedEventHandler(ImageViewer_onRecordedImageDisplayed);
             if (_enableLiveInformationStatePackage)
@@ -1674,6 +1728,8 @@ namespace VideoOS.Platform.SDK.UI
             _imageViewer.SetShowImageHeaderStatus(0, 0, 0, 0);
             _imageViewer.SetShowNewImageSignalStatus(0);
             _imageViewer.SetOnKeyUpEvent(0);
+            _imageViewer.SetOnMouseLeaveEventStatus(0);
+            _imageViewer.SetOnMouseHoverEventStatus(0);
         }
 
         /// <summary>
@@ -1973,6 +2029,8 @@ namespace VideoOS.Platform.SDK.UI
                 _imageViewer.SetOnRightClickEventStatus(1);
                 _imageViewer.SetOnConnectResponseReceivedEventStatus(1);
                 _imageViewer.SetOnKeyUpEvent(1);
+                _imageViewer.SetOnMouseLeaveEventStatus(1);
+                _imageViewer.SetOnMouseHoverEventStatus(1);
                 _imageViewer.SetOnRecordedImageDisplayedEventStatus(_enableRecordedImageDisplayedEvent ? (short)1 : (short)0);
                 _imageViewer.SetOnMouseControlledPtzEventStatus(_enableMouseControlledPtz ? (short)1 : (short)0);
                 _imageViewer.SetOnScrollWheelEventStatus(_enableScrollWheel ? (short)1 : (short)0);
