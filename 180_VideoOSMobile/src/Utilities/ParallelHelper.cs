@@ -17,7 +17,7 @@ namespace VideoOS.Mobile.Utilities
                     new Action(
                     delegate
                     {
-                        ExceptionHelper.CallCatched(action);
+                        Portable.Utilities.ExceptionHelper.CallCatched(action);
                     })).ToArray();
 
             Parallel.Invoke(actionArray);

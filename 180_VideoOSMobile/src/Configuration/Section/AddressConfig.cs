@@ -14,12 +14,17 @@ namespace VideoOS.Mobile.Configuration.Section
     {
         public const string NameIp = "Ip";
         public const string NamePort = "Port";
+        public const string NameScheme = "Scheme";
 
         [System.Runtime.Serialization.DataMember]
         public string IP { get; set; } = "";
 
         [System.Runtime.Serialization.DataMember]
         public int Port { get; set; }
+
+        /// <summary>http or https; a section without it keeps http.</summary>
+        [System.Runtime.Serialization.DataMember]
+        public string Scheme { get; set; } = System.Uri.UriSchemeHttp;
 
         #region IConfigSection Members
 
@@ -40,6 +45,7 @@ namespace VideoOS.Mobile.Configuration.Section
                 return false;
             }
             Port = port;
+            Scheme = CharactersSanitizer.Sanitized(section[NameScheme], null) ?? Scheme;
             return true;
         }
 
@@ -47,6 +53,7 @@ namespace VideoOS.Mobile.Configuration.Section
         {
             serverSection[NameIp] = IP;
             serverSection[NamePort] = Port.ToString(CultureInfo.InvariantCulture);
+            serverSection[NameScheme] = Scheme;
             return true;
         }
 

@@ -17,6 +17,8 @@ using VideoOS.Mobile.VideoChannel.MediaFoundation;
 
 namespace VideoOS.Mobile.VideoChannel.Muxing
 {
+    using Log = VideoOS.Mobile.Portable.Log.Log;
+
     /// <summary>
     /// Per-call state lives in instance fields and is rebuilt by each Mux call, so one instance
     /// handles one Mux call at a time.
