@@ -226,17 +226,17 @@ namespace VideoOS.Platform.SDK.UI
 		/// <summary>
 		/// Contains all data relevant to the live information state package reporting from the connected RemoteViewer.
 		/// </summary>
-		public event _DImageViewerEvents_onLiveInformationStatePackageChangedEventHandler LiveInformationStatePackageChangedEvent;
+		public event EventHandler<OnLiveInformationStatePackageChangedEventArgs> LiveInformationStatePackageChangedEvent;
 
         /// <summary>
         /// Contains all data relevant to a successful login to remote viewer.
         /// </summary>
-        public event _DImageViewerEvents_onConnectResponseReceivedEventHandler ImageViewerConnectResponseReceivedEvent;
+        public event EventHandler<OnConnectResponseReceivedEventArgs> ImageViewerConnectResponseReceivedEvent;
 
         /// <summary>
         /// Occurs when a RemoteViewer has displayed a recorded image. Only if the RemoteViewer has EnableRecordedImageDisplayedEvent enabled.
         /// </summary>
-        public event _DImageViewerEvents_onRecordedImageDisplayedEventHandler ImageViewerRecordedImageDisplayedEvent;
+        public event EventHandler<OnRecordedImageDisplayedEventArgs> ImageViewerRecordedImageDisplayedEvent;
 
         /// <summary>Occurs on a middle button click in the viewer, with the cursor position.</summary>
         public event MouseEventHandler MiddleClickEvent;
@@ -365,7 +365,7 @@ namespace VideoOS.Platform.SDK.UI
         protected virtual void FireLiveInformationStatePackageChangedEvent(_DImageViewerEvents_onLiveInformationStatePackageChangedEvent e)
         {
             if (LiveInformationStatePackageChangedEvent != null)
-                LiveInformationStatePackageChangedEvent(this,e);
+                LiveInformationStatePackageChangedEvent(this, new OnLiveInformationStatePackageChangedEventArgs { LiveInformationPackage = e.bstrLiveInformationPackage });
         }
 
         /// <summary>
@@ -374,7 +374,7 @@ namespace VideoOS.Platform.SDK.UI
         protected virtual void FireImageViewerConnectResponseReceivedEvent(_DImageViewerEvents_onConnectResponseReceivedEvent e)
         {
             if (ImageViewerConnectResponseReceivedEvent != null)
-                ImageViewerConnectResponseReceivedEvent(this, e);
+                ImageViewerConnectResponseReceivedEvent(this, new OnConnectResponseReceivedEventArgs { ConnectionGranted = e.bConnectionGranted != 0 });
         }
 
         /// <summary>
@@ -383,7 +383,12 @@ namespace VideoOS.Platform.SDK.UI
         protected virtual void FireImageViewerRecordedImageDisplayedEvent(_DImageViewerEvents_onRecordedImageDisplayedEvent e)
         {
             if (ImageViewerRecordedImageDisplayedEvent != null)
-                ImageViewerRecordedImageDisplayedEvent(this, e);
+                ImageViewerRecordedImageDisplayedEvent(this, new OnRecordedImageDisplayedEventArgs
+                {
+                    PreviousImageTime = TimeConverter.FromString(e.bstrPreviousImageMilliseconds),
+                    CurrentImageTime = TimeConverter.FromString(e.bstrCurrentImageMilliseconds),
+                    NextImageTime = TimeConverter.FromString(e.bstrNextImageMilliseconds)
+                });
         }
 
         /// <summary>
