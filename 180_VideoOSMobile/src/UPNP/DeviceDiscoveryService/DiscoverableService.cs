@@ -9,6 +9,8 @@ using VideoOS.Mobile.Portable.Net;
 
 namespace VideoOS.Mobile.UPNP.DeviceDiscoveryService
 {
+    using Log = VideoOS.Mobile.Portable.Log.Log;
+
     /// <summary>
     /// Announces the service over SSDP on every local interface and answers discovery requests. It
     /// keeps one multicast client per local address string.

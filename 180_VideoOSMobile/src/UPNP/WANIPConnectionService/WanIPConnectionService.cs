@@ -11,6 +11,8 @@ using VideoOS.Mobile.Portable.Utilities;
 
 namespace VideoOS.Mobile.Upnp.WANIPConnectionService
 {
+    using Log = VideoOS.Mobile.Portable.Log.Log;
+
     /// <summary>
     /// Wraps the SOAP actions of an IGD's WANIPConnection service. Every public call catches its
     /// own exceptions and reports failure through its return value (null or false) instead of
