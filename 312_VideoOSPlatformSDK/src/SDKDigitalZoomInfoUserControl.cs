@@ -93,12 +93,20 @@ namespace VideoOS.Platform.SDK
         /// </summary>
         public void SetBackgroundImageBitmap(byte[] imageData, int imageWidth, int imageHeight, int imageStride)
         {
+            SetBackgroundImageBitmap(BitmapFromImageData(imageData, imageWidth, imageHeight, imageStride));
+        }
+
+        /// <summary>
+        /// A bitmap holding a copy of the viewer's 24bpp RGB image data (imageHeight rows of imageStride bytes).
+        /// </summary>
+        internal static Bitmap BitmapFromImageData(byte[] imageData, int imageWidth, int imageHeight, int imageStride)
+        {
             System.Runtime.InteropServices.GCHandle handle = System.Runtime.InteropServices.GCHandle.Alloc(imageData, System.Runtime.InteropServices.GCHandleType.Pinned);
             try
             {
                 using (Bitmap view = new Bitmap(imageWidth, imageHeight, imageStride, System.Drawing.Imaging.PixelFormat.Format24bppRgb, handle.AddrOfPinnedObject()))
                 {
-                    SetBackgroundImageBitmap(new Bitmap(view));
+                    return new Bitmap(view);
                 }
             }
             finally

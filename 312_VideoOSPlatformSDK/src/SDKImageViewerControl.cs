@@ -1853,6 +1853,24 @@ namespace VideoOS.Platform.SDK.UI
         }
 
         /// <summary>
+        /// The currently displayed image as a bitmap (24bpp RGB), or null when no image is displayed.
+        /// </summary>
+        /// <param name="digitalZoomOnly">true: only the digitally zoomed area.</param>
+        public Bitmap GetCurrentDisplayedImageAsBitmap3(bool digitalZoomOnly)
+        {
+            object imageData = null;
+            long imageMilliseconds = 0;
+            short width = 0;
+            short height = 0;
+            short stride = 0;
+            if (GetCurrentDisplayedImageAsBitmap2(2, digitalZoomOnly ? (short)1 : (short)0, ref imageData, ref imageMilliseconds, ref width, ref height, ref stride) == 0 || !(imageData is byte[]))
+            {
+                return null;
+            }
+            return SDKDigitalZoomInfoUserControl.BitmapFromImageData((byte[])imageData, width, height, stride);
+        }
+
+        /// <summary>
         /// 
         /// </summary>
         public void SendToFront()
