@@ -88,6 +88,14 @@ namespace VideoOS.Shared.ServerAPI.WCF
                 },
                 cancellationToken);
 
+        /// <inheritdoc />
+        public string GetServiceData(Guid instance)
+            => CallWithRetry(client => client.GetServiceData(instance));
+
+        /// <inheritdoc />
+        public IServiceInfo[] GetServices()
+            => CallWithRetry<IServiceInfo[]>(client => client.GetServices());
+
         private IServiceRegistrationServiceManager OpenConnection()
         {
             lock (_lock)

@@ -106,6 +106,12 @@ namespace VideoOS.Common.Proxy.Server.WCF
         }
 
         [System.Runtime.Serialization.DataMemberAttribute()]
+        public AlertTypeGroupInfo[] AlertTypeGroups { get; set; }
+
+        [System.Runtime.Serialization.DataMemberAttribute()]
+        public AlertTypeInfo[] AlertTypes { get; set; }
+
+        [System.Runtime.Serialization.DataMemberAttribute()]
         public EventTypeGroupInfo[] EventTypeGroups
         {
             get

@@ -19,6 +19,10 @@ namespace VideoOS.Shared.ServerAPI.WCF.Interface {
         Task<string> GetServiceDataAsync(System.Guid instance, CancellationToken cancellationToken);
 
         Task<VideoOS.Shared.ServerAPI.Interface.ServerAPI.IServiceInfo[]> GetServicesAsync(CancellationToken cancellationToken);
+
+        string GetServiceData(System.Guid instance);
+
+        VideoOS.Shared.ServerAPI.Interface.ServerAPI.IServiceInfo[] GetServices();
     }
     
     
