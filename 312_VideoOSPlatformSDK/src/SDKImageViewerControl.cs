@@ -1973,6 +1973,14 @@ namespace VideoOS.Platform.SDK.UI
         }
 
         /// <summary>
+        /// Enables or disables the platform's overlay text id (the viewer's ids have the same values, see OverlayedTextIds).
+        /// </summary>
+        public void EnableOverlayedText(VideoOS.Platform.Client.OverlayTextId textId, bool enable, bool blank)
+        {
+            EnableOverlayedText((VideoOS.RemoteViewer.ImageViewerActiveXDotNet.OverlayedTextIds)(int)textId, enable, blank);
+        }
+
+        /// <summary>
         /// 
         /// </summary>
         /// <param name="enabled"></param>
