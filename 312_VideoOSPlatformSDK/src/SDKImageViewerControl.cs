@@ -248,6 +248,8 @@ namespace VideoOS.Platform.SDK.UI
         public event EventHandler MouseHoverEvent;
         /// <summary>Occurs when the mouse moves over the viewer.</summary>
         public event EventHandler MouseMoveEvent;
+        /// <summary>Occurs when the mouse wheel turns over the viewer, with the cursor position in the viewer.</summary>
+        public event EventHandler<VideoOS.UI.Common.WPF.VideoPlayer.PtzScrollWheelEventArgs> ScrollWheelEvent;
         /// <summary>Occurs when the viewer reports a new image size or painted size (ImageSize, PaintSize).</summary>
         public event EventHandler OnImageOrPaintSizeChanged;
 
@@ -1362,6 +1364,9 @@ namespace VideoOS.Platform.SDK.UI
 
         private void ImageViewer_onScrollWheel(object sender, _DImageViewerEvents_onScrollWheelEvent e)
         {
+            // The viewer's wheel event has no cursor position: the cursor's place in the viewer is taken.
+            Point cursor = _imageViewer.PointToClient(Control.MousePosition);
+            ScrollWheelEvent?.Invoke(this, new VideoOS.UI.Common.WPF.VideoPlayer.PtzScrollWheelEventArgs(new System.Windows.Point(cursor.X, cursor.Y), e.nScrollValue));
             HandleMouseWheel(e.nScrollValue);
         }
 
@@ -2673,6 +2678,15 @@ namespace VideoOS.Platform.SDK.UI
 
             // Set rendering options
             SetRenderingOptions();
+        }
+
+        /// <summary>
+        /// Sets rendering options (xml) on the ImageViewerActiveXControl.
+        /// </summary>
+        /// <returns>true if the viewer took them.</returns>
+        public bool SetRenderingOptions(string xmlParameters)
+        {
+            return _imageViewer != null && _imageViewer.SetRenderingOptions(xmlParameters) != 0;
         }
 
         /// <summary>
