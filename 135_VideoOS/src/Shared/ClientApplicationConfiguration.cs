@@ -153,7 +153,7 @@ namespace VideoOS.Shared
         {
             // Unlike the other string settings, the default is null rather than empty, so callers
             // must check for null.
-            get => ApplicationConfiguration.GetAppConfigValueOrDefault<string>("SoundNotificationFile", defaultValue: null);
+            get => ApplicationConfiguration.GetAppConfigValueOrDefault("SoundNotificationFile", defaultValue: (string)null);
         }
 
         /// <summary>

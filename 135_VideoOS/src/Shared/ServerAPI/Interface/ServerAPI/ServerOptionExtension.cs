@@ -13,7 +13,7 @@ namespace VideoOS.Shared.ServerAPI.Interface.ServerAPI
         {
             var result = @this != null && @this.Key != null && @this.Value != null;
             if (!result)
-                Telemetry.ProcessLoggerFactoryInstance.CreateLogger("Client").LogWarning("Invalid IServerOption entry ignored: key: '{EntryKey}', value: '{EntryValue}'.", @this?.Key ?? "null", @this?.Value ?? "null");
+                VideoOS.Common.Telemetry.Telemetry.ProcessLoggerFactoryInstance.CreateLogger("Client").LogWarning("Invalid IServerOption entry ignored: key: '{EntryKey}', value: '{EntryValue}'.", @this?.Key ?? "null", @this?.Value ?? "null");
             return result;
         }
     }
