@@ -457,6 +457,15 @@ namespace VideoOS.Platform.SDK.UI
         }
 
         /// <summary>
+        /// Whether live video is received via multicast (true) or TCP (false); setting the camera takes the camera's setting.
+        /// </summary>
+        public bool UsingMulticast
+        {
+            get { return _multicastEnabled; }
+            set { _multicastEnabled = value; }
+        }
+
+        /// <summary>
         /// Gets or sets a value indicating whether the ImageViewerActiveXDotNetControl should be shown.
         /// 
         /// This value should be set to <b>true</b> if the ImageViewerActiveXDotNetControl should be displayed or to <b>false</b> if left empty
