@@ -299,7 +299,7 @@ namespace VideoOS.Common.CommandApi
                 return new CommandAPIUnauthorizedException("User cannot be authorized", ex);
             }
             else if (ex.InnerException is VideoOS.IdentityServer.Common.Exceptions.DefaultErrorException &&
-                (ex.InnerException as VideoOS.IdentityServer.Common.Exceptions.DefaultErrorException).Error == DefaultErrorExceptionInvalidGrantError)
+                (ex.InnerException as VideoOS.IdentityServer.Common.Exceptions.DefaultErrorException).ErrorResponse == DefaultErrorExceptionInvalidGrantError)
             {
                 return new CommandApiIdpDefaultErrorException(AccessTokenErrorMessage, ex);
             }

@@ -193,7 +193,7 @@ namespace VideoOS.Shared.ServerAPI.CommandService.Legacy
                     // error rather than unwrapped.
                     if (ex.InnerException is DefaultErrorException defaultErrorException)
                     {
-                        if (defaultErrorException.Error == DefaultErrorExceptionInvalidGrantError)
+                        if (defaultErrorException.ErrorResponse == DefaultErrorExceptionInvalidGrantError)
                         {
                             return new CommandApiIdpDefaultErrorException(AccessTokenErrorMessage, ex);
                         }
