@@ -606,8 +606,8 @@ namespace VideoOS.Common.CommandApi
                                             foreach (MessageManualRecordingStateChanged msg in e.ManualRecordingStateChangedMsgs)
                                             {
                                                 Guid iD = msg.Data.DeviceId.Value;
-                                                // Any state other than Running maps to Stopped.
-                                                var manualRecordingState = msg.Data.ManualRecordingState.Value == RemoteClient.ServiceChannel.ManualRecordingState.Running ? RemoteClient.Data.ServiceChannelData.ManualRecordingState.Running : RemoteClient.Data.ServiceChannelData.ManualRecordingState.Stopped;
+                                                // Any state other than Active maps to Inactive.
+                                                var manualRecordingState = msg.Data.ManualRecordingState.Value == RemoteClient.ServiceChannel.ManualRecordingState.Active ? RemoteClient.Data.ServiceChannelData.ManualRecordingState.Active : RemoteClient.Data.ServiceChannelData.ManualRecordingState.Inactive;
                                                 allData.ManualRecordingStateChanged.Add(new ManualRecordingStateChangedData(iD, manualRecordingState));
                                             }
 
