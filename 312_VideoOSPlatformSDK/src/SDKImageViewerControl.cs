@@ -2233,7 +2233,7 @@ namespace VideoOS.Platform.SDK.UI
             {
                 // Null credentials are sent as empty strings because the viewer call takes
                 // strings.
-                _imageViewer.ConnectUsingCameraConfigurationXml(_cameraDevice.SystemInfo.UserName ?? "", _cameraDevice.SystemInfo.Password ?? "", xmlConfiguration.OuterXml);
+                _imageViewer.ConnectUsingCameraConfigurationXml(_cameraDevice.SystemInfo.UserName ?? "", new System.Net.NetworkCredential(string.Empty, _cameraDevice.SystemInfo.Password).Password ?? "", xmlConfiguration.OuterXml);
             }
         }
         #endregion
