@@ -241,7 +241,7 @@ namespace VideoOS.Shared.Hosting
 
 			using (System.IO.FileStream fs = System.IO.File.OpenRead(fullPath))
 			{
-				ICSharpCode.SharpZipLib.Checksums.Crc32 crc = new ICSharpCode.SharpZipLib.Checksums.Crc32();
+				ICSharpCode.SharpZipLib.Checksum.Crc32 crc = new ICSharpCode.SharpZipLib.Checksum.Crc32();
 				string relativePath = fullPath.Substring(baseDir.Length);
 				relativePath = ICSharpCode.SharpZipLib.Zip.ZipEntry.CleanName(relativePath);
 
@@ -256,7 +256,7 @@ namespace VideoOS.Shared.Hosting
 				while (sizeRead > 0)
 				{
 					zs.Write(buffer, 0, sizeRead);
-					crc.Update(buffer, 0, sizeRead);
+					crc.Update(new ArraySegment<byte>(buffer, 0, sizeRead));
 
 					sizeRead = fs.Read(buffer, 0, buffer.Length);
 				}
@@ -280,13 +280,13 @@ namespace VideoOS.Shared.Hosting
 		{
 			logger.LogDebug("Add entry to zip: EntryName[{0}]", entryName);
 
-			ICSharpCode.SharpZipLib.Checksums.Crc32 crc = new ICSharpCode.SharpZipLib.Checksums.Crc32();
+			ICSharpCode.SharpZipLib.Checksum.Crc32 crc = new ICSharpCode.SharpZipLib.Checksum.Crc32();
 			string zsEntryName = ICSharpCode.SharpZipLib.Zip.ZipEntry.CleanName(entryName);
 			ICSharpCode.SharpZipLib.Zip.ZipEntry entry = new ICSharpCode.SharpZipLib.Zip.ZipEntry(zsEntryName);
 			zs.PutNextEntry(entry);
 
 			zs.Write(data, 0, data.Length);
-			crc.Update(data, 0, data.Length);
+			crc.Update(new ArraySegment<byte>(data, 0, data.Length));
 
 			entry.DateTime = DateTime.UtcNow;
 			entry.Size = data.Length;
