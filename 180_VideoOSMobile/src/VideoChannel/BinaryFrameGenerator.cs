@@ -61,7 +61,7 @@ namespace VideoOS.Mobile.VideoChannel
             // Must come after the destination block, which clears ResamplingTag to 0.
             if (videoParams.CheckForMask(VideoParamsHelper.ParamMask.ResamplingTag))
             {
-                extSizes.ResamplingTag = videoParams.ResamplingTag;
+                extSizes.ResamplingTag = (uint)videoParams.ResamplingTag;
             }
             return extSizes;
         }

@@ -2,6 +2,7 @@ using static VideoOS.Mobile.Portable.Utilities.EnumsHelper;
 using TimeConverter = VideoOS.Mobile.Portable.Utilities.TimeConverter;
 using ExportType = VideoOS.Mobile.Portable.VideoChannel.Params.ExportType;
 using IExportEntry = VideoOS.Mobile.Portable.MetaChannel.CommEntries.IExportEntry;
+using ExportParamsHelper = VideoOS.Mobile.Portable.VideoChannel.Params.ExportParamsHelper;
 using System;
 using System.Xml.Serialization;
 using VideoOS.Mobile.Enums;
