@@ -336,7 +336,7 @@ namespace VideoOS.Common.CommandApi
             // The private view group's reserved name is compared without regard to case and is
             // shown using the private-group identity in place of the raw name.
             var viewGroupDisplayName = viewGroup.ViewGroupInfo.Name.Equals(VMOViewerClientFacade.PrivateViewGroupXPCOId, StringComparison.OrdinalIgnoreCase) ? VMOViewerClientFacade.PrivateGroupIdentity : viewGroup.ViewGroupInfo.Name;
-            viewGroupDataInfo.Data = new ViewGroupData(viewGroup.ViewGroupInfo.Id, viewGroupDisplayName, viewGroup.ViewGroupInfo.ReadOnly);
+            viewGroupDataInfo.Data = new ViewGroupData(viewGroup.ViewGroupInfo.Id, viewGroupDisplayName, string.Empty, viewGroup.ViewGroupInfo.ReadOnly, DateTime.MinValue);
             viewGroupDataInfo.Groups = PopulateViewGroups(viewGroupData.Groups);
             return viewGroupDataInfo;
         }
