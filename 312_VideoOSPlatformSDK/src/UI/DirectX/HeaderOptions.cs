@@ -13,6 +13,11 @@ namespace VideoOS.Platform.SDK.UI.DirectX
         ShowPlaybackImageTimestamp = 4,
         ShowLiveEventOccurredSignal = 8,
         ShowLiveMotionOccurredSignal = 16,
-        ShowImageIndicator = 32
+        ShowImageIndicator = 32,
+        ShowNewImageSignal = 64,
+        ShowLiveIndicator = 128,
+        // The image viewers' names for the header's frame timestamp, which the header text shows as the playback image timestamp.
+        ShowTime = ShowPlaybackImageTimestamp,
+        ShowVisibleTimeStamp = ShowPlaybackImageTimestamp
     }
 }
