@@ -4,7 +4,7 @@ using System.Xml;
 using System.Xml.Schema;
 using System.Xml.Serialization;
 
-namespace VideoOS.RemoteClient.Application.Data.Retrievals
+namespace VideoOS.RemoteClient.Data.EdgeRetrieval
 {
 	/// <summary>
 	/// Description of RemoteRetrievalMetaData.

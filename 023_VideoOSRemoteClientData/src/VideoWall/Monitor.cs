@@ -29,6 +29,14 @@ namespace VideoOS.RemoteClient.Data.VideoWall
         }
 
         /// <summary>
+        /// A new monitor with the given id (see the parameterless constructor).
+        /// </summary>
+        public Monitor(Guid id) : this()
+        {
+            Id = id;
+        }
+
+        /// <summary>
         /// Copies the runtime state through an XML round trip so the copy does not share it.
         /// Parent, ViewData and View are shared by reference.
         /// </summary>
@@ -123,5 +131,11 @@ namespace VideoOS.RemoteClient.Data.VideoWall
         }
 
         public bool IsConnected { get; set; }
+
+        public string CreatedDate { get; set; }
+
+        public string Description { get; set; }
+
+        public string LastModified { get; set; }
     }
 }

@@ -11,6 +11,9 @@ namespace VideoOS.RemoteClient.Data.VideoWall
         private string _name;
         private VideoWall _parent; // VideoWall
         private Permission _permission;
+        private string _createdDate;
+        private string _description;
+        private string _lastModified;
 
         /// <summary>
         /// Create a blank Preset
@@ -59,6 +62,24 @@ namespace VideoOS.RemoteClient.Data.VideoWall
         {
             get => _permission;
             set => _permission = value;
+        }
+
+        public string CreatedDate
+        {
+            get => _createdDate;
+            set => _createdDate = value;
+        }
+
+        public string Description
+        {
+            get => _description;
+            set => _description = value;
+        }
+
+        public string LastModified
+        {
+            get => _lastModified;
+            set => _lastModified = value;
         }
 
         /// <summary>

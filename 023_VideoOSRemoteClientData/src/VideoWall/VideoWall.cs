@@ -27,6 +27,9 @@ namespace VideoOS.RemoteClient.Data.VideoWall
         private object _viewGroup;
         private bool _showTitleBar;
         private bool _showStatusText;
+        private string _createdDate;
+        private string _description;
+        private string _lastModified;
 
         /// <summary>
         /// Rights assigned to the current user.
@@ -135,6 +138,24 @@ namespace VideoOS.RemoteClient.Data.VideoWall
         {
             get => _showStatusText;
             set => _showStatusText = value;
+        }
+
+        public string CreatedDate
+        {
+            get => _createdDate;
+            set => _createdDate = value;
+        }
+
+        public string Description
+        {
+            get => _description;
+            set => _description = value;
+        }
+
+        public string LastModified
+        {
+            get => _lastModified;
+            set => _lastModified = value;
         }
 
         /// <summary>
