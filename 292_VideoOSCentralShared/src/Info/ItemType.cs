@@ -67,6 +67,18 @@ namespace VideoOS.Central.Shared.Info
         /// </summary>
         microphone,
         /// <summary>A speaker</summary>
-		speaker 
+		speaker,
+		/// <summary>A folder of the navigation trees (servers, time profiles, alarm sources)</summary>
+		folder,
+		/// <summary>A folder of cameras</summary>
+		cameraFolder,
+		/// <summary>General settings data item</summary>
+		generalSettings,
+		/// <summary>The folder of the general settings</summary>
+		generalFolder,
+		/// <summary>An auxiliary device</summary>
+		auxiliary,
+		/// <summary>A user-defined event</summary>
+		userEvent
 	} 
 }

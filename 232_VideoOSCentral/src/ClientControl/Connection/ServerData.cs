@@ -280,7 +280,7 @@ namespace VideoOS.Central.ClientControl.Connection
 
 		public VideoOS.Central.Shared.Command.ConfigHost.ServerType GetServerType(ItemID itemId)
 		{
-			if (itemId != null && itemId.TypeOfID == ItemType.Host)
+			if (itemId != null && itemId.TypeOfID == ItemType.server)
 			{
 				// A Host id is assumed to parse as a Guid and to have a session entry.
 				ServerSessionInfo ssi = getSSI(new Guid(itemId.ID));
@@ -416,7 +416,7 @@ namespace VideoOS.Central.ClientControl.Connection
 						{
 							// Hosts go into both tables. Every other item goes only into the
 							// object table.
-							if (baseInfo.itemID.TypeOfID == ItemType.Host)
+							if (baseInfo.itemID.TypeOfID == ItemType.server)
 								serverData.baseInfoServerTable.Add(baseInfo.itemID.ID, baseInfo);
 							serverData.baseInfoObjectTable.Add(baseInfo.itemID.ID, baseInfo);
 							VideoOS.Central.Util.TimerCheck.Start("FixAllCameraNames");
@@ -1428,7 +1428,7 @@ namespace VideoOS.Central.ClientControl.Connection
 		public bool isCamera(string itemId)
 		{
 			BaseInfo baseInfo = (BaseInfo)baseInfoObjectTable[itemId];
-			if (baseInfo != null && baseInfo.itemID.TypeOfID == ItemType.Camera)
+			if (baseInfo != null && baseInfo.itemID.TypeOfID == ItemType.camera)
 			{
 				return true;
 			}
@@ -1439,7 +1439,7 @@ namespace VideoOS.Central.ClientControl.Connection
 		{
 			BaseInfo baseInfo = (BaseInfo)baseInfoObjectTable[itemID.ID];
 			// Cameras flagged toDelete count as disabled.
-			if (baseInfo != null && baseInfo.itemID.TypeOfID == ItemType.Camera && !baseInfo.toDelete)
+			if (baseInfo != null && baseInfo.itemID.TypeOfID == ItemType.camera && !baseInfo.toDelete)
 				return true;
 			return false;
 		}
@@ -1772,18 +1772,18 @@ namespace VideoOS.Central.ClientControl.Connection
 			switch (strType)
 			{
 				case "map":
-					return ItemType.Map;
+					return ItemType.map;
 				case "host":
-					return ItemType.Host;
+					return ItemType.server;
 				case "camera":
-					return ItemType.Camera;
+					return ItemType.camera;
 				case "input":
-					return ItemType.Input;
+					return ItemType.input;
 				default:
 					break;
 			}
 			// Unknown strings, and matches that differ only in case, map to None.
-			return ItemType.None;
+			return ItemType.unknown;
 		}
 	}
 }

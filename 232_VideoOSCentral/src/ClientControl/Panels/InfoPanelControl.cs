@@ -202,8 +202,8 @@ namespace VideoOS.Central.ClientControl.Panels
 			}
 			
 			// item is a camera
-			if (itemID.TypeOfID == ItemType.Camera || itemID.TypeOfID == ItemType.Input ||
-				itemID.TypeOfID == ItemType.PlugIn || itemID.TypeOfID == ItemType.Microphone)
+			if (itemID.TypeOfID == ItemType.camera || itemID.TypeOfID == ItemType.input ||
+				itemID.TypeOfID == ItemType.plugin || itemID.TypeOfID == ItemType.microphone)
 			{
 				sharedGUIdata.ActiveBaseInfoId = itemID.ID;
 				serverCommandThread.getActiveBaseInfo(itemID.ID);
@@ -213,7 +213,7 @@ namespace VideoOS.Central.ClientControl.Panels
 				activeRequestInQueue ++;
 			}
 			// item is a Video Source Server 
-			else if (itemID.TypeOfID == ItemType.Server)
+			else if (itemID.TypeOfID == ItemType.server)
 			{
 				sharedGUIdata.ActiveServerInfoId = new Guid(itemID.ID);
 				serverCommandThread.getActiveServerInfo(sharedGUIdata.ActiveServerInfoId);
@@ -1497,11 +1497,11 @@ namespace VideoOS.Central.ClientControl.Panels
 				textBoxAlarmMgt.BackColor = Color.Gray;
 			}
 
-			if (camera.Type == ItemType.Input)
+			if (camera.Type == ItemType.input)
 			{
 				label3.Text = "Input signal:";
 			}
-			else if (camera.Type == ItemType.Camera)
+			else if (camera.Type == ItemType.camera)
 			{
 				label3.Text = "Motion detection:";
 			}

@@ -341,7 +341,7 @@ namespace VideoOS.Central.ClientControl.Panels
 						{
                             foreach (MapObjectPosition cp in this.cameraMap.Values)
                             {
-								if (cp.itemID.TypeOfID == ItemType.Map)
+								if (cp.itemID.TypeOfID == ItemType.map)
                                 {
                                     MapInfo camInfo = (MapInfo)this.mapInfos[cp.itemID.ID];
                                     if (camInfo != null)
@@ -559,7 +559,7 @@ namespace VideoOS.Central.ClientControl.Panels
                                 // matches the current selection is drawn highlighted, and its ID
                                 // is recorded so later selection changes know to redraw.
                                 if ((sharedGUIdata.currSelectedItem != null &&
-                                    sharedGUIdata.currSelectedItem.itemID.TypeOfID == ItemType.Server &&
+                                    sharedGUIdata.currSelectedItem.itemID.TypeOfID == ItemType.server &&
                                     sharedGUIdata.currSelectedItem.itemID.ID == cp.itemID.ID) ||
                                     (sharedGUIdata.currSelectedItem != null &&
                                     sharedGUIdata.currSelectedItem.itemID.ID == cp.itemID.ID))
@@ -887,11 +887,11 @@ namespace VideoOS.Central.ClientControl.Panels
 					mapDrawHandler();
 				}
 			}
-            else if (ti.itemID.TypeOfID == ItemType.Server ||
-                ti.itemID.TypeOfID == ItemType.Camera ||
-                ti.itemID.TypeOfID == ItemType.Event ||
-                ti.itemID.TypeOfID == ItemType.Output ||
-                ti.itemID.TypeOfID == ItemType.SmartClient_plugin)
+            else if (ti.itemID.TypeOfID == ItemType.server ||
+                ti.itemID.TypeOfID == ItemType.camera ||
+                ti.itemID.TypeOfID == ItemType.userEvent ||
+                ti.itemID.TypeOfID == ItemType.output ||
+                ti.itemID.TypeOfID == ItemType.plugin)
 			{
 				string mapObjectID = ti.itemID.ID;
 				MapObjectPosition mop;
@@ -910,7 +910,7 @@ namespace VideoOS.Central.ClientControl.Panels
 				}
 				mapDrawHandler();
 			}
-			else if (ti.itemID.TypeOfID == ItemType.Map)
+			else if (ti.itemID.TypeOfID == ItemType.map)
 			{
 				if (this.drawnSelectedId != "")
 				{
@@ -1278,11 +1278,11 @@ namespace VideoOS.Central.ClientControl.Panels
 				}
 				this._plugInMenuItems = new ArrayList();
 
-                if (this.sharedGUIdata.dragItemId.TypeOfID == ItemType.Map)
+                if (this.sharedGUIdata.dragItemId.TypeOfID == ItemType.map)
 				{
 					tagInfo = new TagInfo(this.sharedGUIdata.dragItemId, null);
 				}
-                else if (this.sharedGUIdata.dragItemId.TypeOfID == ItemType.Server)
+                else if (this.sharedGUIdata.dragItemId.TypeOfID == ItemType.server)
 				{
 					tagInfo = new TagInfo(this.sharedGUIdata.dragItemId, null);
 				}
@@ -1304,7 +1304,7 @@ namespace VideoOS.Central.ClientControl.Panels
 					}
 					if (tagInfo != null)
 					{
-                        if (this.sharedGUIdata.dragItemId.TypeOfID != ItemType.Map)
+                        if (this.sharedGUIdata.dragItemId.TypeOfID != ItemType.map)
 						    sharedGUIdata.selectItem(tagInfo);
 					}
 					this.menuItemActivateOutput.Visible = false;
@@ -1313,9 +1313,9 @@ namespace VideoOS.Central.ClientControl.Panels
                     this.menuItemOperational.Enabled = false;
 					this.menuItemAlarmStatus.Enabled = false;
 					this.menuItemDestination.Enabled = false;
-                    if (this.sharedGUIdata.dragItemId.TypeOfID != ItemType.Map)
+                    if (this.sharedGUIdata.dragItemId.TypeOfID != ItemType.map)
 					{
-                        if (this.sharedGUIdata.dragItemId.TypeOfID == ItemType.Server)
+                        if (this.sharedGUIdata.dragItemId.TypeOfID == ItemType.server)
 						{
 							this.itemID = this.sharedGUIdata.dragItemId;
 							// Operational
@@ -1336,7 +1336,7 @@ namespace VideoOS.Central.ClientControl.Panels
 								menuItemAlarmStatus.Enabled = true;
 							}
 						}
-                        else if (this.sharedGUIdata.dragItemId.TypeOfID == ItemType.Output)
+                        else if (this.sharedGUIdata.dragItemId.TypeOfID == ItemType.output)
                         {
                             this.itemID = this.sharedGUIdata.dragItemId;
                             this.menuItemActivateOutput.Visible = true;
@@ -1350,7 +1350,7 @@ namespace VideoOS.Central.ClientControl.Panels
 								this.menuItemOperational.Enabled = true;
 							}
 							//Live window
-                            if (serverData.isAllowed("viewvideo", itemID.ID) && itemID.TypeOfID == ItemType.Camera && serverData.cameraEnabled(itemID))
+                            if (serverData.isAllowed("viewvideo", itemID.ID) && itemID.TypeOfID == ItemType.camera && serverData.cameraEnabled(itemID))
 							{
 								this.menuItemLiveWindow.Enabled = true;
 							}
@@ -1376,7 +1376,7 @@ namespace VideoOS.Central.ClientControl.Panels
 							}
 
 							// Video destinations 
-                            if (this.serverData.videoDestinations.Count > 0 && itemID.TypeOfID == ItemType.Camera)
+                            if (this.serverData.videoDestinations.Count > 0 && itemID.TypeOfID == ItemType.camera)
 							{
 								menuItemDestination.Enabled = true;
 								// Destination items are rebuilt on each open so they match the
@@ -1391,7 +1391,7 @@ namespace VideoOS.Central.ClientControl.Panels
 								}
 							}
                             // Only events of subtype 1 get a trigger entry.
-                            if (itemID.TypeOfID == ItemType.Event && itemID.SubType == 1)
+                            if (itemID.TypeOfID == ItemType.userEvent && itemID.SubType == 1)
                             {
                                 MenuItem mi1 = new MenuItem("-");
                                 this.contextMenu1.MenuItems.Add(mi1);
@@ -1404,7 +1404,7 @@ namespace VideoOS.Central.ClientControl.Panels
 
                             }
                             // Camera plugin stuff
-                            if (itemID.TypeOfID == ItemType.SmartClient_plugin)
+                            if (itemID.TypeOfID == ItemType.plugin)
                             {
                                 MenuItem mih = new MenuItem("-");
                                 this.contextMenu1.MenuItems.Add(mih);
@@ -1461,7 +1461,7 @@ namespace VideoOS.Central.ClientControl.Panels
 					// instead of opening it.
 					if (this.sharedGUIdata.configMode && e.Button == MouseButtons.Left)
 					{
-                        if (tagInfo != null && tagInfo.itemID.TypeOfID != ItemType.Map)
+                        if (tagInfo != null && tagInfo.itemID.TypeOfID != ItemType.map)
 						    this.sharedGUIdata.selectItem(tagInfo);
 						pictureMouseDownConfig(sender, e);
 						return;
@@ -1471,7 +1471,7 @@ namespace VideoOS.Central.ClientControl.Panels
 				if (tagInfo != null)
 				{
                     // A normal click on a submap opens it; on a device it selects it.
-                    if (tagInfo.itemID.TypeOfID == ItemType.Map)
+                    if (tagInfo.itemID.TypeOfID == ItemType.map)
 					{
                         CurrentMapId = tagInfo.itemID.ID;
 					}
@@ -1580,7 +1580,7 @@ namespace VideoOS.Central.ClientControl.Panels
 							}
 						}
 					}
-                    if (this.sharedGUIdata.dragItemId != null && this.sharedGUIdata.dragItemId.TypeOfID == ItemType.Map)
+                    if (this.sharedGUIdata.dragItemId != null && this.sharedGUIdata.dragItemId.TypeOfID == ItemType.map)
 					{
                         CurrentMapId = this.sharedGUIdata.dragItemId.ID;
                         this.sharedGUIdata.dragItemId = null;
@@ -1708,12 +1708,12 @@ namespace VideoOS.Central.ClientControl.Panels
 			// Only these item types can be placed on a map; anything else gets no drop effect.
 			if (this.sharedGUIdata.dragItemId == null || 
 				(
-                   this.sharedGUIdata.dragItemId.TypeOfID != ItemType.Server &&
-                   this.sharedGUIdata.dragItemId.TypeOfID != ItemType.Camera &&
-                   this.sharedGUIdata.dragItemId.TypeOfID != ItemType.Event &&
-                   this.sharedGUIdata.dragItemId.TypeOfID != ItemType.Output &&
-                   this.sharedGUIdata.dragItemId.TypeOfID != ItemType.Map &&
-                   this.sharedGUIdata.dragItemId.TypeOfID != ItemType.SmartClient_plugin
+                   this.sharedGUIdata.dragItemId.TypeOfID != ItemType.server &&
+                   this.sharedGUIdata.dragItemId.TypeOfID != ItemType.camera &&
+                   this.sharedGUIdata.dragItemId.TypeOfID != ItemType.userEvent &&
+                   this.sharedGUIdata.dragItemId.TypeOfID != ItemType.output &&
+                   this.sharedGUIdata.dragItemId.TypeOfID != ItemType.map &&
+                   this.sharedGUIdata.dragItemId.TypeOfID != ItemType.plugin
                 ) 
 				)
 			{

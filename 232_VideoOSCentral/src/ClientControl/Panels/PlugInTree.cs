@@ -195,7 +195,7 @@ namespace VideoOS.Central.ClientControl.Panels
 						plugInNode.SelectedImageIndex = imageIx;
 						// The tag ID is the plug-in type, not a GUID. UpdatePlugInTree matches
 						// items to this node by comparing it with PlugInType.ToString().
-						plugInNode.Tag = new TagInfo(new ItemID(ItemType.PlugIn, plugInTypeDef.Type.ToString()), cm);
+						plugInNode.Tag = new TagInfo(new ItemID(ItemType.plugin, plugInTypeDef.Type.ToString()), cm);
 						plugInNodeTable.Add (plugInTypeDef.Type, plugInNode);
 					}
 				}
@@ -358,7 +358,7 @@ namespace VideoOS.Central.ClientControl.Panels
 					tn.ImageIndex = imgIx;
 					tn.SelectedImageIndex = imgIx;
 					// Child nodes get no context menu, so the item menus apply only to item nodes.
-					tn.Tag = new TagInfo(new ItemID(ItemType.PlugIn, ni.Guid.ToString()), null);
+					tn.Tag = new TagInfo(new ItemID(ItemType.plugin, ni.Guid.ToString()), null);
 				}
 			}
 		}
@@ -379,7 +379,7 @@ namespace VideoOS.Central.ClientControl.Panels
 			ContextMenu cm = serverData.isAllowed ("config", null) ? contextMenuPlugIn : null;
 			result.ImageIndex = imgIx;
 			result.SelectedImageIndex = imgIx;
-			result.Tag = new TagInfo(new ItemID(ItemType.PlugIn, serverItem.Guid.ToString ()), cm);
+			result.Tag = new TagInfo(new ItemID(ItemType.plugin, serverItem.Guid.ToString ()), cm);
 
 			// Only top-level has children
 			foreach (PlugInItem ni in serverItem.Children.Values)
@@ -397,7 +397,7 @@ namespace VideoOS.Central.ClientControl.Panels
 					}
 					childResult.ImageIndex = imgIx;
 					childResult.SelectedImageIndex = imgIx;
-					childResult.Tag = new TagInfo(new ItemID(ItemType.PlugIn, ni.Guid.ToString()), null);
+					childResult.Tag = new TagInfo(new ItemID(ItemType.plugin, ni.Guid.ToString()), null);
 				}
 			}
 			return result;
@@ -424,7 +424,7 @@ namespace VideoOS.Central.ClientControl.Panels
 			string guid = ti.itemID.ID;
 			// On a top-level node the tag ID is the plug-in type string, which new Guid below
 			// requires to be in GUID format.
-			if (guid != null && !guid.Equals ("") && ti.itemID.TypeOfID == ItemType.PlugIn && serverData.plugInTypes != null)
+			if (guid != null && !guid.Equals ("") && ti.itemID.TypeOfID == ItemType.plugin && serverData.plugInTypes != null)
 			{
 				System.Collections.Hashtable options = (System.Collections.Hashtable)serverData.getObject(ti.itemID.ID, typeof(PlugInItemTypeDefinition));
 				PlugInServerConfiguration config = new PlugInServerConfiguration (new Guid (guid), Guid.Empty, new System.Collections.ArrayList (options.Values));
@@ -449,7 +449,7 @@ namespace VideoOS.Central.ClientControl.Panels
 				TagInfo ti = (TagInfo)sharedGUIdata.treeNodeUnderMouse.Tag;
 				string guid = ti.itemID.ID;
 				if (guid != null && !guid.Equals ("") &&
-					ti.itemID.TypeOfID == ItemType.PlugIn)
+					ti.itemID.TypeOfID == ItemType.plugin)
 				{
 					//----------------------
 					PlugInServerConfiguration config = (PlugInServerConfiguration)serverData.getObject(ti.itemID.ID.ToString(), typeof(PlugInServerConfiguration));
@@ -478,7 +478,7 @@ namespace VideoOS.Central.ClientControl.Panels
 				// The server is asked to delete only after the user answers Yes. The tree itself
 				// is not changed here.
 				if (guid != null && !guid.Equals ("") &&
-					ti.itemID.TypeOfID == ItemType.PlugIn &&
+					ti.itemID.TypeOfID == ItemType.plugin &&
 					Utils.ShowMessageYesNoButtons(Strings.CONFIRM, String.Format (Strings.CONFIRMREMOVE, itemName), this) == DialogResult.Yes)
 				{
 					serverData.deleteObject(typeof(PlugInServerConfiguration), ti.itemID.ID);
@@ -498,7 +498,7 @@ namespace VideoOS.Central.ClientControl.Panels
 				TagInfo ti = (TagInfo)sharedGUIdata.treeNodeUnderMouse.Tag;
 				string guid = ti.itemID.ID;
 				if (guid != null && !guid.Equals ("") &&
-					ti.itemID.TypeOfID == ItemType.PlugIn)
+					ti.itemID.TypeOfID == ItemType.plugin)
 				{
 					serverData.serverCommandThread.SetItemStatus("ENABLE", ti.itemID, 0);
 				}
@@ -518,7 +518,7 @@ namespace VideoOS.Central.ClientControl.Panels
 				TagInfo ti = (TagInfo)sharedGUIdata.treeNodeUnderMouse.Tag;
 				string guid = ti.itemID.ID;
 				if (guid != null && !guid.Equals ("") &&
-					ti.itemID.TypeOfID == ItemType.PlugIn)
+					ti.itemID.TypeOfID == ItemType.plugin)
 				{
 					serverData.serverCommandThread.SetItemStatus("DISABLE", ti.itemID, 0);
 				}

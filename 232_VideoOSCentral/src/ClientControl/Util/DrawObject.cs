@@ -156,7 +156,7 @@ namespace VideoOS.Central.ClientControl.Util
 			iconIx = sharedGUIdata.ToIndexStateIX(cp.itemID);
 
 
-			if (cp.itemID.TypeOfID == ItemType.Map)
+			if (cp.itemID.TypeOfID == ItemType.map)
 			{
 				// A map missing from mapInfos keeps the default empty name and state "2A".
 				MapInfo mi = (MapInfo) mdc.mapInfos[cp.itemID.ID];
@@ -166,7 +166,7 @@ namespace VideoOS.Central.ClientControl.Util
 					state = mi.status;
 				}
 			}
-			else if(cp.itemID.TypeOfID == ItemType.PlugIn)
+			else if(cp.itemID.TypeOfID == ItemType.plugin)
 			{
 				PlugInItem pii = serverData.getPlugInItem(cp.itemID.ID);
 				if(pii!=null)

@@ -45,7 +45,7 @@ namespace VideoOS.Central.ClientControl.Util
             ImageIndex = sharedGUIdata.folderClosedIx;
             SelectedImageIndex = sharedGUIdata.folderClosedIx;
 
-            Tag = new TagInfo(ItemType.System, folderContextMenu);
+            Tag = new TagInfo(ItemType.servers, folderContextMenu);
 
 			serverData.serverTreeChangedEvent += serverTreeChangedHandler;
 			serverData.serverTreeStateChangedEvent += serverTreeStateChangedHandler;
@@ -76,13 +76,13 @@ namespace VideoOS.Central.ClientControl.Util
 					{
 						if (TreeNodeUtil.FindTreeNodeName(this, cfgName, false) == null)
 						{
-							TreeNodeUtil.MakeOrGetNode(this, sharedGUIdata, cfgName, folderContextMenu, ItemType.System);
+							TreeNodeUtil.MakeOrGetNode(this, sharedGUIdata, cfgName, folderContextMenu, ItemType.servers);
 						}
 					}
 				}
 				// Removes System folders no longer named in the configuration; names may be null
 				// here.
-				TreeNodeUtil.RemoveUndefinedFolders(this, ItemType.System, names);
+				TreeNodeUtil.RemoveUndefinedFolders(this, ItemType.servers, names);
 			}
 		}
 		public void serverTreeChangedHandler()
@@ -143,11 +143,11 @@ namespace VideoOS.Central.ClientControl.Util
 					}
 					else
 					{ // group present - make folder
-						parent = TreeNodeUtil.MakeOrGetNode(this, sharedGUIdata, baseInfo.group, folderContextMenu, ItemType.System);
+						parent = TreeNodeUtil.MakeOrGetNode(this, sharedGUIdata, baseInfo.group, folderContextMenu, ItemType.servers);
 					}
 
 					serv = parent.Nodes.Add(baseInfo.name);
-					TagInfo ti = new TagInfo(new ItemID(ItemType.Server, baseInfo.itemID.ID), itemContextMenu);
+					TagInfo ti = new TagInfo(new ItemID(ItemType.server, baseInfo.itemID.ID), itemContextMenu);
 					serv.Tag = ti;
 					// A new node gets its state icon at once, even when ssi is null; the check
 					// below only updates the icon when a session exists.
@@ -220,7 +220,7 @@ namespace VideoOS.Central.ClientControl.Util
 			for (int i = 0; i < allBaseInfoNodes.Count; i++)
 			{
 				BaseInfo childInfo = (BaseInfo)allBaseInfoNodes[i];
-				if (childInfo.itemID.TypeOfID != ItemType.Server)
+				if (childInfo.itemID.TypeOfID != ItemType.server)
 				{
 					// Relies on the parent server node existing in serverTreeNodes; a child whose
 					// parentID has no server node gives a null serv here.
@@ -245,7 +245,7 @@ namespace VideoOS.Central.ClientControl.Util
 		/// </summary>
 		private void ObjectNodeUpdate(TreeNode camNode, BaseInfo baseInfo)
 		{
-			if (baseInfo.itemID.TypeOfID == ItemType.Camera)
+			if (baseInfo.itemID.TypeOfID == ItemType.camera)
 			{
 				if (baseInfo.toDelete)
 				{
@@ -259,10 +259,10 @@ namespace VideoOS.Central.ClientControl.Util
 				}
 				if (camNode.Tag == null)
 				{
-					camNode.Tag = new TagInfo(new ItemID(ItemType.Camera, baseInfo.itemID.ID), cameraContextMenu);
+					camNode.Tag = new TagInfo(new ItemID(ItemType.camera, baseInfo.itemID.ID), cameraContextMenu);
 				}
 			}
-            else if (baseInfo.itemID.TypeOfID == ItemType.Input)
+            else if (baseInfo.itemID.TypeOfID == ItemType.input)
 			{
 				if (baseInfo.toDelete)
 				{
@@ -276,10 +276,10 @@ namespace VideoOS.Central.ClientControl.Util
 				}
 				if (camNode.Tag == null)
 				{
-					camNode.Tag = new TagInfo(new ItemID(ItemType.Input, baseInfo.itemID.ID), cameraContextMenu);
+					camNode.Tag = new TagInfo(new ItemID(ItemType.input, baseInfo.itemID.ID), cameraContextMenu);
 				}
 			}
-			else if (baseInfo.itemID.TypeOfID == ItemType.Output)
+			else if (baseInfo.itemID.TypeOfID == ItemType.output)
 			{
 				if (baseInfo.toDelete)
 				{
@@ -293,7 +293,7 @@ namespace VideoOS.Central.ClientControl.Util
 				}
 				if (camNode.Tag == null)
 				{
-					camNode.Tag = new TagInfo(new ItemID(ItemType.Output, baseInfo.itemID.ID), cameraContextMenu);
+					camNode.Tag = new TagInfo(new ItemID(ItemType.output, baseInfo.itemID.ID), cameraContextMenu);
 				}
 			}
 		}

@@ -297,7 +297,7 @@ namespace VideoOS.Central.ClientControl.Controls.Alarm
                 // A top-level plug-in node, like a server node, selects every server beneath it
                 // and clears the item selection. A lower-level plug-in node selects only its own
                 // item.
-                if (ti.itemID.TypeOfID == VideoOS.Central.Shared.Info.ItemType.PlugIn)
+                if (ti.itemID.TypeOfID == VideoOS.Central.Shared.Info.ItemType.plugin)
                 {
                     // Top plug in should show all
                     PlugInItemTypeDefinition pitd = serverData.PlugInItemType(ti.itemID.ID);
@@ -316,7 +316,7 @@ namespace VideoOS.Central.ClientControl.Controls.Alarm
                         selectedItem = ti.itemID;
                     }
                 }
-                else if (ti.itemID.TypeOfID != VideoOS.Central.Shared.Info.ItemType.Server)
+                else if (ti.itemID.TypeOfID != VideoOS.Central.Shared.Info.ItemType.server)
                 {
                     selectedNode = e.Node;
                     selectedServers = null;
@@ -361,7 +361,7 @@ namespace VideoOS.Central.ClientControl.Controls.Alarm
                 // Recursion stops at ServerData nodes, whose ID is parsed as a Guid. Any node that
                 // is not ServerData is searched further down. If two nodes carry the same ID,
                 // Hashtable.Add throws.
-                if (ti.itemID.TypeOfID == VideoOS.Central.Shared.Info.ItemType.ServerData)
+                if (ti.itemID.TypeOfID == VideoOS.Central.Shared.Info.ItemType.server)
                 {
                     System.Guid ID = new System.Guid(ti.itemID.ID);
                     selectedServers.Add(ID, child.Text);
@@ -458,7 +458,7 @@ namespace VideoOS.Central.ClientControl.Controls.Alarm
                 if (!ItemID.CanItemContainAlarms(value.TypeOfID))
                     return;
 
-                if (value.TypeOfID == VideoOS.Central.Shared.Info.ItemType.Server)
+                if (value.TypeOfID == VideoOS.Central.Shared.Info.ItemType.server)
                 {
                     // Must simulate a selection
                     TreeNode node = VideoOS.Central.ClientControl.Util.TreeNodeUtil.GetNode(treeViewItems.Nodes, value.ID);
@@ -665,7 +665,7 @@ namespace VideoOS.Central.ClientControl.Controls.Alarm
                     // Unknown-typed ItemID. OnAfterSelectFilter passes this ID on as the grid's
                     // Other filter.
                     string searchId = s.ToString();
-                    tna.Tag = new TagInfo(new ItemID(VideoOS.Central.Shared.Info.ItemType.Unknown, searchId), null); // No contextMenu
+                    tna.Tag = new TagInfo(new ItemID(VideoOS.Central.Shared.Info.ItemType.unknown, searchId), null); // No contextMenu
                     if (c == 0)
                     {
                         tna.ForeColor = Color.Gray;
@@ -722,7 +722,7 @@ namespace VideoOS.Central.ClientControl.Controls.Alarm
                     _treeNodePriorities[i] = tna;
                 }
                 string searchId = "" + i;
-                tna.Tag = new TagInfo(new ItemID(VideoOS.Central.Shared.Info.ItemType.Unknown, searchId), null); // No contextMenu
+                tna.Tag = new TagInfo(new ItemID(VideoOS.Central.Shared.Info.ItemType.unknown, searchId), null); // No contextMenu
                 tna.BackColor = sharedGUIdata.PriorityDefinition.PriorityColor(i);
                 if (TagID == searchId)
                     treeViewStates.SelectedNode = tna;
@@ -860,7 +860,7 @@ namespace VideoOS.Central.ClientControl.Controls.Alarm
 
                 // Only state and priority nodes carry Unknown-typed IDs. Choosing any other node
                 // clears the Other filter.
-                if (ti.itemID != null && ti.itemID.TypeOfID == VideoOS.Central.Shared.Info.ItemType.Unknown)
+                if (ti.itemID != null && ti.itemID.TypeOfID == VideoOS.Central.Shared.Info.ItemType.unknown)
                 {
                     afs.Other = ti.itemID.ID;
                 }

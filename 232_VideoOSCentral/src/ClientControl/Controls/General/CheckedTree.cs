@@ -121,7 +121,7 @@ namespace VideoOS.Central.ClientControl.Controls.General
             bool groupOnly = false;
             // With Server as the only valid type, only root items are placed. Group and device
             // items are skipped.
-            if (validTypes != null && validTypes.Count == 1 && validTypes.Contains(ItemType.Server))
+            if (validTypes != null && validTypes.Count == 1 && validTypes.Contains(ItemType.server))
                 groupOnly = true;
             if (itemList != null)
             {
@@ -362,7 +362,7 @@ namespace VideoOS.Central.ClientControl.Controls.General
                 // && binds tighter than ||, so this cancels changes to a server when ServerTick is
                 // off, or to a group when groupTick is off. It also cancels the cascaded checks
                 // set in afterCheck.
-                if (ServerTick == false && bit.itemID.TypeOfID == ItemType.Server || groupTick == false && bit.itemID.TypeOfID == ItemType.Group)
+                if (ServerTick == false && bit.itemID.TypeOfID == ItemType.server || groupTick == false && bit.itemID.TypeOfID == ItemType.folder)
                 {
                     e.Cancel = true;
                 }
@@ -379,7 +379,7 @@ namespace VideoOS.Central.ClientControl.Controls.General
             BaseInfoTree bit = (BaseInfoTree)e.Node.Tag;
             if (bit != null)
             {
-                if (ServerTick == false && bit.itemID.TypeOfID == ItemType.Server && e.Node.Checked)
+                if (ServerTick == false && bit.itemID.TypeOfID == ItemType.server && e.Node.Checked)
                 {
                     MessageBox.Show("You can not select the server", "Info");
                     e.Node.Checked = false;
@@ -387,7 +387,7 @@ namespace VideoOS.Central.ClientControl.Controls.General
                     bit = null;
                 }
 
-                if (groupTick == false && e.Node.Checked && bit != null && bit.itemID.TypeOfID == ItemType.Group)
+                if (groupTick == false && e.Node.Checked && bit != null && bit.itemID.TypeOfID == ItemType.folder)
                 {
                     MessageBox.Show("You can not select a group of items", "Info");
                     e.Node.Checked = false;
@@ -396,10 +396,10 @@ namespace VideoOS.Central.ClientControl.Controls.General
 
                 if (autoCheck && bit != null)
                 {
-                    if ((bit.itemID.TypeOfID != ItemType.Server && bit.itemID.TypeOfID != ItemType.Group) && e.Node.Checked && !bit.root)
+                    if ((bit.itemID.TypeOfID != ItemType.server && bit.itemID.TypeOfID != ItemType.folder) && e.Node.Checked && !bit.root)
                         e.Node.Parent.Checked = true;
 
-                    if (bit.itemID.TypeOfID == ItemType.Server || bit.itemID.TypeOfID == ItemType.Group)
+                    if (bit.itemID.TypeOfID == ItemType.server || bit.itemID.TypeOfID == ItemType.folder)
                     {
                         // Only direct children are cleared; grandchildren keep their marks.
                         if (!e.Node.Checked)

@@ -64,7 +64,7 @@ namespace VideoOS.Central.ClientControl.Panels.NavigationTree
 			alarmTopNode = cfgTree.Nodes.Add(sharedGUIdata.stringResourceManager.GetString("Alarmdefinitions"));
 			alarmTopNode.ImageIndex = sharedGUIdata.folderClosedIx;
 			alarmTopNode.SelectedImageIndex = sharedGUIdata.folderClosedIx;
-			alarmTopNode.Tag = new TagInfo(ItemType.ConfigAlarm, contextMenuAlarmConfig);
+			alarmTopNode.Tag = new TagInfo(ItemType.alarms, contextMenuAlarmConfig);
 		}
 		/// <summary>
 		/// Constructor/OnLoad
@@ -97,11 +97,11 @@ namespace VideoOS.Central.ClientControl.Panels.NavigationTree
 						// Only folders not yet in the tree are created, so repeated change events
 						// do not duplicate nodes.
 						if (TreeNodeUtil.FindTreeNodeName(alarmTopNode, s, false) == null)
-							TreeNodeUtil.MakeOrGetNode(alarmTopNode, sharedGUIdata, s, contextMenuAlarmConfig, ItemType.ConfigAlarm);
+							TreeNodeUtil.MakeOrGetNode(alarmTopNode, sharedGUIdata, s, contextMenuAlarmConfig, ItemType.alarms);
 					}
 				}
 				// Cleanup any empty nodes (deleted)
-				TreeNodeUtil.RemoveUndefinedFolders(alarmTopNode, ItemType.ConfigAlarm, list);
+				TreeNodeUtil.RemoveUndefinedFolders(alarmTopNode, ItemType.alarms, list);
 			}
 		}
 		#endregion
@@ -149,7 +149,7 @@ namespace VideoOS.Central.ClientControl.Panels.NavigationTree
 		/// </summary>
 		internal void ContextMenuSelect(ItemID itemID, TreeNode node)
 		{
-			if (itemID.TypeOfID == ItemType.ConfigAlarmDetail) // point to an alarm
+			if (itemID.TypeOfID == ItemType.alarm) // point to an alarm
 			{
 				menuItemCMAlarmEdit.Enabled = true;
 				menuItemCMAlarmDelete.Enabled = true;
@@ -173,7 +173,7 @@ namespace VideoOS.Central.ClientControl.Panels.NavigationTree
                 // last UpdateAllAlarmIcons pass.
                 menuItemDisableAlarm.Checked = node.ImageIndex == sharedGUIdata.alarmDisabledIconIx;
             }
-			else if (itemID.TypeOfID == ItemType.ConfigAlarm) // Folder
+			else if (itemID.TypeOfID == ItemType.alarms) // Folder
 			{
 				menuItemCMAlarmEdit.Enabled = false;
 				menuItemCMAlarmDelete.Enabled = false;
@@ -236,12 +236,12 @@ namespace VideoOS.Central.ClientControl.Panels.NavigationTree
 					if (cAlarm.group == null || cAlarm.group == "") // Put at top if no group
 						pNode = alarmTopNode;
 					else
-						pNode = TreeNodeUtil.MakeOrGetNode(alarmTopNode, sharedGUIdata, cAlarm.group, contextMenuAlarmConfig, ItemType.ConfigAlarm);
+						pNode = TreeNodeUtil.MakeOrGetNode(alarmTopNode, sharedGUIdata, cAlarm.group, contextMenuAlarmConfig, ItemType.alarms);
 
 					TreeNode camera = pNode.Nodes.Add(cAlarm.name);
 					// Alarm nodes carry ConfigAlarmDetail with the alarm id, while folders carry
 					// ConfigAlarm; every handler below relies on this split.
-					camera.Tag = new TagInfo (new VideoOS.Central.Shared.Info.ItemID(ItemType.ConfigAlarmDetail, cAlarm.id), contextMenuAlarmConfig);
+					camera.Tag = new TagInfo (new VideoOS.Central.Shared.Info.ItemID(ItemType.alarm, cAlarm.id), contextMenuAlarmConfig);
 					// All alarms start with the enabled icon; disabled ones are marked later by
 					// UpdateAllAlarmIcons.
 					camera.ImageIndex = camera.SelectedImageIndex = sharedGUIdata.alarmIconIx;
@@ -282,7 +282,7 @@ namespace VideoOS.Central.ClientControl.Panels.NavigationTree
                 TagInfo info = (TagInfo)n.Tag;
                 // Folder nodes are recursed into instead of coloured, so alarms at any folder
                 // depth are updated.
-                if (info.itemID.TypeOfID == ItemType.ConfigAlarm)
+                if (info.itemID.TypeOfID == ItemType.alarms)
                 {
                     UpdateAllAlarmIconsNodes(n, disabledAlarmDefinitions);
                     continue;
@@ -308,10 +308,10 @@ namespace VideoOS.Central.ClientControl.Panels.NavigationTree
 			{
 				TagInfo info = (TagInfo)sharedGUIdata.treeNodeUnderMouse.Tag;
 
-				if (info.itemID.TypeOfID == ItemType.ConfigAlarmDetail)
+				if (info.itemID.TypeOfID == ItemType.alarm)
 					alarmId = -info.itemID.IDint;	// Alarm, use negated id
-				if (info.itemID.TypeOfID == ItemType.ConfigAlarm)
-					folder = TreeNodeUtil.GetFolderPath(sharedGUIdata.treeNodeUnderMouse, ItemType.ConfigAlarm);
+				if (info.itemID.TypeOfID == ItemType.alarms)
+					folder = TreeNodeUtil.GetFolderPath(sharedGUIdata.treeNodeUnderMouse, ItemType.alarms);
 			}
 
 			Dialogs.Config.Alarm.AlarmDetailForm alarmDetailForm = new VideoOS.Central.ClientControl.Dialogs.Config.Alarm.AlarmDetailForm(serverData, sharedGUIdata, alarmId, folder);
@@ -341,7 +341,7 @@ namespace VideoOS.Central.ClientControl.Panels.NavigationTree
 			if (alarmId == 0)
 				return;
 
-			if (info.itemID.TypeOfID != ItemType.ConfigAlarmDetail)
+			if (info.itemID.TypeOfID != ItemType.alarm)
 				return;
 
 			// OK we have the alarmid
@@ -383,7 +383,7 @@ namespace VideoOS.Central.ClientControl.Panels.NavigationTree
 			if (alarmId == 0)
 				return;
 
-			if (info.itemID.TypeOfID != ItemType.ConfigAlarmDetail)
+			if (info.itemID.TypeOfID != ItemType.alarm)
 				return;
 
 			if (DialogResult.OK.Equals(Utils.ShowMessageOKCancelButton(Resources.Strings.CONFIRM, Resources.Strings.CONFIRMDELETE + " " + sharedGUIdata.treeNodeUnderMouse.Text, this)))
@@ -408,7 +408,7 @@ namespace VideoOS.Central.ClientControl.Panels.NavigationTree
 			if (alarmId != 0)
 				return;
 
-			if (info.itemID.TypeOfID == ItemType.ConfigAlarmDetail)
+			if (info.itemID.TypeOfID == ItemType.alarm)
 				return;
 
 			
@@ -425,7 +425,7 @@ namespace VideoOS.Central.ClientControl.Panels.NavigationTree
 				{
 					// Nothing is added to the tree here; the node appears when the server raises
 					// the folder-changed event.
-					serverData.ConfigFolderAdd("alarms", (TreeNodeUtil.GetFolderPath(sharedGUIdata.treeNodeUnderMouse, ItemType.ConfigAlarm) + "." + name).Trim('.'));
+					serverData.ConfigFolderAdd("alarms", (TreeNodeUtil.GetFolderPath(sharedGUIdata.treeNodeUnderMouse, ItemType.alarms) + "." + name).Trim('.'));
 				}
 			}
 		}
@@ -442,7 +442,7 @@ namespace VideoOS.Central.ClientControl.Panels.NavigationTree
 			if (alarmId != 0)
 				return;
 
-			if (info.itemID.TypeOfID == ItemType.ConfigAlarmDetail || sharedGUIdata.treeNodeUnderMouse == alarmTopNode)
+			if (info.itemID.TypeOfID == ItemType.alarm || sharedGUIdata.treeNodeUnderMouse == alarmTopNode)
 				return;
 
 			// Use a simple dialog to input the new folder name.
@@ -454,9 +454,9 @@ namespace VideoOS.Central.ClientControl.Panels.NavigationTree
 				string name = input.Text;
 				// Both the existence check and the rename use the folder's current path, read
 				// before the node text changes.
-				if (!serverData.ConfigFolderExist("alarms", TreeNodeUtil.GetFolderPath(sharedGUIdata.treeNodeUnderMouse, ItemType.ConfigAlarm), name))
+				if (!serverData.ConfigFolderExist("alarms", TreeNodeUtil.GetFolderPath(sharedGUIdata.treeNodeUnderMouse, ItemType.alarms), name))
 				{
-					serverData.ConfigFolderRename("alarms", TreeNodeUtil.GetFolderPath(sharedGUIdata.treeNodeUnderMouse, ItemType.ConfigAlarm), name);
+					serverData.ConfigFolderRename("alarms", TreeNodeUtil.GetFolderPath(sharedGUIdata.treeNodeUnderMouse, ItemType.alarms), name);
 					sharedGUIdata.treeNodeUnderMouse.Text = name;
 					// Alarms store their folder path in group, so every alarm below the renamed
 					// folder is re-saved with its new path, one server save per alarm.
@@ -481,13 +481,13 @@ namespace VideoOS.Central.ClientControl.Panels.NavigationTree
 
 			// Only empty folders can be removed; the node disappears when the server reports the
 			// change.
-			if (info.itemID.TypeOfID != ItemType.ConfigAlarm || sharedGUIdata.treeNodeUnderMouse.Nodes.Count > 0)
+			if (info.itemID.TypeOfID != ItemType.alarms || sharedGUIdata.treeNodeUnderMouse.Nodes.Count > 0)
 			{
 				Utils.ShowMessageAsError(Resources.Strings.ERROR, Resources.Strings.FOLDERINUSE, this);
 				return;
 			}
 
-			serverData.ConfigFolderRemove("alarms", TreeNodeUtil.GetFolderPath(sharedGUIdata.treeNodeUnderMouse, ItemType.ConfigAlarm));
+			serverData.ConfigFolderRemove("alarms", TreeNodeUtil.GetFolderPath(sharedGUIdata.treeNodeUnderMouse, ItemType.alarms));
 		}
 
 		/// <summary>
@@ -509,7 +509,7 @@ namespace VideoOS.Central.ClientControl.Panels.NavigationTree
 			foreach (TreeNode n in parent.Nodes)
 			{
 				TagInfo info = (TagInfo)n.Tag;
-				if (info.itemID.TypeOfID == ItemType.ConfigAlarm)
+				if (info.itemID.TypeOfID == ItemType.alarms)
 				{
 					// Subfolder paths extend the parent path with a dot, matching the format
 					// GetPath produces.
@@ -557,7 +557,7 @@ namespace VideoOS.Central.ClientControl.Panels.NavigationTree
             if (alarmId == 0)
                 return;
 
-            if (info.itemID.TypeOfID != ItemType.ConfigAlarmDetail)
+            if (info.itemID.TypeOfID != ItemType.alarm)
                 return;
 
             Dialogs.Management.AlarmCleanUpForm alarmCleanUpForm = new VideoOS.Central.ClientControl.Dialogs.Management.AlarmCleanUpForm();
@@ -725,7 +725,7 @@ namespace VideoOS.Central.ClientControl.Panels.NavigationTree
             if (alarmId == 0)
                 return;
 
-            if (info.itemID.TypeOfID != ItemType.ConfigAlarmDetail)
+            if (info.itemID.TypeOfID != ItemType.alarm)
                 return;
 
             menuItemDisableAlarm.Checked = !menuItemDisableAlarm.Checked;

@@ -70,22 +70,22 @@ namespace VideoOS.Central.ClientControl.Panels.NavigationTree
             destinationNode = generalNode.Nodes.Add(sharedGUIdata.stringResourceManager.GetString("TREE_MATRIX"));
             destinationNode.ImageIndex = sharedGUIdata.destIx;
             destinationNode.SelectedImageIndex = sharedGUIdata.destIx;
-            destinationNode.Tag = new TagInfo(ItemType.Matrix, contextMenuDestinations);
+            destinationNode.Tag = new TagInfo(ItemType.destinations, contextMenuDestinations);
 
             settingNode = generalNode.Nodes.Add(sharedGUIdata.stringResourceManager.GetString("TREE_LICENSE"));
             settingNode.ImageIndex = sharedGUIdata.userRoleIx;
             settingNode.SelectedImageIndex = sharedGUIdata.userRoleIx;
-            settingNode.Tag = new TagInfo(ItemType.GeneralSettings, contextMenuGeneral);
+            settingNode.Tag = new TagInfo(ItemType.generalSettings, contextMenuGeneral);
 
             priorityNode = generalNode.Nodes.Add(sharedGUIdata.stringResourceManager.GetString("TREE_PRIORITY"));
             priorityNode.ImageIndex = sharedGUIdata.userRoleIx;
             priorityNode.SelectedImageIndex = sharedGUIdata.userRoleIx;
-            priorityNode.Tag = new TagInfo(ItemType.PriorityDefinition, contextMenuPriority);
+            priorityNode.Tag = new TagInfo(ItemType.priorityDefinition, contextMenuPriority);
 
             logSettingsNode = generalNode.Nodes.Add(sharedGUIdata.stringResourceManager.GetString("TREE_LOG"));
             logSettingsNode.ImageIndex = sharedGUIdata.filterIconIx;
             logSettingsNode.SelectedImageIndex = sharedGUIdata.filterIconIx;
-            logSettingsNode.Tag = new TagInfo(ItemType.LogSettings, contextMenuLog);
+            logSettingsNode.Tag = new TagInfo(ItemType.logsetting, contextMenuLog);
         }
 
         internal void RemoveAll()
@@ -157,7 +157,7 @@ namespace VideoOS.Central.ClientControl.Panels.NavigationTree
                     destNode.SelectedImageIndex = sharedGUIdata.destIx;
                     // The destination id is stored as a string in the ItemID. The edit and delete
                     // handlers read it back from the node under the mouse.
-                    destNode.Tag = new TagInfo(new ItemID(ItemType.Destination, videoDestinationDetail.id.ToString()), contextMenuDestination);
+                    destNode.Tag = new TagInfo(new ItemID(ItemType.destination, videoDestinationDetail.id.ToString()), contextMenuDestination);
                 }
             }
             sharedGUIdata.videoDestinationChanged();
@@ -266,7 +266,7 @@ namespace VideoOS.Central.ClientControl.Panels.NavigationTree
                 return;
             }
             TagInfo ti = (TagInfo)sharedGUIdata.treeNodeUnderMouse.Tag;
-            if (ti.itemID.TypeOfID != ItemType.Destination)
+            if (ti.itemID.TypeOfID != ItemType.destination)
             {
                 return;
             }
@@ -310,7 +310,7 @@ namespace VideoOS.Central.ClientControl.Panels.NavigationTree
                 return;
             }
             TagInfo ti = (TagInfo)sharedGUIdata.treeNodeUnderMouse.Tag;
-            if (ti.itemID.TypeOfID != ItemType.Destination)
+            if (ti.itemID.TypeOfID != ItemType.destination)
             {
                 return;
             }

@@ -74,11 +74,11 @@ namespace VideoOS.Central.ClientControl.Panels.NavigationTree
         {
             if (!c)
             {
-                this.hostTopNode.Tag = new TagInfo(ItemType.Folder, null);
+                this.hostTopNode.Tag = new TagInfo(ItemType.folder, null);
             }
             else
             {
-                this.hostTopNode.Tag = new TagInfo(ItemType.Folder, contextMenuHostTop);
+                this.hostTopNode.Tag = new TagInfo(ItemType.folder, contextMenuHostTop);
             }
 
             menuItemCMServerNew.Visible = c;
@@ -115,7 +115,7 @@ namespace VideoOS.Central.ClientControl.Panels.NavigationTree
             {
                 switch (itemID.TypeOfID)
                 {
-                    case ItemType.Server:
+                    case ItemType.server:
                         try
                         {
                             ServerSessionInfo ssi = this.serverData.getSSI(new Guid(itemID.ID));
@@ -153,8 +153,8 @@ namespace VideoOS.Central.ClientControl.Panels.NavigationTree
                         {
                         }
                         break;
-                    case ItemType.Camera:
-                    case ItemType.Input:
+                    case ItemType.camera:
+                    case ItemType.input:
                         if(this.serverData.isAllowed("config", null))
                         {
                             // Only a disabled item may be removed. That state is read from the
@@ -170,7 +170,7 @@ namespace VideoOS.Central.ClientControl.Panels.NavigationTree
                         }
                         menuItemCMCameraDelete.Enabled = false;
                         break;
-                    case ItemType.Output:
+                    case ItemType.output:
                         if(this.serverData.isAllowed("config", null))
                         {
                             if(this.sharedGUIdata.treeNodeUnderMouse.ImageIndex == this.sharedGUIdata.outputDisabledIconIx)
@@ -181,14 +181,14 @@ namespace VideoOS.Central.ClientControl.Panels.NavigationTree
                         }
                         menuItemCMCameraDelete.Enabled = false;
                         break;
-                    case ItemType.Folder :
+                    case ItemType.folder :
                         
                         // An empty folder ID marks the top servers node, which can never be
                         // renamed or deleted. Deleting also requires that the node under the mouse
                         // has no children.
                         menuItemCMRenameFolder.Enabled = itemID.ID != "";
                         //make sure folder is empty
-                        menuItemCMDeleteFolder.Enabled = itemID.ID != "" && itemID.TypeOfID == ItemType.Folder &&
+                        menuItemCMDeleteFolder.Enabled = itemID.ID != "" && itemID.TypeOfID == ItemType.folder &&
                             (this.sharedGUIdata != null && this.sharedGUIdata.treeNodeUnderMouse.Nodes.Count == 0);
 
                         break;
@@ -212,7 +212,7 @@ namespace VideoOS.Central.ClientControl.Panels.NavigationTree
                 return;
             }
             // lookup existing folder location
-            String parentFolder = TreeNodeUtil.GetFolderPath(this.sharedGUIdata.treeNodeUnderMouse,ItemType.Folder);
+            String parentFolder = TreeNodeUtil.GetFolderPath(this.sharedGUIdata.treeNodeUnderMouse,ItemType.folder);
             
             // create new edit form
             HostForm hostForm = new HostForm(this.serverData, sharedGUIdata);
@@ -357,7 +357,7 @@ namespace VideoOS.Central.ClientControl.Panels.NavigationTree
                 String itemIDString = tag.itemID.ID;
                 // These commands are sent only for server nodes with a non-empty ID. Any
                 // exception, including a missing tag, is swallowed.
-                if (itemIDString != null && !itemIDString.Equals("") && tag.itemID.TypeOfID == ItemType.Server)
+                if (itemIDString != null && !itemIDString.Equals("") && tag.itemID.TypeOfID == ItemType.server)
                 {
                     this.serverData.serverCommandThread.SetItemStatus("DISABLESERVER", tag.itemID, 0);
                 }
@@ -377,7 +377,7 @@ namespace VideoOS.Central.ClientControl.Panels.NavigationTree
             {
                 TagInfo tag = (TagInfo) this.sharedGUIdata.treeNodeUnderMouse.Tag;
                 String itemIDString = tag.itemID.ID;
-                if (itemIDString != null && !itemIDString.Equals("") && tag.itemID.TypeOfID == ItemType.Server)
+                if (itemIDString != null && !itemIDString.Equals("") && tag.itemID.TypeOfID == ItemType.server)
                 {
                     this.serverData.serverCommandThread.SetItemStatus("ENABLESERVER", tag.itemID, 0);
                 }
@@ -397,7 +397,7 @@ namespace VideoOS.Central.ClientControl.Panels.NavigationTree
             {
                 TagInfo tag = (TagInfo) this.sharedGUIdata.treeNodeUnderMouse.Tag;
                 String itemIDString = tag.itemID.ID;
-                if (itemIDString != null && !itemIDString.Equals("") && tag.itemID.TypeOfID == ItemType.Server)
+                if (itemIDString != null && !itemIDString.Equals("") && tag.itemID.TypeOfID == ItemType.server)
                 {
                     this.serverData.serverCommandThread.SetItemStatus("RECHECKACCESS", tag.itemID, 0);
                 }
@@ -453,7 +453,7 @@ namespace VideoOS.Central.ClientControl.Panels.NavigationTree
             // A nonzero integer ID means the node is not in the main server tree. Camera folders
             // and the top node are never renamed. Any of these cases returns before the dialog
             // opens.
-            if (id != 0 || _tag.itemID.TypeOfID == ItemType.CameraFolder || this.sharedGUIdata.treeNodeUnderMouse == this.hostTopNode)
+            if (id != 0 || _tag.itemID.TypeOfID == ItemType.cameraFolder || this.sharedGUIdata.treeNodeUnderMouse == this.hostTopNode)
             {
                 return;
             }
@@ -468,13 +468,13 @@ namespace VideoOS.Central.ClientControl.Panels.NavigationTree
                 // The existence check uses the path of the node itself, built before its Text
                 // changes. The rename, the Text update and the path refresh all happen only after
                 // that check passes.
-                if (!this.serverData.ConfigFolderExist("servers", TreeNodeUtil.GetFolderPath(this.sharedGUIdata.treeNodeUnderMouse,ItemType.Folder), folderName))
+                if (!this.serverData.ConfigFolderExist("servers", TreeNodeUtil.GetFolderPath(this.sharedGUIdata.treeNodeUnderMouse,ItemType.folder), folderName))
                 {
-                    this.serverData.ConfigFolderRename("servers", TreeNodeUtil.GetFolderPath(this.sharedGUIdata.treeNodeUnderMouse,ItemType.Folder), folderName);
+                    this.serverData.ConfigFolderRename("servers", TreeNodeUtil.GetFolderPath(this.sharedGUIdata.treeNodeUnderMouse,ItemType.folder), folderName);
                     this.sharedGUIdata.treeNodeUnderMouse.Text = folderName;
                     // The path is read again after Text is set, so child servers receive the new
                     // folder name.
-                    UpdateAllPaths(this.sharedGUIdata.treeNodeUnderMouse, TreeNodeUtil.GetFolderPath(this.sharedGUIdata.treeNodeUnderMouse,ItemType.Folder));
+                    UpdateAllPaths(this.sharedGUIdata.treeNodeUnderMouse, TreeNodeUtil.GetFolderPath(this.sharedGUIdata.treeNodeUnderMouse,ItemType.folder));
                 }
                 else
                 {
@@ -493,7 +493,7 @@ namespace VideoOS.Central.ClientControl.Panels.NavigationTree
             foreach(TreeNode child in parent.Nodes)
             {
                 TagInfo _tag = (TagInfo) child.Tag;
-                if (_tag.itemID.TypeOfID == ItemType.Folder)
+                if (_tag.itemID.TypeOfID == ItemType.folder)
                 {
                     String folderPath = path + "." + child.Text;
                     this.UpdateAllPaths(child, folderPath);
@@ -522,7 +522,7 @@ namespace VideoOS.Central.ClientControl.Panels.NavigationTree
                 // not the 'main' tree
                 return;
             }
-            if (_tag.itemID.TypeOfID == ItemType.Server)
+            if (_tag.itemID.TypeOfID == ItemType.server)
             {
                 //not possible to create subfolder under a server
                 return;
@@ -538,7 +538,7 @@ namespace VideoOS.Central.ClientControl.Panels.NavigationTree
                     // Trim('.') drops the leading dot when the parent path is empty. An empty
                     // parent path and the name "X" give ".X", which is stored as "X". A name that
                     // already exists as a child is ignored without any message.
-                    this.serverData.ConfigFolderAdd("servers", (TreeNodeUtil.GetFolderPath(this.sharedGUIdata.treeNodeUnderMouse,ItemType.Folder) + "." + folderName).Trim('.'));
+                    this.serverData.ConfigFolderAdd("servers", (TreeNodeUtil.GetFolderPath(this.sharedGUIdata.treeNodeUnderMouse,ItemType.folder) + "." + folderName).Trim('.'));
                 }
             }
         }
@@ -558,12 +558,12 @@ namespace VideoOS.Central.ClientControl.Panels.NavigationTree
             }
             // Servers and folders that still have children cannot be removed, so a removal never
             // orphans items.
-            if (_tag.itemID.TypeOfID == ItemType.Server || this.sharedGUIdata.treeNodeUnderMouse.Nodes.Count > 0)
+            if (_tag.itemID.TypeOfID == ItemType.server || this.sharedGUIdata.treeNodeUnderMouse.Nodes.Count > 0)
             {
                 Utils.ShowMessageAsError(Resources.Strings.ERROR, Resources.Strings.FOLDERINUSE, this);
                 return;
             }
-            this.serverData.ConfigFolderRemove("servers", TreeNodeUtil.GetFolderPath(this.sharedGUIdata.treeNodeUnderMouse,ItemType.Folder));
+            this.serverData.ConfigFolderRemove("servers", TreeNodeUtil.GetFolderPath(this.sharedGUIdata.treeNodeUnderMouse,ItemType.folder));
         }
 
         /// <summary>

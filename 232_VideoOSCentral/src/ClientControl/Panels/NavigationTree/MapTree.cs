@@ -62,7 +62,7 @@ namespace VideoOS.Central.ClientControl.Panels.NavigationTree
 			mapTopNode.SelectedImageIndex = sharedGUIdata.mapIconIx;
 			// The TagInfo carries the context menu that belongs to this node type. The top node
 			// uses contextMenuMapTop, and map nodes use contextMenuMap.
-			mapTopNode.Tag = new TagInfo(ItemType.MAPTOP, contextMenuMapTop);	// Set to use the correct Context Menu !!
+			mapTopNode.Tag = new TagInfo(ItemType.maps, contextMenuMapTop);	// Set to use the correct Context Menu !!
 
 			file.InitialDirectory="c:\\";
 			file.Filter = "image files (*.gif)|Jpeg files *.jpg|All files (*.*)|*.*" ;
@@ -266,14 +266,14 @@ namespace VideoOS.Central.ClientControl.Panels.NavigationTree
 	
 		internal void ContextMenuSelect(ItemType itemType)
 		{
-			if (itemType == ItemType.MAP)
+			if (itemType == ItemType.map)
 			{
 				// Edit and Delete are disabled on the top node, so only the settings and New
 				// actions apply there.
 				menuItemCMMapEdit.Enabled = true;
 				menuItemCMMapDelete.Enabled = true;
 			}
-			else if (itemType == ItemType.MAPTOP)
+			else if (itemType == ItemType.maps)
 			{
 				menuItemCMMapEdit.Enabled = false;
 				menuItemCMMapDelete.Enabled = false;
@@ -323,7 +323,7 @@ namespace VideoOS.Central.ClientControl.Panels.NavigationTree
 				// Builds the tree depth-first: each map becomes a node and its children are added
 				// under it, so the tree follows the shape of mapHiarchy. Null entries are skipped.
 				TreeNode node = cur.Nodes.Add(mapInfo.name);
-				node.Tag = new TagInfo(new ItemID(ItemType.MAP, mapInfo.id), contextMenuMap);
+				node.Tag = new TagInfo(new ItemID(ItemType.map, mapInfo.id), contextMenuMap);
 				node.SelectedImageIndex = sharedGUIdata.imageIx(mapInfo.status);
 				node.ImageIndex = sharedGUIdata.imageIx(mapInfo.status);
 

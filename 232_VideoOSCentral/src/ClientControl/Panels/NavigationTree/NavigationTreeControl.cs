@@ -410,10 +410,10 @@ namespace VideoOS.Central.ClientControl.Panels.NavigationTree
 
 			switch (type)
 			{
-				case ItemType.Host_Folder:
+				case ItemType.servers:
 					// Host folders get an ID built from their folder path, so listeners see which
 					// folder was chosen rather than the node's own tag.
-					ti = new TagInfo(new ItemID(ItemType.Host_Folder, TreeNodeUtil.GetFolderPath(e.Node)), null);
+					ti = new TagInfo(new ItemID(ItemType.servers, TreeNodeUtil.GetFolderPath(e.Node)), null);
 					break;
 			}
 
@@ -450,34 +450,34 @@ namespace VideoOS.Central.ClientControl.Panels.NavigationTree
 
 					switch (ti.itemID.TypeOfID)	// setup context menu depending on selection
 					{
-						case ItemType.AlarmDefinition:
+						case ItemType.alarm:
 							_alarmTree.ContextMenuSelect(ti.itemID, mapNode);
 							editButton = true;
 							deleteButton = true;
 							break;
-						case ItemType.AlarmDefinition_Folder:
+						case ItemType.alarms:
 							_alarmTree.ContextMenuSelect(ti.itemID, mapNode);
 							break;
-                        case ItemType.TimeProfile: // Alarm time
-                            _alarmTimeProfileTree.ContextMenuSelect(ti.itemID, ItemType.TimeProfile);
+                        case ItemType.alarmTime: // Alarm time
+                            _alarmTimeProfileTree.ContextMenuSelect(ti.itemID, ItemType.alarmTime);
                             editButton = true;
                             deleteButton = true;
                             break;
-                        case ItemType.TimeProfile_Folder: // Alarm time
-                            _alarmTimeProfileTree.ContextMenuSelect(ti.itemID, ItemType.TimeProfile_Folder);
+                        case ItemType.alarmTimes: // Alarm time
+                            _alarmTimeProfileTree.ContextMenuSelect(ti.itemID, ItemType.alarmTimes);
                             break;
 
-						case ItemType.Map_Item: // Map
+						case ItemType.map: // Map
 							_mapTree.ContextMenuSelect(ti.itemID.TypeOfID);
 							editButton = true;
 							deleteButton = true;
 							break;
-						case ItemType.Map_Folder:
+						case ItemType.maps:
 							_mapTree.ContextMenuSelect(ti.itemID.TypeOfID);
 							break;
 
-						case ItemType.HostServer: // Host
-						case ItemType.Host_Folder:
+						case ItemType.server: // Host
+						case ItemType.servers:
 							// For hosts, the sub-tree decides whether edit is allowed. Delete
 							// follows the same answer for servers and folders. Devices get edit
 							// only.
@@ -485,15 +485,15 @@ namespace VideoOS.Central.ClientControl.Panels.NavigationTree
                             deleteButton = editButton;
 							break;
 
-						case ItemType.Auxiliary:
-						case ItemType.Camera:
-						case ItemType.Microphone:
+						case ItemType.auxiliary:
+						case ItemType.camera:
+						case ItemType.microphone:
 							editButton = _hostTree.ContextMenuSelect(ti.itemID);
 							break;
 
-						case ItemType.SecurityUser:
-						case ItemType.SecurityUser_Folder:
-						case ItemType.Role:
+						case ItemType.user:
+						case ItemType.users:
+						case ItemType.role:
 							_roleTree.ContextMenuSelect(ti.itemID);
 							break;
 					}
@@ -538,16 +538,16 @@ namespace VideoOS.Central.ClientControl.Panels.NavigationTree
 
                 switch (ti.itemID.TypeOfID)
                 {
-                    case ItemType.Map_Folder:
-                    case ItemType.General_Folder:
-                    case ItemType.Host_Folder:
-                    case ItemType.AlarmDefinition_Folder:
-                    case ItemType.Destinations: // Alarm email destinations
-                    case ItemType.Role_Folder:
-                    case ItemType.TimeProfile_Folder:
+                    case ItemType.maps:
+                    case ItemType.generalFolder:
+                    case ItemType.servers:
+                    case ItemType.alarms:
+                    case ItemType.destinations: // Alarm email destinations
+                    case ItemType.roles:
+                    case ItemType.alarmTimes:
                         buttonNew.Enabled = true;
                         break;
-                    case ItemType.HostServer:
+                    case ItemType.server:
                         bool isStarted = true;
                         ServerSessionInfo ssi = serverData.getSSI(new Guid(ti.itemID.ID));
                         if (ssi == null || ssi.getState() == ServerSessionInfo.SessionState.Stopped || ssi.getState() == ServerSessionInfo.SessionState.NotResponding)
@@ -563,26 +563,26 @@ namespace VideoOS.Central.ClientControl.Panels.NavigationTree
                         buttonDelete.Enabled = isStarted;
                         break;
 
-                    case ItemType.Map_Item:
-                    case ItemType.Role:
+                    case ItemType.map:
+                    case ItemType.role:
                         buttonNew.Enabled = true;
                         // The admin role can be edited but never deleted.
                         buttonDelete.Enabled = (ti.itemID.ID != CentralRole.ADMINGUIDstring);
                         buttonEdit.Enabled = true;
                         break;
 
-                    case ItemType.AlarmDefinition:
-                    case ItemType.Destination:
-                    case ItemType.TimeProfile: // Time profile item
+                    case ItemType.alarm:
+                    case ItemType.destination:
+                    case ItemType.alarmTime: // Time profile item
                         buttonNew.Enabled = true;
                         buttonDelete.Enabled = true;
                         buttonEdit.Enabled = true;
                         break;
 
-                    case ItemType.FilterSetup:
-                    case ItemType.LogSettings:
-                    case ItemType.GeneralSettings:
-                    case ItemType.Priorities:
+                    case ItemType.filter:
+                    case ItemType.logsetting:
+                    case ItemType.generalSettings:
+                    case ItemType.priorityDefinition:
                         buttonEdit.Enabled = true;
                         break;
 
@@ -596,27 +596,27 @@ namespace VideoOS.Central.ClientControl.Panels.NavigationTree
 			{
                 switch (sharedGUIdata.currSelectedItem.itemID.TypeOfID)
 				{
-					case ItemType.HostServer:
-					case ItemType.Host_Folder:
+					case ItemType.server:
+					case ItemType.servers:
 						_hostTree.hostConfigNew(sender, e);
 						break;
-					case ItemType.Map_Item:
+					case ItemType.map:
 						_mapTree.mapConfigNew(sender, e);
 						break;
-					case ItemType.AlarmDefinition:
-					case ItemType.AlarmDefinition_Folder:
+					case ItemType.alarm:
+					case ItemType.alarms:
 						_alarmTree.alarmConfigNew(sender, e);
 						break;
-					case ItemType.TimeProfile: // Alarm time profile
-					case ItemType.TimeProfile_Folder: // Alarm time profile folder
+					case ItemType.alarmTime: // Alarm time profile
+					case ItemType.alarmTimes: // Alarm time profile folder
 						_alarmTimeProfileTree.alarmConfigNew(sender, e);
 						break;
-					case ItemType.Role:
-					case ItemType.Role_Folder:
+					case ItemType.role:
+					case ItemType.roles:
 						_roleTree.roleConfigNew(sender, e);
 						break;
-					case ItemType.Destinations: // Alarm email destinations
-					case ItemType.Destination: // Alarm email destinations
+					case ItemType.destinations: // Alarm email destinations
+					case ItemType.destination: // Alarm email destinations
 						_generalTree.destConfigNew(sender, e);
 						break;
 				}
@@ -628,37 +628,37 @@ namespace VideoOS.Central.ClientControl.Panels.NavigationTree
 			{
                 switch (sharedGUIdata.currSelectedItem.itemID.TypeOfID)
 				{
-					case ItemType.HostServer:
+					case ItemType.server:
 						_hostTree.hostConfigEdit(sender, e);
 						break;
-					case ItemType.Map_Item:
+					case ItemType.map:
 						_mapTree.mapConfigEdit(sender, e);
 						break;
-					case ItemType.AlarmDefinition:
+					case ItemType.alarm:
 						_alarmTree.alarmConfigEdit(sender, e);
 						break;
-                    case ItemType.TimeProfile: // Alarm time profile
+                    case ItemType.alarmTime: // Alarm time profile
                         _alarmTimeProfileTree.alarmConfigEdit(sender, e);
                         break;
-                    case ItemType.Role: // Role
+                    case ItemType.role: // Role
 						_roleTree.roleConfigEdit(sender, e);
 						break;
 
-					case ItemType.Destination: // Alarm email destination
+					case ItemType.destination: // Alarm email destination
 						_generalTree.destConfigEdit(sender, e);
 						break;
 
-					case ItemType.FilterSetup: // Alarm filter
+					case ItemType.filter: // Alarm filter
 						_alarmTree.msgFilterConfig(sender, e);
 						break;
 
-					case ItemType.LogSettings:
+					case ItemType.logsetting:
 						_generalTree.configLogSettings(sender, e);
 						break;
-					case ItemType.GeneralSettings:
+					case ItemType.generalSettings:
 						_generalTree.generalSettingsEdit(sender, e);
 						break;
-					case ItemType.Priorities: // Priorities
+					case ItemType.priorityDefinition: // Priorities
 						_generalTree.generalPriorityEdit(sender, e);
 						break;
 				}
@@ -674,22 +674,22 @@ namespace VideoOS.Central.ClientControl.Panels.NavigationTree
 				ItemType type = sharedGUIdata.currSelectedItem.itemID.TypeOfID;
 				switch (type)
 				{
-					case ItemType.HostServer:
+					case ItemType.server:
                         _hostTree.hostConfigDelete(sender, e);
 						break;
-					case ItemType.Map_Item:
+					case ItemType.map:
 						_mapTree.mapConfigDelete(sender, e);
 						break;
-					case ItemType.AlarmDefinition:
+					case ItemType.alarm:
 						_alarmTree.alarmConfigDelete(sender, e);
 						break;
-                    case ItemType.TimeProfile: // Alarm time profile
+                    case ItemType.alarmTime: // Alarm time profile
                         _alarmTimeProfileTree.alarmConfigDelete(sender, e);
                         break;
-					case ItemType.Role:
+					case ItemType.role:
 						_roleTree.roleConfigDelete(sender, e);
                         break;
-					case ItemType.Destination: // Alarm email destination
+					case ItemType.destination: // Alarm email destination
 						_generalTree.destConfigDelete(sender, e);
 						break;
 					default:
@@ -760,12 +760,12 @@ namespace VideoOS.Central.ClientControl.Panels.NavigationTree
                 sharedGUIdata.dragTicks = DateTime.Now.Ticks;
                 switch (ti.itemID.TypeOfID)
                 {
-                    case ItemType.Map_Item:
+                    case ItemType.map:
                         sharedGUIdata.dragItemId = ti.itemID;
                         DoDragDrop(e.Item.ToString(), DragDropEffects.Copy);
                         break;
 
-                    case ItemType.PlugInType: // could be main drag of a plugininterface item to attach it to a part of the tree
+                    case ItemType.plugin: // could be main drag of a plugininterface item to attach it to a part of the tree
                         try
                         {
                             // Only plug-in types with no icon entry can be dragged. The try also
@@ -781,27 +781,27 @@ namespace VideoOS.Central.ClientControl.Panels.NavigationTree
                         break;
 
 
-                    case ItemType.HostServer:
-                    case ItemType.Auxiliary:
-                    case ItemType.Camera:
-                    case ItemType.Microphone:
+                    case ItemType.server:
+                    case ItemType.auxiliary:
+                    case ItemType.camera:
+                    case ItemType.microphone:
                         sharedGUIdata.dragItemId = ti.itemID;
                         cfgTree.DoDragDrop(e.Item.ToString(), DragDropEffects.Copy);
                         break;
 
-                    case ItemType.SecurityUser:
-                    case ItemType.SecurityUser_Folder:
+                    case ItemType.user:
+                    case ItemType.users:
                         sharedGUIdata.dragItemId = ti.itemID;
                         this.DoDragDrop(e.Item.ToString(), DragDropEffects.Copy);
                         break;
 
-                    case ItemType.Userdefined_Events:
+                    case ItemType.userEvent:
                         sharedGUIdata.dragItemId = ti.itemID;
                         this.DoDragDrop(e.Item.ToString(), DragDropEffects.Copy);
                         break;
 
-                    case ItemType.AlarmDefinition:
-                    case ItemType.TimeProfile:
+                    case ItemType.alarm:
+                    case ItemType.alarmTime:
                         sharedGUIdata.dragItemId = ti.itemID;
                         this.DoDragDrop(e.Item.ToString(), DragDropEffects.Copy);
                         break;
@@ -840,7 +840,7 @@ namespace VideoOS.Central.ClientControl.Panels.NavigationTree
 
                     TreeNode pNode = cfgTree.GetNodeAt(pt.X, pt.Y);
 
-                    if (sharedGUIdata.dragItemId.TypeOfID == ItemType.Camera || sharedGUIdata.dragItemId.TypeOfID == ItemType.Auxiliary || sharedGUIdata.dragItemId.TypeOfID == ItemType.Microphone || sharedGUIdata.dragItemId.TypeOfID == ItemType.PlugInType)
+                    if (sharedGUIdata.dragItemId.TypeOfID == ItemType.camera || sharedGUIdata.dragItemId.TypeOfID == ItemType.auxiliary || sharedGUIdata.dragItemId.TypeOfID == ItemType.microphone || sharedGUIdata.dragItemId.TypeOfID == ItemType.plugin)
                     {
                         // A device dropped here that did not start in the tree came from a map.
                         // The drop removes it from that map and redraws the map, whatever node
@@ -857,14 +857,14 @@ namespace VideoOS.Central.ClientControl.Panels.NavigationTree
 
                     // Users can only be added to roles. A drop on any other node, or on empty
                     // space, does nothing.
-                    if (sharedGUIdata.dragItemId.TypeOfID == ItemType.SecurityUser || sharedGUIdata.dragItemId.TypeOfID == ItemType.SecurityUser_Folder) // user
+                    if (sharedGUIdata.dragItemId.TypeOfID == ItemType.user || sharedGUIdata.dragItemId.TypeOfID == ItemType.users) // user
                     {
                         // target can only be a role at this time
                         if (pNode != null)
                         {
                             TagInfo ti = (TagInfo)pNode.Tag;
 
-                            if (ti.itemID.TypeOfID == ItemType.Role)
+                            if (ti.itemID.TypeOfID == ItemType.role)
                             {
                                 serverData.roleModify(new Guid(ti.itemID.ID), "ADDUSER", sharedGUIdata.dragItemId.ID);
                             }
@@ -872,7 +872,7 @@ namespace VideoOS.Central.ClientControl.Panels.NavigationTree
                         return;
                     }
 
-                    if (sharedGUIdata.dragItemId.TypeOfID == ItemType.Userdefined_Events) // userEvents
+                    if (sharedGUIdata.dragItemId.TypeOfID == ItemType.userEvent) // userEvents
                     {
                         if (sharedGUIdata.dragItemId == null)
                             return;
@@ -882,7 +882,7 @@ namespace VideoOS.Central.ClientControl.Panels.NavigationTree
                         {
                             TagInfo ti = (TagInfo)pNode.Tag;
                             // remove from role
-                            if (ti.itemID.TypeOfID != ItemType.Role)
+                            if (ti.itemID.TypeOfID != ItemType.role)
                             {
                                 // Dropping on something other than a role removes the item from
                                 // the role it was dragged out of, which is its parent node.
@@ -905,11 +905,11 @@ namespace VideoOS.Central.ClientControl.Panels.NavigationTree
 
 
                     // Map moves apply only to drags started in the tree and only onto another map.
-                    if (pNode != null && sharedGUIdata.dragItemId.TypeOfID == ItemType.Map_Item && sharedGUIdata.NavigationDragStart)
+                    if (pNode != null && sharedGUIdata.dragItemId.TypeOfID == ItemType.map && sharedGUIdata.NavigationDragStart)
                     { // Maps - move in tree
                         TagInfo ti = (TagInfo)pNode.Tag;
 
-                        if (ti.itemID.TypeOfID != ItemType.Map_Item)
+                        if (ti.itemID.TypeOfID != ItemType.map)
                             return;
 
                         // Refuse a drop onto the map itself or onto any of its descendants, which
@@ -930,10 +930,10 @@ namespace VideoOS.Central.ClientControl.Panels.NavigationTree
                         // unchanged from the cached MapInfo.
                         serverData.updateMap(mi.name, itemTo, sharedGUIdata.dragItemId.ID, mi.color, mi.backgroundFile);
                     }
-                    if (pNode != null && sharedGUIdata.dragItemId.TypeOfID == ItemType.AlarmDefinition)
+                    if (pNode != null && sharedGUIdata.dragItemId.TypeOfID == ItemType.alarm)
                     { // Alarm types - move in tree
                         TagInfo ti = (TagInfo)pNode.Tag;
-                        if (ti.itemID.TypeOfID != ItemType.AlarmDefinition_Folder)
+                        if (ti.itemID.TypeOfID != ItemType.alarms)
                             return; // not a folder
 
                         treeDragNode.Parent.Nodes.Remove(treeDragNode);
@@ -952,10 +952,10 @@ namespace VideoOS.Central.ClientControl.Panels.NavigationTree
                         cad.group = folder;
                         serverData.saveObject("", typeof(ConfigAlarmDetail), cad);
                     }
-                    if (pNode != null && sharedGUIdata.dragItemId.TypeOfID == ItemType.TimeProfile)
+                    if (pNode != null && sharedGUIdata.dragItemId.TypeOfID == ItemType.alarmTime)
                     { // Alarm time profiles - move in tree
                         TagInfo ti = (TagInfo)pNode.Tag;
-                        if (ti.itemID.TypeOfID != ItemType.TimeProfile_Folder)
+                        if (ti.itemID.TypeOfID != ItemType.alarmTimes)
                             return; // not a folder
 
                         treeDragNode.Parent.Nodes.Remove(treeDragNode);
@@ -972,7 +972,7 @@ namespace VideoOS.Central.ClientControl.Panels.NavigationTree
                         cad.Path = folder;
                         serverData.saveObject(cad.Id.ToString(), typeof(TimeProfile), cad);
                     }
-                    if (pNode != null && sharedGUIdata.dragItemId.TypeOfID == ItemType.HostServer)
+                    if (pNode != null && sharedGUIdata.dragItemId.TypeOfID == ItemType.server)
                     {
                         // A server dragged in from a map is removed from that map, as devices are
                         // above.
@@ -984,13 +984,13 @@ namespace VideoOS.Central.ClientControl.Panels.NavigationTree
                         else
                         {
                             TagInfo ti = (TagInfo)pNode.Tag;
-                            if (ti.itemID.TypeOfID != ItemType.Host_Folder)
+                            if (ti.itemID.TypeOfID != ItemType.servers)
                                 return; // not a folder
                             treeDragNode.Parent.Nodes.Remove(treeDragNode);
                             pNode.Nodes.Add(treeDragNode); // place in new tree location
 
                             // full path to that folder
-                            string folder = TreeNodeUtil.GetFolderPath(pNode, ItemType.Host_Folder);
+                            string folder = TreeNodeUtil.GetFolderPath(pNode, ItemType.servers);
 
                             // Set this host to another path
                             ConfigHost cad = (ConfigHost)serverData.getObject(sharedGUIdata.dragItemId.ID, typeof(ConfigHost));
@@ -1055,7 +1055,7 @@ namespace VideoOS.Central.ClientControl.Panels.NavigationTree
 
             // Servers from a map may be dropped anywhere; servers dragged inside the tree may only
             // land on host folders.
-            if (sharedGUIdata.dragItemId.TypeOfID == ItemType.HostServer)
+            if (sharedGUIdata.dragItemId.TypeOfID == ItemType.server)
             {
                 if (!sharedGUIdata.NavigationDragStart)
                 {
@@ -1064,7 +1064,7 @@ namespace VideoOS.Central.ClientControl.Panels.NavigationTree
                 }
                 else
                 {
-                    if (ti != null && ti.itemID.TypeOfID == ItemType.Host_Folder)
+                    if (ti != null && ti.itemID.TypeOfID == ItemType.servers)
                     {
                         e.Effect = DragDropEffects.Copy;
                         return;
@@ -1077,8 +1077,8 @@ namespace VideoOS.Central.ClientControl.Panels.NavigationTree
                 }
             }
 
-            if (sharedGUIdata.dragItemId.TypeOfID == ItemType.Auxiliary || sharedGUIdata.dragItemId.TypeOfID == ItemType.Camera || sharedGUIdata.dragItemId.TypeOfID == ItemType.Microphone
-                       || sharedGUIdata.dragItemId.TypeOfID == ItemType.PlugInType || sharedGUIdata.dragItemId.TypeOfID == ItemType.Userdefined_Events)
+            if (sharedGUIdata.dragItemId.TypeOfID == ItemType.auxiliary || sharedGUIdata.dragItemId.TypeOfID == ItemType.camera || sharedGUIdata.dragItemId.TypeOfID == ItemType.microphone
+                       || sharedGUIdata.dragItemId.TypeOfID == ItemType.plugin || sharedGUIdata.dragItemId.TypeOfID == ItemType.userEvent)
             {
                 // Devices, plug-ins and user events may be dropped here only when dragged in from
                 // outside. Dragging them within the tree shows no drop.
@@ -1191,7 +1191,7 @@ namespace VideoOS.Central.ClientControl.Panels.NavigationTree
             if (ti == null)
                 return;
 
-            if (ti.itemID.TypeOfID == ItemType.Map_Item)
+            if (ti.itemID.TypeOfID == ItemType.map)
             {
                 TreeNode nMap = TreeNodeUtil.FindTreeNode(_mapTree.mapTopNode, ti.itemID.ID);
                 sharedGUIdata.treeNodeUnderMouse = nMap;
@@ -1204,8 +1204,8 @@ namespace VideoOS.Central.ClientControl.Panels.NavigationTree
                 // A map selected elsewhere is shown here, but the buttons are cleared.
                 SetButtons(null);
             }
-            else if (ti.itemID.TypeOfID == ItemType.HostServer || ti.itemID.TypeOfID == ItemType.Auxiliary ||
-                     ti.itemID.TypeOfID == ItemType.Microphone || ti.itemID.TypeOfID == ItemType.Camera)
+            else if (ti.itemID.TypeOfID == ItemType.server || ti.itemID.TypeOfID == ItemType.auxiliary ||
+                     ti.itemID.TypeOfID == ItemType.microphone || ti.itemID.TypeOfID == ItemType.camera)
             {
                 // With navigation-follow off, devices and servers selected elsewhere do not move
                 // the tree selection.
@@ -1230,7 +1230,7 @@ namespace VideoOS.Central.ClientControl.Panels.NavigationTree
                     }
                 }
             }
-            else if (ti.itemID.TypeOfID == ItemType.PlugInType)
+            else if (ti.itemID.TypeOfID == ItemType.plugin)
             {
                 if (!sharedGUIdata.navigationFollowFlag)
                 {
@@ -1259,7 +1259,7 @@ namespace VideoOS.Central.ClientControl.Panels.NavigationTree
             {
                 TagInfo ti = (TagInfo)folderTn.Tag;
                 // Only top-level plug-in branches that have children are searched.
-                if (folderTn.Nodes.Count > 0 && ti.itemID.TypeOfID == ItemType.PlugInType)
+                if (folderTn.Nodes.Count > 0 && ti.itemID.TypeOfID == ItemType.plugin)
                 {
                     TreeNode foundNode = TreeNodeUtil.FindTreeNode(folderTn, ID);
                     if (foundNode != null)

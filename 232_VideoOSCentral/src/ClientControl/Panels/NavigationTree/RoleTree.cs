@@ -62,7 +62,7 @@ namespace VideoOS.Central.ClientControl.Panels.NavigationTree
 
             userTopNode.ImageIndex = sharedGUIdata.userIconIx;
             userTopNode.SelectedImageIndex = sharedGUIdata.userIconIx;
-            userTopNode.Tag = new TagInfo(ItemType.User, contextMenuUserUsers);
+            userTopNode.Tag = new TagInfo(ItemType.user, contextMenuUserUsers);
 
             // Register for security datasets
             serverData.SecurityDatasetEvent += new EventHandler(MakeUserTreeHandler);
@@ -85,7 +85,7 @@ namespace VideoOS.Central.ClientControl.Panels.NavigationTree
         {
             switch (itemID.TypeOfID)
             {
-                case ItemType.Group:
+                case ItemType.usergroup:
                     menuItemGroupAdd.MenuItems.Clear();
                     menuItemGroupAdd.Enabled = false;
                     menuItemGroupRemove.MenuItems.Clear();
@@ -110,18 +110,18 @@ namespace VideoOS.Central.ClientControl.Panels.NavigationTree
                         }
                     }
                     break;
-                case ItemType.Roles:
+                case ItemType.roles:
                     break;
-                case ItemType.Role:
+                case ItemType.role:
                     // The administrator role cannot be deleted; roleConfigDelete also refuses its
                     // GUID.
                     menuItemCMRoleDelete.Enabled = itemID.ID != CentralRole.ADMINGUIDstring;
                     break;
-                case ItemType.Users:
+                case ItemType.users:
                     break;
                 // Each role appears in exactly one submenu, under Remove if the user is already a
                 // direct member node of that role, otherwise under Add.
-                case ItemType.User:
+                case ItemType.user:
                     menuItemUserAdd.MenuItems.Clear();
                     menuItemUserAdd.Enabled = false;
                     menuItemUserRemove.MenuItems.Clear();
@@ -202,7 +202,7 @@ namespace VideoOS.Central.ClientControl.Panels.NavigationTree
                 userTopNodeUsers = userTopNode.Nodes.Add(sharedGUIdata.stringResourceManager.GetString("Users"));
                 userTopNodeUsers.ImageIndex = sharedGUIdata.userUsersIx;
                 userTopNodeUsers.SelectedImageIndex = sharedGUIdata.userUsersIx;
-                userTopNodeUsers.Tag = new TagInfo(ItemType.Users, contextMenuUserUsers);
+                userTopNodeUsers.Tag = new TagInfo(ItemType.users, contextMenuUserUsers);
             }
             else
             {
@@ -214,7 +214,7 @@ namespace VideoOS.Central.ClientControl.Panels.NavigationTree
                 userTopNodeGroups = userTopNode.Nodes.Add(sharedGUIdata.stringResourceManager.GetString("Groups"));
                 userTopNodeGroups.ImageIndex = sharedGUIdata.userGroupIx;
                 userTopNodeGroups.SelectedImageIndex = sharedGUIdata.userGroupIx;
-                userTopNodeGroups.Tag = new TagInfo(ItemType.Groups, contextMenuUserUsers);
+                userTopNodeGroups.Tag = new TagInfo(ItemType.groups, contextMenuUserUsers);
             }
             else
             {
@@ -230,7 +230,7 @@ namespace VideoOS.Central.ClientControl.Panels.NavigationTree
                     TreeNode tn = userTopNodeGroups.Nodes.Add(group.Name);
                     tn.ImageIndex = sharedGUIdata.userGroupIx;
                     tn.SelectedImageIndex = sharedGUIdata.userGroupIx;
-                    tn.Tag = new TagInfo(new ItemID(ItemType.Group, group.SID), contextMenuGroup);
+                    tn.Tag = new TagInfo(new ItemID(ItemType.usergroup, group.SID), contextMenuGroup);
 
                     // Group members get a TagInfo with the default ItemType and no context menu,
                     // so right-clicking them offers no actions.
@@ -261,7 +261,7 @@ namespace VideoOS.Central.ClientControl.Panels.NavigationTree
 
                         tn.ImageIndex = sharedGUIdata.userUsersIx;
                         tn.SelectedImageIndex = sharedGUIdata.userUsersIx;
-                        tn.Tag = new TagInfo(new ItemID(ItemType.User, user.SID), contextMenuUser);
+                        tn.Tag = new TagInfo(new ItemID(ItemType.user, user.SID), contextMenuUser);
                     }
                 }
 
@@ -317,7 +317,7 @@ namespace VideoOS.Central.ClientControl.Panels.NavigationTree
                 userTopNodeRoles = userTopNode.Nodes.Add(sharedGUIdata.stringResourceManager.GetString("Roles"));
                 userTopNodeRoles.ImageIndex = sharedGUIdata.userRoleIx;
                 userTopNodeRoles.SelectedImageIndex = sharedGUIdata.userRoleIx;
-                userTopNodeRoles.Tag = new TagInfo(ItemType.Roles, contextMenuUserRoles);
+                userTopNodeRoles.Tag = new TagInfo(ItemType.roles, contextMenuUserRoles);
             }
             else
             {
@@ -338,7 +338,7 @@ namespace VideoOS.Central.ClientControl.Panels.NavigationTree
                     TreeNode tn = userTopNodeRoles.Nodes.Add(r.getRoleName());
                     tn.ImageIndex = sharedGUIdata.userRoleIx;
                     tn.SelectedImageIndex = sharedGUIdata.userRoleIx;
-                    TagInfo rti = new TagInfo(new ItemID(ItemType.Role, r.guid.ToString()), contextMenuRole);
+                    TagInfo rti = new TagInfo(new ItemID(ItemType.role, r.guid.ToString()), contextMenuRole);
                     tn.Tag = rti;
 
                     string[] members = r.getMembers();
@@ -377,9 +377,9 @@ namespace VideoOS.Central.ClientControl.Panels.NavigationTree
                         // The Administrators group in the administrator role gets no context menu,
                         // so it cannot be removed from the tree.
                         if (r.guid == CentralRole.ADMINGUID && sid == CentralRole.SID_Administrators)
-                            ret.Tag = new TagInfo(new ItemID(ItemType.Member, sid));
+                            ret.Tag = new TagInfo(new ItemID(ItemType.rolemember, sid));
                         else
-                            ret.Tag = new TagInfo(new ItemID(ItemType.Member, sid), contextMenuRoleUser);
+                            ret.Tag = new TagInfo(new ItemID(ItemType.rolemember, sid), contextMenuRoleUser);
                     }
                     TreeNodeUtil.OpenItems(userTopNode, openItems);
                 }

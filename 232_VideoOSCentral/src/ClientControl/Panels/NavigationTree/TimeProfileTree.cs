@@ -47,7 +47,7 @@ namespace VideoOS.Central.ClientControl.Panels.NavigationTree
             alarmTimeTopNode = cfgTree.Nodes.Add(sharedGUIdata.stringResourceManager.GetString("AlarmTimeProfiles"));
             alarmTimeTopNode.ImageIndex = sharedGUIdata.folderClosedIx;
             alarmTimeTopNode.SelectedImageIndex = sharedGUIdata.folderClosedIx;
-            alarmTimeTopNode.Tag = new TagInfo(ItemType.Folder, contextMenuAlarmTimeConfig); 
+            alarmTimeTopNode.Tag = new TagInfo(ItemType.folder, contextMenuAlarmTimeConfig); 
             serverData.configFoldersChangedEvent += configFoldersChangedEvent;
 
         }
@@ -77,13 +77,13 @@ namespace VideoOS.Central.ClientControl.Panels.NavigationTree
                     {
                         if (TreeNodeUtil.FindTreeNodeName(alarmTimeTopNode, newName, false) == null)
                         {
-                            TreeNodeUtil.MakeOrGetNode(alarmTimeTopNode, sharedGUIdata, newName, contextMenuAlarmTimeConfig, ItemType.Folder);
+                            TreeNodeUtil.MakeOrGetNode(alarmTimeTopNode, sharedGUIdata, newName, contextMenuAlarmTimeConfig, ItemType.folder);
                         }
                     }
                 }  
                 // This also runs when folderNames is null, so how the helper treats a null list
                 // decides whether every folder is removed.
-                TreeNodeUtil.RemoveUndefinedFolders(alarmTimeTopNode, ItemType.Folder, folderNames);
+                TreeNodeUtil.RemoveUndefinedFolders(alarmTimeTopNode, ItemType.folder, folderNames);
             }            
         }
 
@@ -208,7 +208,7 @@ namespace VideoOS.Central.ClientControl.Panels.NavigationTree
 
         internal void ContextMenuSelect(ItemID itemId, ItemType itemType)
         {
-            if (itemType == ItemType.TimeProfile)
+            if (itemType == ItemType.alarmTime)
             {
                 menuItemCMAlarmTimeEdit.Enabled = true;
                 menuItemCMAlarmTimeDelete.Enabled = true;
@@ -217,7 +217,7 @@ namespace VideoOS.Central.ClientControl.Panels.NavigationTree
                 menuItemCMRenameFolder.Enabled = false;
                 menuItemCMDeleteFolder.Enabled = false;
             }
-            else if (itemType == ItemType.Folder)
+            else if (itemType == ItemType.folder)
             {
                 menuItemCMAlarmTimeEdit.Enabled = false;
                 menuItemCMAlarmTimeDelete.Enabled = false;
@@ -274,10 +274,10 @@ namespace VideoOS.Central.ClientControl.Panels.NavigationTree
                     }
                     else
                     {
-                       parentNode = TreeNodeUtil.MakeOrGetNode(alarmTimeTopNode, sharedGUIdata, group.Path, contextMenuAlarmTimeConfig, ItemType.Folder);
+                       parentNode = TreeNodeUtil.MakeOrGetNode(alarmTimeTopNode, sharedGUIdata, group.Path, contextMenuAlarmTimeConfig, ItemType.folder);
                     }
                     TreeNode n = parentNode.Nodes.Add(group.Name);
-                    n.Tag = new TagInfo(new ItemID(ItemType.TimeProfile,group.Id.ToString()), contextMenuAlarmTimeConfig);
+                    n.Tag = new TagInfo(new ItemID(ItemType.alarmTime,group.Id.ToString()), contextMenuAlarmTimeConfig);
                     n.SelectedImageIndex = sharedGUIdata.timeProfileIx;
                     n.ImageIndex = sharedGUIdata.timeProfileIx;
                 }
@@ -300,12 +300,12 @@ namespace VideoOS.Central.ClientControl.Panels.NavigationTree
             string path = "";
             if (sharedGUIdata.treeNodeUnderMouse != null)
             {
-                path = TreeNodeUtil.GetFolderPath(sharedGUIdata.treeNodeUnderMouse, ItemType.Folder);
+                path = TreeNodeUtil.GetFolderPath(sharedGUIdata.treeNodeUnderMouse, ItemType.folder);
                 TagInfo tag = (TagInfo) sharedGUIdata.treeNodeUnderMouse.Tag;
                 // Right-clicking a profile starts the new one as a copy of that profile. Its name
                 // gets " (2)" added. The path still comes from the folder containing the clicked
                 // node.
-                if (tag != null && tag.itemID != null && tag.itemID.TypeOfID == ItemType.TimeProfile)
+                if (tag != null && tag.itemID != null && tag.itemID.TypeOfID == ItemType.alarmTime)
                 {
                     //if you rightclick a timeprofile, add a new one with the same data
                     var id = new Guid(tag.itemID.ID);
@@ -363,7 +363,7 @@ namespace VideoOS.Central.ClientControl.Panels.NavigationTree
             var serverAlarmTimeProfileNode = serverData.getConfigAlarmTime(serverAlarmTimeProfileNodeId);
             if (serverAlarmTimeProfileNode == null)
                 return;
-            if (tag.itemID.TypeOfID != ItemType.TimeProfile)
+            if (tag.itemID.TypeOfID != ItemType.alarmTime)
                 return;
 
             Dialogs.Config.Alarm.DialogAddEditTimeProfile atpForm = new VideoOS.Central.ClientControl.Dialogs.Config.Alarm.DialogAddEditTimeProfile(sharedGUIdata);
@@ -414,7 +414,7 @@ namespace VideoOS.Central.ClientControl.Panels.NavigationTree
                 return;
             TagInfo tag = (TagInfo)sharedGUIdata.treeNodeUnderMouse.Tag;
             var timeProfiletId = new Guid(tag.itemID.ID);
-            if (tag.itemID.TypeOfID != ItemType.TimeProfile)
+            if (tag.itemID.TypeOfID != ItemType.alarmTime)
                 return;
 
             // Profiles still in use are refused before the user is asked to confirm.
@@ -438,7 +438,7 @@ namespace VideoOS.Central.ClientControl.Panels.NavigationTree
             int k = ti.itemID.IDint;
             if (k != 0)
                 return;
-            if (ti.itemID.TypeOfID == ItemType.TimeProfile)
+            if (ti.itemID.TypeOfID == ItemType.alarmTime)
                 return;
             TextEntryForm f = new TextEntryForm();
             f.Label = sharedGUIdata.stringResourceManager.GetString("NEWFOLDER");
@@ -451,7 +451,7 @@ namespace VideoOS.Central.ClientControl.Panels.NavigationTree
                 // top node, whose path is empty.
                 if (TreeNodeUtil.FindTreeNodeName(sharedGUIdata.treeNodeUnderMouse, newName, false) == null)
                 {
-                    serverData.ConfigFolderAdd("alarmtimes", (TreeNodeUtil.GetFolderPath(sharedGUIdata.treeNodeUnderMouse, ItemType.Folder) + "." + newName).Trim('.'));
+                    serverData.ConfigFolderAdd("alarmtimes", (TreeNodeUtil.GetFolderPath(sharedGUIdata.treeNodeUnderMouse, ItemType.folder) + "." + newName).Trim('.'));
                 }
             }
         }
@@ -464,7 +464,7 @@ namespace VideoOS.Central.ClientControl.Panels.NavigationTree
             int k = ti.itemID.IDint;
             if (k != 0)
                 return;
-            if (ti.itemID.TypeOfID == ItemType.TimeProfile)
+            if (ti.itemID.TypeOfID == ItemType.alarmTime)
                 return;
             // The top node is a folder too, but it has no path of its own and cannot be renamed.
             if (sharedGUIdata.treeNodeUnderMouse == alarmTimeTopNode)
@@ -479,10 +479,10 @@ namespace VideoOS.Central.ClientControl.Panels.NavigationTree
                 string newName = f.Text;
                 // The current path must be read before the node text changes. The rename below and
                 // UpdateAllPaths depend on that order.
-                if (!serverData.ConfigFolderExist("alarmtimes", TreeNodeUtil.GetFolderPath(sharedGUIdata.treeNodeUnderMouse, ItemType.Folder), newName))
+                if (!serverData.ConfigFolderExist("alarmtimes", TreeNodeUtil.GetFolderPath(sharedGUIdata.treeNodeUnderMouse, ItemType.folder), newName))
                 {
                     //update the cache and the server
-                    serverData.ConfigFolderRename("alarmtimes", TreeNodeUtil.GetFolderPath(sharedGUIdata.treeNodeUnderMouse, ItemType.Folder), newName);
+                    serverData.ConfigFolderRename("alarmtimes", TreeNodeUtil.GetFolderPath(sharedGUIdata.treeNodeUnderMouse, ItemType.folder), newName);
                     //update the tree, events do not come back to us for these changes.
                     sharedGUIdata.treeNodeUnderMouse.Text = newName;
                     //update the paths of the contained time profiles
@@ -505,13 +505,13 @@ namespace VideoOS.Central.ClientControl.Panels.NavigationTree
                 return;
             // A non-folder node or a folder with children is reported as in use. Only empty
             // folders are removed.
-            if (ti.itemID.TypeOfID != ItemType.Folder || sharedGUIdata.treeNodeUnderMouse.Nodes.Count > 0)
+            if (ti.itemID.TypeOfID != ItemType.folder || sharedGUIdata.treeNodeUnderMouse.Nodes.Count > 0)
             {
                 ExceptionDialog.Utils.ShowMessageAsError(Strings.ERROR, Strings.FOLDERINUSE, this);
                 return;
             }
 
-            serverData.ConfigFolderRemove("alarmtimes", TreeNodeUtil.GetFolderPath(sharedGUIdata.treeNodeUnderMouse, ItemType.Folder));
+            serverData.ConfigFolderRemove("alarmtimes", TreeNodeUtil.GetFolderPath(sharedGUIdata.treeNodeUnderMouse, ItemType.folder));
         }
 
         /// <summary>
@@ -540,7 +540,7 @@ namespace VideoOS.Central.ClientControl.Panels.NavigationTree
             foreach (TreeNode tn in parent.Nodes)
             {
                 TagInfo ti = (TagInfo)tn.Tag;
-                if (ti.itemID.TypeOfID == ItemType.Folder)
+                if (ti.itemID.TypeOfID == ItemType.folder)
                 {
                     // do the sub-tree
                     string subpath = path + "." + tn.Text;

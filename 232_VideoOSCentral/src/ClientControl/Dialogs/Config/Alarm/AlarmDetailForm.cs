@@ -218,13 +218,13 @@ namespace VideoOS.Central.ClientControl.Dialogs.Config.Alarm
 			ArrayList itemPlusEvent = new ArrayList();
 			ArrayList itemPlusAlarm = new ArrayList();
 
-			items.Add(new BaseInfoTree(sharedGUIdata.stringResourceManager.GetString("AlarmDetail_AllServers"), false, new ItemID(ItemType.Server, "EngineElement:*"), null, false, sharedGUIdata.serverIconIx, true));
-			items.Add(new BaseInfoTree(sharedGUIdata.stringResourceManager.GetString("AlarmDetail_AllCameras"), false, new ItemID(ItemType.Camera, "CameraElement:*"), null, false, sharedGUIdata.cameraIconIx, true));
-			items.Add(new BaseInfoTree(sharedGUIdata.stringResourceManager.GetString("AlarmDetail_AllInputs"), false, new ItemID(ItemType.PIR, "PIRElement:*"), null, false, sharedGUIdata.inputIconIx, true));
+			items.Add(new BaseInfoTree(sharedGUIdata.stringResourceManager.GetString("AlarmDetail_AllServers"), false, new ItemID(ItemType.server, "EngineElement:*"), null, false, sharedGUIdata.serverIconIx, true));
+			items.Add(new BaseInfoTree(sharedGUIdata.stringResourceManager.GetString("AlarmDetail_AllCameras"), false, new ItemID(ItemType.camera, "CameraElement:*"), null, false, sharedGUIdata.cameraIconIx, true));
+			items.Add(new BaseInfoTree(sharedGUIdata.stringResourceManager.GetString("AlarmDetail_AllInputs"), false, new ItemID(ItemType.input, "PIRElement:*"), null, false, sharedGUIdata.inputIconIx, true));
 
 			foreach (BaseInfo folder in serverData.baseInfoObjectTable.Values)
 			{
-				if (folder.itemID.TypeOfID == ItemType.Server)
+				if (folder.itemID.TypeOfID == ItemType.server)
 				{
 					String displayPath = folder.name;
 					items.Add(new BaseInfoTree(displayPath,
@@ -233,7 +233,7 @@ namespace VideoOS.Central.ClientControl.Dialogs.Config.Alarm
 					// server" node, and non-server items name that node as their parent in the
 					// source tree.
 					items.Add(new BaseInfoTree(sharedGUIdata.stringResourceManager.GetString(("AlarmDetail_AllSources")) + " " + displayPath,
-						false, new ItemID(ItemType.Folder, folder.itemID.ID + ":*"), folder.itemID, true, sharedGUIdata.folderClosedIx,
+						false, new ItemID(ItemType.folder, folder.itemID.ID + ":*"), folder.itemID, true, sharedGUIdata.folderClosedIx,
 						false));
 					itemPlusAll.Add(new BaseInfoTree(displayPath, 
 						false, folder.itemID, null, false, sharedGUIdata.ToIconStateIX(folder.itemID, serverData.getSSI(new Guid(folder.itemID.ID))), true));
@@ -250,27 +250,27 @@ namespace VideoOS.Central.ClientControl.Dialogs.Config.Alarm
 					// other trees it hangs directly under the server id.
 					items.Add(
 						new BaseInfoTree(folder.name,
-						false, folder.itemID, new ItemID(ItemType.Folder, folder.parentID.ID+":*"), false, sharedGUIdata.ToIconIX(folder.itemID.TypeOfID),false));
-					if (folder.itemID.TypeOfID == ItemType.Camera)
+						false, folder.itemID, new ItemID(ItemType.folder, folder.parentID.ID+":*"), false, sharedGUIdata.ToIconIX(folder.itemID.TypeOfID),false));
+					if (folder.itemID.TypeOfID == ItemType.camera)
 					{
 						itemPlusLink.Add(
 							new BaseInfoTree(folder.name,
-							false, folder.itemID, new ItemID(ItemType.Folder, folder.parentID.ID), false, sharedGUIdata.cameraIconIx,false));
+							false, folder.itemID, new ItemID(ItemType.folder, folder.parentID.ID), false, sharedGUIdata.cameraIconIx,false));
 					}
-					if (folder.itemID.TypeOfID == ItemType.PIR && folder.itemID.SubType == (int)ItemSubTypePIR.InputVirtual)
+					if (folder.itemID.TypeOfID == ItemType.input && folder.itemID.SubType == (int)ItemSubTypePIR.InputVirtual)
 					{
 						itemPlusEvent.Add(
 							new BaseInfoTree(folder.name,
-							false, folder.itemID, new ItemID(ItemType.Folder, folder.parentID.ID), false, sharedGUIdata.inputIconIx,false));
+							false, folder.itemID, new ItemID(ItemType.folder, folder.parentID.ID), false, sharedGUIdata.inputIconIx,false));
 					}
-					if (folder.itemID.TypeOfID == ItemType.PIR)
+					if (folder.itemID.TypeOfID == ItemType.input)
 					{
 						itemPlusAlarm.Add(
 							new BaseInfoTree(folder.name,
-							false, folder.itemID, new ItemID(ItemType.Folder, folder.parentID.ID), false, sharedGUIdata.inputIconIx, false));
+							false, folder.itemID, new ItemID(ItemType.folder, folder.parentID.ID), false, sharedGUIdata.inputIconIx, false));
 						itemPlusAll.Add(
 							new BaseInfoTree(folder.name,
-							false, folder.itemID, new ItemID(ItemType.Folder, folder.parentID.ID), false, sharedGUIdata.inputIconIx,false));
+							false, folder.itemID, new ItemID(ItemType.folder, folder.parentID.ID), false, sharedGUIdata.inputIconIx,false));
 					}
 				}
 			}
@@ -335,7 +335,7 @@ namespace VideoOS.Central.ClientControl.Dialogs.Config.Alarm
 			dropDownRelated.AfterCheck += new EventHandler(cameraSelectChanged);
 			Hashtable validRelatedSources = new Hashtable();
 			// Only cameras may be checked as related items, and only inputs as disable triggers.
-			validRelatedSources.Add(ItemType.Camera, 'C');
+			validRelatedSources.Add(ItemType.camera, 'C');
 			dropDownRelated.SetValidSelections(validRelatedSources);
 
 			dropDownCheckedTreeViewEnable.GrandParent = true;
@@ -346,7 +346,7 @@ namespace VideoOS.Central.ClientControl.Dialogs.Config.Alarm
 			dropDownCheckedTreeViewEnable.DropDownHeight = 250;
 
 			Hashtable validAlarmSources = new Hashtable();
-			validAlarmSources.Add(ItemType.PIR, 'I');
+			validAlarmSources.Add(ItemType.input, 'I');
 			dropDownCheckedTreeViewDisable.SetValidSelections(validAlarmSources);
 
 			dropDownCheckedTreeViewDisable.GrandParent = true;
@@ -487,7 +487,7 @@ namespace VideoOS.Central.ClientControl.Dialogs.Config.Alarm
       {
       }
       
-      ItemID parentID = new ItemID (ItemType.PlugIn, serverItem.Id + ":*");
+      ItemID parentID = new ItemID (ItemType.plugin, serverItem.Id + ":*");
       items.Add (new BaseInfoTree (serverItem.Name, false, parentID, null, false, iconIndex, true));
    
       foreach (PlugInItem childItem in serverItem.Children.Values)
@@ -501,7 +501,7 @@ namespace VideoOS.Central.ClientControl.Dialogs.Config.Alarm
         {
         }
          
-        items.Add (new BaseInfoTree (childItem.Name, false, new ItemID (ItemType.PlugIn, childItem.Id), parentID, false, iconIndex, false));
+        items.Add (new BaseInfoTree (childItem.Name, false, new ItemID (ItemType.plugin, childItem.Id), parentID, false, iconIndex, false));
       }
 		}
 
@@ -959,19 +959,19 @@ namespace VideoOS.Central.ClientControl.Dialogs.Config.Alarm
 				}
 				Hashtable validSources = new Hashtable();
 				if (cfd.sources.IndexOf('S') > -1)
-					validSources.Add(ItemType.Server, 'S');
+					validSources.Add(ItemType.server, 'S');
 				if (cfd.sources.IndexOf('I') > -1)
-					validSources.Add(ItemType.PIR, 'I');
+					validSources.Add(ItemType.input, 'I');
 				if (cfd.sources.IndexOf('C') > -1)
-					validSources.Add(ItemType.Camera, 'C');
+					validSources.Add(ItemType.camera, 'C');
         if (cfd.sources.IndexOf('O') > -1)
-          validSources.Add(ItemType.Output, 'O');
+          validSources.Add(ItemType.output, 'O');
 				if (cfd.sources.IndexOf('P') > -1)
-					validSources.Add(ItemType.PlugIn, 'P');
+					validSources.Add(ItemType.plugin, 'P');
 				dropDownSource.SetValidSelections(validSources);
 				// Whole servers can be ticked only when the message accepts server or plug-in
 				// sources.
-				dropDownSource.ServerTick = validSources[ItemType.Server] != null || validSources[ItemType.PlugIn] != null;
+				dropDownSource.ServerTick = validSources[ItemType.server] != null || validSources[ItemType.plugin] != null;
 				// A new alarm takes the message text as its default name; a name the user has
 				// already entered is kept.
 				if (textBox1.Text == "")
