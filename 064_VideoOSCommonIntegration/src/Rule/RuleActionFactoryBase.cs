@@ -105,6 +105,13 @@ namespace VideoOS.Common.Integration.Rule
     {
         protected IRuleActionDataProvider ruleActionDataProvider;
 
+        /// <summary>
+        /// The name and targets of the factory's action: the RuleActionFactory attribute of its class,
+        /// or, for a factory that stands for another engine's, that factory's.
+        /// </summary>
+        public virtual RuleActionFactoryAttribute FactoryAttribute =>
+            GetType().GetCustomAttributes(typeof(RuleActionFactoryAttribute), false)[0] as RuleActionFactoryAttribute;
+
 	    /// <summary>
 	    /// Create an RuleAction based upon the configuration in the actionNode.
 	    /// </summary>

@@ -825,7 +825,7 @@ namespace VideoOS.Common.Integration.Rule
 			//
 			// Retrieve action factory name:
 			//
-			RuleActionFactoryAttribute attr = factory.GetType().GetCustomAttributes(typeof(RuleActionFactoryAttribute), false)[0] as RuleActionFactoryAttribute;
+			RuleActionFactoryAttribute attr = factory.FactoryAttribute;
 			RegisterActionFactory(attr.RuleActionName, factory);
 		}
 		/// <summary>
@@ -1141,7 +1141,7 @@ namespace VideoOS.Common.Integration.Rule
             // Determine and add target item properties.
             // This is required so to be able to target custom action items in setup etc.
             //
-            RuleActionFactoryAttribute actionFactoryAttr = actionFactory.GetType().GetCustomAttributes(typeof(RuleActionFactoryAttribute), false)[0] as RuleActionFactoryAttribute;
+            RuleActionFactoryAttribute actionFactoryAttr = actionFactory.FactoryAttribute;
             // Exactly one target is added per action, typed by the factory attribute.
             ActionTarget actionTarget = new ActionTarget(actionFactoryAttr.ActionTargetType);
             ruleAction.ActionTargets.Add(actionTarget);
