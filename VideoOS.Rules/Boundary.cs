@@ -6,13 +6,14 @@ using Old = VideoOS.Common.Integration.Rule;
 namespace VideoOS.Rules
 {
     /// <summary>
-    /// Converts the events and targets of 136's rule types to and from those of the engine that runs
-    /// the rules (064's). A converted object is remembered with its original, so that an event or a
+    /// Converts the events, targets and action execution requests of 136's rule types to and from
+    /// 064's (VideoOS.Common.Integration.Rule: the engine that runs the rules, and the commands that
+    /// carry events to and from the recorders). A converted object is remembered with its original, so that an event or a
     /// target collection that comes back from the engine is the caller's own object again: a handler
     /// that strips targets, or an action that writes metadata in Schedule and reads it in Execute,
     /// works on the one object that the action then receives.
     /// </summary>
-    internal static class Boundary
+    public static class Boundary
     {
         private static readonly ConditionalWeakTable<Old.TriggerEvent, TriggerEvent> events = new ConditionalWeakTable<Old.TriggerEvent, TriggerEvent>();
         private static readonly ConditionalWeakTable<TriggerEvent, Old.TriggerEvent> oldEvents = new ConditionalWeakTable<TriggerEvent, Old.TriggerEvent>();
@@ -91,8 +92,14 @@ namespace VideoOS.Rules
             return result;
         }
 
+        public static Old.RuleActionExecutionRequest ToOld(IRuleActionExecutionRequest request) =>
+            request == null ? null : new Old.RuleActionExecutionRequest(request.RuleId, request.RuleActionInstanceId, ToOld(request.TriggerEvent), ToOld(request.ExpandedTargets)) { ID = request.ID };
+
+        public static RuleActionExecutionRequest ToNew(Old.IRuleActionExecutionRequest request) =>
+            request == null ? null : new RuleActionExecutionRequest(request.RuleId, request.RuleActionInstanceId, ToNew(request.TriggerEvent), ToNew(request.ExpandedTargets)) { ID = request.ID };
+
         /// <summary>The action that the engine runs for a rule action of 136's kind (or the engine's own).</summary>
-        public static IRuleAction ToNew(Old.IRuleAction action) =>
+        internal static IRuleAction ToNew(Old.IRuleAction action) =>
             action is OldEngineRuleAction ruleAction ? ruleAction.Action : action == null ? null : new EngineRuleAction(action);
     }
 }

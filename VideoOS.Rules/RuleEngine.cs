@@ -100,8 +100,7 @@ namespace VideoOS.Rules
             if (ruleActionExecutionRequest == null)
                 throw new ArgumentNullException("ruleActionExecutionRequest");
 
-            engine.AddRuleActionExecutionRequest(new Old.RuleActionExecutionRequest(ruleActionExecutionRequest.RuleId, ruleActionExecutionRequest.RuleActionInstanceId,
-                Boundary.ToOld(ruleActionExecutionRequest.TriggerEvent), Boundary.ToOld(ruleActionExecutionRequest.ExpandedTargets)) { ID = ruleActionExecutionRequest.ID });
+            engine.AddRuleActionExecutionRequest(Boundary.ToOld(ruleActionExecutionRequest));
         }
 
         public bool IsUsedInRule(TriggerEventBase triggerEvent) => engine.IsUsedInRule(Boundary.ToOld(triggerEvent));

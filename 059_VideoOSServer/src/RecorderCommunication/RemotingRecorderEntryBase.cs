@@ -284,6 +284,33 @@ namespace VideoOS.Server.RecorderCommunication
             throw new NotSupportedByLegacyRecorderException("The operation is not supported for remoting recording servers");
         }
 
+        public override void SendEvidenceLockOnOldRecorderCommand2(EvidenceLockOnOldRecorderCommand2 command, ICallContextInfo callContextInfo)
+        {
+            throw new NotSupportedByLegacyRecorderException("The operation is not supported for remoting recording servers");
+        }
+
+        #endregion
+
+        #region Rule events and actions
+
+        // The remoting recorders' commands carry the rule types of VideoOS.Common.Integration.Rule;
+        // the entries are called with those of VideoOS.Rules.Interfaces.
+
+        public sealed override Guid TriggerCustomEventAsync(VideoOS.Rules.Interfaces.TriggerEvent triggerEvent, ICallContextInfo callContextInfo) =>
+            TriggerCustomEventAsync(VideoOS.Rules.Boundary.ToOld(triggerEvent), callContextInfo);
+
+        public abstract Guid TriggerCustomEventAsync(TriggerEvent triggerEvent, ICallContextInfo callContextInfo);
+
+        public sealed override Guid TriggerEventAsGlobalAsync(Guid recorderSourceId, VideoOS.Rules.Interfaces.TriggerEvent triggerEvent, ICallContextInfo callContextInfo) =>
+            TriggerEventAsGlobalAsync(recorderSourceId, VideoOS.Rules.Boundary.ToOld(triggerEvent), callContextInfo);
+
+        public abstract Guid TriggerEventAsGlobalAsync(Guid recorderSourceId, TriggerEvent triggerEvent, ICallContextInfo callContextInfo);
+
+        public sealed override Guid ExecuteRuleActionsAsync(Guid recorderId, VideoOS.Rules.Interfaces.RuleActionExecutionRequest[] ruleActionRequests, DateTime senderTimeUtc, ICallContextInfo callContextInfo) =>
+            ExecuteRuleActionsAsync(recorderId, Array.ConvertAll(ruleActionRequests, VideoOS.Rules.Boundary.ToOld), senderTimeUtc, callContextInfo);
+
+        public abstract Guid ExecuteRuleActionsAsync(Guid recorderId, RuleActionExecutionRequest[] ruleActionRequests, DateTime senderTimeUtc, ICallContextInfo callContextInfo);
+
         #endregion
 
         /// <summary>
