@@ -125,12 +125,12 @@ namespace VideoOS.Central.ClientControl.Panels.NavigationTree
                             // Both DISABLED and AUTODISABLED offer Enable and allow edit and
                             // delete. Any other state offers only Disable, and edit and delete
                             // stay off.
-                            if (ssi.getState() == ServerSessionInfo.SessionState.DISABLED)
+                            if (ssi.getState() == ServerSessionInfo.SessionState.disabled)
                             {
                                 menuItemEnable.Visible = true;
                                 action = true;
                             }
-                            else if (ssi.getState() == ServerSessionInfo.SessionState.AUTODISABLED)
+                            else if (ssi.getState() == ServerSessionInfo.SessionState.nolicense)
                             {
                                 menuItemEnable.Visible = true;
                                 action = true;
@@ -219,7 +219,7 @@ namespace VideoOS.Central.ClientControl.Panels.NavigationTree
 
             ArrayList hostList = this.serverData.getHosts();
             // The new server is checked against the existing hosts as an ACTIVE entry.
-            hostForm.setDefinedHosts(hostList, ServerSessionInfo.SessionState.ACTIVE);
+            hostForm.setDefinedHosts(hostList, ServerSessionInfo.SessionState.open);
 
             // openDialog holds the open form only while ShowDialog runs, and it is cleared before
             // the result is used.

@@ -550,7 +550,7 @@ namespace VideoOS.Central.ClientControl.Panels.NavigationTree
                     case ItemType.server:
                         bool isStarted = true;
                         ServerSessionInfo ssi = serverData.getSSI(new Guid(ti.itemID.ID));
-                        if (ssi == null || ssi.getState() == ServerSessionInfo.SessionState.Stopped || ssi.getState() == ServerSessionInfo.SessionState.NotResponding)
+                        if (ssi == null || ssi.getState() == ServerSessionInfo.SessionState.disabled || ssi.getState() == ServerSessionInfo.SessionState.reconnectdelay)
                         {
                             isStarted = true;
                         }

@@ -74,8 +74,8 @@ namespace VideoOS.Central.ClientControl.Dialogs.Config.Server
 		public void setDefinedHosts(ArrayList a, ServerSessionInfo.SessionState currentState)
 		{
 			definedHosts = a;
-			if (currentState != ServerSessionInfo.SessionState.Connected &&
-				currentState != ServerSessionInfo.SessionState.ConnectedWithoutService)
+			if (currentState != ServerSessionInfo.SessionState.open &&
+				currentState != ServerSessionInfo.SessionState.connected)
 			{
 				// Not possible to change without a connected host
 				serverAddress.Enabled = false;
