@@ -22,8 +22,15 @@ namespace VideoOS.Platform.Live
         DiskFull = 0x40,
         ClientLiveStopped = 0x80,
         /// <summary>
-        /// All is 0xff, covering exactly the eight defined bits. A new flag at 0x100 or above would
-        /// not be included in All unless All is widened too.
+        /// States the mobile server's live sources watch; the image server's status keys set none of them.
+        /// </summary>
+        ServerConnectionLost = 0x100,
+        VideoOverflow = 0x200,
+        NormalFramerate = 0x400,
+        NormalImage = 0x800,
+        /// <summary>
+        /// All is 0xff, covering the eight bits the image server's status keys set; the flags from
+        /// 0x100 up are not included.
         /// </summary>
         All = 0xff
     }

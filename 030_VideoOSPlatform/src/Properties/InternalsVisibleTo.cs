@@ -22,3 +22,6 @@ using System.Runtime.CompilerServices;
 
 // The SDK's UI (312) flushes ClientControl's TelemetryClient when the SDK is uninitialized.
 [assembly: InternalsVisibleTo("VideoOS.Platform.SDK.UI")]
+
+// The mobile server's common code (180) reads the tool option ids of its bookmark, recording server, log and privacy options.
+[assembly: InternalsVisibleTo("VideoOS.Mobile")]

@@ -61,6 +61,24 @@ namespace VideoOS.Platform.Util
         }
 
         /// <summary>
+        /// True when the identity is a member of the role on the server; no security service of a site is
+        /// connected, so no membership is confirmed.
+        /// </summary>
+        public static bool IsMember(ServerId serverId, string identity, string roleId)
+        {
+            return false;
+        }
+
+        /// <summary>
+        /// True when the logged-on user may perform the security action of the namespace on the server as a
+        /// whole; no security service of a site is connected, so no action is allowed.
+        /// </summary>
+        public static bool HasOverallPermission(ServerId serverId, string securityNamespace, string actionId)
+        {
+            return false;
+        }
+
+        /// <summary>
         /// Forgets the permissions of the user who logs off, with changes not written back.
         /// </summary>
         public static void Logoff()

@@ -119,7 +119,7 @@ namespace VideoOS.Mobile.AudioSource
         {
             // Only 8-bit output is halved; wider samples are summed without any scaling or
             // clamping.
-            if (_pcmSourceSettings.BitsPerSample == PcmSourceSettings.BitsPerSampleType.Bits8)
+            if (_pcmSourceSettings.BitsPerSample == PcmSourceSettings.BitsPerSampleType.OneByteInt)
             {
                 for (int i = 0; i < input.Length; ++i)
                 {

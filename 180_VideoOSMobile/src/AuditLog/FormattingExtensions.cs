@@ -38,7 +38,7 @@ namespace VideoOS.Mobile.AuditLog
 		{
 			switch (type)
 			{
-				case ExportType.Database: return Resources.ExportTypeDb;
+				case ExportType.Db: return Resources.ExportTypeDb;
 				case ExportType.Avi: return Resources.ExportTypeAvi;
 				case ExportType.Mkv: return Resources.ExportTypeMkv;
 				// Types with no mapping format as an empty string rather than throwing.
@@ -50,8 +50,8 @@ namespace VideoOS.Mobile.AuditLog
 		{
 			switch (state)
 			{
-				case InvestigationState.investigationOnging: return Resources.InvestigationStateOngoing;
-				case InvestigationState.investigationComplete: return Resources.InvestigationStateCompleted;
+				case InvestigationState.InProgress: return Resources.InvestigationStateOngoing;
+				case InvestigationState.Completed: return Resources.InvestigationStateCompleted;
 				default: return string.Empty;
 			}
 		}

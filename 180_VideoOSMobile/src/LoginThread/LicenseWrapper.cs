@@ -68,7 +68,7 @@ namespace VideoOS.Mobile.LoginThread
             // A missing SystemLicense or FeatureFlags throws here. Debug flags cannot override
             // this result.
             var preventMobileLogin = EnvironmentManager.Instance.SystemLicense.FeatureFlags.Contains(PreventMobileLogin);
-            Logger.Instance.Log(LogContent.Detail, "LicenseWrapper", "PreventMobileLogin is " + preventMobileLogin);
+            Logger.Instance.Log(LogContent.Debug, "LicenseWrapper", "PreventMobileLogin is " + preventMobileLogin);
             return preventMobileLogin;
         }
 
@@ -79,7 +79,7 @@ namespace VideoOS.Mobile.LoginThread
         public bool CheckMobileLogin()
         {
             var login = EnvironmentManager.Instance.SystemLicense.FeatureFlags.Contains(MobileLogin);
-            Logger.Instance.Log(LogContent.Detail, "LicenseWrapper", "Login is " + login);
+            Logger.Instance.Log(LogContent.Debug, "LicenseWrapper", "Login is " + login);
 
             // The debug flag can only turn login on; it can never turn it off.
             login |= DebugFeatureFlags.Instance.MobileEnabled;
@@ -94,7 +94,7 @@ namespace VideoOS.Mobile.LoginThread
         public bool CheckBookmarks()
         {
             var bookmarksEnabled = EnvironmentManager.Instance.SystemLicense.FeatureFlags.Contains(Bookmarking);
-            Logger.Instance.Log(LogContent.Detail, "LicenseWrapper", "CheckBookmarks is " + bookmarksEnabled);
+            Logger.Instance.Log(LogContent.Debug, "LicenseWrapper", "CheckBookmarks is " + bookmarksEnabled);
             return bookmarksEnabled;
         }
 
@@ -108,7 +108,7 @@ namespace VideoOS.Mobile.LoginThread
             var twoStepVerification = EnvironmentManager.Instance.SystemLicense.FeatureFlags.Contains(TwoStepVerification);
             if (log)
             {
-                Logger.Instance.Log(LogContent.Detail, "LicenseWrapper", "CheckTwoStepVerification is " + twoStepVerification);
+                Logger.Instance.Log(LogContent.Debug, "LicenseWrapper", "CheckTwoStepVerification is " + twoStepVerification);
             }
             return twoStepVerification;
         }
@@ -123,7 +123,7 @@ namespace VideoOS.Mobile.LoginThread
             var manageAlarms = EnvironmentManager.Instance.SystemLicense.FeatureFlags.Contains(ManageAlarms);
             if (log)
             {
-                Logger.Instance.Log(LogContent.Detail, "LicenseWrapper", "ManageAlarms is " + manageAlarms);
+                Logger.Instance.Log(LogContent.Debug, "LicenseWrapper", "ManageAlarms is " + manageAlarms);
             }
             return manageAlarms;
         }
@@ -145,7 +145,7 @@ namespace VideoOS.Mobile.LoginThread
                 expired |= dictionary[OnlineExpiration] > DateTime.UtcNow;
             }
 
-            Logger.Instance.Log(LogContent.Detail, "LicenseWrapper", "OnlineExpiration is " + expired);
+            Logger.Instance.Log(LogContent.Debug, "LicenseWrapper", "OnlineExpiration is " + expired);
             return expired;
         }
 

@@ -401,9 +401,9 @@ namespace VideoOS.Mobile.Management
 
                 // These UserTypes objects are created once and shared, so every caller receives
                 // the same instances.
-                UserTypes basicOnly = new UserTypes().AddUserTypeE(VideoOS.Mobile.Portable.VideoChannel.Params.UserType.SCS);
-                UserTypes tADOnly = new UserTypes().AddUserTypeE(VideoOS.Mobile.Portable.VideoChannel.Params.UserType.TAD);
-                UserTypes both = new UserTypes().AddUserTypeE(VideoOS.Mobile.Portable.VideoChannel.Params.UserType.TAD).AddUserTypeE(VideoOS.Mobile.Portable.VideoChannel.Params.UserType.SCS);
+                UserTypes basicOnly = new UserTypes().AddUserTypeE(VideoOS.Mobile.Portable.VideoChannel.Params.UserType.Basic);
+                UserTypes tADOnly = new UserTypes().AddUserTypeE(VideoOS.Mobile.Portable.VideoChannel.Params.UserType.ActiveDirectory);
+                UserTypes both = new UserTypes().AddUserTypeE(VideoOS.Mobile.Portable.VideoChannel.Params.UserType.ActiveDirectory).AddUserTypeE(VideoOS.Mobile.Portable.VideoChannel.Params.UserType.Basic);
                 // MeltaLio Enterprise
                 _mappingsUserTypes.Add(SurveillanceType.MeltaLioEnterprise, () => { return both; });
                 // MeltaLio Professional
@@ -438,7 +438,7 @@ namespace VideoOS.Mobile.Management
         {
             var serverBoxes = GetMappingsUserTypes();
             // TAD only is returned when Type has no entry or the delegate throws.
-            UserTypes ret = new UserTypes().AddUserTypeE(VideoOS.Mobile.Portable.VideoChannel.Params.UserType.TAD);
+            UserTypes ret = new UserTypes().AddUserTypeE(VideoOS.Mobile.Portable.VideoChannel.Params.UserType.ActiveDirectory);
 
             try
             {

@@ -6,6 +6,7 @@ using VideoOS.Mobile.Portable;
 using VideoOS.Mobile.Portable.Log;
 using VideoOS.Platform;
 using VideoOS.Platform.ConfigurationItems;
+using VideoOS.Platform.Proxy.RestApi.ConfigApiRelated;
 
 namespace VideoOS.Mobile.Management
 {

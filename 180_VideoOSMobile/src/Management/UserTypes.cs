@@ -49,7 +49,7 @@ namespace VideoOS.Mobile.Management
             get
             {
                 if (index < MinIndex || index > MaxIndex)
-                    return UserType.None;
+                    return UserType.Unknown;
                 return GetAtIndex(index);
             }
 

@@ -54,7 +54,7 @@ namespace VideoOS.Mobile.MetaChannel
 				if (cmd.GetCommandType() != Command.CommandTypes.Command)
 					return ErrorCodes.BadCommandType;
 
-				if (cmd.GetCommandKind() == Command.CommandKinds.CommandBase)
+				if (cmd.GetCommandKind() == Command.CommandKinds.Unknown)
 					return ErrorCodes.BadCommandKind;
 
 				// Check session ID - No check for Connect

@@ -65,8 +65,8 @@ namespace VideoOS.Mobile.Utilities
             // channelsValue + 1.
             ret.Channels = (PcmSourceSettings.ChannelsType)(channelsValue + 1);
             ret.BitsPerSample = bitsPerSampleStep < BitsPerSampleSwitchStep
-                ? PcmSourceSettings.BitsPerSampleType.PCM_8BIT
-                : PcmSourceSettings.BitsPerSampleType.PCM_16BIT;
+                ? PcmSourceSettings.BitsPerSampleType.OneByteInt
+                : PcmSourceSettings.BitsPerSampleType.TwoBytesInt;
             return ret;
         }
 
@@ -93,7 +93,7 @@ namespace VideoOS.Mobile.Utilities
             {
                 // Unless raw PCM is asked for, the encoder input is always 16-bit regardless of
                 // the percentage band.
-                ret.BitsPerSample = PcmSourceSettings.BitsPerSampleType.PCM_16BIT;
+                ret.BitsPerSample = PcmSourceSettings.BitsPerSampleType.TwoBytesInt;
             }
 
             return new AudioEncoderSettingsWrapper(ret)

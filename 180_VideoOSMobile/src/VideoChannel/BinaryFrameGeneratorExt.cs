@@ -41,7 +41,7 @@ namespace VideoOS.Mobile.VideoChannel
                 {
                     carouselEvents.HeaderSize = 24;
                     carouselEvents.Version = 0;
-                    carouselEvents.ItemID = (uint)liveEventArgs.CameraId;
+                    carouselEvents.ItemID = liveEventArgs.CameraId;
                     added = true;
                 }
             }

@@ -622,7 +622,7 @@ namespace VideoOS.Mobile.VideoChannel
         CompareCheck(ref result, DestHeight, other.DestHeight, portable.Math.CompareE, unMaskToCheck, VideoParamsHelper.ParamMask.DstHeight);
         CompareCheck(ref result, FPS, other.FPS, comparerFloat, unMaskToCheck, VideoParamsHelper.ParamMask.FPS);
         CompareCheck(ref result, CompressionLvl, other.CompressionLvl, comparerFloat, unMaskToCheck, VideoParamsHelper.ParamMask.ComprLvl);
-        CompareCheck(ref result, SrcRect, other.SrcRect, portable.Math.CompareE, unMaskToCheck, VideoParamsHelper.ParamMask.SrcRect);
+        CompareCheck(ref result, new portable.Rects.IntRect(SrcRect.X, SrcRect.Y, SrcRect.Width, SrcRect.Height, 0), new portable.Rects.IntRect(other.SrcRect.X, other.SrcRect.Y, other.SrcRect.Width, other.SrcRect.Height, 0), portable.Math.CompareE, unMaskToCheck, VideoParamsHelper.ParamMask.SrcRect);
         CompareCheck(ref result, ResamplingTag, other.ResamplingTag, portable.Math.CompareE, unMaskToCheck, VideoParamsHelper.ParamMask.ResamplingTag);
         CompareCheck(ref result, KeyFramesOnly, other.KeyFramesOnly, portable.Math.CompareE, unMaskToCheck, VideoParamsHelper.ParamMask.KeyFramesOnly);
         CompareCheck(ref result, SrcStrideX, other.SrcStrideX, portable.Math.CompareE, unMaskToCheck, VideoParamsHelper.ParamMask.SrcStrideX);

@@ -52,7 +52,7 @@ namespace VideoOS.Mobile.VideoSource
                 // not applied.
                 if (currentBitmap.Width != videoParams.DestWidth || currentBitmap.Height != videoParams.DestHeight)
                 {
-                    if (videoParams.CheckForMask(StreamParamsHelper.VideoParamMask.SourceRect))
+                    if (videoParams.CheckForMask(StreamParamsHelper.VideoParamMask.SrcRect))
                     {
                         // Cropping runs before scaling, so SrcRect is in the decoded frame's pixel
                         // coordinates. The crop is then stretched to DestWidth x DestHeight

@@ -150,7 +150,7 @@ namespace VideoOS.Mobile.VideoSource
 
                 // Failure is reported only on the transition into a lost or overflow state. A
                 // recovery, where the flag changed but is now clear, does not call OnFail.
-                if (IsChangedAndSetFlag(args, StatusFlags.VideoConnectionLost) ||
+                if (IsChangedAndSetFlag(args, StatusFlags.CameraConnectionLost) ||
                     IsChangedAndSetFlag(args, StatusFlags.VideoOverflow) ||
                     IsChangedAndSetFlag(args, StatusFlags.ServerConnectionLost))
                 {
@@ -162,8 +162,8 @@ namespace VideoOS.Mobile.VideoSource
         {
             LiveStatusEventArgs res = new LiveStatusEventArgs
             {
-                ChangedStatusFlags = StatusFlags.VideoConnectionLost,
-                CurrentStatusFlags = StatusFlags.VideoConnectionLost
+                ChangedStatusFlags = StatusFlags.CameraConnectionLost,
+                CurrentStatusFlags = StatusFlags.CameraConnectionLost
             };
             return res;
         }

@@ -205,6 +205,9 @@ namespace VideoOS.Platform.Util.Security {
         
         [EnumMemberAttribute()]
         BasicUser = 5,
+
+        [EnumMemberAttribute()]
+        ADFSUserOrGroup = 6,
     }
 
     [GeneratedCode("System.Runtime.Serialization", "4.0.0.0")]

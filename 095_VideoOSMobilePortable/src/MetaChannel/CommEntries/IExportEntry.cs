@@ -15,6 +15,8 @@ namespace VideoOS.Mobile.Portable.MetaChannel.CommEntries
         string CameraName { get; }
         string Username { get; }
         string UserHash { get; }
+        string UserFullHash { get; }
+        bool UserAd { get; }
         string FileName { get; }
         long SizeBytes { get; }
         string ExportLink { get; }

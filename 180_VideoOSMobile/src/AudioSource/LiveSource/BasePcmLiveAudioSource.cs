@@ -51,7 +51,7 @@ namespace VideoOS.Mobile.AudioSource.LiveSource
                     BeginTimeUtc = signalPresentTime,
                     EndTimeUtc = signalPresentTime,
                     Content = byteData,
-                    StreamType = StreamParamsHelper.StreamType.Main,
+                    StreamType = StreamParamsHelper.StreamType.Transcoded,
                     Disposer = null
                 }
             });

@@ -13,7 +13,7 @@ namespace VideoOS.Mobile.Configuration.Section
     {
         public LoggingSection()
         {
-            LogLevel = LogContent.Connection;
+            LogLevel = LogContent.Communication;
         }
 
         #region Configuration properties
@@ -22,16 +22,16 @@ namespace VideoOS.Mobile.Configuration.Section
 
         /// <summary>
         /// Stored as text and parsed on every read; a missing, non-numeric or undefined number
-        /// yields Connection, and only a parse exception is logged.
+        /// yields Communication, and only a parse exception is logged.
         /// </summary>
         public LogContent LogLevel
         {
             get
             {
-                LogContent result = LogContent.Connection;
+                LogContent result = LogContent.Communication;
                 try
                 {
-                    // IsDefined with an int checks the numeric value, so names like "Connection"
+                    // IsDefined with an int checks the numeric value, so names like "Communication"
                     // fail int.Parse and fall back.
                     if (Enum.IsDefined(typeof(LogContent), int.Parse(_logLevel)))
                     {
@@ -85,7 +85,7 @@ namespace VideoOS.Mobile.Configuration.Section
             try
             {
                 // Empty string when the key is missing, so the getter then falls back to
-                // Connection.
+                // Communication.
                 _logLevel = CharactersSanitizer.Sanitized(section[NameLogLevel]) ?? String.Empty;
                 // A missing or non-numeric value sets the days to 0, since TryParse writes 0 on
                 // failure.

@@ -292,8 +292,8 @@ namespace VideoOS.Mobile.MetaChannel.CommEnties
       {
         HashU = entry.HashU;
       }
-      _queuedOnTime = entry.QueuedOn;
-      _completedTime = entry.CompletedOn;
+      _queuedOnTime = entry.QueuedOnUTC;
+      _completedTime = entry.CompletedOnUTC;
       SizeBytes = entry.SizeBytes;
       ExportLink = entry.ExportLink;
       ThumbnailLink = entry.ThumbnailLink;

@@ -30,7 +30,7 @@ namespace VideoOS.Mobile.MetaChannel.CommEnties
 
         /// <param name="root">The root of the "SubItems" task</param>
         /// <param name="iThumbsManager">The list of available camera thumbnails</param>
-        public SubViews(IViewGroupItem root, IThumbnailManager iThumbsManager)
+        public SubViews(IViewGroupTree root, IThumbnailManager iThumbsManager)
         {
             Initialize();
 

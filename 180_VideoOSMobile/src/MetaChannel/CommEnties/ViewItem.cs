@@ -119,11 +119,11 @@ namespace VideoOS.Mobile.MetaChannel.CommEnties
 				    ID = item.CameraId;
                 }
 
-                IViewGroupItem viewGroupItem = item as IViewGroupItem;
+                IViewGroupTree viewGroupItem = item;
                 // Left null for items without members, so the SubsCount attribute is omitted
                 // rather than written as "0".
-                if (viewGroupItem != null && viewGroupItem.GetMembersCount() > 0)
-                    SubElementsCount = viewGroupItem.GetMembersCount().ToString();
+                if (viewGroupItem != null && viewGroupItem.GetMembersList().Count > 0)
+                    SubElementsCount = viewGroupItem.GetMembersList().Count.ToString();
 
                 IThumbnail thumb;
                 // A failed thumbnail lookup, including a null iThumbsManager, is only logged; the

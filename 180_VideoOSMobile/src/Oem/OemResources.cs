@@ -1,0 +1,35 @@
+using VideoOS.Utilities.OemResource;
+
+namespace VideoOS.Mobile
+{
+    /// <summary>
+    /// The mobile server's OEM resources, read from the signed OEM resource package (resources.xml beside the
+    /// utilities library). A package that is missing or whose signature does not verify is refused when the
+    /// resources are first asked for, and every later access tries again.
+    /// </summary>
+    public class OemResources : OemResourceReaderBase
+    {
+        private static readonly object InstanceSync = new object();
+        private static OemResources _instance;
+
+        private OemResources(IResourcesFolderLocator resourcesFolderLocator)
+            : base(resourcesFolderLocator)
+        {
+        }
+
+        public static OemResources Instance
+        {
+            get
+            {
+                lock (InstanceSync)
+                {
+                    return _instance ?? (_instance = new OemResources(new ResourcesFolderLocator()));
+                }
+            }
+        }
+
+        public string CompanyNameShort => GetResourceString();
+
+        public string MobileServerApplicationNameShort => GetResourceString();
+    }
+}
