@@ -163,6 +163,37 @@ namespace VideoOS.IO.Drivers
             return new InteropEdgeMediaStream(this, this.interopParent.InteropDevice, deviceIndex, streamIndex);
         }
 
+        /// <summary>
+        /// Creates the media stream of one of the device's streams and keeps it for the combined
+        /// stream state and feed resets.
+        /// </summary>
+        public override IMediaStream CreateStream(StreamHwid streamHwid, string deviceName, string streamName)
+        {
+            var stream = new InteropMediaStream(this, this.interopParent.InteropDevice, streamHwid, deviceName, streamName);
+            lock (this.streamList)
+            {
+                this.streamList[streamHwid] = stream;
+            }
+            return stream;
+        }
+
+        /// <summary>
+        /// Releases a stream created by <see cref="CreateStream"/>.
+        /// </summary>
+        public override void ReleaseStream(StreamHwid streamHwid)
+        {
+            InteropMediaStream stream;
+            lock (this.streamList)
+            {
+                if (!this.streamList.TryGetValue(streamHwid, out stream))
+                {
+                    return;
+                }
+                this.streamList.Remove(streamHwid);
+            }
+            stream.Dispose();
+        }
+
         #region IInteropDeviceDriver Members
 
         void IInteropDeviceDriver.ApplySavedSettings()
