@@ -386,8 +386,8 @@ namespace VideoOS.Shared
         public static VideoPlayerVideoRenderPriorities VideoImage_VideoRenderPriority
         {
             // An enum default; the reader is expected to convert the text to an enum member or
-            // fall back to Quality.
-            get => ApplicationConfiguration.GetAppConfigValueOrDefault("VideoImage_VideoRenderPriority", defaultValue: VideoPlayerVideoRenderPriorities.Quality);
+            // fall back to High.
+            get => ApplicationConfiguration.GetAppConfigValueOrDefault("VideoImage_VideoRenderPriority", defaultValue: VideoPlayerVideoRenderPriorities.High);
         }
 
         /// <summary>
@@ -395,8 +395,8 @@ namespace VideoOS.Shared
         /// </summary>
         public static VideoPlayerVideoRenderMode VideoImage_VideoRenderMode
         {
-            // Enum setting that falls back to Standard.
-            get => ApplicationConfiguration.GetAppConfigValueOrDefault("VideoImage_VideoRenderMode", defaultValue: VideoPlayerVideoRenderMode.Standard);
+            // Enum setting that falls back to Default.
+            get => ApplicationConfiguration.GetAppConfigValueOrDefault("VideoImage_VideoRenderMode", defaultValue: VideoPlayerVideoRenderMode.Default);
         }
 
         /// <summary>

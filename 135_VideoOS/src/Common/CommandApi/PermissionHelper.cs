@@ -17,7 +17,7 @@ namespace VideoOS.Common.CommandApi
             // Playback is always granted when the server's major version is below 8, even if the
             // VMO set has it cleared; from version 8 it follows the VMO flag.
             return (vmoPermission.Read ? Permission.Read : Permission.None) |
-                   (vmoPermission.Write ? Permission.Write : Permission.None) |
+                   (vmoPermission.Write ? Permission.ReadWrite : Permission.None) |
                    (vmoPermission.Operate ? Permission.Operate : Permission.None) |
                    (vmoPermission.Playback || serverConnection.ServerVersion.Major < 8 ? Permission.Playback : Permission.None);
         }

@@ -29,5 +29,12 @@ namespace VideoOS.Common.CommandApi
         /// Special key for setting up metadata device specific hotkey mapping
         /// </summary>
         public static readonly string MetadataConstant = "_MetadataDevices_"; // key for metadata specific hotkeys
+
+        /// <summary>
+        /// The protocol version (major, minor and revision digits, as ServerVersion.GetProtocolVersion
+        /// forms it: 21.1 is 2110) of the first server with FIPS mode, 20.3, which also answers the
+        /// newer client profile call.
+        /// </summary>
+        public const int FIPS_ENABLED_SERVER_VERSION = 2030;
     }
 }

@@ -671,7 +671,7 @@ namespace VideoOS.Common.CommandApi
                                         // skipped and the worker leaves its loop once this item is
                                         // done. The error event is still raised first.
                                         Disconnect();
-                                        FireErrorMessageRecived(new ErrorRecievedEventArgs(new ServiceChannelErrorRecievedMessage(Resources.ServiceChannelError, ServiceChannelErrorRecievedMessage.ErrorType.NotFoundRegisteredService)));
+                                        FireErrorMessageRecived(new ErrorRecievedEventArgs(new ServiceChannelErrorRecievedMessage(Resources.ServiceChannelError, ServiceChannelErrorRecievedMessage.ErrorType.Running)));
                                         if (_running)
                                         {
                                             _logger?.LogDebug("ServiceChannelClient: No registration found. ServiceChannel is disabled");
@@ -699,21 +699,21 @@ namespace VideoOS.Common.CommandApi
 
                                         // Only these three new states produce an error event;
                                         // every other state change is only logged. The Running
-                                        // state is reported as NotFoundRegisteredService.
-                                        if (stateArgs.NewState == RemoteClient.ServiceChannel.GenericClient.MsgChkStateEnum.StoppedConnectionError)
+                                        // state is reported as Running.
+                                        if (stateArgs.NewState == RemoteClient.ServiceChannel.GenericClient.MsgChkStateEnum.RunningError)
                                         {
                                             errorArgs = new ErrorRecievedEventArgs(new ServiceChannelErrorRecievedMessage(Resources.ServiceChannelError,
-                                            ServiceChannelErrorRecievedMessage.ErrorType.NoConnection));
+                                            ServiceChannelErrorRecievedMessage.ErrorType.RunningError));
                                         }
-                                        else if (stateArgs.NewState == RemoteClient.ServiceChannel.GenericClient.MsgChkStateEnum.StoppedServiceError)
+                                        else if (stateArgs.NewState == RemoteClient.ServiceChannel.GenericClient.MsgChkStateEnum.Stopped)
                                         {
                                             errorArgs = new ErrorRecievedEventArgs(new ServiceChannelErrorRecievedMessage(Resources.ServiceChannelError,
-                                            ServiceChannelErrorRecievedMessage.ErrorType.PossibleMigration));
+                                            ServiceChannelErrorRecievedMessage.ErrorType.Stopped));
                                         }
                                         else if (stateArgs.NewState == RemoteClient.ServiceChannel.GenericClient.MsgChkStateEnum.Running)
                                         {
                                             errorArgs = new ErrorRecievedEventArgs(new ServiceChannelErrorRecievedMessage(Resources.ServiceChannelError,
-                                            ServiceChannelErrorRecievedMessage.ErrorType.NotFoundRegisteredService));
+                                            ServiceChannelErrorRecievedMessage.ErrorType.Running));
                                         }
 
                                         if (errorArgs != null)

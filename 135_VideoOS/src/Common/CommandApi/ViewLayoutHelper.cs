@@ -1,6 +1,7 @@
 namespace VideoOS.Common.CommandApi
 {
     using System;
+    using System.Collections.Generic;
     using System.IO;
     using System.Xml;
     using System.Xml.Serialization;
@@ -12,6 +13,14 @@ namespace VideoOS.Common.CommandApi
     /// </summary>
     public static partial class ViewLayoutHelper
     {
+        /// <summary>
+        /// The predefined (built-in) view layouts: those of the shared component's known view layouts.
+        /// </summary>
+        public static List<ViewLayoutData> CreatePredefinedViewLayoutData()
+        {
+            return new List<ViewLayoutData>(new VideoOS.Common.SharedComponent.Data.KnownViewLayouts().Values);
+        }
+
         /// <summary>
         /// Builds a layout entry from an XML definition under the group whose id is groupId; the
         /// null first argument leaves the entry without an icon.

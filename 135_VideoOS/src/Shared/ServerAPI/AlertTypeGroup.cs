@@ -51,7 +51,7 @@ namespace VideoOS.Shared.ServerAPI
             }
         }
 
-        internal AlertTypeGroup(ServerConfiguration serverConfiguration, AlertTypeGroupInfo alertTypeGroupInfo)
+        internal AlertTypeGroup(IServerConfiguration serverConfiguration, AlertTypeGroupInfo alertTypeGroupInfo)
             : base(serverConfiguration, alertTypeGroupInfo)
         {
             _alertTypeGroupInfo = alertTypeGroupInfo;

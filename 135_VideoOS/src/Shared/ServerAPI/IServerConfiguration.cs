@@ -50,6 +50,7 @@ namespace VideoOS.Shared.ServerAPI
         List<Recorder> GetRecorders(Guid serverId);
         License GetLicense(Guid licenseId);
         EventType GetEventType(Guid eventTypeId);
+        AlertType GetAlertType(Guid alertTypeId);
         BookmarkSetting GetBookmarkSetting(Guid serverId);
         RetentionSetting GetRetentionSetting(Guid serverId);
         List<Device> GetRelatedReverse(Guid relatedDeviceId);

@@ -177,7 +177,7 @@ namespace VideoOS.Shared.ServerAPI
         /// <summary>
         /// Views in the ViewGroup
         /// </summary>
-        public ViewGroupData ViewGroupData { get { return new ViewGroupData(_viewGroup.ViewGroupData); } }
+        public BusinessData.ViewGroupData ViewGroupData { get { return new BusinessData.ViewGroupData(_viewGroup.ViewGroupData); } }
 
         #endregion
 

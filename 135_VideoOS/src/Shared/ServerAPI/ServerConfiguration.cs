@@ -468,6 +468,41 @@ namespace VideoOS.Shared.ServerAPI
         }
 
         /// <summary>
+        /// The alert type groups of the (master) server's configuration, read from the configuration
+        /// proxy, which holds them; empty when it has none.
+        /// </summary>
+        public ReadOnlyCollection<AlertTypeGroup> AlertTypeGroups
+        {
+            get
+            {
+                var list = new List<AlertTypeGroup>();
+                if (RawProxy is VideoOS.Common.Proxy.Server.WCF.ConfigurationInfo proxy && proxy.AlertTypeGroups != null)
+                {
+                    foreach (var info in proxy.AlertTypeGroups)
+                        list.Add(new AlertTypeGroup(this, info));
+                }
+                return new ReadOnlyCollection<AlertTypeGroup>(list);
+            }
+        }
+
+        /// <summary>
+        /// Get a specific alert type of the (master) server's configuration, will return null if not found
+        /// </summary>
+        /// <param name="alertTypeId">alertType Id</param>
+        public AlertType GetAlertType(Guid alertTypeId)
+        {
+            if (RawProxy is VideoOS.Common.Proxy.Server.WCF.ConfigurationInfo proxy && proxy.AlertTypes != null)
+            {
+                foreach (var info in proxy.AlertTypes)
+                {
+                    if (info.AlertTypeId == alertTypeId)
+                        return new AlertType(this, info);
+                }
+            }
+            return null;
+        }
+
+        /// <summary>
         /// Get a bookmarks settings information for a specific ManagementServer sub-system
         /// </summary>
         /// <param name="serverId">Identifies the ManagementServer sub-system to get the settings for</param>

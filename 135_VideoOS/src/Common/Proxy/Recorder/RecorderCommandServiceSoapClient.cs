@@ -7,8 +7,30 @@ namespace VideoOS.Common.Proxy.Recorder {
     using System.Web.Services;
     using System.Web.Services.Protocols;
     
+    /// <summary>
+    /// The "AuthorizationId" SOAP header of the recorder command service (the dual authorization id).
+    /// </summary>
+    [System.Xml.Serialization.XmlRootAttribute("AuthorizationId", Namespace="http://videoos.net/2/MeltaLioCSRecorderCommand")]
+    public class AuthorizationIdHeader : SoapHeader {
+        [System.Xml.Serialization.XmlTextAttribute()]
+        public string Value;
+    }
+    
     [WebServiceBindingAttribute(Name="RecorderCommandServiceSoap", Namespace="http://videoos.net/2/MeltaLioCSRecorderCommand")]
     public partial class RecorderCommandService : SoapHttpClientProtocol {
+        
+        /// <summary>
+        /// The SOAP header that carries the dual authorization id with each call (sent only when set).
+        /// </summary>
+        public AuthorizationIdHeader AuthorizationIdValue;
+        
+        /// <summary>
+        /// The dual authorization id that the recording server checks with each call; null sends none.
+        /// </summary>
+        public string AuthorizationId {
+            get { return AuthorizationIdValue?.Value; }
+            set { AuthorizationIdValue = value == null ? null : new AuthorizationIdHeader { Value = value }; }
+        }
         
         private System.Threading.SendOrPostCallback OutputActivateOperationCompleted;
         
@@ -185,6 +207,7 @@ namespace VideoOS.Common.Proxy.Recorder {
         
         public event MulticastStopCompletedEventHandler MulticastStopCompleted;
         
+        [SoapHeaderAttribute("AuthorizationIdValue")]
         [SoapDocumentMethodAttribute("http://videoos.net/2/MeltaLioCSRecorderCommand/OutputActivate", RequestNamespace="http://videoos.net/2/MeltaLioCSRecorderCommand", ResponseNamespace="http://videoos.net/2/MeltaLioCSRecorderCommand", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=SoapParameterStyle.Wrapped)]
         public void OutputActivate(string token, System.Guid deviceId) {
             object[] results = this.Invoke("OutputActivate", new object[] {token, deviceId});
@@ -209,6 +232,7 @@ namespace VideoOS.Common.Proxy.Recorder {
             }
         }
         
+        [SoapHeaderAttribute("AuthorizationIdValue")]
         [SoapDocumentMethodAttribute("http://videoos.net/2/MeltaLioCSRecorderCommand/OutputDeactivate", RequestNamespace="http://videoos.net/2/MeltaLioCSRecorderCommand", ResponseNamespace="http://videoos.net/2/MeltaLioCSRecorderCommand", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=SoapParameterStyle.Wrapped)]
         public void OutputDeactivate(string token, System.Guid deviceId) {
             object[] results = this.Invoke("OutputDeactivate", new object[] {token, deviceId});
@@ -233,6 +257,7 @@ namespace VideoOS.Common.Proxy.Recorder {
             }
         }
         
+        [SoapHeaderAttribute("AuthorizationIdValue")]
         [SoapDocumentMethodAttribute("http://videoos.net/2/MeltaLioCSRecorderCommand/OutputTrigger", RequestNamespace="http://videoos.net/2/MeltaLioCSRecorderCommand", ResponseNamespace="http://videoos.net/2/MeltaLioCSRecorderCommand", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=SoapParameterStyle.Wrapped)]
         public void OutputTrigger(string token, System.Guid deviceId, TimeDuration duration) {
             object[] results = this.Invoke("OutputTrigger", new object[] {token, deviceId, duration});
@@ -257,6 +282,7 @@ namespace VideoOS.Common.Proxy.Recorder {
             }
         }
         
+        [SoapHeaderAttribute("AuthorizationIdValue")]
         [SoapDocumentMethodAttribute("http://videoos.net/2/MeltaLioCSRecorderCommand/OutputGetState", RequestNamespace="http://videoos.net/2/MeltaLioCSRecorderCommand", ResponseNamespace="http://videoos.net/2/MeltaLioCSRecorderCommand", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=SoapParameterStyle.Wrapped)]
         public IOState OutputGetState(string token, System.Guid deviceId) {
             object[] results = this.Invoke("OutputGetState", new object[] {token, deviceId});
@@ -281,6 +307,7 @@ namespace VideoOS.Common.Proxy.Recorder {
             }
         }
         
+        [SoapHeaderAttribute("AuthorizationIdValue")]
         [SoapDocumentMethodAttribute("http://videoos.net/2/MeltaLioCSRecorderCommand/InputGetState", RequestNamespace="http://videoos.net/2/MeltaLioCSRecorderCommand", ResponseNamespace="http://videoos.net/2/MeltaLioCSRecorderCommand", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=SoapParameterStyle.Wrapped)]
         public IOState InputGetState(string token, System.Guid deviceId) {
             object[] results = this.Invoke("InputGetState", new object[] {token, deviceId});
@@ -305,6 +332,7 @@ namespace VideoOS.Common.Proxy.Recorder {
             }
         }
         
+        [SoapHeaderAttribute("AuthorizationIdValue")]
         [SoapDocumentMethodAttribute("http://videoos.net/2/MeltaLioCSRecorderCommand/PTZCenter", RequestNamespace="http://videoos.net/2/MeltaLioCSRecorderCommand", ResponseNamespace="http://videoos.net/2/MeltaLioCSRecorderCommand", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=SoapParameterStyle.Wrapped)]
         public void PTZCenter(string token, System.Guid deviceId, double refWidth, double refHeight, double centerX, double centerY, double zoom) {
             object[] results = this.Invoke("PTZCenter", new object[] {token, deviceId, refWidth, refHeight, centerX, centerY, zoom});
@@ -329,6 +357,7 @@ namespace VideoOS.Common.Proxy.Recorder {
             }
         }
         
+        [SoapHeaderAttribute("AuthorizationIdValue")]
         [SoapDocumentMethodAttribute("http://videoos.net/2/MeltaLioCSRecorderCommand/PTZRectangle", RequestNamespace="http://videoos.net/2/MeltaLioCSRecorderCommand", ResponseNamespace="http://videoos.net/2/MeltaLioCSRecorderCommand", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=SoapParameterStyle.Wrapped)]
         public void PTZRectangle(string token, System.Guid deviceId, double refWidth, double refHeight, double left, double top, double bottom, double right) {
             object[] results = this.Invoke("PTZRectangle", new object[] {token, deviceId, refWidth, refHeight, left, top, bottom, right});
@@ -353,6 +382,7 @@ namespace VideoOS.Common.Proxy.Recorder {
             }
         }
         
+        [SoapHeaderAttribute("AuthorizationIdValue")]
         [SoapDocumentMethodAttribute("http://videoos.net/2/MeltaLioCSRecorderCommand/PTZMoveAbsolute", RequestNamespace="http://videoos.net/2/MeltaLioCSRecorderCommand", ResponseNamespace="http://videoos.net/2/MeltaLioCSRecorderCommand", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=SoapParameterStyle.Wrapped)]
         public void PTZMoveAbsolute(string token, System.Guid deviceId, PTZArgs ptzArgs) {
             object[] results = this.Invoke("PTZMoveAbsolute", new object[] {token, deviceId, ptzArgs});
@@ -377,6 +407,7 @@ namespace VideoOS.Common.Proxy.Recorder {
             }
         }
         
+        [SoapHeaderAttribute("AuthorizationIdValue")]
         [SoapDocumentMethodAttribute("http://videoos.net/2/MeltaLioCSRecorderCommand/PTZMoveRelative", RequestNamespace="http://videoos.net/2/MeltaLioCSRecorderCommand", ResponseNamespace="http://videoos.net/2/MeltaLioCSRecorderCommand", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=SoapParameterStyle.Wrapped)]
         public void PTZMoveRelative(string token, System.Guid deviceId, PTZArgs ptzArgs) {
             object[] results = this.Invoke("PTZMoveRelative", new object[] {token, deviceId, ptzArgs});
@@ -401,6 +432,7 @@ namespace VideoOS.Common.Proxy.Recorder {
             }
         }
         
+        [SoapHeaderAttribute("AuthorizationIdValue")]
         [SoapDocumentMethodAttribute("http://videoos.net/2/MeltaLioCSRecorderCommand/PTZMoveStart", RequestNamespace="http://videoos.net/2/MeltaLioCSRecorderCommand", ResponseNamespace="http://videoos.net/2/MeltaLioCSRecorderCommand", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=SoapParameterStyle.Wrapped)]
         public void PTZMoveStart(string token, System.Guid deviceId, PTZArgs ptzArgs) {
             object[] results = this.Invoke("PTZMoveStart", new object[] {token, deviceId, ptzArgs});
@@ -425,6 +457,7 @@ namespace VideoOS.Common.Proxy.Recorder {
             }
         }
         
+        [SoapHeaderAttribute("AuthorizationIdValue")]
         [SoapDocumentMethodAttribute("http://videoos.net/2/MeltaLioCSRecorderCommand/PTZMoveStop", RequestNamespace="http://videoos.net/2/MeltaLioCSRecorderCommand", ResponseNamespace="http://videoos.net/2/MeltaLioCSRecorderCommand", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=SoapParameterStyle.Wrapped)]
         public void PTZMoveStop(string token, System.Guid deviceId) {
             object[] results = this.Invoke("PTZMoveStop", new object[] {token, deviceId});
@@ -449,6 +482,7 @@ namespace VideoOS.Common.Proxy.Recorder {
             }
         }
         
+        [SoapHeaderAttribute("AuthorizationIdValue")]
         [SoapDocumentMethodAttribute("http://videoos.net/2/MeltaLioCSRecorderCommand/PTZMoveHome", RequestNamespace="http://videoos.net/2/MeltaLioCSRecorderCommand", ResponseNamespace="http://videoos.net/2/MeltaLioCSRecorderCommand", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=SoapParameterStyle.Wrapped)]
         public void PTZMoveHome(string token, System.Guid deviceId) {
             object[] results = this.Invoke("PTZMoveHome", new object[] {token, deviceId});
@@ -473,6 +507,7 @@ namespace VideoOS.Common.Proxy.Recorder {
             }
         }
         
+        [SoapHeaderAttribute("AuthorizationIdValue")]
         [SoapDocumentMethodAttribute("http://videoos.net/2/MeltaLioCSRecorderCommand/PTZGetAbsolutePosition", RequestNamespace="http://videoos.net/2/MeltaLioCSRecorderCommand", ResponseNamespace="http://videoos.net/2/MeltaLioCSRecorderCommand", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=SoapParameterStyle.Wrapped)]
         public PTZArgs PTZGetAbsolutePosition(string token, System.Guid deviceId) {
             object[] results = this.Invoke("PTZGetAbsolutePosition", new object[] {token, deviceId});
@@ -497,6 +532,7 @@ namespace VideoOS.Common.Proxy.Recorder {
             }
         }
         
+        [SoapHeaderAttribute("AuthorizationIdValue")]
         [SoapDocumentMethodAttribute("http://videoos.net/2/MeltaLioCSRecorderCommand/PTZReserveSession", RequestNamespace="http://videoos.net/2/MeltaLioCSRecorderCommand", ResponseNamespace="http://videoos.net/2/MeltaLioCSRecorderCommand", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=SoapParameterStyle.Wrapped)]
         public void PTZReserveSession(string token, System.Guid deviceId) {
             object[] results = this.Invoke("PTZReserveSession", new object[] {token, deviceId});
@@ -521,6 +557,7 @@ namespace VideoOS.Common.Proxy.Recorder {
             }
         }
         
+        [SoapHeaderAttribute("AuthorizationIdValue")]
         [SoapDocumentMethodAttribute("http://videoos.net/2/MeltaLioCSRecorderCommand/PTZReleaseSession", RequestNamespace="http://videoos.net/2/MeltaLioCSRecorderCommand", ResponseNamespace="http://videoos.net/2/MeltaLioCSRecorderCommand", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=SoapParameterStyle.Wrapped)]
         public void PTZReleaseSession(string token, System.Guid deviceId) {
             object[] results = this.Invoke("PTZReleaseSession", new object[] {token, deviceId});
@@ -545,6 +582,7 @@ namespace VideoOS.Common.Proxy.Recorder {
             }
         }
         
+        [SoapHeaderAttribute("AuthorizationIdValue")]
         [SoapDocumentMethodAttribute("http://videoos.net/2/MeltaLioCSRecorderCommand/PTZExtendedManualSession", RequestNamespace="http://videoos.net/2/MeltaLioCSRecorderCommand", ResponseNamespace="http://videoos.net/2/MeltaLioCSRecorderCommand", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=SoapParameterStyle.Wrapped)]
         public void PTZExtendedManualSession(string token, System.Guid deviceId) {
             object[] results = this.Invoke("PTZExtendedManualSession", new object[] {token, deviceId});
@@ -569,6 +607,7 @@ namespace VideoOS.Common.Proxy.Recorder {
             }
         }
         
+        [SoapHeaderAttribute("AuthorizationIdValue")]
         [SoapDocumentMethodAttribute("http://videoos.net/2/MeltaLioCSRecorderCommand/PTZGetSessionInfo", RequestNamespace="http://videoos.net/2/MeltaLioCSRecorderCommand", ResponseNamespace="http://videoos.net/2/MeltaLioCSRecorderCommand", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=SoapParameterStyle.Wrapped)]
         public PtzSessionInfo PTZGetSessionInfo(string token, System.Guid deviceId) {
             object[] results = this.Invoke("PTZGetSessionInfo", new object[] {token, deviceId});
@@ -593,6 +632,7 @@ namespace VideoOS.Common.Proxy.Recorder {
             }
         }
         
+        [SoapHeaderAttribute("AuthorizationIdValue")]
         [SoapDocumentMethodAttribute("http://videoos.net/2/MeltaLioCSRecorderCommand/PTZActivatePatrollingSchema", RequestNamespace="http://videoos.net/2/MeltaLioCSRecorderCommand", ResponseNamespace="http://videoos.net/2/MeltaLioCSRecorderCommand", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=SoapParameterStyle.Wrapped)]
         public void PTZActivatePatrollingSchema(string token, System.Guid deviceId, System.Guid patrollingProfileId) {
             object[] results = this.Invoke("PTZActivatePatrollingSchema", new object[] {token, deviceId, patrollingProfileId});
@@ -617,6 +657,7 @@ namespace VideoOS.Common.Proxy.Recorder {
             }
         }
         
+        [SoapHeaderAttribute("AuthorizationIdValue")]
         [SoapDocumentMethodAttribute("http://videoos.net/2/MeltaLioCSRecorderCommand/PTZDeactivatePatrollingSchema", RequestNamespace="http://videoos.net/2/MeltaLioCSRecorderCommand", ResponseNamespace="http://videoos.net/2/MeltaLioCSRecorderCommand", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=SoapParameterStyle.Wrapped)]
         public void PTZDeactivatePatrollingSchema(string token, System.Guid deviceId, System.Guid patrollingProfileId) {
             object[] results = this.Invoke("PTZDeactivatePatrollingSchema", new object[] {token, deviceId, patrollingProfileId});
@@ -641,6 +682,7 @@ namespace VideoOS.Common.Proxy.Recorder {
             }
         }
         
+        [SoapHeaderAttribute("AuthorizationIdValue")]
         [SoapDocumentMethodAttribute("http://videoos.net/2/MeltaLioCSRecorderCommand/PresetGetList", RequestNamespace="http://videoos.net/2/MeltaLioCSRecorderCommand", ResponseNamespace="http://videoos.net/2/MeltaLioCSRecorderCommand", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=SoapParameterStyle.Wrapped)]
         public string[] PresetGetList(string token, System.Guid deviceId) {
             object[] results = this.Invoke("PresetGetList", new object[] {token, deviceId});
@@ -665,6 +707,7 @@ namespace VideoOS.Common.Proxy.Recorder {
             }
         }
         
+        [SoapHeaderAttribute("AuthorizationIdValue")]
         [SoapDocumentMethodAttribute("http://videoos.net/2/MeltaLioCSRecorderCommand/PresetMoveTo", RequestNamespace="http://videoos.net/2/MeltaLioCSRecorderCommand", ResponseNamespace="http://videoos.net/2/MeltaLioCSRecorderCommand", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=SoapParameterStyle.Wrapped)]
         public void PresetMoveTo(string token, System.Guid deviceId, string presetName) {
             object[] results = this.Invoke("PresetMoveTo", new object[] {token, deviceId, presetName});
@@ -689,6 +732,7 @@ namespace VideoOS.Common.Proxy.Recorder {
             }
         }
         
+        [SoapHeaderAttribute("AuthorizationIdValue")]
         [SoapDocumentMethodAttribute("http://videoos.net/2/MeltaLioCSRecorderCommand/PresetSet", RequestNamespace="http://videoos.net/2/MeltaLioCSRecorderCommand", ResponseNamespace="http://videoos.net/2/MeltaLioCSRecorderCommand", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=SoapParameterStyle.Wrapped)]
         public void PresetSet(string token, System.Guid deviceId, string presetName) {
             object[] results = this.Invoke("PresetSet", new object[] {token, deviceId, presetName});
@@ -713,6 +757,7 @@ namespace VideoOS.Common.Proxy.Recorder {
             }
         }
         
+        [SoapHeaderAttribute("AuthorizationIdValue")]
         [SoapDocumentMethodAttribute("http://videoos.net/2/MeltaLioCSRecorderCommand/SendDriverCommand", RequestNamespace="http://videoos.net/2/MeltaLioCSRecorderCommand", ResponseNamespace="http://videoos.net/2/MeltaLioCSRecorderCommand", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=SoapParameterStyle.Wrapped)]
         public void SendDriverCommand(string token, System.Guid deviceId, string command) {
             object[] results = this.Invoke("SendDriverCommand", new object[] {token, deviceId, command});
@@ -737,6 +782,7 @@ namespace VideoOS.Common.Proxy.Recorder {
             }
         }
         
+        [SoapHeaderAttribute("AuthorizationIdValue")]
         [SoapDocumentMethodAttribute("http://videoos.net/2/MeltaLioCSRecorderCommand/SendDriverCommandWithResponse", RequestNamespace="http://videoos.net/2/MeltaLioCSRecorderCommand", ResponseNamespace="http://videoos.net/2/MeltaLioCSRecorderCommand", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=SoapParameterStyle.Wrapped)]
         public string SendDriverCommandWithResponse(string token, System.Guid deviceId, string command, string parameter) {
             object[] results = this.Invoke("SendDriverCommandWithResponse", new object[] {token, deviceId, command, parameter});
@@ -761,6 +807,7 @@ namespace VideoOS.Common.Proxy.Recorder {
             }
         }
         
+        [SoapHeaderAttribute("AuthorizationIdValue")]
         [SoapDocumentMethodAttribute("http://videoos.net/2/MeltaLioCSRecorderCommand/JPEGGetAt", RequestNamespace="http://videoos.net/2/MeltaLioCSRecorderCommand", ResponseNamespace="http://videoos.net/2/MeltaLioCSRecorderCommand", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=SoapParameterStyle.Wrapped)]
         public JPEGData JPEGGetAt(string token, System.Guid deviceId, System.DateTime time) {
             object[] results = this.Invoke("JPEGGetAt", new object[] {token, deviceId, time});
@@ -785,6 +832,7 @@ namespace VideoOS.Common.Proxy.Recorder {
             }
         }
         
+        [SoapHeaderAttribute("AuthorizationIdValue")]
         [SoapDocumentMethodAttribute("http://videoos.net/2/MeltaLioCSRecorderCommand/JPEGGetAtOrBefore", RequestNamespace="http://videoos.net/2/MeltaLioCSRecorderCommand", ResponseNamespace="http://videoos.net/2/MeltaLioCSRecorderCommand", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=SoapParameterStyle.Wrapped)]
         public JPEGData JPEGGetAtOrBefore(string token, System.Guid deviceId, System.DateTime time) {
             object[] results = this.Invoke("JPEGGetAtOrBefore", new object[] {token, deviceId, time});
@@ -809,6 +857,7 @@ namespace VideoOS.Common.Proxy.Recorder {
             }
         }
         
+        [SoapHeaderAttribute("AuthorizationIdValue")]
         [SoapDocumentMethodAttribute("http://videoos.net/2/MeltaLioCSRecorderCommand/JPEGGetAtOrAfter", RequestNamespace="http://videoos.net/2/MeltaLioCSRecorderCommand", ResponseNamespace="http://videoos.net/2/MeltaLioCSRecorderCommand", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=SoapParameterStyle.Wrapped)]
         public JPEGData JPEGGetAtOrAfter(string token, System.Guid deviceId, System.DateTime time) {
             object[] results = this.Invoke("JPEGGetAtOrAfter", new object[] {token, deviceId, time});
@@ -833,6 +882,7 @@ namespace VideoOS.Common.Proxy.Recorder {
             }
         }
         
+        [SoapHeaderAttribute("AuthorizationIdValue")]
         [SoapDocumentMethodAttribute("http://videoos.net/2/MeltaLioCSRecorderCommand/SequencesGetTypes", RequestNamespace="http://videoos.net/2/MeltaLioCSRecorderCommand", ResponseNamespace="http://videoos.net/2/MeltaLioCSRecorderCommand", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=SoapParameterStyle.Wrapped)]
         public SequenceType[] SequencesGetTypes(string token, System.Guid deviceId) {
             object[] results = this.Invoke("SequencesGetTypes", new object[] {token, deviceId});
@@ -857,6 +907,7 @@ namespace VideoOS.Common.Proxy.Recorder {
             }
         }
         
+        [SoapHeaderAttribute("AuthorizationIdValue")]
         [SoapDocumentMethodAttribute("http://videoos.net/2/MeltaLioCSRecorderCommand/SequencesGet", RequestNamespace="http://videoos.net/2/MeltaLioCSRecorderCommand", ResponseNamespace="http://videoos.net/2/MeltaLioCSRecorderCommand", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=SoapParameterStyle.Wrapped)]
         public SequenceEntry[] SequencesGet(string token, System.Guid deviceId, System.Guid sequenceType, System.DateTime minTime, System.DateTime maxTime, int maxCount) {
             object[] results = this.Invoke("SequencesGet", new object[] {token, deviceId, sequenceType, minTime, maxTime, maxCount});
@@ -881,6 +932,7 @@ namespace VideoOS.Common.Proxy.Recorder {
             }
         }
         
+        [SoapHeaderAttribute("AuthorizationIdValue")]
         [SoapDocumentMethodAttribute("http://videoos.net/2/MeltaLioCSRecorderCommand/SequencesGetAround", RequestNamespace="http://videoos.net/2/MeltaLioCSRecorderCommand", ResponseNamespace="http://videoos.net/2/MeltaLioCSRecorderCommand", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=SoapParameterStyle.Wrapped)]
         public SequenceEntry[] SequencesGetAround(string token, System.Guid deviceId, System.Guid sequenceType, System.DateTime centerTime, int maxCountBefore, int maxCountAfter) {
             object[] results = this.Invoke("SequencesGetAround", new object[] {token, deviceId, sequenceType, centerTime, maxCountBefore, maxCountAfter});
@@ -905,6 +957,7 @@ namespace VideoOS.Common.Proxy.Recorder {
             }
         }
         
+        [SoapHeaderAttribute("AuthorizationIdValue")]
         [SoapDocumentMethodAttribute("http://videoos.net/2/MeltaLioCSRecorderCommand/SequencesGetAroundWithSpan", RequestNamespace="http://videoos.net/2/MeltaLioCSRecorderCommand", ResponseNamespace="http://videoos.net/2/MeltaLioCSRecorderCommand", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=SoapParameterStyle.Wrapped)]
         public SequenceEntry[] SequencesGetAroundWithSpan(string token, System.Guid deviceId, System.Guid sequenceType, System.DateTime centerTime, TimeDuration maxTimeBefore, int maxCountBefore, TimeDuration maxTimeAfter, int maxCountAfter) {
             object[] results = this.Invoke("SequencesGetAroundWithSpan", new object[] {token, deviceId, sequenceType, centerTime, maxTimeBefore, maxCountBefore, maxTimeAfter, maxCountAfter});
@@ -929,6 +982,7 @@ namespace VideoOS.Common.Proxy.Recorder {
             }
         }
         
+        [SoapHeaderAttribute("AuthorizationIdValue")]
         [SoapDocumentMethodAttribute("http://videoos.net/2/MeltaLioCSRecorderCommand/SmartSearchStart", RequestNamespace="http://videoos.net/2/MeltaLioCSRecorderCommand", ResponseNamespace="http://videoos.net/2/MeltaLioCSRecorderCommand", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=SoapParameterStyle.Wrapped)]
         public System.Guid SmartSearchStart(string token, System.Guid deviceId, System.DateTime searchBeginTime, System.DateTime searchEndTime, int sensitivity, TimeDuration searchInterval, ImageMask searchMask, bool ignoreInitialMotion, Size resultMotionMaskSize) {
             object[] results = this.Invoke("SmartSearchStart", new object[] {token, deviceId, searchBeginTime, searchEndTime, sensitivity, searchInterval, searchMask, ignoreInitialMotion, resultMotionMaskSize});
@@ -953,6 +1007,7 @@ namespace VideoOS.Common.Proxy.Recorder {
             }
         }
         
+        [SoapHeaderAttribute("AuthorizationIdValue")]
         [SoapDocumentMethodAttribute("http://videoos.net/2/MeltaLioCSRecorderCommand/SmartSearchGetStatus", RequestNamespace="http://videoos.net/2/MeltaLioCSRecorderCommand", ResponseNamespace="http://videoos.net/2/MeltaLioCSRecorderCommand", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=SoapParameterStyle.Wrapped)]
         public SmartSearchStatus SmartSearchGetStatus(string token, System.Guid smartSearchId) {
             object[] results = this.Invoke("SmartSearchGetStatus", new object[] {token, smartSearchId});
@@ -977,6 +1032,7 @@ namespace VideoOS.Common.Proxy.Recorder {
             }
         }
         
+        [SoapHeaderAttribute("AuthorizationIdValue")]
         [SoapDocumentMethodAttribute("http://videoos.net/2/MeltaLioCSRecorderCommand/SmartSearchGetResult", RequestNamespace="http://videoos.net/2/MeltaLioCSRecorderCommand", ResponseNamespace="http://videoos.net/2/MeltaLioCSRecorderCommand", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=SoapParameterStyle.Wrapped)]
         public SmartSearchResult SmartSearchGetResult(string token, System.Guid smartSearchId, bool continueSearch) {
             object[] results = this.Invoke("SmartSearchGetResult", new object[] {token, smartSearchId, continueSearch});
@@ -1001,6 +1057,7 @@ namespace VideoOS.Common.Proxy.Recorder {
             }
         }
         
+        [SoapHeaderAttribute("AuthorizationIdValue")]
         [SoapDocumentMethodAttribute("http://videoos.net/2/MeltaLioCSRecorderCommand/SmartSearchCancel", RequestNamespace="http://videoos.net/2/MeltaLioCSRecorderCommand", ResponseNamespace="http://videoos.net/2/MeltaLioCSRecorderCommand", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=SoapParameterStyle.Wrapped)]
         public void SmartSearchCancel(string token, System.Guid smartSearchId) {
             object[] results = this.Invoke("SmartSearchCancel", new object[] {token, smartSearchId});
@@ -1025,6 +1082,7 @@ namespace VideoOS.Common.Proxy.Recorder {
             }
         }
         
+        [SoapHeaderAttribute("AuthorizationIdValue")]
         [SoapDocumentMethodAttribute("http://videoos.net/2/MeltaLioCSRecorderCommand/TimeLineInformationGet", RequestNamespace="http://videoos.net/2/MeltaLioCSRecorderCommand", ResponseNamespace="http://videoos.net/2/MeltaLioCSRecorderCommand", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=SoapParameterStyle.Wrapped)]
         public TimeLineInformationData[] TimeLineInformationGet(string token, System.Guid deviceId, System.Guid[] timeLineInformationTypes, System.DateTime timeLineInformationBeginTime, TimeDuration timeLineInformationInterval, int timeLineInformationCount) {
             object[] results = this.Invoke("TimeLineInformationGet", new object[] {token, deviceId, timeLineInformationTypes, timeLineInformationBeginTime, timeLineInformationInterval, timeLineInformationCount});
@@ -1049,6 +1107,7 @@ namespace VideoOS.Common.Proxy.Recorder {
             }
         }
         
+        [SoapHeaderAttribute("AuthorizationIdValue")]
         [SoapDocumentMethodAttribute("http://videoos.net/2/MeltaLioCSRecorderCommand/StartRecording", RequestNamespace="http://videoos.net/2/MeltaLioCSRecorderCommand", ResponseNamespace="http://videoos.net/2/MeltaLioCSRecorderCommand", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=SoapParameterStyle.Wrapped)]
         public bool StartRecording(string token, System.Guid deviceId, long recordingTimeMicroSeconds) {
             object[] results = this.Invoke("StartRecording", new object[] {token, deviceId, recordingTimeMicroSeconds});
@@ -1073,6 +1132,7 @@ namespace VideoOS.Common.Proxy.Recorder {
             }
         }
         
+        [SoapHeaderAttribute("AuthorizationIdValue")]
         [SoapDocumentMethodAttribute("http://videoos.net/2/MeltaLioCSRecorderCommand/IsManualRecording", RequestNamespace="http://videoos.net/2/MeltaLioCSRecorderCommand", ResponseNamespace="http://videoos.net/2/MeltaLioCSRecorderCommand", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=SoapParameterStyle.Wrapped)]
         public ManualRecordingInfo[] IsManualRecording(string token, System.Guid[] deviceIds) {
             object[] results = this.Invoke("IsManualRecording", new object[] {token, deviceIds});
@@ -1097,6 +1157,7 @@ namespace VideoOS.Common.Proxy.Recorder {
             }
         }
         
+        [SoapHeaderAttribute("AuthorizationIdValue")]
         [SoapDocumentMethodAttribute("http://videoos.net/2/MeltaLioCSRecorderCommand/StartManualRecording", RequestNamespace="http://videoos.net/2/MeltaLioCSRecorderCommand", ResponseNamespace="http://videoos.net/2/MeltaLioCSRecorderCommand", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=SoapParameterStyle.Wrapped)]
         public ManualRecordingResult[] StartManualRecording(string token, System.Guid[] deviceIds) {
             object[] results = this.Invoke("StartManualRecording", new object[] {token, deviceIds});
@@ -1121,6 +1182,7 @@ namespace VideoOS.Common.Proxy.Recorder {
             }
         }
         
+        [SoapHeaderAttribute("AuthorizationIdValue")]
         [SoapDocumentMethodAttribute("http://videoos.net/2/MeltaLioCSRecorderCommand/StopManualRecording", RequestNamespace="http://videoos.net/2/MeltaLioCSRecorderCommand", ResponseNamespace="http://videoos.net/2/MeltaLioCSRecorderCommand", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=SoapParameterStyle.Wrapped)]
         public ManualRecordingResult[] StopManualRecording(string token, System.Guid[] deviceIds) {
             object[] results = this.Invoke("StopManualRecording", new object[] {token, deviceIds});
@@ -1145,6 +1207,7 @@ namespace VideoOS.Common.Proxy.Recorder {
             }
         }
         
+        [SoapHeaderAttribute("AuthorizationIdValue")]
         [SoapDocumentMethodAttribute("http://videoos.net/2/MeltaLioCSRecorderCommand/MulticastStart", RequestNamespace="http://videoos.net/2/MeltaLioCSRecorderCommand", ResponseNamespace="http://videoos.net/2/MeltaLioCSRecorderCommand", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=SoapParameterStyle.Wrapped)]
         public MulticastInfo[] MulticastStart(string token, System.Guid[] deviceIds, ClientCapabilities clientCapabilities) {
             object[] results = this.Invoke("MulticastStart", new object[] {token, deviceIds, clientCapabilities});
@@ -1169,6 +1232,7 @@ namespace VideoOS.Common.Proxy.Recorder {
             }
         }
         
+        [SoapHeaderAttribute("AuthorizationIdValue")]
         [SoapDocumentMethodAttribute("http://videoos.net/2/MeltaLioCSRecorderCommand/MulticastContinue", RequestNamespace="http://videoos.net/2/MeltaLioCSRecorderCommand", ResponseNamespace="http://videoos.net/2/MeltaLioCSRecorderCommand", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=SoapParameterStyle.Wrapped)]
         public void MulticastContinue(string token, System.Guid[] multicastSessionIds) {
             object[] results = this.Invoke("MulticastContinue", new object[] {token, multicastSessionIds});
@@ -1193,6 +1257,7 @@ namespace VideoOS.Common.Proxy.Recorder {
             }
         }
         
+        [SoapHeaderAttribute("AuthorizationIdValue")]
         [SoapDocumentMethodAttribute("http://videoos.net/2/MeltaLioCSRecorderCommand/MulticastStop", RequestNamespace="http://videoos.net/2/MeltaLioCSRecorderCommand", ResponseNamespace="http://videoos.net/2/MeltaLioCSRecorderCommand", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=SoapParameterStyle.Wrapped)]
         public void MulticastStop(string token, System.Guid[] multicastSessionIds) {
             object[] results = this.Invoke("MulticastStop", new object[] {token, multicastSessionIds});

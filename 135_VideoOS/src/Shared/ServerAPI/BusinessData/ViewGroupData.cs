@@ -20,6 +20,20 @@ namespace VideoOS.Shared.ServerAPI.BusinessData
     public class ViewGroupData : IViewGroupData
 #pragma warning restore CA1061 // Do not hide base class methods
     {
+        public ViewGroupData()
+        {
+        }
+
+        /// <summary>
+        /// A copy of the view group data of the server service (the XML node itself is shared).
+        /// </summary>
+        public ViewGroupData(IViewGroupData viewGroupData)
+        {
+            DataVersion = viewGroupData.DataVersion;
+            XmlVersion = viewGroupData.XmlVersion;
+            ViewGroupDataXml = viewGroupData.ViewGroupDataXml;
+        }
+
         /// <summary>
         /// All three elements are pinned to the MeltaLioCSServerCommand XML namespace, so a
         /// serialized document carries these names there whatever namespace the class sits in.

@@ -21,6 +21,7 @@ using VideoOS.Shared.ServerAPI.CommandService.Selector;
 using VideoOS.Shared.ServerAPI.CommandService.VMO;
 using VideoOS.Shared.ServerAPI.Interface;
 using VideoOS.Shared.ServerAPI.Interface.ServerAPI;
+using VideoOS.Utilities.Validation;
 
 using EventArgs = VideoOS.RemoteClient.Data.EventArgs.ErrorOccuredEventArgs;
 using Monitor = VideoOS.RemoteClient.Data.VideoWall.Monitor;
@@ -30,6 +31,7 @@ namespace VideoOS.Shared.ServerAPI.CommandService
     using IPatrollingProfile = VideoOS.RemoteClient.Data.PTZ.IPatrollingProfile;
     using IPTZArgs = VideoOS.RemoteClient.Common.Drivers.IPTZArgs;
     using ICommandService = VideoOS.Shared.ServerAPI.Interface.ICommandService;
+    using VMOCommandService = VideoOS.Shared.ServerAPI.CommandService.VMO.VMOCommandService;
     /// <summary>
     /// Single entry point for server commands. Each call goes to one of two inner services: the VMO
     /// service or the API Gateway service. CommandServiceSelector picks between them from

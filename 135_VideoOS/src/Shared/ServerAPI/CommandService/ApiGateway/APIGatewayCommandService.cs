@@ -163,7 +163,7 @@ namespace VideoOS.Shared.ServerAPI.CommandService.ApiGateway
             }
 
             bool accessTokenIncluded = false;
-            if (Credentials != null && Credentials.ServerAuthentication == ServerAuthentication.UserToken)
+            if (Credentials != null && Credentials.AuthenticationType == VideoOS.RemoteClient.Common.Login.AuthenticationType.OpenIdTokenExchange)
             {
                 accessTokenIncluded = true;
             }
@@ -2274,12 +2274,12 @@ namespace VideoOS.Shared.ServerAPI.CommandService.ApiGateway
 
             if (hasWrite)
             {
-                smartWallPermissions |= VideoOS.RemoteClient.Data.VideoWall.Permission.Write;
+                smartWallPermissions |= VideoOS.RemoteClient.Data.VideoWall.Permission.ReadWrite;
             }
 
             if (hasOperate)
             {
-                smartWallPermissions |= VideoOS.RemoteClient.Data.VideoWall.Permission.Execute;
+                smartWallPermissions |= VideoOS.RemoteClient.Data.VideoWall.Permission.Operate;
             }
 
             if (hasPlayback)
@@ -2773,7 +2773,7 @@ namespace VideoOS.Shared.ServerAPI.CommandService.ApiGateway
                 // Presets are kept only when the user has both Read and Execute on the wall; with
                 // only Read the wall arrives with no presets at all.
                 if (smartWallPermissions.HasFlag(VideoOS.RemoteClient.Data.VideoWall.Permission.Read) &&
-                    smartWallPermissions.HasFlag(VideoOS.RemoteClient.Data.VideoWall.Permission.Execute))
+                    smartWallPermissions.HasFlag(VideoOS.RemoteClient.Data.VideoWall.Permission.Operate))
                 {
                     var newPreset = ConvertFromAPIGatewayVideoWallPreset(newWall, preset, smartWallPermissions);
                     newWall.Presets.Add(newPreset);
@@ -2796,10 +2796,10 @@ namespace VideoOS.Shared.ServerAPI.CommandService.ApiGateway
             var newMonitor = new VideoOS.RemoteClient.Data.VideoWall.Monitor(monitor.Id)
             {
                 Name = monitor.DisplayName,
-                Size = monitor.MonitorSize,
+                Size = (float)monitor.MonitorSize,
                 LocationX = monitor.LocationX,
                 LocationY = monitor.LocationY,
-                AspectRatio = (int)monitor.AspectRatio == 0 ? VideoOS.RemoteClient.Data.VideoWall.AspectRatio.Ratio16_9 : VideoOS.RemoteClient.Data.VideoWall.AspectRatio.Ratio4_3,
+                AspectRatio = (int)monitor.AspectRatio == 0 ? VideoOS.RemoteClient.Data.VideoWall.AspectRatio.Aspect16x9 : VideoOS.RemoteClient.Data.VideoWall.AspectRatio.Aspect4x3,
                 Parent = parent,
                 Permission = smartWallPermissions,
                 CreatedDate = parent.CreatedDate,
@@ -2841,9 +2841,9 @@ namespace VideoOS.Shared.ServerAPI.CommandService.ApiGateway
             // A preset's permission is derived from the wall: Read and Execute give Read plus
             // Write, Read alone gives Read, anything else gives None. The wall's own Write flag
             // plays no part.
-            if (smartWallPermissions.HasFlag(VideoOS.RemoteClient.Data.VideoWall.Permission.Read) && smartWallPermissions.HasFlag(VideoOS.RemoteClient.Data.VideoWall.Permission.Execute))
+            if (smartWallPermissions.HasFlag(VideoOS.RemoteClient.Data.VideoWall.Permission.Read) && smartWallPermissions.HasFlag(VideoOS.RemoteClient.Data.VideoWall.Permission.Operate))
             {
-                vwPreset.Permission = VideoOS.RemoteClient.Data.VideoWall.Permission.Read | VideoOS.RemoteClient.Data.VideoWall.Permission.Write;
+                vwPreset.Permission = VideoOS.RemoteClient.Data.VideoWall.Permission.Read | VideoOS.RemoteClient.Data.VideoWall.Permission.ReadWrite;
             }
             else if (smartWallPermissions.HasFlag(VideoOS.RemoteClient.Data.VideoWall.Permission.Read))
             {
