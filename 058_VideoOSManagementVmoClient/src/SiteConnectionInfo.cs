@@ -3,7 +3,7 @@ using System.Net;
 
 namespace VideoOS.Management.VmoClient
 {
-    internal class SiteConnectionInfo : ISiteConnectionInfo
+    public class SiteConnectionInfo : ISiteConnectionInfo
     {
         public SiteConnectionInfo(ISiteConnectionInfoTokenExchange siteConnectionInfoTokenExchange)
         {

@@ -392,6 +392,7 @@ namespace VideoOS.Management.VmoClient
     [Serializable]
     public class PatrollingProfileNotFoundException : VmoException
     {
+        public PatrollingProfileNotFoundException() : base() { }
         public PatrollingProfileNotFoundException(string message, Exception innerException) : base(message, innerException) { }
     }
 
@@ -410,6 +411,7 @@ namespace VideoOS.Management.VmoClient
     [Serializable]
     public class PatrollingProfileUpdateException : VmoException
     {
+        public PatrollingProfileUpdateException() : base() { }
         public PatrollingProfileUpdateException(string message, Exception innerException) : base(message, innerException) { }
     }
 

@@ -192,10 +192,10 @@ namespace VideoOS.Common.CommandApi
             }
             catch (Exception ex)
             {
-                // The log line reads serverInfo.UriCollection.Count, so a serverInfo whose
-                // UriCollection is null would throw from inside this catch block.
+                // The log line reads the site's address count, so a serverInfo without a site
+                // would throw from inside this catch block.
                 Logger?.LogDebug(string.Format(CultureInfo.InvariantCulture,
-                    "VMOCommandService:Connect failed. Uri: {0}, UriCollection Count: {1}, Name: {2}.{3}", serverInfo.Uri, serverInfo.UriCollection.Count, serverInfo.Name, CreateExceptionLog(ex)));
+                    "VMOCommandService:Connect failed. Uri: {0}, UriCollection Count: {1}, Name: {2}.{3}", serverInfo.Uri, serverInfo.RawSite.ServerAddresses.Count, serverInfo.Name, CreateExceptionLog(ex)));
             }
 
             return false;

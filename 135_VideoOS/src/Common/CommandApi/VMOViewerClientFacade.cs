@@ -35,6 +35,9 @@ using PatrollingStep = VideoOS.Management.VmoClient.PatrollingStep;
 namespace VideoOS.Common.CommandApi
 {
     using ViewItem = VideoOS.Management.VmoClient.ViewItem;
+    using Preset = VideoOS.RemoteClient.Data.VideoWall.Preset;
+    using VmoClient = VideoOS.Management.VmoClient.VmoClient;
+    using AuthenticationType = VideoOS.RemoteClient.Common.Login.AuthenticationType;
     using ViewItemData = VideoOS.Shared.ServerAPI.ViewItemData;
     using SystemDashboard = VideoOS.RemoteClient.Common.Types.SystemDashboard;
     using ISystemDashboard = VideoOS.RemoteClient.Common.Interfaces.ISystemDashboard;
@@ -145,17 +148,17 @@ namespace VideoOS.Common.CommandApi
                 IServerConnection serverConnection;
                 switch (Credentials.ServerAuthentication)
                 {
-                    case ServerAuthentication.BasicUser:
+                    case ServerAuthentication.OAuthSecure:
                         serverConnection = new ServerConnection(serverName, true, identityTokenCache);
                         break;
-                    case ServerAuthentication.WindowsDefault:
+                    case ServerAuthentication.OAuthUnsecure:
                         serverConnection = new ServerConnection(serverName, false, identityTokenCache);
                         break;
-                    case ServerAuthentication.WindowsUser:
-                    case ServerAuthentication.TrustedServer:
+                    case ServerAuthentication.LegacyWindows:
+                    case ServerAuthentication.LegacyBasic:
                         serverConnection = new ServerConnection(serverName, Credentials.DomainAndUserName, Credentials.Password);
                         break;
-                    case ServerAuthentication.Anonymous:
+                    case ServerAuthentication.LegacyWindowsCurrentUser:
                         serverConnection = new ServerConnection(serverName);
                         break;
                     default:
@@ -192,17 +195,16 @@ namespace VideoOS.Common.CommandApi
                 ISiteConnectionInfo siteConnectionInfo;
                 switch (Credentials.AuthenticationType)
                 {
-                    case AuthenticationType.TrustedServer:
-                    case AuthenticationType.InitialServerWindowsDefaultCredentials:
-                    case AuthenticationType.WindowsUser:
-                    case AuthenticationType.BasicUser:
-                        siteConnectionInfo = new SiteConnectionInfo(site, allowUnsecureConnection, Credentials.NetworkCredential);
+                    case AuthenticationType.WindowsDefault:
+                    case AuthenticationType.Windows:
+                    case AuthenticationType.Basic:
+                        siteConnectionInfo = new SiteConnectionInfo(new SiteConnectionInfoWindows(site, allowUnsecureConnection, Credentials.NetworkCredential));
                         break;
                     default:
                         throw new NotImplementedException(string.Format(CultureInfo.CurrentCulture, "Unknown Credentials.InitialServerAuthentication: {0}", Credentials.AuthenticationType));
                 }
 
-                var siteConnector = new SiteConnectorFactory(_tokenCacheList).Create();
+                var siteConnector = new SiteConnectorFactory(SiteTokenCacheStore.Instance, new ClientTokenSettings("VmsClient")).Create();
                 var siteConnectionResult = siteConnector.GetSiteConnection(siteConnectionInfo);
                 if (siteConnectionResult.IsSuccess && siteConnectionResult.VmoClient != null && siteConnectionResult.VmoClient.ServerConnection.IsOpen)
                 {
@@ -269,11 +271,11 @@ namespace VideoOS.Common.CommandApi
                     // Base implementation will throw an exception if trying to check for an authentication type as basic user
                     try
                     {
-                        if (Credentials.AuthenticationType == AuthenticationType.InitialServerWindowsDefaultCredentials)
+                        if (Credentials.AuthenticationType == AuthenticationType.WindowsDefault)
                         {
-                            return _vmoClient.ManagementServer.SecuritySection.ClientLogOnSupported(ClientType.MeltaLioDesktop);
+                            return _vmoClient.ManagementServer.SecuritySection.ClientLogOnSupported(ClientType.SmartClient);
                         }
-                        return _vmoClient.ManagementServer.SecuritySection.ClientLogOnSupported(ClientType.MeltaLioDesktop, Credentials.DomainAndUserName);
+                        return _vmoClient.ManagementServer.SecuritySection.ClientLogOnSupported(ClientType.SmartClient, Credentials.DomainAndUserName);
                     }
                     catch (NotSupportedException)
                     {
@@ -1360,7 +1362,7 @@ namespace VideoOS.Common.CommandApi
                     {
                         foreach (ISite site in managementServer.ChildSites)
                         {
-                            if (site is ChildSite childSite && childSite.ConnectionState == ConnectionState.Connected)
+                            if (site is ChildSite childSite && childSite.ConnectionState == ConnectionState.Attached)
                             {
                                 if (_serverIdList.Contains(childSite.Id))
                                     throw new SiteIdAlreadyReadException();
@@ -1389,7 +1391,7 @@ namespace VideoOS.Common.CommandApi
             {
                 foreach (ISite site in childSite.ChildSites)
                 {
-                    if (site is ChildSite childSite1 && childSite1.ConnectionState == ConnectionState.Connected)
+                    if (site is ChildSite childSite1 && childSite1.ConnectionState == ConnectionState.Attached)
                     {
                         if (_serverIdList.Contains(childSite1.Id))
                             throw new SiteIdAlreadyReadException();

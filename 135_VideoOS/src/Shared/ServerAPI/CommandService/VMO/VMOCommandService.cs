@@ -30,6 +30,7 @@ using Monitor = VideoOS.RemoteClient.Data.VideoWall.Monitor;
 namespace VideoOS.Shared.ServerAPI.CommandService.VMO
 {
     using ICommandService = VideoOS.Shared.ServerAPI.Interface.ICommandService;
+    using Preset = VideoOS.RemoteClient.Data.VideoWall.Preset;
     /// <summary>
     /// Command service for VMO
     /// </summary>

@@ -31,6 +31,8 @@ using Preset = VideoOS.RemoteClient.Data.VideoWall.Preset;
 
 namespace VideoOS.Shared.ServerAPI.CommandService.VMO;
 using AuthenticationType = VideoOS.RemoteClient.Common.Login.AuthenticationType;
+using Preset = VideoOS.RemoteClient.Data.VideoWall.Preset;
+using VmoClient = VideoOS.Management.VmoClient.VmoClient;
 
 internal class VMOViewerClientFacade : IDisposable
 {
@@ -122,19 +124,19 @@ internal class VMOViewerClientFacade : IDisposable
       IServerConnection serverConnection;
       switch (Credentials.ServerAuthentication)
       {
-        case ServerAuthentication.LogOnSSO:
-          // The SSO and LogOn modes differ only in the secure flag. Both use the identity token
-          // cache instead of a name and password.
-          serverConnection = new ServerConnection(serverAddress.Host, secure: true, identityTokenCache);
+        case ServerAuthentication.OAuthSecure:
+          // The secure and unsecure OAuth modes differ only in the HTTPS flag. Both use the identity
+          // token cache instead of a name and password.
+          serverConnection = new ServerConnection(serverAddress.Host, useHttps: true, identityTokenCache);
           break;
-        case ServerAuthentication.LogOn:
-          serverConnection = new ServerConnection(serverAddress.Host, secure: false, identityTokenCache);
+        case ServerAuthentication.OAuthUnsecure:
+          serverConnection = new ServerConnection(serverAddress.Host, useHttps: false, identityTokenCache);
           break;
-        case ServerAuthentication.Basic:
-        case ServerAuthentication.LogOnBasic:
+        case ServerAuthentication.LegacyBasic:
+        case ServerAuthentication.LegacyWindows:
           serverConnection = new ServerConnection(serverAddress.Host, Credentials.DomainAndUserName, Credentials.Password);
           break;
-        case ServerAuthentication.Windows:
+        case ServerAuthentication.LegacyWindowsCurrentUser:
           serverConnection = new ServerConnection(serverAddress.Host);
           break;
         default:
@@ -150,7 +152,7 @@ internal class VMOViewerClientFacade : IDisposable
       // for token exchange.
       if (_vmoClient.ServerConnection.TokenCache != null && !SiteTokenCacheStore.Instance.Contains(_vmoClient.ManagementServer.Id) && idpInfo != null)
       {
-        SiteTokenCacheStore.Instance.Add(new SiteTokenCacheStoreItem(_vmoClient.ManagementServer.Id, _vmoClient.ManagementServer.Addresses.Select((Address s) => s.ServerUrl), _vmoClient.ServerConnection.ServerUri, _vmoClient.ServerConnection.TokenCache, idpInfo, isHome: true));
+        SiteTokenCacheStore.Instance.Add(new SiteTokenCacheStoreItem(_vmoClient.ManagementServer.Id, _vmoClient.ManagementServer.Addresses.Select((Address s) => s.ServerUrl), _vmoClient.ServerConnection.ServerUri, _vmoClient.ServerConnection.TokenCache, idpInfo, homeSite: true));
       }
       // Connect may return without throwing while the connection is still not open. The worker
       // thread is started only for an open connection.
@@ -185,7 +187,7 @@ internal class VMOViewerClientFacade : IDisposable
       case AuthenticationType.Basic:
       case AuthenticationType.Windows:
         SiteConnectionInfoWindows siteConnectionInfo2 = new SiteConnectionInfoWindows(site, allowUnsecureConnection, Credentials.NetworkCredential);
-        conn = await siteConnector.GetSiteConnectionAsync(siteConnectionInfo2, cancellationToken);
+        conn = siteConnector.GetSiteConnection(new SiteConnectionInfo(siteConnectionInfo2));
         break;
       case AuthenticationType.OpenIdTokenExchange:
       {
@@ -199,7 +201,7 @@ internal class VMOViewerClientFacade : IDisposable
         // The token is refreshed before use so the child site receives one that has not expired.
         JwtSecurityToken authorizationToken = await home.TokenCache.RefreshToken(cancellationToken);
         SiteConnectionInfoTokenExchange siteConnectionInfo = new SiteConnectionInfoTokenExchange(site, allowUnsecureConnection, authorizationToken.RawData);
-        conn = await siteConnector.GetSiteConnectionAsync(siteConnectionInfo, cancellationToken);
+        conn = siteConnector.GetSiteConnection(new SiteConnectionInfo(siteConnectionInfo));
         break;
       }
       default:
@@ -654,7 +656,7 @@ internal class VMOViewerClientFacade : IDisposable
     IVmoClient vmoClientInstance = VmoClientInstance;
     lock (vmoClientInstance)
     {
-      PublicViewGroup objectById = vmoClientInstance.Repositories.GetObjectById<PublicViewGroup>(viewGroupId, loadIfNotifyOnly: true);
+      PublicViewGroup objectById = vmoClientInstance.Repositories.GetObjectById<PublicViewGroup>(viewGroupId, refreshCachedObjects: true);
       PublicViewGroupPermissionSet publicViewGroupPermissionSet = objectById.EffectivePermissions(DomainAndUserName);
       // The flag is true only with Edit, Delete and Operate all granted, and it is passed negated.
       // This gives the same result as the condition in GetViewGroups.
@@ -694,7 +696,7 @@ internal class VMOViewerClientFacade : IDisposable
     IVmoClient vmoClientInstance = VmoClientInstance;
     lock (vmoClientInstance)
     {
-      ViewGroup objectById = vmoClientInstance.Repositories.GetObjectById<ViewGroup>(groupId, loadIfNotifyOnly: true);
+      ViewGroup objectById = vmoClientInstance.Repositories.GetObjectById<ViewGroup>(groupId, refreshCachedObjects: true);
       return new GroupData(objectById.Id, objectById.CustomProperties["CustomPropertyXmlDefinition"], objectById.Description, objectById.LastModified);
     }
   }
@@ -714,18 +716,18 @@ internal class VMOViewerClientFacade : IDisposable
       }
       else
       {
-        ViewGroup objectById = vmoClientInstance.Repositories.GetObjectById<ViewGroup>(groupId, loadIfNotifyOnly: false);
+        ViewGroup objectById = vmoClientInstance.Repositories.GetObjectById<ViewGroup>(groupId, refreshCachedObjects: false);
         Type type = objectById.GetType();
         // The exact type of the parent decides which repository its children are read from.
         // Private and public trees never mix.
         if (type == typeof(PrivateViewGroup))
         {
-          ViewGroup[] array = vmoClientInstance.Repositories.GetObjectsByParentId<PrivateViewGroup, PrivateViewGroup>(groupId, loadIfNotifyOnly: false);
+          ViewGroup[] array = vmoClientInstance.Repositories.GetObjectsByParentId<PrivateViewGroup, PrivateViewGroup>(groupId, refreshCachedObjects: false);
           subGroups = array;
         }
         else
         {
-          ViewGroup[] array = vmoClientInstance.Repositories.GetObjectsByParentId<PublicViewGroup, PublicViewGroup>(groupId, loadIfNotifyOnly: false);
+          ViewGroup[] array = vmoClientInstance.Repositories.GetObjectsByParentId<PublicViewGroup, PublicViewGroup>(groupId, refreshCachedObjects: false);
           subGroups = array;
         }
       }
@@ -739,7 +741,7 @@ internal class VMOViewerClientFacade : IDisposable
     IVmoClient vmoClientInstance = VmoClientInstance;
     lock (vmoClientInstance)
     {
-      View[] array = vmoClientInstance.Repositories.GetObjectsByParentId<global::VideoOS.Management.VmoClient.PublicViewGroup, global::VideoOS.Management.VmoClient.View>(groupId, loadIfNotifyOnly: false);
+      View[] array = vmoClientInstance.Repositories.GetObjectsByParentId<global::VideoOS.Management.VmoClient.PublicViewGroup, global::VideoOS.Management.VmoClient.View>(groupId, refreshCachedObjects: false);
       foreach (View view in array)
       {
         IList<ViewItemData> viewItems = view.ViewItems.Select((VideoOS.Management.VmoClient.ViewItem viewItem) => new ViewItemData(viewItem.Id, viewItem.DefinitionXml)).ToList();
@@ -759,7 +761,7 @@ internal class VMOViewerClientFacade : IDisposable
     IVmoClient vmoClientInstance = VmoClientInstance;
     lock (vmoClientInstance)
     {
-      View objectById = vmoClientInstance.Repositories.GetObjectById<View>(viewId, loadIfNotifyOnly: true);
+      View objectById = vmoClientInstance.Repositories.GetObjectById<View>(viewId, refreshCachedObjects: true);
       IList<ViewItemData> viewItems = objectById.ViewItems.Select((VideoOS.Management.VmoClient.ViewItem viewItem) => new ViewItemData(viewItem.Id, viewItem.DefinitionXml)).ToList();
       return new ViewData(objectById.Id, objectById.DefinitionXml, viewItems);
     }
@@ -770,7 +772,7 @@ internal class VMOViewerClientFacade : IDisposable
     IVmoClient vmoClientInstance = VmoClientInstance;
     lock (vmoClientInstance)
     {
-      ViewGroup objectById = vmoClientInstance.Repositories.GetObjectById<ViewGroup>(parentId, loadIfNotifyOnly: false);
+      ViewGroup objectById = vmoClientInstance.Repositories.GetObjectById<ViewGroup>(parentId, refreshCachedObjects: false);
       // A view with no items is rejected before anything is sent to the server.
       if (viewData.ViewItems.Count == 0)
       {
@@ -806,7 +808,7 @@ internal class VMOViewerClientFacade : IDisposable
       }
       else
       {
-        ViewGroup objectById = vmoClientInstance.Repositories.GetObjectById<ViewGroup>(parentId, loadIfNotifyOnly: false);
+        ViewGroup objectById = vmoClientInstance.Repositories.GetObjectById<ViewGroup>(parentId, refreshCachedObjects: false);
         obj = ((objectById as PrivateViewGroup != null) ? new PrivateViewGroup(objectById as PrivateViewGroup, groupData.DisplayName, groupData.Id) : new PublicViewGroup(objectById as PublicViewGroup, groupData.DisplayName, groupData.Id));
       }
       obj.CustomProperties["CustomPropertyXmlDefinition"] = groupData.Xml;
@@ -819,7 +821,7 @@ internal class VMOViewerClientFacade : IDisposable
     IVmoClient vmoClientInstance = VmoClientInstance;
     lock (vmoClientInstance)
     {
-      ViewGroup objectById = vmoClientInstance.Repositories.GetObjectById<ViewGroup>(groupData.Id, loadIfNotifyOnly: false);
+      ViewGroup objectById = vmoClientInstance.Repositories.GetObjectById<ViewGroup>(groupData.Id, refreshCachedObjects: false);
       objectById.Name = groupData.DisplayName;
       objectById.CustomProperties["CustomPropertyXmlDefinition"] = groupData.Xml;
       objectById.Update();
@@ -834,7 +836,7 @@ internal class VMOViewerClientFacade : IDisposable
     IVmoClient vmoClientInstance = VmoClientInstance;
     lock (vmoClientInstance)
     {
-      View objectById = vmoClientInstance.Repositories.GetObjectById<View>(viewData.Id, loadIfNotifyOnly: true);
+      View objectById = vmoClientInstance.Repositories.GetObjectById<View>(viewData.Id, refreshCachedObjects: true);
       bool flag = false;
       if (!objectById.Name.Equals(viewData.DisplayName))
       {
@@ -882,7 +884,7 @@ internal class VMOViewerClientFacade : IDisposable
     IVmoClient vmoClientInstance = VmoClientInstance;
     lock (vmoClientInstance)
     {
-      View objectById = vmoClientInstance.Repositories.GetObjectById<View>(id, loadIfNotifyOnly: false);
+      View objectById = vmoClientInstance.Repositories.GetObjectById<View>(id, refreshCachedObjects: false);
       objectById.Delete();
     }
   }
@@ -892,7 +894,7 @@ internal class VMOViewerClientFacade : IDisposable
     IVmoClient vmoClientInstance = VmoClientInstance;
     lock (vmoClientInstance)
     {
-      ViewGroup objectById = vmoClientInstance.Repositories.GetObjectById<ViewGroup>(id, loadIfNotifyOnly: false);
+      ViewGroup objectById = vmoClientInstance.Repositories.GetObjectById<ViewGroup>(id, refreshCachedObjects: false);
       objectById.Delete();
     }
   }
@@ -943,7 +945,7 @@ internal class VMOViewerClientFacade : IDisposable
       IVmoClient vmoClientInstance = VmoClientInstance;
       lock (vmoClientInstance)
       {
-        global::VideoOS.Management.VmoClient.RecordingDevice objectById = vmoClientInstance.Repositories.GetObjectById<global::VideoOS.Management.VmoClient.RecordingDevice>(deviceId, loadIfNotifyOnly: true);
+        global::VideoOS.Management.VmoClient.RecordingDevice objectById = vmoClientInstance.Repositories.GetObjectById<global::VideoOS.Management.VmoClient.RecordingDevice>(deviceId, refreshCachedObjects: true);
         if (objectById != null)
         {
           return objectById.RequestEdgeStorageRetrieval(startTime, endTime, metadata);
@@ -1224,7 +1226,7 @@ internal class VMOViewerClientFacade : IDisposable
               IVmoClient vmoClientInstance = VmoClientInstance;
               lock (vmoClientInstance)
               {
-                global::VideoOS.Management.VmoClient.View objectById = vmoClientInstance.Repositories.GetObjectById<global::VideoOS.Management.VmoClient.View>(setViewRequestObject.ViewId, loadIfNotifyOnly: false);
+                global::VideoOS.Management.VmoClient.View objectById = vmoClientInstance.Repositories.GetObjectById<global::VideoOS.Management.VmoClient.View>(setViewRequestObject.ViewId, refreshCachedObjects: false);
                 if (objectById != null)
                 {
                   monitor4.View.ApplyView(objectById);
@@ -1294,7 +1296,7 @@ internal class VMOViewerClientFacade : IDisposable
     {
       foreach (ISite childSite in rawSite.ChildSites)
       {
-        if (childSite is ChildSite child && child.ConnectionState == ConnectionState.Connected)
+        if (childSite is ChildSite child && child.ConnectionState == ConnectionState.Attached)
         {
           if (_serverIdList.Contains(child.Id))
           {
@@ -1315,7 +1317,7 @@ internal class VMOViewerClientFacade : IDisposable
     {
       foreach (ISite childSite in rawSite.ChildSites)
       {
-        if (childSite is ChildSite child && child.ConnectionState == ConnectionState.Connected)
+        if (childSite is ChildSite child && child.ConnectionState == ConnectionState.Attached)
         {
           if (_serverIdList.Contains(child.Id))
           {
@@ -1342,7 +1344,7 @@ internal class VMOViewerClientFacade : IDisposable
         {
           view.Refresh();
           dateTime = view.LastModified;
-          view.ViewItems.Refresh(force: true);
+          view.ViewItems.Refresh(refreshChildObjects: true);
           int count = view.ViewItems.Count;
           view.Refresh();
           dateTime2 = view.LastModified;
@@ -1402,7 +1404,7 @@ internal class VMOViewerClientFacade : IDisposable
     IVmoClient vmoClientInstance = VmoClientInstance;
     lock (vmoClientInstance)
     {
-      return vmoClientInstance.Repositories.GetObjectById<global::VideoOS.Management.VmoClient.VideoWall>(videoWallId, loadIfNotifyOnly: false);
+      return vmoClientInstance.Repositories.GetObjectById<global::VideoOS.Management.VmoClient.VideoWall>(videoWallId, refreshCachedObjects: false);
     }
   }
 
@@ -1415,7 +1417,7 @@ internal class VMOViewerClientFacade : IDisposable
     IVmoClient vmoClientInstance = VmoClientInstance;
     lock (vmoClientInstance)
     {
-      return vmoClientInstance.Repositories.GetObjectById<global::VideoOS.Management.VmoClient.VideoWallPreset>(presetId, loadIfNotifyOnly: false);
+      return vmoClientInstance.Repositories.GetObjectById<global::VideoOS.Management.VmoClient.VideoWallPreset>(presetId, refreshCachedObjects: false);
     }
   }
 
@@ -1428,7 +1430,7 @@ internal class VMOViewerClientFacade : IDisposable
     IVmoClient vmoClientInstance = VmoClientInstance;
     lock (vmoClientInstance)
     {
-      return vmoClientInstance.Repositories.GetObjectById<global::VideoOS.Management.VmoClient.Monitor>(monitorId, loadIfNotifyOnly: false);
+      return vmoClientInstance.Repositories.GetObjectById<global::VideoOS.Management.VmoClient.Monitor>(monitorId, refreshCachedObjects: false);
     }
   }
 
@@ -1628,7 +1630,7 @@ internal class VMOViewerClientFacade : IDisposable
 		try {
 			IVmoClient vmoClientInstance = VmoClientInstance;
 			lock (vmoClientInstance) {
-				CameraDevice objectById = vmoClientInstance.Repositories.GetObjectById<CameraDevice>(patrollingProfile.DeviceId, loadIfNotifyOnly: false);
+				CameraDevice objectById = vmoClientInstance.Repositories.GetObjectById<CameraDevice>(patrollingProfile.DeviceId, refreshCachedObjects: false);
 				if (objectById != null) {
 					global::VideoOS.Management.VmoClient.PatrollingProfile patrollingProfile2 = new global::VideoOS.Management.VmoClient.PatrollingProfile(objectById);
 					patrollingProfile2.Name = patrollingProfile.Name;
@@ -1662,7 +1664,7 @@ internal class VMOViewerClientFacade : IDisposable
 		try {
 			IVmoClient vmoClientInstance = VmoClientInstance;
 			lock (vmoClientInstance) {
-				global::VideoOS.Management.VmoClient.PatrollingProfile objectById = vmoClientInstance.Repositories.GetObjectById<global::VideoOS.Management.VmoClient.PatrollingProfile>(patrollingProfileId, loadIfNotifyOnly: false);
+				global::VideoOS.Management.VmoClient.PatrollingProfile objectById = vmoClientInstance.Repositories.GetObjectById<global::VideoOS.Management.VmoClient.PatrollingProfile>(patrollingProfileId, refreshCachedObjects: false);
 				if (objectById != null) {
 					objectById.Delete();
 				} else {
@@ -1679,7 +1681,7 @@ internal class VMOViewerClientFacade : IDisposable
 		try {
 			IVmoClient vmoClientInstance = VmoClientInstance;
 			lock (vmoClientInstance) {
-				global::VideoOS.Management.VmoClient.PatrollingProfile objectById = vmoClientInstance.Repositories.GetObjectById<global::VideoOS.Management.VmoClient.PatrollingProfile>(patrollingProfile.Id, loadIfNotifyOnly: false);
+				global::VideoOS.Management.VmoClient.PatrollingProfile objectById = vmoClientInstance.Repositories.GetObjectById<global::VideoOS.Management.VmoClient.PatrollingProfile>(patrollingProfile.Id, refreshCachedObjects: false);
 				if (objectById != null) {
 					objectById.Name = patrollingProfile.Name;
 					// All existing steps are removed from the last one back, so removing one does
@@ -1723,7 +1725,7 @@ internal class VMOViewerClientFacade : IDisposable
 		try {
 			IVmoClient vmoClientInstance = VmoClientInstance;
 			lock (vmoClientInstance) {
-				global::VideoOS.Management.VmoClient.PatrollingProfile[] objectsByParentId = vmoClientInstance.Repositories.GetObjectsByParentId<CameraDevice, global::VideoOS.Management.VmoClient.PatrollingProfile>(deviceId, loadIfNotifyOnly: false);
+				global::VideoOS.Management.VmoClient.PatrollingProfile[] objectsByParentId = vmoClientInstance.Repositories.GetObjectsByParentId<CameraDevice, global::VideoOS.Management.VmoClient.PatrollingProfile>(deviceId, refreshCachedObjects: false);
 				if (objectsByParentId != null)
 				{
 					foreach (global::VideoOS.Management.VmoClient.PatrollingProfile vmoProfile in objectsByParentId)
@@ -1782,7 +1784,7 @@ internal class VMOViewerClientFacade : IDisposable
       IVmoClient vmoClientInstance = VmoClientInstance;
       lock (vmoClientInstance)
       {
-        MicrophoneDevice objectById = vmoClientInstance.Repositories.GetObjectById<MicrophoneDevice>(microphoneId, loadIfNotifyOnly: true);
+        MicrophoneDevice objectById = vmoClientInstance.Repositories.GetObjectById<MicrophoneDevice>(microphoneId, refreshCachedObjects: true);
         if (objectById == null)
         {
           throw new CommandAPIVMODeviceNotFoundException();
@@ -1825,7 +1827,7 @@ internal class VMOViewerClientFacade : IDisposable
       IVmoClient vmoClientInstance = VmoClientInstance;
       lock (vmoClientInstance)
       {
-        InputDevice objectById = vmoClientInstance.Repositories.GetObjectById<InputDevice>(inputId, loadIfNotifyOnly: true);
+        InputDevice objectById = vmoClientInstance.Repositories.GetObjectById<InputDevice>(inputId, refreshCachedObjects: true);
         if (objectById == null)
         {
           throw new CommandAPIVMODeviceNotFoundException();
@@ -1868,7 +1870,7 @@ internal class VMOViewerClientFacade : IDisposable
       IVmoClient vmoClientInstance = VmoClientInstance;
       lock (vmoClientInstance)
       {
-        OutputDevice objectById = vmoClientInstance.Repositories.GetObjectById<OutputDevice>(outputId, loadIfNotifyOnly: true);
+        OutputDevice objectById = vmoClientInstance.Repositories.GetObjectById<OutputDevice>(outputId, refreshCachedObjects: true);
         if (objectById == null)
         {
           throw new CommandAPIVMODeviceNotFoundException();
@@ -1936,7 +1938,7 @@ internal class VMOViewerClientFacade : IDisposable
       IVmoClient vmoClientInstance = VmoClientInstance;
       lock (vmoClientInstance)
       {
-        CameraDevice objectById = vmoClientInstance.Repositories.GetObjectById<CameraDevice>(cameraId, loadIfNotifyOnly: true);
+        CameraDevice objectById = vmoClientInstance.Repositories.GetObjectById<CameraDevice>(cameraId, refreshCachedObjects: true);
         if (objectById == null)
         {
           throw new CommandAPIVMODeviceNotFoundException();
