@@ -25,6 +25,11 @@ namespace VideoOS.Central.Shared.Command
         public ArrayList headers;
 
         /// <summary>
+        /// Why no image could be provided; null when there was no error.
+        /// </summary>
+        public string errorText;
+
+        /// <summary>
         /// A null image means no valid image could be provided for the alarm.
         /// </summary>
         public ImageResponse(long alarmId, byte[] image, ArrayList headers)

@@ -36,6 +36,10 @@ namespace VideoOS.Central.Shared.Command
             XPServer=2,
             XPRecorder=3,
             XPTransact=4,
+            /// <summary>The server at the top of a Central hierarchy; its disable state stays.</summary>
+            ROOT=5,
+            /// <summary>An item that is no server of its own.</summary>
+            Virtual=6,
         };
         private Guid _guid;
         private string _addr;

@@ -492,7 +492,7 @@ namespace VideoOS.Central.ClientControl.Controls.Alarm
             int command = response.response;
 
 
-            if (command == ServerCommandConst.ALARM_AND_DETAIL)
+            if (command == (int)ServerCommandEnum.ALARM_ANDDETAIL)
             {
                 AlarmAndDetailResponse embedded = response.obj as AlarmAndDetailResponse;
                 ArrayList list = embedded.alarmDetailList;

@@ -232,7 +232,7 @@ namespace VideoOS.Central.ClientControl.Panels.NavigationTree
             this.sharedGUIdata.openDialog = null;
             if (DialogResult.OK == result)
             {
-                ConfigHost.ServerType serverType = hostForm.comboBoxServerType.SelectedIndex == 0 ? ConfigHost.ServerType.MAIN : ConfigHost.ServerType.FAILOVER;
+                ConfigHost.ServerType serverType = hostForm.comboBoxServerType.SelectedIndex == 0 ? ConfigHost.ServerType.XPE : ConfigHost.ServerType.XPServer;
                 // The empty fifth-to-last argument takes the slot where an edit passes the
                 // existing EngineName. The new server is stored under parentFolder.
                 serverData.saveObject("", typeof(ConfigHost),
@@ -272,7 +272,7 @@ namespace VideoOS.Central.ClientControl.Panels.NavigationTree
                     {
                         return;
                     }
-                    hostForm.comboBoxServerType.SelectedIndex = hostObject.Type == ConfigHost.ServerType.MAIN ? 0 : 1;
+                    hostForm.comboBoxServerType.SelectedIndex = hostObject.Type == ConfigHost.ServerType.XPE ? 0 : 1;
                     hostForm.serverGuid = serverID;
                     hostForm.serverAddress.Text = hostObject.Address;
                     hostForm.port.Text = hostObject.CentralPort;
@@ -289,7 +289,7 @@ namespace VideoOS.Central.ClientControl.Panels.NavigationTree
                     this.sharedGUIdata.openDialog = null;
                     if (DialogResult.OK == result)
                     {
-                        ConfigHost.ServerType serverType = hostForm.comboBoxServerType.SelectedIndex == 0 ? ConfigHost.ServerType.MAIN : ConfigHost.ServerType.FAILOVER;
+                        ConfigHost.ServerType serverType = hostForm.comboBoxServerType.SelectedIndex == 0 ? ConfigHost.ServerType.XPE : ConfigHost.ServerType.XPServer;
                         // The edit keeps the server ID, EngineName and Path. Only the fields on
                         // the form change.
                         serverData.saveObject("", typeof(ConfigHost),

@@ -402,7 +402,7 @@ namespace VideoOS.Central.ClientControl.Dialogs.Config.Server
 			Cursor = Cursors.WaitCursor;
 			// Index 0 maps to Expert; every other index, including -1 when nothing is selected,
 			// maps to Corporate.
-			ConfigHost.ServerType selectedIx = comboBoxServerType.SelectedIndex == 0 ? ConfigHost.ServerType.MeltaLioExpert : ConfigHost.ServerType.MeltaLioCorporate;
+			ConfigHost.ServerType selectedIx = comboBoxServerType.SelectedIndex == 0 ? ConfigHost.ServerType.XPE : ConfigHost.ServerType.XPServer;
 
 			// Builds a throwaway host with a fresh GUID just for the test; the image server port
 			// is passed untrimmed.
