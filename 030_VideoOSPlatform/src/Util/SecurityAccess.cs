@@ -79,15 +79,6 @@ namespace VideoOS.Platform.Util
         }
 
         /// <summary>
-        /// True when the logged-on user may perform the security action of the namespace on the server as a
-        /// whole; no security service of a site is connected, so no action is allowed.
-        /// </summary>
-        public static bool HasOverallPermission(ServerId serverId, string securityNamespace, string actionId)
-        {
-            return false;
-        }
-
-        /// <summary>
         /// Forgets the permissions of the user who logs off, with changes not written back.
         /// </summary>
         public static void Logoff()
