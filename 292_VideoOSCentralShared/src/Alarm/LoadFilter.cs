@@ -26,6 +26,16 @@ namespace VideoOS.Central.Shared.Alarm
         public bool loadAll;
 
         /// <summary>
+        /// The results of <see cref="Selected(AlarmInfo)"/>: not selected (0), time and state
+        /// match but not the item (1).
+        /// </summary>
+        public enum LoadFilterMode
+        {
+            NoMatchingFilter = 0,
+            OnlyOurServers = 1
+        }
+
+        /// <summary>
         /// Checks the item and time properties and returns 0 not selected, 1 is exact time match, 2 is time match and item match
         /// </summary>
         /// <param name="ai">alarmInfo</param>

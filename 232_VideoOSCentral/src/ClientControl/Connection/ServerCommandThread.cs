@@ -248,7 +248,7 @@ namespace VideoOS.Central.ClientControl.Connection
 										case 4:	//map draw							
 											if (sp.obj != null)
 											{
-												System.Guid mapId = ((MapDrawResponse)sp.obj).mapInfo.id;
+												string mapId = ((MapDrawResponse)sp.obj).mapInfo.id;
 											}
 											if (mapDrawResponseEvent != null)
 												mapDrawResponseEvent((MapDrawResponse)sp.obj);

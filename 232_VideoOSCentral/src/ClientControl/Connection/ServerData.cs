@@ -1560,7 +1560,7 @@ namespace VideoOS.Central.ClientControl.Connection
 			// ServerLost.
 			try
 			{
-				cmd.Log(new SimpleLogEntry(SimpleLogEntry.LogContent.Event, msg, DateTime.Now.ToUniversalTime(), "Client"));
+				cmd.Log(new SimpleLogEntry(SimpleLogEntry.LogContent.Error, msg, DateTime.Now.ToUniversalTime(), "Client"));
 			}
 			catch(System.Net.Sockets.SocketException)
 			{

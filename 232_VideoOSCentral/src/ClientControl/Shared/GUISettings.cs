@@ -338,10 +338,8 @@ namespace VideoOS.Central.ClientControl.Shared
             foreach (VideoOS.Central.Shared.Alarm.AlarmInfo.stateEnum e in Enum.GetValues(typeof(VideoOS.Central.Shared.Alarm.AlarmInfo.stateEnum)))
             {
                 string name = EnvContainer.Instance.sharedGUIdata.GetStateText(e);
-                // The two admin states are left out of the default load filter; every other enum
-                // value is included.
-                if(e!=AlarmInfo.stateEnum.State_Admin_Still_Active && e!=AlarmInfo.stateEnum.State_Admin_Was_Active)
-                    alarmLoadFilter.Add(e, name);
+                // 292's states hold no admin states, so every state is in the default load filter.
+                alarmLoadFilter.Add(e, name);
             }
         }
         /// <summary>

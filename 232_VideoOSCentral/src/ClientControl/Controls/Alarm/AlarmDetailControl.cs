@@ -421,7 +421,7 @@ namespace VideoOS.Central.ClientControl.Controls.Alarm
 				foreach (string allow in allowedUserList)
 					sl.Add(allow, allow);
 			}
-			SortedList.KeyCollection skeys = sl.Keys;
+			ICollection skeys = sl.Keys;
 			string displayName;
             // The operator name is turned into the bracketed form used in list entries. For
             // example, DOM\bob becomes (DOM/bob). A name that already has a bracket is used as it

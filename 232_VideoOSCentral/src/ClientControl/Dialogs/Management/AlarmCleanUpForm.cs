@@ -278,7 +278,7 @@ namespace VideoOS.Central.ClientControl.Dialogs.Management
 					Strings.CONFIRMALARMDELETE,
 					this) == DialogResult.Yes) {
 					AlarmCleanupRequest cr = new AlarmCleanupRequest(
-						false, true, AlarmInfo.stateEnum.Closed, alarmDefinitionId);
+						false, true, AlarmInfo.stateEnum.CLOSED, alarmDefinitionId);
 					CleanupRequest(cr);
 					Close();
 				}

@@ -172,7 +172,7 @@ namespace VideoOS.Central.ClientControl.Dialogs.Config.Alarm
 					radioButtonTimeProfile.Checked = true;
 					break;
 				}
-				case ConfigAlarmDetail.EnableRule.Event:
+				case ConfigAlarmDetail.EnableRule.EventTriggered:
 				{
 					radioButtonEvent.Checked = true;
 					break;
@@ -1112,7 +1112,7 @@ namespace VideoOS.Central.ClientControl.Dialogs.Config.Alarm
 				ArrayList bitsAlarmDisable = dropDownCheckedTreeViewDisable.getSelectedList();
 				foreach (BaseInfoTree bit in bitsAlarmDisable)
 					alarmDisableList.Add(bit.itemID.ID);
-				enableRule = ConfigAlarmDetail.EnableRule.Event;
+				enableRule = ConfigAlarmDetail.EnableRule.EventTriggered;
 				// The Event rule needs at least one enable and one disable trigger; otherwise the
 				// dialog stays open.
 				if (alarmEnableList.Count == 0 || alarmDisableList.Count == 0)

@@ -1,0 +1,18 @@
+using System.Drawing;
+using System.Drawing.Printing;
+
+namespace VideoOS.Central.ClientControl.Dialogs.Print
+{
+	/// <summary>
+	/// The area of a page that the print layout may use: the page inside its margins.
+	/// </summary>
+	internal class PrinterBounds
+	{
+		internal readonly Rectangle Bounds;
+
+		internal PrinterBounds(PrintPageEventArgs e)
+		{
+			Bounds = e.MarginBounds;
+		}
+	}
+}
