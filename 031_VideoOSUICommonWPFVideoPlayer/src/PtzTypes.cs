@@ -179,7 +179,30 @@ namespace VideoOS.UI.Common.WPF.VideoPlayer
         NotAuthorized,
         LicenseInvalid,
         MaxNumberOfConnectionsReached,
-        PanoramicDewarpFailed
+        PanoramicDewarpFailed,
+
+        // The header, signal and message texts that the SDK's image viewers set an appearance for
+        // (the state overlay shows none of them itself).
+        CameraName,
+        Timestamp,
+        LiveIndicator,
+        PlaybackIndicator,
+        Motion,
+        EventOccured,
+        NewImage,
+        Synchronization,
+        Header,
+        ConnectionState,
+        PerspectiveIndicator,
+        ExclusiveWarning,
+        ExclusiveWarning1,
+        ExclusiveWarning2,
+        EditingNotAllowed,
+        Popup,
+        PopupTitle,
+        EventNotReceived,
+        FetchingVideo,
+        VideoTemporarilyUnavailable
     }
 
     /// <summary>

@@ -290,5 +290,23 @@ namespace VideoOS.RemoteViewer.ImageViewerActiveXDotNet
 		short ConnectMulticast2(string adr, short p, int ssrc, string cfg, string privacyMask);
 
 		short SetTimeZone(string timeZoneId);
+
+		short SetBufferingParameters(string bstrBufferingParameters);
+
+		short SetRenderingOptions(string bstrRenderingOptions);
+
+		short SetBrowseFadeImageTime(int msBeforeFading);
+
+		short SetHeaderShadeColors(short selectedRed, short selectedGreen, short selectedBlue, short unselectedRed, short unselectedGreen, short unselectedBlue, short fading);
+
+		short EnableShadowOnTitlebar(short bEnable);
+
+		short EnableAllOverlayedTexts(short bEnable);
+
+		short EnableOverlayedText2(OverlayedTextIds sID, short bEnable, short bBlank);
+
+		short Enable3DBorder(short bEnable);
+
+		short SetOverlay(short overlayId, ColorFormat colorFormat, ref object pImageData, short nWidth, short nHeight, short nStride, short bKeepAspectRatio, short bScaleWithDigitalZoom, short bScaleOverlay, double dScaleFactor, OverlayPositionVertical verticalPosition, OverlayPositionHorizontal horizontalPosition, double dAbsolutePosX, double dAbsolutePosY);
 	}
 }

@@ -28,6 +28,63 @@ namespace AxVideoOS.RemoteViewer.ImageViewerActiveXDotNet
 			return Control("SetTimeZone").SetTimeZone(timeZoneId);
 		}
 
+		public virtual short SetBufferingParameters(string bstrBufferingParameters)
+		{
+			return Control("SetBufferingParameters").SetBufferingParameters(bstrBufferingParameters);
+		}
+
+		public virtual short SetRenderingOptions(string bstrRenderingOptions)
+		{
+			return Control("SetRenderingOptions").SetRenderingOptions(bstrRenderingOptions);
+		}
+
+		/// <summary>
+		/// How long a playback image stays before the control fades it.
+		/// </summary>
+		public virtual short SetBrowseFadeImageTime(int msBeforeFading)
+		{
+			return Control("SetBrowseFadeImageTime").SetBrowseFadeImageTime(msBeforeFading);
+		}
+
+		/// <summary>
+		/// The title bar's colours when selected and not, and the fading between its shades.
+		/// </summary>
+		public virtual short SetHeaderShadeColors(short selectedRed, short selectedGreen, short selectedBlue, short unselectedRed, short unselectedGreen, short unselectedBlue, short fading)
+		{
+			return Control("SetHeaderShadeColors").SetHeaderShadeColors(selectedRed, selectedGreen, selectedBlue, unselectedRed, unselectedGreen, unselectedBlue, fading);
+		}
+
+		public virtual short EnableShadowOnTitlebar(short bEnable)
+		{
+			return Control("EnableShadowOnTitlebar").EnableShadowOnTitlebar(bEnable);
+		}
+
+		public virtual short EnableAllOverlayedTexts(short bEnable)
+		{
+			return Control("EnableAllOverlayedTexts").EnableAllOverlayedTexts(bEnable);
+		}
+
+		/// <summary>
+		/// Shows or hides one overlaid text; bBlank blanks the image behind it.
+		/// </summary>
+		public virtual short EnableOverlayedText2(VideoOS.RemoteViewer.ImageViewerActiveXDotNet.OverlayedTextIds sID, short bEnable, short bBlank)
+		{
+			return Control("EnableOverlayedText2").EnableOverlayedText2(sID, bEnable, bBlank);
+		}
+
+		public virtual short Enable3DBorder(short bEnable)
+		{
+			return Control("Enable3DBorder").Enable3DBorder(bEnable);
+		}
+
+		/// <summary>
+		/// Lays an image (its pixels in colorFormat, nStride bytes a row) over the video under overlayId.
+		/// </summary>
+		public virtual short SetOverlay(short overlayId, VideoOS.RemoteViewer.ImageViewerActiveXDotNet.ColorFormat colorFormat, ref object pImageData, short nWidth, short nHeight, short nStride, short bKeepAspectRatio, short bScaleWithDigitalZoom, short bScaleOverlay, double dScaleFactor, VideoOS.RemoteViewer.ImageViewerActiveXDotNet.OverlayPositionVertical verticalPosition, VideoOS.RemoteViewer.ImageViewerActiveXDotNet.OverlayPositionHorizontal horizontalPosition, double dAbsolutePosX, double dAbsolutePosY)
+		{
+			return Control("SetOverlay").SetOverlay(overlayId, colorFormat, ref pImageData, nWidth, nHeight, nStride, bKeepAspectRatio, bScaleWithDigitalZoom, bScaleOverlay, dScaleFactor, verticalPosition, horizontalPosition, dAbsolutePosX, dAbsolutePosY);
+		}
+
 		/// <summary>
 		/// The control, as AxImageViewer's methods reach it; throws like them before it is attached.
 		/// </summary>

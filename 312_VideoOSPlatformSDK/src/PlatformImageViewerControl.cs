@@ -87,7 +87,7 @@ namespace VideoOS.Platform.SDK
         /// </summary>
         private void _imageViewerControl_ScrollWheelEvent(object sender, PtzScrollWheelEventArgs e)
         {
-            MouseScrollWheelEvent?.Invoke(this, new System.Windows.Forms.MouseEventArgs(System.Windows.Forms.MouseButtons.None, 0, (int)e.Point.X, (int)e.Point.Y, e.WheelDelta));
+            MouseScrollWheelEvent?.Invoke(this, new System.Windows.Forms.MouseEventArgs(System.Windows.Forms.MouseButtons.None, 0, (int)e.Point.X, (int)e.Point.Y, e.Delta));
         }
 
         private void _imageViewerControl_DragDrop(object sender, System.Windows.Forms.DragEventArgs e)
@@ -731,15 +731,15 @@ namespace VideoOS.Platform.SDK
             // current setting unchanged, and resolution is ignored.
             switch (rate)
             {
-                case FPSRate.Max:
+                case FPSRate.High:
                     // Each rate maps to its own argument: Max to 0, BelowMax to 1 and BelowMax2 to
                     // 2.
                     _imageViewerControl.SetImageFPS(0, false);
                     break;
-                case FPSRate.BelowMax:
+                case FPSRate.Medium:
                     _imageViewerControl.SetImageFPS(1, false);
                     break;
-                case FPSRate.BelowMax2:
+                case FPSRate.Low:
                     _imageViewerControl.SetImageFPS(2, false);
                     break;
             }

@@ -1076,7 +1076,7 @@ namespace VideoOS.Platform.SDK.UI
         private void PlaybackController_PlaybackModeChangedEvent(object sender, SDKPlaybackController.PlaybackModeEventArgs e)
         {
             if (_imageViewer != null)
-                _imageViewer.Playback(TimeConverter.ToDouble(_playbackController.BrowseTime));
+                _imageViewer.Playback(TimeConverter.ToDouble(_playbackController.PlaybackTime));
         }
 
         private void PlaybackController_BrowseGotoChangedEvent(object sender, SDKPlaybackController.TimeEventArgs e)
@@ -1215,7 +1215,7 @@ namespace VideoOS.Platform.SDK.UI
                     // Only while playback is stopped does a received image (after Next or
                     // Previous) move the shared browse time to that image. The false argument is
                     // passed so that setting the time does not re-navigate this viewer.
-                    if (t != _playbackController.BrowseTime && _playbackController.PlaybackMode == SDKPlaybackController.PlaybackModeType.Stop)
+                    if (t != _playbackController.PlaybackTime && _playbackController.PlaybackMode == SDKPlaybackController.PlaybackModeType.Stop)
                     {
                         // SetBrowseTime raises browseTimeChangedEvent. Because
                         // _onImageReceivedTime equals the new time, that event keeps tracking
@@ -2130,7 +2130,7 @@ namespace VideoOS.Platform.SDK.UI
             // Playback controller events
             if (_playbackController != null)
             {
-                _playbackController.browseTimeChangedEvent += new SDKPlaybackController.BrowseTimeChangedEventHandler(PlaybackController_browseTimeChangedEvent);
+                _playbackController.PlaybackTimeChangedEvent += PlaybackController_browseTimeChangedEvent;
                 _playbackController.PlaybackSpeedChangedEvent += new EventHandler<SDKPlaybackController.PlaybackSpeedEventArgs>(PlaybackController_PlaybackSpeedChangedEvent);
                 _playbackController.PlaybackModeChangedEvent += new EventHandler<SDKPlaybackController.PlaybackModeEventArgs>(PlaybackController_PlaybackModeChangedEvent);
                 _playbackController.BrowseGotoEvent += new SDKPlaybackController.BrowseGotoChangedEventHandler(PlaybackController_BrowseGotoChangedEvent);
@@ -2173,7 +2173,7 @@ namespace VideoOS.Platform.SDK.UI
             if (_playbackController != null)
             {
                 // Playback controller events
-                _playbackController.browseTimeChangedEvent -= new SDKPlaybackController.BrowseTimeChangedEventHandler(PlaybackController_browseTimeChangedEvent);
+                _playbackController.PlaybackTimeChangedEvent -= PlaybackController_browseTimeChangedEvent;
                 _playbackController.PlaybackSpeedChangedEvent -= new EventHandler<SDKPlaybackController.PlaybackSpeedEventArgs>(PlaybackController_PlaybackSpeedChangedEvent);
                 _playbackController.PlaybackModeChangedEvent -= new EventHandler<SDKPlaybackController.PlaybackModeEventArgs>(PlaybackController_PlaybackModeChangedEvent);
                 _playbackController.BrowseGotoEvent -= new SDKPlaybackController.BrowseGotoChangedEventHandler(PlaybackController_BrowseGotoChangedEvent);
@@ -2290,7 +2290,7 @@ namespace VideoOS.Platform.SDK.UI
 
                 // The viewer is moved to the shared browse time so that all items show the same
                 // moment.
-                ImageViewerGoto(_playbackController.BrowseTime);
+                ImageViewerGoto(_playbackController.PlaybackTime);
             }
             else
             {

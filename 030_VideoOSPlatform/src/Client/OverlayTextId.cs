@@ -72,5 +72,46 @@ namespace VideoOS.Platform.Client
         /// ImmerVision is enabled for this camera, but failed to initialize because of bad license data.
         /// </summary>
         ImmerVisionEnabledButFailedToInitialize = 32,
+
+        // The texts of the image viewer's header and signals, which the SDK's image viewers show or
+        // hide by these ids. Their numbers are not known from the source: they follow the ActiveX
+        // viewer's own ids (33-37) so that a cast between the two never names another text.
+
+        /// <summary> The camera name in the header.</summary>
+        CameraName = 40,
+        /// <summary> The image's time stamp.</summary>
+        Timestamp = 41,
+        /// <summary> The live indicator.</summary>
+        LiveIndicator = 42,
+        /// <summary> The message shown when there is no video.</summary>
+        NoVideoErrorMessage = 43,
+        /// <summary> The motion signal.</summary>
+        Motion = 44,
+        /// <summary> The playback indicator.</summary>
+        PlaybackIndicator = 45,
+        /// <summary> The connection state texts.</summary>
+        ConnectionState = 46,
+        /// <summary> The perspective (dewarping) indicator.</summary>
+        PerspectiveIndicator = 47,
+        /// <summary> The warnings shown while another user has the device exclusively.</summary>
+        ExclusiveWarning = 48,
+        ExclusiveWarning1 = 49,
+        ExclusiveWarning2 = 50,
+        /// <summary> The text shown when editing is not allowed.</summary>
+        EditingNotAllowed = 51,
+        /// <summary> Live video is frozen.</summary>
+        Frozen = 52,
+        /// <summary> Live video is stopped.</summary>
+        Stopped = 53,
+        /// <summary> The image information line.</summary>
+        ImageInfo = 54,
+        /// <summary> The new-image signal.</summary>
+        NewImage = 55,
+        /// <summary> The image is the master of a synchronized group.</summary>
+        ImageMaster = 56,
+        /// <summary> The title bar.</summary>
+        TitleBar = 57,
+        /// <summary> The event signal.</summary>
+        EventOccurred = 58,
     };
 }

@@ -381,7 +381,7 @@ namespace VideoOS.Platform.SDK.UI
                     ShowImageViewer = true;
                     SetShowImageHeaderStatus(_viewItem.ShowTitlebar, _viewItem.ShowCameraName, _viewItem.ShowVisibleTimeStamp, _viewItem.ShowLiveIndicator);
                     SetShowNewImageSignalStatus(true);
-                    ImageViewerGoto(_playbackController.BrowseTime);
+                    ImageViewerGoto(_playbackController.PlaybackTime);
                 }
                 else
                 {
@@ -731,10 +731,10 @@ namespace VideoOS.Platform.SDK.UI
         {
             switch (rate)
             {
-                case FpsRate.Full:
+                case FpsRate.High:
                     SetImageFPS(0, false);
                     break;
-                case FpsRate.Half:
+                case FpsRate.Medium:
                     SetImageFPS(1, false);
                     break;
                 case FpsRate.Low:
@@ -919,7 +919,7 @@ namespace VideoOS.Platform.SDK.UI
         private static VideoOS.UI.Common.WPF.VideoPlayer.ShapesOverlayRenderParameters ConvertRenderParameters(ShapesOverlayRenderParameters renderParameters) =>
             new VideoOS.UI.Common.WPF.VideoPlayer.ShapesOverlayRenderParameters
             {
-                FollowDigitalZoom = renderParameters.FollowDigitalZoom,
+                Placement = renderParameters.FollowDigitalZoom ? OverlayPlacement.FollowDigitalZoom : OverlayPlacement.FollowImage,
                 ZOrder = renderParameters.ZOrder,
             };
 
@@ -937,11 +937,11 @@ namespace VideoOS.Platform.SDK.UI
             {
                 case VideoOS.Platform.Client.OverlayPlacement.FollowDigitalZoom:
                     return OverlayPlacement.FollowDigitalZoom;
-                case VideoOS.Platform.Client.OverlayPlacement.ImageRelative:
-                    return OverlayPlacement.ImageRelative;
-                case VideoOS.Platform.Client.OverlayPlacement.ScreenRelative:
+                case VideoOS.Platform.Client.OverlayPlacement.FollowImageViewport:
+                    return OverlayPlacement.FollowImage;
+                case VideoOS.Platform.Client.OverlayPlacement.FollowWindow:
                 default:
-                    return OverlayPlacement.ScreenRelative;
+                    return OverlayPlacement.FollowWindow;
             }
         }
 
@@ -1043,7 +1043,7 @@ namespace VideoOS.Platform.SDK.UI
                     textId = StateTextId.LiveIndicator; 
                     break;
                 case OverlayTextId.NoVideoErrorMessage:
-                    textId = StateTextId.NoVideo;
+                    textId = StateTextId.DatabaseEmpty;
                     break;
                 case OverlayTextId.Motion:
                     textId = StateTextId.Motion;
@@ -1080,7 +1080,7 @@ namespace VideoOS.Platform.SDK.UI
                 {
                     if (bBlank)
                     {
-                        appearance = StateTextAppearance.Blank;
+                        appearance = StateTextAppearance.ShowOnBlank;
                     }
                     else
                     {
@@ -1088,11 +1088,11 @@ namespace VideoOS.Platform.SDK.UI
                         // enabled texts are drawn subtle.
                         if(textId == StateTextId.Popup || textId == StateTextId.PopupTitle || textId == StateTextId.PlaybackIndicator)
                         {
-                            appearance = StateTextAppearance.Opaque;
+                            appearance = StateTextAppearance.ShowOnFadedImage;
                         }
                         else
                         {
-                            appearance = StateTextAppearance.Subtle;
+                            appearance = StateTextAppearance.ShowOnFadedImage;
                         }
                     }
                 }
@@ -1251,7 +1251,7 @@ namespace VideoOS.Platform.SDK.UI
 
         private void UpdatePtzMode()
         {
-            PtzMode ptzMode = PtzMode.None;
+            PtzMode ptzMode = PtzMode.Off;
 
             if (_allowMouseControlledPtzStatus)
             {
@@ -1259,27 +1259,27 @@ namespace VideoOS.Platform.SDK.UI
                 {
                     // Holding shift switches each mouse mode to its zoom variant.
                     if (_shiftPressed == false)
-                        ptzMode = PtzMode.ThreeStep;
+                        ptzMode = PtzMode.DigitalZoomRectangle;
                     else
-                        ptzMode = PtzMode.ZoomSlider;
+                        ptzMode = PtzMode.DigitalZoomRectangle;
                 }
                 else if (_panoramicLens)
                 {
                     if (_shiftPressed == false)
-                        ptzMode = PtzMode.PanoramicLensMove;
+                        ptzMode = PtzMode.PanoramicCenter;
                     else
-                        ptzMode = PtzMode.PanoramicLensZoom;
+                        ptzMode = PtzMode.PanoramicRectangle;
                 }
                 else if (EnableMouseControlledPtz && _playMode == Mode.ClientLive)
                 {
                     // For a physical PTZ camera the order is rectangle, then scale zoom, then
                     // centre. Rectangle is not used while shift is held.
                     if (IsPtzRectangleSupported() && _shiftPressed == false)
-                        ptzMode = PtzMode.ThreeStep;
+                        ptzMode = PtzMode.ManualRectangle;
                     else if (IsPtzScaleZoomSupported())
-                        ptzMode = PtzMode.ZoomSlider;
+                        ptzMode = PtzMode.ManualScaleZoom;
                     else if (IsPtzCenterSupported())
-                        ptzMode = PtzMode.Center;
+                        ptzMode = PtzMode.ManualCenter;
                 }
             }
 
@@ -1354,7 +1354,7 @@ namespace VideoOS.Platform.SDK.UI
             if (DoMouseControlledPTZ == false)
                 return;
 
-            HandleMouseWheel(e.WheelDelta);
+            HandleMouseWheel(e.Delta);
         }
 
         private void _smartClientVideoPlayer_PtzCenterPerformed(object sender, PtzCenterEventArgs e)
@@ -1412,7 +1412,7 @@ namespace VideoOS.Platform.SDK.UI
 
             bool changed = false;
             if (e.ImageInfo != ImageInfo.Empty &&
-                e.ImageInfo.ImageAvailabilityStatus != ImageAvailabilityStatus.Failure && e.ImageInfo.ImageAvailabilityStatus != ImageAvailabilityStatus.NoVideo)
+                e.ImageInfo.ImageAvailabilityStatus != ImageAvailabilityStatus.DecodingFailed && e.ImageInfo.ImageAvailabilityStatus != ImageAvailabilityStatus.NoData)
             {
                 if ((_paintWidth != e.ImageInfo.ImageViewport.Width) ||
                     (_paintHeight != e.ImageInfo.ImageViewport.Height) ||
@@ -1435,7 +1435,7 @@ namespace VideoOS.Platform.SDK.UI
                     _onImageReceivedTime = e.ImageInfo.ImageTime;
                     _onImageReceivedActive = true;
 
-                    if (e.ImageInfo.ImageTime != _playbackController.BrowseTime && _playbackController.PlaybackMode == PlaybackController.PlaybackModeType.Stop)
+                    if (e.ImageInfo.ImageTime != _playbackController.PlaybackTime && _playbackController.PlaybackMode == PlaybackController.PlaybackModeType.Stop)
                     {
                         _playbackController.SetBrowseTime(e.ImageInfo.ImageTime, false);
                     }
@@ -1748,7 +1748,7 @@ namespace VideoOS.Platform.SDK.UI
 
         private void _smartClientVideoPlayer_ConnectionStateChanged(object sender, ConnectionStateEventArgs e)
         {
-            Connected = e.ConnectionState.State == VideoOS.UI.Common.WPF.VideoPlayer.ConnectionStateState.Ok;
+            Connected = e.ConnectionState.State == VideoOS.UI.Common.WPF.VideoPlayer.ConnectionStateState.Connected;
         }
 
         private void OptionManager_OptionChanged(object sender, EventArgs e)
@@ -1999,10 +1999,10 @@ namespace VideoOS.Platform.SDK.UI
         private void SetOverlay(Bitmap bitmap, short overlayId, bool keepAspectRatio, bool scaleWithDigitalZoom, bool scaleOverlay, double scaleFactor, VerticalAlignment verticalAlignment, HorizontalAlignment horizontalAlignment, double absolutePosX, double absolutePosY, bool disposeBitmap)
         {
             ImageOverlayRenderParameters parameters = new ImageOverlayRenderParameters();
-            parameters.FollowDigitalZoom = scaleWithDigitalZoom;
+            parameters.Placement = scaleWithDigitalZoom ? OverlayPlacement.FollowDigitalZoom : OverlayPlacement.FollowImage;
             if (scaleOverlay)
             {
-                parameters.ScaleMode = keepAspectRatio ? ImageOverlayScaleMode.ScaleAndKeepAspectRatio : ImageOverlayScaleMode.Scale;
+                parameters.ScaleMode = keepAspectRatio ? ImageOverlayScaleMode.RenderedImageUniform : ImageOverlayScaleMode.RenderedImage;
                 // Scale factors of 0 or below mean 1, and values above 1 are capped to 1. The
                 // overlay is never enlarged beyond its scaled size.
                 parameters.ScaleX = scaleFactor <= 0 ? 1 : Math.Min(scaleFactor, 1);
@@ -2012,7 +2012,7 @@ namespace VideoOS.Platform.SDK.UI
             {
                 // An unscaled overlay that follows digital zoom is panned with the image instead
                 // of resized.
-                parameters.ScaleMode = scaleWithDigitalZoom ? ImageOverlayScaleMode.Pan : ImageOverlayScaleMode.None;
+                parameters.ScaleMode = scaleWithDigitalZoom ? ImageOverlayScaleMode.OverlayImage : ImageOverlayScaleMode.OverlayImage;
                 parameters.ScaleX = 1;
                 parameters.ScaleY = 1;
             }
@@ -2438,7 +2438,7 @@ namespace VideoOS.Platform.SDK.UI
 
                 // The throttler decides whether the values differ enough to be sent. Frequent time
                 // events therefore do not restart playback each time.
-                if (_playbackThrottler.SetPlaybackValues(_playbackController.BrowseTime, speed))
+                if (_playbackThrottler.SetPlaybackValues(_playbackController.PlaybackTime, speed))
                 {
                     _smartClientVideoPlayer.PlaybackPlay(_playbackThrottler.Time, _playbackThrottler.Speed);
                     // A speed of 0 means paused. Raising the tag drops frames still arriving from
@@ -2787,7 +2787,7 @@ namespace VideoOS.Platform.SDK.UI
             if (_panoramicLens)
                 _smartClientVideoPlayer.PanoramicLensMove(PtzMoveAction.Down);
             else if (_digitalZoomEnabledStatus == false
-                || _smartClientVideoPlayer.VideoImageInfo.ImageAvailabilityStatus == ImageAvailabilityStatus.Failure || _smartClientVideoPlayer.VideoImageInfo.ImageAvailabilityStatus == ImageAvailabilityStatus.NoVideo)
+                || _smartClientVideoPlayer.VideoImageInfo.ImageAvailabilityStatus == ImageAvailabilityStatus.DecodingFailed || _smartClientVideoPlayer.VideoImageInfo.ImageAvailabilityStatus == ImageAvailabilityStatus.NoData)
                 return false;
             else
                 _smartClientVideoPlayer.DigitalZoomMove(PtzMoveAction.Down);
@@ -2800,7 +2800,7 @@ namespace VideoOS.Platform.SDK.UI
             if (_panoramicLens)
                 _smartClientVideoPlayer.PanoramicLensMove(PtzMoveAction.DownLeft);
             else if (_digitalZoomEnabledStatus == false
-                || _smartClientVideoPlayer.VideoImageInfo.ImageAvailabilityStatus == ImageAvailabilityStatus.Failure || _smartClientVideoPlayer.VideoImageInfo.ImageAvailabilityStatus == ImageAvailabilityStatus.NoVideo)
+                || _smartClientVideoPlayer.VideoImageInfo.ImageAvailabilityStatus == ImageAvailabilityStatus.DecodingFailed || _smartClientVideoPlayer.VideoImageInfo.ImageAvailabilityStatus == ImageAvailabilityStatus.NoData)
                 return false;
             else
                 _smartClientVideoPlayer.DigitalZoomMove(PtzMoveAction.DownLeft);
@@ -2813,7 +2813,7 @@ namespace VideoOS.Platform.SDK.UI
             if (_panoramicLens)
                 _smartClientVideoPlayer.PanoramicLensMove(PtzMoveAction.DownRight);
             else if (_digitalZoomEnabledStatus == false
-                || _smartClientVideoPlayer.VideoImageInfo.ImageAvailabilityStatus == ImageAvailabilityStatus.Failure || _smartClientVideoPlayer.VideoImageInfo.ImageAvailabilityStatus == ImageAvailabilityStatus.NoVideo)
+                || _smartClientVideoPlayer.VideoImageInfo.ImageAvailabilityStatus == ImageAvailabilityStatus.DecodingFailed || _smartClientVideoPlayer.VideoImageInfo.ImageAvailabilityStatus == ImageAvailabilityStatus.NoData)
                 return false;
             else
                 _smartClientVideoPlayer.DigitalZoomMove(PtzMoveAction.DownRight);
@@ -2826,7 +2826,7 @@ namespace VideoOS.Platform.SDK.UI
             if (_panoramicLens)
                 _smartClientVideoPlayer.PanoramicLensMove(PtzMoveAction.Home);
             else if (_digitalZoomEnabledStatus == false
-                || _smartClientVideoPlayer.VideoImageInfo.ImageAvailabilityStatus == ImageAvailabilityStatus.Failure || _smartClientVideoPlayer.VideoImageInfo.ImageAvailabilityStatus == ImageAvailabilityStatus.NoVideo)
+                || _smartClientVideoPlayer.VideoImageInfo.ImageAvailabilityStatus == ImageAvailabilityStatus.DecodingFailed || _smartClientVideoPlayer.VideoImageInfo.ImageAvailabilityStatus == ImageAvailabilityStatus.NoData)
 
                 return false;
             else
@@ -2840,7 +2840,7 @@ namespace VideoOS.Platform.SDK.UI
             if (_panoramicLens)
                 _smartClientVideoPlayer.PanoramicLensMove(PtzMoveAction.Left);
             else if (_digitalZoomEnabledStatus == false
-                || _smartClientVideoPlayer.VideoImageInfo.ImageAvailabilityStatus == ImageAvailabilityStatus.Failure || _smartClientVideoPlayer.VideoImageInfo.ImageAvailabilityStatus == ImageAvailabilityStatus.NoVideo)
+                || _smartClientVideoPlayer.VideoImageInfo.ImageAvailabilityStatus == ImageAvailabilityStatus.DecodingFailed || _smartClientVideoPlayer.VideoImageInfo.ImageAvailabilityStatus == ImageAvailabilityStatus.NoData)
                 return false;
             else
                 _smartClientVideoPlayer.DigitalZoomMove(PtzMoveAction.Left);
@@ -2853,7 +2853,7 @@ namespace VideoOS.Platform.SDK.UI
             if (_panoramicLens)
                 _smartClientVideoPlayer.PanoramicLensMove(PtzMoveAction.Right);
             else if (_digitalZoomEnabledStatus == false
-                || _smartClientVideoPlayer.VideoImageInfo.ImageAvailabilityStatus == ImageAvailabilityStatus.Failure || _smartClientVideoPlayer.VideoImageInfo.ImageAvailabilityStatus == ImageAvailabilityStatus.NoVideo)
+                || _smartClientVideoPlayer.VideoImageInfo.ImageAvailabilityStatus == ImageAvailabilityStatus.DecodingFailed || _smartClientVideoPlayer.VideoImageInfo.ImageAvailabilityStatus == ImageAvailabilityStatus.NoData)
                 return false;
             else
                 _smartClientVideoPlayer.DigitalZoomMove(PtzMoveAction.Right);
@@ -2866,7 +2866,7 @@ namespace VideoOS.Platform.SDK.UI
             if (_panoramicLens)
                 _smartClientVideoPlayer.PanoramicLensMove(PtzMoveAction.Up);
             else if (_digitalZoomEnabledStatus == false
-                || _smartClientVideoPlayer.VideoImageInfo.ImageAvailabilityStatus == ImageAvailabilityStatus.Failure || _smartClientVideoPlayer.VideoImageInfo.ImageAvailabilityStatus == ImageAvailabilityStatus.NoVideo)
+                || _smartClientVideoPlayer.VideoImageInfo.ImageAvailabilityStatus == ImageAvailabilityStatus.DecodingFailed || _smartClientVideoPlayer.VideoImageInfo.ImageAvailabilityStatus == ImageAvailabilityStatus.NoData)
                 return false;
             else
                 _smartClientVideoPlayer.DigitalZoomMove(PtzMoveAction.Up);
@@ -2879,7 +2879,7 @@ namespace VideoOS.Platform.SDK.UI
             if (_panoramicLens)
                 _smartClientVideoPlayer.PanoramicLensMove(PtzMoveAction.UpLeft);
             else if (_digitalZoomEnabledStatus == false
-                || _smartClientVideoPlayer.VideoImageInfo.ImageAvailabilityStatus == ImageAvailabilityStatus.Failure || _smartClientVideoPlayer.VideoImageInfo.ImageAvailabilityStatus == ImageAvailabilityStatus.NoVideo)
+                || _smartClientVideoPlayer.VideoImageInfo.ImageAvailabilityStatus == ImageAvailabilityStatus.DecodingFailed || _smartClientVideoPlayer.VideoImageInfo.ImageAvailabilityStatus == ImageAvailabilityStatus.NoData)
                 return false;
             else
                 _smartClientVideoPlayer.DigitalZoomMove(PtzMoveAction.UpLeft);
@@ -2892,7 +2892,7 @@ namespace VideoOS.Platform.SDK.UI
             if (_panoramicLens)
                 _smartClientVideoPlayer.PanoramicLensMove(PtzMoveAction.UpRight);
             else if (_digitalZoomEnabledStatus == false
-                || _smartClientVideoPlayer.VideoImageInfo.ImageAvailabilityStatus == ImageAvailabilityStatus.Failure || _smartClientVideoPlayer.VideoImageInfo.ImageAvailabilityStatus == ImageAvailabilityStatus.NoVideo)
+                || _smartClientVideoPlayer.VideoImageInfo.ImageAvailabilityStatus == ImageAvailabilityStatus.DecodingFailed || _smartClientVideoPlayer.VideoImageInfo.ImageAvailabilityStatus == ImageAvailabilityStatus.NoData)
                 return false;
             else
                 _smartClientVideoPlayer.DigitalZoomMove(PtzMoveAction.UpRight);
@@ -2903,12 +2903,12 @@ namespace VideoOS.Platform.SDK.UI
         private bool PtzZoomIn()
         {
             if (_panoramicLens)
-                _smartClientVideoPlayer.PanoramicLensMove(PtzMoveAction.ZoomIn);
+                _smartClientVideoPlayer.PanoramicLensMove(PtzMoveAction.In);
             else if (_digitalZoomEnabledStatus == false
-                || _smartClientVideoPlayer.VideoImageInfo.ImageAvailabilityStatus == ImageAvailabilityStatus.Failure || _smartClientVideoPlayer.VideoImageInfo.ImageAvailabilityStatus == ImageAvailabilityStatus.NoVideo)
+                || _smartClientVideoPlayer.VideoImageInfo.ImageAvailabilityStatus == ImageAvailabilityStatus.DecodingFailed || _smartClientVideoPlayer.VideoImageInfo.ImageAvailabilityStatus == ImageAvailabilityStatus.NoData)
                 return false;
             else
-                _smartClientVideoPlayer.DigitalZoomMove(PtzMoveAction.ZoomIn);
+                _smartClientVideoPlayer.DigitalZoomMove(PtzMoveAction.In);
 
             return true;
         }
@@ -2916,12 +2916,12 @@ namespace VideoOS.Platform.SDK.UI
         private bool PtzZoomOut()
         {
             if (_panoramicLens)
-                _smartClientVideoPlayer.PanoramicLensMove(PtzMoveAction.ZoomOut);
+                _smartClientVideoPlayer.PanoramicLensMove(PtzMoveAction.Out);
             else if (_digitalZoomEnabledStatus == false
-                || _smartClientVideoPlayer.VideoImageInfo.ImageAvailabilityStatus == ImageAvailabilityStatus.Failure || _smartClientVideoPlayer.VideoImageInfo.ImageAvailabilityStatus == ImageAvailabilityStatus.NoVideo)
+                || _smartClientVideoPlayer.VideoImageInfo.ImageAvailabilityStatus == ImageAvailabilityStatus.DecodingFailed || _smartClientVideoPlayer.VideoImageInfo.ImageAvailabilityStatus == ImageAvailabilityStatus.NoData)
                 return false;
             else
-                _smartClientVideoPlayer.DigitalZoomMove(PtzMoveAction.ZoomOut);
+                _smartClientVideoPlayer.DigitalZoomMove(PtzMoveAction.Out);
 
             return true;
         }

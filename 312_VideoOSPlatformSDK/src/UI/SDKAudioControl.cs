@@ -128,7 +128,7 @@ namespace VideoOS.Platform.SDK.UI
         {
             try
             {
-                DeviceConnectionState = ConnectStates.Connecting;
+                DeviceConnectionState = ConnectStates.TryingToLogOn;
                 // A microphone takes precedence. In practice only one of the two can be set,
                 // because each FQID setter rejects the other.
                 IStreamDevice streamDevice = (_selectedMicrophone != null) ? _selectedMicrophone : _selectedSpeaker;
@@ -454,7 +454,7 @@ namespace VideoOS.Platform.SDK.UI
             else
             {
                 // Set the ConnectionState = ConnectionLost
-                DeviceConnectionState = ConnectStates.ConnectionLost;
+                DeviceConnectionState = ConnectStates.Disconnected;
                 _reconnectTimer.Interval = 2000;
                 _reconnectTimer.Enabled = true;
             }
@@ -622,7 +622,7 @@ namespace VideoOS.Platform.SDK.UI
             // Audio playback runs only in Browse mode while the controller is Playing at exactly
             // 1.0 speed. Any other speed, a pause, or another mode stops the audio and drops the
             // player to Setup.
-            if (HasSelectedDevice && _myMode == Mode.ClientPlayback && _playbackController.PlaybackMode == PlaybackController.PlaybackModeType.Playing &&
+            if (HasSelectedDevice && _myMode == Mode.ClientPlayback && _playbackController.PlaybackMode == PlaybackController.PlaybackModeType.Forward &&
                 _playbackController.PlaybackSpeed == 1.0)
             {
                 startPlayback = true;
@@ -632,7 +632,7 @@ namespace VideoOS.Platform.SDK.UI
             {
                 // _audioPlayerMode becomes Browse only when playback actually started. If the
                 // player is not connected, the mode is left unchanged.
-                if (StartPlayback(_playbackController.BrowseTime))
+                if (StartPlayback(_playbackController.PlaybackTime))
                 {
                     _audioPlayerMode = Mode.ClientPlayback;
                 }

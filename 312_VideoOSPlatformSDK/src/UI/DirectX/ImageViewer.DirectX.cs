@@ -780,44 +780,44 @@ namespace VideoOS.Platform.SDK.UI.DirectX
             StateTextId? stateTextId = null;
             switch (sID)
             {
-                case OverlayTextId.OVERLAYED_TEXT_CAMERA_NAME:
+                case OverlayTextId.CameraName:
                     stateTextId = StateTextId.CameraName;
                     break;
-                case OverlayTextId.OVERLAYED_TEXT_FROZEN:
-                    stateTextId = StateTextId.LiveFreeze;
+                case OverlayTextId.Frozen:
+                    stateTextId = StateTextId.ClientLiveFeedStopped;
                     break;
-                case OverlayTextId.OVERLAYED_TEXT_STOPPED:
-                    stateTextId = StateTextId.LiveOff;
+                case OverlayTextId.Stopped:
+                    stateTextId = StateTextId.ClientLiveFeedStopped;
                     break;
-                case OverlayTextId.OVERLAYED_TEXT_CONNECTING:
+                case OverlayTextId.Connecting:
                     stateTextId = StateTextId.Connecting;
                     break;
-                case OverlayTextId.OVERLAYED_TEXT_CONNECTION_LOST:
+                case OverlayTextId.ConnectionLost:
                     stateTextId = StateTextId.ConnectionLost;
                     break;
-                case OverlayTextId.OVERLAYED_TEXT_IMAGEINFO:
+                case OverlayTextId.ImageInfo:
                     stateTextId = StateTextId.CameraName;
                     break;
 
-                case OverlayTextId.OVERLAYED_TEXT_IMAGE_NEW_IMAGE:
+                case OverlayTextId.NewImage:
                     stateTextId = StateTextId.NewImage;
                     break;
-                case OverlayTextId.OVERLAYED_TEXT_IMAGE_MASTER:
+                case OverlayTextId.ImageMaster:
                     stateTextId = StateTextId.Synchronization;
                     break;
-                case OverlayTextId.OVERLAYED_TEXT_TIME:
-                    stateTextId = StateTextId.Time;
+                case OverlayTextId.Timestamp:
+                    stateTextId = StateTextId.Timestamp;
                     break;
-                case OverlayTextId.OVERLAYED_TEXT_TITLEBAR:
+                case OverlayTextId.TitleBar:
                     stateTextId = StateTextId.Header;
                     break;
-                case OverlayTextId.OVERLAYED_TEXT_LIVE_EVENT_MOTION_OCCURRED:
+                case OverlayTextId.Motion:
                     stateTextId = StateTextId.EventOccured;
                     break;
-                case OverlayTextId.OVERLAYED_TEXT_LIVE_EVENT_EVENT_OCCURRED:
-                    stateTextId = StateTextId.MotionOccured;
+                case OverlayTextId.EventOccurred:
+                    stateTextId = StateTextId.Motion;
                     break;
-                case OverlayTextId.OVERLAYED_TEXT_LIVE_INDICATOR_ON:
+                case OverlayTextId.LiveIndicator:
                     stateTextId = StateTextId.LiveIndicator;
                     break;
             }
@@ -829,15 +829,15 @@ namespace VideoOS.Platform.SDK.UI.DirectX
                 {
                     if (bBlank != 0)
                     {
-                        stateTextAppearance = StateTextAppearance.Opaque;
+                        stateTextAppearance = StateTextAppearance.ShowOnBlank;
                     }
-                    else if (stateTextId == StateTextId.Connecting || stateTextId == StateTextId.ConnectionLost || stateTextId == StateTextId.Disconnected || stateTextId == StateTextId.MotionOccured)
+                    else if (stateTextId == StateTextId.Connecting || stateTextId == StateTextId.ConnectionLost || stateTextId == StateTextId.Disconnected || stateTextId == StateTextId.Motion)
                     {
-                        stateTextAppearance = StateTextAppearance.Caption;
+                        stateTextAppearance = StateTextAppearance.ShowOnFadedImage;
                     }
                     else
                     {
-                        stateTextAppearance = StateTextAppearance.DropShadow;
+                        stateTextAppearance = StateTextAppearance.ShowOnFadedImage;
                     }
                 }
 
@@ -1357,7 +1357,7 @@ namespace VideoOS.Platform.SDK.UI.DirectX
             {
                 _smartClientVideoPlayer.PanoramicLensMove(PtzMoveAction.Down);
             }
-            else if (_digitalZoomEnabledStatus && _smartClientVideoPlayer.VideoImageInfo.ImageAvailabilityStatus != ImageAvailabilityStatus.ImageUnvailable && _smartClientVideoPlayer.VideoImageInfo.ImageAvailabilityStatus != ImageAvailabilityStatus.ImageDecodingError)
+            else if (_digitalZoomEnabledStatus && _smartClientVideoPlayer.VideoImageInfo.ImageAvailabilityStatus != ImageAvailabilityStatus.NoData && _smartClientVideoPlayer.VideoImageInfo.ImageAvailabilityStatus != ImageAvailabilityStatus.DecodingFailed)
             {
                 _smartClientVideoPlayer.DigitalZoomMove(PtzMoveAction.Down);
             }
@@ -1378,7 +1378,7 @@ namespace VideoOS.Platform.SDK.UI.DirectX
             {
                 _smartClientVideoPlayer.PanoramicLensMove(PtzMoveAction.DownLeft);
             }
-            else if (_digitalZoomEnabledStatus && _smartClientVideoPlayer.VideoImageInfo.ImageAvailabilityStatus != ImageAvailabilityStatus.ImageUnvailable && _smartClientVideoPlayer.VideoImageInfo.ImageAvailabilityStatus != ImageAvailabilityStatus.ImageDecodingError)
+            else if (_digitalZoomEnabledStatus && _smartClientVideoPlayer.VideoImageInfo.ImageAvailabilityStatus != ImageAvailabilityStatus.NoData && _smartClientVideoPlayer.VideoImageInfo.ImageAvailabilityStatus != ImageAvailabilityStatus.DecodingFailed)
             {
                 _smartClientVideoPlayer.DigitalZoomMove(PtzMoveAction.DownLeft);
             }
@@ -1399,7 +1399,7 @@ namespace VideoOS.Platform.SDK.UI.DirectX
             {
                 _smartClientVideoPlayer.PanoramicLensMove(PtzMoveAction.DownRight);
             }
-            else if (_digitalZoomEnabledStatus && _smartClientVideoPlayer.VideoImageInfo.ImageAvailabilityStatus != ImageAvailabilityStatus.ImageUnvailable && _smartClientVideoPlayer.VideoImageInfo.ImageAvailabilityStatus != ImageAvailabilityStatus.ImageDecodingError)
+            else if (_digitalZoomEnabledStatus && _smartClientVideoPlayer.VideoImageInfo.ImageAvailabilityStatus != ImageAvailabilityStatus.NoData && _smartClientVideoPlayer.VideoImageInfo.ImageAvailabilityStatus != ImageAvailabilityStatus.DecodingFailed)
             {
                 _smartClientVideoPlayer.DigitalZoomMove(PtzMoveAction.DownRight);
             }
@@ -1420,7 +1420,7 @@ namespace VideoOS.Platform.SDK.UI.DirectX
             {
                 _smartClientVideoPlayer.PanoramicLensMove(PtzMoveAction.Home);
             }
-            else if (_digitalZoomEnabledStatus && _smartClientVideoPlayer.VideoImageInfo.ImageAvailabilityStatus != ImageAvailabilityStatus.ImageUnvailable && _smartClientVideoPlayer.VideoImageInfo.ImageAvailabilityStatus != ImageAvailabilityStatus.ImageDecodingError)
+            else if (_digitalZoomEnabledStatus && _smartClientVideoPlayer.VideoImageInfo.ImageAvailabilityStatus != ImageAvailabilityStatus.NoData && _smartClientVideoPlayer.VideoImageInfo.ImageAvailabilityStatus != ImageAvailabilityStatus.DecodingFailed)
             {
                 _smartClientVideoPlayer.DigitalZoomMove(PtzMoveAction.Home);
             }
@@ -1441,7 +1441,7 @@ namespace VideoOS.Platform.SDK.UI.DirectX
             {
                 _smartClientVideoPlayer.PanoramicLensMove(PtzMoveAction.Left);
             }
-            else if (_digitalZoomEnabledStatus && _smartClientVideoPlayer.VideoImageInfo.ImageAvailabilityStatus != ImageAvailabilityStatus.ImageUnvailable && _smartClientVideoPlayer.VideoImageInfo.ImageAvailabilityStatus != ImageAvailabilityStatus.ImageDecodingError)
+            else if (_digitalZoomEnabledStatus && _smartClientVideoPlayer.VideoImageInfo.ImageAvailabilityStatus != ImageAvailabilityStatus.NoData && _smartClientVideoPlayer.VideoImageInfo.ImageAvailabilityStatus != ImageAvailabilityStatus.DecodingFailed)
             {
                 _smartClientVideoPlayer.DigitalZoomMove(PtzMoveAction.Left);
             }
@@ -1462,7 +1462,7 @@ namespace VideoOS.Platform.SDK.UI.DirectX
             {
                 _smartClientVideoPlayer.PanoramicLensMove(PtzMoveAction.Right);
             }
-            else if (_digitalZoomEnabledStatus && _smartClientVideoPlayer.VideoImageInfo.ImageAvailabilityStatus != ImageAvailabilityStatus.ImageUnvailable && _smartClientVideoPlayer.VideoImageInfo.ImageAvailabilityStatus != ImageAvailabilityStatus.ImageDecodingError)
+            else if (_digitalZoomEnabledStatus && _smartClientVideoPlayer.VideoImageInfo.ImageAvailabilityStatus != ImageAvailabilityStatus.NoData && _smartClientVideoPlayer.VideoImageInfo.ImageAvailabilityStatus != ImageAvailabilityStatus.DecodingFailed)
             {
                 _smartClientVideoPlayer.DigitalZoomMove(PtzMoveAction.Right);
             }
@@ -1483,7 +1483,7 @@ namespace VideoOS.Platform.SDK.UI.DirectX
             {
                 _smartClientVideoPlayer.PanoramicLensMove(PtzMoveAction.Up);
             }
-            else if (_digitalZoomEnabledStatus && _smartClientVideoPlayer.VideoImageInfo.ImageAvailabilityStatus != ImageAvailabilityStatus.ImageUnvailable && _smartClientVideoPlayer.VideoImageInfo.ImageAvailabilityStatus != ImageAvailabilityStatus.ImageDecodingError)
+            else if (_digitalZoomEnabledStatus && _smartClientVideoPlayer.VideoImageInfo.ImageAvailabilityStatus != ImageAvailabilityStatus.NoData && _smartClientVideoPlayer.VideoImageInfo.ImageAvailabilityStatus != ImageAvailabilityStatus.DecodingFailed)
             {
                 _smartClientVideoPlayer.DigitalZoomMove(PtzMoveAction.Up);
             }
@@ -1504,7 +1504,7 @@ namespace VideoOS.Platform.SDK.UI.DirectX
             {
                 _smartClientVideoPlayer.PanoramicLensMove(PtzMoveAction.UpLeft);
             }
-            else if (_digitalZoomEnabledStatus && _smartClientVideoPlayer.VideoImageInfo.ImageAvailabilityStatus != ImageAvailabilityStatus.ImageUnvailable && _smartClientVideoPlayer.VideoImageInfo.ImageAvailabilityStatus != ImageAvailabilityStatus.ImageDecodingError)
+            else if (_digitalZoomEnabledStatus && _smartClientVideoPlayer.VideoImageInfo.ImageAvailabilityStatus != ImageAvailabilityStatus.NoData && _smartClientVideoPlayer.VideoImageInfo.ImageAvailabilityStatus != ImageAvailabilityStatus.DecodingFailed)
             {
                 _smartClientVideoPlayer.DigitalZoomMove(PtzMoveAction.UpLeft);
             }
@@ -1525,7 +1525,7 @@ namespace VideoOS.Platform.SDK.UI.DirectX
             {
                 _smartClientVideoPlayer.PanoramicLensMove(PtzMoveAction.UpRight);
             }
-            else if (_digitalZoomEnabledStatus && _smartClientVideoPlayer.VideoImageInfo.ImageAvailabilityStatus != ImageAvailabilityStatus.ImageUnvailable && _smartClientVideoPlayer.VideoImageInfo.ImageAvailabilityStatus != ImageAvailabilityStatus.ImageDecodingError)
+            else if (_digitalZoomEnabledStatus && _smartClientVideoPlayer.VideoImageInfo.ImageAvailabilityStatus != ImageAvailabilityStatus.NoData && _smartClientVideoPlayer.VideoImageInfo.ImageAvailabilityStatus != ImageAvailabilityStatus.DecodingFailed)
             {
                 _smartClientVideoPlayer.DigitalZoomMove(PtzMoveAction.UpRight);
             }
@@ -1544,11 +1544,11 @@ namespace VideoOS.Platform.SDK.UI.DirectX
         {
             if (_panoramicLens)
             {
-                _smartClientVideoPlayer.PanoramicLensMove(PtzMoveAction.ZoomIn);
+                _smartClientVideoPlayer.PanoramicLensMove(PtzMoveAction.In);
             }
-            else if (_digitalZoomEnabledStatus && _smartClientVideoPlayer.VideoImageInfo.ImageAvailabilityStatus != ImageAvailabilityStatus.ImageUnvailable && _smartClientVideoPlayer.VideoImageInfo.ImageAvailabilityStatus != ImageAvailabilityStatus.ImageDecodingError)
+            else if (_digitalZoomEnabledStatus && _smartClientVideoPlayer.VideoImageInfo.ImageAvailabilityStatus != ImageAvailabilityStatus.NoData && _smartClientVideoPlayer.VideoImageInfo.ImageAvailabilityStatus != ImageAvailabilityStatus.DecodingFailed)
             {
-                _smartClientVideoPlayer.DigitalZoomMove(PtzMoveAction.ZoomIn);
+                _smartClientVideoPlayer.DigitalZoomMove(PtzMoveAction.In);
             }
             else
             {
@@ -1565,11 +1565,11 @@ namespace VideoOS.Platform.SDK.UI.DirectX
         {
             if (_panoramicLens)
             {
-                _smartClientVideoPlayer.PanoramicLensMove(PtzMoveAction.ZoomOut);
+                _smartClientVideoPlayer.PanoramicLensMove(PtzMoveAction.Out);
             }
-            else if (_digitalZoomEnabledStatus && _smartClientVideoPlayer.VideoImageInfo.ImageAvailabilityStatus != ImageAvailabilityStatus.ImageUnvailable && _smartClientVideoPlayer.VideoImageInfo.ImageAvailabilityStatus != ImageAvailabilityStatus.ImageDecodingError)
+            else if (_digitalZoomEnabledStatus && _smartClientVideoPlayer.VideoImageInfo.ImageAvailabilityStatus != ImageAvailabilityStatus.NoData && _smartClientVideoPlayer.VideoImageInfo.ImageAvailabilityStatus != ImageAvailabilityStatus.DecodingFailed)
             {
-                _smartClientVideoPlayer.DigitalZoomMove(PtzMoveAction.ZoomOut);
+                _smartClientVideoPlayer.DigitalZoomMove(PtzMoveAction.Out);
             }
             else
             {
@@ -1826,12 +1826,12 @@ namespace VideoOS.Platform.SDK.UI.DirectX
                 }
             }
             ImageOverlayRenderParameters parameters = new ImageOverlayRenderParameters();
-            parameters.FollowDigitalZoom = true;
+            parameters.Placement = VideoOS.UI.Common.WPF.VideoPlayer.OverlayPlacement.FollowDigitalZoom;
             parameters.Opacity = 0.6;
             parameters.PositionOffsetAbsolute = new System.Windows.Point(0, 0);
             parameters.PositionOriginRelative = new System.Windows.Point(0, 0);
             parameters.PositionRelative = new System.Windows.Point(0, 0);
-            parameters.ScaleMode = ImageOverlayScaleMode.FollowImageRegion;
+            parameters.ScaleMode = ImageOverlayScaleMode.RenderedImage;
             parameters.ScaleX = 1;
             parameters.ScaleY = 1;
             parameters.ZOrder = 1;
@@ -2144,17 +2144,17 @@ namespace VideoOS.Platform.SDK.UI.DirectX
         public void SetOverlay(System.Drawing.Bitmap bitmap, short overlayId, bool keepAspectRatio, bool scaleWithDigitalZoom, bool scaleOverlay, double scaleFactor, System.Windows.Forms.DockStyle verticalDock, System.Windows.Forms.DockStyle horizontalDock, double absolutePosX, double absolutePosY, bool disposeBitmap)
         {
             ImageOverlayRenderParameters parameters = new ImageOverlayRenderParameters();
-            parameters.FollowDigitalZoom = scaleWithDigitalZoom;
+            parameters.Placement = scaleWithDigitalZoom ? VideoOS.UI.Common.WPF.VideoPlayer.OverlayPlacement.FollowDigitalZoom : VideoOS.UI.Common.WPF.VideoPlayer.OverlayPlacement.FollowImage;
             if (scaleOverlay)
             {
-                parameters.ScaleMode = keepAspectRatio ? ImageOverlayScaleMode.KeepAspectRatio : ImageOverlayScaleMode.FollowImageRegion;
+                parameters.ScaleMode = keepAspectRatio ? ImageOverlayScaleMode.RenderedImageUniform : ImageOverlayScaleMode.RenderedImage;
                 // A non-positive factor means full size; larger factors are capped at 1.
                 parameters.ScaleX = scaleFactor <= 0 ? 1 : Math.Min(scaleFactor, 1);
                 parameters.ScaleY = parameters.ScaleX;
             }
             else
             {
-                parameters.ScaleMode = scaleWithDigitalZoom ? ImageOverlayScaleMode.DigitalZoom : ImageOverlayScaleMode.None;
+                parameters.ScaleMode = scaleWithDigitalZoom ? ImageOverlayScaleMode.SourceImage : ImageOverlayScaleMode.OverlayImage;
                 parameters.ScaleX = 1;
                 parameters.ScaleY = 1;
             }
@@ -2384,9 +2384,9 @@ namespace VideoOS.Platform.SDK.UI.DirectX
             {
                 // Pan and tilt in -1..1 map to 0..1 coordinates, so -1 becomes 0, 0 becomes 0.5
                 // and 1 becomes 1. The joystick counts as running while either axis is off zero.
-                double xCoordinate = (e.Pan + 1.0) / 2.0;
-                double yCoordinate = (e.Tilt + 1.0) / 2.0;
-                bool running = (Math.Abs(e.Pan) > 0.00001) || (Math.Abs(e.Tilt) > 0.00001);
+                double xCoordinate = (e.X + 1.0) / 2.0;
+                double yCoordinate = (e.Y + 1.0) / 2.0;
+                bool running = (Math.Abs(e.X) > 0.00001) || (Math.Abs(e.Y) > 0.00001);
                 onVirtualJoystickMove(this, new OnVirtualJoystickMoveEventArgs { XCoordinate = xCoordinate, YCoordinate = yCoordinate, Running = running });
             }
         }
@@ -2516,7 +2516,7 @@ namespace VideoOS.Platform.SDK.UI.DirectX
                 return;
             }
             bool imageOrPaintSizeChanged = false;
-            if (e.ImageInfo != ImageInfo.Empty && e.ImageInfo.ImageAvailabilityStatus != ImageAvailabilityStatus.ImageUnvailable && e.ImageInfo.ImageAvailabilityStatus != ImageAvailabilityStatus.ImageDecodingError)
+            if (e.ImageInfo != ImageInfo.Empty && e.ImageInfo.ImageAvailabilityStatus != ImageAvailabilityStatus.NoData && e.ImageInfo.ImageAvailabilityStatus != ImageAvailabilityStatus.DecodingFailed)
             {
                 // The size event fires only when the viewport or the original image size differs
                 // from the last values reported, not on every frame.
@@ -2592,23 +2592,23 @@ namespace VideoOS.Platform.SDK.UI.DirectX
             switch (logLevel)
             {
                 case DiagnosticLevelOption.OverlayBasic:
-                    _smartClientVideoPlayer.VideoDiagnosticInfoLevel = VideoDiagnosticInfoLevel.OverlayBasic;
+                    _smartClientVideoPlayer.VideoDiagnosticInfoLevel = VideoDiagnosticInfoLevel.Level1;
                     break;
                 case DiagnosticLevelOption.OverlayExpert:
-                    _smartClientVideoPlayer.VideoDiagnosticInfoLevel = VideoDiagnosticInfoLevel.OverlayExpert;
+                    _smartClientVideoPlayer.VideoDiagnosticInfoLevel = VideoDiagnosticInfoLevel.Level3;
                     break;
                 case DiagnosticLevelOption.LogBasic:
-                    _smartClientVideoPlayer.VideoDiagnosticInfoLevel = VideoDiagnosticInfoLevel.LogBasic;
+                    _smartClientVideoPlayer.VideoDiagnosticInfoLevel = VideoDiagnosticInfoLevel.Level1;
                     break;
                 case DiagnosticLevelOption.LogExpert:
-                    _smartClientVideoPlayer.VideoDiagnosticInfoLevel = VideoDiagnosticInfoLevel.LogExpert;
+                    _smartClientVideoPlayer.VideoDiagnosticInfoLevel = VideoDiagnosticInfoLevel.Level3;
                     break;
             }
         }
 
         private void UpdatePtzMode()
         {
-            PtzMode ptzMode = PtzMode.None;
+            PtzMode ptzMode = PtzMode.Off;
             // Mode precedence: digital zoom first, then panoramic lens, then the camera's PTZ
             // capabilities. Shift switches to the zoom variant.
             if (_allowMouseControlledPtzStatus)
@@ -2617,11 +2617,11 @@ namespace VideoOS.Platform.SDK.UI.DirectX
                 {
                     if (!_shiftPressed)
                     {
-                        ptzMode = PtzMode.Rectangle;
+                        ptzMode = PtzMode.DigitalZoomRectangle;
                     }
                     else
                     {
-                        ptzMode = PtzMode.Zoom;
+                        ptzMode = PtzMode.DigitalZoomRectangle;
                     }
                 }
                 else if (_panoramicLens)
@@ -2632,28 +2632,28 @@ namespace VideoOS.Platform.SDK.UI.DirectX
                     }
                     else if (!_shiftPressed)
                     {
-                        ptzMode = PtzMode.PanoramicPanTilt;
+                        ptzMode = PtzMode.PanoramicCenter;
                     }
                     else
                     {
-                        ptzMode = PtzMode.PanoramicZoom;
+                        ptzMode = PtzMode.PanoramicRectangle;
                     }
                 }
                 else if (_virtualJoystickEnabledStatus && IsPtzVirtualJoystickSupported() && !_shiftPressed)
                 {
-                    ptzMode = PtzMode.VirtualJoystick;
+                    ptzMode = PtzMode.ManualVirtualJoystick;
                 }
                 else if (IsPtzRectangleSupported() && !_shiftPressed)
                 {
-                    ptzMode = PtzMode.Rectangle;
+                    ptzMode = PtzMode.ManualRectangle;
                 }
                 else if (IsPtzScaleZoomSupported())
                 {
-                    ptzMode = PtzMode.Zoom;
+                    ptzMode = PtzMode.ManualScaleZoom;
                 }
                 else if (IsPtzCenterSupported())
                 {
-                    ptzMode = PtzMode.Center;
+                    ptzMode = PtzMode.ManualCenter;
                 }
             }
             _smartClientVideoPlayer.PtzMode = ptzMode;
@@ -2904,7 +2904,7 @@ namespace VideoOS.Platform.SDK.UI.DirectX
 
         internal static DeinterlaceMode RenderingOptionsToDeinterlaceMode(string bstrRenderingOptions)
         {
-            var preferredDeinterlaceMode = DeinterlaceMode.Off;
+            var preferredDeinterlaceMode = DeinterlaceMode.Default;
             if (!string.IsNullOrWhiteSpace(bstrRenderingOptions))
             {
                 var xmlDocument = SafeXmlDocument.LoadXml(bstrRenderingOptions);
@@ -2914,16 +2914,16 @@ namespace VideoOS.Platform.SDK.UI.DirectX
                 {
                     case "DEFAULT":
                     default:
-                        preferredDeinterlaceMode = DeinterlaceMode.Off;
+                        preferredDeinterlaceMode = DeinterlaceMode.Default;
                         break;
                     case "BOB_TOP":
-                        preferredDeinterlaceMode = DeinterlaceMode.FavorQuality;
+                        preferredDeinterlaceMode = DeinterlaceMode.BobTop;
                         break;
                     case "BOB_BOTTOM":
-                        preferredDeinterlaceMode = DeinterlaceMode.FavorSpeed;
+                        preferredDeinterlaceMode = DeinterlaceMode.BobBottom;
                         break;
                     case "CONTENT_ADAPTIVE_VERTICAL_TEMPORAL":
-                        preferredDeinterlaceMode = DeinterlaceMode.FavorBalanced;
+                        preferredDeinterlaceMode = DeinterlaceMode.ContentAdaptiveVerticalTemporal;
                         break;
                 }
             }

@@ -189,12 +189,12 @@ namespace VideoOS.Platform.SDK.UI.DirectX
                     case StateTextId.VideoTemporarilyUnavailable:
                         SetStateTextAppearance(id, StateTextAppearance.Hidden);
                         break;
-                    case StateTextId.VideoUnavailable:
-                        StateTextAppearance appearance = ShowInitialImage ? StateTextAppearance.Hidden : StateTextAppearance.Opaque;
+                    case StateTextId.DatabaseEmpty:
+                        StateTextAppearance appearance = ShowInitialImage ? StateTextAppearance.Hidden : StateTextAppearance.ShowOnBlank;
                         SetStateTextAppearance(id, appearance);
                         break;
                     default:
-                        SetStateTextAppearance(id, StateTextAppearance.Faded);
+                        SetStateTextAppearance(id, StateTextAppearance.ShowOnFadedImage);
                         break;
                 }
             }
@@ -440,7 +440,7 @@ namespace VideoOS.Platform.SDK.UI.DirectX
             {
                 if (_videoPlayer != null)
                     return _videoPlayer.VideoDiagnosticInfoLevel;
-                return VideoDiagnosticInfoLevel.InfoNone;
+                return VideoDiagnosticInfoLevel.None;
             }
             set
             {
@@ -493,8 +493,8 @@ namespace VideoOS.Platform.SDK.UI.DirectX
             {
                 switch(e.ImageInfo.ImageAvailabilityStatus)
                 {
-                    case ImageAvailabilityStatus.ConnectionNone:
-                    case ImageAvailabilityStatus.ConnectionFailed:
+                    case ImageAvailabilityStatus.NoData:
+                    case ImageAvailabilityStatus.DecodingFailed:
                         break;
                     default:
                         _headerModel.ImageUpdated(e.ImageInfo.ImageTime);
@@ -520,7 +520,7 @@ namespace VideoOS.Platform.SDK.UI.DirectX
             {
                 if (_videoPlayer != null)
                     return _videoPlayer.PtzMode;
-                return PtzMode.Center;
+                return PtzMode.ManualCenter;
             }
             set
             {

@@ -135,7 +135,7 @@ namespace VideoOS.Platform.SDK.UI.LoginDialog
                     // The discovery type follows the server scheme, so an http server address gets
                     // Http discovery and an https address gets Https. The value 60 is passed to
                     // the validator as given.
-                    var idpServerValidator = new IdpServerValidation(new HttpGet(), 60, uri.Scheme.Equals(Uri.UriSchemeHttps, StringComparison.OrdinalIgnoreCase) ? IdpDiscoveryType.Https : IdpDiscoveryType.Http, (ISslVerification)null);
+                    var idpServerValidator = new IdpServerValidation(new HttpGet(), 60, uri.Scheme.Equals(Uri.UriSchemeHttps, StringComparison.OrdinalIgnoreCase) ? IdpDiscoveryType.Secure : IdpDiscoveryType.Unsecure, (ISslVerification)null);
                     var validateResult = idpServerValidator.ValidateIdpServerAsync(uri).ConfigureAwait(false).GetAwaiter().GetResult();
 
                     // Scopes are null if validation returned no result or no configuration. The

@@ -18,12 +18,12 @@ namespace VideoOS.Platform.SDK.UI.DirectX.Header
             var timezone = values[4];
 
             // for backward compatibility
-            if (options.HasFlag(HeaderOptions.ShowCameraName) && mode != VideoOS.UI.Common.WPF.VideoPlayer.Mode.LiveImages &&
+            if (options.HasFlag(HeaderOptions.ShowCameraName) && mode != VideoOS.UI.Common.WPF.VideoPlayer.Mode.Live &&
                 options.HasFlag(HeaderOptions.ShowPlaybackImageTimestamp) && timestamp != DateTime.MinValue)
                 text = string.Format(CultureInfo.InvariantCulture, "{0} - {1}", values[2], TimeConverter.ConvertAndFormat("G", (TimeZoneInfo)timezone, timestamp, true, false));
             else if (options.HasFlag(HeaderOptions.ShowCameraName))
                 text = values[2].ToString();
-            else if (mode != VideoOS.UI.Common.WPF.VideoPlayer.Mode.LiveImages && options.HasFlag(HeaderOptions.ShowPlaybackImageTimestamp))
+            else if (mode != VideoOS.UI.Common.WPF.VideoPlayer.Mode.Live && options.HasFlag(HeaderOptions.ShowPlaybackImageTimestamp))
                 text = TimeConverter.ConvertAndFormat("G", (TimeZoneInfo)timezone, timestamp, true, false);
 
             return text;

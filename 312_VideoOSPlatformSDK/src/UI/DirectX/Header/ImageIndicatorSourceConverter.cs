@@ -30,9 +30,9 @@ namespace VideoOS.Platform.SDK.UI.DirectX.Header
             // not recording, falls through to gray.
             if (recording)
             {
-                if (mode == VideoOS.UI.Common.WPF.VideoPlayer.Mode.LiveImages)
+                if (mode == VideoOS.UI.Common.WPF.VideoPlayer.Mode.Live)
                     return GreenSignalImageSource;
-                if (mode == VideoOS.UI.Common.WPF.VideoPlayer.Mode.LiveStream)
+                if (mode == VideoOS.UI.Common.WPF.VideoPlayer.Mode.Live)
                     return YellowSignalImageSource;
             }
 
