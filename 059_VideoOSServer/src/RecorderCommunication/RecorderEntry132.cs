@@ -26,7 +26,7 @@ namespace VideoOS.Server.RecorderCommunication
             proxyObject = proxy;
         }
 
-        internal override System.MarshalByRefObject CreateServerCommObject(Server.RecorderCommunication.RecorderCommManager recorderCommManager)
+        internal override System.MarshalByRefObject CreateServerCommObject(RecorderCommManager recorderCommManager)
         {
             // The callback object for the recorder is built for the 13.2 protocol and bound to
             // this entry's ServiceId.

@@ -1,4 +1,4 @@
-using VideoOS.Common.Integration.Rule;
+using VideoOS.Rules.Interfaces;
 using VideoOS.Diagnostics.Logging;
 using VideoOS.Platform;
 
