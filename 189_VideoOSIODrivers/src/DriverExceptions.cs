@@ -88,4 +88,27 @@ namespace VideoOS.IO.Drivers
         {
         }
     }
+
+    /// <summary>
+    /// A driver could not set the settings XML of its hardware or a device.
+    /// </summary>
+    [Serializable]
+    public class DriverSetXmlException : Exception
+    {
+        public DriverSetXmlException()
+        {
+        }
+
+        public DriverSetXmlException(string message) : base(message)
+        {
+        }
+
+        public DriverSetXmlException(string message, Exception inner) : base(message, inner)
+        {
+        }
+
+        protected DriverSetXmlException(SerializationInfo info, StreamingContext context) : base(info, context)
+        {
+        }
+    }
 }

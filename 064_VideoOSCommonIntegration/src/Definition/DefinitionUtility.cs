@@ -341,6 +341,39 @@ namespace VideoOS.Common.Integration.Definition
             return DevicePresetConfiguration.LoadXml(xml);
         }
 
+        /// <summary>
+        /// The definition XML with the hardware's MAC address property (the setting of its
+        /// capability of the MAC address type) in upper case.
+        /// </summary>
+        public static string CheckMacAddressAndEnsureUppercase(string definitionXml)
+        {
+            HardwareDefinition hardware = MainDefinition.LoadXml(definitionXml).HardwareDefinition;
+            var doc = new XmlDocument { XmlResolver = null };
+            doc.LoadXml(definitionXml);
+            bool changed = false;
+            foreach (CapabilityDefinition capability in hardware.Capabilities)
+            {
+                if (capability.TypeDefinition == null || capability.TypeDefinition.ReferenceId != TypeReferenceIds.MacAddress)
+                    continue;
+                string path = string.Format(CultureInfo.InvariantCulture, "/definition/properties/settings[@hwid='{0}']/setting[name='{1}']/value",
+                    hardware.Base.capabilities.hwid, capability.Name);
+                foreach (XmlNode value in doc.SelectNodes(path))
+                {
+                    value.InnerText = value.InnerText.ToUpperInvariant();
+                    changed = true;
+                }
+            }
+            return changed ? doc.OuterXml : definitionXml;
+        }
+
+        /// <summary>
+        /// Whether PTZ is enabled in a device's settings.
+        /// </summary>
+        public static bool IsPtzEnabled(DeviceDefinition definition, DriverSettings settings)
+        {
+            return new DeviceSettingUtilities(settings, definition.Hwid.Type, definition.Hwid.Index).IsPtzEnabled;
+        }
+
         private static string SetDriverAttribute(string definitionXml, string name, string value)
         {
             var doc = new XmlDocument { XmlResolver = null };
