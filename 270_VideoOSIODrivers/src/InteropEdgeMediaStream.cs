@@ -203,7 +203,7 @@ namespace VideoOS.IO.Drivers
 			{
 				var eventArgs = ProxyConvert.ToDriverProxyEventArgs(e);
 				DriverProxyEventAggregator.Instance.OnDriverProxyUnavailable(this, eventArgs);
-				return VideoOS.Common.Integration.Drivers.RetrieveStatus.NotOpen;
+				return VideoOS.Common.Integration.Drivers.RetrieveStatus.InternalError;
 			}
 		}
 

@@ -412,7 +412,7 @@ namespace VideoOS.IO.Drivers
             }
             // Before Load completes, changes are buffered and replayed by ApplySavedSettings when
             // updates are enabled.
-            if (driverState == InternalState.NotLoaded)
+            if (driverState == InternalState.Stopped)
             {
                 SaveSettingsToApplyLater(events);
                 return;
@@ -1535,7 +1535,7 @@ namespace VideoOS.IO.Drivers
         public void ProcessEventData(string eventXmlFragment)
         {
             // Events that arrive before Load completes are dropped.
-            if (driverState == InternalState.NotLoaded)
+            if (driverState == InternalState.Stopped)
             {
                 return;
             }

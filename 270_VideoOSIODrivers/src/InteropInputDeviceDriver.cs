@@ -187,13 +187,13 @@ namespace VideoOS.IO.Drivers
                                 // The raw flag is mapped through the rise trigger. Flag true with
                                 // no inversion gives Closed, and flag true with inversion gives
                                 // Open.
-                                this.ioState = defaultOpened ? IOState.Open : IOState.Closed;
+                                this.ioState = defaultOpened ? IOState.Activated : IOState.Closed;
                             }
                             else
                             {
                                 // If there is no state capability or value, ioState is never
                                 // written here.
-                                this.ioState = defaultOpened ? IOState.Closed : IOState.Open;
+                                this.ioState = defaultOpened ? IOState.Closed : IOState.Activated;
                             }
                         }
                     }
@@ -283,19 +283,19 @@ namespace VideoOS.IO.Drivers
 
             if (eventId == DriverEventDefinitions.InputActivatedEventID)
             {
-                this.ioState = IOState.Open;
+                this.ioState = IOState.Activated;
                 // For Activated and Deactivated, the original metadata travels with the single
                 // event. A copy carrying an explicit InputState flag is built for InputChanged.
                 syntheticChangedMetaData = metaData;
                 syntheticChangedEvent = new EventMetaDataCollection(metaData);
-                syntheticChangedEvent.SetMetadataAsBool(WellKnownMetaDataNames.InputState, (this.ioState == IOState.Open));
+                syntheticChangedEvent.SetMetadataAsBool(WellKnownMetaDataNames.InputState, (this.ioState == IOState.Activated));
             }
             else if (eventId == DriverEventDefinitions.InputDeactivatedEventID)
             {
                 this.ioState = IOState.Closed;
                 syntheticChangedMetaData = metaData;
                 syntheticChangedEvent = new EventMetaDataCollection(metaData);
-                syntheticChangedEvent.SetMetadataAsBool(WellKnownMetaDataNames.InputState, (this.ioState == IOState.Open));
+                syntheticChangedEvent.SetMetadataAsBool(WellKnownMetaDataNames.InputState, (this.ioState == IOState.Activated));
             }
             else if (eventId == DriverEventDefinitions.InputChangedEventID)
             {
@@ -305,7 +305,7 @@ namespace VideoOS.IO.Drivers
                 {
                     // For an InputChanged event the flag decides the state, true meaning Open.
                     // Without the flag the state becomes Unknown and nothing is raised.
-                    this.ioState = inputState.GetValueAsBool() ? IOState.Open : IOState.Closed;
+                    this.ioState = inputState.GetValueAsBool() ? IOState.Activated : IOState.Closed;
                 }
                 else
                 {
@@ -321,7 +321,7 @@ namespace VideoOS.IO.Drivers
             // Activated or Deactivated event when the state is known.
             if (this.ioState != IOState.Unknown)
             {
-                Guid singeRaisedDriverEventType = (this.ioState == IOState.Open) ? DriverEventDefinitions.InputActivatedEventID : DriverEventDefinitions.InputDeactivatedEventID;
+                Guid singeRaisedDriverEventType = (this.ioState == IOState.Activated) ? DriverEventDefinitions.InputActivatedEventID : DriverEventDefinitions.InputDeactivatedEventID;
 
                 // Activated or Deactivated is raised on every known input event, even when the
                 // state is unchanged.

@@ -63,13 +63,13 @@ namespace VideoOS.IO.Drivers
         public override StreamState GetCombinedStreamState()
         {
             // An empty stream list reports Idle.
-            StreamState combinedStreamState = StreamState.Idle;
+            StreamState combinedStreamState = StreamState.Stopped;
 
             lock (this.streamList)
             {
                 if (this.streamList.Count > 0)
                 {
-                    StreamState currentStreamState = StreamState.Idle;
+                    StreamState currentStreamState = StreamState.Stopped;
 
                     foreach (InteropMediaStream mediaStream in this.streamList.Values)
                     {
@@ -80,18 +80,18 @@ namespace VideoOS.IO.Drivers
                         // and Active is final. For example, Idle, Standby, Active gives Active.
                         switch (currentStreamState)
                         {
-                            case StreamState.Idle:
+                            case StreamState.Stopped:
                                 currentStreamState = state;
                                 break;
 
-                            case StreamState.Standby:
-                                if (state == StreamState.Active)
+                            case StreamState.Ready:
+                                if (state == StreamState.Started)
                                 {
                                     currentStreamState = state;
                                 }
                                 break;
 
-                            case StreamState.Active:
+                            case StreamState.Started:
                                 break;
                         }
 
@@ -119,7 +119,7 @@ namespace VideoOS.IO.Drivers
         /// </summary>
         public override bool EdgeStorageSupported()
         {
-            VideoOS.IO.Drivers.Interop.InteropFunctionLogger nfl = new VideoOS.IO.Drivers.Interop.InteropFunctionLogger(
+            InteropFunctionLogger nfl = new InteropFunctionLogger(
                     "EdgeStorageSupported", this.interopParent.Logger, delegate(System.Xml.XmlWriter arg)
                     {
                     }

@@ -236,7 +236,7 @@ namespace VideoOS.IO.Drivers
                 //Set state
                 if (dataBlock != null) //If we got data, set state to healthy
                 {
-                    SetState(StreamState.Healthy);
+                    SetState(StreamState.Started);
                 }
                 else if (currentIsStopping) //If we are stopping, set state to stopped
                 {

@@ -97,7 +97,7 @@ namespace VideoOS.IO.Drivers
 
         // Changes made during initialisation are held back, to be applied later through
         // ApplySavedSettings.
-        if (DeviceState == InternalState.Initailising)
+        if (DeviceState == InternalState.Starting)
         {
             SaveSettingsToApplyLater(events);
         }

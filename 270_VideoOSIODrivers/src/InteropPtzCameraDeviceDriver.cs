@@ -1291,7 +1291,7 @@ namespace VideoOS.IO.Drivers
         /// </summary>
         protected override void OnSettingsChanged(SettingChangedEventData[] events)
         {
-            if (DeviceState == InternalState.Uninitialized)
+            if (DeviceState == InternalState.Stopped)
             {
                 // Always save setting while uninitialized.
                 if (interopParent.IsSetXmlEnabled)

@@ -21,14 +21,14 @@ namespace VideoOS.IO.Drivers
 			{
 				switch (e.Action)
 				{
-					case SettingChangedAction.Created:
-					case SettingChangedAction.Updated:
+					case SettingChangedAction.Added:
+					case SettingChangedAction.Modified:
 					{
 						result.CreateOrUpdate(e.Section, e.Name, e.ValueAfter, e.Setting.TypeId);
 						break;
 					}
 
-					case SettingChangedAction.Removed:
+					case SettingChangedAction.Deleted:
 					{
 						// Removed settings are ignored.
 						break;
@@ -99,7 +99,7 @@ namespace VideoOS.IO.Drivers
 				{
 					// A name missing from the capabilities makes the indexer fail; nothing here
 					// catches that.
-					if (caps[capName].TypeDefinition.Access == Schema.access.ReadOnly)
+					if (caps[capName].TypeDefinition.Access == Common.Integration.Definition.Schema.access.read)
 					{
 						settings.Remove(hwidText, capName);
 					}

@@ -1,4 +1,3 @@
-// Namespaces that InteropOutputDeviceDriver.cs and InteropMediaDeviceDriverBase.cs import but from
-// which they use no type. Declared here so that those using directives resolve.
-namespace VideoOS.Recorder { }
+// A namespace that InteropMediaDeviceDriverBase.cs imports but from which it uses no type.
+// Declared here so that the using directive resolves.
 namespace VideoOS.Common.Integration.Primitives { }
