@@ -6,6 +6,7 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using VideoOS.Central.ClientControl.Connection;
 using VideoOS.Central.ClientControl.Controls.General;
+using VideoOS.Central.ClientControl.Dialogs.Config.General;
 using VideoOS.Central.ClientControl.ExceptionDialog;
 using VideoOS.Central.ClientControl.Resources;
 using VideoOS.Central.ClientControl.Shared;
