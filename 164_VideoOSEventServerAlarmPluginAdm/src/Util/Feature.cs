@@ -3,7 +3,6 @@ using VideoOS.Platform.Client;
 using VideoOS.Platform.Login;
 using VideoOS.Platform.Admin;
 
-using VideoOS.Central.ClientControl.Data.Client.Features;
 
 
 namespace VideoOS.EventServer.AlarmPlugin.Admin.Util
