@@ -303,6 +303,8 @@ namespace VideoOS.RemoteViewer.ImageViewerActiveXDotNet
 
 		short EnableAllOverlayedTexts(short bEnable);
 
+		short EnableAllOverlayedTexts2(short bEnable, short bBlank);
+
 		short EnableOverlayedText2(OverlayedTextIds sID, short bEnable, short bBlank);
 
 		short Enable3DBorder(short bEnable);

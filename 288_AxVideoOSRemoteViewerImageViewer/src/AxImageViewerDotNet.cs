@@ -65,6 +65,14 @@ namespace AxVideoOS.RemoteViewer.ImageViewerActiveXDotNet
 		}
 
 		/// <summary>
+		/// Shows or hides all overlaid texts; bBlank blanks the image behind them.
+		/// </summary>
+		public virtual short EnableAllOverlayedTexts2(short bEnable, short bBlank)
+		{
+			return Control("EnableAllOverlayedTexts2").EnableAllOverlayedTexts2(bEnable, bBlank);
+		}
+
+		/// <summary>
 		/// Shows or hides one overlaid text; bBlank blanks the image behind it.
 		/// </summary>
 		public virtual short EnableOverlayedText2(VideoOS.RemoteViewer.ImageViewerActiveXDotNet.OverlayedTextIds sID, short bEnable, short bBlank)

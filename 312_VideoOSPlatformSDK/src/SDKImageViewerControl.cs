@@ -1242,6 +1242,7 @@ namespace VideoOS.Platform.SDK.UI
 
         private void ImageViewer_onRecordedImageDisplayed(object sender, _DImageViewerEvents_onRecordedImageDisplayedEvent e)
         {
+            FireVideoImageEvent(e);
             if (_cameraDevice == null)
             {
                 return;
@@ -1254,7 +1255,7 @@ namespace VideoOS.Platform.SDK.UI
                 DateTime dtNextImageTime = TimeConverter.FromString(e.bstrNextImageMilliseconds);
                 // The previous, current and next image times are passed to the playback controller
                 // only while the item is visible.
-                _playbackController.SetBrowseImageTime(_cameraDevice.DeviceId, dtPreviousImageTime, dtCurrentImageTime, dtNextImageTime);
+                _playbackController.SetBrowseImageTime(_cameraDevice.Guid, dtPreviousImageTime, dtCurrentImageTime, dtNextImageTime);
             }
 
             if (UseDigitalZoom)
@@ -1506,6 +1507,145 @@ namespace VideoOS.Platform.SDK.UI
             ImageSize = new Size(e.imageWidth, e.imageHeight);
             PaintSize = new Size(e.paintWidth, e.paintHeight);
             OnImageOrPaintSizeChanged?.Invoke(this, EventArgs.Empty);
+        }
+
+        #endregion
+
+        #region Members of the platform's image viewer
+
+        /// <summary>
+        /// Raised with each recorded image that the viewer shows: its time, the times of the images
+        /// before and after it, and the image and paint sizes as the viewer last reported them.
+        /// </summary>
+        public event EventHandler<VideoOS.UI.Common.WPF.VideoPlayer.VideoImageEventArgs> VideoImageEvent;
+
+        private void FireVideoImageEvent(_DImageViewerEvents_onRecordedImageDisplayedEvent e)
+        {
+            VideoImageEvent?.Invoke(this, new VideoOS.UI.Common.WPF.VideoPlayer.VideoImageEventArgs
+            {
+                ImageInfo = new VideoOS.UI.Common.WPF.VideoPlayer.ImageInfo(0, false, false, false,
+                    TimeConverter.FromString(e.bstrCurrentImageMilliseconds), TimeConverter.FromString(e.bstrNextImageMilliseconds),
+                    TimeConverter.FromString(e.bstrPreviousImageMilliseconds), ImageSize, PaintSize, System.Windows.Int32Rect.Empty,
+                    VideoOS.UI.Common.WPF.VideoPlayer.ImageAvailabilityStatus.Available, VideoOS.UI.Common.WPF.VideoPlayer.HardwareAcceleration.None,
+                    string.Empty, System.Windows.Rect.Empty)
+            });
+        }
+
+        /// <summary>
+        /// Whether the viewer's panel takes drops; dropped data comes through DragDrop.
+        /// </summary>
+        public bool AllowDrop
+        {
+            get { return _fullLayoutPanel.AllowDrop; }
+            set { _fullLayoutPanel.AllowDrop = value; }
+        }
+
+        public event DragEventHandler DragDrop
+        {
+            add { _fullLayoutPanel.DragDrop += value; }
+            remove { _fullLayoutPanel.DragDrop -= value; }
+        }
+
+        /// <summary>
+        /// Kept for the host: the ActiveX viewer streams the stream it is given, and shows no initial image.
+        /// </summary>
+        public bool AdaptiveStreaming { get; set; }
+
+        public bool ShowInitialImage { get; set; }
+
+        /// <summary>
+        /// Shows or hides all overlaid texts; blank blanks the image behind them.
+        /// </summary>
+        public void EnableOverlayedText(bool enable, bool blank)
+        {
+            if (_imageViewer != null)
+            {
+                _imageViewer.EnableAllOverlayedTexts2(enable ? (short)1 : (short)0, blank ? (short)1 : (short)0);
+            }
+        }
+
+        /// <summary>
+        /// Shows or hides one overlaid text without blanking the image.
+        /// </summary>
+        public void EnableOverlayedTextOnly(VideoOS.Platform.Client.OverlayTextId textId, bool enable)
+        {
+            EnableOverlayedText(textId, enable, false);
+        }
+
+        private readonly Dictionary<Guid, short> _shapesOverlayIds = new Dictionary<Guid, short>();
+        private readonly Dictionary<Guid, List<System.Windows.Shapes.Shape>> _shapesOverlayShapes = new Dictionary<Guid, List<System.Windows.Shapes.Shape>>();
+        private readonly Dictionary<Guid, VideoOS.Platform.Client.ShapesOverlayRenderParameters> _shapesOverlayParameters = new Dictionary<Guid, VideoOS.Platform.Client.ShapesOverlayRenderParameters>();
+        private short _nextShapesOverlayId = short.MaxValue;
+
+        /// <summary>
+        /// Shows WPF shapes over the video: they are drawn, in paint-size coordinates, into a bitmap
+        /// that the viewer lays over the image (SetOverlay), under an overlay id of its own counted
+        /// down from short.MaxValue. The returned Guid names the overlay for updates and removal.
+        /// </summary>
+        public Guid ShapesOverlayAdd(List<System.Windows.Shapes.Shape> overlayShapes, VideoOS.Platform.Client.ShapesOverlayRenderParameters renderParameters)
+        {
+            Guid id = Guid.NewGuid();
+            _shapesOverlayIds[id] = _nextShapesOverlayId--;
+            _shapesOverlayShapes[id] = overlayShapes;
+            _shapesOverlayParameters[id] = renderParameters;
+            DrawShapesOverlay(id);
+            return id;
+        }
+
+        public bool ShapesOverlayUpdate(Guid id, List<System.Windows.Shapes.Shape> overlayShapes)
+        {
+            return ShapesOverlayUpdate(id, overlayShapes, _shapesOverlayParameters.ContainsKey(id) ? _shapesOverlayParameters[id] : null);
+        }
+
+        public bool ShapesOverlayUpdate(Guid id, VideoOS.Platform.Client.ShapesOverlayRenderParameters renderParameters)
+        {
+            return ShapesOverlayUpdate(id, _shapesOverlayShapes.ContainsKey(id) ? _shapesOverlayShapes[id] : null, renderParameters);
+        }
+
+        public bool ShapesOverlayUpdate(Guid id, List<System.Windows.Shapes.Shape> overlayShapes, VideoOS.Platform.Client.ShapesOverlayRenderParameters renderParameters)
+        {
+            if (!_shapesOverlayIds.ContainsKey(id))
+                return false;
+            _shapesOverlayShapes[id] = overlayShapes;
+            _shapesOverlayParameters[id] = renderParameters;
+            DrawShapesOverlay(id);
+            return true;
+        }
+
+        public void ShapesOverlayRemove(Guid id)
+        {
+            if (!_shapesOverlayIds.ContainsKey(id))
+                return;
+            if (_imageViewer != null)
+                SetOverlay(_shapesOverlayIds[id], null, false, false, false, 1, DockStyle.None, DockStyle.None, 0, 0);
+            _shapesOverlayIds.Remove(id);
+            _shapesOverlayShapes.Remove(id);
+            _shapesOverlayParameters.Remove(id);
+        }
+
+        private void DrawShapesOverlay(Guid id)
+        {
+            if (_imageViewer == null || PaintSize.Width <= 0 || PaintSize.Height <= 0)
+                return;
+            var canvas = new System.Windows.Controls.Canvas { Width = PaintSize.Width, Height = PaintSize.Height };
+            foreach (System.Windows.Shapes.Shape shape in _shapesOverlayShapes[id] ?? new List<System.Windows.Shapes.Shape>())
+                canvas.Children.Add(shape);
+            canvas.Measure(new System.Windows.Size(PaintSize.Width, PaintSize.Height));
+            canvas.Arrange(new System.Windows.Rect(0, 0, PaintSize.Width, PaintSize.Height));
+            var target = new System.Windows.Media.Imaging.RenderTargetBitmap(PaintSize.Width, PaintSize.Height, 96, 96, System.Windows.Media.PixelFormats.Pbgra32);
+            target.Render(canvas);
+            canvas.Children.Clear();
+            var encoder = new System.Windows.Media.Imaging.PngBitmapEncoder();
+            encoder.Frames.Add(System.Windows.Media.Imaging.BitmapFrame.Create(target));
+            using (var stream = new System.IO.MemoryStream())
+            {
+                encoder.Save(stream);
+                using (var bitmap = new Bitmap(stream))
+                {
+                    bool followDigitalZoom = _shapesOverlayParameters[id] == null || _shapesOverlayParameters[id].FollowDigitalZoom;
+                    SetOverlay(_shapesOverlayIds[id], bitmap, false, followDigitalZoom, true, 1, DockStyle.None, DockStyle.None, 0, 0);
+                }
+            }
         }
 
         #endregion
@@ -2201,7 +2341,7 @@ namespace VideoOS.Platform.SDK.UI
             ShowImageViewer = true;
 
             _imageViewer.CameraName = _cameraDevice.Name;
-            _imageViewer.CameraId = _cameraDevice.DeviceId;
+            _imageViewer.CameraId = _cameraDevice.Guid;
             if (_cameraDevice.Recorder.WebServerUri != null)
             {
                 // The web server URI is preferred when present. Otherwise the recorder's host name
@@ -2678,11 +2818,11 @@ namespace VideoOS.Platform.SDK.UI
             {
                 bufEnabled = true;
                 bufPriority = VideoQualityManager.GetLiveVideoBufferingPriority(_viewItem);
-                _imageViewer.SetBufferingParameters(VideoQualityManager.BuildCustomCameraBufferingParametersXml(bufPriority, bufEnabled));
+                _imageViewer.SetBufferingParameters(VideoQualityManager.BuildCustomCameraBufferingParametersXml(bufPriority, bufEnabled, false));
             }
             else
             {
-                _imageViewer.SetBufferingParameters(VideoQualityManager.BuildDefaultCameraBufferingParametersXml());
+                _imageViewer.SetBufferingParameters(VideoQualityManager.BuildDefaultCameraBufferingParametersXml(false));
             }
 
             // Set rendering options

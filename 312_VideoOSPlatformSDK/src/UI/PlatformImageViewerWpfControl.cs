@@ -814,7 +814,7 @@ namespace VideoOS.Platform.SDK.UI
 
             ShowImageViewer = true;
 
-            MediaCommonUtility.DecoderImplementation decoderImplementation = MediaCommonUtility.GetDecoderImplementation();
+            string decoderImplementation = MediaCommonUtility.GetDecoderImplementation();
             SetHardwareAcceleration(MediaCommonUtility.GetDecoderImplementationValue(decoderImplementation));
 
             _smartClientVideoPlayer.AllowDrop = base.AllowDrop;

@@ -2588,7 +2588,7 @@ namespace VideoOS.Platform.SDK.UI.DirectX
 
         private void UpdateVideoDiagnosticInfoLevel()
         {
-            var logLevel = MediaCommonUtility.GetPlayerDiagnosticLevel();
+            var logLevel = (DiagnosticLevelOption)MediaCommonUtility.GetPlayerDiagnosticLevel();
             switch (logLevel)
             {
                 case DiagnosticLevelOption.OverlayBasic:

@@ -17,6 +17,8 @@ namespace VideoOS.Platform.SDK.Config
         string Name { get; }
         string HostName { get; }
         int Port { get; }
+        Uri WebServerUri { get; }
+        string XmlEncoding { get; }
         DateTime LastModified { get; }
         object LockObject { get; }
 

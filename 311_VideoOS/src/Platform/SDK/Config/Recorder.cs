@@ -29,6 +29,7 @@ namespace VideoOS.Platform.SDK.Config
             LastModified = recorderInfo.LastModified;
             _webServerUri = new Uri(recorderInfo.WebServerUri);
             HostName = _webServerUri.Host;
+            XmlEncoding = recorderInfo.XmlEncoding ?? string.Empty;
             Port = _webServerUri.Port;
             ServerId = new ServerId(ServerId.CorporateRecordingServerType, _webServerUri.Scheme, HostName, Port, Guid) { UserContext = systemInfo.UserContext };
 
@@ -53,6 +54,8 @@ namespace VideoOS.Platform.SDK.Config
         public string Name { get; }
         public string HostName { get; }
         public int Port { get; }
+        public Uri WebServerUri => _webServerUri;
+        public string XmlEncoding { get; }
         public DateTime LastModified { get; }
         public object LockObject { get; } = new object();
 

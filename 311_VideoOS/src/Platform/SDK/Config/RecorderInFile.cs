@@ -30,6 +30,9 @@ namespace VideoOS.Platform.SDK.Config
         public string Name { get; }
         public string HostName => ServerId.ServerHostname;
         public int Port => ServerId.Serverport;
+        // A file's devices are reached through no web server and in no given XML encoding.
+        public Uri WebServerUri => null;
+        public string XmlEncoding => string.Empty;
         public DateTime LastModified => DateTime.MinValue;
         public object LockObject { get; } = new object();
 
