@@ -188,6 +188,10 @@ namespace VideoOS.Common.Integration
         /// The media with its signature (the older driver's request).
         /// </summary>
         DataAndSignature = 5,
+        /// <summary>
+        /// The NorsaTix driver's name of Signature.
+        /// </summary>
+        Signatures = Signature,
     }
 
     /// <summary>
@@ -241,6 +245,14 @@ namespace VideoOS.Common.Integration
         /// The older driver's name of Nearest.
         /// </summary>
         ClosestTo = Nearest,
+        /// <summary>
+        /// The toolkit's criteria that the NorsaTix driver passes on: the start or end of the
+        /// recorded sequence at the time, a close match, another criterion.
+        /// </summary>
+        SequenceStart = 14,
+        SequenceEnd = 15,
+        Close = 16,
+        Other = 17,
     }
 
     /// <summary>

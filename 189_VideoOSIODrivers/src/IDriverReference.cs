@@ -42,6 +42,9 @@ namespace VideoOS.IO.Drivers
         /// The older name of NoMatchFound.
         /// </summary>
         NotSupported = NoMatchFound,
+        // The NorsaTix driver's names.
+        Found = MatchFound,
+        NotFound = NoMatchFound,
     }
 
     /// <summary>

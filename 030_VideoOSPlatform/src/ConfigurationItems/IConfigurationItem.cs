@@ -98,6 +98,19 @@ namespace VideoOS.Platform.ConfigurationItems
             get { return Wrapper.ConfigurationItem.ParentPath; }
         }
 
+        /// <summary>
+        /// The path of the item that owns this item's folder (a device's hardware), as
+        /// IConfigurationChildItem gives it.
+        /// </summary>
+        public string ParentItemPath
+        {
+            get
+            {
+                ConfigurationItemPath parentPath = new ConfigurationItemPath(ParentPath);
+                return new ConfigurationItemPath(parentPath.ParentItemType, parentPath.Id).Path;
+            }
+        }
+
         public string ItemCategory
         {
             get { return Wrapper.ConfigurationItem.ItemCategory; }

@@ -13,7 +13,10 @@ namespace VideoOS.Common.Integration.Drivers
         TimeEvidence,
         RequestSequenceData = Recording,
         RequestSequenceMotion = Motion,
-        Recordings = Recording
+        Recordings = Recording,
+        // The NorsaTix driver's names.
+        RecordingSequence = Recording,
+        MotionSequence = Motion
     }
 
     /// <summary>

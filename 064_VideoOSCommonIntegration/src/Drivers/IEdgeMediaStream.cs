@@ -100,7 +100,15 @@ namespace VideoOS.Common.Integration.Drivers
         /// <summary>
         /// The older driver's name for a retrieval that may go on (Partial).
         /// </summary>
-        Ok = Partial
+        Ok = Partial,
+
+        /// <summary>
+        /// The NorsaTix driver's names: more data may be retrieved (Data), the recording rotated and
+        /// the retrieval may resume (Rotation), the position could not be read (Invalid).
+        /// </summary>
+        Data = Partial,
+        Rotation = Partial,
+        Invalid = InternalError
     }
 
     /// <summary>
@@ -146,6 +154,19 @@ namespace VideoOS.Common.Integration.Drivers
         /// <summary>
         /// Started, with the feed unlocked by the older driver.
         /// </summary>
-        StartedUnlocked
+        StartedUnlocked,
+
+        /// <summary>
+        /// The stream delivers, with problems short of an error (the NorsaTix driver's combined state).
+        /// </summary>
+        Warning,
+
+        /// <summary>
+        /// The NorsaTix driver's names: a stream that delivers (Started), one that failed and
+        /// reconnects (Error, as the other ICP drivers report it).
+        /// </summary>
+        Ok = Started,
+        Running = Started,
+        Reconnecting = Error
     }
 }

@@ -268,18 +268,7 @@ namespace VideoOS.Platform.SDK
             }
             else
             {
-                // The singletons must exist before the UserContext and configuration are built,
-                // because later steps read EnvironmentManager.Instance and Configuration.Instance.
-                EnvironmentManager.Instance = new Platform.SDKEnvironmentManager();
-                Data.BookmarkService.Instance = new Platform.SDKBookmarkService();
-                Data.RestrictedMediaService.Instance = new Platform.SDKRestrictedMediaService();
-                uc = new UserContext
-                {
-                    CredentialCache = new CredentialCache()
-                };
-                uc.Configuration = new Platform.SDKConfiguration(uc, true);
-                Configuration.Instance = uc.Configuration;
-                ((Platform.SDKEnvironmentManager)EnvironmentManager.Instance).SDKEnvironmentManagerInitialize(true);
+                uc = CreateEnvironment();
             }
 
             // This overwrites any earlier value, null included. The value is stored as given.
@@ -334,6 +323,45 @@ namespace VideoOS.Platform.SDK
 
             ((ISDKEnvironmentManager)EnvironmentManager.Instance).ApploggedState = true;
 
+            return uc;
+        }
+
+        /// <summary>
+        /// Initializes the environment for user contexts that log in on their own
+        /// (CreateSingleServerUserContext, then LoginUserContext), with no master server login. An
+        /// environment that already exists is kept.
+        /// </summary>
+        public static void InitializeUsingUserContext()
+        {
+            lock (_syncObject)
+            {
+                if (EnvironmentManager.Instance != null && Configuration.Instance != null)
+                {
+                    EnvironmentManager.UsingUserContext = true;
+                    return;
+                }
+                CreateEnvironment();
+                ((ISDKEnvironmentManager)EnvironmentManager.Instance).ApploggedState = true;
+            }
+        }
+
+        /// <summary>
+        /// Creates the platform singletons and the user context of the environment's own configuration.
+        /// </summary>
+        private static UserContext CreateEnvironment()
+        {
+            // The singletons must exist before the UserContext and configuration are built,
+            // because later steps read EnvironmentManager.Instance and Configuration.Instance.
+            EnvironmentManager.Instance = new Platform.SDKEnvironmentManager();
+            Data.BookmarkService.Instance = new Platform.SDKBookmarkService();
+            Data.RestrictedMediaService.Instance = new Platform.SDKRestrictedMediaService();
+            UserContext uc = new UserContext
+            {
+                CredentialCache = new CredentialCache()
+            };
+            uc.Configuration = new Platform.SDKConfiguration(uc, true);
+            Configuration.Instance = uc.Configuration;
+            ((Platform.SDKEnvironmentManager)EnvironmentManager.Instance).SDKEnvironmentManagerInitialize(true);
             return uc;
         }
 
@@ -816,6 +844,23 @@ namespace VideoOS.Platform.SDK
         /// <returns></returns>
         public static UserContext CreateSingleServerUserContext(bool secureOnly, string username, string password, bool usingAd, Uri uri, bool useQueryChanges)
         {
+            return CreateSingleServerUserContext(secureOnly, username, password, usingAd, uri, useQueryChanges, null);
+        }
+
+        /// <summary>
+        /// As CreateSingleServerUserContext(bool, string, string, bool, Uri), for a server of the given type.
+        /// </summary>
+        public static UserContext CreateSingleServerUserContext(bool secureOnly, string username, string password, bool usingAd, Uri uri, string serverType)
+        {
+            return CreateSingleServerUserContext(secureOnly, username, password, usingAd, uri, true, serverType);
+        }
+
+        /// <summary>
+        /// As CreateSingleServerUserContext(bool, string, string, bool, Uri, bool), for a server of the given
+        /// type (the login settings' ServerType; null when unknown).
+        /// </summary>
+        public static UserContext CreateSingleServerUserContext(bool secureOnly, string username, string password, bool usingAd, Uri uri, bool useQueryChanges, string serverType)
+        {
             UserContext uc = new UserContext
             {
                 CredentialCache = new CredentialCache()
@@ -835,7 +880,7 @@ namespace VideoOS.Platform.SDK
                 nc = new NetworkCredential(username, password);
                 uc.CredentialCache.Add(uri, "Basic", nc);
             }
-            uc.AddLoginSettings(new Login.LoginSettings(uri, uc.CredentialCache, Guid.Empty, uri.DnsSafeHost, secureOnly));
+            uc.AddLoginSettings(new Login.LoginSettings(uri, uc.CredentialCache, Guid.Empty, uri.DnsSafeHost, serverType, secureOnly));
             ((SDKConfiguration)uc.Configuration).AddConfiguration(uc.LoginSettings, _masterOnly);
             ((ISDKEnvironmentManager)EnvironmentManager.Instance).ApploggedState = true;
 
@@ -890,6 +935,39 @@ namespace VideoOS.Platform.SDK
                 {
                     throw new DRARIVELException("Not logged in to any servers", error);
                 }
+            }
+        }
+
+        /// <summary>
+        /// Login the user context to its servers, reporting the result instead of throwing.
+        /// </summary>
+        /// <param name="userContext">User context</param>
+        /// <param name="autoReconnect">Log in again after a lost connection.</param>
+        /// <param name="autoLoadConfiguration">Load the configuration after login.</param>
+        /// <returns>True when at least one server accepted the login.</returns>
+        public static bool LoginUserContext(UserContext userContext, bool autoReconnect, bool autoLoadConfiguration)
+        {
+            ((SDKConfiguration)userContext.Configuration).SubscribeToServerOfflineCacheChanged();
+            if (!ParallelHandler.TryLoginUserContext(userContext, out _, autoReconnect, autoLoadConfiguration))
+            {
+                return false;
+            }
+            _queryChangesInstance.StartQuery(true);
+            return true;
+        }
+
+        /// <summary>
+        /// Starts or stops listening to configuration changes of the user context's servers.
+        /// </summary>
+        public static void SetQueryChangeEnabled(UserContext userContext, bool enabled)
+        {
+            if (enabled)
+            {
+                _queryChangesInstance.AddUserContext(userContext);
+            }
+            else
+            {
+                _queryChangesInstance.RemoveUserContext(userContext);
             }
         }
 

@@ -262,6 +262,8 @@ namespace VideoOS.Common.Integration.Drivers {
         Active = 7,
         // An output that the ICP driver is switching.
         Changing = 8,
+        // The NorsaTix driver's name of a deactivated output.
+        Disabled = Deactivated,
         // The names under which the admin client's live status gives a recorder's reported state.
         IsOn = Activated,
         IsOff = Deactivated,
