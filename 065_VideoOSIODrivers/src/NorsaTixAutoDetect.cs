@@ -29,9 +29,9 @@ namespace VideoOS.IO.Drivers
             try
             {
                 SdkHelper.Initialize();
-                ctx = MultiEnvironment.CreateSingleServerUserContext(uri.Scheme == Uri.UriSchemeHttps, userName, password,
+                ctx = MultiUserEnvironment.CreateSingleServerUserContext(uri.Scheme == Uri.UriSchemeHttps, userName, password,
                                                                      ICPUtility.IsWindowsUser(userName), uri, "XP");
-                if (MultiEnvironment.LoginUserContext(ctx, false, true))
+                if (MultiUserEnvironment.LoginUserContext(ctx, false, true))
                 {
                     var sites = ctx.Configuration.GetItems(ItemHierarchy.SystemDefined);
                     if (sites.Count == 1)
@@ -50,12 +50,12 @@ namespace VideoOS.IO.Drivers
                 }
                 // Logs out on the success path. The catch below logs out before rethrowing, so a
                 // failed detection never leaves the session open.
-                MultiEnvironment.Logout(ctx);
+                MultiUserEnvironment.Logout(ctx);
             }
             catch (Exception)
             {
                 if (ctx != null)
-                    MultiEnvironment.Logout(ctx);
+                    MultiUserEnvironment.Logout(ctx);
                 throw;
             }
             // Credentials are returned as given, whether or not the device was found.

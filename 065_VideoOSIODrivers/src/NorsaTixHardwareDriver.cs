@@ -19,6 +19,8 @@ using VideoOS.Platform.SDK.Config;
 using VideoOS.Platform.SDK.StatusClient;
 using VideoOS.Platform.SDK.StatusClient.StatusEventArgs;
 using VideoOS.Toolkit;
+using Environment = System.Environment;
+using NotSupportedException = System.NotSupportedException;
 
 namespace VideoOS.IO.Drivers
 {
@@ -113,9 +115,9 @@ namespace VideoOS.IO.Drivers
                 bool noValidate = false;
                 // HTTPS is chosen from the URI scheme. Windows users are given a separate flag to
                 // the login.
-                UserContext = MultiEnvironment.CreateSingleServerUserContext(uri.Scheme == Uri.UriSchemeHttps, userName, password, ICPUtility.IsWindowsUser(userName), uri, noValidate, "XP");
+                UserContext = MultiUserEnvironment.CreateSingleServerUserContext(uri.Scheme == Uri.UriSchemeHttps, userName, password, ICPUtility.IsWindowsUser(userName), uri, noValidate, "XP");
 
-                if (!MultiEnvironment.LoginUserContext(UserContext, false, false))
+                if (!MultiUserEnvironment.LoginUserContext(UserContext, false, false))
                 {
                     LogError("NorsaTixHardwareDriver.SetupNewDriver(), unable to logon to ICP system");
                     throw new ICPLogOnException("Unable to log on to the remote system.", 101);
@@ -176,7 +178,7 @@ namespace VideoOS.IO.Drivers
 
                 // The remote session is needed only for discovery. The failure path logs out as
                 // well.
-                MultiEnvironment.Logout(UserContext);
+                MultiUserEnvironment.Logout(UserContext);
 
                 string definitionXml = definitionFromFile.SaveAsXml();
                 stillAlive();
@@ -192,7 +194,7 @@ namespace VideoOS.IO.Drivers
                 LogException("NorsaTixHardwareDriver.SetupNewDriver()", ex);
                 if (UserContext != null)
                 {
-                    MultiEnvironment.Logout(UserContext);
+                    MultiUserEnvironment.Logout(UserContext);
                 }
                 throw;
             }
@@ -600,37 +602,37 @@ namespace VideoOS.IO.Drivers
                 if (item.FQID.Kind == Kind.Camera)
                 {
                     var camera = new VideoOS.Platform.ConfigurationItems.Camera(item.FQID);
-                    parentItemPath = ((VideoOS.Platform.ConfigurationItems.IConfigurationChildItem)camera).ParentItemPath;
+                    parentItemPath = camera.ParentItemPath;
                     channel = camera.Channel.ToString(CultureInfo.InvariantCulture);
                 }
                 else if (item.FQID.Kind == Kind.Microphone)
                 {
                     var microphone = new VideoOS.Platform.ConfigurationItems.Microphone(item.FQID);
-                    parentItemPath = ((VideoOS.Platform.ConfigurationItems.IConfigurationChildItem)microphone).ParentItemPath;
+                    parentItemPath = microphone.ParentItemPath;
                     channel = microphone.Channel.ToString(CultureInfo.InvariantCulture);
                 }
                 else if (item.FQID.Kind == Kind.Speaker)
                 {
                     var speaker = new VideoOS.Platform.ConfigurationItems.Speaker(item.FQID);
-                    parentItemPath = ((VideoOS.Platform.ConfigurationItems.IConfigurationChildItem)speaker).ParentItemPath;
+                    parentItemPath = speaker.ParentItemPath;
                     channel = speaker.Channel.ToString(CultureInfo.InvariantCulture);
                 }
                 else if (item.FQID.Kind == Kind.Metadata)
                 {
                     var metadata = new VideoOS.Platform.ConfigurationItems.Metadata(item.FQID);
-                    parentItemPath = ((VideoOS.Platform.ConfigurationItems.IConfigurationChildItem)metadata).ParentItemPath;
+                    parentItemPath = metadata.ParentItemPath;
                     channel = metadata.Channel.ToString(CultureInfo.InvariantCulture);
                 }
                 else if (item.FQID.Kind == Kind.InputEvent)
                 {
                     var inputEvent = new VideoOS.Platform.ConfigurationItems.InputEvent(item.FQID);
-                    parentItemPath = ((VideoOS.Platform.ConfigurationItems.IConfigurationChildItem)inputEvent).ParentItemPath;
+                    parentItemPath = inputEvent.ParentItemPath;
                     channel = inputEvent.Channel.ToString(CultureInfo.InvariantCulture);
                 }
                 else if (item.FQID.Kind == Kind.Output)
                 {
                     var output = new VideoOS.Platform.ConfigurationItems.Output(item.FQID);
-                    parentItemPath = ((VideoOS.Platform.ConfigurationItems.IConfigurationChildItem)output).ParentItemPath;
+                    parentItemPath = output.ParentItemPath;
                     channel = output.Channel.ToString(CultureInfo.InvariantCulture);
                 }
 
@@ -652,7 +654,7 @@ namespace VideoOS.IO.Drivers
                 {
                     SdkHelper.Initialize();
                     // Windows users authenticate with Negotiate, all others with Basic.
-                    Item recorderServerItem = MultiEnvironment.LoadSiteItem(false, Uri, Util.BuildCredentialCache(Uri, UserName, Password, ICPUtility.IsWindowsUser(UserName) ? "Negotiate" : "Basic"), "XPCO");
+                    Item recorderServerItem = MultiUserEnvironment.LoadSiteItem(false, Uri, Util.BuildCredentialCache(Uri, UserName, Password, ICPUtility.IsWindowsUser(UserName) ? "Negotiate" : "Basic"), "XPCO");
                     if (recorderServerItem != null)
                     {
                         siteId = recorderServerItem.FQID.ServerId.Id.ToString().ToUpperInvariant();
@@ -689,7 +691,7 @@ namespace VideoOS.IO.Drivers
             {
                 // The failover-and-move setting is read here as a login option, and
                 // OnSettingsChanged updates it later.
-                UserContext = MultiEnvironment.CreateSingleServerUserContext(Uri.Scheme == Uri.UriSchemeHttps, UserName, Password, ICPUtility.IsWindowsUser(UserName), Uri, GetFailoverAndMoveSupportSetting(), "XPCO");
+                UserContext = MultiUserEnvironment.CreateSingleServerUserContext(Uri.Scheme == Uri.UriSchemeHttps, UserName, Password, ICPUtility.IsWindowsUser(UserName), Uri, GetFailoverAndMoveSupportSetting(), "XPCO");
                 // Receivers are registered only while their field is null, so a repeated Start
                 // does not register them twice. Stop clears the fields.
                 if (messageReceiverTokenChanged == null)
@@ -708,7 +710,7 @@ namespace VideoOS.IO.Drivers
                 }
 
                 // A failed login is only logged, because the context retries on its own.
-                if (!MultiEnvironment.LoginUserContext(UserContext, true, true))
+                if (!MultiUserEnvironment.LoginUserContext(UserContext, true, true))
                 {
                     LogWarning("NorsaTixHardwareDriver.Start(), Unable to login (automatic retry)");
                 }
@@ -754,7 +756,7 @@ namespace VideoOS.IO.Drivers
                     CloseStatusClient();
                 }
 
-                MultiEnvironment.Logout(UserContext);
+                MultiUserEnvironment.Logout(UserContext);
 
                 LogInfo("NorsaTixHardwareDriver.Stop() - Clearing existing token");
                 // The token is cleared so that a later Start has to log in again before a token is
@@ -949,7 +951,7 @@ namespace VideoOS.IO.Drivers
 
                 if (settingChangedEventData.Name == "FailoverAndMoveHwSupport")
                 {
-                    MultiEnvironment.SetQueryChangeEnabled(UserContext,GetFailoverAndMoveSupportSetting());
+                    MultiUserEnvironment.SetQueryChangeEnabled(UserContext,GetFailoverAndMoveSupportSetting());
                 }
             }
         }

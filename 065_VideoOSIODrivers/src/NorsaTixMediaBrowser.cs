@@ -478,6 +478,8 @@ namespace VideoOS.IO.Drivers
             }
         }
 
+        RetrieveStatus IEdgeMediaStream.RetrieveStatus() => RetrieveStatus;
+
         public ReadOnlySharedBuffer GetNextFrame()
         {
             // The status is reset every call. Invalid stays only while frames are being delivered

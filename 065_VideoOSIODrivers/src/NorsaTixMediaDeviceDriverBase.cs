@@ -112,6 +112,36 @@ namespace VideoOS.IO.Drivers
         #region Driver methods
 
         /// <summary>
+        /// Creates the live stream of the given hwid; the remote system knows it by the reference id
+        /// of its definition (the remote stream's id, see StreamAndMetadataSetup).
+        /// </summary>
+        public override IMediaStream CreateStream(Common.Integration.Definition.StreamHwid streamHwid, string deviceName, string streamName)
+        {
+            foreach (StreamDefinition sd in DeviceDefinitionInternal.Streams)
+            {
+                if (sd.Hwid.Text == streamHwid.Text)
+                {
+                    var stream = new NorsaTixMediaStream(this, streamHwid, deviceName, streamName, sd.ReferenceId);
+                    lock (streamList)
+                    {
+                        streamList[streamHwid] = stream;
+                    }
+                    return stream;
+                }
+            }
+            throw new ArgumentException("No stream of the device has the hwid " + streamHwid.Text, nameof(streamHwid));
+        }
+
+        /// <inheritdoc />
+        public override void ReleaseStream(Common.Integration.Definition.StreamHwid streamHwid)
+        {
+            lock (streamList)
+            {
+                streamList.Remove(streamHwid);
+            }
+        }
+
+        /// <summary>
         /// Get combined stream state (user for display in client)
         /// </summary>
         /// <returns>Combine stream state</returns>

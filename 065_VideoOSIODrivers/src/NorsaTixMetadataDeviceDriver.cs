@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 
+using VideoOS.Common.Integration;
 using VideoOS.Common.Integration.Definition;
 using VideoOS.Common.Integration.Drivers;
 

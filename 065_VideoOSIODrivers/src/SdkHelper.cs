@@ -26,8 +26,8 @@ namespace VideoOS.IO.Drivers
                 {
                     if (_initialized == false)
                     {
-                        VideoOS.Platform.SDK.MultiEnvironment.Properties.EnableConfigurationRefresh = false;
-                        VideoOS.Platform.SDK.MultiEnvironment.InitializeUsingUserContext();
+                        VideoOS.Platform.SDK.MultiUserEnvironment.Properties.EnableConfigurationRefresh = false;
+                        VideoOS.Platform.SDK.MultiUserEnvironment.InitializeUsingUserContext();
                         EnvironmentManager.Instance.EnvironmentOptions["CompanyNameFolder"] = OemResources.Instance.App.CompanyName;
                         EnvironmentManager.Instance.EnvironmentOptions["UseControlForMessaging"] = "No";
                         EnvironmentManager.Instance.EnvironmentOptions["UsePing"] = "No";
