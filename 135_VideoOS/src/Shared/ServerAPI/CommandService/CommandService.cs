@@ -135,7 +135,7 @@ namespace VideoOS.Shared.ServerAPI.CommandService
             [CanBeNull] ITokenCache identityTokenCache,
             [CanBeNull] IdpInfo idpInfo,
             [CanBeNull] ILogger logger)
-            : this(new VMOCommandService(isLegacy: false, credentials, identityTokenCache, idpInfo, logger), credentials, identityTokenCache, idpInfo, logger)
+            : this(new VMOCommandService(isSlaveServer: false, credentials, identityTokenCache, idpInfo, logger), credentials, identityTokenCache, idpInfo, logger)
         {
             // Sets the same Major.Minor version as the private constructor when the idp version
             // string parses. When it does not parse, the VMO-only default from the private
@@ -157,7 +157,7 @@ namespace VideoOS.Shared.ServerAPI.CommandService
             [NotNull] IServerInfo slaveInfo,
             [NotNull] IClientCredentials credentials,
             [CanBeNull] ILogger logger)
-            : this(new VMOCommandService(isLegacy: true, credentials, logger), credentials, null, null, logger)
+            : this(new VMOCommandService(isSlaveServer: true, credentials, logger), credentials, null, null, logger)
         {
             // Truncated to Major.Minor, the same as the other constructors. For example, 21.1.3
             // becomes 21.1.
