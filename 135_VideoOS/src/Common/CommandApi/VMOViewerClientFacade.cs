@@ -641,7 +641,7 @@ namespace VideoOS.Common.CommandApi
             // private group identity as its name and the read-only flag false.
             if (viewGroupId.Equals(_privateViewGroupXPCOId))
             {
-                return new ViewGroupData(_privateViewGroupXPCOId, _privateGroupIdentity.ToString(), false);
+                return new ViewGroupData(_privateViewGroupXPCOId, _privateGroupIdentity.ToString(), string.Empty, false, DateTime.MinValue);
             }
 
             var vmoClient = VmoClientInstance;
@@ -653,7 +653,7 @@ namespace VideoOS.Common.CommandApi
                 // ViewGroupData gets its negation. The name reads backwards, so keep the negation
                 // exactly as it is.
                 var isReadOnly = permission.Edit && permission.Delete && permission.Operate;
-                return new ViewGroupData(publicViewGroup.Id, publicViewGroup.Name, !isReadOnly);
+                return new ViewGroupData(publicViewGroup.Id, publicViewGroup.Name, string.Empty, !isReadOnly, DateTime.MinValue);
             }
         }
 
@@ -668,14 +668,14 @@ namespace VideoOS.Common.CommandApi
             {
                 // The private group is always listed first, under the server's PrivateUserGroupId,
                 // even if the user has no public groups.
-                var privateViewData = new ViewGroupData(new Guid(vmoClient.ManagementServer.PrivateUserGroupId), _privateGroupIdentity.ToString(), false);
+                var privateViewData = new ViewGroupData(new Guid(vmoClient.ManagementServer.PrivateUserGroupId), _privateGroupIdentity.ToString(), string.Empty, false, DateTime.MinValue);
                 viewGroups.Add(privateViewData);
 
                 foreach (var viewGroup in vmoClient.ManagementServer.PublicViewGroups)
                 {
                     var permission = viewGroup.EffectivePermissions(DomainAndUserName);
                     var isReadOnly = permission.Edit && permission.Delete && permission.Operate;
-                    var viewData = new ViewGroupData(viewGroup.Id, viewGroup.Name, !isReadOnly);
+                    var viewData = new ViewGroupData(viewGroup.Id, viewGroup.Name, string.Empty, !isReadOnly, DateTime.MinValue);
                     viewGroups.Add(viewData);
                 }
             }
@@ -1605,7 +1605,7 @@ namespace VideoOS.Common.CommandApi
             {
                 Width = vw.Width,
                 Height = vw.Height,
-                ShowTitleBar = vw.TitleBar == TitleBar.Shown,
+                ShowTitleBar = vw.TitleBar == TitleBar.Caption,
                 ShowStatusText = vw.StatusText,
             };
             return videoWall;
@@ -1614,7 +1614,7 @@ namespace VideoOS.Common.CommandApi
         private Monitor CreateMonitorObject(IVmoClient vmoClient, VideoWall videoWall, VideoOS.Management.VmoClient.Monitor m)
         {
             var monitor = new Monitor();
-            monitor.AspectRatio = m.AspectRatio;
+            monitor.AspectRatio = (VideoOS.RemoteClient.Data.VideoWall.AspectRatio)m.AspectRatio;
             monitor.Id = m.Id;
             monitor.Parent = videoWall;
             monitor.LocationX = m.Location.X;
@@ -1667,12 +1667,12 @@ namespace VideoOS.Common.CommandApi
             GetPresetPermission(vmoClient, vmoVideoWallPreset, out readAllowed, out writeAllowed);
             if (writeAllowed)
             {
-                preset.Permission = Permission.Write;
+                preset.Permission = Permission.ReadWrite;
                 return;
             }
             if (readAllowed)
             {
-                preset.Permission = Permission.ReadOnly;
+                preset.Permission = Permission.Read;
                 return;
             }
             preset.Permission = Permission.None;
@@ -1693,7 +1693,7 @@ namespace VideoOS.Common.CommandApi
 
         private void UpdateMonitorObject(IVmoClient vmoClient, Monitor targetMonitor, VideoOS.Management.VmoClient.Monitor sourceMonitor)
         {
-            targetMonitor.AspectRatio = sourceMonitor.AspectRatio;
+            targetMonitor.AspectRatio = (VideoOS.RemoteClient.Data.VideoWall.AspectRatio)sourceMonitor.AspectRatio;
             targetMonitor.LocationX = sourceMonitor.Location.X;
             targetMonitor.LocationY = sourceMonitor.Location.Y;
             targetMonitor.Name = sourceMonitor.Name;

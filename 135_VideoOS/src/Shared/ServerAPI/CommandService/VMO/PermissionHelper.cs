@@ -14,7 +14,7 @@ namespace VideoOS.Shared.ServerAPI.CommandService.VMO
             // Servers with major version below 8 always get Playback, whatever the set says.
             Permission result = (Permission) (
                 (vmoPermission.Read ? (int)Permission.Read : 0) |
-                (vmoPermission.Write ? (int)Permission.Write : 0) |
+                (vmoPermission.Write ? (int)Permission.ReadWrite : 0) |
                 (vmoPermission.Operate ? (int)Permission.Operate : 0) |
                 (vmoPermission.Playback || serverConnection.ServerVersion.Major < 8 ? (int)Permission.Playback : 0));
 

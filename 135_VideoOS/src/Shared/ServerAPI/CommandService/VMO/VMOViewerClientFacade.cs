@@ -569,7 +569,7 @@ internal class VMOViewerClientFacade : IDisposable
               SecureViewRefresh(view);
               if (!view.IsDeleted && !string.IsNullOrEmpty(view.DefinitionXml))
               {
-                ViewData viewData = ViewData.CreateFromXMLDefinition(view.DefinitionXml);
+                global::VideoOS.Common.SharedComponent.ViewData viewData = global::VideoOS.Common.SharedComponent.ViewData.CreateFromXMLDefinition(view.DefinitionXml);
                 viewData.Id = view.Id;
                 // Item XML and ids are written by enumeration order, so the server's item order
                 // must match the layout's slot order.
@@ -651,7 +651,7 @@ internal class VMOViewerClientFacade : IDisposable
     // is named by _privateGroupIdentity.
     if (viewGroupId.Equals(_privateViewGroupXPCOId))
     {
-      return new ViewGroupData(_privateViewGroupXPCOId, _privateGroupIdentity.ToString(), string.Empty, accessControlled: false, DateTime.MinValue);
+      return new ViewGroupData(_privateViewGroupXPCOId, _privateGroupIdentity.ToString(), string.Empty, readOnly: false, DateTime.MinValue);
     }
     IVmoClient vmoClientInstance = VmoClientInstance;
     lock (vmoClientInstance)
@@ -674,7 +674,7 @@ internal class VMOViewerClientFacade : IDisposable
       // The private group always comes first in the list, under the server's private user group
       // id, followed by every public group.
       Guid privateUserGroupGuid = new Guid(vmoClientInstance.ManagementServer.PrivateUserGroupId);
-      ViewGroupData item = new ViewGroupData(privateUserGroupGuid, _privateGroupIdentity.ToString(), string.Empty, accessControlled: false, DateTime.MinValue);
+      ViewGroupData item = new ViewGroupData(privateUserGroupGuid, _privateGroupIdentity.ToString(), string.Empty, readOnly: false, DateTime.MinValue);
       list.Add(item);
       foreach (PublicViewGroup publicViewGroup in vmoClientInstance.ManagementServer.PublicViewGroups)
       {
@@ -1495,7 +1495,7 @@ internal class VMOViewerClientFacade : IDisposable
     VideoWall videoWall = new VideoWall(vw.Id, vw.Name, permission);
     videoWall.Width = vw.Width;
     videoWall.Height = vw.Height;
-    videoWall.ShowTitleBar = vw.TitleBar == TitleBar.Show;
+    videoWall.ShowTitleBar = vw.TitleBar == TitleBar.Caption;
     videoWall.ShowStatusText = vw.StatusText;
     return videoWall;
   }
@@ -1503,7 +1503,7 @@ internal class VMOViewerClientFacade : IDisposable
   private VideoOS.RemoteClient.Data.VideoWall.Monitor CreateMonitorObject(IVmoClient? vmoClient, VideoWall videoWall, global::VideoOS.Management.VmoClient.Monitor m)
   {
     VideoOS.RemoteClient.Data.VideoWall.Monitor monitor = new VideoOS.RemoteClient.Data.VideoWall.Monitor(m.Id);
-    monitor.AspectRatio = m.AspectRatio;
+    monitor.AspectRatio = (VideoOS.RemoteClient.Data.VideoWall.AspectRatio)m.AspectRatio;
     monitor.Parent = videoWall;
     monitor.LocationX = m.Location.X;
     monitor.LocationY = m.Location.Y;
@@ -1521,7 +1521,7 @@ internal class VMOViewerClientFacade : IDisposable
     global::VideoOS.Management.VmoClient.View view = m.View;
     if (view != null && !string.IsNullOrEmpty(view.DefinitionXml))
     {
-      ViewData viewData = ViewData.CreateFromXMLDefinition(view.DefinitionXml);
+      global::VideoOS.Common.SharedComponent.ViewData viewData = global::VideoOS.Common.SharedComponent.ViewData.CreateFromXMLDefinition(view.DefinitionXml);
       viewData.Id = m.View.Id;
       int num = 0;
       foreach (VideoOS.Management.VmoClient.ViewItem viewItem in view.ViewItems)
@@ -1551,11 +1551,11 @@ internal class VMOViewerClientFacade : IDisposable
     GetPresetPermission(vmoClient, vmoVideoWallPreset, out var readAllowed, out var writeAllowed);
     if (writeAllowed)
     {
-      preset.Permission = Permission.All;
+      preset.Permission = Permission.Read | Permission.ReadWrite;
     }
     else if (readAllowed)
     {
-      preset.Permission = Permission.ReadOnly;
+      preset.Permission = Permission.Read;
     }
     else
     {
@@ -1578,7 +1578,7 @@ internal class VMOViewerClientFacade : IDisposable
 
   private void UpdateMonitorObject(IVmoClient? vmoClient, VideoOS.RemoteClient.Data.VideoWall.Monitor targetMonitor, global::VideoOS.Management.VmoClient.Monitor sourceMonitor)
   {
-    targetMonitor.AspectRatio = sourceMonitor.AspectRatio;
+    targetMonitor.AspectRatio = (VideoOS.RemoteClient.Data.VideoWall.AspectRatio)sourceMonitor.AspectRatio;
     targetMonitor.LocationX = sourceMonitor.Location.X;
     targetMonitor.LocationY = sourceMonitor.Location.Y;
     targetMonitor.Name = sourceMonitor.Name;
