@@ -111,8 +111,8 @@ namespace VideoOS.Recorder
         IDriverFactory DriverFactory { get; }
         ILogger EngineLogger { get; }
         VideoOS.Common.Integration.ILogManager LogManager { get; }
-        VideoOS.Common.ServerLog.ILocalizedLogger AuditAndSystemLogger { get; }
-        VideoOS.Common.ServerLog.ILocalizedLogger ForwardAuditAndSystemLogger { get; }
+        VideoOS.Utilities.Telemetry.ILocalizedLogger AuditAndSystemLogger { get; }
+        VideoOS.Utilities.Telemetry.ILocalizedLogger ForwardAuditAndSystemLogger { get; }
         VideoOS.IdentityServer.Common.Handlers.ITokenCache RecorderTokenCache { get; }
         VideoOS.Common.Integration.Command.ICommandProcessor CommandProcessor { get; }
         VideoOS.Common.Integration.ICallContextInfo RecorderCallContextInfo { get; }

@@ -12,7 +12,6 @@ namespace VideoOS.Common.Integration.Configuration.EdgeStorage { }
 namespace VideoOS.Common.Integration.Definition.DeviceTypes { }
 namespace VideoOS.Common.Integration.Definition.Media { }
 namespace VideoOS.Common.Integration.Device { }
-namespace VideoOS.Common.Integration.Diagnostics { }
 namespace VideoOS.Common.Integration.Drivers.Diagnostics { }
 namespace VideoOS.Common.Integration.Drivers.Registration { }
 namespace VideoOS.Common.Integration.EdgeStorageManagement { }
@@ -118,6 +117,13 @@ namespace VideoOS.RecorderService.Data { }
 namespace VideoOS.RecorderService.PPOutboundInterface { }
 namespace VideoOS.RecorderWebservice.Shared.Status2 { }
 namespace VideoOS.RemoteClient.WebServer { }
+namespace VideoOS.Rules.Adapters.VmsCommand { }
+namespace VideoOS.Rules.Adapters.XmlHelper { }
+namespace VideoOS.Rules.Exceptions { }
+namespace VideoOS.Rules.Interfaces.Action.ManagementServer { }
+namespace VideoOS.Rules.Interfaces.Builtin { }
+namespace VideoOS.Rules.ProgramLog.Common { }
+namespace VideoOS.Rules.Service.Wrappers { }
 namespace VideoOS.Server.Environment { }
 namespace VideoOS.Utilities.Authorization { }
 namespace VideoOS.Utilities.NetIPAddress { }

@@ -12,7 +12,7 @@ using VideoOS.Platform;
 
 using VideoOS.Platform.Database.Types;
 using VideoOS.Platform.Primitives;
-using VideoOS.Common.Integration.Diagnostics;
+using VideoOS.Vms.Utilities.Diagnostics;
 
 namespace VideoOS.Recorder.WebServer
 {

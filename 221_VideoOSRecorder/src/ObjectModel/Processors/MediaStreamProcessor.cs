@@ -7,7 +7,7 @@ using System.Threading;
 using VideoOS.Common.Integration;
 using VideoOS.Common.Integration.Configuration;
 using VideoOS.Common.Integration.Definition;
-using VideoOS.Common.Integration.Diagnostics;
+using VideoOS.Vms.Utilities.Diagnostics;
 using VideoOS.Common.Integration.Drivers;
 using VideoOS.Common.Integration.Media;
 using VideoOS.Common.Integration.Plugins;
