@@ -35,6 +35,9 @@ namespace VideoOS.Server
 
         public SecurityToken[] GetAllTokens() => TokenHandler.GetAllTokens();
 
+        /// <summary>Stops the store's expiry timer and drops the tokens (server shutdown).</summary>
+        public void Close() => TokenHandler.Close();
+
         /// <summary>
         /// Reads the identities of the tokens held again from the identity cache, so that tokens
         /// issued before the server loaded its configuration carry the current memberships.

@@ -363,6 +363,22 @@ namespace VideoOS.Common.Integration.Command
         /// ProduceConsumerPattern
         /// </summary>
         ProduceConsumerPattern = 5,
+        /// <summary>
+        /// Normal: a pool that keeps the commands of one source in order
+        /// </summary>
+        Normal = 6,
+        /// <summary>
+        /// Asynchroneous: a plain thread pool
+        /// </summary>
+        Asynchroneous = 7,
+        /// <summary>
+        /// Dedicated1: a queue of its own, one command at a time
+        /// </summary>
+        Dedicated1 = 8,
+        /// <summary>
+        /// Dedicated2: a second queue of its own, one command at a time
+        /// </summary>
+        Dedicated2 = 9,
     }
 
     /// <summary>

@@ -105,6 +105,10 @@ namespace VideoOS.Common.Integration.Command
             _commandExecutors.Add(ExecutorType.Queued, new QueuedCommandExecutor());
             _commandExecutors.Add(ExecutorType.Thread, new ThreadCommandExecutor());
             _commandExecutors.Add(ExecutorType.ProduceConsumerPattern, new ProducerConsumerCommandExecutor());
+            _commandExecutors.Add(ExecutorType.Normal, new AdvancedThreadPoolCommandExecutor());
+            _commandExecutors.Add(ExecutorType.Asynchroneous, new ThreadPoolCommandExecutor());
+            _commandExecutors.Add(ExecutorType.Dedicated1, new QueuedCommandExecutor());
+            _commandExecutors.Add(ExecutorType.Dedicated2, new QueuedCommandExecutor());
             
         }
 
