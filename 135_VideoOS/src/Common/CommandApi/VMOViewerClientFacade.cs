@@ -134,8 +134,8 @@ namespace VideoOS.Common.CommandApi
 
         /// <summary>
         /// Always logs out first, so any earlier connection and request thread are stopped before a
-        /// new one is made. The auth mode chooses the ServerConnection constructor: basic and
-        /// Windows-default both use the token cache and differ only by the bool flag. The request
+        /// new one is made. The auth mode chooses the ServerConnection constructor: the two OAuth
+        /// modes both use the token cache and differ only by the bool flag. The request
         /// thread is started only when the connection opens; otherwise this returns false and
         /// leaves the client in place unopened.
         /// </summary>
