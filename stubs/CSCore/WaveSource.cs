@@ -1,0 +1,39 @@
+// Stand-in for CSCore: the wave source interface and its wave format, as the recording server (221)
+// reads an audio message.
+using System;
+
+namespace CSCore
+{
+    /// <summary>A source of wave audio: its format and its bytes.</summary>
+    public interface IWaveSource : IDisposable
+    {
+        WaveFormat WaveFormat { get; }
+
+        int Read(byte[] buffer, int offset, int count);
+    }
+
+    /// <summary>The format of wave audio.</summary>
+    public class WaveFormat
+    {
+        public WaveFormat(int sampleRate, int bitsPerSample, int channels, int bytesPerSecond)
+        {
+            SampleRate = sampleRate;
+            BitsPerSample = bitsPerSample;
+            Channels = channels;
+            BytesPerSecond = bytesPerSecond;
+        }
+
+        public int SampleRate { get; private set; }
+
+        public int BitsPerSample { get; private set; }
+
+        public int Channels { get; private set; }
+
+        public int BytesPerSecond { get; private set; }
+    }
+}
+
+// Namespaces that the recording server imports, from which it uses no type.
+namespace CSCore.SoundOut { }
+namespace CSCore.DSP { }
+namespace CSCore.Streams.Effects { }
