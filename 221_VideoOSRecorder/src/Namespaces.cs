@@ -80,6 +80,11 @@ namespace VideoOS.Management.Common.Extensions { }
 namespace VideoOS.Management.Common.Logging { }
 namespace VideoOS.Management.Common.OpenID { }
 namespace VideoOS.Management.Configuration { }
+namespace VideoOS.Platform.Database { }
+namespace VideoOS.Platform.Database.Types { }
+namespace VideoOS.Platform.Database.Types.Proxy { }
+namespace VideoOS.Platform.Database.Types.Proxy.DataConfiguration { }
+namespace VideoOS.Platform.Database.Utils { }
 namespace VideoOS.Platform.Datasets.Configuration { }
 namespace VideoOS.Platform.Media { }
 namespace VideoOS.Platform.Proxy.ArchiveQuery { }

@@ -1,0 +1,150 @@
+// Stand-in for the recorder's media database VideoOS.Database (native storage): its types as the
+// recording server (221) names them. WIP: members follow from 221's calls.
+using System;
+
+namespace VideoOS.Database
+{
+    /// <summary>Creates the media database's clients and tables.</summary>
+    public interface IMediaDbFactory { }
+
+    /// <summary>A connection to the media database.</summary>
+    public interface IConnection : IDisposable { }
+
+    /// <summary>The attributes with which a connection is opened.</summary>
+    public interface IConnectionAttributes { }
+
+    /// <summary>A client of a database server.</summary>
+    public interface IClient : IDisposable { }
+
+    /// <summary>A client of several database servers.</summary>
+    public interface IMultiClient : IDisposable { }
+
+    /// <summary>A proxy of several database servers.</summary>
+    public interface IMultiProxy : IDisposable { }
+
+    /// <summary>A database server.</summary>
+    public interface IServer : IDisposable { }
+
+    /// <summary>A table of a device's recordings.</summary>
+    public interface ITable : IDisposable { }
+
+    /// <summary>A record of a table.</summary>
+    public interface IRecord : IDisposable { }
+
+    /// <summary>A sub record of a record.</summary>
+    public interface ISubRecord { }
+
+    /// <summary>A cursor that reads a table.</summary>
+    public interface ITableReadCursor : IDisposable { }
+
+    /// <summary>A cursor that writes a table.</summary>
+    public interface ITableWriteCursor : IDisposable
+    {
+        /// <summary>A record to write: its columns' data.</summary>
+        public class RecordInfo { }
+    }
+
+    /// <summary>Reads a table's dump.</summary>
+    public interface ITableDumpReader : IDisposable { }
+
+    /// <summary>Writes a table's dump.</summary>
+    public interface ITableDumpWriter : IDisposable { }
+
+    /// <summary>The stickers (evidence locks) of a table.</summary>
+    public interface ITableStickerData { }
+
+    /// <summary>A sticker (evidence lock).</summary>
+    public interface IStickerData { }
+
+    /// <summary>An event of the database.</summary>
+    public interface IEvent { }
+
+    /// <summary>Validates the tokens of the database's clients.</summary>
+    public interface IValidateTokenHandler { }
+
+    /// <summary>How a cursor moves to a time.</summary>
+    public enum SearchCriteria { }
+
+    /// <summary>The kind of a table.</summary>
+    public enum TableClass { }
+
+    /// <summary>The archive pools.</summary>
+    public enum ArchivePoolType { }
+
+    /// <summary>The state of a table's repair.</summary>
+    public enum RepairStatus { }
+
+    /// <summary>The kinds of a table's columns.</summary>
+    public enum ColumnType { }
+
+    /// <summary>The progress of an archive link.</summary>
+    public class ArchiveLinkProgress { }
+
+    /// <summary>The progress of an archive pool.</summary>
+    public class ArchivePoolProgress { }
+
+    /// <summary>A storage bank.</summary>
+    public class DatabaseBankInfo { }
+
+    /// <summary>The storage configuration of the database.</summary>
+    public class StorageConfiguration { }
+
+    /// <summary>The configuration of a table.</summary>
+    public class TableConfiguration { }
+
+    /// <summary>A table.</summary>
+    public class Table { }
+
+    /// <summary>A sub record.</summary>
+    public class SubRecord { }
+
+    /// <summary>An event of the database.</summary>
+    public class Event { }
+
+    /// <summary>The schedule of an archiving.</summary>
+    public class Schedule
+    {
+        public enum FrequencyType
+        {
+            None,
+            Once,
+            Daily,
+            Weekly,
+            Monthly
+        }
+
+        public enum FrequencySubDayType
+        {
+            Unassigned,
+            Seconds,
+            Minutes
+        }
+
+        public enum FrequencyRelativeIntervalType
+        {
+            Unassigned,
+            First,
+            Second,
+            Third,
+            Fourth,
+            Last
+        }
+    }
+
+    /// <summary>Event arguments of the database's events.</summary>
+    public class MediaDbEventArgs : EventArgs { }
+
+    /// <summary>A failure of the database.</summary>
+    [Serializable]
+    public class DatabaseException : Exception
+    {
+        public DatabaseException() { }
+
+        public DatabaseException(string message) : base(message) { }
+
+        public DatabaseException(string message, Exception inner) : base(message, inner) { }
+    }
+
+    /// <summary>The process's database factory.</summary>
+    public class MediaDbFactory { }
+}
