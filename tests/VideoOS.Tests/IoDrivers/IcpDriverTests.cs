@@ -80,6 +80,20 @@ namespace VideoOS.Tests.IoDrivers
 		}
 
 		[Fact]
+		public void NorsaTixHardwareDriverCreatedFromItsDllSetsUpTheSdkBehindTheOemBranding()
+		{
+			Install(typeof(NorsaTixHardwareDriver));
+			var reference = ReadDefinition("VideoOS.IO.Drivers.NorsaTixDriver.xml");
+			Assert.Equal(30002, reference.Number);
+			Assert.Equal(new[] { "ICPDriverXPCO" }, reference.SupportedProductIds);
+
+			// Its setup initializes the platform SDK, which names its log folder from the OEM
+			// branding (resources.xml, signed, none here), before it logs on to the remote system.
+			var missing = Assert.Throws<FileNotFoundException>(() => reference.CreateSetupNewDriverInstance(ClosedPort(), "user", "pass", null, null, null, null));
+			Assert.Contains("resources.xml", missing.FileName ?? missing.Message);
+		}
+
+		[Fact]
 		public void DriverWhoseDllIsMissingIsReportedWhenItIsCreated()
 		{
 			Install(typeof(ICPHardwareDriver), withDll: false);
