@@ -1,5 +1,8 @@
 // Namespaces that files of this part import but from which they use no type (usings of other
 // versions of those files). Declared here so that those using directives resolve.
+namespace CSCore.DSP { }
+namespace CSCore.SoundOut { }
+namespace CSCore.Streams.Effects { }
 namespace VideoOS.Common.Admin.Configuration { }
 namespace VideoOS.Common.Configuration { }
 namespace VideoOS.Common.ConfigurationChange { }
@@ -118,6 +121,21 @@ namespace VideoOS.Recorder.Sender { }
 namespace VideoOS.Recorder.TimeProfiles { }
 namespace VideoOS.Recorder.WaveLib { }
 namespace VideoOS.Recorder.WebServer.Routing { }
+namespace VideoOS.Recorder.WebService { }
+namespace VideoOS.Recorder.WebService.Identity { }
+namespace VideoOS.Recorder.WebService.Shared { }
+namespace VideoOS.Recorder.WebService.Shared.ADHandling { }
+namespace VideoOS.Recorder.WebService.Shared.ControllerAuthorization { }
+namespace VideoOS.Recorder.WebService.Shared.Controllers.Hardware { }
+namespace VideoOS.Recorder.WebService.Shared.Controllers.RecorderStatus { }
+namespace VideoOS.Recorder.WebService.Shared.Devices { }
+namespace VideoOS.Recorder.WebService.Shared.Devices.Models.Input { }
+namespace VideoOS.Recorder.WebService.Shared.Devices.Models.Output { }
+namespace VideoOS.Recorder.WebService.Shared.Edge { }
+namespace VideoOS.Recorder.WebService.Shared.Json { }
+namespace VideoOS.Recorder.WebService.Shared.Query { }
+namespace VideoOS.Recorder.WebService.Shared.Settings { }
+namespace VideoOS.Recorder.WebService.Shared.Settings.Entities { }
 namespace VideoOS.RecorderService.Data { }
 namespace VideoOS.RecorderService.PPOutboundInterface { }
 namespace VideoOS.RecorderWebservice.Shared.Status2 { }

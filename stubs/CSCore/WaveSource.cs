@@ -32,8 +32,3 @@ namespace CSCore
         public int BytesPerSecond { get; private set; }
     }
 }
-
-// Namespaces that the recording server imports, from which it uses no type.
-namespace CSCore.SoundOut { }
-namespace CSCore.DSP { }
-namespace CSCore.Streams.Effects { }
