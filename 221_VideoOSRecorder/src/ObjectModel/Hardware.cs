@@ -6,6 +6,7 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using VideoOS.Common.Integration;
+using VideoOS.Common.Integration.Command;
 using VideoOS.Common.Integration.Configuration;
 using VideoOS.Common.Integration.Definition;
 using VideoOS.Common.Integration.Drivers;

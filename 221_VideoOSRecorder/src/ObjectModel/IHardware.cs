@@ -1,5 +1,6 @@
 using System;
 using VideoOS.Common.Integration.Definition;
+using VideoOS.Common.Integration.Command;
 using VideoOS.Common.Integration.Drivers;
 
 namespace VideoOS.Recorder.ObjectModel
