@@ -1,3 +1,4 @@
+using LoginState = VideoOS.Mobile.Portable.MetaChannel.CommEntries.LoginState;
 using System;
 using System.Collections.Generic;
 using System.Linq;

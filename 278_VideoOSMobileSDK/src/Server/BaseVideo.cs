@@ -1,6 +1,7 @@
+using ErrorCodes = VideoOS.Mobile.Portable.MetaChannel.ErrorCodes;
 using System;
 using VideoOS.Mobile.MetaChannel;
-using VideoOS.Mobile.MetaChannel.Command;
+using static VideoOS.Mobile.MetaChannel.Command;
 using VideoOS.Mobile.SDK.Server.HTTP;
 
 // Do not change the namespace even though the file is being moved

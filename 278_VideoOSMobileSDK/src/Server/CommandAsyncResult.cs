@@ -1,3 +1,4 @@
+using ErrorCodes = VideoOS.Mobile.Portable.MetaChannel.ErrorCodes;
 using System.Threading;
 using VideoOS.Mobile.MetaChannel;
 using VideoOS.Mobile.VideoChannel;

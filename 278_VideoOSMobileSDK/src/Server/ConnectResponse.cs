@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using VideoOS.Mobile.MetaChannel;
-using VideoOS.Mobile.MetaChannel.Command;
+using static VideoOS.Mobile.MetaChannel.Command;
 
 namespace VideoOS.Mobile.SDK.Server
 {

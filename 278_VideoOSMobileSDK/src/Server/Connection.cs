@@ -1,3 +1,5 @@
+using ChannelTypes = VideoOS.Mobile.Portable.MetaChannel.ChannelTypes;
+using ErrorCodes = VideoOS.Mobile.Portable.MetaChannel.ErrorCodes;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -31,7 +33,7 @@ namespace VideoOS.Mobile.SDK.Server
     /// from the server to ensure the communication is up and running.
     /// 
     /// </summary>
-    public class Connection : ISyncServer, ISyncMode, IErrorResult, ISyncExport, IAsyncExport, IDisposable, VideoOS.Mobile.MetaChannel.IControl, IConnection, IConnectionEndPoint, IAsyncServer, IAsyncMode, IAsyncModeCallback
+    public class Connection : ISyncServer, ISyncMode, IErrorResult, ISyncExport, IAsyncExport, IDisposable, VideoOS.Mobile.Portable.Interfaces.IControl, IConnection, IConnectionEndPoint, IAsyncServer, IAsyncMode, IAsyncModeCallback
     {
         /// <summary>
         /// Pairs a queued request with the async result that its response will complete.
@@ -42,7 +44,7 @@ namespace VideoOS.Mobile.SDK.Server
             public CommandAsyncResult Result;
         }
 
-        [VideoOS.Mobile.Utilities.Disposing(true)]
+        [VideoOS.Mobile.Portable.Utilities.Disposing(true)]
         private CycleThreadMember _thread;
         /// <summary>
         /// Filled by callers on any thread and drained by the worker thread, so every access takes

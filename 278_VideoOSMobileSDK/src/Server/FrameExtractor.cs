@@ -1,3 +1,11 @@
+using BinaryFrameHeader = VideoOS.Mobile.Portable.VideoChannel.Binary.BinaryFrameHeader;
+using BinaryFrameHeaderExtLiveEvents = VideoOS.Mobile.Portable.VideoChannel.Binary.BinaryFrameHeaderExtLiveEvents;
+using BinaryFrameHeaderExtNative = VideoOS.Mobile.Portable.VideoChannel.Binary.BinaryFrameHeaderExtNative;
+using BinaryFrameHeaderExtPlaybackEvents = VideoOS.Mobile.Portable.VideoChannel.Binary.BinaryFrameHeaderExtPlaybackEvents;
+using BinaryFrameHeaderExtSizes = VideoOS.Mobile.Portable.VideoChannel.Binary.BinaryFrameHeaderExtSizes;
+using NativeHeaderExtPlaybackSeq = VideoOS.Mobile.Portable.VideoChannel.Binary.NativeHeaderExtPlaybackSeq;
+using NativeHeaderExtPlaybackSync = VideoOS.Mobile.Portable.VideoChannel.Binary.NativeHeaderExtPlaybackSync;
+using NativeHeaderExtString = VideoOS.Mobile.Portable.VideoChannel.Binary.NativeHeaderExtString;
 using System;
 using VideoOS.Mobile.MetaChannel;
 using VideoOS.Mobile.VideoChannel;
@@ -52,35 +60,35 @@ namespace VideoOS.Mobile.SDK.Server
 
 
                 //Extract BinaryFrameHeaderExtSizes.
-                HE.ExtractHeader(BinaryFrameHeaderHelper.HeaderExtensionFlags.EXTENSION_SIZES, ref HE.HeaderExtSizes, BinaryFrameInvertor.Invert);
+                HE.ExtractHeader(BinaryFrameHeaderHelper.HeaderExtensionFlags.Sizes, ref HE.HeaderExtSizes, BinaryFrameInvertor.Invert);
 
 
                 //Extract BinaryFrameHeaderExtLiveEvents.
-                HE.ExtractHeader(BinaryFrameHeaderHelper.HeaderExtensionFlags.EXTENSION_LIVE, ref HE.HeaderExtLives, BinaryFrameInvertor.Invert);
+                HE.ExtractHeader(BinaryFrameHeaderHelper.HeaderExtensionFlags.LiveEvents, ref HE.HeaderExtLives, BinaryFrameInvertor.Invert);
 
 
                 //Extract BinaryFrameHeaderExtPlaybackEvents.
-                HE.ExtractHeader(BinaryFrameHeaderHelper.HeaderExtensionFlags.EXTENSION_PLAY, ref HE.HeaderExtPlaybacks, BinaryFrameInvertor.Invert);
+                HE.ExtractHeader(BinaryFrameHeaderHelper.HeaderExtensionFlags.PlaybackEvents, ref HE.HeaderExtPlaybacks, BinaryFrameInvertor.Invert);
 
 
                 //Extract BinaryFrameHeaderExtNative.
-                HE.ExtractHeader(BinaryFrameHeaderHelper.HeaderExtensionFlags.EXTENSION_NATIVE, ref HE.HeaderExtNative, BinaryFrameInvertor.Invert);
+                HE.ExtractHeader(BinaryFrameHeaderHelper.HeaderExtensionFlags.NativeData, ref HE.HeaderExtNative, BinaryFrameInvertor.Invert);
 
 
                 //Extract NativeHeaderExtPlaybackSeq.
-                HE.ExtractNative(BinaryFrameHeaderHelper.NativeHeaderExtensionFlags.HAS_SEQ, ref HE.NativePlaybackSeq, BinaryFrameInvertor.Invert);
+                HE.ExtractNative(BinaryFrameHeaderHelper.NativeHeaderExtensionFlags.NativePlaybackSeq, ref HE.NativePlaybackSeq, BinaryFrameInvertor.Invert);
 
 
                 //Extract NativeHeaderExtPlaybackSync.
-                HE.ExtractNative(BinaryFrameHeaderHelper.NativeHeaderExtensionFlags.HAS_SYNC, ref HE.NativePlaybackSync, BinaryFrameInvertor.Invert);
+                HE.ExtractNative(BinaryFrameHeaderHelper.NativeHeaderExtensionFlags.NativePlaybackSync, ref HE.NativePlaybackSync, BinaryFrameInvertor.Invert);
 
 
                 //Extract NativeHeaderExtString - Privacy mask.
-                HE.ExtractNativeVariable(BinaryFrameGenerator.ExtractFromByteArrCount, BinaryFrameHeaderHelper.NativeHeaderExtensionFlags.HAS_PRIVACYMASK, ref HE.NativePrivacyMask);
+                HE.ExtractNativeVariable(BinaryFrameGenerator.ExtractFromByteArrCount, BinaryFrameHeaderHelper.NativeHeaderExtensionFlags.PrivacyMask, ref HE.NativePrivacyMask);
 
 
                 //Extract NativeHeaderExtString - Signature.
-                HE.ExtractNativeVariable(BinaryFrameGenerator.ExtractFromByteArrCount, BinaryFrameHeaderHelper.NativeHeaderExtensionFlags.HAS_SIGNATURE_ID, ref HE.NativeSignature);
+                HE.ExtractNativeVariable(BinaryFrameGenerator.ExtractFromByteArrCount, BinaryFrameHeaderHelper.NativeHeaderExtensionFlags.Signature, ref HE.NativeSignature);
 
                 //Check sizes.
                 bStatus = HE.CheckSizes();
@@ -163,7 +171,7 @@ namespace VideoOS.Mobile.SDK.Server
         {
             // Native sub-extensions are read only when the native extension exists, and use flags
             // from HeaderExtNative, so it must be extracted first.
-            if (FrameExtractor.CheckExtensionPresence(_header.HeaderExtensionFlags, BinaryFrameHeaderHelper.HeaderExtensionFlags.EXTENSION_NATIVE) &&
+            if (FrameExtractor.CheckExtensionPresence(_header.HeaderExtensionFlags, BinaryFrameHeaderHelper.HeaderExtensionFlags.NativeData) &&
                 FrameExtractor.CheckNativePresence(HeaderExtNative.NativeDataExtensionFlags, checkFlag))
             {
                 _extensionOffset += extractor(Buffer.data, _extensionOffset, ref header);
@@ -179,7 +187,7 @@ namespace VideoOS.Mobile.SDK.Server
 
         public void ExtractNativeVariable<T>(ExtractorVariable<T> extractor, BinaryFrameHeaderHelper.NativeHeaderExtensionFlags checkFlag, ref T header) where T : struct
         {
-            if (FrameExtractor.CheckExtensionPresence(_header.HeaderExtensionFlags, BinaryFrameHeaderHelper.HeaderExtensionFlags.EXTENSION_NATIVE) &&
+            if (FrameExtractor.CheckExtensionPresence(_header.HeaderExtensionFlags, BinaryFrameHeaderHelper.HeaderExtensionFlags.NativeData) &&
                 FrameExtractor.CheckNativePresence(HeaderExtNative.NativeDataExtensionFlags, checkFlag))
             {
                 _extensionOffset += extractor(Buffer.data, _extensionOffset, ref header, NetworkByteOrder);

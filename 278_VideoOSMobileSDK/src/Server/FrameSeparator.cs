@@ -1,3 +1,4 @@
+using BinaryFrameHeader = VideoOS.Mobile.Portable.VideoChannel.Binary.BinaryFrameHeader;
 using VideoOS.Mobile.MetaChannel;
 using VideoOS.Mobile.SDK.Server.TCP;
 using VideoOS.Mobile.VideoChannel;

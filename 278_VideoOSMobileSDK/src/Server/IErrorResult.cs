@@ -1,3 +1,4 @@
+using ErrorCodes = VideoOS.Mobile.Portable.MetaChannel.ErrorCodes;
 using VideoOS.Mobile.MetaChannel;
 
 namespace VideoOS.Mobile.SDK.Server

@@ -1,3 +1,4 @@
+using ChannelTypes = VideoOS.Mobile.Portable.MetaChannel.ChannelTypes;
 using VideoOS.Mobile.MetaChannel;
 using VideoOS.Mobile.VideoChannel;
 

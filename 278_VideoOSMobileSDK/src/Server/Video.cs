@@ -1,7 +1,7 @@
 using System;
 using System.Linq;
 using VideoOS.Mobile.MetaChannel;
-using VideoOS.Mobile.MetaChannel.Command;
+using static VideoOS.Mobile.MetaChannel.Command;
 using VideoOS.Mobile.VideoChannel;
 using VideoOS.Mobile.SDK.Server.HTTP;
 using VideoOS.Mobile.SDK.Server.TCP;

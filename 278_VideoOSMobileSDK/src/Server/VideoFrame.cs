@@ -1,3 +1,11 @@
+using BinaryFrameHeader = VideoOS.Mobile.Portable.VideoChannel.Binary.BinaryFrameHeader;
+using BinaryFrameHeaderExtLiveEvents = VideoOS.Mobile.Portable.VideoChannel.Binary.BinaryFrameHeaderExtLiveEvents;
+using BinaryFrameHeaderExtNative = VideoOS.Mobile.Portable.VideoChannel.Binary.BinaryFrameHeaderExtNative;
+using BinaryFrameHeaderExtPlaybackEvents = VideoOS.Mobile.Portable.VideoChannel.Binary.BinaryFrameHeaderExtPlaybackEvents;
+using BinaryFrameHeaderExtSizes = VideoOS.Mobile.Portable.VideoChannel.Binary.BinaryFrameHeaderExtSizes;
+using NativeHeaderExtPlaybackSeq = VideoOS.Mobile.Portable.VideoChannel.Binary.NativeHeaderExtPlaybackSeq;
+using NativeHeaderExtPlaybackSync = VideoOS.Mobile.Portable.VideoChannel.Binary.NativeHeaderExtPlaybackSync;
+using NativeHeaderExtString = VideoOS.Mobile.Portable.VideoChannel.Binary.NativeHeaderExtString;
 using VideoOS.Mobile.VideoChannel;
 
 namespace VideoOS.Mobile.SDK.Server
@@ -30,7 +38,7 @@ namespace VideoOS.Mobile.SDK.Server
         {
             // Native flags are only checked when the native extension is present; otherwise
             // NativeHeader is still default and would give a wrong answer.
-            return FrameExtractor.CheckExtensionPresence(FrameHeader.HeaderExtensionFlags, BinaryFrameHeaderHelper.HeaderExtensionFlags.NativeExtension) &&
+            return FrameExtractor.CheckExtensionPresence(FrameHeader.HeaderExtensionFlags, BinaryFrameHeaderHelper.HeaderExtensionFlags.NativeData) &&
                    FrameExtractor.CheckNativePresence(NativeHeader.NativeDataExtensionFlags, nativeFlag);
         }
     }

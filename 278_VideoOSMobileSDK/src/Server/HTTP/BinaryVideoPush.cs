@@ -1,3 +1,4 @@
+using BinaryFrameHeader = VideoOS.Mobile.Portable.VideoChannel.Binary.BinaryFrameHeader;
 using System;
 using System.IO;
 using VideoOS.Mobile.VideoChannel;

@@ -1,5 +1,6 @@
 using System.Threading.Tasks;
 using VideoOS.Mobile.MetaChannel;
+using VideoOS.Mobile.SDK.Server.TCP;
 
 namespace VideoOS.Mobile.SDK.Server.HTTP
 {

@@ -4,7 +4,6 @@ using System.Net;
 using System.Text;
 using System.Xml;
 using System.Xml.Serialization;
-using VideoOS.Mobile.SDK.Server.HTTP.HTTPVT;
 using VideoOS.Mobile.MetaChannel;
 using VideoOS.Mobile.Log;
 

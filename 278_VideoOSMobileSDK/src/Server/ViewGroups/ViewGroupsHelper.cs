@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using VideoOS.Mobile.ViewGroupItem;
+using VideoOS.Mobile.Portable.ViewGroupItem;
 
 namespace VideoOS.Mobile.SDK.Server.ViewGroups
 {
