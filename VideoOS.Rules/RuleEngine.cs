@@ -17,7 +17,7 @@ namespace VideoOS.Rules
     /// the registered action factories. The rules are processed by the engine of 064, which this one
     /// runs; events, targets and actions are converted at the boundary.
     /// </summary>
-    public sealed class RuleEngine : IRuleEngine, IRuleActionDataProvider
+    public sealed class RuleEngine : IRuleEngine, IRuleActionDataProvider, IEventReceiver
     {
         private readonly Old.RuleEngine engine;
 

@@ -136,7 +136,7 @@ namespace VideoOS.Server
                 {
                     // Guid.Empty is passed as the command's first argument. The request array
                     // always holds exactly one request.
-                    VideoOS.Common.Integration.Command.ExecuteRuleActionsCommand command = new VideoOS.Common.Integration.Command.ExecuteRuleActionsCommand(System.Guid.Empty, new VideoOS.Rules.Interfaces.RuleActionExecutionRequest[] { forwardedRequest });
+                    VideoOS.Common.Integration.Command.ExecuteRuleActionsCommand command = new VideoOS.Common.Integration.Command.ExecuteRuleActionsCommand(System.Guid.Empty, new[] { VideoOS.Rules.Boundary.ToOld(forwardedRequest) });
 
                     VideoOS.Common.Integration.ICallContextInfo callContextInfo = Instance.CreateServerServiceCallContextUserInfo();
                     VideoOS.Common.Integration.Command.CommandProcessor.ProcessAsync(command, callContextInfo, ProcessCommandCallback);

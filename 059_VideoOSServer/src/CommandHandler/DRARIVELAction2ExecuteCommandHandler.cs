@@ -31,7 +31,7 @@ namespace VideoOS.Server.CommandHandler
             if (cmd.TriggerEvent.Definition == null)
                 cmd.TriggerEvent.Definition = _server.RuleEngine.GetEventTypeDefinition(cmd.TriggerEvent.EventTypeId);
 
-            _server.DRARIVELMessageManager.Action2ExecutionRequest(cmd.ActionId, cmd.ActionName, cmd.Targets, cmd.Targets2, cmd.TriggerEvent);
+            _server.DRARIVELMessageManager.Action2ExecutionRequest(cmd.ActionId, cmd.ActionName, cmd.Targets, cmd.Targets2, VideoOS.Rules.Boundary.ToNew(cmd.TriggerEvent));
     	}
     }
 }

@@ -32,7 +32,7 @@ namespace VideoOS.Server.CommandHandler
             if (cmd.TriggerEvent.Definition == null)
                 cmd.TriggerEvent.Definition = _server.RuleEngine.GetEventTypeDefinition(cmd.TriggerEvent.EventTypeId);
 
-            _server.DRARIVELMessageManager.ActionExecutionRequest(cmd.ActionId, cmd.ActionName, cmd.Targets, cmd.TriggerEvent);
+            _server.DRARIVELMessageManager.ActionExecutionRequest(cmd.ActionId, cmd.ActionName, cmd.Targets, VideoOS.Rules.Boundary.ToNew(cmd.TriggerEvent));
     	}
     }
 }

@@ -71,7 +71,7 @@ namespace VideoOS.Server.CommandHandler
 				{
 					try
 					{
-						((RecorderCommunication.IRecorderComm)server.RecorderCommManager).ExecuteRuleActionsAsync(id, recorderCmd.RuleActionExecutionRequests, recorderCmd.SenderUtcTime, context);
+						((RecorderCommunication.IRecorderComm)server.RecorderCommManager).ExecuteRuleActionsAsync(id, Array.ConvertAll(recorderCmd.RuleActionExecutionRequests, VideoOS.Rules.Boundary.ToNew), recorderCmd.SenderUtcTime, context);
 					}
 					catch (RecorderCommunication.RecorderNotFoundException ex)
 					{
@@ -116,7 +116,7 @@ namespace VideoOS.Server.CommandHandler
 			serverCommand = null;
 			Hashtable recorderInfo = new Hashtable();
 			List<RuleActionExecutionRequest> serverRequests = new List<RuleActionExecutionRequest>();
-			foreach (RuleActionExecutionRequest ruleActionExecutionRequest in cmd.RuleActionExecutionRequests)
+			foreach (RuleActionExecutionRequest ruleActionExecutionRequest in Array.ConvertAll(cmd.RuleActionExecutionRequests, VideoOS.Rules.Boundary.ToNew))
 			{
 				// Here we clone to distribute execution request to other recorders from server.
 				var triggerEvent = ruleActionExecutionRequest.TriggerEvent.Clone();
@@ -276,7 +276,7 @@ namespace VideoOS.Server.CommandHandler
 			}
 
 			// Create server batch of execution requests
-			serverCommand = new ExecuteRuleActionsCommand(cmd.SourceId, serverRequests.ToArray());
+			serverCommand = new ExecuteRuleActionsCommand(cmd.SourceId, serverRequests.ConvertAll(VideoOS.Rules.Boundary.ToOld).ToArray());
 			// Create recorder batches of execution requests
 			Hashtable recorders = new Hashtable();
 			foreach (DictionaryEntry pair in recorderInfo)
@@ -288,7 +288,7 @@ namespace VideoOS.Server.CommandHandler
 				{
 					// SenderUtcTime is copied so the receiving recorder can apply the same delay
 					// correction as the local path below.
-					ExecuteRuleActionsCommand recorderCmd = new ExecuteRuleActionsCommand(cmd.SourceId, (RuleActionExecutionRequest[])recorderRequests.ToArray(typeof(RuleActionExecutionRequest)));
+					ExecuteRuleActionsCommand recorderCmd = new ExecuteRuleActionsCommand(cmd.SourceId, Array.ConvertAll((RuleActionExecutionRequest[])recorderRequests.ToArray(typeof(RuleActionExecutionRequest)), VideoOS.Rules.Boundary.ToOld));
 					// Make sure we preserve the OriginalUtcSendTimestamp
 					recorderCmd.SenderUtcTime = cmd.SenderUtcTime;
 					recorders[id] = recorderCmd;
@@ -303,7 +303,7 @@ namespace VideoOS.Server.CommandHandler
 			// by the same amount.
 			TimeSpan timeCorrectionSpan = CalculateTimestampCorrectionTimeSpan(cmd);
 
-			foreach (RuleActionExecutionRequest e in cmd.RuleActionExecutionRequests)
+			foreach (RuleActionExecutionRequest e in Array.ConvertAll(cmd.RuleActionExecutionRequests, VideoOS.Rules.Boundary.ToNew))
 			{
 				e.TriggerEvent.IsRemoteEvent = true;
 				// The trigger time is shifted before the request reaches the rule engine.

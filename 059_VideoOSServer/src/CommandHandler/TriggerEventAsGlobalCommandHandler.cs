@@ -40,13 +40,13 @@ namespace VideoOS.Server.CommandHandler
 
             // A clone is marked global, so the command's own event keeps its original flag for the
             // forwarding calls below.
-            TriggerEvent triggerEvent = triggerEventAsGlobalCommand.TriggerEvent.Clone();
+            TriggerEvent triggerEvent = VideoOS.Rules.Boundary.ToNew(triggerEventAsGlobalCommand.TriggerEvent.Clone());
             triggerEvent.IsGlobal = true;
             server.RuleEngine.AddTriggerEvent(triggerEvent);
 
             RecorderConfigData[] recorders = RecorderConfigData.QueryRecorders(server.DataComponentFactory);
             // Evaluated once, before the loop, so every recorder receives the same flag.
-            bool isUserDefinedEvent = server.RuleEngine.IsUsedInRule(triggerEventAsGlobalCommand.TriggerEvent);
+            bool isUserDefinedEvent = server.RuleEngine.IsUsedInRule(VideoOS.Rules.Boundary.ToNew(triggerEventAsGlobalCommand.TriggerEvent));
             foreach (RecorderConfigData recorder in recorders)
             {
                 // The recorder that raised the event is skipped, so it never gets its own event
@@ -60,7 +60,7 @@ namespace VideoOS.Server.CommandHandler
                 // added.
                 try
                 {
-                    server.RecorderCommManager.TriggerEventAsGlobalAsync(recorder.Id, triggerEventAsGlobalCommand.SourceId, triggerEventAsGlobalCommand.TriggerEvent, callContextInfo, isUserDefinedEvent);
+                    server.RecorderCommManager.TriggerEventAsGlobalAsync(recorder.Id, triggerEventAsGlobalCommand.SourceId, VideoOS.Rules.Boundary.ToNew(triggerEventAsGlobalCommand.TriggerEvent), callContextInfo, isUserDefinedEvent);
                 }
                 catch (RecorderNotFoundException ex)
                 {

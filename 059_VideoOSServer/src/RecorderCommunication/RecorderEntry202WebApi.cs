@@ -112,7 +112,7 @@ namespace VideoOS.Server.RecorderCommunication
 
         public override Guid TriggerCustomEventAsync(TriggerEvent triggerEvent, ICallContextInfo callContextInfo)
         {
-            return QueueCommand(new Command.CommandPackage(new Command.TriggerCustomEventCommand(triggerEvent), callContextInfo));
+            return QueueCommand(new Command.CommandPackage(new Command.TriggerCustomEventCommand(VideoOS.Rules.Boundary.ToOld(triggerEvent)), callContextInfo));
         }
 
 
@@ -120,7 +120,7 @@ namespace VideoOS.Server.RecorderCommunication
         {
             return QueueCommand(
                 new Command.CommandPackage(
-                new Command.TriggerEventAsGlobalCommand(recorderSourceId, triggerEvent), callContextInfo));
+                new Command.TriggerEventAsGlobalCommand(recorderSourceId, VideoOS.Rules.Boundary.ToOld(triggerEvent)), callContextInfo));
         }
 
         /// <summary>
@@ -184,7 +184,7 @@ namespace VideoOS.Server.RecorderCommunication
         /// </summary>
         public override Guid ExecuteRuleActionsAsync(Guid recorderId, RuleActionExecutionRequest[] ruleActionRequests, DateTime senderTimeUtc, ICallContextInfo callContextInfo)
         {
-            var command = new Command.ExecuteRuleActionsCommand(recorderId, ruleActionRequests);
+            var command = new Command.ExecuteRuleActionsCommand(recorderId, Array.ConvertAll(ruleActionRequests, VideoOS.Rules.Boundary.ToOld));
             // The sender's UTC time travels with the command.
             command.SenderUtcTime = senderTimeUtc;
             return QueueCommand(new Command.CommandPackage(command, callContextInfo));

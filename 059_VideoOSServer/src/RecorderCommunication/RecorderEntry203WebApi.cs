@@ -108,7 +108,7 @@ namespace VideoOS.Server.RecorderCommunication
         public override Guid TriggerCustomEventAsync( TriggerEvent triggerEvent, ICallContextInfo callContextInfo)
         {
             return QueueCommand(
-                new CommandPackage(new TriggerCustomEventCommand(triggerEvent), callContextInfo));
+                new CommandPackage(new TriggerCustomEventCommand(VideoOS.Rules.Boundary.ToOld(triggerEvent)), callContextInfo));
         }
 
         /// <summary>
@@ -121,7 +121,7 @@ namespace VideoOS.Server.RecorderCommunication
         public override Guid TriggerEventAsGlobalAsync(Guid recorderSourceId, TriggerEvent triggerEvent, ICallContextInfo callContextInfo)
         {
             return QueueCommand(
-                new CommandPackage(new TriggerEventAsGlobalCommand(recorderSourceId, triggerEvent), callContextInfo));
+                new CommandPackage(new TriggerEventAsGlobalCommand(recorderSourceId, VideoOS.Rules.Boundary.ToOld(triggerEvent)), callContextInfo));
         }
 
         /// <summary>
@@ -217,7 +217,7 @@ namespace VideoOS.Server.RecorderCommunication
                                                      DateTime senderTimeUtc, ICallContextInfo callContextInfo)
         {
             // Unlike most operations here, rule actions are not blocked for legacy recorders.
-            var command = new ExecuteRuleActionsCommand(recorderId, ruleActionRequests);
+            var command = new ExecuteRuleActionsCommand(recorderId, System.Array.ConvertAll(ruleActionRequests, VideoOS.Rules.Boundary.ToOld));
             // The sender's timestamp has to be set before queuing, because the package takes the
             // command object as it is at that point.
             command.SenderUtcTime = senderTimeUtc;

@@ -92,7 +92,7 @@ namespace VideoOS.Server.RecorderCommunication
         {
             // Forwarded without a guard; whether it reaches the recorder depends on the translator
             // accepting it for a legacy recorder.
-            TriggerCustomEventCommand command = new TriggerCustomEventCommand(triggerEvent);
+            TriggerCustomEventCommand command = new TriggerCustomEventCommand(VideoOS.Rules.Boundary.ToOld(triggerEvent));
             return QueueCommand(new CommandPackage(command, callContextInfo));
         }
 
@@ -103,7 +103,7 @@ namespace VideoOS.Server.RecorderCommunication
         public override Guid TriggerEventAsGlobalAsync(Guid recorderSourceId, TriggerEvent triggerEvent, ICallContextInfo callContextInfo)
         {
             // Forwarded without a guard, like the custom event above.
-            TriggerEventAsGlobalCommand command = new TriggerEventAsGlobalCommand(recorderSourceId, triggerEvent);
+            TriggerEventAsGlobalCommand command = new TriggerEventAsGlobalCommand(recorderSourceId, VideoOS.Rules.Boundary.ToOld(triggerEvent));
             return QueueCommand(new CommandPackage(command, callContextInfo));
         }
 
@@ -182,7 +182,7 @@ namespace VideoOS.Server.RecorderCommunication
         {
             // Rule actions are forwarded to the old recorder; the sender time travels with the
             // command so the recorder receives the time of the original request.
-            ExecuteRuleActionsCommand command = new ExecuteRuleActionsCommand(recorderId, ruleActionRequests);
+            ExecuteRuleActionsCommand command = new ExecuteRuleActionsCommand(recorderId, System.Array.ConvertAll(ruleActionRequests, VideoOS.Rules.Boundary.ToOld));
             command.SenderUtcTime = senderTimeUtc;
             return QueueCommand(new CommandPackage(command, callContextInfo));
         }

@@ -107,13 +107,13 @@ namespace VideoOS.Server.RecorderCommunication
 
         public override Guid TriggerCustomEventAsync(TriggerEvent triggerEvent, ICallContextInfo callContextInfo)
         {
-            TriggerCustomEventCommand command = new TriggerCustomEventCommand(triggerEvent);
+            TriggerCustomEventCommand command = new TriggerCustomEventCommand(VideoOS.Rules.Boundary.ToOld(triggerEvent));
             return QueueCommand(new CommandPackage(command, callContextInfo));
         }
 
         public override Guid TriggerEventAsGlobalAsync(Guid recorderSourceId, TriggerEvent triggerEvent, ICallContextInfo callContextInfo)
         {
-            TriggerEventAsGlobalCommand command = new TriggerEventAsGlobalCommand(recorderSourceId, triggerEvent);
+            TriggerEventAsGlobalCommand command = new TriggerEventAsGlobalCommand(recorderSourceId, VideoOS.Rules.Boundary.ToOld(triggerEvent));
             return QueueCommand(new CommandPackage(command, callContextInfo));
         }
 
@@ -172,7 +172,7 @@ namespace VideoOS.Server.RecorderCommunication
         {
             // The sender's UTC time travels with the command so it is kept even when the command
             // waits in the queue.
-            ExecuteRuleActionsCommand command = new ExecuteRuleActionsCommand(recorderId, ruleActionRequests) { SenderUtcTime = senderTimeUtc };
+            ExecuteRuleActionsCommand command = new ExecuteRuleActionsCommand(recorderId, System.Array.ConvertAll(ruleActionRequests, VideoOS.Rules.Boundary.ToOld)) { SenderUtcTime = senderTimeUtc };
             return QueueCommand(new CommandPackage(command, callContextInfo));
         }
 

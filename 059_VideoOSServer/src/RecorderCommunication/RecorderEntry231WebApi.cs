@@ -96,7 +96,7 @@ namespace VideoOS.Server.RecorderCommunication
         /// <returns></returns>
         public override Guid TriggerCustomEventAsync(TriggerEvent triggerEvent, ICallContextInfo? callContextInfo)
         {
-            var commandPackage = new CommandPackage(new TriggerCustomEventCommand(triggerEvent), callContextInfo);
+            var commandPackage = new CommandPackage(new TriggerCustomEventCommand(VideoOS.Rules.Boundary.ToOld(triggerEvent)), callContextInfo);
             return QueueCommand(commandPackage);
         }
 
@@ -109,7 +109,7 @@ namespace VideoOS.Server.RecorderCommunication
         /// <returns></returns>
         public override Guid TriggerEventAsGlobalAsync(Guid recorderSourceId, TriggerEvent triggerEvent, ICallContextInfo? callContextInfo)
         {
-            var commandPackage = new CommandPackage(new TriggerEventAsGlobalCommand(recorderSourceId, triggerEvent), callContextInfo);
+            var commandPackage = new CommandPackage(new TriggerEventAsGlobalCommand(recorderSourceId, VideoOS.Rules.Boundary.ToOld(triggerEvent)), callContextInfo);
             return QueueCommand(commandPackage);
         }
 
@@ -188,7 +188,7 @@ namespace VideoOS.Server.RecorderCommunication
         {
             // SenderUtcTime is assigned after construction so that the recorder receives the
             // sender's clock alongside the actions.
-            var executeRuleActionsCommand = new ExecuteRuleActionsCommand(recorderId, ruleActionRequests);
+            var executeRuleActionsCommand = new ExecuteRuleActionsCommand(recorderId, System.Array.ConvertAll(ruleActionRequests, VideoOS.Rules.Boundary.ToOld));
             executeRuleActionsCommand.SenderUtcTime = senderTimeUtc;
             var commandPackage = new CommandPackage(executeRuleActionsCommand, callContextInfo);
             return QueueCommand(commandPackage);

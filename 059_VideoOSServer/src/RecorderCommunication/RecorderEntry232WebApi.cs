@@ -76,13 +76,13 @@ namespace VideoOS.Server.RecorderCommunication
 
         public override Guid TriggerCustomEventAsync(TriggerEvent triggerEvent, ICallContextInfo callContextInfo)
         {
-            var command = new CommandPackage(new TriggerCustomEventCommand(triggerEvent), callContextInfo);
+            var command = new CommandPackage(new TriggerCustomEventCommand(VideoOS.Rules.Boundary.ToOld(triggerEvent)), callContextInfo);
             return QueueCommand(command);
         }
 
         public override Guid TriggerEventAsGlobalAsync(Guid recorderSourceId, TriggerEvent triggerEvent, ICallContextInfo callContextInfo)
         {
-            var command = new CommandPackage(new TriggerEventAsGlobalCommand(recorderSourceId, triggerEvent), callContextInfo);
+            var command = new CommandPackage(new TriggerEventAsGlobalCommand(recorderSourceId, VideoOS.Rules.Boundary.ToOld(triggerEvent)), callContextInfo);
             return QueueCommand(command);
         }
 
@@ -143,7 +143,7 @@ namespace VideoOS.Server.RecorderCommunication
         /// </summary>
         public override Guid ExecuteRuleActionsAsync(Guid recorderId, RuleActionExecutionRequest[] ruleActionRequests, DateTime senderTimeUtc, ICallContextInfo callContextInfo)
         {
-            var executeCommand = new ExecuteRuleActionsCommand(recorderId, ruleActionRequests);
+            var executeCommand = new ExecuteRuleActionsCommand(recorderId, System.Array.ConvertAll(ruleActionRequests, VideoOS.Rules.Boundary.ToOld));
             executeCommand.SenderUtcTime = senderTimeUtc;
             var command = new CommandPackage(executeCommand, callContextInfo);
             return QueueCommand(command);

@@ -77,13 +77,13 @@ namespace VideoOS.Server.RecorderCommunication
 
         public override Guid TriggerCustomEventAsync(TriggerEvent triggerEvent, ICallContextInfo callContextInfo)
         {
-            var command = new TriggerCustomEventCommand(triggerEvent);
+            var command = new TriggerCustomEventCommand(VideoOS.Rules.Boundary.ToOld(triggerEvent));
             return QueueCommand(new CommandPackage(command, callContextInfo));
         }
 
         public override Guid TriggerEventAsGlobalAsync(Guid recorderSourceId, TriggerEvent triggerEvent, ICallContextInfo callContextInfo)
         {
-            var command = new TriggerEventAsGlobalCommand(recorderSourceId, triggerEvent);
+            var command = new TriggerEventAsGlobalCommand(recorderSourceId, VideoOS.Rules.Boundary.ToOld(triggerEvent));
             return QueueCommand(new CommandPackage(command, callContextInfo));
         }
 
@@ -137,7 +137,7 @@ namespace VideoOS.Server.RecorderCommunication
         /// </summary>
         public override Guid ExecuteRuleActionsAsync(Guid recorderId, RuleActionExecutionRequest[] ruleActionRequests, DateTime senderTimeUtc, ICallContextInfo callContextInfo)
         {
-            var command = new ExecuteRuleActionsCommand(recorderId, ruleActionRequests);
+            var command = new ExecuteRuleActionsCommand(recorderId, System.Array.ConvertAll(ruleActionRequests, VideoOS.Rules.Boundary.ToOld));
             // Set after construction because the constructor takes only the recorder id and the
             // requests.
             command.SenderUtcTime = senderTimeUtc;

@@ -99,7 +99,7 @@ namespace VideoOS.Server.RecorderCommunication
         public override Guid TriggerCustomEventAsync(TriggerEvent triggerEvent, ICallContextInfo callContextInfo)
         {
             return QueueCommand(new CommandPackage(
-                new TriggerCustomEventCommand(triggerEvent),
+                new TriggerCustomEventCommand(VideoOS.Rules.Boundary.ToOld(triggerEvent)),
                 callContextInfo));
         }
 
@@ -107,7 +107,7 @@ namespace VideoOS.Server.RecorderCommunication
         public override Guid TriggerEventAsGlobalAsync(Guid recorderSourceId, TriggerEvent triggerEvent, ICallContextInfo callContextInfo)
         {
             return QueueCommand(new CommandPackage(
-                new TriggerEventAsGlobalCommand(recorderSourceId, triggerEvent),
+                new TriggerEventAsGlobalCommand(recorderSourceId, VideoOS.Rules.Boundary.ToOld(triggerEvent)),
                 callContextInfo));
         }
 
@@ -166,7 +166,7 @@ namespace VideoOS.Server.RecorderCommunication
         {
             var command = new ExecuteRuleActionsCommand(
                 recorderId,
-                ruleActionRequests);
+                System.Array.ConvertAll(ruleActionRequests, VideoOS.Rules.Boundary.ToOld));
 
             // The sender time is set on the command after construction, so it travels with the
             // queued package and is sent along with the rule action requests.

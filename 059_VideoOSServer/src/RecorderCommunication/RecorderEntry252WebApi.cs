@@ -99,14 +99,14 @@ namespace VideoOS.Server.RecorderCommunication
 
 		public override Guid TriggerCustomEventAsync(TriggerEvent triggerEvent, ICallContextInfo callContextInfo)
 		{
-			TriggerCustomEventCommand command = new TriggerCustomEventCommand(triggerEvent);
+			TriggerCustomEventCommand command = new TriggerCustomEventCommand(VideoOS.Rules.Boundary.ToOld(triggerEvent));
 			CommandPackage package = new CommandPackage(command, callContextInfo);
 			return QueueCommand(package);
 		}
 
 		public override Guid TriggerEventAsGlobalAsync(Guid recorderSourceId, TriggerEvent triggerEvent, ICallContextInfo callContextInfo)
 		{
-			TriggerEventAsGlobalCommand command = new TriggerEventAsGlobalCommand(recorderSourceId, triggerEvent);
+			TriggerEventAsGlobalCommand command = new TriggerEventAsGlobalCommand(recorderSourceId, VideoOS.Rules.Boundary.ToOld(triggerEvent));
 			CommandPackage package = new CommandPackage(command, callContextInfo);
 			return QueueCommand(package);
 		}
@@ -157,7 +157,7 @@ namespace VideoOS.Server.RecorderCommunication
 
 		public override Guid ExecuteRuleActionsAsync(Guid recorderId, RuleActionExecutionRequest[] ruleActionRequests, DateTime senderTimeUtc, ICallContextInfo callContextInfo)
 		{
-			ExecuteRuleActionsCommand command = new ExecuteRuleActionsCommand(recorderId, ruleActionRequests);
+			ExecuteRuleActionsCommand command = new ExecuteRuleActionsCommand(recorderId, System.Array.ConvertAll(ruleActionRequests, VideoOS.Rules.Boundary.ToOld));
 			// The sender time travels with the command so the recorder can judge the request
 			// against the moment it was issued rather than when it was delivered.
 			command.SenderUtcTime = senderTimeUtc;

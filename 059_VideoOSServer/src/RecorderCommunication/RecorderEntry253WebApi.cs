@@ -86,7 +86,7 @@ namespace VideoOS.Server.RecorderCommunication
 
         public override Guid TriggerCustomEventAsync(TriggerEvent triggerEvent, ICallContextInfo callContextInfo)
         {
-            var commandPackage = new CommandPackage(new TriggerCustomEventCommand(triggerEvent), callContextInfo);
+            var commandPackage = new CommandPackage(new TriggerCustomEventCommand(VideoOS.Rules.Boundary.ToOld(triggerEvent)), callContextInfo);
             return QueueCommand(commandPackage);
         }
 
@@ -94,7 +94,7 @@ namespace VideoOS.Server.RecorderCommunication
             ICallContextInfo callContextInfo)
         {
             var commandPackage =
-                new CommandPackage(new TriggerEventAsGlobalCommand(recorderSourceId, triggerEvent), callContextInfo);
+                new CommandPackage(new TriggerEventAsGlobalCommand(recorderSourceId, VideoOS.Rules.Boundary.ToOld(triggerEvent)), callContextInfo);
             return QueueCommand(commandPackage);
         }
 
@@ -147,7 +147,7 @@ namespace VideoOS.Server.RecorderCommunication
         /// </summary>
         public override Guid ExecuteRuleActionsAsync(Guid recorderId, RuleActionExecutionRequest[] ruleActionRequests, DateTime senderTimeUtc, ICallContextInfo callContextInfo)
         {
-            var command = new ExecuteRuleActionsCommand(recorderId, ruleActionRequests);
+            var command = new ExecuteRuleActionsCommand(recorderId, System.Array.ConvertAll(ruleActionRequests, VideoOS.Rules.Boundary.ToOld));
             command.SenderUtcTime = senderTimeUtc;
             var commandPackage = new CommandPackage(command, callContextInfo);
             return QueueCommand(commandPackage);

@@ -71,7 +71,7 @@ namespace VideoOS.Server.RuleActions
                 {
                     // A new server-service call context is created for each command.
                     ICallContextInfo callContextUserInfo = VideoOS.Server.Server.Instance.CreateServerServiceCallContextUserInfo();
-                    DRARIVELActionExecuteCommand command = new DRARIVELActionExecuteCommand(_actionId, _actionName, actionTarget.TargetItems.ToArray(), triggerEvent);
+                    DRARIVELActionExecuteCommand command = new DRARIVELActionExecuteCommand(_actionId, _actionName, actionTarget.TargetItems.ToArray(), VideoOS.Rules.Boundary.ToOld(triggerEvent));
                     CommandProcessor.ProcessAsync(command, callContextUserInfo, ProcessCommandCallback);
                 }
             }

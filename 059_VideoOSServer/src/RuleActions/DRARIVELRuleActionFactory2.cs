@@ -96,7 +96,7 @@ namespace VideoOS.Server.RuleActions
                         hs.UnionWith(RuleEngine.GroupConfiguration.FindAllDescendantMembersByGroup(groupId));
                     }
 
-                    DRARIVELAction2ExecuteCommand command = new DRARIVELAction2ExecuteCommand(_actionId, _actionName, actionTarget.TargetItems.ToArray(), hs.ToArray(), triggerEvent);
+                    DRARIVELAction2ExecuteCommand command = new DRARIVELAction2ExecuteCommand(_actionId, _actionName, actionTarget.TargetItems.ToArray(), hs.ToArray(), VideoOS.Rules.Boundary.ToOld(triggerEvent));
                     CommandProcessor.ProcessAsync(command, callContextUserInfo, ProcessCommandCallback);
                 }
             }

@@ -49,7 +49,7 @@ namespace VideoOS.Server.WebApi
             // Materialize once so the array length and the indexed reads below come from the same
             // snapshot of the request list.
             var dtos = model.RuleActionExecutionRequest.ToArray();
-            RuleActionExecutionRequest[] rulesToExecute = new RuleActionExecutionRequest[dtos.Length];
+            var rulesToExecute = new VideoOS.Common.Integration.Rule.RuleActionExecutionRequest[dtos.Length];
 
             // The bound is recounted from the source sequence on each pass; it must stay equal to
             // dtos.Length or the index leaves the array.
