@@ -4,6 +4,7 @@ using System.Threading;
 
 using VideoOS.Management.VmoClient;
 using Microsoft.Extensions.Logging;
+using Monitor = System.Threading.Monitor;
 
 namespace VideoOS.Server
 {

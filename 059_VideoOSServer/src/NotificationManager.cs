@@ -5,7 +5,6 @@ using System.Globalization;
 using VideoOS.Common.Integration;
 using VideoOS.Common.Integration.Command;
 using VideoOS.Common.Integration.Configuration;
-using VideoOS.Vms.Utilities.SystemSettings;
 
 namespace VideoOS.Server
 {

@@ -90,6 +90,7 @@ using VideoOS.Server.DRARIVEL.Communication;
 using VideoOS.Server.RestBackgroundService.TokenRefresh;
 using VideoOS.Server.Configuration.UpdateDependent.DataCommunication;
 using VideoOS.Server.ConfigurationAPI.Configuration.SecurityManagement;
+using LogLevel = Microsoft.Extensions.Logging.LogLevel;
 
 namespace VideoOS.Server
 {
@@ -209,7 +210,7 @@ namespace VideoOS.Server
                     ManagementServerTokenCache = new TokenCache(new IdentityServerTokenHandler(new IdentityServerClientSettings(authorizationServerUri, ServerEnvironment.ServerConfig.ClientRegistrationId.ToString(), "client_credentials"), "managementserver", encryptedSecret));
                     // The home site id is resolved before the event collector starts, so anything
                     // started after this point can read HomeSiteId.
-                    HomeSiteId = Site.QueryHomeSite(_serviceContainer.GetRequiredService<IDataComponentFactory>()).Id;
+                    HomeSiteId = DataComponents.ConfigurationObjects.Site.QueryHomeSite(_serviceContainer.GetRequiredService<IDataComponentFactory>()).Id;
                     DRARIVELMessageManager = new EventServerCommunicationManager(Logger, ManagementServerTokenCache);
                     EventCollector = new EventCollector(DRARIVELMessageManager, _ruleEngine, logger);
                     // The event collector is started before the token caches are started. Its

@@ -100,6 +100,7 @@ using VideoOS.Server.Configuration.Integration.Data.LocalOnly;
 using VideoOS.Server.IntegrationLogic.EvidenceLocks;
 using VideoOS.Server.Configuration.Integration.Data.DRARIVELSearch;
 using VideoOS.Utilities.Database;
+using LogLevel = Microsoft.Extensions.Logging.LogLevel;
 
 namespace VideoOS.Server
 {

@@ -34,6 +34,7 @@ using VideoOS.Management.Common.Extensions;
 using VideoOS.Common.Integration.Logging.Internal;
 using VideoOS.Common.Integration.PtzContextLog;
 using static VideoOS.Common.Integration.Logging.AuditAndSystemLoggingExtensions;
+using LogLevel = Microsoft.Extensions.Logging.LogLevel;
 
 namespace VideoOS.Server
 {

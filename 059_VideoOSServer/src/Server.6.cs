@@ -20,6 +20,7 @@ using VideoOS.Server.ServiceChannel;
 using VideoOS.WebService.Common;
 using VideoOS.WebService.Common.ServerCommandService;
 using LogEntryId = VideoOS.Common.Integration.LogEntryId;
+using LogLevel = Microsoft.Extensions.Logging.LogLevel;
 
 namespace VideoOS.Server
 {

@@ -6,6 +6,7 @@ using VideoOS.Common.Crypto;
 using VideoOS.Utilities.Database;
 using VideoOS.Management.Common;
 using VideoOS.Common.Integration;
+using LogLevel = Microsoft.Extensions.Logging.LogLevel;
 
 namespace VideoOS.Server
 {

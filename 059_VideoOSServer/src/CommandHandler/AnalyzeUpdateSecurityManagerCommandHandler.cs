@@ -17,6 +17,7 @@ using VideoOS.Utilities.Database;
 using VideoOS.Vms.Utilities;
 using VideoOS.Vms.Utilities.SystemSettings;
 using VideoOS.WebService.Common;
+using LogLevel = Microsoft.Extensions.Logging.LogLevel;
 
 namespace VideoOS.Server.CommandHandler
 {

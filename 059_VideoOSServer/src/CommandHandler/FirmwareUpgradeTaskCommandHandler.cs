@@ -7,6 +7,7 @@ using VideoOS.Common.Integration.Logging;
 using VideoOS.Management.Common.Tasks;
 using VideoOS.Server.Properties;
 using VideoOS.Server.RecorderCommunication;
+using LogLevel = Microsoft.Extensions.Logging.LogLevel;
 
 namespace VideoOS.Server.CommandHandler
 {

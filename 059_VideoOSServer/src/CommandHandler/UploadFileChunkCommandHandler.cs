@@ -7,6 +7,7 @@ using VideoOS.Common.Integration.Command;
 using VideoOS.Common.Integration.Extensions;
 using VideoOS.Common.Integration.Logging;
 using VideoOS.Common.Integration.Properties;
+using LogLevel = Microsoft.Extensions.Logging.LogLevel;
 
 namespace VideoOS.Server.CommandHandler
 {

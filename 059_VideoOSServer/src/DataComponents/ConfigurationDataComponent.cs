@@ -2015,7 +2015,7 @@ WHERE h.[MacAddress] = @MacAddress AND d.[OriginalIdDevice] = @DeviceId AND d.[D
                     }
                     DatabaseColumnBinder IPAddress = new DatabaseColumnBinder("Addresses");
                     // Addresses are stored as XML and parsed into a list of server addresses.
-                    ServerAddress[] serverAddress = ((List<ServerAddress>)ServerAddresses.GetFromXml(IPAddress.GetString(reader))).ToArray();
+                    ServerAddress[] serverAddress = ((List<ServerAddress>)VideoOS.Common.Integration.Configuration.ServerAddresses.GetFromXml(IPAddress.GetString(reader))).ToArray();
 
                     if (reader.Read())
                     {

@@ -16,6 +16,7 @@ using VideoOS.Common.ServerLog;
 using VideoOS.Licensing;
 
 using VideoOS.Server.DataComponents;
+using LogLevel = Microsoft.Extensions.Logging.LogLevel;
 
 namespace VideoOS.Server.Licensing
 {

@@ -89,7 +89,7 @@ internal sealed class CommandTranslator132WebApi : CommonCommandVisitorBaseAsync
         // Each package keeps the user identity of its own caller. The bulk model as a whole
         // carries the translator's call context, so a single request can hold several distinct
         // user identities.
-        foreach (CommandPackage commandPackage in command.Commands)
+        foreach (VideoOS.Common.Integration.Command.CommandPackage commandPackage in command.Commands)
         {
             // A new call context is built from three fields of the package's context. Any other
             // data in that context is not carried over.

@@ -84,7 +84,7 @@ namespace VideoOS.Server.RecorderCommunication
             // Each bulk entry keeps the caller identity of its own package, rebuilt as a separate
             // context DTO, while the outer call carries the translator's context.
             List<TriggerEventCommandPackageDto> dtos = new List<TriggerEventCommandPackageDto>();
-            foreach (CommandPackage commandPackage in command.Commands)
+            foreach (VideoOS.Common.Integration.Command.CommandPackage commandPackage in command.Commands)
             {
                 // Only the user SID, domain account name and location IP address are carried over
                 // from each package's context.

@@ -90,7 +90,7 @@ namespace VideoOS.Server.RecorderCommunication
             List<TriggerEventCommandPackageDto> commands = new List<TriggerEventCommandPackageDto>();
             // An empty Commands collection still produces a request, with an empty EventCommands
             // list.
-            foreach (CommandPackage triggerEventCommand in command.Commands)
+            foreach (VideoOS.Common.Integration.Command.CommandPackage triggerEventCommand in command.Commands)
                 commands.Add(new TriggerEventCommandPackageDto(triggerEventCommand.CommandBase, new CommunicationCallContextDto(triggerEventCommand.CallContextInfo.UserSid, triggerEventCommand.CallContextInfo.UserDomainAccountName, triggerEventCommand.CallContextInfo.LocationIPAddress)));
 
             var m = new BulkEventModel

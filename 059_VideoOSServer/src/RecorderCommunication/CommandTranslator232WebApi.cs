@@ -91,7 +91,7 @@ namespace VideoOS.Server.RecorderCommunication
       // separate from the bulk request's context set below. A null CallContextInfo on any package
       // throws here before anything is sent. An empty Commands list still sends a bulk request
       // with no events.
-      foreach (CommandPackage command1 in command.Commands)
+      foreach (VideoOS.Common.Integration.Command.CommandPackage command1 in command.Commands)
       {
         eventCommands.Add(new TriggerEventCommandPackageDto(command1.CommandBase, new CommunicationCallContextDto(command1.CallContextInfo.UserSid, command1.CallContextInfo.UserDomainAccountName, command1.CallContextInfo.LocationIPAddress)));
       }

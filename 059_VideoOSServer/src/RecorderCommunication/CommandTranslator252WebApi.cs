@@ -81,7 +81,7 @@ namespace VideoOS.Server.RecorderCommunication
             // Each package keeps its own caller identity, copied into a new call context built
             // from that package. The bulk model itself carries the translator's context. Both
             // levels are sent, and they can differ.
-            foreach (CommandPackage commandPackage in command.Commands)
+            foreach (VideoOS.Common.Integration.Command.CommandPackage commandPackage in command.Commands)
                 eventCommandPackages.Add(new TriggerEventCommandPackageDto(commandPackage.CommandBase, new CommunicationCallContextDto(commandPackage.CallContextInfo.UserSid, commandPackage.CallContextInfo.UserDomainAccountName, commandPackage.CallContextInfo.LocationIPAddress)));
 
             BulkEventModel model = new BulkEventModel { Token = command.Token, EventCommands = eventCommandPackages, CallContext = _callContextInfo };

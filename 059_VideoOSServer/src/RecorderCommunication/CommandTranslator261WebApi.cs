@@ -76,7 +76,7 @@ namespace VideoOS.Server.RecorderCommunication
             // package from its user SID, domain account name and IP address. A package whose
             // CallContextInfo is null throws before anything is sent. An empty Commands collection
             // still posts a model with an empty list.
-            foreach (CommandPackage package in command.Commands)
+            foreach (VideoOS.Common.Integration.Command.CommandPackage package in command.Commands)
             {
                 commandsToSend.Add(
                         new TriggerEventCommandPackageDto(

@@ -165,6 +165,12 @@ namespace VideoOS.Server.RecorderCommunication
         /// Returns the command's token so that the asynchronous caller can match the later response
         /// to this request. The send itself happens later on the processor's thread.
         /// </summary>
+        /// <summary>
+        /// Queues a package of the common integration's type (the same command and call context).
+        /// </summary>
+        protected Guid QueueCommand(VideoOS.Common.Integration.Command.CommandPackage commandPackage) =>
+            QueueCommand(new CommandPackage(commandPackage.CommandBase, commandPackage.CallContextInfo));
+
         protected Guid QueueCommand(CommandPackage commandPackage)
         {
             _sendCommandSender.QueueMessage(commandPackage);

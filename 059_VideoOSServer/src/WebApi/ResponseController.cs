@@ -615,7 +615,7 @@ namespace VideoOS.Server.WebApi
             // find the waiting command. If the model carries no token, the response still goes
             // through untagged.
             response.Token = model.Token;
-            ((IServerComm)_communicationManager).ProcessReceivedResponse(serviceId, response);
+            ((RecorderCommunication.IServerComm)_communicationManager).ProcessReceivedResponse(serviceId, response);
         }
     }
 }
