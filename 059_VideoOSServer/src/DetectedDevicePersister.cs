@@ -19,7 +19,7 @@ namespace VideoOS.Server
 
         private ILog Logger
         {
-            get { return _serverEnvironment.Server.Logger; }
+            get { return new VideoOS.Utilities.Telemetry.LegacyILogAdapter(_serverEnvironment.Server.Logger); }
         }
 
 

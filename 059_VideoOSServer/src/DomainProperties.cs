@@ -164,7 +164,7 @@ namespace VideoOS.Server
 
         internal static DomainProperties GetDomainProperties(string domain)
         {
-            return GetDomainProperties(domain, Server.Instance.Logger);
+            return GetDomainProperties(domain, new VideoOS.Utilities.Telemetry.LegacyILogAdapter(Server.Instance.Logger));
         }
 
         /// <summary>
@@ -206,7 +206,7 @@ namespace VideoOS.Server
 
         internal static DomainProperties GetDomainProperties(byte[] binarySid)
         {
-            return GetDomainProperties(binarySid, Server.Instance.Logger);
+            return GetDomainProperties(binarySid, new VideoOS.Utilities.Telemetry.LegacyILogAdapter(Server.Instance.Logger));
         }
 
         /// <summary>

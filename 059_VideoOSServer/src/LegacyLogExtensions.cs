@@ -28,5 +28,16 @@ namespace VideoOS.Server
         {
             logger.Log(LogLevel.Error, 0, entry, null, (state, exception) => state);
         }
+
+        // Entries with arguments ("{0}"-style formats, as ILog took them) go through the logger's
+        // own message formatting, which fills positional and named placeholders alike.
+
+        public static void LogInfo(this ILogger logger, string format, params object[] args) => LoggerExtensions.LogInformation(logger, format, args);
+
+        public static void LogDebug(this ILogger logger, string format, params object[] args) => LoggerExtensions.LogDebug(logger, format, args);
+
+        public static void LogWarning(this ILogger logger, string format, params object[] args) => LoggerExtensions.LogWarning(logger, format, args);
+
+        public static void LogError(this ILogger logger, string format, params object[] args) => LoggerExtensions.LogError(logger, format, args);
     }
 }

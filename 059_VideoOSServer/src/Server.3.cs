@@ -594,7 +594,7 @@ namespace VideoOS.Server
                     // Create a connection info that will automatically resolve to the local connection when needed
                     var databaseConnectionInfo = new DatabaseConnectionInfoFromStorage(SqlConnectionServerType.ImageServer);
 
-                    connectionManager = new SqlConnectionManager(databaseConnectionInfo, Logger);
+                    connectionManager = new SqlConnectionManager(databaseConnectionInfo, new VideoOS.Utilities.Telemetry.LegacyILogAdapter(Logger));
                     using (DatabaseConnection connection = connectionManager.GetSqlConnection())
                     {
                         databaseName = connection.Database;

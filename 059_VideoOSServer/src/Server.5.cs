@@ -93,7 +93,7 @@ namespace VideoOS.Server
         {
             // Setup the command processor utilized by the various commands implemented on the configuration, security
             // etc. managers.
-            CommandProcessor.Logger = logger;
+            CommandProcessor.Logger = new VideoOS.Utilities.Telemetry.LegacyILogAdapter(logger);
 
             CommandProcessor.Register( typeof( UpdateConfigurationManagerCommand ),
                 new UpdateConfigurationManagerCommandHandler( this ), ExecutorType.Dedicated1 );

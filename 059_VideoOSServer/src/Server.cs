@@ -286,7 +286,7 @@ namespace VideoOS.Server
             string tcpServicePath = string.Format(CultureInfo.InvariantCulture, "http://localhost:{0}/ServerWebService", ServerConfig.Instance.ServerPort);
             _serverWebService = new ServiceHost(typeof(ServerWebService), new Uri(tcpServicePath));
 
-            SNMPManager = new SnmpManager(!Socket.OSSupportsIPv4, ServerConfig.Instance.Snmp, logger);
+            SNMPManager = new SnmpManager(!Socket.OSSupportsIPv4, ServerConfig.Instance.Snmp, new VideoOS.Utilities.Telemetry.LegacyILogAdapter(logger));
 
             VmoClientFactory = new VmoClientsPool(ServerConfig.Instance.VmoCommunicationConfiguration.ServerName,
                 ServerConfig.Instance.VmoCommunicationConfiguration.Port, ServerConfig.Instance.VmoClientPoolKeepAlive, logger);
@@ -328,12 +328,12 @@ namespace VideoOS.Server
             _CurrentProcess = Process.GetCurrentProcess();
 
             // Server file storage       :
-            ServerFileStoragePersistedCleanupService = new ServerFileStorageCleanupService(TimeSpan.FromSeconds(10), Logger);
+            ServerFileStoragePersistedCleanupService = new ServerFileStorageCleanupService(TimeSpan.FromSeconds(10), new VideoOS.Utilities.Telemetry.LegacyILogAdapter(Logger));
             // Persisted and temporary entries each get their own cleanup service, both checking
             // every 10 seconds.
-            ServerFileStorageTemporaryCleanupService = new ServerFileStorageCleanupService(TimeSpan.FromSeconds(10), Logger);
+            ServerFileStorageTemporaryCleanupService = new ServerFileStorageCleanupService(TimeSpan.FromSeconds(10), new VideoOS.Utilities.Telemetry.LegacyILogAdapter(Logger));
             ServerFileStorage = new VideoOS.Common.Integration.ServerFileStorage(new ServerFileAccess(),
-                Logger,
+                new VideoOS.Utilities.Telemetry.LegacyILogAdapter(Logger),
                 ServerConfig.FileStorageFolderPath,
                 new ServerFileStorageQuota((ulong)(ServerConfig.Instance.FileStorageQuotaMBLimit * 1024 * 1024)),
                 ServerFileStoragePersistedCleanupService,
@@ -344,7 +344,7 @@ namespace VideoOS.Server
             ServerStorageManager = new ServerStorageManager();
 
             // A retrieval that waits on an upload in progress is held for at most one minute.
-            FileUploadSynchronizer = new FileUploadSynchronizer(Logger, TimeSpan.FromMinutes(1));
+            FileUploadSynchronizer = new FileUploadSynchronizer(new VideoOS.Utilities.Telemetry.LegacyILogAdapter(Logger), TimeSpan.FromMinutes(1));
         }
 
         private IServiceContainer ConfigureServices()

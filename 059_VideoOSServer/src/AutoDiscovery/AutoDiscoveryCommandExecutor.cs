@@ -18,7 +18,7 @@ namespace VideoOS.Server.AutoDiscovery
         private IDetectedDevicePersister _detectedDevicePersister;
         private ILog Logger
         {
-            get { return _serverEnvironment.Server.Logger; }
+            get { return new VideoOS.Utilities.Telemetry.LegacyILogAdapter(_serverEnvironment.Server.Logger); }
         }
 
         private ILicenseManager LicenceManager

@@ -18,7 +18,7 @@ namespace VideoOS.Server.AutoDiscovery
 
         private ILog Logger
         {
-            get { return _serverEnvironment.Server.Logger; }
+            get { return new VideoOS.Utilities.Telemetry.LegacyILogAdapter(_serverEnvironment.Server.Logger); }
         }
 
         /// <summary>

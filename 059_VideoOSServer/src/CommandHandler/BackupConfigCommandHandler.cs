@@ -30,7 +30,7 @@ namespace VideoOS.Server.CommandHandler
         {
             _server = server;
             IDatabaseConnectionInfo dbConnectionInfo = new DatabaseConnectionInfoFromStorage(SqlConnectionServerType.Corporate);
-            ISqlConnectionManager  sqlConnectionManager = new SqlConnectionManager(dbConnectionInfo, server.Logger);
+            ISqlConnectionManager  sqlConnectionManager = new SqlConnectionManager(dbConnectionInfo, new VideoOS.Utilities.Telemetry.LegacyILogAdapter(server.Logger));
             BackupConfigManagerExternalCommunication external = new BackupConfigManagerExternalCommunication(sqlConnectionManager);
             _backupManager = new BackupConfigManager(external);
 
@@ -38,7 +38,7 @@ namespace VideoOS.Server.CommandHandler
             // database, event server configuration.
             _backupManager.AddComponent(new BackupConfigCorporateComponent(sqlConnectionManager));
             IDatabaseConnectionInfo dbConnectionInfoIdentityServer = new DatabaseConnectionInfoFromStorage(SqlConnectionServerType.IdentityServer);
-            ISqlConnectionManager sqlConnectionManagerIdentityServer = new SqlConnectionManager(dbConnectionInfoIdentityServer, server.Logger);
+            ISqlConnectionManager sqlConnectionManagerIdentityServer = new SqlConnectionManager(dbConnectionInfoIdentityServer, new VideoOS.Utilities.Telemetry.LegacyILogAdapter(server.Logger));
             _backupManager.AddComponent(new BackupConfigIdentityServerComponent(sqlConnectionManagerIdentityServer));
             _backupManager.AddComponent(new BackupConfigEventServerComponent(new ConfigurationDataSetLoader(_server.Data)));
 

@@ -14,7 +14,7 @@ namespace VideoOS.Server.CommandHandler
 
         private ILog Logger
         {
-            get { return serverEnvironment.Server.Logger; }
+            get { return new VideoOS.Utilities.Telemetry.LegacyILogAdapter(serverEnvironment.Server.Logger); }
         }
 
         /// <summary>

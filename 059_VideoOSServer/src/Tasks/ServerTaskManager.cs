@@ -52,7 +52,7 @@ namespace VideoOS.Server.Tasks
 
         private object getTaskSync = new object();
         private ServerTaskManager(ITaskAccessor taskAccessor, ITaskCommandFactory taskCommandFactory, ITaskProcessor taskProcessor, ILogger logger)
-            : base(taskAccessor, taskCommandFactory, taskProcessor, logger)
+            : base(taskAccessor, taskCommandFactory, taskProcessor, new VideoOS.Utilities.Telemetry.LegacyILogAdapter(logger))
         {
             // All handlers share one ServerEnvironment and run asynchronously, so task processing
             // does not block the polling loop.
