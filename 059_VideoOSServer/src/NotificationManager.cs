@@ -82,13 +82,13 @@ namespace VideoOS.Server
         {
             var mailData = new MailGeneratorData
             {
-                MailServer = systemSettings[SettingList.EmailServer].Value,
-                Sender = systemSettings[SettingList.SenderEmailAddress].Value,
-                UseSsl = systemSettings[SettingList.EmailUseSsl].ValueAsBool,
-                Port = systemSettings[SettingList.EmailPort].ValueAsInt32,
+                MailServer = systemSettings["EmailServer"].Value,
+                Sender = systemSettings["SenderEmailAddress"].Value,
+                UseSsl = systemSettings["EmailUseSsl"].ValueAsBool,
+                Port = systemSettings["EmailPort"].ValueAsInt32,
             };
-            if (systemSettings[SettingList.EmailUseLogin].ValueAsBool)
-                mailData.SetLoginMode(systemSettings[SettingList.EmailLoginName].Value, systemSettings[SettingList.EmailLoginPassword].Value);
+            if (systemSettings["EmailUseLogin"].ValueAsBool)
+                mailData.SetLoginMode(systemSettings["EmailLoginName"].Value, systemSettings["EmailLoginPassword"].Value);
             return mailData;
         }
 
