@@ -67,5 +67,39 @@ namespace VideoOS.Tests.UFilter
                 Assert.Contains(Encoding.GetEncoding(28591).GetString(jpeg), body);
             }
         }
+
+        [Fact]
+        public void CameraManagerAnalysesOnlyFramesInsideTheRunAndOneBatchAtATime()
+        {
+            var cameraManager = new CameraManager();
+            var cameraId = Guid.NewGuid();
+            var start = new DateTime(2026, 12, 13, 10, 0, 0, DateTimeKind.Utc);
+            Func<double, ResponseAction> frameAt = seconds => cameraManager.AddFrame(cameraId,
+                new LiveSourceContent { BeginTime = start.AddSeconds(seconds), Content = new byte[] { 1 } });
+
+            // A camera that no start message named is stopped at its first frame.
+            Assert.Equal(UFilterExportService.Action.Stop, frameAt(0).Action);
+
+            // Once mode: the run lasts its span from the event's time.
+            Assert.True(cameraManager.StartUntilDateTime(cameraId, new UFilterConfig(), start));
+            cameraManager.SetRunTimeSpan(cameraId, TimeSpan.FromSeconds(2));
+            Assert.Equal(UFilterExportService.Action.NoAction, frameAt(-1).Action);
+            var batch = frameAt(0.5);
+            Assert.Equal(UFilterExportService.Action.Analyze, batch.Action);
+            Assert.Equal(start.AddSeconds(0.5), Assert.Single(batch.Images).BeginTime);
+            // While a batch is analysed the next frames are dropped.
+            Assert.Equal(UFilterExportService.Action.NoAction, frameAt(1).Action);
+            cameraManager.UnsetUnderAnalysis(cameraId);
+            Assert.Equal(UFilterExportService.Action.Analyze, frameAt(1.5).Action);
+            cameraManager.UnsetUnderAnalysis(cameraId);
+            // After an alert the camera cools down, then the run ends at its span.
+            cameraManager.CoolDownAlertUntil(cameraId, start.AddSeconds(1.8));
+            Assert.Equal(UFilterExportService.Action.NoAction, frameAt(1.8).Action);
+            Assert.Equal(UFilterExportService.Action.Stop, frameAt(2.5).Action);
+
+            // A later start message revives the stopped camera and asks for its stream again.
+            Assert.True(cameraManager.StartUntilEndEvent(cameraId, new UFilterConfig(), start.AddSeconds(10)));
+            Assert.Equal(UFilterExportService.Action.Analyze, frameAt(11).Action);
+        }
     }
 }
