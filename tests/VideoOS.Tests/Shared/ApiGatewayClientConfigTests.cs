@@ -150,7 +150,7 @@ namespace VideoOS.Tests.Shared
             Assert.Equal(("GET", "/API/rest/v1/serverLogsSettings"), (_requests[1].Method, _requests[1].PathAndQuery));
         }
 
-        private sealed class FakeTokenCache : ITokenCache
+        internal sealed class FakeTokenCache : ITokenCache
         {
             internal static readonly string Raw = Base64Url("{\"alg\":\"none\",\"typ\":\"JWT\"}") + "." + Base64Url("{\"iss\":\"test-issuer\"}") + ".";
 
