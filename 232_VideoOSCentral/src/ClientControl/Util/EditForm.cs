@@ -10,9 +10,12 @@ namespace VideoOS.Central.ClientControl.Util
 	/// </summary>
 	public class EditForm : Form
 	{
-		private readonly TableLayoutPanel rows = new TableLayoutPanel();
+		private const int Margin = 8;
+		private const int LabelWidth = 160;
 		protected readonly Button buttonOK = new Button();
 		protected readonly Button buttonCancel = new Button();
+		private int nextTop = Margin;
+		private int width = LabelWidth + 200;
 
 		public EditForm(string caption)
 		{
@@ -23,44 +26,47 @@ namespace VideoOS.Central.ClientControl.Util
 			ShowIcon = false;
 			ShowInTaskbar = false;
 			StartPosition = FormStartPosition.CenterParent;
-			AutoSize = true;
-			AutoSizeMode = AutoSizeMode.GrowAndShrink;
-			Padding = new Padding(8);
 
-			rows.ColumnCount = 2;
-			rows.AutoSize = true;
-			rows.Dock = DockStyle.Fill;
-
-			FlowLayoutPanel buttons = new FlowLayoutPanel();
-			buttons.FlowDirection = FlowDirection.RightToLeft;
-			buttons.AutoSize = true;
-			buttons.Dock = DockStyle.Bottom;
 			buttonCancel.Text = "Cancel";
 			buttonCancel.DialogResult = DialogResult.Cancel;
 			buttonOK.Text = "OK";
 			buttonOK.Click += new EventHandler(OnOK);
-			buttons.Controls.Add(buttonCancel);
-			buttons.Controls.Add(buttonOK);
-
-			Controls.Add(rows);
-			Controls.Add(buttons);
+			Controls.Add(buttonOK);
+			Controls.Add(buttonCancel);
 			AcceptButton = buttonOK;
 			CancelButton = buttonCancel;
 		}
 
 		/// <summary>
-		/// Adds a row: the label (none when null) and its control.
+		/// Adds a row: the label and its control beside it, or (label null) the control across
+		/// the dialog.
 		/// </summary>
 		protected void AddRow(string label, Control control)
 		{
+			int left = Margin;
 			if (label != null)
-				rows.Controls.Add(new Label { Text = label, AutoSize = true, Anchor = AnchorStyles.Left });
-			control.Anchor = AnchorStyles.Left | AnchorStyles.Right;
-			if (control.Width < 200 && !(control is CheckBox))
-				control.Width = 200;
-			rows.Controls.Add(control);
-			if (label == null)
-				rows.SetColumnSpan(control, 2);
+			{
+				Controls.Add(new Label { Text = label, Location = new Point(Margin, nextTop + 3), Size = new Size(LabelWidth - 4, 20) });
+				left += LabelWidth;
+				if (control.Width < 200)
+					control.Width = 200;
+			}
+			control.Location = new Point(left, nextTop);
+			Controls.Add(control);
+			nextTop += control.Height + 6;
+			width = Math.Max(width, left - Margin + control.Width);
+		}
+
+		/// <summary>
+		/// Sizes the dialog to its rows, with the buttons below them.
+		/// </summary>
+		protected override void OnLoad(EventArgs e)
+		{
+			int top = nextTop + Margin;
+			buttonCancel.Location = new Point(Margin + width - buttonCancel.Width, top);
+			buttonOK.Location = new Point(buttonCancel.Left - Margin - buttonOK.Width, top);
+			ClientSize = new Size(width + 2 * Margin, top + buttonOK.Height + Margin);
+			base.OnLoad(e);
 		}
 
 		/// <summary>
