@@ -39,5 +39,16 @@ namespace VideoOS.Rules.Interfaces
         NoAction = 0x00000200,
 
         None = Unspecified,
+
+        /// <summary>
+        /// The device target under the names that the servers' rule actions give it: the device
+        /// ids of an action, and on the management server the targets that the recording server
+        /// of each device executes.
+        /// </summary>
+        DeviceIds = Device,
+
+        DeviceId = Device,
+
+        Server = Device,
     }
 }
