@@ -173,6 +173,21 @@ namespace VideoOS.Common.Integration.Definition.Schema {
         }
 
         /// <summary>
+        /// The names of all the types with the reference id (one reference id can stand for
+        /// several types).
+        /// </summary>
+        public string[] FindTypeNamesByReferenceId(string referenceId)
+        {
+            var typeNames = new List<string>();
+            foreach (var type in types)
+            {
+                if (string.Equals(referenceId, type.referenceid, StringComparison.OrdinalIgnoreCase))
+                    typeNames.Add(type.name);
+            }
+            return typeNames.ToArray();
+        }
+
+        /// <summary>
         /// This method will return the productIds from the productIds type referenceId.
         /// </summary>
         /// <returns>The productid list</returns>
