@@ -1,5 +1,6 @@
+extern alias Integration;
 using System.Collections;
-using Event = VideoOS.Common.Integration.Definition.Event;
+using Event = Integration::VideoOS.Common.Integration.Definition.Event;
 
 namespace VideoOS.EventServer.Common.Domain
 {

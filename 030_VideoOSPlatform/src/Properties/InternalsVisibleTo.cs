@@ -25,3 +25,6 @@ using System.Runtime.CompilerServices;
 
 // The mobile server's common code (180) reads the tool option ids of its bookmark, recording server, log and privacy options.
 [assembly: InternalsVisibleTo("VideoOS.Mobile")]
+
+// The event server's common domain (102) converts REST resource names back to item types through NameConvert.
+[assembly: InternalsVisibleTo("VideoOS.EventServer.Common.Domain")]

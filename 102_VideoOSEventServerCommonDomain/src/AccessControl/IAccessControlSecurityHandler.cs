@@ -1,6 +1,6 @@
 using VideoOS.Common.UserAuthentication;
 
-namespace VideoOS.EventServer.AccessControl.Domain
+namespace VideoOS.EventServer.AccessControl.Common
 {
     /// <summary>
     /// An instance of an implementation of this interface is published in the <see cref="VideoOS.Platform.EventServer.SecurityApiService"/>

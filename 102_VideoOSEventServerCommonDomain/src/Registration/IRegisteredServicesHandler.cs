@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using VideoOS.Platform;
-using VideoOS.Platform.Configuration;
+using static VideoOS.Platform.Configuration;
 
 namespace VideoOS.EventServer.Common.Domain.Registration
 {

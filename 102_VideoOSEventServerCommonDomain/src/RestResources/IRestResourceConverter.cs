@@ -6,7 +6,7 @@ namespace VideoOS.EventServer.Common.Domain.RestResources
     /// <summary>
     /// Extends the communication-layer converter of the same name with FQID conversions.
     /// </summary>
-    public interface IRestResourceConverter : Communication.Rest.IRestResourceConverter
+    public interface IRestResourceConverter : VideoOS.EventServer.Communication.Rest.IRestResourceConverter
     {
         /// <summary>
         /// Converts an existing fqid to a device REST resource path.
