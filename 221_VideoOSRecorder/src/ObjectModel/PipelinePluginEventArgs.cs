@@ -1,6 +1,7 @@
 using System;
 
 using VideoOS.Common.Integration.Plugins;
+using PluginEventArgs = VideoOS.Common.Plugins.PluginEventArgs;
 
 namespace VideoOS.Recorder.ObjectModel
 {

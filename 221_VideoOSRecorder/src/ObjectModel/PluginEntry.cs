@@ -5,6 +5,7 @@ using System.Threading.Tasks;
 
 using VideoOS.Common.Integration.Media;
 using VideoOS.Common.Integration.Plugins;
+using PluginEventArgs = VideoOS.Common.Plugins.PluginEventArgs;
 
 namespace VideoOS.Recorder.ObjectModel
 {

@@ -4,6 +4,7 @@ using System.Threading.Tasks;
 using VideoOS.Common.Integration.Definition;
 using VideoOS.Common.Integration.Media;
 using VideoOS.Common.Integration.Plugins;
+using PluginEventArgs = VideoOS.Common.Plugins.PluginEventArgs;
 
 namespace VideoOS.Recorder.ObjectModel.Processors
 {
