@@ -1,7 +1,8 @@
 // Stand-in for WPF's PresentationFramework (System.Windows), which Mono lacks. It declares the window
 // and user control types that classes of platform plug-ins hold fields of or derive from (202's owner
 // window, its side panel control), and the progress bar that 158's window holds, so that those classes
-// load; no window or control is ever shown here. As in WPF, a window belongs to the dispatcher of the
+// load, and the element type that the platform's client control (030, which the SDK UI's 312 derives
+// from) names in a signature; no window or control is ever shown here. As in WPF, a window belongs to the dispatcher of the
 // thread that made it (Mono's WindowsBase holds the dispatcher).
 using System.Reflection;
 
@@ -9,6 +10,13 @@ using System.Reflection;
 
 namespace System.Windows
 {
+    /// <summary>
+    /// A WPF element with a layout (the type of the platform client control's theming signature).
+    /// </summary>
+    public class FrameworkElement
+    {
+    }
+
     /// <summary>
     /// A top-level WPF window.
     /// </summary>

@@ -540,8 +540,8 @@ namespace VideoOS.Platform.SDK.UI.LoginDialog
                 // Cleared so that UpdateProgress shows progress again after an earlier cancel.
                 _isCancelling = false;
 
-                // BuildUri may throw UriFormatException, which is handled below by refocusing the
-                // address field.
+                // BuildUri refuses an address that it cannot parse (an empty one too) with a
+                // DRARIVELException, which is handled below by refocusing the address field.
                 _uiConnectionInfo.ServerAddress = VideoOS.Platform.Util.UrlUtil.BuildUri(loginControl.ServerAddress);
                 _uiConnectionInfo.AuthenticationType = loginControl.SelectedAuthenticationInfo.Type;
                 _uiConnectionInfo.UserName = loginControl.UserName;
@@ -573,7 +573,7 @@ namespace VideoOS.Platform.SDK.UI.LoginDialog
                 }
                 _connectionInfo = new ConnectionInfo(_uiConnectionInfo);
             }
-            catch (UriFormatException)
+            catch (Exception ex) when (ex is UriFormatException || ex is DRARIVELException)
             {
                 MessageBox.Show(Resources.URIError, Resources.LoginDialogTitle);
                 loginControl.SetFocus(DialogLoginControls.ServerAddress);
