@@ -1,6 +1,6 @@
 using Belikov.GenuineChannels;
 using Belikov.GenuineChannels.DotNetRemotingLayer;
-using Belikov.GenuineChannels.GenuineExceptions;
+using static Belikov.GenuineChannels.GenuineExceptions;
 using Belikov.GenuineChannels.GenuineTcp;
 using Belikov.GenuineChannels.TransportContext;
 using System;
