@@ -10,7 +10,6 @@ using System.Threading.Tasks;
 using VideoOS.Common.EnvironmentServices;
 using VideoOS.Common.EnvironmentServices.WebSockets;
 using VideoOS.Common.WebSockets;
-using VideoOS.EventServer.EventServer.Events.EventStatusSubscriptionWsApi.Client;
 using VideoOS.EventServer.Events.EventStatusSubscriptionWsApi.Client.Protocol;
 using VideoOS.Platform;
 using VideoOS.Platform.EventsAndState;
@@ -243,7 +242,7 @@ namespace VideoOS.EventServer.Events.EventStatusSubscriptionWsApi.Client
         {
             if (Connected)
             {
-                await WebSocketClient.DisconnectAsync().ConfigureAwait(false);
+                await WebSocketClient.DisconnectAsync(1000).ConfigureAwait(false);
                 WebSocketClient = null;
             }
         }

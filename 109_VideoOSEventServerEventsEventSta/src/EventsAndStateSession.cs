@@ -96,7 +96,7 @@ namespace VideoOS.EventServer.Events.EventStatusSubscriptionWsApi.Client
                 _eventSniffer = null;
                 // Deleted is reported before _eventReceiver is cleared, so the receiver still gets
                 // this last state.
-                ConnectionState = ConnectionState.Deleted;
+                ConnectionState = ConnectionState.Closed;
                 _eventReceiver = null;
                 // Cancelling ends RunSessionAsync, and its registration disconnects the client.
                 _stoppingToken.Cancel();
@@ -161,7 +161,7 @@ namespace VideoOS.EventServer.Events.EventStatusSubscriptionWsApi.Client
 
             try
             {
-                ConnectionState = ConnectionState.InitializingSession;
+                ConnectionState = ConnectionState.Connecting;
 
                 var sessionId = Guid.Empty;
 
@@ -195,9 +195,9 @@ namespace VideoOS.EventServer.Events.EventStatusSubscriptionWsApi.Client
                                 {
                                     var newSessionDetails = await _client.CreateSession(cancellationToken)
                                         .ConfigureAwait(false);
-                                    ConnectionState = ConnectionState.Active;
+                                    ConnectionState = ConnectionState.Connected;
                                     sessionId = newSessionDetails.sessionId;
-                                    _inactiveTimeoutSeconds = newSessionDetails.timeoutSeconds;
+                                    _inactiveTimeoutSeconds = newSessionDetails.inactiveTimeoutSeconds;
                                     _logger?.LogInformation("EventsAndState: Session created ({SessionId}).", sessionId);
                                 }
                                 else
@@ -216,18 +216,18 @@ namespace VideoOS.EventServer.Events.EventStatusSubscriptionWsApi.Client
                                     if (success)
                                     {
                                         _logger?.LogInformation("EventsAndState: Successfully resumed session ({SessionId}).", sessionId);
-                                        ConnectionState = ConnectionState.Active;
+                                        ConnectionState = ConnectionState.Connected;
                                     }
                                     else
                                     {
                                         _logger?.LogWarning("EventsAndState: Session could not be resumed. New session created ({SessionId}).", sessionId);
-                                        ConnectionState = ConnectionState.Deleted;
+                                        ConnectionState = ConnectionState.Closed;
                                         // Reporting Deleted and then Active means the receiver
                                         // sees a fresh-session transition even though the state
                                         // ends as Active. Without Deleted, an Active-to-Active set
                                         // would be dropped by the equality check and nothing would
                                         // be reported.
-                                        ConnectionState = ConnectionState.Active;
+                                        ConnectionState = ConnectionState.Connected;
 
                                         // Reconnect all subscriptions in case they don't match what we had in the previous session.
                                         var dict = new System.Collections.Generic.Dictionary<System.Guid, (Guid, System.Collections.Generic.IEnumerable<SubscriptionRule>)>();
@@ -266,13 +266,13 @@ namespace VideoOS.EventServer.Events.EventStatusSubscriptionWsApi.Client
                             await _client.ConnectionTask.ConfigureAwait(false);
 
                             // The connection was closed. Reconnect immediately until cancelled.
-                            ConnectionState = ConnectionState.Inactive;
+                            ConnectionState = ConnectionState.Reconnecting;
 
                         }
                         catch (TimeoutCommunicationDRARIVELException ex)
                         {
                             // Communication timeout. Reconnect immediately until cancelled
-                            ConnectionState = ConnectionState.Inactive;
+                            ConnectionState = ConnectionState.Reconnecting;
                             // Timeouts are logged every time and skip the reconnect delay, unlike
                             // the errors handled below.
                             _logger?.LogError("EventsAndState: Timeout communicating with the server: {ExceptionMessage}. Reconnecting.", ex.Message);
@@ -331,7 +331,7 @@ namespace VideoOS.EventServer.Events.EventStatusSubscriptionWsApi.Client
                             // Unknown errors end the session loop. The state becomes Failure and
                             // the exception surfaces through SessionTask.
                             _logger?.LogError("EventsAndState: Fatal error communicating with the server: {Exception}", ex);
-                            ConnectionState = ConnectionState.Failure;
+                            ConnectionState = ConnectionState.Error;
                             throw;
                         }
 
@@ -350,7 +350,7 @@ namespace VideoOS.EventServer.Events.EventStatusSubscriptionWsApi.Client
                 }
             }
             catch (OperationCanceledException) { }
-            ConnectionState = ConnectionState.Deleted;
+            ConnectionState = ConnectionState.Closed;
         }
 
         private async Task<bool> LogAndDelayReconnect(string logText,
@@ -369,7 +369,7 @@ namespace VideoOS.EventServer.Events.EventStatusSubscriptionWsApi.Client
                 communicationErrorLogged = true;
             }
 
-            ConnectionState = ConnectionState.Inactive;
+            ConnectionState = ConnectionState.Reconnecting;
             // A cancellation during the delay throws OperationCanceledException, which the loop
             // catches, so the delay does not hold up shutdown.
             await Task.Delay(_reconnectDelay, cancellationToken).ConfigureAwait(false);
@@ -407,7 +407,7 @@ namespace VideoOS.EventServer.Events.EventStatusSubscriptionWsApi.Client
 
                 // Any state other than Inactive stops a pending inactive timer. A reconnect that
                 // reaches Active within the timeout therefore never turns into Deleted.
-                if (value != ConnectionState.Inactive)
+                if (value != ConnectionState.Reconnecting)
                 {
                     // Delayed inactive
                     _delayedTimer.StopTimer();
@@ -416,27 +416,27 @@ namespace VideoOS.EventServer.Events.EventStatusSubscriptionWsApi.Client
 
                 switch (value)
                 {
-                    case ConnectionState.InitializingSession:
+                    case ConnectionState.Connecting:
                         // A reconnect loop must not move a live or briefly inactive session back
                         // to InitializingSession. The set is dropped without reporting.
-                        if (_connectionState == ConnectionState.Active || _connectionState == ConnectionState.Inactive)
+                        if (_connectionState == ConnectionState.Connected || _connectionState == ConnectionState.Reconnecting)
                             return;
                         break;
 
-                    case ConnectionState.Inactive:
+                    case ConnectionState.Reconnecting:
                         // Inactive is only entered from Active. A failure before the first
                         // session, or repeated failures while already Inactive, neither reports
                         // nor restarts the timer. The timer therefore counts from the first loss
                         // of an active session.
-                        if (_connectionState != ConnectionState.Active)
+                        if (_connectionState != ConnectionState.Connected)
                             return;
                         // This is a single shot with no period. Its length is the session timeout
                         // the server gave on create or resume, or 30 seconds until then.
                         _delayedTimer.StartTimer(TimeSpan.FromSeconds(_inactiveTimeoutSeconds), System.Threading.Timeout.InfiniteTimeSpan);
                         break;
 
-                    case ConnectionState.Deleted:
-                    case ConnectionState.Failure:
+                    case ConnectionState.Closed:
+                    case ConnectionState.Error:
                         break;
 
                     default:
@@ -457,9 +457,9 @@ namespace VideoOS.EventServer.Events.EventStatusSubscriptionWsApi.Client
         {
             // The timer can fire after a reconnect has already set Active, so the state is checked
             // again before moving to Deleted.
-            if (ConnectionState == ConnectionState.Inactive)
+            if (ConnectionState == ConnectionState.Reconnecting)
             {
-                ConnectionState = ConnectionState.Deleted;
+                ConnectionState = ConnectionState.Closed;
             }
         }
 

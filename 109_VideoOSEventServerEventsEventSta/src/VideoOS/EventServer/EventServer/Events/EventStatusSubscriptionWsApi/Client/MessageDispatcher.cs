@@ -8,7 +8,7 @@ using VideoOS.Common.WebSockets;
 using VideoOS.EventServer.Events.EventStatusSubscriptionWsApi.Client;
 using VideoOS.EventServer.Events.EventStatusSubscriptionWsApi.Client.Protocol;
 
-namespace VideoOS.EventServer.EventServer.Events.EventStatusSubscriptionWsApi.Client
+namespace VideoOS.EventServer.Events.EventStatusSubscriptionWsApi.Client
 {
     /// <summary>
     /// Turns each incoming text frame into a JObject and routes it by message type to the single

@@ -1,4 +1,4 @@
-namespace VideoOS.EventServer.EventServer.Events.EventStatusSubscriptionWsApi.Client
+namespace VideoOS.EventServer.Events.EventStatusSubscriptionWsApi.Client
 {
     public static class StringExt
     {
