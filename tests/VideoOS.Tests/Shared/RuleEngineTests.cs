@@ -122,5 +122,33 @@ namespace VideoOS.Tests.Shared
                 engine.Stop();
             }
         }
+
+        private static bool ConditionIsTrue(string tokens)
+        {
+            var document = new XmlDocument();
+            document.LoadXml("<Conditions><Condition>" + tokens + "</Condition></Conditions>");
+            var condition = new RuleCondition();
+            condition.Initialize(document.DocumentElement, null);
+            return condition.IsTrue(new TriggerEvent(CameraId, MotionEventId, DateTime.UtcNow));
+        }
+
+        private static string Value(bool value) => "<Token type=\"Value\" datatype=\"Boolean\">" + (value ? "true" : "false") + "</Token>";
+        private static string Operator(string name) => "<Token type=\"Operator\">" + name + "</Token>";
+        private static string Parenthesis(string side) => "<Token type=\"Parenthesis\">" + side + "</Token>";
+
+        [Fact]
+        public void ConditionTokensBindAndBeforeOrAndNotToTheWholeParenthesis()
+        {
+            // true Or (false And false): And is taken first.
+            Assert.True(ConditionIsTrue(Value(true) + Operator("Or") + Value(false) + Operator("And") + Value(false)));
+            // Not (false Or true): Not applies to the parenthesised group, not to its first value.
+            Assert.False(ConditionIsTrue("<Token type=\"UnaryOperator\">Not</Token>" + Parenthesis("(") + Value(false) + Operator("Or") + Value(true) + Parenthesis(")")));
+        }
+
+        [Fact]
+        public void AConditionWithAMissingOperandIsReportedAsARuleException()
+        {
+            Assert.Throws<RuleException>(() => ConditionIsTrue(Value(true) + Operator("And")));
+        }
     }
 }
