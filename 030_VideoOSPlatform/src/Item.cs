@@ -1115,6 +1115,12 @@ namespace VideoOS.Platform
         /// </note>
         /// </summary>
         public static Guid Webhook = new Guid("B9A5BC9C-E9A5-4A15-8453-FFA41F2815AC");
+        /// <summary>Access control system (the kind of 131's AccessControlKind.AccessControlServerKind)</summary>
+        public static Guid AccessControlSystem = new Guid("DBB3A246-122E-498D-A804-6363A154A127");
+        /// <summary>Access control unit (the kind of 131's AccessControlKind.AccessControlUnitKind)</summary>
+        public static Guid AccessControlUnit = new Guid("F3B0A519-CE2F-4292-B637-97F93D441859");
+        /// <summary>Access control door: a door is an access control unit, of the unit's kind</summary>
+        public static Guid AccessControlDoor = AccessControlUnit;
         /// <summary>
         /// Table of the known default Kind guids from above and what kind of Trigger Category is usually available for these kind of items
         /// </summary>

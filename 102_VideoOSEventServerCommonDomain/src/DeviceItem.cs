@@ -115,7 +115,7 @@ namespace VideoOS.EventServer.Common.Domain
         public override Item GetParent()
         {
             // The parent is always looked up as a server by ParentId.
-            return Configuration.Instance.GetItem(FQID.ParentId, Kind.Server); 
+            return VideoOS.Platform.Configuration.Instance.GetItem(FQID.ParentId, Kind.Server); 
         }
 
         public override List<Item> GetChildren()
@@ -146,7 +146,7 @@ namespace VideoOS.EventServer.Common.Domain
                     var item = _itemRepository.GetItem(relatedItemId);
                     if (item != null)
                     {
-                        var server = Configuration.Instance.GetItem(item.ParentGuid, Kind.Server);
+                        var server = VideoOS.Platform.Configuration.Instance.GetItem(item.ParentGuid, Kind.Server);
                         if(server != null)
                             results.Add(new DeviceItem(server.FQID.ServerId, item, _itemRepository));
                     }

@@ -32,6 +32,22 @@ namespace VideoOS.Common.UserAuthentication
         /// <summary>
         /// AccessControl user - stored on the IDP
         /// </summary>
-        AccessControlUser
+        AccessControlUser,
+        /// <summary>
+        /// The names that the event server's common domain (102) uses for the same types.
+        /// </summary>
+        None = InvalidIdentity,
+        /// <summary>A Windows user known to the VMS (WindowsUser)</summary>
+        VmsWindowsUser = WindowsUser,
+        /// <summary>A Windows group known to the VMS (WindowsGroup)</summary>
+        VmsWindowsGroup = WindowsGroup,
+        /// <summary>A VMS role (Role)</summary>
+        VmsRole = Role,
+        /// <summary>A VMS basic user (BasicUser)</summary>
+        VmsBasicUser = BasicUser,
+        /// <summary>A Windows user (WindowsUser)</summary>
+        Windows = WindowsUser,
+        /// <summary>A Windows user logged in as a basic user; it carries a Windows SID (WindowsUser)</summary>
+        WindowsAsBasicUser = WindowsUser
     }
 }

@@ -1,6 +1,6 @@
 // Stand-in for ParallelExtensionsExtras, which no registry serves: a task scheduler that runs the
 // tasks queued on it on the thread pool, never more than a given number of them at once, in the
-// order they were queued.
+// order they were queued; GetCompletion tells when all that was queued so far has run.
 using System.Collections.Generic;
 using System.Linq;
 
@@ -12,6 +12,7 @@ namespace System.Threading.Tasks.Schedulers
         private readonly LinkedList<Task> _tasks = new LinkedList<Task>();
         private readonly int _maxDegreeOfParallelism;
         private int _runningWorkers;
+        private TaskCompletionSource<bool> _idle = CompletedSource();
 
         // Set on a thread while it is one of this scheduler's workers.
         [ThreadStatic]
@@ -26,11 +27,33 @@ namespace System.Threading.Tasks.Schedulers
 
         public sealed override int MaximumConcurrencyLevel => _maxDegreeOfParallelism;
 
+        /// <summary>
+        /// A task that completes once no task queued on this scheduler is waiting or running
+        /// (already completed when the scheduler is idle).
+        /// </summary>
+        public Task GetCompletion
+        {
+            get
+            {
+                lock (_tasks)
+                    return _idle.Task;
+            }
+        }
+
+        private static TaskCompletionSource<bool> CompletedSource()
+        {
+            var source = new TaskCompletionSource<bool>();
+            source.SetResult(true);
+            return source;
+        }
+
         protected sealed override void QueueTask(Task task)
         {
             lock (_tasks)
             {
                 _tasks.AddLast(task);
+                if (_idle.Task.IsCompleted)
+                    _idle = new TaskCompletionSource<bool>(TaskCreationOptions.RunContinuationsAsynchronously);
                 if (_runningWorkers >= _maxDegreeOfParallelism)
                     return;
                 _runningWorkers++;
@@ -62,6 +85,8 @@ namespace System.Threading.Tasks.Schedulers
                     if (_tasks.Count == 0)
                     {
                         _runningWorkers--;
+                        if (_runningWorkers == 0)
+                            _idle.TrySetResult(true);
                         return;
                     }
                     next = _tasks.First.Value;

@@ -7,7 +7,7 @@ using VideoOS.Platform.Data;
 using VideoOS.Platform.EventsData;
 
 using DataAnalyticsObject = VideoOS.Platform.Data.AnalyticsObject;
-using DtoAnalyticsObject = VideoOS.Platform.EventsData.AnalyticsObject;
+using DtoAnalyticsObject = VideoOS.EventServer.Common.Domain.Analytics.AnalyticsObject;
 
 namespace VideoOS.EventServer.Common.Domain.Analytics
 {

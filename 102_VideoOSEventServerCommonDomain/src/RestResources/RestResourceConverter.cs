@@ -88,7 +88,7 @@ namespace VideoOS.EventServer.Common.Domain.RestResources
             if (itemId == Guid.Empty || itemId == kind)
                 folderType = FolderType.SystemDefined;
 
-            return new FQID(Configuration.Instance.ServerFQID.ServerId, Guid.Empty, itemId, folderType, kind);
+            return new FQID(VideoOS.Platform.Configuration.Instance.ServerFQID.ServerId, Guid.Empty, itemId, folderType, kind);
         }
 
         private static Guid GetKind(string itemType)

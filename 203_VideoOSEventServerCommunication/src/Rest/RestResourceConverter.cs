@@ -160,6 +160,30 @@ namespace VideoOS.EventServer.Communication.Rest
         }
 
         /// <summary>
+        /// Convert restResource path into kind, as above; a group path such as "cameraGroups/&lt;id&gt;",
+        /// a user-defined folder of items, gives the kind of the items it groups and sets isFolder.
+        /// </summary>
+        public Guid GetKindFromRestResource(string restResource, ref bool isFolder)
+        {
+            var kind = GetKindFromRestResource(restResource);
+            var path = restResource?.Split('/');
+            if (kind != Guid.Empty || path == null || path.Length != 2)
+            {
+                return kind;
+            }
+
+            var itemType = NameConvert.ResourcePluralToItemType(path[0], false);
+            if (itemType == null || !itemType.EndsWith("Group", StringComparison.Ordinal) ||
+                !Factory.KindToItemType.TryGetFirstKeyByValue(itemType.Substring(0, itemType.Length - "Group".Length), out kind))
+            {
+                return Guid.Empty;
+            }
+
+            isFolder = true;
+            return kind;
+        }
+
+        /// <summary>
         /// Convert itemType to Kind
         /// </summary>
         private static Guid GetKindFromItemType(string itemType)
