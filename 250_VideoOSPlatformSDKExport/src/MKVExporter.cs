@@ -13,7 +13,7 @@ namespace VideoOS.Platform.SDK.Export
     /// StartExport, poll Progress, then call EndExport or Close to release the session and the
     /// token subscriptions.
     /// </summary>
-    internal class MKVExporter : IMKVExporter
+    public class MKVExporter : IMKVExporter
     {
         public enum MKVExportError
         {

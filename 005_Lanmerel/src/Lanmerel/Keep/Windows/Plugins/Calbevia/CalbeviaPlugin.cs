@@ -36,7 +36,7 @@ namespace Lanmerel.Keep.Windows.Plugins.Calbevia
         private ImageViewerControl ImageViewerControl { get; set; }
         private ExportProgressDialog ExportProgressDialog { get; set; }
         private Window VideoPlayerWindow { get; set; }
-        private List<CameraItem> Cameras { get; set; } = new();
+        private List<Item> Cameras { get; set; } = new();
         private double PlaybackRate { get; set; } = 1;
         private string PlayDirection { get; set; } = "PlayForward";
         private Camera SelectedCamera { get; set; }
@@ -107,7 +107,7 @@ namespace Lanmerel.Keep.Windows.Plugins.Calbevia
             }).OrderBy(x => x.CommonName).ToArray());
         }
 
-        private IEnumerable<CameraItem> GetCameras()
+        private IEnumerable<Item> GetCameras()
         {
             Cameras.Clear();
 
@@ -121,9 +121,9 @@ namespace Lanmerel.Keep.Windows.Plugins.Calbevia
 
         private void GetCameraItems(Item item)
         {
-            if (item is CameraItem && Cameras.All(x => x.FQID.ObjectId != item.FQID.ObjectId))
+            if (item.FQID.Kind == Kind.Camera && item.FQID.FolderType == FolderType.No && Cameras.All(x => x.FQID.ObjectId != item.FQID.ObjectId))
             {
-                Cameras.Add((CameraItem)item);
+                Cameras.Add(item);
             }
 
             foreach (var child in item.GetChildren())
