@@ -2,6 +2,8 @@ using System;
 using System.Collections;
 using System.Net;
 using VideoOS.Common.CommandApi;
+using VideoOS.Shared.ServerAPI;
+using VideoOS.RemoteClient.Common.Login;
 
 namespace VideoOS.CentralControl.Controls.Alarm.Playback
 {
@@ -53,21 +55,18 @@ namespace VideoOS.CentralControl.Controls.Alarm.Playback
         return;
       
       try{
-        scs = new CommandService();
-        scs.ServerUrl = LoginURL;
-          
         // Authenticate for the CommandService
         // --------------------------------------------------------
-        System.Net.CredentialCache cc = new System.Net.CredentialCache();
         System.Uri ServerUri = new System.Uri(LoginURL);
         // An empty user name logs in as the current Windows user.
+        ClientCredentials cc;
         if (UserName==null || UserName == "")
-          cc.Add(ServerUri, "Negotiate", System.Net.CredentialCache.DefaultNetworkCredentials);
+          cc = new ClientCredentials(AuthenticationType.WindowsDefault, System.Net.CredentialCache.DefaultNetworkCredentials);
         else
-          cc.Add(ServerUri, "Negotiate", new System.Net.NetworkCredential(UserName, Password, DomainName));
+          cc = new ClientCredentials(AuthenticationType.Windows, new System.Net.NetworkCredential(UserName, Password, DomainName));
 
-
-        scs.Credentials = cc;
+        scs = new CommandService(false, cc, null);
+        scs.ServerUrl = ServerUri;
         scs.Login(guid);
               
         Connected = true;
