@@ -1,7 +1,7 @@
 using System;
 using VideoOS.Mobile.Helpers.Server;
 using VideoOS.Mobile.TrayController.Common.Resources;
-using VideoOS.Mobile.Utilities.LoginCheck;
+using static VideoOS.Mobile.Utilities.LoginCheck;
 
 namespace VideoOS.Mobile.TrayController.Common
 {

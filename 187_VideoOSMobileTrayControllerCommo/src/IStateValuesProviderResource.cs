@@ -1,6 +1,6 @@
 using System.ServiceProcess;
 using VideoOS.Mobile.TrayController.Common.Resources;
-using VideoOS.Mobile.TrayIconComm.TrayComm;
+using static VideoOS.Mobile.TrayIconComm.TrayComm;
 using MessageResources = VideoOS.Mobile.TrayController.Common.Resources.Messages;
 
 namespace VideoOS.Mobile.TrayController.Common

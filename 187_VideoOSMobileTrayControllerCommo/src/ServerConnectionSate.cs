@@ -1,4 +1,4 @@
-using VideoOS.Mobile.TrayIconComm.TrayComm;
+using static VideoOS.Mobile.TrayIconComm.TrayComm;
 
 namespace VideoOS.Mobile.TrayController.Common
 {

@@ -12,7 +12,7 @@ using VideoOS.Mobile.Portable.Log;
 using VideoOS.Mobile.Portable.Utilities;
 using VideoOS.Mobile.TrayController.Common.Resources;
 using VideoOS.Mobile.TrayController.Common.Utilities;
-using VideoOS.Mobile.TrayIconComm.TrayComm;
+using static VideoOS.Mobile.TrayIconComm.TrayComm;
 
 
 namespace VideoOS.Mobile.TrayController.Common

@@ -2,10 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using VideoOS.Mobile.TrayController.Common.MenuItemDefinitions;
-using VideoOS.Mobile.TrayIconComm.TrayComm;
+using static VideoOS.Mobile.TrayIconComm.TrayComm;
 using VideoOS.Mobile.TrayController.Common.Interfaces;
 using VideoOS.Mobile.TrayController.Common.ElevatedActions;
-using VideoOS.Mobile.Utilities.LoginCheck;
+using static VideoOS.Mobile.Utilities.LoginCheck;
 
 namespace VideoOS.Mobile.TrayController.Common
 {
@@ -109,7 +109,7 @@ namespace VideoOS.Mobile.TrayController.Common
         private CommonReturnCode HelpLink(out string helpMessage)
         {
             helpMessage = ResourceProvider.CompanyLinkTrayManagerHelp;
-            return CommonReturnCode.Successful;
+            return CommonReturnCode.Ok;
         }
     }
 }

@@ -6,7 +6,7 @@ using VideoOS.Mobile.Portable.MetaChannel.CommEntries;
 using VideoOS.Mobile.TrayController.Common.Interfaces;
 using VideoOS.Mobile.TrayController.Common.Properties;
 using VideoOS.Mobile.TrayController.Common.Utilities;
-using VideoOS.Mobile.TrayIconComm.TrayComm;
+using static VideoOS.Mobile.TrayIconComm.TrayComm;
 using VideoOS.Utilities.Security;
 
 namespace VideoOS.Mobile.TrayController.Common.ElevatedActions

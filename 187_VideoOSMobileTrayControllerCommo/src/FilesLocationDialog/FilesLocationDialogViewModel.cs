@@ -9,7 +9,7 @@ using Microsoft.Practices.Prism.Commands;
 using Microsoft.Practices.Prism.Mvvm;
 using VideoOS.Mobile.Portable.MetaChannel.CommEntries;
 using VideoOS.Mobile.TrayController.Common.Properties;
-using VideoOS.Mobile.TrayIconComm.TrayComm;
+using static VideoOS.Mobile.TrayIconComm.TrayComm;
 using VideoOS.Mobile.UI.Dialogs;
 using VideoOS.Mobile.UI.Interfaces;
 using VideoOS.Mobile.UI.ViewModel.MVVM;

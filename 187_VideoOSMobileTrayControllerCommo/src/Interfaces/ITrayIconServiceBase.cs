@@ -1,6 +1,6 @@
 using System.ServiceModel;
-using VideoOS.Mobile.TrayIconComm.TrayComm;
-using VideoOS.Mobile.Utilities.LoginCheck;
+using static VideoOS.Mobile.TrayIconComm.TrayComm;
+using static VideoOS.Mobile.Utilities.LoginCheck;
 
 namespace VideoOS.Mobile.TrayController.Common.Interfaces
 {

@@ -1,7 +1,7 @@
 using System.ServiceModel;
 using VideoOS.Mobile.Portable.MetaChannel.CommEntries;
-using VideoOS.Mobile.TrayIconComm.TrayComm;
-using VideoOS.Mobile.Utilities.LoginCheck;
+using static VideoOS.Mobile.TrayIconComm.TrayComm;
+using static VideoOS.Mobile.Utilities.LoginCheck;
 
 namespace VideoOS.Mobile.TrayController.Common.Interfaces
 {

@@ -1,7 +1,7 @@
 using System;
 using VideoOS.Mobile.Portable.Log;
-using VideoOS.Mobile.TrayIconComm.TrayComm;
-using VideoOS.Mobile.Utilities.LoginCheck;
+using static VideoOS.Mobile.TrayIconComm.TrayComm;
+using static VideoOS.Mobile.Utilities.LoginCheck;
 
 namespace VideoOS.Mobile.TrayController.Common.Interfaces
 {

@@ -1,6 +1,6 @@
 using System;
 using VideoOS.Mobile.Portable.MetaChannel.CommEntries;
-using VideoOS.Mobile.TrayIconComm.TrayComm;
+using static VideoOS.Mobile.TrayIconComm.TrayComm;
 using VideoOS.Mobile.TrayController.Common.Utilities;
 
 namespace VideoOS.Mobile.TrayController.Common.Interfaces

@@ -7,7 +7,7 @@ using VideoOS.Mobile.Portable.MetaChannel.CommEntries;
 using VideoOS.Mobile.TrayController.Common.ElevatedActions;
 using VideoOS.Mobile.TrayController.Common.FilesLocationDialog;
 using VideoOS.Mobile.TrayController.Common.Utilities;
-using VideoOS.Mobile.TrayIconComm.TrayComm;
+using static VideoOS.Mobile.TrayIconComm.TrayComm;
 using VideoOS.Mobile.Helpers;
 using VideoOS.Mobile.CommonUtilities;
 

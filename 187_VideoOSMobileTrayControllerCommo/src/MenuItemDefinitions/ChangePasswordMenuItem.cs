@@ -7,7 +7,7 @@ using VideoOS.Mobile.TrayController.Common.ElevatedActions;
 using VideoOS.Mobile.TrayController.Common.Interfaces;
 using VideoOS.Mobile.TrayController.Common.Password;
 using VideoOS.Mobile.TrayController.Common.Utilities;
-using VideoOS.Mobile.TrayIconComm.TrayComm;
+using static VideoOS.Mobile.TrayIconComm.TrayComm;
 using VideoOS.Mobile.UI.Mobile.Controls.Password;
 using VideoOS.Mobile.UI.Mobile.Resources;
 

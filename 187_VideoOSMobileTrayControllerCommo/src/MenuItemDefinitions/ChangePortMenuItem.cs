@@ -7,7 +7,7 @@ using VideoOS.Mobile.Portable.Log;
 using VideoOS.Mobile.Portable.MetaChannel.CommEntries;
 using VideoOS.Mobile.TrayController.Common.ElevatedActions;
 using VideoOS.Mobile.TrayController.Common.Utilities;
-using VideoOS.Mobile.TrayIconComm.TrayComm;
+using static VideoOS.Mobile.TrayIconComm.TrayComm;
 
 namespace VideoOS.Mobile.TrayController.Common.MenuItemDefinitions
 {

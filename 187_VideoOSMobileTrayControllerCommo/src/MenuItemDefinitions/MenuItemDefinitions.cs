@@ -8,7 +8,7 @@ using System.Security.Principal;
 using System.ServiceProcess;
 using VideoOS.Mobile.TrayController.Common.Resources;
 using VideoOS.Mobile.TrayController.Common.Utilities;
-using VideoOS.Mobile.TrayIconComm.TrayComm;
+using static VideoOS.Mobile.TrayIconComm.TrayComm;
 using VideoOS.Utilities.Security;
 using Messages = VideoOS.Mobile.TrayController.Common.Resources.Messages;
 
@@ -120,7 +120,7 @@ namespace VideoOS.Mobile.TrayController.Common.MenuItemDefinitions
             // Caller entries are applied last and win over both the defaults and the
             // NotInitialized text.
             _errorMessages = new Dictionary<CommonReturnCode, string>(TrayUtil.errorMessages);
-            _errorMessages[CommonReturnCode.NotInitialized] =
+            _errorMessages[CommonReturnCode.ServiceNotInitialized] =
                 string.Format(Messages.MsgServiceNotInitialized, _iResourceProvider.ShortServiceName);
 
             if (errorMessages != null)

@@ -6,7 +6,7 @@ using VideoOS.Mobile.Portable.Log;
 using VideoOS.Mobile.Portable.MetaChannel.CommEntries;
 using VideoOS.Mobile.TrayController.Common.Resources;
 using VideoOS.Mobile.TrayController.Common.Utilities;
-using VideoOS.Mobile.TrayIconComm.TrayComm;
+using static VideoOS.Mobile.TrayIconComm.TrayComm;
 using VideoOS.Mobile.Utilities;
 
 namespace VideoOS.Mobile.TrayController.Common.MenuItemDefinitions

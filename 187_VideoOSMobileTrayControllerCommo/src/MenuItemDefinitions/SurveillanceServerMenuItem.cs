@@ -6,7 +6,7 @@ using VideoOS.Mobile.Portable.Log;
 using VideoOS.Mobile.TrayController.Common.ElevatedActions;
 using VideoOS.Mobile.TrayController.Common.Resources;
 using VideoOS.Mobile.TrayController.Common.Utilities;
-using VideoOS.Mobile.Utilities.LoginCheck;
+using static VideoOS.Mobile.Utilities.LoginCheck;
 
 namespace VideoOS.Mobile.TrayController.Common.MenuItemDefinitions
 {

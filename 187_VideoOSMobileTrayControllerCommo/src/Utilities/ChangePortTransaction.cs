@@ -254,7 +254,7 @@ namespace VideoOS.Mobile.TrayController.Common.Utilities
                 TrayComm.PortChangeReturnCode retValue = ServerConfigHelper.SetNewPortNumber(newPortValue,
                                                                                              _isSecured,
                                                                                              out errorMessage);
-                if (retValue != TrayComm.PortChangeReturnCode.OK)
+                if (retValue != TrayComm.PortChangeReturnCode.Successful)
                 {
                     throw new ChangePortException(errorMessage);
                 }

@@ -1,7 +1,7 @@
 using System;
 using System.ServiceProcess;
 using System.Xml;
-using VideoOS.Mobile.TrayIconComm.TrayComm;
+using static VideoOS.Mobile.TrayIconComm.TrayComm;
 
 namespace VideoOS.Mobile.TrayController.Common.Utilities
 {

@@ -1,7 +1,7 @@
 using System;
 using VideoOS.Mobile.Portable.Log;
 using VideoOS.Mobile.Portable.Utilities;
-using VideoOS.Mobile.TrayIconComm.TrayComm;
+using static VideoOS.Mobile.TrayIconComm.TrayComm;
 
 namespace VideoOS.Mobile.TrayController.Common.Utilities
 {

@@ -4,7 +4,7 @@ using System.Diagnostics;
 using System.Threading;
 using System.Windows.Forms;
 using VideoOS.Mobile.Portable.Log;
-using VideoOS.Mobile.TrayIconComm.TrayComm;
+using static VideoOS.Mobile.TrayIconComm.TrayComm;
 using VideoOS.Mobile.TrayController.Common.Resources;
 
 namespace VideoOS.Mobile.TrayController.Common.Utilities

@@ -3,7 +3,7 @@ using System.Windows.Forms;
 using VideoOS.Mobile.Portable;
 using VideoOS.Mobile.Portable.Log;
 using VideoOS.Mobile.Portable.MetaChannel.CommEntries;
-using VideoOS.Mobile.TrayIconComm.TrayComm;
+using static VideoOS.Mobile.TrayIconComm.TrayComm;
 using VideoOS.Mobile.TrayController.Common.Resources;
 
 namespace VideoOS.Mobile.TrayController.Common.Utilities

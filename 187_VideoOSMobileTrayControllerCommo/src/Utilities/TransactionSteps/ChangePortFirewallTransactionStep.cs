@@ -3,7 +3,7 @@ using VideoOS.Mobile.Helpers;
 using VideoOS.Mobile.Portable.Log;
 using VideoOS.Mobile.Portable.MetaChannel.CommEntries;
 using VideoOS.Mobile.Portable.Transaction;
-using VideoOS.Mobile.TrayIconComm.TrayComm;
+using static VideoOS.Mobile.TrayIconComm.TrayComm;
 using VideoOS.Mobile.Portable.Utilities.Transaction;
 
 namespace VideoOS.Mobile.TrayController.Common.Utilities.TransactionSteps

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using VideoOS.Mobile.Portable.Utilities.Transaction;
 using VideoOS.Mobile.Portable.MetaChannel.CommEntries;
 using VideoOS.Mobile.Portable.Transaction;
-using VideoOS.Mobile.TrayIconComm.TrayComm;
+using static VideoOS.Mobile.TrayIconComm.TrayComm;
 using System.Net;
 using VideoOS.Mobile.Helpers;
 using VideoOS.Mobile.Helpers.Certificates;

@@ -1,7 +1,7 @@
 using System;
 using VideoOS.Mobile.Portable.MetaChannel.CommEntries;
 using VideoOS.Mobile.Portable.Transaction;
-using VideoOS.Mobile.TrayIconComm.TrayComm;
+using static VideoOS.Mobile.TrayIconComm.TrayComm;
 using VideoOS.Mobile.Portable.Utilities.Transaction;
 
 namespace VideoOS.Mobile.TrayController.Common.Utilities.TransactionSteps
@@ -23,9 +23,8 @@ namespace VideoOS.Mobile.TrayController.Common.Utilities.TransactionSteps
         {
             try
             {
-                // Any return code other than FreePort is treated as a failure, including a port
-                // that is taken.
-                if (ServerConfigHelper.ChangeConnectionSetting(_setting, value, out var error) != PortChangeReturnCode.FreePort)
+                // Any return code other than Successful is treated as a failure.
+                if (ServerConfigHelper.ChangeConnectionSetting(_setting, value, out var error) != PortChangeReturnCode.Successful)
                 {
                     throw new ChangePortException(error);
                 }

@@ -1,0 +1,45 @@
+using System.Runtime.Serialization;
+
+namespace VideoOS.Mobile.TrayIconComm
+{
+    /// <summary>
+    /// What the mobile server's tray icon service (ITrayIconService, over WCF) and the tray controller share:
+    /// the results of the service's operations and the server's connection state.
+    /// </summary>
+    public static class TrayComm
+    {
+        /// <summary>Result of a tray icon service operation.</summary>
+        [DataContract]
+        public enum CommonReturnCode
+        {
+            [EnumMember] Ok,
+            [EnumMember] NeedsConnection,
+            [EnumMember] ServiceNotInitialized,
+            [EnumMember] FeatureNotEnabled,
+            [EnumMember] TemporaryNotSupported,
+            [EnumMember] InternalError,
+            [EnumMember] ExportMissingSettings,
+            [EnumMember] LoggingDisabled,
+            [EnumMember] ErrorObtainingLogDir,
+            [EnumMember] PasswordBackupInProgress,
+        }
+
+        /// <summary>The mobile server's connection to the surveillance (management) server.</summary>
+        [DataContract]
+        public enum MobileServerState
+        {
+            [EnumMember] Initializing,
+            [EnumMember] Connected,
+            [EnumMember] NotConnected,
+            [EnumMember] Failure,
+        }
+
+        /// <summary>Result of a change of the server's ports or connection settings.</summary>
+        [DataContract]
+        public enum PortChangeReturnCode
+        {
+            [EnumMember] Successful,
+            [EnumMember] Error,
+        }
+    }
+}
