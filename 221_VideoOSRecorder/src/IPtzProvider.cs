@@ -8,6 +8,8 @@ using VideoOS.Common.Integration.Configuration;
 using VideoOS.Common.Integration.Drivers;
 using VideoOS.Common.Integration.Security;
 using VideoOS.Common.Interfaces.Scheduler;
+using IScheduler = VideoOS.Common.Interfaces.Scheduler.IScheduler;
+using ISchedulable = VideoOS.Common.Interfaces.Scheduler.ISchedulable;
 using VideoOS.Common.Scheduler;
 using VideoOS.Management.Common;
 using VideoOS.Recorder.ObjectModel;

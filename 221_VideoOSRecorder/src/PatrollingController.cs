@@ -5,6 +5,8 @@ using VideoOS.Common.Integration;
 using VideoOS.Common.Integration.Communication;
 using VideoOS.Common.Integration.Plugins;
 using VideoOS.Common.Interfaces.Scheduler;
+using IScheduler = VideoOS.Common.Interfaces.Scheduler.IScheduler;
+using ISchedulable = VideoOS.Common.Interfaces.Scheduler.ISchedulable;
 using VideoOS.Management.Common;
 using VideoOS.Recorder.ObjectModel;
 

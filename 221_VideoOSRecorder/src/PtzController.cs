@@ -8,6 +8,8 @@ using VideoOS.Common.Integration;
 using VideoOS.Common.Integration.Communication;
 using VideoOS.Common.Integration.Logging;
 using VideoOS.Common.Interfaces.Scheduler;
+using IScheduler = VideoOS.Common.Interfaces.Scheduler.IScheduler;
+using ISchedulable = VideoOS.Common.Interfaces.Scheduler.ISchedulable;
 using VideoOS.Common.ServerLog;
 using VideoOS.Management.Common;
 using VideoOS.Recorder.ObjectModel;

@@ -9,6 +9,8 @@ using VideoOS.Common.Integration.Security;
 using VideoOS.Common.Integration.Utility;
 using VideoOS.Common.Interfaces.Licensing;
 using VideoOS.Common.Interfaces.Scheduler;
+using IScheduler = VideoOS.Common.Interfaces.Scheduler.IScheduler;
+using ISchedulable = VideoOS.Common.Interfaces.Scheduler.ISchedulable;
 using VideoOS.Common.Telemetry;
 using VideoOS.Management.Common;
 using VideoOS.Recorder.ObjectModel;

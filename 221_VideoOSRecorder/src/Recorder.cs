@@ -31,6 +31,7 @@ namespace VideoOS.Recorder
     using VideoOS.Rules;
     using VideoOS.Rules.Interfaces;
     using VideoOS.Vms.Utilities.Scheduler;
+    using Scheduler = VideoOS.Vms.Utilities.Scheduler.Scheduler;
 
     /// <summary>
     /// This is the Recorder class. The recorder is a singleton class that holds references to all major parts of the recording server.

@@ -1,4 +1,6 @@
 using VideoOS.Common.Interfaces.Scheduler;
+using IScheduler = VideoOS.Common.Interfaces.Scheduler.IScheduler;
+using ISchedulable = VideoOS.Common.Interfaces.Scheduler.ISchedulable;
 using VideoOS.Common.Integration.Command;
 using VideoOS.Common.Integration.Drivers;
 using VideoOS.Common.ServerLog;
