@@ -15,6 +15,7 @@ using VideoOS.IO.Drivers.Interop;
 using VideoOS.Recorder.ObjectModel;
 using VideoOS.Recorder.Properties;
 using LogDefinitions = VideoOS.Common.Integration.Properties.LogDefinitions;
+using Device = VideoOS.Recorder.ObjectModel.Device;
 
 namespace VideoOS.Recorder
 {

@@ -7,6 +7,7 @@ using VideoOS.Common.Media;
 
 using VideoOS.Management.Common;
 using VideoOS.Recorder.ObjectModel;
+using PrivacyMaskConfiguration = VideoOS.Recorder.ObjectModel.PrivacyMaskConfiguration;
 
 namespace VideoOS.Recorder
 {

@@ -12,6 +12,8 @@ using VideoOS.Platform.Primitives;
 using VideoOS.Recorder.ObjectModel;
 using VideoOS.Recorder.WebServer;
 using VideoOS.Vms.Utilities.Diagnostics;
+using Device = VideoOS.Recorder.ObjectModel.Device;
+using PrivacyMaskConfiguration = VideoOS.Recorder.ObjectModel.PrivacyMaskConfiguration;
 
 namespace VideoOS.Recorder
 {

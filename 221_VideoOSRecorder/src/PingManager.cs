@@ -1,6 +1,7 @@
 using System;
 using System.Threading;
 using VideoOS.Utilities.Timers;
+using ITimer = VideoOS.Utilities.Timers.ITimer;
 
 namespace VideoOS.Recorder
 {

@@ -26,6 +26,7 @@ using VideoOS.Recorder.ObjectModel;
 using VideoOS.Rules;
 
 using Microsoft.Extensions.Logging;
+using DriverSettings = VideoOS.Common.Integration.DriverSettings;
 #endregion Using Directives
 
 namespace VideoOS.Recorder

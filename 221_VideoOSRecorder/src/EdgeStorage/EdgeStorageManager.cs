@@ -29,6 +29,7 @@ using VideoOS.Database;
 using VideoOS.IO.Drivers;
 using VideoOS.Platform.Primitives;
 using VideoOS.Recorder.ObjectModel;
+using Action = System.Action;
 
 namespace VideoOS.Recorder.EdgeStorage
 {
