@@ -59,5 +59,7 @@ using VideoOS.Configuration;
 //       documentation for more information on this.
 //
 [assembly: AssemblyDelaySign(AssemblyInfoClientBase.DelaySign)]
+#if (!DEBUG)
 [assembly: AssemblyKeyFile(AssemblyInfoClientBase.KeyFileDirectory + @"\" + AssemblyInfoClientBase.KeyFileName)]
+#endif
 [assembly: AssemblyKeyName("")]

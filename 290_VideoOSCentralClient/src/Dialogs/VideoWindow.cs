@@ -12,11 +12,10 @@ using System.Windows.Forms;
 using VideoOS.Central.ClientControl.Util;
 using VideoOS.Central.ClientControl.Shared;
 using VideoOS.Central.Client.Windows.VideoView;
+using VideoOS.Central.ClientControl.Dialogs.Config.Alarm;
 using VideoOS.Central.Shared.Alarm;
 using VideoOS.Central.ClientControl.ExceptionDialog;
 using VideoOS.Central.ClientControl.Resources;
-using VideoOS.Central.Client.Windows.Login;
-using VideoOS.Central.ClientControl.State;
 
 namespace VideoOS.Central.Client.Dialogs
 {

@@ -2,7 +2,6 @@ using System;
 using System.Diagnostics;
 using System.Windows.Forms;
 using AxVideoOS.RemoteViewer.AudioPlayerActiveXDotNet;
-using VideoOS.GeneratedImport.RemoteViewer;
 using VideoOS.Central.Client.Windows.VideoView;
 using VideoOS.CentralControl.Controls.Alarm.Playback;
 using VideoOS.Central.Shared.Command;

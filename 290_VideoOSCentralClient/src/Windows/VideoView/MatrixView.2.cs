@@ -1,8 +1,6 @@
 using System.Drawing;
 using System.Windows.Forms;
-using VideoOS.Central.Client.Windows.Matrix;
 using VideoOS.Central.ClientControl.Shared;
-using VideoOS.Central.ClientControl.State;
 using VideoOS.Central.Shared.Config;
 
 namespace VideoOS.Central.Client.Windows.VideoView

@@ -1,17 +1,11 @@
-using AudioPlayerDotNet_V1._1._2._1_axinterop;
-using ImageViewerDotNet_V3._6._2._1_axinterop;
-using VideoOS.Central.Client.Windows.Util;
+using AxVideoOS.RemoteViewer.AudioPlayerActiveXDotNet;
+using AxVideoOS.RemoteViewer.ImageViewerActiveXDotNet;
 using VideoOS.Central.Shared.Config;
 using VideoOS.Central.Util;
-using VideoOS.Central.EnvironmentManager.Common;
 using VideoOS.Central.ClientControl.Connection;
 using System.Windows.Forms;
 using VideoOS.Central.ClientControl.Shared;
 using System.Drawing.Imaging;
-using VideoOS.VideoClient.Windows.Matrix;
-using VideoOS.Central.Client.Windows.Matrix;
-using VideoOS.Central.Client.Windows.Surveillance;
-using VideoOS.Central.Shared.API;
 
 namespace VideoOS.Central.Client.Windows.VideoView
 {

@@ -5,6 +5,7 @@ using System.Drawing.Drawing2D;
 using System.Reflection;
 using System.Resources;
 using System.Windows.Forms;
+using VideoOS.CentralControl.Controls.Alarm.Playback;
 
 namespace VideoOS.Central.Client.Windows.VideoView
 {
@@ -375,18 +376,18 @@ namespace VideoOS.Central.Client.Windows.VideoView
 			this.components = new System.ComponentModel.Container();
             System.Resources.ResourceManager resources = new System.Resources.ResourceManager(typeof(PlaybackTimeControl));
             this._backgroundPanel = new System.Windows.Forms.Panel();
-            this._previousPictureBox = new VideoOS.Central.Client.Windows.VideoView.StatePictureBox();
-            this._nextPictureBox = new VideoOS.Central.Client.Windows.VideoView.StatePictureBox();
-            this._previousSequencePictureBox = new VideoOS.Central.Client.Windows.VideoView.StatePictureBox();
-            this._nextSequencePictureBox = new VideoOS.Central.Client.Windows.VideoView.StatePictureBox();
-            this._firstImagePictureBox = new VideoOS.Central.Client.Windows.VideoView.StatePictureBox();
-            this._lastImagePictureBox = new VideoOS.Central.Client.Windows.VideoView.StatePictureBox();
-            this._stopPictureBox = new VideoOS.Central.Client.Windows.VideoView.StatePictureBox();
-            this._playForwardPictureBox = new VideoOS.Central.Client.Windows.VideoView.StatePictureBox();
-            this._playReversePictureBox = new VideoOS.Central.Client.Windows.VideoView.StatePictureBox();
-            this._dragButtonFinePictureBox = new VideoOS.Central.Client.Windows.VideoView.StatePictureBox();
-            this._dragButtonCoarsePictureBox = new VideoOS.Central.Client.Windows.VideoView.StatePictureBox();
-            this._dragButtonPlaybackPictureBox = new VideoOS.Central.Client.Windows.VideoView.StatePictureBox();
+            this._previousPictureBox = new VideoOS.CentralControl.Controls.Alarm.Playback.StatePictureBox();
+            this._nextPictureBox = new VideoOS.CentralControl.Controls.Alarm.Playback.StatePictureBox();
+            this._previousSequencePictureBox = new VideoOS.CentralControl.Controls.Alarm.Playback.StatePictureBox();
+            this._nextSequencePictureBox = new VideoOS.CentralControl.Controls.Alarm.Playback.StatePictureBox();
+            this._firstImagePictureBox = new VideoOS.CentralControl.Controls.Alarm.Playback.StatePictureBox();
+            this._lastImagePictureBox = new VideoOS.CentralControl.Controls.Alarm.Playback.StatePictureBox();
+            this._stopPictureBox = new VideoOS.CentralControl.Controls.Alarm.Playback.StatePictureBox();
+            this._playForwardPictureBox = new VideoOS.CentralControl.Controls.Alarm.Playback.StatePictureBox();
+            this._playReversePictureBox = new VideoOS.CentralControl.Controls.Alarm.Playback.StatePictureBox();
+            this._dragButtonFinePictureBox = new VideoOS.CentralControl.Controls.Alarm.Playback.StatePictureBox();
+            this._dragButtonCoarsePictureBox = new VideoOS.CentralControl.Controls.Alarm.Playback.StatePictureBox();
+            this._dragButtonPlaybackPictureBox = new VideoOS.CentralControl.Controls.Alarm.Playback.StatePictureBox();
             this._backgroundPictureBox = new System.Windows.Forms.PictureBox();
             this._dragTimer = new System.Windows.Forms.Timer(this.components);
             this._updateTimer = new System.Windows.Forms.Timer(this.components);

@@ -1,7 +1,6 @@
 using System;
 using System.Windows.Forms;
 using System.Drawing;
-using VideoOS.GeneratedImport.RemoteViewer;
 using AxVideoOS.RemoteViewer.AudioPlayerActiveXDotNet;
 using VideoOS.CentralControl.Controls.Alarm.Playback;
 using VideoOS.Central.Util;

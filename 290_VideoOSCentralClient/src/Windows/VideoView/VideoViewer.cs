@@ -7,7 +7,6 @@ namespace VideoOS.Central.Client.Windows.VideoView
 	using System.ComponentModel;
 	using System.Runtime.InteropServices;
 	using VideoOS.CentralControl.Controls.Alarm.Playback;
-	using VideoOS.Central.Client.Components.PtzControlPanel;
 
 	/// <summary>
 	/// Wraps the ActiveX image viewer. Connection state is not set by Connect but by the viewer's
@@ -683,7 +682,7 @@ namespace VideoOS.Central.Client.Windows.VideoView
 		
 		#region Implements IMatrixViewItem
 
-		System.Drawing.Size VideoOS.Central.Client.IMatrixViewItem.Size
+		System.Drawing.Size IMatrixViewItem.Size
 		{
 			get
 			{
@@ -691,7 +690,7 @@ namespace VideoOS.Central.Client.Windows.VideoView
 			}
 		}
 
-		System.Drawing.Point VideoOS.Central.Client.IMatrixViewItem.Location
+		System.Drawing.Point IMatrixViewItem.Location
 		{
 			get
 			{

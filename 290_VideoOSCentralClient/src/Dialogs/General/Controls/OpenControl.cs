@@ -16,7 +16,7 @@ namespace VideoOS.Central.Client.Dialogs.General.Controls
 		private VideoOS.Central.Client.TitleBar.TitleBar	titleBar;
 
 		internal VideoOS.Central.Client.Application.MainFrame	mainFrame;
-		private VideoOS.Central.Client.Dialogs.General.Controls.MatrixControl matrixControl1;
+		private VideoOS.Central.Client.MatrixControl matrixControl1;
 
 		// This structure is used once client is completely closed. The GUI will hold up the settings
 		// and the next time the client is opened it will automatically re-open the GUI at the same position
@@ -133,7 +133,7 @@ namespace VideoOS.Central.Client.Dialogs.General.Controls
 		private void InitializeComponent()
 		{
             System.Resources.ResourceManager resources = new System.Resources.ResourceManager(typeof(OpenControl));
-            this.matrixControl1 = new VideoOS.Central.Client.Dialogs.General.Controls.MatrixControl();
+            this.matrixControl1 = new VideoOS.Central.Client.MatrixControl();
             this.SuspendLayout();
             // 
             // matrixControl1

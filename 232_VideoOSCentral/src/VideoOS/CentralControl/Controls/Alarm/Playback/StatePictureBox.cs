@@ -6,7 +6,7 @@ namespace VideoOS.CentralControl.Controls.Alarm.Playback
 	/// <summary>
 	/// Picture box that swaps between plain, hover and pressed images with the mouse.
 	/// </summary>
-	class StatePictureBox : PictureBox
+	public class StatePictureBox : PictureBox
 	{
 		private Image _planeImage;
 		private Image _activeImage;
