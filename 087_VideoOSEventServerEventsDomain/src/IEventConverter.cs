@@ -1,7 +1,8 @@
+extern alias Integration;
 using System;
 using System.Collections.Generic;
 using VideoOS.Central.Util;
-using VideoOS.Event.Server.Utils;
+using Integration::VideoOS.Event.Server.Utils;
 using VideoOS.EventServer.Common.Domain.Items;
 using VideoOS.Platform.Data;
 

@@ -8,6 +8,10 @@ namespace VideoOS.EventServer.Common.Domain
         Ok,
         NotOk,
         Error,
-        Unknown
+        Unknown,
+        // The names the events domain (087) uses.
+        Permit = Ok,
+        Authorized = Ok,
+        Unauthorized = NotOk
     }
 }

@@ -48,6 +48,12 @@ namespace VideoOS.Platform.Data
         /// </summary>
         [DataMember(Order = 1)]
         public String DataBlob { get; set; }
+
+        /// <summary>
+        /// Optional: references of the event, such as the devices a user-defined event relates to.
+        /// </summary>
+        [DataMember(Order = 2)]
+        public ReferenceList ReferenceList { get; set; }
     }
 
     /// <summary>

@@ -324,10 +324,10 @@ namespace VideoOS.EventServer.Events.Domain.Processor
         {
             if (forceRefresh)
             {
-                Configuration.Instance.RefreshConfiguration(AnalyticsKind);
+                VideoOS.Platform.Configuration.Instance.RefreshConfiguration(AnalyticsKind);
             }
 
-            _items = Configuration.Instance.GetItemConfigurations(AnalyticsPluginId, null, AnalyticsKind);
+            _items = VideoOS.Platform.Configuration.Instance.GetItemConfigurations(AnalyticsPluginId, null, AnalyticsKind);
         }
 
         private void StoreEvent(BaseEvent baseEvent)

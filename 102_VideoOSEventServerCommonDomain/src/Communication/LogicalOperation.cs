@@ -15,7 +15,9 @@ namespace VideoOS.EventServer.Common.Domain.Communication
         [EnumMember]
         Ascending,
         [EnumMember]
-        Descending
+        Descending,
+        // The name the events domain (087) uses.
+        Asc = Ascending
     }
 
     /// <summary>
@@ -76,7 +78,26 @@ namespace VideoOS.EventServer.Common.Domain.Communication
         [EnumMember]
         CameraId,
         [EnumMember]
-        ZoneName
+        ZoneName,
+        // Event line fields of the events domain (087): the event table's own key and creation time
+        [EnumMember]
+        UniqueId,
+        [EnumMember]
+        UtcCreated,
+        // and the events domain's names of the fields above, which clients send for event lines too.
+        EventLocalID = LocalId,
+        EventID = Id,
+        EventTimestamp = Timestamp,
+        EventSourceName = SourceName,
+        EventName = Name,
+        EventType = Type,
+        EventRuleType = RuleType,
+        EventMessage = Message,
+        EventTag = CustomTag,
+        EventVendorName = VendorName,
+        EventObjectValue = ObjectValue,
+        EventObjectData = ObjectData,
+        EventSourceID = ObjectId
     }
 
     [DataContract(Name = "LogicalOperator", Namespace = "http://schemas.datacontract.org/2004/07/VideoOS.Platform.Proxy.Alarm")]
@@ -111,7 +132,16 @@ namespace VideoOS.EventServer.Common.Domain.Communication
         [EnumMember]
         OtherThan,
         [EnumMember]
-        ContainsOneOf
+        ContainsOneOf,
+        // Operators of the events domain (087): a reference compared like Equals, and a match
+        [EnumMember]
+        EqualRef,
+        [EnumMember]
+        Match,
+        // and its names of the operators above.
+        StartsWith = BeginsWith,
+        EqualsAny = OneOf,
+        ContainsAny = ContainsOneOf
     }
 
     /// <summary>

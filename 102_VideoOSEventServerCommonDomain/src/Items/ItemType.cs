@@ -46,6 +46,13 @@ namespace VideoOS.EventServer.Common.Domain.Items
         /// 31 is not assigned.
         /// </summary>
         MetadataDevice = 32,
+
+        /// <summary>
+        /// The names the events domain (087) uses: an input (Input) and a recording server (Server).
+        /// </summary>
+        InputEvent = Input,
+
+        Recorder = Server,
     }
 
     /// <summary>
