@@ -1,6 +1,7 @@
 using System;
 
 using VideoOS.Management.Common;
+using PatrollingSchema = VideoOS.Common.Integration.PatrollingSchema;
 
 namespace VideoOS.Recorder
 {

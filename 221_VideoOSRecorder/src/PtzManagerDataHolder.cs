@@ -4,6 +4,7 @@ namespace VideoOS.Recorder
 	using System.Collections;
 
 	using VideoOS.Management.Common;
+	using PatrollingSchema = VideoOS.Common.Integration.PatrollingSchema;
 	using VideoOS.Recorder.ObjectModel;
 
 	/// <summary>

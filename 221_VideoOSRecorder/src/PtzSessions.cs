@@ -5,6 +5,7 @@ namespace VideoOS.Recorder
     using VideoOS.Common.Integration.Communication;
     using VideoOS.Common.Interfaces.Scheduler;
     using VideoOS.Management.Common;
+    using PatrollingSchema = VideoOS.Common.Integration.PatrollingSchema;
 
 	/// <summary>
 	/// Base class for all PTZ sessions.
