@@ -2,7 +2,7 @@
 using VideoOS.Mobile.Helpers;
 using VideoOS.Mobile.Portable.Log;
 using VideoOS.Mobile.Portable.MetaChannel.CommEntries;
-using VideoOS.Mobile.Portable.Transaction;
+using VideoOS.Mobile.Portable.Utilities.Transaction;
 using static VideoOS.Mobile.TrayIconComm.TrayComm;
 using System;
 using VideoOS.Mobile.Helpers.Certificates;

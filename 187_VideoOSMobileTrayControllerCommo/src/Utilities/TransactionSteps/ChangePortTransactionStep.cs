@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using VideoOS.Mobile.Portable.Utilities.Transaction;
 using VideoOS.Mobile.Portable.MetaChannel.CommEntries;
-using VideoOS.Mobile.Portable.Transaction;
+using VideoOS.Mobile.Portable.Utilities.Transaction;
 using static VideoOS.Mobile.TrayIconComm.TrayComm;
 using System.Net;
 using VideoOS.Mobile.Helpers;

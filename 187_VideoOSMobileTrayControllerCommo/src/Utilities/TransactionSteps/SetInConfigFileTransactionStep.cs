@@ -1,6 +1,6 @@
 using System;
 using VideoOS.Mobile.Portable.MetaChannel.CommEntries;
-using VideoOS.Mobile.Portable.Transaction;
+using VideoOS.Mobile.Portable.Utilities.Transaction;
 using static VideoOS.Mobile.TrayIconComm.TrayComm;
 using VideoOS.Mobile.Portable.Utilities.Transaction;
 
