@@ -4,6 +4,7 @@ using System.Collections;
 namespace VideoOS.Central.Client.Windows.VideoView
 {
 	using System;
+using VideoOS.Central.ClientControl.Controls.Playback;
 	using System.ComponentModel;
 	using System.Runtime.InteropServices;
 	using VideoOS.CentralControl.Controls.Alarm.Playback;
@@ -406,7 +407,7 @@ namespace VideoOS.Central.Client.Windows.VideoView
             // ImageReceived.
             _axImageViewer.SetOnImageReceivedEventStatus(0);
             string str = e.bstrImageMilliseconds;
-            OnImageReceived(new ImageReceivedEventArgs(VideoOS.CentralControl.Main.Common.TimeConverter.FromString(str)));
+            OnImageReceived(new ImageReceivedEventArgs(TimeConverter.FromString(str)));
         }
 
         private void _axImageViewer_onRecordedImageDisplayed(object sender, AxVideoOS.RemoteViewer.ImageViewerActiveXDotNet._DImageViewerEvents_onRecordedImageDisplayedEvent e)

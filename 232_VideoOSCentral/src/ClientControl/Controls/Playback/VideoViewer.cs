@@ -653,7 +653,7 @@ namespace VideoOS.Central.ClientControl.Controls.Playback
 			Dispose(true);
 		}
 	}
-	internal class ConnectResponseReceivedEventArgs : EventArgs 
+	public class ConnectResponseReceivedEventArgs : EventArgs 
 	{
 		bool _connectionGranted;
 
@@ -664,7 +664,7 @@ namespace VideoOS.Central.ClientControl.Controls.Playback
 		{
 		}
 
-		internal ConnectResponseReceivedEventArgs(bool connectionGranted)
+		public ConnectResponseReceivedEventArgs(bool connectionGranted)
 		{
 			_connectionGranted = connectionGranted;
 		}
@@ -684,7 +684,7 @@ namespace VideoOS.Central.ClientControl.Controls.Playback
 			/// <summary>
 			/// Event containing details of the image received.
 			/// </summary>
-	internal class ImageReceivedEventArgs : EventArgs
+	public class ImageReceivedEventArgs : EventArgs
 	{
 		DateTime _time;
 		/// <summary>
@@ -698,7 +698,7 @@ namespace VideoOS.Central.ClientControl.Controls.Playback
 		/// Create ImageReceivedEventArgs.
 		/// </summary>
 		/// <param name="time"></param>
-		internal ImageReceivedEventArgs(DateTime time)
+		public ImageReceivedEventArgs(DateTime time)
 		{
 			_time = time; 
 		}
