@@ -308,6 +308,16 @@ namespace VideoOS.Recorder.WebServer
             return moveSucceeded;
         }
 
+        public IRecord GetRecord(Guid columnId)
+        {
+            return GetRecords(new Guid[] { columnId })[0];
+        }
+
+        public IRecord GetRecord(Guid columnId, out Platform.Primitives.DateTimeSlice previous, out Platform.Primitives.DateTimeSlice next)
+        {
+            return GetRecords(new Guid[] { columnId }, out previous, out next)[0];
+        }
+
         public IRecord[] GetRecords(Guid[] columnIds)
         {
             Platform.Primitives.DateTimeSlice previous, next;
