@@ -47,4 +47,19 @@ namespace System.Windows.Controls
     public class ProgressBar
     {
     }
+
+    /// <summary>
+    /// The WPF text, choice and password boxes that 005's login window holds.
+    /// </summary>
+    public class TextBox
+    {
+    }
+
+    public class ComboBox
+    {
+    }
+
+    public class PasswordBox
+    {
+    }
 }
