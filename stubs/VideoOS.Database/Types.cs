@@ -60,7 +60,10 @@ namespace VideoOS.Database
     public interface IEvent { }
 
     /// <summary>Validates the tokens of the database's clients.</summary>
-    public interface IValidateTokenHandler { }
+    public interface IValidateTokenHandler
+    {
+        bool ValidateToken(string tokenRawData);
+    }
 
     /// <summary>How a cursor moves to a time.</summary>
     public enum SearchCriteria { }
