@@ -88,7 +88,7 @@ namespace VideoOS.Tests.PlatformCommon
 			}
 		}
 
-		private static string ReadHandshake(Stream stream)
+		internal static string ReadHandshake(Stream stream)
 		{
 			var text = new StringBuilder();
 			while (!text.ToString().EndsWith("\r\n\r\n"))
@@ -98,8 +98,9 @@ namespace VideoOS.Tests.PlatformCommon
 			return text.ToString();
 		}
 
-		// One text message from the client: frames are masked and may be split up.
-		private static string ReadText(Stream stream)
+		// One text message from the client: frames are masked and may be split up. These helpers also
+		// serve the event status client's session tests (Mono's HttpListener does not accept web sockets).
+		internal static string ReadText(Stream stream)
 		{
 			var payload = new List<byte>();
 			bool fin;
@@ -129,7 +130,7 @@ namespace VideoOS.Tests.PlatformCommon
 			return buffer;
 		}
 
-		private static void Send(Stream stream, byte opcode, string text)
+		internal static void Send(Stream stream, byte opcode, string text)
 		{
 			byte[] payload = Encoding.UTF8.GetBytes(text);
 			var frame = new List<byte> { opcode };
