@@ -1,0 +1,41 @@
+namespace VideoOS.UI.Common.Controllers
+{
+    /// <summary>
+    /// Shows modal dialogs and message boxes over a window chosen by an IWindowContext; the
+    /// message boxes give true (Ok, Yes), false (Cancel, No) or null.
+    /// </summary>
+    public interface IDialogController
+    {
+        /// <summary>
+        /// Shows the view model's view as a modal dialog; a stateType of -1 or lower keeps no
+        /// remembered dialog size.
+        /// </summary>
+        bool? ShowDialog(IDialogViewModel content, string viewLocatorContext, int stateType, IWindowContext windowContext);
+
+        bool? ShowMessageAsError(string caption, string message, IWindowContext context);
+
+        bool? ShowMessageAsWarning(string caption, string message, IWindowContext context);
+
+        bool? ShowMessageAsYesNoQuestion(string caption, string message, IWindowContext context);
+
+        bool? ShowMessageAsOkCancel(string caption, string message, IWindowContext context);
+
+        IWindowContext GetWindowContextFromActiveWindow();
+    }
+
+    /// <summary>
+    /// The shorter forms of ShowDialog: no view locator context, no remembered size.
+    /// </summary>
+    public static class DialogControllerExtensions
+    {
+        public static bool? ShowDialog(this IDialogController dialogController, IDialogViewModel content, IWindowContext windowContext)
+        {
+            return dialogController.ShowDialog(content, null, -1, windowContext);
+        }
+
+        public static bool? ShowDialog(this IDialogController dialogController, IDialogViewModel content, string viewLocatorContext, IWindowContext windowContext)
+        {
+            return dialogController.ShowDialog(content, viewLocatorContext, -1, windowContext);
+        }
+    }
+}

@@ -1,0 +1,10 @@
+namespace VideoOS.UI.Common.Controllers
+{
+    /// <summary>
+    /// The window over which a dialog or message box is shown; the dialog controller that hands it
+    /// out knows the window behind it.
+    /// </summary>
+    public interface IWindowContext
+    {
+    }
+}
