@@ -1,4 +1,5 @@
 using System;
+using VideoOS.Central.ClientControl;
 using VideoOS.Central.ClientControl.Controls.Playback;
 using System.Windows.Forms;
 using System.Drawing;

@@ -1,4 +1,5 @@
 using System;
+using VideoOS.Central.ClientControl;
 using System.Windows.Forms;
 using System.Xml;
 

@@ -32,7 +32,7 @@ namespace VideoOS.Central.Client.Windows.VideoView
         private long _videoClipEnd;
 
         private PtzPanelControlForm ptzPanelControlForm1;
-        private VideoOS.Central.ClientControl.PtzPanelControl ptzPanelControl;
+        private PtzPanelControl ptzPanelControl;
 
         private VideoViewerMatrixItem _selectedItem;
 
@@ -59,7 +59,7 @@ namespace VideoOS.Central.Client.Windows.VideoView
 			ptzPanelControlForm1.Visible = false;
             // The PTZ panel stays hidden until live mode; the wrapper drives it for whichever
             // matrix item is selected.
-            ptzPanelControl = new VideoOS.Central.ClientControl.PtzPanelControl(ptzPanelControlForm1);
+            ptzPanelControl = new PtzPanelControl(ptzPanelControlForm1);
 
             // Audio
             _audioViewer = new AudioViewer();

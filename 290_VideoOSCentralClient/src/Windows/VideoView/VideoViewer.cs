@@ -4,6 +4,7 @@ using System.Collections;
 namespace VideoOS.Central.Client.Windows.VideoView
 {
 	using System;
+using VideoOS.Central.ClientControl;
 using VideoOS.Central.ClientControl.Controls.Playback;
 	using System.ComponentModel;
 	using System.Runtime.InteropServices;
@@ -257,7 +258,7 @@ using VideoOS.Central.ClientControl.Controls.Playback;
 		/// Movement and zoom commands go straight to the viewer. AUX commands go to the server,
 		/// addressed by _deviceGuid, so DeviceGuid must be set. Values not listed are ignored.
 		/// </summary>
-		public void PtzCommand(VideoOS.Central.Client.Components.PtzControlPanel.PtzPanelControlForm.PtzEventArgs.PtzTypes Command)
+		public void PtzCommand(VideoOS.Central.ClientControl.PtzPanelControlForm.PtzEventArgs.PtzTypes Command)
 		{
 			switch(Command)
 			{
