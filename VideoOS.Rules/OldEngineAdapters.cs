@@ -17,11 +17,13 @@ namespace VideoOS.Rules
     {
         private readonly RuleActionFactoryBase factory;
         private readonly Old.RuleActionFactoryAttribute attribute;
+        private readonly ProcessorScheduler processorScheduler;
 
-        public OldEngineRuleActionFactory(RuleActionFactoryBase factory, RuleActionFactoryAttribute attribute, Old.IRuleActionDataProvider ruleActionDataProvider)
+        public OldEngineRuleActionFactory(RuleActionFactoryBase factory, RuleActionFactoryAttribute attribute, Old.IRuleActionDataProvider ruleActionDataProvider, ProcessorScheduler processorScheduler)
             : base(ruleActionDataProvider)
         {
             this.factory = factory;
+            this.processorScheduler = processorScheduler;
             this.attribute = new Old.RuleActionFactoryAttribute(attribute.RuleActionName, attribute.RuleActionFactoryId.ToString(),
                 (Old.ActionTargetType)(int)attribute.ActionTargetType, attribute.TargetItemsAttributeName, attribute.TargetGroupItemsAttributeName);
         }
@@ -29,17 +31,19 @@ namespace VideoOS.Rules
         public override Old.RuleActionFactoryAttribute FactoryAttribute => attribute;
 
         public override Old.IRuleAction CreateRuleAction(Old.SubRule subRule, XmlNode actionNode) =>
-            new OldEngineRuleAction(factory.CreateRuleAction(new SubRule(subRule), actionNode));
+            new OldEngineRuleAction(factory.CreateRuleAction(new SubRule(subRule), actionNode), processorScheduler);
     }
 
     /// <summary>A rule action of 136's kind as the engine that runs the rules calls it.</summary>
     internal sealed class OldEngineRuleAction : Old.IRuleAction
     {
         private readonly Old.ActionTargetCollection actionTargets = new Old.ActionTargetCollection();
+        private readonly ProcessorScheduler processorScheduler;
 
-        public OldEngineRuleAction(IRuleAction action)
+        public OldEngineRuleAction(IRuleAction action, ProcessorScheduler processorScheduler)
         {
             Action = action;
+            this.processorScheduler = processorScheduler;
         }
 
         public IRuleAction Action { get; }
@@ -63,11 +67,29 @@ namespace VideoOS.Rules
         public void Execute(Old.ActionTargetCollection expandedActionTargets, Old.TriggerEvent triggerEvent) =>
             Action.Execute(Boundary.ToNew(expandedActionTargets), Boundary.ToNew(triggerEvent));
 
-        public void HandleUnregisterEvent(Old.ActionTargetCollection expandedActionTargets, Old.UnregisterTriggerEvent unregisterTriggerEvent) =>
+        /// <summary>
+        /// As the engine does for its own scheduled actions, an action with a positive delay first
+        /// cancels the scheduled executions of the unregister event's source.
+        /// </summary>
+        public void HandleUnregisterEvent(Old.ActionTargetCollection expandedActionTargets, Old.UnregisterTriggerEvent unregisterTriggerEvent)
+        {
+            if (Action.HasPositiveDelay && processorScheduler.Scheduler != null)
+            {
+                var scheduler = new Scheduler(processorScheduler.Scheduler);
+                foreach (TaskInfo taskInfo in scheduler.GetAllScheduledTasks())
+                {
+                    if (taskInfo.Task is ScheduledRuleAction scheduled && scheduled.TriggerEvent.SourceId == unregisterTriggerEvent.SourceId)
+                        scheduler.CancelTask(taskInfo.TaskId);
+                }
+            }
             Action.HandleUnregisterEvent(Boundary.ToNew(expandedActionTargets), Boundary.ToNew(unregisterTriggerEvent));
+        }
 
-        public void Schedule(OldScheduling.Scheduler scheduler, Old.ActionTargetCollection expandedActionTargets, Old.TriggerEvent triggerEvent) =>
+        public void Schedule(OldScheduling.Scheduler scheduler, Old.ActionTargetCollection expandedActionTargets, Old.TriggerEvent triggerEvent)
+        {
+            processorScheduler.Scheduler = scheduler;
             Action.Schedule(new Scheduler(scheduler), Boundary.ToNew(expandedActionTargets), Boundary.ToNew(triggerEvent));
+        }
     }
 
     /// <summary>
@@ -106,6 +128,12 @@ namespace VideoOS.Rules
         /// <summary>The engine schedules its own actions on its own scheduler.</summary>
         public void Schedule(IScheduler scheduler, ActionTargetCollection expandedActionTargets, TriggerEvent triggerEvent) =>
             throw new NotSupportedException("The rule engine schedules its own actions.");
+    }
+
+    /// <summary>The rule processor's scheduler of an engine, as its actions last scheduled on it.</summary>
+    internal sealed class ProcessorScheduler
+    {
+        public OldScheduling.Scheduler Scheduler { get; set; }
     }
 
     /// <summary>The rule processor's scheduler as a rule action of 136's kind schedules on it.</summary>

@@ -20,6 +20,7 @@ namespace VideoOS.Rules
     public sealed class RuleEngine : IRuleEngine, IRuleActionDataProvider, IEventReceiver
     {
         private readonly Old.RuleEngine engine;
+        private readonly ProcessorScheduler processorScheduler = new ProcessorScheduler();
 
         public RuleEngine()
             : this(false)
@@ -137,7 +138,7 @@ namespace VideoOS.Rules
                 throw new ArgumentNullException("factory");
 
             var attribute = (RuleActionFactoryAttribute)factory.GetType().GetCustomAttributes(typeof(RuleActionFactoryAttribute), false)[0];
-            engine.RegisterActionFactory(new OldEngineRuleActionFactory(factory, attribute, engine));
+            engine.RegisterActionFactory(new OldEngineRuleActionFactory(factory, attribute, engine, processorScheduler));
             Logger.LogInformation("Rule action factory registered with rule engine. Action name: '{ActionName}'", attribute.RuleActionName);
         }
 
