@@ -133,7 +133,7 @@ namespace VideoOS.Platform.SDK.UI.LoginDialog
                     var uri = new Uri(_connectionInfo.ServerAddress, "Idp");
 
                     // The discovery type follows the server scheme, so an http server address gets
-                    // Http discovery and an https address gets Https. The value 60 is passed to
+                    // unsecure discovery and an https address gets secure. The value 60 is passed to
                     // the validator as given.
                     var idpServerValidator = new IdpServerValidation(new HttpGet(), 60, uri.Scheme.Equals(Uri.UriSchemeHttps, StringComparison.OrdinalIgnoreCase) ? IdpDiscoveryType.Secure : IdpDiscoveryType.Unsecure, (ISslVerification)null);
                     var validateResult = idpServerValidator.ValidateIdpServerAsync(uri).ConfigureAwait(false).GetAwaiter().GetResult();
