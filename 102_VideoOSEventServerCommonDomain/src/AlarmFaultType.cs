@@ -26,6 +26,9 @@ namespace VideoOS.EventServer.Common.Domain
         [EnumMember]
         DbUpdate,
         [EnumMember]
-        InvalidAuthentication
+        InvalidAuthentication,
+        // The names the alarms domain (170) uses; clients know the fault as InvalidAuthentication.
+        NotAuthorized = InvalidAuthentication,
+        InvalidAuthorization = InvalidAuthentication
     }
 }

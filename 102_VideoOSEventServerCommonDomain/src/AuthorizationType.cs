@@ -9,9 +9,20 @@ namespace VideoOS.EventServer.Common.Domain
         NotOk,
         Error,
         Unknown,
-        // The names the events domain (087) uses.
+        /// <summary>
+        /// Access to part of the item only (inherited from the items it holds): the alarms domain
+        /// (170) lets it pass as access, but re-checks the lines it shows.
+        /// </summary>
+        Partial,
+        // The names the events (087) and alarms (170) domains use.
         Permit = Ok,
         Authorized = Ok,
-        Unauthorized = NotOk
+        Unauthorized = NotOk,
+        Full = Ok,
+        Allow = Ok,
+        AccessGranted = Ok,
+        AccessDenied = NotOk,
+        PartiallyAllow = Partial,
+        AccessInherited = Partial
     }
 }

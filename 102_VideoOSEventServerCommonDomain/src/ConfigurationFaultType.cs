@@ -18,6 +18,8 @@ namespace VideoOS.EventServer.Common.Domain
         [EnumMember]
         ExistingID,
         [EnumMember]
-        InvalidParameter
+        InvalidParameter,
+        // The name the alarms domain (170) uses; clients know the fault as InvalidAuthentication.
+        NotAuthorized = InvalidAuthentication
     }
 }

@@ -97,7 +97,9 @@ namespace VideoOS.EventServer.Common.Domain.Communication
         EventVendorName = VendorName,
         EventObjectValue = ObjectValue,
         EventObjectData = ObjectData,
-        EventSourceID = ObjectId
+        EventSourceID = ObjectId,
+        // the alarms domain's (170) name of the category the access-control events carry.
+        SourceType = Category
     }
 
     [DataContract(Name = "LogicalOperator", Namespace = "http://schemas.datacontract.org/2004/07/VideoOS.Platform.Proxy.Alarm")]
@@ -141,7 +143,11 @@ namespace VideoOS.EventServer.Common.Domain.Communication
         // and its names of the operators above.
         StartsWith = BeginsWith,
         EqualsAny = OneOf,
-        ContainsAny = ContainsOneOf
+        ContainsAny = ContainsOneOf,
+        // and the alarms domain's (170) names.
+        Equal = Equals,
+        NotEqual = NotEquals,
+        EqualTo = Match
     }
 
     /// <summary>

@@ -20,6 +20,10 @@ namespace VideoOS.EventServer.Common.Domain.FetchSession
         /// <summary>
         /// Line fetch setting in INSERT mode, indicates that it will get updated for any line type.
         /// </summary>
-        Non
+        Non,
+        /// <summary>
+        /// The name the alarms domain (170) uses for Deleted.
+        /// </summary>
+        Removed = Deleted
     }
 }

@@ -134,7 +134,7 @@ namespace VideoOS.EventServer.Alarms.Domain.AlarmSettings
         {
         }
 
-        public Configuration SaveConfiguration()
+        public VideoOS.EventServer.Common.Domain.Configuration.Configuration SaveConfiguration()
         {
             var sb = new StringBuilder();
             using (var writer = XmlWriter.Create(sb, new XmlWriterSettings { OmitXmlDeclaration = true }))
@@ -153,7 +153,7 @@ namespace VideoOS.EventServer.Alarms.Domain.AlarmSettings
             // Cleared only after the XML has been built, so a failed write leaves the settings
             // still marked for saving.
             ShouldSave = false;
-            return new Configuration(sb.ToString());
+            return new VideoOS.EventServer.Common.Domain.Configuration.Configuration(sb.ToString());
         }
 
         public void ConfigurationSaved()

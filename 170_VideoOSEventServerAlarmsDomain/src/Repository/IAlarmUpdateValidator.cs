@@ -11,7 +11,7 @@ namespace VideoOS.EventServer.Alarms.Domain.Repository
     public interface IAlarmUpdateValidator
     {
         bool IsCloseReasonValidationNeeded(bool stateChanged, AlarmState newState);
-        (bool valid, KeyValuePair<string, string>? error) ValidateCloseReasonAndComment(
+        (bool IsValid, KeyValuePair<string, string>? ValidationError) ValidateCloseReasonAndComment(
             Guid? definitionId, string reasonForClosing, string comment);
         /// <summary>
         /// On failure, validationError holds the parameter name and the message.
