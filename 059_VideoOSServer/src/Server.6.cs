@@ -116,7 +116,7 @@ namespace VideoOS.Server
             VideoOS.Common.Interfaces.Licensing.ILicenseLoader licenseLoader = LicenseFactory.CreateLicenseLoader();
             byte[] encryptedSignedLicense = licenseLoader.ConvertLicenseForStorage(encryptedLicense);
 
-            using (VideoOS.Common.Integration.Configuration.ConfigurationManager configurationManager = new VideoOS.Common.Integration.Configuration.ConfigurationManager(new VideoOS.Server.Utilities.ConfigurationDataSetLoader(Instance.Data)))
+            using (VideoOS.Common.Integration.Configuration.ConfigurationManager configurationManager = new VideoOS.Common.Integration.Configuration.ConfigurationManager(new VideoOS.Server.ConfigurationDataSetLoader(Instance.Data)))
             {
                 if (hasLicenseToUpdate)
                 {

@@ -77,7 +77,7 @@ namespace VideoOS.Server.Licensing
         {
             DeviceStatus = new Dictionary<Guid, DeviceInfoLicenseState>();
 
-            _licenseLogger = DebugLoggerFactory.CreateLogger("Licensing");
+            _licenseLogger = Server.DebugLoggerFactory.CreateLogger("Licensing");
         }
 
         #endregion

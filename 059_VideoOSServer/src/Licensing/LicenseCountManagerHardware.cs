@@ -47,7 +47,7 @@ namespace VideoOS.Server.Licensing
 
             DeviceStatus = new Dictionary<Guid, DeviceInfoLicenseState>();
 
-            _licenseLogger = DebugLoggerFactory.CreateLogger("Licensing");
+            _licenseLogger = Server.DebugLoggerFactory.CreateLogger("Licensing");
         }
 
         public int CountOfLicensesUsed(bool isInterconnected)

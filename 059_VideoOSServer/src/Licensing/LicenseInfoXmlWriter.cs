@@ -32,7 +32,7 @@ internal sealed class LicenseInfoXmlWriter
 
         _licenseManager = licenseManager;
         _licenseInfo = new LicenseInformation();
-        _licenseLogger = DebugLoggerFactory.CreateLogger("Licensing");
+        _licenseLogger = Server.DebugLoggerFactory.CreateLogger("Licensing");
     }
 
     public LicenseInformation CreateLicenseInformationCache(ILicenseDataSetComponent data)
