@@ -4,7 +4,7 @@ using VideoOS.EventServer.Common.Domain.UserValidation;
 using VideoOS.Common.UserAuthentication;
 using System.Linq;
 using VideoOS.EventServer.Common.Domain;
-using VideoOS.EventServer.Common.Infrastructure.Repository.DBConnectionManager;
+using static VideoOS.EventServer.Common.Infrastructure.Repository.DBConnectionManager;
 using Microsoft.Data.SqlClient.Server;
 using Microsoft.Extensions.Logging;
 using VideoOS.Utilities.Database;
