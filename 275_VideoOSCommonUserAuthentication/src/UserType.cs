@@ -48,6 +48,10 @@ namespace VideoOS.Common.UserAuthentication
         /// <summary>A Windows user (WindowsUser)</summary>
         Windows = WindowsUser,
         /// <summary>A Windows user logged in as a basic user; it carries a Windows SID (WindowsUser)</summary>
-        WindowsAsBasicUser = WindowsUser
+        WindowsAsBasicUser = WindowsUser,
+        /// <summary>
+        /// A user of an external (Azure) identity provider
+        /// </summary>
+        AzureUser = AccessControlUser + 1
     }
 }

@@ -292,5 +292,11 @@ namespace VideoOS.Platform.Data
 				this.MessageIdField = value;
 			}
 		}
+
+		/// <summary>
+		/// The zones the event happened in (optional), such as the access-control zones of a door
+		/// </summary>
+		[System.Runtime.Serialization.DataMemberAttribute(EmitDefaultValue = false, Order = 13)]
+		public ZoneList ZoneList { get; set; }
 	}
 }

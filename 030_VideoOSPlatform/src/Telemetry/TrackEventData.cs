@@ -25,6 +25,17 @@ namespace VideoOS.Platform.Telemetry
             }
         }
 
+        /// <summary>
+        /// An event that marks, where deprecated is true, the use of a deprecated message or command.
+        /// </summary>
+        public TrackEventData(string eventName, bool deprecated, string info) : this(eventName, info)
+        {
+            if (deprecated)
+            {
+                ((ITrackData)this).AddDeprecatedProperty();
+            }
+        }
+
         void ITrackData.AddProperty(PropertyKeys property, string classFullName)
         {
             _properties[property.ToString()] = classFullName;

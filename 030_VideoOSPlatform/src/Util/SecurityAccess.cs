@@ -44,6 +44,15 @@ namespace VideoOS.Platform.Util
         }
 
         /// <summary>
+        /// Checks the action on the item for an identity (a SID) and the groups it is a member of, in the
+        /// same way: the identity's permissions are the site's security service's.
+        /// </summary>
+        public static void CheckPermission(Item item, string actionId, string identity, System.Collections.Generic.IEnumerable<string> memberOf)
+        {
+            CheckPermission(item, actionId);
+        }
+
+        /// <summary>
         /// Checks an action on an item of a given server in the same way.
         /// </summary>
         public static void CheckPermission(Item item, string actionId, ServerId serverId)

@@ -10,6 +10,9 @@ using VideoOS.Platform.Messaging;
 
 namespace VideoOS.EventServer.Alarms.Domain.ActionItem
 {
+    // The change notification, not the WCF update data of the enclosing namespace.
+    using AlarmUpdateData = VideoOS.EventServer.Alarms.Domain.DRARIVEL.BackgroundPlugins.AlarmUpdateData;
+
     /// <summary>
     /// Action item to stop alarms. Contains the strategy to execute action.
     /// </summary>

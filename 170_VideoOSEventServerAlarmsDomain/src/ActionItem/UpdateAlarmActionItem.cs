@@ -12,6 +12,9 @@ using VideoOS.Common.UserAuthentication;
 
 namespace VideoOS.EventServer.Alarms.Domain.ActionItem
 {
+    // The change notification, not the WCF update data of the enclosing namespace.
+    using AlarmUpdateData = VideoOS.EventServer.Alarms.Domain.DRARIVEL.BackgroundPlugins.AlarmUpdateData;
+
     /// <summary>
     /// Updates alarm
     /// </summary>

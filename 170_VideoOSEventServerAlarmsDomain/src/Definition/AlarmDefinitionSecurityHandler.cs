@@ -120,7 +120,7 @@ namespace VideoOS.EventServer.Alarms.Domain.Definition
 
         private static FQID GetItemFQID(Guid objectId, Guid itemKind)
         {
-            return new FQID(Configuration.Instance.ServerFQID.ServerId, Configuration.Instance.ServerFQID.ServerId.Id, objectId, FolderType.No, itemKind);
+            return new FQID(VideoOS.Platform.Configuration.Instance.ServerFQID.ServerId, VideoOS.Platform.Configuration.Instance.ServerFQID.ServerId.Id, objectId, FolderType.No, itemKind);
         }
 
     }

@@ -27,6 +27,8 @@ using VideoOS.Platform.Messaging;
 
 namespace VideoOS.EventServer.Alarms.Domain.Disable
 {
+    using Message = VideoOS.Platform.Messaging.Message;
+
     /// <summary>
     /// This class is managing snooze items. 
     /// It contains methods for adding, modifying and deleting snooze items.

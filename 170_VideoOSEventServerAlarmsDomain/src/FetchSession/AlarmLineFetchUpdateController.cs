@@ -10,7 +10,7 @@ namespace VideoOS.EventServer.Alarms.Domain.FetchSession
   /// Raises one update event per call, passing the whole batch to every subscriber in a single set
   /// of event args.
   /// </summary>
-  public class AlarmLineFetchUpdateController : IAlarmLineFetchUpdateController
+  public class AlarmLineFetchUpdateController : IAlarmLineFetchUpdateController, ILineFetchUpdateController<UpdatedAlarmLine>
   {
     public void NewUpdateAlarms(IEnumerable<UpdatedAlarmLine> alarmLines)
     {

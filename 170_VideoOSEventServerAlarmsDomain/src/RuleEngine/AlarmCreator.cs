@@ -115,7 +115,7 @@ namespace VideoOS.EventServer.Alarms.Domain.RuleEngine
                     alarm.ReferenceList ??= new ReferenceList();
                     // Only the keys of LinkSources are used, each turned into an FQID. The values
                     // are ignored.
-                    foreach (var sourceIdString in alarmDef.LinkSources.Keys)
+                    foreach (string sourceIdString in alarmDef.LinkSources.Keys)
                     {
                         alarm.ReferenceList.Add(new Reference
                         {

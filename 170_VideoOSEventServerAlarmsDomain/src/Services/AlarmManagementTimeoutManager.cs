@@ -76,7 +76,7 @@ namespace VideoOS.EventServer.Alarms.Domain.Services
 
                         lock (_lock)
                         {
-                            foreach (var configAlarmDetail in _configAlarmManager.GetAlarmAll())
+                            foreach (ConfigAlarmDetail configAlarmDetail in _configAlarmManager.GetAlarmAll())
                             {
                                 if (configAlarmDetail.ManagementTimeoutEvents.Count > 0)
                                 {

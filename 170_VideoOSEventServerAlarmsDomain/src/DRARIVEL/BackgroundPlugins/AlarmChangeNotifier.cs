@@ -86,6 +86,13 @@ namespace VideoOS.EventServer.Alarms.Domain.DRARIVEL.BackgroundPlugins
             this(new[] { alarmId }, stateChanged, state, timestamp, @operator)
         { }
 
+        /// <summary>
+        /// A change that no operator made (for example an automatic close).
+        /// </summary>
+        public AlarmUpdateData(Guid alarmId, bool stateChanged, int state, DateTime timestamp) :
+            this(alarmId, stateChanged, state, timestamp, null)
+        { }
+
         public AlarmUpdateData(IEnumerable<Guid> alarmIds, bool stateChanged, int state, DateTime timestamp, string @operator)
         {
             // The sequence is stored as given, not copied.
