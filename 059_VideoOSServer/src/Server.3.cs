@@ -301,7 +301,7 @@ namespace VideoOS.Server
                     if (lastError != null)
                     {
                         ServerLogManager.AddEventLogEntry(LogEntryId.S001_EDeviceInitializeVmoClientFailed, EventLogEntryType.Error, new string[] { lastError.Message });
-                        AuditAndSystemLogger.SystemLog(LogLevel.Error, LogEntryId.S001_EDeviceInitializeVmoClientFailed, Guid.Empty, Environment.MachineName, SourceType.ManagementServer, () => LogDefinitions.InitializeVmoClientFailed, lastError.Message);
+                        AuditAndSystemLogger.SystemLog(LogLevel.Error, LogEntryId.S001_EDeviceInitializeVmoClientFailed, Guid.Empty, Environment.MachineName, SourceType.Server, () => LogDefinitions.InitializeVmoClientFailed, lastError.Message);
                     }
                     throw new Exception("Timeout waiting for VMO Server.");
                 }
@@ -507,7 +507,7 @@ namespace VideoOS.Server
                  {
                      LicenseManager.VerifyLicense();
                      ServerLogManager.Instance.AddLogEntry(LogEntryId.S001_ELicenseCheckPassed);
-                     AuditAndSystemLogger.SystemLog(LogLevel.Information, LogEntryId.S001_ELicenseCheckPassed, Guid.Empty, Environment.MachineName, SourceType.ManagementServer, () => LogDefinitions.LicenseValid);
+                     AuditAndSystemLogger.SystemLog(LogLevel.Information, LogEntryId.S001_ELicenseCheckPassed, Guid.Empty, Environment.MachineName, SourceType.Server, () => LogDefinitions.LicenseValid);
                      return;
                  }
                  catch (OutOfMemoryException)
@@ -711,7 +711,7 @@ namespace VideoOS.Server
             {
                 ServerLogManager.Instance.AddLogEntry(LogEntryId.S001_EDeviceServerStopped, true);
                 AuditAndSystemLogger.SystemLog(LogLevel.Information, LogEntryId.S001_EDeviceServerStopped,
-                    Guid.Empty, Environment.MachineName, SourceType.ManagementServer,
+                    Guid.Empty, Environment.MachineName, SourceType.Server,
                     () => LogDefinitions.ServerStopped);
             }
 
@@ -830,7 +830,7 @@ namespace VideoOS.Server
             {
                 OnStatusMessage(LogEntryId.S001_ECommandProcessorShutdownFailed, e.Message);
                 ServerLogManager.AddEventLogEntry(LogEntryId.S001_ECommandProcessorShutdownFailed, EventLogEntryType.Error, e.Message);
-                AuditAndSystemLogger.SystemLog(LogLevel.Error, LogEntryId.S001_ECommandProcessorShutdownFailed, Guid.Empty, Environment.MachineName, SourceType.ManagementServer, () => LogDefinitions.ShutdownCommandProcessorFailed, e.Message);
+                AuditAndSystemLogger.SystemLog(LogLevel.Error, LogEntryId.S001_ECommandProcessorShutdownFailed, Guid.Empty, Environment.MachineName, SourceType.Server, () => LogDefinitions.ShutdownCommandProcessorFailed, e.Message);
             }
         }
 
@@ -849,7 +849,7 @@ namespace VideoOS.Server
             {
                 OnStatusMessage(LogEntryId.S001_ERuleProcessorShutdownFailed, e.Message);
                 ServerLogManager.AddEventLogEntry(LogEntryId.S001_ERuleProcessorShutdownFailed, EventLogEntryType.Error, e.Message);
-                AuditAndSystemLogger.SystemLog(LogLevel.Error, LogEntryId.S001_ERuleProcessorShutdownFailed, Guid.Empty, Environment.MachineName, SourceType.ManagementServer,() => LogDefinitions.ShutdownRuleProcessorFailed, e.Message);
+                AuditAndSystemLogger.SystemLog(LogLevel.Error, LogEntryId.S001_ERuleProcessorShutdownFailed, Guid.Empty, Environment.MachineName, SourceType.Server,() => LogDefinitions.ShutdownRuleProcessorFailed, e.Message);
             }
         }
 
@@ -868,7 +868,7 @@ namespace VideoOS.Server
             {
                 OnStatusMessage(LogEntryId.S001_EDeviceSNMPManagerShutdownFailed, e.Message);
                 ServerLogManager.AddEventLogEntry(LogEntryId.S001_EDeviceSNMPManagerShutdownFailed, EventLogEntryType.Error, e.Message);
-                AuditAndSystemLogger.SystemLog(LogLevel.Error, LogEntryId.S001_EDeviceSNMPManagerShutdownFailed, Guid.Empty, Environment.MachineName, SourceType.ManagementServer, () => LogDefinitions.ShutdownServerSNMPManagerFailed, e.Message);
+                AuditAndSystemLogger.SystemLog(LogLevel.Error, LogEntryId.S001_EDeviceSNMPManagerShutdownFailed, Guid.Empty, Environment.MachineName, SourceType.Server, () => LogDefinitions.ShutdownServerSNMPManagerFailed, e.Message);
             }
         }
 

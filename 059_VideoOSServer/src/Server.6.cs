@@ -51,27 +51,27 @@ namespace VideoOS.Server
             catch (SnmpServiceNotStartedException)
             {
                 ServerInfoCollector serverInfoCollector = new ServerInfoCollector();
-                LogEntrySystem logEntry = new LogEntrySystem(LogEntryId.ServerSNMPServiceNotStarted, serverInfoCollector.ManagementServerId(), SourceType.ManagementServer, serverInfoCollector.ManagementServerName(), new[] { String.Empty });
+                LogEntrySystem logEntry = new LogEntrySystem(LogEntryId.ServerSNMPServiceNotStarted, serverInfoCollector.ManagementServerId(), SourceType.Server, serverInfoCollector.ManagementServerName(), new[] { String.Empty });
                 ServerLogManager.Instance.AddLogEntry(logEntry);
                 AuditAndSystemLogger.SystemLog(
                             LogLevel.Warning,
                             LogEntryId.ServerSNMPServiceNotStarted,
                             serverInfoCollector.ManagementServerId(),
                             serverInfoCollector.ManagementServerName(),
-                            SourceType.ManagementServer,
+                            SourceType.Server,
                             () => VideoOS.Common.Integration.Properties.LogDefinitions.ServerSNMPServiceNotStarted);
             }
             catch (SnmpServiceNotInstalledException)
             {
                 ServerInfoCollector serverInfoCollector = new ServerInfoCollector();
-                LogEntrySystem logEntry = new LogEntrySystem(LogEntryId.ServerSNMPServiceNotInstalled, serverInfoCollector.ManagementServerId(), SourceType.ManagementServer, serverInfoCollector.ManagementServerName(), new[] { String.Empty });
+                LogEntrySystem logEntry = new LogEntrySystem(LogEntryId.ServerSNMPServiceNotInstalled, serverInfoCollector.ManagementServerId(), SourceType.Server, serverInfoCollector.ManagementServerName(), new[] { String.Empty });
                 ServerLogManager.Instance.AddLogEntry(logEntry);
                 AuditAndSystemLogger.SystemLog(
                             LogLevel.Warning,
                             LogEntryId.ServerSNMPServiceNotInstalled,
                             serverInfoCollector.ManagementServerId(),
                             serverInfoCollector.ManagementServerName(),
-                            SourceType.ManagementServer,
+                            SourceType.Server,
                             () => VideoOS.Common.Integration.Properties.LogDefinitions.ServerSNMPServiceNotInstalled);
             }
             catch (Exception ex)
@@ -83,7 +83,7 @@ namespace VideoOS.Server
                             LogEntryId.InitializeServerSNMPManagerFailed,
                             Guid.Empty,
                             Environment.MachineName,
-                            SourceType.ManagementServer,
+                            SourceType.Server,
                             () => VideoOS.Common.Integration.Properties.LogDefinitions.InitializeServerSNMPManagerFailed,
                             ex.Message);
                 throw;
@@ -284,14 +284,14 @@ namespace VideoOS.Server
                     Thread.Sleep(TimeSpan.FromSeconds(160));
 
                     RuleEngine.AddTriggerEvent(new VideoOS.Rules.Interfaces.TriggerEvent(serverInfoCollector.ManagementServerId(), VideoOS.Common.Integration.Definition.BuiltInEventTypes.EventIDs.ManagementServerFailoverNodeStarted));
-                    LogEntrySystem logEntry = new LogEntrySystem(LogEntryId.MsFailoverNodeStartedEvent, serverInfoCollector.ManagementServerId(), SourceType.ManagementServer, serverInfoCollector.ManagementServerName(), new[] { String.Empty });
+                    LogEntrySystem logEntry = new LogEntrySystem(LogEntryId.MsFailoverNodeStartedEvent, serverInfoCollector.ManagementServerId(), SourceType.Server, serverInfoCollector.ManagementServerName(), new[] { String.Empty });
                     ServerLogManager.Instance.AddLogEntry(logEntry);
                     AuditAndSystemLogger.SystemLog(
                                 LogLevel.Information,
                                 LogEntryId.MsFailoverNodeStartedEvent,
                                 serverInfoCollector.ManagementServerId(),
                                 serverInfoCollector.ManagementServerName(),
-                                SourceType.ManagementServer,
+                                SourceType.Server,
                                 () => VideoOS.Common.Integration.Properties.LogDefinitions.MsFailoverNodeStartedEventFired);
 
                 }

@@ -327,7 +327,7 @@ namespace VideoOS.Server.CommandHandler
                             ServerLogManager.Instance.AddLogEntry(LogEntryId.Server_LegacyRecorderNoSecurityUpdates,
                                                                    new []{recorderName});
                             _server.AuditAndSystemLogger.SystemLog(LogLevel.Warning, LogEntryId.Server_LegacyRecorderNoSecurityUpdates, Guid.Empty, 
-                                Environment.MachineName, SourceType.ManagementServer, 
+                                Environment.MachineName, SourceType.Server, 
                                 () => LogDefinitions.LegacyRecorderNoSecurityUpdates, recorderName);
                         }
                     }

@@ -82,7 +82,7 @@ namespace VideoOS.Server.CommandHandler
                 // The export is audit-logged before the backup runs, so it is recorded even when
                 // the backup fails.
                 _server.AuditAndSystemLogger.Log(LogEntryId.Client_BackupConfiguration, Guid.Empty, serverInfoClass.ManagementServerName(), serverInfoClass.ManagementServerName(),
-                    ResourceType.ManagementServer, SourceType.ManagementServer, callContextInfo.LocationIPAddress, callContextInfo.UserDomainAccountName,
+                    ResourceType.ManagementServer, SourceType.Server, callContextInfo.LocationIPAddress, callContextInfo.UserDomainAccountName,
                     AuditType.GeneralUse, AccessGranted.GrantedAccess,
                     () => LogDefinitions.AuditConfigurationExported);
                 
