@@ -88,6 +88,16 @@ namespace VideoOS.RemoteClient.Application.Components.EvidenceLock
     }
 
     /// <summary>
+    /// The entry of an existing lock, for its edit dialog: its devices are looked up in the server
+    /// configuration.
+    /// </summary>
+    public EvidenceLockViewModel(IServerConfiguration serverConfiguration, MarkedData originalMarkedData)
+      : this(originalMarkedData.Header, originalMarkedData.Description, originalMarkedData.DeviceIds.Select(id => serverConfiguration.GetDevice(id)).ToViewModels(),
+        originalMarkedData.RetentionExpire, new RetentionOptionViewModel(originalMarkedData.RetentionOption), originalMarkedData.TagTime, originalMarkedData.StartTime, originalMarkedData.EndTime, originalMarkedData)
+    {
+    }
+
+    /// <summary>
     /// May return null
     /// </summary>
     public VideoOS.Shared.ServerAPI.MarkedData OriginalMarkedData
@@ -125,7 +135,7 @@ namespace VideoOS.RemoteClient.Application.Components.EvidenceLock
                 case Shared.ServerAPI.RetentionOptionType.Years:
                   expiry = TagTime.AddYears(_retentionOption.RetentionUnits);
                   break;
-                case Shared.ServerAPI.RetentionOptionType.FixedDate:
+                case Shared.ServerAPI.RetentionOptionType.UserDefined:
                   expiry = RetentionExpiry;
                   // An unset expiry (MinValue) or the MaxValue sentinel is not a usable fixed
                   // date, so it defaults to one day from now in UTC.
@@ -133,7 +143,7 @@ namespace VideoOS.RemoteClient.Application.Components.EvidenceLock
                     expiry = DateTime.UtcNow.AddDays(1.0);
                   }
                   break;
-                case Shared.ServerAPI.RetentionOptionType.Forever:
+                case Shared.ServerAPI.RetentionOptionType.Indefinite:
                   expiry = Never;
                   break;
               }
@@ -169,7 +179,7 @@ namespace VideoOS.RemoteClient.Application.Components.EvidenceLock
       {
         // Outside an option change, an expiry is accepted only while the option is FixedDate.
         // Otherwise the value is ignored silently.
-        if (_settingExpiryFromRetentionOption || (RetentionOption != null && RetentionOption.RetentionOptionType == Shared.ServerAPI.RetentionOptionType.FixedDate)) {
+        if (_settingExpiryFromRetentionOption || (RetentionOption != null && RetentionOption.RetentionOptionType == Shared.ServerAPI.RetentionOptionType.UserDefined)) {
           SetProperty(ref _retentionExpiry, value);
           UpdateIsNever(RetentionExpiry);
         } 

@@ -13,6 +13,9 @@ using VideoOS.UI.Common.WPF.Utils.MvvmHelpers;
 
 namespace VideoOS.RemoteClient.Application.Components.EvidenceLock
 {
+    // The status that MarkedDataResult.Status gives (the server API's WCF interface enum).
+    using ResultStatus = VideoOS.Shared.ServerAPI.WCF.Interface.ResultStatus;
+
     public class ProcessDialogModel : ViewModelBase, IDialogViewModel
     {
         /// <summary>
@@ -670,11 +673,11 @@ namespace VideoOS.RemoteClient.Application.Components.EvidenceLock
                     deviceResults.Add(new DeviceResult(_serverConfiguration, result.DeviceId, BuildErrorMessage(result), false));
                 }
 
-                if (markedDataResult.Status == ResultStatus.ResultStatus_Success)
+                if (markedDataResult.Status == ResultStatus.Success)
                 {
                     resultType = ResultType.Success;
                 }
-                else if (markedDataResult.Status == ResultStatus.ResultStatus_PartialSuccess)
+                else if (markedDataResult.Status == ResultStatus.PartlySuccess)
                 {
                     resultType = ResultType.Warning;
                 }
@@ -704,8 +707,8 @@ namespace VideoOS.RemoteClient.Application.Components.EvidenceLock
             }
 
             if (markedDataResult != null &&
-                (markedDataResult.Status == ResultStatus.ResultStatus_Success ||
-                markedDataResult.Status == ResultStatus.ResultStatus_PartialSuccess))
+                (markedDataResult.Status == ResultStatus.Success ||
+                markedDataResult.Status == ResultStatus.PartlySuccess))
             {
                 // On Success or PartialSuccess, every device without a fault entry is reported as
                 // succeeded. The lookup scans the whole shared list, so a device id that already
@@ -749,16 +752,16 @@ namespace VideoOS.RemoteClient.Application.Components.EvidenceLock
         {
             switch (resultStatus)
             {
-                case ResultStatus.ResultStatus_Success:
-                case ResultStatus.ResultStatus_PartialSuccess:
+                case ResultStatus.Success:
+                case ResultStatus.PartlySuccess:
                     return string.Empty;
-                case ResultStatus.ResultStatus_MarkedDataNotFound:
+                case ResultStatus.MarkedDataNotFound:
                     return Strings.ErrorMessageFaultErrorCodeMarkedDataNotFound;
-                case ResultStatus.ResultStatus_NotLicensed:
+                case ResultStatus.FeatureNotLicensed:
                     return Strings.ErrorMessageFaultErrorCodeNotLicensed;
-                case ResultStatus.ResultStatus_NotFound:
+                case ResultStatus.RecorderNotFound:
                     return Strings.ErrorMessageFaultErrorCodeRecorderNotFound;
-                case ResultStatus.ResultStatus_Unauthorized:
+                case ResultStatus.Unauthorized:
                     return Strings.ErrorMessageFaultErrorCodeUnauthorized;
                 default:
                     return string.Format(CultureInfo.InvariantCulture, Strings.ErrorMessageFaultErrorCodeUnknownServer, resultStatus);

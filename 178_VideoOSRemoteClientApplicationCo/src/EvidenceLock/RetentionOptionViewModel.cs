@@ -4,7 +4,7 @@ using System.Globalization;
 using VideoOS.RemoteClient.Application.Components.EvidenceLock.resources;
 using VideoOS.Shared.ServerAPI;
 
-using Interface = VideoOS.Shared.ServerAPI.Interface;
+using Interface = VideoOS.Shared.ServerAPI.Interface.ServerAPI;
 
 namespace VideoOS.RemoteClient.Application.Components.EvidenceLock
 {
@@ -13,7 +13,7 @@ namespace VideoOS.RemoteClient.Application.Components.EvidenceLock
     /// of ViewModel-related properties.
     /// </summary>
     [System.Diagnostics.DebuggerDisplay("RetentionOptionType = {RetentionOptionType}, RetentionUnits = {RetentionUnits}")]
-    public sealed class RetentionOptionViewModel : Shared.ServerAPI.Interface.IRetentionOption, IEquatable<RetentionOptionViewModel>
+    public sealed class RetentionOptionViewModel : Shared.ServerAPI.Interface.ServerAPI.IRetentionOption, IEquatable<RetentionOptionViewModel>
     {
         /// <summary>
         /// Both fields are readonly and the interface setters throw, so an instance never changes.
@@ -79,17 +79,17 @@ namespace VideoOS.RemoteClient.Application.Components.EvidenceLock
                 // fall to the unused text.
                 switch (RetentionOptionType)
                 {
-                    case RetentionOptionType.NumberOfDays:
+                    case RetentionOptionType.Days:
                         return String.Format(CultureInfo.CurrentUICulture, Strings.EvidenceLockRetentionOptionDays, RetentionUnits);
-                    case RetentionOptionType.TillDeleted:
+                    case RetentionOptionType.Indefinite:
                         return String.Format(CultureInfo.CurrentUICulture, Strings.EvidenceLockRetentionOptionIndefinite, RetentionUnits);
-                    case RetentionOptionType.NumberOfMonths:
+                    case RetentionOptionType.Months:
                         return String.Format(CultureInfo.CurrentUICulture, Strings.EvidenceLockRetentionOptionMonths, RetentionUnits);
                     case RetentionOptionType.UserDefined:
                         return String.Format(CultureInfo.CurrentUICulture, Strings.EvidenceLockRetentionOptionUserDefined, RetentionUnits);
-                    case RetentionOptionType.NumberOfWeeks:
+                    case RetentionOptionType.Weeks:
                         return String.Format(CultureInfo.CurrentUICulture, Strings.EvidenceLockRetentionOptionWeeks, RetentionUnits);
-                    case RetentionOptionType.NumberOfYears:
+                    case RetentionOptionType.Years:
                         return String.Format(CultureInfo.CurrentUICulture, Strings.EvidenceLockRetentionOptionYears, RetentionUnits);
                     default:
                         return String.Format(CultureInfo.CurrentUICulture, Strings.EvidenceLockRetentionOptionUnused, RetentionUnits);
@@ -194,26 +194,26 @@ namespace VideoOS.RemoteClient.Application.Components.EvidenceLock
         /// Maps the local enum names to the interface enum, for example NumberOfDays to Days. Any
         /// value not listed becomes Unknown.
         /// </summary>
-        Interface.RetentionOptionType Shared.ServerAPI.Interface.IRetentionOption.RetentionOptionType
+        Interface.RetentionOptionType Shared.ServerAPI.Interface.ServerAPI.IRetentionOption.RetentionOptionType
         {
             get
             {
                 switch (RetentionOptionType)
                 {
-                    case RetentionOptionType.NumberOfDays:
+                    case RetentionOptionType.Days:
                         return Interface.RetentionOptionType.Days;
-                    case RetentionOptionType.TillDeleted:
-                        return Interface.RetentionOptionType.TillDeleted;
-                    case RetentionOptionType.NumberOfMonths:
+                    case RetentionOptionType.Indefinite:
+                        return Interface.RetentionOptionType.Indefinite;
+                    case RetentionOptionType.Months:
                         return Interface.RetentionOptionType.Months;
                     case RetentionOptionType.UserDefined:
                         return Interface.RetentionOptionType.UserDefined;
-                    case RetentionOptionType.NumberOfWeeks:
+                    case RetentionOptionType.Weeks:
                         return Interface.RetentionOptionType.Weeks;
-                    case RetentionOptionType.NumberOfYears:
+                    case RetentionOptionType.Years:
                         return Interface.RetentionOptionType.Years;
                     default:
-                        return Interface.RetentionOptionType.Unknown;
+                        return Interface.RetentionOptionType.Unused;
                 }
             }
             set
@@ -223,7 +223,7 @@ namespace VideoOS.RemoteClient.Application.Components.EvidenceLock
             }
         }
 
-        int Shared.ServerAPI.Interface.IRetentionOption.RetentionUnits
+        int Shared.ServerAPI.Interface.ServerAPI.IRetentionOption.RetentionUnits
         {
             get { return RetentionUnits; }
             // Setting through the interface is rejected because the view model is immutable.

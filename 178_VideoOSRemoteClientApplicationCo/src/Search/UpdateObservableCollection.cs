@@ -51,6 +51,21 @@ namespace VideoOS.RemoteClient.Application.Components.Search
             return -1;
         }
 
+        /// <summary>
+        /// Drops repeats from an ordered sequence (a repeat follows its first).
+        /// </summary>
+        public static IEnumerable<T> DistinctOrdered<T>(this IEnumerable<T> @this)
+        {
+            bool first = true;
+            T last = default(T);
+            foreach (var item in @this)
+            {
+                if (first || !Equals(item, last)) yield return item;
+                first = false;
+                last = item;
+            }
+        }
+
         public static void ForEach<T>(this IEnumerable<T> @this, Action<T> action)
         {
             foreach (var item in @this) action(item);

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using VideoOS.Shared.ServerAPI;
+using VideoOS.RemoteClient.Application.Components.EvidenceLock;
 using VideoOS.UI.Common.Controllers;
 
 namespace VideoOS.RemoteClient.Application.Components.EvidenceLock
@@ -9,7 +10,10 @@ namespace VideoOS.RemoteClient.Application.Components.EvidenceLock
     /// Hands the search of the create and edit dialogs the cameras to add to an evidence lock.
     /// </summary>
     public delegate void AddDevicesFunc(IEnumerable<Device> devices);
+}
 
+namespace VideoOS.RemoteClient.Application.Components
+{
     /// <summary>
     /// Creates, edits and deletes evidence locks through their dialogs.
     /// </summary>
