@@ -10,6 +10,8 @@ using VideoOS.Central.ClientControl;
 using VideoOS.Central.ClientControl.Connection;
 using VideoOS.Central.ClientControl.Shared;
 using VideoOS.Central.ClientControl.ExceptionDialog;
+// The client control's string resources (the exception dialog's Resources class is another).
+using Resources = VideoOS.Central.ClientControl.Resources;
 
 
 namespace VideoOS.Central.Client

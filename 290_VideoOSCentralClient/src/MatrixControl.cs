@@ -279,7 +279,7 @@ namespace VideoOS.Central.Client
                 pictureBox.Image = null;
                 return;
             }
-            if (ti.itemID.TypeOfID == ItemType.Camera)
+            if (ti.itemID.TypeOfID == ItemType.camera)
             {
                 string guid = ti.itemID.ID;
                 env.serverCommandThread.requestImage(guid, 0, 0);

@@ -580,32 +580,32 @@ namespace VideoOS.Central.Client.Dialogs
         {
             if (e.KeyCode == Keys.F5)
             {
-                videoView.SendAUXcommandToAllDrivers(VideoOS.Central.Client.Windows.VideoView.PtzPanelControlForm.PtzEventArgs.PtzTypes.Aux1On);
+                videoView.SendAUXcommandToAllDrivers(VideoOS.Central.ClientControl.PtzPanelControlForm.PtzEventArgs.PtzTypes.Aux1On);
                 // Holds the output on for half a second. The UI thread is blocked for that time.
                 System.Threading.Thread.Sleep(500);
-                videoView.SendAUXcommandToAllDrivers(VideoOS.Central.Client.Windows.VideoView.PtzPanelControlForm.PtzEventArgs.PtzTypes.Aux1Off);
+                videoView.SendAUXcommandToAllDrivers(VideoOS.Central.ClientControl.PtzPanelControlForm.PtzEventArgs.PtzTypes.Aux1Off);
                 e.Handled = true; // don't propagate to videoview
             }
 
             if (e.KeyCode == Keys.F2)
             {
-                videoView.SendAUXcommandToAllDrivers(VideoOS.Central.Client.Windows.VideoView.PtzPanelControlForm.PtzEventArgs.PtzTypes.Aux2On);
+                videoView.SendAUXcommandToAllDrivers(VideoOS.Central.ClientControl.PtzPanelControlForm.PtzEventArgs.PtzTypes.Aux2On);
                 System.Threading.Thread.Sleep(500);
-                videoView.SendAUXcommandToAllDrivers(VideoOS.Central.Client.Windows.VideoView.PtzPanelControlForm.PtzEventArgs.PtzTypes.Aux2Off);
+                videoView.SendAUXcommandToAllDrivers(VideoOS.Central.ClientControl.PtzPanelControlForm.PtzEventArgs.PtzTypes.Aux2Off);
                 e.Handled = true; // don't propagate to videoview
             }
             if (e.KeyCode == Keys.F3)
             {
-                videoView.SendAUXcommandToAllDrivers(VideoOS.Central.Client.Windows.VideoView.PtzPanelControlForm.PtzEventArgs.PtzTypes.Aux3On);
+                videoView.SendAUXcommandToAllDrivers(VideoOS.Central.ClientControl.PtzPanelControlForm.PtzEventArgs.PtzTypes.Aux3On);
                 System.Threading.Thread.Sleep(500);
-                videoView.SendAUXcommandToAllDrivers(VideoOS.Central.Client.Windows.VideoView.PtzPanelControlForm.PtzEventArgs.PtzTypes.Aux3Off);
+                videoView.SendAUXcommandToAllDrivers(VideoOS.Central.ClientControl.PtzPanelControlForm.PtzEventArgs.PtzTypes.Aux3Off);
                 e.Handled = true; // don't propagate to videoview
             }
             if (e.KeyCode == Keys.F4)
             {
-                videoView.SendAUXcommandToAllDrivers(VideoOS.Central.Client.Windows.VideoView.PtzPanelControlForm.PtzEventArgs.PtzTypes.Aux4On);
+                videoView.SendAUXcommandToAllDrivers(VideoOS.Central.ClientControl.PtzPanelControlForm.PtzEventArgs.PtzTypes.Aux4On);
                 System.Threading.Thread.Sleep(500);
-                videoView.SendAUXcommandToAllDrivers(VideoOS.Central.Client.Windows.VideoView.PtzPanelControlForm.PtzEventArgs.PtzTypes.Aux4Off);
+                videoView.SendAUXcommandToAllDrivers(VideoOS.Central.ClientControl.PtzPanelControlForm.PtzEventArgs.PtzTypes.Aux4Off);
                 e.Handled = true; // don't propagate to videoview
             }
         }

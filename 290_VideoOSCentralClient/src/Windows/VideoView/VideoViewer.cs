@@ -226,7 +226,7 @@ using VideoOS.Central.ClientControl.Controls.Playback;
 			_showLive = goLive;
 			if(goLive)
 			{
-				if(_axImageViewer.GetConnectionStatus() == (short)ConnectionStatus.OPEN)
+				if(_axImageViewer.GetConnectionStatus() == (short)ConnectionStatus.Connected)
 					_axImageViewer.LiveStart();
 			}
 			else
