@@ -16,7 +16,7 @@ namespace VideoOS.Tests.Shared
     public class RecorderCommandSoapTests
     {
         [Fact]
-        public void TheDualAuthorizationIdTravelsAsTheAuthorizationIdSoapHeader()
+        public async Task TheDualAuthorizationIdTravelsAsTheAuthorizationIdSoapHeader()
         {
             var socket = new TcpListener(IPAddress.Loopback, 0);
             socket.Start();
@@ -40,7 +40,7 @@ namespace VideoOS.Tests.Shared
 
                 var client = new RecorderCommandService { Url = url, AuthorizationId = "dual-7f3a" };
                 client.OutputActivate("login-token", Guid.NewGuid());
-                serve.Wait(TimeSpan.FromSeconds(10));
+                await serve;
 
                 var header = request.Substring(0, request.IndexOf("Body>", StringComparison.Ordinal));
                 Assert.Contains("AuthorizationId", header);
