@@ -1,4 +1,5 @@
 using NAudio.Wave;
+using VideoOS.EventServer.AlarmPlugin.Admin.Admin;
 using System;
 using System.IO;
 

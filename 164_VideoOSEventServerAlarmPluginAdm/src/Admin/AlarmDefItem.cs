@@ -7,7 +7,6 @@ using System.Xml;
 using VideoOS.EventServer.AlarmPlugin.Admin.Util;
 using VideoOS.EventServer.AlarmPlugin.Shared.Resources.Strings;
 using VideoOS.EventServer.Communication.Configuration;
-using VideoOS.EventServer.Communication.Data;
 using VideoOS.Platform;
 using VideoOS.Platform.AccessControl.Internal;
 using VideoOS.Platform.AccessControl.Internal.Util;

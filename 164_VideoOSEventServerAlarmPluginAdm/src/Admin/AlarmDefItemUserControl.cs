@@ -28,7 +28,8 @@ using VideoOS.Platform.AccessControl.Internal;
 using VideoOS.Platform.AccessControl.Internal.AccessControlSystem;
 using VideoOS.Platform.AccessControl.Internal.Util;
 using VideoOS.Platform.Util;
-using AlarmPluginDefinition = VideoOS.EventServer.AlarmPlugin.Admin.Admin.AlarmPluginDefinition;
+using AlarmPluginDefinition = VideoOS.EventServer.AlarmPlugin.Admin.AlarmPluginDefinition;
+using Feature = VideoOS.EventServer.AlarmPlugin.Shared.Enums.Feature;
 
 namespace VideoOS.EventServer.AlarmPlugin.Admin.Admin
 {
@@ -179,7 +180,7 @@ namespace VideoOS.EventServer.AlarmPlugin.Admin.Admin
             _smartMapRadioButton.Checked = hasSmartMapFeatureEnabled && _smartMapRadioButton.Enabled;
             _mapRadioButton.Checked = hasMapFeatureEnabled && (!hasSmartMapFeatureEnabled || !_smartMapRadioButton.Enabled);
             // The map combo box is usable only with managed alarms and plain map chosen.
-            _mapComboBox.Enabled = _features.Contains(Feature.ManagedAlarms) && _mapRadioButton.Checked;
+            _mapComboBox.Enabled = _features.Contains(Feature.ManageAlarms) && _mapRadioButton.Checked;
         }
 
         public bool IsDirty { get; private set; }
@@ -576,7 +577,7 @@ namespace VideoOS.EventServer.AlarmPlugin.Admin.Admin
 
             HashSet<Feature> features = new HashSet<Feature>();
             if (ManagedAlarmsAvailable())
-                features.Add(Feature.ManagedAlarms);
+                features.Add(Feature.ManageAlarms);
 
             if (MapFeatureAvailable())
                 features.Add(Feature.Map);
@@ -584,16 +585,16 @@ namespace VideoOS.EventServer.AlarmPlugin.Admin.Admin
             if (SmartMapFeatureAvailable())
                 features.Add(Feature.SmartMap);
 
-            _ownerLabel.Enabled = features.Contains(Feature.ManagedAlarms);
-            _ownerComboBox.Enabled = features.Contains(Feature.ManagedAlarms);
-            _autoCloseAlarmLabel.Enabled = features.Contains(Feature.ManagedAlarms);
-            _autoCloseAlarmCheckBox.Enabled = features.Contains(Feature.ManagedAlarms);
-            _assignableToAdminsLabel.Enabled = features.Contains(Feature.ManagedAlarms);
-            _assignableToAdminsCheckBox.Enabled = features.Contains(Feature.ManagedAlarms);
-            _requireReasonOnCloseLabel.Enabled = features.Contains(Feature.ManagedAlarms);
-            _requireReasonOnCloseCheckBox.Enabled = features.Contains(Feature.ManagedAlarms);
-            _requireCommentOnCloseLabel.Enabled = features.Contains(Feature.ManagedAlarms);
-            _requireCommentOnCloseCheckBox.Enabled = features.Contains(Feature.ManagedAlarms);
+            _ownerLabel.Enabled = features.Contains(Feature.ManageAlarms);
+            _ownerComboBox.Enabled = features.Contains(Feature.ManageAlarms);
+            _autoCloseAlarmLabel.Enabled = features.Contains(Feature.ManageAlarms);
+            _autoCloseAlarmCheckBox.Enabled = features.Contains(Feature.ManageAlarms);
+            _assignableToAdminsLabel.Enabled = features.Contains(Feature.ManageAlarms);
+            _assignableToAdminsCheckBox.Enabled = features.Contains(Feature.ManageAlarms);
+            _requireReasonOnCloseLabel.Enabled = features.Contains(Feature.ManageAlarms);
+            _requireReasonOnCloseCheckBox.Enabled = features.Contains(Feature.ManageAlarms);
+            _requireCommentOnCloseLabel.Enabled = features.Contains(Feature.ManageAlarms);
+            _requireCommentOnCloseCheckBox.Enabled = features.Contains(Feature.ManageAlarms);
 
             if (!features.Contains(Feature.Map))
             {
@@ -627,7 +628,7 @@ namespace VideoOS.EventServer.AlarmPlugin.Admin.Admin
         private static bool ManagedAlarmsAvailable()
         {
             // Unlike the map checks, this reads SystemLicense without a null check.
-            return EnvironmentManager.Instance.SystemLicense.IsFeatureEnabled(Feature.ManagedAlarms.ToString());
+            return EnvironmentManager.Instance.SystemLicense.IsFeatureEnabled(Feature.ManageAlarms.ToString());
         }
 
         private static bool SmartMapFeatureAvailable()
@@ -1023,7 +1024,7 @@ namespace VideoOS.EventServer.AlarmPlugin.Admin.Admin
                     i++;
                 }
 
-                _ownerComboBox.Enabled = _features.Contains(Feature.ManagedAlarms);
+                _ownerComboBox.Enabled = _features.Contains(Feature.ManageAlarms);
             }
             finally
             {
@@ -1337,8 +1338,8 @@ namespace VideoOS.EventServer.AlarmPlugin.Admin.Admin
             _autoCloseAlarmCheckBox.Checked = false;
             if (eventType != null && !string.IsNullOrEmpty(eventType.AutoCloseMessage))
             {
-                _autoCloseAlarmLabel.Enabled = _features.Contains(Feature.ManagedAlarms);
-                _autoCloseAlarmCheckBox.Enabled = _features.Contains(Feature.ManagedAlarms);
+                _autoCloseAlarmLabel.Enabled = _features.Contains(Feature.ManageAlarms);
+                _autoCloseAlarmCheckBox.Enabled = _features.Contains(Feature.ManageAlarms);
                 _autoCloseAlarmCheckBox.Text = FormatEventMessage(eventType.AutoCloseMessage, eventType.ServerType);
             }
             else

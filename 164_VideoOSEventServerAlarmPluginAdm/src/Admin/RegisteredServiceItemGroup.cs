@@ -13,14 +13,14 @@ namespace VideoOS.EventServer.AlarmPlugin.Admin.Admin
     /// </summary>
     public class RegisteredServiceItemGroup : Item
     {
-        private IEnumerable<Configuration.ServiceURIInfo> _registeredServices;
+        private IEnumerable<VideoOS.Platform.Configuration.ServiceURIInfo> _registeredServices;
         private List<Item> _registeredChildren;
 
         /// <summary>
         /// A null service list throws. The service type becomes the group's ObjectId and picks its
         /// display name. Kind.Server makes the picker treat the group like a server node.
         /// </summary>
-        public RegisteredServiceItemGroup(Guid serviceType, IEnumerable<Configuration.ServiceURIInfo> registeredServices)
+        public RegisteredServiceItemGroup(Guid serviceType, IEnumerable<VideoOS.Platform.Configuration.ServiceURIInfo> registeredServices)
         {
             if (registeredServices == null)
             {

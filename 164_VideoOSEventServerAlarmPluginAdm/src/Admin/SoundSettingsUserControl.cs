@@ -9,7 +9,6 @@ using VideoOS.Central.Util;
 using VideoOS.EventServer.Alarms.RestApi.Client;
 using VideoOS.EventServer.AlarmPlugin.Admin.Util;
 using VideoOS.EventServer.AlarmPlugin.Shared.Resources.Strings;
-using VideoOS.EventServer.AlarmPlugin.Shared.Utilities;
 using VideoOS.EventServer.Communication.Configuration;
 using VideoOS.Platform;
 using VideoOS.Platform.Util;

@@ -6,7 +6,7 @@ namespace VideoOS.EventServer.AlarmPlugin.Admin.Admin
     /// Attaches the thread running Start to the input of the creating thread. Attached threads
     /// share cursor state, so the cursor shows on that thread's windows.
     /// </summary>
-    public class ThreadAttachedDelayedCallback : DelayedCallback, IDelayedCallbackHandler
+    public class ThreadAttachedDelayedCallback : VideoOS.UI.Common.Forms.DelayedCallback, IDelayedCallbackHandler
     {
         [System.Runtime.InteropServices.DllImport("USER32.DLL")]
         private static extern uint AttachThreadInput(uint attachTo, uint attachFrom, bool attach);

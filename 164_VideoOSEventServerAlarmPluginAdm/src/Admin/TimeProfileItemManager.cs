@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using VideoOS.Central.ClientControl.Controls.TimeProfile;
 using VideoOS.EventServer.AlarmPlugin.Admin.Util;
-using VideoOS.EventServer.Communication.Interfaces;
-using VideoOS.EventServer.Shared.Resources;
 using VideoOS.EventServer.AlarmPlugin.Shared.Resources.Strings;
 using VideoOS.Platform;
 using VideoOS.Platform.Admin;

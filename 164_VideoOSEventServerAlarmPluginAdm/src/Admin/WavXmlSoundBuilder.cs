@@ -1,7 +1,6 @@
 using VideoOS.EventServer.AlarmPlugin.Admin.Util;
 using VideoOS.Platform.Admin;
 using NAudio.Wave;
-using VideoOS.EventServer.AlarmPlugin.Admin.Admin.SoundsClasses;
 
 
 namespace VideoOS.EventServer.AlarmPlugin.Admin.Admin

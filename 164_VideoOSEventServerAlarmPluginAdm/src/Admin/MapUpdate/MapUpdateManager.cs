@@ -5,7 +5,6 @@ using VideoOS.EventServer.Communication.Map;
 using VideoOS.EventServer.Communication.Map.Client;
 using VideoOS.EventServer.Shared;
 using VideoOS.Platform;
-using VideoOS.Platform.Configuration;
 
 namespace VideoOS.EventServer.AlarmPlugin.Admin.Admin.MapUpdate
 {
