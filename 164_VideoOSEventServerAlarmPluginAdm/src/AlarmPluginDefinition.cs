@@ -18,6 +18,7 @@ using VideoOS.Platform.Util;
 
 namespace VideoOS.EventServer.AlarmPlugin.Admin
 {
+    using Configuration = VideoOS.Platform.Configuration;
 
     public class AlarmPluginDefinition : PluginDefinition
     {

@@ -7,6 +7,7 @@ using VideoOS.Platform;
 
 namespace VideoOS.EventServer.AlarmPlugin.Admin.Admin
 {
+    using Configuration = VideoOS.Platform.Configuration;
     /// <summary>
     /// Holds the alarm data settings lists; each setter replaces the whole list, so callers holding
     /// the old list no longer see changes.

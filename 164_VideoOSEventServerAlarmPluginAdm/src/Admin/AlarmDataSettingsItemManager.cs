@@ -19,6 +19,7 @@ using System.Globalization;
 
 namespace VideoOS.EventServer.AlarmPlugin.Admin.Admin
 {
+    using Message = VideoOS.Platform.Messaging.Message;
     public class AlarmDataSettingsItemManager : ItemManager
     {
         private AlarmDataSettingsUserControl _userControl;

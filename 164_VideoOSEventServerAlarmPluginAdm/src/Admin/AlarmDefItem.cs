@@ -13,6 +13,7 @@ using VideoOS.Platform.AccessControl.Internal.Util;
 
 namespace VideoOS.EventServer.AlarmPlugin.Admin.Admin
 {
+    using Configuration = VideoOS.Platform.Configuration;
     /// <summary>
     /// Class for AlarmDefItem
     /// </summary>

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 
 namespace VideoOS.EventServer.AlarmPlugin.Admin.Admin
 {
+    using Configuration = VideoOS.Platform.Configuration;
     public class AlarmDefItemManager : VideoOS.Platform.Admin.ItemManager
     {
         private AlarmDefItemUserControl _userControl;
@@ -480,13 +481,13 @@ namespace VideoOS.EventServer.AlarmPlugin.Admin.Admin
             {
                 alarmDefItem.Refresh();
                 string activationPeriod;
-                if (alarmDefItem.EnableRule == VideoOS.EventServer.Communication.Configuration.EnableRule.EventBased)
+                if (alarmDefItem.EnableRule == VideoOS.EventServer.Communication.Configuration.EnableRule.EventTriggered)
                 {
                     var enablingEvents = FormatItems(alarmDefItem.EnablingEvents);
                     var disablingEvents = FormatItems(alarmDefItem.DisablingEvents);
                     activationPeriod = string.Format(VideoOS.EventServer.AlarmPlugin.Shared.Resources.Strings.StringResources.ActivationPeriodEvents, enablingEvents, disablingEvents);
                 }
-                else if (alarmDefItem.EnableRule == VideoOS.EventServer.Communication.Configuration.EnableRule.TimeBased)
+                else if (alarmDefItem.EnableRule == VideoOS.EventServer.Communication.Configuration.EnableRule.TimeProfile)
                 {
                     var timeProfile = VideoOS.EventServer.AlarmPlugin.Shared.Resources.Strings.StringResources.UnknownItem;
                     if (alarmDefItem.TimeProfile != null)
@@ -632,13 +633,13 @@ namespace VideoOS.EventServer.AlarmPlugin.Admin.Admin
 
         private static string FormatReportActivationPeriod(AlarmDefItem alarmDefItem)
         {
-            if (alarmDefItem.EnableRule == VideoOS.EventServer.Communication.Configuration.EnableRule.EventBased)
+            if (alarmDefItem.EnableRule == VideoOS.EventServer.Communication.Configuration.EnableRule.EventTriggered)
             {
                 var enablingEvents = FormatReportItems(alarmDefItem.EnablingEvents);
                 var disablingEvents = FormatReportItems(alarmDefItem.DisablingEvents);
                 return string.Format(VideoOS.EventServer.AlarmPlugin.Shared.Resources.Strings.StringResources.ActivationPeriodEventsWithLineBreak, enablingEvents, disablingEvents);
             }
-            if (alarmDefItem.EnableRule == VideoOS.EventServer.Communication.Configuration.EnableRule.TimeBased)
+            if (alarmDefItem.EnableRule == VideoOS.EventServer.Communication.Configuration.EnableRule.TimeProfile)
             {
                 var timeProfile = alarmDefItem.TimeProfile != null ? alarmDefItem.TimeProfile.Name : VideoOS.EventServer.AlarmPlugin.Shared.Resources.Strings.StringResources.UnknownItem;
                 return string.Format(VideoOS.EventServer.AlarmPlugin.Shared.Resources.Strings.StringResources.ActivationPeriodTimeProfile, timeProfile);

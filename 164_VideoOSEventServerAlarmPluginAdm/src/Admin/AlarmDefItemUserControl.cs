@@ -390,7 +390,7 @@ namespace VideoOS.EventServer.AlarmPlugin.Admin.Admin
             {
                 if (_eventBasedRadioButton.Checked)
                 {
-                    return EnableRule.EventBased;
+                    return EnableRule.EventTriggered;
                 }
                 // A checked time profile button without a real profile item, such as the Always
                 // string entry, is reported as AlwaysEnabled.
@@ -398,7 +398,7 @@ namespace VideoOS.EventServer.AlarmPlugin.Admin.Admin
                 {
                     return EnableRule.TimeProfile;
                 }
-                return EnableRule.AlwaysEnabled;
+                return EnableRule.Always;
             }
             set
             {
@@ -407,10 +407,10 @@ namespace VideoOS.EventServer.AlarmPlugin.Admin.Admin
                     case EnableRule.TimeProfile:
                         _timeProfileRadioButton.Checked = true;
                         break;
-                    case EnableRule.EventBased:
+                    case EnableRule.EventTriggered:
                         _eventBasedRadioButton.Checked = true;
                         break;
-                    case EnableRule.AlwaysEnabled:
+                    case EnableRule.Always:
                     // AlwaysEnabled is shown as the time profile option with the Always string
                     // entry, not as a separate button.
                     default:
@@ -1047,8 +1047,8 @@ namespace VideoOS.EventServer.AlarmPlugin.Admin.Admin
             // Time profile and start/stop events are saved only for the rule that uses them; the
             // other fields are written as null.
             alarmDefItem.TimeProfile = EnableRule == EnableRule.TimeProfile ? TimeProfile : null;
-            alarmDefItem.EnablingEvents = EnableRule == EnableRule.EventBased ? StartEvents : null;
-            alarmDefItem.DisablingEvents = EnableRule == EnableRule.EventBased ? StopEvents : null;
+            alarmDefItem.EnablingEvents = EnableRule == EnableRule.EventTriggered ? StartEvents : null;
+            alarmDefItem.DisablingEvents = EnableRule == EnableRule.EventTriggered ? StopEvents : null;
 
             // The empty first entry carries Guid.Empty, which means none selected, so the item's
             // existing priority is left unchanged.
@@ -1124,12 +1124,12 @@ namespace VideoOS.EventServer.AlarmPlugin.Admin.Admin
                 control = _timeProfileComboBox;
                 validationErrorText = string.Format(CultureInfo.CurrentCulture, StringResources.AlarmDefinitionFieldMustBeSpecified, StringResources.TimeProfile);
             }
-            else if (EnableRule == EnableRule.EventBased && (StartEvents == null || StartEvents.Count == 0))
+            else if (EnableRule == EnableRule.EventTriggered && (StartEvents == null || StartEvents.Count == 0))
             {
                 control = _startEventTextBox;
                 validationErrorText = string.Format(CultureInfo.CurrentCulture, StringResources.AlarmDefinitionFieldMustBeSpecified, StringResources.AlarmDefinitionStartEvent);
             }
-            else if (EnableRule == EnableRule.EventBased && (StopEvents == null || StopEvents.Count == 0))
+            else if (EnableRule == EnableRule.EventTriggered && (StopEvents == null || StopEvents.Count == 0))
             {
                 control = _stopEventTextBox;
                 validationErrorText = string.Format(CultureInfo.CurrentCulture, StringResources.AlarmDefinitionFieldMustBeSpecified, StringResources.AlarmDefinitionStopEvent);

@@ -9,6 +9,7 @@ using VideoOS.EventServer.Shared;
 
 namespace VideoOS.EventServer.AlarmPlugin.Admin.Admin
 {
+    using Configuration = VideoOS.Platform.Configuration;
     /// <summary>
     /// Dialog around ItemPickerUserControl for choosing alarm sources. It filters which items are
     /// visible and selectable by kind, server type and system-defined "All" entries.

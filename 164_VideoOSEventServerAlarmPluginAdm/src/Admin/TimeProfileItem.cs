@@ -3,6 +3,7 @@ using VideoOS.Platform;
 
 namespace VideoOS.EventServer.AlarmPlugin.Admin.Admin
 {
+    using Configuration = VideoOS.Platform.Configuration;
     /// <summary>
     /// Time profile exposed as a platform item. Each setter also mirrors its value into Properties
     /// under the same key.

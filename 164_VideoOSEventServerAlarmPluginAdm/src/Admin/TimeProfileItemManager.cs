@@ -11,6 +11,7 @@ using VideoOS.Platform.Messaging;
 
 namespace VideoOS.EventServer.AlarmPlugin.Admin.Admin
 {
+    using Message = VideoOS.Platform.Messaging.Message;
     public class TimeProfileItemManager : ItemManager
     {
         /// <summary>
@@ -165,7 +166,7 @@ namespace VideoOS.EventServer.AlarmPlugin.Admin.Admin
                 {
                     // Runs under the lock so the generated name cannot clash with an item another
                     // thread is adding.
-                    string displayName = ConfigurationManager.Instance.GetUniqueItemName(StringResources.NewTimeProfileItemName, StringResources.NewTimeProfileItemNameNum, TimeProfileItems.Values);
+                    string displayName = ConfigurationManager.GetUniqueItemName(StringResources.NewTimeProfileItemName, StringResources.NewTimeProfileItemNameNum, TimeProfileItems.Values);
                     CurrentItem = ConfigurationManager.Instance.CreateTimeProfileDefinition(displayName);
                     if (CurrentItem != null)
                     {

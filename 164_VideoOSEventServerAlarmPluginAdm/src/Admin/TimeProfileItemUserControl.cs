@@ -69,7 +69,7 @@ namespace VideoOS.EventServer.AlarmPlugin.Admin.Admin
         /// </summary>
         public bool ValidateContent(string currentName, TimeProfileItemManager.IsUniqueNameDelegate IsUniqueTimeProfileName)
         {
-            if (!AlarmPluginDefinition.HasWriteAccessGlobal())
+            if (!AlarmPluginDefinition.HasManageAccessGlobal())
             {
                 throw new UnauthorizedAccessException();
             }

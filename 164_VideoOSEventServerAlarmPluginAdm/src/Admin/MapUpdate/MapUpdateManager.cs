@@ -8,6 +8,7 @@ using VideoOS.Platform;
 
 namespace VideoOS.EventServer.AlarmPlugin.Admin.Admin.MapUpdate
 {
+    using Configuration = VideoOS.Platform.Configuration;
     /// <summary>
     /// Manage updates to list of maps available on different servers
     /// </summary>

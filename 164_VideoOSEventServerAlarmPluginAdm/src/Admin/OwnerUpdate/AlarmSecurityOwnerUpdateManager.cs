@@ -7,6 +7,7 @@ using VideoOS.Platform;
 
 namespace VideoOS.EventServer.AlarmPlugin.Admin.Admin.OwnerUpdate
 {
+    using Configuration = VideoOS.Platform.Configuration;
     /// <summary>
     /// Loads the server's users on a background thread. Only the newest worker may raise the
     /// updated event.

@@ -5,6 +5,7 @@ using VideoOS.Platform;
 
 namespace VideoOS.EventServer.AlarmPlugin.Admin.Admin.OwnerUpdate
 {
+    using Configuration = VideoOS.Platform.Configuration;
     /// <summary>
     /// Collects identities from every role on the management server and raises Updated with either
     /// the list or the exception that stopped it.
