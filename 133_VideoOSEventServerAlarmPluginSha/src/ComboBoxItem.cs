@@ -12,7 +12,7 @@ namespace VideoOS.EventServer.AlarmPlugin.Shared
         public string ItemString { get; set; }
         public T Tag { get; set; }
 
-        public ComboBoxItem(string itemString, T tag, bool compareByTag)
+        public ComboBoxItem(string itemString, T tag, bool compareByTag = false)
         {
             ItemString = itemString;
             Tag = tag;

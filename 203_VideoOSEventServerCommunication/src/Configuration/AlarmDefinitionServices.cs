@@ -17,6 +17,14 @@ namespace VideoOS.EventServer.Communication.Configuration {
         private AlarmAction[] alarmActionsField;
         
         private bool autoCloseField;
+
+        private bool assignableToAdminsField;
+
+        private int mapTypeField;
+
+        private bool requireCommentOnCloseField;
+
+        private bool requireReasonOnCloseField;
         
         private System.Guid categoryField;
         
@@ -68,6 +76,46 @@ namespace VideoOS.EventServer.Communication.Configuration {
             }
             set {
                 this.alarmActionsField = value;
+            }
+        }
+        
+        [System.Runtime.Serialization.DataMemberAttribute()]
+        public bool AssignableToAdmins {
+            get {
+                return this.assignableToAdminsField;
+            }
+            set {
+                this.assignableToAdminsField = value;
+            }
+        }
+        
+        [System.Runtime.Serialization.DataMemberAttribute()]
+        public int MapType {
+            get {
+                return this.mapTypeField;
+            }
+            set {
+                this.mapTypeField = value;
+            }
+        }
+        
+        [System.Runtime.Serialization.DataMemberAttribute()]
+        public bool RequireCommentOnClose {
+            get {
+                return this.requireCommentOnCloseField;
+            }
+            set {
+                this.requireCommentOnCloseField = value;
+            }
+        }
+        
+        [System.Runtime.Serialization.DataMemberAttribute()]
+        public bool RequireReasonOnClose {
+            get {
+                return this.requireReasonOnCloseField;
+            }
+            set {
+                this.requireReasonOnCloseField = value;
             }
         }
         

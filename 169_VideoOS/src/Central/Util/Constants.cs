@@ -43,6 +43,10 @@ namespace VideoOS.Central.Util
         /// GUID for question sound notification
         /// </summary>
         public static readonly Guid SoundNotification_Question = new Guid("8125f132-6af2-4c77-a6dc-0b3607e66d18");
+        /// <summary>
+        /// The five Windows sounds above: built in, played through SystemSounds
+        /// </summary>
+        public static readonly Lazy<System.Collections.Generic.HashSet<Guid>> WindowsSounds = new Lazy<System.Collections.Generic.HashSet<Guid>>(() => new System.Collections.Generic.HashSet<Guid> { SoundNotification_Asterisk, SoundNotification_Beep, SoundNotification_Exclamation, SoundNotification_Hand, SoundNotification_Question });
 
         //==================ALARM AND EVENT CONSTANTS===============
         /// <summary>
@@ -99,6 +103,30 @@ namespace VideoOS.Central.Util
         /// System monitor event group
         /// </summary>
         public static readonly Guid SystemMonitorEventsGroup = new Guid("2FB8E979-188E-44CC-B1B7-A7ED9C91E5C0");
+        /// <summary>
+        /// Access control event category
+        /// </summary>
+        public static readonly Guid AccessControlCategoryEventGroup = new Guid("921F36DC-8D7A-4895-BB9B-265D44F9E784");
+        /// <summary>
+        /// Access control event group
+        /// </summary>
+        public static readonly Guid AccessControlEventGroup = new Guid("D29800D6-2FE9-4410-90F3-A88BB342AB32");
+        /// <summary>
+        /// Analytics event group
+        /// </summary>
+        public static readonly Guid AnalyticsEventsGroup = new Guid("a96692c8-51b1-4f87-b12c-0d3d9cbfc5a4");
+        /// <summary>
+        /// License plate recognition event group
+        /// </summary>
+        public static readonly Guid LprEventsGroup = new Guid("6530AFE1-BD9D-447C-A796-380CBAD2D11C");
+        /// <summary>
+        /// Transact event group
+        /// </summary>
+        public static readonly Guid TransactEventsGroup = new Guid("69d5a520-576c-4040-9fcc-f4442aa21438");
+        /// <summary>
+        /// Built-in external event type
+        /// </summary>
+        public static readonly Guid ExternalEventType = new Guid("0FCB1955-0E80-4FD4-A78A-DB47EE89700C");
         /// <summary>
         /// Unknown Event group
         /// </summary>

@@ -71,6 +71,9 @@ namespace VideoOS.EventServer.Alarms.RestApi.Client
         [JsonProperty("enabled")]
         public bool Enabled { get; set; }
 
+        [JsonProperty("reasons")]
+        public ICollection<string> Reasons { get; set; }
+
         [JsonProperty("reasonsDetailed")]
         public ICollection<AlarmCloseReasonItem> ReasonsDetailed { get; set; }
     }
