@@ -611,7 +611,7 @@ namespace VideoOS.EventServer.AlarmPlugin.Admin.Admin
                 _eventTypes = VideoOS.EventServer.AlarmPlugin.Admin.Util.ConfigurationManager.Instance.GetEventTypes();
             }
 
-            var serverType = VideoOS.EventServer.Communication.Configuration.TargetServerType.Unknown;
+            var serverType = default(VideoOS.EventServer.Communication.Configuration.TargetServerType);
             string message = string.Empty;
             if (_eventTypes != null)
             {

@@ -152,7 +152,7 @@ namespace VideoOS.EventServer.AlarmPlugin.Admin.Admin
             {
                 return MapType.Map;
             }
-            return MapType.AlarmOnly;
+            return MapType.None;
         }
 
         private void SetMapType(MapType mapType)
@@ -1501,11 +1501,11 @@ namespace VideoOS.EventServer.AlarmPlugin.Admin.Admin
                 if (selectedEventType != null)
                 {
                     // Disabling Enterprise and Corporate as appropriate
-                    if (!selectedEventType.ServerType.HasFlag(TargetServerType.Enterprise))
+                    if (!selectedEventType.ServerType.HasFlag(TargetServerType.XPE))
                     {
                         itemPick.AllowEnterprise = false;
                     }
-                    if (!selectedEventType.ServerType.HasFlag(TargetServerType.Corporate))
+                    if (!selectedEventType.ServerType.HasFlag(TargetServerType.XPCO))
                     {
                         itemPick.AllowCorporate = false;
                     }
@@ -1551,11 +1551,11 @@ namespace VideoOS.EventServer.AlarmPlugin.Admin.Admin
                 if (selectedEventType != null)
                 {
                     // Disabling Enterprise and Corporate as appropriate
-                    if (!selectedEventType.ServerType.HasFlag(TargetServerType.Enterprise))
+                    if (!selectedEventType.ServerType.HasFlag(TargetServerType.XPE))
                     {
                         itemPick.AllowEnterprise = false;
                     }
-                    if (!selectedEventType.ServerType.HasFlag(TargetServerType.Corporate))
+                    if (!selectedEventType.ServerType.HasFlag(TargetServerType.XPCO))
                     {
                         itemPick.AllowCorporate = false;
                     }

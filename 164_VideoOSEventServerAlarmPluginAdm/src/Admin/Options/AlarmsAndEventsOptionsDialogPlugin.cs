@@ -138,8 +138,8 @@ namespace VideoOS.EventServer.AlarmPlugin.Admin.Admin.Options
 				var generalResult = Task.Run(() =>
 					_configurationManager.PatchAlarmSettingsAsync(new PatchAlarmSettingsBody
 					{
-						ClosedAlarmsRetentionPeriodDays = generalSettings.DaysToKeepClosedAlarms,
-						OtherAlarmsRetentionPeriodDays = generalSettings.DaysToKeepAllOtherAlarms,
+						ClosedAlarmsRetentionPeriodDays = generalSettings.DaysToKeepClosed,
+						OtherAlarmsRetentionPeriodDays = generalSettings.DaysToKeepOther,
 						TraceEnabled = generalSettings.Trace
 					}).ConfigureAwait(false).GetAwaiter().GetResult()).GetAwaiter().GetResult();
 

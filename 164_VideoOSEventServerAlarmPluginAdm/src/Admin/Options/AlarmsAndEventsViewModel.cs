@@ -204,8 +204,8 @@ internal class AlarmsAndEventsViewModel : ViewModelBase, IDisposable
         {
             return new GeneralSettings
             {
-                DaysToKeepClosedAlarms = DaysToKeepClosedAlarms,
-                DaysToKeepAllOtherAlarms = DaysToKeepAllOtherAlarms,
+                DaysToKeepClosed = DaysToKeepClosedAlarms,
+                DaysToKeepOther = DaysToKeepAllOtherAlarms,
                 Trace = TraceLoggingEnabled
             };
         }
