@@ -362,6 +362,20 @@ namespace VideoOS.EventServer.Communication.Configuration
 
         public abstract SoundConfigurationItem[] GetSoundConfiguration();
 
+        public abstract AlarmDefinition[] GetAlarmDefinitions();
+        public abstract bool CreateAlarmDefinition(AlarmDefinition alarmDefinition);
+        public abstract bool UpdateAlarmDefinition(AlarmDefinition alarmDefinition);
+        public abstract bool DeleteAlarmDefinition(Guid alarmDefinitionId);
+        public abstract TimeProfileDefinition[] GetTimeProfileDefinitions();
+        public abstract bool CreateTimeProfileDefinition(TimeProfileDefinition CreateTimeProfileDefinition);
+        public abstract bool UpdateTimeProfileDefinition(TimeProfileDefinition UpdateTimeProfileDefinition);
+        public abstract bool DeleteTimeProfileDefinition(Guid timeprofileDefinitionId);
+        public abstract GeneralSettings GetGeneralSettings();
+        public abstract EventType[] GetEventTypes();
+        public abstract EventType[] GetEventTypes(System.Globalization.CultureInfo culture);
+        public abstract EventTypeGroup[] GetEventTypeGroups();
+        public abstract Tuple<Guid, Guid>[] GetPrioritySoundMappings();
+
         public abstract SuppressStatusItem[] GetSuppressStatusItems();
         public int BeginGetSuppressStatusItems()
         {

@@ -94,7 +94,7 @@ namespace VideoOS.EventServer.Communication.Configuration
         /// </summary>
         /// <param name="alarmDefinition">The alarm definition made by the user</param>
         /// <returns></returns>
-        public bool CreateAlarmDefinition(AlarmDefinition alarmDefinition)
+        public override bool CreateAlarmDefinition(AlarmDefinition alarmDefinition)
         {
             // Pattern used by every call: the counter is checked and then decremented, so the body
             // runs at most three times. When the third attempt fails, retriesLeft is 0 and the
@@ -126,7 +126,7 @@ namespace VideoOS.EventServer.Communication.Configuration
         /// </summary>
         /// <param name="alarmDefinition">The alarm definition made by the user</param>
         /// <returns></returns>
-        public bool UpdateAlarmDefinition(AlarmDefinition alarmDefinition)
+        public override bool UpdateAlarmDefinition(AlarmDefinition alarmDefinition)
         {
             int retriesLeft = 3;
             while (retriesLeft-- > 0)
@@ -149,7 +149,7 @@ namespace VideoOS.EventServer.Communication.Configuration
         /// </summary>
         /// <param name="alarmDefinitionId"></param>
         /// <returns></returns>
-        public bool DeleteAlarmDefinition(Guid alarmDefinitionId)
+        public override bool DeleteAlarmDefinition(Guid alarmDefinitionId)
         {
             int retriesLeft = 3;
             while (retriesLeft-- > 0)
@@ -196,7 +196,7 @@ namespace VideoOS.EventServer.Communication.Configuration
         /// Gets all alarm definitions
         /// </summary>
         /// <returns></returns>
-        public AlarmDefinition[] GetAlarmDefinitions()
+        public override AlarmDefinition[] GetAlarmDefinitions()
         {
             int retriesLeft = 3;
             while (retriesLeft-- > 0)
@@ -220,7 +220,7 @@ namespace VideoOS.EventServer.Communication.Configuration
         /// </summary>
         /// <param name="CreateTimeProfileDefinition">The timeprofile definition to be created</param>
         /// <returns></returns>
-        public bool CreateTimeProfileDefinition(TimeProfileDefinition CreateTimeProfileDefinition)
+        public override bool CreateTimeProfileDefinition(TimeProfileDefinition CreateTimeProfileDefinition)
         {
             int retriesLeft = 3;
             while (retriesLeft-- > 0)
@@ -245,7 +245,7 @@ namespace VideoOS.EventServer.Communication.Configuration
         /// </summary>
         /// <param name="UpdateTimeProfileDefinition">The timeprofile definition to be updated</param>
         /// <returns></returns>
-        public bool UpdateTimeProfileDefinition(TimeProfileDefinition UpdateTimeProfileDefinition)
+        public override bool UpdateTimeProfileDefinition(TimeProfileDefinition UpdateTimeProfileDefinition)
         {
             int retriesLeft = 3;
             while (retriesLeft-- > 0)
@@ -269,7 +269,7 @@ namespace VideoOS.EventServer.Communication.Configuration
         /// </summary>
         /// <param name="timeprofileDefinitionId"></param>
         /// <returns></returns>
-        public bool DeleteTimeProfileDefinition(Guid timeprofileDefinitionId)
+        public override bool DeleteTimeProfileDefinition(Guid timeprofileDefinitionId)
         {
             int retriesLeft = 3;
             while (retriesLeft-- > 0)
@@ -316,7 +316,7 @@ namespace VideoOS.EventServer.Communication.Configuration
         /// Gets all timeprofile definitions
         /// </summary>
         /// <returns></returns>
-        public TimeProfileDefinition[] GetTimeProfileDefinitions()
+        public override TimeProfileDefinition[] GetTimeProfileDefinitions()
         {
             int retriesLeft = 3;
             while (retriesLeft-- > 0)
@@ -339,7 +339,7 @@ namespace VideoOS.EventServer.Communication.Configuration
         /// Gets the general settings from the database.
         /// </summary>
         /// <returns></returns>
-        public GeneralSettings GetGeneralSettings()
+        public override GeneralSettings GetGeneralSettings()
         {
             int retriesLeft = 3;
             while (retriesLeft-- > 0)
@@ -505,7 +505,7 @@ namespace VideoOS.EventServer.Communication.Configuration
         /// Gets all event types.
         /// </summary>
         /// <returns></returns>
-        public EventType[] GetEventTypes()
+        public override EventType[] GetEventTypes()
         {
             int retriesLeft = 3;
             while (retriesLeft-- > 0)
@@ -531,7 +531,7 @@ namespace VideoOS.EventServer.Communication.Configuration
         /// </summary>
         /// <param name="culture">The culture</param>
         /// <returns></returns>
-        public EventType[] GetEventTypes(CultureInfo culture)
+        public override EventType[] GetEventTypes(CultureInfo culture)
         {
             int retriesLeft = 3;
             while (retriesLeft-- > 0)
@@ -556,7 +556,7 @@ namespace VideoOS.EventServer.Communication.Configuration
         /// Gets the event types grouped in groups
         /// </summary>
         /// <returns></returns>
-        public EventTypeGroup[] GetEventTypeGroups()
+        public override EventTypeGroup[] GetEventTypeGroups()
         {
             int retriesLeft = 3;
             while (retriesLeft-- > 0)
@@ -832,7 +832,7 @@ namespace VideoOS.EventServer.Communication.Configuration
         /// A sound id can occur several times as the same sound could be used on different priority levels 
         /// </summary>
         /// <returns></returns>
-        public Tuple<Guid, Guid>[] GetPrioritySoundMappings()
+        public override Tuple<Guid, Guid>[] GetPrioritySoundMappings()
         {
             int retriesLeft = 3;
             while (retriesLeft-- > 0)

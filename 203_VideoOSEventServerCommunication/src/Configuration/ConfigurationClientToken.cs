@@ -77,7 +77,7 @@ namespace VideoOS.EventServer.Communication.Configuration
         /// triggers a rebuild and another try. The exception from the third failure is rethrown to
         /// the caller.
         /// </summary>
-        public bool CreateAlarmDefinition(AlarmDefinition alarmDefinition)
+        public override bool CreateAlarmDefinition(AlarmDefinition alarmDefinition)
         {
             for (int attempts = 3; attempts-- > 0;)
             {
@@ -104,7 +104,7 @@ namespace VideoOS.EventServer.Communication.Configuration
             return false;
         }
 
-        public bool UpdateAlarmDefinition(AlarmDefinition alarmDefinition)
+        public override bool UpdateAlarmDefinition(AlarmDefinition alarmDefinition)
         {
             for (int attempts = 3; attempts-- > 0; )
             {
@@ -125,7 +125,7 @@ namespace VideoOS.EventServer.Communication.Configuration
             return false;
         }
 
-        public bool DeleteAlarmDefinition(Guid alarmDefinitionId)
+        public override bool DeleteAlarmDefinition(Guid alarmDefinitionId)
         {
             for (int attempts = 3; attempts-- > 0; )
             {
@@ -167,7 +167,7 @@ namespace VideoOS.EventServer.Communication.Configuration
             return null;
         }
 
-        public AlarmDefinition[] GetAlarmDefinitions()
+        public override AlarmDefinition[] GetAlarmDefinitions()
         {
             for (int attempts = 3; attempts-- > 0; )
             {
@@ -188,7 +188,7 @@ namespace VideoOS.EventServer.Communication.Configuration
             return null;
         }
 
-        public bool CreateTimeProfileDefinition(TimeProfileDefinition CreateTimeProfileDefinition)
+        public override bool CreateTimeProfileDefinition(TimeProfileDefinition CreateTimeProfileDefinition)
         {
             for (int attempts = 3; attempts-- > 0; )
             {
@@ -209,7 +209,7 @@ namespace VideoOS.EventServer.Communication.Configuration
             return false; 
         }
 
-        public bool UpdateTimeProfileDefinition(TimeProfileDefinition UpdateTimeProfileDefinition)
+        public override bool UpdateTimeProfileDefinition(TimeProfileDefinition UpdateTimeProfileDefinition)
         {
             for (int attempts = 3; attempts-- > 0; )
             {
@@ -230,7 +230,7 @@ namespace VideoOS.EventServer.Communication.Configuration
             return false; 
         }
 
-        public bool DeleteTimeProfileDefinition(Guid timeprofileDefinitionId)
+        public override bool DeleteTimeProfileDefinition(Guid timeprofileDefinitionId)
         {
             for (int attempts = 3; attempts-- > 0; )
             {
@@ -272,7 +272,7 @@ namespace VideoOS.EventServer.Communication.Configuration
             return null; 
         }
 
-        public TimeProfileDefinition[] GetTimeProfileDefinitions()
+        public override TimeProfileDefinition[] GetTimeProfileDefinitions()
         {
             for (int attempts = 3; attempts-- > 0; )
             {
@@ -293,7 +293,7 @@ namespace VideoOS.EventServer.Communication.Configuration
             return null; 
         }
 
-        public GeneralSettings GetGeneralSettings()
+        public override GeneralSettings GetGeneralSettings()
         {
             for (int attempts = 3; attempts-- > 0; )
             {
@@ -443,7 +443,7 @@ namespace VideoOS.EventServer.Communication.Configuration
             return null;
         }
 
-        public EventType[] GetEventTypes()
+        public override EventType[] GetEventTypes()
         {
             for (int attempts = 3; attempts-- > 0; )
             {
@@ -467,7 +467,7 @@ namespace VideoOS.EventServer.Communication.Configuration
             return null;
         }
 
-        public EventType[] GetEventTypes(CultureInfo culture)
+        public override EventType[] GetEventTypes(CultureInfo culture)
         {
             for (int attempts = 3; attempts-- > 0; )
             {
@@ -491,7 +491,7 @@ namespace VideoOS.EventServer.Communication.Configuration
             return null;
         }
 
-        public EventTypeGroup[] GetEventTypeGroups()
+        public override EventTypeGroup[] GetEventTypeGroups()
         {
             for (int attempts = 3; attempts-- > 0; )
             {
@@ -753,7 +753,7 @@ namespace VideoOS.EventServer.Communication.Configuration
             }         
         }
 
-        public Tuple<Guid, Guid>[] GetPrioritySoundMappings()
+        public override Tuple<Guid, Guid>[] GetPrioritySoundMappings()
         {
             for (int attempts = 3; attempts-- > 0; )
             {
