@@ -448,7 +448,7 @@ namespace VideoOS.EventServer.AlarmPlugin.Admin.Util
                     // As in the overload above: a server version below 3 or unknown gives an empty
                     // list, not null. Null here means only "not connected" or a caught failure.
                     int? eventServerVersion = ServerReceiver.GetEventServerVersion(EnvironmentManager.Instance.CurrentSite.ServerId);
-                    return (eventServerVersion >= 3) ? new List<EventType>(client.GetEventTypesTranslated(culture)) : new List<EventType>();
+                    return (eventServerVersion >= 3) ? new List<EventType>(client.GetEventTypes(culture)) : new List<EventType>();
                 }, "ConfigurationManager", "Failed to get event types");
             }
             return null;
