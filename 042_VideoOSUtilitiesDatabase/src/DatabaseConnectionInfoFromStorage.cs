@@ -1,3 +1,4 @@
+using Microsoft.Data.SqlClient;
 using Microsoft.Win32;
 
 namespace VideoOS.Utilities.Database;
@@ -13,6 +14,15 @@ public class DatabaseConnectionInfoFromStorage : DatabaseConnectionInfo
 
     public DatabaseConnectionInfoFromStorage(SqlConnectionServerType serverType)
         : base(ReadConnectionString(serverType))
+    {
+    }
+
+    /// <summary>
+    /// The stored connection string, with the application name that the connections report to
+    /// the SQL server.
+    /// </summary>
+    public DatabaseConnectionInfoFromStorage(SqlConnectionServerType serverType, string applicationName)
+        : base(new SqlConnectionStringBuilder(ReadConnectionString(serverType)) { ApplicationName = applicationName }.ConnectionString)
     {
     }
 

@@ -37,7 +37,7 @@ namespace VideoOS.EventServer.Common.Infrastructure
         /// <inheritdoc />
         public void Start()
         {
-            if (_configHost.Type.Equals(ConfigHost.ServerType.ManagementServer))
+            if (_configHost.Type.Equals(ConfigHost.ServerType.XPServer))
             {
                 _vmoClient = new VmoClient(new ServerConnection(_configHost.Address) { ServerPort = _configHost.Port });
                 // A due time of 1 ms starts the first refresh almost at once, and it then repeats
@@ -95,7 +95,7 @@ namespace VideoOS.EventServer.Common.Infrastructure
                             // loaded, is added again; unchanged profiles are skipped.
                             if (!_vmoTimeProfileLastModified.TryGetValue(tpVmo.Id, out var time) || time < tpVmo.LastModified)
                             {
-                                var tpType = tpVmo is SunClockTimeProfile ? TimeProfileType.SunTimeProfile : TimeProfileType.TimeProfile;
+                                var tpType = tpVmo is SunClockTimeProfile ? TimeProfileType.SunclockProfile : TimeProfileType.CalendarProfile;
                                 try
                                 {
                                     _timeProfileEvaluators.AddTimeProfile(tpVmo.Id, tpVmo.DefinitionXml, tpType);

@@ -147,7 +147,11 @@ namespace VideoOS.EventServer.Common.Domain.Communication
         // and the alarms domain's (170) names.
         Equal = Equals,
         NotEqual = NotEquals,
-        EqualTo = Match
+        EqualTo = Match,
+        // and the SQL expression generator's (279) and the alarms REST API's (255) names.
+        Like = BeginsWith,
+        ContainedIn = Contains,
+        NotContains = OtherThan
     }
 
     /// <summary>

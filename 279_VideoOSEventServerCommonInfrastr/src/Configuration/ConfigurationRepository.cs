@@ -132,7 +132,7 @@ namespace VideoOS.EventServer.Common.Infrastructure.Configuration
             catch (Exception ex)
             {
                 // The error is logged and then rethrown, so callers still see the failure.
-                Log.Error(nameof(ConfigurationHandler), string.Format(CultureInfo.InvariantCulture, "Failed to load configuration from the database with message: {0}", ex.Message));
+                Log.Error(nameof(ConfigurationRepository), string.Format(CultureInfo.InvariantCulture, "Failed to load configuration from the database with message: {0}", ex.Message));
                 throw;
             }
         }
@@ -257,11 +257,11 @@ namespace VideoOS.EventServer.Common.Infrastructure.Configuration
                             {
                                 throw new Exception("Failed to save configuration within reasnoable time, giving up");
                             }
-                            Log.Error(nameof(ConfigurationHandler), string.Format(CultureInfo.InvariantCulture, "Failed to save configuration to the database, because of timeout, raising timeout to {0} seconds", timeout));
+                            Log.Error(nameof(ConfigurationRepository), string.Format(CultureInfo.InvariantCulture, "Failed to save configuration to the database, because of timeout, raising timeout to {0} seconds", timeout));
                         }
                         else
                         {
-                            Log.Error(nameof(ConfigurationHandler), string.Format(CultureInfo.InvariantCulture, "Failed to save configuration to the database with message: {0}", ex.Message));
+                            Log.Error(nameof(ConfigurationRepository), string.Format(CultureInfo.InvariantCulture, "Failed to save configuration to the database with message: {0}", ex.Message));
                             throw;
                         }
                     }
@@ -273,7 +273,7 @@ namespace VideoOS.EventServer.Common.Infrastructure.Configuration
                         }
                         catch (Exception) { }
 
-                        Log.Error(nameof(ConfigurationHandler), string.Format(CultureInfo.InvariantCulture, "Failed to save configuration to the database with message: {0}", ex.Message));
+                        Log.Error(nameof(ConfigurationRepository), string.Format(CultureInfo.InvariantCulture, "Failed to save configuration to the database with message: {0}", ex.Message));
                         throw;
                     }
                 }
@@ -305,7 +305,7 @@ namespace VideoOS.EventServer.Common.Infrastructure.Configuration
             }
             catch (Exception ex)
             {
-                Log.Error(nameof(ConfigurationHandler), string.Format(CultureInfo.InvariantCulture, "Failed to load configuration data id: {0} with message: {1}", id, ex.Message));
+                Log.Error(nameof(ConfigurationRepository), string.Format(CultureInfo.InvariantCulture, "Failed to load configuration data id: {0} with message: {1}", id, ex.Message));
                 throw;
             }
         }
@@ -336,7 +336,7 @@ namespace VideoOS.EventServer.Common.Infrastructure.Configuration
             }
             catch (Exception ex)
             {
-                Log.Error(nameof(ConfigurationHandler), string.Format(CultureInfo.InvariantCulture, "Failed to load all configuration data ids with message: {0}", ex.Message));
+                Log.Error(nameof(ConfigurationRepository), string.Format(CultureInfo.InvariantCulture, "Failed to load all configuration data ids with message: {0}", ex.Message));
                 throw;
             }
         }
@@ -369,17 +369,17 @@ namespace VideoOS.EventServer.Common.Infrastructure.Configuration
                             {
                                 throw new Exception("Failed to save configuration within reasnoable time, giving up");
                             }
-                            Log.Error(nameof(ConfigurationHandler), string.Format(CultureInfo.InvariantCulture, "Failed to clear all configuration data from the database, because of timeout, raising timeout to {0} seconds", timeout));
+                            Log.Error(nameof(ConfigurationRepository), string.Format(CultureInfo.InvariantCulture, "Failed to clear all configuration data from the database, because of timeout, raising timeout to {0} seconds", timeout));
                         }
                         else
                         {
-                            Log.Error(nameof(ConfigurationHandler), string.Format(CultureInfo.InvariantCulture, "Failed to clear all configuration data from the database with message: {0}", ex.Message));
+                            Log.Error(nameof(ConfigurationRepository), string.Format(CultureInfo.InvariantCulture, "Failed to clear all configuration data from the database with message: {0}", ex.Message));
                             throw;
                         }
                     }
                     catch (Exception ex)
                     {
-                        Log.Error(nameof(ConfigurationHandler), string.Format(CultureInfo.InvariantCulture, "Failed to clear configuration from the database with message: {0}", ex.Message));
+                        Log.Error(nameof(ConfigurationRepository), string.Format(CultureInfo.InvariantCulture, "Failed to clear configuration from the database with message: {0}", ex.Message));
                         throw;
                     }
                 });

@@ -1,6 +1,7 @@
 using Microsoft.Extensions.Logging;
 
 using VideoOS.Diagnostics.Logging;
+using VideoOS.Common.Telemetry;
 using VideoOS.Utilities.Telemetry;
 using VideoOS.Utilities.Validation;
 

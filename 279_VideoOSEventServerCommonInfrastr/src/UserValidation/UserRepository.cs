@@ -4,7 +4,7 @@ using VideoOS.EventServer.Common.Domain.UserValidation;
 using VideoOS.Common.UserAuthentication;
 using System.Linq;
 using VideoOS.EventServer.Common.Domain;
-using static VideoOS.EventServer.Common.Infrastructure.Repository.DBConnectionManager;
+using DBConnectionManager = VideoOS.EventServer.Common.Infrastructure.Repository.DBConnectionManager;
 using Microsoft.Data.SqlClient.Server;
 using Microsoft.Extensions.Logging;
 using VideoOS.Utilities.Database;
@@ -28,7 +28,7 @@ public sealed class UserRepository : IUserRepository
     {
         try
         {
-            return SqlConnectionManager.ExecuteRetryable(connection =>
+            return DBConnectionManager.SqlConnectionManager.ExecuteRetryable(connection =>
             {
                 User fetchedUser = null;
                 using (var command = connection.CreateCommand("[Central].[ReadIdentityEnterprise]"))
@@ -46,7 +46,7 @@ public sealed class UserRepository : IUserRepository
                         {
                             fetchedUser = new User
                             {
-                                Type = UserType.Group
+                                Type = UserType.WindowsGroup
                             };
 
                             if (!reader.IsDBNull(reader.GetOrdinal("SID")))
@@ -98,7 +98,7 @@ public sealed class UserRepository : IUserRepository
                 throw;
             }
             _logger.LogError("ReadIdentity failed when reading user from database. Exception: " + ex.Message);
-            throw new AlarmServiceFaultException("Reading user failed", AlarmFaultType.GeneralError);
+            throw new AlarmServiceFaultException("Reading user failed", AlarmFaultType.Unknown);
         }
     }
 
@@ -107,7 +107,7 @@ public sealed class UserRepository : IUserRepository
     {
         try
         {
-            return SqlConnectionManager.ExecuteRetryable(connection =>
+            return DBConnectionManager.SqlConnectionManager.ExecuteRetryable(connection =>
             {
                 // Get all sids
                 var sids = user.AllSids;
@@ -208,7 +208,7 @@ public sealed class UserRepository : IUserRepository
                 throw;
             }
             _logger.LogError("GetIsPermittedByObjectList failed when reading user permissions from database. Exception: " + ex.Message);
-            throw new AlarmServiceFaultException("Reading user permissions failed", AlarmFaultType.GeneralError);
+            throw new AlarmServiceFaultException("Reading user permissions failed", AlarmFaultType.Unknown);
         }
     }
 
@@ -239,7 +239,7 @@ public sealed class UserRepository : IUserRepository
 
         try
         {
-            return SqlConnectionManager.ExecuteRetryable(connection =>
+            return DBConnectionManager.SqlConnectionManager.ExecuteRetryable(connection =>
             {
                 var command = connection.CreateCommand("[Central].[IdentityExistsEnterprise]");
                 command.CommandType = System.Data.CommandType.StoredProcedure;
@@ -260,7 +260,7 @@ public sealed class UserRepository : IUserRepository
         catch (Exception ex)
         {
             _logger.LogError("Identity exists in database failed. Exception: " + ex.Message);
-            throw new AlarmServiceFaultException("Identity exists failed", AlarmFaultType.GeneralError);
+            throw new AlarmServiceFaultException("Identity exists failed", AlarmFaultType.Unknown);
         }
     }
 }

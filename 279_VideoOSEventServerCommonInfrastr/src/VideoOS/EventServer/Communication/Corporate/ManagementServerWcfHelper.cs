@@ -82,12 +82,19 @@ namespace VideoOS.EventServer.Communication.Corporate
             soapClient.ClientCredentials.ServiceCertificate.Authentication.CertificateValidationMode =
                 X509CertificateValidationMode.Custom;
 
-            soapClient.ClientCredentials.ServiceCertificate.SslCertificateAuthentication =
-                new X509ServiceCertificateAuthentication
-                {
-                    CertificateValidationMode = X509CertificateValidationMode.Custom,
-                    CustomCertificateValidator = new CustomSSLValidator()
-                };
+            try
+            {
+                soapClient.ClientCredentials.ServiceCertificate.SslCertificateAuthentication =
+                    new X509ServiceCertificateAuthentication
+                    {
+                        CertificateValidationMode = X509CertificateValidationMode.Custom,
+                        CustomCertificateValidator = new CustomSSLValidator()
+                    };
+            }
+            catch (NotImplementedException)
+            {
+                // Mono's WCF has no separate TLS certificate authentication; the check above stands.
+            }
         }
 
         /// <summary>
