@@ -23,6 +23,13 @@ namespace VideoOS.EventServer.Common.Domain
         AccessGranted = Ok,
         AccessDenied = NotOk,
         PartiallyAllow = Partial,
-        AccessInherited = Partial
+        AccessInherited = Partial,
+        // and the maps domain (146): no answer (no permission set, or no handler for the item),
+        // and a check that was given no users.
+        Allowed = Ok,
+        Denied = NotOk,
+        NotSet = Unknown,
+        None = Unknown,
+        NoUsersSpecified = Error
     }
 }

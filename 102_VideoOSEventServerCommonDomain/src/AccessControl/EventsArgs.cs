@@ -7,10 +7,10 @@ using VideoOS.Platform.AccessControl;
 using VideoOS.Platform.AccessControl.Internal;
 using VideoOS.Platform.AccessControl.Internal.AccessControlElements;
 using VideoOS.Platform.AccessControl.Internal.Data;
-using VideoOS.Platform.AccessControl.Message;
+using static VideoOS.Platform.AccessControl.Message;
 using VideoOS.Platform.Data;
 
-namespace VideoOS.EventServer.AccessControl.Domain
+namespace VideoOS.EventServer.AccessControl.Common
 {
     /// <summary>
     /// Event data for Access Control StatesChanged event

@@ -1,6 +1,6 @@
 using System;
 
-namespace VideoOS.EventServer.AccessControl.Domain
+namespace VideoOS.EventServer.AccessControl.Common
 {
     /// <summary>
     /// Interface responsible for managing access control systems within an <see cref="VideoOS.Platform.AccessControl.AccessControlPlugin"/> instance.

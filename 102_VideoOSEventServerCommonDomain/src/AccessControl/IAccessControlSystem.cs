@@ -6,7 +6,7 @@ using VideoOS.Platform.AccessControl.Internal.AccessControlSystem;
 using VideoOS.Platform.AccessControl.Internal.Data;
 using VideoOS.Platform.AccessControl.Plugin;
 
-namespace VideoOS.EventServer.AccessControl.Domain
+namespace VideoOS.EventServer.AccessControl.Common
 {
     /// <summary>
     /// Interface responsible for managing an access control systems object instance within a 
