@@ -19,6 +19,8 @@ using VideoOS.Platform.Messaging;
 
 namespace VideoOS.EventServer.AccessControl.Domain.Alarms
 {
+    using Message = VideoOS.Platform.Messaging.Message;
+
     public class AccessControlAlarmManager : IAccessControlAlarmManager
     {
         private static readonly Guid[] _accessControlKinds = new Guid[] {AccessControlKind.AccessControlServerKind, AccessControlKind.AccessControlUnitKind, AccessControlKind.AccessControlEventSourceKind};

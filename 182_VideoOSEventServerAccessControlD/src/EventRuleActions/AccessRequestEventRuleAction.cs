@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using VideoOS.Platform;
 using VideoOS.Platform.Data;
 using VideoOS.Platform.Messaging;
-using VideoOS.Platform.AccessControl.Message;
+using static VideoOS.Platform.AccessControl.Message;
 using VideoOS.Platform.AccessControl.Internal.RuleProcessing;
 using VideoOS.Platform.AccessControl.Internal.Data.Rule;
 

@@ -22,6 +22,8 @@ using VideoOS.Platform.Messaging;
 
 namespace VideoOS.EventServer.AccessControl.Domain.EventRuleActions.Provider
 {
+    using Message = VideoOS.Platform.Messaging.Message;
+
     /// <summary>
     /// Offers one rule action per access control command type found across all systems, plus the
     /// access request notification action, and raises ConfigurationChange when the access control

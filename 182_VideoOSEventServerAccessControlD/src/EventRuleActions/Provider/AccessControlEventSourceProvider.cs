@@ -16,6 +16,8 @@ using VideoOS.Platform.Messaging;
 
 namespace VideoOS.EventServer.AccessControl.Domain.EventRuleActions.Provider
 {
+    using Message = VideoOS.Platform.Messaging.Message;
+
     /// <summary>
     /// Access control source provider
     /// </summary>

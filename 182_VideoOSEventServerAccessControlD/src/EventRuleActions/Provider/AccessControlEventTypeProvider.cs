@@ -17,6 +17,8 @@ using VideoOS.Platform.Messaging;
 
 namespace VideoOS.EventServer.AccessControl.Domain.EventRuleActions.Provider
 {
+    using Message = VideoOS.Platform.Messaging.Message;
+
     /// <summary>
     /// Offers access control event types and categories to the rule engine, and raises
     /// ConfigurationChange when an access control server's configuration changes so rule items are

@@ -10,7 +10,7 @@ namespace VideoOS.Central.Util.Properties.Annotations
     /// }
     /// </code></example>
     /// </summary>
-    [AttributeUsage(AttributeTargets.Method | AttributeTargets.Parameter | AttributeTargets.Property |
+    [AttributeUsage(AttributeTargets.Method | AttributeTargets.Parameter | AttributeTargets.Property | AttributeTargets.ReturnValue |
                     AttributeTargets.Delegate | AttributeTargets.Field, AllowMultiple = false, Inherited = true)]
     public sealed class NotNullAttribute : Attribute { }
 }
