@@ -424,6 +424,62 @@ namespace VideoOS.EventServer.AlarmPlugin.Admin.Util
             CallWithTryCatch(client => client.DeleteAlarmDefinition(id), "AlarmDefinitions", "Failed to delete alarm definition", Strings.AlarmDefinitionCaption, Strings.ServerConnectionError);
         }
 
+        public Dictionary<Guid, TimeProfileItem> GetTimeProfiles()
+        {
+            if (IsConnected)
+            {
+                return CallWithTryCatch(client =>
+                {
+                    var items = client.GetTimeProfileDefinitions();
+                    var dict = new Dictionary<Guid, TimeProfileItem>();
+                    if (items != null)
+                    {
+                        foreach (var definition in items)
+                        {
+                            dict.Add(definition.Id, new TimeProfileItem(definition));
+                        }
+                    }
+
+                    return dict;
+                }, "TimeProfiles", "Failed to get time profiles", Strings.TimeProfilesCaption, Strings.ServerConnectionError);
+            }
+            return null;
+        }
+
+        public void SaveTimeProfileDefinition(TimeProfileItem timeProfileItem)
+        {
+            CallWithTryCatch(client =>
+            {
+                var definition = new TimeProfileDefinition
+                {
+                    Id = timeProfileItem.FQID.ObjectId,
+                    Name = timeProfileItem.Name,
+                    Description = timeProfileItem.Description,
+                    Definition = timeProfileItem.Definition,
+                    Path = timeProfileItem.Path
+                };
+                if (!client.UpdateTimeProfileDefinition(definition))
+                {
+                    EnvironmentManager.Instance.ExceptionDialog(Strings.TimeProfilesCaption, new Exception(Strings.ServerConnectionError));
+                }
+            }, "TimeProfiles", "Failed to save time profile", Strings.TimeProfilesCaption, Strings.ServerConnectionError);
+        }
+
+        public TimeProfileItem CreateTimeProfileDefinition(string name)
+        {
+            return CallWithTryCatch(client =>
+            {
+                var definition = new TimeProfileDefinition { Id = Guid.NewGuid(), Name = name, Description = "", Definition = "", Path = "" };
+                client.CreateTimeProfileDefinition(definition);
+                return new TimeProfileItem(definition);
+            }, "TimeProfiles", "Failed to create time profile", Strings.TimeProfilesCaption, Strings.ServerConnectionError);
+        }
+
+        public void DeleteTimeProfileDefinition(Guid id)
+        {
+            CallWithTryCatch(client => client.DeleteTimeProfileDefinition(id), "TimeProfiles", "Failed to delete time profile", Strings.TimeProfilesCaption, Strings.ServerConnectionError);
+        }
+
         public List<EventType> GetEventTypes()
         {
             if (IsConnected)
