@@ -14,5 +14,10 @@ namespace VideoOS.EventServer.AccessControl.Common
         /// <param name="accessControlSystemId">The ID of the actual access control system. See <see cref="VideoOS.Platform.AccessControl.Internal.Data.AccessControlSystem"/>.</param>
         /// <returns>An instance of <see cref="IAccessControlSystem"/>.</returns>
         IAccessControlSystem GetAccessControlSystem(Guid accessControlSystemId);
+
+        /// <summary>
+        /// Gets the access control systems that are managed.
+        /// </summary>
+        System.Collections.Generic.IEnumerable<IAccessControlSystem> GetAccessControlSystems();
     }
 }

@@ -110,6 +110,16 @@ namespace VideoOS.EventServer.AccessControl.Common
         AccessControlCommandResult ExecuteCommand(IUser[] userIds, Guid accessControlOperationableInstanceId, Guid accessControlCommandTypeId, CultureInfo culture);
 
         /// <summary>
+        /// Executes a command in the server's culture.
+        /// </summary>
+        AccessControlCommandResult ExecuteCommand(IUser[] userIds, Guid accessControlOperationableInstanceId, Guid accessControlCommandTypeId);
+
+        /// <summary>
+        /// The alarm repository of the system's plug-in, if it has one.
+        /// </summary>
+        VideoOS.Platform.AccessControl.Alarms.IACAlarmRepository AlarmRepository { get; }
+
+        /// <summary>
         /// Validates the user credentials on an access control system for a user the personalized configuration
         /// is to be fetched for with Alarm Manager.
         /// </summary>

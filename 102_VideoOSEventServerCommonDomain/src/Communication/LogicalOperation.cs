@@ -151,7 +151,13 @@ namespace VideoOS.EventServer.Common.Domain.Communication
         // and the SQL expression generator's (279) and the alarms REST API's (255) names.
         Like = BeginsWith,
         ContainedIn = Contains,
-        NotContains = OtherThan
+        NotContains = OtherThan,
+        // and the common REST API's (056): its filter parsers' names, and the operator of a
+        // filter given as a plain value.
+        LowerThan = LessThan,
+        Gt = GreaterThan,
+        Lt = LessThan,
+        Default = Equals
     }
 
     /// <summary>
