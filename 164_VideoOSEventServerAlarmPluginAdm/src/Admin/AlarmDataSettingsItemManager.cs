@@ -515,7 +515,7 @@ namespace VideoOS.EventServer.AlarmPlugin.Admin.Admin
                 var stateText = new StringBuilder();
                 foreach (var s in states.OrderBy(s => s.Level))
                 {
-                    var localizedName = stateMapping.GetValueOrDefault(s.Name, s.Name);
+                    var localizedName = stateMapping.TryGetValue(s.Name, out var mappedName) ? mappedName : s.Name;
                     stateText.AppendLine();
                     stateText.AppendFormat("{0} = {1}", localizedName, s.Level);
                 }
