@@ -9,6 +9,6 @@ namespace VideoOS.EventServer.Common.RestApi.Services
         /// Returns the resolved users, together with the legacy-authentication and fallback-user
         /// flags, as one tuple.
         /// </summary>
-        Task<(bool useLegacyAuthentication, bool fallbackUser2BlindlyTrusted, IUser fallbackUser, IUser[] users)> ResolveUsers();
+        Task<(bool isServiceUser, bool isVmsAdministrator, IUser sender, IUser[] users)> ResolveUsers();
     }
 }

@@ -21,7 +21,7 @@ namespace VideoOS.EventServer.Common.RestApi.Services
 		/// A missing user means the caller is the service itself: that case returns an empty
 		/// senders array and isVmsAdmin false.
 		/// </summary>
-		public async Task<(bool isServiceUser, bool isVmsAdmin, IUser sender, IUser[] senders)> ResolveUsers()
+		public async Task<(bool isServiceUser, bool isVmsAdministrator, IUser sender, IUser[] users)> ResolveUsers()
 		{
 			var senders = Array.Empty<IUser>();
 			var isServiceUser = false;
