@@ -121,6 +121,13 @@ namespace VideoOS.Platform
         }
 
         /// <summary>
+        /// Create a new ServerId without an id (Guid.Empty)
+        /// </summary>
+        public ServerId(string type, string hostname, int port) : this(type, hostname, port, Guid.Empty)
+        {
+        }
+
+        /// <summary>
         /// Create a new ServerId
         /// </summary>
         public ServerId(string type, string hostname, int port, Guid id)

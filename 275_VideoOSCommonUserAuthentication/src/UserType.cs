@@ -52,6 +52,10 @@ namespace VideoOS.Common.UserAuthentication
         /// <summary>
         /// A user of an external (Azure) identity provider
         /// </summary>
-        AzureUser = AccessControlUser + 1
+        AzureUser = AccessControlUser + 1,
+        /// <summary>
+        /// The name the access-control domain (182) uses for the same users, whose SIDs are internal
+        /// </summary>
+        Internal = AzureUser
     }
 }

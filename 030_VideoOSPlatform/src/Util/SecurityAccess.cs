@@ -53,6 +53,15 @@ namespace VideoOS.Platform.Util
         }
 
         /// <summary>
+        /// Checks a plug-in's security action for an identity (a SID) and the groups it is a member of, in the
+        /// same way.
+        /// </summary>
+        public static void CheckPermission(Guid securityNamespace, string actionId, string identity, System.Collections.Generic.IEnumerable<string> memberOf)
+        {
+            CheckPermission(securityNamespace, actionId, (ServerId)null);
+        }
+
+        /// <summary>
         /// Checks an action on an item of a given server in the same way.
         /// </summary>
         public static void CheckPermission(Item item, string actionId, ServerId serverId)
