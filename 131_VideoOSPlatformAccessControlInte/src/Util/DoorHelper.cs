@@ -6,18 +6,18 @@ using VideoOS.Platform.AccessControl.Internal.AccessControlSystem;
 namespace VideoOS.Platform.AccessControl.Internal.Util
 {
     /// <summary>
-    /// The class provides helpers for doors
+    /// The class provides helpers for doors; the event server's access-control domain (182) calls them
+    /// as extension methods of the units and systems.
     /// </summary>
-    public abstract class DoorHelper
+    public static class DoorHelper
     {
-        protected DoorHelper() { }
 
         /// <summary>
         /// Get all door units
         /// </summary>
         /// <param name="accessControlSystemManager"></param>
         /// <returns>IEnumerable<AccessControlUnit></returns>
-        public static IEnumerable<AccessControlUnit> GetDoorUnits(AccessControlSystemManager accessControlSystemManager)
+        public static IEnumerable<AccessControlUnit> GetDoorUnits(this AccessControlSystemManager accessControlSystemManager)
         {
             if (accessControlSystemManager == null)
             {
@@ -59,7 +59,7 @@ namespace VideoOS.Platform.AccessControl.Internal.Util
         /// </summary>
         /// <param name="accessControlUnit"></param>
         /// <returns>bool</returns>
-        public static bool IsDoorUnit(AccessControlUnit accessControlUnit)
+        public static bool IsDoorUnit(this AccessControlUnit accessControlUnit)
         {
             // A null unit or a unit without a type counts as not being a door.
             if (accessControlUnit?.AccessControlType == null)
@@ -103,7 +103,7 @@ namespace VideoOS.Platform.AccessControl.Internal.Util
         /// </summary>
         /// <param name="accessControlUnit"></param>
         /// <returns>The AccessControlUnit that represents the door. Return null if no door was found.</returns>
-        public static AccessControlUnit GetDoorAncestorUnit(AccessControlUnit accessControlUnit)
+        public static AccessControlUnit GetDoorAncestorUnit(this AccessControlUnit accessControlUnit)
         {
             // Walks up through Parent links and returns the nearest door, which is the unit itself
             // if it is a door. Null input or reaching the root without a door gives null.
@@ -125,7 +125,7 @@ namespace VideoOS.Platform.AccessControl.Internal.Util
         /// </summary>
         /// <param name="accessControlUnit"></param>
         /// <returns>IEnumerable<AccessControlUnit></returns>
-        public static IEnumerable<AccessControlUnit> GetAllDoorAccessPointUnits(AccessControlUnit accessControlUnit)
+        public static IEnumerable<AccessControlUnit> GetAllDoorAccessPointUnits(this AccessControlUnit accessControlUnit)
         {
             List<AccessControlUnit> accessPointUnits = new List<AccessControlUnit>();
 
@@ -150,7 +150,7 @@ namespace VideoOS.Platform.AccessControl.Internal.Util
         /// </summary>
         /// <param name="accessControlUnit"></param>
         /// <returns>IEnumerable<AccessControlUnit></returns>
-        public static IEnumerable<AccessControlUnit> GetAllDoorDecendantUnits(AccessControlUnit accessControlUnit)
+        public static IEnumerable<AccessControlUnit> GetAllDoorDecendantUnits(this AccessControlUnit accessControlUnit)
         {
             List<AccessControlUnit> accessControlUnits = new List<AccessControlUnit>();
 
