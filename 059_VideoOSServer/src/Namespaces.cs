@@ -19,7 +19,6 @@ namespace VideoOS.Server.BackupRestore { }
 namespace VideoOS.Server.BackupRestoreComponent { }
 namespace VideoOS.Server.BackupRestoreComponent.EventServer.Backup { }
 namespace VideoOS.Server.Base { }
-namespace VideoOS.Server.CommandHandler.UpdateConfigurationManagerCommandHandler { }
 namespace VideoOS.Server.Communication { }
 namespace VideoOS.Server.CommunicatorManagement { }
 namespace VideoOS.Server.Configuration { }

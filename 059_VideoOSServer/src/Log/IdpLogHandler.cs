@@ -4,7 +4,7 @@ using System.Globalization;
 using VideoOS.Common.Integration;
 using VideoOS.IdentityServer.Common.Model.Responses;
 using VideoOS.Management.VmoClient;
-using VideoOS.Server.CommandHandler.UpdateConfigurationManagerCommandHandler;
+using static VideoOS.Server.CommandHandler.UpdateConfigurationManagerCommandHandler;
 
 namespace VideoOS.Server.Log
 {
