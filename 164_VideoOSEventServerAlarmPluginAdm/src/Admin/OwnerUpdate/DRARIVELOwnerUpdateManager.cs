@@ -150,7 +150,7 @@ namespace VideoOS.EventServer.AlarmPlugin.Admin.Admin.OwnerUpdate
 					break;
 
 				default:
-					identity.Type = IdentityType.Unknown;
+					identity.Type = IdentityType.UnknownIdentityType;
 					break;
 			}
 			return identity;
