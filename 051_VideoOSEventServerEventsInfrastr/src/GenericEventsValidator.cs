@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 
-using VideoOS.EventServer.Common.Infrastructure.Repository.DBConnectionManager;
+using DBConnectionManager = VideoOS.EventServer.Common.Infrastructure.Repository.DBConnectionManager;
 using VideoOS.EventServer.Common.Infrastructure.Logging;
 
 using VideoOS.Utilities.Database;
@@ -32,7 +32,7 @@ namespace VideoOS.EventServer.Events.Infrastructure
             xmlIds = xmlIds + "</Ids>";
             // The timeout lives outside the delegate so that a raised value carries over into the
             // next retried attempt.
-            return SqlConnectionManager.ExecuteRetryable<Guid[]>(delegate (DatabaseConnection connection)
+            return DBConnectionManager.SqlConnectionManager.ExecuteRetryable<Guid[]>(delegate (DatabaseConnection connection)
             {
                 var ids = new List<Guid>();
                 try

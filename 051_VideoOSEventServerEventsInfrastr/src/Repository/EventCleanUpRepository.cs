@@ -9,7 +9,7 @@ using System.Data;
 using VideoOS.Utilities.Database;
 
 using VideoOS.EventServer.Common.Domain.Config;
-using VideoOS.EventServer.Common.Infrastructure.Repository.DBConnectionManager;
+using DBConnectionManager = VideoOS.EventServer.Common.Infrastructure.Repository.DBConnectionManager;
 
 using VideoOS.EventServer.Events.Domain.Repository;
 using VideoOS.EventServer.Events.Domain.Retention;
@@ -84,7 +84,7 @@ namespace VideoOS.EventServer.Events.Infrastructure.Repository
 
             try
             {
-                SqlConnectionManager.ExecuteRetryable(
+                DBConnectionManager.SqlConnectionManager.ExecuteRetryable(
                     connection =>
                     {
                         using (var command = connection.CreateCommand("[Central].[Event_DeleteExpired]"))
