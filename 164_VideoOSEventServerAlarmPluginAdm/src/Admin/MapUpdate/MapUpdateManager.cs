@@ -140,7 +140,7 @@ namespace VideoOS.EventServer.AlarmPlugin.Admin.Admin.MapUpdate
                     // Blocks until the starting thread has registered this thread, otherwise
                     // IsClosed would report closed at once.
                     resetEvent.WaitOne();
-                    var mapInfos = _mapClientManager.GetMapClient(serverId).GetAllObjectsContaining(MAP_TYPE);
+                    var mapInfos = _mapClientManager.GetMapClient(serverId).GetAllObjectsContaining(MAP_TYPE, null);
 
                     if (IsClosed())
                         return;
