@@ -647,7 +647,7 @@ namespace VideoOS.Server
             DRARIVELMessageManager.SentEventToConsumer(new VideoOS.EventServer.Events.RestApi.Client.PostFreeFormEventBody
             {
                 Source = itemFQID.ObjectId.ToString(),
-                Type = VideoOS.Common.Integration.Definition.BuiltInEventTypes.EventIDs.DrarivelItemPositionChanged,
+                Type = VideoOS.Common.Integration.Definition.Event.BuiltInEventTypes.EventIDs.DrarivelItemPositionChanged,
                 Data = new VideoOS.Platform.EventsData.DrarivelItemPositionChangedEventData
                 {
                     Position = info.IsPointDefined ? new VideoOS.Platform.EventsData.DrarivelItemPositionChangedEventDataPositionInfo
@@ -669,7 +669,7 @@ namespace VideoOS.Server
             DRARIVELMessageManager.SentEventToConsumer(new PostFreeFormEventBody
             {
                 Source = HomeSiteId.ToString(),
-                Type = VideoOS.Common.Integration.Definition.BuiltInEventTypes.EventIDs.SystemConfigurationChanged,
+                Type = VideoOS.Common.Integration.Definition.Event.BuiltInEventTypes.EventIDs.SystemConfigurationChanged,
                 Data = new VideoOS.Platform.EventsData.SystemConfigurationChangedEventData
                 {
                     Action = (changeType == VideoOS.Server.ServiceChannel.EventAction.Deleted) ? "deleted" : (changeType == VideoOS.Server.ServiceChannel.EventAction.Added) ? "created" : "updated",

@@ -191,7 +191,7 @@ namespace VideoOS.Server.CommandHandler
 				_events.Add(new PostFreeFormEventBody
 				{
 					Source = _homeSiteId.ToString(),
-					Type = VideoOS.Common.Integration.Definition.BuiltInEventTypes.EventIDs.SystemConfigurationChanged,
+					Type = VideoOS.Common.Integration.Definition.Event.BuiltInEventTypes.EventIDs.SystemConfigurationChanged,
 					Data = new VideoOS.Platform.EventsData.SystemConfigurationChangedEventData
 					{
 						Action = GetActionName(action),
