@@ -39,6 +39,8 @@ using CategoryHandler = VideoOS.Platform.AccessControl.Internal.Util.CategoryHan
 
 namespace VideoOS.EventServer.AccessControl.Domain
 {
+    using Message = VideoOS.Platform.Messaging.Message;
+
     /// <summary>
     ///     A AccessControlSystem instance that contains all information about an access control
     ///     system in the event server
@@ -1066,7 +1068,7 @@ namespace VideoOS.EventServer.AccessControl.Domain
                 var accessControlState = BuildAccessControlState(operationableInstance, acState);
                 // SetItem returns the previous cached state, which may be null. Listeners get it
                 // as the old state.
-                _stateCache.SetItem(operationableInstance.Id, accessControlState, out var oldStateForMessage);
+                _stateCache.SetItem(operationableInstance.Id, accessControlState, out AccessControlState oldStateForMessage);
                 stateChangedInfos.Add(new StateChangedInfo {NewAccessControlState = accessControlState, OldAccessControlState = oldStateForMessage});
             }
 

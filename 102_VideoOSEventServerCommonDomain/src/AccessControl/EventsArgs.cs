@@ -213,6 +213,26 @@ namespace VideoOS.EventServer.AccessControl.Common
         }
 
         /// <summary>
+        /// An event of a unit inside a door, which also carries the properties of that door.
+        /// </summary>
+        public EventOccurredInfo(Guid eventId, string acSystemEventId, AccessControlEventType accessControlEventType,
+            AccessControlOperationableType accessControlOperationableType, AccessControlOperationableInstance accessControlOperationableInstance,
+            DateTime timeStamp, string message, IEnumerable<string> relatedAccessControlCredentialHolders, IEnumerable<Guid> relatedAccessControlElementIds,
+            IEnumerable<Category> eventCategories, IEnumerable<FQID> relatedSurveillanceItems, IEnumerable<Property> properties, string reason,
+            IEnumerable<Property> containingDoorProperties)
+            : this(eventId, acSystemEventId, accessControlEventType, accessControlOperationableType, accessControlOperationableInstance,
+                timeStamp, message, relatedAccessControlCredentialHolders, relatedAccessControlElementIds, eventCategories,
+                relatedSurveillanceItems, properties, reason)
+        {
+            ContainingDoorProperties = containingDoorProperties;
+        }
+
+        /// <summary>
+        /// The properties of the door that contains the event's source, null where the source is in no door.
+        /// </summary>
+        public IEnumerable<Property> ContainingDoorProperties { get; }
+
+        /// <summary>
         /// Gets the event id which is a unique identifier in the event server.
         /// </summary>
         public Guid EventId { get; }
