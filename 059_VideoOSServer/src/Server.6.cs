@@ -602,7 +602,7 @@ namespace VideoOS.Server
         {
             try
             {
-                return Authorization.SecurityManagerAssembler.CreateDtoByRole(roleId, this);
+                return SecurityManagerAssembler.CreateDtoByRole(roleId, this);
             }
             catch (OutOfMemoryException)
             {
@@ -618,7 +618,7 @@ namespace VideoOS.Server
         {
             try
             {
-                return Authorization.SecurityManagerAssembler.CreateDtoByTabels(tableNames, this);
+                return SecurityManagerAssembler.CreateDtoByTabels(tableNames, this);
             }
             catch (OutOfMemoryException)
             {

@@ -9,6 +9,7 @@ using VideoOS.EventServer.Events.RestApi.Client;
 using VideoOS.IdentityServer.Common.Handlers;
 using VideoOS.Rules.Interfaces;
 using VideoOS.Server.DRARIVEL.Communication.Client.EventConverter;
+using ClientWithBearerToken = VideoOS.EventServer.Communication.EventsRestApiClient.ClientWithBearerToken;
 
 namespace VideoOS.Server.DRARIVEL
 {
@@ -286,7 +287,7 @@ namespace VideoOS.Server.DRARIVEL
 
                 var response = await ClientWithBearerToken.WithRetryAsync(async () =>
                     await EventClientRest.Events_PostBulkAsync(events, false),
-                    retryCount: 2, delayMs: 500);
+                    retryCount: 2, retryPeriodMs: 500);
 
                 // Only per-item failures (status 400 and above) are logged; the batch is not
                 // retried for them.
