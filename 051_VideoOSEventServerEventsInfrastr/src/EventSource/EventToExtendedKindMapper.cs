@@ -1,5 +1,4 @@
 using System;
-using VideoOS.EventServer.Common.Domain.Extensions.EventSource;
 using VideoOS.EventServer.Events.Domain.Entity;
 
 namespace VideoOS.EventServer.Events.Infrastructure.EventSource

@@ -13,7 +13,6 @@ using VideoOS.EventServer.Events.Domain.Entity;
 using VideoOS.EventServer.Events.Domain.Mappers;
 using VideoOS.EventServer.Events.Domain.Repository;
 using VideoOS.EventServer.Events.Infrastructure.Cache;
-using VideoOS.EventServer.Events.Infrastructure.SystemProcesses;
 using VideoOS.Platform.Data;
 
 namespace VideoOS.EventServer.Events.Infrastructure.Repository
