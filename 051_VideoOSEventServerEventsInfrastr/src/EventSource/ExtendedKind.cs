@@ -3,15 +3,11 @@ using System;
 namespace VideoOS.EventServer.Events.Infrastructure.EventSource
 {
     /// <summary>
-    /// The kinds of event source beyond the platform's Kind.Server that the event server tells
-    /// apart (EventToExtendedKindMapper, and the events-and-state server's resource types): the
-    /// management server and the recording server, by the identifiers that the platform gives these
-    /// two server types.
+    /// Extra kind ids that split the platform server kind into management and recording servers.
     /// </summary>
     public static class ExtendedKind
     {
-        public static readonly Guid ManagementServer = new Guid("E9914E39-A67A-496C-A3C1-5B4AAAB28F15");
-
-        public static readonly Guid RecordingServer = new Guid("9710735D-EB10-44EA-888D-FA8AB05A6433");
+        public static readonly Guid ManagementServer = new Guid("1D48187A-B159-48FE-8025-E4DC5269B749");
+        public static readonly Guid RecordingServer = new Guid("088904A7-EE2D-4AB7-8FCC-25F1B462FD88");
     }
 }
