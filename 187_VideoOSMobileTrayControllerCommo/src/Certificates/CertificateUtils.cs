@@ -1,0 +1,67 @@
+using System;
+using System.Linq;
+using System.Net;
+using System.Security.Cryptography.X509Certificates;
+using VideoOS.Utilities.Windows.Http;
+
+namespace VideoOS.Mobile.Helpers.Certificates
+{
+    /// <summary>
+    /// The HTTP.sys SSL bindings of the mobile server's ports, as the port change steps use them.
+    /// </summary>
+    public interface ICertificateUtils
+    {
+        string GetSslCertificateHashBindedOnPort(string ipAddress, string port);
+
+        bool TryBindCertificateToPort(string ipAddress, string port, string certificateThumbprint, string applicationId, out string error);
+
+        bool TryUnbindCertificateFromPort(string ipAddress, string port, string applicationId, out string error);
+    }
+
+    /// <summary>
+    /// <see cref="ICertificateUtils"/> over the HTTP.sys configuration of VideoOS.Utilities.Windows.Http.
+    /// </summary>
+    public class CertificateUtilsWrapper : ICertificateUtils
+    {
+        public string GetSslCertificateHashBindedOnPort(string ipAddress, string port)
+        {
+            var address = IPAddress.Parse(ipAddress);
+            var portNumber = ushort.Parse(port);
+            var binding = HttpConfigFactory.Instance.CreateConfigReader().ReadSslConfigurations()
+                .FirstOrDefault(c => c.Address.Equals(address) && c.Port == portNumber);
+            return binding == null ? null : BitConverter.ToString(binding.GetCertificateHash()).Replace("-", "");
+        }
+
+        public bool TryBindCertificateToPort(string ipAddress, string port, string certificateThumbprint, string applicationId, out string error)
+        {
+            try
+            {
+                var configuration = SslConfigurationFactory.Instance.GetDefaultConfigurationFromCertificate(
+                    IPAddress.Parse(ipAddress), ushort.Parse(port), Guid.Parse(applicationId), StoreName.My, certificateThumbprint);
+                HttpConfigFactory.Instance.CreateConfig().EnforceSslConfiguration(configuration);
+                error = null;
+                return true;
+            }
+            catch (Exception ex)
+            {
+                error = ex.Message;
+                return false;
+            }
+        }
+
+        public bool TryUnbindCertificateFromPort(string ipAddress, string port, string applicationId, out string error)
+        {
+            try
+            {
+                HttpConfigFactory.Instance.CreateConfig().DeleteSslConfiguration(IPAddress.Parse(ipAddress), ushort.Parse(port));
+                error = null;
+                return true;
+            }
+            catch (Exception ex)
+            {
+                error = ex.Message;
+                return false;
+            }
+        }
+    }
+}
