@@ -61,7 +61,7 @@ namespace VideoOS.EventServer.Events.Infrastructure.Repository
             {
                 // Opening the connection, retrying and closing are handled by the connection
                 // manager. The lambda only builds the command and reads the result.
-                return SqlConnectionManager.ExecuteRetryable(connection =>
+                return DBConnectionManager.SqlConnectionManager.ExecuteRetryable(connection =>
                 {
                     // An administrator is always sent to the procedure as a service user too, so
                     // service-user rights are granted whenever admin rights are. The lambda may
@@ -207,7 +207,7 @@ namespace VideoOS.EventServer.Events.Infrastructure.Repository
 
             try
             {
-                return await SqlConnectionManager.ExecuteRetryableAsync(async connection =>
+                return await DBConnectionManager.SqlConnectionManager.ExecuteRetryableAsync(async connection =>
                 {
                     // Same admin-implies-service-user rule as the synchronous Read, so both paths
                     // send identical flags.
@@ -331,7 +331,7 @@ namespace VideoOS.EventServer.Events.Infrastructure.Repository
         {
             try
             {
-                return await SqlConnectionManager.ExecuteRetryableAsync(async connection =>
+                return await DBConnectionManager.SqlConnectionManager.ExecuteRetryableAsync(async connection =>
                 {
                     using (var cmd = await connection.CreateCommandAsync("[Central].[Event_GetMany_Count]"))
                     {
@@ -408,7 +408,7 @@ namespace VideoOS.EventServer.Events.Infrastructure.Repository
                 {
                     // The try sits inside the task, so a failure surfaces as a faulted task
                     // carrying the service fault, not as an exception thrown by this call.
-                    return SqlConnectionManager.ExecuteRetryable(connection =>
+                    return DBConnectionManager.SqlConnectionManager.ExecuteRetryable(connection =>
                     {
                         // The lambda may run again on a retry. The OR and the placeholder
                         // replacement give the same result when repeated, so a retry sends the
@@ -550,7 +550,7 @@ namespace VideoOS.EventServer.Events.Infrastructure.Repository
         {
             try
             {
-                return await SqlConnectionManager.ExecuteRetryableAsync(async connection =>
+                return await DBConnectionManager.SqlConnectionManager.ExecuteRetryableAsync(async connection =>
                 {
                     using (var cmd = await connection.CreateCommandAsync("[Central].[Event_GetMany_Count]"))
                     {

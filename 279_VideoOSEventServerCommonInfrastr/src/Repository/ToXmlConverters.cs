@@ -10,7 +10,7 @@ namespace VideoOS.EventServer.Common.Infrastructure.Repository
     /// </summary>
     public static class ToXmlConverters
     {
-        public static string SidsToXml(IEnumerable<string> sids)
+        public static string SidsToXml(this IEnumerable<string> sids)
         {
             if (sids == null)
             {
@@ -25,7 +25,7 @@ namespace VideoOS.EventServer.Common.Infrastructure.Repository
             return xmlSidsBuilder.ToString();
         }
 
-        public static string IdsToXml(IEnumerable<Guid> ids)
+        public static string IdsToXml(this IEnumerable<Guid> ids)
         {
             if (ids == null)
             {
@@ -40,7 +40,7 @@ namespace VideoOS.EventServer.Common.Infrastructure.Repository
             return xmlIdsBuilder.ToString();
         }
 
-        public static string IdsToXml(IEnumerable<string> ids)
+        public static string IdsToXml(this IEnumerable<string> ids)
         {
             if (ids == null)
             {
