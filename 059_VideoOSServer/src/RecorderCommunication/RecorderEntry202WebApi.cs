@@ -199,7 +199,7 @@ namespace VideoOS.Server.RecorderCommunication
 
             // The tokens are converted to their transfer form only after the guard, so nothing is
             // converted when the call is rejected.
-            var securityTokensDto = Communication.SecurityTokenCollectionDto2.Create(securityTokens);
+            var securityTokensDto = VideoOS.Common.Integration.Communication.SecurityTokenCollectionDto2.Create(securityTokens);
 
             return QueueCommand(new Command.CommandPackage(new Command.UpdateUserSecurityTokensCommand(securityTokensDto), callContextInfo));
         }
