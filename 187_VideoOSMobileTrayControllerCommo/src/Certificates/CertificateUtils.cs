@@ -11,6 +11,8 @@ namespace VideoOS.Mobile.Helpers.Certificates
     /// </summary>
     public interface ICertificateUtils
     {
+        X509Certificate2 TryFindCertificateByPort(int port);
+
         string GetSslCertificateHashBindedOnPort(string ipAddress, string port);
 
         bool TryBindCertificateToPort(string ipAddress, string port, string certificateThumbprint, string applicationId, out string error);
@@ -23,6 +25,27 @@ namespace VideoOS.Mobile.Helpers.Certificates
     /// </summary>
     public class CertificateUtilsWrapper : ICertificateUtils
     {
+        /// <summary>The certificate bound on all addresses at the port, from the local machine's store; null if none.</summary>
+        public X509Certificate2 TryFindCertificateByPort(int port)
+        {
+            var hash = GetSslCertificateHashBindedOnPort(IPAddress.Any.ToString(), port.ToString());
+            if (string.IsNullOrEmpty(hash))
+            {
+                return null;
+            }
+            var store = new X509Store(StoreName.My, StoreLocation.LocalMachine);
+            try
+            {
+                store.Open(OpenFlags.ReadOnly);
+                var found = store.Certificates.Find(X509FindType.FindByThumbprint, hash, false);
+                return found.Count > 0 ? found[0] : null;
+            }
+            finally
+            {
+                store.Close();
+            }
+        }
+
         public string GetSslCertificateHashBindedOnPort(string ipAddress, string port)
         {
             var address = IPAddress.Parse(ipAddress);
