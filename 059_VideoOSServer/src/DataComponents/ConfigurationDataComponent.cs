@@ -948,6 +948,30 @@ namespace VideoOS.Server.DataComponents
         }
 
         /// <summary>
+        /// Query the name of a user-defined event (GeneratorType 'External') by its EventType identifier.
+        /// </summary>
+        public string QueryUserDefinedEventName(Guid eventId)
+        {
+            const string sql = @"SELECT e.[Name] FROM [EventTypes] e WHERE e.[GeneratorType] = 'External' AND e.[IDEventType] = @IDEventType";
+            return Connection.ExecuteRetryable(() => {
+                PrepareSqlBatch(sql.Length);
+                AddStatement(sql);
+
+                BindGuidType("@IDEventType", eventId);
+
+                using (var reader = ExecuteReader()) {
+                    if (!reader.Read())
+                    {
+                        throw new ConfigurationDataSubsystemException(Resources.VmoDatabaseConfigMissingRow);
+                    }
+                    return EventNameColumn.GetString(reader, false);
+                }
+            });
+        }
+
+        private static readonly DatabaseColumnBinder EventNameColumn = new DatabaseColumnBinder("Name");
+
+        /// <summary>
         /// Query EventType identifier by EventName, database table EventTypes
         /// </summary>
         /// <param name="eventName">event name</param>
