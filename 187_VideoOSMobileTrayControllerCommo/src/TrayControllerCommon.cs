@@ -336,7 +336,7 @@ namespace VideoOS.Mobile.TrayController.Common
         //used to set the tooltip text of the notification  icon.
         public static void SetNotifyIconText(NotifyIcon ni, string text)
         {
-            if (text.Length >= 128) text = text.Substring(0, Math.Min(text.Length, 124)) + @"...";
+            if (text.Length >= 128) text = text.Substring(0, System.Math.Min(text.Length, 124)) + @"...";
             Type t = typeof(NotifyIcon);
             FieldInfo hidden = t.GetField(@"text", BindingFlags.NonPublic | BindingFlags.Instance);
             if (hidden != null) hidden.SetValue(ni, text);

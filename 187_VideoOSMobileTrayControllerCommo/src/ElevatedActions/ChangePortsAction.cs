@@ -139,9 +139,8 @@ namespace VideoOS.Mobile.TrayController.Common.ElevatedActions
             {
                 // Steps of both ports are merged into one transaction, so a failure on either port
                 // rolls back both.
-                var allSteps = changePortTransactions
-                     .Select(portTransaction => portTransaction.TransactionSteps)
-                     .Aggregate();
+                var allSteps = ConsecutiveElementAggregator.Aggregate(changePortTransactions
+                     .Select(portTransaction => portTransaction.TransactionSteps));
 
                 var aggregatedTransaction = new Transaction();
                 aggregatedTransaction.Steps.AddRange(allSteps);

@@ -42,7 +42,7 @@ namespace VideoOS.Mobile.TrayController.Common.FilesLocationDialog
         {
             InitCommands();
             LocationPath = locationPath;
-            SelectedOldFilesAction = OldFilesConfig.Nothing;
+            SelectedOldFilesAction = OldFilesConfig.DoNothing;
             LocationTextLabel = locationTextLabel;
             Title = title;
             _setExportLocationFunc = setExportLocationFunc;
