@@ -113,7 +113,7 @@ namespace VideoOS.Mobile.TrayController.Common
             Uri uriResult;
             if (!Uri.TryCreate(checkServerUri, UriKind.Absolute, out uriResult) || !ValidSchemes.Contains(uriResult.Scheme))
             {
-                TrayUtil.ReportWarning(LoginCheckStrings[(int)LoginCheck.LoginCheckResult.ConnectionFailedInvalidUrl]);
+                TrayUtil.ReportWarning(LoginCheckStrings[(int)LoginCheck.LoginCheckResult.InvalidServerUriFormat]);
                 return false;
             }
 
@@ -212,7 +212,7 @@ namespace VideoOS.Mobile.TrayController.Common
                 return;
             }
             panelValidating.Visible = false;
-            if (LoginCheck.LoginCheckResult.Success == _loginValidation)
+            if (LoginCheck.LoginCheckResult.LoginSuccess == _loginValidation)
             {
                 AcceptCredentials();
             }
