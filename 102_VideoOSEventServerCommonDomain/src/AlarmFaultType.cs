@@ -29,6 +29,12 @@ namespace VideoOS.EventServer.Common.Domain
         InvalidAuthentication,
         // The names the alarms domain (170) uses; clients know the fault as InvalidAuthentication.
         NotAuthorized = InvalidAuthentication,
-        InvalidAuthorization = InvalidAuthentication
+        InvalidAuthorization = InvalidAuthentication,
+        // The names the events infrastructure (051) uses for its read, deserialization and write faults.
+        SqlequalException = DbRead,
+        SqlObjectException = Serialization,
+        InvalidDataException = DbWrite,
+        InternalError = Unknown,
+        UnspecifiedFault = Unknown
     }
 }

@@ -98,8 +98,18 @@ namespace VideoOS.EventServer.Common.Domain.Communication
         EventObjectValue = ObjectValue,
         EventObjectData = ObjectData,
         EventSourceID = ObjectId,
-        // the alarms domain's (170) name of the category the access-control events carry.
-        SourceType = Category
+        // the alarms domain's (170) name of the category the access-control events carry,
+        SourceType = Category,
+        // and the events infrastructure's (051) names: its event line columns and sort targets.
+        Time = Timestamp,
+        Guid = UniqueId,
+        Tag = CustomTag,
+        LocalTimestamp = Timestamp,
+        UtcTimestamp = UtcCreated,
+        Source = SourceName,
+        Vendor = VendorName,
+        ObjectType = ObjectValue,
+        Rule = RuleType
     }
 
     [DataContract(Name = "LogicalOperator", Namespace = "http://schemas.datacontract.org/2004/07/VideoOS.Platform.Proxy.Alarm")]
