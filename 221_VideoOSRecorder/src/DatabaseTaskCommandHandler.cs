@@ -179,7 +179,7 @@ namespace VideoOS.Recorder
         /// Writes one event to two logs. The log manager gets the storage name as a parameter, and
         /// the localized system log builds its message text lazily through the delegate.
         /// </summary>
-        private void LogStorageEvent(LogEntryId id, LogLevel level, Func<string> message, string name)
+        private void LogStorageEvent(LogEntryId id, LogLevel level, System.Func<string> message, string name)
         {
             LogManager.AddLogEntry(new LogEntrySystem(id, RecorderInfo.RecorderId, SourceType.RecordingServer, RecorderInfo.DisplayName, new string[] { name }));
             LocalizedLogger.SystemLog(level, id, RecorderInfo.RecorderId, RecorderInfo.DisplayName, SourceType.RecordingServer, message, new object[] { name });
@@ -189,7 +189,7 @@ namespace VideoOS.Recorder
         /// Same as LogStorageEvent, but the source is the device itself, so no extra parameters are
         /// passed.
         /// </summary>
-        private void LogDeviceEvent(LogEntryId id, LogLevel level, Func<string> message, Guid deviceId, string deviceName)
+        private void LogDeviceEvent(LogEntryId id, LogLevel level, System.Func<string> message, Guid deviceId, string deviceName)
         {
             LogManager.AddLogEntry(new LogEntrySystem(id, deviceId, SourceType.Device, deviceName, Array.Empty<string>()));
             LocalizedLogger.SystemLog(level, id, deviceId, deviceName, SourceType.Device, message, Array.Empty<object>());

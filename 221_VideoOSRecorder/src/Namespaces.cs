@@ -111,8 +111,11 @@ namespace VideoOS.Recorder.Authorization { }
 namespace VideoOS.Recorder.Calendar { }
 namespace VideoOS.Recorder.Compatibility { }
 namespace VideoOS.Recorder.ConfigDataset { }
+namespace VideoOS.Recorder.Diagnostics { }
 namespace VideoOS.Recorder.GIS { }
+namespace VideoOS.Recorder.Log { }
 namespace VideoOS.Recorder.Management { }
+namespace VideoOS.Recorder.Media.Database { }
 namespace VideoOS.Recorder.MirrorSQL { }
 namespace VideoOS.Recorder.ObjectModel.Database { }
 namespace VideoOS.Recorder.ObjectModel.Definition { }
@@ -121,7 +124,14 @@ namespace VideoOS.Recorder.RecorderCommands { }
 namespace VideoOS.Recorder.RecorderCommands.Datasets { }
 namespace VideoOS.Recorder.RuleActions.VwsCommands { }
 namespace VideoOS.Recorder.Sender { }
+namespace VideoOS.Recorder.Server.Database { }
+namespace VideoOS.Recorder.Services { }
+namespace VideoOS.Recorder.Services.ConfigurationBackup { }
+namespace VideoOS.Recorder.Services.Media { }
+namespace VideoOS.Recorder.Services.URI { }
+namespace VideoOS.Recorder.Storage { }
 namespace VideoOS.Recorder.TimeProfiles { }
+namespace VideoOS.Recorder.Util { }
 namespace VideoOS.Recorder.WaveLib { }
 namespace VideoOS.Recorder.WebServer.Routing { }
 namespace VideoOS.Recorder.WebService { }

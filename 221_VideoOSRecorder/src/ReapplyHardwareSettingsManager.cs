@@ -5,7 +5,6 @@ using System.Data;
 
 using VideoOS.Common.Integration.Configuration;
 using VideoOS.Common.SharedTimeProfile;
-using VideoOS.Recorder.Environment;
 
 namespace VideoOS.Recorder
 {

@@ -36,7 +36,6 @@ using VideoOS.Recorder.Compatibility;
 using VideoOS.Recorder.ObjectModel;
 using VideoOS.Recorder.Services;
 using VideoOS.Recorder.Services.URI;
-using VideoOS.Recorder.Telemetry;
 using VideoOS.Recorder.WebService.Shared;
 using VideoOS.Recorder.WebService.Shared.ControllerAuthorization;
 using VideoOS.Rules.Interfaces;
@@ -44,10 +43,9 @@ using VideoOS.Rules.Interfaces.Action.ManagementServer;
 using VideoOS.Utilities.NetIPAddress;
 using VideoOS.Utilities.Offline;
 using VideoOS.Utilities.SupportedClientVersium;
-using IConfigurationAPIAction = VideoOS.ConfigurationAPI.IConfigurationAPIAction;
-using HardwareGroupItem = VideoOS.Common.Configuration.HardwareGroupItem;
 using System.Security.Principal;
 using VMSSecurity;
+using LogLevel = Microsoft.Extensions.Logging.LogLevel;
 
 namespace VideoOS.Recorder
 {

@@ -26,7 +26,6 @@ namespace VideoOS.Recorder
     using VideoOS.IdentityServer.Common.Handlers;
     using VideoOS.Platform.Database.Types;
     using VideoOS.Recorder.DriverEvent;
-    using VideoOS.Recorder.Rules;
     using VideoOS.Recorder.WebServer;
     using VideoOS.Rules;
     using VideoOS.Rules.Interfaces;

@@ -1,4 +1,4 @@
-// Stand-in for the recorder's media database VideoOS.Database (native storage): its types as the
+// Stand-in for the recorder's media database, namespace VideoOS.Database (native storage; assembly VideoOS.Database.MediaDb): its types as the
 // recording server (221) names them. WIP: members follow from 221's calls.
 using System;
 
