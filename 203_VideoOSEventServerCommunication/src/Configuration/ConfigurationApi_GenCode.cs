@@ -260,6 +260,18 @@ namespace VideoOS.EventServer.Communication.Configuration {
         [System.ServiceModel.FaultContractAttribute(typeof(VideoOS.EventServer.Communication.Configuration.ConfigurationServiceFault), Action="http://videoos.net/2/CentralServerConfigurationCommandToken/IConfigurationCommandToken" +
             "/UpdateEventsExpirationConfigurationServiceFaultFault", Name="ConfigurationServiceFault", Namespace="http://videoos.net/2/CentralServerConfigurationCommand")]
         VideoOS.EventServer.Communication.Configuration.UpdateEventsExpirationResp UpdateEventsExpiration(string token, VideoOS.EventServer.Communication.Configuration.UpdateEventsExpirationParams updateEventsExpirationParams);
+        
+        [System.ServiceModel.OperationContractAttribute(Action="http://videoos.net/2/CentralServerConfigurationCommandToken/IConfigurationCommandToken/GetEventRetention", ReplyAction="http://videoos.net/2/CentralServerConfigurationCommandToken/IConfigurationCommandToken/GetEventRetentionResponse")]
+        [System.ServiceModel.FaultContractAttribute(typeof(VideoOS.EventServer.Communication.Configuration.ConfigurationServiceFault), Action="http://videoos.net/2/CentralServerConfigurationCommandToken/IConfigurationCommandToken/GetEventRetentionConfigurationServiceFaultFault", Name="ConfigurationServiceFault", Namespace="http://videoos.net/2/CentralServerConfigurationCommand")]
+        VideoOS.EventServer.Communication.Configuration.GetEventRetentionResp GetEventRetention(string token, VideoOS.EventServer.Communication.Configuration.GetEventRetentionParams getEventRetentionParams);
+        
+        [System.ServiceModel.OperationContractAttribute(Action="http://videoos.net/2/CentralServerConfigurationCommandToken/IConfigurationCommandToken/GetDefaultEventRetention", ReplyAction="http://videoos.net/2/CentralServerConfigurationCommandToken/IConfigurationCommandToken/GetDefaultEventRetentionResponse")]
+        [System.ServiceModel.FaultContractAttribute(typeof(VideoOS.EventServer.Communication.Configuration.ConfigurationServiceFault), Action="http://videoos.net/2/CentralServerConfigurationCommandToken/IConfigurationCommandToken/GetDefaultEventRetentionConfigurationServiceFaultFault", Name="ConfigurationServiceFault", Namespace="http://videoos.net/2/CentralServerConfigurationCommand")]
+        VideoOS.EventServer.Communication.Configuration.GetDefaultEventRetentionResp GetDefaultEventRetention(string token, VideoOS.EventServer.Communication.Configuration.GetDefaultEventRetentionParams getDefaultEventRetentionParams);
+        
+        [System.ServiceModel.OperationContractAttribute(Action="http://videoos.net/2/CentralServerConfigurationCommandToken/IConfigurationCommandToken/SetEventRetention", ReplyAction="http://videoos.net/2/CentralServerConfigurationCommandToken/IConfigurationCommandToken/SetEventRetentionResponse")]
+        [System.ServiceModel.FaultContractAttribute(typeof(VideoOS.EventServer.Communication.Configuration.ConfigurationServiceFault), Action="http://videoos.net/2/CentralServerConfigurationCommandToken/IConfigurationCommandToken/SetEventRetentionConfigurationServiceFaultFault", Name="ConfigurationServiceFault", Namespace="http://videoos.net/2/CentralServerConfigurationCommand")]
+        VideoOS.EventServer.Communication.Configuration.SetEventRetentionResp SetEventRetention(string token, VideoOS.EventServer.Communication.Configuration.SetEventRetentionParams setEventRetentionParams);
     }
 
     public enum ProviderType : int {

@@ -355,6 +355,12 @@ namespace VideoOS.EventServer.Communication.Configuration
 
         public abstract UpdateEventsExpirationResp UpdateEventsExpiration(UpdateEventsExpirationParams updateEventsExpirationParams);
 
+        public abstract GetEventRetentionResp GetEventRetention(GetEventRetentionParams getEventRetentionParams);
+
+        public abstract GetDefaultEventRetentionResp GetDefaultEventRetention(GetDefaultEventRetentionParams getDefaultEventRetentionParams);
+
+        public abstract SetEventRetentionResp SetEventRetention(SetEventRetentionParams setEventRetentionParams);
+
         /// <summary>
         /// The alarm priorities, states, categories and close reasons that the event server holds.
         /// </summary>

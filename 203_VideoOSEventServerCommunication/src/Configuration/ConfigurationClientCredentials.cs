@@ -733,6 +733,63 @@ namespace VideoOS.EventServer.Communication.Configuration
             return null;
         }
 
+        public override GetEventRetentionResp GetEventRetention(GetEventRetentionParams getEventRetentionParams)
+        {
+            int retriesLeft = 3;
+            while (retriesLeft-- > 0)
+            {
+                try
+                {
+                    return _client.GetEventRetention(getEventRetentionParams);
+                }
+                catch (Exception)
+                {
+                    if (retriesLeft == 0)
+                        throw;
+                    CreateClient();
+                }
+            }
+            return null;
+        }
+
+        public override GetDefaultEventRetentionResp GetDefaultEventRetention(GetDefaultEventRetentionParams getDefaultEventRetentionParams)
+        {
+            int retriesLeft = 3;
+            while (retriesLeft-- > 0)
+            {
+                try
+                {
+                    return _client.GetDefaultEventRetention(getDefaultEventRetentionParams);
+                }
+                catch (Exception)
+                {
+                    if (retriesLeft == 0)
+                        throw;
+                    CreateClient();
+                }
+            }
+            return null;
+        }
+
+        public override SetEventRetentionResp SetEventRetention(SetEventRetentionParams setEventRetentionParams)
+        {
+            int retriesLeft = 3;
+            while (retriesLeft-- > 0)
+            {
+                try
+                {
+                    return _client.SetEventRetention(setEventRetentionParams);
+                }
+                catch (Exception)
+                {
+                    if (retriesLeft == 0)
+                        throw;
+                    CreateClient();
+                }
+            }
+            return null;
+        }
+
 
         /// <summary>
         /// Get all suppressStatus saved in database

@@ -667,6 +667,69 @@ namespace VideoOS.EventServer.Communication.Configuration
             return null;
         }
 
+        public override GetEventRetentionResp GetEventRetention(GetEventRetentionParams getEventRetentionParams)
+        {
+            for (int attempts = 3; attempts-- > 0; )
+            {
+                try
+                {
+                    LoginSettings ls = LoginSettingsCache.GetLoginSettings(_serverId);
+                    return _client.GetEventRetention(ls.Token, getEventRetentionParams);
+                }
+                catch (Exception)
+                {
+                    if (attempts == 0)
+                    {
+                        throw;
+                    }
+                    CreateClient();
+                }
+            }
+            return null;
+        }
+
+        public override GetDefaultEventRetentionResp GetDefaultEventRetention(GetDefaultEventRetentionParams getDefaultEventRetentionParams)
+        {
+            for (int attempts = 3; attempts-- > 0; )
+            {
+                try
+                {
+                    LoginSettings ls = LoginSettingsCache.GetLoginSettings(_serverId);
+                    return _client.GetDefaultEventRetention(ls.Token, getDefaultEventRetentionParams);
+                }
+                catch (Exception)
+                {
+                    if (attempts == 0)
+                    {
+                        throw;
+                    }
+                    CreateClient();
+                }
+            }
+            return null;
+        }
+
+        public override SetEventRetentionResp SetEventRetention(SetEventRetentionParams setEventRetentionParams)
+        {
+            for (int attempts = 3; attempts-- > 0; )
+            {
+                try
+                {
+                    LoginSettings ls = LoginSettingsCache.GetLoginSettings(_serverId);
+                    return _client.SetEventRetention(ls.Token, setEventRetentionParams);
+                }
+                catch (Exception)
+                {
+                    if (attempts == 0)
+                    {
+                        throw;
+                    }
+                    CreateClient();
+                }
+            }
+            return null;
+        }
+
 
         public override SuppressStatusItem[] GetSuppressStatusItems()
         {

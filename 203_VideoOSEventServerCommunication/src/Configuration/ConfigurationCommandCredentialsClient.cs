@@ -210,5 +210,20 @@ namespace VideoOS.EventServer.Communication.Configuration
         {
             return base.Channel.UpdateEventsExpiration(updateEventsExpirationParams);
         }
+
+        public VideoOS.EventServer.Communication.Configuration.GetEventRetentionResp GetEventRetention(VideoOS.EventServer.Communication.Configuration.GetEventRetentionParams getEventRetentionParams)
+        {
+            return base.Channel.GetEventRetention(getEventRetentionParams);
+        }
+
+        public VideoOS.EventServer.Communication.Configuration.GetDefaultEventRetentionResp GetDefaultEventRetention(VideoOS.EventServer.Communication.Configuration.GetDefaultEventRetentionParams getDefaultEventRetentionParams)
+        {
+            return base.Channel.GetDefaultEventRetention(getDefaultEventRetentionParams);
+        }
+
+        public VideoOS.EventServer.Communication.Configuration.SetEventRetentionResp SetEventRetention(VideoOS.EventServer.Communication.Configuration.SetEventRetentionParams setEventRetentionParams)
+        {
+            return base.Channel.SetEventRetention(setEventRetentionParams);
+        }
     }
 }

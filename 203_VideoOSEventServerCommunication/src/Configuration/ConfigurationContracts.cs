@@ -203,4 +203,37 @@ namespace VideoOS.EventServer.Communication.Configuration
 
         public ExtensionDataObject ExtensionData { get; set; }
     }
+
+    /// <summary>
+    /// The GetEventRetentionResp data contract of the event server's configuration service (its client side).
+    /// </summary>
+    [DataContract(Name = "GetEventRetentionResp", Namespace = "http://videoos.net/2/CentralServerConfigurationCommand")]
+    public class GetEventRetentionResp : IExtensibleDataObject
+    {
+        [DataMember]
+        public EventRetentions EventRetentions { get; set; }
+
+        public ExtensionDataObject ExtensionData { get; set; }
+    }
+
+    /// <summary>
+    /// The GetDefaultEventRetentionResp data contract of the event server's configuration service (its client side).
+    /// </summary>
+    [DataContract(Name = "GetDefaultEventRetentionResp", Namespace = "http://videoos.net/2/CentralServerConfigurationCommand")]
+    public class GetDefaultEventRetentionResp : IExtensibleDataObject
+    {
+        [DataMember]
+        public EventRetentions EventRetentions { get; set; }
+
+        public ExtensionDataObject ExtensionData { get; set; }
+    }
+
+    /// <summary>
+    /// The SetEventRetentionResp data contract of the event server's configuration service (its client side).
+    /// </summary>
+    [DataContract(Name = "SetEventRetentionResp", Namespace = "http://videoos.net/2/CentralServerConfigurationCommand")]
+    public class SetEventRetentionResp : IExtensibleDataObject
+    {
+        public ExtensionDataObject ExtensionData { get; set; }
+    }
 }

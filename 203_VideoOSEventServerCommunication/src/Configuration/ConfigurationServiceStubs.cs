@@ -544,5 +544,17 @@ namespace VideoOS.EventServer.Communication.Configuration {
         public VideoOS.EventServer.Communication.Configuration.UpdateEventsExpirationResp UpdateEventsExpiration(string token, VideoOS.EventServer.Communication.Configuration.UpdateEventsExpirationParams updateEventsExpirationParams) {
             return base.Channel.UpdateEventsExpiration(token, updateEventsExpirationParams);
         }
+        
+        public VideoOS.EventServer.Communication.Configuration.GetEventRetentionResp GetEventRetention(string token, VideoOS.EventServer.Communication.Configuration.GetEventRetentionParams getEventRetentionParams) {
+            return base.Channel.GetEventRetention(token, getEventRetentionParams);
+        }
+        
+        public VideoOS.EventServer.Communication.Configuration.GetDefaultEventRetentionResp GetDefaultEventRetention(string token, VideoOS.EventServer.Communication.Configuration.GetDefaultEventRetentionParams getDefaultEventRetentionParams) {
+            return base.Channel.GetDefaultEventRetention(token, getDefaultEventRetentionParams);
+        }
+        
+        public VideoOS.EventServer.Communication.Configuration.SetEventRetentionResp SetEventRetention(string token, VideoOS.EventServer.Communication.Configuration.SetEventRetentionParams setEventRetentionParams) {
+            return base.Channel.SetEventRetention(token, setEventRetentionParams);
+        }
     }
 }

@@ -248,5 +248,17 @@ namespace VideoOS.EventServer.Communication.Configuration {
         [System.ServiceModel.FaultContractAttribute(typeof(VideoOS.EventServer.Communication.Configuration.ConfigurationServiceFault), Action="http://videoos.net/2/CentralServerConfigurationCommandCredentials/IConfigurationComman" +
             "dCredentials/UpdateEventsExpirationConfigurationServiceFaultFault", Name="ConfigurationServiceFault", Namespace="http://videoos.net/2/CentralServerConfigurationCommand")]
         VideoOS.EventServer.Communication.Configuration.UpdateEventsExpirationResp UpdateEventsExpiration(VideoOS.EventServer.Communication.Configuration.UpdateEventsExpirationParams updateEventsExpirationParams);
+        
+        [System.ServiceModel.OperationContractAttribute(Action="http://videoos.net/2/CentralServerConfigurationCommandCredentials/IConfigurationCommandCredentials/GetEventRetention", ReplyAction="http://videoos.net/2/CentralServerConfigurationCommandCredentials/IConfigurationCommandCredentials/GetEventRetentionResponse")]
+        [System.ServiceModel.FaultContractAttribute(typeof(VideoOS.EventServer.Communication.Configuration.ConfigurationServiceFault), Action="http://videoos.net/2/CentralServerConfigurationCommandCredentials/IConfigurationCommandCredentials/GetEventRetentionConfigurationServiceFaultFault", Name="ConfigurationServiceFault", Namespace="http://videoos.net/2/CentralServerConfigurationCommand")]
+        VideoOS.EventServer.Communication.Configuration.GetEventRetentionResp GetEventRetention(VideoOS.EventServer.Communication.Configuration.GetEventRetentionParams getEventRetentionParams);
+        
+        [System.ServiceModel.OperationContractAttribute(Action="http://videoos.net/2/CentralServerConfigurationCommandCredentials/IConfigurationCommandCredentials/GetDefaultEventRetention", ReplyAction="http://videoos.net/2/CentralServerConfigurationCommandCredentials/IConfigurationCommandCredentials/GetDefaultEventRetentionResponse")]
+        [System.ServiceModel.FaultContractAttribute(typeof(VideoOS.EventServer.Communication.Configuration.ConfigurationServiceFault), Action="http://videoos.net/2/CentralServerConfigurationCommandCredentials/IConfigurationCommandCredentials/GetDefaultEventRetentionConfigurationServiceFaultFault", Name="ConfigurationServiceFault", Namespace="http://videoos.net/2/CentralServerConfigurationCommand")]
+        VideoOS.EventServer.Communication.Configuration.GetDefaultEventRetentionResp GetDefaultEventRetention(VideoOS.EventServer.Communication.Configuration.GetDefaultEventRetentionParams getDefaultEventRetentionParams);
+        
+        [System.ServiceModel.OperationContractAttribute(Action="http://videoos.net/2/CentralServerConfigurationCommandCredentials/IConfigurationCommandCredentials/SetEventRetention", ReplyAction="http://videoos.net/2/CentralServerConfigurationCommandCredentials/IConfigurationCommandCredentials/SetEventRetentionResponse")]
+        [System.ServiceModel.FaultContractAttribute(typeof(VideoOS.EventServer.Communication.Configuration.ConfigurationServiceFault), Action="http://videoos.net/2/CentralServerConfigurationCommandCredentials/IConfigurationCommandCredentials/SetEventRetentionConfigurationServiceFaultFault", Name="ConfigurationServiceFault", Namespace="http://videoos.net/2/CentralServerConfigurationCommand")]
+        VideoOS.EventServer.Communication.Configuration.SetEventRetentionResp SetEventRetention(VideoOS.EventServer.Communication.Configuration.SetEventRetentionParams setEventRetentionParams);
     }
 }
