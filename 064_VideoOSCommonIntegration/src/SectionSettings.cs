@@ -449,6 +449,18 @@ namespace VideoOS.Common.Integration
             return base.GetSectionSettingNames(section);
         }
 
+        /// <summary>Whether the settings hold the section.</summary>
+        public bool HasSection(string section)
+        {
+            return GetSectionSettingNames(section) != null;
+        }
+
+        /// <summary>A copy of the settings, so changing the copy leaves these alone.</summary>
+        public DriverSettings Clone()
+        {
+            return new DriverSettings(SaveAsXml());
+        }
+
         /// <summary>Sets the value and the type id of a setting, adding it when it is not there.</summary>
         public void CreateOrUpdate(string section, string name, string value, string typeId)
         {
