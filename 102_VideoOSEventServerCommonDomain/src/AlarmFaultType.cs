@@ -35,6 +35,43 @@ namespace VideoOS.EventServer.Common.Domain
         SqlObjectException = Serialization,
         InvalidDataException = DbWrite,
         InternalError = Unknown,
-        UnspecifiedFault = Unknown
+        UnspecifiedFault = Unknown,
+        // Reasons that the alarms (255) and events (071) REST APIs answer with their own status
+        // (403, 404, 400) and that the alarm SOAP API (007) reads as success,
+        [EnumMember]
+        TokenExpired,
+        [EnumMember]
+        NotFound,
+        [EnumMember]
+        InvalidParameter,
+        [EnumMember]
+        Success,
+        SecurityError = TokenExpired,
+        AlarmNotFound = NotFound,
+        EntityNotFoundFault = NotFound,
+        InvalidFilter = InvalidParameter,
+        AlarmContent = InvalidParameter,
+        // and the names of the faults above that the alarm repositories (029, 192) and the alarm
+        // SOAP API (007) throw.
+        InvalidUser = InvalidAuthentication,
+        SecurityServerCommunication = Unknown,
+        Failure = Unknown,
+        OperationFailed = Unknown,
+        GeneralFault = Unknown,
+        NotUsedFault = Unknown,
+        Shutdown = Unknown,
+        Transport = Read,
+        FromServerError = Read,
+        FailedToFetchSnapshot = Read,
+        DatabaseErrorFault = DbRead,
+        ReadFailedFault = DbRead,
+        ReadFromDBFailed = DbRead,
+        ReadSnapshotsFromDBFailed = DbRead,
+        ExecuteSqlQueryFault = DbRead,
+        DeserializationFault = Serialization,
+        WriteToDBFailed = DbWrite,
+        Database = DbUpdate,
+        CleanUp = DbUpdate,
+        AlarmFaultStorage = DbUpdate
     }
 }
