@@ -15,6 +15,10 @@ namespace VideoOS.EventServer.Alarms.Domain
         [EnumMember]
         State = 2,
         [EnumMember]
-        Unknown = 3
+        Unknown = 3,
+        // The alarm statistics repository's (029) and the alarms REST API's (255) name of the
+        // count of alarms per state.
+        AlarmCount = State,
+        AlarmCountByState = State
     }
 }

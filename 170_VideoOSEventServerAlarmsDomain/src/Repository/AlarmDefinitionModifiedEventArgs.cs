@@ -12,7 +12,11 @@ namespace VideoOS.EventServer.Alarms.Domain.Repository
         {
             Created,
             Updated,
-            Deleted
+            Deleted,
+            // The names the alarm definition subscriber (029's ESSConnector) switches on.
+            Added = Created,
+            Changed = Updated,
+            Removed = Deleted
         }
 
         public AlarmDefinitionModifiedEventArgs(AlarmDefinition alarmDefinition, Action action)
