@@ -263,7 +263,7 @@ namespace VideoOS.EventServer.AlarmPlugin.Admin
 
                     // AlarmDefinition
                     ItemNode alarmDefNode = new ItemNode(AlarmDefKind, Guid.Empty, StringResources.AlarmDefinitionCaption, _alarmNodeImage,
-                        StringResources.AlarmDefinitionsCaption, _alarmNodeImage, Category.ServerConfiguration, false, ItemsAllowed.Many,
+                        StringResources.AlarmDefinitionsCaption, _alarmNodeImage, Category.Server, false, ItemsAllowed.Many,
                         new AlarmDefItemManager(_alarmSecurityClientManager), null);
                     
                                         
@@ -282,14 +282,14 @@ namespace VideoOS.EventServer.AlarmPlugin.Admin
 
                     // AlarmDataSettings
                     ItemNode alarmDataSettings = new ItemNode(AlarmDataSettingsKind, Guid.Empty, StringResources.AlarmDataSettingsCaption,
-                        _alarmDataSettingsNodeImage, StringResources.AlarmDataSettingsCaption, _alarmDataSettingsNodeImage, Category.ServerConfiguration, false,
+                        _alarmDataSettingsNodeImage, StringResources.AlarmDataSettingsCaption, _alarmDataSettingsNodeImage, Category.Server, false,
                         ItemsAllowed.One, new AlarmDataSettingsItemManager(), null);
                     alarmDataSettings.SortKey = 200;
                     // No properties for AlarmDataSettings
                     
                     // Sounds
                     ItemNode soundSettings = new ItemNode(SoundSettingsKind, Guid.Empty, StringResources.SoundSettingsCaption,
-                        _soundSettingsNodeImage, StringResources.SoundSettingsCaption, _soundSettingsNodeImage, Category.ServerConfiguration, false,
+                        _soundSettingsNodeImage, StringResources.SoundSettingsCaption, _soundSettingsNodeImage, Category.Server, false,
                         ItemsAllowed.One, new SoundSettingsItemManager(), null);
                     soundSettings.SortKey = 300;
                     // No properties for SoundSettings
@@ -393,7 +393,7 @@ namespace VideoOS.EventServer.AlarmPlugin.Admin
         {
             try
             {
-                SecurityAccess.CheckPermission(_instance, actionId, serverId);
+                SecurityAccess.CheckPermission(_instance.Id, actionId, serverId);
             }
             catch(Exception)
             {

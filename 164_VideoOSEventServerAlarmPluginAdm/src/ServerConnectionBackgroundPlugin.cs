@@ -40,7 +40,7 @@ namespace VideoOS.EventServer.AlarmPlugin.Admin
 
         public override List<EnvironmentType> TargetEnvironments
         {
-            get { return new List<EnvironmentType> { EnvironmentType.Normal }; }
+            get { return new List<EnvironmentType> { EnvironmentType.Administration }; }
         }
 
         public override void Init()

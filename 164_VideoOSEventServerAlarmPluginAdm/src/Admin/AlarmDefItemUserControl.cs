@@ -1006,7 +1006,7 @@ namespace VideoOS.EventServer.AlarmPlugin.Admin.Admin
                 {
                     // Group-type identities are left out, so only individual users can be chosen
                     // as owner.
-                    if (user.Type != IdentityType.GroupUser && user.Type != IdentityType.InvalidGroupUser)
+                    if (user.Type != IdentityType.WindowsGroup && user.Type != IdentityType.InvalidIdentity)
                     {
                         _ownerComboBox.Items.Add(user);
                     }

@@ -296,7 +296,7 @@ namespace VideoOS.EventServer.AlarmPlugin.Admin.Admin
                 // be replaced again by its recording-server item.
                 List<Tuple<Item, Item>> itemsToReplace = new List<Tuple<Item, Item>>();
                 //force to record servers
-                List<Item> servers = Configuration.Instance.GetItems(ItemHierarchy.RecordingServer);
+                List<Item> servers = Configuration.Instance.GetItemsByKind(Kind.Server, ItemHierarchy.SystemDefined);
                 foreach (Item item in list)
                 {
                     if (item.FQID.Kind == Kind.Server) //enable RS below LS

@@ -676,9 +676,9 @@ namespace VideoOS.EventServer.AlarmPlugin.Admin.Util
             // also yields null.
             if (!string.IsNullOrEmpty(name))
             {
-                return new Item(new FQID(new ServerId("XP", ""), Guid.Empty, Guid.Empty, FolderType.SystemDefined, kind), name)
+                return new Item(new FQID(new ServerId("XP", "", 0), Guid.Empty, Guid.Empty, FolderType.SystemDefined, kind), name)
                 {
-                    HasChildren = HasChildren.Children
+                    HasChildren = HasChildren.Yes
                 };
             }
             return null;

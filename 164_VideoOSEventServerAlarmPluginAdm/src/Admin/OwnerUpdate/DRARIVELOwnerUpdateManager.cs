@@ -88,8 +88,8 @@ namespace VideoOS.EventServer.AlarmPlugin.Admin.Admin.OwnerUpdate
 				Item roleTopFolder = Configuration.Instance.GetItem(new FQID(Configuration.Instance.ServerFQID.ServerId, FolderType.SystemDefined, Kind.Role));
 				if (roleTopFolder != null)
 				{
-					// LazyLoaded counts as having children, so GetChildren is called to load them.
-					if (roleTopFolder.HasChildren == HasChildren.Yes || roleTopFolder.HasChildren == HasChildren.LazyLoaded)
+					// Maybe (not loaded yet) counts as having children, so GetChildren is called to load them.
+					if (roleTopFolder.HasChildren == HasChildren.Yes || roleTopFolder.HasChildren == HasChildren.Maybe)
 					{
 						List<Item> roles = roleTopFolder.GetChildren();
 						if (roles != null)
