@@ -6,6 +6,7 @@ using VideoOS.Mobile.Portable.Interfaces;
 using VideoOS.Mobile.Portable.Log;
 using VideoOS.Mobile.Portable.Utilities;
 using VideoOS.Utilities.Database.KeyManagement.PasswordProvider;
+using VideoOS.Mobile.CommonUtilities;
 
 namespace VideoOS.Mobile.KeyManagement
 {

@@ -1,6 +1,6 @@
 using VideoOS.Utilities.OemResource;
 
-namespace VideoOS.Mobile
+namespace VideoOS.Mobile.CommonUtilities
 {
     /// <summary>
     /// The mobile server's OEM resources, read from the signed OEM resource package (resources.xml beside the
@@ -31,5 +31,14 @@ namespace VideoOS.Mobile
         public string CompanyNameShort => GetResourceString();
 
         public string MobileServerApplicationNameShort => GetResourceString();
+
+        /// <summary>The mobile server's service and product name with the company (the service's account and key).</summary>
+        public string MobileServerFullProductName => GetResourceString();
+
+        /// <summary>The product name without the company, as the folders under the vendor's folder are named.</summary>
+        public string MobileServerProductNameWithoutCompany => GetResourceString();
+
+        /// <summary>The vendor's folder under the common application data folder.</summary>
+        public string OemVendorProgramDataFolderName => GetResourceString();
     }
 }

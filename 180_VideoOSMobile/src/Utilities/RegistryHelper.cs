@@ -19,5 +19,19 @@ namespace VideoOS.Mobile.Utilities
                 };
             }
         }
+
+        /// <summary>The server's own key (the key Initialize named).</summary>
+        public static ModifyRegistry GetRegistry()
+        {
+            return new ModifyRegistry(Instance?.SubKeyName);
+        }
+
+        /// <summary>A key below the server's own key; before Initialize, the name is taken as it is.</summary>
+        public static ModifyRegistry GetRelativeRegistryEntry(string relativeSubKeyName)
+        {
+            return new ModifyRegistry(string.IsNullOrEmpty(Instance?.SubKeyName)
+                ? relativeSubKeyName
+                : Instance.SubKeyName + "\\" + relativeSubKeyName);
+        }
     }
 }

@@ -1,0 +1,45 @@
+using System;
+using Microsoft.Win32;
+
+namespace VideoOS.Mobile.Utilities
+{
+    /// <summary>
+    /// Reads and writes the values under one key (SubKeyName) of the local machine's registry; the key is
+    /// created on the first write.
+    /// </summary>
+    public class ModifyRegistry : RegistryHelperBase, IDisposable
+    {
+        public ModifyRegistry()
+        {
+        }
+
+        public ModifyRegistry(string subKeyName)
+        {
+            SubKeyName = subKeyName;
+        }
+
+        public void Write(string name, object value)
+        {
+            using (var key = Registry.LocalMachine.CreateSubKey(SubKeyName))
+            {
+                key.SetValue(name, value);
+            }
+        }
+
+        /// <summary>
+        /// The value as it is stored (e.g. byte[] for binary values), or default where it is not there.
+        /// </summary>
+        public T ReadT<T>(string name)
+        {
+            using (var key = Registry.LocalMachine.OpenSubKey(SubKeyName ?? ""))
+            {
+                var value = key?.GetValue(name);
+                return value is T typed ? typed : default(T);
+            }
+        }
+
+        public void Dispose()
+        {
+        }
+    }
+}
