@@ -5,6 +5,9 @@ using System.Timers;
 using VideoOS.Platform;
 using VideoOS.Platform.Data;
 using VideoOS.Platform.SDK.Export;
+using AVIExporter = VideoOS.Platform.Data.AVIExporter;
+using DBExporter = VideoOS.Platform.Data.DBExporter;
+using MKVExporter = VideoOS.Platform.Data.MKVExporter;
 
 namespace SELRANO.SmartDesk.Alarm.Util.Exporter
 {
@@ -153,7 +156,7 @@ namespace SELRANO.SmartDesk.Alarm.Util.Exporter
                 if (encrypt)
                 {
                     ((DBExporter)_exporter).Encryption = true;
-                    ((DBExporter)_exporter).EncryptionStrength = EncryptionStrength.Strong128;
+                    ((DBExporter)_exporter).EncryptionStrength = EncryptionStrength.AES128;
                     ((DBExporter)_exporter).Password = password;
                 }
                 if (zipCompress)

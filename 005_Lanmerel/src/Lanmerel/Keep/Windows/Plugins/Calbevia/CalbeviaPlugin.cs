@@ -19,6 +19,7 @@ using VideoOS.Platform.SDK.Export;
 using VideoOS.Platform.SDK.Platform;
 using EnvironmentManager = VideoOS.Platform.EnvironmentManager;
 using Item = VideoOS.Platform.Item;
+using MKVExporter = VideoOS.Platform.SDK.Export.MKVExporter;
 using Message = VideoOS.Platform.Messaging.Message;
 using SDKEnvironment = VideoOS.Platform.SDK.Environment;
 
