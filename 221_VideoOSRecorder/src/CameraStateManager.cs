@@ -6,7 +6,6 @@ using VideoOS.Common.Integration.Configuration;
 using VideoOS.Common.Integration.Definition;
 using VideoOS.Recorder.ObjectModel;
 using VideoOS.Vms.Utilities.Diagnostics;
-using CategoryType = VideoOS.Vms.Utilities.Diagnostics.CategoryType;
 
 namespace VideoOS.Recorder
 {

@@ -19,14 +19,6 @@ using VideoOS.Connection.Common;
 namespace VideoOS.Recorder
 {
     /// <summary>
-    /// Returns true when the change from statusA to statusB matters to this consumer, so irrelevant
-    /// changes are not delivered.
-    /// </summary>
-    interface IStatusConsumer
-    {
-        bool IsChangesRelevant(StatusBase statusA, StatusBase statusB);
-    }
-    /// <summary>
     /// An interface to describe an identity.
     /// </summary>
     public interface IIdentity

@@ -2,7 +2,6 @@ using System;
 using VideoOS.Platform;
 using VideoOS.Platform.Data;
 using VideoOS.Platform.Util;
-using ConfigurationProvider = VideoOS.Recorder.Services.ConfigurationProvider;
 using VideoOS.Recorder.WebService;
 
 namespace VideoOS.Recorder

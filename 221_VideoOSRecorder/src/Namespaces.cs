@@ -59,6 +59,7 @@ namespace VideoOS.Common.RecorderFileStorage { }
 namespace VideoOS.Common.SOAPCommandLibrary { }
 namespace VideoOS.Common.Scheduler { }
 namespace VideoOS.Common.ServerFramework.Audit { }
+namespace VideoOS.Common.ServerLog.Properties { }
 namespace VideoOS.Common.Telemetry.Abstractions { }
 namespace VideoOS.Common.Telemetry.Otel { }
 namespace VideoOS.Connection.Common { }

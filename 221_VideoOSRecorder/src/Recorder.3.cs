@@ -40,7 +40,6 @@ using System;
 using System.Diagnostics;
 using System.Threading.Tasks;
 using Microsoft.Extensions.Logging;
-using PlatformConfigurationItems = VideoOS.Common.Integration.Properties.ConfigurationItems;
 using PlatformLogDefinitions = VideoOS.Common.Integration.Properties.LogDefinitions;
 using System.Net.Http;
 using VideoOS.Common.Integration.Media;

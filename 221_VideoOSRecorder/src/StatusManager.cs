@@ -17,7 +17,6 @@ using VideoOS.Recorder.WebService.Shared.Query;
 using VideoOS.Rules.Interfaces;
 using System.Reactive.Linq;
 using DeviceState = VideoOS.Recorder.ObjectModel.DeviceState;
-using DriverState = VideoOS.IO.Drivers.DriverState;
 
 namespace VideoOS.Recorder
 {

@@ -53,7 +53,7 @@ namespace VideoOS.Recorder
             this.recorder.Engine.DriverManager.HardwareRemoved += DriverManager_HardwareRemoved;
         }
 
-        private void DriverManager_HardwareRemoved(object sender, VideoOS.RecorderEngine.HardwareEventArgs e)
+        private void DriverManager_HardwareRemoved(object sender, HardwareEventArgs e)
         {
             hardwareStateInfoList.SafeRemoveHardwareStateInfo(e.Hardware.Id);
         }

@@ -9,7 +9,7 @@ namespace VideoOS.Recorder.RuleActions
     /// This action is registered as VideoOS.DRARIVELAction. Its targets are items taken from the "Items"
     /// and "ItemGroups" parameters.
     /// </summary>
-    [RuleActionFactory("VideoOS.DRARIVELAction", "D2553916-3170-466C-9CB4-5EE25366C2B2", ActionTargetType.Item, "Items", "ItemGroups")]
+    [RuleActionFactory("VideoOS.DRARIVELAction", "D2553916-3170-466C-9CB4-5EE25366C2B2", ActionTargetType.DRARIVEL, "Items", "ItemGroups")]
     internal sealed class DRARIVELRuleActionFactory : RuleActionFactoryBase
     {
         public DRARIVELRuleActionFactory(IRuleActionDataProvider ruleActionDataProvider)
@@ -73,7 +73,7 @@ namespace VideoOS.Recorder.RuleActions
             // carrying all of that target's items.
             foreach (ActionTarget target in expandedActionTargets)
             {
-                if (target.TargetType == ActionTargetType.Item)
+                if (target.TargetType == ActionTargetType.DRARIVEL)
                 {
                     Recorder.Instance.CommunicationManager.DRARIVELActionExecuteAsync(
                         _actionId,

@@ -11,7 +11,7 @@ namespace VideoOS.Recorder.RuleActions
     /// Like VideoOS.DRARIVELAction, but it also carries a second set of items given by "Items2" and
     /// "ItemGroups2".
     /// </summary>
-    [RuleActionFactory("VideoOS.DRARIVELAction2", "91304EDB-8637-444A-AEEA-A8D2A05E2955", ActionTargetType.Item, "Items", "ItemGroups")]
+    [RuleActionFactory("VideoOS.DRARIVELAction2", "91304EDB-8637-444A-AEEA-A8D2A05E2955", ActionTargetType.DRARIVEL, "Items", "ItemGroups")]
     internal sealed class DRARIVELRuleAction2Factory : RuleActionFactoryBase
     {
         public DRARIVELRuleAction2Factory(IRuleActionDataProvider ruleActionDataProvider)
@@ -85,7 +85,7 @@ namespace VideoOS.Recorder.RuleActions
 
             foreach (ActionTarget target in expandedActionTargets)
             {
-                if (target.TargetType == ActionTargetType.Item)
+                if (target.TargetType == ActionTargetType.DRARIVEL)
                 {
                     // Items2 is merged with every descendant member of the ItemGroups2 groups, and
                     // the HashSet removes duplicates. The set is rebuilt for each Item target, so

@@ -8,7 +8,7 @@ using VideoOS.Rules.Interfaces;
 
 namespace VideoOS.Recorder.RuleActions
 {
-    [RuleActionFactory("VideoOS.DeviceChangeSettings", "54D3F81B-9A9B-4daa-ACB3-5AA33B87889F", ActionTargetType.DevicesOrDeviceGroups, "DeviceIds", "DeviceGroupIds")]
+    [RuleActionFactory("VideoOS.DeviceChangeSettings", "54D3F81B-9A9B-4daa-ACB3-5AA33B87889F", ActionTargetType.DeviceOrDeviceGroup, "DeviceIds", "DeviceGroupIds")]
     internal sealed class DeviceChangeSettingsRuleActionFactory : RuleActionFactoryBase
     {
         /// <summary>
@@ -71,7 +71,7 @@ namespace VideoOS.Recorder.RuleActions
             
             foreach (ActionTarget target in expandedActionTargets)
             {
-                if (target.TargetType == ActionTargetType.DevicesOrDeviceGroups)
+                if (target.TargetType == ActionTargetType.DeviceOrDeviceGroup)
                 {
                     foreach (Guid targetGuid in target.TargetItems)
                     {

@@ -10,7 +10,7 @@ using VideoOS.Rules.Interfaces;
 
 namespace VideoOS.Recorder.RuleActions
 {
-    [RuleActionFactory("VideoOS.RetrieveEdgeStorageRecording", "CF47BDC9-DDCE-4E2F-BE2D-2A5AA730262B", ActionTargetType.DevicesOrDeviceGroups, "DeviceIds", "DeviceGroupIds")]
+    [RuleActionFactory("VideoOS.RetrieveEdgeStorageRecording", "CF47BDC9-DDCE-4E2F-BE2D-2A5AA730262B", ActionTargetType.DeviceOrDeviceGroup, "DeviceIds", "DeviceGroupIds")]
     internal sealed class DeviceEdgeRetrievalRuleActionFactory : RuleActionFactoryBase
     {
         public DeviceEdgeRetrievalRuleActionFactory(IRuleActionDataProvider ruleActionDataProvider)
@@ -64,7 +64,7 @@ namespace VideoOS.Recorder.RuleActions
 
             foreach (var target in expandedActionTargets)
             {
-                if (target.TargetType == ActionTargetType.DevicesOrDeviceGroups)
+                if (target.TargetType == ActionTargetType.DeviceOrDeviceGroup)
                 {
                     foreach (var targetGuid in target.TargetItems)
                     {

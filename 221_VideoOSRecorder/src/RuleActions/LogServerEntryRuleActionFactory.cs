@@ -7,9 +7,9 @@ using VideoOS.Rules.Interfaces;
 namespace VideoOS.Recorder.RuleActions
 {
     /// <summary>
-    /// ActionTargetType.NA: the action has no device targets.
+    /// ActionTargetType.None: the action has no device targets.
     /// </summary>
-    [RuleActionFactory("VideoOS.CreateLogEntry", "D16EA127-6D3D-4AFE-88AE-5D6BB0EEDD4B", ActionTargetType.NA)]
+    [RuleActionFactory("VideoOS.CreateLogEntry", "D16EA127-6D3D-4AFE-88AE-5D6BB0EEDD4B", ActionTargetType.None)]
     internal sealed class LogServerEntryRuleActionFactory : RuleActionFactoryBase
     {
         private readonly ILocalizedLogger _auditAndSystemLogger;

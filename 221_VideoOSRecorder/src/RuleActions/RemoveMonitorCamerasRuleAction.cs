@@ -11,7 +11,7 @@ namespace VideoOS.Recorder.RuleActions
     /// <summary>
     /// A rule action factory for the 'RemoveMonitorCameras' action.
     /// </summary>
-    [RuleActionFactory("VideoOS.RemoveMonitorCameras", "7FEE9BB0-50D4-448F-8FFA-D035BE42A8D7", ActionTargetType.Hardware)]
+    [RuleActionFactory("VideoOS.RemoveMonitorCameras", "7FEE9BB0-50D4-448F-8FFA-D035BE42A8D7", ActionTargetType.Device)]
     internal sealed class RemoveMonitorCamerasRuleActionFactory : RuleActionFactoryBase
     {
         /// <summary>

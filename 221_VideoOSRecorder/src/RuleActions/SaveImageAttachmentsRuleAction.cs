@@ -1,6 +1,6 @@
 using System;
 using VideoOS.Common.Integration.Command;
-using VideoOS.Common.Integration.Rule;
+using VideoOS.Rules.Interfaces;
 using VideoOS.IO.Drivers;
 
 namespace VideoOS.Recorder.RuleActions

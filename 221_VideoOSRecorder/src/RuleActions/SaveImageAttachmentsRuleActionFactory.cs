@@ -1,13 +1,13 @@
 using System;
 using System.Xml;
-using VideoOS.Common.Integration.Rule;
+using VideoOS.Rules.Interfaces;
 
 namespace VideoOS.Recorder.RuleActions
 {
     /// <summary>
     /// Factory that creates the rule action "Save image attachments without metadata"
     /// </summary>
-    [RuleActionFactory("VideoOS.SaveImageAttachments", "CFC84C2A-46BC-4343-B3B7-E533E45BDDB2", ActionTargetType.Camera)]
+    [RuleActionFactory("VideoOS.SaveImageAttachments", "CFC84C2A-46BC-4343-B3B7-E533E45BDDB2", ActionTargetType.Device)]
     internal sealed class SaveImageAttachmentsRuleActionFactory : RuleActionFactoryBase
     {
         #region Constructors
@@ -28,7 +28,7 @@ namespace VideoOS.Recorder.RuleActions
         /// <param name="subRule">The sub rule that the rule action was added to.</param>
         /// <param name="actionNode">The xml node representing the serialized rule action.</param>
         /// <returns>The rule action.</returns>
-        public override IRuleAction CreateRuleAction(SubRule subRule, XmlNode actionNode)
+        public override IRuleAction CreateRuleAction(ISubRule subRule, XmlNode actionNode)
         {
             // The action keeps the delay from its serialized XML, and the rule engine is passed
             // along for logging and base behaviour.

@@ -12,7 +12,7 @@ namespace VideoOS.Recorder.RuleActions
     /// <summary>
     /// A rule action factory for the 'SetMonitorCameras' action.
     /// </summary>
-    [RuleActionFactory("VideoOS.SetMonitorCameras", "D36D245D-F4D1-48fd-99F1-5D2733BF630F", ActionTargetType.Hardware)]
+    [RuleActionFactory("VideoOS.SetMonitorCameras", "D36D245D-F4D1-48fd-99F1-5D2733BF630F", ActionTargetType.Device)]
     internal sealed class SetMonitorCamerasRuleActionFactory : RuleActionFactoryBase
     {
         /// <summary>

@@ -11,7 +11,7 @@ namespace VideoOS.Recorder.RuleActions
     /// <summary>
     /// A rule action factory for the 'SetMonitorText" action.
     /// </summary>
-    [RuleActionFactory("VideoOS.SetMonitorText", "4750B15E-5670-49F4-810F-536C0DC9A06C", ActionTargetType.Hardware)]
+    [RuleActionFactory("VideoOS.SetMonitorText", "4750B15E-5670-49F4-810F-536C0DC9A06C", ActionTargetType.Device)]
     internal sealed class SetMonitorTextRuleActionFactory : RuleActionFactoryBase
     {
         /// <summary>

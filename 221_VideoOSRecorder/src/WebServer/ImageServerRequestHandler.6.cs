@@ -20,7 +20,6 @@ using VideoOS.Platform.Proxy.ArchiveQuery;
 using VideoOS.Platform.Proxy.ConfigurationAPI;
 using VideoOS.Platform.SDK.Platform;
 using VideoOS.Platform.Util;
-using static VideoOS.Platform.PlatformService;
 using VideoOS.Common.Integration.Definition;
 
 using VideoOS.Recorder.ObjectModel;
