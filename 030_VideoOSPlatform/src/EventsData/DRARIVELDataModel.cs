@@ -341,6 +341,11 @@ namespace VideoOS.Platform.EventsData
         /// Gets or sets the name of the updated/created/deleted item.
         /// </summary>
         public string Name { get; set; }
+
+        /// <summary>
+        /// Gets or sets the REST resource of the updated/created/deleted item ("{resource type}/{id}").
+        /// </summary>
+        public string RelatedItemRestResource { get; set; }
     }
 
     /// <summary>
