@@ -1,5 +1,4 @@
 using System;
-using VideoOS.Mobile.Helpers.Server;
 using VideoOS.Mobile.TrayController.Common.Resources;
 using static VideoOS.Mobile.Utilities.LoginCheck;
 

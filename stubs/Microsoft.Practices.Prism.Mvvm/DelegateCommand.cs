@@ -18,6 +18,9 @@ namespace Microsoft.Practices.Prism.Commands
 
         public event EventHandler CanExecuteChanged;
 
+        /// <summary>Tells the bound controls to ask CanExecute again.</summary>
+        public void RaiseCanExecuteChanged() => CanExecuteChanged?.Invoke(this, EventArgs.Empty);
+
         public bool CanExecute(T parameter) => _canExecute == null || _canExecute(parameter);
 
         public void Execute(T parameter) => _execute(parameter);

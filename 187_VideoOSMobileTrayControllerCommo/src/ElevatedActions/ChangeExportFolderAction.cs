@@ -11,6 +11,8 @@ using VideoOS.Utilities.Security;
 
 namespace VideoOS.Mobile.TrayController.Common.ElevatedActions
 {
+    using Log = VideoOS.Mobile.Portable.Log.Log;
+
     /// <summary>
     /// Carries the new folder, old-file handling and config path as string parameters so the action
     /// can be rebuilt in the elevated process.

@@ -11,6 +11,8 @@ using VideoOS.Utilities.Security;
 
 namespace VideoOS.Mobile.TrayController.Common.ElevatedActions
 {
+    using Log = VideoOS.Mobile.Portable.Log.Log;
+
     public class ChangePasswordAction : ElevatedAction
     {
         private string _password;
@@ -74,7 +76,7 @@ namespace VideoOS.Mobile.TrayController.Common.ElevatedActions
                     decodedFullServiceName);
 
                 // check status field to check if password could not be changed 
-                if (newStatus == PasswordChangeStatus.InProgress)
+                if (newStatus == PasswordChangeStatus.Ignored)
                 {
                     TrayUtil.ReportError(Messages.MsgChangePasswordInProgress);
                     return;

@@ -167,7 +167,7 @@ namespace VideoOS.Mobile.TrayController.Common.ElevatedActions
         private IEnumerable<Action> ProcessTransactionResult(TransactionResult transactionResult, Transaction transaction, string mobileServerManagerName)
         {
             var messageToUser = new List<Action>();
-            if (transactionResult != Success)
+            if (transactionResult != Ok)
             {
                 if (transaction.FailedExecution.Exception.InnerExceptions.Any(e => e is CouldNotBindCertificateException))
                 {
@@ -201,7 +201,7 @@ namespace VideoOS.Mobile.TrayController.Common.ElevatedActions
 
             // The "changed and restarted" notice appears on success, and also on any other
             // non-rolled-back failure, next to the error.
-            if (transactionResult != RollBacked)
+            if (transactionResult != Failed)
             {
                 messageToUser.Add(() => TrayUtil.ReportInfo(Messages.MsgPortChangedSrvRestarted));
             }

@@ -6,6 +6,8 @@ using VideoOS.Mobile.TrayController.Common.Utilities;
 
 namespace VideoOS.Mobile.TrayController.Common.ElevatedActions
 {
+    using Log = VideoOS.Mobile.Portable.Log.Log;
+
     public class ChangeSurveillanceServerAction : ElevatedAction
     {
         /// <summary>

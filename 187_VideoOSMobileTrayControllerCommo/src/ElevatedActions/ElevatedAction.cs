@@ -11,6 +11,8 @@ using VideoOS.Mobile.TrayController.Common.Utilities;
 
 namespace VideoOS.Mobile.TrayController.Common.ElevatedActions
 {
+    using Log = VideoOS.Mobile.Portable.Log.Log;
+
     /// <summary>
     /// An operation serialized to a string list, run in the separate elevated helper executable,
     /// which rebuilds the action from its arguments.

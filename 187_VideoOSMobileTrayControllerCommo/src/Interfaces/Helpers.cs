@@ -1,6 +1,5 @@
 using System;
 using System.ServiceModel;
-using VideoOS.Mobile.Portable.ConfigParser;
 
 namespace VideoOS.Mobile.TrayController.Common.Interfaces
 {

@@ -5,6 +5,8 @@ using static VideoOS.Mobile.Utilities.LoginCheck;
 
 namespace VideoOS.Mobile.TrayController.Common.Interfaces
 {
+    using Log = VideoOS.Mobile.Portable.Log.Log;
+
     /// <summary>
     /// Wraps a proxy so that every call is tried at most twice, with a new channel before the
     /// retry.

@@ -13,6 +13,8 @@ using VideoOS.Mobile.UI.Mobile.Resources;
 
 namespace VideoOS.Mobile.TrayController.Common.MenuItemDefinitions
 {
+    using Log = VideoOS.Mobile.Portable.Log.Log;
+
     /// <summary>
     /// Menu entry that changes the service password through an elevated process; only one dialog is
     /// open at a time.

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.ServiceProcess;
-using VideoOS.Mobile.Portable.ConfigParser;
 using VideoOS.Mobile.TrayController.Common.ElevatedActions;
 using VideoOS.Mobile.TrayController.Common.Utilities;
 

@@ -10,6 +10,8 @@ using static VideoOS.Mobile.Utilities.LoginCheck;
 
 namespace VideoOS.Mobile.TrayController.Common.MenuItemDefinitions
 {
+    using Log = VideoOS.Mobile.Portable.Log.Log;
+
     /// <summary>
     /// Menu entry that changes the management server address, either through the server
     /// configurator or by rewriting the configuration directly.

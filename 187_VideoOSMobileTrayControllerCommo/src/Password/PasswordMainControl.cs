@@ -1,6 +1,5 @@
 using System.ComponentModel;
 using System.Windows.Forms;
-using VideoOS.Mobile.InstallerWizard.KeyManagement;
 using VideoOS.Mobile.UI.Mobile.Controls.Password;
 
 namespace VideoOS.Mobile.TrayController.Common.Password

@@ -6,6 +6,8 @@ using VideoOS.Mobile.Portable.Log;
 
 namespace VideoOS.Mobile.TrayController.Common.Utilities
 {
+    using Log = VideoOS.Mobile.Portable.Log.Log;
+
     /// <summary>
     ///  A wrapper class to perform actions on the app.config file of the VideoOS.Mobile.Service.
     ///  Used by the tray manager to change the server connection settings after process has been elevated.

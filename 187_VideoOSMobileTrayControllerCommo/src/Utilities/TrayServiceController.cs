@@ -9,6 +9,8 @@ using VideoOS.Mobile.TrayController.Common.Resources;
 
 namespace VideoOS.Mobile.TrayController.Common.Utilities
 {
+    using Log = VideoOS.Mobile.Portable.Log.Log;
+
     /// <summary>
     /// Wraps one Windows service for the tray tool. Initialize must be called before the start,
     /// stop and restart methods do anything; until then they return silently.

@@ -47,7 +47,7 @@ namespace VideoOS.Mobile.TrayController.Common.Utilities.TransactionSteps
                 //In case of exception UrlAcl and port will be unbound
                 throw;
             }
-            return TransactionResult.OK;
+            return TransactionResult.Ok;
         }
 
         protected TransactionResult DeleteUrlAclReservation()
@@ -55,7 +55,7 @@ namespace VideoOS.Mobile.TrayController.Common.Utilities.TransactionSteps
             // Deleting never throws, so a rollback that removes a reservation cannot itself abort
             // the rollback.
             HttpNamespaceInstaller.DeleteReservationNoThrow(_scheme, _port);
-            return TransactionResult.OK;
+            return TransactionResult.Ok;
         }
     }
 }

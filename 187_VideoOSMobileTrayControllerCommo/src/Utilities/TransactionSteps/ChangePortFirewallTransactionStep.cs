@@ -43,7 +43,7 @@ namespace VideoOS.Mobile.TrayController.Common.Utilities.TransactionSteps
                 throw new ChangePortException(errorText);
             }
 
-            return TransactionResult.OK;
+            return TransactionResult.Ok;
         }
 
         protected TransactionResult CloseFirewall()
@@ -53,7 +53,7 @@ namespace VideoOS.Mobile.TrayController.Common.Utilities.TransactionSteps
                 throw new ChangePortException(errorText);
             }
 
-            return TransactionResult.OK;
+            return TransactionResult.Ok;
         }
     }
 

@@ -102,7 +102,7 @@ namespace VideoOS.Mobile.TrayController.Common.Utilities.TransactionSteps
             var hash = CertificateUtils.GetSslCertificateHashBindedOnPort(IPAddress.Any.ToString(), _port.ToString());
             if (string.IsNullOrEmpty(hash))
             {
-                return TransactionResult.OK;
+                return TransactionResult.Ok;
             }
             throw new PortNotFreeForCertificateException("");
         }
@@ -112,7 +112,7 @@ namespace VideoOS.Mobile.TrayController.Common.Utilities.TransactionSteps
         /// </summary>
         public override TransactionResult Rollback()
         {
-            return TransactionResult.OK;
+            return TransactionResult.Ok;
         }
     }
 }

@@ -10,6 +10,8 @@ using VideoOS.Utilities.Windows.Http;
 
 namespace VideoOS.Mobile.TrayController.Common.Utilities.TransactionSteps
 {
+    using Log = VideoOS.Mobile.Portable.Log.Log;
+
     public class EditCertificateTransactionData : IEditCertificateTransactionData
     {
         public string? OldCertificateThumbprint { get; set; }
@@ -42,7 +44,7 @@ namespace VideoOS.Mobile.TrayController.Common.Utilities.TransactionSteps
                 Log.Error("BaseCertificateTransactionStep.UnbindCertificate()", error);
                 throw new CouldNotUnbindCertificateException(error);
             }
-            return TransactionResult.OK;
+            return TransactionResult.Ok;
         }
 
         protected TransactionResult BindCertificateToPort(string? certThumbprint, int port)
@@ -60,7 +62,7 @@ namespace VideoOS.Mobile.TrayController.Common.Utilities.TransactionSteps
                 Log.Error("BaseCertificateTransactionStep.BindCertificate()", error);
                 throw new CouldNotBindCertificateException(error);
             }
-            return TransactionResult.OK;
+            return TransactionResult.Ok;
         }
     }
 

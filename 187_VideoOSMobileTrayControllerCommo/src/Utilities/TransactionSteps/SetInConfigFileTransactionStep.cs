@@ -34,7 +34,7 @@ namespace VideoOS.Mobile.TrayController.Common.Utilities.TransactionSteps
                 // Rethrowing with throw e resets the stack trace to this method.
                 throw e;
             }
-            return TransactionResult.OK;
+            return TransactionResult.Ok;
         }
 
         public override TransactionResult Action()
