@@ -27,6 +27,17 @@ namespace VideoOS.EventServer.Common.Domain
         DbUpdate,
         [EnumMember]
         InvalidAuthentication,
+        // Reasons that the alarms (255) and events (071) REST APIs answer with their own status
+        // (403, 404, 400) and that the alarm SOAP API (007) reads as success (before the aliases
+        // below, so that each takes a value of its own).
+        [EnumMember]
+        TokenExpired,
+        [EnumMember]
+        NotFound,
+        [EnumMember]
+        InvalidParameter,
+        [EnumMember]
+        Success,
         // The names the alarms domain (170) uses; clients know the fault as InvalidAuthentication.
         NotAuthorized = InvalidAuthentication,
         InvalidAuthorization = InvalidAuthentication,
@@ -36,16 +47,7 @@ namespace VideoOS.EventServer.Common.Domain
         InvalidDataException = DbWrite,
         InternalError = Unknown,
         UnspecifiedFault = Unknown,
-        // Reasons that the alarms (255) and events (071) REST APIs answer with their own status
-        // (403, 404, 400) and that the alarm SOAP API (007) reads as success,
-        [EnumMember]
-        TokenExpired,
-        [EnumMember]
-        NotFound,
-        [EnumMember]
-        InvalidParameter,
-        [EnumMember]
-        Success,
+        // The names of the reasons below that the REST APIs (255, 071) answer with their own status,
         SecurityError = TokenExpired,
         AlarmNotFound = NotFound,
         EntityNotFoundFault = NotFound,

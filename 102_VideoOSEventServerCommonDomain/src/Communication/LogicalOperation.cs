@@ -84,6 +84,14 @@ namespace VideoOS.EventServer.Common.Domain.Communication
         UniqueId,
         [EnumMember]
         UtcCreated,
+        // The alarms infrastructure's (029) alarm search criteria and its alarm view's fields
+        // (before the aliases below, so that each takes a value of its own)
+        [EnumMember]
+        ManagementServer,
+        [EnumMember]
+        Server,
+        [EnumMember]
+        RelatedHardwareId,
         // and the events domain's names of the fields above, which clients send for event lines too.
         EventLocalID = LocalId,
         EventID = Id,
@@ -110,14 +118,7 @@ namespace VideoOS.EventServer.Common.Domain.Communication
         Vendor = VendorName,
         ObjectType = ObjectValue,
         Rule = RuleType,
-        // The alarms infrastructure's (029) alarm search criteria and its alarm view's fields
-        [EnumMember]
-        ManagementServer,
-        [EnumMember]
-        Server,
-        [EnumMember]
-        RelatedHardwareId,
-        // and its names of the alarm and event header fields above,
+        // The alarms infrastructure's (029) names of the alarm and event header fields above,
         AlarmId = LocalId,
         AlarmIdString = Id,
         AlarmAssignedTo = AssignedTo,
