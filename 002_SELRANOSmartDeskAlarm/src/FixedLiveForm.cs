@@ -3,14 +3,12 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
-using Er.SmartDesk.Alarm.Util;
-using SELRANO.Calbevia.Util;
+using SELRANO.SmartDesk.Alarm.Util;
 using SELRANO.Calbevia.UI.CustomControl;
 using VideoOS.Platform.Client;
 using VideoOS.Platform;
 using System.Xml;
 using System.Threading;
-using SELRANO.Calbevia.Setting;
 using VideoOS.Platform.Messaging;
 
 namespace SELRANO.SmartDesk.Alarm
