@@ -17,6 +17,6 @@ public class VideoSourceFactory : IVideoSourceFactory {
         // Each call builds fresh StreamSourceFactory and ConfigApiWrapper instances, so created
         // video sources share no dependencies; a null streamId, playbackTime, skipGaps or speed is
         // passed through unchanged.
-        return new VideoSource(userContext, cameraID, streamId, playbackTime, skipGaps, speed, logger, new StreamSourceFactory()  , new ConfigApiWrapper());
+        return new VideoSource(userContext, cameraID, streamId, playbackTime, skipGaps, speed, logger, new StreamSourceFactory()  , new ConfigApiWrapper(), new CodecCache());
     }
 }

@@ -66,17 +66,34 @@ namespace VideoOS.Platform.Client
         /// </summary>
         /// <param name="timeStamp">Sample time stamp in UTC</param>
         /// <param name="content">Raw bytes of sample</param>
-        public delegate void RawVideoSampleEventHandler(DateTime timeStamp, byte[] content);
+        /// <param name="privacyMask">Privacy mask of the sample; null where none came with it</param>
+        public delegate void RawVideoSampleEventHandler(DateTime timeStamp, byte[] content, string privacyMask);
 
         /// <summary>
         /// NewRawVideoSampleEvent is fired when there is a new video sample available.
         /// </summary>
         public event RawVideoSampleEventHandler NewRawVideoSampleEvent;
 
+        /// <summary>
+        /// NewRawVideoHeaderSampleEvent is fired with each live sample as received, its 32-byte header
+        /// (length, codec, time stamp) still in front.
+        /// </summary>
+        public event RawVideoSampleEventHandler NewRawVideoHeaderSampleEvent;
+
+        /// <summary>
+        /// ErrorOccuredEventHandler is used for receiving the message of an error while fetching samples.
+        /// </summary>
+        public delegate void ErrorOccuredEventHandler(string message);
+
+        /// <summary>
+        /// ErrorOccuredEvent is fired when fetching a sample fails.
+        /// </summary>
+        public event ErrorOccuredEventHandler ErrorOccuredEvent;
+
         private void FireNewRawVideoSampleEvent(DateTime timeStamp, byte[] content)
         {
             if (NewRawVideoSampleEvent != null)
-                NewRawVideoSampleEvent(timeStamp, content);
+                NewRawVideoSampleEvent(timeStamp, content, null);
         }
 
         /// <summary>
@@ -338,12 +355,15 @@ namespace VideoOS.Platform.Client
                         return;
                     short codec;
                     DateTime timeStamp;
+                    var withHeader = data;
                     data = RemovePrefix(data, out codec, out timeStamp);
+                    NewRawVideoHeaderSampleEvent?.Invoke(timeStamp, withHeader, null);
                     FireNewRawVideoSampleEvent(timeStamp, data);
                 }
             }
             catch (Exception ex)
             {
+                ErrorOccuredEvent?.Invoke(ex.Message);
                 VideoOS.Platform.EnvironmentManager.Instance.ExceptionHandler("BitmapLiveSourceLiveContentEvent", ex);
             }
         }

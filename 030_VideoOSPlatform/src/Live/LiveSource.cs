@@ -56,6 +56,14 @@ namespace VideoOS.Platform.Live
 		private Item _item;
 
 		/// <summary>
+		/// True between Init and Close.
+		/// </summary>
+		public bool IsInitialized
+		{
+			get { return _regObj1 != null; }
+		}
+
+		/// <summary>
 		/// Item for which the livesource is created. 
 		/// </summary>
 		public virtual Item Item

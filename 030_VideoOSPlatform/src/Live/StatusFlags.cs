@@ -29,6 +29,14 @@ namespace VideoOS.Platform.Live
         NormalFramerate = 0x400,
         NormalImage = 0x800,
         /// <summary>
+        /// The live source's connection settings are not valid for the source; the source cannot deliver.
+        /// </summary>
+        InvalidLiveSourceSecificConnectionSettings = 0x1000,
+        /// <summary>
+        /// The source of the live stream is offline.
+        /// </summary>
+        VideoSourceOffline = 0x2000,
+        /// <summary>
         /// All is 0xff, covering the eight bits the image server's status keys set; the flags from
         /// 0x100 up are not included.
         /// </summary>

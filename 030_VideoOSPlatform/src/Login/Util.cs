@@ -12,7 +12,7 @@ namespace VideoOS.Platform.Login
         /// <summary>
         /// The text as a read-only secure string; null for null.
         /// </summary>
-        public static SecureString ToSecureString(string text)
+        public static SecureString ToSecureString(this string text)
         {
             if (text == null)
                 return null;
