@@ -28,3 +28,6 @@ using System.Runtime.CompilerServices;
 
 // The event server's common domain (102) converts REST resource names back to item types through NameConvert.
 [assembly: InternalsVisibleTo("VideoOS.EventServer.Common.Domain")]
+
+// The event server's events-and-state WebSocket server (268) reads resource type names through NameConvert.
+[assembly: InternalsVisibleTo("VideoOS.EventServer.Events.EventStatusSubscriptionWsApi")]
