@@ -10,7 +10,7 @@ namespace VideoOS.Common.Integration.Media
     /// A frame that owns its data buffer and metadata and disposes both. Reference counting is
     /// delegated to the parent gop; with no gop set, the count calls do nothing.
     /// </summary>
-    public class GenericFrame : IFrame
+    public class GenericFrame : IFrame, IReferenceCounted
     {
         /// <summary>
         /// Keyed by metadata Id; only one entry is allowed per Id.
