@@ -60,7 +60,7 @@ namespace SELRANO.SmartDesk.Alarm
         internal AlarmLine[] GetLastAlarms(int alarmAmount, AlarmListForm.AlarmListMode currentMode, bool newestOnTop)
         {
             AlarmFilter alarmFilter = null;
-            if (currentMode == AlarmListForm.AlarmListMode.CLOSED)
+            if (currentMode == AlarmListForm.AlarmListMode.closedAlarm)
             {
                 if (newestOnTop)
                 {
@@ -93,7 +93,7 @@ namespace SELRANO.SmartDesk.Alarm
         internal AlarmLine[] GetNextAlarms(int startPosition, int alarmAmount, AlarmListForm.AlarmListMode currentMode, bool newestOnTop)
         {
             AlarmFilter alarmFilter = null;
-            if (currentMode == AlarmListForm.AlarmListMode.CLOSED)
+            if (currentMode == AlarmListForm.AlarmListMode.closedAlarm)
             {
                 if (newestOnTop)
                 {
@@ -204,7 +204,7 @@ namespace SELRANO.SmartDesk.Alarm
             AlarmFilter filter = new AlarmFilter();
             List<Condition> AllConditions = new List<Condition>();
             Condition conditionA = new Condition();
-            conditionA.Operator = VideoOS.Platform.Proxy.Alarm.Operator.Equal;
+            conditionA.Operator = VideoOS.Platform.Proxy.Alarm.Operator.Equals;
             conditionA.Target = Target.State;
             conditionA.Value = 1;
             AllConditions.Add(conditionA);
@@ -221,7 +221,7 @@ namespace SELRANO.SmartDesk.Alarm
             AlarmFilter filter = new AlarmFilter();
             List<Condition> AllConditions = new List<Condition>();
             Condition conditionA = new Condition();
-            conditionA.Operator = VideoOS.Platform.Proxy.Alarm.Operator.Equal;
+            conditionA.Operator = VideoOS.Platform.Proxy.Alarm.Operator.Equals;
             conditionA.Target = Target.State;
             conditionA.Value = 1;
             AllConditions.Add(conditionA);
@@ -245,7 +245,7 @@ namespace SELRANO.SmartDesk.Alarm
             AlarmFilter filter = new AlarmFilter();
             List<Condition> AllConditions = new List<Condition>();
             Condition conditionA = new Condition();
-            conditionA.Operator = VideoOS.Platform.Proxy.Alarm.Operator.Equal;
+            conditionA.Operator = VideoOS.Platform.Proxy.Alarm.Operator.Equals;
             conditionA.Target = Target.State;
             conditionA.Value = 11;
             AllConditions.Add(conditionA);
@@ -259,7 +259,7 @@ namespace SELRANO.SmartDesk.Alarm
             AlarmFilter filter = new AlarmFilter();
             List<Condition> AllConditions = new List<Condition>();
             Condition conditionA = new Condition();
-            conditionA.Operator = VideoOS.Platform.Proxy.Alarm.Operator.Equal;
+            conditionA.Operator = VideoOS.Platform.Proxy.Alarm.Operator.Equals;
             conditionA.Target = Target.State;
             conditionA.Value = 11;
             AllConditions.Add(conditionA);
@@ -285,7 +285,7 @@ namespace SELRANO.SmartDesk.Alarm
             AlarmFilter filter = new AlarmFilter();
             List<Condition> AllConditions = new List<Condition>();
             Condition conditionA = new Condition();
-            conditionA.Operator = VideoOS.Platform.Proxy.Alarm.Operator.Equal;
+            conditionA.Operator = VideoOS.Platform.Proxy.Alarm.Operator.Equals;
             conditionA.Target = Target.State;
             conditionA.Value = 1;
             AllConditions.Add(conditionA);
@@ -308,7 +308,7 @@ namespace SELRANO.SmartDesk.Alarm
             AlarmFilter filter = new AlarmFilter();
             List<Condition> AllConditions = new List<Condition>();
             Condition conditionA = new Condition();
-            conditionA.Operator = VideoOS.Platform.Proxy.Alarm.Operator.Equal;
+            conditionA.Operator = VideoOS.Platform.Proxy.Alarm.Operator.Equals;
             conditionA.Target = Target.State;
             conditionA.Value = 1;
             AllConditions.Add(conditionA);
@@ -330,7 +330,7 @@ namespace SELRANO.SmartDesk.Alarm
             AlarmFilter filter = new AlarmFilter();
             List<Condition> AllConditions = new List<Condition>();
             Condition timeCondition = new Condition();
-            timeCondition.Operator = VideoOS.Platform.Proxy.Alarm.Operator.Equal;
+            timeCondition.Operator = VideoOS.Platform.Proxy.Alarm.Operator.Equals;
             timeCondition.Target = Target.Modified;
             timeCondition.Value = alarm.EventHeader.Timestamp;
             AllConditions.Add(timeCondition);

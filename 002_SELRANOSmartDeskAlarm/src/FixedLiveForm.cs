@@ -349,7 +349,7 @@ namespace SELRANO.SmartDesk.Alarm
                 // Tag holds the camera Item; selection, live mode and the PTZ handlers read it
                 // back.
                 _SelectedImageViewerControl.Tag = item;
-                List<object> l = _smartDeskForm.getPTZPresetList(item);
+                List<Item> l = _smartDeskForm.getPTZPresetList(item);
                 object[] objs = l.ToArray();
 
                 _PanelVideo.AddControl(_SelectedImageViewerControl, item.Name, false, false, objs);

@@ -835,7 +835,7 @@ namespace SELRANO.SmartDesk.Alarm {
 
                 // A viewer added during playback joins it at the current playTime instead of going
                 // live.
-                if (EnvironmentManager.Instance.Mode == Mode.PlaybackPlaying) {
+                if (EnvironmentManager.Instance.Mode == Mode.ClientPlayback) {
                     setPlaybackMode(true, playTime);
                 }
                 else {
@@ -1607,7 +1607,7 @@ namespace SELRANO.SmartDesk.Alarm {
 
             if (isPlaybackDateTimeSet) {
                 _GrpPlayback.IsMaximized = true;
-                EnvironmentManager.Instance.Mode = Mode.PlaybackPlaying;
+                EnvironmentManager.Instance.Mode = Mode.ClientPlayback;
                 DigitalZoomEnabled = true;
                 foreach (ImageViewerControl cv in _ImageViewerControlList) {
                     cv.EnableVisibleHeader = true;
@@ -1623,7 +1623,7 @@ namespace SELRANO.SmartDesk.Alarm {
                 if (_GrpPlayback.IsMaximized) {
                     _GrpPlayback.IsMaximized = false;
                 }
-                if (EnvironmentManager.Instance.Mode != Mode.LiveBrowsing) {
+                if (EnvironmentManager.Instance.Mode != Mode.ClientLive) {
                     // buttonStop_Click leaves the mode at PlaybackPlaying. The check below
                     // therefore always switches the mode back to LiveBrowsing after this call.
                     buttonStop_Click(this, new EventArgs());
@@ -1635,10 +1635,10 @@ namespace SELRANO.SmartDesk.Alarm {
                     cv.Connect();
                     cv.StartLive();
                 }
-                if (EnvironmentManager.Instance.Mode != Mode.LiveBrowsing) {
+                if (EnvironmentManager.Instance.Mode != Mode.ClientLive) {
                     // This must come after buttonStop_Click above. Otherwise the mode that call
                     // sets would win.
-                    EnvironmentManager.Instance.Mode = Mode.LiveBrowsing;
+                    EnvironmentManager.Instance.Mode = Mode.ClientLive;
                 }
 
                 _TxtPlaybackTime.Text = "LIVE!";
@@ -1674,15 +1674,15 @@ namespace SELRANO.SmartDesk.Alarm {
             
             // Playback controls are usable only in PlaybackPlaying. The live button switches glyph
             // and size between the two modes.
-            _TxtPlaybackTime.Enabled = (EnvironmentManager.Instance.Mode == Mode.PlaybackPlaying);
-            _BtnSeqPrev.Enabled = (EnvironmentManager.Instance.Mode == Mode.PlaybackPlaying);
-            _BtnPlayRev.Enabled = (EnvironmentManager.Instance.Mode == Mode.PlaybackPlaying);
-            _BtnPrevImage.Enabled = (EnvironmentManager.Instance.Mode == Mode.PlaybackPlaying);
-            _BtnPause.Enabled = (EnvironmentManager.Instance.Mode == Mode.PlaybackPlaying);
-            _BtnNextImage.Enabled = (EnvironmentManager.Instance.Mode == Mode.PlaybackPlaying);
-            _BtnPlayForw.Enabled = (EnvironmentManager.Instance.Mode == Mode.PlaybackPlaying);
-            _BtnSeqNext.Enabled = (EnvironmentManager.Instance.Mode == Mode.PlaybackPlaying);
-            if (EnvironmentManager.Instance.Mode == Mode.PlaybackPlaying) {
+            _TxtPlaybackTime.Enabled = (EnvironmentManager.Instance.Mode == Mode.ClientPlayback);
+            _BtnSeqPrev.Enabled = (EnvironmentManager.Instance.Mode == Mode.ClientPlayback);
+            _BtnPlayRev.Enabled = (EnvironmentManager.Instance.Mode == Mode.ClientPlayback);
+            _BtnPrevImage.Enabled = (EnvironmentManager.Instance.Mode == Mode.ClientPlayback);
+            _BtnPause.Enabled = (EnvironmentManager.Instance.Mode == Mode.ClientPlayback);
+            _BtnNextImage.Enabled = (EnvironmentManager.Instance.Mode == Mode.ClientPlayback);
+            _BtnPlayForw.Enabled = (EnvironmentManager.Instance.Mode == Mode.ClientPlayback);
+            _BtnSeqNext.Enabled = (EnvironmentManager.Instance.Mode == Mode.ClientPlayback);
+            if (EnvironmentManager.Instance.Mode == Mode.ClientPlayback) {
                 _BtnLive.HoverText = "N";
                 _BtnLive.DownText = "N";
                 _BtnLive.DefaultText = "N";
@@ -1767,7 +1767,7 @@ namespace SELRANO.SmartDesk.Alarm {
 
             AddSite(siteItem, _credentialCache);
 
-            if (siteItem.HasChildren == HasChildren.Yes) {
+            if (siteItem.HasChildren == VideoOS.Platform.HasChildren.Yes) {
                 foreach (Item siteSubItem in siteItem.GetChildren()) {
                     SplashScreen.SetStatus("Adding site " + siteSubItem.Name + "...");
                     AddSite(siteSubItem, _credentialCache);
@@ -2005,7 +2005,7 @@ namespace SELRANO.SmartDesk.Alarm {
                 _audioPlayerControl1.Connect();
                 // Audio follows the global mode: live audio in LiveBrowsing, recorded audio
                 // otherwise.
-                if (EnvironmentManager.Instance.Mode == Mode.LiveBrowsing) {
+                if (EnvironmentManager.Instance.Mode == Mode.ClientLive) {
                     _audioPlayerControl1.StartLive();
                 }
                 else {
@@ -2077,7 +2077,7 @@ namespace SELRANO.SmartDesk.Alarm {
         }
 
         private void _BtnLive_Click(object sender, EventArgs e) {
-            if (EnvironmentManager.Instance.Mode == Mode.PlaybackPlaying) {
+            if (EnvironmentManager.Instance.Mode == Mode.ClientPlayback) {
                 setPlaybackMode(false, playTime);
             }
             else {
@@ -2108,7 +2108,7 @@ namespace SELRANO.SmartDesk.Alarm {
                     _playbackControllerFQID = ClientControl.Instance.GeneratePlaybackController();
                     _playbackController = ClientControl.Instance.GetPlaybackController(_playbackControllerFQID);
                     _playbackController.Init();
-                    _playbackController.PlaybackMode = PlaybackController.PlaybackModeType.IFramesOnly;
+                    _playbackController.PlaybackMode = PlaybackController.PlaybackModeType.Stop;
                     _playbackController.PlaybackTime = playTime;
                 }
                 setUpImageViewer();
@@ -2139,7 +2139,7 @@ namespace SELRANO.SmartDesk.Alarm {
                     Command = "PlayStop"
                 }));
             // Pause keeps the app in playback mode; it only stops the movement.
-            EnvironmentManager.Instance.Mode = VideoOS.Platform.Mode.PlaybackPlaying;
+            EnvironmentManager.Instance.Mode = VideoOS.Platform.Mode.ClientPlayback;
             _speed1 = 0;
             _LblSpeed.Text = _speed1.ToString() + "x";
         }
@@ -2278,7 +2278,7 @@ new PlaybackCommandData() { Command = "PlayForward", Speed = _speed1 }));
         private object PlaybackStatusChangedHandler(VideoOS.Platform.Messaging.Message message, FQID dest, FQID sender) {
             PlaybackCommandData pcd = (PlaybackCommandData)message.Data;
             if (pcd.Command == "PlayStop" || pcd.Command == "Goto") {
-                if (EnvironmentManager.Instance.Mode == Mode.PlaybackPlaying) {
+                if (EnvironmentManager.Instance.Mode == Mode.ClientPlayback) {
                     resetBackToLiveTimer();
                 }
             }

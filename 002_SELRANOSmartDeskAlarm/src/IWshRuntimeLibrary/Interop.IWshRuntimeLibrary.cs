@@ -30,4 +30,30 @@ namespace IWshRuntimeLibrary
         [DispId(0x7d1)]
         void Save();
     }
+
+    /// <summary>
+    /// COM view of the Windows Script Host shell; only CreateShortcut is called. Its calls go
+    /// through dispatch ids.
+    /// </summary>
+    [ComImport, Guid("41904400-BE18-11D3-A28B-00104BD35090"), InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
+    public interface IWshShell
+    {
+        [DispId(0x3ea)]
+        [return: MarshalAs(UnmanagedType.IDispatch)]
+        object CreateShortcut([In, MarshalAs(UnmanagedType.BStr)] string PathLink);
+    }
+
+    /// <summary>
+    /// The shell object; <c>new WshShell()</c> creates the COM class WshShellClass, which only
+    /// Windows registers.
+    /// </summary>
+    [ComImport, Guid("41904400-BE18-11D3-A28B-00104BD35090"), CoClass(typeof(WshShellClass))]
+    public interface WshShell : IWshShell
+    {
+    }
+
+    [ComImport, Guid("72C24DD5-D70A-438B-8A42-98424B88AFB8"), ClassInterface(ClassInterfaceType.None)]
+    public class WshShellClass
+    {
+    }
 }
