@@ -56,6 +56,10 @@ namespace VideoOS.Common.UserAuthentication
         /// <summary>
         /// The name the access-control domain (182) uses for the same users, whose SIDs are internal
         /// </summary>
-        Internal = AzureUser
+        Internal = AzureUser,
+        /// <summary>
+        /// The events-and-state WebSocket server's (268) name of a user whose subject is a guid rather than a SID: a basic user
+        /// </summary>
+        Custom = BasicUser
     }
 }
