@@ -13,7 +13,7 @@ namespace VideoOS.EventServer.Events.EventStatusSubscriptionWsApi
     /// Per-session pipeline: events from the shared pusher pass the user's rights filter, then the
     /// subscription rules, and are queued in the session's event cache for the sender.
     /// </summary>
-    public class EventEngine : IEventEngine, IDisposable
+    public class EventEngine : IEventEngine, IEventReceiver, IDisposable
     {
         private bool _disposedValue;
 

@@ -14,7 +14,7 @@ namespace VideoOS.EventServer.Events.EventStatusSubscriptionWsApi
     /// </summary>
     public interface IEventEngine : IDisposable
     {
-        (Guid, HttpStatusCode, string) UpdateSubscription(ISubscriptionUpdate subscriptionUpdate);
+        (Guid key, HttpStatusCode statusCode, string description) UpdateSubscription(ISubscriptionUpdate subscriptionUpdate);
 
         /// <summary>
         /// The callback receives the current state events and is awaited.

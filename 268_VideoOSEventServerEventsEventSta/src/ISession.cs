@@ -15,7 +15,7 @@ namespace VideoOS.EventServer.Events.EventStatusSubscriptionWsApi
     {
         Guid SessionId { get; }
 
-        (Guid, HttpStatusCode, string) UpdateSubscription(ISubscriptionUpdate subscriptionUpdate);
+        (Guid subscriptionId, HttpStatusCode httpStatus, string message) UpdateSubscription(ISubscriptionUpdate subscriptionUpdate);
 
         void SetEventReceiver(IAsyncEventReceiver eventReceiver);
 

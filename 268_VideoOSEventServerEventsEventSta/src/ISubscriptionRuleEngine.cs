@@ -14,6 +14,6 @@ namespace VideoOS.EventServer.Events.EventStatusSubscriptionWsApi
         bool IsSubscribedTo(Event theEvent);
         IEnumerable<Event> GetSubscribedStates(IEnumerable<Event> events);
         bool IsSubscribedState(Event theEvent);
-        (System.Guid, HttpStatusCode, string) UpdateSubscription(ISubscriptionUpdate subscriptionUpdate);
+        (System.Guid subscriptionId, HttpStatusCode httpStatus, string message) UpdateSubscription(ISubscriptionUpdate subscriptionUpdate);
     }
 }

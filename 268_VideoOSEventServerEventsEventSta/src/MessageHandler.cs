@@ -18,6 +18,7 @@ using VideoOS.EventServer.Common.Infrastructure.UserValidation;
 using VideoOS.EventServer.Events.Domain.Entity;
 using VideoOS.EventServer.Events.EventStatusSubscriptionWsApi.Protocol;
 using VideoOS.EventServer.Events.EventStatusSubscriptionWsApi.Subscription;
+using Event = VideoOS.EventServer.Events.Domain.Entity.Event;
 
 namespace VideoOS.EventServer.Events.EventStatusSubscriptionWsApi
 {

@@ -11,16 +11,15 @@ namespace VideoOS.EventServer.Events.EventStatusSubscriptionWsApi.Protocol
         public List<SubscriptionFilter> Filters { get; set; }
 
         /// <summary>
-        /// Needs at least one include filter, and every filter must be include, exclude or
-        /// undefined.
+        /// Needs at least one include filter, and every filter must be include or exclude.
         /// </summary>
         public override bool IsValid()
         {
             if (Filters == null || Filters.Count == 0) return false;
             if (Filters.Any(x => x.Modifier == Modifier.Include))
             {
-                // This is always true here, because the Include check above has already passed.
-                if (Filters.All(x => x.Modifier == Modifier.Undefined || x.Modifier == Modifier.Exclude))
+                // A modifier of another value than the two is refused here, not in the mapper.
+                if (Filters.All(x => x.Modifier == Modifier.Include || x.Modifier == Modifier.Exclude))
                 {
                     if (Filters.All(x => IsValidStringSpecifier(x.ResourceTypes)))
                     {

@@ -4,7 +4,7 @@ namespace VideoOS.EventServer.Events.EventStatusSubscriptionWsApi.Protocol
 {
     public interface ICommandMessageParser
     {
-        (CommandBase, ErrorResponse) GetCommand(string commandMessage);
+        (CommandBase command, ErrorResponse errorResponse) GetCommand(string commandMessage);
 
     }
 }
