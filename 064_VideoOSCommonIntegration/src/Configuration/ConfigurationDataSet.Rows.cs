@@ -32,5 +32,110 @@ namespace VideoOS.Common.Integration.Configuration
                 return this.Where(r => r.RowState != System.Data.DataRowState.Deleted && string.Equals(r.IDRecorder, id, StringComparison.OrdinalIgnoreCase)).ToArray();
             }
         }
+
+        public partial class DeviceTrackEvidenceLockRow
+        {
+            // The getters read a deleted row's original values, so a diffgram's removed locks can
+            // be sent on as deletions.
+            private object Value(string column)
+            {
+                return this[column, RowState == System.Data.DataRowState.Deleted ? System.Data.DataRowVersion.Original : System.Data.DataRowVersion.Default];
+            }
+
+            public Guid GetIDMarkedData()
+            {
+                return (Guid)Value("IDMarkedData");
+            }
+
+            public string GetIDDevice()
+            {
+                return (string)Value("IDDevice");
+            }
+
+            /// <summary>The track id as text, as the device id is.</summary>
+            public string GetIDTrack()
+            {
+                return ((Guid)Value("IDTrack")).ToString();
+            }
+
+            /// <summary>The start of the lock (UTC) from its ticks.</summary>
+            public DateTime GetStartTime()
+            {
+                return new DateTime((long)Value("StartTime"), DateTimeKind.Utc);
+            }
+
+            /// <summary>The end of the lock (UTC) from its ticks.</summary>
+            public DateTime GetEndTime()
+            {
+                return new DateTime((long)Value("EndTime"), DateTimeKind.Utc);
+            }
+        }
+
+        public partial class DeviceRestrictedMediaRow
+        {
+            /// <summary>The start of the restricted span (UTC) from its ticks.</summary>
+            public DateTime GetStartTime()
+            {
+                return new DateTime(StartTime, DateTimeKind.Utc);
+            }
+
+            /// <summary>The end of the restricted span (UTC) from its ticks.</summary>
+            public DateTime GetEndTime()
+            {
+                return new DateTime(EndTime, DateTimeKind.Utc);
+            }
+        }
+
+        public partial class DeviceRestrictedMediaDataTable
+        {
+            /// <summary>The restricted spans of one device.</summary>
+            public DeviceRestrictedMediaRow[] FindByIDDevice(Guid deviceId)
+            {
+                return FindByIDDevice(deviceId.ToString());
+            }
+
+            /// <summary>The restricted spans of one device.</summary>
+            public DeviceRestrictedMediaRow[] FindByIDDevice(string deviceId)
+            {
+                return this.Where(r => r.RowState != System.Data.DataRowState.Deleted && string.Equals(r.IDDevice, deviceId, StringComparison.OrdinalIgnoreCase)).ToArray();
+            }
+        }
+
+        public partial class DeviceTrackDataTable
+        {
+            /// <summary>The tracks of one device.</summary>
+            public DeviceTrackRow[] FindByIDDevice(Guid deviceId)
+            {
+                return FindByIDDevice(deviceId.ToString());
+            }
+
+            /// <summary>The tracks of one device.</summary>
+            public DeviceTrackRow[] FindByIDDevice(string deviceId)
+            {
+                return this.Where(r => r.RowState != System.Data.DataRowState.Deleted && string.Equals(r.IDDevice, deviceId, StringComparison.OrdinalIgnoreCase)).ToArray();
+            }
+        }
+
+        public partial class DriverNumbersDataTable
+        {
+            /// <summary>Adds the row of a driver id; its number is set on the row.</summary>
+            public DriverNumbersRow AddDriverNumbersRow(Guid IDDriver)
+            {
+                DriverNumbersRow row = NewDriverNumbersRow();
+                row.IDDriver = IDDriver;
+                Rows.Add(row);
+                return row;
+            }
+        }
+
+        public partial class RecorderInfoDataTable
+        {
+            /// <summary>The row of a recorder, or null.</summary>
+            public RecorderInfoRow FindByRecorderId(Guid recorderId)
+            {
+                string id = recorderId.ToString();
+                return this.FirstOrDefault(r => r.RowState != System.Data.DataRowState.Deleted && string.Equals(r.recorder_id, id, StringComparison.OrdinalIgnoreCase));
+            }
+        }
     }
 }

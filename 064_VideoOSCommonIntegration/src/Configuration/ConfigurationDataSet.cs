@@ -77,6 +77,16 @@ namespace VideoOS.Common.Integration.Configuration {
         private RuleGroupMembersDataTable tableRuleGroupMembers;
         private TimeProfileGroupMembersDataTable tableTimeProfileGroupMembers;
         private TimeProfileGroupsDataTable tableTimeProfileGroups;
+        private DeviceTrackEvidenceLockDataTable tableDeviceTrackEvidenceLock;
+        private DeviceTrackInfoDataTable tableDeviceTrackInfo;
+        private DeviceTrackDataTable tableDeviceTrack;
+        private DeviceTrackDefinitionDataTable tableDeviceTrackDefinition;
+        private DeviceRestrictedMediaDataTable tableDeviceRestrictedMedia;
+        private DriverNumbersDataTable tableDriverNumbers;
+        private RecorderInfoDataTable tableRecorderInfo;
+        private FailoverInfoDataTable tableFailoverInfo;
+        private DRARIVELObjectDataTable tableDRARIVELObject;
+        private AudioMessageDataTable tableAudioMessage;
 
         public ConfigurationDataSet() {
             this.DataSetName = "ConfigurationDataSet";
@@ -165,6 +175,16 @@ namespace VideoOS.Common.Integration.Configuration {
             base.Tables.Add(this.tableRuleGroupMembers = new RuleGroupMembersDataTable());
             base.Tables.Add(this.tableTimeProfileGroupMembers = new TimeProfileGroupMembersDataTable());
             base.Tables.Add(this.tableTimeProfileGroups = new TimeProfileGroupsDataTable());
+            base.Tables.Add(this.tableDeviceTrackEvidenceLock = new DeviceTrackEvidenceLockDataTable());
+            base.Tables.Add(this.tableDeviceTrackInfo = new DeviceTrackInfoDataTable());
+            base.Tables.Add(this.tableDeviceTrack = new DeviceTrackDataTable());
+            base.Tables.Add(this.tableDeviceTrackDefinition = new DeviceTrackDefinitionDataTable());
+            base.Tables.Add(this.tableDeviceRestrictedMedia = new DeviceRestrictedMediaDataTable());
+            base.Tables.Add(this.tableDriverNumbers = new DriverNumbersDataTable());
+            base.Tables.Add(this.tableRecorderInfo = new RecorderInfoDataTable());
+            base.Tables.Add(this.tableFailoverInfo = new FailoverInfoDataTable());
+            base.Tables.Add(this.tableDRARIVELObject = new DRARIVELObjectDataTable());
+            base.Tables.Add(this.tableAudioMessage = new AudioMessageDataTable());
         }
 
         public AlertTypeGroupsDataTable AlertTypeGroups {
@@ -435,6 +455,46 @@ namespace VideoOS.Common.Integration.Configuration {
             get { return this.tableTimeProfileGroups; }
         }
 
+        public DeviceTrackEvidenceLockDataTable DeviceTrackEvidenceLock {
+            get { return this.tableDeviceTrackEvidenceLock; }
+        }
+
+        public DeviceTrackInfoDataTable DeviceTrackInfo {
+            get { return this.tableDeviceTrackInfo; }
+        }
+
+        public DeviceTrackDataTable DeviceTrack {
+            get { return this.tableDeviceTrack; }
+        }
+
+        public DeviceTrackDefinitionDataTable DeviceTrackDefinition {
+            get { return this.tableDeviceTrackDefinition; }
+        }
+
+        public DeviceRestrictedMediaDataTable DeviceRestrictedMedia {
+            get { return this.tableDeviceRestrictedMedia; }
+        }
+
+        public DriverNumbersDataTable DriverNumbers {
+            get { return this.tableDriverNumbers; }
+        }
+
+        public RecorderInfoDataTable RecorderInfo {
+            get { return this.tableRecorderInfo; }
+        }
+
+        public FailoverInfoDataTable FailoverInfo {
+            get { return this.tableFailoverInfo; }
+        }
+
+        public DRARIVELObjectDataTable DRARIVELObject {
+            get { return this.tableDRARIVELObject; }
+        }
+
+        public AudioMessageDataTable AudioMessage {
+            get { return this.tableAudioMessage; }
+        }
+
         public override DataSet Clone() {
             ConfigurationDataSet clone = (ConfigurationDataSet)base.Clone();
             clone.BindTables();
@@ -509,6 +569,16 @@ namespace VideoOS.Common.Integration.Configuration {
             this.tableRuleGroupMembers = (RuleGroupMembersDataTable)base.Tables["RuleGroupMembers"];
             this.tableTimeProfileGroupMembers = (TimeProfileGroupMembersDataTable)base.Tables["TimeProfileGroupMembers"];
             this.tableTimeProfileGroups = (TimeProfileGroupsDataTable)base.Tables["TimeProfileGroups"];
+            this.tableDeviceTrackEvidenceLock = (DeviceTrackEvidenceLockDataTable)base.Tables["DeviceTrackEvidenceLock"];
+            this.tableDeviceTrackInfo = (DeviceTrackInfoDataTable)base.Tables["DeviceTrackInfo"];
+            this.tableDeviceTrack = (DeviceTrackDataTable)base.Tables["DeviceTrack"];
+            this.tableDeviceTrackDefinition = (DeviceTrackDefinitionDataTable)base.Tables["DeviceTrackDefinition"];
+            this.tableDeviceRestrictedMedia = (DeviceRestrictedMediaDataTable)base.Tables["DeviceRestrictedMedia"];
+            this.tableDriverNumbers = (DriverNumbersDataTable)base.Tables["DriverNumbers"];
+            this.tableRecorderInfo = (RecorderInfoDataTable)base.Tables["RecorderInfo"];
+            this.tableFailoverInfo = (FailoverInfoDataTable)base.Tables["FailoverInfo"];
+            this.tableDRARIVELObject = (DRARIVELObjectDataTable)base.Tables["DRARIVELObject"];
+            this.tableAudioMessage = (AudioMessageDataTable)base.Tables["AudioMessage"];
         }
         /// <summary>
         /// An instance that is only read, for the tables' column names.
