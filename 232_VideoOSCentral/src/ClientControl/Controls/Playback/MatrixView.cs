@@ -8,7 +8,7 @@ using System.Windows.Forms;
 namespace VideoOS.Central.ClientControl.Controls.Playback
 {
     [System.Runtime.InteropServices.ComVisible(false)]
-    internal class MatrixView : UserControl
+    internal class MatrixView : UserControl, IMatrixViewGrid
     {
         private int _logoImageListCounter = 0;
         private ArrayList _logoImages = new ArrayList();

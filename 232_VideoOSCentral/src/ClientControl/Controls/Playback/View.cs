@@ -3,9 +3,9 @@ namespace VideoOS.Central.ClientControl.Controls.Playback
     /// <summary>
     /// View / a rectangular group of cells in a matrix
     /// </summary>
-    internal class View
+    public class View
     {
-        private MatrixView _matrixView;
+        private IMatrixViewGrid _matrixView;
         /// <summary>
         /// Position and size are in cells, not pixels, and may be fractional.
         /// </summary>
@@ -24,7 +24,7 @@ namespace VideoOS.Central.ClientControl.Controls.Playback
         /// <param name="width">The width.</param>
         /// <param name="height">The height.</param>
         /// <param name="isHotSpot">if set to <c>true</c> [is hot spot].</param>
-        public View(MatrixView matrixView, double x, double y, double width, double height, bool isHotSpot)
+        public View(IMatrixViewGrid matrixView, double x, double y, double width, double height, bool isHotSpot)
         {
             _matrixView = matrixView;
             _x = x;
@@ -154,5 +154,16 @@ namespace VideoOS.Central.ClientControl.Controls.Playback
                 return (int)(Width * CellWidth);
             }
         }
+    }
+
+    /// <summary>
+    /// The matrix control whose cells a view is laid out on: its size, padding and cells per side.
+    /// </summary>
+    public interface IMatrixViewGrid
+    {
+        int Width { get; }
+        int Height { get; }
+        System.Windows.Forms.ScrollableControl.DockPaddingEdges DockPadding { get; }
+        int GridSize { get; }
     }
 }
