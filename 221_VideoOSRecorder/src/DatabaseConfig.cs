@@ -18,7 +18,7 @@ namespace VideoOS.Recorder
         readonly DatabaseAuthenticationConfig _authentication = new DatabaseAuthenticationConfig();
         readonly FailoverStorageConfig _failoverStorage = new FailoverStorageConfig(); // failover storage configuration
         readonly DatabaseCachingConfig _caching = new DatabaseCachingConfig();
-        public byte[] ServerXml { get; set; }
+        public string ServerXml { get; set; }
         public string DefaultDatabaseName { get; private set; }
         public string DefaultDatabasePath { get; private set; }
         public string TablesDbDirectory { get; private set; }
@@ -159,9 +159,9 @@ namespace VideoOS.Recorder
             
             // The buffer is generated after the helpers above have run on database_server, so it
             // reflects whatever they applied to that element.
-            ServerXml =
+            ServerXml = ToXmlString(
                 DatabaseServerConfigurationHelper
-                    .GenerateSubXmlBuffer(database_server);
+                    .GenerateSubXmlBuffer(database_server));
 
             var socketCommunication = database_server.GetChildElement("socket_communication");
             ServerPort = socketCommunication.ReadChildElementValueAsUInt16("port_number");
@@ -172,6 +172,19 @@ namespace VideoOS.Recorder
             if (!Authentication.AnonymousEnabled && !Authentication.TokenEnabled)
             {
                 throw new RecorderConfigurationInvalidException("No authentication modes are enabled for the in process database server.");
+            }
+        }
+    
+
+        /// <summary>
+        /// The text of an XML buffer that <see cref="DatabaseServerConfigurationHelper.GenerateSubXmlBuffer"/>
+        /// wrote (UTF-8 with its byte order mark), as the media database's server configuration takes it.
+        /// </summary>
+        internal static string ToXmlString(byte[] xmlBuffer)
+        {
+            using (var reader = new StreamReader(new MemoryStream(xmlBuffer), true))
+            {
+                return reader.ReadToEnd();
             }
         }
     }

@@ -19,7 +19,7 @@ namespace VideoOS.Recorder
         /// DiskFullEventSpan has fully passed; for example, with a 5-minute span and a last run at
         /// 10:00, a call at 10:03 gives false and a call at 10:05:01 gives true.
         /// </summary>
-        internal static bool ShouldExecute(string bankId, RecorderConfig.EventLimiterConfig eventLimiter)
+        internal static bool ShouldExecute(string bankId, IEventLimiterConfig eventLimiter)
         {
             DateTime now = DateTime.UtcNow;
             if (_lastBankRun.ContainsKey(bankId))

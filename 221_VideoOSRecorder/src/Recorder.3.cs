@@ -47,6 +47,7 @@ using VideoOS.Recorder.EdgeStorage;
 using VideoOS.Utilities.Authorization;
 using VideoOS.Recorder.WebService.Shared;
 using System.Runtime.Caching;
+using MediaDbEventArgs = VideoOS.Database.MediaDbEventArgs;
 
 namespace VideoOS.Recorder
 {

@@ -52,18 +52,6 @@ namespace VideoOS.Recorder
     /// </summary>
     partial class Recorder : IRecorder, IRuleActionDataProvider, ISecretRecorderRuleActionDataProvider, IRecorderInfo
 	{
-		/// <summary>
-		/// Result of a configuration refresh. Only ReconnectRequired makes the caller restart the
-		/// communication.
-		/// </summary>
-		private enum RefreshConfigStatus
-		{
-			Success,
-			ReconnectRequired,
-			ConfigurationNotCompatible,
-			Failed
-		}
-
 		#region Shutdown Handling
 
 		/// <summary>

@@ -367,7 +367,7 @@ namespace VideoOS.Recorder
                 doc.LoadXml(_databaseConfig.ServerXml);
                 XmlNode portNode = doc.DocumentElement["socket_communication"]["port_number"];
                 portNode.InnerText = Convert.ToString(_databaseConfig.ServerPort, CultureInfo.InvariantCulture); 
-                _databaseConfig.ServerXml = DatabaseServerConfigurationHelper.GenerateSubXmlBuffer(doc.DocumentElement);
+                _databaseConfig.ServerXml = DatabaseConfig.ToXmlString(DatabaseServerConfigurationHelper.GenerateSubXmlBuffer(doc.DocumentElement));
 
                 _trayControllerConfig.Port += RecorderProcessParameters.Instance.InstanceId;
 

@@ -3,7 +3,7 @@ namespace VideoOS.Recorder
     /// <summary>
     /// A mutable pair of width and height. Values are not checked here.
     /// </summary>
-    sealed class Size
+    public sealed class Size
     {
         public int Width;
         public int Height;
