@@ -19,6 +19,8 @@ using VideoOS.Common.EnvironmentServices.Web;
 using VideoOS.GatewayService.Common;
 using VideoOS.GatewayService.Session;
 using VideoOS.WebRTC.Websocket;
+using VideoOS.Common.WebSockets;
+using VideoOS.GatewayService.WebSocketProxy;
 
 namespace VideoOS.GatewayService
 {
@@ -124,6 +126,11 @@ namespace VideoOS.GatewayService
 
             // #10: Websocket connection handlers
             services.AddSingleton<IOnvifSignalingConnectionHandler, OnvifSignalingConnectionHandler>();
+            // The events endpoint (/ws/events/v1) relays each client to the event server.
+            services.AddSingleton<IWebSocketConnectionHandler>(x => new WebSocketConnectionHandler<string, string>(
+                new WebSocketConnectionFactory<string, string>(x.GetRequiredService<ILogger<WebSocketConnection<string, string>>>()),
+                new EventsProxyMessageProcessorFactory(x.GetRequiredService<IVmsTokenProvider>(), x.GetRequiredService<IVmsAddressResolver>(), x.GetRequiredService<ILoggerFactory>()),
+                x.GetRequiredService<ILogger<WebSocketConnectionHandler<string, string>>>()));
 
             // #11: Reverse Proxy
             var proxy = services.AddReverseProxy();

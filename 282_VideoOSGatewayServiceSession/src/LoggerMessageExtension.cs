@@ -4,7 +4,7 @@ using Microsoft.Extensions.Logging;
 
 namespace VideoOS.GatewayService.Session
 {
-    public static partial class LoggerMessageExtension
+    internal static partial class LoggerMessageExtension
     {
         /// <summary>
         /// Each overload takes the caller's member name and line number from the compiler, so

@@ -1,5 +1,6 @@
 using Microsoft.AspNetCore.Http;
 using Microsoft.AspNetCore.Mvc;
+using System.Collections.Specialized;
 using System.Threading.Tasks;
 
 namespace VideoOS.GatewayService.Controllers
@@ -13,6 +14,18 @@ namespace VideoOS.GatewayService.Controllers
         public JsonResultWebSocket(object value, IHeaderDictionary headers) : base(value)
         {
             _headers = headers;
+        }
+
+        /// <summary>
+        /// The headers as the WebSocket connection handler's status carries them.
+        /// </summary>
+        public JsonResultWebSocket(object value, NameValueCollection headers) : base(value)
+        {
+            _headers = new HeaderDictionary();
+            foreach (string name in headers ?? new NameValueCollection())
+            {
+                _headers[name] = headers[name];
+            }
         }
 
         public override void ExecuteResult(ActionContext context)

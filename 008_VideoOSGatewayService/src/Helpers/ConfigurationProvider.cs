@@ -7,7 +7,7 @@ using VideoOS.WebRTC.Helpers;
 
 namespace VideoOS.GatewayService.Helpers
 {
-    public class ConfigurationProvider : IConfigurationProvider
+    public class ConfigurationProvider : WebRTC.Helpers.IConfigurationProvider
     {
         private IConfiguration _configuration;
 

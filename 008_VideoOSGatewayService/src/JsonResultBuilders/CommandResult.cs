@@ -211,7 +211,7 @@ namespace VideoOS.GatewayService.JsonResultBuilders
             // 504, anything else 500.
             switch (driverCommandErrorResponse.ErrorReason)
             {
-                case DriverCommandErrorReason.DriverError:
+                case DriverCommandErrorReason.CommandError:
                     return ErrorResultBuilder.GetJson(HttpStatusCode.BadGateway, driverCommandErrorResponse.ErrorText);
 
                 case DriverCommandErrorReason.Timeout:

@@ -4,7 +4,7 @@ using Microsoft.Extensions.Logging;
 
 namespace VideoOS.WebRTC.Helpers
 {
-    public static partial class LoggerMessageExtension
+    internal static partial class LoggerMessageExtension
     {
         /// <summary>
         /// The Trace, Debug, Information, Warning, Error and Critical overloads share one template,
