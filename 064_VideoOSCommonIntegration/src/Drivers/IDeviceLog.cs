@@ -21,8 +21,8 @@ namespace VideoOS.Common.Integration.Drivers
         void LogException(Exception exception, string comment);
 
         /// <summary>
-        /// Logs a call of the calling method.
+        /// Logs the entry (begin) or exit of the calling method.
         /// </summary>
-        void LogMethod(bool entering, [System.Runtime.CompilerServices.CallerMemberName] string methodName = null);
+        void LogMethod(bool begin);
     }
 }
