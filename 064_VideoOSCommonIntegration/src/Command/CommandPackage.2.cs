@@ -550,7 +550,13 @@ namespace VideoOS.Common.Integration.Command
         /// <summary>
         /// Delete
         /// </summary>
-        Delete
+        Delete,
+        // The names of the newer servers (Create/Update) and recorders (Insert/Remove) for the same
+        // three operations.
+        Create = Add,
+        Insert = Add,
+        Update = Edit,
+        Remove = Delete
     }
 
     /// <summary>

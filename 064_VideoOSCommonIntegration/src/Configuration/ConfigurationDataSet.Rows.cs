@@ -137,5 +137,47 @@ namespace VideoOS.Common.Integration.Configuration
                 return this.FirstOrDefault(r => r.RowState != System.Data.DataRowState.Deleted && string.Equals(r.recorder_id, id, StringComparison.OrdinalIgnoreCase));
             }
         }
+
+        public partial class DeviceDataDistributionRow
+        {
+            // A deleted row's ids are read from its original values.
+            private string Value(string column)
+            {
+                return (string)this[column, RowState == System.Data.DataRowState.Deleted ? System.Data.DataRowVersion.Original : System.Data.DataRowVersion.Default];
+            }
+
+            public string GetRecorderId()
+            {
+                return Value("recorder_id");
+            }
+
+            public string GetDeviceId()
+            {
+                return Value("device_id");
+            }
+        }
+
+        public partial class DeviceDataDistributionDataTable
+        {
+            public DeviceDataDistributionRow AddDeviceDataDistributionRow(string device_id, string recorder_id, Guid track_id)
+            {
+                DeviceDataDistributionRow row = NewDeviceDataDistributionRow();
+                row.ItemArray = new object[] { device_id, recorder_id, track_id };
+                Rows.Add(row);
+                return row;
+            }
+
+            /// <summary>The row of a track on a recorder, or null.</summary>
+            public DeviceDataDistributionRow FindByrecorder_idtrack_id(string recorder_id, Guid track_id)
+            {
+                return this.FirstOrDefault(r => r.RowState != System.Data.DataRowState.Deleted && r.track_id == track_id && string.Equals(r.recorder_id, recorder_id, StringComparison.OrdinalIgnoreCase));
+            }
+
+            /// <summary>The rows of a track: the recorders that hold its data.</summary>
+            public DeviceDataDistributionRow[] FindByTrack(Guid track_id)
+            {
+                return this.Where(r => r.RowState != System.Data.DataRowState.Deleted && r.track_id == track_id).ToArray();
+            }
+        }
     }
 }

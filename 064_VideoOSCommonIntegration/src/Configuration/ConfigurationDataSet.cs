@@ -495,6 +495,16 @@ namespace VideoOS.Common.Integration.Configuration {
             get { return this.tableAudioMessage; }
         }
 
+        /// <summary>The changed rows, as a data set of this type (null when nothing changed).</summary>
+        public new ConfigurationDataSet GetChanges() {
+            return (ConfigurationDataSet)base.GetChanges();
+        }
+
+        /// <summary>The rows in the given states, as a data set of this type (null when there are none).</summary>
+        public new ConfigurationDataSet GetChanges(DataRowState rowStates) {
+            return (ConfigurationDataSet)base.GetChanges(rowStates);
+        }
+
         public override DataSet Clone() {
             ConfigurationDataSet clone = (ConfigurationDataSet)base.Clone();
             clone.BindTables();
@@ -1411,7 +1421,7 @@ namespace VideoOS.Common.Integration.Configuration {
                 this.TableName = "DeviceDataDistribution";
                 this.Columns.Add("device_id", typeof(string));
                 this.Columns.Add("recorder_id", typeof(string));
-                this.Columns.Add("track_id", typeof(string));
+                this.Columns.Add("track_id", typeof(Guid));
             }
 
             public DataColumn device_idColumn {
@@ -1469,8 +1479,8 @@ namespace VideoOS.Common.Integration.Configuration {
                 set { this["recorder_id"] = value; }
             }
 
-            public string track_id {
-                get { return this.IsNull("track_id") ? null : (string)this["track_id"]; }
+            public Guid track_id {
+                get { return this.Field<Guid>("track_id"); }
                 set { this["track_id"] = value; }
             }
 

@@ -159,7 +159,7 @@ namespace VideoOS.Common.Integration.Configuration
         public Guid TrackId
         {
             [DebuggerStepThrough]
-            get { return new Guid(_datarow.track_id); }
+            get { return _datarow.track_id; }
         }
 
 

@@ -100,6 +100,16 @@ namespace VideoOS.Common.Integration.Security {
             get { return this.tableTimeProfileDefaultRoleRelation; }
         }
 
+        /// <summary>The changed rows, as a data set of this type (null when nothing changed).</summary>
+        public new SecurityDataSet GetChanges() {
+            return (SecurityDataSet)base.GetChanges();
+        }
+
+        /// <summary>The rows in the given states, as a data set of this type (null when there are none).</summary>
+        public new SecurityDataSet GetChanges(DataRowState rowStates) {
+            return (SecurityDataSet)base.GetChanges(rowStates);
+        }
+
         public override DataSet Clone() {
             SecurityDataSet clone = (SecurityDataSet)base.Clone();
             clone.BindTables();
