@@ -168,9 +168,9 @@ namespace SELRANO.Calbevia.UI.CustomControl
                 applicationIcon = value;
 
                 // The icon is converted to an image and stretched over the icon panel, whose size
-                // follows TitleHeight.
-                System.Drawing.IconConverter ic = new System.Drawing.IconConverter();
-                Image img = (Image)ic.ConvertTo(this.applicationIcon, typeof(Image));
+                // follows TitleHeight. Icon.ToBitmap is the conversion IconConverter makes on .NET
+                // Framework; Mono's IconConverter converts to no Image.
+                Image img = this.applicationIcon.ToBitmap();
 
                 this.applicationIconPanel.BackgroundImage = img;
                 this.applicationIconPanel.BackgroundImageLayout = ImageLayout.Stretch;

@@ -13,6 +13,16 @@ namespace SELRANO.SmartDesk.Alarm.Properties {
             }
         }
         
+        /// <summary>
+        /// Takes over an earlier version's settings. Where no earlier version left any, the
+        /// defaults stay: Mono's settings provider would otherwise store every setting empty.
+        /// </summary>
+        public new void Upgrade() {
+            if (this.GetPreviousVersion("IsUpdated") != null) {
+                base.Upgrade();
+            }
+        }
+        
         [global::System.Configuration.UserScopedSettingAttribute()]
         [global::System.Configuration.DefaultSettingValueAttribute("90")]
         public int AlarmPreviewPictureHeight {
