@@ -1,3 +1,4 @@
+using System;
 using VideoOS.EventServer.Common.Domain.Communication;
 
 namespace VideoOS.EventServer.Alarms.Infrastructure

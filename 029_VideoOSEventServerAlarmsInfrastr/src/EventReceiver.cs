@@ -10,6 +10,7 @@ using VideoOS.EventServer.Common.Domain.RestResources;
 using VideoOS.EventServer.Common.Infrastructure.Logging;
 using VideoOS.EventServer.Events.Domain;
 using VideoOS.EventServer.Events.Domain.Utils;
+using VideoOS.Platform;
 using VideoOS.Platform.Data;
 using VideoOS.Platform.EventsAndState;
 using VideoOS.Central.Util;

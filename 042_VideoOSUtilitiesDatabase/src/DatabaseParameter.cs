@@ -29,6 +29,11 @@ public sealed class DatabaseParameter
     {
     }
 
+    public DatabaseParameter(string parameterName, object value, int size)
+        : this(new SqlParameter(parameterName, value) { Size = size })
+    {
+    }
+
     internal DatabaseParameter(SqlParameter parameter)
     {
         Parameter = parameter;

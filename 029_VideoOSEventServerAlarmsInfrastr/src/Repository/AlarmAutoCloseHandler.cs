@@ -4,7 +4,7 @@ using System.Data;
 using VideoOS.EventServer.Alarms.Domain;
 using VideoOS.EventServer.Alarms.Domain.Repository;
 using VideoOS.EventServer.Common.Domain;
-using VideoOS.EventServer.Common.Infrastructure.Repository.DBConnectionManager;
+using VideoOS.EventServer.Common.Infrastructure.Repository;
 using VideoOS.Utilities.Database;
 
 namespace VideoOS.EventServer.Alarms.Infrastructure.Repository
@@ -40,7 +40,7 @@ namespace VideoOS.EventServer.Alarms.Infrastructure.Repository
             {
                 // The stored procedure may be run more than once if the connection manager
                 // retries, so everything it needs is rebuilt inside the delegate on each attempt.
-                return SqlConnectionManager.ExecuteRetryable<Tuple<UpdatedAlarmLine, AlarmStatisticUpdate>>(
+                return DBConnectionManager.SqlConnectionManager.ExecuteRetryable<Tuple<UpdatedAlarmLine, AlarmStatisticUpdate>>(
                     connection =>
                     {
                         using (var command = connection.CreateCommand("[Central].[AutoCloseAlarm]"))

@@ -5,7 +5,7 @@ using System.Data;
 using VideoOS.EventServer.Alarms.Domain;
 using VideoOS.EventServer.Alarms.Domain.Repository;
 using VideoOS.EventServer.Common.Domain;
-using VideoOS.EventServer.Common.Infrastructure.Repository.DBConnectionManager;
+using VideoOS.EventServer.Common.Infrastructure.Repository;
 using VideoOS.Utilities.Database;
 
 namespace VideoOS.EventServer.Alarms.Infrastructure.Repository
@@ -25,7 +25,7 @@ namespace VideoOS.EventServer.Alarms.Infrastructure.Repository
                 // Reading the output parameter inside the reader's using block ties the value to
                 // the reader's lifetime; the ExecuteReader call is only there to run the
                 // procedure.
-                return SqlConnectionManager.ExecuteRetryable<int>(
+                return DBConnectionManager.SqlConnectionManager.ExecuteRetryable<int>(
                                 connection =>
                                 {
                                     using (var command = connection.CreateCommand("[Central].[GetAlarmsToBeDeleted]"))
@@ -56,7 +56,7 @@ namespace VideoOS.EventServer.Alarms.Infrastructure.Repository
         {
             try
             {
-                return SqlConnectionManager.ExecuteRetryable<int>(
+                return DBConnectionManager.SqlConnectionManager.ExecuteRetryable<int>(
                                 connection =>
                                 {
                                     using (var command = connection.CreateCommand("[Central].[SetAlarmsToBeDeleted]"))
@@ -97,7 +97,7 @@ namespace VideoOS.EventServer.Alarms.Infrastructure.Repository
         {
             try
             {
-                return SqlConnectionManager.ExecuteRetryable<List<UpdatedAlarmLine>>(
+                return DBConnectionManager.SqlConnectionManager.ExecuteRetryable<List<UpdatedAlarmLine>>(
                     connection =>
                     {
                         // The list is created inside the delegate so that a retried attempt starts

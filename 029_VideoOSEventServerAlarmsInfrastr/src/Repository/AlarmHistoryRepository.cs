@@ -13,7 +13,7 @@ using VideoOS.EventServer.Common.Domain.Authorization;
 using VideoOS.EventServer.Common.Domain.Diagnostics;
 using VideoOS.EventServer.Common.Domain.UserValidation;
 using VideoOS.EventServer.Common.Infrastructure.Repository;
-using VideoOS.EventServer.Common.Infrastructure.Repository.DBConnectionManager;
+using VideoOS.EventServer.Common.Infrastructure.Repository;
 using VideoOS.Utilities.Database;
 
 namespace VideoOS.EventServer.Alarms.Infrastructure.Repository
@@ -116,7 +116,7 @@ namespace VideoOS.EventServer.Alarms.Infrastructure.Repository
 
             try
             {
-                return await SqlConnectionManager.ExecuteRetryableAsync(
+                return await DBConnectionManager.SqlConnectionManager.ExecuteRetryableAsync(
                     async connection =>
                 {
                     // Admins are also sent to the procedure as service users. The lambda may be

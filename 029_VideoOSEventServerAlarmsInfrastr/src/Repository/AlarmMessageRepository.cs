@@ -11,7 +11,7 @@ namespace VideoOS.EventServer.Alarms.Infrastructure.Repository
     using VideoOS.EventServer.Common.Domain;
     using VideoOS.EventServer.Common.Domain.Authorization;
     using VideoOS.EventServer.Common.Domain.Diagnostics;
-    using VideoOS.EventServer.Common.Infrastructure.Repository.DBConnectionManager;
+    using VideoOS.EventServer.Common.Infrastructure.Repository;
     using VideoOS.Common.UserAuthentication;
     using VideoOS.Utilities.Database;
 
@@ -62,7 +62,7 @@ namespace VideoOS.EventServer.Alarms.Infrastructure.Repository
             // Fetch from database
             try
             {
-                return await SqlConnectionManager.ExecuteRetryableAsync(async (connection) =>
+                return await DBConnectionManager.SqlConnectionManager.ExecuteRetryableAsync(async (connection) =>
                 {
                     // Built inside the retried delegate so a retry starts empty and cannot keep
                     // rows from a failed attempt.

@@ -6,7 +6,7 @@ namespace VideoOS.EventServer.Alarms.Infrastructure.Repository
     using System.Data;
     using VideoOS.EventServer.Common.Domain;
     using VideoOS.EventServer.Common.Infrastructure.Logging;
-    using VideoOS.EventServer.Common.Infrastructure.Repository.DBConnectionManager;
+    using VideoOS.EventServer.Common.Infrastructure.Repository;
     using VideoOS.Utilities.Database;
 
     /// <summary>
@@ -24,7 +24,7 @@ namespace VideoOS.EventServer.Alarms.Infrastructure.Repository
             // so callers cannot tell a failure from having no messages.
             try
             {
-                return SqlConnectionManager.ExecuteRetryable(connection =>
+                return DBConnectionManager.SqlConnectionManager.ExecuteRetryable(connection =>
                 {
                     // Created per attempt, so a retry does not duplicate rows.
                     List<string> result = new List<string>();
@@ -60,7 +60,7 @@ namespace VideoOS.EventServer.Alarms.Infrastructure.Repository
         {
             try
             {
-                return SqlConnectionManager.ExecuteRetryable(connection =>
+                return DBConnectionManager.SqlConnectionManager.ExecuteRetryable(connection =>
                 {
                     Collection<Tuple<int, string>> result = new Collection<Tuple<int, string>>();
 
@@ -113,7 +113,7 @@ namespace VideoOS.EventServer.Alarms.Infrastructure.Repository
         {
             try
             {
-                return SqlConnectionManager.ExecuteRetryable(connection =>
+                return DBConnectionManager.SqlConnectionManager.ExecuteRetryable(connection =>
                 {
                     Collection<Tuple<int, string>> result = new Collection<Tuple<int, string>>();
 

@@ -110,7 +110,7 @@ namespace VideoOS.EventServer.Alarms.Infrastructure.Repository
             {
                 // SqlExceptions are caught inside the retryable delegate, so a failed delete is
                 // logged once and the retention cleaner is still triggered.
-                SqlConnectionManager.ExecuteRetryable(connection =>
+                DBConnectionManager.SqlConnectionManager.ExecuteRetryable(connection =>
                 {
                     try
                     {
@@ -274,7 +274,7 @@ namespace VideoOS.EventServer.Alarms.Infrastructure.Repository
 
             try
             {
-                return SqlConnectionManager.ExecuteRetryable(connection =>
+                return DBConnectionManager.SqlConnectionManager.ExecuteRetryable(connection =>
                 {
                     var alarmLines = new List<AlarmLine>();
                     using (var cmd = connection.CreateCommand("[Central].[GetAlarmsByFilterWithRelatedHardware]"))
@@ -346,7 +346,7 @@ namespace VideoOS.EventServer.Alarms.Infrastructure.Repository
 
             try
             {
-                return await SqlConnectionManager.ExecuteRetryableAsync(async connection =>
+                return await DBConnectionManager.SqlConnectionManager.ExecuteRetryableAsync(async connection =>
                 {
                     var alarmLines = new List<AlarmLine>();
                     using (var cmd = await connection.CreateCommandAsync("[Central].[GetAlarmsByFilter]"))
@@ -387,7 +387,7 @@ namespace VideoOS.EventServer.Alarms.Infrastructure.Repository
 
             try
             {
-                return await SqlConnectionManager.ExecuteRetryableAsync(async connection =>
+                return await DBConnectionManager.SqlConnectionManager.ExecuteRetryableAsync(async connection =>
                 {
                     using (var cmd = await connection.CreateCommandAsync("[Central].[GetAlarmByHeaderId]"))
                     {

@@ -6,7 +6,7 @@ using System.Threading.Tasks;
 using Microsoft.Extensions.Logging;
 using VideoOS.EventServer.Alarms.Domain.Repository;
 using VideoOS.EventServer.Common.Domain;
-using VideoOS.EventServer.Common.Infrastructure.Repository.DBConnectionManager;
+using VideoOS.EventServer.Common.Infrastructure.Repository;
 using VideoOS.Platform.Data;
 using VideoOS.Utilities.Database;
 using System.Data.Common;
@@ -36,7 +36,7 @@ namespace VideoOS.EventServer.Alarms.Infrastructure.Repository
             {
                 // The whole lambda may run more than once under retry, so it builds a fresh
                 // command each time.
-                return await SqlConnectionManager.ExecuteRetryableAsync(async connection =>
+                return await DBConnectionManager.SqlConnectionManager.ExecuteRetryableAsync(async connection =>
                 {
                     using (var cmd = await connection.CreateCommandAsync("[Central].[GetSnapshotsByHeaderId]"))
                     {
@@ -96,7 +96,7 @@ namespace VideoOS.EventServer.Alarms.Infrastructure.Repository
         {
             try
             {
-                await SqlConnectionManager.ExecuteRetryableAsync(async connection =>
+                await DBConnectionManager.SqlConnectionManager.ExecuteRetryableAsync(async connection =>
                 {
                     using (var cmd = await connection.CreateCommandAsync("[Central].[AttachSnapshot]"))
                     {

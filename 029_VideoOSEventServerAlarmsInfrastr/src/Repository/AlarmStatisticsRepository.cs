@@ -18,7 +18,7 @@ using VideoOS.EventServer.Common.Domain.UserValidation;
 using VideoOS.Platform;
 using VideoOS.Platform.AccessControl.Internal;
 using System.Data.Common;
-using VideoOS.EventServer.Common.Infrastructure.Repository.DBConnectionManager;
+using VideoOS.EventServer.Common.Infrastructure.Repository;
 using VideoOS.Utilities.Database;
 
 namespace VideoOS.EventServer.Alarms.Infrastructure.Repository
@@ -216,7 +216,7 @@ namespace VideoOS.EventServer.Alarms.Infrastructure.Repository
         {
             try
             {
-                return SqlConnectionManager.ExecuteRetryable(connection =>
+                return DBConnectionManager.SqlConnectionManager.ExecuteRetryable(connection =>
                 {
                     Dictionary<Tuple<Guid, Guid>, StatisticsPerDevice> statistics = new Dictionary<Tuple<Guid, Guid>, StatisticsPerDevice>();
                     using (var cmd = connection.CreateCommand("[Central].[GetAlarmStatisticsWithAlarmDefinitions]"))

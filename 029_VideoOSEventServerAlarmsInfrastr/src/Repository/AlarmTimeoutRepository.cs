@@ -5,7 +5,7 @@ using System.Data.Common;
 using Microsoft.Extensions.Logging;
 using VideoOS.EventServer.Alarms.Domain.Repository;
 using VideoOS.EventServer.Common.Domain;
-using VideoOS.EventServer.Common.Infrastructure.Repository.DBConnectionManager;
+using VideoOS.EventServer.Common.Infrastructure.Repository;
 using VideoOS.Utilities.Database;
 
 namespace VideoOS.EventServer.Alarms.Infrastructure.Repository
@@ -30,7 +30,7 @@ namespace VideoOS.EventServer.Alarms.Infrastructure.Repository
                 // The whole list is built inside the retried delegate and returned only when
                 // reading completes, so a retry starts from a new empty list and callers never see
                 // a partial result.
-                return SqlConnectionManager.ExecuteRetryable(connection =>
+                return DBConnectionManager.SqlConnectionManager.ExecuteRetryable(connection =>
                 {
                     var result = new List<Tuple<int, string>>();
                     using (var command = connection.CreateCommand("[Central].[GetManageTimeoutAlarms]"))
@@ -85,7 +85,7 @@ namespace VideoOS.EventServer.Alarms.Infrastructure.Repository
         {
             try
             {
-                SqlConnectionManager.ExecuteRetryable(connection =>
+                DBConnectionManager.SqlConnectionManager.ExecuteRetryable(connection =>
                 {
                     using (var command = connection.CreateCommand("Central.SetManagementTimeoutHandled"))
                     {

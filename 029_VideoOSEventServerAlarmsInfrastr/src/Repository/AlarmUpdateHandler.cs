@@ -22,7 +22,7 @@ namespace VideoOS.EventServer.Alarms.Infrastructure.Repository
         }
 
         // syncronous update method
-        public (UpdatedAlarmLine updatedLine, List<AlarmStatisticUpdate> updatedStatistics) Write(Guid id, KeyValuePair<string, string>[] updates, string author, DateTime timestamp)
+        public (UpdatedAlarmLine, List<AlarmStatisticUpdate>) Write(Guid id, KeyValuePair<string, string>[] updates, string author, DateTime timestamp)
         {
             if (updates == null)
             {
@@ -108,7 +108,7 @@ namespace VideoOS.EventServer.Alarms.Infrastructure.Repository
         /// Changes the state of every alarm matched by the object id in one procedure call and
         /// returns one line and one statistics entry per row the procedure reports as changed.
         /// </summary>
-        public (List<UpdatedAlarmLine> updatedLines, List<AlarmStatisticUpdate> updatedStatistics) Write(
+        public (List<UpdatedAlarmLine>, List<AlarmStatisticUpdate>) Write(
             Guid objectId,
             int oldState,
             int newState,
@@ -193,7 +193,7 @@ namespace VideoOS.EventServer.Alarms.Infrastructure.Repository
         /// Updates several fields of one alarm in a single procedure call; the returned line is the
         /// last row read, and is null if the procedure returns no rows.
         /// </summary>
-        public (UpdatedAlarmLine updatedLine, List<AlarmStatisticUpdate> updatedStatistics) Write(Guid id, string text, int state, string stateName, int priority, string assignedTo, string author, DateTime time)
+        public (UpdatedAlarmLine, List<AlarmStatisticUpdate>) Write(Guid id, string text, int state, string stateName, int priority, string assignedTo, string author, DateTime time)
         {
             try
             {

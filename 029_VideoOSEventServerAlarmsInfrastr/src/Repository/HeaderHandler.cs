@@ -5,7 +5,7 @@ using System.Text;
 using System.IO;
 using VideoOS.EventServer.Common.Domain;
 using VideoOS.EventServer.Common.Infrastructure.Logging;
-using VideoOS.EventServer.Common.Infrastructure.Repository.DBConnectionManager;
+using VideoOS.EventServer.Common.Infrastructure.Repository;
 using VideoOS.Platform.Data;
 using VideoOS.Utilities.Database;
 
@@ -17,7 +17,7 @@ namespace VideoOS.EventServer.Alarms.Infrastructure.Repository
         {
             try
             {
-                return SqlConnectionManager.ExecuteRetryable(sqlConnection =>
+                return DBConnectionManager.SqlConnectionManager.ExecuteRetryable(sqlConnection =>
                 {
                     // The stored procedure returns the header as XML in the output parameter
                     // rather than in the result set.

@@ -3,7 +3,7 @@ using System.Data;
 using System.Globalization;
 using VideoOS.EventServer.Alarms.Domain.Repository;
 using VideoOS.EventServer.Common.Infrastructure.Logging;
-using VideoOS.EventServer.Common.Infrastructure.Repository.DBConnectionManager;
+using VideoOS.EventServer.Common.Infrastructure.Repository;
 using VideoOS.Utilities.Database;
 
 namespace VideoOS.EventServer.Alarms.Infrastructure.Repository
@@ -44,7 +44,7 @@ namespace VideoOS.EventServer.Alarms.Infrastructure.Repository
                 cmd = "SELECT value FROM Central.STATUS where id=@id AND statustype=" +
                       ((int) statusType).ToString(CultureInfo.InvariantCulture);
 
-                SqlConnectionManager.ExecuteRetryable(sqlConnection =>
+                DBConnectionManager.SqlConnectionManager.ExecuteRetryable(sqlConnection =>
                 {
                     lock (_lock)
                     {
@@ -105,7 +105,7 @@ namespace VideoOS.EventServer.Alarms.Infrastructure.Repository
         {
             try
             {
-                SqlConnectionManager.ExecuteRetryable(sqlConnection =>
+                DBConnectionManager.SqlConnectionManager.ExecuteRetryable(sqlConnection =>
                 {
                     using (var oleDbCmd = sqlConnection.CreateCommand(cmd))
                     {
@@ -162,7 +162,7 @@ namespace VideoOS.EventServer.Alarms.Infrastructure.Repository
         {
             try
             {
-                return SqlConnectionManager.ExecuteRetryable(sqlConnection =>
+                return DBConnectionManager.SqlConnectionManager.ExecuteRetryable(sqlConnection =>
                 {
                     var cmd = "SELECT value FROM Central.STATUS where id=@id AND statustype=" +
                           ((int) statusType).ToString(CultureInfo.InvariantCulture);

@@ -10,7 +10,7 @@ using VideoOS.EventServer.Alarms.Domain;
 using VideoOS.EventServer.Common.Infrastructure.Repository;
 using VideoOS.EventServer.Common.Infrastructure.Repository.Exceptions;
 using VideoOS.Platform.Data;
-using VideoOS.EventServer.Common.Infrastructure.Repository.DBConnectionManager;
+using VideoOS.EventServer.Common.Infrastructure.Repository;
 using VideoOS.Utilities.Database;
 
 namespace VideoOS.EventServer.Alarms.Infrastructure.Repository
@@ -79,7 +79,7 @@ namespace VideoOS.EventServer.Alarms.Infrastructure.Repository
 
             // The whole body may run more than once: a RetryException makes ExecuteRetryable run
             // it again, possibly on a new connection.
-            return DatabaseConnectionManager.SqlConnectionManager.ExecuteRetryable(connection =>
+            return DBConnectionManager.SqlConnectionManager.ExecuteRetryable(connection =>
             {
                 lock (_insertLock)
                 {
