@@ -63,6 +63,21 @@ namespace VideoOS.Recorder
             TimeoutFraction = webApiNode.ReadChildElementValueAsInt32("timeoutfraction", 1, int.MaxValue);
 
             SecureServer = SslConfigReader.IsHttpReservationSecure(Port);
+
+            // Both are optional; without them the HTTP client's own defaults hold (100 seconds, no
+            // decompression).
+            ConnectionTimeout = webApiNode["connectionTimeout"] != null
+                ? TimeSpan.FromSeconds(webApiNode.ReadChildElementValueAsInt32("connectionTimeout", 1, int.MaxValue))
+                : TimeSpan.FromSeconds(100);
+            DecompressionMethod = webApiNode["decompressionMethod"] != null
+                ? (System.Net.DecompressionMethods)Enum.Parse(typeof(System.Net.DecompressionMethods), webApiNode["decompressionMethod"].InnerText, true)
+                : System.Net.DecompressionMethods.None;
         }
+
+        /// <inheritdoc />
+        public TimeSpan ConnectionTimeout { get; private set; }
+
+        /// <inheritdoc />
+        public System.Net.DecompressionMethods DecompressionMethod { get; private set; }
     }
 }
