@@ -1,6 +1,7 @@
 using System;
 using VideoOS.Central.ClientControl;
 using VideoOS.Central.ClientControl.Controls.Playback;
+using View = VideoOS.Central.ClientControl.Controls.Playback.View;
 using System.Windows.Forms;
 using System.Drawing;
 using System.Collections;
@@ -14,7 +15,7 @@ namespace VideoOS.Central.Client.Windows.VideoView
 	/// placeholder logo, in each cell. Index i in _views always matches index i in VisibleItems.
 	/// </summary>
 	[ComVisible(false)]
-	class MatrixView : UserControl
+	class MatrixView : UserControl, IMatrixViewGrid
 	{
 		private int _logoImageListCounter = 0;
 		/// <summary>
