@@ -1,3 +1,6 @@
+using System;
+using System.Drawing;
+using System.Runtime.CompilerServices;
 using VideoOS.Utilities.OemResource;
 
 namespace VideoOS.Mobile.CommonUtilities
@@ -12,9 +15,24 @@ namespace VideoOS.Mobile.CommonUtilities
         private static readonly object InstanceSync = new object();
         private static OemResources _instance;
 
+        /// <summary>The package the base class has verified, read again for the items that are not strings.</summary>
+        private readonly OemResourcePackage _package;
+
         private OemResources(IResourcesFolderLocator resourcesFolderLocator)
             : base(resourcesFolderLocator)
         {
+            _package = new OemResourcePackage(VideoOS.Utilities.Xml.SafeXmlDocument.Load(resourcesFolderLocator.ResourceFilePath));
+        }
+
+        /// <summary>A non-string item (icon, integer) of the package; a missing one is refused as a missing string is.</summary>
+        private T GetResource<T>([CallerMemberName] string name = "")
+        {
+            var value = _package.GetResourceItem(name)?.ResourceValueAsObject;
+            if (value == null)
+            {
+                throw new MissingOemResourceException();
+            }
+            return value is T typed ? typed : (T)Convert.ChangeType(value, typeof(T));
         }
 
         public static OemResources Instance
@@ -40,5 +58,46 @@ namespace VideoOS.Mobile.CommonUtilities
 
         /// <summary>The vendor's folder under the common application data folder.</summary>
         public string OemVendorProgramDataFolderName => GetResourceString();
+
+        /// <summary>Whether the package brands the product for another vendor.</summary>
+        public bool IsOemed => GetResource<bool>();
+
+        public string ProductVersion => GetResourceString();
+
+        public string MobileProductName => GetResourceString();
+
+        public string WebClientName => GetResourceString();
+
+        public string MobileServerManagerName => GetResourceString();
+
+        /// <summary>The mobile server's key under HKEY_LOCAL_MACHINE.</summary>
+        public string MobileServerLocalMachineRegistryKey => GetResourceString();
+
+        /// <summary>The tray controller's key under HKEY_CURRENT_USER (its language).</summary>
+        public string MobileServerTrayControllerRegistryKey => GetResourceString();
+
+        public string MobileServerTrayLogPath => GetResourceString();
+
+        public string ProductHelpLinkTrayManager => GetResourceString();
+
+        public string CompanyFullNameTrayManagerAboutBox => GetResourceString();
+
+        public string CompanyLinkTrayManagerAboutBox => GetResourceString();
+
+        public Icon MobileServerTrayControllerMobile16X16Icon => GetResource<Icon>();
+
+        public Icon MobileServerTrayControllerGatewayServerIcon => GetResource<Icon>();
+
+        public Icon MobileServerTrayControllerServiceStoppedIcon => GetResource<Icon>();
+
+        public Icon MobileServerTrayControllerServiceRunningIcon => GetResource<Icon>();
+
+        public Icon MobileServerTrayControllerServicePendingIcon => GetResource<Icon>();
+
+        public Icon MobileServerTrayControllerServiceStoppingIcon => GetResource<Icon>();
+
+        public Icon MobileServerTrayControllerServiceDisconnectedIcon => GetResource<Icon>();
+
+        public Icon MobileServerTrayControllerServiceMissingIcon => GetResource<Icon>();
     }
 }

@@ -8,6 +8,12 @@ namespace VideoOS.Mobile.TrayIconComm
     /// </summary>
     public static class TrayComm
     {
+        /// <summary>The web client's shortcut that the installer puts on the desktop and in the start menu.</summary>
+        public const string WEB_CLIENT_SHORTCUT_NAME = "MeltaLio Web client.url";
+
+        /// <summary>The company's folder of the common start menu.</summary>
+        public const string START_MENU_COMPANY_FOLDER = @"Programs\Contoso";
+
         /// <summary>Result of a tray icon service operation.</summary>
         [DataContract]
         public enum CommonReturnCode
