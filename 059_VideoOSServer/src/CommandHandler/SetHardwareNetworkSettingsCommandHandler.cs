@@ -2,6 +2,7 @@ using System;
 using Microsoft.Extensions.Logging;
 using VideoOS.Common.Integration.Command;
 using VideoOS.Server.DataComponents.ConfigurationObjects;
+using VideoOS.Server.RecorderCommunication;
 
 namespace VideoOS.Server.CommandHandler
 {
