@@ -614,6 +614,7 @@ namespace SELRANO.SmartDesk.Alarm {
                 SELRANO.SmartDesk.Alarm.Config.ConfigurationForm cfg =
                     new SELRANO.SmartDesk.Alarm.Config.ConfigurationForm("Smart Alarm Desk Edition - Login");
                 if (DialogResult.OK == cfg.ShowDialog(this)) {
+                    serverUrl = Properties.Settings.Default.ServerUrl;
                     user = Properties.Settings.Default.Username;
                     authentication = Properties.Settings.Default.Authentication;
                     password = cfg.Password;
