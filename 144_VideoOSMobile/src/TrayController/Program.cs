@@ -22,6 +22,8 @@ using System.Runtime.CompilerServices;
 
 namespace VideoOS.Mobile.TrayController
 {
+    using Log = VideoOS.Mobile.Portable.Log.Log;
+
     static class Program
     {
         #region private constants

@@ -1,11 +1,13 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Runtime.InteropServices;
 using IWshRuntimeLibrary;
 using VideoOS.Mobile.CommonUtilities;
-using VideoOS.Mobile.Portable.Version;
+using VideoOS.Mobile.SDK.Portable.Version;
 using VideoOS.Mobile.TrayController.Common;
 using VideoOS.Mobile.TrayController.Common.Interfaces;
+using VideoOS.Mobile.TrayController.Common.MenuItemDefinitions;
 using VideoOS.Mobile.TrayController.Common.Utilities;
 using VideoOS.Mobile.TrayController.Properties;
 using VideoOS.Mobile.TrayController.Resources;
@@ -45,7 +47,7 @@ namespace VideoOS.Mobile.TrayController
 
             result.Port1 = new ChangePortMenuItemPortResources
             {
-                ConnectionType = ConnectionType.Https,
+                ConnectionType = ConnectionType.HttpSecured,
                 ConfigXmlNodeName = HttpsConfigXmlNodeName,
                 ConfigXmlAttributeKey = "Port",
                 LabelInPortChangeForm = Properties.Resources.TrayControllerInit_GetChangePortMenuItemResources_SecuredPortHttps,
@@ -109,6 +111,37 @@ namespace VideoOS.Mobile.TrayController
             return Convert.ToBoolean(ServerConfig.Instance.GetValueFromConfigFile(xmlTag, @"Enabled"));
         }
 
+
+        /// <summary>
+        /// The mobile server's tray menu: the web client, the service, its settings (management server,
+        /// ports, investigations folder, key password, Server Configurator), its logs and exports, status,
+        /// help and about. Runs from the base constructor, so only what the base has made is used.
+        /// </summary>
+        public override IEnumerable<IMenuItem> BuildMenuItems()
+        {
+            var client = WcfClientMobile;
+            SurveillanceServerMenuItem.BeginGroup = true;
+            DailyLogActionMenuItem.BeginGroup = true;
+            HelpActionMenuItem.BeginGroup = true;
+            return new List<IMenuItem>
+            {
+                new WebClientActionMenuItem(OemResources.Instance.WebClientName, ResourceProvider, client.GetWebClientUrl),
+                StartServiceMenuItem,
+                StopServiceMenuItem,
+                RestartServiceMenuItem,
+                SurveillanceServerMenuItem,
+                ChangePortMenuItem,
+                new ChangeExportFolderMenuItem(ResourceProvider, client.GetExportOldExportsProcessingStatus, client.GetInvestigationsMoveStatus),
+                new ChangePasswordMenuItem(ResourceProvider),
+                ServerConfiguratorMenuItem,
+                DailyLogActionMenuItem,
+                LogFolderActionMenuItem,
+                new ExportFolderActionMenuItem(ResourceProvider, client.GetExportDirectory),
+                new StatusMenuItem(ResourceProvider, client.GetServerStatus) { BeginGroup = true },
+                HelpActionMenuItem,
+                AboutMenuItem
+            };
+        }
 
         /// <summary>
         /// The web client URL can change after a restart, for example after a port change, so the

@@ -3,7 +3,7 @@ using System.Drawing;
 using System.IO;
 using System.Reflection;
 using VideoOS.Mobile.CommonUtilities;
-using VideoOS.Mobile.Portable.Version;
+using VideoOS.Mobile.SDK.Portable.Version;
 using VideoOS.Mobile.TrayController.Common;
 using VideoOS.Mobile.TrayController.Common.Utilities;
 using VideoOS.Mobile.TrayController.Resources;
