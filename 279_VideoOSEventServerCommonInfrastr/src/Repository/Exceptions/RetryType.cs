@@ -16,6 +16,10 @@ namespace VideoOS.EventServer.Common.Infrastructure.Repository.Exceptions
         /// configuration might not. Let the event server refresh it's own state before trying to
         /// connect to the server again. The server *might* have become online recently.
         /// </summary>
-        Delayed
+        Delayed,
+
+        // The alarms infrastructure's (029) names: a retry at once after its commands are rebuilt or a deadlock.
+        Immediate = Instant,
+        Reparse = Instant
     }
 }
