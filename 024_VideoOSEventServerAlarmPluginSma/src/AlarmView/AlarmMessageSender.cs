@@ -5,12 +5,12 @@ using VideoOS.Platform;
 using VideoOS.Platform.Configuration;
 using VideoOS.Platform.Data;
 using VideoOS.Platform.Messaging;
-using VideoOS.Event.PlatformPlugin.Shared;
-using VideoOS.Event.PlatformPlugin.ConfigurationClient;
+using VideoOS.EventServer.AlarmPlugin.Shared;
+using VideoOS.EventServer.Communication.Configuration;
 using VideoOS.Central.Util;
 using System.Collections;
 
-namespace VideoOS.Event.PlatformPlugin.Client.AlarmView
+namespace VideoOS.EventServer.AlarmPlugin.SmartClient.Client.AlarmView
 {
     /// <summary>
     /// Manages sending messages for the Alarm side

@@ -1,8 +1,8 @@
 using System;
 using System.Collections.Generic;
-using VideoOS.Event.PlatformPlugin.Loggers;
+using VideoOS.EventServer.AlarmPlugin.SmartClient.Logger;
 
-namespace VideoOS.Event.PlatformPlugin.Client.AlarmView
+namespace VideoOS.EventServer.AlarmPlugin.SmartClient.Client.AlarmView
 {
     /// <summary>
     /// Wrapper for a event line eventserver object with presentation values.
@@ -91,7 +91,7 @@ namespace VideoOS.Event.PlatformPlugin.Client.AlarmView
                 // A row without data shows the loading text, so it can be told apart from a loaded
                 // event that has no type.
                 if (_eventLine == null)
-                    return VideoOS.Event.PlatformPlugin.Resources.Strings.StringResources.Loading;
+                    return VideoOS.EventServer.AlarmPlugin.Shared.Resources.Strings.StringResources.Loading;
                 if ((_eventLine != null) && (_eventLine.Type != null))
                 {
 
@@ -340,7 +340,7 @@ namespace VideoOS.Event.PlatformPlugin.Client.AlarmView
             {
                 if (ThumbImageData == null)
                 {
-                    return VideoOS.Event.PlatformPlugin.Resources.Strings.StringResources.NoRecordedImage;
+                    return VideoOS.EventServer.AlarmPlugin.Shared.Resources.Strings.StringResources.NoRecordedImage;
                 }
 
                 return FirstCameraName;
@@ -501,7 +501,7 @@ namespace VideoOS.Event.PlatformPlugin.Client.AlarmView
 
         protected override string Mode
         {
-            get { return VideoOS.Event.PlatformPlugin.Resources.Strings.StringResources.Alarm; }
+            get { return VideoOS.EventServer.AlarmPlugin.Shared.Resources.Strings.StringResources.Alarm; }
         }
     }
     #endregion

@@ -1,10 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.Threading;
-using VideoOS.Event.PlatformPlugin.Shared;
+using VideoOS.EventServer.AlarmPlugin.Shared;
 using VideoOS.Platform;
 
-namespace VideoOS.Event.PlatformPlugin.Client.AlarmView
+namespace VideoOS.EventServer.AlarmPlugin.SmartClient.Client.AlarmView
 {
 	/// <summary>
 	/// The alarm update class.

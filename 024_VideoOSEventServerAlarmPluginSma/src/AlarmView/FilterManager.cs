@@ -3,13 +3,12 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Windows;
-using VideoOS.Event.PlatformPlugin.Client.Controls;
-using VideoOS.Event.PlatformPlugin.Resources.Strings;
-using VideoOS.Event.PlatformPlugin.Shared;
+using VideoOS.EventServer.AlarmPlugin.Shared.Resources.Strings;
+using VideoOS.EventServer.AlarmPlugin.Shared;
 using VideoOS.Platform;
 using VideoOS.Platform.Proxy.Alarm;
 
-namespace VideoOS.Event.PlatformPlugin.Client.AlarmView
+namespace VideoOS.EventServer.AlarmPlugin.SmartClient.Client.AlarmView
 {
     /// <summary>Implements the INotifyPropertyChanged interface.</summary>
     public class FilterManager : INotifyPropertyChanged

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using VideoOS.Platform;
 
-namespace VideoOS.Event.PlatformPlugin.Client.AlarmView
+namespace VideoOS.EventServer.AlarmPlugin.SmartClient.Client.AlarmView
 {
     /// <summary>
     /// Each acknowledge or update call takes a single ServerId, so alarms from several servers must

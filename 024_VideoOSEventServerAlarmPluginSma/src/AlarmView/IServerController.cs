@@ -1,8 +1,8 @@
 using VideoOS.Platform;
-using VideoOS.Event.PlatformPlugin.Loggers;
-using VideoOS.Event.PlatformPlugin.ConfigurationClient;
+using VideoOS.EventServer.AlarmPlugin.SmartClient.Logger;
+using VideoOS.EventServer.Communication.Configuration;
 
-namespace VideoOS.Event.PlatformPlugin.Client.AlarmView
+namespace VideoOS.EventServer.AlarmPlugin.SmartClient.Client.AlarmView
 {
     /// <summary>
     /// Update even delegate

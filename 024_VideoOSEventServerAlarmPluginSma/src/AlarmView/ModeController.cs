@@ -1,6 +1,6 @@
 using System.ComponentModel;
 
-namespace VideoOS.Event.PlatformPlugin.Client.AlarmView
+namespace VideoOS.EventServer.AlarmPlugin.SmartClient.Client.AlarmView
 {
     /// <summary>
     /// Used to store and say what mode we are in, when using Live or Playback control modes

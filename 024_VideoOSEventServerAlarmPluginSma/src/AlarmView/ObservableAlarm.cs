@@ -1,13 +1,12 @@
  using System;
 using System.Collections.Generic;
 using VideoOS.Platform.Proxy.Alarm;
-using VideoOS.Event.PlatformPlugin.Client.AlarmView.ImageServer;
-using VideoOS.Event.PlatformPlugin.Resources.Strings;
+using VideoOS.EventServer.AlarmPlugin.Shared.Resources.Strings;
 using VideoOS.Platform;
 using VideoOS.UI.Common.Data;
 using VideoOS.Platform.Data;
 
-namespace VideoOS.Event.PlatformPlugin.Client.AlarmView
+namespace VideoOS.EventServer.AlarmPlugin.SmartClient.Client.AlarmView
 {
     /// <summary>
     /// Observable; holds an alarm line

@@ -2,11 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using VideoOS.Platform;
-using VideoOS.Event.PlatformPlugin;
-using VideoOS.Event.PlatformPlugin.Resources;
-using VideoOS.Event.PlatformPlugin.Resources.Strings;
+using VideoOS.EventServer.AlarmPlugin.SmartClient;
+using VideoOS.EventServer.AlarmPlugin.Shared.Resources;
+using VideoOS.EventServer.AlarmPlugin.Shared.Resources.Strings;
 
-namespace VideoOS.Event.PlatformPlugin.Client.AlarmView
+namespace VideoOS.EventServer.AlarmPlugin.SmartClient.Client.AlarmView
 {
     /// <summary>
     /// One entry of an alarm's history: either a ready comment or a key/value change whose display

@@ -1,13 +1,13 @@
 using System;
 using System.ComponentModel;
 using System.Windows;
-using VideoOS.Event.PlatformPlugin.Resources.Strings;
+using VideoOS.EventServer.AlarmPlugin.Shared.Resources.Strings;
 using VideoOS.Platform;
 using VideoOS.Platform.Client;
 using VideoOS.Platform.Data;
 using VideoOS.Platform.Proxy.Alarm;
 
-namespace VideoOS.Event.PlatformPlugin.Client.AlarmView
+namespace VideoOS.EventServer.AlarmPlugin.SmartClient.Client.AlarmView
 {
     public abstract class ObservableItem : INotifyPropertyChanged
     {

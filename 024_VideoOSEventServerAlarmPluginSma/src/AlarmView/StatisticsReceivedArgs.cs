@@ -1,7 +1,7 @@
 using System;
 using VideoOS.Platform.Proxy.Alarm;
 
-namespace VideoOS.Event.PlatformPlugin.Client.AlarmView
+namespace VideoOS.EventServer.AlarmPlugin.SmartClient.Client.AlarmView
 {
     /// <summary>
     /// StatisticsReceived Event for listeners.
@@ -16,7 +16,7 @@ namespace VideoOS.Event.PlatformPlugin.Client.AlarmView
         private Statistic[] _statistic;
 
         /// <summary>
-        /// Initializes a new instance of the <see cref="VideoOS.Event.PlatformPlugin.Client.AlarmView.StatisticsReceivedArgs"/> class.
+        /// Initializes a new instance of the <see cref="StatisticsReceivedArgs"/> class.
         /// </summary>
         /// <param name="serverId">The ID of the Management Server on which the alarms are stored.</param>
         /// <param name="statistic">Contains statistic information depending on the newly received alarm 
