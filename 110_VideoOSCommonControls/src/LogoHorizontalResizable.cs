@@ -26,6 +26,15 @@ namespace VideoOS.Common.Controls
             }
         }
 
+        /// <summary>
+        /// The logo on the left of the top bar.
+        /// </summary>
+        public System.Drawing.Image Logo
+        {
+            get { return PictureBoxLogo.Image; }
+            set { PictureBoxLogo.Image = value; }
+        }
+
         private void InitializeComponent()
         {
             this.PictureBoxLogo = new System.Windows.Forms.PictureBox();

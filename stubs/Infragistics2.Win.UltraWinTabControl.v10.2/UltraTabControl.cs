@@ -12,7 +12,9 @@ namespace Infragistics.Win.UltraWinTabControl
     public enum UltraTabControlStyle
     {
         Default,
-        VisualStudio2005
+        VisualStudio2005,
+        /// <summary>No tab row: the pages are the steps of a wizard, selected by its own buttons.</summary>
+        Wizard
     }
 
     public delegate void SelectedTabChangedEventHandler(object sender, SelectedTabChangedEventArgs e);
@@ -65,6 +67,9 @@ namespace Infragistics.Win.UltraWinTabControl
 
         public string ForceApplyResources { get; set; }
 
+        /// <summary>The tab's place in its control's tabs; -1 when it belongs to none.</summary>
+        public int Index => Owner != null ? Owner.Tabs.IndexOf(this) : -1;
+
         public bool Selected
         {
             get { return Owner != null && Owner.SelectedTab == this; }
@@ -113,6 +118,7 @@ namespace Infragistics.Win.UltraWinTabControl
     {
         private readonly FlowLayoutPanel header = new FlowLayoutPanel { Dock = DockStyle.Top, AutoSize = true };
         private UltraTab selectedTab;
+        private UltraTabControlStyle style;
 
         public UltraTabControl()
         {
@@ -126,7 +132,16 @@ namespace Infragistics.Win.UltraWinTabControl
 
         public UltraTabSharedControlsPage SharedControlsPage { get; set; }
 
-        public UltraTabControlStyle Style { get; set; }
+        public UltraTabControlStyle Style
+        {
+            get { return style; }
+            set { style = value; header.Visible = value != UltraTabControlStyle.Wizard; }
+        }
+
+        public Infragistics.Win.UltraWinTabs.TabScrollButtons ScrollButtons { get; set; }
+
+        /// <summary>The tab that has the focus: here always the selected one.</summary>
+        public UltraTab ActiveTab => SelectedTab;
 
         public Infragistics.Win.UIElementButtonStyle TabButtonStyle { get; set; }
 

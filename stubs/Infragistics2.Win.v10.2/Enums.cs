@@ -30,3 +30,13 @@ namespace Infragistics.Win
         VisualStudio2005GradientHotTrack
     }
 }
+
+namespace Infragistics.Win.UltraWinTabs
+{
+    /// <summary>Which scroll buttons a tab row shows.</summary>
+    public enum TabScrollButtons
+    {
+        Default,
+        None
+    }
+}
