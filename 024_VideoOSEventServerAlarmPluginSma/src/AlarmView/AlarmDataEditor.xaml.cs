@@ -4,9 +4,9 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using VideoOS.Event.PlatformPlugin.ConfigurationClient;
-using VideoOS.Event.PlatformPlugin.Shared;
-using VideoOS.Event.PlatformPlugin.Resources;
+using VideoOS.EventServer.Communication.Configuration;
+using VideoOS.EventServer.AlarmPlugin.Shared;
+using VideoOS.EventServer.AlarmPlugin.Shared.Resources;
 using VideoOS.Central.Util;
 using VideoOS.Platform;
 using VideoOS.Platform.Proxy.Alarm;
@@ -18,7 +18,7 @@ using System.Collections.ObjectModel;
 using System.ComponentModel;
 using VideoOS.Platform.Data;
 
-namespace VideoOS.Event.PlatformPlugin.Client.AlarmView.Dialogs
+namespace VideoOS.EventServer.AlarmPlugin.SmartClient.Client.AlarmView
 {
     public partial class AlarmDataEditor : UserControl
     {

@@ -2,7 +2,7 @@ using System.Windows;
 using System.ComponentModel;
 using VideoOS.Platform;
 
-namespace VideoOS.Event.PlatformPlugin.Client.AlarmView
+namespace VideoOS.EventServer.AlarmPlugin.SmartClient.Client.AlarmView
 {
     /// <summary>
     /// Class to store a server

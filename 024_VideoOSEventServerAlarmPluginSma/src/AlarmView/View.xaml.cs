@@ -14,25 +14,22 @@ using System.Windows.Forms.Integration;
 using System.ComponentModel;
 using System.Timers;
 using System.Windows.Markup;
-using VideoOS.Event.PlatformPlugin.Client.AlarmView.Report;
 using VideoOS.Platform;
 using VideoOS.Platform.Messaging;
 using VideoOS.Platform.Client;
 using VideoOS.UI.Common.WPF.LoadAndGrowTreeView;
-using VideoOS.Event.PlatformPlugin.Shared;
+using VideoOS.EventServer.AlarmPlugin.Shared;
 using VideoOS.UI.Common.WPF;
-using VideoOS.Event.PlatformPlugin.ConfigurationClient;
+using VideoOS.EventServer.Communication.Configuration;
 using Microsoft.Win32;
 using System.Text;
 using System.Threading;
-using VideoOS.Event.PlatformPlugin.Client.AlarmView.ReportTrace;
-using VideoOS.Event.PlatformPlugin.Client.ViewPopup;
 using VideoOS.UI.Controls;
 
 #pragma warning disable 108
 #pragma warning disable 1591
 
-namespace VideoOS.Event.PlatformPlugin.Client.AlarmView
+namespace VideoOS.EventServer.AlarmPlugin.SmartClient.Client.AlarmView
 {
 	/// <summary>
 	/// This class holds the all of the visual 'Properties' columns/controls within the AlarmView class.
@@ -528,7 +525,7 @@ namespace VideoOS.Event.PlatformPlugin.Client.AlarmView
 		{
 			// Pack URI into this assembly's Resources/Icons folder. Because of OnLoad and Freeze,
 			// the image is fully read now and can be shared across threads.
-			Uri pictureUri = new Uri("pack://application:,,,/VideoOS.Event.PlatformPlugin;component" + @"/Resources/Icons/" + name);
+			Uri pictureUri = new Uri("pack://application:,,,/VideoOS.EventServer.AlarmPlugin.SmartClient;component" + @"/Resources/Icons/" + name);
 			BitmapImage img = new BitmapImage();
 			img.BeginInit();
 			img.CacheOption = BitmapCacheOption.OnLoad;
