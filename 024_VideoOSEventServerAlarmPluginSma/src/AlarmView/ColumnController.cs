@@ -4,10 +4,10 @@ using System.Threading;
 using System.Windows.Controls;
 using System.Xml;
 
-using VideoOS.Event.PlatformPlugin.ConfigurationClient;
-using VideoOS.Event.PlatformPlugin.Shared;
+using VideoOS.EventServer.Communication.Configuration;
+using VideoOS.EventServer.AlarmPlugin.Shared;
 
-namespace VideoOS.Event.PlatformPlugin.Client.AlarmView
+namespace VideoOS.EventServer.AlarmPlugin.SmartClient.Client.AlarmView
 {
     /// <summary>
     /// Keeps the operator's column layout for one alarm or event list. Each column carries an

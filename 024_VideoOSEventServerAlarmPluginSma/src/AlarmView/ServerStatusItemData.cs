@@ -4,9 +4,9 @@ using System.Windows.Data;
 using System.Windows.Media;
 using System.Windows.Media.Imaging;
 using VideoOS.Platform;
-using VideoOS.Event.PlatformPlugin.Resources.Strings;
+using VideoOS.EventServer.AlarmPlugin.Shared.Resources.Strings;
 
-namespace VideoOS.Event.PlatformPlugin.Client.AlarmView
+namespace VideoOS.EventServer.AlarmPlugin.SmartClient.Client.AlarmView
 {
     /// <summary>
     /// View model for one server row in the alarm list: it holds the server item, its latest status
@@ -147,7 +147,7 @@ namespace VideoOS.Event.PlatformPlugin.Client.AlarmView
         {
             // Pack URI into this plug-in's own assembly, so the icons must be built into it as
             // resources under Resources/Icons.
-            var uri = new Uri("pack://application:,,,/VideoOS.Event.PlatformPlugin;component/Resources/Icons/" + name);
+            var uri = new Uri("pack://application:,,,/VideoOS.EventServer.AlarmPlugin.SmartClient;component/Resources/Icons/" + name);
             var bitmap = new BitmapImage();
             bitmap.BeginInit();
             // OnLoad decodes the image at once and keeps no open stream, and freezing it lets the

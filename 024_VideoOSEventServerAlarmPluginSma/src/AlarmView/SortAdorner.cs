@@ -2,7 +2,7 @@ using System.Windows.Documents;
 using System.Windows;
 using System.Windows.Media;
 
-namespace VideoOS.Event.PlatformPlugin.Client.AlarmView
+namespace VideoOS.EventServer.AlarmPlugin.SmartClient.Client.AlarmView
 {
     public class SortAdorner : Adorner
     {
