@@ -387,7 +387,8 @@ namespace VideoOS.Mobile.TrayController.Common
             // Polling is stopped first so it doesn't post icon or menu updates to a form that is
             // closing.
             _updateStatusThreadMember?.SignalTaskToStop();
-            _trayIcon.Visible = false;
+            // A failure during setup comes here before the tray icon exists.
+            if (_trayIcon != null) _trayIcon.Visible = false;
             Close();
         }
 

@@ -4,13 +4,14 @@ using System.Linq;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
+using VideoOS.Mobile.TrayController.Common;
 using Xunit;
 
 namespace VideoOS.Tests.Mobile
 {
     /// <summary>
     /// The mobile tray controller's start (144): "-quit" asks a running copy to close through the copy's
-    /// named event and ends without opening anything.
+    /// named event and ends without opening anything; the tray form (187) that a failed setup closes.
     /// </summary>
     public class TrayControllerStartTests
     {
@@ -41,6 +42,19 @@ namespace VideoOS.Tests.Mobile
 
             Assert.False(EventWaitHandle.TryOpenExisting(RunningCopyEvent, out _));
             Assert.Empty(Application.OpenForms.Cast<Form>());
+        }
+
+        private class SetupFailingResources : TrayResources
+        {
+            public override string ExitGracefullyWindowsMessage => throw new InvalidOperationException("no message");
+        }
+
+        [Fact]
+        public void ATrayFormWhoseSetupFailsIsClosedInsteadOfThrowing()
+        {
+            var tray = new TrayControllerCommon(new string[0], new SetupFailingResources());
+
+            Assert.True(tray.IsDisposed);
         }
     }
 }

@@ -41,34 +41,6 @@ namespace VideoOS.Tests.Mobile
             public string ConfigXmlAttributeKey => "Port";
         }
 
-        private class Resources : IResourceProvider
-        {
-            public Icon MainIcon => SystemIcons.Application;
-            public Image MainImage => null;
-            public Icon ServiceStopped => null;
-            public Icon ServiceRunning => null;
-            public Icon ServicePending => null;
-            public Icon ServiceStopping => null;
-            public Icon Disconnected => null;
-            public Icon Missing => null;
-            public string CompanyFullName => "Company";
-            public string CompanyLink => "";
-            public bool IsOemed => false;
-            public string ApplicationName => "Mobile Server Manager";
-            public string ServerName => "Mobile Server";
-            public string ServerNameWithVersion => "Mobile Server";
-            public string ManagerName => "Mobile Server Manager";
-            public string RegistrySubkeyName => "";
-            public string ConfiguratioPath => "";
-            public string ShortServiceName => "MobileServer";
-            public string ExitGracefullyWindowsMessage => "";
-            public string CompanyLinkTrayManagerHelp => "";
-            public string VersionStringTrayManagerAboutBox => "";
-            public string ServiceExeFileName => "";
-            public string InitializedWithWarningsRegisterMessage => "";
-            public string InitializedWithWarningsCommunicationMessage => "";
-            public string ProgramDataOemName => "";
-        }
 
         /// <summary>
         /// Clicks the menu entry, types the two ports into its form and presses OK; every message box that
@@ -109,7 +81,7 @@ namespace VideoOS.Tests.Mobile
                 }
             };
             user.Start();
-            new ChangePortMenuItem(new Resources(), new PortResources()).OnItemClick(null, EventArgs.Empty);
+            new ChangePortMenuItem(new TrayResources(), new PortResources()).OnItemClick(null, EventArgs.Empty);
             user.Stop();
             shownPorts = shown;
             return boxes;
@@ -128,5 +100,35 @@ namespace VideoOS.Tests.Mobile
             // One warning only: the form stayed open (no confirmation of a change followed) until it was cancelled.
             Assert.Equal(new[] { Tuple.Create(Messages.MsgCaptionWarning, expected) }, boxes);
         }
+    }
+
+    /// <summary>The texts and icons that a product's tray hands to the tray library.</summary>
+    internal class TrayResources : IResourceProvider
+    {
+        public Icon MainIcon => SystemIcons.Application;
+        public Image MainImage => null;
+        public Icon ServiceStopped => null;
+        public Icon ServiceRunning => null;
+        public Icon ServicePending => null;
+        public Icon ServiceStopping => null;
+        public Icon Disconnected => null;
+        public Icon Missing => null;
+        public string CompanyFullName => "Company";
+        public string CompanyLink => "";
+        public bool IsOemed => false;
+        public string ApplicationName => "Mobile Server Manager";
+        public string ServerName => "Mobile Server";
+        public string ServerNameWithVersion => "Mobile Server";
+        public string ManagerName => "Mobile Server Manager";
+        public string RegistrySubkeyName => "";
+        public string ConfiguratioPath => "";
+        public string ShortServiceName => "MobileServer";
+        public virtual string ExitGracefullyWindowsMessage => "WM_ASKTRAYQUIT";
+        public string CompanyLinkTrayManagerHelp => "";
+        public string VersionStringTrayManagerAboutBox => "";
+        public string ServiceExeFileName => "";
+        public string InitializedWithWarningsRegisterMessage => "";
+        public string InitializedWithWarningsCommunicationMessage => "";
+        public string ProgramDataOemName => "";
     }
 }
