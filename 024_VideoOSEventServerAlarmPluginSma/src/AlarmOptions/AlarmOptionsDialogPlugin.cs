@@ -1,5 +1,4 @@
 using VideoOS.Platform;
-using VideoOS.Platform.Configuration;
 using VideoOS.Platform.Messaging;
 using VideoOS.Platform.Client;
 using System;

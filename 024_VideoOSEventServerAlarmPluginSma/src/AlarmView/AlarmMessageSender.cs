@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Xml;
 using VideoOS.Platform;
-using VideoOS.Platform.Configuration;
 using VideoOS.Platform.Data;
 using VideoOS.Platform.Messaging;
 using VideoOS.EventServer.AlarmPlugin.Shared;

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Threading;
 using VideoOS.EventServer.AlarmPlugin.Shared;
+using VideoOS.EventServer.Communication.AlarmClient;
 using VideoOS.Platform;
 
 namespace VideoOS.EventServer.AlarmPlugin.SmartClient.Client.AlarmView

@@ -9,7 +9,7 @@ using System.Text.RegularExpressions;
 using System.Threading;
 using VideoOS.EventServer.AlarmPlugin.Shared.Resources.Strings;
 using VideoOS.EventServer.Communication.Configuration;
-using VideoOS.EventServer.Util.AlarmPlugin;
+using VideoOS.EventServer.Util;
 using VideoOS.Platform;
 using VideoOS.Platform.Proxy.Alarm;
 

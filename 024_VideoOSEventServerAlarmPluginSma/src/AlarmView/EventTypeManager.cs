@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Threading;
 using VideoOS.EventServer.Communication.Configuration;
-using VideoOS.EventServer.Util.AlarmPlugin;
+using VideoOS.EventServer.Util;
 using VideoOS.Platform;
 
 namespace VideoOS.EventServer.AlarmPlugin.SmartClient.Client.AlarmView
