@@ -1,7 +1,7 @@
 using System;
 using VideoOS.Platform;
 
-namespace VideoOS.Event.PlatformPlugin.Client.AlarmView
+namespace VideoOS.EventServer.AlarmPlugin.SmartClient.Client.AlarmView
 {
     public class LineUpdateArgs<TItem, I> : EventArgs where TItem : ObservableItem
     {
