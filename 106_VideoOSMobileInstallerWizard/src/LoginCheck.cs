@@ -3,6 +3,8 @@ using System.Net;
 using System.ServiceModel;
 using System.Web.Services.Protocols;
 
+using VideoOS.Mobile.Management;
+
 namespace VideoOS.Mobile.InstallerWizard
 {
     public static class LoginCheck

@@ -1,3 +1,5 @@
+using VideoOS.Mobile.Management;
+
 namespace VideoOS.Mobile.InstallerWizard
 {
     public static class LoginClientFactory

@@ -1,5 +1,7 @@
 namespace VideoOS.Mobile.InstallerWizard.CorporateBasicLogin
 {
+    using TimeDuration = VideoOS.WebService.Common.ServerCommandService.TimeDuration;
+
     using System;
     using System.CodeDom.Compiler;
     using System.ComponentModel;
