@@ -5,9 +5,9 @@ using System.Windows;
 
 using VideoOS.Platform;
 using VideoOS.Platform.Client;
-using VideoOS.Event.PlatformPlugin.Resources.Strings;
+using VideoOS.EventServer.AlarmPlugin.Shared.Resources.Strings;
 
-namespace VideoOS.Event.PlatformPlugin.Client.AlarmView
+namespace VideoOS.EventServer.AlarmPlugin.SmartClient.Client.AlarmView
 {
     public class FilterItemData : ItemData
     {

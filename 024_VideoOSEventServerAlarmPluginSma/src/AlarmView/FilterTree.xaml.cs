@@ -2,7 +2,7 @@ using System.Windows.Controls;
 using System.Windows.Markup;
 using VideoOS.Platform;
 
-namespace VideoOS.Event.PlatformPlugin.Client.AlarmView
+namespace VideoOS.EventServer.AlarmPlugin.SmartClient.Client.AlarmView
 {
     /// <summary>
     /// Interaction logic for FilterTree.xaml

@@ -4,7 +4,7 @@ using System.Windows.Media;
 using System.Windows.Media.Imaging;
 using System.ComponentModel;
 
-namespace VideoOS.Event.PlatformPlugin.Client.AlarmView
+namespace VideoOS.EventServer.AlarmPlugin.SmartClient.Client.AlarmView
 {
     /// <summary>
     /// Base for the filter and status rows shown in the lists; property changes are raised so WPF
@@ -87,7 +87,7 @@ namespace VideoOS.Event.PlatformPlugin.Client.AlarmView
         /// </summary>
         protected BitmapImage LoadBitmap(string name)
         {
-            var uri = new System.Uri("pack://application:,,,/VideoOS.Event.PlatformPlugin;component/Resources/Icons/" + name);
+            var uri = new System.Uri("pack://application:,,,/VideoOS.EventServer.AlarmPlugin.SmartClient;component/Resources/Icons/" + name);
 
             BitmapImage bi = new BitmapImage();
             bi.BeginInit();
