@@ -631,6 +631,22 @@ namespace VideoOS.IO.Drivers
         }
 
         /// <summary>
+        /// Goes to the recorder's preset by its key (IPreset).
+        /// </summary>
+        public void GotoPreset(PtzPreset preset)
+        {
+            GotoPreset(preset?.Key);
+        }
+
+        /// <summary>
+        /// Queries the device's presets (IPreset); the presets come from the hardware configuration.
+        /// </summary>
+        public string QueryPresetsFromDevice(IEnumerable<PtzPreset> existingPresets)
+        {
+            return QueryPresetsFromDevice();
+        }
+
+        /// <summary>
         /// Queries the hardware configuration for the current presets.
         /// </summary>
         public string QueryPresetsFromDevice()

@@ -34,6 +34,21 @@ namespace VideoOS.Common.Integration.Drivers
     /// </summary>
     public interface IPreset
     {
+        /// <summary>
+        /// Whether the device has PTZ with a preset configuration.
+        /// </summary>
+        bool IsPresetsEnabled { get; }
+
+        /// <summary>
+        /// Moves the camera to the preset (of the recorder's preset list).
+        /// </summary>
+        void GotoPreset(PtzPreset preset);
+
+        /// <summary>
+        /// The presets that the device holds, as preset XML; the recorder's presets are passed for
+        /// the device to match its own against.
+        /// </summary>
+        string QueryPresetsFromDevice(System.Collections.Generic.IEnumerable<PtzPreset> existingPresets);
     }
 
     /// <summary>
