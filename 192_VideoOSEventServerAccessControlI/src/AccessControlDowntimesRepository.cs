@@ -10,7 +10,7 @@ using Microsoft.Extensions.Logging;
 
 using VideoOS.EventServer.AccessControl.Domain.Repository;
 using VideoOS.EventServer.Common.Domain;
-using VideoOS.EventServer.Common.Infrastructure.Repository.DBConnectionManager;
+using VideoOS.EventServer.Common.Infrastructure.Repository;
 using VideoOS.Platform.AccessControl.Internal.Data;
 using VideoOS.Utilities.Database;
 
@@ -43,7 +43,7 @@ namespace VideoOS.EventServer.AccessControl.Infrastructure.Repository
                                {
                                    try
                                    {
-                                       SqlConnectionManager.ExecuteRetryable(
+                                       DBConnectionManager.SqlConnectionManager.ExecuteRetryable(
                                        connection =>
                                        {
                                            using (var command = connection.CreateCommand("[Central].[RegisterAccessControlItemDown]"))
@@ -88,7 +88,7 @@ namespace VideoOS.EventServer.AccessControl.Infrastructure.Repository
                 {
                     try
                     {
-                        SqlConnectionManager.ExecuteRetryable(
+                        DBConnectionManager.SqlConnectionManager.ExecuteRetryable(
                         connection =>
                         {
                             using (var command = connection.CreateCommand("[Central].[RegisterAccessControlItemUp]"))
@@ -127,7 +127,7 @@ namespace VideoOS.EventServer.AccessControl.Infrastructure.Repository
             {
                 // The whole connect-and-read runs inside the retry wrapper, so a retried attempt
                 // builds a fresh command and reader.
-                return SqlConnectionManager.ExecuteRetryable(
+                return DBConnectionManager.SqlConnectionManager.ExecuteRetryable(
                     connection =>
                     {
                         using (var command = connection.CreateCommand("[Central].[GetDowntimes]"))
@@ -160,7 +160,7 @@ namespace VideoOS.EventServer.AccessControl.Infrastructure.Repository
             {
                 try
                 {
-                    return SqlConnectionManager.ExecuteRetryable(
+                    return DBConnectionManager.SqlConnectionManager.ExecuteRetryable(
                         connection =>
                         {
                             using (var command = connection.CreateCommand("[Central].[GetDowntimes]"))

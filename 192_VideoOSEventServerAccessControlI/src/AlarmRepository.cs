@@ -40,7 +40,7 @@ namespace VideoOS.EventServer.AccessControl.Infrastructure.Repository
         /// <inheritdoc cref="IAlarmRepository.GetAlarmBySourceAsync(Guid)"/>
         public async Task<IEnumerable<AlarmLine>> GetAlarmBySourceAsync(Guid id)
         {
-            var alarms = (await _client.Alarms_GetAsync(query: $"equals:'{id}'")).Array;
+            var alarms = (await _client.Alarms_GetAsync(source_id: $"equals:'{id}'")).Array;
 
             // Each source query returns a lazy sequence, so the mapping runs again on every
             // enumeration of the result.

@@ -4,6 +4,8 @@ using System.Threading.Tasks;
 using VideoOS.EventServer.Alarms.Domain.Configuration;
 using VideoOS.EventServer.Alarms.RestApi.Client;
 using VideoOS.EventServer.AccessControl.Domain.Repository;
+using AlarmPriority = VideoOS.EventServer.Alarms.Domain.Configuration.AlarmPriority;
+using AlarmState = VideoOS.EventServer.Alarms.Domain.Configuration.AlarmState;
 
 namespace VideoOS.EventServer.AccessControl.Infrastructure.Repository
 {

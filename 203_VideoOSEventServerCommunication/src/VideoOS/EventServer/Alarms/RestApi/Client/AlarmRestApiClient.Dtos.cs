@@ -333,6 +333,100 @@ namespace VideoOS.EventServer.Alarms.RestApi.Client
         public PaginationLinks _links { get; set; }
     }
 
+    // An alarm's history as the alarms REST API (255) sends it: one entry a change, with the
+    // fields it changed (192's access-control alarm repository reads it).
+    public partial class GetAlarmHistoryResponse
+    {
+        [JsonProperty("array")]
+        public ICollection<AlarmUpdates> Array { get; set; }
+    }
+
+    public partial class AlarmUpdates
+    {
+        [JsonProperty("time")]
+        public DateTime Time { get; set; }
+
+        [JsonProperty("modifiedBy")]
+        public string ModifiedBy { get; set; }
+
+        [JsonProperty("comment")]
+        public string Comment { get; set; }
+
+        [JsonProperty("modifiedFields")]
+        public ICollection<AlarmUpdatedField> ModifiedFields { get; set; }
+    }
+
+    // An alarm as the alarms REST API (255) sends it, and the body of a change to one (192's
+    // access-control alarm repository reads and patches them).
+    public partial class GetAlarmResponse
+    {
+        [JsonProperty("data")]
+        public Alarm Data { get; set; }
+    }
+
+    public partial class GetAlarmsResponse
+    {
+        [JsonProperty("array")]
+        public ICollection<Alarm> Array { get; set; }
+    }
+
+    public partial class Alarm
+    {
+        [JsonProperty("id")]
+        public Guid Id { get; set; }
+
+        [JsonProperty("localId")]
+        public int? LocalId { get; set; }
+
+        [JsonProperty("time")]
+        public DateTimeOffset Time { get; set; }
+
+        [JsonProperty("assignedTo")]
+        public AlarmAssignation AssignedTo { get; set; }
+
+        [JsonProperty("message")]
+        public string Message { get; set; }
+
+        [JsonProperty("priority")]
+        public AlarmPriority Priority { get; set; }
+
+        [JsonProperty("state")]
+        public AlarmState State { get; set; }
+    }
+
+    public partial class AlarmAssignation
+    {
+        [JsonProperty("displayName")]
+        public string DisplayName { get; set; }
+    }
+
+    public partial class PatchAlarmBody
+    {
+        [JsonProperty("comment")]
+        public string Comment { get; set; }
+
+        [JsonProperty("priority")]
+        public Guid Priority { get; set; }
+
+        [JsonProperty("state")]
+        public Guid State { get; set; }
+
+        [JsonProperty("assignedTo.displayName")]
+        public string AssignedToDisplayName { get; set; }
+
+        [JsonProperty("reasonForClosing")]
+        public string ReasonForClosing { get; set; }
+    }
+
+    public partial class AlarmUpdatedField
+    {
+        [JsonProperty("field")]
+        public string Field { get; set; }
+
+        [JsonProperty("value")]
+        public object Value { get; set; }
+    }
+
     public partial class AlarmDefinitionDto { }
 
     public partial class DeleteAlarmCategoryResponse { }
