@@ -1151,6 +1151,22 @@ namespace VideoOS.IO.Drivers
         }
 
         /// <summary>
+        /// Goes to the recorder's preset by its key (IPreset).
+        /// </summary>
+        public void GotoPreset(PtzPreset preset)
+        {
+            GotoPreset(preset?.Key);
+        }
+
+        /// <summary>
+        /// Fetches the device's presets (IPreset); the device reports its own.
+        /// </summary>
+        public string QueryPresetsFromDevice(IEnumerable<PtzPreset> existingPresets)
+        {
+            return QueryPresetsFromDevice();
+        }
+
+        /// <summary>
         /// Fetch presets from the Physical device.
         /// </summary>
         public string QueryPresetsFromDevice()

@@ -1,5 +1,6 @@
 using System.Linq;
 using VideoOS.Common.Integration;
+using VideoOS.Common.Integration.Drivers;
 
 namespace VideoOS.Recorder.ObjectModel
 {
@@ -45,6 +46,56 @@ namespace VideoOS.Recorder.ObjectModel
                 if (device.InternalDevice == null)
                     throw new DriverNotLoadedException("The property 'InternalDevice' was null");
                 return presets[presetKey];
+            }
+        }
+    
+
+        /// <summary>
+        /// Whether the device's driver has PTZ with a preset configuration; false while the driver
+        /// is not loaded.
+        /// </summary>
+        public bool IsPresetEnabled
+        {
+            get
+            {
+                lock (device.InternalDeviceSync)
+                {
+                    return device.InternalDevice is IPreset preset && preset.IsPresetsEnabled;
+                }
+            }
+        }
+
+        /// <summary>
+        /// The device's presets as configured.
+        /// </summary>
+        public PtzPreset[] GetPresets()
+        {
+            return presets.ToArray();
+        }
+
+        /// <summary>
+        /// Moves the camera to the configured preset of the key.
+        /// </summary>
+        public void GotoPreset(string presetKey)
+        {
+            lock (device.InternalDeviceSync)
+            {
+                if (!(device.InternalDevice is IPreset driverPresets))
+                    throw new DriverNotLoadedException("The property 'InternalDevice' was null");
+                driverPresets.GotoPreset(presets[presetKey]);
+            }
+        }
+
+        /// <summary>
+        /// Asks the device for its presets (preset XML), matched against the configured ones.
+        /// </summary>
+        public string QueryPresetsFromDevice()
+        {
+            lock (device.InternalDeviceSync)
+            {
+                if (!(device.InternalDevice is IPreset driverPresets))
+                    throw new DriverNotLoadedException("The property 'InternalDevice' was null");
+                return driverPresets.QueryPresetsFromDevice(presets);
             }
         }
     }
