@@ -209,7 +209,15 @@ namespace VideoOS.EventServer.Common.Domain.Communication
         EqualRef,
         [EnumMember]
         Match,
-        // and its names of the operators above.
+        // The alarms REST API's (255) range and negated pattern operators, which its filters may
+        // allow (before the aliases below, so that each takes a value of its own)
+        [EnumMember]
+        Between,
+        [EnumMember]
+        NBetween,
+        [EnumMember]
+        NLike,
+        // and the events domain's names of the operators above.
         StartsWith = BeginsWith,
         EqualsAny = OneOf,
         ContainsAny = ContainsOneOf,
@@ -226,7 +234,22 @@ namespace VideoOS.EventServer.Common.Domain.Communication
         LowerThan = LessThan,
         Gt = GreaterThan,
         Lt = LessThan,
-        Default = Equals
+        Default = Equals,
+        // and the alarms (255) and events (071) REST APIs' names of the operators their filters
+        // allow and their conditions take.
+        Eq = Equals,
+        Ne = NotEquals,
+        In = OneOf,
+        NIn = OtherThan,
+        IsEqual = Equals,
+        IsNotEqual = NotEquals,
+        IsLess = LessThan,
+        IsGreater = GreaterThan,
+        IsIn = OneOf,
+        IsNotIn = OtherThan,
+        Includes = OneOf,
+        IsContaining = Contains,
+        IsNotContaining = NLike
     }
 
     /// <summary>
