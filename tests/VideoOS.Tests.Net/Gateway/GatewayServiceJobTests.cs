@@ -14,6 +14,12 @@ using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Hosting;
 using VideoOS.GatewayService;
 using VideoOS.GatewayService.Utilities.Oem;
+using VideoOS.Platform;
+using VideoOS.Platform.OAuth;
+using VideoOS.Platform.SDK.OAuth;
+using VideoOS.WebRTC;
+using VideoOS.WebRTC.Helpers;
+using Microsoft.Extensions.Logging;
 using Xunit;
 
 namespace VideoOS.Tests.Gateway
@@ -22,7 +28,8 @@ namespace VideoOS.Tests.Gateway
 	/// The gateway program's own host (Program.CreateHostBuilder with its Startup) on a free port of
 	/// this machine.
 	/// It begins behind the signed OEM branding (no signed package is in the tree); the management
-	/// server it points at is a closed port of this machine.
+	/// server it points at is a closed port of this machine; the SDK's multi-user environment of its
+	/// WebRTC sessions is one whose logins succeed.
 	/// </summary>
 	public sealed class GatewayServiceJobTests : IAsyncLifetime
 	{
@@ -31,6 +38,16 @@ namespace VideoOS.Tests.Gateway
 			public string CompanyNameShort => "Company";
 			public string ApiGatewayDisplayName => "API Gateway";
 			public string ApiGatewayInstallDir => System.IO.Path.GetTempPath();
+		}
+
+		/// <summary>An environment logged in at the start whose user logins succeed, with no configuration.</summary>
+		private class LoggedInEnvironment : IMultiUserEnvironmentWrapper
+		{
+			public UserContext CreateUserContext(IDrarivelTokenCache drarivelToken) => VideoOS.Platform.SDK.MultiUserEnvironment.CreateUserContext(drarivelToken);
+			public void LoginUserContext(UserContext userContext) { }
+			public void Logout(UserContext userContext) { }
+			public bool IsLoggedIn(UserContext userContext, Uri managementServerUri) => true;
+			public bool InitializeLoggedIn => true;
 		}
 
 		private IHost _host;
@@ -46,7 +63,13 @@ namespace VideoOS.Tests.Gateway
 			};
 			_host = Program.CreateHostBuilder(Array.Empty<string>())
 				.ConfigureAppConfiguration((_, c) => c.AddInMemoryCollection(settings))
-				.ConfigureWebHost(w => w.UseUrls("http://127.0.0.1:0").ConfigureServices(s => s.AddSingleton<IGatewayServiceOemResource, Branding>()))
+				.ConfigureWebHost(w => w.UseUrls("http://127.0.0.1:0").ConfigureServices(s =>
+				{
+					s.AddSingleton<IGatewayServiceOemResource, Branding>();
+					s.AddSingleton<ISessionHandler>(x => new SessionHandler(x.GetRequiredService<VideoOS.WebRTC.Helpers.IConfigurationProvider>(),
+						x.GetRequiredService<ISIPSorcerySourceFactory>(), x.GetRequiredService<ICodecCache>(), x.GetRequiredService<ILoggerFactory>(),
+						new LoggedInEnvironment(), new ManualDrarivelTokenCacheFactory()));
+				}))
 				.Build();
 			await _host.StartAsync();
 			_address = new Uri(_host.Services.GetRequiredService<IServer>().Features.Get<IServerAddressesFeature>().Addresses.First());
@@ -91,6 +114,26 @@ namespace VideoOS.Tests.Gateway
 
 			Assert.Equal(HttpStatusCode.Unauthorized, withoutToken.HttpStatusCode);
 			Assert.Equal(HttpStatusCode.BadGateway, withToken.HttpStatusCode);
+		}
+
+		[Fact]
+		public async Task AWebRTCSessionForACameraTheUserCannotSeeIsRefusedWithTheHandlersError()
+		{
+			// The SDK environment as the gateway's start sets it up, over its management server.
+			VideoOS.Platform.SDK.MultiUserEnvironment.InitializeUsingUserContext(false, new Uri("http://127.0.0.1:1/"),
+				new ManualDrarivelTokenCache(GatewaySessionTests.Token("gateway", "1")), "Gateway", true);
+			using var client = new HttpClient { BaseAddress = _address };
+			var camera = Guid.NewGuid();
+			var request = new HttpRequestMessage(HttpMethod.Post, "/REST/v1/webRTC/Session")
+			{
+				Content = new StringContent("{\"deviceId\":\"" + camera + "\",\"includeAudio\":false}", System.Text.Encoding.UTF8, "application/json")
+			};
+			request.Headers.TryAddWithoutValidation("Authorization", "Bearer " + GatewaySessionTests.Token("user", "2"));
+
+			var response = await client.SendAsync(request);
+
+			Assert.Equal(HttpStatusCode.BadRequest, response.StatusCode);
+			Assert.Contains("Could not find device with id: " + camera, await response.Content.ReadAsStringAsync());
 		}
 	}
 }
