@@ -22,7 +22,7 @@ namespace VideoOS.EventServer.AlarmPlugin.SmartClient.Client.AlarmView
         /// Server ID of the server it connect to
         /// </summary>
         ServerId ServerID { get; }
-        ILogger Logger { get; }
+        IAuditLogger AuditLogger { get; }
 
         bool Running { get; }
 
