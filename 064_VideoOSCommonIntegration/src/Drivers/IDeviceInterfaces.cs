@@ -20,6 +20,10 @@ namespace VideoOS.Common.Integration.Drivers
     /// </summary>
     public interface ISpeaker : IDriverDevice
     {
+        /// <summary>
+        /// Sends an audio frame to the speaker; false when the device does not take it.
+        /// </summary>
+        bool PutFrame(VideoOS.Platform.Primitives.IReadOnlyBuffer frame);
     }
 
     /// <summary>
