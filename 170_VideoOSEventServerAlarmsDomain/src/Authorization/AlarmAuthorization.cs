@@ -339,5 +339,9 @@ namespace VideoOS.EventServer.Alarms.Domain.Authorization
             // license, which come through CanManage.
             return base.IsAuthorized(users, "EDIT_ALARM_SETTINGS") && CanManage(users);
         }
+
+        public bool CanRead(IUser user) => CanRead(new[] { user });
+
+        public bool CanEditSettings(IUser user) => CanEditSettings(new[] { user });
     }
 }

@@ -69,6 +69,11 @@ namespace VideoOS.EventServer.Alarms.Domain.Authorization
         /// <param name="users">The users to check for.</param>
         bool CanEditSettings(IUser[] users);
 
+        // The alarms REST API (255) asks these for the one user of a request.
+        bool CanRead(IUser user);
+
+        bool CanEditSettings(IUser user);
+
         /// <summary>
         /// Checks it the user has the right to read a specific alarm.
         /// </summary>
