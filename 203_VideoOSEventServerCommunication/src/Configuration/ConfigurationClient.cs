@@ -355,6 +355,11 @@ namespace VideoOS.EventServer.Communication.Configuration
 
         public abstract UpdateEventsExpirationResp UpdateEventsExpiration(UpdateEventsExpirationParams updateEventsExpirationParams);
 
+        /// <summary>
+        /// The major version of the event server that the client was made for (from its registration).
+        /// </summary>
+        public abstract int EventServerVersion { get; }
+
         public abstract GetEventRetentionResp GetEventRetention(GetEventRetentionParams getEventRetentionParams);
 
         public abstract GetDefaultEventRetentionResp GetDefaultEventRetention(GetDefaultEventRetentionParams getDefaultEventRetentionParams);

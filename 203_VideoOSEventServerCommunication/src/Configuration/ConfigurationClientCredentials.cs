@@ -84,9 +84,9 @@ namespace VideoOS.EventServer.Communication.Configuration
             CreateClient();
         }
 
-        public int EventServerVersion
+        public override int EventServerVersion
         {
-            get; private set;
+            get;
         }
 
         /// <summary>

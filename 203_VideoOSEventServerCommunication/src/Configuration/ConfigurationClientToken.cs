@@ -69,7 +69,7 @@ namespace VideoOS.EventServer.Communication.Configuration
         /// The version passed in by the caller. This class only stores it and does not use it to
         /// change any call.
         /// </summary>
-        public int EventServerVersion { get; private set; }
+        public override int EventServerVersion { get; }
 
         /// <summary>
         /// Every service method follows this pattern. It makes up to three attempts (attempts is 2,
