@@ -1,0 +1,118 @@
+using System;
+using System.Drawing;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using System.Xml;
+using VideoOS.Server.ChangeSqlAddress;
+using VideoOS.Utilities.OemResource;
+using Xunit;
+
+namespace VideoOS.Tests.ServerTools
+{
+    /// <summary>
+    /// The management server's SQL address wizard (315), with an OEM resource package of its own
+    /// (unsigned, so the OEM resources run in demo mode) beside it.
+    /// </summary>
+    public class ChangeSqlAddressTests : IDisposable
+    {
+        private sealed class Folder : VideoOS.Common.Integration.IApplicationFolderLocater, VideoOS.Vms.Utilities.Oem.IApplicationFolderLocater
+        {
+            public string Path;
+            public string GetApplicationFolder(string resourceFileName) => Path;
+        }
+
+        private readonly Folder _folder = new Folder { Path = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"))).FullName };
+
+        public ChangeSqlAddressTests()
+        {
+            var document = new XmlDocument();
+            document.LoadXml("<OemResourcePackage><ResourceItems/><Signature xmlns=\"http://www.w3.org/2000/09/xmldsig#\"><SignedInfo><SignatureMethod Algorithm=\"none\"/></SignedInfo></Signature></OemResourcePackage>");
+            var package = new OemResourcePackage(document);
+            foreach (string name in new[] { "WizardMainLogoTop", "WizardMainLogoMiddle", "WizardMainLogoBottom", "WizardSmallLogo", "WizardSmallTopBar" })
+            {
+                package.Add(new OemResourceItemImage { Name = name, ResourceValue = new Bitmap(4, 4) });
+            }
+            foreach (var text in new[] { new[] { "CompanyName", "VideoOS" }, new[] { "ManagementServerServiceName", "VideoOS Management Server" },
+                new[] { "LogServiceInstallDirectory", "Log Server" }, new[] { "WizardSmallTopBarTextColorName", "Black" } })
+            {
+                package.Add(new OemResourceItemString { Name = text[0], ResourceValue = text[1] });
+            }
+            using (var bitmap = new Bitmap(16, 16))
+            {
+                package.Add(new OemResourceItemIcon { Name = "ChangeSqlAddressIcon", ResourceValue = Icon.FromHandle(bitmap.GetHicon()) });
+            }
+            package.GetOemPackageXml().Save(Path.Combine(_folder.Path, "resources.xml"));
+            new VideoOS.Common.Integration.OemResources(_folder);
+            new VideoOS.Vms.Utilities.Oem.OemResources(_folder);
+        }
+
+        public void Dispose()
+        {
+            VideoOS.Common.Integration.OemResources.Refresh();
+            VideoOS.Vms.Utilities.Oem.OemResources.Refresh();
+            Directory.Delete(_folder.Path, true);
+        }
+
+        private static T Field<T>(object target, string name)
+        {
+            return (T)target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(target);
+        }
+
+        /// <summary>
+        /// Clicks Next and gives the caption and texts of the first message that the wizard shows.
+        /// </summary>
+        private static string ClickNextAndReadMessage(Form wizard)
+        {
+            string message = null;
+            var user = new Timer { Interval = 100 };
+            user.Tick += (sender, e) =>
+            {
+                Form box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f != wizard && f.Visible);
+                if (box != null)
+                {
+                    user.Stop();
+                    message = box.Text + ": " + string.Join(" ", box.Controls.OfType<Label>().Select(l => l.Text));
+                    box.Close();
+                }
+            };
+            user.Start();
+            Field<Infragistics.Win.Misc.UltraButton>(wizard, "btnNext").PerformClick();
+            for (int i = 0; i < 300 && message == null; i++)
+            {
+                Application.DoEvents();
+                System.Threading.Thread.Sleep(100);
+            }
+            user.Stop();
+            return message;
+        }
+
+        // On the SQL Server step, with the management server's settings found, an empty server
+        // name is refused: the connection to it fails and the wizard stays on its step.
+        [Fact]
+        public void AnEmptySqlServerNameIsRefusedWithItsMessage()
+        {
+            using (var wizard = new ChangeSqlAddressForm())
+            {
+                wizard.Show();
+                Application.DoEvents();
+                var type = typeof(ChangeSqlAddressForm);
+                foreach (string flag in new[] { "_managementServerServiceDetected", "_managementServerSqlSettingsDetected" })
+                {
+                    type.GetField(flag, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(wizard, true);
+                }
+                type.GetField("_existingMsEsConnectionString", BindingFlags.Instance | BindingFlags.NonPublic)
+                    .SetValue(wizard, "Data Source=127.0.0.1,1;Initial Catalog=Surveillance;Integrated Security=True");
+                var tabs = Field<Infragistics.Win.UltraWinTabControl.UltraTabControl>(wizard, "Wizard");
+                tabs.SelectedTab = tabs.Tabs["SqlServer"];
+                Field<ComboBox>(wizard, "cboSqlServer").Text = string.Empty;
+
+                string message = ClickNextAndReadMessage(wizard);
+
+                Assert.StartsWith("Change SQL Address: The SQL Server '' cannot be reached.", message);
+                Assert.Same(tabs.Tabs["SqlServer"], tabs.SelectedTab);
+            }
+        }
+    }
+}
