@@ -1,8 +1,9 @@
+using VideoOS.Mobile.Helpers;
 using VideoOS.Mobile.Portable;
 
 namespace VideoOS.Mobile.Utilities
 {
-    public class RegistryHelper
+    public class RegistryHelper : IRegistryProvider
     {
         public static RegistryHelperBase Instance;
 
@@ -18,6 +19,12 @@ namespace VideoOS.Mobile.Utilities
                     SubKeyName = key
                 };
             }
+        }
+
+        /// <summary>The helper over the server's key (the key Initialize named).</summary>
+        public IRegistryHelper GetRegistryInstance()
+        {
+            return Instance ?? new RegistryHelperBase();
         }
 
         /// <summary>The server's own key (the key Initialize named).</summary>

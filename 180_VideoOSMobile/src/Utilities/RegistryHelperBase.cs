@@ -1,4 +1,6 @@
+using System.Windows.Forms;
 using Microsoft.Win32;
+using VideoOS.Mobile.Helpers;
 
 namespace VideoOS.Mobile.Utilities
 {
@@ -6,8 +8,11 @@ namespace VideoOS.Mobile.Utilities
     /// Reads the values that the server keeps under its own key, SubKeyName, of the local machine's
     /// registry (RegistryHelper.Instance).
     /// </summary>
-    public class RegistryHelperBase
+    public class RegistryHelperBase : IRegistryHelper
     {
+        /// <summary>Whether a value read from the registry may be used.</summary>
+        public delegate bool CheckValue<in T>(T value);
+
         public string SubKeyName { get; set; }
 
         /// <summary>
@@ -18,6 +23,39 @@ namespace VideoOS.Mobile.Utilities
             using (var key = Registry.LocalMachine.OpenSubKey(SubKeyName ?? ""))
             {
                 return key?.GetValue(name)?.ToString();
+            }
+        }
+
+        public bool HasValue(string name, CheckValue<string> check)
+        {
+            return HasValue<string>(name, check);
+        }
+
+        /// <summary>True where the value is there, of type T, and passes the check.</summary>
+        public bool HasValue<T>(string name, CheckValue<T> check)
+        {
+            using (var key = Registry.LocalMachine.OpenSubKey(SubKeyName ?? ""))
+            {
+                return key?.GetValue(name) is T value && check(value);
+            }
+        }
+
+        /// <summary>Shows the value in the text box where it is there; else the box keeps its text.</summary>
+        public void InitTextBox(TextBox textBox, string name)
+        {
+            var value = Read(name);
+            if (value != null)
+            {
+                textBox.Text = value;
+            }
+        }
+
+        /// <summary>The value where it is there and of type T, else the default.</summary>
+        public T InitValue<T>(T defaultValue, string name)
+        {
+            using (var key = Registry.LocalMachine.OpenSubKey(SubKeyName ?? ""))
+            {
+                return key?.GetValue(name) is T value ? value : defaultValue;
             }
         }
     }
