@@ -33,17 +33,7 @@ namespace VideoOS.Mobile.Helpers.Certificates
             {
                 return null;
             }
-            var store = new X509Store(StoreName.My, StoreLocation.LocalMachine);
-            try
-            {
-                store.Open(OpenFlags.ReadOnly);
-                var found = store.Certificates.Find(X509FindType.FindByThumbprint, hash, false);
-                return found.Count > 0 ? found[0] : null;
-            }
-            finally
-            {
-                store.Close();
-            }
+            return Certificate.TryFindCertificateByHash(StoreName.My, StoreLocation.LocalMachine, hash);
         }
 
         public string GetSslCertificateHashBindedOnPort(string ipAddress, string port)
@@ -84,6 +74,31 @@ namespace VideoOS.Mobile.Helpers.Certificates
             {
                 error = ex.Message;
                 return false;
+            }
+        }
+    }
+
+    /// <summary>The certificate bindings and store look-ups that the installer (106) calls without an instance.</summary>
+    public static class Certificate
+    {
+        public static string GetSslCertificateHashBindedOnPort(string ipAddress, string port)
+        {
+            return new CertificateUtilsWrapper().GetSslCertificateHashBindedOnPort(ipAddress, port);
+        }
+
+        /// <summary>The certificate with this thumbprint in the store; null if none.</summary>
+        public static X509Certificate2 TryFindCertificateByHash(StoreName storeName, StoreLocation storeLocation, string hash)
+        {
+            var store = new X509Store(storeName, storeLocation);
+            try
+            {
+                store.Open(OpenFlags.ReadOnly);
+                var found = store.Certificates.Find(X509FindType.FindByThumbprint, hash, false);
+                return found.Count > 0 ? found[0] : null;
+            }
+            finally
+            {
+                store.Close();
             }
         }
     }
