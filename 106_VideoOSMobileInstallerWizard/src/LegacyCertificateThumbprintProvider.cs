@@ -10,6 +10,8 @@ using VideoOS.Mobile.Helpers.Certificates;
 using VideoOS.Mobile.InstallerWizard.Utilities;
 using VideoOS.Utilities.EnvironmentServices;
 
+using VideoOS.Common.EnvironmentServices;
+
 namespace VideoOS.Mobile.InstallerWizard
 {
     /// <summary>

@@ -1,6 +1,8 @@
 using System.Diagnostics;
 using VideoOS.Installer.Logging;
 
+using VideoOS.Mobile.InstallerWizard.Utilities;
+
 namespace VideoOS.Mobile.InstallerWizard
 {
     /// <summary>

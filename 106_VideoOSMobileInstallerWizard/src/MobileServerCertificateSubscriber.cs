@@ -8,6 +8,9 @@ using VideoOS.Mobile.Helpers;
 using VideoOS.Mobile.InstallerWizard.Utilities;
 using VideoOS.Utilities.EnvironmentServices;
 
+using VideoOS.Common.EnvironmentServices;
+using VideoOS.Mobile.Utilities;
+
 namespace VideoOS.Mobile.InstallerWizard
 {
     public class MobileServerCertificateSubscriber : CertificateSubscriberBase
