@@ -51,6 +51,8 @@ namespace VideoOS.EventServer.Common.RestApi.Helpers
         /// ContainsOneOf.
         /// </summary>
         [EnumMember(Value = "containsOneOf")]
-        ContainsOneOf
+        ContainsOneOf,
+        // The alarm session filter's (255) name of OneOf.
+        OneOfs = OneOf
     }
 }
