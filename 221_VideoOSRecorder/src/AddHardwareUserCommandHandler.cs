@@ -8,6 +8,7 @@ using VideoOS.Recorder.ObjectModel;
 using VideoOS.Server.Environment;
 
 using Microsoft.Extensions.Logging;
+using LogLevel = Microsoft.Extensions.Logging.LogLevel;
 
 namespace VideoOS.Recorder
 {

@@ -33,6 +33,7 @@ namespace VideoOS.Recorder
     using VideoOS.Recorder.ObjectModel;
     using VideoOS.Recorder.Properties;
     using VideoOS.Rules.Adapters;
+    using LogLevel = Microsoft.Extensions.Logging.LogLevel;
 
     /// <summary>
     /// Class responsible for all configuration dataset operations.

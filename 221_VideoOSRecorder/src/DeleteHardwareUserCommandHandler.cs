@@ -8,6 +8,7 @@ using VideoOS.Common.Integration.Logging;
 using VideoOS.Common.Integration.Properties;
 using VideoOS.IO.Drivers;
 using VideoOS.Recorder.ObjectModel;
+using LogLevel = Microsoft.Extensions.Logging.LogLevel;
 
 namespace VideoOS.Recorder
 {

@@ -11,6 +11,7 @@ using VideoOS.Common.Integration.Logging;
 using VideoOS.Common.Integration.Properties;
 using VideoOS.Common.SharedTimeProfile;
 using VideoOS.Common.ServerLog;
+using LogLevel = Microsoft.Extensions.Logging.LogLevel;
 
 namespace VideoOS.Recorder
 {

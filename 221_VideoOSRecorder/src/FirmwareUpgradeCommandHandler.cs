@@ -14,6 +14,7 @@ using VideoOS.Recorder;
 using VideoOS.Recorder.ObjectModel;
 using VideoOS.IO.Drivers;
 using FirmwareUpgradeCommand = VideoOS.Common.Integration.Command.FirmwareUpgradeCommand;
+using LogLevel = Microsoft.Extensions.Logging.LogLevel;
 
 namespace VideoOS.Recorder
 {

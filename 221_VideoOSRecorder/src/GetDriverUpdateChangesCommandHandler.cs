@@ -12,6 +12,7 @@ using VideoOS.Common.Integration.Properties;
 using VideoOS.Common.Interfaces.Scheduler;
 using VideoOS.Management.Common.Logging;
 using VideoOS.Recorder.Log;
+using LogLevel = Microsoft.Extensions.Logging.LogLevel;
 
 namespace VideoOS.Recorder
 {

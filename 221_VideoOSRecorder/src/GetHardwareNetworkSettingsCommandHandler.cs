@@ -12,6 +12,7 @@ using VideoOS.Common.Interfaces.Scheduler;
 using VideoOS.Common.SharedTimeProfile;
 using VideoOS.IO.Drivers;
 using VideoOS.Recorder.ObjectModel;
+using LogLevel = Microsoft.Extensions.Logging.LogLevel;
 
 namespace VideoOS.Recorder
 {

@@ -6,6 +6,7 @@ using VideoOS.Common.Integration.Logging;
 using VideoOS.Common.Interfaces.Scheduler;
 using VideoOS.IO.Drivers;
 using VideoOS.Recorder.ObjectModel;
+using LogLevel = Microsoft.Extensions.Logging.LogLevel;
 
 namespace VideoOS.Recorder
 {

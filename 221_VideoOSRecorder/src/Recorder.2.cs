@@ -27,6 +27,7 @@ using VideoOS.Recorder.GIS;
 using VideoOS.Recorder.ServerCommunication.WebApi;
 using VideoOS.Recorder.TimeProfiles;
 using VideoOS.Recorder.WebServer;
+using LogLevel = Microsoft.Extensions.Logging.LogLevel;
 
 namespace VideoOS.Recorder
 {

@@ -48,6 +48,7 @@ using VideoOS.Utilities.Authorization;
 using VideoOS.Recorder.WebService.Shared;
 using System.Runtime.Caching;
 using MediaDbEventArgs = VideoOS.Database.MediaDbEventArgs;
+using LogLevel = Microsoft.Extensions.Logging.LogLevel;
 
 namespace VideoOS.Recorder
 {

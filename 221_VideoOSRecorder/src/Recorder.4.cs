@@ -44,6 +44,7 @@ using Microsoft.Extensions.Logging;
 using VideoOS.Common.Telemetry;
 using VideoOS.Common.Integration.Media;
 using VideoOS.Recorder.WebServer.Routing;
+using LogLevel = Microsoft.Extensions.Logging.LogLevel;
 
 namespace VideoOS.Recorder
 {

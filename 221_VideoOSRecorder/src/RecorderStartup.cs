@@ -12,6 +12,7 @@ using VideoOS.Database;
 using VideoOS.Recorder.ObjectModel;
 using VideoOS.Recorder.Properties;
 using LogDefinitions = VideoOS.Common.Integration.Properties.LogDefinitions;
+using LogLevel = Microsoft.Extensions.Logging.LogLevel;
 
 namespace VideoOS.Recorder
 {

@@ -11,6 +11,7 @@ namespace VideoOS.Recorder
     using VideoOS.Common.Integration.Properties;
     using VideoOS.Licensing;
     using VideoOS.Recorder.ObjectModel;
+    using LogLevel = Microsoft.Extensions.Logging.LogLevel;
 
     /// <summary>
     /// Command handler for <see cref="UpdateDeviceCommand"/>

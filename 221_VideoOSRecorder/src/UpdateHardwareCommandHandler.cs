@@ -27,6 +27,7 @@ using VideoOS.Rules;
 
 using Microsoft.Extensions.Logging;
 using DriverSettings = VideoOS.Common.Integration.DriverSettings;
+using LogLevel = Microsoft.Extensions.Logging.LogLevel;
 #endregion Using Directives
 
 namespace VideoOS.Recorder

@@ -30,6 +30,7 @@ using VideoOS.IO.Drivers;
 using VideoOS.Platform.Primitives;
 using VideoOS.Recorder.ObjectModel;
 using Action = System.Action;
+using LogLevel = Microsoft.Extensions.Logging.LogLevel;
 
 namespace VideoOS.Recorder.EdgeStorage
 {

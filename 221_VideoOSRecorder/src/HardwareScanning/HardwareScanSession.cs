@@ -8,6 +8,7 @@ using VideoOS.Common.Integration.Command;
 using VideoOS.Common.Integration.DeviceDiscovery;
 using VideoOS.IO.Drivers;
 using VideoOS.IO.Drivers.Discovery;
+using LogLevel = Microsoft.Extensions.Logging.LogLevel;
 
 namespace VideoOS.Recorder.HardwareScanning
 {

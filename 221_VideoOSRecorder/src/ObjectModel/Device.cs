@@ -13,6 +13,7 @@ namespace VideoOS.Recorder.ObjectModel
     using VideoOS.Common.Integration.Drivers;
     using VideoOS.IO.Drivers;
     using VideoOS.Vms.Utilities.Diagnostics;
+    using LogLevel = Microsoft.Extensions.Logging.LogLevel;
 
     internal sealed class Device : IDevice, IDeviceLog, IPrivateDeviceUpdater , IEventDataProcessor, IDisposable
     {

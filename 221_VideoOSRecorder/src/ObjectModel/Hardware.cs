@@ -16,6 +16,7 @@ using VideoOS.IO.Drivers;
 using VideoOS.IO.Drivers.Interop;
 using DriverEventArgs = VideoOS.Common.Integration.Drivers.DriverEventArgs;
 using Microsoft.Extensions.Logging;
+using LogLevel = Microsoft.Extensions.Logging.LogLevel;
 
 namespace VideoOS.Recorder.ObjectModel
 {

@@ -27,6 +27,7 @@ using VideoOS.Recorder.EdgeStorage;
 using VideoOS.Recorder.WebService.Shared.ADHandling;
 
 using VideoOS.Common.ServerLog;
+using LogLevel = Microsoft.Extensions.Logging.LogLevel;
 
 namespace VideoOS.Recorder.WebServer
 {

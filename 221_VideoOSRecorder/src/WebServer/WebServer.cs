@@ -17,6 +17,7 @@ using VideoOS.Common.Integration.Logging;
 using VideoOS.Common.Integration.Properties;
 using VideoOS.Common.ServerLog;
 using VideoOS.Common.Telemetry;
+using LogLevel = Microsoft.Extensions.Logging.LogLevel;
 
 // Designed for use in a Windows Services application
 namespace VideoOS.Recorder.WebServer
