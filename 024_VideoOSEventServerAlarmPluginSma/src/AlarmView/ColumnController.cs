@@ -765,7 +765,7 @@ namespace VideoOS.EventServer.AlarmPlugin.SmartClient.Client.AlarmView
         /// also start a background fetch of the columns the server allows; older servers leave
         /// every column Allowed as built.
         /// </summary>
-        public void InitializeColumns(string configuration, IConfigurationClient client)
+        public void InitializeColumns(string configuration, ConfigurationClient client)
         {
             Dictionary<AlarmListColumn, ColumnData> columns = DefaultColumnVisibility();
             if (configuration != null)
@@ -896,7 +896,7 @@ namespace VideoOS.EventServer.AlarmPlugin.SmartClient.Client.AlarmView
             // Cleared at start, so a Close() issued before this line runs does not stop the loop.
             _stop = false;
 
-            IConfigurationClient client = (IConfigurationClient)clientObject;
+            ConfigurationClient client = (ConfigurationClient)clientObject;
             while (!_stop)
             {
                 //Until we are able to fetch this info successfully
