@@ -135,5 +135,34 @@ namespace VideoOS.Tests.Gateway
 			Assert.Equal(HttpStatusCode.BadRequest, response.StatusCode);
 			Assert.Contains("Could not find device with id: " + camera, await response.Content.ReadAsStringAsync());
 		}
+
+		[Fact]
+		public async Task TheSignalingWebSocketTakesOnlyTheOnvifSubProtocolAndAnswersAConnectForAnUnseenCameraWithItsError()
+		{
+			VideoOS.Platform.SDK.MultiUserEnvironment.InitializeUsingUserContext(false, new Uri("http://127.0.0.1:1/"),
+				new ManualDrarivelTokenCache(GatewaySessionTests.Token("gateway", "1")), "Gateway", true);
+			var uri = new UriBuilder(_address) { Scheme = "ws", Path = "/ws/webrtc/v1" }.Uri;
+
+			using var otherProtocol = new ClientWebSocket();
+			otherProtocol.Options.CollectHttpResponseDetails = true;
+			otherProtocol.Options.AddSubProtocol("chat");
+			await Assert.ThrowsAsync<WebSocketException>(() => otherProtocol.ConnectAsync(uri, CancellationToken.None));
+
+			using var onvif = new ClientWebSocket();
+			onvif.Options.AddSubProtocol("webrtc.onvif.org");
+			await onvif.ConnectAsync(uri, CancellationToken.None);
+			var camera = Guid.NewGuid();
+			var connect = "{\"jsonrpc\":\"2.0\",\"method\":\"connect\",\"id\":\"7\",\"params\":{\"peer\":\"" + camera
+				+ "\",\"includeAudio\":false,\"authorization\":\"" + GatewaySessionTests.Token("user", "3") + "\"}}";
+			await onvif.SendAsync(System.Text.Encoding.UTF8.GetBytes(connect), WebSocketMessageType.Text, true, CancellationToken.None);
+			var buffer = new byte[8192];
+			var received = await onvif.ReceiveAsync(buffer, CancellationToken.None);
+			var reply = System.Text.Json.JsonDocument.Parse(System.Text.Encoding.UTF8.GetString(buffer, 0, received.Count)).RootElement;
+
+			Assert.Equal((HttpStatusCode)426, otherProtocol.HttpStatusCode);
+			Assert.Equal("webrtc.onvif.org", onvif.SubProtocol);
+			Assert.Equal("7", reply.GetProperty("id").GetString());
+			Assert.Equal("Error initiating session: Could not find device with id: " + camera, reply.GetProperty("error").GetProperty("message").GetString());
+		}
 	}
 }
