@@ -34,6 +34,7 @@ namespace VideoOS.Recorder
     using VideoOS.Recorder.Properties;
     using VideoOS.Rules.Adapters;
     using LogLevel = Microsoft.Extensions.Logging.LogLevel;
+    using PrivacyMask = VideoOS.Management.Common.PrivacyMask;
 
     /// <summary>
     /// Class responsible for all configuration dataset operations.

@@ -28,6 +28,7 @@ using VideoOS.Recorder.ServerCommunication.WebApi;
 using VideoOS.Recorder.TimeProfiles;
 using VideoOS.Recorder.WebServer;
 using LogLevel = Microsoft.Extensions.Logging.LogLevel;
+using TokenCacheFactory = VideoOS.Recorder.ServerCommunication.WebApi.TokenCacheFactory;
 
 namespace VideoOS.Recorder
 {

@@ -13,6 +13,7 @@ using VideoOS.Common.Integration.Media;
 using VideoOS.Common.Integration.Plugins;
 using VideoOS.Common.Media;
 using VideoOS.IO.Drivers;
+using Codec = VideoOS.Common.Integration.Media.Codec;
 
 namespace VideoOS.Recorder.ObjectModel.Processors
 {
