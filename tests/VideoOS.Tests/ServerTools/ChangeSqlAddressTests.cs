@@ -114,5 +114,23 @@ namespace VideoOS.Tests.ServerTools
                 Assert.Same(tabs.Tabs["SqlServer"], tabs.SelectedTab);
             }
         }
+
+        private static string Call(string method, params object[] arguments)
+        {
+            return (string)typeof(ChangeSqlAddressForm).GetMethod(method, BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, arguments);
+        }
+
+        // The server step keeps the installed settings but the server, and drops the database so
+        // that the new server's databases can be listed; the database step names both.
+        [Fact]
+        public void TheNewConnectionStringsKeepTheInstalledSettingsAroundTheNewServerAndDatabase()
+        {
+            const string installed = "Data Source=OLD;Initial Catalog=Surveillance;Integrated Security=True";
+
+            Assert.Equal("Data Source=NEW;Integrated Security=True", Call("ConnectionStringWithNewSqlServer", installed, "NEW"));
+            Assert.Equal("Data Source=NEW;Initial Catalog='Other';Integrated Security=True", Call("ConnectionStringWithNewSqlDatabase", installed, "NEW", "Other"));
+            Assert.Equal("Integrated Security=True;Data Source=NEW;Initial catalog='Other'", Call("ConnectionStringWithNewSqlDatabase", "Integrated Security=True", "NEW", "Other"));
+            Assert.Equal(string.Empty, Call("ConnectionStringWithNewSqlServer", "Data Source=a=b", "NEW"));
+        }
     }
 }
