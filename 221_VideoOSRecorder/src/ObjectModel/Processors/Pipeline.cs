@@ -17,6 +17,7 @@ using VideoOS.Platform.Primitives;
 using VideoOS.Recorder.EdgeStorage;
 using VideoOS.Utilities.Diagnostics;
 using VideoOS.Recorder.Tracing;
+using PerformanceCounterCategoryBase = VideoOS.Vms.Utilities.Diagnostics.PerformanceCounterCategoryBase;
 
 namespace VideoOS.Recorder.ObjectModel.Processors
 {
