@@ -26,6 +26,9 @@ namespace VideoOS.Recorder
     using ServiceTimeoutException = VideoOS.Common.Integration.WebApi.TimeoutException;
     using ServiceResponseException = VideoOS.Common.Integration.WebApi.ResponseException;
     using LogLevel = Microsoft.Extensions.Logging.LogLevel;
+    using CommunicationException = VideoOS.Common.Integration.WebApi.CommunicationException;
+    using ForbiddenException = VideoOS.Common.Integration.WebApi.ForbiddenException;
+    using UnauthorizedException = VideoOS.IdentityServer.Common.Exceptions.UnauthorizedException;
 
     internal sealed class CommManagerWebApi : ICommManager, RecorderTokenHandler.ITokenRequestCallback, VideoOS.Common.Integration.IServiceConnectionStatusProvider, VideoOS.Common.Integration.IServerConnectionProvider, IDisposable
     {
