@@ -7,7 +7,7 @@ using VideoOS.Platform.Data;
 using VideoOS.Platform.EventsData;
 
 using DataAnalyticsObject = VideoOS.Platform.Data.AnalyticsObject;
-using DtoAnalyticsObject = VideoOS.EventServer.Common.Domain.Analytics.AnalyticsObject;
+using DtoAnalyticsObject = VideoOS.Platform.EventsData.AnalyticsObject;
 
 namespace VideoOS.EventServer.Common.Domain.Analytics
 {
@@ -20,7 +20,7 @@ namespace VideoOS.EventServer.Common.Domain.Analytics
         /// Null input gives a null list rather than an empty one, so "absent" stays distinct from
         /// "empty"; the other Create methods do the same.
         /// </summary>
-        public static RuleList CreateRuleList(AnalyticsRule[] rules)
+        public static RuleList CreateRuleList(this AnalyticsRule[] rules)
         {
             if (rules == null)
             {
@@ -34,7 +34,7 @@ namespace VideoOS.EventServer.Common.Domain.Analytics
             return ruleList;
         }
 
-        public static AnalyticsObjectList CreateAnalyticsObjectList(DtoAnalyticsObject[] detections)
+        public static AnalyticsObjectList CreateAnalyticsObjectList(this DtoAnalyticsObject[] detections)
         {
             if (detections == null)
             {
@@ -46,7 +46,7 @@ namespace VideoOS.EventServer.Common.Domain.Analytics
             return analyticsObjectList;
         }
 
-        public static ReferenceList CreateReferenceList(string[] references, IRestResourceConverter converter)
+        public static ReferenceList CreateReferenceList(this string[] references, IRestResourceConverter converter)
         {
             if (references == null)
             {
@@ -58,7 +58,7 @@ namespace VideoOS.EventServer.Common.Domain.Analytics
             return referenceList;
         }
 
-        public static SnapshotList CreateSnapshotList(AnalyticsSnapshot[] snapshots, IRestResourceConverter converter)
+        public static SnapshotList CreateSnapshotList(this AnalyticsSnapshot[] snapshots, IRestResourceConverter converter)
         {
             if (snapshots == null)
             {
