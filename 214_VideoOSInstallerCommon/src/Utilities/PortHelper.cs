@@ -101,6 +101,22 @@ namespace VideoOS.Installer.Common.Utilities
                                                       int dwFamily, TCP_TABLE_CLASS dwClass, int dwReserved);
 
         /// <summary>
+        /// True for a TCP port number, 1 to 65535.
+        /// </summary>
+        public static bool IsPortValid(int port)
+        {
+            return port > 0 && port <= IPEndPoint.MaxPort;
+        }
+
+        /// <summary>
+        /// True where the text is a whole number that is a TCP port number, 1 to 65535.
+        /// </summary>
+        public static bool IsPortValid(string port)
+        {
+            return int.TryParse(port, System.Globalization.NumberStyles.Integer, System.Globalization.CultureInfo.InvariantCulture, out var number) && IsPortValid(number);
+        }
+
+        /// <summary>
         /// Returns false when the port is held by an established or listening connection, or by any
         /// TCP listener. processName may still be null if the owning process cannot be found.
         /// </summary>
