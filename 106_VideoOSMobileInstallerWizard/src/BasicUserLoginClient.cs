@@ -9,6 +9,7 @@ namespace VideoOS.Mobile.InstallerWizard
     using System.ServiceModel.Channels;
     using System.Xml;
     using VideoOS.Mobile.InstallerWizard.CorporateBasicLogin;
+    using ServerCommandServiceClient = VideoOS.WebService.Common.ServerCommandService.ServerCommandServiceClient;
 
     // Login client using Basic authentication to setup Corporate system.
     public class BasicUserLoginClient : ILoginClient

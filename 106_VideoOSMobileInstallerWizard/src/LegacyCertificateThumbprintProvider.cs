@@ -8,6 +8,8 @@ using VideoOS.Mobile.Configuration.Group;
 using VideoOS.Mobile.Helpers;
 using VideoOS.Mobile.Helpers.Certificates;
 using VideoOS.Mobile.InstallerWizard.Utilities;
+using VideoOS.Mobile.Utilities;
+using PortHelper = VideoOS.Installer.Common.Utilities.PortHelper;
 using VideoOS.Utilities.EnvironmentServices;
 
 using VideoOS.Common.EnvironmentServices;

@@ -34,7 +34,8 @@ namespace VideoOS.Mobile.InstallerWizard
             InvalidPasswordFormat = 2,
             LoginFailedServerNotFound = 3,
             LoginFailedInvalidUser = 4,
-            LoginSuccess = 5
+            LoginSuccess = 5,
+            RequireAdminRights = 6
         }
 
         private const string UnauthorisedAccessExceptionString = "51000";

@@ -6,7 +6,7 @@ using VideoOS.ServerConfigurator.Interfaces;
 using VideoOS.Installer.ServerConfigurator;
 using VideoOS.Installer.MSI;
 using VideoOS.Installer.Logging;
-using VideoOS.SoftwareManager.Core.Task;
+using VideoOS.Installer.Core.Task;
 
 namespace VideoOS.Mobile.InstallerWizard
 {
@@ -57,20 +57,20 @@ namespace VideoOS.Mobile.InstallerWizard
         protected override void DoRun()
         {
             LogManager.Write("MobileServerTaskInstall::DoRun(): Configuration task installation started");
-            // In plugin-only mode the MSI run is skipped and NA is set, so the certificate steps
-            // below still run.
+            // In plugin-only mode the MSI run is skipped and counts as done, so the certificate
+            // steps below still run.
             if (!RunOnlyPlugin)
             {
                 base.DoRun();
             }
             else
             {
-                _result = TaskResult.NA;
+                _result = TaskResult.Success;
             }
 
-            // NA is the state in which the certificate steps run; any other result rethrows the
-            // MSI task's last error.
-            if (Result == TaskResult.NA)
+            // The certificate steps run after a successful MSI run (the MSI task sets Success);
+            // any other result rethrows the MSI task's last error.
+            if (Result == TaskResult.Success)
             {
                 Message = DefaultMessage;
                 NotifyObservers();

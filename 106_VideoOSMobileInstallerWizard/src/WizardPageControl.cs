@@ -234,11 +234,11 @@ namespace VideoOS.Mobile.InstallerWizard
         private static readonly
             Dictionary<LoginCheck.LoginCheckResult, string> LoginCheckStrings = new Dictionary<LoginCheck.LoginCheckResult, string>
             {
-                { LoginCheck.LoginCheckResult.InvalidUri, Strings.INVALIDURI },
-                { LoginCheck.LoginCheckResult.InvalidUsername, Strings.INVALIDUSERNAME },
-                { LoginCheck.LoginCheckResult.ServerNotFound, Strings.SERVERNOTFOUND },
-                { LoginCheck.LoginCheckResult.CouldNotLogin, Strings.COULDNOTLOGIN },
-                { LoginCheck.LoginCheckResult.Ok, String.Empty },
+                { LoginCheck.LoginCheckResult.InvalidServerUriFormat, Strings.INVALIDURI },
+                { LoginCheck.LoginCheckResult.InvalidusernameFormat, Strings.INVALIDUSERNAME },
+                { LoginCheck.LoginCheckResult.LoginFailedServerNotFound, Strings.SERVERNOTFOUND },
+                { LoginCheck.LoginCheckResult.LoginFailedInvalidUser, Strings.COULDNOTLOGIN },
+                { LoginCheck.LoginCheckResult.LoginSuccess, String.Empty },
                 {
                     LoginCheck.LoginCheckResult.RequireAdminRights,
                     Strings.REQUIREADMINISTRATIVERIGHTS
@@ -303,7 +303,7 @@ namespace VideoOS.Mobile.InstallerWizard
             // &&.
             if (!completed & isBasic)
             {
-                var loginCheckResult = LoginCheck.CheckBasicLogin(uriString, username, password);
+                var loginCheckResult = LoginCheck.CheckLogin(uriString, username, password);
                 result = LoginCheckStrings[loginCheckResult];
                 completed = true;
             }
