@@ -29,6 +29,9 @@ namespace VideoOS.Recorder
     using CommunicationException = VideoOS.Common.Integration.WebApi.CommunicationException;
     using ForbiddenException = VideoOS.Common.Integration.WebApi.ForbiddenException;
     using UnauthorizedException = VideoOS.IdentityServer.Common.Exceptions.UnauthorizedException;
+    using LogResources = VideoOS.Common.Integration.Properties.LogDefinitions;
+    using LogItem = VideoOS.Utilities.Telemetry.LogItem;
+    using ServerLogType = VideoOS.Common.Integration.Logging.ServerLogType;
 
     internal sealed class CommManagerWebApi : ICommManager, RecorderTokenHandler.ITokenRequestCallback, VideoOS.Common.Integration.IServiceConnectionStatusProvider, VideoOS.Common.Integration.IServerConnectionProvider, IDisposable
     {
