@@ -1385,7 +1385,7 @@ namespace VideoOS.Recorder
         /// <inheritdoc/>
         public Guid ExecuteRuleActionsAsync(Guid recorderId, RuleActionExecutionRequest[] ruleActionRequests)
         {
-            var command = new ExecuteRuleActionsCommand(recorderId, ruleActionRequests);
+            var command = new ExecuteRuleActionsCommand(recorderId, Array.ConvertAll(ruleActionRequests, r => VideoOS.Rules.Boundary.ToOld(r)));
             return QueueCommand(command);
         }
 
@@ -1399,7 +1399,7 @@ namespace VideoOS.Recorder
         /// <inheritdoc/>
         public Guid TriggerEventAsGlobal(Guid recorderId, TriggerEvent triggerEvent)
         {
-            var command = new TriggerEventAsGlobalCommand(recorderId, triggerEvent);
+            var command = new TriggerEventAsGlobalCommand(recorderId, VideoOS.Rules.Boundary.ToOld(triggerEvent));
             return QueueCommand(command);
         }
 
@@ -1413,14 +1413,14 @@ namespace VideoOS.Recorder
         /// <inheritdoc/>
         public Guid DRARIVELActionExecuteAsync(Guid actionId, string actionName, Guid[] targets, TriggerEvent triggerEvent)
         {
-            var command = new DRARIVELActionExecuteCommand(actionId, actionName, targets, triggerEvent);
+            var command = new DRARIVELActionExecuteCommand(actionId, actionName, targets, VideoOS.Rules.Boundary.ToOld(triggerEvent));
             return QueueCommand(command);
         }
 
         /// <inheritdoc/>
         public Guid DRARIVELAction2ExecuteAsync(Guid actionId, string actionName, Guid[] targets, Guid[] targets2, TriggerEvent triggerEvent)
         {
-            var command = new DRARIVELAction2ExecuteCommand(actionId, actionName, targets, targets2, triggerEvent);
+            var command = new DRARIVELAction2ExecuteCommand(actionId, actionName, targets, targets2, VideoOS.Rules.Boundary.ToOld(triggerEvent));
             return QueueCommand(command);
         }
 

@@ -32,7 +32,7 @@ namespace VideoOS.Recorder
                 // rule engine.
                 triggerEvent.IsRemoteEvent = true;
                 triggerEvent.Time = triggerEvent.Time.Add(timestampCorrectionTimeSpan);
-                recorder.RuleEngine.AddRuleActionExecutionRequest(executeRuleActionRequest);
+                recorder.RuleEngine.AddRuleActionExecutionRequest(VideoOS.Rules.Boundary.ToNew(executeRuleActionRequest));
             }
 
             responseSink.AddResponse(new SuccessResponse());

@@ -64,7 +64,7 @@ namespace VideoOS.Recorder
 
                 // Queuing only puts the event on the rule engine's wait queue. Rules run later, so
                 // success means the events were queued, not that they were handled.
-                _recorder.RuleEngine.AddTriggerEvent(custCmd.TriggerEvent);
+                _recorder.RuleEngine.AddTriggerEvent(VideoOS.Rules.Boundary.ToNew(custCmd.TriggerEvent));
             }
 
             // An empty Commands collection still returns success.

@@ -29,7 +29,7 @@ namespace VideoOS.Recorder
 
             // The event is queued even when no rule listens for it, so success is still reported
             // below.
-            _recorder.RuleEngine.AddTriggerEvent(triggerCustomEventCommand.TriggerEvent);
+            _recorder.RuleEngine.AddTriggerEvent(VideoOS.Rules.Boundary.ToNew(triggerCustomEventCommand.TriggerEvent));
 
             // accept even if no listeners
             responseSink.AddResponse(new VideoOS.Common.Integration.Command.SuccessResponse());

@@ -43,7 +43,7 @@ namespace VideoOS.Recorder
             cmd.TriggerEvent.IsGlobal = true;
 
             // Only queues the event for the rule engine; success does not mean any rule has run.
-            _recorder.RuleEngine.AddTriggerEvent(cmd.TriggerEvent);
+            _recorder.RuleEngine.AddTriggerEvent(VideoOS.Rules.Boundary.ToNew(cmd.TriggerEvent));
             responseSink.AddResponse(new SuccessResponse());
         }
 

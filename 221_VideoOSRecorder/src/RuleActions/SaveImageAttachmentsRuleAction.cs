@@ -89,7 +89,7 @@ namespace VideoOS.Recorder.RuleActions
             }
 
             // Delegate the save operation to the SaveSMTPImagesCommand
-            SaveSMTPImagesCommand command = new SaveSMTPImagesCommand(triggerEvent);
+            SaveSMTPImagesCommand command = new SaveSMTPImagesCommand(VideoOS.Rules.Boundary.ToOld(triggerEvent));
 
             // Runs asynchronously with a response sink that drops the result, so a failed save is
             // not reported back to this action.

@@ -98,7 +98,7 @@ namespace VideoOS.Recorder.WebApi
             }
 
             // SenderUtcTime is passed through unchanged from the caller.
-            var command = new ExecuteRuleActionsCommand(model.SourceId, evaluationRequests)
+            var command = new ExecuteRuleActionsCommand(model.SourceId, Array.ConvertAll(evaluationRequests, r => VideoOS.Rules.Boundary.ToOld(r)))
             {
                 Token = model.Token,
                 SenderUtcTime = model.SenderUtcTime
