@@ -75,3 +75,57 @@ namespace MahApps.Metro.Controls.Dialogs
         }
     }
 }
+
+namespace MahApps.Metro.Controls.Dialogs
+{
+    /// <summary>
+    /// A progress dialog: a modeless window with the message, an indeterminate bar and, when
+    /// cancelable, a Cancel button that raises Canceled.
+    /// </summary>
+    public class ProgressDialogController
+    {
+        readonly Window _window;
+
+        internal ProgressDialogController(Window window)
+        {
+            _window = window;
+        }
+
+        public event System.EventHandler Canceled;
+
+        public bool IsCanceled { get; private set; }
+
+        internal void Cancel()
+        {
+            IsCanceled = true;
+            Canceled?.Invoke(this, System.EventArgs.Empty);
+        }
+
+        public Task CloseAsync()
+        {
+            _window.Dispatcher.Invoke(() => _window.Close());
+            return Task.FromResult(true);
+        }
+    }
+
+    public static class ProgressDialogExtensions
+    {
+        public static Task<ProgressDialogController> ShowProgressAsync(this MetroWindow window, string title, string message, bool isCancelable = false)
+        {
+            var dialog = new Window { Title = title, Owner = window, SizeToContent = SizeToContent.WidthAndHeight, WindowStartupLocation = WindowStartupLocation.CenterOwner };
+            var controller = new ProgressDialogController(dialog);
+            var content = new StackPanel { Margin = new Thickness(10) };
+            content.Children.Add(new TextBlock { Text = message, Margin = new Thickness(5) });
+            content.Children.Add(new ProgressBar { IsIndeterminate = true, Height = 10, Width = 300, Margin = new Thickness(5) });
+            if (isCancelable)
+            {
+                var cancel = new Button { Content = "Cancel", HorizontalAlignment = HorizontalAlignment.Right, Margin = new Thickness(5) };
+                cancel.Click += (s, e) => controller.Cancel();
+                content.Children.Add(cancel);
+            }
+            dialog.Content = content;
+            dialog.Show();
+            return Task.FromResult(controller);
+        }
+    }
+}

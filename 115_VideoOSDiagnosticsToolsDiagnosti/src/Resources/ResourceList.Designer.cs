@@ -120,7 +120,7 @@ namespace VideoOS.Diagnostics.Tools.DiagnosticsTool.Resources {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Diagnostics-Tool_{0}_{1}_{2}.
+        ///   Looks up a localized string similar to Diagnostics-Tool_{0}_{1:yyyy-MM-dd_HH-mm-ss}.zip.
         /// </summary>
         internal static string ZipFileName {
             get {
@@ -129,11 +129,164 @@ namespace VideoOS.Diagnostics.Tools.DiagnosticsTool.Resources {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Diagnostics-Tool_{0}_{1}_{2}_{3}_{4}_{5}.
+        ///   Looks up a localized string similar to Diagnostics-Tool_{0}_{1}_{2:yyyy-MM-dd_HH-mm-ss}.zip.
         /// </summary>
         internal static string ZipFileNameExtended {
             get {
                 return ResourceManager.GetString("ZipFileNameExtended", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Error.
+        /// </summary>
+        internal static string Error {
+            get {
+                return ResourceManager.GetString("Error", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Information.
+        /// </summary>
+        internal static string Information {
+            get {
+                return ResourceManager.GetString("Information", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Collect Logs.
+        /// </summary>
+        internal static string LPCollect {
+            get {
+                return ResourceManager.GetString("LPCollect", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to The collection was cancelled.
+        /// </summary>
+        internal static string LPCollectionCancelled {
+            get {
+                return ResourceManager.GetString("LPCollectionCancelled", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to The collection failed.
+        /// </summary>
+        internal static string LPCollectionFailed {
+            get {
+                return ResourceManager.GetString("LPCollectionFailed", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to e.g. 12345678.
+        /// </summary>
+        internal static string LPExampleMSC {
+            get {
+                return ResourceManager.GetString("LPExampleMSC", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to The case number is not valid..
+        /// </summary>
+        internal static string LPInvalidCaseNumber {
+            get {
+                return ResourceManager.GetString("LPInvalidCaseNumber", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to It cannot hold these characters:.
+        /// </summary>
+        internal static string LPInvalidCharacter {
+            get {
+                return ResourceManager.GetString("LPInvalidCharacter", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to The export folder is not valid..
+        /// </summary>
+        internal static string LPInvalidFilesPath {
+            get {
+                return ResourceManager.GetString("LPInvalidFilesPath", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Select at least one kind of information to collect..
+        /// </summary>
+        internal static string LPNoDataToCollect {
+            get {
+                return ResourceManager.GetString("LPNoDataToCollect", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Select the processes to take a minidump of..
+        /// </summary>
+        internal static string LPNoProcesses {
+            get {
+                return ResourceManager.GetString("LPNoProcesses", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Select the type of minidump to take..
+        /// </summary>
+        internal static string LPNoTypeSelected {
+            get {
+                return ResourceManager.GetString("LPNoTypeSelected", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Reconnect.
+        /// </summary>
+        internal static string LPReconnect {
+            get {
+                return ResourceManager.GetString("LPReconnect", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Search.
+        /// </summary>
+        internal static string LPSearch {
+            get {
+                return ResourceManager.GetString("LPSearch", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Select the table export to choose the tables..
+        /// </summary>
+        internal static string LPSelectConfiguration {
+            get {
+                return ResourceManager.GetString("LPSelectConfiguration", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Select Custom to choose the dates..
+        /// </summary>
+        internal static string LPSelectCustom {
+            get {
+                return ResourceManager.GetString("LPSelectCustom", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Select minidump type.
+        /// </summary>
+        internal static string LPSelectMiniDump {
+            get {
+                return ResourceManager.GetString("LPSelectMiniDump", resourceCulture);
             }
         }
     }
