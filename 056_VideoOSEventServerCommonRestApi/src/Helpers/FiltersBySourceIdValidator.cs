@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using System.ComponentModel.DataAnnotations;
 using VideoOS.EventServer.Common.Domain.Communication;
 using VideoOS.EventServer.Common.Domain.RestResources;
@@ -24,6 +25,20 @@ namespace VideoOS.EventServer.Common.RestApi.Helpers {
                 default:
                     return false;
             }
+        }
+
+        /// <summary>
+        /// A missing filter is valid; else every value of every operator must resolve to an item,
+        /// through the converter of the request's services.
+        /// </summary>
+        protected override ValidationResult IsValid(object value, ValidationContext validationContext) {
+            if (value == null)
+                return ValidationResult.Success;
+
+            var restResourceConverter = (IRestResourceConverter)validationContext.GetService(typeof(IRestResourceConverter));
+            return value is FiltersBy<string> filters && filters.All(filter => ValidateSource(filter.Value, restResourceConverter))
+                ? ValidationResult.Success
+                : new ValidationResult(FormatErrorMessage(validationContext.DisplayName));
         }
 
         /// <summary>

@@ -19,6 +19,12 @@ namespace VideoOS.EventServer.Common.RestApi.Helpers
         private const string StartsWithValue = "startsWith";
         private const string OneOfValue = "oneOf";
         private const string ContainsOneOfValue = "containsOneOf";
+        // The names of the operators that the alarms (255) and events (071) REST APIs' fields allow
+        // besides the ones above, so that a refusal can name them.
+        private const string OtherThanValue = "otherThan";
+        private const string BetweenValue = "between";
+        private const string NotBetweenValue = "nbetween";
+        private const string NotLikeValue = "nlike";
 
         /// <summary>
         /// Each domain value must appear only once here. EnumToStr inverts this table, and a
@@ -34,7 +40,11 @@ namespace VideoOS.EventServer.Common.RestApi.Helpers
                 { ContainsValue, Operator.Contains },
                 { StartsWithValue, Operator.StartsWith },
                 { OneOfValue, Operator.OneOf },
-                { ContainsOneOfValue, Operator.ContainsOneOf }
+                { ContainsOneOfValue, Operator.ContainsOneOf },
+                { OtherThanValue, Operator.OtherThan },
+                { BetweenValue, Operator.Between },
+                { NotBetweenValue, Operator.NBetween },
+                { NotLikeValue, Operator.NLike }
             };
 
         /// <summary>
