@@ -127,7 +127,7 @@ namespace VideoOS.Recorder
                         var dbeInfo = new DatabaseEventInfo(databaseEvent);
                         // Listeners get the status text before the device is flagged. They must
                         // not assume the device repair flag is already set.
-                        DatabaseRepairStart?.Invoke(this, new RepairingDatabaseEventArgs(Recorder.Properties.Resources.StatusRepairingDatabaseInitiated));
+                        DatabaseRepairStart?.Invoke(this, new RepairingDatabaseEventArgs(Properties.Resources.StatusRepairingDatabaseInitiated));
 
                         Log_MediaDatabaseRepairTableStarted(databaseEvent.BankId, dbeInfo.IsArchiveHint, dbeInfo.TableName, dbeInfo.TrackId, BuiltInEventTypes.EventIDs.DatabaseRepair);
                         // Only the start sends a trigger. The end and failure cases rely on this
@@ -141,7 +141,7 @@ namespace VideoOS.Recorder
                 case IEvent.Type.RepairTableEnd:
                     {
                         var dbeInfo = new DatabaseEventInfo(databaseEvent);
-                        DatabaseRepairEnd?.Invoke(this, new RepairingDatabaseEventArgs(Recorder.Properties.Resources.StatusRepairingDatabaseSucceeded));
+                        DatabaseRepairEnd?.Invoke(this, new RepairingDatabaseEventArgs(Properties.Resources.StatusRepairingDatabaseSucceeded));
 
                         Log_MediaDatabaseRepairTableCompleted(databaseEvent.BankId, dbeInfo.IsArchiveHint, dbeInfo.TableName, dbeInfo.TrackId);
                         //there is no need to send the trigger again. The repair completed trigger will be sent by Client Rules Processor
@@ -154,7 +154,7 @@ namespace VideoOS.Recorder
                 case IEvent.Type.RepairTableFailed:
                     {
                         var dbeInfo = new DatabaseEventInfo(databaseEvent);
-                        DatabaseRepairEnd?.Invoke(this, new RepairingDatabaseEventArgs(Recorder.Properties.Resources.StatusRepairingDatabaseFailed));
+                        DatabaseRepairEnd?.Invoke(this, new RepairingDatabaseEventArgs(Properties.Resources.StatusRepairingDatabaseFailed));
 
                         Log_MediaDatabaseRepairTableError(databaseEvent.BankId, dbeInfo.IsArchiveHint, dbeInfo.TableName, dbeInfo.TrackId);
                         //there is no need to send the trigger again. The repair failed trigger will be sent by Client Rules Processor
@@ -177,17 +177,17 @@ namespace VideoOS.Recorder
                     }
                 case IEvent.Type.RebuildCacheBegin:
                     {
-                        DatabaseRepairStart?.Invoke(this, new RepairingDatabaseEventArgs(Recorder.Properties.Resources.StatusRebuildingCachStarted));
+                        DatabaseRepairStart?.Invoke(this, new RepairingDatabaseEventArgs(Properties.Resources.StatusRebuildingCachStarted));
                         break;
                     }
                 case IEvent.Type.RebuildCacheFailed:
                     {
-                        DatabaseRepairEnd?.Invoke(this, new RepairingDatabaseEventArgs(Recorder.Properties.Resources.StatusRebuildingCacheFailed));
+                        DatabaseRepairEnd?.Invoke(this, new RepairingDatabaseEventArgs(Properties.Resources.StatusRebuildingCacheFailed));
                         break;
                     }
                 case IEvent.Type.RebuildCacheEnd:
                     {
-                        DatabaseRepairEnd?.Invoke(this, new RepairingDatabaseEventArgs(Recorder.Properties.Resources.StatusRebuildingCacheSucceeded));
+                        DatabaseRepairEnd?.Invoke(this, new RepairingDatabaseEventArgs(Properties.Resources.StatusRebuildingCacheSucceeded));
                         break;
                     }
                 case IEvent.Type.MinimumDiskSpaceReached:
@@ -461,7 +461,7 @@ namespace VideoOS.Recorder
                 LogEntrySystem logEntry;
                 // When no device is configured for the track id, the raw table name goes into the
                 // entry instead of the device name.
-                if (deviceName.Equals(Recorder.Properties.Resources.DeviceDisplayNameUnknown))
+                if (deviceName.Equals(Properties.Resources.DeviceDisplayNameUnknown))
                 {
                     // The same entry is written twice: once to the audit and system logger, and
                     // once as a LogEntrySystem added to the recorder log manager after the branch.
@@ -499,7 +499,7 @@ namespace VideoOS.Recorder
                 string deviceName = GetTableDisplayName(trackId);
 
                 LogEntrySystem logEntry;
-                if (deviceName.Equals(Recorder.Properties.Resources.DeviceDisplayNameUnknown))
+                if (deviceName.Equals(Properties.Resources.DeviceDisplayNameUnknown))
                 {
                     logEntry = new LogEntrySystem(LogEntryId.MediaDatabaseRepairTableCompletedUnknown, Recorderinfo.RecorderId, SourceType.System,
                         Recorderinfo.DisplayName, triggerEventId, configurationInfo.DisplayName, new string[]{tableName, databaseName});
@@ -534,7 +534,7 @@ namespace VideoOS.Recorder
                 string deviceName = GetTableDisplayName(trackId);
 
                 LogEntrySystem logEntry;
-                if (deviceName.Equals(Recorder.Properties.Resources.DeviceDisplayNameUnknown))
+                if (deviceName.Equals(Properties.Resources.DeviceDisplayNameUnknown))
                 {
                     logEntry = new LogEntrySystem(LogEntryId.MediaDatabaseRepairTableErrorUnknown, Recorderinfo.RecorderId, SourceType.System,
                         Recorderinfo.DisplayName, triggerEventId, configurationInfo.DisplayName, new string[]{tableName, databaseName});
@@ -607,7 +607,7 @@ namespace VideoOS.Recorder
                 string deviceName = GetTableDisplayName(trackId);
 
                 LogEntrySystem logEntry;
-                if (deviceName.Equals(Recorder.Properties.Resources.DatabaseDisplayNameUnknown))
+                if (deviceName.Equals(Properties.Resources.DatabaseDisplayNameUnknown))
                 {
                     logEntry = new LogEntrySystem(LogEntryId.MediaDatabaseTableSplitTookLongUnknown, Recorderinfo.RecorderId, SourceType.ArchiveStorage,
                         Recorderinfo.DisplayName, new string[]{tableName, databaseName});
@@ -635,7 +635,7 @@ namespace VideoOS.Recorder
                 RecorderLogManager.IsLogEntryEnabled(LogEntryId.MediaDatabaseArchivingErrorUnknown))
             {
                 LogEntrySystem logEntry;
-                if (deviceName.Equals(Recorder.Properties.Resources.DatabaseDisplayNameUnknown))
+                if (deviceName.Equals(Properties.Resources.DatabaseDisplayNameUnknown))
                 {
                     // The unknown variant carries the table name in place of the device name, with
                     // the arguments in the order database, then table.
@@ -663,7 +663,7 @@ namespace VideoOS.Recorder
                 RecorderLogManager.IsLogEntryEnabled(LogEntryId.MediaDatabaseDeleteErrorUnknown))
             {
                 LogEntrySystem logEntry;
-                if (deviceName.Equals(Recorder.Properties.Resources.DatabaseDisplayNameUnknown))
+                if (deviceName.Equals(Properties.Resources.DatabaseDisplayNameUnknown))
                 {
                     logEntry = new LogEntrySystem(LogEntryId.MediaDatabaseDeleteErrorUnknown, Recorderinfo.RecorderId, SourceType.ArchiveStorage,
                         Recorderinfo.DisplayName, new string[]{databaseName, tableName});
@@ -774,8 +774,8 @@ namespace VideoOS.Recorder
 
             // This is reached when parsing fails or neither lookup finds the id. Both outputs are
             // always assigned.
-            name = Recorder.Properties.Resources.DatabaseDisplayNameUnknown;
-            path = Recorder.Properties.Resources.DatabasePathUnknown;
+            name = Properties.Resources.DatabaseDisplayNameUnknown;
+            path = Properties.Resources.DatabasePathUnknown;
         }
 
         /// <summary>
@@ -800,7 +800,7 @@ namespace VideoOS.Recorder
         {
             // This falls back to the unknown-table resource when the track id is not a configured
             // device, including Guid.Empty.
-            string name = Recorder.Properties.Resources.TableDisplayNameUnknown;
+            string name = Properties.Resources.TableDisplayNameUnknown;
             DeviceConfigurationInfo deviceInfo = ConfigurationLookupProvider.FindDeviceConfigurationInfo(trackId);
             if (deviceInfo != null)
                 name = deviceInfo.Name;

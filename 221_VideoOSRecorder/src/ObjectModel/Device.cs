@@ -14,6 +14,7 @@ namespace VideoOS.Recorder.ObjectModel
     using VideoOS.IO.Drivers;
     using VideoOS.Vms.Utilities.Diagnostics;
     using LogLevel = Microsoft.Extensions.Logging.LogLevel;
+    using Recorder = VideoOS.Recorder.Recorder;
 
     internal sealed class Device : IDevice, IDeviceLog, IPrivateDeviceUpdater , IEventDataProcessor, IDisposable
     {
@@ -66,7 +67,7 @@ namespace VideoOS.Recorder.ObjectModel
         #region Private fields
 
         private static ILogger logger;
-        private StreamState _lastStreamState = StreamState.Idle;
+        private StreamState _lastStreamState = StreamState.Stopped;
         private bool _lastOverflowState;
 
         private List<IPrivateDeviceUpdater> _internalDeviceUpdateList = new List<IPrivateDeviceUpdater>();
@@ -666,7 +667,7 @@ namespace VideoOS.Recorder.ObjectModel
                 else if (delayedStreamErrorHandler.HasDelayedEvent)
                 {
                     delayedStreamErrorHandler.CancelDelayedEvent();
-                    if (currentCombinedStreamState == StreamState.Idle)
+                    if (currentCombinedStreamState == StreamState.Stopped)
                         ProcessStreamStateEvent(currentCombinedStreamState);
                 }
                 else
@@ -744,10 +745,10 @@ namespace VideoOS.Recorder.ObjectModel
 
             switch (streamState)
             {
-                case StreamState.Active:
+                case StreamState.Started:
                     OnDeviceDriverEvent(new DriverEventArgs(Id, DriverEventDefinitions.DeviceCommunicationEstablishedEventID));
                     break;
-                case StreamState.Idle:
+                case StreamState.Stopped:
                     OnDeviceDriverEvent(new DriverEventArgs(Id, DriverEventDefinitions.DeviceCommunicationStoppedEventID));
                     break;
                 case StreamState.Error:
@@ -807,19 +808,19 @@ namespace VideoOS.Recorder.ObjectModel
 
             if (e.Type == DriverEventDefinitions.InputActivatedEventID)
             {
-                CachedIOState = IOState.On;
+                CachedIOState = IOState.Activated;
             }
             else if (e.Type == DriverEventDefinitions.InputDeactivatedEventID)
             {
-                CachedIOState = IOState.Off;
+                CachedIOState = IOState.Deactivated;
             }
             else if (e.Type == DriverEventDefinitions.OutputActivatedEventID)
             {
-                CachedIOState = IOState.On;
+                CachedIOState = IOState.Activated;
             }
             else if (e.Type == DriverEventDefinitions.OutputDeactivatedEventID)
             {
-                CachedIOState = IOState.Off;
+                CachedIOState = IOState.Deactivated;
             }
 
             OnDeviceDriverEvent(e);
@@ -1158,7 +1159,7 @@ namespace VideoOS.Recorder.ObjectModel
 
                 // Motion counts only while the stream is Active, so a motion flag left over from
                 // before a stream error or stop is not reported.
-                bool deviceIsInMotion = _isInMotion && _lastStreamState == StreamState.Active;
+                bool deviceIsInMotion = _isInMotion && _lastStreamState == StreamState.Started;
 
                 return new DeviceState
                 (
@@ -1185,7 +1186,7 @@ namespace VideoOS.Recorder.ObjectModel
             // A speaker or metadata device gets no combined stream state, so for them the Active
             // check is skipped. All other devices must also have an Active stream to count as
             // recording.
-            return _isRecording && _isFeedStarted && !_isInWriteGopError && (IsSpeaker || IsMetadata || _lastStreamState == StreamState.Active);
+            return _isRecording && _isFeedStarted && !_isInWriteGopError && (IsSpeaker || IsMetadata || _lastStreamState == StreamState.Started);
         }
 
         /// <summary>
