@@ -79,4 +79,34 @@ namespace VideoOS.EventServer.Common.ConfigRestApi.Client
         /// </summary>
         public IEnumerable<Guid> EventTypesRefIds { get; set; }
     }
+
+    /// <summary>
+    /// A hardware of the configuration REST API, under its recording server.
+    /// </summary>
+    public class Hardware
+    {
+        public Guid Id { get; set; }
+
+        public string Name { get; set; }
+
+        public Relations Relations { get; set; }
+    }
+
+    /// <summary>
+    /// The relations of a configuration item: its parent.
+    /// </summary>
+    public class Relations
+    {
+        public Relation Parent { get; set; }
+    }
+
+    /// <summary>
+    /// A related configuration item: its resource type (for example "recordingServers") and id.
+    /// </summary>
+    public class Relation
+    {
+        public string Type { get; set; }
+
+        public Guid Id { get; set; }
+    }
 }
