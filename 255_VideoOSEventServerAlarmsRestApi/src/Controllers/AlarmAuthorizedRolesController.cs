@@ -46,7 +46,7 @@ namespace VideoOS.EventServer.Alarms.RestApi.Controllers
         /// </summary>
         /// <param name="id">The alarm id</param>
         /// <returns>The requested alarm authorized roles</returns>
-        [HttpGet("{id}/authorizedRoles", Name = nameof(GetAlarmByIdAuthorizedRoles))]
+        [HttpGet("{id}/authorizedRoles", Name = "GetAlarmByIdAuthorizedRoles")]
         [ProducesResponseType(typeof(GetAlarmAuthorizedRolesResponse), StatusCodes.Status200OK)]
         [ProducesResponseType(StatusCodes.Status404NotFound)]
         [ProducesResponseType(StatusCodes.Status401Unauthorized)]

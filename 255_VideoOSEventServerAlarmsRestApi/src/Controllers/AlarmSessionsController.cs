@@ -17,7 +17,6 @@ using VideoOS.EventServer.Common.Domain.FetchSession.Common;
 using VideoOS.EventServer.Common.Domain.UserValidation;
 using VideoOS.EventServer.Common.RestApi.Dto;
 using VideoOS.EventServer.Common.RestApi.Helpers;
-using VideoOS.EventServer.Common.RestApi.MissingFromNet;
 using VideoOS.EventServer.Common.RestApi.Services;
 
 

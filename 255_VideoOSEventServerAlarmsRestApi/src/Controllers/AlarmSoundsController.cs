@@ -128,7 +128,7 @@ namespace VideoOS.EventServer.Alarms.RestApi.Controllers
             try
             {
                 // The user is passed on so the manager can decide ownership or rights per sound.
-                var removed = _soundManager.RemoveSound(id, userValidation);
+                var removed = _soundManager.RemoveSound(id, new[] { userValidation });
                 return removed ? new ActionResult<DeleteAlarmSoundResponse>(new DeleteAlarmSoundResponse()) : NotFound();
 
             }
@@ -160,7 +160,7 @@ namespace VideoOS.EventServer.Alarms.RestApi.Controllers
             // The ID is generated here, before upload, so the same value can be returned to the
             // client even though the sound is not yet stored.
             var id = Guid.NewGuid();
-            _soundManager.UploadSound(id, body.Name, body.Sound, userValidation);
+            _soundManager.UploadSound(id, body.Name, body.Sound, new[] { userValidation });
 
             // Send with http status code "202 Accepted" to tell the Rest clients we havn't created any resource - cause we havn't.
             // Its still in a holding location.

@@ -29,6 +29,13 @@ using VideoOS.Platform.Data;
 using VideoOS.Platform.EventsData;
 using VideoOS.Platform.Proxy.Alarm;
 using Rule = VideoOS.Platform.Data.Rule;
+using AlarmFilter = VideoOS.EventServer.Alarms.Domain.AlarmFilter;
+using AlarmSearchCriteria = VideoOS.EventServer.Alarms.Domain.AlarmSearchCriteria;
+using Condition = VideoOS.EventServer.Common.Domain.Communication.Condition;
+using OrderBy = VideoOS.EventServer.Common.Domain.Communication.OrderBy;
+using Target = VideoOS.EventServer.Common.Domain.Communication.Target;
+using Operator = VideoOS.EventServer.Common.Domain.Communication.Operator;
+using AlarmLine = VideoOS.EventServer.Alarms.Domain.AlarmLine;
 
 namespace VideoOS.EventServer.Alarms.RestApi.Controllers
 {
@@ -251,8 +258,8 @@ namespace VideoOS.EventServer.Alarms.RestApi.Controllers
                     result.Count = body.AnalyticsData.Count;
                     // A missing start or end time is set to now, so an analytics block without
                     // times yields a zero-length interval at the request time.
-                    result.StartTime = body.AnalyticsData.StartTime ?? DateTime.UtcNow;
-                    result.EndTime = body.AnalyticsData.EndTime ?? DateTime.UtcNow;
+                    result.StartTime = body.AnalyticsData.StartTime == default(DateTime) ? DateTime.UtcNow : body.AnalyticsData.StartTime;
+                    result.EndTime = body.AnalyticsData.EndTime == default(DateTime) ? DateTime.UtcNow : body.AnalyticsData.EndTime;
                     result.Location = body.AnalyticsData.Location;
                     result.Vendor = body.AnalyticsData.Vendor?.FromDto();
                     result.ReferenceList = body.AnalyticsData.References.CreateReferenceList(restResourceConverter);
@@ -550,7 +557,7 @@ namespace VideoOS.EventServer.Alarms.RestApi.Controllers
                             1000000, // Large limit, to get all alarms
                             ToFilter(query),
                             Array.Empty<IUser>(),
-                            isVmsAdministrator: true,
+                            isVmsAdmin: true,
                             isServiceUser: true);
 
                 // The rule type is compared case-insensitively here, while the single-alarm path

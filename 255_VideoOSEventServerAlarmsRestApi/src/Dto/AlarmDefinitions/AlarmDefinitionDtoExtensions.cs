@@ -4,10 +4,10 @@ using System.Linq;
 using VideoOS.EventServer.Alarms.Domain.Configuration;
 using VideoOS.EventServer.Common.Domain.Config;
 using VideoOS.EventServer.Common.Domain.RestResources;
-using VideoOS.EventServer.Common.RestApi.Controllers;
 using VideoOS.EventServer.Common.RestApi.Dto;
 using VideoOS.EventServer.Communication.Rest;
 using VideoOS.Platform;
+using IRestResourceConverter = VideoOS.EventServer.Common.Domain.RestResources.IRestResourceConverter;
 
 namespace VideoOS.EventServer.Alarms.RestApi.Dto.AlarmDefinitions
 {

@@ -1,4 +1,5 @@
 using Microsoft.AspNetCore.Mvc;
+using NJsonSchema;
 using NJsonSchema.Annotations;
 using VideoOS.EventServer.Common.Domain.Communication;
 using VideoOS.EventServer.Common.RestApi.Dto;

@@ -1,3 +1,4 @@
+using NJsonSchema;
 using NJsonSchema.Annotations;
 using Microsoft.AspNetCore.Mvc;
 
