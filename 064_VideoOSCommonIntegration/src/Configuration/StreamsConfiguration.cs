@@ -89,6 +89,16 @@ namespace VideoOS.Common.Integration.Configuration
         /// </summary>
         public bool IsPrimaryTrack => IsTrue("primarytrack");
 
+        /// <summary>
+        /// Whether the stream feeds live viewing (livefeed).
+        /// </summary>
+        public bool LiveFeed => IsTrue("livefeed");
+
+        /// <summary>
+        /// Whether the stream is recorded (record).
+        /// </summary>
+        public bool Record => IsTrue("record");
+
         private bool IsTrue(string elementName)
         {
             return string.Equals(_element[elementName]?.InnerText, "True", StringComparison.OrdinalIgnoreCase);
