@@ -52,7 +52,11 @@ namespace VideoOS.EventServer.Common.RestApi.Helpers
         /// </summary>
         [EnumMember(Value = "containsOneOf")]
         ContainsOneOf,
-        // The alarm session filter's (255) name of OneOf.
-        OneOfs = OneOf
+        // The alarm session filter's (255) name of OneOf,
+        OneOfs = OneOf,
+        // and the event session filter's (071) names of the criteria above.
+        Includes = OneOf,
+        Excludes = OtherThan,
+        EqualsTo = Equals
     }
 }
