@@ -4,7 +4,7 @@ using System.Linq;
 using System.Windows.Forms;
 using Infragistics.Win;
 using Infragistics.Win.UltraWinTree;
-using VideoOS.Administration.Client.StaticApp;
+using static VideoOS.Administration.Client.StaticApp;
 using VideoOS.Administration.Controls.Properties;
 using VideoOS.Administration.WpfControls;
 using VideoOS.Management.VmoClient;

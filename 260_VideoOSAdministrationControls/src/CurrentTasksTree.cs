@@ -2,7 +2,7 @@ using System;
 using System.ComponentModel;
 using System.Diagnostics.CodeAnalysis;
 using Infragistics.Win.UltraWinTree;
-using VideoOS.Administration.Client.StaticApp;
+using static VideoOS.Administration.Client.StaticApp;
 using VideoOS.Administration.Controls.Properties;
 using VideoOS.Administration.WpfControls;
 using VideoOS.Common.Controls;

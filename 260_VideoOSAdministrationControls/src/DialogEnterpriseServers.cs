@@ -6,7 +6,7 @@ using System.Net;
 using System.Windows.Forms;
 using System.Xml;
 using VideoOS.Administration.Client;
-using VideoOS.Administration.Client.StaticApp;
+using static VideoOS.Administration.Client.StaticApp;
 using VideoOS.Common.CommandApi;
 using VideoOS.Common.Controls;
 using VideoOS.Common.Integration;

@@ -5,7 +5,7 @@ using System.Diagnostics.CodeAnalysis;
 using System.IO;
 using System.Linq;
 using Infragistics.Win.UltraWinTree;
-using VideoOS.Administration.Client.StaticApp;
+using static VideoOS.Administration.Client.StaticApp;
 using VideoOS.Administration.Controls.Properties;
 using VideoOS.Administration.WpfControls;
 using VideoOS.Common.Controls;

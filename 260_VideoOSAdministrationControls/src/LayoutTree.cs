@@ -4,7 +4,7 @@ using System.Diagnostics.CodeAnalysis;
 using System.Windows.Forms;
 using Infragistics.Win;
 using Infragistics.Win.UltraWinTree;
-using VideoOS.Administration.Client.StaticApp;
+using static VideoOS.Administration.Client.StaticApp;
 using VideoOS.Administration.Controls.Properties;
 using VideoOS.Common.SharedComponent;
 using VideoOS.Management.VmoClient;
