@@ -66,19 +66,55 @@ namespace VideoOS.Database
     }
 
     /// <summary>How a cursor moves to a time.</summary>
-    public enum SearchCriteria { }
+    public enum SearchCriteria
+    {
+        ExactMatch,
+        ExactOrNearestMatch,
+        NearestMatch,
+        Nearest,
+        NearestEarlier,
+        NearestLater,
+        Previous,
+        Next,
+        AnteceedingAndSkippingDeleted,
+        AnteceedingEqualAndSkippingDeleted,
+        RecedingAndSkippingDeleted,
+        RecedingEqualAndSkippingDeleted
+    }
 
     /// <summary>The kind of a table.</summary>
-    public enum TableClass { }
+    public enum TableClass
+    {
+        Recording
+    }
 
     /// <summary>The archive pools.</summary>
-    public enum ArchivePoolType { }
+    public enum ArchivePoolType
+    {
+        Video,
+        LowPriority,
+        HighPriority
+    }
 
-    /// <summary>The state of a table's repair.</summary>
-    public enum RepairStatus { }
+    /// <summary>The state of a table's repair: whether it runs, how far it is (percent) and when it began.</summary>
+    public class RepairStatus
+    {
+        public bool IsRepairing { get; set; }
+
+        public int Progress { get; set; }
+
+        public DateTime BeginTime { get; set; }
+    }
 
     /// <summary>The kinds of a table's columns.</summary>
-    public enum ColumnType { }
+    public enum ColumnType
+    {
+        MediaColumn,
+        SequenceColumn,
+        DataColumn,
+        DataOfFixedSizeColumn,
+        LimitedSequenceColumn
+    }
 
     /// <summary>The progress of an archive link.</summary>
     public class ArchiveLinkProgress { }
