@@ -15,7 +15,6 @@ using VideoOS.EventServer.Common.Domain.RestResources;
 using VideoOS.EventServer.Common.Domain.UserValidation;
 using VideoOS.EventServer.Common.Infrastructure.Authorization;
 using VideoOS.EventServer.Common.Infrastructure.Clients;
-using VideoOS.EventServer.Common.Infrastructure.DependencyInjection;
 using VideoOS.EventServer.Common.Infrastructure.Session;
 using VideoOS.EventServer.Common.RestApi.Services;
 using VideoOS.EventServer.Common.RestApi.Helpers;

@@ -19,7 +19,6 @@ namespace VideoOS.EventServer.Events.RestApi.Controllers
     using Microsoft.Extensions.Logging;
     using System.Collections.Generic;
     using VideoOS.EventServer.Common.Domain.RestResources;
-    using VideoOS.EventServer.Common.RestApi.Constants;
     using VideoOS.EventServer.Events.RestApi.Controllers.Helpers;
     using VideoOS.Common.UserAuthentication;
     using VideoOS.EventServer.Events.Domain.Authorization;
@@ -27,7 +26,6 @@ namespace VideoOS.EventServer.Events.RestApi.Controllers
     using VideoOS.EventServer.Common.Domain.Authorization;
     using VideoOS.EventServer.Common.ConfigRestApi.Client;
     using VideoOS.Platform;
-    using VideoOS.EventServer.Communication.Authorization;
     using VideoOS.Platform.Util;
 
     [Route(Resource)]

@@ -1,4 +1,3 @@
-using VideoOS.EventServer.Common.Domain.Errors;
 using VideoOS.EventServer.Common.RestApi.Dto;
 
 namespace VideoOS.EventServer.Events.RestApi.Dto

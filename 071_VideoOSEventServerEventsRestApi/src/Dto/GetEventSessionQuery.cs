@@ -3,7 +3,6 @@ using Microsoft.AspNetCore.Mvc;
 using NJsonSchema;
 using NJsonSchema.Annotations;
 
-using VideoOS.EventServer.Common.Domain.Errors;
 using VideoOS.EventServer.Common.RestApi.Helpers;
 
 namespace VideoOS.EventServer.Events.RestApi.Dto

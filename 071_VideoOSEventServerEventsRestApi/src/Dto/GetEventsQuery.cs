@@ -4,7 +4,6 @@ using NJsonSchema;
 using NJsonSchema.Annotations;
 
 using VideoOS.EventServer.Common.Domain.Communication;
-using VideoOS.EventServer.Common.Domain.Errors;
 using VideoOS.EventServer.Common.RestApi.Dto;
 using VideoOS.EventServer.Common.RestApi.Helpers;
 

@@ -3,7 +3,6 @@ using Newtonsoft.Json;
 using System.Collections.Generic;
 
 using VideoOS.EventServer.Common.RestApi.Helpers;
-using VideoOS.EventServer.Events.RestApi.Responses;
 
 namespace VideoOS.EventServer.Events.RestApi.Dto
 {

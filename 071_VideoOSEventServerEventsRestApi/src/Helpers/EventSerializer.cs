@@ -55,8 +55,8 @@ namespace VideoOS.EventServer.Events.RestApi.Helpers
                     }
 
                     // This changes the stored AnalyticsData instance itself, not a copy.
-                    analyticsEventDto.Data.StartTime = AddTimezoneToDateTime(analyticsEventDto.Data.StartTime);
-                    analyticsEventDto.Data.EndTime = AddTimezoneToDateTime(analyticsEventDto.Data.EndTime);
+                    analyticsEventDto.Data.StartTime = AddTimezoneToDateTime(analyticsEventDto.Data.StartTime).Value;
+                    analyticsEventDto.Data.EndTime = AddTimezoneToDateTime(analyticsEventDto.Data.EndTime).Value;
 
                     return analyticsEventDto;
                 case AccessControlData accessControlData:
