@@ -56,8 +56,68 @@ namespace VideoOS.Database
     /// <summary>A sticker (evidence lock).</summary>
     public interface IStickerData { }
 
-    /// <summary>An event of the database.</summary>
-    public interface IEvent { }
+    /// <summary>An event of the database: its type, the bank (storage) and table it concerns.</summary>
+    public interface IEvent
+    {
+        /// <summary>The kinds of the database's events.</summary>
+        public enum Type
+        {
+            ArchiveStorageUnavailable,
+            ArchiverBegin,
+            ArchiverDeviceBegin,
+            ArchiverDeviceEnd,
+            ArchiverEnd,
+            ArchiverError,
+            ArchiverStopped,
+            CbAudioDataArrived,
+            CbMetadataArrived,
+            CbVideoDataArrived,
+            DatabaseArchiveBackupEnded,
+            DatabaseArchiveBackupStarted,
+            DatabaseCacheFull,
+            DatabaseDBFull,
+            DeleteAreaEnd,
+            DeleteError,
+            EVENT_TYPE_TERMINATION,
+            EVENT_TYPE_TIMEOUT,
+            EndRepair,
+            LiveRecording,
+            LiveRecordingStopped,
+            MinimumDiskSpaceReached,
+            MinimumDiskSpaceReachedDeleteBeforeSetRetentionTime,
+            MinimumDiskSpaceReachedFullAutoArchive,
+            MovingMediaDestFull,
+            RebuildCacheBegin,
+            RebuildCacheEnd,
+            RebuildCacheFailed,
+            RecordTimer,
+            RepairCacheCacheMissing,
+            RepairTableBegin,
+            RepairTableEnd,
+            RepairTableFailed,
+            RepairTableUnrepairable,
+            StartRepair,
+            StorageIsFullBegin,
+            StorageIsFullDeleteBeforeSetRetentionSize,
+            StorageIsFullDeleteBeforeSetRetentionTime,
+            StorageIsFullDeleteOldest,
+            StorageIsFullFullAutoArchive,
+            TableSplitBusy,
+            TableSplitDone,
+            TableSplitTookLong,
+            XmlFileMissing
+        }
+
+        Type EventType { get; }
+
+        string BankId { get; }
+
+        string BankDirectory { get; }
+
+        string TableName { get; }
+
+        string TableNameOfArchiveSource { get; }
+    }
 
     /// <summary>Validates the tokens of the database's clients.</summary>
     public interface IValidateTokenHandler
