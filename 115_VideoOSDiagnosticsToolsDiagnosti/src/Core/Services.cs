@@ -22,14 +22,15 @@ namespace VideoOS.Diagnostics.Tools.Core.Enumerations
         CompressionFailed,
         CompretionSucceeded,
         SaveSucceeded,
-        SaveCompleted,
         WindowTitleChanged,
         CheckIfDirty,
         CloseApplication,
         UploadStarted,
         UploadSucceeded,
         UploadFailed,
-        UploadFailedWrongCredentials
+        UploadFailedWrongCredentials,
+        // The result page reports a save as SaveCompleted; the main window shows SaveSucceeded.
+        SaveCompleted = SaveSucceeded
     }
 
     public enum MessageResponce
