@@ -230,8 +230,29 @@ namespace VideoOS.Database
         }
     }
 
-    /// <summary>Event arguments of the database's events.</summary>
-    public class MediaDbEventArgs : EventArgs { }
+    /// <summary>Event arguments of the database's events: the event itself, whose bank the receiver may
+    /// rewrite (the recorder names a bank by its storage).</summary>
+    public class MediaDbEventArgs : EventArgs, IEvent
+    {
+        public MediaDbEventArgs(IEvent.Type eventType, string bankId, string bankDirectory, string tableName, string tableNameOfArchiveSource)
+        {
+            EventType = eventType;
+            BankId = bankId;
+            BankDirectory = bankDirectory;
+            TableName = tableName;
+            TableNameOfArchiveSource = tableNameOfArchiveSource;
+        }
+
+        public IEvent.Type EventType { get; }
+
+        public string BankId { get; set; }
+
+        public string BankDirectory { get; }
+
+        public string TableName { get; }
+
+        public string TableNameOfArchiveSource { get; }
+    }
 
     /// <summary>A failure of the database.</summary>
     [Serializable]
