@@ -14,6 +14,10 @@ using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Hosting;
 using VideoOS.GatewayService;
 using VideoOS.GatewayService.Utilities.Oem;
+using VideoOS.GatewayService.Common.Token;
+using VideoOS.IdentityServer.Common.Handlers;
+using System.IdentityModel.Tokens.Jwt;
+using System.Security.Claims;
 using VideoOS.Platform;
 using VideoOS.Platform.OAuth;
 using VideoOS.Platform.SDK.OAuth;
@@ -55,13 +59,19 @@ namespace VideoOS.Tests.Gateway
 
 		public async Task InitializeAsync()
 		{
+			_host = await StartAsync(new Uri("http://127.0.0.1:1/"), s => { });
+			_address = Address(_host);
+		}
+
+		private static async Task<IHost> StartAsync(Uri managementServer, Action<IServiceCollection> services)
+		{
 			var settings = new Dictionary<string, string>
 			{
-				["ReverseProxy:Clusters:managementserver:Destinations:hostname:Address"] = "http://127.0.0.1:1/",
+				["ReverseProxy:Clusters:managementserver:Destinations:hostname:Address"] = managementServer.ToString(),
 				["ApiGateway:UseHttpsRedirect"] = "false",
 				["CORS:Enabled"] = "false"
 			};
-			_host = Program.CreateHostBuilder(Array.Empty<string>())
+			var host = Program.CreateHostBuilder(Array.Empty<string>())
 				.ConfigureAppConfiguration((_, c) => c.AddInMemoryCollection(settings))
 				.ConfigureWebHost(w => w.UseUrls("http://127.0.0.1:0").ConfigureServices(s =>
 				{
@@ -69,11 +79,15 @@ namespace VideoOS.Tests.Gateway
 					s.AddSingleton<ISessionHandler>(x => new SessionHandler(x.GetRequiredService<VideoOS.WebRTC.Helpers.IConfigurationProvider>(),
 						x.GetRequiredService<ISIPSorcerySourceFactory>(), x.GetRequiredService<ICodecCache>(), x.GetRequiredService<ILoggerFactory>(),
 						new LoggedInEnvironment(), new ManualDrarivelTokenCacheFactory()));
+					services(s);
 				}))
 				.Build();
-			await _host.StartAsync();
-			_address = new Uri(_host.Services.GetRequiredService<IServer>().Features.Get<IServerAddressesFeature>().Addresses.First());
+			await host.StartAsync();
+			return host;
 		}
+
+		private static Uri Address(IHost host) =>
+			new Uri(host.Services.GetRequiredService<IServer>().Features.Get<IServerAddressesFeature>().Addresses.First());
 
 		public async Task DisposeAsync()
 		{
@@ -163,6 +177,62 @@ namespace VideoOS.Tests.Gateway
 			Assert.Equal("webrtc.onvif.org", onvif.SubProtocol);
 			Assert.Equal("7", reply.GetProperty("id").GetString());
 			Assert.Equal("Error initiating session: Could not find device with id: " + camera, reply.GetProperty("error").GetProperty("message").GetString());
+		}
+
+		/// <summary>The gateway's own token, as its token provider hands it out once registered.</summary>
+		private class RegisteredGateway : IVmsTokenProvider
+		{
+			public Task Start() => Task.CompletedTask;
+			public Task<JwtSecurityToken> GetTokenAsync(bool waitForInitialization) =>
+				Task.FromResult(new JwtSecurityToken("idp", "managementserver", new[] { new Claim("name", "gateway") }));
+			public ITokenCache GetTokenCache() => null;
+			public ValueTask DisposeAsync() => ValueTask.CompletedTask;
+		}
+
+		[Fact]
+		public async Task AnEventsWebSocketWithATokenIsRelayedToTheEventServerThatTheManagementServerNames()
+		{
+			// The event server's events socket: it echoes each message and keeps the handshake's token.
+			var probe = new System.Net.Sockets.TcpListener(IPAddress.Loopback, 0);
+			probe.Start();
+			int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+			probe.Stop();
+			using var eventServer = new HttpListener();
+			eventServer.Prefixes.Add("http://127.0.0.1:" + port + "/ws/events/v1/");
+			eventServer.Start();
+			string seenToken = null;
+			var echo = Task.Run(async () =>
+			{
+				var context = await eventServer.GetContextAsync();
+				seenToken = context.Request.Headers["Authorization"];
+				var socket = (await context.AcceptWebSocketAsync(null)).WebSocket;
+				var buffer = new byte[1024];
+				var message = await socket.ReceiveAsync(buffer, CancellationToken.None);
+				var reply = System.Text.Encoding.UTF8.GetBytes("echo:" + System.Text.Encoding.UTF8.GetString(buffer, 0, message.Count));
+				await socket.SendAsync(reply, WebSocketMessageType.Text, true, CancellationToken.None);
+			});
+			// Registered one port below its REST and WebSocket port.
+			using var managementServer = new ManagementServerStub
+			{
+				ServicesXml = ManagementServerStub.Service(new Guid("08AB8F23-9AEF-4298-9CAA-F39259FE7CDA"), "http://127.0.0.1:" + (port - 1) + "/")
+			};
+			using var host = await StartAsync(managementServer.Address, s => s.AddSingleton<IVmsTokenProvider, RegisteredGateway>());
+			var uri = new UriBuilder(Address(host)) { Scheme = "ws", Path = "/ws/events/v1" }.Uri;
+			var token = "Bearer " + GatewaySessionTests.Token("user", "4");
+
+			using var client = new ClientWebSocket();
+			client.Options.SetRequestHeader("Authorization", token);
+			using var timeout = new CancellationTokenSource(TimeSpan.FromSeconds(20));
+			await client.ConnectAsync(uri, timeout.Token);
+			await client.SendAsync(System.Text.Encoding.UTF8.GetBytes("{\"command\":\"startSession\"}"), WebSocketMessageType.Text, true, CancellationToken.None);
+			var received = new byte[1024];
+			var answer = await client.ReceiveAsync(received, timeout.Token);
+			await echo.WaitAsync(timeout.Token);
+			await client.CloseAsync(WebSocketCloseStatus.NormalClosure, null, timeout.Token);
+			await host.StopAsync();
+
+			Assert.Equal(token, seenToken);
+			Assert.Equal("echo:{\"command\":\"startSession\"}", System.Text.Encoding.UTF8.GetString(received, 0, answer.Count));
 		}
 	}
 }
