@@ -176,14 +176,45 @@ namespace VideoOS.Database
         LimitedSequenceColumn
     }
 
-    /// <summary>The progress of an archive link.</summary>
-    public class ArchiveLinkProgress { }
+    /// <summary>The progress of an archive link: its source and destination banks and the progress of
+    /// each of its pools.</summary>
+    public class ArchiveLinkProgress
+    {
+        public string SourceBankPath { get; set; }
 
-    /// <summary>The progress of an archive pool.</summary>
-    public class ArchivePoolProgress { }
+        public string SourceBankID { get; set; }
 
-    /// <summary>A storage bank.</summary>
-    public class DatabaseBankInfo { }
+        public string DestinationBankPath { get; set; }
+
+        public string DestinationBankID { get; set; }
+
+        public ArchivePoolProgress[] PoolProgress { get; set; }
+    }
+
+    /// <summary>The progress of an archive pool: which pool, how far (percent) and since when.</summary>
+    public class ArchivePoolProgress
+    {
+        public ArchivePoolType Pool { get; set; }
+
+        public int Progress { get; set; }
+
+        public DateTime BeginTime { get; set; }
+    }
+
+    /// <summary>A storage bank's use by a table: used and available bytes, its folder, whether it is
+    /// online and the recording server that owns it.</summary>
+    public class DatabaseBankInfo
+    {
+        public ulong UsedSpace { get; set; }
+
+        public ulong AvailableSpace { get; set; }
+
+        public string Path { get; set; }
+
+        public bool IsOnline { get; set; }
+
+        public Guid RecordingServerId { get; set; }
+    }
 
     /// <summary>The storage configuration of the database.</summary>
     public class StorageConfiguration { }
