@@ -35,6 +35,8 @@ namespace VideoOS.Tests.Gateway
 	/// server it points at is a closed port of this machine; the SDK's multi-user environment of its
 	/// WebRTC sessions is one whose logins succeed.
 	/// </summary>
+	// One collection with GatewaySessionTests: both set up the SDK's static multi-user environment.
+	[Collection("SDK multi-user environment")]
 	public sealed class GatewayServiceJobTests : IAsyncLifetime
 	{
 		private class Branding : IGatewayServiceOemResource

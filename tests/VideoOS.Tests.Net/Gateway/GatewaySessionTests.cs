@@ -21,6 +21,7 @@ namespace VideoOS.Tests.Gateway
     /// The gateway's sessions (282) and camera commands (061) over the SDK's MultiUserEnvironment, as its
     /// Startup joins them: one session a user, logged in with the user's bearer token.
     /// </summary>
+    [Collection("SDK multi-user environment")]
     public class GatewaySessionTests
     {
         /// <summary>An unsigned access token of a user (the SDK reads its claims only).</summary>
