@@ -8,6 +8,7 @@ using VideoOS.Common.Integration;
 using VideoOS.Common.Integration.Configuration;
 using VideoOS.Common.Services;
 using VideoOS.Management.Common;
+using ServerAddresses = VideoOS.Management.Common.ServerAddresses;
 using UltraWinGrid = Infragistics.Win.UltraWinGrid;
 
 namespace VideoOS.Administration.Controls

@@ -9,6 +9,7 @@ using VideoOS.Common.Controls;
 using VideoOS.Common.Integration;
 using VideoOS.Common.Integration.Configuration;
 using VideoOS.Management.Common;
+using ServerAddresses = VideoOS.Management.Common.ServerAddresses;
 using VideoOS.Administration.Controls.Properties;
 
 namespace VideoOS.Administration.Controls

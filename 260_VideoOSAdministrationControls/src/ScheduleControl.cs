@@ -5,6 +5,8 @@ using System.Windows.Forms;
 using VideoOS.Common.Controls;
 using VideoOS.Common.Integration;
 using VideoOS.Common.Integration.Exceptions;
+// The exception that ScheduleData.Validate (064) throws.
+using ValidateScheduleDataException = VideoOS.Common.Integration.ValidateScheduleDataException;
 
 namespace VideoOS.Administration.Controls
 {

@@ -10,6 +10,7 @@ using VideoOS.Common.Integration;
 using VideoOS.Common.Interfaces;
 using VideoOS.Common.Integration.Vmo;
 using VideoOS.Management.VmoClient;
+using IVmoClientFactory = VideoOS.Common.Integration.Vmo.IVmoClientFactory;
 
 namespace VideoOS.Administration.Controls
 {
