@@ -47,6 +47,12 @@ namespace VideoOS.Administration.Controls.Properties
             }
         }
         
+        internal static string AddOfflineServer {
+            get {
+                return ResourceManager.GetString("AddOfflineServer", resourceCulture);
+            }
+        }
+        
         internal static string AddressesNotNull {
             get {
                 return ResourceManager.GetString("AddressesNotNull", resourceCulture);
@@ -182,6 +188,18 @@ namespace VideoOS.Administration.Controls.Properties
         internal static string DialogAddMatrixMatrixType {
             get {
                 return ResourceManager.GetString("DialogAddMatrixMatrixType", resourceCulture);
+            }
+        }
+        
+        internal static string DialogAddNewEnterpriseServerName {
+            get {
+                return ResourceManager.GetString("DialogAddNewEnterpriseServerName", resourceCulture);
+            }
+        }
+        
+        internal static string DialogAddNewEnterpriseServerTitle {
+            get {
+                return ResourceManager.GetString("DialogAddNewEnterpriseServerTitle", resourceCulture);
             }
         }
         
@@ -371,6 +389,12 @@ namespace VideoOS.Administration.Controls.Properties
             }
         }
         
+        internal static string DialogEditEnterpriseServerTitle {
+            get {
+                return ResourceManager.GetString("DialogEditEnterpriseServerTitle", resourceCulture);
+            }
+        }
+        
         internal static string DialogEditRedirectUriCaption {
             get {
                 return ResourceManager.GetString("DialogEditRedirectUriCaption", resourceCulture);
@@ -386,6 +410,18 @@ namespace VideoOS.Administration.Controls.Properties
         internal static string DialogEditRegisteredServerTitle {
             get {
                 return ResourceManager.GetString("DialogEditRegisteredServerTitle", resourceCulture);
+            }
+        }
+        
+        internal static string DialogEnterpriseServersListTitle {
+            get {
+                return ResourceManager.GetString("DialogEnterpriseServersListTitle", resourceCulture);
+            }
+        }
+        
+        internal static string DialogEnterpriseServersTitle {
+            get {
+                return ResourceManager.GetString("DialogEnterpriseServersTitle", resourceCulture);
             }
         }
         
@@ -923,6 +959,12 @@ namespace VideoOS.Administration.Controls.Properties
             }
         }
         
+        internal static string Loading {
+            get {
+                return ResourceManager.GetString("Loading", resourceCulture);
+            }
+        }
+        
         internal static string LogLevel1 {
             get {
                 return ResourceManager.GetString("LogLevel1", resourceCulture);
@@ -1022,6 +1064,12 @@ namespace VideoOS.Administration.Controls.Properties
         internal static string MsgBoxDialogCustomEventDelete {
             get {
                 return ResourceManager.GetString("MsgBoxDialogCustomEventDelete", resourceCulture);
+            }
+        }
+        
+        internal static string MsgBoxEnterpriseServersServerAlreadyExists {
+            get {
+                return ResourceManager.GetString("MsgBoxEnterpriseServersServerAlreadyExists", resourceCulture);
             }
         }
         
