@@ -24,6 +24,10 @@ namespace VideoOS.EventServer.Maps.Domain.StatusDto
         [EnumMember]
         InvalidID,
         [EnumMember]
-        MarkedForDeletion
+        MarkedForDeletion,
+        // Names the maps status SOAP API (201) throws: not on the wire, they serialize as the
+        // member they stand for (a refused token, a negative timeout).
+        CredentialsNotValid = InvalidToken,
+        UnknownParameter = InvalidTimeout
     }
 }
