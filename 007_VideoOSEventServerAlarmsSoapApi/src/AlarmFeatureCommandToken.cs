@@ -142,7 +142,7 @@ namespace VideoOS.EventServer.Alarms.SoapApi
                 if (user != null)
                 {
                     user.Location = GetIPAddress();
-                    var alarm = _alarmRepository.GetAlarmByIdAsync(id, GetResultingUserIds(user), user.IsAdministrator).GetAwaiter().GetResult();
+                    var alarm = _alarmRepository.GetAlarmByIdAsync(id, GetResultingUserIds(user), user.IsAdministrator, false).GetAwaiter().GetResult();
                     if (alarm == null)
                     {
                         throw new AlarmServiceFaultException("Reading alarm failed", AlarmFaultType.OperationFailed);
@@ -214,7 +214,7 @@ namespace VideoOS.EventServer.Alarms.SoapApi
                     user.Location = GetIPAddress();
                     // The window starts at 0 and spans int.MaxValue, so every snapshot of the
                     // alarm is returned in one list.
-                    return _alarmSnapshotsRepository.GetSnapshotsAsync(id, 0, int.MaxValue, GetResultingUserIds(user), user.IsAdministrator).GetAwaiter().GetResult();
+                    return _alarmSnapshotsRepository.GetSnapshotsAsync(id, 0, int.MaxValue, GetResultingUserIds(user), user.IsAdministrator, false).GetAwaiter().GetResult();
                 }
                 throw new AlarmServiceFaultException("Invalid authentication", AlarmFaultType.InvalidUser);
             }
@@ -241,7 +241,7 @@ namespace VideoOS.EventServer.Alarms.SoapApi
                 if (user != null)
                 {
                     user.Location = GetIPAddress();
-                    _alarmSnapshotsRepository.AttachSnapshotAsync(id, snapshot, GetResultingUserIds(user), user.IsAdministrator).GetAwaiter().GetResult();
+                    _alarmSnapshotsRepository.AttachSnapshotAsync(id, snapshot, GetResultingUserIds(user), user.IsAdministrator, false).GetAwaiter().GetResult();
                 }
                 else
                 {
@@ -282,7 +282,7 @@ namespace VideoOS.EventServer.Alarms.SoapApi
                     // The audit callback receives the repository's local ID for the alarm. The
                     // resulting user IDs are captured before the call, so the same set is used for
                     // filtering and for logging.
-                    _alarmRepository.UpdateAlarm(id, null, 4, 0, DateTime.Now, userId, userId, localId => _auditLogger.LogAcknowledgeAlarm(resultingUserIds, id, localId), resultingUserIds, user.IsAdministrator);
+                    _alarmRepository.UpdateAlarm(id, null, 4, 0, DateTime.Now, userId, userId, localId => _auditLogger.LogAcknowledgeAlarm(resultingUserIds, id, localId), resultingUserIds, user.IsAdministrator, false);
                 }
                 else
                 {
@@ -324,7 +324,7 @@ namespace VideoOS.EventServer.Alarms.SoapApi
                     // access control repository.
                     var ids = new List<Guid>() { objectId };
                     ids.AddRange(_accessControlRepository.GetAccessControlPointUnitsAsync(objectId).ConfigureAwait(false).GetAwaiter().GetResult());
-                    _alarmRepository.UpdateMultipleAlarmsState(ids.ToArray(), WellKnownAlarmStates.New.Number, WellKnownAlarmStates.InProgress.Number, null, DateTime.Now, userId, accessUser, GetResultingUserIds(user), user.IsAdministrator);
+                    _alarmRepository.UpdateMultipleAlarmsState(ids.ToArray(), WellKnownAlarmStates.New.Number, WellKnownAlarmStates.InProgress.Number, null, DateTime.Now, userId, accessUser, GetResultingUserIds(user), user.IsAdministrator, false);
                 }
                 else
                 {
@@ -367,7 +367,7 @@ namespace VideoOS.EventServer.Alarms.SoapApi
                 var flattenedUpdates = FlattenCompositeValues(updates);
                 ValidateUpdateAlarmValues(id, flattenedUpdates);
 
-                _alarmRepository.UpdateAlarm(id, flattenedUpdates, userId, GetResultingUserIds(user), user?.IsAdministrator ?? false);
+                _alarmRepository.UpdateAlarm(id, flattenedUpdates, userId, GetResultingUserIds(user), user?.IsAdministrator ?? false, false);
             }
             catch (AlarmServiceFaultException subException)
             {
@@ -421,7 +421,7 @@ namespace VideoOS.EventServer.Alarms.SoapApi
                             }
                         },
                         resultingUserIds,
-                        user.IsAdministrator);
+                        user.IsAdministrator, false);
                 }
                 else
                 {
@@ -462,7 +462,7 @@ namespace VideoOS.EventServer.Alarms.SoapApi
 
                     var ids = new List<Guid>() { objectId };
                     ids.AddRange(_accessControlRepository.GetAccessControlPointUnitsAsync(objectId).ConfigureAwait(false).GetAwaiter().GetResult());
-                    _alarmRepository.UpdateMultipleAlarmsState(ids.ToArray(), oldState, newState, comment, time, assignedTo, userId, GetResultingUserIds(user), user?.IsAdministrator ?? false);
+                    _alarmRepository.UpdateMultipleAlarmsState(ids.ToArray(), oldState, newState, comment, time, assignedTo, userId, GetResultingUserIds(user), user?.IsAdministrator ?? false, false);
                 }
                 else
                 {
@@ -604,7 +604,7 @@ namespace VideoOS.EventServer.Alarms.SoapApi
                 {
                     user.Location = GetIPAddress();
                     var resultingUserIds = GetResultingUserIds(user);
-                    var result = _alarmRepository.GetAlarmsAsync(from, maxCount, filter, resultingUserIds, user.IsAdministrator).ConfigureAwait(false).GetAwaiter().GetResult();
+                    var result = _alarmRepository.GetAlarmsAsync(from, maxCount, filter, resultingUserIds, user.IsAdministrator, false).ConfigureAwait(false).GetAwaiter().GetResult();
                     return result;
                 }
                 throw new AlarmServiceFaultException("Invalid authentication", AlarmFaultType.InvalidUser);
@@ -639,7 +639,7 @@ namespace VideoOS.EventServer.Alarms.SoapApi
                 }
                 user.Location = GetIPAddress();
                 var resultingUserIds = GetResultingUserIds(user);
-                var result = _alarmRepository.GetAlarmsWithRelatedHardware(0, maxCount, filter, resultingUserIds, user?.IsAdministrator ?? false);
+                var result = _alarmRepository.GetAlarmsWithRelatedHardware(0, maxCount, filter, resultingUserIds, user?.IsAdministrator ?? false, false);
                 return result;
             }
             catch (AlarmServiceFaultException subException)
@@ -667,7 +667,7 @@ namespace VideoOS.EventServer.Alarms.SoapApi
                     user.Location = GetIPAddress();
                     // The result is materialized into an array here, so the statistics are read
                     // before the call returns.
-                    var statistics = _alarmStatisticsRepository.GetStatistics(GetResultingUserIds(user), user.IsAdministrator).ToArray();
+                    var statistics = _alarmStatisticsRepository.GetStatistics(GetResultingUserIds(user), user.IsAdministrator, false).ToArray();
                     return statistics;
                 }
                 throw new AlarmServiceFaultException("Invalid authentication", AlarmFaultType.InvalidUser);
@@ -695,7 +695,7 @@ namespace VideoOS.EventServer.Alarms.SoapApi
                 if (user != null)
                 {
                     user.Location = GetIPAddress();
-                    var alarmHistory = _alarmHistoryRepository.GetAllHistoryAsync(id, GetResultingUserIds(user), user.IsAdministrator).GetAwaiter().GetResult().ToArray();
+                    var alarmHistory = _alarmHistoryRepository.GetAllHistoryAsync(id, GetResultingUserIds(user), user.IsAdministrator, false).GetAwaiter().GetResult().ToArray();
                     return alarmHistory;
                 }
                 throw new AlarmServiceFaultException("Invalid authentication", AlarmFaultType.InvalidUser);
@@ -724,7 +724,7 @@ namespace VideoOS.EventServer.Alarms.SoapApi
                 if (user != null)
                 {
                     user.Location = GetIPAddress();
-                    var alarmHistory = _alarmHistoryRepository.GetAllHistoryAsync(id, GetResultingUserIds(user), user.IsAdministrator).GetAwaiter().GetResult().ToArray();
+                    var alarmHistory = _alarmHistoryRepository.GetAllHistoryAsync(id, GetResultingUserIds(user), user.IsAdministrator, false).GetAwaiter().GetResult().ToArray();
                     // Each history entry may expand into several updates. They are flattened into
                     // one array in history order.
                     return alarmHistory.SelectMany(x => x.ToAlarmUpdates()).ToArray();
