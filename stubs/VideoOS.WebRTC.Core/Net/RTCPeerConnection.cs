@@ -28,7 +28,6 @@ namespace VideoOS.WebRTC.Core.Net
         public string label { get; }
         public string protocol { get; }
         public ushort? id { get; internal set; }
-        public bool IsOpened { get; internal set; }
 
         public event OnDataChannelMessageDelegate onmessage;
 
@@ -44,12 +43,6 @@ namespace VideoOS.WebRTC.Core.Net
         public void send(string message)
         {
             PendingMessages.Add(Encoding.UTF8.GetBytes(message ?? string.Empty));
-        }
-
-        /// <summary>Hands a message that arrived on this channel to its listeners.</summary>
-        public void GotData(DataChannelPayloadProtocols payloadProtocol, byte[] data)
-        {
-            onmessage?.Invoke(this, payloadProtocol, data);
         }
     }
 
