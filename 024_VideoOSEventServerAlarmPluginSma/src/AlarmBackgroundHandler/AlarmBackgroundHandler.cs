@@ -3,7 +3,6 @@ using System.Threading;
 using VideoOS.Platform;
 using VideoOS.Platform.Background;
 using VideoOS.Platform.Messaging;
-using VideoOS.EventServer.Alarms.Client;
 using VideoOS.EventServer.Communication.AlarmClient;
 using Exception = System.Exception;
 
@@ -16,7 +15,7 @@ namespace VideoOS.EventServer.AlarmPlugin.SmartClient.Client.AlarmBackgroundHand
     public class AlarmBackgroundHandler : BackgroundPlugin
     {
         private static System.Guid AlarmBackgroundHandlerId = new System.Guid("3035e415-b8e0-474b-b1a2-68de3098f655");
-        private AlarmCommandClientManager _alarmCommandClientManager = new AlarmCommandClientManager(new RestClientFactory(Configuration.Instance));
+        private AlarmCommandClientManager _alarmCommandClientManager = new AlarmCommandClientManager();
         /// <summary>
         /// Holds the ObjectIds whose acknowledge is still running. A repeat request for the same id
         /// is dropped until the first one finishes. Guarded by _inProgressLock.

@@ -2,7 +2,6 @@ using VideoOS.Platform.Util;
 using VideoOS.Platform.Client;
 using System.Windows.Forms;
 using VideoOS.Platform;
-using VideoOS.EventServer.AlarmPlugin.SmartClient.Client.AlarmManager;
 using VideoOS.Common.SearchAgents;
 using VideoOS.Platform.Live;
 using VideoOS.EventServer.AlarmPlugin.Shared.Resources.Strings;

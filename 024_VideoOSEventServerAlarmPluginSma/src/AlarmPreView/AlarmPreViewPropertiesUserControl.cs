@@ -2,7 +2,6 @@ using System;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
-using VideoOS.EventServer.AlarmPlugin.SmartClient.Client.AlarmManager;
 using VideoOS.EventServer.AlarmPlugin.Shared.Resources.Strings;
 using VideoOS.Platform.Client;
 

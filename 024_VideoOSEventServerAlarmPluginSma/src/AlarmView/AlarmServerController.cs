@@ -9,7 +9,6 @@ using VideoOS.EventServer.Communication;
 using VideoOS.EventServer.Communication.Configuration;
 using VideoOS.Platform.Proxy.Alarm;
 using VideoOS.EventServer.AlarmPlugin.SmartClient.Logger;
-using VideoOS.EventServer.Shared.Services;
 using VideoOS.EventServer.Communication.AlarmClient;
 
 namespace VideoOS.EventServer.AlarmPlugin.SmartClient.Client.AlarmView

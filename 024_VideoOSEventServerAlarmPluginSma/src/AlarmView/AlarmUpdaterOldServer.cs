@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Threading;
-using VideoOS.Central.Util.AlarmPlugin;
+using VideoOS.Central.Util;
 using VideoOS.EventServer.Communication.AlarmClient;
 using VideoOS.Platform;
 

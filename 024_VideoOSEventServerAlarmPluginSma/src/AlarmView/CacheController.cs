@@ -4,13 +4,11 @@ using System.Diagnostics;
 using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
-using VideoOS.EventServer.Common.Client;
 using VideoOS.EventServer.Communication.AlarmClient;
 using VideoOS.EventServer.Communication.Configuration;
 using VideoOS.EventServer.AlarmPlugin.Shared.Resources.Strings;
 using VideoOS.EventServer.AlarmPlugin.SmartClient.Logger;
 using VideoOS.Platform.Proxy.Alarm;
-using VideoOS.EventServer.Communication.API;
 using System.Threading.Tasks;
 using VideoOS.Platform;
 
@@ -24,7 +22,7 @@ namespace VideoOS.EventServer.AlarmPlugin.SmartClient.Client.AlarmView
         protected Dictionary<Guid, EventTypeManager> _eventTypeManagers = new Dictionary<Guid, EventTypeManager>();
 
         // Communication classes
-        private AlarmCommandClientManager _alarmCommandClientManager = new AlarmCommandClientManager(new VideoOS.EventServer.Alarms.Client.RestClientFactory(VideoOS.Platform.Configuration.Instance));
+        private AlarmCommandClientManager _alarmCommandClientManager = new AlarmCommandClientManager();
         private ConfigurationClientManager _configurationClientManager = new ConfigurationClientManager();
 
         /// <summary>

@@ -4,15 +4,12 @@ using System.ServiceModel;
 using System.ServiceModel.Channels;
 using VideoOS.EventServer.AlarmPlugin.Shared;
 using VideoOS.EventServer.AlarmPlugin.Shared.Resources;
-using VideoOS.EventServer.AlarmPlugin.Shared.SharedDataClasses.Proxy;
-using VideoOS.EventServer.AlarmPlugin.SmartClient.Client.Properties;
 using VideoOS.EventServer.AlarmPlugin.SmartClient.Logger;
 using VideoOS.EventServer.Communication;
 using VideoOS.EventServer.Communication.AlarmClient;
 using VideoOS.Platform;
 using VideoOS.Platform.Data;
 using VideoOS.Platform.Proxy.Alarm;
-using VideoOS.UI.Util;
 
 namespace VideoOS.EventServer.AlarmPlugin.SmartClient.Client.AlarmView
 {

@@ -6,7 +6,6 @@ using System.Threading;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using VideoOS.EventServer.AlarmPlugin.SmartClient.Client.Grouping;
 using VideoOS.EventServer.AlarmPlugin.Shared;
 using VideoOS.EventServer.AlarmPlugin.SmartClient.Client.Notify;
 using VideoOS.Platform;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
 using VideoOS.EventServer.AlarmPlugin.Shared;
-using VideoOS.EventServer.AlarmPlugin.Shared.Common;
 using VideoOS.EventServer.AlarmPlugin.SmartClient.Client.AlarmView;
 
 namespace VideoOS.EventServer.AlarmPlugin.SmartClient.Client.AlarmView

@@ -8,7 +8,6 @@ using System.Net;
 using System.Windows.Forms;
 
 using VideoOS.UI.Common.WPF.Utils.RightToLeft;
-using VideoOS.UI.Common.WPF.Data;
 using VideoOS.Platform;
 using VideoOS.Platform.Data;
 using VideoOS.Platform.Login;

@@ -24,7 +24,6 @@ using VideoOS.EventServer.Communication.Configuration;
 using Microsoft.Win32;
 using System.Text;
 using System.Threading;
-using VideoOS.UI.Controls;
 
 #pragma warning disable 108
 #pragma warning disable 1591
@@ -816,7 +815,31 @@ namespace VideoOS.EventServer.AlarmPlugin.SmartClient.Client.AlarmView
 
 		#endregion
 
-		protected virtual void _reportButton_Click(object sender, RoutedEventArgs e)
+		protected virtual void ReportButton_Click(object sender, RoutedEventArgs e)
+		{
+		}
+
+		protected virtual void HandleItemMouseLeftClick(object sender, MouseButtonEventArgs e)
+		{
+		}
+
+		protected virtual void HandleItemMouseLeftClickEnded(object sender, MouseButtonEventArgs e)
+		{
+		}
+
+		protected virtual void HandleItemMouseRightClick(object sender, RoutedEventArgs e)
+		{
+		}
+
+		protected virtual void HandleItemMouseMove(object sender, MouseEventArgs e)
+		{
+		}
+
+		protected virtual void ItemCacheOnUpdateObservableItemsStart()
+		{
+		}
+
+		protected virtual void ItemCacheOnUpdateObservableItemsDone(bool isLatestItemNew, ObservableItem item)
 		{
 		}
 

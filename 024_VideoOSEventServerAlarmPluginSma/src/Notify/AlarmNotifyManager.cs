@@ -6,7 +6,6 @@ using System.Xml;
 using VideoOS.EventServer.AlarmPlugin.Shared.Enums;
 using VideoOS.EventServer.AlarmPlugin.SmartClient.Client.AlarmSettings;
 using VideoOS.EventServer.AlarmPlugin.SmartClient.Client.AlarmView;
-using VideoOS.EventServer.Alarms.Client;
 using VideoOS.EventServer.Communication;
 using VideoOS.EventServer.Communication.AlarmClient;
 using VideoOS.EventServer.Communication.Configuration;
@@ -244,7 +243,7 @@ namespace VideoOS.EventServer.AlarmPlugin.SmartClient.Client.Notify
                     // Reset on every reconnect, so the first batch after a reconnect is treated
                     // again as a baseline and is not reported.
                     int lastAlarmLocalId = -1;
-                    AlarmCommandClientManager fullClientAlarmManager = new AlarmCommandClientManager(new RestClientFactory(Configuration.Instance));
+                    AlarmCommandClientManager fullClientAlarmManager = new AlarmCommandClientManager();
                     AlarmClient alarmClient = null;
                     ConfigurationClient configurationClient = null;
                     // The version is read once per connection. Major versions above 2 use the

@@ -3,7 +3,7 @@ using System.IO;
 using System.Media;
 using Microsoft.Win32;
 using System.Reflection;
-using VideoOS.Central.Util.AlarmPlugin;
+using VideoOS.Central.Util;
 using VideoOS.Platform;
 
 namespace VideoOS.EventServer.AlarmPlugin.SmartClient.Client.Notify

@@ -5,7 +5,7 @@ using System.Linq;
 using System.Reflection;
 using System.Xml;
 using NAudio.Wave;
-using VideoOS.Central.Util.AlarmPlugin;
+using VideoOS.Central.Util;
 using VideoOS.EventServer.AlarmPlugin.Shared.Resources;
 using VideoOS.EventServer.AlarmPlugin.SmartClient.Client.AlarmSettings;
 using VideoOS.EventServer.AlarmPlugin.SmartClient.Client.AlarmView;

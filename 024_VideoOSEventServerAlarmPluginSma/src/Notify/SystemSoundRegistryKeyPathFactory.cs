@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using VideoOS.Central.Util.AlarmPlugin;
+using VideoOS.Central.Util;
 
 namespace VideoOS.EventServer.AlarmPlugin.SmartClient.Client.Notify
 {

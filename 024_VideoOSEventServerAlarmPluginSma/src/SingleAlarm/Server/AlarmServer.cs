@@ -12,7 +12,6 @@ using VideoOS.EventServer.AlarmPlugin.SmartClient.Client.SingleAlarm.Types;
 using VideoOS.EventServer.AlarmPlugin.SmartClient.Client.SingleAlarm.Utils;
 using VideoOS.EventServer.AlarmPlugin.SmartClient.Utils;
 using VideoOS.EventServer.AlarmPlugin.Shared.Resources.Strings;
-using VideoOS.EventServer.Alarms.Client;
 using VideoOS.EventServer.Communication;
 using VideoOS.EventServer.Communication.AlarmClient;
 using VideoOS.EventServer.Communication.AlarmSecurity;
@@ -25,8 +24,6 @@ using VideoOS.Platform.Data;
 using VideoOS.Platform.Messaging;
 using VideoOS.Platform.Proxy.Alarm;
 using VideoOS.Central.Util;
-using VideoOS.Central.Util.AlarmPlugin;
-using VideoOS.EventServer.AlarmPlugin.Shared.Helpers;
 
 namespace VideoOS.EventServer.AlarmPlugin.SmartClient.Client.SingleAlarm.Server;
 
@@ -95,8 +92,7 @@ public class AlarmServer
     /// </summary>
     private void Initialize()
     {
-        RestClientFactory clientFactory = new RestClientFactory(Configuration.Instance);
-        _alarmCommandClientManager = new AlarmCommandClientManager(clientFactory);
+        _alarmCommandClientManager = new AlarmCommandClientManager();
         _alarmClient = _alarmCommandClientManager.GetAlarmCommandClient(ServerId);
         // The translator takes this instance, so it must be built after the server-side clients it
         // may query through this object.

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using VideoOS.EventServer.AlarmPlugin.Shared.Communication;
 
 namespace VideoOS.EventServer.AlarmPlugin.SmartClient
 {

@@ -17,7 +17,6 @@ using VideoOS.EventServer.AlarmPlugin.SmartClient.Client.SingleAlarm;
 using VideoOS.EventServer.AlarmPlugin.Shared;
 using VideoOS.EventServer.AlarmPlugin.Shared.Enums;
 using VideoOS.EventServer.AlarmPlugin.Shared.Resources.Strings;
-using VideoOS.EventServer.Alarms.Client;
 using VideoOS.EventServer.Communication;
 using VideoOS.EventServer.Communication.AlarmClient;
 using VideoOS.EventServer.Communication.AlarmSecurity;
@@ -392,8 +391,7 @@ namespace VideoOS.EventServer.AlarmPlugin.SmartClient
                 return new KeyValuePair<Guid, ManagementServerSettings>(newGuid, newServerSettings);
             }).ToDictionary(x => x.Key, x => x.Value);
 
-            var clientFactory = new RestClientFactory(Configuration.Instance);
-            _alarmCommandClientManager = new AlarmCommandClientManager(clientFactory);
+            _alarmCommandClientManager = new AlarmCommandClientManager();
 
             // The alarm search agent is added only with global read access. The event search agent
             // is always added.
