@@ -103,7 +103,7 @@ namespace VideoOS.Server
 					{
 						_identityEntry.Path = path;
 						_identity = GetIdentityFromDirectoryEntry(_identityEntry);
-						if (includeMembers && _identity != null && _identity.Type == IdentityType.WindowsUserGroup)
+						if (includeMembers && _identity != null && _identity.Type == IdentityType.WindowsGroup)
 						{
 							// Recreated for each query so members from an earlier call on this
 							// instance do not leak into this group.
@@ -206,7 +206,7 @@ namespace VideoOS.Server
 
 						if (propertyValue.Equals("group", StringComparison.OrdinalIgnoreCase))
 						{
-							identity.Type = IdentityType.WindowsUserGroup;
+							identity.Type = IdentityType.WindowsGroup;
 							break;
 						}
 					}
@@ -246,7 +246,7 @@ namespace VideoOS.Server
 				|| String.IsNullOrEmpty(identity.DistinguishedName)
 				|| String.IsNullOrEmpty(identity.Domain))
 			{
-				identity.Type = IdentityType.Unknown;
+				identity.Type = IdentityType.UnknownIdentityType;
 			}
 
 			if (String.IsNullOrEmpty(identity.DisplayName))
@@ -283,7 +283,7 @@ namespace VideoOS.Server
 
 						if (propertyValue.Equals("group", StringComparison.OrdinalIgnoreCase))
 						{
-							identity.Type = IdentityType.WindowsUserGroup;
+							identity.Type = IdentityType.WindowsGroup;
 							break;
 						}
 					}
@@ -320,7 +320,7 @@ namespace VideoOS.Server
 				|| String.IsNullOrEmpty(identity.DistinguishedName)
 				|| String.IsNullOrEmpty(identity.Domain))
 			{
-				identity.Type = IdentityType.Unknown;
+				identity.Type = IdentityType.UnknownIdentityType;
 			}
 
 			if (String.IsNullOrEmpty(identity.DisplayName))
@@ -352,7 +352,7 @@ namespace VideoOS.Server
 						{
 							Server.Instance.Logger.LogDebug("QueryGroupMembersAD found member " + searchResult.Path);
 							var member = GetIdentityFromSearchResult(searchResult);
-							if (member != null && member.Type != IdentityType.Unknown)
+							if (member != null && member.Type != IdentityType.UnknownIdentityType)
 							{
 								identityToProcess(member);
 							}
@@ -396,7 +396,7 @@ namespace VideoOS.Server
 							{
 								Server.Instance.Logger.LogDebug("QueryGroupMembersPrimary found member " + searchResult.Path);
 								var member = GetIdentityFromSearchResult(searchResult);
-								if (member != null && member.Type != IdentityType.Unknown)
+								if (member != null && member.Type != IdentityType.UnknownIdentityType)
 								{
 									identityToProcess(member);
 								}

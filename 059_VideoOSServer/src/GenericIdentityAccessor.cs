@@ -37,10 +37,10 @@ namespace VideoOS.Server
 				// Well-known groups are reported as ordinary Windows groups. Any other account
 				// type becomes Other.
 				case AccountType.SidTypeWellKnownGroup:
-					identity.Type = IdentityType.WindowsUserGroup;
+					identity.Type = IdentityType.WindowsGroup;
 					break;
 				default:
-					identity.Type = IdentityType.Other;
+					identity.Type = IdentityType.UnknownIdentityType;
 					break;
 			}
 

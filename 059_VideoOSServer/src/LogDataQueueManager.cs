@@ -54,7 +54,7 @@ namespace VideoOS.Server
             // Only audit entries have a queue table; any other type throws.
             switch (logType)
             {
-                case LogType.Audit:
+                case LogType.AuditLog:
                     return "[LogAuditVMOQueue]";                
                 default:
                     throw new ArgumentOutOfRangeException("logType");
@@ -96,7 +96,7 @@ namespace VideoOS.Server
         {
             switch (logType)
             {
-                case LogType.Audit:
+                case LogType.AuditLog:
                     // Each entry is sent before its row is deleted. If sending throws, the row
                     // stays in the queue and the remaining entries in the batch are not sent.
                     List<PoppedLogEntryAudit> logEntries = GetLogEntriesAuditFromQueue(_numberOfLogsToRead);
@@ -114,8 +114,8 @@ namespace VideoOS.Server
                     return logEntries.Count == _numberOfLogsToRead;
                 // System and rule entries are not queued here, so there is never anything to send
                 // for them.
-                case LogType.System:
-                case LogType.Rule:
+                case LogType.SystemLog:
+                case LogType.RuleLog:
                     return false;
                 default:
                     throw new ArgumentOutOfRangeException("logType");
@@ -230,7 +230,7 @@ namespace VideoOS.Server
             /// </summary>
             public PoppedLogEntryAudit(LogEntryId logEntryId, string location, string userCredentials, ResourceType resourceType, 
                 string resourceName, string resourceLocation, string resourceId, AuditType auditType, AccessGranted accessGranted, long pkid) : 
-                base(logEntryId, location, SourceType.NotSet, null, userCredentials, resourceType, resourceName, resourceLocation, resourceId, auditType, accessGranted)
+                base(logEntryId, location, SourceType.Unknown, null, userCredentials, resourceType, resourceName, resourceLocation, resourceId, auditType, accessGranted)
             {
                 PKID = pkid;
                 SourceId = Guid.Empty;

@@ -29,7 +29,7 @@ namespace VideoOS.Server
 				Guid roleId = new Guid(_sid);
 				Role role = roleComponent.QueryRole(roleId);
 				Identity identity = new Identity();
-				identity.Type = IdentityType.MeltaLioRole;
+				identity.Type = IdentityType.Role;
 				// The GUID is written back in its default format, so a SID passed in another GUID
 				// format is normalized.
 				identity.Sid = roleId.ToString();

@@ -34,11 +34,11 @@ namespace VideoOS.Server
 				}
 				else if (schemaClassName.Equals("group", StringComparison.OrdinalIgnoreCase))
 				{
-					identity.Type = IdentityType.WindowsUserGroup;
+					identity.Type = IdentityType.WindowsGroup;
 				}
 				else
 				{
-					identity.Type = IdentityType.Other;
+					identity.Type = IdentityType.UnknownIdentityType;
 				}
 
 				identity.AccountName = (string)samEntry.Properties["name"].Value;
@@ -70,7 +70,7 @@ namespace VideoOS.Server
 				// account name.
 				identity.DistinguishedName = _LocalToken + identity.AccountName;
 				identity.Domain = _domain;
-				if (includeMembers && identity.Type == IdentityType.WindowsUserGroup)
+				if (includeMembers && identity.Type == IdentityType.WindowsGroup)
 				{
 					List<string> members = new List<string>();
 					// The WinNT "members" call returns native objects, each wrapped in a

@@ -156,9 +156,9 @@ namespace VideoOS.Server
                 { throw; }
                 catch (Exception newException1)
                 {
-                    OnStatusMessage(LogEntryId.DatabaseFailure, new[] { newException1.Message });
+                    OnStatusMessage(LogEntryId.InitializeDatabaseFailed, new[] { newException1.Message });
                     //SQL failure 
-                    ServerLogManager.AddEventLogEntry(LogEntryId.DatabaseFailure, EventLogEntryType.Error,
+                    ServerLogManager.AddEventLogEntry(LogEntryId.InitializeDatabaseFailed, EventLogEntryType.Error,
                                                       newException1.Message);
                     throw;
                 }
@@ -176,9 +176,9 @@ namespace VideoOS.Server
                 }
                 catch (Exception newException1)
                 {
-                    OnStatusMessage(LogEntryId.EstablishingEncryptionFailed, new[] {newException1.Message});
+                    OnStatusMessage(LogEntryId.InitializeMasterEncryptionKeyFailed, new[] {newException1.Message});
                     //Master key for encryption failed
-                    ServerLogManager.AddEventLogEntry(LogEntryId.EstablishingEncryptionFailed,
+                    ServerLogManager.AddEventLogEntry(LogEntryId.InitializeMasterEncryptionKeyFailed,
                         EventLogEntryType.Error, newException1.Message);
                     throw;
                 }
@@ -286,8 +286,8 @@ namespace VideoOS.Server
                 catch (OutOfMemoryException) { throw; }
                 catch (Exception newException1)
                 {
-                    OnStatusMessage(LogEntryId.StartLogManagerFailed, new[] { newException1.Message });
-                    ServerLogManager.AddEventLogEntry(LogEntryId.StartLogManagerFailed, EventLogEntryType.Error,
+                    OnStatusMessage(LogEntryId.InitializeLogManagerFailed, new[] { newException1.Message });
+                    ServerLogManager.AddEventLogEntry(LogEntryId.InitializeLogManagerFailed, EventLogEntryType.Error,
                                                       newException1.Message);
                     throw;
                 }
@@ -333,12 +333,12 @@ namespace VideoOS.Server
                     // for the logs. A LicenseException at this point is fatal. Other exception
                     // types are not caught here and reach the outer handler.
                     OnStatusMessage(
-                        LogEntryId.LicenseManagerInitializeFailed,
+                        LogEntryId.LicenseInitializeFailed,
                         new[] { string.Format(CultureInfo.InvariantCulture, Resources.InvalidTemporaryLicenseFile, lex.ErrorNumber.ToString(CultureInfo.InvariantCulture)) });
 
                     var message = string.Format(CultureInfo.InvariantCulture, Resources.InvalidTemporaryLicenseFile, lex.ErrorNumber.ToString(CultureInfo.InvariantCulture));
-                    ServerLogManager.AddEventLogEntry(LogEntryId.LicenseManagerInitializeFailed, EventLogEntryType.Error, message);
-                    AuditAndSystemLogger?.SystemLog(LogLevel.Error, LogEntryId.LicenseManagerInitializeFailed, Guid.Empty, Environment.MachineName, SourceType.Server, () => LogDefinitions.LicenseInitializeFailed, message);
+                    ServerLogManager.AddEventLogEntry(LogEntryId.LicenseInitializeFailed, EventLogEntryType.Error, message);
+                    AuditAndSystemLogger?.SystemLog(LogLevel.Error, LogEntryId.LicenseInitializeFailed, Guid.Empty, Environment.MachineName, SourceType.Server, () => LogDefinitions.LicenseInitializeFailed, message);
                     throw;
                 }
 
@@ -460,9 +460,9 @@ namespace VideoOS.Server
                             }
                             else
                             {
-                                OnStatusMessage(LogEntryId.LicenseInitializeUnlicensedServer);
-                                ServerLogManager.AddEventLogEntry(LogEntryId.LicenseInitializeUnlicensedServer, EventLogEntryType.Warning);
-                                AuditAndSystemLogger?.SystemLog(LogLevel.Warning, LogEntryId.LicenseInitializeUnlicensedServer, Guid.Empty, Environment.MachineName, SourceType.Server, () => LogDefinitions.LicenseUnLicensedServer);
+                                OnStatusMessage(LogEntryId.LicenseUnLicensedServer);
+                                ServerLogManager.AddEventLogEntry(LogEntryId.LicenseUnLicensedServer, EventLogEntryType.Warning);
+                                AuditAndSystemLogger?.SystemLog(LogLevel.Warning, LogEntryId.LicenseUnLicensedServer, Guid.Empty, Environment.MachineName, SourceType.Server, () => LogDefinitions.LicenseUnLicensedServer);
                             }
 
                             // A database error while checking automatic activation is only logged.
@@ -560,8 +560,8 @@ namespace VideoOS.Server
                 catch (OutOfMemoryException) { throw; }
                 catch (Exception newException1)
                 {
-                    OnStatusMessage(LogEntryId.InitializeCommandProcessorFailed, new[] { newException1.Message });
-                    ServerLogManager.AddEventLogEntry(LogEntryId.InitializeCommandProcessorFailed, EventLogEntryType.Error, newException1.Message);
+                    OnStatusMessage(LogEntryId.InitializeServerCommandProcessorFailed, new[] { newException1.Message });
+                    ServerLogManager.AddEventLogEntry(LogEntryId.InitializeServerCommandProcessorFailed, EventLogEntryType.Error, newException1.Message);
                     throw;
                 }
               
@@ -597,9 +597,9 @@ namespace VideoOS.Server
                 catch (OutOfMemoryException) { throw; }
                 catch (Exception newException1)
                 {
-                    OnStatusMessage(LogEntryId.OpenVmoServerObjectFailed, new[] { newException1.Message });
-                    ServerLogManager.AddEventLogEntry(LogEntryId.OpenVmoServerObjectFailed, EventLogEntryType.Error, newException1.Message);
-                    AuditAndSystemLogger?.SystemLog(LogLevel.Error, LogEntryId.OpenVmoServerObjectFailed, Guid.Empty, Environment.MachineName, SourceType.Server, () => LogDefinitions.InitializeVmoServerObjectFailed, newException1.Message);
+                    OnStatusMessage(LogEntryId.InitializeVmoServerObjectFailed, new[] { newException1.Message });
+                    ServerLogManager.AddEventLogEntry(LogEntryId.InitializeVmoServerObjectFailed, EventLogEntryType.Error, newException1.Message);
+                    AuditAndSystemLogger?.SystemLog(LogLevel.Error, LogEntryId.InitializeVmoServerObjectFailed, Guid.Empty, Environment.MachineName, SourceType.Server, () => LogDefinitions.InitializeVmoServerObjectFailed, newException1.Message);
                     throw;
                 }
                 // The SNMP server and the device data distribution manager are started without
@@ -694,9 +694,9 @@ namespace VideoOS.Server
             catch (OutOfMemoryException) { throw; }
             catch (Exception newException1)
             {
-                OnStatusMessage(LogEntryId.RulesAndAlarmsExecutionHalted, new[] { newException1.Message });
-                ServerLogManager.AddEventLogEntry(LogEntryId.RulesAndAlarmsExecutionHalted, EventLogEntryType.Error, newException1.Message);
-                AuditAndSystemLogger?.SystemLog(LogLevel.Error, LogEntryId.RulesAndAlarmsExecutionHalted, Guid.Empty, Environment.MachineName, SourceType.Server, () => LogDefinitions.ServerFailed, newException1.Message);
+                OnStatusMessage(LogEntryId.ServerFailed, new[] { newException1.Message });
+                ServerLogManager.AddEventLogEntry(LogEntryId.ServerFailed, EventLogEntryType.Error, newException1.Message);
+                AuditAndSystemLogger?.SystemLog(LogLevel.Error, LogEntryId.ServerFailed, Guid.Empty, Environment.MachineName, SourceType.Server, () => LogDefinitions.ServerFailed, newException1.Message);
                 throw;
             }
 

@@ -207,7 +207,7 @@ namespace VideoOS.Server
                     }
                     catch (Exception e)
                     {
-                        OnStatusMessage(LogEntryId.S001_EDeviceInitializeVmoClientFailed, new string[] { e.Message });
+                        OnStatusMessage(LogEntryId.InitializeVmoClientFailed, new string[] { e.Message });
                         lastError = e;
                         Thread.Sleep(5000);
                     }
@@ -300,8 +300,8 @@ namespace VideoOS.Server
                 {
                     if (lastError != null)
                     {
-                        ServerLogManager.AddEventLogEntry(LogEntryId.S001_EDeviceInitializeVmoClientFailed, EventLogEntryType.Error, new string[] { lastError.Message });
-                        AuditAndSystemLogger.SystemLog(LogLevel.Error, LogEntryId.S001_EDeviceInitializeVmoClientFailed, Guid.Empty, Environment.MachineName, SourceType.Server, () => LogDefinitions.InitializeVmoClientFailed, lastError.Message);
+                        ServerLogManager.AddEventLogEntry(LogEntryId.InitializeVmoClientFailed, EventLogEntryType.Error, new string[] { lastError.Message });
+                        AuditAndSystemLogger.SystemLog(LogLevel.Error, LogEntryId.InitializeVmoClientFailed, Guid.Empty, Environment.MachineName, SourceType.Server, () => LogDefinitions.InitializeVmoClientFailed, lastError.Message);
                     }
                     throw new Exception("Timeout waiting for VMO Server.");
                 }
@@ -506,8 +506,8 @@ namespace VideoOS.Server
                  try
                  {
                      LicenseManager.VerifyLicense();
-                     ServerLogManager.Instance.AddLogEntry(LogEntryId.S001_ELicenseCheckPassed);
-                     AuditAndSystemLogger.SystemLog(LogLevel.Information, LogEntryId.S001_ELicenseCheckPassed, Guid.Empty, Environment.MachineName, SourceType.Server, () => LogDefinitions.LicenseValid);
+                     ServerLogManager.Instance.AddLogEntry(LogEntryId.LicenseValid);
+                     AuditAndSystemLogger.SystemLog(LogLevel.Information, LogEntryId.LicenseValid, Guid.Empty, Environment.MachineName, SourceType.Server, () => LogDefinitions.LicenseValid);
                      return;
                  }
                  catch (OutOfMemoryException)
@@ -520,11 +520,11 @@ namespace VideoOS.Server
                      // that does not apply; the exception is then rethrown to the caller.
                      if (LicenseManager.IsLicenseExpired)
                      {
-                         ServerLogManager.Instance.AddLogEntry(LogEntryId.S001_ELicenseCheckFailedExpired);
+                         ServerLogManager.Instance.AddLogEntry(LogEntryId.LicenseExpired);
                      }
                      else
                      {
-                         ServerLogManager.Instance.AddLogEntry(LogEntryId.S001_ELicenseCheckFailedNotApplicable);
+                         ServerLogManager.Instance.AddLogEntry(LogEntryId.LicenseInvalid);
                      }
                      throw;
                  }
@@ -709,8 +709,8 @@ namespace VideoOS.Server
             // further down.
             if (!skipDatabaseLog)
             {
-                ServerLogManager.Instance.AddLogEntry(LogEntryId.S001_EDeviceServerStopped, true);
-                AuditAndSystemLogger.SystemLog(LogLevel.Information, LogEntryId.S001_EDeviceServerStopped,
+                ServerLogManager.Instance.AddLogEntry(LogEntryId.ServerStopped, true);
+                AuditAndSystemLogger.SystemLog(LogLevel.Information, LogEntryId.ServerStopped,
                     Guid.Empty, Environment.MachineName, SourceType.Server,
                     () => LogDefinitions.ServerStopped);
             }
@@ -783,7 +783,7 @@ namespace VideoOS.Server
 
             (_serviceContainer as IDisposable)?.Dispose();
 
-            OnStatusMessage(LogEntryId.S001_EDeviceServerStoppedCompletely);
+            OnStatusMessage(LogEntryId.ShutdownServerComplete);
             // The short pause gives the final status message time to be delivered before logging
             // is torn down.
             Thread.Sleep(1000);
@@ -828,9 +828,9 @@ namespace VideoOS.Server
             }
             catch (Exception e)
             {
-                OnStatusMessage(LogEntryId.S001_ECommandProcessorShutdownFailed, e.Message);
-                ServerLogManager.AddEventLogEntry(LogEntryId.S001_ECommandProcessorShutdownFailed, EventLogEntryType.Error, e.Message);
-                AuditAndSystemLogger.SystemLog(LogLevel.Error, LogEntryId.S001_ECommandProcessorShutdownFailed, Guid.Empty, Environment.MachineName, SourceType.Server, () => LogDefinitions.ShutdownCommandProcessorFailed, e.Message);
+                OnStatusMessage(LogEntryId.ShutdownCommandProcessorFailed, e.Message);
+                ServerLogManager.AddEventLogEntry(LogEntryId.ShutdownCommandProcessorFailed, EventLogEntryType.Error, e.Message);
+                AuditAndSystemLogger.SystemLog(LogLevel.Error, LogEntryId.ShutdownCommandProcessorFailed, Guid.Empty, Environment.MachineName, SourceType.Server, () => LogDefinitions.ShutdownCommandProcessorFailed, e.Message);
             }
         }
 
@@ -847,9 +847,9 @@ namespace VideoOS.Server
             }
             catch (Exception e)
             {
-                OnStatusMessage(LogEntryId.S001_ERuleProcessorShutdownFailed, e.Message);
-                ServerLogManager.AddEventLogEntry(LogEntryId.S001_ERuleProcessorShutdownFailed, EventLogEntryType.Error, e.Message);
-                AuditAndSystemLogger.SystemLog(LogLevel.Error, LogEntryId.S001_ERuleProcessorShutdownFailed, Guid.Empty, Environment.MachineName, SourceType.Server,() => LogDefinitions.ShutdownRuleProcessorFailed, e.Message);
+                OnStatusMessage(LogEntryId.ShutdownRuleProcessorFailed, e.Message);
+                ServerLogManager.AddEventLogEntry(LogEntryId.ShutdownRuleProcessorFailed, EventLogEntryType.Error, e.Message);
+                AuditAndSystemLogger.SystemLog(LogLevel.Error, LogEntryId.ShutdownRuleProcessorFailed, Guid.Empty, Environment.MachineName, SourceType.Server,() => LogDefinitions.ShutdownRuleProcessorFailed, e.Message);
             }
         }
 
@@ -866,9 +866,9 @@ namespace VideoOS.Server
             }
             catch (Exception e)
             {
-                OnStatusMessage(LogEntryId.S001_EDeviceSNMPManagerShutdownFailed, e.Message);
-                ServerLogManager.AddEventLogEntry(LogEntryId.S001_EDeviceSNMPManagerShutdownFailed, EventLogEntryType.Error, e.Message);
-                AuditAndSystemLogger.SystemLog(LogLevel.Error, LogEntryId.S001_EDeviceSNMPManagerShutdownFailed, Guid.Empty, Environment.MachineName, SourceType.Server, () => LogDefinitions.ShutdownServerSNMPManagerFailed, e.Message);
+                OnStatusMessage(LogEntryId.ShutdownServerSnmpManagerFailed, e.Message);
+                ServerLogManager.AddEventLogEntry(LogEntryId.ShutdownServerSnmpManagerFailed, EventLogEntryType.Error, e.Message);
+                AuditAndSystemLogger.SystemLog(LogLevel.Error, LogEntryId.ShutdownServerSnmpManagerFailed, Guid.Empty, Environment.MachineName, SourceType.Server, () => LogDefinitions.ShutdownServerSNMPManagerFailed, e.Message);
             }
         }
 

@@ -51,11 +51,11 @@ namespace VideoOS.Server
             catch (SnmpServiceNotStartedException)
             {
                 ServerInfoCollector serverInfoCollector = new ServerInfoCollector();
-                LogEntrySystem logEntry = new LogEntrySystem(LogEntryId.ServerSNMPServiceNotStarted, serverInfoCollector.ManagementServerId(), SourceType.Server, serverInfoCollector.ManagementServerName(), new[] { String.Empty });
+                LogEntrySystem logEntry = new LogEntrySystem(LogEntryId.ServerSnmpServiceNotStarted, serverInfoCollector.ManagementServerId(), SourceType.Server, serverInfoCollector.ManagementServerName(), new[] { String.Empty });
                 ServerLogManager.Instance.AddLogEntry(logEntry);
                 AuditAndSystemLogger.SystemLog(
                             LogLevel.Warning,
-                            LogEntryId.ServerSNMPServiceNotStarted,
+                            LogEntryId.ServerSnmpServiceNotStarted,
                             serverInfoCollector.ManagementServerId(),
                             serverInfoCollector.ManagementServerName(),
                             SourceType.Server,
@@ -64,11 +64,11 @@ namespace VideoOS.Server
             catch (SnmpServiceNotInstalledException)
             {
                 ServerInfoCollector serverInfoCollector = new ServerInfoCollector();
-                LogEntrySystem logEntry = new LogEntrySystem(LogEntryId.ServerSNMPServiceNotInstalled, serverInfoCollector.ManagementServerId(), SourceType.Server, serverInfoCollector.ManagementServerName(), new[] { String.Empty });
+                LogEntrySystem logEntry = new LogEntrySystem(LogEntryId.ServerSnmpServiceNotInstalled, serverInfoCollector.ManagementServerId(), SourceType.Server, serverInfoCollector.ManagementServerName(), new[] { String.Empty });
                 ServerLogManager.Instance.AddLogEntry(logEntry);
                 AuditAndSystemLogger.SystemLog(
                             LogLevel.Warning,
-                            LogEntryId.ServerSNMPServiceNotInstalled,
+                            LogEntryId.ServerSnmpServiceNotInstalled,
                             serverInfoCollector.ManagementServerId(),
                             serverInfoCollector.ManagementServerName(),
                             SourceType.Server,
@@ -76,11 +76,11 @@ namespace VideoOS.Server
             }
             catch (Exception ex)
             {
-                OnStatusMessage(LogEntryId.InitializeServerSNMPManagerFailed, ex.Message);
-                ServerLogManager.AddEventLogEntry(LogEntryId.InitializeServerSNMPManagerFailed, EventLogEntryType.Error, ex.Message);
+                OnStatusMessage(LogEntryId.InitializeServerSnmpManagerFailed, ex.Message);
+                ServerLogManager.AddEventLogEntry(LogEntryId.InitializeServerSnmpManagerFailed, EventLogEntryType.Error, ex.Message);
                 AuditAndSystemLogger.SystemLog(
                             LogLevel.Error,
-                            LogEntryId.InitializeServerSNMPManagerFailed,
+                            LogEntryId.InitializeServerSnmpManagerFailed,
                             Guid.Empty,
                             Environment.MachineName,
                             SourceType.Server,
@@ -284,11 +284,11 @@ namespace VideoOS.Server
                     Thread.Sleep(TimeSpan.FromSeconds(160));
 
                     RuleEngine.AddTriggerEvent(new VideoOS.Rules.Interfaces.TriggerEvent(serverInfoCollector.ManagementServerId(), VideoOS.Common.Integration.Definition.BuiltInEventTypes.EventIDs.ManagementServerFailoverNodeStarted));
-                    LogEntrySystem logEntry = new LogEntrySystem(LogEntryId.MsFailoverNodeStartedEvent, serverInfoCollector.ManagementServerId(), SourceType.Server, serverInfoCollector.ManagementServerName(), new[] { String.Empty });
+                    LogEntrySystem logEntry = new LogEntrySystem(LogEntryId.MsFailoverNodeStartedEventFired, serverInfoCollector.ManagementServerId(), SourceType.Server, serverInfoCollector.ManagementServerName(), new[] { String.Empty });
                     ServerLogManager.Instance.AddLogEntry(logEntry);
                     AuditAndSystemLogger.SystemLog(
                                 LogLevel.Information,
-                                LogEntryId.MsFailoverNodeStartedEvent,
+                                LogEntryId.MsFailoverNodeStartedEventFired,
                                 serverInfoCollector.ManagementServerId(),
                                 serverInfoCollector.ManagementServerName(),
                                 SourceType.Server,

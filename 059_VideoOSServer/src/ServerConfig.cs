@@ -401,13 +401,13 @@ namespace VideoOS.Server
                 switch (logName)
                 {
                     case "System":
-                        logType = LogType.System;
+                        logType = LogType.SystemLog;
                         break;
                     case "Audit":
-                        logType = LogType.Audit;
+                        logType = LogType.AuditLog;
                         break;
                     case "Rule":
-                        logType = LogType.Rule;
+                        logType = LogType.RuleLog;
                         break;
                     default:
                         throw new ServerConfigInvalidException(FormattableString.Invariant($"Invalid log type ({logName ?? "<null>"})"));

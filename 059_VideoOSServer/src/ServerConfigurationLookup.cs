@@ -337,8 +337,8 @@ namespace VideoOS.Server
 
             if (!String.IsNullOrEmpty(strEventGeneratorSubtype))
                 return ConvertEventGeneratorSubtypeToSubType(strEventGeneratorSubtype);
-            // A missing, empty or failed subtype yields Subtype.None.
-            return Subtype.None;
+            // A missing, empty or failed subtype yields Subtype.Unknown.
+            return Subtype.Unknown;
         }
 
         /// <summary>
@@ -434,7 +434,7 @@ namespace VideoOS.Server
             switch (eventGeneratorType)
             {
                 // Matching is exact and case-sensitive, so "timer" or "device" would fall to
-                // SourceType.None.
+                // SourceType.Unknown.
                 case "Timer":
                 case "System":
                 case "SystemDashboard":
@@ -457,13 +457,13 @@ namespace VideoOS.Server
                 case "DriverHardware":
                     return SourceType.Hardware;
                 default:
-                    return SourceType.None;
+                    return SourceType.Unknown;
             }
         }
 
         /// <summary>
         /// Maps the configuration's subtype string to Subtype. Matching is exact and
-        /// case-sensitive, and any other value yields Subtype.None.
+        /// case-sensitive, and any other value yields Subtype.Unknown.
         /// </summary>
         private static Subtype ConvertEventGeneratorSubtypeToSubType(string eventGeneratorSubtype)
         {
@@ -478,7 +478,7 @@ namespace VideoOS.Server
                 case "Storage":
                     return Subtype.Storage;
                 default:
-                    return Subtype.None;
+                    return Subtype.Unknown;
             }
         }
         #endregion //Internal Help Methods

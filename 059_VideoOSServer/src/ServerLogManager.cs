@@ -443,7 +443,7 @@ namespace VideoOS.Server
                         line.Clear();
                         switch (queryResult.LogType)
                         {
-                            case LogType.System:
+                            case LogType.SystemLog:
                                 {
                                     LogEntrySystem logEntrySystem = logEntry as LogEntrySystem;
                                     // An entry whose runtime type does not match the result's
@@ -465,7 +465,7 @@ namespace VideoOS.Server
                                     fileWriter.WriteLine(line);
                                     break;
                                 }
-                            case LogType.Audit:
+                            case LogType.AuditLog:
                                 {
                                     LogEntryAudit logEntryAudit = logEntry as LogEntryAudit;
                                     if (logEntryAudit == null)
@@ -486,7 +486,7 @@ namespace VideoOS.Server
                                     fileWriter.WriteLine(line);
                                     break;
                                 }
-                            case LogType.Rule:
+                            case LogType.RuleLog:
                                 {
                                     LogEntryRule logEntryRule = logEntry as LogEntryRule;
                                     if (logEntryRule == null)

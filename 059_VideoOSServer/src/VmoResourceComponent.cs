@@ -61,7 +61,7 @@ namespace VideoOS.Server
         protected override void AddLogEntryDatabaseConnectionLost()
         {
             // Records the lost connection in the server log, separately from the debug logger.
-            ServerLogManager.Instance.AddLogEntry(LogEntryId.ServerDatabaseConnectionLost);
+            ServerLogManager.Instance.AddLogEntry(LogEntryId.DatabaseConnectionLost);
         }
 
         /// <summary>

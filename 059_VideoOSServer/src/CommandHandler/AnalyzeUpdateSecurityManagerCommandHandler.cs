@@ -324,9 +324,9 @@ namespace VideoOS.Server.CommandHandler
                         {
                             string recorderName = _server.ConfigurationLookup.FindRecorderDisplayName(recorderId);
                             // Issue System logentry
-                            ServerLogManager.Instance.AddLogEntry(LogEntryId.Server_LegacyRecorderNoSecurityUpdates,
+                            ServerLogManager.Instance.AddLogEntry(LogEntryId.LegacyRecorderNoSecurityUpdates,
                                                                    new []{recorderName});
-                            _server.AuditAndSystemLogger.SystemLog(LogLevel.Warning, LogEntryId.Server_LegacyRecorderNoSecurityUpdates, Guid.Empty, 
+                            _server.AuditAndSystemLogger.SystemLog(LogLevel.Warning, LogEntryId.LegacyRecorderNoSecurityUpdates, Guid.Empty, 
                                 Environment.MachineName, SourceType.Server, 
                                 () => LogDefinitions.LegacyRecorderNoSecurityUpdates, recorderName);
                         }

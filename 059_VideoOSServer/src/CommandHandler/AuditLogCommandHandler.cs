@@ -27,15 +27,15 @@ namespace VideoOS.Server.CommandHandler
         {
             switch (logEntryId)
             {
-                case LogEntryId.Client_PtzReserveGranted:
+                case LogEntryId.AuditPtzReserveGranted:
                     return LogDefinitions.AuditPtzReserveGranted;
-                case LogEntryId.Client_PtzReserveDenied:
+                case LogEntryId.AuditPtzReserveDenied:
                     return LogDefinitions.AuditPtzReserveDenied;
-                case LogEntryId.Client_GenericEventActivated:
+                case LogEntryId.AuditGenericEventsActivated:
                     return LogDefinitions.AuditGenericEventsActivated;
-                case LogEntryId.Client_GenericEventDeactivated:
+                case LogEntryId.AuditGenericEventsDeactivated:
                     return LogDefinitions.AuditGenericEventsDeactivated;
-                case LogEntryId.Client_ConfigurationReport:
+                case LogEntryId.AuditConfigReportExported:
                     return LogDefinitions.AuditConfigReportExported;
                 default:
                     return null;

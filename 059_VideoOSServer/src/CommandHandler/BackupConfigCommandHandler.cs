@@ -81,9 +81,9 @@ namespace VideoOS.Server.CommandHandler
                 ServerInfoCollector serverInfoClass = new ServerInfoCollector();
                 // The export is audit-logged before the backup runs, so it is recorded even when
                 // the backup fails.
-                _server.AuditAndSystemLogger.Log(LogEntryId.Client_BackupConfiguration, Guid.Empty, serverInfoClass.ManagementServerName(), serverInfoClass.ManagementServerName(),
+                _server.AuditAndSystemLogger.Log(LogEntryId.AuditConfigurationExported, Guid.Empty, serverInfoClass.ManagementServerName(), serverInfoClass.ManagementServerName(),
                     ResourceType.ManagementServer, SourceType.Server, callContextInfo.LocationIPAddress, callContextInfo.UserDomainAccountName,
-                    AuditType.GeneralUse, AccessGranted.GrantedAccess,
+                    AuditType.GeneralUse, AccessGranted.Granted,
                     () => LogDefinitions.AuditConfigurationExported);
                 
                 BackupConfigResultData resultData = _backupManager.Backup(Path.Combine(ServerConfig.Instance.BackupShareFolderPath, ServerConfig.Instance.BackupShareFolderName));

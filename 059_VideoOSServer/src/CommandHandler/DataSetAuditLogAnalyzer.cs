@@ -101,7 +101,7 @@ namespace VideoOS.Server.CommandHandler
                         else
                         {
                             rowLogEntries.Add(LogEntryAuditFactory.AuditRoleObjectSecurityGranted(roleId, roleName, managementServerName, actionName, namespaceName, deviceName, userCredentials, locationIPAddress));
-                            _auditAndSystemLogger.Log(LogEntryId.AUDIT_Role_Object_Security_Granted, roleId, roleName, managementServerName,
+                            _auditAndSystemLogger.Log(LogEntryId.AuditRoleObjectSecurityGranted, roleId, roleName, managementServerName,
                                 ResourceType.Roles, SourceType.Role, locationIPAddress, userCredentials, AuditType.Changed, AccessGranted.Granted,
                                 () => LogDefinitions.AuditRoleObjectSecurityGranted, actionName, namespaceName, deviceName);
 
@@ -160,7 +160,7 @@ namespace VideoOS.Server.CommandHandler
                         else
                         {
                             rowLogEntries.Add(LogEntryAuditFactory.AuditRoleObjectSecurityRevoked(roleId, roleName, managementServerName, actionName, namespaceName, deviceName, userCredentials, locationIPAddress));
-                            _auditAndSystemLogger.Log(LogEntryId.AUDIT_Role_Object_Security_Revoked, roleId, roleName, managementServerName,
+                            _auditAndSystemLogger.Log(LogEntryId.AuditRoleObjectSecurityRevoked, roleId, roleName, managementServerName,
                                 ResourceType.Roles, SourceType.Role, locationIPAddress, userCredentials, AuditType.Changed, AccessGranted.Granted,
                                 () => LogDefinitions.AuditRoleObjectSecurityRevoked, actionName, namespaceName, deviceName);
                         }
@@ -237,7 +237,7 @@ namespace VideoOS.Server.CommandHandler
                     var oldName = "Always";
                     var newName = GetOrCreateTimeProfileName(nameCache, currentTimeProfileId);
                     var auditEntry = LogEntryAuditFactory.AuditRoleOnlyAllowLoginWithinTimeProfileChanged(managementServerName, oldName, newName, roleName, roleId.ToString(), userCredentials, locationIPAddress);
-                    _auditAndSystemLogger.Log(LogEntryId.AUDIT_Role_Only_Allow_Login_Within_Time_Profile_Changed, roleId, oldName, managementServerName, ResourceType.Roles, SourceType.TimeProfile, locationIPAddress, userCredentials, AuditType.Changed, AccessGranted.Granted, () => LogDefinitions.AuditRoleOnlyAllowLoginWithinTimeProfileChanged, oldName, newName, roleName);
+                    _auditAndSystemLogger.Log(LogEntryId.AuditRoleOnlyAllowLoginWithinTimeProfileChanged, roleId, oldName, managementServerName, ResourceType.Roles, SourceType.TimeProfile, locationIPAddress, userCredentials, AuditType.Changed, AccessGranted.Granted, () => LogDefinitions.AuditRoleOnlyAllowLoginWithinTimeProfileChanged, oldName, newName, roleName);
                     auditLogEntries.Add((now, auditEntry));
                 }
                 else if (row.RowState == DataRowState.Deleted)
@@ -247,7 +247,7 @@ namespace VideoOS.Server.CommandHandler
                     var oldName = GetOrCreateTimeProfileName(nameCache, oldTimeProfileId);
                     var newName = "Always";
                     var auditEntry = LogEntryAuditFactory.AuditRoleOnlyAllowLoginWithinTimeProfileChanged(managementServerName, oldName, newName, roleName, roleId.ToString(), userCredentials, locationIPAddress);
-                    _auditAndSystemLogger.Log(LogEntryId.AUDIT_Role_Only_Allow_Login_Within_Time_Profile_Changed, roleId, oldName, managementServerName, ResourceType.Roles, SourceType.TimeProfile, locationIPAddress, userCredentials, AuditType.Changed, AccessGranted.Granted, () => LogDefinitions.AuditRoleOnlyAllowLoginWithinTimeProfileChanged, oldName, newName, roleName);
+                    _auditAndSystemLogger.Log(LogEntryId.AuditRoleOnlyAllowLoginWithinTimeProfileChanged, roleId, oldName, managementServerName, ResourceType.Roles, SourceType.TimeProfile, locationIPAddress, userCredentials, AuditType.Changed, AccessGranted.Granted, () => LogDefinitions.AuditRoleOnlyAllowLoginWithinTimeProfileChanged, oldName, newName, roleName);
                     auditLogEntries.Add((now, auditEntry));
                 }
             }
@@ -290,7 +290,7 @@ namespace VideoOS.Server.CommandHandler
                 oldTimeProfileName = oldTimeProfileId == Guid.Empty ? "Always" : GetOrCreateTimeProfileName(nameCache, oldTimeProfileId);
                 currentTimeProfileName = currentTimeProfileId == Guid.Empty ? "Always" : GetOrCreateTimeProfileName(nameCache, currentTimeProfileId);
                 auditLogEntries.Add((now, LogEntryAuditFactory.AuditRoleDefaultTimeProfileChanged(managementServerName, oldTimeProfileName, currentTimeProfileName, roleName, roleId.ToString(), userCredentials, locationIPAddress)));
-                _auditAndSystemLogger.Log(LogEntryId.AUDIT_Role_Default_Time_Profile_Changed, roleId, oldTimeProfileName, managementServerName, ResourceType.Roles, SourceType.TimeProfile, locationIPAddress, userCredentials, AuditType.Changed, AccessGranted.Granted, () => LogDefinitions.AuditRoleDefaultTimeProfileChanged, oldTimeProfileName, currentTimeProfileName, roleName);
+                _auditAndSystemLogger.Log(LogEntryId.AuditRoleDefaultTimeProfileChanged, roleId, oldTimeProfileName, managementServerName, ResourceType.Roles, SourceType.TimeProfile, locationIPAddress, userCredentials, AuditType.Changed, AccessGranted.Granted, () => LogDefinitions.AuditRoleDefaultTimeProfileChanged, oldTimeProfileName, currentTimeProfileName, roleName);
             }
         }
 
@@ -316,12 +316,12 @@ namespace VideoOS.Server.CommandHandler
                 if (row.RowState == DataRowState.Added)
                 {
                     auditLogEntries.Add((now, LogEntryAuditFactory.AuditRoleObjectSecurityGranted(roleId, roleName, managementServerName, actionName, namespaceName, matrixName, userCredentials, locationIPAddress)));
-                    _auditAndSystemLogger.Log(LogEntryId.AUDIT_Role_Object_Security_Granted, roleId, roleName, managementServerName, ResourceType.Roles, SourceType.Role, locationIPAddress, userCredentials, AuditType.Changed, AccessGranted.Granted, () => LogDefinitions.AuditRoleObjectSecurityGranted, actionName, namespaceName, matrixName);
+                    _auditAndSystemLogger.Log(LogEntryId.AuditRoleObjectSecurityGranted, roleId, roleName, managementServerName, ResourceType.Roles, SourceType.Role, locationIPAddress, userCredentials, AuditType.Changed, AccessGranted.Granted, () => LogDefinitions.AuditRoleObjectSecurityGranted, actionName, namespaceName, matrixName);
                 }
                 else if (row.RowState == DataRowState.Deleted)
                 {
                     auditLogEntries.Add((now, LogEntryAuditFactory.AuditRoleObjectSecurityRevoked(roleId, roleName, managementServerName, actionName, namespaceName, matrixName, userCredentials, locationIPAddress)));
-                    _auditAndSystemLogger.Log(LogEntryId.AUDIT_Role_Object_Security_Revoked, roleId, roleName, managementServerName, ResourceType.Roles, SourceType.Role, locationIPAddress, userCredentials, AuditType.Changed, AccessGranted.Granted, () => LogDefinitions.AuditRoleObjectSecurityRevoked, actionName, namespaceName, matrixName);
+                    _auditAndSystemLogger.Log(LogEntryId.AuditRoleObjectSecurityRevoked, roleId, roleName, managementServerName, ResourceType.Roles, SourceType.Role, locationIPAddress, userCredentials, AuditType.Changed, AccessGranted.Granted, () => LogDefinitions.AuditRoleObjectSecurityRevoked, actionName, namespaceName, matrixName);
                 }
             }
         }
@@ -343,13 +343,13 @@ namespace VideoOS.Server.CommandHandler
 
             if (restrictionChangedTimeSpan < TimeSpan.FromDays(1))
             {
-                auditAndSystemLogger.Log(LogEntryId.AUDIT_Role_Object_Security_Restricted_Changed_NoRestriction_to_Minutes, roleId, roleName, managementServerName, ResourceType.Roles, SourceType.Role, locationIpAddress, userCredentials, AuditType.Changed, AccessGranted.Granted, () => LogDefinitions.AuditRoleObjectSecurityRestrictedChangedNoRestrictionToMinutes, actionName, namespaceName, row.TimeBackward,
+                auditAndSystemLogger.Log(LogEntryId.AuditRoleObjectSecurityRestrictedChangedNoRestrictionToMinutes, roleId, roleName, managementServerName, ResourceType.Roles, SourceType.Role, locationIpAddress, userCredentials, AuditType.Changed, AccessGranted.Granted, () => LogDefinitions.AuditRoleObjectSecurityRestrictedChangedNoRestrictionToMinutes, actionName, namespaceName, row.TimeBackward,
                     deviceName);
                 return LogEntryAuditFactory.AuditRoleObjectSecurityRestrictedChangedNoRestrictionToMinutes(roleId, roleName, managementServerName, actionName, namespaceName, deviceName, row.TimeBackward, userCredentials, locationIpAddress);
             }
             else
             {
-                auditAndSystemLogger.Log(LogEntryId.AUDIT_Role_Object_Security_Restricted_Changed_NoRestriction_to_Days, roleId, roleName, managementServerName, ResourceType.Roles, SourceType.Role, locationIpAddress, userCredentials, AuditType.Changed, AccessGranted.Granted, () => LogDefinitions.AuditRoleObjectSecurityRestrictedChangedNoRestrictionToDays, actionName, namespaceName, restrictionChangedTimeSpan.Days,
+                auditAndSystemLogger.Log(LogEntryId.AuditRoleObjectSecurityRestrictedChangedNoRestrictionToDays, roleId, roleName, managementServerName, ResourceType.Roles, SourceType.Role, locationIpAddress, userCredentials, AuditType.Changed, AccessGranted.Granted, () => LogDefinitions.AuditRoleObjectSecurityRestrictedChangedNoRestrictionToDays, actionName, namespaceName, restrictionChangedTimeSpan.Days,
                     deviceName);
                 return LogEntryAuditFactory.AuditRoleObjectSecurityRestrictedChangedNoRestrictionToDays(roleId, roleName, managementServerName, actionName, namespaceName, deviceName, restrictionChangedTimeSpan.Days, userCredentials, locationIpAddress);
             }
@@ -383,13 +383,13 @@ namespace VideoOS.Server.CommandHandler
 
                 if (newTimeSpan < TimeSpan.FromDays(1))
                 {
-                    auditAndSystemLogger.Log(LogEntryId.AUDIT_Role_Object_Security_Restricted_Changed_NoRestriction_to_Minutes, roleId, roleName, managementServerName, ResourceType.Roles, SourceType.Role, locationIpAddress, userCredentials, AuditType.Changed, AccessGranted.Granted, () => LogDefinitions.AuditRoleObjectSecurityRestrictedChangedNoRestrictionToMinutes, actionName, namespaceName, (int)newTimeSpan.TotalMinutes,
+                    auditAndSystemLogger.Log(LogEntryId.AuditRoleObjectSecurityRestrictedChangedNoRestrictionToMinutes, roleId, roleName, managementServerName, ResourceType.Roles, SourceType.Role, locationIpAddress, userCredentials, AuditType.Changed, AccessGranted.Granted, () => LogDefinitions.AuditRoleObjectSecurityRestrictedChangedNoRestrictionToMinutes, actionName, namespaceName, (int)newTimeSpan.TotalMinutes,
                         deviceName);
                     return LogEntryAuditFactory.AuditRoleObjectSecurityRestrictedChangedNoRestrictionToMinutes(roleId, roleName, managementServerName, actionName, namespaceName, deviceName, (int)newTimeSpan.TotalMinutes, userCredentials, locationIpAddress);
                 }
                 else
                 {
-                    auditAndSystemLogger.Log(LogEntryId.AUDIT_Role_Object_Security_Restricted_Changed_NoRestriction_to_Days, roleId, roleName, managementServerName, ResourceType.Roles, SourceType.Role, locationIpAddress, userCredentials, AuditType.Changed, AccessGranted.Granted, () => LogDefinitions.AuditRoleObjectSecurityRestrictedChangedNoRestrictionToDays, actionName, namespaceName, (int)newTimeSpan.TotalDays,
+                    auditAndSystemLogger.Log(LogEntryId.AuditRoleObjectSecurityRestrictedChangedNoRestrictionToDays, roleId, roleName, managementServerName, ResourceType.Roles, SourceType.Role, locationIpAddress, userCredentials, AuditType.Changed, AccessGranted.Granted, () => LogDefinitions.AuditRoleObjectSecurityRestrictedChangedNoRestrictionToDays, actionName, namespaceName, (int)newTimeSpan.TotalDays,
                         deviceName);
                     return LogEntryAuditFactory.AuditRoleObjectSecurityRestrictedChangedNoRestrictionToDays(roleId, roleName, managementServerName, actionName, namespaceName, deviceName, (int)newTimeSpan.TotalDays, userCredentials, locationIpAddress);
                 }
@@ -400,17 +400,17 @@ namespace VideoOS.Server.CommandHandler
             {
                 if (newTimeSpan == TimeSpan.Zero)
                 {
-                    auditAndSystemLogger.Log(LogEntryId.AUDIT_Role_Object_Security_Restricted_Changed_Restriction_Minutes_to_NoRestriction, roleId, roleName, managementServerName, ResourceType.Roles, SourceType.Role, locationIpAddress, userCredentials, AuditType.Changed, AccessGranted.Granted, () => LogDefinitions.AuditRoleObjectSecurityRestrictedChangedRestrictionMinutesToNoRestriction, actionName, namespaceName, (int)oldTimeSpan.TotalMinutes, deviceName);
+                    auditAndSystemLogger.Log(LogEntryId.AuditRoleObjectSecurityRestrictedChangedRestrictionMinutesToNoRestriction, roleId, roleName, managementServerName, ResourceType.Roles, SourceType.Role, locationIpAddress, userCredentials, AuditType.Changed, AccessGranted.Granted, () => LogDefinitions.AuditRoleObjectSecurityRestrictedChangedRestrictionMinutesToNoRestriction, actionName, namespaceName, (int)oldTimeSpan.TotalMinutes, deviceName);
                     return LogEntryAuditFactory.AuditRoleObjectSecurityRestrictedChangedRestrictionMinutesToNoRestriction(roleId, roleName, managementServerName, actionName, namespaceName, deviceName, (int)oldTimeSpan.TotalMinutes, userCredentials, locationIpAddress);
                 }
 
                 if (newTimeSpan < TimeSpan.FromDays(1))
                 {
-                    auditAndSystemLogger.Log(LogEntryId.AUDIT_Role_Object_Security_Restricted_Changed_Restriction_Minutes_to_Minutes, roleId, roleName, managementServerName, ResourceType.Roles, SourceType.Role, locationIpAddress, userCredentials, AuditType.Changed, AccessGranted.Granted, () => LogDefinitions.AuditRoleObjectSecurityRestrictedChangedRestrictionMinutesToMinutes, actionName, namespaceName, (int)oldTimeSpan.TotalMinutes, (int)newTimeSpan.TotalMinutes, deviceName);
+                    auditAndSystemLogger.Log(LogEntryId.AuditRoleObjectSecurityRestrictedChangedRestrictionMinutesToMinutes, roleId, roleName, managementServerName, ResourceType.Roles, SourceType.Role, locationIpAddress, userCredentials, AuditType.Changed, AccessGranted.Granted, () => LogDefinitions.AuditRoleObjectSecurityRestrictedChangedRestrictionMinutesToMinutes, actionName, namespaceName, (int)oldTimeSpan.TotalMinutes, (int)newTimeSpan.TotalMinutes, deviceName);
                     return LogEntryAuditFactory.AuditRoleObjectSecurityRestrictedChangedRestrictionMinutesToMinutes(roleId, roleName, managementServerName, actionName, namespaceName, deviceName, (int)oldTimeSpan.TotalMinutes, (int)newTimeSpan.TotalMinutes, userCredentials, locationIpAddress);
                 }
 
-                auditAndSystemLogger.Log(LogEntryId.AUDIT_Role_Object_Security_Restricted_Changed_Restriction_Minutes_to_Days, roleId, roleName, managementServerName, ResourceType.Roles, SourceType.Role, locationIpAddress, userCredentials, AuditType.Changed, AccessGranted.Granted, () => LogDefinitions.AuditRoleObjectSecurityRestrictedChangedRestrictionMinutesToDays, actionName, namespaceName, (int)oldTimeSpan.TotalMinutes, (int)newTimeSpan.TotalDays, deviceName);
+                auditAndSystemLogger.Log(LogEntryId.AuditRoleObjectSecurityRestrictedChangedRestrictionMinutesToDays, roleId, roleName, managementServerName, ResourceType.Roles, SourceType.Role, locationIpAddress, userCredentials, AuditType.Changed, AccessGranted.Granted, () => LogDefinitions.AuditRoleObjectSecurityRestrictedChangedRestrictionMinutesToDays, actionName, namespaceName, (int)oldTimeSpan.TotalMinutes, (int)newTimeSpan.TotalDays, deviceName);
                 return LogEntryAuditFactory.AuditRoleObjectSecurityRestrictedChangedRestrictionMinutesToDays(roleId, roleName, managementServerName, actionName, namespaceName, deviceName, (int)oldTimeSpan.TotalMinutes, (int)newTimeSpan.TotalDays, userCredentials, locationIpAddress);
             }
 
@@ -418,18 +418,18 @@ namespace VideoOS.Server.CommandHandler
             // TotalDays, so 2000 minutes is reported as 1.
             if (newTimeSpan == TimeSpan.Zero)
             {
-                auditAndSystemLogger.Log(LogEntryId.AUDIT_Role_Object_Security_Restricted_Changed_Restriction_Days_to_NoRestriction, roleId, roleName, managementServerName, ResourceType.Roles, SourceType.Role, locationIpAddress, userCredentials, AuditType.Changed, AccessGranted.Granted, () => LogDefinitions.AuditRoleObjectSecurityRestrictedChangedRestrictionDaysToNoRestriction, actionName, namespaceName, (int)oldTimeSpan.TotalDays, deviceName);
+                auditAndSystemLogger.Log(LogEntryId.AuditRoleObjectSecurityRestrictedChangedRestrictionDaysToNoRestriction, roleId, roleName, managementServerName, ResourceType.Roles, SourceType.Role, locationIpAddress, userCredentials, AuditType.Changed, AccessGranted.Granted, () => LogDefinitions.AuditRoleObjectSecurityRestrictedChangedRestrictionDaysToNoRestriction, actionName, namespaceName, (int)oldTimeSpan.TotalDays, deviceName);
                 return LogEntryAuditFactory.AuditRoleObjectSecurityRestrictedChangedRestrictionDaysToNoRestriction(roleId, roleName, managementServerName, actionName, namespaceName, deviceName, (int)oldTimeSpan.TotalDays, userCredentials, locationIpAddress);
             }
 
             if (newTimeSpan < TimeSpan.FromDays(1))
             {
-                auditAndSystemLogger.Log(LogEntryId.AUDIT_Role_Object_Security_Restricted_Changed_Restriction_Days_to_Minutes, roleId, roleName, managementServerName, ResourceType.Roles, SourceType.Role, locationIpAddress, userCredentials, AuditType.Changed, AccessGranted.Granted, () => LogDefinitions.AuditRoleObjectSecurityRestrictedChangedRestrictionDaysToMinutes, actionName, namespaceName, (int)oldTimeSpan.TotalDays, (int)newTimeSpan.TotalMinutes,
+                auditAndSystemLogger.Log(LogEntryId.AuditRoleObjectSecurityRestrictedChangedRestrictionDaysToMinutes, roleId, roleName, managementServerName, ResourceType.Roles, SourceType.Role, locationIpAddress, userCredentials, AuditType.Changed, AccessGranted.Granted, () => LogDefinitions.AuditRoleObjectSecurityRestrictedChangedRestrictionDaysToMinutes, actionName, namespaceName, (int)oldTimeSpan.TotalDays, (int)newTimeSpan.TotalMinutes,
                     deviceName);
                 return LogEntryAuditFactory.AuditRoleObjectSecurityRestrictedChangedRestrictionDaysToMinutes(roleId, roleName, managementServerName, actionName, namespaceName, deviceName, (int)oldTimeSpan.TotalDays, (int)newTimeSpan.TotalMinutes, userCredentials, locationIpAddress);
             }
 
-            auditAndSystemLogger.Log(LogEntryId.AUDIT_Role_Object_Security_Restricted_Changed_Restriction_Days_to_Days, roleId, roleName, managementServerName, ResourceType.Roles, SourceType.Role, locationIpAddress, userCredentials, AuditType.Changed, AccessGranted.Granted, () => LogDefinitions.AuditRoleObjectSecurityRestrictedChangedRestrictionDaysToDays, actionName, namespaceName, (int)oldTimeSpan.TotalDays,
+            auditAndSystemLogger.Log(LogEntryId.AuditRoleObjectSecurityRestrictedChangedRestrictionDaysToDays, roleId, roleName, managementServerName, ResourceType.Roles, SourceType.Role, locationIpAddress, userCredentials, AuditType.Changed, AccessGranted.Granted, () => LogDefinitions.AuditRoleObjectSecurityRestrictedChangedRestrictionDaysToDays, actionName, namespaceName, (int)oldTimeSpan.TotalDays,
                 (int)newTimeSpan.TotalDays, deviceName);
             return LogEntryAuditFactory.AuditRoleObjectSecurityRestrictedChangedRestrictionDaysToDays(roleId, roleName, managementServerName, actionName, namespaceName, deviceName, (int)oldTimeSpan.TotalDays, (int)newTimeSpan.TotalDays, userCredentials, locationIpAddress);
         }
@@ -450,7 +450,7 @@ namespace VideoOS.Server.CommandHandler
                 var speakObjectName = "Speakers";
 
                 logsToReturn.Add(LogEntryAuditFactory.AuditRoleObjectSecurityPriorityRevoked(roleId, roleName, managementServerName, speakSettingName, speakObjectName, deviceName, ((Enum)defaultSpeakPriority).ToDescription(), userCredentials, locationIPAddress));
-                auditAndSystemLogger.Log(LogEntryId.AUDIT_Role_Object_Security_Priority_Revoked, roleId, roleName, managementServerName, ResourceType.Roles, SourceType.Role, locationIPAddress, userCredentials, AuditType.Changed, AccessGranted.Granted, () => LogDefinitions.AuditRoleObjectSecurityPriorityRevoked, speakSettingName, speakObjectName, deviceName, defaultSpeakPriority);
+                auditAndSystemLogger.Log(LogEntryId.AuditRoleObjectSecurityPriorityRevoked, roleId, roleName, managementServerName, ResourceType.Roles, SourceType.Role, locationIPAddress, userCredentials, AuditType.Changed, AccessGranted.Granted, () => LogDefinitions.AuditRoleObjectSecurityPriorityRevoked, speakSettingName, speakObjectName, deviceName, defaultSpeakPriority);
 
                 // Parsing ignores case. Text that is not a SpeakPriority name or number makes
                 // Enum.Parse throw, which aborts the whole analysis.
@@ -459,7 +459,7 @@ namespace VideoOS.Server.CommandHandler
                 if (oldPriorityId != defaultSpeakPriority)
                 {
                     logsToReturn.Add(LogEntryAuditFactory.AuditRoleObjectSecurityPriorityChanged(roleId, roleName, managementServerName, speakSettingName, speakObjectName, ((Enum)oldPriorityId).ToDescription(), ((Enum)defaultSpeakPriority).ToDescription(), deviceName, userCredentials, locationIPAddress));
-                    auditAndSystemLogger.Log(LogEntryId.AUDIT_Role_Object_Security_Priority_Changed, roleId, roleName, managementServerName, ResourceType.Roles, SourceType.Role, locationIPAddress, userCredentials, AuditType.Changed, AccessGranted.Granted, () => LogDefinitions.AuditRoleObjectSecurityPriorityChanged, speakSettingName, speakObjectName, ((Enum)oldPriorityId).ToDescription(), ((Enum)defaultSpeakPriority).ToDescription(), deviceName);
+                    auditAndSystemLogger.Log(LogEntryId.AuditRoleObjectSecurityPriorityChanged, roleId, roleName, managementServerName, ResourceType.Roles, SourceType.Role, locationIPAddress, userCredentials, AuditType.Changed, AccessGranted.Granted, () => LogDefinitions.AuditRoleObjectSecurityPriorityChanged, speakSettingName, speakObjectName, ((Enum)oldPriorityId).ToDescription(), ((Enum)defaultSpeakPriority).ToDescription(), deviceName);
                 }
             }
             else if (securityAttributeId == "DEVICEPTZPRIORITY")
@@ -471,14 +471,14 @@ namespace VideoOS.Server.CommandHandler
                 var ptzObjectName = "Cameras";
 
                 logsToReturn.Add(LogEntryAuditFactory.AuditRoleObjectSecurityPriorityRevoked(roleId, roleName, managementServerName, ptzSettingName, ptzObjectName, deviceName, defaultPtzPriority, userCredentials, locationIPAddress));
-                auditAndSystemLogger.Log(LogEntryId.AUDIT_Role_Object_Security_Priority_Revoked, roleId, roleName, managementServerName, ResourceType.Roles, SourceType.Role, locationIPAddress, userCredentials, AuditType.Changed, AccessGranted.Granted, () => LogDefinitions.AuditRoleObjectSecurityPriorityRevoked, ptzSettingName, ptzObjectName, deviceName, defaultPtzPriority);
+                auditAndSystemLogger.Log(LogEntryId.AuditRoleObjectSecurityPriorityRevoked, roleId, roleName, managementServerName, ResourceType.Roles, SourceType.Role, locationIPAddress, userCredentials, AuditType.Changed, AccessGranted.Granted, () => LogDefinitions.AuditRoleObjectSecurityPriorityRevoked, ptzSettingName, ptzObjectName, deviceName, defaultPtzPriority);
 
                 var oldPriority = GetValue(row, DataRowVersion.Original);
 
                 if (oldPriority != defaultPtzPriority)
                 {
                     logsToReturn.Add(LogEntryAuditFactory.AuditRoleObjectSecurityPriorityChanged(roleId, roleName, managementServerName, ptzSettingName, ptzObjectName, oldPriority, defaultPtzPriority, deviceName, userCredentials, locationIPAddress));
-                    auditAndSystemLogger.Log(LogEntryId.AUDIT_Role_Object_Security_Priority_Changed, roleId, roleName, managementServerName, ResourceType.Roles, SourceType.Role, locationIPAddress, userCredentials, AuditType.Changed, AccessGranted.Granted, () => LogDefinitions.AuditRoleObjectSecurityPriorityChanged, ptzSettingName, ptzObjectName, oldPriority, defaultPtzPriority, deviceName);
+                    auditAndSystemLogger.Log(LogEntryId.AuditRoleObjectSecurityPriorityChanged, roleId, roleName, managementServerName, ResourceType.Roles, SourceType.Role, locationIPAddress, userCredentials, AuditType.Changed, AccessGranted.Granted, () => LogDefinitions.AuditRoleObjectSecurityPriorityChanged, ptzSettingName, ptzObjectName, oldPriority, defaultPtzPriority, deviceName);
 
                 }
             }
@@ -503,7 +503,7 @@ namespace VideoOS.Server.CommandHandler
                     var currentValue = ((Enum)currentPriorityId).ToDescription();
                     var speakSettingName = "Speak priority";
                     var speakObjectName = "Speakers";
-                    auditAndSystemLogger.Log(LogEntryId.AUDIT_Role_Object_Security_Priority_Changed, roleId, roleName, managementServerName, ResourceType.Roles, SourceType.Role, locationIPAddress, userCredentials, AuditType.Changed, AccessGranted.Granted, () => LogDefinitions.AuditRoleObjectSecurityPriorityChanged, speakSettingName, speakObjectName, oldValue, currentValue, deviceName);
+                    auditAndSystemLogger.Log(LogEntryId.AuditRoleObjectSecurityPriorityChanged, roleId, roleName, managementServerName, ResourceType.Roles, SourceType.Role, locationIPAddress, userCredentials, AuditType.Changed, AccessGranted.Granted, () => LogDefinitions.AuditRoleObjectSecurityPriorityChanged, speakSettingName, speakObjectName, oldValue, currentValue, deviceName);
                     return LogEntryAuditFactory.AuditRoleObjectSecurityPriorityChanged(roleId, roleName, managementServerName, speakSettingName, speakObjectName, ((Enum)oldPriorityId).ToDescription(), ((Enum)currentPriorityId).ToDescription(), deviceName, userCredentials, locationIPAddress);
                 }
             }
@@ -516,7 +516,7 @@ namespace VideoOS.Server.CommandHandler
                 {
                     var ptzSettingName = "PTZ Priority";
                     var ptzObjectName = "Cameras";
-                    auditAndSystemLogger.Log(LogEntryId.AUDIT_Role_Object_Security_Priority_Changed, roleId, roleName, managementServerName, ResourceType.Roles, SourceType.Role, locationIPAddress, userCredentials, AuditType.Changed, AccessGranted.Granted, () => LogDefinitions.AuditRoleObjectSecurityPriorityChanged, ptzSettingName, ptzObjectName, oldPriority, currentPriority, deviceName);
+                    auditAndSystemLogger.Log(LogEntryId.AuditRoleObjectSecurityPriorityChanged, roleId, roleName, managementServerName, ResourceType.Roles, SourceType.Role, locationIPAddress, userCredentials, AuditType.Changed, AccessGranted.Granted, () => LogDefinitions.AuditRoleObjectSecurityPriorityChanged, ptzSettingName, ptzObjectName, oldPriority, currentPriority, deviceName);
                     return LogEntryAuditFactory.AuditRoleObjectSecurityPriorityChanged(roleId, roleName, managementServerName, ptzSettingName, ptzObjectName, oldPriority, currentPriority, deviceName, userCredentials, locationIPAddress);
                 }
             }
@@ -539,7 +539,7 @@ namespace VideoOS.Server.CommandHandler
                 var speakObjectName = "Speakers";
 
                 logsToReturn.Add(LogEntryAuditFactory.AuditRoleObjectSecurityPriorityGranted(roleId, roleName, managementServerName, speakSettingName, speakObjectName, deviceName, ((Enum)defaultSpeakPriority).ToDescription(), userCredentials, locationIPAddress));
-                auditAndSystemLogger.Log(LogEntryId.AUDIT_Role_Object_Security_Priority_Granted, roleId, roleName, managementServerName, ResourceType.Roles, SourceType.Role, locationIPAddress, userCredentials, AuditType.Changed, AccessGranted.Granted, () => LogDefinitions.AuditRoleObjectSecurityPriorityGranted, speakSettingName, speakObjectName, deviceName, ((Enum)defaultSpeakPriority).ToDescription());
+                auditAndSystemLogger.Log(LogEntryId.AuditRoleObjectSecurityPriorityGranted, roleId, roleName, managementServerName, ResourceType.Roles, SourceType.Role, locationIPAddress, userCredentials, AuditType.Changed, AccessGranted.Granted, () => LogDefinitions.AuditRoleObjectSecurityPriorityGranted, speakSettingName, speakObjectName, deviceName, ((Enum)defaultSpeakPriority).ToDescription());
 
 
                 // If the speak priority was changed afterwards, add that log too.
@@ -548,7 +548,7 @@ namespace VideoOS.Server.CommandHandler
                 if (newPriorityId != defaultSpeakPriority)
                 {
                     logsToReturn.Add(LogEntryAuditFactory.AuditRoleObjectSecurityPriorityChanged(roleId, roleName, managementServerName, speakSettingName, speakObjectName, ((Enum)defaultSpeakPriority).ToDescription(), ((Enum)newPriorityId).ToDescription(), deviceName, userCredentials, locationIPAddress));
-                    auditAndSystemLogger.Log(LogEntryId.AUDIT_Role_Object_Security_Priority_Changed, roleId, roleName, managementServerName, ResourceType.Roles, SourceType.Role, locationIPAddress, userCredentials, AuditType.Changed, AccessGranted.Granted, () => LogDefinitions.AuditRoleObjectSecurityPriorityChanged, speakSettingName, speakObjectName, ((Enum)defaultSpeakPriority).ToDescription(), ((Enum)newPriorityId).ToDescription(), deviceName);
+                    auditAndSystemLogger.Log(LogEntryId.AuditRoleObjectSecurityPriorityChanged, roleId, roleName, managementServerName, ResourceType.Roles, SourceType.Role, locationIPAddress, userCredentials, AuditType.Changed, AccessGranted.Granted, () => LogDefinitions.AuditRoleObjectSecurityPriorityChanged, speakSettingName, speakObjectName, ((Enum)defaultSpeakPriority).ToDescription(), ((Enum)newPriorityId).ToDescription(), deviceName);
                 }
 
                 return logsToReturn;
@@ -561,7 +561,7 @@ namespace VideoOS.Server.CommandHandler
                 var ptzObjectName = "Cameras";
 
                 logsToReturn.Add(LogEntryAuditFactory.AuditRoleObjectSecurityPriorityGranted(roleId, roleName, managementServerName, ptzSettingName, ptzObjectName, deviceName, defaultPtzPriority, userCredentials, locationIPAddress));
-                auditAndSystemLogger.Log(LogEntryId.AUDIT_Role_Object_Security_Priority_Granted, roleId, roleName, managementServerName, ResourceType.Roles, SourceType.Role, locationIPAddress, userCredentials, AuditType.Changed, AccessGranted.Granted, () => LogDefinitions.AuditRoleObjectSecurityPriorityGranted, ptzSettingName, ptzObjectName, deviceName, defaultPtzPriority);
+                auditAndSystemLogger.Log(LogEntryId.AuditRoleObjectSecurityPriorityGranted, roleId, roleName, managementServerName, ResourceType.Roles, SourceType.Role, locationIPAddress, userCredentials, AuditType.Changed, AccessGranted.Granted, () => LogDefinitions.AuditRoleObjectSecurityPriorityGranted, ptzSettingName, ptzObjectName, deviceName, defaultPtzPriority);
                 // If the PTZ priority was changed afterwards, add that log too
                 var newPriority = GetValue(row, DataRowVersion.Current);
 
@@ -569,7 +569,7 @@ namespace VideoOS.Server.CommandHandler
                 {
                     logsToReturn.Add(LogEntryAuditFactory.AuditRoleObjectSecurityPriorityChanged(roleId, roleName, managementServerName, ptzSettingName, ptzObjectName,
                          defaultPtzPriority, newPriority, deviceName, userCredentials, locationIPAddress));
-                    auditAndSystemLogger.Log(LogEntryId.AUDIT_Role_Object_Security_Priority_Changed, roleId, roleName, managementServerName, ResourceType.Roles, SourceType.Role, locationIPAddress, userCredentials, AuditType.Changed, AccessGranted.Granted, () => LogDefinitions.AuditRoleObjectSecurityPriorityChanged, ptzSettingName, ptzObjectName, defaultPtzPriority, newPriority, deviceName);
+                    auditAndSystemLogger.Log(LogEntryId.AuditRoleObjectSecurityPriorityChanged, roleId, roleName, managementServerName, ResourceType.Roles, SourceType.Role, locationIPAddress, userCredentials, AuditType.Changed, AccessGranted.Granted, () => LogDefinitions.AuditRoleObjectSecurityPriorityChanged, ptzSettingName, ptzObjectName, defaultPtzPriority, newPriority, deviceName);
                 }
             }
 
@@ -674,7 +674,7 @@ namespace VideoOS.Server.CommandHandler
                 }
             }
 
-            auditAndSystemLogger.Log(LogEntryId.AUDIT_Role_Only_Allow_Login_Within_Time_Profile_Changed, roleId, oldTimeProfileName, managementServerName, ResourceType.Roles, SourceType.TimeProfile, locationIPAddress, userCredentials, AuditType.Changed, AccessGranted.Granted, () => LogDefinitions.AuditRoleOnlyAllowLoginWithinTimeProfileChanged, oldTimeProfileName, currentTimeProfileName, roleName);
+            auditAndSystemLogger.Log(LogEntryId.AuditRoleOnlyAllowLoginWithinTimeProfileChanged, roleId, oldTimeProfileName, managementServerName, ResourceType.Roles, SourceType.TimeProfile, locationIPAddress, userCredentials, AuditType.Changed, AccessGranted.Granted, () => LogDefinitions.AuditRoleOnlyAllowLoginWithinTimeProfileChanged, oldTimeProfileName, currentTimeProfileName, roleName);
             return LogEntryAuditFactory.AuditRoleOnlyAllowLoginWithinTimeProfileChanged(managementServerName, oldTimeProfileName, currentTimeProfileName, roleName, roleId.ToString(), userCredentials, locationIPAddress);
         }
 
@@ -692,7 +692,7 @@ namespace VideoOS.Server.CommandHandler
                     // From "Always" to "Default"
                     var oldName = "Always";
                     var newName = "Default";
-                    auditAndSystemLogger.Log(LogEntryId.AUDIT_Role_Object_Security_System_TimeProfile_to_System_Profile_Change, roleId, roleName, managementServerName, ResourceType.Roles, SourceType.TimeProfile, locationIPAddress, userCredentials, AuditType.Changed, AccessGranted.Granted, () => LogDefinitions.AuditRoleObjectSecuritySystemTimeProfileToSystemProfileChange, actionName, namespaceName, oldName, newName, deviceName);
+                    auditAndSystemLogger.Log(LogEntryId.AuditRoleObjectSecuritySystemTimeProfileToSystemProfileChange, roleId, roleName, managementServerName, ResourceType.Roles, SourceType.TimeProfile, locationIPAddress, userCredentials, AuditType.Changed, AccessGranted.Granted, () => LogDefinitions.AuditRoleObjectSecuritySystemTimeProfileToSystemProfileChange, actionName, namespaceName, oldName, newName, deviceName);
                     return LogEntryAuditFactory.AuditRoleObjectSecuritySystemTimeProfileToSystemProfileChange(roleId, roleName, managementServerName, actionName, namespaceName, deviceName, oldName, newName, userCredentials, locationIPAddress);
                 }
                 if (IsTimeProfileDefault(row, DataRowVersion.Original))
@@ -704,7 +704,7 @@ namespace VideoOS.Server.CommandHandler
                     // From Custom to "Default"
                     var oldName = vmoCache.GetTimeProfileName(new Guid(row.GetIDTimeProfile(DataRowVersion.Original)));
                     var newName = "Default";
-                    auditAndSystemLogger.Log(LogEntryId.AUDIT_Role_Object_Security_TimeProfile_to_System_Profile_Change, roleId, roleName, managementServerName, ResourceType.Roles, SourceType.Role, locationIPAddress, userCredentials, AuditType.Changed, AccessGranted.Granted, () => LogDefinitions.AuditRoleObjectSecurityTimeProfileToSystemProfileChange, actionName, namespaceName, oldName, newName, deviceName);
+                    auditAndSystemLogger.Log(LogEntryId.AuditRoleObjectSecurityTimeProfileToSystemProfileChange, roleId, roleName, managementServerName, ResourceType.Roles, SourceType.Role, locationIPAddress, userCredentials, AuditType.Changed, AccessGranted.Granted, () => LogDefinitions.AuditRoleObjectSecurityTimeProfileToSystemProfileChange, actionName, namespaceName, oldName, newName, deviceName);
                     return LogEntryAuditFactory.AuditRoleObjectSecurityTimeProfileToSystemProfileChange(roleId, roleName, managementServerName, actionName, namespaceName, deviceName, oldName, newName, userCredentials, locationIPAddress);
                 }
             }
@@ -719,7 +719,7 @@ namespace VideoOS.Server.CommandHandler
                     // From "Default" to "Always"
                     var oldName = "Default";
                     var newName = "Always";
-                    auditAndSystemLogger.Log(LogEntryId.AUDIT_Role_Object_Security_System_TimeProfile_to_System_Profile_Change, roleId, roleName, managementServerName, ResourceType.Roles, SourceType.TimeProfile, locationIPAddress, userCredentials, AuditType.Changed, AccessGranted.Granted, () => LogDefinitions.AuditRoleObjectSecuritySystemTimeProfileToSystemProfileChange, actionName, namespaceName, oldName, newName, deviceName);
+                    auditAndSystemLogger.Log(LogEntryId.AuditRoleObjectSecuritySystemTimeProfileToSystemProfileChange, roleId, roleName, managementServerName, ResourceType.Roles, SourceType.TimeProfile, locationIPAddress, userCredentials, AuditType.Changed, AccessGranted.Granted, () => LogDefinitions.AuditRoleObjectSecuritySystemTimeProfileToSystemProfileChange, actionName, namespaceName, oldName, newName, deviceName);
                     return LogEntryAuditFactory.AuditRoleObjectSecuritySystemTimeProfileToSystemProfileChange(roleId, roleName, managementServerName, actionName, namespaceName, deviceName, oldName, newName, userCredentials, locationIPAddress);
                 }
                 if (IsTimeProfileCustom(row, DataRowVersion.Original))
@@ -727,7 +727,7 @@ namespace VideoOS.Server.CommandHandler
                     // From "Custom" to "Always"
                     var oldName = vmoCache.GetTimeProfileName(new Guid(row.GetIDTimeProfile(DataRowVersion.Original)));
                     var newName = "Always";
-                    auditAndSystemLogger.Log(LogEntryId.AUDIT_Role_Object_Security_TimeProfile_to_System_Profile_Change, roleId, roleName, managementServerName, ResourceType.Roles, SourceType.Role, locationIPAddress, userCredentials, AuditType.Changed, AccessGranted.Granted, () => LogDefinitions.AuditRoleObjectSecurityTimeProfileToSystemProfileChange, actionName, namespaceName, oldName, newName, deviceName);
+                    auditAndSystemLogger.Log(LogEntryId.AuditRoleObjectSecurityTimeProfileToSystemProfileChange, roleId, roleName, managementServerName, ResourceType.Roles, SourceType.Role, locationIPAddress, userCredentials, AuditType.Changed, AccessGranted.Granted, () => LogDefinitions.AuditRoleObjectSecurityTimeProfileToSystemProfileChange, actionName, namespaceName, oldName, newName, deviceName);
                     return LogEntryAuditFactory.AuditRoleObjectSecurityTimeProfileToSystemProfileChange(roleId, roleName, managementServerName, actionName, namespaceName, deviceName, oldName, newName, userCredentials, locationIPAddress);
                 }
             }
@@ -739,14 +739,14 @@ namespace VideoOS.Server.CommandHandler
                 {
                     // From "Always" to "Custom"
                     var oldName = "Always";
-                    auditAndSystemLogger.Log(LogEntryId.AUDIT_Role_Object_Security_System_TimeProfile_to_Profile_Change, roleId, roleName, managementServerName, ResourceType.Roles, SourceType.Role, locationIPAddress, userCredentials, AuditType.Changed, AccessGranted.Granted, () => LogDefinitions.AuditRoleObjectSecuritySystemTimeProfileToProfileChange, actionName, namespaceName, oldName, newName, deviceName);
+                    auditAndSystemLogger.Log(LogEntryId.AuditRoleObjectSecuritySystemTimeProfileToProfileChange, roleId, roleName, managementServerName, ResourceType.Roles, SourceType.Role, locationIPAddress, userCredentials, AuditType.Changed, AccessGranted.Granted, () => LogDefinitions.AuditRoleObjectSecuritySystemTimeProfileToProfileChange, actionName, namespaceName, oldName, newName, deviceName);
                     return LogEntryAuditFactory.AuditRoleObjectSecuritySystemTimeProfileToProfileChange(roleId, roleName, managementServerName, actionName, namespaceName, deviceName, oldName, newName, userCredentials, locationIPAddress);
                 }
                 if (IsTimeProfileDefault(row, DataRowVersion.Original))
                 {
                     // From "Default" to "Custom"
                     var oldName = "Default";
-                    auditAndSystemLogger.Log(LogEntryId.AUDIT_Role_Object_Security_System_TimeProfile_to_Profile_Change, roleId, roleName, managementServerName, ResourceType.Roles, SourceType.Role, locationIPAddress, userCredentials, AuditType.Changed, AccessGranted.Granted, () => LogDefinitions.AuditRoleObjectSecuritySystemTimeProfileToProfileChange, actionName, namespaceName, oldName, newName, deviceName);
+                    auditAndSystemLogger.Log(LogEntryId.AuditRoleObjectSecuritySystemTimeProfileToProfileChange, roleId, roleName, managementServerName, ResourceType.Roles, SourceType.Role, locationIPAddress, userCredentials, AuditType.Changed, AccessGranted.Granted, () => LogDefinitions.AuditRoleObjectSecuritySystemTimeProfileToProfileChange, actionName, namespaceName, oldName, newName, deviceName);
                     return LogEntryAuditFactory.AuditRoleObjectSecuritySystemTimeProfileToProfileChange(roleId, roleName, managementServerName, actionName, namespaceName, deviceName, oldName, newName, userCredentials, locationIPAddress);
                 }
                 if (IsTimeProfileCustom(row, DataRowVersion.Original))
@@ -755,7 +755,7 @@ namespace VideoOS.Server.CommandHandler
                     {
                         // From "Custom" to "Custom"
                         var oldName = vmoCache.GetTimeProfileName(new Guid(row.GetIDTimeProfile(DataRowVersion.Original)));
-                        auditAndSystemLogger.Log(LogEntryId.AUDIT_Role_Object_Security_TimeProfile_to_Profile_Change, roleId, roleName, managementServerName, ResourceType.Roles, SourceType.Role, locationIPAddress, userCredentials, AuditType.Changed, AccessGranted.Granted, () => LogDefinitions.AuditRoleObjectSecurityTimeProfileToProfileChange, actionName, namespaceName, oldName, newName, deviceName);
+                        auditAndSystemLogger.Log(LogEntryId.AuditRoleObjectSecurityTimeProfileToProfileChange, roleId, roleName, managementServerName, ResourceType.Roles, SourceType.Role, locationIPAddress, userCredentials, AuditType.Changed, AccessGranted.Granted, () => LogDefinitions.AuditRoleObjectSecurityTimeProfileToProfileChange, actionName, namespaceName, oldName, newName, deviceName);
                         return LogEntryAuditFactory.AuditRoleObjectSecurityTimeProfileToProfileChange(roleId, roleName, managementServerName, actionName, namespaceName, deviceName, oldName, newName, userCredentials, locationIPAddress);
                     }
                     return null;
@@ -775,7 +775,7 @@ namespace VideoOS.Server.CommandHandler
                 // From "Always" to "Default"
                 var oldName = "Always";
                 var newName = "Default";
-                auditAndSystemLogger.Log(LogEntryId.AUDIT_Role_Object_Security_System_TimeProfile_to_System_Profile_Change, roleId, roleName, managementServerName, ResourceType.Roles, SourceType.TimeProfile, locationIPAddress, userCredentials, AuditType.Changed, AccessGranted.Granted, () => LogDefinitions.AuditRoleObjectSecuritySystemTimeProfileToSystemProfileChange, actionName, namespaceName, oldName, newName, deviceName);
+                auditAndSystemLogger.Log(LogEntryId.AuditRoleObjectSecuritySystemTimeProfileToSystemProfileChange, roleId, roleName, managementServerName, ResourceType.Roles, SourceType.TimeProfile, locationIPAddress, userCredentials, AuditType.Changed, AccessGranted.Granted, () => LogDefinitions.AuditRoleObjectSecuritySystemTimeProfileToSystemProfileChange, actionName, namespaceName, oldName, newName, deviceName);
                 return LogEntryAuditFactory.AuditRoleObjectSecuritySystemTimeProfileToSystemProfileChange(roleId, roleName, managementServerName, actionName, namespaceName, deviceName, oldName, newName, userCredentials, locationIPAddress);
             }
             else if (IsTimeProfileCustom(row, DataRowVersion.Current))
@@ -783,7 +783,7 @@ namespace VideoOS.Server.CommandHandler
                 // From "Always" to "Custom"
                 var oldName = "Always";
                 var newName = vmoCache.GetTimeProfileName(new Guid(row.IDTimeProfile));
-                auditAndSystemLogger.Log(LogEntryId.AUDIT_Role_Object_Security_System_TimeProfile_to_Profile_Change, roleId, roleName, managementServerName, ResourceType.Roles, SourceType.Role, locationIPAddress, userCredentials, AuditType.Changed, AccessGranted.Granted, () => LogDefinitions.AuditRoleObjectSecuritySystemTimeProfileToProfileChange, actionName, namespaceName, oldName, newName, deviceName);
+                auditAndSystemLogger.Log(LogEntryId.AuditRoleObjectSecuritySystemTimeProfileToProfileChange, roleId, roleName, managementServerName, ResourceType.Roles, SourceType.Role, locationIPAddress, userCredentials, AuditType.Changed, AccessGranted.Granted, () => LogDefinitions.AuditRoleObjectSecuritySystemTimeProfileToProfileChange, actionName, namespaceName, oldName, newName, deviceName);
                 return LogEntryAuditFactory.AuditRoleObjectSecuritySystemTimeProfileToProfileChange(roleId, roleName, managementServerName, actionName, namespaceName, deviceName, oldName, newName, userCredentials, locationIPAddress);
             }
 

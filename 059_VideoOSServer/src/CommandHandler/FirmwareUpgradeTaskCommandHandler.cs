@@ -452,15 +452,15 @@ namespace VideoOS.Server.CommandHandler
             // Each upload outcome is written to the server log and to the system log with the same
             // entry ID.
             _serverEnvironment.ServerLogManager.AddLogEntry(success ?
-                LogEntryId.FirmwareUpgrade_FileUploadSuccessulEntry :
-                LogEntryId.FirmwareUpgrade_FileUploadFailedEntry,
+                LogEntryId.FileUploadedToServer :
+                LogEntryId.FileUploadToServerFailed,
                 fileName, recorderName);
 
             _serverEnvironment.AuditAndSystemLogger.SystemLog(success ? LogLevel.Information : LogLevel.Error,
-                success ? LogEntryId.FirmwareUpgrade_FileUploadSuccessulEntry : LogEntryId.FirmwareUpgrade_FileUploadFailedEntry,
+                success ? LogEntryId.FileUploadedToServer : LogEntryId.FileUploadToServerFailed,
                 Guid.Empty,
                 Environment.MachineName,
-                SourceType.RecordingServerMethod,
+                SourceType.Recorder,
                 () => success ? VideoOS.Common.Integration.Properties.LogDefinitions.FileTransferredToRecorder :
                                 VideoOS.Common.Integration.Properties.LogDefinitions.FileTransferToRecorderFailed,
             fileName, recorderName);

@@ -1364,47 +1364,47 @@ WHERE h.[MacAddress] = @MacAddress AND d.[OriginalIdDevice] = @DeviceId AND d.[D
             // recorders with a limit of 5 pass, and 6 fail.
             if (IsAboveLimitLicenseCheck("SELECT Count([IDRecorder]) FROM [Recorders]", recorderLimit))
             {
-                throw new LicenseException("Unlicensed Recorders", FeatureError.ErrorUnlicensedExtraServers);
+                throw new LicenseException("Unlicensed Recorders", FeatureError.UnlicensedRecorders);
             }
 
             // SNMP
             if (!featureManager.IsFeatureLicensed("SNMP") && HasAnyDataLicenseCheck(
                 "SELECT [IDRule] FROM [Rules] WHERE [Definition].value('(//Actions/Action/@name)[1]', 'nvarchar(max)') = 'VideoOS.CreateSNMPTrap'"))
             {
-                throw new LicenseException("Unlicensed SNMP feature", FeatureError.ErrorUnlicensedSNMP);
+                throw new LicenseException("Unlicensed SNMP feature", FeatureError.UnlicensedSnmpFeature);
             }
 
             // InterconnectedProducts
             if (!featureManager.IsFeatureLicensed("InterconnectedProducts") && HasAnyDataLicenseCheck(String.Format(CultureInfo.InvariantCulture,
                     "SELECT [IDHardware] FROM [Hardware] WHERE [DriverNumber] >= {0} AND [DriverNumber] <= {1} AND [DriverNumber] <> {2}", 30000, 39999, 30005)))
             {
-                throw new LicenseException("Unlicensed interconnected hardware feature", FeatureError.ErrorUnlicensedInterconnectedHardware);
+                throw new LicenseException("Unlicensed interconnected hardware feature", FeatureError.UnlicensedInterconnectedProductsFeature);
             }
 
             // VPS
             if (!featureManager.IsFeatureLicensed("VPS") && HasAnyDataLicenseCheck(String.Format(CultureInfo.InvariantCulture, "SELECT [IDHardware] FROM [Hardware] WHERE [DriverNumber] = {0}", 20001)))
             {
-                throw new LicenseException("Unlicensed VPS feature", FeatureError.ErrorUnlicensedVPS);
+                throw new LicenseException("Unlicensed VPS feature", FeatureError.UnlicensedVpsFeature);
             }
 
             // Bookmark
             if (!featureManager.IsFeatureLicensed("Bookmarking") && HasAnyDataLicenseCheck("SELECT [IdMarkedData] FROM [MarkedData] WHERE [MarkDataType] = 8"))
             {
-                throw new LicenseException("Unlicensed bookmark feature", FeatureError.ErrorUnlicensedBookmark);
+                throw new LicenseException("Unlicensed bookmark feature", FeatureError.UnlicensedBookmarkingFeature);
             }
 
             // RuleBasedBookmark
             if (!featureManager.IsFeatureLicensed("RuleBasedBookmarking") && HasAnyDataLicenseCheck(
                 "SELECT [IDRule] FROM [Rules] WHERE [Definition].value('(//Actions/Action/@name)[1]', 'nvarchar(max)') = 'VideoOS.SetBookmark'"))
             {
-                throw new LicenseException("Unlicensed rule bookmarking feature", FeatureError.ErrorUnlicensedRuleBookmarking);
+                throw new LicenseException("Unlicensed rule bookmarking feature", FeatureError.UnlicensedRuleBasedBookmarkingFeature);
             }
 
             // FederatedSites
             if (!featureManager.IsFeatureLicensed("FederatedSites") && HasAnyDataLicenseCheck(
                 "SELECT [IDSite] FROM [Sites] WHERE [IDSiteType] = 3"))
             {
-                throw new LicenseException("Unlicensed federated sites feature", FeatureError.ErrorUnlicensedFederatedSites);
+                throw new LicenseException("Unlicensed federated sites feature", FeatureError.UnlicensedFederatedSitesFeature);
             }
 
             // Site type 2 is checked against a separate feature from site type 3, but both report
@@ -1412,7 +1412,7 @@ WHERE h.[MacAddress] = @MacAddress AND d.[OriginalIdDevice] = @DeviceId AND d.[D
             if (!featureManager.IsFeatureLicensed("AddToFederatedHierarchy") && HasAnyDataLicenseCheck(
                 "SELECT [IDSite] FROM [Sites] WHERE [IDSiteType] = 2"))
             {
-                throw new LicenseException("Unlicensed federated sites feature", FeatureError.ErrorUnlicensedAddToFederatedHierarchy);
+                throw new LicenseException("Unlicensed federated sites feature", FeatureError.UnlicensedAddToFederatedHierarchyFeature);
             }
 
             // Recording Server Failover
@@ -1424,7 +1424,7 @@ WHERE h.[MacAddress] = @MacAddress AND d.[OriginalIdDevice] = @DeviceId AND d.[D
             // Multicast
             if (!featureManager.IsFeatureLicensed("Multicast") && HasAnyDataLicenseCheck("SELECT [IDDevice] FROM [Devices] WHERE [MulticastEnabled] = 1"))
             {
-                throw new LicenseException("Unlicensed multicast feature", FeatureError.ErrorUnlicensedMulticast);
+                throw new LicenseException("Unlicensed multicast feature", FeatureError.UnlicensedMulticastFeature);
             }
 
             // Multi streaming
@@ -1442,7 +1442,7 @@ WHERE h.[MacAddress] = @MacAddress AND d.[OriginalIdDevice] = @DeviceId AND d.[D
             // ArchiveReducedFrameRate
             if (!featureManager.IsFeatureLicensed("ArchiveReducedFrameRate") && HasAnyDataLicenseCheck("SELECT [pkid] FROM [ArchiveStorage] WHERE [framerate_reduction_enabled] = 1"))
             {
-                throw new LicenseException("Unlicensed archive reduce framerate feature", FeatureError.ErrorUnlicensedArchiveReducedFramerate);
+                throw new LicenseException("Unlicensed archive reduce framerate feature", FeatureError.UnlicensedArchiveReducedFramerateFeature);
             }
 
             // RecordingStorageEncryption
@@ -1453,14 +1453,14 @@ WHERE h.[MacAddress] = @MacAddress AND d.[OriginalIdDevice] = @DeviceId AND d.[D
 
                 if (HasAnyDataLicenseCheck(sql))
                 {
-                    throw new LicenseException("Unlicensed recording storage encryption feature", FeatureError.ErrorUnlicensedRecordingStorageEncryption);
+                    throw new LicenseException("Unlicensed recording storage encryption feature", FeatureError.UnlicensedRecordingStorageEncryptionFeature);
                 }
             }
 
             // RecordingStorageSigning
             if (!featureManager.IsFeatureLicensed("RecordingStorageSigning") && HasAnyDataLicenseCheck("SELECT [pkid] FROM [RecordingStorage] WHERE [signing] = 1"))
             {
-                throw new LicenseException("Unlicensed recording storage signing feature", FeatureError.ErrorUnlicensedRecordingStorageSigning);
+                throw new LicenseException("Unlicensed recording storage signing feature", FeatureError.UnlicensedRecordingStorageSigningFeature);
             }
 
             // SmartClientProfileSettings
@@ -1469,13 +1469,13 @@ WHERE h.[MacAddress] = @MacAddress AND d.[OriginalIdDevice] = @DeviceId AND d.[D
             // Video Wall
             if (!featureManager.IsFeatureLicensed("SmartWall") && HasAnyDataLicenseCheck("SELECT [pkid] FROM [VideoWall]"))
             {
-                throw new LicenseException("Unlicensed video wall feature", FeatureError.ErrorUnlicensedVideoWall);
+                throw new LicenseException("Unlicensed video wall feature", FeatureError.UnlicensedSmartWallFeature);
             }
 
             // Evidence lock
             if (!featureManager.IsFeatureLicensed("EvidenceLock") && HasAnyDataLicenseCheck("SELECT [IDMarkedData] FROM [MarkedData] WHERE [MarkDataType] = 2"))
             {
-                throw new LicenseException("Unlicensed evidence lock feature", FeatureError.ErrorUnlicensedEvidenceLock);
+                throw new LicenseException("Unlicensed evidence lock feature", FeatureError.UnlicensedEvidenceLockFeature);
             }
 
             // Custom Administator
@@ -1490,19 +1490,19 @@ WHERE h.[MacAddress] = @MacAddress AND d.[OriginalIdDevice] = @DeviceId AND d.[D
                                                         so.[object_id] = N'/'
                                                         AND sa.visible = 0"))
             {
-                throw new LicenseException("Unlicensed differentiated administration right feature", FeatureError.ErrorUnlicensedDifferentiatedAdministratorSecurity);
+                throw new LicenseException("Unlicensed differentiated administration right feature", FeatureError.UnlicensedDiffAdminFeature);
             }
 
             // HARDWARE ACCELERATED VMD MOTION DETECTION
             if (!featureManager.IsFeatureLicensed("HardwareAcceleratedVMD") && AnyCameraUsesHardwareAcceleratedMotionDetection())
             {
-                throw new LicenseException("Unlicensed hardware accelerated motion detection feature", FeatureError.ErrorUnlicensedHardwareAcceleratedMotionDetection);
+                throw new LicenseException("Unlicensed hardware accelerated motion detection feature", FeatureError.UnlicensedHardwareAcceleratedMotionDetection);
             }
 
             // AAC
             if (!featureManager.IsFeatureLicensed("AACAudioSupport") && AnyAacPresent())
             {
-                throw new LicenseException("Unlicensed AAC feature", FeatureError.ErrorUnlicensedAAC);
+                throw new LicenseException("Unlicensed AAC feature", FeatureError.UnlicensedAacFeature);
             }
 
             // Edge storage
@@ -1518,7 +1518,7 @@ WHERE h.[MacAddress] = @MacAddress AND d.[OriginalIdDevice] = @DeviceId AND d.[D
             if (!featureManager.IsFeatureLicensed("RestrictedMedia") && HasAnyDataLicenseCheck(
                 @"SELECT IDRestrictedMedia FROM [DeviceRestrictedMedia]"))
             {
-                throw new LicenseException("Unlicensed restricted media feature", FeatureError.ErrorUnlicensedRestrictedMedia);
+                throw new LicenseException("Unlicensed restricted media feature", FeatureError.UnlicensedRestrictedMediaFeature);
             }
         }
 
@@ -1549,7 +1549,7 @@ WHERE h.[MacAddress] = @MacAddress AND d.[OriginalIdDevice] = @DeviceId AND d.[D
                     // fail.
                     if (IsAboveLimitLicenseCheck("SELECT Count([IDClientProfile]) FROM [ClientProfile] WHERE profile_type = 'SmartClientProfile'", limit))
                     {
-                        throw new LicenseException("Unlicensed smart clint profiles feature", FeatureError.ErrorUnlicensedSmartClientProfiles);
+                        throw new LicenseException("Unlicensed smart clint profiles feature", FeatureError.UnlicensedSmartClientProfilesFeature);
                     }
                 }
                 else
@@ -1564,7 +1564,7 @@ WHERE h.[MacAddress] = @MacAddress AND d.[OriginalIdDevice] = @DeviceId AND d.[D
                 const int limit = 1;
                 if (IsAboveLimitLicenseCheck("SELECT Count([IDClientProfile]) FROM [ClientProfile] WHERE profile_type = 'SmartClientProfile'", limit))
                 {
-                    throw new LicenseException("Only Default Smart client profile is permitted", FeatureError.ErrorOnlyDefaultSmartClientProfileIsPermitted);
+                    throw new LicenseException("Only Default Smart client profile is permitted", FeatureError.UnlicensedSmartClientProfiles);
                 }
             }
         }
@@ -1579,12 +1579,12 @@ WHERE h.[MacAddress] = @MacAddress AND d.[OriginalIdDevice] = @DeviceId AND d.[D
             {
                 if (HasAnyDataLicenseCheck("SELECT [IDFailoverServer] FROM [FailoverServers]"))
                 {
-                    throw new LicenseException("Unlicensed failover feature", FeatureError.ErrorUnlicensedFailover);
+                    throw new LicenseException("Unlicensed failover feature", FeatureError.UnlicensedRecordingServerFailoverFeature);
                 }
 
                 if (HasAnyDataLicenseCheck("SELECT [IDServerGroup] FROM [serverGroup] WHERE [IDParentGroup] = '6A85FFC3-C134-4338-A072-024817CB5820'"))
                 {
-                    throw new LicenseException("Unlicensed failover feature", FeatureError.ErrorUnlicensedFailover);
+                    throw new LicenseException("Unlicensed failover feature", FeatureError.UnlicensedRecordingServerFailoverFeature);
                 }
             }
         }
@@ -1599,12 +1599,12 @@ WHERE h.[MacAddress] = @MacAddress AND d.[OriginalIdDevice] = @DeviceId AND d.[D
             {
                 if (HasAnyDataLicenseCheck("SELECT [pkid] FROM [HostingServer]"))
                 {
-                    throw new LicenseException("Unlicensed remote connected services feature", FeatureError.ErrorUnlicensedRemoteConnectedServices);
+                    throw new LicenseException("Unlicensed remote connected services feature", FeatureError.UnlicensedRemoteConnectedServicesFeature);
                 }
 
                 if (HasAnyDataLicenseCheck("SELECT [pkid] FROM [HostedHardware]"))
                 {
-                    throw new LicenseException("Unlicensed remote connected services feature", FeatureError.ErrorUnlicensedRemoteConnectedServices);
+                    throw new LicenseException("Unlicensed remote connected services feature", FeatureError.UnlicensedRemoteConnectedServicesFeature);
                 }
             }
         }
@@ -1629,7 +1629,7 @@ WHERE h.[MacAddress] = @MacAddress AND d.[OriginalIdDevice] = @DeviceId AND d.[D
                     "SELECT [recordingstorage_id] FROM [ArchiveStorage] GROUP BY [recordingstorage_id] HAVING COUNT([pkid]) > {0}", limitValue);
                 if (HasAnyDataLicenseCheck(sql))
                 {
-                    throw new LicenseException("Unlicensed multistage video storage feature", FeatureError.ErrorUnlicensedMultistageVideoStorage);
+                    throw new LicenseException("Unlicensed multistage video storage feature", FeatureError.UnlicensedMultistageVideoStorageFeature);
                 }
             }
         }
@@ -1644,24 +1644,24 @@ WHERE h.[MacAddress] = @MacAddress AND d.[OriginalIdDevice] = @DeviceId AND d.[D
             {
                 if (HasAnyDataLicenseCheck("SELECT [IDTimeProfile] FROM [TimeProfileDefaultRoleRelation]"))
                 {
-                    throw new LicenseException("Unlicensed time controlled access rights feature", FeatureError.ErrorUnlicensedTimeControlledAccessRights);
+                    throw new LicenseException("Unlicensed time controlled access rights feature", FeatureError.UnlicensedTimeControlledAccessRightsFeature);
                 }
 
                 // ISNULL maps a missing time profile to '0', so only rows with a real time profile
                 // that is not the default are found.
                 if (HasAnyDataLicenseCheck("SELECT [SecurityAttributeID] FROM [SecurityPermissionsDevice] WHERE IsNULL([IDTimeProfile], '0') <> '0' AND [IsDefaultTimeProfile] = 0"))
                 {
-                    throw new LicenseException("Unlicensed time controlled access rights feature", FeatureError.ErrorUnlicensedTimeControlledAccessRights);
+                    throw new LicenseException("Unlicensed time controlled access rights feature", FeatureError.UnlicensedTimeControlledAccessRightsFeature);
                 }
 
                 if (HasAnyDataLicenseCheck("SELECT [SecurityAttributeID] FROM [SecurityPermissions] WHERE IsNULL([IDTimeProfile], '0') <> '0' AND [IsDefaultTimeProfile] = 0"))
                 {
-                    throw new LicenseException("Unlicensed time controlled access rights feature", FeatureError.ErrorUnlicensedTimeControlledAccessRights);
+                    throw new LicenseException("Unlicensed time controlled access rights feature", FeatureError.UnlicensedTimeControlledAccessRightsFeature);
                 }
 
                 if (HasAnyDataLicenseCheck(@"SELECT SAETP.[access_entry_id] FROM [SecurityAccessEntryTimeProfile] SAETP LEFT JOIN [SecurityAccessEntry] SAE ON SAETP.[access_entry_id] = SAE.[access_entry_id] WHERE [timeprofile_id] IS NOT NULL AND [is_default] = 0"))
                 {
-                    throw new LicenseException("Unlicensed time controlled access rights feature", FeatureError.ErrorUnlicensedTimeControlledAccessRights);
+                    throw new LicenseException("Unlicensed time controlled access rights feature", FeatureError.UnlicensedTimeControlledAccessRightsFeature);
                 }
             }
         }
@@ -1680,7 +1680,7 @@ WHERE h.[MacAddress] = @MacAddress AND d.[OriginalIdDevice] = @DeviceId AND d.[D
                 WHERE [EdgeSettings].exist('//setting[name = ""MaxTransferBitrateEnabled""]/value[.=""True""]') = 1
                 OR [EdgeSettings].exist('//setting[name = ""RetrievalTimeSpanEnabled""]/value[.=""True""]') = 1"))
                 {
-                    throw new LicenseException("Unlicensed edge storage feature", FeatureError.ErrorUnlicensedEdgeStorage);
+                    throw new LicenseException("Unlicensed edge storage feature", FeatureError.UnlicensedEdgeStorageFeature);
                 }
 
                 if (HasAnyDataLicenseCheck(@"
@@ -1689,19 +1689,19 @@ WHERE h.[MacAddress] = @MacAddress AND d.[OriginalIdDevice] = @DeviceId AND d.[D
                 WHERE edgestorage_enabled = 1
                 OR edgestorage_playback = 1"))
                 {
-                    throw new LicenseException("Unlicensed edge storage feature", FeatureError.ErrorUnlicensedEdgeStorage);
+                    throw new LicenseException("Unlicensed edge storage feature", FeatureError.UnlicensedEdgeStorageFeature);
                 }
 
                 if (HasAnyDataLicenseCheck(
                     @"SELECT [IDRule] FROM [Rules] WHERE [Definition].value('(//Actions/Action/@name)[1]', 'nvarchar(max)') = 'VideoOS.RetrieveEdgeStorageRecording'"))
                 {
-                    throw new LicenseException("Unlicensed edge storage feature", FeatureError.ErrorUnlicensedEdgeStorageRetrieval);
+                    throw new LicenseException("Unlicensed edge storage feature", FeatureError.UnlicensedRuleBasedEdgeStorageFeature);
                 }
 
                 if (HasAnyDataLicenseCheck(
                     @"SELECT [IDRule] FROM [Rules] WHERE [Definition].value('(//Actions/Action/@name)[1]', 'nvarchar(max)') = 'VideoOS.RetrieveEdgeStorageRecordingTimeOrMetadata'"))
                 {
-                    throw new LicenseException("Unlicensed edge storage feature", FeatureError.ErrorUnlicensedEdgeStorageRetrieval);
+                    throw new LicenseException("Unlicensed edge storage feature", FeatureError.UnlicensedRuleBasedEdgeStorageFeature);
                 }
             }
         }
@@ -1729,25 +1729,25 @@ WHERE h.[MacAddress] = @MacAddress AND d.[OriginalIdDevice] = @DeviceId AND d.[D
                 if (HasAnyDataLicenseCheck(string.Format(CultureInfo.InvariantCulture,
                     @"SELECT [IDRule] FROM [Rules] WHERE [Definition].value('(//Actions/Action[@name=""VideoOS.GotoPreset""]/Parameter[@name=""Priority""])[1]', 'INT') > {0}", limit)))
                 {
-                    throw new LicenseException("Unlicensed ptz priority feature", FeatureError.ErrorUnlicensedPtzPriority);
+                    throw new LicenseException("Unlicensed ptz priority feature", FeatureError.UnlicensedRuleBasedPtzPriorityFeature);
                 }
 
                 if (HasAnyDataLicenseCheck(string.Format(CultureInfo.InvariantCulture,
                     @"SELECT [IDRule] FROM [Rules] WHERE [Definition].value('(//Actions/Action[@name=""VideoOS.DeviceStartStopPatrolling""]/Parameter[@name=""Priority""])[1]', 'INT') > {0}", limit)))
                 {
-                    throw new LicenseException("Unlicensed ptz priority feature", FeatureError.ErrorUnlicensedPtzPriority);
+                    throw new LicenseException("Unlicensed ptz priority feature", FeatureError.UnlicensedRuleBasedPtzPriorityFeature);
                 }
 
                 if (HasAnyDataLicenseCheck(string.Format(CultureInfo.InvariantCulture,
                     @"SELECT [IDRule] FROM [Rules] WHERE [Definition].value('(//Actions/Action[@name=""VideoOS.DeviceStartStopPatrolling""]/Parameter[@name=""Priority""])[1]', 'INT') > {0}", limit)))
                 {
-                    throw new LicenseException("Unlicensed ptz priority feature", FeatureError.ErrorUnlicensedPtzPriority);
+                    throw new LicenseException("Unlicensed ptz priority feature", FeatureError.UnlicensedRuleBasedPtzPriorityFeature);
                 }
 
                 if (HasAnyDataLicenseCheck(string.Format(CultureInfo.InvariantCulture,
                     @"SELECT [IDRule] FROM [Rules] WHERE [Definition].value('(//Actions/Action[@name=""VideoOS.GotoDefaultPreset""]/Parameter[@name=""Priority""])[1]', 'INT') > {0}", limit)))
                 {
-                    throw new LicenseException("Unlicensed ptz priority feature", FeatureError.ErrorUnlicensedPtzPriority);
+                    throw new LicenseException("Unlicensed ptz priority feature", FeatureError.UnlicensedRuleBasedPtzPriorityFeature);
                 }
 
                 // The role value is cast to INT in SQL, so a non-numeric value there makes the
@@ -1755,7 +1755,7 @@ WHERE h.[MacAddress] = @MacAddress AND d.[OriginalIdDevice] = @DeviceId AND d.[D
                 if (HasAnyDataLicenseCheck(string.Format(CultureInfo.InvariantCulture,
                     @"SELECT [IDRole] FROM [SecurityPermissionsDevice] WHERE [SecurityAttributeID] = 'DEVICEPTZPRIORITY' AND CAST([Value] AS INT) > {0}", limit)))
                 {
-                    throw new LicenseException("Unlicensed ptz priority feature", FeatureError.ErrorUnlicensedPtzPriorityRole);
+                    throw new LicenseException("Unlicensed ptz priority feature", FeatureError.UnlicensedSecurityPtzPriorityFeature);
                 }
             }
         }
@@ -1770,12 +1770,12 @@ WHERE h.[MacAddress] = @MacAddress AND d.[OriginalIdDevice] = @DeviceId AND d.[D
             {
                 if (HasAnyDataLicenseCheck("SELECT [IDRole] FROM [SecurityRoles] WHERE [PtzReservedAsAnonymous] = 1"))
                 {
-                    throw new LicenseException("Unlicensed extended ptz feature", FeatureError.ErrorUnlicensedExtendedPtz);
+                    throw new LicenseException("Unlicensed extended ptz feature", FeatureError.UnlicensedExtendedPtzAnonymousPtz);
                 }
 
                 if (HasAnyDataLicenseCheck(@"SELECT [IDDevice] FROM [Devices] WHERE  [Presets].exist('(/presets/preset[locked=""True""])') = 1"))
                 {
-                    throw new LicenseException("Unlicensed extended ptz feature", FeatureError.ErrorUnlicensedExtendedPtzPreset);
+                    throw new LicenseException("Unlicensed extended ptz feature", FeatureError.UnlicensedExtendedPtzLockedPreset);
                 }
             }
         }
@@ -1804,14 +1804,14 @@ WHERE h.[MacAddress] = @MacAddress AND d.[OriginalIdDevice] = @DeviceId AND d.[D
                 // streams fail without the live license, and two pass.
                 if (HasAnyDataLicenseCheck("SELECT [IDDevice] FROM [Devices] WHERE [Streams].value('count(/streams/stream)','INT') > 2 AND CAST([Streams] AS NVARCHAR(MAX)) <> ''"))
                 {
-                    throw new LicenseException("Unlicensed live multistreaming feature.", FeatureError.ErrorUnlicensedLiveMultiStreaming);
+                    throw new LicenseException("Unlicensed live multistreaming feature.", FeatureError.UnlicensedLiveMultistreamingFeature);
                 }
 
                 // Without the live license, exactly one stream must be marked livefeed. Zero or
                 // two live streams both fail.
                 if (HasAnyDataLicenseCheck("SELECT [IDDevice] FROM [Devices] WHERE [Streams].value('count(/streams/stream[livefeed=\"True\"])','INT') <> 1 AND CAST([Streams] AS NVARCHAR(MAX)) <> ''"))
                 {
-                    throw new LicenseException("Unlicensed live multistreaming feature", FeatureError.ErrorUnlicensedLiveMultiStreaming);
+                    throw new LicenseException("Unlicensed live multistreaming feature", FeatureError.UnlicensedLiveMultistreamingFeature);
                 }
             }
 
@@ -1820,7 +1820,7 @@ WHERE h.[MacAddress] = @MacAddress AND d.[OriginalIdDevice] = @DeviceId AND d.[D
                 "SELECT [IDDevice] FROM [Devices]",
                 "WHERE [Streams].value('count(/streams/stream[trackdefinition/text()!=\"\"])','INT') > 1"))
             {
-                throw new LicenseException("Unlicensed multistream recording feature", FeatureError.ErrorUnlicensedMultiStreamRecording);
+                throw new LicenseException("Unlicensed multistream recording feature", FeatureError.UnlicensedMultistreamRecordingFeature);
             }
         }
 

@@ -231,7 +231,7 @@ internal class LicenseRequestChannel : LicenseRequestBase, ILicenseRequest
         {
             ServerLogManager?.AddLogEntry(VideoOS.Common.Integration.LogEntryId.LicenseNoMacAddressForHardware, hardwareInfo.Name);
             AuditAndSystemLogger.SystemLog(Microsoft.Extensions.Logging.LogLevel.Error, VideoOS.Common.Integration.LogEntryId.LicenseNoMacAddressForHardware, Guid.Empty, Environment.MachineName,
-                VideoOS.Common.Integration.SourceType.LicenseManager, () => LogDefinitions.LicenseNoMacAddressForHardware, hardwareInfo.Name);
+                VideoOS.Common.Integration.SourceType.Server, () => LogDefinitions.LicenseNoMacAddressForHardware, hardwareInfo.Name);
             return true;
         }
 

@@ -166,7 +166,7 @@ namespace VideoOS.Server.Log
                         idpLog.ObjectName.ToUpperInvariant());
                     // This entry is built directly rather than through the audit factory, so its
                     // level is filled from the log entry definition when left unset.
-                    if (logEntry.LogLevel == LogLevel.None)
+                    if (logEntry.LogLevel == LogLevel.Undefined)
                     {
                         logEntry.LogLevel = LogManagerBase.GetLogEntryDefinition((LogEntryId)logEntry.LogId).LogLevel;
                     }
@@ -181,7 +181,7 @@ namespace VideoOS.Server.Log
                             credentials,
                             idpLog.RemoteIpAddress);
                     // The level is back-filled here as well when the factory leaves it at None.
-                    if (logEntry.LogLevel == LogLevel.None)
+                    if (logEntry.LogLevel == LogLevel.Undefined)
                     {
                         logEntry.LogLevel = LogManagerBase.GetLogEntryDefinition((LogEntryId)logEntry.LogId).LogLevel;
                     }

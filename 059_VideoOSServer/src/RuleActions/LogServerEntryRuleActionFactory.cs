@@ -115,7 +115,7 @@ namespace VideoOS.Server.RuleActions
                 throw new ArgumentNullException(nameof(triggerEvent));
             }
             // Nothing is computed or written when rule logging is off.
-            if (ServerLogManager.IsLogEnabled(LogType.Rule))
+            if (ServerLogManager.IsLogEnabled(LogType.RuleLog))
             {
                 SourceType sourceType = _server.ConfigurationLookup.FindEventSourceTypeFromEventTypeID(triggerEvent.EventTypeId);
                 Subtype subtype = _server.ConfigurationLookup.FindEventSourceSubtypeFromEventTypeID(triggerEvent.EventTypeId);
@@ -196,7 +196,7 @@ namespace VideoOS.Server.RuleActions
                         switch (_replaceAliases[i])
                         {
                             case AliasType.RecorderName:
-                                if (sourceType == SourceType.Recorder || sourceType == SourceType.Microphone)
+                                if (sourceType == SourceType.Recorder || sourceType == SourceType.Device)
                                 {
                                     itemName = _server.ConfigurationLookup.FindSourceDisplayName(triggerEvent.SourceId, SourceType.Recorder);
                                 }
@@ -234,7 +234,7 @@ namespace VideoOS.Server.RuleActions
                     processedText = String.Format(System.Globalization.CultureInfo.InvariantCulture, processedText, formatArgs.ToArray());
                 }
 
-                var entryRule = new LogEntryRule(LogEntryId.RuleLog,
+                var entryRule = new LogEntryRule(LogEntryId.GenericRule,
                     Environment.MachineName,
                     triggerEvent.SourceId,
                     sourceType,
@@ -250,7 +250,7 @@ namespace VideoOS.Server.RuleActions
                 // The text is passed as a deferred delegate, so the logger builds it only when it
                 // writes the entry.
                 _auditAndSystemLogger.RuleLog(
-                    LogEntryId.RuleLog,triggerEvent.SourceId,sourceName, sourceType, triggerEvent.EventTypeId, eventName,
+                    LogEntryId.GenericRule,triggerEvent.SourceId,sourceName, sourceType, triggerEvent.EventTypeId, eventName,
                            eventGeneratorId, eventGeneratorType.ToString(), eventGeneratorName,
                            ruleName, Environment.MachineName, () => processedText);
             }

@@ -336,7 +336,7 @@ namespace VideoOS.Server.RuleActions
                     SourceType eventSourceType = server.ConfigurationLookup.FindEventSourceTypeFromEventTypeID(triggerEvent.EventTypeId);
                     // The device name is filled in only for events raised by a video source; for
                     // other sources it stays "(?)".
-                    if (eventSourceType == SourceType.VideoSource)
+                    if (eventSourceType == SourceType.Device)
                     {
                         string displayName = server.ConfigurationLookup.FindDeviceDisplayName(triggerEvent.SourceId);
                         // An empty display name also falls back to "(?)".
