@@ -46,5 +46,24 @@ namespace VideoOS.Common.Interfaces.Licensing
         Manual,
         Referenced,
         Trial,
+        // The names the management server's licence engine (059) sets and reads; appended so
+        // that the numbers above stay.
+        AlreadyLicensedOnAnotherRecordingServer,
+        CameraLicensedButAssociatedToAnotherServer,
+        CameraLicensedOnAnotherSite,
+        Changed,
+        DoesNotRequireLicence,
+        GraceExpired,
+        GraceUnlicensed,
+        LicenseExpired,
+        Licensed,
+        Missing,
+        NotLicensed,
+        NotLicensedUntracked,
+        Replaced,
+        TemporaryGrace,
+        TemporaryValid,
+        Used,
+        Valid,
     }
 }

@@ -62,5 +62,17 @@ namespace VideoOS.Common.Interfaces.Licensing
         None,
         NotChecked,
         ZeroLicenseType,
+        // The names the management server's licence engine (059) sets and reads; appended so
+        // that the numbers above stay.
+        Active,
+        ChangeWithoutActivation,
+        DoesNotRequireLicense,
+        LicenseExpired,
+        Licensed,
+        NotLicensed,
+        NotLicensedOnSite,
+        NotLicensedUntracked,
+        Replaced,
+        TemporaryGrace,
     }
 }
