@@ -65,7 +65,9 @@ namespace VideoOS.Common.Integration
         /// <summary>
         /// SystemDashboard EventGeneratorType
         /// </summary>
-        [EnumMember] SystemDashboard = 13
+        [EnumMember] SystemDashboard = 13,
+        // Values the management server (059) uses; appended so that the numbers above stay.
+        [EnumMember] ViewItem = 14
     }
 
     /// <summary>
@@ -90,6 +92,9 @@ namespace VideoOS.Common.Integration
         /// Generic EventGeneratorSubtype, must reference Guid to determine subtype
         /// </summary>
         [EnumMember] Generic = 3,
+        // Values the management server (059) uses; appended so that the numbers above stay.
+        [EnumMember] Log = 4,
+        [EnumMember] PTZLog = 5,
     }
 
     /// <summary>

@@ -301,6 +301,8 @@ namespace VideoOS.Common.Integration
         ServiceRegistration = 39,
         MediaRestriction = 40,
         System = 41,
+        // Values the management server (059) uses; appended so that the numbers above stay.
+        WindowsUser = 42,
     }
 
     /// <summary>
@@ -337,6 +339,8 @@ namespace VideoOS.Common.Integration
         Merge = 5,
         OverwriteAll = 6,
         UpdateOrDelete = 7,
+        // Values the management server (059) uses; appended so that the numbers above stay.
+        None = 8,
     }
 
     /// <summary>
@@ -368,6 +372,11 @@ namespace VideoOS.Common.Integration
         IdentityProvider = 9,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         Role = 9,
+        // Values the management server (059) uses; appended so that the numbers above stay.
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        TimeProfile = 10,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Layout = 11,
     }
 
     /// <summary>
@@ -386,6 +395,9 @@ namespace VideoOS.Common.Integration
         Disk = 3,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         Storage = 4,
+        // Values the management server (059) uses; appended so that the numbers above stay.
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        ViewItem = 5,
     }
 
     /// <summary>

@@ -123,7 +123,11 @@ namespace VideoOS.Common.Integration
         /// <summary>
         /// Metadata search audit type
         /// </summary>
-        MetadataSearch = 23
+        MetadataSearch = 23,
+        // Values the management server (059) uses; appended so that the numbers above stay.
+        Changed = 24,
+        ContinuesOperation = 25,
+        GeneralUse = 26
     }
 
     /// <summary>

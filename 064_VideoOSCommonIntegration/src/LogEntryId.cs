@@ -675,5 +675,7 @@ namespace VideoOS.Common.Integration
 
         AutoProvisionedUserCreated = 24020,
         AutoProvisionedUserUpdated = 24021,
+        // The management server's first status message could not be written to the event log.
+        EventLogFailedToApplyConfiguration = 1003,            // Level 0, from generic
     }
 }

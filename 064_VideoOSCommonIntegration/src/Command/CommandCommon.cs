@@ -128,7 +128,10 @@ namespace VideoOS.Common.Integration.Command
             /// Restore Evidence Lock has failed.
             /// </summary>
             [EnumMember]
-            Failed = 2
+            Failed = 2,
+            // Values the management server (059) uses; appended so that the numbers above stay.
+            Timeout = 3,
+            EvidenceLockMissing = 4
         }
 
         #endregion
@@ -157,7 +160,9 @@ namespace VideoOS.Common.Integration.Command
             /// Update
             /// </summary>
             [EnumMember]
-            Update = 2
+            Update = 2,
+            // Values the management server (059) uses; appended so that the numbers above stay.
+            AddUpdate = 3
         }
 
         #endregion

@@ -321,6 +321,8 @@ namespace VideoOS.Common.Integration.Command
         /// StorageRetrieval
         /// </summary>
         StorageRetrieval = 0,
+        // Values the management server (059) uses; appended so that the numbers above stay.
+        PlaybackSession = 1,
     }
 
     /// <summary>

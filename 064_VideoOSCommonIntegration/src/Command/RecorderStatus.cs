@@ -20,5 +20,9 @@ namespace VideoOS.Common.Integration.Command
         DiskFull,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         Failover,
+        // The legacy recorder's statuses that the management server (059) converts; appended so that the numbers above stay.
+        Onilne,
+        Recording,
+        Overloaded,
     }
 }

@@ -20,6 +20,10 @@ namespace VideoOS.Common.Integration.Command
         [System.Runtime.Serialization.EnumMemberAttribute()]
         StorageOffline = 4,
         [System.Runtime.Serialization.EnumMemberAttribute()]
-        Failover = 8
+        Failover = 8,
+        // Values the management server (059) uses; appended so that the numbers above stay.
+        Online = 16,
+        Recording = 32,
+        Overloaded = 64
     }
 }

@@ -25,6 +25,10 @@ namespace VideoOS.Common.Integration.HardwareSetup
         /// Device name template uses the the interconnected name and channel name. Example "Interconnected-Camera 1
         /// </summary>
 
-        InterconnectedName
+        InterconnectedName,
+        // Values the management server (059) uses; appended so that the numbers above stay.
+        ChannelNumber,
+        DeviceNameIndex,
+        DeviceNameLowerCase
     }
 }

@@ -24,6 +24,10 @@ namespace VideoOS.Common.Integration.HardwareSetup
         /// <summary>
         /// Hardware name template uses the interconnected name as prefix to hardwares name
         /// </summary>
-        InterconnectedName
+        InterconnectedName,
+        // Values the management server (059) uses; appended so that the numbers above stay.
+        DirectionalityModelName,
+        HardwareNameLowerCase,
+        IPAddress
     }
 }

@@ -16,6 +16,8 @@ namespace VideoOS.Common.Integration.LicenseInfo
         /// <summary>
         /// License based on number of channels in use.
         /// </summary>
-        Channel
+        Channel,
+        // Values the management server (059) uses; appended so that the numbers above stay.
+        SLS3
     };
 }

@@ -39,6 +39,8 @@ namespace VideoOS.Common.Integration.ServiceController
         /// member.
         /// </summary>
         [Obsolete("Do not use this value")]
-        Unknown = 255
+        Unknown = 255,
+        // Values the management server (059) uses; appended so that the numbers above stay.
+        SslCommunicationError = 6,
     }
 }

@@ -48,6 +48,10 @@ namespace VideoOS.Common.Integration.ServiceController
         /// Obsolete, so any reference draws a compiler warning.
         /// </summary>
         [Obsolete("Do not use this value")]
-        Unknown = 255
+        Unknown = 255,
+        // Values the management server (059) uses; appended so that the numbers above stay.
+        ConfigurationChangeCalled = 10,
+        NormalObservationCalled = 11,
+        NormalMonitoringCalled = 12,
     }
 }

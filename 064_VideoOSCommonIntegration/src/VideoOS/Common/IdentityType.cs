@@ -34,5 +34,7 @@ namespace VideoOS.Common
         /// containes more than one domain, the WindowsGroup contains only Universal Groups.
         /// </summary>
         WindowsGroup = 3,
+        // Values the management server (059) uses; appended so that the numbers above stay.
+        Role = 4,
     }
 }

@@ -173,6 +173,8 @@ namespace VideoOS.Licensing
         /// <summary>
         /// Restricted media unlicensed feature.
         /// </summary>
-        UnlicensedRestrictedMediaFeature = 0xFA2B
+        UnlicensedRestrictedMediaFeature = 0xFA2B,
+        // Values the management server (059) uses; appended so that the numbers above stay.
+        UnlicensedMultistreamRecordingFeature = 0xFA2C
     }
 }

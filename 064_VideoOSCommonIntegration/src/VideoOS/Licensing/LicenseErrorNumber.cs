@@ -199,6 +199,12 @@ namespace VideoOS.Licensing
         /// <summary>
         /// License grace SLC is invalid.
         /// </summary>
-        GraceLicenseSidInvalid = 0x15BAA
+        GraceLicenseSidInvalid = 0x15BAA,
+        // Values the management server (059) uses; appended so that the numbers above stay.
+        FailedToObtainSlc = 0x15BAB,
+        FeaturesNotAvailable = 0x15BAC,
+        InvalidHwLicenseMode = 0x15BAD,
+        RecorderLicenseException = 0x15BAE,
+        SkuFormatError = 0x15BAF
     }
 }
