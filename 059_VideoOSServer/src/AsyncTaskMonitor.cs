@@ -104,9 +104,9 @@ namespace VideoOS.Server
                             // closing.
                             continue;
                         }
-                        if (task.Status == AsyncTaskStatus.Completed ||
+                        if (task.Status == AsyncTaskStatus.Succeeded ||
                             task.Status == AsyncTaskStatus.Failed ||
-                            task.Status == AsyncTaskStatus.Cancelled)
+                            task.Status == AsyncTaskStatus.Stopped)
                         {
                             // Failed and Cancelled count as done too, so TasksCompleted means
                             // every task reached a final state, not that all succeeded.

@@ -34,7 +34,7 @@ namespace VideoOS.Server
         {
             // Membership is not needed to prove the user exists, so the lookup asks for the
             // identity without it.
-            UserData result = IdentityCache.ReadIdentityFromCache(userSid, QueryMembership.WithoutMembership);
+            UserData result = IdentityCache.ReadIdentityFromCache(userSid, QueryMembership.None);
             // The user is treated as existing only when the cache returns an identity; a null
             // result means not found.
             return result != null;

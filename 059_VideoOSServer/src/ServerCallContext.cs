@@ -21,7 +21,7 @@ namespace VideoOS.Server
         /// </summary>
         internal static Identity GetCallingUser(string userSid)
         {
-           return IdentityCache.ReadIdentityFromCache(userSid, QueryMembership.Recursive);
+           return IdentityCache.ReadIdentityFromCache(userSid, QueryMembership.Expanded);
         }
     }
 }

@@ -51,7 +51,7 @@ namespace VideoOS.Server.AutoDiscovery
                 
                 try
                 {
-                    DetectedDeviceInfo.CreateDetectedDeviceInfo(id, sr.Discovery.IPAddress, sr.Discovery.Port, sr.Discovery.DllName, sr.Discovery.UserName, sr.Discovery.Password, AutomaticDiscoveryState.NotYetAdded, sr.Discovery.RecordingServerId, sr.Discovery.MacAddress, sr.Discovery.DriverNumber);
+                    DetectedDeviceInfo.CreateDetectedDeviceInfo(id, sr.Discovery.IPAddress, sr.Discovery.Port, sr.Discovery.DllName, sr.Discovery.UserName, sr.Discovery.Password, AutomaticDiscoveryState.Detected, sr.Discovery.RecordingServerId, sr.Discovery.MacAddress, sr.Discovery.DriverNumber);
                 }
                 catch (SqlException e)
                 {

@@ -60,7 +60,7 @@ namespace VideoOS.Server.CommandHandler
 
             // Database commands go only to the primary recorder service type; failover servers are
             // reported as unavailable.
-            if (recorder.Type != RecordingServerServiceType.Recorder)
+            if (recorder.Type != RecordingServerServiceType.RecordingServer)
             {
                 Server.Instance.Logger.LogWarning("Not possible to run database command on failover server. RecorderId = {RecorderId}.", cmd.RecorderId);
                 responseSink.AddResponse(new RecorderUnavailableResponse(cmd.RecorderId));

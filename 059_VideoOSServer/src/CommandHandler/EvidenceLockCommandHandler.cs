@@ -151,10 +151,10 @@ namespace VideoOS.Server.CommandHandler
 						Server.Instance.Logger.LogWarning("Response from recorder to EvidenceLockCommand is '{0}'. All devices are considered as failed.","Timeout");
 						message = message + Environment.NewLine + Resources.EvidenceLockCommand_TimeoutReceived;
 						operationType = helper.EvidenceLockCommand.CommandAction;
-						evidenceLockResponseStatus = EvidenceLockResponseStatus.UnknownFailure;
+						evidenceLockResponseStatus = EvidenceLockResponseStatus.Error;
 						foreach (string device in helper.EvidenceLockCommand.DeviceIds)
 						{
-							mergedFailedDevices.Add(device, EvidenceLockResponseCode.Unknown);
+							mergedFailedDevices.Add(device, EvidenceLockResponseCode.UnknownError);
 						}
 					}
 				}
@@ -213,7 +213,7 @@ namespace VideoOS.Server.CommandHandler
 				msgManagerCallback.RegisterResponse(
 					null,
 					new ResponseEvidenceLock2(cmd.CommandAction, 
-								EvidenceLockResponseStatus.UnknownFailure, 
+								EvidenceLockResponseStatus.Error, 
 								"Recorder is not found",
 								notFoundRecorders.ToArray(),
 								EvidenceLockResponseCode.RecorderNotFound));
@@ -242,13 +242,13 @@ namespace VideoOS.Server.CommandHandler
 				catch (RecorderCommunication.RecorderNotFoundException e)
 				{
 					msgManagerCallback.RegisterResponse(evidenceLockCommand, 
-						new ResponseEvidenceLock2(cmd.CommandAction, EvidenceLockResponseStatus.UnknownFailure, e.Message, kvp.Value.ToArray(), EvidenceLockResponseCode.RecorderNotFound));
+						new ResponseEvidenceLock2(cmd.CommandAction, EvidenceLockResponseStatus.Error, e.Message, kvp.Value.ToArray(), EvidenceLockResponseCode.RecorderNotFound));
 
 				}
 				catch (RecorderCommunication.NotSupportedByLegacyRecorderException e)
 				{
 					msgManagerCallback.RegisterResponse(evidenceLockCommand, 
-						new ResponseEvidenceLock2(cmd.CommandAction, EvidenceLockResponseStatus.UnknownFailure, e.Message, kvp.Value.ToArray(), EvidenceLockResponseCode.NotSupportedByLegacyServer));
+						new ResponseEvidenceLock2(cmd.CommandAction, EvidenceLockResponseStatus.Error, e.Message, kvp.Value.ToArray(), EvidenceLockResponseCode.LegacyNotSupported));
 				}
 			}
 			foreach (var kvp in deleteDeviceInRecorders)
@@ -275,13 +275,13 @@ namespace VideoOS.Server.CommandHandler
 				catch (RecorderCommunication.RecorderNotFoundException e)
 				{
 					msgManagerCallback.RegisterResponse(evidenceLockCommand,
-						new ResponseEvidenceLock2(cmd.CommandAction, EvidenceLockResponseStatus.UnknownFailure, e.Message, kvp.Value.ToArray(), EvidenceLockResponseCode.RecorderNotFound));
+						new ResponseEvidenceLock2(cmd.CommandAction, EvidenceLockResponseStatus.Error, e.Message, kvp.Value.ToArray(), EvidenceLockResponseCode.RecorderNotFound));
 
 				}
 				catch (RecorderCommunication.NotSupportedByLegacyRecorderException e)
 				{
 					msgManagerCallback.RegisterResponse(evidenceLockCommand,
-						new ResponseEvidenceLock2(cmd.CommandAction, EvidenceLockResponseStatus.UnknownFailure, e.Message, kvp.Value.ToArray(), EvidenceLockResponseCode.NotSupportedByLegacyServer));
+						new ResponseEvidenceLock2(cmd.CommandAction, EvidenceLockResponseStatus.Error, e.Message, kvp.Value.ToArray(), EvidenceLockResponseCode.LegacyNotSupported));
 				}
 			}
 		}

@@ -265,7 +265,7 @@ namespace VideoOS.Server.CommandHandler
             Guid recorderId = Guid.Empty;
             // A cancel has no recorder lookup of its own. It works only while the scan that opened
             // the session is still running inside Execute.
-            if (hardwareScanCommand.Operation == HardwareScanOperation.Cancel)
+            if (hardwareScanCommand.Operation == HardwareScanOperation.CancelScan)
             {
                 // Cancel, hardware scan session used to acquire recorder id.
                 if (!this.sessionToServiceId.TryGetValue(hardwareScanCommand.SessionId, out recorderId))

@@ -66,7 +66,7 @@ namespace VideoOS.Server.CommandHandler
 
             // Only a server of type RecorderService takes the command; any other type answers as
             // unavailable.
-            if (recordingServerPS.Type != RecordingServerServiceType.RecorderService)
+            if (recordingServerPS.Type != RecordingServerServiceType.RecordingServer)
             {
                 Server.Instance.Logger.LogWarning(
                     "Not possible to run database command on failover server. RecorderId = {RecorderId}.",

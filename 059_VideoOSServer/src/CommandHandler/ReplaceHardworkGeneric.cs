@@ -115,7 +115,7 @@ namespace VideoOS.Server.CommandHandler
             // Surplus is checked per type in this fixed order. The first type that would lose too
             // many channels returns an error before any mapping is done, though channels of
             // earlier types may already have been reported as removed.
-            DeviceTypeEnum[] deviceTypes = { DeviceTypeEnum.Camera, DeviceTypeEnum.Microphone, DeviceTypeEnum.Speaker, DeviceTypeEnum.Metadata, DeviceTypeEnum.InputEvent, DeviceTypeEnum.Output };
+            DeviceTypeEnum[] deviceTypes = { DeviceTypeEnum.Camera, DeviceTypeEnum.Microphone, DeviceTypeEnum.Speaker, DeviceTypeEnum.Metadata, DeviceTypeEnum.Input, DeviceTypeEnum.Output };
             foreach (DeviceTypeEnum deviceType in deviceTypes)
             {
                 // Repeats until the old channels of this type are no more than the new ones; each

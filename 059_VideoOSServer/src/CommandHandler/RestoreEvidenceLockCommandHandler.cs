@@ -179,7 +179,7 @@ namespace VideoOS.Server.CommandHandler
             /// <returns>The merged response.</returns>
             private ResponseBase MergeResponses()
             {
-                RestoreEvidenceLockResponseStatus resultStatus = RestoreEvidenceLockResponseStatus.OK;
+                RestoreEvidenceLockResponseStatus resultStatus = RestoreEvidenceLockResponseStatus.Success;
                 List<EvidenceLockRestoreData> evidenceListToBeRestored = new List<EvidenceLockRestoreData>();
                 bool evidenceLockMissing = false;
 
@@ -192,7 +192,7 @@ namespace VideoOS.Server.CommandHandler
 
                         // Only non-OK responses contribute data. Later non-OK statuses overwrite
                         // earlier ones, except that a missing lock always wins at the end.
-                        if (resp.Status != RestoreEvidenceLockResponseStatus.OK)
+                        if (resp.Status != RestoreEvidenceLockResponseStatus.Success)
                         {
                             resultStatus = resp.Status;
 

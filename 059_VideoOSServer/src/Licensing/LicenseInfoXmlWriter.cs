@@ -218,7 +218,7 @@ internal sealed class LicenseInfoXmlWriter
         }
         catch (LicenseException err)
         {
-            _licenseInfo.LicenseState = LicenseState.NotValid;
+            _licenseInfo.LicenseState = LicenseState.Invalid;
             // The error number is stored as invariant-culture text, so the message does not change
             // with server locale.
             _licenseInfo.LicenseErrorMessage = err.ErrorNumber.ToString(CultureInfo.InvariantCulture);
@@ -237,7 +237,7 @@ internal sealed class LicenseInfoXmlWriter
             return true;
         }
 
-        _licenseInfo.LicenseState = LicenseState.NotValid;
+        _licenseInfo.LicenseState = LicenseState.Invalid;
         _licenseInfo.LicenseErrorMessage = Resources.SLCInvalidInLicense;
         return false;
     }

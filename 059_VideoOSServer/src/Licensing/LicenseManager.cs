@@ -300,7 +300,7 @@ namespace VideoOS.Server.Licensing
             }
             else
             {
-                throw new LicenseException("Unsupported licensing mode.", LicenseErrorNumber.LicensingFeatureModeNotSupported);
+                throw new LicenseException("Unsupported licensing mode.", LicenseErrorNumber.UnsupportedLicensingMode);
             }
         }
 
@@ -399,7 +399,7 @@ namespace VideoOS.Server.Licensing
                 {
                     if (!HasLicense())
                     {
-                        throw new LicenseException("Missing License", LicenseErrorNumber.UnknownError);
+                        throw new LicenseException("Missing License", LicenseErrorNumber.GeneralLicenseError);
                     }
 
                     systemSlc = SystemSLC;
@@ -447,7 +447,7 @@ namespace VideoOS.Server.Licensing
             }
             else
             {
-                throw new LicenseException("Unsupported licensing mode.", LicenseErrorNumber.LicensingFeatureModeNotSupported);
+                throw new LicenseException("Unsupported licensing mode.", LicenseErrorNumber.UnsupportedLicensingMode);
             }
 
             // A license loaded offline is verified before it replaces the current one, so a
@@ -541,7 +541,7 @@ namespace VideoOS.Server.Licensing
         {
             if (_licenseDocument == null)
             {
-                throw new LicenseException("License is missing.", LicenseErrorNumber.UnknownError);
+                throw new LicenseException("License is missing.", LicenseErrorNumber.GeneralLicenseError);
             }
 
             _licenseDocument.VerifyLicense();
@@ -891,7 +891,7 @@ namespace VideoOS.Server.Licensing
                     }
                     else
                     {
-                        throw new LicenseException("Unsupported licensing mode.", LicenseErrorNumber.LicensingFeatureModeNotSupported);
+                        throw new LicenseException("Unsupported licensing mode.", LicenseErrorNumber.UnsupportedLicensingMode);
                     }
 
                     _licenseAllocator = licenseAllocator;

@@ -117,7 +117,7 @@ namespace VideoOS.Server.RecorderCommunication
             // moves them forward and relies on this call having run first.
             var recorderData = new RemotingRecorderData(recorderId, serviceId,
                 (RecordingServerServiceType) recorderServiceType, hostIdentifier,
-                RecorderConnectionStatus.NotConnected, RecorderAttachStatus.NotAttached, RecorderStatuses.NotSet,
+                RecorderConnectionStatus.NotConnected, RecorderAttachStatus.NotAttached, RecorderStatuses.None,
                 _commandContainer,  recorderObjectInterfaceName);
 
             // This must run before AttachRecorder, or the attach finds no entry and returns null.
