@@ -1,5 +1,8 @@
+using System.Collections.Generic;
 using System.Drawing;
+using System.Linq;
 using VideoOS.Platform.Data;
+using Shape = System.Windows.Shapes.Shape;
 
 namespace VideoOS.Platform.Util
 {
@@ -37,6 +40,40 @@ namespace VideoOS.Platform.Util
                 }
             }
             return bitmap;
+        }
+
+        /// <summary>
+        /// Builds the overlay of the objects (their bounding boxes and polygons) and of the rules' polygons as
+        /// shapes in the pixels of an image of the given size, for an image viewer's shapes overlay; points are
+        /// relative to the image (0 to 1), and a shape without colour is red.
+        /// </summary>
+        public static List<Shape> BuildShapeOverlay(int width, int height, AnalyticsObjectList objectList, RuleList ruleList)
+        {
+            var shapes = new List<Shape>();
+            foreach (AnalyticsObject analyticsObject in objectList ?? new AnalyticsObjectList())
+            {
+                BoundingBox box = analyticsObject?.BoundingBox;
+                if (box != null)
+                    shapes.Add(Outline(width, height, box.Color, true, new[] { new TPoint { X = box.Left, Y = box.Top }, new TPoint { X = box.Right, Y = box.Top },
+                        new TPoint { X = box.Right, Y = box.Bottom }, new TPoint { X = box.Left, Y = box.Bottom } }));
+                if (analyticsObject?.Polygon?.PointList != null)
+                    shapes.Add(Outline(width, height, analyticsObject.Polygon.Color, analyticsObject.Polygon.Closed, analyticsObject.Polygon.PointList));
+            }
+            foreach (TPolygon polygon in (ruleList ?? new RuleList()).Where(r => r?.PolygonList != null).SelectMany(r => r.PolygonList))
+            {
+                if (polygon?.PointList != null)
+                    shapes.Add(Outline(width, height, polygon.Color, polygon.Closed, polygon.PointList));
+            }
+            return shapes;
+        }
+
+        private static Shape Outline(int width, int height, TColor color, bool closed, IEnumerable<TPoint> points)
+        {
+            var pixels = new System.Windows.Media.PointCollection(points.Select(p => new System.Windows.Point(p.X * width, p.Y * height)));
+            var stroke = new System.Windows.Media.SolidColorBrush(color == null ? System.Windows.Media.Colors.Red : System.Windows.Media.Color.FromArgb(color.A, color.R, color.G, color.B));
+            if (closed)
+                return new System.Windows.Shapes.Polygon { Points = pixels, Stroke = stroke, StrokeThickness = 2 };
+            return new System.Windows.Shapes.Polyline { Points = pixels, Stroke = stroke, StrokeThickness = 2 };
         }
     }
 }
