@@ -1,10 +1,10 @@
 using System;
 using System.Collections.Generic;
 using VideoOS.Platform.Proxy.Alarm;
-using VideoOS.Event.PlatformPlugin.Shared;
+using VideoOS.EventServer.Communication.AlarmClient;
 using VideoOS.Platform;
 
-namespace VideoOS.Event.PlatformPlugin.Client.AlarmView
+namespace VideoOS.EventServer.AlarmPlugin.SmartClient.Client.AlarmView
 {
     /// <summary>
     /// The event fetch session implements a corresponding server fetch view session.
@@ -25,7 +25,7 @@ namespace VideoOS.Event.PlatformPlugin.Client.AlarmView
         /// <param name="serverItem">The server item.</param>
         /// <param name="eventTypeManager">The event type manager.</param>
         /// <param name="serverVersion">The server version.</param>
-        public EventFetchSession(EventFetchSessionData data, AlarmCommandClientManager alarmCommandClientManager, Item serverItem, EventTypeManager eventTypeManager, int serverVersion)
+        public EventFetchSession(EventFetchSessionData data, AlarmCommandClientManager alarmCommandClientManager, Item serverItem, EventTypeManager eventTypeManager, Version serverVersion)
             : base(data, alarmCommandClientManager, serverItem, serverVersion)
         {
             _eventTypeManager = eventTypeManager;
@@ -37,7 +37,7 @@ namespace VideoOS.Event.PlatformPlugin.Client.AlarmView
         /// <returns>Return True if success.</returns>
         public override bool Init()
         {
-            IAlarmClient client = _alarmCommandClientManager.GetAlarmCommandClient(_serverItem.FQID.ServerId);
+            AlarmClient client = _alarmCommandClientManager.GetAlarmCommandClient(_serverItem.FQID.ServerId);
             try
             {
                 // Any failure to start the session is reported as false, and the session id is
@@ -58,7 +58,7 @@ namespace VideoOS.Event.PlatformPlugin.Client.AlarmView
         /// <returns>Return a FetchUpdateData object.</returns>
         public override FetchUpdateData<ObservableEvent> GetUpdates(int maxCount)
         {
-            IAlarmClient client = _alarmCommandClientManager.GetAlarmCommandClient(_serverItem.FQID.ServerId);
+            AlarmClient client = _alarmCommandClientManager.GetAlarmCommandClient(_serverItem.FQID.ServerId);
             // Unlike Init and Close, this call does not catch exceptions, so server errors reach
             // the caller.
             EventUpdateData eventUpdateData = client.GetSessionEventLines(maxCount, _serverSessionId);
@@ -79,7 +79,7 @@ namespace VideoOS.Event.PlatformPlugin.Client.AlarmView
         /// </summary>
         public override void Close()
         {
-            IAlarmClient client = _alarmCommandClientManager.GetAlarmCommandClient(_serverItem.FQID.ServerId);
+            AlarmClient client = _alarmCommandClientManager.GetAlarmCommandClient(_serverItem.FQID.ServerId);
             try
             {
                 // Errors are ignored because the session is being abandoned and there is no result

@@ -1,14 +1,15 @@
 using System;
 using System.Collections.Generic;
-using VideoOS.Event.PlatformPlugin.Shared;
 using VideoOS.Platform;
 using VideoOS.Platform.Data;
 using VideoOS.Platform.Proxy.Alarm;
 using System.Threading;
-// Logger
-using VideoOS.Event.PlatformPlugin.Loggers;
+using VideoOS.EventServer.AlarmPlugin.SmartClient.Logger;
+using VideoOS.EventServer.Communication;
+using VideoOS.EventServer.Communication.AlarmClient;
+using VideoOS.EventServer.Communication.Configuration;
 
-namespace VideoOS.Event.PlatformPlugin.Client.AlarmView
+namespace VideoOS.EventServer.AlarmPlugin.SmartClient.Client.AlarmView
 {
     /// <summary>
     /// Runs the background fetch for one event server. Status changes are raised to listeners and
@@ -26,9 +27,10 @@ namespace VideoOS.Event.PlatformPlugin.Client.AlarmView
         bool _immediateFetch;
         private ServerStatusData.ServerStatus _serverStatus = ServerStatusData.ServerStatus.LOADING;
         EventTypeManager _eventTypeManager = new EventTypeManager();
-        private int _serverVesion;
+        private Version _serverVesion;
+        private readonly Version _version3 = new Version(3, 0);
 
-        private ILogger _logger;
+        private AuditLogger _auditLogger;
 
         public event LinesUpdateHandler<LineUpdateArgs<ObservableEvent, EventFilter>> LinesUpdateEvent;
         public event StatusChangedHandler StatusChangedEvent;
@@ -38,24 +40,14 @@ namespace VideoOS.Event.PlatformPlugin.Client.AlarmView
         // used as an ID
         Guid _activeEventPropertiesThreadId;
 
-        public EventServerController(Item serverItem, AlarmCommandClientManager alarmCommandClientManager, FilterManager filterManager)
+        public EventServerController(Item serverItem, AlarmCommandClientManager alarmCommandClientManager, ConfigurationClientManager configurationClientManager, FilterManager filterManager)
         {
             _serverItem = serverItem;
             _alarmCommandClientManager = alarmCommandClientManager;
             _filterManager = filterManager;
 
-            // A server that reports no version is treated as version 1.
-            int? version = ServerReceiver.GetEventServerVersion(_serverItem.FQID.ServerId);
-            if (!version.HasValue)
-            {
-                _serverVesion = 1;
-            }
-            else
-            {
-                _serverVesion = version.Value;
-            }
-
-            _logger = new Loggers.Logger(_alarmCommandClientManager.GetServiceURIInfo(serverItem.FQID.ServerId), serverItem.FQID.ServerId);
+            _serverVesion = ServerReceiver.GetEventServerVersion2(_serverItem.FQID.ServerId);
+            _auditLogger = new AuditLogger();
             // Async initialization of Logger
             ThreadPool.QueueUserWorkItem(InitializeLogger);
         }
@@ -71,10 +63,7 @@ namespace VideoOS.Event.PlatformPlugin.Client.AlarmView
             get { return _running; }
         }
 
-        public ILogger Logger
-        {
-            get { return _logger; }
-        }
+        public IAuditLogger AuditLogger => _auditLogger;
         protected bool LineFetchEnabled
         {
             get { return _lineFetchEnabled; }
@@ -125,7 +114,7 @@ namespace VideoOS.Event.PlatformPlugin.Client.AlarmView
             BaseEvent result = null;
             try
             {
-                IAlarmClient alarmCommandClient = _alarmCommandClientManager.GetAlarmCommandClient(_serverItem.FQID.ServerId);
+                var alarmCommandClient = _alarmCommandClientManager.GetAlarmCommandClient(_serverItem.FQID.ServerId);
                 if (alarmCommandClient != null)
                 {
                     result = alarmCommandClient.GetEvent(id);
@@ -193,7 +182,7 @@ namespace VideoOS.Event.PlatformPlugin.Client.AlarmView
                     sessionThreadContext.Thread = sessionThread;
 
                     //Create the new session
-                    if (_serverVesion > 2)
+                    if (_serverVesion >= _version3)
                     {
                         sessionThreadContext.Session = new EventFetchSession(sessionData, _alarmCommandClientManager, _serverItem, _eventTypeManager, _serverVesion);
                     }
@@ -391,7 +380,7 @@ namespace VideoOS.Event.PlatformPlugin.Client.AlarmView
                         // Log the time the session started fetching data
                         if (firstLoop)
                         {
-                            _logger.LogViewEventListStart(threadContext.Session.Data.Filter);
+                            _auditLogger.LogViewEventListStart(threadContext.Session.Data.Filter);
                             firstLoop = false;
                         }
 
@@ -415,7 +404,7 @@ namespace VideoOS.Event.PlatformPlugin.Client.AlarmView
 
         private void InitializeLogger(object threadContext)
         {
-            _logger.Initialize();
+            _auditLogger.Initialize();
         }
 
         private void CloseThreads()

@@ -8,6 +8,7 @@ using System.Net;
 using System.Windows.Forms;
 
 using VideoOS.UI.Common.WPF.Utils.RightToLeft;
+using VideoOS.Central.ClientControl.Controls.General;
 using VideoOS.Platform;
 using VideoOS.Platform.Data;
 using VideoOS.Platform.Login;

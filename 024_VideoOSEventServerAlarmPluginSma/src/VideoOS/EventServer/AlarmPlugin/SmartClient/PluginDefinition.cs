@@ -320,7 +320,6 @@ namespace VideoOS.EventServer.AlarmPlugin.SmartClient
                             {
                                 new AlarmViewItemPlugin(_alarmSecurityClientManager, _alarmNotifyManager),
                                 new AlarmPreviewItemPlugin(),
-                                new SingleAlarmPlugin(),
                                 new AlarmRelatedItemPlugin()
                             };
                         }
@@ -474,7 +473,6 @@ namespace VideoOS.EventServer.AlarmPlugin.SmartClient
                     {
                         new AlarmViewItemPlugin(_alarmSecurityClientManager, _alarmNotifyManager),
                         new AlarmPreviewItemPlugin(),
-                        new SingleAlarmPlugin(),
                         new AlarmRelatedItemPlugin()
                     };
                 }
