@@ -15,7 +15,6 @@ using Infragistics.Win.UltraWinGrid;
 using Infragistics.Win.UltraWinEditors;
 using Infragistics.Win.UltraWinTree;
 
-using VideoOS.Recorder.WebService.Shared;
 
 using VideoOS.Administration.Properties;
 using VideoOS.Administration.Client.Utilities.UI;
@@ -39,7 +38,7 @@ using VideoOS.LogServer.Communication;
 using VideoOS.LogServer.Communication.LogConfigurationServiceReference;
 using VideoOS.Vms.Utilities;
 
-using Retention = VideoOS.LogServer.Communication.LogConfigurationServiceReference.Retention;
+using Retention = VideoOS.LogServer.Communication.LogConfigurationServiceReference.LogRetentions;
 
 
 namespace VideoOS.Administration.Controls

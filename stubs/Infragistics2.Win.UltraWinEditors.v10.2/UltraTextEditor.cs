@@ -6,7 +6,7 @@ using System.Windows.Forms;
 
 namespace Infragistics.Win.UltraWinEditors
 {
-    public class UltraTextEditor : TextBox, ISupportInitialize
+    public class UltraTextEditor : TextEditorControlBase, ISupportInitialize
     {
         public event EventHandler ValueChanged;
 
@@ -31,5 +31,13 @@ namespace Infragistics.Win.UltraWinEditors
         public void EndInit()
         {
         }
+    }
+}
+
+namespace Infragistics.Win.UltraWinEditors
+{
+    /// <summary>Stand-in for the base of the Infragistics text editors: a Windows Forms text box.</summary>
+    public class TextEditorControlBase : TextBox
+    {
     }
 }

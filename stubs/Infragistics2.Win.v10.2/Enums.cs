@@ -21,7 +21,8 @@ namespace Infragistics.Win
         Default,
         None,
         Solid,
-        TabPageControl
+        TabPageControl,
+        Dotted
     }
 
     public enum UIElementButtonStyle
@@ -38,5 +39,61 @@ namespace Infragistics.Win.UltraWinTabs
     {
         Default,
         None
+    }
+}
+
+namespace Infragistics.Win
+{
+    /// <summary>A setting that is on, off, or taken from the level above.</summary>
+    public enum DefaultableBoolean
+    {
+        Default,
+        True,
+        False
+    }
+}
+
+namespace Infragistics.Win
+{
+    /// <summary>How an editor completes the text that is typed from its list.</summary>
+    public enum AutoCompleteMode
+    {
+        Default,
+        None,
+        Append,
+        Suggest,
+        SuggestAppend
+    }
+
+    /// <summary>How column headers are drawn.</summary>
+    public enum HeaderStyle
+    {
+        Default,
+        Standard,
+        XPThemed
+    }
+
+    /// <summary>How a text that does not fit is cut.</summary>
+    public enum TextTrimming
+    {
+        Default,
+        None,
+        Character,
+        Word,
+        EllipsisCharacter,
+        EllipsisWord
+    }
+}
+
+namespace Infragistics.Win
+{
+    /// <summary>When an editor shows its buttons.</summary>
+    public enum ButtonDisplayStyle
+    {
+        Always,
+        Never,
+        OnMouseEnter,
+        OnMouseEnterOrFocus,
+        OnFocus
     }
 }

@@ -1,0 +1,174 @@
+// Stand-in for Infragistics.Win.UltraWinDataSource.UltraDataSource: rows of values under the
+// columns of its band, kept in a DataTable, which a grid binds to (a column's DataType and
+// DefaultValue give the table's; a cell left empty holds DBNull).
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Data;
+
+namespace Infragistics.Win.UltraWinDataSource
+{
+    public class UltraDataSource : Component, IListSource, ISupportInitialize
+    {
+        private readonly DataTable _table = new DataTable();
+
+        public UltraDataSource()
+        {
+            Band = new UltraDataBand(_table);
+            Rows = new UltraDataRowsCollection(_table);
+        }
+
+        public UltraDataSource(IContainer container) : this()
+        {
+            container?.Add(this);
+        }
+
+        public UltraDataBand Band { get; }
+
+        public UltraDataRowsCollection Rows { get; }
+
+        bool IListSource.ContainsListCollection => false;
+
+        IList IListSource.GetList()
+        {
+            return _table.DefaultView;
+        }
+
+        public void BeginInit()
+        {
+        }
+
+        public void EndInit()
+        {
+        }
+    }
+
+    public class UltraDataBand
+    {
+        internal UltraDataBand(DataTable table)
+        {
+            Columns = new UltraDataColumnsCollection(table);
+        }
+
+        public UltraDataColumnsCollection Columns { get; }
+    }
+
+    public class UltraDataColumn
+    {
+        public UltraDataColumn(string key)
+        {
+            Key = key;
+        }
+
+        public string Key { get; }
+
+        public Type DataType { get; set; } = typeof(string);
+
+        public object DefaultValue { get; set; }
+    }
+
+    public class UltraDataColumnsCollection
+    {
+        private readonly DataTable _table;
+
+        internal UltraDataColumnsCollection(DataTable table)
+        {
+            _table = table;
+        }
+
+        public int Count => _table.Columns.Count;
+
+        public void AddRange(object[] columns)
+        {
+            foreach (UltraDataColumn column in columns)
+                _table.Columns.Add(new DataColumn(column.Key, column.DataType) { DefaultValue = column.DefaultValue ?? DBNull.Value });
+        }
+    }
+
+    public class UltraDataRow
+    {
+        private readonly DataRow _row;
+
+        internal UltraDataRow(DataRow row)
+        {
+            _row = row;
+        }
+
+        public int Index => _row.Table.Rows.IndexOf(_row);
+
+        public object GetCellValue(int column)
+        {
+            return _row[column];
+        }
+
+        public object GetCellValue(string column)
+        {
+            return _row[column];
+        }
+
+        public void SetCellValue(int column, object value)
+        {
+            _row[column] = value ?? DBNull.Value;
+        }
+
+        public object this[int column]
+        {
+            get { return GetCellValue(column); }
+            set { SetCellValue(column, value); }
+        }
+
+        public object this[string column]
+        {
+            get { return GetCellValue(column); }
+            set { _row[column] = value ?? DBNull.Value; }
+        }
+    }
+
+    public class UltraDataRowsCollection : IEnumerable<UltraDataRow>
+    {
+        private readonly DataTable _table;
+
+        internal UltraDataRowsCollection(DataTable table)
+        {
+            _table = table;
+        }
+
+        public int Count => _table.Rows.Count;
+
+        public UltraDataRow this[int index] => new UltraDataRow(_table.Rows[index]);
+
+        public UltraDataRow Add()
+        {
+            DataRow row = _table.NewRow();
+            _table.Rows.Add(row);
+            return new UltraDataRow(row);
+        }
+
+        public UltraDataRow Add(object[] values)
+        {
+            return new UltraDataRow(_table.Rows.Add(values));
+        }
+
+        public void RemoveAt(int index)
+        {
+            _table.Rows.RemoveAt(index);
+        }
+
+        public void Clear()
+        {
+            _table.Rows.Clear();
+        }
+
+        public IEnumerator<UltraDataRow> GetEnumerator()
+        {
+            foreach (DataRow row in _table.Rows)
+                yield return new UltraDataRow(row);
+        }
+
+        IEnumerator IEnumerable.GetEnumerator()
+        {
+            return GetEnumerator();
+        }
+    }
+}

@@ -1,0 +1,131 @@
+// Stand-in for Infragistics.Win.UltraWinTree.Override: settings of a tree, of a node collection or of
+// a node; a setting left at Default takes the one above it. A change is handed to the owner, which
+// sorts its nodes again, or shows check boxes, label editing and expansion indicators.
+using System;
+using System.Collections;
+
+namespace Infragistics.Win.UltraWinTree
+{
+    public class Override
+    {
+        private readonly Action<string> _changed;
+        private SortType _sort;
+        private IComparer _sortComparer;
+        private ShowExpansionIndicator _showExpansionIndicator;
+        private NodeStyle _nodeStyle;
+        private DefaultableBoolean _labelEdit;
+
+        public Override()
+        {
+        }
+
+        internal Override(Action<string> changed)
+        {
+            _changed = changed;
+        }
+
+        public Appearance NodeAppearance { get; set; } = new Appearance();
+
+        public Appearance SelectedNodeAppearance { get; set; } = new Appearance();
+
+        public Appearance ExpandedNodeAppearance { get; set; } = new Appearance();
+
+        public Appearance ActiveNodeAppearance { get; set; } = new Appearance();
+
+        public Appearance HotTrackingNodeAppearance { get; set; } = new Appearance();
+
+        public NodeDoubleClickAction NodeDoubleClickAction { get; set; }
+
+        public SelectType SelectionType { get; set; }
+
+        public SortType Sort
+        {
+            get { return _sort; }
+            set { Set(ref _sort, value, nameof(Sort)); }
+        }
+
+        public IComparer SortComparer
+        {
+            get { return _sortComparer; }
+            set { Set(ref _sortComparer, value, nameof(Sort)); }
+        }
+
+        public ShowExpansionIndicator ShowExpansionIndicator
+        {
+            get { return _showExpansionIndicator; }
+            set { Set(ref _showExpansionIndicator, value, nameof(ShowExpansionIndicator)); }
+        }
+
+        public NodeStyle NodeStyle
+        {
+            get { return _nodeStyle; }
+            set { Set(ref _nodeStyle, value, nameof(NodeStyle)); }
+        }
+
+        public DefaultableBoolean LabelEdit
+        {
+            get { return _labelEdit; }
+            set { Set(ref _labelEdit, value, nameof(LabelEdit)); }
+        }
+
+        public void ResetSort()
+        {
+            _sortComparer = null;
+            Sort = SortType.Default;
+        }
+
+        private void Set<T>(ref T field, T value, string name)
+        {
+            field = value;
+            _changed?.Invoke(name);
+        }
+    }
+
+    public enum SortType
+    {
+        Default,
+        None,
+        Ascending,
+        Descending
+    }
+
+    public enum ShowExpansionIndicator
+    {
+        Default,
+        Always,
+        Never,
+        CheckOnDisplay,
+        CheckOnExpand
+    }
+
+    public enum NodeDoubleClickAction
+    {
+        Default,
+        None,
+        ToggleExpansion
+    }
+
+    public enum NodeStyle
+    {
+        Default,
+        Standard,
+        CheckBox
+    }
+
+    public enum SelectType
+    {
+        Default,
+        None,
+        Single,
+        SingleAutoDrag,
+        Extended,
+        ExtendedAutoDrag
+    }
+
+    public enum ScrollBounds
+    {
+        ScrollToLastItem,
+        ScrollToFill,
+        None
+    }
+}

@@ -1,0 +1,337 @@
+// Stand-in for Infragistics.Win.UltraWinTree.UltraTree: a Windows Forms tree view whose nodes are
+// UltraTreeNodes. Selection, activation, expansion and label editing go through the Infragistics
+// events (BeforeSelect may cancel, ValidateLabelEdit may cancel or change the text); the Override
+// gives sorting, label editing, check boxes and the selection colours; the node under the mouse is
+// reported through MouseEnterElement and MouseLeaveElement.
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.ComponentModel;
+using System.Drawing;
+using System.Linq;
+using System.Windows.Forms;
+
+namespace Infragistics.Win.UltraWinTree
+{
+    public class UltraTree : TreeView, ISupportInitialize
+    {
+        private readonly List<UltraTreeNode> _selected = new List<UltraTreeNode>();
+        private readonly Dictionary<Image, string> _imageKeys = new Dictionary<Image, string>();
+        private UltraTreeNode _hotNode;
+        private UltraTreeNode _activated;
+
+        public new event BeforeNodeSelectEventHandler BeforeSelect;
+        public new event AfterNodeSelectEventHandler AfterSelect;
+        public event AfterNodeChangedEventHandler AfterActivate;
+        public new event BeforeNodeChangedEventHandler BeforeExpand;
+        public new event AfterNodeChangedEventHandler AfterExpand;
+        public new event BeforeNodeChangedEventHandler BeforeCollapse;
+        public new event AfterNodeChangedEventHandler AfterCollapse;
+        public new event AfterNodeChangedEventHandler AfterCheck;
+        public new event BeforeNodeChangedEventHandler BeforeLabelEdit;
+        public new event AfterNodeChangedEventHandler AfterLabelEdit;
+        public event ValidateLabelEditEventHandler ValidateLabelEdit;
+        public event UIElementEventHandler MouseEnterElement;
+        public event UIElementEventHandler MouseLeaveElement;
+
+        public UltraTree()
+        {
+            Nodes = new TreeNodesCollection(this);
+            Override = new Override(OnOverrideChanged);
+            HideSelection = false;
+        }
+
+        public new TreeNodesCollection Nodes { get; }
+
+        public Override Override { get; }
+
+        public SelectedNodesCollection SelectedNodes => new SelectedNodesCollection(_selected);
+
+        public UltraTreeNode ActiveNode
+        {
+            get { return SelectedNode as UltraTreeNode; }
+            set
+            {
+                if (SelectedNode == value)
+                    return;
+                SelectedNode = value;
+                Activated(value);
+            }
+        }
+
+        public ScrollBounds ScrollBounds { get; set; }
+
+        public Appearance Appearance { get; set; } = new Appearance();
+
+        public UIElementBorderStyle DisplayStyle { get; set; }
+
+        public UltraTreeNode GetNodeByKey(string key)
+        {
+            return base.Nodes.Find(key, true).OfType<UltraTreeNode>().FirstOrDefault() ?? FindHidden(Nodes, key);
+        }
+
+        public UltraTreeNode GetNodeFromPoint(Point point)
+        {
+            return GetNodeAt(point) as UltraTreeNode;
+        }
+
+        public UltraTreeNode GetNodeFromPoint(int x, int y)
+        {
+            return GetNodeFromPoint(new Point(x, y));
+        }
+
+        public void BeginInit()
+        {
+        }
+
+        public void EndInit()
+        {
+        }
+
+        private static UltraTreeNode FindHidden(TreeNodesCollection nodes, string key)
+        {
+            foreach (UltraTreeNode node in nodes)
+            {
+                UltraTreeNode found = node.Key == key ? node : FindHidden(node.Nodes, key);
+                if (found != null)
+                    return found;
+            }
+            return null;
+        }
+
+        /// <summary>Selects or deselects a node as a click would, through BeforeSelect and AfterSelect.</summary>
+        internal void SetSelected(UltraTreeNode node, bool selected)
+        {
+            if (_selected.Contains(node) == selected)
+                return;
+            List<UltraTreeNode> newSelection = selected && Override.SelectionType != SelectType.Extended && Override.SelectionType != SelectType.ExtendedAutoDrag
+                ? new List<UltraTreeNode>()
+                : new List<UltraTreeNode>(_selected);
+            if (selected)
+                newSelection.Add(node);
+            else
+                newSelection.Remove(node);
+            if (node.TreeView == this || !selected)
+                Select(newSelection, selected ? node : null);
+        }
+
+        private bool Select(List<UltraTreeNode> newSelection, UltraTreeNode active)
+        {
+            BeforeSelectEventArgs before = new BeforeSelectEventArgs(new SelectedNodesCollection(newSelection));
+            OnBeforeSelect(before);
+            if (before.Cancel)
+                return false;
+            _selected.Clear();
+            _selected.AddRange(newSelection);
+            if (active != null)
+                ActiveNode = active;
+            Invalidate();
+            OnAfterSelect(new SelectEventArgs(new SelectedNodesCollection(newSelection)));
+            return true;
+        }
+
+        /// <summary>The tree's ImageList key of an image that a node shows.</summary>
+        internal string ImageKeyOf(Image image)
+        {
+            string key;
+            if (!_imageKeys.TryGetValue(image, out key))
+            {
+                if (ImageList == null)
+                    ImageList = new ImageList { ColorDepth = ColorDepth.Depth32Bit };
+                key = "UltraTreeImage" + _imageKeys.Count;
+                ImageList.Images.Add(key, image);
+                _imageKeys.Add(image, key);
+            }
+            return key;
+        }
+
+        protected override void OnBeforeSelect(TreeViewCancelEventArgs e)
+        {
+            base.OnBeforeSelect(e);
+            UltraTreeNode node = e.Node as UltraTreeNode;
+            if (node != null && !_selected.Contains(node))
+            {
+                bool extend = (ModifierKeys & Keys.Control) != 0 && (Override.SelectionType == SelectType.Extended || Override.SelectionType == SelectType.ExtendedAutoDrag);
+                List<UltraTreeNode> newSelection = extend ? new List<UltraTreeNode>(_selected) : new List<UltraTreeNode>();
+                newSelection.Add(node);
+                e.Cancel = Override.SelectionType == SelectType.None || !Select(newSelection, null);
+            }
+        }
+
+        protected override void OnAfterSelect(TreeViewEventArgs e)
+        {
+            base.OnAfterSelect(e);
+            Activated(e.Node as UltraTreeNode);
+        }
+
+        private void Activated(UltraTreeNode node)
+        {
+            if (node == null || node == _activated)
+                return;
+            _activated = node;
+            OnAfterActivate(new NodeEventArgs(node));
+        }
+
+        private void OnOverrideChanged(string setting)
+        {
+            if (setting == nameof(Override.Sort))
+                Nodes.Sort();
+            else if (setting == nameof(Override.NodeStyle))
+                CheckBoxes = Override.NodeStyle == NodeStyle.CheckBox;
+            else if (setting == nameof(Override.LabelEdit))
+                LabelEdit = Override.LabelEdit == DefaultableBoolean.True;
+            else
+                Nodes.UpdatePlaceholders();
+        }
+
+        protected override void OnBeforeExpand(TreeViewCancelEventArgs e)
+        {
+            base.OnBeforeExpand(e);
+            UltraTreeNode node = e.Node as UltraTreeNode;
+            if (node == null)
+                return;
+            CancelableNodeEventArgs args = new CancelableNodeEventArgs(node);
+            OnBeforeExpand(args);
+            e.Cancel = args.Cancel;
+            if (!e.Cancel)
+                node.ExpandChecked();
+        }
+
+        protected override void OnAfterExpand(TreeViewEventArgs e)
+        {
+            base.OnAfterExpand(e);
+            if (e.Node is UltraTreeNode)
+                OnAfterExpand(new NodeEventArgs((UltraTreeNode)e.Node));
+        }
+
+        protected override void OnBeforeCollapse(TreeViewCancelEventArgs e)
+        {
+            base.OnBeforeCollapse(e);
+            CancelableNodeEventArgs args = new CancelableNodeEventArgs((UltraTreeNode)e.Node);
+            OnBeforeCollapse(args);
+            e.Cancel = args.Cancel;
+        }
+
+        protected override void OnAfterCollapse(TreeViewEventArgs e)
+        {
+            base.OnAfterCollapse(e);
+            if (e.Node is UltraTreeNode)
+                OnAfterCollapse(new NodeEventArgs((UltraTreeNode)e.Node));
+        }
+
+        protected override void OnAfterCheck(TreeViewEventArgs e)
+        {
+            base.OnAfterCheck(e);
+            if (e.Node is UltraTreeNode)
+                OnAfterCheck(new NodeEventArgs((UltraTreeNode)e.Node));
+        }
+
+        protected override void OnBeforeLabelEdit(NodeLabelEditEventArgs e)
+        {
+            base.OnBeforeLabelEdit(e);
+            CancelableNodeEventArgs args = new CancelableNodeEventArgs((UltraTreeNode)e.Node);
+            OnBeforeLabelEdit(args);
+            e.CancelEdit = args.Cancel;
+        }
+
+        /// <summary>The edited text goes through ValidateLabelEdit; the node takes the text it leaves.</summary>
+        protected override void OnAfterLabelEdit(NodeLabelEditEventArgs e)
+        {
+            base.OnAfterLabelEdit(e);
+            UltraTreeNode node = (UltraTreeNode)e.Node;
+            e.CancelEdit = true;
+            if (e.Label == null)
+                return;
+            ValidateLabelEditEventArgs args = new ValidateLabelEditEventArgs(node, e.Label);
+            OnValidateLabelEdit(args);
+            if (args.Cancel)
+                return;
+            node.Text = args.LabelEditText;
+            OnAfterLabelEdit(new NodeEventArgs(node));
+        }
+
+        protected override void OnMouseMove(MouseEventArgs e)
+        {
+            base.OnMouseMove(e);
+            UltraTreeNode node = GetNodeFromPoint(e.Location);
+            if (node == _hotNode)
+                return;
+            if (_hotNode != null)
+                MouseLeaveElement?.Invoke(this, new UIElementEventArgs(_hotNode.UIElement));
+            _hotNode = node;
+            if (node != null)
+                MouseEnterElement?.Invoke(this, new UIElementEventArgs(node.UIElement));
+        }
+
+        protected override void OnMouseLeave(EventArgs e)
+        {
+            base.OnMouseLeave(e);
+            if (_hotNode != null)
+                MouseLeaveElement?.Invoke(this, new UIElementEventArgs(_hotNode.UIElement));
+            _hotNode = null;
+        }
+
+        protected virtual void OnBeforeSelect(BeforeSelectEventArgs e)
+        {
+            BeforeSelect?.Invoke(this, e);
+        }
+
+        protected virtual void OnAfterSelect(SelectEventArgs e)
+        {
+            AfterSelect?.Invoke(this, e);
+        }
+
+        protected virtual void OnAfterActivate(NodeEventArgs e)
+        {
+            AfterActivate?.Invoke(this, e);
+        }
+
+        protected virtual void OnBeforeExpand(CancelableNodeEventArgs e)
+        {
+            BeforeExpand?.Invoke(this, e);
+        }
+
+        protected virtual void OnAfterExpand(NodeEventArgs e)
+        {
+            AfterExpand?.Invoke(this, e);
+        }
+
+        protected virtual void OnBeforeCollapse(CancelableNodeEventArgs e)
+        {
+            BeforeCollapse?.Invoke(this, e);
+        }
+
+        protected virtual void OnAfterCollapse(NodeEventArgs e)
+        {
+            AfterCollapse?.Invoke(this, e);
+        }
+
+        protected virtual void OnAfterCheck(NodeEventArgs e)
+        {
+            AfterCheck?.Invoke(this, e);
+        }
+
+        protected virtual void OnBeforeLabelEdit(CancelableNodeEventArgs e)
+        {
+            BeforeLabelEdit?.Invoke(this, e);
+        }
+
+        protected virtual void OnValidateLabelEdit(ValidateLabelEditEventArgs e)
+        {
+            ValidateLabelEdit?.Invoke(this, e);
+        }
+
+        protected virtual void OnAfterLabelEdit(NodeEventArgs e)
+        {
+            AfterLabelEdit?.Invoke(this, e);
+        }
+    }
+
+    /// <summary>The selected nodes of a tree, in the order they were selected.</summary>
+    public class SelectedNodesCollection : ReadOnlyCollection<UltraTreeNode>
+    {
+        internal SelectedNodesCollection(List<UltraTreeNode> nodes) : base(nodes.ToList())
+        {
+        }
+    }
+}
