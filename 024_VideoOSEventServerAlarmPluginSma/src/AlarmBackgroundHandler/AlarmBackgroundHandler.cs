@@ -119,7 +119,7 @@ namespace VideoOS.EventServer.AlarmPlugin.SmartClient.Client.AlarmBackgroundHand
                         {
                             // If the server is not found in configuration, serverId is null, and a
                             // null client skips the call.
-                            ServerId serverId = Configuration.Instance.GetItem(fqid.ServerId.Id, Kind.Server)?.FQID.ServerId;
+                            ServerId serverId = VideoOS.Platform.Configuration.Instance.GetItem(fqid.ServerId.Id, Kind.Server)?.FQID.ServerId;
                             var client = _alarmCommandClientManager.GetAlarmCommandClient(serverId);
                             client?.AcknowledgeMultipleAlarms(fqid.ObjectId);
                         }

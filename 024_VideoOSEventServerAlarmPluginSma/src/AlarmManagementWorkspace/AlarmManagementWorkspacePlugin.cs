@@ -176,9 +176,9 @@ namespace VideoOS.EventServer.AlarmPlugin.SmartClient.Client.AlarmManagementWork
             {
                 foreach (var statistic in args.Statistic)
                 {
-                    // Only the AlarmCount statistic with Number 1 is kept. A server that sends
+                    // Only the state statistic with Number 1 (new alarms) is kept. A server that sends
                     // none keeps its earlier count.
-                    if (statistic.Type.Equals(VideoOS.Platform.Proxy.Alarm.StatisticType.AlarmCount) && statistic.Number.Equals(1))
+                    if (statistic.Type.Equals(VideoOS.Platform.Proxy.Alarm.StatisticType.State) && statistic.Number.Equals(1))
                     {
                         _statisticsDictionary[args.Server] = statistic.Value;
                         break;

@@ -197,7 +197,7 @@ namespace VideoOS.EventServer.AlarmPlugin.SmartClient.Client.AlarmPreView
         /// </summary>
         private void GetAlarmPreviewOffsetValue()
         {
-            var optionsNode = Configuration.Instance.GetOptionsConfiguration(AlarmSettingsPanelPlugin.AlarmOptionsDialogPluginId, true);
+            var optionsNode = VideoOS.Platform.Configuration.Instance.GetOptionsConfiguration(AlarmSettingsPanelPlugin.AlarmOptionsDialogPluginId, true);
             if (optionsNode != null)
             {
                 var alarmPreviewOffsetStr = "//property[@name='AlarmPreviewOffset']//@value";

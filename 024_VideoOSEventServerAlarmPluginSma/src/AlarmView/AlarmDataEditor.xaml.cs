@@ -7,6 +7,7 @@ using System.Windows.Input;
 using VideoOS.EventServer.Communication.Configuration;
 using VideoOS.EventServer.AlarmPlugin.Shared;
 using VideoOS.EventServer.AlarmPlugin.Shared.Resources;
+using Strings = VideoOS.EventServer.AlarmPlugin.Shared.Resources.Strings;
 using VideoOS.Central.Util;
 using VideoOS.Platform;
 using VideoOS.Platform.Proxy.Alarm;

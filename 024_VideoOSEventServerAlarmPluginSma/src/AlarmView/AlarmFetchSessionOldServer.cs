@@ -108,7 +108,7 @@ namespace VideoOS.EventServer.AlarmPlugin.SmartClient.Client.AlarmView
                     if (c.Value.ToString() == "New")
                     {
                         VVPA.Condition con = new VVPA.Condition();
-                        con.Target = VVPA.Target.AlarmState;
+                        con.Target = VVPA.Target.State;
                         // The operator is always reset to Equals, whatever operator the source
                         // condition used.
                         con.Value = 1;
@@ -118,7 +118,7 @@ namespace VideoOS.EventServer.AlarmPlugin.SmartClient.Client.AlarmView
                     else if (c.Value.ToString() == "In progress")
                     {
                         VVPA.Condition con = new VVPA.Condition();
-                        con.Target = VVPA.Target.AlarmState;
+                        con.Target = VVPA.Target.State;
                         con.Value = 4;
                         con.Operator = VVPA.Operator.Equals;
                         list.Add(con);
@@ -126,7 +126,7 @@ namespace VideoOS.EventServer.AlarmPlugin.SmartClient.Client.AlarmView
                     else if (c.Value.ToString() == "On hold")
                     {
                         VVPA.Condition con = new VVPA.Condition();
-                        con.Target = VVPA.Target.AlarmState;
+                        con.Target = VVPA.Target.State;
                         con.Value = 9;
                         con.Operator = VVPA.Operator.Equals;
                         list.Add(con);
@@ -134,7 +134,7 @@ namespace VideoOS.EventServer.AlarmPlugin.SmartClient.Client.AlarmView
                     else if (c.Value.ToString() == "Closed")
                     {
                         VVPA.Condition con = new VVPA.Condition();
-                        con.Target = VVPA.Target.AlarmState;
+                        con.Target = VVPA.Target.State;
                         con.Value = 11;
                         con.Operator = VVPA.Operator.Equals;
                         list.Add(con);
@@ -145,7 +145,7 @@ namespace VideoOS.EventServer.AlarmPlugin.SmartClient.Client.AlarmView
                     if (c.Value.ToString() == "High")
                     {
                         VVPA.Condition con = new VVPA.Condition();
-                        con.Target = VVPA.Target.OldPriority;
+                        con.Target = VVPA.Target.Priority;
                         con.Value = 1;
                         con.Operator = VVPA.Operator.Equals;
                         list.Add(con);
@@ -153,7 +153,7 @@ namespace VideoOS.EventServer.AlarmPlugin.SmartClient.Client.AlarmView
                     else if (c.Value.ToString() == "Medium")
                     {
                         VVPA.Condition con = new VVPA.Condition();
-                        con.Target = VVPA.Target.OldPriority;
+                        con.Target = VVPA.Target.Priority;
                         con.Value = 2;
                         con.Operator = VVPA.Operator.Equals;
                         list.Add(con);
@@ -161,7 +161,7 @@ namespace VideoOS.EventServer.AlarmPlugin.SmartClient.Client.AlarmView
                     else if (c.Value.ToString() == "Low")
                     {
                         VVPA.Condition con = new VVPA.Condition();
-                        con.Target = VVPA.Target.OldPriority;
+                        con.Target = VVPA.Target.Priority;
                         con.Value = 3;
                         con.Operator = VVPA.Operator.Equals;
                         list.Add(con);

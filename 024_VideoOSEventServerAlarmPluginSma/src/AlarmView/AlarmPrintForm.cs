@@ -30,7 +30,7 @@ namespace VideoOS.EventServer.AlarmPlugin.SmartClient.Client.AlarmView
         /// <summary>
         /// default constructor
         /// </summary>
-        public ObservableEvent(EventTypeManager eventTypeManager, VideoOS.Platform.Item serverItem, int serverVersion) : base(eventTypeManager, serverItem, serverVersion)
+        public ObservableEvent(EventTypeManager eventTypeManager, VideoOS.Platform.Item serverItem, Version serverVersion) : base(eventTypeManager, serverItem, serverVersion)
         {
             _eventLine = null;
         }
@@ -39,7 +39,7 @@ namespace VideoOS.EventServer.AlarmPlugin.SmartClient.Client.AlarmView
         /// constructor with an event line value for initialization
         /// </summary>
         /// <param name="eventLine">initial event line for the columns</param>
-        public ObservableEvent(VideoOS.Platform.Proxy.Alarm.EventLine eventLine, EventTypeManager eventTypeManager, VideoOS.Platform.Item serverItem, int serverVersion) : base(eventTypeManager, serverItem, serverVersion)
+        public ObservableEvent(VideoOS.Platform.Proxy.Alarm.EventLine eventLine, EventTypeManager eventTypeManager, VideoOS.Platform.Item serverItem, Version serverVersion) : base(eventTypeManager, serverItem, serverVersion)
         {
             _eventLine = eventLine;
         }

@@ -744,14 +744,14 @@ namespace VideoOS.EventServer.AlarmPlugin.SmartClient.Client.AlarmView
                             }
                             catch (FaultException<AlarmServiceFault> ex)
                             {
-                                if (ex.Detail.ErrorReason == AlarmFaultType.OnFetchId)
+                                if (ex.Detail.ErrorReason == AlarmFaultType.UnknownSession)
                                 {
                                     // A fetch-id fault means the server lost this session, so
                                     // leaving the inner loop goes back to Init and builds a new
                                     // one.
                                     break;  //  just Init again.
                                 }
-                                else if (ex.Detail.ErrorReason == AlarmFaultType.Unauthorized)
+                                else if (ex.Detail.ErrorReason == AlarmFaultType.InvalidAuthentication)
                                 {
                                     Status = ServerStatusData.ServerStatus.UNAUTHORIZED;
                                 }

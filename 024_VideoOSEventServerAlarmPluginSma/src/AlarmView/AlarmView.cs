@@ -826,7 +826,7 @@ namespace VideoOS.EventServer.AlarmPlugin.SmartClient.Client.AlarmView
         {
             try
             {
-                var urisInfo = Configuration.Instance.GetRegisteredServiceUriInfo(
+                var urisInfo = VideoOS.Platform.Configuration.Instance.GetRegisteredServiceUriInfo(
                     VideoOS.EventServer.Shared.ServiceTypes.ServiceTypeEventServerService, EnvironmentManager.Instance.CurrentSite.ServerId);
 
                 // create a temporary Group
@@ -878,7 +878,7 @@ namespace VideoOS.EventServer.AlarmPlugin.SmartClient.Client.AlarmView
                     viewConfigItem.Save();
 
                     reportConfigItem.PropertiesModified();
-                    List<Item> windowItems = Configuration.Instance.GetItemsByKind(Kind.Window);
+                    List<Item> windowItems = VideoOS.Platform.Configuration.Instance.GetItemsByKind(Kind.Window);
                     if (windowItems != null && windowItems.Count > 0)
                     {
                         System.Windows.Forms.Screen[] screens = System.Windows.Forms.Screen.AllScreens;
@@ -1342,7 +1342,7 @@ namespace VideoOS.EventServer.AlarmPlugin.SmartClient.Client.AlarmView
             //that server only.
             if (destination.ServerId != null && destination.ServerId.Id != Guid.Empty)
             {
-                serverId = Configuration.Instance.GetItem(destination.ServerId.Id, Kind.Server)?.FQID.ServerId;
+                serverId = VideoOS.Platform.Configuration.Instance.GetItem(destination.ServerId.Id, Kind.Server)?.FQID.ServerId;
             }
             else
             {

@@ -350,7 +350,7 @@ namespace VideoOS.EventServer.AlarmPlugin.SmartClient.Client.AlarmView
                             catch (System.ServiceModel.FaultException<Platform.Proxy.Alarm.AlarmServiceFault> aSFEx)
                             {
                                 // If fault due to expired session : retry using the init loop
-                                if (aSFEx.Detail.ErrorReason == AlarmFaultType.InvalidSessionId)
+                                if (aSFEx.Detail.ErrorReason == AlarmFaultType.UnknownSession)
                                 {
                                     // An expired session leaves the fetch loop so the outer loop
                                     // runs Init again and creates a new session.
@@ -358,7 +358,7 @@ namespace VideoOS.EventServer.AlarmPlugin.SmartClient.Client.AlarmView
                                 }
 
                                 // If fault due to login issue : Report error to user
-                                if (aSFEx.Detail.ErrorReason == AlarmFaultType.UnauthorizedAccess)
+                                if (aSFEx.Detail.ErrorReason == AlarmFaultType.InvalidAuthentication)
                                 {
                                     Status = ServerStatusData.ServerStatus.UNAUTHORIZED;
                                 }

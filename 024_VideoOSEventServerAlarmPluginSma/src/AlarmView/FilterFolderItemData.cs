@@ -1,7 +1,6 @@
 using System.Windows.Media.Imaging;
-using VideoOS.Event.PlatformPlugin.Util;
 
-namespace VideoOS.Event.PlatformPlugin.Client.AlarmView
+namespace VideoOS.EventServer.AlarmPlugin.SmartClient.Client.AlarmView
 {
     /// <summary>
     /// Folder class that holds a filter folder object

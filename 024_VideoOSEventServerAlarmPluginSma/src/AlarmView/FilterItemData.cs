@@ -18,7 +18,6 @@ namespace VideoOS.EventServer.AlarmPlugin.SmartClient.Client.AlarmView
         /// ignored. Items or FQIDs that are null are skipped when filling it.
         /// </summary>
         private HashSet<Guid> _serverIds = new HashSet<Guid>();
-        private List<Item> _servers;
         private string _name;
         private string _filterDetails = "";
         private ModeController.ViewMode _mode;
@@ -26,23 +25,16 @@ namespace VideoOS.EventServer.AlarmPlugin.SmartClient.Client.AlarmView
         // ServerId -> statistics value
         Dictionary<ServerId, int> _statistics = new Dictionary<ServerId, int>();
 
-        public FilterItemData(int state, CustomAlarmFilter filter, string name, List<Item> servers, ModeController.ViewMode mode)
+        public FilterItemData(int state, CustomAlarmFilter filter, string name, ModeController.ViewMode mode)
         {
             _mode = mode;
             _state = state;
             _filter = filter;
             _name = name;
-            _servers = servers;
 
-            if (servers != null)
+            foreach (ServerId serverId in filter.Servers.Where(id => id != null))
             {
-                foreach (Item item in servers)
-                {
-                    if (item != null && item.FQID != null)
-                    {
-                        _serverIds.Add(item.FQID.ServerId.Id);
-                    }
-                }
+                _serverIds.Add(serverId.Id);
             }
 
             SetFilterImage();
@@ -60,15 +52,6 @@ namespace VideoOS.EventServer.AlarmPlugin.SmartClient.Client.AlarmView
         {
             get {
                 return _filter;
-            }
-        }
-
-        public List<Item> Servers
-        {
-            get {
-                // Returns a copy so callers cannot alter the list this node was built with; a null
-                // list makes this throw.
-                return _servers.ToList<Item>();
             }
         }
 
@@ -117,7 +100,7 @@ namespace VideoOS.EventServer.AlarmPlugin.SmartClient.Client.AlarmView
                     // default display of Nr of Alarms 
                     foreach (VideoOS.Platform.Proxy.Alarm.Statistic stat in stats)
                     {
-                        if (stat.Type == VideoOS.Platform.Proxy.Alarm.StatisticType.NrAlarms)
+                        if (stat.Type == VideoOS.Platform.Proxy.Alarm.StatisticType.Total)
                         {
                             // This branch stores the value but does not refresh the header, so the
                             // displayed sum stays as it was until a later SetHeader call.
@@ -129,7 +112,7 @@ namespace VideoOS.EventServer.AlarmPlugin.SmartClient.Client.AlarmView
                 {
                     foreach (VideoOS.Platform.Proxy.Alarm.Statistic stat in stats)
                     {
-                        if (stat.Type == VideoOS.Platform.Proxy.Alarm.StatisticType.NrAlarmsForState && stat.Number == _state)
+                        if (stat.Type == VideoOS.Platform.Proxy.Alarm.StatisticType.State && stat.Number == _state)
                         {
                             // The header is rebuilt only when a server is first seen or its count
                             // differs, and the loop stops at the first such match.

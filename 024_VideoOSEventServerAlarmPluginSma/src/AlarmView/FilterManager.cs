@@ -7,6 +7,7 @@ using VideoOS.EventServer.AlarmPlugin.Shared.Resources.Strings;
 using VideoOS.EventServer.AlarmPlugin.Shared;
 using VideoOS.Platform;
 using VideoOS.Platform.Proxy.Alarm;
+using Condition = VideoOS.Platform.Proxy.Alarm.Condition;
 
 namespace VideoOS.EventServer.AlarmPlugin.SmartClient.Client.AlarmView
 {
@@ -104,7 +105,7 @@ namespace VideoOS.EventServer.AlarmPlugin.SmartClient.Client.AlarmView
             // The default order is newest first by time, the same order a reset restores.
             _orderBy = new OrderBy();
             _orderBy.Order = Order.Descending;
-            _orderBy.Target = Target.Time;
+            _orderBy.Target = Target.Timestamp;
 
             _mode = mode;
             _fromDate = DateTime.Today;
@@ -927,7 +928,7 @@ namespace VideoOS.EventServer.AlarmPlugin.SmartClient.Client.AlarmView
             _orderBy.Order = Order.Descending;
             // Restores the default sort, newest first by time. The fields are assigned directly,
             // so no rebuild is triggered here.
-            _orderBy.Target = Target.Time;
+            _orderBy.Target = Target.Timestamp;
         }
 
         /// <summary>
@@ -1481,7 +1482,7 @@ namespace VideoOS.EventServer.AlarmPlugin.SmartClient.Client.AlarmView
                             // targets, such as Message or the time-range bounds, are dropped.
                             switch (condition.Target)
                             {
-                                case Target.LocalID:
+                                case Target.LocalId:
                                     LocalId = condition.Value.ToString();
                                     break;
                                 case Target.Category:
@@ -1490,13 +1491,13 @@ namespace VideoOS.EventServer.AlarmPlugin.SmartClient.Client.AlarmView
                                 case Target.CategoryName:
                                     CategoryName = condition.Value.ToString();
                                     break;
-                                case Target.Time:
+                                case Target.Timestamp:
                                     // Turns a stored time into text using the current culture. The
                                     // text is then sent back unchanged as an Equal condition on
                                     // Time.
                                     Time = ((DateTime) condition.Value).ToString();
                                     break;
-                                case Target.Owner:
+                                case Target.AssignedTo:
                                     Owner = condition.Value as string;
                                     break;
                                 case Target.State:
@@ -1516,13 +1517,13 @@ namespace VideoOS.EventServer.AlarmPlugin.SmartClient.Client.AlarmView
                                 case Target.Source:
                                     Source = condition.Value as string;
                                     break;
-                                case Target.Rule:
+                                case Target.RuleType:
                                     Rule = condition.Value as string;
                                     break;
-                                case Target.ObjectID:
+                                case Target.ObjectId:
                                     ObjectId = condition.Value as string;
                                     break;
-                                case Target.Object:
+                                case Target.ObjectValue:
                                     Object = condition.Value as string;
                                     break;
                                 case Target.Location:
@@ -1534,13 +1535,13 @@ namespace VideoOS.EventServer.AlarmPlugin.SmartClient.Client.AlarmView
                                 case Target.Type:
                                     Type = condition.Value as string;
                                     break;
-                                case Target.Tag:
+                                case Target.CustomTag:
                                     Tag = condition.Value as string;
                                     break;
-                                case Target.Vendor:
+                                case Target.VendorName:
                                     Vendor = condition.Value as string;
                                     break;
-                                case Target.Alarm:
+                                case Target.Name:
                                     Alarm = condition.Value as string;
                                     break;
                             }
@@ -1592,7 +1593,7 @@ namespace VideoOS.EventServer.AlarmPlugin.SmartClient.Client.AlarmView
                 Condition condition = new Condition();
 
                 condition.Target = Target.Priority;
-                condition.Operator = Operator.Equal;
+                condition.Operator = Operator.Equals;
                 condition.Value = _priorityInt.Tag;
                 conditions.Add(condition);
             }    
@@ -1601,7 +1602,7 @@ namespace VideoOS.EventServer.AlarmPlugin.SmartClient.Client.AlarmView
                 Condition condition = new Condition();
 
                 condition.Target = Target.PriorityName;
-                condition.Operator = Operator.Like;
+                condition.Operator = Operator.Contains;
                 condition.Value = _priorityName.Tag;
 
                 conditions.Add(condition);
@@ -1611,7 +1612,7 @@ namespace VideoOS.EventServer.AlarmPlugin.SmartClient.Client.AlarmView
                 Condition condition = new Condition();
 
                 condition.Target = Target.Category;
-                condition.Operator = Operator.Equal;
+                condition.Operator = Operator.Equals;
                 int category;
                 // A category that does not parse as an integer is skipped, with no error shown.
                 // For example, "abc" adds no condition.
@@ -1626,7 +1627,7 @@ namespace VideoOS.EventServer.AlarmPlugin.SmartClient.Client.AlarmView
                 Condition condition = new Condition();
 
                 condition.Target = Target.CategoryName;
-                condition.Operator = Operator.Like;
+                condition.Operator = Operator.Contains;
                 condition.Value = _categoryNameValue;
 
                 conditions.Add(condition);
@@ -1640,8 +1641,8 @@ namespace VideoOS.EventServer.AlarmPlugin.SmartClient.Client.AlarmView
                 {
                     Condition condition = new Condition();
 
-                    condition.Target = Target.LocalID;
-                    condition.Operator = Operator.Equal;
+                    condition.Target = Target.LocalId;
+                    condition.Operator = Operator.Equals;
                     condition.Value = _localId;
 
                     conditions.Add(condition);
@@ -1652,7 +1653,7 @@ namespace VideoOS.EventServer.AlarmPlugin.SmartClient.Client.AlarmView
                 Condition condition = new Condition();
 
                 condition.Target = Target.StateName;
-                condition.Operator = Operator.Equal;
+                condition.Operator = Operator.Equals;
                 condition.Value = _stateName.Tag;
 
                 conditions.Add(condition);
@@ -1662,7 +1663,7 @@ namespace VideoOS.EventServer.AlarmPlugin.SmartClient.Client.AlarmView
                 Condition condition = new Condition();
 
                 condition.Target = Target.State;
-                condition.Operator = Operator.Equal;
+                condition.Operator = Operator.Equals;
                 condition.Value = _stateInt.Tag;
 
                 conditions.Add(condition);
@@ -1671,15 +1672,15 @@ namespace VideoOS.EventServer.AlarmPlugin.SmartClient.Client.AlarmView
             {
                 Condition condition = new Condition();
 
-                condition.Target = Target.Owner;
-                condition.Operator = Operator.Like;
+                condition.Target = Target.AssignedTo;
+                condition.Operator = Operator.Contains;
                 condition.Value = _owner;
                 // Typing two double quotes means "no owner". It becomes an exact match on the
                 // empty string instead of a Like search for the quote characters.
                 if (_owner == "\"\"")
                 {
                     condition.Value = String.Empty;
-                    condition.Operator = Operator.Equal;
+                    condition.Operator = Operator.Equals;
                 }
                 conditions.Add(condition);
             }
@@ -1689,8 +1690,8 @@ namespace VideoOS.EventServer.AlarmPlugin.SmartClient.Client.AlarmView
             {
                 Condition condition = new Condition();
 
-                condition.Target = Target.ObjectID;
-                condition.Operator = Operator.Equal;
+                condition.Target = Target.ObjectId;
+                condition.Operator = Operator.Equals;
                 condition.Value = _objectId;
 
                 conditions.Add(condition);
@@ -1700,7 +1701,7 @@ namespace VideoOS.EventServer.AlarmPlugin.SmartClient.Client.AlarmView
                 Condition condition = new Condition();
 
                 condition.Target = Target.Source;
-                condition.Operator = Operator.Like;
+                condition.Operator = Operator.Contains;
                 condition.Value = _source;
 
                 conditions.Add(condition);
@@ -1709,8 +1710,8 @@ namespace VideoOS.EventServer.AlarmPlugin.SmartClient.Client.AlarmView
             {
                 Condition condition = new Condition();
 
-                condition.Target = Target.Alarm;
-                condition.Operator = Operator.Like;
+                condition.Target = Target.Name;
+                condition.Operator = Operator.Contains;
                 condition.Value = _alarm;
 
                 conditions.Add(condition);
@@ -1720,7 +1721,7 @@ namespace VideoOS.EventServer.AlarmPlugin.SmartClient.Client.AlarmView
                 Condition condition = new Condition();
 
                 condition.Target = Target.Type;
-                condition.Operator = Operator.Like;
+                condition.Operator = Operator.Contains;
                 condition.Value = _type;
 
                 conditions.Add(condition);
@@ -1730,7 +1731,7 @@ namespace VideoOS.EventServer.AlarmPlugin.SmartClient.Client.AlarmView
                 Condition condition = new Condition();
 
                 condition.Target = Target.Location;
-                condition.Operator = Operator.Like;
+                condition.Operator = Operator.Contains;
                 condition.Value = _location;
 
                 conditions.Add(condition);
@@ -1740,7 +1741,7 @@ namespace VideoOS.EventServer.AlarmPlugin.SmartClient.Client.AlarmView
                 Condition condition = new Condition();
 
                 condition.Target = Target.Description;
-                condition.Operator = Operator.Like;
+                condition.Operator = Operator.Contains;
                 condition.Value = _description;
 
                 conditions.Add(condition);
@@ -1750,7 +1751,7 @@ namespace VideoOS.EventServer.AlarmPlugin.SmartClient.Client.AlarmView
                 Condition condition = new Condition();
 
                 condition.Target = Target.Message;
-                condition.Operator = Operator.Equal;
+                condition.Operator = Operator.Equals;
                 condition.Value = _message.Tag;
 
                 conditions.Add(condition);
@@ -1760,7 +1761,7 @@ namespace VideoOS.EventServer.AlarmPlugin.SmartClient.Client.AlarmView
                 Condition condition = new Condition();
 
                 condition.Target = Target.Message;
-                condition.Operator = Operator.Like;
+                condition.Operator = Operator.Contains;
                 condition.Value = _messageStr;
 
                 conditions.Add(condition);
@@ -1769,8 +1770,8 @@ namespace VideoOS.EventServer.AlarmPlugin.SmartClient.Client.AlarmView
             {
                 Condition condition = new Condition();
 
-                condition.Target = Target.Tag;
-                condition.Operator = Operator.Like;
+                condition.Target = Target.CustomTag;
+                condition.Operator = Operator.Contains;
                 condition.Value = _tag;
 
                 conditions.Add(condition);
@@ -1779,8 +1780,8 @@ namespace VideoOS.EventServer.AlarmPlugin.SmartClient.Client.AlarmView
             {
                 Condition condition = new Condition();
 
-                condition.Target = Target.Vendor;
-                condition.Operator = Operator.Like;
+                condition.Target = Target.VendorName;
+                condition.Operator = Operator.Contains;
                 condition.Value = _vendor;
 
                 conditions.Add(condition);
@@ -1789,8 +1790,8 @@ namespace VideoOS.EventServer.AlarmPlugin.SmartClient.Client.AlarmView
             {
                 Condition condition = new Condition();
 
-                condition.Target = Target.Rule;
-                condition.Operator = Operator.Like;
+                condition.Target = Target.RuleType;
+                condition.Operator = Operator.Contains;
                 condition.Value = _rule;
 
                 conditions.Add(condition);
@@ -1800,8 +1801,8 @@ namespace VideoOS.EventServer.AlarmPlugin.SmartClient.Client.AlarmView
             {
                 Condition condition = new Condition();
 
-                condition.Target = Target.Object;
-                condition.Operator = Operator.Like;
+                condition.Target = Target.ObjectValue;
+                condition.Operator = Operator.Contains;
                 condition.Value = _object;
 
                 conditions.Add(condition);
@@ -1810,8 +1811,8 @@ namespace VideoOS.EventServer.AlarmPlugin.SmartClient.Client.AlarmView
             {
                 Condition condition = new Condition();
 
-                condition.Target = Target.Time;
-                condition.Operator = Operator.Equal;
+                condition.Target = Target.Timestamp;
+                condition.Operator = Operator.Equals;
                 condition.Value = _time;
 
                 conditions.Add(condition);
@@ -1822,7 +1823,7 @@ namespace VideoOS.EventServer.AlarmPlugin.SmartClient.Client.AlarmView
             {
                 Condition condition = new Condition();
 
-                condition.Target = Target.Time;
+                condition.Target = Target.Timestamp;
                 condition.Operator = Operator.GreaterThan;
                 condition.Value = _fromDate;
 
@@ -1834,7 +1835,7 @@ namespace VideoOS.EventServer.AlarmPlugin.SmartClient.Client.AlarmView
             {
                 Condition condition = new Condition();
 
-                condition.Target = Target.Time;
+                condition.Target = Target.Timestamp;
                 condition.Operator = Operator.LessThan;
                 condition.Value = _toDate;
 
@@ -1848,7 +1849,7 @@ namespace VideoOS.EventServer.AlarmPlugin.SmartClient.Client.AlarmView
                 Condition condition = new Condition();
 
                 condition.Target = Target.State;
-                condition.Operator = Operator.Not;
+                condition.Operator = Operator.NotEquals;
                 // State 11 is the closed state, as used for the checks in State and
                 // ResetFilterWithoutUpdate.
                 condition.Value = 11 /*Closed alarm*/;

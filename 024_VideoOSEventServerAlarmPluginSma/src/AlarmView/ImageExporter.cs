@@ -29,7 +29,7 @@ namespace VideoOS.EventServer.AlarmPlugin.SmartClient.Client.AlarmView
             // Lookup or initialisation failures return false, the same as an unknown camera id.
             try
             {
-                VideoOS.Platform.Item camera = Configuration.Instance.GetItem(cameraId, Kind.Camera);
+                VideoOS.Platform.Item camera = VideoOS.Platform.Configuration.Instance.GetItem(cameraId, Kind.Camera);
                 if (camera != null)
                 {
                     _source = new JPEGVideoSource(camera);
@@ -57,7 +57,7 @@ namespace VideoOS.EventServer.AlarmPlugin.SmartClient.Client.AlarmView
             {
                 // Same as the sized overload except the source is initialised without a size
                 // limit, so frames keep the camera's resolution.
-                VideoOS.Platform.Item camera = Configuration.Instance.GetItem(cameraId, Kind.Camera);
+                VideoOS.Platform.Item camera = VideoOS.Platform.Configuration.Instance.GetItem(cameraId, Kind.Camera);
                 if (camera != null)
                 {
                     _source = new JPEGVideoSource(camera);

@@ -38,7 +38,7 @@ namespace VideoOS.EventServer.AlarmPlugin.SmartClient.Client.AlarmView
         /// <param name="eventTypeManager"></param>
         /// <param name="serverItem"></param>
         /// <param name="serverVersion"></param>
-        public ObservableAlarm(EventTypeManager eventTypeManager, Item serverItem, int serverVersion)
+        public ObservableAlarm(EventTypeManager eventTypeManager, Item serverItem, Version serverVersion)
             : base(eventTypeManager, serverItem, serverVersion)
         {
             // No alarm line is held yet; numeric properties return -1, text properties return an
@@ -53,7 +53,7 @@ namespace VideoOS.EventServer.AlarmPlugin.SmartClient.Client.AlarmView
         /// <param name="eventTypeManager"></param>
         /// <param name="serverItem"></param>
         /// <param name="serverVersion"></param>
-        public ObservableAlarm(AlarmLine alarmLine, EventTypeManager eventTypeManager, Item serverItem, int serverVersion)
+        public ObservableAlarm(AlarmLine alarmLine, EventTypeManager eventTypeManager, Item serverItem, Version serverVersion)
             : base(eventTypeManager, serverItem, serverVersion)
         {
             _alarmLine = alarmLine;

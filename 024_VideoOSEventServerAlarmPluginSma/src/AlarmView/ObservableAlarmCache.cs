@@ -41,7 +41,7 @@ namespace VideoOS.EventServer.AlarmPlugin.SmartClient.Client.AlarmView
                     case Target.Description:
                         res = res && condition.Value != null && item.Description != null && StringCompare(condition.Operator, (string) condition.Value, item.Description);
                         break;
-                    case Target.ID:
+                    case Target.Id:
                         // The value is kept as text and parsed on every call. A malformed GUID
                         // throws FormatException out of MatchFilter instead of just failing the
                         // match.
@@ -76,7 +76,7 @@ namespace VideoOS.EventServer.AlarmPlugin.SmartClient.Client.AlarmView
                     case Target.PriorityName:
                         res = res && condition.Value != null && StringCompare(condition.Operator, (string) condition.Value, item.PriorityName);
                         break;
-                    case Target.RuleType1:
+                    case Target.RuleType:
                         res = res && condition.Value != null && item.RuleType1 != null && StringCompare(condition.Operator, (string) condition.Value, item.RuleType1);
                         break;
                     case Target.Source:
@@ -94,7 +94,7 @@ namespace VideoOS.EventServer.AlarmPlugin.SmartClient.Client.AlarmView
                     case Target.CategoryName:
                         res = res && condition.Value != null && StringCompare(condition.Operator, (string) condition.Value, item.CategoryName);
                         break;
-                    case Target.Time:
+                    case Target.Timestamp:
                         // Value must be a boxed DateTime. The comparison is against item.Time, not
                         // AlarmLine.Timestamp, which GetLatestItem uses.
                         res = res && condition.Value != null && DateTimeCompare(condition.Operator, (DateTime) condition.Value, item.Time);
@@ -102,7 +102,7 @@ namespace VideoOS.EventServer.AlarmPlugin.SmartClient.Client.AlarmView
                     case Target.Type:
                         res = res && condition.Value != null && item.Type != null && StringCompare(condition.Operator, (string) condition.Value, item.Type);
                         break;
-                    case Target.Vendor:
+                    case Target.VendorName:
                         res = res && condition.Value != null && item.Vendor != null && StringCompare(condition.Operator, (string) condition.Value, item.Vendor);
                         break;
                     default:
@@ -238,7 +238,7 @@ namespace VideoOS.EventServer.AlarmPlugin.SmartClient.Client.AlarmView
                     return orderBy.Order != Order.Ascending
                         ? items.OrderByDescending(item => item.Description).ThenBy(item => item.LocalId)
                         : items.OrderBy(item => item.Description).ThenBy(item => item.LocalId);
-                case Target.ID:
+                case Target.Id:
                     return orderBy.Order != Order.Ascending
                         ? items.OrderByDescending(item => item.ID).ThenBy(item => item.LocalId)
                         : items.OrderBy(item => item.ID).ThenBy(item => item.LocalId);
@@ -276,7 +276,7 @@ namespace VideoOS.EventServer.AlarmPlugin.SmartClient.Client.AlarmView
                     return orderBy.Order != Order.Ascending
                         ? items.OrderByDescending(item => item.PriorityName).ThenBy(item => item.LocalId)
                         : items.OrderBy(item => item.PriorityName).ThenBy(item => item.LocalId);
-                case Target.RuleType1:
+                case Target.RuleType:
                     return orderBy.Order != Order.Ascending
                         ? items.OrderByDescending(item => item.RuleType1).ThenBy(item => item.LocalId)
                         : items.OrderBy(item => item.RuleType1).ThenBy(item => item.LocalId);
@@ -300,7 +300,7 @@ namespace VideoOS.EventServer.AlarmPlugin.SmartClient.Client.AlarmView
                     return orderBy.Order != Order.Ascending
                         ? items.OrderByDescending(item => item.CategoryName).ThenBy(item => item.LocalId)
                         : items.OrderBy(item => item.CategoryName).ThenBy(item => item.LocalId);
-                case Target.Time:
+                case Target.Timestamp:
                     return orderBy.Order != Order.Ascending
                         ? items.OrderByDescending(item => item.Time).ThenBy(item => item.LocalId)
                         : items.OrderBy(item => item.Time).ThenBy(item => item.LocalId);
@@ -308,11 +308,11 @@ namespace VideoOS.EventServer.AlarmPlugin.SmartClient.Client.AlarmView
                     return orderBy.Order != Order.Ascending
                         ? items.OrderByDescending(item => item.Type).ThenBy(item => item.LocalId)
                         : items.OrderBy(item => item.Type).ThenBy(item => item.LocalId);
-                case Target.Vendor:
+                case Target.VendorName:
                     return orderBy.Order != Order.Ascending
                         ? items.OrderByDescending(item => item.Vendor).ThenBy(item => item.LocalId)
                         : items.OrderBy(item => item.Vendor).ThenBy(item => item.LocalId);
-                case Target.Zones:
+                case Target.Zone:
                     return orderBy.Order != Order.Ascending
                         ? items.OrderByDescending(item => item.Zones).ThenBy(item => item.LocalId)
                         : items.OrderBy(item => item.Zones).ThenBy(item => item.LocalId);

@@ -41,7 +41,7 @@ namespace VideoOS.EventServer.AlarmPlugin.SmartClient.Client.AlarmView
             // or names keep a fixed order between sorts.
             switch (orderBy.Target)
             {
-                case Target.Time:
+                case Target.Timestamp:
                     return orderBy.Order == Order.Ascending ? items.OrderBy(item => item.Time).ThenBy(item => item.LocalId) : items.OrderByDescending(item => item.Time).ThenBy(item => item.LocalId);
                 case Target.Name:
                     return orderBy.Order == Order.Ascending ? items.OrderBy(item => item.Name).ThenBy(item => item.LocalId) : items.OrderByDescending(item => item.Name).ThenBy(item => item.LocalId);
@@ -90,19 +90,19 @@ namespace VideoOS.EventServer.AlarmPlugin.SmartClient.Client.AlarmView
                     case Target.ObjectValue:
                         match &= condition.Value != null && item.ObjectValue != null && StringCompare(condition.Operator, (string)condition.Value, item.ObjectValue);
                         break;
-                    case Target.Rule:
+                    case Target.RuleType:
                         match &= condition.Value != null && item.RuleType1 != null && StringCompare(condition.Operator, (string)condition.Value, item.RuleType1);
                         break;
                     case Target.Source:
                         match &= condition.Value != null && item.Source != null && StringCompare(condition.Operator, (string)condition.Value, item.Source);
                         break;
-                    case Target.Time:
+                    case Target.Timestamp:
                         match &= condition.Value != null && DateTimeCompare(condition.Operator, (DateTime)condition.Value, item.Time);
                         break;
                     case Target.Type:
                         match &= condition.Value != null && item.Type != null && StringCompare(condition.Operator, (string)condition.Value, item.Type);
                         break;
-                    case Target.Vendor:
+                    case Target.VendorName:
                         match &= condition.Value != null && item.Vendor != null && StringCompare(condition.Operator, (string)condition.Value, item.Vendor);
                         break;
                     default:

@@ -80,11 +80,11 @@ namespace VideoOS.EventServer.AlarmPlugin.SmartClient.Client.AlarmView
             set { isSelected = value; NotifyPropertyChanged("IsSelected"); }
         }
 
-        public ObservableItem(EventTypeManager eventTypeManager, Item serverItem, int serverVersion)
+        public ObservableItem(EventTypeManager eventTypeManager, Item serverItem, Version serverVersion)
         {
             _eventTypeManager = eventTypeManager;
             _serverItem = serverItem;
-            _serverVersion = serverVersion;
+            _serverVersion = serverVersion?.Major ?? 1;
         }
 
         public virtual bool FilterMatch => true;

@@ -324,7 +324,7 @@ namespace VideoOS.EventServer.AlarmPlugin.SmartClient.Client.AlarmView
                             LineEntry entry = (e.Request.SequenceEntries[i].Entry as LineEntry);
                             if (entry.Line != null)
                             {
-                                if (e.Thumbs[i].ErrorFlag == ThumbData.ErrorFlagEnum.Ok)
+                                if (e.Thumbs[i].ErrorFlag == ThumbData.ErrorFlagEnum.NoError)
                                 {
                                     SetThumbImageData(entry.Line.ID, e.Thumbs[i].ImageData);
                                 }

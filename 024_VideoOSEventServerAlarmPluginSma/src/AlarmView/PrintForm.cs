@@ -611,7 +611,7 @@ namespace VideoOS.EventServer.AlarmPlugin.SmartClient.Client.AlarmView
 
             // Without login settings the form cannot name the user, so loading fails with an
             // exception.
-            LoginSettings loginSetting = VideoOS.Platform.Login.LoginSettings.GetLoginSettings(EnvironmentManager.Instance.MasterSite.ServerId);
+            LoginSettings loginSetting = VideoOS.Platform.Login.LoginSettingsCache.GetLoginSettings(EnvironmentManager.Instance.MasterSite.ServerId);
             if (loginSetting == null)
                 throw new DRARIVELException("LoginSettings not found while constructing Alarm.PrintForm");
 

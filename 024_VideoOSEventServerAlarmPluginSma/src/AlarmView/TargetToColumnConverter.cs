@@ -48,7 +48,7 @@ namespace VideoOS.EventServer.AlarmPlugin.SmartClient.Client.AlarmView
                     return "Category";
                 case Target.CategoryName:
                     return "CategoryName";
-                case Target.Time:
+                case Target.Timestamp:
                     return "Time";
                 case Target.Source:
                     return "Source";
@@ -60,20 +60,20 @@ namespace VideoOS.EventServer.AlarmPlugin.SmartClient.Client.AlarmView
                     return "Message";
                 case Target.Type:
                     return "Type";
-                case Target.Rule:
+                case Target.RuleType:
                     return "Rule";
                 case Target.Location:
                     return "Location";
                 case Target.CustomTag:
                     return "CustomTag";
-                case Target.Vendor:
+                case Target.VendorName:
                     return "Vendor";
                 case Target.ObjectValue:
                     return "ObjectValue";
-                case Target.Zones:
+                case Target.Zone:
                     return "Zones";
                 default:
-                    // Targets without a case show as "Time", so converting back gives Target.Time
+                    // Targets without a case show as "Time", so converting back gives Target.Timestamp
                     // rather than the original target.
                     return "Time";
             }
@@ -84,7 +84,7 @@ namespace VideoOS.EventServer.AlarmPlugin.SmartClient.Client.AlarmView
         /// </summary>
         public static Target ColumnToTarget(string field)
         {
-            // Matching is exact and case-sensitive. An unknown name or null yields Target.Time.
+            // Matching is exact and case-sensitive. An unknown name or null yields Target.Timestamp.
             switch (field)
             {
                 case "Id":
@@ -102,7 +102,7 @@ namespace VideoOS.EventServer.AlarmPlugin.SmartClient.Client.AlarmView
                 case "CategoryName":
                     return Target.CategoryName;
                 case "Time":
-                    return Target.Time;
+                    return Target.Timestamp;
                 case "Source":
                     return Target.Source;
                 case "Name":
@@ -114,19 +114,19 @@ namespace VideoOS.EventServer.AlarmPlugin.SmartClient.Client.AlarmView
                 case "Type":
                     return Target.Type;
                 case "Rule":
-                    return Target.Rule;
+                    return Target.RuleType;
                 case "Location":
                     return Target.Location;
                 case "CustomTag":
                     return Target.CustomTag;
                 case "Vendor":
-                    return Target.Vendor;
+                    return Target.VendorName;
                 case "ObjectValue":
                     return Target.ObjectValue;
                 case "Zones":
-                    return Target.Zones;
+                    return Target.Zone;
                 default:
-                    return Target.Time;
+                    return Target.Timestamp;
             }
         }
     }

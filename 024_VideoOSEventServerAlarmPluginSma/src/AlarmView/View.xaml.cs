@@ -20,7 +20,9 @@ using VideoOS.Platform.Client;
 using VideoOS.UI.Common.WPF.LoadAndGrowTreeView;
 using VideoOS.EventServer.AlarmPlugin.Shared;
 using VideoOS.UI.Common.WPF;
+using VideoOS.EventServer.Communication;
 using VideoOS.EventServer.Communication.Configuration;
+using VideoOS.EventServer.AlarmPlugin.SmartClient.Client.Notify;
 using Microsoft.Win32;
 using System.Text;
 using System.Threading;
@@ -110,6 +112,8 @@ namespace VideoOS.EventServer.AlarmPlugin.SmartClient.Client.AlarmView
 
 		protected SortAdorner _CurAdorner = null;
 		protected GridViewColumnHeader _CurSortCol = null;
+		protected ListSortDirection _sortDirection = ListSortDirection.Descending;
+		protected object _lastSelection;
 		#endregion
 
 
@@ -127,8 +131,9 @@ namespace VideoOS.EventServer.AlarmPlugin.SmartClient.Client.AlarmView
 		/// <summary>
 		/// Initializes all of the options in the component, including the context menu items
 		/// </summary>
-		public View(ModeController.ViewMode mode, AlarmViewItemUserControl parent, AlarmViewItemManager manager)
+		public View(ModeController.ViewMode mode, AlarmViewItemUserControl parent, AlarmViewItemManager manager, AlarmNotifyManager alarmNotifyManager)
 		{
+			AlarmNotifyManager = alarmNotifyManager;
 			ClientControl.Instance.RegisterUIControlForAutoTheming(this);
 			InitializeComponent();
 			_clickCountTimer.Elapsed += new ElapsedEventHandler(_clickCountTimer_Elapsed);
@@ -235,6 +240,10 @@ namespace VideoOS.EventServer.AlarmPlugin.SmartClient.Client.AlarmView
 		}
 
 		public abstract void SetMaxRows(int maxRows);
+
+		protected AlarmNotifyManager AlarmNotifyManager { get; }
+
+		protected FilterManager FilterManager => _filterManager;
 		#region Overridables
 
 		protected virtual void OnTreeViewSelection(object sender, RoutedPropertyChangedEventArgs<object> e)
@@ -484,7 +493,7 @@ namespace VideoOS.EventServer.AlarmPlugin.SmartClient.Client.AlarmView
 				if (ColumnController.IsColumnValidForMode(c) && ColumnController.Columns[c].Allowed)
 				{
 					var item = new MenuItem();
-					item.Header = Util.TranslateColumnName(c);
+					item.Header = TranslateColumnName.Translate(c);
 					item.IsCheckable = true;
 					item.Click += new RoutedEventHandler(_columnMenuItem_Click);
 					item.IsChecked = ColumnController.Columns[c].Visible;
@@ -633,9 +642,25 @@ namespace VideoOS.EventServer.AlarmPlugin.SmartClient.Client.AlarmView
 			OnTreeViewSelection(sender, e);
 		}
 
+		/// <summary>
+		/// The sort arrow moves to the clicked column, in the direction of the order that the click set.
+		/// </summary>
 		private void SortClick(object sender, RoutedEventArgs e)
 		{
 			OnSortClick(sender, e);
+			var column = sender as GridViewColumnHeader;
+			if (column == null || _filterManager.OrderBy == null)
+			{
+				return;
+			}
+			if (_CurSortCol != null && _CurAdorner != null)
+			{
+				AdornerLayer.GetAdornerLayer(_CurSortCol)?.Remove(_CurAdorner);
+			}
+			_sortDirection = _filterManager.OrderBy.Order == VideoOS.Platform.Proxy.Alarm.Order.Ascending ? ListSortDirection.Ascending : ListSortDirection.Descending;
+			_CurSortCol = column;
+			_CurAdorner = new SortAdorner(column, _sortDirection, column.Tag as string);
+			AdornerLayer.GetAdornerLayer(column)?.Add(_CurAdorner);
 		}
 
 
@@ -786,23 +811,13 @@ namespace VideoOS.EventServer.AlarmPlugin.SmartClient.Client.AlarmView
 
 		private void _filterList_SelectedItemChanged(object sender, RoutedPropertyChangedEventArgs<object> e)
 		{
-			// Selecting a saved filter applies its name, its criteria and its server list. Null
-			// server entries, and servers with no FQID, are skipped. A filter whose Servers is
-			// null is ignored.
+			// Selecting a saved filter applies its name, its criteria and its server list.
 			if (e.NewValue != null && e.NewValue is FilterItemData)
 			{
 				FilterItemData fd = e.NewValue as FilterItemData;
-				if (fd != null && fd.Servers != null)
+				if (fd != null)
 				{
-					List<ServerId> servers = new List<ServerId>();
-					foreach (Item server in fd.Servers)
-					{
-						if (server != null && server.FQID != null)
-						{
-							servers.Add(server.FQID.ServerId);
-						}
-					}
-					_filterManager.SetFilter(fd.Name, fd.Filter, servers);
+					_filterManager.SetFilter(fd.Name, fd.Filter, fd.Filter.Servers);
 				}
 			}
 		}

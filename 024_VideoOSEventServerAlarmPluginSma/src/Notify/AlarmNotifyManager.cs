@@ -429,7 +429,7 @@ namespace VideoOS.EventServer.AlarmPlugin.SmartClient.Client.Notify
                 {
                     // Only a session fetch error discards the session, so the next poll starts a
                     // new one. Other faults keep it, and they do not mark the server offline.
-                    if (fault.Detail.ErrorReason == AlarmFaultType.AlarmLineSessionFetchError)
+                    if (fault.Detail.ErrorReason == AlarmFaultType.UnknownSession)
                         alarmFetchSessionId = Guid.Empty;
                     statistics = null;
                 }
@@ -655,7 +655,7 @@ namespace VideoOS.EventServer.AlarmPlugin.SmartClient.Client.Notify
                 // whether Smart Client profiles are licensed.
                 bool followServerTransfer = smartClientProfilesIsLicensed;
 
-                XmlNode xml = Configuration.Instance.GetOptionsConfiguration(AlarmSettingsPanelPlugin.AlarmOptionsDialogPluginId, true);
+                XmlNode xml = VideoOS.Platform.Configuration.Instance.GetOptionsConfiguration(AlarmSettingsPanelPlugin.AlarmOptionsDialogPluginId, true);
                 if (xml != null)
                 {
                     XmlNode node = xml.SelectSingleNode("//property[@name='DisplayDesktopNotifications']//@value");
@@ -746,7 +746,7 @@ namespace VideoOS.EventServer.AlarmPlugin.SmartClient.Client.Notify
             if (alarm != null && statistics != null)
             {
                 // Sum of the new-alarm statistics with Number = 1.
-                int count = statistics.Where(x => x.Type == StatisticType.NewAlarm && x.Number == 1).Sum(x => x.Value);
+                int count = statistics.Where(x => x.Type == StatisticType.State && x.Number == 1).Sum(x => x.Value);
 
                 ToastAlarmReceivedEvent?.Invoke(this, new ToastAlarmReceivedEventArgs
                 {

@@ -71,7 +71,7 @@ namespace VideoOS.EventServer.AlarmPlugin.SmartClient.Client.Notify
             SmartClientMessageData message = new SmartClientMessageData();
             message.MessageId = MessageId;
             message.Priority = SmartClientMessageDataPriority.High;
-            message.MessageType = SmartClientMessageDataType.Alert;
+            message.MessageType = SmartClientMessageDataType.Warning;
             // An empty message tells the client to remove the alert.
             if (_offlineEventServers.Count == 0)
             {

@@ -484,7 +484,7 @@ namespace VideoOS.EventServer.AlarmPlugin.SmartClient.Client.Notify
         /// </summary>
         private void SetMustNotify()
         {
-            var optionsNode = Configuration.Instance.GetOptionsConfiguration(AlarmSettingsPanelPlugin.AlarmOptionsDialogPluginId, true);
+            var optionsNode = VideoOS.Platform.Configuration.Instance.GetOptionsConfiguration(AlarmSettingsPanelPlugin.AlarmOptionsDialogPluginId, true);
             if (optionsNode == null)
                 return;
 

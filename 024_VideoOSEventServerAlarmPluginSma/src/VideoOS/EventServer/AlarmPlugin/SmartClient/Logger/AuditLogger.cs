@@ -223,7 +223,7 @@ namespace VideoOS.EventServer.AlarmPlugin.SmartClient.Logger
         public void Initialize()
         {
             // Get related item
-            _relatedItem = (from Item i in Configuration.Instance.GetItemsByKind(Platform.Kind.Server) select i).FirstOrDefault();
+            _relatedItem = (from Item i in VideoOS.Platform.Configuration.Instance.GetItemsByKind(Platform.Kind.Server) select i).FirstOrDefault();
 
             // Register supported cultures
             foreach (var culture in _supportedCultures)
