@@ -7,6 +7,8 @@ using VideoOS.ServiceHost.Common;
 
 namespace VideoOS.EventServer.Messages.SoapApi
 {
+    using ConfigurationItems = VideoOS.Platform.ConfigurationItems;
+
     public class CommunicationServiceManager
     {
         private static bool _stop;

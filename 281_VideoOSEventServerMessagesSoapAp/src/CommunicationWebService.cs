@@ -11,6 +11,8 @@ using VideoOS.ServiceHost.EventServer;
 
 namespace VideoOS.EventServer.Messages.SoapApi
 {
+    using Configuration = VideoOS.Platform.Configuration;
+
     /// <summary>
     /// Creates a server host
     /// </summary>
