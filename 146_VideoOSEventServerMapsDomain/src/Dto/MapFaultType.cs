@@ -36,6 +36,9 @@ namespace VideoOS.EventServer.Maps.Domain.Dto
         [EnumMember]
         InvalidServerID,
         [EnumMember]
-        InvalidAuthentication
+        InvalidAuthentication,
+        // The name the maps infrastructure's (153) element storage throws for an element or
+        // relation id already in use: not on the wire, it serializes as InvalidID.
+        InvalidElementID = InvalidID
     }
 }

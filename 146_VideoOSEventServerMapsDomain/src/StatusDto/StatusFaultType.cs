@@ -28,6 +28,11 @@ namespace VideoOS.EventServer.Maps.Domain.StatusDto
         // Names the maps status SOAP API (201) throws: not on the wire, they serialize as the
         // member they stand for (a refused token, a negative timeout).
         CredentialsNotValid = InvalidToken,
-        UnknownParameter = InvalidTimeout
+        UnknownParameter = InvalidTimeout,
+        // and the maps infrastructure's (153) status calculator: a root element marked for
+        // deletion, an id it does not hold, a null visualization state.
+        RootElementMarkedForDeletion = MarkedForDeletion,
+        NonExistingId = InvalidID,
+        RootElementNull = InvalidVisualizationState
     }
 }
