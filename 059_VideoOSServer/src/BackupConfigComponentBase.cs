@@ -63,11 +63,11 @@ namespace VideoOS.Server
             {
                 // The useful message is on the inner exception here; this assumes
                 // SqlPermissionOnConnectException always carries one.
-                return BackupComponentResult.CreateErrorResult(BackupConfigManager.BackupConfigError.BackupUnknownErrorMsg, exc.InnerException.Message, null, exc);
+                return BackupComponentResult.CreateErrorResult(BackupConfigManager.BackupConfigError.ExceptionOccurred, exc.InnerException.Message, null, exc);
             }
             catch (DatabaseException exc)
             {
-                return BackupComponentResult.CreateErrorResult(BackupConfigManager.BackupConfigError.BackupUnknownErrorMsg, exc.Message, null, exc);
+                return BackupComponentResult.CreateErrorResult(BackupConfigManager.BackupConfigError.ExceptionOccurred, exc.Message, null, exc);
             }
 
             var backupFile = string.Empty;
@@ -98,17 +98,17 @@ namespace VideoOS.Server
                         // errorcode for "No space left on device" and "The disk is full" respectively.
                         case 40:
                         case 121:
-                            return BackupComponentResult.CreateErrorResult(BackupConfigManager.BackupConfigError.BackupUnableToWriteToServerNoSpaceLeftInDestination, exc.Message, null, exc);
+                            return BackupComponentResult.CreateErrorResult(BackupConfigManager.BackupConfigError.LowOnDiskSpace, exc.Message, null, exc);
 
                         // This error will occur if the MS SQL has placed the backup file in a folder for which the Management Server
                         // have insufficient privileges (only if MS SQL is not running on the same PC as the Management Server).
                         case 3201:
-                            return BackupComponentResult.CreateErrorResult(BackupConfigManager.BackupConfigError.BackupUnableToWriteToServerAccessToSqlPathIsDenied, exc.Message, null, exc);
+                            return BackupComponentResult.CreateErrorResult(BackupConfigManager.BackupConfigError.FileIOError, exc.Message, null, exc);
                     }
                 }
 
                 // Unknown error
-                return BackupComponentResult.CreateErrorResult(BackupConfigManager.BackupConfigError.BackupUnknownErrorMsg, exc.Message, null, exc);
+                return BackupComponentResult.CreateErrorResult(BackupConfigManager.BackupConfigError.ExceptionOccurred, exc.Message, null, exc);
             }
 
             reportStatus(ComponentName, 50);
@@ -119,7 +119,7 @@ namespace VideoOS.Server
             {
                 // An abort is reported as an error result with error code None, distinguishing it
                 // from a real failure.
-                return BackupComponentResult.CreateErrorResult(BackupConfigManager.BackupConfigError.None, "Corporate backup terminated due to an abort request.", null, null);
+                return BackupComponentResult.CreateErrorResult(BackupConfigManager.BackupConfigError.Undefined, "Corporate backup terminated due to an abort request.", null, null);
             }
 
             reportStatus(ComponentName, 100);

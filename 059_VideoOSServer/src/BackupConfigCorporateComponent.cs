@@ -59,11 +59,11 @@ namespace VideoOS.Server
             }
             catch (SqlPermissionOnConnectException )
             {
-                return BackupValidationResult.CreateErrorResult(BackupConfigManager.BackupConfigError.BackupUnknownErrorMsg, "The system can not access the master database on the SQL Server. Backup cannot be done.", null);
+                return BackupValidationResult.CreateErrorResult(BackupConfigManager.BackupConfigError.ExceptionOccurred, "The system can not access the master database on the SQL Server. Backup cannot be done.", null);
             }
             catch (DatabaseException )
             {
-                return BackupValidationResult.CreateErrorResult(BackupConfigManager.BackupConfigError.None, "Unknown error occurred when accessing master database. Backup cannot be done.", null);
+                return BackupValidationResult.CreateErrorResult(BackupConfigManager.BackupConfigError.Undefined, "Unknown error occurred when accessing master database. Backup cannot be done.", null);
             }
 
             // The account check applies only to a remote SQL Server, where the backup is written
@@ -77,7 +77,7 @@ namespace VideoOS.Server
                 {
                     return
                         BackupValidationResult.CreateErrorResult(
-                            BackupConfigManager.BackupConfigError.BackupBadSqlLocalSystemServerAccount,
+                            BackupConfigManager.BackupConfigError.SqlServerRunningAsLocal,
                             @"Backup cannot be done if SQL Server is running on a remote machine and under the 'LocalSystem' or 'LocalService' accounts.", new[] { sqlInfo.MachineName });
                 }
             }
@@ -94,7 +94,7 @@ namespace VideoOS.Server
             {
                 return
                     BackupValidationResult.CreateErrorResult(
-                        BackupConfigManager.BackupConfigError.BackupUnableToWriteToServerNoSpaceLeftInSource,
+                        BackupConfigManager.BackupConfigError.LowOnDiskSpace,
                         "Disk contains less that 1 GB available free space.", null);
             }
 
@@ -104,7 +104,7 @@ namespace VideoOS.Server
 
             if (abortRequested())
             {
-                return BackupValidationResult.CreateErrorResult(BackupConfigManager.BackupConfigError.None, "Corporate backup validation terminated due to an abort request.", null);
+                return BackupValidationResult.CreateErrorResult(BackupConfigManager.BackupConfigError.Undefined, "Corporate backup validation terminated due to an abort request.", null);
             }
 
             reportStatus(ComponentName, 100);

@@ -405,7 +405,7 @@ namespace VideoOS.Server
 
                             try
                             {
-                                l1 = c.Licenses.ServerLicense;
+                                l1 = c.Licenses.GetServerLicense();
                             }
                             catch (ConfigurationItemNotFoundException)
                             {

@@ -551,7 +551,7 @@ namespace VideoOS.Server
                     License license = null;
                     try
                     {
-                        license = configurationManager.Licenses.ServerLicense;
+                        license = configurationManager.Licenses.GetServerLicense();
                     }
                     catch (ConfigurationItemNotFoundException)
                     {

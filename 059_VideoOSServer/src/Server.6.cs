@@ -150,7 +150,7 @@ namespace VideoOS.Server
             VideoOS.Common.Integration.Configuration.License serverLicense = null;
             try
             {
-                serverLicense = configurationManager.Licenses.ServerLicense;
+                serverLicense = configurationManager.Licenses.GetServerLicense();
             }
             catch (VideoOS.Common.Integration.Configuration.ConfigurationItemNotFoundException)
             {

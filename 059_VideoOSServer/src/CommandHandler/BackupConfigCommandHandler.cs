@@ -76,7 +76,7 @@ namespace VideoOS.Server.CommandHandler
             _responseSink = responseSink;
 
             // Any action other than Backup is treated as an abort.
-            if (cmd.Action == BackupConfigAction.Backup)
+            if (cmd.Action == BackupConfigAction.StartBackup)
             {
                 ServerInfoCollector serverInfoClass = new ServerInfoCollector();
                 // The export is audit-logged before the backup runs, so it is recorded even when
@@ -90,7 +90,7 @@ namespace VideoOS.Server.CommandHandler
                 // A result value outside these three cases adds no response.
                 switch (resultData.Result)
                 {
-                    case BackupConfigManager.BackupConfigResult.Ok:
+                    case BackupConfigManager.BackupConfigResult.Success:
                         responseSink.AddResponse(new BackupConfigCompletedResponse(resultData.FileNamesToReturn));
                         break;
                     case BackupConfigManager.BackupConfigResult.Failed:
@@ -107,7 +107,7 @@ namespace VideoOS.Server.CommandHandler
                 // Aborted to its own caller.
                 if (!_backupManager.AbortBackup())
                 {
-                    responseSink.AddResponse(new BackupConfigFailedResponse(BackupConfigCommandBackupConfigError.NoActiveBackup, "AbortBackup method failed because there were no active backup.", null, null));
+                    responseSink.AddResponse(new BackupConfigFailedResponse(BackupConfigCommandBackupConfigError.BackupAlreadyInactive, "AbortBackup method failed because there were no active backup.", null, null));
                 }
             }
         }
@@ -125,11 +125,11 @@ namespace VideoOS.Server.CommandHandler
         {
             switch (value)
             {
-                case BackupConfigManager.BackupConfigActionStatus.Empty : return BackupConfigActionStatus.Empty;
-                case BackupConfigManager.BackupConfigActionStatus.BackupServerFileDatabase : return BackupConfigActionStatus.BackupServerFileDatabase;
-                case BackupConfigManager.BackupConfigActionStatus.ExportingFile : return BackupConfigActionStatus.ExportingFile;
-                case BackupConfigManager.BackupConfigActionStatus.Zipping: return BackupConfigActionStatus.Zipping;
-                case BackupConfigManager.BackupConfigActionStatus.Completed : return BackupConfigActionStatus.Completed;
+                case BackupConfigManager.BackupConfigActionStatus.Undefined : return BackupConfigActionStatus.Undefined;
+                case BackupConfigManager.BackupConfigActionStatus.NotStarted : return BackupConfigActionStatus.NotStarted;
+                case BackupConfigManager.BackupConfigActionStatus.Validating : return BackupConfigActionStatus.Validating;
+                case BackupConfigManager.BackupConfigActionStatus.CreatingBackup : return BackupConfigActionStatus.CreatingBackup;
+                case BackupConfigManager.BackupConfigActionStatus.CompressingBackupFiles : return BackupConfigActionStatus.CompressingBackupFiles;
                 default :
                     throw new ArgumentException("value not supported.", "value");
             }
@@ -143,19 +143,19 @@ namespace VideoOS.Server.CommandHandler
         {
             switch (value)
             {
-                case BackupConfigManagerBackupConfigError.Ok: return BackupConfigCommandBackupConfigError.Ok;
-                case BackupConfigManagerBackupConfigError.GeneralError: return BackupConfigCommandBackupConfigError.GeneralError;
-                case BackupConfigManagerBackupConfigError.NoActiveBackup: return BackupConfigCommandBackupConfigError.NoActiveBackup;
-                case BackupConfigManagerBackupConfigError.ExportMismatch: return BackupConfigCommandBackupConfigError.ExportMismatch;
-                case BackupConfigManagerBackupConfigError.CompactDatabaseError: return BackupConfigCommandBackupConfigError.CompactDatabaseError;
-                case BackupConfigManagerBackupConfigError.CreatingBackupError: return BackupConfigCommandBackupConfigError.CreatingBackupError;
-                case BackupConfigManagerBackupConfigError.FileLocationError: return BackupConfigCommandBackupConfigError.FileLocationError;
-                case BackupConfigManagerBackupConfigError.FileError: return BackupConfigCommandBackupConfigError.FileError;
-                case BackupConfigManagerBackupConfigError.ConfigurationLockError: return BackupConfigCommandBackupConfigError.ConfigurationLockError;
-                case BackupConfigManagerBackupConfigError.ProjectFileIsMissing: return BackupConfigCommandBackupConfigError.ProjectFileIsMissing;
-                case BackupConfigManagerBackupConfigError.ComponentNameNotCorrect: return BackupConfigCommandBackupConfigError.ComponentNameNotCorrect;
-                case BackupConfigManagerBackupConfigError.InvalidShareFolder: return BackupConfigCommandBackupConfigError.InvalidShareFolder;
-                case BackupConfigManagerBackupConfigError.BackupInProgress: return BackupConfigCommandBackupConfigError.BackupInProgress;
+                case BackupConfigManagerBackupConfigError.Undefined: return BackupConfigCommandBackupConfigError.Undefined;
+                case BackupConfigManagerBackupConfigError.BackupAlreadyActive: return BackupConfigCommandBackupConfigError.BackupAlreadyActive;
+                case BackupConfigManagerBackupConfigError.BackupAlreadyInactive: return BackupConfigCommandBackupConfigError.BackupAlreadyInactive;
+                case BackupConfigManagerBackupConfigError.ExceptionOccurred: return BackupConfigCommandBackupConfigError.ExceptionOccurred;
+                case BackupConfigManagerBackupConfigError.SqlServerRunningAsLocal: return BackupConfigCommandBackupConfigError.SqlServerRunningAsLocal;
+                case BackupConfigManagerBackupConfigError.NoBackupFilesWereMade: return BackupConfigCommandBackupConfigError.NoBackupFilesWereMade;
+                case BackupConfigManagerBackupConfigError.MoveFilesFailed: return BackupConfigCommandBackupConfigError.MoveFilesFailed;
+                case BackupConfigManagerBackupConfigError.MissingBackupFolder: return BackupConfigCommandBackupConfigError.MissingBackupFolder;
+                case BackupConfigManagerBackupConfigError.LowOnDiskSpace: return BackupConfigCommandBackupConfigError.LowOnDiskSpace;
+                case BackupConfigManagerBackupConfigError.SqlBackupError: return BackupConfigCommandBackupConfigError.SqlBackupError;
+                case BackupConfigManagerBackupConfigError.SqlAuthenticationError: return BackupConfigCommandBackupConfigError.SqlAuthenticationError;
+                case BackupConfigManagerBackupConfigError.FileIOError: return BackupConfigCommandBackupConfigError.FileIOError;
+                case BackupConfigManagerBackupConfigError.SqlNetworkError: return BackupConfigCommandBackupConfigError.SqlNetworkError;
                 default :
                     throw new ArgumentException("value not supported.", "value");
             }
