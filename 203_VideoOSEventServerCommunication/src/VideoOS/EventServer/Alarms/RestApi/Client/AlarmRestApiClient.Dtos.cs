@@ -333,6 +333,25 @@ namespace VideoOS.EventServer.Alarms.RestApi.Client
         public PaginationLinks _links { get; set; }
     }
 
+    // A source's alarm suppressions (153's map status lists them on the source's element).
+    public partial class GetAlarmSuppressionResponse
+    {
+        [JsonProperty("array")]
+        public ICollection<AlarmSuppression> Array { get; set; }
+
+        [JsonProperty("_links")]
+        public PaginationLinks _links { get; set; }
+    }
+
+    public partial class AlarmSuppression
+    {
+        [JsonProperty("id")]
+        public Guid Id { get; set; }
+
+        [JsonProperty("expirationTime")]
+        public DateTime ExpirationTime { get; set; }
+    }
+
     // An alarm's history as the alarms REST API (255) sends it: one entry a change, with the
     // fields it changed (192's access-control alarm repository reads it).
     public partial class GetAlarmHistoryResponse
