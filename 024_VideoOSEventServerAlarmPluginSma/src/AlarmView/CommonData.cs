@@ -453,6 +453,210 @@ namespace VideoOS.EventServer.AlarmPlugin.SmartClient.Client.AlarmView
 
             return string.Format(CultureInfo.CurrentCulture, AlarmHistoryReasonFormat, GetTranslatedReasonCodeFromValueAsTag(history.Value));
         }
+		/// <summary>
+		/// Format the activity lines from the alarm history
+		/// </summary>
+		/// <param name="alarmHistory">The alarm history</param>
+		/// <returns>The formatted history lines</returns>
+		public static System.Collections.Generic.List<ObservableAlarmActivity> FormatActivityLines(AlarmHistory[] alarmHistory)
+        {
+            var activityList = new System.Collections.Generic.List<ObservableAlarmActivity>();
+
+            // The history is newest first: the last element holds the values the alarm was created
+            // with, and the loop below goes backward so the output runs oldest to newest.
+            if (alarmHistory.Length > 0)
+            {
+                //Last history log data is the initial values set by creation or alarm obtained from Alarm Definition.
+                DateTime dateTime = ((DateTime)alarmHistory[alarmHistory.Length - 1].Time).ToLocalTime();
+                
+                if (!string.IsNullOrEmpty(alarmHistory[alarmHistory.Length - 1].AssignedTo))
+                {
+                    activityList.Add(new ObservableAlarmActivity(dateTime, alarmHistory[alarmHistory.Length - 1].AssignedTo));
+                }
+
+                if (alarmHistory[alarmHistory.Length - 1].State > 0)
+                {
+                    // Subtracting 1 turns the index into a position in States, which has no "All"
+                    // entry; an unknown state maps to 0 and gives -1, so the raw number is shown.
+                    int index = StateIndexFromValue((int)alarmHistory[alarmHistory.Length - 1].State) - 1;
+
+                    if(index >= 0 && index < 4)
+                    {
+                        activityList.Add(new ObservableAlarmActivity(dateTime, String.Format(ResStrings.StringResources.AlarmHistoryInitState, CommonData.States[index])));
+                    }
+                    else
+                    {
+                        activityList.Add(new ObservableAlarmActivity(dateTime, String.Format(ResStrings.StringResources.AlarmHistoryInitState, alarmHistory[alarmHistory.Length - 1].State)));
+                    }
+                    
+                }
+
+                if (alarmHistory[alarmHistory.Length - 1].Priority > 0)
+                {
+                    // Priorities 1 to 3 map straight to positions 0 to 2 in Priorities; any higher
+                    // priority is shown as its raw number.
+                    int index = (int)alarmHistory[alarmHistory.Length - 1].Priority - 1;
+
+                    if (index >= 0 && index < 3)
+                    {
+                        activityList.Add(new ObservableAlarmActivity(dateTime, String.Format(ResStrings.StringResources.AlarmHistoryInitPriority, CommonData.Priorities[index])));
+                    }
+                    else
+                    {
+                        activityList.Add(new ObservableAlarmActivity(dateTime, String.Format(ResStrings.StringResources.AlarmHistoryInitPriority, alarmHistory[alarmHistory.Length - 1].Priority)));
+                    }
+                }
+
+                for (int i = alarmHistory.Length - 2; i >= 0; i--)
+                {
+                    dateTime = alarmHistory[i].Time.ToLocalTime();
+                    var comment = String.Empty;
+
+                    // Later checks overwrite this: a non-null AssignedTo replaces the author with
+                    // an assignment line, even an empty one.
+                    if (!String.IsNullOrEmpty(alarmHistory[i].Author))
+                    {
+                        comment = alarmHistory[i].Author;
+                    }
+                    if (alarmHistory[i].AssignedTo != null)
+                    {
+                        comment = String.Format(ResStrings.StringResources.AlarmHistoryAssignedToChange, alarmHistory[i].AssignedTo);
+                    }
+
+                    if (alarmHistory[i].State > 0)
+                    {
+                        int index = StateIndexFromValue((int)alarmHistory[i].State) - 1;
+
+                        if (index >= 0 && index < 4)
+                        {
+                            activityList.Add(new ObservableAlarmActivity(dateTime, String.Format(ResStrings.StringResources.AlarmHistoryStateChange, CommonData.States[index]), comment));
+                        }
+                        else
+                        {
+                            activityList.Add(new ObservableAlarmActivity(dateTime, String.Format(ResStrings.StringResources.AlarmHistoryStateChange, alarmHistory[i].State), comment));
+                        }
+                    }
+
+                    if (alarmHistory[i].Priority > 0)
+                    {
+                        int index = (int)alarmHistory[i].Priority - 1;
+
+                        if (index >= 0 && index < 3)
+                        {
+                            activityList.Add(new ObservableAlarmActivity(dateTime, String.Format(ResStrings.StringResources.AlarmHistoryPriorityChange, CommonData.Priorities[index]), comment));
+                        }
+                        else
+                        {
+                            activityList.Add(new ObservableAlarmActivity(dateTime, String.Format(ResStrings.StringResources.AlarmHistoryPriorityChange, alarmHistory[i].Priority), comment));
+                        }
+                    }
+
+                    // Only the text entry needs an empty check; state and priority use 0 to mean
+                    // "unchanged".
+                    if (!String.IsNullOrEmpty(alarmHistory[i].Text)) //Only add if there are comments
+                    {
+                        activityList.Add(new ObservableAlarmActivity(dateTime, alarmHistory[i].Text, comment));
+                    }
+                }
+            }
+
+            return activityList;
+        }
+
+		/// <summary>
+		/// Format a history object as a string
+		/// </summary>
+		/// <param name="history">The history object</param>
+		/// <returns>The formatted string</returns>
+		public static string FormatHistory(AlarmHistory[] history)
+        {
+            var sb = new StringBuilder();
+
+            // With an empty array the result is an empty string.
+            if (history.Length > 0)
+            {
+                // Stops before the last element, which is the creation record and is written below
+                // with the "initial" wording.
+                for (int i = 0; i < history.Length - 1; i++)
+                {
+                    sb.AppendLine(String.Format(ResStrings.StringResources.AlarmHistorySeparatorTimestamp, history[i].Time.ToLocalTime().ToString()));
+
+                    if (!String.IsNullOrEmpty(history[i].Author))
+                        sb.AppendLine(String.Format(ResStrings.StringResources.AlarmHistoryAuthor, history[i].Author));
+
+                    if (history[i].AssignedTo != null)
+                        sb.AppendLine(String.Format(ResStrings.StringResources.AlarmHistoryAssignedToChange, history[i].AssignedTo));
+
+                    if (history[i].State > 0)
+                    {
+                        int index = StateIndexFromValue((int)history[i].State) - 1;
+
+                        if (index >= 0 && index < 4)
+                        {
+                            sb.AppendLine(String.Format(ResStrings.StringResources.AlarmHistoryStateChange, CommonData.States[index]));
+                        }
+                        else
+                        {
+                            sb.AppendLine(String.Format(ResStrings.StringResources.AlarmHistoryStateChange, history[i].State));
+                        }
+                    }
+                    if (history[i].Priority > 0)
+                    {
+                        int index = (int)history[i].Priority - 1;
+
+                        if (index >= 0 && index < 3)
+                        {
+                            sb.AppendLine(String.Format(ResStrings.StringResources.AlarmHistoryPriorityChange, CommonData.Priorities[index]));
+                        }
+                        else
+                        {
+                            sb.AppendLine(String.Format(ResStrings.StringResources.AlarmHistoryPriorityChange, history[i].Priority));
+                        }
+                    }
+                    if (!String.IsNullOrEmpty(history[i].Text))
+                        sb.AppendLine(String.Format(ResStrings.StringResources.AlarmHistoryComment, history[i].Text));
+                    sb.AppendLine();
+                }
+                sb.AppendLine(String.Format(ResStrings.StringResources.AlarmHistorySeparatorTimestamp, history[history.Length - 1].Time.ToLocalTime().ToString()));
+
+                // Here AssignedTo is checked only for null, unlike FormatActivityLines, so an
+                // empty assignee still prints a line.
+                if (history[history.Length - 1].AssignedTo != null)
+                {
+                    sb.AppendLine(String.Format(ResStrings.StringResources.AlarmHistoryInitAssignedTo, history[history.Length - 1].AssignedTo));
+                }
+                if (history[history.Length - 1].State > 0)
+                {
+                    int index = StateIndexFromValue((int)history[history.Length - 1].State) - 1;
+
+                    if (index >= 0 && index < 4)
+                    {
+                        sb.AppendLine(String.Format(ResStrings.StringResources.AlarmHistoryInitState, CommonData.States[index]));
+                    }
+                    else
+                    {
+                        sb.AppendLine(String.Format(ResStrings.StringResources.AlarmHistoryInitState, history[history.Length - 1].State));
+                    }
+                }
+                if (history[history.Length - 1].Priority > 0)
+                {
+                    int index = (int)history[history.Length - 1].Priority - 1;
+
+                    if (index >= 0 && index < 3)
+                    {
+                        sb.AppendLine(String.Format(ResStrings.StringResources.AlarmHistoryInitPriority, CommonData.Priorities[index]));
+                    }
+                    else
+                    {
+                        sb.AppendLine(String.Format(ResStrings.StringResources.AlarmHistoryInitPriority, history[history.Length - 1].Priority));
+                    }
+                }
+                sb.AppendLine();
+            }
+
+            return sb.ToString();
+        }
+
         /// <summary>
         /// Format event message.
         /// Refactored to be able to enhanced with updates Related by extension ConfigFilterDetail
