@@ -60,6 +60,10 @@ namespace VideoOS.Common.UserAuthentication
         /// <summary>
         /// The events-and-state WebSocket server's (268) name of a user whose subject is a guid rather than a SID: a basic user
         /// </summary>
-        Custom = BasicUser
+        Custom = BasicUser,
+        /// <summary>
+        /// The maps status cache's (153) name of the other user that logs on with a SID beside a basic user: a Windows user
+        /// </summary>
+        AdministratorUser = WindowsUser
     }
 }
