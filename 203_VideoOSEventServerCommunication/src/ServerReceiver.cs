@@ -132,6 +132,15 @@ namespace VideoOS.EventServer.Communication
         }
 
         /// <summary>
+        /// Get the event server version (major.minor) of this server, or null if it is not an event server
+        /// </summary>
+        public static Version GetEventServerVersion2(ServerId serverId)
+        {
+            List<ServiceURIInfo> uriInfoList = Platform.Configuration.Instance.GetRegisteredServiceUriInfo(ServiceTypes.ServiceType_EventServerService, serverId);
+            return uriInfoList.Count > 0 && uriInfoList[0].UriArray.Count > 0 ? GetEventServerVersion2(uriInfoList[0]) : null;
+        }
+
+        /// <summary>
         /// Read an Event server version (major.minor) from a registered service record; 1.0 when the
         /// record carries no version
         /// </summary>

@@ -20,18 +20,17 @@ using VideoOS.RemoteClient.AccessControl.Resources;
 using VideoOS.RemoteClient.AccessControl.Services.AccessControlGuidProviderServices;
 using VideoOS.RemoteClient.AccessControl.SoundAlertManager;
 using VideoOS.RemoteClient.AccessControl.ViewModel;
-using VideoOS.RemoteClient.AccessControl.ViewModel.Filter;
 using VideoOS.Platform;
 using VideoOS.Platform.AccessControl.Internal;
 using VideoOS.Platform.AccessControl.Internal.AccessControlElements;
 using VideoOS.Platform.AccessControl.Internal.AccessControlSystem;
 using VideoOS.Platform.AccessControl.Internal.Data;
 using VideoOS.Platform.AccessControl.Internal.Data.Rule;
-using VideoOS.Platform.AccessControl.Internal.Message;
+using static VideoOS.Platform.AccessControl.Internal.Message;
 using VideoOS.Platform.AccessControl.Internal.Providers;
 using VideoOS.Platform.AccessControl.Internal.Providers.Strategies;
 using VideoOS.Platform.AccessControl.Internal.Util;
-using VideoOS.Platform.AccessControl.Message;
+using static VideoOS.Platform.AccessControl.Message;
 using VideoOS.Platform.Data;
 using VideoOS.Platform.Messaging;
 using VideoOS.Platform.Util;
@@ -41,6 +40,7 @@ using VideoOS.UI.Common.Controllers;
 using VideoOS.UI.Common.IoC.DoNotUse;
 using VideoOS.UI.Common.Managers;
 using VideoOS.UI.Common.WPF.Utils;
+using Message = VideoOS.Platform.Messaging.Message;
 
 namespace VideoOS.RemoteClient.AccessControl
 {

@@ -1,3 +1,5 @@
+using VideoOS.Platform.AccessControl.Internal.Data.State;
+
 namespace VideoOS.RemoteClient.AccessControl
 {
     /// <summary>

@@ -1,3 +1,4 @@
+using System;
 using VideoOS.UI.Common.WPF.Utils.MvvmHelpers;
 
 namespace VideoOS.UI.Common.WPF.MultipleSelectComboBoxControl
@@ -37,5 +38,28 @@ namespace VideoOS.UI.Common.WPF.MultipleSelectComboBoxControl
             get { return (T)Tag; }
             set { Tag = value; }
         }
+    }
+
+    /// <summary>
+    /// An entry of <see cref="MultipleSelectComboBox.CustomItems"/>: no choice, but an action that the
+    /// combo box reports with <see cref="MultipleSelectComboBox.CustomItemSelected"/>.
+    /// </summary>
+    public class CustomItem : Item
+    {
+        public string Label
+        {
+            get { return Text; }
+            set { Text = value; }
+        }
+    }
+
+    public class CustomItemEventArgs : EventArgs
+    {
+        public CustomItemEventArgs(CustomItem customItem)
+        {
+            CustomItem = customItem;
+        }
+
+        public CustomItem CustomItem { get; }
     }
 }

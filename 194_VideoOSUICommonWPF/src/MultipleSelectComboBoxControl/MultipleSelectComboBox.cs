@@ -18,6 +18,11 @@ namespace VideoOS.UI.Common.WPF.MultipleSelectComboBoxControl
         /// <summary>Raised when the user checks or clears an item.</summary>
         public event EventHandler SelectedItemsChanged = delegate { };
 
+        /// <summary>Raised when the user picks one of the <see cref="CustomItems"/>.</summary>
+        public event EventHandler<CustomItemEventArgs> CustomItemSelected = delegate { };
+
+        private IList<CustomItem> _customItems;
+
         public MultipleSelectComboBox()
         {
             IsEditable = true;
@@ -30,12 +35,31 @@ namespace VideoOS.UI.Common.WPF.MultipleSelectComboBoxControl
 
         public IEnumerable<Item> SelectedItems
         {
-            get { return Items.OfType<Item>().Where(item => item.IsSelected).ToList(); }
+            get { return ChoiceItems.Where(item => item.IsSelected).ToList(); }
         }
 
         public bool IsAllItemsSelected
         {
-            get { return Items.OfType<Item>().All(item => item.IsSelected); }
+            get { return ChoiceItems.All(item => item.IsSelected); }
+        }
+
+        /// <summary>
+        /// Entries listed after the items that are no choice: picking one raises
+        /// <see cref="CustomItemSelected"/> (a dialog that picks the items, for example).
+        /// </summary>
+        public IList<CustomItem> CustomItems
+        {
+            get { return _customItems; }
+            set
+            {
+                _customItems = value;
+                OnItemsSourceChanged(ItemsSource, ItemsSource);
+            }
+        }
+
+        private IEnumerable<Item> ChoiceItems
+        {
+            get { return Items.OfType<Item>().Where(item => !(item is CustomItem)); }
         }
 
         /// <summary>Shows the checked texts again after the items were changed in code.</summary>
@@ -47,12 +71,28 @@ namespace VideoOS.UI.Common.WPF.MultipleSelectComboBoxControl
         protected override void OnItemsSourceChanged(IEnumerable oldValue, IEnumerable newValue)
         {
             base.OnItemsSourceChanged(oldValue, newValue);
+            if (_customItems != null && _customItems.Any() && !(newValue is CompositeCollection))
+            {
+                var items = new CompositeCollection();
+                if (newValue != null)
+                {
+                    items.Add(new CollectionContainer { Collection = newValue });
+                }
+                items.Add(new CollectionContainer { Collection = _customItems });
+                SetCurrentValue(ItemsSourceProperty, items);
+            }
             Update();
         }
 
         private void OnItemClicked(object sender, RoutedEventArgs e)
         {
-            if (e.OriginalSource is CheckBox)
+            if (e.OriginalSource is CheckBox checkBox && checkBox.DataContext is CustomItem customItem)
+            {
+                customItem.IsSelected = false;
+                IsDropDownOpen = false;
+                CustomItemSelected.Invoke(this, new CustomItemEventArgs(customItem));
+            }
+            else if (e.OriginalSource is CheckBox)
             {
                 Update();
                 SelectedItemsChanged.Invoke(this, EventArgs.Empty);

@@ -291,6 +291,11 @@ namespace VideoOS.Common.SharedComponent.Options
         /// Advanced label for Smart Client search
         /// </summary>
         Search,
+
+        /// <summary>
+        /// The group that the access-control options join (266)
+        /// </summary>
+        Matrix,
     }
 
     /// <summary>

@@ -10,6 +10,10 @@ namespace VideoOS.Common.SharedComponent.Options
     /// </summary>
     public enum OptionId
     {
+        /// <summary>
+        /// Whether access requests are shown as notifications (266 reads it by its number, 137).
+        /// </summary>
+        SashForwardIdMapEnable = 137
     }
 
     public enum OptionShowHide

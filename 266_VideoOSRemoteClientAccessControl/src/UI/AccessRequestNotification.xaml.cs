@@ -2,8 +2,6 @@ using System.Windows;
 using VideoOS.Platform;
 using VideoOS.Platform.AccessControl.Internal.AccessControlElements;
 using VideoOS.Platform.AccessControl.Internal.AccessControlSystem;
-using VideoOS.Platform.AccessControl.Internal.AccessEvents;
-using VideoOS.Platform.AccessControl.Internal.Util.Icons;
 using VideoOS.RemoteClient.AccessControl.ViewModel;
 using VideoOS.UI.Common.WPF.Theme;
 

@@ -8,7 +8,7 @@ using VideoOS.Platform.AccessControl.Internal.AccessControlElements;
 using VideoOS.Platform.AccessControl.Internal.AccessControlSystem;
 using VideoOS.Platform.AccessControl.Internal.Data.Rule;
 using VideoOS.Platform.AccessControl.Internal.Util;
-using VideoOS.Platform.AccessControl.Message;
+using static VideoOS.Platform.AccessControl.Message;
 using VideoOS.Platform.Data;
 using VideoOS.RemoteClient.AccessControl.SoundAlertManager;
 using VideoOS.UI.Common.Controllers;

@@ -1,10 +1,8 @@
 using System.Windows;
 using System.Windows.Controls;
 
-using VideoOS.RemoteClient.AccessControl.Helpers;
 using VideoOS.RemoteClient.AccessControl.Resources;
 using VideoOS.RemoteClient.AccessControl.ViewModel;
-using VideoOS.UI.Common.WPF.DataGridControl.Stock;
 using VideoOS.UI.Common.WPF.Utils.Threading;
 
 namespace VideoOS.RemoteClient.AccessControl.QuadaRo.WorkSpace.CardholdersTab
