@@ -453,6 +453,12 @@ namespace VideoOS.Common.Integration.Configuration
 			get { return _licenseItems ?? (_licenseItems = new LicenseItems(this)); }
 		}
 
+		private Licenses _licenses;
+		public Licenses Licenses
+		{
+			get { return _licenses ?? (_licenses = new Licenses(this)); }
+		}
+
 		public void Dispose()
 		{
 			foreach (DataTable table in _configurationDataSet.Tables)

@@ -1,6 +1,7 @@
 using System;
 using System.Data;
 using System.Diagnostics;
+using System.Text;
 
 namespace VideoOS.Common.Integration.Configuration
 {
@@ -40,6 +41,31 @@ namespace VideoOS.Common.Integration.Configuration
             get { return _datarow.Data; }
             [DebuggerStepThrough]
             set { _datarow.Data = value; }
+        }
+
+        public bool HasData
+        {
+            get { return !string.IsNullOrEmpty(_datarow.Data); }
+        }
+
+        public string DataAsString
+        {
+            get { return _datarow.Data; }
+            set { _datarow.Data = value; }
+        }
+
+        /// <summary>
+        /// The licence as the licence loader reads and stores it: its text in UTF-16.
+        /// </summary>
+        public byte[] DataAsBytes
+        {
+            get { return _datarow.Data == null ? null : Encoding.Unicode.GetBytes(_datarow.Data); }
+            set { _datarow.Data = ToText(value); }
+        }
+
+        internal static string ToText(byte[] data)
+        {
+            return data == null ? null : Encoding.Unicode.GetString(data);
         }
 
         public DateTime LastModified

@@ -26,6 +26,11 @@ namespace VideoOS.Common.Integration.Configuration
             return configurationManager.LicenseItems.AddNew(id, data);
         }
 
+        public License Add(Guid id, byte[] data)
+        {
+            return Add(id, License.ToText(data));
+        }
+
         public void Remove(Guid id)
         {
             configurationManager.LicenseItems.Remove(id);
@@ -39,6 +44,10 @@ namespace VideoOS.Common.Integration.Configuration
         public void AddServerLicense(string data)
         {
             Add(new Guid("94F58776-84BD-44DB-B19B-851F1D53A832"), data);
+        }
+        public void AddServerLicense(byte[] data)
+        {
+            AddServerLicense(License.ToText(data));
         }
 
         /// <summary>
