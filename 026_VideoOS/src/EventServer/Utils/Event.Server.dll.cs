@@ -492,18 +492,6 @@ namespace VideoOS.Event.Server.DB.AlarmDbHandlers
     }
 }
 
-namespace VideoOS.Event.Server.Communication
-{
-    public class WebServiceExceptionHandler : VideoOS.WebService.Common.IWebServiceManagerExceptionHandler
-    {
-        public bool HandleException(System.Exception ex)
-        {
-            // Always returns true for any exception passed in.
-            return true;
-        }
-    }
-}
-
 namespace VideoOS.Event.Server.Clients
 {
     static internal class VmoClientFactory

@@ -1,15 +1,13 @@
 using System;
 using System.Collections.Generic;
 using System.Threading;
-using VideoOS.Event.Server.Communication.Data;
-using VideoOS.EventServer.Communication;
 
-namespace VideoOS.Event.Server.Communication
+namespace VideoOS.EventServer.Common.Infrastructure.Communication
 {
     /// <summary>
     /// Class for storing registered service info for the masterserver.
     /// </summary>
-    public class ServerRegisteredServices
+    public class ServerRegisteredServices : IRegisteredServicesProvider
     {
         /// <summary>
         /// Called when the registered service info has been changed/updated. All registered events will be notified.

@@ -1,7 +1,6 @@
 using System;
-using VideoOS.EventServer.Communication.Data;
 
-namespace VideoOS.Event.Server.Communication.Data
+namespace VideoOS.EventServer.Common.Infrastructure.Communication.Data
 {
     /// <summary>
     ///     Event server data class representing the processor status.

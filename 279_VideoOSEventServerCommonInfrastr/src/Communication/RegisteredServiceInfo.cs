@@ -1,9 +1,10 @@
 using System;
 using System.Collections.ObjectModel;
+using System.Linq;
 
-using VideoOS.Common.Proxy.ServiceRegistrationService;
+using VideoOS.WebService.Common.ServiceRegistrationService;
 
-namespace VideoOS.EventServer.Communication
+namespace VideoOS.EventServer.Common.Infrastructure.Communication
 {
     /// <summary>
     /// Holds the information about a registered service together with optional custom data.
@@ -62,6 +63,18 @@ namespace VideoOS.EventServer.Communication
             {
                 return new ReadOnlyCollection<string>(_serviceInfo.uri);
             }
+        }
+
+        /// <summary>
+        /// Whether the other info holds the same service (type, instance, name and uris, in order)
+        /// with the same custom data; the services' refresh logs a change only when it is not.
+        /// </summary>
+        public bool SimilarTo(RegisteredServiceInfo other)
+        {
+            return other != null && _serviceInfo.type == other._serviceInfo.type &&
+                   _serviceInfo.instance == other._serviceInfo.instance && _serviceInfo.name == other._serviceInfo.name &&
+                   (_serviceInfo.uri ?? new string[0]).SequenceEqual(other._serviceInfo.uri ?? new string[0]) &&
+                   _customData == other._customData;
         }
     }
 }

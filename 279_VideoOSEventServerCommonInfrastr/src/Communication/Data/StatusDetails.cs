@@ -1,4 +1,4 @@
-namespace VideoOS.Event.Server.Communication.Data
+namespace VideoOS.EventServer.Common.Infrastructure.Communication.Data
 {
     /// <summary>
     /// For extending the status info with unique current statistics about a device.

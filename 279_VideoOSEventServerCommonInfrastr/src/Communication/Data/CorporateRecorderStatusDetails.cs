@@ -3,12 +3,11 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Diagnostics.CodeAnalysis;
 using System.Linq;
-using VideoOS.Event.Server.Communication.Data;
 
 
 
 
-namespace VideoOS.EventServer.Communication.Data
+namespace VideoOS.EventServer.Common.Infrastructure.Communication.Data
 {
     /// <summary>
     /// This class contains the status detail of the MeltaLio Event Server.
