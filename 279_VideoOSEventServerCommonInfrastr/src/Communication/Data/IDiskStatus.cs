@@ -61,6 +61,11 @@ namespace VideoOS.EventServer.Common.Infrastructure.Communication.Data
         /// <summary>
         /// Archive.
         /// </summary>
-        Archive = 1
+        Archive = 1,
+
+        /// <summary>
+        /// The maps status elements' (153) name of the recorder's own disk.
+        /// </summary>
+        LocalArchiveDisk = Recorder
     };
 }

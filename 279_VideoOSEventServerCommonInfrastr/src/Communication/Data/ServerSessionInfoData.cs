@@ -54,6 +54,16 @@ namespace VideoOS.EventServer.Common.Infrastructure.Communication.Data
         /// <summary>
         /// GeneralError.
         /// </summary>
-        GeneralError = 4
+        GeneralError = 4,
+
+        /// <summary>
+        /// The names the maps status elements (153) read: no error, rights missing, the server
+        /// not answering.
+        /// </summary>
+        Success = NoError,
+
+        InsufficientRights = AccessDenied,
+
+        ServerNotResponding = ServerUnavailable
     }
 }
