@@ -3,6 +3,7 @@ using System.Linq;
 using VideoOS.Common.UserAuthentication;
 using VideoOS.EventServer.Common.Domain.UserValidation.Data;
 using VideoOS.EventServer.Maps.Infrastructure.InterCommunication.Client;
+using MapObjectState = VideoOS.EventServer.Maps.Domain.Dto.MapObjectState;
 
 namespace VideoOS.EventServer.Maps.Infrastructure.InterCommunication
 {

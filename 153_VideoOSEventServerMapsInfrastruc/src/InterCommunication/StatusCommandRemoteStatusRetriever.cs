@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using VideoOS.Common.UserAuthentication;
 using VideoOS.EventServer.Maps.Infrastructure.InterCommunication.Client;
+using MapObjectState = VideoOS.EventServer.Maps.Domain.Dto.MapObjectState;
 using VideoOS.EventServer.Common.Domain.UserValidation.Data;
 
 namespace VideoOS.EventServer.Maps.Infrastructure.InterCommunication

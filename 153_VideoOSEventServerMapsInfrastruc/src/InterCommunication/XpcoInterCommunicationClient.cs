@@ -5,12 +5,13 @@ using System.Diagnostics;
 using System.Runtime.Serialization;
 using System.ServiceModel;
 using VideoOS.Common.UserAuthentication;
+using MapObjectState = VideoOS.EventServer.Maps.Domain.Dto.MapObjectState;
 
 namespace VideoOS.EventServer.Maps.Infrastructure.InterCommunication
 {
     public interface IRemoteStatusRetriever
     {
-        Client.MapObjectState[] GetStatus(IUser[] userIDs, string ID);
+        MapObjectState[] GetStatus(IUser[] userIDs, string ID);
     }
 
     public interface IXpcoTokenRetriever
@@ -245,7 +246,7 @@ namespace VideoOS.EventServer.Maps.Infrastructure.InterCommunication
             {
             }
             
-            public VideoOS.EventServer.Maps.Infrastructure.InterCommunication.Client.MapObjectState[] GetStatusByUserIds(string token, string ID, VideoOS.EventServer.Maps.Infrastructure.InterCommunication.Client.MapUserId[] userIds)
+            public MapObjectState[] GetStatusByUserIds(string token, string ID, VideoOS.EventServer.Maps.Infrastructure.InterCommunication.Client.MapUserId[] userIds)
             {
                 return base.Channel.GetStatusByUserIds(token, ID, userIds);
             }

@@ -14,6 +14,7 @@ using VideoOS.EventServer.Maps.Domain.Repository;
 using VideoOS.EventServer.Maps.Domain.Status;
 using VideoOS.EventServer.Maps.Infrastructure.InterCommunication;
 using VideoOS.EventServer.Maps.Infrastructure.InterCommunication.Client;
+using MapObjectState = VideoOS.EventServer.Maps.Domain.Dto.MapObjectState;
 
 namespace VideoOS.EventServer.Maps.Infrastructure.Repository
 {

@@ -13,6 +13,8 @@ using ConfigurationData = VideoOS.EventServer.Common.Domain.Config.Data.Configur
 
 namespace VideoOS.EventServer.Maps.Infrastructure.Repository
 {
+    using Configuration = VideoOS.EventServer.Common.Domain.Configuration.Configuration;
+
     /// <summary>
     /// Keeps visual elements in memory under several indexes that all point at the same storage
     /// objects, and loads and saves them as XML together with per-id display data.

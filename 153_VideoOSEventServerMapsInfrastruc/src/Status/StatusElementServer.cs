@@ -5,7 +5,7 @@ using System.IO;
 using System.Xml;
 using VideoOS.Common.UserAuthentication;
 using VideoOS.EventServer.Common.Domain;
-using VideoOS.EventServer.Common.Domain.ConfigHost;
+using static VideoOS.EventServer.Common.Domain.ConfigHost;
 using VideoOS.EventServer.Common.Domain.Items;
 using VideoOS.EventServer.Common.Domain.LocalizationResources;
 using VideoOS.EventServer.Common.Infrastructure.Communication;
