@@ -5,6 +5,7 @@ using VideoOS.Server.Properties;
 using VideoOS.Utilities;
 using VideoOS.Utilities.Database;
 using VideoOS.Vms.Types;
+using VideoOS.Server.DataComponents;
 
 namespace VideoOS.Server
 {
@@ -34,7 +35,7 @@ namespace VideoOS.Server
         {
             // Membership is not needed to prove the user exists, so the lookup asks for the
             // identity without it.
-            UserData result = IdentityCache.ReadIdentityFromCache(userSid, QueryMembership.None);
+            Identity result = IdentityCache.ReadIdentityFromCache(userSid, QueryMembership.None);
             // The user is treated as existing only when the cache returns an identity; a null
             // result means not found.
             return result != null;

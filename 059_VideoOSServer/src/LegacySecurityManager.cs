@@ -5,6 +5,7 @@ using VideoOS.Management.Common;
 using VideoOS.Management.VmoClient;
 using Role = VideoOS.Server.DataComponents.ConfigurationObjects.Role;
 using System.Diagnostics.CodeAnalysis;
+using VideoOS.Server.DataComponents;
 
 namespace VideoOS.Server
 {

@@ -149,8 +149,8 @@ namespace VideoOS.Server
                 {
                     logger.LogWarning("Failed to process ExecuteRuleActionsCommand from the RuleProcessed event handler. Error: {ExceptionMessage}", ex.Message);
 
-                    ServerLogManager.Instance.AddLogEntry(VideoOS.Common.Integration.Properties.LogEntryIdDefinitions.FailedToDistributeRuleActions, e.Rule.Name, ex.Message);
-                    AuditAndSystemLogger.SystemLog(Microsoft.Extensions.Logging.LogLevel.Error, VideoOS.Common.Integration.Properties.LogEntryIdDefinitions.FailedToDistributeRuleActions, System.Guid.Empty, Environment.MachineName, Common.Integration.LogSource.Machine, () => LogDefinitions.FailedToDistributeRuleActions, e.Rule.Name, ex.Message);
+                    ServerLogManager.Instance.AddLogEntry(LogEntryId.FailedToDistributeRuleActions, e.Rule.Name, ex.Message);
+                    AuditAndSystemLogger.SystemLog(Microsoft.Extensions.Logging.LogLevel.Error, LogEntryId.FailedToDistributeRuleActions, System.Guid.Empty, Environment.MachineName, Common.Integration.LogSource.Machine, () => LogDefinitions.FailedToDistributeRuleActions, e.Rule.Name, ex.Message);
                 }
 
                 // Targets put into the forwarded request are removed from the original list even
@@ -602,8 +602,8 @@ namespace VideoOS.Server
 #pragma warning disable RS0002 // Ignoring exceptions is intentional
                                         catch (NotSupportedByLegacyRecorderException)
                                         {
-                                            ServerLogManager.Instance.AddLogEntry(VideoOS.Common.Integration.Properties.LogEntryIdDefinitions.LegacyRecorderNoEventUpdates, recorder.Name);
-                                            AuditAndSystemLogger.SystemLog(Microsoft.Extensions.Logging.LogLevel.Warning, VideoOS.Common.Integration.Properties.LogEntryIdDefinitions.LegacyRecorderNoEventUpdates, System.Guid.Empty, Environment.MachineName, LogSource.Machine, () => LogDefinitions.LegacyRecorderNoEventUpdates, recorder.Name);
+                                            ServerLogManager.Instance.AddLogEntry(LogEntryId.LegacyRecorderNoEventUpdates, recorder.Name);
+                                            AuditAndSystemLogger.SystemLog(Microsoft.Extensions.Logging.LogLevel.Warning, LogEntryId.LegacyRecorderNoEventUpdates, System.Guid.Empty, Environment.MachineName, LogSource.Machine, () => LogDefinitions.LegacyRecorderNoEventUpdates, recorder.Name);
                                         }
                                     }
                                 }

@@ -6,6 +6,7 @@ using VideoOS.Server.Security.Security;
 using VideoOS.Server.Security.AccessVerification;
 using VideoOS.Utilities;
 using VideoOS.Server.Monitoring;
+using VideoOS.Server.DataComponents;
 
 namespace VideoOS.Server
 {

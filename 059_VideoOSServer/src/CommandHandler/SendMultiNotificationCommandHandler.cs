@@ -118,8 +118,8 @@ namespace VideoOS.Server.CommandHandler
             catch (Exception e)
             {
                 Server.Instance.Logger.LogWarning("Failed to execute SendMultiNotification command. Error: {ExceptionMessage}", e.Message);
-                ServerLogManager.Instance.AddLogEntry(AuditLogEntries.SendNotificationError, e.ToString());
-                _server.AuditAndSystemLogger.SystemLog(Microsoft.Extensions.Logging.LogLevel.Error, AuditLogEntries.SendNotificationError, Guid.Empty, Environment.MachineName, SourceType.Server, () => LogDefinitions.SendNotificationError, e.ToString());
+                ServerLogManager.Instance.AddLogEntry(LogEntryId.SendNotificationError, e.ToString());
+                _server.AuditAndSystemLogger.SystemLog(Microsoft.Extensions.Logging.LogLevel.Error, LogEntryId.SendNotificationError, Guid.Empty, Environment.MachineName, SourceType.Server, () => LogDefinitions.SendNotificationError, e.ToString());
                 responseSink.AddResponse(new FailResponse());
             }
         }

@@ -52,8 +52,8 @@ namespace VideoOS.Server.CommandHandler
                 // A failure is written to the local logger, the server log and the system log, and
                 // then answered with a FailResponse instead of being thrown.
                 Server.Instance.Logger.LogWarning("Failed to execute SendNotification command. Error: {ExceptionMessage}", e.Message);
-                ServerLogManager.Instance.AddLogEntry(AuditLogEntries.SendNotificationError, e.ToString());
-                _server.AuditAndSystemLogger.SystemLog(Microsoft.Extensions.Logging.LogLevel.Error, AuditLogEntries.SendNotificationError, Guid.Empty, Environment.MachineName, SourceType.Server, () => LogDefinitions.SendNotificationError, e.ToString());
+                ServerLogManager.Instance.AddLogEntry(LogEntryId.SendNotificationError, e.ToString());
+                _server.AuditAndSystemLogger.SystemLog(Microsoft.Extensions.Logging.LogLevel.Error, LogEntryId.SendNotificationError, Guid.Empty, Environment.MachineName, SourceType.Server, () => LogDefinitions.SendNotificationError, e.ToString());
                 responseSink.AddResponse(new FailResponse());
             }
         }

@@ -65,9 +65,9 @@ namespace VideoOS.Server.CommandHandler
             catch (Exception e)
             {
                 Server.Instance.Logger.LogWarning("Failed to execute SetMatrixView command. Error: {ExceptionMessage}", e.Message);
-                ServerLogManager.Instance.AddLogEntry(AuditLogEntries.MatrixLog, OemResources.Instance.Manager.OemClientName, OemResources.Instance.Manager.MatrixApplicationName);
+                ServerLogManager.Instance.AddLogEntry(LogEntryId.MatrixLog, OemResources.Instance.Manager.OemClientName, OemResources.Instance.Manager.MatrixApplicationName);
                 responseSink.AddResponse(new FailResponse());
-                _server.AuditAndSystemLogger.SystemLog(Microsoft.Extensions.Logging.LogLevel.Error, AuditLogEntries.MatrixLog, Guid.Empty, Environment.MachineName, SourceType.Server, () => LogDefinitions.MatrixLog, OemResources.Instance.Manager.OemClientName, OemResources.Instance.Manager.MatrixApplicationName);
+                _server.AuditAndSystemLogger.SystemLog(Microsoft.Extensions.Logging.LogLevel.Error, LogEntryId.MatrixLog, Guid.Empty, Environment.MachineName, SourceType.Server, () => LogDefinitions.MatrixLog, OemResources.Instance.Manager.OemClientName, OemResources.Instance.Manager.MatrixApplicationName);
             }
         }
 

@@ -192,7 +192,7 @@ namespace VideoOS.Server.CommandHandler
 			AuditLogger.AddAuditLogEntry(logEntryUploadingFile);
 
 			ServerEnvironment.AuditAndSystemLogger.Log(
-				(LogEntryId)LogEntryIds.FileUploadStarted,
+				(LogEntryId)LogEntryId.AuditFileUploadStarted,
 				OemResources.Instance.Manager.ApplicationNameShort,
 				OemResources.Instance.Manager.ApplicationNameShort,
 				OemResources.Instance.Manager.ApplicationNameShort,
@@ -210,11 +210,11 @@ namespace VideoOS.Server.CommandHandler
 
 		private void LogFileUploaded(string filenameName, long fileSize)
 		{
-			ServerLogManager.AddLogEntry((LogEntryId)LogEntryIds.FileUploadedToServer, filenameName, fileSize.ToString(CultureInfo.InvariantCulture));
+			ServerLogManager.AddLogEntry((LogEntryId)LogEntryId.FileUploadedToServer, filenameName, fileSize.ToString(CultureInfo.InvariantCulture));
 
 			ServerEnvironment.AuditAndSystemLogger.SystemLog(
 				LogLevel.Information,
-				(LogEntryId)LogEntryIds.FileUploadedToServer,
+				(LogEntryId)LogEntryId.FileUploadedToServer,
 				Guid.Empty,
 				Environment.MachineName,
 				SourceType.Server,
@@ -226,11 +226,11 @@ namespace VideoOS.Server.CommandHandler
 
 		private void LogFileUploadFailed(string filenameName, long fileSize)
 		{
-			ServerLogManager.AddLogEntry((LogEntryId)LogEntryIds.FileUploadToServerFailed, filenameName, fileSize.ToString(CultureInfo.InvariantCulture));
+			ServerLogManager.AddLogEntry((LogEntryId)LogEntryId.FileUploadToServerFailed, filenameName, fileSize.ToString(CultureInfo.InvariantCulture));
 
 			ServerEnvironment.AuditAndSystemLogger.SystemLog(
 				LogLevel.Error,
-				(LogEntryId)LogEntryIds.FileUploadToServerFailed,
+				(LogEntryId)LogEntryId.FileUploadToServerFailed,
 				Guid.Empty,
 				Environment.MachineName,
 				SourceType.Server,

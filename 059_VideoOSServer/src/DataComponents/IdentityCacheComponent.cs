@@ -21,6 +21,11 @@ namespace VideoOS.Server.DataComponents
 		{
 		}
 
+		public IdentityCacheComponent(string connectionString)
+			: base(connectionString)
+		{
+		}
+
 		#endregion
 
 		#region IIdentityCacheComponent Members

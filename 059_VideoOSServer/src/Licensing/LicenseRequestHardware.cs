@@ -316,10 +316,10 @@ namespace VideoOS.Server.Licensing
 
                     if (string.IsNullOrEmpty(macAddress))
                     {
-                        ServerLogManager?.AddLogEntry(LogEntryIds.LicenseNoMacAddressForHardware, hardware.Name);
+                        ServerLogManager?.AddLogEntry(LogEntryId.LicenseNoMacAddressForHardware, hardware.Name);
 
                         AuditAndSystemLogger.SystemLog(LogLevel.Error,
-                            LogEntryIds.LicenseNoMacAddressForHardware, Guid.Empty, Environment.MachineName, SourceType.Server,
+                            LogEntryId.LicenseNoMacAddressForHardware, Guid.Empty, Environment.MachineName, SourceType.Server,
                             () => VideoOS.Common.Integration.Properties.LogDefinitions.LicenseNoMacAddressForHardware, hardware.Name);
                         continue;
                     }
@@ -543,10 +543,10 @@ namespace VideoOS.Server.Licensing
 
                 if (string.IsNullOrEmpty(hardware.MacAddress))
                 {
-                    ServerLogManager?.AddLogEntry(LogEntryIds.LicenseNoMacAddressForHardware, hardware.Name);
+                    ServerLogManager?.AddLogEntry(LogEntryId.LicenseNoMacAddressForHardware, hardware.Name);
 
                     AuditAndSystemLogger.SystemLog(LogLevel.Error,
-                        LogEntryIds.LicenseNoMacAddressForHardware, Guid.Empty, Environment.MachineName, SourceType.Server,
+                        LogEntryId.LicenseNoMacAddressForHardware, Guid.Empty, Environment.MachineName, SourceType.Server,
                         () => VideoOS.Common.Integration.Properties.LogDefinitions.LicenseNoMacAddressForHardware, hardware.Name);
 
                     continue;
