@@ -44,7 +44,7 @@ namespace VideoOS.EventServer.Communication
         /// </summary>
         /// <param name="requiredMinimumVersion">minimum version of event service</param>
         /// <returns></returns>
-        public List<Item> ServersWithEventServer(int requiredMinimumVersion)
+        public List<Item> ServersWithEventServer(int requiredMinimumVersion = -1)
         {
             lock (_serverLock)
             {

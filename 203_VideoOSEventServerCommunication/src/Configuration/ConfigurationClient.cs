@@ -372,7 +372,9 @@ namespace VideoOS.EventServer.Communication.Configuration
         public abstract AlarmDataSettings GetAlarmDataSettings();
 
         public abstract SoundConfigurationItem[] GetSoundConfiguration();
+        public abstract SoundDataItem DownloadSound(Guid id);
 
+        public abstract AlarmDefinition GetAlarmDefinition(Guid alarmDefinitionId);
         public abstract AlarmDefinition[] GetAlarmDefinitions();
         public abstract bool CreateAlarmDefinition(AlarmDefinition alarmDefinition);
         public abstract bool UpdateAlarmDefinition(AlarmDefinition alarmDefinition);

@@ -173,7 +173,7 @@ namespace VideoOS.EventServer.Communication.Configuration
         /// </summary>
         /// <param name="alarmDefinitionId"></param>
         /// <returns>the definition or null</returns>
-        public AlarmDefinition GetAlarmDefinition(Guid alarmDefinitionId)
+        public override AlarmDefinition GetAlarmDefinition(Guid alarmDefinitionId)
         {
             int retriesLeft = 3;
             while (retriesLeft-- > 0)
@@ -482,7 +482,7 @@ namespace VideoOS.EventServer.Communication.Configuration
         /// </summary>
         /// <param name="id"></param>
         /// <returns></returns>
-        public SoundDataItem DownloadSound(Guid id)
+        public override SoundDataItem DownloadSound(Guid id)
         {
             int retriesLeft = 3;
             while (retriesLeft-- > 0)

@@ -146,7 +146,7 @@ namespace VideoOS.EventServer.Communication.Configuration
             return false;
         }
 
-        public AlarmDefinition GetAlarmDefinition(Guid alarmDefinitionId)
+        public override AlarmDefinition GetAlarmDefinition(Guid alarmDefinitionId)
         {
             for (int attempts = 3; attempts-- > 0; )
             {
@@ -422,7 +422,7 @@ namespace VideoOS.EventServer.Communication.Configuration
             return false;
         }
 
-        public SoundDataItem DownloadSound(Guid id)
+        public override SoundDataItem DownloadSound(Guid id)
         {
             for (int attempts = 3; attempts-- > 0; )
             {

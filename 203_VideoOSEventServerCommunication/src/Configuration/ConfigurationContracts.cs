@@ -51,6 +51,36 @@ namespace VideoOS.EventServer.Communication.Configuration
         [DataMember]
         public int Number { get; set; }
 
+        /// <summary>
+        /// Whether the priority's sound repeats until the alarm is handled (sent by newer event servers).
+        /// </summary>
+        [DataMember(IsRequired = false)]
+        public bool IsRepeatedSound { get; set; }
+
+        /// <summary>
+        /// Whether alarms of the priority may show desktop notifications (sent by newer event servers).
+        /// </summary>
+        [DataMember(IsRequired = false)]
+        public bool AllowDesktopNotifications { get; set; }
+
+        public ExtensionDataObject ExtensionData { get; set; }
+    }
+
+    /// <summary>
+    /// A reason for closing an alarm, as the alarm data settings of newer event servers give it.
+    /// </summary>
+    [DataContract(Name = "AlarmCloseReason", Namespace = "http://videoos.net/2/CentralServerConfigurationCommand")]
+    public class AlarmCloseReason : IExtensibleDataObject
+    {
+        [DataMember]
+        public string Code { get; set; }
+
+        [DataMember]
+        public string Data { get; set; }
+
+        [DataMember]
+        public string Comment { get; set; }
+
         public ExtensionDataObject ExtensionData { get; set; }
     }
 

@@ -263,6 +263,7 @@ namespace VideoOS.EventServer.Communication.Configuration {
         private VideoOS.EventServer.Communication.Configuration.AlarmPriority[] PrioritiesField;
         private bool ReasonCodeEnabledField;
         private string[] ReasonCodesField;
+        private VideoOS.EventServer.Communication.Configuration.AlarmCloseReason[] ReasonsField;
         private VideoOS.EventServer.Communication.Configuration.AlarmState[] StatesField;
         
         public System.Runtime.Serialization.ExtensionDataObject ExtensionData {
@@ -310,6 +311,16 @@ namespace VideoOS.EventServer.Communication.Configuration {
             }
             set {
                 this.ReasonCodeEnabledField = value;
+            }
+        }
+        
+        [System.Runtime.Serialization.DataMemberAttribute(IsRequired=false)]
+        public VideoOS.EventServer.Communication.Configuration.AlarmCloseReason[] Reasons {
+            get {
+                return this.ReasonsField;
+            }
+            set {
+                this.ReasonsField = value;
             }
         }
         
