@@ -7,6 +7,9 @@ namespace VideoOS.EventServer.AlarmPlugin.Shared.Enums
     {
         Map,
         ManageAlarms,
-        SmartMap
+        SmartMap,
+        Source,
+        AlarmManager,
+        AlarmBasic
     }
 }

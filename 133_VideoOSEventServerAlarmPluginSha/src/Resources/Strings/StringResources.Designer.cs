@@ -1034,6 +1034,12 @@ namespace VideoOS.EventServer.AlarmPlugin.Shared.Resources.Strings {
             }
         }
         
+        public static string Filter {
+            get {
+                return ResourceManager.GetString("Filter", resourceCulture);
+            }
+        }
+        
         public static string Filters {
             get {
                 return ResourceManager.GetString("Filters", resourceCulture);
@@ -1559,6 +1565,12 @@ namespace VideoOS.EventServer.AlarmPlugin.Shared.Resources.Strings {
         public static string SecurityActionWriteAlarmDefinitions {
             get {
                 return ResourceManager.GetString("SecurityActionWriteAlarmDefinitions", resourceCulture);
+            }
+        }
+        
+        public static string SelectAssignedTo {
+            get {
+                return ResourceManager.GetString("SelectAssignedTo", resourceCulture);
             }
         }
         
