@@ -81,5 +81,11 @@ namespace VideoOS.Platform.Proxy.Alarm {
 
         [System.Runtime.Serialization.DataMemberAttribute(IsRequired=false)]
         public bool FilterMatch { get; set; }
+
+        /// <summary>
+        /// The names of the zones that the alarm's device is in (sent by newer event servers).
+        /// </summary>
+        [System.Runtime.Serialization.DataMemberAttribute(IsRequired=false, Order=2)]
+        public string[] ZoneNames { get; set; }
     }
 }

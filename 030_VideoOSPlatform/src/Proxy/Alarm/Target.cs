@@ -89,5 +89,7 @@ namespace VideoOS.Platform.Proxy.Alarm {
         OwnerId = 28,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         Source = 29,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        ZoneName = 30,
     }
 }
