@@ -21,7 +21,7 @@ namespace VideoOS.EventServer.AlarmPlugin.SmartClient.Client.AlarmPreView
     {
         private object _alarmCameraListReceiver;
         private object _eventCameraListReceiver;
-        private AlarmPreViewItemManager _viewItemManager;
+        private AlarmPreviewItemManager _viewItemManager;
         private PlaybackUserControl _playbackUserControl;
         private FQID _playbackFQID;
         private readonly List<ImageViewerControlWrapper> _imageViewerControls = new List<ImageViewerControlWrapper>();
@@ -69,7 +69,7 @@ namespace VideoOS.EventServer.AlarmPlugin.SmartClient.Client.AlarmPreView
 
         #region ViewItemUserControl/Common
 
-        public AlarmPreViewItemUserControl(AlarmPreViewItemManager viewItemManager)
+        public AlarmPreViewItemUserControl(AlarmPreviewItemManager viewItemManager)
         {
             _viewItemManager = viewItemManager;
 

@@ -4,6 +4,8 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
+using VideoOS.EventServer.Communication.AlarmClient;
+using VideoOS.EventServer.Communication.AlarmSecurity;
 using VideoOS.EventServer.Communication.Configuration;
 using VideoOS.EventServer.AlarmPlugin.Shared;
 using VideoOS.EventServer.AlarmPlugin.Shared.Resources;
@@ -40,6 +42,7 @@ namespace VideoOS.EventServer.AlarmPlugin.SmartClient.Client.AlarmView
         private AlarmEditUserControl _alarmEditPlaybackUserControl = new AlarmEditUserControl(true);
         private object _timeZoneMessageReceiver;
         private ConfigurationClientManager _configurationManager;
+        private AlarmSecurityClientManager _alarmSecurityClientManager;
 
         /// <summary>
         /// Gets the number of pending updates. 
@@ -52,7 +55,7 @@ namespace VideoOS.EventServer.AlarmPlugin.SmartClient.Client.AlarmView
         /// <summary>
         /// Code behind for AlarmDataEditor.
         /// </summary>
-        public AlarmDataEditor(ObservableAlarm alarm, AlarmCacheController cache, ConfigurationClientManager configurationManager)
+        public AlarmDataEditor(ObservableAlarm alarm, AlarmCacheController cache, ConfigurationClientManager configurationManager, AlarmSecurityClientManager alarmSecurityClientManager)
         {
             InitializeComponent();
 
@@ -70,6 +73,7 @@ namespace VideoOS.EventServer.AlarmPlugin.SmartClient.Client.AlarmView
             ClientControl.Instance.RegisterUIControlForAutoTheming(_dataGridActivities);
             ClientControl.Instance.RegisterUIControlForAutoTheming(_textBoxComment);
             _configurationManager = configurationManager;
+            _alarmSecurityClientManager = alarmSecurityClientManager;
 
             // Playback is positioned to the alarm time before any camera is selected.
             _alarmEditPlaybackUserControl.SendGoToMessage(alarm.Time);
@@ -87,7 +91,7 @@ namespace VideoOS.EventServer.AlarmPlugin.SmartClient.Client.AlarmView
         {
             // Cameras whose name cannot be resolved are skipped silently, so the drop-down can end
             // up with fewer entries than references.
-            string name = CommonData.GetName(fqid.ObjectId);
+            string name = CommonData.GetCameraName(fqid.ObjectId);
             if (name != null)
             {
                 System.Windows.Controls.ComboBoxItem item = new System.Windows.Controls.ComboBoxItem();
@@ -119,7 +123,7 @@ namespace VideoOS.EventServer.AlarmPlugin.SmartClient.Client.AlarmView
         {
             try
             {
-                IAlarmClient alarmClient = _cache.AlarmCommandClientManager.GetAlarmCommandClient(_alarm.ServerId);
+                AlarmClient alarmClient = _cache.AlarmCommandClientManager.GetAlarmCommandClient(_alarm.ServerId);
                 // A null client leaves _fullAlarm null without raising an error. The camera
                 // drop-down then stays empty.
                 if (alarmClient != null)
@@ -140,14 +144,14 @@ namespace VideoOS.EventServer.AlarmPlugin.SmartClient.Client.AlarmView
                 // code depends on.
                 if (_alarm.ServerVersion > 2)
                 {
-                    IConfigurationClient cc = _configurationManager.GetConfigurationClient(_alarm.ServerId);
+                    ConfigurationClient cc = _configurationManager.GetConfigurationClient(_alarm.ServerId);
                     _alarmDataSettings = cc.GetAlarmDataSettings();
 
 
                     // History comes from the update-history call on servers above version 2 and
                     // from the plain history call otherwise. Each call has its own formatter, so
                     // the two must stay paired.
-                    _history = new ObservableCollection<ObservableAlarmActivity>(CommonData.FormatActivityLinesVersion3((_cache.AlarmCommandClientManager.GetAlarmCommandClient(_alarm.ServerId).GetAlarmUpdateHistory(_alarm.ID))));
+                    _history = new ObservableCollection<ObservableAlarmActivity>(CommonData.FormatActivityLines(_cache.AlarmCommandClientManager.GetAlarmCommandClient(_alarm.ServerId).GetAlarmUpdateHistory(_alarm.ID), _alarmDataSettings));
                 }
                 else
                 {
@@ -162,7 +166,7 @@ namespace VideoOS.EventServer.AlarmPlugin.SmartClient.Client.AlarmView
 
             try
             {
-                _permittedUsers = AlarmSecurityClientManager.GetUsersPermittedByObject(_alarm.ServerId, _alarm.ObjectId.ToString());
+                _permittedUsers = _alarmSecurityClientManager.GetAlarmSecurityClient(_alarm.ServerId).GetUsersPermittedByObject(_alarm.ObjectId.ToString());
             }
             catch
             {

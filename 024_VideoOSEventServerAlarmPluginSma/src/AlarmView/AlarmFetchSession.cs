@@ -22,7 +22,7 @@ namespace VideoOS.EventServer.AlarmPlugin.SmartClient.Client.AlarmView
 
         /// <summary>
         /// Zone filtering support was added in 26R1 (26.1). Older servers reject
-        /// Target.Zone in the filter.
+        /// Target.ZoneName in the filter.
         /// </summary>
         internal static readonly Version ZoneSupportVersion = new Version(26, 1);
         #endregion
@@ -81,8 +81,8 @@ namespace VideoOS.EventServer.AlarmPlugin.SmartClient.Client.AlarmView
             VP.Proxy.Alarm.AlarmFilter copy = new VP.Proxy.Alarm.AlarmFilter();
 
             // A null Conditions or Orders array stays null rather than becoming empty.
-            copy.Conditions = filter.Conditions?.Where(c => c.Target != VP.Proxy.Alarm.Target.Zone).ToArray();
-            copy.Orders = filter.Orders?.Where(o => o.Target != VP.Proxy.Alarm.Target.Zone).ToArray();
+            copy.Conditions = filter.Conditions?.Where(c => c.Target != VP.Proxy.Alarm.Target.ZoneName).ToArray();
+            copy.Orders = filter.Orders?.Where(o => o.Target != VP.Proxy.Alarm.Target.ZoneName).ToArray();
             copy.ExtensionData = filter.ExtensionData;
 
             return copy;

@@ -354,7 +354,7 @@ namespace VideoOS.EventServer.AlarmPlugin.SmartClient.Client.AlarmView
         {
             get
             {
-                return CommonData.GetName(FirstCameraId);
+                return CommonData.GetCameraName(FirstCameraId);
             }
         }
 

@@ -267,7 +267,7 @@ namespace VideoOS.EventServer.AlarmPlugin.SmartClient.Client.AlarmView
                     // LineFetchEnabled stays true.
                     if (_serverVersion < AlarmFetchSession.ZoneSupportVersion)
                     {
-                        var zoneCondition = sessionData.Filter.Conditions?.FirstOrDefault(c => c.Target == Target.Zone)?.Value;
+                        var zoneCondition = sessionData.Filter.Conditions?.FirstOrDefault(c => c.Target == Target.ZoneName)?.Value;
                         // The cast assumes a zone condition value is a string array; any other
                         // type makes the as-cast yield null and Contains throw.
                         if (zoneCondition != null && !(zoneCondition as string[]).Contains(string.Empty))

@@ -482,11 +482,11 @@ namespace VideoOS.EventServer.AlarmPlugin.SmartClient.Client.AlarmView
 
                     if(index >= 0 && index < 4)
                     {
-                        activityList.Add(new ObservableAlarmActivity(dateTime, String.Format(ResStrings.StringResources.AlarmHistoryInitState, CommonData.States[index])));
+                        activityList.Add(new ObservableAlarmActivity(dateTime, String.Format(StringResources.AlarmHistoryInitState, CommonData.States[index])));
                     }
                     else
                     {
-                        activityList.Add(new ObservableAlarmActivity(dateTime, String.Format(ResStrings.StringResources.AlarmHistoryInitState, alarmHistory[alarmHistory.Length - 1].State)));
+                        activityList.Add(new ObservableAlarmActivity(dateTime, String.Format(StringResources.AlarmHistoryInitState, alarmHistory[alarmHistory.Length - 1].State)));
                     }
                     
                 }
@@ -499,11 +499,11 @@ namespace VideoOS.EventServer.AlarmPlugin.SmartClient.Client.AlarmView
 
                     if (index >= 0 && index < 3)
                     {
-                        activityList.Add(new ObservableAlarmActivity(dateTime, String.Format(ResStrings.StringResources.AlarmHistoryInitPriority, CommonData.Priorities[index])));
+                        activityList.Add(new ObservableAlarmActivity(dateTime, String.Format(StringResources.AlarmHistoryInitPriority, CommonData.Priorities[index])));
                     }
                     else
                     {
-                        activityList.Add(new ObservableAlarmActivity(dateTime, String.Format(ResStrings.StringResources.AlarmHistoryInitPriority, alarmHistory[alarmHistory.Length - 1].Priority)));
+                        activityList.Add(new ObservableAlarmActivity(dateTime, String.Format(StringResources.AlarmHistoryInitPriority, alarmHistory[alarmHistory.Length - 1].Priority)));
                     }
                 }
 
@@ -520,7 +520,7 @@ namespace VideoOS.EventServer.AlarmPlugin.SmartClient.Client.AlarmView
                     }
                     if (alarmHistory[i].AssignedTo != null)
                     {
-                        comment = String.Format(ResStrings.StringResources.AlarmHistoryAssignedToChange, alarmHistory[i].AssignedTo);
+                        comment = String.Format(StringResources.AlarmHistoryAssignedToChange, alarmHistory[i].AssignedTo);
                     }
 
                     if (alarmHistory[i].State > 0)
@@ -529,11 +529,11 @@ namespace VideoOS.EventServer.AlarmPlugin.SmartClient.Client.AlarmView
 
                         if (index >= 0 && index < 4)
                         {
-                            activityList.Add(new ObservableAlarmActivity(dateTime, String.Format(ResStrings.StringResources.AlarmHistoryStateChange, CommonData.States[index]), comment));
+                            activityList.Add(new ObservableAlarmActivity(dateTime, String.Format(StringResources.AlarmHistoryStateChange, CommonData.States[index]), comment));
                         }
                         else
                         {
-                            activityList.Add(new ObservableAlarmActivity(dateTime, String.Format(ResStrings.StringResources.AlarmHistoryStateChange, alarmHistory[i].State), comment));
+                            activityList.Add(new ObservableAlarmActivity(dateTime, String.Format(StringResources.AlarmHistoryStateChange, alarmHistory[i].State), comment));
                         }
                     }
 
@@ -543,11 +543,11 @@ namespace VideoOS.EventServer.AlarmPlugin.SmartClient.Client.AlarmView
 
                         if (index >= 0 && index < 3)
                         {
-                            activityList.Add(new ObservableAlarmActivity(dateTime, String.Format(ResStrings.StringResources.AlarmHistoryPriorityChange, CommonData.Priorities[index]), comment));
+                            activityList.Add(new ObservableAlarmActivity(dateTime, String.Format(StringResources.AlarmHistoryPriorityChange, CommonData.Priorities[index]), comment));
                         }
                         else
                         {
-                            activityList.Add(new ObservableAlarmActivity(dateTime, String.Format(ResStrings.StringResources.AlarmHistoryPriorityChange, alarmHistory[i].Priority), comment));
+                            activityList.Add(new ObservableAlarmActivity(dateTime, String.Format(StringResources.AlarmHistoryPriorityChange, alarmHistory[i].Priority), comment));
                         }
                     }
 
@@ -579,13 +579,13 @@ namespace VideoOS.EventServer.AlarmPlugin.SmartClient.Client.AlarmView
                 // with the "initial" wording.
                 for (int i = 0; i < history.Length - 1; i++)
                 {
-                    sb.AppendLine(String.Format(ResStrings.StringResources.AlarmHistorySeparatorTimestamp, history[i].Time.ToLocalTime().ToString()));
+                    sb.AppendLine(String.Format(StringResources.AlarmHistorySeparatorTimestamp, history[i].Time.ToLocalTime().ToString()));
 
                     if (!String.IsNullOrEmpty(history[i].Author))
-                        sb.AppendLine(String.Format(ResStrings.StringResources.AlarmHistoryAuthor, history[i].Author));
+                        sb.AppendLine(String.Format(StringResources.AlarmHistoryAuthor, history[i].Author));
 
                     if (history[i].AssignedTo != null)
-                        sb.AppendLine(String.Format(ResStrings.StringResources.AlarmHistoryAssignedToChange, history[i].AssignedTo));
+                        sb.AppendLine(String.Format(StringResources.AlarmHistoryAssignedToChange, history[i].AssignedTo));
 
                     if (history[i].State > 0)
                     {
@@ -593,11 +593,11 @@ namespace VideoOS.EventServer.AlarmPlugin.SmartClient.Client.AlarmView
 
                         if (index >= 0 && index < 4)
                         {
-                            sb.AppendLine(String.Format(ResStrings.StringResources.AlarmHistoryStateChange, CommonData.States[index]));
+                            sb.AppendLine(String.Format(StringResources.AlarmHistoryStateChange, CommonData.States[index]));
                         }
                         else
                         {
-                            sb.AppendLine(String.Format(ResStrings.StringResources.AlarmHistoryStateChange, history[i].State));
+                            sb.AppendLine(String.Format(StringResources.AlarmHistoryStateChange, history[i].State));
                         }
                     }
                     if (history[i].Priority > 0)
@@ -606,24 +606,24 @@ namespace VideoOS.EventServer.AlarmPlugin.SmartClient.Client.AlarmView
 
                         if (index >= 0 && index < 3)
                         {
-                            sb.AppendLine(String.Format(ResStrings.StringResources.AlarmHistoryPriorityChange, CommonData.Priorities[index]));
+                            sb.AppendLine(String.Format(StringResources.AlarmHistoryPriorityChange, CommonData.Priorities[index]));
                         }
                         else
                         {
-                            sb.AppendLine(String.Format(ResStrings.StringResources.AlarmHistoryPriorityChange, history[i].Priority));
+                            sb.AppendLine(String.Format(StringResources.AlarmHistoryPriorityChange, history[i].Priority));
                         }
                     }
                     if (!String.IsNullOrEmpty(history[i].Text))
-                        sb.AppendLine(String.Format(ResStrings.StringResources.AlarmHistoryComment, history[i].Text));
+                        sb.AppendLine(String.Format(StringResources.AlarmHistoryComment, history[i].Text));
                     sb.AppendLine();
                 }
-                sb.AppendLine(String.Format(ResStrings.StringResources.AlarmHistorySeparatorTimestamp, history[history.Length - 1].Time.ToLocalTime().ToString()));
+                sb.AppendLine(String.Format(StringResources.AlarmHistorySeparatorTimestamp, history[history.Length - 1].Time.ToLocalTime().ToString()));
 
                 // Here AssignedTo is checked only for null, unlike FormatActivityLines, so an
                 // empty assignee still prints a line.
                 if (history[history.Length - 1].AssignedTo != null)
                 {
-                    sb.AppendLine(String.Format(ResStrings.StringResources.AlarmHistoryInitAssignedTo, history[history.Length - 1].AssignedTo));
+                    sb.AppendLine(String.Format(StringResources.AlarmHistoryInitAssignedTo, history[history.Length - 1].AssignedTo));
                 }
                 if (history[history.Length - 1].State > 0)
                 {
@@ -631,11 +631,11 @@ namespace VideoOS.EventServer.AlarmPlugin.SmartClient.Client.AlarmView
 
                     if (index >= 0 && index < 4)
                     {
-                        sb.AppendLine(String.Format(ResStrings.StringResources.AlarmHistoryInitState, CommonData.States[index]));
+                        sb.AppendLine(String.Format(StringResources.AlarmHistoryInitState, CommonData.States[index]));
                     }
                     else
                     {
-                        sb.AppendLine(String.Format(ResStrings.StringResources.AlarmHistoryInitState, history[history.Length - 1].State));
+                        sb.AppendLine(String.Format(StringResources.AlarmHistoryInitState, history[history.Length - 1].State));
                     }
                 }
                 if (history[history.Length - 1].Priority > 0)
@@ -644,11 +644,11 @@ namespace VideoOS.EventServer.AlarmPlugin.SmartClient.Client.AlarmView
 
                     if (index >= 0 && index < 3)
                     {
-                        sb.AppendLine(String.Format(ResStrings.StringResources.AlarmHistoryInitPriority, CommonData.Priorities[index]));
+                        sb.AppendLine(String.Format(StringResources.AlarmHistoryInitPriority, CommonData.Priorities[index]));
                     }
                     else
                     {
-                        sb.AppendLine(String.Format(ResStrings.StringResources.AlarmHistoryInitPriority, history[history.Length - 1].Priority));
+                        sb.AppendLine(String.Format(StringResources.AlarmHistoryInitPriority, history[history.Length - 1].Priority));
                     }
                 }
                 sb.AppendLine();

@@ -455,6 +455,21 @@ namespace VideoOS.EventServer.AlarmPlugin.SmartClient.Client.AlarmView
         }
 
         /// <summary>
+        /// The zones of the alarm's device, or the "none" text for a device in no zone
+        /// </summary>
+        public string Zones
+        {
+            get
+            {
+                if ((_alarmLine != null) && (_alarmLine.ZoneNames != null) && (_alarmLine.ZoneNames.Length > 0))
+                {
+                    return string.Join(", ", _alarmLine.ZoneNames);
+                }
+                return SmartClient.resources.Strings.ZonesNone;
+            }
+        }
+
+        /// <summary>
         /// Alarm location
         /// </summary>
         public string Location
@@ -769,7 +784,7 @@ namespace VideoOS.EventServer.AlarmPlugin.SmartClient.Client.AlarmView
         {
             get
             {
-                return CommonData.GetName(FirstCameraId);
+                return CommonData.GetCameraName(FirstCameraId);
             }
         }
 

@@ -312,7 +312,7 @@ namespace VideoOS.EventServer.AlarmPlugin.SmartClient.Client.AlarmView
                     return orderBy.Order != Order.Ascending
                         ? items.OrderByDescending(item => item.Vendor).ThenBy(item => item.LocalId)
                         : items.OrderBy(item => item.Vendor).ThenBy(item => item.LocalId);
-                case Target.Zone:
+                case Target.ZoneName:
                     return orderBy.Order != Order.Ascending
                         ? items.OrderByDescending(item => item.Zones).ThenBy(item => item.LocalId)
                         : items.OrderBy(item => item.Zones).ThenBy(item => item.LocalId);

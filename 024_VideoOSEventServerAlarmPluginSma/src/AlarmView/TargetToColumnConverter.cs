@@ -70,7 +70,7 @@ namespace VideoOS.EventServer.AlarmPlugin.SmartClient.Client.AlarmView
                     return "Vendor";
                 case Target.ObjectValue:
                     return "ObjectValue";
-                case Target.Zone:
+                case Target.ZoneName:
                     return "Zones";
                 default:
                     // Targets without a case show as "Time", so converting back gives Target.Timestamp
@@ -124,7 +124,7 @@ namespace VideoOS.EventServer.AlarmPlugin.SmartClient.Client.AlarmView
                 case "ObjectValue":
                     return Target.ObjectValue;
                 case "Zones":
-                    return Target.Zone;
+                    return Target.ZoneName;
                 default:
                     return Target.Timestamp;
             }

@@ -71,7 +71,7 @@ namespace VideoOS.EventServer.AlarmPlugin.SmartClient.Client.Notify
         private readonly Dictionary<Item, Dictionary<Guid, AlarmPriority>> _alarmPriorities = new Dictionary<Item, Dictionary<Guid, AlarmPriority>>();
         private readonly ReaderWriterLock _alarmPrioritiesLock = new ReaderWriterLock();
 
-        private const int AlarmManagerEnableDesktopNotificationsSettingKey = 10000;
+        internal const int AlarmManagerEnableDesktopNotificationsSettingKey = 10000;
         private object _displayAlarmDesktopNotificationsLock = new object();
         private bool? _displayAlarmDesktopNotifications;
 
