@@ -110,6 +110,11 @@ namespace VideoOS.Common.Integration.LicenseInfo
         public HardwareLicenseInformation HardwareLicenses { get; private set; }
 
         /// <summary>
+        /// Gets license information for the hardware of the Calvavel driver, counted apart from the other hardware
+        /// </summary>
+        public HardwareLicenseInformation CalvavelHardwareLicenses { get; private set; }
+
+        /// <summary>
         /// Gets license information for feeds
         /// </summary>
         public Collection<FeedLicenseInformation> FeedLicenses { get; private set; }
@@ -152,6 +157,7 @@ namespace VideoOS.Common.Integration.LicenseInfo
             TotalActivated = LicenseFactory.CreateNewTotalLicense(0, 0, 0);
             RecorderLicenses = new RecorderLicenseInformation();
             HardwareLicenses = new HardwareLicenseInformation();
+            CalvavelHardwareLicenses = new HardwareLicenseInformation();
             FeedLicenses = new Collection<FeedLicenseInformation>();
             ICPFeedLicenses = new Collection<FeedLicenseInformation>();
             LicenseReport = new LicenseReportInformation();
