@@ -14,7 +14,6 @@ using System.Xml;
 using Microsoft.Win32;
 using VideoOS.Common.Controls;
 using VideoOS.Common.Integration;
-using VideoOS.UI.Common.Forms;
 
 namespace VideoOS.Server.ChangeSqlAddress
 {

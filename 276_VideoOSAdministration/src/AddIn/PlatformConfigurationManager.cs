@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Globalization;
-using VideoOS.UI.Common.Forms;
 using VideoOS.Administration.Client.Properties;
 using VideoOS.Common.Controls;
 using VideoOS.Common.Integration;

@@ -8,7 +8,6 @@ using System.Windows.Forms;
 
 using System.Drawing;
 
-using VideoOS.UI.Common.Forms;
 using VideoOS.Administration.Client.Properties;
 using VideoOS.Common.Controls;
 using VideoOS.Common.Integration;
