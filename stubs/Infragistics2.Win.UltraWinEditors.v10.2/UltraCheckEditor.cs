@@ -12,6 +12,14 @@ namespace Infragistics.Win.UltraWinEditors
             set { UseMnemonic = value; }
         }
 
+        public new Appearance Appearance { get; set; }
+
+        public System.Drawing.Color BackColorInternal
+        {
+            get { return BackColor; }
+            set { BackColor = value; }
+        }
+
         public void BeginInit()
         {
         }

@@ -29,6 +29,20 @@ namespace Infragistics.Win.UltraWinEditors
 
         public Infragistics.Win.UIElementBorderStyle BorderStyle { get; set; }
 
+        /// <summary>With LimitToList only an item of the list can be chosen.</summary>
+        public bool LimitToList
+        {
+            get { return base.DropDownStyle == ComboBoxStyle.DropDownList; }
+            set { base.DropDownStyle = value ? ComboBoxStyle.DropDownList : ComboBoxStyle.DropDown; }
+        }
+
+        /// <summary>Ascending keeps the items sorted by their text.</summary>
+        public Infragistics.Win.ValueListSortStyle SortStyle
+        {
+            get { return Sorted ? Infragistics.Win.ValueListSortStyle.Ascending : Infragistics.Win.ValueListSortStyle.None; }
+            set { Sorted = value == Infragistics.Win.ValueListSortStyle.Ascending; }
+        }
+
         public object Value
         {
             get
@@ -82,7 +96,7 @@ namespace Infragistics.Win.UltraWinEditors
         }
     }
 
-    public class ValueListItemsCollection
+    public class ValueListItemsCollection : System.Collections.Generic.IEnumerable<ValueListItem>
     {
         private readonly ComboBox.ObjectCollection items;
 
@@ -116,6 +130,17 @@ namespace Infragistics.Win.UltraWinEditors
         public void Clear()
         {
             items.Clear();
+        }
+
+        public System.Collections.Generic.IEnumerator<ValueListItem> GetEnumerator()
+        {
+            for (int i = 0; i < items.Count; i++)
+                yield return this[i];
+        }
+
+        System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator()
+        {
+            return GetEnumerator();
         }
     }
 }

@@ -12,6 +12,15 @@ namespace Infragistics.Win.UltraWinEditors
 
         public bool AlwaysInEditMode { get; set; }
 
+        public Appearance Appearance { get; set; }
+
+        /// <summary>The scroll bars of a multiline editor.</summary>
+        public new ScrollBars Scrollbars
+        {
+            get { return ScrollBars; }
+            set { ScrollBars = value; }
+        }
+
         public object Value
         {
             get { return Text; }

@@ -19,6 +19,21 @@ namespace Infragistics.Win.UltraWinTabControl
 
     public delegate void SelectedTabChangedEventHandler(object sender, SelectedTabChangedEventArgs e);
 
+    public delegate void ActiveTabChangedEventHandler(object sender, ActiveTabChangedEventArgs e);
+
+    public class ActiveTabChangedEventArgs : EventArgs
+    {
+        public ActiveTabChangedEventArgs(UltraTab previousTab, UltraTab tab)
+        {
+            PreviousTab = previousTab;
+            Tab = tab;
+        }
+
+        public UltraTab PreviousTab { get; }
+
+        public UltraTab Tab { get; }
+    }
+
     public class SelectedTabChangedEventArgs : EventArgs
     {
         public SelectedTabChangedEventArgs(UltraTab previousSelectedTab, UltraTab tab)
@@ -64,6 +79,13 @@ namespace Infragistics.Win.UltraWinTabControl
         }
 
         public string ToolTipText { get; set; }
+
+        /// <summary>A hidden tab has no button in the tab row.</summary>
+        public bool Visible
+        {
+            get { return Button.Visible; }
+            set { Button.Visible = value; }
+        }
 
         public string ForceApplyResources { get; set; }
 
@@ -128,6 +150,17 @@ namespace Infragistics.Win.UltraWinTabControl
 
         public event SelectedTabChangedEventHandler SelectedTabChanged;
 
+        public event ActiveTabChangedEventHandler ActiveTabChanged;
+
+        /// <summary>The controls that every tab shows: they stand on the selected tab's page.</summary>
+        public System.Collections.Generic.List<Control> SharedControls { get; } = new System.Collections.Generic.List<Control>();
+
+        public Color BackColorInternal
+        {
+            get { return BackColor; }
+            set { BackColor = value; }
+        }
+
         public UltraTabsCollection Tabs { get; }
 
         public UltraTabSharedControlsPage SharedControlsPage { get; set; }
@@ -165,7 +198,16 @@ namespace Infragistics.Win.UltraWinTabControl
                             tab.TabPage.BringToFront();
                     }
                 }
+                foreach (Control control in SharedControls)
+                {
+                    if (value?.TabPage != null)
+                    {
+                        control.Parent = value.TabPage;
+                        control.BringToFront();
+                    }
+                }
                 SelectedTabChanged?.Invoke(this, new SelectedTabChangedEventArgs(previous, value));
+                ActiveTabChanged?.Invoke(this, new ActiveTabChangedEventArgs(previous, value));
             }
         }
 

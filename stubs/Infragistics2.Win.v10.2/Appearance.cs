@@ -42,6 +42,15 @@ namespace Infragistics.Win
 
         public HAlign TextHAlign { get; set; }
 
+        public TextTrimming TextTrimming { get; set; }
+
+        /// <summary>The second colour of a gradient background, drawn as BackGradientStyle gives.</summary>
+        public Color BackColor2 { get; set; }
+
+        public GradientStyle BackGradientStyle { get; set; }
+
+        public GradientAlignment BackGradientAlignment { get; set; }
+
         public string ForceApplyResources { get; set; }
     }
 

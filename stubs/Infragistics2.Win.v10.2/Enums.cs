@@ -97,3 +97,32 @@ namespace Infragistics.Win
         OnFocus
     }
 }
+
+namespace Infragistics.Win
+{
+    /// <summary>How a background runs from BackColor to BackColor2.</summary>
+    public enum GradientStyle
+    {
+        Default,
+        None,
+        Vertical,
+        Horizontal
+    }
+
+    /// <summary>What area a gradient background spans.</summary>
+    public enum GradientAlignment
+    {
+        Default,
+        Element,
+        Client,
+        Form
+    }
+
+    /// <summary>The order of a value list's items.</summary>
+    public enum ValueListSortStyle
+    {
+        None,
+        Ascending,
+        Descending
+    }
+}
