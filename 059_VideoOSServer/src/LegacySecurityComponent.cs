@@ -1,5 +1,6 @@
 using System;
 using System.Data.SqlClient;
+using VideoOS.Utilities.Database;
 
 namespace VideoOS.Server
 {
@@ -19,7 +20,7 @@ namespace VideoOS.Server
                 BindGuidType("@IDRole", roleId);
                 BindNameType("@IDSecurityAttribute", attributeName);
                 BindGuidType("@IDEnterpriseServer", enterpriseServerId);
-                SqlDataReader dataReader = ExecuteReader();
+                DatabaseDataReader dataReader = ExecuteReader();
 
                 // Exactly one row is expected: no row or a second row throws instead of returning
                 // a value.
@@ -34,7 +35,7 @@ namespace VideoOS.Server
                     throw new SecurityDatabaseConfigExtraRowsException();
                 }
             }
-            catch (SqlException e)
+            catch (DatabaseException e)
             {
                 // Maps the SQL error, then rethrows the original exception if mapping does not
                 // throw its own.
@@ -46,9 +47,9 @@ namespace VideoOS.Server
 
         private static class EnterpriseServerValueColumns
         {
-            private static SqlColumnBinder AttributeValue = new SqlColumnBinder("attribute_value");
+            private static DatabaseColumnBinder AttributeValue = new DatabaseColumnBinder("attribute_value");
 
-            internal static string Bind(SqlDataReader reader)
+            internal static string Bind(DatabaseDataReader reader)
             {
                 // The true argument lets the column be null, so a database null gives a null value
                 // instead of throwing.

@@ -189,13 +189,13 @@ namespace VideoOS.Server.CommandHandler
         private void LogFileUploaded(string filenameName, Guid recorderId)
         {
             string name = GetRecorderName(recorderId);
-            _serverEnvironment.ServerLogManager.AddLogEntry(LogDefinitions.FileTransferredToRecorder, filenameName, name);
-            _serverEnvironment.AuditAndSystemLogger.SystemLog(LogLevel.Debug, LogDefinitions.FileTransferredToRecorder, Guid.Empty, Environment.MachineName, Common.Integration.SourceType.Recorder, () => Common.Integration.Properties.LogDefinitions.FileTransferredToRecorder, filenameName, name);
+            _serverEnvironment.ServerLogManager.AddLogEntry(Common.Integration.LogEntryId.FileTransferredToRecorder, filenameName, name);
+            _serverEnvironment.AuditAndSystemLogger.SystemLog(LogLevel.Debug, Common.Integration.LogEntryId.FileTransferredToRecorder, Guid.Empty, Environment.MachineName, Common.Integration.SourceType.Recorder, () => Common.Integration.Properties.LogDefinitions.FileTransferredToRecorder, filenameName, name);
         }
 
         private void LogFileUploadFailed(string filenameName, Guid recorderId)
         {
-            _serverEnvironment.ServerLogManager.AddLogEntry(LogDefinitions.FileTransferToRecorderFailed, filenameName, GetRecorderName(recorderId));
+            _serverEnvironment.ServerLogManager.AddLogEntry(Common.Integration.LogEntryId.FileTransferToRecorderFailed, filenameName, GetRecorderName(recorderId));
         }
     }
 }

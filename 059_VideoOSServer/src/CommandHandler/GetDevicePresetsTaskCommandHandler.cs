@@ -143,7 +143,7 @@ namespace VideoOS.Server.CommandHandler
             if (recorderUnavailableResponse != null)
             {
                 TaskError error = new TaskError();
-                error.ErrorCode = (UInt32)60143;
+                error.ErrorCode = 60143;
                 error.ErrorText = VmoResources.VMO60143;
                 return new TaskFailedResponse(true, error.ErrorText, error);
             }
@@ -152,7 +152,7 @@ namespace VideoOS.Server.CommandHandler
             if (recorderNotSupportedResponse != null)
             {
                 TaskError deviceCapabilityNotSupported = new TaskError();
-                deviceCapabilityNotSupported.ErrorCode = (UInt32)60311;
+                deviceCapabilityNotSupported.ErrorCode = 60311;
                 deviceCapabilityNotSupported.ErrorText = string.Format(CultureInfo.InvariantCulture, VmoResources.VMO60311, "GetDevicePresets");
                 return new TaskFailedResponse(true, deviceCapabilityNotSupported.ErrorText, deviceCapabilityNotSupported);
             }
@@ -161,7 +161,7 @@ namespace VideoOS.Server.CommandHandler
             if (timeoutResponse != null)
             {
                 TaskError error = new TaskError();
-                error.ErrorCode = (UInt32)60144;
+                error.ErrorCode = 60144;
                 error.ErrorText = VmoResources.VMO60144;
                 return new TaskFailedResponse(true, error.ErrorText, error);
             }
@@ -188,13 +188,13 @@ namespace VideoOS.Server.CommandHandler
                 }
 
                 TaskError error = new TaskError();
-                error.ErrorCode = (uint)67014;
+                error.ErrorCode = 67014;
                 error.ErrorText = VmoResources.VMO67014;
                 return new TaskFailedResponse(true, error.ErrorText, error);
             }
 
             TaskError unknownError = new TaskError();
-            unknownError.ErrorCode = (UInt32)60000;
+            unknownError.ErrorCode = 60000;
             // Dereferences response, so a null response (from a timeout in CallRecordingServer)
             // throws NullReferenceException here rather than producing a task error.
             unknownError.ErrorText = string.Format(CultureInfo.InvariantCulture, "GetDevicePresetsCommandHandler: Unknown Response type: {0}", response.GetType());
@@ -280,7 +280,7 @@ namespace VideoOS.Server.CommandHandler
                         {
                             Logger.LogWarning("Failed to update PTZ Presets from the camera. Response: {Response}", response);
                             TaskError error = new TaskError();
-                            error.ErrorCode = (UInt32)60197;
+                            error.ErrorCode = 60197;
                             error.ErrorText = VmoResources.VMO60197;
                             return new TaskFailedResponse(true, error.ErrorText, error);
                         }

@@ -2,6 +2,7 @@ using System;
 using System.Data;
 using System.Data.SqlClient;
 using VideoOS.Management.Common;
+using VideoOS.Utilities.Database;
 namespace VideoOS.Server.DataComponents
 {
     /// <summary>
@@ -48,7 +49,7 @@ namespace VideoOS.Server.DataComponents
                 BindGuidType("@session_id", sessionId);
                 ExecuteNonQuery();
             }
-            catch (SqlException ex)
+            catch (DatabaseException ex)
             {
                 // The SqlException is mapped and then rethrown, so callers still receive the
                 // exception.

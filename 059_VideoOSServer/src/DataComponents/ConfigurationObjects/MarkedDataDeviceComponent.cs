@@ -8,6 +8,7 @@ using Microsoft.SqlServer.Server;
 
 using VideoOS.Common.Integration;
 using VideoOS.Common.Integration.Command;
+using VideoOS.Utilities.Database;
 
 namespace VideoOS.Server.DataComponents.ConfigurationObjects
 {
@@ -80,7 +81,7 @@ namespace VideoOS.Server.DataComponents.ConfigurationObjects
 
                 ExecuteNonQuery();
             }
-            catch (SqlException ex)
+            catch (DatabaseException ex)
             {
                 // MapException may throw a more specific exception; if it returns, the original
                 // SqlException is rethrown with its stack intact.
@@ -121,7 +122,7 @@ namespace VideoOS.Server.DataComponents.ConfigurationObjects
                 // The allowed values are -1, meaning no filter, and 1, meaning only protected
                 // marked data.
                 BindInt("@Protected", isProtected);
-                SqlDataReader reader = ExecuteReader();
+                DatabaseDataReader reader = ExecuteReader();
                 var result = new List<Guid>();
                 while (reader.Read())
                 {
@@ -131,7 +132,7 @@ namespace VideoOS.Server.DataComponents.ConfigurationObjects
 
                 return result;
             }
-            catch (SqlException ex)
+            catch (DatabaseException ex)
             {
                 MapException(ex);
                 throw;
@@ -160,7 +161,7 @@ namespace VideoOS.Server.DataComponents.ConfigurationObjects
                     }
                 }
             }
-            catch (SqlException ex)
+            catch (DatabaseException ex)
             {
                 MapException(ex);
                 throw;
@@ -197,7 +198,7 @@ namespace VideoOS.Server.DataComponents.ConfigurationObjects
             BindBoolean("@SortAscending",true);
             BindInt("@MarkedDataType", (int)MarkedDataTypesEnum.UserAddedLock);
 
-            SqlDataReader reader = ExecuteReader();
+            DatabaseDataReader reader = ExecuteReader();
             var result = new List<EvidenceLockRestoreData>();
             while (reader.Read())
             {
@@ -220,26 +221,26 @@ namespace VideoOS.Server.DataComponents.ConfigurationObjects
 
         static class MarkedDataColumns
         {
-            static SqlColumnBinder IDMarkedData = new SqlColumnBinder("IDMarkedData");
+            static DatabaseColumnBinder IDMarkedData = new DatabaseColumnBinder("IDMarkedData");
 
-            static SqlColumnBinder IDRetention = new SqlColumnBinder("IDRetention");
+            static DatabaseColumnBinder IDRetention = new DatabaseColumnBinder("IDRetention");
 
-            static SqlColumnBinder DeviceIds = new SqlColumnBinder("IDDevices");
+            static DatabaseColumnBinder DeviceIds = new DatabaseColumnBinder("IDDevices");
 
-            static SqlColumnBinder Header = new SqlColumnBinder("Header");
+            static DatabaseColumnBinder Header = new DatabaseColumnBinder("Header");
 
-            static SqlColumnBinder StartTime = new SqlColumnBinder("StartTime");
+            static DatabaseColumnBinder StartTime = new DatabaseColumnBinder("StartTime");
 
-            static SqlColumnBinder EndTime = new SqlColumnBinder("EndTime");
+            static DatabaseColumnBinder EndTime = new DatabaseColumnBinder("EndTime");
 
-            static SqlColumnBinder RetentionExpire = new SqlColumnBinder("RetentionExpire");
+            static DatabaseColumnBinder RetentionExpire = new DatabaseColumnBinder("RetentionExpire");
 
-            public static Guid Bind(SqlDataReader reader)
+            public static Guid Bind(DatabaseDataReader reader)
             {
                 return IDMarkedData.GetGuid2(reader);
             }
 
-            public static EvidenceLockRestoreData BindEvidenceLock(SqlDataReader reader)
+            public static EvidenceLockRestoreData BindEvidenceLock(DatabaseDataReader reader)
             {
                 string retentionId = IDRetention.GetString(reader);
                 // The device column holds XML that is parsed into sticker sizes; only the device

@@ -5,6 +5,7 @@ using System.Linq;
 using System.Text;
 using VideoOS.Management.Common;
 using VideoOS.Management.Common.DataAccess;
+using VideoOS.Utilities.Database;
 
 namespace VideoOS.Server.DataComponents.ConfigurationObjects
 {
@@ -81,7 +82,7 @@ namespace VideoOS.Server.DataComponents.ConfigurationObjects
             // than expected, and that is an error.
             PrepareStoredProcedure("security_query_roles");
 
-            SqlDataReader reader = ExecuteReader();
+            DatabaseDataReader reader = ExecuteReader();
 
             List<Role> roleDatas = new List<Role>();
             while (reader.Read())
@@ -108,7 +109,7 @@ namespace VideoOS.Server.DataComponents.ConfigurationObjects
             PrepareStoredProcedure("security_query_role_by_id");
             BindGuidType("@IDRole", roleId);
 
-            SqlDataReader reader = ExecuteReader();
+            DatabaseDataReader reader = ExecuteReader();
 
             // A role id with no row is an error, not a null result.
             if (!reader.Read()) // Missing row in record set.
@@ -138,7 +139,7 @@ namespace VideoOS.Server.DataComponents.ConfigurationObjects
             {
                 BindGuidType("@IDRole", roleId);
             }
-            SqlDataReader reader = ExecuteReader();
+            DatabaseDataReader reader = ExecuteReader();
 
             List<string> userDatas = new List<string>();
             while (reader.Read())
@@ -158,11 +159,11 @@ namespace VideoOS.Server.DataComponents.ConfigurationObjects
         static class RoleColumns
         {
             /// <summary>
-            /// Binds a SqlDataReader's row to a <see cref="Role"/>.
+            /// Binds a DatabaseDataReader's row to a <see cref="Role"/>.
             /// </summary>
             /// <param name="reader">The data.</param>
             /// <returns>The populated <see cref="Role"/>.</returns>
-            public static Role Bind(SqlDataReader reader)
+            public static Role Bind(DatabaseDataReader reader)
             {
                 Role data = new Role();
                 // The id column is read as a string and parsed, so a value that is not Guid text
@@ -179,11 +180,11 @@ namespace VideoOS.Server.DataComponents.ConfigurationObjects
                 return data;
             }
 
-            static SqlColumnBinder IDRole = new SqlColumnBinder("IDRole");
-            static SqlColumnBinder Name = new SqlColumnBinder("Name");
-            static SqlColumnBinder Description = new SqlColumnBinder("Description");
-            static SqlColumnBinder Type = new SqlColumnBinder("Type");
-            static SqlColumnBinder LastModified = new SqlColumnBinder("LastModified");
+            static DatabaseColumnBinder IDRole = new DatabaseColumnBinder("IDRole");
+            static DatabaseColumnBinder Name = new DatabaseColumnBinder("Name");
+            static DatabaseColumnBinder Description = new DatabaseColumnBinder("Description");
+            static DatabaseColumnBinder Type = new DatabaseColumnBinder("Type");
+            static DatabaseColumnBinder LastModified = new DatabaseColumnBinder("LastModified");
         }
 
         /// <summary>
@@ -192,16 +193,16 @@ namespace VideoOS.Server.DataComponents.ConfigurationObjects
         static class RoleMemberColumns
         {
             /// <summary>
-            /// Binds a SqlDataReader's row to a role member's SID.
+            /// Binds a DatabaseDataReader's row to a role member's SID.
             /// </summary>
             /// <param name="reader">The data.</param>
             /// <returns>The SID of the role member.</returns>
-            public static string Bind(SqlDataReader reader)
+            public static string Bind(DatabaseDataReader reader)
             {
                 return MemberSid.GetString(reader, false);
             }
 
-            static SqlColumnBinder MemberSid = new SqlColumnBinder("SID");
+            static DatabaseColumnBinder MemberSid = new DatabaseColumnBinder("SID");
         }
     }
 }
