@@ -559,6 +559,20 @@ namespace VideoOS.Vms.Utilities.SystemSettings
         /// <li>Unique Id:66</li>
         /// </ol>
         /// </summary>
-        VLogsUrl
+        VLogsUrl,
+        // Settings the management server (059) reads by name; appended so that the members above keep their values.
+        /// <summary>
+        /// The host name of the management server that is the primary one of a cluster
+        /// </summary>
+        LocalPrimaryHostname,
+        /// <summary>
+        /// The site's own encryption key
+        /// </summary>
+        SiteSpecificEncKey,
+        /// <summary>
+        /// Defines whether changes of roles are written to the audit log
+        /// Possible values: True/False
+        /// </summary>
+        AuditLogRoleChanges
     }
 }
