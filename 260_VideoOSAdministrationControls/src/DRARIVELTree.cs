@@ -26,8 +26,9 @@ namespace VideoOS.Administration.Controls
 
         IEnumerable<DRARIVELFilter> _drarivelFilters;
 
-        public DRARIVELTree() : base(resetLabelEditOverride: false, hideSelection: true)
+        public DRARIVELTree()
         {
+            HideSelection = true;
             InitializeComponent();
         }
 

@@ -74,7 +74,7 @@ namespace VideoOS.Administration.Controls
 			// CheckOnExpand shows a plus mark on every node until it is expanded for the first
 			// time. Children are built only then, in OnBeforeExpand, so a node must look
 			// expandable before any children exist.
-			Overrides.ShowExpansionIndicator = ShowExpansionIndicator.CheckOnExpand; // Force plusmark -> children will only be loaded when openeninge node.
+			Override.ShowExpansionIndicator = ShowExpansionIndicator.CheckOnExpand; // Force plusmark -> children will only be loaded when openeninge node.
 
 			lock (lockObject)
 			{

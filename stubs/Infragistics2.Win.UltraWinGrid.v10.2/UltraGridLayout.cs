@@ -9,6 +9,22 @@ namespace Infragistics.Win.UltraWinGrid
 {
     public class UltraGridLayout
     {
+        private AutoFitStyle _autoFitStyle;
+
+        internal DataGridView Grid { get; set; }
+
+        /// <summary>ResizeAllColumns makes the columns fill the grid's width.</summary>
+        public AutoFitStyle AutoFitStyle
+        {
+            get { return _autoFitStyle; }
+            set
+            {
+                _autoFitStyle = value;
+                if (Grid != null)
+                    Grid.AutoSizeColumnsMode = value == AutoFitStyle.ResizeAllColumns ? DataGridViewAutoSizeColumnsMode.Fill : DataGridViewAutoSizeColumnsMode.None;
+            }
+        }
+
         public BandsCollection Bands { get; } = new BandsCollection();
 
         /// <summary>The bands of the designer's layout.</summary>
@@ -209,8 +225,11 @@ namespace Infragistics.Win.UltraWinGrid
         AboveCell,
         BelowCell,
         FirstRowInGrid,
-        LastRowInGrid
+        LastRowInGrid,
+        NextCellByTab
     }
+
+    public enum AutoFitStyle { None, ResizeAllColumns, ExtendLastColumn }
 
     public enum AllowColMoving { Default, NotAllowed, WithinBand }
 

@@ -8,7 +8,6 @@ namespace Infragistics.Win.UltraWinTree
 {
     public class Override
     {
-        private readonly Action<string> _changed;
         private SortType _sort;
         private IComparer _sortComparer;
         private ShowExpansionIndicator _showExpansionIndicator;
@@ -21,7 +20,19 @@ namespace Infragistics.Win.UltraWinTree
 
         internal Override(Action<string> changed)
         {
-            _changed = changed;
+            Changed = changed;
+        }
+
+        /// <summary>The owner's handling of a changed setting.</summary>
+        internal Action<string> Changed { get; set; }
+
+        /// <summary>Hands every setting to the owner, as when the override is assigned to it.</summary>
+        internal void ApplyAll()
+        {
+            Changed?.Invoke(nameof(Sort));
+            Changed?.Invoke(nameof(NodeStyle));
+            Changed?.Invoke(nameof(LabelEdit));
+            Changed?.Invoke(nameof(ShowExpansionIndicator));
         }
 
         public Appearance NodeAppearance { get; set; } = new Appearance();
@@ -77,8 +88,18 @@ namespace Infragistics.Win.UltraWinTree
         private void Set<T>(ref T field, T value, string name)
         {
             field = value;
-            _changed?.Invoke(name);
+            Changed?.Invoke(name);
         }
+    }
+
+    /// <summary>The columns of a tree shown as a grid; the trees here show none.</summary>
+    public class UltraTreeColumnSet
+    {
+    }
+
+    public class UltraTreeColumnSettings
+    {
+        public UltraTreeColumnSet RootColumnSet { get; set; }
     }
 
     public enum SortType

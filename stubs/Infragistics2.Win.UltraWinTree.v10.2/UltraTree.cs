@@ -19,6 +19,7 @@ namespace Infragistics.Win.UltraWinTree
         private readonly Dictionary<Image, string> _imageKeys = new Dictionary<Image, string>();
         private UltraTreeNode _hotNode;
         private UltraTreeNode _activated;
+        private Override _override;
 
         public new event BeforeNodeSelectEventHandler BeforeSelect;
         public new event AfterNodeSelectEventHandler AfterSelect;
@@ -37,13 +38,44 @@ namespace Infragistics.Win.UltraWinTree
         public UltraTree()
         {
             Nodes = new TreeNodesCollection(this);
-            Override = new Override(OnOverrideChanged);
+            _override = new Override(OnOverrideChanged);
             HideSelection = false;
         }
 
         public new TreeNodesCollection Nodes { get; }
 
-        public Override Override { get; }
+        public Override Override
+        {
+            get { return _override; }
+            set
+            {
+                _override = value ?? new Override();
+                _override.Changed = OnOverrideChanged;
+                _override.ApplyAll();
+            }
+        }
+
+        /// <summary>The overrides of the nodes of each level (0 the top), below their own.</summary>
+        public NodeLevelOverridesCollection NodeLevelOverrides { get; } = new NodeLevelOverridesCollection();
+
+        public UltraTreeColumnSettings ColumnSettings { get; } = new UltraTreeColumnSettings();
+
+        /// <summary>The key under which the tree's layout would be saved.</summary>
+        public string SettingsKey { get; set; }
+
+        public Color ImageTransparentColor { get; set; }
+
+        public Color NodeConnectorColor
+        {
+            get { return LineColor; }
+            set { LineColor = value; }
+        }
+
+        /// <summary>Sorts every node collection again, as after the nodes' sort keys changed.</summary>
+        public void RefreshSort()
+        {
+            Nodes.Sort();
+        }
 
         public SelectedNodesCollection SelectedNodes => new SelectedNodesCollection(_selected);
 
@@ -149,7 +181,9 @@ namespace Infragistics.Win.UltraWinTree
         {
             base.OnBeforeSelect(e);
             UltraTreeNode node = e.Node as UltraTreeNode;
-            if (node != null && !_selected.Contains(node))
+            if (node != null && !node.Enabled)
+                e.Cancel = true;
+            else if (node != null && !_selected.Contains(node))
             {
                 bool extend = (ModifierKeys & Keys.Control) != 0 && (Override.SelectionType == SelectType.Extended || Override.SelectionType == SelectType.ExtendedAutoDrag);
                 List<UltraTreeNode> newSelection = extend ? new List<UltraTreeNode>(_selected) : new List<UltraTreeNode>();
@@ -324,6 +358,28 @@ namespace Infragistics.Win.UltraWinTree
         protected virtual void OnAfterLabelEdit(NodeEventArgs e)
         {
             AfterLabelEdit?.Invoke(this, e);
+        }
+    }
+
+    public class NodeLevelOverridesCollection
+    {
+        private readonly Dictionary<int, Override> _overrides = new Dictionary<int, Override>();
+
+        public Override this[int level]
+        {
+            get
+            {
+                Override levelOverride;
+                if (!_overrides.TryGetValue(level, out levelOverride))
+                    _overrides.Add(level, levelOverride = new Override());
+                return levelOverride;
+            }
+        }
+
+        internal Override Find(int level)
+        {
+            Override levelOverride;
+            return _overrides.TryGetValue(level, out levelOverride) ? levelOverride : null;
         }
     }
 

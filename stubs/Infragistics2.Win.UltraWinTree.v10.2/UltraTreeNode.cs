@@ -13,6 +13,7 @@ namespace Infragistics.Win.UltraWinTree
         private Override _override;
         private TreeNode _placeholder;
         private bool _expandChecked;
+        private bool _enabled = true;
 
         public UltraTreeNode()
         {
@@ -77,18 +78,45 @@ namespace Infragistics.Win.UltraWinTree
             get
             {
                 if (_override == null)
-                {
-                    _override = new Override(setting =>
-                    {
-                        if (setting == nameof(Override.Sort))
-                            Nodes.Sort();
-                        else
-                            UpdatePlaceholder();
-                    });
-                    _override.NodeAppearance.PropertyChanged += (sender, e) => ApplyImage();
-                }
+                    Override = new Override();
                 return _override;
             }
+            set
+            {
+                _override = value ?? new Override();
+                _override.Changed = setting =>
+                {
+                    if (setting == nameof(Override.Sort))
+                        Nodes.Sort();
+                    else
+                        UpdatePlaceholder();
+                };
+                _override.NodeAppearance.PropertyChanged += (sender, e) => ApplyImage();
+                _override.ApplyAll();
+                ApplyImage();
+            }
+        }
+
+        /// <summary>A disabled node is greyed and cannot be selected.</summary>
+        public bool Enabled
+        {
+            get { return _enabled; }
+            set
+            {
+                _enabled = value;
+                ForeColor = value ? System.Drawing.Color.Empty : System.Drawing.SystemColors.GrayText;
+            }
+        }
+
+        /// <summary>The object that the node shows.</summary>
+        public object DataKey { get; set; }
+
+        public string ForceApplyResources { get; set; }
+
+        /// <summary>Moves the node to the end of another collection.</summary>
+        public void Reposition(TreeNodesCollection nodes)
+        {
+            nodes.Add(this);
         }
 
         public NodeStyle NodeStyleResolved
@@ -206,7 +234,7 @@ namespace Infragistics.Win.UltraWinTree
         /// <summary>Shows the first left image (an Image or an index of the tree's ImageList).</summary>
         internal void ApplyImage()
         {
-            object image = LeftImages.Count > 0 ? LeftImages[0] : _override?.NodeAppearance.Image;
+            object image = LeftImages.Count > 0 ? LeftImages[0] : _override?.NodeAppearance.Image ?? Control?.NodeLevelOverrides.Find(Level)?.NodeAppearance.Image;
             UltraTree tree = Control;
             if (image is int)
             {
