@@ -302,7 +302,7 @@ namespace VideoOS.Server
             using (ISystemSettingsComponent configDb = DataComponentFactory.CreateSystemSettingsComponent())
             {
                 string automaticDeviceDetectionIsActiveResult;
-                automaticDeviceDetectionIsActiveResult = configDb.QuerySystemSettingByName(SettingList.AutomaticDeviceDetection);
+                automaticDeviceDetectionIsActiveResult = configDb.QuerySystemSettingByName(VideoOS.Vms.Utilities.SystemSettings.SettingList.AutomaticDeviceDetectionActive);
                 // Boolean.Parse throws on null or any text other than True or False (any case), so
                 // a missing or malformed setting makes this throw instead of returning false.
                 Boolean b = Boolean.Parse(automaticDeviceDetectionIsActiveResult);

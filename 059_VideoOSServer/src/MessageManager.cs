@@ -91,6 +91,31 @@ namespace VideoOS.Server
 
         #endregion
 
+        #region The commands whose responses go to a callback
+
+        public void SendCommand(Guid serviceId, PtzReserveSessionCommand command, IMessageManagerCallback messageManagerCallback, TimeSpan timeout, ICallContextInfo callContextInfo)
+            => Send(serviceId, command, messageManagerCallback, timeout, sender => sender.SendGetPtzReserveSessionCommand(command, callContextInfo));
+
+        public void SendCommand(Guid serviceId, PtzReleaseSessionCommand command, IMessageManagerCallback messageManagerCallback, TimeSpan timeout, ICallContextInfo callContextInfo)
+            => Send(serviceId, command, messageManagerCallback, timeout, sender => sender.SendPtzReleaseSessionCommand(command, callContextInfo));
+
+        public void SendCommand(Guid serviceId, PtzStopSessionCommand command, IMessageManagerCallback messageManagerCallback, TimeSpan timeout, ICallContextInfo callContextInfo)
+            => Send(serviceId, command, messageManagerCallback, timeout, sender => sender.SendPtzStopSessionCommand(command, callContextInfo));
+
+        public void SendCommand(Guid serviceId, GetAbsolutePtzPositionCommand command, IMessageManagerCallback messageManagerCallback, TimeSpan timeout, ICallContextInfo callContextInfo)
+            => Send(serviceId, command, messageManagerCallback, timeout, sender => sender.SendGetAbsolutePtzPositionCommand(command, callContextInfo));
+
+        public void SendCommand(Guid serviceId, SynchronizeDevicePresetsCommand command, IMessageManagerCallback messageManagerCallback, TimeSpan timeout, ICallContextInfo callContextInfo)
+            => Send(serviceId, command, messageManagerCallback, timeout, sender => sender.SendSynchronizeDevicePresetsCommand(command, callContextInfo));
+
+        public void SendCommand(Guid serviceId, DatabaseOperationCommand command, IMessageManagerCallback messageManagerCallback, TimeSpan timeout, ICallContextInfo callContextInfo)
+            => Send(serviceId, command, messageManagerCallback, timeout, sender => sender.SendDatabaseOperationCommand(command, callContextInfo));
+
+        public void SendCommand(Guid serviceId, ServerFileSystemOperationCommand command, IMessageManagerCallback messageManagerCallback, TimeSpan timeout, ICallContextInfo callContextInfo)
+            => Send(serviceId, command, messageManagerCallback, timeout, sender => sender.SendServerFileSystemOperationCommand(command, callContextInfo));
+
+        #endregion
+
         /// <summary>
         /// A hardware scan, whose progress responses go to the callback until its last one.
         /// </summary>

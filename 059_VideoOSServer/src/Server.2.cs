@@ -313,7 +313,7 @@ namespace VideoOS.Server
                 using (Common.Integration.Configuration.ConfigurationManager c = new Common.Integration.Configuration.ConfigurationManager(new ConfigurationDataSetLoader(Instance.Data)))
                 {
                     VideoOS.Common.Crypto.Keys.SiteSpecificPrivatePublicKey =
-                        c.SystemSettings[VideoOS.Vms.Utilities.SystemSettings.SettingList.SiteSpecificEncKey].Value;
+                        c.SystemSettings[VideoOS.Vms.Utilities.SystemSettings.SettingList.SiteSpecificEncKey.ToString()].Value;
                 }
 
                 try

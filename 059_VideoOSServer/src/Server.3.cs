@@ -632,7 +632,7 @@ namespace VideoOS.Server
                             using (var command = connection.CreateCommand("set_managementserver_hostname_setting"))
                             {
                                 command.CommandType = CommandType.StoredProcedure;
-                                command.AddParameter("@settingName", SqlDbType.NVarChar, Enum.GetName(typeof(SystemSettings.SettingList), SystemSettings.SettingList.LocalPrimaryHostname));
+                                command.AddParameter("@settingName", SqlDbType.NVarChar, Enum.GetName(typeof(VideoOS.Vms.Utilities.SystemSettings.SettingList), VideoOS.Vms.Utilities.SystemSettings.SettingList.LocalPrimaryHostname));
                                 command.AddParameter("@hostName", SqlDbType.NVarChar, VideoOS.Utilities.Network.IPHelper.GetFullCumputerName());
 
                                 command.ExecuteNonQuery();

@@ -394,7 +394,7 @@ namespace VideoOS.Server
             // reload the configuration data.
             using (ConfigurationManager cm = new ConfigurationManager(new ConfigurationDataSetLoader(server.Data)))
             {
-                SystemSetting setting = cm.SystemSettings[VideoOS.Vms.Utilities.SystemSettings.SettingList.AVICompressionCodec];
+                SystemSetting setting = cm.SystemSettings[VideoOS.Vms.Utilities.SystemSettings.SettingList.AVICodec.ToString()];
                 if (setting == null)
                 {
                     // An absent setting is reported as an empty string rather than null.

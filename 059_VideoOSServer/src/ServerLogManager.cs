@@ -241,8 +241,8 @@ namespace VideoOS.Server
 
                     // The audit playback settings have global names without a log prefix, so each
                     // definition gets the same value.
-                    if (row.Name == Enum.GetName(typeof(SystemSettings.SettingList),
-                                                 SystemSettings.SettingList.AuditPlaybackFramesBeforeLogging))
+                    if (row.Name == Enum.GetName(typeof(VideoOS.Vms.Utilities.SystemSettings.SettingList),
+                                                 VideoOS.Vms.Utilities.SystemSettings.SettingList.LogAuditPlaybackFramesBeforeLogging))
                     {
                         lock (logDefinition)
                         {
@@ -250,8 +250,8 @@ namespace VideoOS.Server
                         }
                     }
 
-                    if (row.Name == Enum.GetName(typeof(SystemSettings.SettingList),
-                                                 SystemSettings.SettingList.AuditPlaybackWindowSizeInSec))
+                    if (row.Name == Enum.GetName(typeof(VideoOS.Vms.Utilities.SystemSettings.SettingList),
+                                                 VideoOS.Vms.Utilities.SystemSettings.SettingList.LogAuditPlaybackWindowSizeInSec))
                     {
                         lock (logDefinition)
                         {
@@ -259,8 +259,8 @@ namespace VideoOS.Server
                         }
                     }
 
-                    if (row.Name == Enum.GetName(typeof(SystemSettings.SettingList),
-                                                 SystemSettings.SettingList.EnableUserAccessLogging))
+                    if (row.Name == Enum.GetName(typeof(VideoOS.Vms.Utilities.SystemSettings.SettingList),
+                                                 VideoOS.Vms.Utilities.SystemSettings.SettingList.LogAuditEnableUserAccessLogging))
                     {
                         lock (logDefinition)
                         {

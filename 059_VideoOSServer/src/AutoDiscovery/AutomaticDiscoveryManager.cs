@@ -302,7 +302,7 @@ namespace VideoOS.Server.AutoDiscovery
 
             using (ISystemSettingsComponent sys = DataComponentFactory.CreateSystemSettingsComponent())
             {
-                string setting = sys.QuerySystemSettingByName(SettingList.AutomaticDeviceDetectionActive);
+                string setting = sys.QuerySystemSettingByName(VideoOS.Vms.Utilities.SystemSettings.SettingList.AutomaticDeviceDetectionActive);
                 // bool.Parse throws on null or any text other than true/false, so a missing or
                 // malformed setting stops this recorder's processing and the remaining recorders
                 // in the run.

@@ -80,7 +80,7 @@ namespace VideoOS.Server.CommandHandler
             try
             {
                 // Large timeout value as most operations can take a considerable time
-                _server.MessageManager.SendCommand(recorder.ServiceId, command, messageManagerCallback, TimeSpan.FromMinutes(10), callContext);
+                _server.MessageManager.SendCommand(recorder.ServiceId, cmd, messageManagerCallback, TimeSpan.FromMinutes(10), callContext);
             }
             catch (RecorderCommunication.RecorderNotFoundException)
             {

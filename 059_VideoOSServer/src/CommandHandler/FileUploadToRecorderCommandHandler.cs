@@ -1,5 +1,6 @@
 using System;
 using Microsoft.Extensions.Logging;
+using VideoOS.Common.Integration.Logging;
 using VideoOS.Common.Integration.Command;
 using VideoOS.Common.Integration.Properties;
 using VideoOS.Server.DataComponents.ConfigurationObjects;

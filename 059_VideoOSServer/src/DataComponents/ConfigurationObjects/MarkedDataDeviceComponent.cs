@@ -4,7 +4,7 @@ using System.Data;
 using System.Data.SqlClient;
 using System.Linq;
 
-using Microsoft.SqlServer.Server;
+using Microsoft.Data.SqlClient.Server;
 
 using VideoOS.Common.Integration;
 using VideoOS.Common.Integration.Command;
