@@ -44,6 +44,14 @@ namespace VideoOS.Platform.Util
         }
 
         /// <summary>
+        /// Checks a plug-in's security action on a server: the plug-in's id is its security namespace.
+        /// </summary>
+        public static void CheckPermission(PluginDefinition pluginDefinition, string actionId, ServerId serverId)
+        {
+            CheckPermission(pluginDefinition.Id, actionId, serverId);
+        }
+
+        /// <summary>
         /// Checks the action on the item for an identity (a SID) and the groups it is a member of, in the
         /// same way: the identity's permissions are the site's security service's.
         /// </summary>
