@@ -10,6 +10,14 @@ namespace VideoOS.Central.ClientControl.Dialogs.Print
 	{
 		internal readonly Rectangle Bounds;
 
+		internal int Left => Bounds.Left;
+
+		internal int Top => Bounds.Top;
+
+		internal int Width => Bounds.Width;
+
+		internal int Height => Bounds.Height;
+
 		internal PrinterBounds(PrintPageEventArgs e)
 		{
 			Bounds = e.MarginBounds;
