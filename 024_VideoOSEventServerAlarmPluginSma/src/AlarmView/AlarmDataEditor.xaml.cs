@@ -128,7 +128,7 @@ namespace VideoOS.EventServer.AlarmPlugin.SmartClient.Client.AlarmView
                 // drop-down then stays empty.
                 if (alarmClient != null)
                 {
-                    _fullAlarm = alarmClient.Get(_alarm.ID);
+                    _fullAlarm = alarmClient.GetAlarm(_alarm.ID);
                 }
             }
             catch
@@ -869,7 +869,8 @@ namespace VideoOS.EventServer.AlarmPlugin.SmartClient.Client.AlarmView
                             if (_alarmDataSettings != null && _alarmDataSettings.ReasonCodeEnabled && _alarmDataSettings.ReasonCodes.Length>0)
                             {
                                 // Show form
-                                ReasonCodeForm reasonCodeForm = new ReasonCodeForm(_alarmDataSettings.ReasonCodes.ToArray());
+                                ReasonCodeForm reasonCodeForm = new ReasonCodeForm();
+                                reasonCodeForm.SetReasonContent(_alarmDataSettings.GetReasonContents(), false);
                                 ClientControl.Instance.RegisterUIControlForAutoTheming(reasonCodeForm);
                                 reasonCodeForm.StartPosition = System.Windows.Forms.FormStartPosition.CenterParent;
                                 if (reasonCodeForm.ShowDialog() == System.Windows.Forms.DialogResult.OK)

@@ -8,6 +8,7 @@ using VideoOS.Platform;
 using VideoOS.Platform.Client;
 using VideoOS.Platform.Data;
 using VideoOS.Platform.Messaging;
+using Message = VideoOS.Platform.Messaging.Message;
 
 namespace VideoOS.EventServer.AlarmPlugin.SmartClient.Client.AlarmView
 {

@@ -5,6 +5,7 @@ using VideoOS.Platform;
 using VideoOS.Platform.Data;
 using VideoOS.Platform.Messaging;
 using VideoOS.EventServer.AlarmPlugin.Shared;
+using VideoOS.EventServer.Communication;
 using VideoOS.EventServer.Communication.Configuration;
 using VideoOS.Central.Util;
 using System.Collections;
@@ -138,7 +139,7 @@ namespace VideoOS.EventServer.AlarmPlugin.SmartClient.Client.AlarmView
                         Nullable<int> value = ServerReceiver.GetEventServerVersion(serverID);
                         if (value.HasValue && value.Value >= 3) //only API 3 or higher has the alarm definiton map id
                         {
-                            IConfigurationClient configurationClient = _configurationClientManager.GetConfigurationClient(serverID);
+                            ConfigurationClient configurationClient = _configurationClientManager.GetConfigurationClient(serverID);
                             AlarmDefinition alarmDefintion = configurationClient.GetAlarmDefinition(alarmDefinitionRuleID);
                             if (alarmDefintion != null && alarmDefintion.AlarmActions != null)
                                 foreach (AlarmAction alarmAction in alarmDefintion.AlarmActions)

@@ -413,7 +413,7 @@ namespace VideoOS.EventServer.AlarmPlugin.SmartClient.Client.AlarmView
                     {
                         // A new exporter is created and disposed for every reference, even for
                         // references that get skipped.
-                        using (Client.AlarmView.ImageServer.ImageExporter dataQuery = new Client.AlarmView.ImageServer.ImageExporter())
+                        using (ImageExporter dataQuery = new ImageExporter())
                         {
                             if (reference.FQID != null && reference.FQID.Kind == VideoOS.Platform.Kind.Camera && reference.FQID.FolderType == VideoOS.Platform.FolderType.No)
                             {
@@ -450,12 +450,38 @@ namespace VideoOS.EventServer.AlarmPlugin.SmartClient.Client.AlarmView
     {
         private AlarmCacheController _cache;
         private ObservableAlarm _alarmLine;
-        
+        private string _history;
+        private VideoOS.Platform.Proxy.Alarm.AlarmUpdate[] _updates;
+
+        public AlarmPrintForm(ObservableAlarm alarmLine, AlarmCacheController cache) : this(alarmLine, null, cache)
+        {
+        }
+
         public AlarmPrintForm(ObservableAlarm alarmLine, string history, AlarmCacheController cache)
         {
             _cache = cache;
             _alarmLine = alarmLine;
             _history = history;
+        }
+
+        /// <summary>
+        /// The alarm's history from its server: from version 3 its updates, with the names in full
+        /// only when the display names box is checked; before that the history text given, or else
+        /// fetched.
+        /// </summary>
+        protected override void UpdateHistory()
+        {
+            var client = _cache.AlarmCommandClientManager.GetAlarmCommandClient(_alarmLine.ServerId);
+            if (_alarmLine.ServerVersion > 2)
+            {
+                _updates = _updates ?? client.GetAlarmUpdateHistory(_alarmLine.ID);
+                richTextBoxExHistory.Text = CommonData.FormatHistory(_updates, _displayNames.Checked);
+            }
+            else
+            {
+                _history = _history ?? CommonData.FormatHistory(client.GetAlarmHistory(_alarmLine.ID));
+                richTextBoxExHistory.Text = _history;
+            }
         }
 
         protected override void SetImages()

@@ -267,7 +267,7 @@ namespace VideoOS.EventServer.AlarmPlugin.SmartClient.Client.AlarmView
 		{
 			// When no client exists for the server, the call silently does nothing and success is
 			// still reported.
-			IAlarmClient alarmCommandClient = _alarmCommandClientManager.GetAlarmCommandClient(serverId);
+			AlarmClient alarmCommandClient = _alarmCommandClientManager.GetAlarmCommandClient(serverId);
 			if (alarmCommandClient != null)
 			{
 				alarmCommandClient.Acknowledge(id);
@@ -283,7 +283,7 @@ namespace VideoOS.EventServer.AlarmPlugin.SmartClient.Client.AlarmView
 		/// <param name="serverId">The MeltaLio server id.</param>
 		private void UpdateAlarm(Guid alarmId, KeyValuePair<string, string>[] updateValues, ServerId serverId)
 		{
-			IAlarmClient alarmCommandClient = _alarmCommandClientManager.GetAlarmCommandClient(serverId);
+			AlarmClient alarmCommandClient = _alarmCommandClientManager.GetAlarmCommandClient(serverId);
 			if (alarmCommandClient != null)
 			{
 				alarmCommandClient.UpdateAlarmValues(alarmId, updateValues);

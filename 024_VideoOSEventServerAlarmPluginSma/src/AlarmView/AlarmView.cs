@@ -839,7 +839,7 @@ namespace VideoOS.EventServer.AlarmPlugin.SmartClient.Client.AlarmView
                 {
                     string eventServerInfoIPAddressUri = urisInfo[0].UriArray[0];
 
-                    ConfigItem reportConfigItem = ClientControl.Instance.CreateTemporaryGroupItem("Temporary_ReportItem");
+                    ConfigItem reportConfigItem = (ConfigItem)ClientControl.Instance.CreateTemporaryGroupItem("Temporary_ReportItem");
                     reportConfigItem.Properties["Visible"] = bool.FalseString;
                     ConfigItem viewsRootItem = reportConfigItem.AddChild("DynamicViewGroup_ReportGroup", Kind.View, FolderType.UserDefined);
 
@@ -942,7 +942,7 @@ namespace VideoOS.EventServer.AlarmPlugin.SmartClient.Client.AlarmView
 
             // The Close item carries the closed state id as its key; it is routed to the
             // reason-code flow while every other key is sent as a plain State update.
-            if (Guid.TryParse(updateKey, out Guid stateId) && stateId == Central.Util.AlarmPlugin.Constants.StateClosed)
+            if (Guid.TryParse(updateKey, out Guid stateId) && stateId == Central.Util.Constants.StateClosed)
             {
                 StateUpdateToClosed(alarms);
                 return;
@@ -1063,7 +1063,7 @@ namespace VideoOS.EventServer.AlarmPlugin.SmartClient.Client.AlarmView
                 return;
             }
             List<KeyValuePair<string, string>> extendedProperties = new List<KeyValuePair<string, string>>();
-            extendedProperties.Add(new KeyValuePair<string, string>("State", Central.Util.AlarmPlugin.Constants.StateClosed.ToString()));
+            extendedProperties.Add(new KeyValuePair<string, string>("State", Central.Util.Constants.StateClosed.ToString()));
             _cacheController.StartAlarmUpdate(alarms, extendedProperties, Guid.NewGuid());
         }
 
@@ -1081,7 +1081,7 @@ namespace VideoOS.EventServer.AlarmPlugin.SmartClient.Client.AlarmView
             {
                 extendedProperties.Add(new KeyValuePair<string, string>("Comment", comment));
             }
-            extendedProperties.Add(new KeyValuePair<string, string>("State", Central.Util.AlarmPlugin.Constants.StateClosed.ToString()));
+            extendedProperties.Add(new KeyValuePair<string, string>("State", Central.Util.Constants.StateClosed.ToString()));
             _cacheController.StartAlarmUpdate(alarms, extendedProperties, Guid.NewGuid());
         }
 
@@ -1279,11 +1279,11 @@ namespace VideoOS.EventServer.AlarmPlugin.SmartClient.Client.AlarmView
             // Fixed indexes 0 to 5 place these items ahead of any items the menu already holds.
             _alarmListView.ContextMenu.Items.Insert(0, _ackMenuItem);
             
-            _onHoldMenuItem = new AlarmUpdateMenuItem(AlarmPlugin.Shared.Resources.Strings.StringResources.AlarmMenuItem_SetOnHold, Central.Util.AlarmPlugin.Constants.StateOnHold.ToString());
+            _onHoldMenuItem = new AlarmUpdateMenuItem(AlarmPlugin.Shared.Resources.Strings.StringResources.AlarmMenuItem_SetOnHold, Central.Util.Constants.StateOnHold.ToString());
             _onHoldMenuItem.SetResourceReference(StyleProperty, "ScMenuItem");
             _onHoldMenuItem.Click += new RoutedEventHandler(StateUpdateMenuItemClick);
             _alarmListView.ContextMenu.Items.Insert(1, _onHoldMenuItem);
-            _closeMenuItem = new AlarmUpdateMenuItem(AlarmPlugin.Shared.Resources.Strings.StringResources.AlarmMenuItem_Close, Central.Util.AlarmPlugin.Constants.StateClosed.ToString());
+            _closeMenuItem = new AlarmUpdateMenuItem(AlarmPlugin.Shared.Resources.Strings.StringResources.AlarmMenuItem_Close, Central.Util.Constants.StateClosed.ToString());
             _closeMenuItem.SetResourceReference(StyleProperty, "ScMenuItem");
             _closeMenuItem.Click += new RoutedEventHandler(StateUpdateMenuItemClick);
             _alarmListView.ContextMenu.Items.Insert(2, _closeMenuItem);
@@ -1556,9 +1556,6 @@ namespace VideoOS.EventServer.AlarmPlugin.SmartClient.Client.AlarmView
             {
                 return;
             }
-
-            VideoOS.EventServer.AlarmPlugin.SmartClient.Client.SingleAlarm.SingleAlarmDragDrop dragDrop = new VideoOS.EventServer.AlarmPlugin.SmartClient.Client.SingleAlarm.SingleAlarmDragDrop((ListViewItem)sender);
-            dragDrop.StartDragDrop(e);
         }
 
         protected override void HandleItemMouseLeftClick(object sender, MouseButtonEventArgs e)

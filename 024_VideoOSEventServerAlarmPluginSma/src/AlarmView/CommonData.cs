@@ -667,10 +667,10 @@ namespace VideoOS.EventServer.AlarmPlugin.SmartClient.Client.AlarmView
         {
             // The resource key is "EventMessage" followed by the message with every character that
             // is not a letter or digit removed.
-            var eventMsgResourceId = Regex.Replace(configFilterDetail.msg, "[^a-zA-Z0-9]", "");
+            var eventMsgResourceId = Regex.Replace(configFilterDetail.Message, "[^a-zA-Z0-9]", "");
             var eventsMsgResource = StringResources.ResourceManager.GetString(string.Format(CultureInfo.CurrentCulture, "EventMessage{0}", eventMsgResourceId), Thread.CurrentThread.CurrentUICulture);
             if (string.IsNullOrEmpty(eventsMsgResource))
-                return configFilterDetail.msg;
+                return configFilterDetail.Message;
 
             // The resource string may use {0}, which becomes a product name or an empty string.
             return string.Format(CultureInfo.CurrentCulture, eventsMsgResource, GetEventMessageExtension(configFilterDetail));

@@ -95,7 +95,7 @@ namespace VideoOS.EventServer.AlarmPlugin.SmartClient.Client.AlarmView
             }
             // When the message is not yet known, which includes the time before the fetch
             // succeeds, it falls back to the resource-based formatting.
-            return CommonData.FormatEventMessage(new ConfigFilterDetail(false, message, Guid.Empty, Guid.Empty, string.Empty, string.Empty));
+            return CommonData.FormatEventMessage(new ConfigFilterDetail(false, message, Guid.Empty, Guid.Empty, string.Empty, Guid.Empty, string.Empty));
         }
 
         /// <summary>

@@ -180,7 +180,7 @@ namespace VideoOS.EventServer.AlarmPlugin.SmartClient.Client.AlarmView
                 // Only a single selected event is printed; nothing happens with no selection.
                 if (observableEvent != null)
                 {
-                    AlarmView.PrintForm printForm = new EventPrintForm(observableEvent, _cacheController);
+                    PrintForm printForm = new EventPrintForm(observableEvent, _cacheController);
                     
                     ClientControl.Instance.RegisterUIControlForAutoTheming(printForm);
                     

@@ -151,9 +151,9 @@ namespace VideoOS.EventServer.AlarmPlugin.SmartClient.Client.AlarmView
 
         private void SetHeader()
         {
-            // In playback mode the header is the bare name without a count, since the live
-            // statistics are not shown there.
-            if (_mode == ModeController.ViewMode.PlaybackMode)
+            // In event mode the header is the bare name without a count, since there are no
+            // alarm statistics for events.
+            if (_mode == ModeController.ViewMode.Event)
             {
                 Header = _name;
             }

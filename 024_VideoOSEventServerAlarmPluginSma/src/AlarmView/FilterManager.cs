@@ -34,7 +34,7 @@ namespace VideoOS.EventServer.AlarmPlugin.SmartClient.Client.AlarmView
 
         private AlarmFilterModes _wayInMode;
         private readonly ObservableCollection<ServerFilterListData> _serverFilterList = new ObservableCollection<ServerFilterListData>();
-        private CustomAlarmFilter _alarmFilter = new CustomAlarmFilter(null, Guid.NewGuid());
+        private CustomAlarmFilter _alarmFilter = new CustomAlarmFilter(null, Guid.NewGuid(), null);
         private int _page;
         private bool _onLastPage;
         private int _maxRowsDefault = 100; // default
@@ -1866,7 +1866,7 @@ namespace VideoOS.EventServer.AlarmPlugin.SmartClient.Client.AlarmView
 
             // A new CustomAlarmFilter is created on every rebuild, and AlarmFilter returns its
             // inner filter.
-            _alarmFilter = new CustomAlarmFilter(filter, filterId);
+            _alarmFilter = new CustomAlarmFilter(filter, filterId, null);
             List<ServerId> serverIdsForFilter = new List<ServerId>();
 
             // Only servers whose InFilter is set are passed on. If none are ticked, the list is

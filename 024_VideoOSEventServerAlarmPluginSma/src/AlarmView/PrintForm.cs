@@ -9,6 +9,7 @@ using System.Windows.Forms;
 
 using VideoOS.UI.Common.WPF.Utils.RightToLeft;
 using VideoOS.Central.ClientControl.Controls.General;
+using VideoOS.Central.ClientControl.Dialogs.Print;
 using VideoOS.Platform;
 using VideoOS.Platform.Data;
 using VideoOS.Platform.Login;

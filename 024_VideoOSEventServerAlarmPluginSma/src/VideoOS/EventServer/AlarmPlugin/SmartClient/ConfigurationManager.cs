@@ -136,7 +136,7 @@ namespace VideoOS.EventServer.AlarmPlugin.SmartClient
                         int? version = VideoOS.EventServer.Communication.ServerReceiver.GetEventServerVersion(Platform.EnvironmentManager.Instance.CurrentSite.ServerId);
                         if (version != null && version >= 3)
                         {
-                            return new List<VideoOS.EventServer.Communication.Configuration.EventType>(client.GetEventTypesTranslated(culture));
+                            return new List<VideoOS.EventServer.Communication.Configuration.EventType>(client.GetEventTypes(culture));
                         }
                         return new List<VideoOS.EventServer.Communication.Configuration.EventType>();
                     }

@@ -556,7 +556,7 @@ namespace VideoOS.EventServer.AlarmPlugin.SmartClient
             {
                 try
                 {
-                    var infos = VideoOS.Platform.Configuration.Instance.GetRegisteredServiceUriInfo(ServiceTypes.ServiceTypeEventServerService, VideoOS.Platform.Configuration.Instance.ServerFQID.ServerId);
+                    var infos = VideoOS.Platform.Configuration.Instance.GetRegisteredServiceUriInfo(VideoOS.EventServer.Shared.ServiceTypes.ServiceTypeEventServerService, VideoOS.Platform.Configuration.Instance.ServerFQID.ServerId);
                     // An event server counts as registered only if it has at least one entry with
                     // at least one URI. Its service data must also not contain an empty MapServer
                     // version element. Only the first entry is inspected.
