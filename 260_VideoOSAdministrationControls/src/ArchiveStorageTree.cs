@@ -58,7 +58,7 @@ namespace VideoOS.Administration.Controls
         private ArchiveStorageTreeRootNode LoadTreeNodes()
         {
             string rootNodeDisplayText = Forms.TopNodeInTreeRecorders;
-            IconDefinition icon = IconDefinition.Root;
+            IconDefinition icon = IconDefinition.Servers;
             // A fresh Guid key keeps the root from matching any Id-based key of the other nodes,
             // which GetNodeByKey looks up.
             var rootNode = new ArchiveStorageTreeRootNode(Guid.NewGuid().ToString(), rootNodeDisplayText)

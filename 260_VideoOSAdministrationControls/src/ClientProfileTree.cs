@@ -36,7 +36,7 @@ namespace VideoOS.Administration.Controls
             InitializeComponent();
 
             // The root node uses the same client icon as each profile node.
-            _imageRootNode = (int)IconDefinition.SmartClientIcon16X16;
+            _imageRootNode = (int)IconDefinition.ViewerClientApplication;
         }
 
         /// <summary>
@@ -71,7 +71,7 @@ namespace VideoOS.Administration.Controls
                     pos ++;
                     string name = GetProfileName(clientProfile);
                     UltraTreeNode node = new UltraTreeNode(clientProfile.Id.ToString(), name);
-                    ClientProfileInfoTree clientProfileInfoTree = new ClientProfileInfoTree(clientProfile, GetImageListBitmap(IconDefinition.SmartClientIcon16X16), pos);
+                    ClientProfileInfoTree clientProfileInfoTree = new ClientProfileInfoTree(clientProfile, GetImageListBitmap(IconDefinition.ViewerClientApplication), pos);
                     node.Tag = clientProfileInfoTree;
                     if (_labelEdit)
                     {

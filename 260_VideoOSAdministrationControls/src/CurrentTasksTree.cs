@@ -30,10 +30,10 @@ namespace VideoOS.Administration.Controls
             if (configurationManager == null)
                 throw new ArgumentNullException("configurationManager");
 
-            DeviceGroupInfoTree.CollapsedIcon = GetImageListBitmap(IconDefinition.FolderIcon);
-            DeviceGroupInfoTree.ExpandedIcon = GetImageListBitmap(IconDefinition.FolderIconOpen);
-            DeviceGroupInfoTree.BuiltInOverlay = GetImageListBitmap(IconDefinition.DevicesOverlayBuildIn);
-            DeviceGroupInfoTree.BuiltInOverlayExpanded = GetImageListBitmap(IconDefinition.DevicesOverlayBuildIn);
+            DeviceGroupInfoTree.CollapsedIcon = GetImageListBitmap(IconDefinition.FolderClosed);
+            DeviceGroupInfoTree.ExpandedIcon = GetImageListBitmap(IconDefinition.FolderOpen);
+            DeviceGroupInfoTree.BuiltInOverlay = GetImageListBitmap(IconDefinition.BuiltIn);
+            DeviceGroupInfoTree.BuiltInOverlayExpanded = GetImageListBitmap(IconDefinition.BuiltIn);
 
             // Nodes are cleared and the update suspended before any data access, so a VmoException
             // leaves only the nodes built before the failure.
@@ -93,7 +93,7 @@ namespace VideoOS.Administration.Controls
                 Utils.ShowMessageAsWarning(OemResources.Instance.Manager.ApplicationName, Forms.MsgBoxMustRefresh, this);
                 return;
             }
-            ManagementServerInfoTree.ServerIcon = GetImageListBitmap(IconDefinition.Server);
+            ManagementServerInfoTree.ServerIcon = GetImageListBitmap(IconDefinition.Computer);
             var nodeText = string.Format(System.Globalization.CultureInfo.CurrentCulture, Forms.ManagementServer, managementServer.Name);
             var tag = new ManagementServerInfoTree(managementServer.Id, nodeText);
             Nodes.Add(ServerTree.BuildManagementServerNode(tag));

@@ -39,8 +39,8 @@ namespace VideoOS.Administration.Controls
             _drarivelFilters = drarivelFilters;
             BeginUpdate();
             Nodes.Clear();
-            GroupCollapsedIcon = GetImageListBitmap(IconDefinition.Group);
-            GroupExpandedIcon = GetImageListBitmap(IconDefinition.GroupOpen);
+            GroupCollapsedIcon = GetImageListBitmap(IconDefinition.FolderClosed);
+            GroupExpandedIcon = GetImageListBitmap(IconDefinition.FolderOpen);
 
             Override.LabelEdit = Infragistics.Win.DefaultableBoolean.False;
             Override.NodeDoubleClickAction = NodeDoubleClickAction.ToggleExpansion;

@@ -81,13 +81,13 @@ namespace VideoOS.Administration.Controls
 				// These icons are static and shared by every DeviceGroupInfoTree and
 				// VirtualDeviceGroupInfoTree. They must be set before any group node below calls
 				// RenderIcon.
-				DeviceGroupInfoTree.CollapsedIcon = GetImageListBitmap(IconDefinition.DeviceRecordingserver);
-				DeviceGroupInfoTree.ExpandedIcon = GetImageListBitmap(IconDefinition.DeviceRecordingserverLight);
-				DeviceGroupInfoTree.BuiltInOverlay = GetImageListBitmap(IconDefinition.MajorAlarm);
+				DeviceGroupInfoTree.CollapsedIcon = GetImageListBitmap(IconDefinition.Recorder);
+				DeviceGroupInfoTree.ExpandedIcon = GetImageListBitmap(IconDefinition.Recorders);
+				DeviceGroupInfoTree.BuiltInOverlay = GetImageListBitmap(IconDefinition.Alert);
 
-				DeviceGroupInfoTree.BuiltInOverlayExpanded = GetImageListBitmap(IconDefinition.MajorAlarm);
-				VirtualDeviceGroupInfoTree.AddedCollapsedIcon = GetImageListBitmap(IconDefinition.Add);
-				VirtualDeviceGroupInfoTree.AddedExpandedIcon = GetImageListBitmap(IconDefinition.Add);
+				DeviceGroupInfoTree.BuiltInOverlayExpanded = GetImageListBitmap(IconDefinition.Alert);
+				VirtualDeviceGroupInfoTree.AddedCollapsedIcon = GetImageListBitmap(IconDefinition.CommonAdd);
+				VirtualDeviceGroupInfoTree.AddedExpandedIcon = GetImageListBitmap(IconDefinition.CommonAdd);
 			}
 
 			_configurationManager = configurationManager;

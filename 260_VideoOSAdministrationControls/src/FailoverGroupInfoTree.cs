@@ -1,4 +1,5 @@
 using System;
+using Microsoft.Extensions.Logging;
 using System.Drawing;
 using System.Globalization;
 using System.Linq;

@@ -50,8 +50,8 @@ namespace VideoOS.Administration.Controls
         private void Load(string path)
         {
             ImageList = App.ImageList;
-            DirectoryInfoTree.CollapsedIcon = GetImageListBitmap(IconDefinition.FolderIcon);
-            DirectoryInfoTree.ExpandedIcon = GetImageListBitmap(IconDefinition.FolderIconOpen);
+            DirectoryInfoTree.CollapsedIcon = GetImageListBitmap(IconDefinition.FolderClosed);
+            DirectoryInfoTree.ExpandedIcon = GetImageListBitmap(IconDefinition.FolderOpen);
             try
             {
                 BeginUpdate();
@@ -195,7 +195,7 @@ namespace VideoOS.Administration.Controls
                 // The key gets a trailing backslash so that "C:" becomes the root "C:\", the same
                 // form GetPathStrings returns from Path.GetPathRoot.
                 var node = new DriveNode(drive + @"\", drive);
-                var normalImage = GetImageListBitmap(IconDefinition.Disk);
+                var normalImage = GetImageListBitmap(IconDefinition.StorageOverview);
 
                 node.Tag = new DriveInfoTree(drive, normalImage);
                 node.Override.NodeAppearance.Image = node.Info.RenderIcon(null);

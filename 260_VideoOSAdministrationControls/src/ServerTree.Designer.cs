@@ -47,9 +47,9 @@ namespace VideoOS.Administration.Controls
             BeginUpdate();
 
             Nodes.Clear();
-            GroupCollapsedIcon = GetImageListBitmap(VideoOS.Administration.WpfControls.IconDefinition.ServerGroupCollapsed);
-            GroupExpandedIcon = GetImageListBitmap(VideoOS.Administration.WpfControls.IconDefinition.ServerGroupExpanded);
-            FailoverGroupIcon = GetImageListBitmap(VideoOS.Administration.WpfControls.IconDefinition.FailoverGroup);
+            GroupCollapsedIcon = GetImageListBitmap(VideoOS.Administration.WpfControls.IconDefinition.FolderClosed);
+            GroupExpandedIcon = GetImageListBitmap(VideoOS.Administration.WpfControls.IconDefinition.FolderOpen);
+            FailoverGroupIcon = GetImageListBitmap(VideoOS.Administration.WpfControls.IconDefinition.FailoverServersGroup);
             Override.LabelEdit = DefaultableBoolean.False;
             Override.NodeDoubleClickAction = NodeDoubleClickAction.ToggleExpansion;
             Override.ShowExpansionIndicator = ShowExpansionIndicator.CheckOnDisplay;
@@ -99,7 +99,7 @@ namespace VideoOS.Administration.Controls
         /// <param name="parentNode">The parent node.</param>
         private void AddManagementServerNode(UltraTreeNode parentNode)
         {
-            ManagementServerInfoTree.ServerIcon = GetImageListBitmap(VideoOS.Administration.WpfControls.IconDefinition.ManagementServer);
+            ManagementServerInfoTree.ServerIcon = GetImageListBitmap(VideoOS.Administration.WpfControls.IconDefinition.Computer);
             ManagementServerInfoTree managementServerInfo =
                 new ManagementServerInfoTree(Client.StaticApp.App.VmoClient.ManagementServer.Id,
                     Client.StaticApp.App.VmoClient.ManagementServer.Name);
@@ -198,7 +198,7 @@ namespace VideoOS.Administration.Controls
                     registeredGroup.Add(service.Type, new System.Collections.Generic.List<VideoOS.Common.Integration.Configuration.RegisteredServer> { service });
                 }
             }
-            RegisteredServerInfoTree.ServerIcon = GetImageListBitmap(VideoOS.Administration.WpfControls.IconDefinition.RegisterServer);
+            RegisteredServerInfoTree.ServerIcon = GetImageListBitmap(VideoOS.Administration.WpfControls.IconDefinition.Servers);
 
             foreach (var keyValuePair in registeredGroup)
             {

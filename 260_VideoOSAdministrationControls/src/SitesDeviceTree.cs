@@ -96,7 +96,7 @@ namespace VideoOS.Administration.Controls
                                       vmoClient.ManagementServer.Name);
                 homeSiteNode.Tag =
                     new SiteTreeNodeData(vmoClient);
-                homeSiteNode.LeftImages.Add(GetImageListBitmap(IconDefinition.SiteVms));
+                homeSiteNode.LeftImages.Add(GetImageListBitmap(IconDefinition.SitesTopSite));
                 // The home site starts expanded; its child sites are already added below, so no
                 // connection is needed for it.
                 homeSiteNode.Expanded = true;
@@ -109,7 +109,7 @@ namespace VideoOS.Administration.Controls
                                           childSite.Name);
                     siteNode.Tag =
                         new SiteTreeNodeData(childSite);
-                    siteNode.LeftImages.Add(GetImageListBitmap(IconDefinition.Site));
+                    siteNode.LeftImages.Add(GetImageListBitmap(IconDefinition.Sites));
 
                     homeSiteNode.Nodes.Add(siteNode);
                 }
@@ -139,10 +139,10 @@ namespace VideoOS.Administration.Controls
         }
         private void SetIcon(UltraTreeNode node, Boolean failed)
         {
-            Bitmap bitmap = GetImageListBitmap(IconDefinition.Site);
+            Bitmap bitmap = GetImageListBitmap(IconDefinition.Sites);
             if (failed)
             {
-                bitmap = Overlay(bitmap, GetImageListBitmap(IconDefinition.Failed));
+                bitmap = Overlay(bitmap, GetImageListBitmap(IconDefinition.ErrorOverlay));
             }
             // Clear first so a retried connection replaces the icon rather than adding a second
             // one.
@@ -247,7 +247,7 @@ namespace VideoOS.Administration.Controls
                             new UltraTreeNode(childSite.Id.ToString().ToUpperInvariant(),
                                               childSite.Name);
                         siteNode.Tag = new SiteTreeNodeData(childSite);
-                        siteNode.LeftImages.Add(GetImageListBitmap(IconDefinition.Site));
+                        siteNode.LeftImages.Add(GetImageListBitmap(IconDefinition.Sites));
 
                         parentNode.Nodes.Add(siteNode);
                     }
@@ -273,7 +273,7 @@ namespace VideoOS.Administration.Controls
                 // key collisions.
                 deviceGroupNode = new UltraTreeNode(Guid.NewGuid().ToString().ToUpperInvariant(), deviceGroup.Name);
                 deviceGroupNode.Tag = new SiteTreeNodeData(vmoClient, deviceGroup);
-                deviceGroupNode.LeftImages.Add(IconDefinition.Folder);
+                deviceGroupNode.LeftImages.Add(IconDefinition.FolderClosed);
                 parentNode.Nodes.Add(deviceGroupNode);
             }
             catch (Exception)
@@ -292,7 +292,7 @@ namespace VideoOS.Administration.Controls
             {
                 deviceNode = new UltraTreeNode(Guid.NewGuid().ToString().ToUpperInvariant(), device.Name);
                 deviceNode.Tag = new SiteTreeNodeData(vmoClient, device);
-                deviceNode.LeftImages.Add(IconDefinition.Device);
+                deviceNode.LeftImages.Add(IconDefinition.Camera);
                 // Cameras have no children, so they never show an expansion indicator.
                 deviceNode.Override.ShowExpansionIndicator = ShowExpansionIndicator.Never;
                 parentNode.Nodes.Add(deviceNode);

@@ -115,25 +115,25 @@ namespace VideoOS.Administration.Controls
             switch(type)
             {
                 case NodeTypes.ExternalRoot:
-                    name = Controls.Properties.Forms.TopNodeInExternalEvents;
-                    icon = IconDefinition.Group;
+                    name = Properties.Forms.TopNodeInExternalEvents;
+                    icon = IconDefinition.FolderClosed;
                     break;
 
                 case NodeTypes.System:
-                    name = Controls.Properties.Forms.NodeBuiltin;
-                    icon = IconDefinition.INLatch;
+                    name = Properties.Forms.NodeBuiltin;
+                    icon = IconDefinition.Event;
                     break;
 
                 // Handles UserDefined. C# allows the default label to appear before other case
                 // labels.
                 default:
-                    name = Controls.Properties.Forms.TopNodeInUserDefinedEvents;
-                    icon = IconDefinition.INLatch;
+                    name = Properties.Forms.TopNodeInUserDefinedEvents;
+                    icon = IconDefinition.Event;
                     break;
 
                 case NodeTypes.Generic:
-                    name = Controls.Properties.Forms.TopNodeInGenericEvents;
-                    icon = IconDefinition.GenericEvent;
+                    name = Properties.Forms.TopNodeInGenericEvents;
+                    icon = IconDefinition.GenericEvents;
                     break;
             }
             var result = new UserDefinedEventTreeRootNode(key, name);
@@ -173,19 +173,19 @@ namespace VideoOS.Administration.Controls
                 switch (ude.Subtype)
                 {
                     case "System":
-                        Bitmap icon = GetImageListBitmap((int) IconDefinition.INLatch);
+                        Bitmap icon = GetImageListBitmap((int) IconDefinition.Event);
                         subNode.Tag = new UserDefinedEventInfoTree(ude, icon);
                         subNode.Override.NodeAppearance.Image = (subNode.Tag as UserDefinedEventInfoTree).RenderIcon(null);
                         builtInNode.Nodes.Add(subNode);
                         break;
                     case "UserDefined":
-                        icon = GetImageListBitmap((int) IconDefinition.INLatch);
+                        icon = GetImageListBitmap((int) IconDefinition.Event);
                         subNode.Tag = new UserDefinedEventInfoTree(ude, icon);
                         subNode.Override.NodeAppearance.Image = (subNode.Tag as UserDefinedEventInfoTree).RenderIcon(null);
                         userDefinedNode.Nodes.Add(subNode);
                         break;
                     case "Generic":
-                        icon = GetImageListBitmap((int) IconDefinition.GenericEvent);
+                        icon = GetImageListBitmap((int) IconDefinition.GenericEvents);
                         subNode.Tag = new UserDefinedEventInfoTree(ude, icon);
                         subNode.Override.NodeAppearance.Image = (subNode.Tag as UserDefinedEventInfoTree).RenderIcon(null);
                         genericNode.Nodes.Add(subNode);

@@ -192,22 +192,22 @@ namespace VideoOS.Administration.Controls
         {
             string text = "";
             // initializes to something to avoid compile error.
-            IconDefinition icon = IconDefinition.Videowall;
+            IconDefinition icon = IconDefinition.VideoWall;
             switch (_loadHierarchy)
             {
                 case LoadHierarchy.Monitors:
                     text = Controls.Properties.Forms.TopNodeInTreeMonitors;
-                    icon = IconDefinition.VideowallMonitors;
+                    icon = IconDefinition.Monitor;
                     break;
                 case LoadHierarchy.Presets:
                     // The resource text is a format string that receives the short video wall
                     // application name.
                     text = string.Format(CultureInfo.InvariantCulture, Controls.Properties.Forms.TopNodeInTreeVideoWallPresets, OemResources.Instance.VideoWall.ApplicationNameShort);
-                    icon = IconDefinition.VideoWallPresets;
+                    icon = IconDefinition.SmartWallPreset;
                     break;
                 default:
                     text = string.Format(CultureInfo.InvariantCulture, Controls.Properties.Forms.TopNodeInTreeVideoWalls, OemResources.Instance.VideoWall.ApplicationNameShort);
-                    icon = IconDefinition.Videowall;
+                    icon = IconDefinition.VideoWall;
                     break;
             }
             VideoWallTreeRootNode node = new VideoWallTreeRootNode(Guid.NewGuid().ToString(), text);
@@ -227,7 +227,7 @@ namespace VideoOS.Administration.Controls
                 try
                 {
                     node = new VideoWallNode(videoWall.Id.ToString(), videoWall.Name);
-                    Bitmap icon = GetImageListBitmap((int)IconDefinition.Videowall);
+                    Bitmap icon = GetImageListBitmap((int)IconDefinition.VideoWall);
                     node.Tag = new VideoWallInfoTree(videoWall, icon);
                     node.Override.NodeAppearance.Image = (node.Tag as VideoWallInfoTree).RenderIcon(null);
 
@@ -282,7 +282,7 @@ namespace VideoOS.Administration.Controls
                 try
                 {
                     node = new MonitorNode(monitor.Id.ToString(), monitor.Name);
-                    Bitmap icon = GetImageListBitmap((int)IconDefinition.VideowallMonitors);
+                    Bitmap icon = GetImageListBitmap((int)IconDefinition.Monitor);
                     node.Tag = new VideoWallMonitorInfoTree(monitor, icon);
                     node.Override.NodeAppearance.Image = (node.Tag as VideoWallMonitorInfoTree).RenderIcon(null);
                 }
@@ -318,7 +318,7 @@ namespace VideoOS.Administration.Controls
                 try
                 {
                     node = new VideoWallPresetNode(preset.Id.ToString(), preset.Name);
-                    Bitmap icon = GetImageListBitmap((int)IconDefinition.VideoWallPresets);
+                    Bitmap icon = GetImageListBitmap((int)IconDefinition.SmartWallPreset);
                     node.Tag = new VideoWallPresetInfoTree(preset, icon);
                     node.Override.NodeAppearance.Image = (node.Tag as VideoWallPresetInfoTree).RenderIcon(null);
                 }
