@@ -17,6 +17,7 @@ using VideoOS.EventServer.Common.Infrastructure.Authorization;
 using VideoOS.EventServer.Common.Infrastructure.Logging;
 using VideoOS.EventServer.Common.Domain.Items;
 using VideoOS.Management.Common;
+using RoleInfo = VideoOS.Management.Client.Proxy.RoleInfo;
 using VideoOS.Management.VmoClient.Proxy;
 using VideoOS.Platform;
 using VideoOS.EventServer.Events.Domain.Utils;
@@ -339,7 +340,7 @@ namespace VideoOS.EventServer.Alarms.Infrastructure
                                         {
                                             Sid = members[0].Sid,
                                             LocalSid = members[0].Sid,
-                                            Type = IsBasicUser(members[0].Sid, roleInfoList) ? UserType.BasicUser : UserType.User,
+                                            Type = IsBasicUser(members[0].Sid, roleInfoList) ? UserType.BasicUser : UserType.WindowsUser,
                                         },
                                     };
 
@@ -578,7 +579,7 @@ namespace VideoOS.EventServer.Alarms.Infrastructure
             handledIdentities.Add(identity.Sid);
 
             const int defaultPageSize = 100;
-            if (identity.Type == IdentityType.User || identity.Type == IdentityType.BasicUser)
+            if (identity.Type == IdentityType.WindowsUser || identity.Type == IdentityType.BasicUser)
             {
                 // ignore machine accounts that is ending with "$"
                 if (!identity.AccountName.TrimEnd().EndsWith("$", StringComparison.OrdinalIgnoreCase))
@@ -586,9 +587,9 @@ namespace VideoOS.EventServer.Alarms.Infrastructure
                     users.Add(identity);
                 }
             }
-            else if (identity.Type == IdentityType.Group)
+            else if (identity.Type == IdentityType.WindowsGroup)
             {
-                Identity[] members = _securityClient.ReadIdentities(SearchFactor.Sid, new[] { identity.Sid }, QueryMembership.DirectOnly);
+                Identity[] members = _securityClient.ReadIdentities(SearchFactor.Sid, new[] { identity.Sid }, QueryMembership.Direct);
                 if (members == null)
                 {
                     Log.Debug(this, string.Format(CultureInfo.InvariantCulture, "A null identity group list was returned when querying with the following sid: {0}", identity.Sid));
@@ -619,7 +620,7 @@ namespace VideoOS.EventServer.Alarms.Infrastructure
                         // We use array end which is not inclusive thats why we substract the array start
                         string[] sids = new string[arrayEnd - arrayStart];
                         Array.Copy(members[0].Members, arrayStart, sids, 0, arrayEnd - arrayStart);
-                        Identity[] identityList = _securityClient.ReadIdentities(SearchFactor.Sid, sids, QueryMembership.DirectOnly);
+                        Identity[] identityList = _securityClient.ReadIdentities(SearchFactor.Sid, sids, QueryMembership.Direct);
                         if (identityList == null)
                         {
                             Log.Debug(this, string.Format(CultureInfo.InvariantCulture, "A null identity member list was returned when querying with the following sids: {0}", string.Join(",", sids)));
@@ -710,16 +711,14 @@ namespace VideoOS.EventServer.Alarms.Infrastructure
                     return UserType.BasicUser;
                 case IdentityType.Role:
                     return UserType.Role;
-                case IdentityType.Unknown:
-                    return UserType.Unknown;
-                case IdentityType.Group:
-                    return UserType.Group;
-                case IdentityType.User:
-                    return UserType.User;
+                case IdentityType.UnknownIdentityType:
+                    return UserType.UnknownIdentityType;
+                case IdentityType.WindowsGroup:
+                    return UserType.WindowsGroup;
                 case IdentityType.WindowsUser:
                     return UserType.WindowsUser;
                 default:
-                    return UserType.Unknown;
+                    return UserType.UnknownIdentityType;
             }
         }
         #endregion
