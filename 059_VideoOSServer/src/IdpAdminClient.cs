@@ -40,19 +40,19 @@ namespace VideoOS.Server
             var token = _tokenCache.RefreshToken().ConfigureAwait(false).GetAwaiter().GetResult();
 
             // The result is discarded; failures surface only as exceptions.
-            var _ = _idpAdministrationClient.CreateAdmin(token.RawData, createAdminModel).ConfigureAwait(false).GetAwaiter().GetResult();
+            _idpAdministrationClient.CreateAdmin(token.RawData, createAdminModel).ConfigureAwait(false).GetAwaiter().GetResult();
         }
 
         public void DeleteAdministrator(string userId)
         {
             var token = _tokenCache.RefreshToken().ConfigureAwait(false).GetAwaiter().GetResult();
-            var _ = _idpAdministrationClient.DeleteAdmin(token.RawData, userId).ConfigureAwait(false).GetAwaiter().GetResult();
+            _idpAdministrationClient.DeleteAdmin(token.RawData, userId).ConfigureAwait(false).GetAwaiter().GetResult();
         }
 
         public void DeleteUser(string userId)
         {
             var token = _tokenCache.RefreshToken().ConfigureAwait(false).GetAwaiter().GetResult();
-            var _ = _idpAdministrationClient.DeleteUser(token.RawData, userId).ConfigureAwait(false).GetAwaiter().GetResult();
+            _idpAdministrationClient.DeleteUser(token.RawData, userId).ConfigureAwait(false).GetAwaiter().GetResult();
         }
 
         public void Dispose()

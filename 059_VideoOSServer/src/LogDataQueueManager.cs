@@ -193,28 +193,28 @@ namespace VideoOS.Server
             {
                 if (Enum.GetNames(typeof(AccessGranted)).Contains(accessGranted, StringComparer.OrdinalIgnoreCase))
                     return (AccessGranted)Enum.Parse(typeof(AccessGranted), accessGranted, true);
-                return AccessGranted.NotSet;
+                return VideoOS.Common.Integration.AccessGranted.Default;
             }
 
             private static AuditType GetAuditType(string auditType)
             {
                 if (Enum.GetNames(typeof(AuditType)).Contains(auditType, StringComparer.OrdinalIgnoreCase))
                     return (AuditType)Enum.Parse(typeof(AuditType), auditType, true);
-                return AuditType.NotSet;
+                return VideoOS.Common.Integration.AuditType.Unknown;
             }
 
             private static ResourceType GetResourceType(string resourceType)
             {
                 if (Enum.GetNames(typeof(ResourceType)).Contains(resourceType, StringComparer.OrdinalIgnoreCase))
                     return (ResourceType)Enum.Parse(typeof(ResourceType), resourceType, true);
-                return ResourceType.NotSet;
+                return VideoOS.Common.Integration.ResourceType.Unknown;
             }
 
             private static LogLevel GetLogLevel(string logLevel)
             {
                 if (Enum.GetNames(typeof(LogLevel)).Contains(logLevel, StringComparer.OrdinalIgnoreCase))
                     return (LogLevel)Enum.Parse(typeof(LogLevel), logLevel, true);
-                return LogLevel.NotSet;
+                return VideoOS.Common.Integration.LogLevel.Undefined;
             }
         }
 

@@ -77,7 +77,7 @@ namespace VideoOS.Server
             base(serverLogReceiver)
         {
             _ServerLogEntryAuditLogger =
-                new LogEntryAuditLogger(auditAndSystemLogger, this, new ServerInfoCollector());
+                new LogEntryAuditLogger(this, new ServerInfoCollector());
         }
 
         public static void Initialize(

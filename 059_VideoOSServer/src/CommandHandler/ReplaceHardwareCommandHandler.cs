@@ -92,7 +92,7 @@ namespace VideoOS.Server.CommandHandler
             List<RHSettingsDevice> RHSettingsDevices = new();
 
             SessionLogger logSessionLogger = new SessionLogger();
-            LogEntryAuditLogger auditSessionLogger = new LogEntryAuditLogger(_serverEnvironment.AuditAndSystemLogger, logSessionLogger, new ServerInfoCollector());
+            LogEntryAuditLogger auditSessionLogger = new LogEntryAuditLogger(logSessionLogger, new ServerInfoCollector());
             UpdateConfigurationManagerCommandHandler.ConfigurationChangedEventCollector eventCollector = new UpdateConfigurationManagerCommandHandler.ConfigurationChangedEventCollector(Server.HomeSiteId, Server.EVSEventConsumer);
             try
             {

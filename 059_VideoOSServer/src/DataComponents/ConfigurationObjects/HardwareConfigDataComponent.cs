@@ -104,8 +104,8 @@ namespace VideoOS.Server.DataComponents.ConfigurationObjects
                     PrepareStoredProcedure("create_hardware_block");
                     BindGuidType("@hardware_id", hardwareId);
                     BindDateTime("@expires", expires);
-                    BindString("@owner", owner, 256);
-                    BindString("@data", data, 4000);
+                    BindString("@owner", owner, 256, false, System.Data.SqlDbType.NVarChar);
+                    BindString("@data", data, 4000, false, System.Data.SqlDbType.NVarChar);
                     // The cast assumes the procedure returns a non-null int; a null or another
                     // numeric type throws here.
                     var result = (int) ExecuteScalar();
@@ -206,16 +206,16 @@ namespace VideoOS.Server.DataComponents.ConfigurationObjects
                     var sessionId = Guid.NewGuid();
                     PrepareStoredProcedure("update_hardware");
                     BindGuidType("@IDHardware", id);
-                    BindNameType("@name");
-                    BindDescription("@description");
-                    BindDescription("@URI");
+                    BindNameType("@name", null, true);
+                    BindDescription("@description", null, true);
+                    BindDescription("@URI", null, true);
                     BindDescription("@LoginID", userName);
-                    BindBoolean("@enabled");
+                    BindBoolean("@enabled", (bool?)null);
                     // The password is stored encrypted as base64; QueryPasswordById reverses this.
                     BindPasswordType("@encryptedPassword", _symmetricEncryption.EncryptToBase64String(password));
                     BindGuidType("@session_id", sessionId);
                     BindDateTime("@credentialsLastModified", credentialsLastModified);
-                    BindDateTime("@hardwareDataLastUpdated");
+                    BindDateTime("@hardwareDataLastUpdated", (DateTime?)null);
                     ExecuteNonQuery();
                 
                     // The audit session is written only after the update succeeds, so a failed
@@ -223,8 +223,8 @@ namespace VideoOS.Server.DataComponents.ConfigurationObjects
                     using (var sqlLogProcessor = _sqlLogFactory.CreateSqlLogProcessor())
                         sqlLogProcessor.LogSession(
                             sessionId: sessionId,
-                            userName: callContextInfo.UserDomainAccountName,
-                            location: callContextInfo.LocationIPAddress);
+                            userCredentials: callContextInfo.UserDomainAccountName,
+                            remoteIPAddress: callContextInfo.LocationIPAddress);
                 });
             }
             catch (DatabaseException ex)
@@ -261,7 +261,7 @@ namespace VideoOS.Server.DataComponents.ConfigurationObjects
         /// Optional parameters are bound only when they carry data: an empty or null server list
         /// binds nothing, and hardware ids are ignored whenever selectAllHardware is true.
         /// </summary>
-        public HardwarePasswordConfigData[] QueryHardwareForPasswordChange(bool selectAllHardware, Guid[] activeRecordingServers, Guid[] hardwareIds)
+        public HardwarePasswordConfigData[] QueryHardwareForPasswordChange(bool selectAllHardware, Guid[] activeRecordingServers, Guid[] hardwareIds = null)
         {
             try
             {

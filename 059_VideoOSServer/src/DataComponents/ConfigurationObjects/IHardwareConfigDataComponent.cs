@@ -70,6 +70,6 @@ namespace VideoOS.Server.DataComponents.ConfigurationObjects
         /// <param name="activeRecordingServers">The recorders currently active (provided as parameter because the database does not know</param>
         /// <param name="hardwareIds">Selected Hardware</param>
         /// <returns>Hardware for password change</returns>
-        HardwarePasswordConfigData[] QueryHardwareForPasswordChange(bool selectAllHardware, Guid[] activeRecordingServers, Guid[] hardwareIds);
+        HardwarePasswordConfigData[] QueryHardwareForPasswordChange(bool selectAllHardware, Guid[] activeRecordingServers, Guid[] hardwareIds = null);
     }
 }
