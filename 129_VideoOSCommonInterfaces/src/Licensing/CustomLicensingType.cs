@@ -10,5 +10,7 @@ namespace VideoOS.Common.Interfaces.Licensing
         // Values the licence and connection code of the common integration (064) uses; appended so
         // that the numbers above stay.
         UnknownLicenseType,
+        // Values the management server's licence engine (059) uses; appended so that the numbers above stay.
+        CameraBased,
     }
 }
