@@ -30,7 +30,7 @@ namespace VideoOS.DrarivelComponents.Report
     {
         public ReportText HeaderText { get; set; }
 
-        public List<ReportTextProperty> Properties { get; set; }
+        public IEnumerable<ReportTextProperty> Properties { get; set; }
     }
 
     /// <summary>

@@ -31,7 +31,9 @@ namespace VideoOS.DrarivelComponents.Report
     {
         Completed,
         PartlyCompleted,
-        Failed
+        Failed,
+        Success = Completed,
+        Warning = PartlyCompleted
     }
 
     /// <summary>

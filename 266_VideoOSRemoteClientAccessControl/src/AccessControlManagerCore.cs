@@ -26,6 +26,7 @@ using VideoOS.Platform.AccessControl.Internal.AccessControlElements;
 using VideoOS.Platform.AccessControl.Internal.AccessControlSystem;
 using VideoOS.Platform.AccessControl.Internal.Data;
 using VideoOS.Platform.AccessControl.Internal.Data.Rule;
+using VideoOS.Platform.AccessControl.Internal.Data.State;
 using static VideoOS.Platform.AccessControl.Internal.Message;
 using VideoOS.Platform.AccessControl.Internal.Providers;
 using VideoOS.Platform.AccessControl.Internal.Providers.Strategies;
@@ -247,7 +248,7 @@ namespace VideoOS.RemoteClient.AccessControl
                 IconHandler.AddAccessControlPluginIcons(listOfAccessControlIconByAccessControlPluginId.Key, icons);
             }
 
-            foreach (KeyValuePair<AccessControlSystem, string> keyValuePair in _accessControlLoginInfo.SerializedAccessControlSystemConfigurationsDictionary) {
+            foreach (KeyValuePair<Platform.AccessControl.Internal.Data.AccessControlSystem, string> keyValuePair in _accessControlLoginInfo.SerializedAccessControlSystemConfigurationsDictionary) {
                 // A system with no event server mapping keeps SHA-1 as its strategy.
                 IGuidProviderStrategy guidProviderStrategy = new Sha1ProviderStrategy();
 
@@ -264,8 +265,8 @@ namespace VideoOS.RemoteClient.AccessControl
                 // inner break only leaves the inner loop, so the outer loop checks serverId again
                 // and stops.
                 ServerId serverId = null;
-                foreach (KeyValuePair<ServerId, List<AccessControlSystem>> accessControlSystems in _accessControlLoginInfo.ServerConfiguredAccessControlSystemsDictionary) {
-                    foreach (AccessControlSystem accessControlSystem in accessControlSystems.Value) {
+                foreach (KeyValuePair<ServerId, List<Platform.AccessControl.Internal.Data.AccessControlSystem>> accessControlSystems in _accessControlLoginInfo.ServerConfiguredAccessControlSystemsDictionary) {
+                    foreach (Platform.AccessControl.Internal.Data.AccessControlSystem accessControlSystem in accessControlSystems.Value) {
                         if (accessControlSystem.Id == keyValuePair.Key.Id) {
                             serverId = accessControlSystems.Key;
                             break;
@@ -1429,7 +1430,7 @@ namespace VideoOS.RemoteClient.AccessControl
                 if (accessControlSystem.ConfigurationOutdated) {
                     systemsOutdated.Add(new SearchElement
                     {
-                        SearchOperator = SearchOperator.NotEqualTo,
+                        SearchOperator = SearchOperator.NotEquals,
                         SearchTarget = "SystemId",
                         SearchValue = accessControlSystem.AccessControlSystemManager.Id.ToString(),
                     });

@@ -37,7 +37,17 @@ namespace VideoOS.Platform.Messaging
         /// <summary>
         /// Neither success nor failure: a closable note
         /// </summary>
-        Inconclusive = 5
+        Inconclusive = 5,
+
+        /// <summary>
+        /// Information
+        /// </summary>
+        Info = 6,
+
+        /// <summary>
+        /// Notification
+        /// </summary>
+        Notification = 7
 #pragma warning restore CA1720 // Identifier contains type name
     }
 
@@ -91,7 +101,17 @@ namespace VideoOS.Platform.Messaging
         /// <summary>
         /// Id can be used to update status, should only be used if a new message is coming with the same id. Not displayed immediately.
         /// </summary>
-        Low = 2
+        Low = 2,
+
+        /// <summary>
+        /// Between high and low (the access control notices)
+        /// </summary>
+        Medium = 3,
+
+        /// <summary>
+        /// An error, shown as high
+        /// </summary>
+        Error = 4
     }
 
     /// <summary>
@@ -101,8 +121,8 @@ namespace VideoOS.Platform.Messaging
     /// </summary>
     public class SmartClientMessageData
     {
-        /// <summary>The notice's id.</summary>
-        public Guid MessageId { get; set; }
+        /// <summary>The notice's id: any object (a Guid, or an object made for the one notice).</summary>
+        public object MessageId { get; set; }
 
         /// <summary>The text shown; empty clears the notice.</summary>
         public string Message { get; set; }

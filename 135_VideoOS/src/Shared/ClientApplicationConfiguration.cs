@@ -1073,6 +1073,40 @@ namespace VideoOS.Shared
             // No minimum is passed, so a configured value of 0 or less is not rejected here.
             get => ApplicationConfiguration.GetAppConfigValueOrDefault("SmartMap_LayerRetrievalBatchSize", defaultValue: 100);
         }
+
+        /// <summary>
+        /// Whether the client logs in to the access control systems.
+        /// </summary>
+        public static bool AccessControl_UseAccessControl
+        {
+            get => ApplicationConfiguration.GetAppConfigValueOrDefault("AccessControl_UseAccessControl", true);
+        }
+
+        /// <summary>
+        /// How long the client keeps an access control state (the defaults are the event server's).
+        /// </summary>
+        public static TimeSpan AccessControlStateCacheExpireTimeSpan
+        {
+            get => ApplicationConfiguration.GetAppConfigValueOrDefault("AccessControlStateCacheExpireTimeSpan", defaultValue: TimeSpan.MaxValue, minValue: TimeSpan.Zero);
+        }
+
+        public static int AccessControlStateCacheSize
+        {
+            get => ApplicationConfiguration.GetAppConfigValueOrDefault("AccessControlStateCacheSize", defaultValue: int.MaxValue, minValue: 1);
+        }
+
+        /// <summary>
+        /// How long the client keeps a cardholder.
+        /// </summary>
+        public static TimeSpan AccessControlCredentialHolderCacheExpireTimeSpan
+        {
+            get => ApplicationConfiguration.GetAppConfigValueOrDefault("AccessControlCredentialHolderCacheExpireTimeSpan", defaultValue: TimeSpan.FromDays(1), minValue: TimeSpan.Zero);
+        }
+
+        public static int AccessControlCredentialHolderCacheSize
+        {
+            get => ApplicationConfiguration.GetAppConfigValueOrDefault("AccessControlCredentialHolderCacheSize", defaultValue: 100, minValue: 1);
+        }
         /// <summary>
         /// Clears the cache so the application configuration file will be checked again for changes
         /// </summary>

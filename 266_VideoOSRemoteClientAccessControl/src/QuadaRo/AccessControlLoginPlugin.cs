@@ -14,6 +14,7 @@ using VideoOS.RemoteClient.AccessControl.Resources;
 using VideoOS.RemoteClient.AccessControl.UI.Login;
 using VideoOS.Shared;
 using VideoOS.UI.Common.IoC.DoNotUse;
+using Message = VideoOS.Platform.Messaging.Message;
 
 namespace VideoOS.RemoteClient.AccessControl.QuadaRo
 {
@@ -130,7 +131,7 @@ namespace VideoOS.RemoteClient.AccessControl.QuadaRo
                     {
                         _accessControlLoginInfo.ServerConfiguredAccessControlSystemsDictionary.Add(
                             getAccessControlSystemsRespKeyValuePair.Key,
-                            new List<AccessControlSystem>());
+                            new List<Platform.AccessControl.Internal.Data.AccessControlSystem>());
                     }
 
                     _accessControlLoginInfo.ServerConfiguredAccessControlSystemsDictionary[

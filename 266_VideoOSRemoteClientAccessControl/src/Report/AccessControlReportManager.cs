@@ -20,6 +20,7 @@ using VideoOS.Platform.Messaging;
 using VideoOS.RemoteClient.AccessControl.Resources;
 using VideoOS.UI.Common.IoC.DoNotUse;
 using VideoOS.UI.Common.Managers;
+using Message = VideoOS.Platform.Messaging.Message;
 
 namespace VideoOS.RemoteClient.AccessControl.Report
 {
@@ -120,7 +121,7 @@ namespace VideoOS.RemoteClient.AccessControl.Report
         {
             // The folder is saved when creation starts, so the next report defaults to it through
             // GetPath.
-            Configuration.Instance.SaveOptionsConfiguration(SettingsOptionsId, true, BuildSettingsDocument(ReportPath));
+            VideoOS.Platform.Configuration.Instance.SaveOptionsConfiguration(SettingsOptionsId, true, BuildSettingsDocument(ReportPath));
         }
 
         public override GetReportFooterResult GetReportFooter(ReportCreateDialogValues reportCreateDialogValues, CancellationToken cancellationToken)
@@ -408,7 +409,7 @@ namespace VideoOS.RemoteClient.AccessControl.Report
             {
                 if (item.Kind == Kind.Camera)
                 {
-                    var camera = Configuration.Instance.GetItem(item);
+                    var camera = VideoOS.Platform.Configuration.Instance.GetItem(item);
                     if (camera != null)
                     {
                         snapshots.Add(new ReportSnapshot
@@ -485,7 +486,7 @@ namespace VideoOS.RemoteClient.AccessControl.Report
 
         private static string GetPath()
         {
-            XmlNode settingsDocument = Configuration.Instance.GetOptionsConfiguration(SettingsOptionsId, true);
+            XmlNode settingsDocument = VideoOS.Platform.Configuration.Instance.GetOptionsConfiguration(SettingsOptionsId, true);
             if (settingsDocument != null)
             {
                 ParseFromXmlDocument(settingsDocument, out string path);

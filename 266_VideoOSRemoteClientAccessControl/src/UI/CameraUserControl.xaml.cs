@@ -41,11 +41,11 @@ namespace VideoOS.RemoteClient.AccessControl.UI
         /// <summary>
         /// Must not be called after Close: the video control is null then.
         /// </summary>
-        internal void UpdateUI(bool liveMode, DateTime playbackDateTime, List<FQID> cameraIds)
+        internal void UpdateUI(bool enableFrames, DateTime time, List<FQID> incomingSelectedCameras)
         {
-            _videoControl.Live = liveMode;
-            _videoControl.PlaybackTime = playbackDateTime;
-            _videoControl.Cameras = cameraIds;
+            _videoControl.Live = enableFrames;
+            _videoControl.PlaybackTime = time;
+            _videoControl.Cameras = incomingSelectedCameras;
         }
 
         internal void Close()

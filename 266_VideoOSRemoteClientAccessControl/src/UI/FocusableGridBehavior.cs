@@ -48,7 +48,7 @@ namespace VideoOS.RemoteClient.AccessControl.UI
                     DependencyObject container = generator.ContainerFromIndex(AssociatedObject.SelectedIndex);
                     if (container != null)
                     {
-                        DataGridCell cell = container.GetChildren<DataGridCell>().FirstOrDefault();
+                        DataGridCell cell = container.GetDescendants<DataGridCell>().FirstOrDefault();
                         if (cell != null)
                         {
                             cell.Focus();

@@ -126,7 +126,7 @@ namespace VideoOS.RemoteClient.AccessControl.ViewModel
                 // configured item.
                 var cameras = cameraIds
                     .Distinct()
-                    .Select(itemId => Configuration.Instance.GetItem(itemId))
+                    .Select(itemId => VideoOS.Platform.Configuration.Instance.GetItem(itemId))
                     .Where(cameraItem => cameraItem != null)
                     .Select(cameraItem => new CameraViewModel(cameraItem, accessRequestRuleAction))
                     .ToList();
@@ -231,7 +231,7 @@ namespace VideoOS.RemoteClient.AccessControl.ViewModel
                     var triggerEvents = new List<Item>();
                     // A trigger item that is not configured leaves the list empty, and only what
                     // BuildSystemCommands returns for an empty list is added.
-                    var triggerEvent = Configuration.Instance.GetItem(cmd_.ItemId);
+                    var triggerEvent = VideoOS.Platform.Configuration.Instance.GetItem(cmd_.ItemId);
                     if (triggerEvent != null)
                     {
                         triggerEvents.Add(triggerEvent);

@@ -1,7 +1,7 @@
 using System.Collections;
 using System.ComponentModel;
 using VideoOS.RemoteClient.AccessControl.ViewModel;
-using VideoOS.Shared.Internal;
+using VideoOS.Universal.Utilities.Comparison;
 // ReSharper disable CheckNamespace
 
 namespace VideoOS.RemoteClient.AccessControl.ViewModel

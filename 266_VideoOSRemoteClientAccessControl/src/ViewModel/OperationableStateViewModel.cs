@@ -57,4 +57,16 @@ namespace VideoOS.RemoteClient.AccessControl.ViewModel
             AccessControlManagerCore.Instance.UnsubscribeAccessControlState(AccessControlOperationableInstance.Id, this);
         }
     }
+
+    /// <summary>
+    /// A row of the units tab: a unit with its state, sorted by its name.
+    /// </summary>
+    public class OperationableInstanceViewModel : OperationableStateViewModel
+    {
+        public OperationableInstanceViewModel(AccessControlOperationableInstance accessControlOperationableInstance) : base(accessControlOperationableInstance)
+        {
+        }
+
+        public string OperationableInstanceName => Name;
+    }
 }

@@ -18,7 +18,7 @@ namespace VideoOS.UI.Common.WPF.Utils.MvvmHelpers
         /// The expression argument is never read; only propertyName decides which property is
         /// reported.
         /// </summary>
-        protected bool SetProperty<TProperty>(ref TProperty storageField, TProperty value, Expression<Func<TProperty>> property, string propertyName)
+        protected bool SetProperty<TProperty>(ref TProperty storageField, TProperty value, Expression<Func<TProperty>> property, [CallerMemberName] string propertyName = "")
         {
             // Equals treats two nulls as equal, so setting null over null raises no event and
             // returns false.
