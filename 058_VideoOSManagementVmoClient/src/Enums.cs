@@ -130,6 +130,11 @@ namespace VideoOS.Management.VmoClient
         /// Server side address - usually used for automatic site registration
         /// </summary>
         Server = 2,
+        // Appended for the management server (059), which registers and finds its https address by this type.
+        /// <summary>
+        /// The https address through which the management server's own services reach it
+        /// </summary>
+        Intercom = 3,
     }
 
     /// <summary>

@@ -12,5 +12,8 @@ namespace VideoOS.Common.Integration.Command
         RecordingServer,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         ManagementServer,
+        // Appended for the management server (059), which refuses file-system requests for the log server.
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        LogServer,
     }
 }
