@@ -592,7 +592,7 @@ namespace VideoOS.Server
                 try
                 {
                     // Create a connection info that will automatically resolve to the local connection when needed
-                    var databaseConnectionInfo = new DatabaseConnectionInfoFromStorage(SqlConnectionServerType.ImageServer);
+                    var databaseConnectionInfo = new DatabaseConnectionInfoFromStorage(SqlConnectionServerType.ManagementServer);
 
                     connectionManager = new SqlConnectionManager(databaseConnectionInfo, new VideoOS.Utilities.Telemetry.LegacyILogAdapter(Logger));
                     using (DatabaseConnection connection = connectionManager.GetSqlConnection())

@@ -232,7 +232,7 @@ namespace VideoOS.Server
 
         internal void EventTriggerWithMetaDataNoSecurity(System.Guid eventId, bool isDeviceEvent, Guid sourceId, EventMetaDataCollection metadata, VideoOS.Common.Integration.ICallContextInfo currentCallContextInfo)
         {
-            EventTracer.Log.TraceMethodStart();
+            EventTracer.Log.TraceMethodStart(nameof(EventTriggerWithMetaDataNoSecurity));
 
             TriggerEvent triggerEvent = new TriggerEvent(sourceId, eventId, metadata)
             {
@@ -252,7 +252,7 @@ namespace VideoOS.Server
             {
                 RecorderCommManager.TriggerCustomEventAsync(triggerEvent, currentCallContextInfo, RuleEngine.IsUsedInRule(triggerEvent));
             }
-            EventTracer.Log.TraceMethodStop();
+            EventTracer.Log.TraceMethodStop(nameof(EventTriggerWithMetaDataNoSecurity));
         }
         
         internal void TriggerBuiltInEventForDevice(System.Guid eventId, System.Guid deviceId, System.DateTime time, VideoOS.Common.Integration.ICallContextInfo currentCallContextInfo)

@@ -91,7 +91,7 @@ namespace VideoOS.Server
         /// The connection string of the server's database, as the stored connection of the server
         /// gives it (the server's SQL connection manager reads the same storage).
         /// </summary>
-        public string DatabaseConnectionString => new VideoOS.Utilities.Database.DatabaseConnectionInfoFromStorage(VideoOS.Utilities.Database.SqlConnectionServerType.ImageServer).ConnectionString;
+        public string DatabaseConnectionString => new VideoOS.Utilities.Database.DatabaseConnectionInfoFromStorage(VideoOS.Utilities.Database.SqlConnectionServerType.ManagementServer).ConnectionString;
 
         public TimeSpan VmoClientPoolKeepAlive { get; private set; }
         public int NotificationTokenTimeout { get; private set; }

@@ -218,7 +218,7 @@ namespace VideoOS.Server.CommandHandler
             Guid hardwareId;
             using (ConfigurationManager config = new ConfigurationManager(new ConfigurationDataSetLoader(DataLoader)))
             {
-                Recorder recorder = config.Recorders[cmd.RecordingServerId];
+                VideoOS.Common.Integration.Configuration.Recorder recorder = config.Recorders[cmd.RecordingServerId];
                 // The post-increment reports the current value (for example 90) and then leaves
                 // the variable one higher; that higher value is never reported.
                 responseSink.AddResponse(new TaskProgressResponse(taskStartTime, taskProgress++));

@@ -29,7 +29,7 @@ namespace VideoOS.Server.CommandHandler
         public BackupConfigCommandHandler(Server server)
         {
             _server = server;
-            IDatabaseConnectionInfo dbConnectionInfo = new DatabaseConnectionInfoFromStorage(SqlConnectionServerType.Corporate);
+            IDatabaseConnectionInfo dbConnectionInfo = new DatabaseConnectionInfoFromStorage(SqlConnectionServerType.ManagementServer);
             ISqlConnectionManager  sqlConnectionManager = new SqlConnectionManager(dbConnectionInfo, new VideoOS.Utilities.Telemetry.LegacyILogAdapter(server.Logger));
             BackupConfigManagerExternalCommunication external = new BackupConfigManagerExternalCommunication(sqlConnectionManager);
             _backupManager = new BackupConfigManager(external);
@@ -37,7 +37,7 @@ namespace VideoOS.Server.CommandHandler
             // Components are registered in this order: corporate database, identity server
             // database, event server configuration.
             _backupManager.AddComponent(new BackupConfigCorporateComponent(sqlConnectionManager));
-            IDatabaseConnectionInfo dbConnectionInfoIdentityServer = new DatabaseConnectionInfoFromStorage(SqlConnectionServerType.IdentityServer);
+            IDatabaseConnectionInfo dbConnectionInfoIdentityServer = new DatabaseConnectionInfoFromStorage(SqlConnectionServerType.IDP);
             ISqlConnectionManager sqlConnectionManagerIdentityServer = new SqlConnectionManager(dbConnectionInfoIdentityServer, new VideoOS.Utilities.Telemetry.LegacyILogAdapter(server.Logger));
             _backupManager.AddComponent(new BackupConfigIdentityServerComponent(sqlConnectionManagerIdentityServer));
             _backupManager.AddComponent(new BackupConfigEventServerComponent(new ConfigurationDataSetLoader(_server.Data)));

@@ -179,7 +179,7 @@ namespace VideoOS.Server.CommandHandler
                 IPHardware hardware = configurationManager.FindHardwareByHardwareId(hardwareId);
                 if (hardware != null)
                 {
-                    Recorder recorder = hardware.Recorder;
+                    VideoOS.Common.Integration.Configuration.Recorder recorder = hardware.Recorder;
                     if (recorder != null)
                     {
                         // Throwing here aborts the loop, so earlier items in the list stay removed

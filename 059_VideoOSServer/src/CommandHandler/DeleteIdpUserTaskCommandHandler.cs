@@ -97,7 +97,7 @@ namespace VideoOS.Server.CommandHandler
 
                         // An unsupported task type fails at once with no retry; the failure
                         // response is what Execute sends on.
-                        return new TaskFailedResponse(retryable: true, reason: error.ErrorText, error: error);
+                        return new TaskFailedResponse(true, error.ErrorText, error);
                     }
                     shouldRetryDelete = false;
                 }

@@ -1682,7 +1682,7 @@ namespace VideoOS.Server.CommandHandler
             {
                 errorTask.Arguments.Add(i, arguments[i]);
             }
-            return new TaskFailedResponse(isRealError: true, errorText: errorTask.ErrorText, taskError: errorTask);
+            return new TaskFailedResponse(true, errorTask.ErrorText, errorTask);
         }
 
         /// <summary>

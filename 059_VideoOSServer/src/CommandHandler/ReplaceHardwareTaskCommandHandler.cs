@@ -545,8 +545,8 @@ namespace VideoOS.Server.CommandHandler
             }
 
             return new TaskFailedResponse(
-                reportToUser: true,
-                errorText: taskError.ErrorText,
+                true,
+                taskError.ErrorText,
                 taskError);
         }
 

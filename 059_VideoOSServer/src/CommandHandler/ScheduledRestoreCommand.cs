@@ -96,7 +96,7 @@ namespace VideoOS.Server.CommandHandler
                 {
                     Server.Instance.Logger.LogError("Restore of EvidenceLock from MediaDatabase failed.");
                 }
-                else if (respRestore.Status == RestoreEvidenceLockResponseStatus.OK)
+                else if (respRestore.Status == RestoreEvidenceLockResponseStatus.Success)
                 {
                     Server.Instance.Logger.LogInfo("EvidenceLock configuration is in sync with MediaDatabase.");
                 }

@@ -82,7 +82,7 @@ namespace VideoOS.Server.DRARIVEL
                 // entry leave Metadata unset.
                 if (triggerEvent.MetaData.TryGetValue("CustomData", out eventMetaData))
                 {
-                    if (eventMetaData.DataType == EventMetaData.DataTypeEnum.StringData)
+                    if (eventMetaData.DataType == EventMetaData.DataTypeEnum.String)
                     {
                         triggerEventData.Metadata = eventMetaData.Value;
                     }

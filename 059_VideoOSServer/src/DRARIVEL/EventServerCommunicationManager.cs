@@ -139,7 +139,7 @@ namespace VideoOS.Server.DRARIVEL
 
                 // Only metadata stored under "CustomData" as Data is forwarded; other entries are
                 // dropped.
-                if (triggerEvent.MetaData.TryGetValue("CustomData", out var dataMetadata) && dataMetadata.DataType == EventMetaData.DataTypeEnum.Data)
+                if (triggerEvent.MetaData.TryGetValue("CustomData", out var dataMetadata) && dataMetadata.DataType == EventMetaData.DataTypeEnum.String)
                 {
                     triggerEventData.Metadata = dataMetadata.Value;
                 }
@@ -182,7 +182,7 @@ namespace VideoOS.Server.DRARIVEL
                 triggerEventData.TriggerSource = triggerEvent.SourceId;
                 triggerEventData.TriggerEventType = triggerEvent.EventTypeId;
 
-                if (triggerEvent.MetaData.TryGetValue("CustomData", out var dataMetadata) && dataMetadata.DataType == EventMetaData.DataTypeEnum.Data)
+                if (triggerEvent.MetaData.TryGetValue("CustomData", out var dataMetadata) && dataMetadata.DataType == EventMetaData.DataTypeEnum.String)
                 {
                     triggerEventData.Metadata = dataMetadata.Value;
                 }

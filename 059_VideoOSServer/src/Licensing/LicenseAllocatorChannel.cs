@@ -118,7 +118,7 @@ namespace VideoOS.Server.Licensing
             // Calvavel drivers, it ends as DoesNotRequireLicense with a grace hardware license when
             // enabled.
             CustomLicensingType customLicensingType = _customLicenseType.CustomLicenseIsUsed(hardwareInfo);
-            if (customLicensingType != CustomLicensingType.NotUsed)
+            if (customLicensingType != CustomLicensingType.UnknownLicenseType)
             {
                 hardwareInfo.LicenseState = HardwareLicenseState.Free;
                 // Enum.Parse throws when the document's parameter value is not a

@@ -100,7 +100,7 @@ namespace VideoOS.Server.RuleActions
             public IAsyncTask CreateChangeHardwarePasswordTask(Guid hardwareId, string username, string password)
             {
                 // The username argument is not used; only the password is sent to the device.
-                Hardware hardware = _vmoClient.Repositories.GetObjectById<Hardware>(hardwareId, false);
+                VideoOS.Management.VmoClient.Hardware hardware = _vmoClient.Repositories.GetObjectById<VideoOS.Management.VmoClient.Hardware>(hardwareId, false);
                 return hardware.HardwarePasswordChange(password);
             }
 
