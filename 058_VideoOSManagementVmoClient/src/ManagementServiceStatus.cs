@@ -13,6 +13,10 @@ namespace VideoOS.Management.VmoClient
         Running = 1,
         Stopped = 2,
         NotSupported = 3,
-        ConnectionFailed = 4
+        ConnectionFailed = 4,
+        // The status of a site that has not been asked yet, and of one that could not be reached
+        // (the admin client's sites tree, 260).
+        Unknown = 5,
+        NoConnection = 6
     }
 }
