@@ -52,14 +52,14 @@ namespace VideoOS.Administration.Controls
             InitializeComponent();
             this.securityManager = securityManager;
 
-            Text = string.Format(CultureInfo.CurrentCulture, Properties.Forms.DialogAddNewEnterpriseServerTitle, OemResources.Instance.Manager.LegacyApplicationName);
-            lblServerName.Text = string.Format(CultureInfo.CurrentCulture, Properties.Forms.DialogAddNewEnterpriseServerName, OemResources.Instance.Manager.LegacyApplicationName);
+            Text = string.Format(CultureInfo.CurrentCulture, Properties.Forms.DialogAddNewEnterpriseServerTitle, OemResources.Instance.Manager.ApplicationName);
+            lblServerName.Text = string.Format(CultureInfo.CurrentCulture, Properties.Forms.DialogAddNewEnterpriseServerName, OemResources.Instance.Manager.ApplicationName);
         }
 
         public DialogAddNewEnterpriseServer(SecurityManager securityManager, EnterpriseServer enterpriseServer) : this(securityManager)
         {
             EnterpriseServer = enterpriseServer;
-            Text = string.Format(CultureInfo.CurrentCulture, Properties.Forms.DialogEditEnterpriseServerTitle, OemResources.Instance.Manager.LegacyApplicationName);
+            Text = string.Format(CultureInfo.CurrentCulture, Properties.Forms.DialogEditEnterpriseServerTitle, OemResources.Instance.Manager.ApplicationName);
         }
 
         /// <summary>
@@ -260,7 +260,7 @@ namespace VideoOS.Administration.Controls
             catch (Exception ex)
             {
                 string messageText = string.Format(CultureInfo.CurrentCulture, Properties.Forms.AddOfflineServer, 
-                    serverAddressUri.AbsoluteUri, OemResources.Instance.Manager.LegacyApplicationName, ex.Message);
+                    serverAddressUri.AbsoluteUri, OemResources.Instance.Manager.ApplicationName, ex.Message);
                 if (DialogResult.Yes == Utils.ShowMessageYesNoButtons(OemResources.Instance.Manager.ApplicationName, messageText, MessageBoxDefaultButton.Button2, this))
                 {
                     ConnectionStatus = ConnectionStatus.Offline;
@@ -381,7 +381,7 @@ namespace VideoOS.Administration.Controls
 
                 if (!ValidateServerHostEntryAddressesUnique(serverHostEntry, serverAddressUri.Port))
                 {
-                    string message = string.Format(CultureInfo.CurrentCulture, Properties.Forms.MsgBoxEnterpriseServersServerAlreadyExists, OemResources.Instance.Manager.LegacyApplicationName);
+                    string message = string.Format(CultureInfo.CurrentCulture, Properties.Forms.MsgBoxEnterpriseServersServerAlreadyExists, OemResources.Instance.Manager.ApplicationName);
                     Utils.ShowMessageAsWarning(OemResources.Instance.Manager.ApplicationName, message, this);
                     txtServerName.Focus();
                     txtServerName.SelectAll();

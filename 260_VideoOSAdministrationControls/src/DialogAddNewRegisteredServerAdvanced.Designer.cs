@@ -128,7 +128,7 @@ namespace VideoOS.Administration.Controls
             // Add internal addresses
             foreach (var serverAddress in serverAddresses)
             {
-                if (serverAddress.Type == ServerAddressType.Local)
+                if (serverAddress.Type == ServerAddressType.Internal)
                 {
                     var url = new Uri(serverAddress.URL);
                     row = new DataGridViewRow();
@@ -211,7 +211,7 @@ namespace VideoOS.Administration.Controls
                 {
                     if (row.Cells[SchemeColumn.Index].Tag is ServerAddress address)
                     {
-                        if(address.Type == ServerAddressType.Local || address.Type == ServerAddressType.External)
+                        if(address.Type == ServerAddressType.Internal || address.Type == ServerAddressType.External)
                         {
                             addresses.Add(SetServicePathOnAddress(address));
                         }
@@ -303,8 +303,8 @@ namespace VideoOS.Administration.Controls
             ServerAddressType serverAddressType;
             if (InternalGroupFocus)
             {
-                originalAddresses = GetAddresses(ServerAddressType.Local);
-                serverAddressType = ServerAddressType.Local;
+                originalAddresses = GetAddresses(ServerAddressType.Internal);
+                serverAddressType = ServerAddressType.Internal;
             }
             else if (ExternalGroupFocus)
             {
@@ -322,7 +322,7 @@ namespace VideoOS.Administration.Controls
                 }
                 else if (ExternalGroupFocus)
                 {
-                    originalAddresses = GetAddresses(ServerAddressType.Local);
+                    originalAddresses = GetAddresses(ServerAddressType.Internal);
                 }
             }
 
@@ -359,7 +359,7 @@ namespace VideoOS.Administration.Controls
             }
             else if (ExternalGroupFocus)
             {
-                addresses = GetAddresses(ServerAddressType.Local);
+                addresses = GetAddresses(ServerAddressType.Internal);
             }
             else return;
 

@@ -26,8 +26,8 @@ namespace VideoOS.Administration.Controls
         public DialogEnterpriseServers()
         {
             InitializeComponent();
-            this.Text = String.Format(Properties.Forms.DialogEnterpriseServersTitle, OemResources.Instance.Manager.LegacyApplicationName);
-            lblListTitle.Text = String.Format(Properties.Forms.DialogEnterpriseServersListTitle, OemResources.Instance.Manager.LegacyApplicationName);
+            this.Text = String.Format(Properties.Forms.DialogEnterpriseServersTitle, OemResources.Instance.Manager.ApplicationName);
+            lblListTitle.Text = String.Format(Properties.Forms.DialogEnterpriseServersListTitle, OemResources.Instance.Manager.ApplicationName);
             lstServers.ListViewItemSorter = new ListViewItemComparer();
         }
 
@@ -332,7 +332,7 @@ namespace VideoOS.Administration.Controls
             List<ListViewItem> updatedItems = UpdatedNames();
             if (updatedItems.Count > 0)
             {
-                DialogResult dialogResult = Utils.ShowMessageYesNoButtons(OemResources.Instance.Manager.ApplicationName, String.Format(Properties.Forms.UpdatedEngineNames, OemResources.Instance.Manager.LegacyApplicationName), MessageBoxIcon.Question, MessageBoxDefaultButton.Button2, this);
+                DialogResult dialogResult = Utils.ShowMessageYesNoButtons(OemResources.Instance.Manager.ApplicationName, String.Format(Properties.Forms.UpdatedEngineNames, OemResources.Instance.Manager.ApplicationName), MessageBoxIcon.Question, MessageBoxDefaultButton.Button2, this);
                 if (DialogResult.Yes == dialogResult)
                 {
                     foreach (ListViewItem item in updatedItems)

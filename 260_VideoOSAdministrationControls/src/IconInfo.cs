@@ -43,9 +43,9 @@ namespace VideoOS.Administration.Controls
         /// <summary>
         /// Render a new icon. Typically override this depending on the state of the item
         /// </summary>
-        /// <param name="e">Not used. For the future; callers that have no event leave it out.</param>
+        /// <param name="e">Not used. For the future.</param>
         /// <returns></returns>
-        public virtual Bitmap RenderIcon(EventArgs e = null)
+        public virtual Bitmap RenderIcon(EventArgs e)
         {
             // The default is no icon; subclasses override this to supply one.
             return null;

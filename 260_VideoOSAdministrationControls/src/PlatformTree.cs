@@ -67,7 +67,7 @@ namespace VideoOS.Administration.Controls
                 // The root gets a placeholder item of the same kind with no id and state Ok.
                 var rootTag = new PlatformAddInTag(itemNode, new Item(null, "", FolderType.No, itemNode.ItemKind), false, true, icon, OperationalState.Ok);
                 rootNode.Tag = rootTag;
-                rootNode.LeftImages.Add(rootTag.RenderIcon());
+                rootNode.LeftImages.Add(rootTag.RenderIcon(null));
 
 
                 // Set before Nodes.Clear so the selection and change events from clearing are
@@ -89,7 +89,7 @@ namespace VideoOS.Administration.Controls
                                                         };
 
                             node.LeftImages.Clear();
-                            node.LeftImages.Add(platformAddInTag.RenderIcon());
+                            node.LeftImages.Add(platformAddInTag.RenderIcon(null));
                             if (_labelEdit)
                                 node.Override.LabelEdit = Infragistics.Win.DefaultableBoolean.True;
                             rootNode.Nodes.Add(node);
@@ -170,7 +170,7 @@ namespace VideoOS.Administration.Controls
                             var platformAddInTag = new PlatformAddInTag(itemNode, item, itemNode.ItemKind, true, icon,
                                                                         OperationalState.Ok);
                             node.Tag = platformAddInTag;
-                            node.LeftImages.Add(platformAddInTag.RenderIcon());
+                            node.LeftImages.Add(platformAddInTag.RenderIcon(null));
                             rootNode.Nodes.Add(node);
 
                             if (parentTreeList != null)
@@ -186,7 +186,7 @@ namespace VideoOS.Administration.Controls
                                     // The flag is true when ItemsAllowed has any bit set.
                                     var itemTag3 = new PlatformAddInTag(itemNode, item, parentItemNode.ItemKind, ((uint)parentItemNode.ItemsAllowed) != 0, icon3, h3);
                                     node3.Tag = itemTag3;
-                                    node3.LeftImages.Add(itemTag3.RenderIcon());
+                                    node3.LeftImages.Add(itemTag3.RenderIcon(null));
                                     node.Nodes.Add(node3);
 
                                     // The next level is nested under the node just added, so the
@@ -264,7 +264,7 @@ namespace VideoOS.Administration.Controls
                             var state = GetState(itemNode, item);
                             var platformAddInTag = new PlatformAddInTag(itemNode, item, true, false, icon, state);
                             node.Tag = platformAddInTag;
-                            node.LeftImages.Add(platformAddInTag.RenderIcon());
+                            node.LeftImages.Add(platformAddInTag.RenderIcon(null));
                             rootNode.Nodes.Add(node);
 
                             if (itemNode.ItemNodes != null && itemNode.ItemNodes.Count > 0)
@@ -324,7 +324,7 @@ namespace VideoOS.Administration.Controls
                             var state = GetState(itemNode, item);
                             var platformAddInTag = new PlatformAddInTag(itemNode, item, true, false, icon, state);
                             node.Tag = platformAddInTag;
-                            node.LeftImages.Add(platformAddInTag.RenderIcon());
+                            node.LeftImages.Add(platformAddInTag.RenderIcon(null));
                             parent.Nodes.Add(node);
                         }
                         catch (Exception ex)
@@ -378,7 +378,7 @@ namespace VideoOS.Administration.Controls
                                     var state = GetState(node, item);
                                     var platformAddInTag = new PlatformAddInTag(node, item, true, false, icon, state);
                                     treeNode.Tag = platformAddInTag;
-                                    treeNode.LeftImages.Add(platformAddInTag.RenderIcon());
+                                    treeNode.LeftImages.Add(platformAddInTag.RenderIcon(null));
                                     parent.Nodes.Add(treeNode);
                                     
                                     // Items whose kind has sub item nodes get a Loading

@@ -118,7 +118,7 @@ namespace VideoOS.Administration.Controls
                 // already checked.
                 rbOccursOnlyOnce_CheckedChanged(this,EventArgs.Empty);
             }
-            else if(scheduleData.FrequencySubDayType == FrequencySubDayType.EveryOccurence)
+            else if(scheduleData.FrequencySubDayType == FrequencySubDayType.Hour)
             {
                 rbOccursOnceEvery.Checked = true;
                 // OccursNumber accepts 1 to 24. A stored interval outside that range makes this
@@ -152,7 +152,7 @@ namespace VideoOS.Administration.Controls
             }
             else
             {
-                scheduleData.FrequencySubDayType = FrequencySubDayType.EveryOccurence;
+                scheduleData.FrequencySubDayType = FrequencySubDayType.Hour;
                 scheduleData.FrequencySubDayInterval = (int)OccursNumber.Value;
                 scheduleData.ActiveStartTime = new TimeSpan(0,(int)dtpOnceEveryStartingAt.Value.TimeOfDay.TotalMinutes,0);
                 // Start and end are copied as picked; no ordering between them is checked here.

@@ -270,7 +270,7 @@ namespace VideoOS.Administration.Controls
             UltraTreeNode node = new UltraTreeNode(info.Id.ToString(), info.Name);
             try
             {
-                node.LeftImages.Add(info.RenderIcon());
+                node.LeftImages.Add(info.RenderIcon(null));
                 node.Tag = info;
                 node.Override.ShowExpansionIndicator = ShowExpansionIndicator.Never;
                 return node;
@@ -297,7 +297,7 @@ namespace VideoOS.Administration.Controls
             UltraTreeNode node = new UltraTreeNode(info.Recorder.ID.ToString(), info.Recorder.Name);
             try
             {
-                node.LeftImages.Add(info.RenderIcon());
+                node.LeftImages.Add(info.RenderIcon(null));
                 node.Tag = info;
                 node.Override.ShowExpansionIndicator = ShowExpansionIndicator.Never;
                 return node;
@@ -324,7 +324,7 @@ namespace VideoOS.Administration.Controls
             UltraTreeNode node = new UltraTreeNode(info.FailoverServer.Id.ToString(), info.FailoverServer.Name);
             try
             {
-                node.LeftImages.Add(info.RenderIcon());
+                node.LeftImages.Add(info.RenderIcon(null));
                 node.Tag = info;
                 node.Override.ShowExpansionIndicator = ShowExpansionIndicator.Never;
                 return node;
@@ -380,7 +380,7 @@ namespace VideoOS.Administration.Controls
             UltraTreeNode node = new UltraTreeNode(info.Id.ToString(), info.Name);
             try
             {
-                node.LeftImages.Add(info.RenderIcon());
+                node.LeftImages.Add(info.RenderIcon(null));
                 node.Tag = info;
                 node.Override.ShowExpansionIndicator = ShowExpansionIndicator.Never;
                 return node;

@@ -698,7 +698,7 @@ namespace VideoOS.Administration.Controls
             if (childSite == null)
                 return SiteTreeState.PseudoAdded;
             
-            return childSite.ConnectionState;
+            return (SiteTreeState)childSite.ConnectionState;
         }
 
 
@@ -731,7 +731,7 @@ namespace VideoOS.Administration.Controls
             // reports it as PossiblyUnavailable, so a site in the middle of attaching is not shown
             // as lost.
             if (!(childSite.ConnectionState == ConnectionState.PossiblyUnavailable && siteInfo.State == SiteTreeState.PseudoAttaching))
-                siteInfo.State = childSite.ConnectionState;
+                siteInfo.State = (SiteTreeState)childSite.ConnectionState;
             siteInfo.ManagementServerStatus = status;
             siteInfo.SynchronizationStatus = childSite.SynchronizationStatus;
             siteInfo.IsTopNode = false;

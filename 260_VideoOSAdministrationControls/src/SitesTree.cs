@@ -86,7 +86,7 @@ namespace VideoOS.Administration.Controls
             var state = SiteTreeState.Attached;
             if (homeSite.MasterSite != null)
             {
-                if (homeSite.MasterSite.ConnectionState == ConnectionState.WaitForRemoteAuthorize)
+                if (homeSite.MasterSite.ConnectionState == ConnectionState.WaitRemoteAuthorize)
                 {
                     state = SiteTreeState.WaitRemoteAuthorize;
                 }
@@ -218,7 +218,7 @@ namespace VideoOS.Administration.Controls
                 var id = childSite.Id.ToString().ToUpperInvariant();
                 var sitesInfo = new SiteInfo(id, childSite.Name, childSite.Description,
                     childSite.LastConfirmedHandshake, childSite.LastModified, childSite.Addresses,
-                    childSite.ConnectionState, childSite, homeSite.Id.ToString().ToUpperInvariant(),
+                    (SiteTreeState)childSite.ConnectionState, childSite, homeSite.Id.ToString().ToUpperInvariant(),
                     new ServerVersion(childSite.Version), childSite.ServiceAccount, childSite.SynchronizationStatus, string.Empty);
 
                 var childNode = new UltraTreeNode
@@ -240,7 +240,7 @@ namespace VideoOS.Administration.Controls
 
                 // Child sites start with NoStatusAvailable, which the tooltip shows as a pending
                 // status until a later update supplies the real one.
-                sitesInfo.ManagementServerStatus = ManagementServiceStatus.NoStatusAvailable;
+                sitesInfo.ManagementServerStatus = ManagementServiceStatus.PendingStatus;
                 tooltip = CreateBasicTooltip(sitesInfo.ManagementServerStatus);
                 SetToolTip(sitesInfo, tooltip);
 
@@ -294,7 +294,7 @@ namespace VideoOS.Administration.Controls
                 var siteID = childSite.Id.ToString().ToUpperInvariant();
                 var sitesInfo = new SiteInfo(siteID, childSite.Name, childSite.Description,
                     childSite.LastConfirmedHandshake, childSite.LastModified, childSite.Addresses,
-                    childSite.ConnectionState, childSite, parentSite.Id.ToString().ToUpperInvariant(),
+                    (SiteTreeState)childSite.ConnectionState, childSite, parentSite.Id.ToString().ToUpperInvariant(),
                     new ServerVersion(childSite.Version), childSite.ServiceAccount, childSite.SynchronizationStatus, string.Empty);
 
                 var childNode = new UltraTreeNode
@@ -314,7 +314,7 @@ namespace VideoOS.Administration.Controls
 
                 parentNode.Nodes.Add(childNode);
 
-                sitesInfo.ManagementServerStatus = ManagementServiceStatus.NoStatusAvailable;
+                sitesInfo.ManagementServerStatus = ManagementServiceStatus.PendingStatus;
                 var tooltip = CreateBasicTooltip(sitesInfo.ManagementServerStatus);
                 SetToolTip(sitesInfo, tooltip);
 
@@ -369,14 +369,14 @@ namespace VideoOS.Administration.Controls
             var state = SiteTreeState.PseudoAdded;
             if (!pseudoAdd)
             {
-                state = childSite.ConnectionState;
+                state = (SiteTreeState)childSite.ConnectionState;
             }
 
             var siteInfo = new SiteInfo(childID, childSite.Name, childSite.Description,
                 childSite.LastConfirmedHandshake, childSite.LastModified, childSite.Addresses,
                 state, childSite, parentSiteID, new ServerVersion(childSite.Version), childSite.ServiceAccount, childSite.SynchronizationStatus, string.Empty);
 
-            siteInfo.ManagementServerStatus = ManagementServiceStatus.NoStatusAvailable;
+            siteInfo.ManagementServerStatus = ManagementServiceStatus.PendingStatus;
 
             var childNode = new UltraTreeNode
             {
@@ -656,7 +656,7 @@ namespace VideoOS.Administration.Controls
             var state = SiteTreeState.Attached;
             if (currentSite.MasterSite != null)
             {
-                if (currentSite.MasterSite.ConnectionState == ConnectionState.WaitForRemoteAuthorize)
+                if (currentSite.MasterSite.ConnectionState == ConnectionState.WaitRemoteAuthorize)
                 {
                     state = SiteTreeState.WaitRemoteAuthorize;
                 }
@@ -936,13 +936,13 @@ namespace VideoOS.Administration.Controls
             var mgmtServiceStatus = string.Empty;
             switch (managementServerStatus)
             {
-                case ManagementServiceStatus.ManagementServiceRunning:
+                case ManagementServiceStatus.Running:
                     mgmtServiceStatus = Forms.ServiceRunning;
                     break;
-                case ManagementServiceStatus.ManagementServiceStopped:
+                case ManagementServiceStatus.Stopped:
                     mgmtServiceStatus = Forms.ServiceStopped;
                     break;
-                case ManagementServiceStatus.NoStatusAvailable:
+                case ManagementServiceStatus.PendingStatus:
                     mgmtServiceStatus = Forms.ServicePendingStatus;
                     break;
                 case ManagementServiceStatus.NotSupported:

@@ -196,17 +196,17 @@ namespace VideoOS.Administration.Controls
             switch (_loadHierarchy)
             {
                 case LoadHierarchy.Monitors:
-                    text = Controls.Properties.Forms.TopNodeInTreeMonitors;
+                    text = Properties.Forms.TopNodeInTreeMonitors;
                     icon = IconDefinition.Monitor;
                     break;
                 case LoadHierarchy.Presets:
                     // The resource text is a format string that receives the short video wall
                     // application name.
-                    text = string.Format(CultureInfo.InvariantCulture, Controls.Properties.Forms.TopNodeInTreeVideoWallPresets, OemResources.Instance.VideoWall.ApplicationNameShort);
+                    text = string.Format(CultureInfo.InvariantCulture, Properties.Forms.TopNodeInTreeVideoWallPresets, OemResources.Instance.VideoWall.ApplicationNameShort);
                     icon = IconDefinition.SmartWallPreset;
                     break;
                 default:
-                    text = string.Format(CultureInfo.InvariantCulture, Controls.Properties.Forms.TopNodeInTreeVideoWalls, OemResources.Instance.VideoWall.ApplicationNameShort);
+                    text = string.Format(CultureInfo.InvariantCulture, Properties.Forms.TopNodeInTreeVideoWalls, OemResources.Instance.VideoWall.ApplicationNameShort);
                     icon = IconDefinition.VideoWall;
                     break;
             }

@@ -183,13 +183,13 @@ namespace VideoOS.Administration.Controls.MediaStorage
                     MoveArchiveTask moveTask = moveArchiveTasks.FirstOrDefault(arch => arch.ArchiveId.Equals(archive.Id));
 
                     //Get status
-                    StorageState archiveState = StorageState.Available;
+                    StorageState archiveState = StorageState.Normal;
                     // Progress stays 0 unless a move task exists for this archive.
                     int progressPercent = 0;
 
                     if (moveTask != null)
                     {
-                        archiveState = StorageState.MoveInprogress;
+                        archiveState = StorageState.Moving;
                         progressPercent = moveTask.PercentCompleted;
                     }
 
@@ -204,7 +204,7 @@ namespace VideoOS.Administration.Controls.MediaStorage
 
                             if (!storageInfo.IsAvailable)
                             {
-                                archiveState = StorageState.NotAccessible;
+                                archiveState = StorageState.Unavailable;
                             }
                         }
                     }
@@ -227,7 +227,7 @@ namespace VideoOS.Administration.Controls.MediaStorage
                     // Without disk usage there is no state information, so the item is shown as
                     // not accessible with -1 for sizes and progress.
                     archiveInfo = new StorageItemUIDataInfo(archive.Id, StorageType.Archive,
-                                                            archive.Name, archive.Path, prevItem == null ? "" : prevItem.Path, StorageState.NotAccessible,
+                                                            archive.Name, archive.Path, prevItem == null ? "" : prevItem.Path, StorageState.Unavailable,
                                                             archive.RetainMinutes, usedQuota, -1, -1, -1);
                 }
 
@@ -294,12 +294,12 @@ namespace VideoOS.Administration.Controls.MediaStorage
             if (includeDiskUsageInfo)
             {
                 //Get status
-                StorageState recordingStorageState = StorageState.Available;
+                StorageState recordingStorageState = StorageState.Normal;
                 int progressPercent = 0;
 
                 if (moveStorageTask != null)
                 {
-                    recordingStorageState = StorageState.MoveInprogress;
+                    recordingStorageState = StorageState.Moving;
                     progressPercent = moveStorageTask.PercentCompleted;
                 }
 
@@ -315,7 +315,7 @@ namespace VideoOS.Administration.Controls.MediaStorage
 
                         if (!storageInfo.IsAvailable)
                         {
-                            recordingStorageState = StorageState.NotAccessible;
+                            recordingStorageState = StorageState.Unavailable;
                         }
                     }
                 }
@@ -336,7 +336,7 @@ namespace VideoOS.Administration.Controls.MediaStorage
             {
                 recordingStorageInfo = new StorageItemUIDataInfo(recordingStorage.Id, StorageType.RecorderStorage,
                                                                  Properties.Forms.StorageConfigDetailsRecordingStorageDisplayName, recordingStorage.Path, prevItem == null ? "" : prevItem.Path,
-                                                                 StorageState.NotAccessible, // status information not available without disk usage
+                                                                 StorageState.Unavailable, // status information not available without disk usage
                                                                  recordingStorage.RetainMinutes, rsUsedQuota,
                                                                  -1, -1, -1);
             }
