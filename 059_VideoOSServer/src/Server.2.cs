@@ -258,11 +258,7 @@ namespace VideoOS.Server
                     // Telemetry settings and server log settings are both read from the same
                     // folder under CommonApplicationData, named after the OEM company.
                     var telemetrySettingsFolder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), OemResources.Instance.App.CompanyName, "TelemetrySettings");
-                    // Each HTTP request made by the telemetry logger gets its token from
-                    // ServerLogsTokenCache. That cache must therefore be started before this
-                    // point.
-                    TokenCacheDelegatingHandler tokenCacheDelegatinghandler = new TokenCacheDelegatingHandler(cancellationToken => this.ServerLogsTokenCache.RefreshToken(cancellationToken));
-                    var loggerFactory = Telemetry.GetILoggerFactory("Server", () => new HttpClient(tokenCacheDelegatinghandler), string.Empty, logger, Path.Combine(telemetrySettingsFolder, "TelemetrySettings.json"), "ServerService");
+                    var loggerFactory = Telemetry.GetILoggerFactory("Server", string.Empty, logger, Path.Combine(telemetrySettingsFolder, "TelemetrySettings.json"), "ServerService");
                     VideoOS.Common.ServerLog.Config.ServerLogSettings settings =
                         VideoOS.Common.ServerLog.Config.SettingsHandler.ReadSettingsFile(Path.Combine(
                             telemetrySettingsFolder, "ServerLogSettings.json"));

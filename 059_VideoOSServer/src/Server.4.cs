@@ -150,7 +150,7 @@ namespace VideoOS.Server
                     logger.LogWarning("Failed to process ExecuteRuleActionsCommand from the RuleProcessed event handler. Error: {ExceptionMessage}", ex.Message);
 
                     ServerLogManager.Instance.AddLogEntry(LogEntryId.FailedToDistributeRuleActions, e.Rule.Name, ex.Message);
-                    AuditAndSystemLogger.SystemLog(Microsoft.Extensions.Logging.LogLevel.Error, LogEntryId.FailedToDistributeRuleActions, System.Guid.Empty, Environment.MachineName, Common.Integration.LogSource.Machine, () => LogDefinitions.FailedToDistributeRuleActions, e.Rule.Name, ex.Message);
+                    AuditAndSystemLogger.SystemLog(Microsoft.Extensions.Logging.LogLevel.Error, LogEntryId.FailedToDistributeRuleActions, System.Guid.Empty, Environment.MachineName, SourceType.Server, () => LogDefinitions.FailedToDistributeRuleActions, e.Rule.Name, ex.Message);
                 }
 
                 // Targets put into the forwarded request are removed from the original list even
@@ -603,7 +603,7 @@ namespace VideoOS.Server
                                         catch (NotSupportedByLegacyRecorderException)
                                         {
                                             ServerLogManager.Instance.AddLogEntry(LogEntryId.LegacyRecorderNoEventUpdates, recorder.Name);
-                                            AuditAndSystemLogger.SystemLog(Microsoft.Extensions.Logging.LogLevel.Warning, LogEntryId.LegacyRecorderNoEventUpdates, System.Guid.Empty, Environment.MachineName, LogSource.Machine, () => LogDefinitions.LegacyRecorderNoEventUpdates, recorder.Name);
+                                            AuditAndSystemLogger.SystemLog(Microsoft.Extensions.Logging.LogLevel.Warning, LogEntryId.LegacyRecorderNoEventUpdates, System.Guid.Empty, Environment.MachineName, SourceType.Server, () => LogDefinitions.LegacyRecorderNoEventUpdates, recorder.Name);
                                         }
                                     }
                                 }

@@ -30,7 +30,7 @@ namespace VideoOS.Server.DataComponents
 
 		public IRecordingServerComponent CreateRecordingServerComponent()
 		{
-			return new RecordingServerComponent();
+			return new ConfigurationObjects.RecordingServerComponent();
 		}
 
 		/// <summary>
@@ -44,7 +44,7 @@ namespace VideoOS.Server.DataComponents
 
 		public IDeviceDataDistributionComponent CreateDeviceDataDistributionComponent()
 		{
-			return new DeviceDataDistributionComponent();
+			return new VideoOS.Server.DeviceDataDistribution.DeviceDataDistributionComponent();
 		}
 
 		public IMIPLicenseRequestComponent CreateDRARIVELLicenseRequestComponent()
