@@ -48,14 +48,13 @@ namespace VideoOS.Server.DataComponents
         {
             switch (e.ErrorType)
             {
-                case KeyStorageErrorCode.MasterKeyFileCorrupt:
-                case KeyStorageErrorCode.MasterKeyFileRemoved:
-                case KeyStorageErrorCode.ResetPasswordNeeded:
+                case KeyStorageErrorCode.PasswordFileCannotBeUnprotected:
+                case KeyStorageErrorCode.PasswordFileLocationError:
+                case KeyStorageErrorCode.AccessDeniedToPasswordFile:
                     return Messages.LoadPasswordDiskError();
-                case KeyStorageErrorCode.MasterKeyFileMissing:
-                case KeyStorageErrorCode.RegistryMissing:
+                case KeyStorageErrorCode.KeyIsMissingFromDatabaseOnRead:
                     return Messages.EncryptionKeyIsMissing();
-                case KeyStorageErrorCode.ReadEncryptionKeyError:
+                case KeyStorageErrorCode.KeyEncryptionOperationFailed:
                     return Messages.EncryptionKeyReadError();
                 default:
                     return Messages.DefaultEncryptionKeyLoadError();
