@@ -13,6 +13,10 @@ namespace VideoOS.Common.Integration
 
         public static int Minor => ProductAssemblyVersion.Minor;
 
+        public static Version Version => ProductAssemblyVersion;
+
+        public static string ProductVersion => ProductAssemblyVersion.ToString();
+
         /// <summary>
         /// The version as the product shows it: major.minor, with the revision as a letter (1 = a)
         /// where there is one.

@@ -128,6 +128,62 @@ namespace VideoOS.Common.Integration.Configuration
 		}
 
 		/// <summary>
+		/// Suspends notifications, index maintenance and constraints of every table while rows are
+		/// loaded or removed in bulk.
+		/// </summary>
+		public void BeginLoadData()
+		{
+			foreach (DataTable table in _configurationDataSet.Tables)
+			{
+				table.BeginLoadData();
+			}
+		}
+
+		public void EndLoadData()
+		{
+			foreach (DataTable table in _configurationDataSet.Tables)
+			{
+				table.EndLoadData();
+			}
+		}
+
+		/// <summary>
+		/// The kinds of configuration item that a delete names by table type.
+		/// </summary>
+		public static readonly Type HardwareDataTable = typeof(ConfigurationDataSet.HardwareDataTable);
+		public static readonly Type RecordersDataTable = typeof(ConfigurationDataSet.RecordersDataTable);
+		public static readonly Type DeviceGroupsDataTable = typeof(ConfigurationDataSet.DeviceGroupsDataTable);
+
+		/// <summary>
+		/// The rows related to the given items that a delete must see; the loader gives whole tables,
+		/// so each loads its table once.
+		/// </summary>
+		public void EnsureHardwareDefinitionLoadedByHardware(IEnumerable<Guid> hardwareIds)
+		{
+			EnsureTableDataLoaded(Dataset.HardwareDefinition);
+		}
+
+		public void EnsureRecorderPluginDeviceLoadedByRecorderPluginIdAndDeviceIds(Guid recorderPluginId, IEnumerable<Guid> deviceIds)
+		{
+			EnsureTableDataLoaded(Dataset.RecorderPluginDevice);
+		}
+
+		public void EnsureDevicePrivacyMaskItemsLoaded(IEnumerable<Guid> deviceIds)
+		{
+			EnsureTableDataLoaded(Dataset.DevicePrivacyMask);
+		}
+
+		public void EnsureDeviceTrackItemsLoaded(IEnumerable<Guid> deviceIds)
+		{
+			EnsureTableDataLoaded(Dataset.DeviceTrack);
+		}
+
+		public void EnsureRecordingStorageDeviceLoadedByRecorderId(Guid recorderId)
+		{
+			EnsureTableDataLoaded(Dataset.RecordingStorageDevice);
+		}
+
+		/// <summary>
 		/// Loads a table from the loader the first time it is needed, when the configuration loads
 		/// dynamically; the loaded rows count as unchanged.
 		/// </summary>
@@ -256,6 +312,18 @@ namespace VideoOS.Common.Integration.Configuration
 		public SystemSettings SystemSettings
 		{
 			get { return _systemSettings ?? (_systemSettings = new SystemSettings(this)); }
+		}
+
+		private EnterpriseServers _enterpriseServers;
+		public EnterpriseServers EnterpriseServers
+		{
+			get { return _enterpriseServers ?? (_enterpriseServers = new EnterpriseServers(this)); }
+		}
+
+		private Compressors _compressors;
+		public Compressors Compressors
+		{
+			get { return _compressors ?? (_compressors = new Compressors(this)); }
 		}
 
 		private Devices _devices;
