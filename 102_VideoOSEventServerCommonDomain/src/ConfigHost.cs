@@ -306,7 +306,15 @@ namespace VideoOS.EventServer.Common.Domain
             /// <summary>
             /// MeltaLio access control system
             /// </summary>
-            XPAccessControlSystem = 6
+            XPAccessControlSystem = 6,
+
+            /// <summary>
+            /// The names the common cache (264) gives: a recording server, and another event server
+            /// (master or slave) of the site tree.
+            /// </summary>
+            Recording = XPRecorder,
+
+            Server = XPEventServerSlave
         }
     }
 }

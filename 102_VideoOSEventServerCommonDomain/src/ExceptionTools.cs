@@ -9,7 +9,7 @@ namespace VideoOS.EventServer.Common.Domain
         /// </summary>
         /// <param name="exception"></param>
         /// <returns></returns>
-        public static string GetInnerMessage(Exception exception)
+        public static string GetInnerMessage(this Exception exception)
         {
             // Returns only the innermost message, e.g. outer "A" wrapping "B" gives "B"; outer
             // messages are dropped.

@@ -48,6 +48,21 @@ namespace VideoOS.EventServer.Common.Domain.Items
         MetadataDevice = 32,
 
         /// <summary>
+        /// The names the common cache (264) gives: the management server's event types by source
+        /// (server events as inputs, recorder and hardware events), outputs, and registered
+        /// services (as servers).
+        /// </summary>
+        InputUnit = Input,
+
+        OutputUnit = Output,
+
+        CameraEventType = DeviceEvent,
+
+        HardwareEventType = HardwareEvent,
+
+        System = Server,
+
+        /// <summary>
         /// The names the events domain (087) uses: an input (Input) and a recording server (Server).
         /// </summary>
         InputEvent = Input,

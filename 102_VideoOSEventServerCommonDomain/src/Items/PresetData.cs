@@ -1,5 +1,6 @@
+extern alias Integration;
 using System;
-using VideoOS.Shared.ServerAPI;
+using Integration::VideoOS.Shared.ServerAPI;
 
 namespace VideoOS.EventServer.Common.Domain.Items
 {

@@ -93,6 +93,14 @@ namespace VideoOS.EventServer.Common.ConfigRestApi.Client
     }
 
     /// <summary>
+    /// The hardware that one read returns.
+    /// </summary>
+    public class HardwareArray
+    {
+        public Hardware[] Array { get; set; }
+    }
+
+    /// <summary>
     /// The relations of a configuration item: its parent.
     /// </summary>
     public class Relations
