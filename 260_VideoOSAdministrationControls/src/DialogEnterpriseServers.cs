@@ -242,7 +242,7 @@ namespace VideoOS.Administration.Controls
                     {
                         string username = securityPermissions.GetAttributeValue(es.IDEnterpriseServer, "ENTERPRISESERVERWINDOWSACCOUNTNAME");
                         String password = securityPermissions.GetAttributeValue(es.IDEnterpriseServer, "ENTERPRISESERVERWINDOWSACCOUNTPASSWORD");
-                        Identity i = StaticApp.App.VmoClient.ManagementServer.SecuritySection.ReadIdentityFromSource(SearchFactor.SamAccountName, username);
+                        Identity i = StaticApp.App.VmoClient.ManagementServer.SecuritySection.ReadIdentityFromSource(SearchFactor.AccountName, username);
                         credentials = new NetworkCredential(i.AccountName, password, i.Domain);
                     }
                     else

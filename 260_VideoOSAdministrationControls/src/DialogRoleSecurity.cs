@@ -79,9 +79,9 @@ namespace VideoOS.Administration.Controls
 
                 // Picked objects are looked up by directory path rather than by account name, so
                 // no name parsing or basic-user fallback applies here.
-                Identity identity = StaticApp.App.VmoClient.ManagementServer.SecuritySection.ReadIdentity(SearchFactor.Path,
+                Identity identity = StaticApp.App.VmoClient.ManagementServer.SecuritySection.ReadIdentity(SearchFactor.DistinguishedName,
                                                                                                 selObjects[0].Path,
-                                                                                                QueryMembership.All);
+                                                                                                QueryMembership.Expanded);
                 if (identity != null)
                 {
                     // Setting the text clears the list through OnUserChanged, so RefreshListView
@@ -124,9 +124,9 @@ namespace VideoOS.Administration.Controls
                 {
                     Identity identity = null;
                     bool isInDomain = txtUser.Text.Split('\\').Length > 1;
-                    identity = StaticApp.App.VmoClient.ManagementServer.SecuritySection.ReadIdentity(SearchFactor.Account,
+                    identity = StaticApp.App.VmoClient.ManagementServer.SecuritySection.ReadIdentity(SearchFactor.AccountName,
                                                                                             txtUser.Text,
-                                                                                            QueryMembership.All);
+                                                                                            QueryMembership.Expanded);
                     if (identity != null)
                     {
                         // An unqualified name that matches an account and also a basic user is
@@ -185,8 +185,8 @@ namespace VideoOS.Administration.Controls
             string account = String.Format(System.Globalization.CultureInfo.CurrentCulture,
                     "[BASIC]\\{0}", basicUserName);
 
-            return StaticApp.App.VmoClient.ManagementServer.SecuritySection.ReadIdentity(SearchFactor.Account,
-                    account, QueryMembership.All);
+            return StaticApp.App.VmoClient.ManagementServer.SecuritySection.ReadIdentity(SearchFactor.AccountName,
+                    account, QueryMembership.Expanded);
         }
 
         private bool RefreshListViewForBasicUser(string basicUserName)

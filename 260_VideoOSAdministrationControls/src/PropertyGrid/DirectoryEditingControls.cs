@@ -72,7 +72,7 @@ namespace VideoOS.Administration.Controls.PropertyGrid
                 if (entries != null)
                 {
                     // Create an identity
-                    Identity newIdentity = StaticApp.App.VmoClient.ManagementServer.SecuritySection.ReadIdentityFromSource(SearchFactor.AdComAddressPath, entries[0].Path);
+                    Identity newIdentity = StaticApp.App.VmoClient.ManagementServer.SecuritySection.ReadIdentityFromSource(SearchFactor.DistinguishedName, entries[0].Path);
                     if (newIdentity == null)
                     {
                         // If the path does not resolve to an identity, the old value is kept and
@@ -148,7 +148,7 @@ namespace VideoOS.Administration.Controls.PropertyGrid
                 {
                     // The string is looked up as a SID; a SID with no matching identity converts
                     // to null.
-                    Identity identity = StaticApp.App.VmoClient.ManagementServer.SecuritySection.ReadIdentityFromSource(SearchFactor.SidValue, sidValue);
+                    Identity identity = StaticApp.App.VmoClient.ManagementServer.SecuritySection.ReadIdentityFromSource(SearchFactor.Sid, sidValue);
                     if (identity != null)
                     {
                         return identity;
