@@ -1,13 +1,84 @@
 using System;
+using System.Globalization;
+using System.Linq;
+
+using VideoOS.Common.Integration.Communication;
 
 namespace VideoOS.Server
 {
     /// <summary>
     /// The server's task handling: the tasks stored for a recording server, as the task component
-    /// reads them.
+    /// reads them, handed to the recording server as task DTOs, and their progress and stops
+    /// written back.
     /// </summary>
-    internal sealed partial class TaskHandling
+    internal sealed partial class TaskHandling : ITaskHandling
     {
+        internal static ITaskHandling Instance { get; } = new TaskHandling();
+
+        internal static ServerTaskDto[] GetPendingTasks(Guid serviceId, long sequenceNumber)
+        {
+            using (ITaskComponent component = Server.Instance.DataComponentFactory.CreateTaskComponent())
+            {
+                return component.GetPendingTasks(serviceId, sequenceNumber).Select(ToDto).ToArray();
+            }
+        }
+
+        internal static ServerTaskDto[] GetTasksWithPendingStop(Guid serviceId)
+        {
+            using (ITaskComponent component = Server.Instance.DataComponentFactory.CreateTaskComponent())
+            {
+                return component.GetTasksWithPendingStop(serviceId).Select(ToDto).ToArray();
+            }
+        }
+
+        internal static void RemoveTask(long taskId)
+        {
+            using (ITaskComponent component = Server.Instance.DataComponentFactory.CreateTaskComponent())
+            {
+                component.RemoveTask(taskId);
+            }
+        }
+
+        internal static string UpdateTaskProgress(long taskId, int percentComplete, string details, int status, DateTime endTime)
+        {
+            using (ITaskComponent component = Server.Instance.DataComponentFactory.CreateTaskComponent())
+            {
+                return component.UpdateTaskProgress(taskId, percentComplete, details, status, endTime);
+            }
+        }
+
+        internal static string StopTask(long taskId)
+        {
+            using (ITaskComponent component = Server.Instance.DataComponentFactory.CreateTaskComponent())
+            {
+                return component.StopTask(taskId);
+            }
+        }
+
+        ServerTaskDto[] ITaskHandling.GetPendingTasks(Guid serviceId, long sequenceNumber) => GetPendingTasks(serviceId, sequenceNumber);
+
+        void ITaskHandling.RemoveTask(long taskId) => RemoveTask(taskId);
+
+        /// <summary>
+        /// A stored task as the recording server reads it: the type by its name (an unknown name is
+        /// a plain task), the first data column as the task XML, the second naming the kind of
+        /// change a diffgram task holds, and the status as its number.
+        /// </summary>
+        private static ServerTaskDto ToDto(RawServerTask task)
+        {
+            Enum.TryParse(task.Type, out ServerTaskTypeDto taskType);
+            Enum.TryParse(task.DataB, out ServerTaskDiffGramTypeDto diffGramType);
+            return new ServerTaskDto
+            {
+                SequenceNumber = task.SequenceNumber,
+                TaskType = taskType,
+                TaskDiffGramType = diffGramType,
+                TaskXml = task.DataA,
+                Details = task.StatusDetails,
+                Status = task.TaskStatus.ToString(CultureInfo.InvariantCulture),
+            };
+        }
+
         /// <summary>
         /// A task row as stored: its sequence number (the row id), type, decrypted data, start
         /// time, status details and status.

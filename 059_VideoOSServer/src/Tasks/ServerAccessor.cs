@@ -102,7 +102,7 @@ namespace VideoOS.Server.Tasks
 
         public void UpdateTaskSucceeded(long taskId, string result)
         {
-            TaskHandling.UpdateTaskProgress(taskId, 100, result, (int)VideoOS.Common.Integration.Tasks.TaskExecutionStatus.Succeeded, DateTime.UtcNow);
+            TaskHandling.UpdateTaskProgress(taskId, 100, result, (int)VideoOS.Management.VmoClient.AsyncTaskStatus.Succeeded, DateTime.UtcNow);
         }
 
         public void UpdateTaskSucceededAsync(long taskId, string result)
@@ -118,7 +118,7 @@ namespace VideoOS.Server.Tasks
         /// </summary>
         public void UpdateTaskFailed(long taskId, string description, bool isFatal, string exceptionMessage)
         {
-            TaskHandling.UpdateTaskProgress(taskId, 100, exceptionMessage, (int)VideoOS.Common.Integration.Tasks.TaskExecutionStatus.Failed, DateTime.UtcNow);
+            TaskHandling.UpdateTaskProgress(taskId, 100, exceptionMessage, (int)VideoOS.Management.VmoClient.AsyncTaskStatus.Failed, DateTime.UtcNow);
         }
 
         public void UpdateTaskFailedAsync(long taskId, string description, bool isFatal, string exceptionMessage)

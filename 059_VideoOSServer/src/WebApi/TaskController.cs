@@ -78,7 +78,7 @@ namespace VideoOS.Server.WebApi
             {
                 // Success is written as 100 percent with status Succeeded, using this server's UTC
                 // clock rather than a time from the caller.
-                _communicationManager.UpdateRecorderTaskProgress(serviceId, taskId, 100, model.Result, (int)VideoOS.Common.Integration.Tasks.TaskExecutionStatus.Succeeded, DateTime.UtcNow);
+                _communicationManager.UpdateRecorderTaskProgress(serviceId, taskId, 100, model.Result, (int)VideoOS.Management.VmoClient.AsyncTaskStatus.Succeeded, DateTime.UtcNow);
             }
             catch (RecorderNotFoundException)
             {
@@ -133,7 +133,7 @@ namespace VideoOS.Server.WebApi
             try
             {
                 // Hardcode write percentage 100 - failures are always finals
-                _communicationManager.UpdateRecorderTaskProgress(serviceId, taskId, 100, model.ExceptionMessage, (int)VideoOS.Common.Integration.Tasks.TaskExecutionStatus.Failed, DateTime.UtcNow);
+                _communicationManager.UpdateRecorderTaskProgress(serviceId, taskId, 100, model.ExceptionMessage, (int)VideoOS.Management.VmoClient.AsyncTaskStatus.Failed, DateTime.UtcNow);
             }
             catch (RecorderNotFoundException)
             {
