@@ -5,3 +5,6 @@ using System.Runtime.CompilerServices;
 // patrolling schema classes and NestedPropertyHelper.
 [assembly: InternalsVisibleTo("VideoOS.Management.Client")]
 [assembly: InternalsVisibleTo("VideoOS.Management.VmoClient")]
+// VideoOS.Server (the management server) writes and reads its archive task status details through
+// XmlSerializationHelper.
+[assembly: InternalsVisibleTo("VideoOS.Server")]
