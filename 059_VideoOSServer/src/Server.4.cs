@@ -713,7 +713,7 @@ namespace VideoOS.Server
 
         internal bool IsRecorderOnline(System.Guid recordingServerId)
         {
-            return RecorderCommManager.IsRecorderOnline(recordingServerId);
+            return RecorderCommManager.IsRecorderOnline(recordingServerId.ToString());
         }
 
         internal ServerTaskDto[] GetRecorderTasks(Guid serviceId, long sequenceNumber)

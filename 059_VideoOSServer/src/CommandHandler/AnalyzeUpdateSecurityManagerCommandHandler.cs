@@ -84,7 +84,7 @@ namespace VideoOS.Server.CommandHandler
                 using (ISystemSettingsComponent systemSettings = _server.DataComponentFactory.CreateSystemSettingsComponent())
                 {
                     // A missing or unparsable setting counts as false.
-                    if (!bool.TryParse(systemSettings.QuerySystemSettingByName(SystemSettings.SettingList.AuditLogRoleChanges), out settingValue))
+                    if (!bool.TryParse(systemSettings.QuerySystemSettingByName(VideoOS.Vms.Utilities.SystemSettings.SettingList.AuditLogRoleChanges), out settingValue))
                     {
                         settingValue = false;
                     }

@@ -236,7 +236,7 @@ namespace VideoOS.Server.CommandHandler
                     currentTimeProfileId = new Guid(row.GetTimeProfileId(DataRowVersion.Current));
                     var oldName = "Always";
                     var newName = GetOrCreateTimeProfileName(nameCache, currentTimeProfileId);
-                    var auditEntry = LogEntryAuditFactory.AuditRoleOnlyAllowLoginWithinTimeProfileChanged(managementServerName, oldName, newName, roleName, roleId.ToString(), userCredentials, locationIPAddress);
+                    var auditEntry = LogEntryAuditFactory.AuditRoleOnlyAllowLoginWithinTimeProfileChanged(managementServerName, oldName, newName, roleName, userCredentials, locationIPAddress);
                     _auditAndSystemLogger.Log(LogEntryId.AuditRoleOnlyAllowLoginWithinTimeProfileChanged, roleId, oldName, managementServerName, ResourceType.Roles, SourceType.TimeProfile, locationIPAddress, userCredentials, AuditType.Changed, AccessGranted.Granted, () => LogDefinitions.AuditRoleOnlyAllowLoginWithinTimeProfileChanged, oldName, newName, roleName);
                     auditLogEntries.Add((now, auditEntry));
                 }
@@ -246,7 +246,7 @@ namespace VideoOS.Server.CommandHandler
                     oldTimeProfileId = new Guid(row.GetTimeProfileId(DataRowVersion.Original));
                     var oldName = GetOrCreateTimeProfileName(nameCache, oldTimeProfileId);
                     var newName = "Always";
-                    var auditEntry = LogEntryAuditFactory.AuditRoleOnlyAllowLoginWithinTimeProfileChanged(managementServerName, oldName, newName, roleName, roleId.ToString(), userCredentials, locationIPAddress);
+                    var auditEntry = LogEntryAuditFactory.AuditRoleOnlyAllowLoginWithinTimeProfileChanged(managementServerName, oldName, newName, roleName, userCredentials, locationIPAddress);
                     _auditAndSystemLogger.Log(LogEntryId.AuditRoleOnlyAllowLoginWithinTimeProfileChanged, roleId, oldName, managementServerName, ResourceType.Roles, SourceType.TimeProfile, locationIPAddress, userCredentials, AuditType.Changed, AccessGranted.Granted, () => LogDefinitions.AuditRoleOnlyAllowLoginWithinTimeProfileChanged, oldName, newName, roleName);
                     auditLogEntries.Add((now, auditEntry));
                 }
@@ -289,7 +289,7 @@ namespace VideoOS.Server.CommandHandler
                 // so they show as "Always" to profile and profile to "Always".
                 oldTimeProfileName = oldTimeProfileId == Guid.Empty ? "Always" : GetOrCreateTimeProfileName(nameCache, oldTimeProfileId);
                 currentTimeProfileName = currentTimeProfileId == Guid.Empty ? "Always" : GetOrCreateTimeProfileName(nameCache, currentTimeProfileId);
-                auditLogEntries.Add((now, LogEntryAuditFactory.AuditRoleDefaultTimeProfileChanged(managementServerName, oldTimeProfileName, currentTimeProfileName, roleName, roleId.ToString(), userCredentials, locationIPAddress)));
+                auditLogEntries.Add((now, LogEntryAuditFactory.AuditRoleDefaultTimeProfileChanged(managementServerName, oldTimeProfileName, currentTimeProfileName, roleName, userCredentials, locationIPAddress)));
                 _auditAndSystemLogger.Log(LogEntryId.AuditRoleDefaultTimeProfileChanged, roleId, oldTimeProfileName, managementServerName, ResourceType.Roles, SourceType.TimeProfile, locationIPAddress, userCredentials, AuditType.Changed, AccessGranted.Granted, () => LogDefinitions.AuditRoleDefaultTimeProfileChanged, oldTimeProfileName, currentTimeProfileName, roleName);
             }
         }
@@ -675,7 +675,7 @@ namespace VideoOS.Server.CommandHandler
             }
 
             auditAndSystemLogger.Log(LogEntryId.AuditRoleOnlyAllowLoginWithinTimeProfileChanged, roleId, oldTimeProfileName, managementServerName, ResourceType.Roles, SourceType.TimeProfile, locationIPAddress, userCredentials, AuditType.Changed, AccessGranted.Granted, () => LogDefinitions.AuditRoleOnlyAllowLoginWithinTimeProfileChanged, oldTimeProfileName, currentTimeProfileName, roleName);
-            return LogEntryAuditFactory.AuditRoleOnlyAllowLoginWithinTimeProfileChanged(managementServerName, oldTimeProfileName, currentTimeProfileName, roleName, roleId.ToString(), userCredentials, locationIPAddress);
+            return LogEntryAuditFactory.AuditRoleOnlyAllowLoginWithinTimeProfileChanged(managementServerName, oldTimeProfileName, currentTimeProfileName, roleName, userCredentials, locationIPAddress);
         }
 
         /// <summary>

@@ -298,7 +298,7 @@ namespace VideoOS.Server.CommandHandler
 
 			try
 			{
-				recorderId = ConfigurationDataManager.FindRecorderIdByDeviceId(new Guid(deviceId));
+				recorderId = ConfigurationDataManager.QueryRecorderIdByDeviceId(new Guid(deviceId));
 			}
 			catch (ConfigurationDataSubsystemException)
 			{

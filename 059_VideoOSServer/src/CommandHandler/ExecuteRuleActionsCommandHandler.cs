@@ -96,8 +96,8 @@ namespace VideoOS.Server.CommandHandler
 							}
 						}
 
-						ServerLogManager.Instance.AddLogEntry(LogDefinitions.FailedToDistributeRuleActions, ruleName, ex.Message);
-						server.AuditAndSystemLogger.SystemLog(LogLevel.Error, LogDefinitions.FailedToDistributeRuleActions, Guid.Empty, Environment.MachineName, Common.Integration.SourceType.Recorder, () => Common.Integration.Properties.LogDefinitions.FailedToDistributeRuleActions, ruleName, ex.Message);
+						ServerLogManager.Instance.AddLogEntry(Common.Integration.LogEntryId.FailedToDistributeRuleActions, ruleName, ex.Message);
+						server.AuditAndSystemLogger.SystemLog(LogLevel.Error, Common.Integration.LogEntryId.FailedToDistributeRuleActions, Guid.Empty, Environment.MachineName, Common.Integration.SourceType.Recorder, () => Common.Integration.Properties.LogDefinitions.FailedToDistributeRuleActions, ruleName, ex.Message);
 					}
 				}
 			}

@@ -1187,7 +1187,7 @@ namespace VideoOS.Server.CommandHandler
 
             foreach (var row in tmpDataSet.License.ToArray())
             {
-                if (row.IDLicense != recorderId && row.RowState != DataRowState.Deleted)
+                if (row.RowState != DataRowState.Deleted && new Guid(row.IDLicense) != recorderId)
                 {
                     row.Delete();
                     // Delete followed by AcceptChanges drops the row without sending a delete.
@@ -1295,7 +1295,7 @@ namespace VideoOS.Server.CommandHandler
 
             foreach (var row in tmpDataSet.License.ToArray())
             {
-                if (row.IDLicense != recorderId && row.RowState != DataRowState.Deleted)
+                if (row.RowState != DataRowState.Deleted && new Guid(row.IDLicense) != recorderId)
                 {
                     row.Delete();
                     row.AcceptChanges();     // We need to accept the changes so the DataAdapter doesn't try to delete in the database.  We don't want to delete it since it is used by this server.

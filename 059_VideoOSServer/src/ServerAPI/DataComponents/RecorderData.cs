@@ -113,7 +113,7 @@ namespace VideoOS.Server.ServerAPI.DataComponents
                     recorder.Name = Name.GetString(reader);
                     // Description is the only text column allowed to be NULL; the other string
                     // columns are read without allowNull.
-                    recorder.Description = Description.GetString(reader, allowNull: true);
+                    recorder.Description = Description.GetString(reader, true);
                     // A NULL synchronization time is read as -1, not rejected, so callers must
                     // treat -1 as unset.
                     recorder.SynchronizationTime = SynchronizationTime.GetInt32(reader, false, -1);
