@@ -30,6 +30,10 @@ namespace VideoOS.EventServer.Common.Domain
         Denied = NotOk,
         NotSet = Unknown,
         None = Unknown,
-        NoUsersSpecified = Error
+        NoUsersSpecified = Error,
+        // and the maps status elements (153): a refused read, and one refused for want of a
+        // permission set.
+        Deny = NotOk,
+        DenyByDefault = Unknown
     }
 }

@@ -314,7 +314,15 @@ namespace VideoOS.EventServer.Common.Domain
             /// </summary>
             Recording = XPRecorder,
 
-            Server = XPEventServerSlave
+            Server = XPEventServerSlave,
+
+            /// <summary>
+            /// The names the maps status (153) compares: a recording server, and a mobile server
+            /// (no host of this tree is one).
+            /// </summary>
+            Recorder = XPRecorder,
+
+            Mobile = 7
         }
     }
 }
