@@ -148,6 +148,16 @@ namespace VideoOS.Common.Controls
             return ShowMessage(caption, message, MessageBoxButtons.YesNo, defaultButton, icon, owner);
         }
 
+        /// <summary>
+        /// Asks a yes/no question whose message holds a link (<paramref name="link"/>, at
+        /// <paramref name="linkPosition"/>, <paramref name="linkLength"/> long); the message box shows
+        /// it as text.
+        /// </summary>
+        public static DialogResult ShowMessageYesNoButtons(string caption, string message, string link, int linkPosition, int linkLength, MessageBoxIcon icon, IWin32Window owner)
+        {
+            return ShowMessageYesNoButtons(caption, message, icon, owner);
+        }
+
         public static DialogResult ShowMessageYesNoCancelButtons(string caption, string message, IWin32Window owner = null)
         {
             return ShowMessageYesNoCancelButtons(caption, message, MessageBoxIcon.Question, owner);
