@@ -69,7 +69,7 @@ namespace VideoOS.Administration.Controls
                 {
                     unitValue = -1;
                     
-                    if (rtValue.Option != OptionType.NeverDelete && rtValue.Option != OptionType.ParentOption)
+                    if (rtValue.Option != OptionType.Indefinite && rtValue.Option != OptionType.UserDefined)
                     {
                         Utils.ShowMessageAsInformation(OemResources.Instance.Manager.ApplicationName, 
                             Administration.Controls.Properties.Forms.EvidenceLock_TimeOptionInvalidUnit, this);
@@ -91,8 +91,8 @@ namespace VideoOS.Administration.Controls
                     // NeverDelete with -1 differ on the first test, yet only one of each of these
                     // two types may exist.
                     if ((item1.Option == rtValue.Option && item1.Unit == rtValue.Unit) ||
-                        (item1.Option == OptionType.NeverDelete && rtValue.Option == OptionType.NeverDelete) ||
-                        (item1.Option == OptionType.ParentOption && rtValue.Option == OptionType.ParentOption))
+                        (item1.Option == OptionType.Indefinite && rtValue.Option == OptionType.Indefinite) ||
+                        (item1.Option == OptionType.UserDefined && rtValue.Option == OptionType.UserDefined))
                     {
                         Utils.ShowMessageAsInformation(OemResources.Instance.Manager.ApplicationName, 
                             Administration.Controls.Properties.Forms.EvidenceLock_TimeOptionDuplicate, this);
@@ -133,7 +133,7 @@ namespace VideoOS.Administration.Controls
             newOption.RetentionTimes = new List<RetentionTime>();
             // A new option starts with a single ParentOption entry whose unit is -1, matching what
             // buttonAddTime stores for that type.
-            newOption.RetentionTimes.Add(new RetentionTime { Option = OptionType.ParentOption, Unit = -1 });
+            newOption.RetentionTimes.Add(new RetentionTime { Option = OptionType.UserDefined, Unit = -1 });
 
             AddOptionToList(newOption);
 
@@ -245,9 +245,9 @@ namespace VideoOS.Administration.Controls
             if (item != null)
             {
                 // Only the option types other than these three take a unit from the text box.
-                textBoxTimeUnit.Enabled = item.OptionType != OptionType.DeleteInXDays &&
-                                          item.OptionType != OptionType.ParentOption &&
-                                          item.OptionType != OptionType.NeverDelete;
+                textBoxTimeUnit.Enabled = item.OptionType != OptionType.Unspecified &&
+                                          item.OptionType != OptionType.UserDefined &&
+                                          item.OptionType != OptionType.Indefinite;
             }
 
         }
@@ -365,9 +365,9 @@ namespace VideoOS.Administration.Controls
                     bool found = false;
                     // An empty setting means no compressor was chosen yet, so the first codec is
                     // selected.
-                    if (!string.IsNullOrEmpty(_settings[SystemSettings.SettingList.SelectedCompressorHandler].Value))
+                    if (!string.IsNullOrEmpty(_settings["SelectedCompressorHandler"].Value))
                     {
-                        Int32 handler = _settings[SystemSettings.SettingList.SelectedCompressorHandler].ValueAsInt32;
+                        Int32 handler = _settings["SelectedCompressorHandler"].ValueAsInt32;
 
                         // find index to start with
                         foreach (Infragistics.Win.ValueListItem item in cboCompressor.Items)
@@ -439,7 +439,7 @@ namespace VideoOS.Administration.Controls
         /// <param name="e">e</param>
         private void cboCompressor_ValueChanged(object sender, EventArgs e)
         {
-            _codec = (AviCodec64)cboCompressor.SelectedItem.DataValue;
+            _codec = (AviCodec64)((Infragistics.Win.ValueListItem)cboCompressor.SelectedItem).DataValue;
 
             // Settings stored on the server for this handler override the codec's own values. A
             // stored value of 0 or less means that feature is switched off.
