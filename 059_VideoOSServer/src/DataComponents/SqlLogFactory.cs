@@ -21,7 +21,7 @@ namespace VideoOS.Server.DataComponents
             {
                 Site homeSite = comp.QueryHomeSite();
                 // If QueryHomeSite returns null, this line throws a NullReferenceException.
-                return new SqlLogProcessor(sqlConnectionManager, homeSite.Id, homeSite.Name, false);
+                return new SqlLogProcessor(new SqlConnectionSecureStorage(SqlConnectionServerType.ManagementServer), homeSite.Id, homeSite.Name, false);
             }
         }
     }

@@ -41,7 +41,7 @@ namespace VideoOS.Server.RecorderCommunication
                                 RecorderConnectionStatus connectionStatus, 
                                 RecorderAttachStatus attachStatus,
                                 RecorderStatuses recorderStatus,
-                                ICommandContainer messageManager) : base(proxy, recorderId, serviceId, serviceType, channelUri, connectionStatus, attachStatus, recorderStatus, new ThreadPoolMessageProcessorFactory<CommandPackage>())
+                                ICommandContainer messageManager) : base((MarshalByRefObject)proxy, recorderId, serviceId, serviceType, channelUri, connectionStatus, attachStatus, recorderStatus, new ThreadPoolMessageProcessorFactory<CommandPackage>())
         {
             proxyObject = proxy;
             this.messageManager = messageManager;

@@ -40,7 +40,7 @@ namespace VideoOS.Server.RecorderCommunication
                                 string channelUri, 
                                 RecorderConnectionStatus connectionStatus, 
                                 RecorderAttachStatus attachStatus,
-                                RecorderStatuses recorderStatus) : base(proxy, recorderId, serviceId, serviceType, channelUri, connectionStatus, attachStatus, recorderStatus, new ThreadPoolMessageProcessorFactory<CommandPackage>())
+                                RecorderStatuses recorderStatus) : base((MarshalByRefObject)proxy, recorderId, serviceId, serviceType, channelUri, connectionStatus, attachStatus, recorderStatus, new ThreadPoolMessageProcessorFactory<CommandPackage>())
         {
             proxyObject = proxy;
         }

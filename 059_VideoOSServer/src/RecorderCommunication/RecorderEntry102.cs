@@ -34,7 +34,7 @@ namespace VideoOS.Server.RecorderCommunication
             RecorderConnectionStatus connectionStatus,
             RecorderAttachStatus attachStatus,
             RecorderStatuses recorderStatus)
-            : base(proxy, recorderId, serviceId, serviceType, channelUri, connectionStatus, attachStatus, recorderStatus, new ThreadPoolMessageProcessorFactory<CommandPackage>())
+            : base((MarshalByRefObject)proxy, recorderId, serviceId, serviceType, channelUri, connectionStatus, attachStatus, recorderStatus, new ThreadPoolMessageProcessorFactory<CommandPackage>())
         {
             this.proxyObject = proxy;
         }

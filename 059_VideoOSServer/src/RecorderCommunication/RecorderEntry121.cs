@@ -33,7 +33,7 @@ namespace VideoOS.Server.RecorderCommunication
         /// <param name="attachStatus"></param>
         /// <param name="recorderStatus"></param>
         public RecorderEntry121(Common.Integration.Communication.IRecorderComm121 proxy, Guid recorderId, Guid serviceId, RecordingServerServiceType serviceType, string channelUri, RecorderConnectionStatus connectionStatus, RecorderAttachStatus attachStatus, RecorderStatuses recorderStatus)
-            : base(proxy, recorderId, serviceId, serviceType, channelUri, connectionStatus, attachStatus, recorderStatus, new ThreadPoolMessageProcessorFactory<CommandPackage>())
+            : base((MarshalByRefObject)proxy, recorderId, serviceId, serviceType, channelUri, connectionStatus, attachStatus, recorderStatus, new ThreadPoolMessageProcessorFactory<CommandPackage>())
         {
             // The base already holds this proxy; the typed copy is what ProcessPendingTasks,
             // IsConnectionAlive and the translators use.
