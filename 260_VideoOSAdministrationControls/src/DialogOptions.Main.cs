@@ -3,8 +3,12 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
+using System.Diagnostics;
+using System.Net;
 using System.Threading;
 using System.Windows.Forms;
+using VideoOS.Administration.Client;
+using VideoOS.Common.Controls;
 using Infragistics.Win.UltraWinTree;
 using VideoOS.Common.Integration;
 using VideoOS.Common.Integration.AviConfig;
@@ -47,6 +51,203 @@ namespace VideoOS.Administration.Controls
             foreach (LogLevel level in new[] { LogLevel.Info, LogLevel.Warning, LogLevel.Error })
                 cmbLogLevel.Items.Add(level);
         }
+
+        /// <summary>
+        /// Shows the system settings: the management client's, the mail server's, the local IP
+        /// ranges, the bookmarks', the evidence lock options and the server logs'.
+        /// </summary>
+        private void OnLoad(object sender, EventArgs e)
+        {
+            _settings = StaticApp.App.ServerConfigurationManager.ConfigurationManager.SystemSettings;
+
+            cbMotionDetection.Checked = SettingAsBool(SettingList.AdministratorMotionDetection);
+            cbGenerateSmartSearchData.Checked = SettingAsBool(SettingList.AdministratorGenerateSearchData);
+            chkEnableLiveMulticast.Checked = SettingAsBool(SettingList.AdministratorLiveMulticast);
+            cmbMaxPreviews.Value = SettingAsInt32(SettingList.AdministratorPreviewMaxCount);
+            cmbDeviceTimeout.Value = SettingAsInt32(SettingList.DeviceErrorTimeoutSec);
+
+            txtSMTPServer.Text = SettingText(SettingList.SMTPServer);
+            txtSMTPSender.Text = SettingText(SettingList.SMTPSender);
+            chkSMTPLogon.Checked = SettingAsBool(SettingList.SMTPLogon);
+            txtSMTPUsername.Text = SettingText(SettingList.SMTPUsername);
+            txtSMTPPassword.Text = SettingText(SettingList.SMTPPassword);
+            chkSMTPLogon_CheckedChanged(this, EventArgs.Empty);
+
+            string ranges = SettingText(SettingList.LocalIPRanges);
+            if (!string.IsNullOrEmpty(ranges))
+            {
+                foreach (LocalIPRangeXmlFormatter.IPRange range in LocalIPRangeXmlFormatter.FromXml(ranges).IPRanges.Values)
+                    dsIPRange.Rows.Add(new object[] { range.RangeFrom.ToString(), range.RangeTo.ToString() });
+            }
+
+            txtBookmarkIDPrefix.Text = SettingText(SettingList.BookmarkIdPrefix);
+            txtBookmarkPreTime.Value = SettingAsInt32(SettingList.BookmarkPreTime);
+            txtBookmarkPostTime.Value = SettingAsInt32(SettingList.BookmarkPostTime);
+
+            comboBoxTimeType.Items.AddRange(new object[]
+            {
+                new EvidenceLockComboBoxItem(OptionType.Days, Administration.Controls.Properties.Forms.EvidenceLock_CbTimeDays),
+                new EvidenceLockComboBoxItem(OptionType.Weeks, Administration.Controls.Properties.Forms.EvidenceLock_CbTimeWeeks),
+                new EvidenceLockComboBoxItem(OptionType.Month, Administration.Controls.Properties.Forms.EvidenceLock_CbTimeMonth),
+                new EvidenceLockComboBoxItem(OptionType.Years, Administration.Controls.Properties.Forms.EvidenceLock_CbTimeYears),
+                new EvidenceLockComboBoxItem(OptionType.Indefinite, Administration.Controls.Properties.Forms.EvidenceLock_TimeIndefinite),
+                new EvidenceLockComboBoxItem(OptionType.UserDefined, Administration.Controls.Properties.Forms.EvidenceLock_TimeUserDefined)
+            });
+            comboBoxTimeType.SelectedIndex = 0;
+            string retentionOptions = SettingText(SettingList.RetentionOptions);
+            if (!string.IsNullOrEmpty(retentionOptions))
+            {
+                foreach (RetentionTimeOption option in RetentionOptionsXmlManager.Deserialize(retentionOptions).RetentionOptions)
+                    AddOptionToList(option);
+            }
+            if (listViewOptions.Items.Count > 0)
+                listViewOptions.Items[0].Selected = true;
+
+            LoadLogSettings();
+            if (treeLogs.Nodes.Count > 0 && treeLogs.Nodes[0].Nodes.Count > 0)
+                treeLogs.Nodes[0].Nodes[0].Selected = true;
+        }
+
+        /// <summary>
+        /// Stores what the tabs show in the system settings and saves them; the dialog stays open
+        /// when a log retention is refused or the management server does not take the changes.
+        /// </summary>
+        private void OnOK(object sender, EventArgs e)
+        {
+            if (_settings == null || !ValidateLogServerTab())
+            {
+                DialogResult = DialogResult.None;
+                return;
+            }
+
+            SetSetting(SettingList.AdministratorMotionDetection, cbMotionDetection.Checked.ToString());
+            SetSetting(SettingList.AdministratorGenerateSearchData, cbGenerateSmartSearchData.Checked.ToString());
+            SetSetting(SettingList.AdministratorLiveMulticast, chkEnableLiveMulticast.Checked.ToString());
+            SetSetting(SettingList.AdministratorPreviewMaxCount, Convert.ToString(cmbMaxPreviews.Value, CultureInfo.InvariantCulture));
+            SetSetting(SettingList.DeviceErrorTimeoutSec, Convert.ToString(cmbDeviceTimeout.Value, CultureInfo.InvariantCulture));
+
+            SetSetting(SettingList.SMTPServer, txtSMTPServer.Text.Trim());
+            SetSetting(SettingList.SMTPSender, txtSMTPSender.Text.Trim());
+            SetSetting(SettingList.SMTPLogon, chkSMTPLogon.Checked.ToString());
+            SetSetting(SettingList.SMTPUsername, txtSMTPUsername.Text);
+            SetSetting(SettingList.SMTPPassword, txtSMTPPassword.Text);
+
+            LocalIPRangeXmlFormatter ranges = new LocalIPRangeXmlFormatter();
+            foreach (Infragistics.Win.UltraWinDataSource.UltraDataRow row in dsIPRange.Rows)
+            {
+                IPAddress from, to;
+                if (!IPAddress.TryParse(row.GetCellValue(0) as string, out from) || !IPAddress.TryParse(row.GetCellValue(1) as string, out to))
+                {
+                    Utils.ShowMessageAsWarning(OemResources.Instance.Manager.ApplicationName, Administration.Controls.Properties.Forms.InvalidIPAddressRange, this);
+                    gridIPRange.ActiveRow = gridIPRange.Rows[row.Index];
+                    DialogResult = DialogResult.None;
+                    return;
+                }
+                ranges.AddRange(from, to);
+            }
+            SetSetting(SettingList.LocalIPRanges, ranges.ToXml());
+
+            SetSetting(SettingList.BookmarkIdPrefix, txtBookmarkIDPrefix.Text);
+            SetSetting(SettingList.BookmarkPreTime, Convert.ToString(txtBookmarkPreTime.Value, CultureInfo.InvariantCulture));
+            SetSetting(SettingList.BookmarkPostTime, Convert.ToString(txtBookmarkPostTime.Value, CultureInfo.InvariantCulture));
+
+            string retentionOptions = SerializeRetentionOptions();
+            if (retentionOptions != null)
+                SetSetting(SettingList.RetentionOptions, retentionOptions);
+
+            SaveLogSettings();
+
+            if (!StaticApp.App.ServerConfigurationManager.SaveChanges(true))
+                DialogResult = DialogResult.None;
+        }
+
+        private string SettingText(SettingList setting)
+        {
+            SystemSetting systemSetting;
+            return _settings.TryGetSetting(setting, out systemSetting) ? systemSetting.Value : null;
+        }
+
+        private bool SettingAsBool(SettingList setting)
+        {
+            bool value;
+            return bool.TryParse(SettingText(setting), out value) && value;
+        }
+
+        private int SettingAsInt32(SettingList setting)
+        {
+            int value;
+            return int.TryParse(SettingText(setting), NumberStyles.Integer, CultureInfo.InvariantCulture, out value) ? value : 0;
+        }
+
+        /// <summary>A setting that the server does not hold is left out.</summary>
+        private void SetSetting(SettingList setting, string value)
+        {
+            SystemSetting systemSetting;
+            if (_settings.TryGetSetting(setting, out systemSetting) && systemSetting.Value != value)
+                systemSetting.Value = value;
+        }
+
+        /// <summary>The user name and password are asked for only when the mail server wants a logon.</summary>
+        private void chkSMTPLogon_CheckedChanged(object sender, EventArgs e)
+        {
+            lblSmtpUsername.Enabled = txtSMTPUsername.Enabled = lblSmtpPassword.Enabled = txtSMTPPassword.Enabled = chkSMTPLogon.Checked;
+        }
+
+        #region Local IP ranges
+
+        private void gridIPRange_InitializeLayout(object sender, Infragistics.Win.UltraWinGrid.InitializeLayoutEventArgs e)
+        {
+            e.Layout.Bands[0].Columns[0].Header.Caption = Administration.Controls.Properties.Forms.DialogOptionsRangeStartHeaderCaption;
+            e.Layout.Bands[0].Columns[1].Header.Caption = Administration.Controls.Properties.Forms.DialogOptionsRangeEndHeaderCaption;
+        }
+
+        /// <summary>A new, empty range is added and its start is edited.</summary>
+        private void OnIPRangeAdd(object sender, EventArgs e)
+        {
+            dsIPRange.Rows.Add();
+            gridIPRange.ActiveRow = gridIPRange.Rows[gridIPRange.Rows.Count - 1];
+            gridIPRange.PerformAction(Infragistics.Win.UltraWinGrid.UltraGridAction.EnterEditMode);
+        }
+
+        private void OnIPRangeRemove(object sender, EventArgs e)
+        {
+            if (gridIPRange.ActiveRow == null)
+                return;
+            gridIPRange.PerformAction(Infragistics.Win.UltraWinGrid.UltraGridAction.ExitEditMode);
+            dsIPRange.Rows.RemoveAt(gridIPRange.ActiveRow.Index);
+        }
+
+        #endregion
+
+        #region Tabs, help and privacy
+
+        /// <summary>The codecs of the AVI tab are read from the server when the tab is first shown.</summary>
+        private void ultraTabControl1_SelectedTabChanged(object sender, Infragistics.Win.UltraWinTabControl.SelectedTabChangedEventArgs e)
+        {
+            if (e.Tab != null && e.Tab.Key == "AVIGeneration" && !_compressorsLoaded && _getCompressorsThread == null)
+            {
+                _getCompressorsThread = new Thread(GetCompressorsThreadFunction) { IsBackground = true };
+                _getCompressorsThread.Start();
+            }
+        }
+
+        /// <summary>The help topic follows the shown tab.</summary>
+        protected override string GetHelpTopic()
+        {
+            return "Options_" + TabControl.ActiveTab.Key;
+        }
+
+        private void cmdHelp_Click(object sender, EventArgs e)
+        {
+            ShowHelp();
+        }
+
+        private void linkLabelUsageData_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
+        {
+            Process.Start(OemResources.Instance.Manager.CustomerExperienceProgramUrl.ToString());
+        }
+
+        #endregion
 
         #region Evidence lock options
 

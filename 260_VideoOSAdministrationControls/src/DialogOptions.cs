@@ -306,7 +306,7 @@ namespace VideoOS.Administration.Controls
                     TabControl.SelectedTab = TabControl.Tabs["General"];
                     break;
                 case OptionTab.ServerLogs:
-                    TabControl.SelectedTab = TabControl.Tabs["ServerLogs"];
+                    TabControl.SelectedTab = TabControl.Tabs["SystemLogs"];
                     break;
                 case OptionTab.MailServer:
                     TabControl.SelectedTab = TabControl.Tabs["MailServer"];
