@@ -179,6 +179,34 @@ namespace VideoOS.Common.Integration.Command
         }
 
         /// <summary>
+        /// Reads the string node value of an optional node: false, and a null value, when the task
+        /// xml has no such node.
+        /// </summary>
+        /// <param name="taskNode">The task node.</param>
+        /// <param name="nodeName">Name of the node.</param>
+        /// <param name="value">The string.</param>
+        /// <returns>True when the node is there.</returns>
+        protected virtual bool TryReadTaskStringNodeValue(
+            XPathNavigator taskNode,
+            string nodeName,
+            out string value)
+        {
+            if (taskNode == null)
+            {
+                throw new ArgumentNullException("taskNode");
+            }
+
+            if (nodeName == null)
+            {
+                throw new ArgumentNullException("nodeName");
+            }
+
+            XPathNavigator node = taskNode.SelectSingleNode(nodeName);
+            value = node?.Value;
+            return node != null;
+        }
+
+        /// <summary>
         /// Reads the bool node value.
         /// </summary>
         /// <param name="taskNode">The task node.</param>
