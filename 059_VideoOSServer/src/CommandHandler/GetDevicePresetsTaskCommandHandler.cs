@@ -337,7 +337,7 @@ namespace VideoOS.Server.CommandHandler
                         // other profiles are left as they are.
                         if (profile.IDDevice == device.ID)
                         {
-                            PatrollingSchema scheme = new PatrollingSchema(profile.ID);
+                            VideoOS.Common.Integration.PatrollingSchema scheme = new VideoOS.Common.Integration.PatrollingSchema(profile.ID);
                             scheme.LoadXml(profile.DefinitionAsXml);
                             if (scheme.ContainsPreset(presetIdKey))
                             {
