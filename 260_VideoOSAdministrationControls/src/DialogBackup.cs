@@ -66,7 +66,7 @@ namespace VideoOS.Administration.Controls
     bool successState = true;
     string[] filesToHandle = null;
 
-    BackupConfigCommand commandToSend = new BackupConfigCommand(BackupConfigAction.Backup);
+    BackupConfigCommand commandToSend = new BackupConfigCommand(BackupConfigAction.StartBackup);
     commandToSend.Token = BackupConfigCommand.TokenId;  // set the TokenId
     using (ResponseCollector responseCollector = new ResponseCollector(serverCommandResponse))
     {
@@ -173,7 +173,7 @@ namespace VideoOS.Administration.Controls
 
     switch (backupConfigStatusResponse.ActionStatus)
     {
-     case BackupConfigActionStatus.ConfigurationValidation:
+     case BackupConfigActionStatus.Validating:
       {
        // The validation and backing-up phases keep _totalValue at the highest value seen, up to
        // 100, so the bar never goes backwards. The overall bar shows 70 % of it, so 50 is shown as
@@ -185,7 +185,7 @@ namespace VideoOS.Administration.Controls
        OnProgress(this, new ProgressEventArgs(progreesMessageValue, _totalValue*7/10, Properties.Forms.DialogBackupSubTaskValidating, true));
       }
       break;
-     case BackupConfigActionStatus.BackingUp:
+     case BackupConfigActionStatus.CreatingBackup:
       {
        if (progreesMessageValue > _totalValue && progreesMessageValue <= 100)
        {
@@ -194,7 +194,7 @@ namespace VideoOS.Administration.Controls
        OnProgress(this, new ProgressEventArgs(progreesMessageValue, _totalValue * 7 / 10, Properties.Forms.DialogBackupSubTaskGeneratingCorporateBackup, true));
       }
       break;
-     case BackupConfigActionStatus.Compressing:
+     case BackupConfigActionStatus.CompressingBackupFiles:
      {
       // Compression adds a fifth of its own progress to the last phase value and is capped at 100.
       // For example, 90 + 60*2/10 = 102 is capped to 100, which shows as 70 overall.
@@ -215,17 +215,17 @@ namespace VideoOS.Administration.Controls
    // falls back to it.
    switch (backupConfigFailedResponse.ErrorCode)
    {
-    case BackupConfigError.SqlNetwork: failedText = Properties.Forms.DialogBackupErrorSqlNetwork; break;
-    case BackupConfigError.FileIO: failedText = Properties.Forms.DialogBackupErrorFileIO; break;
-    case BackupConfigError.SqlLogIn: failedText = Properties.Forms.DialogBackupErrorSqlAuthentication; break;
-    case BackupConfigError.SqlError: failedText = Properties.Forms.DialogBackupErrorSqlError; break;
-    case BackupConfigError.BackupLowOnDiskspace: failedText = Properties.Forms.DialogBackupErrorBackupLowOnDisk; break;
-    case BackupConfigError.BackupMissingBackupFolder: failedText = Properties.Forms.DialogBackupErrorBackupMissingBackupFolder; break;
-    case BackupConfigError.BackupFolderMissing: failedText = Properties.Forms.DialogBackupErrorBackupUnknown; break;
-    case BackupConfigError.BackupfileNotFound: failedText = Properties.Forms.DialogBackupErrorBackupUnknown; break;
+    case BackupConfigError.SqlNetworkError: failedText = Properties.Forms.DialogBackupErrorSqlNetwork; break;
+    case BackupConfigError.FileIOError: failedText = Properties.Forms.DialogBackupErrorFileIO; break;
+    case BackupConfigError.SqlAuthenticationError: failedText = Properties.Forms.DialogBackupErrorSqlAuthentication; break;
+    case BackupConfigError.SqlBackupError: failedText = Properties.Forms.DialogBackupErrorSqlError; break;
+    case BackupConfigError.LowOnDiskSpace: failedText = Properties.Forms.DialogBackupErrorBackupLowOnDisk; break;
+    case BackupConfigError.MissingBackupFolder: failedText = Properties.Forms.DialogBackupErrorBackupMissingBackupFolder; break;
+    case BackupConfigError.MoveFilesFailed: failedText = Properties.Forms.DialogBackupErrorBackupUnknown; break;
+    case BackupConfigError.NoBackupFilesWereMade: failedText = Properties.Forms.DialogBackupErrorBackupUnknown; break;
     case BackupConfigError.SqlServerRunningAsLocal: failedText = Properties.Forms.DialogBackupErrorSqlServerRunningAsLocal; break;
-    case BackupConfigError.BackupEngineNotRunning: failedText = Properties.Forms.DialogBackupErrorBackupUnknown; break;
-    case BackupConfigError.BackupEngineIsBusy: failedText = Properties.Forms.DialogBackupErrorBackupUnknown; break;
+    case BackupConfigError.ExceptionOccurred: failedText = Properties.Forms.DialogBackupErrorBackupUnknown; break;
+    case BackupConfigError.BackupAlreadyInactive: failedText = Properties.Forms.DialogBackupErrorBackupUnknown; break;
     case BackupConfigError.BackupAlreadyActive: failedText = Properties.Forms.BackupIsAlreadyActive; break;
     default: failedText = Properties.Forms.DialogBackupErrorBackupUnknown; break; // unknown values
    }

@@ -235,7 +235,7 @@ namespace VideoOS.Administration.Controls
             }
         }
 
-        private IEnumerable<Control> FindSearchControlsAsNewList()
+        private List<Control> FindSearchControlsAsNewList()
         {
             // The copy lets callers clear or change the Controls collection while still iterating
             // the labels.

@@ -192,6 +192,14 @@ namespace Infragistics.Win.UltraWinTree
             EnsureVisible();
         }
 
+        /// <summary>Scrolls the node into view, with its shown children when asked.</summary>
+        public void BringIntoView(bool includeChildren)
+        {
+            if (includeChildren && IsExpanded && base.Nodes.Count > 0)
+                base.Nodes[base.Nodes.Count - 1].EnsureVisible();
+            EnsureVisible();
+        }
+
         public new void Remove()
         {
             ParentCollection?.Remove(this);
