@@ -175,6 +175,16 @@ namespace VideoOS.Server
 
 			internal Guid Id { get; }
 
+			/// <summary>
+			/// A client of the management server's VMO service on the pool's server name and port; it
+			/// connects when it is first checked out.
+			/// </summary>
+			public VmoTimedClient(string serverName, int serverPort)
+				: base(new ServerConnection(serverName) { ServerPort = serverPort })
+			{
+				Id = Guid.NewGuid();
+			}
+
 			public void Initialize()
 			{
 				if (!ServerConnection.IsOpen)
