@@ -1,4 +1,5 @@
-using VideoOS.Event.Server.Utils;
+extern alias Integration;
+using Integration::VideoOS.Event.Server.Utils;
 
 namespace VideoOS.EventServer.Common.Cache
 {

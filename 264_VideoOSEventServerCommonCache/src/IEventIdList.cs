@@ -1,5 +1,5 @@
+extern alias Integration;
 using System.Collections.Generic;
-using VideoOS.Platform.Config;
 
 namespace VideoOS.EventServer.Common.Cache
 {
@@ -34,6 +34,6 @@ namespace VideoOS.EventServer.Common.Cache
         /// Build Event Ids list<br />
         /// Event Ids are the same as the GUID part of the FQID for the ServerCommandDefinition.
         /// </summary>
-        void BuildEventIds(VideoOS.Shared.ServerAPI.ISystemEventTypesProvider config);
+        void BuildEventIds(Integration::VideoOS.Shared.ServerAPI.ISystemEventTypesProvider config);
     }
 }

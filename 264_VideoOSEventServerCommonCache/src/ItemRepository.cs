@@ -1,3 +1,4 @@
+extern alias Integration;
 using System;
 using System.Collections.Generic;
 using VideoOS.EventServer.Common.Domain.Items;
@@ -12,7 +13,7 @@ using VideoOS.EventServer.Common.Domain.Config;
 using System.Reactive;
 using VideoOS.EventServer.Common.Infrastructure.Communication;
 using VideoOS.EventServer.Common.Domain.Repository;
-using VideoOS.Shared.ServerAPI;
+using Integration::VideoOS.Shared.ServerAPI;
 using VideoOS.EventServer.Events.RestApi.Client;
 using VideoOS.EventServer.Events.Domain.Utils;
 using VideoOS.EventServer.Alarms.Domain.Repository;

@@ -1,9 +1,10 @@
+extern alias Integration;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using VideoOS.EventServer.Common.Domain;
 using VideoOS.EventServer.Common.Domain.Items;
-using VideoOS.Shared.ServerAPI;
+using Integration::VideoOS.Shared.ServerAPI;
 
 namespace VideoOS.EventServer.Common.Cache
 {

@@ -52,7 +52,7 @@ namespace VideoOS.EventServer.Common.Cache
         private readonly IConfigurationChangedHandler _esConfigurationChangedHandler;
         private readonly ILogger _logger;
         private readonly IItemRepository _itemRepository;
-        private readonly IConfigFilterManager _configFilterManager;
+        private readonly Domain.Config.IConfigFilterManager _configFilterManager;
         private readonly IServerConfigManager _serverConfigManager;
         private readonly IEventConverter _eventConverter;
         private readonly IStateEventConverter _stateEventConverter;
@@ -64,7 +64,7 @@ namespace VideoOS.EventServer.Common.Cache
             IEventIdList eventIdList, Events.Domain.Processor.IEventProcessor eventProcessor,
             IAuditLogger auditLogger, EventsTypeCache eventsTypeCache, IConfigRestApiClient configRestApi,
             IConfigurationChangedHandler esConfigurationChangedHandler, IItemRepository itemRepository,
-            IConfigFilterManager configFilterManager, IServerConfigManager serverConfigManager,
+            Domain.Config.IConfigFilterManager configFilterManager, IServerConfigManager serverConfigManager,
             IEventConverter eventConverter, IStateEventConverter stateEventConverter,
             IEventMessageConverter eventMessageConverter, ICorporateEventConverter corporateEventConverter,
             ILogger logger)
@@ -160,7 +160,7 @@ namespace VideoOS.EventServer.Common.Cache
                                         // type throws here, and the catch below logs the error and
                                         // drops the rest of the batch.
                                         var configHost = (ConfigHost)msg.Parameter;
-                                        if (serverSessionInfo.Type == ConfigHost.ServerType.EventServer)
+                                        if (serverSessionInfo.Type == ConfigHost.ServerType.Recording)
                                         {
                                             StatusSessionRecorder statusSessionRecorder = new StatusSessionRecorder(
                                                 serverSessionInfo, msg.ServerId, _eventIdList,

@@ -9,7 +9,6 @@ using VideoOS.EventServer.Common.Domain;
 using VideoOS.EventServer.Common.Domain.Items;
 using VideoOS.EventServer.Common.Infrastructure;
 using VideoOS.EventServer.Common.Infrastructure.Communication;
-using VideoOS.EventServer.Common.Infrastructure.Communication.Corporate.StatusSessionRecorderAction;
 using VideoOS.EventServer.Common.Infrastructure.Communication.Data;
 using VideoOS.EventServer.Communication.Corporate;
 using VideoOS.EventServer.Events.Domain;

@@ -16,12 +16,10 @@ using VideoOS.EventServer.Common.ConfigRestApi.Client;
 using VideoOS.EventServer.Common.Domain;
 using VideoOS.EventServer.Common.Domain.AuditLog;
 using VideoOS.EventServer.Common.Domain.Config;
-using VideoOS.EventServer.Common.Domain.RecordingServer;
 using VideoOS.EventServer.Common.Infrastructure;
 using VideoOS.EventServer.Common.Infrastructure.Communication;
 using VideoOS.EventServer.Common.Infrastructure.Communication.Data;
 using VideoOS.EventServer.Events.Domain.Configuration.EventTypes;
-using VideoOS.EventServer.Events.Domain.Scheduling.ScheduleEvents;
 using VideoOS.EventServer.Events.Domain.Utils;
 using VideoOS.EventServer.Shared;
 
@@ -29,6 +27,7 @@ using VideoOS.Platform;
 using VideoOS.Platform.Messaging;
 using VideoOS.Platform.Util;
 using VideoOS.WebService.Common;
+using VideoOS.WebService.Common.ServerCommandService;
 
 #endregion Usings Directives
 
@@ -58,7 +57,7 @@ namespace VideoOS.EventServer.Common.Cache
         private ManagementServerConfigurationLoader _managementServerConfigurationLoader;
         private readonly IConfigurationChangedHandler _esConfigurationChangedHandler;
         private readonly ILogger _logger;
-        private readonly IConfigFilterManager _configFilterManager;
+        private readonly Domain.Config.IConfigFilterManager _configFilterManager;
         private readonly IServerConfigManager _serverConfigManager;
         private readonly ICorporateEventConverter _corporateEventConverter;
 
@@ -100,7 +99,7 @@ namespace VideoOS.EventServer.Common.Cache
             EventsTypeCache eventsTypeCache,
             IConfigRestApiClient configRestApi,
             IConfigurationChangedHandler esConfigurationChangedHandler,
-            IConfigFilterManager configFilterManager,
+            Domain.Config.IConfigFilterManager configFilterManager,
             IServerConfigManager serverConfigManager,
             ICorporateEventConverter corporateEventConverter,
             ILogger logger 

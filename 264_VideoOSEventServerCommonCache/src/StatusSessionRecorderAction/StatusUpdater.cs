@@ -1,3 +1,4 @@
+extern alias Integration;
 using System;
 using System.Collections.Generic;
 
@@ -11,7 +12,7 @@ using VideoOS.EventServer.Events.Domain.Utils;
 
 using VideoOS.Platform.Data;
 using VideoOS.Central.Util;
-using VideoOS.Event.Server.Utils;
+using Integration::VideoOS.Event.Server.Utils;
 using VideoOS.EventServer.Common.Domain;
 namespace VideoOS.EventServer.Common.Cache.StatusSessionRecorderAction
 {

@@ -1,3 +1,4 @@
+extern alias Integration;
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -6,17 +7,13 @@ using System.ServiceModel;
 using System.Threading;
 using System.Web.Services.Protocols;
 using Microsoft.Extensions.Logging;
-using VideoOS.EventServer.Common.Domain.Messages.MessageDataItems;
 using VideoOS.EventServer.Common.Infrastructure;
 using VideoOS.EventServer.Common.Infrastructure.Communication;
 using VideoOS.EventServer.Common.Infrastructure.Communication.Data;
-using VideoOS.EventServer.Common.Infrastructure.Extensions;
-using VideoOS.EventServer.Common.Infrastructure.Host;
-using VideoOS.EventServer.Common.Infrastructure.Utils.Logging;
 using VideoOS.EventServer.Events.Domain.Configuration.EventTypes;
 using VideoOS.EventServer.Events.Domain.Utils;
 using VideoOS.Platform.Util;
-using VideoOS.Shared.ServerAPI;
+using Integration::VideoOS.Shared.ServerAPI;
 using VideoOS.WebService.Common;
 using VideoOS.WebService.Common.ServerCommandService;
 
@@ -368,7 +365,7 @@ namespace VideoOS.EventServer.Common.Cache.StatusSessionServerAction
 
             foreach (var hardware in recorder.Hardwares)
             {
-                var subtype = hardware.Interconnected ? VideoOS.Common.Integration.Definition.Subtypes.Interconnected : VideoOS.Common.Integration.Definition.Subtypes.Direct;
+                var subtype = hardware.Interconnected ? Integration::VideoOS.Common.Integration.Definition.Subtypes.Interconnected : Integration::VideoOS.Common.Integration.Definition.Subtypes.Direct;
                 _itemStatus.UpdateItem(recorder.RecorderId, hardware.HardwareId, Domain.Items.ItemType.Hardware, (int)subtype, hardware.Name);
                 itemIds.Add(hardware.HardwareId.ToString());
             }

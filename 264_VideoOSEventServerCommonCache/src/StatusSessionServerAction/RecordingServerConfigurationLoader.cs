@@ -1,10 +1,10 @@
+extern alias Integration;
 using System;
 using System.Globalization;
 using Microsoft.Extensions.Logging;
 using VideoOS.EventServer.Common.Infrastructure.Communication;
 using VideoOS.EventServer.Common.Infrastructure.Communication.Data;
-using VideoOS.EventServer.Common.Infrastructure.Utils.Logging;
-using VideoOS.Shared.ServerAPI;
+using Integration::VideoOS.Shared.ServerAPI;
 using VideoOS.WebService.Common.ServerCommandService;
 using System.Linq;
 using VideoOS.EventServer.Common.Domain;

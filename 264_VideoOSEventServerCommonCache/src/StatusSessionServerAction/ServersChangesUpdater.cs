@@ -124,7 +124,7 @@ namespace VideoOS.EventServer.Common.Cache.StatusSessionServerAction
                                 // preferred type becomes the default address that is tried first
                                 // later.
                                 var orderedByAddressType =
-                                    masterSite.Addresses.OrderByDescending(adr => adr.AddressType);
+                                    ((ISite)masterSite).Addresses.OrderByDescending(adr => adr.AddressType);
                                 var adrs = new ReadOnlyAddressCollection();
                                 foreach (var adr in orderedByAddressType)
                                 {
