@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using Microsoft.Extensions.DependencyInjection;
 using VideoOS.Common.Interfaces;
 
 namespace VideoOS.Common.Integration
@@ -17,6 +18,17 @@ namespace VideoOS.Common.Integration
         /// </summary>
         public static IServiceContainer Instance { get; set; }
 
+        private IServiceProvider _provider;
+
+        /// <summary>
+        /// A container over a service collection: a service added to the container itself comes
+        /// first, any other is the one the collection's provider builds.
+        /// </summary>
+        public static ServiceContainer CreateInstance(IServiceCollection services)
+        {
+            return new ServiceContainer { _provider = services.BuildServiceProvider() };
+        }
+
         /// <summary>
         /// Registers the service under the type its users ask for; a later registration replaces it.
         /// </summary>
@@ -33,7 +45,7 @@ namespace VideoOS.Common.Integration
         {
             lock (_services)
             {
-                return _services.TryGetValue(serviceType, out object service) ? service : null;
+                return _services.TryGetValue(serviceType, out object service) ? service : _provider?.GetService(serviceType);
             }
         }
 
@@ -62,6 +74,7 @@ namespace VideoOS.Common.Integration
                 }
                 _services.Clear();
             }
+            (_provider as IDisposable)?.Dispose();
         }
     }
 }
