@@ -2,6 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Threading;
+using VideoOS.EventServer.Communication.AlarmClient;
+using VideoOS.EventServer.Communication.Configuration;
 using VideoOS.EventServer.AlarmPlugin.SmartClient.Client.AlarmView;
 using VideoOS.Platform;
 using VideoOS.Platform.License;
@@ -23,6 +26,11 @@ namespace VideoOS.Tests.AlarmPlugins
         public override object RegisterReceiver(MessageReceiver messageReceiver, MessageFilter messageFilter) => new object();
         public override void UnRegisterReceiver(object registeredReceiver) { }
         public override void PostMessage(Message message, FQID destination, FQID sender) => Posted.Add(message);
+    }
+
+    /// <summary>The desktop client's own controls, in the local time zone.</summary>
+    internal class DesktopClientControl : ClientControl
+    {
     }
 
     [Collection("EnvironmentManager.Instance")]
@@ -75,6 +83,25 @@ namespace VideoOS.Tests.AlarmPlugins
             cache.UpdateObservableItems(0, 2, new OrderBy { Target = Target.Timestamp, Order = Order.Descending });
             Assert.Equal(new[] { 1, 2 }, cache.ObservableItems.Select(a => a.LocalId));
             cache.Close();
+        }
+
+        [Fact]
+        public void TheAlarmListOfAnEventServerThatIsNotThereShowsTheServerInError()
+        {
+            EnvironmentManager.Instance = new DesktopClientHost();
+            ClientControl.Instance = new DesktopClientControl();
+            ServerId site = EventServerSiteConfiguration.LogOn(EventServerSiteConfiguration.ClosedPort());
+            var server = new Item(site, Guid.Empty, site.Id, "site", FolderType.No, Kind.Server);
+            var controller = new AlarmServerController(server, new AlarmCommandClientManager(), new ConfigurationClientManager(), new FilterManager(ModeController.ViewMode.Alarm));
+            var inError = new ManualResetEventSlim();
+            controller.StatusChangedEvent += (sender, e) => { if (e.Status.Status == ServerStatusData.ServerStatus.ERROR) inError.Set(); };
+            controller.Init();
+            controller.StartServer();
+
+            controller.StartLineSession(new AlarmFetchSessionData(Filter()));
+
+            Assert.True(inError.Wait(TimeSpan.FromSeconds(30)));
+            controller.Close();
         }
 
         [Fact]
