@@ -116,12 +116,12 @@ namespace VideoOS.Management.VmoClient
         /// Gets an object that is iterating over all items in the collection
         /// </summary>
         /// <returns></returns>
-        public IEnumerator GetEnumerator()
+        public IEnumerator<Address> GetEnumerator()
         {
             return _internalStorage.GetEnumerator();
         }
 
-        IEnumerator<Address> IEnumerable<Address>.GetEnumerator()
+        IEnumerator IEnumerable.GetEnumerator()
         {
             return _internalStorage.GetEnumerator();
         }

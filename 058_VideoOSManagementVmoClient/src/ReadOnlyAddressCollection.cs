@@ -61,12 +61,12 @@ namespace VideoOS.Management.VmoClient
         /// Gets an object that is iterating over all items in the collection
         /// </summary>
         /// <returns></returns>
-        public IEnumerator GetEnumerator()
+        public IEnumerator<ReadOnlyAddress> GetEnumerator()
         {
             return _internalStorage.GetEnumerator();
         }
 
-        IEnumerator<ReadOnlyAddress> IEnumerable<ReadOnlyAddress>.GetEnumerator()
+        IEnumerator IEnumerable.GetEnumerator()
         {
             return _internalStorage.GetEnumerator();
         }
