@@ -47,7 +47,7 @@ namespace VideoOS.Administration.Controls
                 CreateManagementServerNode();
                 var rootNode = CreateTopRecordersRootNode();
                 Nodes.Add(rootNode);
-                foreach (var recorder in configurationManager.Recorders.Values)
+                foreach (Recorder recorder in configurationManager.Recorders.Values)
                     CreateRecorderNode(rootNode, recorder);
 
                 // The recorders root is expanded inside the update block, so it opens without a

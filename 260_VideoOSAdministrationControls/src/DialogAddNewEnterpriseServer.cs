@@ -335,12 +335,12 @@ namespace VideoOS.Administration.Controls
             serverAddress = null;
             switch (IPHelper.ValidateIPorHost(txtServerName.Text))
             {
-                case IPHelper.IPValidator.Incorrect:
+                case IPHelper.IPValidator.InvalidCharacter:
                     Utils.ShowMessageAsWarning(OemResources.Instance.Manager.ApplicationName, Properties.Forms.MsgBoxServerInvalidCharacter, this);
                     txtServerName.Focus();
                     txtServerName.SelectAll();
                     return false;
-                case IPHelper.IPValidator.ContainsNonNumeric:
+                case IPHelper.IPValidator.InvalidAddress:
                     Utils.ShowMessageAsWarning(OemResources.Instance.Manager.ApplicationName, Properties.Forms.MsgBoxServerInvalidAddress, this);
                     txtServerName.Focus();
                     txtServerName.SelectAll();

@@ -162,7 +162,7 @@ namespace VideoOS.Administration.Controls
                                                                txtUser.Text), this);
                     }
                 }
-                catch (Management.VmoClient.ConnectionFailureException exc)
+                catch (VideoOS.Management.VmoClient.ConnectionFailureException exc)
                 {
                     // Only connection failures are reported here; any other exception from the
                     // lookup propagates.

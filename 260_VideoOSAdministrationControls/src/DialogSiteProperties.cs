@@ -392,7 +392,7 @@ namespace VideoOS.Administration.Controls
                     }
                     else
                     {
-                        addressType = VideoOS.Management.VmoClient.AddressType.Host;
+                        addressType = VideoOS.Management.VmoClient.AddressType.Internal;
                         ++hostAddressCount;
                     }
                     var url = new Uri(address);

@@ -176,7 +176,7 @@ namespace VideoOS.Administration.Controls
             {
                 // An unknown state is shown the same as an error, so items whose state cannot be
                 // read get the error overlay.
-                case OperationalState.Unknown:
+                case OperationalState.None:
                     Error = true;
                     break;
                 case OperationalState.Disabled:
@@ -185,7 +185,7 @@ namespace VideoOS.Administration.Controls
                 case OperationalState.Error:
                     Error = true;
                     break;
-                case OperationalState.Running:
+                case OperationalState.OkActive:
                     Active = true;
                     break;
                 // Any other state leaves all three flags false, so no overlay is drawn.

@@ -324,8 +324,8 @@ namespace VideoOS.Administration.Controls
             {
                 // Only Windows authentication passes the stored credentials on to the child site;
                 // any other type returns null.
-                case ConnectionAuthenticationType.WindowsNt:
-                case ConnectionAuthenticationType.WindowsNtActiveDirectory:
+                case ConnectionAuthenticationType.WindowsDefault:
+                case ConnectionAuthenticationType.Windows:
                     return ServiceContainer.Instance
                         .GetRequiredService<ISiteConnectorFactory>()
                         .Create()

@@ -21,6 +21,13 @@ namespace Infragistics.Win.UltraWinTree
             LeftImages = new NodeImages(this);
         }
 
+        /// <summary>A node read back from serialized form.</summary>
+        protected UltraTreeNode(System.Runtime.Serialization.SerializationInfo info, System.Runtime.Serialization.StreamingContext context) : base(info, context)
+        {
+            Nodes = new TreeNodesCollection(this);
+            LeftImages = new NodeImages(this);
+        }
+
         public UltraTreeNode(string key) : this(key, null)
         {
         }
