@@ -88,9 +88,9 @@ namespace VideoOS.Server.CommandHandler
 
             // The DeleteConfigurationItemCommand is used so that the evidence lock acceptance is passed on
             var deleteConfigurationItemCommand = new VideoOS.Common.Integration.Command.DeleteConfigurationItemCommand(
-                elementReferences: new string[] { cmd.RecordingServerId.ToString() },
-                propertyIds: new string[] { },
-                kindFilter: VideoOS.Common.Integration.Configuration.ConfigurationManager.RecordersDataTable.ToString()
+                primaryIds: new string[] { cmd.RecordingServerId.ToString() },
+                secondaryIds: new string[] { },
+                tableTypeName: VideoOS.Common.Integration.Configuration.ConfigurationManager.RecordersDataTable.ToString()
             ) { UserAcceptedToDeleteEvidenceLockedData = cmd.UserAcceptedToDeleteMarkedData };
 
             // The delete runs asynchronously on the local command processor; this method blocks on

@@ -83,7 +83,7 @@ namespace VideoOS.Server.CommandHandler
             Credentials credentials = cmd.Credentials;
             // Each express task starts its own scan session on the chosen recording server. The
             // later cancel reuses this command's recorder and session ids.
-            hardwareScanCommand.StartExpressScanSession(cmd.RecordingServerId, credentials, copyDefaultCredentials: cmd.UseDefaultCredentials, detectSecurePort: cmd.UseSecurePort, prioritizedDrivers: cmd.PrioritizedDrivers);
+            hardwareScanCommand.StartExpressScanSession(cmd.RecordingServerId, credentials, useDefaultCredentials: cmd.UseDefaultCredentials, useSecurePort: cmd.UseSecurePort, prioritizedDrivers: cmd.PrioritizedDrivers);
 
             DiscoveryCollection detectedHardware = new DiscoveryCollection();
             IResponseCollector responseCollector = this.serverEnvironment.LocalCommandProcessor.ProcessCommandAsync(hardwareScanCommand, callContextInfo);
