@@ -17,8 +17,12 @@ namespace VideoOS.EventServer.AlarmPlugin.SmartClient.Client.AlarmPreView
             Content = new WindowsFormsHost { Child = _previewUserControl };
         }
 
+        /// <summary>
+        /// The user control receives the messages of this view item's window.
+        /// </summary>
         public override void Init()
         {
+            _previewUserControl.WindowInformation = WindowInformation;
             _previewUserControl.Init();
         }
 

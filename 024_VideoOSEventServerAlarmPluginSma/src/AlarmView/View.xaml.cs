@@ -643,13 +643,14 @@ namespace VideoOS.EventServer.AlarmPlugin.SmartClient.Client.AlarmView
 		}
 
 		/// <summary>
-		/// The sort arrow moves to the clicked column, in the direction of the order that the click set.
+		/// When the click set a new order, the sort arrow moves to the clicked column, in its direction.
 		/// </summary>
 		private void SortClick(object sender, RoutedEventArgs e)
 		{
+			var orderBy = _filterManager.OrderBy;
 			OnSortClick(sender, e);
 			var column = sender as GridViewColumnHeader;
-			if (column == null || _filterManager.OrderBy == null)
+			if (column == null || _filterManager.OrderBy == null || _filterManager.OrderBy == orderBy)
 			{
 				return;
 			}
