@@ -157,6 +157,59 @@ namespace VideoOS.Tests.EventServer
             }
         }
 
+        [ServiceBehavior(InstanceContextMode = InstanceContextMode.Single)]
+        private sealed class NewerChildEventServer : IStatusCommandToken2
+        {
+            public readonly System.Collections.Generic.List<string> Tokens = new System.Collections.Generic.List<string>();
+
+            public MapObjectState[] GetStatusByUserIds(string token, string ID, MapUserId[] userIds)
+            {
+                Tokens.Add(token);
+                return Array.ConvertAll(userIds, u => new MapObjectState { ID = ID, State = ChildEventServer.Alarmed });
+            }
+        }
+
+        // A child site's event server from 25.2 on is asked over its token status channel, with a
+        // token of the child site's management server fetched afresh for every request; the
+        // retriever closes the token source with it.
+        [Fact]
+        public void ANewerChildEventServerIsAskedWithAFreshTokenForEveryRequest()
+        {
+            var childServerId = Guid.NewGuid();
+            var address = "http://127.0.0.1:" + FreePort() + "/";
+            var child = new NewerChildEventServer();
+            var host = new System.ServiceModel.ServiceHost(child);
+            host.AddServiceEndpoint(typeof(IStatusCommandToken2), new BasicHttpBinding(), address + "Central/StatusServiceToken2");
+            host.Open();
+            try
+            {
+                var registered = new ServerRegisteredServices();
+                registered.UpdateServiceInfo(childServerId, EventServerAt(address, 25, 2));
+                var sites = new ServerChildSites();
+                sites.UpdateChildSites(new System.Collections.Generic.Dictionary<Guid, VideoOS.Management.VmoClient.ISite>
+                {
+                    { childServerId, new InterfaceFake<VideoOS.Management.VmoClient.ISite>().On("get_Addresses", a => new VideoOS.Management.VmoClient.ReadOnlyAddressCollection()).Object }
+                });
+                var issued = 0;
+                var tokenSource = new InterfaceFake<IXpcoTokenRetriever>().On("GetToken", a => "token-" + ++issued);
+                var factory = new RemoteStatusRetrieverFactory(registered, sites, new InterfaceFake<IIntercommunicationCommandClientFactory>().Object,
+                    new InterfaceFake<IStatusCommandToken2ClientFactory>().On("Create", a => new StatusCommandToken2Client(new BasicHttpBinding(), new EndpointAddress((string)a[0] + "Central/StatusServiceToken2"))).Object,
+                    new InterfaceFake<IXpcoTokenRetrieverFactory>().On("Create", a => tokenSource.Object).Object, NullLogger.Instance);
+
+                var retriever = factory.Create(childServerId);
+                Assert.Equal(ChildEventServer.Alarmed, retriever.GetStatus(Users, "child-map")[0].State);
+                retriever.GetStatus(Users, "child-map");
+                ((IDisposable)retriever).Dispose();
+
+                Assert.Equal(new[] { "token-1", "token-2" }, child.Tokens);
+                Assert.Contains(tokenSource.Calls, c => c.Key == "Close");
+            }
+            finally
+            {
+                host.Close();
+            }
+        }
+
         // No retriever is made for a child site without a registered event server, without an
         // address, or (from event server 25.2 on, which takes a token of the child site's
         // management server) that is not a known child site; only the first of these is logged.
