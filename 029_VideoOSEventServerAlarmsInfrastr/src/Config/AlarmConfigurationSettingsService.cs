@@ -2,7 +2,7 @@ using System;
 using System.Globalization;
 using System.Linq;
 using VideoOS.EventServer.Alarms.Domain.AlarmSettings;
-using VideoOS.EventServer.Alarms.Domain.AuditLog;
+using VideoOS.Common.UserAuthentication;
 using VideoOS.EventServer.Alarms.Domain.Configuration;
 using VideoOS.EventServer.Alarms.Domain.Disable;
 using VideoOS.EventServer.Alarms.Domain.Sound;
