@@ -38,6 +38,53 @@ namespace VideoOS.Common.Integration.Definition
         }
 
         /// <summary>
+        /// Decodes a value written in the invariant culture, as the settings store data values.
+        /// </summary>
+        public static object DecodeTypedValue(Schema.datatype type, object value)
+        {
+            return DecodeTypedValue(type, value, CultureInfo.InvariantCulture);
+        }
+
+        /// <summary>
+        /// The display name of the enumeration's value named <paramref name="name"/>; a name that the
+        /// enumeration does not hold throws ArgumentException.
+        /// </summary>
+        public static string ResolveDisplayNameEnum(Schema.enumerationType enumeration, string name)
+        {
+            return EnumValueDisplayName(FindEnumValue(enumeration, value => value.name == name, name));
+        }
+
+        /// <summary>
+        /// The name of the enumeration's value shown as <paramref name="displayName"/>; a display name
+        /// that no value has throws ArgumentException.
+        /// </summary>
+        public static string ResolveNameFromDisplayNameEnum(Schema.enumerationType enumeration, string displayName)
+        {
+            return FindEnumValue(enumeration, value => EnumValueDisplayName(value) == displayName, displayName).name;
+        }
+
+        /// <summary>
+        /// Whether an audio codec value is AAC, which its name tells.
+        /// </summary>
+        public static bool IsValueTypeAac(Schema.enumValueType value)
+        {
+            return value.name != null && value.name.IndexOf("AAC", StringComparison.OrdinalIgnoreCase) >= 0;
+        }
+
+        private static string EnumValueDisplayName(Schema.enumValueType value)
+        {
+            return value.displayname == null ? value.name : ResolveDisplayName(value.displayname);
+        }
+
+        private static Schema.enumValueType FindEnumValue(Schema.enumerationType enumeration, Func<Schema.enumValueType, bool> match, string text)
+        {
+            Schema.enumValueType found = enumeration.value?.FirstOrDefault(match);
+            if (found == null)
+                throw new ArgumentException("The enumeration has no value " + text, nameof(text));
+            return found;
+        }
+
+        /// <summary>
         /// The value of the static setting <paramref name="name"/> of the hardware element
         /// <paramref name="hwid"/> in the definition's properties, or null.
         /// </summary>
