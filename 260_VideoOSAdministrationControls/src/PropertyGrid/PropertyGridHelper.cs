@@ -488,7 +488,7 @@ namespace VideoOS.Administration.Controls.PropertyGrid
             var attrCollection = new List<Attribute>();
 
             // Check if the capability is read-only
-            bool defAccess = capability.TypeDefinition.Access == VideoOS.Common.Integration.Definition.Schema.access.ro;
+            bool defAccess = capability.TypeDefinition.Access == VideoOS.Common.Integration.Definition.Schema.access.read;
             // A ReadOnlyAttribute is always added, set false for writable capabilities, replacing
             // any attributes on the spec.
             attrCollection.Add(new ReadOnlyAttribute(defAccess));
