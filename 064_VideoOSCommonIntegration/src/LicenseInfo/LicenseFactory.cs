@@ -213,6 +213,14 @@ namespace VideoOS.Common.Integration.LicenseInfo
         }
 
         /// <summary>
+        /// Create ITotalLicense with the Calvavel camera licenses counted apart
+        /// </summary>
+        public static ITotalLicense CreateNewTotalLicense(int hardwareCount, int cameraCount, int interconnectedCameraCount, int calvavelCameraCount)
+        {
+            return new TotalLicense(hardwareCount, cameraCount, interconnectedCameraCount) { CalvavelCameraCount = calvavelCameraCount };
+        }
+
+        /// <summary>
         /// Create ILicenseCalculationResult
         /// </summary>
         public static ILicenseCalculationResult CreateLicenseCalculationResult(string macAddress, string modelName, string driverName, string hardwareName, int channelLicenses)
