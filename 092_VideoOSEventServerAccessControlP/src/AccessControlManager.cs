@@ -34,7 +34,9 @@ using VideoOS.Platform.AccessControl.Internal.AccessControlElements;
 using VideoOS.Platform.AccessControl.Internal.AccessControlSystem;
 using VideoOS.Platform.AccessControl.Internal.PluginWrappers;
 using VideoOS.Platform.AccessControl.Internal.Util;
-using VideoOS.Platform.AccessControl.Message;
+using static VideoOS.Platform.AccessControl.Message;
+using AccessControlMessageId = VideoOS.Platform.AccessControl.Internal.Message.AccessControl;
+using Message = VideoOS.Platform.Messaging.Message;
 using VideoOS.Platform.AccessControl.Plugin;
 using VideoOS.Platform.Data;
 using VideoOS.Platform.Messaging;
@@ -239,19 +241,19 @@ namespace VideoOS.EventServer.AccessControl.Plugin
                     Type type;
                     switch (acCategoryinfo.ACType)
                     {
-                        case ACCategoryInfo.ACTypes.State:
+                        case ACCategoryInfo.ACTypes.StateType:
                             type = typeof(AccessControlStateType);
                             break;
-                        case ACCategoryInfo.ACTypes.Command:
+                        case ACCategoryInfo.ACTypes.CommandType:
                             type = typeof(AccessControlCommandType);
                             break;
-                        case ACCategoryInfo.ACTypes.Event:
+                        case ACCategoryInfo.ACTypes.EventType:
                             type = typeof(AccessControlEventType);
                             break;
-                        case ACCategoryInfo.ACTypes.Server:
+                        case ACCategoryInfo.ACTypes.ServerType:
                             type = typeof(AccessControlServerType);
                             break;
-                        case ACCategoryInfo.ACTypes.Unit:
+                        case ACCategoryInfo.ACTypes.UnitType:
                             type = typeof(AccessControlUnitType);
                             break;
                         // Category types that are not listed are ignored rather than registered.
@@ -902,7 +904,7 @@ namespace VideoOS.EventServer.AccessControl.Plugin
         /// </summary>
         public void AddUser(VideoOS.Common.UserAuthentication.IUser user)
         {
-            if (user.Type == VideoOS.Common.UserAuthentication.UserType.AccessControl)
+            if (user.Type == VideoOS.Common.UserAuthentication.UserType.AccessControlUser)
             {
                 lock (_activeAccessControlUsersLock)
                 {
@@ -926,7 +928,7 @@ namespace VideoOS.EventServer.AccessControl.Plugin
         /// </summary>
         public void RemoveUser(VideoOS.Common.UserAuthentication.IUser user)
         {
-            if (user.Type == VideoOS.Common.UserAuthentication.UserType.AccessControl)
+            if (user.Type == VideoOS.Common.UserAuthentication.UserType.AccessControlUser)
             {
                 lock (_activeAccessControlUsersLock)
                 {
@@ -986,7 +988,7 @@ namespace VideoOS.EventServer.AccessControl.Plugin
             }
 
             EnvironmentManager.Instance.SendMessage(
-                new Message(MessageId.AccessControl.StatesChangedIndication)
+                new Message(AccessControlMessageId.StatesChangedIndication)
                 {
                     Data = new StatesChangedData
                     {
@@ -1002,7 +1004,7 @@ namespace VideoOS.EventServer.AccessControl.Plugin
             data.AccessControlOperationableInstanceIds = e.OperationableInstanceIds;
 
             EnvironmentManager.Instance.SendMessage(
-                new Message(MessageId.AccessControl.StatesInvalidatedIndication)
+                new Message(AccessControlMessageId.StatesInvalidatedIndication)
                 {
                     Data = new VideoOS.Platform.AccessControl.Internal.Message.StatesInvalidatedData()
                     {
@@ -1114,7 +1116,7 @@ namespace VideoOS.EventServer.AccessControl.Plugin
             data.AccessControlCredentialHolderIds = e.AccessControlCredentialHolderIds;
 
             EnvironmentManager.Instance.SendMessage(
-                new Message(MessageId.AccessControl.CredentialHoldersInvalidatedIndication)
+                new Message(AccessControlMessageId.CredentialHoldersInvalidatedIndication)
                 {
                     Data = new VideoOS.Platform.AccessControl.Internal.Message.CredentialHoldersInvalidatedData()
                     {
@@ -1141,7 +1143,7 @@ namespace VideoOS.EventServer.AccessControl.Plugin
             };
 
             EnvironmentManager.Instance.SendMessage(
-                new Message(MessageId.AccessControl.FetchConfigurationStatusChangedIndication)
+                new Message(AccessControlMessageId.FetchConfigurationStatusChangedIndication)
                 {
                     Data = messageData
                 });
@@ -1224,7 +1226,7 @@ namespace VideoOS.EventServer.AccessControl.Plugin
                             }
 
                             EnvironmentManager.Instance.SendMessage(
-                                new Message(MessageId.AccessControl.PersonalizedConfigurationChangedIndication)
+                                new Message(AccessControlMessageId.PersonalizedConfigurationChangedIndication)
                                 {
                                     Data = new VideoOS.Platform.AccessControl.Internal.Message.PersonalizedConfigurationChangedData
                                     {
@@ -1263,7 +1265,7 @@ namespace VideoOS.EventServer.AccessControl.Plugin
                                     Username = e.UserName
                                 };
                                 EnvironmentManager.Instance.SendMessage(
-                                    new Message(MessageId.AccessControl.UserCredentialsInvalidIndication)
+                                    new Message(AccessControlMessageId.UserCredentialsInvalidIndication)
                                     {
                                         Data = userCredentialsInvalidData
                                     });
@@ -1274,7 +1276,7 @@ namespace VideoOS.EventServer.AccessControl.Plugin
                     }
 
                     EnvironmentManager.Instance.SendMessage(
-                        new Message(MessageId.AccessControl.FetchPersonalizedConfigurationStatusChangedIndication)
+                        new Message(AccessControlMessageId.FetchPersonalizedConfigurationStatusChangedIndication)
                         {
                             Data = new VideoOS.Platform.AccessControl.Internal.Message.FetchPersonalizedConfigurationStatusChangedData
                             {

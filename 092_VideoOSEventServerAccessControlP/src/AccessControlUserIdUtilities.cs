@@ -19,7 +19,7 @@ namespace VideoOS.EventServer.AccessControl.Plugin
 
             foreach (var u in userIds)
             {
-                if (u.SystemId == acSystemId && u.Type == UserType.AccessControl)
+                if (u.SystemId == acSystemId && u.Type == UserType.AccessControlUser)
                 {
                     return u;
                 }
@@ -47,7 +47,7 @@ namespace VideoOS.EventServer.AccessControl.Plugin
             {
                 // Returns the first access control user whose system knows the element; users of
                 // systems that cannot be found are skipped.
-                if (u.Type == UserType.AccessControl)
+                if (u.Type == UserType.AccessControlUser)
                 {
                     var acSystem = AccessControlManager.Instance.GetAccessControlSystem(u.SystemId);
                     if (acSystem != null)

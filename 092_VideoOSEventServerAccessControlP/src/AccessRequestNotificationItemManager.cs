@@ -10,6 +10,7 @@ using VideoOS.Platform.AccessControl.Internal.Data;
 using VideoOS.Platform.AccessControl.Internal.Data.Rule;
 using VideoOS.Platform.Admin;
 using VideoOS.Platform.Messaging;
+using AccessControlSystem = VideoOS.EventServer.AccessControl.Domain.AccessControlSystem;
 
 namespace VideoOS.EventServer.AccessControl.Plugin
 {

@@ -22,8 +22,8 @@ using VideoOS.Platform.AccessControl.Internal;
 using VideoOS.Platform.AccessControl.Internal.AccessControlElements;
 using VideoOS.Platform.AccessControl.Internal.AccessControlSystem;
 using VideoOS.Platform.AccessControl.Internal.Data;
-using VideoOS.Platform.AccessControl.Internal.Message;
-using VideoOS.Platform.AccessControl.Message;
+using static VideoOS.Platform.AccessControl.Internal.Message;
+using static VideoOS.Platform.AccessControl.Message;
 using VideoOS.Platform.AccessControl.Internal.Util;
 using VideoOS.Platform.AccessControl.TypeCategories;
 using VideoOS.Platform.Background;
@@ -364,7 +364,7 @@ namespace VideoOS.EventServer.AccessControl.Plugin
             BuildAllIntegrationItems();
         }
 
-        private object StatesChangedReceiver(Message message, FQID sender, FQID related)
+        private object StatesChangedReceiver(VideoOS.Platform.Messaging.Message message, FQID sender, FQID related)
         {
             var data = message.Data as StatesChangedData;
             // Empty or foreign messages are dropped on the receiving thread so no work is queued
@@ -407,7 +407,7 @@ namespace VideoOS.EventServer.AccessControl.Plugin
             return null;
         }
 
-        private object StatesInvalidatedIndicationReceiver(Message message, FQID sender, FQID related)
+        private object StatesInvalidatedIndicationReceiver(VideoOS.Platform.Messaging.Message message, FQID sender, FQID related)
         {
             var stateInvalidatedData = message.Data as StatesInvalidatedData;
             if (stateInvalidatedData?.StatesInvalidatedInfos == null)

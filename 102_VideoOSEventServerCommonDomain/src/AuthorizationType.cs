@@ -31,6 +31,8 @@ namespace VideoOS.EventServer.Common.Domain
         NotSet = Unknown,
         None = Unknown,
         NoUsersSpecified = Error,
+        // and the access-control plug-in (092): the users hold the permission.
+        Both = Ok,
         // and the maps status elements (153): a refused read, and one refused for want of a
         // permission set.
         Deny = NotOk,

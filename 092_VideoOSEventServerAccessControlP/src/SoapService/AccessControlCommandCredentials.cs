@@ -3,14 +3,16 @@ namespace VideoOS.EventServer.AccessControl.Plugin.SoapService
     using System;
     using System.Linq;
     using System.ServiceModel;
-    using Common.Domain;
-    using Common.Domain.Communication;
-    using Common.Domain.Diagnostics;
-    using Common.Domain.UserValidation;
-    using Common.Infrastructure.Session;
-    using Common.SoapApi;
+    using VideoOS.EventServer.Common.Domain;
+    using VideoOS.EventServer.Common.Domain.Communication;
+    using VideoOS.EventServer.Common.Domain.Diagnostics;
+    using VideoOS.EventServer.Common.Domain.UserValidation;
+    using VideoOS.EventServer.Common.Infrastructure.Session;
+    using VideoOS.EventServer.Common.SoapApi;
     using Domain.Repository;
     using Shared;
+    using VideoOS.EventServer.Utils;
+    using WebServiceCommandFaultException = VideoOS.EventServer.Shared.WebServiceCommandFaultException;
     using Microsoft.Extensions.Logging;
     using Platform.AccessControl.Internal.Data;
     using VideoOS.Common.UserAuthentication;
@@ -306,7 +308,7 @@ namespace VideoOS.EventServer.AccessControl.Plugin.SoapService
         /// </summary>
         public IAsyncResult BeginGetAccessControlEvents(GetAccessControlEventsParams parameters, AsyncCallback callback, object asyncState)
         {
-            return CallWithUserValidation(parameters, nameof(GetAccessControlEvents), (users, vmsUser, p) =>
+            return CallWithUserValidation(parameters, "GetAccessControlEvents", (users, vmsUser, p) =>
             {
                 // The search id and page settings from the request are packed into a SearchFilter.
                 // The resolved user ids and the administrator flag are passed along so the
@@ -335,7 +337,7 @@ namespace VideoOS.EventServer.AccessControl.Plugin.SoapService
 
         public IAsyncResult BeginGetAccessControlEventsWithDowntimes(GetAccessControlEventsWithDowntimesParams parameters, AsyncCallback callback, object asyncState)
         {
-            return CallWithUserValidation(parameters, nameof(GetAccessControlEventsWithDowntimes), (users, vmsUser, p) =>
+            return CallWithUserValidation(parameters, "GetAccessControlEventsWithDowntimes", (users, vmsUser, p) =>
             {
                 // Besides the page filter, the downtime variant takes the unit ids and the time
                 // range that the downtime data is limited to.
@@ -366,7 +368,7 @@ namespace VideoOS.EventServer.AccessControl.Plugin.SoapService
         /// </summary>
         public IAsyncResult BeginGetAccessControlEventPage(GetAccessControlEventPageParams parameters, AsyncCallback callback, object asyncState)
         {
-            return CallWithUserValidation(parameters, nameof(GetAccessControlEventPage), (users, vmsUser, p) =>
+            return CallWithUserValidation(parameters, "GetAccessControlEventPage", (users, vmsUser, p) =>
             {
                 var searchFilter = new SearchFilter(p.SearchId, p.SearchGroup, p.SearchOrders, p.Page, p.PageSize);
                 return _accessControlEventRepository.GetAccessControlEventLinePage(searchFilter, users, vmsUser.IsAdministrator, false).ToAsync(callback, asyncState);
@@ -387,7 +389,7 @@ namespace VideoOS.EventServer.AccessControl.Plugin.SoapService
 
         public IAsyncResult BeginGetAccessControlEventPageWithDowntimes(GetAccessControlEventPageWithDowntimesParams parameters, AsyncCallback callback, object asyncState)
         {
-            return CallWithUserValidation(parameters, nameof(GetAccessControlEventPageWithDowntimes), (users, vmsUser, p) =>
+            return CallWithUserValidation(parameters, "GetAccessControlEventPageWithDowntimes", (users, vmsUser, p) =>
             {
                 var searchFilter = new SearchFilter(p.SearchId, p.SearchGroup, p.SearchOrders, p.Page, p.PageSize);
                 return _accessControlEventRepository.GetAccessControlEventLinePageWithDowntimes(searchFilter, p.Ids, p.Start, p.End, users, vmsUser.IsAdministrator, false)
@@ -416,7 +418,7 @@ namespace VideoOS.EventServer.AccessControl.Plugin.SoapService
         public IAsyncResult BeginGetAccessControlEventCount(
             GetAccessControlEventCountParams parameters, AsyncCallback callback, object asyncState)
         {
-            return CallWithUserValidation(parameters, nameof(GetAccessControlEventCount), (users, vmsUser, p) =>
+            return CallWithUserValidation(parameters, "GetAccessControlEventCount", (users, vmsUser, p) =>
             {
                 var searchFilter = new SearchFilter(p.SearchId, p.SearchGroup, p.SearchOrders, p.Page, p.PageSize);
                 return _accessControlEventRepository.GetAccessControlEventLineCount(searchFilter, users, vmsUser.IsAdministrator, false).ToAsync(callback, asyncState);

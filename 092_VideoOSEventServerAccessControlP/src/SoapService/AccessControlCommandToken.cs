@@ -12,6 +12,8 @@ using VideoOS.EventServer.Common.Infrastructure.Session;
 using VideoOS.EventServer.Common.SoapApi;
 using VideoOS.EventServer.Events.Domain.Plugin;
 using VideoOS.EventServer.Shared;
+using VideoOS.EventServer.Utils;
+using WebServiceCommandFaultException = VideoOS.EventServer.Shared.WebServiceCommandFaultException;
 using VideoOS.EventServer.Common.Domain;
 using VideoOS.EventServer.Common.Domain.Communication;
 using VideoOS.Platform.AccessControl.Internal.Data;
@@ -261,7 +263,7 @@ namespace VideoOS.EventServer.AccessControl.Plugin.SoapService
         /// </summary>
         public IAsyncResult BeginGetAccessControlEvents(string token, GetAccessControlEventsParams parameters, AsyncCallback callback, object asyncState)
         {
-            return CallWithUserValidation(token, parameters, nameof(GetAccessControlEvents),
+            return CallWithUserValidation(token, parameters, "GetAccessControlEvents",
                 (users, vmsUser, p) =>
                 {
                     // Every event search builds its filter from the same five fields. The SearchId
@@ -288,7 +290,7 @@ namespace VideoOS.EventServer.AccessControl.Plugin.SoapService
         /// </summary>
         public IAsyncResult BeginGetAccessControlEventsWithDowntimes(string token, GetAccessControlEventsWithDowntimesParams parameters, AsyncCallback callback, object asyncState)
         {
-            return CallWithUserValidation(token, parameters, nameof(GetAccessControlEventsWithDowntimes),
+            return CallWithUserValidation(token, parameters, "GetAccessControlEventsWithDowntimes",
                 (users, vmsUser, p) =>
                 {
                     var filter = new SearchFilter(p.SearchId, p.SearchGroup, p.SearchOrders, p.Page, p.PageSize);
@@ -309,7 +311,7 @@ namespace VideoOS.EventServer.AccessControl.Plugin.SoapService
         /// </summary>
         public IAsyncResult BeginGetAccessControlEventPage(string token, GetAccessControlEventPageParams parameters, AsyncCallback callback, object asyncState)
         {
-            return CallWithUserValidation(token, parameters, nameof(GetAccessControlEventPage),
+            return CallWithUserValidation(token, parameters, "GetAccessControlEventPage",
                 (users, vmsUser, p) =>
                 {
                     var filter = new SearchFilter(p.SearchId, p.SearchGroup, p.SearchOrders, p.Page, p.PageSize);
@@ -326,7 +328,7 @@ namespace VideoOS.EventServer.AccessControl.Plugin.SoapService
 
         public IAsyncResult BeginGetAccessControlEventPageWithDowntimes(string token, GetAccessControlEventPageWithDowntimesParams parameters, AsyncCallback callback, object asyncState)
         {
-            return CallWithUserValidation(token, parameters, nameof(GetAccessControlEventPageWithDowntimes),
+            return CallWithUserValidation(token, parameters, "GetAccessControlEventPageWithDowntimes",
                 (users, vmsUser, p) =>
                 {
                     var filter = new SearchFilter(p.SearchId, p.SearchGroup, p.SearchOrders, p.Page, p.PageSize);
@@ -347,7 +349,7 @@ namespace VideoOS.EventServer.AccessControl.Plugin.SoapService
         /// </summary>
         public IAsyncResult BeginGetAccessControlEventCount(string token, GetAccessControlEventCountParams parameters, AsyncCallback callback, object asyncState)
         {
-            return CallWithUserValidation(token, parameters, nameof(GetAccessControlEventCount),
+            return CallWithUserValidation(token, parameters, "GetAccessControlEventCount",
                 (users, vmsUser, p) =>
                 {
                     var filter = new SearchFilter(p.SearchId, p.SearchGroup, p.SearchOrders, p.Page, p.PageSize);

@@ -19,6 +19,7 @@ using Guid = System.Guid;
 using User = VideoOS.Common.UserAuthentication.User;
 using IUser = VideoOS.Common.UserAuthentication.IUser;
 using AccessControlSystem = VideoOS.Platform.AccessControl.Internal.Data.AccessControlSystem;
+using AccessControlGlobalSettings = VideoOS.Platform.AccessControl.Internal.Data.AccessControlGlobalSettings;
 using VideoOS.Platform.Data;
 using VideoOS.Platform.AccessControl.Internal.AccessControlElements;
 using VideoOS.Platform.AccessControl.Internal.PluginWrappers;
@@ -97,7 +98,7 @@ namespace VideoOS.EventServer.AccessControl.Plugin.SoapService
                         Password = reqCred.Password,
                         SystemId = reqCred.AccessControlSystemId,
                         Sid = sid,
-                        Type = VideoOS.Common.UserAuthentication.UserType.ACAccount,
+                        Type = VideoOS.Common.UserAuthentication.UserType.AccessControlUser,
                         Guid = identity?.Guid ?? Guid.NewGuid()
                     };
                 users.Add(user);
@@ -133,7 +134,7 @@ namespace VideoOS.EventServer.AccessControl.Plugin.SoapService
                 // All previous access-control accounts are replaced by the newly validated ones,
                 // while other user types are kept. An account that now fails validation drops out
                 // of the session.
-                ids.AddRange(oldIds.Where(userId => userId.Type != VideoOS.Common.UserAuthentication.UserType.ACAccount));
+                ids.AddRange(oldIds.Where(userId => userId.Type != VideoOS.Common.UserAuthentication.UserType.AccessControlUser));
                 ids.AddRange(validatedUsers);
                 sessionCacheManager.SetUserIds(sessionId, ids);
             }

@@ -777,6 +777,15 @@ namespace VideoOS.Platform.AccessControl.Elements
         }
 
         /// <summary>
+        /// Initializes a new instance of the <see cref="ACUnit"/> class with its position.
+        /// </summary>
+        public ACUnit(string id, string name, string iconKey, double? latitude, double? longitude, IEnumerable<Plugin.ACProperty> properties, string instanceTypeId, string parentUnitId, IEnumerable<string> unsupportedCommandTypeIds)
+            : this(id, name, iconKey, properties, instanceTypeId, parentUnitId, unsupportedCommandTypeIds)
+        {
+            SetPosition(latitude, longitude);
+        }
+
+        /// <summary>
         /// Called after deserialization has been performed.
         /// </summary>
         /// <param name="context">The streaming context.</param>
@@ -792,19 +801,42 @@ namespace VideoOS.Platform.AccessControl.Elements
         public string ParentUnitId { get; private set; }
 
         /// <summary>
-        /// Gets the position of the unit as "latitude, longitude" (invariant culture), or null when it has none.
+        /// Gets the latitude of the unit's position, or null when it has none.
         /// </summary>
         [DataMember]
-        public string GisPoint { get; private set; }
+        public double? Latitude { get; private set; }
+
+        /// <summary>
+        /// Gets the longitude of the unit's position, or null when it has none.
+        /// </summary>
+        [DataMember]
+        public double? Longitude { get; private set; }
+
+        /// <summary>
+        /// Gets the position of the unit as "latitude, longitude" (invariant culture), or null when it has none.
+        /// </summary>
+        public string GisPoint
+        {
+            get { return Latitude.HasValue && Longitude.HasValue ? string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0}, {1}", Latitude, Longitude) : null; }
+        }
 
         /// <summary>
         /// Sets the position of the unit.
         /// </summary>
         /// <param name="latitude">The latitude.</param>
         /// <param name="longitude">The longitude.</param>
-        public void SetPosition(double latitude, double longitude)
+        public void SetPosition(double? latitude, double? longitude)
         {
-            GisPoint = string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0}, {1}", latitude, longitude);
+            Latitude = latitude;
+            Longitude = longitude;
+        }
+
+        /// <summary>
+        /// Whether a position lies on the globe: a latitude within [-90, 90] and a longitude within [-180, 180] degrees.
+        /// </summary>
+        public static bool ValidatePosition(double latitude, double longitude)
+        {
+            return latitude >= -90 && latitude <= 90 && longitude >= -180 && longitude <= 180;
         }
 
         /// <summary>

@@ -77,6 +77,14 @@ namespace VideoOS.Platform.AccessControl.Plugin
         /// </value>
         public ACElement[] ACElements { get; private set; }
 
+        /// <summary>
+        /// Gets the unit with the given id, or null when the configuration holds none.
+        /// </summary>
+        public ACUnit GetAcUnit(string id)
+        {
+            return ACElements.OfType<ACUnit>().FirstOrDefault(unit => unit.Id == id);
+        }
+
         #endregion
 
         private ACConfiguration(DateTime timestamp, 

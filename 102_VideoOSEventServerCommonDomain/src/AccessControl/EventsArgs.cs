@@ -224,13 +224,13 @@ namespace VideoOS.EventServer.AccessControl.Common
                 timeStamp, message, relatedAccessControlCredentialHolders, relatedAccessControlElementIds, eventCategories,
                 relatedSurveillanceItems, properties, reason)
         {
-            ContainingDoorProperties = containingDoorProperties;
+            ACUnitProperties = containingDoorProperties;
         }
 
         /// <summary>
         /// The properties of the door that contains the event's source, null where the source is in no door.
         /// </summary>
-        public IEnumerable<Property> ContainingDoorProperties { get; }
+        public IEnumerable<Property> ACUnitProperties { get; }
 
         /// <summary>
         /// Gets the event id which is a unique identifier in the event server.

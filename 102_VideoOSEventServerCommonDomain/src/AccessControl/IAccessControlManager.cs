@@ -19,5 +19,20 @@ namespace VideoOS.EventServer.AccessControl.Common
         /// Gets the access control systems that are managed.
         /// </summary>
         System.Collections.Generic.IEnumerable<IAccessControlSystem> GetAccessControlSystems();
+
+        /// <summary>
+        /// Raised when access control systems are added, changed or removed.
+        /// </summary>
+        event EventHandler AccessControlSystemsChanged;
+
+        /// <summary>
+        /// Gets the loaded access control plug-ins.
+        /// </summary>
+        System.Collections.Generic.IEnumerable<VideoOS.Platform.AccessControl.Internal.PluginWrappers.ACPluginWrapper> GetAccessControlPlugins();
+
+        /// <summary>
+        /// Gets the states of the given operationable instances of an access control system.
+        /// </summary>
+        System.Collections.Generic.IEnumerable<VideoOS.Platform.AccessControl.Internal.Data.AccessControlState> GetStates(Guid accessControlSystemId, System.Collections.Generic.IEnumerable<Guid> accessControlOperationableInstanceIds);
     }
 }

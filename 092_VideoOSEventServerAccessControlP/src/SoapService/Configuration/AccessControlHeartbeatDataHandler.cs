@@ -10,7 +10,7 @@ using VideoOS.EventServer.Common.Infrastructure.Session;
 using VideoOS.Platform;
 using VideoOS.Platform.AccessControl.Internal;
 using VideoOS.Platform.AccessControl.Internal.Data;
-using VideoOS.Platform.AccessControl.Internal.Message;
+using static VideoOS.Platform.AccessControl.Internal.Message;
 
 namespace VideoOS.EventServer.AccessControl.Plugin.SoapService.Configuration
 {
