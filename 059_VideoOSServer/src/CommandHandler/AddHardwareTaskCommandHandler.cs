@@ -227,7 +227,7 @@ namespace VideoOS.Server.CommandHandler
                 // licensed, otherwise Off.
                 bool HWVMD = serverEnvironment.LicenseManager.IsFeatureLicensed("HardwareAcceleratedVMD");
                 Management.Common.HardwareAccelerationMode.HardwareAccelerationModeType hardwareAccelMode =
-                    HWVMD ? Management.Common.HardwareAccelerationMode.HardwareAccelerationModeType.Auto : Management.Common.HardwareAccelerationMode.HardwareAccelerationModeType.Off;
+                    HWVMD ? Management.Common.HardwareAccelerationMode.HardwareAccelerationModeType.Automatic : Management.Common.HardwareAccelerationMode.HardwareAccelerationModeType.Off;
 
                 IPHardware iphardware = recorder.AddNewHardware(hardwareSetupSettings, storageId, hardwareAccelMode);
                 hardwareId = iphardware.ID;

@@ -254,7 +254,7 @@ namespace VideoOS.Server.CommandHandler
 
             // deal with hardware devices
             bool hardwareAcceleratedVmdAllowed = LicenseManager.IsFeatureLicensed("HardwareAcceleratedVMD");
-            HardwareAccelerationModeType hardwareAccelerationMode = hardwareAcceleratedVmdAllowed ? HardwareAccelerationModeType.Auto : HardwareAccelerationModeType.Off;
+            HardwareAccelerationModeType hardwareAccelerationMode = hardwareAcceleratedVmdAllowed ? HardwareAccelerationModeType.Automatic : HardwareAccelerationModeType.Off;
             // Every device in the new definition either keeps an existing device, matched by its
             // old ID, or becomes a new device. Devices are removed only afterwards, so a device
             // listed for removal is still found here if it is also inherited.
