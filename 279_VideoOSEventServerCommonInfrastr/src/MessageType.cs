@@ -63,6 +63,42 @@ namespace VideoOS.EventServer.Common.Infrastructure
         /// <summary>
         /// Shutdown.
         /// </summary>
-        Shutdown = 13
+        Shutdown = 13,
+
+        /// <summary>
+        /// Asks a recorder's status session for the state of its items.
+        /// </summary>
+        ItemStateRequest = 14,
+
+        /// <summary>
+        /// The names the status handler and its server and recorder sessions (264) give the
+        /// messages above: a server alive, registered (connected), lost, unregistered (closed) or
+        /// with its configuration loaded; connect, disconnect (exit), reload and shut down.
+        /// </summary>
+        Alive = InAlive,
+
+        UpdateAlive = InAlive,
+
+        ConnectionComplete = InConnected,
+
+        Registered = InConnected,
+
+        ConnectionLost = InDisconnect,
+
+        ConnectionClosed = InDisconnected,
+
+        UnRegistered = InDisconnected,
+
+        ConfigurationChanged = InConfigLoaded,
+
+        ConnectServer = OutConnect,
+
+        DisconnectServer = OutDisconnect,
+
+        Exit = OutDisconnect,
+
+        TriggerUpdateConfiguration = OutReloadConfig,
+
+        ShutDown = Shutdown
     }
 }

@@ -66,6 +66,11 @@ namespace VideoOS.EventServer.Common.Infrastructure.Communication.Data
         /// <summary>
         /// The maps status elements' (153) name of the recorder's own disk.
         /// </summary>
-        LocalArchiveDisk = Recorder
+        LocalArchiveDisk = Recorder,
+
+        /// <summary>
+        /// The recorder status session's (264) name of a recording storage.
+        /// </summary>
+        Recording = Recorder
     };
 }

@@ -76,6 +76,12 @@ namespace VideoOS.EventServer.Common.Infrastructure.Communication.Data
         public IEnumerable<KeyValuePair<string, bool>> ServerOptions { get; set; }
 
         /// <summary>
+        /// The machine status of the server (processor, memory, network, disks), where it is
+        /// collected: a recording server's CorporateRecorderStatusDetails.
+        /// </summary>
+        public StatusDetails StatusDetails { get; set; }
+
+        /// <summary>
         /// The command service of the server at Address and Port (its management server command
         /// service), made once, under the Windows credentials the event server runs with.
         /// </summary>

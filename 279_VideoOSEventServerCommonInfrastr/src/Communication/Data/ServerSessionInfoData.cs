@@ -23,7 +23,13 @@ namespace VideoOS.EventServer.Common.Infrastructure.Communication.Data
         /// <summary>
         /// Error 3.
         /// </summary>
-        Modified = 3
+        Modified = 3,
+
+        /// <summary>
+        /// The name the server status session (264) gives Modified: the setting was changed by
+        /// another user.
+        /// </summary>
+        DataModified = Modified
     }
 
     /// <summary>
@@ -64,6 +70,16 @@ namespace VideoOS.EventServer.Common.Infrastructure.Communication.Data
 
         InsufficientRights = AccessDenied,
 
-        ServerNotResponding = ServerUnavailable
+        ServerNotResponding = ServerUnavailable,
+
+        /// <summary>
+        /// The names the recorder status session (264) gives: no error; a recorder whose details
+        /// are not collected yet (retried at once, as Unknown); a management (WMI) query refused.
+        /// </summary>
+        None = NoError,
+
+        InvalidRecorder = Unknown,
+
+        ManagementError = AccessDenied
     }
 }

@@ -19,6 +19,11 @@ namespace VideoOS.EventServer.Communication.Corporate
         
         [System.Runtime.Serialization.EnumMemberAttribute()]
         NotAvailable,
+        
+        // The names the common cache's (264) status updater reads an input's or output's state by.
+        Active = Activated,
+        
+        Inactive = Deactivated,
     }
     
     /// <summary>

@@ -1,0 +1,57 @@
+using System;
+using System.Net.Http;
+using System.Threading.Tasks;
+using Microsoft.Extensions.Logging.Abstractions;
+using VideoOS.EventServer.Common.ConfigRestApi.Client;
+using VideoOS.EventServer.Common.Infrastructure.Communication;
+using VideoOS.WebService.Common.ServiceRegistrationService;
+using Xunit;
+
+namespace VideoOS.Tests.EventServer
+{
+    /// <summary>
+    /// What the event server's common cache (264) fills from the management server: the registered
+    /// services of each server and the disabled hardware.
+    /// </summary>
+    public class EventServerCacheTests
+    {
+        [Fact]
+        public void RegisteredServicesOfAServerAreFoundByTypeAndEachUpdateIsAnnounced()
+        {
+            var services = new ServerRegisteredServices();
+            int changes = 0;
+            services.RegisteredServicesChangedEvent += (s, e) => changes++;
+            Guid server = Guid.NewGuid(), logType = Guid.NewGuid();
+            var log = new RegisteredServiceInfo(new ServiceInfo { type = logType, instance = Guid.NewGuid(), name = "Log", uri = new[] { "http://127.0.0.1:22337/" } });
+            var other = new RegisteredServiceInfo(new ServiceInfo { type = Guid.NewGuid(), instance = Guid.NewGuid(), name = "Other", uri = new string[0] }, "data");
+
+            services.UpdateServiceInfo(server, new[] { log, other });
+
+            IRegisteredServicesProvider provider = services;
+            Assert.Equal(1, changes);
+            Assert.Equal(new[] { log }, provider.GetServiceInfo(server, logType));
+            // An unknown server: no array of all its services, an empty one of a type.
+            Assert.Null(provider.GetServiceInfo(Guid.NewGuid()));
+            Assert.Empty(provider.GetServiceInfo(Guid.NewGuid(), logType));
+        }
+
+        [Fact]
+        public void DisabledHardwareIsReadThroughTheConfigurationApiPerRecordingServerAndAFailedReadKeepsTheLast()
+        {
+            Guid rs1 = Guid.NewGuid(), rs2 = Guid.NewGuid();
+            Hardware Hw(Guid rs) => new Hardware { Id = Guid.NewGuid(), Relations = new Relations { Parent = new Relation { Type = "recordingServers", Id = rs } } };
+            Hardware a = Hw(rs1), b = Hw(rs2), c = Hw(rs1);
+            var api = new InterfaceFake<IConfigRestApiClient>().On(nameof(IConfigRestApiClient.GetDisabledhardwareAsync), args => Task.FromResult(new HardwareArray { Array = new[] { a, b, c } }));
+            var provider = new DisabledHardwareProvider(api.Object, NullLogger.Instance);
+
+            provider.Update();
+
+            Assert.Equal(new[] { a, b, c }, provider.AllHardware);
+            Assert.Equal(new[] { a, c }, provider.GetHardwareByRs(rs1));
+
+            api.On(nameof(IConfigRestApiClient.GetDisabledhardwareAsync), args => Task.FromException<HardwareArray>(new HttpRequestException("refused")));
+            Assert.Throws<HttpRequestException>(() => provider.Update());
+            Assert.Equal(new[] { a, b, c }, provider.AllHardware);
+        }
+    }
+}
