@@ -3,3 +3,7 @@ using System.Runtime.CompilerServices;
 // The management server engine (VideoOS.Server) words its VMO errors with the same VMO message
 // resources (VmoResources) as the client.
 [assembly: InternalsVisibleTo("VideoOS.Server")]
+
+// The event server's common cache (VideoOS.EventServer.Common.Cache) orders the management
+// server's addresses into a collection of its own (ReadOnlyAddressCollection.Add).
+[assembly: InternalsVisibleTo("VideoOS.EventServer.Common.Cache")]
