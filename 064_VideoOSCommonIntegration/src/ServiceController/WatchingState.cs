@@ -53,5 +53,15 @@ namespace VideoOS.Common.Integration.ServiceController
         ConfigurationChangeCalled = 10,
         NormalObservationCalled = 11,
         NormalMonitoringCalled = 12,
+        // The states of a failover server that the admin client's failover group tree (260) shows.
+        OkFailoverServerNotInUse = 13,
+        FailoverServerInUse = 14,
+        FailoverServerInUseBackInUse = 15,
+        FailoverServerOkRecoveryServerStarting = 16,
+        FailoverServerOkRecoveryServerIsStarted = 17,
+        FailoverServerOkRecoveryServerStartedExternally = 18,
+        FailoverServerOkRecoveryServerBackInUse = 19,
+        FailoverStartUpError = 20,
+        NoStatusFromFailoverServer = 21,
     }
 }
