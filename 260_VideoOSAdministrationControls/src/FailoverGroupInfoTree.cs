@@ -249,7 +249,7 @@ namespace VideoOS.Administration.Controls
 						// An SSL or authorization error on any watched recorder overrides every
 						// "OK" watching state and shows the error overlay instead of the OK
 						// overlay.
-						if (_status.RecorderWatchItems.Where(rw => rw.Errors.HasFlag(Common.Integration.ServiceController.RecorderWatchItemErrors.Ssl) || rw.Errors.HasFlag(Common.Integration.ServiceController.RecorderWatchItemErrors.Authorization)).Any())
+						if (_status.RecorderWatchItems.Where(rw => rw.Errors.HasFlag(Common.Integration.ServiceController.RecorderWatchItemErrors.SslCommunication) || rw.Errors.HasFlag(Common.Integration.ServiceController.RecorderWatchItemErrors.Authorization)).Any())
 							return Overlay(PrimaryIcon, ErrorOverlay);
 						if (_status.HasAuthorizationErrorWithLocalRecorder)
 							return Overlay(PrimaryIcon, ErrorOverlay);
@@ -329,7 +329,7 @@ namespace VideoOS.Administration.Controls
 
 			// Recorders that the management server does not list are skipped. The query is lazy
 			// and is evaluated again by Any and by ForEach.
-			var sslRecorders = _status.RecorderWatchItems.Where(rw => rw.Errors.HasFlag(Common.Integration.ServiceController.RecorderWatchItemErrors.Ssl) && FailoverServer.ManagementServer.RecordingServers[rw.RecorderId] != null).Select(rw => new { recorderName = FailoverServer.ManagementServer.RecordingServers[rw.RecorderId].Name });
+			var sslRecorders = _status.RecorderWatchItems.Where(rw => rw.Errors.HasFlag(Common.Integration.ServiceController.RecorderWatchItemErrors.SslCommunication) && FailoverServer.ManagementServer.RecordingServers[rw.RecorderId] != null).Select(rw => new { recorderName = FailoverServer.ManagementServer.RecordingServers[rw.RecorderId].Name });
 			if (sslRecorders.Any())
 			{
 				errorInformation.AppendFormat(CultureInfo.CurrentCulture, Properties.Forms.IconTipFailoverSslError).AppendLine();
@@ -812,13 +812,13 @@ namespace VideoOS.Administration.Controls
 				return;
 			}
 
-			if (_status.Status.HasFlag(Common.Integration.Command.RecorderStatuses.DbRepair))
+			if (_status.Status.HasFlag(Common.Integration.Command.RecorderStatuses.RepairingDatabase))
 				stateOverlay |= StateOverlay.DbRepair;
-			if (_status.Status.HasFlag(Common.Integration.Command.RecorderStatuses.DbStorageOffline))
+			if (_status.Status.HasFlag(Common.Integration.Command.RecorderStatuses.StorageOffline))
 				stateOverlay |= StateOverlay.ErrorDbStorageOffline;
-			if (_status.Status.HasFlag(Common.Integration.Command.RecorderStatuses.ArchiveStorageOffline))
+			if (_status.Status.HasFlag(Common.Integration.Command.RecorderStatuses.ArchivingStorageOffline))
 				stateOverlay |= StateOverlay.ErrorArchiveStorageOffline;
-			if (_status.Status.HasFlag(Common.Integration.Command.RecorderStatuses.FailOver))
+			if (_status.Status.HasFlag(Common.Integration.Command.RecorderStatuses.Failover))
 				mainIcon = MainIcon.Failover;
 		}
 
