@@ -98,19 +98,19 @@ namespace VideoOS.EventServer.GisMap.BusinessObjects.Items
             CopyPropertyHelper.CopyMatchingProperties<ViewZoneItem, ViewZoneMapItemData>(this, ident, true);
         }
 
-        [VideoOS.GisMapSharedData.DataContracts.Attributes.Property]
+        [Property]
         public double FieldOfView { get; set; }
 
-        [VideoOS.GisMapSharedData.DataContracts.Attributes.Property]
+        [Property]
         public double ViewDirection { get; set; }
 
-        [VideoOS.GisMapSharedData.DataContracts.Attributes.Property]
+        [Property]
         public double ViewDepth { get; set; }
 
         /// <summary>
         /// The Guid of the item whose authorization this view zone inherits.
         /// </summary>
-        [VideoOS.GisMapSharedData.DataContracts.Attributes.DependsOnItemProperty]
+        [DependsOnItemProperty]
         public Guid DependsOnId { get; set; }
 
         /// <summary>

@@ -8,7 +8,7 @@ using System.Threading.Tasks;
 using Microsoft.SqlServer.Types;
 using VideoOS.EventServer.GisMap.BusinessObjects;
 using VideoOS.EventServer.GisMap.Environment;
-using VideoOS.EventServer.Common.Infrastructure.Repository.DBConnectionManager;
+using static VideoOS.EventServer.Common.Infrastructure.Repository.DBConnectionManager;
 using VideoOS.GisMapSharedData;
 using VideoOS.Utilities.Database;
 using System.IO;
@@ -516,7 +516,7 @@ namespace VideoOS.EventServer.GisMap.DB.DataAccessFramework
             /// </summary>
             /// <param name="reader">The database datareader.</param>
             /// <returns>The browse map.</returns>
-            public static Maps.IBrowseMap Bind(DatabaseDataReader reader)
+            public static BusinessObjects.Maps.IBrowseMap Bind(DatabaseDataReader reader)
             {
                 // Name and Note may be null in the row; the id is read as a Guid.
                 var id = Id.GetGuid2(reader);
