@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 namespace VideoOS.Administration.WpfControls
 {
-    internal static class EnumerableExtensions
+    public static class EnumerableExtensions
     {
         /// <summary>Runs the action on each element, in order.</summary>
         public static void ForEach<T>(this IEnumerable<T> source, Action<T> action)
