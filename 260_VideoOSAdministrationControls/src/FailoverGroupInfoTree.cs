@@ -7,6 +7,7 @@ using System.Text;
 using VideoOS.Administration.Controls.Properties;
 using VideoOS.Management.Common.Licensing;
 using VideoOS.Management.VmoClient;
+using VideoOS.Administration.WpfControls;
 using VideoOS.Utilities.Sorting;
 
 namespace VideoOS.Administration.Controls
@@ -801,12 +802,12 @@ namespace VideoOS.Administration.Controls
 			// A missing status or a failed connection returns early. Activation, repair, storage
 			// and failover flags are then never set, so ErrorConnection is the only flag and the
 			// main icon stays Recorder.
-			if (_status == null || _status.ConnectionStatus != Common.Integration.Command.RecorderConnectionStatus.Success)
+			if (_status == null || _status.ConnectionStatus != Common.Integration.Command.RecorderConnectionStatus.Connected)
 			{
 				stateOverlay = StateOverlay.ErrorConnection;
 				return;
 			}
-			if (_status.AttachStatus == Common.Integration.Command.RecorderAttachStatus.NeedsActivation)
+			if (_status.AttachStatus == Common.Integration.Command.RecorderAttachStatus.AttachedPending)
 			{
 				stateOverlay = StateOverlay.Activate;
 				return;
