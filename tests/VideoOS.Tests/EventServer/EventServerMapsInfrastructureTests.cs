@@ -9,11 +9,16 @@ using Microsoft.Extensions.Logging;
 using Microsoft.Extensions.Logging.Abstractions;
 using VideoOS.Common.UserAuthentication;
 using VideoOS.EventServer.Common.Domain;
+using VideoOS.EventServer.Common.Domain.Authorization;
+using VideoOS.EventServer.Common.Domain.Config;
 using VideoOS.EventServer.Common.Domain.Items;
+using VideoOS.EventServer.Common.Domain.LocalizationResources;
 using VideoOS.EventServer.Common.Infrastructure.Communication;
+using VideoOS.EventServer.Common.Infrastructure.Communication.Data;
 using VideoOS.EventServer.Common.Infrastructure.Registration;
 using VideoOS.EventServer.Maps.Domain.AuditLog;
 using VideoOS.EventServer.Maps.Domain.Authorization;
+using VideoOS.EventServer.Maps.Domain.Drarivel;
 using VideoOS.EventServer.Maps.Domain.Entities;
 using VideoOS.EventServer.Maps.Domain.Repository;
 using VideoOS.EventServer.Maps.Infrastructure.InterCommunication;
@@ -74,7 +79,7 @@ namespace VideoOS.Tests.EventServer
         [ServiceBehavior(InstanceContextMode = InstanceContextMode.Single)]
         private sealed class ChildEventServer : IInterCommunicationCommand
         {
-            public static readonly Guid Alarmed = Guid.NewGuid();
+            public static readonly Guid Alarmed = VisualElementStateTypes.Error;
 
             public MapObjectState[] GetStatus(InterCommunicationUserID[] userIDs, string ID)
             {
@@ -111,8 +116,9 @@ namespace VideoOS.Tests.EventServer
 
         // A map element that links to a map of a child site's event server shows that map's status:
         // the status cache asks the event server registered for the child site over the
-        // intercommunication channel, for each logged-on user; a linked map the child server no
-        // longer holds is shown Ok and reported as a dead link.
+        // intercommunication channel, for each logged-on user, and the status calculator gives
+        // the linking map that state and its alarms; a linked map the child server no longer holds
+        // is shown Ok and reported as a dead link, and an id the store does not hold is a fault.
         [Fact]
         public void ALinkedMapShowsItsStatusOnTheChildSitesEventServerAndADeadLinkIsReported()
         {
@@ -149,6 +155,17 @@ namespace VideoOS.Tests.EventServer
                 Assert.Equal(2, status.NewAlarms);
                 Assert.Equal(VisualElementStateTypes.Ok, cache.GetStatus(Users, removed.ID.ID, "").State);
                 Assert.Equal("removed-map", deadLink);
+
+                var calculator = new VisualElementStatusCalculator(store, cache, new VisualElementAccessManager(store, new InterfaceFake<IPermissionManager>().Object, new InterfaceFake<ITypeConverter>().Object),
+                    new InterfaceFake<IItemRepository>().Object, new InterfaceFake<IServerController>().On("get_AllServerSessionInfo", a => new ServerSessionInfo[0]).Object,
+                    new InterfaceFake<IMapPlugInProvider>().Object, new InterfaceFake<IPermissionManager>().Object, new InterfaceFake<VideoOS.EventServer.Alarms.RestApi.Client.IClient>().Object,
+                    new InterfaceFake<VideoOS.EventServer.AccessControl.Common.IAccessControlManager>().Object, new InterfaceFake<IModuleAuthorization>().On("CanRead", a => true).Object,
+                    new InterfaceFake<ILocalizationResourceProvider>().Object, new InterfaceFake<IConfigFilterManager>().Object);
+                var map = calculator.GetStatus(Users, linked.ID.ID, "en-US")[0];
+                Assert.Equal(VisualElementStateTypes.Error, map.State);
+                Assert.Equal(2, map.Alarms.NewAlarms);
+                Assert.Equal(VideoOS.EventServer.Maps.Domain.StatusDto.StatusFaultType.InvalidID, Assert.Throws<VideoOS.EventServer.Maps.Domain.StatusDto.StatusServiceFaultException>(
+                    () => calculator.GetStatus(Users, Guid.NewGuid().ToString(), "en-US")).ErrorReason);
             }
             finally
             {
