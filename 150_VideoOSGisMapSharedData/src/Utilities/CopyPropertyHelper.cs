@@ -140,6 +140,22 @@ namespace VideoOS.GisMapSharedData.Utilities
         }
 
         /// <summary>
+        /// Copy matching property from source to target, inherited properties included
+        /// </summary>
+        public static void CopyMatchingProperties<Type1, Type2>(Type1 source, Type2 target)
+        {
+            CopyMatchingProperties<Type1, Type2>((object)source, (object)target, false);
+        }
+
+        /// <summary>
+        /// Copy matching property from source to target, the types taken from the arguments
+        /// </summary>
+        public static void CopyMatchingProperties<Type1, Type2>(Type1 source, Type2 target, bool declaredOnly)
+        {
+            CopyMatchingProperties<Type1, Type2>((object)source, (object)target, declaredOnly);
+        }
+
+        /// <summary>
         /// Copy matching property from source to target
         /// </summary>
         /// <param name="declaredOnly">whether only copy declared only property which is true or copy property from inherited class which is false</param>

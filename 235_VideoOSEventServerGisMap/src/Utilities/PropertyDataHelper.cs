@@ -315,7 +315,7 @@ namespace VideoOS.EventServer.GisMap.Utilities
 		/// Removes the entry even when its value is null, in which case the default is returned. A
 		/// value of another type makes the cast throw.
 		/// </summary>
-		public static T GetAndPruneProperty<T>(Dictionary<string, PropertyData> properties, string name, T defaultValue)
+		public static T GetAndPruneProperty<T>(this Dictionary<string, PropertyData> properties, string name, T defaultValue)
 		{
 			if (properties == null)
 			{

@@ -8,7 +8,7 @@ using System.Threading.Tasks;
 using Microsoft.SqlServer.Types;
 using VideoOS.EventServer.GisMap.BusinessObjects;
 using VideoOS.EventServer.GisMap.Environment;
-using static VideoOS.EventServer.Common.Infrastructure.Repository.DBConnectionManager;
+using DBConnectionManager = VideoOS.EventServer.Common.Infrastructure.Repository.DBConnectionManager;
 using VideoOS.GisMapSharedData;
 using VideoOS.Utilities.Database;
 using System.IO;
@@ -40,7 +40,7 @@ namespace VideoOS.EventServer.GisMap.DB.DataAccessFramework
         /// <param name="serviceContainer"></param>
         /// <param name="transaction"></param>
         public BaseComponent(IServiceContainer serviceContainer, DatabaseTransaction transaction)
-            : base(SqlConnectionManager.GetSqlConnection())
+            : base(DBConnectionManager.SqlConnectionManager.GetSqlConnection())
         {
             _serviceContainer = serviceContainer;
             Transaction = transaction;
@@ -53,7 +53,7 @@ namespace VideoOS.EventServer.GisMap.DB.DataAccessFramework
         /// Base class for DB communication.
         /// </summary>
         public BaseComponent(IServiceContainer serviceContainer)
-            : base(SqlConnectionManager.GetSqlConnection())
+            : base(DBConnectionManager.SqlConnectionManager.GetSqlConnection())
         {
             _serviceContainer = serviceContainer;
         }

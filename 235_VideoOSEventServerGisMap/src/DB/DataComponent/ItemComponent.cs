@@ -18,6 +18,7 @@ using VideoOS.EventServer.GisMap.Extensions;
 using VideoOS.EventServer.GisMap.Interface.Data;
 using VideoOS.EventServer.GisMap.Services.Security.Data;
 using VideoOS.GisMapSharedData;
+using CommandExceptions = VideoOS.GisMapSharedData.CommandExceptions;
 using VideoOS.Utilities.Database;
 
 namespace VideoOS.EventServer.GisMap.DB.DataComponent

@@ -7,6 +7,8 @@ using VideoOS.Log;
 
 namespace VideoOS.EventServer.GisMap.Services.Logger
 {
+    using Status = VideoOS.Log.Status;
+
     /// <summary>
     /// Wraps a shared LogClient for one caller. The constructor takes the write lock and holds it
     /// until Dispose, so the user, location and server it sets stay in place for every audit entry

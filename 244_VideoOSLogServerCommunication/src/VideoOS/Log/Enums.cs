@@ -20,7 +20,9 @@ namespace VideoOS.Log
         public string Value;
     }
 
-    public enum Severity { Error, Warning, Info, Debug }
+    // Trace and Active: the names the event server's GIS map audit (235) writes its entries under;
+    // the log server knows no finer level than Debug and no other status than these three.
+    public enum Severity { Error, Warning, Info, Debug, Trace = Debug }
 
-    public enum Status { StatusQuo = 0, Success = 1, Failure = 2 }
+    public enum Status { StatusQuo = 0, Success = 1, Failure = 2, Active = StatusQuo }
 }
