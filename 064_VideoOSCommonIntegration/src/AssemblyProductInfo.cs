@@ -13,6 +13,8 @@ namespace VideoOS.Common.Integration
 
         public static int Minor => ProductAssemblyVersion.Minor;
 
+        public static int Build => ProductAssemblyVersion.Build;
+
         public static Version Version => ProductAssemblyVersion;
 
         public static string ProductVersion => ProductAssemblyVersion.ToString();
