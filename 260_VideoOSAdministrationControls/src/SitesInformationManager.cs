@@ -399,7 +399,7 @@ namespace VideoOS.Administration.Controls
 
             if (siteConnection.IsSuccess)
             {
-                VmoClient vmoClient = siteConnection.VmoClient;
+                IVmoClient vmoClient = siteConnection.VmoClient;
 
                 ManagementServer managementServer = vmoClient.ManagementServer;
 
