@@ -1,9 +1,11 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.Globalization;
-using System.Linq;
 using System.Diagnostics;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Media;
 using System.Net;
 using System.Threading;
 using System.Windows.Forms;
@@ -102,6 +104,10 @@ namespace VideoOS.Administration.Controls
             }
             if (listViewOptions.Items.Count > 0)
                 listViewOptions.Items[0].Selected = true;
+
+            foreach (VideoOS.Management.VmoClient.AudioMessage message in StaticApp.App.VmoClient.ManagementServer.AudioMessages)
+                listViewAudioMessages.Items.Add(new ListViewItem(new[] { message.Name, message.Description }) { Tag = message });
+            listViewAudioMessages_SelectedIndexChanged(this, EventArgs.Empty);
 
             LoadLogSettings();
             if (treeLogs.Nodes.Count > 0 && treeLogs.Nodes[0].Nodes.Count > 0)
@@ -245,6 +251,40 @@ namespace VideoOS.Administration.Controls
         private void linkLabelUsageData_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
         {
             Process.Start(OemResources.Instance.Manager.CustomerExperienceProgramUrl.ToString());
+        }
+
+        #endregion
+
+        #region Audio messages
+
+        private VideoOS.Management.VmoClient.AudioMessage SelectedAudioMessage =>
+            listViewAudioMessages.SelectedItems.Count == 1 ? listViewAudioMessages.SelectedItems[0].Tag as VideoOS.Management.VmoClient.AudioMessage : null;
+
+        private void listViewAudioMessages_SelectedIndexChanged(object sender, EventArgs e)
+        {
+            buttonAudioEdit.Enabled = buttonAudioRemove.Enabled = buttonPlay.Enabled = SelectedAudioMessage != null;
+        }
+
+        /// <summary>The selected message is deleted on the server once the user agrees.</summary>
+        private void buttonAudioRemove_Click(object sender, EventArgs e)
+        {
+            VideoOS.Management.VmoClient.AudioMessage message = SelectedAudioMessage;
+            if (message == null || Utils.ShowMessageYesNoButtons(OemResources.Instance.Manager.ApplicationName,
+                    string.Format(CultureInfo.CurrentCulture, Administration.Controls.Properties.Forms.DialogAddEditAudioMessageDeleteOk, message.Name), this) != DialogResult.Yes)
+                return;
+            message.Delete();
+            listViewAudioMessages.SelectedItems[0].Remove();
+            listViewAudioMessages_SelectedIndexChanged(sender, e);
+        }
+
+        /// <summary>Plays the selected message's sound.</summary>
+        private void buttonPlay_Click(object sender, EventArgs e)
+        {
+            VideoOS.Management.VmoClient.AudioMessage message = SelectedAudioMessage;
+            if (message == null)
+                return;
+            using (SoundPlayer player = new SoundPlayer(new MemoryStream(message.GetContent())))
+                player.Play();
         }
 
         #endregion
