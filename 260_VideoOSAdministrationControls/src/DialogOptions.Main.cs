@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Data;
 using System.Diagnostics;
 using System.Globalization;
 using System.IO;
@@ -10,6 +11,7 @@ using System.Net;
 using System.Threading;
 using System.Windows.Forms;
 using VideoOS.Administration.Client;
+using VideoOS.Administration.Controls.LocalExtensions;
 using VideoOS.Common.Controls;
 using Infragistics.Win.UltraWinTree;
 using VideoOS.Common.Integration;
@@ -104,6 +106,8 @@ namespace VideoOS.Administration.Controls
             }
             if (listViewOptions.Items.Count > 0)
                 listViewOptions.Items[0].Selected = true;
+
+            LoadExternalIdps();
 
             foreach (VideoOS.Management.VmoClient.AudioMessage message in StaticApp.App.VmoClient.ManagementServer.AudioMessages)
                 listViewAudioMessages.Items.Add(new ListViewItem(new[] { message.Name, message.Description }) { Tag = message });
@@ -251,6 +255,132 @@ namespace VideoOS.Administration.Controls
         private void linkLabelUsageData_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
         {
             Process.Start(OemResources.Instance.Manager.CustomerExperienceProgramUrl.ToString());
+        }
+
+        #endregion
+
+        #region External identity providers
+
+        /// <summary>
+        /// Fills the grids of the external IDP tab: the login providers, their registered claims and
+        /// the redirect URIs of the management server's web client.
+        /// </summary>
+        private void LoadExternalIdps()
+        {
+            DataTable providers = new DataTable();
+            providers.Columns.Add("LoginProviderIdColumn", typeof(Guid));
+            providers.Columns.Add("AuthEnabledColumn", typeof(bool));
+            providers.Columns.Add("AuthNameColumn", typeof(string));
+            providers.Columns.Add("AuthenticationAuthColumn", typeof(string));
+            DataTable claims = new DataTable();
+            claims.Columns.Add("ClaimIdColumn", typeof(int));
+            claims.Columns.Add("LoginProviderIdColumn", typeof(Guid));
+            claims.Columns.Add("ExternalIdpNameColumn", typeof(string));
+            claims.Columns.Add("ClaimNameColumn", typeof(string));
+            claims.Columns.Add("ClaimDisplayNameColumn", typeof(string));
+            claims.Columns.Add("ClaimCaseSensitiveColumn", typeof(bool));
+            DataTable uris = new DataTable();
+            uris.Columns.Add("UriIdColumn", typeof(int));
+            uris.Columns.Add("UriValueColumn", typeof(string));
+
+            VideoOS.Management.VmoClient.SecuritySection security = StaticApp.App.VmoClient.ManagementServer.SecuritySection;
+            foreach (VideoOS.Management.VmoClient.LoginProvider provider in security.LoginProviders)
+            {
+                providers.Rows.Add(provider.Id, provider.Enabled, provider.Name, provider.Authority);
+                foreach (VideoOS.Management.VmoClient.RegisteredClaim claim in provider.Claims)
+                    claims.Rows.Add(claim.Id, provider.Id, provider.Name, claim.Name, claim.DisplayName, claim.CaseSensitive);
+            }
+            VideoOS.Management.VmoClient.IdpClient webClient = security.GetVmsWebClient();
+            if (webClient != null)
+            {
+                int index = 0;
+                foreach (string uri in webClient.RedirectUris)
+                    uris.Rows.Add(index++, uri);
+            }
+
+            gridExternalIdp.DataSource = providers;
+            gridRegisteredClaims.DataSource = claims;
+            gridRedirectUri.DataSource = uris;
+            gridExternalIdp_SelectionChanged(this, EventArgs.Empty);
+            gridRegisteredClaims_SelectionChanged(this, EventArgs.Empty);
+            gridRedirectUri_SelectionChanged(this, EventArgs.Empty);
+        }
+
+        private void gridExternalIdp_GotFocus(object sender, EventArgs e)
+        {
+            gridExternalIdp.UpdateRowSelectColors();
+        }
+
+        private void gridExternalIdp_LostFocus(object sender, EventArgs e)
+        {
+            gridExternalIdp.UpdateRowSelectColors();
+        }
+
+        private void gridRegisteredClaims_GotFocus(object sender, EventArgs e)
+        {
+            gridRegisteredClaims.UpdateRowSelectColors();
+        }
+
+        private void gridRegisteredClaims_LostFocus(object sender, EventArgs e)
+        {
+            gridRegisteredClaims.UpdateRowSelectColors();
+        }
+
+        private void gridRedirectUri_GotFocus(object sender, EventArgs e)
+        {
+            gridRedirectUri.UpdateRowSelectColors();
+        }
+
+        private void gridRedirectUri_LostFocus(object sender, EventArgs e)
+        {
+            gridRedirectUri.UpdateRowSelectColors();
+        }
+
+        private void gridExternalIdp_SelectionChanged(object sender, EventArgs e)
+        {
+            btnExtIdpEdit.Enabled = btnExtIdpRemove.Enabled = gridExternalIdp.GetSelectedRow() != null;
+        }
+
+        private void gridRegisteredClaims_SelectionChanged(object sender, EventArgs e)
+        {
+            btnRegClaimsEdit.Enabled = btnRegClaimsRemove.Enabled = gridRegisteredClaims.GetSelectedRow() != null;
+        }
+
+        private void gridRedirectUri_SelectionChanged(object sender, EventArgs e)
+        {
+            btnRedirectUriEdit.Enabled = btnRedirectUriRemove.Enabled = gridRedirectUri.GetSelectedRow() != null;
+        }
+
+        /// <summary>The selected login provider is deleted on the server, with its claims.</summary>
+        private void btnExtIdpRemove_Click(object sender, EventArgs e)
+        {
+            Guid providerId;
+            if (!gridExternalIdp.TryGetSelectedRowValue("LoginProviderIdColumn", out providerId))
+                return;
+            StaticApp.App.VmoClient.ManagementServer.SecuritySection.LoginProviders[providerId]?.Delete();
+            LoadExternalIdps();
+        }
+
+        private void btnRegClaimsRemove_Click(object sender, EventArgs e)
+        {
+            Guid providerId;
+            int claimId;
+            if (!gridRegisteredClaims.TryGetSelectedRowValue("LoginProviderIdColumn", out providerId) ||
+                !gridRegisteredClaims.TryGetSelectedRowValue("ClaimIdColumn", out claimId))
+                return;
+            StaticApp.App.VmoClient.ManagementServer.SecuritySection.LoginProviders[providerId]?.Claims[claimId]?.Delete();
+            LoadExternalIdps();
+        }
+
+        /// <summary>The web client keeps every redirect URI but the selected one.</summary>
+        private void btnRedirectUriRemove_Click(object sender, EventArgs e)
+        {
+            string removed;
+            if (!gridRedirectUri.TryGetSelectedRowValue("UriValueColumn", out removed))
+                return;
+            VideoOS.Management.VmoClient.SecuritySection security = StaticApp.App.VmoClient.ManagementServer.SecuritySection;
+            security.UpdateVmsWebClient(security.GetVmsWebClient().RedirectUris.Where(uri => uri != removed).ToArray());
+            LoadExternalIdps();
         }
 
         #endregion
