@@ -1,4 +1,4 @@
-using VideoOS.Mobile.ViewGroupItem;
+using VideoOS.Mobile.Portable.ViewGroupItem;
 
 namespace VideoOS.Mobile.Server.Service
 {

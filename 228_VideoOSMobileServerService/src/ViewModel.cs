@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using System.Data.Services.Common;
-using VideoOS.Mobile.ViewGroupItem;
+using VideoOS.Mobile.Portable.ViewGroupItem;
 
 namespace VideoOS.Mobile.Server.Service
 {

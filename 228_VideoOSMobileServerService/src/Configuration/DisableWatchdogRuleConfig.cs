@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using System.Collections.Specialized;
 using VideoOS.Mobile.Portable;
 using VideoOS.Mobile.Portable.VideoChannel.Params;
-using VideoOS.Mobile.Server.Configuration.Section;
+using VideoOS.Mobile.Configuration.Section;
 
 namespace VideoOS.Mobile.Server.Service.Configuration
 {

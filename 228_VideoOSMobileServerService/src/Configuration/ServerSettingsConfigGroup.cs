@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
-using VideoOS.Mobile.Server.Configuration.Group;
-using VideoOS.Mobile.Server.Configuration.Section;
+using VideoOS.Mobile.Configuration.Group;
+using VideoOS.Mobile.Configuration.Section;
 
 namespace VideoOS.Mobile.Server.Service.Configuration
 {

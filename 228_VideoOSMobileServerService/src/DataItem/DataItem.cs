@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.Data.Services.Common;
 using System.Linq;
-using VideoOS.Mobile.ViewGroupItem;
+using VideoOS.Mobile.Portable.ViewGroupItem;
 
 namespace VideoOS.Mobile.Server.Service.DataItem
 {

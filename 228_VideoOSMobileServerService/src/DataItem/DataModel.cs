@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
-using VideoOS.Mobile.ViewGroupItem;
+using VideoOS.Mobile.Portable.ViewGroupItem;
 
 namespace VideoOS.Mobile.Server.Service.DataItem
 {

@@ -1,6 +1,8 @@
 using System.Collections.Generic;
 using VideoOS.Mobile.MetaChannel;
+using VideoOS.Mobile.Portable.MetaChannel;
 using VideoOS.Mobile.MetaChannel.CommEnties;
+using VideoOS.Mobile.Portable.MetaChannel.CommEntries;
 
 namespace VideoOS.Mobile.Server.Service.MetaChannel
 {

@@ -1,5 +1,6 @@
 using System;
 using VideoOS.Mobile.MetaChannel;
+using VideoOS.Mobile.Portable.MetaChannel;
 
 namespace VideoOS.Mobile.Server.Service.MetaChannel
 {

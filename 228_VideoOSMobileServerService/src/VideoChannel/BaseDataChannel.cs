@@ -13,6 +13,9 @@ using VideoOS.Mobile.Server.Service.VideoSource;
 using VideoOS.Mobile.Server.Service.VideoSource.Controllers;
 using VideoOS.Mobile.Server.Service.VideoChannel.QoSTracker;
 using VideoOS.Mobile.VideoSource;
+using IRsTranscodedVideo = VideoOS.Mobile.Server.Service.VideoSource.IRsTranscodedVideo;
+using IRsControl = VideoOS.Mobile.Server.Service.VideoSource.IRsControl;
+using IVideoSourceQuality = VideoOS.Mobile.Server.Service.VideoSource.IVideoSourceQuality;
 using VideoOS.Platform;
 
 namespace VideoOS.Mobile.Server.Service.VideoChannel
@@ -757,7 +760,7 @@ namespace VideoOS.Mobile.Server.Service.VideoChannel
         /// The initiliazation from an input response class
         /// </summary>
         /// <param name="iInputResponse">reference to IResponse</param>
-        public void InitiliazeFromInputResponse(MetaChannel.IInputResponse iInputResponse)
+        public void InitiliazeFromInputResponse(Mobile.MetaChannel.IInputResponse iInputResponse)
         {
             ChannelType = iInputResponse.ChannelType;
         }

@@ -3,7 +3,7 @@ namespace VideoOS.Mobile.Server.Service.VideoSource
     /// <summary>
     /// Represents control over remote station streaming.
     /// </summary>
-    internal interface IRsControl
+    public interface IRsControl
     {
         /// <summary>
         /// Create RemoteStation channel.

@@ -3,7 +3,7 @@ namespace VideoOS.Mobile.Server.Service.VideoSource
     /// <summary>
     /// The interface describes a transcoding settings
     /// </summary>
-    internal interface IRsTranscodedVideo
+    public interface IRsTranscodedVideo
     {
         /// <summary>
         /// Start changing the transcoding reconfiguration session.

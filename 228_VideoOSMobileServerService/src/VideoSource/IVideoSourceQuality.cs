@@ -5,7 +5,7 @@ namespace VideoOS.Mobile.Server.Service.VideoSource
     /// <summary>
     /// Reports the quality of the connection feeding a video source.
     /// </summary>
-    internal interface IVideoSourceQuality
+    public interface IVideoSourceQuality
     {
         ConnectionQuality GetInputConnectionQuality();
     }

@@ -4,6 +4,8 @@ using System.Linq;
 using VideoOS.Mobile.Portable;
 using VideoOS.Mobile.Portable.Log;
 using VideoOS.Mobile.Portable.MetaChannel;
+using VideoOS.Mobile.MetaChannel;
+using Command = VideoOS.Mobile.Portable.MetaChannel.Command;
 using VideoOS.Mobile.Portable.MetaChannel.CommEntries;
 using VideoOS.Mobile.Server.Service.MetaChannel.Helpers;
 

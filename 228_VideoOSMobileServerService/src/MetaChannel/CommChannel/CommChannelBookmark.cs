@@ -6,6 +6,7 @@ using VideoOS.Mobile.Helpers;
 using VideoOS.Mobile.ManagementServer;
 using VideoOS.Mobile.MetaChannel;
 using VideoOS.Mobile.Portable.MetaChannel;
+using Command = VideoOS.Mobile.Portable.MetaChannel.Command;
 using VideoOS.Mobile.Portable.MetaChannel.CommEntries;
 using VideoOS.Mobile.Portable.Utilities;
 using VideoOS.Mobile.Portable.VideoChannel.Params;

@@ -1,5 +1,6 @@
 using VideoOS.Mobile.MetaChannel;
 using VideoOS.Mobile.Portable.MetaChannel;
+using Command = VideoOS.Mobile.Portable.MetaChannel.Command;
 using VideoOS.Mobile.Portable.VideoChannel.Params;
 using VideoOS.Mobile.Server.Service.MetaChannel.Helpers;
 

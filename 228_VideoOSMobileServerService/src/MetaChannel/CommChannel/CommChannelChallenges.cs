@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using VideoOS.Mobile.MetaChannel;
 using VideoOS.Mobile.Portable;
 using VideoOS.Mobile.Portable.MetaChannel;
+using Command = VideoOS.Mobile.Portable.MetaChannel.Command;
 using VideoOS.Mobile.Portable.VideoChannel.Params;
 
 namespace VideoOS.Mobile.Server.Service.MetaChannel.CommChannel

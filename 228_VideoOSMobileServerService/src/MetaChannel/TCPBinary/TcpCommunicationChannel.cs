@@ -5,6 +5,8 @@ using System.Threading;
 using System.Xml.Serialization;
 using VideoOS.Mobile.Log;
 using VideoOS.Mobile.MetaChannel;
+using ChannelTypes = VideoOS.Mobile.Portable.MetaChannel.ChannelTypes;
+using IControl = VideoOS.Mobile.Portable.Interfaces.IControl;
 using VideoOS.Mobile.Server.Service.MetaChannel.Base;
 
 namespace VideoOS.Mobile.Server.Service.MetaChannel.TCPBinary

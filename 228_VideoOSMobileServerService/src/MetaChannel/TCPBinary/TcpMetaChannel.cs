@@ -4,6 +4,7 @@ using System.Net.Sockets;
 using VideoOS.Mobile.TCP;
 using VideoOS.Mobile.Log;
 using VideoOS.Mobile.MetaChannel;
+using IControl = VideoOS.Mobile.Portable.Interfaces.IControl;
 
 namespace VideoOS.Mobile.Server.Service.MetaChannel.TCPBinary
 {

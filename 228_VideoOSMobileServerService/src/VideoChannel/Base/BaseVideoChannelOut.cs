@@ -2,6 +2,7 @@ using System;
 using VideoOS.Mobile.Portable.VideoChannel;
 using VideoOS.Mobile.Portable.VideoChannel.Binary;
 using VideoOS.Mobile.VideoChannel;
+using VideoData = VideoOS.Mobile.Portable.VideoChannel.VideoData;
 
 namespace VideoOS.Mobile.Server.Service.VideoChannel.Base
 {
