@@ -8,3 +8,4 @@ using System.Runtime.CompilerServices;
 // VideoOS.Server (the management server) writes and reads its archive task status details through
 // XmlSerializationHelper.
 [assembly: InternalsVisibleTo("VideoOS.Server")]
+[assembly: InternalsVisibleTo("VideoOS.Administration.Controls")]
