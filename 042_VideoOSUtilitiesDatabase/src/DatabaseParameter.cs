@@ -92,6 +92,15 @@ public sealed class DatabaseParameter
         set => Parameter.TypeName = value;
     }
 
+    /// <summary>
+    /// The type name of a user-defined type parameter (such as a geography)
+    /// </summary>
+    public string UdtTypeName
+    {
+        get => Parameter.UdtTypeName;
+        set => Parameter.UdtTypeName = value;
+    }
+
     public string SourceColumn
     {
         get => Parameter.SourceColumn;

@@ -11,6 +11,7 @@ using VideoOS.EventServer.GisMap.BusinessObjects.Layers;
 using VideoOS.EventServer.GisMap.DB.DataComponent;
 using VideoOS.EventServer.GisMap.Interface.Data;
 using VideoOS.GisMapSharedData.Constants;
+using ServerCapabilities = VideoOS.GisMapSharedData.Constants.ServerCapabilities;
 using VideoOS.GisMapSharedData.DataContracts;
 using VideoOS.GisMapSharedData.DataContracts.Building;
 using VideoOS.GisMapSharedData.DataContracts.Layer;

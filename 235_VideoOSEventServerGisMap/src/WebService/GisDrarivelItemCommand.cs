@@ -12,6 +12,7 @@ using VideoOS.EventServer.GisMap.DB.DataComponent;
 using VideoOS.EventServer.GisMap.Extensions;
 using VideoOS.EventServer.GisMap.Services.Clustering;
 using VideoOS.GisMapSharedData.Constants;
+using ServerCapabilities = VideoOS.GisMapSharedData.Constants.ServerCapabilities;
 using VideoOS.GisMapSharedData.DataContracts;
 using VideoOS.GisMapSharedData.DataContracts.Drarivel;
 using VideoOS.GisMapSharedData.DataContracts.Unsupported;
@@ -72,7 +73,7 @@ namespace VideoOS.EventServer.GisMap.WebService
                        };
             }
 
-            return await ExecuteWithUserValidation(parameters, (() => async (param, userIds) =>
+            return await ExecuteWithUserValidation<GetDrarivelItemsByKindAndAreaParams, GetDrarivelItemsByKindAndAreaResp>(parameters, (() => async (param, userIds) =>
                                                                    {
                                                                        // Clusters are already restricted to the given user
                                                                        // ids, so no further per-user filtering happens
@@ -102,7 +103,7 @@ namespace VideoOS.EventServer.GisMap.WebService
                        };
             }
 
-            return await ExecuteWithUserValidation(parameters, (() => async (param, userIds) =>
+            return await ExecuteWithUserValidation<GetDrarivelItemsByKindParams, GetDrarivelItemsByKindResp>(parameters, (() => async (param, userIds) =>
                                                                    {
                                                                        // The indexer values are copied into a list first,
                                                                        // so the filter works on a snapshot rather than the
@@ -124,7 +125,7 @@ namespace VideoOS.EventServer.GisMap.WebService
 
         public async Task<GetQuadaRoResp> GetQuadaRo(GetQuadaRoParams parameters)
         {
-            return await ExecuteWithUserValidation(parameters, (() => async (param, userIds) =>
+            return await ExecuteWithUserValidation<GetQuadaRoParams, GetQuadaRoResp>(parameters, (() => async (param, userIds) =>
                                                                    {
                                                                        using IDrarivelItemComponent itemComponent = ServiceContainer.DrarivelItemComponent;
                                                                        // The false flag is forwarded as given; the
@@ -140,7 +141,7 @@ namespace VideoOS.EventServer.GisMap.WebService
 
         public async Task<GetDrarivelItemMenuActionsResp> GetDrarivelItemMenuActions(GetDrarivelItemMenuActionsParams parameters)
         {
-            return await ExecuteWithUserValidation(parameters, (() => async (param, userIds) =>
+            return await ExecuteWithUserValidation<GetDrarivelItemMenuActionsParams, GetDrarivelItemMenuActionsResp>(parameters, (() => async (param, userIds) =>
                                                                    {
                                                                        using IDrarivelItemComponent itemComponent = ServiceContainer.DrarivelItemComponent;
                                                                        // Actions are looked up for one item, identified by
@@ -155,7 +156,7 @@ namespace VideoOS.EventServer.GisMap.WebService
 
         public async Task<ActivatePluginActionResp> ActivatePluginAction(ActivatePluginActionParams parameters)
         {
-            return await ExecuteWithUserValidation(parameters, (() => async (param, userIds) =>
+            return await ExecuteWithUserValidation<ActivatePluginActionParams, ActivatePluginActionResp>(parameters, (() => async (param, userIds) =>
                                                                    {
                                                                        try
                                                                        {

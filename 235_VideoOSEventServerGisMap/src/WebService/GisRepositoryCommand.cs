@@ -23,7 +23,7 @@ namespace VideoOS.EventServer.GisMap.WebService
 
         public async Task<AddRepositoryResp> AddRepository(AddRepositoryParams parameters)
         {
-            return await ExecuteWithUserValidation(parameters, () => async (param, userIds) =>
+            return await ExecuteWithUserValidation<AddRepositoryParams, AddRepositoryResp>(parameters, () => async (param, userIds) =>
             {
                 // Unsupported data is collected before saving and reported back; the repository is
                 // still added.
@@ -48,7 +48,7 @@ namespace VideoOS.EventServer.GisMap.WebService
 
         public async Task<UpdateRepositoryResp> UpdateRepository(UpdateRepositoryParams parameters)
         {
-            return await ExecuteWithUserValidation(parameters, () => async (param, userIds) =>
+            return await ExecuteWithUserValidation<UpdateRepositoryParams, UpdateRepositoryResp>(parameters, () => async (param, userIds) =>
             {
                 // Same check as for adding; unsupported parts are reported back, and the update
                 // itself still runs.
@@ -70,7 +70,7 @@ namespace VideoOS.EventServer.GisMap.WebService
 
         public async Task<GetRepositoryResp> GetRepository(GetRepositoryParams parameters)
         {
-            return await ExecuteWithUserValidation(parameters, (() => async (param, userIds) =>
+            return await ExecuteWithUserValidation<GetRepositoryParams, GetRepositoryResp>(parameters, (() => async (param, userIds) =>
             {
                 using (var repositoryComponent = new RepositoryComponent())
                 {

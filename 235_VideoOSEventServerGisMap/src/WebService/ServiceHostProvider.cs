@@ -44,7 +44,7 @@ namespace VideoOS.EventServer.GisMap.WebService
             }
         }
 
-        public ServiceHostProvider(ICommunicationServiceHostLog communicationServiceHostLog) : base(communicationServiceHostLog, new CertificateRepository(OemResources.DataDirectory, new FileService(), communicationServiceHostLog), new WebServiceSettings(communicationServiceHostLog))
+        public ServiceHostProvider(ICommunicationServiceHostLog communicationServiceHostLog) : base(communicationServiceHostLog, new CertificateRepository(OemResources.DataDirectory, new FileService(), communicationServiceHostLog), new VideoOS.ServiceHost.EventServer.WebServiceSettings(communicationServiceHostLog))
         {
         }
 

@@ -8,6 +8,8 @@ using VideoOS.GisMapSharedData.DataContracts.Attributes;
 
 namespace VideoOS.EventServer.GisMap.BusinessObjects.GeoMap
 {
+    using Rectangle = VideoOS.GisMapSharedData.DataContracts.Rectangle;
+
     /// <summary>
     /// Represents an external frame for a polygon.
     /// </summary>

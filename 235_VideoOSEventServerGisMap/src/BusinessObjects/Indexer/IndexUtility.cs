@@ -204,7 +204,7 @@ namespace VideoOS.EventServer.GisMap.BusinessObjects.Indexer
             return polygon;
         }
 
-        public static bool IsWithin(Point point, Geometry outline)
+        public static bool IsWithin(this Point point, Geometry outline)
         {
             outline.ValidateNotNull(nameof(outline));
             // A tolerance of 1e-6 in the geometry's own units counts points on the edge as inside.

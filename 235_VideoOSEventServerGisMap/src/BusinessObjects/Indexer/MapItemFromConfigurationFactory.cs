@@ -21,7 +21,7 @@ namespace VideoOS.EventServer.GisMap.BusinessObjects.Indexer
             // The three zeros are passed as they stand; only the point feeds the longitude and
             // latitude that the map item keeps.
             var position = new PositioningInformation(item.GisPoint, 0, 0, 0);
-            return new MapItem(id, ((IConfigurationChildItem) item).Name, position, item.Enabled);
+            return new MapItem(id, ((IConfigurationItem) item).Name, position, item.Enabled);
         }
     }
 }

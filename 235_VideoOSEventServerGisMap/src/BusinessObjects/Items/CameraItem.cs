@@ -68,7 +68,7 @@ namespace VideoOS.EventServer.GisMap.BusinessObjects.Items
 
         private static async Task AuditLogCameraAdded(
             CameraItem cameraItem,
-            IAuditLogger auditLogger,
+            Services.Logger.IGisMapAuditLogger auditLogger,
             UserId[] userIds,
             string mapName)
         {
@@ -76,19 +76,19 @@ namespace VideoOS.EventServer.GisMap.BusinessObjects.Items
             // for them.
             if (!cameraItem.HasEmptyDeviceId)
             {
-                await auditLogger.LogCameraAdded(userIds, cameraItem.Id, cameraItem.Name, mapName);
+                await auditLogger.LogLocationAddedAsync(userIds, cameraItem.Id, cameraItem.Name, mapName);
             }
         }
 
         private static async Task AuditLogCameraRemoved(
             CameraItem cameraItem,
-            IAuditLogger auditLogger,
+            Services.Logger.IGisMapAuditLogger auditLogger,
             UserId[] userIds,
             string mapName)
         {
             if (!cameraItem.HasEmptyDeviceId)
             {
-                await auditLogger.LogCameraRemoved(userIds, cameraItem.Id, cameraItem.Name, mapName);
+                await auditLogger.LogLocationRemovedAsync(userIds, cameraItem.Id, cameraItem.Name, mapName);
             }
         }
 

@@ -84,7 +84,7 @@ namespace VideoOS.EventServer.GisMap.BusinessObjects.Layers
             if (serviceContainer == null) throw new ArgumentNullException(nameof(serviceContainer));
             switch (auditAction)
             {
-                case AuditAction.Created:
+                case AuditAction.Added:
                     await serviceContainer.AuditLogger.LogLayerCreatedAsync(userIds, Id, Name);
                     break;
 

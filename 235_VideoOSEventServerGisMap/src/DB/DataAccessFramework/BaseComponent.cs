@@ -523,7 +523,7 @@ namespace VideoOS.EventServer.GisMap.DB.DataAccessFramework
                 var name = Name.GetString(reader, true);
                 var note = Note.GetString(reader, true);
 
-                return new Maps.BrowseMap
+                return new BusinessObjects.Maps.BrowseMap
                 {
                     Id = id,
                     Name = name,

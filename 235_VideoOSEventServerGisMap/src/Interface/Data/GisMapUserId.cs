@@ -25,5 +25,17 @@ namespace VideoOS.EventServer.GisMap.Interface.Data
                 return new GisMapUserId(stringWriter.ToString(), user.Name, user.Sid);
             }
         }
+
+        /// <summary>
+        /// The user that <see cref="ConvertToGisMapUserId"/> serialized into this id.
+        /// </summary>
+        public IUser ConvertFromGisMapUserId()
+        {
+            var serializer = new XmlSerializer(typeof(User));
+            using (var stringReader = new StringReader(SerializedXmlData))
+            {
+                return (IUser)serializer.Deserialize(stringReader);
+            }
+        }
     }
 }

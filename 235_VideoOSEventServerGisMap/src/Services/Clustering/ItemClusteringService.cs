@@ -75,8 +75,8 @@ namespace VideoOS.EventServer.GisMap.Services.Clustering {
             var indexer = GetIndexer(item.Kind);
             // The item is taken out of both indexes before its coordinates change, then put back,
             // so it is indexed again under the new position.
-            indexer.ExcludeItems(item);
-            MainIndexer.ExcludeItems(item);
+            indexer.ExcludeItems(new[] { item });
+            MainIndexer.ExcludeItems(new[] { item });
             item.Longitude = longitude;
             item.Latitude = latitude;
             indexer.InsertExcludedItems(new[] { item });
@@ -91,8 +91,8 @@ namespace VideoOS.EventServer.GisMap.Services.Clustering {
             itemFqid.ValidateNotNull(nameof(itemFqid));
             var indexer = GetIndexer(itemFqid.Kind);
             var item = GetItem(indexer, itemFqid.ObjectId);
-            indexer.RemoveItems(item);
-            MainIndexer.RemoveItems(item);
+            indexer.RemoveItems(new[] { item });
+            MainIndexer.RemoveItems(new[] { item });
         }
 
         public void Add(IMapItem newItem) {
@@ -102,9 +102,9 @@ namespace VideoOS.EventServer.GisMap.Services.Clustering {
             var indexer = GetIndexer(kind, silent: true) ?? CreateIndexer(kind);
             // Items are added and then inserted as excluded items, the same pair of steps used to
             // reindex in Move.
-            indexer.AddItems(newItem);
+            indexer.AddItems(new[] { newItem });
             indexer.InsertExcludedItems(new[] { newItem });
-            MainIndexer.AddItems(newItem);
+            MainIndexer.AddItems(new[] { newItem });
             MainIndexer.InsertExcludedItems(new[] { newItem });
         }
 

@@ -4,7 +4,9 @@ namespace VideoOS.Log
     {
         NoAuthentication,
         BasicAuthentication,
-        NTLMAuthentication
+        NTLMAuthentication,
+        // Another scheme: the token that each entry carries (the event server's GIS map audit, 235)
+        Other
     }
 
     /// <summary>
