@@ -34,6 +34,16 @@ namespace VideoOS.Management.VmoClient
             ForceLegacy = siteConnectionInfoWindows.ForceLegacy;
         }
 
+        /// <summary>
+        /// A site reached with Windows credentials, as the admin client connects to child sites.
+        /// </summary>
+        public SiteConnectionInfo(ISite site, bool allowUnsecure, ICredentials credentials)
+        {
+            AllowUnsecure = allowUnsecure;
+            Site = site ?? throw new ArgumentNullException(nameof(site));
+            Credentials = credentials ?? throw new ArgumentNullException(nameof(credentials));
+        }
+
         public ISite Site { get; }
 
         /// <summary>
