@@ -273,7 +273,7 @@ namespace VideoOS.Mobile.Server.Service.Export
                     StartTime = autoExportEntry.StartTime,
                     EndTime = autoExportEntry.EndTime
                 };
-                var serveCredentials = Service.Configuration.InternalConfig.Config.ManagmentServer.Credentials;
+                var serveCredentials = Service.Configuration.InternalConfig.Config.ManagementServer.Credentials;
                 var exportCredentials = new ExportCredentials
                 {
                     Username = string.IsNullOrEmpty(serveCredentials.UserName) ? 

@@ -12,6 +12,7 @@ using VideoOS.Mobile.Portable.Interfaces;
 using VideoOS.Mobile.Portable.Net;
 using VideoOS.Mobile.Portable.Utilities;
 using VideoOS.Mobile.Server.Service.Configuration;
+using VideoOS.Mobile.TCP;
 using Microsoft.Extensions.Logging;
 
 namespace VideoOS.Mobile.Server.Service.WebSockets

@@ -1,0 +1,79 @@
+using System.Collections.Specialized;
+using System.IO;
+using System.Reflection;
+using System.Xml;
+using VideoOS.Mobile.Server.Service.Configuration.Group;
+using VideoOS.Platform;
+
+namespace VideoOS.Mobile.Server.Service.Configuration
+{
+    /// <summary>
+    /// The mobile server's settings as its installed configuration file holds them (the executable's
+    /// path plus ".config"): each group is a node under "configuration", each section a node under its
+    /// group, holding &lt;add key="..." value="..."/&gt; entries. Groups and sections not in the file keep
+    /// their defaults.
+    /// </summary>
+    public class InternalConfig
+    {
+        public InternalConfig()
+        {
+            Instance = this;
+        }
+
+        public static InternalConfig Instance { get; private set; } = new InternalConfig();
+
+        public static InternalConfig Config => Instance;
+
+        /// <summary>
+        /// The mobile server's own login to the VMS, once it has logged in.
+        /// </summary>
+        public static UserContext UserContext { get; set; }
+
+        public ManagementServerConfigGroup ManagementServer { get; } = new ManagementServerConfigGroup();
+
+        public HttpMetaChannelConfigGroup HttpMetaChannel { get; } = new HttpMetaChannelConfigGroup();
+
+        public HttpSecureMetaChannelConfigGroup HttpSecureMetaChannel { get; } = new HttpSecureMetaChannelConfigGroup();
+
+        public ServerSettingsConfigGroup ServerSettings { get; } = new ServerSettingsConfigGroup();
+
+        public GeneralSettingsConfigGroup GeneralSettings { get; } = new GeneralSettingsConfigGroup();
+
+        public ExportSettingsConfigGroup ExportSettings { get; } = new ExportSettingsConfigGroup();
+
+        public bool HasHttp => HttpMetaChannel.Address.Enabled;
+
+        public bool HasHttpSecured => HttpSecureMetaChannel.Address.Enabled;
+
+        public void InitFromConfigurationFile()
+        {
+            var path = Assembly.GetEntryAssembly().Location + ".config";
+            if (!File.Exists(path))
+            {
+                return;
+            }
+            var document = new XmlDocument();
+            document.Load(path);
+            foreach (IConfigGroup group in new IConfigGroup[] { ManagementServer, HttpMetaChannel, HttpSecureMetaChannel, ServerSettings, GeneralSettings, ExportSettings })
+            {
+                foreach (var section in group.Items)
+                {
+                    var node = document.SelectSingleNode("configuration/" + group.GroupName + "/" + section.SectionName);
+                    if (node == null)
+                    {
+                        continue;
+                    }
+                    var entries = new NameValueCollection();
+                    foreach (XmlNode entry in node.ChildNodes)
+                    {
+                        if (entry.Name == "add" && entry.Attributes?["key"] != null)
+                        {
+                            entries[entry.Attributes["key"].Value] = entry.Attributes["value"]?.Value;
+                        }
+                    }
+                    section.InitFromCollection(entries);
+                }
+            }
+        }
+    }
+}
