@@ -50,7 +50,7 @@ namespace VideoOS.Management.VmoClient
         /// </summary>
         public ChildSiteCollection ChildSites { get; private set; }
 
-        internal string ParentSiteId { get { return GetPropertyValue<string>("MasterSiteId"); } }
+        public string ParentSiteId { get { return GetPropertyValue<string>("MasterSiteId"); } }
 
         /// <summary>
         /// Gets the parent site (null if this site doesn't have a parent [=mastersite])
