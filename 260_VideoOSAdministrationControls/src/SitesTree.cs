@@ -991,7 +991,7 @@ namespace VideoOS.Administration.Controls
 
                     // note that this state does not indicate we can access the server, just that it's in Attached state
 
-                    if (siteInfo.SynchronizationStatus != SynchronizationStatus.InSync ||
+                    if (siteInfo.SynchronizationStatus != 0 ||
                         siteInfo.ManagementServerStatus == ManagementServiceStatus.ConnectionFailed)
                     {
                         // there are synchronization problems, or the service is not started
@@ -1066,7 +1066,7 @@ namespace VideoOS.Administration.Controls
 
                         // A problem draws the overlay image on top of the state image as a new
                         // bitmap instead of using a plain image index.
-                        if (siteInfo.SynchronizationStatus != SynchronizationStatus.InSync ||
+                        if (siteInfo.SynchronizationStatus != 0 ||
                             !siteInfo.UserCanLogOnWithHomeSiteCredentials ||
                             siteInfo.ManagementServerStatus == ManagementServiceStatus.ConnectionFailed)
                         {
