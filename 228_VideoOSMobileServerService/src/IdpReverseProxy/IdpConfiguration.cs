@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using VideoOS.Mobile.Configuration;
 using VideoOS.Mobile.ReverseProxy;
+using VideoOS.Mobile.Server.Service.Configuration;
 
 namespace VideoOS.Mobile.Server.Service.IdpReverseProxy
 {

@@ -12,6 +12,7 @@ using VideoOS.Mobile.Portable.VideoChannel;
 using VideoOS.Mobile.Portable.VideoChannel.Params;
 using VideoOS.Mobile.Server.Service.Transactions;
 using VideoOS.Platform.Messaging;
+using VideoOS.Platform.Live;
 using VSItem = VideoOS.Platform.Item;
 using VideoOS.Mobile.Server.Service.VideoSegmentation.Playback;
 

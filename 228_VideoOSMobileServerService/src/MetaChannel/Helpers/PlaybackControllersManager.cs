@@ -5,7 +5,6 @@ using Microsoft.Extensions.Logging;
 using VideoOS.Mobile.Portable;
 using VideoOS.Mobile.Portable.Interfaces;
 using VideoOS.Mobile.Portable.MetaChannel;
-using VideoOS.Mobile.Server.Service.MetaChannel.Controllers;
 using VideoOS.Mobile.Server.Service.VideoChannel;
 using VideoOS.Mobile.Server.Service.VideoSource.Controllers;
 
