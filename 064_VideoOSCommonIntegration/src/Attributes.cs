@@ -67,7 +67,20 @@ namespace VideoOS.Common.Integration
         /// </summary>
         [EnumMember] SystemDashboard = 13,
         // Values the management server (059) uses; appended so that the numbers above stay.
-        [EnumMember] ViewItem = 14
+        [EnumMember] ViewItem = 14,
+        // The generator types of the event types that the admin client's event tree (260) places.
+        [EnumMember] Plugin = 15,
+        [EnumMember] Driver = 16,
+        [EnumMember] Recorders = 17,
+        [EnumMember] ExternalEvent = 18,
+        [EnumMember] TimerEvent = 19,
+        [EnumMember] UserDefinedEvent = 20,
+        [EnumMember] GenericEvent = 21,
+        [EnumMember] Analytics = 22,
+        [EnumMember] AnalyticsEvents = 23,
+        [EnumMember] SystemDashboardExtension = 24,
+        [EnumMember] DRARIVELEvent = 25,
+        [EnumMember] DRARIVELExternalEvent = 26
     }
 
     /// <summary>

@@ -38,6 +38,17 @@ namespace VideoOS.Common.Integration.Definition
         }
 
         /// <summary>
+        /// The text of the display name <paramref name="referenceId"/> in <paramref name="culture"/>
+        /// where the lookup has one, else null.
+        /// </summary>
+        public static string ResolveDisplayName(string referenceId, CultureInfo culture)
+        {
+            return DriverResourcesLookup != null && !string.IsNullOrEmpty(referenceId)
+                ? DriverResourcesLookup.GetDisplayNameByGuid(referenceId, culture)
+                : null;
+        }
+
+        /// <summary>
         /// Decodes a value written in the invariant culture, as the settings store data values.
         /// </summary>
         public static object DecodeTypedValue(Schema.datatype type, object value)
