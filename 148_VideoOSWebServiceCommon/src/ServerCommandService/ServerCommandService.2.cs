@@ -53,5 +53,10 @@ namespace VideoOS.WebService.Common.ServerCommandService {
         /// <remarks/>
         [System.Runtime.Serialization.EnumMemberAttribute()]
         Timer,
+        
+        /// <remarks>The source of the event types that the event server's common cache (264)
+        /// lists as the management server's own (server items).</remarks>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        FIAlert,
     }
 }

@@ -236,6 +236,9 @@ namespace VideoOS.WebService.Common.ServerCommandService {
         /// <remarks/>
         [System.Runtime.Serialization.EnumMemberAttribute()]
         ModifiedError,
+        
+        /// <remarks>The name the event server's server status session (264) gives ModifiedError.</remarks>
+        DataModified = ModifiedError,
     }
     
     /// <summary>

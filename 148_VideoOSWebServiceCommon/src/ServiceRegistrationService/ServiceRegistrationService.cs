@@ -265,7 +265,7 @@ namespace VideoOS.WebService.Common.ServiceRegistrationService
 
     #endregion WCF
 
-    public interface IServiceRegistrationServiceProxy
+    public interface IServiceRegistrationServiceProxy : IDisposable
     {
         /// <summary>
         /// Registers a new Service Provider with the system.
