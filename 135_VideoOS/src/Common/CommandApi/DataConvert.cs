@@ -5,6 +5,7 @@ using System.Globalization;
 using System.IO;
 using System.Net;
 using System.Xml;
+using System.Xml.XPath;
 using VideoOS.Common.CommandApi;
 using VideoOS.Common.Proxy.Server;
 using VideoOS.Common.Proxy.Server.WCF;
@@ -106,6 +107,43 @@ namespace VideoOS.Common.CommandApi
                 throw e;
             }
             return null;
+        }
+
+        /// <summary>
+        /// Whether a server's system info reply describes its engines, as a slave system's does.
+        /// </summary>
+        public static bool IsValidSlaveSystemInfoXml(IXPathNavigable serverConfig)
+        {
+            return serverConfig != null && serverConfig.CreateNavigator().SelectSingleNode("/methodresponse/engines/engine") != null;
+        }
+
+        /// <summary>
+        /// Returns 'name' attribute of master engine if found or first available engine found or "".
+        /// </summary>
+        /// <param name="serverConfig"></param>
+        /// <returns></returns>
+        public static string GetMasterEngineName(IXPathNavigable serverConfig)
+        {
+            if (serverConfig == null)
+                throw new ArgumentNullException("serverConfig");
+
+            string name = string.Empty;
+            XPathNavigator nav = serverConfig.CreateNavigator(); // break out of loop as soon as master is found
+
+            XPathNavigator theMaster = nav.SelectSingleNode("/methodresponse/engines/engine[@master = \"yes\"]");
+
+            if (theMaster != null)
+                name = theMaster.GetAttribute("name", string.Empty);
+            else
+            {
+                XPathNavigator engineNode = nav.SelectSingleNode("/methodresponse/engines/engine");
+                if (engineNode != null)
+                    name = engineNode.GetAttribute("name", string.Empty);
+                else
+                    throw new InvalidOperationException("No engine found");
+            }
+
+            return name;
         }
 
         /// <summary>
