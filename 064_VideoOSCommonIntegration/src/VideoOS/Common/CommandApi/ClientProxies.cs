@@ -246,7 +246,11 @@ namespace VideoOS.Common.Integration.Definition {
         Standard = 1,
         InterconnectedProduct = 2,
         DrarivelDriver = 4,
-        DrarivelCalvavelDriver = 8
+        DrarivelCalvavelDriver = 8,
+        // The names the event server's common cache (264) gives a hardware's subtype: reached
+        // through another recorder (interconnected) or directly.
+        Interconnected = InterconnectedProduct,
+        Direct = Standard
     }
 }
 
