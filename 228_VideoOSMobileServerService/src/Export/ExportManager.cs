@@ -28,7 +28,7 @@ namespace VideoOS.Mobile.Server.Service.Export
     internal class ExportManager : IDisposable,
         IAddExport,
         IGetExport,
-        Common.IEntryManager,
+        IEntryManager,
         ICreateExportDownloadLink
     {
         public const string KeyFileName = "1D34F3C9-2962-45D7-8BF4-0A1A717C4A15.txt";
