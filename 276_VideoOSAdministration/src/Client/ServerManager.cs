@@ -1179,6 +1179,9 @@ namespace VideoOS.Administration.Client
                         case SecurityDataTables.Device:
                             tableList.Add(tmpDataSet.SecurityPermissionsDevice.TableName);
                             break;
+                        case SecurityDataTables.EnterpriseServers:
+                            tableList.Add(tmpDataSet.SecurityPermissionsEnterpriseServer.TableName);
+                            break;
                         case SecurityDataTables.Matrix:
                             tableList.Add(tmpDataSet.SecurityPermissionsMatrix.TableName);
                             break;
@@ -2075,6 +2078,11 @@ namespace VideoOS.Administration.Client
             /// Table to store device permission data
             /// </summary>
             Device = 0x4,
+
+            /// <summary>
+            /// The permissions on the enterprise servers (260's enterprise servers dialog).
+            /// </summary>
+            EnterpriseServers = 0x8,
 
             /// <summary>
             /// Table to store camera view setup
