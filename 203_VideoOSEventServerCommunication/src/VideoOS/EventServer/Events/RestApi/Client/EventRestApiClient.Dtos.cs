@@ -40,6 +40,41 @@ namespace VideoOS.EventServer.Events.RestApi.Client
     }
 
     /// <summary>
+    /// An analytics event: its "data" holds the objects detected and the references to other events.
+    /// </summary>
+    public partial class PostAnalyticsEventBody : PostEventBody
+    {
+        public PostAnalyticsEventBody()
+        {
+            Datatype = "analytics";
+        }
+
+        [JsonProperty("data", NullValueHandling = NullValueHandling.Ignore)]
+        public AnalyticsData Data { get; set; }
+    }
+
+    public partial class AnalyticsData
+    {
+        [JsonProperty("objects", NullValueHandling = NullValueHandling.Ignore)]
+        public ICollection<AnalyticsObject> Objects { get; set; }
+
+        [JsonProperty("references", NullValueHandling = NullValueHandling.Ignore)]
+        public ICollection<string> References { get; set; }
+    }
+
+    public partial class AnalyticsObject
+    {
+        [JsonProperty("id")]
+        public Guid Id { get; set; }
+
+        [JsonProperty("name", NullValueHandling = NullValueHandling.Ignore)]
+        public string Name { get; set; }
+
+        [JsonProperty("value", NullValueHandling = NullValueHandling.Ignore)]
+        public string Value { get; set; }
+    }
+
+    /// <summary>
     /// An event as the server stored it.
     /// </summary>
     public partial class Event
