@@ -643,7 +643,7 @@ namespace VideoOS.Server
         public void DrarivelItemPositionChanged(string fqid, string newPosition)
         {
             VideoOS.Platform.FQID itemFQID = new VideoOS.Platform.FQID(fqid);
-            PositioningInformation info = new PositioningInformation(newPosition);
+            PositioningInformation info = new PositioningInformation(newPosition, 0, 0, 0);
             DRARIVELMessageManager.SentEventToConsumer(new VideoOS.EventServer.Events.RestApi.Client.PostFreeFormEventBody
             {
                 Source = itemFQID.ObjectId.ToString(),

@@ -238,7 +238,7 @@ namespace VideoOS.Server.RecorderCommunication
         {
             // The wire DTO operation type is converted to the internal video wall operation before
             // the command is built. All other arguments pass through unchanged.
-            VideoWallCommandBase command = new VideoWallCommand(VideoOS.Common.Integration.Communication.Internal.DtoConvert.ToVideoWallOperation(operationType), videoWallId, monitorId, presetId, viewId, layoutId, viewPosition, deviceIds, deviceGroupIds, monitorText);
+            CommonCommandBase command = new VideoWallCommand(VideoOS.Common.Integration.Communication.Internal.DtoConvert.ToVideoWallOperation(operationType), videoWallId, monitorId, presetId, viewId, layoutId, viewPosition, deviceIds, deviceGroupIds, monitorText);
 
             ProcessCommand(token, command);
         }
