@@ -22,6 +22,6 @@ namespace VideoOS.Mobile.Server.Service.Export
         /// Completed entries when true, unfinished ones when false.
         /// </summary>
         IEnumerable<Guid> GetEntriesByState(bool completed);
-        void HandleEntries(IEnumerable<Guid> entries, OldExportsConfig entriesConfig, IProgressSet progressSet);
+        void HandleEntries(IEnumerable<Guid> entries, OldFilesConfig entriesConfig, IProgressSet progressSet);
     }
 }

@@ -68,6 +68,11 @@ namespace VideoOS.Mobile.Server.Service.VideoSegmentation
         {
             get { return false; }
         }
+
+        public bool NoDownload
+        {
+            get { return false; }
+        }
         #endregion IResource member
 
         #region IFile members

@@ -72,8 +72,8 @@ namespace VideoOS.Mobile.Server.Service.VideoSource
         // Event - triggered when new data is received
         public OnStreamData<VideoData> OnData { get; set; }
 
-        public OnEventData OnEvent { get; set; }
-        public OnFailCallback OnFail { get; set; }
+        public Mobile.VideoSource.OnEventData OnEvent { get; set; }
+        public Mobile.VideoSource.OnFailCallback OnFail { get; set; }
 
         #endregion IVideoSource Standard Methods
 

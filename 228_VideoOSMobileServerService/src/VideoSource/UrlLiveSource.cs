@@ -96,9 +96,9 @@ namespace VideoOS.Mobile.Server.Service.VideoSource
 
         public OnStreamData<VideoData> OnData { get; set; }
 
-        public OnEventData OnEvent { get; set; }
+        public Mobile.VideoSource.OnEventData OnEvent { get; set; }
 
-        public OnFailCallback OnFail { get; set; }
+        public Mobile.VideoSource.OnFailCallback OnFail { get; set; }
 
         #region Implementation of IRsControl
 
