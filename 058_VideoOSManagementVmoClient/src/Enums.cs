@@ -163,5 +163,10 @@ namespace VideoOS.Management.VmoClient
         /// Waiting remote authorize.
         /// </summary>
         WaitRemoteAuthorize = 4,
+        /// <summary>
+        /// The server may no longer be reachable (the admin client keeps a site that it is
+        /// attaching in that state).
+        /// </summary>
+        PossiblyUnavailable = 5,
     }
 }
