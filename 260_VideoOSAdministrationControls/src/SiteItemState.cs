@@ -15,6 +15,8 @@ namespace VideoOS.Administration.Controls
         Unauthorized = 3,
         /// <summary>remote authorize pending</summary>
         WaitRemoteAuthorize = 4,
+        /// <summary>the server may no longer be reachable, as the site's connection state says</summary>
+        PossiblyUnavailable = 5,
         /// <summary>Pseudo Added for drag drop</summary>
         PseudoAdded = 11,
         /// <summary>Pseudo Deleted for drag drop</summary>
