@@ -47,5 +47,26 @@ namespace VideoOS.Mobile.TrayIconComm
             [EnumMember] Successful,
             [EnumMember] Error,
         }
+
+        [DataContract]
+        public enum ValidationResult
+        {
+            [EnumMember] Valid,
+            [EnumMember] InvalidURI,
+            [EnumMember] InvalidUsername,
+            [EnumMember] CouldNotLogin,
+            [EnumMember] ServerNoFound,
+        }
+
+        /// <summary>
+        /// The mobile server's login to the management server, as the tray shows and changes it.
+        /// </summary>
+        [DataContract]
+        public class ServerCredentials
+        {
+            [DataMember] public string ServerURL { get; set; }
+            [DataMember] public string Username { get; set; }
+            [DataMember] public string Password { get; set; }
+        }
     }
 }

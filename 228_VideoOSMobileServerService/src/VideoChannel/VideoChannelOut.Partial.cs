@@ -56,8 +56,8 @@ namespace VideoOS.Mobile.Server.Service.VideoChannel
                 RequireDownsampling = videoParams.CheckForMask(StreamParamsHelper.VideoParamMask.SrcRect) &&
                                       videoParams.RequiresDownsampling,
                 ResamplingType = supportExtendedResampling
-                    ? ResamplingType.Extended
-                    : (supportsResampling ? ResamplingType.Available : ResamplingType.Unavailable)
+                    ? ResamplingType.FloatingPoint
+                    : (supportsResampling ? ResamplingType.Basic : ResamplingType.None)
             };
 
             StreamQoSTracker = new VideoQoSTracker(this, isEnabled, qoSTrackerParams);

@@ -8,6 +8,7 @@ using VideoOS.Mobile.Server.Service.Configuration.Model.HttpVideoChannel.QoSTrac
 using VideoOS.Mobile.Server.Service.Logging;
 using VideoOS.Mobile.Server.Service.MetaChannel;
 using VideoOS.Mobile.Server.Service.Utilities;
+using VideoOS.Mobile.Common;
 using static VideoOS.Mobile.Utilities.CpuMeter;
 using VideoOS.Mobile.Windows.Log;
 using Math = VideoOS.Mobile.Portable.Utilities.Math;
