@@ -72,6 +72,14 @@ namespace VideoOS.Common.Crypto
         }
 
         /// <summary>
+        /// The licence encryption over a new RSA key that may be exported (a site's licence key).
+        /// </summary>
+        public static IAsymmetricEncryption CreateAsymmetricForLicense()
+        {
+            return CreateAsymmetricForLicense(CngKey.Create(CngAlgorithm.Rsa, null, new CngKeyCreationParameters { ExportPolicy = CngExportPolicies.AllowPlaintextExport }));
+        }
+
+        /// <summary>
         /// RSA (OAEP padding) over the given key, for licence request and activation files.
         /// </summary>
         public static IAsymmetricEncryption CreateAsymmetricForLicense(CngKey key)

@@ -1,6 +1,6 @@
 namespace VideoOS.Utilities.Database.KeyManagement
 {
-    public interface IKeyManager
+    public interface IKeyManager : IEncryptionKeyCreator
     {
         /// <summary>
         /// Checks whether the key is already saved in the database. If it is, tries to decrypt it using the provided password and saves the password.

@@ -1,4 +1,5 @@
 using System;
+using VideoOS.Common.Crypto;
 using VideoOS.Server.Admin.Utilities;
 using VideoOS.Utilities.Cryptography;
 using VideoOS.Utilities.Database;

@@ -2,6 +2,7 @@ using System;
 using System.Diagnostics;
 using System.Globalization;
 using System.Xml;
+using VideoOS.Common.Crypto;
 using VideoOS.Server.Admin.Utilities;
 using VideoOS.Utilities.Cryptography;
 using VideoOS.Utilities.Database;

@@ -5,6 +5,7 @@ using System.IO;
 using System.Text;
 using System.Xml;
 using VideoOS.Server.Admin.Properties;
+using VideoOS.Common.Crypto;
 using VideoOS.Server.Admin.Utilities;
 using VideoOS.Utilities.Cryptography;
 using VideoOS.Utilities.Database;

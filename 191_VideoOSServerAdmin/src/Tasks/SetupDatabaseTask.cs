@@ -4,11 +4,10 @@ using System.Globalization;
 using System.IO;
 using System.Text.RegularExpressions;
 using VideoOS.Management;
-using VideoOS.SqlUpdate.Core.Cli;
 using VideoOS.Utilities.Database;
 using VideoOS.Utilities.Database.KeyManagement;
+using VideoOS.Utilities.Telemetry;
 using VideoOS.Vms.Utilities.Oem;
-using VideoOS.Vms.Utilities.Oem.Entities;
 
 namespace VideoOS.Server.Admin.Tasks
 {
@@ -156,7 +155,7 @@ namespace VideoOS.Server.Admin.Tasks
                 }
 
                 // Create new key or reset key if update password has changed
-                if (keyManager.GetKeyManagementState() == KeyManagementState.Initializing)
+                if (keyManager.GetKeyManagementState() == KeyManagementState.KeyMissing)
                 {
                     keyManager.InsertPasswordAndKey(password, accountName);
                 }
@@ -195,7 +194,7 @@ namespace VideoOS.Server.Admin.Tasks
 
             // External management takes precedence over reusing existing databases; with neither
             // flag a full update is run.
-            if (!VideoOS.Corporate.Database.Database.CreateOrUpgradeDatabase(databaseConnectionInfoMs.ConnectionString, databaseConnectionInfoIdp.ConnectionString, databaseConnectionInfoIncidentManager.ConnectionString, LogComponent, keyManager, isExternallyManaged ? VideoOS.SqlUpdate.Core.Configuration.SqlUpdateAction.ExternalSql : useExistingDatabases ? VideoOS.SqlUpdate.Core.Configuration.SqlUpdateAction.UseExistingDatabase : VideoOS.SqlUpdate.Core.Configuration.SqlUpdateAction.FullUpdate, product, password, accountName))
+            if (!VideoOS.Corporate.Database.Database.CreateOrUpgradeDatabase(databaseConnectionInfoMs.ConnectionString, databaseConnectionInfoIdp.ConnectionString, databaseConnectionInfoIncidentManager.ConnectionString, new LegacyLogWrapper(LogComponent), product, keyManager, isExternallyManaged || useExistingDatabases ? VideoOS.SqlUpdate.Core.Configuration.SqlUpdateAction.CreateOrUpdateDatabaseObjectsOnly : VideoOS.SqlUpdate.Core.Configuration.SqlUpdateAction.CreateOrUpgrade, password, accountName))
             {
                 throw new DbUpdateException(string.Format(CultureInfo.InvariantCulture, "SqlUpdate failed!"));
             }

@@ -210,7 +210,7 @@ namespace VideoOS.Server.Admin.Tasks
                 FileSystemRights.FullControl,
                 AccessControlType.Allow);
 
-            Security.Computer.ReplaceAllDescendantPermissions(new DirectoryInfo(physicalpath), applicationPoolIdentity);
+            VideoOS.Utilities.Security.Computer.ReplaceAllDescendantPermissions(new DirectoryInfo(physicalpath), applicationPoolIdentity);
             // Preload is turned on for Reporting to match its AlwaysRunning pool, so the
             // application is warmed up before the first request.
             IisHelper.SetPreloadEnabled("/Reporting", true);

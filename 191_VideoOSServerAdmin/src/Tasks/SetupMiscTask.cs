@@ -9,7 +9,7 @@ using VideoOS.Utilities.Database;
 using VideoOS.Utilities.Network;
 using VideoOS.Vms.BackupRestore;
 using VideoOS.Vms.Utilities.Oem;
-using VideoOS.Vms.Utilities.SystemSettings;
+using SystemSettings = VideoOS.Vms.Utilities.SystemSettings;
 
 namespace VideoOS.Server.Admin.Tasks
 {
@@ -125,7 +125,7 @@ namespace VideoOS.Server.Admin.Tasks
         private void EnsureServerLanAddress(IDatabaseConnectionInfo databaseConnectionInfoMs, int serverPort)
         {
             LogComponent.WriteDebugLog(SetupMiscTask_Resources.Setting_server_address_in_database_if_it_is_not_present);
-            const SystemSettings.SettingList settingToGetAndSet = SystemSettings.SettingList.ServerLANHttpsAddress;
+            const SystemSettings.SettingList settingToGetAndSet = SystemSettings.SettingList.ServerLanAddress;
             SqlConnectionHelper dbHelper = new SqlConnectionHelper(databaseConnectionInfoMs, LogComponent);
 
             // The whole read-then-update runs inside ExecuteRetryable, so a retry repeats the

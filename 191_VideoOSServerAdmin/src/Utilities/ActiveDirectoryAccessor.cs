@@ -83,7 +83,7 @@ namespace VideoOS.Server.Admin.Utilities
                         _identity = GetIdentityFromDirectoryEntry(_identityEntry);
 
                         // no additional processing needed if this is not a group or we don't want the members
-                        if (includeMembers && _identity != null && _identity.Type == IdentityType.SecurityGroup)
+                        if (includeMembers && _identity != null && _identity.Type == IdentityType.WindowsGroup)
                         {
                             // The dictionary is created before the member queries start, because
                             // IdentityInDictionary reads it during the traversal.
@@ -192,12 +192,12 @@ namespace VideoOS.Server.Admin.Utilities
                     {
                         if (s.Equals(@"user", StringComparison.OrdinalIgnoreCase))
                         {
-                            identity.Type = IdentityType.User;
+                            identity.Type = IdentityType.WindowsUser;
                             break;
                         }
                         else if (s.Equals(@"group", StringComparison.OrdinalIgnoreCase))
                         {
-                            identity.Type = IdentityType.SecurityGroup;
+                            identity.Type = IdentityType.WindowsGroup;
                             break;
                         }
                     }
@@ -238,7 +238,7 @@ namespace VideoOS.Server.Admin.Utilities
             {
                 // Identities without a SID, a domain or a distinguished name are marked Unknown,
                 // and the member queries skip them.
-                identity.Type = IdentityType.Unknown;
+                identity.Type = IdentityType.UnknownIdentityType;
             }
 
             if (String.IsNullOrEmpty(identity.DisplayName))
@@ -271,12 +271,12 @@ namespace VideoOS.Server.Admin.Utilities
                     {
                         if (s.Equals(@"user", StringComparison.OrdinalIgnoreCase))
                         {
-                            identity.Type = IdentityType.User;
+                            identity.Type = IdentityType.WindowsUser;
                             break;
                         }
                         else if (s.Equals(@"group", StringComparison.OrdinalIgnoreCase))
                         {
-                            identity.Type = IdentityType.SecurityGroup;
+                            identity.Type = IdentityType.WindowsGroup;
                             break;
                         }
                     }
@@ -315,7 +315,7 @@ namespace VideoOS.Server.Admin.Utilities
             // also do not allow identities that have folders for a distinguished name.
             if (String.IsNullOrEmpty(identity.Sid) || String.IsNullOrEmpty(identity.DistinguishedName) || String.IsNullOrEmpty(identity.Domain))
             {
-                identity.Type = IdentityType.Unknown;
+                identity.Type = IdentityType.UnknownIdentityType;
             }
 
             if (String.IsNullOrEmpty(identity.DisplayName))
@@ -348,7 +348,7 @@ namespace VideoOS.Server.Admin.Utilities
                         {
                             Identity member = GetIdentityFromSearchResult(searchResult);
 
-                            if (member != null && member.Type != IdentityType.Unknown)
+                            if (member != null && member.Type != IdentityType.UnknownIdentityType)
                             {
                                 identityToProcess(member);
                             }
@@ -437,7 +437,7 @@ namespace VideoOS.Server.Admin.Utilities
                                             directoryEntry.Path = adsiPath;
                                             Identity member = GetIdentityFromDirectoryEntry(directoryEntry);
 
-                                            if (member != null && member.Type != IdentityType.Unknown)
+                                            if (member != null && member.Type != IdentityType.UnknownIdentityType)
                                             {
                                                 identityToProcess(member);
                                             }
@@ -514,7 +514,7 @@ namespace VideoOS.Server.Admin.Utilities
                             {
                                 Identity member = GetIdentityFromSearchResult(searchResult);
 
-                                if (member != null && member.Type != IdentityType.Unknown)
+                                if (member != null && member.Type != IdentityType.UnknownIdentityType)
                                 {
                                     identityToProcess(member);
                                 }

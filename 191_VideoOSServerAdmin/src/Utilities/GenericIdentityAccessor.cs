@@ -36,14 +36,14 @@ namespace VideoOS.Server.Admin.Utilities
             switch (_accountType)
             {
                 case AccountType.SidTypeUser:
-                    identity.Type = IdentityType.User;
+                    identity.Type = IdentityType.WindowsUser;
                     break;
                 case AccountType.SidTypeGroup:
                 case AccountType.SidTypeWellKnownGroup:
-                    identity.Type = IdentityType.Group;
+                    identity.Type = IdentityType.WindowsGroup;
                     break;
                 default:
-                    identity.Type = IdentityType.Unknown;
+                    identity.Type = IdentityType.UnknownIdentityType;
                     break;
             }
             return identity;

@@ -18,7 +18,7 @@ namespace VideoOS.Server.Admin.Utilities
         /// <summary>
         /// Sections are read from applicationHost.config, scoped to _virtualLocation.
         /// </summary>
-        private readonly Configuration _appHostConfiguration;
+        private readonly Microsoft.Web.Administration.Configuration _appHostConfiguration;
         private readonly string _virtualLocation;
 
         internal ConfigurationSection AnonymousAuthentication

@@ -187,7 +187,7 @@ namespace VideoOS.Server.Admin.Utilities
             string s = _sid;
 
             Identity identity = new Identity();
-            identity.Type = IdentityType.BasicRole;
+            identity.Type = IdentityType.Role;
             identity.Sid = s.ToString();  // we need to serialize this
             identity.AccountName = string.Empty;
             identity.DisplayName = _role.Name;

@@ -23,15 +23,15 @@ namespace VideoOS.Server.Admin.Utilities
             {
                 if (objectEntry.SchemaClassName.Equals("user", StringComparison.OrdinalIgnoreCase))
                 {
-                    identity.Type = IdentityType.User;
+                    identity.Type = IdentityType.WindowsUser;
                 }
                 else if (objectEntry.SchemaClassName.Equals("group", StringComparison.OrdinalIgnoreCase))
                 {
-                    identity.Type = IdentityType.Group;
+                    identity.Type = IdentityType.WindowsGroup;
                 }
                 else
                 {
-                    identity.Type = IdentityType.Unknown;
+                    identity.Type = IdentityType.UnknownIdentityType;
                 }
 
                 identity.AccountName = (string)objectEntry.Properties["name"].Value;
@@ -63,7 +63,7 @@ namespace VideoOS.Server.Admin.Utilities
                 identity.DistinguishedName = _LocalToken + identity.AccountName;
                 identity.Domain = _domain;
 
-                if (includeMembers && identity.Type == IdentityType.Group)
+                if (includeMembers && identity.Type == IdentityType.WindowsGroup)
                 {
                     List<string> sids = new List<string>();
 

@@ -42,7 +42,7 @@ namespace VideoOS.Server.Admin.Utilities
     /// </summary>
     class WebSection
     {
-        private readonly Configuration _webConfiguration;
+        private readonly Microsoft.Web.Administration.Configuration _webConfiguration;
         private readonly string _virtualLocation;
 
         internal ConfigurationSection Handlers

@@ -6,6 +6,11 @@ namespace Microsoft.Win32
     public static class RegistryEx
     {
         /// <summary>
+        /// HKEY_LOCAL_MACHINE, whose sub keys are opened in the view chosen per call.
+        /// </summary>
+        public static RegistryKeyEx LocalMachine { get; } = new RegistryKeyEx(RegistryHive.LocalMachine);
+
+        /// <summary>
         /// The value of a key given with its hive (as Registry.GetValue takes it), or defaultValue
         /// when the key or the value does not exist.
         /// </summary>
