@@ -19,7 +19,7 @@ using VideoOS.Mobile.Portable.MetaChannel;
 using VideoOS.Mobile.Portable.MetaChannel.CommEntries;
 using VideoOS.Mobile.Portable.Utilities;
 using VideoOS.Mobile.Portable.VideoChannel.Params;
-using VideoOS.Mobile.Registration;
+using VideoOS.Mobile.SDK.Portable.Server.Registration;
 using VideoOS.Mobile.SDK.Portable.Server.Base.CommandResults;
 using VideoOS.Mobile.Utilities;
 using VideoOS.Platform;

@@ -13,7 +13,7 @@ namespace VideoOS.Mobile.Administrator.Admin.Mobile
     /// <summary>
     /// BrandingUserControl
     /// </summary>
-    public class BrandingUserControl : BasePanelControl, VideoOS.Mobile.Administrator.Common.Interfaces.IUserControl, VideoOS.Mobile.Administrator.Common.Interfaces.IBaseUserControl, VideoOS.Mobile.Administrator.Common.Interfaces.IDefaultValues
+    public class BrandingUserControl : BasePanelControl, IUserControl, IBaseUserControl, VideoOS.Mobile.Administrator.Common.Interfaces.IDefaultValues
     {
         /// <summary>
         /// Event
@@ -92,7 +92,7 @@ namespace VideoOS.Mobile.Administrator.Admin.Mobile
         /// <summary>
         /// ServerParams
         /// </summary>
-        public VideoOS.Mobile.Administrator.Common.Interfaces.IServerParams ServerParams { get; set; }
+        public IServerParams ServerParams { get; set; }
 
         /// <summary>
         /// ParentUserControl

@@ -1,4 +1,5 @@
 using VideoOS.Mobile.Management;
+using VideoOS.Mobile.Administrator.Common.Interfaces;
 using VideoOS.Platform;
 
 namespace VideoOS.Mobile.Administrator.Admin.Mobile
@@ -13,39 +14,38 @@ namespace VideoOS.Mobile.Administrator.Admin.Mobile
         AutomaticAdd
     }
 
+	/// <summary>
+	/// What the server control asks of every tab panel when it closes or clears.
+	/// </summary>
 	public interface IBaseUserControl
 	{
-		void CollectData(Item item);
-		void ApplyData(Item item);
-		void InitDefaultValues();
+		void ClearContent();
+		void Deinit();
 	}
 
 	/// <summary>
 	/// Contract for settings panels: FillContent loads from an item, UpdateItem writes edits back
 	/// to it.
 	/// </summary>
-	internal interface IUserControl
+	internal interface IUserControl : IBaseUserControl
 	{
 		event System.EventHandler ConfigurationChangedByUser;
 		bool ValidateData();
 		void FillContent(Item item);
 		void UpdateItem(Item item);
-		void ClearContent();
 		void InitDefaultValues();
 		IServerParams ServerParams { get; set; }
-		IBaseUserControl ParentUserControl { get; set; }
+		IParentUserControl ParentUserControl { get; set; }
 		void OnActivated();
 		void OnDeactivated();
-		void Deinit();
 	}
 
     /// <summary>
-    /// Identifies the server and how it is reached, passed to operations such as camera matching.
+    /// Identifies the server, passed to operations such as camera matching.
     /// </summary>
     public interface IServerParams
     {
        System.Guid ServerId { get;  }
-       ConnectionType ConnectionType { get;  }
     }
 
     /// <summary>

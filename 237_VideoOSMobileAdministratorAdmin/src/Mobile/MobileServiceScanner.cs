@@ -4,7 +4,7 @@ using System.Linq;
 using VideoOS.Mobile.SDK.Portable.Server.Base;
 using VideoOS.Mobile.SDK.Portable.Server.Registration;
 using VideoOS.Platform;
-using VideoOS.Platform.Configuration;
+using static VideoOS.Platform.Configuration;
 using VideoOS.Platform.Util;
 
 namespace VideoOS.Mobile.Administrator.Admin.Mobile

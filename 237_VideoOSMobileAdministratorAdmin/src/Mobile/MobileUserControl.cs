@@ -25,7 +25,7 @@ using VideoOS.Mobile.SDK.Portable.Management;
 using VideoOS.Mobile.SDK.Portable.Server.Base.CommandResults;
 using VideoOS.Mobile.SDK.Portable.Server.Base.Connection;
 using VideoOS.Platform;
-using VideoOS.Platform.Configuration;
+using static VideoOS.Platform.Configuration;
 
 namespace VideoOS.Mobile.Administrator.Admin.Mobile
 {

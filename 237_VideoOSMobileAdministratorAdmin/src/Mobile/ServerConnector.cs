@@ -8,13 +8,13 @@ using VideoOS.Mobile.Management;
 using VideoOS.Mobile.Portable;
 using VideoOS.Mobile.Portable.Log;
 using VideoOS.Mobile.Portable.Utilities;
-using VideoOS.Mobile.Registration;
+using VideoOS.Mobile.SDK.Portable.Server.Registration;
 using VideoOS.Mobile.SDK.Portable.Server.Base;
 using VideoOS.Mobile.SDK.Portable.Server.Base.Connection;
 using VideoOS.Mobile.SDK.Portable.Server.Base.CommandResults;
-using VideoOS.Platform.Configuration;
+using static VideoOS.Platform.Configuration;
 using VideoOS.Mobile.Portable.MetaChannel;
-using VideoOS.Mobile.Portable.MetaChannel.Command;
+using static VideoOS.Mobile.Portable.MetaChannel.Command;
 using VideoOS.Mobile.Portable.Encryption;
 
 namespace VideoOS.Mobile.Administrator.Admin.Mobile

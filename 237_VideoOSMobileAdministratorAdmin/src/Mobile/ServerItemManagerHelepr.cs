@@ -11,7 +11,7 @@ using VideoOS.Mobile.Mappings;
 using VideoOS.Mobile.Portable.Utilities;
 using VideoOS.Mobile.SDK.Portable.Server.Base;
 using VideoOS.Mobile.Utilities;
-using VideoOS.Platform.Configuration;
+using static VideoOS.Platform.Configuration;
 
 namespace VideoOS.Mobile.Administrator.Admin.Mobile
 {

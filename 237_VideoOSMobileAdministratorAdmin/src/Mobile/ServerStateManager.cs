@@ -6,7 +6,7 @@ using VideoOS.Mobile.Portable.Interfaces;
 using VideoOS.Mobile.Portable.Utilities;
 using VideoOS.Mobile.SDK.Portable.Management;
 using VideoOS.Mobile.SDK.Portable.Server.Base.Connection;
-using VideoOS.Mobile.Registration;
+using VideoOS.Mobile.SDK.Portable.Server.Registration;
 using VideoOS.Mobile.Portable.MetaChannel.CommEntries;
 using VideoOS.Mobile.Administrator.Common;
 

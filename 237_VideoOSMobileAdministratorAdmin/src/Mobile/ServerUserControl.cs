@@ -15,7 +15,7 @@ using VideoOS.Mobile.CommonUtilities;
 using VideoOS.Mobile.Management;
 using VideoOS.Mobile.Oem;
 using VideoOS.Mobile.Portable.Utilities;
-using VideoOS.Platform.Configuration;
+using static VideoOS.Platform.Configuration;
 
 namespace VideoOS.Mobile.Administrator.Admin.Mobile
 {

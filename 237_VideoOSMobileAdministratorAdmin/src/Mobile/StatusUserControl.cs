@@ -14,7 +14,7 @@ using VideoOS.Mobile.Administrator.Properties;
 using VideoOS.Mobile.LoginThread;
 using VideoOS.Mobile.Portable.MetaChannel;
 using VideoOS.Mobile.Portable.MetaChannel.CommEntries;
-using VideoOS.Mobile.Registration;
+using VideoOS.Mobile.SDK.Portable.Server.Registration;
 using VideoOS.Mobile.SDK.Portable.Management;
 using VideoOS.Mobile.SDK.Portable.Server.Base.CommandResults;
 using VideoOS.Mobile.SDK.Portable.Server.Base.Connection;

@@ -5,7 +5,7 @@ using System.Threading;
 using VideoOS.Mobile.SDK.Portable.Server.Base;
 using VideoOS.Mobile.SDK.Portable.Server.Registration;
 using VideoOS.Platform;
-using VideoOS.Platform.Configuration;
+using static VideoOS.Platform.Configuration;
 
 namespace VideoOS.Mobile.Administrator.Admin.Mobile
 {

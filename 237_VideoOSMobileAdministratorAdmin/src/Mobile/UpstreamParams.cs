@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using VideoOS.Mobile.Management;
 using VideoOS.Mobile.Utilities;
 using VideoOS.Platform;
-using VideoOS.Platform.Configuration;
+using static VideoOS.Platform.Configuration;
 
 
 namespace VideoOS.Mobile.Administrator.Admin.Mobile

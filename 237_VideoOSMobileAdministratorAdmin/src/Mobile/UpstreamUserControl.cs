@@ -6,6 +6,7 @@ using System.Linq;
 using System.Windows.Forms;
 using VideoOS.Mobile.Administrator.Admin.Mobile.Common;
 using VideoOS.Mobile.Administrator.Admin.Mobile.VideoPush;
+using VideoOS.Mobile.Administrator.Common.Interfaces;
 using VideoOS.Mobile.Administrator.Properties;
 using VideoOS.Mobile.Management;
 using VideoOS.Mobile.Windows.Log;
@@ -33,7 +34,7 @@ namespace VideoOS.Mobile.Administrator.Admin.Mobile
 		}
 
 		public IServerParams ServerParams { get; set; }
-		public IBaseUserControl ParentUserControl { get; set; }
+		public IParentUserControl ParentUserControl { get; set; }
 		/// <summary>
 		/// First port offered when no channel exists yet; later channels get one more than the
 		/// highest port in use.

@@ -3,11 +3,11 @@ using System.Collections.Generic;
 using System.Net;
 using System.Threading;
 using VideoOS.Platform;
-using VideoOS.Platform.Configuration;
+using static VideoOS.Platform.Configuration;
 using VideoOS.Mobile.Administrator.Common.Interfaces;
 using VideoOS.Mobile.Administrator.Common.Logging;
 using VideoOS.Mobile.Management;
-using VideoOS.Mobile.Registration;
+using VideoOS.Mobile.SDK.Portable.Server.Registration;
 using VideoOS.Mobile.SDK.Portable.Server.Base;
 
 namespace VideoOS.Mobile.Administrator.Admin.Mobile.VideoPush

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using VideoOS.Platform;
-using VideoOS.Platform.Configuration;
+using static VideoOS.Platform.Configuration;
 using VideoOS.Mobile.Administrator.Properties;
 using VideoOS.Mobile.Management;
 using VideoOS.Mobile.Portable;

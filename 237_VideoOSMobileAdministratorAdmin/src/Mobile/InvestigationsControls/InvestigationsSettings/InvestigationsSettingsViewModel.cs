@@ -18,7 +18,7 @@ using VideoOS.Mobile.Management.Investigations;
 using VideoOS.Mobile.Portable;
 using VideoOS.Mobile.Portable.MetaChannel.CommEntries;
 using VideoOS.Mobile.Portable.Utilities;
-using VideoOS.Mobile.Registration;
+using VideoOS.Mobile.SDK.Portable.Server.Registration;
 using VideoOS.Mobile.SDK.Portable.Server.Base.Connection;
 using VideoOS.Platform;
 
