@@ -11,7 +11,7 @@ using VideoOS.Mobile.Server.Service.VideoUpload;
 using VideoOS.Mobile.Utilities;
 using VideoOS.Mobile.Windows.Log;
 using VideoOS.Platform;
-using VideoOS.Platform.Configuration;
+using static VideoOS.Platform.Configuration;
 using VideoOS.Platform.Data;
 using VideoOS.Platform.Messaging;
 

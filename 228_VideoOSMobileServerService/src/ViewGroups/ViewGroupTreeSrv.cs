@@ -124,7 +124,7 @@ namespace VideoOS.Mobile.Server.Service.ViewGroups
 									{
 										// Capabilities of related camera (do not use capablilities from frame definition)
 										var itemInfoCapabilities = new Dictionary<string, string>();
-										var item = itemProvider?.Invoke(foundCameraId, ViewItemType.CameraItem);
+										var item = itemProvider?.Invoke(foundCameraId, ViewItemType.Camera);
 										if (item != null)
 										{
 											itemInfoCapabilities.AddCapabilities(item, includeGpsInfo);
@@ -137,7 +137,7 @@ namespace VideoOS.Mobile.Server.Service.ViewGroups
 
 										// Add as camera item with FQID of the original DRARIVEL device with the resolved camera capabilities
 										tree.AddSubItem(
-											new ViewGroupTree(ViewItemType.CameraItem, caption, itemId, foundCameraId, 0, itemInfoCapabilities));
+											new ViewGroupTree(ViewItemType.Camera, caption, itemId, foundCameraId, 0, itemInfoCapabilities));
 									}
 								}
 							}
@@ -167,7 +167,7 @@ namespace VideoOS.Mobile.Server.Service.ViewGroups
 										// camera is never added and nothing is resolved.
 										if (itemProvider != null && Guid.TryParse(cameraIdStr, out cameraId))
 										{
-											var item = itemProvider(cameraId, ViewItemType.CameraItem);
+											var item = itemProvider(cameraId, ViewItemType.Camera);
 											if (item != null)
 											{
 												itemInfoCapabilities.AddCapabilities(item, includeGpsInfo);
@@ -181,7 +181,7 @@ namespace VideoOS.Mobile.Server.Service.ViewGroups
 										// keeping the XML caption and an empty capability set;
 										// removal is left to RemoveUnauthorizedCameras.
 										if (!cameraId.Equals(Guid.Empty))
-											tree.AddSubItem(new ViewGroupTree(ViewItemType.CameraItem, caption, instanceId,
+											tree.AddSubItem(new ViewGroupTree(ViewItemType.Camera, caption, instanceId,
 												cameraId, 0, itemInfoCapabilities));
 									}
 								}
@@ -240,7 +240,7 @@ namespace VideoOS.Mobile.Server.Service.ViewGroups
 										// process the caraousel item
 										if (itemProvider != null)
 										{
-											var cameraItem = itemProvider.Invoke(cameraId, ViewItemType.CameraItem);
+											var cameraItem = itemProvider.Invoke(cameraId, ViewItemType.Camera);
 											deviceName = cameraItem?.Name;
 										}
 
@@ -252,7 +252,7 @@ namespace VideoOS.Mobile.Server.Service.ViewGroups
 										{
 											// Carousel entries carry an empty instance id; only
 											// the camera id identifies them.
-											var item = new ViewGroupTree(ViewItemType.CameraItem, deviceName, default(Guid),
+											var item = new ViewGroupTree(ViewItemType.Camera, deviceName, default(Guid),
 												cameraId, carouselInterval);
 											caraouselItem.AddSubItem(item);
 										}
@@ -359,7 +359,7 @@ namespace VideoOS.Mobile.Server.Service.ViewGroups
 				{
 					itemType = itemKind;
 					// Only camera leaves carry a camera id; other leaf kinds keep it empty.
-					itemId = itemKind == ViewItemType.CameraItem ? item.FQID.ObjectId : Guid.Empty;
+					itemId = itemKind == ViewItemType.Camera ? item.FQID.ObjectId : Guid.Empty;
 					itemInfoCapabilities.AddCapabilities(item, includeGpsInfo);
 					itemInfoCapabilities.AddDescription(item, descriptionCache);
 					onRequiredItem?.Invoke(item);
@@ -397,7 +397,7 @@ namespace VideoOS.Mobile.Server.Service.ViewGroups
 		/// Replaces any existing children. onRequiredItem is called once for every matched leaf
 		/// item, in walk order.
 		/// </summary>
-		public static void LoadFromItemList(this ViewGroupTree tree, List<Item> items, bool includeGpsInfo, DescriptionCache descriptionCache, OnCameraItem onRequiredItem = null, ViewItemType itemType = ViewItemType.CameraItem)
+		public static void LoadFromItemList(this ViewGroupTree tree, List<Item> items, bool includeGpsInfo, DescriptionCache descriptionCache, OnCameraItem onRequiredItem = null, ViewItemType itemType = ViewItemType.Camera)
 		{
 			tree.ClearSubItems();
 			InternalLoadFromItemList(tree, items, itemType, includeGpsInfo, descriptionCache, onRequiredItem);
@@ -427,7 +427,7 @@ namespace VideoOS.Mobile.Server.Service.ViewGroups
 		/// </summary>
 		public static bool CheckCameraAuthorization(IViewGroupItem node, ItemProvider itemProvider)
 		{
-			if (node.ItemType == ViewItemType.CameraItem && itemProvider(node.CameraId, node.ItemType) == null)
+			if (node.ItemType == ViewItemType.Camera && itemProvider(node.CameraId, node.ItemType) == null)
 				return true;
 			return false;
 		}
