@@ -136,7 +136,8 @@ namespace Infragistics.Win.UltraWinTree
         {
             if (_selected.Contains(node) == selected)
                 return;
-            List<UltraTreeNode> newSelection = selected && Override.SelectionType != SelectType.Extended && Override.SelectionType != SelectType.ExtendedAutoDrag
+            SelectType selectionType = SelectionTypeOf(node);
+            List<UltraTreeNode> newSelection = selected && selectionType != SelectType.Extended && selectionType != SelectType.ExtendedAutoDrag
                 ? new List<UltraTreeNode>()
                 : new List<UltraTreeNode>(_selected);
             if (selected)
@@ -162,6 +163,20 @@ namespace Infragistics.Win.UltraWinTree
             return true;
         }
 
+        /// <summary>
+        /// How a node is selected: by its own override or the nearest parent's that says, else by the
+        /// tree's.
+        /// </summary>
+        private SelectType SelectionTypeOf(UltraTreeNode node)
+        {
+            for (UltraTreeNode level = node; level != null; level = level.Parent)
+            {
+                if (level.OwnOverride != null && level.OwnOverride.SelectionType != SelectType.Default)
+                    return level.OwnOverride.SelectionType;
+            }
+            return Override.SelectionType;
+        }
+
         /// <summary>The tree's ImageList key of an image that a node shows.</summary>
         internal string ImageKeyOf(Image image)
         {
@@ -185,10 +200,11 @@ namespace Infragistics.Win.UltraWinTree
                 e.Cancel = true;
             else if (node != null && !_selected.Contains(node))
             {
-                bool extend = (ModifierKeys & Keys.Control) != 0 && (Override.SelectionType == SelectType.Extended || Override.SelectionType == SelectType.ExtendedAutoDrag);
+                SelectType selectionType = SelectionTypeOf(node);
+                bool extend = (ModifierKeys & Keys.Control) != 0 && (selectionType == SelectType.Extended || selectionType == SelectType.ExtendedAutoDrag);
                 List<UltraTreeNode> newSelection = extend ? new List<UltraTreeNode>(_selected) : new List<UltraTreeNode>();
                 newSelection.Add(node);
-                e.Cancel = Override.SelectionType == SelectType.None || !Select(newSelection, null);
+                e.Cancel = selectionType == SelectType.None || !Select(newSelection, null);
             }
         }
 

@@ -104,6 +104,9 @@ namespace Infragistics.Win.UltraWinTree
             }
         }
 
+        /// <summary>The node's own override, when it has one.</summary>
+        internal Override OwnOverride => _override;
+
         /// <summary>A disabled node is greyed and cannot be selected.</summary>
         public bool Enabled
         {
