@@ -28,6 +28,7 @@ using VideoOS.Platform.Messaging;
 using VideoOS.Platform.Util;
 using VideoOS.WebService.Common;
 using VideoOS.WebService.Common.ServerCommandService;
+using DeviceDisabledInfo = VideoOS.Common.Proxy.Server.WCF.DeviceDisabledInfo;
 
 #endregion Usings Directives
 
@@ -441,8 +442,8 @@ namespace VideoOS.EventServer.Common.Cache
                     {
                         devices += "<deviceId>" + deviceId + "</deviceId>";
                     }
-                    var metadata = new KeyValue[1];
-                    metadata[0] = new KeyValue
+                    var metadata = new VideoOS.Shared.ServerAPI.KeyValue[1];
+                    metadata[0] = new VideoOS.Shared.ServerAPI.KeyValue
                     {
                         Key = "TargetDevices",
                         Value = string.Format(
@@ -482,7 +483,7 @@ namespace VideoOS.EventServer.Common.Cache
             _logger.LogError("OutputDeactivate is not valid to execute on this class.");
         }
 
-        public CustomSettingInternal GetCustomSettingDataGlobal(Guid customSettingsId)
+        public VideoOS.Shared.ServerAPI.CustomSetting GetCustomSettingDataGlobal(Guid customSettingsId)
         {
             // When not connected the method returns null, so callers must be able to handle a
             // missing setting.
@@ -494,7 +495,7 @@ namespace VideoOS.EventServer.Common.Cache
             return null;
         }
 
-        public SessionServerErrorType SetCustomSettingDataGlobal(Guid customSettingsId, CustomSettingInternalData customSettingData)
+        public SessionServerErrorType SetCustomSettingDataGlobal(Guid customSettingsId, VideoOS.Shared.ServerAPI.CustomSettingData customSettingData)
         {
             if (_connected)
             {
@@ -502,14 +503,14 @@ namespace VideoOS.EventServer.Common.Cache
                 var result = _serverSessionInfo.CommandService.SetCustomSettingDataGlobal(customSettingsId, customSettingData, false);
                 switch (result)
                 {
-                    case SetCustomSettingResultType.UnspecifiedError:
+                    case VideoOS.Shared.ServerAPI.SetCustomSettingResultType.UnspecifiedError:
                         _logger.LogError("SetCustomSettingDataGlobal failed. Unspecified error.");
                         return SessionServerErrorType.UnspecifiedError;
 
-                    case SetCustomSettingResultType.Success:
+                    case VideoOS.Shared.ServerAPI.SetCustomSettingResultType.Success:
                         return SessionServerErrorType.Success;
 
-                    case SetCustomSettingResultType.DataModified:
+                    case VideoOS.Shared.ServerAPI.SetCustomSettingResultType.ModifiedError:
                         _logger.LogError("SetCustomSettingDataGlobal failed. Data was modified by other user.");
                         return SessionServerErrorType.DataModified;
                 }

@@ -7,6 +7,7 @@ namespace VideoOS.EventServer.Common.Infrastructure
     using VideoOS.EventServer.Common.Infrastructure.Communication;
     using VideoOS.EventServer.Common.Infrastructure.Communication.Data;
     using VideoOS.WebService.Common.ServerCommandService;
+    using DeviceDisabledInfo = VideoOS.Common.Proxy.Server.WCF.DeviceDisabledInfo;
 
 #pragma warning disable VMSPLATFORM001
     /// <summary>

@@ -112,6 +112,14 @@ namespace VideoOS.Platform.Util
             Dirty = false;
         }
 
+        /// <summary>
+        /// Makes the next checks read the permissions again, after the site's configuration changed (a
+        /// server may have been added); no permissions are cached here, so there is nothing to forget.
+        /// </summary>
+        public static void Flush()
+        {
+        }
+
         public static void CheckPermission(Item item, PermissionType permissionType)
         {
             CheckPermission(item, permissionType.ToString());

@@ -2,7 +2,9 @@ extern alias Integration;
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using System.IO;
 using System.Linq;
+using System.Runtime.Serialization;
 using System.ServiceModel;
 using System.Threading;
 using System.Web.Services.Protocols;
@@ -16,6 +18,7 @@ using VideoOS.Platform.Util;
 using Integration::VideoOS.Shared.ServerAPI;
 using VideoOS.WebService.Common;
 using VideoOS.WebService.Common.ServerCommandService;
+using DeviceDisabledInfo = VideoOS.Common.Proxy.Server.WCF.DeviceDisabledInfo;
 
 namespace VideoOS.EventServer.Common.Cache.StatusSessionServerAction
 {
@@ -107,10 +110,12 @@ namespace VideoOS.EventServer.Common.Cache.StatusSessionServerAction
             // Signals liveness before the remote configuration fetch, which can take long on large
             // systems.
             _updateAliveAction();
-            ConfigurationInfo = _serverSessionInfo.CommandService.GetConfiguration();
+            var configurationInfo = _serverSessionInfo.CommandService.GetConfiguration();
+            ConfigurationInfo = ToConfigurationInfo(configurationInfo);
             // The lookup configuration is set from the same snapshot that drives the cache update
             // below, so both agree.
-            _serverSessionInfo.CommandService.SetLookupConfiguration(ConfigurationInfo);
+            _serverSessionInfo.CommandService.SetLookupConfiguration(new VideoOS.Shared.ServerAPI.ServerConfiguration(
+                new VideoOS.Shared.ServerAPI.ServerInfo(configurationInfo.ServerId, configurationInfo.ServerName, _serverSessionInfo.CommandService.ServerAddress, VideoOS.Shared.ServerAPI.ServerTypes.Corporate) { ConfigurationInfo = configurationInfo }));
 
             var config = new ServerConfiguration(ConfigurationInfo);
             _serverSessionInfo.ServerOptions = config.ServerOptions.ToList().ConvertAll(x =>
@@ -160,6 +165,21 @@ namespace VideoOS.EventServer.Common.Cache.StatusSessionServerAction
             _esConfigurationChangedHandler.FlushCollectedChangedFqids();
 
             return checkConfig;
+        }
+
+        /// <summary>
+        /// The configuration model reads the management server's configuration in its own copy of the
+        /// command service's data contract (ConfigurationInfo of the same namespace) that the command
+        /// service returns: it is written in one and read in the other.
+        /// </summary>
+        internal static ConfigurationInfo ToConfigurationInfo(object configurationInfo)
+        {
+            using (var stream = new MemoryStream())
+            {
+                new DataContractSerializer(configurationInfo.GetType()).WriteObject(stream, configurationInfo);
+                stream.Position = 0;
+                return (ConfigurationInfo)new DataContractSerializer(typeof(ConfigurationInfo)).ReadObject(stream);
+            }
         }
 
         private void PruneCorporateRecorders(Guid serverId, HashSet<Guid> recorderIds)

@@ -224,6 +224,22 @@ namespace VideoOS.Common.CommandApi
         {
             _serverConfiguration = serverConfiguration;
         }
+
+        /// <summary>
+        /// Get device disabled information.
+        /// </summary>
+        /// <returns>The disabled devices, each with its recorder and hardware</returns>
+        public VideoOS.Common.Proxy.Server.WCF.DeviceDisabledInfo[] GetDevicesDisabled()
+        {
+            try
+            {
+                return _serverService.GetDevicesDisabled(LoginToken);
+            }
+            catch (Exception serviceException)
+            {
+                throw HandleException(serviceException);
+            }
+        }
         #endregion
 
         #region ViewItems
@@ -785,6 +801,23 @@ namespace VideoOS.Common.CommandApi
             try
             {
                 _serverService.EventTrigger(LoginToken, eventId);
+            }
+            catch (Exception serviceException)
+            {
+                throw HandleException(serviceException);
+            }
+        }
+
+        /// <summary>
+        /// Trigger the event with eventId and keyValue metadata.
+        /// </summary>
+        /// <param name="eventId">id of the event definition.</param>
+        /// <param name="metadata">KeyValue items to pass with the trigger.</param>
+        public void EventTriggerWithMetadata(Guid eventId, KeyValue[] metadata)
+        {
+            try
+            {
+                _serverService.EventTriggerWithMetadata(LoginToken, eventId, _serverService.Create(metadata));
             }
             catch (Exception serviceException)
             {

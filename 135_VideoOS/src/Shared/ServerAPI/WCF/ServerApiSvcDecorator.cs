@@ -1039,6 +1039,11 @@ namespace VideoOS.Shared.ServerAPI.WCF
             return CallWithRetry<VideoOS.Shared.ServerAPI.Interface.ServerAPI.IConfigurationInfo>(client => client.GetConfiguration(token));
         }
 
+        public VideoOS.Common.Proxy.Server.WCF.DeviceDisabledInfo[] GetDevicesDisabled(string token)
+        {
+            return CallWithRetry<VideoOS.Common.Proxy.Server.WCF.DeviceDisabledInfo[]>(client => client.GetDevicesDisabled(token));
+        }
+
         public IClientProfile GetClientProfile(string token, bool withSetting)
         {
             return CallWithRetry<IClientProfile>(client => client.GetClientProfile(token, withSetting));

@@ -209,6 +209,8 @@ namespace VideoOS.Shared.ServerAPI.WCF.Interface {
         ISmartClientVersion CheckSmartClientVersion(int major, int minor, string revision);
         ISystemLicenseInfo GetSystemLicenseInfo();
         VideoOS.Shared.ServerAPI.Interface.ServerAPI.IConfigurationInfo GetConfiguration(string token);
+
+        VideoOS.Common.Proxy.Server.WCF.DeviceDisabledInfo[] GetDevicesDisabled(string token);
         IClientProfile GetClientProfile(string token, bool withSetting);
         IClientProfile GetClientProfile2(string token, bool withSetting);
         IClientProfile GetClientProfile3(string token, bool withSetting);
