@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Windows.Forms;
-using MobileDefinition = VideoOS.Mobile.Administrator.Admin.Mobile.Common.MobileDefinition;
+using MobileDefinition = VideoOS.Mobile.Administrator.MobileDefinition;
 using VideoOS.Platform;
 using VideoOS.Platform.Admin;
 using VideoOS.Platform.Messaging;

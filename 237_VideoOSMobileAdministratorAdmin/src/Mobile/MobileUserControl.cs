@@ -16,7 +16,6 @@ using VideoOS.Mobile.Administrator.Common.Interfaces;
 using VideoOS.Mobile.Administrator.Properties;
 using VideoOS.Mobile.AuditLog;
 using VideoOS.Mobile.CommonUtilities;
-using VideoOS.Mobile.Health;
 using VideoOS.Mobile.Helpers;
 using VideoOS.Mobile.Management;
 using VideoOS.Mobile.Portable.MetaChannel.CommEntries;
@@ -336,7 +335,7 @@ namespace VideoOS.Mobile.Administrator.Admin.Mobile
             task.Start();
         }
 
-        private void InitLogInfo(Connection serverConnection, VideoOS.Mobile.Registration.ServerData data)
+        private void InitLogInfo(Connection serverConnection, VideoOS.Mobile.SDK.Portable.Server.Registration.ServerData data)
         {
             // Blank results from either query leave the current box text in place.
             string logLocation = GetServerLogLocation(serverConnection);

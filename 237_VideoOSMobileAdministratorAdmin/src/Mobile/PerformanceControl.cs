@@ -7,9 +7,7 @@ using System.Reflection;
 using VideoOS.Mobile.Administrator.Admin.Mobile.Common;
 using VideoOS.Mobile.Administrator.Admin.Mobile.Performance;
 using VideoOS.Mobile.Administrator.Common.Interfaces;
-using VideoOS.Mobile.Administrator.Common.Structs;
 using VideoOS.Mobile.Management;
-using VideoOS.Mobile.SDK.Portable.Config;
 using VideoOS.Mobile.Utilities;
 using VideoOS.Platform;
 

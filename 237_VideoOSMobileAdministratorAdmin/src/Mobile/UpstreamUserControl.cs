@@ -11,7 +11,7 @@ using VideoOS.Mobile.Administrator.Properties;
 using VideoOS.Mobile.Management;
 using VideoOS.Mobile.Windows.Log;
 using VideoOS.Platform;
-using ConfigurationChangedEventArgs = VideoOS.Mobile.Administrator.Admin.Mobile.Common.ConfigurationChangedEventArgs;
+using ConfigurationChangedEventArgs = VideoOS.Mobile.Administrator.Admin.Mobile.ConfigurationChangedEventArgs;
 
 namespace VideoOS.Mobile.Administrator.Admin.Mobile
 {
@@ -109,7 +109,7 @@ namespace VideoOS.Mobile.Administrator.Admin.Mobile
 					// InitFromItem returning true raises a change event, so the host sees the
 					// loaded data as modified.
 					if (_params.InitFromItem(item))
-						OnUserChange(this, new VideoOS.Mobile.Administrator.Admin.Mobile.Common.ConfigurationChangedEventArgs());
+						OnUserChange(this, new VideoOS.Mobile.Administrator.Admin.Mobile.ConfigurationChangedEventArgs());
 
 					UpdateGrid();
 				}

@@ -3,10 +3,8 @@ using System.Runtime.CompilerServices;
 using System.Windows.Threading;
 using Microsoft.Practices.Prism.Mvvm;
 using VideoOS.Mobile.Administrator.Admin.Mobile.Interfaces;
-using VideoOS.Mobile.Common.Logger;
-using VideoOS.Mobile.Common.Utils.Logger;
 using VideoOS.Mobile.UI;
-using VideoOS.Mobile.UI.MVVM;
+using VideoOS.Mobile.UI.ViewModel.MVVM;
 using VideoOS.Platform;
 
 namespace VideoOS.Mobile.Administrator.Admin.Mobile.MVVM

@@ -78,7 +78,7 @@ namespace VideoOS.Mobile.Administrator.Admin.Mobile.UserInfo
             // IsCompleted and blocks the form until the task ends.
             var task = new Task(() =>
                 {
-                    ServerConnector.Connect(ServerParams, delegate(SDK.Portable.Server.Base.Connection.Connection connection, Registration.ServerData serverData)
+                    ServerConnector.Connect(ServerParams, delegate(SDK.Portable.Server.Base.Connection.Connection connection, SDK.Portable.Server.Registration.ServerData serverData)
                         {
                             var waittime = new TimeSpan(0, 0, 5);
                             // SelectedItems is read from the worker thread here, so the selection
@@ -148,7 +148,7 @@ namespace VideoOS.Mobile.Administrator.Admin.Mobile.UserInfo
         /// </summary>
         /// <param name="connection">connection</param>
         /// <param name="serverdata">Information about made connection to mobile server</param>
-        void UpdateUserStatus(SDK.Portable.Server.Base.Connection.Connection connection, Registration.ServerData serverdata)
+        void UpdateUserStatus(SDK.Portable.Server.Base.Connection.Connection connection, SDK.Portable.Server.Registration.ServerData serverdata)
         {
             var waitTime = new TimeSpan(0, 0, 5);
             var response = connection.Utilities.GetServerStatus(new VideoOS.Mobile.Portable.VideoChannel.Params.GetServerStatusParams(), waitTime);

@@ -5,7 +5,6 @@ using System.Threading;
 using VideoOS.Platform;
 using static VideoOS.Platform.Configuration;
 using VideoOS.Mobile.Administrator.Common.Interfaces;
-using VideoOS.Mobile.Administrator.Common.Logging;
 using VideoOS.Mobile.Management;
 using VideoOS.Mobile.SDK.Portable.Server.Registration;
 using VideoOS.Mobile.SDK.Portable.Server.Base;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using VideoOS.Platform;
-using VideoOS.Mobile.Administrator.Common.Logging;
 
 namespace VideoOS.Mobile.Administrator.Admin.Mobile.VideoPush
 {

@@ -3,7 +3,7 @@ using System.Windows.Threading;
 using VideoOS.Mobile.Administrator.Admin.Mobile.InvestigationsControls.InvestigationsList;
 using VideoOS.Mobile.Administrator.Admin.Mobile.InvestigationsControls.InvestigationsSettings;
 using VideoOS.Mobile.Administrator.Common.Interfaces;
-using VideoOS.Mobile.Administrator.Common.MVVM;
+using VideoOS.Mobile.Administrator.Admin.Mobile.MVVM;
 using VideoOS.Platform;
 
 namespace VideoOS.Mobile.Administrator.Admin.Mobile.InvestigationsControls.Investigations

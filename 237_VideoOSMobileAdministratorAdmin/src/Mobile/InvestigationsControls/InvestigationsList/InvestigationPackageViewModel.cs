@@ -9,7 +9,6 @@ using VideoOS.Mobile.Portable.Utilities.Enums;
 using VideoOS.Mobile.Portable.VideoChannel.Params;
 
 using Resources = VideoOS.Mobile.Administrator.Properties.Resources;
-using VideoOS.Mobile.CommonUtilities.Extension;
 
 namespace VideoOS.Mobile.Administrator.Admin.Mobile.InvestigationsControls.InvestigationsList
 {

@@ -1,5 +1,6 @@
 using VideoOS.Mobile.Portable.MetaChannel.CommEntries;
 using VideoOS.Mobile.UI.Dialogs;
+using VideoOS.Mobile.UI.ViewModel.MVVM;
 
 namespace VideoOS.Mobile.Administrator.Admin.Mobile.InvestigationsControls.InvestigationsLocationDialog
 {

@@ -8,6 +8,7 @@ using Microsoft.Practices.Prism.Commands;
 using Microsoft.Practices.Prism.Mvvm;
 using VideoOS.Mobile.Portable.MetaChannel.CommEntries;
 using VideoOS.Mobile.UI.Dialogs;
+using VideoOS.Mobile.UI.ViewModel.MVVM;
 using VideoOS.Mobile.UI.Extensions;
 using VideoOS.Mobile.UI.Interfaces;
 

@@ -14,7 +14,7 @@ using VideoOS.Platform.Client;
 using VideoOS.Mobile.Utilities;
 using VideoOS.Mobile.Management;
 using VideoOS.Mobile.CommonUtilities;
-using Version = VideoOS.Mobile.Portable.Version.Constants;
+using Version = VideoOS.Mobile.SDK.Portable.Version.Constants;
 
 namespace VideoOS.Mobile.Administrator
 {
