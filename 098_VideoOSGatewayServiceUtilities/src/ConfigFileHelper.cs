@@ -224,7 +224,7 @@ namespace VideoOS.GatewayService.Utilities
         {
             string[] itemParts = item.Split('.');
             // Walks every segment but the last; "A.B.C" visits A and B, then sets C.
-            foreach (string part in itemParts.Reverse().Skip(1).Reverse())
+            foreach (string part in Enumerable.Reverse(itemParts).Skip(1).Reverse())
             {
                 if (!(baseObject[part] is JObject subObject))
                 {

@@ -11,6 +11,10 @@ namespace VideoOS.GatewayService.Utilities
     {
         public LogManagerWrapper() { }
 
+        public bool Enable { get => true; set { } }
+
+        public string FilePath => VideoOS.Installer.Logging.LogManager.GetLogFilename();
+
         /// <summary>
         /// Every level funnels through here, so the installer log gets no level distinction.
         /// </summary>

@@ -48,6 +48,10 @@ namespace VideoOS.Server.Admin.Utilities {
             LogComponent = logComponent;
         }
 
+        public AppPoolHelper(Microsoft.Extensions.Logging.ILogger logger) : this(new LoggerLogComponent(logger))
+        {
+        }
+
         /// <summary>
         /// During installation we delete and re-add the website
         /// and related application pool.
