@@ -49,10 +49,10 @@ namespace VideoOS.Mobile.Administrator.Admin.Mobile.DrarivelSettings
             // ToDictionary throws if two providers share a Name, and the two Add calls below throw
             // if a provider is named like a NoneProviderType value.
             var providerResources = providers.ToDictionary(p => p.Name, p => p.DisplayName);
-            providerResources.Add(NoneProviderType.Skip.ToString(),
-                TwoStepsVerificationUserControlLocalization.NoLoginName);
-            providerResources.Add(NoneProviderType.None.ToString(),
+            providerResources.Add(EnumsHelper.GetDescription(NoneProviderType.SkipVerification),
                 TwoStepsVerificationUserControlLocalization.SkipVerivicationName);
+            providerResources.Add(EnumsHelper.GetDescription(NoneProviderType.NoLogin),
+                TwoStepsVerificationUserControlLocalization.NoLoginName);
 
             // Order of rows: the enable checkbox, then every provider's own settings, then the
             // shared timeout, code and attempt settings.

@@ -11,8 +11,8 @@ namespace VideoOS.Mobile.Administrator.Admin.Mobile.TwoStepsVerification
 	/// </summary>
 	public class UserConfigViewModel : INotifyPropertyChanged
 	{
-		private readonly Common.TwoStepsVerificationUserConfig _userConfig;
-		private Common.ITwoStepsVerificationProvider _selectedProvider;
+		private readonly VideoOS.Mobile.TwoStepsVerification.Common.TwoStepsVerificationUserConfig _userConfig;
+		private VideoOS.Mobile.TwoStepsVerification.Common.ITwoStepsVerificationProvider _selectedProvider;
 
 		public event PropertyChangedEventHandler PropertyChanged;
 
@@ -30,7 +30,7 @@ namespace VideoOS.Mobile.Administrator.Admin.Mobile.TwoStepsVerification
 
 		public UserConfigViewModel(VideoOS.Mobile.Management.SurveillanceUser surveillanceUser)
 		{
-			_userConfig = new Common.TwoStepsVerificationUserConfig(surveillanceUser);
+			_userConfig = new VideoOS.Mobile.TwoStepsVerification.Common.TwoStepsVerificationUserConfig(surveillanceUser);
 		}
 
 		public string UserName
@@ -53,7 +53,7 @@ namespace VideoOS.Mobile.Administrator.Admin.Mobile.TwoStepsVerification
 		/// <summary>
 		/// Provider is writable
 		/// </summary>
-		public Common.ITwoStepsVerificationProvider SelectedProvider
+		public VideoOS.Mobile.TwoStepsVerification.Common.ITwoStepsVerificationProvider SelectedProvider
 		{
 			set
 			{
