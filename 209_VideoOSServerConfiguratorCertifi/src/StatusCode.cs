@@ -241,6 +241,16 @@ namespace VideoOS.ServerConfigurator.CertificateRegistration
         ErrorUpdatingPublicKeyInRegisteredServices = 46,
 
         /// <summary>
+        /// The certificate of the API gateway could not be set
+        /// </summary>
+        SetCertificateForGatewayServiceFailedError = 47,
+
+        /// <summary>
+        /// The registration of the API gateway could not be updated
+        /// </summary>
+        GatewayServiceUpdateRegistrationFailedError = 48,
+
+        /// <summary>
         /// Same as Success
         /// </summary>
         OK = Success,

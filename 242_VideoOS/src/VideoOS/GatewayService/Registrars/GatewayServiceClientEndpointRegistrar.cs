@@ -40,7 +40,7 @@ namespace VideoOS.GatewayService.Registrars
         /// </summary>
         /// <param name="gatewayServiceOemResource">OEM resources</param>
         public GatewayServiceClientEndpointRegistrar(IGatewayServiceOemResource gatewayServiceOemResource)
-            : this(new RegistrationParametersHandler("API Gateway Service", new ConfigFileHelper(), Path.Combine(new RegistryHelper(gatewayServiceOemResource).ReadKey(RegistryKeys.ApiGwInstallDir), "appsettings.json"), new[] { "managementserver" }),
+            : this(new RegistrationParametersHandler("API Gateway Service", new ConfigFileHelper(), Path.Combine(new RegistryHelper(gatewayServiceOemResource).ReadKey(RegistryKeys.DestinationFolder), "appsettings.json"), new[] { "managementserver" }),
                 new FileSecretProvider(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), gatewayServiceOemResource.CompanyNameShort, gatewayServiceOemResource.ApiGatewayInstallDir), "idp.tmp", "idp.sec"),
                 new IisAccountUtility(),
                 new HttpClientFactory())

@@ -5,6 +5,7 @@ using VideoOS.ServerConfigurator.CertificateRegistration;
 using VideoOS.GatewayService.Utilities;
 using VideoOS.GatewayService.Utilities.Oem;
 using System.Linq;
+using ILogger = Microsoft.Extensions.Logging.ILogger;
 
 namespace VideoOS.GatewayService.Registrars
 {
@@ -50,7 +51,7 @@ namespace VideoOS.GatewayService.Registrars
 
         private string GetConfiguredWebsiteId()
         {
-            return RegistryHelper.ReadKey(RegistryKeys.WebsiteInstanceId);
+            return RegistryHelper.ReadKey(RegistryKeys.WebsiteId);
         }
 
         /// <summary>

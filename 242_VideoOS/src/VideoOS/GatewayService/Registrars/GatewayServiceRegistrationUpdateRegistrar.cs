@@ -74,7 +74,7 @@ namespace VideoOS.GatewayService.Registrars
             // Only the host of the base result is kept; scheme, port and path come from
             // GetGatewayServiceUri using the website id.
             var updatedRequestUri = base.UpdateUri(currentUri, isSecure);
-            var apiGWInstanceId = RegistryHelper.ReadKey(RegistryKeys.WebsiteInstanceId);
+            var apiGWInstanceId = RegistryHelper.ReadKey(RegistryKeys.WebsiteId);
 
             return UriHelper.GetGatewayServiceUri(apiGWInstanceId, isSecure, updatedRequestUri.DnsSafeHost);
         }
@@ -92,13 +92,13 @@ namespace VideoOS.GatewayService.Registrars
         {
             Logger?.LogInfo(string.Format(CultureInfo.InvariantCulture, "About to register service: \"{0}\"", RegisteredServiceName));
 
-            var registryServiceInstance = RegistryHelper.ReadKey(RegistryKeys.ApiServiceInstanceId);
+            var registryServiceInstance = RegistryHelper.ReadKey(RegistryKeys.ServiceInstance);
 
             // Without an instance id there is nothing to look up or register, so the step fails
             // before contacting the server.
             if (string.IsNullOrEmpty(registryServiceInstance))
             {
-                Logger?.LogError($"Registry key not found: {RegistryKeys.ApiServiceInstanceId}");
+                Logger?.LogError($"Registry key not found: {RegistryKeys.ServiceInstance}");
                 return Status.ErrorStatus(StatusCode.GatewayServiceUpdateRegistrationFailedError);
             }
 
@@ -120,7 +120,7 @@ namespace VideoOS.GatewayService.Registrars
                     if (serviceInfoToUpdate == null)
                     {
                         isServiceFound = false;
-                        var apiGWInstanceId = RegistryHelper.ReadKey(RegistryKeys.WebsiteInstanceId);
+                        var apiGWInstanceId = RegistryHelper.ReadKey(RegistryKeys.WebsiteId);
 
                         serviceInfoToUpdate = new ServiceInfo
                         {
@@ -175,9 +175,9 @@ namespace VideoOS.GatewayService.Registrars
         {
             // appsettings.json is written first, then the registry; a failing file write leaves
             // the registry value unchanged.
-            var appConfigPath = Path.Combine(RegistryHelper.ReadKey(RegistryKeys.ApiGwInstallDir), "appsettings.json");
+            var appConfigPath = Path.Combine(RegistryHelper.ReadKey(RegistryKeys.DestinationFolder), "appsettings.json");
             ConfigFileHelper.UpdateGatewayServiceUri(appConfigPath, gatewayServiceUri);
-            RegistryHelper.WriteKey(RegistryKeys.GwServiceUri, gatewayServiceUri.ToString());
+            RegistryHelper.WriteKey(RegistryKeys.ServiceUrl, gatewayServiceUri.ToString());
         }
     }
 }

@@ -6,6 +6,7 @@ using VideoOS.GatewayService.Utilities;
 using VideoOS.GatewayService.Utilities.Oem;
 using VideoOS.ServerConfigurator.CertificateRegistration;
 using System.IO;
+using IServiceControllerFactory = VideoOS.Common.EnvironmentServices.IServiceControllerFactory;
 
 namespace VideoOS.GatewayService.Registrars
 {
@@ -54,7 +55,7 @@ namespace VideoOS.GatewayService.Registrars
         {
             // A null address throws here before any file is touched.
             base.Logger.LogInfo("GatewayServiceSetManagementServerRegistrar.Execute, parameter: " + newManagementServerAddress.ToString());
-            var appConfigPath = Path.Combine(RegistryHelper.ReadKey(RegistryKeys.ApiGwInstallDir), "appsettings.json");
+            var appConfigPath = Path.Combine(RegistryHelper.ReadKey(RegistryKeys.DestinationFolder), "appsettings.json");
             bool updateSuccessfull = ConfigFileHelper.UpdateManagementServerUri(appConfigPath, newManagementServerAddress);
             if (updateSuccessfull)
             {
