@@ -158,6 +158,7 @@ using VideoOS.Event.Server.WebService.InterCommunication.Client;
 using ItemType = VideoOS.EventServer.Common.Domain.Items.ItemType;
 using VideoOS.Event.Server.Transact;
 using VideoOS.EventServer.Alarms.Domain.Authorization;
+using VideoOS.Utilities.Telemetry;
 using Debouncer = VideoOS.Central.Util.Debouncer<VideoOS.Platform.Messaging.Message>;
 
 namespace VideoOS.Event.Server

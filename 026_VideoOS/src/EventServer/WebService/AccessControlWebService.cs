@@ -12,6 +12,7 @@ using VideoOS.Event.Server.Utils;
 using VideoOS.Event.Server.WebService;
 using VideoOS.EventServer.WebService.AccessControl;
 using VideoOS.EventServer.UserValidation;
+using VideoOS.EventServer.AccessControl.Plugin;
 
 namespace VideoOS.EventServer.WebService
 {

@@ -20,6 +20,7 @@ using VideoOS.Platform.AccessControl.Internal.Data;
 using VideoOS.Platform.AccessControl.Internal.Util;
 using VideoOS.Platform.AccessControl.Plugin;
 using VideoOS.Platform.Data;
+using VideoOS.EventServer.AccessControl.Plugin;
 
 namespace VideoOS.Event.Server.AccessControl
 {

@@ -32,7 +32,7 @@ using VideoOS.Platform.AccessControl.Message;
 using VideoOS.Platform.AccessControl.Plugin;
 using VideoOS.Platform.Data;
 using VideoOS.Platform.Messaging;
-using VideoOS.Utilities.KeyManagement;
+using VideoOS.Utilities.Database.KeyManagement;
 using VideoOS.Utilities.Validation;
 
 using Strings = VideoOS.Event.Server.Resources.Strings.EventServerResources;

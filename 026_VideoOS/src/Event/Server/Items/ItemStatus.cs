@@ -18,6 +18,7 @@ using VideoOS.EventServer.Utils;
 using VideoOS.Platform;
 using VideoOS.Platform.Data;
 using VideoOS.Shared.ServerAPI;
+using VideoOS.EventServer.Common.Infrastructure.Communication;
 
 namespace VideoOS.Event.Server.Items
 {

@@ -13,6 +13,7 @@ using VideoOS.Event.Server.Map.Data;
 using VideoOS.EventServer.Communication;
 using System.Security.Cryptography.X509Certificates;
 using VideoOS.EventServer.Utils;
+using VideoOS.EventServer.Common.Infrastructure.Communication;
 
 namespace VideoOS.Event.Server.Map
 {

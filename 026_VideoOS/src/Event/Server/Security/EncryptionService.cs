@@ -2,7 +2,7 @@ using System;
 using VideoOS.Central.Util.Properties.Annotations;
 using VideoOS.Event.Server.UserValidation;
 using VideoOS.Utilities.Cryptography;
-using VideoOS.Utilities.KeyManagement;
+using VideoOS.Utilities.Database.KeyManagement;
 using VideoOS.Utilities.Validation;
 using VideoOS.Utilities.Threading;
 

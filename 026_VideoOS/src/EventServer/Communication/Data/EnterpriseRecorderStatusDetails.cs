@@ -1,4 +1,5 @@
 using VideoOS.Event.Server.Communication.Data;
+using VideoOS.EventServer.Common.Infrastructure.Communication.Data;
 
 namespace VideoOS.EventServer.Communication.Data
 {

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using VideoOS.Event.Server.Communication.Data;
+using VideoOS.EventServer.Common.Infrastructure.Communication.Data;
 
 namespace VideoOS.EventServer.Communication.Data
 {

@@ -15,6 +15,7 @@ using VideoOS.EventServer.Maps.Domain.AuditLog;
 using VideoOS.EventServer.Maps.Domain.Entities;
 using VideoOS.EventServer.Maps.Domain.Repository;
 using VideoOS.Log;
+using VideoOS.Utilities.Telemetry;
 
 namespace VideoOS.EventServer.Utils.AuditLog
 {

@@ -5,6 +5,7 @@ using VideoOS.Common.UserAuthentication;
 using VideoOS.Event.Server.Utils.AuditLog;
 using VideoOS.EventServer.Common.Domain.UserValidation;
 using VideoOS.Common.ServerLog.Properties;
+using VideoOS.Utilities.Telemetry;
 
 namespace VideoOS.EventServer.Utils.AuditLog
 {

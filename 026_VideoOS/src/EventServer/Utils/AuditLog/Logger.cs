@@ -11,6 +11,7 @@ using VideoOS.Event.Server.Map.Data;
 using VideoOS.Event.Server.UserValidation.Data;
 using VideoOS.Event.Server.Utils.AuditLog;
 using VideoOS.Log;
+using VideoOS.EventServer.Common.Infrastructure.Communication;
 
 namespace VideoOS.EventServer.Utils.AuditLog
 {

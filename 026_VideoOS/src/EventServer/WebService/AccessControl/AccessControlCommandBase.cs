@@ -6,6 +6,7 @@ using VideoOS.Event.Server.Session;
 using VideoOS.Event.Server.Utils.Loggers;
 using VideoOS.EventServer.Shared.WebServiceCommandFaultException;
 using VideoOS.EventServer.UserValidation;
+using VideoOS.EventServer.AccessControl.Plugin;
 
 namespace VideoOS.EventServer.WebService.AccessControl
 {

@@ -11,6 +11,7 @@ namespace VideoOS.EventServer.WebService.AccessControl
     using VideoOS.EventServer.UserValidation;
     using VideoOS.EventServer.Utils;
     using VideoOS.Platform.AccessControl.Internal.Data;
+    using VideoOS.EventServer.AccessControl.Plugin;
     using DB = VideoOS.Event.Server.DB;
     using ServiceModel = System.ServiceModel;
 

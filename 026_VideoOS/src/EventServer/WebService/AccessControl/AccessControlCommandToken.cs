@@ -20,6 +20,7 @@ namespace VideoOS.EventServer.WebService.AccessControl
     using VideoOS.EventServer.Utils;
     using VideoOS.Platform.AccessControl.Internal;
     using VideoOS.Platform.AccessControl.Internal.Data;
+    using VideoOS.EventServer.AccessControl.Plugin;
     #endregion Using Directives
 
     /// <summary>

@@ -7,6 +7,7 @@ using VideoOS.Event.Server.Utils.Loggers;
 using VideoOS.EventServer.Communication.Data;
 using VideoOS.Event.Server.Event;
 using VideoOS.Event.Server.Map;
+using VideoOS.EventServer.Common.Infrastructure.Communication;
 
 namespace VideoOS.Event.Server.Communication.Corporate
 {

@@ -30,6 +30,7 @@ using VideoOS.Event.Server.Utils;
 using VideoOS.Management.VmoClient;
 using VideoOS.Platform.Util;
 using VideoOS.Shared.ServerAPI;
+using VideoOS.EventServer.Common.Infrastructure.Communication;
 
 namespace VideoOS.Event.Server.Communication.Corporate
 {

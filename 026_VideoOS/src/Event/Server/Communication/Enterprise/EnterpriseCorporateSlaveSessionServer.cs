@@ -12,6 +12,7 @@ using System.Globalization;
 using System.Text.RegularExpressions;
 using VideoOS.EventServer.Shared;
 using VideoOS.Event.Server.Config;
+using VideoOS.EventServer.Common.Infrastructure.Communication;
 
 namespace VideoOS.Event.Server.Communication.Enterprise
 {

@@ -7,6 +7,7 @@ using VideoOS.Central.Util;
 using VideoOS.Event.Server.Communication.Data;
 using VideoOS.Event.Server.Utils.Loggers;
 using VideoOS.EventServer.Communication.Data;
+using VideoOS.EventServer.Common.Infrastructure.Communication;
 
 namespace VideoOS.Event.Server.Communication.Enterprise
 {

@@ -24,6 +24,7 @@ using System.Threading;
 using VideoOS.Event.Server.DB.UserAndDeviceRightDbHandlers;
 using BaseItem = VideoOS.Event.Server.Items.BaseItem;
 using VideoOS.EventServer.Communication;
+using VideoOS.EventServer.Common.Infrastructure.Communication;
 
 namespace VideoOS.Event.Server.Communication.Enterprise
 {

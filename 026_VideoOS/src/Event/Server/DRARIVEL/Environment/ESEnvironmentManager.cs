@@ -43,6 +43,7 @@ using VideoOS.Platform.Util;
 using VideoOS.ServiceHost.Common;
 using VideoOS.ServiceHost.EventServer;
 using VideoOS.Telemetry;
+using VideoOS.Utilities.Telemetry;
 using Message = VideoOS.Platform.Messaging.Message;
 using MessageReceiver = VideoOS.Platform.MessageReceiver;
 using Mode = VideoOS.Platform.Mode;

@@ -12,6 +12,7 @@ using VideoOS.Platform.Messaging;
 using System.Globalization;
 using VideoOS.Platform.AccessControl.Internal.Data;
 using VideoOS.Platform.AccessControl.Internal.Message;
+using VideoOS.EventServer.AccessControl.Plugin;
 
 namespace VideoOS.Event.Server.WebService.Configuration.AccessControl
 {
