@@ -14,6 +14,7 @@ using VideoOS.Platform.AccessControl.Internal.Util;
 using VideoOS.Platform.Admin;
 using VideoOS.Platform.Messaging;
 using VideoOS.Platform.RuleAction;
+using Message = VideoOS.Platform.Messaging.Message;
 
 namespace VideoOS.EventServer.AccessControl.XpcoRuleItemProviders
 {

@@ -11,6 +11,7 @@ using VideoOS.Platform.AccessControl.Internal.AccessControlSystem;
 using VideoOS.Platform.AccessControl.Internal.Data.Rule;
 using VideoOS.Platform.Admin;
 using VideoOS.Platform.Messaging;
+using Message = VideoOS.Platform.Messaging.Message;
 
 namespace VideoOS.EventServer.AccessControl.XpcoRuleItemProviders
 {

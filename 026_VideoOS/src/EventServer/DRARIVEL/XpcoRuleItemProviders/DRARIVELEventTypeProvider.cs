@@ -11,6 +11,7 @@ using VideoOS.Platform;
 using VideoOS.Platform.AccessControl.Internal;
 using VideoOS.Platform.Data;
 using VideoOS.Platform.Messaging;
+using Message = VideoOS.Platform.Messaging.Message;
 
 namespace VideoOS.EventServer.DRARIVEL.XpcoRuleItemProviders
 {

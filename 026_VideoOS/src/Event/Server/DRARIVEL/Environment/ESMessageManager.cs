@@ -33,6 +33,7 @@ using VideoOS.Central.Util;
 using CommandService = VideoOS.Common.CommandApi.CommandService;
 using VideoOS.Transact;
 using VideoOS.Common.Integration.Drivers;
+using Message = VideoOS.Platform.Messaging.Message;
 
 namespace VideoOS.Event.Server.DRARIVEL.Environment
 {
