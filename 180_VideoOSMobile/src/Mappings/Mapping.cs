@@ -16,15 +16,15 @@ namespace VideoOS.Mobile.Mappings
         /// <summary>
         /// Create a mapping item
         /// </summary>
-        /// <param name="readableName">Display name for the serversettings property</param>
-        /// <param name="key">The serversettings property</param>
-        /// <param name="mapper">Optional mapping function</param>
+        /// <param name="label">Display name for the serversettings property</param>
+        /// <param name="optionName">The serversettings property</param>
+        /// <param name="valueTransform">Optional mapping function</param>
         /// <param name="isSensitive">True if marked as sensitive</param>
-        public Mapping(string readableName, string key, Func<Dictionary<string, string>, int, string, string> mapper = null, bool isSensitive = false)
+        public Mapping(string label, string optionName, Func<Dictionary<string, string>, int, string, string> valueTransform = null, bool isSensitive = false)
         {
-            ReadableName = readableName;
-            Key = key;
-            Mapper = mapper;
+            ReadableName = label;
+            Key = optionName;
+            Mapper = valueTransform;
             IsSensitive = isSensitive;
         }
 
@@ -66,19 +66,19 @@ namespace VideoOS.Mobile.Mappings
         /// <summary>
         /// Create an array mapping entry
         /// </summary>
-        /// <param name="propCountName">The property containing number of elements in array</param>
-        /// <param name="propIdName">The propery containing the item id serving as index</param>
-        /// <param name="nameFunc">Function to determine the name of the output item based on the item id</param>
-        /// <param name="propMappings">List of sub-mappings</param>
-        public ArrayMapping(string propCountName, string propIdName, Func<string, string> nameFunc, List<Mapping> propMappings)
+        /// <param name="countLabel">The property containing number of elements in array</param>
+        /// <param name="nameLabel">The propery containing the item id serving as index</param>
+        /// <param name="nameValueTransform">Function to determine the name of the output item based on the item id</param>
+        /// <param name="entryMappings">List of sub-mappings</param>
+        public ArrayMapping(string countLabel, string nameLabel, Func<string, string> nameValueTransform, List<Mapping> entryMappings)
         {
             // Validation is opt-in; callers assign CheckValidity after construction when indexes
             // need guarding.
             CheckValidity = null;
-            NameFunc = nameFunc;
-            Mappings = propMappings;
-            PropCountName = propCountName;
-            PropIdName = propIdName;
+            NameFunc = nameValueTransform;
+            Mappings = entryMappings;
+            PropCountName = countLabel;
+            PropIdName = nameLabel;
         }
 
         /// <summary>

@@ -101,7 +101,7 @@ namespace VideoOS.Mobile.Administrator.Admin.Mobile
                 if (item != null)
                 {
                     // Removes the item's stored configuration under this plug-in's id.
-                    Configuration.Instance.DeleteItemConfiguration(ItemManagerHelper.ServerDefinitions.PluginId, item);
+                    VideoOS.Platform.Configuration.Instance.DeleteItemConfiguration(ItemManagerHelper.ServerDefinitions.PluginId, item);
 
                     // Update the tree view by sending a refresh command.
                     EnvironmentManager.Instance.PostMessage(new Message(MessageId.System.ApplicationRefreshTreeViewCommand, ItemManagerHelper.ServerDefinitions.Kind));

@@ -68,7 +68,7 @@ namespace VideoOS.Mobile.Administrator.Admin.Mobile
             {
                 State = States.Initial;
                 PrepareForMatching();
-                List<Item> analyticsEventSources = Configuration.Instance.GetItemsByKind(Kind.Camera);
+                List<Item> analyticsEventSources = VideoOS.Platform.Configuration.Instance.GetItemsByKind(Kind.Camera);
                 ProcessSync(analyticsEventSources);
                 State = States.Completed;
             }

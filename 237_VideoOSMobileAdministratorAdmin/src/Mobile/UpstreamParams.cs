@@ -104,7 +104,7 @@ namespace VideoOS.Mobile.Administrator.Admin.Mobile
             {
                 try
                 {
-                    Item cameraItem = Configuration.Instance.GetItem(cameraId, Kind.Camera);
+                    Item cameraItem = VideoOS.Platform.Configuration.Instance.GetItem(cameraId, Kind.Camera);
                     retVal = cameraItem.Name;
                 }
                 catch (Exception)

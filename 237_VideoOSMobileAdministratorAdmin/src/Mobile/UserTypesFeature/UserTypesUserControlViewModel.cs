@@ -210,7 +210,7 @@ namespace VideoOS.Mobile.Administrator.Admin.Mobile.UserTypesFeature
             if (SurveillanceServer.Instance.CodeBase == SurveillanceCodeBase.MeltaLio)
             {
                 // Get users and groups from the basic view node 'Roles'.
-                List<Item> basicViewItems = Configuration.Instance.GetItemsByKind(Kind.Role, ItemHierarchy.SystemDefined);
+                List<Item> basicViewItems = VideoOS.Platform.Configuration.Instance.GetItemsByKind(Kind.Role, ItemHierarchy.SystemDefined);
                 // The type name is compared as a string because the folder class is not referenced
                 // here.
                 if ((basicViewItems != null) && (basicViewItems.Count > 0)
@@ -236,9 +236,9 @@ namespace VideoOS.Mobile.Administrator.Admin.Mobile.UserTypesFeature
             }
             else
             {
-                FQID roleFolderFqid = new FQID(Configuration.Instance.ServerFQID.ServerId, Guid.Empty, Configuration.Instance.ServerFQID.ObjectId
+                FQID roleFolderFqid = new FQID(VideoOS.Platform.Configuration.Instance.ServerFQID.ServerId, Guid.Empty, VideoOS.Platform.Configuration.Instance.ServerFQID.ObjectId
                     , FolderType.SystemDefined, Kind.Role);
-                Item roleFolderItem = Configuration.Instance.GetItem(roleFolderFqid);
+                Item roleFolderItem = VideoOS.Platform.Configuration.Instance.GetItem(roleFolderFqid);
                 if ((roleFolderItem != null) && (roleFolderItem.GetType().Name == "RoleFolderItem")
                     && (roleFolderItem.GetChildren() != null) && (roleFolderItem.GetChildren().Count > 0))
                 {

@@ -72,7 +72,7 @@ namespace VideoOS.Mobile.Administrator.Admin.Mobile.VideoPush
                 PrepareForMatching();
 
                 // just process all cameras, since we will only match any 'upstream' camera as requested.
-                var items = Configuration.Instance.GetItemsByKind(Kind.Camera);
+                var items = VideoOS.Platform.Configuration.Instance.GetItemsByKind(Kind.Camera);
 
                 ProcessSync(items);
                 

@@ -97,7 +97,7 @@ namespace VideoOS.Mobile.Administrator.Admin.Mobile.VideoPush
                 {
                     // The characters <, > and ' in the camera name are replaced with '_'.
                     uniqueName = CharactersSanitizer.SanitizedCustom(
-                        Configuration.Instance.GetItem(cameraId, Kind.Camera).Name, "<>'", '_');
+                        VideoOS.Platform.Configuration.Instance.GetItem(cameraId, Kind.Camera).Name, "<>'", '_');
                 }
                 catch (Exception)
                 {

@@ -550,7 +550,7 @@ namespace VideoOS.Mobile.Administrator.Admin.Mobile.InvestigationsControls.Inves
 			{
 				var exportItems = investigation.Cameras
 					.Select(cam => cam.CameraId)
-					.Select(id => Configuration.Instance.GetItem(id, Kind.Camera));
+					.Select(id => VideoOS.Platform.Configuration.Instance.GetItem(id, Kind.Camera));
 				foreach (var exportItem in exportItems)
 				{
 					AuditLogManager.GetDefaultLog().ExportDeleted(((VideoOS.Platform.Admin.ItemManager)MobileDefinition.ItemManager).CurrentItem.Name,
@@ -594,7 +594,7 @@ namespace VideoOS.Mobile.Administrator.Admin.Mobile.InvestigationsControls.Inves
 		{
 			var cameraParams = new CameraParams { Id = camera.CameraId, Name = camera.CameraId.ToString() };
 
-			Item item = Configuration.Instance.GetItem(camera.CameraId, Kind.Camera);
+			Item item = VideoOS.Platform.Configuration.Instance.GetItem(camera.CameraId, Kind.Camera);
 			// The name is taken from the configuration item first, then the server-provided name,
 			// then the camera id as text.
 			cameraParams.Name = item != null ? item.Name : (!string.IsNullOrWhiteSpace(camera.CameraName) ? camera.CameraName : cameraParams.Name);

@@ -53,7 +53,7 @@ namespace VideoOS.Mobile.Administrator.Common
 
         public override UserControl GenerateDetailUserControl()
         {
-            UserControl = ItemManagerHelper.Create(Mode.Edit, ServiceScanner.GetRegisteredServices(ItemManagerHelper.ServerDefinitions.ServiceType));
+            UserControl = ItemManagerHelper.Create(Admin.Mobile.Mode.Edit, ServiceScanner.GetRegisteredServices(ItemManagerHelper.ServerDefinitions.ServiceType));
             UserControl.ConfigurationChangedByUser += ConfigurationChangedByUserHandler;
             return UserControl;
         }
@@ -61,7 +61,7 @@ namespace VideoOS.Mobile.Administrator.Common
         public override UserControl GenerateAddUserControl(Item parentItem, FQID suggestedFQID)
         {
             var servers = ServiceScanner.RemoveItems(ServiceScanner.GetRegisteredServices(ItemManagerHelper.ServerDefinitions.ServiceType), GetItems());
-            var addUserControl = ItemManagerHelper.Create(Mode.Add, servers);
+            var addUserControl = ItemManagerHelper.Create(Admin.Mobile.Mode.Add, servers);
             addUserControl.InitDefaultValues();
             return addUserControl;
         }
@@ -112,7 +112,7 @@ namespace VideoOS.Mobile.Administrator.Common
                 return false;
             var oldSettings = new Dictionary<string, string>(CurrentItem.Properties);
             UserControl.UpdateItem(CurrentItem);
-            Configuration.Instance.SaveItemConfiguration(PluginId, CurrentItem);
+            VideoOS.Platform.Configuration.Instance.SaveItemConfiguration(PluginId, CurrentItem);
             ItemManagerHelper.AuditLog(oldSettings, CurrentItem.Properties, CurrentItem.Name);
             return true;
         }
@@ -122,7 +122,7 @@ namespace VideoOS.Mobile.Administrator.Common
             var serverControl = (TUserControl)addUserControl;
             CurrentItem = new Item(suggestedFQID, serverControl.DisplayName);
             serverControl.UpdateItem(CurrentItem);
-            Configuration.Instance.SaveItemConfiguration(PluginId, CurrentItem);
+            VideoOS.Platform.Configuration.Instance.SaveItemConfiguration(PluginId, CurrentItem);
             return CurrentItem;
         }
 
@@ -139,17 +139,17 @@ namespace VideoOS.Mobile.Administrator.Common
 
         public override List<Item> GetItems()
         {
-            return Configuration.Instance.GetItemConfigurations(PluginId, null, _kind);
+            return VideoOS.Platform.Configuration.Instance.GetItemConfigurations(PluginId, null, _kind);
         }
 
         public override List<Item> GetItems(Item parentItem)
         {
-            return Configuration.Instance.GetItemConfigurations(PluginId, parentItem, _kind);
+            return VideoOS.Platform.Configuration.Instance.GetItemConfigurations(PluginId, parentItem, _kind);
         }
 
         public override Item GetItem(FQID fqid)
         {
-            return Configuration.Instance.GetItemConfiguration(PluginId, _kind, fqid.ObjectId);
+            return VideoOS.Platform.Configuration.Instance.GetItemConfiguration(PluginId, _kind, fqid.ObjectId);
         }
 
         public override Dictionary<string, string> GetConfigurationReportProperties(Item item)
