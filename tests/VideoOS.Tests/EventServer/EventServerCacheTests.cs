@@ -1,11 +1,17 @@
+extern alias VideoOSShared;
+
 using System;
+using System.Linq;
 using System.Net.Http;
 using System.Threading.Tasks;
 using Microsoft.Extensions.Logging.Abstractions;
+using VideoOS.EventServer.Common.Cache;
+using VideoOS.EventServer.Common.Cache.StatusSessionServerAction;
 using VideoOS.EventServer.Common.ConfigRestApi.Client;
 using VideoOS.EventServer.Common.Infrastructure.Communication;
 using VideoOS.WebService.Common.ServiceRegistrationService;
 using Xunit;
+using Wcf = VideoOSShared::VideoOS.Common.Proxy.Server.WCF;
 
 namespace VideoOS.Tests.EventServer
 {
@@ -15,6 +21,31 @@ namespace VideoOS.Tests.EventServer
     /// </summary>
     public class EventServerCacheTests
     {
+        [Fact]
+        public void ACameraGroupOfTheConfigurationThatTheCommandServiceReadsIsFoundWithItsCameras()
+        {
+            var cameraId = Guid.NewGuid();
+            var groupId = Guid.NewGuid();
+            var read = new Wcf.ConfigurationInfo
+            {
+                ServerId = Guid.NewGuid(),
+                Recorders = new[] { new Wcf.RecorderInfo { RecorderId = Guid.NewGuid(), Name = "Recorder", Cameras = new[] { new Wcf.CameraInfo { DeviceId = cameraId, Name = "Door" } } } },
+                CameraGroups = new[] { new Wcf.CameraGroupInfo { GroupId = groupId, Name = "Doors", Cameras = new[] { cameraId }, CameraGroups = new Wcf.CameraGroupInfo[0] } }
+            };
+
+            var configurationInfo = ManagementServerConfigurationLoader.ToConfigurationInfo(read);
+            // The model (064's ServerConfiguration) shares its name with 135's in the tests' global alias.
+            var update = typeof(ItemRepository).GetMethod(nameof(ItemRepository.UpdateCameraGroup));
+            var repository = new ItemRepository(new InterfaceFake<VideoOS.EventServer.Events.RestApi.Client.IClient>().Object, new InterfaceFake<VideoOS.EventServer.Alarms.Domain.Repository.IStatusRepository>().Object,
+                System.Reactive.Linq.Observable.Empty<System.Reactive.EventPattern<object>>(), new InterfaceFake<VideoOS.EventServer.Common.Domain.AuditLog.IAuditLogger>().Object,
+                new InterfaceFake<IConfigurationChangedHandler>().Object, null, false, NullLogger.Instance);
+            update.Invoke(repository, new[] { Activator.CreateInstance(update.GetParameters()[0].ParameterType, configurationInfo) });
+
+            Assert.Equal(read.ServerId, configurationInfo.ServerId);
+            Assert.Equal(new[] { cameraId }, repository.GetCameraIdsByGroupId(groupId).ToArray());
+            Assert.Empty(repository.GetCameraIdsByGroupId(Guid.NewGuid()));
+        }
+
         [Fact]
         public void RegisteredServicesOfAServerAreFoundByTypeAndEachUpdateIsAnnounced()
         {
