@@ -28,6 +28,7 @@ using VideoOS.Central.Util;
 
 namespace VideoOS.EventServer.Disable
 {
+    using Configuration = VideoOS.Event.Server.Config.Configuration;
     public class DisableManager : IConfigurable, IDisposable
     {
         Thread _cleanupThread;

@@ -1,6 +1,7 @@
 using System;
 using VideoOS.EventServer.UserValidation.Data;
 using VideoOS.Event.Server.UserValidation.Data;
+using VideoOS.Common.UserAuthentication;
 
 namespace VideoOS.EventServer.UserValidation
 {

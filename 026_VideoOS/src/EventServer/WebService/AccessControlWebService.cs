@@ -16,6 +16,7 @@ using VideoOS.EventServer.AccessControl.Plugin;
 
 namespace VideoOS.EventServer.WebService
 {
+    using ServiceHost = System.ServiceModel.ServiceHost;
     /// <summary>
     /// Starting the command interface for the access control events and actions.
     /// </summary>

@@ -11,6 +11,7 @@ using VideoOS.ServiceHost.EventServer;
 
 namespace VideoOS.EventServer.WebService
 {
+    using ServiceHost = System.ServiceModel.ServiceHost;
     //WebService for CentralServerActionCommandToken
     internal sealed class ActionWebService : HostingService
     {

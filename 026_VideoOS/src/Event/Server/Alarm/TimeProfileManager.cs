@@ -16,6 +16,7 @@ using TimeProfile = VideoOS.EventServer.Util.TimeProfile;
 
 namespace VideoOS.Event.Server.Alarm
 {
+    using Configuration = VideoOS.Event.Server.Config.Configuration;
     /// <summary>
     /// Keeps track of all time profiles available as configuration and time profiles on the management server.
     /// </summary>

@@ -22,6 +22,7 @@ using VideoOS.EventServer.Disable;
 
 namespace VideoOS.Event.Server.Map
 {
+	using Configuration = VideoOS.Event.Server.Config.Configuration;
 	/// <summary>
 	/// This class is responsible for the calculations of map status.
 	/// </summary>

@@ -12,6 +12,7 @@ using VideoOS.EventServer.Map;
 
 namespace VideoOS.Event.Server.Map
 {
+    using Configuration = VideoOS.Event.Server.Config.Configuration;
     /// <summary>
     /// Holds the map's visual elements in several indexes that must stay consistent. Elements is
     /// keyed by element id, then owner id. OwnerElements is keyed by owner id, then element id.

@@ -11,6 +11,7 @@ using VideoOS.Event.Server.UserValidation.Data;
 
 namespace VideoOS.Event.Server.Sound
 {
+    using Configuration = VideoOS.Event.Server.Config.Configuration;
     /// <summary>
     /// Holds sound names by id, the sound data changed since the last save, the ids removed since
     /// then, and the sound played for each alarm priority. Every public member except

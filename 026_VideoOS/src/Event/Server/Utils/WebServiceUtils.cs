@@ -4,6 +4,7 @@ using VideoOS.Event.Server.WebService;
 
 namespace VideoOS.Event.Server.Utils
 {
+    using ServiceHost = System.ServiceModel.ServiceHost;
     internal class WebServiceUtils
     {
         private const int MESSAGE_BUFFER_SIZE = 500000000;   //500MB

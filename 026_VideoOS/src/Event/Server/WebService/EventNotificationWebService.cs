@@ -6,6 +6,7 @@ using EventNotification = VideoOS.EventServer.WebService.EventNotification;
 
 namespace VideoOS.Event.Server.WebService
 {
+    using ServiceHost = System.ServiceModel.ServiceHost;
     /// <summary>
     /// Hosts the event notification command over a message-secured WSHttp binding with an SPN
     /// identity. Metadata over HTTP GET stays disabled.

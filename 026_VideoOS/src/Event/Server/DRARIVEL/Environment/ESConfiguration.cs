@@ -25,6 +25,7 @@ using System.Windows.Forms;
 
 namespace VideoOS.Event.Server.DRARIVEL.Environment
 {
+    using Configuration = VideoOS.Platform.Configuration;
     /// <summary>
     /// Configuration implementation to be used by the Event Server
     /// </summary>
