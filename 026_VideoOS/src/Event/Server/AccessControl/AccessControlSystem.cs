@@ -28,7 +28,7 @@ using VideoOS.Platform.AccessControl.Internal.Data;
 using VideoOS.Platform.AccessControl.Internal.Data.Rule;
 using VideoOS.Platform.AccessControl.Internal.PluginWrappers;
 using VideoOS.Platform.AccessControl.Internal.Util;
-using VideoOS.Platform.AccessControl.Message;
+using static VideoOS.Platform.AccessControl.Message;
 using VideoOS.Platform.AccessControl.Plugin;
 using VideoOS.Platform.Data;
 using VideoOS.Platform.Messaging;

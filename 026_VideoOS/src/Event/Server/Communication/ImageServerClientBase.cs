@@ -1,6 +1,6 @@
 using System;
 using System.Globalization;
-using VideoOS.EventServer.Common.Domain.ConfigHost;
+using static VideoOS.EventServer.Common.Domain.ConfigHost;
 using VideoOS.EventServer.Common.Infrastructure;
 using VideoOS.EventServer.Common.Infrastructure.Communication;
 

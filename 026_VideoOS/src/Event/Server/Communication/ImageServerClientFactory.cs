@@ -1,6 +1,6 @@
 using System;
 using VideoOS.Event.Server.Communication.Corporate;
-using VideoOS.EventServer.Common.Domain.ConfigHost;
+using static VideoOS.EventServer.Common.Domain.ConfigHost;
 using VideoOS.EventServer.Common.Infrastructure;
 using VideoOS.EventServer.Common.Infrastructure.Communication;
 

@@ -1,5 +1,5 @@
 using System;
-using VideoOS.EventServer.Common.Domain.ConfigHost;
+using static VideoOS.EventServer.Common.Domain.ConfigHost;
 using VideoOS.EventServer.Common.Infrastructure;
 
 namespace VideoOS.Event.Server.Communication

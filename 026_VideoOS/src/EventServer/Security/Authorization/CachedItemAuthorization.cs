@@ -20,6 +20,7 @@ using VideoOS.EventServer.Utils;
 
 namespace VideoOS.EventServer.Security.Authorization
 {
+    using Server = VideoOS.Event.Server.Server;
     /// <summary>
     /// Provides methods to query configuration item authentication for a configuration item.
     /// </summary>

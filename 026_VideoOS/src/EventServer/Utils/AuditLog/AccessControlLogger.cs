@@ -6,7 +6,7 @@ using VideoOS.EventServer.Common.Infrastructure.Communication;
 using VideoOS.EventServer.Shared;
 using VideoOS.Common.UserAuthentication;
 using VideoOS.Event.Server.Communication;
-using VideoOS.Log.EventServerLog_en_US.EventServer;
+using static VideoOS.Log.EventServerLog_en_US.EventServer;
 
 
 namespace VideoOS.EventServer.Utils.AuditLog

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using VideoOS.Event.Server.Event;
 using VideoOS.Platform;
-using VideoOS.Platform.AccessControl.Message;
+using static VideoOS.Platform.AccessControl.Message;
 using VideoOS.Platform.Data;
 using VideoOS.Platform.Messaging;
 

@@ -3,6 +3,7 @@ using VideoOS.Platform.Data;
 
 namespace VideoOS.Event.Server.DRARIVEL.PlugIn.Interfaces
 {
+	using Alarm = VideoOS.Platform.Data.Alarm;
 	/// <summary>
 	/// Carries the new alarm and the event it came from to AlarmCreated handlers.
 	/// </summary>

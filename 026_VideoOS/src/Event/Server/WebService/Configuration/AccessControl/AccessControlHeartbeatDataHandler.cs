@@ -11,7 +11,7 @@ using VideoOS.Event.Server.Session;
 using VideoOS.Platform.Messaging;
 using System.Globalization;
 using VideoOS.Platform.AccessControl.Internal.Data;
-using VideoOS.Platform.AccessControl.Internal.Message;
+using static VideoOS.Platform.AccessControl.Internal.Message;
 using VideoOS.EventServer.AccessControl.Plugin;
 
 namespace VideoOS.Event.Server.WebService.Configuration.AccessControl
