@@ -30,12 +30,15 @@ namespace VideoOS.Tests.ServerAdmin
             "<bindings><binding protocol='http' bindingInformation='*:80:' /></bindings></site></sites>" +
             "</system.applicationHost><location path='Default Web Site/IDP'><system.webServer /></location></configuration>";
 
-        private static XDocument RunInIis(Action<string> job)
+        private static XDocument RunInIis(Action<string> job) => RunInIis(Config, job);
+
+        /// <summary>Runs the job with the configuration in IIS's place; the configuration after it.</summary>
+        internal static XDocument RunInIis(string config, Action<string> job)
         {
             var folder = Path.Combine(Path.GetTempPath(), "iis-" + Guid.NewGuid().ToString("N"));
             var configFile = Path.Combine(folder, "inetsrv", "config", "applicationHost.config");
             Directory.CreateDirectory(Path.GetDirectoryName(configFile));
-            File.WriteAllText(configFile, Config);
+            File.WriteAllText(configFile, config);
             var current = Directory.GetCurrentDirectory();
             try
             {
