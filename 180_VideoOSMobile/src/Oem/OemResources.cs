@@ -84,6 +84,39 @@ namespace VideoOS.Mobile.CommonUtilities
 
         public string CompanyLinkTrayManagerAboutBox => GetResourceString();
 
+        /// <summary>The product name without the company, as the admin plug-in shows it.</summary>
+        public string ProductNameWithoutCompany => GetResourceString();
+
+        public string WebClientNameAdminPlugin => GetResourceString();
+
+        public string AdminPluginLogPath => GetResourceString();
+
+        public string CommunicationAlias => GetResourceString();
+
+        public string CompanyShortNameUpnpDiscovery => GetResourceString();
+
+        public string OemManifacturerProgramFilesFolderName => GetResourceString();
+
+        /// <summary>The name of the database export format on the investigations tab.</summary>
+        public string BrandNameDatabaseExportFormat => GetResourceString();
+
+        public string PrivacyGuideUrl => GetResourceString();
+
+        public string AbsRedirectServiceAppLink => GetResourceString();
+
+        public string AbsRedirectServiceStoreLink => GetResourceString();
+
+        /// <summary>Whether the product offers the reverse-proxy (ABS) connection.</summary>
+        public bool AbsIsEnabled => GetResource<bool>();
+
+        public bool PushNotificationsEnabled => GetResource<bool>();
+
+        public bool EnableTwoStepsVerification => GetResource<bool>();
+
+        public bool EnableUserTypesFeature => GetResource<bool>();
+
+        public bool EnableFootagesFeature => GetResource<bool>();
+
         public Icon MobileServerTrayControllerMobile16X16Icon => GetResource<Icon>();
 
         public Icon MobileServerTrayControllerGatewayServerIcon => GetResource<Icon>();

@@ -230,7 +230,7 @@ namespace VideoOS.Mobile.Administrator.Admin.Mobile
             }
             catch (Exception e)
             {
-                Log.Error(MethodBase.GetCurrentMethod().Name, e.Message);
+                Portable.Log.Log.Error(MethodBase.GetCurrentMethod().Name, e.Message);
             }
             try
             {
@@ -238,7 +238,7 @@ namespace VideoOS.Mobile.Administrator.Admin.Mobile
             }
             catch (Exception e)
             {
-                Log.Error(MethodBase.GetCurrentMethod().Name, e.Message);
+                Portable.Log.Log.Error(MethodBase.GetCurrentMethod().Name, e.Message);
             }
 
             // Mobile Server settings

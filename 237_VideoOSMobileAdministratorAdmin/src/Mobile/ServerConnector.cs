@@ -241,7 +241,7 @@ namespace VideoOS.Mobile.Administrator.Admin.Mobile
                         Task.Factory.StartNew(() => DisposeConnection(ref tempConnection));
                         connection = null;
                     }
-                    Log.Exception(ex);
+                    Portable.Log.Log.Exception(ex);
                 }
 
             if (connection == null)

@@ -31,7 +31,7 @@ namespace VideoOS.Mobile.Administrator.Admin.Mobile
                 }
                 catch (Exception)
                 {
-                    Log.Error("UpstreamUserControl.FillContent: ", "Something hasn't bean persisted");
+                    Portable.Log.Log.Error("UpstreamUserControl.FillContent: ", "Something hasn't bean persisted");
                 }
 
             }

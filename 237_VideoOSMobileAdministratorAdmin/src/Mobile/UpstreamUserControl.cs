@@ -116,7 +116,7 @@ namespace VideoOS.Mobile.Administrator.Admin.Mobile
 			}
 			catch (Exception ex)
 			{
-				Log.Error("UpstreamUserControl.FillContent: ", ex.Message);
+				Windows.Log.Log.Error("UpstreamUserControl.FillContent: ", ex.Message);
 				UpdateGrid();
 				// On failure the panel is reset to defaults, so a bad item shows as disabled with
 				// no channels.
@@ -178,7 +178,7 @@ namespace VideoOS.Mobile.Administrator.Admin.Mobile
 			}
 			catch (Exception ex)
 			{
-				Log.Error("UpstreamUserControl.UpdateItem", ex.Message);
+				Windows.Log.Log.Error("UpstreamUserControl.UpdateItem", ex.Message);
 			}
 		}
 

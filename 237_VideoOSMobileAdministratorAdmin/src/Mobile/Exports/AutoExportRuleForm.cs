@@ -330,7 +330,7 @@ namespace VideoOS.Mobile.Administrator.Admin.Mobile.Exports
                 // no rule was reached, the message is formatted with null.
                 string str1 = checkRule != null ? checkRule.ItemName.Text.Replace(":", "") : (string)null;
                 string str2 = string.Format(Resources.AutoExportRuleForm_ButtonOkClick_FieldsNotFilledOrNotCorrect, (object)str1);
-                Log.Exception(ex);
+                Portable.Log.Log.Exception(ex);
                 MessageBox.Show(str2);
                 // With no failing rule there is no control to focus, so the method returns after
                 // showing the message.

@@ -646,7 +646,7 @@ namespace VideoOS.Mobile.Administrator.Admin.Mobile.TwoStepsVerification
             }
             catch (Exception e)
             {
-                Log.Exception(e); 
+                Portable.Log.Log.Exception(e); 
             }
         }
 
