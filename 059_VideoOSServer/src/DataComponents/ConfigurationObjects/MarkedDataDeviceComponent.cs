@@ -90,7 +90,7 @@ namespace VideoOS.Server.DataComponents.ConfigurationObjects
             }
         }
 
-        SqlParameter BindStickerSizeTable(string parameterName, IEnumerable<StickerSize> stickerSizes)
+        DatabaseParameter BindStickerSizeTable(string parameterName, IEnumerable<StickerSize> stickerSizes)
         {
             // A null sequence becomes an empty table-valued parameter instead of failing in
             // Select.
@@ -181,7 +181,7 @@ namespace VideoOS.Server.DataComponents.ConfigurationObjects
             BindIdTable("@RoleIds", roles);
             // Null device and user tables together with MinValue time bounds leave those filters
             // open, so only the role, type and paging limit the search.
-            BindIdTable("@IDDevices", null);
+            BindIdTable("@IDDevices", (string[])null);
             BindResultTable("@Users", null);
             BindString("@SearchText", null, 512, true, SqlDbType.NVarChar);
             BindLong("@MarkedDataFromTime", DateTime.MinValue.Ticks);
