@@ -1,4 +1,5 @@
 using System;
+using System.ComponentModel;
 using System.Runtime.CompilerServices;
 using System.Windows.Threading;
 using Microsoft.Practices.Prism.Mvvm;
@@ -50,9 +51,13 @@ namespace VideoOS.Mobile.Administrator.Admin.Mobile.MVVM
 		/// Raises the configuration-changed event only when the value actually changed and the
 		/// caller did not opt out, so programmatic loads can pass false.
 		/// </summary>
-		protected virtual bool SetViewModelProperty<T>(ref T storage, T value, bool raiseConfigurationChangedByUserEvent = true, [CallerMemberName] string propertyName = null)
+		protected virtual bool SetViewModelProperty<T>(ref T storage, T value, bool raiseConfigurationChangedByUserEvent = true, bool doValidate = false, [CallerMemberName] string propertyName = null)
 		{
 		    bool result = SetProperty(ref storage, value, propertyName);
+
+		    // A view model that validates (IDataErrorInfo) records the property's error at once.
+		    if (doValidate && this is IDataErrorInfo dataErrorInfo)
+		        _ = dataErrorInfo[propertyName];
 
             if (result)
                 if (raiseConfigurationChangedByUserEvent)
