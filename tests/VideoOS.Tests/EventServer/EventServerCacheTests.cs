@@ -47,6 +47,31 @@ namespace VideoOS.Tests.EventServer
         }
 
         [Fact]
+        public void ASessionToAManagementServerThatDoesNotAnswerEndsUnregisteredAndNotConnected()
+        {
+            var listener = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+            listener.Start();
+            var port = ((System.Net.IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            var serverId = Guid.NewGuid();
+            var session = new StatusSessionServer(new ServerRegisteredServices(), new ServerChildSites(),
+                new VideoOS.EventServer.Common.Infrastructure.Communication.Data.ServerSessionInfo(serverId) { Address = "127.0.0.1", Port = port },
+                serverId, new InterfaceFake<IEventIdList>().Object, new InterfaceFake<VideoOS.EventServer.Common.Infrastructure.Communication.IServerController>().Object,
+                new InterfaceFake<VideoOS.EventServer.Common.Domain.AuditLog.IAuditLogger>().Object, new VideoOS.EventServer.Events.Domain.Configuration.EventTypes.EventsTypeCache(NullLogger.Instance),
+                new InterfaceFake<IConfigRestApiClient>().Object, new InterfaceFake<IConfigurationChangedHandler>().Object, null, null, null, NullLogger.Instance);
+            var outQueue = new VideoOS.EventServer.Common.Infrastructure.XQueue();
+
+            Assert.True(session.Connect(new VideoOS.EventServer.Common.Domain.ConfigHost(serverId, "127.0.0.1", port, "", "", "", VideoOS.EventServer.Common.Domain.ConfigHost.ServerType.XPServer), outQueue, null));
+            VideoOS.EventServer.Common.Infrastructure.Msg msg = null;
+            for (var i = 0; i < 300 && msg == null; i++, System.Threading.Thread.Sleep(100))
+                msg = outQueue.Dequeue();
+
+            Assert.Equal(VideoOS.EventServer.Common.Infrastructure.MessageType.UnRegistered, msg.MessageId);
+            Assert.False(session.Connected);
+            Assert.Null(session.GetCustomSettingDataGlobal(Guid.NewGuid()));
+        }
+
+        [Fact]
         public void RegisteredServicesOfAServerAreFoundByTypeAndEachUpdateIsAnnounced()
         {
             var services = new ServerRegisteredServices();
