@@ -37,14 +37,14 @@ namespace VideoOS.Server
         {
             var command = new DatabaseOperationCommand();
             command.VerifyPath(new Guid(recordingServerId), new Guid(recordingStorageId), path, newPath);
-            return ProcessOnRecorder(command) is SuccessResponse;
+            return ProcessOrFault(command) is SuccessResponse;
         }
 
         public bool VerifyArchiveStoragePath(string recordingServerId, string archiveStorageId, string path, bool newPath)
         {
             var command = new DatabaseOperationCommand();
             command.VerifyNewArchivePath(new Guid(recordingServerId), new Guid(archiveStorageId), path, newPath);
-            return ProcessOnRecorder(command) is SuccessResponse;
+            return ProcessOrFault(command) is SuccessResponse;
         }
 
         public bool VerifyStorageAndArchiveOnline(string recordingServerId, string deviceId, string recordingStorageId, string archiveStorageId)
@@ -52,7 +52,7 @@ namespace VideoOS.Server
             // An id that is not given (null, as the web application passes for device and archive) is not checked.
             var command = new DatabaseOperationCommand();
             command.VerifyStorageAndArchiveOnline(new Guid(recordingServerId), ToGuid(deviceId), ToGuid(recordingStorageId), ToGuid(archiveStorageId));
-            return ProcessOnRecorder(command) is SuccessResponse;
+            return ProcessOrFault(command) is SuccessResponse;
         }
 
         public string[] ReadDrivesOnRecorder(string recordingServerId)
@@ -124,10 +124,10 @@ namespace VideoOS.Server
         public int GetLastAutomaticActivationError() => Management.LastAutomaticActivationError?.ErrorNumber ?? 0;
 
         public GetAbsolutePtzPositionResponse GetAbsolutePtzPosition(string deviceId)
-            => (GetAbsolutePtzPositionResponse)ProcessOnRecorder(GetAbsolutePtzPositionCommand.Create(new Guid(deviceId)));
+            => (GetAbsolutePtzPositionResponse)ProcessOrFault(GetAbsolutePtzPositionCommand.Create(new Guid(deviceId)));
 
         public ResponseBase UploadFileChunk(Guid transferId, byte[] chunkData, int offset, long fileSize, byte[] fileChecksum)
-            => Process(new UploadFileChunkCommand(transferId, chunkData, offset, fileSize, fileChecksum), Current.CreateServerServiceCallContextUserInfo());
+            => ProcessOrFault(new UploadFileChunkCommand(transferId, chunkData, offset, fileSize, fileChecksum));
 
         public void SendCommand(Guid proxyId, CommandBase command, BasicCallContextInfo basicCallContextInfo) => Management.SendCommand(proxyId, command, basicCallContextInfo);
 
@@ -246,7 +246,7 @@ namespace VideoOS.Server
         /// Runs a command through the server's command handlers and waits for its one response
         /// (the handlers that go to a recording server answer within ten minutes).
         /// </summary>
-        internal static ResponseBase Process(CommandBase command, ICallContextInfo callContextInfo)
+        private static ResponseBase Process(CommandBase command, ICallContextInfo callContextInfo)
         {
             ResponseBase result = null;
             var sink = new AsyncResponseSink(new ResponseCollector(r => result = r));
@@ -256,9 +256,10 @@ namespace VideoOS.Server
 
         /// <summary>
         /// A recording server that is unavailable, does not answer in time or fails the operation
-        /// is told as the faults the contract names; an error response as its message and code.
+        /// is told as the faults the contract names; an error response as its message and code
+        /// (the file upload's codes 0-5, which the web application tells apart).
         /// </summary>
-        private static ResponseBase ProcessOnRecorder(CommandBase command)
+        private static ResponseBase ProcessOrFault(CommandBase command)
         {
             ResponseBase response = Process(command, Current.CreateServerServiceCallContextUserInfo());
             switch (response)
@@ -279,7 +280,7 @@ namespace VideoOS.Server
 
         private static ServerFileSystemResponse ProcessFileSystemOperation(ServerFileSystemOperationCommand command)
         {
-            var response = ProcessOnRecorder(command) as ServerFileSystemResponse;
+            var response = ProcessOrFault(command) as ServerFileSystemResponse;
             if (response == null || response.Status != ServerFileSystemResponseStatus.Success)
                 throw new FaultException<RecordingServerOperationFailedFault>(new RecordingServerOperationFailedFault());
             return response;
