@@ -104,7 +104,7 @@ namespace VideoOS.Mobile.Administrator.Admin.Mobile
                     VideoOS.Platform.Configuration.Instance.DeleteItemConfiguration(ItemManagerHelper.ServerDefinitions.PluginId, item);
 
                     // Update the tree view by sending a refresh command.
-                    EnvironmentManager.Instance.PostMessage(new Message(MessageId.System.ApplicationRefreshTreeViewCommand, ItemManagerHelper.ServerDefinitions.Kind));
+                    EnvironmentManager.Instance.PostMessage(new VideoOS.Platform.Messaging.Message(MessageId.System.ApplicationRefreshTreeViewCommand, ItemManagerHelper.ServerDefinitions.Kind));
                 }
             }
             catch (Exception ex)
