@@ -17,6 +17,7 @@ using VideoOS.Mobile.Management;
 using VideoOS.Mobile.Portable.Log;
 using VideoOS.Mobile.Portable.MetaChannel;
 using VideoOS.Mobile.Portable.MetaChannel.CommEntries;
+using VideoOS.Mobile.Portable;
 using VideoOS.Mobile.Portable.Utilities;
 using VideoOS.Mobile.Portable.VideoChannel.Params;
 using VideoOS.Mobile.SDK.Portable.Server.Registration;

@@ -19,6 +19,7 @@ using VideoOS.Mobile.CommonUtilities;
 using VideoOS.Mobile.Helpers;
 using VideoOS.Mobile.Management;
 using VideoOS.Mobile.Portable.MetaChannel.CommEntries;
+using VideoOS.Mobile.Portable;
 using VideoOS.Mobile.Portable.Utilities;
 using VideoOS.Mobile.SDK.Portable.Management;
 using VideoOS.Mobile.SDK.Portable.Server.Base.CommandResults;

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 using System.Reflection;
+using VideoOS.Mobile.Administrator.Admin.Mobile.DrarivelSettings;
 using VideoOS.Mobile.Administrator.Admin.Mobile.VideoPush;
 using VideoOS.Mobile.Administrator.Properties;
 using VideoOS.Mobile.Mappings;

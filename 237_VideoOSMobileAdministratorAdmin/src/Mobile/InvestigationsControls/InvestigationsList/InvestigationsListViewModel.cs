@@ -262,7 +262,7 @@ namespace VideoOS.Mobile.Administrator.Admin.Mobile.InvestigationsControls.Inves
 				// change check is in flight. Ticks that land meanwhile are skipped, not queued.
 				Task.Factory.StartNew(() =>
 				{
-					ServerConnector.Connect(ServerParams, delegate (Connection connection, VideoOS.Mobile.Registration.ServerData serverData)
+					ServerConnector.Connect(ServerParams, delegate (Connection connection, VideoOS.Mobile.SDK.Portable.Server.Registration.ServerData serverData)
 					{
 						CheckServerForChanges(connection);
 					});
@@ -324,7 +324,7 @@ namespace VideoOS.Mobile.Administrator.Admin.Mobile.InvestigationsControls.Inves
 			_IsRefreshingInvestigations = true;
 			Task.Factory.StartNew(() =>
 			{
-				var updateState = ServerConnector.Connect(ServerParams, delegate (Connection connection, VideoOS.Mobile.Registration.ServerData serverData)
+				var updateState = ServerConnector.Connect(ServerParams, delegate (Connection connection, VideoOS.Mobile.SDK.Portable.Server.Registration.ServerData serverData)
 				{
 					// delete selected items if any, get the refreshinvestigation list
 					DeleteAndRefreshInvestigations(connection, itemsToDelete);
@@ -457,7 +457,7 @@ namespace VideoOS.Mobile.Administrator.Admin.Mobile.InvestigationsControls.Inves
 			_IsRefreshingExports = true;
 			Task.Factory.StartNew(() =>
 			{
-				var updateState = ServerConnector.Connect(ServerParams, delegate (Connection connection, VideoOS.Mobile.Registration.ServerData serverData)
+				var updateState = ServerConnector.Connect(ServerParams, delegate (Connection connection, VideoOS.Mobile.SDK.Portable.Server.Registration.ServerData serverData)
 				{
 					RefreshInvestigationExports(connection, packagesToRefresh);
 				});
@@ -525,7 +525,7 @@ namespace VideoOS.Mobile.Administrator.Admin.Mobile.InvestigationsControls.Inves
 		{
 			return Task.Factory.StartNew(() =>
 			{
-				return ServerConnector.Connect(ServerParams, delegate (Connection connection, VideoOS.Mobile.Registration.ServerData serverData)
+				return ServerConnector.Connect(ServerParams, delegate (Connection connection, VideoOS.Mobile.SDK.Portable.Server.Registration.ServerData serverData)
 				{
 					DeleteExport(connection, exportType, investigation);
 					// This runs whether or not the delete succeeded, so the list and its exports
