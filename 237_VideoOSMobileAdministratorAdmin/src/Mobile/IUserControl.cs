@@ -11,7 +11,10 @@ namespace VideoOS.Mobile.Administrator.Admin.Mobile
 	{
 		Add,
 		Edit,
-        AutomaticAdd
+        AutomaticAdd,
+        // The newer panels name adding a server CreateNew; Simple is the server control hosted alone in a form.
+        CreateNew = Add,
+        Simple
     }
 
 	/// <summary>
