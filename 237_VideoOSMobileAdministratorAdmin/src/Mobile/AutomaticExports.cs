@@ -244,7 +244,7 @@ namespace VideoOS.Mobile.Administrator.Admin.Mobile
         private void FillContentAutoExports(Item item)
         {
             ExportRules rules = new ExportRules();
-            rules.FillContentManagement(item);
+            rules.FillContent(item);
 
             checkBoxAutoExportEnabled.Checked = rules.Enabled;
             rules.ToListView(listViewAutoRules);

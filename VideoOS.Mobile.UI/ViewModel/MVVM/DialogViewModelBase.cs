@@ -39,6 +39,15 @@ namespace VideoOS.Mobile.UI.ViewModel.MVVM
 
     public class DialogDismissEventArgs : IDialogDismissEventArgs
     {
+        public DialogDismissEventArgs()
+        {
+        }
+
+        public DialogDismissEventArgs(bool? dialogResult)
+        {
+            DialogResult = dialogResult;
+        }
+
         public bool? DialogResult { get; set; }
     }
 }

@@ -75,7 +75,7 @@ namespace VideoOS.Mobile.Administrator.Admin.Mobile.Exports
         /// Returns null for a null row. Throws if a row has fewer than seven sub-items or a Tag of
         /// the wrong type.
         /// </summary>
-        public static ExportRule FromListViewItem(ListViewItem listViewItem)
+        public static ExportRule FromListViewItem(this ListViewItem listViewItem)
         {
             ExportRule item = null;
             if (listViewItem != null)
@@ -119,7 +119,7 @@ namespace VideoOS.Mobile.Administrator.Admin.Mobile.Exports
         /// <summary>
         /// Reads every row back in display order; skipped rules are lost from the result.
         /// </summary>
-        public static ExportRules FromListView(ListView listView)
+        public static ExportRules FromListView(this ListView listView)
         {
             var rules = new List<ExportRule>();
 
