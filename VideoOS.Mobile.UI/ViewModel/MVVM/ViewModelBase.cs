@@ -1,3 +1,4 @@
+using Microsoft.Practices.Prism.Commands;
 using Microsoft.Practices.Prism.Mvvm;
 using VideoOS.Mobile.UI.Interfaces;
 
@@ -8,5 +9,10 @@ namespace VideoOS.Mobile.UI.ViewModel.MVVM
     /// </summary>
     public abstract class ViewModelBase : BindableBase, IViewModelBase
     {
+        /// <summary>The command asks its CanExecute again (after the state it depends on changed).</summary>
+        protected void RaiseCanExecute(DelegateCommand command)
+        {
+            command?.RaiseCanExecuteChanged();
+        }
     }
 }
