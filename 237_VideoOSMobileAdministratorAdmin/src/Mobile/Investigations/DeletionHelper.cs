@@ -10,7 +10,7 @@ namespace VideoOS.Mobile.Administrator.Admin.Mobile.Investigations
     /// Asks the user to confirm before the listed items are deleted, in either a Windows Forms or a
     /// WPF message box.
     /// </summary>
-    class DeletionHelper
+    static class DeletionHelper
     {
         /// <param name="items">Collection of item user interface name which will be deleted</param>
         public static DialogResult ConfirmDeletion(IEnumerable<string> items)
@@ -23,7 +23,7 @@ namespace VideoOS.Mobile.Administrator.Admin.Mobile.Investigations
         ///     For wpf confirmation dialog.
         /// </summary>
         /// <param name="items">Collection of item user interface name which will be deleted</param>
-        public static System.Windows.MessageBoxResult ConfirmDeletionWpfMessage(IEnumerable<string> items)
+        public static System.Windows.MessageBoxResult ConfirmDeletionWpfMessage(this IEnumerable<string> items)
         {
             return System.Windows.MessageBox.Show(PrepareMessage(items), Resources.CommonString_DeletionConfirmation,
                 System.Windows.MessageBoxButton.YesNo);
