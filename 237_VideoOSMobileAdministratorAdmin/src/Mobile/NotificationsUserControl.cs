@@ -411,7 +411,7 @@ namespace VideoOS.Mobile.Administrator.Admin.Mobile
 
             // Any command failure or empty response clears the grid rather than leaving stale
             // devices on screen.
-            if (connection.Result != CommandResultTypes.None ||
+            if (connection.Result != CommandResultTypes.ResultOk ||
                 registeredDeviceResponse == null ||
                 registeredDeviceResponse.RegisteredDevices == null)
             {

@@ -137,7 +137,7 @@ namespace VideoOS.Mobile.Administrator.Admin.Mobile
 
                 // LogIn reports failure through Result rather than by throwing, so it is turned
                 // into an exception to stop the chain before LoggedIn.
-                if (connection.Result != Portable.MetaChannel.Command.CommandResultTypes.Success)
+                if (connection.Result != Portable.MetaChannel.Command.CommandResultTypes.ResultOk)
                     throw new Exception(connection.ErrorMessage);
                 state = UpdateState.LoggedIn;
 

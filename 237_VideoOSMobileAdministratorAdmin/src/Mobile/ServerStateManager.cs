@@ -128,7 +128,7 @@ namespace VideoOS.Mobile.Administrator.Admin.Mobile
                                                                     ServerAccessibility = true
                                                                 }, _maxTimeout);
 
-            if (connection.Result != Portable.MetaChannel.Command.CommandResultTypes.Success)
+            if (connection.Result != Portable.MetaChannel.Command.CommandResultTypes.ResultOk)
             {
                 // Listeners still get the server id and endpoints even when the status request
                 // fails, but no Status.

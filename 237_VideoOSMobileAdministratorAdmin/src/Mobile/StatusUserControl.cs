@@ -170,7 +170,7 @@ namespace VideoOS.Mobile.Administrator.Admin.Mobile
                     new VideoOS.Mobile.Portable.VideoChannel.Params.GetServerStatusParams(), max);
             // On a failed request this throws with the connection's error message, and the
             // displayed values stay as they were.
-            if (connection.Result != Command.CommandResultTypes.ok)
+            if (connection.Result != Command.CommandResultTypes.ResultOk)
             {
                 throw new Exception(connection.ErrorMessage);
             }

@@ -152,7 +152,7 @@ namespace VideoOS.Mobile.Administrator.Admin.Mobile.UserInfo
         {
             var waitTime = new TimeSpan(0, 0, 5);
             var response = connection.Utilities.GetServerStatus(new VideoOS.Mobile.Portable.VideoChannel.Params.GetServerStatusParams(), waitTime);
-            if (connection.Result != VideoOS.Mobile.Portable.MetaChannel.Command.CommandResultTypes.OK)
+            if (connection.Result != VideoOS.Mobile.Portable.MetaChannel.Command.CommandResultTypes.ResultOk)
             {
                 // The exception is raised on the worker task, so no status is applied and the list
                 // keeps its last content.
