@@ -187,7 +187,7 @@ namespace VideoOS.Mobile.Administrator.Admin.Mobile.Exports
         public static readonly Dictionary<ExportMultipleEventsConfigTypes, string> MultipleEventsTypes = new Dictionary<ExportMultipleEventsConfigTypes, string>()
         {
       {
-        ExportMultipleEventsConfigTypes.Ignore,
+        ExportMultipleEventsConfigTypes.IgnoreMultipleEvents,
         Resources.AutoExportRuleForm_IgnoreMultipleEvents
       },
       {
@@ -195,7 +195,7 @@ namespace VideoOS.Mobile.Administrator.Admin.Mobile.Exports
         Resources.AutoExportRuleForm_CreateSingleExport
       },
       {
-        ExportMultipleEventsConfigTypes.CreateMultipleExport,
+        ExportMultipleEventsConfigTypes.CreateMultipleExports,
         Resources.AutoExportRuleForm_CreateMultipleExport
       }
         };

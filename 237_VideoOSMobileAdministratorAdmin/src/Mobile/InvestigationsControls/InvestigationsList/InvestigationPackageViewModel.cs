@@ -26,9 +26,9 @@ namespace VideoOS.Mobile.Administrator.Admin.Mobile.InvestigationsControls.Inves
         private readonly Dictionary<DataMeasurementUnit, string> _dataMeasurementUnitDictionary = new Dictionary<DataMeasurementUnit, string>
         {
             { DataMeasurementUnit.Byte, Resources.ExportsUserControl_GetState_Ready_Bytes },
-            { DataMeasurementUnit.KiloByte, Resources.ExportsUserControl_GetState_Ready_KB },
-            { DataMeasurementUnit.MegaByte, Resources.ExportsUserControl_GetState_Ready_MB },
-            { DataMeasurementUnit.GigaByte, Resources.ExportsUserControl_GetState_Ready_GB }
+            { DataMeasurementUnit.Kilobyte, Resources.ExportsUserControl_GetState_Ready_KB },
+            { DataMeasurementUnit.Megabyte, Resources.ExportsUserControl_GetState_Ready_MB },
+            { DataMeasurementUnit.Gigabyte, Resources.ExportsUserControl_GetState_Ready_GB }
         };
 
         private readonly Dictionary<PackageStatuses, string> _packageStatusDictionary = new Dictionary<PackageStatuses, string>
@@ -154,7 +154,7 @@ namespace VideoOS.Mobile.Administrator.Admin.Mobile.InvestigationsControls.Inves
 
                 // Only gigabyte sizes keep two decimals; every other unit is rounded to a whole
                 // number, so 1.5 GB reads "1.5" and 1.5 MB reads "2".
-                if (exportSize.Item2 == DataMeasurementUnit.GigaByte)
+                if (exportSize.Item2 == DataMeasurementUnit.Gigabyte)
                 {
                     decimalPlaces = 2;
                 }

@@ -63,9 +63,9 @@ namespace VideoOS.Mobile.Administrator.Admin.Mobile.InvestigationsControls.Inves
 			_uiDispatcher = uiDispatcher;
 			_CheckForChangesLock = new object();
 
-			DbPackage = new InvestigationPackageViewModel(_uiDispatcher, ExportType.Database);
-			AviPackage = new InvestigationPackageViewModel(_uiDispatcher, ExportType.VideoAvi);
-			MkvPackage = new InvestigationPackageViewModel(_uiDispatcher, ExportType.VideoMkv);
+			DbPackage = new InvestigationPackageViewModel(_uiDispatcher, ExportType.Db);
+			AviPackage = new InvestigationPackageViewModel(_uiDispatcher, ExportType.Avi);
+			MkvPackage = new InvestigationPackageViewModel(_uiDispatcher, ExportType.Mkv);
 
 			timerCheckForChanges = new DispatcherTimer() { Interval = _refreshInterval };
 			SubscribeTimer(timerCheckForChanges, TimerCheckForChangesTick);
@@ -431,9 +431,9 @@ namespace VideoOS.Mobile.Administrator.Admin.Mobile.InvestigationsControls.Inves
 			if (investigationEntry != null)
 			{
 				var exportsImplementer = new InvestigationExportsImplementer(investigationEntry.Exports);
-				DbPackage.PackageId = GetPackageId(ExportType.Database, exportsImplementer);
-				AviPackage.PackageId = GetPackageId(ExportType.VideoAvi, exportsImplementer);
-				MkvPackage.PackageId = GetPackageId(ExportType.VideoMkv, exportsImplementer);
+				DbPackage.PackageId = GetPackageId(ExportType.Db, exportsImplementer);
+				AviPackage.PackageId = GetPackageId(ExportType.Avi, exportsImplementer);
+				MkvPackage.PackageId = GetPackageId(ExportType.Mkv, exportsImplementer);
 
 				// Only packages that have an export id are queried. The others keep whatever
 				// content they already hold.

@@ -33,7 +33,7 @@ namespace VideoOS.Mobile.Administrator.Admin.Mobile.InvestigationsControls.Inves
             // folder browser shows the local file system.
             IsMobileServerOnCurrentMachine = Environment.MachineName == mobileSrvComputerName;
             LocationPath = locationPath;
-            SelectedOldInvestigationsAction = OldExportsConfig.KeepAsIs;
+            SelectedOldInvestigationsAction = OldExportsConfig.DoNothing;
         }
 
         #region Commands
