@@ -14,6 +14,7 @@ using System.Xml;
 using Microsoft.Win32;
 using VideoOS.Common.Controls;
 using VideoOS.Common.Integration;
+using Utils = VideoOS.UI.Common.Forms.Utils;
 
 namespace VideoOS.Server.ChangeSqlAddress
 {
