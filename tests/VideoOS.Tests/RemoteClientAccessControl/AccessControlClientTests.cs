@@ -57,7 +57,6 @@ namespace VideoOS.Tests.RemoteClientAccessControl
         }
     }
 
-    [Collection("EnvironmentManager.Instance")]
     public class AccessControlClientTests
     {
         private static readonly ClientHost Host = new ClientHost();
