@@ -4,6 +4,7 @@ using System.Diagnostics;
 using System.Globalization;
 using VideoOS.Administration.Client.Properties;
 using VideoOS.Common.Controls;
+using Utils = VideoOS.UI.Common.Forms.Utils;
 using VideoOS.Common.Integration;
 using VideoOS.Platform;
 using VideoOS.Platform.Admin;

@@ -10,6 +10,7 @@ using System.Drawing;
 
 using VideoOS.Administration.Client.Properties;
 using VideoOS.Common.Controls;
+using Utils = VideoOS.UI.Common.Forms.Utils;
 using VideoOS.Common.Integration;
 using VideoOS.Common.Integration.Communication;
 using VideoOS.Common.Integration.Configuration;
