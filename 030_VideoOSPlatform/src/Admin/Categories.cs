@@ -56,6 +56,9 @@ namespace VideoOS.Platform.Admin
         /// <summary>Contains the actions that rules can perform.</summary>
         [EnumMember(Value = "15")]
         Action,
+        /// <summary>Contains servers other than the recording servers, such as mobile servers.</summary>
+        [EnumMember(Value = "16")]
+        AdministratorOtherGroup,
     }
 }
 

@@ -91,6 +91,14 @@ namespace VideoOS.Platform.Admin
         }
 
         /// <summary>
+        /// Initializes a new instance of the <see cref="ItemNode"/> class without child nodes.
+        /// </summary>
+        public ItemNode(Guid id, Guid parentId, string nodeText, Image image, string nodeTextMultiple, Image imageMultiple, Category category, bool selectable, ItemsAllowed itemsAllowed, ItemManager itemManager)
+            : this(id, parentId, nodeText, image, nodeTextMultiple, imageMultiple, category, selectable, itemsAllowed, itemManager, null)
+        {
+        }
+
+        /// <summary>
         /// Initializes a new instance of the <see cref="ItemNode"/> class without list of allowed security actions.
         /// </summary>
         /// <param name="id">The id.</param>
