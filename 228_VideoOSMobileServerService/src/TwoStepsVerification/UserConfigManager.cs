@@ -1,47 +1,23 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using VideoOS.Mobile.TwoStepsVerification.Common;
 
 namespace VideoOS.Mobile.Server.Service.TwoStepsVerification
 {
     /// <summary>
-    /// The users' two-step verification settings as the admin plug-in stores them on the server's item:
-    /// "TwoStepsVerificationUserConfig.&lt;user SID&gt;.ProviderName" and ".ProviderData".
+    /// The users' two-step verification settings as the admin plug-in stores them on the server's item
+    /// (read by TwoStepsVerificationUserConfigHelper), found by the user's SID.
     /// </summary>
     internal class UserConfigManager
     {
-        private const string KeyPrefix = "TwoStepsVerificationUserConfig.";
-
         private Dictionary<string, TwoStepsVerificationUserConfig> _userConfigs = new Dictionary<string, TwoStepsVerificationUserConfig>();
 
         public void InitFromConfigSettings(Dictionary<string, string> settings)
         {
-            var userConfigs = new Dictionary<string, TwoStepsVerificationUserConfig>(StringComparer.OrdinalIgnoreCase);
-            foreach (var setting in settings)
-            {
-                var dot = setting.Key.IndexOf('.', KeyPrefix.Length);
-                if (!setting.Key.StartsWith(KeyPrefix) || dot < 0)
-                {
-                    continue;
-                }
-                var sid = setting.Key.Substring(KeyPrefix.Length, dot - KeyPrefix.Length);
-                TwoStepsVerificationUserConfig userConfig;
-                if (!userConfigs.TryGetValue(sid, out userConfig))
-                {
-                    userConfig = new TwoStepsVerificationUserConfig { UserData = new TwoStepsVerificationUserData { Sid = sid } };
-                    userConfigs[sid] = userConfig;
-                }
-                switch (setting.Key.Substring(dot + 1))
-                {
-                    case "ProviderName":
-                        userConfig.ProviderName = setting.Value;
-                        break;
-                    case "ProviderData":
-                        userConfig.ProviderData = setting.Value;
-                        break;
-                }
-            }
-            _userConfigs = userConfigs;
+            _userConfigs = TwoStepsVerificationUserConfigHelper.ExtractUserData(settings)
+                .Where(c => c.UserData.Sid != null)
+                .ToDictionary(c => c.UserData.Sid, StringComparer.OrdinalIgnoreCase);
         }
 
         /// <summary>
