@@ -2,6 +2,7 @@ using System;
 using System.CodeDom.Compiler;
 using System.Diagnostics;
 using System.ServiceModel;
+using VideoOS.Platform.SDK.Proxy.RecorderServices.Net;
 
 namespace Calbevia.AxWrapper.RecorderCommand
 {

@@ -1,6 +1,7 @@
 using System.CodeDom.Compiler;
 using System.Diagnostics;
 using System.ServiceModel;
+using VideoOS.Platform.SDK.Proxy.RecorderServices.Net;
 
 namespace Calbevia.AxWrapper.RecorderCommand
 {

@@ -3,6 +3,7 @@ namespace Calbevia.AxWrapper.ServerCommand
     using System.Diagnostics;
     using System.ServiceModel;
     using System;
+    using VideoOS.Platform.SDK.Proxy.Server;
 
 
     [System.Diagnostics.DebuggerStepThroughAttribute()]

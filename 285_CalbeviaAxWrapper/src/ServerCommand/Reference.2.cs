@@ -5,6 +5,7 @@ namespace Calbevia.AxWrapper.ServerCommand {
     using VideoOS.Platform;
     using System.ServiceModel.Channels;
     using System.ServiceModel;
+    using VideoOS.Platform.SDK.Proxy.Server;
 
     [XmlType(Namespace = "http://videoos.net/2/MeltaLioCSServerCommand")]
     [Serializable()]
