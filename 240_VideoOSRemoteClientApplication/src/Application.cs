@@ -67,17 +67,17 @@ using VideoOS.RemoteClient.Common.Login;
 using VideoOS.RemoteClient.Data;
 using VideoOS.RemoteClient.Data.VideoWall;
 using VideoOS.RemoteClient.SharedComponent.Options;
-using VideoOS.RemoteClient.UI.Common.WPF.Frontpage;
-using VideoOS.RemoteClient.UI.Common.WPF.Frontpage.Common;
+using VideoOS.UI.Common.WPF.Frontpage;
+using VideoOS.UI.Common.WPF.Frontpage.Common;
 using VideoOS.RemoteClient.UI.Common.WPF.Frontpage.Splash;
-using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
-using VideoOS.RemoteClient.UI.Common.WPF.Toast.Data;
-using VideoOS.RemoteClient.UI.Common.WPF.Toast.UI;
+using VideoOS.UI.Common.WPF.Annotations;
+using VideoOS.UI.Common.WPF.Toast.Data;
+using VideoOS.UI.Common.WPF.Toast.UI;
 using VideoOS.RemoteClient.UI.Common.WPF.Utils.Culture;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils.MessageBox;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils.RightToLeft;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils.Threading;
-using VideoOS.RemoteClient.UI.Common.WPF.VideoPlayer;
+using VideoOS.UI.Common.WPF.Utils.MessageBox;
+using VideoOS.UI.Common.WPF.Utils.RightToLeft;
+using VideoOS.UI.Common.WPF.Utils.Threading;
+using VideoOS.UI.Common.WPF.VideoPlayer;
 using VideoOS.Shared;
 using VideoOS.Shared.ServerAPI;
 using VideoOS.Shared.ServerAPI.Interface;
@@ -2275,7 +2275,7 @@ namespace VideoOS.RemoteClient.Application
 		{
 			string messageString = Managers.LoginManager.GetIdenticalDeviceErrorMessage(iie);
 
-			VideoOS.RemoteClient.UI.Common.WPF.Utils.MessageBox.WpfMessageBox.Show(System.Windows.Application.Current.MainWindow, messageString, resources.Strings.IdenticalTitleExceptionMessage, VideoOS.RemoteClient.UI.Common.WPF.Utils.MessageBox.WpfMessageBoxButton.OK, WpfMessageBoxImage.Error);
+			VideoOS.UI.Common.WPF.Utils.MessageBox.WpfMessageBox.Show(System.Windows.Application.Current.MainWindow, messageString, resources.Strings.IdenticalTitleExceptionMessage, VideoOS.UI.Common.WPF.Utils.MessageBox.WpfMessageBoxButton.OK, WpfMessageBoxImage.Error);
 		}
 
 		/// <summary>

@@ -1,5 +1,5 @@
 using Autofac;
-using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
+using VideoOS.UI.Common.WPF.Annotations;
 using VideoOS.RemoteClient.Application.Components.Search;
 using VideoOS.RemoteClient.Application.Controllers;
 using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
@@ -14,8 +14,8 @@ using VideoOS.RemoteClient.Application.UI.GlobalTools.EvidenceLock;
 using VideoOS.RemoteClient.Application.UI.Help;
 using VideoOS.RemoteClient.Application.UI.Search;
 using VideoOS.RemoteClient.SharedComponent;
-using VideoOS.RemoteClient.UI.Common.WPF.Toast.Data;
-using VideoOS.RemoteClient.UI.Common.WPF.Toast.UI;
+using VideoOS.UI.Common.WPF.Toast.Data;
+using VideoOS.UI.Common.WPF.Toast.UI;
 using VideoOS.Shared.ServerAPI;
 using VideoOS.UI.Common.Controllers;
 using VideoOS.UI.Common.Managers;

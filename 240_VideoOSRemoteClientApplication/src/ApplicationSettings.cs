@@ -6,7 +6,7 @@ using System.IO;
 using System.Text;
 using VideoOS.RemoteClient.Common.Interfaces;
 using VideoOS.RemoteClient.SharedComponent.Options;
-using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
+using VideoOS.UI.Common.WPF.Annotations;
 
 namespace VideoOS.RemoteClient.Application
 {

@@ -1,5 +1,5 @@
 using VideoOS.Shared.ServerAPI;
-using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
+using VideoOS.UI.Common.WPF.Annotations;
 using VideoOS.RemoteClient.Application.Controllers;
 using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
 using VideoOS.Utilities.Validation;

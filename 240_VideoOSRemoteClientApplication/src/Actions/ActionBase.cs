@@ -11,8 +11,8 @@ using VideoOS.RemoteClient.Application.Controllers.Message;
 using VideoOS.RemoteClient.Application.Controllers.ViewSelection;
 using VideoOS.RemoteClient.Application.Controllers.WindowManager;
 using VideoOS.RemoteClient.Application.Controllers.Workroom;
-using VideoOS.RemoteClient.UI.Common.WPF;
-using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
+using VideoOS.UI.Common.WPF;
+using VideoOS.UI.Common.WPF.Annotations;
 using VideoOS.Shared;
 using VideoOS.Utilities.Validation;
 

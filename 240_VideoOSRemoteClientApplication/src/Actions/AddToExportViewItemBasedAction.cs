@@ -2,7 +2,7 @@ using System;
 using VideoOS.Platform.UI.Controls;
 using VideoOS.RemoteClient.Application.Common.Plugin;
 using VideoOS.RemoteClient.Application.Managers.Export;
-using VideoOS.RemoteClient.UI.Common.WPF;
+using VideoOS.UI.Common.WPF;
 
 namespace VideoOS.RemoteClient.Application.Actions
 {

@@ -4,7 +4,7 @@ using System.Reflection;
 using VideoOS.Platform.UI.Controls;
 using VideoOS.RemoteClient.Application.Actions.resources;
 using VideoOS.RemoteClient.Application.Common.Plugin;
-using VideoOS.RemoteClient.UI.Common.WPF.Toast.Data;
+using VideoOS.UI.Common.WPF.Toast.Data;
 
 namespace VideoOS.RemoteClient.Application.Actions
 {

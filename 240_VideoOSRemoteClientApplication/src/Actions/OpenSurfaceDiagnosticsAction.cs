@@ -1,4 +1,4 @@
-using VideoOS.RemoteClient.UI.Common.WPF.VideoPlayer;
+using VideoOS.UI.Common.WPF.VideoPlayer;
 using System.Reflection;
 
 namespace VideoOS.RemoteClient.Application.Actions

@@ -2,7 +2,7 @@ using System;
 
 using VideoOS.RemoteClient.Common.Definition;
 using VideoOS.RemoteClient.Common.Drivers;
-using VideoOS.RemoteClient.UI.Common.WPF.Dashboard;
+using VideoOS.UI.Common.WPF.Dashboard;
 using VideoOS.Shared.ServerAPI;
 
 namespace VideoOS.RemoteClient.Application.Actions

@@ -2,7 +2,7 @@ using System;
 using System.Reflection;
 using VideoOS.RemoteClient.Application.Controllers.Workroom;
 using VideoOS.RemoteClient.Common.Drivers;
-using VideoOS.RemoteClient.UI.Common.WPF;
+using VideoOS.UI.Common.WPF;
 using VideoOS.Platform.UI.Controls;
 using VideoOS.Shared.ServerAPI;
 

@@ -16,7 +16,7 @@ using VideoOS.UI.Common.Managers;
 using VideoOS.RemoteClient.Application.Components.Search;
 using VideoOS.RemoteClient.Application.UI.GlobalTools.EvidenceLock;
 using VideoOS.RemoteClient.Application.UI.Search;
-using VideoOS.RemoteClient.UI.Common.WPF.Timeline.InterfaceData;
+using VideoOS.UI.Common.WPF.Timeline.InterfaceData;
 
 namespace VideoOS.RemoteClient.Application.Actions
 {

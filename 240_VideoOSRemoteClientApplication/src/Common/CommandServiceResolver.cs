@@ -8,7 +8,7 @@ using System.Threading.Tasks;
 using Microsoft.Extensions.Logging;
 using VideoOS.Common.CommandApi;
 using VideoOS.Common.Telemetry;
-using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
+using VideoOS.UI.Common.WPF.Annotations;
 using VideoOS.Shared.ServerAPI.CommandService;
 using VideoOS.Shared.ServerAPI.Interface;
 using VideoOS.Utilities.Validation;

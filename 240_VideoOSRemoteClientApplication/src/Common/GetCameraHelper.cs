@@ -1,6 +1,6 @@
 using System;
 using VideoOS.RemoteClient.Application.Controllers.ApplicationController;
-using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
+using VideoOS.UI.Common.WPF.Annotations;
 using VideoOS.Shared.ServerAPI;
 using VideoOS.Utilities.Validation;
 

@@ -15,7 +15,7 @@ using VideoOS.RemoteClient.Application.Data.Export;
 using VideoOS.RemoteClient.Application.Common.Permission;
 using VideoOS.RemoteClient.Data.ViewLayout;
 using VideoOS.RemoteClient.Data.VideoWall;
-using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
+using VideoOS.UI.Common.WPF.Annotations;
 
 using VideoOS.Shared.ServerAPI;
 

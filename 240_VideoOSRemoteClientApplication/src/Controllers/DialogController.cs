@@ -11,9 +11,9 @@ using VideoOS.RemoteClient.Application.Data.States;
 using VideoOS.RemoteClient.Application.UI.Common.MessageBoxWithList.ViewModels;
 using VideoOS.RemoteClient.Application.UI.MultiWindow;
 using VideoOS.RemoteClient.Common.Definition;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils.MessageBox;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils.MvvmHelpers;
+using VideoOS.UI.Common.WPF.Utils;
+using VideoOS.UI.Common.WPF.Utils.MessageBox;
+using VideoOS.UI.Common.WPF.Utils.MvvmHelpers;
 using VideoOS.UI.Common.Controllers;
 
 namespace VideoOS.RemoteClient.Application.Controllers
@@ -404,7 +404,7 @@ namespace VideoOS.RemoteClient.Application.Controllers
 
                 SourceInitialized += (x, y) =>
                 {
-                    VideoOS.RemoteClient.UI.Common.WPF.Utils.WindowExtensions.NativeMethods.HideMinimizeAndMaximizeButtons(this);
+                    VideoOS.UI.Common.WPF.Utils.WindowExtensions.NativeMethods.HideMinimizeAndMaximizeButtons(this);
                 };
             }
 

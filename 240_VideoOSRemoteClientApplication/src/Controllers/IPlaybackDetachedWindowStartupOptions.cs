@@ -1,7 +1,7 @@
 using System;
 
 using VideoOS.RemoteClient.Application.Controllers.TimelineState;
-using VideoOS.RemoteClient.UI.Common.WPF.Timeline.InterfaceData;
+using VideoOS.UI.Common.WPF.Timeline.InterfaceData;
 
 // Disable obsolete warnings
 #pragma warning disable 612

@@ -2,7 +2,7 @@ namespace VideoOS.RemoteClient.Application.Controllers
 {
     using System;
     using System.Diagnostics;
-    using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
+    using VideoOS.UI.Common.WPF.Annotations;
 
     [DebuggerDisplay("{LifetimeState}")]
     public class LifetimeStateHelper

@@ -5,7 +5,7 @@ using System.Reflection;
 using System.Xml;
 using System.Windows.Media;
 using VideoOS.RemoteClient.Application.Controllers.SmartMaps;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils.Converters;
+using VideoOS.UI.Common.WPF.Utils.Converters;
 using VideoOS.UI.Common.Controllers;
 using VideoOS.Utilities.OemResource;
 using VideoOS.Utilities.Validation;

@@ -1,6 +1,6 @@
 using System;
 using VideoOS.RemoteClient.Application.Controllers.TimelineState;
-using VideoOS.RemoteClient.UI.Common.WPF.Timeline.InterfaceData;
+using VideoOS.UI.Common.WPF.Timeline.InterfaceData;
 
 
 namespace VideoOS.RemoteClient.Application.Controllers

@@ -20,7 +20,7 @@ using VideoOS.RemoteClient.Common.Login;
 using VideoOS.RemoteClient.Common.State;
 using VideoOS.RemoteClient.Common.State.Events;
 using VideoOS.RemoteClient.Common.State.Servers;
-using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
+using VideoOS.UI.Common.WPF.Annotations;
 using VideoOS.Shared.ServerAPI;
 using VideoOS.Shared.ServerAPI.Interface;
 using VideoOS.Common.CommandApi;

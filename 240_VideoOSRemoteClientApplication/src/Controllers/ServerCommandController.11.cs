@@ -34,7 +34,7 @@ using VideoOS.RemoteClient.Common;
 using VideoOS.RemoteClient.Common.Definition;
 using VideoOS.RemoteClient.Common.Drivers;
 using VideoOS.RemoteClient.Common.Login;
-using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
+using VideoOS.UI.Common.WPF.Annotations;
 using VideoOS.RemoteClient.UI.Common.WPF.WindowControlling;
 using VideoOS.RemoteClient.Universal.Utilities;
 using VideoOS.Shared;
@@ -47,7 +47,7 @@ using VideoOS.Utilities;
 using VideoOS.Utilities.Validation;
 using VideoOS.WebService.Common;
 
-using CanBeNull = VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations.CanBeNullAttribute;
+using CanBeNull = VideoOS.UI.Common.WPF.Annotations.CanBeNullAttribute;
 using IServerInfo = VideoOS.Shared.ServerAPI.IServerInfo;
 using SiteTokenCacheStore = VideoOS.Management.VmoClient.SiteTokenCacheStore;
 

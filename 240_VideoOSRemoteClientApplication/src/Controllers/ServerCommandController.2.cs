@@ -23,7 +23,7 @@ using VideoOS.RemoteClient.Common.Log;
 using VideoOS.RemoteClient.Common.ThemeHandler;
 using VideoOS.RemoteClient.Data;
 using VideoOS.RemoteClient.Data.EventArgs;
-using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
+using VideoOS.UI.Common.WPF.Annotations;
 using VideoOS.Shared.ServerAPI;
 using VideoOS.Shared.ServerAPI.CommandService;
 using VideoOS.Shared.ServerAPI.ServerInfo;

@@ -12,7 +12,7 @@ using VideoOS.RemoteClient.Application.PerformanceCounters;
 using VideoOS.RemoteClient.Common.Interfaces;
 using VideoOS.RemoteClient.Data.VideoWall;
 using VideoOS.RemoteClient.Data.ViewLayout;
-using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
+using VideoOS.UI.Common.WPF.Annotations;
 using VideoOS.Shared;
 using VideoOS.Shared.ServerAPI;
 using VideoOS.Shared.ServerAPI.Interface;

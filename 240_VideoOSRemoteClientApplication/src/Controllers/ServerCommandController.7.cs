@@ -7,7 +7,7 @@ namespace VideoOS.RemoteClient.Application.Controllers
 	using VideoOS.RemoteClient.Application.Common;
 	using VideoOS.RemoteClient.Application.Components;
 	using VideoOS.RemoteClient.Application.Data.CommonDataClasses;
-	using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
+	using VideoOS.UI.Common.WPF.Annotations;
 	using System;
 	using System.Collections.Generic;
 	using VideoOS.Common.CommandApi;

@@ -8,7 +8,7 @@ using VideoOS.RemoteClient.Application.Controllers.WorkroomController;
 using VideoOS.RemoteClient.Application.Controllers.WorkSpace;
 using VideoOS.RemoteClient.Application.ExtensionPlugins.Audio;
 using VideoOS.RemoteClient.Application.DRARIVEL.Manager;
-using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
+using VideoOS.UI.Common.WPF.Annotations;
 using VideoOS.RemoteClient.Universal.Utilities.Diagnostics;
 using VideoOS.UI.Common.IoC.DoNotUse;
 

@@ -16,7 +16,7 @@ namespace VideoOS.RemoteClient.Application.DRARIVEL
 	using VideoOS.RemoteClient.Application.Data.ContentTypes;
 	using VideoOS.RemoteClient.Application.Data.ContentTypes.CameraContentType;
 	using VideoOS.RemoteClient.Application.DRARIVEL.Manager;
-	using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
+	using VideoOS.UI.Common.WPF.Annotations;
 	using VideoOS.RemoteClient.UI.Common.WPF.Utilities;
 	using VideoOS.Shared.ServerAPI;
 

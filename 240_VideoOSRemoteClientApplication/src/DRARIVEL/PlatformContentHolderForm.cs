@@ -12,7 +12,7 @@ namespace VideoOS.RemoteClient.Application.DRARIVEL
 	using VideoOS.RemoteClient.Application.Data.Browsing;
 	using VideoOS.RemoteClient.Application.Data.ContentTypes;
 	using VideoOS.RemoteClient.Application.DRARIVEL.Manager;
-	using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
+	using VideoOS.UI.Common.WPF.Annotations;
 	using VideoOS.RemoteClient.UI.Common.WPF.Utilities;
 	using VideoOS.Utilities.Validation;
 

@@ -8,12 +8,12 @@ using VideoOS.RemoteClient.Application.Common;
 using VideoOS.RemoteClient.Application.Data.ContentTypes.CameraContentType;
 using VideoOS.RemoteClient.Application.Data.ImageViewer;
 using VideoOS.RemoteClient.Application.DRARIVEL.Manager;
-using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
-using VideoOS.RemoteClient.UI.Common.WPF.VideoPlayer.Util;
+using VideoOS.UI.Common.WPF.Annotations;
+using VideoOS.UI.Common.WPF.VideoPlayer.Util;
 using VideoOS.Utilities.Validation;
-using FrameworkElementsOverlayRenderParameters = VideoOS.RemoteClient.UI.Common.WPF.VideoPlayer.FrameworkElementsOverlayRenderParameters;
-using OverlayPlacement = VideoOS.RemoteClient.UI.Common.WPF.VideoPlayer.OverlayPlacement;
-using ShapesOverlayRenderParameters = VideoOS.RemoteClient.UI.Common.WPF.VideoPlayer.ShapesOverlayRenderParameters;
+using FrameworkElementsOverlayRenderParameters = VideoOS.UI.Common.WPF.VideoPlayer.FrameworkElementsOverlayRenderParameters;
+using OverlayPlacement = VideoOS.UI.Common.WPF.VideoPlayer.OverlayPlacement;
+using ShapesOverlayRenderParameters = VideoOS.UI.Common.WPF.VideoPlayer.ShapesOverlayRenderParameters;
 using Size = System.Windows.Size;
 
 namespace VideoOS.RemoteClient.Application.DRARIVEL
@@ -1046,7 +1046,7 @@ namespace VideoOS.RemoteClient.Application.DRARIVEL
                 _cameraContentHolder.AsyncBrowseModeChangedEvent -= CameraContentHolder_AsyncBrowseModeChangedEvent;
             }
         }
-        private void _imageViewer_VideoImageDisplayed(object sender, VideoOS.RemoteClient.UI.Common.WPF.VideoPlayer.VideoImageEventArgs e)
+        private void _imageViewer_VideoImageDisplayed(object sender, VideoOS.UI.Common.WPF.VideoPlayer.VideoImageEventArgs e)
         {
             FireImageDisplayed(new VideoOS.Platform.Client.ImageDisplayedEventArgs
             {

@@ -16,7 +16,7 @@ using VideoOS.RemoteClient.Application.Data.ImageViewer;
 using VideoOS.RemoteClient.Application.Data.ImageViewer.Wpf;
 using VideoOS.RemoteClient.Application.Managers;
 using VideoOS.RemoteClient.Application.DRARIVEL.Manager;
-using VideoOS.RemoteClient.UI.Common.WPF.VideoPlayer;
+using VideoOS.UI.Common.WPF.VideoPlayer;
 
 namespace VideoOS.RemoteClient.Application.DRARIVEL
 {

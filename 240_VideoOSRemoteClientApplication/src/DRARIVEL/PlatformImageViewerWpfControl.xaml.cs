@@ -11,7 +11,7 @@ using VideoOS.RemoteClient.Application.Data.ImageViewer;
 using VideoOS.RemoteClient.Application.Data.ImageViewer.Wpf;
 using VideoOS.RemoteClient.Application.DRARIVEL.Manager;
 using VideoOS.RemoteClient.Application.Managers;
-using VideoOS.RemoteClient.UI.Common.WPF.VideoPlayer;
+using VideoOS.UI.Common.WPF.VideoPlayer;
 using VideoOS.Platform.Client;
 using Point=System.Windows.Point;
 using Size = System.Windows.Size;
@@ -667,11 +667,11 @@ namespace VideoOS.RemoteClient.Application.DRARIVEL
             return false;
         }
 
-        private VideoOS.RemoteClient.UI.Common.WPF.VideoPlayer.ShapesOverlayRenderParameters ConvertRenderParameters(ShapesOverlayRenderParameters renderParameters)
+        private VideoOS.UI.Common.WPF.VideoPlayer.ShapesOverlayRenderParameters ConvertRenderParameters(ShapesOverlayRenderParameters renderParameters)
         {
             // Only FollowDigitalZoom and ZOrder are carried over. A null renderParameters throws
             // here.
-            return new VideoOS.RemoteClient.UI.Common.WPF.VideoPlayer.ShapesOverlayRenderParameters()
+            return new VideoOS.UI.Common.WPF.VideoPlayer.ShapesOverlayRenderParameters()
             {
                 FollowDigitalZoom = renderParameters.FollowDigitalZoom,
                 ZOrder = renderParameters.ZOrder
@@ -1031,7 +1031,7 @@ namespace VideoOS.RemoteClient.Application.DRARIVEL
             _imageViewerControl.ReceiveLiveInformationStatePackages = true;
         }
 
-        private void _imageViewerControl_VideoImageEvent(object sender, VideoOS.RemoteClient.UI.Common.WPF.VideoPlayer.VideoImageEventArgs e)
+        private void _imageViewerControl_VideoImageEvent(object sender, VideoOS.UI.Common.WPF.VideoPlayer.VideoImageEventArgs e)
         {
             ImageDisplayed(this, new Platform.Client.ImageDisplayedEventArgs()
             {

@@ -280,9 +280,9 @@ namespace VideoOS.RemoteClient.Application.DRARIVEL
         /// <summary>
         /// Only FollowDigitalZoom and ZOrder are carried over to the player's own parameter type.
         /// </summary>
-        private static VideoOS.RemoteClient.UI.Common.WPF.VideoPlayer.ShapesOverlayRenderParameters ConvertRenderParameters(ShapesOverlayRenderParameters renderParameters)
+        private static VideoOS.UI.Common.WPF.VideoPlayer.ShapesOverlayRenderParameters ConvertRenderParameters(ShapesOverlayRenderParameters renderParameters)
         {
-            return new VideoOS.RemoteClient.UI.Common.WPF.VideoPlayer.ShapesOverlayRenderParameters
+            return new VideoOS.UI.Common.WPF.VideoPlayer.ShapesOverlayRenderParameters
             {
                 FollowDigitalZoom = renderParameters.FollowDigitalZoom,
                 ZOrder = renderParameters.ZOrder

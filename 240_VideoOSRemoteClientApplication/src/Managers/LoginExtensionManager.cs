@@ -1,9 +1,9 @@
 using System.Threading.Tasks;
 using VideoOS.RemoteClient.Application.DRARIVEL.Manager;
 using VideoOS.RemoteClient.Application.SubViews;
-using VideoOS.RemoteClient.UI.Common.WPF.Frontpage;
+using VideoOS.UI.Common.WPF.Frontpage;
 using VideoOS.Platform;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils.Threading;
+using VideoOS.UI.Common.WPF.Utils.Threading;
 
 namespace VideoOS.RemoteClient.Application.Managers
 {

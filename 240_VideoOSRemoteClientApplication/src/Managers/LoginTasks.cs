@@ -8,7 +8,7 @@ using VideoOS.RemoteClient.Application.Common;
 using VideoOS.RemoteClient.Application.DRARIVEL.Manager;
 using VideoOS.RemoteClient.Application.Managers.Resources;
 using VideoOS.Platform;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils.Threading;
+using VideoOS.UI.Common.WPF.Utils.Threading;
 using static System.Threading.Thread;
 
 namespace VideoOS.RemoteClient.Application.Managers

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
-using VideoOS.RemoteClient.UI.Common.WPF.Frontpage;
-using VideoOS.RemoteClient.UI.Common.WPF.Frontpage.Common;
+using VideoOS.UI.Common.WPF.Frontpage;
+using VideoOS.UI.Common.WPF.Frontpage.Common;
 
 namespace VideoOS.RemoteClient.Application.Managers
 {

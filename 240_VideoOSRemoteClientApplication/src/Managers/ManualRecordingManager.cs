@@ -9,7 +9,7 @@ using VideoOS.RemoteClient.Application.Controllers;
 using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
 using VideoOS.RemoteClient.Data.EventArgs.ServiceChannel;
 using VideoOS.RemoteClient.Data.ServiceChannelData;
-using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
+using VideoOS.UI.Common.WPF.Annotations;
 using VideoOS.Shared.ServerAPI;
 using VideoOS.Shared.ServerAPI.BusinessData;
 using VideoOS.Shared.ServerAPI.Interface;

@@ -11,7 +11,7 @@ using VideoOS.RemoteClient.Application.UI.Common;
 using VideoOS.RemoteClient.Application.Util;
 using VideoOS.RemoteClient.Common.Definition;
 using VideoOS.RemoteClient.SharedComponent.Options;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils.MessageBox;
+using VideoOS.UI.Common.WPF.Utils.MessageBox;
 using VideoOS.Shared;
 using System.Windows;
 using VideoOS.RemoteClient.Application.ControllerManager;

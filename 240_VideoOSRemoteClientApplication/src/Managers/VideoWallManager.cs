@@ -40,9 +40,9 @@ using VideoOS.RemoteClient.Data.EventArgs.ServiceChannel;
 using VideoOS.RemoteClient.Data.ServiceChannelData;
 using VideoOS.RemoteClient.Data.ServiceRequest;
 using VideoOS.RemoteClient.Data.VideoWall;
-using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils.Threading;
+using VideoOS.UI.Common.WPF.Annotations;
+using VideoOS.UI.Common.WPF.Utils;
+using VideoOS.UI.Common.WPF.Utils.Threading;
 using VideoOS.Shared;
 using VideoOS.Utilities;
 using VideoOS.Utilities.Validation;
@@ -948,7 +948,7 @@ namespace VideoOS.RemoteClient.Application.Managers
 								changedViewGroupEventArg.CustomData = new ViewGroupChangedInfo(true, ViewChangeType.ViewChange);
 								// ViewGroupModified is posted to the UI dispatcher while the lock
 								// is held and runs after the lock is released.
-								VideoOS.RemoteClient.UI.Common.WPF.Utils.Threading.DispatcherExtension.BeginInvoke(System.Windows.Application.Current.Dispatcher, new System.Action(() => _controllerManager.ApplicationController.ViewGroupModified(changedViewGroupEventArg)));
+								VideoOS.UI.Common.WPF.Utils.Threading.DispatcherExtension.BeginInvoke(System.Windows.Application.Current.Dispatcher, new System.Action(() => _controllerManager.ApplicationController.ViewGroupModified(changedViewGroupEventArg)));
 							}
 							videoWall.Monitors.RemoveAll(x => x.Id == monitorToBeRemoved.Id);
 							changed = true;
@@ -1118,7 +1118,7 @@ namespace VideoOS.RemoteClient.Application.Managers
 		/// since the last reload, so the entry is removed and disposed, and the next event for that
 		/// view starts a fresh window.
 		/// </summary>
-		private async void UpdateMonitor_Elapsed(object sender, VideoOS.RemoteClient.UI.Common.WPF.Utils.EventArgs<TimerUpdateMonitorData.TimerUpdateStates> e)
+		private async void UpdateMonitor_Elapsed(object sender, VideoOS.UI.Common.WPF.Utils.EventArgs<TimerUpdateMonitorData.TimerUpdateStates> e)
 		{
 			var timerData = (TimerUpdateMonitorData) sender;
 
@@ -1465,7 +1465,7 @@ namespace VideoOS.RemoteClient.Application.Managers
                                         }
                                     }
 
-                                    VideoOS.RemoteClient.UI.Common.WPF.Utils.Threading.DispatcherExtension.BeginInvoke(System.Windows.Application.Current.Dispatcher, new System.Action(() => _controllerManager.ApplicationController.ViewGroupModified(changedViewGroupEventArg)));
+                                    VideoOS.UI.Common.WPF.Utils.Threading.DispatcherExtension.BeginInvoke(System.Windows.Application.Current.Dispatcher, new System.Action(() => _controllerManager.ApplicationController.ViewGroupModified(changedViewGroupEventArg)));
                                 }
                                 _videoWalls.Remove(videoWallToBeRemoved);
                             }    
@@ -1812,11 +1812,11 @@ namespace VideoOS.RemoteClient.Application.Managers
 
 			#endregion
 
-			public event EventHandler<VideoOS.RemoteClient.UI.Common.WPF.Utils.EventArgs<TimerUpdateStates>> Elapsed;
+			public event EventHandler<VideoOS.UI.Common.WPF.Utils.EventArgs<TimerUpdateStates>> Elapsed;
 
 			private void FireElapsed(TimerUpdateStates timerUpdateState)
 			{
-				Elapsed?.Invoke(this, new VideoOS.RemoteClient.UI.Common.WPF.Utils.EventArgs<TimerUpdateStates>(timerUpdateState));
+				Elapsed?.Invoke(this, new VideoOS.UI.Common.WPF.Utils.EventArgs<TimerUpdateStates>(timerUpdateState));
 			}
 
 			/// <summary>

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 using Microsoft.Extensions.Logging;
 
-using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
+using VideoOS.UI.Common.WPF.Annotations;
 using VideoOS.Shared;
 using VideoOS.Shared.PerformanceCounters;
 namespace VideoOS.RemoteClient.Application.PerformanceCounters

@@ -15,7 +15,7 @@ using VideoOS.RemoteClient.Application.Managers.FileManagers;
 using VideoOS.RemoteClient.Application.UI.Content.ClientMessageArea;
 using VideoOS.RemoteClient.Application.UI.WorkspaceTab;
 using VideoOS.RemoteClient.Application.resources;
-using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
+using VideoOS.UI.Common.WPF.Annotations;
 using VideoOS.Utilities.Validation;
 
 namespace VideoOS.RemoteClient.Application.UI

@@ -8,7 +8,7 @@ using System.Windows.Forms;
 using System.Windows.Forms.Integration;
 using VideoOS.RemoteClient.Application.Controllers.Theme;
 using VideoOS.RemoteClient.Application.Controllers.WindowManager;
-using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
+using VideoOS.UI.Common.WPF.Annotations;
 using VideoOS.Utilities.Validation;
 using Label = System.Windows.Forms.Label;
 using UserControl = System.Windows.Controls.UserControl;

@@ -3,7 +3,7 @@ using System.IO;
 using System.Text;
 using System.Xml;
 using VideoOS.RemoteClient.Common.Interfaces;
-using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
+using VideoOS.UI.Common.WPF.Annotations;
 
 namespace VideoOS.RemoteClient.Application.Common.Telemetry
 {

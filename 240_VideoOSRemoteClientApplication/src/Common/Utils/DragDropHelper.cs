@@ -3,7 +3,7 @@ using System.Diagnostics;
 using System.Windows;
 using VideoOS.RemoteClient.Application.resources;
 using VideoOS.RemoteClient.Common.Definition;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils.MessageBox;
+using VideoOS.UI.Common.WPF.Utils.MessageBox;
 
 namespace VideoOS.RemoteClient.Application.Common.Utils
 {

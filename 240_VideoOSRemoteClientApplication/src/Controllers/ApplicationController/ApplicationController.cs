@@ -33,11 +33,11 @@ using VideoOS.RemoteClient.Common.Definition;
 using VideoOS.RemoteClient.Common.Interfaces;
 using VideoOS.RemoteClient.OpticalMediaRecorder;
 using VideoOS.RemoteClient.SharedComponent.Options;
-using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
-using VideoOS.RemoteClient.UI.Common.WPF.Toast.Data;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils.MessageBox;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils.Threading;
+using VideoOS.UI.Common.WPF.Annotations;
+using VideoOS.UI.Common.WPF.Toast.Data;
+using VideoOS.UI.Common.WPF.Utils;
+using VideoOS.UI.Common.WPF.Utils.MessageBox;
+using VideoOS.UI.Common.WPF.Utils.Threading;
 using VideoOS.Shared.ServerAPI;
 using VideoOS.Telemetry;
 using VideoOS.Utilities.Validation;
@@ -68,7 +68,7 @@ namespace VideoOS.RemoteClient.Application.Controllers.ApplicationController
         private bool _isOffline;
         private readonly IControllerManager _controllerManager;
 
-        internal event EventHandler<VideoOS.RemoteClient.UI.Common.WPF.Utils.EventArgs<ViewSearchRequestType>> SearchRequested = (_, _) => { };
+        internal event EventHandler<VideoOS.UI.Common.WPF.Utils.EventArgs<ViewSearchRequestType>> SearchRequested = (_, _) => { };
 
         private JobManager _jobManager;
         private EdgeRetrievalTaskManager _edgeRetrievalManager;
@@ -618,7 +618,7 @@ namespace VideoOS.RemoteClient.Application.Controllers.ApplicationController
         {
             // SearchRequested starts with an empty handler, so it can be invoked without a null
             // check.
-            SearchRequested(this, new VideoOS.RemoteClient.UI.Common.WPF.Utils.EventArgs<ViewSearchRequestType>(searchRequestType));
+            SearchRequested(this, new VideoOS.UI.Common.WPF.Utils.EventArgs<ViewSearchRequestType>(searchRequestType));
         }
 
         public void SignalLoggedInAndReady()

@@ -18,8 +18,8 @@ using VideoOS.RemoteClient.Application.Managers.StateManagers;
 using VideoOS.RemoteClient.Application.Managers.TimeZone;
 using VideoOS.RemoteClient.Common.Interfaces;
 using VideoOS.RemoteClient.OpticalMediaRecorder;
-using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
-using VideoOS.RemoteClient.UI.Common.WPF.Toast.Data;
+using VideoOS.UI.Common.WPF.Annotations;
+using VideoOS.UI.Common.WPF.Toast.Data;
 
 using VideoOS.Shared.ServerAPI;
 

@@ -8,7 +8,7 @@ using VideoOS.RemoteClient.Application.Common;
 using VideoOS.RemoteClient.Application.Controllers.BrowseController;
 using VideoOS.RemoteClient.Application.Controllers.Workroom;
 using VideoOS.RemoteClient.Application.ExtensionPlugins.Audio;
-using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
+using VideoOS.UI.Common.WPF.Annotations;
 using VideoOS.Shared.ServerAPI;
 using VideoOS.UI.Common.Controllers;
 using VideoOS.Utilities.Validation;

@@ -2,7 +2,7 @@ using System;
 
 using VideoOS.RemoteClient.Application.Controllers.WindowManager;
 using VideoOS.RemoteClient.Application.UI.MultiWindow;
-using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
+using VideoOS.UI.Common.WPF.Annotations;
 
 namespace VideoOS.RemoteClient.Application.Controllers.MultiWindowController
 {

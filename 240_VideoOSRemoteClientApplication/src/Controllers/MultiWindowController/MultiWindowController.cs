@@ -25,9 +25,9 @@ using VideoOS.RemoteClient.Application.Data.ViewLayouts;
 using VideoOS.RemoteClient.Application.DRARIVEL.Manager;
 using VideoOS.RemoteClient.Application.UI.Content.Grid;
 using VideoOS.RemoteClient.Application.UI.MultiWindow;
-using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils.MvvmHelpers;
+using VideoOS.UI.Common.WPF.Annotations;
+using VideoOS.UI.Common.WPF.Utils;
+using VideoOS.UI.Common.WPF.Utils.MvvmHelpers;
 using VideoOS.RemoteClient.UI.Common.WPF.Utils.WindowExtensions;
 using VideoOS.Shared;
 using VideoOS.Shared.ServerAPI;
@@ -1447,7 +1447,7 @@ namespace VideoOS.RemoteClient.Application.Controllers.MultiWindowController
         /// <summary>
         /// This method creates a <see cref="View"/> with a single <see cref="CameraViewItem"/>
         /// object for each Guid in the <see cref="Guid"/> collection. The methods mimics the behavior
-        /// of the automatic, evenly dividing, view types as provided in the <see cref="VideoOS.RemoteClient.UI.Common.WPF.Data.ViewLayoutManager.ViewLayoutManager"/> class.
+        /// of the automatic, evenly dividing, view types as provided in the <see cref="VideoOS.UI.Common.WPF.Data.ViewLayoutManager.ViewLayoutManager"/> class.
         /// </summary>
         /// <param name="cameraIDs">The list of cameras to put in the return view.</param>
         /// <param name="addToViewConfiguration">Whether the view is added to the view configuration</param>

@@ -4,8 +4,8 @@ using System.Windows.Media;
 using VideoOS.Utilities;
 using VideoOS.Utilities.OemResource;
 using VideoOS.Utilities.Validation;
-using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils.Converters;
+using VideoOS.UI.Common.WPF.Annotations;
+using VideoOS.UI.Common.WPF.Utils.Converters;
 using static System.FormattableString;
 
 namespace VideoOS.RemoteClient.Application.Controllers.SmartMaps

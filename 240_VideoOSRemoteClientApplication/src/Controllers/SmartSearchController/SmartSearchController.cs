@@ -2,7 +2,7 @@ using System;
 using System.Drawing;
 using VideoOS.RemoteClient.DrarivelComponents;
 using VideoOS.RemoteClient.Application.Data.ContentTypes.CameraContentType;
-using VideoOS.RemoteClient.UI.Common.WPF;
+using VideoOS.UI.Common.WPF;
 using VideoOS.Shared.ServerAPI.Interface;
 
 namespace VideoOS.RemoteClient.Application.Controllers.SmartSearchController

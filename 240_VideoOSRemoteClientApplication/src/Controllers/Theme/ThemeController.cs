@@ -10,7 +10,7 @@ using VideoOS.Common.UIThemes;
 using VideoOS.RemoteClient.Application.Properties;
 using VideoOS.RemoteClient.Common.Interfaces;
 using VideoOS.RemoteClient.DrarivelComponents;
-using VideoOS.RemoteClient.UI.Common.WPF.Themes;
+using VideoOS.UI.Common.WPF.Themes;
 using Color = System.Drawing.Color;
 
 namespace VideoOS.RemoteClient.Application.Controllers.Theme

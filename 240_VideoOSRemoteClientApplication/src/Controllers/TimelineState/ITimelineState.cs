@@ -1,9 +1,9 @@
 using System;
 using System.Windows;
 
-using VideoOS.RemoteClient.UI.Common.WPF.Timeline.InterfaceData;
+using VideoOS.UI.Common.WPF.Timeline.InterfaceData;
 using VideoOS.RemoteClient.UI.Common.WPF.Timeline.Serializer;
-using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
+using VideoOS.UI.Common.WPF.Annotations;
 
 namespace VideoOS.RemoteClient.Application.Controllers.TimelineState
 {

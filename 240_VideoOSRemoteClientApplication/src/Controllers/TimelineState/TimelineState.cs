@@ -1,8 +1,8 @@
 using System;
 using VideoOS.RemoteClient.Application.Components;
 using VideoOS.RemoteClient.DrarivelComponents;
-using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
-using VideoOS.RemoteClient.UI.Common.WPF.Timeline.InterfaceData;
+using VideoOS.UI.Common.WPF.Annotations;
+using VideoOS.UI.Common.WPF.Timeline.InterfaceData;
 
 namespace VideoOS.RemoteClient.Application.Controllers.TimelineState
 {

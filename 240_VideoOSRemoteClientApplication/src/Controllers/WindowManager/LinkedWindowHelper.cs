@@ -3,7 +3,7 @@ using System.Linq;
 using VideoOS.RemoteClient.Application.Controllers.Workroom;
 using VideoOS.RemoteClient.Application.Controllers.WorkroomController;
 using VideoOS.RemoteClient.Application.Controllers.WorkSpace;
-using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
+using VideoOS.UI.Common.WPF.Annotations;
 using VideoOS.Utilities.Validation;
 
 namespace VideoOS.RemoteClient.Application.Controllers.WindowManager

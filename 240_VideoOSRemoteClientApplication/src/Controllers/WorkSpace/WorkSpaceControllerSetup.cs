@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using VideoOS.Platform;
-using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
+using VideoOS.UI.Common.WPF.Annotations;
 using VideoOS.CommonUtility.Plugin;
 using VideoOS.RemoteClient.Application.Common;
 using VideoOS.RemoteClient.Application.Common.Plugin;

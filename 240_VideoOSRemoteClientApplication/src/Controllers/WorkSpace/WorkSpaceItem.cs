@@ -8,7 +8,7 @@ using VideoOS.RemoteClient.Application.ControllerManager;
 using VideoOS.RemoteClient.Application.Data.Configuration;
 using VideoOS.RemoteClient.Application.Data.Options;
 using VideoOS.RemoteClient.SharedComponent.Options;
-using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
+using VideoOS.UI.Common.WPF.Annotations;
 using VideoOS.Shared.ServerAPI;
 
 namespace VideoOS.RemoteClient.Application.Controllers.WorkSpace

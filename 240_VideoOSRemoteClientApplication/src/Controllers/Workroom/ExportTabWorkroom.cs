@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using VideoOS.RemoteClient.Application.Controllers.ViewSelection;
 using VideoOS.RemoteClient.Application.Controllers.WindowManager;
 using VideoOS.RemoteClient.Application.Controllers.WorkSpace;
-using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
+using VideoOS.UI.Common.WPF.Annotations;
 using VideoOS.Utilities.Validation;
 
 namespace VideoOS.RemoteClient.Application.Controllers.Workroom

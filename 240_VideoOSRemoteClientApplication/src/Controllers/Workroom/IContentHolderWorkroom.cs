@@ -1,6 +1,6 @@
 using VideoOS.RemoteClient.Application.Controllers.ImageViewerController;
 using VideoOS.RemoteClient.Application.Data.Configuration;
-using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
+using VideoOS.UI.Common.WPF.Annotations;
 
 namespace VideoOS.RemoteClient.Application.Controllers.Workroom;
 

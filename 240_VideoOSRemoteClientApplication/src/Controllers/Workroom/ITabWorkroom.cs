@@ -3,7 +3,7 @@ using VideoOS.RemoteClient.Application.Controllers.UserSettings;
 using VideoOS.RemoteClient.Application.Managers.ContextManagers;
 using VideoOS.RemoteClient.Application.UI.Content;
 using VideoOS.RemoteClient.Application.UI.Panels;
-using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
+using VideoOS.UI.Common.WPF.Annotations;
 
 namespace VideoOS.RemoteClient.Application.Controllers.Workroom;
 

@@ -10,7 +10,7 @@ using VideoOS.RemoteClient.Application.UI;
 using VideoOS.RemoteClient.Application.UI.Content;
 using VideoOS.RemoteClient.Application.UI.MultiWindow;
 using VideoOS.RemoteClient.Application.UI.Panels;
-using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
+using VideoOS.UI.Common.WPF.Annotations;
 
 namespace VideoOS.RemoteClient.Application.Controllers.Workroom
 {

@@ -24,9 +24,9 @@ namespace VideoOS.RemoteClient.Application.Controllers.Workroom
     public abstract class Workroom : IWorkroom
                                    , ILinkedWorkroom
     {
-        [VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations.NotNull]
+        [VideoOS.UI.Common.WPF.Annotations.NotNull]
         private WorkSpaceController _workSpaceController;
-        [VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations.NotNull]
+        [VideoOS.UI.Common.WPF.Annotations.NotNull]
         private readonly IWindowManager _parent;
         private LifetimeStateHelper _lifetimeStateHelper;
 
@@ -34,7 +34,7 @@ namespace VideoOS.RemoteClient.Application.Controllers.Workroom
         public Guid Id { get; }
 
         /// <summary> Gets hash helper, a class for help keeping ILinkedWorkrooms straight </summary>
-        [VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations.NotNull]
+        [VideoOS.UI.Common.WPF.Annotations.NotNull]
         private LinkedWorkroomHelper LinkedWorkroomHelper { get; }
 
         /// <summary>
@@ -42,7 +42,7 @@ namespace VideoOS.RemoteClient.Application.Controllers.Workroom
         /// against a half-built workroom; the workroom stays uninitialized until Initialize is
         /// called.
         /// </summary>
-        protected Workroom(Guid id, [VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations.NotNull] IWindowManager parent, [VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations.NotNull] IWorkSpaceItem workSpaceItem, [VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations.CanBeNull] IList<string> viewItemStates, [VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations.NotNull] ViewSelectionSetterBase selectionSetter)
+        protected Workroom(Guid id, [VideoOS.UI.Common.WPF.Annotations.NotNull] IWindowManager parent, [VideoOS.UI.Common.WPF.Annotations.NotNull] IWorkSpaceItem workSpaceItem, [VideoOS.UI.Common.WPF.Annotations.CanBeNull] IList<string> viewItemStates, [VideoOS.UI.Common.WPF.Annotations.NotNull] ViewSelectionSetterBase selectionSetter)
         {
             parent.NullCheck(nameof(parent));
             workSpaceItem.NullCheck(nameof(workSpaceItem));
@@ -206,7 +206,7 @@ namespace VideoOS.RemoteClient.Application.Controllers.Workroom
         }
 
         /// <summary> Gets the window manager. </summary>
-        [VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations.NotNull]
+        [VideoOS.UI.Common.WPF.Annotations.NotNull]
         public IWindowManager WindowManager
         {
             get
@@ -216,7 +216,7 @@ namespace VideoOS.RemoteClient.Application.Controllers.Workroom
         }
 
         /// <summary> Get the WorkSpaceController. </summary>
-        [VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations.NotNull]
+        [VideoOS.UI.Common.WPF.Annotations.NotNull]
         public IWorkSpaceController WorkSpaceController
         {
             get
@@ -226,11 +226,11 @@ namespace VideoOS.RemoteClient.Application.Controllers.Workroom
         }
 
         /// <summary> Gets the IViewSelector. </summary>
-        [VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations.NotNull]
+        [VideoOS.UI.Common.WPF.Annotations.NotNull]
         public IWorkroomViewSelector ViewSelector { get; }
 
         /// <summary> Gets the Browse Images Controller. </summary>
-        [VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations.NotNull]
+        [VideoOS.UI.Common.WPF.Annotations.NotNull]
         public IBrowseController BrowseController { get; }
 
         /// <summary>
@@ -241,39 +241,39 @@ namespace VideoOS.RemoteClient.Application.Controllers.Workroom
         /// <summary>
         /// Get the LiveController.
         /// </summary>
-        [VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations.NotNull]
+        [VideoOS.UI.Common.WPF.Annotations.NotNull]
         public ILiveController LiveController { get; }
 
         /// <summary> Gets the SmartSearchController. </summary>
-        [VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations.NotNull]
+        [VideoOS.UI.Common.WPF.Annotations.NotNull]
         public ISmartSearchController SmartSearchController { get; }
 
         /// <summary>
         /// Get the DigitalZoomController.
         /// </summary>
-        [VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations.NotNull]
+        [VideoOS.UI.Common.WPF.Annotations.NotNull]
         public IDigitalZoomController DigitalZoomController { get; }
 
         /// <summary>
         /// Get the PtzManager.
         /// </summary>
-        [VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations.NotNull]
+        [VideoOS.UI.Common.WPF.Annotations.NotNull]
         public IPtzManager PtzManager { get; }
 
         /// <summary>
         /// Get the HotspotController
         /// </summary>
-        [VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations.NotNull]
+        [VideoOS.UI.Common.WPF.Annotations.NotNull]
         public IWorkroomHotspotController HotspotController { get; }
 
         /// <summary>
         /// Get the TimelineState
         /// </summary>
-        [VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations.NotNull]
+        [VideoOS.UI.Common.WPF.Annotations.NotNull]
         public ITimelineState TimelineState { get; }
 
         /// <summary> Gets the workspace item of the WorkSpaceController. </summary>
-        [VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations.NotNull]
+        [VideoOS.UI.Common.WPF.Annotations.NotNull]
         public IWorkSpaceItem WorkSpaceItem
         {
             get
@@ -367,7 +367,7 @@ namespace VideoOS.RemoteClient.Application.Controllers.Workroom
         }
 
         /// <inheritdoc cref="ILinkedWorkroom" />
-        public virtual void SetLinkedWorkroomParent([VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations.NotNull]IWorkroom linkedWorkroom)
+        public virtual void SetLinkedWorkroomParent([VideoOS.UI.Common.WPF.Annotations.NotNull]IWorkroom linkedWorkroom)
         {
             LinkedWorkroomHelper.SetLinkedWorkroomParent(linkedWorkroom);
         }
@@ -380,19 +380,19 @@ namespace VideoOS.RemoteClient.Application.Controllers.Workroom
 
         /// <inheritdoc cref="ILinkedWorkroom" />
         /// ReSharper disable once ParameterHidesMember
-        public void AddLinkedWorkroomChild([VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations.NotNull] IWorkroom childWorkroom)
+        public void AddLinkedWorkroomChild([VideoOS.UI.Common.WPF.Annotations.NotNull] IWorkroom childWorkroom)
         {
             LinkedWorkroomHelper.AddLinkedChild(childWorkroom);
         }
 
         /// <inheritdoc cref="ILinkedWorkroom" />
-        public bool RemovedLinkedWorkroomChild([VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations.NotNull] IWorkroom workroom)
+        public bool RemovedLinkedWorkroomChild([VideoOS.UI.Common.WPF.Annotations.NotNull] IWorkroom workroom)
         {
             return LinkedWorkroomHelper.RemovedLinkedChild(workroom);
         }
 
         /// <inheritdoc cref="ILinkedWorkroom" />
-        public bool IsAncestorTo([VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations.NotNull] IWorkroom workroom)
+        public bool IsAncestorTo([VideoOS.UI.Common.WPF.Annotations.NotNull] IWorkroom workroom)
         {
             return LinkedWorkroomHelper.IsWorkroomAChild(workroom);
         }
@@ -435,12 +435,12 @@ namespace VideoOS.RemoteClient.Application.Controllers.Workroom
 
     public class WorkroomChildrenChangedEventArgs : EventArgs
     {   
-        [VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations.NotNull]
+        [VideoOS.UI.Common.WPF.Annotations.NotNull]
         public IWorkroom ChildWorkroom { get; }
 
         public bool IsAdded { get; }
 
-        public WorkroomChildrenChangedEventArgs([VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations.NotNull] IWorkroom childWorkroom, bool isAdded)
+        public WorkroomChildrenChangedEventArgs([VideoOS.UI.Common.WPF.Annotations.NotNull] IWorkroom childWorkroom, bool isAdded)
         {
             childWorkroom.NullCheck(nameof(childWorkroom));
             ChildWorkroom = childWorkroom;
@@ -454,7 +454,7 @@ namespace VideoOS.RemoteClient.Application.Controllers.Workroom
         /// A tab workroom is the master when its id equals the given workspace id, or its own
         /// workspace item id when none is given.
         /// </summary>
-        public static bool IsMasterWorkroom([VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations.NotNull] this ITabWorkroom workroom, Guid? workspaceId = null)
+        public static bool IsMasterWorkroom([VideoOS.UI.Common.WPF.Annotations.NotNull] this ITabWorkroom workroom, Guid? workspaceId = null)
         {
             workroom.NullCheck(nameof(workroom));
             return workroom.Id == (workspaceId ?? workroom.WorkSpaceItem.Id);
@@ -465,7 +465,7 @@ namespace VideoOS.RemoteClient.Application.Controllers.Workroom
         /// </summary>
         /// <param name="workroom"></param>
         /// <returns></returns>
-        public static IWorkroom FindRootWorkroom([VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations.NotNull] this IWorkroom workroom)
+        public static IWorkroom FindRootWorkroom([VideoOS.UI.Common.WPF.Annotations.NotNull] this IWorkroom workroom)
         {
             // Recursion follows LinkedWorkroomParent until it finds a workroom without a parent; a
             // parent cycle would never end.
@@ -482,7 +482,7 @@ namespace VideoOS.RemoteClient.Application.Controllers.Workroom
         /// <param name="workroom"></param>
         /// <param name="excludeLinkedWorkrooms">Only include the children in the current window manager if true.  Default at false, which will include linked workrooms from other windows</param>
         /// <returns></returns>
-        public static List<IWorkroom> FindAllWorkroomsInHierarchy([VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations.NotNull] this IWorkroom workroom, bool excludeLinkedWorkrooms = false)
+        public static List<IWorkroom> FindAllWorkroomsInHierarchy([VideoOS.UI.Common.WPF.Annotations.NotNull] this IWorkroom workroom, bool excludeLinkedWorkrooms = false)
         {
             List<IWorkroom> workroomsInHierarchy = new List<IWorkroom>();
             workroomsInHierarchy.Add(workroom);
@@ -502,7 +502,7 @@ namespace VideoOS.RemoteClient.Application.Controllers.Workroom
         /// </summary>
         /// <param name="workroom"></param>
         /// <returns></returns>
-        public static bool IsInSelectedTab([VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations.NotNull] this IWorkroom workroom)
+        public static bool IsInSelectedTab([VideoOS.UI.Common.WPF.Annotations.NotNull] this IWorkroom workroom)
         {
             //find the root workroom and then check if is the selected tab
             var childWorkroom = workroom;

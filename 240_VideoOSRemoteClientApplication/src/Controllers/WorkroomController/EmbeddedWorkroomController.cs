@@ -23,7 +23,7 @@ namespace VideoOS.RemoteClient.Application.Controllers.WorkroomController
     {
         protected ViewSelectionSetterBase ViewSelectionSetter { get; }
 
-        public EmbeddedWorkroomController([VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations.NotNull] IEmbeddedWindowManager windowManager, [VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations.NotNull] ViewSelectionSetterBase viewSelectionSetter)
+        public EmbeddedWorkroomController([VideoOS.UI.Common.WPF.Annotations.NotNull] IEmbeddedWindowManager windowManager, [VideoOS.UI.Common.WPF.Annotations.NotNull] ViewSelectionSetterBase viewSelectionSetter)
             : base(windowManager)
         {
             viewSelectionSetter.NullCheck(nameof(viewSelectionSetter));
@@ -37,7 +37,7 @@ namespace VideoOS.RemoteClient.Application.Controllers.WorkroomController
         /// <param name="viewItemStates"></param>
         /// <param name="setSelectedView"></param>
         /// <returns></returns>
-        public override bool InitializeWorkrooms(Guid initialWorkspaceId = default, [VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations.CanBeNull] IList<string>? viewItemStates = null, bool setSelectedView = true)
+        public override bool InitializeWorkrooms(Guid initialWorkspaceId = default, [VideoOS.UI.Common.WPF.Annotations.CanBeNull] IList<string>? viewItemStates = null, bool setSelectedView = true)
         {
             // The base controller is initialized before the workrooms are created, and only the
             // current workspace view id is requested. setSelectedView is not passed on.
@@ -63,7 +63,7 @@ namespace VideoOS.RemoteClient.Application.Controllers.WorkroomController
             _selectedWorkroom = workroom;
         }
 
-        protected override IList<EmbeddedWorkroom> CreateWorkroomsByWorkspaceIdsCore([VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations.NotNull] ISet<(Guid WorkspaceId, Guid WorkroomId)> desiredWorkspaceIds, [VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations.CanBeNull] IList<string>? viewItemStates)
+        protected override IList<EmbeddedWorkroom> CreateWorkroomsByWorkspaceIdsCore([VideoOS.UI.Common.WPF.Annotations.NotNull] ISet<(Guid WorkspaceId, Guid WorkroomId)> desiredWorkspaceIds, [VideoOS.UI.Common.WPF.Annotations.CanBeNull] IList<string>? viewItemStates)
         {
             List<EmbeddedWorkroom> workrooms = new List<EmbeddedWorkroom>();
 
@@ -92,7 +92,7 @@ namespace VideoOS.RemoteClient.Application.Controllers.WorkroomController
     [DebuggerDisplay("WorkroomController: IsExport, WorkroomCount:{_workrooms.Count}, SelectedWorkroom:{SelectedWorkroom}, {WindowManager}")]
     public class ExportEmbeddedWorkroomController : EmbeddedWorkroomController, IExportEmbeddedWorkroomController
     {
-        public ExportEmbeddedWorkroomController([VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations.NotNull] IEmbeddedWindowManager windowManager, [VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations.NotNull] ViewSelectionSetterBase viewSelectionSetter)
+        public ExportEmbeddedWorkroomController([VideoOS.UI.Common.WPF.Annotations.NotNull] IEmbeddedWindowManager windowManager, [VideoOS.UI.Common.WPF.Annotations.NotNull] ViewSelectionSetterBase viewSelectionSetter)
             : base(windowManager, viewSelectionSetter)
         {
         }

@@ -12,7 +12,7 @@ namespace VideoOS.RemoteClient.Application.Controllers.WorkroomController
     /// </summary>
     public class SelectedWorkroomChangedEventArgs : EventArgs
     {
-        public SelectedWorkroomChangedEventArgs([VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations.CanBeNull] IWorkroom? oldWorkroom, [VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations.NotNull] IWorkroom newWorkroom)
+        public SelectedWorkroomChangedEventArgs([VideoOS.UI.Common.WPF.Annotations.CanBeNull] IWorkroom? oldWorkroom, [VideoOS.UI.Common.WPF.Annotations.NotNull] IWorkroom newWorkroom)
         {
             newWorkroom.NullCheck(nameof(newWorkroom));
             OldWorkroom = oldWorkroom;
@@ -20,11 +20,11 @@ namespace VideoOS.RemoteClient.Application.Controllers.WorkroomController
         }
 
         /// <summary> Gets the old workroom, the workroom being deselected </summary>
-        [VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations.CanBeNull]
+        [VideoOS.UI.Common.WPF.Annotations.CanBeNull]
         public IWorkroom? OldWorkroom { get; }
 
         /// <summary> Gets the new workroom, the workroom becoming selected </summary>
-        [VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations.NotNull]
+        [VideoOS.UI.Common.WPF.Annotations.NotNull]
         public IWorkroom NewWorkroom { get; }
     }
 }

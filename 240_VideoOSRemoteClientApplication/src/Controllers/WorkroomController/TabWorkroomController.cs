@@ -6,7 +6,7 @@ using VideoOS.RemoteClient.Application.Controllers.Workroom;
 using VideoOS.RemoteClient.Application.Controllers.WindowManager;
 using VideoOS.RemoteClient.Application.Controllers.WorkSpace;
 using VideoOS.Platform.Client;
-using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
+using VideoOS.UI.Common.WPF.Annotations;
 using Microsoft.Extensions.Logging;
 using VideoOS.Common.Telemetry;
 using VideoOS.RemoteClient.Application.PerformanceCounters;

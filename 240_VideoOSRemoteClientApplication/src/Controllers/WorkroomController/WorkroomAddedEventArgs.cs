@@ -1,5 +1,5 @@
 using System;
-using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
+using VideoOS.UI.Common.WPF.Annotations;
 using VideoOS.RemoteClient.Application.Controllers.Workroom;
 using VideoOS.Utilities.Validation;
 

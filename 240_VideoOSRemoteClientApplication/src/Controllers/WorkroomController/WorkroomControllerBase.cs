@@ -4,7 +4,7 @@ using System.Linq;
 using VideoOS.RemoteClient.Application.Controllers.Workroom;
 using VideoOS.RemoteClient.Application.Controllers.WorkSpace;
 using VideoOS.RemoteClient.Application.Controllers.WindowManager;
-using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
+using VideoOS.UI.Common.WPF.Annotations;
 using VideoOS.Utilities.Validation;
 
 namespace VideoOS.RemoteClient.Application.Controllers.WorkroomController

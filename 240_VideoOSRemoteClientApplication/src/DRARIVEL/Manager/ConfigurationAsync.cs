@@ -21,7 +21,7 @@ using VideoOS.RemoteClient.Application.Managers.FileManagers;
 using VideoOS.RemoteClient.Application.Security;
 using VideoOS.RemoteClient.Application.UI.OptionsDialogs;
 using VideoOS.RemoteClient.Application.UI.Panels.Controls;
-using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
+using VideoOS.UI.Common.WPF.Annotations;
 using VideoOS.RemoteClient.UI.Common.WPF.Settings;
 using VideoOS.Shared.LogServer;
 using VideoOS.Shared.ServerAPI;

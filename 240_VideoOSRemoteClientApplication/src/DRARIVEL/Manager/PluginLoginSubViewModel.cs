@@ -1,6 +1,6 @@
 using System;
 using VideoOS.Platform.Client;
-using VideoOS.RemoteClient.UI.Common.WPF.Frontpage.Common;
+using VideoOS.UI.Common.WPF.Frontpage.Common;
 using VideoOS.RemoteClient.UI.Common.WPF.Frontpage.EventArgs;
 
 namespace VideoOS.RemoteClient.Application.DRARIVEL.Manager

@@ -55,11 +55,11 @@ using VideoOS.RemoteClient.SharedComponent.Options;
 using VideoOS.RemoteClient.Common.Data;
 using VideoOS.RemoteClient.Common.Data.Audio;
 using VideoOS.RemoteClient.UI.Common.WPF.Interfaces;
-using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils.Threading;
+using VideoOS.UI.Common.WPF.Annotations;
+using VideoOS.UI.Common.WPF.Utils.Threading;
 using VideoOS.RemoteClient.UI.Common.WPF.WSJsonApi;
 using VideoOS.RemoteClient.Universal.Utilities.Wpf;
-using Logging = VideoOS.RemoteClient.UI.Common.WPF.Log.Logging;
+using Logging = VideoOS.UI.Common.WPF.Log.Logging;
 using VMSCamera = VideoOS.RemoteClient.Application.Data.Configuration.Camera;
 using WorkSpaceItemNS = VideoOS.RemoteClient.Application.Controllers.WorkSpace.WorkSpaceItem;
 

@@ -11,7 +11,7 @@ using VideoOS.Platform.Common;
 using VideoOS.Platform.Client;
 using VideoOS.Platform.Common.Util;
 using VideoOS.Platform.Util;
-using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
+using VideoOS.UI.Common.WPF.Annotations;
 using VideoOS.Shared.ServerAPI;
 using VideoOS.Shared.ServerAPI.BusinessData;
 using VideoOS.Common.CommandApi;

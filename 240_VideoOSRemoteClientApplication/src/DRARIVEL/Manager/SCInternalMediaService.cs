@@ -5,7 +5,7 @@ using VideoOS.Platform;
 using VideoOS.Platform.Common;
 using VideoOS.Platform.Common.Util;
 
-using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
+using VideoOS.UI.Common.WPF.Annotations;
 using VideoOS.RemoteClient.Application.Controllers;
 using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
 using VideoOS.RemoteClient.Application.Managers;

@@ -7,8 +7,8 @@ using VideoOS.Platform.Telemetry;
 using VideoOS.Platform.Util;
 using VideoOS.RemoteClient.Application.Controllers.BrowseController;
 using VideoOS.RemoteClient.Application.Controllers.Workroom;
-using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
-using VideoOS.RemoteClient.UI.Common.WPF.Timeline.InterfaceData;
+using VideoOS.UI.Common.WPF.Annotations;
+using VideoOS.UI.Common.WPF.Timeline.InterfaceData;
 using VideoOS.Utilities.Validation;
 
 namespace VideoOS.RemoteClient.Application.DRARIVEL.Manager
@@ -658,7 +658,7 @@ namespace VideoOS.RemoteClient.Application.DRARIVEL.Manager
             {
                 // A missing timeline selection is answered with TimeInterval.Zero rather than
                 // null, so callers always get an interval when the message is addressed here.
-                VideoOS.RemoteClient.UI.Common.WPF.Timeline.InterfaceData.TimeInterval timelineSelectedInterval = _browseControllerForAsyncPlayback.Workroom.TimelineState.Interval;
+                VideoOS.UI.Common.WPF.Timeline.InterfaceData.TimeInterval timelineSelectedInterval = _browseControllerForAsyncPlayback.Workroom.TimelineState.Interval;
                 return timelineSelectedInterval == null
                     ? VideoOS.Platform.Util.TimeInterval.Zero
                     : new VideoOS.Platform.Util.TimeInterval(timelineSelectedInterval.BeginTime,

@@ -11,9 +11,9 @@ using VideoOS.RemoteClient.Application.Controllers;
 using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
 using VideoOS.RemoteClient.Application.Managers.TimeZone;
 using VideoOS.RemoteClient.Application.UI.Timeline;
-using VideoOS.RemoteClient.UI.Common.WPF.Timeline.SequenceRetriever;
+using VideoOS.UI.Common.WPF.Timeline.SequenceRetriever;
 using System.Linq;
-using VideoOS.RemoteClient.UI.Common.WPF.TimelineLegacy;
+using VideoOS.UI.Common.WPF.TimelineLegacy;
 using VideoOS.RemoteClient.UI.Common.WPF.TimelineLegacy.Events;
 using VideoOS.RemoteClient.UI.Common.WPF.Utils.FormIntegration;
 

@@ -5,7 +5,7 @@ using System.Linq;
 using VideoOS.Platform;
 using VideoOS.Platform.Data;
 using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
-using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
+using VideoOS.UI.Common.WPF.Annotations;
 using VideoOS.Shared.ServerAPI.WCF.Converters;
 using VideoOS.Shared.ServerAPI.WCF.Interface;
 using VideoOS.Utilities.Validation;

@@ -16,7 +16,7 @@ using VideoOS.RemoteClient.Application.Data.ContentTypes;
 using VideoOS.RemoteClient.Application.Data.ContentTypes.CameraContentType;
 using VideoOS.RemoteClient.Application.Data.ViewLayouts;
 using VideoOS.RemoteClient.Application.UI.Common;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils.Converters;
+using VideoOS.UI.Common.WPF.Utils.Converters;
 
 namespace VideoOS.RemoteClient.Application.DRARIVEL.Manager
 {

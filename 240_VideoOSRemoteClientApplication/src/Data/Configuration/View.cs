@@ -12,7 +12,7 @@ using VideoOS.Platform.UI.Controls;
 using VideoOS.RemoteClient.Application.Data.Offline;
 using VideoOS.RemoteClient.Application.Data.ViewLayouts;
 using VideoOS.RemoteClient.Common;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils.Converters;
+using VideoOS.UI.Common.WPF.Utils.Converters;
 
 namespace VideoOS.RemoteClient.Application.Data.Configuration
 {

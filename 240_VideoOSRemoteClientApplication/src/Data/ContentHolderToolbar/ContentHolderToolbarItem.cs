@@ -6,7 +6,7 @@ using VideoOS.RemoteClient.Application.Controllers.Workroom;
 using VideoOS.RemoteClient.Application.Data.ContentHolderToolbar.resources;
 using VideoOS.RemoteClient.Application.Data.ToolbarItem;
 using VideoOS.RemoteClient.Application.UI.ContentHolderToolbar;
-using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
+using VideoOS.UI.Common.WPF.Annotations;
 using VideoOS.Utilities.Validation;
 
 namespace VideoOS.RemoteClient.Application.Data.ContentHolderToolbar {

@@ -23,8 +23,8 @@ namespace VideoOS.RemoteClient.Application.Data.ContentHolderToolbar
     using VideoOS.RemoteClient.Application.UI.ContentHolderToolbar;
     using VideoOS.RemoteClient.Application.UI.ContextMenuBuilder;
     using VideoOS.RemoteClient.SharedComponent.Options;
-    using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
-    using VideoOS.RemoteClient.UI.Common.WPF.Utils.ExtensionMethods;
+    using VideoOS.UI.Common.WPF.Annotations;
+    using VideoOS.UI.Common.WPF.Utils.ExtensionMethods;
     using VideoOS.RemoteClient.UI.Common.WPF.Utils.WindowExtensions;
     using VideoOS.Shared.ServerAPI;
     using VideoOS.Utilities.Validation;

@@ -10,11 +10,11 @@ using VideoOS.RemoteClient.Application.Controllers.Workroom;
 using VideoOS.RemoteClient.Application.Data.ContentHolderToolbar;
 using VideoOS.RemoteClient.Application.Data.Configuration;
 using VideoOS.RemoteClient.Application.UI.Content.Grid;
-using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
+using VideoOS.UI.Common.WPF.Annotations;
 using VideoOS.RemoteClient.Application.UI.ContentHolderToolbar;
 using VideoOS.RemoteClient.Application.UI.Common;
 using VideoOS.RemoteClient.Application.Data.Options;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils;
+using VideoOS.UI.Common.WPF.Utils;
 using VideoOS.Utilities.Validation;
 using VideoOS.RemoteClient.SharedComponent.Options;
 
@@ -402,7 +402,7 @@ namespace VideoOS.RemoteClient.Application.Data.ContentTypes
             UpdateIncludedViewItems();
         }
 
-        void ContentHolderBase_MouseOverContentChanged(object sender, VideoOS.RemoteClient.UI.Common.WPF.Utils.EventArgs<bool> e)
+        void ContentHolderBase_MouseOverContentChanged(object sender, VideoOS.UI.Common.WPF.Utils.EventArgs<bool> e)
         {
             if (MouseOverContentChanged != null)
                 MouseOverContentChanged(this, e);
@@ -460,7 +460,7 @@ namespace VideoOS.RemoteClient.Application.Data.ContentTypes
             UpdateIncludeButton(_workroom.TimelineState.Mode);
         }
 
-        protected event EventHandler<VideoOS.RemoteClient.UI.Common.WPF.Utils.EventArgs<bool>> MouseOverContentChanged;
+        protected event EventHandler<VideoOS.UI.Common.WPF.Utils.EventArgs<bool>> MouseOverContentChanged;
 
         protected virtual void CreateSnapshot(string snapshotPath)
         {

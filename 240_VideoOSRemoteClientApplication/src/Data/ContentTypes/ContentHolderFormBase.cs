@@ -10,10 +10,10 @@ using VideoOS.Platform;
 using VideoOS.RemoteClient.Application.UI.Common;
 using VideoOS.RemoteClient.Application.UI.Content.ContentHolder;
 using VideoOS.RemoteClient.Application.UI.ContentHolderToolbar;
-using VideoOS.RemoteClient.UI.Common.WPF.Tween;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils;
+using VideoOS.UI.Common.WPF.Tween;
+using VideoOS.UI.Common.WPF.Utils;
 using VideoOS.RemoteClient.UI.Common.WPF.Utils.DragDrop;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils.RightToLeft;
+using VideoOS.UI.Common.WPF.Utils.RightToLeft;
 using VideoOS.RemoteClient.UI.Common.WPF.Utils.WindowExtensions;
 using Cursor = System.Windows.Input.Cursor;
 using Panel = System.Windows.Forms.Panel;
@@ -207,7 +207,7 @@ namespace VideoOS.RemoteClient.Application.Data.ContentTypes
         /// <summary>
         /// Fires when the mouse is enetering or leaving content holder
         /// </summary>
-        public event EventHandler<VideoOS.RemoteClient.UI.Common.WPF.Utils.EventArgs<bool>> MouseOverContentChanged;
+        public event EventHandler<VideoOS.UI.Common.WPF.Utils.EventArgs<bool>> MouseOverContentChanged;
 
         /// <summary>
         /// Triggered when the content holder mouse over status changes
@@ -217,7 +217,7 @@ namespace VideoOS.RemoteClient.Application.Data.ContentTypes
         {
             if (MouseOverContentChanged != null)
             {
-                MouseOverContentChanged(this, new VideoOS.RemoteClient.UI.Common.WPF.Utils.EventArgs<bool>(isMouseOver));
+                MouseOverContentChanged(this, new VideoOS.UI.Common.WPF.Utils.EventArgs<bool>(isMouseOver));
             }
         }
         /// <summary>

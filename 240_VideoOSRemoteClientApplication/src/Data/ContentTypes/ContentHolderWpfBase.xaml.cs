@@ -8,9 +8,9 @@ using System.Windows.Media.Imaging;
 using VideoOS.RemoteClient.Application.UI.Common;
 using VideoOS.RemoteClient.Application.Data.Configuration;
 using VideoOS.RemoteClient.Application.UI.ContentHolderToolbar;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils.RightToLeft;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils.Threading;
+using VideoOS.UI.Common.WPF.Utils;
+using VideoOS.UI.Common.WPF.Utils.RightToLeft;
+using VideoOS.UI.Common.WPF.Utils.Threading;
 using VideoOS.Platform.UI.Controls;
 
 namespace VideoOS.RemoteClient.Application.Data.ContentTypes
@@ -286,7 +286,7 @@ namespace VideoOS.RemoteClient.Application.Data.ContentTypes
             }
         }
 
-        public event EventHandler<VideoOS.RemoteClient.UI.Common.WPF.Utils.EventArgs<bool>> MouseOverContentChanged = delegate { };
+        public event EventHandler<VideoOS.UI.Common.WPF.Utils.EventArgs<bool>> MouseOverContentChanged = delegate { };
 
         private bool __mouseOver = false;
         public bool MouseOver
@@ -299,7 +299,7 @@ namespace VideoOS.RemoteClient.Application.Data.ContentTypes
                 if (Mouse.Captured == null && __mouseOver != value)
                 {
                     __mouseOver = value;
-                    MouseOverContentChanged(this, new VideoOS.RemoteClient.UI.Common.WPF.Utils.EventArgs<bool>(__mouseOver));
+                    MouseOverContentChanged(this, new VideoOS.UI.Common.WPF.Utils.EventArgs<bool>(__mouseOver));
                     UpdateToolbarState();
                 }
             }

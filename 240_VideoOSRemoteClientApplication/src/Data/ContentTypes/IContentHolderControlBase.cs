@@ -27,7 +27,7 @@ public interface IContentHolderControlBase
 
     bool IsToolbarCollapsed { get; set; }
 
-    event EventHandler<VideoOS.RemoteClient.UI.Common.WPF.Utils.EventArgs<bool>> MouseOverContentChanged;
+    event EventHandler<VideoOS.UI.Common.WPF.Utils.EventArgs<bool>> MouseOverContentChanged;
 
     bool MouseOver { get; set; }
 

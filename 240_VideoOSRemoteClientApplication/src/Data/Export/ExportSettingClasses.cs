@@ -9,8 +9,8 @@ using VideoOS.RemoteClient.Application.Controllers.MeltaLioWindowController;
 using VideoOS.RemoteClient.Application.Data.ContentTypes;
 using VideoOS.RemoteClient.Application.Data.ContentTypes.CameraContentType;
 using VideoOS.RemoteClient.Application.Data.Export.Formats;
-using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
-using VideoOS.RemoteClient.UI.Common.WPF.VideoText;
+using VideoOS.UI.Common.WPF.Annotations;
+using VideoOS.UI.Common.WPF.VideoText;
 using VideoOS.Shared.ServerAPI;
 using VideoOS.Utilities.Validation;
 
@@ -108,7 +108,7 @@ namespace VideoOS.RemoteClient.Application.Data.Export
 
     public static class TimeIntervalExtensions
     {
-        public static TimeInterval ToTimeInterval(this VideoOS.RemoteClient.UI.Common.WPF.Timeline.InterfaceData.TimeInterval @this)
+        public static TimeInterval ToTimeInterval(this VideoOS.UI.Common.WPF.Timeline.InterfaceData.TimeInterval @this)
         {
             return new TimeInterval(@this.BeginTime, @this.EndTime);
         }

@@ -2,8 +2,8 @@ using System;
 using System.Xml.Serialization;
 using VideoOS.RemoteClient.Application.Data.Export.Formats;
 using VideoOS.RemoteClient.UI.Common.WPF.Security.Cryptography;
-using VideoOS.RemoteClient.UI.Common.WPF.Timeline.InterfaceData;
-using VideoOS.RemoteClient.UI.Common.WPF.VideoText;
+using VideoOS.UI.Common.WPF.Timeline.InterfaceData;
+using VideoOS.UI.Common.WPF.VideoText;
 
 namespace VideoOS.RemoteClient.Application.Data.Export
 {

@@ -6,8 +6,8 @@ using System.Xml;
 using System.Xml.Serialization;
 using VideoOS.RemoteClient.Application.Data.Export.resources;
 using VideoOS.RemoteClient.UI.Common.WPF.Security.Cryptography;
-using VideoOS.RemoteClient.UI.Common.WPF.Timeline.InterfaceData;
-using VideoOS.RemoteClient.UI.Common.WPF.VideoText;
+using VideoOS.UI.Common.WPF.Timeline.InterfaceData;
+using VideoOS.UI.Common.WPF.VideoText;
 
 namespace VideoOS.RemoteClient.Application.Data.Export
 {

@@ -4,7 +4,7 @@ using System.Linq;
 using System.Xml;
 using System.Xml.Serialization;
 using VideoOS.RemoteClient.Application.Data.Export.Formats;
-using VideoOS.RemoteClient.UI.Common.WPF.VideoText;
+using VideoOS.UI.Common.WPF.VideoText;
 
 namespace VideoOS.RemoteClient.Application.Data.Export
 {

@@ -6,7 +6,7 @@ using System.Xml.Serialization;
 using JetBrains.Annotations;
 
 using VideoOS.RemoteClient.Application.Data.Export.Job.ExportTasks.MergedVideo;
-using VideoOS.RemoteClient.UI.Common.WPF.VideoText;
+using VideoOS.UI.Common.WPF.VideoText;
 
 namespace VideoOS.RemoteClient.Application.Data.Export
 {

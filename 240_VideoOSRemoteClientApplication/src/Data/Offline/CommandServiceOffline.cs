@@ -45,7 +45,7 @@ using VideoOS.RemoteClient.Data.PTZ;
 using VideoOS.RemoteClient.Data.UIState;
 using VideoOS.RemoteClient.Data.VideoWall;
 using VideoOS.RemoteClient.UI.Common.Data.ConnectionPool;
-using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
+using VideoOS.UI.Common.WPF.Annotations;
 using VideoOS.Security.Permissions.SmartWallActions;
 using VideoOS.Shared;
 using VideoOS.Shared.ServerAPI;

@@ -2,7 +2,7 @@ using VideoOS.Platform.Client;
 using VideoOS.RemoteClient.Application.Controllers;
 using VideoOS.RemoteClient.Application.Data.Export;
 using VideoOS.RemoteClient.Application.Data.Export.resources;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils.MessageBox;
+using VideoOS.UI.Common.WPF.Utils.MessageBox;
 using VideoOS.Shared.ServerAPI;
 
 namespace VideoOS.RemoteClient.Application.Data.Retrievals

@@ -2,9 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
-using VideoOS.RemoteClient.UI.Common.WPF.Timeline.InterfaceData;
-using VideoOS.RemoteClient.UI.Common.WPF.Timeline.SequenceRetriever;
-using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
+using VideoOS.UI.Common.WPF.Timeline.InterfaceData;
+using VideoOS.UI.Common.WPF.Timeline.SequenceRetriever;
+using VideoOS.UI.Common.WPF.Annotations;
 using VideoOS.Shared;
 using VideoOS.Shared.ServerAPI;
 

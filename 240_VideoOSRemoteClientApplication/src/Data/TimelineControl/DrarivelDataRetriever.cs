@@ -2,8 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using VideoOS.Platform.Client;
-using VideoOS.RemoteClient.UI.Common.WPF.Timeline.InterfaceData;
-using VideoOS.RemoteClient.UI.Common.WPF.Timeline.SequenceRetriever;
+using VideoOS.UI.Common.WPF.Timeline.InterfaceData;
+using VideoOS.UI.Common.WPF.Timeline.SequenceRetriever;
 using PlatformTimeInterval = VideoOS.Platform.Util.TimeInterval;
 
 namespace VideoOS.RemoteClient.Application.Data.TimelineControl

@@ -7,7 +7,7 @@ using System.Runtime.CompilerServices;
 using System.Windows.Controls;
 using VideoOS.Platform.UI.Controls;
 using VideoOS.RemoteClient.Application.Common;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils.MvvmHelpers;
+using VideoOS.UI.Common.WPF.Utils.MvvmHelpers;
 
 namespace VideoOS.RemoteClient.Application.Data.ToolbarItem;
 

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.Windows.Controls;
 using VideoOS.Platform.UI.Controls;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils.MvvmHelpers;
+using VideoOS.UI.Common.WPF.Utils.MvvmHelpers;
 
 namespace VideoOS.RemoteClient.Application.Data.ToolbarItem;
 

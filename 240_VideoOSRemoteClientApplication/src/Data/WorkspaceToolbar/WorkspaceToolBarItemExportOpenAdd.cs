@@ -8,7 +8,7 @@ using VideoOS.RemoteClient.Application.Data.WorkspaceToolbar.resources;
 using VideoOS.RemoteClient.Application.Managers.Export;
 using VideoOS.RemoteClient.Application.Events;
 
-using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
+using VideoOS.UI.Common.WPF.Annotations;
 
 namespace VideoOS.RemoteClient.Application.Data.WorkspaceToolbar
 {

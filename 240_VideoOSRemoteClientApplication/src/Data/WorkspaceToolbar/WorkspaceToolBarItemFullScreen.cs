@@ -9,8 +9,8 @@ using VideoOS.RemoteClient.Application.Data.Options;
 using VideoOS.RemoteClient.Application.Data.WorkspaceToolbar.resources;
 using SharedOptionId = VideoOS.RemoteClient.SharedComponent.Options.OptionId;
 using SharedOptionAvailable = VideoOS.RemoteClient.SharedComponent.Options.OptionAvailable;
-using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
-using VideoOS.RemoteClient.UI.Common.WPF.Theme;
+using VideoOS.UI.Common.WPF.Annotations;
+using VideoOS.UI.Common.WPF.Theme;
 namespace VideoOS.RemoteClient.Application.Data.WorkspaceToolbar
 {
 	/// <summary>

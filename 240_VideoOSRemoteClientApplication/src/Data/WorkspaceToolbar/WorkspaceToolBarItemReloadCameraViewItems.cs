@@ -10,8 +10,8 @@ using VideoOS.RemoteClient.Application.Data.Configuration;
 using VideoOS.RemoteClient.Application.Data.Option;
 using VideoOS.RemoteClient.Application.Data.Options;
 using VideoOS.RemoteClient.Application.Data.WorkspaceToolbar.resources;
-using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
-using VideoOS.RemoteClient.UI.Common.WPF.Theme;
+using VideoOS.UI.Common.WPF.Annotations;
+using VideoOS.UI.Common.WPF.Theme;
 using SharedOptionId = VideoOS.RemoteClient.SharedComponent.Options.OptionId;
 using SharedOptionEnable = VideoOS.RemoteClient.SharedComponent.Options.OptionEnable;
 

@@ -1,12 +1,12 @@
 using System;
-using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
+using VideoOS.UI.Common.WPF.Annotations;
 using VideoOS.Platform.UI.Controls;
 using VideoOS.RemoteClient.Application.Actions;
 using VideoOS.RemoteClient.Application.Controllers;
 using VideoOS.RemoteClient.Application.Controllers.Workroom;
 using VideoOS.RemoteClient.Application.Data.ToolbarItem;
 using VideoOS.RemoteClient.Application.Data.WorkspaceToolbar.resources;
-using VideoOS.RemoteClient.UI.Common.WPF.Toast.Data;
+using VideoOS.UI.Common.WPF.Toast.Data;
 
 namespace VideoOS.RemoteClient.Application.Data.WorkspaceToolbar
 {

@@ -1,6 +1,6 @@
 using System;
 using System.Linq;
-using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
+using VideoOS.UI.Common.WPF.Annotations;
 using VideoOS.Platform.UI.Controls;
 using VideoOS.RemoteClient.Application.Actions;
 using VideoOS.RemoteClient.Application.Controllers;
@@ -8,7 +8,7 @@ using VideoOS.RemoteClient.Application.Controllers.Workroom;
 using VideoOS.RemoteClient.Application.Controllers.WorkSpace;
 using VideoOS.RemoteClient.Application.Data.ToolbarItem;
 using VideoOS.RemoteClient.Application.Data.WorkspaceToolbar.resources;
-using VideoOS.RemoteClient.UI.Common.WPF.Toast.Data;
+using VideoOS.UI.Common.WPF.Toast.Data;
 using VideoOS.RemoteClient.Application.Managers.Export;
 using VideoOS.RemoteClient.Application.Data.ContentTypes;
 using VideoOS.RemoteClient.Application.Controllers.TimelineState;

@@ -8,7 +8,7 @@ using VideoOS.Platform.Client;
 using VideoOS.Platform.Util;
 using VideoOS.RemoteClient.Application.Controllers.Workroom;
 using VideoOS.RemoteClient.Application.DRARIVEL.Manager;
-using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
+using VideoOS.UI.Common.WPF.Annotations;
 using VideoOS.Utilities.Validation;
 
 namespace VideoOS.RemoteClient.Application.Data.WorkspaceToolbar

@@ -16,7 +16,7 @@ using VideoOS.RemoteClient.Application.Data.Options;
 using VideoOS.RemoteClient.Application.Data.ToolbarItem;
 using VideoOS.RemoteClient.Application.Utility;
 using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
-using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
+using VideoOS.UI.Common.WPF.Annotations;
 
 using ManagerExtensions=VideoOS.RemoteClient.Application.Controllers.MultiWindowController.MultiWindowController;
 

@@ -11,8 +11,8 @@ using VideoOS.RemoteClient.Application.Controllers.Workroom;
 using VideoOS.RemoteClient.Application.Data.Workspaces;
 using VideoOS.RemoteClient.Application.Managers;
 using VideoOS.RemoteClient.Application.UI.Common.ViewTree;
-using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils;
+using VideoOS.UI.Common.WPF.Annotations;
+using VideoOS.UI.Common.WPF.Utils;
 using VideoOS.Utilities.Validation;
 
 namespace VideoOS.RemoteClient.Application.Data.WorkspaceToolbar

@@ -3,7 +3,7 @@ using System.Linq;
 using System.Threading;
 using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
 using VideoOS.RemoteClient.Application.Controllers.SmartMap;
-using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
+using VideoOS.UI.Common.WPF.Annotations;
 using VideoOS.UI.Common.Controllers;
 using VideoOS.Utilities.Validation;
 

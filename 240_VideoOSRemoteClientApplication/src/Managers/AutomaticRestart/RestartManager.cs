@@ -13,7 +13,7 @@ namespace VideoOS.RemoteClient.Application.Managers.AutomaticRestart
     using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
     using VideoOS.RemoteClient.Application.Managers.UserActivity;
     using VideoOS.RemoteClient.Application.Notifications;
-    using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
+    using VideoOS.UI.Common.WPF.Annotations;
     using VideoOS.Shared;
     using Timer = System.Timers.Timer;
     using VideoOS.Utilities.Validation;

@@ -1,6 +1,6 @@
 namespace VideoOS.RemoteClient.Application.Managers.AutomaticRestart
 {
-    using VideoOS.RemoteClient.UI.Common.WPF.Frontpage.Common;
+    using VideoOS.UI.Common.WPF.Frontpage.Common;
 
     /// <summary>
     /// Maps a restart reason to the "RestartedAfter" command-line argument and back, so the

@@ -8,9 +8,9 @@ using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
 using VideoOS.RemoteClient.Application.Data.Export;
 using VideoOS.RemoteClient.Application.Managers.Resources;
 using VideoOS.RemoteClient.Common.Definition;
-using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
-using VideoOS.RemoteClient.UI.Common.WPF.Toast.Data;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils.MessageBox;
+using VideoOS.UI.Common.WPF.Annotations;
+using VideoOS.UI.Common.WPF.Toast.Data;
+using VideoOS.UI.Common.WPF.Utils.MessageBox;
 using VideoOS.Shared;
 
 namespace VideoOS.RemoteClient.Application.Managers.Export

@@ -36,7 +36,7 @@ using VideoOS.RemoteClient.Application.Managers.FileManagers.Resources;
 using VideoOS.RemoteClient.Application.DRARIVEL;
 using VideoOS.RemoteClient.Common.Interfaces;
 using VideoOS.RemoteClient.Data.ViewLayout;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils.Converters;
+using VideoOS.UI.Common.WPF.Utils.Converters;
 using VideoOS.Shared;
 using VideoOS.Shared.ServerAPI;
 using VideoOS.Utilities.Validation;

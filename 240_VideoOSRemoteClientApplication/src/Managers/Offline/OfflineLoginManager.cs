@@ -12,12 +12,12 @@ using Controllers;
 using Controllers.ControllerManager;
 using Data.Offline;
 
-using VideoOS.RemoteClient.UI.Common.WPF.Frontpage;
-using VideoOS.RemoteClient.UI.Common.WPF.Frontpage.Common;
+using VideoOS.UI.Common.WPF.Frontpage;
+using VideoOS.UI.Common.WPF.Frontpage.Common;
 using VideoOS.RemoteClient.UI.Common.WPF.Frontpage.EventArgs;
 using VideoOS.RemoteClient.UI.Common.WPF.Frontpage.ProjectLogin;
 using VideoOS.RemoteClient.UI.Common.WPF.Frontpage.ProjectLogin.Misc;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils.Threading;
+using VideoOS.UI.Common.WPF.Utils.Threading;
 
 using VideoOS.RemoteClient.Common.Login;
 using Microsoft.Extensions.Logging;
@@ -397,8 +397,8 @@ internal class OfflineLoginManager
         // its previous value is kept otherwise.
         System.Windows.Application.Current.Dispatcher.InvokeOrCall(() =>
         {
-            var result = VideoOS.RemoteClient.UI.Common.WPF.Utils.MessageBox.WpfMessageBox.Show(null, UI.Offline.Resources.Strings.RepairDatabaseQuestion, UI.Offline.Resources.Strings.RepairDatabaseTitle, VideoOS.RemoteClient.UI.Common.WPF.Utils.MessageBox.WpfMessageBoxButton.YesNo, VideoOS.RemoteClient.Common.Definition.WpfMessageBoxImage.Exclamation);
-            if (result == VideoOS.RemoteClient.UI.Common.WPF.Utils.MessageBox.WpfMessageBoxResult.Yes)
+            var result = VideoOS.UI.Common.WPF.Utils.MessageBox.WpfMessageBox.Show(null, UI.Offline.Resources.Strings.RepairDatabaseQuestion, UI.Offline.Resources.Strings.RepairDatabaseTitle, VideoOS.UI.Common.WPF.Utils.MessageBox.WpfMessageBoxButton.YesNo, VideoOS.RemoteClient.Common.Definition.WpfMessageBoxImage.Exclamation);
+            if (result == VideoOS.UI.Common.WPF.Utils.MessageBox.WpfMessageBoxResult.Yes)
             {
                 e.AllowRepair = true;
             }

@@ -17,9 +17,9 @@ using VideoOS.RemoteClient.Application.Data.Options;
 using VideoOS.RemoteClient.Application.Services.Cache;
 using VideoOS.RemoteClient.Common;
 using VideoOS.RemoteClient.SharedComponent.Options;
-using VideoOS.RemoteClient.UI.Common.WPF;
-using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils.Converters;
+using VideoOS.UI.Common.WPF;
+using VideoOS.UI.Common.WPF.Annotations;
+using VideoOS.UI.Common.WPF.Utils.Converters;
 using VideoOS.Shared.ServerAPI;
 using VideoOS.Utilities.Validation;
 

@@ -4,11 +4,11 @@ using Microsoft.Win32;
 using System.Drawing;
 using System.Timers;
 using Timer = System.Timers.Timer;
-using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
+using VideoOS.UI.Common.WPF.Annotations;
 using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
 using VideoOS.RemoteClient.Application.Data.Options;
 using VideoOS.RemoteClient.SharedComponent.Options;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils.Threading;
+using VideoOS.UI.Common.WPF.Utils.Threading;
 using VideoOS.Utilities.Validation;
 
 namespace VideoOS.RemoteClient.Application.Managers.UserActivity

@@ -12,7 +12,7 @@ using VideoOS.CommonUtility.Plugin;
 using VideoOS.Platform;
 using VideoOS.Platform.Client;
 using VideoOS.Platform.UI.Controls;
-using VideoOS.RemoteClient.UI.Common.WPF.Resources;
+using VideoOS.UI.Common.WPF.Resources;
 using Strings = VideoOS.RemoteClient.Application.UI.AboutBox.resources.Strings;
 
 namespace VideoOS.RemoteClient.Application.UI.AboutBox
@@ -64,7 +64,7 @@ namespace VideoOS.RemoteClient.Application.UI.AboutBox
 
             // The tooltip is anchored to whichever text line was clicked; a sender that is not a
             // FrameworkElement is passed on as null.
-            _copyFeedback.Show(sender as FrameworkElement, VideoOS.RemoteClient.UI.Common.WPF.Resources.Strings.ClipboardCopiedTooltip);
+            _copyFeedback.Show(sender as FrameworkElement, VideoOS.UI.Common.WPF.Resources.Strings.ClipboardCopiedTooltip);
         }
     }
 

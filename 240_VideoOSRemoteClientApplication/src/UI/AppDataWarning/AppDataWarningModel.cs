@@ -3,7 +3,7 @@ using System.Drawing;
 using System.IO;
 using System.Windows.Interop;
 using System.Windows.Media.Imaging;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils.MvvmHelpers;
+using VideoOS.UI.Common.WPF.Utils.MvvmHelpers;
 
 namespace VideoOS.RemoteClient.Application.UI.AppDataWarning
 {

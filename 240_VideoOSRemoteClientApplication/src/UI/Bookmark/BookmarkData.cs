@@ -1,6 +1,6 @@
 using System;
 using VideoOS.RemoteClient.Application.UI.Bookmark.resources;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils.MvvmHelpers;
+using VideoOS.UI.Common.WPF.Utils.MvvmHelpers;
 using VideoOS.Shared.ServerAPI;
 
 namespace VideoOS.RemoteClient.Application.UI.Bookmark

@@ -1,5 +1,5 @@
 using VideoOS.RemoteClient.Application.Data.Export;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils.MvvmHelpers;
+using VideoOS.UI.Common.WPF.Utils.MvvmHelpers;
 
 namespace VideoOS.RemoteClient.Application.UI.Comments
 {

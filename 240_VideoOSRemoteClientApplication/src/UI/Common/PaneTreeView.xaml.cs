@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
 using VideoOS.RemoteClient.Application.Data.Configuration;
-using VideoOS.RemoteClient.UI.Common.WPF.LoadAndGrowTreeView;
+using VideoOS.UI.Common.WPF.LoadAndGrowTreeView;
 using VideoOS.RemoteClient.Application.Controllers;
 
 namespace VideoOS.RemoteClient.Application.UI.Common

@@ -3,7 +3,7 @@ using System.ComponentModel;
 using System.Runtime.CompilerServices;
 using System.Windows;
 using System.Windows.Input;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils.TimePicker;
+using VideoOS.UI.Common.WPF.Utils.TimePicker;
 
 namespace VideoOS.RemoteClient.Application.UI.Common
 {

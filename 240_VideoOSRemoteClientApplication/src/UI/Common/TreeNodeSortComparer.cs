@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Windows;
 using VideoOS.RemoteClient.Application.UI.Panels.Controls.OverlayButtonsControl;
-using VideoOS.RemoteClient.UI.Common.WPF.LoadAndGrowTreeView;
+using VideoOS.UI.Common.WPF.LoadAndGrowTreeView;
 using VideoOS.RemoteClient.Universal.Utilities.Comparison;
 using VideoOS.Shared.ServerAPI;
 

@@ -19,7 +19,7 @@ using Microsoft.Win32;
 using VideoOS.RemoteClient.Application.UI.Timeline;
 using VideoOS.RemoteClient.Application.UI.Timeline.Components;
 using VideoOS.RemoteClient.Application.UI.WindowInformation;
-using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
+using VideoOS.UI.Common.WPF.Annotations;
 using VideoOS.Utilities.Validation;
 using VideoOS.RemoteClient.Application.Common;
 using System.Windows.Forms;

@@ -2,7 +2,7 @@ using VideoOS.Platform.UI.Controls;
 using VideoOS.Platform.Util;
 using VideoOS.RemoteClient.Application.Controllers;
 using VideoOS.RemoteClient.Application.Data.Export.Job.ExportTasks.Common;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils.MvvmHelpers;
+using VideoOS.UI.Common.WPF.Utils.MvvmHelpers;
 
 namespace VideoOS.RemoteClient.Application.UI.Export {
 	/// <summary>

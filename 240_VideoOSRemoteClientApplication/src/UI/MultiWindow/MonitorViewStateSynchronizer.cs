@@ -8,7 +8,7 @@ using VideoOS.RemoteClient.Application.Data;
 using VideoOS.RemoteClient.Application.Data.Configuration;
 using VideoOS.RemoteClient.Application.Managers;
 using VideoOS.RemoteClient.Data.VideoWall;
-using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
+using VideoOS.UI.Common.WPF.Annotations;
 using VideoOS.Utilities.Validation;
 
 namespace VideoOS.RemoteClient.Application.UI.MultiWindow

@@ -6,7 +6,7 @@ using Image = System.Drawing.Image;
 using System.Reflection;
 using VideoOS.RemoteClient.Application.Common;
 using VideoOS.RemoteClient.Application.Controllers.ApplicationController;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils.Converters;
+using VideoOS.UI.Common.WPF.Utils.Converters;
 
 namespace VideoOS.RemoteClient.Application.UI.Offline
 {

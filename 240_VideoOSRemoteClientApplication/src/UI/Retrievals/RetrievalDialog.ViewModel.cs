@@ -16,8 +16,8 @@ using VideoOS.RemoteClient.Application.UI.Common;
 using VideoOS.RemoteClient.Application.UI.Search;
 using VideoOS.RemoteClient.Application.UI.Retrievals.resources;
 using VideoOS.RemoteClient.UI.Common.WPF.Presentation;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils.Validation;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils.MvvmHelpers;
+using VideoOS.UI.Common.WPF.Utils.Validation;
+using VideoOS.UI.Common.WPF.Utils.MvvmHelpers;
 using VideoOS.UI.Common.Controllers;
 using VideoOS.Shared.ServerAPI;
 

@@ -7,7 +7,7 @@ using VideoOS.RemoteClient.Application.Data.ContentTypes.CameraContentType;
 using VideoOS.RemoteClient.Application.Data.Configuration;
 using VideoOS.RemoteClient.Application.UI.Common.ViewTree;
 using VideoOS.RemoteClient.Application.UI.Search;
-using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
+using VideoOS.UI.Common.WPF.Annotations;
 using VideoOS.Shared.ServerAPI;
 
 namespace VideoOS.RemoteClient.Application.UI.Retrievals

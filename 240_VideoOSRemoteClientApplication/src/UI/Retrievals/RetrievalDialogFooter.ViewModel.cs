@@ -1,7 +1,7 @@
 using System;
 using VideoOS.Platform.Util;
 using VideoOS.RemoteClient.Application.UI.Common;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils.MvvmHelpers;
+using VideoOS.UI.Common.WPF.Utils.MvvmHelpers;
 
 namespace VideoOS.RemoteClient.Application.UI.Retrievals
 {

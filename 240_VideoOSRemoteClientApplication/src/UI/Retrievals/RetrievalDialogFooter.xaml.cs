@@ -1,6 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils.MvvmHelpers;
+using VideoOS.UI.Common.WPF.Utils.MvvmHelpers;
 
 namespace VideoOS.RemoteClient.Application.UI.Retrievals
 {

@@ -6,7 +6,7 @@ using System.Windows;
 using System.Windows.Input;
 using VideoOS.RemoteClient.Application.Components.Search;
 using VideoOS.RemoteClient.Application.Data.Configuration;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils.MvvmHelpers;
+using VideoOS.UI.Common.WPF.Utils.MvvmHelpers;
 using VideoOS.Shared.ServerAPI;
 
 namespace VideoOS.RemoteClient.Application.UI.Search

@@ -10,7 +10,7 @@ using VideoOS.RemoteClient.Application.Data.ContentTypes.CameraContentType;
 using VideoOS.RemoteClient.Application.Data.Configuration;
 using VideoOS.RemoteClient.Application.DRARIVEL;
 using VideoOS.RemoteClient.UI.Common.WPF.Host;
-using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
+using VideoOS.UI.Common.WPF.Annotations;
 using VideoOS.Shared.ServerAPI;
 
 namespace VideoOS.RemoteClient.Application.UI.Search

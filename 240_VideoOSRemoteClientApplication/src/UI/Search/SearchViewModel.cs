@@ -11,8 +11,8 @@ using VideoOS.RemoteClient.Application.Data.ViewLayouts;
 using VideoOS.RemoteClient.Application.Data.WorkspaceToolbar;
 using VideoOS.RemoteClient.Application.UI.Search.resources;
 using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils;
-using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
+using VideoOS.UI.Common.WPF.Utils;
+using VideoOS.UI.Common.WPF.Annotations;
 using VideoOS.Utilities.Validation;
 using VideoOS.Shared.ServerAPI;
 

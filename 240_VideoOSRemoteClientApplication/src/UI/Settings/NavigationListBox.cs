@@ -8,8 +8,8 @@ using System.Windows.Media;
 using VideoOS.RemoteClient.Application.Common;
 using VideoOS.RemoteClient.Application.UI.Settings.resources;
 using VideoOS.RemoteClient.Common.Definition;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils.MessageBox;
+using VideoOS.UI.Common.WPF.Utils;
+using VideoOS.UI.Common.WPF.Utils.MessageBox;
 
 namespace VideoOS.RemoteClient.Application.UI.Settings
 {

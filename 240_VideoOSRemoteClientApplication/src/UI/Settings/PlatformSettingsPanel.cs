@@ -4,7 +4,7 @@ using System.Windows.Controls;
 using VideoOS.Platform;
 using VideoOS.Platform.Client;
 using VideoOS.RemoteClient.Application.Common;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils.MvvmHelpers;
+using VideoOS.UI.Common.WPF.Utils.MvvmHelpers;
 
 namespace VideoOS.RemoteClient.Application.UI.Settings
 {

@@ -6,7 +6,7 @@ using Microsoft.Xaml.Behaviors;
 using VideoOS.RemoteClient.Application.Common;
 using VideoOS.RemoteClient.Application.UI.Settings.resources;
 using VideoOS.RemoteClient.Common.Definition;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils.MessageBox;
+using VideoOS.UI.Common.WPF.Utils.MessageBox;
 using Environment = System.Environment;
 
 namespace VideoOS.RemoteClient.Application.UI.Settings

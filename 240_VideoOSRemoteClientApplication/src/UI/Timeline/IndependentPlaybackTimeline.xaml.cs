@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using VideoOS.RemoteClient.Application.Controllers.BrowseController;
 using VideoOS.RemoteClient.Application.Controllers.Workroom;
-using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
+using VideoOS.UI.Common.WPF.Annotations;
 using VideoOS.Platform.Client;
 using VideoOS.Utilities.Validation;
 

@@ -28,10 +28,10 @@ using VideoOS.RemoteClient.Application.Managers.Export;
 using VideoOS.RemoteClient.Application.UI.Other;
 using VideoOS.RemoteClient.Application.UI.Settings;
 using VideoOS.RemoteClient.SharedComponent.Options;
-using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
-using VideoOS.RemoteClient.UI.Common.WPF.Timeline;
-using VideoOS.RemoteClient.UI.Common.WPF.Timeline.Events;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils.Threading;
+using VideoOS.UI.Common.WPF.Annotations;
+using VideoOS.UI.Common.WPF.Timeline;
+using VideoOS.UI.Common.WPF.Timeline.Events;
+using VideoOS.UI.Common.WPF.Utils.Threading;
 using VideoOS.RemoteClient.UI.Common.WPF.Utils.WindowExtensions;
 using VideoOS.Utilities.Mouse;
 using VideoOS.Utilities.Validation;
@@ -40,7 +40,7 @@ namespace VideoOS.RemoteClient.Application.UI.Timeline
 {
     public class MainTimeline
     {
-        private VideoOS.RemoteClient.UI.Common.WPF.Timeline.Timeline _timeline;
+        private VideoOS.UI.Common.WPF.Timeline.Timeline _timeline;
         private SmartClientTimelineHelper _smartClientTimelineHelper;
         private ITabWorkroom _workroom;
 
@@ -98,7 +98,7 @@ namespace VideoOS.RemoteClient.Application.UI.Timeline
             _retrievalMenuItem.Data = resources.Strings.RetrievalContextMenuItemText;
             _retrievalMenuItem.Click += _retrievalMenuItem_Click;
 
-            _timeline = new VideoOS.RemoteClient.UI.Common.WPF.Timeline.Timeline();
+            _timeline = new VideoOS.UI.Common.WPF.Timeline.Timeline();
             _timeline.ShowSpanContextMenuItem = false;
             _timeline.Span = TimeSpan.FromHours(2);
             _timeline.MinSpan = TimeSpan.FromMinutes(1);
@@ -635,7 +635,7 @@ namespace VideoOS.RemoteClient.Application.UI.Timeline
         /// With selection mode on, the interval came from the timeline itself, and writing it back
         /// would echo the user's own change.
         /// </summary>
-        private void UpdateTimelineSelectionInterval(VideoOS.RemoteClient.UI.Common.WPF.Timeline.InterfaceData.TimeInterval timeInterval)
+        private void UpdateTimelineSelectionInterval(VideoOS.UI.Common.WPF.Timeline.InterfaceData.TimeInterval timeInterval)
         {
             // if selection mode is on then we skip this update since this means we have received the new timeline selection interval values from the timeline because of user action
             if (_workroom.TimelineState.Mode != TimelineSelectionModeType.TimelineSelectionModeEnabled)
@@ -673,7 +673,7 @@ namespace VideoOS.RemoteClient.Application.UI.Timeline
         /// </summary>
         private void _timeline_SelectionTimesChanged(object sender, EventArgs e)
         {
-            _workroom.TimelineState.Interval = new VideoOS.RemoteClient.UI.Common.WPF.Timeline.InterfaceData.TimeInterval(_timeline.SelectionFromTime, _timeline.SelectionToTime);
+            _workroom.TimelineState.Interval = new VideoOS.UI.Common.WPF.Timeline.InterfaceData.TimeInterval(_timeline.SelectionFromTime, _timeline.SelectionToTime);
         }
 
         /// <summary>

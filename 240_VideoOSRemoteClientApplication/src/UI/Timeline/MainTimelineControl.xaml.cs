@@ -1,6 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
-using VideoOS.RemoteClient.UI.Common.WPF.Dashboard;
+using VideoOS.UI.Common.WPF.Dashboard;
 
 namespace VideoOS.RemoteClient.Application.UI.Timeline
 {

@@ -6,9 +6,9 @@ using VideoOS.Platform.Client;
 using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
 using VideoOS.RemoteClient.Application.Data.TimelineControl;
 using VideoOS.RemoteClient.Common.API;
-using VideoOS.RemoteClient.UI.Common.WPF.Timeline.InterfaceData;
-using VideoOS.RemoteClient.UI.Common.WPF.Timeline.SequenceRetriever;
-using VideoOS.RemoteClient.UI.Common.WPF.TimelineLegacy;
+using VideoOS.UI.Common.WPF.Timeline.InterfaceData;
+using VideoOS.UI.Common.WPF.Timeline.SequenceRetriever;
+using VideoOS.UI.Common.WPF.TimelineLegacy;
 using VideoOS.Shared;
 using VideoOS.Shared.ServerAPI;
 

@@ -16,12 +16,12 @@ using VideoOS.RemoteClient.Application.UI.Bookmark;
 using VideoOS.RemoteClient.Application.UI.Common.RecordingPreview;
 using VideoOS.RemoteClient.Data.TimelineControl;
 using VideoOS.RemoteClient.SharedComponent.Options;
-using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
-using VideoOS.RemoteClient.UI.Common.WPF.Timeline;
-using VideoOS.RemoteClient.UI.Common.WPF.Timeline.Events;
-using VideoOS.RemoteClient.UI.Common.WPF.Timeline.SequenceRetriever;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils.Threading;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils.TimePicker;
+using VideoOS.UI.Common.WPF.Annotations;
+using VideoOS.UI.Common.WPF.Timeline;
+using VideoOS.UI.Common.WPF.Timeline.Events;
+using VideoOS.UI.Common.WPF.Timeline.SequenceRetriever;
+using VideoOS.UI.Common.WPF.Utils.Threading;
+using VideoOS.UI.Common.WPF.Utils.TimePicker;
 using VideoOS.RemoteClient.UI.Common.WPF.Utils.WindowExtensions;
 using VideoOS.Shared;
 using VideoOS.Shared.ServerAPI;
@@ -30,7 +30,7 @@ using TimelineSequenceSource = VideoOS.Platform.Client.TimelineSequenceSource;
 
 namespace VideoOS.RemoteClient.Application.UI.Timeline
 {
-    using Timeline = VideoOS.RemoteClient.UI.Common.WPF.Timeline.Timeline;
+    using Timeline = VideoOS.UI.Common.WPF.Timeline.Timeline;
 
     /// <summary>
     /// Links one Timeline control to a browse controller in both directions and builds the
@@ -486,7 +486,7 @@ namespace VideoOS.RemoteClient.Application.UI.Timeline
             }
         }
 
-        private void _timeline_PlaybackSpeedChanged(object sender, VideoOS.RemoteClient.UI.Common.WPF.Timeline.Events.PlaybackSpeedEventArgs e)
+        private void _timeline_PlaybackSpeedChanged(object sender, VideoOS.UI.Common.WPF.Timeline.Events.PlaybackSpeedEventArgs e)
         {
             _logger.LogDebug("Timeline for window id {WindowId} playback speed changed: {PlaybackSpeed}", _windowManager.WindowId, e.PlaybackSpeed);
             _browseController.SetPlaybackSpeed(e.PlaybackSpeed);

@@ -15,18 +15,18 @@ using VideoOS.RemoteClient.Application.UI.Bookmark;
 using VideoOS.RemoteClient.Application.UI.Common.RecordingPreview;
 using VideoOS.RemoteClient.Data.EventArgs.ServiceChannel;
 using VideoOS.RemoteClient.SharedComponent.Options;
-using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
-using VideoOS.RemoteClient.UI.Common.WPF.Timeline.SequenceRetriever;
-using VideoOS.RemoteClient.UI.Common.WPF.TimelineLegacy;
+using VideoOS.UI.Common.WPF.Annotations;
+using VideoOS.UI.Common.WPF.Timeline.SequenceRetriever;
+using VideoOS.UI.Common.WPF.TimelineLegacy;
 using VideoOS.RemoteClient.UI.Common.WPF.TimelineLegacy.Events;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils.Threading;
+using VideoOS.UI.Common.WPF.Utils.Threading;
 using VideoOS.Shared;
 using VideoOS.Shared.ServerAPI;
 using VideoOS.Utilities.Validation;
 
 namespace VideoOS.RemoteClient.Application.UI.Timeline
 {
-    using Timeline = VideoOS.RemoteClient.UI.Common.WPF.TimelineLegacy.Timeline;
+    using Timeline = VideoOS.UI.Common.WPF.TimelineLegacy.Timeline;
 
     /// <summary>
     /// Keeps a legacy WPF timeline and a browse controller in step in both directions: timeline
@@ -44,7 +44,7 @@ namespace VideoOS.RemoteClient.Application.UI.Timeline
         private System.Collections.Generic.IEnumerable<VideoOS.Platform.Client.TimelineSequenceSource> _upperDrarivelSequenceSources = new List<VideoOS.Platform.Client.TimelineSequenceSource>();
         private System.Collections.Generic.IEnumerable<VideoOS.Platform.Client.TimelineSequenceSource> _lowerDrarivelSequenceSources = new List<VideoOS.Platform.Client.TimelineSequenceSource>();
 
-        [NotNull] private VideoOS.RemoteClient.UI.Common.WPF.TimelineLegacy.Timeline _timeline;
+        [NotNull] private VideoOS.UI.Common.WPF.TimelineLegacy.Timeline _timeline;
         private BookmarkInvalidationCoalescer _bookmarkInvalidation;
 
         [NotNull] private VideoOS.RemoteClient.Application.Controllers.Workroom.IWorkroom _workroom;
@@ -192,7 +192,7 @@ namespace VideoOS.RemoteClient.Application.UI.Timeline
                 timeline.Resources.Add("TimelineControlsAreaButtonStyle", new Style(typeof(System.Windows.Controls.Button), (Style)((FrameworkElement)timeline).FindResource("ScToolbarButton")));
                 timeline.Resources.Add("TimelineControlsAreaToggleButtonStyle", new Style(typeof(System.Windows.Controls.Primitives.ToggleButton), (Style)((FrameworkElement)timeline).FindResource("ScToolbarToggleButton")));
                 timeline.Resources.Add("TimelineCalendarStyle", new Style(typeof(System.Windows.Controls.Calendar), (Style)((FrameworkElement)timeline).FindResource("ScCalendarStyle")));
-                timeline.Resources.Add("TimelineTimePickerStyle", new Style(typeof(VideoOS.RemoteClient.UI.Common.WPF.Utils.TimePicker.TimePickerBase), (Style)((FrameworkElement)timeline).FindResource("ScTimePickerStyle")));
+                timeline.Resources.Add("TimelineTimePickerStyle", new Style(typeof(VideoOS.UI.Common.WPF.Utils.TimePicker.TimePickerBase), (Style)((FrameworkElement)timeline).FindResource("ScTimePickerStyle")));
                 timeline.Resources.Add("TimelineMenuItemStyle", new Style(typeof(System.Windows.Controls.MenuItem), (Style)((FrameworkElement)timeline).FindResource("ScMenuItem")));
                 timeline.Resources.Add("TimelineContextMenuStyle", new Style(typeof(System.Windows.Controls.ContextMenu), (Style)((FrameworkElement)timeline).FindResource("ScContextMenu")));
 
@@ -433,13 +433,13 @@ namespace VideoOS.RemoteClient.Application.UI.Timeline
             switch (playbackModeType)
             {
                 case PlaybackModeType.Forward:
-                    _timeline.PlaybackState = VideoOS.RemoteClient.UI.Common.WPF.TimelineLegacy.PlaybackState.Forward;
+                    _timeline.PlaybackState = VideoOS.UI.Common.WPF.TimelineLegacy.PlaybackState.Forward;
                     break;
                 case PlaybackModeType.Reverse:
-                    _timeline.PlaybackState = VideoOS.RemoteClient.UI.Common.WPF.TimelineLegacy.PlaybackState.Reverse;
+                    _timeline.PlaybackState = VideoOS.UI.Common.WPF.TimelineLegacy.PlaybackState.Reverse;
                     break;
                 default:
-                    _timeline.PlaybackState = VideoOS.RemoteClient.UI.Common.WPF.TimelineLegacy.PlaybackState.Stop;
+                    _timeline.PlaybackState = VideoOS.UI.Common.WPF.TimelineLegacy.PlaybackState.Stop;
                     break;
             }
         }
@@ -502,7 +502,7 @@ namespace VideoOS.RemoteClient.Application.UI.Timeline
 
             // Stop clears the loop interval before stopping, so a later playback does not resume
             // an old loop.
-            if (e.PlaybackState == VideoOS.RemoteClient.UI.Common.WPF.TimelineLegacy.PlaybackState.Stop)
+            if (e.PlaybackState == VideoOS.UI.Common.WPF.TimelineLegacy.PlaybackState.Stop)
             {
                 _browseController.ClearPlaybackLoopInterval();
                 _browseController.SetPlaybackMode(PlaybackModeType.Stop, true);
@@ -516,7 +516,7 @@ namespace VideoOS.RemoteClient.Application.UI.Timeline
                 {
                     _browseController.SetPlaybackLoopInterval(_timeline.SelectionFromTime, _timeline.SelectionToTime);
                 }
-                if (e.PlaybackState == VideoOS.RemoteClient.UI.Common.WPF.TimelineLegacy.PlaybackState.Forward)
+                if (e.PlaybackState == VideoOS.UI.Common.WPF.TimelineLegacy.PlaybackState.Forward)
                 {
                     _browseController.SetPlaybackMode(PlaybackModeType.Forward, true);
                 }
@@ -527,7 +527,7 @@ namespace VideoOS.RemoteClient.Application.UI.Timeline
             }
         }
 
-        private void _timeline_PlaybackSpeedChanged(object sender, VideoOS.RemoteClient.UI.Common.WPF.TimelineLegacy.Events.PlaybackSpeedEventArgs e)
+        private void _timeline_PlaybackSpeedChanged(object sender, VideoOS.UI.Common.WPF.TimelineLegacy.Events.PlaybackSpeedEventArgs e)
         {
             _logger.LogDebug("Timeline for window id {WindowId} playback speed changed: {PlaybackSpeed}", _windowManager.WindowId, e.PlaybackSpeed);
 
@@ -538,7 +538,7 @@ namespace VideoOS.RemoteClient.Application.UI.Timeline
         {
             _logger.LogDebug("Timeline for window id {WindowId} selection state changed: {SelectionState}", _windowManager.WindowId, _timeline.SelectionState);
 
-            if (_timeline.SelectionState == VideoOS.RemoteClient.UI.Common.WPF.TimelineLegacy.SelectionState.Hide)
+            if (_timeline.SelectionState == VideoOS.UI.Common.WPF.TimelineLegacy.SelectionState.Hide)
             {
                 _browseController.ClearPlaybackLoopInterval();
             }

@@ -6,7 +6,7 @@ using System.Windows.Threading;
 using VideoOS.Platform.UI.Controls;
 using VideoOS.RemoteClient.Application.Controllers.WorkSpace;
 using VideoOS.RemoteClient.Application.UI.WorkspaceTab.resources;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils.Threading;
+using VideoOS.UI.Common.WPF.Utils.Threading;
 using static VideoOS.Platform.UI.Controls.VideoOSIconBuiltInSource;
 
 namespace VideoOS.RemoteClient.Application.UI.WorkspaceTab

@@ -14,7 +14,7 @@ using VideoOS.Platform.UI;
 using VideoOS.Platform.UI.Controls;
 using VideoOS.Platform.UI.Converters;
 using VideoOS.RemoteClient.Application.Controllers.WorkSpace;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils.ExtensionMethods;
+using VideoOS.UI.Common.WPF.Utils.ExtensionMethods;
 using resources = VideoOS.RemoteClient.Application.UI.WorkspaceTab.resources;
 
 namespace VideoOS.RemoteClient.Application.UI.WorkspaceTab

@@ -33,7 +33,7 @@ using VideoOS.RemoteClient.Application.UI.Settings;
 using VideoOS.RemoteClient.Application.UI.WorkspaceTab.resources;
 using VideoOS.RemoteClient.Common.Login;
 using VideoOS.RemoteClient.SharedComponent.Options;
-using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
+using VideoOS.UI.Common.WPF.Annotations;
 using VideoOS.Shared.ServerAPI;
 using VideoOS.Telemetry;
 using VideoOS.Utilities.DateTimeHelper;

@@ -14,8 +14,8 @@ using VideoOS.RemoteClient.Application.Data.ContentTypes.CameraContentType.resou
 using VideoOS.RemoteClient.Application.Data.ImageViewer;
 using VideoOS.RemoteClient.Application.UI.PtzPresets;
 using VideoOS.RemoteClient.Data.PTZ;
-using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils;
+using VideoOS.UI.Common.WPF.Annotations;
+using VideoOS.UI.Common.WPF.Utils;
 using VideoOS.Shared.ServerAPI;
 using VideoOS.Utilities.Validation;
 

@@ -1,7 +1,7 @@
 using System;
 using System.Windows;
-using VideoOS.RemoteClient.UI.Common.WPF.LoadAndGrowTreeView;
-using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
+using VideoOS.UI.Common.WPF.LoadAndGrowTreeView;
+using VideoOS.UI.Common.WPF.Annotations;
 using VideoOS.Shared.ServerAPI;
 
 namespace VideoOS.RemoteClient.Application.Data.ContentTypes.DevicesContentType

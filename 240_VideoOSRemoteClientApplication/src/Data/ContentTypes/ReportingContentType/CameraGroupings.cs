@@ -1,6 +1,6 @@
 using System;
 using VideoOS.RemoteClient.Application.Data.ContentTypes.ReportingType.resources;
-using VideoOS.RemoteClient.UI.Common.WPF.Dashboard.Types;
+using VideoOS.UI.Common.WPF.Dashboard.Types;
 
 namespace VideoOS.RemoteClient.Application.Data.ContentTypes.ReportingContentType
 {

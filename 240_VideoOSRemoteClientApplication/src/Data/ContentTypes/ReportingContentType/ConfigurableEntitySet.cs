@@ -3,8 +3,8 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using VideoOS.RemoteClient.Application.resources;
-using VideoOS.RemoteClient.UI.Common.WPF.Dashboard.Interfaces;
-using VideoOS.RemoteClient.UI.Common.WPF.Dashboard.Types;
+using VideoOS.UI.Common.WPF.Dashboard.Interfaces;
+using VideoOS.UI.Common.WPF.Dashboard.Types;
 
 namespace VideoOS.RemoteClient.Application.Data.ContentTypes.ReportingContentType
 {

@@ -4,19 +4,19 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
-using VideoOS.RemoteClient.UI.Common.WPF.Dashboard.Types;
+using VideoOS.UI.Common.WPF.Dashboard.Types;
 using VideoOS.Shared.ServerAPI;
 using VideoOS.RemoteClient.Application.Common;
 using VideoOS.RemoteClient.Common.Definition;
 using VideoOS.RemoteClient.Common.Interfaces;
 using VideoOS.RemoteClient.Common.State;
-using VideoOS.RemoteClient.UI.Common.WPF.Dashboard.Interfaces;
-using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
+using VideoOS.UI.Common.WPF.Dashboard.Interfaces;
+using VideoOS.UI.Common.WPF.Annotations;
 using VideoOS.Utilities.Validation;
-using ServerType = VideoOS.RemoteClient.UI.Common.WPF.Dashboard.Types.ServerType;
-using Camera = VideoOS.RemoteClient.UI.Common.WPF.Dashboard.Types.Camera;
-using CameraGroup = VideoOS.RemoteClient.UI.Common.WPF.Dashboard.Types.CameraGroup;
-using Server = VideoOS.RemoteClient.UI.Common.WPF.Dashboard.Types.Server;
+using ServerType = VideoOS.UI.Common.WPF.Dashboard.Types.ServerType;
+using Camera = VideoOS.UI.Common.WPF.Dashboard.Types.Camera;
+using CameraGroup = VideoOS.UI.Common.WPF.Dashboard.Types.CameraGroup;
+using Server = VideoOS.UI.Common.WPF.Dashboard.Types.Server;
 
 namespace VideoOS.RemoteClient.Application.Data.ContentTypes.ReportingContentType
 {

@@ -6,11 +6,11 @@ using VideoOS.RemoteClient.Application.Common;
 using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
 using VideoOS.RemoteClient.Application.Data.ContentTypes.Report;
 using VideoOS.RemoteClient.Common.Interfaces;
-using VideoOS.RemoteClient.UI.Common.WPF.Dashboard;
-using VideoOS.RemoteClient.UI.Common.WPF.Dashboard.Interfaces;
+using VideoOS.UI.Common.WPF.Dashboard;
+using VideoOS.UI.Common.WPF.Dashboard.Interfaces;
 using VideoOS.Shared.ServerAPI;
 using VideoOS.RemoteClient.Common.Definition;
-using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
+using VideoOS.UI.Common.WPF.Annotations;
 using VideoOS.Utilities.Validation;
 
 namespace VideoOS.RemoteClient.Application.Data.ContentTypes.ReportingContentType

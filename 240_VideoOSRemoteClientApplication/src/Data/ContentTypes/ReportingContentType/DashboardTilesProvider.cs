@@ -1,13 +1,13 @@
 using System;
-using VideoOS.RemoteClient.UI.Common.WPF.Dashboard;
+using VideoOS.UI.Common.WPF.Dashboard;
 using System.Collections.Generic;
 using System.Linq;
 using VideoOS.RemoteClient.Application.Common;
 using VideoOS.RemoteClient.Application.Data.ContentTypes.Report;
 using VideoOS.RemoteClient.Common.Interfaces;
-using VideoOS.RemoteClient.UI.Common.WPF.Dashboard.Interfaces;
-using VideoOS.RemoteClient.UI.Common.WPF.Dashboard.Tiles;
-using VideoOS.RemoteClient.UI.Common.WPF.Dashboard.Types;
+using VideoOS.UI.Common.WPF.Dashboard.Interfaces;
+using VideoOS.UI.Common.WPF.Dashboard.Tiles;
+using VideoOS.UI.Common.WPF.Dashboard.Types;
 
 
 namespace VideoOS.RemoteClient.Application.Data.ContentTypes.ReportingContentType

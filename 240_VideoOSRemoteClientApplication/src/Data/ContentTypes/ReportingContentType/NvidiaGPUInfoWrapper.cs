@@ -1,8 +1,8 @@
 using System;
-using VideoOS.RemoteClient.UI.Common.WPF.Dashboard.Interfaces;
+using VideoOS.UI.Common.WPF.Dashboard.Interfaces;
 using System.Collections.ObjectModel;
 using VideoOS.Platform.MediaProcessing;
-using VideoOS.RemoteClient.UI.Common.WPF.Dashboard.Types;
+using VideoOS.UI.Common.WPF.Dashboard.Types;
 
 namespace VideoOS.RemoteClient.Application.Data.ContentTypes.ReportingContentType
 {

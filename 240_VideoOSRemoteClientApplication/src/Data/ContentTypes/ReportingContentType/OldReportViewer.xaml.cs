@@ -12,7 +12,7 @@ using VideoOS.RemoteClient.Application.Data.ContentTypes.ReportingType.resources
 using VideoOS.RemoteClient.Application.Data.States;
 using VideoOS.RemoteClient.Application.Managers;
 using VideoOS.RemoteClient.Application.Managers.TimeZone;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils.MvvmHelpers;
+using VideoOS.UI.Common.WPF.Utils.MvvmHelpers;
 using VideoOS.Common.CommandApi;
 using VideoOS.RemoteClient.Application.Common;
 using VideoOS.Shared;

@@ -15,15 +15,15 @@ using VideoOS.RemoteClient.Common.Interfaces;
 using VideoOS.RemoteClient.Common.Login;
 using VideoOS.RemoteClient.Common.State;
 using VideoOS.RemoteClient.UI.Common.Data;
-using VideoOS.RemoteClient.UI.Common.WPF.CustomControls;
-using VideoOS.RemoteClient.UI.Common.WPF.Dashboard;
+using VideoOS.UI.Common.WPF.CustomControls;
+using VideoOS.UI.Common.WPF.Dashboard;
 using VideoOS.RemoteClient.UI.Common.WPF.Dashboard.Functor;
-using VideoOS.RemoteClient.UI.Common.WPF.Dashboard.Interfaces;
-using VideoOS.RemoteClient.UI.Common.WPF.Dashboard.List;
-using VideoOS.RemoteClient.UI.Common.WPF.Dashboard.Tiles;
-using VideoOS.RemoteClient.UI.Common.WPF.Dashboard.Types;
-using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils.MvvmHelpers;
+using VideoOS.UI.Common.WPF.Dashboard.Interfaces;
+using VideoOS.UI.Common.WPF.Dashboard.List;
+using VideoOS.UI.Common.WPF.Dashboard.Tiles;
+using VideoOS.UI.Common.WPF.Dashboard.Types;
+using VideoOS.UI.Common.WPF.Annotations;
+using VideoOS.UI.Common.WPF.Utils.MvvmHelpers;
 using VideoOS.Shared.QuadaRo;
 using VideoOS.Shared.ServerAPI;
 using VideoOS.Shared.ServerAPI.Interface;
@@ -38,15 +38,15 @@ namespace VideoOS.RemoteClient.Application.Data.ContentTypes.ReportingContentTyp
     public class ReportViewerViewModel : ViewModelBase, IDisposable
     {
         private VideoOS.RemoteClient.Application.Controllers.ControllerManager.IControllerManager _controllerManager;
-        private VideoOS.RemoteClient.UI.Common.WPF.Dashboard.Interfaces.IFunctorCollectionBase _functorCollection;
+        private VideoOS.UI.Common.WPF.Dashboard.Interfaces.IFunctorCollectionBase _functorCollection;
 
         private StatesHelper _statesHelper;
         private VideoOS.RemoteClient.Common.State.IStateHandler _dashboardTileStateHandler;
 
-        private VideoOS.RemoteClient.UI.Common.WPF.Dashboard.List.ListServersAndCamerasModel _detailsModel;
+        private VideoOS.UI.Common.WPF.Dashboard.List.ListServersAndCamerasModel _detailsModel;
 
         private readonly DashboardSourcesProvider _dashboardSourcesProvider;
-        private VideoOS.RemoteClient.UI.Common.WPF.Dashboard.Tiles.DashboardTilesViewModel _dashboardTilesViewModel;
+        private VideoOS.UI.Common.WPF.Dashboard.Tiles.DashboardTilesViewModel _dashboardTilesViewModel;
         private readonly DashboardDetailsProvider _dashboardDetailsProvider;
         private readonly DashboardTilesProvider _tilesProvider;
 
@@ -292,10 +292,10 @@ namespace VideoOS.RemoteClient.Application.Data.ContentTypes.ReportingContentTyp
                     credentials.NetworkCredential,
                     logger);
             }
-            var updateTileState = new VideoOS.RemoteClient.UI.Common.WPF.Dashboard.Tiles.UpdateDashboardTileState(_dashboardTileStateHandler.ObservableStatesCollection);
-            _detailsModel = new VideoOS.RemoteClient.UI.Common.WPF.Dashboard.List.ListServersAndCamerasModel(_dashboardDetailsProvider, updateTileState, CreateNvidiaGPUInfoWrapper(), true);
+            var updateTileState = new VideoOS.UI.Common.WPF.Dashboard.Tiles.UpdateDashboardTileState(_dashboardTileStateHandler.ObservableStatesCollection);
+            _detailsModel = new VideoOS.UI.Common.WPF.Dashboard.List.ListServersAndCamerasModel(_dashboardDetailsProvider, updateTileState, CreateNvidiaGPUInfoWrapper(), true);
             var window = SystemsDashboardExtensions.GetWindowSize(SystemsDashboardExtensions.GetParent());
-            _dashboardTilesViewModel = new VideoOS.RemoteClient.UI.Common.WPF.Dashboard.Tiles.DashboardTilesViewModel(_tilesProvider, _dashboardDetailsProvider, _dashboardSourcesProvider, _functorCollection, _detailsModel, null, updateTileState, window);
+            _dashboardTilesViewModel = new VideoOS.UI.Common.WPF.Dashboard.Tiles.DashboardTilesViewModel(_tilesProvider, _dashboardDetailsProvider, _dashboardSourcesProvider, _functorCollection, _detailsModel, null, updateTileState, window);
         }
         private static IGPUInfoWrapper CreateNvidiaGPUInfoWrapper()
         {

@@ -1,5 +1,5 @@
 using System;
-using VideoOS.RemoteClient.UI.Common.WPF.Dashboard.Types;
+using VideoOS.UI.Common.WPF.Dashboard.Types;
 
 
 namespace VideoOS.RemoteClient.Application.Data.ContentTypes.ReportingContentType

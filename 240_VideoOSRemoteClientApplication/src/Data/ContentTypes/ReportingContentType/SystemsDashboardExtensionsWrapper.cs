@@ -1,8 +1,8 @@
 using System;
 using System.Collections.Generic;
 using VideoOS.RemoteClient.Common.Interfaces;
-using VideoOS.RemoteClient.UI.Common.WPF.Dashboard.Interfaces;
-using VideoOS.RemoteClient.UI.Common.WPF.Dashboard.Types;
+using VideoOS.UI.Common.WPF.Dashboard.Interfaces;
+using VideoOS.UI.Common.WPF.Dashboard.Types;
 using VideoOS.Utilities.Validation;
 
 namespace VideoOS.RemoteClient.Application.Data.ContentTypes.ReportingContentType
@@ -10,7 +10,7 @@ namespace VideoOS.RemoteClient.Application.Data.ContentTypes.ReportingContentTyp
     /// <summary>
     /// Wrapper on static extensions basically allow them to be tested
     /// </summary>
-    public class SystemsDashboardExtensionsWrapper : VideoOS.RemoteClient.UI.Common.WPF.Dashboard.Interfaces.ISystemsDashboardExtensionsBase
+    public class SystemsDashboardExtensionsWrapper : VideoOS.UI.Common.WPF.Dashboard.Interfaces.ISystemsDashboardExtensionsBase
     {
         public string GetDisplayName(int eventSourceId)
         {

@@ -11,7 +11,7 @@ namespace VideoOS.RemoteClient.Application.Data.Export.Formats {
 
     using VideoOS.AVIExporterClient;
     using VideoOS.RemoteClient.Common.Definition;
-    using VideoOS.RemoteClient.UI.Common.WPF.Utils.MessageBox;
+    using VideoOS.UI.Common.WPF.Utils.MessageBox;
     using VideoOS.Shared;
 
     /// <summary>

@@ -8,7 +8,7 @@ using VideoOS.RemoteClient.Application.Data.Export.Job.ExportTasks.Common;
 using VideoOS.RemoteClient.Application.Data.Export.Job.ExportTasks.SmartClientPlayer;
 using VideoOS.RemoteClient.Application.Data.Export.Job.ExportTasks.StillImage;
 using VideoOS.RemoteClient.Application.Data.Export.Job.ExportTasks.VideoClip;
-using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
+using VideoOS.UI.Common.WPF.Annotations;
 using VideoOS.RemoteClient.Application.Data.Export.resources;
 using VideoOS.RemoteClient.Application.Common.Plugin;
 

@@ -20,7 +20,7 @@ using VideoOS.RemoteClient.Application.Managers;
 using VideoOS.RemoteClient.Application.Managers.Offline;
 using VideoOS.RemoteClient.Application.Managers.Export;
 using VideoOS.RemoteClient.Application.DRARIVEL;
-using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
+using VideoOS.UI.Common.WPF.Annotations;
 using VideoOS.RemoteClient.OpticalMediaRecorder;
 using VideoOS.Platform;
 using VideoOS.Shared;

@@ -10,7 +10,7 @@ using VideoOS.RemoteClient.OpticalMediaRecorder;
 using VideoOS.RemoteClient.UI.Common.WPF.Properties;
 using VideoOS.Utilities.Validation;
 
-using Annotations = VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
+using Annotations = VideoOS.UI.Common.WPF.Annotations;
 
 namespace VideoOS.RemoteClient.Application.Data.Export.Validation
 {

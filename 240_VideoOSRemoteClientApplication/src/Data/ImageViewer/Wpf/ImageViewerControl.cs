@@ -33,10 +33,10 @@ using VideoOS.RemoteClient.Application.Managers.TimeZone;
 using VideoOS.RemoteClient.Application.UI.PrivacyProtection;
 using VideoOS.RemoteClient.Data.EventArgs.ServiceChannel;
 using VideoOS.RemoteClient.SharedComponent.Options;
-using VideoOS.RemoteClient.UI.Common.WPF.VideoPlayer;
-using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils.Automation;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils.Threading;
+using VideoOS.UI.Common.WPF.VideoPlayer;
+using VideoOS.UI.Common.WPF.Annotations;
+using VideoOS.UI.Common.WPF.Utils.Automation;
+using VideoOS.UI.Common.WPF.Utils.Threading;
 using VideoOS.Common.CommandApi;
 using VideoOS.Common.Proxy.Server.WCF;
 using VideoOS.Platform.Search;
@@ -118,7 +118,7 @@ namespace VideoOS.RemoteClient.Application.Data.ImageViewer.Wpf
         /// <summary>
         /// Read once per process; any failure means no override.
         /// </summary>
-        private static Nullable<VideoOS.RemoteClient.UI.Common.WPF.VideoPlayer.RenderingMethod> ReadForcedRenderingMethod()
+        private static Nullable<VideoOS.UI.Common.WPF.VideoPlayer.RenderingMethod> ReadForcedRenderingMethod()
         {
             try
             {
@@ -126,7 +126,7 @@ namespace VideoOS.RemoteClient.Application.Data.ImageViewer.Wpf
 
                 // Enum.TryParse also accepts numeric strings; IsDefined rejects numbers outside
                 // the enum.
-                if (value is string str && Enum.TryParse(str, true, out VideoOS.RemoteClient.UI.Common.WPF.VideoPlayer.RenderingMethod result) && Enum.IsDefined(typeof(VideoOS.RemoteClient.UI.Common.WPF.VideoPlayer.RenderingMethod), result)) 
+                if (value is string str && Enum.TryParse(str, true, out VideoOS.UI.Common.WPF.VideoPlayer.RenderingMethod result) && Enum.IsDefined(typeof(VideoOS.UI.Common.WPF.VideoPlayer.RenderingMethod), result)) 
                 {
                     return result;
                 }
@@ -4006,7 +4006,7 @@ namespace VideoOS.RemoteClient.Application.Data.ImageViewer.Wpf
         {
             private DateTime _liveTime = DateTime.UtcNow;
 
-            public event EventHandler<VideoOS.RemoteClient.UI.Common.WPF.Utils.EventArgs<DateTime>> LiveTimeChanged;
+            public event EventHandler<VideoOS.UI.Common.WPF.Utils.EventArgs<DateTime>> LiveTimeChanged;
 
             public DateTime LiveTime
             {
@@ -4017,7 +4017,7 @@ namespace VideoOS.RemoteClient.Application.Data.ImageViewer.Wpf
                     if (_liveTime != value)
                     {
                         _liveTime = value;
-                        LiveTimeChanged?.Invoke(this, new VideoOS.RemoteClient.UI.Common.WPF.Utils.EventArgs<DateTime>(_liveTime));
+                        LiveTimeChanged?.Invoke(this, new VideoOS.UI.Common.WPF.Utils.EventArgs<DateTime>(_liveTime));
                     }
                 }
             }

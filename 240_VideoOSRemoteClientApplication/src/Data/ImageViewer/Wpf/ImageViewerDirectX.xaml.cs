@@ -21,8 +21,8 @@ using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
 using VideoOS.RemoteClient.Application.Controllers.Workroom;
 using VideoOS.RemoteClient.Application.Data.Options;
 using VideoOS.RemoteClient.SharedComponent.Options;
-using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
-using VideoOS.RemoteClient.UI.Common.WPF.VideoPlayer;
+using VideoOS.UI.Common.WPF.Annotations;
+using VideoOS.UI.Common.WPF.VideoPlayer;
 using VideoOS.Shared;
 using VideoOS.Utilities.Validation;
 
@@ -2399,18 +2399,18 @@ namespace VideoOS.RemoteClient.Application.Data.ImageViewer.Wpf
             // Turning acceleration off overrides the configured priority. Speed, and any unlisted
             // priority, both map to full acceleration.
             if (!hardwareAcceleration)
-                return new RenderingParameterHardwareAcceleration((int)VideoOS.RemoteClient.UI.Common.WPF.VideoPlayer.HardwareAccelerationMode.None);
+                return new RenderingParameterHardwareAcceleration((int)VideoOS.UI.Common.WPF.VideoPlayer.HardwareAccelerationMode.None);
 
             switch (ClientApplicationConfiguration.FallThroughPriority)
             {
                 case ClientApplicationConfiguration.FallThroughPriorities.Speed:
-                    return new RenderingParameterHardwareAcceleration((int)VideoOS.RemoteClient.UI.Common.WPF.VideoPlayer.HardwareAccelerationMode.Full);
+                    return new RenderingParameterHardwareAcceleration((int)VideoOS.UI.Common.WPF.VideoPlayer.HardwareAccelerationMode.Full);
                 case ClientApplicationConfiguration.FallThroughPriorities.Quality:
-                    return new RenderingParameterHardwareAcceleration((int)VideoOS.RemoteClient.UI.Common.WPF.VideoPlayer.HardwareAccelerationMode.Partial);
+                    return new RenderingParameterHardwareAcceleration((int)VideoOS.UI.Common.WPF.VideoPlayer.HardwareAccelerationMode.Partial);
                 case ClientApplicationConfiguration.FallThroughPriorities.Performance:
-                    return new RenderingParameterHardwareAcceleration((int)VideoOS.RemoteClient.UI.Common.WPF.VideoPlayer.HardwareAccelerationMode.NoColorConversion);
+                    return new RenderingParameterHardwareAcceleration((int)VideoOS.UI.Common.WPF.VideoPlayer.HardwareAccelerationMode.NoColorConversion);
                 default:
-                    return new RenderingParameterHardwareAcceleration((int)VideoOS.RemoteClient.UI.Common.WPF.VideoPlayer.HardwareAccelerationMode.Full);
+                    return new RenderingParameterHardwareAcceleration((int)VideoOS.UI.Common.WPF.VideoPlayer.HardwareAccelerationMode.Full);
             }
         }
 

@@ -7,11 +7,11 @@ using VideoOS.RemoteClient.Application.State;
 using VideoOS.RemoteClient.Application.Controllers.WorkSpace;
 using VideoOS.RemoteClient.Application.Controllers.DigitalZoomController;
 using System;
-using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
-using VideoOS.RemoteClient.UI.Common.WPF.VideoPlayer;
+using VideoOS.UI.Common.WPF.Annotations;
+using VideoOS.UI.Common.WPF.VideoPlayer;
 using VideoOS.Shared.ServerAPI;
 using VideoOS.Utilities.Validation;
-using PtzMoveAction = VideoOS.RemoteClient.UI.Common.WPF.VideoPlayer.PtzMoveAction;
+using PtzMoveAction = VideoOS.UI.Common.WPF.VideoPlayer.PtzMoveAction;
 
 namespace VideoOS.RemoteClient.Application.Data.ImageViewer.Wpf
 {

@@ -10,7 +10,7 @@ using System.Windows.Shapes;
 using System.Xml;
 using VideoOS.RemoteClient.Application.Data.ImageViewer.Wpf.Header;
 using VideoOS.RemoteClient.Application.UI.PrivacyProtection;
-using VideoOS.RemoteClient.UI.Common.WPF.VideoPlayer;
+using VideoOS.UI.Common.WPF.VideoPlayer;
 using VideoOS.Shared;
 
 namespace VideoOS.RemoteClient.Application.Data.ImageViewer.Wpf

@@ -79,7 +79,7 @@ namespace VideoOS.RemoteClient.Application.Managers.AuditLog.ServerLogBodies
         /// <param name="resourceType">The type of <see cref="ResourceId"/> that triggered the audit log entry.</param>
         /// <param name="accessGranted">Identifies if the <see cref="AuditType"/> was granted or denied.</param>
         /// <param name="serverId">Identifies the server's ID associated with the audit log.</param>
-        public AuditServerLogsBody([VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations.NotNull] string logEntryId, LogLevel logLevel, AuditType auditType, ResourceType resourceType, AccessGranted accessGranted, Guid serverId)
+        public AuditServerLogsBody([VideoOS.UI.Common.WPF.Annotations.NotNull] string logEntryId, LogLevel logLevel, AuditType auditType, ResourceType resourceType, AccessGranted accessGranted, Guid serverId)
         {
             // The entry id is the only argument checked; the enums and server id are stored as
             // given.

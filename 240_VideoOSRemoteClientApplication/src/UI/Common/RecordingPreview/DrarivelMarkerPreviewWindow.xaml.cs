@@ -6,7 +6,7 @@ using System.Windows.Input;
 using System.Windows.Threading;
 
 using VideoOS.RemoteClient.Application.Controllers.WindowManager;
-using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
+using VideoOS.UI.Common.WPF.Annotations;
 using VideoOS.Utilities.Validation;
 
 namespace VideoOS.RemoteClient.Application.UI.Common.RecordingPreview

@@ -4,7 +4,7 @@ using System.Linq;
 using VideoOS.RemoteClient.Application.DRARIVEL;
 using VideoOS.RemoteClient.Groups.ViewModels;
 using VideoOS.RemoteClient.UI.Common.WPF.Controllers.LoggedInState;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils.MvvmHelpers;
+using VideoOS.UI.Common.WPF.Utils.MvvmHelpers;
 
 
 namespace VideoOS.RemoteClient.Application.UI.Common.ViewTree

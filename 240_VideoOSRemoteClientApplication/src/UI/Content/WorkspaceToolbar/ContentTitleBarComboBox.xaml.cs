@@ -3,8 +3,8 @@ using System.Windows;
 using System.Windows.Input;
 using VideoOS.RemoteClient.Application.Data.WorkspaceToolbar;
 using VideoOS.RemoteClient.UI.Common.WPF.Converters;
-using VideoOS.RemoteClient.UI.Common.WPF.CustomControls;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils;
+using VideoOS.UI.Common.WPF.CustomControls;
+using VideoOS.UI.Common.WPF.Utils;
 
 namespace VideoOS.RemoteClient.Application.UI.Content.WorkspaceToolbar
 {

@@ -11,8 +11,8 @@ using VideoOS.RemoteClient.Application.Controllers.Workroom;
 using VideoOS.RemoteClient.Application.Controllers.WorkSpace;
 using VideoOS.RemoteClient.Application.Controllers.WindowManager;
 using VideoOS.RemoteClient.Application.Data.WorkspaceToolbar;
-using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils.MvvmHelpers;
+using VideoOS.UI.Common.WPF.Annotations;
+using VideoOS.UI.Common.WPF.Utils.MvvmHelpers;
 using VideoOS.Shared;
 using VideoOS.Utilities.Validation;
 

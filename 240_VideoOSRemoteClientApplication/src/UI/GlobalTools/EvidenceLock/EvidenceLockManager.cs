@@ -1,7 +1,7 @@
 using System;
 using System.Linq;
 using System.Collections.Generic;
-using VideoOS.RemoteClient.UI.Common.WPF.Timeline.InterfaceData;
+using VideoOS.UI.Common.WPF.Timeline.InterfaceData;
 using VideoOS.Shared.ServerAPI;
 using VideoOS.UI.Common.Controllers;
 using VideoOS.UI.Common.Managers;

@@ -6,7 +6,7 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Input;
 using VideoOS.RemoteClient.Application.UI.GlobalTools.resources;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils.MvvmHelpers;
+using VideoOS.UI.Common.WPF.Utils.MvvmHelpers;
 using VideoOS.Shared.ServerAPI;
 using VideoOS.Shared.ServerAPI.WCF.Interface;
 using VideoOS.UI.Common.Controllers;

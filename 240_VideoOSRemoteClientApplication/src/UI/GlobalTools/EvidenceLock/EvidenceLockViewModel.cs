@@ -5,7 +5,7 @@ using System.Threading.Tasks;
 using VideoOS.RemoteClient.Application.Common.Telemetry;
 using VideoOS.RemoteClient.UI.Common.WPF.Desktop.Controllers;
 using VideoOS.RemoteClient.UI.Common.WPF.Local;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils.Validation;
+using VideoOS.UI.Common.WPF.Utils.Validation;
 using VideoOS.Shared.ServerAPI;
 using VideoOS.UI.Common.Managers;
 

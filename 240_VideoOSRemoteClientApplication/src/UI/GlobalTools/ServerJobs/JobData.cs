@@ -2,7 +2,7 @@ using System;
 using System.ComponentModel;
 using VideoOS.Shared.ServerAPI;
 using VideoOS.RemoteClient.Application.Data.Retrievals;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils.MvvmHelpers;
+using VideoOS.UI.Common.WPF.Utils.MvvmHelpers;
 using VideoOS.Utilities.DateTimeHelper;
 
 namespace VideoOS.RemoteClient.Application.UI.GlobalTools.ServerJobs

@@ -2,7 +2,7 @@ using System;
 using System.Windows;
 using System.Windows.Controls;
 using VideoOS.RemoteClient.Application.Common;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils;
+using VideoOS.UI.Common.WPF.Utils;
 using VideoOS.RemoteClient.Application.Controllers;
 
 namespace VideoOS.RemoteClient.Application.UI.Offline.AddSource
@@ -56,7 +56,7 @@ namespace VideoOS.RemoteClient.Application.UI.Offline.AddSource
         {
             // The native window handle exists from SourceInitialized on, so the caption buttons
             // are removed here rather than in the constructor.
-            VideoOS.RemoteClient.UI.Common.WPF.Utils.WindowExtensions.NativeMethods.HideMinimizeAndMaximizeButtons(this);
+            VideoOS.UI.Common.WPF.Utils.WindowExtensions.NativeMethods.HideMinimizeAndMaximizeButtons(this);
         }
 
         /// <summary>

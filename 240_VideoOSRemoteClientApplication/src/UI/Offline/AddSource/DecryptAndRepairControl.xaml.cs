@@ -10,10 +10,10 @@ using System.Windows.Threading;
 using VideoOS.Common.Proxy.Server.WCF;
 using VideoOS.Platform.Util;
 using VideoOS.RemoteClient.Application.Data.Offline;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils.Threading;
+using VideoOS.UI.Common.WPF.Utils;
+using VideoOS.UI.Common.WPF.Utils.Threading;
 using VideoOS.RemoteClient.Application.UI.Offline.Resources;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils.MessageBox;
+using VideoOS.UI.Common.WPF.Utils.MessageBox;
 
 namespace VideoOS.RemoteClient.Application.UI.Offline.AddSource
 {

@@ -7,7 +7,7 @@ using System.Windows.Media;
 using VideoOS.Common.Proxy.Server.WCF;
 using VideoOS.RemoteClient.Application.Login;
 using VideoOS.RemoteClient.Application.UI.Offline.Resources;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils.Converters;
+using VideoOS.UI.Common.WPF.Utils.Converters;
 
 namespace VideoOS.RemoteClient.Application.UI.Offline.AddSource
 {

@@ -10,7 +10,7 @@ using System.Runtime.CompilerServices;
 using System.Windows;
 using VideoOS.RemoteClient.Application.Common;
 using VideoOS.RemoteClient.Application.UI.Utilities;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils.Converters;
+using VideoOS.UI.Common.WPF.Utils.Converters;
 using VideoOS.Toolkit.Certificates;
 
 namespace VideoOS.RemoteClient.Application.UI.Offline.SignatureVerification

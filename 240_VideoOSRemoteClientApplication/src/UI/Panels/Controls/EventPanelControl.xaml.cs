@@ -10,8 +10,8 @@ using VideoOS.RemoteClient.Application.Controllers;
 using VideoOS.RemoteClient.Application.Controllers.ApplicationController;
 using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
 using VideoOS.RemoteClient.Application.UI.Common;
-using VideoOS.RemoteClient.UI.Common.WPF.LoadAndGrowTreeView;
-using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
+using VideoOS.UI.Common.WPF.LoadAndGrowTreeView;
+using VideoOS.UI.Common.WPF.Annotations;
 using VideoOS.Shared.ServerAPI;
 using VideoOS.Utilities.Validation;
 

@@ -1,6 +1,6 @@
 using System.Windows;
 
-using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
+using VideoOS.UI.Common.WPF.Annotations;
 using VideoOS.RemoteClient.UI.Common.WPF.Utils.WindowExtensions;
 using VideoOS.Utilities.Validation;
 

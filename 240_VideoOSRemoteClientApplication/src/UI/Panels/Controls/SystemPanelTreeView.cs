@@ -5,7 +5,7 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media.Imaging;
 using VideoOS.Platform.UI.Controls;
-using VideoOS.RemoteClient.UI.Common.WPF.LoadAndGrowTreeView;
+using VideoOS.UI.Common.WPF.LoadAndGrowTreeView;
 
 namespace VideoOS.RemoteClient.Application.UI.Panels.Controls
 {

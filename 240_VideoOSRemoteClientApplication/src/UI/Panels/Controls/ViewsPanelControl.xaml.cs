@@ -32,12 +32,12 @@ using VideoOS.RemoteClient.Application.UI.Common.VideoWallMenuItems.Wpf;
 using VideoOS.RemoteClient.Application.UI.Content.Grid;
 using VideoOS.RemoteClient.Common.Definition;
 using VideoOS.RemoteClient.Data.VideoWall;
-using VideoOS.RemoteClient.UI.Common.WPF.LoadAndGrowTreeView;
-using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils.MessageBox;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils.MvvmHelpers;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils.RightToLeft;
+using VideoOS.UI.Common.WPF.LoadAndGrowTreeView;
+using VideoOS.UI.Common.WPF.Annotations;
+using VideoOS.UI.Common.WPF.Utils;
+using VideoOS.UI.Common.WPF.Utils.MessageBox;
+using VideoOS.UI.Common.WPF.Utils.MvvmHelpers;
+using VideoOS.UI.Common.WPF.Utils.RightToLeft;
 using VideoOS.RemoteClient.Universal.Utilities.Comparison;
 using VideoOS.Utilities.Validation;
 

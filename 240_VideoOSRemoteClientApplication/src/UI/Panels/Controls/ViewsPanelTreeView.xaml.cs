@@ -4,8 +4,8 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using VideoOS.RemoteClient.Application.Controllers.Workroom;
 using VideoOS.RemoteClient.Application.Controllers.WorkSpace;
-using VideoOS.RemoteClient.UI.Common.WPF.LoadAndGrowTreeView;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils.ExtensionMethods;
+using VideoOS.UI.Common.WPF.LoadAndGrowTreeView;
+using VideoOS.UI.Common.WPF.Utils.ExtensionMethods;
 using Application = VideoOS.RemoteClient.Application.Controllers.ApplicationController.ApplicationController;
 
 namespace VideoOS.RemoteClient.Application.UI.Panels.Controls

@@ -3,9 +3,9 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 using System.Windows.Input;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils.MvvmHelpers;
+using VideoOS.UI.Common.WPF.Utils.MvvmHelpers;
 using VideoOS.Shared.ServerAPI;
-using DelegateCommand = VideoOS.RemoteClient.UI.Common.WPF.Utils.MvvmHelpers.DelegateCommand;
+using DelegateCommand = VideoOS.UI.Common.WPF.Utils.MvvmHelpers.DelegateCommand;
 using VideoOS.UI.Common.Controllers;
 
 namespace VideoOS.RemoteClient.Application.UI.Panels.ViewModels

@@ -2,9 +2,9 @@ using System;
 using System.Collections.ObjectModel;
 using VideoOS.RemoteClient.Application.Controllers.Workroom;
 using VideoOS.RemoteClient.Application.UI.Panels.Controls;
-using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils.MvvmHelpers;
-using DelegateCommand = VideoOS.RemoteClient.UI.Common.WPF.Utils.MvvmHelpers.DelegateCommand;
+using VideoOS.UI.Common.WPF.Annotations;
+using VideoOS.UI.Common.WPF.Utils.MvvmHelpers;
+using DelegateCommand = VideoOS.UI.Common.WPF.Utils.MvvmHelpers.DelegateCommand;
 using VideoOS.Shared.ServerAPI;
 
 namespace VideoOS.RemoteClient.Application.UI.Panels.ViewModels

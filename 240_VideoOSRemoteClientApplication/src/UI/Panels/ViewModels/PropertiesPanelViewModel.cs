@@ -17,7 +17,7 @@ using VideoOS.RemoteClient.Application.UI.Panels.ViewModels.PropertiesPanel;
 using VideoOS.RemoteClient.UI.Common.WPF.Utils.FormIntegration;
 using VideoOS.Utilities.Validation;
 using System.Windows.Interop;
-using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
+using VideoOS.UI.Common.WPF.Annotations;
 
 namespace VideoOS.RemoteClient.Application.UI.Panels.ViewModels
 {

@@ -7,8 +7,8 @@ using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
 using VideoOS.RemoteClient.Application.Controllers.Workroom;
 using VideoOS.RemoteClient.Application.UI.Panels.Controls;
 using VideoOS.RemoteClient.Application.UI.Search;
-using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils;
+using VideoOS.UI.Common.WPF.Annotations;
+using VideoOS.UI.Common.WPF.Utils;
 using VideoOS.UI.Common.IoC.DoNotUse;
 
 namespace VideoOS.RemoteClient.Application.UI.Panels.ViewModels {

@@ -1,6 +1,6 @@
 using System;
 using VideoOS.RemoteClient.Application.UI.PtzPresets.PatrollingModel;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils.MvvmHelpers;
+using VideoOS.UI.Common.WPF.Utils.MvvmHelpers;
 
 namespace VideoOS.RemoteClient.Application.UI.PtzPresets.PatrollingViewModel
 {

@@ -10,7 +10,7 @@ using VideoOS.Common.CommandApi;
 using VideoOS.RemoteClient.Application.UI.PtzPresets.PatrollingModel;
 using VideoOS.RemoteClient.Application.UI.PtzPresets.resources;
 using VideoOS.RemoteClient.Data.PTZ;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils.MvvmHelpers;
+using VideoOS.UI.Common.WPF.Utils.MvvmHelpers;
 
 namespace VideoOS.RemoteClient.Application.UI.PtzPresets.PatrollingViewModel
 {

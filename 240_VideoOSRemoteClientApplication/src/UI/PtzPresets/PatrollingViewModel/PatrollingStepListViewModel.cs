@@ -5,7 +5,7 @@ using System.Windows.Input;
 
 using VideoOS.RemoteClient.Application.UI.PtzPresets.PatrollingModel;
 using VideoOS.RemoteClient.Data.PTZ;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils.MvvmHelpers;
+using VideoOS.UI.Common.WPF.Utils.MvvmHelpers;
 
 namespace VideoOS.RemoteClient.Application.UI.PtzPresets.PatrollingViewModel
 {

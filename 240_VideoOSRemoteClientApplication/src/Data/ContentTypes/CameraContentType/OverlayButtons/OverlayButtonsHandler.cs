@@ -15,7 +15,7 @@ using VideoOS.RemoteClient.Application.Data.ContentTypes.CameraContentType.Overl
 using VideoOS.RemoteClient.Application.Data.ContentTypes.CameraContentType.OverlayButtons.resources;
 using VideoOS.RemoteClient.Application.Data.ImageViewer;
 using VideoOS.RemoteClient.Application.Controllers.WindowManager;
-using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
+using VideoOS.UI.Common.WPF.Annotations;
 using VideoOS.Utilities.Validation;
 using Point = System.Drawing.Point;
 using Size = System.Drawing.Size;

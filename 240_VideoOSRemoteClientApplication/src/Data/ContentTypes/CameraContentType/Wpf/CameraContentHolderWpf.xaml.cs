@@ -7,7 +7,7 @@ using VideoOS.RemoteClient.Application.Controllers.Theme;
 using VideoOS.RemoteClient.Application.Controllers;
 using VideoOS.RemoteClient.Application.Data.Configuration;
 using VideoOS.RemoteClient.Application.Data.ImageViewer;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils.Converters;
+using VideoOS.UI.Common.WPF.Utils.Converters;
 using System.Collections.Generic;
 
 namespace VideoOS.RemoteClient.Application.Data.ContentTypes.CameraContentType.Wpf

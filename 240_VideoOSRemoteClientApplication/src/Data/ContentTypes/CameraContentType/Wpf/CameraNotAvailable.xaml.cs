@@ -1,6 +1,6 @@
 using System.Windows.Controls;
 using VideoOS.RemoteClient.Application.Controllers;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils.Converters;
+using VideoOS.UI.Common.WPF.Utils.Converters;
 
 namespace VideoOS.RemoteClient.Application.Data.ContentTypes.CameraContentType.Wpf
 {

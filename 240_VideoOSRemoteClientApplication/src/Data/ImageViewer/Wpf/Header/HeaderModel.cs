@@ -1,8 +1,8 @@
 using System;
 using System.Windows;
 using System.Windows.Media;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils.MvvmHelpers;
-using VideoOS.RemoteClient.UI.Common.WPF.VideoPlayer;
+using VideoOS.UI.Common.WPF.Utils.MvvmHelpers;
+using VideoOS.UI.Common.WPF.VideoPlayer;
 
 namespace VideoOS.RemoteClient.Application.Data.ImageViewer.Wpf.Header
 {

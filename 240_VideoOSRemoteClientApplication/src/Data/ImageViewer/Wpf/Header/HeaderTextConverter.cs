@@ -1,7 +1,7 @@
 using System;
 using System.Globalization;
 using System.Windows.Data;
-using VideoOS.RemoteClient.UI.Common.WPF.VideoPlayer;
+using VideoOS.UI.Common.WPF.VideoPlayer;
 using VideoOS.Utilities.DateTimeHelper;
 
 namespace VideoOS.RemoteClient.Application.Data.ImageViewer.Wpf.Header

@@ -2,7 +2,7 @@ using System;
 using System.Globalization;
 using System.Windows.Data;
 using System.Windows.Media;
-using VideoOS.RemoteClient.UI.Common.WPF.VideoPlayer;
+using VideoOS.UI.Common.WPF.VideoPlayer;
 
 namespace VideoOS.RemoteClient.Application.Data.ImageViewer.Wpf.Header
 {

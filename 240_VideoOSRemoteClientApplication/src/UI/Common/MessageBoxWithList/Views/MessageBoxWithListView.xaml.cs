@@ -4,7 +4,7 @@ using System.Windows.Controls;
 
 using VideoOS.RemoteClient.Application.UI.Common.MessageBoxWithList.ViewModels;
 using VideoOS.RemoteClient.Application.UI.Common.Tools;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils.ExtensionMethods;
+using VideoOS.UI.Common.WPF.Utils.ExtensionMethods;
 
 namespace VideoOS.RemoteClient.Application.UI.Common.MessageBoxWithList.Views
 {

@@ -5,7 +5,7 @@ using System.Linq;
 using System.Windows.Input;
 
 using VideoOS.RemoteClient.Application.UI.GlobalTools.resources;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils.MvvmHelpers;
+using VideoOS.UI.Common.WPF.Utils.MvvmHelpers;
 
 namespace VideoOS.RemoteClient.Application.UI.GlobalTools.EvidenceLock.SelectIntervalComboBoxControl
 {

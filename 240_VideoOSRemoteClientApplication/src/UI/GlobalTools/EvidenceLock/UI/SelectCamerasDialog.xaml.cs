@@ -6,7 +6,7 @@ using VideoOS.RemoteClient.Application.Common;
 using VideoOS.RemoteClient.Application.Components.Search;
 using VideoOS.RemoteClient.Application.Controllers.Workroom;
 using VideoOS.Shared.ServerAPI;
-using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
+using VideoOS.UI.Common.WPF.Annotations;
 using VideoOS.UI.Common.IoC.DoNotUse;
 using VideoOS.Utilities.Validation;
 

@@ -7,7 +7,7 @@ using System.Windows.Input;
 using VideoOS.RemoteClient.Application.ContentTypes.CameraContentType;
 using VideoOS.RemoteClient.Application.Controllers.ApplicationController;
 using VideoOS.RemoteClient.Application.Data.ContentTypes.CameraContentType;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils.MvvmHelpers;
+using VideoOS.UI.Common.WPF.Utils.MvvmHelpers;
 using VideoOS.Shared.ServerAPI;
 using VideoOS.UI.Common.Controllers;
 

@@ -11,7 +11,7 @@ using VideoOS.MergeTool.Tools;
 using VideoOS.RemoteClient.Application.Data.Export.Job.ExportTasks;
 using VideoOS.RemoteClient.Application.Data.Export.Job.ExportTasks.Common;
 using VideoOS.RemoteClient.Application.Data.Export.Job.ExportTasks.ExportLogging;
-using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
+using VideoOS.UI.Common.WPF.Annotations;
 using VideoOS.Utilities.Validation;
 
 using Color = System.Drawing.Color;

@@ -9,7 +9,7 @@ using VideoOS.MergeTool.Options;
 using VideoOS.MergeTool.Overlay;
 using VideoOS.RemoteClient.Application.Data.Export.Job.ExportTasks.Common;
 using VideoOS.RemoteClient.Application.Data.Export.resources;
-using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
+using VideoOS.UI.Common.WPF.Annotations;
 
 namespace VideoOS.RemoteClient.Application.Data.Export.Job.ExportTasks.MergedVideo
 {

@@ -4,7 +4,7 @@ using System.Globalization;
 using System.Threading;
 using VideoOS.Platform;
 using VideoOS.Platform.Client;
-using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
+using VideoOS.UI.Common.WPF.Annotations;
 using VideoOS.RemoteClient.Application.Common;
 using VideoOS.RemoteClient.Application.Common.Plugin;
 using VideoOS.RemoteClient.Application.Controllers;

@@ -1,4 +1,4 @@
-using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
+using VideoOS.UI.Common.WPF.Annotations;
 using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
 using VideoOS.RemoteClient.Application.Data.Export.Job.ExportTasks.Common;
 using VideoOS.Toolkit;

@@ -10,7 +10,7 @@ using VideoOS.RemoteClient.Application.Data.ContentTypes.CameraContentType;
 using VideoOS.RemoteClient.Application.Data.Export.Job.ExportTasks.Common;
 using VideoOS.RemoteClient.Application.Data.Export.Job.ExportTasks.resources;
 using VideoOS.RemoteClient.Data;
-using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
+using VideoOS.UI.Common.WPF.Annotations;
 using VideoOS.Shared.ServerAPI;
 using VideoOS.Toolkit;
 using VideoOS.Utilities.Validation;

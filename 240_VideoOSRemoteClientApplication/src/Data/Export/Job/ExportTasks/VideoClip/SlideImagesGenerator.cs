@@ -3,8 +3,8 @@ using System.Drawing.Imaging;
 using System.Windows;
 using System.Windows.Media.Imaging;
 using VideoOS.RemoteClient.UI.Common.Data.Providers;
-using VideoOS.RemoteClient.UI.Common.WPF.VideoPlayer;
-using VideoOS.RemoteClient.UI.Common.WPF.VideoText;
+using VideoOS.UI.Common.WPF.VideoPlayer;
+using VideoOS.UI.Common.WPF.VideoText;
 
 namespace VideoOS.RemoteClient.Application.Data.Export.Job.ExportTasks.VideoClip
 {

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
+using VideoOS.UI.Common.WPF.Annotations;
 using VideoOS.RemoteClient.Application.Common;
 using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
 using VideoOS.RemoteClient.Application.Data.Export.Job.ExportTasks.Common;
@@ -10,7 +10,7 @@ using VideoOS.RemoteClient.Application.Data.Export.Job.ExportTasks.resources;
 using VideoOS.RemoteClient.Application.Data.Export.Job.ExportTasks.VideoClip;
 using VideoOS.RemoteClient.Common.Data;
 using VideoOS.RemoteClient.Common.Settings.Interfaces;
-using VideoOS.RemoteClient.UI.Common.WPF.VideoText;
+using VideoOS.UI.Common.WPF.VideoText;
 using VideoOS.Shared.ServerAPI;
 using VideoOS.Toolkit;
 using VideoOS.RemoteClient.Application.Common.Proxy;

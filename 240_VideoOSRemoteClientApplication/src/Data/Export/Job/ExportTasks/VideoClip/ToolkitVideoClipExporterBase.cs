@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
+using VideoOS.UI.Common.WPF.Annotations;
 using VideoOS.RemoteClient.Application.Common;
 using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
 using VideoOS.RemoteClient.Application.Data.ContentTypes;
@@ -13,7 +13,7 @@ using VideoOS.Toolkit;
 using System.Security.Permissions;
 using VideoOS.RemoteClient.Application.Data.Export.Job.ExportTasks.resources;
 using VideoOS.RemoteClient.UI.Common.Data.Providers;
-using VideoOS.RemoteClient.UI.Common.WPF.VideoText;
+using VideoOS.UI.Common.WPF.VideoText;
 using VideoOS.Utilities.DateTimeHelper;
 using VideoOS.Utilities.FileSystem;
 using VideoOS.Utilities.Validation;

@@ -9,8 +9,8 @@ using VideoOS.RemoteClient.Application.Data.ContentTypes.CameraContentType;
 using VideoOS.RemoteClient.Application.Data.ImageViewer;
 using VideoOS.RemoteClient.Application.Data.ImageViewer.Wpf;
 using VideoOS.RemoteClient.Application.UI.Timeline;
-using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
-using VideoOS.RemoteClient.UI.Common.WPF.TimelineLegacy;
+using VideoOS.UI.Common.WPF.Annotations;
+using VideoOS.UI.Common.WPF.TimelineLegacy;
 using VideoOS.RemoteClient.UI.Common.WPF.TimelineLegacy.Events;
 using VideoOS.Utilities.Validation;
 
@@ -22,7 +22,7 @@ namespace VideoOS.RemoteClient.Application.UI.SequencePreview.ThumbView.Views.Co
     /// </summary>
     public class SmartSearchCameraTimeline : ContentControl
     {
-        private VideoOS.RemoteClient.UI.Common.WPF.TimelineLegacy.Timeline _timeline;
+        private VideoOS.UI.Common.WPF.TimelineLegacy.Timeline _timeline;
         private IImageViewerControlWithOverlay _imagerViewerControl;
         private SmartClientTimelineLegacyHelper _smartClientTimelineHelper;
 
@@ -130,7 +130,7 @@ namespace VideoOS.RemoteClient.Application.UI.SequencePreview.ThumbView.Views.Co
             // Must come first: the grid needs the viewer's WpfPanel, and ConnectImageViewer does
             // nothing without the viewer.
             InitializeImageViewer();
-            _timeline = new VideoOS.RemoteClient.UI.Common.WPF.TimelineLegacy.Timeline
+            _timeline = new VideoOS.UI.Common.WPF.TimelineLegacy.Timeline
             {
                 ShowControlsArea = false,
                 UserPlaybackNavigationControlEnabled = true,
