@@ -9,6 +9,18 @@ namespace C5
     public interface ISorted<T> : IEnumerable<T>
     {
         /// <summary>
+        /// Adds item unless an equal item is there; false when it was.
+        /// </summary>
+        bool Add(T item);
+
+        /// <summary>
+        /// Adds the items, which come in sorted order.
+        /// </summary>
+        void AddSorted(IEnumerable<T> items);
+
+        void Clear();
+
+        /// <summary>
         /// Finds the greatest item less than or equal to item; false when there is none.
         /// </summary>
         bool TryWeakPredecessor(T item, out T res);

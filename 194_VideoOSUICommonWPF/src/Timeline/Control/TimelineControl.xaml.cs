@@ -12,7 +12,6 @@ using VideoOS.Platform.UI.Controls;
 using VideoOS.UI.Common.WPF.Timeline.Cache;
 using VideoOS.UI.Common.WPF.Timeline.Control.Controllers;
 using VideoOS.UI.Common.WPF.Timeline.Control.Data;
-using VideoOS.UI.Common.WPF.Timeline.Control.Util;
 using VideoOS.UI.Common.WPF.Timeline.Events;
 using VideoOS.UI.Common.WPF.Timeline.SequenceRetriever;
 

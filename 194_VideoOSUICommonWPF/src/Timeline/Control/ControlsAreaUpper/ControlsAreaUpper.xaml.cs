@@ -5,7 +5,7 @@ using VideoOS.UI.Common.WPF.Timeline.Control.Controllers;
 using VideoOS.UI.Common.WPF.Timeline.Control.UIControls.SelectTimePopup;
 using VideoOS.UI.Common.WPF.Timeline.Events;
 using VideoOS.UI.Common.WPF.Timeline.Cache;
-using PlaybackState = VideoOS.UI.Common.WPF.Timeline.Control.Controllers.PlaybackState;
+using PlaybackState = VideoOS.UI.Common.WPF.Timeline.PlaybackState;
 
 namespace VideoOS.UI.Common.WPF.Timeline.Control.ControlsAreaUpper
 {

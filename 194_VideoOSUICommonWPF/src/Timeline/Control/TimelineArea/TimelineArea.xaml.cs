@@ -407,7 +407,7 @@ namespace VideoOS.UI.Common.WPF.Timeline.Control.TimelineArea
             }
         }
 
-        private object GetHoveredMarker(IEnumerable<Timeline.SequenceRetriever.ISequenceSource> sequenceSources, double hoverXPosition)
+        private object GetHoveredMarker(IEnumerable<SequenceRetriever.ISequenceSource> sequenceSources, double hoverXPosition)
         {
             // An empty source list returns null without touching the cache.
             if (sequenceSources.Any())
@@ -443,7 +443,7 @@ namespace VideoOS.UI.Common.WPF.Timeline.Control.TimelineArea
                 {
                     // The end is hoveredTime plus the same offset, so the sequence query covers
                     // the same symmetric window as the pixel scan.
-                    var sequencesInsideMarker = _timelineSequenceCache.GetSequences(new List<Timeline.SequenceRetriever.ISequenceSource> { markerElements[markerElementIndex] }, markerStart, hoveredTime + (hoveredTime - markerStart));
+                    var sequencesInsideMarker = _timelineSequenceCache.GetSequences(new List<SequenceRetriever.ISequenceSource> { markerElements[markerElementIndex] }, markerStart, hoveredTime + (hoveredTime - markerStart));
                     InterfaceData.Sequence closestSequence = null;
                     foreach (var item in sequencesInsideMarker)
                     {

@@ -4,7 +4,6 @@ using System.Windows;
 using System.Windows.Input;
 using VideoOS.Platform.Util;
 using VideoOS.UI.Common.WPF.Timeline.Control.Controllers;
-using VideoOS.UI.Common.WPF.Timeline.Control.Shapes;
 using VideoOS.UI.Common.WPF.Timeline.Control.UIControls.SelectTimePopup;
 using VideoOS.UI.Common.WPF.Timeline.Events;
 using VideoOS.Utilities.DateTimeHelper;

@@ -8,7 +8,6 @@ using System.Windows.Media.Imaging;
 using VideoOS.Platform;
 using VideoOS.Platform.Client;
 using VideoOS.Platform.UI;
-using VideoOS.UI.Common.WPF.Misc;
 
 namespace VideoOS.UI.Common.WPF.Timeline.Control.TimelineArea.Layers.Selection
 {

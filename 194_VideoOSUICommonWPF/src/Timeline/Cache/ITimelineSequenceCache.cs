@@ -1,4 +1,4 @@
-namespace VideoOS.UI.Common.WPF.TimelineLegacy.Cache
+namespace VideoOS.UI.Common.WPF.Timeline.Cache
 {
     using System;
     using System.Collections.Generic;

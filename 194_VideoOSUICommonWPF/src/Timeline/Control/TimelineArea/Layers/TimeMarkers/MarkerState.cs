@@ -1,4 +1,4 @@
-namespace VideoOS.UI.Common.WPF.TimelineLegacy.Control.TimelineArea.Layers.TimeMarkers
+namespace VideoOS.UI.Common.WPF.Timeline.Control.TimelineArea.Layers.TimeMarkers
 {
     /// <summary>
     /// Specifies the markers different states.

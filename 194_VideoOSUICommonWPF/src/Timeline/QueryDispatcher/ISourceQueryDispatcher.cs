@@ -1,4 +1,4 @@
-namespace VideoOS.UI.Common.WPF.TimelineLegacy.QueryDispatcher
+namespace VideoOS.UI.Common.WPF.Timeline.QueryDispatcher
 {
     using System;
     using System.Collections.Generic;

@@ -1,4 +1,4 @@
-namespace VideoOS.UI.Common.WPF.TimelineLegacy
+namespace VideoOS.UI.Common.WPF.Timeline
 {
     /// <summary>
     /// Mock levels

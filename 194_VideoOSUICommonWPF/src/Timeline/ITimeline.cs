@@ -1,12 +1,12 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.Windows.Controls;
+using VideoOS.Platform.UI.Controls;
 using VideoOS.UI.Common.WPF.Timeline.InterfaceData;
 using VideoOS.UI.Common.WPF.Timeline.SequenceRetriever;
-using VideoOS.UI.Common.WPF.TimelineLegacy.Events;
+using VideoOS.UI.Common.WPF.Timeline.Events;
 
-namespace VideoOS.UI.Common.WPF.TimelineLegacy;
+namespace VideoOS.UI.Common.WPF.Timeline;
 
 /// <summary>
 /// Defines the methods and properties that are implemented by an object to support a timeline user control.
@@ -227,7 +227,9 @@ public interface ITimeline
     /// <summary>
     /// Get or set a value indicating whether to show the control area with time navigation and selection controls.
     /// </summary>
-    bool ShowControlsArea { get; set; }
+    bool ShowControlsAreaUpper { get; set; }
+
+    bool ShowControlsAreaLower { get; set; }
 
     /// <summary>
     /// Gets or sets a value indicating whether to show the time/selection controls, including live time indicator,
@@ -362,7 +364,7 @@ public interface ITimeline
     /// </summary>
     /// <param name="menuItem">The menu item to add.</param>
     /// <param name="contextMenuMode">Specifies the context menu to use.</param>
-    void AddContextMenuItem(MenuItem menuItem, ContextMenuMode contextMenuMode);
+    void AddContextMenuItem(VideoOSContextMenuItem menuItem, ContextMenuMode contextMenuMode);
 
     /// <summary>
     /// Used to remove a custom menu item from one of the timeline context menus.  The context menu
@@ -372,5 +374,5 @@ public interface ITimeline
     /// </summary>
     /// <param name="menuItem">The menu item to remove.</param>
     /// <param name="contextMenuMode">Specifies the context menu to use.</param>
-    void RemoveContextMenuItem(MenuItem menuItem, ContextMenuMode contextMenuMode);
+    void RemoveContextMenuItem(VideoOSContextMenuItem menuItem, ContextMenuMode contextMenuMode);
 }

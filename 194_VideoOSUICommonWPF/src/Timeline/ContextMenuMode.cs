@@ -1,4 +1,4 @@
-namespace VideoOS.UI.Common.WPF.TimelineLegacy;
+namespace VideoOS.UI.Common.WPF.Timeline;
 /// <summary>
 /// This enum defines which mode the context menu is to be in.  Depending on where the context
 /// menu is invoked, its state and content will vary

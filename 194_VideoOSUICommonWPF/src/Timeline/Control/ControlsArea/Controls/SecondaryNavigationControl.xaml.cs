@@ -2,7 +2,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.ComponentModel;
 
-namespace VideoOS.UI.Common.WPF.TimelineLegacy.Control.ControlsArea.Controls
+namespace VideoOS.UI.Common.WPF.Timeline.Control.ControlsArea.Controls
 {
     /// <summary>
     /// Bindable enabled flag for the secondary navigation buttons.

@@ -5,10 +5,10 @@ using System.Linq;
 using System.Windows.Media;
 using System.Windows.Media.Imaging;
 using VideoOS.UI.Common.WPF.Timeline.SequenceRetriever;
-using VideoOS.UI.Common.WPF.TimelineLegacy.Control.Data;
-using VideoOS.UI.Common.WPF.TimelineLegacy.Control.Controllers.resources;
+using VideoOS.UI.Common.WPF.Timeline.Control.Data;
+using VideoOS.UI.Common.WPF.Timeline.Control.Controllers.resources;
 
-namespace VideoOS.UI.Common.WPF.TimelineLegacy.Control.Controllers
+namespace VideoOS.UI.Common.WPF.Timeline.Control.Controllers
 {
     /// <summary>
     /// Holds timeline settings and raises PropertyChanged, named by PropertyNames, whenever a

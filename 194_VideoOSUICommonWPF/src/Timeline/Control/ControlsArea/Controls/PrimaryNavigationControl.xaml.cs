@@ -2,7 +2,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.ComponentModel;
 
-namespace VideoOS.UI.Common.WPF.TimelineLegacy.Control.ControlsArea.Controls
+namespace VideoOS.UI.Common.WPF.Timeline.Control.ControlsArea.Controls
 {
     /// <summary>
     /// Bindable state for the primary buttons: a pause flag for each playback direction, an enabled
