@@ -34,7 +34,8 @@ namespace VideoOS.GatewayService.InstallerPlugin
                         "ApiGatewayServiceEndPointDisplayName",
                         ServerCertificateGroup.ServerToServerCommunicationGroupId,
                         @"VideoOS.GatewayService.Registrars.GatewayServiceEndpointRegistrar, VideoOS.GatewayService.Registrars, Version=1.0.0.0, Culture=neutral, PublicKeyToken=bc60fba4a7969f89",
-                        @"VideoOS.GatewayService.Registrars.GatewayServiceRegistrationUpdateRegistrar, VideoOS.GatewayService.Registrars, Version=1.0.0.0, Culture=neutral, PublicKeyToken=bc60fba4a7969f89")
+                        @"VideoOS.GatewayService.Registrars.GatewayServiceRegistrationUpdateRegistrar, VideoOS.GatewayService.Registrars, Version=1.0.0.0, Culture=neutral, PublicKeyToken=bc60fba4a7969f89",
+                        null)
                 },
                 ClientEndpoints =
                 {

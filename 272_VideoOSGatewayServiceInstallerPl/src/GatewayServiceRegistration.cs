@@ -93,7 +93,7 @@ namespace VideoOS.GatewayService.InstallerPlugin
                 try
                 {
                     // A registry write failure is logged and ignored; registration still proceeds.
-                    RegistryHelperFactory.CreateRegistryHelper().WriteKey(RegistryKeys.ApiGatewayAddress, gatewayServiceUri.ToString());
+                    RegistryHelperFactory.CreateRegistryHelper().WriteKey(RegistryKeys.ServiceUrl, gatewayServiceUri.ToString());
                     Log.LogDebug("Gateway Service URI added to registry: " + gatewayServiceUri);
                 }
                 catch (Exception ex)
@@ -257,10 +257,10 @@ namespace VideoOS.GatewayService.InstallerPlugin
         private Guid GetOrSetServiceInstance()
         {
             IRegistryHelper registryHelper = RegistryHelperFactory.CreateRegistryHelper();
-            if (!Guid.TryParse(registryHelper.ReadKey(RegistryKeys.ApiGatewayInstanceId), out Guid serviceInstance))
+            if (!Guid.TryParse(registryHelper.ReadKey(RegistryKeys.ServiceInstance), out Guid serviceInstance))
             {
                 serviceInstance = Guid.NewGuid();
-                registryHelper.WriteKey(RegistryKeys.ApiGatewayInstanceId, serviceInstance.ToString());
+                registryHelper.WriteKey(RegistryKeys.ServiceInstance, serviceInstance.ToString());
             }
 
             return serviceInstance;
@@ -272,7 +272,7 @@ namespace VideoOS.GatewayService.InstallerPlugin
         /// </summary>
         private Guid GetServiceInstance()
         {
-            if(!Guid.TryParse(RegistryHelperFactory.CreateRegistryHelper().ReadKey(RegistryKeys.ApiGatewayInstanceId), out Guid serviceInstance))
+            if(!Guid.TryParse(RegistryHelperFactory.CreateRegistryHelper().ReadKey(RegistryKeys.ServiceInstance), out Guid serviceInstance))
             {
                 return Guid.Empty;
             }

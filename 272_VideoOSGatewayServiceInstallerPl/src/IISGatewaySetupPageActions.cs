@@ -41,10 +41,10 @@ namespace VideoOS.GatewayService.InstallerPlugin
             string sitesIds = string.Empty;
             foreach (var site in iisSites)
             {
-                if (site.Status == IisWebsiteStatus.Running)
+                if (site.Status == IisWebsiteStatus.Valid)
                 {
                     // IDs are joined with a trailing separator, for example sites 1 and 3 give
-                    // "1;3;". With no running site an empty string is stored.
+                    // "1;3;". With no site configured for https an empty string is stored.
                     sitesIds += site.Id.ToString() + ";";
                 }
             }

@@ -16,6 +16,7 @@ using VideoOS.Installer.ServerConfigurator;
 using VideoOS.Server.Admin.Utilities;
 using VideoOS.ServerConfigurator.Interfaces;
 using Microsoft.Extensions.Logging;
+using ILogger = Microsoft.Extensions.Logging.ILogger;
 
 
 namespace VideoOS.GatewayService.InstallerPlugin
@@ -379,8 +380,8 @@ namespace VideoOS.GatewayService.InstallerPlugin
 
             try
             {
-                _registryHelper.WriteKey(RegistryKeys.DestinationDir, _serverParameters[ServerParameters.DestinationDir]);
-                _registryHelper.WriteKey(RegistryKeys.WebSiteId, _serverParameters[ServerParameters.WebSiteId]);
+                _registryHelper.WriteKey(RegistryKeys.DestinationFolder, _serverParameters[ServerParameters.DestinationDir]);
+                _registryHelper.WriteKey(RegistryKeys.WebsiteId, _serverParameters[ServerParameters.WebSiteId]);
             }
             catch (Exception e)
             {

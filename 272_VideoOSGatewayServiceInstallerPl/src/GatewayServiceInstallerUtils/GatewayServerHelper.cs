@@ -38,6 +38,20 @@ namespace VideoOS.GatewayService.InstallerPlugin.GatewayServiceInstallerUtils
         IGatewayIdentityServerTokenHandler CreateTokenHandler(ICredentials credentials, Uri idpAddress);
     }
 
+    /// <summary>
+    /// A token handler that the installer disposes of when its registration call is done.
+    /// </summary>
+    public interface IGatewayIdentityServerTokenHandler : IIdentityServerTokenHandler, IDisposable
+    {
+    }
+
+    /// <summary>
+    /// The token cache that the registration service proxy takes its sign-in tokens from.
+    /// </summary>
+    public interface IGatewayTokenCache : ITokenCache
+    {
+    }
+
     public interface IGatewayTokenCacheFactory
     {
         IGatewayTokenCache CreateTokenCache(IIdentityServerTokenHandler tokenHandler);

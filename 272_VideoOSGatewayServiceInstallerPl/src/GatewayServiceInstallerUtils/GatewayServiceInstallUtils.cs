@@ -11,6 +11,7 @@ using VideoOS.Installer.ServerConfigurator;
 using System.Net;
 using VideoOS.WebService.Common.ServiceRegistrationService;
 using System.Collections;
+using IdentityServerToken = VideoOS.IdentityServer.Common.Handlers.IdentityServerToken;
 
 namespace VideoOS.GatewayService.InstallerPlugin.GatewayServiceInstallerUtils
 {
