@@ -63,5 +63,13 @@ namespace VideoOS.Platform.Admin
         Top,
         [EnumMember(Value = "19")]
         Auto,
+        // The admin client reads these of its plug-ins' item nodes: the items of a Unique node are
+        // listed under their parent item, a Static_Dynamic node can add them; Chart stands beside Top.
+        [EnumMember(Value = "20")]
+        Unique,
+        [EnumMember(Value = "21")]
+        Static_Dynamic,
+        [EnumMember(Value = "22")]
+        Chart,
     }
 }

@@ -4701,6 +4701,7 @@ namespace VideoOS.Common.Integration.Configuration {
                 this.Columns.Add("pkid", typeof(string));
                 this.Columns.Add("scan_ranges", typeof(string));
                 this.Columns.Add("time_zone_name", typeof(string));
+                this.Columns.Add("version", typeof(string));
                 this.Columns.Add("webserver_hostname", typeof(string));
                 this.Columns.Add("webserver_port", typeof(int));
                 this.Columns.Add("x64", typeof(bool));
@@ -4826,6 +4827,11 @@ namespace VideoOS.Common.Integration.Configuration {
             public string time_zone_name {
                 get { return this.IsNull("time_zone_name") ? null : (string)this["time_zone_name"]; }
                 set { this["time_zone_name"] = value; }
+            }
+
+            public string version {
+                get { return this.IsNull("version") ? null : (string)this["version"]; }
+                set { this["version"] = value; }
             }
 
             public string webserver_hostname {
