@@ -24,7 +24,6 @@ using VideoOS.Platform.SDK.StatusClient;
 using VideoOS.Platform.SDK.UI;
 using VideoOS.Platform.SDK.Util;
 using Alarm = VideoOS.Platform.Data.Alarm;
-using CameraAccess = VideoOS.Platform.SDK.Config.CameraAccess;
 using CommunicationState = System.ServiceModel.CommunicationState;
 using EventData = VideoOS.Platform.Data.EventData;
 using EventHeader = VideoOS.Platform.Data.EventHeader;

@@ -23,7 +23,6 @@ namespace Calbevia.AxWrapper
 
     using AVIExporter = VideoOS.Platform.Data.AVIExporter;
     using Client = VideoOS.Platform.Client;
-    using ITaskCompletedEventArgs = Calbevia.AxWrapper.ITaskCompletedEventArgs;
     using Item = VideoOS.Platform.Item;
     using Message = VideoOS.Platform.Messaging.Message;
     using MessageReceiver = VideoOS.Platform.MessageReceiver;

@@ -1,6 +1,6 @@
 // The message contracts of the recorder status service reference: each operation's fields as the SDK's
 // client of the same contract (VideoOS.Platform.SDK.Proxy.Status2.Net) sends and reads them; its data types are used.
-// Nothing here calls the recorder, storage and audio status operations, and no client of them is in the tree:
+// Nothing here calls the recorder, storage and statistics operations, and no client of them is in the tree:
 // their requests carry the token (and device ids), their responses no result member.
 using System;
 using System.CodeDom.Compiler;
@@ -565,12 +565,12 @@ namespace Calbevia.AxWrapper.RecorderStatus
         public string token;
         
         [MessageBodyMemberAttribute(Namespace = "http://videoos.net/2/MeltaLioCSRecorderStatus2", Order = 1)]
-        public Guid[] deviceIds;
+        public System.Guid[] deviceIds;
         
         public GetVideoDeviceStatisticsRequest() {
         }
         
-        public GetVideoDeviceStatisticsRequest(string token, Guid[] deviceIds) {
+        public GetVideoDeviceStatisticsRequest(string token, System.Guid[] deviceIds) {
             this.token = token;
             this.deviceIds = deviceIds;
         }
@@ -581,14 +581,7 @@ namespace Calbevia.AxWrapper.RecorderStatus
     [MessageContractAttribute(WrapperName = "GetVideoDeviceStatisticsResponse", WrapperNamespace = "http://videoos.net/2/MeltaLioCSRecorderStatus2", IsWrapped = true)]
     internal class GetVideoDeviceStatisticsResponse {
         
-        [MessageBodyMemberAttribute(Namespace = "http://videoos.net/2/MeltaLioCSRecorderStatus2", Order = 0)]
-        public VideoDeviceStatistics[] GetVideoDeviceStatisticsResult;
-        
         public GetVideoDeviceStatisticsResponse() {
-        }
-        
-        public GetVideoDeviceStatisticsResponse(VideoDeviceStatistics[] GetVideoDeviceStatisticsResult) {
-            this.GetVideoDeviceStatisticsResult = GetVideoDeviceStatisticsResult;
         }
     }
 

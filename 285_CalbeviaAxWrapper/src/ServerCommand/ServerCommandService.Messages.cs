@@ -138,6 +138,25 @@ namespace Calbevia.AxWrapper.ServerCommand
 
     [DebuggerStepThroughAttribute()]
     [GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
+    internal class LoginCompletedEventArgs : AsyncCompletedEventArgs {
+        
+        private object[] results;
+        
+        public LoginCompletedEventArgs(object[] results, Exception exception, bool cancelled, object userState) : 
+                base(exception, cancelled, userState) {
+            this.results = results;
+        }
+        
+        public LoginResponse Result {
+            get {
+                base.RaiseExceptionIfNecessary();
+                return ((LoginResponse)(this.results[0]));
+            }
+        }
+    }
+
+    [DebuggerStepThroughAttribute()]
+    [GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
     [MessageContractAttribute(WrapperName = "Logout", WrapperNamespace = "http://videoos.net/2/MeltaLioCSServerCommand", IsWrapped = true)]
     internal class LogoutRequest {
         
@@ -563,12 +582,12 @@ namespace Calbevia.AxWrapper.ServerCommand
         public Guid eventId;
         
         [MessageBodyMemberAttribute(Namespace = "http://videoos.net/2/MeltaLioCSServerCommand", Order = 2)]
-        public KeyValue[] metadata;
+        public VideoOS.Platform.SDK.Config.Svc.KeyValue[] metadata;
         
         public EventTriggerWithMetadataRequest() {
         }
         
-        public EventTriggerWithMetadataRequest(string token, Guid eventId, KeyValue[] metadata) {
+        public EventTriggerWithMetadataRequest(string token, Guid eventId, VideoOS.Platform.SDK.Config.Svc.KeyValue[] metadata) {
             this.token = token;
             this.eventId = eventId;
             this.metadata = metadata;

@@ -5,6 +5,7 @@ using System.ComponentModel.Design;
 using System.IO;
 using System.Net.Sockets;
 using System.Runtime.Remoting.Messaging;
+using MethodCall = Calbevia.AxWrapper.ImageServer.MethodCall;
 using System.Text;
 using System.Text.RegularExpressions;
 using System.Threading;

@@ -15,3 +15,6 @@ using System.Runtime.CompilerServices;
 
 // The SDK's exporters (250) read the SDK's system infos and devices.
 [assembly: InternalsVisibleTo("VideoOS.Platform.SDK.Export")]
+
+// The Calbevia video control (285) reads the SDK's configuration, system infos and devices behind its session.
+[assembly: InternalsVisibleTo("Calbevia.AxWrapper")]
