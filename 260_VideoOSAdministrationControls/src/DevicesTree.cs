@@ -11,6 +11,7 @@ namespace VideoOS.Administration.Controls
 	using VideoOS.Administration.Client;
 	using VideoOS.Administration.Controls.Properties;
 	using VideoOS.Administration.WpfControls;
+	using VideoOS.Common.Integration;
 	using VideoOS.Common.Integration.Configuration;
 
 	using Infragistics.Shared;

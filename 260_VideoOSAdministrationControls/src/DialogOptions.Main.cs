@@ -109,9 +109,7 @@ namespace VideoOS.Administration.Controls
 
             LoadExternalIdps();
 
-            foreach (VideoOS.Management.VmoClient.AudioMessage message in StaticApp.App.VmoClient.ManagementServer.AudioMessages)
-                listViewAudioMessages.Items.Add(new ListViewItem(new[] { message.Name, message.Description }) { Tag = message });
-            listViewAudioMessages_SelectedIndexChanged(this, EventArgs.Empty);
+            LoadAudioMessages();
 
             LoadLogSettings();
             if (treeLogs.Nodes.Count > 0 && treeLogs.Nodes[0].Nodes.Count > 0)
@@ -239,6 +237,27 @@ namespace VideoOS.Administration.Controls
                 _getCompressorsThread = new Thread(GetCompressorsThreadFunction) { IsBackground = true };
                 _getCompressorsThread.Start();
             }
+        }
+
+        /// <summary>The help topic is read from the active tab when help is asked for.</summary>
+        private void TabControl_ActiveTabChanged(object sender, Infragistics.Win.UltraWinTabControl.ActiveTabChangedEventArgs e)
+        {
+        }
+
+        /// <summary>Smart search data is generated from motion detection only.</summary>
+        private void cbMotionDetection_CheckedChanged(object sender, EventArgs e)
+        {
+            cbGenerateSmartSearchData.Enabled = cbMotionDetection.Checked;
+        }
+
+        /// <summary>The password is read when OK is pressed.</summary>
+        private void txtSMTPPassword_KeyDown(object sender, KeyEventArgs e)
+        {
+        }
+
+        /// <summary>A codec search still running is left to end on its own (a background thread).</summary>
+        private void DialogOptions_FormClosed(object sender, FormClosedEventArgs e)
+        {
         }
 
         /// <summary>The help topic follows the shown tab.</summary>
@@ -383,6 +402,154 @@ namespace VideoOS.Administration.Controls
             LoadExternalIdps();
         }
 
+        private void btnExtIdpAdd_Click(object sender, EventArgs e)
+        {
+            EditLoginProvider(null);
+        }
+
+        private void btnExtIdpEdit_Click(object sender, EventArgs e)
+        {
+            Guid providerId;
+            if (gridExternalIdp.TryGetSelectedRowValue("LoginProviderIdColumn", out providerId))
+                EditLoginProvider(StaticApp.App.VmoClient.ManagementServer.SecuritySection.LoginProviders[providerId]);
+        }
+
+        /// <summary>
+        /// Creates a login provider (null) or updates the given one with what the dialog holds; its
+        /// scopes one a line. An empty client secret leaves an existing provider's secret as it is.
+        /// </summary>
+        private void EditLoginProvider(VideoOS.Management.VmoClient.LoginProvider provider)
+        {
+            using (DialogInputFields dialog = new DialogInputFields(provider == null ? Administration.Controls.Properties.Forms.DialogExternalIdpAddCaption : Administration.Controls.Properties.Forms.DialogExternalIdpEditCaption))
+            {
+                TextBox name = dialog.AddText("Name", provider?.Name);
+                TextBox clientId = dialog.AddText("ClientId", provider?.ClientId);
+                TextBox clientSecret = dialog.AddText("ClientSecret", null);
+                TextBox callbackPath = dialog.AddText("CallbackPath", provider?.CallbackPath);
+                TextBox authority = dialog.AddText("Authority", provider?.Authority);
+                TextBox userNameClaimType = dialog.AddText("UserNameClaimType", provider?.UserNameClaimType);
+                TextBox scopes = dialog.AddText("Scopes", provider == null ? null : string.Join(Environment.NewLine, provider.Scopes), true);
+                CheckBox promptForLogin = dialog.AddCheck("PromptForLogin", provider?.PromptForLogin ?? true);
+                CheckBox enabled = dialog.AddCheck("Enabled", provider?.Enabled ?? true);
+                if (dialog.ShowDialog(this) != DialogResult.OK)
+                    return;
+                try
+                {
+                    if (provider == null)
+                        provider = new VideoOS.Management.VmoClient.LoginProvider(StaticApp.App.VmoClient.ManagementServer, name.Text.Trim(), clientId.Text.Trim(),
+                            clientSecret.Text, callbackPath.Text.Trim(), authority.Text.Trim(), userNameClaimType.Text.Trim());
+                    else
+                    {
+                        provider.Name = name.Text.Trim();
+                        provider.ClientId = clientId.Text.Trim();
+                        if (clientSecret.Text.Length > 0)
+                            provider.ClientSecret = clientSecret.Text;
+                        provider.CallbackPath = callbackPath.Text.Trim();
+                        provider.Authority = authority.Text.Trim();
+                        provider.UserNameClaimType = userNameClaimType.Text.Trim();
+                    }
+                    provider.Scopes.Clear();
+                    foreach (string scope in scopes.Lines.Select(line => line.Trim()).Where(line => line.Length > 0))
+                        provider.Scopes.Add(scope);
+                    provider.PromptForLogin = promptForLogin.Checked;
+                    provider.Enabled = enabled.Checked;
+                    if (provider.Id == Guid.Empty)
+                        provider.Create();
+                    else
+                        provider.Update();
+                }
+                catch (VideoOS.Management.VmoClient.VmoException ex)
+                {
+                    Utils.ShowMessageAsError(OemResources.Instance.Manager.ApplicationName, ex, this);
+                }
+                LoadExternalIdps();
+            }
+        }
+
+        private void btnRegClaimsAdd_Click(object sender, EventArgs e)
+        {
+            EditRegisteredClaim(null);
+        }
+
+        private void btnRegClaimsEdit_Click(object sender, EventArgs e)
+        {
+            Guid providerId;
+            int claimId;
+            if (gridRegisteredClaims.TryGetSelectedRowValue("LoginProviderIdColumn", out providerId) &&
+                gridRegisteredClaims.TryGetSelectedRowValue("ClaimIdColumn", out claimId))
+                EditRegisteredClaim(StaticApp.App.VmoClient.ManagementServer.SecuritySection.LoginProviders[providerId]?.Claims[claimId]);
+        }
+
+        /// <summary>
+        /// Registers a claim of the chosen login provider (null) or renames the given one; whether a
+        /// claim is case sensitive is set when it is registered.
+        /// </summary>
+        private void EditRegisteredClaim(VideoOS.Management.VmoClient.RegisteredClaim claim)
+        {
+            using (DialogInputFields dialog = new DialogInputFields(claim == null ? Administration.Controls.Properties.Forms.DialogAddRegisteredClaimCaption : Administration.Controls.Properties.Forms.DialogEditRegisteredClaimCaption))
+            {
+                ComboBox provider = new ComboBox { DropDownStyle = ComboBoxStyle.DropDownList, DisplayMember = "Name", Width = 300, Enabled = claim == null };
+                provider.Items.AddRange(StaticApp.App.VmoClient.ManagementServer.SecuritySection.LoginProviders.Cast<object>().ToArray());
+                provider.SelectedItem = claim?.LoginProvider;
+                dialog.AddRow("LoginProvider", provider);
+                TextBox name = dialog.AddText("Name", claim?.Name);
+                TextBox displayName = dialog.AddText("DisplayName", claim?.DisplayName);
+                CheckBox caseSensitive = dialog.AddCheck("CaseSensitive", claim?.CaseSensitive ?? false);
+                caseSensitive.Enabled = claim == null;
+                dialog.Validation = () => provider.SelectedItem != null;
+                if (dialog.ShowDialog(this) != DialogResult.OK)
+                    return;
+                try
+                {
+                    if (claim == null)
+                        new VideoOS.Management.VmoClient.RegisteredClaim((VideoOS.Management.VmoClient.LoginProvider)provider.SelectedItem, name.Text.Trim(), displayName.Text.Trim(), caseSensitive.Checked).Create();
+                    else
+                    {
+                        claim.Name = name.Text.Trim();
+                        claim.DisplayName = displayName.Text.Trim();
+                        claim.Update();
+                    }
+                }
+                catch (VideoOS.Management.VmoClient.VmoException ex)
+                {
+                    Utils.ShowMessageAsError(OemResources.Instance.Manager.ApplicationName, ex, this);
+                }
+                LoadExternalIdps();
+            }
+        }
+
+        private void btnRedirectUriAdd_Click(object sender, EventArgs e)
+        {
+            EditRedirectUri(null);
+        }
+
+        private void btnRedirectUriEdit_Click(object sender, EventArgs e)
+        {
+            string uri;
+            if (gridRedirectUri.TryGetSelectedRowValue("UriValueColumn", out uri))
+                EditRedirectUri(uri);
+        }
+
+        /// <summary>
+        /// Adds an absolute URI to the web client's redirect URIs, or puts it in the place of the
+        /// given one.
+        /// </summary>
+        private void EditRedirectUri(string original)
+        {
+            using (DialogInputFields dialog = new DialogInputFields(original == null ? Administration.Controls.Properties.Forms.DialogAddRedirectUriCaption : Administration.Controls.Properties.Forms.DialogEditRedirectUriCaption))
+            {
+                TextBox uri = dialog.AddText("RedirectUri", original);
+                dialog.Validation = () => Uri.IsWellFormedUriString(uri.Text.Trim(), UriKind.Absolute) || dialog.Warn(Administration.Controls.Properties.Forms.DialogAddRedirectUriInvalidUri);
+                if (dialog.ShowDialog(this) != DialogResult.OK)
+                    return;
+                VideoOS.Management.VmoClient.SecuritySection security = StaticApp.App.VmoClient.ManagementServer.SecuritySection;
+                List<string> uris = security.GetVmsWebClient().RedirectUris.Where(u => u != original).ToList();
+                uris.Add(uri.Text.Trim());
+                security.UpdateVmsWebClient(uris);
+                LoadExternalIdps();
+            }
+        }
+
         #endregion
 
         #region Audio messages
@@ -405,6 +572,67 @@ namespace VideoOS.Administration.Controls
             message.Delete();
             listViewAudioMessages.SelectedItems[0].Remove();
             listViewAudioMessages_SelectedIndexChanged(sender, e);
+        }
+
+        /// <summary>A sound file is chosen, then the new message's name and description.</summary>
+        private void buttonAudioAdd_Click(object sender, EventArgs e)
+        {
+            using (OpenFileDialog open = new OpenFileDialog { Filter = Administration.Controls.Properties.Forms.DialogAddEditAudioMessageFilter, Title = Administration.Controls.Properties.Forms.DialogAddEditAudioMessageSelectCaption })
+            {
+                if (open.ShowDialog(this) == DialogResult.OK)
+                    EditAudioMessage(null, open.FileName);
+            }
+        }
+
+        private void buttonAudioEdit_Click(object sender, EventArgs e)
+        {
+            if (SelectedAudioMessage != null)
+                EditAudioMessage(SelectedAudioMessage, null);
+        }
+
+        private void listViewAudioMessages_DoubleClick(object sender, EventArgs e)
+        {
+            buttonAudioEdit_Click(sender, e);
+        }
+
+        /// <summary>
+        /// Creates a message of the sound file (no message given) or renames the given one, and
+        /// lists the server's messages again.
+        /// </summary>
+        private void EditAudioMessage(VideoOS.Management.VmoClient.AudioMessage message, string fileName)
+        {
+            using (DialogInputFields dialog = new DialogInputFields(message == null ? Administration.Controls.Properties.Forms.DialogAddAudioMessageCaption : Administration.Controls.Properties.Forms.DialogEditAudioMessageCaption))
+            {
+                TextBox name = dialog.AddText("Name", message?.Name ?? Path.GetFileNameWithoutExtension(fileName));
+                TextBox description = dialog.AddText("Description", message?.Description, true);
+                if (dialog.ShowDialog(this) != DialogResult.OK)
+                    return;
+                try
+                {
+                    if (message == null)
+                        new VideoOS.Management.VmoClient.AudioMessage(StaticApp.App.VmoClient.ManagementServer, name.Text.Trim(), description.Text.Trim(), Path.GetFileName(fileName), File.ReadAllBytes(fileName)).Create();
+                    else
+                    {
+                        message.Name = name.Text.Trim();
+                        message.Description = description.Text.Trim();
+                        message.Update();
+                    }
+                }
+                catch (Exception ex) when (ex is VideoOS.Management.VmoClient.VmoException || ex is IOException)
+                {
+                    Utils.ShowMessageAsError(OemResources.Instance.Manager.ApplicationName, ex, this);
+                }
+            }
+            StaticApp.App.VmoClient.ManagementServer.AudioMessages.Refresh(false);
+            LoadAudioMessages();
+        }
+
+        private void LoadAudioMessages()
+        {
+            listViewAudioMessages.Items.Clear();
+            foreach (VideoOS.Management.VmoClient.AudioMessage message in StaticApp.App.VmoClient.ManagementServer.AudioMessages)
+                listViewAudioMessages.Items.Add(new ListViewItem(new[] { message.Name, message.Description }) { Tag = message });
+            listViewAudioMessages_SelectedIndexChanged(this, EventArgs.Empty);
         }
 
         /// <summary>Plays the selected message's sound.</summary>
