@@ -7,5 +7,7 @@ namespace VideoOS.Mobile.Portable.MetaChannel
     {
         Http,
         Https,
+        /// <summary>Not known yet: the server is being looked up.</summary>
+        FindServer,
     }
 }

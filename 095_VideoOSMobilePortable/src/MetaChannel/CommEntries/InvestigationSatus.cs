@@ -7,6 +7,7 @@ namespace VideoOS.Mobile.Portable.MetaChannel.CommEntries {
     public enum InvestigationSatus {
         [Description("Initial")] Initial = 0,
         [Description("Saving")] Saving = 1,
-        [Description("Saved")] Saved = 2
+        [Description("Saved")] Saved = 2,
+        [Description("Locked")] Locked = 3
     }
 }

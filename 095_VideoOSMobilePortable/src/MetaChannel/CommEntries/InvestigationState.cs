@@ -9,6 +9,7 @@ namespace VideoOS.Mobile.Portable.MetaChannel.CommEntries {
         [Description("Completed")] Completed = 1,
         [Description("Old")] Old = 2,
         [Description("Imported")] Imported = 3,
-        [Description("Error")] Error = 4
+        [Description("Error")] Error = 4,
+        [Description("Locked")] Locked = 5
     }
 }

@@ -9,6 +9,8 @@ namespace VideoOS.Mobile.Portable.MetaChannel.CommEntries {
         [Description("Unknown")] Initial = 0,
         [Description("Connected")] Connected = 1,
         [Description("LoggedInMeltaLio")] LoggedInMeltaLio = 2,
-        [Description("LoggedInSystemInfo")] LoggedInSystemInfo = 3
+        [Description("LoggedInSystemInfo")] LoggedInSystemInfo = 3,
+        [Description("LoggedIn")] LoggedIn = 4,
+        [Description("Unauthorized")] Unauthorized = 5
     }
 }
