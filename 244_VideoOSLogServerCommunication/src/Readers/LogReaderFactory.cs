@@ -59,5 +59,18 @@ namespace VideoOS.LogServer.Communication.Readers
 
             return new LogReader(client, tokenClient, environmentWrapper);
         }
+
+        /// <summary>
+        /// A reader on the given log server address (a service without the DRARIVEL environment).
+        /// </summary>
+        public static ILogReader Create(ILog logger, System.Uri logServerUri)
+        {
+            ClientWrapper<LogReaderServiceClient> client =
+                new ClientWrapper<LogReaderServiceClient>(new LogReaderServiceClientFactory(logger, logServerUri), logger);
+            ClientWrapper<LogReaderTokenServiceClient> tokenClient =
+                new ClientWrapper<LogReaderTokenServiceClient>(new LogReaderTokenServiceClientFactory(null, logger), logger);
+
+            return new LogReader(client, tokenClient, null);
+        }
     }
 }
