@@ -4,6 +4,7 @@ using System.Data;
 using System.Linq;
 using VideoOS.Utilities.Database;
 using VideoOS.Common.Integration;
+using VideoOS.Server.Libraries.LogServer.DataAccess;
 using System.Globalization;
 
 namespace VideoOS.Server

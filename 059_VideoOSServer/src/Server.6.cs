@@ -10,6 +10,7 @@ using VideoOS.Common.Integration;
 using VideoOS.Common.Integration.Command;
 using VideoOS.Common.Integration.LicenseInfo;
 using VideoOS.Common.Integration.Logging;
+using VideoOS.Server.Libraries.LogServer.DataAccess;
 using VideoOS.EventServer.Events.RestApi.Client;
 using VideoOS.Platform;
 using VideoOS.Server.Authorization;

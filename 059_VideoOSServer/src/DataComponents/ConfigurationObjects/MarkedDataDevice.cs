@@ -73,4 +73,12 @@ namespace VideoOS.Server.DataComponents.ConfigurationObjects
             }
         }
     }
+
+    /// <summary>
+    /// The @Protected search value of query_markeddata_device_item: 1 finds only protected marked data.
+    /// </summary>
+    enum MarkedDataProtectSearch
+    {
+        CheckIfProtected = 1
+    }
 }

@@ -60,7 +60,7 @@ namespace VideoOS.Server.DataComponents.ConfigurationObjects
                 BindDescription("@Description", Properties.Resources.EvidenceLock_Restored);
                 // Restored locks are recorded as user-added locks, so they show up in the same
                 // searches as QueryAllMarkedData.
-                BindInt("@MarkDataType", (int)MarkedDataTypesEnum.UserAddedLock);
+                BindInt("@MarkDataType", (int)VideoOS.Management.Common.MarkedDataDefinitions.MarkedDataTypes.MarkedData);
                 BindLong("@StartTime", startTime.Ticks);
                 // Tag time is set to the start time because the recorder's restore data carries no
                 // separate tag time.
@@ -196,7 +196,7 @@ namespace VideoOS.Server.DataComponents.ConfigurationObjects
             // index.
             BindString("@SortOrder", nameof(EvidenceLockRestoreData.Header), 50, true, SqlDbType.NVarChar);
             BindBoolean("@SortAscending",true);
-            BindInt("@MarkedDataType", (int)MarkedDataTypesEnum.UserAddedLock);
+            BindInt("@MarkedDataType", (int)VideoOS.Management.Common.MarkedDataDefinitions.MarkedDataTypes.MarkedData);
 
             DatabaseDataReader reader = ExecuteReader();
             var result = new List<EvidenceLockRestoreData>();
