@@ -1,3 +1,4 @@
+extern alias Integration;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -27,8 +28,8 @@ using System.Threading.Tasks;
 using Microsoft.Extensions.Logging.Abstractions;
 using VideoOS.Common.EnvironmentServices;
 using VideoOS.Common.EnvironmentServices.Web;
-using VideoOS.Common.ServerLog;
-using VideoOS.Common.ServerLog.Config;
+using Integration::VideoOS.Common.ServerLog;
+using Integration::VideoOS.Common.ServerLog.Config;
 using VideoOS.Common.Crypto;
 using VideoOS.Common.Telemetry;
 using VideoOS.Central.Util;

@@ -1,6 +1,7 @@
 using System;
 using VideoOS.EventServer.Security.Authorization;
 using VideoOS.Event.Server.UserValidation.Data;
+using VideoOS.EventServer.Common.Domain;
 
 namespace VideoOS.EventServer.Security
 {

@@ -1,3 +1,4 @@
+using VideoOS.EventServer.Common.Domain;
 namespace VideoOS.EventServer.Utils
 {
     internal class EventPermissionManagerWrapper : VideoOS.EventServer.Events.EventStatusSubscriptionWsApi.IEventPermissionManager
@@ -244,7 +245,7 @@ namespace VideoOS.Event.Server.UserValidation
     {
         private readonly VideoOS.Event.Server.Security.VMOSecurityCommunication _vmoSecurityCommunication;
 
-        public UserIdProvider(VideoOS.EventServer.Communication.Data.ConfigHost configHost)
+        public UserIdProvider(VideoOS.EventServer.Common.Domain.ConfigHost configHost)
         {
             _vmoSecurityCommunication = new VideoOS.Event.Server.Security.VMOSecurityCommunication(configHost);
         }
@@ -499,7 +500,7 @@ namespace VideoOS.Event.Server.Clients
         public static VideoOS.Management.VmoClient.IVmoClient CreateVmoClient()
         {
             // Uses the config host registered under DefaultHostGuid.
-            VideoOS.EventServer.Communication.Data.ConfigHost configHost = VideoOS.Event.Server.Communication.ServerConfigManager.Instance.GetConfigHost(VideoOS.Event.Server.Communication.ServerConfigManager.Instance.DefaultHostGuid);
+            VideoOS.EventServer.Common.Domain.ConfigHost configHost = VideoOS.Event.Server.Communication.ServerConfigManager.Instance.GetConfigHost(VideoOS.Event.Server.Communication.ServerConfigManager.Instance.DefaultHostGuid);
             // Fails fast when no config host is registered, instead of creating a connection with
             // no address.
             if (configHost == null)

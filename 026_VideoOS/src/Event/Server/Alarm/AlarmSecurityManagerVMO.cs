@@ -19,6 +19,8 @@ using VideoOS.Event.Server.UserValidation.Data;
 using VideoOS.Event.Server.Utils;
 using VideoOS.Event.Server.WebService.Alarm;
 using VideoOS.Event.Server.Utils.Loggers;
+using VideoOS.EventServer.Common.Infrastructure;
+using VideoOS.EventServer.Common.Domain;
 
 namespace VideoOS.Event.Server.Alarm
 {
@@ -29,7 +31,7 @@ namespace VideoOS.Event.Server.Alarm
     public class AlarmSecurityManagerVMO : AlarmSecurityManagerBase
     {
         SecurityServiceClient _securityClient;
-        VideoOS.EventServer.Communication.Data.ConfigHost _configHost;
+        VideoOS.EventServer.Common.Domain.ConfigHost _configHost;
         System.Net.NetworkCredential _networkCredentials;
         object _securityCacheLock = new object();
         AlarmSecurityCache _securityCache;

@@ -1,3 +1,4 @@
+extern alias Integration;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -24,7 +25,7 @@ using VideoOS.Platform.AccessControl.Internal;
 using VideoOS.Platform.Data;
 using Log = VideoOS.EventServer.Common.Infrastructure.Logging.Log;
 using EventType = VideoOS.EventServer.Common.Domain.Config.EventType;
-using VideoOS.Common.Integration.Definition.Event;
+using Integration::VideoOS.Common.Integration.Definition.Event;
 
 namespace VideoOS.Event.Server.Alarm
 {

@@ -9,6 +9,7 @@ using VideoOS.Event.Server.DB.AlarmDbHandlers;
 using VideoOS.Event.Server.Communication;
 using VideoOS.Event.Server.Diagnostics;
 using VideoOS.Event.Server.Event;
+using VideoOS.EventServer.Common.Domain;
 
 namespace VideoOS.Event.Server.Alarm
 {

@@ -17,6 +17,7 @@ using TimeProfile = VideoOS.EventServer.Util.TimeProfile;
 namespace VideoOS.Event.Server.Alarm
 {
     using Configuration = VideoOS.Event.Server.Config.Configuration;
+    using VideoOS.EventServer.Common.Domain;
     /// <summary>
     /// Keeps track of all time profiles available as configuration and time profiles on the management server.
     /// </summary>

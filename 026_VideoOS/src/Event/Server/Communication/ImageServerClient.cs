@@ -2,6 +2,9 @@ using System;
 using System.Collections.Generic;
 using VideoOS.EventServer.Communication.Data;
 using VideoOS.Event.Server.Communication.Data;
+using VideoOS.EventServer.Common.Infrastructure;
+using VideoOS.EventServer.Common.Infrastructure.Communication;
+using VideoOS.EventServer.Common.Domain;
 
 namespace VideoOS.Event.Server.Communication
 {

@@ -3,6 +3,7 @@ using VideoOS.Event.Server.Communication.Corporate;
 using static VideoOS.EventServer.Common.Domain.ConfigHost;
 using VideoOS.EventServer.Common.Infrastructure;
 using VideoOS.EventServer.Common.Infrastructure.Communication;
+using VideoOS.EventServer.Common.Domain;
 
 namespace VideoOS.Event.Server.Communication
 {

@@ -1,6 +1,7 @@
 using System;
 using static VideoOS.EventServer.Common.Domain.ConfigHost;
 using VideoOS.EventServer.Common.Infrastructure;
+using VideoOS.EventServer.Common.Domain;
 
 namespace VideoOS.Event.Server.Communication
 {

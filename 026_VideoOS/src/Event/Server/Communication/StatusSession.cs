@@ -4,6 +4,7 @@ using VideoOS.Common.CommandApi;
 using VideoOS.Event.Server.Communication.Corporate;
 using VideoOS.EventServer.Communication.Data;
 using VideoOS.Event.Server.Communication.Data;
+using VideoOS.EventServer.Common.Domain;
 
 namespace VideoOS.Event.Server.Communication
 {

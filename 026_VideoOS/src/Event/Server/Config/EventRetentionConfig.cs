@@ -1,3 +1,4 @@
+extern alias Integration;
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -12,7 +13,7 @@ using VideoOS.EventServer.Common.Domain.Config;
 using VideoOS.EventServer.Common.Domain.Config.Data;
 using VideoOS.EventServer.Common.Domain.Configuration;
 using VideoOS.EventServer.Events.Domain.Retention;
-using VideoOS.Common.Integration.Definition.Event;
+using Integration::VideoOS.Common.Integration.Definition.Event;
 using VideoOS.EventServer.Events.Domain.Utils;
 using VideoOS.Central.Util;
 using VideoOS.Event.Server.DRARIVEL.Plugins;

@@ -1,3 +1,4 @@
+extern alias Integration;
 using System;
 using System.Collections.Generic;
 using System.Threading;
@@ -7,6 +8,7 @@ using VideoOS.EventServer.Common.Cache;
 using VideoOS.EventServer.Events.Domain.Utils;
 using VideoOS.Platform;
 using VideoOS.Shared.ServerAPI;
+using Integration::VideoOS.Shared.ServerAPI;
 using VideoOS.Common.EnvironmentServices;
 using VideoOS.WebService.Common;
 

@@ -1,6 +1,8 @@
+extern alias Integration;
 using System;
 using System.Collections.Generic;
 using VideoOS.Shared.ServerAPI;
+using Integration::VideoOS.Shared.ServerAPI;
 
 namespace VideoOS.Event.Server.Event
 {

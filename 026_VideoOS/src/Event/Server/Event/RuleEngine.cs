@@ -27,6 +27,7 @@ namespace VideoOS.Event.Server.Event
     using System.Collections;
     using VideoOS.Analytics.Events.Server;
     using VideoOS.EventServer.Communication.Data;
+using VideoOS.EventServer.Common.Domain;
 
     public class RuleEngine : IDisposable, IEventProcessor
     {

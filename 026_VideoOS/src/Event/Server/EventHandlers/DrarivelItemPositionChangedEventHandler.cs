@@ -1,7 +1,8 @@
+extern alias Integration;
 using Microsoft.Extensions.Logging;
 using Newtonsoft.Json.Linq;
 using VideoOS.EventServer.Events.Domain.Entity;
-using VideoOS.Common.Integration.Definition.Event;
+using Integration::VideoOS.Common.Integration.Definition.Event;
 using VideoOS.Platform;
 using VideoOS.Platform.EventsData;
 using VideoOS.Platform.Messaging;

@@ -1,9 +1,10 @@
+extern alias Integration;
 using System;
 using System.Collections.Generic;
 using VideoOS.EventServer.Events.Domain.Entity;
 using VideoOS.EventServer.Common.Domain.RestResources;
 using Microsoft.Extensions.Logging;
-using VideoOS.Common.Integration.Definition.Event;
+using Integration::VideoOS.Common.Integration.Definition.Event;
 using VideoOS.Platform;
 using VideoOS.Platform.EventsData;
 using VideoOS.Platform.Messaging;

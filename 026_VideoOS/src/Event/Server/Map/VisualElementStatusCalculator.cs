@@ -23,6 +23,7 @@ using VideoOS.EventServer.Disable;
 namespace VideoOS.Event.Server.Map
 {
 	using Configuration = VideoOS.Event.Server.Config.Configuration;
+	using VideoOS.EventServer.Common.Domain;
 	/// <summary>
 	/// This class is responsible for the calculations of map status.
 	/// </summary>
@@ -166,7 +167,7 @@ namespace VideoOS.Event.Server.Map
 
 			// create a list to check towards
 			IEnumerable<KeyValuePair<ServerSessionInfo, List<string>>> result = from keyValuePair in allServerDevices
-																				where !elementChildServerList.Contains(keyValuePair.Key.ServerGuid) || keyValuePair.Key.Type.Equals(VideoOS.EventServer.Communication.Data.ConfigHost.ServerType.XPRecorder)
+																				where !elementChildServerList.Contains(keyValuePair.Key.ServerGuid) || keyValuePair.Key.Type.Equals(VideoOS.EventServer.Common.Domain.ConfigHost.ServerType.XPRecorder)
 																				select keyValuePair;
 			// and iterate
 			result = from keyValuePair in result

@@ -16,6 +16,7 @@ using VideoOS.EventServer.Utils;
 using VideoOS.Event.Server.UserValidation.Data;
 using VideoOS.Management.VmoClient.Proxy;
 using VideoOS.Platform;
+using VideoOS.EventServer.Common.Domain;
 
 namespace VideoOS.Event.Server.Security
 {

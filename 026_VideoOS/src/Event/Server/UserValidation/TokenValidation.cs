@@ -15,6 +15,7 @@ using VideoOS.Event.Server.Utils.Loggers;
 
 using VideoOS.EventServer.UserValidation;
 using VideoOS.EventServer.Utils;
+using VideoOS.EventServer.Common.Domain;
 
 namespace VideoOS.Event.Server.UserValidation
 {
@@ -326,10 +327,10 @@ namespace VideoOS.Event.Server.UserValidation
 
 						// Cache miss or expired token: ask the default host's server; an XP server
 						// answers under "ServerConnector/".
-						VideoOS.EventServer.Communication.Data.ConfigHost configHost = VideoOS.Event.Server.Communication.ServerConfigManager.Instance.GetConfigHost(VideoOS.Event.Server.Communication.ServerConfigManager.Instance.DefaultHostGuid);
+						VideoOS.EventServer.Common.Domain.ConfigHost configHost = VideoOS.Event.Server.Communication.ServerConfigManager.Instance.GetConfigHost(VideoOS.Event.Server.Communication.ServerConfigManager.Instance.DefaultHostGuid);
 
 						UriBuilder uriBuilder = new UriBuilder(configHost.URIs.Default);
-						if (configHost.Type.Equals(VideoOS.EventServer.Communication.Data.ConfigHost.ServerType.XPServer))
+						if (configHost.Type.Equals(VideoOS.EventServer.Common.Domain.ConfigHost.ServerType.XPServer))
 						{
 							uriBuilder.Path = "ServerConnector/";
 						}

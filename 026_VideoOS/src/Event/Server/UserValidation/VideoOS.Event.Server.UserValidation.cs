@@ -1,5 +1,6 @@
 using System;
 using VideoOS.Management.Common;
+using VideoOS.EventServer.Common.Domain;
 
 namespace VideoOS.Event.Server.UserValidation
 {
@@ -10,7 +11,7 @@ namespace VideoOS.Event.Server.UserValidation
     {
         private Guid _administratorRoleId = new Guid("1f30d14b-ba91-4e8a-8838-eda17931f8fc");
         
-        public VmoAdminUserValidation(EventServer.UserValidation.IUserIdCache userIdCache, EventServer.Communication.Data.ConfigHost configHost)
+        public VmoAdminUserValidation(EventServer.UserValidation.IUserIdCache userIdCache, EventServer.Common.Domain.ConfigHost configHost)
             : base(userIdCache, configHost)
         {
         }
@@ -74,7 +75,7 @@ namespace VideoOS.Event.Server.UserValidation
     {
         private Security.VMOSecurityCommunication _vmoSecurityCommunication;
 
-        public VmoTokenValidation(EventServer.UserValidation.IUserIdCache userIdCache, EventServer.Communication.Data.ConfigHost configHost)
+        public VmoTokenValidation(EventServer.UserValidation.IUserIdCache userIdCache, EventServer.Common.Domain.ConfigHost configHost)
             : base(userIdCache)
         {
             _vmoSecurityCommunication = new Security.VMOSecurityCommunication(configHost);

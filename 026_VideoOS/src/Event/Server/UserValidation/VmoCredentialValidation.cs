@@ -18,6 +18,7 @@ using VideoOS.Event.Server.Utils.Loggers;
 
 using VideoOS.Management.Common;
 using VideoOS.Management.VmoClient.Proxy;
+using VideoOS.EventServer.Common.Domain;
 
 namespace VideoOS.Event.Server.UserValidation
 {
@@ -39,7 +40,7 @@ namespace VideoOS.Event.Server.UserValidation
 		private readonly int ERROR_RECHECK_TIMER = 30000;
 		private readonly int VALIDATION_RECHECK_TIMEOUT = 180000;
 
-		private VideoOS.EventServer.Communication.Data.ConfigHost _configHost;
+		private VideoOS.EventServer.Common.Domain.ConfigHost _configHost;
 
 		private ReaderWriterLockSlim _validationsLock;
 		private Dictionary<string, VMOValidationData> _validations;
@@ -47,7 +48,7 @@ namespace VideoOS.Event.Server.UserValidation
 		private bool _disposed = false;
 		CancellationTokenSource _cancellationToken = null;
 
-		public VmoCredentialValidation(IUserIdCache userIdCache, VideoOS.EventServer.Communication.Data.ConfigHost configHost)
+		public VmoCredentialValidation(IUserIdCache userIdCache, VideoOS.EventServer.Common.Domain.ConfigHost configHost)
 			: base(userIdCache)
 		{
 			_configHost = configHost;

@@ -1,3 +1,5 @@
+extern alias Integration;
+using Integration::VideoOS.Event.Server.Utils;
 using System;
 using System.Collections.Generic;
 using System.Linq;

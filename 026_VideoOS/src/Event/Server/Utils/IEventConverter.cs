@@ -1,3 +1,5 @@
+extern alias Integration;
+using Integration::VideoOS.Event.Server.Utils;
 using System.Collections.Generic;
 using VideoOS.Event.Server.Items;
 using VideoOS.Platform.Data;

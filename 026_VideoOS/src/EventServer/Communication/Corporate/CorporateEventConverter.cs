@@ -1,9 +1,10 @@
+extern alias Integration;
 namespace VideoOS.EventServer.Communication.Corporate
 {
     using System;
     using System.Collections.Generic;
 
-    using VideoOS.Common.Integration.Definition.Event;
+    using Integration::VideoOS.Common.Integration.Definition.Event;
     using VideoOS.EventServer.Events.Domain;
     using VideoOS.EventServer.Events.Domain.Utils;
     using VideoOS.Platform;

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using VideoOS.Event.Server.Communication.Data;
 using VideoOS.EventServer.Common.Infrastructure.Communication.Data;
+using VideoOS.EventServer.Common.Domain;
 
 namespace VideoOS.EventServer.Communication.Data
 {

@@ -17,6 +17,8 @@ using VideoOS.Event.Server.Utils.Loggers;
 using VideoOS.EventServer.Communication.Data;
 using VideoOS.EventServer.Security.Data;
 using VideoOS.EventServer.Utils;
+using VideoOS.EventServer.Common.Domain;
+using VideoOS.EventServer.Common.Infrastructure;
 
 namespace VideoOS.EventServer.Security.Authorization
 {

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using VideoOS.Event.Server.UserValidation.Data;
+using VideoOS.EventServer.Common.Domain;
 
 namespace VideoOS.EventServer.Security.Authorization
 {

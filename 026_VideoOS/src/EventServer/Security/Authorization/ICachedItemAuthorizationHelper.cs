@@ -2,6 +2,8 @@ using System;
 using VideoOS.Event.Server.Communication;
 using VideoOS.Event.Server.Security;
 using VideoOS.Event.Server.UserValidation.Data;
+using VideoOS.EventServer.Common.Infrastructure;
+using VideoOS.EventServer.Common.Domain;
 
 namespace VideoOS.EventServer.Security.Authorization
 {
@@ -16,7 +18,7 @@ namespace VideoOS.EventServer.Security.Authorization
         Guid GuidHost { get; }
         string Authority { get; }
 
-        Communication.Data.ConfigHost ConfigHost { get; }
+        Common.Domain.ConfigHost ConfigHost { get; }
 
         void CloseCommunication();
         void UpdateSecurityCommunication(SecurityCommunication newSecurityCommunication);

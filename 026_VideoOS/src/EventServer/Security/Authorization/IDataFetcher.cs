@@ -1,4 +1,5 @@
 using System;
+using VideoOS.EventServer.Common.Domain;
 
 namespace VideoOS.EventServer.Security.Authorization
 {

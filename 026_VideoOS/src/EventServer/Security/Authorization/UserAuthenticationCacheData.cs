@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using VideoOS.EventServer.Common.Domain;
 
 namespace VideoOS.EventServer.Security.Authorization
 {

@@ -1,8 +1,9 @@
+extern alias Integration;
 using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Threading;
-using VideoOS.Common.ServerLog;
+using Integration::VideoOS.Common.ServerLog;
 using VideoOS.Common.UserAuthentication;
 using VideoOS.Event.Server.Utils.AuditLog;
 using VideoOS.EventServer.Alarms.Domain;

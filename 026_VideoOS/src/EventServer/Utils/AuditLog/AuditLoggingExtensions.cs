@@ -1,10 +1,11 @@
+extern alias Integration;
 using System;
 using System.Globalization;
-using VideoOS.Common.ServerLog;
+using Integration::VideoOS.Common.ServerLog;
 using VideoOS.Common.UserAuthentication;
 using VideoOS.Event.Server.Utils.AuditLog;
 using VideoOS.EventServer.Common.Domain.UserValidation;
-using VideoOS.Common.ServerLog.Properties;
+using Integration::VideoOS.Common.ServerLog.Properties;
 using VideoOS.Utilities.Telemetry;
 
 namespace VideoOS.EventServer.Utils.AuditLog

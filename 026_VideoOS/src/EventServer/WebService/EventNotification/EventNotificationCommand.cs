@@ -1,3 +1,4 @@
+extern alias Integration;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -9,6 +10,7 @@ using VideoOS.Event.Server.Event;
 using VideoOS.Event.Server.Items;
 using VideoOS.Event.Server.UserValidation;
 using VideoOS.Event.Server.Utils;
+using Integration::VideoOS.Event.Server.Utils;
 using VideoOS.Event.Server.WebService;
 using VideoOS.Platform;
 using VideoOS.Platform.Data;

@@ -1,7 +1,8 @@
+extern alias Integration;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using VideoOS.Common.Integration.Definition.Event;
+using Integration::VideoOS.Common.Integration.Definition.Event;
 using VideoOS.Common.Integration.StateServiceRef;
 using VideoOS.EventServer.Common.Domain.Items;
 using VideoOS.EventServer.Events.Domain.Configuration.EventTypes;

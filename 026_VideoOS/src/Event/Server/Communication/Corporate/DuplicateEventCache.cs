@@ -1,8 +1,10 @@
+extern alias Integration;
 using System;
 using System.Collections.Generic;
 using System.Threading;
 using System.Timers;
 using VideoOS.Event.Server.Utils;
+using Integration::VideoOS.Event.Server.Utils;
 using VideoOS.EventServer.Common.Cache;
 
 namespace VideoOS.Event.Server.Communication.Corporate

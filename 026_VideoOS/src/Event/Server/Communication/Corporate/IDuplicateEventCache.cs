@@ -1,4 +1,6 @@
+extern alias Integration;
 using VideoOS.Event.Server.Utils;
+using Integration::VideoOS.Event.Server.Utils;
 
 namespace VideoOS.Event.Server.Communication.Corporate
 {

@@ -1,8 +1,9 @@
+extern alias Integration;
 using System;
 using System.Collections.Generic;
 
 using VideoOS.Common.CommandApi;
-using VideoOS.Common.Integration.Drivers;
+using Integration::VideoOS.Common.Integration.Drivers;
 using VideoOS.EventServer.Alarms.Domain.RuleEngine;
 using VideoOS.EventServer.Common.Cache;
 using VideoOS.EventServer.Common.Domain;

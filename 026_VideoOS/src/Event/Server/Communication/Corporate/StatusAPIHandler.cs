@@ -8,6 +8,7 @@ using VideoOS.EventServer.Communication.Data;
 using VideoOS.Event.Server.Event;
 using VideoOS.Event.Server.Map;
 using VideoOS.EventServer.Common.Infrastructure.Communication;
+using VideoOS.EventServer.Common.Domain;
 
 namespace VideoOS.Event.Server.Communication.Corporate
 {

@@ -1,3 +1,4 @@
+extern alias Integration;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -10,9 +11,9 @@ using System.Threading.Tasks;
 using System.Web.Services;
 using System.Web.Services.Protocols;
 using VideoOS.Common.CommandApi;
-using VideoOS.Common.Integration.Definition.Event;
+using Integration::VideoOS.Common.Integration.Definition.Event;
 using VideoOS.Common.Management.CommandApi;
-using VideoOS.Common.Proxy.Recorder.Status2;
+using Integration::VideoOS.Common.Proxy.Recorder.Status2;
 using VideoOS.Common.Proxy.Server;
 using VideoOS.Event.Server.Communication.Common;
 using VideoOS.Event.Server.Communication.Corporate;
@@ -21,6 +22,7 @@ using VideoOS.Event.Server.Event;
 using VideoOS.Event.Server.Items;
 using VideoOS.Event.Server.Map;
 using VideoOS.Event.Server.Utils;
+using Integration::VideoOS.Event.Server.Utils;
 using VideoOS.EventServer.Communication.Data;
 using VideoOS.EventServer.Utils;
 
@@ -1049,6 +1051,7 @@ namespace VideoOS.Event.Server.Communication.Corporate
                         {
                             var list = new List<INetworkAdapterStatusDetail>();
                             using (var vmInfoCollection = vmSeacher.Get())
+using VideoOS.EventServer.Common.Domain;
                             {
                                 foreach (var obj in vmInfoCollection)
                                 {

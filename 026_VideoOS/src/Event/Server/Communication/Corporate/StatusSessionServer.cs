@@ -1,4 +1,5 @@
 #define CODE_ANALYSIS
+extern alias Integration;
 
 using System;
 using System.Collections;
@@ -30,6 +31,7 @@ using VideoOS.Event.Server.Utils;
 using VideoOS.Management.VmoClient;
 using VideoOS.Platform.Util;
 using VideoOS.Shared.ServerAPI;
+using Integration::VideoOS.Shared.ServerAPI;
 using VideoOS.EventServer.Common.Infrastructure.Communication;
 
 namespace VideoOS.Event.Server.Communication.Corporate
@@ -399,6 +401,7 @@ namespace VideoOS.Event.Server.Communication.Corporate
                                     deletedSlaves.Clear();
                                     ServerConnection serverConnection = new ServerConnection(_configHost.Address) { ServerPort = _configHost.Port };
                                     using (VmoClient vmoClient = new VmoClient(serverConnection))
+using VideoOS.EventServer.Common.Domain;
                                     {
                                         vmoClient.ServerConnection.Connect();
                                         ManagementServer managementServer = vmoClient.ManagementServer;

@@ -13,6 +13,8 @@ using System.Text.RegularExpressions;
 using VideoOS.EventServer.Shared;
 using VideoOS.Event.Server.Config;
 using VideoOS.EventServer.Common.Infrastructure.Communication;
+using VideoOS.EventServer.Common.Infrastructure;
+using VideoOS.EventServer.Common.Domain;
 
 namespace VideoOS.Event.Server.Communication.Enterprise
 {

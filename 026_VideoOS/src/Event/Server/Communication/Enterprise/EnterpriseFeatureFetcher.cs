@@ -8,6 +8,7 @@ using VideoOS.Event.Server.Config;
 using VideoOS.Event.Server.Resources;
 using VideoOS.Event.Server.Utils.Loggers;
 using VideoOS.EventServer.Communication.Data;
+using VideoOS.EventServer.Common.Domain;
 
 namespace VideoOS.Event.Server.Communication.Enterprise
 {
@@ -77,7 +78,7 @@ namespace VideoOS.Event.Server.Communication.Enterprise
                                     parameters.Port)))),
                     CredentialCache.DefaultNetworkCredentials,
                     engineInfo.Name,
-                    VideoOS.EventServer.Communication.Data.ConfigHost.ServerType.XPE);
+                    VideoOS.EventServer.Common.Domain.ConfigHost.ServerType.XPE);
 
                 // The ServerType ranges map to editions: below 190 gets no features, 190-249 gets
                 // alarm and map, 250-999 get alarm, map, access control and transact. At 1000 and

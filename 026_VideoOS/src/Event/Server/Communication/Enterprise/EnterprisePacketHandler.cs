@@ -8,6 +8,8 @@ using VideoOS.Event.Server.Communication.Data;
 using VideoOS.Event.Server.Utils.Loggers;
 using VideoOS.EventServer.Communication.Data;
 using VideoOS.EventServer.Common.Infrastructure.Communication;
+using VideoOS.EventServer.Common.Infrastructure;
+using VideoOS.EventServer.Common.Domain;
 
 namespace VideoOS.Event.Server.Communication.Enterprise
 {

@@ -20,6 +20,8 @@ using VideoOS.Event.Server.Utils;
 using VideoOS.Platform.Data;
 
 using ThreadConstants = VideoOS.Central.Util.ThreadConstants;
+using VideoOS.EventServer.Common.Infrastructure;
+using VideoOS.EventServer.Common.Domain;
 
 namespace VideoOS.Event.Server.Communication.Enterprise
 {

@@ -25,10 +25,12 @@ using VideoOS.Event.Server.DB.UserAndDeviceRightDbHandlers;
 using BaseItem = VideoOS.Event.Server.Items.BaseItem;
 using VideoOS.EventServer.Communication;
 using VideoOS.EventServer.Common.Infrastructure.Communication;
+using VideoOS.EventServer.Common.Infrastructure;
 
 namespace VideoOS.Event.Server.Communication.Enterprise
 {
     using Server = VideoOS.Event.Server.Controllers.Server;
+    using VideoOS.EventServer.Common.Domain;
 
     /// <summary>
     /// Handles the connection to one specific image server.
@@ -46,7 +48,7 @@ namespace VideoOS.Event.Server.Communication.Enterprise
         private const int MAX_LOGIN_RETRIES = 3; // Max number of login retries on exceptions
 
         // external properties
-        private VideoOS.EventServer.Communication.Data.ConfigHost _configHost;
+        private VideoOS.EventServer.Common.Domain.ConfigHost _configHost;
         private Guid _guid;
         private XQueue _inQueue;
         private XQueue _outQueue;
@@ -110,7 +112,7 @@ namespace VideoOS.Event.Server.Communication.Enterprise
             return masterToken;
         }
 
-        public bool Connect(VideoOS.EventServer.Communication.Data.ConfigHost configHost, XQueue outQueue)
+        public bool Connect(VideoOS.EventServer.Common.Domain.ConfigHost configHost, XQueue outQueue)
         {
             _configHost = configHost;
             _outQueue = outQueue;
@@ -427,7 +429,7 @@ namespace VideoOS.Event.Server.Communication.Enterprise
             get { return _recorderCommandService; }
         }
 
-        protected VideoOS.EventServer.Communication.Data.ConfigHost Host
+        protected VideoOS.EventServer.Common.Domain.ConfigHost Host
         {
             get { return _configHost; }
         }
@@ -751,10 +753,10 @@ namespace VideoOS.Event.Server.Communication.Enterprise
                                     else if (ssServices.Length > 0)
                                     {
                                         //recreate non-existing hosts
-                                        VideoOS.EventServer.Communication.Data.ConfigHost host = new VideoOS.EventServer.Communication.Data.ConfigHost(
-                                            siteInfo.Key, new VideoOS.EventServer.Communication.Data.ConfigHostAddressCollection(uris.ToArray()),
+                                        VideoOS.EventServer.Common.Domain.ConfigHost host = new VideoOS.EventServer.Common.Domain.ConfigHost(
+                                            siteInfo.Key, new VideoOS.EventServer.Common.Domain.ConfigHostAddressCollection(uris.ToArray()),
                                             (NetworkCredential)null, siteInfo.Value.Name,
-                                            VideoOS.EventServer.Communication.Data.ConfigHost.ServerType.XPEventServerSlave);
+                                            VideoOS.EventServer.Common.Domain.ConfigHost.ServerType.XPEventServerSlave);
                                         ServerConfigManager.Instance.SetConfigHost(host);
                                     }
                                     else

@@ -10,6 +10,7 @@ using VideoOS.Central.Util;
 using System.Threading;
 using System.Globalization;
 using System.Net;
+using VideoOS.EventServer.Common.Infrastructure;
 
 namespace VideoOS.Event.Server.Communication.Enterprise
 {

@@ -1,5 +1,7 @@
 using VideoOS.Event.Server.Communication.Data;
 using VideoOS.EventServer.Communication.Data;
+using VideoOS.EventServer.Common.Infrastructure;
+using VideoOS.EventServer.Common.Domain;
 
 namespace VideoOS.Event.Server.Communication.Enterprise
 {

@@ -10,6 +10,9 @@ using System.Threading;
 using VideoOS.Event.Server.Items;
 using VideoOS.Event.Server.Utils.Loggers;
 using VideoOS.EventServer.Communication.Data;
+using VideoOS.EventServer.Common.Infrastructure;
+using VideoOS.EventServer.Common.Infrastructure.Communication;
+using VideoOS.EventServer.Common.Domain;
 
 namespace VideoOS.Event.Server.Communication.Enterprise
 {

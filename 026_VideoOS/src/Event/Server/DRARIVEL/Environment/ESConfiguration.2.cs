@@ -21,6 +21,7 @@ using VideoOS.Event.Server.Communication.Data;
 using VideoOS.Event.Server.DRARIVEL.ServerCommandImp;
 using VideoOS.Event.Server.Utils;
 using VideoOS.Platform.Util;
+using VideoOS.EventServer.Common.Domain;
 
 namespace VideoOS.Event.Server.DRARIVEL.Environment
 {
@@ -142,7 +143,7 @@ namespace VideoOS.Event.Server.DRARIVEL.Environment
             // look for specific server as this is requested as some other kind of Item
 		    if (kind == Kind.Server)
 		    {
-                VideoOS.EventServer.Communication.Data.ConfigHost host = ServerConfigManager.Instance.GetConfigHost(objectId);
+                VideoOS.EventServer.Common.Domain.ConfigHost host = ServerConfigManager.Instance.GetConfigHost(objectId);
                 if (host != null)
                 {
                     Item item = _configurationAsync.LookupItem(TypeConverter.GetServerFQID(host));
@@ -189,7 +190,7 @@ namespace VideoOS.Event.Server.DRARIVEL.Environment
 			// other type counts as not connected.
 			if (_serverId.ServerType == "XPCO")
 			{
-                StatusSessionServer statusSession = Server.Instance.getPacketHandler(VideoOS.EventServer.Communication.Data.ConfigHost.ServerType.XPServer).GetStatusSession(_serverId.Id) as StatusSessionServer;
+                StatusSessionServer statusSession = Server.Instance.getPacketHandler(VideoOS.EventServer.Common.Domain.ConfigHost.ServerType.XPServer).GetStatusSession(_serverId.Id) as StatusSessionServer;
 				if (statusSession != null)
 				{
 					if (statusSession.Connected)
@@ -211,7 +212,7 @@ namespace VideoOS.Event.Server.DRARIVEL.Environment
 			{
 				if (serverId.ServerType == "XPCO")
 				{
-                    StatusSessionServer statusSession = Server.Instance.getPacketHandler(VideoOS.EventServer.Communication.Data.ConfigHost.ServerType.XPServer).GetStatusSession(serverId.Id) as StatusSessionServer;
+                    StatusSessionServer statusSession = Server.Instance.getPacketHandler(VideoOS.EventServer.Common.Domain.ConfigHost.ServerType.XPServer).GetStatusSession(serverId.Id) as StatusSessionServer;
 					if (statusSession != null && statusSession.Connected)
 					{
 						customSetting = statusSession.GetCustomSettingDataGlobal(customId);
@@ -227,7 +228,7 @@ namespace VideoOS.Event.Server.DRARIVEL.Environment
 		{
 			if (_serverId.ServerType == "XPCO")
 			{
-                StatusSessionServer statusSession = Server.Instance.getPacketHandler(VideoOS.EventServer.Communication.Data.ConfigHost.ServerType.XPServer).GetStatusSession(_serverId.Id) as StatusSessionServer;
+                StatusSessionServer statusSession = Server.Instance.getPacketHandler(VideoOS.EventServer.Common.Domain.ConfigHost.ServerType.XPServer).GetStatusSession(_serverId.Id) as StatusSessionServer;
 				if (statusSession != null)
 				{
 					if (statusSession.Connected)
@@ -871,7 +872,7 @@ namespace VideoOS.Event.Server.DRARIVEL.Environment
 						_scs.Close();
 						_scs = null;
 					}
-					VideoOS.EventServer.Communication.Data.ConfigHost host = ServerConfigManager.Instance.GetConfigHost(_serverId.Id);
+					VideoOS.EventServer.Common.Domain.ConfigHost host = ServerConfigManager.Instance.GetConfigHost(_serverId.Id);
 					if (host != null)
 					{
 						_scs = new CommandService(host.Address, host.Port.ToString(CultureInfo.InvariantCulture), host.CreateCredentials());
@@ -898,13 +899,13 @@ namespace VideoOS.Event.Server.DRARIVEL.Environment
 				if (serverId.Id == _serverId.Id)
 					return GetCommandService();
 
-				VideoOS.EventServer.Communication.Data.ConfigHost host = ServerConfigManager.Instance.GetConfigHost(serverId.Id);
+				VideoOS.EventServer.Common.Domain.ConfigHost host = ServerConfigManager.Instance.GetConfigHost(serverId.Id);
 				if (host != null)
 				{
 					// A recorder has no command session of its own, so the command service of its
 					// parent server is used, and the shared one is reused when that parent is this
 					// server.
-					if (host.Type == VideoOS.EventServer.Communication.Data.ConfigHost.ServerType.XPRecorder)
+					if (host.Type == VideoOS.EventServer.Common.Domain.ConfigHost.ServerType.XPRecorder)
 					{
 						host = ServerConfigManager.Instance.GetConfigHost(host.GuidParent);
 						if (host.GuidHost == _serverId.Id)
@@ -946,13 +947,13 @@ namespace VideoOS.Event.Server.DRARIVEL.Environment
 		{
 			if (deviceId.ServerId.ServerType == "XPCO")
 			{
-				StatusSessionServer statusSession = Server.Instance.getPacketHandler(VideoOS.EventServer.Communication.Data.ConfigHost.ServerType.XPServer).GetStatusSession(deviceId.ServerId.Id) as StatusSessionServer;
+				StatusSessionServer statusSession = Server.Instance.getPacketHandler(VideoOS.EventServer.Common.Domain.ConfigHost.ServerType.XPServer).GetStatusSession(deviceId.ServerId.Id) as StatusSessionServer;
 				if (statusSession != null && statusSession.Connected)
 					return statusSession.GetCommandService().LookupRecorderFromDeviceId(deviceId.ObjectId);
 			}
 			else if (deviceId.ServerId.ServerType == "XPCORS")
 			{
-				StatusSessionRecorder statusSession = Server.Instance.getPacketHandler(VideoOS.EventServer.Communication.Data.ConfigHost.ServerType.XPServer).GetStatusSession(deviceId.ServerId.Id) as StatusSessionRecorder;
+				StatusSessionRecorder statusSession = Server.Instance.getPacketHandler(VideoOS.EventServer.Common.Domain.ConfigHost.ServerType.XPServer).GetStatusSession(deviceId.ServerId.Id) as StatusSessionRecorder;
 				if (statusSession != null && statusSession.Connected)
 					return statusSession.GetCommandService().LookupRecorderFromDeviceId(deviceId.ObjectId);
 			}
@@ -967,13 +968,13 @@ namespace VideoOS.Event.Server.DRARIVEL.Environment
 
 			if (deviceId.ServerId.ServerType == "XPCO")
 			{
-				StatusSessionServer statusSession = Server.Instance.getPacketHandler(VideoOS.EventServer.Communication.Data.ConfigHost.ServerType.XPServer).GetStatusSession(deviceId.ServerId.Id) as StatusSessionServer;
+				StatusSessionServer statusSession = Server.Instance.getPacketHandler(VideoOS.EventServer.Common.Domain.ConfigHost.ServerType.XPServer).GetStatusSession(deviceId.ServerId.Id) as StatusSessionServer;
 				if (statusSession != null && statusSession.Connected)
 					return statusSession.GetCommandService();
 			}
 			else if (deviceId.ServerId.ServerType == "XPCORS")
 			{
-				StatusSessionRecorder statusSession = Server.Instance.getPacketHandler(VideoOS.EventServer.Communication.Data.ConfigHost.ServerType.XPServer).GetStatusSession(deviceId.ServerId.Id) as StatusSessionRecorder;
+				StatusSessionRecorder statusSession = Server.Instance.getPacketHandler(VideoOS.EventServer.Common.Domain.ConfigHost.ServerType.XPServer).GetStatusSession(deviceId.ServerId.Id) as StatusSessionRecorder;
 				if (statusSession != null && statusSession.Connected)
 					return statusSession.GetCommandService();
 			}
@@ -988,13 +989,13 @@ namespace VideoOS.Event.Server.DRARIVEL.Environment
 
 			if (serverId.ServerType == "XPCO")
 			{
-				StatusSessionServer statusSession = Server.Instance.getPacketHandler(VideoOS.EventServer.Communication.Data.ConfigHost.ServerType.XPServer).GetStatusSession(serverId.Id) as StatusSessionServer;
+				StatusSessionServer statusSession = Server.Instance.getPacketHandler(VideoOS.EventServer.Common.Domain.ConfigHost.ServerType.XPServer).GetStatusSession(serverId.Id) as StatusSessionServer;
 				if (statusSession != null && statusSession.Connected)
 					token = statusSession.GetCommandService().LoginToken;
 			}
 			else if (serverId.ServerType == "XPCORS")
 			{
-				StatusSessionRecorder statusSession = Server.Instance.getPacketHandler(VideoOS.EventServer.Communication.Data.ConfigHost.ServerType.XPServer).GetStatusSession(serverId.Id) as StatusSessionRecorder;
+				StatusSessionRecorder statusSession = Server.Instance.getPacketHandler(VideoOS.EventServer.Common.Domain.ConfigHost.ServerType.XPServer).GetStatusSession(serverId.Id) as StatusSessionRecorder;
 				if (statusSession != null && statusSession.Connected)
 					token = statusSession.GetCommandService().LoginToken;
 			}

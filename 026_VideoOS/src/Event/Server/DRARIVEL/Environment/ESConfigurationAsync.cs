@@ -13,6 +13,7 @@ using VideoOS.Platform.AccessControl.Internal;
 using VideoOS.Platform.Util;
 using VideoOS.WebService.Common.Dto;
 using TypeConverter = VideoOS.Event.Server.Utils.TypeConverter;
+using VideoOS.EventServer.Common.Domain;
 
 namespace VideoOS.Event.Server.DRARIVEL.Environment
 {

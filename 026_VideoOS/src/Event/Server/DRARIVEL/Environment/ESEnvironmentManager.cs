@@ -1,3 +1,4 @@
+extern alias Integration;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -12,7 +13,7 @@ using System.Text;
 using System.Timers;
 using System.Windows.Forms;
 using Microsoft.Extensions.Logging;
-using VideoOS.Common.ServerLog;
+using Integration::VideoOS.Common.ServerLog;
 using VideoOS.Event.Server.Communication;
 using VideoOS.Event.Server.DRARIVEL.Plugins;
 using VideoOS.Event.Server.Utils;

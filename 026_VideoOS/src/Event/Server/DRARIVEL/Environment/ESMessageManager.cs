@@ -1,3 +1,4 @@
+extern alias Integration;
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -32,7 +33,7 @@ using VideoOS.Platform.Util;
 using VideoOS.Central.Util;
 using CommandService = VideoOS.Common.CommandApi.CommandService;
 using VideoOS.Transact;
-using VideoOS.Common.Integration.Drivers;
+using Integration::VideoOS.Common.Integration.Drivers;
 using Message = VideoOS.Platform.Messaging.Message;
 
 namespace VideoOS.Event.Server.DRARIVEL.Environment

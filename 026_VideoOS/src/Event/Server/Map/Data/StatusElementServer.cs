@@ -19,6 +19,7 @@ using VideoOS.EventServer.Security.Authorization;
 using VideoOS.Platform;
 
 using Xml = System.Xml;
+using VideoOS.EventServer.Common.Domain;
 
 namespace VideoOS.Event.Server.Map.Data
 {
