@@ -4,7 +4,7 @@ using Microsoft.Win32;
 namespace VideoOS.Mobile.Utilities
 {
     /// <summary>
-    /// Reads and writes the values under one key (SubKeyName) of the local machine's registry; the key is
+    /// Reads and writes the values under one key (SubKeyName) of the local machine's registry (or of Hive); the key is
     /// created on the first write.
     /// </summary>
     public class ModifyRegistry : RegistryHelperBase, IDisposable
@@ -20,7 +20,7 @@ namespace VideoOS.Mobile.Utilities
 
         public void Write(string name, object value)
         {
-            using (var key = Registry.LocalMachine.CreateSubKey(SubKeyName))
+            using (var key = BaseKey.CreateSubKey(SubKeyName))
             {
                 key.SetValue(name, value);
             }
@@ -31,7 +31,7 @@ namespace VideoOS.Mobile.Utilities
         /// </summary>
         public T ReadT<T>(string name)
         {
-            using (var key = Registry.LocalMachine.OpenSubKey(SubKeyName ?? ""))
+            using (var key = BaseKey.OpenSubKey(SubKeyName ?? ""))
             {
                 var value = key?.GetValue(name);
                 return value is T typed ? typed : default(T);

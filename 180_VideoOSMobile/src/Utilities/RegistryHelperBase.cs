@@ -6,7 +6,7 @@ namespace VideoOS.Mobile.Utilities
 {
     /// <summary>
     /// Reads the values that the server keeps under its own key, SubKeyName, of the local machine's
-    /// registry (RegistryHelper.Instance).
+    /// registry (RegistryHelper.Instance), or of the hive that GetExplicitRegistryEntry names.
     /// </summary>
     public class RegistryHelperBase : IRegistryHelper
     {
@@ -15,12 +15,22 @@ namespace VideoOS.Mobile.Utilities
 
         public string SubKeyName { get; set; }
 
+        public RegistryHive Hive { get; set; } = RegistryHive.LocalMachine;
+
+        protected RegistryKey BaseKey => RegistryKey.OpenBaseKey(Hive, RegistryView.Default);
+
+        /// <summary>The key subKeyName of the given hive (the current user's, for example).</summary>
+        public ModifyRegistry GetExplicitRegistryEntry(RegistryHive hive, string subKeyName)
+        {
+            return new ModifyRegistry(subKeyName) { Hive = hive };
+        }
+
         /// <summary>
         /// The value's text, or null where the key or the value is not there.
         /// </summary>
         public string Read(string name)
         {
-            using (var key = Registry.LocalMachine.OpenSubKey(SubKeyName ?? ""))
+            using (var key = BaseKey.OpenSubKey(SubKeyName ?? ""))
             {
                 return key?.GetValue(name)?.ToString();
             }
@@ -34,7 +44,7 @@ namespace VideoOS.Mobile.Utilities
         /// <summary>True where the value is there, of type T, and passes the check.</summary>
         public bool HasValue<T>(string name, CheckValue<T> check)
         {
-            using (var key = Registry.LocalMachine.OpenSubKey(SubKeyName ?? ""))
+            using (var key = BaseKey.OpenSubKey(SubKeyName ?? ""))
             {
                 return key?.GetValue(name) is T value && check(value);
             }
@@ -53,7 +63,7 @@ namespace VideoOS.Mobile.Utilities
         /// <summary>The value where it is there and of type T, else the default.</summary>
         public T InitValue<T>(T defaultValue, string name)
         {
-            using (var key = Registry.LocalMachine.OpenSubKey(SubKeyName ?? ""))
+            using (var key = BaseKey.OpenSubKey(SubKeyName ?? ""))
             {
                 return key?.GetValue(name) is T value ? value : defaultValue;
             }
