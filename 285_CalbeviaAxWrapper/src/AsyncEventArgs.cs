@@ -14,7 +14,7 @@ namespace Calbevia.AxWrapper {
     [Guid("6051df8a-e636-4257-875a-508e10be53c7")]
     [ComDefaultInterface(typeof(IAsyncEventArgs))]
     [ClassInterface(ClassInterfaceType.None)]
-    public class AsyncEventArgs<TResult> : EventArgs, IAsyncEventArgs<TResult> {
+    public class AsyncEventArgs<TResult> : EventArgs, IAsyncEventArgs<TResult>, IAsyncEventArgs {
         #region Class public constructors
         /// <summary>
         /// Constructs an instance of the class.

@@ -5,6 +5,7 @@ using System.Diagnostics.CodeAnalysis;
 using System.Runtime.InteropServices;
 using System.Threading;
 using Calbevia.AxWrapper.Extensions;
+using NativeMethods = Calbevia.AxWrapper.Interop.NativeMethods;
 
 namespace Calbevia.AxWrapper
 {

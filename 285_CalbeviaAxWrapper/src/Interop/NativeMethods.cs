@@ -1,3 +1,4 @@
+using System;
 using System.Runtime.InteropServices;
 
 namespace Calbevia.AxWrapper.Interop
@@ -12,5 +13,34 @@ namespace Calbevia.AxWrapper.Interop
 
 		[DllImport("user32.dll", EntryPoint = "GetKeyState")]
 		internal static extern short GetKeyState(int nVirtKey);
+
+		/// <summary>
+		/// The hooks that SynchronizedComponent sets on its owning thread to run pending calls when
+		/// its registered message arrives.
+		/// </summary>
+		internal enum HookType
+		{
+			WH_CALLWNDPROC = 4,
+		}
+
+		internal delegate IntPtr HookProc(int code, IntPtr wParam, IntPtr lParam);
+
+		[DllImport("kernel32.dll")]
+		internal static extern uint GetCurrentThreadId();
+
+		[DllImport("user32.dll", CharSet = CharSet.Unicode, SetLastError = true)]
+		internal static extern int RegisterWindowMessage(string lpString);
+
+		[DllImport("user32.dll", SetLastError = true)]
+		internal static extern IntPtr SetWindowsHookEx(HookType idHook, HookProc lpfn, IntPtr hMod, uint dwThreadId);
+
+		[DllImport("user32.dll", SetLastError = true)]
+		internal static extern bool UnhookWindowsHookEx(IntPtr hhk);
+
+		[DllImport("user32.dll")]
+		internal static extern IntPtr CallNextHookEx(IntPtr hhk, int nCode, IntPtr wParam, IntPtr lParam);
+
+		[DllImport("user32.dll", SetLastError = true)]
+		internal static extern bool PostThreadMessage(uint idThread, int msg, IntPtr wParam, IntPtr lParam);
 	}
 }

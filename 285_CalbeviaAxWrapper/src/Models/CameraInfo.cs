@@ -33,7 +33,7 @@ namespace Calbevia.AxWrapper.Models
 		/// Builds a camera from the server-command description; only this path sets HardwareId and
 		/// reads presets from the PTZ settings.
 		/// </summary>
-		internal CameraInfo(Calbevia.AxWrapper.ServerCommand.CameraInfo camera)
+		internal CameraInfo(VideoOS.Platform.SDK.Proxy.Server.CameraInfo camera)
 			: this()
 		{
 			Name = camera.Name;
@@ -54,7 +54,7 @@ namespace Calbevia.AxWrapper.Models
 				PtzEnabled = ptz.PtzEnabled;
 				// Presets are only read when PTZ settings exist; a null Presets list there would
 				// throw.
-				PtzPresets = new PtzPresetCollection(ptz.Presets.Select((AxWrapper.ServerCommand.PresetInfo preset) => new PtzPresetInfo(camera, preset)));
+				PtzPresets = new PtzPresetCollection(ptz.Presets.Select((VideoOS.Platform.SDK.Proxy.Server.PresetInfo preset) => new PtzPresetInfo(camera, preset)));
 			}
 		}
 

@@ -27,7 +27,7 @@ namespace Calbevia.AxWrapper.ServiceClients
             Initialize(serverInfo);
         }
 
-        public RecorderCommandSession(Calbevia.AxWrapper.ServerCommand.RecorderInfo recorder)
+        public RecorderCommandSession(VideoOS.Platform.SDK.Proxy.Server.RecorderInfo recorder)
         {
             // Wraps the ServerCommand recorder description in a models RecorderInfo so both
             // constructors share one initialization path.

@@ -1,3 +1,4 @@
+using ConfigurationInfo = VideoOS.Platform.SDK.Proxy.Server.ConfigurationInfo;
 using System;
 using System.ComponentModel;
 using System.ServiceModel.Channels;
