@@ -1,5 +1,6 @@
 using System;
 using Microsoft.Win32;
+using VideoOS.Mobile.Utilities;
 using VideoOS.Mobile.Helpers;
 
 namespace VideoOS.Mobile.Administrator.Admin

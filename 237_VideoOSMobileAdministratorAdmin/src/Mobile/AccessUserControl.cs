@@ -465,7 +465,7 @@ namespace VideoOS.Mobile.Administrator.Admin.Mobile
                     // Every External endpoint writes Address, Port and scheme into the config, so
                     // with several external endpoints the last one wins. The scheme flags are only
                     // set here, never cleared.
-                    foreach (var endpoint in endpoints.Where(endpoint => endpoint.Type == ServerEndpointType.External).ToList())
+                    foreach (var endpoint in endpoints.Where(endpoint => endpoint.Type == ServerEndpointType.PredefinedUrl).ToList())
                     {
                         // Throws UriFormatException if ConnectionString is not an absolute URI.
                         var uri = new Uri(endpoint.ConnectionString);
@@ -660,7 +660,7 @@ namespace VideoOS.Mobile.Administrator.Admin.Mobile
                     var status = ServerConnector.Connect(ServerParams, Callback);
                     // A status below Verified means Callback will not run, so the failure is
                     // reported here. Otherwise Callback reports the result.
-                    if (status < ServerConnector.ConnectionStatus.Verified)
+                    if (status < ServerConnector.UpdateState.LoggedIn)
                     {
                         UpdateButtonSend(_invitationFailedToSendMessage);
                     }

@@ -212,7 +212,7 @@ namespace VideoOS.Mobile.Administrator.Admin.Mobile
             // AppendLine after NewLine leaves a blank line before the confirmation question.
             message.AppendLine(Environment.NewLine);
             message.Append(Resources.ExportsUserControl_DeleteItems_ConfirmationMessage);
-            return MessageBox.Show(message.ToString(), Resources.ExportsUserControl_DeleteItems_DeletionConfirmation, MessageBoxButtons.YesNo);
+            return MessageBox.Show(message.ToString(), Resources.CommonString_DeletionConfirmation, MessageBoxButtons.YesNo);
         }
 
         private void ListViewAutoRulesSelectedIndexChanged(object sender, EventArgs e)

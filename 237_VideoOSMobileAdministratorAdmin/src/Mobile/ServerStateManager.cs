@@ -123,7 +123,7 @@ namespace VideoOS.Mobile.Administrator.Admin.Mobile
         // Connection callback
         private void Callback(Connection connection, ServerData serverData)
         {
-            var response = connection.Utilities.GetServerStatus(new SDK.Portable.VideoChannel.Params.GetServerStatusParams()
+            var response = connection.Utilities.GetServerStatus(new Portable.VideoChannel.Params.GetServerStatusParams()
                                                                 {
                                                                     ServerAccessibility = true
                                                                 }, _maxTimeout);
@@ -166,7 +166,7 @@ namespace VideoOS.Mobile.Administrator.Admin.Mobile
                 _internetAccessStateChanger.ChangeState(
                     new InternetAccess
                     {
-                        Status = endpointsFound ? InternetServerAccessStaus.Available : InternetServerAccessStaus.NotAvailable,
+                        Status = endpointsFound ? InternetServerAccessStaus.Yes : InternetServerAccessStaus.NotAvailable,
                         LastCheck = response.Status.EndpointsLastCheck
                     });
             }

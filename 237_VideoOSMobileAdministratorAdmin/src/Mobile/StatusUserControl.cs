@@ -37,7 +37,7 @@ namespace VideoOS.Mobile.Administrator.Admin.Mobile
         public static Dictionary<LoginState, string> LoginStates =
             new Dictionary<LoginState, string>
             {
-                {LoginState.Unknown, Resources.StatusUserControl_LoginStates_Unknown},
+                {LoginState.Initial, Resources.StatusUserControl_LoginStates_Unknown},
                 {LoginState.Connected, Resources.StatusUserControl_LoginStates_Connected},
                 {LoginState.LoggedIn, Resources.StatusUserControl_LoginStates_LoggedIn},
                 {LoginState.Unauthorized, Resources.StatusUserControl_LoginStates_LoggedIn},
@@ -304,7 +304,7 @@ namespace VideoOS.Mobile.Administrator.Admin.Mobile
                 var item = new ListViewItem(mUser.UserName) { Tag = mUser.UserId };
                 // Default text for when the state has no entry in LoginStates; the indexer then
                 // throws and this value is kept.
-                var userState = LoginStates[LoginState.Unknown];
+                var userState = LoginStates[LoginState.Initial];
                 try
                 {
                     userState = LoginStates[mUser.UserState];
@@ -369,8 +369,8 @@ namespace VideoOS.Mobile.Administrator.Admin.Mobile
                     {
                         var userId = (Guid)((ListViewItem)item).Tag;
                         var cmdParams = new Command();
-                        cmdParams.SetCommandKind(Command.CommandKinds.EventTrigger);
-                        cmdParams.SetCommandType(Command.CommandTypes.CloseMobileUserRequest);
+                        cmdParams.SetCommandKind(Command.CommandKinds.Disconnect);
+                        cmdParams.SetCommandType(Command.CommandTypes.Command);
                         var commEntry = new CommunicationEntry { Command = cmdParams };
                         var ar = connection.SendCommand(commEntry, userId.ToString(), null, null);
                         connection.ProcessResult(ar, max);

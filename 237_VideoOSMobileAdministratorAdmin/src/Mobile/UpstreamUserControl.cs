@@ -174,7 +174,7 @@ namespace VideoOS.Mobile.Administrator.Admin.Mobile
 
 				item.Properties["VideoUploadEnbled"] = checkBoxEnableVideoUpStream.Checked ? "True" : "False";
 				item.Properties["VideoUploadCameraCount"] = idx.ToString();
-				_params.SaveToItem(item, idx);
+				_params.SaveToItem(item);
 			}
 			catch (Exception ex)
 			{

@@ -32,8 +32,8 @@ namespace VideoOS.Mobile.Administrator.Admin.Mobile
             string uploadText = uploadResourceManager.GetTrimmedText("checkBoxEnableVideoUpStream");
             // The channel title is trimmed and lower-cased, and it is used as the display name of
             // every upload configuration entry.
-            var videoPushChannel = configResourceManager
-                .GetValue("$this.Text")
+            var videoPushChannel = ResourceHelper
+                .GetValue(configResourceManager, "$this.Text")
                 .AuditLogTrim()
                 .ToLower();
             _singleMappings = new List<Mapping>

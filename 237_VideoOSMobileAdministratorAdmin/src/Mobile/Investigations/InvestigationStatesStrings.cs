@@ -35,7 +35,7 @@ namespace VideoOS.Mobile.Administrator.Admin.Mobile.Investigations
             {
                 {InvestigationState.InProgress, Resources.InvestigationStatesStrings_InProgress},
                 {InvestigationState.Completed, Resources.InvestigationStatesStrings_Completed},
-                {InvestigationState.OldExport, Resources.InvestigationStatesStrings_OldExport},
+                {InvestigationState.Old, Resources.InvestigationStatesStrings_OldExport},
                 {InvestigationState.Error, Resources.InvestigationStatesStrings_Error}
             };
         }

@@ -23,7 +23,7 @@ namespace VideoOS.Mobile.Administrator.Admin.Mobile.Investigations
         {
             return new Dictionary<InvestigationSatus, string>
             {
-                {InvestigationSatus.NotSaved, Resources.InvestigationStatusStrings_NotSaved},
+                {InvestigationSatus.Initial, Resources.InvestigationStatusStrings_NotSaved},
                 {InvestigationSatus.Saved, Resources.InvestigationStatusStrings_Saved},
                 {InvestigationSatus.Saving, Resources.InvestigationStatusStrings_Saving}
             };

@@ -89,8 +89,8 @@ namespace VideoOS.Mobile.Administrator.Admin.Mobile.UserInfo
                                 // filled, and the command is sent on that user's behalf.
                                 var userId = (Guid)item.Tag;
                                 var command = new VideoOS.Mobile.Portable.MetaChannel.Command();
-                                command.SetCommandKind(VideoOS.Mobile.Portable.MetaChannel.Command.CommandKinds.Utilites);
-                                command.SetCommandType(VideoOS.Mobile.Portable.MetaChannel.Command.CommandTypes.Kill);
+                                command.SetCommandKind(VideoOS.Mobile.Portable.MetaChannel.Command.CommandKinds.CloseStream);
+                                command.SetCommandType(VideoOS.Mobile.Portable.MetaChannel.Command.CommandTypes.Command);
                                 command.InputParams.Add(new Parameter
                                     {
                                         ParamName = "VideoId",
@@ -160,7 +160,7 @@ namespace VideoOS.Mobile.Administrator.Admin.Mobile.UserInfo
             }
 
             // Only the connection data is parsed from the status.
-            _serverStatus = new ServerStatusExt(response.Status, ServerStatusExt.ParseData.Connections);
+            _serverStatus = new ServerStatusExt(response.Status, ServerStatusExt.ParseData.MobileUsers);
             RemoveUnneededUsers(_serverStatus, _userIds);
             UpdateUserStatusUI();
         }

@@ -8,6 +8,7 @@ using VideoOS.Mobile.Administrator.Common.Interfaces;
 using VideoOS.Mobile.Management;
 using VideoOS.Mobile.TwoStepsVerification.Common;
 using VideoOS.Platform;
+using DelegateCommand = Microsoft.Practices.Prism.Commands.DelegateCommand<object>;
 
 namespace VideoOS.Mobile.Administrator.Admin.Mobile.UserTypesFeature
 {

@@ -77,7 +77,7 @@ namespace VideoOS.Mobile.Administrator.Admin.Mobile.VideoPush
             if(!password.Equals(repeatPassword))
                 return VideoPushPasswordErrors.RepeatDoesNotMatch;
 
-            if (!Helpers.ValidatePassword(string.Empty, password))
+            if (!VideoOS.Utilities.Security.Password.ValidatePassword(string.Empty, new System.Net.NetworkCredential(string.Empty, password).SecurePassword))
                 return VideoPushPasswordErrors.ComplexityNotMet;
 
             return VideoPushPasswordErrors.Ok;

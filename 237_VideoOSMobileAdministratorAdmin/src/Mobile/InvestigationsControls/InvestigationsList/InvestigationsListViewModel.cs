@@ -332,7 +332,7 @@ namespace VideoOS.Mobile.Administrator.Admin.Mobile.InvestigationsControls.Inves
 				_IsRefreshingInvestigations = false;
 				// Any state below Ok means the connection or the call failed, so the flag makes
 				// the next auto-refresh tick retry.
-				if (updateState < ServerConnector.UpdateState.Ok)
+				if (updateState < ServerConnector.UpdateState.Processed)
 				{
 					_needsAutoRefreshInvestigation = true;
 				}
@@ -462,7 +462,7 @@ namespace VideoOS.Mobile.Administrator.Admin.Mobile.InvestigationsControls.Inves
 					RefreshInvestigationExports(connection, packagesToRefresh);
 				});
 				_IsRefreshingExports = false;
-				if (updateState < ServerConnector.UpdateState.Ok)
+				if (updateState < ServerConnector.UpdateState.Processed)
 				{
 					_needsAutoRefreshExports = true;
 				}
@@ -557,6 +557,25 @@ namespace VideoOS.Mobile.Administrator.Admin.Mobile.InvestigationsControls.Inves
 						new InvestigationAuditLogData(SelectedInvestigation),
 						new ExportAuditLogData { Type = exportType },
 						exportItem);
+				}
+			}
+		}
+
+		/// <summary>
+		/// One audit entry per camera of each deleted investigation, as DeleteExport writes them; a
+		/// camera the configuration no longer holds has no item to name.
+		/// </summary>
+		private void AuditLogInvestigationsDeleted(IEnumerable<IInvestigationEntry> investigations)
+		{
+			var serverName = ((VideoOS.Platform.Admin.ItemManager)MobileDefinition.ItemManager).CurrentItem.Name;
+			foreach (var investigation in investigations)
+			{
+				var cameras = investigation.Cameras
+					.Select(cam => VideoOS.Platform.Configuration.Instance.GetItem(cam.CameraId, Kind.Camera))
+					.Where(camera => camera != null);
+				foreach (var camera in cameras)
+				{
+					AuditLogManager.GetDefaultLog().InvestigationDeleted(serverName, new InvestigationAuditLogData(investigation), camera);
 				}
 			}
 		}

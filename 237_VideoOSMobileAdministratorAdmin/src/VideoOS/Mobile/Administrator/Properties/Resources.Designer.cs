@@ -642,6 +642,15 @@ namespace VideoOS.Mobile.Administrator.Properties {
         }
         
         /// <summary>
+        ///   Looks up a localized string similar to The path is empty or not valid..
+        /// </summary>
+        public static string EmptyOrInvalidPath {
+            get {
+                return ResourceManager.GetString("EmptyOrInvalidPath", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized resource of type System.Drawing.Bitmap.
         /// </summary>
         public static System.Drawing.Bitmap Exclamation {
