@@ -29,7 +29,19 @@ namespace VideoOS.Common.Integration.Command
         /// <param name="siteId">remote SiteId</param>
         /// <param name="userDefinedEventName">Name or the Guid of the UserDefined event that should be activated</param>
         public ActivateUserDefinedEventOnRemoteSiteCommand(Guid siteId, string userDefinedEventName)
+            : this(siteId, userDefinedEventName, Guid.Empty)
         {
+        }
+
+        /// <summary>
+        /// The device (source) whose event activates the remote event; Guid.Empty when none.
+        /// </summary>
+        [DataMember]
+        public Guid DeviceId { get; set; }
+
+        public ActivateUserDefinedEventOnRemoteSiteCommand(Guid siteId, string userDefinedEventName, Guid deviceId)
+        {
+            DeviceId = deviceId;
             // Values are stored unchecked; a null or empty event name or id is passed on as is.
             SiteId = siteId;
             UserDefinedEventNameOrId = userDefinedEventName;

@@ -1,3 +1,4 @@
+using System;
 using System.Runtime.Serialization;
 
 namespace VideoOS.Common.Integration.Command
@@ -14,6 +15,9 @@ namespace VideoOS.Common.Integration.Command
 	    /// <summary>
 	    /// Name of device in new hardware
 	    /// </summary>
+	    [DataMember]
+        public Guid DeviceId { get; private set; }
+
 	    [DataMember]
         public string DeviceName { get; private set; }
 
@@ -95,6 +99,26 @@ namespace VideoOS.Common.Integration.Command
         /// <param name="deletedPatrollingProfiles"><see cref="DeletedPatrollingProfiles" /></param>
         /// <param name="inheritedEvents"><see cref="InheritedEvents" /></param>
         /// <param name="deletedEvents"><see cref="DeletedEvents" /></param>
+        public RHSettingsDevice(
+                                Guid deviceId,
+                                string deviceName,
+                                RHSettingValue[] inheritedDeviceSettingValues,
+                                RHSettingValue[] defaultDeviceSettingValues,
+                                RHSettingValue[] inheritedDeviceStreamSettingValues,
+                                RHSettingValue[] defaultDeviceStreamSettingValues,
+                                RHSettingValue[] inheritedDeviceMetadataItemSettingValues,
+                                RHSettingValue[] defaultDeviceMetadataItemSettingValues,
+                                string[] inheritedPatrollingProfiles,
+                                string[] deletedPatrollingProfiles,
+                                RHEventValue[] inheritedEvents,
+			                    RHEventValue[] deletedEvents)
+            : this(deviceName, inheritedDeviceSettingValues, defaultDeviceSettingValues, inheritedDeviceStreamSettingValues, defaultDeviceStreamSettingValues,
+                   inheritedDeviceMetadataItemSettingValues, defaultDeviceMetadataItemSettingValues, inheritedPatrollingProfiles, deletedPatrollingProfiles,
+                   inheritedEvents, deletedEvents)
+        {
+            DeviceId = deviceId;
+        }
+
         public RHSettingsDevice(
                                 string deviceName,
                                 RHSettingValue[] inheritedDeviceSettingValues,

@@ -110,6 +110,18 @@ namespace VideoOS.Common.Integration.Command
         public Guid[] RemovedDevices { get; private set; }
 
         /// <summary>
+        /// A replacement that keeps the hardware's name and event settings (the server's own replace
+        /// and update tasks).
+        /// </summary>
+        public ReplaceHardwareCommand(Guid recorderId, string recorderName, Uri uri, string userName, string password, int driverNumber, string productId,
+                                        string newAuditHardwareName, string newDefinitionXml, string newSettingsXml, Guid newHardwareDriverID, Guid oldHardwareID,
+                                        RHInheritedDevice[] inheritedDevices, Guid[] removedDevices, Guid[] removedEvents)
+            : this(recorderId, recorderName, uri, userName, password, driverNumber, productId, null, newAuditHardwareName, newDefinitionXml, newSettingsXml, null,
+                   newHardwareDriverID, oldHardwareID, inheritedDevices, removedDevices, removedEvents)
+        {
+        }
+
+        /// <summary>
         /// Events to delete on the existing hardware.
         /// </summary>
         [DataMember]

@@ -16,28 +16,31 @@ namespace VideoOS.Common.Integration.Command
         /// Contains the media status
         /// </summary>
         [DataMember]
-        public MediaStatusEntry[] MediaStatus { get; private set; }
+        public MediaStatusEntry2[] MediaStatus { get; private set; }
 
         /// <summary>
-        /// Initializes a new instance of the ReportMediaStatusCommand class.
+        /// The earliest media time of each track; none from a recorder that reports by device only.
         /// </summary>
-        /// <param name="status">The media status entries</param>
+        [DataMember]
+        public TrackStatusEntry[] TrackStatus { get; private set; }
+
         public ReportMediaStatusCommand(MediaStatusEntry[] status)
         {
             // Null is rejected, but an empty array is allowed and gives a report with no entries.
             if (status == null)
                 throw new ArgumentNullException("status");
 
-            // The array is copied so later changes to the caller's array do not alter the report;
-            // the entries themselves are shared.
-            MediaStatus = new MediaStatusEntry[status.Length];
-            status.CopyTo(MediaStatus, 0);
+            // The entries are copied so later changes to the caller's array do not alter the report.
+            MediaStatus = Array.ConvertAll(status, entry => new MediaStatusEntry2(entry.DeviceId, entry.MediaRetentionTime));
+            TrackStatus = new TrackStatusEntry[0];
         }
 
-        /// <summary>
-        /// Accepts a command visitor by invoking its Visit method.
-        /// </summary>
-        /// <param name="visitor">The command visitor accepting the command.</param>
+        public ReportMediaStatusCommand(MediaStatusEntry2[] status, TrackStatusEntry[] trackStatus)
+        {
+            MediaStatus = status ?? throw new ArgumentNullException(nameof(status));
+            TrackStatus = trackStatus ?? new TrackStatusEntry[0];
+        }
+
         public override void Accept(ICommandVisitor visitor)
         {
             // Null visitors are rejected before dispatch so the failure names the argument.

@@ -13,5 +13,7 @@ namespace VideoOS.Common.Integration.WebApi.Models.Server
         public Guid SiteId { get; set; }
         [Required]
         public string UserDefinedEventNameOrId { get; set; }
+
+        public Guid DeviceId { get; set; }
     }
 }
