@@ -13,7 +13,7 @@ using VideoOS.RemoteClient.Application.UI.Content.WorkspaceToolbar;
 using VideoOS.RemoteClient.Application.UI.GlobalTools.EvidenceLock;
 using VideoOS.RemoteClient.Application.UI.Help;
 using VideoOS.RemoteClient.Application.UI.Search;
-using VideoOS.RemoteClient.SharedComponent;
+using VideoOS.Common.SharedComponent;
 using VideoOS.UI.Common.WPF.Toast.Data;
 using VideoOS.UI.Common.WPF.Toast.UI;
 using VideoOS.Shared.ServerAPI;

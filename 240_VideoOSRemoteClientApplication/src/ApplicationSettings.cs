@@ -4,8 +4,8 @@ using System.Xml;
 using System.Xml.XPath;
 using System.IO;
 using System.Text;
-using VideoOS.RemoteClient.Common.Interfaces;
-using VideoOS.RemoteClient.SharedComponent.Options;
+using VideoOS.Common.Interfaces;
+using VideoOS.Common.SharedComponent.Options;
 using VideoOS.UI.Common.WPF.Annotations;
 
 namespace VideoOS.RemoteClient.Application

@@ -6,7 +6,7 @@ using VideoOS.RemoteClient.Application.Controllers;
 using VideoOS.RemoteClient.Application.Controllers.Workroom;
 using VideoOS.RemoteClient.Application.Data.Configuration;
 using VideoOS.RemoteClient.Application.Properties;
-using VideoOS.RemoteClient.UI.Common.WPF.Properties;
+using VideoOS.UI.Common.WPF.Annotations;
 using VideoOS.UI.Common.WPF.Annotations;
 using VideoOS.Utilities.Validation;
 

@@ -1,6 +1,6 @@
 using System;
 
-using VideoOS.RemoteClient.Common.Definition;
+using VideoOS.Common.Definition;
 
 namespace VideoOS.RemoteClient.Application.Actions
 {

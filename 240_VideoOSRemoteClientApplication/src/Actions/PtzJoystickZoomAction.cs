@@ -1,7 +1,7 @@
 using System;
 using System.Reflection;
 using VideoOS.Platform.UI.Controls;
-using VideoOS.RemoteClient.Common.Drivers;
+using VideoOS.Common.Drivers;
 using VideoOS.Utilities.Math;
 
 namespace VideoOS.RemoteClient.Application.Actions

@@ -1,4 +1,5 @@
 using System;
+using VideoOS.UI.Common.WPF.Annotations;
 
 namespace VideoOS.RemoteClient.Application.Annotations
 {

@@ -6,6 +6,7 @@ using VideoOS.RemoteClient.Application.Controllers.WindowManager;
 using VideoOS.RemoteClient.Application.UI.MultiWindow.DetachedViewWindow;
 using VideoOS.UI.Common.WPF.Annotations;
 using VideoOS.Utilities.Validation;
+using VideoOS.RemoteClient.Application.UI.MultiWindow;
 
 namespace VideoOS.RemoteClient.Application.Common
 {

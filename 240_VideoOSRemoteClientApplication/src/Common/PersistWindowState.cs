@@ -4,7 +4,7 @@ using System.IO;
 using System.Windows;
 using System.Windows.Threading;
 using System.Xml;
-using VideoOS.RemoteClient.Common.Interfaces;
+using VideoOS.Common.Interfaces;
 using VideoOS.UI.Common;
 
 namespace VideoOS.RemoteClient.Application.Common

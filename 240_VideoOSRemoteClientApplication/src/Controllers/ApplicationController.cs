@@ -33,8 +33,9 @@ using VideoOS.UI.Common.Forms;
 using VideoOS.UI.Common.IoC.DoNotUse;
 using VideoOS.UI.Common.WPF.Timeline.InterfaceData;
 using VideoOS.UI.Common.WPF.Utils.MessageBox;
+using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
 using View = VideoOS.RemoteClient.Application.Data.Configuration.View;
-namespace VideoOS.RemoteClient.Application.Controllers
+namespace VideoOS.RemoteClient.Application.Controllers.ApplicationController
 {
     /// <summary>
     /// This is a holding class for remote client api related

@@ -15,8 +15,9 @@ using VideoOS.RemoteClient.Application.UserSetup;
 using VideoOS.RemoteClient.Application.UserSetup.Setup;
 using VideoOS.RemoteClient.Data.VideoWall;
 using VideoOS.UI.Common.Forms;
+using VideoOS.RemoteClient.Application.Controllers.ApplicationController;
 
-namespace VideoOS.RemoteClient.Application.Controllers
+namespace VideoOS.RemoteClient.Application.Controllers.ControllerManager
 {
     /// <summary>
     /// Coordinates the per-window controllers and keeps Smart Wall monitor view state in step with

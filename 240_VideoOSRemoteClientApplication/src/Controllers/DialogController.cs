@@ -10,7 +10,7 @@ using VideoOS.RemoteClient.Application.Controllers.WindowManager;
 using VideoOS.RemoteClient.Application.Data.States;
 using VideoOS.RemoteClient.Application.UI.Common.MessageBoxWithList.ViewModels;
 using VideoOS.RemoteClient.Application.UI.MultiWindow;
-using VideoOS.RemoteClient.Common.Definition;
+using VideoOS.Common.Definition;
 using VideoOS.UI.Common.WPF.Utils;
 using VideoOS.UI.Common.WPF.Utils.MessageBox;
 using VideoOS.UI.Common.WPF.Utils.MvvmHelpers;

@@ -4,8 +4,9 @@ using System.Drawing;
 using VideoOS.RemoteClient.Application.Common;
 using VideoOS.RemoteClient.Application.Data.ContentTypes.CameraContentType;
 using VideoOS.RemoteClient.Application.ExtensionMethods;
+using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
 
-namespace VideoOS.RemoteClient.Application.Controllers
+namespace VideoOS.RemoteClient.Application.Controllers.DigitalZoomController
 {
     /// <summary>
     /// Controller for Digital Zoom.

@@ -1,6 +1,7 @@
 using VideoOS.Shared.ServerAPI;
+using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
 
-namespace VideoOS.RemoteClient.Application.Controllers
+namespace VideoOS.RemoteClient.Application.Controllers.LiveController
 {
     /// <summary>
     /// Controller for Live

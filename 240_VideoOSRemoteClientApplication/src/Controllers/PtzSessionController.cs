@@ -1,4 +1,4 @@
-namespace VideoOS.RemoteClient.Application.Controllers
+namespace VideoOS.RemoteClient.Application.Controllers.PtzSessionController
 {
     using System;
     using System.Collections.Generic;
@@ -11,6 +11,7 @@ namespace VideoOS.RemoteClient.Application.Controllers
     using VideoOS.RemoteClient.Application.Common;
     using VideoOS.Shared.ServerAPI;
     using VideoOS.UI.Common.Forms;
+    using VideoOS.RemoteClient.Application.Controllers.ApplicationController;
 
     public class PtzSessionController : IDisposable
     {

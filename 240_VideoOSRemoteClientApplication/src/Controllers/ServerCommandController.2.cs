@@ -18,7 +18,7 @@ using VideoOS.RemoteClient.Application.Definitions;
 using VideoOS.RemoteClient.Application.Managers;
 using VideoOS.RemoteClient.Application.Properties;
 using VideoOS.RemoteClient.Common;
-using VideoOS.RemoteClient.Common.Drivers;
+using VideoOS.Common.Drivers;
 using VideoOS.RemoteClient.Common.Log;
 using VideoOS.RemoteClient.Common.ThemeHandler;
 using VideoOS.RemoteClient.Data;

@@ -9,7 +9,7 @@ using Microsoft.Extensions.Logging;
 using VideoOS.Common.CommandApi;
 using VideoOS.RemoteClient.Application.Common;
 using VideoOS.RemoteClient.Application.PerformanceCounters;
-using VideoOS.RemoteClient.Common.Interfaces;
+using VideoOS.Common.Interfaces;
 using VideoOS.RemoteClient.Data.VideoWall;
 using VideoOS.RemoteClient.Data.ViewLayout;
 using VideoOS.UI.Common.WPF.Annotations;

@@ -17,7 +17,7 @@ using VideoOS.RemoteClient.Application.Controllers.WorkroomController;
 using VideoOS.RemoteClient.Application.Controllers.WorkSpace;
 using VideoOS.RemoteClient.Application.Data.ContentTypes.CameraContentType;
 using VideoOS.RemoteClient.Application.Data.Offline;
-using VideoOS.RemoteClient.Common.Login;
+using VideoOS.Common.Login;
 using VideoOS.RemoteClient.Data.EventArgs;
 using VideoOS.UI.Common.WPF.Annotations;
 using VideoOS.UI.Common.WPF.Utils.Threading;

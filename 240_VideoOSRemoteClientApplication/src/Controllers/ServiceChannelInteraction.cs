@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using VideoOS.RemoteClient.Data.EventArgs.ServiceChannel;
-using VideoOS.RemoteClient.UI.Common.WPF.Properties;
+using VideoOS.UI.Common.WPF.Annotations;
 
 namespace VideoOS.RemoteClient.Application.Controllers
 {

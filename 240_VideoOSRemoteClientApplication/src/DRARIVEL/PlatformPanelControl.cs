@@ -9,6 +9,7 @@ using VideoOS.RemoteClient.Application.UI.Panel.resources;
 using VideoOS.Platform;
 using VideoOS.RemoteClient.Application.DRARIVEL.Manager;
 using System.Windows.Forms;
+using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
 
 namespace VideoOS.RemoteClient.Application.DRARIVEL
 {

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using VideoOS.RemoteClient.Application.Controllers;
 using VideoOS.RemoteClient.Application.Data.Configuration;
 using VideoOS.Shared.ServerAPI;
+using VideoOS.RemoteClient.Application.Controllers.ApplicationController;
 
 namespace VideoOS.RemoteClient.Application.Managers
 {

@@ -14,11 +14,12 @@ using VideoOS.RemoteClient.Application.Common.Utils;
 using VideoOS.RemoteClient.Application.Controllers;
 using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
 using VideoOS.RemoteClient.Application.Managers.Resources;
-using VideoOS.RemoteClient.Common.Definition;
+using VideoOS.Common.Definition;
 using VideoOS.UI.Common.WPF.Annotations;
 using VideoOS.Shared;
 using VideoOS.Shared.ServerAPI;
 using VideoOS.Utilities.Validation;
+using VideoOS.RemoteClient.Application.Data.Export.Job.ExportTasks.ExportLogging;
 
 namespace VideoOS.RemoteClient.Application.Managers
 {
@@ -473,7 +474,7 @@ namespace VideoOS.RemoteClient.Application.Managers
 
                     // Basic users get a "[BASIC]\" prefix and are upper-cased with the en-US
                     // culture. With no token cache the name is just the prefix.
-                    if (clientCredentials.AuthenticationType == VideoOS.RemoteClient.Common.Login.AuthenticationType.BasicUser)
+                    if (clientCredentials.AuthenticationType == VideoOS.Common.Login.AuthenticationType.BasicUser)
                     {
                         var idTokenCache = _controllerManager.ServerCommandController.GetIdentityTokenCache(serverId);
                         var userName = "[BASIC]\\" + idTokenCache?.UserName;

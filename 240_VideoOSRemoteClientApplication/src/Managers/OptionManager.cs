@@ -17,6 +17,7 @@ using System.Diagnostics.CodeAnalysis;
 using VideoOS.UI.Common.IoC.DoNotUse;
 using System.Collections.Concurrent;
 using VideoOS.DrarivelComponents.Report;
+using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
 
 namespace VideoOS.RemoteClient.Application.Managers
 {

@@ -9,8 +9,8 @@ using VideoOS.RemoteClient.Application.Managers.AuditLog;
 using VideoOS.RemoteClient.Application.Managers.AuditLog.ServerLogBodies;
 using VideoOS.RemoteClient.Application.Managers.Resources;
 using VideoOS.RemoteClient.Application.UI.PrivacyProtection;
-using VideoOS.RemoteClient.SharedComponent.Options;
-using VideoOS.RemoteClient.UI.Common.WPF.Properties;
+using VideoOS.Common.SharedComponent.Options;
+using VideoOS.UI.Common.WPF.Annotations;
 using VideoOS.Shared.ServerAPI;
 using VideoOS.Utilities.Validation;
 

@@ -5,6 +5,7 @@ using System.Windows.Forms;
 using VideoOS.RemoteClient.Application.Actions;
 using VideoOS.RemoteClient.Application.Controllers;
 using VideoOS.Shared.ServerAPI;
+using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
 
 namespace VideoOS.RemoteClient.Application.Managers
 {

@@ -14,6 +14,7 @@ using VideoOS.Diagnostics.Logging;
 using System.Diagnostics.CodeAnalysis;
 using VideoOS.RemoteClient.Application.Managers;
 using VideoOS.Common.Configuration;
+using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
 
 
 namespace VideoOS.RemoteClient.Application.Managers

@@ -9,6 +9,7 @@ using VideoOS.RemoteClient.Application.Controllers;
 using VideoOS.RemoteClient.Application.Data.Options;
 using VideoOS.UI.Common.Forms;
 using System.Globalization;
+using VideoOS.RemoteClient.Application.Controllers.ApplicationController;
 
 
 namespace VideoOS.RemoteClient.Application.Managers

@@ -14,6 +14,7 @@ using VideoOS.RemoteClient.Application.Data.Offline;
 using VideoOS.RemoteClient.Application.Managers.Resources;
 using VideoOS.RemoteClient.Application.Common;
 using VideoOS.Shared.ServerAPI;
+using VideoOS.RemoteClient.Application.Controllers.ApplicationController;
 
 namespace VideoOS.RemoteClient.Application.Managers
 {    

@@ -14,7 +14,7 @@ using System.ComponentModel;
 using System.Linq;
 using System.Collections.Generic;
 using VideoOS.RemoteClient.Application.Actions;
-using VideoOS.RemoteClient.Common.Login;
+using VideoOS.Common.Login;
 using VideoOS.UI.Common.ext;
 using LinqExtensions = VideoOS.UI.Common.ext.LinqExtensions;
 

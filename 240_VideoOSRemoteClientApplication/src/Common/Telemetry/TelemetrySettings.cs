@@ -2,7 +2,7 @@ using System;
 using System.IO;
 using System.Text;
 using System.Xml;
-using VideoOS.RemoteClient.Common.Interfaces;
+using VideoOS.Common.Interfaces;
 using VideoOS.UI.Common.WPF.Annotations;
 
 namespace VideoOS.RemoteClient.Application.Common.Telemetry

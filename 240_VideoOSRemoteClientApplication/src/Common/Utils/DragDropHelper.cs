@@ -2,7 +2,7 @@ using System;
 using System.Diagnostics;
 using System.Windows;
 using VideoOS.RemoteClient.Application.resources;
-using VideoOS.RemoteClient.Common.Definition;
+using VideoOS.Common.Definition;
 using VideoOS.UI.Common.WPF.Utils.MessageBox;
 
 namespace VideoOS.RemoteClient.Application.Common.Utils

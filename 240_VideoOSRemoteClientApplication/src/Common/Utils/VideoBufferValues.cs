@@ -1,6 +1,6 @@
 using System;
 using VideoOS.RemoteClient.Application.Managers.OptionManagers;
-using VideoOS.RemoteClient.SharedComponent.Options;
+using VideoOS.Common.SharedComponent.Options;
 
 namespace VideoOS.RemoteClient.Application.Common.Utils
 {

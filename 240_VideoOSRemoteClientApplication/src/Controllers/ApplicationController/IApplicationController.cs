@@ -16,7 +16,7 @@ using VideoOS.RemoteClient.Application.Managers.OptionManagers;
 using VideoOS.RemoteClient.Application.Managers.SearchManagers;
 using VideoOS.RemoteClient.Application.Managers.StateManagers;
 using VideoOS.RemoteClient.Application.Managers.TimeZone;
-using VideoOS.RemoteClient.Common.Interfaces;
+using VideoOS.Common.Interfaces;
 using VideoOS.RemoteClient.OpticalMediaRecorder;
 using VideoOS.UI.Common.WPF.Annotations;
 using VideoOS.UI.Common.WPF.Toast.Data;

@@ -8,7 +8,7 @@ using Microsoft.Extensions.Logging;
 
 using VideoOS.RemoteClient.Application.Common;
 using VideoOS.RemoteClient.Application.Data.Options;
-using VideoOS.RemoteClient.SharedComponent.Options;
+using VideoOS.Common.SharedComponent.Options;
 
 namespace VideoOS.RemoteClient.Application.Controllers.Helpers
 {

@@ -10,6 +10,7 @@ using VideoOS.Shared.ServerAPI;
 using VideoOS.Utilities.Cryptography;
 using System.Threading.Tasks;
 using System.Threading;
+using VideoOS.RemoteClient.Application.Controllers.ApplicationController;
 
 namespace VideoOS.RemoteClient.Application.Controllers.Helpers
 {

@@ -3,7 +3,7 @@ namespace VideoOS.RemoteClient.Application.Controllers.PtzSessionController
     using System;
 
     using VideoOS.RemoteClient.Application.Common;
-    using VideoOS.RemoteClient.Common.Login;
+    using VideoOS.Common.Login;
     using VideoOS.Shared.ServerAPI.Interface;
 
     /// <summary>

@@ -8,7 +8,7 @@ using System.Windows.Forms.Integration;
 using System.Windows.Threading;
 using VideoOS.Common.UIThemes;
 using VideoOS.RemoteClient.Application.Properties;
-using VideoOS.RemoteClient.Common.Interfaces;
+using VideoOS.Common.Interfaces;
 using VideoOS.RemoteClient.DrarivelComponents;
 using VideoOS.UI.Common.WPF.Themes;
 using Color = System.Drawing.Color;

@@ -1,6 +1,6 @@
 using System;
 using VideoOS.RemoteClient.Application.Data.States;
-using VideoOS.RemoteClient.SharedComponent.Options;
+using VideoOS.Common.SharedComponent.Options;
 
 namespace VideoOS.RemoteClient.Application.Controllers.WorkSpace
 {

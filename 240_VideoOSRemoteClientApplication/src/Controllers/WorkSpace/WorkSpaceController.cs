@@ -31,7 +31,7 @@ using VideoOS.RemoteClient.Application.Workspace;
 using VideoOS.RemoteClient.Application.Workspace.WorkSpaces.Monitor_1;
 using VideoOS.RemoteClient.Common;
 using VideoOS.RemoteClient.Common.Events.State;
-using VideoOS.RemoteClient.SharedComponent.Options;
+using VideoOS.Common.SharedComponent.Options;
 using VideoOS.UI.Common.WPF.Annotations;
 using VideoOS.UI.Common.WPF.Utils.MvvmHelpers;
 using VideoOS.Common.Telemetry;

@@ -16,7 +16,7 @@ using VideoOS.RemoteClient.Application.Data.States;
 using VideoOS.RemoteClient.Application.Data.ViewLayouts;
 using VideoOS.RemoteClient.Application.DRARIVEL.Manager;
 using VideoOS.RemoteClient.Application.Workspace;
-using VideoOS.RemoteClient.SharedComponent.Options;
+using VideoOS.Common.SharedComponent.Options;
 using VideoOS.Utilities.Validation;
 using WorkSpace;
 

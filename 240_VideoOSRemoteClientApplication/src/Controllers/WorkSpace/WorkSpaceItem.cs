@@ -7,7 +7,7 @@ using VideoOS.RemoteClient.Application.Common;
 using VideoOS.RemoteClient.Application.ControllerManager;
 using VideoOS.RemoteClient.Application.Data.Configuration;
 using VideoOS.RemoteClient.Application.Data.Options;
-using VideoOS.RemoteClient.SharedComponent.Options;
+using VideoOS.Common.SharedComponent.Options;
 using VideoOS.UI.Common.WPF.Annotations;
 using VideoOS.Shared.ServerAPI;
 

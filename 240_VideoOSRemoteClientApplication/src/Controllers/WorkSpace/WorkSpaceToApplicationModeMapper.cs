@@ -1,5 +1,6 @@
 using System;
 using VideoOS.RemoteClient.Application.Data;
+using VideoOS.RemoteClient.Application.Controllers.ApplicationController;
 
 namespace VideoOS.RemoteClient.Application.Controllers.WorkSpace
 {

@@ -28,9 +28,9 @@ using VideoOS.RemoteClient.Application.DRARIVEL.Manager.resources;
 using VideoOS.RemoteClient.Application.Managers.Export;
 using VideoOS.RemoteClient.Application.UI.Settings;
 using VideoOS.RemoteClient.Common;
-using VideoOS.RemoteClient.Common.Drivers;
-using VideoOS.RemoteClient.Common.Login;
-using VideoOS.RemoteClient.SharedComponent.Options;
+using VideoOS.Common.Drivers;
+using VideoOS.Common.Login;
+using VideoOS.Common.SharedComponent.Options;
 using VideoOS.UI.Common.WPF.Annotations;
 using VideoOS.UI.Common.WPF.Annotations;
 using VideoOS.UI.Common.WPF.Timeline.InterfaceData;
@@ -52,9 +52,10 @@ using SC = VideoOS.Platform;
 using VideoOS.WebService.Common;
 using VideoOS.Platform.Data;
 using VideoOS.Platform.Telemetry;
-using VideoOS.RemoteClient.Common.Login;
+using VideoOS.Common.Login;
 using VideoOS.RemoteClient.Application.Data.ContentTypes.CameraContentType;
 using VideoOS.Platform.UI;
+using VideoOS.RemoteClient.Application.Data.Configuration;
 
 namespace VideoOS.RemoteClient.Application.DRARIVEL.Manager
 {

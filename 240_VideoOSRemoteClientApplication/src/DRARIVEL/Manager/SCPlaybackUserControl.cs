@@ -16,6 +16,7 @@ using System.Linq;
 using VideoOS.UI.Common.WPF.TimelineLegacy;
 using VideoOS.RemoteClient.UI.Common.WPF.TimelineLegacy.Events;
 using VideoOS.RemoteClient.UI.Common.WPF.Utils.FormIntegration;
+using VideoOS.RemoteClient.Application.Controllers.BrowseController;
 
 namespace VideoOS.RemoteClient.Application.DRARIVEL.Manager
 {

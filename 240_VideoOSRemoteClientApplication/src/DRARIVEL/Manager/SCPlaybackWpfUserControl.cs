@@ -18,6 +18,7 @@ using VideoOS.UI.Common.WPF.Timeline.SequenceRetriever;
 using VideoOS.UI.Common.WPF.TimelineLegacy;
 using VideoOS.RemoteClient.UI.Common.WPF.TimelineLegacy.Events;
 using VideoOS.Shared;
+using VideoOS.RemoteClient.Application.Controllers.BrowseController;
 
 namespace VideoOS.RemoteClient.Application.DRARIVEL.Manager;
 

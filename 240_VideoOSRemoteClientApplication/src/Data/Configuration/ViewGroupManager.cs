@@ -31,7 +31,7 @@ using VideoOS.RemoteClient.Application.DRARIVEL.Manager;
 using VideoOS.RemoteClient.Application.PerformanceCounters;
 using VideoOS.RemoteClient.Application.UI.Common;
 using VideoOS.RemoteClient.Common;
-using VideoOS.RemoteClient.Common.Definition;
+using VideoOS.Common.Definition;
 using VideoOS.RemoteClient.Data.ServiceChannelData;
 using VideoOS.UI.Common.WPF.Annotations;
 using VideoOS.UI.Common.WPF.Utils.MessageBox;

@@ -22,7 +22,7 @@ namespace VideoOS.RemoteClient.Application.Data.ContentHolderToolbar
     using VideoOS.RemoteClient.Application.Data.ToolbarItem;
     using VideoOS.RemoteClient.Application.UI.ContentHolderToolbar;
     using VideoOS.RemoteClient.Application.UI.ContextMenuBuilder;
-    using VideoOS.RemoteClient.SharedComponent.Options;
+    using VideoOS.Common.SharedComponent.Options;
     using VideoOS.UI.Common.WPF.Annotations;
     using VideoOS.UI.Common.WPF.Utils.ExtensionMethods;
     using VideoOS.RemoteClient.UI.Common.WPF.Utils.WindowExtensions;

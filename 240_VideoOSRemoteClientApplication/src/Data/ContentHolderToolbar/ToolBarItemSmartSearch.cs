@@ -15,6 +15,7 @@ using VideoOS.RemoteClient.Application.Data.ToolbarItem;
 using VideoOS.RemoteClient.Application.UI.ContentHolderToolbar;
 using VideoOS.RemoteClient.Application.UI.SequencePreview.ThumbView.ViewModels;
 using VideoOS.Shared.ServerAPI;
+using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
 
 namespace VideoOS.RemoteClient.Application.Data.ContentHolderToolbar
 {

@@ -8,7 +8,7 @@ using VideoOS.RemoteClient.Application.Managers;
 using VideoOS.RemoteClient.Application.UI.ContentHolderToolbar;
 using VideoOS.RemoteClient.Application.Controllers.WorkSpace;
 using VideoOS.RemoteClient.Application.Data.Options;
-using VideoOS.RemoteClient.SharedComponent.Options;
+using VideoOS.Common.SharedComponent.Options;
 using resources = VideoOS.RemoteClient.Application.Data.ContentHolderToolbar.resources;
 
 namespace VideoOS.RemoteClient.Application.Data.ContentHolderToolbar

@@ -8,7 +8,7 @@ namespace VideoOS.RemoteClient.Application.Data.ContentHolderToolbar
     using VideoOS.RemoteClient.Application.Data.Options;
     using VideoOS.RemoteClient.Application.Data.ToolbarItem;
     using VideoOS.RemoteClient.Application.UI.ContentHolderToolbar;
-    using VideoOS.RemoteClient.SharedComponent.Options;
+    using VideoOS.Common.SharedComponent.Options;
 
     /// <summary>
     /// Toolbar item for printing an image.

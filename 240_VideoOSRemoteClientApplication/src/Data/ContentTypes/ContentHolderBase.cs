@@ -16,7 +16,7 @@ using VideoOS.RemoteClient.Application.UI.Common;
 using VideoOS.RemoteClient.Application.Data.Options;
 using VideoOS.UI.Common.WPF.Utils;
 using VideoOS.Utilities.Validation;
-using VideoOS.RemoteClient.SharedComponent.Options;
+using VideoOS.Common.SharedComponent.Options;
 
 namespace VideoOS.RemoteClient.Application.Data.ContentTypes
 {

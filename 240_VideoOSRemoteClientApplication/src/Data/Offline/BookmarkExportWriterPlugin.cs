@@ -4,7 +4,7 @@ using System.Xml;
 
 using VideoOS.RemoteClient.Application.Common.Plugin;
 using VideoOS.RemoteClient.Application;
-using VideoOS.RemoteClient.SharedComponent.Options;
+using VideoOS.Common.SharedComponent.Options;
 
 namespace VideoOS.RemoteClient.Application.Data.Offline
 {

@@ -6,7 +6,7 @@ using System.Globalization;
 using System.Linq;
 using System.Xml;
 
-using VideoOS.RemoteClient.SharedComponent.Options;
+using VideoOS.Common.SharedComponent.Options;
 
 namespace VideoOS.RemoteClient.Application.Data.Options
 {

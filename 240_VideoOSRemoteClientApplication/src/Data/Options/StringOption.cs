@@ -1,6 +1,6 @@
 using System.Xml;
 
-using VideoOS.RemoteClient.SharedComponent.Options;
+using VideoOS.Common.SharedComponent.Options;
 
 namespace VideoOS.RemoteClient.Application.Data.Options
 {

@@ -5,6 +5,8 @@ using VideoOS.RemoteClient.Application.Data.ImageServer;
 using VideoOS.RemoteClient.Application.Controllers;
 using VideoOS.UI.Common.Data;
 using VideoOS.UI.Common.Data.SequenceRetriever;
+using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
+using VideoOS.RemoteClient.Application.Data.ContentTypes.CameraContentType;
 
 namespace VideoOS.RemoteClient.Application.Data.SequencePreview
 {

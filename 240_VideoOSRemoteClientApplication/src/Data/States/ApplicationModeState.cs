@@ -1,6 +1,7 @@
 using System;
 using System.Xml;
 using VideoOS.RemoteClient.Application.Controllers;
+using VideoOS.RemoteClient.Application.Controllers.ApplicationController;
 
 namespace VideoOS.RemoteClient.Application.Data.States
 {

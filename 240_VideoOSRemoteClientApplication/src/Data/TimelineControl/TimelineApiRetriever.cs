@@ -10,6 +10,7 @@ using VideoOS.UI.Common.WPF.Timeline.InterfaceData;
 using VideoOS.UI.Common.WPF.Timeline.SequenceRetriever;
 
 using VideoOS.Common.Proxy.Recorder;
+using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
 
 namespace VideoOS.RemoteClient.Application.Data.TimelineControl
 {

@@ -7,7 +7,7 @@ using VideoOS.RemoteClient.Application.Common;
 using VideoOS.RemoteClient.Application.ControllerManager;
 using VideoOS.RemoteClient.Application.Managers.OptionManagers;
 using VideoOS.RemoteClient.Data.ViewLayout;
-using VideoOS.RemoteClient.SharedComponent.Options;
+using VideoOS.Common.SharedComponent.Options;
 using VideoOS.Common.CommandApi;
 
 namespace VideoOS.RemoteClient.Application.Data.ViewLayouts;

@@ -6,6 +6,7 @@ using System.Reflection;
 using System.Windows;
 using System.Windows.Media;
 using VideoOS.RemoteClient.Application.Data.WorkspaceToolbar.resources;
+using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
 
 namespace VideoOS.RemoteClient.Application.Data.WorkspaceToolbar
 {

@@ -7,6 +7,8 @@ using VideoOS.RemoteClient.Application.Data.Options;
 using VideoOS.RemoteClient.Application.Data.ToolbarItem;
 using VideoOS.RemoteClient.Application.Data.WorkspaceToolbar.resources;
 using VideoOS.Shared.ServerAPI;
+using VideoOS.RemoteClient.Application.Controllers.ApplicationController;
+using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
 
 namespace VideoOS.RemoteClient.Application.Data.WorkspaceToolbar
 {

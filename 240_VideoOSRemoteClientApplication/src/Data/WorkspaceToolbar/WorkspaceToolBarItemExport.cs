@@ -3,6 +3,7 @@ using VideoOS.RemoteClient.Application.Controllers;
 using VideoOS.RemoteClient.Application.UI.Export;
 using VideoOS.RemoteClient.Application.Data.ToolbarItem;
 using VideoOS.RemoteClient.Application.Data.WorkspaceToolbar.resources;
+using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
 
 
 namespace VideoOS.RemoteClient.Application.Data.WorkspaceToolbar

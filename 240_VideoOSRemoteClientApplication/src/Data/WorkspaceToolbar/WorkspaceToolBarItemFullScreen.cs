@@ -7,8 +7,8 @@ using VideoOS.RemoteClient.Application.Controllers.WorkSpace;
 using VideoOS.RemoteClient.Application.Data.Option;
 using VideoOS.RemoteClient.Application.Data.Options;
 using VideoOS.RemoteClient.Application.Data.WorkspaceToolbar.resources;
-using SharedOptionId = VideoOS.RemoteClient.SharedComponent.Options.OptionId;
-using SharedOptionAvailable = VideoOS.RemoteClient.SharedComponent.Options.OptionAvailable;
+using SharedOptionId = VideoOS.Common.SharedComponent.Options.OptionId;
+using SharedOptionAvailable = VideoOS.Common.SharedComponent.Options.OptionAvailable;
 using VideoOS.UI.Common.WPF.Annotations;
 using VideoOS.UI.Common.WPF.Theme;
 namespace VideoOS.RemoteClient.Application.Data.WorkspaceToolbar

@@ -12,8 +12,8 @@ using VideoOS.RemoteClient.Application.Data.Options;
 using VideoOS.RemoteClient.Application.Data.WorkspaceToolbar.resources;
 using VideoOS.UI.Common.WPF.Annotations;
 using VideoOS.UI.Common.WPF.Theme;
-using SharedOptionId = VideoOS.RemoteClient.SharedComponent.Options.OptionId;
-using SharedOptionEnable = VideoOS.RemoteClient.SharedComponent.Options.OptionEnable;
+using SharedOptionId = VideoOS.Common.SharedComponent.Options.OptionId;
+using SharedOptionEnable = VideoOS.Common.SharedComponent.Options.OptionEnable;
 
 namespace VideoOS.RemoteClient.Application.Data.WorkspaceToolbar
 {

@@ -7,7 +7,7 @@ using VideoOS.Platform.UI.Controls;
 
 using VideoOS.RemoteClient.Application.Data.ContentHolderToolbar;
 using VideoOS.RemoteClient.Application.Data.ContentTypes;
-using VideoOS.RemoteClient.SharedComponent.Options;
+using VideoOS.Common.SharedComponent.Options;
 using VideoOS.RemoteClient.Application.Controllers.Workroom;
 using VideoOS.RemoteClient.Application.Controllers.WorkroomController;
 using VideoOS.RemoteClient.Application.Controllers.WorkSpace;

@@ -5,7 +5,7 @@ using System.Xml.Linq;
 using VideoOS.RemoteClient.Application.Common;
 using VideoOS.RemoteClient.Application.Config;
 using VideoOS.RemoteClient.Common;
-using VideoOS.RemoteClient.Common.State;
+using VideoOS.Common.State;
 using VideoOS.RemoteClient.Common.Story;
 using VideoOS.RemoteClient.Universal.State;
 using VideoOS.RemoteClient.Universal.Story;

@@ -2,6 +2,7 @@ using System;
 using System.Collections.ObjectModel;
 using VideoOS.RemoteClient.Application.Library;
 using VideoOS.UI.Common.Controllers;
+using VideoOS.RemoteClient.Application.Controllers.AudioController;
 
 namespace VideoOS.RemoteClient.Application.ExtensionPlugins.Audio
 {

@@ -1,5 +1,5 @@
 using System;
-using VideoOS.RemoteClient.Common.Login;
+using VideoOS.Common.Login;
 
 namespace VideoOS.RemoteClient.Application.Managers.Exceptions
 {

@@ -13,7 +13,7 @@ using VideoOS.RemoteClient.Application.Data.Export;
 using VideoOS.RemoteClient.Application.Data.Export.Job.ExportTasks;
 using VideoOS.RemoteClient.Application.Data.Export.Validation;
 using VideoOS.RemoteClient.Application.Data.Options;
-using VideoOS.RemoteClient.SharedComponent.Options;
+using VideoOS.Common.SharedComponent.Options;
 using VideoOS.UI.Common.WPF.Annotations;
 using VideoOS.UI.Common.WPF.Utils.MessageBox;
 using VideoOS.RemoteClient.Application.UI.Export;

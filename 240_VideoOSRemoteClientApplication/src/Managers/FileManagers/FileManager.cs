@@ -3,7 +3,7 @@ using System.Diagnostics;
 using System.IO;
 using System.Xml;
 using VideoOS.RemoteClient.Application.Common;
-using VideoOS.RemoteClient.Common.Interfaces;
+using VideoOS.Common.Interfaces;
 
 namespace VideoOS.RemoteClient.Application.Managers.FileManagers
 {

@@ -34,12 +34,13 @@ using VideoOS.RemoteClient.Application.Data.Offline;
 using VideoOS.RemoteClient.Application.Data.ViewLayouts;
 using VideoOS.RemoteClient.Application.Managers.FileManagers.Resources;
 using VideoOS.RemoteClient.Application.DRARIVEL;
-using VideoOS.RemoteClient.Common.Interfaces;
+using VideoOS.Common.Interfaces;
 using VideoOS.RemoteClient.Data.ViewLayout;
 using VideoOS.UI.Common.WPF.Utils.Converters;
 using VideoOS.Shared;
 using VideoOS.Shared.ServerAPI;
 using VideoOS.Utilities.Validation;
+using VideoOS.UI.Common.WPF.Annotations;
 
 namespace VideoOS.RemoteClient.Application.Managers.FileManagers
 {

@@ -19,7 +19,7 @@ using VideoOS.RemoteClient.UI.Common.WPF.Frontpage.ProjectLogin;
 using VideoOS.RemoteClient.UI.Common.WPF.Frontpage.ProjectLogin.Misc;
 using VideoOS.UI.Common.WPF.Utils.Threading;
 
-using VideoOS.RemoteClient.Common.Login;
+using VideoOS.Common.Login;
 using Microsoft.Extensions.Logging;
 
 using VideoOS.Common.Proxy.Server.WCF;
@@ -397,7 +397,7 @@ internal class OfflineLoginManager
         // its previous value is kept otherwise.
         System.Windows.Application.Current.Dispatcher.InvokeOrCall(() =>
         {
-            var result = VideoOS.UI.Common.WPF.Utils.MessageBox.WpfMessageBox.Show(null, UI.Offline.Resources.Strings.RepairDatabaseQuestion, UI.Offline.Resources.Strings.RepairDatabaseTitle, VideoOS.UI.Common.WPF.Utils.MessageBox.WpfMessageBoxButton.YesNo, VideoOS.RemoteClient.Common.Definition.WpfMessageBoxImage.Exclamation);
+            var result = VideoOS.UI.Common.WPF.Utils.MessageBox.WpfMessageBox.Show(null, UI.Offline.Resources.Strings.RepairDatabaseQuestion, UI.Offline.Resources.Strings.RepairDatabaseTitle, VideoOS.UI.Common.WPF.Utils.MessageBox.WpfMessageBoxButton.YesNo, VideoOS.Common.Definition.WpfMessageBoxImage.Exclamation);
             if (result == VideoOS.UI.Common.WPF.Utils.MessageBox.WpfMessageBoxResult.Yes)
             {
                 e.AllowRepair = true;

@@ -5,7 +5,7 @@ using System.Linq;
 using VideoOS.RemoteClient.Application.Controllers;
 using VideoOS.RemoteClient.Application.Data.Options;
 using VideoOS.RemoteClient.Application.Managers.Resources;
-using VideoOS.RemoteClient.SharedComponent.Options;
+using VideoOS.Common.SharedComponent.Options;
 using VideoOS.RemoteClient.DrarivelComponents.Report;
 
 namespace VideoOS.RemoteClient.Application.Managers.OptionManagers

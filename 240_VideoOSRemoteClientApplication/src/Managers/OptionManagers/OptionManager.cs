@@ -16,7 +16,7 @@ using VideoOS.RemoteClient.Application.Data.Clients;
 using VideoOS.RemoteClient.Application.Data.Options;
 using VideoOS.RemoteClient.Application.Services.Cache;
 using VideoOS.RemoteClient.Common;
-using VideoOS.RemoteClient.SharedComponent.Options;
+using VideoOS.Common.SharedComponent.Options;
 using VideoOS.UI.Common.WPF;
 using VideoOS.UI.Common.WPF.Annotations;
 using VideoOS.UI.Common.WPF.Utils.Converters;

@@ -7,7 +7,7 @@ using Timer = System.Timers.Timer;
 using VideoOS.UI.Common.WPF.Annotations;
 using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
 using VideoOS.RemoteClient.Application.Data.Options;
-using VideoOS.RemoteClient.SharedComponent.Options;
+using VideoOS.Common.SharedComponent.Options;
 using VideoOS.UI.Common.WPF.Utils.Threading;
 using VideoOS.Utilities.Validation;
 

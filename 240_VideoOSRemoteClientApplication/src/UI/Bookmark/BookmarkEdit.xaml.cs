@@ -33,7 +33,7 @@ using VideoOS.UI.Common.WPF.Utils.MessageBox;
 using VideoOS.Shared.ServerAPI;
 using VideoOS.CommonUtility.Plugin;
 using VideoOS.Platform;
-using VideoOS.RemoteClient.Common.Definition;
+using VideoOS.Common.Definition;
 using VideoOS.RemoteClient.Data.VideoWall;
 using VideoOS.UI.Common.WPF.Annotations;
 using VideoOS.Utilities.Validation;

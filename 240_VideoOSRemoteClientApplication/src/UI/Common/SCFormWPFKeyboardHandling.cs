@@ -1,6 +1,7 @@
 using System.Windows.Forms.Integration;
 using VideoOS.RemoteClient.Application.Controllers;
 using VideoOS.UI.Common.WPF.Utils.FormIntegration;
+using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
 
 namespace VideoOS.RemoteClient.Application.UI.Common
 {

@@ -24,6 +24,8 @@ using VideoOS.RemoteClient.Application.Controllers.Theme;
 using VideoOS.RemoteClient.Application.Managers;
 using VideoOS.RemoteClient.Application.Common;
 using VideoOS.RemoteClient.OpticalMediaRecorder;
+using VideoOS.RemoteClient.Application.Controllers.ApplicationController;
+using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
 
 namespace VideoOS.RemoteClient.Application.UI.Export
 {

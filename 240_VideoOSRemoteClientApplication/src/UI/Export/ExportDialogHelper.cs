@@ -13,6 +13,7 @@ using VideoOS.Shared.ServerAPI;
 using VideoOS.Shared.StringTableComponents;
 using VideoOS.UI.Common.WPF.Utils.MessageBox;
 using VideoOS.Common.Definition;
+using VideoOS.RemoteClient.Application.Controllers.ApplicationController;
 
 namespace VideoOS.RemoteClient.Application.UI.Export
 {

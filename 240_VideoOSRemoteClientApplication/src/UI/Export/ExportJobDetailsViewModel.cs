@@ -14,7 +14,7 @@ using VideoOS.RemoteClient.Application.Data.Export.Job;
 using VideoOS.RemoteClient.Application.Data.Export.Job.ExportTasks;
 using VideoOS.RemoteClient.Application.Data.Export.Job.ExportTasks.Common;
 using VideoOS.RemoteClient.Application.UI.Export.resources;
-using VideoOS.RemoteClient.Common.Definition;
+using VideoOS.Common.Definition;
 using VideoOS.UI.Common.WPF.Annotations;
 using VideoOS.UI.Common.WPF.Utils.MessageBox;
 using VideoOS.UI.Common.WPF.Utils.MvvmHelpers;

@@ -13,6 +13,8 @@ using VideoOS.UI.Common.WPF.Utils.MessageBox;
 using VideoOS.UI.Common.WPF.Utils.MvvmHelpers;
 using System.Windows;
 using System.ComponentModel;
+using VideoOS.RemoteClient.Application.Controllers.ApplicationController;
+using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
 using static VideoOS.RemoteClient.Application.Controllers.ApplicationController;
 
 namespace VideoOS.RemoteClient.Application.UI.Export {

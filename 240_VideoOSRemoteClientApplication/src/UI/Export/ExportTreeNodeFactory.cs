@@ -11,6 +11,7 @@ using TreeNodeFactory = VideoOS.RemoteClient.Application.UI.Common.ViewTree.Tree
 namespace VideoOS.RemoteClient.Application.UI.Export
 {
     using GeneralSection;
+    using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
 
     /// <summary>
     /// Tree factory for the export dialog: only nodes that can actually be exported become

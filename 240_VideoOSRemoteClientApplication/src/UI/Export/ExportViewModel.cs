@@ -15,6 +15,7 @@ using VideoOS.RemoteClient.Application.UI.Common;
 using VideoOS.RemoteClient.Application.UI.Export.Formats;
 using VideoOS.UI.Common.Controllers;
 using VideoOS.UI.Common.WPF.Utils.MvvmHelpers;
+using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
 using Task = System.Threading.Tasks.Task;
 
 namespace VideoOS.RemoteClient.Application.UI.Export

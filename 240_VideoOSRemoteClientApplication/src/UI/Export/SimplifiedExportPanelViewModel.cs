@@ -21,6 +21,7 @@ using VideoOS.Shared.SDK;
 using VideoOS.Shared.ServerAPI;
 using VideoOS.UI.Common.WPF.Utils.MessageBox;
 using VideoOS.UI.Common.WPF.Utils.MvvmHelpers;
+using VideoOS.RemoteClient.Application.Controllers.ApplicationController;
 
 namespace VideoOS.RemoteClient.Application.UI.Export
 {

@@ -9,6 +9,7 @@ using VideoOS.RemoteClient.Application.Data.Retrievals;
 using VideoOS.RemoteClient.Application.UI.MultiWindow;
 using VideoOS.Shared.ServerAPI;
 using VideoOS.UI.Common.WPF.Utils.MvvmHelpers;
+using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
 
 namespace VideoOS.RemoteClient.Application.UI.Notification
 {

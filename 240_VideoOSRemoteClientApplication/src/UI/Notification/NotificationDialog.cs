@@ -1,6 +1,7 @@
 using System;
 using System.Windows.Forms;
 using VideoOS.RemoteClient.Application.Controllers;
+using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
 using resources = VideoOS.RemoteClient.Application.UI.Notification.resources;
 
 namespace VideoOS.RemoteClient.Application.UI.Notification

@@ -17,6 +17,7 @@ using VideoOS.RemoteClient.Application.Types;
 using VideoOS.RemoteClient.Application.UI.Notification.EvidenceLock;
 using VideoOS.Shared.ServerAPI;
 using VideoOS.UI.Common.WPF.LoadAndGrowTreeView;
+using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
 
 namespace VideoOS.RemoteClient.Application.UI.Notification
 {

@@ -15,6 +15,7 @@ using VideoOS.RemoteClient.Application.UI.Notification.resources;
 using VideoOS.Shared.ServerAPI;
 using VideoOS.UI.Common.WPF.LoadAndGrowTreeView;
 using VideoOS.RemoteClient.Application.Managers.Theme;
+using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
 
 namespace VideoOS.RemoteClient.Application.UI.Notification
 {

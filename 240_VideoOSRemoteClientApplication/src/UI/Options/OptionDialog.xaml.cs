@@ -18,6 +18,7 @@ using VideoOS.UI.Common.Managers;
 using VideoOS.Common.SharedComponent.Options;
 using VideoOS.Platform.Client;
 using VideoOS.Platform.Util;
+using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
 
 namespace VideoOS.RemoteClient.Application.UI.Options
 {

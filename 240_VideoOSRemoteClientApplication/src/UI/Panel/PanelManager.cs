@@ -9,6 +9,7 @@ using VideoOS.RemoteClient.Application.Controllers.PlaybackContent;
 using VideoOS.RemoteClient.Application.Controllers.ViewLayoutController;
 using VideoOS.RemoteClient.Application.Controllers.WorkSpace;
 using VideoOS.RemoteClient.Application.UI.Common;
+using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
 
 namespace VideoOS.RemoteClient.Application.UI.Panel
 {

@@ -4,7 +4,7 @@ using VideoOS.RemoteClient.Application;
 using VideoOS.RemoteClient.Application.Common;
 using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
 using VideoOS.RemoteClient.Application.UI.Settings;
-using VideoOS.RemoteClient.Common.Login;
+using VideoOS.Common.Login;
 using VideoOS.UI.Common.WPF.Annotations;
 
 namespace VideoOS.RemoteClient.Application.UI.PrivacyProtection

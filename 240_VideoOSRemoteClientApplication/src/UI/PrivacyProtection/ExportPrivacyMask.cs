@@ -1,5 +1,6 @@
 using VideoOS.RemoteClient.Application.Data.ContentTypes;
 using VideoOS.RemoteClient.Application.UI.PrivacyProtection.ViewModels;
+using VideoOS.RemoteClient.Application.Data.ContentTypes.CameraContentType;
 
 namespace VideoOS.RemoteClient.Application.UI.PrivacyProtection
 {

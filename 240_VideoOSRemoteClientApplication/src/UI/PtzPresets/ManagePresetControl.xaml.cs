@@ -22,7 +22,7 @@ using VideoOS.RemoteClient.Application.Data.ImageViewer;
 using VideoOS.RemoteClient.Application.Data.ImageViewer.Wpf;
 using VideoOS.UI.Common.WPF.Utils.Threading;
 using VideoOS.UI.Common.WPF.Annotations;
-using VideoOS.RemoteClient.Common.Definition;
+using VideoOS.Common.Definition;
 using VideoOS.RemoteClient.Application.UI.PtzPresets.resources;
 using VideoOS.Shared.ServerAPI;
 using VideoOS.Utilities.Validation;

@@ -16,6 +16,7 @@ using VideoOS.Common.Proxy.Server;
 using VideoOS.RemoteClient.Application.UI.PtzPresets.resources;
 using System.Threading;
 using VideoOS.Diagnostics.Logging;
+using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
 
 namespace VideoOS.RemoteClient.Application.UI.PtzPresets
 {

@@ -6,7 +6,7 @@ using VideoOS.UI.Common.WPF.Frontpage.ServerLogin;
 using VideoOS.UI.Common.WPF.Utils.MvvmHelpers;
 using VideoOS.UI.Common.WPF.Annotations;
 using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
-using VideoOS.RemoteClient.Common.Login;
+using VideoOS.Common.Login;
 using VideoOS.Utilities.Validation;
 using VideoOS.RemoteClient.Application.UI.PrivacyProtection.resources;
 

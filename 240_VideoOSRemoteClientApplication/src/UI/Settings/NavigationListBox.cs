@@ -7,7 +7,7 @@ using System.Windows.Input;
 using System.Windows.Media;
 using VideoOS.RemoteClient.Application.Common;
 using VideoOS.RemoteClient.Application.UI.Settings.resources;
-using VideoOS.RemoteClient.Common.Definition;
+using VideoOS.Common.Definition;
 using VideoOS.UI.Common.WPF.Utils;
 using VideoOS.UI.Common.WPF.Utils.MessageBox;
 

@@ -5,7 +5,7 @@ using System.Windows.Input;
 using Microsoft.Xaml.Behaviors;
 using VideoOS.RemoteClient.Application.Common;
 using VideoOS.RemoteClient.Application.UI.Settings.resources;
-using VideoOS.RemoteClient.Common.Definition;
+using VideoOS.Common.Definition;
 using VideoOS.UI.Common.WPF.Utils.MessageBox;
 using Environment = System.Environment;
 

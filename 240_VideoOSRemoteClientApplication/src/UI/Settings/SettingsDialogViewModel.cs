@@ -15,7 +15,7 @@ using VideoOS.RemoteClient.Application.Data.States;
 using VideoOS.RemoteClient.Application.Managers.StateManagers;
 using VideoOS.RemoteClient.Application.DRARIVEL;
 using VideoOS.RemoteClient.Application.DRARIVEL.Manager;
-using VideoOS.RemoteClient.SharedComponent.Options;
+using VideoOS.Common.SharedComponent.Options;
 using VideoOS.UI.Common.WPF.Annotations;
 using VideoOS.UI.Common.WPF.Utils.MvvmHelpers;
 using VideoOS.Shared.ServerAPI;

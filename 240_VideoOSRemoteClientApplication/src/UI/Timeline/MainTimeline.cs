@@ -27,7 +27,7 @@ using VideoOS.RemoteClient.Application.DRARIVEL.Manager;
 using VideoOS.RemoteClient.Application.Managers.Export;
 using VideoOS.RemoteClient.Application.UI.Other;
 using VideoOS.RemoteClient.Application.UI.Settings;
-using VideoOS.RemoteClient.SharedComponent.Options;
+using VideoOS.Common.SharedComponent.Options;
 using VideoOS.UI.Common.WPF.Annotations;
 using VideoOS.UI.Common.WPF.Timeline;
 using VideoOS.UI.Common.WPF.Timeline.Events;

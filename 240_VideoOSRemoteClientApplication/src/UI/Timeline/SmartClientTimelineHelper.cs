@@ -15,7 +15,7 @@ using VideoOS.RemoteClient.Application.Managers.TimeZone;
 using VideoOS.RemoteClient.Application.UI.Bookmark;
 using VideoOS.RemoteClient.Application.UI.Common.RecordingPreview;
 using VideoOS.RemoteClient.Data.TimelineControl;
-using VideoOS.RemoteClient.SharedComponent.Options;
+using VideoOS.Common.SharedComponent.Options;
 using VideoOS.UI.Common.WPF.Annotations;
 using VideoOS.UI.Common.WPF.Timeline;
 using VideoOS.UI.Common.WPF.Timeline.Events;

@@ -14,7 +14,7 @@ using VideoOS.RemoteClient.Application.Data.TimelineControl;
 using VideoOS.RemoteClient.Application.UI.Bookmark;
 using VideoOS.RemoteClient.Application.UI.Common.RecordingPreview;
 using VideoOS.RemoteClient.Data.EventArgs.ServiceChannel;
-using VideoOS.RemoteClient.SharedComponent.Options;
+using VideoOS.Common.SharedComponent.Options;
 using VideoOS.UI.Common.WPF.Annotations;
 using VideoOS.UI.Common.WPF.Timeline.SequenceRetriever;
 using VideoOS.UI.Common.WPF.TimelineLegacy;
@@ -769,7 +769,7 @@ namespace VideoOS.RemoteClient.Application.UI.Timeline
                 EnumOption option = (EnumOption)_applicationController.OptionManager.GetOption(optionId);
                 // The direct cast assumes every option id passed here is an EnumOption whose value
                 // is an OptionShowHide; any other option type would throw.
-                return option == null || (VideoOS.RemoteClient.SharedComponent.Options.OptionShowHide)option.Value == VideoOS.RemoteClient.SharedComponent.Options.OptionShowHide.Show;
+                return option == null || (VideoOS.Common.SharedComponent.Options.OptionShowHide)option.Value == VideoOS.Common.SharedComponent.Options.OptionShowHide.Show;
             }
         }
 

@@ -13,6 +13,7 @@ using VideoOS.RemoteClient.Application.UI.Common;
 using VideoOS.Shared.ServerAPI;
 using VideoOS.UI.Common.Forms;
 using VideoOS.Utilities.DateTimeHelper;
+using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
 
 namespace VideoOS.RemoteClient.Application.Data.ContentTypes.CameraContentType
 {

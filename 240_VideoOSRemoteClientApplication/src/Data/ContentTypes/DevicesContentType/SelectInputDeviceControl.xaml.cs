@@ -7,6 +7,7 @@ using VideoOS.RemoteClient.Application.Utility;
 using VideoOS.Shared.ServerAPI;
 using VideoOS.Shared.Util;
 using VideoOS.UI.Common.WPF.LoadAndGrowTreeView;
+using VideoOS.UI.Common.WPF.Annotations;
 
 namespace VideoOS.RemoteClient.Application.Data.ContentTypes.DevicesContentType
 {

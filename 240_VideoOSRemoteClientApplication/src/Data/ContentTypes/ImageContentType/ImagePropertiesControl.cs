@@ -6,6 +6,7 @@ using VideoOS.RemoteClient.Application.Controllers;
 using VideoOS.RemoteClient.Application.UI;
 using VideoOS.UI.Common.Forms;
 using VideoOS.UI.Util;
+using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
 
 
 namespace VideoOS.RemoteClient.Application.Data.ContentTypes.ImageContentType

@@ -5,11 +5,11 @@ using System.Linq;
 using VideoOS.RemoteClient.Application.Common;
 using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
 using VideoOS.RemoteClient.Application.Data.ContentTypes.Report;
-using VideoOS.RemoteClient.Common.Interfaces;
+using VideoOS.Common.Interfaces;
 using VideoOS.UI.Common.WPF.Dashboard;
 using VideoOS.UI.Common.WPF.Dashboard.Interfaces;
 using VideoOS.Shared.ServerAPI;
-using VideoOS.RemoteClient.Common.Definition;
+using VideoOS.Common.Definition;
 using VideoOS.UI.Common.WPF.Annotations;
 using VideoOS.Utilities.Validation;
 

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using System.Linq;
 using VideoOS.RemoteClient.Application.Common;
 using VideoOS.RemoteClient.Application.Data.ContentTypes.Report;
-using VideoOS.RemoteClient.Common.Interfaces;
+using VideoOS.Common.Interfaces;
 using VideoOS.UI.Common.WPF.Dashboard.Interfaces;
 using VideoOS.UI.Common.WPF.Dashboard.Tiles;
 using VideoOS.UI.Common.WPF.Dashboard.Types;

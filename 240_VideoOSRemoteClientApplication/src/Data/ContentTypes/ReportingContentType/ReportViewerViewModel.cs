@@ -10,10 +10,10 @@ using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
 using VideoOS.RemoteClient.Application.Data.ContentTypes.ReportingType.resources;
 using VideoOS.RemoteClient.Application.Data.States;
 using VideoOS.RemoteClient.Common;
-using VideoOS.RemoteClient.Common.Definition;
-using VideoOS.RemoteClient.Common.Interfaces;
-using VideoOS.RemoteClient.Common.Login;
-using VideoOS.RemoteClient.Common.State;
+using VideoOS.Common.Definition;
+using VideoOS.Common.Interfaces;
+using VideoOS.Common.Login;
+using VideoOS.Common.State;
 using VideoOS.RemoteClient.UI.Common.Data;
 using VideoOS.UI.Common.WPF.CustomControls;
 using VideoOS.UI.Common.WPF.Dashboard;
@@ -41,7 +41,7 @@ namespace VideoOS.RemoteClient.Application.Data.ContentTypes.ReportingContentTyp
         private VideoOS.UI.Common.WPF.Dashboard.Interfaces.IFunctorCollectionBase _functorCollection;
 
         private StatesHelper _statesHelper;
-        private VideoOS.RemoteClient.Common.State.IStateHandler _dashboardTileStateHandler;
+        private VideoOS.Common.State.IStateHandler _dashboardTileStateHandler;
 
         private VideoOS.UI.Common.WPF.Dashboard.List.ListServersAndCamerasModel _detailsModel;
 
@@ -118,7 +118,7 @@ namespace VideoOS.RemoteClient.Application.Data.ContentTypes.ReportingContentTyp
 
         private VideoOS.RemoteClient.Application.Data.States.ReportViewerState _state;
 
-        private VideoOS.RemoteClient.Common.State.StateHandlerFactory _stateHandlerFactory;
+        private VideoOS.Common.State.StateHandlerFactory _stateHandlerFactory;
 
         private bool _sitesVisible;
 

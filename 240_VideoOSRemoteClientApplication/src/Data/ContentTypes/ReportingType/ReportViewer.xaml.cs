@@ -22,7 +22,7 @@ using VideoOS.UI.Common.WPF.Dashboard.List;
 using VideoOS.Shared.ServerAPI;
 using VideoOS.Common.FluentCommandApi;
 using VideoOS.RemoteClient.Application.Managers.TimeZone;
-using VideoOS.RemoteClient.Common.State;
+using VideoOS.Common.State;
 using VideoOS.Utilities;
 using VideoOS.Utilities.Validation;
 

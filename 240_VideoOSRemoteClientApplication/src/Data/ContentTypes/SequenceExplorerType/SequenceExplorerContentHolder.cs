@@ -7,6 +7,7 @@ using VideoOS.RemoteClient.Application.UI.SequencePreview.ThumbView;
 using VideoOS.RemoteClient.Application.UI.SequencePreview.ThumbView.ViewModels;
 using System.IO;
 using System.Text;
+using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
 
 namespace VideoOS.RemoteClient.Application.Data.ContentTypes.SequenceExplorerType
 {

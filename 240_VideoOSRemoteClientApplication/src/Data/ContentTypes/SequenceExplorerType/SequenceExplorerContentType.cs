@@ -2,6 +2,7 @@ using System.Drawing;
 using System.Xml;
 using VideoOS.RemoteClient.Application.Controllers;
 using VideoOS.RemoteClient.Application.Data.Configuration;
+using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
 
 namespace VideoOS.RemoteClient.Application.Data.ContentTypes.SequenceExplorerType
 {

@@ -10,7 +10,7 @@ namespace VideoOS.RemoteClient.Application.Data.Export.Formats {
     using Microsoft.Extensions.Logging;
 
     using VideoOS.AVIExporterClient;
-    using VideoOS.RemoteClient.Common.Definition;
+    using VideoOS.Common.Definition;
     using VideoOS.UI.Common.WPF.Utils.MessageBox;
     using VideoOS.Shared;
 

@@ -9,7 +9,7 @@ using VideoOS.RemoteClient.Application.Data.Export.Job.ExportTasks.VideoClip;
 using VideoOS.RemoteClient.Application.Data.Options;
 using VideoOS.RemoteClient.Application.ControllerManager;
 using VideoOS.RemoteClient.Application.Managers.OptionManagers;
-using VideoOS.RemoteClient.SharedComponent.Options;
+using VideoOS.Common.SharedComponent.Options;
 using VideoOS.Shared.ServerAPI;
 using VideoOS.RemoteClient.Application.Data.Export.resources;
 

@@ -7,7 +7,7 @@ using Microsoft.Win32;
 using VideoOS.RemoteClient.Application.Data.Export.Job.ExportTasks.OpticalMedia;
 using VideoOS.RemoteClient.Application.Managers.OptionManagers;
 using VideoOS.RemoteClient.OpticalMediaRecorder;
-using VideoOS.RemoteClient.UI.Common.WPF.Properties;
+using VideoOS.UI.Common.WPF.Annotations;
 using VideoOS.Utilities.Validation;
 
 using Annotations = VideoOS.UI.Common.WPF.Annotations;

@@ -12,6 +12,7 @@ using VideoOS.UI.Common.WPF.VideoPlayer;
 using System.Windows.Shapes;
 using System.Windows.Controls;
 using System.Collections.Generic;
+using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
 
 namespace VideoOS.RemoteClient.Application.Data.ImageViewer.Forms
 {

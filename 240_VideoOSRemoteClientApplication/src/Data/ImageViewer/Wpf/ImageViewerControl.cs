@@ -32,7 +32,7 @@ using VideoOS.RemoteClient.Application.Managers;
 using VideoOS.RemoteClient.Application.Managers.TimeZone;
 using VideoOS.RemoteClient.Application.UI.PrivacyProtection;
 using VideoOS.RemoteClient.Data.EventArgs.ServiceChannel;
-using VideoOS.RemoteClient.SharedComponent.Options;
+using VideoOS.Common.SharedComponent.Options;
 using VideoOS.UI.Common.WPF.VideoPlayer;
 using VideoOS.UI.Common.WPF.Annotations;
 using VideoOS.UI.Common.WPF.Utils.Automation;

@@ -5,6 +5,7 @@ namespace VideoOS.RemoteClient.Application.UI.Common.SelectionTree
     using System.Windows.Controls;
     using VideoOS.RemoteClient.Application.Controllers;
     using VideoOS.UI.Common.WPF.LoadAndGrowTreeView;
+    using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
 
     /// <summary>
     /// Interaction logic for SelectionTreeView.xaml

@@ -8,6 +8,7 @@ using VideoOS.RemoteClient.Application.UI.Common.SelectionTree.resources;
 using VideoOS.RemoteClient.Application.UI.MultiWindow;
 using VideoOS.RemoteClient.Application.UI.Panels.Controls;
 using VideoOS.UI.Common.WPF.LoadAndGrowTreeView;
+using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
 
 namespace VideoOS.RemoteClient.Application.UI.Common.SelectionTree
 {

@@ -1597,7 +1597,7 @@ namespace VideoOS.RemoteClient.Application.UI.Content.Grid
 
         private void OptionManager_OptionChanged(object sender, OptionChangedEventArgs e)
         {
-            if (e.HasOptionChanged(global::VideoOS.RemoteClient.SharedComponent.Options.OptionId.ViewGridSpacer))
+            if (e.HasOptionChanged(global::VideoOS.Common.SharedComponent.Options.OptionId.ViewGridSpacer))
             {
                 AssignOptionToControl();
             }
@@ -1614,34 +1614,34 @@ namespace VideoOS.RemoteClient.Application.UI.Content.Grid
         private void AssignOptionToControl()
         {
             var option =
-                ControllerManager.ApplicationController.OptionManager.GetOption(global::VideoOS.RemoteClient.SharedComponent.Options.OptionId.ViewGridSpacer) as
+                ControllerManager.ApplicationController.OptionManager.GetOption(global::VideoOS.Common.SharedComponent.Options.OptionId.ViewGridSpacer) as
                     EnumOption;
 
             if (option != null)
             {
-                switch ((global::VideoOS.RemoteClient.SharedComponent.Options.OptionViewGridSpacer) option.Value)
+                switch ((global::VideoOS.Common.SharedComponent.Options.OptionViewGridSpacer) option.Value)
                 {
-                    case global::VideoOS.RemoteClient.SharedComponent.Options.OptionViewGridSpacer.None:
+                    case global::VideoOS.Common.SharedComponent.Options.OptionViewGridSpacer.None:
                     {
                         this._contentGridWpf.UpdateGridBorderWidth(0);
                     }
                         break;
-                    case global::VideoOS.RemoteClient.SharedComponent.Options.OptionViewGridSpacer.Small:
+                    case global::VideoOS.Common.SharedComponent.Options.OptionViewGridSpacer.Small:
                     {
                         this._contentGridWpf.UpdateGridBorderWidth(1);
                     }
                         break;
-                    case global::VideoOS.RemoteClient.SharedComponent.Options.OptionViewGridSpacer.Medium:
+                    case global::VideoOS.Common.SharedComponent.Options.OptionViewGridSpacer.Medium:
                     {
                         this._contentGridWpf.UpdateGridBorderWidth(2);
                     }
                         break;
-                    case global::VideoOS.RemoteClient.SharedComponent.Options.OptionViewGridSpacer.Large:
+                    case global::VideoOS.Common.SharedComponent.Options.OptionViewGridSpacer.Large:
                     {
                         this._contentGridWpf.UpdateGridBorderWidth(3);
                     }
                         break;
-                    case global::VideoOS.RemoteClient.SharedComponent.Options.OptionViewGridSpacer.ExtraLarge:
+                    case global::VideoOS.Common.SharedComponent.Options.OptionViewGridSpacer.ExtraLarge:
                     {
                         this._contentGridWpf.UpdateGridBorderWidth(4);
                     }

@@ -1,7 +1,7 @@
 using System;
 using System.Globalization;
 using VideoOS.RemoteClient.Application.Common;
-using VideoOS.RemoteClient.SharedComponent.Options;
+using VideoOS.Common.SharedComponent.Options;
 using VideoOS.RemoteClient.SharedComponent.Utilities;
 using VideoOS.RemoteClient.Application.Controllers;
 using VideoOS.RemoteClient.Application.Controllers.Workroom;

@@ -12,6 +12,9 @@ using VideoOS.Common.Proxy;
 using VideoOS.Common.Proxy.Recorder;
 using VideoOS.Diagnostics.Logging;
 using System.Diagnostics;
+using VideoOS.RemoteClient.Application.Controllers.ApplicationController;
+using VideoOS.RemoteClient.Application.Controllers.BrowseController;
+using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
 
 namespace VideoOS.RemoteClient.Application.UI.Content.TimeLine
 {

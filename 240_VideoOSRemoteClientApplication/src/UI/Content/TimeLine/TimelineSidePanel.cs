@@ -1,5 +1,6 @@
 using System.Windows.Controls;
 using VideoOS.RemoteClient.Application.Controllers;
+using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
 
 namespace VideoOS.RemoteClient.Application.UI.Content.TimeLine
 {

@@ -13,6 +13,8 @@ using VideoOS.RemoteClient.Application.UI.Common;
 using VideoOS.RemoteClient.Application.UI.Content.TimeLine.resources;
 using VideoOS.RemoteClient.Application.UI.Export;
 using VideoOS.UI.Common.WPF.Utils.MvvmHelpers;
+using VideoOS.RemoteClient.Application.Controllers.ApplicationController;
+using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
 
 namespace VideoOS.RemoteClient.Application.UI.Content.TimeLine
 {

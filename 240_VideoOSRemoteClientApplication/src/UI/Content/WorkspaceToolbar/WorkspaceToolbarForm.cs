@@ -4,6 +4,7 @@ using VideoOS.RemoteClient.Application.Controllers;
 using VideoOS.RemoteClient.Application.UI.Common;
 using VideoOS.UI.Common.Forms;
 using VideoOS.UI.Common.WPF.Tween;
+using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
 
 namespace VideoOS.RemoteClient.Application.UI.Content.WorkspaceToolbar
 {

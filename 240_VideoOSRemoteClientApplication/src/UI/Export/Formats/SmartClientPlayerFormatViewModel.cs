@@ -14,6 +14,7 @@ using VideoOS.RemoteClient.Application.Properties;
 using VideoOS.RemoteClient.Application.UI.Export.Formats.resources;
 using VideoOS.UI.Common.Controllers;
 using VideoOS.UI.Common.WPF.Utils.MvvmHelpers;
+using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
 
 namespace VideoOS.RemoteClient.Application.UI.Export.Formats
 {

@@ -9,6 +9,7 @@ using VideoOS.RemoteClient.Application.Data.Export;
 using VideoOS.RemoteClient.Application.UI.Common;
 using VideoOS.UI.Common.WPF.Utils.Converters;
 using VideoOS.UI.Common.WPF.VideoText;
+using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
 using OnlineHelp = VideoOS.UI.Common.Forms.OnlineHelp;
 namespace VideoOS.RemoteClient.Application.UI.Export.Formats
 {

@@ -8,6 +8,7 @@ using VideoOS.RemoteClient.Application.UI.Common;
 using VideoOS.RemoteClient.Application.Data.ContentTypes;
 using System.Threading;
 using VideoOS.RemoteClient.Application.Controllers;
+using VideoOS.RemoteClient.Application.Controllers.DigitalZoomController;
 
 namespace VideoOS.RemoteClient.Application.UI.Export.GeneralSection
 {

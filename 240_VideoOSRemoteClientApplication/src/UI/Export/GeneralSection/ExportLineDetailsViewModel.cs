@@ -14,6 +14,8 @@ using VideoOS.RemoteClient.Application.DRARIVEL;
 using VideoOS.Shared.ServerAPI;
 using VideoOS.UI.Common.Controllers;
 using VideoOS.UI.Common.WPF.Utils.MvvmHelpers;
+using VideoOS.RemoteClient.Application.Controllers.ApplicationController;
+using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
 
 namespace VideoOS.RemoteClient.Application.UI.Export.GeneralSection
 {

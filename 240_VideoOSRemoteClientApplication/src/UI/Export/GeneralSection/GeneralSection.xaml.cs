@@ -7,6 +7,7 @@ using VideoOS.RemoteClient.Application.Controllers;
 using VideoOS.RemoteClient.Application.Data.Export;
 using VideoOS.RemoteClient.Application.UI.Common.SelectionTree;
 using VideoOS.UI.Common.WPF.LoadAndGrowTreeView;
+using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
 
 #endregion
 

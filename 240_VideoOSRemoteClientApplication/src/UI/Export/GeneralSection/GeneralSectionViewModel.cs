@@ -32,6 +32,7 @@ using VideoOS.RemoteClient.Application.Data.Options;
 using VideoOS.RemoteClient.Application.Managers;
 using VideoOS.RemoteClient.OpticalMediaRecorder;
 using VideoOS.RemoteClient.Application.UI.Export.GeneralSection.resources;
+using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
 
 namespace VideoOS.RemoteClient.Application.UI.Export.GeneralSection
 {

@@ -2,6 +2,7 @@ using System.Windows;
 using System.Windows.Controls;
 using VideoOS.RemoteClient.Application.Controllers;
 using VideoOS.RemoteClient.Application.Data.Export;
+using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
 
 namespace VideoOS.RemoteClient.Application.UI.Export.GeneralSection
 {

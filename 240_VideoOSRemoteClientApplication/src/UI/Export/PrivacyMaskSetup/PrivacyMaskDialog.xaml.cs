@@ -4,6 +4,7 @@ using VideoOS.RemoteClient.Application.Controllers;
 using VideoOS.RemoteClient.Application.Data.Export;
 using VideoOS.RemoteClient.Application.Data.ContentTypes;
 using VideoOS.UI.Common.WPF.Utils.Converters;
+using VideoOS.RemoteClient.Application.Data.ContentTypes.CameraContentType;
 
 using ApplicationLanguageControl = VideoOS.RemoteClient.Application.Common.LanguageControl;
 

@@ -5,6 +5,7 @@ using System.Windows;
 using System.Windows.Controls;
 using VideoOS.RemoteClient.Application.Controllers;
 using VideoOS.RemoteClient.Application.UI.Timeline;
+using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
 
 namespace VideoOS.RemoteClient.Application.UI.Export.UI
 {

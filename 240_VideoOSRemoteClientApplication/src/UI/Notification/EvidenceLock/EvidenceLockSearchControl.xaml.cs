@@ -7,6 +7,7 @@ using VideoOS.Platform.UI;
 using VideoOS.RemoteClient.Application.Controllers;
 using VideoOS.RemoteClient.Application.UI.Notification.EvidenceLock.UI;
 using VideoOS.Shared.ServerAPI;
+using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
 
 namespace VideoOS.RemoteClient.Application.UI.Notification.EvidenceLock
 {

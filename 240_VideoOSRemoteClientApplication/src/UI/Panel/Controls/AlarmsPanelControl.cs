@@ -7,6 +7,8 @@ using VideoOS.RemoteClient.Application.Controllers;
 using VideoOS.RemoteClient.Application.Data.ContentTypes.CameraContentType;
 using VideoOS.RemoteClient.Application.UI.ComponentForm;
 using VideoOS.Shared.ServerAPI;
+using VideoOS.RemoteClient.Application.Controllers.ApplicationController;
+using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
 
 namespace VideoOS.RemoteClient.Application.UI.Panel.Controls
 {

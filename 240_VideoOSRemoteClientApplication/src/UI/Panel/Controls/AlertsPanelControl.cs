@@ -11,6 +11,7 @@ namespace VideoOS.RemoteClient.Application.UI.Panel.Controls
     using VideoOS.RemoteClient.Application.Controllers;
     using VideoOS.RemoteClient.Application.UI.Common;
     using VideoOS.Shared.ServerAPI;
+    using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
 
     /// <summary>
     /// Summary description for AlertsPanelControl.

@@ -10,6 +10,8 @@ using VideoOS.RemoteClient.Application.Controllers;
 using VideoOS.RemoteClient.Application.UI.Common;
 using VideoOS.Shared.ServerAPI;
 using VideoOS.Shared.ServerConfiguration;
+using VideoOS.RemoteClient.Application.Controllers.ApplicationController;
+using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
 
 namespace VideoOS.RemoteClient.Application.UI.Panel.Controls
 {

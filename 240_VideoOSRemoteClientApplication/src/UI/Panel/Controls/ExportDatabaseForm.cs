@@ -21,6 +21,7 @@ using VideoOS.RemoteClient.Application.Common.Plugin;
 using VideoOS.CommonUtility.Plugin;
 using VideoOS.DBExporterClient;
 using VideoOS.RemoteClient.Application.Common.ViewerPlugin;
+using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
 
 namespace VideoOS.RemoteClient.Application.UI.Panel.Controls
 {	

@@ -19,6 +19,7 @@ using VideoOS.RemoteClient.Application.Common.Plugin;
 
 using VideoOS.AVIExporterClient;
 using VideoOS.CommonUtility.Plugin;
+using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
 
 namespace VideoOS.RemoteClient.Application.UI.Panel.Controls
 {

@@ -5,6 +5,8 @@ using VideoOS.RemoteClient.Application.Controllers;
 using VideoOS.RemoteClient.Application.Data.Configuration;
 using VideoOS.RemoteClient.Application.Data.ContentTypes;
 using VideoOS.RemoteClient.Application.UI.Common;
+using VideoOS.RemoteClient.Application.Controllers.ApplicationController;
+using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
 using CameraViewItem = VideoOS.RemoteClient.Application.Data.ContentTypes.CameraContentType.CameraViewItem;
 
 namespace VideoOS.RemoteClient.Application.UI.Panel.Controls

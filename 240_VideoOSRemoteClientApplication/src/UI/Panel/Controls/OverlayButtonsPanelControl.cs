@@ -14,6 +14,7 @@ using VideoOS.RemoteClient.Application.UI.Panel.Controls.resources;
 using VideoOS.Shared.ServerAPI;
 using VideoOS.UI.Common.WPF.LoadAndGrowTreeView;
 using VideoOS.UI.Common.WPF.Utils.Converters;
+using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
 
 namespace VideoOS.RemoteClient.Application.UI.Panel.Controls
 {

@@ -6,6 +6,8 @@ using VideoOS.RemoteClient.Application.Data.Configuration;
 using VideoOS.RemoteClient.Application.Data.ContentTypes;
 using VideoOS.RemoteClient.Application.Data.ViewItemAddIn;
 using VideoOS.RemoteClient.Application.Controllers;
+using VideoOS.RemoteClient.Application.Controllers.ApplicationController;
+using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
 
 namespace VideoOS.RemoteClient.Application.UI.Panel.Controls
 {

@@ -5,6 +5,9 @@ using System.Drawing;
 using VideoOS.RemoteClient.Application.Controllers;
 using VideoOS.RemoteClient.Application.UI.Common;
 using VideoOS.RemoteClient.Application.Data.ContentTypes.CameraContentType;
+using VideoOS.RemoteClient.Application.Controllers.ApplicationController;
+using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
+using VideoOS.RemoteClient.Application.Controllers.SmartSearchController;
 using CameraContentHolder = VideoOS.RemoteClient.Application.Data.ContentTypes.CameraContentType.CameraContentHolder;
 
 namespace VideoOS.RemoteClient.Application.UI.Panel.Controls

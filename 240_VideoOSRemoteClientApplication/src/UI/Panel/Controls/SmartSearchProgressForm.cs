@@ -8,6 +8,7 @@ using VideoOS.Common.Proxy.Recorder;
 using VideoOS.Common.CommandApi;
 using VideoOS.UI.Common.Forms;
 using VideoOS.Common.Utilities.DateTimeHelper;
+using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
 
 namespace VideoOS.RemoteClient.Application.UI.Panel.Controls
 {

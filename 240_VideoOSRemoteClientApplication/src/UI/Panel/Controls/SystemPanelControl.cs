@@ -46,6 +46,7 @@ using VideoOS.RemoteClient.Application.Data;
 using VideoOS.RemoteClient.Application.Administration;
 using VideoOS.RemoteClient.Data.VideoWall;
 using VideoOS.UI.Common.WPF.Utils.Properties;
+using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
 using ContextMenu = System.Windows.Controls.ContextMenu;
 using DataObject = System.Windows.Forms.DataObject;
 using DragDropEffects = System.Windows.Forms.DragDropEffects;

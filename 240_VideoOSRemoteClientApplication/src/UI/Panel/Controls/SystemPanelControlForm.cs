@@ -5,6 +5,7 @@ using VideoOS.RemoteClient.Application.Controllers;
 using VideoOS.RemoteClient.Application.UI.Common;
 using VideoOS.UI.Common.WPF.LoadAndGrowTreeView;
 using VideoOS.UI.Common.WPF.Utils.MvvmHelpers;
+using VideoOS.RemoteClient.Application.Controllers.ApplicationController;
 
 namespace VideoOS.RemoteClient.Application.UI.Panel.Controls
 {

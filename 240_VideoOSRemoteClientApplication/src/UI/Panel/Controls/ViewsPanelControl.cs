@@ -24,6 +24,8 @@ using VideoOS.RemoteClient.Application.UI.Content.Overlay;
 using VideoOS.UI.Common.WPF.LoadAndGrowTreeView;
 using System.Windows.Controls;
 using VideoOS.RemoteClient.Application.Controllers.VideoWall;
+using VideoOS.RemoteClient.Application.Controllers.ApplicationController;
+using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
 
 namespace VideoOS.RemoteClient.Application.UI.Panel.Controls
 {

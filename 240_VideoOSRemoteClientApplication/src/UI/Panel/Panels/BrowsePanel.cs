@@ -10,6 +10,7 @@ using Infragistics.Win.UltraWinTree;
 using VideoOS.RemoteClient.Application.Controllers;
 using VideoOS.RemoteClient.Application.UI.Panel.Controls;
 using VideoOS.RemoteClient.Application.UI.Common;
+using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
 
 namespace VideoOS.RemoteClient.Application.UI.Panel.Panels
 {

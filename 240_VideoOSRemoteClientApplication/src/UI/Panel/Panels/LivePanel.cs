@@ -5,6 +5,8 @@ using VideoOS.RemoteClient.Application.Controllers;
 using VideoOS.RemoteClient.Application.UI.Common;
 using VideoOS.RemoteClient.Application.UI.Panel;
 using VideoOS.RemoteClient.Application.UI.Panel.Controls;
+using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
+using VideoOS.RemoteClient.Application.UI.Panels.Controls;
 
 namespace VideoOS.RemoteClient.Application.UI.Panel.Panels
 {

@@ -4,6 +4,7 @@ using System.Reflection;
 using VideoOS.RemoteClient.Application.Controllers;
 using VideoOS.RemoteClient.Application.UI.Panel.Controls;
 using VideoOS.RemoteClient.Application.UI.Panel.Elements;
+using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
 
 namespace VideoOS.RemoteClient.Application.UI.Panel.Panels
 {

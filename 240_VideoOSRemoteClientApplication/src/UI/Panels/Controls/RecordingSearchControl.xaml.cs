@@ -20,6 +20,8 @@ namespace VideoOS.RemoteClient.Application.UI.Panels.Controls
     using VideoOS.UI.Common.Data.SequenceRetriever;
     using VideoOS.UI.Common.WPF.ContinuousSlider;
     using VideoOS.UI.Common.WPF.SmoothScroller;
+    using VideoOS.RemoteClient.Application.Controllers.ApplicationController;
+    using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
     using SettingsDefinition = VideoOS.UI.Common.Data.Settings;
 
     /// <summary>

@@ -1344,7 +1344,7 @@ namespace VideoOS.RemoteClient.Application.UI.Panels.Controls
                                                 SystemPanelControlResources.DeleteDeviceConfirmationMessageBoxText,
                                                 SystemPanelControlResources.DeleteConfirmationMessageBoxTitle,
                                                 WpfMessageBoxButton.YesNo,
-                                                VideoOS.RemoteClient.Common.Definition.WpfMessageBoxImage.Question);
+                                                VideoOS.Common.Definition.WpfMessageBoxImage.Question);
             if (res != WpfMessageBoxResult.Yes)
                 return;
 

@@ -30,7 +30,7 @@ using VideoOS.RemoteClient.Application.Managers;
 using VideoOS.RemoteClient.Application.UI.Common;
 using VideoOS.RemoteClient.Application.UI.Common.VideoWallMenuItems.Wpf;
 using VideoOS.RemoteClient.Application.UI.Content.Grid;
-using VideoOS.RemoteClient.Common.Definition;
+using VideoOS.Common.Definition;
 using VideoOS.RemoteClient.Data.VideoWall;
 using VideoOS.UI.Common.WPF.LoadAndGrowTreeView;
 using VideoOS.UI.Common.WPF.Annotations;

@@ -11,6 +11,7 @@ using VideoOS.Utilities.DateTimeHelper;
 using System.Threading.Tasks;
 using VideoOS.UI.Common.WPF.Utils.MvvmHelpers;
 using System.Windows.Input;
+using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
 
 namespace VideoOS.RemoteClient.Application.UI.Panels.ViewModels
 {

@@ -16,6 +16,9 @@ using VideoOS.RemoteClient.Application.Data.ContentTypes.CameraContentType;
 using VideoOS.Shared.ServerAPI;
 using VideoOS.UI.Common.WPF.Utils.MvvmHelpers;
 using VideoOS.Utilities.DateTimeHelper;
+using VideoOS.RemoteClient.Application.Controllers.ApplicationController;
+using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
+using VideoOS.RemoteClient.Application.Controllers.SmartSearchController;
 
 namespace VideoOS.RemoteClient.Application.UI.Panels.ViewModels
 {

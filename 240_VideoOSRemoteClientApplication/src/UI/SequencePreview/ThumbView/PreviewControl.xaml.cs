@@ -25,6 +25,8 @@ using VideoOS.Shared.ServerAPI;
 using VideoOS.UI.Common.Forms;
 using VideoOS.UI.Common.WPF.Timeline;
 using VideoOS.UI.Common.WPF.Utils.Threading;
+using VideoOS.RemoteClient.Application.Controllers.ApplicationController;
+using VideoOS.RemoteClient.Application.Controllers.BrowseController;
 
 namespace VideoOS.RemoteClient.Application.UI.SequencePreview.ThumbView
 {

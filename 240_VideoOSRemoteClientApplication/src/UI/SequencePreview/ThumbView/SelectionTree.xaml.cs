@@ -19,6 +19,7 @@ using VideoOS.RemoteClient.Data.EventArgs.ServiceChannel;
 using VideoOS.RemoteClient.Data.VideoWall;
 using VideoOS.Shared.ServerAPI;
 using VideoOS.UI.Common.WPF.LoadAndGrowTreeView;
+using VideoOS.RemoteClient.Application.Controllers.ApplicationController;
 using Group = VideoOS.RemoteClient.Application.Data.Configuration.Group;
 
 namespace VideoOS.RemoteClient.Application.UI.SequencePreview.ThumbView

@@ -9,6 +9,7 @@ using System.Windows.Forms;
 using System.Xml;
 using VideoOS.Platform;
 using VideoOS.RemoteClient.Application.Controllers;
+using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
 
 namespace VideoOS.RemoteClient.Application.UI.StartUpScreen.Offline
 {

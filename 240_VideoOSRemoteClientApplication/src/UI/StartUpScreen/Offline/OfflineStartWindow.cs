@@ -9,6 +9,7 @@ using System.Text;
 
 using VideoOS.RemoteClient.Application.UI.StartUpScreen.Offline.resources;
 using System.Globalization;
+using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
 
 namespace VideoOS.RemoteClient.Application.UI.StartUpScreen.Offline
 {

@@ -4,6 +4,7 @@ using System.Threading;
 using VideoOS.Diagnostics.Logging;
 using VideoOS.RemoteClient.Application.Common;
 using VideoOS.RemoteClient.Application.Controllers;
+using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
 
 namespace VideoOS.RemoteClient.Application.Data.Export.Job.ExportTasks
 {

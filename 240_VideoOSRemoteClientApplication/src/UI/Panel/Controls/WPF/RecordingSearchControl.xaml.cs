@@ -18,6 +18,8 @@ using VideoOS.RemoteClient.Application.Data.SequencePreview;
 using VideoOS.RemoteClient.Application.Managers.TimeZone;
 using VideoOS.RemoteClient.Application.UI.Common.RecordingPreview;
 using System.Windows.Threading;
+using VideoOS.RemoteClient.Application.Controllers.ApplicationController;
+using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
 
 namespace VideoOS.RemoteClient.Application.UI.Panel.Controls.WPF
 {

@@ -11,6 +11,7 @@ using VideoOS.Shared.ServerAPI;
 using VideoOS.Toolkit;
 using VideoOS.UI.Common.WPF;
 using VideoOS.UI.Common.WPF.SplitButton;
+using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
 using Timer = System.Timers.Timer;
 
 namespace VideoOS.RemoteClient.Application.UI.SequencePreview.ThumbView.ViewModels

@@ -8,6 +8,7 @@ using VideoOS.RemoteClient.Application.UI.SequencePreview.ThumbView.ViewModels.S
 using VideoOS.RemoteClient.Application.Data;
 using System.Collections.Generic;
 using VideoOS.RemoteClient.Application.Data.States;
+using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
 
 namespace VideoOS.RemoteClient.Application.UI.SequencePreview.ThumbView.ViewModels
 {

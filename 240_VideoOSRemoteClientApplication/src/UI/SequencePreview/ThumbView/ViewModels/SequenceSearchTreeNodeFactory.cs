@@ -3,6 +3,7 @@ using VideoOS.RemoteClient.Application.UI.Common.ViewTree;
 using VideoOS.RemoteClient.Application.UI.Search;
 using System.Collections.Generic;
 using System.Linq;
+using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
 
 namespace VideoOS.RemoteClient.Application.UI.SequencePreview.ThumbView.ViewModels
 {

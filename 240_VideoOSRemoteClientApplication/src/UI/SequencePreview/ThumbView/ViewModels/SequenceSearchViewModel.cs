@@ -30,6 +30,7 @@ using VideoOS.UI.Common.WPF.Utils.DateTimePicker;
 using System.Collections.ObjectModel;
 using VideoOS.Platform;
 using VideoOS.Shared.ServerAPI;
+using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
 
 namespace VideoOS.RemoteClient.Application.UI.SequencePreview.ThumbView.ViewModels
 {

@@ -4,6 +4,7 @@ using VideoOS.RemoteClient.Application.Data.Configuration;
 using System.Linq;
 using VideoOS.RemoteClient.Application.UI.Common.ViewTree;
 using VideoOS.RemoteClient.Application.UI.Search;
+using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
 
 namespace VideoOS.RemoteClient.Application.UI.SequencePreview.ThumbView.ViewModels
 {

@@ -27,6 +27,8 @@ using VideoOS.UI.Common.Data;
 using VideoOS.UI.Common.Data.SequenceRetriever;
 using VideoOS.UI.Common.IoC.DoNotUse;
 using System.Globalization;
+using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
+using VideoOS.RemoteClient.Application.Controllers.SmartSearchController;
 using Size = System.Drawing.Size;
 
 namespace VideoOS.RemoteClient.Application.UI.SequencePreview.ThumbView.ViewModels

@@ -13,6 +13,7 @@ namespace VideoOS.RemoteClient.Application.Data.Export.Job.ExportTasks.Common {
     using VideoOS.Common.Telemetry;
     using VideoOS.RemoteClient.Application.Common;
     using VideoOS.Utilities.Validation;
+    using VideoOS.UI.Common.WPF.Annotations;
 
     /// <summary>
     /// Runs one exporter per device, one after another, on the thread that calls Execute. Cancel is

@@ -20,6 +20,7 @@ namespace VideoOS.RemoteClient.Application.Data.Export.Job.ExportTasks.Common {
 
     using VideoOS.Platform.Client;
     using VideoOS.Utilities.Validation;
+    using VideoOS.UI.Common.WPF.Annotations;
 
     /// <summary>
     /// Creates the exporter for each export format. This base class builds real exporters, and

@@ -294,17 +294,17 @@ namespace VideoOS.RemoteClient.Application.Data.Export.Job.ExportTasks.MergedVid
         }
 
         // Converts an OptionExportMergeFpsType enum to its corresponding FramesPerSecond value.
-        public static FramesPerSecond ConvertOption(VideoOS.RemoteClient.SharedComponent.Options.OptionExportMergeFpsType optionIdEnum)
+        public static FramesPerSecond ConvertOption(VideoOS.Common.SharedComponent.Options.OptionExportMergeFpsType optionIdEnum)
         {
             switch (optionIdEnum)
             {
-                case VideoOS.RemoteClient.SharedComponent.Options.OptionExportMergeFpsType.First:
+                case VideoOS.Common.SharedComponent.Options.OptionExportMergeFpsType.First:
                     return FramesPerSecond.fps15;
-                case VideoOS.RemoteClient.SharedComponent.Options.OptionExportMergeFpsType.Second:
+                case VideoOS.Common.SharedComponent.Options.OptionExportMergeFpsType.Second:
                     return FramesPerSecond.fps24;
-                case VideoOS.RemoteClient.SharedComponent.Options.OptionExportMergeFpsType.Third:
+                case VideoOS.Common.SharedComponent.Options.OptionExportMergeFpsType.Third:
                     return FramesPerSecond.fps30;
-                case VideoOS.RemoteClient.SharedComponent.Options.OptionExportMergeFpsType.Fourth:
+                case VideoOS.Common.SharedComponent.Options.OptionExportMergeFpsType.Fourth:
                     return FramesPerSecond.fps60;
                 default:
                     return FramesPerSecond.fps30; // Default fallback.
@@ -312,10 +312,10 @@ namespace VideoOS.RemoteClient.Application.Data.Export.Job.ExportTasks.MergedVid
         }
 
         // Converts an OptionExportMergeFormatType enum to its corresponding MergedMediaOutputType value.
-        public static MergedMediaOutputType ConvertOption(VideoOS.RemoteClient.SharedComponent.Options.OptionExportMergeFormatType optionIdEnum)
+        public static MergedMediaOutputType ConvertOption(VideoOS.Common.SharedComponent.Options.OptionExportMergeFormatType optionIdEnum)
         {
             // Only MKV is matched explicitly; every other format option gives MP4.
-            if (optionIdEnum == VideoOS.RemoteClient.SharedComponent.Options.OptionExportMergeFormatType.MKV)
+            if (optionIdEnum == VideoOS.Common.SharedComponent.Options.OptionExportMergeFormatType.MKV)
             {
                 return MergedMediaOutputType.MKV;
             }
@@ -326,17 +326,17 @@ namespace VideoOS.RemoteClient.Application.Data.Export.Job.ExportTasks.MergedVid
         }
 
         // Converts an OptionExportMergeResolutionType enum to its corresponding Resolutions value.
-        public static Resolutions ConvertOption(VideoOS.RemoteClient.SharedComponent.Options.OptionExportMergeResolutionType optionIdEnum)
+        public static Resolutions ConvertOption(VideoOS.Common.SharedComponent.Options.OptionExportMergeResolutionType optionIdEnum)
         {
             switch (optionIdEnum)
             {
-                case VideoOS.RemoteClient.SharedComponent.Options.OptionExportMergeResolutionType.SD:
+                case VideoOS.Common.SharedComponent.Options.OptionExportMergeResolutionType.SD:
                     return Resolutions.SD;
-                case VideoOS.RemoteClient.SharedComponent.Options.OptionExportMergeResolutionType.HD:
+                case VideoOS.Common.SharedComponent.Options.OptionExportMergeResolutionType.HD:
                     return Resolutions.HD;
-                case VideoOS.RemoteClient.SharedComponent.Options.OptionExportMergeResolutionType.FullHD:
+                case VideoOS.Common.SharedComponent.Options.OptionExportMergeResolutionType.FullHD:
                     return Resolutions.FullHD;
-                case VideoOS.RemoteClient.SharedComponent.Options.OptionExportMergeResolutionType.UHD4k:
+                case VideoOS.Common.SharedComponent.Options.OptionExportMergeResolutionType.UHD4k:
                     return Resolutions.UHD4k;
                 default:
                     return Resolutions.FullHD; // Default fallback.
@@ -344,17 +344,17 @@ namespace VideoOS.RemoteClient.Application.Data.Export.Job.ExportTasks.MergedVid
         }
 
         // Converts an OptionExportMergeQualityType enum to its corresponding CRFPreset value.
-        public static CRFPreset ConvertOption(VideoOS.RemoteClient.SharedComponent.Options.OptionExportMergeQualityType optionIdEnum)
+        public static CRFPreset ConvertOption(VideoOS.Common.SharedComponent.Options.OptionExportMergeQualityType optionIdEnum)
         {
             switch (optionIdEnum)
             {
-                case VideoOS.RemoteClient.SharedComponent.Options.OptionExportMergeQualityType.Lowest:
+                case VideoOS.Common.SharedComponent.Options.OptionExportMergeQualityType.Lowest:
                     return CRFPreset.Lowest;
-                case VideoOS.RemoteClient.SharedComponent.Options.OptionExportMergeQualityType.Low:
+                case VideoOS.Common.SharedComponent.Options.OptionExportMergeQualityType.Low:
                     return CRFPreset.Low;
-                case VideoOS.RemoteClient.SharedComponent.Options.OptionExportMergeQualityType.High:
+                case VideoOS.Common.SharedComponent.Options.OptionExportMergeQualityType.High:
                     return CRFPreset.High;
-                case VideoOS.RemoteClient.SharedComponent.Options.OptionExportMergeQualityType.Highest:
+                case VideoOS.Common.SharedComponent.Options.OptionExportMergeQualityType.Highest:
                     return CRFPreset.Highest;
                 default:
                     return CRFPreset.Medium; // Default fallback.
@@ -362,10 +362,10 @@ namespace VideoOS.RemoteClient.Application.Data.Export.Job.ExportTasks.MergedVid
         }
 
         // Converts an OptionExportVideoClipType enum to its corresponding MergedMediaFormat value.
-        public static MergedMediaFormat ConvertOption(VideoOS.RemoteClient.SharedComponent.Options.OptionExportVideoClipType optionIdEnum)
+        public static MergedMediaFormat ConvertOption(VideoOS.Common.SharedComponent.Options.OptionExportVideoClipType optionIdEnum)
         {
             // Anything other than VideoOnly, including unknown values, keeps the audio.
-            if (optionIdEnum == VideoOS.RemoteClient.SharedComponent.Options.OptionExportVideoClipType.VideoOnly)
+            if (optionIdEnum == VideoOS.Common.SharedComponent.Options.OptionExportVideoClipType.VideoOnly)
             {
                 return MergedMediaFormat.VideoOnly;
             }
@@ -376,10 +376,10 @@ namespace VideoOS.RemoteClient.Application.Data.Export.Job.ExportTasks.MergedVid
         }
 
         // Converts an OptionExportMergeSequenceType enum to its corresponding SequenceType value.
-        public static SequenceType ConvertOption(VideoOS.RemoteClient.SharedComponent.Options.OptionExportMergeSequenceType optionIdEnum)
+        public static SequenceType ConvertOption(VideoOS.Common.SharedComponent.Options.OptionExportMergeSequenceType optionIdEnum)
         {
             // Only Adaptive is matched; every other value gives Sequential.
-            if (optionIdEnum == VideoOS.RemoteClient.SharedComponent.Options.OptionExportMergeSequenceType.Adaptive)
+            if (optionIdEnum == VideoOS.Common.SharedComponent.Options.OptionExportMergeSequenceType.Adaptive)
             {
                 return SequenceType.Adaptive;
             }

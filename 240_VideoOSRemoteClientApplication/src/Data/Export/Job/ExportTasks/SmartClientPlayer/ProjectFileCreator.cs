@@ -11,6 +11,8 @@ using Managers.FileManagers;
 using UI.Common.WPF.Properties.Annotations;
 using Utilities.Validation;
 using VideoOS.Shared.ServerAPI;
+using VideoOS.UI.Common.WPF.Annotations;
+using VideoOS.RemoteClient.Application.Common.Plugin;
 using Configuration = Data.Configuration;
 
 /// <summary>

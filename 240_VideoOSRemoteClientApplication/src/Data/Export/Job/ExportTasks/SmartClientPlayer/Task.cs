@@ -9,6 +9,7 @@ using VideoOS.RemoteClient.Application.Data.Export.Job.ExportTasks.resources;
 using VideoOS.RemoteClient.Application.Managers.Offline.ViewerBuilder;
 using VideoOS.RemoteClient.Application.Controllers;
 using VideoOS.Shared.ServerAPI;
+using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
 
 using ViewerLanguage = VideoOS.RemoteClient.Application.Data.Export.Job.ExportTasks.resources.SmartClientPlayerStrings;
 

@@ -12,6 +12,7 @@ using VideoOS.Shared.ServerAPI;
 using VideoOS.Common.CommandApi;
 
 using VideoOS.Diagnostics.Logging;
+using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
 
 
 namespace VideoOS.RemoteClient.Application.Data.Export.Job.ExportTasks.StillImage

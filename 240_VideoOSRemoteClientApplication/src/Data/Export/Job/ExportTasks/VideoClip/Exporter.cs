@@ -11,6 +11,7 @@ using VideoOS.RemoteClient.Application.Controllers;
 using VideoOS.RemoteClient.Application.Data.Export.Job.ExportTasks.resources;
 using VideoOS.RemoteClient.Application.UI.Export.Formats;
 using VideoOS.Shared.ServerAPI;
+using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
 
 namespace VideoOS.RemoteClient.Application.Data.Export.Job.ExportTasks.VideoClip
 {

@@ -2,6 +2,7 @@ using System;
 using VideoOS.AVIExporterClient;
 using VideoOS.RemoteClient.Application.Controllers;
 using VideoOS.RemoteClient.Application.Data.Export.Job.ExportTasks.resources;
+using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
 
 namespace VideoOS.RemoteClient.Application.Data.Export.Job.ExportTasks.VideoClip
 {

@@ -10,6 +10,7 @@ using VideoOS.RemoteClient.Application.Data.Export.Job.ExportTasks.resources;
 using VideoOS.Shared.ServerAPI;
 using VideoOS.Toolkit;
 using VideoOS.Utilities.DateTimeHelper;
+using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
 
 namespace VideoOS.RemoteClient.Application.Data.Export.Job.ExportTasks.VideoClip
 {

@@ -20,6 +20,8 @@ using VideoOS.RemoteClient.Application.UI.SequencePreview.ThumbView.ItemRenderer
 using VideoOS.UI.Common.Data.SequenceRetriever;
 using VideoOS.UI.Common.WPF.SplitButton;
 using VideoOS.UI.Common.WPF.Utils.MvvmHelpers;
+using VideoOS.RemoteClient.Application.Controllers.ApplicationController;
+using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
 using Timer = System.Timers.Timer;
 
 namespace VideoOS.RemoteClient.Application.UI.SequencePreview.ThumbView.ViewModels.SequenceSearchViewModels
