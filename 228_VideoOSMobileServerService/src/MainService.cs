@@ -52,7 +52,7 @@ namespace VideoOS.Mobile.Server.Service
 
             // The logger factory and the telemetry listener wrap both configuration loading and
             // MainFunc, so they exist for the whole life of the service.
-            using (ILoggerFactory loggerFactory = VideoOS.Mobile.Portable.Log.LogInit(LogBasePath, LogConfigFileName, "MobileServer", "MobileServer"))
+            using (ILoggerFactory loggerFactory = Log.LogInit(LogBasePath, LogConfigFileName, "MobileServer", "MobileServer"))
             {
                 using (VideoOS.Common.Telemetry.Telemetry.GetOtelExporterDiagnosticsListener(loggerFactory))
                 {

@@ -26,7 +26,7 @@ namespace VideoOS.Mobile.Server.Service.Configuration
             }
             catch (Exception exception)
             {
-                Log.Log.Error(Owner.ToString() + " ReadStringValue", exception.Message);
+                Log.Error(Owner.ToString() + " ReadStringValue", exception.Message);
                 // config not found, leave default
                 bResult = false;
             }
@@ -45,7 +45,7 @@ namespace VideoOS.Mobile.Server.Service.Configuration
             }
             catch (Exception error)
             {
-                Log.Log.Error("Common.ReadBool", error.Message);
+                Log.Error("Common.ReadBool", error.Message);
                 result = false;
             }
             return result;

@@ -21,7 +21,7 @@ namespace VideoOS.Mobile.Server.Service.Configuration
             {
                 Settings = settings;
                 int nMobileSettingsfound = (Settings != null) ? Settings.Count : 0;
-                Log.Log.Info("ConfigManager()", "Number of read configurations: " + nMobileSettingsfound);
+                Log.Info("ConfigManager()", "Number of read configurations: " + nMobileSettingsfound);
             }
             catch (Exception ex)
             {

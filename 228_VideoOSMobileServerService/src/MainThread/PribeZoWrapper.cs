@@ -60,7 +60,7 @@ namespace VideoOS.Mobile.Server.Service.MainThread
                         MultiUserEnvironment.AddServer(uri);
                         _servers.Add(uri);
 
-                        Log.Log.Info("InitializeDrarivelMultiUser", "Added server: " + uri);
+                        Log.Info("InitializeDrarivelMultiUser", "Added server: " + uri);
                     }
                 }
             }
@@ -120,7 +120,7 @@ namespace VideoOS.Mobile.Server.Service.MainThread
                     bRetVal = VideoOS.Platform.SDK.Environment.IsLoggedIn(LoginData.ServerUri);
                     if (bRetVal)
                     {
-                        Log.Log.Info("MainThread.ServerLogIn", "Server loged in successfully. " + LoginData.Username);
+                        Log.Info("MainThread.ServerLogIn", "Server loged in successfully. " + LoginData.Username);
                     }
                 }
             }

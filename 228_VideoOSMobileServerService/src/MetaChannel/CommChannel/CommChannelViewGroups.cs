@@ -33,7 +33,7 @@ namespace VideoOS.Mobile.Server.Service.MetaChannel.CommChannel
         /// </summary>
         public static ViewGroupDataSource CreateViewGroupDataSource(ICommChannelUserContext iUserContext, ILoginDetails loginDetails)
         {
-            Log.TraceBegin(VideoOS.Mobile.Portable.Log.Instance);
+            Log.TraceBegin(Log.Instance);
             List<ViewItemType> exceptionTypes = new List<ViewItemType>();
 
             if (loginDetails.LoginParams.SupportsCarousel == false)
@@ -55,7 +55,7 @@ namespace VideoOS.Mobile.Server.Service.MetaChannel.CommChannel
             ViewGroupDataSource viewGroupData = new ViewGroupDataSource();
             var smartMapEnabled = ServerFeaturesFlags.SmartMapEnabled() && loginDetails.LoginParams.SupportsSmartMap;
             viewGroupData.Initialize(iUserContext.UserContext, exceptionTypes, exceptionSmartMapTypes, smartMapEnabled, iUserContext.DescriptionCache);
-            Log.TraceEnd(VideoOS.Mobile.Portable.Log.Instance);
+            Log.TraceEnd(Log.Instance);
             return viewGroupData;
         }
 

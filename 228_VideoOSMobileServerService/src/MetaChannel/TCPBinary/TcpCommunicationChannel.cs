@@ -174,7 +174,7 @@ namespace VideoOS.Mobile.Server.Service.MetaChannel.TCPBinary
             }
             catch (Exception error)
             {
-                Log.Log.Error("TcpCommunicationChannel.EntryResponce", error.Message);
+                Log.Error("TcpCommunicationChannel.EntryResponce", error.Message);
             }
         }
 
@@ -195,7 +195,7 @@ namespace VideoOS.Mobile.Server.Service.MetaChannel.TCPBinary
             }
             catch (Exception error)
             {
-                Log.Log.Error("TcpCommunicationChannel.OnNewCommand", error.Message);
+                Log.Error("TcpCommunicationChannel.OnNewCommand", error.Message);
             }
         }
 
@@ -228,7 +228,7 @@ namespace VideoOS.Mobile.Server.Service.MetaChannel.TCPBinary
             }
             catch (Exception error)
             {
-                Log.Log.Error("CommunicationChannel.ReceiverThread", error.Message);
+                Log.Error("CommunicationChannel.ReceiverThread", error.Message);
             }
 
             StopSocket();

@@ -117,7 +117,7 @@ namespace VideoOS.Mobile.Server.Service.VideoChannel.HTTP
                         catch (Exception error)
                         {
                             status = HttpStatuses.BadRequest;
-                            Log.Log.Error("HttpVideoChannelIn.OnNewHttpClient - parser exception", error.Message);
+                            Log.Error("HttpVideoChannelIn.OnNewHttpClient - parser exception", error.Message);
                         }
                     }
                 }
@@ -129,7 +129,7 @@ namespace VideoOS.Mobile.Server.Service.VideoChannel.HTTP
             }
             catch (Exception error)
             {
-                Log.Log.Error("HttpVideoChannelIn.OnNewHttpClient - Internal Exception", error.Message);
+                Log.Error("HttpVideoChannelIn.OnNewHttpClient - Internal Exception", error.Message);
                 status = HttpStatuses.InternalServerError;
             }
 
