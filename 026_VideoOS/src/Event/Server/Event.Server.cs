@@ -98,13 +98,11 @@ using VideoOS.EventServer.Maps.Domain.Repository;
 using VideoOS.EventServer.Maps.Infrastructure.InterCommunication;
 using VideoOS.EventServer.Maps.Infrastructure.Repository;
 using VideoOS.EventServer.Maps.RestApi;
-using VideoOS.EventServer.Maps.SoapApi;
 using VideoOS.EventServer.Maps.Status.SoapApi;
 using VideoOS.EventServer.MessagesV2.Domain;
 using VideoOS.EventServer.MessagesV2.WsApi;
 using VideoOS.EventServer.Messages.Domain;
 using VideoOS.EventServer.Messages.Domain.AuthorizationFilters;
-using VideoOS.EventServer.DRARIVEL.Plugins;
 using VideoOS.EventServer.Reporting;
 using VideoOS.EventServer.Reporting.InterCommunication;
 using VideoOS.EventServer.Security;
@@ -161,6 +159,10 @@ using VideoOS.Event.Server.Transact;
 using VideoOS.EventServer.Alarms.Domain.Authorization;
 using VideoOS.Utilities.Telemetry;
 using Debouncer = VideoOS.Central.Util.Debouncer<VideoOS.Platform.Messaging.Message>;
+using EventCache = VideoOS.EventServer.Events.Infrastructure.Cache.EventCache;
+using EventLineFetchUpdateController = VideoOS.EventServer.Events.Domain.FetchSession.EventLineFetchUpdateController;
+using EventRetentionManager = VideoOS.EventServer.Events.Domain.Retention.EventRetentionManager;
+using IPropertyCollector = VideoOS.EventServer.Alarms.Domain.PropertyUpdate.IPropertyCollector;
 
 namespace VideoOS.Event.Server
 {

@@ -1,4 +1,3 @@
-using VideoOS.EventServer.Common.Domain.Reporting;
 
 namespace VideoOS.EventServer.Reporting
 {

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using VideoOS.Common.UserAuthentication;
 using VideoOS.Event.Server.Clients;
 using VideoOS.EventServer.Common.Domain;
-using VideoOS.EventServer.Common.Domain.MediaDb;
 using VideoOS.EventServer.Common.Domain.Security.Action;
 using VideoOS.EventServer.Common.Domain.UserValidation;
 using VideoOS.Management.VmoClient;

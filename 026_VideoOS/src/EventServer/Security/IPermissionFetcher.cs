@@ -2,8 +2,6 @@ using System.Collections.Concurrent;
 using VideoOS.Common.UserAuthentication;
 using VideoOS.EventServer.Common.Domain;
 using VideoOS.EventServer.Common.Domain.Config;
-using VideoOS.EventServer.Common.Infrastructure.Logging.Internal;
-using VideoOS.EventServer.Maps.Domain.Security;
 
 namespace VideoOS.EventServer.Security
 {

@@ -1,8 +1,6 @@
 using System;
 using VideoOS.EventServer.Common.Domain;
 using VideoOS.EventServer.Common.Domain.Items;
-using VideoOS.EventServer.Common.Infrastructure.Globalization;
-using VideoOS.EventServer.Events.Domain.Events;
 
 namespace VideoOS.EventServer.Utils
 {

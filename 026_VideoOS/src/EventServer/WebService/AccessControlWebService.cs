@@ -17,6 +17,7 @@ using VideoOS.EventServer.AccessControl.Plugin;
 namespace VideoOS.EventServer.WebService
 {
     using ServiceHost = System.ServiceModel.ServiceHost;
+    using VideoOS.EventServer.Common.Infrastructure.Session;
     /// <summary>
     /// Starting the command interface for the access control events and actions.
     /// </summary>

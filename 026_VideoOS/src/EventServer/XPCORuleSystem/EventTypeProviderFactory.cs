@@ -6,7 +6,6 @@ namespace VideoOS.EventServer.XPCORuleSystem
     using VideoOS.EventServer.AccessControl.Plugin;
     using VideoOS.EventServer.Common.Infrastructure.Logging;
     using VideoOS.EventServer.Events.Domain.RuleItems;
-    using VideoOS.EventServer.DRARIVEL.Plugins;
     using VideoOS.EventServer.DRARIVEL.XpcoRuleItemProviders;
     using VideoOS.Platform;
     using VideoOS.Platform.Util;

@@ -3,11 +3,6 @@ namespace VideoOS.Log.EventServerLog_en_US
     using System;
     using System.Collections;
     using System.Collections.Generic;
-    using VideoOS.LogServer.Communication.FileStreamer;
-    using VideoOS.LogServer.Communication.Logger;
-    using VideoOS.LogServer.Communication.LogEntry;
-    using VideoOS.LogServer.Communication.Sender;
-    using VideoOS.LogServer.Communication.UserFieldConfigurations;
 
     [System.CodeDom.Compiler.GeneratedCode("VelveVo.LogService.InterfaceGenerator", "1.0.0.0")]
     public class EventServer

@@ -21,6 +21,7 @@ using VideoOS.Platform.AccessControl.Internal.Util;
 using VideoOS.Platform.AccessControl.Plugin;
 using VideoOS.Platform.Data;
 using VideoOS.EventServer.AccessControl.Plugin;
+using VideoOS.EventServer.Common.Infrastructure.Session;
 
 namespace VideoOS.Event.Server.AccessControl
 {

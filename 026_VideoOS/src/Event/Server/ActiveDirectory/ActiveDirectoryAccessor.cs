@@ -10,7 +10,6 @@ using System.Text;
 
 using VideoOS.EventServer.Common.Infrastructure;
 using VideoOS.EventServer.Common.Infrastructure.ActiveDirectory;
-using VideoOS.EventServer.Common.Infrastructure.Auditing;
 using VideoOS.EventServer.Common.Infrastructure.Logging;
 using VideoOS.Management.Common;
 

@@ -1,7 +1,6 @@
 using System;
 using System.Security.Principal;
 using VideoOS.Event.Server.Utils;
-using VideoOS.Event.Server.Utils.NativeMethods;
 using VideoOS.Management.Common;
 
 namespace VideoOS.Event.Server.ActiveDirectory

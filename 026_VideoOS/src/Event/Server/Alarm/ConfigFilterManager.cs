@@ -17,7 +17,6 @@ using VideoOS.EventServer.Common.Domain.Items;
 using VideoOS.EventServer.Events.Domain;
 using VideoOS.EventServer.Events.Domain.RuleItems;
 using VideoOS.EventServer.Events.Domain.Utils;
-using VideoOS.EventServer.DRARIVEL.Plugins;
 using VideoOS.EventServer.Util;
 using VideoOS.EventServer.XPCORuleSystem;
 using VideoOS.Platform;

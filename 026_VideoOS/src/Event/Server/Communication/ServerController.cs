@@ -20,7 +20,6 @@ using VideoOS.EventServer.Events.Domain.Processor;
 using VideoOS.EventServer.Events.Domain.Utils;
 using VideoOS.Management.VmoClient;
 using VideoOS.Platform.Data;
-using VideoOS.Utilities.Common;
 
 namespace VideoOS.Event.Server.Communication
 {

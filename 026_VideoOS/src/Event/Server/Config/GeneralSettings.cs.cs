@@ -3,7 +3,6 @@ using System.Diagnostics;
 using System.Globalization;
 using System.Text;
 using System.Xml;
-using VideoOS.Event.Server.Maintenance;
 using VideoOS.Event.Server.Utils.Loggers;
 
 namespace VideoOS.Event.Server.Config

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
 using System.Drawing;
 using VideoOS.EventServer.AccessControl.Common;
-using VideoOS.EventServer.AccessControl.Common.Domain;
 using VideoOS.EventServer.Common.Cache;
 using VideoOS.EventServer.Common.Domain.UserValidation;
 using VideoOS.EventServer.DRARIVEL.Plugin.Interfaces;

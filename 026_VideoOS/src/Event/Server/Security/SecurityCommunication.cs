@@ -9,7 +9,6 @@ using System.ServiceModel;
 using VideoOS.Event.Server.DB.CommonDbHandlers;
 using VideoOS.Event.Server.Utils;
 using VideoOS.Event.Server.Utils.Loggers;
-using VideoOS.Event.Server.Utils.StringMap;
 using VideoOS.EventServer.Communication.Data;
 using VideoOS.EventServer.Security.Data;
 using VideoOS.EventServer.Utils;

@@ -7,6 +7,7 @@ using System.ServiceModel;
 using VideoOS.Event.Server.Session;
 using VideoOS.Event.Server.UserValidation.Data;
 using VideoOS.Event.Server.Utils.Loggers;
+using VideoOS.EventServer.Common.Infrastructure.Session;
 
 namespace VideoOS.Event.Server.WebService
 {

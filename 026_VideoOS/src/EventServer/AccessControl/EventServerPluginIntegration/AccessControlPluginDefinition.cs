@@ -5,7 +5,6 @@ using System.Drawing;
 using System.Reflection;
 
 using VideoOS.EventServer.AccessControl.XpcoRuleItemProviders;
-using VideoOS.EventServer.AccessControl.XpcoRuleProcessingEngine;
 using VideoOS.EventServer.Util.Resources;
 using VideoOS.Platform;
 using VideoOS.Platform.Admin;

@@ -1,6 +1,5 @@
 using VideoOS.EventServer.Common.Domain;
 using VideoOS.EventServer.Reporting;
-using VideoOS.EventServer.Reporting.Data;
 using VideoOS.EventServer.Common.Infrastructure;
 using VideoOS.EventServer.Common.Infrastructure.Logging;
 using VideoOS.EventServer.Common.Infrastructure.Repository;

@@ -5,7 +5,6 @@ using VideoOS.EventServer.Maps.Infrastructure.InterCommunication;
 using VideoOS.EventServer.WebService.Communication.Client;
 using VideoOS.DRARIVEL.TransferObjects.Types;
 using VideoOS.EventServer.Maps.Applicationlogic.CentralServerAlarms;
-using VideoOS.EventServer.Common.Infrastructure.ActiveSetting;
 using VideoOS.DRARIVEL.TransferObjects;
 using VideoOS.EventServer.Common.Domain.Config;
 

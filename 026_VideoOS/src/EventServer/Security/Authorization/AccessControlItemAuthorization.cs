@@ -8,7 +8,6 @@ using VideoOS.EventServer.AccessControl.Common;
 using VideoOS.EventServer.AccessControl.Plugin;
 using VideoOS.EventServer.Common.Domain;
 using VideoOS.EventServer.Common.Infrastructure;
-using VideoOS.EventServer.Common.Infrastructure.Log;
 using VideoOS.EventServer.Common.Infrastructure.Security;
 using VideoOS.Platform.AccessControl.Internal.AccessControlSystem;
 

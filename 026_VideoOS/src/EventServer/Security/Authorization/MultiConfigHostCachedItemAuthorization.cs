@@ -5,7 +5,6 @@ using VideoOS.EventServer.Common.Domain;
 using VideoOS.EventServer.Common.Domain.Items;
 using VideoOS.EventServer.Common.Domain.UserValidation;
 using VideoOS.EventServer.Common.Infrastructure;
-using VideoOS.EventServer.Common.Infrastructure.Log;
 using VideoOS.EventServer.Common.Infrastructure.Security;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

@@ -7,6 +7,7 @@ using VideoOS.Event.Server.Utils.Loggers;
 using VideoOS.EventServer.Shared.WebServiceCommandFaultException;
 using VideoOS.EventServer.UserValidation;
 using VideoOS.EventServer.AccessControl.Plugin;
+using VideoOS.EventServer.Common.Infrastructure.Session;
 
 namespace VideoOS.EventServer.WebService.AccessControl
 {

@@ -14,6 +14,7 @@ namespace VideoOS.EventServer.WebService.AccessControl
     using VideoOS.EventServer.AccessControl.Plugin;
     using DB = VideoOS.Event.Server.DB;
     using ServiceModel = System.ServiceModel;
+    using VideoOS.EventServer.Common.Infrastructure.Session;
 
     /// <summary>
     /// This class handles the WCF connection for the Event Server for validation based on Credentials

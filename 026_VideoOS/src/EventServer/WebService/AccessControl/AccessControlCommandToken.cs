@@ -8,7 +8,6 @@ namespace VideoOS.EventServer.WebService.AccessControl
     using System.Globalization;
     using System.ServiceModel;
     using VideoOS.Event.Server.AccessControl;
-    using VideoOS.Event.Server.ACS;
     using VideoOS.Event.Server.DB;
     using VideoOS.Event.Server.DB.Search;
     using VideoOS.Event.Server.Diagnostics;
@@ -21,6 +20,7 @@ namespace VideoOS.EventServer.WebService.AccessControl
     using VideoOS.Platform.AccessControl.Internal;
     using VideoOS.Platform.AccessControl.Internal.Data;
     using VideoOS.EventServer.AccessControl.Plugin;
+    using VideoOS.EventServer.Common.Infrastructure.Session;
     #endregion Using Directives
 
     /// <summary>

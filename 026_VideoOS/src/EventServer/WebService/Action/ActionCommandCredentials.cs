@@ -2,7 +2,6 @@ using System;
 using System.ServiceModel;
 using VideoOS.EventServer.Common.Domain.UserValidation;
 using VideoOS.EventServer.Common.Infrastructure.Logging;
-using VideoOS.EventServer.Events.Domain.Events;
 using VideoOS.EventServer.Events.Domain.RuleSystem;
 using VideoOS.EventServer.XPCORuleSystem;
 

@@ -7,6 +7,7 @@ using VideoOS.Event.Server.Utils.Loggers;
 using VideoOS.Event.Server.WebService.Map;
 using VideoOS.EventServer.Shared.WebServiceCommandFaultException;
 using VideoOS.EventServer.Shared.WebServiceCommandFaultException.Map;
+using VideoOS.EventServer.Common.Infrastructure.Session;
 
 namespace VideoOS.EventServer.WebService.Map
 {

@@ -8,7 +8,6 @@ using System.Security.Principal;
 using System.Text;
 using System.Xml;
 using System.Reactive.Linq;
-using VideoOS.dotNet;
 using VideoOS.Event.Server.Communication.Data;
 using VideoOS.Event.Server.DB.UserAndDeviceRightDbHandlers;
 using VideoOS.Event.Server.Items;

@@ -6,7 +6,6 @@ using System.Data;
 using VideoOS.EventServer.Utils;
 
 using VideoOS.Management.Common;
-using VideoOS.Event.Server.DB.Stores;
 using VideoOS.Event.Server.UserValidation.Data;
 using VideoOS.Event.Server.Utils;
 

@@ -8,7 +8,6 @@ using System.Xml;
 using JetBrains.Annotations;
 using Microsoft.Extensions.Logging;
 using VideoOS.Event.Server.Communication;
-using VideoOS.Event.Server.Communication.DiscoveredServices;
 using VideoOS.Event.Server.Utils;
 using VideoOS.EventServer.Common.Cache;
 using VideoOS.EventServer.Common.Domain;

@@ -11,7 +11,6 @@ using VideoOS.Platform.Admin;
 using VideoOS.Platform.ConfigurationItems;
 using VideoOS.Platform.AccessControl.Internal;
 using VideoOS.Platform.Util;
-using VideoOS.WebService.Common.Dto;
 using TypeConverter = VideoOS.Event.Server.Utils.TypeConverter;
 using VideoOS.EventServer.Common.Domain;
 

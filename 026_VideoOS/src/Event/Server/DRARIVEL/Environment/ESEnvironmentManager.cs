@@ -27,7 +27,6 @@ using VideoOS.EventServer.Common.Infrastructure.Communication.Data;
 using VideoOS.EventServer.Common.Infrastructure.Logging;
 using VideoOS.EventServer.Common.Infrastructure.UserValidation;
 using VideoOS.EventServer.Events.Domain.Configuration;
-using VideoOS.EventServer.DRARIVEL.Plugins;
 using VideoOS.EventServer.Messages.Domain;
 using VideoOS.EventServer.Server;
 using VideoOS.EventServer.Util.Resources;

@@ -14,7 +14,6 @@ using VideoOS.EventServer.AccessControl.Server.Operations;
 using VideoOS.EventServer.Common.Cache;
 using VideoOS.EventServer.Common.Domain;
 using VideoOS.EventServer.Common.Domain.Config;
-using VideoOS.EventServer.Common.Domain.ReceiverIdentifiers;
 using VideoOS.EventServer.Common.Domain.UserValidation.Data;
 using VideoOS.EventServer.Common.Infrastructure;
 using VideoOS.EventServer.Common.Infrastructure.Communication;

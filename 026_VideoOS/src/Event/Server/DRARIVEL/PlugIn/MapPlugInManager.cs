@@ -16,7 +16,6 @@ using VideoOS.EventServer.Messages.Domain;
 using VideoOS.EventServer.Messages.SoapApi;
 using VideoOS.EventServer.DRARIVEL.Plugin;
 using VideoOS.EventServer.DRARIVEL.Plugin.Data;
-using VideoOS.EventServer.DRARIVEL.Plugins;
 using VideoOS.EventServer.DRARIVEL.PlugIn.Interfaces;
 using VideoOS.EventServer.Shared.Map;
 using VideoOS.Platform;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using VideoOS.Central.PlugIn;
-using VideoOS.EventServer.DRARIVEL.Plugins;
 using VideoOS.Platform;
 
 namespace VideoOS.Event.Server.DRARIVEL.Plugins

@@ -11,7 +11,6 @@ using VideoOS.EventServer.AccessControl.EventServerPluginIntegration;
 using VideoOS.EventServer.AccessControl.Plugin;
 using VideoOS.EventServer.Common.Infrastructure;
 using VideoOS.EventServer.Common.Infrastructure.Logging;
-using VideoOS.EventServer.DRARIVEL.Plugins;
 using VideoOS.EventServer.XPCORuleSystem;
 using VideoOS.Platform;
 using VideoOS.Platform.AccessControl.Internal.PluginWrappers;

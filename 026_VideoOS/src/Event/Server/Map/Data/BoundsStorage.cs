@@ -1,6 +1,5 @@
 using System.Xml;
 using VideoOS.EventServer.Shared;
-using VideoOS.Event.Server.Database;
 using VideoOS.Event.Server.WebService.Map;
 
 namespace VideoOS.Event.Server.Map.Data

@@ -1,5 +1,4 @@
 using System;
-using VideoOS.Event.Server.Map.Data.Security;
 using VideoOS.Event.Server.WebService.Map;
 
 namespace VideoOS.Event.Server.Map.Data

@@ -2,7 +2,6 @@ using System.Diagnostics.CodeAnalysis;
 using System.Xml;
 using VideoOS.EventServer.Shared;
 using VideoOS.Event.Server.WebService.Map;
-using VideoOS.Event.Server.Database;
 
 namespace VideoOS.Event.Server.Map.Data
 {

@@ -9,7 +9,6 @@ using System.Text;
 using VideoOS.EventServer.Communication.Data;
 using VideoOS.Event.Server.Communication;
 using VideoOS.Event.Server.Communication.Data;
-using VideoOS.Event.Server.IOMonitEngine;
 using VideoOS.Event.Server.Items;
 using VideoOS.Event.Server.Resources.Strings;
 using VideoOS.Event.Server.Security;

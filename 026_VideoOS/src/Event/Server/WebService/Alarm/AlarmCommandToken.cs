@@ -19,7 +19,6 @@ using VideoOS.EventServer.Events.Domain.Communication;
 using VideoOS.EventServer.Events.Domain.FetchSession;
 using VideoOS.EventServer.Events.Domain.Processor;
 using VideoOS.EventServer.Events.Domain.Repository;
-using VideoOS.EventServer.DRARIVEL.Security;
 using VideoOS.EventServer.Alarms.Domain;
 using VideoOS.EventServer.Alarms.Domain.Dto;
 

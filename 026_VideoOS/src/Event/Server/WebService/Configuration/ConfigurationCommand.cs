@@ -13,7 +13,6 @@ using VideoOS.EventServer.Common.Domain.Config;
 using VideoOS.EventServer.Common.Infrastructure.Session;
 using VideoOS.EventServer.Common.SoapApi.Configuration;
 using VideoOS.EventServer.Events.Domain.Retention;
-using VideoOS.EventServer.Events.Domain.Shared;
 using VideoOS.Platform;
 
 namespace VideoOS.Event.Server.WebService.Configuration

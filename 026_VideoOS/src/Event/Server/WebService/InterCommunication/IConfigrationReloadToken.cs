@@ -2,12 +2,9 @@ using System.ServiceModel;
 using VideoOS.EventServer.WebService.Common.ConfigReload;
 using VideoOS.EventServer.WebService.Common.Events;
 using VideoOS.EventServer.WebService.Intercommunication;
-using VideoOS.EventServer.WebService.Configuration.Maps;
 using VideoOS.EventServer.Common.Domain.Config;
-using VideoOS.EventServer.Maps.Infrastructure.Management;
 using VideoOS.Platform.Messaging;
 using VideoOS.EventServer.Common.Domain.Security;
-using VideoOS.EventServer.Common.Infrastructure.ActiveSetting;
 
 // ReSharper disable once CheckNamespace
 namespace VideoOS.Event.Server.WebService.InterCommunication

@@ -2,8 +2,6 @@ using System;
 using System.ServiceModel;
 using VideoOS.EventServer.WebService.Intercommunication;
 using VideoOS.EventServer.Maps.Domain.Dto;
-using VideoOS.EventServer.Maps.Domain.Security;
-using VideoOS.EventServer.Maps.Infrastructure.Management;
 using VideoOS.EventServer.Maps.Domain.Security.Internal;
 using System.Linq;
 using VideoOS.EventServer.Maps.Applicationlogic.InterCommunication;

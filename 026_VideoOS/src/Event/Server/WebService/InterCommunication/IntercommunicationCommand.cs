@@ -22,7 +22,6 @@ using VideoOS.EventServer.Maps.Domain.Dto;
 using VideoOS.EventServer.Maps.Domain.Repository;
 using VideoOS.EventServer.Maps.Domain.StatusDto;
 using VideoOS.EventServer.Reporting;
-using VideoOS.EventServer.Reporting.Data;
 using VideoOS.EventServer.WebService.Intercommunication;
 using VideoOS.EventServer.Common.Infrastructure;
 using Microsoft.Extensions.Logging;

@@ -9,6 +9,7 @@ using System.Threading;
 using VideoOS.Event.Server.Map;
 using VideoOS.Event.Server.DRARIVEL.PlugIn;
 using VideoOS.Event.Server.Diagnostics;
+using VideoOS.EventServer.Common.Infrastructure.Session;
 
 namespace VideoOS.Event.Server.WebService.Map
 {

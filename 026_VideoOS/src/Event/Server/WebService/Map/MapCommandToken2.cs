@@ -4,7 +4,6 @@ using System.Web.Services;
 
 using VideoOS.Event.Server.Map;
 using VideoOS.Event.Server.UserValidation;
-using VideoOS.Event.Server.ConfigurationValidation;
 using VideoOS.EventServer.Shared;
 using VideoOS.EventServer.WebService.Map;
 using VideoOS.Event.Server.Session;
@@ -15,8 +14,8 @@ using VideoOS.EventServer.Shared.Map;
 using VideoOS.Event.Server.DRARIVEL.PlugIn;
 using System.Threading;
 using System.ServiceModel;
-using VideoOS.EventServer.Shared.MapPlugIn;
 using System.Collections.Generic;
+using VideoOS.EventServer.Common.Infrastructure.Session;
 
 namespace VideoOS.Event.Server.WebService.Map
 {

@@ -12,6 +12,7 @@ using VideoOS.Event.Server.Utils.Loggers;
 using VideoOS.Event.Server.WebService.Map;
 using MapServiceFault = VideoOS.Event.Server.WebService.Map.MapServiceFault;
 using MapFaultType = VideoOS.Event.Server.WebService.Map.MapFaultType;
+using VideoOS.EventServer.Common.Infrastructure.Session;
 
 namespace VideoOS.Event.Server.WebService.Status
 {

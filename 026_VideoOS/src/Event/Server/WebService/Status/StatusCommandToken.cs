@@ -10,6 +10,7 @@ using VideoOS.Event.Server.UserValidation.Data;
 using VideoOS.Event.Server.Utils.Loggers;
 using VideoOS.Event.Server.Diagnostics;
 using VideoOS.Event.Server.Session;
+using VideoOS.EventServer.Common.Infrastructure.Session;
 
 namespace VideoOS.Event.Server.WebService.Status
 {

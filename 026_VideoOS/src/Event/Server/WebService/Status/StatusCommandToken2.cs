@@ -8,6 +8,7 @@ using VideoOS.Event.Server.Session;
 using VideoOS.Event.Server.UserValidation;
 using VideoOS.Event.Server.UserValidation.Data;
 using VideoOS.Event.Server.Utils.Loggers;
+using VideoOS.EventServer.Common.Infrastructure.Session;
 
 namespace VideoOS.Event.Server.WebService.Status
 {

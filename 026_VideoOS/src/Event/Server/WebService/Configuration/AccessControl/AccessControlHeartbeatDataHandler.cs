@@ -13,6 +13,7 @@ using System.Globalization;
 using VideoOS.Platform.AccessControl.Internal.Data;
 using static VideoOS.Platform.AccessControl.Internal.Message;
 using VideoOS.EventServer.AccessControl.Plugin;
+using VideoOS.EventServer.Common.Infrastructure.Session;
 
 namespace VideoOS.Event.Server.WebService.Configuration.AccessControl
 {
