@@ -80,6 +80,9 @@ namespace VideoOS.Server
         public IMessageManagerResponseCollector SendCommand(Guid serviceId, CheckExternalRecorderRegistrationCommand command, ICallContextInfo callContextInfo)
             => Send(serviceId, command, sender => sender.SendCheckExternalRecorderRegistrationCommand(command, callContextInfo));
 
+        public IMessageManagerResponseCollector SendCommand(Guid serviceId, HardwareSetupInformationCommand command, ICallContextInfo callContextInfo)
+            => Send(serviceId, command, sender => sender.SendHardwareSetupInformationCommand(command, callContextInfo));
+
         public void SendCommand(Guid serviceId, GetHardwareUsersCommand command, IMessageManagerCallback messageManagerCallback, TimeSpan timeout, ICallContextInfo callContextInfo)
             => Send(serviceId, command, messageManagerCallback, timeout, sender => sender.SendGetHardwareUsersCommand(command, callContextInfo));
 
