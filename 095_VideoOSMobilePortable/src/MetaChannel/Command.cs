@@ -511,8 +511,28 @@ namespace VideoOS.Mobile.Portable.MetaChannel
         public enum CommandResultTypes
         {
             ResultOk = 0,
-            ResultError = 1
+            ResultError = 1,
+            Ok = ResultOk,
+            Error = ResultError
         };
+
+        /// <summary>
+        /// The rights that a VMS item's Authorization holds (keys), and their two values.
+        /// </summary>
+        public enum Authorization
+        {
+            Live,
+            Playback,
+            PTZ,
+            Preset,
+            Sequences,
+            Exports,
+            ExportAvi,
+            ExportJpeg,
+            ExportDatabase,
+            Yes,
+            No
+        }
 
         /// <summary>
         /// Error string in case of an failed command

@@ -64,7 +64,7 @@ namespace VideoOS.Mobile.Server.Service.ViewGroups
 					}
 					catch (Exception e)
 					{
-						Portable.Log.Instance.LogError(e, nameof(InternalLoadFromXML));
+						Log.Instance.LogError(e, nameof(InternalLoadFromXML));
 					}
 				}
 			}
@@ -87,7 +87,7 @@ namespace VideoOS.Mobile.Server.Service.ViewGroups
 					}
 					catch (Exception e)
 					{
-						Portable.Log.Instance.LogError(e, nameof(InternalLoadFromXML));
+						Log.Instance.LogError(e, nameof(InternalLoadFromXML));
 					}
 				}
 			}
@@ -143,7 +143,7 @@ namespace VideoOS.Mobile.Server.Service.ViewGroups
 							}
 							catch (Exception e)
 							{
-								Portable.Log.Instance.LogError(e, nameof(InternalLoadFromXML));
+								Log.Instance.LogError(e, nameof(InternalLoadFromXML));
 							}
 						}
 						// This is a separate if, not an else, so a type string containing both
@@ -188,7 +188,7 @@ namespace VideoOS.Mobile.Server.Service.ViewGroups
 							}
 							catch (Exception e)
 							{
-								Portable.Log.Instance.LogError(e, nameof(InternalLoadFromXML));
+								Log.Instance.LogError(e, nameof(InternalLoadFromXML));
 							}
 						}
 						else if (attrType != null && attrType.Contains("CarrouselViewItem"))
@@ -262,13 +262,13 @@ namespace VideoOS.Mobile.Server.Service.ViewGroups
 							}
 							catch (Exception e)
 							{
-								Portable.Log.Instance.LogError(e, nameof(InternalLoadFromXML));
+								Log.Instance.LogError(e, nameof(InternalLoadFromXML));
 							}
 						}
 					}
 					catch (Exception e)
 					{
-						Portable.Log.Instance.LogError(e, nameof(InternalLoadFromXML));
+						Log.Instance.LogError(e, nameof(InternalLoadFromXML));
 					}
 				}
 			}
@@ -318,7 +318,7 @@ namespace VideoOS.Mobile.Server.Service.ViewGroups
 								}
 								catch (Exception e)
 								{
-									Portable.Log.Instance.LogError(e, nameof(FindFirstDRARIVELItemCameraId));
+									Log.Instance.LogError(e, nameof(FindFirstDRARIVELItemCameraId));
 								}
 							}
 						}

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using VideoOS.Mobile.Configuration.Section;
 using VideoOS.Mobile.Helpers;
+using VideoOS.Mobile.Portable;
 using System.Collections.Specialized;
 
 namespace VideoOS.Mobile.Server.Service.Configuration.Section

@@ -2,6 +2,7 @@ using System.Collections.Specialized;
 using VideoOS.Mobile.Configuration;
 using VideoOS.Mobile.Configuration.Section;
 using VideoOS.Mobile.Helpers;
+using VideoOS.Mobile.Portable;
 
 namespace VideoOS.Mobile.Server.Service.Configuration.Section
 {

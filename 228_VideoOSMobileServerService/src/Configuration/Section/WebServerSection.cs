@@ -1,6 +1,7 @@
 using System.Collections.Specialized;
 using VideoOS.Mobile.Configuration.Section;
 using VideoOS.Mobile.Helpers;
+using VideoOS.Mobile.Portable;
 
 namespace VideoOS.Mobile.Server.Service.Configuration.Section
 {
