@@ -32,6 +32,8 @@ using OutputDevice = VideoOS.Platform.SDK.Config.OutputDevice;
 using Rule = VideoOS.Platform.Data.Rule;
 using Speaker = VideoOS.Platform.SDK.Config.Speaker;
 using Timer = System.Threading.Timer;
+using CameraCollection = Calbevia.AxWrapper.Models.CameraCollection;
+using RecorderCollection = Calbevia.AxWrapper.Models.RecorderCollection;
 
 namespace Calbevia.AxWrapper
 {
@@ -712,14 +714,14 @@ namespace Calbevia.AxWrapper
           var message = mcex.Message;
           // Known DRARIVEL exception types, direct or one level inner, map to a LoginStatus flag and a
           // short message. Result keeps Exception set in every case.
-          if (mcex is VideoOS.Platform.SDK.Platform.ServerNotFoundDRARIVELException ||
-              mcex.InnerException is VideoOS.Platform.SDK.Platform.ServerNotFoundDRARIVELException)
+          if (mcex is VideoOS.Platform.ServerNotFoundDRARIVELException ||
+              mcex.InnerException is VideoOS.Platform.ServerNotFoundDRARIVELException)
           {
             result |= LoginStatus.ServerNotFound;
             message = "Server not found.";
           }
-          else if (mcex is VideoOS.Platform.SDK.Platform.InvalidCredentialsDRARIVELException ||
-              mcex.InnerException is VideoOS.Platform.SDK.Platform.InvalidCredentialsDRARIVELException)
+          else if (mcex is VideoOS.Platform.InvalidCredentialsDRARIVELException ||
+              mcex.InnerException is VideoOS.Platform.InvalidCredentialsDRARIVELException)
           {
             result |= LoginStatus.InvalidCredentials;
             message = "Invalid credentials.";
@@ -732,7 +734,7 @@ namespace Calbevia.AxWrapper
           }
           else if (mcex.Message.StartsWith("Not logged in to any servers"))
           {
-            if (mcex.Message.Contains(typeof (VideoOS.Platform.SDK.Platform.ServerNotFoundDRARIVELException).FullName))
+            if (mcex.Message.Contains(typeof (VideoOS.Platform.ServerNotFoundDRARIVELException).FullName))
             {
               result |= LoginStatus.ServerNotFound;
             }
@@ -931,13 +933,13 @@ namespace Calbevia.AxWrapper
       // filter by alarm state - only return alarms that aren't closed
       conditions.Add(new Condition()
       {
-        Target = Target.AlarmState,
-        Operator = Operator.NotEqual,
+        Target = Target.State,
+        Operator = Operator.NotEquals,
         Value = (int) AlarmStates.Closed
       });
       orders.Add(new OrderBy()
       {
-        Target = Target.AlarmTimestamp,
+        Target = Target.Timestamp,
         Order = Order.Descending
       });
 
@@ -1656,11 +1658,11 @@ namespace Calbevia.AxWrapper
       RegisterMessageHandler(MessageId.Server.NewAlarmIndication, ApiMsg_NewAlarmIndication);
       RegisterMessageHandler(MessageId.Server.NewEventIndication, ApiMsg_NewEventIndication);
       RegisterMessageHandler(MessageId.Server.ChangedAlarmIndication, ApiMsg_ChangedAlarmIndication);
-      RegisterMessageHandler(MessageId.MessageCommunication.ProvideCurrentStateResponse, ApiMsg_ProvideCurrentStateResponse);
+      RegisterMessageHandler(MessageCommunication.ProvideCurrentStateResponse, ApiMsg_ProvideCurrentStateResponse);
       try
       {
         var currStateReq =
-            new Message(MessageId.MessageCommunication.ProvideCurrentStateRequest);
+            new Message(MessageCommunication.ProvideCurrentStateRequest);
         // The current-state request makes the server report every item's state once. These arrive
         // as Item-State events through ApiMsg_ProvideCurrentStateResponse.
         _msgCommunication.TransmitMessage(currStateReq, null, null, null);

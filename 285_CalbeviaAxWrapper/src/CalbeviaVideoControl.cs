@@ -129,8 +129,8 @@ namespace Calbevia.AxWrapper
             _audioData = new AudioData();
             _videoData = new VideoData();
 
-            _playerMode = Mode.Playback;
-            _playbackSkipMode = PlaybackSkipModeData.SkipEveryFrame;
+            _playerMode = Mode.ClientPlayback;
+            _playbackSkipMode = PlaybackSkipModeData.Skip;
 
             Control baseControl = this;
             baseControl.Disposed += ThisControl_Disposed;
@@ -1159,7 +1159,7 @@ namespace Calbevia.AxWrapper
 
             // Synchronization
 
-            _playerMode = Mode.Playback;
+            _playerMode = Mode.ClientPlayback;
             message = new Message(MessageId.System.ModeChangeCommand, _playerMode);
             this.SendMessage(message, _playbackControllerFqid);
 
@@ -3142,9 +3142,9 @@ namespace Calbevia.AxWrapper
             control.EnableNextImageReceivedEvent = true;
             control.EnableRecordedImageDisplayedEvent = true;
 
-            if (_playerMode != Mode.PlaybackControl)
+            if (_playerMode != Mode.ClientPlayback)
             {
-                _playerMode = Mode.PlaybackControl;
+                _playerMode = Mode.ClientPlayback;
                 var message = new Message(MessageId.System.ModeChangeCommand, _playerMode);
                 this.SendMessage(message, _playbackControllerFqid);
             }
@@ -3176,8 +3176,8 @@ namespace Calbevia.AxWrapper
                 _videoData = new VideoData() { Flags = VideoFlags.None };
                 IsPtzEnabled = false;
 
-                _playerMode = Mode.Playback;
-                _playbackSkipMode = PlaybackSkipModeData.SkipEveryFrame;
+                _playerMode = Mode.ClientPlayback;
+                _playbackSkipMode = PlaybackSkipModeData.Skip;
             }
         }
 

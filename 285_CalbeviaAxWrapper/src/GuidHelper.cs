@@ -26,7 +26,7 @@ namespace Calbevia.AxWrapper
 
 		public static object GetKindName(FQID fqid)
 		{
-			return Item.DefaultTypeToNameTable[fqid.Kind];
+			return Kind.DefaultTypeToNameTable[fqid.Kind];
 		}
 	}
 }

@@ -8,6 +8,7 @@ using System.Text;
 using System.Threading;
 
 using Calbevia.AxWrapper.Extensions;
+using NativeMethods = Calbevia.AxWrapper.Interop.NativeMethods;
 
 using Newtonsoft.Json;
 using Newtonsoft.Json.Converters;

@@ -24,6 +24,7 @@ using ServerTypes = VideoOS.Platform.SDK.Config.ServerTypes;
 using ISystemInfo = VideoOS.Platform.SDK.Config.ISystemInfo;
 using SystemInfo = VideoOS.Platform.SDK.Config.SystemInfo;
 using Newtonsoft.Json;
+using Formatting = Newtonsoft.Json.Formatting;
 using Newtonsoft.Json.Linq;
 using SM = System.ServiceModel;
 using SR = System.Runtime;
@@ -252,7 +253,6 @@ namespace Calbevia.AxWrapper
                     // Disable trace logging to a networked log server (the SDK's default is looking for a local log server on the "loopback" VideoOS endpoint).
                     envManager.TraceFunctionCalls = false;
                     envManager.TraceMessageCommunication = false;
-                    envManager.TracePlaybackDetails = false;
                     envManager.TraceSendDetails = false;
 
                     // Finish: log the current environment
@@ -302,7 +302,7 @@ namespace Calbevia.AxWrapper
                     if (Log.Verbose)
                     {
                         var configuration = Configuration;
-                        Log.WriteLine("{0}LogoutGlobalEnvironment: Current LoginSettingsList: {1}", CLASS_LOGPREFIX, ToJson(configuration.LoginSettingsList));
+                        Log.WriteLine("{0}LogoutGlobalEnvironment: Current LoginSettingsList: {1}", CLASS_LOGPREFIX, ToJson(configuration.UserContext.LoginSettings));
 
                         Log.WriteLine("{0}LogoutGlobalEnvironment: Removing server: {1}", CLASS_LOGPREFIX, serverUri);
                     }
@@ -326,7 +326,7 @@ namespace Calbevia.AxWrapper
                 if (Log.Verbose)
                 {
                     SDKConfiguration configuration = Configuration;
-                    Log.WriteLine("{0}LogoutAllGlobalEnvironment: Current LoginSettingsList: {1}", CLASS_LOGPREFIX, ToJson(configuration.LoginSettingsList));
+                    Log.WriteLine("{0}LogoutAllGlobalEnvironment: Current LoginSettingsList: {1}", CLASS_LOGPREFIX, ToJson(configuration.UserContext.LoginSettings));
 
                     Log.WriteLine("{0}LogoutAllGlobalEnvironment: Disconnecting all current servers...", CLASS_LOGPREFIX);
                 }
@@ -450,7 +450,7 @@ namespace Calbevia.AxWrapper
         /// <summary>
         /// Builds a map of all items reachable from the given hierarchy, keyed by object id.
         /// </summary>
-        public static IDictionary<Guid, Item> BuildAllItemsMap(Configuration config, ItemHierarchy hierarchy)
+        public static IDictionary<Guid, Item> BuildAllItemsMap(Configuration config, ItemHierarchy hierarchy = ItemHierarchy.SystemDefined)
         {
             if (Log.Verbose)
                 Log.WriteLine("{0}BuildAllItemsMap: Building items dictionary...", CLASS_LOGPREFIX);
@@ -653,7 +653,7 @@ namespace Calbevia.AxWrapper
                 throw new ArgumentNullException("uri");
 
             // Uses Guid.Empty as the id and the DNS-safe host as the name, with no server type.
-            return new LoginSettings(uri, credentials, Guid.Empty, uri.DnsSafeHost);
+            return new LoginSettings(uri, credentials, Guid.Empty, uri.DnsSafeHost, false);
         }
 
         /// <summary>
@@ -668,7 +668,7 @@ namespace Calbevia.AxWrapper
 
             // ServerType is assigned again after construction, so the property holds the given
             // value whatever the constructor does with it.
-            return new LoginSettings(uri, credentials, Guid.Empty, uri.DnsSafeHost, serverType)
+            return new LoginSettings(uri, credentials, Guid.Empty, uri.DnsSafeHost, serverType, false)
             {
                 ServerType = serverType,
             };
@@ -737,21 +737,21 @@ namespace Calbevia.AxWrapper
                 case ServerType.Corporate:   // Legacy Corporate server
                 case ServerType.Corporate | ServerType.Recorder:   // Legacy Corporate server, embedded recording server
                 case ServerType.Corporate | ServerType.Management:   // Legacy Corporate server
-                    configServerType = ServerTypes.Corporate;
+                    configServerType = ServerTypes.CORPORATE;
                     break;
                 case ServerType.Enterprise:      // Enterprise management server only
                 case ServerType.Enterprise | ServerType.Recorder:
                 case ServerType.Enterprise | ServerType.Management:
-                    configServerType = ServerTypes.Enterprise;
+                    configServerType = ServerTypes.ENTERPRISE;
                     break;
                 case ServerType.Syvenex:
-                    configServerType = ServerTypes.Syvenex;
+                    configServerType = ServerTypes.SYVENEX;
                     break;
                 case ServerType.Database:
-                    configServerType = ServerTypes.Database;
+                    configServerType = ServerTypes.DATABASE;
                     break;
                 case ServerType.Mobile:
-                    configServerType = ServerTypes.Mobile;
+                    configServerType = ServerTypes.MOBILE;
                     break;
             }
             return configServerType;
@@ -777,7 +777,7 @@ namespace Calbevia.AxWrapper
                 var xpMasterInfo = (SystemInfo)masterInfo;
                 Guid objId = xpMasterInfo.LoginSettings.Guid;
                 ServerTypes xpServerType = GetConfigServerType(serverType);
-                xpMasterInfo.UpdateServerId(objId, xpServerType);
+                xpMasterInfo.UpdateServerId(objId);
             }
         }
 

@@ -57,10 +57,10 @@ namespace Calbevia.AxWrapper
 			return (T) Convert.ChangeType(value, type);
 		}
 
-		public T GetValueOrDefault<T>(string key)
+		public T GetValueOrDefault<T>(string key, T defaultValue = default(T))
 		{
 			object value;
-			return TryGetValue(key, out value) && value != null ? GetValue<T>(key) : default(T);
+			return TryGetValue(key, out value) && value != null ? GetValue<T>(key) : defaultValue;
 		}
 
 		public T? GetNullableValue<T>(string key) where T : struct

@@ -2,7 +2,6 @@ using System;
 using System.Drawing;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
-using Microsoft.Win32;
 using Calbevia.AxWrapper.Interop;
 
 namespace Calbevia.AxWrapper
@@ -31,27 +30,13 @@ namespace Calbevia.AxWrapper
 		[ComRegisterFunction]
 		internal static void RegisterClass(Type type)
 		{
-			using (var key = Registry.ClassesRoot.CreateSubKey(@"CLSID\" + type.GUID.ToString("B")))
-			{
-				key.CreateSubKey("Control").Close();
-				using (var miscStatus = key.CreateSubKey("MiscStatus"))
-					miscStatus.SetValue("", "131457");
-				using (var categories = key.CreateSubKey("Implemented Categories"))
-					foreach (ComCategoryAttribute category in type.GetCustomAttributes(typeof(ComCategoryAttribute), false))
-						categories.CreateSubKey(category.CategoryId).Close();
-			}
+			ActiveXCtrlHelper.RegasmRegisterClass(type);
 		}
 
 		[ComUnregisterFunction]
 		internal static void UnregisterClass(Type type)
 		{
-			using (var key = Registry.ClassesRoot.OpenSubKey(@"CLSID\" + type.GUID.ToString("B"), true))
-			{
-				if (key == null) return;
-				key.DeleteSubKeyTree("Control", false);
-				key.DeleteSubKeyTree("MiscStatus", false);
-				key.DeleteSubKeyTree("Implemented Categories", false);
-			}
+			ActiveXCtrlHelper.RegasmUnregisterClass(type);
 		}
 	}
 }

@@ -96,7 +96,7 @@ namespace Calbevia.AxWrapper.Extensions
 		{
 			// Exceptions thrown by Dispose are passed to Log.WriteDisposingException rather than
 			// propagated.
-			target.SafeDispose( disposeException => Log.WriteDisposingException( disposeException ) );
+			target.SafeDispose( Log.WriteDisposingException );
 		}
 		#endregion
 

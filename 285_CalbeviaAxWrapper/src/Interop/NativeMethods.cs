@@ -28,6 +28,27 @@ namespace Calbevia.AxWrapper.Interop
 		[DllImport("kernel32.dll")]
 		internal static extern uint GetCurrentThreadId();
 
+		internal enum GetAncestorFlags
+		{
+			Parent = 1,
+			Root = 2,
+			RootOwner = 3,
+		}
+
+		[DllImport("user32.dll")]
+		internal static extern IntPtr GetAncestor(IntPtr hwnd, GetAncestorFlags flags);
+
+		[DllImport("user32.dll")]
+		internal static extern IntPtr SendMessage(IntPtr hWnd, int msg, IntPtr wParam, IntPtr lParam);
+
+		/// <summary>
+		/// The file that the process was started from.
+		/// </summary>
+		internal static string CurrentProcessFileName
+		{
+			get { return Environment.GetCommandLineArgs()[0]; }
+		}
+
 		[DllImport("user32.dll", CharSet = CharSet.Unicode, SetLastError = true)]
 		internal static extern int RegisterWindowMessage(string lpString);
 

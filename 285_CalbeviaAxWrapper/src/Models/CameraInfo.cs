@@ -70,7 +70,7 @@ namespace Calbevia.AxWrapper.Models
 			var recorder = camera.Recorder;
 			// Throws if the recorder's system info cannot be found, since its ConfigurationInfo is
 			// read without a null check.
-			var recorderSystemInfo = session.ApiUserContext.Configuration.FindSystemInfo(camera.Recorder.ServerId, false);
+			var recorderSystemInfo = ((VideoOS.Platform.SDK.Platform.SDKConfiguration) session.ApiUserContext.Configuration).FindSystemInfo(camera.Recorder.ServerId, false);
 			var cameraSystemInfo2 = camera.SystemInfo;
 			var recorderConfigurationInfo = recorderSystemInfo.ConfigurationInfo;
 

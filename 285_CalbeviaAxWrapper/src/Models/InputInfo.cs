@@ -20,7 +20,7 @@ namespace Calbevia.AxWrapper.Models
 		{
 		}
 
-		internal InputInfo(CalbeviaSession session, ICamera camera, VideoOS.Platform.SDK.Proxy.Server.InputInfo input)
+		internal InputInfo(CalbeviaSession session, ICamera camera, VideoOS.Platform.SDK.Interface.IInputInfo input)
 			: base(VideoOS.Platform.Kind.InputEvent, session, camera, input.DeviceId, input.Name, null, input)
 		{
 			HardwareId = input.HardwareId;

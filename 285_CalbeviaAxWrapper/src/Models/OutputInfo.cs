@@ -25,7 +25,7 @@ namespace Calbevia.AxWrapper.Models
 		{
 		}
 
-		internal OutputInfo(CalbeviaSession session, ICamera camera, VideoOS.Platform.SDK.Proxy.Server.OutputInfo output)
+		internal OutputInfo(CalbeviaSession session, ICamera camera, VideoOS.Platform.SDK.Interface.IOutputInfo output)
 			: base(VideoOS.Platform.Kind.Output, session, camera, output.DeviceId, output.Name, null, output)
 		{
 			HardwareId = output.HardwareId;

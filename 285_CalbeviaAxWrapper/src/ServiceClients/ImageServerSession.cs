@@ -6,6 +6,8 @@ using System.IO;
 using System.Net.Sockets;
 using System.Runtime.Remoting.Messaging;
 using MethodCall = Calbevia.AxWrapper.ImageServer.MethodCall;
+using NativeMethods = Calbevia.AxWrapper.Interop.NativeMethods;
+using MethodResponse = Calbevia.AxWrapper.ImageServer.MethodResponse;
 using System.Text;
 using System.Text.RegularExpressions;
 using System.Threading;

@@ -611,7 +611,7 @@ namespace Calbevia.AxWrapper.ServiceClients
             {
                 args.Result = LoginStatus.LoggedIn;
             }
-            else if (args.Result == LoginStatus.Undefined)
+            else if (args.Result == LoginStatus.None)
             {
                 args.Result = LoginStatus.NotAuthorized;
             }

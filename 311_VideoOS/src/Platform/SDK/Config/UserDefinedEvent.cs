@@ -73,6 +73,11 @@ namespace VideoOS.Platform.SDK.Config
             }
         }
 
+        /// <summary>
+        /// Whether the event belongs to a camera (its FullName then carries the camera name).
+        /// </summary>
+        public bool IsCameraEvent => _isCameraEvent;
+
         public string EventType
         {
             get
