@@ -74,6 +74,27 @@ namespace C5
             return _items.BinarySearch(item) >= 0;
         }
 
+        /// <summary>
+        /// The item's index; when it is not there, the complement of the index it would take.
+        /// </summary>
+        public int IndexOf(T item)
+        {
+            return _items.BinarySearch(item);
+        }
+
+        public T this[int index] => _items[index];
+
+        public bool Remove(T item)
+        {
+            var index = _items.BinarySearch(item);
+            if (index < 0)
+            {
+                return false;
+            }
+            _items.RemoveAt(index);
+            return true;
+        }
+
         public void RemoveAllCopies(T item)
         {
             var index = _items.BinarySearch(item);

@@ -8,7 +8,7 @@ namespace VideoOS.UI.Common.WPF.Timeline
         /// <summary>
         /// Full size
         /// </summary>
-        Full,
+        Normal,
 
         /// <summary>
         /// Narrow size of left and right panels

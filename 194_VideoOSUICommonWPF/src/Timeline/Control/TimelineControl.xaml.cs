@@ -556,13 +556,13 @@ namespace VideoOS.UI.Common.WPF.Timeline.Control
         /// </summary>
         private void ApplyThemeColors()
         {
-            _appearanceAndBehaviourController.TimelineLineBackgroundBrush = (Brush)FindResource(VideoOSInternalResourceKeys.TimelineLineBackgroundBrushKey);
-            _appearanceAndBehaviourController.SequenceSourceVisualAppearanceFillTopLineLowZOrderBrush = (Brush)FindResource(VideoOSInternalResourceKeys.TimelineSequenceSourceVisualAppearanceTimelineFillTopLineLowZOrderBrushKey);
-            _appearanceAndBehaviourController.SequenceSourceVisualAppearanceFillTopLineHighZOrderBrush = (Brush)FindResource(VideoOSInternalResourceKeys.TimelineSequenceSourceVisualAppearanceTimelineFillTopLineHighZOrderBrushKey);
-            _appearanceAndBehaviourController.SequenceSourceVisualAppearanceFillBottomLineLowZOrderBrush = (Brush)FindResource(VideoOSInternalResourceKeys.TimelineSequenceSourceVisualAppearanceTimelineFillBottomLineLowZOrderBrushKey);
-            _appearanceAndBehaviourController.SequenceSourceVisualAppearanceFillBottomLineHighZOrderBrush = (Brush)FindResource(VideoOSInternalResourceKeys.TimelineSequenceSourceVisualAppearanceTimelineFillBottomLineHighZOrderBrushKey);
-            _appearanceAndBehaviourController.SequenceSourceVisualAppearanceFillExtraZOrder1Brush = (Brush)FindResource(VideoOSInternalResourceKeys.TimelineSequenceSourceVisualAppearanceTimelineFillExtraZOrder1BrushKey);
-            _appearanceAndBehaviourController.SequenceSourceVisualAppearanceFillExtraZOrder2Brush = (Brush)FindResource(VideoOSInternalResourceKeys.TimelineSequenceSourceVisualAppearanceTimelineFillExtraZOrder2BrushKey);
+            _appearanceAndBehaviourController.TimelineLineBackgroundBrush = (Brush)FindResource(VideoOSInternalResourceKeys.TimelineLineBackgroundBrush);
+            _appearanceAndBehaviourController.SequenceSourceVisualAppearanceFillTopLineLowZOrderBrush = (Brush)FindResource(VideoOSInternalResourceKeys.TimelineSequenceSourceVisualAppearanceFillTopLineLowZOrderBrush);
+            _appearanceAndBehaviourController.SequenceSourceVisualAppearanceFillTopLineHighZOrderBrush = (Brush)FindResource(VideoOSInternalResourceKeys.TimelineSequenceSourceVisualAppearanceFillTopLineHighZOrderBrush);
+            _appearanceAndBehaviourController.SequenceSourceVisualAppearanceFillBottomLineLowZOrderBrush = (Brush)FindResource(VideoOSInternalResourceKeys.TimelineSequenceSourceVisualAppearanceFillBottomLineLowZOrderBrush);
+            _appearanceAndBehaviourController.SequenceSourceVisualAppearanceFillBottomLineHighZOrderBrush = (Brush)FindResource(VideoOSInternalResourceKeys.TimelineSequenceSourceVisualAppearanceFillBottomLineHighZOrderBrush);
+            _appearanceAndBehaviourController.SequenceSourceVisualAppearanceFillExtraZOrder1Brush = (Brush)FindResource(VideoOSInternalResourceKeys.TimelineSequenceSourceVisualAppearanceFillExtraZOrder1Brush);
+            _appearanceAndBehaviourController.SequenceSourceVisualAppearanceFillExtraZOrder2Brush = (Brush)FindResource(VideoOSInternalResourceKeys.TimelineSequenceSourceVisualAppearanceFillExtraZOrder2Brush);
             // Any theme other than Dark gets the light marker image.
             _appearanceAndBehaviourController.SequenceSourceVisualAppearanceMarkerImage = ThemeManager.Instance.SelectedTheme == ThemeType.Dark ? MarkerImageDarkTheme : MarkerImageLightTheme;
         }

@@ -41,7 +41,8 @@ namespace VideoOS.UI.Common.WPF.Timeline.Control.Controllers
             ShowLowerTimelineTopLine,
             ShowLowerTimelineBottomLine,
             ShowLowerTimelineCustomDataLine,
-            ShowControlsArea,
+            ShowControlsAreaUpper,
+            ShowControlsAreaLower,
             ShowTimeSelectionControl,
             ShowPlaybackSpeedControl,
             ShowPrimaryNavigationControl,
@@ -54,6 +55,7 @@ namespace VideoOS.UI.Common.WPF.Timeline.Control.Controllers
             UserSelectionMarkerTimeChangeEnabled,
             UserSelectionControlEnabled,
             UserPlaybackNavigationControlEnabled,
+            TimelineLineBackgroundBrush,
             SequenceSourceVisualAppearanceFillTopLineLowZOrderBrush,
             SequenceSourceVisualAppearanceFillTopLineHighZOrderBrush,
             SequenceSourceVisualAppearanceFillBottomLineLowZOrderBrush,
@@ -98,7 +100,7 @@ namespace VideoOS.UI.Common.WPF.Timeline.Control.Controllers
         private string _upperTimelineLabel = "";
         private string _lowerTimelineLabel = "";
         /// <summary>
-        /// Starts at the enum's default value. TimelineAreaTopSectionHeight is 26 only when this is
+        /// Starts at the enum's default value. TimelineAreaRulerSectionHeight is 26 only when this is
         /// Normal.
         /// </summary>
         private TimelineAreaDisplayMode _timelineAreaDisplayMode;
@@ -109,7 +111,8 @@ namespace VideoOS.UI.Common.WPF.Timeline.Control.Controllers
         private bool _showLowerTimelineTopLine = true;
         private bool _showLowerTimelineBottomLine = true;
         private bool _showLowerTimelineCustomDataLine = true;
-        private bool _showControlsArea = true;
+        private bool _showControlsAreaUpper = true;
+        private bool _showControlsAreaLower = true;
         private bool _showTimeSelectionControl = true;
         private bool _showPlaybackSpeedControl = true;
         private bool _showPrimaryNavigationControl = true;
@@ -126,6 +129,7 @@ namespace VideoOS.UI.Common.WPF.Timeline.Control.Controllers
         private bool _userSelectionMarkerTimeChangeEnabled = true;
         private bool _userSelectionControlEnabled = true;
         private bool _userPlaybackNavigationControlEnabled = true;
+        private Brush _timelineLineBackgroundBrush;
         private Brush _sequenceSourceVisualAppearanceFillTopLineLowZOrderBrush;
         private Brush _sequenceSourceVisualAppearanceFillTopLineHighZOrderBrush;
         private Brush _sequenceSourceVisualAppearanceFillBottomLineLowZOrderBrush;
@@ -154,7 +158,7 @@ namespace VideoOS.UI.Common.WPF.Timeline.Control.Controllers
             _availableTimelineSpans.Add(new TimelineSpan(TimeSpan.FromMinutes(2), Strings.SpanLabel2Minutes));
             _availableTimelineSpans.Add(new TimelineSpan(TimeSpan.FromMinutes(5), Strings.SpanLabel5Minutes));
             _availableTimelineSpans.Add(new TimelineSpan(TimeSpan.FromMinutes(10), Strings.SpanLabel10Minutes));
-            _availableTimelineSpans.Add(new TimelineSpan(TimeSpan.FromMinutes(20), Strings.SpanLabel20Minutes));
+            _availableTimelineSpans.Add(new TimelineSpan(TimeSpan.FromMinutes(30), Strings.SpanLabel30Minutes));
             _availableTimelineSpans.Add(new TimelineSpan(TimeSpan.FromMinutes(60), Strings.SpanLabel1Hour));
             _availableTimelineSpans.Add(new TimelineSpan(TimeSpan.FromMinutes(2 * 60), Strings.SpanLabel2Hours));
             _availableTimelineSpans.Add(new TimelineSpan(TimeSpan.FromMinutes(4 * 60), Strings.SpanLabel4Hours));
@@ -455,15 +459,28 @@ namespace VideoOS.UI.Common.WPF.Timeline.Control.Controllers
             }
         }
 
-        public bool ShowControlsArea
+        public bool ShowControlsAreaUpper
         {
-            get { return _showControlsArea; }
+            get { return _showControlsAreaUpper; }
             set
             {
-                if (_showControlsArea != value)
+                if (_showControlsAreaUpper != value)
                 {
-                    _showControlsArea = value;
-                    OnPropertyChanged(PropertyNames.ShowControlsArea);
+                    _showControlsAreaUpper = value;
+                    OnPropertyChanged(PropertyNames.ShowControlsAreaUpper);
+                }
+            }
+        }
+
+        public bool ShowControlsAreaLower
+        {
+            get { return _showControlsAreaLower; }
+            set
+            {
+                if (_showControlsAreaLower != value)
+                {
+                    _showControlsAreaLower = value;
+                    OnPropertyChanged(PropertyNames.ShowControlsAreaLower);
                 }
             }
         }
@@ -625,6 +642,19 @@ namespace VideoOS.UI.Common.WPF.Timeline.Control.Controllers
                 }
             }
         }
+        public Brush TimelineLineBackgroundBrush
+        {
+            get { return _timelineLineBackgroundBrush; }
+            set
+            {
+                if (_timelineLineBackgroundBrush != value)
+                {
+                    _timelineLineBackgroundBrush = value;
+                    OnPropertyChanged(PropertyNames.TimelineLineBackgroundBrush);
+                }
+            }
+        }
+
         public Brush SequenceSourceVisualAppearanceFillTopLineLowZOrderBrush
         {
             get
@@ -780,10 +810,10 @@ namespace VideoOS.UI.Common.WPF.Timeline.Control.Controllers
 
         /// <summary>
         /// None of the height properties raise PropertyChanged themselves. A listener must
-        /// recompute them when TimelineAreaDisplayMode, ShowControlsArea or the top and bottom line
+        /// recompute them when TimelineAreaDisplayMode, ShowControlsAreaUpper or the top and bottom line
         /// flags change.
         /// </summary>
-        public int TimelineAreaTopSectionHeight
+        public int TimelineAreaRulerSectionHeight
         {
             get
             {
@@ -794,7 +824,7 @@ namespace VideoOS.UI.Common.WPF.Timeline.Control.Controllers
         /// <summary>
         /// Returns the hight for the bottom area of the timeline area based on how many upper and lower timeline top & bottom lines are shown.
         /// </summary>
-        public int TimelineAreaBottomSectionHeight
+        public int TimelineAreaTracksSectionHeight
         {
             get
             {
@@ -812,12 +842,23 @@ namespace VideoOS.UI.Common.WPF.Timeline.Control.Controllers
             }
         }
 
+        /// <summary>
+        /// The space above the first track in the tracks section, as the sliced timeline draws it.
+        /// </summary>
+        public int TimelineAreaTracksMargin
+        {
+            get
+            {
+                return TimelineAreaDisplayMode == TimelineAreaDisplayMode.Narrow ? 4 : 6;
+            }
+        }
+
         public int ControlsAreaHeight
         {
             get
             {
                 // A hidden controls area takes no height, so the total shrinks by 43.
-                if (!ShowControlsArea)
+                if (!ShowControlsAreaUpper)
                     return 0;
                 int controlPanelheight = 43; // All the elements currently have a height of 43px.
                 return controlPanelheight;
@@ -831,7 +872,7 @@ namespace VideoOS.UI.Common.WPF.Timeline.Control.Controllers
                 // For example, Normal mode with both timelines and controls shown gives 26 + 36 +
                 // 43 = 105. Any other mode with one timeline and no controls gives 18 + 20 + 0 =
                 // 38.
-                return TimelineAreaTopSectionHeight + TimelineAreaBottomSectionHeight + ControlsAreaHeight;
+                return TimelineAreaRulerSectionHeight + TimelineAreaTracksSectionHeight + ControlsAreaHeight;
             }
         }
 

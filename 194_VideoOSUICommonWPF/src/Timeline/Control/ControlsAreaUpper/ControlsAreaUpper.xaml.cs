@@ -81,7 +81,7 @@ namespace VideoOS.UI.Common.WPF.Timeline.Control.ControlsAreaUpper
         {
             // Only Disabled turns the mode off here. Any other selection state counts as on.
             _timeSelectionControl.TimeSelectionModeEnabled = (_timeAndSpanController.SelectionState != SelectionState.Disabled);
-            _playbackSpeedControl.SetPlaybackSpeeds(_appearanceAndBehaviourController.PlaybackSpeeds, _appearanceAndBehaviourController.PlaybackSpeed);
+            _playbackSpeedControl.SetPlaybackSpeeds(_appearanceAndBehaviourController.NormalPlaybackSpeed, _appearanceAndBehaviourController.PlaybackSpeeds, _appearanceAndBehaviourController.PlaybackSpeed);
 
             // A null property name applies every appearance setting at once.
             ApplyAppearanceAndBehaviourControllerProperty(null);
@@ -226,7 +226,7 @@ namespace VideoOS.UI.Common.WPF.Timeline.Control.ControlsAreaUpper
 
                 // The default times are set before the state changes to Enabled, so listeners to
                 // the state change already see a valid range.
-                _timeAndSpanController.SetSelectionTimes(from, center, to);
+                _timeAndSpanController.SetSelectionTimes(from, center, to, false, false, false);
 
                 _timeAndSpanController.SelectionState = SelectionState.Enabled;
             }
@@ -286,8 +286,8 @@ namespace VideoOS.UI.Common.WPF.Timeline.Control.ControlsAreaUpper
             if (string.IsNullOrEmpty(propertyName) || propertyName == AppearanceAndBehaviourController.PropertyNames.PlaybackState.ToString())
             {
                 // At most one of these flags is true. A Stopped state clears both.
-                _primaryNavigationControl.Model.PlaybackBackwardPauseState = (_appearanceAndBehaviourController.PlaybackState == VideoOS.UI.Common.WPF.Timeline.Control.Controllers.PlaybackState.Backward);
-                _primaryNavigationControl.Model.PlaybackForwardPauseState = (_appearanceAndBehaviourController.PlaybackState == VideoOS.UI.Common.WPF.Timeline.Control.Controllers.PlaybackState.Forward);
+                _primaryNavigationControl.Model.PlaybackBackwardPauseState = (_appearanceAndBehaviourController.PlaybackState == PlaybackState.Backward);
+                _primaryNavigationControl.Model.PlaybackForwardPauseState = (_appearanceAndBehaviourController.PlaybackState == PlaybackState.Forward);
             }
 
             if (string.IsNullOrEmpty(propertyName) || propertyName == AppearanceAndBehaviourController.PropertyNames.PlaybackSpeed.ToString())
@@ -324,7 +324,7 @@ namespace VideoOS.UI.Common.WPF.Timeline.Control.ControlsAreaUpper
                 }
                 // The new list is applied with the speed nearest the control's current one, so
                 // replacing the list never drops the selection to a speed that is missing from it.
-                _playbackSpeedControl.SetPlaybackSpeeds(_appearanceAndBehaviourController.PlaybackSpeeds, closestPlaybackSpeed);
+                _playbackSpeedControl.SetPlaybackSpeeds(_appearanceAndBehaviourController.NormalPlaybackSpeed, _appearanceAndBehaviourController.PlaybackSpeeds, closestPlaybackSpeed);
             }
         }
 

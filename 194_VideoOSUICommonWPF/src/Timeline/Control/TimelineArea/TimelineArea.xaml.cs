@@ -303,7 +303,7 @@ namespace VideoOS.UI.Common.WPF.Timeline.Control.TimelineArea
             // because all layers share it.
             DateTime selectableTime = _timeAndSpanController.GetPixelTime((int)e.GetPosition(_dragLayer).X);
             //no selection
-            if (_timeAndSpanController.SelectionState == Selection.SelectionState.NoSelection)
+            if (_timeAndSpanController.SelectionState == SelectionState.Disabled)
             {
                 _contextMenuManager.ShowContextMenu(ContextMenuMode.TimelineNormal);
             }

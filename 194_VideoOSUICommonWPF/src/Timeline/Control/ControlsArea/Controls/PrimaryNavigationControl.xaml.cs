@@ -1,9 +1,76 @@
+using System;
 using System.Windows;
 using System.Windows.Controls;
 using System.ComponentModel;
 
 namespace VideoOS.UI.Common.WPF.Timeline.Control.ControlsArea.Controls
 {
+    /// <summary>
+    /// The playback buttons (previous, backward, forward, next) and the playback slider, whose value runs from -1 (fastest
+    /// backward) to 1 (fastest forward).
+    /// </summary>
+    public partial class PrimaryNavigationControl : UserControl
+    {
+        private bool _settingPlaybackSliderValue;
+
+        public event EventHandler NavigatePreviousButtonClicked;
+        public event EventHandler NavigateNextButtonClicked;
+        public event EventHandler PlaybackBackwardButtonClicked;
+        public event EventHandler PlaybackForwardButtonClicked;
+        public event EventHandler PlaybackSliderValueChanged;
+
+        public PrimaryNavigationControl()
+        {
+            InitializeComponent();
+            DataContext = Model;
+        }
+
+        public PrimaryNavigationControlModel Model { get; } = new PrimaryNavigationControlModel();
+
+        public double PlaybackSliderValue
+        {
+            get { return _playbackSlider.Value; }
+        }
+
+        /// <summary>
+        /// Moves the slider without raising PlaybackSliderValueChanged.
+        /// </summary>
+        public void SetPlaybackSliderValue(double value)
+        {
+            _settingPlaybackSliderValue = true;
+            _playbackSlider.Value = value;
+            _settingPlaybackSliderValue = false;
+        }
+
+        private void _navigatePreviousButton_Click(object sender, RoutedEventArgs e)
+        {
+            NavigatePreviousButtonClicked?.Invoke(this, EventArgs.Empty);
+        }
+
+        private void _navigateNextButton_Click(object sender, RoutedEventArgs e)
+        {
+            NavigateNextButtonClicked?.Invoke(this, EventArgs.Empty);
+        }
+
+        private void _playbackBackwardButton_Click(object sender, RoutedEventArgs e)
+        {
+            PlaybackBackwardButtonClicked?.Invoke(this, EventArgs.Empty);
+        }
+
+        private void _playbackForwardButton_Click(object sender, RoutedEventArgs e)
+        {
+            PlaybackForwardButtonClicked?.Invoke(this, EventArgs.Empty);
+        }
+
+        private void _playbackSlider_ValueChanged(object sender, RoutedPropertyChangedEventArgs<double> e)
+        {
+            if (!_settingPlaybackSliderValue)
+            {
+                PlaybackSliderValueChanged?.Invoke(this, EventArgs.Empty);
+            }
+        }
+    }
+
     /// <summary>
     /// Bindable state for the primary buttons: a pause flag for each playback direction, an enabled
     /// flag and a visibility flag. Each setter raises PropertyChanged only when the value actually

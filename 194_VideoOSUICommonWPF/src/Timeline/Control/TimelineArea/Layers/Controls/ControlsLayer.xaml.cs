@@ -231,7 +231,7 @@ namespace VideoOS.UI.Common.WPF.Timeline.Control.TimelineArea.Layers.Controls
         /// </summary>
         private void UpdateTime()
         {
-            if (AppearanceAndBehaviourController.TimelineAreaDisplayMode == TimelineAreaDisplayModeEnum.Compact)
+            if (AppearanceAndBehaviourController.TimelineAreaDisplayMode == TimelineAreaDisplayMode.Narrow)
             {
                 Model.DateTimeText = DateTimeFormatter.ConvertAndFormat("T", AppearanceAndBehaviourController.TimeZone, TimeAndSpanController.TimelineTime, true, false) ?? "";
             }
@@ -246,7 +246,7 @@ namespace VideoOS.UI.Common.WPF.Timeline.Control.TimelineArea.Layers.Controls
             // The text box is hidden, not collapsed, while a selection marker other than Browse is
             // active. Hidden keeps the layout in place. The line margin is the same in both
             // branches.
-            if (TimeAndSpanController.SelectionState == TimeAndSpanController.SelectionStateEnum.Idle || TimeAndSpanController.SelectionActiveMarker == TimeAndSpanController.SelectionActiveMarkerEnum.Browse)
+            if (TimeAndSpanController.SelectionState == SelectionState.Disabled || TimeAndSpanController.SelectionActiveMarker == SelectionMarker.None)
             {
                 //Active area at center
                 Model.PlayheadTextAreaVisibility = Visibility.Visible;
@@ -260,7 +260,7 @@ namespace VideoOS.UI.Common.WPF.Timeline.Control.TimelineArea.Layers.Controls
 
             // The heights, 24 in normal mode and 20 in compact mode, feed the Border's Height
             // binding.
-            if (AppearanceAndBehaviourController.TimelineAreaDisplayMode != TimelineAreaDisplayModeEnum.Compact)
+            if (AppearanceAndBehaviourController.TimelineAreaDisplayMode != TimelineAreaDisplayMode.Narrow)
             {
                 Model.PlayheadTextAreaHeight = 24;
             }

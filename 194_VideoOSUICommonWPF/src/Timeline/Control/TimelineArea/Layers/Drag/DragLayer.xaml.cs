@@ -174,7 +174,7 @@ namespace VideoOS.UI.Common.WPF.Timeline.Control.TimelineArea.Layers.Drag
                 DateTime newFocusTime = _dragStartTimelineTime.AddTicks(offset);
 
                 //selection mode - snapping to resize markers
-                if (TimeAndSpanController.SelectionState != SelectionState.Off)
+                if (TimeAndSpanController.SelectionState != SelectionState.Disabled)
                 {
                     // Within 10 pixels of From, Center (FromCenterTo mode only) or To, the time
                     // snaps to that marker. From is checked first and wins when markers overlap.

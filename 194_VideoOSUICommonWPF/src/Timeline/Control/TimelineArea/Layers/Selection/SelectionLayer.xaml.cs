@@ -962,11 +962,11 @@ namespace VideoOS.UI.Common.WPF.Timeline.Control.TimelineArea.Layers.Selection
 
         private void UpdateTheme()
         {
-            // Each marker gets the opposite theme to the selected one: Classic maps to Dark, and
-            // every other theme maps to Classic.
-            _fromSelectionMarker.ApplyTheme(ThemeManager.Instance.SelectedTheme == ThemeType.Classic ? ThemeType.Dark : ThemeType.Classic);
-            _centerSelectionMarker.ApplyTheme(ThemeManager.Instance.SelectedTheme == ThemeType.Classic ? ThemeType.Dark : ThemeType.Classic);
-            _toSelectionMarker.ApplyTheme(ThemeManager.Instance.SelectedTheme == ThemeType.Classic ? ThemeType.Dark : ThemeType.Classic);
+            // Each marker gets the opposite theme to the selected one: Light maps to Dark, and
+            // every other theme maps to Light.
+            _fromSelectionMarker.ApplyTheme(ThemeManager.Instance.SelectedTheme == ThemeType.Light ? ThemeType.Dark : ThemeType.Light);
+            _centerSelectionMarker.ApplyTheme(ThemeManager.Instance.SelectedTheme == ThemeType.Light ? ThemeType.Dark : ThemeType.Light);
+            _toSelectionMarker.ApplyTheme(ThemeManager.Instance.SelectedTheme == ThemeType.Light ? ThemeType.Dark : ThemeType.Light);
         }
 
         #endregion

@@ -182,7 +182,7 @@ namespace VideoOS.UI.Common.WPF.Timeline.Control.TimelineArea.Layers.Timelines
         {
             // With no selection both shading grids are hidden, not collapsed, so they keep their
             // place in the canvas.
-            if (TimeAndSpanController.SelectionState == SelectionState.None)
+            if (TimeAndSpanController.SelectionState == SelectionState.Disabled)
             {
                 _intervalSelectionLeftGrid.Visibility = Visibility.Hidden;
                 _intervalSelectionRightGrid.Visibility = Visibility.Hidden;
