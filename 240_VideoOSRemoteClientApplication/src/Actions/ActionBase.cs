@@ -1,4 +1,5 @@
 using System;
+using System.Drawing;
 using System.Linq;
 using System.Reflection;
 using System.Resources;
@@ -245,6 +246,14 @@ namespace VideoOS.RemoteClient.Application.Actions
         /// Any class containing an action may provide its own icon.
         /// </summary>
         public virtual VideoOSIconSourceBase IconSource => _defaultActionIcon;
+
+        private static Image _defaultActionImage;
+
+        /// <summary>
+        /// Gets the <see cref="IAction"/> icon as an image (overlay button and Windows Forms trees).
+        /// Any class containing an action may provide its own icon.
+        /// </summary>
+        public virtual Image Icon => _defaultActionImage ?? (_defaultActionImage = Image.FromStream(Assembly.GetExecutingAssembly().GetManifestResourceStream(Assembly.GetExecutingAssembly().GetName().Name + ".Actions.resources.Point Hand 16 n p.png")));
 
 
         /// <summary>

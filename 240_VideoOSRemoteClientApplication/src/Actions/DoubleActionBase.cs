@@ -3,6 +3,7 @@ using System.Reflection;
 
 using VideoOS.RemoteClient.Application.Internal;
 using VideoOS.Platform.UI.Controls;
+using VideoOS.RemoteClient.Application.Common.Plugin;
 
 namespace VideoOS.RemoteClient.Application.Actions
 {

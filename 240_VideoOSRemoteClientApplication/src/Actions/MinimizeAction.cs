@@ -4,6 +4,7 @@ using System.Reflection;
 using VideoOS.RemoteClient.Application.Controllers.WindowManager;
 using VideoOS.UI.Common.WPF.Annotations;
 using VideoOS.Utilities.Validation;
+using VideoOS.RemoteClient.Application.Common.Plugin;
 
 namespace VideoOS.RemoteClient.Application.Actions
 {

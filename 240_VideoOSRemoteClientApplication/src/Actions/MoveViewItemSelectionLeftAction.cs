@@ -2,6 +2,7 @@ using System;
 using System.Reflection;
 
 using VideoOS.RemoteClient.Application.Data.ViewLayouts;
+using VideoOS.RemoteClient.Application.Common.Plugin;
 
 namespace VideoOS.RemoteClient.Application.Actions
 {

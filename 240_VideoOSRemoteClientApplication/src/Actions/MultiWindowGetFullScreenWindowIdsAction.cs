@@ -2,6 +2,7 @@ using System;
 using System.Reflection;
 
 using VideoOS.RemoteClient.Application.Controllers;
+using VideoOS.RemoteClient.Application.Common.Plugin;
 
 namespace VideoOS.RemoteClient.Application.Actions
 {

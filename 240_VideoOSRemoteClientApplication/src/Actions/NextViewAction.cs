@@ -10,6 +10,7 @@ using VideoOS.Utilities.Validation;
 using System.Collections;
 using System.Diagnostics;
 using System.Reflection;
+using VideoOS.RemoteClient.Application.Common.Plugin;
 
 namespace VideoOS.RemoteClient.Application.Actions
 {

@@ -7,6 +7,7 @@ using VideoOS.Utilities.Validation;
 using System.Diagnostics;
 using System.Linq;
 using System.Reflection;
+using VideoOS.RemoteClient.Application.Common.Plugin;
 
 namespace VideoOS.RemoteClient.Application.Actions
 {

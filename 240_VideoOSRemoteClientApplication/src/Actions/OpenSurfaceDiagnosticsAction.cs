@@ -1,5 +1,6 @@
 using VideoOS.UI.Common.WPF.VideoPlayer;
 using System.Reflection;
+using VideoOS.RemoteClient.Application.Common.Plugin;
 
 namespace VideoOS.RemoteClient.Application.Actions
 {

@@ -6,6 +6,7 @@ using System.Globalization;
 using System.Reflection;
 using VideoOS.Platform.UI.Controls;
 using VideoOS.Shared.ServerAPI;
+using VideoOS.RemoteClient.Application.Common.Plugin;
 
 namespace VideoOS.RemoteClient.Application.Actions
 {

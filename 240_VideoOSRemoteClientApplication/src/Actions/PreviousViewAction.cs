@@ -8,6 +8,7 @@ using VideoOS.RemoteClient.Application.Controllers.ViewSelection;
 using VideoOS.UI.Common.WPF.Annotations;
 using VideoOS.UI.Common.WPF.Annotations;
 using VideoOS.Utilities.Validation;
+using VideoOS.RemoteClient.Application.Common.Plugin;
 
 
 namespace VideoOS.RemoteClient.Application.Actions

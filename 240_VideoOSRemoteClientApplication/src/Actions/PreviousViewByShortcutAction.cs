@@ -9,6 +9,7 @@ using VideoOS.RemoteClient.Application.Properties;
 using VideoOS.UI.Common.WPF.Annotations;
 using VideoOS.UI.Common.WPF.Annotations;
 using VideoOS.Utilities.Validation;
+using VideoOS.RemoteClient.Application.Common.Plugin;
 
 
 namespace VideoOS.RemoteClient.Application.Actions

@@ -6,6 +6,7 @@ using VideoOS.RemoteClient.Application.Data.ContentTypes;
 using VideoOS.RemoteClient.Application.Data.ContentTypes.CameraContentType;
 using VideoOS.RemoteClient.Application.Data.Options;
 using VideoOS.Common.SharedComponent.Options;
+using VideoOS.RemoteClient.Application.Common.Plugin;
 
 
 namespace VideoOS.RemoteClient.Application.Actions

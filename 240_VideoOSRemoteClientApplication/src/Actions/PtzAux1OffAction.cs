@@ -3,6 +3,7 @@ using VideoOS.Platform.UI.Controls;
 using VideoOS.RemoteClient.Application.Properties;
 using VideoOS.Common.Drivers;
 using VideoOS.Shared.ServerAPI;
+using VideoOS.RemoteClient.Application.Common.Plugin;
 
 
 namespace VideoOS.RemoteClient.Application.Actions

@@ -4,6 +4,7 @@ using System.Reflection;
 using VideoOS.Common.Drivers;
 using VideoOS.RemoteClient.Application.Controllers;
 using VideoOS.Shared.ServerAPI;
+using VideoOS.RemoteClient.Application.Common.Plugin;
 
 namespace VideoOS.RemoteClient.Application.Actions
 {

@@ -1,6 +1,7 @@
 using System.Reflection;
 using VideoOS.Platform.UI.Controls;
 using VideoOS.RemoteClient.Application.Properties;
+using VideoOS.RemoteClient.Application.Common.Plugin;
 
 
 namespace VideoOS.RemoteClient.Application.Actions

@@ -4,6 +4,7 @@ using VideoOS.Common.Definition;
 using VideoOS.Common.Drivers;
 using VideoOS.UI.Common.WPF.Dashboard;
 using VideoOS.Shared.ServerAPI;
+using VideoOS.RemoteClient.Application.Common.Plugin;
 
 namespace VideoOS.RemoteClient.Application.Actions
 {

@@ -1,6 +1,7 @@
 using System;
 
 using VideoOS.Common.Definition;
+using VideoOS.RemoteClient.Application.Common.Plugin;
 
 namespace VideoOS.RemoteClient.Application.Actions
 {

@@ -5,6 +5,7 @@ using VideoOS.Common.Drivers;
 using VideoOS.UI.Common.WPF;
 using VideoOS.Platform.UI.Controls;
 using VideoOS.Shared.ServerAPI;
+using VideoOS.RemoteClient.Application.Common.Plugin;
 
 namespace VideoOS.RemoteClient.Application.Actions
 {

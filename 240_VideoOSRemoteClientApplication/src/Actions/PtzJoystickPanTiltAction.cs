@@ -7,6 +7,7 @@ using VideoOS.Common.Drivers;
 using VideoOS.Platform.UI.Controls;
 using VideoOS.Shared.ServerAPI;
 using VideoOS.Utilities.Math;
+using VideoOS.RemoteClient.Application.Common.Plugin;
 
 namespace VideoOS.RemoteClient.Application.Actions
 {

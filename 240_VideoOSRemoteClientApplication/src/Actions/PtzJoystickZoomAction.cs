@@ -3,6 +3,7 @@ using System.Reflection;
 using VideoOS.Platform.UI.Controls;
 using VideoOS.Common.Drivers;
 using VideoOS.Utilities.Math;
+using VideoOS.RemoteClient.Application.Common.Plugin;
 
 namespace VideoOS.RemoteClient.Application.Actions
 {

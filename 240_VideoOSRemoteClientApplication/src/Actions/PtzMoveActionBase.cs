@@ -8,6 +8,7 @@ using VideoOS.RemoteClient.Application.Controllers.Workroom;
 using VideoOS.RemoteClient.Application.Data.ContentTypes.CameraContentType;
 using VideoOS.Common.Drivers;
 using VideoOS.Shared.ServerAPI;
+using VideoOS.Platform.SDK.Config;
 
 namespace VideoOS.RemoteClient.Application.Actions
 {

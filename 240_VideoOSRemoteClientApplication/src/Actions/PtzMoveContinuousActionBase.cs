@@ -11,6 +11,7 @@ using VideoOS.RemoteClient.Application.Data.ContentTypes.CameraContentType;
 using VideoOS.Common.Drivers;
 using VideoOS.UI.Common.WPF.Utils.Threading;
 using VideoOS.Shared.ServerAPI;
+using VideoOS.Platform.SDK.Config;
 
 namespace VideoOS.RemoteClient.Application.Actions
 {

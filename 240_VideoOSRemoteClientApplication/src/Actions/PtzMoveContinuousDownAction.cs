@@ -1,6 +1,7 @@
 using System;
 using System.Reflection;
 using VideoOS.RemoteClient.Application.Common;
+using VideoOS.RemoteClient.Application.Common.Plugin;
 
 namespace VideoOS.RemoteClient.Application.Actions
 {

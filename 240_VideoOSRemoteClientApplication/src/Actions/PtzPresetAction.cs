@@ -6,6 +6,7 @@ using System.Reflection;
 using VideoOS.Platform.UI.Controls;
 using VideoOS.RemoteClient.Application.Controllers;
 using VideoOS.Shared.ServerAPI;
+using VideoOS.RemoteClient.Application.Common.Plugin;
 
 namespace VideoOS.RemoteClient.Application.Actions
 {

@@ -3,6 +3,7 @@ using System.Drawing;
 using System.Reflection;
 
 using VideoOS.Shared.ServerAPI;
+using VideoOS.RemoteClient.Application.Common.Plugin;
 
 namespace VideoOS.RemoteClient.Application.Actions
 {

@@ -3,6 +3,7 @@ using System.Reflection;
 using System.Diagnostics;
 
 using Microsoft.Extensions.Logging;
+using VideoOS.RemoteClient.Application.Common.Plugin;
 
 namespace VideoOS.RemoteClient.Application.Actions
 {

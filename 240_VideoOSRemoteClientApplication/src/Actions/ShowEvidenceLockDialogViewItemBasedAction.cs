@@ -17,6 +17,7 @@ using VideoOS.RemoteClient.Application.Components.Search;
 using VideoOS.RemoteClient.Application.UI.GlobalTools.EvidenceLock;
 using VideoOS.RemoteClient.Application.UI.Search;
 using VideoOS.UI.Common.WPF.Timeline.InterfaceData;
+using VideoOS.RemoteClient.Application.Common.Plugin;
 
 namespace VideoOS.RemoteClient.Application.Actions
 {

@@ -1,6 +1,7 @@
 using VideoOS.RemoteClient.Application.Data.Configuration;
 using System;
 using System.Reflection;
+using VideoOS.RemoteClient.Application.Common.Plugin;
 
 namespace VideoOS.RemoteClient.Application.Actions
 {

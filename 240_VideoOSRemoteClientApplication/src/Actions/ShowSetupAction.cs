@@ -2,6 +2,7 @@ using VideoOS.RemoteClient.Application.Data.Configuration;
 using VideoOS.RemoteClient.Application.Controllers.Workroom;
 using System;
 using System.Reflection;
+using VideoOS.RemoteClient.Application.Common.Plugin;
 
 namespace VideoOS.RemoteClient.Application.Actions
 {

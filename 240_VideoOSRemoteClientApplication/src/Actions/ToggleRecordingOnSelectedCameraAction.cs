@@ -3,6 +3,7 @@ using System.Reflection;
 using System.Threading.Tasks;
 using VideoOS.Platform.UI.Controls;
 using VideoOS.RemoteClient.Application.Data.ContentTypes.CameraContentType;
+using VideoOS.RemoteClient.Application.Common.Plugin;
 
 namespace VideoOS.RemoteClient.Application.Actions
 {

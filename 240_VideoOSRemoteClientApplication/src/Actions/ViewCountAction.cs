@@ -1,5 +1,6 @@
 using System;
 using System.Reflection;
+using VideoOS.RemoteClient.Application.Common.Plugin;
 
 
 namespace VideoOS.RemoteClient.Application.Actions

@@ -34,6 +34,8 @@ using VideoOS.UI.Common.IoC.DoNotUse;
 using VideoOS.UI.Common.WPF.Timeline.InterfaceData;
 using VideoOS.UI.Common.WPF.Utils.MessageBox;
 using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
+using VideoOS.Platform.Search;
+using VideoOS.UI.Common.Managers;
 using View = VideoOS.RemoteClient.Application.Data.Configuration.View;
 namespace VideoOS.RemoteClient.Application.Controllers.ApplicationController
 {

@@ -5,6 +5,7 @@ using VideoOS.RemoteClient.Application.Common;
 using VideoOS.RemoteClient.Application.Data.ContentTypes.CameraContentType;
 using VideoOS.RemoteClient.Application.ExtensionMethods;
 using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
+using VideoOS.Platform.SDK.Config;
 
 namespace VideoOS.RemoteClient.Application.Controllers.DigitalZoomController
 {

@@ -19,6 +19,7 @@ using VideoOS.Shared.ServerAPI.Interface;
 using VideoOS.Shared.ServerAPI.WCF;
 using VideoOS.UI.Common.IoC.DoNotUse;
 using VideoOS.WebService.Common;
+using VideoOS.RemoteClient.Common.Interfaces;
 
 namespace VideoOS.RemoteClient.Application.Controllers
 {

@@ -22,6 +22,7 @@ namespace VideoOS.RemoteClient.Application.Controllers
 	using System.Threading;
 	using System.Threading.Tasks;
     using VideoOS.RemoteClient.Common;
+    using VideoOS.Platform.SDK.Multicast;
 
 
     /// <summary>

@@ -26,6 +26,7 @@ using VideoOS.Shared.ServerAPI;
 using VideoOS.Shared.ServerAPI.CommandService;
 using VideoOS.Shared.ServerAPI.Interface;
 using VideoOS.Utilities.Validation;
+using VideoOS.Platform.SDK.Multicast;
 
 namespace VideoOS.RemoteClient.Application.Controllers
 {

@@ -10,6 +10,7 @@ using VideoOS.Platform.Client;
 using VideoOS.RemoteClient.Application.Common.Plugin;
 using VideoOS.RemoteClient.Application.Data.Export;
 using VideoOS.RemoteClient.Application.DRARIVEL.Manager;
+using VideoOS.Platform.Data;
 
 namespace VideoOS.RemoteClient.Application.DRARIVEL
 {

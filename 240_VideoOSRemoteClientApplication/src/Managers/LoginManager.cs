@@ -39,6 +39,7 @@ using VideoOS.Shared;
 using VideoOS.Shared.ServerAPI;
 using VideoOS.Shared.ServerAPI.Interface;
 using VideoOS.UI.Common.IoC.DoNotUse;
+using VideoOS.Common;
 
 namespace VideoOS.RemoteClient.Application.Managers
 {

@@ -6,6 +6,7 @@ using VideoOS.RemoteClient.Application.Actions;
 using VideoOS.RemoteClient.Application.Controllers;
 using VideoOS.Shared.ServerAPI;
 using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
+using VideoOS.RemoteClient.Application.Common.Plugin;
 
 namespace VideoOS.RemoteClient.Application.Managers
 {

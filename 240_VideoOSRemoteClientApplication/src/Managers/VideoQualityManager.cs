@@ -15,6 +15,7 @@ using VideoOS.UI.Common.WPF.Utils.MessageBox;
 using VideoOS.Shared;
 using System.Windows;
 using VideoOS.RemoteClient.Application.ControllerManager;
+using VideoOS.Platform.UI;
 namespace VideoOS.RemoteClient.Application.Managers
 {
     /// <summary>

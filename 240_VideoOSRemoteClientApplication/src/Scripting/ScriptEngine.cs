@@ -16,6 +16,7 @@ using System.Collections.Generic;
 using VideoOS.RemoteClient.Application.Actions;
 using VideoOS.Common.Login;
 using VideoOS.UI.Common.ext;
+using VideoOS.RemoteClient.Application.Common.Plugin;
 using LinqExtensions = VideoOS.UI.Common.ext.LinqExtensions;
 
 namespace VideoOS.RemoteClient.Application.Scripting

@@ -12,6 +12,9 @@ using VideoOS.RemoteClient.Application.UI.GlobalTools.EvidenceLock;
 using VideoOS.Common.SharedComponent.Options;
 using VideoOS.Shared.ServerAPI;
 using VideoOS.Shared.ServerAPI.Interface.ServerAPI;
+using VideoOS.RemoteClient.Application.Components.EvidenceLock;
+using VideoOS.Shared.Telemetry;
+using VideoOS.UI.Common.Managers;
 
 namespace VideoOS.RemoteClient.Application.Common.Telemetry
 {

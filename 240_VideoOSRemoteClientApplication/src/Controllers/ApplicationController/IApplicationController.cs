@@ -24,6 +24,8 @@ using VideoOS.UI.Common.WPF.Toast.Data;
 using VideoOS.Shared.ServerAPI;
 
 using VideoOS.Telemetry;
+using VideoOS.Platform.Search;
+using VideoOS.UI.Common.Managers;
 
 #pragma warning disable 618
 

@@ -1,5 +1,6 @@
 using System;
 using VideoOS.RemoteClient.Application.Common;
+using VideoOS.Platform.SDK.Config;
 
 namespace VideoOS.RemoteClient.Application.Controllers.DigitalZoomController
 {

@@ -39,6 +39,7 @@ using VideoOS.UI.Common.WPF.Toast.Data;
 using VideoOS.UI.Common.WPF.Utils.Log;
 using VideoOS.UI.Common.WPF.Utils.Threading;
 using VideoOS.Utilities.Validation;
+using VideoOS.Platform.Toast;
 
 namespace VideoOS.RemoteClient.Application.DRARIVEL.Manager
 {

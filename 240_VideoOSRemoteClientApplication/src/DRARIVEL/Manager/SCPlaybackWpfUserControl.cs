@@ -19,6 +19,8 @@ using VideoOS.UI.Common.WPF.TimelineLegacy;
 using VideoOS.RemoteClient.UI.Common.WPF.TimelineLegacy.Events;
 using VideoOS.Shared;
 using VideoOS.RemoteClient.Application.Controllers.BrowseController;
+using VideoOS.UI.Common.WPF.Timeline;
+using VideoOS.UI.Common.WPF.Timeline.Events;
 
 namespace VideoOS.RemoteClient.Application.DRARIVEL.Manager;
 

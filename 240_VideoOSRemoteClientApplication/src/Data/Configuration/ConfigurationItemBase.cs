@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Xml;
 using VideoOS.RemoteClient.Application.Data.Offline;
+using VideoOS.Platform.Client;
 
 namespace VideoOS.RemoteClient.Application.Data.Configuration
 {

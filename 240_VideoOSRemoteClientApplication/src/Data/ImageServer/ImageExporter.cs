@@ -5,6 +5,7 @@ using VideoOS.RemoteClient.Application.Common;
 using VideoOS.RemoteClient.Application.Controllers.DigitalZoomController;
 using VideoOS.RemoteClient.UI.Common.Data.SequenceRetriever;
 using VideoOS.Shared.ServerAPI;
+using VideoOS.UI.Common.Data.SequenceRetriever;
 
 namespace VideoOS.RemoteClient.Application.Data.ImageServer
 {

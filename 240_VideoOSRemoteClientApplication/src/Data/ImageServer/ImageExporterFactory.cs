@@ -2,6 +2,7 @@ using VideoOS.ExportClient;
 using VideoOS.RemoteClient.Application.Common;
 using VideoOS.RemoteClient.UI.Common.Data.SequenceRetriever;
 using VideoOS.Shared.ServerAPI;
+using VideoOS.UI.Common.Data.SequenceRetriever;
 
 namespace VideoOS.RemoteClient.Application.Data.ImageServer
 {

@@ -7,6 +7,7 @@ using AxVideoOS.RemoteViewer.ImageViewerActiveXDotNet;
 using VideoOS.RemoteViewer.ImageViewerActiveXDotNet;
 using System.Drawing.Imaging;
 using System.Drawing;
+using VideoOS.Platform.Client;
 
 namespace VideoOS.RemoteClient.Application.Data.ImageViewer
 {

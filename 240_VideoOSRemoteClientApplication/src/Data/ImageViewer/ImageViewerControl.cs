@@ -28,6 +28,7 @@ using VideoOS.RemoteClient.Utility;
 using VideoOS.RemoteViewer.ImageViewerActiveXDotNet;
 using VideoOS.Shared.ServerAPI;
 using VideoOS.UI.Common.WPF.Utils.Threading;
+using VideoOS.Platform.Client;
 
 namespace VideoOS.RemoteClient.Application.Data.ImageViewer
 {

@@ -5,6 +5,7 @@ using System.Xml;
 using VideoOS.RemoteClient.Application.Common.Plugin;
 using VideoOS.RemoteClient.Application;
 using VideoOS.Common.SharedComponent.Options;
+using VideoOS.Platform.Data;
 
 namespace VideoOS.RemoteClient.Application.Data.Offline
 {

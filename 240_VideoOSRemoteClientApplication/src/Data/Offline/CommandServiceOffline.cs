@@ -53,6 +53,11 @@ using VideoOS.Shared.ServerAPI.Exceptions;
 using VideoOS.Shared.ServerAPI.Interface;
 using VideoOS.Shared.ServerAPI.Interface.ServerAPI;
 using VideoOS.Shared.ServerAPI.WCF;
+using VideoOS.IdentityServer.Common;
+using VideoOS.RemoteClient.Common.Interfaces;
+using VideoOS.RemoteClient.Data.EventArgs;
+using VideoOS.RemoteClient.Data.ViewLayout;
+using VideoOS.UI.Common.Data.ConnectionPool;
 
 using Monitor = VideoOS.RemoteClient.Data.VideoWall.Monitor;
 using Preset = VideoOS.Shared.ServerAPI.Preset;

@@ -1,5 +1,6 @@
 using VideoOS.Common.Proxy.Server.WCF;
 using VideoOS.DatabaseUtility.MediaStorage;
+using VideoOS.Common.Proxy.Server;
 using SignStatusType = VideoOS.DatabaseUtility.MediaStorage.SignStatusType;
 
 namespace VideoOS.RemoteClient.Application.Data.Offline

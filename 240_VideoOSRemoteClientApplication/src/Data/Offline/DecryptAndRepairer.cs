@@ -9,6 +9,7 @@ using Microsoft.Extensions.Logging;
 using VideoOS.Common.Proxy.Server.WCF;
 using VideoOS.DatabaseUtility.MediaStorage;
 using VideoOS.RemoteClient.Application.Common;
+using VideoOS.Common.Proxy.Server;
 
 namespace VideoOS.RemoteClient.Application.Data.Offline
 {

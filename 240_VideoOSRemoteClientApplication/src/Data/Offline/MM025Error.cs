@@ -1,5 +1,6 @@
 using System;
 using VideoOS.Common.Proxy.Server;
+using VideoOS.Common.Interfaces.Licensing;
 
 namespace VideoOS.RemoteClient.Application.Data.Offline
 {

@@ -1,5 +1,6 @@
 using System;
 using VideoOS.Common.Proxy.Server.WCF;
+using VideoOS.Common.Proxy.Server;
 
 namespace VideoOS.RemoteClient.Application.Data.Offline
 {

@@ -7,6 +7,7 @@ using System.Linq;
 using System.Xml;
 
 using VideoOS.Common.SharedComponent.Options;
+using VideoOS.UI.Common.Managers;
 
 namespace VideoOS.RemoteClient.Application.Data.Options
 {

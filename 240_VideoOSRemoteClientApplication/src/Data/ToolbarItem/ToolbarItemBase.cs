@@ -8,6 +8,7 @@ using System.Windows.Controls;
 using VideoOS.Platform.UI.Controls;
 using VideoOS.RemoteClient.Application.Common;
 using VideoOS.UI.Common.WPF.Utils.MvvmHelpers;
+using VideoOS.Platform.EventsAndState;
 
 namespace VideoOS.RemoteClient.Application.Data.ToolbarItem;
 

@@ -14,6 +14,7 @@ using VideoOS.RemoteClient.Application.UI.Common.ViewTree;
 using VideoOS.UI.Common.WPF.Annotations;
 using VideoOS.UI.Common.WPF.Utils;
 using VideoOS.Utilities.Validation;
+using VideoOS.Platform.Search;
 
 namespace VideoOS.RemoteClient.Application.Data.WorkspaceToolbar
 {

@@ -11,6 +11,7 @@ using VideoOS.Common.Configuration;
 using VideoOS.Platform;
 using VideoOS.RemoteClient.Application.Interfaces;
 using VideoOS.Toolkit;
+using VideoOS.Platform.Common.Audio;
 using IAudioHandler = VideoOS.Toolkit.IAudioToolkit.IAudioHandler;
 using IAudioInformation = VideoOS.Toolkit.IAudioToolkit.IAudioInformation;
 using IStateHandler = VideoOS.Toolkit.IAudioToolkit.IStateHandler;

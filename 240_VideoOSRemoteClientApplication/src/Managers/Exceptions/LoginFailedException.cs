@@ -1,5 +1,6 @@
 using System;
 using VideoOS.Common.Login;
+using VideoOS.Common;
 
 namespace VideoOS.RemoteClient.Application.Managers.Exceptions
 {

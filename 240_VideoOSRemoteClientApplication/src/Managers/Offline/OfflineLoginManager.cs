@@ -31,6 +31,7 @@ using UI.Offline.AddSource.resources;
 using VideoOS.Utilities.Security;
 
 using Managers.FileManagers;
+using VideoOS.Common;
 
 using Math = System.Math;
 using Thread = System.Threading.Thread;

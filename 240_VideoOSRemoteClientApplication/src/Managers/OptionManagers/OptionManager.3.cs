@@ -20,6 +20,7 @@ using VideoOS.RemoteClient.Application.Data.Options;
 using VideoOS.RemoteClient.Application.Data.StateTriggerData;
 using VideoOS.Common.SharedComponent.Options;
 using VideoOS.Shared.ServerAPI;
+using VideoOS.UI.Common.Managers;
 
 namespace VideoOS.RemoteClient.Application.Managers.OptionManagers
 {

@@ -5,6 +5,7 @@ using VideoOS.RemoteClient.Application.Controllers.Workroom;
 using VideoOS.UI.Common.WPF.Annotations;
 using VideoOS.Shared.ServerAPI;
 using VideoOS.Utilities.Validation;
+using VideoOS.RemoteClient.Application.Common.Plugin;
 using WinFormsTimer = System.Windows.Forms.Timer;
 
 

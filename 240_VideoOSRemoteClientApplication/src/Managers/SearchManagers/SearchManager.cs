@@ -1,4 +1,5 @@
 using System;
+using VideoOS.Platform.Search;
 
 namespace VideoOS.RemoteClient.Application.Managers.SearchManagers
 {

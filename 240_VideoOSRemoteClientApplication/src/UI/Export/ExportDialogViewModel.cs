@@ -19,6 +19,7 @@ using VideoOS.Shared.ServerAPI;
 using VideoOS.UI.Common.Controllers;
 using VideoOS.UI.Common.WPF.Utils.MvvmHelpers;
 using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
+using VideoOS.Platform.Search;
 
 namespace VideoOS.RemoteClient.Application.UI.Export {
     /// <summary>

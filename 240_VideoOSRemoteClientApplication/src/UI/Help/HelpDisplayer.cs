@@ -3,6 +3,7 @@ using System;
 using System.Diagnostics;
 using System.Runtime.InteropServices;
 using System.Text;
+using VideoOS.Utilities.Help;
 
 namespace VideoOS.RemoteClient.Application.UI.Help
 {

@@ -7,6 +7,7 @@ using System.Windows.Threading;
 using System.Diagnostics;
 using Microsoft.Extensions.Logging;
 using Microsoft.Win32;
+using VideoOS.Utilities.Help;
 
 namespace VideoOS.RemoteClient.Application.UI.Help
 {

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Net;
+using VideoOS.Utilities.Help;
 
 namespace VideoOS.RemoteClient.Application.UI.Help
 {

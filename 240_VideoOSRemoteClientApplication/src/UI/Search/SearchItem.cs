@@ -8,6 +8,7 @@ using VideoOS.RemoteClient.Application.Components.Search;
 using VideoOS.RemoteClient.Application.Data.Configuration;
 using VideoOS.UI.Common.WPF.Utils.MvvmHelpers;
 using VideoOS.Shared.ServerAPI;
+using VideoOS.RemoteClient.AccessControl;
 
 namespace VideoOS.RemoteClient.Application.UI.Search
 {

@@ -15,6 +15,7 @@ using VideoOS.UI.Common.WPF.Utils;
 using VideoOS.UI.Common.WPF.Annotations;
 using VideoOS.Utilities.Validation;
 using VideoOS.Shared.ServerAPI;
+using VideoOS.Platform.Search;
 
 namespace VideoOS.RemoteClient.Application.UI.Search
 {

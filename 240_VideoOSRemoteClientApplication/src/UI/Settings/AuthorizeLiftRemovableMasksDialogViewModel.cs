@@ -9,6 +9,7 @@ using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
 using VideoOS.Common.Login;
 using VideoOS.Utilities.Validation;
 using VideoOS.RemoteClient.Application.UI.PrivacyProtection.resources;
+using VideoOS.UI.Common.WPF.Frontpage;
 
 namespace VideoOS.RemoteClient.Application.UI.Settings
 {

@@ -23,6 +23,7 @@ using VideoOS.UI.Common.WPF.Utils.Threading;
 using VideoOS.Shared;
 using VideoOS.Shared.ServerAPI;
 using VideoOS.Utilities.Validation;
+using VideoOS.UI.Common.WPF.Timeline.Events;
 
 namespace VideoOS.RemoteClient.Application.UI.Timeline
 {

@@ -53,6 +53,7 @@ using VideoOS.UI.Common.WPF.Annotations;
 using VideoOS.UI.Common.WPF.VideoPlayer;
 using VideoOS.Shared.ServerAPI;
 using VideoOS.RemoteClient.Application.Controllers.PtzSessionController;
+using VideoOS.RemoteClient.Application.Common.Plugin;
 using Application = VideoOS.RemoteClient.Application.Application;
 using Image = System.Drawing.Image;
 using Timer = System.Windows.Forms.Timer;

@@ -5,6 +5,7 @@ using System.Linq;
 using VideoOS.RemoteClient.Application.resources;
 using VideoOS.UI.Common.WPF.Dashboard.Interfaces;
 using VideoOS.UI.Common.WPF.Dashboard.Types;
+using VideoOS.UI.Common.WPF.Dashboard;
 
 namespace VideoOS.RemoteClient.Application.Data.ContentTypes.ReportingContentType
 {

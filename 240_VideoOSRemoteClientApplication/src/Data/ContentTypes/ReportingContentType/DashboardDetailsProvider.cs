@@ -13,6 +13,7 @@ using VideoOS.Common.State;
 using VideoOS.UI.Common.WPF.Dashboard.Interfaces;
 using VideoOS.UI.Common.WPF.Annotations;
 using VideoOS.Utilities.Validation;
+using VideoOS.UI.Common.WPF.Dashboard;
 using ServerType = VideoOS.UI.Common.WPF.Dashboard.Types.ServerType;
 using Camera = VideoOS.UI.Common.WPF.Dashboard.Types.Camera;
 using CameraGroup = VideoOS.UI.Common.WPF.Dashboard.Types.CameraGroup;

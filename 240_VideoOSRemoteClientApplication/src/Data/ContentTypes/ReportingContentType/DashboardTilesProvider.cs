@@ -8,6 +8,7 @@ using VideoOS.Common.Interfaces;
 using VideoOS.UI.Common.WPF.Dashboard.Interfaces;
 using VideoOS.UI.Common.WPF.Dashboard.Tiles;
 using VideoOS.UI.Common.WPF.Dashboard.Types;
+using VideoOS.RemoteClient.Common.Interfaces;
 
 
 namespace VideoOS.RemoteClient.Application.Data.ContentTypes.ReportingContentType

@@ -3,6 +3,7 @@ using VideoOS.UI.Common.WPF.Dashboard.Interfaces;
 using System.Collections.ObjectModel;
 using VideoOS.Platform.MediaProcessing;
 using VideoOS.UI.Common.WPF.Dashboard.Types;
+using VideoOS.UI.Common.WPF.Dashboard;
 
 namespace VideoOS.RemoteClient.Application.Data.ContentTypes.ReportingContentType
 {

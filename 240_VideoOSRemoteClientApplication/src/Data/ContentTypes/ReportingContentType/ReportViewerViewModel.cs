@@ -28,6 +28,7 @@ using VideoOS.Shared.QuadaRo;
 using VideoOS.Shared.ServerAPI;
 using VideoOS.Shared.ServerAPI.Interface;
 using VideoOS.Utilities.Validation;
+using VideoOS.UI.Common.WPF;
 
 namespace VideoOS.RemoteClient.Application.Data.ContentTypes.ReportingContentType
 {

@@ -4,6 +4,8 @@ using VideoOS.Common.Interfaces;
 using VideoOS.UI.Common.WPF.Dashboard.Interfaces;
 using VideoOS.UI.Common.WPF.Dashboard.Types;
 using VideoOS.Utilities.Validation;
+using VideoOS.RemoteClient.Common.Interfaces;
+using VideoOS.UI.Common.WPF.Dashboard;
 
 namespace VideoOS.RemoteClient.Application.Data.ContentTypes.ReportingContentType
 {

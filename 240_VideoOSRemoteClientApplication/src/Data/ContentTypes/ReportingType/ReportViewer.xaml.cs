@@ -25,6 +25,7 @@ using VideoOS.RemoteClient.Application.Managers.TimeZone;
 using VideoOS.Common.State;
 using VideoOS.Utilities;
 using VideoOS.Utilities.Validation;
+using VideoOS.UI.Common.WPF;
 
 namespace VideoOS.RemoteClient.Application.Data.ContentTypes.ReportingType
 {

@@ -12,6 +12,7 @@ using VideoOS.RemoteClient.Application.Managers.OptionManagers;
 using VideoOS.Common.SharedComponent.Options;
 using VideoOS.Shared.ServerAPI;
 using VideoOS.RemoteClient.Application.Data.Export.resources;
+using VideoOS.UI.Common.Managers;
 
 namespace VideoOS.RemoteClient.Application.Data.Export.Validation
 {

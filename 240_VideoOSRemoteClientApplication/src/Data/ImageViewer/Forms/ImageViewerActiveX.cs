@@ -13,6 +13,7 @@ using System.Windows.Shapes;
 using System.Windows.Controls;
 using System.Collections.Generic;
 using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
+using VideoOS.Platform.Client;
 
 namespace VideoOS.RemoteClient.Application.Data.ImageViewer.Forms
 {

@@ -43,6 +43,9 @@ using VideoOS.Platform.Search;
 using VideoOS.Shared;
 using VideoOS.Shared.ServerAPI;
 using VideoOS.Utilities.Validation;
+using VideoOS.Platform.Client;
+using VideoOS.Platform.SDK.Config;
+using VideoOS.RemoteViewer.ImageViewerActiveXDotNet;
 
 using Point = System.Windows.Point;
 using Size = System.Drawing.Size;

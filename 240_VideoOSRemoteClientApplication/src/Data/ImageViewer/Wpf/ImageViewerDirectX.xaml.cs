@@ -25,6 +25,8 @@ using VideoOS.UI.Common.WPF.Annotations;
 using VideoOS.UI.Common.WPF.VideoPlayer;
 using VideoOS.Shared;
 using VideoOS.Utilities.Validation;
+using VideoOS.Platform.Client;
+using VideoOS.RemoteViewer.ImageViewerActiveXDotNet;
 
 namespace VideoOS.RemoteClient.Application.Data.ImageViewer.Wpf
 {

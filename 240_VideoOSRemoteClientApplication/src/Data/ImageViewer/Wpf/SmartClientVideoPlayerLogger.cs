@@ -1,5 +1,6 @@
 using VideoOS.Diagnostics.Logging;
 using VideoOS.UI.Common.WPF.VideoPlayer;
+using VideoOS.Diagnostics.Logging.Loggers;
 
 namespace VideoOS.RemoteClient.Application.Data.ImageViewer.Wpf
 {

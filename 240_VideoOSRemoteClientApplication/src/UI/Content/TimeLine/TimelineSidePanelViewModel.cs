@@ -15,6 +15,7 @@ using VideoOS.RemoteClient.Application.UI.Export;
 using VideoOS.UI.Common.WPF.Utils.MvvmHelpers;
 using VideoOS.RemoteClient.Application.Controllers.ApplicationController;
 using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
+using VideoOS.UI.Common.Managers;
 
 namespace VideoOS.RemoteClient.Application.UI.Content.TimeLine
 {

@@ -33,6 +33,7 @@ using VideoOS.RemoteClient.Application.Managers;
 using VideoOS.RemoteClient.OpticalMediaRecorder;
 using VideoOS.RemoteClient.Application.UI.Export.GeneralSection.resources;
 using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
+using VideoOS.Platform.Search;
 
 namespace VideoOS.RemoteClient.Application.UI.Export.GeneralSection
 {

@@ -22,6 +22,7 @@ using VideoOS.UI.Common.Controllers;
 using VideoOS.UI.Common.IoC.DoNotUse;
 using VideoOS.UI.Common.Managers;
 using VideoOS.UI.Common.WPF.Utils.MvvmHelpers;
+using VideoOS.RemoteClient.Application.Components;
 using Camera = VideoOS.Shared.ServerAPI.Camera;
 using MethodInvoker = System.Windows.Forms.MethodInvoker;
 

@@ -2,6 +2,7 @@ using System;
 using VideoOS.RemoteClient.UI.Common.WPF.IO.FolderBrowser;
 using VideoOS.DatabaseUtility.MediaStorage;
 using System.IO;
+using VideoOS.UI.Common.WPF.IO;
 
 namespace VideoOS.RemoteClient.Application.UI.Offline.AddSource
 {

@@ -1,6 +1,7 @@
 using System;
 using VideoOS.Common.Proxy.Server.WCF;
 using VideoOS.RemoteClient.Application.UI.Offline.AddSource.resources;
+using VideoOS.Common.Proxy.Server;
 
 namespace VideoOS.RemoteClient.Application.UI.Offline.AddSource
 {

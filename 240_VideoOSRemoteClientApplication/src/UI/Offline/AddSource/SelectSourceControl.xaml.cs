@@ -15,6 +15,7 @@ using VideoOS.Common.Proxy.Server.WCF;
 using VideoOS.DatabaseUtility.MediaStorage;
 using VideoOS.RemoteClient.Application.Data.Offline;
 using VideoOS.DatabaseUtility;
+using VideoOS.UI.Common.WPF.IO;
 
 namespace VideoOS.RemoteClient.Application.UI.Offline.AddSource
 {

@@ -5,6 +5,7 @@ using System.ComponentModel;
 using System.Reflection;
 using System.Resources;
 using VideoOS.RemoteClient.Application.UI.Common;
+using VideoOS.Platform.UI;
 
 namespace VideoOS.RemoteClient.Application.UI.Panel.Controls
 {

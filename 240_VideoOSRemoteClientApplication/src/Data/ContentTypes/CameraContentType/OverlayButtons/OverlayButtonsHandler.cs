@@ -17,6 +17,7 @@ using VideoOS.RemoteClient.Application.Data.ImageViewer;
 using VideoOS.RemoteClient.Application.Controllers.WindowManager;
 using VideoOS.UI.Common.WPF.Annotations;
 using VideoOS.Utilities.Validation;
+using VideoOS.RemoteClient.Application.Common.Plugin;
 using Point = System.Drawing.Point;
 using Size = System.Drawing.Size;
 

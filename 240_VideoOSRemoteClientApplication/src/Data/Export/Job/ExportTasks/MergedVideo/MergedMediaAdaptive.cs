@@ -10,6 +10,7 @@ using VideoOS.RemoteClient.Application.Data.Export.Job.ExportTasks.Common;
 using VideoOS.RemoteClient.Application.Data.Export.resources;
 using VideoOS.UI.Common.WPF.Annotations;
 using VideoOS.RemoteClient.Application.Data.States;
+using VideoOS.UI.Common.Data.SequenceRetriever;
 
 namespace VideoOS.RemoteClient.Application.Data.Export.Job.ExportTasks.MergedVideo
 {

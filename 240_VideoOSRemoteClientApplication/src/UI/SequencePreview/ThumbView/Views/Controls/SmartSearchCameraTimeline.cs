@@ -13,6 +13,7 @@ using VideoOS.UI.Common.WPF.Annotations;
 using VideoOS.UI.Common.WPF.TimelineLegacy;
 using VideoOS.RemoteClient.UI.Common.WPF.TimelineLegacy.Events;
 using VideoOS.Utilities.Validation;
+using VideoOS.UI.Common.WPF.Timeline.Events;
 
 namespace VideoOS.RemoteClient.Application.UI.SequencePreview.ThumbView.Views.Controls
 {
