@@ -65,5 +65,13 @@ namespace VideoOS.Common.Integration.Command
 		public string Status { get; set; }
 		public string StatusColor { get; set; }
 		public string StatusMachineType { get; set; }
+
+		/// <summary>
+		/// A cluster node's name, state and status attribute as the cluster's status JSON gives them
+		/// (the management server reads the remote node's).
+		/// </summary>
+		public string Name { get; set; }
+		public string State { get; set; }
+		public string StatusAttr { get; set; }
 	}
 }
