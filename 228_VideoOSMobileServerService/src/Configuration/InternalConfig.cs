@@ -1,8 +1,10 @@
 using System.Collections.Specialized;
+using System.Configuration;
 using System.IO;
 using System.Reflection;
 using System.Xml;
 using VideoOS.Mobile.Server.Service.Configuration.Group;
+using VideoOS.Mobile.Server.Service.Configuration.Section;
 using VideoOS.Platform;
 
 namespace VideoOS.Mobile.Server.Service.Configuration
@@ -40,6 +42,15 @@ namespace VideoOS.Mobile.Server.Service.Configuration
         public GeneralSettingsConfigGroup GeneralSettings { get; } = new GeneralSettingsConfigGroup();
 
         public ExportSettingsConfigGroup ExportSettings { get; } = new ExportSettingsConfigGroup();
+
+        /// <summary>
+        /// The API gateway's routes: the "ProxyApiGateway" section of the configuration file; without one, a
+        /// gateway that is off.
+        /// </summary>
+        public ProxyApiGatewaySection ProxyApiGateway =>
+            _proxyApiGateway ?? (_proxyApiGateway = ConfigurationManager.GetSection("ProxyApiGateway") as ProxyApiGatewaySection ?? new ProxyApiGatewaySection());
+
+        private ProxyApiGatewaySection _proxyApiGateway;
 
         public bool HasHttp => HttpMetaChannel.Address.Enabled;
 
