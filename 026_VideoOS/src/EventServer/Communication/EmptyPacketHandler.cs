@@ -6,6 +6,7 @@ using System;
 using System.Globalization;
 using System.Threading;
 using VideoOS.Central.Util;
+using VideoOS.EventServer.Common.Infrastructure.Communication.Data;
 
 namespace VideoOS.EventServer.Communication
 {

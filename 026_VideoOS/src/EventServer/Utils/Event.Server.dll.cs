@@ -373,22 +373,22 @@ namespace VideoOS.Event.Server.DRARIVEL.SmartWallSupport.ServiceChannelWallClien
         }
     }
 
-    public class MessageConfigurationChanged : VideoOS.Event.Server.DRARIVEL.SmartWallSupport.ServiceChannelWallClient.MessageData
+    public class MessageConfigurationChanged : VideoOS.SCH.Clients.SmartClient.MessageData
     {
         public const string TypeName = "ConfigurationChanged";
-        public VideoOS.Event.Server.DRARIVEL.SmartWallSupport.ServiceChannelWallClient.MessageDataItemConfigID ConfigId { get; private set; }
+        public VideoOS.SCH.Clients.SmartClient.MessageDataItemConfigID ConfigId { get; private set; }
 
-        public VideoOS.Event.Server.DRARIVEL.SmartWallSupport.ServiceChannelWallClient.MessageDataItemConfigChange ConfigChange { get; private set; }
+        public VideoOS.SCH.Clients.SmartClient.MessageDataItemConfigChange ConfigChange { get; private set; }
 
         internal MessageConfigurationChanged(string messageTypeName) : base(messageTypeName)
         {
-            ConfigId = new MessageDataItemConfigID();
-            ConfigChange = new MessageDataItemConfigChange();
+            ConfigId = new VideoOS.SCH.Clients.SmartClient.MessageDataItemConfigID();
+            ConfigChange = new VideoOS.SCH.Clients.SmartClient.MessageDataItemConfigChange();
         }
         /// <summary>
         /// Items are always yielded as ConfigId followed by ConfigChange.
         /// </summary>
-        public override System.Collections.Generic.IEnumerable<VideoOS.Event.Server.DRARIVEL.SmartWallSupport.ServiceChannelWallClient.MessageDataItem> BaseItems
+        public override System.Collections.Generic.IEnumerable<VideoOS.SCH.Clients.SmartClient.MessageDataItem> BaseItems
         {
             get
             {

@@ -24,6 +24,7 @@ namespace VideoOS.Event.Server.Map
 {
 	using Configuration = VideoOS.Event.Server.Config.Configuration;
 	using VideoOS.EventServer.Common.Domain;
+	using VideoOS.EventServer.Common.Infrastructure.Communication.Data;
 	/// <summary>
 	/// This class is responsible for the calculations of map status.
 	/// </summary>

@@ -19,6 +19,8 @@ using VideoOS.EventServer.Util.Resources;
 using VideoOS.Platform;
 using VideoOS.ServiceHost.Common;
 using VideoOS.ServiceHost.EventServer;
+using AlarmFilter = VideoOS.EventServer.Alarms.Domain.AlarmFilter;
+using EventFilter = VideoOS.EventServer.Events.Domain.Communication.EventFilter;
 
 
 namespace VideoOS.Event.Server.WebService

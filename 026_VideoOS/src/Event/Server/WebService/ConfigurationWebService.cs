@@ -22,6 +22,7 @@ using VideoOS.EventServer.Util.Resources;
 using VideoOS.Platform;
 using VideoOS.ServiceHost.Common;
 using VideoOS.ServiceHost.EventServer;
+using IHeartbeatDataHandler = VideoOS.EventServer.Common.SoapApi.Configuration.IHeartbeatDataHandler;
 
 namespace VideoOS.Event.Server.WebService
 {

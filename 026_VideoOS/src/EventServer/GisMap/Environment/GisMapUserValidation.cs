@@ -13,7 +13,7 @@ namespace VideoOS.EventServer.GisMap.Environment
     /// Bridges the map module's async user validation onto the event server's synchronous
     /// credential and token validators.
     /// </summary>
-    public class GisMapUserValidation : UserValidation
+    public class GisMapUserValidation : Interface.UserValidation
     {
         private CredentialValidation _credentialValidation;
         private TokenValidation _tokenValidation;

@@ -10,6 +10,7 @@ using VideoOS.Management.VmoClient;
 using VideoOS.Platform;
 using VideoOS.Platform.Data;
 using KindHelper = VideoOS.Event.Server.Utils.KindHelper;
+using EventSource = VideoOS.Management.Common.EventSource;
 
 namespace VideoOS.EventServer.XPCORuleSystem.EventTypeUpdate
 {

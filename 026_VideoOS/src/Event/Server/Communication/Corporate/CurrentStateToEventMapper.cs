@@ -10,6 +10,7 @@ using VideoOS.EventServer.Events.Domain.Entity;
 using VideoOS.Management.Common;
 using VideoOS.Platform;
 using ServerEvent = VideoOS.EventServer.Events.Domain.Entity.Event;
+using CounterState = VideoOS.Common.Integration.StateServiceRef.CounterState;
 
 namespace VideoOS.Event.Server.Communication.Corporate
 {

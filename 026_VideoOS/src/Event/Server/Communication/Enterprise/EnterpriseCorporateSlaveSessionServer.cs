@@ -15,6 +15,7 @@ using VideoOS.Event.Server.Config;
 using VideoOS.EventServer.Common.Infrastructure.Communication;
 using VideoOS.EventServer.Common.Infrastructure;
 using VideoOS.EventServer.Common.Domain;
+using VideoOS.EventServer.Common.Infrastructure.Communication.Data;
 
 namespace VideoOS.Event.Server.Communication.Enterprise
 {

@@ -10,6 +10,7 @@ using VideoOS.EventServer.Communication.Data;
 using VideoOS.EventServer.Common.Infrastructure.Communication;
 using VideoOS.EventServer.Common.Infrastructure;
 using VideoOS.EventServer.Common.Domain;
+using VideoOS.EventServer.Common.Infrastructure.Communication.Data;
 
 namespace VideoOS.Event.Server.Communication.Enterprise
 {

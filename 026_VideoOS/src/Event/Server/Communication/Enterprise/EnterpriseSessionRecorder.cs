@@ -22,6 +22,7 @@ using VideoOS.Platform.Data;
 using ThreadConstants = VideoOS.Central.Util.ThreadConstants;
 using VideoOS.EventServer.Common.Infrastructure;
 using VideoOS.EventServer.Common.Domain;
+using VideoOS.EventServer.Common.Infrastructure.Communication.Data;
 
 namespace VideoOS.Event.Server.Communication.Enterprise
 {

@@ -31,6 +31,7 @@ namespace VideoOS.Event.Server.Communication.Enterprise
 {
     using Server = VideoOS.Event.Server.Controllers.Server;
     using VideoOS.EventServer.Common.Domain;
+    using VideoOS.EventServer.Common.Infrastructure.Communication.Data;
 
     /// <summary>
     /// Handles the connection to one specific image server.

@@ -13,6 +13,7 @@ using VideoOS.Platform.AccessControl.Internal;
 using VideoOS.Platform.Util;
 using TypeConverter = VideoOS.Event.Server.Utils.TypeConverter;
 using VideoOS.EventServer.Common.Domain;
+using Category = VideoOS.Platform.Admin.Category;
 
 namespace VideoOS.Event.Server.DRARIVEL.Environment
 {

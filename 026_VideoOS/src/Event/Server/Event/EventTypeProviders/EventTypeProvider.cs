@@ -5,6 +5,7 @@ using VideoOS.EventServer.Events.Domain.Configuration.EventTypes;
 using VideoOS.EventServer.Events.Domain.Entity;
 using VideoOS.EventServer.Events.Domain.Utils;
 using VideoOS.Platform.Data;
+using EventType = VideoOS.EventServer.Events.Domain.Entity.EventType;
 
 namespace VideoOS.Event.Server.Event.EventTypeProviders
 {

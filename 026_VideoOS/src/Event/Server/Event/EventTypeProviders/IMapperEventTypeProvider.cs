@@ -1,5 +1,6 @@
 using VideoOS.EventServer.Events.Domain.Entity;
 using VideoOS.Platform.Data;
+using EventType = VideoOS.EventServer.Events.Domain.Entity.EventType;
 
 namespace VideoOS.Event.Server.Event.EventTypeProviders
 {

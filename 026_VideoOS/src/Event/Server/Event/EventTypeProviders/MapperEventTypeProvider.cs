@@ -3,6 +3,7 @@ using System.Linq;
 using VideoOS.EventServer.Events.Domain.Configuration.EventTypes;
 using VideoOS.EventServer.Events.Domain.Entity;
 using VideoOS.Platform.Data;
+using EventType = VideoOS.EventServer.Events.Domain.Entity.EventType;
 
 namespace VideoOS.Event.Server.Event.EventTypeProviders
 {

@@ -19,6 +19,7 @@ using VideoOS.Platform;
 
 using Xml = System.Xml;
 using VideoOS.EventServer.Common.Domain;
+using VideoOS.EventServer.Common.Infrastructure.Communication.Data;
 
 namespace VideoOS.Event.Server.Map.Data
 {

@@ -14,6 +14,7 @@ using VideoOS.EventServer.Common.Infrastructure.Session;
 using VideoOS.EventServer.Common.SoapApi.Configuration;
 using VideoOS.EventServer.Events.Domain.Retention;
 using VideoOS.Platform;
+using IHeartbeatDataHandler = VideoOS.EventServer.Common.SoapApi.Configuration.IHeartbeatDataHandler;
 
 namespace VideoOS.Event.Server.WebService.Configuration
 {

@@ -1,4 +1,5 @@
 using System.Diagnostics.CodeAnalysis;
+using VideoOS.SCH.Clients.SmartClient;
 
 namespace VideoOS.Event.Server.DRARIVEL.SmartWallSupport.ServiceChannelWallClient
 {

@@ -1,6 +1,7 @@
 using System.Diagnostics.CodeAnalysis;
 using System.Security;
 using VsGeneric = VideoOS.SCH.Clients.Generic;
+using VideoOS.SCH.Clients.SmartClient;
 
 namespace VideoOS.Event.Server.DRARIVEL.SmartWallSupport.ServiceChannelWallClient
 {

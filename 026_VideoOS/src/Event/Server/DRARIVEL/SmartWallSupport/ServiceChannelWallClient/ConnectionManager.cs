@@ -10,6 +10,9 @@ using VideoOS.Event.Server.DRARIVEL.SmartWallSupport.ViewerClientWallClient;
 using VideoOS.Management.VmoClient;
 using VideoOS.Management.VmoClient.Proxy;
 using VideoOS.Utilities;
+using VideoOS.SCH.Clients.SmartClient;
+using ConnectionSettings = VideoOS.Event.Server.DRARIVEL.SmartWallSupport.ViewerClientWallClient.ConnectionSettings;
+using ProxyClientBase = VideoOS.Event.Server.DRARIVEL.SmartWallSupport.ViewerClientWallClient.ProxyClientBase;
 
 namespace VideoOS.Event.Server.DRARIVEL.SmartWallSupport.ServiceChannelWallClient
 {

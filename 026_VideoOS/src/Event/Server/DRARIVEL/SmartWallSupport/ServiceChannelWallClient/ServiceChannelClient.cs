@@ -6,6 +6,7 @@ using System.Linq;
 
 using VsGeneric = VideoOS.SCH.Clients.Generic;
 using VideoOS.SCH.Base;
+using VideoOS.SCH.Clients.SmartClient;
 
 namespace VideoOS.Event.Server.DRARIVEL.SmartWallSupport.ServiceChannelWallClient
 {

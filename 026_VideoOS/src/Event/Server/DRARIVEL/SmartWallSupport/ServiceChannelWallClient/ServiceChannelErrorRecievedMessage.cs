@@ -1,3 +1,4 @@
+using VideoOS.SCH.Clients.SmartClient;
 namespace VideoOS.Event.Server.DRARIVEL.SmartWallSupport.ServiceChannelWallClient
 {
     public class ServiceChannelErrorRecievedMessage

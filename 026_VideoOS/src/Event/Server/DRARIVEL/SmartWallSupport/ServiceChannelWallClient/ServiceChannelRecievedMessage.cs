@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using VideoOS.SCH.Clients.SmartClient;
 
 namespace VideoOS.Event.Server.DRARIVEL.SmartWallSupport.ServiceChannelWallClient
 {

@@ -8,6 +8,7 @@ using System.ServiceModel;
 using VideoOS.Platform;
 using VideoOS.SCH.Clients.Generic;
 using VideoOS.Utilities.Security;
+using VideoOS.SCH.Clients.SmartClient;
 
 namespace VideoOS.Event.Server.DRARIVEL.SmartWallSupport.ServiceChannelWallClient
 {
