@@ -1,10 +1,12 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using VideoOS.Mobile.Administrator.Admin.Mobile.Investigations;
 using VideoOS.Mobile.Administrator.Admin.Mobile.VideoPush;
 using VideoOS.Mobile.Management;
 using VideoOS.Mobile.Portable.MetaChannel.CommEntries;
+using VideoOS.Mobile.TwoStepsVerification.Common;
 using VideoOS.Platform;
 using VideoOS.Platform.Util;
 using VideoOS.Tests.AlarmPlugins;
@@ -53,6 +55,30 @@ namespace VideoOS.Tests.MobileAdmin
             Assert.True(repaired.InitFromSettings(properties, 2));
             Assert.NotEqual(Guid.Empty, repaired.ConfigurationId);
             Assert.NotEqual(saved.ConfigurationId, repaired.ConfigurationId);
+        }
+
+        [Fact]
+        public void TheUsersTwoStepVerificationSettingsReadBackPerUserAndAUserNameWithDotsStaysWhole()
+        {
+            // As the 2-step verification tab writes them into the server item.
+            var properties = new Dictionary<string, string>
+            {
+                ["TwoStepsVerificationUserConfig.corp.anna.ProviderName"] = "Email",
+                ["TwoStepsVerificationUserConfig.corp.anna.ProviderData"] = "anna@example.com",
+                ["TwoStepsVerificationUserConfig.corp.anna.Sid"] = "S-1-5-21-1",
+                ["TwoStepsVerificationUserConfig.corp.anna.UserType"] = "DomainGroup",
+                ["TwoStepsVerificationUserConfig.bo.UserType"] = "no such type",
+                ["TwoStepsVerificationUserConfigWithoutField"] = "x",
+                ["TwoStepsVerificationEnabled"] = "True"
+            };
+
+            var users = TwoStepsVerificationUserConfigHelper.ExtractUserData(properties);
+
+            Assert.Equal(new[] { "corp.anna", "bo" }, users.Select(u => u.UserData.Name));
+            var anna = users[0];
+            Assert.Equal(new object[] { "Email", "anna@example.com", "S-1-5-21-1", TSVUserType.DomainGroup },
+                new object[] { anna.ProviderName, anna.ProviderData, anna.UserData.Sid, anna.Type });
+            Assert.Equal(TSVUserType.Unknown, users[1].Type);
         }
 
         [Fact]
