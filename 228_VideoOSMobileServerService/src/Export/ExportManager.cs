@@ -899,7 +899,7 @@ namespace VideoOS.Mobile.Server.Service.Export
             {
                 long allocatedSizeBytes = 0;
                 IterateEntries(entry => { allocatedSizeBytes += entry.SizeBytes; });
-                sizeLimitaiton.MaxSizeBytes = DirectoryHelper.MegaBytesToBytes(Settings.LimitSizeMBytes) -
+                sizeLimitaiton.MaxSizeBytes = Utilities.DirectoryHelper.MegaBytesToBytes(Settings.LimitSizeMBytes) -
                                               allocatedSizeBytes;
             }
 

@@ -1,4 +1,5 @@
 using System;
+using VideoOS.Mobile.Server.Service.Utilities;
 using VideoOS.Mobile.Utilities;
 
 namespace VideoOS.Mobile.Server.Service.Export
@@ -11,6 +12,11 @@ namespace VideoOS.Mobile.Server.Service.Export
         public DateTime LastCheckedTime { get; private set; }
 
         public bool Exceeded { get; private set; }
+
+        /// <summary>
+        /// The folder's size at the last check that scanned it.
+        /// </summary>
+        public long LastFolderSizeBytes { get; private set; }
 
         public SizeChecker(string folderPath, ISizeLimitation sizeLimitation, TimeSpan checkInterval)
         {
@@ -41,7 +47,7 @@ namespace VideoOS.Mobile.Server.Service.Export
 
         private long GetFolderSize()
         {
-            return DirectoryHelper.GetAllFilesSize(FolderPath);
+            return LastFolderSizeBytes = DirectoryHelper.GetAllFilesSize(FolderPath);
         }
     }
 }

@@ -4,6 +4,7 @@ using System.Text;
 using VideoOS.Mobile.Portable.MetaChannel;
 using VideoOS.Mobile.Server.Service.Configuration;
 using VideoOS.Mobile.SDK.Portable.Version;
+using VideoOS.Mobile.Server.Service.Utilities;
 using VideoOS.Mobile.Utilities;
 using VideoOS.Mobile.Windows.Log;
 using System.IO;

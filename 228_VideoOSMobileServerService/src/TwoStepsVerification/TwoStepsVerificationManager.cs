@@ -10,6 +10,7 @@ using VideoOS.Mobile.Portable;
 using VideoOS.Mobile.Portable.MetaChannel;
 using VideoOS.Mobile.Portable.Utilities;
 using VideoOS.Mobile.Server.Service.Utilities;
+using VideoOS.Mobile.Administrator.Admin.Mobile.TwoStepsVerification;
 using VideoOS.Mobile.TwoStepsVerification.Common;
 using VideoOS.Mobile.Utilities;
 

@@ -129,7 +129,7 @@ namespace VideoOS.Mobile.Server.Service.WebSockets
                 return HttpStatuses.RequestEntityTooLarge;
             }
 
-            return HttpStatuses.Ok;
+            return HttpStatuses.OK;
         }
 
         /// <summary>
