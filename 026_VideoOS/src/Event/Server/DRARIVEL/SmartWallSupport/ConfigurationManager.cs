@@ -6,6 +6,7 @@ using VideoOS.Management.VmoClient.Proxy;
 using VideoOS.Platform;
 using VideoOS.Platform.Login;
 using VideoOS.RemoteClient.Application.Data.Configuration;
+using VideoOS.Management.Client.Proxy;
 
 namespace VideoOS.Event.Server.DRARIVEL.SmartWallSupport
 {

@@ -7,6 +7,7 @@ using VideoOS.Event.Server.DRARIVEL.SmartWallSupport.ViewerClientWallClient;
 using VideoOS.Management.VmoClient.Proxy;
 using VideoOS.Platform;
 using VideoOS.RemoteClient.Application.Data.Configuration;
+using VideoOS.Management.Client.Proxy;
 
 namespace VideoOS.Event.Server.DRARIVEL.SmartWallSupport
 {

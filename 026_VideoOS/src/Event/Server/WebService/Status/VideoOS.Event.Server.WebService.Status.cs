@@ -8,18 +8,18 @@ namespace VideoOS.Event.Server.WebService.Status {
         
         [System.ServiceModel.OperationContractAttribute()]
         [System.ServiceModel.FaultContractAttribute(typeof(VideoOS.Event.Server.WebService.Map.MapServiceFault))]
-        VideoOS.Event.Server.WebService.Map.MapObjectState[] GetStatus(string ID);
+        VideoOS.Event.Server.WebService.Status.MapObjectState[] GetStatus(string ID);
         
         [System.ServiceModel.OperationContractAttribute()]
         [System.ServiceModel.FaultContractAttribute(typeof(VideoOS.Event.Server.WebService.Map.MapServiceFault))]
-        VideoOS.Event.Server.WebService.Map.MapObjectState[] GetStatusTranslated(string ID, string language);
+        VideoOS.Event.Server.WebService.Status.MapObjectState[] GetStatusTranslated(string ID, string language);
         
         /// <summary>
         /// Walks relations from ID up to maxLevels deep and returns a tree of states.
         /// </summary>
         [System.ServiceModel.OperationContractAttribute()]
         [System.ServiceModel.FaultContractAttribute(typeof(VideoOS.Event.Server.WebService.Map.MapServiceFault))]
-        VideoOS.Event.Server.WebService.Map.MapObjectStateTreeNode[] GetStatusForAllObjectsOfType(string ID, System.Guid type, System.Guid relationType, int maxLevels);
+        VideoOS.Event.Server.WebService.Status.MapObjectStateTreeNode[] GetStatusForAllObjectsOfType(string ID, System.Guid type, System.Guid relationType, int maxLevels);
         
         /// <summary>
         /// Returns the details as a single string, localized by language.
@@ -34,18 +34,18 @@ namespace VideoOS.Event.Server.WebService.Status {
         /// </summary>
         [System.ServiceModel.OperationContractAttribute()]
         [System.ServiceModel.FaultContractAttribute(typeof(VideoOS.Event.Server.WebService.Map.MapServiceFault))]
-        System.DateTime SetVisualization(VideoOS.Event.Server.WebService.Map.VisualizationState visualizationState);
+        System.DateTime SetVisualization(VideoOS.Event.Server.WebService.Status.VisualizationState visualizationState);
         
         [System.ServiceModel.OperationContractAttribute()]
         [System.ServiceModel.FaultContractAttribute(typeof(VideoOS.Event.Server.WebService.Map.MapServiceFault))]
-        VideoOS.Event.Server.WebService.Map.VisualizationState GetVisualization();
+        VideoOS.Event.Server.WebService.Status.VisualizationState GetVisualization();
         
         /// <summary>
         /// Waits up to timeout for changes after timestamp.
         /// </summary>
         [System.ServiceModel.OperationContractAttribute()]
         [System.ServiceModel.FaultContractAttribute(typeof(VideoOS.Event.Server.WebService.Map.MapServiceFault))]
-        VideoOS.Event.Server.WebService.Map.VisualizationState GetVisualizationChanges(System.DateTime timestamp, int timeout);
+        VideoOS.Event.Server.WebService.Status.VisualizationState GetVisualizationChanges(System.DateTime timestamp, int timeout);
     }
     
     /// <summary>
@@ -57,11 +57,11 @@ namespace VideoOS.Event.Server.WebService.Status {
         
         [System.ServiceModel.OperationContractAttribute()]
         [System.ServiceModel.FaultContractAttribute(typeof(VideoOS.Event.Server.WebService.Map.MapServiceFault))]
-        VideoOS.Event.Server.WebService.Map.MapObjectState[] GetStatus(string token, string ID);
+        VideoOS.Event.Server.WebService.Status.MapObjectState[] GetStatus(string token, string ID);
         
         [System.ServiceModel.OperationContractAttribute()]
         [System.ServiceModel.FaultContractAttribute(typeof(VideoOS.Event.Server.WebService.Map.MapServiceFault))]
-        VideoOS.Event.Server.WebService.Map.MapObjectStateTreeNode[] GetStatusForAllObjectsOfType(string token, string ID, System.Guid type, System.Guid relationType, int maxLevels);
+        VideoOS.Event.Server.WebService.Status.MapObjectStateTreeNode[] GetStatusForAllObjectsOfType(string token, string ID, System.Guid type, System.Guid relationType, int maxLevels);
         
         [System.ServiceModel.OperationContractAttribute()]
         [System.ServiceModel.FaultContractAttribute(typeof(VideoOS.Event.Server.WebService.Map.MapServiceFault))]
@@ -69,15 +69,15 @@ namespace VideoOS.Event.Server.WebService.Status {
         
         [System.ServiceModel.OperationContractAttribute()]
         [System.ServiceModel.FaultContractAttribute(typeof(VideoOS.Event.Server.WebService.Map.MapServiceFault))]
-        System.DateTime SetVisualization(string token, VideoOS.Event.Server.WebService.Map.VisualizationState visualizationState);
+        System.DateTime SetVisualization(string token, VideoOS.Event.Server.WebService.Status.VisualizationState visualizationState);
         
         [System.ServiceModel.OperationContractAttribute()]
         [System.ServiceModel.FaultContractAttribute(typeof(VideoOS.Event.Server.WebService.Map.MapServiceFault))]
-        VideoOS.Event.Server.WebService.Map.VisualizationState GetVisualization(string token);
+        VideoOS.Event.Server.WebService.Status.VisualizationState GetVisualization(string token);
         
         [System.ServiceModel.OperationContractAttribute()]
         [System.ServiceModel.FaultContractAttribute(typeof(VideoOS.Event.Server.WebService.Map.MapServiceFault))]
-        VideoOS.Event.Server.WebService.Map.VisualizationState GetVisualizationChanges(string token, System.DateTime timestamp, int timeout);
+        VideoOS.Event.Server.WebService.Status.VisualizationState GetVisualizationChanges(string token, System.DateTime timestamp, int timeout);
     }
     
     /// <summary>
@@ -89,15 +89,15 @@ namespace VideoOS.Event.Server.WebService.Status {
         
         [System.ServiceModel.OperationContractAttribute()]
         [System.ServiceModel.FaultContractAttribute(typeof(StatusServiceFault))]
-        VideoOS.Event.Server.WebService.Map.MapObjectState[] GetStatus(string token, string ID);
+        VideoOS.Event.Server.WebService.Status.MapObjectState[] GetStatus(string token, string ID);
         
         [System.ServiceModel.OperationContractAttribute()]
         [System.ServiceModel.FaultContractAttribute(typeof(StatusServiceFault))]
-        VideoOS.Event.Server.WebService.Map.MapObjectState[] GetStatusTranslated(string token, string ID, string language);
+        VideoOS.Event.Server.WebService.Status.MapObjectState[] GetStatusTranslated(string token, string ID, string language);
         
         [System.ServiceModel.OperationContractAttribute()]
         [System.ServiceModel.FaultContractAttribute(typeof(StatusServiceFault))]
-        VideoOS.Event.Server.WebService.Map.MapObjectStateTreeNode[] GetStatusForAllObjectsOfType(string token, string ID, System.Guid type, System.Guid relationType, int maxLevels);
+        VideoOS.Event.Server.WebService.Status.MapObjectStateTreeNode[] GetStatusForAllObjectsOfType(string token, string ID, System.Guid type, System.Guid relationType, int maxLevels);
         
         [System.ServiceModel.OperationContractAttribute()]
         [System.ServiceModel.FaultContractAttribute(typeof(StatusServiceFault))]
@@ -105,15 +105,15 @@ namespace VideoOS.Event.Server.WebService.Status {
         
         [System.ServiceModel.OperationContractAttribute()]
         [System.ServiceModel.FaultContractAttribute(typeof(StatusServiceFault))]
-        System.DateTime SetVisualization(string token, VideoOS.Event.Server.WebService.Map.VisualizationState visualizationState);
+        System.DateTime SetVisualization(string token, VideoOS.Event.Server.WebService.Status.VisualizationState visualizationState);
         
         [System.ServiceModel.OperationContractAttribute()]
         [System.ServiceModel.FaultContractAttribute(typeof(StatusServiceFault))]
-        VideoOS.Event.Server.WebService.Map.VisualizationState GetVisualization(string token);
+        VideoOS.Event.Server.WebService.Status.VisualizationState GetVisualization(string token);
         
         [System.ServiceModel.OperationContractAttribute()]
         [System.ServiceModel.FaultContractAttribute(typeof(StatusServiceFault))]
-        VideoOS.Event.Server.WebService.Map.VisualizationState GetVisualizationChanges(string token, System.DateTime timestamp, int timeout);
+        VideoOS.Event.Server.WebService.Status.VisualizationState GetVisualizationChanges(string token, System.DateTime timestamp, int timeout);
     }
     
     /// <summary>

@@ -13,6 +13,7 @@ using VideoOS.Utilities;
 using VideoOS.SCH.Clients.SmartClient;
 using ConnectionSettings = VideoOS.Event.Server.DRARIVEL.SmartWallSupport.ViewerClientWallClient.ConnectionSettings;
 using ProxyClientBase = VideoOS.Event.Server.DRARIVEL.SmartWallSupport.ViewerClientWallClient.ProxyClientBase;
+using VideoOS.Management.Client.Proxy;
 
 namespace VideoOS.Event.Server.DRARIVEL.SmartWallSupport.ServiceChannelWallClient
 {

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
 using System.Linq;
 using VideoOS.SCH.Clients.SmartClient;
+using MessageRecordingServerActivated = VideoOS.RemoteClient.ServiceChannel.MessageRecordingServerActivated;
 
 namespace VideoOS.Event.Server.DRARIVEL.SmartWallSupport.ServiceChannelWallClient
 {

@@ -5,6 +5,7 @@ using System.Diagnostics.CodeAnalysis;
 using System.ServiceModel;
 
 using Proxy = VideoOS.Management.VmoClient.Proxy;
+using ClientProxy = VideoOS.Management.Client.Proxy;
 
 namespace VideoOS.Event.Server.DRARIVEL.SmartWallSupport.ViewerClientWallClient
 {
@@ -70,7 +71,7 @@ namespace VideoOS.Event.Server.DRARIVEL.SmartWallSupport.ViewerClientWallClient
         /// All methods below share one shape: the call runs inside CallWithRetry, out of memory
         /// passes through, and any other exception is replaced by what HandleException returns.
         /// </summary>
-        internal Proxy.VideoWallInfo[] QueryVideoWalls()
+        internal ClientProxy.VideoWallInfo[] QueryVideoWalls()
         {
             try
             {
@@ -89,11 +90,11 @@ namespace VideoOS.Event.Server.DRARIVEL.SmartWallSupport.ViewerClientWallClient
                 throw HandleException(ex);
             }
         }
-        internal Proxy.VideoWallInfo QueryVideoWallById(string videoWallId)
+        internal ClientProxy.VideoWallInfo QueryVideoWallById(string videoWallId)
         {
             try
             {
-                return CallWithRetry<Proxy.VideoWallInfo>(() => ServiceClient.QueryVideoWallById(videoWallId));
+                return CallWithRetry<ClientProxy.VideoWallInfo>(() => ServiceClient.QueryVideoWallById(videoWallId));
             }
             catch (OutOfMemoryException)
             {
@@ -104,7 +105,7 @@ namespace VideoOS.Event.Server.DRARIVEL.SmartWallSupport.ViewerClientWallClient
                 throw HandleException(ex);
             }
         }
-        internal Proxy.VideoWallInfo QueryVideoWallByName(string videoWallName)
+        internal ClientProxy.VideoWallInfo QueryVideoWallByName(string videoWallName)
         {
             try
             {
@@ -119,9 +120,9 @@ namespace VideoOS.Event.Server.DRARIVEL.SmartWallSupport.ViewerClientWallClient
                 throw HandleException(ex);
             }
         }
-        internal Proxy.VideoWallInfo CreateVideoWall(Proxy.VideoWallInfo videoWallInfo)
+        internal ClientProxy.VideoWallInfo CreateVideoWall(ClientProxy.VideoWallInfo videoWallInfo)
         {
-            Proxy.VideoWallInfo receipt = null;
+            ClientProxy.VideoWallInfo receipt = null;
             try
             {
                 // Only the name, description and options are sent; the id and other fields of
@@ -139,9 +140,9 @@ namespace VideoOS.Event.Server.DRARIVEL.SmartWallSupport.ViewerClientWallClient
             }
             return receipt;
         }
-        internal Proxy.VideoWallInfo UpdateVideoWall(Proxy.VideoWallInfo videoWallInfo)
+        internal ClientProxy.VideoWallInfo UpdateVideoWall(ClientProxy.VideoWallInfo videoWallInfo)
         {
-            Proxy.VideoWallInfo receipt = null;
+            ClientProxy.VideoWallInfo receipt = null;
             try
             {
                 // Identifies the wall by videoWallInfo.Id, so that field must be set; the returned
@@ -176,11 +177,11 @@ namespace VideoOS.Event.Server.DRARIVEL.SmartWallSupport.ViewerClientWallClient
             }
         }
 
-        internal Proxy.VideoWallPresetInfo[] QueryVideoWallPresets(string videoWallId)
+        internal ClientProxy.VideoWallPresetInfo[] QueryVideoWallPresets(string videoWallId)
         {
             try
             {
-                return CallWithRetry<Proxy.VideoWallPresetInfo[]>(() => ServiceClient.QueryVideoWallPresets(videoWallId));
+                return CallWithRetry<ClientProxy.VideoWallPresetInfo[]>(() => ServiceClient.QueryVideoWallPresets(videoWallId));
             }
             catch (OutOfMemoryException)
             {
@@ -191,11 +192,11 @@ namespace VideoOS.Event.Server.DRARIVEL.SmartWallSupport.ViewerClientWallClient
                 throw HandleException(ex);
             }
         }
-        internal Proxy.VideoWallPresetInfo QueryVideoWallPresetById(string videoWallPresetId)
+        internal ClientProxy.VideoWallPresetInfo QueryVideoWallPresetById(string videoWallPresetId)
         {
             try
             {
-                return CallWithRetry<Proxy.VideoWallPresetInfo>(() => ServiceClient.QueryVideoWallPresetById(videoWallPresetId));
+                return CallWithRetry<ClientProxy.VideoWallPresetInfo>(() => ServiceClient.QueryVideoWallPresetById(videoWallPresetId));
             }
             catch (OutOfMemoryException)
             {
@@ -206,11 +207,11 @@ namespace VideoOS.Event.Server.DRARIVEL.SmartWallSupport.ViewerClientWallClient
                 throw HandleException(ex);
             }
         }
-        internal Proxy.VideoWallPresetInfo QueryVideoWallPresetByName(string videoWallName, string videoWallPresetName)
+        internal ClientProxy.VideoWallPresetInfo QueryVideoWallPresetByName(string videoWallName, string videoWallPresetName)
         {
             try
             {
-                return CallWithRetry<Proxy.VideoWallPresetInfo>(() => ServiceClient.QueryVideoWallPresetByName(videoWallName, videoWallPresetName));
+                return CallWithRetry<ClientProxy.VideoWallPresetInfo>(() => ServiceClient.QueryVideoWallPresetByName(videoWallName, videoWallPresetName));
             }
             catch (OutOfMemoryException)
             {
@@ -221,9 +222,9 @@ namespace VideoOS.Event.Server.DRARIVEL.SmartWallSupport.ViewerClientWallClient
                 throw HandleException(ex);
             }
         }
-        internal Proxy.VideoWallPresetInfo CreateVideoWallPreset(string videoWallId, Proxy.VideoWallPresetInfo videoWallPresetInfo)
+        internal ClientProxy.VideoWallPresetInfo CreateVideoWallPreset(string videoWallId, ClientProxy.VideoWallPresetInfo videoWallPresetInfo)
         {
-            Proxy.VideoWallPresetInfo receipt = null;
+            ClientProxy.VideoWallPresetInfo receipt = null;
             try
             {
                 // The preset is created under videoWallId; any id already in videoWallPresetInfo
@@ -240,9 +241,9 @@ namespace VideoOS.Event.Server.DRARIVEL.SmartWallSupport.ViewerClientWallClient
             }
             return receipt;
         }
-        internal Proxy.VideoWallPresetInfo UpdateVideoWallPreset(Proxy.VideoWallPresetInfo videoWallPresetInfo)
+        internal ClientProxy.VideoWallPresetInfo UpdateVideoWallPreset(ClientProxy.VideoWallPresetInfo videoWallPresetInfo)
         {
-            Proxy.VideoWallPresetInfo receipt = null;
+            ClientProxy.VideoWallPresetInfo receipt = null;
             try
             {
                 receipt = CallWithRetry(() => ServiceClient.UpdateVideoWallPreset(videoWallPresetInfo.Id, videoWallPresetInfo.Name, videoWallPresetInfo.Description, videoWallPresetInfo.VideoWallPresetOptions));
@@ -290,7 +291,7 @@ namespace VideoOS.Event.Server.DRARIVEL.SmartWallSupport.ViewerClientWallClient
             }
         }
 
-        internal Proxy.MonitorInfo[] QueryMonitors(string videoWallId)
+        internal ClientProxy.MonitorInfo[] QueryMonitors(string videoWallId)
         {
             try
             {
@@ -305,7 +306,7 @@ namespace VideoOS.Event.Server.DRARIVEL.SmartWallSupport.ViewerClientWallClient
                 throw HandleException(ex);
             }
         }
-        internal Proxy.MonitorInfo QueryMonitorById(string monitorId)
+        internal ClientProxy.MonitorInfo QueryMonitorById(string monitorId)
         {
             try
             {
@@ -320,7 +321,7 @@ namespace VideoOS.Event.Server.DRARIVEL.SmartWallSupport.ViewerClientWallClient
                 throw HandleException(ex);
             }
         }
-        internal Proxy.MonitorInfo QueryMonitorByName(string videoWallName, string monitorName)
+        internal ClientProxy.MonitorInfo QueryMonitorByName(string videoWallName, string monitorName)
         {
             try
             {
@@ -335,9 +336,9 @@ namespace VideoOS.Event.Server.DRARIVEL.SmartWallSupport.ViewerClientWallClient
                 throw HandleException(ex);
             }
         }
-        internal Proxy.MonitorInfo CreateMonitor(string videoWallId, Proxy.MonitorInfo monitorInfo)
+        internal ClientProxy.MonitorInfo CreateMonitor(string videoWallId, ClientProxy.MonitorInfo monitorInfo)
         {
-            Proxy.MonitorInfo receipt = null;
+            ClientProxy.MonitorInfo receipt = null;
             try
             {
                 receipt = CallWithRetry(() => ServiceClient.CreateMonitor(videoWallId, monitorInfo.Name, monitorInfo.Description, monitorInfo.MonitorOptions));
@@ -352,9 +353,9 @@ namespace VideoOS.Event.Server.DRARIVEL.SmartWallSupport.ViewerClientWallClient
             }
             return receipt;
         }
-        internal Proxy.MonitorInfo UpdateMonitor(Proxy.MonitorInfo monitorInfo)
+        internal ClientProxy.MonitorInfo UpdateMonitor(ClientProxy.MonitorInfo monitorInfo)
         {
-            Proxy.MonitorInfo receipt = null;
+            ClientProxy.MonitorInfo receipt = null;
             try
             {
                 // Unlike CreateMonitor, the update also sends ViewId, so the view the monitor
@@ -386,9 +387,9 @@ namespace VideoOS.Event.Server.DRARIVEL.SmartWallSupport.ViewerClientWallClient
                 throw HandleException(ex);
             }
         }
-        internal Proxy.MonitorInfo ApplyLayout(string monitorId, string layoutId)
+        internal ClientProxy.MonitorInfo ApplyLayout(string monitorId, string layoutId)
         {
-            Proxy.MonitorInfo receipt = null;
+            ClientProxy.MonitorInfo receipt = null;
             try
             {
                 receipt = CallWithRetry(() => ServiceClient.ApplyLayout(monitorId, layoutId));
@@ -407,9 +408,9 @@ namespace VideoOS.Event.Server.DRARIVEL.SmartWallSupport.ViewerClientWallClient
         /// cameras and cameraGroups are passed through as given, and fromPosition picks the view
         /// position where placement starts.
         /// </summary>
-        internal Proxy.MonitorInfo ApplyCamerasToMonitorView(string monitorId, string[] cameras, string[] cameraGroups, int fromPosition)
+        internal ClientProxy.MonitorInfo ApplyCamerasToMonitorView(string monitorId, string[] cameras, string[] cameraGroups, int fromPosition)
         {
-            Proxy.MonitorInfo receipt = null;
+            ClientProxy.MonitorInfo receipt = null;
             try
             {
                 receipt = CallWithRetry(() => ServiceClient.ApplyCamerasToMonitorView(monitorId, cameras, cameraGroups, fromPosition));
@@ -424,9 +425,9 @@ namespace VideoOS.Event.Server.DRARIVEL.SmartWallSupport.ViewerClientWallClient
             }
             return receipt;
         }
-        internal Proxy.MonitorInfo ApplyCamerasAndLayoutToMonitorView(string monitorId, string[] cameras, string[] cameraGroups, int fromPosition, string layoutId)
+        internal ClientProxy.MonitorInfo ApplyCamerasAndLayoutToMonitorView(string monitorId, string[] cameras, string[] cameraGroups, int fromPosition, string layoutId)
         {
-            Proxy.MonitorInfo receipt = null;
+            ClientProxy.MonitorInfo receipt = null;
             try
             {
                 receipt = CallWithRetry(() => ServiceClient.ApplyCamerasAndLayoutToMonitorView(monitorId, cameras, cameraGroups, fromPosition, layoutId));
@@ -441,9 +442,9 @@ namespace VideoOS.Event.Server.DRARIVEL.SmartWallSupport.ViewerClientWallClient
             }
             return receipt;
         }
-        internal Proxy.MonitorInfo ApplyViewItemXmlsToMonitorView(string monitorId, string[] viewItemXmls, int fromPosition)
+        internal ClientProxy.MonitorInfo ApplyViewItemXmlsToMonitorView(string monitorId, string[] viewItemXmls, int fromPosition)
         {
-            Proxy.MonitorInfo receipt = null;
+            ClientProxy.MonitorInfo receipt = null;
             try
             {
                 // Each entry is a whole view item XML, placed in order starting at fromPosition.

@@ -2,6 +2,7 @@ namespace VideoOS.Event.Server.WebService.InterCommunication.Client
 {
     using System.Diagnostics;
     using System.Runtime.Serialization;
+    using SuppressStatusObjectState = VideoOS.Event.Server.WebService.Status.SuppressStatusObjectState;
 
     [DebuggerStepThroughAttribute()]
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]

@@ -7,9 +7,9 @@ namespace VideoOS.Event.Server.WebService.InterCommunication.Client {
         [System.ServiceModel.OperationContractAttribute(Action="http://videoos.net/2/CentralServerInterCommunicationCommand/IInterCommunicationC" +
             "ommand/GetStatus", ReplyAction="http://videoos.net/2/CentralServerInterCommunicationCommand/IInterCommunicationC" +
             "ommand/GetStatusResponse")]
-        [System.ServiceModel.FaultContractAttribute(typeof(MapServiceFault), Action="http://videoos.net/2/CentralServerInterCommunicationCommand/IInterCommunicationC" +
+        [System.ServiceModel.FaultContractAttribute(typeof(VideoOS.Event.Server.WebService.Map.MapServiceFault), Action="http://videoos.net/2/CentralServerInterCommunicationCommand/IInterCommunicationC" +
             "ommand/GetStatusMapServiceFaultFault", Name="MapServiceFault", Namespace="http://schemas.datacontract.org/2004/07/VideoOS.Central.Server")]
-        VideoOS.Event.Server.WebService.Map.MapObjectState[] GetStatus(VideoOS.Event.Server.WebService.InterCommunicationUserID[] userIDs, string ID);
+        MapObjectState[] GetStatus(InterCommunicationUserID[] userIDs, string ID);
         
         [System.ServiceModel.OperationContractAttribute(Action="http://videoos.net/2/CentralServerInterCommunicationCommand/IInterCommunicationC" +
             "ommand/ReloadConfiguration", ReplyAction="http://videoos.net/2/CentralServerInterCommunicationCommand/IInterCommunicationC" +
@@ -34,21 +34,21 @@ namespace VideoOS.Event.Server.WebService.InterCommunication.Client {
         [System.ServiceModel.OperationContractAttribute(Action="http://videoos.net/2/CentralServerInterCommunicationCommand/IInterCommunicationC" +
             "ommand/GetServiceAccount", ReplyAction="http://videoos.net/2/CentralServerInterCommunicationCommand/IInterCommunicationC" +
             "ommand/GetServiceAccountResponse")]
-        VideoOS.Event.Server.WebService.InterCommunicationUserID GetServiceAccount();
+        InterCommunicationUserID GetServiceAccount();
         
         [System.ServiceModel.OperationContractAttribute(Action="http://videoos.net/2/CentralServerInterCommunicationCommand/IInterCommunicationC" +
             "ommand/GenerateReportToken", ReplyAction="http://videoos.net/2/CentralServerInterCommunicationCommand/IInterCommunicationC" +
             "ommand/GenerateReportTokenResponse")]
-        [System.ServiceModel.FaultContractAttribute(typeof(IntercommunicationServiceFault), Action="http://videoos.net/2/CentralServerInterCommunicationCommand/IInterCommunicationC" +
+        [System.ServiceModel.FaultContractAttribute(typeof(VideoOS.EventServer.WebService.Intercommunication.IntercommunicationServiceFault), Action="http://videoos.net/2/CentralServerInterCommunicationCommand/IInterCommunicationC" +
             "ommand/GenerateReportTokenIntercommunicationServiceFaultFault", Name="IntercommunicationServiceFault")]
         IntercommunicationReport GenerateReportToken(string token, string culture, string timeZoneId, IntercommunicationReportRequest request, int timeout);
         
         [System.ServiceModel.OperationContractAttribute(Action="http://videoos.net/2/CentralServerInterCommunicationCommand/IInterCommunicationC" +
             "ommand/GenerateReportUserId", ReplyAction="http://videoos.net/2/CentralServerInterCommunicationCommand/IInterCommunicationC" +
             "ommand/GenerateReportUserIdResponse")]
-        [System.ServiceModel.FaultContractAttribute(typeof(IntercommunicationServiceFault), Action="http://videoos.net/2/CentralServerInterCommunicationCommand/IInterCommunicationC" +
+        [System.ServiceModel.FaultContractAttribute(typeof(VideoOS.EventServer.WebService.Intercommunication.IntercommunicationServiceFault), Action="http://videoos.net/2/CentralServerInterCommunicationCommand/IInterCommunicationC" +
             "ommand/GenerateReportUserIdIntercommunicationServiceFaultFault", Name="IntercommunicationServiceFault")]
-        IntercommunicationReport GenerateReportUserId(VideoOS.Event.Server.WebService.InterCommunicationUserID userId, string culture, string timeZoneId, IntercommunicationReportRequest request, System.Guid[] serverIds, int timeout);
+        IntercommunicationReport GenerateReportUserId(InterCommunicationUserID userId, string culture, string timeZoneId, IntercommunicationReportRequest request, System.Guid[] serverIds, int timeout);
     }
     
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
