@@ -140,7 +140,7 @@ namespace VideoOS.RemoteClient.Application.Actions
                     return; // PanoramicLens devices do not have pan/tilt/zoom capabilities.
 
                 // The command is only sent in live mode; in any other mode the call does nothing.
-                if (cm.ApplicationController.ApplicationMode == VideoOS.RemoteClient.Application.Controllers.ApplicationController.ApplicationModeType.LiveMode)
+                if (cm.ApplicationController.ApplicationMode == VideoOS.RemoteClient.Application.Controllers.ApplicationController.ApplicationController.ApplicationModeType.LiveMode)
                 {
                     // The focus settings (no movement, zero speed, auto focus) travel with the aux
                     // command on every call; only the command string differs between on and off.
@@ -171,7 +171,7 @@ namespace VideoOS.RemoteClient.Application.Actions
                 if (((VideoOS.Shared.ServerAPI.Device)camera).PanoramicLensSettings.PanoramicLensEnabled == true)
                     return; // PanoramicLens devices do not have pan/tilt/zoom capabilities.
 
-                if (cm.ApplicationController.ApplicationMode == VideoOS.RemoteClient.Application.Controllers.ApplicationController.ApplicationModeType.LiveMode)
+                if (cm.ApplicationController.ApplicationMode == VideoOS.RemoteClient.Application.Controllers.ApplicationController.ApplicationController.ApplicationModeType.LiveMode)
                 {
                     VideoOS.Common.Drivers.PTZArgs ptzArgs = new VideoOS.Common.Drivers.PTZArgs();
                     ptzArgs.SetMovement("focus", 0d);

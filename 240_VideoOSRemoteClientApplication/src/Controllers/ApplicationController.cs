@@ -39,6 +39,8 @@ using VideoOS.UI.Common.Managers;
 using View = VideoOS.RemoteClient.Application.Data.Configuration.View;
 namespace VideoOS.RemoteClient.Application.Controllers.ApplicationController
 {
+    using BrowseController = VideoOS.RemoteClient.Application.Controllers.BrowseController.BrowseController;
+
     /// <summary>
     /// This is a holding class for remote client api related
     /// data that needs to be shared across dll boundaries.

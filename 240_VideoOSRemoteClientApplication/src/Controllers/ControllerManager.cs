@@ -19,6 +19,15 @@ using VideoOS.RemoteClient.Application.Controllers.ApplicationController;
 
 namespace VideoOS.RemoteClient.Application.Controllers.ControllerManager
 {
+    using ApplicationController = VideoOS.RemoteClient.Application.Controllers.ApplicationController.ApplicationController;
+    using AudioController = VideoOS.RemoteClient.Application.Controllers.AudioController.AudioController;
+    using BrowseController = VideoOS.RemoteClient.Application.Controllers.BrowseController.BrowseController;
+    using DigitalZoomController = VideoOS.RemoteClient.Application.Controllers.DigitalZoomController.DigitalZoomController;
+    using LiveController = VideoOS.RemoteClient.Application.Controllers.LiveController.LiveController;
+    using MultiWindowController = VideoOS.RemoteClient.Application.Controllers.MultiWindowController.MultiWindowController;
+    using PtzSessionController = VideoOS.RemoteClient.Application.Controllers.PtzSessionController.PtzSessionController;
+    using SmartSearchController = VideoOS.RemoteClient.Application.Controllers.SmartSearchController.SmartSearchController;
+
     /// <summary>
     /// Coordinates the per-window controllers and keeps Smart Wall monitor view state in step with
     /// workspace, playback and view changes. Detached, embedded and export managers share several
@@ -608,7 +617,7 @@ namespace VideoOS.RemoteClient.Application.Controllers.ControllerManager
             // A detached window is treated as already logged in and starts in live mode, whatever
             // mode this window is in.
             detachedApplicationController.LoggedIn = true;
-            detachedApplicationController.ApplicationMode = VideoOS.RemoteClient.Application.Controllers.ApplicationController.ApplicationModeType.LiveMode;
+            detachedApplicationController.ApplicationMode = VideoOS.RemoteClient.Application.Controllers.ApplicationController.ApplicationController.ApplicationModeType.LiveMode;
             // The detached window reads the configuration at build time, so it picks up changes
             // made in this window before the call.
             detachedApplicationController.Configuration = ApplicationController.Configuration; // picks up changed configuration

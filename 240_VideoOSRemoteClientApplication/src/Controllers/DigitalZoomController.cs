@@ -9,6 +9,8 @@ using VideoOS.Platform.SDK.Config;
 
 namespace VideoOS.RemoteClient.Application.Controllers.DigitalZoomController
 {
+    using ApplicationController = VideoOS.RemoteClient.Application.Controllers.ApplicationController.ApplicationController;
+
     /// <summary>
     /// Controller for Digital Zoom.
     /// </summary>

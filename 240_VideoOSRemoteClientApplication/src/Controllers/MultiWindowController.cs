@@ -33,6 +33,8 @@ using Point = System.Drawing.Point;
 
 namespace VideoOS.RemoteClient.Application.Controllers.MultiWindowController
 {
+    using ApplicationController = VideoOS.RemoteClient.Application.Controllers.ApplicationController.ApplicationController;
+
 	/// <summary>
 	/// Controller for handling multiple windows
 	/// </summary>

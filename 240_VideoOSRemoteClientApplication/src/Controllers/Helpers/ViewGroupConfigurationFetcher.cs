@@ -14,6 +14,9 @@ using VideoOS.RemoteClient.Application.Controllers.ApplicationController;
 
 namespace VideoOS.RemoteClient.Application.Controllers.Helpers
 {
+    using ApplicationController = VideoOS.RemoteClient.Application.Controllers.ApplicationController.ApplicationController;
+    using ControllerManager = VideoOS.RemoteClient.Application.Controllers.ControllerManager.ControllerManager;
+
     /// <summary>
     /// Serves view-group layouts from a per-user cache file when the cache is enabled and the
     /// server supports fetching info without data, then refreshes the file from the server once

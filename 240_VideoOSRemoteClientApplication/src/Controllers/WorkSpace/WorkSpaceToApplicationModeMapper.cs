@@ -4,6 +4,8 @@ using VideoOS.RemoteClient.Application.Controllers.ApplicationController;
 
 namespace VideoOS.RemoteClient.Application.Controllers.WorkSpace
 {
+    using ApplicationController = VideoOS.RemoteClient.Application.Controllers.ApplicationController.ApplicationController;
+
 
     /// <summary>
     /// Used by the the workspace controller to do the mapping between workspace and application mode  

@@ -622,7 +622,7 @@ namespace VideoOS.RemoteClient.Application.Data.ImageViewer
             }
         }
 
-        protected virtual VideoOS.RemoteClient.Application.Controllers.ApplicationController.ApplicationModeType CurrentApplicationMode
+        protected virtual VideoOS.RemoteClient.Application.Controllers.ApplicationController.ApplicationController.ApplicationModeType CurrentApplicationMode
         {
             get
             {
@@ -642,7 +642,7 @@ namespace VideoOS.RemoteClient.Application.Data.ImageViewer
                 {
                     _hidden = value;
                     UpdateRegistrationInBrowseController();
-                    if (CurrentApplicationMode == VideoOS.RemoteClient.Application.Controllers.ApplicationController.ApplicationModeType.LiveMode)
+                    if (CurrentApplicationMode == VideoOS.RemoteClient.Application.Controllers.ApplicationController.ApplicationController.ApplicationModeType.LiveMode)
                     {
 
                         if (_hidden)
@@ -659,7 +659,7 @@ namespace VideoOS.RemoteClient.Application.Data.ImageViewer
                             }
                         }
                     }
-                    else if (CurrentApplicationMode == VideoOS.RemoteClient.Application.Controllers.ApplicationController.ApplicationModeType.BrowseMode)
+                    else if (CurrentApplicationMode == VideoOS.RemoteClient.Application.Controllers.ApplicationController.ApplicationController.ApplicationModeType.BrowseMode)
                     {
                         if (!_hidden)
                             ImageViewerGoto(_browseController.BrowseTime);
@@ -1403,7 +1403,7 @@ namespace VideoOS.RemoteClient.Application.Data.ImageViewer
             // manual-control rights, relative zoom support and live mode.
             if (UseDigitalZoom || _cameraDevice.PanoramicLensSettings.PanoramicLensEnabled)
             {
-                if (CurrentApplicationMode == VideoOS.RemoteClient.Application.Controllers.ApplicationController.ApplicationModeType.SetupMode)
+                if (CurrentApplicationMode == VideoOS.RemoteClient.Application.Controllers.ApplicationController.ApplicationController.ApplicationModeType.SetupMode)
                 {
                     return;
                 }
@@ -1431,7 +1431,7 @@ namespace VideoOS.RemoteClient.Application.Data.ImageViewer
                     return;
                 }
 
-                if (CurrentApplicationMode != VideoOS.RemoteClient.Application.Controllers.ApplicationController.ApplicationModeType.LiveMode)
+                if (CurrentApplicationMode != VideoOS.RemoteClient.Application.Controllers.ApplicationController.ApplicationController.ApplicationModeType.LiveMode)
                 {
                     return;
                 }
@@ -1614,8 +1614,8 @@ namespace VideoOS.RemoteClient.Application.Data.ImageViewer
         /// </summary>
         private void SetUpApplicationEventListeners()
         {
-            _controllerManager.ApplicationController.ApplicationModeChangedEvent += new VideoOS.RemoteClient.Application.Controllers.ApplicationController.ApplicationModeChangedEventHandler(ApplicationController_ApplicationModeChangedEvent);
-            _controllerManager.ApplicationController.ApplicationModeChangingEvent += new VideoOS.RemoteClient.Application.Controllers.ApplicationController.ApplicationModeChangingEventHandler(ApplicationController_ApplicationModeChangingEvent);
+            _controllerManager.ApplicationController.ApplicationModeChangedEvent += new VideoOS.RemoteClient.Application.Controllers.ApplicationController.ApplicationController.ApplicationModeChangedEventHandler(ApplicationController_ApplicationModeChangedEvent);
+            _controllerManager.ApplicationController.ApplicationModeChangingEvent += new VideoOS.RemoteClient.Application.Controllers.ApplicationController.ApplicationController.ApplicationModeChangingEventHandler(ApplicationController_ApplicationModeChangingEvent);
             _controllerManager.ApplicationController.OptionManager.OptionChanged += OptionManager_OptionChanged;
 
             _controllerManager.ServerCommandController.LoginTokenChangedWithServerIdEvent += new EventHandler<LoginTokenEventArgs>(ServerCommandController_LoginTokenChangedEvent);
@@ -1626,12 +1626,12 @@ namespace VideoOS.RemoteClient.Application.Data.ImageViewer
             _controllerManager.SmartSearchController.ExcludeRegionsSelectStateChangedEvent += new EventHandler(SmartSearchController_ExcludeRegionsSelectStateChangedEvent);
             _controllerManager.SmartSearchController.InvertExcludeRegionsEvent += new EventHandler(SmartSearchController_InvertExcludeRegionsEvent);
             _controllerManager.SmartSearchController.ClearExcludeRegionEvent += new EventHandler(SmartSearchController_ClearExcludeRegionEvent);
-            _controllerManager.SmartSearchController.SetMotionOverlayEvent += new VideoOS.RemoteClient.Application.Controllers.SmartSearchController.SetMotionOverlayEventHandler(SmartSearchController_SetMotionOverlayEvent);
-            _controllerManager.SmartSearchController.CurrentSmartSearchGridChangedEvent += new VideoOS.RemoteClient.Application.Controllers.SmartSearchController.CurrentSmartSearchGridChangedEventHandler(SmartSearchController_CurrentSmartSearchGridChangedEvent);
+            _controllerManager.SmartSearchController.SetMotionOverlayEvent += new VideoOS.RemoteClient.Application.Controllers.SmartSearchController.SmartSearchController.SetMotionOverlayEventHandler(SmartSearchController_SetMotionOverlayEvent);
+            _controllerManager.SmartSearchController.CurrentSmartSearchGridChangedEvent += new VideoOS.RemoteClient.Application.Controllers.SmartSearchController.SmartSearchController.CurrentSmartSearchGridChangedEventHandler(SmartSearchController_CurrentSmartSearchGridChangedEvent);
 
             DigitalZoomController.GlobalDigitalZoomEnabledChangedEvent += new EventHandler(DigitalZoomController_GlobalDigitalZoomEnabledChangedEvent);
-            _controllerManager.DigitalZoomController.DigitalZoomPtzEvent += new VideoOS.RemoteClient.Application.Controllers.DigitalZoomController.DigitalZoomPtzEventHandler(DigitalZoomController_DigitalZoomPtzEvent);
-            _controllerManager.DigitalZoomController.CurrentDigitalZoomRectangleChangedEvent += new VideoOS.RemoteClient.Application.Controllers.DigitalZoomController.CurrentDigitalZoomRectangleChangedEventHandler(DigitalZoomController_CurrentDigitalZoomRectangleChangedEvent);
+            _controllerManager.DigitalZoomController.DigitalZoomPtzEvent += new VideoOS.RemoteClient.Application.Controllers.DigitalZoomController.DigitalZoomController.DigitalZoomPtzEventHandler(DigitalZoomController_DigitalZoomPtzEvent);
+            _controllerManager.DigitalZoomController.CurrentDigitalZoomRectangleChangedEvent += new VideoOS.RemoteClient.Application.Controllers.DigitalZoomController.DigitalZoomController.CurrentDigitalZoomRectangleChangedEventHandler(DigitalZoomController_CurrentDigitalZoomRectangleChangedEvent);
 
             _controllerManager.ServerCommandController.MulticastConfigEvent += new VideoOS.RemoteClient.Application.Controllers.ServerCommandController.MulticastConfigEventHandler(ServerCommandController_MulticastConfigEvent);
 
@@ -1680,8 +1680,8 @@ namespace VideoOS.RemoteClient.Application.Data.ImageViewer
         /// </summary>
         private void RemoveApplicationEventListeners()
         {
-            _controllerManager.ApplicationController.ApplicationModeChangedEvent -= new VideoOS.RemoteClient.Application.Controllers.ApplicationController.ApplicationModeChangedEventHandler(ApplicationController_ApplicationModeChangedEvent);
-            _controllerManager.ApplicationController.ApplicationModeChangingEvent -= new VideoOS.RemoteClient.Application.Controllers.ApplicationController.ApplicationModeChangingEventHandler(ApplicationController_ApplicationModeChangingEvent);
+            _controllerManager.ApplicationController.ApplicationModeChangedEvent -= new VideoOS.RemoteClient.Application.Controllers.ApplicationController.ApplicationController.ApplicationModeChangedEventHandler(ApplicationController_ApplicationModeChangedEvent);
+            _controllerManager.ApplicationController.ApplicationModeChangingEvent -= new VideoOS.RemoteClient.Application.Controllers.ApplicationController.ApplicationController.ApplicationModeChangingEventHandler(ApplicationController_ApplicationModeChangingEvent);
             if (_controllerManager.ApplicationController.OptionManager != null)
             {
                 _controllerManager.ApplicationController.OptionManager.OptionChanged -= OptionManager_OptionChanged;
@@ -1695,12 +1695,12 @@ namespace VideoOS.RemoteClient.Application.Data.ImageViewer
             _controllerManager.SmartSearchController.ExcludeRegionsSelectStateChangedEvent -= new EventHandler(SmartSearchController_ExcludeRegionsSelectStateChangedEvent);
             _controllerManager.SmartSearchController.InvertExcludeRegionsEvent -= new EventHandler(SmartSearchController_InvertExcludeRegionsEvent);
             _controllerManager.SmartSearchController.ClearExcludeRegionEvent -= new EventHandler(SmartSearchController_ClearExcludeRegionEvent);
-            _controllerManager.SmartSearchController.SetMotionOverlayEvent -= new VideoOS.RemoteClient.Application.Controllers.SmartSearchController.SetMotionOverlayEventHandler(SmartSearchController_SetMotionOverlayEvent);
-            _controllerManager.SmartSearchController.CurrentSmartSearchGridChangedEvent -= new VideoOS.RemoteClient.Application.Controllers.SmartSearchController.CurrentSmartSearchGridChangedEventHandler(SmartSearchController_CurrentSmartSearchGridChangedEvent);
+            _controllerManager.SmartSearchController.SetMotionOverlayEvent -= new VideoOS.RemoteClient.Application.Controllers.SmartSearchController.SmartSearchController.SetMotionOverlayEventHandler(SmartSearchController_SetMotionOverlayEvent);
+            _controllerManager.SmartSearchController.CurrentSmartSearchGridChangedEvent -= new VideoOS.RemoteClient.Application.Controllers.SmartSearchController.SmartSearchController.CurrentSmartSearchGridChangedEventHandler(SmartSearchController_CurrentSmartSearchGridChangedEvent);
 
             DigitalZoomController.GlobalDigitalZoomEnabledChangedEvent -= new EventHandler(DigitalZoomController_GlobalDigitalZoomEnabledChangedEvent);
-            _controllerManager.DigitalZoomController.DigitalZoomPtzEvent -= new VideoOS.RemoteClient.Application.Controllers.DigitalZoomController.DigitalZoomPtzEventHandler(DigitalZoomController_DigitalZoomPtzEvent);
-            _controllerManager.DigitalZoomController.CurrentDigitalZoomRectangleChangedEvent -= new VideoOS.RemoteClient.Application.Controllers.DigitalZoomController.CurrentDigitalZoomRectangleChangedEventHandler(DigitalZoomController_CurrentDigitalZoomRectangleChangedEvent);
+            _controllerManager.DigitalZoomController.DigitalZoomPtzEvent -= new VideoOS.RemoteClient.Application.Controllers.DigitalZoomController.DigitalZoomController.DigitalZoomPtzEventHandler(DigitalZoomController_DigitalZoomPtzEvent);
+            _controllerManager.DigitalZoomController.CurrentDigitalZoomRectangleChangedEvent -= new VideoOS.RemoteClient.Application.Controllers.DigitalZoomController.DigitalZoomController.CurrentDigitalZoomRectangleChangedEventHandler(DigitalZoomController_CurrentDigitalZoomRectangleChangedEvent);
 
             _controllerManager.ServerCommandController.MulticastConfigEvent -= new VideoOS.RemoteClient.Application.Controllers.ServerCommandController.MulticastConfigEventHandler(ServerCommandController_MulticastConfigEvent);
 
@@ -1768,17 +1768,17 @@ namespace VideoOS.RemoteClient.Application.Data.ImageViewer
             }
         }
 
-        private void ApplicationController_ApplicationModeChangingEvent(object sender, VideoOS.RemoteClient.Application.Controllers.ApplicationController.ApplicationModeChangedEventArgs e)
+        private void ApplicationController_ApplicationModeChangingEvent(object sender, VideoOS.RemoteClient.Application.Controllers.ApplicationController.ApplicationController.ApplicationModeChangedEventArgs e)
         {
             // Live streaming stops before the mode actually leaves live, while the old mode is
             // still current.
-            if (CurrentApplicationMode == VideoOS.RemoteClient.Application.Controllers.ApplicationController.ApplicationModeType.LiveMode && e.ApplicationMode != VideoOS.RemoteClient.Application.Controllers.ApplicationController.ApplicationModeType.LiveMode)
+            if (CurrentApplicationMode == VideoOS.RemoteClient.Application.Controllers.ApplicationController.ApplicationController.ApplicationModeType.LiveMode && e.ApplicationMode != VideoOS.RemoteClient.Application.Controllers.ApplicationController.ApplicationController.ApplicationModeType.LiveMode)
             {
                 ImageViewerLiveStop();
             }
         }
 
-        protected virtual void ApplicationController_ApplicationModeChangedEvent(object sender, VideoOS.RemoteClient.Application.Controllers.ApplicationController.ApplicationModeChangedEventArgs e)
+        protected virtual void ApplicationController_ApplicationModeChangedEvent(object sender, VideoOS.RemoteClient.Application.Controllers.ApplicationController.ApplicationController.ApplicationModeChangedEventArgs e)
         {
             HandleApplicationMode(CurrentApplicationMode);
             UpdateRegistrationInBrowseController();
@@ -1799,7 +1799,7 @@ namespace VideoOS.RemoteClient.Application.Data.ImageViewer
             }
         }
 
-        protected void HandleApplicationMode(VideoOS.RemoteClient.Application.Controllers.ApplicationController.ApplicationModeType applicationMode)
+        protected void HandleApplicationMode(VideoOS.RemoteClient.Application.Controllers.ApplicationController.ApplicationController.ApplicationModeType applicationMode)
         {
             //no initialization if the device is empty or the image viewer is disposed (fast switch between windows)
             if (_cameraDevice == null || _imageViewer == null)
@@ -1813,7 +1813,7 @@ namespace VideoOS.RemoteClient.Application.Data.ImageViewer
             ImageViewerSetIpixSplitMode(_viewItem.IpixSplitMode);
             switch (applicationMode)
             {
-                case VideoOS.RemoteClient.Application.Controllers.ApplicationController.ApplicationModeType.LiveMode:
+                case VideoOS.RemoteClient.Application.Controllers.ApplicationController.ApplicationController.ApplicationModeType.LiveMode:
                     {
                         // Any earlier multicast session is stopped first. The mode is then chosen
                         // again, because multicast is used only when the camera has it enabled and
@@ -1857,7 +1857,7 @@ namespace VideoOS.RemoteClient.Application.Data.ImageViewer
                         }
                         break;
                     }
-                case VideoOS.RemoteClient.Application.Controllers.ApplicationController.ApplicationModeType.BrowseMode:
+                case VideoOS.RemoteClient.Application.Controllers.ApplicationController.ApplicationController.ApplicationModeType.BrowseMode:
                     {
                         if (_enableBrowseMode == false)
                         {
@@ -1876,7 +1876,7 @@ namespace VideoOS.RemoteClient.Application.Data.ImageViewer
                         }
                         break;
                     }
-                case VideoOS.RemoteClient.Application.Controllers.ApplicationController.ApplicationModeType.SetupMode:
+                case VideoOS.RemoteClient.Application.Controllers.ApplicationController.ApplicationController.ApplicationModeType.SetupMode:
                     {
                         if (_enableSetupMode == false)
                         {
@@ -1935,7 +1935,7 @@ namespace VideoOS.RemoteClient.Application.Data.ImageViewer
                 _onImageReceivedActive = false;
                 _imageViewer.SetOnImageReceivedEventStatus(0);
             }
-            if (CurrentApplicationMode == VideoOS.RemoteClient.Application.Controllers.ApplicationController.ApplicationModeType.BrowseMode && !_hidden)
+            if (CurrentApplicationMode == VideoOS.RemoteClient.Application.Controllers.ApplicationController.ApplicationController.ApplicationModeType.BrowseMode && !_hidden)
             {
                 if (_browseController.PlaybackMode == VideoOS.RemoteClient.Application.Controllers.BrowseController.PlaybackModeType.Stop)
                     ImageViewerGoto(e.Time);
@@ -1948,7 +1948,7 @@ namespace VideoOS.RemoteClient.Application.Data.ImageViewer
         {
             if (_selected || _isStandalone)
             {
-                if (CurrentApplicationMode == VideoOS.RemoteClient.Application.Controllers.ApplicationController.ApplicationModeType.BrowseMode)
+                if (CurrentApplicationMode == VideoOS.RemoteClient.Application.Controllers.ApplicationController.ApplicationController.ApplicationModeType.BrowseMode)
                 {
                     ImageViewerBegin();
                 }
@@ -1959,7 +1959,7 @@ namespace VideoOS.RemoteClient.Application.Data.ImageViewer
         {
             if (_selected || _isStandalone)
             {
-                if (CurrentApplicationMode == VideoOS.RemoteClient.Application.Controllers.ApplicationController.ApplicationModeType.BrowseMode)
+                if (CurrentApplicationMode == VideoOS.RemoteClient.Application.Controllers.ApplicationController.ApplicationController.ApplicationModeType.BrowseMode)
                 {
                     ImageViewerEnd();
                 }
@@ -1970,7 +1970,7 @@ namespace VideoOS.RemoteClient.Application.Data.ImageViewer
         {
             if (_selected || _isStandalone)
             {
-                if (CurrentApplicationMode == VideoOS.RemoteClient.Application.Controllers.ApplicationController.ApplicationModeType.BrowseMode)
+                if (CurrentApplicationMode == VideoOS.RemoteClient.Application.Controllers.ApplicationController.ApplicationController.ApplicationModeType.BrowseMode)
                 {
                     ImageViewerNext();
                 }
@@ -1981,7 +1981,7 @@ namespace VideoOS.RemoteClient.Application.Data.ImageViewer
         {
             if (_selected || _isStandalone)
             {
-                if (CurrentApplicationMode == VideoOS.RemoteClient.Application.Controllers.ApplicationController.ApplicationModeType.BrowseMode)
+                if (CurrentApplicationMode == VideoOS.RemoteClient.Application.Controllers.ApplicationController.ApplicationController.ApplicationModeType.BrowseMode)
                 {
                     ImageViewerPrevious();
                 }
@@ -1992,7 +1992,7 @@ namespace VideoOS.RemoteClient.Application.Data.ImageViewer
         {
             if (_selected || _isStandalone)
             {
-                if (CurrentApplicationMode == VideoOS.RemoteClient.Application.Controllers.ApplicationController.ApplicationModeType.BrowseMode)
+                if (CurrentApplicationMode == VideoOS.RemoteClient.Application.Controllers.ApplicationController.ApplicationController.ApplicationModeType.BrowseMode)
                 {
                     ImageViewerNextSequence();
                 }
@@ -2003,7 +2003,7 @@ namespace VideoOS.RemoteClient.Application.Data.ImageViewer
         {
             if (_selected || _isStandalone)
             {
-                if (CurrentApplicationMode == VideoOS.RemoteClient.Application.Controllers.ApplicationController.ApplicationModeType.BrowseMode)
+                if (CurrentApplicationMode == VideoOS.RemoteClient.Application.Controllers.ApplicationController.ApplicationController.ApplicationModeType.BrowseMode)
                 {
                     ImageViewerPreviousSequence();
                 }
@@ -2084,7 +2084,7 @@ namespace VideoOS.RemoteClient.Application.Data.ImageViewer
             }
         }
 
-        private void SmartSearchController_CurrentSmartSearchGridChangedEvent(object sender, VideoOS.RemoteClient.Application.Controllers.SmartSearchController.CurrentSmartSearchGridChangedEventArgs e)
+        private void SmartSearchController_CurrentSmartSearchGridChangedEvent(object sender, VideoOS.RemoteClient.Application.Controllers.SmartSearchController.SmartSearchController.CurrentSmartSearchGridChangedEventArgs e)
         {
             if (e.CameraViewItem == _viewItem)
             {
@@ -2209,7 +2209,7 @@ namespace VideoOS.RemoteClient.Application.Data.ImageViewer
 
             if (UseDigitalZoom || _cameraDevice.PanoramicLensSettings.PanoramicLensEnabled)
             {
-                if (CurrentApplicationMode == VideoOS.RemoteClient.Application.Controllers.ApplicationController.ApplicationModeType.SetupMode)
+                if (CurrentApplicationMode == VideoOS.RemoteClient.Application.Controllers.ApplicationController.ApplicationController.ApplicationModeType.SetupMode)
                 {
                     return;
                 }
@@ -2230,7 +2230,7 @@ namespace VideoOS.RemoteClient.Application.Data.ImageViewer
                     return;
                 }
 
-                if (CurrentApplicationMode != VideoOS.RemoteClient.Application.Controllers.ApplicationController.ApplicationModeType.LiveMode)
+                if (CurrentApplicationMode != VideoOS.RemoteClient.Application.Controllers.ApplicationController.ApplicationController.ApplicationModeType.LiveMode)
                 {
                     return;
                 }
@@ -2285,17 +2285,17 @@ namespace VideoOS.RemoteClient.Application.Data.ImageViewer
 
             switch (CurrentApplicationMode)
             {
-                case VideoOS.RemoteClient.Application.Controllers.ApplicationController.ApplicationModeType.LiveMode:
+                case VideoOS.RemoteClient.Application.Controllers.ApplicationController.ApplicationController.ApplicationModeType.LiveMode:
                     {
                         StartLive();
                         break;
                     }
-                case VideoOS.RemoteClient.Application.Controllers.ApplicationController.ApplicationModeType.BrowseMode:
+                case VideoOS.RemoteClient.Application.Controllers.ApplicationController.ApplicationController.ApplicationModeType.BrowseMode:
                     {
                         StartBrowse();
                         break;
                     }
-                case VideoOS.RemoteClient.Application.Controllers.ApplicationController.ApplicationModeType.SetupMode:
+                case VideoOS.RemoteClient.Application.Controllers.ApplicationController.ApplicationController.ApplicationModeType.SetupMode:
                     {
                         StartSetup();
                         break;
@@ -2315,7 +2315,7 @@ namespace VideoOS.RemoteClient.Application.Data.ImageViewer
             // other state they are turned off at the source to stop further callbacks.
             if (IsSelectedOrInAsyncBrowse)
             {
-                if (CurrentApplicationMode == VideoOS.RemoteClient.Application.Controllers.ApplicationController.ApplicationModeType.BrowseMode)
+                if (CurrentApplicationMode == VideoOS.RemoteClient.Application.Controllers.ApplicationController.ApplicationController.ApplicationModeType.BrowseMode)
                 {
                     DateTime imageTime = TimeConverter.FromString(e.bstrImageMilliseconds);
                     _onImageReceivedTime = imageTime;
@@ -2626,7 +2626,7 @@ namespace VideoOS.RemoteClient.Application.Data.ImageViewer
 
         private void ServiceChannelController_RecordingsChanged(object sender, MessageRecordingsChangedEventArgs e)
         {
-            if (CurrentApplicationMode == VideoOS.RemoteClient.Application.Controllers.ApplicationController.ApplicationModeType.BrowseMode && 
+            if (CurrentApplicationMode == VideoOS.RemoteClient.Application.Controllers.ApplicationController.ApplicationController.ApplicationModeType.BrowseMode && 
                 _browseController != null &&
                 _browseController.PlaybackMode == VideoOS.RemoteClient.Application.Controllers.BrowseController.PlaybackModeType.Stop &&
                 _cameraDevice != null &&
@@ -3177,7 +3177,7 @@ namespace VideoOS.RemoteClient.Application.Data.ImageViewer
             // The grid shows for the selected browse view with smart search on and a real recorded
             // image, or always in the sequence-explorer selection viewer. The operator precedence
             // groups the first five conditions together against the last one.
-            if (_selected && (_controllerManager.ApplicationController.ApplicationMode == VideoOS.RemoteClient.Application.Controllers.ApplicationController.ApplicationModeType.BrowseMode) &&
+            if (_selected && (_controllerManager.ApplicationController.ApplicationMode == VideoOS.RemoteClient.Application.Controllers.ApplicationController.ApplicationController.ApplicationModeType.BrowseMode) &&
                 _controllerManager.SmartSearchController.ShowGrid && IsConnected && (CurrentImageTime != TimeConverter.UnixEpochTime) ||
                 (_imageViewer != null && _imageViewer.ImageViewerType == ImageViewerType.SequenceExplorerSmartSearchSelection))
             {
@@ -3447,9 +3447,9 @@ namespace VideoOS.RemoteClient.Application.Data.ImageViewer
             {
                 // Mouse PTZ is allowed for digital zoom when selected, for real PTZ with manual
                 // control in live mode, and for a panoramic lens outside setup mode.
-                if ((_selected && UseDigitalZoom && CurrentApplicationMode != VideoOS.RemoteClient.Application.Controllers.ApplicationController.ApplicationModeType.SetupMode) ||
-                    (_cameraDevice.CameraAccess.PtzSecurity.ManualControl && CurrentApplicationMode == VideoOS.RemoteClient.Application.Controllers.ApplicationController.ApplicationModeType.LiveMode) ||
-                    (_cameraDevice.PanoramicLensSettings.PanoramicLensEnabled && CurrentApplicationMode != VideoOS.RemoteClient.Application.Controllers.ApplicationController.ApplicationModeType.SetupMode))
+                if ((_selected && UseDigitalZoom && CurrentApplicationMode != VideoOS.RemoteClient.Application.Controllers.ApplicationController.ApplicationController.ApplicationModeType.SetupMode) ||
+                    (_cameraDevice.CameraAccess.PtzSecurity.ManualControl && CurrentApplicationMode == VideoOS.RemoteClient.Application.Controllers.ApplicationController.ApplicationController.ApplicationModeType.LiveMode) ||
+                    (_cameraDevice.PanoramicLensSettings.PanoramicLensEnabled && CurrentApplicationMode != VideoOS.RemoteClient.Application.Controllers.ApplicationController.ApplicationController.ApplicationModeType.SetupMode))
                 {
                     _imageViewer.SetAllowMouseControlledPtzStatus(1);
                 }
@@ -3474,9 +3474,9 @@ namespace VideoOS.RemoteClient.Application.Data.ImageViewer
                         _cameraDevice.CameraAccess.PtzSecurity.ManualControl &&
                         (((panCapability != null && panCapability.Start && panCapability.Speed) ||
                         (tiltCapability != null && tiltCapability.Start && tiltCapability.Speed)) &&
-                        CurrentApplicationMode == VideoOS.RemoteClient.Application.Controllers.ApplicationController.ApplicationModeType.LiveMode))
+                        CurrentApplicationMode == VideoOS.RemoteClient.Application.Controllers.ApplicationController.ApplicationController.ApplicationModeType.LiveMode))
                         ||
-                        (_cameraDevice.PanoramicLensSettings.PanoramicLensEnabled && CurrentApplicationMode != VideoOS.RemoteClient.Application.Controllers.ApplicationController.ApplicationModeType.SetupMode))
+                        (_cameraDevice.PanoramicLensSettings.PanoramicLensEnabled && CurrentApplicationMode != VideoOS.RemoteClient.Application.Controllers.ApplicationController.ApplicationController.ApplicationModeType.SetupMode))
                     {
                         _imageViewer.EnableVirtualJoystickPTZ(1);
                     }
@@ -3493,7 +3493,7 @@ namespace VideoOS.RemoteClient.Application.Data.ImageViewer
 
             // The viewer's own digital zoom is used only for ordinary lenses; IPIX and panoramic
             // lenses handle zoom themselves.
-            if (!_cameraDevice.IpixSettings.IpixEnabled && !_cameraDevice.PanoramicLensSettings.PanoramicLensEnabled && UseDigitalZoom && (CurrentApplicationMode != VideoOS.RemoteClient.Application.Controllers.ApplicationController.ApplicationModeType.SetupMode))
+            if (!_cameraDevice.IpixSettings.IpixEnabled && !_cameraDevice.PanoramicLensSettings.PanoramicLensEnabled && UseDigitalZoom && (CurrentApplicationMode != VideoOS.RemoteClient.Application.Controllers.ApplicationController.ApplicationController.ApplicationModeType.SetupMode))
             {
                 _imageViewer.SetDigitalZoomEnabledStatus(1);
                 VideoOS.RemoteClient.Application.Controllers.DigitalZoomController.DigitalZoomRectangle controllerDigitalZoomRectangle = _controllerManager.DigitalZoomController.GetCurrentDigitalZoomRectangle(_viewItem);
@@ -3511,7 +3511,7 @@ namespace VideoOS.RemoteClient.Application.Data.ImageViewer
                 _imageViewer.SetDigitalZoomEnabledStatus(0);
             }
 
-            if ((_maximized) || (UseDigitalZoom && (CurrentApplicationMode != VideoOS.RemoteClient.Application.Controllers.ApplicationController.ApplicationModeType.SetupMode)))
+            if ((_maximized) || (UseDigitalZoom && (CurrentApplicationMode != VideoOS.RemoteClient.Application.Controllers.ApplicationController.ApplicationController.ApplicationModeType.SetupMode)))
             {
                 _imageViewer.SetImageSmoothingStatus(1);
             }
@@ -3693,7 +3693,7 @@ namespace VideoOS.RemoteClient.Application.Data.ImageViewer
                 !_cameraDevice.IpixSettings.IpixEnabled &&
                 !_cameraDevice.PanoramicLensSettings.PanoramicLensEnabled &&
                 UseDigitalZoom &&
-                CurrentApplicationMode != VideoOS.RemoteClient.Application.Controllers.ApplicationController.ApplicationModeType.SetupMode &&
+                CurrentApplicationMode != VideoOS.RemoteClient.Application.Controllers.ApplicationController.ApplicationController.ApplicationModeType.SetupMode &&
                 !Hidden)
             {
                 VideoOS.RemoteClient.Application.Controllers.DigitalZoomController.DigitalZoomRectangle currentDigitalZoomRectangle = _controllerManager.DigitalZoomController.GetCurrentDigitalZoomRectangle(_viewItem);

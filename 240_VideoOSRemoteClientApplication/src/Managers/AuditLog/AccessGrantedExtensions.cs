@@ -1,6 +1,7 @@
 namespace VideoOS.RemoteClient.Application.Managers.AuditLog
 {
     using System.Globalization;
+    using VideoOS.Shared.Log;
 
     /// <summary>
     /// Turns AccessGranted into audit log text in the given culture. Values with no mapping fall

@@ -2,6 +2,7 @@ using System.Globalization;
 
 using VideoOS.RemoteClient.Application.Controllers;
 using VideoOS.RemoteClient.Application.Managers.AuditLog.ServerLogBodies;
+using VideoOS.Shared.Log;
 
 namespace VideoOS.RemoteClient.Application.Managers.AuditLog
 {

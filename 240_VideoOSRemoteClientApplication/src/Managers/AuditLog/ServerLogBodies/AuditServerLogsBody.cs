@@ -3,6 +3,7 @@ using System.Globalization;
 using System.Linq;
 
 using VideoOS.Utilities.Validation;
+using VideoOS.Shared.Log;
 
 namespace VideoOS.RemoteClient.Application.Managers.AuditLog.ServerLogBodies
 {

@@ -374,7 +374,7 @@ namespace VideoOS.RemoteClient.Application.UI.Panel.Controls
                                 selectedGroup.Views.Add(view);
 
                                 VideoOS.RemoteClient.Application.Data.Configuration.ViewGroup viewGroup = _controllerManager.ApplicationController.Configuration.ViewGroupManager.GetViewGroupContaining(view);
-                                var viewGroupEventArgs = new VideoOS.RemoteClient.Application.Controllers.ApplicationController.ViewGroupEventArgs(viewGroup);
+                                var viewGroupEventArgs = new VideoOS.RemoteClient.Application.Controllers.ApplicationController.ApplicationController.ViewGroupEventArgs(viewGroup);
                                 _controllerManager.ApplicationController.ViewGroupModified(viewGroupEventArgs);
 
                                 _controllerManager.ApplicationController.SelectedView = view;
@@ -593,7 +593,7 @@ namespace VideoOS.RemoteClient.Application.UI.Panel.Controls
         /// Ignores changes coming from a content grid and changes to view items or monitor views,
         /// since those do not alter the tree's structure.
         /// </summary>
-        private void ApplicationController_ViewGroupModifiedEvent(object sender, VideoOS.RemoteClient.Application.Controllers.ApplicationController.ViewGroupEventArgs e)
+        private void ApplicationController_ViewGroupModifiedEvent(object sender, VideoOS.RemoteClient.Application.Controllers.ApplicationController.ApplicationController.ViewGroupEventArgs e)
         {
             if (e.CustomData is ContentGrid)
                 return;
@@ -608,12 +608,12 @@ namespace VideoOS.RemoteClient.Application.UI.Panel.Controls
             UpdateTree(true, e.ViewGroup);
         }
 
-        private void ApplicationController_ViewGroupAddedEvent(object sender, VideoOS.RemoteClient.Application.Controllers.ApplicationController.ViewGroupEventArgs e)
+        private void ApplicationController_ViewGroupAddedEvent(object sender, VideoOS.RemoteClient.Application.Controllers.ApplicationController.ApplicationController.ViewGroupEventArgs e)
         {
             UpdateTree(true, e.ViewGroup);
         }
 
-        private void ApplicationController_ViewGroupRemovedEvent(object sender, VideoOS.RemoteClient.Application.Controllers.ApplicationController.ViewGroupEventArgs e)
+        private void ApplicationController_ViewGroupRemovedEvent(object sender, VideoOS.RemoteClient.Application.Controllers.ApplicationController.ApplicationController.ViewGroupEventArgs e)
         {
             UpdateTree(true, e.ViewGroup);
         }
@@ -637,7 +637,7 @@ namespace VideoOS.RemoteClient.Application.UI.Panel.Controls
         /// Mirrors the application's current view in the tree. Only configuration views are looked
         /// up; any other view clears the tree selection.
         /// </summary>
-        private void ApplicationController_SelectedViewChangedEvent(object sender, VideoOS.RemoteClient.Application.Controllers.ApplicationController.SelectedViewChangedEventArgs e)
+        private void ApplicationController_SelectedViewChangedEvent(object sender, VideoOS.RemoteClient.Application.Controllers.ApplicationController.ApplicationController.SelectedViewChangedEventArgs e)
         {
             if (_controllerManager != null && _controllerManager.ApplicationController != null)
             {
@@ -1042,7 +1042,7 @@ namespace VideoOS.RemoteClient.Application.UI.Panel.Controls
                     var appMode = _controllerManager.ApplicationController.ApplicationMode;
 
                     bool show = item.Identifier is VideoOS.RemoteClient.Application.Data.Configuration.View
-                        || (appMode == VideoOS.RemoteClient.Application.Controllers.ApplicationController.ApplicationModeType.SetupMode
+                        || (appMode == VideoOS.RemoteClient.Application.Controllers.ApplicationController.ApplicationController.ApplicationModeType.SetupMode
                         && item.Identifier is VideoOS.RemoteClient.Application.Data.Configuration.Group);
 
                     if (show)
@@ -1537,7 +1537,7 @@ namespace VideoOS.RemoteClient.Application.UI.Panel.Controls
                             editedNode.Header = newUniqueDisplayName;
 
                             VideoOS.RemoteClient.Application.Data.Configuration.ViewGroup viewGroup = _controllerManager.ApplicationController.Configuration.ViewGroupManager.GetViewGroupContaining(editedConfigurationItemBase);
-                            var args2 = new VideoOS.RemoteClient.Application.Controllers.ApplicationController.ViewGroupEventArgs(viewGroup);
+                            var args2 = new VideoOS.RemoteClient.Application.Controllers.ApplicationController.ApplicationController.ViewGroupEventArgs(viewGroup);
                             args2.CustomData = this;
                             _controllerManager.ApplicationController.ViewGroupModified(args2);
                         }
@@ -1634,7 +1634,7 @@ namespace VideoOS.RemoteClient.Application.UI.Panel.Controls
                         editedConfigurationItemBase.Shortcut);
 
                     VideoOS.RemoteClient.Application.Data.Configuration.ViewGroup viewGroup = _controllerManager.ApplicationController.Configuration.ViewGroupManager.GetViewGroupContaining(editedConfigurationItemBase);
-                    var vgea = new VideoOS.RemoteClient.Application.Controllers.ApplicationController.ViewGroupEventArgs(viewGroup);
+                    var vgea = new VideoOS.RemoteClient.Application.Controllers.ApplicationController.ApplicationController.ViewGroupEventArgs(viewGroup);
                     vgea.CustomData = this;
                     _controllerManager.ApplicationController.ViewGroupModified(vgea);
                 }
@@ -2042,7 +2042,7 @@ namespace VideoOS.RemoteClient.Application.UI.Panel.Controls
 
                     _groupBeingCreated = group; // the new node does not exist in the new view!
 
-                    var args = new VideoOS.RemoteClient.Application.Controllers.ApplicationController.ViewGroupEventArgs(viewGroup);
+                    var args = new VideoOS.RemoteClient.Application.Controllers.ApplicationController.ApplicationController.ViewGroupEventArgs(viewGroup);
                     args.CustomData = this;
                     _controllerManager.ApplicationController.ViewGroupModified(args);
 
@@ -2078,7 +2078,7 @@ namespace VideoOS.RemoteClient.Application.UI.Panel.Controls
         /// </summary>
         private void DeleteNode(TreeViewItemData deleteNode)
         {
-            if (!_allowConfigurationChanges || _controllerManager.ApplicationController.ApplicationMode != VideoOS.RemoteClient.Application.Controllers.ApplicationController.ApplicationModeType.SetupMode)
+            if (!_allowConfigurationChanges || _controllerManager.ApplicationController.ApplicationMode != VideoOS.RemoteClient.Application.Controllers.ApplicationController.ApplicationController.ApplicationModeType.SetupMode)
                 return;
 
             if (_viewsTreeView != null && deleteNode != null)
@@ -2142,7 +2142,7 @@ namespace VideoOS.RemoteClient.Application.UI.Panel.Controls
                         _controllerManager.ApplicationController.SelectedView = null;
                 }
                 viewGroup = _controllerManager.ApplicationController.Configuration.ViewGroupManager.GetViewGroupContaining(parent);
-                var args = new VideoOS.RemoteClient.Application.Controllers.ApplicationController.ViewGroupEventArgs(viewGroup);
+                var args = new VideoOS.RemoteClient.Application.Controllers.ApplicationController.ApplicationController.ViewGroupEventArgs(viewGroup);
                 _controllerManager.ApplicationController.ViewGroupModified(args);
 
                 if (parentNode != null)
@@ -2178,7 +2178,7 @@ namespace VideoOS.RemoteClient.Application.UI.Panel.Controls
         {
             if (!_allowConfigurationChanges) return false;
 
-            if (_controllerManager.ApplicationController.ApplicationMode != VideoOS.RemoteClient.Application.Controllers.ApplicationController.ApplicationModeType.SetupMode)
+            if (_controllerManager.ApplicationController.ApplicationMode != VideoOS.RemoteClient.Application.Controllers.ApplicationController.ApplicationController.ApplicationModeType.SetupMode)
                 return false;
 
             if (_viewsTreeView == null)
@@ -2198,7 +2198,7 @@ namespace VideoOS.RemoteClient.Application.UI.Panel.Controls
         {
             if (!_allowConfigurationChanges) return false;
 
-            if (_controllerManager.ApplicationController.ApplicationMode != VideoOS.RemoteClient.Application.Controllers.ApplicationController.ApplicationModeType.SetupMode)
+            if (_controllerManager.ApplicationController.ApplicationMode != VideoOS.RemoteClient.Application.Controllers.ApplicationController.ApplicationController.ApplicationModeType.SetupMode)
                 return false;
 
             if (_viewsTreeView == null)
