@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
-using VideoOS.Administration.Client.StaticApp;
+using static VideoOS.Administration.Client.StaticApp;
 using VideoOS.Administration.WpfControls;
 using VideoOS.Management.VmoClient;
 using VideoOS.UI.Common.WPF;

@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using VideoOS.Administration.Client.StaticApp;
+using static VideoOS.Administration.Client.StaticApp;
 using VideoOS.Common.Integration.Configuration;
 using VideoOS.Utilities.Sorting;
 

@@ -10,7 +10,7 @@ using System.Drawing;
 using System.Globalization;
 using System.Linq;
 using System.Windows.Forms;
-using VideoOS.Administration.Client.StaticApp;
+using static VideoOS.Administration.Client.StaticApp;
 using VideoOS.Administration.Controls;
 using VideoOS.Common.Integration.Configuration;
 using VideoOS.Common.Integration.Extensions;

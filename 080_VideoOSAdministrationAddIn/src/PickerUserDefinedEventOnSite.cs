@@ -3,7 +3,7 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Forms;
 using VideoOS.Administration.AddIn.Properties;
-using VideoOS.Administration.Client.StaticApp;
+using static VideoOS.Administration.Client.StaticApp;
 using VideoOS.Common.Controls;
 using VideoOS.Common.Integration;
 using VideoOS.Common.Integration.Rule;

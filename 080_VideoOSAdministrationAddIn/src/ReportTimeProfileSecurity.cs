@@ -3,7 +3,7 @@ using System.Data;
 using VideoOS.Administration.AddIn.ConfigReports;
 using VideoOS.Common.Integration.Security;
 using VideoOS.Management.VmoClient;
-using VideoOS.Administration.Client.StaticApp;
+using static VideoOS.Administration.Client.StaticApp;
 
 namespace VideoOS.Administration.AddIn
 {

@@ -5,7 +5,7 @@ using System.Windows.Media;
 using VideoOS.Administration.AddIn.ConfigReports;
 using VideoOS.Administration.AddIn.Rule;
 using VideoOS.Administration.AddIn.StreamUsage;
-using VideoOS.Administration.Client.StaticApp;
+using static VideoOS.Administration.Client.StaticApp;
 using VideoOS.Administration.Common;
 using VideoOS.Common.Controls.Reporting;
 using VideoOS.Common.Integration.Configuration;

@@ -15,7 +15,7 @@ using VideoOS.Administration.AddIn.ConfigReports;
 using VideoOS.Administration.AddIn.DeviceManagement;
 using VideoOS.Administration.Class;
 using VideoOS.Administration.Client;
-using VideoOS.Administration.Client.StaticApp;
+using static VideoOS.Administration.Client.StaticApp;
 using VideoOS.Administration.Controls;
 using VideoOS.Administration.DataWarehouse.WpfControls;
 using VideoOS.Administration.Properties;

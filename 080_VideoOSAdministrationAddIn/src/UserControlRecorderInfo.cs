@@ -5,7 +5,7 @@ using System.Windows.Forms;
 using Infragistics.Win.UltraWinGrid;
 using VideoOS.Management.VmoClient;
 using VideoOS.Administration.Client;
-using VideoOS.Administration.Client.StaticApp;
+using static VideoOS.Administration.Client.StaticApp;
 using VideoOS.Common.Integration.Configuration;
 using VideoOS.Administration.AddIn.Properties;
 using VideoOS.Common.Controls;

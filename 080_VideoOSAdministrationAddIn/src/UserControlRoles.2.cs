@@ -15,7 +15,7 @@ using Infragistics.Win.UltraWinTree;
 using VideoOS.Administration.AddIn.PlatformAddIn;
 using VideoOS.Administration.AddIn.Properties;
 using VideoOS.Administration.Client;
-using VideoOS.Administration.Client.StaticApp;
+using static VideoOS.Administration.Client.StaticApp;
 using VideoOS.Administration.Controls;
 using VideoOS.Administration.WpfControls;
 using VideoOS.Common.Controls;

@@ -7,7 +7,7 @@ using System.Windows.Forms;
 using Infragistics.Win.UltraWinTree;
 using VideoOS.Administration.AddIn.RolesComboBoxes;
 using VideoOS.Administration.Client;
-using VideoOS.Administration.Client.StaticApp;
+using static VideoOS.Administration.Client.StaticApp;
 using VideoOS.Common.Controls;
 using VideoOS.Common.Integration;
 using VideoOS.Common.Integration.Configuration;

@@ -15,7 +15,7 @@ using Infragistics.Win.UltraWinEditors;
 using Infragistics.Win.UltraWinGrid;
 using VideoOS.Administration.AddIn.Properties;
 using VideoOS.Administration.Client;
-using VideoOS.Administration.Client.StaticApp;
+using static VideoOS.Administration.Client.StaticApp;
 using VideoOS.Administration.Controls;
 using VideoOS.Common.Integration;
 using VideoOS.Management.VmoClient;

@@ -4,7 +4,7 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
-using VideoOS.Administration.Client.StaticApp;
+using static VideoOS.Administration.Client.StaticApp;
 using VideoOS.Common.Controls;
 using VideoOS.Common.Integration;
 using VideoOS.Common.Integration.Command;
