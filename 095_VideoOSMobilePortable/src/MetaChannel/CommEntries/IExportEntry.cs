@@ -17,7 +17,10 @@ namespace VideoOS.Mobile.Portable.MetaChannel.CommEntries
         string UserHash { get; }
         string UserFullHash { get; }
         bool UserAd { get; }
+        string FilePath { get; }
         string FileName { get; }
+        string Password { get; }
+        string ThumbsName { get; }
         long SizeBytes { get; }
         string ExportLink { get; }
         string ThumbnailLink { get; }
