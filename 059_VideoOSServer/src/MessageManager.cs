@@ -117,6 +117,12 @@ namespace VideoOS.Server
         public void SendCommand(Guid serviceId, ServerFileSystemOperationCommand command, IMessageManagerCallback messageManagerCallback, TimeSpan timeout, ICallContextInfo callContextInfo)
             => Send(serviceId, command, messageManagerCallback, timeout, sender => sender.SendServerFileSystemOperationCommand(command, callContextInfo));
 
+        public void SendCommand(Guid serviceId, EvidenceLockCommand command, IMessageManagerCallback messageManagerCallback, TimeSpan timeout, ICallContextInfo callContextInfo)
+            => Send(serviceId, command, messageManagerCallback, timeout, sender => sender.SendEvidenceLockCommand(command, callContextInfo));
+
+        public void SendCommand(Guid serviceId, RestoreEvidenceLockCommand command, IMessageManagerCallback messageManagerCallback, TimeSpan timeout, ICallContextInfo callContextInfo)
+            => Send(serviceId, command, messageManagerCallback, timeout, sender => sender.SendRestoreEvidenceLockCommand(command, callContextInfo));
+
         #endregion
 
         /// <summary>

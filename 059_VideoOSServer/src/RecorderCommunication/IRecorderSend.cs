@@ -101,6 +101,11 @@ namespace VideoOS.Server.RecorderCommunication
         /// beside the first one.
         /// </summary>
         void SendEvidenceLockOnOldRecorderCommand2(EvidenceLockOnOldRecorderCommand2 command, ICallContextInfo callContextInfo);
+        /// <summary>
+        /// An evidence lock operation and the restore of evidence locks on the recorder.
+        /// </summary>
+        void SendEvidenceLockCommand(EvidenceLockCommand command, ICallContextInfo callContextInfo);
+        void SendRestoreEvidenceLockCommand(RestoreEvidenceLockCommand command, ICallContextInfo callContextInfo);
         void SendDeleteHardwareUserCommand(DeleteHardwareUserCommand command, ICallContextInfo callContextInfo);
         void SendSetupInitialHardwareUserCommand(SetupInitialHardwareUserCommand command, ICallContextInfo callContextInfo);
         void SendFirmwareUpgradeCommand(FirmwareUpgradeCommand command, ICallContextInfo callContextInfo);

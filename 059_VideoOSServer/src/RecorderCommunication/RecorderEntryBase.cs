@@ -54,6 +54,14 @@ namespace VideoOS.Server.RecorderCommunication
         public abstract void SendQueryDeviceEvidenceLockSizesCommand(QueryDeviceEvidenceLockSizesCommand command, ICallContextInfo callContextInfo);
         public abstract void SendEvidenceLockOnOldRecorderCommand(EvidenceLockOnOldRecorderCommand command, ICallContextInfo callContextInfo);
         public abstract void SendEvidenceLockOnOldRecorderCommand2(EvidenceLockOnOldRecorderCommand2 command, ICallContextInfo callContextInfo);
+
+        /// <summary>
+        /// Queued as the entry's other commands; the entry's command translator sends it, or
+        /// answers that the recorder does not support it.
+        /// </summary>
+        public virtual void SendEvidenceLockCommand(EvidenceLockCommand command, ICallContextInfo callContextInfo) => QueueCommand(new CommandPackage(command, callContextInfo));
+        public virtual void SendRestoreEvidenceLockCommand(RestoreEvidenceLockCommand command, ICallContextInfo callContextInfo) => QueueCommand(new CommandPackage(command, callContextInfo));
+
         public abstract void SendSetupInitialHardwareUserCommand(SetupInitialHardwareUserCommand command, ICallContextInfo callContextInfo);
         public abstract void SendResponse(ResponseBase response);
 
