@@ -167,6 +167,7 @@ using IPropertyCollector = VideoOS.EventServer.Alarms.Domain.PropertyUpdate.IPro
 namespace VideoOS.Event.Server
 {
     using Log = VideoOS.EventServer.Common.Infrastructure.Logging.Log;
+    using VideoOS.EventServer.DRARIVEL.Plugins;
 
     /// <summary>
     /// Initializing the server required by Microsoft, this is the top level process controlling all sub processes

@@ -8,6 +8,7 @@ namespace VideoOS.EventServer.XPCORuleSystem
     using VideoOS.EventServer.DRARIVEL.XpcoRuleItemProviders;
     using VideoOS.Platform;
     using VideoOS.Platform.Util;
+    using VideoOS.EventServer.DRARIVEL.Plugins;
 
     /// <summary>
     /// Builds event source providers, one for each plugin, plus one for access control.

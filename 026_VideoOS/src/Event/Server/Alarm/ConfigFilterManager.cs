@@ -24,6 +24,7 @@ using VideoOS.Platform.AccessControl.Internal;
 using VideoOS.Platform.Data;
 using Log = VideoOS.EventServer.Common.Infrastructure.Logging.Log;
 using EventType = VideoOS.EventServer.Common.Domain.Config.EventType;
+using VideoOS.EventServer.DRARIVEL.Plugins;
 using Integration::VideoOS.Common.Integration.Definition.Event;
 
 namespace VideoOS.Event.Server.Alarm

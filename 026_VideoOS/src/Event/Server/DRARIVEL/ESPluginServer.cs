@@ -7,6 +7,8 @@ using VideoOS.Central.PlugIn;
 using VideoOS.Platform;
 using VideoOS.Platform.Admin;
 using VideoOS.Platform.Data;
+using VideoOS.EventServer.DRARIVEL.Plugins;
+using IPlugInServer = VideoOS.EventServer.DRARIVEL.Plugins.IPlugInServer;
 
 namespace VideoOS.Event.Server.DRARIVEL
 {

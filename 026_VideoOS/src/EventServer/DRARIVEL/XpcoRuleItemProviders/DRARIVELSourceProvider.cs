@@ -9,6 +9,7 @@ using VideoOS.Platform.Admin;
 using VideoOS.Platform.AccessControl.Internal;
 using VideoOS.Platform.Messaging;
 using Message = VideoOS.Platform.Messaging.Message;
+using VideoOS.EventServer.DRARIVEL.Plugins;
 
 namespace VideoOS.EventServer.DRARIVEL.XpcoRuleItemProviders
 {

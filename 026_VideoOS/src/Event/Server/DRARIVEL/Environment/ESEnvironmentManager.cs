@@ -49,6 +49,7 @@ using MessageReceiver = VideoOS.Platform.MessageReceiver;
 using Mode = VideoOS.Platform.Mode;
 using ServiceType = VideoOS.ServiceHost.Common.ServiceType;
 using WebServiceSettings = VideoOS.ServiceHost.EventServer.WebServiceSettings;
+using VideoOS.EventServer.DRARIVEL.Plugins;
 
 namespace VideoOS.Event.Server.DRARIVEL.Environment
 {

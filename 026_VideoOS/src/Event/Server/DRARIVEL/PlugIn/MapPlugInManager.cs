@@ -32,6 +32,7 @@ using VideoOS.EventServer.AccessControl.EventServerPluginIntegration;
 using VideoOS.EventServer.AccessControl;
 using VideoOS.Event.Server.DRARIVEL.Environment;
 using VideoOS.EventServer.AccessControl.Plugin;
+using VideoOS.EventServer.DRARIVEL.Plugins;
 
 namespace VideoOS.Event.Server.DRARIVEL.PlugIn
 {

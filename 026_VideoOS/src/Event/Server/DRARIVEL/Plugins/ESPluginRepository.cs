@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using VideoOS.Central.PlugIn;
 using VideoOS.Platform;
+using VideoOS.EventServer.DRARIVEL.Plugins;
+using IPlugInServer = VideoOS.EventServer.DRARIVEL.Plugins.IPlugInServer;
 
 namespace VideoOS.Event.Server.DRARIVEL.Plugins
 {

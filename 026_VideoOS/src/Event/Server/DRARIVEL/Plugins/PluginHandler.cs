@@ -20,6 +20,7 @@ using VideoOS.Platform.Background;
 using VideoOS.Platform.Util;
 using VideoOS.Transact.Server.DRARIVEL;
 using VideoOS.WebService.Common.ServerCommandService;
+using VideoOS.EventServer.DRARIVEL.Plugins;
 
 namespace VideoOS.Event.Server.DRARIVEL.Plugins
 {

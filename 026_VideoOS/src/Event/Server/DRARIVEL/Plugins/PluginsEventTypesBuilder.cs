@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using VideoOS.Central.PlugIn;
 using VideoOS.EventServer.Common.Infrastructure.Logging;
+using VideoOS.EventServer.DRARIVEL.Plugins;
 
 namespace VideoOS.Event.Server.DRARIVEL.Plugins
 {
