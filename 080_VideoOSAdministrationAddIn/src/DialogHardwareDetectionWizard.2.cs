@@ -14,6 +14,7 @@ using VideoOS.Common.Integration.Communication;
 using VideoOS.Common.Integration.DeviceDiscovery;
 using VideoOS.Common.Integration.Threading;
 using VideoOS.Diagnostics.Logging;
+using Keys = System.Windows.Forms.Keys;
 
 
 namespace VideoOS.Administration.AddIn

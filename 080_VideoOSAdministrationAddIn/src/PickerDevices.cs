@@ -11,6 +11,8 @@ using VideoOS.Common.Integration.Configuration;
 using VideoOS.Common.Integration.Extensions;
 using VideoOS.Common.Integration.Rule;
 using VideoOS.Management.VmoClient;
+using Device = VideoOS.Common.Integration.Configuration.Device;
+using DeviceGroup = VideoOS.Common.Integration.Configuration.DeviceGroup;
 
 namespace VideoOS.Administration.AddIn
 {

@@ -18,6 +18,8 @@ using VideoOS.Common.Integration.HardwareSetup;
 using VideoOS.Management.Common;
 using VideoOS.Management.VmoClient;
 using VideoOS.Administration.AddIn.Properties;
+using Device = VideoOS.Common.Integration.Configuration.Device;
+using DeviceGroup = VideoOS.Common.Integration.Configuration.DeviceGroup;
 
 namespace VideoOS.Administration.AddIn
 {

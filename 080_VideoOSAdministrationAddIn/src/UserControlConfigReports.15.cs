@@ -33,6 +33,7 @@ using VideoOS.Platform.Admin.License;
 using VideoOS.Platform.Infrastructure;
 using VideoOS.Platform.Login;
 using VideoOS.Utilities.Sorting;
+using Device = VideoOS.Common.Integration.Configuration.Device;
 
 namespace VideoOS.Administration.AddIn
 {

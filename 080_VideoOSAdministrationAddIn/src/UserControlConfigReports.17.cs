@@ -19,6 +19,8 @@ using VideoOS.Common.Controls;
 using VideoOS.Common.Integration.Definition;
 using VideoOS.Common.Integration.Threading;
 using Localization = VideoOS.Common.Integration.Localization;
+using Device = VideoOS.Common.Integration.Configuration.Device;
+using DeviceGroup = VideoOS.Common.Integration.Configuration.DeviceGroup;
 
 namespace VideoOS.Administration.AddIn
 {

@@ -55,6 +55,7 @@ using Point = System.Drawing.Point;
 using RowStyle = System.Windows.Forms.RowStyle;
 using Size = System.Drawing.Size;
 using Task = System.Threading.Tasks.Task;
+using Device = VideoOS.Common.Integration.Configuration.Device;
 namespace VideoOS.Administration.AddIn
 {
 	public partial class UserControlConfigReports : FrameworkUserControl

@@ -23,6 +23,7 @@ using VideoOS.Common.Integration.Threading;
 using VideoOS.Management.Common;
 using VideoOS.Management.VmoClient;
 using VideoOS.Utilities.Sorting;
+using Device = VideoOS.Common.Integration.Configuration.Device;
 namespace VideoOS.Administration.AddIn
 {
     using System.Collections.Generic;

@@ -9,6 +9,7 @@ using VideoOS.Administration.Client;
 using VideoOS.Common.Controls;
 using VideoOS.Common.Integration;
 using VideoOS.Common.Integration.Configuration;
+using Keys = System.Windows.Forms.Keys;
 
 namespace VideoOS.Administration.AddIn
 {

@@ -14,6 +14,8 @@ using VideoOS.Common.Integration.Command;
 using VideoOS.Common.Integration.Configuration;
 using VideoOS.Management.VmoClient;
 using VideoOS.Utilities.Sorting;
+using Device = VideoOS.Common.Integration.Configuration.Device;
+using DeviceGroup = VideoOS.Common.Integration.Configuration.DeviceGroup;
 
 namespace VideoOS.Administration.AddIn
 {

@@ -15,6 +15,8 @@ using VideoOS.Common.Integration.Communication;
 using VideoOS.Common.Integration.Configuration;
 using VideoOS.Common.Integration.Definition;
 using VideoOS.Management.VmoClient;
+using Device = VideoOS.Common.Integration.Configuration.Device;
+using DeviceGroup = VideoOS.Common.Integration.Configuration.DeviceGroup;
 
 namespace VideoOS.Administration.AddIn
 {

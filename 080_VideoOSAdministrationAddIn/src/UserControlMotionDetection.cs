@@ -22,6 +22,8 @@ using VideoOS.Management.VmoClient;
 using System.Linq;
 using System.Diagnostics.CodeAnalysis;
 using System.Globalization;
+using Device = VideoOS.Common.Integration.Configuration.Device;
+using DeviceGroup = VideoOS.Common.Integration.Configuration.DeviceGroup;
 
 namespace VideoOS.Administration.AddIn
 {

@@ -9,6 +9,8 @@ using static VideoOS.Administration.Client.StaticApp;
 using VideoOS.Common.Integration.Configuration;
 using VideoOS.Administration.AddIn.Properties;
 using VideoOS.Common.Controls;
+using Device = VideoOS.Common.Integration.Configuration.Device;
+using DeviceGroup = VideoOS.Common.Integration.Configuration.DeviceGroup;
 
 namespace VideoOS.Administration.AddIn
 {

@@ -14,6 +14,7 @@ using VideoOS.Common.Integration.Configuration;
 using VideoOS.Common.Integration.Security;
 using VideoOS.Management.Common;
 using VideoOS.Management.VmoClient;
+using Device = VideoOS.Common.Integration.Configuration.Device;
 
 namespace VideoOS.Administration.AddIn
 {

@@ -14,6 +14,7 @@ using VideoOS.Common.Media;
 using VideoOS.Common.SharedComponent;
 using VideoOS.Management.VmoClient;
 using Device = VideoOS.Common.Integration.Configuration.Device;
+using DeviceGroup = VideoOS.Common.Integration.Configuration.DeviceGroup;
 
 namespace VideoOS.Administration.AddIn
 {
