@@ -29,7 +29,7 @@ namespace VideoOS.Recorder.ObjectModel
             this.storageAvailability = storageAvailability;
         }
 
-        public IntegrationMediaData.IMediaStorageReader GetMediaStorageReader(RequestMediaDataType[] mediaDataType)
+        public IntegrationMediaData.IMediaStorageReader GetMediaStorageReader(params RequestMediaDataType[] mediaDataType)
         {
             // Passes no Guid to the overload.
             return GetMediaStorageReader(mediaDataType, (Guid?)null);

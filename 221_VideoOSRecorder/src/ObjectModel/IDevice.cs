@@ -17,7 +17,7 @@ namespace VideoOS.Recorder.ObjectModel
     interface IBrowseMediaFactory
     {
         IMediaStorageReader GetMediaStorageReader(RequestMediaDataType[] mediaDataType, Guid? requestedTrackId);
-        IMediaStorageReader GetMediaStorageReader(RequestMediaDataType[] mediaDataType);
+        IMediaStorageReader GetMediaStorageReader(params RequestMediaDataType[] mediaDataType);
     }
 
     /// <summary>
