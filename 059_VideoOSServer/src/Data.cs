@@ -17,9 +17,35 @@ namespace VideoOS.Server
     /// a new data set, so a caller can change its copy and hand the changes back to the Write
     /// methods, which save them through the adapters and merge them into the cache.
     /// </summary>
-    internal class Data : VideoOS.Common.Integration.Data, IConfigurationDataLoader, IConfigurationDataSetComponent
+    internal class Data : VideoOS.Common.Integration.Data, IConfigurationDataLoader, IConfigurationDataSetComponent, ILicenseDataSetComponent
     {
         private readonly ReaderWriterLockSlim _configurationDataSetCacheLock = new ReaderWriterLockSlim();
+        private readonly ReaderWriterLockSlim _licenseCacheLock = new ReaderWriterLockSlim(LockRecursionPolicy.SupportsRecursion);
+        private readonly Licensing.LicenseStore _licenseStore = new Licensing.LicenseStore();
+
+        public ReaderWriterLockSlim LicenseCacheLock => _licenseCacheLock;
+
+        /// <summary>
+        /// A licence snapshot of the current configuration; never a cached one, so the caller
+        /// recalculates it.
+        /// </summary>
+        public VideoOS.Common.Interfaces.Licensing.ILicenseSnapshot LoadLicenseDataSet(out bool isObtainedFromCache)
+        {
+            isObtainedFromCache = false;
+            return LoadLicenseSnapshot(null);
+        }
+
+        public VideoOS.Common.Interfaces.Licensing.ILicenseSnapshot LoadLicenseDataSetByEnabled(bool enabled) => LoadLicenseSnapshot(enabled);
+
+        public void WriteLicenseDataSetChangesToDatabase(VideoOS.Common.Interfaces.Licensing.ILicenseSnapshot licenseSnapshot) => licenseSnapshot.SaveChanges();
+
+        private VideoOS.Common.Interfaces.Licensing.ILicenseSnapshot LoadLicenseSnapshot(bool? enabled)
+        {
+            using (var configurationManager = new ConfigurationManager(new ConfigurationDataSetLoader(this)))
+            {
+                return new Licensing.LicenseSnapshot(configurationManager, _licenseStore, enabled);
+            }
+        }
 
         /// <summary>
         /// Held by callers around a read-modify-write of the configuration, so that two changes
