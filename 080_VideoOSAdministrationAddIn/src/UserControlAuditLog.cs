@@ -101,12 +101,12 @@ namespace VideoOS.Administration.AddIn
             AllowSaveColPos = true;
         }
 
-		public override void DeInit()
+		public override void Deinitialize()
 		{
-			base.DeInit ();
+			base.Deinitialize();
 
 			// Detaches the handler that InitializeComponent attached, so toolbar clicks no longer
-			// reach this control after DeInit.
+			// reach this control after Deinitialize.
 			ToolbarsManager.ToolClick -= ToolbarsManager_ToolClick;
 		}
 

@@ -210,7 +210,7 @@ namespace VideoOS.Administration.AddIn
                     valueList.ValueListItems.Add(kv.Key, kv.Value);
             }
 
-            public IEnumerable<(string Text, string Value)> GetValueListItems(string valueListName)
+            public IEnumerable<(string, string)> GetValueListItems(string valueListName)
             {
                 var valueList = _grid.DisplayLayout.ValueLists[valueListName];
                 foreach (var item in valueList.ValueListItems)

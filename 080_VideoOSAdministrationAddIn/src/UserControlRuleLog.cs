@@ -58,9 +58,9 @@ namespace VideoOS.Administration.AddIn
             // This will not trigger on the loadup
             AllowSaveColPos = true;
         }
-        public override void DeInit()
+        public override void Deinitialize()
         {
-            base.DeInit();
+            base.Deinitialize();
             // The handler is attached in InitializeComponent and detached here, so a deinitialized
             // control no longer reacts to toolbar clicks.
             ToolbarsManager.ToolClick	-= new ToolClickEventHandler(ToolbarsManager_ToolClick);

@@ -139,9 +139,9 @@ namespace VideoOS.Administration.AddIn
         /// <summary>
         /// De-initialisation
         /// </summary>
-        public override void DeInit()
+        public override void Deinitialize()
         {
-            base.DeInit();
+            base.Deinitialize();
             // Detaches the toolbar handler attached in InitializeComponent, so a de-initialised
             // screen no longer reacts to tool clicks.
             ToolbarsManager.ToolClick -= new ToolClickEventHandler(ToolbarsManager_ToolClick);            
