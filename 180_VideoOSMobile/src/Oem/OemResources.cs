@@ -132,5 +132,54 @@ namespace VideoOS.Mobile.CommonUtilities
         public Icon MobileServerTrayControllerServiceDisconnectedIcon => GetResource<Icon>();
 
         public Icon MobileServerTrayControllerServiceMissingIcon => GetResource<Icon>();
+
+        public string MobileServerServiceDescription => GetResourceString();
+
+        public string PushNotificationsAddress => GetResourceString();
+
+        public int PushNotificationsPort => GetResource<int>();
+
+        public string VideoPushChannelPassword => GetResourceString();
+
+        // The web client's branding, links and images (its configuration and resource routes).
+        public string WebClientProductName => GetResourceString();
+
+        public string WebClientProductNameVersioned => GetResourceString();
+
+        public string WebClientProductTitle => GetResourceString();
+
+        public string WebClientProductVersion => GetResourceString();
+
+        public string WebClientCompanyShortName => GetResourceString();
+
+        public string WebClientCompanyFullName => GetResourceString();
+
+        public string WebClientBrandNameDatabaseExportPackage => GetResourceString();
+
+        public string WebClientHelpLink => GetResourceString();
+
+        public string WebClientLegalLink => GetResourceString();
+
+        public string WebClientBookmarkHelpLink => GetResourceString();
+
+        public string SearchForCameraDocumentationLink => GetResourceString();
+
+        public string WhatIsNewDocumentationLink => GetResourceString();
+
+        public string DateTimePickerDocumentationLink => GetResourceString();
+
+        public int WebClientAccentColorRed => GetResource<int>();
+
+        public int WebClientAccentColorGreen => GetResource<int>();
+
+        public int WebClientAccentColorBlue => GetResource<int>();
+
+        public Image WebClientBackgroundImage => GetResource<Image>();
+
+        public VectorGraphicsResource WebClientSloganImage => GetResource<VectorGraphicsResource>();
+
+        public VectorGraphicsResource WebClientLogoImage => GetResource<VectorGraphicsResource>();
+
+        public Icon WebClientFavicon => GetResource<Icon>();
     }
 }
