@@ -473,6 +473,14 @@ namespace VideoOS.Common.Integration
             return FindEntry(section, name)?.TypeId;
         }
 
+        /// <summary>
+        /// The settings of every section whose type id is <paramref name="typeId"/> (compared without case).
+        /// </summary>
+        public IEnumerable<SettingEntry> GetSettingsByTypeReferenceId(string typeId)
+        {
+            return AllEntries.Where(entry => string.Equals(entry.TypeId, typeId, StringComparison.OrdinalIgnoreCase)).ToList();
+        }
+
         /// <summary>The value of the section's setting of the given type, or null.</summary>
         public string GetValueByTypeId(string section, string typeId)
         {

@@ -82,6 +82,15 @@ namespace VideoOS.Common.Integration.Definition
             return value.name != null && value.name.IndexOf("AAC", StringComparison.OrdinalIgnoreCase) >= 0;
         }
 
+        /// <summary>
+        /// Whether an audio codec setting's value is AAC (its value names AAC, as the management
+        /// server's own AAC queries test it).
+        /// </summary>
+        public static bool IsSettingAac(SettingEntry setting)
+        {
+            return setting?.Value != null && setting.Value.IndexOf("AAC", StringComparison.OrdinalIgnoreCase) >= 0;
+        }
+
         private static string EnumValueDisplayName(Schema.enumValueType value)
         {
             return value.displayname == null ? value.name : ResolveDisplayName(value.displayname);
