@@ -7,7 +7,7 @@ using System.Drawing;
 
 namespace Infragistics.Win
 {
-    public class Appearance : INotifyPropertyChanged
+    public class Appearance : Infragistics.Shared.SubObjectBase, INotifyPropertyChanged
     {
         private object _image;
         private Color _foreColor;
@@ -50,8 +50,6 @@ namespace Infragistics.Win
         public GradientStyle BackGradientStyle { get; set; }
 
         public GradientAlignment BackGradientAlignment { get; set; }
-
-        public string ForceApplyResources { get; set; }
     }
 
     /// <summary>
