@@ -2,6 +2,7 @@ using System;
 using System.Security.Principal;
 using VideoOS.Event.Server.Utils;
 using VideoOS.Management.Common;
+using static VideoOS.EventServer.Common.Infrastructure.ActiveDirectory.NativeMethods;
 
 namespace VideoOS.Event.Server.ActiveDirectory
 {
