@@ -1,54 +1,212 @@
 // Stand-in for the recorder's media database, namespace VideoOS.Database (native storage; assembly VideoOS.Database.MediaDb): its types as the
 // recording server (221) names them. WIP: members follow from 221's calls.
 using System;
+using System.Collections.Generic;
+using VideoOS.Platform.Primitives;
 
 namespace VideoOS.Database
 {
     /// <summary>Creates the media database's clients and tables.</summary>
-    public interface IMediaDbFactory { }
+    public interface IMediaDbFactory
+    {
+        IClient CreateClient();
+
+        IServer CreateServer();
+
+        IMultiProxy CreateMultiproxy();
+
+        IMultiClient CreateMulticlient(IMultiProxy multiProxy);
+
+        IConnectionAttributes CreateConnectionAttributesDirect(IServer server);
+
+        IConnectionAttributes CreateConnectionAttributesSocketToken(string host, int port, string token, bool encrypted);
+
+        IConnectionAttributes CreateConnectionAttributesSocketAnonymous(string host, int port, bool encrypted);
+
+        IRecord CreateRecord(DateTime beginTimestamp, DateTime endTimestamp);
+
+        IRecord CreateRecord(IEnumerable<SubRecord> subRecords);
+
+        SubRecord CreateSubRecord(DateTime beginTimestamp, DateTime endTimestamp, ReadOnlySharedBuffer data);
+    }
 
     /// <summary>A connection to the media database.</summary>
-    public interface IConnection : IDisposable { }
+    public interface IConnection : IDisposable
+    {
+        bool IsValid { get; }
+
+        bool TableExists(string tableName);
+
+        string[] ListTableNames(string storagePath, bool includeLocalArchives);
+
+        ITable CreateTableExclusively(string tableName, string storagePath);
+
+        void CloseTable(ITable table);
+
+        void DeleteTable(string tableName, TableClass tableClass);
+
+        ITableDumpReader OpenTableDumpReader(string tableName);
+
+        void CloseTableDumpReader(ITableDumpReader dumpReader);
+
+        ITableDumpWriter OpenTableDumpWriter(string tableName);
+
+        void CloseTableDumpWriter(ITableDumpWriter dumpWriter);
+
+        void StartListeningForEvents(uint queueSize);
+
+        /// <summary>The next event, or null when none came within the timeout.</summary>
+        IEvent GetEvent(uint timeoutMilliseconds);
+    }
 
     /// <summary>The attributes with which a connection is opened.</summary>
     public interface IConnectionAttributes { }
 
     /// <summary>A client of a database server.</summary>
-    public interface IClient : IDisposable { }
+    public interface IClient : IDisposable
+    {
+        void Open();
+
+        void Close();
+
+        IConnection Connect(IConnectionAttributes connectionAttributes);
+
+        void Disconnect(IConnection connection);
+    }
 
     /// <summary>A client of several database servers.</summary>
-    public interface IMultiClient : IDisposable { }
+    public interface IMultiClient : IDisposable
+    {
+        void Open();
+    }
 
     /// <summary>A proxy of several database servers.</summary>
-    public interface IMultiProxy : IDisposable { }
+    public interface IMultiProxy : IDisposable
+    {
+        void Start(IServer server, string serverId);
+
+        void Stop();
+
+        bool HasAllServersBeenTriedForSynchronization(string tableName);
+
+        bool IsTableBrowsable(string tableName);
+
+        ITableReadCursor OpenTableReadCursor(string[] tableNames);
+    }
 
     /// <summary>A database server.</summary>
-    public interface IServer : IDisposable { }
+    public interface IServer : IDisposable
+    {
+        /// <summary>Starts the server on the storage that the configuration (XML) names.</summary>
+        void Start(string configuration, IValidateTokenHandler validateTokenHandler);
+
+        void Stop();
+    }
 
     /// <summary>A table of a device's recordings.</summary>
-    public interface ITable : IDisposable { }
+    public interface ITable : IDisposable
+    {
+        ITableWriteCursor OpenTableWriteCursor();
+
+        void CloseTableWriteCursor(ITableWriteCursor cursor);
+
+        void BeginBufferingRecords();
+
+        void CommitRecords(ref DateTime timestamp);
+
+        void ClearBuffer(bool commit);
+
+        void BreakSequence(ref DateTime timestamp);
+    }
 
     /// <summary>A record of a table.</summary>
-    public interface IRecord : IDisposable { }
+    public interface IRecord : IDisposable
+    {
+        DateTime BeginTimestamp { get; }
+
+        DateTime EndTimestamp { get; }
+
+        /// <summary>The bytes of the record's sub records.</summary>
+        long Size { get; }
+
+        ISubRecord[] GetSubRecords();
+
+        void SetContent(DateTime beginTimestamp, DateTime endTimestamp);
+
+        void SetContent(IEnumerable<SubRecord> subRecords);
+    }
 
     /// <summary>A sub record of a record.</summary>
-    public interface ISubRecord { }
+    public interface ISubRecord
+    {
+        DateTime BeginTimestamp { get; }
+
+        DateTime EndTimestamp { get; }
+
+        /// <summary>The sub record's data: each call returns its own buffer, which the caller disposes.</summary>
+        ReadOnlySharedBuffer GetUnmanagedData();
+    }
 
     /// <summary>A cursor that reads a table.</summary>
-    public interface ITableReadCursor : IDisposable { }
+    public interface ITableReadCursor : IDisposable
+    {
+        int GetColumnId(string columnName);
+
+        DateTime GetCursorTime();
+
+        IRecord[] GetRecords(int[] columnIds, bool findPrevNextFirstColumn, out DateTimeSlice previous, out DateTimeSlice next);
+
+        DateTimeSlice GetTimeSlice(int columnId);
+
+        bool MoveFirst(int columnId);
+
+        bool MoveLast(int columnId);
+
+        bool MoveNext(int columnId);
+
+        bool MovePrevious(int columnId);
+
+        bool MoveTo(int columnId, DateTime timestamp, SearchCriteria searchCriteria);
+    }
 
     /// <summary>A cursor that writes a table.</summary>
     public interface ITableWriteCursor : IDisposable
     {
-        /// <summary>A record to write: its columns' data.</summary>
-        public class RecordInfo { }
+        /// <summary>A record to write, and whether it continues the sequence before it.</summary>
+        public class RecordInfo
+        {
+            public IRecord record;
+
+            public bool inSequence;
+
+            public RecordInfo(IRecord record, bool inSequence)
+            {
+                this.record = record;
+                this.inSequence = inSequence;
+            }
+        }
+
+        int GetColumnId(string columnName);
+
+        void AddRecords(int[] columnIds, RecordInfo[] records);
     }
 
     /// <summary>Reads a table's dump.</summary>
-    public interface ITableDumpReader : IDisposable { }
+    public interface ITableDumpReader : IDisposable
+    {
+        int GetNumberOfChunks();
+
+        IChunk GetNextChunk();
+    }
+
+    /// <summary>A chunk of a table's dump.</summary>
+    public interface IChunk : IDisposable { }
 
     /// <summary>Writes a table's dump.</summary>
-    public interface ITableDumpWriter : IDisposable { }
+    public interface ITableDumpWriter : IDisposable
+    {
+        void PutNextChunk(IChunk chunk);
+    }
 
     /// <summary>The stickers (evidence locks) of a table.</summary>
     public interface ITableStickerData { }
@@ -217,16 +375,99 @@ namespace VideoOS.Database
     }
 
     /// <summary>The storage configuration of the database.</summary>
-    public class StorageConfiguration { }
+    public class StorageConfiguration
+    {
+        public string Description { get; set; }
+
+        public string Path { get; set; }
+
+        public long MaxSizeInMb { get; set; }
+
+        public int MaxMinutes { get; set; }
+
+        public Schedule Schedule { get; set; }
+
+        /// <summary>Where the storage's older data moves to; null where none.</summary>
+        public ArchiveLink ArchiveLink { get; set; }
+    }
+
+    /// <summary>The move of a bank's data older than SkipMinutes to the next bank, where so set with
+    /// only the first sub record of records at least MinimumMillisecsBetweenRecords apart.</summary>
+    public class ArchiveLink
+    {
+        public int SkipMinutes { get; set; }
+
+        public string SourceBank { get; set; }
+
+        public string DestinationBank { get; set; }
+
+        public bool OnlyFirstSubRecord { get; set; }
+
+        public int MinimumMillisecsBetweenRecords { get; set; }
+    }
 
     /// <summary>The configuration of a table.</summary>
-    public class TableConfiguration { }
+    public class TableConfiguration
+    {
+        public string Name { get; set; }
+
+        public string Description { get; set; }
+
+        public PrebufferSettings Prebuffer { get; set; }
+
+        public bool AllowPruneDataDuringArchiving { get; set; }
+    }
+
+    /// <summary>Where a table keeps its prebuffer, and for how long.</summary>
+    public class PrebufferSettings
+    {
+        public PrebufferMode Mode { get; set; }
+
+        public int MillisecsToKeep { get; set; }
+
+        public bool MonitorLiveTableForOldData { get; set; }
+    }
+
+    public enum PrebufferMode
+    {
+        Off,
+        MemoryBuffer,
+        DiskBuffer
+    }
 
     /// <summary>A table.</summary>
-    public class Table { }
+    public class Table
+    {
+        private readonly string[] _columnNames;
+
+        public Table(params string[] columnNames)
+        {
+            _columnNames = columnNames;
+        }
+
+        public string[] ListColumnNames() => (string[])_columnNames.Clone();
+    }
 
     /// <summary>A sub record.</summary>
-    public class SubRecord { }
+    public class SubRecord : ISubRecord
+    {
+        private readonly ReadOnlySharedBuffer _data;
+
+        public SubRecord(DateTime beginTimestamp, DateTime endTimestamp, ReadOnlySharedBuffer data)
+        {
+            BeginTimestamp = beginTimestamp;
+            EndTimestamp = endTimestamp;
+            _data = data == null ? null : new ReadOnlySharedBuffer(data);
+        }
+
+        public DateTime BeginTimestamp { get; }
+
+        public DateTime EndTimestamp { get; }
+
+        public long Size => _data == null ? 0 : (long)_data.Length;
+
+        public ReadOnlySharedBuffer GetUnmanagedData() => _data == null ? null : new ReadOnlySharedBuffer(_data);
+    }
 
     /// <summary>An event of the database.</summary>
     public class Event { }
@@ -234,6 +475,24 @@ namespace VideoOS.Database
     /// <summary>The schedule of an archiving.</summary>
     public class Schedule
     {
+        public DateTime CreationTime { get; set; }
+
+        public FrequencyType Frequency { get; set; }
+
+        public int FrequencyInterval { get; set; }
+
+        public FrequencyRelativeIntervalType FrequencyRelativeInterval { get; set; }
+
+        public int FrequencyRecurrenceFactor { get; set; }
+
+        public FrequencySubDayType FrequencySubDay { get; set; }
+
+        public int FrequencySubDayInterval { get; set; }
+
+        public TimeSpan ActiveStartTime { get; set; }
+
+        public TimeSpan ActiveEndTime { get; set; }
+
         public enum FrequencyType
         {
             None,
@@ -294,8 +553,42 @@ namespace VideoOS.Database
         public DatabaseException(string message) : base(message) { }
 
         public DatabaseException(string message, Exception inner) : base(message, inner) { }
+
+        protected DatabaseException(System.Runtime.Serialization.SerializationInfo info, System.Runtime.Serialization.StreamingContext context) : base(info, context) { }
     }
 
-    /// <summary>The process's database factory.</summary>
-    public class MediaDbFactory { }
+    /// <summary>A failure of a table.</summary>
+    [Serializable]
+    public class TableException : DatabaseException
+    {
+        public TableException(string message) : base(message) { }
+    }
+
+    /// <summary>A failure to read a table's dump.</summary>
+    [Serializable]
+    public class TableDumpReaderException : DatabaseException
+    {
+        public TableDumpReaderException(string message) : base(message) { }
+    }
+
+    /// <summary>A failure to write a table's dump.</summary>
+    [Serializable]
+    public class TableDumpWriterException : DatabaseException
+    {
+        public TableDumpWriterException(string message) : base(message) { }
+    }
+
+    /// <summary>A failure to add records to a table.</summary>
+    [Serializable]
+    public class AddRecordsException : DatabaseException
+    {
+        public AddRecordsException(string message) : base(message) { }
+    }
+
+    /// <summary>A failure to connect to a database server.</summary>
+    [Serializable]
+    public class ConnectionException : DatabaseException
+    {
+        public ConnectionException(string message) : base(message) { }
+    }
 }

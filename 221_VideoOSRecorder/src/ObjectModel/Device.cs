@@ -1274,13 +1274,13 @@ namespace VideoOS.Recorder.ObjectModel
 
                 try
                 {
-                    IEnumerable<DatabaseBankInfo> databaseBankInfos = Recorder.Instance.MediaDbManager.MediaDb.DiskUsageInformationTables(Tracks.Select(t => t.Id).ToArray());
+                    IEnumerable<VideoOS.Database.DatabaseBankInfo> databaseBankInfos = Recorder.Instance.MediaDbManager.MediaDb.DiskUsageInformationTables(Tracks.Select(t => t.Id).ToArray());
 
                     // Only online banks count. For example, online banks of 3 GB and 2 GB plus an
                     // offline bank of 4 GB give 5 GB. A MediaDbException leaves the previous value
                     // in place.
                     UInt64 usedSpace = 0;
-                    foreach (DatabaseBankInfo bi in databaseBankInfos.Where(bi => bi.IsOnline))
+                    foreach (VideoOS.Database.DatabaseBankInfo bi in databaseBankInfos.Where(bi => bi.IsOnline))
                     {
                         usedSpace += bi.UsedSpace;
                     }
