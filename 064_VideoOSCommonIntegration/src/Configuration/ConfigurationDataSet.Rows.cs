@@ -21,6 +21,17 @@ namespace VideoOS.Common.Integration.Configuration
             }
         }
 
+        public partial class RecordingStorageDeviceDataTable
+        {
+            /// <summary>
+            /// The storage row of a device, or null.
+            /// </summary>
+            public RecordingStorageDeviceRow FindByIDDevice(Guid deviceId)
+            {
+                return this.FirstOrDefault(row => row.RowState != System.Data.DataRowState.Deleted && string.Equals(row.device_id, deviceId.ToString(), StringComparison.OrdinalIgnoreCase));
+            }
+        }
+
         public partial class RecorderPluginRecorderDataTable
         {
             /// <summary>

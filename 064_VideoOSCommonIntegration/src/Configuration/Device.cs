@@ -99,6 +99,7 @@ namespace VideoOS.Common.Integration.Configuration
         public int Index
         {
             get { return _datarow.DeviceIndex; }
+            set { _datarow.DeviceIndex = value; }
         }
 
         public DateTime LastModified
@@ -136,6 +137,7 @@ namespace VideoOS.Common.Integration.Configuration
         public string Streams
         {
             get { return _datarow.Streams; }
+            set { _datarow.Streams = value; }
         }
 
         /// <summary>

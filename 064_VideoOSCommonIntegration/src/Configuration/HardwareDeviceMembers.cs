@@ -197,6 +197,15 @@ namespace VideoOS.Common.Integration.Configuration
 		}
 
 		/// <summary>
+		/// The device of this hardware with the specified ID; false when it has none.
+		/// </summary>
+		public bool TryGet(Guid ID, out Device device)
+		{
+			device = Contains(ID) ? this[ID] : null;
+			return device != null;
+		}
+
+		/// <summary>
 		/// Remove a device from the Hardware.
 		/// </summary>
 		/// <param name="device">Device to remove.</param>
