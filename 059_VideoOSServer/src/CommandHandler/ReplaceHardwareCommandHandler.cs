@@ -546,7 +546,7 @@ namespace VideoOS.Server.CommandHandler
             else
                 keepPatrollingProfiles = false;
 
-            foreach (var patrollingProfile in configurationManager.PatrollingProfiles.Values)
+            foreach (PatrollingProfile patrollingProfile in configurationManager.PatrollingProfiles.Values)
                 if (patrollingProfile.IDDevice == device.ID)
                     if (keepPatrollingProfiles)
                         RHInheritedPatrollingProfiles.Add(patrollingProfile.Name);
