@@ -19,6 +19,8 @@ namespace VideoOS.Mobile.Portable.OEGroupItem
         /// <summary>
         /// Values are explicit: group kinds are 1 to 2, leaf kinds are 3 to 4, and Root is 0.
         /// </summary>
-        Root = 0, OutputsGroup = 1, EventsGroup = 2, Output = 3, Event = 4
+        Root = 0, OutputsGroup = 1, EventsGroup = 2, Output = 3, Event = 4,
+        // The server's names: outputs are grouped by camera, events in one group.
+        oeCameraGroup = OutputsGroup, oeGroup = EventsGroup, oeOutput = Output, oeEvent = Event
     }
 }
