@@ -136,7 +136,7 @@ namespace VideoOS.UI.Common.WPF.Timeline.InterfaceData
 
             // Move through the sorted array (that is much faster than dragging ALL items), 
             // but not all item might not be in the time interval.
-            while (target.BeginTime < endTime)
+            while (endInclusive ? target.BeginTime <= endTime : target.BeginTime < endTime)
             {
                 if (target.IntersectsWith(beginTime, endTime, beginInclusive, endInclusive))
                 {
