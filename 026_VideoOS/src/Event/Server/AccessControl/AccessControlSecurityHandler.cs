@@ -8,6 +8,7 @@ using VideoOS.Event.Server.Utils;
 using VideoOS.EventServer.Security;
 using VideoOS.EventServer.Security.Authorization;
 using VideoOS.EventServer.Utils;
+using VideoOS.EventServer.Common.Domain.Security.Action;
 
 namespace VideoOS.Event.Server.AccessControl
 {

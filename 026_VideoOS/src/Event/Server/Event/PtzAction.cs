@@ -8,6 +8,7 @@ using VideoOS.Event.Server.Utils.Loggers;
 using VideoOS.EventServer.Utils;
 using VideoOS.Platform;
 using VideoOS.Platform.Data;
+using VideoOS.EventServer.Common.Infrastructure.Communication;
 
 namespace VideoOS.Event.Server.Event
 {

@@ -6,6 +6,7 @@ using VideoOS.Event.Server.Utils;
 using VideoOS.Event.Server.Utils.Loggers;
 using VideoOS.Platform;
 using VideoOS.Platform.Data;
+using VideoOS.EventServer.Common.Infrastructure.Communication;
 
 namespace VideoOS.Event.Server.Event
 {

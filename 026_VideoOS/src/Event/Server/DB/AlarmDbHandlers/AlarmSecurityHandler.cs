@@ -12,6 +12,7 @@ using VideoOS.EventServer.Security.Authorization;
 using VideoOS.EventServer.Utils;
 using VideoOS.Platform;
 using VideoOS.Platform.Util;
+using VideoOS.EventServer.Common.Domain.Security.Action;
 
 namespace VideoOS.Event.Server.DB.AlarmDbHandlers
 {
