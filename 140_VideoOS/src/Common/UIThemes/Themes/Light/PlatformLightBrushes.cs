@@ -1,6 +1,6 @@
 using System.Windows.Media;
-using VideoOS.RemoteClient.UI.Common.WPF.Themes;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils.ExtensionMethods;
+using VideoOS.UI.Common.WPF.Themes;
+using VideoOS.UI.Common.WPF.Utils.ExtensionMethods;
 
 namespace VideoOS.Common.UIThemes.Themes.Light
 {
