@@ -206,6 +206,23 @@ namespace VideoOS.Common.Integration.Configuration
 		}
 
 		/// <summary>
+		/// The device of this hardware with the specified hardware id (type and index); false when it has none.
+		/// </summary>
+		public bool TryGet(Definition.DeviceHwid hwid, out Device device)
+		{
+			foreach (Device candidate in this)
+			{
+				if (string.Equals(candidate.Hwid.Text, hwid.Text, StringComparison.Ordinal))
+				{
+					device = candidate;
+					return true;
+				}
+			}
+			device = null;
+			return false;
+		}
+
+		/// <summary>
 		/// Remove a device from the Hardware.
 		/// </summary>
 		/// <param name="device">Device to remove.</param>
