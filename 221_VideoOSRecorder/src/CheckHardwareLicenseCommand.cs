@@ -165,8 +165,8 @@ namespace VideoOS.Recorder
 							}
 
 							string hwName = recorder.ConfigurationDatasetHolder.FindHardwareDisplayName(hw.Id);
-							RecorderLogManager.Instance.AddLogEntry(LogDefinitions.LicenseHardwareUnlicensedFullMessageId, new[] { hwName });
-							recorder.AuditAndSystemLogger.SystemLog(Microsoft.Extensions.Logging.LogLevel.Error, LogDefinitions.LicenseHardwareUnlicensedFullMessageId,
+							RecorderLogManager.Instance.AddLogEntry(LogEntryId.LicenseHardwareUnlicensed, new[] { hwName });
+							recorder.AuditAndSystemLogger.SystemLog(Microsoft.Extensions.Logging.LogLevel.Error, LogEntryId.LicenseHardwareUnlicensed,
 							recorder.LogRecorderId, recorder.LogRecorderName, SourceType.Recorder,
 							() => VideoOS.Common.Integration.Properties.LogDefinitions.LicenseHardwareUnlicensed, hwName);
 
@@ -213,8 +213,8 @@ namespace VideoOS.Recorder
 							recorder.RuleEngine.AddTriggerEvent(new TriggerEvent(device.Id, BuiltInEventTypes.EventIDs.DeviceLicenseRemoved));
 
 							string deviceName = recorder.ConfigurationDatasetHolder.FindDeviceDisplayName(device.Id);
-							RecorderLogManager.Instance.AddLogEntry(LogDefinitions.LicenseDeviceUnlicensedFullMessageId, new[] { deviceName });
-							recorder.AuditAndSystemLogger.SystemLog(Microsoft.Extensions.Logging.LogLevel.Error, LogDefinitions.LicenseDeviceUnlicensedFullMessageId,
+							RecorderLogManager.Instance.AddLogEntry(LogEntryId.LicenseDeviceUnlicensed, new[] { deviceName });
+							recorder.AuditAndSystemLogger.SystemLog(Microsoft.Extensions.Logging.LogLevel.Error, LogEntryId.LicenseDeviceUnlicensed,
 							recorder.LogRecorderId, recorder.LogRecorderName, SourceType.Recorder,
 							() => VideoOS.Common.Integration.Properties.LogDefinitions.LicenseDeviceUnlicensed, deviceName);
 						}

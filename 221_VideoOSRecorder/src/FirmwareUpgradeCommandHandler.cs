@@ -9,6 +9,7 @@ using VideoOS.Common.Integration;
 using VideoOS.Common.Integration.Command;
 using VideoOS.Common.Integration.Drivers;
 using VideoOS.Common.Integration.Logging;
+using VideoOS.Common.Integration.Properties;
 using VideoOS.Common.Integration.Threading;
 using VideoOS.Recorder;
 using VideoOS.Recorder.ObjectModel;

@@ -82,7 +82,7 @@ namespace VideoOS.Recorder
             _recorderEnvironment = recorderEnvironment ?? throw new ArgumentNullException("recorderEnvironment");
             _device = device ?? throw new ArgumentNullException("device");
             _track = track ?? throw new ArgumentNullException("track");
-            string trackName = track.Kind == TrackType.Primary ? "Primary" : "Secondary";
+            string trackName = track.Kind == TrackType.Master ? "Primary" : "Secondary";
             _trackName = trackName;
             _stableMediaFeedExpected = ((IMediaStreamDevice)device.InternalDevice).StableMediaFeedExpected;
             _framerateConstant = recorderEnvironment.RecorderConfig.FrameMediaDbConsumer.FramerateConstant;

@@ -283,7 +283,17 @@ namespace VideoOS.Recorder
 		/// <summary>
 		/// By run time state change that enabled a local device with edge streaming
 		/// </summary>
-		MovedDeviceEdge
+		MovedDeviceEdge,
+		/// <summary>
+		/// The track of a configured device, enabled or disabled, of its own or of its edge storage;
+		/// or a synthetic track (the device's single one, or one of a choice), as the configuration names them
+		/// </summary>
+		EnabledDeviceTrack,
+		EnabledEdgeStorageDeviceTrack,
+		DisabledDeviceTrack,
+		DisabledEdgeStorageDeviceTrack,
+		SingleSyntheticTrack,
+		ChoiceSyntheticTrack
 	}
 	#region INHERIT
 

@@ -6,6 +6,11 @@ namespace VideoOS.Recorder
     public enum ServerConnectionState
     {
         /// <summary>
+        /// No connection tried yet (the state a connection manager starts in)
+        /// </summary>
+        NoAttempt,
+
+        /// <summary>
         /// Not connected
         /// </summary>
         Disconnected,

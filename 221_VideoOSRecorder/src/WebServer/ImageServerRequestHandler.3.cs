@@ -463,7 +463,7 @@ namespace VideoOS.Recorder.WebServer
               {
                 LogEntryAudit logEntryAudit = LogEntryAuditFactory.AuditPtzMoveHome(_requestedFeedId, _device.Name, RecorderInfo.DisplayName, _activeSTI.Identity.DomainAccountName, _connection.RemoteIPAddress);
                 _recorderEnvironment.LogManager.AddLogEntry(logEntryAudit);
-                LogEntryId auditPtzMoveHome = LogEntryId.AuditPTZMoveHome;
+                LogEntryId auditPtzMoveHome = LogEntryId.AuditPtzMoveHome;
                 string name = _device.Name;
                 string displayName = RecorderInfo.DisplayName;
                 ResourceType resourceType = ResourceType.Device;
@@ -530,7 +530,7 @@ namespace VideoOS.Recorder.WebServer
               {
                 LogEntryAudit logEntryAudit = LogEntryAuditFactory.AuditPtzMoveZoomButtonsActivated(_requestedFeedId, _device.Name, LogManagerBase.CreatePtzMoveDirectionResourceString(moveDirection1), RecorderInfo.DisplayName, _activeSTI.Identity.DomainAccountName, _connection.RemoteIPAddress);
                 _recorderEnvironment.LogManager.AddLogEntry(logEntryAudit);
-                LogEntryId auditPtzMoveZoomButtonsActivated = LogEntryId.AuditPTZMoveZoomButtonsActivated;
+                LogEntryId auditPtzMoveZoomButtonsActivated = LogEntryId.AuditPtzMoveZoomButtonsActivated;
                 string name = _device.Name;
                 string displayName = RecorderInfo.DisplayName;
                 ResourceType resourceType = ResourceType.Device;
@@ -579,7 +579,7 @@ namespace VideoOS.Recorder.WebServer
               string str1 = zoom < 0.0 ? Resources.PtzZoomLevelNotSpecified : zoom.ToString(CultureInfo.InvariantCulture);
               LogEntryAudit logEntryAudit = LogEntryAuditFactory.AuditPtzMoveCenterZoomAbsolutePositioned(_requestedFeedId, _device.Name, num1.ToString(CultureInfo.InvariantCulture), num2.ToString(CultureInfo.InvariantCulture), x.ToString(CultureInfo.InvariantCulture), y.ToString(CultureInfo.InvariantCulture), str1, RecorderInfo.DisplayName, _activeSTI.Identity.DomainAccountName, _connection.RemoteIPAddress);
               _recorderEnvironment.LogManager.AddLogEntry(logEntryAudit);
-              LogEntryId zoomAbsolutePositioned = LogEntryId.AuditPTZMoveCenterZoomAbsolutePositioned;
+              LogEntryId zoomAbsolutePositioned = LogEntryId.AuditPtzMoveCenterZoomAbsolutePositioned;
               string name = _device.Name;
               string displayName = RecorderInfo.DisplayName;
               ResourceType resourceType = ResourceType.Device;
@@ -621,7 +621,7 @@ namespace VideoOS.Recorder.WebServer
             {
               LogEntryAudit logEntryAudit = LogEntryAuditFactory.AuditPtzRectangleZoom(_requestedFeedId, _device.Name, num1.ToString(CultureInfo.InvariantCulture), num2.ToString(CultureInfo.InvariantCulture), left.ToString(CultureInfo.InvariantCulture), right.ToString(CultureInfo.InvariantCulture), top.ToString(CultureInfo.InvariantCulture), bottom.ToString(CultureInfo.InvariantCulture), RecorderInfo.DisplayName, _activeSTI.Identity.DomainAccountName, _connection.RemoteIPAddress);
               _recorderEnvironment.LogManager.AddLogEntry(logEntryAudit);
-              LogEntryId ptzRectangleZoom = LogEntryId.AuditPTZRectangleZoom;
+              LogEntryId ptzRectangleZoom = LogEntryId.AuditPtzRectangleZoom;
               string name = _device.Name;
               string displayName = RecorderInfo.DisplayName;
               ResourceType resourceType = ResourceType.Device;
@@ -735,7 +735,7 @@ namespace VideoOS.Recorder.WebServer
 
           LogEntryAudit logEntryAudit = LogEntryAuditFactory.AuditPtzMoveToPresetPosition(_requestedFeedId, _device.Name, operationDesc, RecorderInfo.DisplayName, _activeSTI.Identity.DomainAccountName, _connection.RemoteIPAddress);
           _recorderEnvironment.LogManager.AddLogEntry(logEntryAudit);
-          LogEntryId preset1 = LogEntryId.AuditPTZMoveToPresetPosition;
+          LogEntryId preset1 = LogEntryId.AuditPtzMoveToPresetPosition;
           string name = _device.Name;
           string displayName = RecorderInfo.DisplayName;
           ResourceType resourceType = ResourceType.Device;

@@ -23,6 +23,7 @@ using VideoOS.Recorder.WebService.Shared;
 using VideoOS.Recorder.Properties;
 
 using VideoOS.Common.Integration.Logging;
+using VideoOS.Common.Integration.Properties;
 using VideoOS.Recorder.EdgeStorage;
 using VideoOS.Recorder.WebService.Shared.ADHandling;
 
@@ -161,7 +162,7 @@ namespace VideoOS.Recorder.WebServer
                 RecorderLogManager.Instance.AddLogEntry(logEntry);
 
                 // For Auditlog
-                _recorderEnvironment.AuditAndSystemLogger.Log(LogDefinitions.AuditOutputActivatedID, deviceId, device.Name, Recorder.Instance.DisplayName,
+                _recorderEnvironment.AuditAndSystemLogger.Log(LogEntryId.AuditOutputActivated, deviceId, device.Name, Recorder.Instance.DisplayName,
                     ResourceType.Device, SourceType.MediaServer, remoteIPAddress, identity.DomainAccountName,
                     AuditType.EventBased, AccessGranted.Granted, () => LogDefinitions.AuditOutputActivated, device.Name);
             }
@@ -406,7 +407,7 @@ namespace VideoOS.Recorder.WebServer
                     RecorderLogManager.Instance.AddLogEntry(logEntry);
 
                     // For Auditlog
-                    _recorderEnvironment.AuditAndSystemLogger.Log(LogDefinitions.AuditPTZMoveCenterZoomAbsolutePositionedID, deviceId, device.Name, Recorder.Instance.DisplayName,
+                    _recorderEnvironment.AuditAndSystemLogger.Log(LogEntryId.AuditPtzMoveCenterZoomAbsolutePositioned, deviceId, device.Name, Recorder.Instance.DisplayName,
                         ResourceType.Device, SourceType.MediaServer, remoteIPAddress, identity.DomainAccountName,
                         AuditType.UserInitiated, AccessGranted.Granted, () => LogDefinitions.AuditPTZMoveCenterZoomAbsolutePositioned, refWidth.ToString(CultureInfo.InvariantCulture), refHeight.ToString(CultureInfo.InvariantCulture), centerX.ToString(CultureInfo.InvariantCulture), centerY.ToString(CultureInfo.InvariantCulture), zoomString);
                 }
@@ -426,7 +427,7 @@ namespace VideoOS.Recorder.WebServer
                         RecorderLogManager.Instance.AddLogEntry(logEntry);
 
                         // For Auditlog
-                        _recorderEnvironment.AuditAndSystemLogger.Log(LogDefinitions.AuditPTZNewSessionDeniedID, deviceId, device.Name, Recorder.Instance.DisplayName,
+                        _recorderEnvironment.AuditAndSystemLogger.Log(LogEntryId.AuditPtzNewSessionDenied, deviceId, device.Name, Recorder.Instance.DisplayName,
                             ResourceType.Device, SourceType.MediaServer, remoteIPAddress, identity.DomainAccountName,
                             AuditType.UserInitiated, AccessGranted.Denied, () => LogDefinitions.AuditPtzNewSessionDenied, identity.DisplayName);
                     }
@@ -461,7 +462,7 @@ namespace VideoOS.Recorder.WebServer
                     RecorderLogManager.Instance.AddLogEntry(logEntry);
 
                     // For Auditlog
-                    _recorderEnvironment.AuditAndSystemLogger.Log(LogDefinitions.AuditPTZMoveAbsoluteID, deviceId, device.Name, Recorder.Instance.DisplayName,
+                    _recorderEnvironment.AuditAndSystemLogger.Log(LogEntryId.AuditPtzMoveAbsolute, deviceId, device.Name, Recorder.Instance.DisplayName,
                         ResourceType.Device, SourceType.MediaServer, remoteIpAddress, identity.DomainAccountName,
                         AuditType.UserInitiated, AccessGranted.Granted, () => LogDefinitions.AuditPTZMoveAbsolute, panString, tiltString, zoomString);
                 }
@@ -479,7 +480,7 @@ namespace VideoOS.Recorder.WebServer
                         RecorderLogManager.Instance.AddLogEntry(logEntry);
 
                         // For Auditlog
-                        _recorderEnvironment.AuditAndSystemLogger.Log(LogDefinitions.AuditPTZNewSessionDeniedID, deviceId, device.Name, Recorder.Instance.DisplayName,
+                        _recorderEnvironment.AuditAndSystemLogger.Log(LogEntryId.AuditPtzNewSessionDenied, deviceId, device.Name, Recorder.Instance.DisplayName,
                             ResourceType.Device, SourceType.MediaServer, remoteIpAddress, identity.DomainAccountName,
                             AuditType.UserInitiated, AccessGranted.Denied, () => LogDefinitions.AuditPtzNewSessionDenied, identity.DisplayName);
                     }
@@ -504,7 +505,7 @@ namespace VideoOS.Recorder.WebServer
                     RecorderLogManager.Instance.AddLogEntry(logEntry);
 
                     // For Auditlog
-                    _recorderEnvironment.AuditAndSystemLogger.Log(LogDefinitions.AuditPTZMoveHomeID, deviceId, device.Name, Recorder.Instance.DisplayName,
+                    _recorderEnvironment.AuditAndSystemLogger.Log(LogEntryId.AuditPtzMoveHome, deviceId, device.Name, Recorder.Instance.DisplayName,
                         ResourceType.Device, SourceType.MediaServer, remoteIPAddress, identity.DomainAccountName,
                         AuditType.UserInitiated, AccessGranted.Granted, () => LogDefinitions.AuditPTZMoveHome);
                 }
@@ -522,7 +523,7 @@ namespace VideoOS.Recorder.WebServer
                         RecorderLogManager.Instance.AddLogEntry(logEntry);
 
                         // For Auditlog
-                        _recorderEnvironment.AuditAndSystemLogger.Log(LogDefinitions.AuditPTZNewSessionDeniedID, deviceId, device.Name, Recorder.Instance.DisplayName,
+                        _recorderEnvironment.AuditAndSystemLogger.Log(LogEntryId.AuditPtzNewSessionDenied, deviceId, device.Name, Recorder.Instance.DisplayName,
                             ResourceType.Device, SourceType.MediaServer, remoteIPAddress, identity.DomainAccountName,
                             AuditType.UserInitiated, AccessGranted.Denied, () => LogDefinitions.AuditPtzNewSessionDenied, identity.DisplayName);
                     }
@@ -553,7 +554,7 @@ namespace VideoOS.Recorder.WebServer
                         RecorderLogManager.Instance.AddLogEntry(logEntry);
 
                         // For Auditlog
-                        _recorderEnvironment.AuditAndSystemLogger.Log(LogDefinitions.AuditPTZMoveRelativeID, deviceId, device.Name, Recorder.Instance.DisplayName,
+                        _recorderEnvironment.AuditAndSystemLogger.Log(LogEntryId.AuditPtzMoveRelative, deviceId, device.Name, Recorder.Instance.DisplayName,
                             ResourceType.Device, SourceType.MediaServer, remoteIPAddress, identity.DomainAccountName,
                             AuditType.UserInitiated, AccessGranted.Granted, () => LogDefinitions.AuditPTZMoveRelative, VideoOS.Common.Integration.LogManagerBase.CreatePtzMoveDirectionResourceString(direction));
                     }
@@ -572,7 +573,7 @@ namespace VideoOS.Recorder.WebServer
                         RecorderLogManager.Instance.AddLogEntry(logEntry);
 
                         // For Auditlog
-                        _recorderEnvironment.AuditAndSystemLogger.Log(LogDefinitions.AuditPTZNewSessionDeniedID, deviceId, device.Name, Recorder.Instance.DisplayName,
+                        _recorderEnvironment.AuditAndSystemLogger.Log(LogEntryId.AuditPtzNewSessionDenied, deviceId, device.Name, Recorder.Instance.DisplayName,
                             ResourceType.Device, SourceType.MediaServer, remoteIPAddress, identity.DomainAccountName,
                             AuditType.UserInitiated, AccessGranted.Denied, () => LogDefinitions.AuditPtzNewSessionDenied, identity.DisplayName);
                     }
@@ -611,7 +612,7 @@ namespace VideoOS.Recorder.WebServer
                         RecorderLogManager.Instance.AddLogEntry(logEntry);
 
                         // For Auditlog
-                        _recorderEnvironment.AuditAndSystemLogger.Log(LogDefinitions.AuditPTZNewSessionDeniedID, deviceId, device.Name, Recorder.Instance.DisplayName,
+                        _recorderEnvironment.AuditAndSystemLogger.Log(LogEntryId.AuditPtzNewSessionDenied, deviceId, device.Name, Recorder.Instance.DisplayName,
                             ResourceType.Device, SourceType.MediaServer, remoteIPAddress, identity.DomainAccountName,
                             AuditType.UserInitiated, AccessGranted.Denied, () => LogDefinitions.AuditPtzNewSessionDenied, identity.DisplayName);
                     }
@@ -634,7 +635,7 @@ namespace VideoOS.Recorder.WebServer
                     RecorderLogManager.Instance.AddLogEntry(logEntry);
 
                     // For Auditlog
-                    _recorderEnvironment.AuditAndSystemLogger.Log(LogDefinitions.AuditPTZMoveStopID, deviceId, device.Name, Recorder.Instance.DisplayName,
+                    _recorderEnvironment.AuditAndSystemLogger.Log(LogEntryId.AuditPtzMoveStop, deviceId, device.Name, Recorder.Instance.DisplayName,
                         ResourceType.Device, SourceType.MediaServer, remoteIPAddress, identity.DomainAccountName,
                         AuditType.UserInitiated, AccessGranted.Granted, () => LogDefinitions.AuditPTZMoveStop);
                 }
@@ -652,7 +653,7 @@ namespace VideoOS.Recorder.WebServer
                         RecorderLogManager.Instance.AddLogEntry(logEntry);
 
                         // For Auditlog
-                        _recorderEnvironment.AuditAndSystemLogger.Log(LogDefinitions.AuditPTZNewSessionDeniedID, deviceId, device.Name, Recorder.Instance.DisplayName,
+                        _recorderEnvironment.AuditAndSystemLogger.Log(LogEntryId.AuditPtzNewSessionDenied, deviceId, device.Name, Recorder.Instance.DisplayName,
                             ResourceType.Device, SourceType.MediaServer, remoteIPAddress, identity.DomainAccountName,
                             AuditType.UserInitiated, AccessGranted.Denied, () => LogDefinitions.AuditPtzNewSessionDenied, identity.DisplayName);
                     }
@@ -677,7 +678,7 @@ namespace VideoOS.Recorder.WebServer
                     RecorderLogManager.Instance.AddLogEntry(logEntry);
 
                     // For Auditlog
-                    _recorderEnvironment.AuditAndSystemLogger.Log(LogDefinitions.AuditPTZRectangleZoomID, deviceId, device.Name, Recorder.Instance.DisplayName,
+                    _recorderEnvironment.AuditAndSystemLogger.Log(LogEntryId.AuditPtzRectangleZoom, deviceId, device.Name, Recorder.Instance.DisplayName,
                         ResourceType.Device, SourceType.MediaServer, remoteIPAddress, identity.DomainAccountName,
                         AuditType.UserInitiated, AccessGranted.Granted, () => LogDefinitions.AuditPTZRectangleZoom, refWidth.ToString(CultureInfo.InvariantCulture), refHeight.ToString(CultureInfo.InvariantCulture), left.ToString(CultureInfo.InvariantCulture), right.ToString(CultureInfo.InvariantCulture), top.ToString(CultureInfo.InvariantCulture), bottom.ToString(CultureInfo.InvariantCulture));
                 }
@@ -695,7 +696,7 @@ namespace VideoOS.Recorder.WebServer
                         RecorderLogManager.Instance.AddLogEntry(logEntry);
 
                         // For Auditlog
-                        _recorderEnvironment.AuditAndSystemLogger.Log(LogDefinitions.AuditPTZNewSessionDeniedID, deviceId, device.Name, Recorder.Instance.DisplayName,
+                        _recorderEnvironment.AuditAndSystemLogger.Log(LogEntryId.AuditPtzNewSessionDenied, deviceId, device.Name, Recorder.Instance.DisplayName,
                             ResourceType.Device, SourceType.MediaServer, remoteIPAddress, identity.DomainAccountName,
                             AuditType.UserInitiated, AccessGranted.Denied, () => LogDefinitions.AuditPtzNewSessionDenied, identity.DisplayName);
                     }
@@ -799,7 +800,7 @@ namespace VideoOS.Recorder.WebServer
                 RecorderLogManager.Instance.AddLogEntry(logEntry);
 
                 // For Auditlog
-                _recorderEnvironment.AuditAndSystemLogger.Log(LogDefinitions.AuditPTZMoveToPresetPositionID, deviceId, device.Name, Recorder.Instance.DisplayName,
+                _recorderEnvironment.AuditAndSystemLogger.Log(LogEntryId.AuditPtzMoveToPresetPosition, deviceId, device.Name, Recorder.Instance.DisplayName,
                     ResourceType.Device, SourceType.MediaServer, remoteIPAddress, identity.DomainAccountName,
                     AuditType.UserInitiated, AccessGranted.Granted, () => LogDefinitions.AuditPTZMoveToPresetPosition, presetString);
             }
@@ -914,7 +915,7 @@ namespace VideoOS.Recorder.WebServer
                         RecorderLogManager.Instance.AddLogEntry(logEntry);
 
                         // For Auditlog
-                        _recorderEnvironment.AuditAndSystemLogger.Log(LogDefinitions.AuditRecordingSequencesRequestedID, deviceId, device.Name, Recorder.Instance.DisplayName,
+                        _recorderEnvironment.AuditAndSystemLogger.Log(LogEntryId.AuditRecordingSequencesRequested, deviceId, device.Name, Recorder.Instance.DisplayName,
                             ResourceType.Device, SourceType.MediaServer, remoteIPAddress, identity.DomainAccountName,
                             AuditType.DataAccessed, AccessGranted.Granted, () => LogDefinitions.AuditRecordingSequencesRequested, resultCount, firstDateTime, lastDateTime);
                     }
@@ -1054,7 +1055,7 @@ namespace VideoOS.Recorder.WebServer
                         RecorderLogManager.Instance.AddLogEntry(logEntry);
 
                         // For Auditlog
-                        _recorderEnvironment.AuditAndSystemLogger.Log(LogDefinitions.AuditRecordingSequencesRequestedID, deviceId, device.Name, Recorder.Instance.DisplayName,
+                        _recorderEnvironment.AuditAndSystemLogger.Log(LogEntryId.AuditRecordingSequencesRequested, deviceId, device.Name, Recorder.Instance.DisplayName,
                             ResourceType.Device, SourceType.MediaServer, remoteIPAddress, identity.DomainAccountName,
                             AuditType.DataAccessed, AccessGranted.Granted, () => LogDefinitions.AuditRecordingSequencesRequested, resultCount, firstDateTime, lastDateTime);
                     }
@@ -1126,7 +1127,7 @@ namespace VideoOS.Recorder.WebServer
                         RecorderLogManager.Instance.AddLogEntry(logEntry);
 
                         // For Auditlog
-                        _recorderEnvironment.AuditAndSystemLogger.Log(LogDefinitions.AuditPTZNewSessionDeniedID, deviceId, deviceDisplayname, Recorder.Instance.DisplayName,
+                        _recorderEnvironment.AuditAndSystemLogger.Log(LogEntryId.AuditPtzNewSessionDenied, deviceId, deviceDisplayname, Recorder.Instance.DisplayName,
                             ResourceType.Device, SourceType.MediaServer, remoteIPAddress, token.Identity.DomainAccountName,
                             AuditType.UserInitiated, AccessGranted.Denied, () => LogDefinitions.AuditPtzNewSessionDenied, token.Identity.DisplayName);
                     }
@@ -1155,7 +1156,7 @@ namespace VideoOS.Recorder.WebServer
                         RecorderLogManager.Instance.AddLogEntry(logEntry);
 
                         // For Auditlog
-                        _recorderEnvironment.AuditAndSystemLogger.Log(LogDefinitions.AuditPTZReleaseDeniedID, deviceId, device.Name, Recorder.Instance.DisplayName,
+                        _recorderEnvironment.AuditAndSystemLogger.Log(LogEntryId.AuditPtzReleaseDenied, deviceId, device.Name, Recorder.Instance.DisplayName,
                             ResourceType.Device, SourceType.MediaServer, remoteIPAddress, identity.DomainAccountName,
                             AuditType.UserInitiated, AccessGranted.Denied, () => LogDefinitions.AuditPtzReleaseDenied);
                     }
@@ -1180,7 +1181,7 @@ namespace VideoOS.Recorder.WebServer
                 RecorderLogManager.Instance.AddLogEntry(logEntry);
 
                 // For Auditlog
-                _recorderEnvironment.AuditAndSystemLogger.Log(LogDefinitions.AuditPTZActivatePatrollingProfileGrantedID, deviceId, deviceDisplayname, Recorder.Instance.DisplayName,
+                _recorderEnvironment.AuditAndSystemLogger.Log(LogEntryId.AuditPtzActivatePatrollingProfileGranted, deviceId, deviceDisplayname, Recorder.Instance.DisplayName,
                     ResourceType.Device, SourceType.MediaServer, remoteIPAddress, identity.DomainAccountName,
                     AuditType.UserInitiated, AccessGranted.Granted, () => LogDefinitions.AuditPtzActivatePatrollingProfileGranted, profileName);
             }
@@ -1197,7 +1198,7 @@ namespace VideoOS.Recorder.WebServer
                     RecorderLogManager.Instance.AddLogEntry(logEntry);
 
                     // For Auditlog
-                    _recorderEnvironment.AuditAndSystemLogger.Log(LogDefinitions.AuditPTZActivatePatrollingProfileDeniedID, deviceId, deviceDisplayname, Recorder.Instance.DisplayName,
+                    _recorderEnvironment.AuditAndSystemLogger.Log(LogEntryId.AuditPtzActivatePatrollingProfileDenied, deviceId, deviceDisplayname, Recorder.Instance.DisplayName,
                         ResourceType.Device, SourceType.MediaServer, remoteIPAddress, identity.DomainAccountName,
                         AuditType.UserInitiated, AccessGranted.Denied, () => LogDefinitions.AuditPtzActivatePatrollingProfileDenied, profileName);
 
@@ -1208,7 +1209,7 @@ namespace VideoOS.Recorder.WebServer
                         RecorderLogManager.Instance.AddLogEntry(logEntry);
 
                         // For Auditlog
-                        _recorderEnvironment.AuditAndSystemLogger.Log(LogDefinitions.AuditPTZNewSessionDeniedID, deviceId, deviceDisplayname, Recorder.Instance.DisplayName,
+                        _recorderEnvironment.AuditAndSystemLogger.Log(LogEntryId.AuditPtzNewSessionDenied, deviceId, deviceDisplayname, Recorder.Instance.DisplayName,
                             ResourceType.Device, SourceType.MediaServer, remoteIPAddress, identity.DomainAccountName,
                             AuditType.UserInitiated, AccessGranted.Denied, () => LogDefinitions.AuditPtzNewSessionDenied, identity.DisplayName);
                     }
@@ -1230,7 +1231,7 @@ namespace VideoOS.Recorder.WebServer
                     RecorderLogManager.Instance.AddLogEntry(logEntry);
 
                     // For Auditlog
-                    _recorderEnvironment.AuditAndSystemLogger.Log(LogDefinitions.AuditPTZReserveGrantedID, deviceId, device.Name, Recorder.Instance.DisplayName,
+                    _recorderEnvironment.AuditAndSystemLogger.Log(LogEntryId.AuditPtzReserveGranted, deviceId, device.Name, Recorder.Instance.DisplayName,
                         ResourceType.Device, SourceType.MediaServer, remoteIPAddress, identity.DomainAccountName,
                         AuditType.UserInitiated, AccessGranted.Granted, () => LogDefinitions.AuditPtzReserveGranted);
                 }
@@ -1246,7 +1247,7 @@ namespace VideoOS.Recorder.WebServer
                         RecorderLogManager.Instance.AddLogEntry(logEntry);
 
                         // For Auditlog
-                        _recorderEnvironment.AuditAndSystemLogger.Log(LogDefinitions.AuditPTZReserveDeniedID, deviceId, device.Name, Recorder.Instance.DisplayName,
+                        _recorderEnvironment.AuditAndSystemLogger.Log(LogEntryId.AuditPtzReserveDenied, deviceId, device.Name, Recorder.Instance.DisplayName,
                             ResourceType.Device, SourceType.MediaServer, remoteIPAddress, identity.DomainAccountName,
                             AuditType.UserInitiated, AccessGranted.Denied, () => LogDefinitions.AuditPtzReserveDenied);
 
@@ -1258,7 +1259,7 @@ namespace VideoOS.Recorder.WebServer
                             RecorderLogManager.Instance.AddLogEntry(logEntry);
 
                             // For Auditlog
-                            _recorderEnvironment.AuditAndSystemLogger.Log(LogDefinitions.AuditPTZNewSessionDeniedID, deviceId, deviceDisplayname, Recorder.Instance.DisplayName,
+                            _recorderEnvironment.AuditAndSystemLogger.Log(LogEntryId.AuditPtzNewSessionDenied, deviceId, deviceDisplayname, Recorder.Instance.DisplayName,
                                 ResourceType.Device, SourceType.MediaServer, remoteIPAddress, identity.DomainAccountName,
                                 AuditType.UserInitiated, AccessGranted.Denied, () => LogDefinitions.AuditPtzNewSessionDenied, identity.DisplayName);
                         }
