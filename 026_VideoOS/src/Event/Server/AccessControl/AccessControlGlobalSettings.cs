@@ -4,6 +4,7 @@ using System.Xml;
 using VideoOS.Event.Server.Config;
 using VideoOS.Event.Server.Utils.AuditLog;
 using VideoOS.Event.Server.UserValidation.Data;
+using VideoOS.EventServer.Events.Domain.Retention;
 
 namespace VideoOS.Event.Server.AccessControl
 {

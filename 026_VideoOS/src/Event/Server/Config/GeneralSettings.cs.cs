@@ -4,6 +4,7 @@ using System.Globalization;
 using System.Text;
 using System.Xml;
 using VideoOS.Event.Server.Utils.Loggers;
+using VideoOS.EventServer.Events.Domain.Retention;
 
 namespace VideoOS.Event.Server.Config
 {

@@ -6,6 +6,8 @@ using VideoOS.Event.Server.Alarm;
 using VideoOS.Event.Server.Config;
 using VideoOS.Event.Server.DB.AlarmDbHandlers;
 using VideoOS.Event.Server.Utils.Loggers;
+using VideoOS.EventServer.Common.Domain.Config;
+using VideoOS.EventServer.Events.Domain.Retention;
 
 namespace VideoOS.Event.Server.Event
 {

@@ -1,6 +1,7 @@
 using System;
 using VideoOS.Event.Server.Alarm;
 using VideoOS.Event.Server.Config;
+using VideoOS.EventServer.Events.Domain.Retention;
 
 
 namespace VideoOS.Event.Server.Event

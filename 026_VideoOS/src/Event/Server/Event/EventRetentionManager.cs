@@ -2,6 +2,8 @@ using System;
 using VideoOS.Event.Server.Config;
 using VideoOS.Event.Server.Alarm;
 using VideoOS.Platform.Data;
+using VideoOS.EventServer.Common.Domain.Config;
+using VideoOS.EventServer.Events.Domain.Retention;
 
 namespace VideoOS.Event.Server.Event
 {

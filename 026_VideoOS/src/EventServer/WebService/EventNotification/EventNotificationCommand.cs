@@ -15,6 +15,7 @@ using VideoOS.Event.Server.WebService;
 using VideoOS.Platform;
 using VideoOS.Platform.Data;
 using Log = VideoOS.Event.Server.Utils.Loggers.Log;
+using VideoOS.EventServer.Events.Domain;
 
 namespace VideoOS.EventServer.WebService.EventNotification
 {
