@@ -12,18 +12,19 @@ using Xunit;
 
 namespace VideoOS.Tests.AdminControls
 {
-    [CollectionDefinition(nameof(RegisteredServerAddressTests), DisableParallelization = true)]
-    public class RegisteredServerAddressCollection
+    [CollectionDefinition(nameof(ServerAddressDialogTests), DisableParallelization = true)]
+    public class ServerAddressDialogCollection
     {
     }
 
     /// <summary>
-    /// The admin client's registered server dialog (260): its address grid by internal and external
-    /// group, the address input that sets one group, and that input's refusals. The OEM resources
-    /// (the grid's separator colours, the message caption) are read from an unsigned package.
+    /// The admin client's address dialogs (260): the registered server dialog's address grid by
+    /// internal and external group, the address input that sets one group, and that input's refusals;
+    /// the child site's address. The OEM resources (the grid's separator colours, the message caption)
+    /// are read from an unsigned package.
     /// </summary>
-    [Collection(nameof(RegisteredServerAddressTests))]
-    public class RegisteredServerAddressTests : IDisposable
+    [Collection(nameof(ServerAddressDialogTests))]
+    public class ServerAddressDialogTests : IDisposable
     {
         private sealed class Folder : VideoOS.Common.Integration.IApplicationFolderLocater
         {
@@ -33,7 +34,7 @@ namespace VideoOS.Tests.AdminControls
 
         private readonly Folder _folder = new Folder { Path = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"))).FullName };
 
-        public RegisteredServerAddressTests()
+        public ServerAddressDialogTests()
         {
             var document = new XmlDocument();
             document.LoadXml("<OemResourcePackage><ResourceItems/><Signature xmlns=\"http://www.w3.org/2000/09/xmldsig#\"><SignedInfo><SignatureMethod Algorithm=\"none\"/></SignedInfo></Signature></OemResourcePackage>");
@@ -152,6 +153,33 @@ namespace VideoOS.Tests.AdminControls
                 ok.PerformClick();
                 Assert.Equal(DialogResult.OK, input.DialogResult);
                 Assert.Equal(new[] { "http://10.0.0.5/ Internal" }, input.Addresses.Select(a => a.URL + " " + a.Type).ToArray());
+            }
+        }
+
+        // A child site is added by the address of its server: a text that is no absolute URL and an
+        // address with a path are refused with their messages; a server root is taken.
+        [Fact]
+        public void AChildSiteIsTakenOnlyByItsServerRootAddress()
+        {
+            using (var dialog = new DialogAddSlaveSite())
+            {
+                dialog.Show();
+                Application.DoEvents();
+                var url = Field<Infragistics.Win.UltraWinEditors.UltraTextEditor>(dialog, "txtURL");
+                var ok = Field<Button>(dialog, "btnOK");
+                foreach (string wrong in new[] { "child-site", "http://child-site:8080/ManagementServer" })
+                {
+                    url.Text = wrong;
+                    string caption = null;
+                    ClickAndAnswer(ok, box => { caption = box.Text; box.Close(); });
+                    Assert.Equal("Management Client", caption);
+                    Assert.Equal(DialogResult.None, dialog.DialogResult);
+                }
+
+                url.Text = "http://child-site:8080/";
+                ok.PerformClick();
+                Assert.Equal(DialogResult.OK, dialog.DialogResult);
+                Assert.Equal(new Uri("http://child-site:8080/"), dialog.SiteURL);
             }
         }
     }
