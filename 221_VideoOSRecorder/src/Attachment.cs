@@ -1,4 +1,5 @@
 using System;
+using Microsoft.Extensions.Logging;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
@@ -140,7 +141,7 @@ namespace VideoOS.Recorder
             }
             catch (Exception ex)
             {
-                if (Recorder.Instance.Logger.IsDebugEnabled)
+                if (Recorder.Instance.Logger.IsEnabled(Microsoft.Extensions.Logging.LogLevel.Debug))
                     Recorder.Instance.Logger.LogWarning("Attachment DeleteData() failed. Exception: {0}", ex);
                 else
                     Recorder.Instance.Logger.LogWarning("Attachment DeleteData() failed. Error: {0}", ex.Message);

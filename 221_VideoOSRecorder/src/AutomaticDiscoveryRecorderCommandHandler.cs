@@ -22,7 +22,7 @@ namespace VideoOS.Recorder
         /// <see cref="AutomaticDiscoveryCommand"/> handler
         /// </summary>
         public AutomaticDiscoveryRecorderCommandHandler()
-            : this(RecorderEnvironment.Instance, Recorder.Instance.Logger)
+            : this(RecorderEnvironment.Instance, new VideoOS.Utilities.Telemetry.LegacyILogAdapter(Recorder.Instance.Logger))
         {
             
         }

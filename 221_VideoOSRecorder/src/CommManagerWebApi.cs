@@ -1191,7 +1191,7 @@ namespace VideoOS.Recorder
         {
             ThrowExceptionIfCommunicationIsStopped();
 
-            var lowestLogLevel = _recorderEnviroment.ForwardAuditAndSystemLogger.BaseLogger.LowestEnabledLogLevel();
+            var lowestLogLevel = VideoOS.Utilities.Telemetry.ILoggerExtensions.LowestEnabledLogLevel(_recorderEnviroment.ForwardAuditAndSystemLogger.BaseLogger);
             // When no forwarding level is enabled, the legacy Web API log endpoint is used
             // instead.
             if (lowestLogLevel == LogLevel.None)

@@ -1,4 +1,5 @@
 using System;
+using Microsoft.Extensions.Logging;
 using System.Globalization;
 using System.IO;
 using System.Linq;
@@ -110,7 +111,7 @@ namespace VideoOS.Recorder
 
         private ResponseBase UpgradeTo40MoveDevice(DatabaseUpgradeTo40MoveDeviceCommand cmd)
         {
-            Recorder.Instance.Logger.LogInfo("Upgrade device table starting - Device id {0}, Device name {1}, Storage id {2}, Retries: {3}", cmd.DeviceId, cmd.DeviceName, cmd.StorageId, cmd.RetryCount);
+            Recorder.Instance.Logger.LogInformation("Upgrade device table starting - Device id {0}, Device name {1}, Storage id {2}, Retries: {3}", cmd.DeviceId, cmd.DeviceName, cmd.StorageId, cmd.RetryCount);
 
             StorageConfigurationDevice configuration = Recorder.Instance.ConfigurationDatasetHolder.QueryDatabaseConfigurationByDeviceId(cmd.DeviceId);
             // A missing configuration may be temporary, so the failure is retryable.
@@ -155,7 +156,7 @@ namespace VideoOS.Recorder
                     if (!foundNames.Any(t => string.Equals(t, srcTableName, StringComparison.OrdinalIgnoreCase)))
                     {
 
-                        Recorder.Instance.Logger.LogInfo("Upgrade device table - Succeeded, no source table exists. Device Id: {0}; Device name: {1}", cmd.DeviceId, cmd.DeviceName);
+                        Recorder.Instance.Logger.LogInformation("Upgrade device table - Succeeded, no source table exists. Device Id: {0}; Device name: {1}", cmd.DeviceId, cmd.DeviceName);
                         return new SuccessResponse();
                     }
                 }
@@ -206,7 +207,7 @@ namespace VideoOS.Recorder
                     return new TaskFailedResponse(isFatal: false, message: "Failed import table data.", ex: ex);
                 }
 
-                Recorder.Instance.Logger.LogInfo("Upgrade device table - importing table data succeeded. Device Id: {0}; Device name: {1}", cmd.DeviceId, cmd.DeviceName);
+                Recorder.Instance.Logger.LogInformation("Upgrade device table - importing table data succeeded. Device Id: {0}; Device name: {1}", cmd.DeviceId, cmd.DeviceName);
                 return new SuccessResponse();
             }
             finally

@@ -1,4 +1,5 @@
 using System;
+using Microsoft.Extensions.Logging;
 using System.Data;
 using System.Linq;
 using System.Collections.Generic;
@@ -66,7 +67,7 @@ namespace VideoOS.Recorder
         {
             get
             {
-                return _recorderEnvironment.EngineLogger;
+                return new VideoOS.Utilities.Telemetry.LegacyILogAdapter(_recorderEnvironment.EngineLogger);
             }
         }
         #endregion

@@ -1,4 +1,5 @@
 using System;
+using Microsoft.Extensions.Logging;
 using VideoOS.Common.Integration.Command;
 
 namespace VideoOS.Recorder

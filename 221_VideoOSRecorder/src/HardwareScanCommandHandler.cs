@@ -86,7 +86,7 @@ namespace VideoOS.Recorder
                 }
 
                 DeviceDiscovery discovery = new DeviceDiscovery(RecorderConfig.Instance.Files.DeviceDiscoveryCacheDirectory);
-                discovery.Logger = HardwareScanManager.Logger;
+                discovery.Logger = new VideoOS.Utilities.Telemetry.LegacyILogAdapter(HardwareScanManager.Logger);
 
                 try
                 {
@@ -150,7 +150,7 @@ namespace VideoOS.Recorder
                 }
 
                 DeviceDiscovery discovery = new DeviceDiscovery(RecorderConfig.Instance.Files.DeviceDiscoveryCacheDirectory);
-                discovery.Logger = HardwareScanManager.Logger;
+                discovery.Logger = new VideoOS.Utilities.Telemetry.LegacyILogAdapter(HardwareScanManager.Logger);
 
                 try
                 {
@@ -218,7 +218,7 @@ namespace VideoOS.Recorder
                 }
 
                 DeviceDiscovery discovery = new DeviceDiscovery(RecorderConfig.Instance.Files.DeviceDiscoveryCacheDirectory);
-                discovery.Logger = HardwareScanManager.Logger;
+                discovery.Logger = new VideoOS.Utilities.Telemetry.LegacyILogAdapter(HardwareScanManager.Logger);
 
                 Credentials credentials = Credentials.FromXml(cmd.CredentialsXml);
                 ScanPriorities prioritizedDrivers = ScanPriorities.FromXml(cmd.PrioritizedDriversXml);
@@ -282,7 +282,7 @@ namespace VideoOS.Recorder
                 }
 
                 DeviceDiscovery discovery = new DeviceDiscovery(RecorderConfig.Instance.Files.DeviceDiscoveryCacheDirectory);
-                discovery.Logger = HardwareScanManager.Logger;
+                discovery.Logger = new VideoOS.Utilities.Telemetry.LegacyILogAdapter(HardwareScanManager.Logger);
 
                 try
                 {

@@ -269,7 +269,7 @@ namespace VideoOS.Recorder
 
             try
             {
-                deviceDiscovery.Logger = Logger;
+                deviceDiscovery.Logger = new VideoOS.Utilities.Telemetry.LegacyILogAdapter(Logger);
                 deviceDiscovery.Initialize();
                 // Discovery versions below 5 are rejected. A reported version of 4 fails startup,
                 // while 5 or higher passes.

@@ -155,7 +155,7 @@ namespace VideoOS.Recorder
         /// </summary>
         private void InitializeCommandProcessorRegistrations()
         {
-            CommandProcessor.Logger = Logger;
+            CommandProcessor.Logger = new VideoOS.Utilities.Telemetry.LegacyILogAdapter(Logger);
             CommandProcessor.Register(typeof(RecorderAttachCommand), new RecorderAttachCommandHandler(this), ExecutorType.External);
             CommandProcessor.Register(typeof(ConfigureRulesCommand), new ConfigureRulesCommandHandler(RuleEngine), ExecutorType.Pool);
             CommandProcessor.Register(typeof(TriggerCustomEventBulkCommand), new TriggerCustomEventBulkCommandHandler(this), ExecutorType.Direct);

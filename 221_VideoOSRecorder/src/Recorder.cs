@@ -186,15 +186,15 @@ namespace VideoOS.Recorder
 
             // The persisted and temporary entries get separate cleanup services, both on a 10
             // second interval. They are passed to the storage in that order.
-            RecorderFileStoragePersistedCleanupService = new ServerFileStorageCleanupService(TimeSpan.FromSeconds(10), Logger);
-            RecorderFileStorageTemporaryCleanupService = new ServerFileStorageCleanupService(TimeSpan.FromSeconds(10), Logger);
+            RecorderFileStoragePersistedCleanupService = new ServerFileStorageCleanupService(TimeSpan.FromSeconds(10), new VideoOS.Utilities.Telemetry.LegacyILogAdapter(Logger));
+            RecorderFileStorageTemporaryCleanupService = new ServerFileStorageCleanupService(TimeSpan.FromSeconds(10), new VideoOS.Utilities.Telemetry.LegacyILogAdapter(Logger));
 
             // The configured quota is cast to ulong before it is multiplied. Otherwise the
             // megabyte-to-byte conversion would overflow as int above 2047 MB. For example, 2048
             // MB becomes 2,147,483,648 bytes, which is more than int.MaxValue.
             RecorderFileStorage = new ServerFileStorage(
                 new ServerFileAccess(),
-                Logger,
+                new VideoOS.Utilities.Telemetry.LegacyILogAdapter(Logger),
                 RecorderConfig.Instance.Files.FileStorageDirectory,
                 new ServerFileStorageQuota((ulong)RecorderConfig.Instance.FileStorage.FileStorageQuotaMBLimit * 1024 * 1024),
                 RecorderFileStoragePersistedCleanupService,
@@ -219,7 +219,7 @@ namespace VideoOS.Recorder
 
             // SNMP uses IPv6 mode under the same rule as the driver event listener: only when IPv4
             // is unsupported.
-            SNMPManager = new SnmpManager(!Socket.OSSupportsIPv4, RecorderConfig.ConcreteInstance.SNMP, Logger);
+            SNMPManager = new SnmpManager(!Socket.OSSupportsIPv4, RecorderConfig.ConcreteInstance.SNMP, new VideoOS.Utilities.Telemetry.LegacyILogAdapter(Logger));
 
             LiveMulticastProcessor = new LiveMulticastProcessor(RecorderEnvironment.Instance);
             UpdateHardwareDefinitionHelper.Instance.Initialize(this);

@@ -22,7 +22,7 @@ namespace VideoOS.Recorder
             : base(new RecorderTaskAccessor(logger),
                  new RecorderTaskCommandFactory(logger),
                  new RecorderTaskProcessor(),
-                 logger)
+                 new VideoOS.Utilities.Telemetry.LegacyILogAdapter(logger))
         {
             // Database task command handlers
             var databaseTaskCommandHandler = new DatabaseTaskCommandHandler(RecorderEnvironment.Instance);

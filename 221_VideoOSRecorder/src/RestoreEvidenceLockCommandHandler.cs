@@ -1,4 +1,5 @@
 using System;
+using Microsoft.Extensions.Logging;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
@@ -73,7 +74,7 @@ namespace VideoOS.Recorder
             {
                 // Reads RestoreData before the try can catch anything, so a null RestoreData
                 // throws out of this method instead of producing a failure response.
-                Recorder.Instance.Logger.LogInfo("HandleRestoreEvidenceLockFromMediaDb starting... Retention Count = '{0}'", cmd.RestoreData.Count);
+                Recorder.Instance.Logger.LogInformation("HandleRestoreEvidenceLockFromMediaDb starting... Retention Count = '{0}'", cmd.RestoreData.Count);
                 var response = new ResponseRestoreEvidenceLock(RestoreEvidenceLockResponseStatus.Success);
 
                 var stickersToRestore =  new Dictionary<string, EvidenceLockRestoreData>();
@@ -122,7 +123,7 @@ namespace VideoOS.Recorder
                 {
                     responseSink.AddResponse(response);
                 }
-                Recorder.Instance.Logger.LogInfo("HandleRestoreEvidenceLockFromMediaDb - Retention Count: {0} succeeded. Stickers to restore count {1}: ", cmd.RestoreData.Count, stickersToRestore.Count);
+                Recorder.Instance.Logger.LogInformation("HandleRestoreEvidenceLockFromMediaDb - Retention Count: {0} succeeded. Stickers to restore count {1}: ", cmd.RestoreData.Count, stickersToRestore.Count);
             }
             catch (OutOfMemoryException)
             {

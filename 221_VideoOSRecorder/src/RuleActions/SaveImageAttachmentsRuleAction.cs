@@ -1,4 +1,5 @@
 using System;
+using Microsoft.Extensions.Logging;
 using VideoOS.Common.Integration.Command;
 using VideoOS.Rules.Interfaces;
 using VideoOS.IO.Drivers;
@@ -53,7 +54,7 @@ namespace VideoOS.Recorder.RuleActions
                 throw new ArgumentNullException("triggerEvent");
             }
 
-            RuleEngine.Logger.LogInfo("SaveImageAttachmentsRuleAction trigged, Executing action.");
+            RuleEngine.Logger.LogInformation("SaveImageAttachmentsRuleAction trigged, Executing action.");
 
             // Start off with incrementing the reference count on the attachment.
             // This is done as the first thing when executing the action, as we need to keep the attachments on disk, even if the attachment is set to expire.
