@@ -21,6 +21,7 @@ using VideoOS.Event.Server.WebService.Alarm;
 using VideoOS.Event.Server.Utils.Loggers;
 using VideoOS.EventServer.Common.Infrastructure;
 using VideoOS.EventServer.Common.Domain;
+using RoleInfo = VideoOS.Management.Client.Proxy.RoleInfo;
 
 namespace VideoOS.Event.Server.Alarm
 {

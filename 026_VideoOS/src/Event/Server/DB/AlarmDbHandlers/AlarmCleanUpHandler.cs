@@ -5,6 +5,7 @@ using System.Data.SqlTypes;
 using VideoOS.Event.Server.Alarm;
 using VideoOS.Event.Server.Utils.Loggers;
 using VideoOS.Event.Server.WebService.Alarm;
+using FetchSession = VideoOS.Event.Server.Alarm.FetchSession;
 
 namespace VideoOS.Event.Server.DB.AlarmDbHandlers
 {
