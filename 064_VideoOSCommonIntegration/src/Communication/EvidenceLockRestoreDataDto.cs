@@ -23,5 +23,34 @@ namespace VideoOS.Common.Integration.Communication
         public long Size { get; set; }
         public ICollection<string> Devices { get; set; }
         public StickerSizeCollection StickerSizes { get; set; }
+
+        /// <summary>
+        /// The restore data as the legacy interfaces carry it (its size is the sum of its sticker sizes).
+        /// </summary>
+        public static EvidenceLockRestoreDataDto Create(Command.EvidenceLockRestoreData restoreData)
+        {
+            if (restoreData == null)
+                throw new ArgumentNullException(nameof(restoreData));
+            return new EvidenceLockRestoreDataDto
+            {
+                RetentionId = restoreData.RetentionId,
+                Header = restoreData.Header,
+                UserName = restoreData.UserName,
+                StartDate = restoreData.StartDate,
+                EndDate = restoreData.EndDate,
+                ExpiryDate = restoreData.ExpiryDate,
+                Size = restoreData.Size,
+                Devices = restoreData.Devices,
+                StickerSizes = restoreData.StickerSizes
+            };
+        }
+
+        public static Command.EvidenceLockRestoreData CreateEvidenceLockRestoreData(EvidenceLockRestoreDataDto restoreDataDto)
+        {
+            if (restoreDataDto == null)
+                throw new ArgumentNullException(nameof(restoreDataDto));
+            return new Command.EvidenceLockRestoreData(restoreDataDto.Devices, restoreDataDto.RetentionId, restoreDataDto.Header, restoreDataDto.UserName,
+                restoreDataDto.StartDate, restoreDataDto.EndDate, restoreDataDto.ExpiryDate, (IEnumerable<StickerSize>)restoreDataDto.StickerSizes ?? new StickerSize[0]);
+        }
     }
 }

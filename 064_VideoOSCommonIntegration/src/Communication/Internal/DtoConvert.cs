@@ -68,6 +68,28 @@ namespace VideoOS.Common.Integration.Communication.Internal
 
 		#endregion
 
+		#region EvidenceLockAction
+
+		/// <summary>
+		/// An evidence lock operation and its DTO hold the same names (Create, Remove, Update); the
+		/// server's AddUpdate has none there.
+		/// </summary>
+#pragma warning disable 618 // the DTO enumeration is kept for the legacy interfaces
+		public static EvidenceLockActionDto ToEvidenceLockActionDto(Command.OperationType operation)
+		{
+			if (!Enum.TryParse(operation.ToString(), out EvidenceLockActionDto action))
+				throw new ArgumentException(string.Format(CultureInfo.InvariantCulture, "Tried to convert an unsupported enumeration value. {0}", operation));
+			return action;
+		}
+
+		public static Command.OperationType ToEvidenceLockAction(EvidenceLockActionDto actionDto)
+		{
+			return (Command.OperationType)Enum.Parse(typeof(Command.OperationType), actionDto.ToString());
+		}
+#pragma warning restore 618
+
+		#endregion
+
 		#region EvidenceLockResponseCode
 
 		/// <summary>
