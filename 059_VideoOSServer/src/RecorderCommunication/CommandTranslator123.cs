@@ -56,6 +56,39 @@ namespace VideoOS.Server.RecorderCommunication
 		    return !translationFailed;
 		}
 
+        public override void Visit(EvidenceLockCommand command)
+        {
+            if (command == null)
+            {
+                throw new ArgumentNullException(nameof(command));
+            }
+            if (_incompatible)
+            {
+                OnCommandNotSupported(command);
+                return;
+            }
+
+            _recorderCommunication.PerformEvidenceLockOperation(command.Token, _callContextInfo, command.Id, command.NewStickerId, command.DeviceIds,
+                command.ReferenceId, command.Header, command.StartTime, command.EndTime, command.ExpiryDate, command.Group, command.AddedBy,
+                VideoOS.Common.Integration.Communication.Internal.DtoConvert.ToEvidenceLockActionDto(command.CommandAction));
+        }
+
+        public override void Visit(RestoreEvidenceLockCommand command)
+        {
+            if (command == null)
+            {
+                throw new ArgumentNullException(nameof(command));
+            }
+            if (_incompatible)
+            {
+                OnCommandNotSupported(command);
+                return;
+            }
+
+            _recorderCommunication.RestoreEvidenceLock(command.Token, _callContextInfo,
+                command.RestoreData.Select(EvidenceLockRestoreDataDto.Create).ToArray());
+        }
+
         public override void Visit(TriggerCustomEventBulkCommand command)
         {
             if (command == null)
