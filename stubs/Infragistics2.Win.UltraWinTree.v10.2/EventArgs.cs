@@ -14,6 +14,8 @@ namespace Infragistics.Win.UltraWinTree
 
     public delegate void ValidateLabelEditEventHandler(object sender, ValidateLabelEditEventArgs e);
 
+    public delegate void BeforeCheckEventHandler(object sender, BeforeCheckEventArgs e);
+
     public class NodeEventArgs : System.EventArgs
     {
         public NodeEventArgs(UltraTreeNode node)
@@ -32,6 +34,18 @@ namespace Infragistics.Win.UltraWinTree
         }
 
         public UltraTreeNode TreeNode { get; }
+    }
+
+    /// <summary>The check state a node is about to take, which a handler may change, or refuse with Cancel.</summary>
+    public class BeforeCheckEventArgs : CancelableNodeEventArgs
+    {
+        public BeforeCheckEventArgs(UltraTreeNode node, System.Windows.Forms.CheckState newValue)
+            : base(node)
+        {
+            NewValue = newValue;
+        }
+
+        public System.Windows.Forms.CheckState NewValue { get; set; }
     }
 
     public class BeforeSelectEventArgs : CancelEventArgs

@@ -28,6 +28,7 @@ namespace Infragistics.Win.UltraWinTree
         public new event AfterNodeChangedEventHandler AfterExpand;
         public new event BeforeNodeChangedEventHandler BeforeCollapse;
         public new event AfterNodeChangedEventHandler AfterCollapse;
+        public new event BeforeCheckEventHandler BeforeCheck;
         public new event AfterNodeChangedEventHandler AfterCheck;
         public new event BeforeNodeChangedEventHandler BeforeLabelEdit;
         public new event AfterNodeChangedEventHandler AfterLabelEdit;
@@ -267,6 +268,21 @@ namespace Infragistics.Win.UltraWinTree
             base.OnAfterCollapse(e);
             if (e.Node is UltraTreeNode)
                 OnAfterCollapse(new NodeEventArgs((UltraTreeNode)e.Node));
+        }
+
+        /// <summary>
+        /// A node's check box has two states here: a handler that leaves the node's state as it is
+        /// (Unchecked for an unchecked node) refuses the change like Cancel.
+        /// </summary>
+        protected override void OnBeforeCheck(TreeViewCancelEventArgs e)
+        {
+            base.OnBeforeCheck(e);
+            if (e.Node is UltraTreeNode node && BeforeCheck != null)
+            {
+                var args = new BeforeCheckEventArgs(node, node.Checked ? CheckState.Unchecked : CheckState.Checked);
+                BeforeCheck(this, args);
+                e.Cancel |= args.Cancel || (args.NewValue == CheckState.Checked) == node.Checked;
+            }
         }
 
         protected override void OnAfterCheck(TreeViewEventArgs e)
