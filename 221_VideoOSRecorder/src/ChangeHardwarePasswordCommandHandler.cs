@@ -147,8 +147,8 @@ namespace VideoOS.Recorder
                         // log manager and the audit/system log. The same LogEntryId is used in the
                         // last two so they can be matched.
                         recorderLog.LogError("(ChangeHardwarePasswordCommand) Hardware is not enabled. HardwareId: {0}", cmd.HardwareId);
-                        logManager.AddLogEntry(LogEntryId.HardwarePasswordChangeSkippedHardwareNotEnabled, hardware.Name);
-                        _auditAndSystemLogger.SystemLog(Microsoft.Extensions.Logging.LogLevel.Error, LogEntryId.HardwarePasswordChangeSkippedHardwareNotEnabled, _recorderInfo.RecorderId, _recorderInfo.DisplayName, SourceType.Recorder,
+                        logManager.AddLogEntry(LogEntryId.HardwarePasswordChangeFailedHardwareNotEnabled, hardware.Name);
+                        _auditAndSystemLogger.SystemLog(Microsoft.Extensions.Logging.LogLevel.Error, LogEntryId.HardwarePasswordChangeFailedHardwareNotEnabled, _recorderInfo.RecorderId, _recorderInfo.DisplayName, SourceType.Recorder,
                             () => LogDefinitions.HardwarePasswordChangeFailedHardwareNotEnabled,
                             hardware.Name);
 
@@ -159,8 +159,8 @@ namespace VideoOS.Recorder
                     if (hardware.Blocked)
                     {
                         recorderLog.LogError("(ChangeHardwarePasswordCommand) Hardware is blocked. HardwareId: {0}", cmd.HardwareId);
-                        logManager.AddLogEntry(LogEntryId.HardwarePasswordChangeSkippedHardwareBlocked, hardware.Name);
-                        _auditAndSystemLogger.SystemLog(Microsoft.Extensions.Logging.LogLevel.Error, LogEntryId.HardwarePasswordChangeSkippedHardwareBlocked, _recorderInfo.RecorderId, _recorderInfo.DisplayName, SourceType.Recorder,
+                        logManager.AddLogEntry(LogEntryId.HardwarePasswordChangeFailedHardwareBlocked, hardware.Name);
+                        _auditAndSystemLogger.SystemLog(Microsoft.Extensions.Logging.LogLevel.Error, LogEntryId.HardwarePasswordChangeFailedHardwareBlocked, _recorderInfo.RecorderId, _recorderInfo.DisplayName, SourceType.Recorder,
                             () => LogDefinitions.HardwarePasswordChangeFailedHardwareBlocked,
                             hardware.Name);
                         return new ErrorResponse((int)ChangeHardwarePasswordResultErrors.HardwareBlocked, "Hardware is blocked");
@@ -168,8 +168,8 @@ namespace VideoOS.Recorder
                     if (hardware.IsReadOnly)
                     {
                         recorderLog.LogError("(ChangeHardwarePasswordCommand) Hardware is read-only. HardwareId: {0}", cmd.HardwareId);
-                        logManager.AddLogEntry(LogEntryId.HardwarePasswordChangeSkippedHardwareIsReadOnly, hardware.Name);
-                        _auditAndSystemLogger.SystemLog(Microsoft.Extensions.Logging.LogLevel.Error, LogEntryId.HardwarePasswordChangeSkippedHardwareIsReadOnly, _recorderInfo.RecorderId, _recorderInfo.DisplayName, SourceType.Recorder,
+                        logManager.AddLogEntry(LogEntryId.HardwarePasswordChangeFailedHardwareReadOnly, hardware.Name);
+                        _auditAndSystemLogger.SystemLog(Microsoft.Extensions.Logging.LogLevel.Error, LogEntryId.HardwarePasswordChangeFailedHardwareReadOnly, _recorderInfo.RecorderId, _recorderInfo.DisplayName, SourceType.Recorder,
                             () => LogDefinitions.HardwarePasswordChangeFailedHardwareReadOnly,
                             hardware.Name);
                         return new ErrorResponse((int)ChangeHardwarePasswordResultErrors.HardwareIsReadOnly, "Hardware is read-only");
@@ -179,8 +179,8 @@ namespace VideoOS.Recorder
                     if (!hardware.IsStarted)
                     {
                         recorderLog.LogError("(ChangeHardwarePasswordCommand) Hardware is not started. HardwareId: {0}", cmd.HardwareId);
-                        logManager.AddLogEntry(LogEntryId.HardwarePasswordChangeSkippedHardwareNotStarted, hardware.Name);
-                        _auditAndSystemLogger.SystemLog(Microsoft.Extensions.Logging.LogLevel.Error, LogEntryId.HardwarePasswordChangeSkippedHardwareNotStarted, _recorderInfo.RecorderId, _recorderInfo.DisplayName, SourceType.Recorder,
+                        logManager.AddLogEntry(LogEntryId.HardwarePasswordChangeFailedHardwareNotStarted, hardware.Name);
+                        _auditAndSystemLogger.SystemLog(Microsoft.Extensions.Logging.LogLevel.Error, LogEntryId.HardwarePasswordChangeFailedHardwareNotStarted, _recorderInfo.RecorderId, _recorderInfo.DisplayName, SourceType.Recorder,
                             () => LogDefinitions.HardwarePasswordChangeFailedHardwareNotStarted,
                             hardware.Name);
                         return new ErrorResponse((int)ChangeHardwarePasswordResultErrors.HardwareIsNotStarted, "The hardware is not started");
@@ -221,8 +221,8 @@ namespace VideoOS.Recorder
                     catch (HardwareUserHandlingUnsupportedException ex)
                     {
                         recorderLog.LogError("(ChangeHardwarePasswordCommand) Hardware would not accept new password. Password change is not supported on this device. Id: {0}; Error: {1}", hardware.Id, ex.Message);
-                        logManager.AddLogEntry(LogEntryId.HardwarePasswordChangeSkippedUnsupported, hardware.Name);
-                        _auditAndSystemLogger.SystemLog(Microsoft.Extensions.Logging.LogLevel.Error, LogEntryId.HardwarePasswordChangeSkippedUnsupported, _recorderInfo.RecorderId, _recorderInfo.DisplayName, SourceType.Recorder,
+                        logManager.AddLogEntry(LogEntryId.HardwarePasswordChangeFailedUnsupported, hardware.Name);
+                        _auditAndSystemLogger.SystemLog(Microsoft.Extensions.Logging.LogLevel.Error, LogEntryId.HardwarePasswordChangeFailedUnsupported, _recorderInfo.RecorderId, _recorderInfo.DisplayName, SourceType.Recorder,
                             () => LogDefinitions.HardwarePasswordChangeFailedUnsupported,
                             hardware.Name);
                         return new ErrorResponse((int)ChangeHardwarePasswordResultErrors.ChangeIsNotSupportedByDevice, "The hardware does not support password change");

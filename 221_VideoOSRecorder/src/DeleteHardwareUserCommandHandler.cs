@@ -101,32 +101,32 @@ namespace VideoOS.Recorder
                     if (hw.Enabled == false)
                     {
                         recorderLog.LogError("(DeleteHardwareUserCommand) Hardware is not enabled. HardwareId: {0}", cmd.HardwareId);
-                        logManager.AddLogEntry(LogEntryId.HardwareNotEnabled, hw.Name);
-                        recorderEnvironment.AuditAndSystemLogger.SystemLog(LogLevel.Error, LogEntryId.HardwareNotEnabled, recorderEnvironment.RecorderInfo.RecorderId, recorderEnvironment.RecorderInfo.DisplayName, SourceType.Hardware, () => LogDefinitions.ErrorHardwareNotEnabled, hw.Name);
+                        logManager.AddLogEntry(LogEntryId.ErrorHardwareNotEnabled, hw.Name);
+                        recorderEnvironment.AuditAndSystemLogger.SystemLog(LogLevel.Error, LogEntryId.ErrorHardwareNotEnabled, recorderEnvironment.RecorderInfo.RecorderId, recorderEnvironment.RecorderInfo.DisplayName, SourceType.Hardware, () => LogDefinitions.ErrorHardwareNotEnabled, hw.Name);
                         return new ErrorResponse(6, "Hardware is not enabled");
                     }
 
                     if (hw.Blocked == true)
                     {
                         recorderLog.LogError("(DeleteHardwareUserCommand) Hardware is blocked. HardwareId: {0}", cmd.HardwareId);
-                        logManager.AddLogEntry(LogEntryId.HardwareBlocked, hw.Name);
-                        recorderEnvironment.AuditAndSystemLogger.SystemLog(LogLevel.Error, LogEntryId.HardwareBlocked, recorderEnvironment.RecorderInfo.RecorderId, recorderEnvironment.RecorderInfo.DisplayName, SourceType.Hardware, () => LogDefinitions.ErrorHardwareBlocked, hw.Name);
+                        logManager.AddLogEntry(LogEntryId.ErrorHardwareBlocked, hw.Name);
+                        recorderEnvironment.AuditAndSystemLogger.SystemLog(LogLevel.Error, LogEntryId.ErrorHardwareBlocked, recorderEnvironment.RecorderInfo.RecorderId, recorderEnvironment.RecorderInfo.DisplayName, SourceType.Hardware, () => LogDefinitions.ErrorHardwareBlocked, hw.Name);
                         return new ErrorResponse(5, "Hardware is blocked");
                     }
 
                     if (hw.IsReadOnly == true)
                     {
                         recorderLog.LogError("(DeleteHardwareUserCommand) Hardware is read-only. HardwareId: {0}", cmd.HardwareId);
-                        logManager.AddLogEntry(LogEntryId.HardwareReadOnly, hw.Name);
-                        recorderEnvironment.AuditAndSystemLogger.SystemLog(LogLevel.Error, LogEntryId.HardwareReadOnly, recorderEnvironment.RecorderInfo.RecorderId, recorderEnvironment.RecorderInfo.DisplayName, SourceType.Hardware, () => LogDefinitions.ErrorHardwareReadOnly, hw.Name);
+                        logManager.AddLogEntry(LogEntryId.ErrorHardwareReadOnly, hw.Name);
+                        recorderEnvironment.AuditAndSystemLogger.SystemLog(LogLevel.Error, LogEntryId.ErrorHardwareReadOnly, recorderEnvironment.RecorderInfo.RecorderId, recorderEnvironment.RecorderInfo.DisplayName, SourceType.Hardware, () => LogDefinitions.ErrorHardwareReadOnly, hw.Name);
                         return new ErrorResponse(4, "Hardware is read-only");
                     }
 
                     if (hw.IsStarted == false)
                     {
                         recorderLog.LogError("(DeleteHardwareUserCommand) Hardware is not started. HardwareId: {0}", cmd.HardwareId);
-                        logManager.AddLogEntry(LogEntryId.HardwareNotStarted, hw.Name);
-                        recorderEnvironment.AuditAndSystemLogger.SystemLog(LogLevel.Error, LogEntryId.HardwareNotStarted, recorderEnvironment.RecorderInfo.RecorderId, recorderEnvironment.RecorderInfo.DisplayName, SourceType.Hardware, () => LogDefinitions.ErrorHardwareNotStarted, hw.Name);
+                        logManager.AddLogEntry(LogEntryId.ErrorHardwareNotStarted, hw.Name);
+                        recorderEnvironment.AuditAndSystemLogger.SystemLog(LogLevel.Error, LogEntryId.ErrorHardwareNotStarted, recorderEnvironment.RecorderInfo.RecorderId, recorderEnvironment.RecorderInfo.DisplayName, SourceType.Hardware, () => LogDefinitions.ErrorHardwareNotStarted, hw.Name);
                         return new ErrorResponse(3, "The hardware is not started");
                     }
 
@@ -143,50 +143,50 @@ namespace VideoOS.Recorder
 
                         // This entry and the fixed-user entry pass the user name before the
                         // hardware name; the others pass only the hardware name.
-                        logManager.AddLogEntry(LogEntryId.HardwareUserHandlingDeleteUserNameNotRecognized, cmd.UserName, hw.Name);
-                        recorderEnvironment.AuditAndSystemLogger.SystemLog(LogLevel.Error, LogEntryId.HardwareUserHandlingDeleteUserNameNotRecognized, recorderEnvironment.RecorderInfo.RecorderId, recorderEnvironment.RecorderInfo.DisplayName, SourceType.Hardware, () => LogDefinitions.UserHandlingErrorUserNameNotRecognized, cmd.UserName, hw.Name);
+                        logManager.AddLogEntry(LogEntryId.UserHandlingErrorUserNameNotRecognized, cmd.UserName, hw.Name);
+                        recorderEnvironment.AuditAndSystemLogger.SystemLog(LogLevel.Error, LogEntryId.UserHandlingErrorUserNameNotRecognized, recorderEnvironment.RecorderInfo.RecorderId, recorderEnvironment.RecorderInfo.DisplayName, SourceType.Hardware, () => LogDefinitions.UserHandlingErrorUserNameNotRecognized, cmd.UserName, hw.Name);
                         return new ErrorResponse(15, "The driver reported that the user name is not recognized.");
                     }
                     catch (HardwareUserHandlingDeleteCurrentUserNotAllowedException exp)
                     {
                         recorderLog.LogError("(DeleteHardwareUserCommand) Current user cannot be deleted. Id: {0}; Error: {1}", hw.Id, exp.Message);
-                        logManager.AddLogEntry(LogEntryId.HardwareUserHandlingDeleteCurrentUserNotAllowed, hw.Name);
-                        recorderEnvironment.AuditAndSystemLogger.SystemLog(LogLevel.Error, LogEntryId.HardwareUserHandlingDeleteCurrentUserNotAllowed, recorderEnvironment.RecorderInfo.RecorderId, recorderEnvironment.RecorderInfo.DisplayName, SourceType.Hardware, () => LogDefinitions.UserHandlingErrorDeleteCurrentUserNotAllowed, hw.Name);
+                        logManager.AddLogEntry(LogEntryId.UserHandlingErrorDeleteCurrentUserNotAllowed, hw.Name);
+                        recorderEnvironment.AuditAndSystemLogger.SystemLog(LogLevel.Error, LogEntryId.UserHandlingErrorDeleteCurrentUserNotAllowed, recorderEnvironment.RecorderInfo.RecorderId, recorderEnvironment.RecorderInfo.DisplayName, SourceType.Hardware, () => LogDefinitions.UserHandlingErrorDeleteCurrentUserNotAllowed, hw.Name);
                         return new ErrorResponse(14, "Current user cannot be deleted.");
                     }
                     catch (HardwareUserHandlingAccessDeniedException exp)
                     {
                         recorderLog.LogError("(DeleteHardwareUserCommand) The driver reported that the user does not have access for the operation. Id: {0}; Error: {1}", hw.Id, exp.Message);
-                        logManager.AddLogEntry(LogEntryId.HardwareUserHandlingAccessDenied, hw.Name);
-                        recorderEnvironment.AuditAndSystemLogger.SystemLog(LogLevel.Error, LogEntryId.HardwareUserHandlingAccessDenied, recorderEnvironment.RecorderInfo.RecorderId, recorderEnvironment.RecorderInfo.DisplayName, SourceType.Hardware, () => LogDefinitions.UserHandlingErrorAccessDenied, cmd.UserName, hw.Name);
+                        logManager.AddLogEntry(LogEntryId.UserHandlingErrorAccessDenied, hw.Name);
+                        recorderEnvironment.AuditAndSystemLogger.SystemLog(LogLevel.Error, LogEntryId.UserHandlingErrorAccessDenied, recorderEnvironment.RecorderInfo.RecorderId, recorderEnvironment.RecorderInfo.DisplayName, SourceType.Hardware, () => LogDefinitions.UserHandlingErrorAccessDenied, cmd.UserName, hw.Name);
                         return new ErrorResponse(13, "The driver reported that the user does not have access for the operation.");
                     }
                     catch (HardwareUserHandlingUnsupportedException exp)
                     {
                         recorderLog.LogError("(DeleteHardwareUserCommand) Hardware would not delete the user. The hardware does not support user handling. Id: {0}; Error: {1}", hw.Id, exp.Message);
-                        logManager.AddLogEntry(LogEntryId.HardwareUserHandlingHardwareUnsupported, hw.Name);
-                        recorderEnvironment.AuditAndSystemLogger.SystemLog(LogLevel.Error, LogEntryId.HardwareUserHandlingHardwareUnsupported, recorderEnvironment.RecorderInfo.RecorderId, recorderEnvironment.RecorderInfo.DisplayName, SourceType.Hardware, () => LogDefinitions.UserHandlingErrorUnsupported, hw.Name);
+                        logManager.AddLogEntry(LogEntryId.UserHandlingErrorUnsupported, hw.Name);
+                        recorderEnvironment.AuditAndSystemLogger.SystemLog(LogLevel.Error, LogEntryId.UserHandlingErrorUnsupported, recorderEnvironment.RecorderInfo.RecorderId, recorderEnvironment.RecorderInfo.DisplayName, SourceType.Hardware, () => LogDefinitions.UserHandlingErrorUnsupported, hw.Name);
                         return new ErrorResponse(0, "The hardware does not support user handling.");
                     }
                     catch (HardwareUserHandlingUserFixedErrorException exp)
                     {
                         recorderLog.LogError("(DeleteHardwareUserCommand) User is locked by the manufacturer and cannot be edited. Id: {0}; Error: {1}", hw.Id, exp.Message);
-                        logManager.AddLogEntry(LogEntryId.HardwareUserHandlingUserFixed, cmd.UserName, hw.Name);
-                        recorderEnvironment.AuditAndSystemLogger.SystemLog(LogLevel.Error, LogEntryId.HardwareUserHandlingUserFixed, recorderEnvironment.RecorderInfo.RecorderId, recorderEnvironment.RecorderInfo.DisplayName, SourceType.Hardware, () => LogDefinitions.UserHandlingErrorUserFixed, cmd.UserName, hw.Name);
+                        logManager.AddLogEntry(LogEntryId.UserHandlingErrorUserFixed, cmd.UserName, hw.Name);
+                        recorderEnvironment.AuditAndSystemLogger.SystemLog(LogLevel.Error, LogEntryId.UserHandlingErrorUserFixed, recorderEnvironment.RecorderInfo.RecorderId, recorderEnvironment.RecorderInfo.DisplayName, SourceType.Hardware, () => LogDefinitions.UserHandlingErrorUserFixed, cmd.UserName, hw.Name);
                         return new ErrorResponse(16, "User is locked by the manufacturer and cannot be edited.");
                     }
                     catch (HardwareUserHandlingUnknownErrorException exp)
                     {
                         recorderLog.LogError("(DeleteHardwareUserCommand) An unknown error occurred during a user handling operation. Id: {0}; Error: {1}", hw.Id, exp.Message);
-                        logManager.AddLogEntry(LogEntryId.HardwareUserHandingUnknown, hw.Name);
-                        recorderEnvironment.AuditAndSystemLogger.SystemLog(LogLevel.Error, LogEntryId.HardwareUserHandingUnknown, recorderEnvironment.RecorderInfo.RecorderId, recorderEnvironment.RecorderInfo.DisplayName, SourceType.Hardware, () => LogDefinitions.UserHandlingErrorUnknown, hw.Name);
+                        logManager.AddLogEntry(LogEntryId.UserHandlingErrorUnknown, hw.Name);
+                        recorderEnvironment.AuditAndSystemLogger.SystemLog(LogLevel.Error, LogEntryId.UserHandlingErrorUnknown, recorderEnvironment.RecorderInfo.RecorderId, recorderEnvironment.RecorderInfo.DisplayName, SourceType.Hardware, () => LogDefinitions.UserHandlingErrorUnknown, hw.Name);
                         return new ErrorResponse(2, "An unknown error occurred during a user handling operation.");
                     }
                     catch (HardwareUserHandlingNoAccessException exp)
                     {
                         recorderLog.LogError("(DeleteHardwareUserCommand) There is no connection to the hardware. Id: {0}; Error: {1}", hw.Id, exp.Message);
-                        logManager.AddLogEntry(LogEntryId.HardwareNoAccess, hw.Name);
-                        recorderEnvironment.AuditAndSystemLogger.SystemLog(LogLevel.Error, LogEntryId.HardwareNoAccess, recorderEnvironment.RecorderInfo.RecorderId, recorderEnvironment.RecorderInfo.DisplayName, SourceType.Hardware, () => LogDefinitions.ErrorNoHardwareAccess, hw.Name);
+                        logManager.AddLogEntry(LogEntryId.ErrorNoHardwareAccess, hw.Name);
+                        recorderEnvironment.AuditAndSystemLogger.SystemLog(LogLevel.Error, LogEntryId.ErrorNoHardwareAccess, recorderEnvironment.RecorderInfo.RecorderId, recorderEnvironment.RecorderInfo.DisplayName, SourceType.Hardware, () => LogDefinitions.ErrorNoHardwareAccess, hw.Name);
                         return new ErrorResponse(7, "There is no connection to the hardware.");
                     }
 

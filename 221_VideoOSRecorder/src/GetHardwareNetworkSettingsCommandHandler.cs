@@ -137,11 +137,11 @@ namespace VideoOS.Recorder
 			if (!hardware.Enabled)
 			{
 				RecorderLog.LogError("(GetHardwareNetworkSettingsCommand) Hardware is not enabled. HardwareId: {0}", cmd.HardwareId);
-				LogManager.AddLogEntry((VideoOS.Common.Integration.LogEntryId)LoggingIds.HardwareNotEnabled,
+				LogManager.AddLogEntry(VideoOS.Common.Integration.LogEntryId.ErrorHardwareNotEnabled,
 					hardware.Name);
 				VideoOS.Common.Integration.Logging.AuditAndSystemLoggingExtensions.SystemLog(_recorderEnvironment.AuditAndSystemLogger,
 					LogLevel.Error,
-					(VideoOS.Common.Integration.LogEntryId)LoggingIds.HardwareNotEnabled,
+					VideoOS.Common.Integration.LogEntryId.ErrorHardwareNotEnabled,
 					_recorderEnvironment.RecorderInfo.RecorderId,
 					_recorderEnvironment.RecorderInfo.DisplayName,
 					SourceType.Recorder,
@@ -153,11 +153,11 @@ namespace VideoOS.Recorder
 			if (hardware.Blocked)
 			{
 				RecorderLog.LogError("(GetHardwareNetworkSettingsCommand) Hardware is blocked. HardwareId: {0}", cmd.HardwareId);
-				LogManager.AddLogEntry((VideoOS.Common.Integration.LogEntryId)LoggingIds.HardwareBlocked,
+				LogManager.AddLogEntry(VideoOS.Common.Integration.LogEntryId.ErrorHardwareBlocked,
 					hardware.Name);
 				VideoOS.Common.Integration.Logging.AuditAndSystemLoggingExtensions.SystemLog(_recorderEnvironment.AuditAndSystemLogger,
 					LogLevel.Error,
-					(VideoOS.Common.Integration.LogEntryId)LoggingIds.HardwareBlocked,
+					VideoOS.Common.Integration.LogEntryId.ErrorHardwareBlocked,
 					_recorderEnvironment.RecorderInfo.RecorderId,
 					_recorderEnvironment.RecorderInfo.DisplayName,
 					SourceType.Recorder,
@@ -169,11 +169,11 @@ namespace VideoOS.Recorder
 			if (!hardware.IsStarted)
 			{
 				RecorderLog.LogError("(GetHardwareNetworkSettingsCommand) Hardware is not started. HardwareId: {0}", cmd.HardwareId);
-				LogManager.AddLogEntry((VideoOS.Common.Integration.LogEntryId)LoggingIds.HardwareNotStarted,
+				LogManager.AddLogEntry(VideoOS.Common.Integration.LogEntryId.ErrorHardwareNotStarted,
 					hardware.Name);
 				VideoOS.Common.Integration.Logging.AuditAndSystemLoggingExtensions.SystemLog(_recorderEnvironment.AuditAndSystemLogger,
 					LogLevel.Error,
-					(VideoOS.Common.Integration.LogEntryId)LoggingIds.HardwareNotStarted,
+					VideoOS.Common.Integration.LogEntryId.ErrorHardwareNotStarted,
 					_recorderEnvironment.RecorderInfo.RecorderId,
 					_recorderEnvironment.RecorderInfo.DisplayName,
 					SourceType.Recorder,
@@ -201,10 +201,10 @@ namespace VideoOS.Recorder
 				}
 
 				RecorderLog.LogError("(GetHardwareNetworkSettingsCommand) Unable to find a suitable network interface address. Hardware Id: {0}", hardware.Id);
-				LogManager.AddLogEntry((VideoOS.Common.Integration.LogEntryId)LoggingIds.NetworkSettingsManagementErrorNoSuitableInterfaceAddress, hardware.Name);
+				LogManager.AddLogEntry(VideoOS.Common.Integration.LogEntryId.NetworkSettingsManagementErrorNoSuitableInterfaceAddress, hardware.Name);
 				VideoOS.Common.Integration.Logging.AuditAndSystemLoggingExtensions.SystemLog(_recorderEnvironment.AuditAndSystemLogger,
 					LogLevel.Error,
-					(VideoOS.Common.Integration.LogEntryId)LoggingIds.NetworkSettingsManagementErrorNoSuitableInterfaceAddress,
+					VideoOS.Common.Integration.LogEntryId.NetworkSettingsManagementErrorNoSuitableInterfaceAddress,
 					_recorderEnvironment.RecorderInfo.RecorderId,
 					_recorderEnvironment.RecorderInfo.DisplayName,
 					SourceType.Recorder,
@@ -217,10 +217,10 @@ namespace VideoOS.Recorder
 			catch (HardwareNetworkSettingsManagementUnsupportedException ex)
 			{
 				RecorderLog.LogError("(GetHardwareNetworkSettingsCommand) Hardware would not return network settings. Hardware user handling is not supported on this device. Id: {0}; Error: {1}", hardware.Id, ex.Message);
-				LogManager.AddLogEntry((VideoOS.Common.Integration.LogEntryId)LoggingIds.NetworkSettingsManagementErrorUnsupported, hardware.Name);
+				LogManager.AddLogEntry(VideoOS.Common.Integration.LogEntryId.NetworkSettingsManagementErrorUnsupported, hardware.Name);
 				VideoOS.Common.Integration.Logging.AuditAndSystemLoggingExtensions.SystemLog(_recorderEnvironment.AuditAndSystemLogger,
 					LogLevel.Error,
-					(VideoOS.Common.Integration.LogEntryId)LoggingIds.NetworkSettingsManagementErrorUnsupported,
+					VideoOS.Common.Integration.LogEntryId.NetworkSettingsManagementErrorUnsupported,
 					_recorderEnvironment.RecorderInfo.RecorderId,
 					_recorderEnvironment.RecorderInfo.DisplayName,
 					SourceType.Recorder,
@@ -231,10 +231,10 @@ namespace VideoOS.Recorder
 			catch (HardwareNetworkSettingsManagementUnknownResultException ex)
 			{
 				RecorderLog.LogError("(GetHardwareNetworkSettingsCommand) Hardware would not return network settings. The hardware returned an unknown result code. Id: {0}; Error: {1}", hardware.Id, ex.Message);
-				LogManager.AddLogEntry((VideoOS.Common.Integration.LogEntryId)LoggingIds.NetworkSettingsManagementErrorUnknown, hardware.Name);
+				LogManager.AddLogEntry(VideoOS.Common.Integration.LogEntryId.NetworkSettingsManagementErrorUnknown, hardware.Name);
 				VideoOS.Common.Integration.Logging.AuditAndSystemLoggingExtensions.SystemLog(_recorderEnvironment.AuditAndSystemLogger,
 					LogLevel.Error,
-					(VideoOS.Common.Integration.LogEntryId)LoggingIds.NetworkSettingsManagementErrorUnknown,
+					VideoOS.Common.Integration.LogEntryId.NetworkSettingsManagementErrorUnknown,
 					_recorderEnvironment.RecorderInfo.RecorderId,
 					_recorderEnvironment.RecorderInfo.DisplayName,
 					SourceType.Recorder,
@@ -245,10 +245,10 @@ namespace VideoOS.Recorder
 			catch (HardwareNetworkSettingsManagementDeviceErrorException ex)
 			{
 				RecorderLog.LogError("(GetHardwareNetworkSettingsCommand) Hardware encountered an error. Id: {0}; Error: {1}", hardware.Id, ex.Message);
-				LogManager.AddLogEntry((VideoOS.Common.Integration.LogEntryId)LoggingIds.NetworkSettingsManagementErrorUnknown, hardware.Name);
+				LogManager.AddLogEntry(VideoOS.Common.Integration.LogEntryId.NetworkSettingsManagementErrorUnknown, hardware.Name);
 				VideoOS.Common.Integration.Logging.AuditAndSystemLoggingExtensions.SystemLog(_recorderEnvironment.AuditAndSystemLogger,
 					LogLevel.Error,
-					(VideoOS.Common.Integration.LogEntryId)LoggingIds.NetworkSettingsManagementErrorUnknown,
+					VideoOS.Common.Integration.LogEntryId.NetworkSettingsManagementErrorUnknown,
 					_recorderEnvironment.RecorderInfo.RecorderId,
 					_recorderEnvironment.RecorderInfo.DisplayName,
 					SourceType.Recorder,
@@ -259,10 +259,10 @@ namespace VideoOS.Recorder
 			catch (HardwareNetworkSettingsManagementUnknownErrorException ex)
 			{
 				RecorderLog.LogError("(GetHardwareNetworkSettingsCommand) Hardware encountered an unknown error. Id: {0}; Error: {1}", hardware.Id, ex.Message);
-				LogManager.AddLogEntry((VideoOS.Common.Integration.LogEntryId)LoggingIds.NetworkSettingsManagementErrorUnknown, hardware.Name);
+				LogManager.AddLogEntry(VideoOS.Common.Integration.LogEntryId.NetworkSettingsManagementErrorUnknown, hardware.Name);
 				VideoOS.Common.Integration.Logging.AuditAndSystemLoggingExtensions.SystemLog(_recorderEnvironment.AuditAndSystemLogger,
 					LogLevel.Error,
-					(VideoOS.Common.Integration.LogEntryId)LoggingIds.NetworkSettingsManagementErrorUnknown,
+					VideoOS.Common.Integration.LogEntryId.NetworkSettingsManagementErrorUnknown,
 					_recorderEnvironment.RecorderInfo.RecorderId,
 					_recorderEnvironment.RecorderInfo.DisplayName,
 					SourceType.Recorder,
@@ -273,10 +273,10 @@ namespace VideoOS.Recorder
 			catch (HardwareNetworkSettingsManagementNoAccessException ex)
 			{
 				RecorderLog.LogError("(GetHardwareNetworkSettingsCommand) There is no access to the hardware. Id: {0}; Error: {1}", hardware.Id, ex.Message);
-				LogManager.AddLogEntry((VideoOS.Common.Integration.LogEntryId)LoggingIds.ErrorNoHardwareAccess, hardware.Name);
+				LogManager.AddLogEntry(VideoOS.Common.Integration.LogEntryId.ErrorNoHardwareAccess, hardware.Name);
 				VideoOS.Common.Integration.Logging.AuditAndSystemLoggingExtensions.SystemLog(_recorderEnvironment.AuditAndSystemLogger,
 					LogLevel.Error,
-					(VideoOS.Common.Integration.LogEntryId)LoggingIds.ErrorNoHardwareAccess,
+					VideoOS.Common.Integration.LogEntryId.ErrorNoHardwareAccess,
 					_recorderEnvironment.RecorderInfo.RecorderId,
 					_recorderEnvironment.RecorderInfo.DisplayName,
 					SourceType.Recorder,
@@ -287,10 +287,10 @@ namespace VideoOS.Recorder
 			catch (HardwareNetworkSettingsManagementException ex)
 			{
 				RecorderLog.LogError("(GetHardwareNetworkSettingsCommand) Hardware would not return network settings. The reason is unknown. Id: {0}; Error: {1}", hardware.Id, ex.Message);
-				LogManager.AddLogEntry((VideoOS.Common.Integration.LogEntryId)LoggingIds.NetworkSettingsManagementErrorUnknown, hardware.Name);
+				LogManager.AddLogEntry(VideoOS.Common.Integration.LogEntryId.NetworkSettingsManagementErrorUnknown, hardware.Name);
 				VideoOS.Common.Integration.Logging.AuditAndSystemLoggingExtensions.SystemLog(_recorderEnvironment.AuditAndSystemLogger,
 					LogLevel.Error,
-					(VideoOS.Common.Integration.LogEntryId)LoggingIds.NetworkSettingsManagementErrorUnknown,
+					VideoOS.Common.Integration.LogEntryId.NetworkSettingsManagementErrorUnknown,
 					_recorderEnvironment.RecorderInfo.RecorderId,
 					_recorderEnvironment.RecorderInfo.DisplayName,
 					SourceType.Recorder,

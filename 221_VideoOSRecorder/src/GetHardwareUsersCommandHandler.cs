@@ -16,6 +16,21 @@ namespace VideoOS.Recorder
     [CommandHandlerType(CommandTypes.GetHardwareUsersCommand)]
     internal sealed class GetHardwareUsersCommandHandler : ICommandHandler
     {
+        /// <summary>
+        /// The error codes of this handler's ErrorResponse; ScriptExecutionNotFinished and
+        /// HardwareNotResponding mark a temporary state after which the command is run again.
+        /// </summary>
+        private enum Error
+        {
+            ExceptionGenerated = 1,
+            HardwareNotEnabled,
+            HardwareBlocked,
+            HardwareNotResponding,
+            ScriptExecutionNotFinished,
+            NotSupported,
+            NoHardwareAccess
+        }
+
         private readonly IRecorderEnvironment recorderEnvironment;
 
         private ILogManager logManager => recorderEnvironment.LogManager;
@@ -141,24 +156,24 @@ namespace VideoOS.Recorder
                 RecorderLog.LogError(@"(GetHardwareUsersCommand) Hardware is not enabled. HardwareId: {0}", cmd.HardwareId);
                 // Each failure is written to three places: the engine log with the id, the log
                 // manager, and the system log with the device name.
-                logManager.AddLogEntry(LogEntryId.HardwareNotEnabled, hardware.Name);
-                recorderEnvironment.AuditAndSystemLogger.SystemLog(LogLevel.Error, LogEntryId.HardwareNotEnabled, recorderEnvironment.RecorderInfo.RecorderId, recorderEnvironment.RecorderInfo.DisplayName, SourceType.Hardware, () => VideoOS.Common.Integration.Properties.LogDefinitions.ErrorHardwareNotEnabled, hardware.Name);
+                logManager.AddLogEntry(LogEntryId.ErrorHardwareNotEnabled, hardware.Name);
+                recorderEnvironment.AuditAndSystemLogger.SystemLog(LogLevel.Error, LogEntryId.ErrorHardwareNotEnabled, recorderEnvironment.RecorderInfo.RecorderId, recorderEnvironment.RecorderInfo.DisplayName, SourceType.Hardware, () => VideoOS.Common.Integration.Properties.LogDefinitions.ErrorHardwareNotEnabled, hardware.Name);
                 return new ErrorResponse((int)Error.HardwareNotEnabled, @"Hardware is not enabled");
             }
 
             if (hardware.Blocked)
             {
                 RecorderLog.LogError("(GetHardwareUsersCommand) Hardware is blocked. HardwareId: {0}", cmd.HardwareId);
-                logManager.AddLogEntry(LogEntryId.HardwareBlocked, hardware.Name);
-                recorderEnvironment.AuditAndSystemLogger.SystemLog(LogLevel.Error, LogEntryId.HardwareBlocked, recorderEnvironment.RecorderInfo.RecorderId, recorderEnvironment.RecorderInfo.DisplayName, SourceType.Hardware, () => VideoOS.Common.Integration.Properties.LogDefinitions.ErrorHardwareBlocked, hardware.Name);
+                logManager.AddLogEntry(LogEntryId.ErrorHardwareBlocked, hardware.Name);
+                recorderEnvironment.AuditAndSystemLogger.SystemLog(LogLevel.Error, LogEntryId.ErrorHardwareBlocked, recorderEnvironment.RecorderInfo.RecorderId, recorderEnvironment.RecorderInfo.DisplayName, SourceType.Hardware, () => VideoOS.Common.Integration.Properties.LogDefinitions.ErrorHardwareBlocked, hardware.Name);
                 return new ErrorResponse((int)Error.HardwareBlocked, "Hardware is blocked");
             }
 
             if (hardware.IsStarted == false)
             {
                 RecorderLog.LogError(@"(GetHardwareUsersCommand) Hardware is not started. HardwareId: {0}", cmd.HardwareId);
-                logManager.AddLogEntry(LogEntryId.HardwareNotStarted, hardware.Name);
-                recorderEnvironment.AuditAndSystemLogger.SystemLog(LogLevel.Error, LogEntryId.HardwareNotStarted, recorderEnvironment.RecorderInfo.RecorderId, recorderEnvironment.RecorderInfo.DisplayName, SourceType.Hardware, () => VideoOS.Common.Integration.Properties.LogDefinitions.ErrorHardwareNotStarted, hardware.Name);
+                logManager.AddLogEntry(LogEntryId.ErrorHardwareNotStarted, hardware.Name);
+                recorderEnvironment.AuditAndSystemLogger.SystemLog(LogLevel.Error, LogEntryId.ErrorHardwareNotStarted, recorderEnvironment.RecorderInfo.RecorderId, recorderEnvironment.RecorderInfo.DisplayName, SourceType.Hardware, () => VideoOS.Common.Integration.Properties.LogDefinitions.ErrorHardwareNotStarted, hardware.Name);
                 // Not started is reported as HardwareNotResponding, not a code of its own, so
                 // RescheduleCommandIfNeeded retries it like an unresponsive device.
                 return new ErrorResponse((int)Error.HardwareNotResponding, "The hardware is not started");
@@ -174,36 +189,36 @@ namespace VideoOS.Recorder
             catch(HardwareUserHandlingUnsupportedException ex)
             {
                 RecorderLog.LogError(@"(GetHardwareUsersCommand) Hardware would not return a user list. Hardware user handling is not supported on this device. Id: {0}; Error: {1}", hardware.Id, ex.Message);
-                logManager.AddLogEntry(LogEntryId.HardwareUserHandlingErrorUnsupported, hardware.Name);
-                recorderEnvironment.AuditAndSystemLogger.SystemLog(LogLevel.Error, LogEntryId.HardwareUserHandlingErrorUnsupported, recorderEnvironment.RecorderInfo.RecorderId, recorderEnvironment.RecorderInfo.DisplayName, SourceType.Hardware, () => VideoOS.Common.Integration.Properties.LogDefinitions.UserHandlingErrorUnsupported, hardware.Name);
+                logManager.AddLogEntry(LogEntryId.UserHandlingErrorUnsupported, hardware.Name);
+                recorderEnvironment.AuditAndSystemLogger.SystemLog(LogLevel.Error, LogEntryId.UserHandlingErrorUnsupported, recorderEnvironment.RecorderInfo.RecorderId, recorderEnvironment.RecorderInfo.DisplayName, SourceType.Hardware, () => VideoOS.Common.Integration.Properties.LogDefinitions.UserHandlingErrorUnsupported, hardware.Name);
                 return new ErrorResponse((int)Error.NotSupported, "The hardware does not support user handling");
             }
             catch(HardwareUserHandlingUnknownResultException ex)
             {
                 RecorderLog.LogError(@"(GetHardwareUsersCommand) Hardware would not return a user list. The hardware returned an unknown result code. Id: {0}; Error: {1}", hardware.Id, ex.Message);
-                logManager.AddLogEntry(LogEntryId.HardwareUserHandlingErrorUnknown, hardware.Name);
-                recorderEnvironment.AuditAndSystemLogger.SystemLog(LogLevel.Error, LogEntryId.HardwareUserHandlingErrorUnknown, recorderEnvironment.RecorderInfo.RecorderId, recorderEnvironment.RecorderInfo.DisplayName, SourceType.Hardware, () => VideoOS.Common.Integration.Properties.LogDefinitions.UserHandlingErrorUnknown, hardware.Name);
+                logManager.AddLogEntry(LogEntryId.UserHandlingErrorUnknown, hardware.Name);
+                recorderEnvironment.AuditAndSystemLogger.SystemLog(LogLevel.Error, LogEntryId.UserHandlingErrorUnknown, recorderEnvironment.RecorderInfo.RecorderId, recorderEnvironment.RecorderInfo.DisplayName, SourceType.Hardware, () => VideoOS.Common.Integration.Properties.LogDefinitions.UserHandlingErrorUnknown, hardware.Name);
                 return new ErrorResponse((int)Error.ExceptionGenerated, "The hardware encountered an unknown error");
             }
             catch(HardwareUserHandlingUnknownErrorException ex)
             {
                 RecorderLog.LogError(@"(GetHardwareUsersCommand) Hardware encountered an unknown error. Id: {0}; Error: {1}", hardware.Id, ex.Message);
-                logManager.AddLogEntry(LogEntryId.HardwareUserHandlingErrorUnknown, hardware.Name);
-                recorderEnvironment.AuditAndSystemLogger.SystemLog(LogLevel.Error, LogEntryId.HardwareUserHandlingErrorUnknown, recorderEnvironment.RecorderInfo.RecorderId, recorderEnvironment.RecorderInfo.DisplayName, SourceType.Hardware, () => VideoOS.Common.Integration.Properties.LogDefinitions.UserHandlingErrorUnknown, hardware.Name);
+                logManager.AddLogEntry(LogEntryId.UserHandlingErrorUnknown, hardware.Name);
+                recorderEnvironment.AuditAndSystemLogger.SystemLog(LogLevel.Error, LogEntryId.UserHandlingErrorUnknown, recorderEnvironment.RecorderInfo.RecorderId, recorderEnvironment.RecorderInfo.DisplayName, SourceType.Hardware, () => VideoOS.Common.Integration.Properties.LogDefinitions.UserHandlingErrorUnknown, hardware.Name);
                 return new ErrorResponse((int)Error.ExceptionGenerated, "The hardware encountered an unknown error");
             }
             catch(HardwareUserHandlingNoAccessException ex)
             {
                 RecorderLog.LogError(@"(GetHardwareUsersCommand) There is no access to the hardware. Id: {0}; Error: {1}", hardware.Id, ex.Message);
-                logManager.AddLogEntry(LogEntryId.HardwareErrorNoAccess, hardware.Name);
-                recorderEnvironment.AuditAndSystemLogger.SystemLog(LogLevel.Error, LogEntryId.HardwareErrorNoAccess, recorderEnvironment.RecorderInfo.RecorderId, recorderEnvironment.RecorderInfo.DisplayName, SourceType.Hardware, () => VideoOS.Common.Integration.Properties.LogDefinitions.ErrorNoHardwareAccess, hardware.Name);
+                logManager.AddLogEntry(LogEntryId.ErrorNoHardwareAccess, hardware.Name);
+                recorderEnvironment.AuditAndSystemLogger.SystemLog(LogLevel.Error, LogEntryId.ErrorNoHardwareAccess, recorderEnvironment.RecorderInfo.RecorderId, recorderEnvironment.RecorderInfo.DisplayName, SourceType.Hardware, () => VideoOS.Common.Integration.Properties.LogDefinitions.ErrorNoHardwareAccess, hardware.Name);
                 return new ErrorResponse((int)Error.NoHardwareAccess, "There is no access to the hardware.");
             }
             catch (HardwareUserHandlingException ex)
             {
                 RecorderLog.LogError(@"(GetHardwareUsersCommand) Hardware would not return a user list. The reason is unknown. Id: {0}; Error: {1}", hardware.Id, ex.Message);
-                logManager.AddLogEntry(LogEntryId.HardwareUserHandlingErrorUnknown, hardware.Name);
-                recorderEnvironment.AuditAndSystemLogger.SystemLog(LogLevel.Error, LogEntryId.HardwareUserHandlingErrorUnknown, recorderEnvironment.RecorderInfo.RecorderId, recorderEnvironment.RecorderInfo.DisplayName, SourceType.Hardware, () => VideoOS.Common.Integration.Properties.LogDefinitions.UserHandlingErrorUnknown, hardware.Name);
+                logManager.AddLogEntry(LogEntryId.UserHandlingErrorUnknown, hardware.Name);
+                recorderEnvironment.AuditAndSystemLogger.SystemLog(LogLevel.Error, LogEntryId.UserHandlingErrorUnknown, recorderEnvironment.RecorderInfo.RecorderId, recorderEnvironment.RecorderInfo.DisplayName, SourceType.Hardware, () => VideoOS.Common.Integration.Properties.LogDefinitions.UserHandlingErrorUnknown, hardware.Name);
                 return new ErrorResponse((int)Error.ExceptionGenerated, "The hardware encountered an unknown error");
             }
         }

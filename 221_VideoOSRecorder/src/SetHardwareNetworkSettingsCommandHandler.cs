@@ -131,8 +131,8 @@ namespace VideoOS.Recorder
                 RecorderLog.LogError(
                     "(SetHardwareNetworkSettingsCommand) Hardware is not enabled. HardwareId: {0}",
                     cmd.HardwareId);
-                LogManager.AddLogEntry(LogD.Id_SetHardwareNetworkSettings_HardwareNotEnabled, device.Name);
-                _recorderEnvironment.AuditAndSystemLogger.SystemLog(LogLevel.Error, LogD.Id_SetHardwareNetworkSettings_HardwareNotEnabled, _recorderEnvironment.RecorderInfo.RecorderId, _recorderEnvironment.RecorderInfo.DisplayName, SourceType.Recorder, () => LogDefinitions.ErrorHardwareNotEnabled, device.Name);
+                LogManager.AddLogEntry(LogEntryId.ErrorHardwareNotEnabled, device.Name);
+                _recorderEnvironment.AuditAndSystemLogger.SystemLog(LogLevel.Error, LogEntryId.ErrorHardwareNotEnabled, _recorderEnvironment.RecorderInfo.RecorderId, _recorderEnvironment.RecorderInfo.DisplayName, SourceType.Recorder, () => LogDefinitions.ErrorHardwareNotEnabled, device.Name);
                 return new ErrorResponse(NotEnabledErrorCode, "Hardware is not enabled");
             }
 
@@ -141,8 +141,8 @@ namespace VideoOS.Recorder
                 RecorderLog.LogError(
                     "(SetHardwareNetworkSettingsCommand) Hardware is blocked. HardwareId: {0}",
                     cmd.HardwareId);
-                LogManager.AddLogEntry(LogD.Id_SetHardwareNetworkSettings_HardwareBlocked, device.Name);
-                _recorderEnvironment.AuditAndSystemLogger.SystemLog(LogLevel.Error, LogD.Id_SetHardwareNetworkSettings_HardwareBlocked, _recorderEnvironment.RecorderInfo.RecorderId, _recorderEnvironment.RecorderInfo.DisplayName, SourceType.Recorder, () => LogDefinitions.ErrorHardwareBlocked, device.Name);
+                LogManager.AddLogEntry(LogEntryId.ErrorHardwareBlocked, device.Name);
+                _recorderEnvironment.AuditAndSystemLogger.SystemLog(LogLevel.Error, LogEntryId.ErrorHardwareBlocked, _recorderEnvironment.RecorderInfo.RecorderId, _recorderEnvironment.RecorderInfo.DisplayName, SourceType.Recorder, () => LogDefinitions.ErrorHardwareBlocked, device.Name);
                 return new ErrorResponse(BlockedErrorCode, "Hardware is blocked");
             }
             
@@ -151,8 +151,8 @@ namespace VideoOS.Recorder
                 RecorderLog.LogError(
                     "(SetHardwareNetworkSettingsCommand) Hardware is not started. HardwareId: {0}",
                     cmd.HardwareId);
-                LogManager.AddLogEntry(LogD.Id_SetHardwareNetworkSettings_HardwareNotStarted, device.Name);
-                _recorderEnvironment.AuditAndSystemLogger.SystemLog(LogLevel.Error, LogD.Id_SetHardwareNetworkSettings_HardwareNotStarted, _recorderEnvironment.RecorderInfo.RecorderId, _recorderEnvironment.RecorderInfo.DisplayName, SourceType.Recorder, () => LogDefinitions.ErrorHardwareNotStarted, device.Name);
+                LogManager.AddLogEntry(LogEntryId.ErrorHardwareNotStarted, device.Name);
+                _recorderEnvironment.AuditAndSystemLogger.SystemLog(LogLevel.Error, LogEntryId.ErrorHardwareNotStarted, _recorderEnvironment.RecorderInfo.RecorderId, _recorderEnvironment.RecorderInfo.DisplayName, SourceType.Recorder, () => LogDefinitions.ErrorHardwareNotStarted, device.Name);
                 return new ErrorResponse(NotStartedErrorCode, "The hardware is not started");
             }
             
@@ -161,8 +161,8 @@ namespace VideoOS.Recorder
                 RecorderLog.LogError(
                     "(SetHardwareNetworkSettingsCommand) Hardware is read-only. HardwareId: {0}",
                     cmd.HardwareId);
-                LogManager.AddLogEntry(LogD.Id_SetHardwareNetworkSettings_HardwareReadOnly, device.Name);
-                _recorderEnvironment.AuditAndSystemLogger.SystemLog(LogLevel.Error, LogD.Id_SetHardwareNetworkSettings_HardwareReadOnly, _recorderEnvironment.RecorderInfo.RecorderId, _recorderEnvironment.RecorderInfo.DisplayName, SourceType.Recorder, () => LogDefinitions.ErrorHardwareReadOnly, device.Name);
+                LogManager.AddLogEntry(LogEntryId.ErrorHardwareReadOnly, device.Name);
+                _recorderEnvironment.AuditAndSystemLogger.SystemLog(LogLevel.Error, LogEntryId.ErrorHardwareReadOnly, _recorderEnvironment.RecorderInfo.RecorderId, _recorderEnvironment.RecorderInfo.DisplayName, SourceType.Recorder, () => LogDefinitions.ErrorHardwareReadOnly, device.Name);
                 return new ErrorResponse(ReadOnlyErrorCode, "The hardware is read-only");
             }
 
@@ -197,8 +197,8 @@ namespace VideoOS.Recorder
                 RecorderLog.LogError(
                     "(SetHardwareNetworkSettingsCommand) Hardware would not apply network settings. Hardware network settings handling is not supported on this device. Id: {0}; Error: {1}",
                     device.Id, e1.Message);
-                LogManager.AddLogEntry(LogD.Id_SetHardwareNetworkSettings_Error, device.Name);
-                _recorderEnvironment.AuditAndSystemLogger.SystemLog(LogLevel.Error, LogD.Id_SetHardwareNetworkSettings_Error, _recorderEnvironment.RecorderInfo.RecorderId, _recorderEnvironment.RecorderInfo.DisplayName, SourceType.Recorder, () => LogDefinitions.NetworkSettingsManagementErrorUnsupported, device.Name);
+                LogManager.AddLogEntry(LogEntryId.NetworkSettingsManagementErrorUnsupported, device.Name);
+                _recorderEnvironment.AuditAndSystemLogger.SystemLog(LogLevel.Error, LogEntryId.NetworkSettingsManagementErrorUnsupported, _recorderEnvironment.RecorderInfo.RecorderId, _recorderEnvironment.RecorderInfo.DisplayName, SourceType.Recorder, () => LogDefinitions.NetworkSettingsManagementErrorUnsupported, device.Name);
                 return new ErrorResponse(UnsupportedErrorCode, "The hardware does not support network settings handling");
             }
             catch (HardwareNetworkSettingsManagementUnknownResultException e2)
@@ -206,8 +206,8 @@ namespace VideoOS.Recorder
                 RecorderLog.LogError(
                     "(SetHardwareNetworkSettingsCommand) Hardware would not apply network settings. The hardware returned an unknown result code. Id: {0}; Error: {1}",
                     device.Id, e2.Message);
-                LogManager.AddLogEntry(LogD.Id_SetHardwareNetworkSettings_Unknown, device.Name);
-                _recorderEnvironment.AuditAndSystemLogger.SystemLog(LogLevel.Error, LogD.Id_SetHardwareNetworkSettings_Unknown, _recorderEnvironment.RecorderInfo.RecorderId, _recorderEnvironment.RecorderInfo.DisplayName, SourceType.Recorder, () => LogDefinitions.NetworkSettingsManagementErrorUnknown, device.Name);
+                LogManager.AddLogEntry(LogEntryId.NetworkSettingsManagementErrorUnknown, device.Name);
+                _recorderEnvironment.AuditAndSystemLogger.SystemLog(LogLevel.Error, LogEntryId.NetworkSettingsManagementErrorUnknown, _recorderEnvironment.RecorderInfo.RecorderId, _recorderEnvironment.RecorderInfo.DisplayName, SourceType.Recorder, () => LogDefinitions.NetworkSettingsManagementErrorUnknown, device.Name);
                 return new ErrorResponse(GenericErrorCode, "The hardware returned an unknown result code");
             }
             catch (HardwareNetworkSettingsManagementDeviceErrorException e3)
@@ -215,8 +215,8 @@ namespace VideoOS.Recorder
                 RecorderLog.LogError(
                     "(SetHardwareNetworkSettingsCommand) Hardware encountered an error. Id: {0}; Error: {1}",
                     device.Id, e3.Message);
-                LogManager.AddLogEntry(LogD.Id_SetHardwareNetworkSettings_Unknown, device.Name);
-                _recorderEnvironment.AuditAndSystemLogger.SystemLog(LogLevel.Error, LogD.Id_SetHardwareNetworkSettings_Unknown, _recorderEnvironment.RecorderInfo.RecorderId, _recorderEnvironment.RecorderInfo.DisplayName, SourceType.Recorder, () => LogDefinitions.NetworkSettingsManagementErrorUnknown, device.Name);
+                LogManager.AddLogEntry(LogEntryId.NetworkSettingsManagementErrorUnknown, device.Name);
+                _recorderEnvironment.AuditAndSystemLogger.SystemLog(LogLevel.Error, LogEntryId.NetworkSettingsManagementErrorUnknown, _recorderEnvironment.RecorderInfo.RecorderId, _recorderEnvironment.RecorderInfo.DisplayName, SourceType.Recorder, () => LogDefinitions.NetworkSettingsManagementErrorUnknown, device.Name);
                 return new ErrorResponse(GenericErrorCode, "The hardware encountered an error");
             }
             catch (HardwareNetworkSettingsManagementUnknownErrorException e4)
@@ -224,8 +224,8 @@ namespace VideoOS.Recorder
                 RecorderLog.LogError(
                     "(SetHardwareNetworkSettingsCommand) Hardware encountered an unknown error. Id: {0}; Error: {1}",
                     device.Id, e4.Message);
-                LogManager.AddLogEntry(LogD.Id_SetHardwareNetworkSettings_Unknown, device.Name);
-                _recorderEnvironment.AuditAndSystemLogger.SystemLog(LogLevel.Error, LogD.Id_SetHardwareNetworkSettings_Unknown, _recorderEnvironment.RecorderInfo.RecorderId, _recorderEnvironment.RecorderInfo.DisplayName, SourceType.Recorder, () => LogDefinitions.NetworkSettingsManagementErrorUnknown, device.Name);
+                LogManager.AddLogEntry(LogEntryId.NetworkSettingsManagementErrorUnknown, device.Name);
+                _recorderEnvironment.AuditAndSystemLogger.SystemLog(LogLevel.Error, LogEntryId.NetworkSettingsManagementErrorUnknown, _recorderEnvironment.RecorderInfo.RecorderId, _recorderEnvironment.RecorderInfo.DisplayName, SourceType.Recorder, () => LogDefinitions.NetworkSettingsManagementErrorUnknown, device.Name);
                 return new ErrorResponse(GenericErrorCode, "The hardware encountered an unknown error");
             }
             catch (HardwareNetworkSettingsManagementNoAccessException e5)
@@ -233,8 +233,8 @@ namespace VideoOS.Recorder
                 RecorderLog.LogError(
                     "(SetHardwareNetworkSettingsCommand) There is no access to the hardware. Id: {0}; Error: {1}",
                     device.Id, e5.Message);
-                LogManager.AddLogEntry(LogD.Id_SetHardwareNetworkSettings_NoAccess, device.Name);
-                _recorderEnvironment.AuditAndSystemLogger.SystemLog(LogLevel.Error, LogD.Id_SetHardwareNetworkSettings_NoAccess, _recorderEnvironment.RecorderInfo.RecorderId, _recorderEnvironment.RecorderInfo.DisplayName, SourceType.Recorder, () => LogDefinitions.ErrorNoHardwareAccess, device.Name);
+                LogManager.AddLogEntry(LogEntryId.ErrorNoHardwareAccess, device.Name);
+                _recorderEnvironment.AuditAndSystemLogger.SystemLog(LogLevel.Error, LogEntryId.ErrorNoHardwareAccess, _recorderEnvironment.RecorderInfo.RecorderId, _recorderEnvironment.RecorderInfo.DisplayName, SourceType.Recorder, () => LogDefinitions.ErrorNoHardwareAccess, device.Name);
                 return new ErrorResponse(NoAccessErrorCode, "There is no access to the hardware.");
             }
             catch (HardwareNetworkSettingsManagementException e6)
@@ -242,8 +242,8 @@ namespace VideoOS.Recorder
                 RecorderLog.LogError(
                     "(SetHardwareNetworkSettingsCommand) Hardware would not apply network settings. The reason is unknown. Id: {0}; Error: {1}",
                     device.Id, e6.Message);
-                LogManager.AddLogEntry(LogD.Id_SetHardwareNetworkSettings_Unknown, device.Name);
-                _recorderEnvironment.AuditAndSystemLogger.SystemLog(LogLevel.Error, LogD.Id_SetHardwareNetworkSettings_Unknown, _recorderEnvironment.RecorderInfo.RecorderId, _recorderEnvironment.RecorderInfo.DisplayName, SourceType.Recorder, () => LogDefinitions.NetworkSettingsManagementErrorUnknown, device.Name);
+                LogManager.AddLogEntry(LogEntryId.NetworkSettingsManagementErrorUnknown, device.Name);
+                _recorderEnvironment.AuditAndSystemLogger.SystemLog(LogLevel.Error, LogEntryId.NetworkSettingsManagementErrorUnknown, _recorderEnvironment.RecorderInfo.RecorderId, _recorderEnvironment.RecorderInfo.DisplayName, SourceType.Recorder, () => LogDefinitions.NetworkSettingsManagementErrorUnknown, device.Name);
                 return new ErrorResponse(GenericErrorCode, "The hardware returned a generic error");
             }
         }
