@@ -8,7 +8,7 @@ using VideoOS.RemoteClient.Application.Controllers;
 using VideoOS.RemoteClient.Application.Controllers.Workroom;
 using VideoOS.RemoteClient.Application.Controllers.WorkSpace;
 using VideoOS.RemoteClient.Application.Data.ContentTypes.CameraContentType;
-using VideoOS.RemoteClient.Universal.Utilities.Comparison;
+using VideoOS.Universal.Utilities.Comparison;
 using VideoOS.Shared.ServerAPI;
 using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
 

@@ -7,7 +7,7 @@ using VideoOS.RemoteClient.Application.Controllers.Workroom;
 using VideoOS.RemoteClient.Application.Controllers.WorkSpace;
 using VideoOS.RemoteClient.Application.Data.ContentTypes.CameraContentType;
 using VideoOS.RemoteClient.Application.UI.Content.Grid;
-using VideoOS.RemoteClient.Universal.Utilities.Comparison;
+using VideoOS.Universal.Utilities.Comparison;
 using VideoOS.Shared.ServerAPI;
 
 namespace VideoOS.RemoteClient.Application.Actions

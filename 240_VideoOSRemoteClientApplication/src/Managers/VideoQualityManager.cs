@@ -14,7 +14,7 @@ using VideoOS.Common.SharedComponent.Options;
 using VideoOS.UI.Common.WPF.Utils.MessageBox;
 using VideoOS.Shared;
 using System.Windows;
-using VideoOS.RemoteClient.Application.ControllerManager;
+using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
 using VideoOS.Platform.UI;
 namespace VideoOS.RemoteClient.Application.Managers
 {

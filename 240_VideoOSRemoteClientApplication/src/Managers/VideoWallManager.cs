@@ -46,7 +46,7 @@ using VideoOS.UI.Common.WPF.Utils.Threading;
 using VideoOS.Shared;
 using VideoOS.Utilities;
 using VideoOS.Utilities.Validation;
-using VideoOS.RemoteClient.Universal.Utilities.Comparison;
+using VideoOS.Universal.Utilities.Comparison;
 using Action = VideoOS.RemoteClient.Data.ServiceChannelData.Action;
 using Monitor = VideoOS.RemoteClient.Data.VideoWall.Monitor;
 

@@ -4,7 +4,7 @@ using System.ComponentModel;
 using System.Diagnostics;
 using System.Windows.Input;
 using VideoOS.RemoteClient.Application.Common;
-using VideoOS.RemoteClient.Application.ControllerManager;
+using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
 using VideoOS.RemoteClient.Application.Data.Configuration;
 using VideoOS.RemoteClient.Application.Data.Options;
 using VideoOS.Common.SharedComponent.Options;

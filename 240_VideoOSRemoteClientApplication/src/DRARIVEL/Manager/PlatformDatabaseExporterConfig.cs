@@ -8,7 +8,7 @@ using VideoOS.Platform;
 using VideoOS.Platform.Client;
 using VideoOS.RemoteClient.Application.Common.Plugin;
 using VideoOS.Shared.ServerAPI;
-using VideoOS.RemoteClient.Application.ControllerManager;
+using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
 using VideoOS.Platform.Admin;
 
 namespace VideoOS.RemoteClient.Application.DRARIVEL.Manager

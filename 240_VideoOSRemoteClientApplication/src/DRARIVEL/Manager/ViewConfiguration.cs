@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Xml;
 using VideoOS.Platform;
 using VideoOS.Platform.Client;
-using VideoOS.RemoteClient.Application.ControllerManager;
+using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
 using VideoOS.RemoteClient.Application.Controllers.MultiWindowController;
 using VideoOS.RemoteClient.Application.Data.Configuration;
 using VideoOS.RemoteClient.Application.Data.ContentTypes.CameraContentType;

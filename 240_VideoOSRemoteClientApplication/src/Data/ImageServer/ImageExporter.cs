@@ -3,7 +3,7 @@ using Microsoft.Extensions.Logging;
 using VideoOS.ExportClient;
 using VideoOS.RemoteClient.Application.Common;
 using VideoOS.RemoteClient.Application.Controllers.DigitalZoomController;
-using VideoOS.RemoteClient.UI.Common.Data.SequenceRetriever;
+using VideoOS.UI.Common.Data.SequenceRetriever;
 using VideoOS.Shared.ServerAPI;
 using VideoOS.UI.Common.Data.SequenceRetriever;
 

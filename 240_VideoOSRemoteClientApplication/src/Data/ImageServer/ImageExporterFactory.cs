@@ -1,6 +1,6 @@
 using VideoOS.ExportClient;
 using VideoOS.RemoteClient.Application.Common;
-using VideoOS.RemoteClient.UI.Common.Data.SequenceRetriever;
+using VideoOS.UI.Common.Data.SequenceRetriever;
 using VideoOS.Shared.ServerAPI;
 using VideoOS.UI.Common.Data.SequenceRetriever;
 

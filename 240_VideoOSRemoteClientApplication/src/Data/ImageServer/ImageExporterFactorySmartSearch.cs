@@ -1,4 +1,4 @@
-using VideoOS.RemoteClient.UI.Common.Data.SequenceRetriever;
+using VideoOS.UI.Common.Data.SequenceRetriever;
 using VideoOS.UI.Common.Data.SequenceRetriever;
 
 namespace VideoOS.RemoteClient.Application.Data.ImageServer

@@ -44,7 +44,7 @@ using VideoOS.RemoteClient.Data.LookUps;
 using VideoOS.RemoteClient.Data.PTZ;
 using VideoOS.RemoteClient.Data.UIState;
 using VideoOS.RemoteClient.Data.VideoWall;
-using VideoOS.RemoteClient.UI.Common.Data.ConnectionPool;
+using VideoOS.UI.Common.Data.ConnectionPool;
 using VideoOS.UI.Common.WPF.Annotations;
 using VideoOS.Security.Permissions.SmartWallActions;
 using VideoOS.Shared;

@@ -5,7 +5,7 @@ using Microsoft.Extensions.Logging;
 using VideoOS.Common.Proxy.Server.WCF;
 using VideoOS.DatabaseUtility;
 using VideoOS.DatabaseUtility.MediaStorage;
-using VideoOS.RemoteClient.UI.Common.Data.ConnectionPool;
+using VideoOS.UI.Common.Data.ConnectionPool;
 using VideoOS.UI.Common.Data.ConnectionPool;
 
 namespace VideoOS.RemoteClient.Application.Data.Offline

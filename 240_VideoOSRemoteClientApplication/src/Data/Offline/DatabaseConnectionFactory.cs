@@ -1,5 +1,5 @@
-using VideoOS.RemoteClient.Application.ControllerManager;
-using VideoOS.RemoteClient.UI.Common.Data.ConnectionPool;
+using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
+using VideoOS.UI.Common.Data.ConnectionPool;
 using VideoOS.UI.Common.Data.ConnectionPool;
 
 namespace VideoOS.RemoteClient.Application.Data.Offline

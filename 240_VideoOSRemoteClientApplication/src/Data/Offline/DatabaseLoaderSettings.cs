@@ -1,4 +1,4 @@
-using VideoOS.RemoteClient.UI.Common.Data.ConnectionPool;
+using VideoOS.UI.Common.Data.ConnectionPool;
 
 namespace VideoOS.RemoteClient.Application.Data.Offline
 {

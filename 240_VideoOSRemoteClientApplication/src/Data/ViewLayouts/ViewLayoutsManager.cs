@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
 using VideoOS.RemoteClient.Application.Common;
-using VideoOS.RemoteClient.Application.ControllerManager;
+using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
 using VideoOS.RemoteClient.Application.Managers.OptionManagers;
 using VideoOS.RemoteClient.Data.ViewLayout;
 using VideoOS.Common.SharedComponent.Options;

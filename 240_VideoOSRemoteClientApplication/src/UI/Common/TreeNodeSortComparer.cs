@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Windows;
 using VideoOS.RemoteClient.Application.UI.Panels.Controls.OverlayButtonsControl;
 using VideoOS.UI.Common.WPF.LoadAndGrowTreeView;
-using VideoOS.RemoteClient.Universal.Utilities.Comparison;
+using VideoOS.Universal.Utilities.Comparison;
 using VideoOS.Shared.ServerAPI;
 
 namespace VideoOS.RemoteClient.Application.UI.Common

@@ -21,7 +21,7 @@ using System.Windows.Media;
 using VideoOS.RemoteClient.Application.UI.Common;
 using VideoOS.RemoteClient.Application.UI.Common.ViewMenuItems.WinForms;
 using VideoOS.RemoteClient.Application.UI.ContextMenuBuilder.resources;
-using VideoOS.RemoteClient.Universal.Utilities.Comparison;
+using VideoOS.Universal.Utilities.Comparison;
 
 namespace VideoOS.RemoteClient.Application.UI.ContextMenuBuilder
 {

@@ -11,6 +11,7 @@ namespace VideoOS.RemoteClient.Application.UI.PrivacyProtection
     using Data.ImageServer;
     using VideoOS.UI.Common.Controllers;
     using VideoOS.UI.Common.WPF.Utils.MvvmHelpers;
+    using VideoOS.RemoteClient.Application.Data.Export;
 
     /// <summary>
     /// ViewModel for the PrivacyMaskDialog

@@ -47,7 +47,7 @@ using VideoOS.Common.Definition;
 using VideoOS.Common.SharedComponent.Options;
 using VideoOS.UI.Common.WPF.Utils.Converters;
 using VideoOS.UI.Common.WPF.Utils.MessageBox;
-using VideoOS.RemoteClient.Universal.Utilities.Comparison;
+using VideoOS.Universal.Utilities.Comparison;
 using VideoOS.UI.Common.WPF.Utils;
 using VideoOS.UI.Common.WPF.Annotations;
 using VideoOS.UI.Common.WPF.VideoPlayer;

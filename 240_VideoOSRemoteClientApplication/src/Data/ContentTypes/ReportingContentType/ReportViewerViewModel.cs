@@ -14,7 +14,7 @@ using VideoOS.Common.Definition;
 using VideoOS.Common.Interfaces;
 using VideoOS.Common.Login;
 using VideoOS.Common.State;
-using VideoOS.RemoteClient.UI.Common.Data;
+using VideoOS.UI.Common.Data;
 using VideoOS.UI.Common.WPF.CustomControls;
 using VideoOS.UI.Common.WPF.Dashboard;
 using VideoOS.RemoteClient.UI.Common.WPF.Dashboard.Functor;

@@ -7,7 +7,7 @@ using VideoOS.RemoteClient.Application.Common;
 using VideoOS.RemoteClient.Application.Controllers;
 using VideoOS.RemoteClient.Application.Data.Export.Job.ExportTasks.VideoClip;
 using VideoOS.RemoteClient.Application.Data.Options;
-using VideoOS.RemoteClient.Application.ControllerManager;
+using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
 using VideoOS.RemoteClient.Application.Managers.OptionManagers;
 using VideoOS.Common.SharedComponent.Options;
 using VideoOS.Shared.ServerAPI;

@@ -1,4 +1,4 @@
-using VideoOS.RemoteClient.Application.ControllerManager;
+using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
 using VideoOS.RemoteClient.Application.Managers.AuditLog;
 using System;
 using VideoOS.RemoteClient.Application.Managers.AuditLog.resources;

@@ -1,7 +1,7 @@
 using System.Threading.Tasks;
 using VideoOS.RemoteClient.Application.Data.Configuration;
 using VideoOS.RemoteClient.Data.VideoWall;
-using VideoOS.RemoteClient.Universal.Utilities.Comparison;
+using VideoOS.Universal.Utilities.Comparison;
 
 namespace VideoOS.RemoteClient.Application.UI.Common.ViewTree
 {

@@ -7,7 +7,7 @@ using VideoOS.RemoteClient.Common.Events;
 using VideoOS.RemoteClient.Application.Utility;
 using VideoOS.RemoteClient.Application.UI.Common.Dialogs.Base;
 using VideoOS.RemoteClient.Messages;
-using VideoOS.RemoteClient.Universal.Utilities.Comparison;
+using VideoOS.Universal.Utilities.Comparison;
 using VideoOS.RemoteClient.Universal.Utilities.MessageBox;
 
 namespace VideoOS.RemoteClient.Application.UI.Common.ViewTree

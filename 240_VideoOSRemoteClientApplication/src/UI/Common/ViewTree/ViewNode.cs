@@ -5,7 +5,7 @@ using System.Threading.Tasks;
 using VideoOS.RemoteClient.Application.Data.Configuration;
 using VideoOS.RemoteClient.Application.Data.Export;
 using VideoOS.RemoteClient.Application.DRARIVEL;
-using VideoOS.RemoteClient.Universal.Utilities.Comparison;
+using VideoOS.Universal.Utilities.Comparison;
 
 namespace VideoOS.RemoteClient.Application.UI.Common.ViewTree
 {

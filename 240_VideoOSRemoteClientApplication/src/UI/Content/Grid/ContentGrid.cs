@@ -40,7 +40,7 @@ using VideoOS.RemoteClient.Application.Properties;
 using VideoOS.RemoteClient.Application.Util;
 using VideoOS.RemoteClient.Data.EventArgs.ServiceChannel;
 using VideoOS.RemoteClient.Data.VideoWall;
-using VideoOS.RemoteClient.UI.Common.Data.DragDrop;
+using VideoOS.UI.Common.Data.DragDrop;
 using VideoOS.UI.Common.WPF.Annotations;
 using VideoOS.UI.Common.WPF.VideoPlayer;
 using VideoOS.RemoteClient.UI.Common.WPF.VideoPlayer.Export;

@@ -36,7 +36,7 @@ using VideoOS.RemoteClient.Application.UI.Common.ViewMenuItems.WinForms;
 using VideoOS.RemoteClient.Application.UI.Common.ViewMenuItems.Wpf;
 using VideoOS.RemoteClient.Application.UI.Offline.AddSource;
 using VideoOS.RemoteClient.Application.UI.Panels.ViewModels;
-using VideoOS.RemoteClient.UI.Common.Data.DragDrop;
+using VideoOS.UI.Common.Data.DragDrop;
 using VideoOS.UI.Common.WPF.LoadAndGrowTreeView;
 using VideoOS.UI.Common.WPF.Utils.Converters;
 using VideoOS.UI.Common.WPF.Utils.MessageBox;

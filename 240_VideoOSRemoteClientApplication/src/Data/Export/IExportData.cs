@@ -1,0 +1,40 @@
+using System.Collections.Generic;
+using System.Xml;
+
+namespace VideoOS.RemoteClient.Application.Data.Export
+{
+	/// <summary>
+	/// What an export is made of: its name and destination, the formats and the view items' settings; see
+	/// <see cref="ExportData"/> and the export dialog's view model.
+	/// </summary>
+	public interface IExportData
+	{
+		string ExportName { get; }
+
+		string ExportPath { get; }
+
+		string SelectedExportPath { get; }
+
+		bool ExportToPath { get; }
+
+		bool ExportToOptics { get; }
+
+		string OpticalRecorderDriveLetter { get; }
+
+		VideoClipFormatData VideoClipFormatData { get; }
+
+		StillImageFormatData StillImageFormatData { get; }
+
+		SmartClientPlayerFormatData SmartClientPlayerFormatData { get; }
+
+		IEnumerable<IExportSettings> IncludedViewItemsSettings { get; }
+
+		TimeInterval DefaultTimeInterval { get; }
+
+		bool ChangingPrivacyMaskIsAllowed { get; }
+
+		TimeInterval GetEntireTimeInterval();
+
+		void WriteXml(XmlWriter writer);
+	}
+}
