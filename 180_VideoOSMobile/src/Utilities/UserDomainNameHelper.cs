@@ -1,4 +1,5 @@
 using System;
+using System.Security.Principal;
 
 namespace VideoOS.Mobile.Utilities
 {
@@ -27,6 +28,33 @@ namespace VideoOS.Mobile.Utilities
             }
             var at = name.LastIndexOf('@');
             return at >= 0 && at < name.Length - 1 ? name.Substring(at + 1) : missing;
+        }
+
+        /// <summary>
+        /// The account part of an account name: "CORP\ann" and "ann@corp.local" give "ann"; a name
+        /// without a domain is given back as it is.
+        /// </summary>
+        public static string GetUser(string name)
+        {
+            if (string.IsNullOrEmpty(name))
+            {
+                return name;
+            }
+            var backslash = name.IndexOf('\\');
+            if (backslash >= 0)
+            {
+                return name.Substring(backslash + 1);
+            }
+            var at = name.LastIndexOf('@');
+            return at > 0 ? name.Substring(0, at) : name;
+        }
+
+        /// <summary>
+        /// The DOMAIN\account name of a well-known account (such as the network service) on this machine.
+        /// </summary>
+        public static string DetermineSystemAccountName(WellKnownSidType sidType)
+        {
+            return new SecurityIdentifier(sidType, null).Translate(typeof(NTAccount)).Value;
         }
     }
 }

@@ -1,5 +1,6 @@
 using System;
 using System.Net;
+using VideoOS.Mobile.Http;
 using Microsoft.Extensions.Logging;
 using VideoOS.Mobile.CommonUtilities;
 using VideoOS.Mobile.Configuration;

@@ -7,6 +7,7 @@ using VideoOS.Mobile.Portable.Common;
 using VideoOS.Mobile.Portable.MetaChannel.CommEntries;
 using VideoOS.Mobile.Portable.Utilities;
 using VideoOS.Mobile.SDK.Portable.Management;
+using Math = System.Math;
 
 namespace VideoOS.Mobile.Server.Service.MetaChannel
 {

@@ -1,5 +1,6 @@
 using System;
 using System.Net;
+using VideoOS.Mobile.Http;
 using VideoOS.Mobile.MetaChannel;
 using VideoOS.Mobile.Portable;
 using System.Linq;

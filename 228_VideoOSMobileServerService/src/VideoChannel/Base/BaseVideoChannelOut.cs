@@ -3,6 +3,7 @@ using VideoOS.Mobile.Portable.VideoChannel;
 using VideoOS.Mobile.Portable.VideoChannel.Binary;
 using VideoOS.Mobile.VideoChannel;
 using VideoData = VideoOS.Mobile.Portable.VideoChannel.VideoData;
+using BinaryFrameGenerator = VideoOS.Mobile.Portable.VideoChannel.Binary.BinaryFrameGenerator;
 
 namespace VideoOS.Mobile.Server.Service.VideoChannel.Base
 {
