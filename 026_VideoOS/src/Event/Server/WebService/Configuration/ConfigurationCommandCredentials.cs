@@ -25,7 +25,7 @@ namespace VideoOS.Event.Server.WebService.Configuration
         /// Creates the alarm definition.
         /// </summary>
         /// <param name="alarmDefinition">The alarm definition to be created.</param>
-        public bool CreateAlarmDefinition(AlarmDefinition alarmDefinition)
+        public bool CreateAlarmDefinition(VideoOS.EventServer.Alarms.Domain.Configuration.AlarmDefinition alarmDefinition)
         {
             // The service runs as a single instance with multiple concurrent calls and no
             // synchronization context, so all operations share these readonly fields across
@@ -44,7 +44,7 @@ namespace VideoOS.Event.Server.WebService.Configuration
         /// Updates the alarm definition.
         /// </summary>
         /// <param name="alarmDefinition">The alarm definition to be updated.</param>
-        public bool UpdateAlarmDefinition(AlarmDefinition alarmDefinition)
+        public bool UpdateAlarmDefinition(VideoOS.EventServer.Alarms.Domain.Configuration.AlarmDefinition alarmDefinition)
         {
             return CallWithUserValidation(userIds => _alarmConfigurationCommand.UpdateAlarmDefinition(userIds, alarmDefinition));
         }
@@ -75,7 +75,7 @@ namespace VideoOS.Event.Server.WebService.Configuration
         /// Goes through the same validation wrapper as the mutating operations, so reads also
         /// require valid credentials.
         /// </summary>
-        public AlarmDefinition GetAlarmDefinition(Guid alarmDefinitionId)
+        public VideoOS.EventServer.Alarms.Domain.Configuration.AlarmDefinition GetAlarmDefinition(Guid alarmDefinitionId)
         {
             return CallWithUserValidation(
                 userIds => _alarmConfigurationCommand.GetAlarmDefinition(userIds, alarmDefinitionId));
@@ -90,7 +90,7 @@ namespace VideoOS.Event.Server.WebService.Configuration
         /// <summary>
         /// Returns every alarm definition the command yields for the resolved user ids.
         /// </summary>
-        public AlarmDefinition[] GetAlarmDefinitions()
+        public VideoOS.EventServer.Alarms.Domain.Configuration.AlarmDefinition[] GetAlarmDefinitions()
         {
             return CallWithUserValidation(
                 userIds => _alarmConfigurationCommand.GetAlarmDefinitions(userIds));
@@ -388,7 +388,7 @@ namespace VideoOS.Event.Server.WebService.Configuration
         /// <summary>
         /// The culture string is forwarded as given.
         /// </summary>
-        public EventType[] GetEventTypes(string cultureStr)
+        public VideoOS.EventServer.Common.Domain.Config.EventType[] GetEventTypes(string cultureStr)
         {
             return CallWithUserValidation(
                 userIds => _configurationCommand.GetEventTypes(userIds, cultureStr));
@@ -400,7 +400,7 @@ namespace VideoOS.Event.Server.WebService.Configuration
     /// </summary>
     internal partial class ConfigurationCommandCredentials
     {
-        public EventTypeGroup[] GetEventTypeGroups(string cultureStr)
+        public VideoOS.EventServer.Common.Domain.Config.EventTypeGroup[] GetEventTypeGroups(string cultureStr)
         {
             return CallWithUserValidation(
                 userIds => _configurationCommand.GetEventTypeGroups(userIds, cultureStr));
@@ -415,7 +415,7 @@ namespace VideoOS.Event.Server.WebService.Configuration
         /// <summary>
         /// Unlike GetEventTypes, this takes a source id and a language id.
         /// </summary>
-        public EventType[] GetEventTypesForUser(Guid sourceId, string languageId)
+        public VideoOS.EventServer.Common.Domain.Config.EventType[] GetEventTypesForUser(Guid sourceId, string languageId)
         {
             return CallWithUserValidation(
                 userIds => _configurationCommand.GetEventTypesForUser(userIds, sourceId, languageId));
@@ -600,7 +600,7 @@ namespace VideoOS.Event.Server.WebService.Configuration
     /// </summary>
     internal partial class ConfigurationCommandCredentials
     {
-        public GeneralSettings GetGeneralSettings()
+        public VideoOS.EventServer.Alarms.Domain.AlarmSettings.GeneralSettings GetGeneralSettings()
         {
             return CallWithUserValidation(
                 userIds => _alarmConfigurationCommand.GetGeneralSettings(userIds));
@@ -610,7 +610,7 @@ namespace VideoOS.Event.Server.WebService.Configuration
         /// Returns the command's boolean result. An authentication failure surfaces as a fault, not
         /// as false.
         /// </summary>
-        public bool SetGeneralSettings(GeneralSettings generalSettings)
+        public bool SetGeneralSettings(VideoOS.EventServer.Alarms.Domain.AlarmSettings.GeneralSettings generalSettings)
         {
             return CallWithUserValidation(
                 userIds => _alarmConfigurationCommand.SetGeneralSettings(userIds, generalSettings));

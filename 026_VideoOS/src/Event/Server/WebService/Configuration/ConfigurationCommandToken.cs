@@ -77,7 +77,7 @@ namespace VideoOS.Event.Server.WebService.Configuration
 		/// <param name="token">The token.</param>
 		/// <param name="alarmDefinition">object that describes the alarm.</param>
 		/// <returns>true if successful or false.</returns>
-		public bool CreateAlarmDefinition(string token, AlarmDefinition alarmDefinition)
+		public bool CreateAlarmDefinition(string token, VideoOS.EventServer.Alarms.Domain.Configuration.AlarmDefinition alarmDefinition)
 		{
 			// The token goes to the alarm service as received and is not validated here. Faults
 			// from this client reach the caller unwrapped, not as ConfigurationServiceFault. The
@@ -91,7 +91,7 @@ namespace VideoOS.Event.Server.WebService.Configuration
 		/// <param name="token">The token.</param>
 		/// <param name="alarmDefinition">The alarm definition.</param>
 		/// <returns>true if successful or false.</returns>
-		public bool UpdateAlarmDefinition(string token, AlarmDefinition alarmDefinition)
+		public bool UpdateAlarmDefinition(string token, VideoOS.EventServer.Alarms.Domain.Configuration.AlarmDefinition alarmDefinition)
 		{
 			return _alarmConfigurationCommandTokenClient.UpdateAlarmDefinition(token, alarmDefinition);
 		}
@@ -113,7 +113,7 @@ namespace VideoOS.Event.Server.WebService.Configuration
 		/// <param name="token">The token.</param>
 		/// <param name="alarmDefinitionId">Guid id of the alarm.</param>
 		/// <returns>an <see cref="AlarmDefinition" /> object or null if not found.</returns>
-		public AlarmDefinition GetAlarmDefinition(string token, Guid alarmDefinitionId)
+		public VideoOS.EventServer.Alarms.Domain.Configuration.AlarmDefinition GetAlarmDefinition(string token, Guid alarmDefinitionId)
 		{
 			return _alarmConfigurationCommandTokenClient.GetAlarmDefinition(token, alarmDefinitionId);
 		}
@@ -125,7 +125,7 @@ namespace VideoOS.Event.Server.WebService.Configuration
 		/// <returns>
 		/// A list of <see cref="AlarmDefinition" /> objects.
 		/// </returns>
-		public AlarmDefinition[] GetAlarmDefinitions(string token)
+		public VideoOS.EventServer.Alarms.Domain.Configuration.AlarmDefinition[] GetAlarmDefinitions(string token)
 		{
 			return _alarmConfigurationCommandTokenClient.GetAlarmDefinitions(token);
 		}
@@ -196,7 +196,7 @@ namespace VideoOS.Event.Server.WebService.Configuration
 		/// <summary>
 		/// Get general alarm settings.
 		/// </summary>
-		public GeneralSettings GetGeneralSettings(string token)
+		public VideoOS.EventServer.Alarms.Domain.AlarmSettings.GeneralSettings GetGeneralSettings(string token)
 		{
 			// Forwarded to the alarm service without local token validation.
 			return _alarmConfigurationCommandTokenClient.GetGeneralSettings(token);
@@ -205,7 +205,7 @@ namespace VideoOS.Event.Server.WebService.Configuration
 		/// <summary>
 		/// Set general alarm settings.
 		/// </summary>
-		public bool SetGeneralSettings(string token, GeneralSettings generalSettings)
+		public bool SetGeneralSettings(string token, VideoOS.EventServer.Alarms.Domain.AlarmSettings.GeneralSettings generalSettings)
 		{
 			return _alarmConfigurationCommandTokenClient.SetGeneralSettings(token, generalSettings);
 		}
@@ -302,7 +302,7 @@ namespace VideoOS.Event.Server.WebService.Configuration
 		/// </summary>
 		/// <param name="cultureStr">Identifier for culture, like en-US and da-DK.</param>
 		/// <returns>Array of EventType.</returns>
-		public EventType[] GetEventTypes(string token, string cultureStr)
+		public VideoOS.EventServer.Common.Domain.Config.EventType[] GetEventTypes(string token, string cultureStr)
 		{
 			return CallWithUserValidation(token, userIds => _configurationCommand.GetEventTypes(userIds, cultureStr));
 		}
@@ -312,7 +312,7 @@ namespace VideoOS.Event.Server.WebService.Configuration
 		/// </summary>
 		/// <param name="cultureStr">Identifier for culture, like en-US and da-DK.</param>
 		/// <returns>Array of event type group.</returns>
-		public EventTypeGroup[] GetEventTypeGroups(string token, string cultureStr)
+		public VideoOS.EventServer.Common.Domain.Config.EventTypeGroup[] GetEventTypeGroups(string token, string cultureStr)
 		{
 			return CallWithUserValidation(token, userIds => _configurationCommand.GetEventTypeGroups(userIds, cultureStr));
 		}
@@ -323,7 +323,7 @@ namespace VideoOS.Event.Server.WebService.Configuration
 		/// <param name="sourceId">FQID to be used for filtering supported event types, currently this can be a Hardware of Device.</param>
 		/// <param name="languageId">Identifier of language localization to be used.</param>
 		/// <returns>Array of user visible event types.</returns>
-		public EventType[] GetEventTypesForUser(string token, Guid sourceId, string languageId)
+		public VideoOS.EventServer.Common.Domain.Config.EventType[] GetEventTypesForUser(string token, Guid sourceId, string languageId)
 		{
 			return CallWithUserValidation(token, userIds => _configurationCommand.GetEventTypesForUser(userIds, sourceId, languageId));
 		}

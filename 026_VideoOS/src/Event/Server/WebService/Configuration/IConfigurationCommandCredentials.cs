@@ -17,7 +17,6 @@ using VideoOS.IdentityServer.Common.Abstractions;
 using VideoOS.EventServer.WebService.Common.HttpGenericHandling;
 using Microsoft.Extensions.Logging;
 using AlarmDataSettings = VideoOS.EventServer.Alarms.Configuration.SoapApi.AlarmDataSettings;
-using TimeProfileDefinition = VideoOS.EventServer.Alarms.Domain.Configuration.TimeProfileDefinition;
 
 // ReSharper disable once CheckNamespace
 namespace VideoOS.Event.Server.WebService.Configuration
@@ -82,7 +81,7 @@ namespace VideoOS.Event.Server.WebService.Configuration
         [OperationContract]
         [Obsolete("Removed.Enterprise version not supported anymore.", true)]
         [FaultContract(typeof(VideoOS.EventServer.Common.Domain.ConfigurationServiceFault))]
-        bool CreateTimeProfileDefinition(VideoOS.EventServer.Alarms.Configuration.SoapApi.TimeProfileDefinition timeprofileDefinition);
+        bool CreateTimeProfileDefinition(TimeProfileDefinition timeprofileDefinition);
 
 		/// <summary>
 		/// Updates an time profile definition.
@@ -92,7 +91,7 @@ namespace VideoOS.Event.Server.WebService.Configuration
         [OperationContract]
         [Obsolete("Removed.Enterprise version not supported anymore.", true)]
         [FaultContract(typeof(VideoOS.EventServer.Common.Domain.ConfigurationServiceFault))]
-        bool UpdateTimeProfileDefinition(VideoOS.EventServer.Alarms.Configuration.SoapApi.TimeProfileDefinition timeprofileDefinition);
+        bool UpdateTimeProfileDefinition(TimeProfileDefinition timeprofileDefinition);
 
 		/// <summary>
 		/// Deletes an time profile definition.
@@ -112,7 +111,7 @@ namespace VideoOS.Event.Server.WebService.Configuration
         [OperationContract]
         [Obsolete("Removed.Enterprise version not supported anymore.", true)]
         [FaultContract(typeof(VideoOS.EventServer.Common.Domain.ConfigurationServiceFault))]
-        VideoOS.EventServer.Alarms.Configuration.SoapApi.TimeProfileDefinition GetTimeProfileDefinition(Guid timeprofileDefinitionId);
+        TimeProfileDefinition GetTimeProfileDefinition(Guid timeprofileDefinitionId);
 
 		/// <summary>
 		/// Gets time profile definitions.
@@ -121,7 +120,7 @@ namespace VideoOS.Event.Server.WebService.Configuration
         [OperationContract]
         [Obsolete("Removed.Enterprise version not supported anymore.", true)]
         [FaultContract(typeof(VideoOS.EventServer.Common.Domain.ConfigurationServiceFault))]
-        VideoOS.EventServer.Alarms.Configuration.SoapApi.TimeProfileDefinition[] GetTimeProfileDefinitions();
+        TimeProfileDefinition[] GetTimeProfileDefinitions();
 
         /// <summary>
 		/// Gets the general settings. Event data retention settings are part of the event general setting maintained on the

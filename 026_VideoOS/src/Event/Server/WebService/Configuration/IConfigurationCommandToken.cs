@@ -17,7 +17,6 @@ using VideoOS.IdentityServer.Common.Abstractions;
 using VideoOS.EventServer.WebService.Common.HttpGenericHandling;
 using Microsoft.Extensions.Logging;
 using AlarmDataSettings = VideoOS.EventServer.Alarms.Configuration.SoapApi.AlarmDataSettings;
-using TimeProfileDefinition = VideoOS.EventServer.Alarms.Domain.Configuration.TimeProfileDefinition;
 
 // ReSharper disable once CheckNamespace
 namespace VideoOS.Event.Server.WebService.Configuration
@@ -88,7 +87,7 @@ namespace VideoOS.Event.Server.WebService.Configuration
         [OperationContract]
         [Obsolete("Removed.Enterprise version not supported anymore.", true)]
         [FaultContract(typeof(VideoOS.EventServer.Common.Domain.ConfigurationServiceFault))]
-        bool CreateTimeProfileDefinition(string token, VideoOS.EventServer.Alarms.Configuration.SoapApi.TimeProfileDefinition timeprofileDefinition);
+        bool CreateTimeProfileDefinition(string token, TimeProfileDefinition timeprofileDefinition);
 
 		/// <summary>
 		/// Updates an time profile definition.
@@ -99,7 +98,7 @@ namespace VideoOS.Event.Server.WebService.Configuration
         [OperationContract]
         [Obsolete("Removed.Enterprise version not supported anymore.", true)]
         [FaultContract(typeof(VideoOS.EventServer.Common.Domain.ConfigurationServiceFault))]
-        bool UpdateTimeProfileDefinition(string token, VideoOS.EventServer.Alarms.Configuration.SoapApi.TimeProfileDefinition timeprofileDefinition);
+        bool UpdateTimeProfileDefinition(string token, TimeProfileDefinition timeprofileDefinition);
 
 		/// <summary>
 		/// Deletes an time profile definition.
@@ -121,7 +120,7 @@ namespace VideoOS.Event.Server.WebService.Configuration
         [OperationContract]
         [Obsolete("Removed.Enterprise version not supported anymore.", true)]
         [FaultContract(typeof(VideoOS.EventServer.Common.Domain.ConfigurationServiceFault))]
-        VideoOS.EventServer.Alarms.Configuration.SoapApi.TimeProfileDefinition GetTimeProfileDefinition(string token, Guid timeprofileDefinitionId);
+        TimeProfileDefinition GetTimeProfileDefinition(string token, Guid timeprofileDefinitionId);
 
 		/// <summary>
 		/// Gets time profile definitions.
@@ -131,7 +130,7 @@ namespace VideoOS.Event.Server.WebService.Configuration
         [OperationContract]
         [Obsolete("Removed.Enterprise version not supported anymore.", true)]
         [FaultContract(typeof(VideoOS.EventServer.Common.Domain.ConfigurationServiceFault))]
-        VideoOS.EventServer.Alarms.Configuration.SoapApi.TimeProfileDefinition[] GetTimeProfileDefinitions(string token);
+        TimeProfileDefinition[] GetTimeProfileDefinitions(string token);
 
         /// <summary>
 		/// Gets the general settings. Event data retention settings are part of the event general setting maintained on the
