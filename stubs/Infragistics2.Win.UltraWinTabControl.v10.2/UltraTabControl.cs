@@ -21,6 +21,19 @@ namespace Infragistics.Win.UltraWinTabControl
 
     public delegate void ActiveTabChangedEventHandler(object sender, ActiveTabChangedEventArgs e);
 
+    public delegate void ActiveTabChangingEventHandler(object sender, ActiveTabChangingEventArgs e);
+
+    /// <summary>The tab that the user chose, which a handler may refuse with Cancel.</summary>
+    public class ActiveTabChangingEventArgs : CancelEventArgs
+    {
+        public ActiveTabChangingEventArgs(UltraTab tab)
+        {
+            Tab = tab;
+        }
+
+        public UltraTab Tab { get; }
+    }
+
     public class ActiveTabChangedEventArgs : EventArgs
     {
         public ActiveTabChangedEventArgs(UltraTab previousTab, UltraTab tab)
@@ -152,6 +165,9 @@ namespace Infragistics.Win.UltraWinTabControl
 
         public event ActiveTabChangedEventHandler ActiveTabChanged;
 
+        /// <summary>Raised when the user chooses another tab; a cancelled choice keeps the tab shown.</summary>
+        public event ActiveTabChangingEventHandler ActiveTabChanging;
+
         /// <summary>The controls that every tab shows: they stand on the selected tab's page.</summary>
         public System.Collections.Generic.List<Control> SharedControls { get; } = new System.Collections.Generic.List<Control>();
 
@@ -216,7 +232,13 @@ namespace Infragistics.Win.UltraWinTabControl
             tab.Owner = this;
             tab.Button.CheckedChanged += (s, e) =>
             {
-                if (tab.Button.Checked)
+                if (!tab.Button.Checked || tab == selectedTab)
+                    return;
+                var changing = new ActiveTabChangingEventArgs(tab);
+                ActiveTabChanging?.Invoke(this, changing);
+                if (changing.Cancel && selectedTab != null)
+                    selectedTab.Button.Checked = true;
+                else
                     SelectedTab = tab;
             };
             header.Controls.Add(tab.Button);
