@@ -335,7 +335,7 @@ namespace VideoOS.Recorder
                     {
                         EngineLogger.LogWarning("Loaded empty configuration dataset from cache.");
                         RecorderLogManager.Instance.AddLogEntry(LogEntryId.LoadCachedConfigurationNoData);
-                        _recorderEnvironment.AuditAndSystemLogger.SystemLog(LogLevel.Warning, LogEntryId.LoadCachedConfigurationNoData, _recorderEnvironment.RecorderInfo.RecorderId, _recorderEnvironment.RecorderInfo.DisplayName, SourceType.RecordingServer, () => { return VideoOS.Common.Integration.Properties.LogDefinitions.LoadCachedConfigurationNoData; });
+                        _recorderEnvironment.AuditAndSystemLogger.SystemLog(LogLevel.Warning, LogEntryId.LoadCachedConfigurationNoData, _recorderEnvironment.RecorderInfo.RecorderId, _recorderEnvironment.RecorderInfo.DisplayName, SourceType.Recorder, () => { return VideoOS.Common.Integration.Properties.LogDefinitions.LoadCachedConfigurationNoData; });
                     }
 
                     // Cleans the loaded copy before it becomes visible, so no reader ever sees
@@ -2201,7 +2201,7 @@ namespace VideoOS.Recorder
                             displayName = hwr.Name;
                         }
                         break;
-                    case SourceType.RecordingServer:
+                    case SourceType.Recorder:
                         ConfigurationDataSet.RecordersRow rsr = _configurationDataSet.Recorders.FindByIDRecorder(sourceId.ToString());
                         if (rsr != null)
                         {

@@ -181,8 +181,8 @@ namespace VideoOS.Recorder
         /// </summary>
         private void LogStorageEvent(LogEntryId id, LogLevel level, System.Func<string> message, string name)
         {
-            LogManager.AddLogEntry(new LogEntrySystem(id, RecorderInfo.RecorderId, SourceType.RecordingServer, RecorderInfo.DisplayName, new string[] { name }));
-            LocalizedLogger.SystemLog(level, id, RecorderInfo.RecorderId, RecorderInfo.DisplayName, SourceType.RecordingServer, message, new object[] { name });
+            LogManager.AddLogEntry(new LogEntrySystem(id, RecorderInfo.RecorderId, SourceType.Recorder, RecorderInfo.DisplayName, new string[] { name }));
+            LocalizedLogger.SystemLog(level, id, RecorderInfo.RecorderId, RecorderInfo.DisplayName, SourceType.Recorder, message, new object[] { name });
         }
 
         /// <summary>

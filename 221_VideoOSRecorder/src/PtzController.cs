@@ -663,11 +663,11 @@ namespace VideoOS.Recorder
                         _device.Name,
                         Recorder.Instance.DisplayName,
                         ResourceType.Camera,
-                        SourceType.Camera,
+                        SourceType.Device,
                         ipAddress,
                         Properties.Resources.SystemUser,
                         AuditType.User,
-                        AccessGranted.Success,
+                        AccessGranted.Granted,
                         () => VideoOS.Common.Integration.Properties.LogDefinitions.AuditPtzNewSessionGranted,
                         Properties.Resources.SystemUser);
                 }
@@ -683,11 +683,11 @@ namespace VideoOS.Recorder
                         _device.Name,
                         Recorder.Instance.DisplayName,
                         ResourceType.Camera,
-                        SourceType.Camera,
+                        SourceType.Device,
                         ipAddress,
                         identity.DomainAccountName,
                         AuditType.User,
-                        AccessGranted.Success,
+                        AccessGranted.Granted,
                         () => VideoOS.Common.Integration.Properties.LogDefinitions.AuditPtzNewSessionGranted,
                         identity.DisplayName);
                 }
@@ -937,11 +937,11 @@ namespace VideoOS.Recorder
                         _device.Name,
                         Recorder.Instance.DisplayName,
                         ResourceType.Camera,
-                        SourceType.Camera,
+                        SourceType.Device,
                         ipAddress,
                         identity.DomainAccountName,
                         AuditType.User,
-                        AccessGranted.Success,
+                        AccessGranted.Granted,
                         () => VideoOS.Common.Integration.Properties.LogDefinitions.AuditPtzNewSessionGranted,
                         identity.DomainAccountName);
                 }
@@ -1428,11 +1428,11 @@ namespace VideoOS.Recorder
                         _device.Name,
                         Recorder.Instance.DisplayName,
                         ResourceType.Camera,
-                        SourceType.Camera,
+                        SourceType.Device,
                         callingUserInfo.LocationIPAddress,
                         securityToken.Identity.DisplayName,
                         AuditType.User,
-                        AccessGranted.Success,
+                        AccessGranted.Granted,
                         () => VideoOS.Common.Integration.Properties.LogDefinitions.AuditPtzReleaseGranted);
                 }
             }

@@ -146,7 +146,7 @@ namespace VideoOS.Recorder
 								_callContext.LocationIPAddress,
 								securityToken.Identity.DomainAccountName,
 								AuditType.UserControl,
-								AccessGranted.Failure, () =>  // Access Denied
+								AccessGranted.Denied, () =>  // Access Denied
 								{
 									return Common.Integration.Properties.LogDefinitions.AuditPtzNewSessionDenied;
 								}, securityToken.Identity.DisplayName);
@@ -175,7 +175,7 @@ namespace VideoOS.Recorder
 								_callContext.LocationIPAddress,
 								securityToken.Identity.DomainAccountName,
 								AuditType.UserControl,
-								AccessGranted.Failure, () =>  // Access Denied
+								AccessGranted.Denied, () =>  // Access Denied
 								{
 									return Common.Integration.Properties.LogDefinitions.AuditPtzNewSessionDenied;
 								}, securityToken.Identity.DisplayName);

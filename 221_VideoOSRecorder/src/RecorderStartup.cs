@@ -43,7 +43,7 @@ namespace VideoOS.Recorder
                 {
                     OnStatusMessage(LogEntryId.InitializeDriverServicesFailed, new[] { e.Message });
                     RecorderLogManager.AddEventLogEntry(LogEntryId.InitializeDriverServicesFailed, EventLogEntryType.Error, new[] { e.Message });
-                    AuditAndSystemLogger.SystemLog(LogLevel.Error, LogEntryId.InitializeDriverServicesFailed, Instance.ServiceId, OemResources.Instance.Recorder.ServiceName, SourceType.RecordingServer, () => LogDefinitions.InitializeDriverServicesFailed, e.Message);
+                    AuditAndSystemLogger.SystemLog(LogLevel.Error, LogEntryId.InitializeDriverServicesFailed, Instance.ServiceId, OemResources.Instance.Recorder.ServiceName, SourceType.Recorder, () => LogDefinitions.InitializeDriverServicesFailed, e.Message);
                     // Wrapping the exception in RecorderStartupException marks it as a failure
                     // that has already been logged. WaitAndHandleExceptions ranks this type above
                     // plain exceptions.
@@ -74,7 +74,7 @@ namespace VideoOS.Recorder
                 {
                     OnStatusMessage(LogEntryId.InitializeDriverEventListenerFailed, new[] { e.Message });
                     RecorderLogManager.AddEventLogEntry(LogEntryId.InitializeDriverEventListenerFailed, EventLogEntryType.Error, new[] { e.Message });
-                    AuditAndSystemLogger.SystemLog(LogLevel.Error, LogEntryId.InitializeDriverEventListenerFailed, Instance.ServiceId, OemResources.Instance.Recorder.ServiceName, SourceType.RecordingServer, () => LogDefinitions.InitializeDriverEventListenerFailed, e.Message);
+                    AuditAndSystemLogger.SystemLog(LogLevel.Error, LogEntryId.InitializeDriverEventListenerFailed, Instance.ServiceId, OemResources.Instance.Recorder.ServiceName, SourceType.Recorder, () => LogDefinitions.InitializeDriverEventListenerFailed, e.Message);
                     throw new RecorderStartupException(e.Message, e);
                 }
             }, TaskCreationOptions.LongRunning);
@@ -98,7 +98,7 @@ namespace VideoOS.Recorder
                 {
                     OnStatusMessage(LogEntryId.InitializeSmartSearchManagerFailed, new[] { e.Message });
                     RecorderLogManager.AddEventLogEntry(LogEntryId.InitializeSmartSearchManagerFailed, EventLogEntryType.Error, new[] { e.Message });
-                    AuditAndSystemLogger.SystemLog(LogLevel.Error, LogEntryId.InitializeSmartSearchManagerFailed, Instance.ServiceId, OemResources.Instance.Recorder.ServiceName, SourceType.RecordingServer, () => LogDefinitions.InitializeSmartSearchManagerFailed, e.Message);
+                    AuditAndSystemLogger.SystemLog(LogLevel.Error, LogEntryId.InitializeSmartSearchManagerFailed, Instance.ServiceId, OemResources.Instance.Recorder.ServiceName, SourceType.Recorder, () => LogDefinitions.InitializeSmartSearchManagerFailed, e.Message);
                     throw new RecorderStartupException(e.Message, e);
                 }
             }, TaskCreationOptions.LongRunning);
@@ -125,7 +125,7 @@ namespace VideoOS.Recorder
                 {
                     OnStatusMessage(LogEntryId.InitializeStatusManagerFailed, new[] { e.Message });
                     RecorderLogManager.AddEventLogEntry(LogEntryId.InitializeStatusManagerFailed, EventLogEntryType.Error, new[] { e.Message });
-                    AuditAndSystemLogger.SystemLog(LogLevel.Error, LogEntryId.InitializeStatusManagerFailed, Instance.ServiceId, OemResources.Instance.Recorder.ServiceName, SourceType.RecordingServer, () => LogDefinitions.InitializeStatusManagerFailed, e.Message);
+                    AuditAndSystemLogger.SystemLog(LogLevel.Error, LogEntryId.InitializeStatusManagerFailed, Instance.ServiceId, OemResources.Instance.Recorder.ServiceName, SourceType.Recorder, () => LogDefinitions.InitializeStatusManagerFailed, e.Message);
                     throw new RecorderStartupException(e.Message, e);
                 }
             }, TaskCreationOptions.LongRunning);
@@ -153,7 +153,7 @@ namespace VideoOS.Recorder
                 {
                     OnStatusMessage(LogEntryId.InitializePatrollingControllerFailed, new[] { e.Message });
                     RecorderLogManager.AddEventLogEntry(LogEntryId.InitializePatrollingControllerFailed, EventLogEntryType.Error, new[] { e.Message });
-                    AuditAndSystemLogger.SystemLog(LogLevel.Error, LogEntryId.InitializePatrollingControllerFailed, Instance.ServiceId, OemResources.Instance.Recorder.ServiceName, SourceType.RecordingServer, () => LogDefinitions.InitializePatrollingControllerFailed, e.Message);
+                    AuditAndSystemLogger.SystemLog(LogLevel.Error, LogEntryId.InitializePatrollingControllerFailed, Instance.ServiceId, OemResources.Instance.Recorder.ServiceName, SourceType.Recorder, () => LogDefinitions.InitializePatrollingControllerFailed, e.Message);
                     throw new RecorderStartupException(e.Message, e);
                 }
             }, TaskCreationOptions.LongRunning);
@@ -181,7 +181,7 @@ namespace VideoOS.Recorder
                 {
                     OnStatusMessage(LogEntryId.InitializeRecorderApplyConfigurationFailed, new[] { e.Message });
                     RecorderLogManager.AddEventLogEntry(LogEntryId.InitializeRecorderApplyConfigurationFailed, EventLogEntryType.Error, new[] { e.Message });
-                    AuditAndSystemLogger.SystemLog(LogLevel.Error, LogEntryId.InitializeRecorderApplyConfigurationFailed, Instance.ServiceId, OemResources.Instance.Recorder.ServiceName, SourceType.RecordingServer, () => LogDefinitions.InitializeRecorderApplyConfigurationFailed, e.Message);
+                    AuditAndSystemLogger.SystemLog(LogLevel.Error, LogEntryId.InitializeRecorderApplyConfigurationFailed, Instance.ServiceId, OemResources.Instance.Recorder.ServiceName, SourceType.Recorder, () => LogDefinitions.InitializeRecorderApplyConfigurationFailed, e.Message);
                     throw new RecorderStartupException(e.Message, e);
                 }
             }, TaskCreationOptions.LongRunning);
@@ -205,7 +205,7 @@ namespace VideoOS.Recorder
                 {
                     OnStatusMessage(LogEntryId.InitializeAudioMessageManagerFailed, new[] { e.Message });
                     RecorderLogManager.AddEventLogEntry(LogEntryId.InitializeAudioMessageManagerFailed, EventLogEntryType.Error, new[] { e.Message });
-                    AuditAndSystemLogger.SystemLog(LogLevel.Error, LogEntryId.InitializeAudioMessageManagerFailed, Instance.ServiceId, OemResources.Instance.Recorder.ServiceName, SourceType.RecordingServer, () => LogDefinitions.InitializeAudioMessageManagerFailed, e.Message);
+                    AuditAndSystemLogger.SystemLog(LogLevel.Error, LogEntryId.InitializeAudioMessageManagerFailed, Instance.ServiceId, OemResources.Instance.Recorder.ServiceName, SourceType.Recorder, () => LogDefinitions.InitializeAudioMessageManagerFailed, e.Message);
                     throw new RecorderStartupException(e.Message, e);
                 }
             }, TaskCreationOptions.LongRunning);
@@ -250,14 +250,14 @@ namespace VideoOS.Recorder
                 {
                     OnStatusMessage(LogEntryId.InitializeMediaDbFailed, new[] { e.Message });
                     RecorderLogManager.AddEventLogEntry(LogEntryId.InitializeMediaDbFailed, EventLogEntryType.Error, new[] { e.Message });
-                    AuditAndSystemLogger.SystemLog(LogLevel.Error, LogEntryId.InitializeMediaDbFailed, Instance.ServiceId, OemResources.Instance.Recorder.ServiceName, SourceType.RecordingServer, () => LogDefinitions.InitializeMediaDbFailed, e.Message);
+                    AuditAndSystemLogger.SystemLog(LogLevel.Error, LogEntryId.InitializeMediaDbFailed, Instance.ServiceId, OemResources.Instance.Recorder.ServiceName, SourceType.Recorder, () => LogDefinitions.InitializeMediaDbFailed, e.Message);
                     throw new RecorderStartupException(e.Message, e);
                 }
                 catch (Exception e)
                 {
                     OnStatusMessage(LogEntryId.InitializeMediaDbConfigureFailed, new[] { e.Message });
                     RecorderLogManager.AddEventLogEntry(LogEntryId.InitializeMediaDbConfigureFailed, EventLogEntryType.Error, new[] { e.Message });
-                    AuditAndSystemLogger.SystemLog(LogLevel.Error, LogEntryId.InitializeMediaDbConfigureFailed, Instance.ServiceId, OemResources.Instance.Recorder.ServiceName, SourceType.RecordingServer, () => LogDefinitions.InitializeMediaDbConfigureFailed, e.Message);
+                    AuditAndSystemLogger.SystemLog(LogLevel.Error, LogEntryId.InitializeMediaDbConfigureFailed, Instance.ServiceId, OemResources.Instance.Recorder.ServiceName, SourceType.Recorder, () => LogDefinitions.InitializeMediaDbConfigureFailed, e.Message);
                     throw;
                 }
 
@@ -451,7 +451,7 @@ namespace VideoOS.Recorder
                 {
                     OnStatusMessage(LogEntryId.InitializeDriverScanFailed, new[] { e.Message });
                     RecorderLogManager.AddEventLogEntry(LogEntryId.InitializeDriverScanFailed, EventLogEntryType.Error, new[] { e.Message });
-                    AuditAndSystemLogger.SystemLog(LogLevel.Error, LogEntryId.InitializeDriverScanFailed, Instance.ServiceId, OemResources.Instance.Recorder.ServiceName, SourceType.RecordingServer, () => LogDefinitions.InitializeDriverScanFailed, e.Message);
+                    AuditAndSystemLogger.SystemLog(LogLevel.Error, LogEntryId.InitializeDriverScanFailed, Instance.ServiceId, OemResources.Instance.Recorder.ServiceName, SourceType.Recorder, () => LogDefinitions.InitializeDriverScanFailed, e.Message);
                     throw new RecorderStartupException(e.Message, e);
                 }
             }, TaskCreationOptions.LongRunning);
@@ -474,7 +474,7 @@ namespace VideoOS.Recorder
                 {
                     OnStatusMessage(LogEntryId.InitializeRecorderCommandProcessorFailed, new[] { e.Message });
                     RecorderLogManager.AddEventLogEntry(LogEntryId.InitializeRecorderCommandProcessorFailed, EventLogEntryType.Error, new[] { e.Message });
-                    AuditAndSystemLogger.SystemLog(LogLevel.Error, LogEntryId.InitializeRecorderCommandProcessorFailed, Instance.ServiceId, OemResources.Instance.Recorder.ServiceName, SourceType.RecordingServer, () => LogDefinitions.InitializeRecorderCommandProcessorFailed, e.Message);
+                    AuditAndSystemLogger.SystemLog(LogLevel.Error, LogEntryId.InitializeRecorderCommandProcessorFailed, Instance.ServiceId, OemResources.Instance.Recorder.ServiceName, SourceType.Recorder, () => LogDefinitions.InitializeRecorderCommandProcessorFailed, e.Message);
                     throw new RecorderStartupException(e.Message, e);
                 }
             }, TaskCreationOptions.LongRunning);
@@ -498,7 +498,7 @@ namespace VideoOS.Recorder
                 {
                     OnStatusMessage(LogEntryId.InitializeRecorderRuleProcessorInitializeFailed, new[] { e.Message });
                     RecorderLogManager.AddEventLogEntry(LogEntryId.InitializeRecorderRuleProcessorInitializeFailed, EventLogEntryType.Error, new[] { e.Message });
-                    AuditAndSystemLogger.SystemLog(LogLevel.Error, LogEntryId.InitializeRecorderRuleProcessorInitializeFailed, Instance.ServiceId, OemResources.Instance.Recorder.ServiceName, SourceType.RecordingServer, () => LogDefinitions.InitializeRecorderRuleProcessorInitializeFailed, e.Message);
+                    AuditAndSystemLogger.SystemLog(LogLevel.Error, LogEntryId.InitializeRecorderRuleProcessorInitializeFailed, Instance.ServiceId, OemResources.Instance.Recorder.ServiceName, SourceType.Recorder, () => LogDefinitions.InitializeRecorderRuleProcessorInitializeFailed, e.Message);
                     throw new RecorderStartupException(e.Message, e);
                 }
             }, TaskCreationOptions.LongRunning);
@@ -526,7 +526,7 @@ namespace VideoOS.Recorder
                 {
                     OnStatusMessage(LogEntryId.InitializeServerCommunicationFailed, new[] { e.Message });
                     RecorderLogManager.AddEventLogEntry(LogEntryId.InitializeServerCommunicationFailed, EventLogEntryType.Error, new[] { e.Message });
-                    AuditAndSystemLogger.SystemLog(LogLevel.Error, LogEntryId.InitializeServerCommunicationFailed, Instance.ServiceId, OemResources.Instance.Recorder.ServiceName, SourceType.RecordingServer, () => LogDefinitions.InitializeServerCommunicationFailed, e.Message);
+                    AuditAndSystemLogger.SystemLog(LogLevel.Error, LogEntryId.InitializeServerCommunicationFailed, Instance.ServiceId, OemResources.Instance.Recorder.ServiceName, SourceType.Recorder, () => LogDefinitions.InitializeServerCommunicationFailed, e.Message);
                     throw new RecorderStartupException(e.Message, e);
                 }
             }, TaskCreationOptions.LongRunning);
@@ -563,7 +563,7 @@ namespace VideoOS.Recorder
                 {
                     OnStatusMessage(LogEntryId.InitializeMediaDbFailed, new[] { e.Message });
                     RecorderLogManager.AddEventLogEntry(LogEntryId.InitializeMediaDbFailed, EventLogEntryType.Error, new[] { e.Message });
-                    AuditAndSystemLogger.SystemLog(LogLevel.Error, LogEntryId.InitializeMediaDbFailed, Instance.ServiceId, OemResources.Instance.Recorder.ServiceName, SourceType.RecordingServer, () => LogDefinitions.InitializeMediaDbFailed, e.Message);
+                    AuditAndSystemLogger.SystemLog(LogLevel.Error, LogEntryId.InitializeMediaDbFailed, Instance.ServiceId, OemResources.Instance.Recorder.ServiceName, SourceType.Recorder, () => LogDefinitions.InitializeMediaDbFailed, e.Message);
                     throw new RecorderStartupException(e.Message, e);
                 }
                 catch (OutOfMemoryException)
@@ -574,7 +574,7 @@ namespace VideoOS.Recorder
                 {
                     OnStatusMessage(LogEntryId.InitializeMediaDbFailed, new[] { e.Message });
                     RecorderLogManager.AddEventLogEntry(LogEntryId.InitializeMediaDbFailed, EventLogEntryType.Error, new[] { e.Message });
-                    AuditAndSystemLogger.SystemLog(LogLevel.Error, LogEntryId.InitializeMediaDbFailed, Instance.ServiceId, OemResources.Instance.Recorder.ServiceName, SourceType.RecordingServer, () => LogDefinitions.InitializeMediaDbFailed, e.Message);
+                    AuditAndSystemLogger.SystemLog(LogLevel.Error, LogEntryId.InitializeMediaDbFailed, Instance.ServiceId, OemResources.Instance.Recorder.ServiceName, SourceType.Recorder, () => LogDefinitions.InitializeMediaDbFailed, e.Message);
                     throw;
                 }
             }, TaskCreationOptions.LongRunning);

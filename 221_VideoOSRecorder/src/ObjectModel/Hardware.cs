@@ -847,14 +847,14 @@ namespace VideoOS.Recorder.ObjectModel
                 // OutOfMemoryException is rethrown untouched before either handler runs.
                 Recorder.Instance.Logger.LogError("Failed to load driver. Error: {0}", loadException);
                 RecorderLogManager.Instance.AddLogEntry(LogEntryId.DeviceDriverLoadFailed, hardwareRow.Name);
-                recorder.AuditAndSystemLogger.SystemLog(LogLevel.Error, LogEntryId.DeviceDriverLoadFailed, recorder.LogRecorderId, recorder.LogRecorderName, SourceType.Other, () => LogDefinitions.DeviceDriverLoadFailed, hardwareRow.Name);
+                recorder.AuditAndSystemLogger.SystemLog(LogLevel.Error, LogEntryId.DeviceDriverLoadFailed, recorder.LogRecorderId, recorder.LogRecorderName, SourceType.Unknown, () => LogDefinitions.DeviceDriverLoadFailed, hardwareRow.Name);
                 throw;
             }
             catch (Exception e)
             {
                 Recorder.Instance.Logger.LogError("Failed to load driver. Error: {0}", e);
                 RecorderLogManager.Instance.AddLogEntry(LogEntryId.DeviceDriverLoadFailed, hardwareRow.Name);
-                recorder.AuditAndSystemLogger.SystemLog(LogLevel.Error, LogEntryId.DeviceDriverLoadFailed, recorder.LogRecorderId, recorder.LogRecorderName, SourceType.Other, () => LogDefinitions.DeviceDriverLoadFailed, hardwareRow.Name);
+                recorder.AuditAndSystemLogger.SystemLog(LogLevel.Error, LogEntryId.DeviceDriverLoadFailed, recorder.LogRecorderId, recorder.LogRecorderName, SourceType.Unknown, () => LogDefinitions.DeviceDriverLoadFailed, hardwareRow.Name);
                 return false;
             }
 
@@ -988,14 +988,14 @@ namespace VideoOS.Recorder.ObjectModel
                 {
                     Recorder.Instance.Logger.LogError("Failed to load driver (reload). Error: {0}", loadException);
                     RecorderLogManager.Instance.AddLogEntry(LogEntryId.DeviceDriverLoadFailed, hardwareRow.Name);
-                    recorder.AuditAndSystemLogger.SystemLog(LogLevel.Error, LogEntryId.DeviceDriverLoadFailed, recorder.LogRecorderId, recorder.LogRecorderName, SourceType.Other, () => LogDefinitions.DeviceDriverLoadFailed, hardwareRow.Name);
+                    recorder.AuditAndSystemLogger.SystemLog(LogLevel.Error, LogEntryId.DeviceDriverLoadFailed, recorder.LogRecorderId, recorder.LogRecorderName, SourceType.Unknown, () => LogDefinitions.DeviceDriverLoadFailed, hardwareRow.Name);
                     throw;
                 }
                 catch (Exception e)
                 {
                     Recorder.Instance.Logger.LogError("Failed to load driver (reload). Error: {0}", e);
                     RecorderLogManager.Instance.AddLogEntry(LogEntryId.DeviceDriverLoadFailed, hardwareRow.Name);
-                    recorder.AuditAndSystemLogger.SystemLog(LogLevel.Error, LogEntryId.DeviceDriverLoadFailed, recorder.LogRecorderId, recorder.LogRecorderName, SourceType.Other, () => LogDefinitions.DeviceDriverLoadFailed, hardwareRow.Name);
+                    recorder.AuditAndSystemLogger.SystemLog(LogLevel.Error, LogEntryId.DeviceDriverLoadFailed, recorder.LogRecorderId, recorder.LogRecorderName, SourceType.Unknown, () => LogDefinitions.DeviceDriverLoadFailed, hardwareRow.Name);
                     return false;
                 }
 

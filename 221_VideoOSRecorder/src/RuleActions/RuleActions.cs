@@ -392,7 +392,7 @@ namespace VideoOS.Recorder.RuleActions
                                 EventConfigurationInfo eventConfigInfo = recorder.ConfigurationDatasetHolder.QueryEventConfigurationInfo(triggerEvent.EventTypeId) ?? EventConfigurationInfo.None;
                                 // A device name is looked up only when the event's source is a
                                 // camera. For any other source type the placeholder shows "(?)".
-                                if (eventConfigInfo.SourceType == SourceType.Camera)
+                                if (eventConfigInfo.SourceType == SourceType.Device)
                                 {
                                     string deviceName = recorder.ConfigurationDatasetHolder.FindDeviceDisplayName(triggerEvent.SourceId);
                                     // An empty name also counts as not found and keeps "(?)".

@@ -409,7 +409,7 @@ namespace VideoOS.Recorder.WebServer
                                 logEntryAudit = LogEntryAuditFactory.AuditLiveSpeakToSpeakerDenied(resultElement.DeviceId, displayNamex, Recorder.Instance.DisplayName, _activeSTI.Identity.DomainAccountName, _connection.RemoteIPAddress);
                                 RecorderLogManager.Instance.AddLogEntry(logEntryAudit);
                                 _recorderEnvironment.AuditAndSystemLogger.Log(LogEntryId.AuditLiveSpeakToSpeakerDenied, resultElement.DeviceId, displayNamex, Recorder.Instance.DisplayName, ResourceType.Device, SourceType.ImageServerPlugin,
-                                    _connection.RemoteIPAddress, _activeSTI.Identity.DomainAccountName, AuditType.StreamAccess, AccessGranted.SecurityError, () => LogDefinitions.AuditLiveSpeakToSpeakerDenied);
+                                    _connection.RemoteIPAddress, _activeSTI.Identity.DomainAccountName, AuditType.StreamAccess, AccessGranted.Denied, () => LogDefinitions.AuditLiveSpeakToSpeakerDenied);
                                 errorreason = "Insufficient user rights";
                             }
                             else if (resultElement.Result == BeginSpeakResult.ResultType.UnknownDevice)

@@ -603,22 +603,22 @@ namespace VideoOS.Recorder.WebServer
                         // and system logger. Both carry the window bounds, not the single image
                         // time.
                         le = LogEntryAuditFactory.AuditPlaybackCameraRecordings(_requestedFeedId, devName, _windowMinAllowed, _windowMaxAllowed, RecorderInfo.DisplayName, logon, _connection.RemoteIPAddress);
-                        _recorderEnvironment.AuditAndSystemLogger.Log(LogEntryId.AuditPlaybackCameraRecordings, _requestedFeedId, devName, RecorderInfo.DisplayName, ResourceType.CameraDevice, SourceType.MobileServer, _connection.RemoteIPAddress, logon, AuditType.AccessedCameraRecordings, AccessGranted.Allowed, () => LogDefinitions.AuditPlaybackCameraRecordings, _windowMinAllowed, _windowMaxAllowed);
+                        _recorderEnvironment.AuditAndSystemLogger.Log(LogEntryId.AuditPlaybackCameraRecordings, _requestedFeedId, devName, RecorderInfo.DisplayName, ResourceType.Camera, SourceType.MobileServer, _connection.RemoteIPAddress, logon, AuditType.AccessedCameraRecordings, AccessGranted.Granted, () => LogDefinitions.AuditPlaybackCameraRecordings, _windowMinAllowed, _windowMaxAllowed);
                         break;
                     
                     case DeviceTypeEnum.Microphone:
                         le = LogEntryAuditFactory.AuditPlaybackMicrophoneRecordings(_requestedFeedId, devName, _windowMinAllowed, _windowMaxAllowed, RecorderInfo.DisplayName, logon, _connection.RemoteIPAddress);
-                        _recorderEnvironment.AuditAndSystemLogger.Log(LogEntryId.AuditPlaybackMicrophoneRecordings, _requestedFeedId, devName, RecorderInfo.DisplayName, ResourceType.MicrophoneDevice, SourceType.MobileServer, _connection.RemoteIPAddress, logon, AuditType.PlaybackMicrophoneRecordings, AccessGranted.Allowed, () => LogDefinitions.AuditPlaybackMicrophoneRecordings, _windowMinAllowed, _windowMaxAllowed);
+                        _recorderEnvironment.AuditAndSystemLogger.Log(LogEntryId.AuditPlaybackMicrophoneRecordings, _requestedFeedId, devName, RecorderInfo.DisplayName, ResourceType.Microphone, SourceType.MobileServer, _connection.RemoteIPAddress, logon, AuditType.PlaybackMicrophoneRecordings, AccessGranted.Granted, () => LogDefinitions.AuditPlaybackMicrophoneRecordings, _windowMinAllowed, _windowMaxAllowed);
                         break;
                     
                     case DeviceTypeEnum.Speaker:
                         le = LogEntryAuditFactory.AuditPlaybackSpeakerRecordings(_requestedFeedId, devName, _windowMinAllowed, _windowMaxAllowed, RecorderInfo.DisplayName, logon, _connection.RemoteIPAddress);
-                        _recorderEnvironment.AuditAndSystemLogger.Log(LogEntryId.AuditPlaybackSpeakerRecordings, _requestedFeedId, devName, RecorderInfo.DisplayName, ResourceType.SpeakerDevice, SourceType.MobileServer, _connection.RemoteIPAddress, logon, AuditType.PlaybackMicrophoneRecordings, AccessGranted.Allowed, () => LogDefinitions.AuditPlaybackSpeakerRecordings, _windowMinAllowed, _windowMaxAllowed);
+                        _recorderEnvironment.AuditAndSystemLogger.Log(LogEntryId.AuditPlaybackSpeakerRecordings, _requestedFeedId, devName, RecorderInfo.DisplayName, ResourceType.Speaker, SourceType.MobileServer, _connection.RemoteIPAddress, logon, AuditType.PlaybackMicrophoneRecordings, AccessGranted.Granted, () => LogDefinitions.AuditPlaybackSpeakerRecordings, _windowMinAllowed, _windowMaxAllowed);
                         break;
                     
                     case DeviceTypeEnum.Metadata:
                         le = LogEntryAuditFactory.AuditPlaybackMetadataRecordings(_requestedFeedId, devName, _windowMinAllowed, _windowMaxAllowed, RecorderInfo.DisplayName, logon, _connection.RemoteIPAddress);
-                        _recorderEnvironment.AuditAndSystemLogger.Log(LogEntryId.AuditPlaybackMetadataRecordings, _requestedFeedId, devName, RecorderInfo.DisplayName, ResourceType.MetadataDevice, SourceType.MobileServer, _connection.RemoteIPAddress, logon, AuditType.PlaybackMetadataRecordings, AccessGranted.Allowed, () => LogDefinitions.AuditPlaybackMetadataRecordings, _windowMinAllowed, _windowMaxAllowed);
+                        _recorderEnvironment.AuditAndSystemLogger.Log(LogEntryId.AuditPlaybackMetadataRecordings, _requestedFeedId, devName, RecorderInfo.DisplayName, ResourceType.Metadata, SourceType.MobileServer, _connection.RemoteIPAddress, logon, AuditType.PlaybackMetadataRecordings, AccessGranted.Granted, () => LogDefinitions.AuditPlaybackMetadataRecordings, _windowMinAllowed, _windowMaxAllowed);
                         break;
                     
                     // Clusters and outputs produce no audit entry, so le stays null.
@@ -648,22 +648,22 @@ namespace VideoOS.Recorder.WebServer
             {
                 case DeviceTypeEnum.Camera:
                     le = LogEntryAuditFactory.AuditPlaybackCameraRecordingsOneLogOnly(_requestedFeedId, devName, startTime, endTime, RecorderInfo.DisplayName, logon, _connection.RemoteIPAddress);
-                    _recorderEnvironment.AuditAndSystemLogger.Log(LogEntryId.AuditPlaybackCameraRecordingsOneLogOnly, _requestedFeedId, devName, RecorderInfo.DisplayName, ResourceType.CameraDevice, SourceType.MobileServer, _connection.RemoteIPAddress, logon, AuditType.AccessedCameraRecordings, AccessGranted.Allowed, () => LogDefinitions.AuditPlaybackCameraRecordingsOneLogOnly, startTime.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture), endTime.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture));
+                    _recorderEnvironment.AuditAndSystemLogger.Log(LogEntryId.AuditPlaybackCameraRecordingsOneLogOnly, _requestedFeedId, devName, RecorderInfo.DisplayName, ResourceType.Camera, SourceType.MobileServer, _connection.RemoteIPAddress, logon, AuditType.AccessedCameraRecordings, AccessGranted.Granted, () => LogDefinitions.AuditPlaybackCameraRecordingsOneLogOnly, startTime.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture), endTime.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture));
                     break;
                 
                 case DeviceTypeEnum.Microphone:
                     le = LogEntryAuditFactory.AuditPlaybackMicrophoneRecordingsOneLogOnly(_requestedFeedId, devName, startTime, endTime, RecorderInfo.DisplayName, logon, _connection.RemoteIPAddress);
-                    _recorderEnvironment.AuditAndSystemLogger.Log(LogEntryId.AuditPlaybackMicrophoneRecordingsOneLogOnly, _requestedFeedId, devName, RecorderInfo.DisplayName, ResourceType.MicrophoneDevice, SourceType.MobileServer, _connection.RemoteIPAddress, logon, AuditType.PlaybackMicrophoneRecordings, AccessGranted.Allowed, () => LogDefinitions.AuditPlaybackMicrophoneRecordingsOneLogOnly, startTime.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture), endTime.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture));
+                    _recorderEnvironment.AuditAndSystemLogger.Log(LogEntryId.AuditPlaybackMicrophoneRecordingsOneLogOnly, _requestedFeedId, devName, RecorderInfo.DisplayName, ResourceType.Microphone, SourceType.MobileServer, _connection.RemoteIPAddress, logon, AuditType.PlaybackMicrophoneRecordings, AccessGranted.Granted, () => LogDefinitions.AuditPlaybackMicrophoneRecordingsOneLogOnly, startTime.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture), endTime.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture));
                     break;
                 
                 case DeviceTypeEnum.Speaker:
                     le = LogEntryAuditFactory.AuditPlaybackSpeakerRecordingsOneLogOnly(_requestedFeedId, devName, startTime, endTime, RecorderInfo.DisplayName, logon, _connection.RemoteIPAddress);
-                    _recorderEnvironment.AuditAndSystemLogger.Log(LogEntryId.AuditPlaybackSpeakerRecordingsOneLogOnly, _requestedFeedId, devName, RecorderInfo.DisplayName, ResourceType.SpeakerDevice, SourceType.MobileServer, _connection.RemoteIPAddress, logon, AuditType.PlaybackMicrophoneRecordings, AccessGranted.Allowed, () => LogDefinitions.AuditPlaybackSpeakerRecordingsOneLogOnly, startTime.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture), endTime.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture));
+                    _recorderEnvironment.AuditAndSystemLogger.Log(LogEntryId.AuditPlaybackSpeakerRecordingsOneLogOnly, _requestedFeedId, devName, RecorderInfo.DisplayName, ResourceType.Speaker, SourceType.MobileServer, _connection.RemoteIPAddress, logon, AuditType.PlaybackMicrophoneRecordings, AccessGranted.Granted, () => LogDefinitions.AuditPlaybackSpeakerRecordingsOneLogOnly, startTime.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture), endTime.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture));
                     break;
                 
                 case DeviceTypeEnum.Metadata:
                     le = LogEntryAuditFactory.AuditPlaybackMetadataRecordingsOneLogOnly(_requestedFeedId, devName, startTime, endTime, RecorderInfo.DisplayName, logon, _connection.RemoteIPAddress);
-                    _recorderEnvironment.AuditAndSystemLogger.Log(LogEntryId.AuditPlaybackMetadataRecordingsOneLogOnly, _requestedFeedId, devName, RecorderInfo.DisplayName, ResourceType.MetadataDevice, SourceType.MobileServer, _connection.RemoteIPAddress, logon, AuditType.PlaybackMetadataRecordings, AccessGranted.Allowed, () => LogDefinitions.AuditPlaybackMetadataRecordingsOneLogOnly, startTime.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture), endTime.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture));
+                    _recorderEnvironment.AuditAndSystemLogger.Log(LogEntryId.AuditPlaybackMetadataRecordingsOneLogOnly, _requestedFeedId, devName, RecorderInfo.DisplayName, ResourceType.Metadata, SourceType.MobileServer, _connection.RemoteIPAddress, logon, AuditType.PlaybackMetadataRecordings, AccessGranted.Granted, () => LogDefinitions.AuditPlaybackMetadataRecordingsOneLogOnly, startTime.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture), endTime.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture));
                     break;
                 
                 case DeviceTypeEnum.Cluster:

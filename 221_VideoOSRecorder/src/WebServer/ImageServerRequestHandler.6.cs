@@ -68,7 +68,7 @@ namespace VideoOS.Recorder.WebServer
                         _connection.RemoteIPAddress,
                         accountName,
                         AuditType.RelatedTo,
-                        AccessGranted.Yes,
+                        AccessGranted.Granted,
                         () => { return LogDefinitions.AuditPlaybackCameraEdgeRecordingsOneLogOnly; },
                             startTime.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture),
                             endTime.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture));
@@ -92,7 +92,7 @@ namespace VideoOS.Recorder.WebServer
                         _connection.RemoteIPAddress,
                         accountName,
                         AuditType.RetrievedFrom,
-                        AccessGranted.Yes,
+                        AccessGranted.Granted,
                         () => { return LogDefinitions.AuditPlaybackMicrophoneEdgeRecordingsOneLogOnly; },
                             startTime.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture),
                             endTime.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture));
@@ -116,7 +116,7 @@ namespace VideoOS.Recorder.WebServer
                         _connection.RemoteIPAddress,
                         accountName,
                         AuditType.RetrievedFrom,
-                        AccessGranted.Yes,
+                        AccessGranted.Granted,
                         () => { return LogDefinitions.AuditPlaybackSpeakerEdgeRecordingsOneLogOnly; },
                             startTime.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture),
                             endTime.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture));
@@ -135,12 +135,12 @@ namespace VideoOS.Recorder.WebServer
                         _requestedFeedId,
                         deviceName,
                         RecorderInfo.DisplayName,
-                        ResourceType.MetadataDevice,
+                        ResourceType.Metadata,
                         SourceType.Recorder,
                         _connection.RemoteIPAddress,
                         accountName,
                         AuditType.ViewedLive,
-                        AccessGranted.Yes,
+                        AccessGranted.Granted,
                         () => { return LogDefinitions.AuditPlaybackMetadataEdgeRecordingsOneLogOnly; },
                             startTime.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture),
                             endTime.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture));
@@ -226,7 +226,7 @@ namespace VideoOS.Recorder.WebServer
                             _connection.RemoteIPAddress,
                             accountName,
                             AuditType.RelatedTo,
-                            AccessGranted.No,
+                            AccessGranted.Denied,
                             () => { return LogDefinitions.AuditPlaybackCameraRecordingsDeniedTimeBased; });
                         break;
                     case DeviceTypeEnum.Microphone:
@@ -246,7 +246,7 @@ namespace VideoOS.Recorder.WebServer
                             _connection.RemoteIPAddress,
                             accountName,
                             AuditType.RetrievedFrom,
-                            AccessGranted.No,
+                            AccessGranted.Denied,
                             () => { return LogDefinitions.AuditPlaybackMicrophoneRecordingsDeniedTimeBased; });
                         break;
                     case DeviceTypeEnum.Speaker:
@@ -266,7 +266,7 @@ namespace VideoOS.Recorder.WebServer
                             _connection.RemoteIPAddress,
                             accountName,
                             AuditType.RetrievedFrom,
-                            AccessGranted.No,
+                            AccessGranted.Denied,
                             () => { return LogDefinitions.AuditPlaybackSpeakerRecordingsDeniedTimeBased; });
                         break;
                     case DeviceTypeEnum.Metadata:
@@ -281,12 +281,12 @@ namespace VideoOS.Recorder.WebServer
                             _requestedFeedId,
                             deviceName,
                             RecorderInfo.DisplayName,
-                            ResourceType.MetadataDevice,
+                            ResourceType.Metadata,
                             SourceType.Recorder,
                             _connection.RemoteIPAddress,
                             accountName,
                             AuditType.ViewedLive,
-                            AccessGranted.No,
+                            AccessGranted.Denied,
                             () => { return LogDefinitions.AuditPlaybackMetadataRecordingsDeniedTimeBased; });
                         break;
                     case DeviceTypeEnum.Input:
@@ -329,7 +329,7 @@ namespace VideoOS.Recorder.WebServer
                             _connection.RemoteIPAddress,
                             accountName,
                             AuditType.RelatedTo,
-                            AccessGranted.No,
+                            AccessGranted.Denied,
                             () => { return LogDefinitions.AuditPlaybackCameraRecordingsDenied; });
                         break;
                     case DeviceTypeEnum.Microphone:
@@ -349,7 +349,7 @@ namespace VideoOS.Recorder.WebServer
                             _connection.RemoteIPAddress,
                             accountName,
                             AuditType.RetrievedFrom,
-                            AccessGranted.No,
+                            AccessGranted.Denied,
                             () => { return LogDefinitions.AuditPlaybackMicrophoneRecordingsDenied; });
                         break;
                     case DeviceTypeEnum.Speaker:
@@ -369,7 +369,7 @@ namespace VideoOS.Recorder.WebServer
                             _connection.RemoteIPAddress,
                             accountName,
                             AuditType.RetrievedFrom,
-                            AccessGranted.No,
+                            AccessGranted.Denied,
                             () => { return LogDefinitions.AuditPlaybackSpeakerRecordingsDenied; });
                         break;
                     case DeviceTypeEnum.Metadata:
@@ -384,12 +384,12 @@ namespace VideoOS.Recorder.WebServer
                             _requestedFeedId,
                             deviceName,
                             RecorderInfo.DisplayName,
-                            ResourceType.MetadataDevice,
+                            ResourceType.Metadata,
                             SourceType.Recorder,
                             _connection.RemoteIPAddress,
                             accountName,
                             AuditType.ViewedLive,
-                            AccessGranted.No,
+                            AccessGranted.Denied,
                             () => { return LogDefinitions.AuditPlaybackMetadataRecordingsDenied; });
                         break;
                     case DeviceTypeEnum.Input:
@@ -453,7 +453,7 @@ namespace VideoOS.Recorder.WebServer
                         _connection.RemoteIPAddress,
                         accountName,
                         AuditType.ViewedLive,
-                        AccessGranted.Yes,
+                        AccessGranted.Granted,
                         () => { return LogDefinitions.AuditLiveCameraStarted; });
                     break;
                 case DeviceTypeEnum.Microphone:
@@ -473,7 +473,7 @@ namespace VideoOS.Recorder.WebServer
                         _connection.RemoteIPAddress,
                         accountName,
                         AuditType.ListenToLive,
-                        AccessGranted.Yes,
+                        AccessGranted.Granted,
                         () => { return LogDefinitions.AuditLiveMicrophoneStarted; });
                     break;
                 case DeviceTypeEnum.Speaker:
@@ -493,7 +493,7 @@ namespace VideoOS.Recorder.WebServer
                         _connection.RemoteIPAddress,
                         accountName,
                         AuditType.ListenToLive,
-                        AccessGranted.Yes,
+                        AccessGranted.Granted,
                         () => { return LogDefinitions.AuditLiveSpeakerStarted; });
                     break;
                 case DeviceTypeEnum.Metadata:
@@ -508,12 +508,12 @@ namespace VideoOS.Recorder.WebServer
                         _requestedFeedId,
                         _device.Name,
                         RecorderInfo.DisplayName,
-                        ResourceType.MetadataDevice,
+                        ResourceType.Metadata,
                         SourceType.Recorder,
                         _connection.RemoteIPAddress,
                         accountName,
                         AuditType.ViewedLive,
-                        AccessGranted.Yes,
+                        AccessGranted.Granted,
                         () => { return LogDefinitions.AuditLiveMetadataStarted; });
                     break;
                 case DeviceTypeEnum.Input:
@@ -552,7 +552,7 @@ namespace VideoOS.Recorder.WebServer
                         _connection.RemoteIPAddress,
                         accountName,
                         AuditType.ViewedLive,
-                        AccessGranted.No,
+                        AccessGranted.Denied,
                         () => { return LogDefinitions.AuditLiveCameraDenied; });
                     break;
                 case DeviceTypeEnum.Microphone:
@@ -572,7 +572,7 @@ namespace VideoOS.Recorder.WebServer
                         _connection.RemoteIPAddress,
                         accountName,
                         AuditType.ListenToLive,
-                        AccessGranted.No,
+                        AccessGranted.Denied,
                         () => { return LogDefinitions.AuditLiveMicrophoneDenied; });
                     break;
                 case DeviceTypeEnum.Speaker:
@@ -592,7 +592,7 @@ namespace VideoOS.Recorder.WebServer
                         _connection.RemoteIPAddress,
                         accountName,
                         AuditType.ListenToLive,
-                        AccessGranted.No,
+                        AccessGranted.Denied,
                         () => { return LogDefinitions.AuditLiveSpeakerDenied; });
                     break;
                 case DeviceTypeEnum.Metadata:
@@ -607,12 +607,12 @@ namespace VideoOS.Recorder.WebServer
                         _requestedFeedId,
                         _device.Name,
                         RecorderInfo.DisplayName,
-                        ResourceType.MetadataDevice,
+                        ResourceType.Metadata,
                         SourceType.Recorder,
                         _connection.RemoteIPAddress,
                         accountName,
                         AuditType.ViewedLive,
-                        AccessGranted.No,
+                        AccessGranted.Denied,
                         () => { return LogDefinitions.AuditLiveMetadataDenied; });
                     break;
                 case DeviceTypeEnum.Input:
@@ -658,7 +658,7 @@ namespace VideoOS.Recorder.WebServer
                         _connection.RemoteIPAddress,
                         accountName,
                         AuditType.ViewedLive,
-                        AccessGranted.No,
+                        AccessGranted.Denied,
                         () => { return LogDefinitions.AuditLiveCameraDeniedTimeBased; });
                     break;
                 case DeviceTypeEnum.Microphone:
@@ -678,7 +678,7 @@ namespace VideoOS.Recorder.WebServer
                         _connection.RemoteIPAddress,
                         accountName,
                         AuditType.ListenToLive,
-                        AccessGranted.No,
+                        AccessGranted.Denied,
                         () => { return LogDefinitions.AuditLiveMicrophoneDeniedTimeBased; });
                     break;
                 case DeviceTypeEnum.Speaker:
@@ -698,7 +698,7 @@ namespace VideoOS.Recorder.WebServer
                         _connection.RemoteIPAddress,
                         accountName,
                         AuditType.ListenToLive,
-                        AccessGranted.No,
+                        AccessGranted.Denied,
                         () => { return LogDefinitions.AuditLiveSpeakerDeniedTimeBased; });
                     break;
                 case DeviceTypeEnum.Metadata:
@@ -713,12 +713,12 @@ namespace VideoOS.Recorder.WebServer
                         _requestedFeedId,
                         _device.Name,
                         RecorderInfo.DisplayName,
-                        ResourceType.MetadataDevice,
+                        ResourceType.Metadata,
                         SourceType.Recorder,
                         _connection.RemoteIPAddress,
                         accountName,
                         AuditType.ViewedLive,
-                        AccessGranted.No,
+                        AccessGranted.Denied,
                         () => { return LogDefinitions.AuditLiveMetadataDeniedTimeBased; });
                     break;
                 case DeviceTypeEnum.Input:

@@ -250,7 +250,7 @@ namespace VideoOS.Recorder.WebServer
 
                         _recorderEnvironment.AuditAndSystemLogger.Log(LogEntryId.AuditLiveCameraEnded, _requestedFeedId,
                            deviceName, RecorderInfo.DisplayName, ResourceType.Camera, SourceType.ImageServer,
-                           _connection.RemoteIPAddress, username, AuditType.LiveViewCamera, AccessGranted.granted,
+                           _connection.RemoteIPAddress, username, AuditType.LiveViewCamera, AccessGranted.Granted,
                            () => LogDefinitions.AuditLiveCameraEnded);
                         break;
                     }
@@ -262,7 +262,7 @@ namespace VideoOS.Recorder.WebServer
 
                         _recorderEnvironment.AuditAndSystemLogger.Log(LogEntryId.AuditLiveMicrophoneEnded, _requestedFeedId,
                            deviceName, RecorderInfo.DisplayName, ResourceType.Microphone, SourceType.ImageServer,
-                           _connection.RemoteIPAddress, username, AuditType.LiveViewMicrophone, AccessGranted.granted,
+                           _connection.RemoteIPAddress, username, AuditType.LiveViewMicrophone, AccessGranted.Granted,
                            () => LogDefinitions.AuditLiveMicrophoneEnded);
                         break;
                     }
@@ -274,7 +274,7 @@ namespace VideoOS.Recorder.WebServer
 
                         _recorderEnvironment.AuditAndSystemLogger.Log(LogEntryId.AuditLiveSpeakerEnded, _requestedFeedId,
                            deviceName, RecorderInfo.DisplayName, ResourceType.Speaker, SourceType.ImageServer,
-                           _connection.RemoteIPAddress, username, AuditType.LiveViewMicrophone, AccessGranted.granted,
+                           _connection.RemoteIPAddress, username, AuditType.LiveViewMicrophone, AccessGranted.Granted,
                            () => LogDefinitions.AuditLiveSpeakerEnded);
                         break;
                     }
@@ -286,7 +286,7 @@ namespace VideoOS.Recorder.WebServer
 
                         _recorderEnvironment.AuditAndSystemLogger.Log(LogEntryId.AuditLiveMetadataEnded, _requestedFeedId,
                            deviceName, RecorderInfo.DisplayName, ResourceType.Metadata, SourceType.ImageServer,
-                           _connection.RemoteIPAddress, username, AuditType.LiveViewMetadata, AccessGranted.granted,
+                           _connection.RemoteIPAddress, username, AuditType.LiveViewMetadata, AccessGranted.Granted,
                            () => LogDefinitions.AuditLiveMetadataEnded);
                         break;
                     }

@@ -2655,7 +2655,7 @@ namespace VideoOS.Recorder.WebServer
                                 _remoteIpAddress,
                                 _activeSTI.Identity.DomainAccountName,
                                 AuditType.DeviceOutput,
-                                AccessGranted.Yes,
+                                AccessGranted.Granted,
                                 () => LogDefinitions.AuditManualRecordingStarted);
                         }
                     }
@@ -2745,7 +2745,7 @@ namespace VideoOS.Recorder.WebServer
                             _remoteIpAddress,
                             _activeSTI.Identity.DomainAccountName,
                             AuditType.DeviceOutput,
-                            AccessGranted.Yes,
+                            AccessGranted.Granted,
                             () => LogDefinitions.AuditManualRecordingStopped);
                     }
                 }

@@ -163,7 +163,7 @@ namespace VideoOS.Recorder.WebServer
 
                 // For Auditlog
                 _recorderEnvironment.AuditAndSystemLogger.Log(LogEntryId.AuditOutputActivated, deviceId, device.Name, Recorder.Instance.DisplayName,
-                    ResourceType.Device, SourceType.MediaServer, remoteIPAddress, identity.DomainAccountName,
+                    ResourceType.Device, SourceType.Recorder, remoteIPAddress, identity.DomainAccountName,
                     AuditType.EventBased, AccessGranted.Granted, () => LogDefinitions.AuditOutputActivated, device.Name);
             }
         }
@@ -408,7 +408,7 @@ namespace VideoOS.Recorder.WebServer
 
                     // For Auditlog
                     _recorderEnvironment.AuditAndSystemLogger.Log(LogEntryId.AuditPtzMoveCenterZoomAbsolutePositioned, deviceId, device.Name, Recorder.Instance.DisplayName,
-                        ResourceType.Device, SourceType.MediaServer, remoteIPAddress, identity.DomainAccountName,
+                        ResourceType.Device, SourceType.Recorder, remoteIPAddress, identity.DomainAccountName,
                         AuditType.UserInitiated, AccessGranted.Granted, () => LogDefinitions.AuditPTZMoveCenterZoomAbsolutePositioned, refWidth.ToString(CultureInfo.InvariantCulture), refHeight.ToString(CultureInfo.InvariantCulture), centerX.ToString(CultureInfo.InvariantCulture), centerY.ToString(CultureInfo.InvariantCulture), zoomString);
                 }
 
@@ -428,7 +428,7 @@ namespace VideoOS.Recorder.WebServer
 
                         // For Auditlog
                         _recorderEnvironment.AuditAndSystemLogger.Log(LogEntryId.AuditPtzNewSessionDenied, deviceId, device.Name, Recorder.Instance.DisplayName,
-                            ResourceType.Device, SourceType.MediaServer, remoteIPAddress, identity.DomainAccountName,
+                            ResourceType.Device, SourceType.Recorder, remoteIPAddress, identity.DomainAccountName,
                             AuditType.UserInitiated, AccessGranted.Denied, () => LogDefinitions.AuditPtzNewSessionDenied, identity.DisplayName);
                     }
                 }
@@ -463,7 +463,7 @@ namespace VideoOS.Recorder.WebServer
 
                     // For Auditlog
                     _recorderEnvironment.AuditAndSystemLogger.Log(LogEntryId.AuditPtzMoveAbsolute, deviceId, device.Name, Recorder.Instance.DisplayName,
-                        ResourceType.Device, SourceType.MediaServer, remoteIpAddress, identity.DomainAccountName,
+                        ResourceType.Device, SourceType.Recorder, remoteIpAddress, identity.DomainAccountName,
                         AuditType.UserInitiated, AccessGranted.Granted, () => LogDefinitions.AuditPTZMoveAbsolute, panString, tiltString, zoomString);
                 }
             }
@@ -481,7 +481,7 @@ namespace VideoOS.Recorder.WebServer
 
                         // For Auditlog
                         _recorderEnvironment.AuditAndSystemLogger.Log(LogEntryId.AuditPtzNewSessionDenied, deviceId, device.Name, Recorder.Instance.DisplayName,
-                            ResourceType.Device, SourceType.MediaServer, remoteIpAddress, identity.DomainAccountName,
+                            ResourceType.Device, SourceType.Recorder, remoteIpAddress, identity.DomainAccountName,
                             AuditType.UserInitiated, AccessGranted.Denied, () => LogDefinitions.AuditPtzNewSessionDenied, identity.DisplayName);
                     }
                 }
@@ -506,7 +506,7 @@ namespace VideoOS.Recorder.WebServer
 
                     // For Auditlog
                     _recorderEnvironment.AuditAndSystemLogger.Log(LogEntryId.AuditPtzMoveHome, deviceId, device.Name, Recorder.Instance.DisplayName,
-                        ResourceType.Device, SourceType.MediaServer, remoteIPAddress, identity.DomainAccountName,
+                        ResourceType.Device, SourceType.Recorder, remoteIPAddress, identity.DomainAccountName,
                         AuditType.UserInitiated, AccessGranted.Granted, () => LogDefinitions.AuditPTZMoveHome);
                 }
             }
@@ -524,7 +524,7 @@ namespace VideoOS.Recorder.WebServer
 
                         // For Auditlog
                         _recorderEnvironment.AuditAndSystemLogger.Log(LogEntryId.AuditPtzNewSessionDenied, deviceId, device.Name, Recorder.Instance.DisplayName,
-                            ResourceType.Device, SourceType.MediaServer, remoteIPAddress, identity.DomainAccountName,
+                            ResourceType.Device, SourceType.Recorder, remoteIPAddress, identity.DomainAccountName,
                             AuditType.UserInitiated, AccessGranted.Denied, () => LogDefinitions.AuditPtzNewSessionDenied, identity.DisplayName);
                     }
                 }
@@ -555,7 +555,7 @@ namespace VideoOS.Recorder.WebServer
 
                         // For Auditlog
                         _recorderEnvironment.AuditAndSystemLogger.Log(LogEntryId.AuditPtzMoveRelative, deviceId, device.Name, Recorder.Instance.DisplayName,
-                            ResourceType.Device, SourceType.MediaServer, remoteIPAddress, identity.DomainAccountName,
+                            ResourceType.Device, SourceType.Recorder, remoteIPAddress, identity.DomainAccountName,
                             AuditType.UserInitiated, AccessGranted.Granted, () => LogDefinitions.AuditPTZMoveRelative, VideoOS.Common.Integration.LogManagerBase.CreatePtzMoveDirectionResourceString(direction));
                     }
                 }
@@ -574,7 +574,7 @@ namespace VideoOS.Recorder.WebServer
 
                         // For Auditlog
                         _recorderEnvironment.AuditAndSystemLogger.Log(LogEntryId.AuditPtzNewSessionDenied, deviceId, device.Name, Recorder.Instance.DisplayName,
-                            ResourceType.Device, SourceType.MediaServer, remoteIPAddress, identity.DomainAccountName,
+                            ResourceType.Device, SourceType.Recorder, remoteIPAddress, identity.DomainAccountName,
                             AuditType.UserInitiated, AccessGranted.Denied, () => LogDefinitions.AuditPtzNewSessionDenied, identity.DisplayName);
                     }
                 }
@@ -613,7 +613,7 @@ namespace VideoOS.Recorder.WebServer
 
                         // For Auditlog
                         _recorderEnvironment.AuditAndSystemLogger.Log(LogEntryId.AuditPtzNewSessionDenied, deviceId, device.Name, Recorder.Instance.DisplayName,
-                            ResourceType.Device, SourceType.MediaServer, remoteIPAddress, identity.DomainAccountName,
+                            ResourceType.Device, SourceType.Recorder, remoteIPAddress, identity.DomainAccountName,
                             AuditType.UserInitiated, AccessGranted.Denied, () => LogDefinitions.AuditPtzNewSessionDenied, identity.DisplayName);
                     }
                 }
@@ -636,7 +636,7 @@ namespace VideoOS.Recorder.WebServer
 
                     // For Auditlog
                     _recorderEnvironment.AuditAndSystemLogger.Log(LogEntryId.AuditPtzMoveStop, deviceId, device.Name, Recorder.Instance.DisplayName,
-                        ResourceType.Device, SourceType.MediaServer, remoteIPAddress, identity.DomainAccountName,
+                        ResourceType.Device, SourceType.Recorder, remoteIPAddress, identity.DomainAccountName,
                         AuditType.UserInitiated, AccessGranted.Granted, () => LogDefinitions.AuditPTZMoveStop);
                 }
             }
@@ -654,7 +654,7 @@ namespace VideoOS.Recorder.WebServer
 
                         // For Auditlog
                         _recorderEnvironment.AuditAndSystemLogger.Log(LogEntryId.AuditPtzNewSessionDenied, deviceId, device.Name, Recorder.Instance.DisplayName,
-                            ResourceType.Device, SourceType.MediaServer, remoteIPAddress, identity.DomainAccountName,
+                            ResourceType.Device, SourceType.Recorder, remoteIPAddress, identity.DomainAccountName,
                             AuditType.UserInitiated, AccessGranted.Denied, () => LogDefinitions.AuditPtzNewSessionDenied, identity.DisplayName);
                     }
                 }
@@ -679,7 +679,7 @@ namespace VideoOS.Recorder.WebServer
 
                     // For Auditlog
                     _recorderEnvironment.AuditAndSystemLogger.Log(LogEntryId.AuditPtzRectangleZoom, deviceId, device.Name, Recorder.Instance.DisplayName,
-                        ResourceType.Device, SourceType.MediaServer, remoteIPAddress, identity.DomainAccountName,
+                        ResourceType.Device, SourceType.Recorder, remoteIPAddress, identity.DomainAccountName,
                         AuditType.UserInitiated, AccessGranted.Granted, () => LogDefinitions.AuditPTZRectangleZoom, refWidth.ToString(CultureInfo.InvariantCulture), refHeight.ToString(CultureInfo.InvariantCulture), left.ToString(CultureInfo.InvariantCulture), right.ToString(CultureInfo.InvariantCulture), top.ToString(CultureInfo.InvariantCulture), bottom.ToString(CultureInfo.InvariantCulture));
                 }
             }
@@ -697,7 +697,7 @@ namespace VideoOS.Recorder.WebServer
 
                         // For Auditlog
                         _recorderEnvironment.AuditAndSystemLogger.Log(LogEntryId.AuditPtzNewSessionDenied, deviceId, device.Name, Recorder.Instance.DisplayName,
-                            ResourceType.Device, SourceType.MediaServer, remoteIPAddress, identity.DomainAccountName,
+                            ResourceType.Device, SourceType.Recorder, remoteIPAddress, identity.DomainAccountName,
                             AuditType.UserInitiated, AccessGranted.Denied, () => LogDefinitions.AuditPtzNewSessionDenied, identity.DisplayName);
                     }
                 }
@@ -801,7 +801,7 @@ namespace VideoOS.Recorder.WebServer
 
                 // For Auditlog
                 _recorderEnvironment.AuditAndSystemLogger.Log(LogEntryId.AuditPtzMoveToPresetPosition, deviceId, device.Name, Recorder.Instance.DisplayName,
-                    ResourceType.Device, SourceType.MediaServer, remoteIPAddress, identity.DomainAccountName,
+                    ResourceType.Device, SourceType.Recorder, remoteIPAddress, identity.DomainAccountName,
                     AuditType.UserInitiated, AccessGranted.Granted, () => LogDefinitions.AuditPTZMoveToPresetPosition, presetString);
             }
         }
@@ -916,7 +916,7 @@ namespace VideoOS.Recorder.WebServer
 
                         // For Auditlog
                         _recorderEnvironment.AuditAndSystemLogger.Log(LogEntryId.AuditRecordingSequencesRequested, deviceId, device.Name, Recorder.Instance.DisplayName,
-                            ResourceType.Device, SourceType.MediaServer, remoteIPAddress, identity.DomainAccountName,
+                            ResourceType.Device, SourceType.Recorder, remoteIPAddress, identity.DomainAccountName,
                             AuditType.DataAccessed, AccessGranted.Granted, () => LogDefinitions.AuditRecordingSequencesRequested, resultCount, firstDateTime, lastDateTime);
                     }
                 }
@@ -1056,7 +1056,7 @@ namespace VideoOS.Recorder.WebServer
 
                         // For Auditlog
                         _recorderEnvironment.AuditAndSystemLogger.Log(LogEntryId.AuditRecordingSequencesRequested, deviceId, device.Name, Recorder.Instance.DisplayName,
-                            ResourceType.Device, SourceType.MediaServer, remoteIPAddress, identity.DomainAccountName,
+                            ResourceType.Device, SourceType.Recorder, remoteIPAddress, identity.DomainAccountName,
                             AuditType.DataAccessed, AccessGranted.Granted, () => LogDefinitions.AuditRecordingSequencesRequested, resultCount, firstDateTime, lastDateTime);
                     }
                 }
@@ -1128,7 +1128,7 @@ namespace VideoOS.Recorder.WebServer
 
                         // For Auditlog
                         _recorderEnvironment.AuditAndSystemLogger.Log(LogEntryId.AuditPtzNewSessionDenied, deviceId, deviceDisplayname, Recorder.Instance.DisplayName,
-                            ResourceType.Device, SourceType.MediaServer, remoteIPAddress, token.Identity.DomainAccountName,
+                            ResourceType.Device, SourceType.Recorder, remoteIPAddress, token.Identity.DomainAccountName,
                             AuditType.UserInitiated, AccessGranted.Denied, () => LogDefinitions.AuditPtzNewSessionDenied, token.Identity.DisplayName);
                     }
                 }
@@ -1157,7 +1157,7 @@ namespace VideoOS.Recorder.WebServer
 
                         // For Auditlog
                         _recorderEnvironment.AuditAndSystemLogger.Log(LogEntryId.AuditPtzReleaseDenied, deviceId, device.Name, Recorder.Instance.DisplayName,
-                            ResourceType.Device, SourceType.MediaServer, remoteIPAddress, identity.DomainAccountName,
+                            ResourceType.Device, SourceType.Recorder, remoteIPAddress, identity.DomainAccountName,
                             AuditType.UserInitiated, AccessGranted.Denied, () => LogDefinitions.AuditPtzReleaseDenied);
                     }
                 }
@@ -1182,7 +1182,7 @@ namespace VideoOS.Recorder.WebServer
 
                 // For Auditlog
                 _recorderEnvironment.AuditAndSystemLogger.Log(LogEntryId.AuditPtzActivatePatrollingProfileGranted, deviceId, deviceDisplayname, Recorder.Instance.DisplayName,
-                    ResourceType.Device, SourceType.MediaServer, remoteIPAddress, identity.DomainAccountName,
+                    ResourceType.Device, SourceType.Recorder, remoteIPAddress, identity.DomainAccountName,
                     AuditType.UserInitiated, AccessGranted.Granted, () => LogDefinitions.AuditPtzActivatePatrollingProfileGranted, profileName);
             }
             catch (PtzException ptze)
@@ -1199,7 +1199,7 @@ namespace VideoOS.Recorder.WebServer
 
                     // For Auditlog
                     _recorderEnvironment.AuditAndSystemLogger.Log(LogEntryId.AuditPtzActivatePatrollingProfileDenied, deviceId, deviceDisplayname, Recorder.Instance.DisplayName,
-                        ResourceType.Device, SourceType.MediaServer, remoteIPAddress, identity.DomainAccountName,
+                        ResourceType.Device, SourceType.Recorder, remoteIPAddress, identity.DomainAccountName,
                         AuditType.UserInitiated, AccessGranted.Denied, () => LogDefinitions.AuditPtzActivatePatrollingProfileDenied, profileName);
 
                     // exceptions below are placed in the PTZ queue so they cannot be matched to a specific user or role when they happen
@@ -1210,7 +1210,7 @@ namespace VideoOS.Recorder.WebServer
 
                         // For Auditlog
                         _recorderEnvironment.AuditAndSystemLogger.Log(LogEntryId.AuditPtzNewSessionDenied, deviceId, deviceDisplayname, Recorder.Instance.DisplayName,
-                            ResourceType.Device, SourceType.MediaServer, remoteIPAddress, identity.DomainAccountName,
+                            ResourceType.Device, SourceType.Recorder, remoteIPAddress, identity.DomainAccountName,
                             AuditType.UserInitiated, AccessGranted.Denied, () => LogDefinitions.AuditPtzNewSessionDenied, identity.DisplayName);
                     }
                 }
@@ -1232,7 +1232,7 @@ namespace VideoOS.Recorder.WebServer
 
                     // For Auditlog
                     _recorderEnvironment.AuditAndSystemLogger.Log(LogEntryId.AuditPtzReserveGranted, deviceId, device.Name, Recorder.Instance.DisplayName,
-                        ResourceType.Device, SourceType.MediaServer, remoteIPAddress, identity.DomainAccountName,
+                        ResourceType.Device, SourceType.Recorder, remoteIPAddress, identity.DomainAccountName,
                         AuditType.UserInitiated, AccessGranted.Granted, () => LogDefinitions.AuditPtzReserveGranted);
                 }
             }
@@ -1248,7 +1248,7 @@ namespace VideoOS.Recorder.WebServer
 
                         // For Auditlog
                         _recorderEnvironment.AuditAndSystemLogger.Log(LogEntryId.AuditPtzReserveDenied, deviceId, device.Name, Recorder.Instance.DisplayName,
-                            ResourceType.Device, SourceType.MediaServer, remoteIPAddress, identity.DomainAccountName,
+                            ResourceType.Device, SourceType.Recorder, remoteIPAddress, identity.DomainAccountName,
                             AuditType.UserInitiated, AccessGranted.Denied, () => LogDefinitions.AuditPtzReserveDenied);
 
                         if (ptze.ErrorDetail == PtzErrorDetail.SessionLockedBySystem || ptze.ErrorDetail == PtzErrorDetail.ReleaseNonExistingSession || ptze.ErrorDetail == PtzErrorDetail.InsufficientRoleRights)
@@ -1260,7 +1260,7 @@ namespace VideoOS.Recorder.WebServer
 
                             // For Auditlog
                             _recorderEnvironment.AuditAndSystemLogger.Log(LogEntryId.AuditPtzNewSessionDenied, deviceId, deviceDisplayname, Recorder.Instance.DisplayName,
-                                ResourceType.Device, SourceType.MediaServer, remoteIPAddress, identity.DomainAccountName,
+                                ResourceType.Device, SourceType.Recorder, remoteIPAddress, identity.DomainAccountName,
                                 AuditType.UserInitiated, AccessGranted.Denied, () => LogDefinitions.AuditPtzNewSessionDenied, identity.DisplayName);
                         }
                     }
