@@ -702,7 +702,10 @@ namespace VideoOS.Mobile.Server.Service.VideoChannel
     {
         #region Public data Members
         public Guid StreamId;
+        public Guid ClientId;
         public ChannelTypes ChannelType;
+        /// <summary>The address the channel's own listener is reached at (TCP and HTTP transports).</summary>
+        public Configuration.AddressConfig HostAddress = new Configuration.AddressConfig();
         public StreamParamsHelper.MethodType MethodType;
         public StreamParamsHelper.ByteOrder ByteOrder;
         public StreamParamsHelper.StreamHeaders StreamHeaders;
