@@ -25,7 +25,6 @@ namespace Calbevia.AxWrapper.Models
 		protected ServerInfo(Guid kind)
 		{
 			Kind = kind;
-			AuthenticationMode = AuthenticationMode.Basic;
 		}
 
 		[DataMember]

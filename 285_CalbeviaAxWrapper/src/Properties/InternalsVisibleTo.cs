@@ -1,4 +1,4 @@
 using System.Runtime.CompilerServices;
 
-// The tests check the service sessions' address rules and the image-server connect call.
+// The tests check the login settings that the session builds for the SDK.
 [assembly: InternalsVisibleTo("VideoOS.Tests")]

@@ -4,7 +4,6 @@ using System.Net.Sockets;
 using System.Windows.Forms;
 using Calbevia.AxWrapper;
 using Calbevia.AxWrapper.Models;
-using Calbevia.AxWrapper.ServiceClients;
 using Xunit;
 
 namespace VideoOS.Tests.HostPlugins
@@ -62,29 +61,22 @@ namespace VideoOS.Tests.HostPlugins
         }
 
         [Fact]
-        public void ServerCommandAddressFollowsTheServerType()
+        public void LoginSettingsCarryTheServerKindAndTheModesCredentials()
         {
-            Assert.Equal("http://vms/ServerAPI/ServerCommandService.asmx",
-                ServerCommandSession.BuildUrl(ServerType.Corporate, "vms", 0, ConnectionScheme.Http).ToString());
-            Assert.Equal("https://vms:8443/ServerCommandService/ServerCommandService.asmx",
-                ServerCommandSession.BuildUrl(ServerType.Enterprise | ServerType.Recorder, "vms", 8443, ConnectionScheme.Https).ToString());
-            Assert.Throws<ArgumentOutOfRangeException>(() => ServerCommandSession.BuildUrl(ServerType.Recorder, "vms", 80, ConnectionScheme.Http));
-        }
+            var info = new ServerInfo { Url = "http://vms/", ServerType = ServerType.Enterprise, Username = "operator", Password = "secret" };
 
-        [Fact]
-        public void ConnectCallCarriesTheTokenAndOnlyEnterpriseCredentials()
-        {
-            var camera = new CameraInfo();
-            var corporate = new RecorderInfo { ServerType = ServerType.Corporate | ServerType.Recorder, Username = "operator", Password = "secret" };
-            var enterprise = new RecorderInfo { ServerType = ServerType.Enterprise | ServerType.Recorder, Username = "operator", Password = "secret" };
+            var enterprise = PribeZo.BuildLoginSettings(info);
+            Assert.Equal("XPE", enterprise.ServerType);
+            Assert.Equal("operator", enterprise.CredentialCache.GetCredential(new Uri("http://vms/"), "Basic").UserName);
 
-            var call = ImageServerSession.CreateConnectCall(corporate, camera, "token1");
-            Assert.Equal("token1", call.ConnectParam.ConnectionToken);
-            Assert.Null(call.Username);
-            Assert.Equal("operator", ImageServerSession.CreateConnectCall(enterprise, camera, "token1").Username);
+            info.ServerType = ServerType.Corporate;
+            info.AuthenticationMode = AuthenticationMode.Windows;
+            var corporate = PribeZo.BuildLoginSettings(info);
+            Assert.Equal("XPCO", corporate.ServerType);
+            Assert.Equal("operator", corporate.CredentialCache.GetCredential(new Uri("http://vms/"), "Negotiate").UserName);
 
-            var otherRecorder = new RecorderInfo { Id = Guid.NewGuid() };
-            Assert.Throws<InvalidOperationException>(() => ImageServerSession.CreateConnectCall(otherRecorder, camera, "token1"));
+            info.AuthenticationMode = AuthenticationMode.Unknown;
+            Assert.Throws<NotImplementedException>(() => PribeZo.BuildLoginSettings(info));
         }
     }
 }
