@@ -53,8 +53,8 @@ namespace VideoOS.Event.Server.WebService.Alarm
         private readonly IAlarmSnapshotsRepository _alarmSnapshotsRepository;
         private readonly IEventProcessor _eventProcessor;
         private readonly IAlarmAuditLogger _auditLogger;
-        private readonly ILineFetchManager<AlarmFilter> _alarmLineFetchManager;
-        private readonly ILineFetchManager<EventFilter> _eventLineFetchManager;
+        private readonly ILineFetchManager<VideoOS.EventServer.Alarms.Domain.AlarmFilter> _alarmLineFetchManager;
+        private readonly ILineFetchManager<VideoOS.EventServer.Events.Domain.Communication.EventFilter> _eventLineFetchManager;
         private readonly IAccessControlRepository _accessControlRepository;
         private readonly IAlarmsPerformanceCounters _alarmsPerformanceCounters;
         private readonly IAlarmSettingsRepository _alarmSettingsRepository;
@@ -78,8 +78,8 @@ namespace VideoOS.Event.Server.WebService.Alarm
             IAlarmSnapshotsRepository alarmSnapshotsRepository,
             IEventProcessor eventProcessor,
             IAlarmAuditLogger auditLogger,
-            ILineFetchManager<AlarmFilter> alarmLineFetchManager,
-            ILineFetchManager<EventFilter> eventLineFetchManager,
+            ILineFetchManager<VideoOS.EventServer.Alarms.Domain.AlarmFilter> alarmLineFetchManager,
+            ILineFetchManager<VideoOS.EventServer.Events.Domain.Communication.EventFilter> eventLineFetchManager,
             IAccessControlRepository accessControlRepository,
             IAlarmsPerformanceCounters alarmsPerformanceCounters,
             IAlarmSettingsRepository alarmSettingsRepository,
@@ -647,7 +647,7 @@ namespace VideoOS.Event.Server.WebService.Alarm
 
         #region Alarm line
 
-        public Guid StartAlarmLineSession(AlarmFilter filter)
+        public Guid StartAlarmLineSession(VideoOS.EventServer.Alarms.Domain.AlarmFilter filter)
         {
             try
             {
@@ -698,7 +698,7 @@ namespace VideoOS.Event.Server.WebService.Alarm
             }
         }
 
-        public AlarmUpdateData GetSessionAlarmLines(int maxCount, Guid sessionId)
+        public VideoOS.EventServer.Alarms.Domain.AlarmUpdateData GetSessionAlarmLines(int maxCount, Guid sessionId)
         {
             try
             {
@@ -727,7 +727,7 @@ namespace VideoOS.Event.Server.WebService.Alarm
             }
         }
 
-        public AlarmLine[] GetAlarmLines(int from, int maxCount, AlarmFilter filter)
+        public VideoOS.EventServer.Alarms.Domain.AlarmLine[] GetAlarmLines(int from, int maxCount, VideoOS.EventServer.Alarms.Domain.AlarmFilter filter)
         {
             try
             {
@@ -750,7 +750,7 @@ namespace VideoOS.Event.Server.WebService.Alarm
             }
         }
 
-        public AlarmLine[] GetAlarmsWithRelatedHardware(int maxCount, AlarmSearchCriteria[] filter)
+        public VideoOS.EventServer.Alarms.Domain.AlarmLine[] GetAlarmsWithRelatedHardware(int maxCount, VideoOS.EventServer.Alarms.Domain.AlarmSearchCriteria[] filter)
         {
             try
             {
@@ -776,7 +776,7 @@ namespace VideoOS.Event.Server.WebService.Alarm
 
         #region Event line
 
-        public Guid StartEventLineSession(EventFilter filter)
+        public Guid StartEventLineSession(VideoOS.EventServer.Events.Domain.Communication.EventFilter filter)
         {
             try
             {
@@ -829,7 +829,7 @@ namespace VideoOS.Event.Server.WebService.Alarm
             }
         }
                 
-        public EventUpdateData GetSessionEventLines(int maxCount, Guid sessionId)
+        public VideoOS.EventServer.Events.Domain.FetchSession.EventUpdateData GetSessionEventLines(int maxCount, Guid sessionId)
         {
             try
             {
@@ -859,7 +859,7 @@ namespace VideoOS.Event.Server.WebService.Alarm
             }
         }
 
-        public EventLine[] GetEventLines(int from, int maxCount, EventFilter filter)
+        public VideoOS.EventServer.Events.Domain.EventLine[] GetEventLines(int from, int maxCount, VideoOS.EventServer.Events.Domain.Communication.EventFilter filter)
         {
             try
             {
@@ -889,7 +889,7 @@ namespace VideoOS.Event.Server.WebService.Alarm
 
         #region Statistics
 
-        public List<Statistic> GetStatistics()
+        public List<VideoOS.EventServer.Alarms.Domain.Statistic> GetStatistics()
         {
             try
             {
@@ -920,7 +920,7 @@ namespace VideoOS.Event.Server.WebService.Alarm
         /// </summary>
         /// <param name="id">Selected alarm</param>
         /// <returns>The updates since an alarm trigger</returns>
-        public AlarmHistory[] GetAlarmHistory(Guid id)
+        public VideoOS.EventServer.Alarms.Domain.AlarmHistory[] GetAlarmHistory(Guid id)
         {
             try
             {
@@ -945,7 +945,7 @@ namespace VideoOS.Event.Server.WebService.Alarm
             }
         }
 
-        public AlarmUpdate[] GetAlarmUpdateHistory(Guid id)
+        public VideoOS.EventServer.Alarms.Domain.Dto.AlarmUpdate[] GetAlarmUpdateHistory(Guid id)
         {
             try
             {
@@ -1007,7 +1007,7 @@ namespace VideoOS.Event.Server.WebService.Alarm
         /// Faults raised before the task exists, such as failed authentication, are thrown
         /// synchronously from Begin. Later failures surface only in EndGetEventLines2.
         /// </summary>
-        public IAsyncResult BeginGetEventLines2(VideoOS.EventS.erver.WebService.Alarm.GetEventLines2Params parameters, AsyncCallback callback, object asyncState)
+        public IAsyncResult BeginGetEventLines2(VideoOS.Event.Server.WebService.Alarm.GetEventLines2Params parameters, AsyncCallback callback, object asyncState)
         {
             try
             {

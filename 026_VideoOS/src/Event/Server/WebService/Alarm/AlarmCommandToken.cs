@@ -44,7 +44,7 @@ namespace VideoOS.Event.Server.WebService.Alarm
         private readonly IEventLineRepository _eventLineRepository;
         private readonly VmoTokenValidation _tokenValidation;
         private readonly IEventProcessor _eventProcessor;
-        private readonly ILineFetchManager<EventFilter> _eventLineFetchManager;
+        private readonly ILineFetchManager<VideoOS.EventServer.Events.Domain.Communication.EventFilter> _eventLineFetchManager;
         private readonly AlarmFeatureCommandTokenClient _alarmFeatureCommandTokenClient;
 
         /// <summary>
@@ -52,7 +52,7 @@ namespace VideoOS.Event.Server.WebService.Alarm
         /// </summary>
         public AlarmCommandToken(Uri alarmUri, IBaseEventRepository baseEventRepository, IEventLineRepository eventLineRepository,
             VmoTokenValidation tokenValidation, ISessionCacheManager sessionCacheManager, IEventProcessor eventProcessor,
-            ILineFetchManager<EventFilter> eventLineFetchManager, ILogger logger)
+            ILineFetchManager<VideoOS.EventServer.Events.Domain.Communication.EventFilter> eventLineFetchManager, ILogger logger)
             : base(sessionCacheManager, logger)
         {
             _baseEventRepository = baseEventRepository ?? throw new ArgumentNullException(nameof(baseEventRepository));
@@ -296,7 +296,7 @@ namespace VideoOS.Event.Server.WebService.Alarm
         /// <param name="token">Authentication on basic format.</param>
         /// <param name="filter">Filter.</param>
         /// <returns>Session id.</returns>
-        public Guid StartAlarmLineSession(string token, AlarmFilter filter)
+        public Guid StartAlarmLineSession(string token, VideoOS.EventServer.Alarms.Domain.AlarmFilter filter)
         {
             // The alarm line session lives in the central alarm service; its id must be used with
             // the forwarding stop and fetch calls, not the event line ones.
@@ -320,7 +320,7 @@ namespace VideoOS.Event.Server.WebService.Alarm
         /// <param name="maxCount">Max count.</param>
         /// <param name="sessionId">Session id.</param>
         /// <returns>Alarm updates.</returns>
-        public AlarmUpdateData GetSessionAlarmLines(string token, int maxCount, Guid sessionId)
+        public VideoOS.EventServer.Alarms.Domain.AlarmUpdateData GetSessionAlarmLines(string token, int maxCount, Guid sessionId)
         {
             return _alarmFeatureCommandTokenClient.GetSessionAlarmLines(token, maxCount, sessionId);
         }
@@ -333,7 +333,7 @@ namespace VideoOS.Event.Server.WebService.Alarm
         /// <param name="maxCount">Max number of lines to return.</param>
         /// <param name="filter">Filter for alarm lines.</param>
         /// <returns>Alarm lines.</returns>
-        public AlarmLine[] GetAlarmLines(string token, int from, int maxCount, AlarmFilter filter)
+        public VideoOS.EventServer.Alarms.Domain.AlarmLine[] GetAlarmLines(string token, int from, int maxCount, VideoOS.EventServer.Alarms.Domain.AlarmFilter filter)
         {
             return _alarmFeatureCommandTokenClient.GetAlarmLines(token, from, maxCount, filter);
         }
@@ -345,7 +345,7 @@ namespace VideoOS.Event.Server.WebService.Alarm
         /// <param name="maxCount">Max count.</param>
         /// <param name="filter">Filter.</param>
         /// <returns>Alarm with related hardware Ids.</returns>
-        public AlarmLine[] GetAlarmsWithRelatedHardware(string token, int maxCount, AlarmSearchCriteria[] filter)
+        public VideoOS.EventServer.Alarms.Domain.AlarmLine[] GetAlarmsWithRelatedHardware(string token, int maxCount, VideoOS.EventServer.Alarms.Domain.AlarmSearchCriteria[] filter)
         {
             return _alarmFeatureCommandTokenClient.GetAlarmsWithRelatedHardware(token, maxCount, filter);
         }
@@ -356,7 +356,7 @@ namespace VideoOS.Event.Server.WebService.Alarm
         /// <param name="token">Authentication on basic format.</param>
         /// <param name="filter">Filter.</param>
         /// <returns>Session id.</returns>
-        public Guid StartEventLineSession(string token, EventFilter filter)
+        public Guid StartEventLineSession(string token, VideoOS.EventServer.Events.Domain.Communication.EventFilter filter)
         {
             try
             {
@@ -428,7 +428,7 @@ namespace VideoOS.Event.Server.WebService.Alarm
         /// <param name="maxCount">Max count.</param>
         /// <param name="sessionId">Session id.</param>
         /// <returns>Event updates.</returns>
-        public EventUpdateData GetSessionEventLines(string token, int maxCount, Guid sessionId)
+        public VideoOS.EventServer.Events.Domain.FetchSession.EventUpdateData GetSessionEventLines(string token, int maxCount, Guid sessionId)
         {
             try
             {
@@ -469,7 +469,7 @@ namespace VideoOS.Event.Server.WebService.Alarm
         /// <param name="maxCount">Max number of lines to return.</param>
         /// <param name="filter">Filter for event lines.</param>
         /// <returns>Event lines.</returns>
-        public EventLine[] GetEventLines(string token, int from, int maxCount, EventFilter filter)
+        public VideoOS.EventServer.Events.Domain.EventLine[] GetEventLines(string token, int from, int maxCount, VideoOS.EventServer.Events.Domain.Communication.EventFilter filter)
         {
             try
             {
@@ -505,7 +505,7 @@ namespace VideoOS.Event.Server.WebService.Alarm
         /// </summary>
         /// <param name="token">Authentication on basic format.</param>
         /// <returns>The result as Statistic[].</returns>
-        public Statistic[] GetStatistics(string token)
+        public VideoOS.EventServer.Alarms.Domain.Statistic[] GetStatistics(string token)
         {
             return _alarmFeatureCommandTokenClient.GetStatistics(token);
         }
@@ -516,7 +516,7 @@ namespace VideoOS.Event.Server.WebService.Alarm
         /// <param name="token">Authentication on basic format.</param>
         /// <param name="id">The alarm id to return history for.</param>
         /// <returns>The result as AlarmHistory[].</returns> 
-        public AlarmHistory[] GetAlarmHistory(string token, Guid id)
+        public VideoOS.EventServer.Alarms.Domain.AlarmHistory[] GetAlarmHistory(string token, Guid id)
         {
             return _alarmFeatureCommandTokenClient.GetAlarmHistory(token, id);
         }
@@ -527,7 +527,7 @@ namespace VideoOS.Event.Server.WebService.Alarm
         /// <param name="token">Authentication on basic format.</param>
         /// <param name="id">The alarm id to return update history for.</param>
         /// <returns>The result as AlarmUpdate[].</returns>
-        public AlarmUpdate[] GetAlarmUpdateHistory(string token, Guid id)
+        public VideoOS.EventServer.Alarms.Domain.Dto.AlarmUpdate[] GetAlarmUpdateHistory(string token, Guid id)
         {
             return _alarmFeatureCommandTokenClient.GetAlarmUpdateHistory(token, id);
         }

@@ -147,7 +147,7 @@ namespace VideoOS.Event.Server.WebService.Alarm
         /// <param name="filter">An alarm filter that defines what alarms should be returned</param>
         /// <returns>Id of the new session</returns>
         [OperationContract, FaultContract(typeof(AlarmServiceFault))]
-        Guid StartAlarmLineSession(AlarmFilter filter);
+        Guid StartAlarmLineSession(VideoOS.EventServer.Alarms.Domain.AlarmFilter filter);
 
         /// <summary>
         /// Stop an alarm line session
@@ -163,7 +163,7 @@ namespace VideoOS.Event.Server.WebService.Alarm
         /// <param name="sessionId">Id of the session</param>
         /// <returns>AlarmUpdateData</returns>
         [OperationContract, FaultContract(typeof(AlarmServiceFault))]
-        AlarmUpdateData GetSessionAlarmLines(int maxCount, Guid sessionId);
+        VideoOS.EventServer.Alarms.Domain.AlarmUpdateData GetSessionAlarmLines(int maxCount, Guid sessionId);
 
         /// <summary>
         /// Return a number of alarms including the source camera and the total number of alarms. 
@@ -175,7 +175,7 @@ namespace VideoOS.Event.Server.WebService.Alarm
         /// list is returned.
         /// </returns>
         [OperationContract, FaultContract(typeof(AlarmServiceFault))]
-        AlarmLine[] GetAlarmLines(int from, int maxCount, AlarmFilter filter);
+        VideoOS.EventServer.Alarms.Domain.AlarmLine[] GetAlarmLines(int from, int maxCount, VideoOS.EventServer.Alarms.Domain.AlarmFilter filter);
 
         /// <summary>
         /// Get all alarms based on an alarm search criteria
@@ -184,7 +184,7 @@ namespace VideoOS.Event.Server.WebService.Alarm
         /// <param name="filter">An alarm filter that defines what alarms should be returned</param>
         /// <returns>AlarmUpdateData</returns>
         [OperationContract, FaultContract(typeof(AlarmServiceFault))]
-        AlarmLine[] GetAlarmsWithRelatedHardware(int maxCount, AlarmSearchCriteria[] filter);
+        VideoOS.EventServer.Alarms.Domain.AlarmLine[] GetAlarmsWithRelatedHardware(int maxCount, VideoOS.EventServer.Alarms.Domain.AlarmSearchCriteria[] filter);
 
 
 
@@ -196,7 +196,7 @@ namespace VideoOS.Event.Server.WebService.Alarm
         /// <param name="filter">An event filter that defines what events should be returned</param>
         /// <returns>Id of the new session</returns>
         [OperationContract, FaultContract(typeof(AlarmServiceFault))]
-        Guid StartEventLineSession(EventFilter filter);
+        Guid StartEventLineSession(VideoOS.EventServer.Events.Domain.Communication.EventFilter filter);
 
         /// <summary>
         /// Stop an event line session
@@ -212,7 +212,7 @@ namespace VideoOS.Event.Server.WebService.Alarm
         /// <param name="sessionId">Id of the session</param>
         /// <returns>EventUpdateData</returns>
         [OperationContract, FaultContract(typeof(AlarmServiceFault))]
-        EventUpdateData GetSessionEventLines(int maxCount, Guid sessionId);
+        VideoOS.EventServer.Events.Domain.FetchSession.EventUpdateData GetSessionEventLines(int maxCount, Guid sessionId);
 
         /// <summary>
         /// Return a number of events including the source camera and the total number of events. 
@@ -225,7 +225,7 @@ namespace VideoOS.Event.Server.WebService.Alarm
         /// list is returned.
         /// </returns>
         [OperationContract, FaultContract(typeof(AlarmServiceFault))]
-        EventLine[] GetEventLines(int from, int maxCount, EventFilter filter);
+        VideoOS.EventServer.Events.Domain.EventLine[] GetEventLines(int from, int maxCount, VideoOS.EventServer.Events.Domain.Communication.EventFilter filter);
         #endregion
         #endregion
 
@@ -246,7 +246,7 @@ namespace VideoOS.Event.Server.WebService.Alarm
         /// <param name="id">Alarm id</param>
         /// <returns>alarmHistories</returns>
         [OperationContract, FaultContract(typeof(AlarmServiceFault))]
-        AlarmHistory[] GetAlarmHistory(Guid id);
+        VideoOS.EventServer.Alarms.Domain.AlarmHistory[] GetAlarmHistory(Guid id);
 
         /// <summary>
         /// Obtain the change logs for an alarm that has sequence numbers

@@ -162,7 +162,7 @@ namespace VideoOS.Event.Server.WebService.Alarm
         /// <param name="filter">An alarm filter that defines what alarms should be returned</param>
         /// <returns>Id of the new session</returns>
         [OperationContract, FaultContract(typeof(AlarmServiceFault))]
-        Guid StartAlarmLineSession(string token, AlarmFilter filter);
+        Guid StartAlarmLineSession(string token, VideoOS.EventServer.Alarms.Domain.AlarmFilter filter);
 
         /// <summary>
         /// Stop an alarm line session
@@ -180,7 +180,7 @@ namespace VideoOS.Event.Server.WebService.Alarm
         /// <param name="sessionId">Id of the session</param>
         /// <returns>AlarmUpdateData</returns>
         [OperationContract, FaultContract(typeof(AlarmServiceFault))]
-        AlarmUpdateData GetSessionAlarmLines(string token, int maxCount, Guid sessionId);
+        VideoOS.EventServer.Alarms.Domain.AlarmUpdateData GetSessionAlarmLines(string token, int maxCount, Guid sessionId);
 
         /// <summary>
         /// Return a number of alarms including the source camera and the total number of alarms. 
@@ -193,7 +193,7 @@ namespace VideoOS.Event.Server.WebService.Alarm
         /// list is returned.
         /// </returns>
         [OperationContract, FaultContract(typeof(AlarmServiceFault))]
-        AlarmLine[] GetAlarmLines(string token, int from, int maxCount, AlarmFilter filter);
+        VideoOS.EventServer.Alarms.Domain.AlarmLine[] GetAlarmLines(string token, int from, int maxCount, VideoOS.EventServer.Alarms.Domain.AlarmFilter filter);
 
         /// <summary>
         /// Get all alarms based on an alarm search criteria
@@ -203,7 +203,7 @@ namespace VideoOS.Event.Server.WebService.Alarm
         /// <param name="filter">An alarm filter that defines what alarms should be returned</param>
         /// <returns>AlarmUpdateData</returns>
         [OperationContract, FaultContract(typeof(AlarmServiceFault))]
-        AlarmLine[] GetAlarmsWithRelatedHardware(string token, int maxCount, AlarmSearchCriteria[] filter);
+        VideoOS.EventServer.Alarms.Domain.AlarmLine[] GetAlarmsWithRelatedHardware(string token, int maxCount, VideoOS.EventServer.Alarms.Domain.AlarmSearchCriteria[] filter);
         #endregion
         #region Event Line
         /// <summary>
@@ -213,7 +213,7 @@ namespace VideoOS.Event.Server.WebService.Alarm
         /// <param name="filter">An event filter that defines what events should be returned</param>
         /// <returns>Id of the new session</returns>
         [OperationContract, FaultContract(typeof(AlarmServiceFault))]
-        Guid StartEventLineSession(string token, EventFilter filter);
+        Guid StartEventLineSession(string token, VideoOS.EventServer.Events.Domain.Communication.EventFilter filter);
 
         /// <summary>
         /// Stop an event line session
@@ -231,7 +231,7 @@ namespace VideoOS.Event.Server.WebService.Alarm
         /// <param name="sessionId">Id of the session</param>
         /// <returns>EventUpdateData</returns>
         [OperationContract, FaultContract(typeof(AlarmServiceFault))]
-        EventUpdateData GetSessionEventLines(string token, int maxCount, Guid sessionId);
+        VideoOS.EventServer.Events.Domain.FetchSession.EventUpdateData GetSessionEventLines(string token, int maxCount, Guid sessionId);
 
         /// <summary>
         /// Return a number of events including the source camera and the total number of events. 
@@ -245,7 +245,7 @@ namespace VideoOS.Event.Server.WebService.Alarm
         /// list is returned.
         /// </returns>
         [OperationContract, FaultContract(typeof(AlarmServiceFault))]
-        EventLine[] GetEventLines(string token, int from, int maxCount, EventFilter filter);
+        VideoOS.EventServer.Events.Domain.EventLine[] GetEventLines(string token, int from, int maxCount, VideoOS.EventServer.Events.Domain.Communication.EventFilter filter);
         #endregion
         #endregion
 
@@ -258,7 +258,7 @@ namespace VideoOS.Event.Server.WebService.Alarm
         /// <param name="token">Authentication token</param>
         /// <returns>statistics</returns>
         [OperationContract, FaultContract(typeof(AlarmServiceFault))]
-        Statistic[] GetStatistics(string token);
+        VideoOS.EventServer.Alarms.Domain.Statistic[] GetStatistics(string token);
         #endregion
 
         /// <summary>
@@ -268,7 +268,7 @@ namespace VideoOS.Event.Server.WebService.Alarm
         /// <param name="id">Alarm id</param>
         /// <returns>alarmHistories</returns>
         [OperationContract, FaultContract(typeof(AlarmServiceFault))]
-        AlarmHistory[] GetAlarmHistory(string token, Guid id);
+        VideoOS.EventServer.Alarms.Domain.AlarmHistory[] GetAlarmHistory(string token, Guid id);
 
         /// <summary>
         /// Obtain the change logs for an alarm that has sequence numbers
