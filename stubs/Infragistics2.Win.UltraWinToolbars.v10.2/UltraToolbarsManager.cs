@@ -1,6 +1,8 @@
 // Stand-in for Infragistics.Win.UltraWinToolbars: the toolbars manager with its tools (buttons
 // and popup menus, which share their caption and enabled state by key) and the context menus that
-// it gives controls; a click on a menu item raises ToolClick with the manager's tool of that key.
+// it gives controls; a click on a menu item raises ToolClick with the manager's tool of that key, and
+// so does a tool's shortcut key pressed in the manager's container unless BeforeShortcutKeyProcessed
+// cancels it.
 using System;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
@@ -17,6 +19,18 @@ namespace Infragistics.Win.UltraWinToolbars
     }
 
     public delegate void ToolClickEventHandler(object sender, ToolClickEventArgs e);
+
+    public delegate void BeforeShortcutKeyProcessedEventHandler(object sender, BeforeShortcutKeyProcessedEventArgs e);
+
+    public class BeforeShortcutKeyProcessedEventArgs : CancelEventArgs
+    {
+        public BeforeShortcutKeyProcessedEventArgs(ToolBase tool)
+        {
+            Tool = tool;
+        }
+
+        public ToolBase Tool { get; }
+    }
 
     public class ToolClickEventArgs : EventArgs
     {
@@ -36,6 +50,7 @@ namespace Infragistics.Win.UltraWinToolbars
         public string CustomizerDescription { get; set; }
         public string ToolTipText { get; set; }
         public bool Enabled { get; set; } = true;
+        public Shortcut Shortcut { get; set; }
     }
 
     public abstract class ToolBase
@@ -86,8 +101,10 @@ namespace Infragistics.Win.UltraWinToolbars
         }
     }
 
-    public class UltraToolbarsManager : Component, ISupportInitialize
+    public class UltraToolbarsManager : Component, ISupportInitialize, IMessageFilter
     {
+        private ContainerControl _container;
+
         public UltraToolbarsManager(IContainer container)
         {
             container?.Add(this);
@@ -95,11 +112,61 @@ namespace Infragistics.Win.UltraWinToolbars
 
         public event ToolClickEventHandler ToolClick;
 
+        public event BeforeShortcutKeyProcessedEventHandler BeforeShortcutKeyProcessed;
+
         public ToolsCollection Tools { get; } = new ToolsCollection();
 
         public int DesignerFlags { get; set; }
 
-        public ContainerControl DockWithinContainer { get; set; }
+        /// <summary>The container whose key presses are read for the tools' shortcuts.</summary>
+        public ContainerControl DockWithinContainer
+        {
+            get { return _container; }
+            set
+            {
+                if (_container == null && value != null)
+                    Application.AddMessageFilter(this);
+                _container = value;
+            }
+        }
+
+        /// <summary>
+        /// Clicks the enabled tool whose shortcut the keys are, unless BeforeShortcutKeyProcessed
+        /// cancels; true when a tool was clicked.
+        /// </summary>
+        public bool ProcessShortcut(Keys keys)
+        {
+            foreach (var tool in Tools)
+            {
+                if (tool.SharedProps.Shortcut == Shortcut.None || (Keys)tool.SharedProps.Shortcut != keys || !tool.SharedProps.Enabled)
+                    continue;
+                var args = new BeforeShortcutKeyProcessedEventArgs(tool);
+                BeforeShortcutKeyProcessed?.Invoke(this, args);
+                if (args.Cancel)
+                    return false;
+                ToolClick?.Invoke(this, new ToolClickEventArgs(tool));
+                return true;
+            }
+            return false;
+        }
+
+        bool IMessageFilter.PreFilterMessage(ref Message m)
+        {
+            const int WM_KEYDOWN = 0x100, WM_SYSKEYDOWN = 0x104;
+            if ((m.Msg != WM_KEYDOWN && m.Msg != WM_SYSKEYDOWN) || _container == null || _container.IsDisposed)
+                return false;
+            Control target = Control.FromHandle(m.HWnd);
+            if (target == null || (target != _container && !_container.Contains(target)))
+                return false;
+            return ProcessShortcut((Keys)(int)m.WParam | Control.ModifierKeys);
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && _container != null)
+                Application.RemoveMessageFilter(this);
+            base.Dispose(disposing);
+        }
 
         public int ShowFullMenusDelay { get; set; }
 
