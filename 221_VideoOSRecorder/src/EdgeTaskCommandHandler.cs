@@ -189,11 +189,11 @@ namespace VideoOS.Recorder
                 string objectName = Recorder.Instance.ConfigurationDatasetHolder.FindDeviceDisplayName(objectId);
 
                 // RecorderLog
-                RecorderLogManager.Instance.AddLogEntry(new LogEntrySystem(VideoOS.Common.Integration.LogEntryDefinitions.Instance.EdgeStorageRetrievalBegin, objectId, SourceType.Device, objectName));
+                RecorderLogManager.Instance.AddLogEntry(new LogEntrySystem(LogEntryId.EdgeStorageRetrievalBegin, objectId, SourceType.Device, objectName));
 
                 // EventServer Logserver log
                 _environment.AuditAndSystemLogger.SystemLog(Microsoft.Extensions.Logging.LogLevel.Information,
-                VideoOS.Common.Integration.LogEntryDefinitions.Instance.EdgeStorageRetrievalBegin, objectId, objectName, SourceType.Device,
+                LogEntryId.EdgeStorageRetrievalBegin, objectId, objectName, SourceType.Device,
                 () => Common.Integration.Properties.LogDefinitions.EdgeStorageRetrievalBegin);
             }
             catch (ArgumentException ex)
@@ -263,11 +263,11 @@ namespace VideoOS.Recorder
                             break;
                         case EdgeTaskState.Succeeded:
                             // RecorderLog
-                            RecorderLogManager.Instance.AddLogEntry(new LogEntrySystem(VideoOS.Common.Integration.LogEntryDefinitions.Instance.EdgeStorageRetrievalSuccess, taskData.EdgeStorageRetrievalCommand.DeviceId, SourceType.Device, objectName));
+                            RecorderLogManager.Instance.AddLogEntry(new LogEntrySystem(LogEntryId.EdgeStorageRetrievalSuccess, taskData.EdgeStorageRetrievalCommand.DeviceId, SourceType.Device, objectName));
 
                             // EventServer Logserver log
                             _environment.AuditAndSystemLogger.SystemLog(Microsoft.Extensions.Logging.LogLevel.Information,
-                            VideoOS.Common.Integration.LogEntryDefinitions.Instance.EdgeStorageRetrievalSuccess, objectId, objectName, SourceType.Device,
+                            LogEntryId.EdgeStorageRetrievalSuccess, objectId, objectName, SourceType.Device,
                             () => Common.Integration.Properties.LogDefinitions.EdgeStorageRetrievalSuccess);
 
                             response = new TaskSuccessResponse() { Async = true };
@@ -275,11 +275,11 @@ namespace VideoOS.Recorder
                             break;
                         case EdgeTaskState.Failed:
                             // RecorderLog
-                            RecorderLogManager.Instance.AddLogEntry(new LogEntrySystem(VideoOS.Common.Integration.LogEntryDefinitions.Instance.EdgeStorageRetrievalFailed, taskData.EdgeStorageRetrievalCommand.DeviceId, SourceType.Device, objectName));
+                            RecorderLogManager.Instance.AddLogEntry(new LogEntrySystem(LogEntryId.EdgeStorageRetrievalFailed, taskData.EdgeStorageRetrievalCommand.DeviceId, SourceType.Device, objectName));
 
                             // EventServer Logserver log
                             _environment.AuditAndSystemLogger.SystemLog(Microsoft.Extensions.Logging.LogLevel.Error,
-                            VideoOS.Common.Integration.LogEntryDefinitions.Instance.EdgeStorageRetrievalFailed, objectId, objectName, SourceType.Device,
+                            LogEntryId.EdgeStorageRetrievalFailed, objectId, objectName, SourceType.Device,
                             () => Common.Integration.Properties.LogDefinitions.EdgeStorageRetrievalFailed);
 
                             // A failure with no exception still sends a failed response, with an
@@ -288,11 +288,11 @@ namespace VideoOS.Recorder
                             break;
                         case EdgeTaskState.Stopped:
                             // RecorderLog
-                            RecorderLogManager.Instance.AddLogEntry(new LogEntrySystem(VideoOS.Common.Integration.LogEntryDefinitions.Instance.EdgeStorageRetrievalStopped, taskData.EdgeStorageRetrievalCommand.DeviceId, SourceType.Device, objectName));
+                            RecorderLogManager.Instance.AddLogEntry(new LogEntrySystem(LogEntryId.EdgeStorageRetrievalStopped, taskData.EdgeStorageRetrievalCommand.DeviceId, SourceType.Device, objectName));
 
                             // EventServer Logserver log
                             _environment.AuditAndSystemLogger.SystemLog(Microsoft.Extensions.Logging.LogLevel.Information,
-                            VideoOS.Common.Integration.LogEntryDefinitions.Instance.EdgeStorageRetrievalStopped, objectId, objectName, SourceType.Device,
+                            LogEntryId.EdgeStorageRetrievalStopped, objectId, objectName, SourceType.Device,
                              () => Common.Integration.Properties.LogDefinitions.EdgeStorageRetrievalStopped);
 
                             response = new TaskStoppedResponse() { Async = true };

@@ -86,8 +86,8 @@ namespace VideoOS.Recorder
             // Stays Failure unless MoveAllTablesHere returns, so any exception caught below
             // reports Failure to the caller.
             FailoverMediaMoveStatus status = FailoverMediaMoveStatus.Failure;
-            logManager.AddLogEntry(LogEntryId.FailoverMediaDbMergeStarted, new string[] { failoverDatabaseHost });
-            _auditAndSystemLogger.SystemLog(LogLevel.Information, LogEntryId.FailoverMediaDbMergeStarted, recorderInfo.RecorderId, recorderInfo.DisplayName, SourceType.Recorder, () => LogDefinitions.MediaDatabaseStorageMergeStarted, args: failoverDatabaseHost);
+            logManager.AddLogEntry(LogEntryId.MediaDatabaseStorageMergeStarted, new string[] { failoverDatabaseHost });
+            _auditAndSystemLogger.SystemLog(LogLevel.Information, LogEntryId.MediaDatabaseStorageMergeStarted, recorderInfo.RecorderId, recorderInfo.DisplayName, SourceType.Recorder, () => LogDefinitions.MediaDatabaseStorageMergeStarted, args: failoverDatabaseHost);
 
             // Checked before connecting so a stop requested early skips the remote connection
             // entirely. This early return writes no failure log entry, although the start entry
@@ -118,8 +118,8 @@ namespace VideoOS.Recorder
                 catch (RemoteMediaDbException ex)
                 {
                     logger.LogError("Unable to connect to failover media database. Exception:\r\n{Exception}", ex);
-                    logManager.AddLogEntry(LogEntryId.FailoverMediaDbMergeFailed, ex.Message);
-                    _auditAndSystemLogger.SystemLog(LogLevel.Error, LogEntryId.FailoverMediaDbMergeFailed, recorderInfo.RecorderId, recorderInfo.DisplayName, SourceType.Recorder, () => LogDefinitions.MediaDatabaseStorageMergeError, args: ex.Message);
+                    logManager.AddLogEntry(LogEntryId.MediaDatabaseStorageMergeError, ex.Message);
+                    _auditAndSystemLogger.SystemLog(LogLevel.Error, LogEntryId.MediaDatabaseStorageMergeError, recorderInfo.RecorderId, recorderInfo.DisplayName, SourceType.Recorder, () => LogDefinitions.MediaDatabaseStorageMergeError, args: ex.Message);
                     return FailoverMediaMoveStatus.Failure;
                 }
                 #endregion
@@ -140,8 +140,8 @@ namespace VideoOS.Recorder
                 catch (RemoteMediaDbException ex)
                 {
                     logger.LogError("Cannot get table names from failover media database. Exception:\r\n{Exception}", ex);
-                    logManager.AddLogEntry(LogEntryId.FailoverMediaDbMergeFailed, ex.Message);
-                    _auditAndSystemLogger.SystemLog(LogLevel.Error, LogEntryId.FailoverMediaDbMergeFailed, recorderInfo.RecorderId, recorderInfo.DisplayName, SourceType.Recorder, () => LogDefinitions.MediaDatabaseStorageMergeError, args: ex.Message);
+                    logManager.AddLogEntry(LogEntryId.MediaDatabaseStorageMergeError, ex.Message);
+                    _auditAndSystemLogger.SystemLog(LogLevel.Error, LogEntryId.MediaDatabaseStorageMergeError, recorderInfo.RecorderId, recorderInfo.DisplayName, SourceType.Recorder, () => LogDefinitions.MediaDatabaseStorageMergeError, args: ex.Message);
                     return FailoverMediaMoveStatus.Failure;
                 }
                 #endregion
@@ -156,18 +156,18 @@ namespace VideoOS.Recorder
                 {
                     case FailoverMediaMoveStatus.Ok:
                         logger.LogInformation("Successfully moved database to this machine.");
-                        logManager.AddLogEntry(LogEntryId.FailoverMediaDbMergeCompleted, failoverDatabaseHost);
-                        _auditAndSystemLogger.SystemLog(LogLevel.Information, LogEntryId.FailoverMediaDbMergeCompleted, recorderInfo.RecorderId, recorderInfo.DisplayName, SourceType.Recorder, () => LogDefinitions.MediaDatabaseStorageMergeStopped, args: failoverDatabaseHost);
+                        logManager.AddLogEntry(LogEntryId.MediaDatabaseStorageMergeStopped, failoverDatabaseHost);
+                        _auditAndSystemLogger.SystemLog(LogLevel.Information, LogEntryId.MediaDatabaseStorageMergeStopped, recorderInfo.RecorderId, recorderInfo.DisplayName, SourceType.Recorder, () => LogDefinitions.MediaDatabaseStorageMergeStopped, args: failoverDatabaseHost);
                         break;
                     case FailoverMediaMoveStatus.StorageOffline:
                         logger.LogWarning("Not all tables was moved as the target recording storage was offline");
-                        logManager.AddLogEntry(LogEntryId.FailoverMediaDbMergeFailed, "Recording storage was offline");
-                        _auditAndSystemLogger.SystemLog(LogLevel.Error, LogEntryId.FailoverMediaDbMergeFailed, recorderInfo.RecorderId, recorderInfo.DisplayName, SourceType.Recorder, () => LogDefinitions.MediaDatabaseStorageMergeError, args: "Recording storage was offline");
+                        logManager.AddLogEntry(LogEntryId.MediaDatabaseStorageMergeError, "Recording storage was offline");
+                        _auditAndSystemLogger.SystemLog(LogLevel.Error, LogEntryId.MediaDatabaseStorageMergeError, recorderInfo.RecorderId, recorderInfo.DisplayName, SourceType.Recorder, () => LogDefinitions.MediaDatabaseStorageMergeError, args: "Recording storage was offline");
                         break;
                     case FailoverMediaMoveStatus.Failure:
                         logger.LogError("An error occurred moving the tables to this machine");
-                        logManager.AddLogEntry(LogEntryId.FailoverMediaDbMergeFailed, "Error moving tables");
-                        _auditAndSystemLogger.SystemLog(LogLevel.Error, LogEntryId.FailoverMediaDbMergeFailed, recorderInfo.RecorderId, recorderInfo.DisplayName, SourceType.Recorder, () => LogDefinitions.MediaDatabaseStorageMergeError, args: "Error moving tables");
+                        logManager.AddLogEntry(LogEntryId.MediaDatabaseStorageMergeError, "Error moving tables");
+                        _auditAndSystemLogger.SystemLog(LogLevel.Error, LogEntryId.MediaDatabaseStorageMergeError, recorderInfo.RecorderId, recorderInfo.DisplayName, SourceType.Recorder, () => LogDefinitions.MediaDatabaseStorageMergeError, args: "Error moving tables");
                         break;
                 }
             }
@@ -197,8 +197,8 @@ namespace VideoOS.Recorder
             catch (Exception ex)
             {
                 logger.LogError("{Exception}", ex);
-                logManager.AddLogEntry(LogEntryId.FailoverMediaDbMergeFailed, ex.Message);
-                _auditAndSystemLogger.SystemLog(LogLevel.Error, LogEntryId.FailoverMediaDbMergeFailed, recorderInfo.RecorderId, recorderInfo.DisplayName, SourceType.Recorder, () => LogDefinitions.MediaDatabaseStorageMergeError, args: ex.Message);
+                logManager.AddLogEntry(LogEntryId.MediaDatabaseStorageMergeError, ex.Message);
+                _auditAndSystemLogger.SystemLog(LogLevel.Error, LogEntryId.MediaDatabaseStorageMergeError, recorderInfo.RecorderId, recorderInfo.DisplayName, SourceType.Recorder, () => LogDefinitions.MediaDatabaseStorageMergeError, args: ex.Message);
             }
             finally
             {

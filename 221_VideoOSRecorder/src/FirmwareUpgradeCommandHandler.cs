@@ -131,9 +131,9 @@ namespace VideoOS.Recorder
                     RecorderLog.LogError("(FirmwareUpgradeCommand) Hardware is not enabled. HardwareId: {0}", cmd.HardwareId);
                     // Each rejected check writes the same failure three ways: engine log, log
                     // manager entry and system log, then one error response and return.
-                    LogManager.AddLogEntry(LogDefinitions.SystemLogEntries.HardwareNotEnabled, hardware.Name);
+                    LogManager.AddLogEntry(LogEntryId.ErrorHardwareNotEnabled, hardware.Name);
                     _recorderEnvironment.AuditAndSystemLogger.SystemLog(LogLevel.Error,
-                        LogDefinitions.SystemLogEntries.HardwareNotEnabled,
+                        LogEntryId.ErrorHardwareNotEnabled,
                         _recorderEnvironment.RecorderInfo.RecorderId, _recorderEnvironment.RecorderInfo.DisplayName, SourceType.Recorder,
                         () => LogDefinitions.ErrorHardwareNotEnabled, hardware.Name);
                     responseSink.AddResponse(new ErrorResponse(ErrorResponse.AddHardwareErrorCodes.NotEnabled, "Hardware is not enabled"));
@@ -143,9 +143,9 @@ namespace VideoOS.Recorder
                 if (hardware.Blocked)
                 {
                     RecorderLog.LogError("(FirmwareUpgradeCommand) Hardware is blocked. HardwareId: {0}", cmd.HardwareId);
-                    LogManager.AddLogEntry(LogDefinitions.SystemLogEntries.HardwareBlocked, hardware.Name);
+                    LogManager.AddLogEntry(LogEntryId.ErrorHardwareBlocked, hardware.Name);
                     _recorderEnvironment.AuditAndSystemLogger.SystemLog(LogLevel.Error,
-                        LogDefinitions.SystemLogEntries.HardwareBlocked,
+                        LogEntryId.ErrorHardwareBlocked,
                         _recorderEnvironment.RecorderInfo.RecorderId, _recorderEnvironment.RecorderInfo.DisplayName, SourceType.Recorder,
                         () => LogDefinitions.ErrorHardwareBlocked, hardware.Name);
                     responseSink.AddResponse(new ErrorResponse(ErrorResponse.ReconnectHardwareErrorCodes.Blocked, "Hardware is blocked"));
@@ -155,9 +155,9 @@ namespace VideoOS.Recorder
                 if (hardware.IsReadOnly)
                 {
                     RecorderLog.LogError("(FirmwareUpgradeCommand) Hardware is read only. HardwareId: {0}", cmd.HardwareId);
-                    LogManager.AddLogEntry(LogDefinitions.SystemLogEntries.HardwareReadOnly, hardware.Name);
+                    LogManager.AddLogEntry(LogEntryId.ErrorHardwareReadOnly, hardware.Name);
                     _recorderEnvironment.AuditAndSystemLogger.SystemLog(LogLevel.Error,
-                        LogDefinitions.SystemLogEntries.HardwareReadOnly,
+                        LogEntryId.ErrorHardwareReadOnly,
                         _recorderEnvironment.RecorderInfo.RecorderId, _recorderEnvironment.RecorderInfo.DisplayName, SourceType.Recorder,
                         () => LogDefinitions.ErrorHardwareReadOnly, hardware.Name);
                     responseSink.AddResponse(new ErrorResponse(ErrorResponse.ReconnectHardwareErrorCodes.ReadOnly, "The hardware is read only"));
@@ -167,9 +167,9 @@ namespace VideoOS.Recorder
                 if (!hardware.IsStarted)
                 {
                     RecorderLog.LogError("(FirmwareUpgradeCommand) Hardware is not started. HardwareId: {0}", cmd.HardwareId);
-                    LogManager.AddLogEntry(LogDefinitions.SystemLogEntries.HardwareNotStarted, hardware.Name);
+                    LogManager.AddLogEntry(LogEntryId.ErrorHardwareNotStarted, hardware.Name);
                     _recorderEnvironment.AuditAndSystemLogger.SystemLog(LogLevel.Error,
-                        LogDefinitions.SystemLogEntries.HardwareNotStarted,
+                        LogEntryId.ErrorHardwareNotStarted,
                         _recorderEnvironment.RecorderInfo.RecorderId, _recorderEnvironment.RecorderInfo.DisplayName, SourceType.Recorder,
                         () => LogDefinitions.ErrorHardwareNotStarted, hardware.Name);
                     responseSink.AddResponse(new ErrorResponse(ErrorResponse.ReconnectHardwareErrorCodes.NotStarted, "The hardware is not started"));
@@ -363,20 +363,20 @@ namespace VideoOS.Recorder
         {
             // The hardware name is passed twice, once as source name and once as the message
             // argument, matching the system log call below.
-            var entry = new LogEntrySystem(LogDefinitions.SystemLogEntries.DeviceFirmwareVersionUpdated, hardwareId, SourceType.Device, hardwareName, hardwareName, firmwareVersion);
+            var entry = new LogEntrySystem(LogEntryId.DeviceFirmwareVersionUpdated, hardwareId, SourceType.Device, hardwareName, hardwareName, firmwareVersion);
             LogManager.AddLogEntry(entry);
             _recorderEnvironment.AuditAndSystemLogger.SystemLog(LogLevel.Information,
-                LogDefinitions.SystemLogEntries.DeviceFirmwareVersionUpdated,
+                LogEntryId.DeviceFirmwareVersionUpdated,
                 hardwareId, hardwareName, SourceType.Device,
                 () => LogDefinitions.DeviceFirmwareVersionUpdated, hardwareName, firmwareVersion);
         }
 
         private void LogFirmwareUpdateFailed(Guid hardwareId, string hardwareName)
         {
-            var entry = new LogEntrySystem(LogDefinitions.SystemLogEntries.DeviceFirmwareUpdateFailed, hardwareId, SourceType.Device, hardwareName, hardwareName);
+            var entry = new LogEntrySystem(LogEntryId.DeviceFirmwareUpdateFailed, hardwareId, SourceType.Device, hardwareName, hardwareName);
             LogManager.AddLogEntry(entry);
             _recorderEnvironment.AuditAndSystemLogger.SystemLog(LogLevel.Error,
-                LogDefinitions.SystemLogEntries.DeviceFirmwareUpdateFailed,
+                LogEntryId.DeviceFirmwareUpdateFailed,
                 hardwareId, hardwareName, SourceType.Device,
                 () => LogDefinitions.DeviceFirmwareUpdateFailed, hardwareName);
         }

@@ -70,48 +70,48 @@ namespace VideoOS.Recorder
             }
             catch (KeyNotFoundException exception)
             {
-                RecorderLogManager.Instance.AddLogEntry(LogDefinitions.LogEntries.HardwareNotConfigured, getUpdateChangesCommand.HardwareName);
-                recorder.AuditAndSystemLogger.SystemLog(LogLevel.Error, LogDefinitions.LogEntries.HardwareNotConfigured, recorder.LogRecorderId, recorder.LogRecorderName, SourceType.Hardware, () => LogDefinitions.HardwareErrorHardwareNotConfigured, getUpdateChangesCommand.HardwareName);
+                RecorderLogManager.Instance.AddLogEntry(LogEntryId.HardwareErrorHardwareNotConfigured, getUpdateChangesCommand.HardwareName);
+                recorder.AuditAndSystemLogger.SystemLog(LogLevel.Error, LogEntryId.HardwareErrorHardwareNotConfigured, recorder.LogRecorderId, recorder.LogRecorderName, SourceType.Hardware, () => LogDefinitions.HardwareErrorHardwareNotConfigured, getUpdateChangesCommand.HardwareName);
                 Recorder.Instance.Logger.LogError("A hardware row is not found in the configuration for hardware that is being updated. Hardware id {0}", getUpdateChangesCommand.HardwareId);
                 responseSink.AddResponse(new ExceptionResponse(exception));
                 return;
             }
             catch (IncompatibleDefinitionException exception)
             {
-                RecorderLogManager.Instance.AddLogEntry(LogDefinitions.LogEntries.HardwareUpdateIncompatibleDriver, getUpdateChangesCommand.HardwareName, getUpdateChangesCommand.ProductId);
-                recorder.AuditAndSystemLogger.SystemLog(LogLevel.Error, LogDefinitions.LogEntries.HardwareUpdateIncompatibleDriver, recorder.LogRecorderId, recorder.LogRecorderName, SourceType.Hardware, () => LogDefinitions.HardwareIncompatibleDriverFound, getUpdateChangesCommand.HardwareName, getUpdateChangesCommand.ProductId);
+                RecorderLogManager.Instance.AddLogEntry(LogEntryId.HardwareIncompatibleDriverFound, getUpdateChangesCommand.HardwareName, getUpdateChangesCommand.ProductId);
+                recorder.AuditAndSystemLogger.SystemLog(LogLevel.Error, LogEntryId.HardwareIncompatibleDriverFound, recorder.LogRecorderId, recorder.LogRecorderName, SourceType.Hardware, () => LogDefinitions.HardwareIncompatibleDriverFound, getUpdateChangesCommand.HardwareName, getUpdateChangesCommand.ProductId);
                 Recorder.Instance.Logger.LogError("An updated driver is not compatible with already configured hardware. Hardware Id: {0}; Error: {1}", getUpdateChangesCommand.HardwareId, exception.Message);
                 responseSink.AddResponse(new ExceptionResponse(exception));
                 return;
             }
             catch (NoDefinitionChangesException exception)
             {
-                RecorderLogManager.Instance.AddLogEntry(LogDefinitions.LogEntries.HardwareUpdateNoDefinitionChanges, getUpdateChangesCommand.HardwareName);
-                recorder.AuditAndSystemLogger.SystemLog(LogLevel.Error, LogDefinitions.LogEntries.HardwareUpdateNoDefinitionChanges, recorder.LogRecorderId, recorder.LogRecorderName, SourceType.Hardware, () => LogDefinitions.HardwareUpdateNoDefinitionChanges, getUpdateChangesCommand.HardwareName);
+                RecorderLogManager.Instance.AddLogEntry(LogEntryId.HardwareUpdateNoDefinitionChanges, getUpdateChangesCommand.HardwareName);
+                recorder.AuditAndSystemLogger.SystemLog(LogLevel.Error, LogEntryId.HardwareUpdateNoDefinitionChanges, recorder.LogRecorderId, recorder.LogRecorderName, SourceType.Hardware, () => LogDefinitions.HardwareUpdateNoDefinitionChanges, getUpdateChangesCommand.HardwareName);
                 Recorder.Instance.Logger.LogError("The definition for the new driver was not different from the existing definition during a driver update. Hardware Id: {0}; Error: {1}", getUpdateChangesCommand.HardwareId, exception.Message);
                 responseSink.AddResponse(new ExceptionResponse(exception));
                 return;
             }
             catch (ConfigurationDatasetHolder.DriverNotFoundException exception)
             {
-                RecorderLogManager.Instance.AddLogEntry(LogDefinitions.LogEntries.HardwareDriverNotFoundFailure, getUpdateChangesCommand.HardwareName, getUpdateChangesCommand.ProductId);
-                recorder.AuditAndSystemLogger.SystemLog(LogLevel.Error, LogDefinitions.LogEntries.HardwareDriverNotFoundFailure, recorder.LogRecorderId, recorder.LogRecorderName, SourceType.Hardware, () => LogDefinitions.HardwareDriverNotFound, getUpdateChangesCommand.HardwareName, getUpdateChangesCommand.ProductId);
+                RecorderLogManager.Instance.AddLogEntry(LogEntryId.HardwareDriverNotFound, getUpdateChangesCommand.HardwareName, getUpdateChangesCommand.ProductId);
+                recorder.AuditAndSystemLogger.SystemLog(LogLevel.Error, LogEntryId.HardwareDriverNotFound, recorder.LogRecorderId, recorder.LogRecorderName, SourceType.Hardware, () => LogDefinitions.HardwareDriverNotFound, getUpdateChangesCommand.HardwareName, getUpdateChangesCommand.ProductId);
                 Recorder.Instance.Logger.LogError("Unable to find driver for configured hardware. Hardware Id: {0}; Hardware model: {1}", getUpdateChangesCommand.HardwareId, getUpdateChangesCommand.ProductId);
                 responseSink.AddResponse(new ExceptionResponse(exception));
                 return;
             }
             catch (ConfigurationDatasetHolder.InconsistentConfigurationException exception)
             {
-                RecorderLogManager.Instance.AddLogEntry(LogDefinitions.LogEntries.InconsistentHardwareConfiguration, getUpdateChangesCommand.HardwareName, getUpdateChangesCommand.ProductId);
-                recorder.AuditAndSystemLogger.SystemLog(LogLevel.Error, LogDefinitions.LogEntries.InconsistentHardwareConfiguration, recorder.LogRecorderId, recorder.LogRecorderName, SourceType.Hardware, () => LogDefinitions.InconsistentHardwareConfiguration, getUpdateChangesCommand.HardwareName, getUpdateChangesCommand.ProductId);
+                RecorderLogManager.Instance.AddLogEntry(LogEntryId.InconsistentHardwareConfiguration, getUpdateChangesCommand.HardwareName, getUpdateChangesCommand.ProductId);
+                recorder.AuditAndSystemLogger.SystemLog(LogLevel.Error, LogEntryId.InconsistentHardwareConfiguration, recorder.LogRecorderId, recorder.LogRecorderName, SourceType.Hardware, () => LogDefinitions.InconsistentHardwareConfiguration, getUpdateChangesCommand.HardwareName, getUpdateChangesCommand.ProductId);
                 Recorder.Instance.Logger.LogError("Inconsistencies were found in the configuration for hardware. Hardware Id: {0}; Hardware model: {1}", getUpdateChangesCommand.HardwareId, getUpdateChangesCommand.ProductId);
                 responseSink.AddResponse(new ExceptionResponse(exception));
                 return;
             }
             catch (InvalidConfigurationException exception)
             {
-                RecorderLogManager.Instance.AddLogEntry(LogDefinitions.LogEntries.HardwareUpdateNoDefaultDatabase, getUpdateChangesCommand.HardwareName);
-                recorder.AuditAndSystemLogger.SystemLog(LogLevel.Error, LogDefinitions.LogEntries.HardwareUpdateNoDefaultDatabase, recorder.LogRecorderId, recorder.LogRecorderName, SourceType.Hardware, () => LogDefinitions.HardwareUpdateNoDefaultDatabase, getUpdateChangesCommand.HardwareName);
+                RecorderLogManager.Instance.AddLogEntry(LogEntryId.HardwareUpdateNoDefaultDatabase, getUpdateChangesCommand.HardwareName);
+                recorder.AuditAndSystemLogger.SystemLog(LogLevel.Error, LogEntryId.HardwareUpdateNoDefaultDatabase, recorder.LogRecorderId, recorder.LogRecorderName, SourceType.Hardware, () => LogDefinitions.HardwareUpdateNoDefaultDatabase, getUpdateChangesCommand.HardwareName);
                 Recorder.Instance.Logger.LogError("Unable to find default database for the recording server. Hardware Id: {0}", getUpdateChangesCommand.HardwareId);
                 responseSink.AddResponse(new ExceptionResponse(exception));
                 return;

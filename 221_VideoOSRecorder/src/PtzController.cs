@@ -658,7 +658,7 @@ namespace VideoOS.Recorder
                         Properties.Resources.SystemUser,
                         ipAddress);
 
-                    _auditAndSystemLogger.Log(LogEntryId.PtzNewSessionGranted,
+                    _auditAndSystemLogger.Log(LogEntryId.AuditPtzNewSessionGranted,
                         _deviceId,
                         _device.Name,
                         Recorder.Instance.DisplayName,
@@ -678,7 +678,7 @@ namespace VideoOS.Recorder
                             Recorder.Instance.DisplayName,
                             identity.DisplayName, identity.DomainAccountName, ipAddress);
 
-                    _auditAndSystemLogger.Log(LogEntryId.PtzNewSessionGranted,
+                    _auditAndSystemLogger.Log(LogEntryId.AuditPtzNewSessionGranted,
                         _deviceId,
                         _device.Name,
                         Recorder.Instance.DisplayName,
@@ -932,7 +932,7 @@ namespace VideoOS.Recorder
                             identity.DisplayName, identity.DomainAccountName, ipAddress);
                     RecorderLogManager.Instance.AddLogEntry(auditLogEntry);
 
-                    _auditAndSystemLogger.Log(LogEntryId.PtzNewSessionGranted,
+                    _auditAndSystemLogger.Log(LogEntryId.AuditPtzNewSessionGranted,
                         _deviceId,
                         _device.Name,
                         Recorder.Instance.DisplayName,
@@ -1423,7 +1423,7 @@ namespace VideoOS.Recorder
                             securityToken.Identity.DisplayName, callingUserInfo.LocationIPAddress);
                     RecorderLogManager.Instance.AddLogEntry(auditLogEntry);
 
-                    _auditAndSystemLogger.Log(LogEntryId.PtzReleaseGranted,
+                    _auditAndSystemLogger.Log(LogEntryId.AuditPtzReleaseGranted,
                         _deviceId,
                         _device.Name,
                         Recorder.Instance.DisplayName,

@@ -266,9 +266,9 @@ namespace VideoOS.Recorder
 
                 // SendRecorderStarted after all services started, hence we expect GetRecorderStatus to say started
                 // Client will wait a bit before showing a report dialog
-                OnStatusMessage(LogEntryId.I_2000, DisplayName);
-                RecorderLogManager.Instance.AddLogEntry(LogEntryId.I_2000, DisplayName);
-                AuditAndSystemLogger.SystemLog(LogLevel.Information, LogEntryId.I_2000, LogRecorderId, LogRecorderName, SourceType.Server, () => Common.Integration.Properties.LogDefinitions.RecorderStarted, DisplayName);
+                OnStatusMessage(LogEntryId.RecorderStarted, DisplayName);
+                RecorderLogManager.Instance.AddLogEntry(LogEntryId.RecorderStarted, DisplayName);
+                AuditAndSystemLogger.SystemLog(LogLevel.Information, LogEntryId.RecorderStarted, LogRecorderId, LogRecorderName, SourceType.Server, () => Common.Integration.Properties.LogDefinitions.RecorderStarted, DisplayName);
 
                 ThrowIfRecorderClosing();
                 // IsStarted is set before registration with the management server, so the retry
@@ -325,7 +325,7 @@ namespace VideoOS.Recorder
             catch (OutOfMemoryException) { throw; }
             catch (OperationCanceledException)
             {
-                OnStatusMessage(LogEntryId.I_2001, DisplayName);
+                OnStatusMessage(LogEntryId.RecorderStopped, DisplayName);
             }
             catch (RecorderStartupInterruptedException)
             {
@@ -333,9 +333,9 @@ namespace VideoOS.Recorder
             }
             catch (Exception ex)
             {
-                OnStatusMessage(LogEntryId.E_1070, ex.Message);
-                RecorderLogManager.AddEventLogEntry(LogEntryId.E_1070, System.Diagnostics.EventLogEntryType.Error, ex.Message);
-                AuditAndSystemLogger.SystemLog(LogLevel.Error, LogEntryId.E_1070, Instance.ServiceId, OemResources.Instance.Recorder.ServiceName, SourceType.Server, () => Common.Integration.Properties.LogDefinitions.RecorderFailed, ex.Message);
+                OnStatusMessage(LogEntryId.RecorderFailed, ex.Message);
+                RecorderLogManager.AddEventLogEntry(LogEntryId.RecorderFailed, System.Diagnostics.EventLogEntryType.Error, ex.Message);
+                AuditAndSystemLogger.SystemLog(LogLevel.Error, LogEntryId.RecorderFailed, Instance.ServiceId, OemResources.Instance.Recorder.ServiceName, SourceType.Server, () => Common.Integration.Properties.LogDefinitions.RecorderFailed, ex.Message);
                 Logger.LogError("RecorderModule.Start() failed: " + ex.ToString());
                 throw;  //Yes, we cannot run without failing
             }
@@ -412,9 +412,9 @@ namespace VideoOS.Recorder
                 catch (OutOfMemoryException) { throw; }
                 catch (Exception ex)
                 {
-                    OnStatusMessage(LogEntryId.E_1074, ex.Message);
-                    RecorderLogManager.AddEventLogEntry(LogEntryId.E_1074, EventLogEntryType.Error, ex.Message);
-                    AuditAndSystemLogger.SystemLog(LogLevel.Error, LogEntryId.E_1074, Instance.ServiceId, OemResources.Instance.Recorder.ServiceName, SourceType.Server, () => Common.Integration.Properties.LogDefinitions.InitializeEdgeStorageManagerFailed, ex.Message);
+                    OnStatusMessage(LogEntryId.InitializeEdgeStorageManagerFailed, ex.Message);
+                    RecorderLogManager.AddEventLogEntry(LogEntryId.InitializeEdgeStorageManagerFailed, EventLogEntryType.Error, ex.Message);
+                    AuditAndSystemLogger.SystemLog(LogLevel.Error, LogEntryId.InitializeEdgeStorageManagerFailed, Instance.ServiceId, OemResources.Instance.Recorder.ServiceName, SourceType.Server, () => Common.Integration.Properties.LogDefinitions.InitializeEdgeStorageManagerFailed, ex.Message);
                     throw new RecorderStartupException(ex.Message, ex);
                 }
             }
@@ -430,9 +430,9 @@ namespace VideoOS.Recorder
                 catch (OutOfMemoryException) { throw; }
                 catch (Exception ex)
                 {
-                    OnStatusMessage(LogEntryId.E_1061, ex.Message);
-                    RecorderLogManager.AddEventLogEntry(LogEntryId.E_1061, EventLogEntryType.Error, ex.Message);
-                    AuditAndSystemLogger.SystemLog(LogLevel.Error, LogEntryId.E_1061, Instance.ServiceId, OemResources.Instance.Recorder.ServiceName, SourceType.Server, () => Common.Integration.Properties.LogDefinitions.InitializePipelinesFailed, ex.Message);
+                    OnStatusMessage(LogEntryId.InitializePipelinesFailed, ex.Message);
+                    RecorderLogManager.AddEventLogEntry(LogEntryId.InitializePipelinesFailed, EventLogEntryType.Error, ex.Message);
+                    AuditAndSystemLogger.SystemLog(LogLevel.Error, LogEntryId.InitializePipelinesFailed, Instance.ServiceId, OemResources.Instance.Recorder.ServiceName, SourceType.Server, () => Common.Integration.Properties.LogDefinitions.InitializePipelinesFailed, ex.Message);
                     throw new RecorderStartupException(ex.Message, ex);
                 }
             }
@@ -447,9 +447,9 @@ namespace VideoOS.Recorder
                 catch (OutOfMemoryException) { throw; }
                 catch (Exception ex)
                 {
-                    OnStatusMessage(LogEntryId.E_1069, ex.Message);
-                    RecorderLogManager.AddEventLogEntry(LogEntryId.E_1069, EventLogEntryType.Error, ex.Message);
-                    AuditAndSystemLogger.SystemLog(LogLevel.Error, LogEntryId.E_1069, Instance.ServiceId, OemResources.Instance.Recorder.ServiceName, SourceType.Server, () => Common.Integration.Properties.LogDefinitions.InitializeLiveMulticastProcessorFailed, ex.Message);
+                    OnStatusMessage(LogEntryId.InitializeLiveMulticastProcessorFailed, ex.Message);
+                    RecorderLogManager.AddEventLogEntry(LogEntryId.InitializeLiveMulticastProcessorFailed, EventLogEntryType.Error, ex.Message);
+                    AuditAndSystemLogger.SystemLog(LogLevel.Error, LogEntryId.InitializeLiveMulticastProcessorFailed, Instance.ServiceId, OemResources.Instance.Recorder.ServiceName, SourceType.Server, () => Common.Integration.Properties.LogDefinitions.InitializeLiveMulticastProcessorFailed, ex.Message);
                     throw new RecorderStartupException(ex.Message, ex);
                 }
             }
@@ -481,9 +481,9 @@ namespace VideoOS.Recorder
                 catch (OutOfMemoryException) { throw; }
                 catch (Exception ex)
                 {
-                    OnStatusMessage(LogEntryId.E_1062, ex.Message);
-                    RecorderLogManager.AddEventLogEntry(LogEntryId.E_1062, EventLogEntryType.Error, ex.Message);
-                    AuditAndSystemLogger.SystemLog(LogLevel.Error, LogEntryId.E_1062, Instance.ServiceId, OemResources.Instance.Recorder.ServiceName, SourceType.Server, () => Common.Integration.Properties.LogDefinitions.InitializeWebServerFailed, ex.Message);
+                    OnStatusMessage(LogEntryId.InitializeWebServerFailed, ex.Message);
+                    RecorderLogManager.AddEventLogEntry(LogEntryId.InitializeWebServerFailed, EventLogEntryType.Error, ex.Message);
+                    AuditAndSystemLogger.SystemLog(LogLevel.Error, LogEntryId.InitializeWebServerFailed, Instance.ServiceId, OemResources.Instance.Recorder.ServiceName, SourceType.Server, () => Common.Integration.Properties.LogDefinitions.InitializeWebServerFailed, ex.Message);
                     throw new RecorderStartupException(ex.Message, ex);
                 }
             }
@@ -498,9 +498,9 @@ namespace VideoOS.Recorder
                 catch (OutOfMemoryException) { throw; }
                 catch (Exception ex)
                 {
-                    OnStatusMessage(LogEntryId.E_1063, ex.Message);
-                    RecorderLogManager.AddEventLogEntry(LogEntryId.E_1063, EventLogEntryType.Error, ex.Message);
-                    AuditAndSystemLogger.SystemLog(LogLevel.Error, LogEntryId.E_1063, Instance.ServiceId, OemResources.Instance.Recorder.ServiceName, SourceType.Server, () => Common.Integration.Properties.LogDefinitions.InitializeRecorderRuleProcessorStartFailed, ex.Message);
+                    OnStatusMessage(LogEntryId.InitializeRecorderRuleProcessorStartFailed, ex.Message);
+                    RecorderLogManager.AddEventLogEntry(LogEntryId.InitializeRecorderRuleProcessorStartFailed, EventLogEntryType.Error, ex.Message);
+                    AuditAndSystemLogger.SystemLog(LogLevel.Error, LogEntryId.InitializeRecorderRuleProcessorStartFailed, Instance.ServiceId, OemResources.Instance.Recorder.ServiceName, SourceType.Server, () => Common.Integration.Properties.LogDefinitions.InitializeRecorderRuleProcessorStartFailed, ex.Message);
                     throw new RecorderStartupException(ex.Message, ex);
                 }
             }
@@ -562,16 +562,16 @@ namespace VideoOS.Recorder
             }
             catch (MediaDbException ex)
             {
-                OnStatusMessage(Common.Integration.LogEntryId.E_1044, ex.Message);
-                RecorderLogManager.AddEventLogEntry(Common.Integration.LogEntryId.E_1044, EventLogEntryType.Error, ex.Message);
-                AuditAndSystemLogger.SystemLog(LogLevel.Error, Common.Integration.LogEntryId.E_1044, Instance.ServiceId, OemResources.Instance.Recorder.ServiceName, SourceType.Server, () => Common.Integration.Properties.LogDefinitions.InitializeMediaDbFailed, ex.Message);
+                OnStatusMessage(Common.Integration.LogEntryId.InitializeMediaDbFailed, ex.Message);
+                RecorderLogManager.AddEventLogEntry(Common.Integration.LogEntryId.InitializeMediaDbFailed, EventLogEntryType.Error, ex.Message);
+                AuditAndSystemLogger.SystemLog(LogLevel.Error, Common.Integration.LogEntryId.InitializeMediaDbFailed, Instance.ServiceId, OemResources.Instance.Recorder.ServiceName, SourceType.Server, () => Common.Integration.Properties.LogDefinitions.InitializeMediaDbFailed, ex.Message);
                 throw new RecorderStartupException(ex.Message, ex);
             }
             catch (Exception ex)
             {
-                OnStatusMessage(Common.Integration.LogEntryId.E_1055, ex.Message);
-                RecorderLogManager.AddEventLogEntry(Common.Integration.LogEntryId.E_1055, EventLogEntryType.Error, ex.Message);
-                AuditAndSystemLogger.SystemLog(LogLevel.Error, Common.Integration.LogEntryId.E_1055, Instance.ServiceId, OemResources.Instance.Recorder.ServiceName, SourceType.Server, () => Common.Integration.Properties.LogDefinitions.InitializeMediaDbConfigureFailed, ex.Message);
+                OnStatusMessage(Common.Integration.LogEntryId.InitializeMediaDbConfigureFailed, ex.Message);
+                RecorderLogManager.AddEventLogEntry(Common.Integration.LogEntryId.InitializeMediaDbConfigureFailed, EventLogEntryType.Error, ex.Message);
+                AuditAndSystemLogger.SystemLog(LogLevel.Error, Common.Integration.LogEntryId.InitializeMediaDbConfigureFailed, Instance.ServiceId, OemResources.Instance.Recorder.ServiceName, SourceType.Server, () => Common.Integration.Properties.LogDefinitions.InitializeMediaDbConfigureFailed, ex.Message);
                 throw;
             }
         }
@@ -663,21 +663,21 @@ namespace VideoOS.Recorder
                                                                     catch (OutOfMemoryException) { throw; }
                                                                     catch (SnmpServiceNotStartedException)
                                                                     {
-                                                                        var recorderSnmpServiceNotStarted = new Common.Integration.LogEntrySystem(LogEntryId.W_4081, LogRecorderId, SourceType.Server, LogRecorderName, string.Empty);
+                                                                        var recorderSnmpServiceNotStarted = new Common.Integration.LogEntrySystem(LogEntryId.RecorderSnmpServiceNotStarted, LogRecorderId, SourceType.Server, LogRecorderName, string.Empty);
                                                                         RecorderLogManager.Instance.AddLogEntry(recorderSnmpServiceNotStarted);
-                                                                        AuditAndSystemLogger.SystemLog(LogLevel.Warning, LogEntryId.W_4081, LogRecorderId, LogRecorderName, SourceType.Server, () => Common.Integration.Properties.LogDefinitions.RecorderSNMPServiceNotStarted);
+                                                                        AuditAndSystemLogger.SystemLog(LogLevel.Warning, LogEntryId.RecorderSnmpServiceNotStarted, LogRecorderId, LogRecorderName, SourceType.Server, () => Common.Integration.Properties.LogDefinitions.RecorderSNMPServiceNotStarted);
                                                                     }
                                                                     catch (SnmpServiceNotInstalledException)
                                                                     {
-                                                                        var recorderSnmpServiceNotInstalled = new Common.Integration.LogEntrySystem(LogEntryId.W_4080, LogRecorderId, SourceType.Server, LogRecorderName, string.Empty);
+                                                                        var recorderSnmpServiceNotInstalled = new Common.Integration.LogEntrySystem(LogEntryId.RecorderSnmpServiceNotInstalled, LogRecorderId, SourceType.Server, LogRecorderName, string.Empty);
                                                                         RecorderLogManager.Instance.AddLogEntry(recorderSnmpServiceNotInstalled);
-                                                                        AuditAndSystemLogger.SystemLog(LogLevel.Warning, LogEntryId.W_4080, LogRecorderId, LogRecorderName, SourceType.Server, () => Common.Integration.Properties.LogDefinitions.RecorderSNMPServiceNotInstalled);
+                                                                        AuditAndSystemLogger.SystemLog(LogLevel.Warning, LogEntryId.RecorderSnmpServiceNotInstalled, LogRecorderId, LogRecorderName, SourceType.Server, () => Common.Integration.Properties.LogDefinitions.RecorderSNMPServiceNotInstalled);
                                                                     }
                                                                     catch (Exception ex)
                                                                     {
-                                                                        OnStatusMessage(LogEntryId.E_1068, ex.Message);
-                                                                        RecorderLogManager.AddEventLogEntry(LogEntryId.E_1068, System.Diagnostics.EventLogEntryType.Error, ex.Message);
-                                                                        AuditAndSystemLogger.SystemLog(LogLevel.Error, LogEntryId.E_1068, Instance.ServiceId, OemResources.Instance.Recorder.ServiceName, SourceType.Server, () => Common.Integration.Properties.LogDefinitions.InitializeRecorderSNMPManagerFailed, ex.Message);
+                                                                        OnStatusMessage(LogEntryId.InitializeRecorderSnmpManagerFailed, ex.Message);
+                                                                        RecorderLogManager.AddEventLogEntry(LogEntryId.InitializeRecorderSnmpManagerFailed, System.Diagnostics.EventLogEntryType.Error, ex.Message);
+                                                                        AuditAndSystemLogger.SystemLog(LogLevel.Error, LogEntryId.InitializeRecorderSnmpManagerFailed, Instance.ServiceId, OemResources.Instance.Recorder.ServiceName, SourceType.Server, () => Common.Integration.Properties.LogDefinitions.InitializeRecorderSNMPManagerFailed, ex.Message);
                                                                         throw new RecorderStartupException(ex.Message, ex);
                                                                     }
                                                                 }, System.Threading.Tasks.TaskCreationOptions.LongRunning);

@@ -74,11 +74,11 @@ namespace VideoOS.Recorder
 			catch (Exception x)
 			{
 				Microsoft.Extensions.Logging.LoggerExtensions.LogWarning(Logger, "Exception during shutdown: Exception:\n{0}", x);
-				OnStatusMessage(LogEntryId.TaskManagerShutdownFailed, x.Message);
-				RecorderLogManager.AddEventLogEntry(LogEntryId.TaskManagerShutdownFailed, EventLogEntryType.Error, x.Message);
+				OnStatusMessage(LogEntryId.ShutdownTaskManagerFailed, x.Message);
+				RecorderLogManager.AddEventLogEntry(LogEntryId.ShutdownTaskManagerFailed, EventLogEntryType.Error, x.Message);
 				AuditAndSystemLogger.SystemLog(
 					LogLevel.Error,
-					LogEntryId.TaskManagerShutdownFailed,
+					LogEntryId.ShutdownTaskManagerFailed,
 					Instance.ServiceId, VideoOS.Common.Integration.OemResources.Instance.Recorder.ServiceName,
 					SourceType.Service,
 					() => Common.Integration.Properties.LogDefinitions.ShutdownTaskManagerFailed, x.Message);
@@ -100,11 +100,11 @@ namespace VideoOS.Recorder
 			catch (Exception x)
 			{
 				Microsoft.Extensions.Logging.LoggerExtensions.LogWarning(Logger, "Exception during shutdown: Exception:\n{0}", x);
-				OnStatusMessage(LogEntryId.MediaDbShutdownFailed, x.Message);
-				RecorderLogManager.AddEventLogEntry(LogEntryId.MediaDbShutdownFailed, EventLogEntryType.Error, x.Message);
+				OnStatusMessage(LogEntryId.ShutdownMediaDbFailed, x.Message);
+				RecorderLogManager.AddEventLogEntry(LogEntryId.ShutdownMediaDbFailed, EventLogEntryType.Error, x.Message);
 				AuditAndSystemLogger.SystemLog(
 					LogLevel.Error,
-					LogEntryId.MediaDbShutdownFailed,
+					LogEntryId.ShutdownMediaDbFailed,
 					Instance.ServiceId, VideoOS.Common.Integration.OemResources.Instance.Recorder.ServiceName,
 					SourceType.Service,
 					() => Common.Integration.Properties.LogDefinitions.ShutdownMediaDbFailed, x.Message);
@@ -125,11 +125,11 @@ namespace VideoOS.Recorder
 			catch (Exception x)
 			{
 				Microsoft.Extensions.Logging.LoggerExtensions.LogWarning(Logger, "Exception during shutdown: Exception:\n{0}", x);
-				OnStatusMessage(LogEntryId.RecorderCommandProcessorShutdownFailed, x.Message);
-				RecorderLogManager.AddEventLogEntry(LogEntryId.RecorderCommandProcessorShutdownFailed, EventLogEntryType.Error, x.Message);
+				OnStatusMessage(LogEntryId.ShutdownRecorderCommandProcessorFailed, x.Message);
+				RecorderLogManager.AddEventLogEntry(LogEntryId.ShutdownRecorderCommandProcessorFailed, EventLogEntryType.Error, x.Message);
 				AuditAndSystemLogger.SystemLog(
 					LogLevel.Error,
-					LogEntryId.RecorderCommandProcessorShutdownFailed,
+					LogEntryId.ShutdownRecorderCommandProcessorFailed,
 					Instance.ServiceId, VideoOS.Common.Integration.OemResources.Instance.Recorder.ServiceName,
 					SourceType.Service,
 					() => Common.Integration.Properties.LogDefinitions.ShutdownRecorderCommandProcessorFailed, x.Message);
@@ -152,11 +152,11 @@ namespace VideoOS.Recorder
 			catch (Exception x)
 			{
 				Microsoft.Extensions.Logging.LoggerExtensions.LogWarning(Logger, "Exception during shutdown: Exception:\n{0}", x);
-				OnStatusMessage(LogEntryId.RecorderEventListenerShutdownFailed, x.Message);
-				RecorderLogManager.AddEventLogEntry(LogEntryId.RecorderEventListenerShutdownFailed, EventLogEntryType.Error, x.Message);
+				OnStatusMessage(LogEntryId.ShutdownDriverEventListenerFailed, x.Message);
+				RecorderLogManager.AddEventLogEntry(LogEntryId.ShutdownDriverEventListenerFailed, EventLogEntryType.Error, x.Message);
 				AuditAndSystemLogger.SystemLog(
 					LogLevel.Error,
-					LogEntryId.RecorderEventListenerShutdownFailed,
+					LogEntryId.ShutdownDriverEventListenerFailed,
 					Instance.ServiceId, VideoOS.Common.Integration.OemResources.Instance.Recorder.ServiceName,
 					SourceType.Service,
 					() => Common.Integration.Properties.LogDefinitions.ShutdownDriverEventListenerFailed, x.Message);
@@ -177,11 +177,11 @@ namespace VideoOS.Recorder
 			catch (Exception x)
 			{
 				Microsoft.Extensions.Logging.LoggerExtensions.LogWarning(Logger, "Exception during shutdown: Exception:\n{Exception}", x);
-				OnStatusMessage(LogEntryId.DriverServicesShutdownFailed, x.Message);
-				RecorderLogManager.AddEventLogEntry(LogEntryId.DriverServicesShutdownFailed, EventLogEntryType.Error, x.Message);
+				OnStatusMessage(LogEntryId.ShutdownDriverServicesFailed, x.Message);
+				RecorderLogManager.AddEventLogEntry(LogEntryId.ShutdownDriverServicesFailed, EventLogEntryType.Error, x.Message);
 				AuditAndSystemLogger.SystemLog(
 					LogLevel.Error,
-					LogEntryId.DriverServicesShutdownFailed,
+					LogEntryId.ShutdownDriverServicesFailed,
 					Instance.ServiceId, VideoOS.Common.Integration.OemResources.Instance.Recorder.ServiceName,
 					SourceType.Service,
 					() => Common.Integration.Properties.LogDefinitions.ShutdownDriverServicesFailed, x.Message);
@@ -203,11 +203,11 @@ namespace VideoOS.Recorder
 			catch (Exception x)
 			{
 				Microsoft.Extensions.Logging.LoggerExtensions.LogWarning(Logger, "Exception during shutdown: Exception:\n{0}", x);
-				OnStatusMessage(LogEntryId.RecorderSNMPManagerShutdownFailed, x.Message);
-				RecorderLogManager.AddEventLogEntry(LogEntryId.RecorderSNMPManagerShutdownFailed, EventLogEntryType.Error, x.Message);
+				OnStatusMessage(LogEntryId.ShutdownRecorderSnmpManagerFailed, x.Message);
+				RecorderLogManager.AddEventLogEntry(LogEntryId.ShutdownRecorderSnmpManagerFailed, EventLogEntryType.Error, x.Message);
 				AuditAndSystemLogger.SystemLog(
 					LogLevel.Error,
-					LogEntryId.RecorderSNMPManagerShutdownFailed,
+					LogEntryId.ShutdownRecorderSnmpManagerFailed,
 					Instance.ServiceId, VideoOS.Common.Integration.OemResources.Instance.Recorder.ServiceName,
 					SourceType.Service,
 					() => Common.Integration.Properties.LogDefinitions.ShutdownRecorderSNMPManagerFailed, x.Message);
@@ -232,11 +232,11 @@ namespace VideoOS.Recorder
 			catch (Exception x)
 			{
 				Microsoft.Extensions.Logging.LoggerExtensions.LogWarning(Logger, "Exception during shutdown: Exception:\n{0}", x);
-				OnStatusMessage(LogEntryId.ServerCommunicationManagerShutdownFailed, x.Message);
-				RecorderLogManager.AddEventLogEntry(LogEntryId.ServerCommunicationManagerShutdownFailed, EventLogEntryType.Error, x.Message);
+				OnStatusMessage(LogEntryId.ShutdownServerCommunicationManagerFailed, x.Message);
+				RecorderLogManager.AddEventLogEntry(LogEntryId.ShutdownServerCommunicationManagerFailed, EventLogEntryType.Error, x.Message);
 				AuditAndSystemLogger.SystemLog(
 					LogLevel.Error,
-					LogEntryId.ServerCommunicationManagerShutdownFailed,
+					LogEntryId.ShutdownServerCommunicationManagerFailed,
 					Instance.ServiceId, VideoOS.Common.Integration.OemResources.Instance.Recorder.ServiceName,
 					SourceType.Service,
 					() => Common.Integration.Properties.LogDefinitions.ShutdownServerCommunicationManagerFailed, x.Message);

@@ -219,9 +219,9 @@ namespace VideoOS.Recorder
                     if (!result)
                     {
                         Recorder.Instance.Logger.LogWarning("Loaded empty security dataset from cache.");
-                        RecorderLogManager.Instance.AddLogEntry(LogEntryId.RecorderSecurityConfigurationCacheWarning);
+                        RecorderLogManager.Instance.AddLogEntry(LogEntryId.LoadCachedSecurityConfigurationNoData);
                         _environment.AuditAndSystemLogger.SystemLog(Microsoft.Extensions.Logging.LogLevel.Warning,
-                            LogEntryId.RecorderSecurityConfigurationCacheWarning,
+                            LogEntryId.LoadCachedSecurityConfigurationNoData,
                             _environment.RecorderInfo.RecorderId,
                             _environment.RecorderInfo.DisplayName,
                             SourceType.Recorder,

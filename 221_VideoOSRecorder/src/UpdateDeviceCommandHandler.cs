@@ -139,10 +139,10 @@ namespace VideoOS.Recorder
                 {
                     Recorder.Instance.Logger.LogWarning("Device not licensed. Id: {0}; Error: {1}", device.Id, licex.Message);
                     string displayName = _recorderEnvironment.ConfigurationLookupProvider.FindDeviceDisplayName(device.Id);
-                    RecorderLogManager.Instance.AddLogEntry(LogEntryId.UndefinedErrorRecorderLicensingDeviceUnlicensed, displayName);
+                    RecorderLogManager.Instance.AddLogEntry(LogEntryId.LicenseDeviceUnlicensed, displayName);
                     _recorderEnvironment.AuditAndSystemLogger.SystemLog(
                             LogLevel.Error,
-                            LogEntryId.UndefinedErrorRecorderLicensingDeviceUnlicensed,
+                            LogEntryId.LicenseDeviceUnlicensed,
                             _recorderEnvironment.RecorderInfo.RecorderId,
                             _recorderEnvironment.RecorderInfo.DisplayName,
                             SourceType.Recorder,

@@ -310,7 +310,7 @@ namespace VideoOS.Recorder.WebServer
                             _recorderEnvironment.LogManager.AddLogEntry(logEntry);
 
                             _recorderEnvironment.AuditAndSystemLogger.Log(
-                                LogEntryId.OutputActivated,
+                                LogEntryId.AuditOutputActivated,
                                 outputId,
                                 device.Name,
                                 RecorderInfo.DisplayName,
