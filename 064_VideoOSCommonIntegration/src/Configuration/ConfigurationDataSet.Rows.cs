@@ -5,6 +5,25 @@ namespace VideoOS.Common.Integration.Configuration
 {
     public partial class ConfigurationDataSet
     {
+        /// <summary>
+        /// Stamps the added and changed rows of every table that has a LastModified column with
+        /// the current UTC time, so the changes taken afterwards carry it.
+        /// </summary>
+        public void UpdateLastModified()
+        {
+            DateTime now = DateTime.UtcNow;
+            foreach (System.Data.DataTable table in Tables)
+            {
+                if (!table.Columns.Contains("LastModified") || table.Columns["LastModified"].DataType != typeof(DateTime))
+                    continue;
+                foreach (System.Data.DataRow row in table.Rows)
+                {
+                    if (row.RowState == System.Data.DataRowState.Added || row.RowState == System.Data.DataRowState.Modified)
+                        row["LastModified"] = now;
+                }
+            }
+        }
+
         public partial class HardwareRow
         {
             /// <summary>
