@@ -8,7 +8,6 @@ using System.Threading;
 using VideoOS.Central.Util;
 using VideoOS.Event.Server.Resources.Strings;
 using VideoOS.Event.Server.Communication;
-using VideoOS.Event.Server.Utils.Localizations.Events;
 using VideoOS.EventServer.Common.Domain;
 using VideoOS.EventServer.Common.Domain.Config;
 using VideoOS.EventServer.Common.Infrastructure;

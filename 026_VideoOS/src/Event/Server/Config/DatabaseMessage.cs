@@ -1,6 +1,3 @@
-using VideoOS.EventServer.Config.DAL.Domain;
-using VideoOS.EventServer.Config.DAL.Domain.Roles;
-using VideoOS.EventServer.Config.DAL.Domain.Servers;
 
 namespace VideoOS.Event.Server.Config
 {

@@ -1,4 +1,3 @@
-using VideoOS.EventServer.MessagesV2.Domain;
 using VideoOS.EventServer.Common.Domain.Diagnostics;
 using VideoOS.EventServer.Communication.Rest;
 

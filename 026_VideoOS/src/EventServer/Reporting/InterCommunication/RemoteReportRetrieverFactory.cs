@@ -2,9 +2,6 @@ using System;
 using VideoOS.EventServer.Common.Domain.Security;
 using VideoOS.EventServer.Maps.Infrastructure.InterCommunication.Client;
 using VideoOS.EventServer.Maps.Infrastructure.InterCommunication;
-using VideoOS.EventServer.WebService.Communication.Client;
-using VideoOS.DRARIVEL.TransferObjects.Types;
-using VideoOS.EventServer.Maps.Applicationlogic.CentralServerAlarms;
 using VideoOS.DRARIVEL.TransferObjects;
 using VideoOS.EventServer.Common.Domain.Config;
 

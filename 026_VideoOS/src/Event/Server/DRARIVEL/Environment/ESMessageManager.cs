@@ -5,12 +5,10 @@ using System.Globalization;
 using System.Linq;
 
 using VideoOS.Event.Server.Communication;
-using VideoOS.Event.Server.DB.Infrastructure.Configuration;
 using VideoOS.Event.Server.DB.DRARIVEL;
 using VideoOS.Event.Server.DRARIVEL.PlugIn;
 using VideoOS.EventServer.AccessControl.Common;
 using VideoOS.EventServer.AccessControl.Plugin;
-using VideoOS.EventServer.AccessControl.Server.Operations;
 using VideoOS.EventServer.Common.Cache;
 using VideoOS.EventServer.Common.Domain;
 using VideoOS.EventServer.Common.Domain.Config;

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Runtime.Serialization;
 using VideoOS.Event.Server.Utils;
-using VideoOS.Event.Server.Utils.Localizations.Events;
 
 // ReSharper disable once CheckNamespace
 namespace VideoOS.Event.Server.WebService.Configuration

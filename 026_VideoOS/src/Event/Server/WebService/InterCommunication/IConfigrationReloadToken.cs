@@ -1,6 +1,4 @@
 using System.ServiceModel;
-using VideoOS.EventServer.WebService.Common.ConfigReload;
-using VideoOS.EventServer.WebService.Common.Events;
 using VideoOS.EventServer.WebService.Intercommunication;
 using VideoOS.EventServer.Common.Domain.Config;
 using VideoOS.Platform.Messaging;

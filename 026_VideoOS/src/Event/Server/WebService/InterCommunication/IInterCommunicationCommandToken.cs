@@ -2,9 +2,7 @@ using System;
 using System.ServiceModel;
 using VideoOS.EventServer.WebService.Intercommunication;
 using VideoOS.EventServer.Maps.Domain.Dto;
-using VideoOS.EventServer.Maps.Domain.Security.Internal;
 using System.Linq;
-using VideoOS.EventServer.Maps.Applicationlogic.InterCommunication;
 // ReSharper disable once CheckNamespace
 namespace VideoOS.Event.Server.WebService.InterCommunication
 {
