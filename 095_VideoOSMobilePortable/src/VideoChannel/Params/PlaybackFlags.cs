@@ -54,6 +54,18 @@ namespace VideoOS.Mobile.Portable.VideoChannel.Params
 		/// <summary>
 		/// Out of range!
 		/// </summary>
-		OutOfRange = 1 << 9
+		OutOfRange = 1 << 9,
+		// The server's names of the same bits: the play mode, the database ends, no data, a failed seek,
+		// the status bits that a new move clears, and every bit.
+		Stop = PlayStopped,
+		Forward = PlayForward,
+		Backward = PlayBackward,
+		ModeMask = PlayMask,
+		Oldest = DatabaseStart,
+		Newest = DatabaseEnd,
+		SeekFailed = DatabaseError,
+		NoData = RangeNoData,
+		ResetMask = DatabaseMask | RangeNoData | OutOfRange,
+		All = PlayMask | ResetMask
 	}
 }
