@@ -18,6 +18,7 @@ using VideoOS.UI.Common.WPF.Annotations;
 using VideoOS.UI.Common.WPF.Utils;
 using VideoOS.Shared.ServerAPI;
 using VideoOS.Utilities.Validation;
+using VideoOS.RemoteClient.Application.Data.ImageViewer.Wpf;
 
 namespace VideoOS.RemoteClient.Application.Data.ContentTypes.CameraContentType
 {

@@ -11,6 +11,7 @@ using VideoOS.RemoteClient.Application.Common.Plugin;
 using VideoOS.UI.Common.WPF.Annotations;
 using VideoOS.Utilities.Validation;
 using VideoOS.Common.Telemetry;
+using VideoOS.RemoteClient.Application.DRARIVEL.Manager;
 
 namespace VideoOS.RemoteClient.Application.Data.Export.Job
 {

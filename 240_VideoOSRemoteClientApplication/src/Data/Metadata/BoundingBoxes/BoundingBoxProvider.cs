@@ -14,6 +14,7 @@ using VideoOS.UI.Common.WPF.Utils;
 using VideoOS.Shared;
 using VideoOS.Shared.ServerAPI;
 using VideoOS.RemoteClient.Application.Controllers.BrowseController;
+using VideoOS.RemoteClient.Application.Data.ImageViewer.Wpf;
 
 namespace VideoOS.RemoteClient.Application.Data.Metadata.BoundingBoxes
 {

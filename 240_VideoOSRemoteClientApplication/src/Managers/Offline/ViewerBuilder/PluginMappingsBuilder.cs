@@ -10,6 +10,7 @@ using VideoOS.RemoteClient.Application.Common.Plugin;
 using VideoOS.Common.Telemetry;
 
 using Microsoft.Extensions.Logging;
+using VideoOS.RemoteClient.Application.DRARIVEL.Manager;
 
 namespace VideoOS.RemoteClient.Application.Managers.Offline.ViewerBuilder
 {

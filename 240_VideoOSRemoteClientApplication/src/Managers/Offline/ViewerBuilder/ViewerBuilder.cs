@@ -11,6 +11,7 @@ using VideoOS.RemoteClient.Application.Managers.Offline.ViewerBuilder.resources;
 
 using VideoOS.Common.Telemetry;
 using Microsoft.Extensions.Logging;
+using VideoOS.RemoteClient.Application.DRARIVEL.Manager;
 
 namespace VideoOS.RemoteClient.Application.Managers.Offline.ViewerBuilder
 {

@@ -6,6 +6,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using VideoOS.RemoteClient.Application.Common.Plugin;
+using VideoOS.RemoteClient.Application.DRARIVEL.Manager;
 
 namespace VideoOS.RemoteClient.Application.Managers.Offline.ViewerBuilder
 {

@@ -18,6 +18,7 @@ using VideoOS.RemoteClient.Application.Controllers.WindowManager;
 using VideoOS.UI.Common.WPF.Annotations;
 using VideoOS.Utilities.Validation;
 using VideoOS.RemoteClient.Application.Common.Plugin;
+using VideoOS.RemoteClient.Application.Data.ImageViewer.Wpf;
 using Point = System.Drawing.Point;
 using Size = System.Drawing.Size;
 

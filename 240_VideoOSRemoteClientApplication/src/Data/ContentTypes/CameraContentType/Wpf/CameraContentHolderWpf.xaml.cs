@@ -9,6 +9,7 @@ using VideoOS.RemoteClient.Application.Data.Configuration;
 using VideoOS.RemoteClient.Application.Data.ImageViewer;
 using VideoOS.UI.Common.WPF.Utils.Converters;
 using System.Collections.Generic;
+using VideoOS.RemoteClient.Application.Data.ImageViewer.Wpf;
 
 namespace VideoOS.RemoteClient.Application.Data.ContentTypes.CameraContentType.Wpf
 {

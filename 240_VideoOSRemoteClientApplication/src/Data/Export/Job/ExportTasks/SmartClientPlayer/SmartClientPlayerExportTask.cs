@@ -16,6 +16,7 @@ using VideoOS.RemoteClient.Application.DRARIVEL;
 using VideoOS.RemoteClient.Application.Managers.Offline.ViewerBuilder;
 using VideoOS.Shared.ServerAPI;
 using VideoOS.Utilities.Validation;
+using VideoOS.RemoteClient.Application.DRARIVEL.Manager;
 using Device = VideoOS.Shared.ServerAPI.Device;
 
 namespace VideoOS.RemoteClient.Application.Data.Export.Job.ExportTasks.SmartClientPlayer

@@ -10,6 +10,7 @@ using VideoOS.RemoteClient.Application.Managers.Offline.ViewerBuilder;
 using VideoOS.RemoteClient.Application.Controllers;
 using VideoOS.Shared.ServerAPI;
 using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
+using VideoOS.RemoteClient.Application.DRARIVEL.Manager;
 
 using ViewerLanguage = VideoOS.RemoteClient.Application.Data.Export.Job.ExportTasks.resources.SmartClientPlayerStrings;
 

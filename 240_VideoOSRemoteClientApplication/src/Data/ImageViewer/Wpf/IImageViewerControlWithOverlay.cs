@@ -1,0 +1,105 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Input;
+using System.Windows.Media;
+using System.Windows.Threading;
+using VideoOS.RemoteClient.Application.Controllers.BrowseController;
+using VideoOS.RemoteClient.Application.Controllers.DigitalZoomController;
+using VideoOS.RemoteClient.Application.Controllers.Workroom;
+using VideoOS.RemoteClient.Application.Controllers.WorkSpace;
+using VideoOS.RemoteClient.Application.Managers;
+using VideoOS.UI.Common.WPF.Annotations;
+using VideoOS.UI.Common.WPF.VideoPlayer;
+using VideoOS.Shared.ServerAPI;
+using Color = System.Windows.Media.Color;
+using MouseEventArgs = System.Windows.Input.MouseEventArgs;
+
+namespace VideoOS.RemoteClient.Application.Data.ImageViewer.Wpf
+{
+    /// <summary>
+    /// Implemented by <see cref="ImageViewerControlWithOverlay"/>.
+    /// </summary>
+    public interface IImageViewerControlWithOverlay : IImageViewerControl
+    {
+        IBrowseControllerForAsyncPlayback AsyncBrowseController { get; }
+
+        VideoOS.Shared.ServerAPI.Camera CameraDevice { get; set; }
+
+        VideoOS.RemoteClient.Application.Data.ContentTypes.CameraContentType.CameraViewItem ViewItem { get; set; }
+
+        ImageViewerEnums.ImageViewerState ImageViewerState { get; }
+
+        void SetImageViewerStateAsyncPlayback(DateTime browseTime);
+
+        void EnableOverlayedText(VideoOS.RemoteViewer.ImageViewerActiveXDotNet.OverlayedTextIds textIds, bool enable, bool blank);
+
+        bool IsConnected { get; }
+
+        void EnableAllOverlayedTexts(bool enabled);
+
+        DateTime CurrentImageTime { get; }
+
+        event AxVideoOS.RemoteViewer.ImageViewerActiveXDotNet._DImageViewerEvents_onRecordedImageDisplayedEventHandler ImageViewerRecordedImageDisplayedEvent;
+
+        event AxVideoOS.RemoteViewer.ImageViewerActiveXDotNet._DImageViewerEvents_onLiveInformationStatePackageChangedEventHandler LiveInformationStatePackageChangedEvent;
+
+        void UpdateStates();
+
+        void SetSynchronizedBrowseControllerDrarivelOnly(BrowseControllerForAsyncPlayback browseControllerForAsyncPlayback);
+
+        bool Maximized { get; set; }
+
+        string InfoText { get; set; }
+
+        event AxVideoOS.RemoteViewer.ImageViewerActiveXDotNet._DImageViewerEvents_onConnectResponseReceivedEventHandler ImageViewerConnectResponseReceivedEvent;
+
+        event EventHandler ClickEvent;
+
+        event EventHandler DoubleClickEvent;
+
+        event EventHandler RightClickEvent;
+
+        void SetImageViewerStateSetup();
+
+        void SetImageViewerStateLive();
+
+        void SetImageViewerStateSyncPlayback();
+
+        bool ShowAsyncShadingInHeader { get; set; }
+
+        bool EnableOverlayPtzControl { get; set; }
+
+        void UpdateMouseOverState(bool isMouseOverAllowed);
+
+        void SetAsyncBrowseTime(DateTime dateTime);
+
+        void UpdateContext();
+
+        bool CurrentUpdateOnMotionValue { get; }
+
+        void ImageViewerClearAllSignals();
+
+        void ImageViewerClearMotionOccurredSignal();
+
+        void Focus();
+
+        void ReconnectApplicationEventListeners();
+
+        event EventHandler AsyncBrowseTimeChangedEvent;
+
+        event AxVideoOS.RemoteViewer.ImageViewerActiveXDotNet._DImageViewerEvents_onVirtualJoystickMoveEventHandler ImageViewerVirtualJoystickMoveEvent;
+
+        bool Selectable { get; }
+
+        void Save360LensViewpoint();
+
+        void Load360LensViewpoint();
+
+        void RemoveOverlayedControls(ICollection<IOverlayedControl> controls, bool isClose);
+
+        void SetOverlayedControls(ICollection<IOverlayedControl> controls);
+    }
+}

@@ -1,0 +1,15 @@
+using System;
+using System.Diagnostics;
+
+namespace VideoOS.RemoteClient.Application.PerformanceCounters
+{
+    /// <summary>
+    /// Implemented by <see cref="PerformanceProbeBase"/>.
+    /// </summary>
+    public interface IPerformanceProbe
+    {
+        bool Start();
+
+        void Finish();
+    }
+}
