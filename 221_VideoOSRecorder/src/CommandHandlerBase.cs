@@ -42,12 +42,12 @@ namespace VideoOS.Recorder
 			{
 				default:
 					return;		// shouldn't happen!
-				case WaitResult.Timeout:
+				case WaitResult.WaitTimeout:
 					responseSink.AddResponse(new TimeoutResponse());
 					return;
-				case WaitResult.Abort:
+				case WaitResult.Shutdown:
 					break;
-				case WaitResult.Responses:
+				case WaitResult.WaitOk:
 					responseSink.AddResponse(new SuccessResponse());
 					break;
 			}

@@ -823,7 +823,7 @@ namespace VideoOS.Recorder
             TimeSpan responseTimeout = TimeSpan.FromSeconds(300 + hardwares.Length);
             WaitResult responseWaitResult = responseSink.WaitForResponses(responseTimeout, false);
             Recorder.Instance.Logger.LogInformation("StopHardwareCommands done. Timeout: {0} seconds; Result: {1}", (int)responseTimeout.TotalSeconds, Enum.GetName(typeof(WaitResult), responseWaitResult));
-            if (responseWaitResult == WaitResult.TimeoutExpired)
+            if (responseWaitResult == WaitResult.WaitTimeout)
             {
                 // not all hardware responses received in a timely fashion - close processes!
                 string failfastMessage = string.Format(CultureInfo.InvariantCulture, Resources.StopHardwareFailFastMessage, (int)responseTimeout.TotalSeconds);
@@ -834,7 +834,7 @@ namespace VideoOS.Recorder
 
             //only wait a certain amount of time for the driver threads to finish
             WaitResult result = asyncResponseSink.WaitForResponses(TimeSpan.FromSeconds(30), false);
-            if (result != WaitResult.AllResponsesReceived)
+            if (result != WaitResult.WaitOk)
             {
                 Recorder.Instance.Logger.LogWarning("DriverManager error: Not all drivers stopped in a timely fashion!");
             }

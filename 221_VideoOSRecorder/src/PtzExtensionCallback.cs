@@ -32,7 +32,7 @@ namespace VideoOS.Recorder
             {
                 VideoOS.Common.Integration.Security.TokenStatus tokenStatus;
                 VideoOS.Common.Integration.Security.SecurityToken securityToken = _securityProvider.GetSecurityToken(token, out tokenStatus);
-                if (tokenStatus != VideoOS.Common.Integration.Security.TokenStatus.Valid || securityToken == null)
+                if (tokenStatus != VideoOS.Common.Integration.Security.TokenStatus.Ok || securityToken == null)
                 {
                     return PtzCallbackResult.SecurityInvalid;
                 }
@@ -70,7 +70,7 @@ namespace VideoOS.Recorder
             {
                 VideoOS.Common.Integration.Security.TokenStatus tokenStatus;
                 VideoOS.Common.Integration.Security.SecurityToken securityToken = _securityProvider.GetSecurityToken(token, out tokenStatus);
-                if (tokenStatus != VideoOS.Common.Integration.Security.TokenStatus.Valid || securityToken == null)
+                if (tokenStatus != VideoOS.Common.Integration.Security.TokenStatus.Ok || securityToken == null)
                 {
                     return PtzCallbackResult.SecurityInvalid;
                 }
@@ -102,7 +102,7 @@ namespace VideoOS.Recorder
             {
                 VideoOS.Common.Integration.Security.TokenStatus tokenStatus;
                 VideoOS.Common.Integration.Security.SecurityToken securityToken = _securityProvider.GetSecurityToken(token, out tokenStatus);
-                if (tokenStatus != VideoOS.Common.Integration.Security.TokenStatus.Valid || securityToken == null)
+                if (tokenStatus != VideoOS.Common.Integration.Security.TokenStatus.Ok || securityToken == null)
                 {
                     return PtzCallbackResult.SecurityInvalid;
                 }

@@ -186,7 +186,7 @@ namespace VideoOS.Recorder
         /// <returns>true or false</returns>
         public bool VerifySecurityToken(string token)
         {
-            return TokenHandler.CheckToken(token) == TokenStatus.OK;
+            return TokenHandler.CheckToken(token) == TokenStatus.Ok;
         }
 
         /// <summary>
@@ -539,7 +539,7 @@ namespace VideoOS.Recorder
 
             // With doSessionCheck false, neither token validity nor login permission is checked;
             // only the device permission decides.
-            bool isValid = doSessionCheck == false || TokenHandler.CheckToken(securityToken) == TokenStatus.OK;
+            bool isValid = doSessionCheck == false || TokenHandler.CheckToken(securityToken) == TokenStatus.Ok;
             if (isValid)
             {
                 rwLock.EnterReadLock();
@@ -588,7 +588,7 @@ namespace VideoOS.Recorder
         public bool IsAllowedOnGroup(SecurityToken securityToken, string securityAttribute)
         {
             bool result = false;
-            bool isValid = TokenHandler.CheckToken(securityToken) == TokenStatus.OK;
+            bool isValid = TokenHandler.CheckToken(securityToken) == TokenStatus.Ok;
 
             if (isValid)
             {
@@ -644,7 +644,7 @@ namespace VideoOS.Recorder
 
         internal bool IsAnonymousUser(SecurityToken securityToken)
         {
-            if (TokenHandler.CheckToken(securityToken) == TokenStatus.OK)
+            if (TokenHandler.CheckToken(securityToken) == TokenStatus.Ok)
             {
                 rwLock.EnterReadLock();
                 try
@@ -673,7 +673,7 @@ namespace VideoOS.Recorder
 
         public bool HasApplicationPermission(SecurityToken securityToken, string attributeName)
         {
-            if (TokenHandler.CheckToken(securityToken) == TokenStatus.OK)
+            if (TokenHandler.CheckToken(securityToken) == TokenStatus.Ok)
             {
                 rwLock.EnterReadLock();
                 try

@@ -501,19 +501,19 @@ namespace VideoOS.Recorder.WebServer
                   break;
                 case "upleft":
                   ptzRelativeArgs.MoveUpLeft();
-                  moveDirection1 = MoveDirection.UpLeft;
+                  moveDirection1 = MoveDirection.LeftUp;
                   break;
                 case "upright":
                   ptzRelativeArgs.MoveUpRight();
-                  moveDirection1 = MoveDirection.UpRight;
+                  moveDirection1 = MoveDirection.RightUp;
                   break;
                 case "downleft":
                   ptzRelativeArgs.MoveDownLeft();
-                  moveDirection1 = MoveDirection.DownLeft;
+                  moveDirection1 = MoveDirection.LeftDown;
                   break;
                 case "downright":
                   ptzRelativeArgs.MoveDownRight();
-                  moveDirection1 = MoveDirection.DownRight;
+                  moveDirection1 = MoveDirection.RightDown;
                   break;
                 case "zoomin":
                   ptzRelativeArgs.MoveZoomIn();

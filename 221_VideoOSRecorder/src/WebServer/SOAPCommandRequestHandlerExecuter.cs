@@ -548,7 +548,7 @@ namespace VideoOS.Recorder.WebServer
                     // and a combined pan and tilt in which one axis is zero, give NoMove and write
                     // no entry.
                     MoveDirection direction = CreatePtzMoveLogInformation(ptzArgs);
-                    if (direction != MoveDirection.NoMove)
+                    if (direction != MoveDirection.None)
                     {
                         var logEntry = VideoOS.Common.Integration.LogEntryAuditFactory.AuditPtzMoveRelative(deviceId, device.Name, VideoOS.Common.Integration.LogManagerBase.CreatePtzMoveDirectionResourceString(direction), Recorder.Instance.DisplayName, identity.DomainAccountName, remoteIPAddress);
                         RecorderLogManager.Instance.AddLogEntry(logEntry);
@@ -1448,21 +1448,21 @@ namespace VideoOS.Recorder.WebServer
             {
                 // When both pan and tilt are present and one of them is zero, none of these cases
                 // match and the result is NoMove. The pan-only branch is not tried in that case.
-                if (ptzArgs.Pan < 0.0 && ptzArgs.Tilt < 0.0) return MoveDirection.PanTiltLeftUp;
-                if (ptzArgs.Pan > 0.0 && ptzArgs.Tilt < 0.0) return MoveDirection.PanTiltRightUp;
-                if (ptzArgs.Pan < 0.0 && ptzArgs.Tilt > 0.0) return MoveDirection.PanTiltLeftDown;
-                if (ptzArgs.Pan > 0.0 && ptzArgs.Tilt > 0.0) return MoveDirection.PanTiltRightDown;
+                if (ptzArgs.Pan < 0.0 && ptzArgs.Tilt < 0.0) return MoveDirection.LeftUp;
+                if (ptzArgs.Pan > 0.0 && ptzArgs.Tilt < 0.0) return MoveDirection.RightUp;
+                if (ptzArgs.Pan < 0.0 && ptzArgs.Tilt > 0.0) return MoveDirection.LeftDown;
+                if (ptzArgs.Pan > 0.0 && ptzArgs.Tilt > 0.0) return MoveDirection.RightDown;
             }
             else if (ptzArgs.PanAvailable)
             {
-                if (ptzArgs.Pan > 0.0) return MoveDirection.PanRight;
-                if (ptzArgs.Pan < 0.0) return MoveDirection.PanLeft;
+                if (ptzArgs.Pan > 0.0) return MoveDirection.Right;
+                if (ptzArgs.Pan < 0.0) return MoveDirection.Left;
             }
             else if (ptzArgs.TiltAvailable)
             {
                 // Positive tilt is down and negative tilt is up in this mapping.
-                if (ptzArgs.Tilt > 0.0) return MoveDirection.TiltDown;
-                if (ptzArgs.Tilt < 0.0) return MoveDirection.TiltUp;
+                if (ptzArgs.Tilt > 0.0) return MoveDirection.Down;
+                if (ptzArgs.Tilt < 0.0) return MoveDirection.Up;
             }
             else if (ptzArgs.ZoomAvailable)
             {
@@ -1471,7 +1471,7 @@ namespace VideoOS.Recorder.WebServer
                 if (ptzArgs.Zoom < 0.0) return MoveDirection.ZoomOut;
             }
 
-            return MoveDirection.NoMove;
+            return MoveDirection.None;
         }
 
         #endregion

@@ -152,13 +152,13 @@ namespace VideoOS.Recorder.WebServer
 
 				switch(CheckToken(tokenNode.InnerText))
                 {
-                case TokenStatus.TokenInvalid:
+                case TokenStatus.Invalid:
                     throw RaiseSoapException("Token invalid", 20001, TokenSubErrorCodes.TokenInvalid, FaultCode.Client, soapVersion);
-                case TokenStatus.TokenExpired:
+                case TokenStatus.Expired:
                     throw RaiseSoapException("Token expired", 20001, TokenSubErrorCodes.TokenExpired, FaultCode.Client, soapVersion);
-                case TokenStatus.TokenVerificationFailed:
+                case TokenStatus.Unavailable:
                     throw RaiseServiceUnavailableException("Token could not be validated at this time", 20001, TokenSubErrorCodes.TokenUnavailable, FaultCode.Client, soapVersion, 10);
-                case TokenStatus.TokenOK:
+                case TokenStatus.Ok:
                 default:
                     try
 					{
