@@ -47,7 +47,6 @@ using VideoOS.Utilities.Telemetry;
 using Message = VideoOS.Platform.Messaging.Message;
 using MessageReceiver = VideoOS.Platform.MessageReceiver;
 using Mode = VideoOS.Platform.Mode;
-using ServiceType = VideoOS.ServiceHost.Common.ServiceType;
 using WebServiceSettings = VideoOS.ServiceHost.EventServer.WebServiceSettings;
 using VideoOS.EventServer.DRARIVEL.Plugins;
 
@@ -208,7 +207,7 @@ namespace VideoOS.Event.Server.DRARIVEL.Environment
             EnvironmentManager.Instance = this;
         }
 
-        internal void RegisterPluginIntegrations(List<WebService.Common.ServerCommandService.PluginIntegration> pluginIntegrations)
+        internal void RegisterPluginIntegrations(List<VideoOS.WebService.Common.ServerCommandService.PluginIntegration> pluginIntegrations)
         {
             _pluginHandler.RegisterPluginIntegrations(pluginIntegrations);
         }

@@ -13,7 +13,6 @@ using VideoOS.EventServer.Common.Domain.Security;
 using VideoOS.EventServer.Common.Infrastructure.Logging;
 using VideoOS.EventServer.Common.SoapApi;
 using VideoOS.EventServer.Maps.Infrastructure;
-using VideoOS.IdentityServer.Common.Abstractions;
 using Microsoft.Extensions.Logging;
 using AlarmDataSettings = VideoOS.EventServer.Alarms.Configuration.SoapApi.AlarmDataSettings;
 
