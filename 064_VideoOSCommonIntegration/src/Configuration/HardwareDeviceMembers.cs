@@ -153,6 +153,27 @@ namespace VideoOS.Common.Integration.Configuration
 			return device;
 		}
 
+		/// <summary>
+		/// Adds a new device as above, not disabled on failover; a camera also gets the motion
+		/// detection plug-in (the plug-in rows the servers look cameras' motion detection up by)
+		/// with its default settings and the given hardware acceleration mode.
+		/// </summary>
+		public Device AddNew(Guid id, string name, string description, string location, string deviceType, string settings, string presets,
+			string motionDefinition, bool multicastEnabled, string streams, int deviceIndex, Guid recordingStorageId, bool enabled,
+			bool failoverLiveOnly, int ptzManualSessionTimeout, int ptzReservedSessionTimeout, int ptzExtendedManualSessionTimeout,
+			VideoOS.Management.Common.HardwareAccelerationMode.HardwareAccelerationModeType hardwareAccelerationMode)
+		{
+			Device device = AddNew(id, name, description, location, deviceType, settings, presets, motionDefinition, multicastEnabled, streams, deviceIndex,
+				recordingStorageId, enabled, failoverLiveOnly, false, ptzManualSessionTimeout, ptzReservedSessionTimeout, ptzExtendedManualSessionTimeout);
+			if (deviceType == "Camera")
+			{
+				var motionDetectionSettings = new MotionDetectionSettings { HardwareAcceleration = hardwareAccelerationMode };
+				_configurationManager.Dataset.RecorderPluginDevice.AddRecorderPluginDeviceRow(DateTime.UtcNow, id.ToString(), 0,
+					Plugins.WellKnownPluginIds.MotionPluginId.ToString(), motionDetectionSettings.Config2Xml(), true);
+			}
+			return device;
+		}
+
 		IEnumerator<Device> IEnumerable<Device>.GetEnumerator()
 		{
 			foreach (Device device in BuildDictionary().Values)
