@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using VideoOS.Event.Server.UserValidation.Data;
 using VideoOS.EventServer.Common.Domain;
+using VideoOS.Event.Server.Security.Authorization;
 
 namespace VideoOS.EventServer.Security.Authorization
 {

@@ -10,6 +10,7 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using VideoOS.Common.UserAuthentication;
 using VideoOS.Event.Server.Security;
+using VideoOS.Event.Server.Security.Authorization;
 
 namespace VideoOS.EventServer.Security.Authorization
 {
