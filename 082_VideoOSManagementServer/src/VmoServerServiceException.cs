@@ -1,0 +1,49 @@
+using System;
+using System.Runtime.Serialization;
+using VideoOS.Management.Common;
+
+namespace VideoOS.Management.Server
+{
+    /// <summary>
+    /// The exception that VmoExceptionFactory creates for a VMO error code; the factory sets
+    /// ErrorCode and MessageParameters.
+    /// </summary>
+    [Serializable]
+    public class VmoServerServiceException : VmoServiceException
+    {
+        /// <summary>
+        /// Error code when the factory set none.
+        /// </summary>
+        protected override int ErrorCodeDefault
+        {
+            get { return -1; }
+        }
+
+        /// <summary>
+        /// Constructor.
+        /// </summary>
+        /// <param name="message">Exception message</param>
+        public VmoServerServiceException(string message)
+            : base(message)
+        {
+        }
+
+        /// <summary>
+        /// Constructor.
+        /// </summary>
+        /// <param name="message">Exception message</param>
+        /// <param name="innerException">underlying exception</param>
+        public VmoServerServiceException(string message, Exception innerException)
+            : base(message, innerException)
+        {
+        }
+
+        /// <summary>
+        /// Deserialization ctr
+        /// </summary>
+        protected VmoServerServiceException(SerializationInfo info, StreamingContext context)
+            : base(info, context)
+        {
+        }
+    }
+}
