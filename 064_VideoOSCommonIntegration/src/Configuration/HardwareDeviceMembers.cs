@@ -165,13 +165,21 @@ namespace VideoOS.Common.Integration.Configuration
 		{
 			Device device = AddNew(id, name, description, location, deviceType, settings, presets, motionDefinition, multicastEnabled, streams, deviceIndex,
 				recordingStorageId, enabled, failoverLiveOnly, false, ptzManualSessionTimeout, ptzReservedSessionTimeout, ptzExtendedManualSessionTimeout);
-			if (deviceType == "Camera")
-			{
-				var motionDetectionSettings = new MotionDetectionSettings { HardwareAcceleration = hardwareAccelerationMode };
-				_configurationManager.Dataset.RecorderPluginDevice.AddRecorderPluginDeviceRow(DateTime.UtcNow, id.ToString(), 0,
-					Plugins.WellKnownPluginIds.MotionPluginId.ToString(), motionDetectionSettings.Config2Xml(), true);
-			}
+			AddMotionDetection(device, hardwareAccelerationMode);
 			return device;
+		}
+
+		/// <summary>
+		/// A camera's motion detection plug-in row, with MotionDetectionSettings' defaults and the
+		/// hardware acceleration mode; other devices get none.
+		/// </summary>
+		internal void AddMotionDetection(Device device, VideoOS.Management.Common.HardwareAccelerationMode.HardwareAccelerationModeType hardwareAccelerationMode)
+		{
+			if (device.DeviceType != "Camera")
+				return;
+			var motionDetectionSettings = new MotionDetectionSettings { HardwareAcceleration = hardwareAccelerationMode };
+			_configurationManager.Dataset.RecorderPluginDevice.AddRecorderPluginDeviceRow(DateTime.UtcNow, device.ID.ToString(), 0,
+				Plugins.WellKnownPluginIds.MotionPluginId.ToString(), motionDetectionSettings.Config2Xml(), true);
 		}
 
 		IEnumerator<Device> IEnumerable<Device>.GetEnumerator()

@@ -345,6 +345,21 @@ namespace VideoOS.Common.Integration.Configuration
         }
 
         /// <summary>
+        /// Adds the hardware as below; its cameras also get the motion detection plug-in with the
+        /// given hardware acceleration mode (see HardwareDeviceMembers.AddNew).
+        /// </summary>
+        public IPHardware AddNewHardware(HardwareSetupSettings hardwareSetupSettings, Guid defaultRecordingStorageId,
+            VideoOS.Management.Common.HardwareAccelerationMode.HardwareAccelerationModeType hardwareAccelerationMode)
+        {
+            IPHardware hardware = AddNewHardware(hardwareSetupSettings, defaultRecordingStorageId);
+            foreach (Device device in hardware.Devices)
+            {
+                hardware.Devices.AddMotionDetection(device, hardwareAccelerationMode);
+            }
+            return hardware;
+        }
+
+        /// <summary>
         /// Add a hardware to the defined Recording Server, using the default recording storage defined for the Recording Server.
         /// </summary>
         /// <param name="hardwareSetupSettings">Hardware setup settings.</param>

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using VideoOS.Common.Integration.Definition;
 using VideoOS.Common.Integration.DeviceDiscovery;
 
@@ -25,6 +26,29 @@ namespace VideoOS.Common.Integration.HardwareSetup
             CustomDriverData = customDriverData;
             HostedHardware = hostedHardware;
             Devices = new List<DeviceSetupSettings>();
+        }
+
+        /// <summary>
+        /// The settings of a hardware from the setup information its recorder read, with its
+        /// definition loaded over the hardware's and devices' settings and its devices in hardware id
+        /// order, as the hardware setup's task result builds them; names and enabling are left to
+        /// the caller.
+        /// </summary>
+        public static HardwareSetupSettings CreateFromHardwareSetupInfo(Command.HardwareSetupInformation hardwareSetupInformation, Uri address,
+            string userName, string password, string customDriverData, HardwareInfo hostedHardware)
+        {
+            if (hardwareSetupInformation == null)
+                throw new ArgumentNullException(nameof(hardwareSetupInformation));
+
+            var hardware = new HardwareSetupSettings(hardwareSetupInformation.DriverId, hardwareSetupInformation.DriverNumber, hardwareSetupInformation.ProductId,
+                address, userName, password, hardwareSetupInformation.DefinitionXml, hardwareSetupInformation.SettingsXml, customDriverData, hostedHardware);
+            var xmls = new List<string> { hardwareSetupInformation.SettingsXml };
+            xmls.AddRange(hardwareSetupInformation.Devices.Select(d => d.SettingsXml));
+            hardware.Definition = MainDefinition.LoadXml(hardwareSetupInformation.DefinitionXml, xmls);
+            hardware.Devices.AddRange(hardwareSetupInformation.Devices
+                .Select(d => new DeviceSetupSettings(hardware, new DeviceHwid(d.DeviceHwid), d.DeviceType, d.SettingsXml, d.PresetsXml, d.Streams))
+                .OrderBy(d => d.DeviceHwid, new DeviceHwidComparer()));
+            return hardware;
         }
 
         public Guid DriverId { get; }
