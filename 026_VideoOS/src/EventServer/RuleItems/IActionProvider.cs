@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using VideoOS.EventServer.WebService.Action;
 using VideoOS.EventServer.XPCORuleSystem;
+using VideoOS.EventServer.Events.Domain.RuleSystem;
 
 namespace VideoOS.EventServer.RuleItems
 {

@@ -15,6 +15,7 @@ using VideoOS.Platform.Admin;
 using VideoOS.Platform.Messaging;
 using VideoOS.Platform.RuleAction;
 using Message = VideoOS.Platform.Messaging.Message;
+using VideoOS.EventServer.Events.Domain.RuleSystem;
 
 namespace VideoOS.EventServer.AccessControl.XpcoRuleItemProviders
 {

@@ -23,7 +23,7 @@ namespace VideoOS.EventServer.WebService.EventNotification
     /// EventNotificationCommandBase is the base class for all services within the Event Notification service
     /// This class contains data and function that all Event Notification service classes should have access to
     /// </summary>
-    public class EventNotificationCommandBase : WebServiceAdminCommandBase
+    internal class EventNotificationCommandBase : WebServiceAdminCommandBase
     {
         /// <summary>
         /// Constructor
