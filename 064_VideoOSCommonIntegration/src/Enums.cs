@@ -121,6 +121,8 @@ namespace VideoOS.Common.Integration
         RightDown = 8,
         ZoomIn = 9,
         ZoomOut = 10,
+        // Values the recording server (221) uses; appended so that the numbers above stay.
+        Home = 11,
     }
 
     /// <summary>
@@ -192,6 +194,13 @@ namespace VideoOS.Common.Integration
         /// The NorsaTix driver's name of Signature.
         /// </summary>
         Signatures = Signature,
+        // Values the recording server (221) uses; appended so that the numbers above stay.
+        Video = 6,
+        Metadata = 7,
+        Event = 8,
+        MotionLevel = 9,
+        RecordSeqNo = 10,
+        VideoGops = 11,
     }
 
     /// <summary>
@@ -253,6 +262,31 @@ namespace VideoOS.Common.Integration
         SequenceEnd = 15,
         Close = 16,
         Other = 17,
+        // Values the recording server (221) uses; appended so that the numbers above stay.
+        ExactMatch = 18,
+        ExactOrNearestMatch = 19,
+        NearestEarlier = 20,
+        NearestLater = 21,
+        NearestMatch = 22,
+        FirstMediaSampleBefore = 23,
+        FirstMediaSampleAfter = 24,
+        MediaSample = 25,
+        MediaSampleAfter = 26,
+        MovedTimeBackward = 27,
+        MovedTimeForward = 28,
+        Next = 29,
+        Previous = 30,
+        Last = 31,
+        BeginningBefore = 32,
+        BeginningBeforeEqual = 33,
+        BeginningAfter = 34,
+        EndEqualAfter = 35,
+        DataBeforeSequenceGeTime = 36,
+        DataAfterSequenceGeTime = 37,
+        MatchCurrent = 38,
+        MatchCurrentOrPrevious = 39,
+        MatchCurrentOrNext = 40,
+        Undefined = 41,
     }
 
     /// <summary>
@@ -303,6 +337,8 @@ namespace VideoOS.Common.Integration
         System = 41,
         // Values the management server (059) uses; appended so that the numbers above stay.
         WindowsUser = 42,
+        // Values the recording server (221) uses; appended so that the numbers above stay.
+        Device = 43,
     }
 
     /// <summary>
@@ -377,6 +413,21 @@ namespace VideoOS.Common.Integration
         TimeProfile = 10,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         Layout = 11,
+        // Values the recording server (221) uses; appended so that the numbers above stay.
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        ArchiveStorage = 12,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        ImageServer = 13,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        ImageServerPlugin = 14,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        MobileServer = 15,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Service = 16,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        User = 17,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        DRARIVEL = 18,
     }
 
     /// <summary>

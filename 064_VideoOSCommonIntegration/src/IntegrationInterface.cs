@@ -127,7 +127,28 @@ namespace VideoOS.Common.Integration
         // Values the management server (059) uses; appended so that the numbers above stay.
         Changed = 24,
         ContinuesOperation = 25,
-        GeneralUse = 26
+        GeneralUse = 26,
+        // Values the recording server (221) uses; appended so that the numbers above stay.
+        AccessedCameraRecordings = 27,
+        Browsing = 28,
+        DataAccessed = 29,
+        DeviceOutput = 30,
+        EventBased = 31,
+        ListenToLive = 32,
+        LiveViewCamera = 33,
+        LiveViewMetadata = 34,
+        LiveViewMicrophone = 35,
+        MoveDeviceOperation = 36,
+        PlaybackMetadataRecordings = 37,
+        PlaybackMicrophoneRecordings = 38,
+        RelatedTo = 39,
+        RetrievedFrom = 40,
+        StreamAccess = 41,
+        Switch = 42,
+        User = 43,
+        UserControl = 44,
+        UserInitiated = 45,
+        ViewedLive = 46,
     }
 
     /// <summary>

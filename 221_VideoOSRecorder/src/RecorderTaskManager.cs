@@ -28,23 +28,23 @@ namespace VideoOS.Recorder
             var databaseTaskCommandHandler = new DatabaseTaskCommandHandler(RecorderEnvironment.Instance);
 
             // All database commands share one handler instance, run on reusable threads.
-            CommandProcessor.Register(typeof(DatabaseDeleteStorageCommand), databaseTaskCommandHandler, ExecutorType.ReusableThread);
-            CommandProcessor.Register(typeof(DatabaseMoveStorageCommand), databaseTaskCommandHandler, ExecutorType.ReusableThread);
-            CommandProcessor.Register(typeof(DatabaseDeleteArchiveCommand), databaseTaskCommandHandler, ExecutorType.ReusableThread);
-            CommandProcessor.Register(typeof(DatabaseUnmountArchiveCommand), databaseTaskCommandHandler, ExecutorType.ReusableThread);
-            CommandProcessor.Register(typeof(DatabaseMountArchiveCommand), databaseTaskCommandHandler, ExecutorType.ReusableThread);
-            CommandProcessor.Register(typeof(DatabaseMoveArchiveCommand), databaseTaskCommandHandler, ExecutorType.ReusableThread);
-            CommandProcessor.Register(typeof(DatabaseEmptyDeviceCommand), databaseTaskCommandHandler, ExecutorType.ReusableThread);
-            CommandProcessor.Register(typeof(DatabaseMoveDeviceCommand), databaseTaskCommandHandler, ExecutorType.ReusableThread);
-            CommandProcessor.Register(typeof(DatabaseSetEncryptionMethodCommand), databaseTaskCommandHandler, ExecutorType.ReusableThread);
-            CommandProcessor.Register(typeof(DatabaseSetEncryptionPasswordCommand), databaseTaskCommandHandler, ExecutorType.ReusableThread);
+            CommandProcessor.Register(typeof(DatabaseDeleteStorageCommand), databaseTaskCommandHandler, ExecutorType.Thread);
+            CommandProcessor.Register(typeof(DatabaseMoveStorageCommand), databaseTaskCommandHandler, ExecutorType.Thread);
+            CommandProcessor.Register(typeof(DatabaseDeleteArchiveCommand), databaseTaskCommandHandler, ExecutorType.Thread);
+            CommandProcessor.Register(typeof(DatabaseUnmountArchiveCommand), databaseTaskCommandHandler, ExecutorType.Thread);
+            CommandProcessor.Register(typeof(DatabaseMountArchiveCommand), databaseTaskCommandHandler, ExecutorType.Thread);
+            CommandProcessor.Register(typeof(DatabaseMoveArchiveCommand), databaseTaskCommandHandler, ExecutorType.Thread);
+            CommandProcessor.Register(typeof(DatabaseEmptyDeviceCommand), databaseTaskCommandHandler, ExecutorType.Thread);
+            CommandProcessor.Register(typeof(DatabaseMoveDeviceCommand), databaseTaskCommandHandler, ExecutorType.Thread);
+            CommandProcessor.Register(typeof(DatabaseSetEncryptionMethodCommand), databaseTaskCommandHandler, ExecutorType.Thread);
+            CommandProcessor.Register(typeof(DatabaseSetEncryptionPasswordCommand), databaseTaskCommandHandler, ExecutorType.Thread);
 
             // Edge task command handler
             var edgeTaskCommandHandler = new EdgeTaskCommandHandler(RecorderEnvironment.Instance);
 
             // Edge retrieval runs as a single instance. Its handler is also added to
             // StartStopCommandHandlers so that it takes part in start and stop.
-            CommandProcessor.Register(typeof(EdgeStorageRetrievalCommand), edgeTaskCommandHandler, ExecutorType.SingleInstance);
+            CommandProcessor.Register(typeof(EdgeStorageRetrievalCommand), edgeTaskCommandHandler, ExecutorType.Dedicated1);
             StartStopCommandHandlers.Add(edgeTaskCommandHandler);
         }
     }

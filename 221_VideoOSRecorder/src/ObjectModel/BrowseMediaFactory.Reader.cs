@@ -121,13 +121,14 @@ namespace VideoOS.Recorder.ObjectModel
 
             /// <summary>
             /// The recording (or motion) sequences between minTime and maxTime: forward from minTime
-            /// for the After criteria, else backward from maxTime; at most maxCount, oldest first.
+            /// for the criteria that search later, else backward from maxTime; at most maxCount, oldest first.
             /// </summary>
             public List<SequenceEntry> GetSequences(RequestMediaDataType mediaDataType, RequestMediaSearchCriteria mediaSearchCriteria, DateTime minTime, DateTime maxTime, int maxCount)
             {
                 var sequences = new List<SequenceEntry>();
                 var column = mediaDataType == RequestMediaDataType.Motion ? GlobalIDs.MotionSequenceGuid : GlobalIDs.RecordingSequenceGuid;
-                bool forward = mediaSearchCriteria == RequestMediaSearchCriteria.After || mediaSearchCriteria == RequestMediaSearchCriteria.AtOrAfter;
+                var dbSearchCriteria = ToDbSearchCriteria(mediaSearchCriteria);
+                bool forward = dbSearchCriteria == SearchCriteria.RecedingAndSkippingDeleted || dbSearchCriteria == SearchCriteria.RecedingEqualAndSkippingDeleted;
                 if (Cursor == null || maxCount <= 0
                     || !Cursor.MoveTo(column, forward ? minTime : maxTime, forward ? SearchCriteria.RecedingEqualAndSkippingDeleted : SearchCriteria.AnteceedingEqualAndSkippingDeleted))
                     return sequences;
@@ -152,11 +153,38 @@ namespace VideoOS.Recorder.ObjectModel
             {
                 switch (mediaSearchCriteria)
                 {
-                    case RequestMediaSearchCriteria.Before: return SearchCriteria.AnteceedingAndSkippingDeleted;
-                    case RequestMediaSearchCriteria.AtOrBefore: return SearchCriteria.AnteceedingEqualAndSkippingDeleted;
-                    case RequestMediaSearchCriteria.After: return SearchCriteria.RecedingAndSkippingDeleted;
-                    case RequestMediaSearchCriteria.AtOrAfter: return SearchCriteria.RecedingEqualAndSkippingDeleted;
-                    default: return SearchCriteria.NearestMatch;
+                    case RequestMediaSearchCriteria.Before:
+                    case RequestMediaSearchCriteria.NearestEarlier:
+                    case RequestMediaSearchCriteria.BeginningBefore:
+                    case RequestMediaSearchCriteria.FirstMediaSampleBefore:
+                    case RequestMediaSearchCriteria.MovedTimeBackward:
+                    case RequestMediaSearchCriteria.Previous:
+                        return SearchCriteria.AnteceedingAndSkippingDeleted;
+                    case RequestMediaSearchCriteria.AtOrBefore:
+                    case RequestMediaSearchCriteria.NearestMatch:
+                    case RequestMediaSearchCriteria.BeginningBeforeEqual:
+                    case RequestMediaSearchCriteria.MatchCurrentOrPrevious:
+                    case RequestMediaSearchCriteria.Last:
+                        return SearchCriteria.AnteceedingEqualAndSkippingDeleted;
+                    case RequestMediaSearchCriteria.After:
+                    case RequestMediaSearchCriteria.NearestLater:
+                    case RequestMediaSearchCriteria.BeginningAfter:
+                    case RequestMediaSearchCriteria.FirstMediaSampleAfter:
+                    case RequestMediaSearchCriteria.MediaSampleAfter:
+                    case RequestMediaSearchCriteria.MovedTimeForward:
+                    case RequestMediaSearchCriteria.Next:
+                        return SearchCriteria.RecedingAndSkippingDeleted;
+                    case RequestMediaSearchCriteria.AtOrAfter:
+                    case RequestMediaSearchCriteria.ExactOrNearestMatch:
+                    case RequestMediaSearchCriteria.EndEqualAfter:
+                    case RequestMediaSearchCriteria.MatchCurrentOrNext:
+                        return SearchCriteria.RecedingEqualAndSkippingDeleted;
+                    case RequestMediaSearchCriteria.ExactMatch:
+                    case RequestMediaSearchCriteria.MatchCurrent:
+                    case RequestMediaSearchCriteria.MediaSample:
+                        return SearchCriteria.ExactMatch;
+                    default:
+                        return SearchCriteria.NearestMatch;
                 }
             }
 
