@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using VideoOS.Mobile.KeyManagement;
 using VideoOS.Mobile.Portable.MetaChannel.CommEntries;
 using VideoOS.Mobile.Portable.Utilities;
 
@@ -23,5 +24,6 @@ namespace VideoOS.Mobile.Server.Service.Export
         /// </summary>
         IEnumerable<Guid> GetEntriesByState(bool completed);
         void HandleEntries(IEnumerable<Guid> entries, OldFilesConfig entriesConfig, IProgressSet progressSet);
+        IKeyUpdater GetKeyChanger();
     }
 }
