@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using VideoOS.EventServer.WebService.Action;
 using VideoOS.EventServer.XPCORuleSystem;
 using VideoOS.EventServer.Events.Domain.RuleSystem;
+using ActionExecutionParams = VideoOS.EventServer.Events.Domain.RuleSystem.ActionExecutionParams;
 
 namespace VideoOS.EventServer.RuleItems
 {

@@ -68,7 +68,7 @@ namespace VideoOS.EventServer.AccessControl.XpcoRuleItemProviders
         /// <summary>
         /// The list stays empty while the plugin has no ActionManager.
         /// </summary>
-        public IEnumerable<IActionHandler<WebService.Action.ActionExecutionParams>> GetActionHandlers()
+        public IEnumerable<IActionHandler<ActionExecutionParams>> GetActionHandlers()
         {
             var actionHandlers = new List<DrarivelActionHandler>();
 
