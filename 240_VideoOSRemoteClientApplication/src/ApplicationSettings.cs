@@ -7,6 +7,7 @@ using System.Text;
 using VideoOS.Common.Interfaces;
 using VideoOS.Common.SharedComponent.Options;
 using VideoOS.UI.Common.WPF.Annotations;
+using VideoOS.RemoteClient.Application.Managers.FileManagers;
 
 namespace VideoOS.RemoteClient.Application
 {

@@ -6,6 +6,7 @@ using System.Windows.Threading;
 using System.Xml;
 using VideoOS.Common.Interfaces;
 using VideoOS.UI.Common;
+using VideoOS.RemoteClient.Application.Managers.FileManagers;
 
 namespace VideoOS.RemoteClient.Application.Common
 {

@@ -25,6 +25,7 @@ using VideoOS.RemoteClient.Application.Managers.OptionManagers;
 using VideoOS.RemoteClient.Application.resources;
 using VideoOS.Shared.ServerAPI;
 using VideoOS.UI.Common.IoC.DoNotUse;
+using VideoOS.RemoteClient.Application.UI.Export.DataValidation;
 using Rectangle = System.Drawing.Rectangle;
 
 namespace VideoOS.RemoteClient.Application.DRARIVEL

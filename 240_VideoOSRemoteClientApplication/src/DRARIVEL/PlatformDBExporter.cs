@@ -13,6 +13,7 @@ using VideoOS.RemoteClient.Application.Data.Export.Job;
 using VideoOS.RemoteClient.Application.Data.Export.Validation;
 using VideoOS.RemoteClient.Application.Managers.OptionManagers;
 using VideoOS.UI.Common.IoC.DoNotUse;
+using VideoOS.RemoteClient.Application.UI.Export.DataValidation;
 using EncryptionStrength = VideoOS.Platform.Data.EncryptionStrength;
 using Item = VideoOS.Platform.Item;
 

@@ -18,6 +18,7 @@ using VideoOS.UI.Common.IoC.DoNotUse;
 using VideoOS.Platform.Util;
 using VideoOS.Platform;
 using VideoOS.Platform.Data;
+using VideoOS.RemoteClient.Application.UI.Export.DataValidation;
 
 namespace VideoOS.RemoteClient.Application.DRARIVEL
 {

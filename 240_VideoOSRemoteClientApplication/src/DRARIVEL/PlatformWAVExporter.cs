@@ -16,6 +16,7 @@ namespace VideoOS.RemoteClient.Application.DRARIVEL
     using VideoOS.RemoteClient.Application.Managers;
     using VideoOS.RemoteClient.Application.Managers.OptionManagers;
     using VideoOS.UI.Common.IoC.DoNotUse;
+    using VideoOS.RemoteClient.Application.UI.Export.DataValidation;
 
     /// <summary>
     /// Plug-in facing WAV exporter that copies its settings into an ExportData, validates it and

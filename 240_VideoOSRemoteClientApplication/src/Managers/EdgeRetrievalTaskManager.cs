@@ -20,6 +20,7 @@ using VideoOS.UI.Common.WPF.Utils.MessageBox;
 using VideoOS.UI.Common.WPF.Utils.Threading;
 using VideoOS.Shared.ServerAPI;
 using VideoOS.Shared.ServerAPI.Interface;
+using VideoOS.RemoteClient.Application.UI.Notification;
 
 namespace VideoOS.RemoteClient.Application.Managers
 {

@@ -4,6 +4,7 @@ using System.Diagnostics.CodeAnalysis;
 using System.Threading;
 using VideoOS.RemoteClient.Application.Controllers;
 using VideoOS.RemoteClient.Application.Managers.AutomaticRestart;
+using VideoOS.RemoteClient.Application.Data.AccessControl.EventExport;
 using AutoResetEvent = System.Threading.AutoResetEvent;
 
 namespace VideoOS.RemoteClient.Application.Managers{

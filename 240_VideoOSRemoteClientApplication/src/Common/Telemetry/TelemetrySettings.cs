@@ -4,6 +4,7 @@ using System.Text;
 using System.Xml;
 using VideoOS.Common.Interfaces;
 using VideoOS.UI.Common.WPF.Annotations;
+using VideoOS.RemoteClient.Application.Managers.FileManagers;
 
 namespace VideoOS.RemoteClient.Application.Common.Telemetry
 {

@@ -3,6 +3,7 @@ using System.Xml;
 using VideoOS.RemoteClient.Application.Common;
 using VideoOS.RemoteClient.Application.Data.Offline;
 using VideoOS.Shared.ServerAPI.CommandService.VMO;
+using VideoOS.RemoteClient.Application.UI.Settings;
 
 namespace VideoOS.RemoteClient.Application.Data.Configuration
 {

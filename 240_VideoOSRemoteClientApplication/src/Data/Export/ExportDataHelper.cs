@@ -11,6 +11,7 @@ using VideoOS.RemoteClient.Application.Data.Export.Validation;
 using VideoOS.RemoteClient.Application.Data.Export.resources;
 using VideoOS.UI.Common.WPF.Annotations;
 using VideoOS.Utilities.Validation;
+using VideoOS.RemoteClient.Application.UI.Export.DataValidation;
 
 namespace VideoOS.RemoteClient.Application.Data.Export
 {

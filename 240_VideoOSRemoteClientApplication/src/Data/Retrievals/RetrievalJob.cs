@@ -12,6 +12,7 @@ using VideoOS.RemoteClient.Application.Controllers.ApplicationController;
 using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
 using VideoOS.RemoteClient.Application.Data.Export.resources;
 using VideoOS.Shared.ServerAPI;
+using VideoOS.RemoteClient.Application.UI.Notification;
 
 namespace VideoOS.RemoteClient.Application.Data.Retrievals
 {

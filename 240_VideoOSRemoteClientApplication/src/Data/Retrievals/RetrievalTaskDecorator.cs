@@ -5,6 +5,7 @@ using VideoOS.RemoteClient.Application.Common;
 using VideoOS.RemoteClient.Data.EdgeRetrieval;
 using VideoOS.Shared.ServerAPI;
 using VideoOS.Shared.ServerAPI.Interface;
+using VideoOS.RemoteClient.Application.UI.Notification;
 
 namespace VideoOS.RemoteClient.Application.Data.Retrievals
 {

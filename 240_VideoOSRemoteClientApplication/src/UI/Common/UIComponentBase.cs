@@ -7,6 +7,7 @@ using VideoOS.RemoteClient.Application.Controllers.WindowManager;
 using VideoOS.RemoteClient.Application.Controllers.Workroom;
 using VideoOS.UI.Common.WPF.Annotations;
 using VideoOS.Utilities.Validation;
+using VideoOS.RemoteClient.Application.Data.ContentTypes;
 
 namespace VideoOS.RemoteClient.Application.UI.Common
 {

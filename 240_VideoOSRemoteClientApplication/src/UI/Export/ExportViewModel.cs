@@ -16,6 +16,7 @@ using VideoOS.RemoteClient.Application.UI.Export.Formats;
 using VideoOS.UI.Common.Controllers;
 using VideoOS.UI.Common.WPF.Utils.MvvmHelpers;
 using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
+using VideoOS.RemoteClient.Application.UI.Retrievals;
 using Task = System.Threading.Tasks.Task;
 
 namespace VideoOS.RemoteClient.Application.UI.Export

@@ -21,6 +21,7 @@ using VideoOS.UI.Common.WPF.Utils.MvvmHelpers;
 using VideoOS.Shared.ServerAPI;
 using VideoOS.Utilities.Primitives;
 using VideoOS.Utilities.Validation;
+using VideoOS.RemoteClient.Application.Managers;
 
 namespace VideoOS.RemoteClient.Application.UI.Settings
 {

@@ -5,6 +5,7 @@ using System.Text;
 using System.Xml;
 using System.IO;
 using VideoOS.Common.Interfaces;
+using VideoOS.RemoteClient.Application.Managers.FileManagers;
 
 namespace VideoOS.RemoteClient.Application.Data.Configuration.LocalSettings
 {

@@ -27,6 +27,7 @@ using VideoOS.Shared;
 using VideoOS.Shared.ServerAPI;
 using VideoOS.Common.Telemetry;
 using Microsoft.Extensions.Logging;
+using VideoOS.RemoteClient.Application.Data.AccessControl.EventExport;
 
 namespace VideoOS.RemoteClient.Application.Data.Export.Job
 {

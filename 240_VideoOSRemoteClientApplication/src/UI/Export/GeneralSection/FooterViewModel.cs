@@ -4,6 +4,7 @@ using VideoOS.Platform;
 using VideoOS.Platform.Util;
 using VideoOS.RemoteClient.Application.UI.Common;
 using VideoOS.UI.Common.WPF.Utils.MvvmHelpers;
+using VideoOS.RemoteClient.Application.UI.Retrievals;
 
 namespace VideoOS.RemoteClient.Application.UI.Export.GeneralSection
 {

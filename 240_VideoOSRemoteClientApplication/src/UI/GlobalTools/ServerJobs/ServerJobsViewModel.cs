@@ -12,6 +12,7 @@ using VideoOS.UI.Common.WPF.Utils.MvvmHelpers;
 using VideoOS.Shared.ServerAPI;
 using VideoOS.RemoteClient.Application.Controllers;
 using VideoOS.RemoteClient.Application.Controllers.ApplicationController;
+using VideoOS.RemoteClient.Application.UI.Notification;
 
 namespace VideoOS.RemoteClient.Application.UI.GlobalTools.ServerJobs
 {

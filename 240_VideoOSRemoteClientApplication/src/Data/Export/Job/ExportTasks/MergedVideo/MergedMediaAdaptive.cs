@@ -11,6 +11,7 @@ using VideoOS.RemoteClient.Application.Data.Export.resources;
 using VideoOS.UI.Common.WPF.Annotations;
 using VideoOS.RemoteClient.Application.Data.States;
 using VideoOS.UI.Common.Data.SequenceRetriever;
+using VideoOS.RemoteClient.Application.Data.AccessControl.EventExport;
 
 namespace VideoOS.RemoteClient.Application.Data.Export.Job.ExportTasks.MergedVideo
 {

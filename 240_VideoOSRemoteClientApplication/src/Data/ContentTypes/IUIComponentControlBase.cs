@@ -1,0 +1,25 @@
+using System;
+using System.Collections.Generic;
+using System.Windows;
+using System.Windows.Automation;
+using System.Windows.Controls;
+using System.Windows.Input;
+using System.Windows.Media.Imaging;
+using VideoOS.RemoteClient.Application.UI.Common;
+using VideoOS.RemoteClient.Application.Data.Configuration;
+using VideoOS.RemoteClient.Application.UI.ContentHolderToolbar;
+using VideoOS.UI.Common.WPF.Utils;
+using VideoOS.UI.Common.WPF.Utils.RightToLeft;
+using VideoOS.UI.Common.WPF.Utils.Threading;
+using VideoOS.Platform.UI.Controls;
+
+namespace VideoOS.RemoteClient.Application.Data.ContentTypes
+{
+    /// <summary>
+    /// Implemented by <see cref="ContentHolderWpfBase"/>.
+    /// </summary>
+    public interface IUIComponentControlBase
+    {
+        FrameworkElement Control { get; }
+    }
+}
