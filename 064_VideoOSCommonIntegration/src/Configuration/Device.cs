@@ -141,6 +141,42 @@ namespace VideoOS.Common.Integration.Configuration
         }
 
         /// <summary>
+        /// The device's recorded tracks, as the configuration's DeviceTrack rows hold them.
+        /// </summary>
+        public System.Collections.Generic.IEnumerable<DeviceTrack> Tracks
+        {
+            get
+            {
+                var tracks = new System.Collections.Generic.List<DeviceTrack>();
+                foreach (ConfigurationDataSet.DeviceTrackRow row in _configurationManager.Dataset.DeviceTrack)
+                {
+                    if (row.RowState != DataRowState.Deleted && string.Equals(row.IDDevice, ID.ToString(), StringComparison.OrdinalIgnoreCase))
+                        tracks.Add(new DeviceTrack(row));
+                }
+                return tracks;
+            }
+        }
+
+        /// <summary>
+        /// The streams XML of a new device: the first stream of its definition, shown live by
+        /// default and recorded to the primary track; empty when the definition has no streams.
+        /// </summary>
+        public static string GetDefaultStreamXml4NewDevice(DeviceDefinition deviceDefinition, string settingsXml)
+        {
+            StreamDefinition first = null;
+            foreach (StreamDefinition streamDefinition in deviceDefinition.Streams)
+            {
+                first = streamDefinition;
+                break;
+            }
+            if (first == null)
+                return string.Empty;
+            var streams = new StreamsConfiguration();
+            streams.Add(new StreamInfo(first.ReferenceId, first.Hwid, first.Name, true, true, false, WellKnownDeviceTrackDefinition.Primary));
+            return streams.SaveXml();
+        }
+
+        /// <summary>
         /// Gets a value indicating whether database support is enabled for this Device
         /// </summary>
         public bool DbEnabled

@@ -44,6 +44,37 @@ namespace VideoOS.Common.Integration.Configuration
             }
         }
 
+        /// <summary>
+        /// Adds a copy of the stream to this configuration.
+        /// </summary>
+        public void Add(StreamInfo streamInfo)
+        {
+            if (_document == null)
+                LoadXml(null);
+            var element = (XmlElement)_document.ImportNode(streamInfo.Element, true);
+            _document.DocumentElement.AppendChild(element);
+            _streams.Add(new StreamInfo(element));
+        }
+
+        /// <summary>
+        /// Makes sure a stream is shown live by default and one is recorded to the primary track:
+        /// the first stream becomes so where none is.
+        /// </summary>
+        public void EnsureLiveAndRecordSelections()
+        {
+            if (_streams.Count == 0)
+                return;
+            if (!_streams.Exists(s => s.LiveDefault))
+            {
+                _streams[0].SetFlag("livefeed", true);
+                _streams[0].SetFlag("livedefault", true);
+            }
+            if (!_streams.Exists(s => s.TrackDefinition == WellKnownDeviceTrackDefinition.Primary))
+            {
+                _streams[0].TrackDefinition = WellKnownDeviceTrackDefinition.Primary;
+            }
+        }
+
         public string SaveXml()
         {
             return _document?.OuterXml ?? string.Empty;
@@ -72,7 +103,71 @@ namespace VideoOS.Common.Integration.Configuration
             _element = element;
         }
 
-        public StreamHwid Hwid => new StreamHwid(_element.GetAttribute("hwid"));
+        /// <summary>
+        /// A copy of the stream, to be added to a configuration.
+        /// </summary>
+        public StreamInfo(StreamInfo streamInfo)
+        {
+            _element = (XmlElement)streamInfo._element.CloneNode(true);
+        }
+
+        /// <summary>
+        /// A stream of a device's definition (reference id, hardware id, name) with its live and
+        /// recording choices; a null track definition means it is not recorded.
+        /// </summary>
+        public StreamInfo(Guid streamReferenceId, StreamHwid hwid, string name, bool liveFeed, bool liveDefault, bool liveDefaultStreamAlways, Guid? trackDefinition)
+        {
+            _element = new XmlDocument { XmlResolver = null }.CreateElement("stream");
+            if (hwid != null)
+                Hwid = hwid;
+            Name = name;
+            SetValue("referenceid", streamReferenceId.ToString());
+            SetFlag("livefeed", liveFeed);
+            SetFlag("livedefault", liveDefault);
+            SetValue("livemode", liveDefaultStreamAlways ? "Always" : null);
+            TrackDefinition = trackDefinition;
+        }
+
+        internal XmlElement Element => _element;
+
+        public StreamHwid Hwid
+        {
+            get { return new StreamHwid(_element.GetAttribute("hwid")); }
+            set { _element.SetAttribute("hwid", value.Text); }
+        }
+
+        /// <summary>
+        /// The track the stream is recorded to ("trackdefinition"); null when it is not recorded.
+        /// Setting it also sets whether the stream is recorded.
+        /// </summary>
+        public Guid? TrackDefinition
+        {
+            get { return Guid.TryParse(_element["trackdefinition"]?.InnerText, out Guid id) ? id : (Guid?)null; }
+            set
+            {
+                SetValue("trackdefinition", value?.ToString());
+                SetFlag("record", value.HasValue);
+            }
+        }
+
+        internal void SetFlag(string elementName, bool value)
+        {
+            SetValue(elementName, value ? "True" : "False");
+        }
+
+        private void SetValue(string elementName, string value)
+        {
+            XmlElement element = _element[elementName];
+            if (value == null)
+            {
+                if (element != null)
+                    _element.RemoveChild(element);
+                return;
+            }
+            if (element == null)
+                element = (XmlElement)_element.AppendChild(_element.OwnerDocument.CreateElement(elementName));
+            element.InnerText = value;
+        }
 
         /// <summary>
         /// The id under which the recorder knows the stream ("referenceid"); Guid.Empty when none.
