@@ -4,12 +4,6 @@ using System.Collections.Generic;
 namespace VideoOS.UI.Common.WPF.LoadAndGrowTreeView
 {
     /// <summary>
-    /// Asks for the children of a node that is expanded for the first time; the handler returns them,
-    /// or null to leave the node as it is.
-    /// </summary>
-    public delegate List<TreeViewItemData> ItemHasBeenExpandedSynchronousEventHandler(object sender, ItemHasBeenExpandedSynchronousArgs args);
-
-    /// <summary>
     /// The node that has been expanded.
     /// </summary>
     public class ItemHasBeenExpandedSynchronousArgs : EventArgs
@@ -20,6 +14,24 @@ namespace VideoOS.UI.Common.WPF.LoadAndGrowTreeView
         }
 
         public TreeViewItemData Data { get; }
+
+        /// <summary>
+        /// The children that a handler of the second expand event sets; null leaves the node as it is.
+        /// </summary>
+        public List<TreeViewItemData> ChildItemDatas { get; set; }
+    }
+
+    /// <summary>
+    /// The node that has been double-clicked.
+    /// </summary>
+    public class ItemDoubleClickedArgs : EventArgs
+    {
+        public ItemDoubleClickedArgs(TreeViewItemData item)
+        {
+            Item = item;
+        }
+
+        public TreeViewItemData Item { get; }
     }
 }
 

@@ -1,6 +1,9 @@
+using System;
+using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Data;
+using System.Windows.Input;
 
 namespace VideoOS.UI.Common.WPF.LoadAndGrowTreeView
 {
@@ -27,12 +30,26 @@ namespace VideoOS.UI.Common.WPF.LoadAndGrowTreeView
 
             AddHandler(TreeViewItem.ExpandedEvent, new RoutedEventHandler(TreeViewItem_Expanded));
             AddHandler(TreeViewItem.SelectedEvent, new RoutedEventHandler(TreeViewItem_Selected));
+            MouseDoubleClick += LoadAndGrowTreeView_MouseDoubleClick;
         }
 
         /// <summary>
         /// Asked, on the UI thread, for the children of a node expanded for the first time.
         /// </summary>
-        public event ItemHasBeenExpandedSynchronousEventHandler ItemHasBeenExpandedSynchronousEvent;
+        /// <summary>
+        /// Asks for the children of a node that is expanded for the first time; the handler returns them,
+        /// or null to leave the node as it is.
+        /// </summary>
+        public delegate List<TreeViewItemData> ItemHasBeenExpandedHandler(object sender, ItemHasBeenExpandedSynchronousArgs args);
+
+        public event ItemHasBeenExpandedHandler ItemHasBeenExpandedSynchronousEvent;
+
+        /// <summary>
+        /// Asks for the children of a node that is expanded for the first time; the handler sets them in the arguments.
+        /// </summary>
+        public event EventHandler<ItemHasBeenExpandedSynchronousArgs> ItemHasBeenExpandedSynchronousEvent2;
+
+        public event EventHandler<ItemDoubleClickedArgs> ItemDoubleClickedEvent;
 
         /// <summary>
         /// Told of a node expanded for the first time; its handler hands the children back later.
@@ -57,7 +74,22 @@ namespace VideoOS.UI.Common.WPF.LoadAndGrowTreeView
                 data.SetChildren(children);
             }
 
+            var args = new ItemHasBeenExpandedSynchronousArgs(data);
+            ItemHasBeenExpandedSynchronousEvent2?.Invoke(this, args);
+            if (args.ChildItemDatas != null)
+            {
+                data.SetChildren(args.ChildItemDatas);
+            }
+
             ItemHasBeenExpandedASynchronousEvent?.Invoke(this, new ItemHasBeenExpandedASynchronousArgs(data, (parent, items) => parent.SetChildren(items)));
+        }
+
+        private void LoadAndGrowTreeView_MouseDoubleClick(object sender, MouseButtonEventArgs e)
+        {
+            if (SelectedItem is TreeViewItemData data)
+            {
+                ItemDoubleClickedEvent?.Invoke(this, new ItemDoubleClickedArgs(data));
+            }
         }
 
         private void TreeViewItem_Selected(object sender, RoutedEventArgs e)
