@@ -7,8 +7,10 @@ namespace VideoOS.Mobile.Portable.Interfaces
 	/// </summary>
 	public interface IThumbnail
 	{
+		byte[] JpegData { get; }
 		int Width { get; }
 		int Height { get; }
+		DateTime Time { get; }
 	}
 
 	/// <summary>
