@@ -1,7 +1,8 @@
 using System.Collections.Generic;
 using VideoOS.Management.Common;
-using VideoOS.Management.Common.GridSize;
-using VideoOS.Management.Common.PrivacyMask;
+using static VideoOS.Management.Common.GridSize;
+using static VideoOS.Management.Common.PrivacyMask;
+using GridSize = VideoOS.Management.Common.PrivacyMask.GridSize;
 using VideoOS.Management.VmoClient;
 
 namespace VideoOS.Administration.AddIn

@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using VideoOS.Management.Common.GridSize;
+using static VideoOS.Management.Common.GridSize;
 using VideoOS.Management.VmoClient;
 
 namespace VideoOS.Administration.AddIn
