@@ -65,21 +65,21 @@ namespace VideoOS.Recorder
 						// runs, so Initialize can already see them.
 						taskCommand = new DatabaseDeleteStorageCommand(taskXml)
 						{
-							TaskType = TaskType.DatabaseDeleteStorage
+							TaskType = TaskType.DeleteStorage
 						};
 						taskCommand.Initialize(taskNode);
 						break;
 					case "Database.MoveStorage":
 						taskCommand = new DatabaseMoveStorageCommand(taskXml)
 						{
-							TaskType = TaskType.DatabaseMoveStorage
+							TaskType = TaskType.MoveStorage
 						};
 						taskCommand.Initialize(taskNode);
 						break;
 					case "Database.DeleteArchive":
 						taskCommand = new DatabaseDeleteArchiveCommand(taskXml)
 						{
-							TaskType = TaskType.DatabaseDeleteArchive
+							TaskType = TaskType.DeleteArchive
 						};
 						taskCommand.Initialize(taskNode);
 						break;
@@ -88,7 +88,7 @@ namespace VideoOS.Recorder
 						// types leave Permanent unchanged.
 						taskCommand = new DatabaseUnmountArchiveCommand(taskXml)
 						{
-							TaskType = TaskType.DatabaseUnmountArchive,
+							TaskType = TaskType.UnmountArchive,
 							Permanent = true
 						};
 						taskCommand.Initialize(taskNode);
@@ -96,7 +96,7 @@ namespace VideoOS.Recorder
 					case "Database.MountArchive":
 						taskCommand = new DatabaseMountArchiveCommand(taskXml)
 						{
-							TaskType = TaskType.DatabaseMountArchive,
+							TaskType = TaskType.MountArchive,
 							Permanent = true
 						};
 						taskCommand.Initialize(taskNode);
@@ -104,14 +104,14 @@ namespace VideoOS.Recorder
 					case "Database.MoveArchive":
 						taskCommand = new DatabaseMoveArchiveCommand(taskXml)
 						{
-							TaskType = TaskType.DatabaseMoveArchive
+							TaskType = TaskType.MoveArchive
 						};
 						taskCommand.Initialize(taskNode);
 						break;
 					case "Database.TruncateDeviceStorage":
 						taskCommand = new DatabaseEmptyDeviceCommand(taskXml)
 						{
-							TaskType = TaskType.DatabaseEmptyDevice,
+							TaskType = TaskType.EmptyDevice,
 							Permanent = true
 						};
 						taskCommand.Initialize(taskNode);
@@ -119,21 +119,21 @@ namespace VideoOS.Recorder
 					case "Database.MoveDeviceDb":
 						taskCommand = new DatabaseMoveDeviceCommand(taskXml)
 						{
-							TaskType = TaskType.DatabaseMoveDevice
+							TaskType = TaskType.MoveDevice
 						};
 						taskCommand.Initialize(taskNode);
 						break;
 					case "Database.SetEncryptionPassword":
 						taskCommand = new DatabaseSetEncryptionPasswordCommand(taskXml)
 						{
-							TaskType = TaskType.DatabaseSetEncryptionPassword
+							TaskType = TaskType.SetEncryptionPassword
 						};
 						taskCommand.Initialize(taskNode);
 						break;
 					case "Database.SetEncryptionMethod":
 						taskCommand = new DatabaseSetEncryptionMethodCommand(taskXml)
 						{
-							TaskType = TaskType.DatabaseSetEncryptionMethod
+							TaskType = TaskType.SetEncryptionMethod
 						};
 						taskCommand.Initialize(taskNode);
 						break;

@@ -107,7 +107,7 @@ namespace VideoOS.Recorder
 
 				// Tracks are listed only on a standard recording server. Any other service type
 				// answers with an empty list.
-				if (this.RecorderConfig.ServiceType == VideoOS.Common.Integration.Configuration.RecordingServerServiceType.StandardRecordingServer)
+				if (this.RecorderConfig.ServiceType == VideoOS.Common.Integration.Configuration.RecordingServerServiceType.RecordingServer)
 				{
 					Guid[] deviceIds = ConfigurationLookupProvider.GetDeviceIdsFromHardware(prepareMoveCommand.HardwareId, true);
 					foreach (Guid deviceId in deviceIds)

@@ -138,7 +138,7 @@ namespace VideoOS.Recorder
                 TaskManager.Start();
 
                 //Hotstandby, then we block here, and we need to wait for another server to ask for retrieval...
-                if (RecorderConfig.Instance.ServiceType == RecordingServerServiceType.HotStandby)
+                if (RecorderConfig.Instance.ServiceType == RecordingServerServiceType.Standby)
                 {
                     OnStatusMessage(Properties.Resources.StatusHotStandby);
                     WaitForHotStandbyActivation();   //This is not blocking in failover recorders

@@ -122,7 +122,7 @@ namespace VideoOS.Recorder
             // The repair count and the Repairing status are kept in step with DatabaseRepairEnd.
             // Each start must be matched by an end, or the status stays set.
             MediaDbRepairStatus.IncrementRepairCount();
-            _recorderStatus.AddStatus(RecorderStatuses.Repairing);
+            _recorderStatus.AddStatus(RecorderStatuses.RepairingDatabase);
 
             if (!string.IsNullOrEmpty(e.Message))
             {
@@ -139,7 +139,7 @@ namespace VideoOS.Recorder
         {
             // Mirrors DatabaseRepairStart: the count goes down and the status is removed.
             MediaDbRepairStatus.DecrementRepairCount();
-            _recorderStatus.RemoveStatus(RecorderStatuses.Repairing);
+            _recorderStatus.RemoveStatus(RecorderStatuses.RepairingDatabase);
 
             if (!string.IsNullOrEmpty(e.Message))
             {

@@ -166,7 +166,7 @@ namespace VideoOS.Recorder
             AudioMessageManager = new AudioMessageManager(RecorderEnvironment.Instance);
             // The rule event queue is started only on a primary service. Other service types build
             // the rule engine without starting the queue.
-            if (RecorderConfig.Instance.ServiceType == RecordingServerServiceType.Primary)
+            if (RecorderConfig.Instance.ServiceType == RecordingServerServiceType.RecordingServer)
             {
                 RuleEngine.StartEventQueue();
             }
@@ -367,7 +367,7 @@ namespace VideoOS.Recorder
             {
                 // Only a hot standby service can be blocked. It counts as blocked until the
                 // activation task completes, and that includes completion by cancellation.
-                if (RecorderConfig.Instance.ServiceType != RecordingServerServiceType.HotStandby)
+                if (RecorderConfig.Instance.ServiceType != RecordingServerServiceType.Standby)
                 {
                     return false;
                 }
@@ -456,7 +456,7 @@ namespace VideoOS.Recorder
         /// <returns>true if the recorder runs as hot standby</returns>
         public bool ActivateHotStandby()
         {
-            if (RecorderConfig.Instance.ServiceType == RecordingServerServiceType.HotStandby)
+            if (RecorderConfig.Instance.ServiceType == RecordingServerServiceType.Standby)
             {
                 // Only a hot standby service can be released. For any other service type the call
                 // returns false and the wait is left untouched.

@@ -225,17 +225,17 @@ namespace VideoOS.Recorder
                 if (!FailoverServer.InstalledAsFailoverServer)
                 {
                     // Recorder
-                    return RecordingServerServiceType.Recorder;
+                    return RecordingServerServiceType.RecordingServer;
                 }
 
                 if (!FailoverServer.IsHotStandby)
                 {
                     // Cold failover
-                    return RecordingServerServiceType.ColdFailoverService;
+                    return RecordingServerServiceType.FailoverServer;
                 }
 
                 // Hot failover is recording all the time
-                return RecordingServerServiceType.HotFailoverService;
+                return RecordingServerServiceType.Standby;
             }
         }
 

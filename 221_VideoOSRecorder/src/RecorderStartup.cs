@@ -297,7 +297,7 @@ namespace VideoOS.Recorder
 
                 // This test uses ServiceType, whereas the checks around it use
                 // InstalledAsFailoverServer. The two settings are checked separately here.
-                if (RecorderConfig.Instance.ServiceType != RecordingServerServiceType.Failover)
+                if (RecorderConfig.Instance.ServiceType != RecordingServerServiceType.FailoverServer)
                 {
                     CreateTablesAndApplyTableDistribution();
                 }

@@ -33,7 +33,7 @@ namespace VideoOS.Recorder
             _recorderServiceId = recorderServiceId;
             _lastStatusSent = RecorderStatuses.None;
             // Failover mode is present from the start, so the first send already includes it.
-            _currentStatus = failoverMode ? RecorderStatuses.FailoverMode : RecorderStatuses.None;
+            _currentStatus = failoverMode ? RecorderStatuses.Failover : RecorderStatuses.None;
             _timer = timer;
             _timer.Elapsed += TimerOnElapsed;
         }

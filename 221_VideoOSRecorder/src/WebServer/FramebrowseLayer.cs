@@ -262,7 +262,7 @@ namespace VideoOS.Recorder.WebServer
                 return null;
             }
 
-            var index = _currentGopInfo.Gop.FindFrameIndex(requestTime, GopMediaSearchCriteria.ExactOrNearestTime, true);
+            var index = _currentGopInfo.Gop.FindFrameIndex(requestTime, GopMediaSearchCriteria.Nearest, true);
 
             return SetFrame(index);
         }
@@ -289,7 +289,7 @@ namespace VideoOS.Recorder.WebServer
             // A group with a single frame skips the search and always gives index 0.
             var index = gop.FrameCount == 1
                 ? 0
-                : gop.FindFrameIndex(requestTime, GopMediaSearchCriteria.ExactOrNearestTime, true);
+                : gop.FindFrameIndex(requestTime, GopMediaSearchCriteria.Nearest, true);
 
             return SetFrame(index, gop, dtPrev, dtNext, sequenceNumber, motionLevel);
         }

@@ -183,13 +183,13 @@ namespace VideoOS.Recorder.WebServer
             switch (searchCriteria)
             {
                 case RequestMediaSearchCriteria.MediaSample:
-                    gopSearchCriteria = GopMediaSearchCriteria.Sample;
+                    gopSearchCriteria = GopMediaSearchCriteria.Exact;
                     break;
                 case RequestMediaSearchCriteria.FirstMediaSampleAfter:
-                    gopSearchCriteria = GopMediaSearchCriteria.FirstSampleAfter;
+                    gopSearchCriteria = GopMediaSearchCriteria.After;
                     break;
                 case RequestMediaSearchCriteria.FirstMediaSampleBefore:
-                    gopSearchCriteria = GopMediaSearchCriteria.FirstSampleBefore;
+                    gopSearchCriteria = GopMediaSearchCriteria.Before;
                     break;
                 default:
                     // only a subset of options are allowed by this command (restriction of previous GOP SDK API), the rest are ignored
