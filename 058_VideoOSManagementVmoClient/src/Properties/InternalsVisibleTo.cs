@@ -7,3 +7,7 @@ using System.Runtime.CompilerServices;
 // The event server's common cache (VideoOS.EventServer.Common.Cache) orders the management
 // server's addresses into a collection of its own (ReadOnlyAddressCollection.Add).
 [assembly: InternalsVisibleTo("VideoOS.EventServer.Common.Cache")]
+
+// The event server (VideoOS.Event.Server) reaches the management server service through the VMO
+// client's ManagementServerProxy (VmoClientWrapper.WithManagementServerProxy).
+[assembly: InternalsVisibleTo("VideoOS.Event.Server")]

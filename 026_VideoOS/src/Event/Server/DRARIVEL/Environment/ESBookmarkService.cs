@@ -5,9 +5,7 @@ using VideoOS.Platform;
 using VideoOS.Platform.Data;
 using xxBookmark = VideoOS.WebService.Common.ServerCommandService.Bookmark;
 using xxBookmarkReference = VideoOS.WebService.Common.ServerCommandService.BookmarkReference;
-using xxDevice = VideoOS.WebService.Common.ServerCommandService.Device;
 using xxMediaDeviceType = VideoOS.WebService.Common.ServerCommandService.MediaDeviceType;
-using xxServerType = VideoOS.WebService.Common.ServerCommandService.ServerType;
 using xxTimeDuration = VideoOS.WebService.Common.ServerCommandService.TimeDuration;
 using Kind = VideoOS.Platform.Kind;
 
