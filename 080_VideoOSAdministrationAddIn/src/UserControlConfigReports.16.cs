@@ -20,7 +20,7 @@ using VideoOS.LogServer.Communication.LogConfiguration;
 using VideoOS.LogServer.Communication.LogConfigurationServiceReference;
 using VideoOS.Management.VmoClient;
 using VideoOS.Utilities.Globalization;
-using static VideoOS.Vms.Utilities.SystemSettings;
+using VideoOS.Vms.Utilities.SystemSettings;
 
 namespace VideoOS.Administration.AddIn
 {
