@@ -8,6 +8,7 @@ using VideoOS.Common.Interfaces;
 using VideoOS.Common.SharedComponent.Options;
 using VideoOS.UI.Common.WPF.Annotations;
 using VideoOS.RemoteClient.Application.Managers.FileManagers;
+using VideoOS.RemoteClient.Application.Managers.OptionManagers;
 
 namespace VideoOS.RemoteClient.Application
 {

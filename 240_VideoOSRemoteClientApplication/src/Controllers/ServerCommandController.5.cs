@@ -122,7 +122,7 @@ namespace VideoOS.RemoteClient.Application.Controllers
         /// <param name="ptzArgs">Parameters containing relative PTZ parameters.</param>
         /// <param name="resultCallbackEventHandler">Result callback.</param>
         /// <param name="handleCallbackException">If false, exception thrown by user callback handlers are not caught, this is default behavior for async calls.</param>
-        public void AsyncPtzMoveRelative(Guid deviceId, VideoOS.Common.Drivers.IPTZArgs ptzArgs, ResultCallbackEventHandler resultCallbackEventHandler, bool handleCallbackException = true)
+        public void AsyncPtzMoveRelative(Guid deviceId, VideoOS.RemoteClient.Common.Drivers.IPTZArgs ptzArgs, ResultCallbackEventHandler resultCallbackEventHandler, bool handleCallbackException = true)
         {
             var serverId = Guid.Empty; // will be set when available
             try
@@ -187,7 +187,7 @@ namespace VideoOS.RemoteClient.Application.Controllers
         /// <param name="command">The command to send.</param>
         /// <param name="resultCallbackEventHandler">Result callback.</param>
         /// <param name="handleCallbackException">If false, exception thrown by user callback handlers are not caught, this is default behavior for async calls.</param>
-        public void AsyncPtzSendDriverCommand(Guid deviceId, VideoOS.Common.Drivers.IPTZArgs ptzArgs, string command, ResultCallbackEventHandler resultCallbackEventHandler, bool handleCallbackException = true)
+        public void AsyncPtzSendDriverCommand(Guid deviceId, VideoOS.RemoteClient.Common.Drivers.IPTZArgs ptzArgs, string command, ResultCallbackEventHandler resultCallbackEventHandler, bool handleCallbackException = true)
         {
             var serverId = Guid.Empty; // will be set when available
             try
@@ -257,7 +257,7 @@ namespace VideoOS.RemoteClient.Application.Controllers
         /// <param name="deviceId">The device id of the camera.</param>
         /// <param name="ptzArgs">PTZ arguments depending on the command (eg pan, tilt, zoom).</param>
         /// <param name="resultCallbackEventHandler">Result callback.</param>
-        public void AsyncPtzMoveAbsolute(Guid deviceId, VideoOS.Common.Drivers.IPTZArgs ptzArgs, ResultCallbackEventHandler resultCallbackEventHandler)
+        public void AsyncPtzMoveAbsolute(Guid deviceId, VideoOS.RemoteClient.Common.Drivers.IPTZArgs ptzArgs, ResultCallbackEventHandler resultCallbackEventHandler)
         {
             // Joystick entry point: never forces a send, and callback exceptions are caught.
             AsyncPtzMoveAbsolute(deviceId, ptzArgs, false, resultCallbackEventHandler, true);
@@ -272,7 +272,7 @@ namespace VideoOS.RemoteClient.Application.Controllers
         /// <param name="forceSend">Enforced change of previous value even if the new is same.</param>
         /// <param name="resultCallbackEventHandler">Result callback.</param>
         /// <param name="handleCallbackException">If false, exception thrown by user callback handlers are not caught, this is default behavior for async calls.</param>
-        public void AsyncPtzMoveAbsolute(Guid deviceId, VideoOS.Common.Drivers.IPTZArgs ptzArgs, bool forceSend, ResultCallbackEventHandler resultCallbackEventHandler, bool handleCallbackException = true)
+        public void AsyncPtzMoveAbsolute(Guid deviceId, VideoOS.RemoteClient.Common.Drivers.IPTZArgs ptzArgs, bool forceSend, ResultCallbackEventHandler resultCallbackEventHandler, bool handleCallbackException = true)
         {
             // This overload has no outer try/catch. An exception from the camera lookup or the
             // permission checks reaches the caller, while send failures inside the lock are
@@ -636,7 +636,7 @@ namespace VideoOS.RemoteClient.Application.Controllers
         /// </summary>
         /// <param name="deviceId">The device id of the camera.</param>
         /// <returns></returns>
-        public VideoOS.Common.Drivers.IPTZArgs PTZGetAbsolutePosition(Guid deviceId)
+        public VideoOS.RemoteClient.Common.Drivers.IPTZArgs PTZGetAbsolutePosition(Guid deviceId)
         {
             var serverId = Guid.Empty; // will be set when available
             try
@@ -680,7 +680,7 @@ namespace VideoOS.RemoteClient.Application.Controllers
         /// <param name="deviceId">The device id of the camera.</param>
         /// <param name="ptzArgs">PTZ arguments depending on the command (eg pan, tilt, zoom).</param>
         /// <param name="resultCallbackEventHandler">Result callback.</param>
-        public void AsyncPtzMoveStart(Guid deviceId, VideoOS.Common.Drivers.IPTZArgs ptzArgs, ResultCallbackEventHandler resultCallbackEventHandler)
+        public void AsyncPtzMoveStart(Guid deviceId, VideoOS.RemoteClient.Common.Drivers.IPTZArgs ptzArgs, ResultCallbackEventHandler resultCallbackEventHandler)
         {
             // Convenience overload with the defaults fixed: forceSend false and callback
             // exceptions caught.

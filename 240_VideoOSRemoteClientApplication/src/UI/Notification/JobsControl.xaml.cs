@@ -15,13 +15,13 @@ namespace VideoOS.RemoteClient.Application.UI.Notification
     internal partial class JobsControl : UserControl
     {
         private JobsViewModel _model;
-        private Controllers.IControllerManager _controllerManager;
+        private Controllers.ControllerManager.IControllerManager _controllerManager;
 
         /// <summary>
         /// The view model is created in Loaded rather than here. Each load therefore gets a fresh
         /// model and a fresh task subscription.
         /// </summary>
-        public JobsControl(Controllers.IControllerManager controllerManager)
+        public JobsControl(Controllers.ControllerManager.IControllerManager controllerManager)
         {
             InitializeComponent();
             controllerManager.ThemeController.AddWpfControl(this, false);

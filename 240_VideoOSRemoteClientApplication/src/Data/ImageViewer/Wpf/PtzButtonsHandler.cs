@@ -11,6 +11,7 @@ using VideoOS.UI.Common.WPF.Annotations;
 using VideoOS.UI.Common.WPF.VideoPlayer;
 using VideoOS.Shared.ServerAPI;
 using VideoOS.Utilities.Validation;
+using VideoOS.RemoteClient.Application.Managers;
 using PtzMoveAction = VideoOS.UI.Common.WPF.VideoPlayer.PtzMoveAction;
 
 namespace VideoOS.RemoteClient.Application.Data.ImageViewer.Wpf

@@ -37,7 +37,7 @@ namespace VideoOS.RemoteClient.Application.UI.Export.Formats
 
         private bool _changingSelectedOutputTypeIsAllowed;
 
-        public VideoClipExportFormatViewModel(IDialogController dialogController, ExportViewModel exportViewModel, Controllers.IControllerManager controllerManager) : base(dialogController, Strings.AVITitle, exportViewModel, controllerManager, exportViewModel.VideoClipFormatData.IncludeFormat, "Media player format")
+        public VideoClipExportFormatViewModel(IDialogController dialogController, ExportViewModel exportViewModel, Controllers.ControllerManager.IControllerManager controllerManager) : base(dialogController, Strings.AVITitle, exportViewModel, controllerManager, exportViewModel.VideoClipFormatData.IncludeFormat, "Media player format")
         {
             _aviCodecHelper = new AviCodecHelper();
             _codecConfigurationCommand = new DelegateCommand(_ => LaunchCodecConfiguration());

@@ -474,7 +474,7 @@ namespace VideoOS.RemoteClient.Application.UI.SequencePreview.ThumbView.ViewMode
             }
         }
         
-        private VideoOS.RemoteClient.Application.Controllers.IControllerManager _controllerManager;
+        private VideoOS.RemoteClient.Application.Controllers.ControllerManager.IControllerManager _controllerManager;
 
         /// <summary>
         /// Dispose this object.
