@@ -23,6 +23,7 @@ using VideoOS.Platform;
 using VideoOS.ServiceHost.Common;
 using VideoOS.ServiceHost.EventServer;
 using IHeartbeatDataHandler = VideoOS.EventServer.Common.SoapApi.Configuration.IHeartbeatDataHandler;
+using IAlarmSecurityToken = VideoOS.EventServer.Alarms.Security.SoapApi.IAlarmSecurityToken;
 
 namespace VideoOS.Event.Server.WebService
 {

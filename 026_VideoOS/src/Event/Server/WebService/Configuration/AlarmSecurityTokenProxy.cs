@@ -3,6 +3,7 @@ using System.ServiceModel;
 using VideoOS.Event.Server.WebService.AlarmSecurity.Client;
 using VideoOS.EventServer.Alarms.Security.SoapApi;
 using VideoOS.Management.Common;
+using IAlarmSecurityToken = VideoOS.EventServer.Alarms.Security.SoapApi.IAlarmSecurityToken;
 
 namespace VideoOS.Event.Server.WebService.Configuration
 {

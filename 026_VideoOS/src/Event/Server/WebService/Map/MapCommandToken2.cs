@@ -16,6 +16,7 @@ using System.Threading;
 using System.ServiceModel;
 using System.Collections.Generic;
 using VideoOS.EventServer.Common.Infrastructure.Session;
+using VideoOS.EventServer.Maps.Domain.Drarivel;
 
 namespace VideoOS.Event.Server.WebService.Map
 {
