@@ -3452,7 +3452,7 @@ namespace VideoOS.Recorder
                 // Old settings are kept as a clone, the new driver's defaults loaded, then
                 // matching values copied back by capability.
                 pHardware.Settings.Clear();
-                pHardware.Settings.LoadXml(newDriver.SettingsAsXml, SettingsLoadMethod.Overwrite);
+                pHardware.Settings.LoadXml(newDriver.SettingsAsXml, SettingsLoadMethod.OverwriteAll);
 
                 updateSettings.UpdateSettings(hwSettingsToCheck, pHardware.Settings, newDefinition.HardwareDefinition.Capabilities, true);
                 if (newDefinition.HardwareDefinition.PtzSettings != null)
@@ -3463,7 +3463,7 @@ namespace VideoOS.Recorder
                 // EVENT SETTINGS -- transfer from pHardware.EventSettings to pHardware.EventSettings
                 DriverSettings eventSettingsToCheck = pHardware.EventSettings.Clone();
                 pHardware.EventSettings.Clear();
-                pHardware.EventSettings.LoadXml(newDriver.EventConfigurationSettingsAsXml, SettingsLoadMethod.Overwrite);
+                pHardware.EventSettings.LoadXml(newDriver.EventConfigurationSettingsAsXml, SettingsLoadMethod.OverwriteAll);
                 updateSettings.UpdateEventSettings(eventSettingsToCheck, pHardware.EventSettings, newDefinition.Events);
 
                 // DEVICE SETTINGS -- transfer from Device.Settings to Device.Settings, Device.Streams to Device.Streams
@@ -3483,7 +3483,7 @@ namespace VideoOS.Recorder
 
                         DriverSettings devSettingsToCheck = device.Settings.Clone();
                         device.Settings.Clear();
-                        device.Settings.LoadXml(newDevice.SettingsAsXml, SettingsLoadMethod.Overwrite);
+                        device.Settings.LoadXml(newDevice.SettingsAsXml, SettingsLoadMethod.OverwriteAll);
 
                         updateSettings.UpdateSettings(devSettingsToCheck, device.Settings, deviceDefinition.Capabilities, true);
 

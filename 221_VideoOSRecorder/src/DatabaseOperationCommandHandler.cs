@@ -225,7 +225,7 @@ namespace VideoOS.Recorder
             if (devicesInErrorState.Count == deviceIds.Count())
             {
                 // No device with disk usage information found
-                responseSink.AddResponse(new DatabaseResponseDiskUsages(DatabaseOperation.DiskUsageInformationTablesPerStorage, DatabaseResponseStatus.Failed, "Failed to get disk usage information for devices"));
+                responseSink.AddResponse(new DatabaseResponseDiskUsages(DatabaseOperation.DiskUsageInformationTablesPerStorage, DatabaseResponseStatus.Error, "Failed to get disk usage information for devices"));
             }
             else
             {

@@ -115,7 +115,7 @@ namespace VideoOS.Recorder
                             {
                                 // Remove and update are refused outright on a failover server and
                                 // every requested device is reported as failed with
-                                // UnsupportedOperationOnFailover. Create has no such check.
+                                // ErrorFailoverMode. Create has no such check.
                                 if (!RecorderConfig.FailoverServer.InstalledAsFailoverServer)
                                 {
                                     HandleRemoveSticker(maintenanceModeCmd, responseSink);
@@ -123,7 +123,7 @@ namespace VideoOS.Recorder
                                 else
                                 {
                                     Logger.LogInfo("Failover recording server does not support Remove Evidence Lock command Sticker header: '{0}'.", maintenanceModeCmd.Header);
-                                    responseSink.AddResponse(new ResponseEvidenceLock2(OperationType.Remove, EvidenceLockResponseStatus.Fail, "Failover recording server does not support Removing Evidence Lock command", maintenanceModeCmd.DeviceIds, EvidenceLockResponseCode.UnsupportedOperationOnFailover));
+                                    responseSink.AddResponse(new ResponseEvidenceLock2(OperationType.Remove, EvidenceLockResponseStatus.Error, "Failover recording server does not support Removing Evidence Lock command", maintenanceModeCmd.DeviceIds, EvidenceLockResponseCode.ErrorFailoverMode));
                                 }
                             }
                             break;
@@ -136,7 +136,7 @@ namespace VideoOS.Recorder
                                 else
                                 {
                                     Logger.LogInfo("Failover recording server does not support Updating Evidence Lock command Sticker header: '{0}'.", maintenanceModeCmd.Header);
-                                    responseSink.AddResponse(new ResponseEvidenceLock2(OperationType.Update, EvidenceLockResponseStatus.Fail, "Failover recording server does not support Updating Evidence Lock command", maintenanceModeCmd.DeviceIds, EvidenceLockResponseCode.UnsupportedOperationOnFailover));
+                                    responseSink.AddResponse(new ResponseEvidenceLock2(OperationType.Update, EvidenceLockResponseStatus.Error, "Failover recording server does not support Updating Evidence Lock command", maintenanceModeCmd.DeviceIds, EvidenceLockResponseCode.ErrorFailoverMode));
                                 }
                             }
                             break;
@@ -333,7 +333,7 @@ namespace VideoOS.Recorder
             if (recorderEnvironment.ConfigurationLookupProvider.FindEdgeStoragePlayback(new Guid(deviceId)))
             {
                 recorderEnvironment.EngineLogger.LogWarning("HandleUpdateStickerMethod - Updating sticker method failed for table: {0}. Exception: {1}", deviceId, "Unable to create/update sticker for the device with enabled edge storage playback");
-                response.AddFailedDevice(deviceId, EvidenceLockResponseCode.UnableToModifyWithEdgePlayback);
+                response.AddFailedDevice(deviceId, EvidenceLockResponseCode.EdgeStoragePlaybackError);
                 response.ChangeMessage("Unable to create/update sticker for the device with enabled edge storage playback");
                 return true;
             }

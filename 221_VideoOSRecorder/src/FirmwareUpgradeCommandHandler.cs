@@ -196,15 +196,15 @@ namespace VideoOS.Recorder
                     var firmwareVersion = RunFirmwareUpgrade(responseSink, hardware, upgradeSessionId, out FirmwareUpgradeOperationStatusResult firmwareUpgradeStatus);
                     switch (firmwareUpgradeStatus)
                     {
-                        case FirmwareUpgradeOperationStatusResult.Executing:
+                        case FirmwareUpgradeOperationStatusResult.InProgress:
                             LogRecorderError(hardware, "The firmware upgrade operation duration timed out.");
                             responseSink.AddResponse(new ErrorResponse(ErrorResponse.CommandFailedErrorCodes.FirmwareUpgradeTimeout, "The firmware upgrade operation duration timed out."));
                             return;
-                        case FirmwareUpgradeOperationStatusResult.ExecutedWarningPartialSuccess:
+                        case FirmwareUpgradeOperationStatusResult.WarningNotChanged:
                             responseSink.AddResponse(new WarningResponse(firmwareVersion));
                             LogNewFirmwareVersion(hardware.Id, hardware.Name, firmwareVersion);
                             return;
-                        case FirmwareUpgradeOperationStatusResult.ExecutedSuccess:
+                        case FirmwareUpgradeOperationStatusResult.Completed:
                             responseSink.AddResponse(new FirmwareUpgradeSuccessResponse(firmwareVersion));
                             LogNewFirmwareVersion(hardware.Id, hardware.Name, firmwareVersion);
                             return;
@@ -280,7 +280,7 @@ namespace VideoOS.Recorder
         /// <param name="responseSink">Object used to return responses to client.</param>
         /// <param name="hardware">Hardware where the firmware will be upgraded. (Hardware = Driver)</param>
         /// <param name="upgradeSessionId">Hardware upgrade session ID.</param>
-        /// <param name="operationStatus">Result from the firmware upgrade operation. (Returns the last hardware status, which might be the last state of <see cref="FirmwareUpgradeOperationStatusResult.Executing"/>.</param>
+        /// <param name="operationStatus">Result from the firmware upgrade operation. (Returns the last hardware status, which might be the last state of <see cref="FirmwareUpgradeOperationStatusResult.InProgress"/>.</param>
         /// <returns>Last known firmware version.</returns>
         private static string RunFirmwareUpgrade(IResponseSink responseSink, IHardware hardware, string upgradeSessionId, out FirmwareUpgradeOperationStatusResult operationStatus)
         {
@@ -291,10 +291,10 @@ namespace VideoOS.Recorder
             int operationProgress = int.MinValue;
 
             // Runs while there is no timeout or while the response from driver is not final.
-            operationStatus = FirmwareUpgradeOperationStatusResult.Executing;
+            operationStatus = FirmwareUpgradeOperationStatusResult.InProgress;
             // The deadline is idle time, not total time: with progress moving every few minutes
             // the loop can run far past ten minutes.
-            while (operationStatus == FirmwareUpgradeOperationStatusResult.Executing && DateTime.UtcNow < operationTimeout)
+            while (operationStatus == FirmwareUpgradeOperationStatusResult.InProgress && DateTime.UtcNow < operationTimeout)
             {
                 #region Driver execution
 
@@ -314,7 +314,7 @@ namespace VideoOS.Recorder
                 // The raw driver status is cast directly, so the numeric values of both enums have
                 // to stay aligned.
                 operationStatus = (FirmwareUpgradeOperationStatusResult)upgradeStatus.RawStatus;
-                if (operationStatus != FirmwareUpgradeOperationStatusResult.Executing)
+                if (operationStatus != FirmwareUpgradeOperationStatusResult.InProgress)
                 {
                     // A final status returns before any progress response, so the client never
                     // gets a progress message for the last poll.

@@ -111,13 +111,13 @@ namespace VideoOS.Recorder
             LogEntryDefinition da = GetLogEntryDefinition(logEntryId);
             switch (da.LogEntryType)
             {
-                case LogType.Audit:
+                case LogType.AuditLog:
                     // Extended audit entries are dropped only when user access logging is off;
                     // other audit entries always pass.
                     if (!_userAccessLogging &&  LogEntryDefinitions.IsExtendedLog(logEntryId))
                         return false;
                     break;
-                case LogType.System:
+                case LogType.SystemLog:
                     // Entries below the configured level are suppressed; with the default 3, a
                     // definition of level 2 is dropped and level 3 is kept.
                     int logLevel = Convert.ToInt32(da.LogLevel, CultureInfo.InvariantCulture);
@@ -138,13 +138,13 @@ namespace VideoOS.Recorder
         {           
             switch (logType)
             {
-                case LogType.Audit:
+                case LogType.AuditLog:
                     return _auditLogEnabled;
                 
-                case LogType.System:
+                case LogType.SystemLog:
                     return true;
 
-                case LogType.Rule:
+                case LogType.RuleLog:
                     return _ruleLogEnabled;
 
                default:

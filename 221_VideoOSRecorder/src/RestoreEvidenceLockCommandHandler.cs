@@ -117,7 +117,7 @@ namespace VideoOS.Recorder
                 // to RetentionsToRestore carrying the new group data.
                 if (stickersToRestore.Count > 0)
                 {
-                    responseSink.AddResponse(new ResponseRestoreEvidenceLock(RestoreEvidenceLockResponseStatus.RetentionsToRestore, new Collection<EvidenceLockRestoreData>(stickersToRestore.Select(i => i.Value).ToArray())));
+                    responseSink.AddResponse(new ResponseRestoreEvidenceLock(RestoreEvidenceLockResponseStatus.RestoreStickers, new Collection<EvidenceLockRestoreData>(stickersToRestore.Select(i => i.Value).ToArray())));
                 }
                 else
                 {
@@ -135,7 +135,7 @@ namespace VideoOS.Recorder
                 Recorder.Instance.Logger.LogError("HandleRestoreEvidenceLockFromMediaDb - Failed. Retention Count: {0}; Exception: {1}", cmd.RestoreData.Count, ex);
                 // Every other exception is reported with this status and the full supplied list,
                 // whatever the actual cause.
-                responseSink.AddResponse(new ResponseRestoreEvidenceLock(RestoreEvidenceLockResponseStatus.FailureItemCreationCountExceeded, cmd.RestoreData));
+                responseSink.AddResponse(new ResponseRestoreEvidenceLock(RestoreEvidenceLockResponseStatus.Failed, cmd.RestoreData));
             }
         }
 

@@ -114,12 +114,12 @@ namespace VideoOS.Recorder.WebApi
                     }
                     catch (StorageQuotaExceededException)
                     {
-                        _creator.failedStreams.Add(_id, (FileUploadError.DiskQuotaExceeded, "The storage quota on the recording server has been exceeded."));
+                        _creator.failedStreams.Add(_id, (FileUploadError.QuotaExceeded, "The storage quota on the recording server has been exceeded."));
                         _blocked = true;
                     }
                     catch (IOException)
                     {
-                        _creator.failedStreams.Add(_id, (FileUploadError.GeneralError, "The file couldn't be saved on the recorder."));
+                        _creator.failedStreams.Add(_id, (FileUploadError.Unknown, "The file couldn't be saved on the recorder."));
                         _blocked = true;
                     }
                 }
@@ -137,12 +137,12 @@ namespace VideoOS.Recorder.WebApi
                 }
                 catch (StorageQuotaExceededException)
                 {
-                    _creator.failedStreams.Add(_id, (FileUploadError.DiskQuotaExceeded, "The storage quota on the recording server has been exceeded."));
+                    _creator.failedStreams.Add(_id, (FileUploadError.QuotaExceeded, "The storage quota on the recording server has been exceeded."));
                     _blocked = true;
                 }
                 catch (IOException)
                 {
-                    _creator.failedStreams.Add(_id, (FileUploadError.GeneralError, "The file couldn't be saved on the recorder."));
+                    _creator.failedStreams.Add(_id, (FileUploadError.Unknown, "The file couldn't be saved on the recorder."));
                     _blocked = true;
                 }
             }
