@@ -216,6 +216,76 @@ namespace VideoOS.Common.Integration.Command
             Message = message;
         }
 
+        /// <summary>
+        /// The kinds of error the management server's PTZ handlers name (a general problem, an
+        /// application error); their codes stand nowhere in the tree, so both are 0.
+        /// </summary>
+        public enum ErrorContent
+        {
+            GeneralProblem = 0
+        }
+
+        public enum ErrorType
+        {
+            Application = 0
+        }
+
+        /// <summary>
+        /// The error codes with which the recording server (221) answers its hardware, PTZ and
+        /// firmware commands.
+        /// </summary>
+        public const int ERROR_UNKNOWN = 1;
+        public const int ERROR_OTHER = 2;
+        public const int ERROR_DISABLED = 3;
+        public const int ERROR_BLOCKED = 4;
+        public const int ERROR_UNSUPPORTED = 5;
+        public const int ERROR_HARDWARENOTSTARTED = 6;
+        public const int ERROR_HARDWARENOACCESS = 7;
+        public const int ERROR_HARDWARENOINTERFACE = 8;
+
+        public static class AddHardwareErrorCodes
+        {
+            public const int NotEnabled = 101;
+        }
+
+        public static class ReconnectHardwareErrorCodes
+        {
+            public const int Blocked = 201;
+            public const int ReadOnly = 202;
+            public const int NotStarted = 203;
+        }
+
+        public static class GetAbsolutePtzPositionErrorCodes
+        {
+            public const int DeviceNotFound = 301;
+            public const int NotPtzCamera = 302;
+            public const int DriverDoesNotSupportGetAbsolutePosition = 303;
+            public const int DeviceContactFailed = 304;
+            public const int DeviceContactFailedOrBadValuesRecieved = 305;
+        }
+
+        public static class CommandFailedErrorCodes
+        {
+            public const int Unknown = 401;
+            public const int FirmwareUpgradeUnknown = 402;
+            public const int FirmwareUpgradeTimeout = 403;
+            public const int FirmwareUpgradeSessionAlreadyExists = 404;
+            public const int FirmwareUpgradeSessionNotFound = 405;
+            public const int FirmwareUpgradeStatusAlreadyRunningError = 406;
+            public const int FirmwareUpgradeStatusCannotOpenFileError = 407;
+            public const int FirmwareUpgradeStatusFirmwareRejectedError = 408;
+            public const int FirmwareUpgradeStatusNetworkError = 409;
+            public const int FirmwareUpgradeStatusReconnectingError = 410;
+            public const int FirmwareUpgradeStatusUnknownError = 411;
+            public const int FirmwareUpgradeStatusUnsupportedError = 412;
+        }
+
+        [System.ComponentModel.Localizable(false)]
+        public ErrorResponse(ErrorType errorType, string message)
+            : this((int)errorType, message)
+        {
+        }
+
         [DataMember]
         public int ErrorCode { get; private set; }
 

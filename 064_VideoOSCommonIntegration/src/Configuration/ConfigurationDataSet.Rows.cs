@@ -6,6 +6,18 @@ namespace VideoOS.Common.Integration.Configuration
     public partial class ConfigurationDataSet
     {
         /// <summary>
+        /// Applies a recorder's event type definitions to the configuration's event types. The
+        /// format of the definitions (which the recorder's driver engine writes) stands nowhere in
+        /// the tree, so definitions are refused; none (null or empty) change nothing.
+        /// </summary>
+        public static void UpdateEventTypes(ConfigurationManager configurationManager, string eventDefinitions)
+        {
+            if (string.IsNullOrEmpty(eventDefinitions))
+                return;
+            throw new NotSupportedException("The event type definitions cannot be read: their format is not known here.");
+        }
+
+        /// <summary>
         /// Stamps the added and changed rows of every table that has a LastModified column with
         /// the current UTC time, so the changes taken afterwards carry it.
         /// </summary>

@@ -681,6 +681,16 @@ namespace VideoOS.Common.Integration.Definition
         }
 
         /// <summary>
+        /// The specific SNMP trap id of a built-in event that the management server sends traps
+        /// for. The mapping stands nowhere in the tree, so no built-in event has one (null), and
+        /// the server's SNMP trap action sends none for them.
+        /// </summary>
+        public static string GetServerSNMPId(Guid eventTypeId)
+        {
+            return null;
+        }
+
+        /// <summary>
         /// Check whether a given ID is a known/built-in ID.
         /// </summary>
         /// <param name="id"></param>
