@@ -10,5 +10,13 @@ namespace VideoOS.Server
         int ConnectWaitMin { get; }
         int ConnectWaitMax { get; }
         int ConnectionAliveTimeout { get; }
+
+        /// <summary>
+        /// The legacy (remoting) recorder channel: its port (0: any free port), the channel
+        /// settings handed to it by name, and its byte pattern filters (none when not configured).
+        /// </summary>
+        int Port { get; }
+        System.Collections.Generic.Dictionary<string, string> ChannelSettings { get; }
+        string Filters { get; }
     }
 }

@@ -17,6 +17,12 @@ namespace VideoOS.Server
 
         public int ConnectionAliveTimeout { get; private set; }
 
+        public int Port { get; private set; }
+
+        public System.Collections.Generic.Dictionary<string, string> ChannelSettings { get; } = new System.Collections.Generic.Dictionary<string, string>();
+
+        public string Filters { get; private set; }
+
         /// <summary>
         /// Defaults: one config request at a time, 3000 ms alive timeout, connect wait between 5000
         /// and 10000 ms.
@@ -49,6 +55,9 @@ namespace VideoOS.Server
 
             InitializeConnectWait(recorderCommunicationElement);
             InitializeChannelSettings(recorderCommunicationElement);
+            // The port and filters of the legacy recorder channel, where the element holds them.
+            Port = System.Convert.ToInt32(recorderCommunicationElement["Port"]?.InnerText ?? "0", CultureInfo.InvariantCulture);
+            Filters = recorderCommunicationElement["Filters"]?.InnerText;
         }
 
         /// <summary>
@@ -82,6 +91,7 @@ namespace VideoOS.Server
                 // are skipped.
                 foreach (var channelSetting in channelSettingsElement.ChildNodes.Cast<XmlNode>().Where(n => n.NodeType == XmlNodeType.Element).Cast<XmlElement>())
                 {
+                    ChannelSettings[channelSetting.Name] = channelSetting.InnerText;
                     if (channelSetting.Name == "ConnectionAliveTimeOut")
                     {
                         ConnectionAliveTimeout = System.Convert.ToInt32(channelSetting.InnerText, CultureInfo.InvariantCulture);

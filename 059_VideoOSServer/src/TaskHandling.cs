@@ -47,6 +47,17 @@ namespace VideoOS.Server
             }
         }
 
+        /// <summary>
+        /// A recorder's archiving and repair progress (its ArchiveInfo and RepairInfo XML). The
+        /// tasks they would update are not among the task types stored here, so the progress is
+        /// kept as the recorder's status data under its type, as its other status data is.
+        /// </summary>
+        internal static void UpdateArchivingTasks(Guid recorderId, Guid serviceId, string data) =>
+            DataComponents.ConfigurationDataManager.UpdateRecorderStatusData(recorderId, "ArchiveInfo", data);
+
+        internal static void UpdateReparingTasks(Guid recorderId, Guid serviceId, string data) =>
+            DataComponents.ConfigurationDataManager.UpdateRecorderStatusData(recorderId, "RepairInfo", data);
+
         internal static string StopTask(long taskId)
         {
             using (ITaskComponent component = Server.Instance.DataComponentFactory.CreateTaskComponent())

@@ -419,7 +419,7 @@ namespace VideoOS.Server.CommandHandler
                 PtzPresetCollection presetCollection = new PtzPresetCollection();
                 // The default stream XML is derived from the device definition and the settings
                 // XML built just above, so it must come after SaveAsXml.
-                string devicehardwareDefaultStreamXml = Configuration.Device.GetDefaultStreamXml4NewDevice(deviceDefinition, devicehardwareSettingsXml);
+                string devicehardwareDefaultStreamXml = VideoOS.Common.Integration.Configuration.Device.GetDefaultStreamXml4NewDevice(deviceDefinition, devicehardwareSettingsXml);
 
                 string deviceType = RegisteredDeviceType.GetDeviceTypeString(deviceDefinition.Hwid.Type);
                 DeviceSetupInformation dsi = new DeviceSetupInformation(deviceDefinition.Hwid.Text, deviceType, devicehardwareSettingsXml, presetCollection.SaveAsXml(), devicehardwareDefaultStreamXml);

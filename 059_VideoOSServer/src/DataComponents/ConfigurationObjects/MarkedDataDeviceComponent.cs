@@ -67,9 +67,9 @@ namespace VideoOS.Server.DataComponents.ConfigurationObjects
                 BindLong("@TagTime", startTime.Ticks);
                 BindLong("@EndTime", endTime.Ticks);
                 BindBoolean("@Protected", true);
-                BindInt("@RetentionType", (int)MarkedDataRetentionType.Predefined);
-                // Units of -1 go with the predefined retention type; the actual expiry is carried
-                // by @RetentionExpire.
+                BindInt("@RetentionType", (int)OptionType.UserDefined);
+                // Units of -1 go with the explicit-expiry retention type (OptionType.UserDefined);
+                // the actual expiry is carried by @RetentionExpire.
                 BindInt("@RetentionUnits", -1);
                 BindLong("@RetentionExpire", expire.Ticks);
                 // The protection size is the sum of the sticker sizes, e.g. two devices of 100 and
