@@ -21,6 +21,7 @@ using VideoOS.Common.Integration.Threading;
 using Localization = VideoOS.Common.Integration.Localization;
 using Device = VideoOS.Common.Integration.Configuration.Device;
 using DeviceGroup = VideoOS.Common.Integration.Configuration.DeviceGroup;
+using EventDefinition = VideoOS.Common.Integration.Definition.EventDefinition;
 
 namespace VideoOS.Administration.AddIn
 {

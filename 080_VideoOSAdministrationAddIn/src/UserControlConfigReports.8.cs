@@ -56,6 +56,7 @@ using RowStyle = System.Windows.Forms.RowStyle;
 using Size = System.Drawing.Size;
 using Task = System.Threading.Tasks.Task;
 using Device = VideoOS.Common.Integration.Configuration.Device;
+using MaskingMethod = VideoOS.Management.Common.MaskingMethod;
 namespace VideoOS.Administration.AddIn
 {
 	public partial class UserControlConfigReports : FrameworkUserControl

@@ -12,6 +12,7 @@ using VideoOS.Common.Integration;
 using VideoOS.Common.Integration.Configuration;
 using VideoOS.Management.Common;
 using VideoOS.Management.VmoClient;
+using MaskingMethod = VideoOS.Management.Common.MaskingMethod;
 
 namespace VideoOS.Administration.AddIn
 {
