@@ -601,7 +601,12 @@ namespace VideoOS.Mobile.Portable.MetaChannel
         public enum ParamsType
         {
             Input,
-            Output
+            Output,
+            // The server's names of the response's parameters.
+            OUT = Output,
+            InitParams = Output,
+            ReturnParameter = Output,
+            ReadOnlyParameters = Output
         };
 
         /// <summary>
