@@ -7,6 +7,7 @@ using VideoOS.Event.Server.DRARIVEL.PlugIn.Interfaces;
 using VideoOS.Event.Server.Utils.Loggers;
 using VideoOS.Platform.AccessControl.Alarms;
 using VideoOS.Platform.Data;
+using VideoOS.EventServer.AccessControl.Plugin;
 
 namespace VideoOS.Event.Server.AccessControl
 {

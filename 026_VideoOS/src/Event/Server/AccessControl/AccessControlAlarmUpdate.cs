@@ -25,5 +25,11 @@ namespace VideoOS.Event.Server.AccessControl
         public int? StateId { get; private set; }
         public string StateName { get; private set; }
         public string Comment { get; private set; }
+
+        /// <summary>
+        /// A state change made here carries no reason code or data (they stay null).
+        /// </summary>
+        public string ReasonCode { get; private set; }
+        public string ReasonData { get; private set; }
     }
 }
