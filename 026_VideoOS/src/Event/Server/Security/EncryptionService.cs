@@ -5,6 +5,7 @@ using VideoOS.Utilities.Cryptography;
 using VideoOS.Utilities.Database.KeyManagement;
 using VideoOS.Utilities.Validation;
 using VideoOS.Utilities.Threading;
+using VideoOS.Common.Crypto;
 
 namespace VideoOS.Event.Server.Security
 {

@@ -10,7 +10,6 @@ using VideoOS.EventServer.Common.Domain.UserValidation;
 using VideoOS.EventServer.Common.Infrastructure.Logging;
 using VideoOS.EventServer.Common.Infrastructure.Session;
 using VideoOS.EventServer.Maps.Domain.Repository;
-using VideoOS.EventServer.Maps.Status.SoapApi.Credentials.Services;
 using VideoOS.ServiceHost.Common;
 using VideoOS.ServiceHost.EventServer;
 using VideoOS.EventServer.Util.Resources;

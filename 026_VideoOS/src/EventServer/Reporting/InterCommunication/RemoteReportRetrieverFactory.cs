@@ -2,7 +2,6 @@ using System;
 using VideoOS.EventServer.Common.Domain.Security;
 using VideoOS.EventServer.Maps.Infrastructure.InterCommunication.Client;
 using VideoOS.EventServer.Maps.Infrastructure.InterCommunication;
-using VideoOS.DRARIVEL.TransferObjects;
 using VideoOS.EventServer.Common.Domain.Config;
 
 namespace VideoOS.EventServer.Reporting.InterCommunication

@@ -10,7 +10,7 @@ namespace VideoOS.RemoteClient.Application.Data.Configuration
     /// Base class for all Configuration Items, which is objects that are visible in the tree in the configurationChange dialog
     /// Also supports serialization to/from xml within a complete configuration description.
     /// </summary>
-    public abstract class ConfigurationItemBase : VideoOS.RemoteClient.Application.Data.PropertyClass
+    public abstract class ConfigurationItemBase : PropertyClass
     {
         /// <summary>
         /// Base for configuration tree items: Id, display name, shortcut and a parent link, with
