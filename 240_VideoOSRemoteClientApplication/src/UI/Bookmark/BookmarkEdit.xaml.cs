@@ -40,7 +40,7 @@ using VideoOS.Utilities.Validation;
 using CameraDevice = VideoOS.RemoteClient.Data.Configuration.CameraDevice;
 using CameraViewItem = VideoOS.RemoteClient.Application.Data.ContentTypes.CameraContentType.CameraViewItem;
 using Monitor = VideoOS.RemoteClient.Data.VideoWall.Monitor;
-using Timeline = VideoOS.UI.Common.WPF.TimelineLegacy.Timeline;
+using Timeline = VideoOS.UI.Common.WPF.Timeline.Timeline;
 
 namespace VideoOS.RemoteClient.Application.UI.Bookmark
 {
@@ -247,8 +247,8 @@ namespace VideoOS.RemoteClient.Application.UI.Bookmark
                 _selectedBookmarkData = value;
                 if (_selectedBookmarkData != null)
                 {
-                    _timeline.SelectionMode = VideoOS.UI.Common.WPF.TimelineLegacy.SelectionMode.Interval;
-                    _timeline.SelectionState = VideoOS.UI.Common.WPF.TimelineLegacy.SelectionState.Active;
+                    _timeline.SelectionMode = VideoOS.UI.Common.WPF.Timeline.SelectionMode.Interval;
+                    _timeline.SelectionState = VideoOS.UI.Common.WPF.Timeline.SelectionState.Active;
                     _timeline.SelectionFromTime = _selectedBookmarkData.TimeBegin.ToLocalTime();
                     _timeline.SelectionCenterTime = _selectedBookmarkData.TimeTrigged.ToLocalTime();
                     _timeline.SelectionToTime = _selectedBookmarkData.TimeEnd.ToLocalTime();
@@ -853,9 +853,9 @@ namespace VideoOS.RemoteClient.Application.UI.Bookmark
         /// This must run before the Changed handler, which writes this saved time back as the
         /// trigger.
         /// </summary>
-        private void _timeline_SelectionActiveMarkerChanging(object sender, VideoOS.UI.Common.WPF.TimelineLegacy.Events.SelectionActiveMarkerChangeEventArgs e)
+        private void _timeline_SelectionActiveMarkerChanging(object sender, VideoOS.UI.Common.WPF.Timeline.Events.SelectionActiveMarkerChangeEventArgs e)
         {
-            if (e.OldSelectionMarker == VideoOS.UI.Common.WPF.TimelineLegacy.SelectionMarker.TriggerTime)
+            if (e.OldSelectionMarker == VideoOS.UI.Common.WPF.Timeline.SelectionMarker.TriggerTime)
             {
                 // Save the image viewer time before the trigger marker change.
                 _imageViewerImageTimeBeforeMarkerDeselect = _imagerViewerControl.CurrentImageTime;
@@ -865,20 +865,20 @@ namespace VideoOS.RemoteClient.Application.UI.Bookmark
         /// <summary>
         /// BeginTime and EndTime are copied back as the timeline shows them, in local time.
         /// </summary>
-        private void _timeline_SelectionActiveMarkerChanged(object sender, VideoOS.UI.Common.WPF.TimelineLegacy.Events.SelectionActiveMarkerChangeEventArgs e)
+        private void _timeline_SelectionActiveMarkerChanged(object sender, VideoOS.UI.Common.WPF.Timeline.Events.SelectionActiveMarkerChangeEventArgs e)
         {
             // Handles marker selection change if missed by other code.
             switch (e.OldSelectionMarker)
             {
-                case VideoOS.UI.Common.WPF.TimelineLegacy.SelectionMarker.TriggerTime:
+                case VideoOS.UI.Common.WPF.Timeline.SelectionMarker.TriggerTime:
                     // When deselecting the trigger marker the timeline sets the SelectionCenterTime to MinValue. Use the image viewer last image time instead.
                     _timeline.SelectionCenterTime = _imageViewerImageTimeBeforeMarkerDeselect;
                     SelectedBookmark.TimeTrigged = _imageViewerImageTimeBeforeMarkerDeselect;
                     break;
-                case VideoOS.UI.Common.WPF.TimelineLegacy.SelectionMarker.BeginTime:
+                case VideoOS.UI.Common.WPF.Timeline.SelectionMarker.BeginTime:
                     SelectedBookmark.TimeBegin = _timeline.SelectionFromTime;
                     break;
-                case VideoOS.UI.Common.WPF.TimelineLegacy.SelectionMarker.EndTime:
+                case VideoOS.UI.Common.WPF.Timeline.SelectionMarker.EndTime:
                     SelectedBookmark.TimeEnd = _timeline.SelectionToTime;
                     break;
             }

@@ -4,7 +4,7 @@ using System.Linq;
 using System.Windows.Threading;
 using VideoOS.RemoteClient.Application.Controllers.Workroom;
 using VideoOS.UI.Common.WPF.Annotations;
-using VideoOS.UI.Common.WPF.TimelineLegacy;
+using VideoOS.UI.Common.WPF.Timeline;
 using VideoOS.RemoteClient.Application.UI.Timeline.resources;
 using VideoOS.Shared.ServerAPI;
 using VideoOS.Utilities.Extensions;

@@ -8,7 +8,7 @@ using VideoOS.RemoteClient.Application.Data.TimelineControl;
 using VideoOS.RemoteClient.Common.API;
 using VideoOS.UI.Common.WPF.Timeline.InterfaceData;
 using VideoOS.UI.Common.WPF.Timeline.SequenceRetriever;
-using VideoOS.UI.Common.WPF.TimelineLegacy;
+using VideoOS.UI.Common.WPF.Timeline;
 using VideoOS.Shared;
 using VideoOS.Shared.ServerAPI;
 

@@ -17,8 +17,8 @@ using VideoOS.RemoteClient.Data.EventArgs.ServiceChannel;
 using VideoOS.Common.SharedComponent.Options;
 using VideoOS.UI.Common.WPF.Annotations;
 using VideoOS.UI.Common.WPF.Timeline.SequenceRetriever;
-using VideoOS.UI.Common.WPF.TimelineLegacy;
-using VideoOS.RemoteClient.UI.Common.WPF.TimelineLegacy.Events;
+using VideoOS.UI.Common.WPF.Timeline;
+using VideoOS.UI.Common.WPF.Timeline.Events;
 using VideoOS.UI.Common.WPF.Utils.Threading;
 using VideoOS.Shared;
 using VideoOS.Shared.ServerAPI;
@@ -27,7 +27,7 @@ using VideoOS.UI.Common.WPF.Timeline.Events;
 
 namespace VideoOS.RemoteClient.Application.UI.Timeline
 {
-    using Timeline = VideoOS.UI.Common.WPF.TimelineLegacy.Timeline;
+    using Timeline = VideoOS.UI.Common.WPF.Timeline.Timeline;
 
     /// <summary>
     /// Keeps a legacy WPF timeline and a browse controller in step in both directions: timeline
@@ -45,7 +45,7 @@ namespace VideoOS.RemoteClient.Application.UI.Timeline
         private System.Collections.Generic.IEnumerable<VideoOS.Platform.Client.TimelineSequenceSource> _upperDrarivelSequenceSources = new List<VideoOS.Platform.Client.TimelineSequenceSource>();
         private System.Collections.Generic.IEnumerable<VideoOS.Platform.Client.TimelineSequenceSource> _lowerDrarivelSequenceSources = new List<VideoOS.Platform.Client.TimelineSequenceSource>();
 
-        [NotNull] private VideoOS.UI.Common.WPF.TimelineLegacy.Timeline _timeline;
+        [NotNull] private VideoOS.UI.Common.WPF.Timeline.Timeline _timeline;
         private BookmarkInvalidationCoalescer _bookmarkInvalidation;
 
         [NotNull] private VideoOS.RemoteClient.Application.Controllers.Workroom.IWorkroom _workroom;
@@ -434,13 +434,13 @@ namespace VideoOS.RemoteClient.Application.UI.Timeline
             switch (playbackModeType)
             {
                 case PlaybackModeType.Forward:
-                    _timeline.PlaybackState = VideoOS.UI.Common.WPF.TimelineLegacy.PlaybackState.Forward;
+                    _timeline.PlaybackState = VideoOS.UI.Common.WPF.Timeline.PlaybackState.Forward;
                     break;
                 case PlaybackModeType.Reverse:
-                    _timeline.PlaybackState = VideoOS.UI.Common.WPF.TimelineLegacy.PlaybackState.Reverse;
+                    _timeline.PlaybackState = VideoOS.UI.Common.WPF.Timeline.PlaybackState.Reverse;
                     break;
                 default:
-                    _timeline.PlaybackState = VideoOS.UI.Common.WPF.TimelineLegacy.PlaybackState.Stop;
+                    _timeline.PlaybackState = VideoOS.UI.Common.WPF.Timeline.PlaybackState.Stop;
                     break;
             }
         }
@@ -503,7 +503,7 @@ namespace VideoOS.RemoteClient.Application.UI.Timeline
 
             // Stop clears the loop interval before stopping, so a later playback does not resume
             // an old loop.
-            if (e.PlaybackState == VideoOS.UI.Common.WPF.TimelineLegacy.PlaybackState.Stop)
+            if (e.PlaybackState == VideoOS.UI.Common.WPF.Timeline.PlaybackState.Stop)
             {
                 _browseController.ClearPlaybackLoopInterval();
                 _browseController.SetPlaybackMode(PlaybackModeType.Stop, true);
@@ -517,7 +517,7 @@ namespace VideoOS.RemoteClient.Application.UI.Timeline
                 {
                     _browseController.SetPlaybackLoopInterval(_timeline.SelectionFromTime, _timeline.SelectionToTime);
                 }
-                if (e.PlaybackState == VideoOS.UI.Common.WPF.TimelineLegacy.PlaybackState.Forward)
+                if (e.PlaybackState == VideoOS.UI.Common.WPF.Timeline.PlaybackState.Forward)
                 {
                     _browseController.SetPlaybackMode(PlaybackModeType.Forward, true);
                 }
@@ -528,7 +528,7 @@ namespace VideoOS.RemoteClient.Application.UI.Timeline
             }
         }
 
-        private void _timeline_PlaybackSpeedChanged(object sender, VideoOS.UI.Common.WPF.TimelineLegacy.Events.PlaybackSpeedEventArgs e)
+        private void _timeline_PlaybackSpeedChanged(object sender, VideoOS.UI.Common.WPF.Timeline.Events.PlaybackSpeedEventArgs e)
         {
             _logger.LogDebug("Timeline for window id {WindowId} playback speed changed: {PlaybackSpeed}", _windowManager.WindowId, e.PlaybackSpeed);
 
@@ -539,7 +539,7 @@ namespace VideoOS.RemoteClient.Application.UI.Timeline
         {
             _logger.LogDebug("Timeline for window id {WindowId} selection state changed: {SelectionState}", _windowManager.WindowId, _timeline.SelectionState);
 
-            if (_timeline.SelectionState == VideoOS.UI.Common.WPF.TimelineLegacy.SelectionState.Hide)
+            if (_timeline.SelectionState == VideoOS.UI.Common.WPF.Timeline.SelectionState.Hide)
             {
                 _browseController.ClearPlaybackLoopInterval();
             }

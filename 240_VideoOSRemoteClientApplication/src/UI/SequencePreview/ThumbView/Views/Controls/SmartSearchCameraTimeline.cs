@@ -10,8 +10,8 @@ using VideoOS.RemoteClient.Application.Data.ImageViewer;
 using VideoOS.RemoteClient.Application.Data.ImageViewer.Wpf;
 using VideoOS.RemoteClient.Application.UI.Timeline;
 using VideoOS.UI.Common.WPF.Annotations;
-using VideoOS.UI.Common.WPF.TimelineLegacy;
-using VideoOS.RemoteClient.UI.Common.WPF.TimelineLegacy.Events;
+using VideoOS.UI.Common.WPF.Timeline;
+using VideoOS.UI.Common.WPF.Timeline.Events;
 using VideoOS.Utilities.Validation;
 using VideoOS.UI.Common.WPF.Timeline.Events;
 
@@ -23,7 +23,7 @@ namespace VideoOS.RemoteClient.Application.UI.SequencePreview.ThumbView.Views.Co
     /// </summary>
     public class SmartSearchCameraTimeline : ContentControl
     {
-        private VideoOS.UI.Common.WPF.TimelineLegacy.Timeline _timeline;
+        private VideoOS.UI.Common.WPF.Timeline.Timeline _timeline;
         private IImageViewerControlWithOverlay _imagerViewerControl;
         private SmartClientTimelineLegacyHelper _smartClientTimelineHelper;
 
@@ -131,7 +131,7 @@ namespace VideoOS.RemoteClient.Application.UI.SequencePreview.ThumbView.Views.Co
             // Must come first: the grid needs the viewer's WpfPanel, and ConnectImageViewer does
             // nothing without the viewer.
             InitializeImageViewer();
-            _timeline = new VideoOS.UI.Common.WPF.TimelineLegacy.Timeline
+            _timeline = new VideoOS.UI.Common.WPF.Timeline.Timeline
             {
                 ShowControlsArea = false,
                 UserPlaybackNavigationControlEnabled = true,
