@@ -1,4 +1,5 @@
 using System;
+using Microsoft.Extensions.Logging;
 using System.ComponentModel;
 using System.Diagnostics;
 using System.Globalization;
@@ -245,7 +246,7 @@ namespace VideoOS.Server.Service
             {
                 SetServiceRecoveryOptions(true);
                 State = new ServiceState(RelaySettingToTrayController);
-                ChangeStatus(ServiceStatus.Starting);
+                ChangeStatus(ServiceStatus.StartPending);
                 LogStatusMessage(Resources.StatusServerStarting);
 
                 //
@@ -347,7 +348,7 @@ namespace VideoOS.Server.Service
         /// </summary>
         protected override void OnStop()
         {
-            ChangeStatus(ServiceStatus.Stopping);
+            ChangeStatus(ServiceStatus.StopPending);
             try
             {
                 if (_serverThread != null && _serverThread.IsAlive)
@@ -422,7 +423,7 @@ namespace VideoOS.Server.Service
                     bool isKeyStorageException = false;
                     while (loopEx != null)
                     {
-                        if (loopEx is VideoOS.Utilities.KeyManagement.KeyStorageException)
+                        if (loopEx is VideoOS.Utilities.Database.KeyManagement.KeyStorageException)
                         {
                             isKeyStorageException = true;
                             break;
