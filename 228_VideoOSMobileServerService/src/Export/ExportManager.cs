@@ -833,7 +833,7 @@ namespace VideoOS.Mobile.Server.Service.Export
         private void ProcessingMethodForDataBaseExports()
         {
             Predicate<ExportEntry> match =
-                entry => entry.Params.Type == ExportType.Database && entry.ExportInitType == ExportInitType.Service;
+                entry => entry.Params.Type == ExportType.Db && entry.ExportInitType == ExportInitType.Service;
             if (!ProcessQueue(match))
             {
                 Thread.Sleep(50);

@@ -97,11 +97,11 @@ namespace VideoOS.Mobile.Server.Service.Export
         {
             switch (exportType)
             {
-                case ExportType.AVI:
+                case ExportType.Avi:
                     return AviExportEnabled;
-                case ExportType.Database:
+                case ExportType.Db:
                     return DbExportEnabled;
-                case ExportType.MKV:
+                case ExportType.Mkv:
                     return MkvExportEnabled;
                 default:
                     // Any type not listed here is reported as disabled.

@@ -34,7 +34,7 @@ namespace VideoOS.Mobile.Server.Service.MetaChannel.CommChannel
                 {
                     var item = _iContext.UserContext.Configuration.GetItem(
                         activateParam.ObjectId, 
-                        activateParam.TriggerType == ActivateParamsHelper.TriggerType.OutputTrigger ? Kind.Output : Kind.TriggerEvent);
+                        activateParam.TriggerType == ActivateParamsHelper.TriggerType.TriggerOutput ? Kind.Output : Kind.TriggerEvent);
 
                     if (item == null)
                     {

@@ -42,16 +42,16 @@ namespace VideoOS.Mobile.Server.Service.MetaChannel.CommChannel
 
             switch (carouselParams.CarouselCommand)
             {
-                case CarouselParamsHelper.CarouselCommands.Next:
+                case CarouselParamsHelper.CarouselCommands.NextCamera:
                     cc.NextCamera();
                     break;
-                case CarouselParamsHelper.CarouselCommands.Previous:
+                case CarouselParamsHelper.CarouselCommands.PreviousCamera:
                     cc.PreviousCamera();
                     break;
-                case CarouselParamsHelper.CarouselCommands.Pause:
+                case CarouselParamsHelper.CarouselCommands.PauseCarousel:
                     cc.PauseCarousel();
                     break;
-                case CarouselParamsHelper.CarouselCommands.Resume:
+                case CarouselParamsHelper.CarouselCommands.ResumeCarousel:
                     cc.ResumeCarousel();
                     break;
                 // An unrecognized carousel command does nothing and still reports NoError.

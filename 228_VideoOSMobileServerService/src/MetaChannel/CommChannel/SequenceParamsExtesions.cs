@@ -21,13 +21,13 @@ namespace VideoOS.Mobile.Server.Service.MetaChannel.CommChannel
             Guid dataType = Guid.Empty;
             switch (param.Type)
             {
-                case SequenceParamsHelper.SequenceType.MOTION:
+                case SequenceParamsHelper.SequenceType.Motion:
                     dataType = DataType.SequenceTypeGuids.MotionSequence;
                     break;
-                case SequenceParamsHelper.SequenceType.RECORDING:
+                case SequenceParamsHelper.SequenceType.Recording:
                     dataType = DataType.SequenceTypeGuids.RecordingSequence;
                     break;
-                case SequenceParamsHelper.SequenceType.RECORDING_WITH_EVENT:
+                case SequenceParamsHelper.SequenceType.RecordingWithTrigger:
                     dataType = DataType.SequenceTypeGuids.RecordingWithTriggerSequence;
                     break;
             }
