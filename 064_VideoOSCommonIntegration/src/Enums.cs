@@ -350,6 +350,11 @@ namespace VideoOS.Common.Integration
         LimitedLicense = 1,
         InvalidCertificate = 2,
         EndpointNotFound = 3,
+        // Values the recording server (221) uses; appended so that the numbers above stay.
+        IdpAuthenticationBroken = 4,
+        RecorderAlreadyRegistered = 5,
+        RecorderInvalidTokens = 6,
+        RecorderNotLicensed = 7,
     }
 
     /// <summary>

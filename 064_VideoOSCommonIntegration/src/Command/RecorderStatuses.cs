@@ -24,6 +24,10 @@ namespace VideoOS.Common.Integration.Command
         // Values the management server (059) uses; appended so that the numbers above stay.
         Online = 16,
         Recording = 32,
-        Overloaded = 64
+        Overloaded = 64,
+        // Values the recording server (221) uses; appended so that the numbers above stay.
+        RecordingDisabled = 128,
+        ArchivingInactive = 256,
+        ArchiveStorageUnmounted = 512
     }
 }

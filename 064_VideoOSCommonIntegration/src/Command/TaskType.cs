@@ -31,6 +31,12 @@ namespace VideoOS.Common.Integration.Command
         GetDevicePresets,
         ReplaceHardware,
         DeleteRecorder,
+        // Values the recording server (221) uses; appended so that the numbers above stay.
+        MountArchive,
+        UnmountArchive,
+        EmptyDevice,
+        VerifyStorage,
+        ResetStorage,
 
         // The names under which the server's task commands and handlers set some of the types above.
         ArchivingDatabase = Archiving,
