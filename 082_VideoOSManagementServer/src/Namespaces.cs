@@ -1,8 +1,8 @@
 // Namespaces of this assembly that files import but that no file of the tree declares. Declared
-// here so that those using directives resolve; the types that 082's files use and that stand
-// nowhere are listed in the build's errors (see README), not here.
+// here so that those using directives resolve. Not declared: VideoOS.Management.Server.Common,
+// .ConfigurationApi.Common and .Actions, which would hide VideoOS.Management.Common (Common.EntityName,
+// Common.MessageParameter) and the Actions class (Actions.Generic.Read) from the files that name them.
 namespace VideoOS.Management.Server.Access { }
-namespace VideoOS.Management.Server.Actions { }
 namespace VideoOS.Management.Server.ApplicationServices { }
 namespace VideoOS.Management.Server.Auditing { }
 namespace VideoOS.Management.Server.Authentication { }
@@ -12,12 +12,10 @@ namespace VideoOS.Management.Server.BackgroundEventProcessing { }
 namespace VideoOS.Management.Server.BusinessObjects.Filtering { }
 namespace VideoOS.Management.Server.BusinessObjects.Search.Repository { }
 namespace VideoOS.Management.Server.Caching { }
-namespace VideoOS.Management.Server.Common { }
 namespace VideoOS.Management.Server.Configuration { }
 namespace VideoOS.Management.Server.Configuration.Components { }
 namespace VideoOS.Management.Server.Configuration.Models { }
 namespace VideoOS.Management.Server.ConfigurationApi.BehaviorExtensions { }
-namespace VideoOS.Management.Server.ConfigurationApi.Common { }
 namespace VideoOS.Management.Server.ConfigurationApi.ConfigurationApiBusiness { }
 namespace VideoOS.Management.Server.ConfigurationApi.Exceptions { }
 namespace VideoOS.Management.Server.ConfigurationApi.Helpers { }
