@@ -69,7 +69,7 @@ namespace VideoOS.Mobile.Server.Service.VideoSource
                 var waitResult = Waiter.WaitForCondition(() => { return playbackSource.InitialCommandExecuted; }, TimeSpan.FromSeconds(30));
                 // A timeout overrides NoError even if a frame arrived late, and Thumbnail may
                 // still be set.
-                if (waitResult == Waiter.Result.TimeOut)
+                if (waitResult == Waiter.Result.TimeoutExpired)
                 {
                     // Error code used if image could not be returned
                     result = ErrorCodes.TimeOut;
