@@ -12,17 +12,6 @@ using VideoOS.Utilities.Database;
 
 namespace VideoOS.Management.Server
 {
-    internal interface IIntegrationRegistrationsComponent : IDisposable
-    {
-        void CreateIntegrationRegistration(string instanceId,
-                                            Guid integrationId,
-                                            VideoOS.WebService.Common.ServerCommandService.IntegrationType integrationType,
-                                            string integrationVersion,
-                                            string integrationName,
-                                            string manufacturerName,
-                                            bool allowIntegrationRegistration);
-    }
-
     /// <summary>
     /// Records a third-party integration registration in the configuration database. The stored
     /// procedure either creates or updates the row.
@@ -57,14 +46,6 @@ namespace VideoOS.Management.Server
                       );
         }
 
-    }
-
-    internal interface ILicenseComponent : IDisposable
-    {
-        DateTime QueryLicenseModifiedTime();
-        ILicenseDocument QueryLicenseDocument();
-        ILicenseInfo QueryLicenseItemById(Guid id);
-        void SafelyAddOrUpdateLicenseItem(Guid id, DateTime previousLastModified, byte[] data);
     }
 
     /// <summary>

@@ -14,23 +14,6 @@ using VideoOS.Management.VmoClient;
 
 namespace VideoOS.Management.Server
 {
-    /// <summary>
-    /// Contract for local user and login operations against the identity-provider administration
-    /// service.
-    /// </summary>
-    internal interface IUserIdpComponent : IIdpComponent
-    {
-        BasicUser CreateVmsUser(CreateUserModel model);
-        BasicUser UpdateBasicUser(string id, UpdateUserModel model);
-        BasicUser GetVmsUserById(string id);
-        BasicUser[] GetAllVmsUsers();
-        BasicUser GetVmsUserByName(string name);
-        BasicUser[] GetVmsUserCollection(ICollection<string> ids);
-        BasicUser[] GetVmsUsersModifiedAfter(DateTime afterDateTime);
-        GetLoginModel GetLogin(string provider, string key);
-        GetLoginModel CreateLogin(CreateLoginModel model);
-    }
-
     internal class UserIdpComponent : IdpComponentBase, IUserIdpComponent
     {
         public UserIdpComponent(IdpClientService idpClientService, ITokenCacheService tokenCacheService) : base(idpClientService, tokenCacheService)
