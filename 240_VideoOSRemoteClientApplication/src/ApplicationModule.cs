@@ -10,7 +10,7 @@ using VideoOS.RemoteClient.Application.Managers.OptionManagers;
 using VideoOS.RemoteClient.Application.Managers.TimeZone;
 using VideoOS.RemoteClient.Application.PerformanceCounters;
 using VideoOS.RemoteClient.Application.UI.Content.WorkspaceToolbar;
-using VideoOS.RemoteClient.Application.UI.GlobalTools.EvidenceLock;
+using VideoOS.RemoteClient.Application.Components;
 using VideoOS.RemoteClient.Application.UI.Help;
 using VideoOS.RemoteClient.Application.UI.Search;
 using VideoOS.Common.SharedComponent;

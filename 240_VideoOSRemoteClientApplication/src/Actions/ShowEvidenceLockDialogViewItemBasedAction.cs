@@ -14,7 +14,7 @@ using VideoOS.UI.Common.Controllers;
 using VideoOS.UI.Common.IoC.DoNotUse;
 using VideoOS.UI.Common.Managers;
 using VideoOS.RemoteClient.Application.Components.Search;
-using VideoOS.RemoteClient.Application.UI.GlobalTools.EvidenceLock;
+using VideoOS.RemoteClient.Application.Components;
 using VideoOS.RemoteClient.Application.UI.Search;
 using VideoOS.UI.Common.WPF.Timeline.InterfaceData;
 using VideoOS.RemoteClient.Application.Common.Plugin;
