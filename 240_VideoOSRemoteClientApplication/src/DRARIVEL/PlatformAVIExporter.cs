@@ -295,10 +295,10 @@ namespace VideoOS.RemoteClient.Application.DRARIVEL
                     var validationResult = ExportDataHelper.TrySelectAvailableExportName(exportData, _exportDataValidator);
                     // Full validation runs only after an available export name has been picked.
                     // Either failure stores its message, which makes LastError 101.
-                    if (validationResult == ValidationResult.Valid)
+                    if (validationResult == ValidationResult.OK)
                         validationResult = _exportDataValidator.ValidateExportDataFull(exportData, optionManager);
 
-                    if (validationResult != ValidationResult.Valid)
+                    if (validationResult != ValidationResult.OK)
                     {
                         _lastErrorMessage = _exportDataValidator.GetErrorMessage(validationResult);
                         return false;

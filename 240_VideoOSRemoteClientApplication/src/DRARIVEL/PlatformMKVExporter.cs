@@ -198,11 +198,11 @@ namespace VideoOS.RemoteClient.Application.DRARIVEL
                     // The name is adjusted first, and full validation runs only if that step
                     // succeeded; the first failing result sets the error text.
                     ValidationResult ok = ExportDataHelper.TrySelectAvailableExportName(exportData, _exportDataValidator);
-                    if (ok == ValidationResult.Ok)
+                    if (ok == ValidationResult.OK)
                     {
                         ok = _exportDataValidator.ValidateExportDataFull(exportData, optionManager);
                     }
-                    if (ok != ValidationResult.Ok)
+                    if (ok != ValidationResult.OK)
                     {
                         _lastErrorMessage = _exportDataValidator.GetErrorMessage(ok);
                         return false;

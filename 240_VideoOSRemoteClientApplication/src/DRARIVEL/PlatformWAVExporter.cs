@@ -199,12 +199,12 @@ namespace VideoOS.RemoteClient.Application.DRARIVEL
 
                     // Full validation runs only after a free name was found, so a failure message
                     // refers to the first check that failed.
-                    if(validationResult == ValidationResult.Success)
+                    if(validationResult == ValidationResult.OK)
                     {
                         validationResult = _exportDataValidator.ValidateExportDataFull(exportData, optionManager);
                     }
 
-                    if (validationResult != ValidationResult.Success)
+                    if (validationResult != ValidationResult.OK)
                     {
                         _lastErrorMessage = _exportDataValidator.GetErrorMessage(validationResult);
                         return false;

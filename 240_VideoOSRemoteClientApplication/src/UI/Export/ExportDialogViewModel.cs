@@ -289,7 +289,7 @@ namespace VideoOS.RemoteClient.Application.UI.Export {
             OpticalMediaRecorder.RecorderManager recorderManager = _controllerManager.ApplicationController.OpticalMediaRecorderManager;
             ValidationResult validationResult = _exportDataValidator.ValidateExportData(optionManager, _exportViewModel, recorderManager);
             // On a validation failure the dialog stays open and no password is asked for.
-            if (validationResult != ValidationResult.Valid)
+            if (validationResult != ValidationResult.OK)
             {
                 var errorMessage = _exportDataValidator.GetErrorMessage(validationResult);
                 _dialogController.ShowMessageAsError(Strings.ExportDialogTitle, errorMessage, _dialogController.GetWindowContextFromActiveWindow());
