@@ -30,6 +30,25 @@ namespace VideoOS.Common.Integration.Logging
             });
         }
 
+        /// <summary>
+        /// A server log entry about an event: the event's type id and name beside the source.
+        /// </summary>
+        public static void SystemLog(this ILocalizedLogger localizedLogger, LogLevel logLevel, LogEntryId logEntryId, Guid sourceId, string sourceName, SourceType sourceType,
+            Guid eventTypeId, string eventName, Func<string> description, params object[] descriptionArgs)
+        {
+            localizedLogger.Log(logLevel, c => new[]
+            {
+                new LogItem(LogDefinitions.Field_LogType, ServerLogType.Server, LogDefinitions.ResourceManager),
+                new LogItem(LogDefinitions.Field_LogEntryId, logEntryId.ToString()),
+                new LogItem(LogDefinitions.Field_ResourceId, sourceId),
+                new LogItem(LogDefinitions.Field_ResourceName, sourceName),
+                new LogItem(LogDefinitions.Field_Description, description(), descriptionArgs),
+                new LogItem(LogDefinitions.Field_SourceType, sourceType, LogDefinitions.ResourceManager),
+                new LogItem(LogDefinitions.Field_EventTypeId, eventTypeId),
+                new LogItem(LogDefinitions.Field_EventType, eventName),
+            });
+        }
+
         public static void RuleLog(this ILocalizedLogger localizedLogger, LogEntryId logEntryId, Guid sourceId, string sourceName, SourceType sourceType,
             Guid eventTypeId, string eventName, Guid eventGeneratorId, string eventGeneratorType, string eventGeneratorName, string ruleName, string serviceName,
             Func<string> description, params object[] descriptionArgs)
