@@ -240,6 +240,8 @@ namespace VideoOS.Mobile.Server.Service.Export
         // token have to be used. (User token or impersonation token)
         public string Username { get; set; }
 
+        public string UserDomain { get; set; }
+
         public string Password { get; set; }
 
         public bool ADUser { get; set; }
