@@ -5,7 +5,7 @@ using Integration::VideoOS.Common.ServerLog;
 using VideoOS.Common.UserAuthentication;
 using VideoOS.Event.Server.Utils.AuditLog;
 using VideoOS.EventServer.Common.Domain.UserValidation;
-using Integration::VideoOS.Common.ServerLog.Properties;
+using LogResources = Integration::VideoOS.Common.Integration.Properties.LogDefinitions;
 using VideoOS.Utilities.Telemetry;
 
 namespace VideoOS.EventServer.Utils.AuditLog
