@@ -19,6 +19,9 @@ using VideoOS.Common.Interfaces;
 using VideoOS.Common.Interfaces.Communication;
 using VideoOS.Common.Interfaces.ServerValidation;
 using VideoOS.Management.VmoClient;
+using IConnectionInfo = VideoOS.Common.Interfaces.IConnectionInfo;
+using ServerType = VideoOS.Common.Integration.ServerType;
+using CorporateServerType = VideoOS.Common.Integration.CorporateServerType;
 
 namespace VideoOS.Administration.AddIn
 {

@@ -15,7 +15,7 @@ using VideoOS.UI.Common.WPF.Dashboard.List;
 using VideoOS.UI.Common.WPF.Dashboard.Sections;
 using VideoOS.UI.Common.WPF.Dashboard.Types;
 using VideoOS.Utilities.Validation;
-using Application = VideoOS.Administration.Client.StaticApp.App;
+using static VideoOS.Administration.Client.StaticApp;
 using VideoOS.UI.Common.WPF.Dashboard.Notification;
 
 namespace VideoOS.Administration.AddIn
@@ -58,14 +58,14 @@ namespace VideoOS.Administration.AddIn
                 // The Actions permission lookup runs first, before any control is built; if it
                 // cannot return a usable result the constructor throws and no dashboard is
                 // created.
-                HandledVmoAccess.Instance.VmoAccess(() => HandledVmoAccess.Instance.HasPermission(Application.VmoClient.ManagementServer.SecuritySection.HasPermissionByActionList, Application.LogOnUserIdentity, PermissionType.Actions))
+                HandledVmoAccess.Instance.VmoAccess(() => HandledVmoAccess.Instance.HasPermission(App.VmoClient.ManagementServer.SecuritySection.HasPermissionByActionList, App.LogOnUserIdentity, PermissionType.Actions))
                     .OnInvalidResult(_ => throw new ApplicationException("Unable to determine security rights"));
 
                 InitializeComponent();
 
                 // Only the ShowDashboard right is passed to UpdateControl, so what the page shows
                 // depends on it and not on the Actions check above.
-                var userRights = HandledVmoAccess.Instance.VmoAccess(() => HandledVmoAccess.Instance.HasPermission(Application.VmoClient.ManagementServer.SecuritySection.HasPermissionByActionList, Application.LogOnUserIdentity, PermissionType.ShowDashboard)).Result;
+                var userRights = HandledVmoAccess.Instance.VmoAccess(() => HandledVmoAccess.Instance.HasPermission(App.VmoClient.ManagementServer.SecuritySection.HasPermissionByActionList, App.LogOnUserIdentity, PermissionType.ShowDashboard)).Result;
                 _elementHost = new System.Windows.Forms.Integration.ElementHost
                 {
                     Dock = System.Windows.Forms.DockStyle.Fill,
@@ -76,7 +76,7 @@ namespace VideoOS.Administration.AddIn
 
                 // Connection details are passed as delegates, so the view model reads the current
                 // log-on values each time it uses them rather than a copy taken at construction.
-                _viewModel = SystemMonitorViewModel.CreateDashboardTilesViewModel(() => ((IServerLogOn)Application.ServerManager).ConnectionInfo.Credentials, () => ((IServerLogOn)Application.ServerManager).ConnectionInfo.UserName, () => ((IServerLogOn)Application.ServerManager).ConnectionInfo.Password, () => ((IServerLogOn)Application.ServerManager).ConnectionInfo.DomainName, () => ((IServerLogOn)Application.ServerManager).ConnectionInfo.ServerAddress);
+                _viewModel = SystemMonitorViewModel.CreateDashboardTilesViewModel(() => ((IServerLogOn)App.ServerManager).ConnectionInfo.Credentials, () => ((IServerLogOn)App.ServerManager).ConnectionInfo.UserName, () => ((IServerLogOn)App.ServerManager).ConnectionInfo.Password, () => ((IServerLogOn)App.ServerManager).ConnectionInfo.DomainName, () => ((IServerLogOn)App.ServerManager).ConnectionInfo.ServerAddress);
                 // The view model can come back null; then the tile provider, data provider and
                 // state handler stay null, and Activate, Deactivate and Dispose all guard for
                 // that.
@@ -206,7 +206,7 @@ namespace VideoOS.Administration.AddIn
         /// <returns></returns>
         private VideoOS.UI.Common.WPF.IPickerChoice ShowCameraPicker(IConfigurableEntity entity)
         {
-            var picker = new PickerDevices(((IServerConfiguration)Application.ServerManager).OfflineConfigurationManager, ImageList,
+            var picker = new PickerDevices(((IServerConfiguration)App.ServerManager).OfflineConfigurationManager, ImageList,
                 PickerParameterDevices.CameraDevices.DeviceTypes, false, false, SelectionType.SingleDevice,
                 false);
             var choice = picker.GetChoice(entity.PickerChoice.ChoiceXml);
@@ -228,7 +228,7 @@ namespace VideoOS.Administration.AddIn
         {
             // Unlike the single-camera picker, this one reads the configuration manager through
             // the handled access wrapper and uses its Result.
-            var configManager = HandledVmoAccess.Instance.VmoAccess(() => ((IServerConfiguration)Application.ServerManager).OfflineConfigurationManager);
+            var configManager = HandledVmoAccess.Instance.VmoAccess(() => ((IServerConfiguration)App.ServerManager).OfflineConfigurationManager);
 
             var picker = new PickerDevices(configManager.Result, ImageList, PickerParameterDevices.CameraDevices.DeviceTypes, false, false, SelectionType.SingleGroup, false);
 

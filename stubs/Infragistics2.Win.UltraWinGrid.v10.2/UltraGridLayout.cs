@@ -144,6 +144,8 @@ namespace Infragistics.Win.UltraWinGrid
             _column = column;
         }
 
+        public UltraGridColumn Column => _column;
+
         public string Caption
         {
             get { return _caption ?? _column.Key; }

@@ -106,7 +106,8 @@ namespace Infragistics.Win
         Default,
         None,
         Vertical,
-        Horizontal
+        Horizontal,
+        DiagonalForward
     }
 
     /// <summary>What area a gradient background spans.</summary>
