@@ -87,7 +87,7 @@ namespace VideoOS.Recorder
             // reports Failure to the caller.
             FailoverMediaMoveStatus status = FailoverMediaMoveStatus.Failure;
             logManager.AddLogEntry(LogEntryId.MediaDatabaseStorageMergeStarted, new string[] { failoverDatabaseHost });
-            _auditAndSystemLogger.SystemLog(LogLevel.Information, LogEntryId.MediaDatabaseStorageMergeStarted, recorderInfo.RecorderId, recorderInfo.DisplayName, SourceType.Recorder, () => LogDefinitions.MediaDatabaseStorageMergeStarted, args: failoverDatabaseHost);
+            _auditAndSystemLogger.SystemLog(LogLevel.Information, LogEntryId.MediaDatabaseStorageMergeStarted, recorderInfo.RecorderId, recorderInfo.DisplayName, SourceType.Recorder, () => LogDefinitions.MediaDatabaseStorageMergeStarted, descriptionArgs: failoverDatabaseHost);
 
             // Checked before connecting so a stop requested early skips the remote connection
             // entirely. This early return writes no failure log entry, although the start entry
@@ -119,7 +119,7 @@ namespace VideoOS.Recorder
                 {
                     logger.LogError("Unable to connect to failover media database. Exception:\r\n{Exception}", ex);
                     logManager.AddLogEntry(LogEntryId.MediaDatabaseStorageMergeError, ex.Message);
-                    _auditAndSystemLogger.SystemLog(LogLevel.Error, LogEntryId.MediaDatabaseStorageMergeError, recorderInfo.RecorderId, recorderInfo.DisplayName, SourceType.Recorder, () => LogDefinitions.MediaDatabaseStorageMergeError, args: ex.Message);
+                    _auditAndSystemLogger.SystemLog(LogLevel.Error, LogEntryId.MediaDatabaseStorageMergeError, recorderInfo.RecorderId, recorderInfo.DisplayName, SourceType.Recorder, () => LogDefinitions.MediaDatabaseStorageMergeError, descriptionArgs: ex.Message);
                     return FailoverMediaMoveStatus.Failure;
                 }
                 #endregion
@@ -141,7 +141,7 @@ namespace VideoOS.Recorder
                 {
                     logger.LogError("Cannot get table names from failover media database. Exception:\r\n{Exception}", ex);
                     logManager.AddLogEntry(LogEntryId.MediaDatabaseStorageMergeError, ex.Message);
-                    _auditAndSystemLogger.SystemLog(LogLevel.Error, LogEntryId.MediaDatabaseStorageMergeError, recorderInfo.RecorderId, recorderInfo.DisplayName, SourceType.Recorder, () => LogDefinitions.MediaDatabaseStorageMergeError, args: ex.Message);
+                    _auditAndSystemLogger.SystemLog(LogLevel.Error, LogEntryId.MediaDatabaseStorageMergeError, recorderInfo.RecorderId, recorderInfo.DisplayName, SourceType.Recorder, () => LogDefinitions.MediaDatabaseStorageMergeError, descriptionArgs: ex.Message);
                     return FailoverMediaMoveStatus.Failure;
                 }
                 #endregion
@@ -157,17 +157,17 @@ namespace VideoOS.Recorder
                     case FailoverMediaMoveStatus.Ok:
                         logger.LogInformation("Successfully moved database to this machine.");
                         logManager.AddLogEntry(LogEntryId.MediaDatabaseStorageMergeStopped, failoverDatabaseHost);
-                        _auditAndSystemLogger.SystemLog(LogLevel.Information, LogEntryId.MediaDatabaseStorageMergeStopped, recorderInfo.RecorderId, recorderInfo.DisplayName, SourceType.Recorder, () => LogDefinitions.MediaDatabaseStorageMergeStopped, args: failoverDatabaseHost);
+                        _auditAndSystemLogger.SystemLog(LogLevel.Information, LogEntryId.MediaDatabaseStorageMergeStopped, recorderInfo.RecorderId, recorderInfo.DisplayName, SourceType.Recorder, () => LogDefinitions.MediaDatabaseStorageMergeStopped, descriptionArgs: failoverDatabaseHost);
                         break;
                     case FailoverMediaMoveStatus.StorageOffline:
                         logger.LogWarning("Not all tables was moved as the target recording storage was offline");
                         logManager.AddLogEntry(LogEntryId.MediaDatabaseStorageMergeError, "Recording storage was offline");
-                        _auditAndSystemLogger.SystemLog(LogLevel.Error, LogEntryId.MediaDatabaseStorageMergeError, recorderInfo.RecorderId, recorderInfo.DisplayName, SourceType.Recorder, () => LogDefinitions.MediaDatabaseStorageMergeError, args: "Recording storage was offline");
+                        _auditAndSystemLogger.SystemLog(LogLevel.Error, LogEntryId.MediaDatabaseStorageMergeError, recorderInfo.RecorderId, recorderInfo.DisplayName, SourceType.Recorder, () => LogDefinitions.MediaDatabaseStorageMergeError, descriptionArgs: "Recording storage was offline");
                         break;
                     case FailoverMediaMoveStatus.Failure:
                         logger.LogError("An error occurred moving the tables to this machine");
                         logManager.AddLogEntry(LogEntryId.MediaDatabaseStorageMergeError, "Error moving tables");
-                        _auditAndSystemLogger.SystemLog(LogLevel.Error, LogEntryId.MediaDatabaseStorageMergeError, recorderInfo.RecorderId, recorderInfo.DisplayName, SourceType.Recorder, () => LogDefinitions.MediaDatabaseStorageMergeError, args: "Error moving tables");
+                        _auditAndSystemLogger.SystemLog(LogLevel.Error, LogEntryId.MediaDatabaseStorageMergeError, recorderInfo.RecorderId, recorderInfo.DisplayName, SourceType.Recorder, () => LogDefinitions.MediaDatabaseStorageMergeError, descriptionArgs: "Error moving tables");
                         break;
                 }
             }
@@ -198,7 +198,7 @@ namespace VideoOS.Recorder
             {
                 logger.LogError("{Exception}", ex);
                 logManager.AddLogEntry(LogEntryId.MediaDatabaseStorageMergeError, ex.Message);
-                _auditAndSystemLogger.SystemLog(LogLevel.Error, LogEntryId.MediaDatabaseStorageMergeError, recorderInfo.RecorderId, recorderInfo.DisplayName, SourceType.Recorder, () => LogDefinitions.MediaDatabaseStorageMergeError, args: ex.Message);
+                _auditAndSystemLogger.SystemLog(LogLevel.Error, LogEntryId.MediaDatabaseStorageMergeError, recorderInfo.RecorderId, recorderInfo.DisplayName, SourceType.Recorder, () => LogDefinitions.MediaDatabaseStorageMergeError, descriptionArgs: ex.Message);
             }
             finally
             {

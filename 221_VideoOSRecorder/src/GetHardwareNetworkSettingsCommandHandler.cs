@@ -139,7 +139,7 @@ namespace VideoOS.Recorder
 				RecorderLog.LogError("(GetHardwareNetworkSettingsCommand) Hardware is not enabled. HardwareId: {0}", cmd.HardwareId);
 				LogManager.AddLogEntry(VideoOS.Common.Integration.LogEntryId.ErrorHardwareNotEnabled,
 					hardware.Name);
-				VideoOS.Common.Integration.Logging.AuditAndSystemLoggingExtensions.SystemLog(_recorderEnvironment.AuditAndSystemLogger,
+				VideoOS.Common.Integration.Logging.AuditAndSystemLoggerExtensions.SystemLog(_recorderEnvironment.AuditAndSystemLogger,
 					LogLevel.Error,
 					VideoOS.Common.Integration.LogEntryId.ErrorHardwareNotEnabled,
 					_recorderEnvironment.RecorderInfo.RecorderId,
@@ -155,7 +155,7 @@ namespace VideoOS.Recorder
 				RecorderLog.LogError("(GetHardwareNetworkSettingsCommand) Hardware is blocked. HardwareId: {0}", cmd.HardwareId);
 				LogManager.AddLogEntry(VideoOS.Common.Integration.LogEntryId.ErrorHardwareBlocked,
 					hardware.Name);
-				VideoOS.Common.Integration.Logging.AuditAndSystemLoggingExtensions.SystemLog(_recorderEnvironment.AuditAndSystemLogger,
+				VideoOS.Common.Integration.Logging.AuditAndSystemLoggerExtensions.SystemLog(_recorderEnvironment.AuditAndSystemLogger,
 					LogLevel.Error,
 					VideoOS.Common.Integration.LogEntryId.ErrorHardwareBlocked,
 					_recorderEnvironment.RecorderInfo.RecorderId,
@@ -171,7 +171,7 @@ namespace VideoOS.Recorder
 				RecorderLog.LogError("(GetHardwareNetworkSettingsCommand) Hardware is not started. HardwareId: {0}", cmd.HardwareId);
 				LogManager.AddLogEntry(VideoOS.Common.Integration.LogEntryId.ErrorHardwareNotStarted,
 					hardware.Name);
-				VideoOS.Common.Integration.Logging.AuditAndSystemLoggingExtensions.SystemLog(_recorderEnvironment.AuditAndSystemLogger,
+				VideoOS.Common.Integration.Logging.AuditAndSystemLoggerExtensions.SystemLog(_recorderEnvironment.AuditAndSystemLogger,
 					LogLevel.Error,
 					VideoOS.Common.Integration.LogEntryId.ErrorHardwareNotStarted,
 					_recorderEnvironment.RecorderInfo.RecorderId,
@@ -202,7 +202,7 @@ namespace VideoOS.Recorder
 
 				RecorderLog.LogError("(GetHardwareNetworkSettingsCommand) Unable to find a suitable network interface address. Hardware Id: {0}", hardware.Id);
 				LogManager.AddLogEntry(VideoOS.Common.Integration.LogEntryId.NetworkSettingsManagementErrorNoSuitableInterfaceAddress, hardware.Name);
-				VideoOS.Common.Integration.Logging.AuditAndSystemLoggingExtensions.SystemLog(_recorderEnvironment.AuditAndSystemLogger,
+				VideoOS.Common.Integration.Logging.AuditAndSystemLoggerExtensions.SystemLog(_recorderEnvironment.AuditAndSystemLogger,
 					LogLevel.Error,
 					VideoOS.Common.Integration.LogEntryId.NetworkSettingsManagementErrorNoSuitableInterfaceAddress,
 					_recorderEnvironment.RecorderInfo.RecorderId,
@@ -218,7 +218,7 @@ namespace VideoOS.Recorder
 			{
 				RecorderLog.LogError("(GetHardwareNetworkSettingsCommand) Hardware would not return network settings. Hardware user handling is not supported on this device. Id: {0}; Error: {1}", hardware.Id, ex.Message);
 				LogManager.AddLogEntry(VideoOS.Common.Integration.LogEntryId.NetworkSettingsManagementErrorUnsupported, hardware.Name);
-				VideoOS.Common.Integration.Logging.AuditAndSystemLoggingExtensions.SystemLog(_recorderEnvironment.AuditAndSystemLogger,
+				VideoOS.Common.Integration.Logging.AuditAndSystemLoggerExtensions.SystemLog(_recorderEnvironment.AuditAndSystemLogger,
 					LogLevel.Error,
 					VideoOS.Common.Integration.LogEntryId.NetworkSettingsManagementErrorUnsupported,
 					_recorderEnvironment.RecorderInfo.RecorderId,
@@ -232,7 +232,7 @@ namespace VideoOS.Recorder
 			{
 				RecorderLog.LogError("(GetHardwareNetworkSettingsCommand) Hardware would not return network settings. The hardware returned an unknown result code. Id: {0}; Error: {1}", hardware.Id, ex.Message);
 				LogManager.AddLogEntry(VideoOS.Common.Integration.LogEntryId.NetworkSettingsManagementErrorUnknown, hardware.Name);
-				VideoOS.Common.Integration.Logging.AuditAndSystemLoggingExtensions.SystemLog(_recorderEnvironment.AuditAndSystemLogger,
+				VideoOS.Common.Integration.Logging.AuditAndSystemLoggerExtensions.SystemLog(_recorderEnvironment.AuditAndSystemLogger,
 					LogLevel.Error,
 					VideoOS.Common.Integration.LogEntryId.NetworkSettingsManagementErrorUnknown,
 					_recorderEnvironment.RecorderInfo.RecorderId,
@@ -246,7 +246,7 @@ namespace VideoOS.Recorder
 			{
 				RecorderLog.LogError("(GetHardwareNetworkSettingsCommand) Hardware encountered an error. Id: {0}; Error: {1}", hardware.Id, ex.Message);
 				LogManager.AddLogEntry(VideoOS.Common.Integration.LogEntryId.NetworkSettingsManagementErrorUnknown, hardware.Name);
-				VideoOS.Common.Integration.Logging.AuditAndSystemLoggingExtensions.SystemLog(_recorderEnvironment.AuditAndSystemLogger,
+				VideoOS.Common.Integration.Logging.AuditAndSystemLoggerExtensions.SystemLog(_recorderEnvironment.AuditAndSystemLogger,
 					LogLevel.Error,
 					VideoOS.Common.Integration.LogEntryId.NetworkSettingsManagementErrorUnknown,
 					_recorderEnvironment.RecorderInfo.RecorderId,
@@ -260,7 +260,7 @@ namespace VideoOS.Recorder
 			{
 				RecorderLog.LogError("(GetHardwareNetworkSettingsCommand) Hardware encountered an unknown error. Id: {0}; Error: {1}", hardware.Id, ex.Message);
 				LogManager.AddLogEntry(VideoOS.Common.Integration.LogEntryId.NetworkSettingsManagementErrorUnknown, hardware.Name);
-				VideoOS.Common.Integration.Logging.AuditAndSystemLoggingExtensions.SystemLog(_recorderEnvironment.AuditAndSystemLogger,
+				VideoOS.Common.Integration.Logging.AuditAndSystemLoggerExtensions.SystemLog(_recorderEnvironment.AuditAndSystemLogger,
 					LogLevel.Error,
 					VideoOS.Common.Integration.LogEntryId.NetworkSettingsManagementErrorUnknown,
 					_recorderEnvironment.RecorderInfo.RecorderId,
@@ -274,7 +274,7 @@ namespace VideoOS.Recorder
 			{
 				RecorderLog.LogError("(GetHardwareNetworkSettingsCommand) There is no access to the hardware. Id: {0}; Error: {1}", hardware.Id, ex.Message);
 				LogManager.AddLogEntry(VideoOS.Common.Integration.LogEntryId.ErrorNoHardwareAccess, hardware.Name);
-				VideoOS.Common.Integration.Logging.AuditAndSystemLoggingExtensions.SystemLog(_recorderEnvironment.AuditAndSystemLogger,
+				VideoOS.Common.Integration.Logging.AuditAndSystemLoggerExtensions.SystemLog(_recorderEnvironment.AuditAndSystemLogger,
 					LogLevel.Error,
 					VideoOS.Common.Integration.LogEntryId.ErrorNoHardwareAccess,
 					_recorderEnvironment.RecorderInfo.RecorderId,
@@ -288,7 +288,7 @@ namespace VideoOS.Recorder
 			{
 				RecorderLog.LogError("(GetHardwareNetworkSettingsCommand) Hardware would not return network settings. The reason is unknown. Id: {0}; Error: {1}", hardware.Id, ex.Message);
 				LogManager.AddLogEntry(VideoOS.Common.Integration.LogEntryId.NetworkSettingsManagementErrorUnknown, hardware.Name);
-				VideoOS.Common.Integration.Logging.AuditAndSystemLoggingExtensions.SystemLog(_recorderEnvironment.AuditAndSystemLogger,
+				VideoOS.Common.Integration.Logging.AuditAndSystemLoggerExtensions.SystemLog(_recorderEnvironment.AuditAndSystemLogger,
 					LogLevel.Error,
 					VideoOS.Common.Integration.LogEntryId.NetworkSettingsManagementErrorUnknown,
 					_recorderEnvironment.RecorderInfo.RecorderId,
