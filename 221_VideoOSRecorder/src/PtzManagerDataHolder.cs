@@ -63,11 +63,11 @@ namespace VideoOS.Recorder
 			IDevice device = _environment.DeviceProvider.GetDevice(deviceId);
 			if (device == null)
 			{
-				throw new PtzException("Device " + deviceId.ToString() + " does not exist", VideoOS.Common.Integration.Communication.PtzErrorDetail.DeviceDoesNotExist);
+				throw new PtzException("Device " + deviceId.ToString() + " does not exist", PtzErrorDetail.DeviceDoesNotExist);
 			}
 			if (!device.IsPtzDevice)
 			{
-				throw new PtzException("Device " + deviceId.ToString() + " is not a Ptz device", VideoOS.Common.Integration.Communication.PtzErrorDetail.DeviceNotPtz);
+				throw new PtzException("Device " + deviceId.ToString() + " is not a Ptz device", PtzErrorDetail.DeviceNotPtz);
 			}
 			return device;
 		}
@@ -100,7 +100,7 @@ namespace VideoOS.Recorder
 				PatrollingSchema profile = _patrollingSchemas[patrollingSchemaId] as PatrollingSchema;
 				if (profile == null)
 				{
-					throw new PtzException("Unknown patrolling schema, id=" + patrollingSchemaId.ToString(), VideoOS.Common.Integration.Communication.PtzErrorDetail.PatrolSchemaNotInitialized);
+					throw new PtzException("Unknown patrolling schema, id=" + patrollingSchemaId.ToString(), PtzErrorDetail.PatrolSchemaNotInitialized);
 				}
 				return profile;
 			}
@@ -163,11 +163,11 @@ namespace VideoOS.Recorder
 				IDevice ptzDevice = _environment.DeviceProvider.GetDevice(deviceId);
 				if (ptzDevice == null)
 				{
-					throw new PtzException("Device " + deviceId.ToString() + " does not exist", VideoOS.Common.Integration.Communication.PtzErrorDetail.DeviceDoesNotExist);
+					throw new PtzException("Device " + deviceId.ToString() + " does not exist", PtzErrorDetail.DeviceDoesNotExist);
 				}
 				if (!ptzDevice.IsPtzDevice)
 				{
-					throw new PtzException("Device " + deviceId.ToString() + " is not a Ptz device", VideoOS.Common.Integration.Communication.PtzErrorDetail.DeviceNotPtz);
+					throw new PtzException("Device " + deviceId.ToString() + " is not a Ptz device", PtzErrorDetail.DeviceNotPtz);
 				}
 				// Only preset-capable devices are bound; a PTZ device without presets leaves the
 				// controller with a null Device and it is retried on the next call.

@@ -43,7 +43,7 @@ namespace VideoOS.Recorder
 			// with a typed error.
 			if (!device.IsPtzDevice)
 			{
-				throw new PtzException("Device is not IPtz", VideoOS.Common.Integration.Communication.PtzErrorDetail.DeviceNotPtz);
+				throw new PtzException("Device is not IPtz", PtzErrorDetail.DeviceNotPtz);
 			}
 		}
 	}
@@ -86,7 +86,7 @@ namespace VideoOS.Recorder
 				// state held there.
 				if (!device.IsPresetDevice)
 				{
-					throw new PtzException("Device is not IPreset", VideoOS.Common.Integration.Communication.PtzErrorDetail.DeviceNotPreset);
+					throw new PtzException("Device is not IPreset", PtzErrorDetail.DeviceNotPreset);
 				}
 				device.PresetHandler.GotoPreset(_presetKey);
 			}

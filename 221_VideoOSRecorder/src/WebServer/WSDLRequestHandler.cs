@@ -1,4 +1,5 @@
 using System;
+using System.Net;
 using System.IO;
 using System.Xml;
 using System.Reflection;

@@ -1,4 +1,5 @@
 using System;
+using System.Net;
 using System.Collections.Specialized;
 using System.Globalization;
 using System.IO;
