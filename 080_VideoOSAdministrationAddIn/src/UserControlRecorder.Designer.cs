@@ -5,9 +5,7 @@ namespace VideoOS.Administration.AddIn
 	using Infragistics.Win.Misc;
 	using Infragistics.Win.UltraWinDock;
 	using Infragistics.Win;
-	using Infragistics.Win.UltraWinToolTip;
 	using Infragistics.Win.UltraWinToolbars;
-	using Infragistics.Win.Layout;
 	using VideoOS.Administration.Client;
 
 

@@ -1,6 +1,5 @@
 using Infragistics.Win;
 using Infragistics.Win.UltraWinTree;
-using Infragistics.Win.UltraWinTree.ColumnChooser;
 
 namespace VideoOS.Administration.AddIn
 {

@@ -1,11 +1,22 @@
 // Stand-in for Infragistics UltraWinSchedule: the recurrence of an appointment, and the
-// occurrences that it makes.
+// occurrences that it makes; its pattern is a date recurrence's.
 using System;
 using System.Collections.Generic;
 
 namespace Infragistics.Win.UltraWinSchedule
 {
-    public class AppointmentRecurrence
+    public class DateRecurrence
+    {
+        public RecurrencePatternFrequency PatternFrequency { get; set; }
+        public int PatternInterval { get; set; }
+        public RecurrencePatternDaysOfWeek PatternDaysOfWeek { get; set; }
+        public int PatternDayOfMonth { get; set; }
+        public int PatternMonthOfYear { get; set; }
+        public RecurrencePatternOccurrenceOfDayInMonth PatternOccurrenceOfDayInMonth { get; set; }
+        public RecurrencePatternType PatternType { get; set; }
+    }
+
+    public class AppointmentRecurrence : DateRecurrence
     {
         public AppointmentRecurrence()
         {
@@ -23,13 +34,6 @@ namespace Infragistics.Win.UltraWinSchedule
         public Guid Id { get; }
         public DateTime OccurrenceStartTime { get; set; }
         public TimeSpan OccurrenceDuration { get; set; }
-        public RecurrencePatternFrequency PatternFrequency { get; set; }
-        public int PatternInterval { get; set; }
-        public RecurrencePatternDaysOfWeek PatternDaysOfWeek { get; set; }
-        public int PatternDayOfMonth { get; set; }
-        public int PatternMonthOfYear { get; set; }
-        public RecurrencePatternOccurrenceOfDayInMonth PatternOccurrenceOfDayInMonth { get; set; }
-        public RecurrencePatternType PatternType { get; set; }
         public RecurrenceRangeLimit RangeLimit { get; set; }
         public int RangeMaxOccurrences { get; set; }
         public DateTime RangeStartDate { get; set; }

@@ -1,5 +1,6 @@
 // Stand-in for Infragistics UltraWinSchedule: the events of the calendar and its views.
 using System;
+using System.ComponentModel;
 
 namespace Infragistics.Win.UltraWinSchedule
 {
@@ -13,6 +14,10 @@ namespace Infragistics.Win.UltraWinSchedule
     public delegate void BeforeAppointmentEditedEventHandler(object sender, CancelableAppointmentEventArgs e);
     public delegate void BeforeAppointmentEditEventHandler(object sender, BeforeAppointmentEditEventArgs e);
     public delegate void ActivitiesDragCompleteEventHandler(object sender, ActivitiesDragCompleteEventArgs e);
+    public delegate void BeforeAppointmentsMovedEventHandler(object sender, CancelableAppointmentsEventArgs e);
+    public delegate void BeforeAppointmentResizedEventHandler(object sender, BeforeAppointmentResizedEventArgs e);
+    public delegate void AppointmentsDraggingHandler(object sender, AppointmentsDraggingEventArgs e);
+    public delegate void AppointmentResizingHandler(object sender, AppointmentResizingEventArgs e);
 
     public class AppointmentEventArgs : EventArgs
     {
@@ -74,5 +79,27 @@ namespace Infragistics.Win.UltraWinSchedule
 
     public class ActivitiesDragCompleteEventArgs : EventArgs
     {
+    }
+
+    public class CancelableAppointmentsEventArgs : CancelEventArgs
+    {
+    }
+
+    public class BeforeAppointmentResizedEventArgs : CancelableAppointmentEventArgs
+    {
+        public BeforeAppointmentResizedEventArgs(Appointment appointment) : base(appointment)
+        {
+        }
+    }
+
+    public class AppointmentsDraggingEventArgs : CancelEventArgs
+    {
+    }
+
+    public class AppointmentResizingEventArgs : CancelableAppointmentEventArgs
+    {
+        public AppointmentResizingEventArgs(Appointment appointment) : base(appointment)
+        {
+        }
     }
 }

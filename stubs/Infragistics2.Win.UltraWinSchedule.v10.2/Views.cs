@@ -2,6 +2,7 @@
 // (a day, its appointments, and in the day view its time slots). A click on a row makes its day the
 // active one and selects the day, the slot or the appointment; a double click on an appointment
 // shows the calendar's appointment dialog for it.
+// Appointments are neither dragged nor resized here, so the move and resize events are never raised.
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -189,6 +190,8 @@ namespace Infragistics.Win.UltraWinSchedule
         public event AfterAppointmentResizedEventHandler AfterAppointmentResized;
         public event AfterAppointmentsMovedEventHandler AfterAppointmentsMoved;
         public event BeforeAppointmentEditedEventHandler BeforeAppointmentEdited;
+        public event BeforeAppointmentsMovedEventHandler BeforeAppointmentsMoved;
+        public event BeforeAppointmentResizedEventHandler BeforeAppointmentResized;
 
         public TimeSlotInterval TimeSlotInterval { get; set; } = TimeSlotInterval.ThirtyMinutes;
 
@@ -221,6 +224,8 @@ namespace Infragistics.Win.UltraWinSchedule
     {
         public event ActivitiesDragCompleteEventHandler ActivitiesDragComplete;
         public event BeforeAppointmentEditEventHandler BeforeAppointmentEdit;
+        public event AppointmentsDraggingHandler AppointmentsDragging;
+        public event AppointmentResizingHandler AppointmentResizing;
 
         public TimeDisplayStyleEnum TimeDisplayStyle { get; set; }
 
@@ -236,6 +241,8 @@ namespace Infragistics.Win.UltraWinSchedule
     {
         public event ActivitiesDragCompleteEventHandler ActivitiesDragComplete;
         public event BeforeAppointmentEditEventHandler BeforeAppointmentEdit;
+        public event AppointmentsDraggingHandler AppointmentsDragging;
+        public event AppointmentResizingHandler AppointmentResizing;
 
         public TimeDisplayStyleEnum TimeDisplayStyle { get; set; }
 

@@ -1,6 +1,7 @@
 // Stand-in for Infragistics.Win.UltraWinTabControl: a tab control whose tabs (each with a key and
 // the page control that it shows) are a row of buttons along the top; selecting a tab shows its
-// page and raises SelectedTabChanged.
+// page and raises SelectedTabChanged (SelectedTabChanging before, which can cancel it). The tab
+// strip is the same control.
 using System;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
@@ -19,6 +20,8 @@ namespace Infragistics.Win.UltraWinTabControl
 
     public delegate void SelectedTabChangedEventHandler(object sender, SelectedTabChangedEventArgs e);
 
+    public delegate void SelectedTabChangingEventHandler(object sender, SelectedTabChangingEventArgs e);
+
     public delegate void ActiveTabChangedEventHandler(object sender, ActiveTabChangedEventArgs e);
 
     public delegate void ActiveTabChangingEventHandler(object sender, ActiveTabChangingEventArgs e);
@@ -32,6 +35,13 @@ namespace Infragistics.Win.UltraWinTabControl
         }
 
         public UltraTab Tab { get; }
+    }
+
+    public class SelectedTabChangingEventArgs : ActiveTabChangingEventArgs
+    {
+        public SelectedTabChangingEventArgs(UltraTab tab) : base(tab)
+        {
+        }
     }
 
     public class ActiveTabChangedEventArgs : EventArgs
@@ -163,6 +173,8 @@ namespace Infragistics.Win.UltraWinTabControl
 
         public event SelectedTabChangedEventHandler SelectedTabChanged;
 
+        public event SelectedTabChangingEventHandler SelectedTabChanging;
+
         public event ActiveTabChangedEventHandler ActiveTabChanged;
 
         /// <summary>Raised when the user chooses another tab; a cancelled choice keeps the tab shown.</summary>
@@ -201,6 +213,14 @@ namespace Infragistics.Win.UltraWinTabControl
             {
                 if (value == selectedTab)
                     return;
+                var changing = new SelectedTabChangingEventArgs(value);
+                SelectedTabChanging?.Invoke(this, changing);
+                if (changing.Cancel)
+                {
+                    foreach (var tab in Tabs)
+                        tab.Button.Checked = tab == selectedTab;
+                    return;
+                }
                 var previous = selectedTab;
                 selectedTab = value;
                 foreach (var tab in Tabs)
@@ -257,5 +277,9 @@ namespace Infragistics.Win.UltraWinTabControl
             if (selectedTab == null && Tabs.Count > 0)
                 SelectedTab = Tabs[0];
         }
+    }
+
+    public class UltraTabStripControl : UltraTabControl
+    {
     }
 }
