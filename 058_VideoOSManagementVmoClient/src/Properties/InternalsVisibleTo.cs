@@ -11,3 +11,6 @@ using System.Runtime.CompilerServices;
 // The event server (VideoOS.Event.Server) reaches the management server service through the VMO
 // client's ManagementServerProxy (VmoClientWrapper.WithManagementServerProxy).
 [assembly: InternalsVisibleTo("VideoOS.Event.Server")]
+
+// VideoOS.Management.Server (082): its Properties.VmoResources derives from this VmoResources (the same VMO messages).
+[assembly: InternalsVisibleTo("VideoOS.Management.Server")]
