@@ -7,6 +7,9 @@ global using ILocalizedLoggerFactory = VideoOS.Utilities.Telemetry.ILocalizedLog
 // nowhere, the client's (058) holds the same messages and is visible to this assembly.
 global using VmoResources = VideoOS.Management.VmoClient.Properties.VmoResources;
 
+// The recorder REST API pipeline (WebApi.Startup) is tested through its own configuration.
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("VideoOS.Tests")]
+
 // Namespaces of this assembly that files import (Server.cs and its pieces Server.2-7.cs,
 // ServerCallContext.cs and others) but from which they use no type. Declared here so that those
 // using directives resolve.
