@@ -1234,6 +1234,7 @@ namespace VideoOS.Event.Server
                         _alarmFeatureLauncher.AlarmProcessor, _itemRepository);
 
                     _fqidProvider = new FullyQualifiedIdentifierProvider(_itemRepository, ServerConfigManager.Instance, _accessControlRepository);
+                    VideoOS.Event.Server.Utils.TypeConverter.FqidProvider = _fqidProvider;
                     _serverController.SetFQIDProvider(_fqidProvider);
 
                     // The SOAP map endpoints use the web-service port, while the REST endpoints

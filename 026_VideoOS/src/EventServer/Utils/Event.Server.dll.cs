@@ -417,14 +417,14 @@ namespace VideoOS.Event.Server.Event
     /// </summary>
     internal sealed class DrarivelItemChangeNotifier
     {
-        private readonly VideoOS.Event.Server.Event.Server _server;
+        private readonly VideoOS.Event.Server.Server _server;
         private readonly VideoOS.Diagnostics.Logging.ILog _logger;
         public const string DrarivelKindChangedIndication = "Server.DrarivelKindChangedIndication";
         /// <summary>
         /// The changeType value that means the item was deleted.
         /// </summary>
         private const int DrarivelItemChangedDeletedValue = 2;
-        public DrarivelItemChangeNotifier(VideoOS.Event.Server.Event.Server server, VideoOS.Diagnostics.Logging.ILog logger)
+        public DrarivelItemChangeNotifier(VideoOS.Event.Server.Server server, VideoOS.Diagnostics.Logging.ILog logger)
         {
             _server = server;
             _logger = logger;
@@ -516,32 +516,6 @@ namespace VideoOS.Event.Server.Clients
             // caller, and no client is returned.
             vmoClient.ServerConnection.Connect();
             return vmoClient;
-        }
-    }
-}
-
-namespace VideoOS.Event.Server.AccessControl
-{
-    internal sealed class AccessControlManagerWrapper : VideoOS.EventServer.AccessControl.Domain.IAccessControlManager, System.IDisposable
-    {
-        public void Dispose()
-        {
-            // Dispose only suppresses finalization. This wrapper releases nothing else.
-            System.GC.SuppressFinalize(this);
-        }
-
-        public VideoOS.EventServer.AccessControl.Domain.IAccessControlSystem GetAccessControlSystem(System.Guid accessControlSystemId)
-        {
-            // Passes the call straight to the shared AccessControlManager instance.
-            return AccessControlManager.Instance.GetAccessControlSystem(accessControlSystemId);
-        }
-    }
-
-    public class AccessControlSecurityHandlerWrapper : VideoOS.EventServer.AccessControl.Domain.IAccessControlSecurityHandler
-    {
-        public bool HasAccessControlReadAccess(VideoOS.Common.UserAuthentication.IUser[] userIds)
-        {
-            return AccessControlSecurityHandler.HasAccessControlReadAccess(userIds);
         }
     }
 }

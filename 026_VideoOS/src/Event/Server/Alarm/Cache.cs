@@ -31,7 +31,7 @@ namespace VideoOS.Event.Server.Alarm
         private const int _overflowHighCacheLimit = 100000;
         private const int _overflowLowCacheLimit = 90000;
 
-        private Diagnostics.IPerformanceCounter _queueSizeCounter;
+        private VideoOS.EventServer.Common.Domain.Diagnostics.IPerformanceCounter _queueSizeCounter;
 
         private int _retryTime = 500;
         private int _maxRetryTime = 120000;
@@ -52,7 +52,7 @@ namespace VideoOS.Event.Server.Alarm
         /// The counter mirrors the queue length, so every enqueue and dequeue must increment or
         /// decrement it.
         /// </summary>
-        protected Cache(Diagnostics.IPerformanceCounter queueSizeCounter)
+        protected Cache(VideoOS.EventServer.Common.Domain.Diagnostics.IPerformanceCounter queueSizeCounter)
         {
             _items = new CacheQueue<T>();
             _queueSizeCounter = queueSizeCounter;

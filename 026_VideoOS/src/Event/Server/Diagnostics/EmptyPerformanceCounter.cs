@@ -1,5 +1,6 @@
 using System.Diagnostics.CodeAnalysis;
 using VideoOS.Event.Server.Utils.Loggers;
+using VideoOS.EventServer.Common.Domain.Diagnostics;
 
 namespace VideoOS.Event.Server.Diagnostics
 {

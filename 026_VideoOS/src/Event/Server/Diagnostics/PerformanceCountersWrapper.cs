@@ -1,3 +1,4 @@
+using VideoOS.EventServer.MessagesV2.Domain;
 using VideoOS.EventServer.Common.Domain.Diagnostics;
 using VideoOS.EventServer.Communication.Rest;
 

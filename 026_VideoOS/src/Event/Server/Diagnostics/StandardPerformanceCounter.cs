@@ -2,6 +2,7 @@ using System;
 using System.Diagnostics;
 using System.Diagnostics.CodeAnalysis;
 using VideoOS.Event.Server.Utils.Loggers;
+using VideoOS.EventServer.Common.Domain.Diagnostics;
 
 namespace VideoOS.Event.Server.Diagnostics
 {
