@@ -1,3 +1,7 @@
+// The Configuration API contracts (257), which files of the newer Configuration API code (AccessControl, AlarmDefinition,
+// MethodHandling ...) name without importing them.
+global using VideoOS.ConfigurationAPI;
+
 // Namespaces of this assembly that files import but that no file of the tree declares. Declared
 // here so that those using directives resolve. Not declared: VideoOS.Management.Server.Common,
 // .ConfigurationApi.Common and .Actions, which would hide VideoOS.Management.Common (Common.EntityName,
