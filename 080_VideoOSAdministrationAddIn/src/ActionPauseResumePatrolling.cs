@@ -1,7 +1,6 @@
 using VideoOS.Administration.AddIn.Properties;
 using VideoOS.Common.Integration.Configuration;
 using VideoOS.Common.Integration.Rule;
-using VideoOS.Common.WpfUtil;
 
 namespace VideoOS.Administration.AddIn
 {

@@ -1,6 +1,5 @@
 using VideoOS.Administration.AddIn.Properties;
 using VideoOS.Common.Integration.Rule;
-using VideoOS.Common.WpfUtil;
 
 namespace VideoOS.Administration.AddIn
 {

@@ -4,7 +4,6 @@ using VideoOS.Administration.Client;
 using VideoOS.Common.Integration;
 using VideoOS.Common.Integration.Configuration;
 using VideoOS.Common.Integration.Rule;
-using VideoOS.Common.WpfUtil;
 
 namespace VideoOS.Administration.AddIn
 {

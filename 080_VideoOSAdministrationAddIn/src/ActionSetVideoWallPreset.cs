@@ -2,7 +2,6 @@ using System.Globalization;
 using VideoOS.Administration.AddIn.Properties;
 using VideoOS.Common.Integration;
 using VideoOS.Common.Integration.Rule;
-using VideoOS.Common.WpfUtil;
 
 namespace VideoOS.Administration.AddIn
 {

@@ -3,7 +3,6 @@ using VideoOS.Administration.AddIn.Properties;
 using VideoOS.Administration.Client;
 using VideoOS.Common.Integration.Configuration;
 using VideoOS.Common.Integration.Rule;
-using VideoOS.Common.WpfUtil;
 using VideoOS.Management.Common;
 
 namespace VideoOS.Administration.AddIn

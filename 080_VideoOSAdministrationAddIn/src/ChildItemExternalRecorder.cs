@@ -9,7 +9,6 @@ using VideoOS.Common.Integration.Communication;
 using VideoOS.Common.Integration.Configuration;
 using VideoOS.Common.Integration.Definition;
 using VideoOS.Common.Integration.Rule;
-using VideoOS.Common.Integration.SchemaDefinition;
 using VideoOS.Vms.Utilities.Oem;
 using Timer = System.Threading.Timer;
 

@@ -8,18 +8,14 @@ using System.Windows.Forms;
 using Infragistics.Win;
 
 using VideoOS.Administration.Client;
-using VideoOS.Administration.Common;
 using VideoOS.Administration.WpfControls;
 using VideoOS.Common.Integration.Configuration;
 using VideoOS.Common.Services;
 using VideoOS.Management.Common;
 using VideoOS.Management.VmoClient;
-using VideoOS.UI.Common.Actions;
-using VideoOS.UI.Common.DisplayDispatcher;
 using VideoOS.UI.Common.WPF.Dashboard;
 
 using LogLevel = VideoOS.Platform.Log.LogLevel;
-using VideoOS.UI.Common.DisplayDispatcher.Helpers;
 using VideoOS.UI.Common.WPF.Dashboard.Types;
 using VideoOS.Utilities.Validation;
 using Camera = VideoOS.UI.Common.WPF.Dashboard.Camera;

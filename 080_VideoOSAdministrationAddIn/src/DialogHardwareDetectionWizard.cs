@@ -13,11 +13,6 @@ using VideoOS.Common.Controls;
 using VideoOS.Common.Integration;
 using VideoOS.Common.Integration.Definition;
 using VideoOS.Common.Integration.HardwareSetup;
-using VideoOS.Common.Integration.HardwareSetup.Camera;
-using VideoOS.Common.Integration.HardwareSetup.Device;
-using VideoOS.Common.Integration.HardwareSetup.Microphone;
-using VideoOS.Common.Integration.HardwareSetup.Output;
-using VideoOS.Common.Integration.HardwareSetup.Speaker;
 using VideoOS.Common.Integration.DeviceDiscovery;
 using VideoOS.Utilities.Network;
 

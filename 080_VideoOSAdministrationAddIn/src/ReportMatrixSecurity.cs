@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using VideoOS.Common.Controls.Forms.Security;
 using VideoOS.Common.Integration.Security;
 
 namespace VideoOS.Administration.AddIn

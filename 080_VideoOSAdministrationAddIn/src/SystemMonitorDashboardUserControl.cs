@@ -5,18 +5,15 @@ using VideoOS.Administration.WpfControls;
 using VideoOS.Administration.Client;
 using VideoOS.Common.Controls;
 using VideoOS.Common.Integration.Configuration;
-using VideoOS.Common.Controls.Common;
 using System.Windows.Forms;
 using System.ComponentModel;
 using VideoOS.Administration.AddIn.Properties;
 using VideoOS.Common.State;
 using VideoOS.UI.Common.WPF.Dashboard;
 using VideoOS.UI.Common.WPF.Dashboard.List;
-using VideoOS.UI.Common.WPF.Dashboard.Sections;
 using VideoOS.UI.Common.WPF.Dashboard.Types;
 using VideoOS.Utilities.Validation;
 using static VideoOS.Administration.Client.StaticApp;
-using VideoOS.UI.Common.WPF.Dashboard.Notification;
 
 namespace VideoOS.Administration.AddIn
 {

@@ -2,7 +2,6 @@ using System;
 using VideoOS.Common.Controls;
 using VideoOS.Common.Integration.Configuration;
 using VideoOS.Administration.Client;
-using VideoOS.Administration.AddIn.HardwareThresholds;
 using VideoOS.Administration.AddIn.Properties;
 using VideoOS.Utilities.Validation;
 

@@ -10,13 +10,8 @@ using System.Windows.Forms;
 
 using VideoOS.Recorder.WebService.Shared;
 
-using VideoOS.Administration.AddIn.Export;
 using VideoOS.Administration.AddIn.PlatformAddIn;
 using VideoOS.Administration.AddIn.ConfigReports;
-using VideoOS.Administration.AddIn.SiteNavigation;
-using VideoOS.Administration.AddIn.Export.Audit;
-using VideoOS.Administration.AddIn.Export.Roles;
-using VideoOS.Administration.AddIn.Export.OptionItems;
 using VideoOS.Administration.AddIn.Properties;
 using VideoOS.Administration.Client;
 
@@ -29,8 +24,6 @@ using VideoOS.Management.Common;
 using VideoOS.Management.VmoClient;
 using VideoOS.Management.VmoClient.Proxy;
 using VideoOS.Platform.Admin;
-using VideoOS.Platform.Admin.License;
-using VideoOS.Platform.Infrastructure;
 using VideoOS.Platform.Login;
 using VideoOS.Utilities.Sorting;
 using Device = VideoOS.Common.Integration.Configuration.Device;

@@ -2,7 +2,6 @@ using System;
 using System.Windows.Forms;
 using VideoOS.Administration.Client;
 using VideoOS.Common.Integration;
-using VideoOS.Administration.SolutionsManagement;
 using VideoOS.Platform;
 using VideoOS.Management.Common;
 using VideoOS.Management.VmoClient;

@@ -7,31 +7,19 @@ using System.Runtime;
 using System.Security.Cryptography.X509Certificates;
 using System.Windows.Forms;
 
-using VideoOS.Administration.Controls.ExportFilter;
-using VideoOS.Administration.Controls.Internal;
 using VideoOS.Administration.Controls.PropertyGrid;
-using VideoOS.Administration.Controls.ReportingSettings;
-using VideoOS.Administration.Controls.RuleWizard;
 using VideoOS.Administration.Properties;
-using VideoOS.Administration.SecurityAdmin.RustUi.Claims;
-using VideoOS.Administration.WpfControls.Recording;
-using VideoOS.Administration.WpfControls.TransMask.Controls;
 using VideoOS.Common.Controls;
 using VideoOS.Common.Controls.Reporting;
-using VideoOS.Common.ExceptionDialog;
 using VideoOS.Common.Integration;
 using VideoOS.Common.Integration.Configuration;
 using VideoOS.Common.Integration.LicenseInfo;
-using VideoOS.CustomerTracking;
 using VideoOS.Management.Common;
 using VideoOS.Management.VmoClient;
 using VideoOS.Management.VmoClient.Proxy;
 using VideoOS.Platform;
 using VideoOS.Platform.Admin;
-using VideoOS.Platform.Admin.Internal;
-using VideoOS.Platform.Admin.State;
 using VideoOS.Platform.License;
-using VideoOS.Recorder.WebService.Shared.DTO;
 
 namespace VideoOS.Administration.AddIn
 {

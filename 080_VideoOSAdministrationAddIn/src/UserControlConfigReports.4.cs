@@ -17,11 +17,9 @@ using VideoOS.Common.Integration.Properties;
 using VideoOS.Common.Integration.Security;
 using VideoOS.Common.Integration.Threading;
 using VideoOS.Common.SharedComponent;
-using VideoOS.Common.SharedComponent.Notification;
 using VideoOS.Management.VmoClient;
 using VideoOS.Recorder.WebService.Shared;
 using VideoOS.UI.Common.WPF.Dashboard;
-using VideoOS.Utilities.Import;
 using VideoOS.Utilities.Sorting;
 
 using VideoOS.UI.Common.WPF;

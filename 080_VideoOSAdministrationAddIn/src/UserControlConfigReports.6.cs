@@ -22,7 +22,6 @@ using VideoOS.Common.Integration;
 using VideoOS.Common.Integration.Configuration;
 using VideoOS.Common.Integration.Definition;
 using VideoOS.Common.Integration.Definition.Schema;
-using VideoOS.Common.Integration.Services;
 using VideoOS.Common.Integration.Threading;
 using VideoOS.Management.VmoClient;
 using VideoOS.Utilities;
@@ -31,7 +30,6 @@ using VideoOS.Utilities.Formatting;
 using VideoOS.Utilities.Sorting;
 using VideoOS.Utilities.Windows;
 using VideoOS.Platform;
-using VideoOS.Common.Media.Definition;
 
 namespace VideoOS.Administration.AddIn
 {

@@ -8,7 +8,6 @@ using VideoOS.Common.Controls;
 using VideoOS.Administration.Controls;
 using VideoOS.Common.Integration;
 using VideoOS.Common.Integration.Configuration;
-using VideoOS.Common.Integration.Actions;
 using VideoOS.Administration.Client;
 
 namespace VideoOS.Administration.AddIn

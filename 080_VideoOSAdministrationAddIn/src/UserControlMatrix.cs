@@ -9,7 +9,6 @@ using VideoOS.Administration.Controls;
 using System.Globalization;
 using VideoOS.Common.Integration;
 using VideoOS.Common.Integration.Configuration;
-using VideoOS.Common.Integration.Actions;
 using VideoOS.Administration.Client;
 
 namespace VideoOS.Administration.AddIn

@@ -16,7 +16,6 @@ using VideoOS.Common.Integration.Drivers;
 using VideoOS.Common.Integration.Media;
 using VideoOS.Common.Integration.Plugins;
 using VideoOS.Common.Media;
-using VideoOS.Common.SharedComponent.Media;
 using VideoOS.Management.Common;
 using VideoOS.Management.VmoClient;
 using System.Linq;

@@ -7,7 +7,6 @@ using System.Windows.Forms;
 using System.Windows.Forms.Design;
 using VideoOS.Administration.AddIn.Properties;
 using VideoOS.Administration.Client;
-using VideoOS.Administration.Client.Modules;
 using VideoOS.Administration.Controls.PropertyGrid;
 using VideoOS.Common.Controls;
 using VideoOS.Common.Integration.Configuration;

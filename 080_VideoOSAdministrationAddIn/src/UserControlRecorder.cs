@@ -15,7 +15,6 @@ using VideoOS.Platform.Admin;
 using VideoOS.Platform.Live;
 using VideoOS.Platform.UserDefinedEvents;
 
-using VideoOS.Administration.Controls.HardwareReplace;
 
 using Infragistics.Win;
 using Infragistics.Win.UltraWinToolbars;
@@ -28,18 +27,8 @@ using Infragistics.Win.UltraWinDock;
 using System.Data.SqlTypes;
 using VideoOS.Administration.AddIn.RecorderAddIn;
 
-using VideoOS.Administration.PlatformDependent;
 using VideoOS.Management.VmoClient;
-using VideoOS.Management.VmoClient.BasicObjects;
-using VideoOS.Management.VmoClient.BasicTypes;
 using VideoOS.Platform.Client;
-using VideoOS.Status.Client.BasicTypes;
-using VideoOS.Status.Common;
-using VideoOS.Status.Common.BasicTypes;
-using VideoOS.StatusService.Messaging;
-using VideoOS.Status.Common.Enums;
-using VideoOS.Status.Viewer.StatusBar.Controls;
-using VideoOS.Administration.Controls.Controls;
 using idp = VideoOS.Administration.AddIn.Properties.AddInResources;
 
 namespace VideoOS.Administration.AddIn

@@ -6,7 +6,6 @@ using System.Globalization;
 using System.Linq;
 using System.Windows.Forms;
 using Infragistics.Win.UltraWinTree;
-using VideoOS.Administration.AddIn.RolesComboBoxes;
 using VideoOS.Administration.AddIn.Properties;
 using VideoOS.Administration.Client;
 using VideoOS.Administration.Controls;

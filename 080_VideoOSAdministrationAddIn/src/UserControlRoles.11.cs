@@ -5,9 +5,7 @@ using Infragistics.Win.UltraWinDataSource;
 using Infragistics.Win.UltraWinTree;
 using System.Windows.Forms;
 using VideoOS.Platform;
-using VideoOS.Administration.AddIn.RolesComboBoxes;
 using VideoOS.Administration.Client;
-using VideoOS.Administration.Controls.RetentionTimeColumnEditors;
 using VideoOS.Administration.WpfControls;
 using VideoOS.Common.Integration;
 using VideoOS.Common.Integration.Security;
@@ -17,8 +15,6 @@ using VideoOS.Administration.Controls;
 using VideoOS.UI.Common;
 using VideoOS.UI.Common.WPF;
 using VideoOS.Common.Controls;
-using VideoOS.Common.Controls.Extensions;
-using VideoOS.Common.Controls.Mixins;
 using System.Linq;
 using VideoOS.Administration.AddIn.Properties;
 

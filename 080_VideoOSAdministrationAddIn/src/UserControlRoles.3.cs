@@ -7,7 +7,6 @@ using System.Windows.Forms;
 using Infragistics.Win;
 using Infragistics.Win.UltraWinListView;
 using Infragistics.Win.UltraWinTree;
-using VideoOS.Administration.AddIn.RolesComboBoxes;
 using VideoOS.Administration.Client;
 using VideoOS.Administration.Controls;
 using VideoOS.Common.Controls;

@@ -14,13 +14,8 @@ using Infragistics.Win.UltraWinGrid;
 using Infragistics.Win.UltraWinTabControl;
 using Infragistics.Win.UltraWinTree;
 
-using VideoOS.Administration.AddIn.Export;
-using VideoOS.Administration.AddIn.Healthcare;
-using VideoOS.Administration.AddIn.Healthcare.ExportServices;
 using VideoOS.Administration.AddIn.Properties;
-using VideoOS.Administration.AddIn.RolesComboBoxes;
 using VideoOS.Administration.Client;
-using VideoOS.Administration.Controls.Header;
 using VideoOS.Administration.WpfControls;
 using VideoOS.Common.Integration;
 using VideoOS.Common.Integration.Security;

@@ -5,7 +5,6 @@ using System.Data;
 using System.Globalization;
 using System.Windows.Forms;
 using Infragistics.Win.UltraWinTree;
-using VideoOS.Administration.AddIn.RolesComboBoxes;
 using VideoOS.Administration.Client;
 using static VideoOS.Administration.Client.StaticApp;
 using VideoOS.Common.Controls;

@@ -7,7 +7,6 @@ using System.Windows.Forms;
 using Infragistics.Win.Misc;
 using Infragistics.Win.UltraWinEditors;
 
-using VideoOS.Administration.AddIn.Config;
 using VideoOS.Common.Integration;
 using VideoOS.Administration.Client;
 using VideoOS.Administration.AddIn.Properties;

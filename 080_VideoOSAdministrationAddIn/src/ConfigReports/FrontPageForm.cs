@@ -4,7 +4,6 @@ using System.Globalization;
 using System.IO;
 using System.Windows.Forms;
 
-using VideoOS.Administration.AddIn.ConfigReports.Properties;
 using VideoOS.Common.Controls.Reporting;
 using VideoOS.Common.Integration;
 

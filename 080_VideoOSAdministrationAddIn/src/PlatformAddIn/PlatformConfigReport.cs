@@ -6,7 +6,6 @@ using VideoOS.Administration.AddIn.ConfigReports;
 using VideoOS.Common.Controls.Reporting;
 using VideoOS.Platform;
 using VideoOS.Platform.Admin;
-using VideoOS.Platform.Discovery;
 using VideoOS.Platform.Util;
 using VideoOS.Utilities.Sorting;
 

@@ -13,7 +13,6 @@ using VideoOS.Common.Integration;
 using VideoOS.Common.Integration.Command;
 using VideoOS.Common.Integration.Communication;
 using VideoOS.Common.Integration.Definition;
-using VideoOS.Common.Integration.Notifications;
 using VideoOS.Management.VmoClient;
 
 namespace VideoOS.Administration.AddIn.RecorderAddIn

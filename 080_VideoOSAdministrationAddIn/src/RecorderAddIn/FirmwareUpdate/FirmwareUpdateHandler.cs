@@ -6,7 +6,6 @@ using VideoOS.Common.Integration.Configuration;
 using VideoOS.Administration.Client;
 using VideoOS.Administration.WpfControls.Wizards.FirmwareUpdate.Model;
 using VideoOS.Management.VmoClient;
-using VideoOS.Administration.AddIn.Objects;
 using VideoOS.Common.Integration.Command;
 using VideoOS.Administration.AddIn.Util;
 

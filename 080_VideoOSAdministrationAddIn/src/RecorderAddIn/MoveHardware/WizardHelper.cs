@@ -5,7 +5,6 @@ using System.Windows.Interop;
 using VideoOS.Administration.WpfControls;
 using VideoOS.Administration.WpfControls.Wizards.MoveHardware;
 using System.Windows;
-using VideoOS.Administration.WpfControls.Icons;
 using VideoOS.Common.Controls;
 
 
