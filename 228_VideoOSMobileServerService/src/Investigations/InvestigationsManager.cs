@@ -271,10 +271,10 @@ namespace VideoOS.Mobile.Server.Service.Investigations
 
             switch (entriesConfig)
             {
-                case OldFilesConfig.MoveToNewLocation:
+                case OldFilesConfig.Move:
                     entries.Foreach(id => MoveInvestigation(id, oldFolder, newFolder), progressSet);
                     break;
-                case OldFilesConfig.DeleteFromOldLocation:
+                case OldFilesConfig.Delete:
                     entries.Foreach(id => DeleteInvestigation<object>(id, null, null), progressSet);
                     break;
             }
