@@ -13,7 +13,7 @@ using VideoOS.WebService.Common.ServerCommandService;
 using VideoOS.Common.Interfaces;
 using VideoOS.Common.Integration;
 using VideoOS.Management.Common;
-using VideoOS.Common.Integration.Data;
+using static VideoOS.Common.Integration.Data;
 using System.Configuration;
 using VideoOS.IdentityServer.Common;
 using VideoOS.Platform.ConfigurationItems;

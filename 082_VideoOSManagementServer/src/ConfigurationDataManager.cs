@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using VideoOS.Common.Integration.Data;
+using static VideoOS.Common.Integration.Data;
 using VideoOS.Management.Common;
 
 namespace VideoOS.Management.Server

@@ -1,7 +1,7 @@
 using System;
 using VideoOS.Utilities.Database;
 using VideoOS.Management.Server.Log;
-using VideoOS.Management.Server.Integration;
+using static VideoOS.Management.Server.Integration;
 using System.Security.Cryptography;
 using VideoOS.Management.Common;
 

@@ -8,7 +8,7 @@ using VideoOS.Utilities.Database;
 using System.Runtime.Serialization;
 using VideoOS.Common.Integration;
 using VideoOS.Management.Server.Properties;
-using VideoOS.Management.Common.MarkedDataDefinitions;
+using static VideoOS.Management.Common.MarkedDataDefinitions;
 
 namespace VideoOS.Management.Server
 {

@@ -1,7 +1,7 @@
 using System;
 using System.Data.SqlClient;
 using System.Runtime.Serialization;
-using VideoOS.Management.Common.MarkedDataDefinitions;
+using static VideoOS.Management.Common.MarkedDataDefinitions;
 using VideoOS.Platform;
 using VideoOS.Utilities.Database;
 

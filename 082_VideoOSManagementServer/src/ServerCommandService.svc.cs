@@ -10,7 +10,7 @@ using System.ServiceModel;
 using System.ServiceModel.Activation;
 using System.Web;
 using VideoOS.Common.Integration;
-using VideoOS.Common.Integration.Data;
+using static VideoOS.Common.Integration.Data;
 using VideoOS.Common.Integration.ServerAPI;
 using VideoOS.Common.Integration.Security;
 using VideoOS.Common.ServerLog;

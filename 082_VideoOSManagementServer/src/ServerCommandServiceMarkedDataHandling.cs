@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using VideoOS.Management.Common.MarkedDataDefinitions;
+using static VideoOS.Management.Common.MarkedDataDefinitions;
 using VideoOS.Management.Server.BusinessObjects;
 using VideoOS.WebService.Common.ServerCommandService;
 using FaultDevice = VideoOS.WebService.Common.ServerCommandService.FaultDevice;

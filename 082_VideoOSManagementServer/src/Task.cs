@@ -6,7 +6,7 @@ using VideoOS.Common.Integration.DeviceDiscovery;
 using VideoOS.IdentityServer.Common;
 using VideoOS.Management.Common;
 using VideoOS.Management.Server.Exceptions;
-using VideoOS.Management.Server.Integration;
+using static VideoOS.Management.Server.Integration;
 using VideoOS.Management.Server.Log;
 using VideoOS.Management.Server.Properties;
 using VideoOS.Management.Server.TaskSecurityProviders;

@@ -6,7 +6,7 @@ using System.Text;
 using System.Diagnostics;
 using VideoOS.Common.SharedComponent.Options;
 using VideoOS.ConfigurationAPI;
-using VideoOS.ConfigurationAPI.ConfigurationFaultException;
+using static VideoOS.ConfigurationAPI.ConfigurationFaultException;
 using VideoOS.Management.Common;
 using VideoOS.Management.Server.ConfigurationApi;
 using VideoOS.Management.Server.Properties;

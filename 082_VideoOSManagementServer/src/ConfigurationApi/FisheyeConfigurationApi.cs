@@ -7,7 +7,7 @@ using VideoOS.Management.Common;
 using VideoOS.Management.Server.Properties;
 using VideoOS.Common.Integration;
 using VideoOS.Common.Integration.Drivers;
-using VideoOS.Common.Integration.Settings;
+using static VideoOS.Common.Integration.Settings;
 using LensProfile = VideoOS.Common.Integration.LensProfile;
 
 namespace VideoOS.Management.Server.ConfigurationApi

@@ -2,10 +2,10 @@ namespace VideoOS.Management.Server.ConfigurationApi
 {
     using VideoOS.ConfigurationAPI;
     using VideoOS.Management.Common;
-    using VideoOS.Management.Common.DetectionMethod;
-    using VideoOS.Management.Common.GridSize;
-    using VideoOS.Management.Common.HardwareAccelerationMode;
-    using VideoOS.Management.Common.ProcessTime;
+    using static VideoOS.Management.Common.DetectionMethod;
+    using static VideoOS.Management.Common.GridSize;
+    using static VideoOS.Management.Common.HardwareAccelerationMode;
+    using static VideoOS.Management.Common.ProcessTime;
     using VideoOS.Management.Server.ConfigurationApi.Protected;
     using VideoOS.Management.Server.Properties;
 

@@ -1,5 +1,5 @@
 using VideoOS.ConfigurationAPI;
-using VideoOS.Management.Common.GridSize;
+using static VideoOS.Management.Common.GridSize;
 using VideoOS.Management.Server.EnhancedCore;
 using VideoOS.Management.Server.Properties;
 

@@ -5,7 +5,7 @@ using System.Net;
 using System.Net.Sockets;
 using VideoOS.Common.Integration;
 using VideoOS.ConfigurationAPI;
-using VideoOS.ConfigurationAPI.ConfigurationFaultException;
+using static VideoOS.ConfigurationAPI.ConfigurationFaultException;
 using VideoOS.Management.Common;
 using VideoOS.Management.Server.Properties;
 using VideoOS.Utilities.Extensions;

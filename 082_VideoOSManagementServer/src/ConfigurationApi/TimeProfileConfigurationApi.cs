@@ -5,7 +5,7 @@ namespace VideoOS.Management.Server.ConfigurationApi
     using System.Globalization;
     using System.Linq;
     using VideoOS.ConfigurationAPI;
-    using VideoOS.ConfigurationAPI.ConfigurationFaultException;
+    using static VideoOS.ConfigurationAPI.ConfigurationFaultException;
     using ConfigurationApiService = VideoOS.ConfigurationAPI;
     using Properties;
     using VideoOS.Management.Common;

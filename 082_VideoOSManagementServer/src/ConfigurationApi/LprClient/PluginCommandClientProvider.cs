@@ -3,7 +3,7 @@ using System.Linq;
 using VideoOS.LPR.Common.WCF.Client;
 using VideoOS.LPR.Common.WCF.DataContracts;
 using VideoOS.Platform;
-using VideoOS.Platform.Configuration;
+using static VideoOS.Platform.Configuration;
 
 namespace VideoOS.Management.Server.ConfigurationApi.LprClient
 {

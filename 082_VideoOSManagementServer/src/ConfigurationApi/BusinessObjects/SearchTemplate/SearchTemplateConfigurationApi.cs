@@ -5,7 +5,7 @@ using System.Linq;
 using VideoOS.Management.Server.BusinessObjects.ManagementServer.SearchTemplate;
 using VideoOS.Management.Server.Properties;
 using VideoOS.ConfigurationAPI;
-using VideoOS.ConfigurationAPI.ConfigurationFaultException;
+using static VideoOS.ConfigurationAPI.ConfigurationFaultException;
 using VideoOS.Management.Common;
 using VideoOS.Management.Server.Shared;
 using VideoOS.Utilities.Validation;
