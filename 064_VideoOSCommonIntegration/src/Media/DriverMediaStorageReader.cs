@@ -181,6 +181,13 @@ namespace VideoOS.Common.Integration.Media
             return earliestMediaTime;
         }
 
+        /// <summary>
+        /// A device's own storage holds one track: there is none to prefer.
+        /// </summary>
+        void IMediaStorageReader.SetPreferredTrack(Guid trackDefinitionId)
+        {
+        }
+
         List<SequenceEntry> IMediaStorageReader.GetSequences(RequestMediaDataType mediaDataType, RequestMediaSearchCriteria mediaSearchCriteria, DateTime minTime, DateTime maxTime, int maxCount)
         {
             DateTime searchTime;

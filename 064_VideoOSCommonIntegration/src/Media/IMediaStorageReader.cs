@@ -29,6 +29,17 @@ namespace VideoOS.Common.Integration.Media
 
         GenericGop GetGop();
 
+        /// <summary>
+        /// The time of the oldest stored media; the current time where none is stored and the
+        /// storage is reachable, else DateTime.MinValue.
+        /// </summary>
+        DateTime FindEarliestMediaTime();
+
+        /// <summary>
+        /// The track (by its definition) that later reads prefer where the storage holds several.
+        /// </summary>
+        void SetPreferredTrack(Guid trackDefinitionId);
+
         List<SequenceEntry> GetSequences(RequestMediaDataType mediaDataType, RequestMediaSearchCriteria mediaSearchCriteria, DateTime minTime, DateTime maxTime, int maxCount);
     }
 }
