@@ -15,7 +15,6 @@ using VideoOS.Management.Common;
 using VideoOS.Management.VmoClient;
 using VideoOS.UI.Common.WPF.Dashboard;
 
-using LogLevel = VideoOS.Platform.Log.LogLevel;
 using VideoOS.UI.Common.WPF.Dashboard.Types;
 using VideoOS.Utilities.Validation;
 using Camera = VideoOS.UI.Common.WPF.Dashboard.Camera;

@@ -4,7 +4,6 @@ using System.Linq;
 using VideoOS.Administration.Client;
 using VideoOS.Administration.WpfControls;
 using VideoOS.Common.Services;
-using VideoOS.Common.Types;
 using VideoOS.Management.VmoClient;
 using VideoOS.UI.Common.WPF.Dashboard;
 using VideoOS.UI.Common.WPF.Dashboard.Interfaces;

@@ -4,7 +4,6 @@ using System.Data;
 using System.Globalization;
 using System.Linq;
 
-using VideoOS.Common.Configuration;
 using VideoOS.Common.Controls.Reporting;
 using VideoOS.Common.Integration;
 using VideoOS.Common.Integration.Configuration;

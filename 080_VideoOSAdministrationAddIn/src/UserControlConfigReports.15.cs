@@ -8,7 +8,6 @@ using System.Reactive.Linq;
 using System.Threading;
 using System.Windows.Forms;
 
-using VideoOS.Recorder.WebService.Shared;
 
 using VideoOS.Administration.AddIn.PlatformAddIn;
 using VideoOS.Administration.AddIn.ConfigReports;

@@ -8,10 +8,8 @@ using VideoOS.Common.Controls.Reporting;
 using VideoOS.Common.Integration.Configuration;
 using VideoOS.Common.Integration.Security;
 using VideoOS.Management.VmoClient;
-using VideoOS.Recorder.WebService.Shared;
 using VideoOS.Vms.Utilities;
 using VideoOS.Administration.Client;
-using RuleConfig = VideoOS.Management.VmoClient.RuleConfiguration;
 
 namespace VideoOS.Administration.AddIn
 {

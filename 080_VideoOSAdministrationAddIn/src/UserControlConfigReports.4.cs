@@ -18,7 +18,6 @@ using VideoOS.Common.Integration.Security;
 using VideoOS.Common.Integration.Threading;
 using VideoOS.Common.SharedComponent;
 using VideoOS.Management.VmoClient;
-using VideoOS.Recorder.WebService.Shared;
 using VideoOS.UI.Common.WPF.Dashboard;
 using VideoOS.Utilities.Sorting;
 

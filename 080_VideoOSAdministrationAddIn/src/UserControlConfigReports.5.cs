@@ -10,7 +10,6 @@ using System.Linq;
 using VideoOS.Common.Integration.Configuration;
 using System.Globalization;
 using VideoOS.LogViewer;
-using ControlAction = VideoOS.Common.Control.Action.Configuration.ControlAction;
 using VideoOS.Utilities.Sorting;
 using VideoOS.Management.VmoClient;
 using VideoOS.Administration.AddIn.ConfigReports;

@@ -29,7 +29,6 @@ using VideoOS.LogServer.Communication;
 using VideoOS.LogViewer;
 using VideoOS.Management.Common;
 using VideoOS.Management.VmoClient;
-using VideoOS.Recorder.WebService.Shared;
 using VideoOS.UI.Common.WPF;
 using VideoOS.Utilities;
 using VideoOS.Utilities.Sorting;

@@ -7,7 +7,6 @@ using System.Linq;
 using VideoOS.Administration.Client;
 using VideoOS.Administration.Controls;
 using VideoOS.Administration.AddIn.Properties;
-using DisplayLanguages = VideoOS.Management.Common.Enums.LanguageEnum.Types.DisplayLanguages;
 using System.Windows.Forms;
 using VideoOS.Common.Integration;
 using System.Runtime.InteropServices;
@@ -21,8 +20,6 @@ using VideoOS.Common.Integration.DeviceDiscovery;
 using VideoOS.Administration.AddIn.RecorderAddIn.EditHardware;
 using VideoOS.Administration.AddIn.RecorderAddIn.ChangeHardwarePassword;
 using VideoOS.Administration.AddIn.RecorderAddIn.FirmwareUpdate;
-using DeviceManagementResources = VideoOS.Administration.AddIn.Properties.DeviceManagementResources;
-using SetupInfoResources = VideoOS.Administration.AddIn.Properties.SetupInfoResources;
 
 namespace VideoOS.Administration.AddIn
 {

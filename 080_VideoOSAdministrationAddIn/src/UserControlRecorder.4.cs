@@ -15,7 +15,6 @@ using VideoOS.Administration.Client;
 using VideoOS.Administration.Controls;
 using VideoOS.Common.Controls;
 using VideoOS.Common.Integration.Configuration;
-using VideoOS.Common.Integration.Log;
 using VideoOS.Platform;
 
 namespace VideoOS.Administration.AddIn

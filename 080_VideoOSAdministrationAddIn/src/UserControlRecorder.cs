@@ -13,7 +13,6 @@ using VideoOS.Common.Integration;
 using VideoOS.Platform;
 using VideoOS.Platform.Admin;
 using VideoOS.Platform.Live;
-using VideoOS.Platform.UserDefinedEvents;
 
 
 using Infragistics.Win;

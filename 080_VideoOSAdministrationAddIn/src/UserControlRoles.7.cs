@@ -22,7 +22,7 @@ using VideoOS.Common.Integration.Security;
 using VideoOS.ConfigurationAPI;
 using VideoOS.Management.VmoClient;
 
-using VideoOS.Common.Integration.Diagnostics;
+using VideoOS.Vms.Utilities.Diagnostics;
 
 namespace VideoOS.Administration.AddIn
 {
