@@ -215,7 +215,7 @@ namespace VideoOS.Mobile.Server.Service.ViewGroups
 									caption = ReadAttribute("displayname", viewItemTag.Parent.Parent);
 
 								var caraouselItem =
-									new ViewGroupTree(ViewItemType.CaraouselItem, caption, guidResult, Guid.Empty, interval);
+									new ViewGroupTree(ViewItemType.Carousel, caption, guidResult, Guid.Empty, interval);
 								var carrouselItemTags = iteminfoElem.Elements("carousel-item");
 
 								foreach (var carrouselItemTag in carrouselItemTags)
