@@ -31,7 +31,7 @@ namespace VideoOS.Recorder.ObjectModel
         private sealed class MediaDbStorageReader : IMediaStorageReader
         {
             private readonly BrowseMediaFactory _factory;
-            private readonly Guid[] _trackIds;
+            private Guid[] _trackIds;
             private readonly RequestMediaDataType[] _mediaDataType;
             private IReadTableCursor _cursor;
 
@@ -142,6 +142,31 @@ namespace VideoOS.Recorder.ObjectModel
                 while (sequences.Count < maxCount && (forward ? Cursor.MoveNext(column) : Cursor.MovePrevious(column)));
                 sequences.Sort(new SequenceEntryComparer());
                 return sequences;
+            }
+
+            public DateTime FindEarliestMediaTime()
+            {
+                if (MoveFirst())
+                {
+                    using (var gop = GetGop())
+                    {
+                        if (gop != null)
+                            return gop.BeginTimestamp;
+                    }
+                }
+                return Connected ? DateTime.UtcNow : DateTime.MinValue;
+            }
+
+            /// <summary>
+            /// Reads on from the device's track of that definition alone, where the device has one.
+            /// </summary>
+            public void SetPreferredTrack(Guid trackDefinitionId)
+            {
+                var track = _factory.device.Tracks?.FirstOrDefault(t => t.DefinitionId == trackDefinitionId);
+                if (track == null || (_trackIds.Length == 1 && _trackIds[0] == track.Id))
+                    return;
+                Dispose();
+                _trackIds = new[] { track.Id };
             }
 
             private static TimeSlice ToTimeSlice(DateTimeSlice slice)
