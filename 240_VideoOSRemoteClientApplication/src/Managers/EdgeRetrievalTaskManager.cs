@@ -21,6 +21,7 @@ using VideoOS.UI.Common.WPF.Utils.Threading;
 using VideoOS.Shared.ServerAPI;
 using VideoOS.Shared.ServerAPI.Interface;
 using VideoOS.RemoteClient.Application.UI.Notification;
+using VideoOS.RemoteClient.Application.Controllers;
 
 namespace VideoOS.RemoteClient.Application.Managers
 {

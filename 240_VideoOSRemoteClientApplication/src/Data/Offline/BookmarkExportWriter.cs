@@ -12,6 +12,7 @@ using VideoOS.Shared.ServerAPI;
 using VideoOS.RemoteClient.Application.Common;
 using VideoOS.Platform.Util;
 using System.Xml;
+using VideoOS.RemoteClient.Application.DRARIVEL;
 
 namespace VideoOS.RemoteClient.Application.Data.Offline
 {

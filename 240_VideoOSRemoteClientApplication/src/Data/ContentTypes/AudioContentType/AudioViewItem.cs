@@ -5,6 +5,7 @@ using VideoOS.RemoteClient.Application.Common.Plugin;
 using VideoOS.RemoteClient.Application.Data.Configuration;
 using VideoOS.RemoteClient.Application.Data.Export;
 using VideoOS.Shared.ServerAPI;
+using VideoOS.RemoteClient.Application.Data.ContentTypes.CameraContentType;
 
 namespace VideoOS.RemoteClient.Application.Data.ContentTypes.AudioContentType {
     /// <summary>

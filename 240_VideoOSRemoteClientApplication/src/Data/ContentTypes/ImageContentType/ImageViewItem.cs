@@ -7,6 +7,7 @@ using VideoOS.RemoteClient.Application.Common.Plugin;
 using VideoOS.RemoteClient.Application.Data.Configuration;
 using VideoOS.RemoteClient.Application.Data.ContentTypes.ImageContentType.resources;
 using VideoOS.RemoteClient.Application.Data.Offline;
+using VideoOS.RemoteClient.Application.Data.ContentTypes.CameraContentType;
 
 namespace VideoOS.RemoteClient.Application.Data.ContentTypes.ImageContentType
 {

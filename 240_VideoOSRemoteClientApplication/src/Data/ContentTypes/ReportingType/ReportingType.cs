@@ -11,6 +11,7 @@ using VideoOS.RemoteClient.Application.Data.States;
 using VideoOS.RemoteClient.Application.Properties;
 using VideoOS.RemoteClient.Application.Controllers.WorkSpace;
 using VideoOS.Platform.UI.Controls;
+using VideoOS.RemoteClient.Application.Data.ContentTypes.ImageContentType;
 
 namespace VideoOS.RemoteClient.Application.Data.ContentTypes.ReportingType
 {

@@ -12,6 +12,7 @@ using VideoOS.UI.Common.WPF.Annotations;
 using VideoOS.Utilities.Validation;
 using VideoOS.Common.Telemetry;
 using VideoOS.RemoteClient.Application.DRARIVEL.Manager;
+using VideoOS.RemoteClient.Application.DRARIVEL;
 
 namespace VideoOS.RemoteClient.Application.Data.Export.Job
 {
