@@ -24,6 +24,7 @@ namespace VideoOS.Mobile.Server.Service.Export
         private readonly object _stateLocker = new object();
         private int? _state;
         private long _fileBytesReceived;
+        private bool _thumbnailDone;
 
         /// <summary>
         /// An export found in the export folder: read from its entry file.
@@ -172,21 +173,20 @@ namespace VideoOS.Mobile.Server.Service.Export
         public Guid ProcessingServerId { get; }
 
         /// <summary>
-        /// Runs each part of the export in turn; a part that fails ends the export with its state.
+        /// Runs the export: its thumbnail once (a thumbnail that fails fails nothing), then the part that makes
+        /// the export, whose progress the export's is.
         /// </summary>
         public void Process(List<CameraRelatedItems> cameras, ISizeLimitation sizeLimitation,
             IExportOperations exportOperations)
         {
-            foreach (var subEntry in _subEntries)
+            if (!_thumbnailDone)
             {
-                subEntry.Process(cameras, sizeLimitation, exportOperations);
-                if (subEntry.State < 0)
-                {
-                    SetState(subEntry.State, true);
-                    return;
-                }
+                _thumbnailDone = true;
+                _subEntries.Take(_subEntries.Count - 1).ToList()
+                    .ForEach(subEntry => subEntry.Process(cameras, sizeLimitation, exportOperations));
             }
 
+            _subEntries.Last().Process(cameras, sizeLimitation, exportOperations);
             OnSubEntriesProgress();
         }
 

@@ -104,7 +104,7 @@ namespace VideoOS.Mobile.Server.Service.Investigations
 
             if (Id != Guid.Empty)
             {
-                PreviousParams = new InvestigationEntryImplementer(this);
+                PreviousParams = new InvestigationEntryImplementer(this) { PreviousParams = null };
             }
 
             Id = investigationParams.InvestigationId;
