@@ -1,12 +1,18 @@
 // Stand-in for Infragistics.Win.UltraWinListView.UltraListView: a Windows Forms list view whose
 // items show their Value under the main column, with the image of the list's ImageList that the
-// item's appearance names by index.
+// item's appearance names by index. ItemSelectionChanged is raised once the selection changed.
 using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Windows.Forms;
 
 namespace Infragistics.Win.UltraWinListView
 {
+    public delegate void ItemSelectionChangedEventHandler(object sender, ItemSelectionChangedEventArgs e);
+
+    public class ItemSelectionChangedEventArgs : System.EventArgs
+    {
+    }
+
     public class UltraListView : ListView, ISupportInitialize
     {
         private readonly ColumnHeader _mainColumn = new ColumnHeader();
@@ -18,7 +24,15 @@ namespace Infragistics.Win.UltraWinListView
             MainColumn = new UltraListViewMainColumn(_mainColumn);
         }
 
+        public new event ItemSelectionChangedEventHandler ItemSelectionChanged;
+
         public new UltraListViewItemsCollection Items { get; }
+
+        protected override void OnSelectedIndexChanged(System.EventArgs e)
+        {
+            base.OnSelectedIndexChanged(e);
+            ItemSelectionChanged?.Invoke(this, new ItemSelectionChangedEventArgs());
+        }
 
         public UltraListViewMainColumn MainColumn { get; }
 
