@@ -257,6 +257,18 @@ namespace VideoOS.Recorder
         void DeleteEvidenceLocks(IEnumerable<EvidenceLock> evidenceLocks);
 
         /// <summary>
+        /// Puts an evidence lock (a sticker) on the tables over the time span and returns its generation.
+        /// </summary>
+        long CreateSticker(string[] tableIds, string headline, DateTime beginTime, DateTime endTime, DateTime expiryTime, string stickerId, string addedBy);
+
+        void RemoveSticker(string[] tableIds, string stickerId);
+
+        /// <summary>
+        /// The evidence locks on the tables of the devices.
+        /// </summary>
+        IEnumerable<StickerInfo> ListStickers(Guid[] deviceIds);
+
+        /// <summary>
         /// One cursor reads across all of the given tables.
         /// </summary>
         IReadTableCursor GetReadTableCursor(IEnumerable<Guid> tableIds);

@@ -506,6 +506,14 @@ namespace VideoOS.Recorder
         }
 
         /// <summary>
+        /// Whether the media database is rebuilding (repairing) a storage
+        /// </summary>
+        public bool IsAnyStorageRebuilding()
+        {
+            return MediaDb != null && MediaDb.RepairInProgress();
+        }
+
+        /// <summary>
         /// Is all the recording storage online - thread safe
         /// </summary>
         public bool AreAllStoragesOnline()

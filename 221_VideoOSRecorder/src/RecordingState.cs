@@ -9,6 +9,10 @@ namespace VideoOS.Recorder
         RecordingStopped,
         RecordingStartPending,
         RecordingInProgress,
-        RecordingStopPending
+        RecordingStopPending,
+        /// <summary>
+        /// The name under which TableInfo's transitions read the stopped state it starts in.
+        /// </summary>
+        Initialized = RecordingStopped
     }
 }

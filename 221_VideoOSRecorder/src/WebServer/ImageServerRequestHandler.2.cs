@@ -471,7 +471,7 @@ internal partial class ImageServerRequestHandler : IRequestHandler
         LiveFeedHandler.Transcoding liveTranscoding = LiveFeedHandler.Transcoding.None;
         if (_alwaysStdJpeg)
         {
-            liveTranscoding = _transcodeAllFrames ? LiveFeedHandler.Transcoding.TranscodeAllFrames : LiveFeedHandler.Transcoding.TranscodeKeyframes;
+            liveTranscoding = _transcodeAllFrames ? LiveFeedHandler.Transcoding.AllFrames : LiveFeedHandler.Transcoding.KeyFramesOnly;
         }
 
         _liveFeedHandler = new LiveFeedHandler(this, _recorderEnvironment, _device, feedHandler, requestId, _requestedFeedId, sendInitialImage, frameRateRelative, frameRateAbsolute,
