@@ -16,6 +16,7 @@ namespace VideoOS.Recorder.DriverEvent
         private Recorder recorder;
 
         private Dictionary<Guid, IDriverEventParserFactory> tcpParserFactories = new Dictionary<Guid, IDriverEventParserFactory>();
+        private Dictionary<Guid, IDriverEventParserFactory> smtpParserFactories = new Dictionary<Guid, IDriverEventParserFactory>();
         private Dictionary<Guid, object> factoryLoaderLocks = new Dictionary<Guid, object>();
 
         public DriverEventHandler(Recorder recorder)
@@ -24,7 +25,7 @@ namespace VideoOS.Recorder.DriverEvent
         }
 
         /// <summary>
-        /// Loads the tcp event parser factories declared in the driver definition.
+        /// Loads the tcp and smtp event parser factories declared in the driver definition.
         /// </summary>
         public void RegisterDriverEventParsers(MainDefinition mainDefinition)
         {
@@ -51,6 +52,15 @@ namespace VideoOS.Recorder.DriverEvent
                                 lock (tcpParserFactories)
                                 {
                                     if (tcpParserFactories.ContainsKey(driverId))
+                                    {
+                                        continue;
+                                    }
+                                }
+                                break;
+                            case notificationtype.smtp:
+                                lock (smtpParserFactories)
+                                {
+                                    if (smtpParserFactories.ContainsKey(driverId))
                                     {
                                         continue;
                                     }
@@ -94,6 +104,12 @@ namespace VideoOS.Recorder.DriverEvent
                                     tcpParserFactories[driverId] = driverEventParserFactory;
                                 }
                                 break;
+                            case notificationtype.smtp:
+                                lock (smtpParserFactories)
+                                {
+                                    smtpParserFactories[driverId] = driverEventParserFactory;
+                                }
+                                break;
                             case notificationtype.alert:
                             case notificationtype.poll:
                             default:
@@ -105,10 +121,23 @@ namespace VideoOS.Recorder.DriverEvent
         }
         public IDriverEventParser CreateTcpParser(Guid driverId)
         {
+            return CreateParser(tcpParserFactories, driverId);
+        }
+
+        /// <summary>
+        /// Creates an SMTP event parser (of camera event mails) for the driver identified by driverId.
+        /// </summary>
+        public IDriverEventParser CreateSmtpParser(Guid driverId)
+        {
+            return CreateParser(smtpParserFactories, driverId);
+        }
+
+        private static IDriverEventParser CreateParser(Dictionary<Guid, IDriverEventParserFactory> parserFactories, Guid driverId)
+        {
              IDriverEventParserFactory driverEventParserFactory = null;
-            lock (tcpParserFactories)
+            lock (parserFactories)
             {
-                if (!tcpParserFactories.TryGetValue(driverId, out driverEventParserFactory))
+                if (!parserFactories.TryGetValue(driverId, out driverEventParserFactory))
                 {
                     driverEventParserFactory = null;
                 }

@@ -10,5 +10,10 @@ namespace VideoOS.Recorder.DriverEvent
         /// Creates a TCP event parser for the driver identified by driverId.
         /// </summary>
         IDriverEventParser CreateTcpParser(Guid driverId);
+
+        /// <summary>
+        /// Creates an SMTP event parser for the driver identified by driverId.
+        /// </summary>
+        IDriverEventParser CreateSmtpParser(Guid driverId);
     }
 }
