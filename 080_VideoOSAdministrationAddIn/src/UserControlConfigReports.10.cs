@@ -11,7 +11,6 @@ using System.Windows.Forms;
 using Infragistics.Win.UltraWinTree;
 using VideoOS.Administration;
 using VideoOS.Administration.AddIn.ConfigReports;
-using VideoOS.Administration.Class;
 using VideoOS.Administration.Client;
 using VideoOS.Administration.Controls;
 using VideoOS.Common.Controls;

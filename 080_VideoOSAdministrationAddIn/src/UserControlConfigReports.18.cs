@@ -8,7 +8,6 @@ using System.Security.Cryptography.X509Certificates;
 using System.Windows.Forms;
 
 using VideoOS.Administration.Controls.PropertyGrid;
-using VideoOS.Administration.Properties;
 using VideoOS.Common.Controls;
 using VideoOS.Common.Controls.Reporting;
 using VideoOS.Common.Integration;
