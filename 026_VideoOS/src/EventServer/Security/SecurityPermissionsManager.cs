@@ -78,7 +78,7 @@ namespace VideoOS.EventServer.Security
                 }
                 if (_loginSettings == null)
                 {
-                    _loginSettings = LoginSettingsCache.GetLoginSettings(Configuration.Instance.ServerFQID.ServerId);
+                    _loginSettings = LoginSettingsCache.GetLoginSettings(VideoOS.Platform.Configuration.Instance.ServerFQID.ServerId);
                 }
                 if (String.IsNullOrEmpty(_loginSettings.ServerProductInfo.ProductVersion))
                 {

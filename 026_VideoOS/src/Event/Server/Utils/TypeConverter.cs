@@ -53,8 +53,6 @@ namespace VideoOS.Event.Server.Utils
                 return Kind.InputEvent;
             if (visualElementObjectType == VisualElementObjectTypes.Server)
                 return Kind.Server;
-            if (visualElementObjectType == VisualElementObjectTypes.Map || visualElementObjectType == VisualElementObjectTypes.Hotzone)
-                return Kind.Map;
             return Guid.Empty;
         }
 
