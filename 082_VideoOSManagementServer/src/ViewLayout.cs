@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Xml;
+using VideoOS.Management.Common;
 using VideoOS.Management.Server.Properties;
 using VideoOS.Utilities.Database;
 using VideoOS.Management.Server.ConfigurationApi;

@@ -4,6 +4,7 @@ using System.Diagnostics;
 using System.Globalization;
 using System.Linq;
 using VideoOS.ConfigurationAPI;
+using VideoOS.Management.Common;
 using VideoOS.Management.Server.Properties;
 using VideoOS.Platform;
 
