@@ -170,20 +170,20 @@ namespace VideoOS.Recorder.DriverEvent
                         string eventXmlFragment = null;
                         // Events that fail to parse, or that parse to an empty fragment, are
                         // dropped silently.
-                        if (EventParsing.ParseDriverEvent(driverEvent, ref eventXmlFragment))
+                        if (EventParsing.ParseDriverEvent(driverEvent, out eventXmlFragment))
                         {
                             if (!string.IsNullOrEmpty(eventXmlFragment))
                             {
-                                Guid hardwareId;
-                                Guid deviceId;
-                                Guid driverEventTypeId;
-                                if (!EventParsing.ParseEventXmlFragmentInformation(eventXmlFragment, out hardwareId, out deviceId, out driverEventTypeId))
+                                string sourceType;
+                                string sourceId;
+                                string driverEventTypeId;
+                                if (!EventParsing.ParseEventXmlFragmentInformation(eventXmlFragment, out sourceType, out sourceId, out driverEventTypeId))
                                 {
                                     Logger.LogError("The source of the event could not be parsed from the received event xml. Xml:\n{DriverXml}", driverEvent);
                                 }
                                 else
                                 {
-                                    eventDataProcessor.ProcessEventData(hardwareId, deviceId, eventXmlFragment);
+                                    eventDataProcessor.ProcessEventData(sourceType, sourceId, eventXmlFragment);
                                 }
                             }
                         }
