@@ -6,6 +6,7 @@ using VideoOS.EventServer.Common.Infrastructure.Repository;
 
 namespace VideoOS.Event.Server
 {
+    using Log = VideoOS.EventServer.Common.Infrastructure.Logging.Log;
     /// <summary>
     /// Blocks the caller until the database opens or Close is called; Start returns true on connect
     /// and false only after Close.

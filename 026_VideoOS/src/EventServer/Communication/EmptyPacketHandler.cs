@@ -10,6 +10,7 @@ using VideoOS.EventServer.Common.Infrastructure.Communication.Data;
 
 namespace VideoOS.EventServer.Communication
 {
+    using Log = VideoOS.EventServer.Common.Infrastructure.Logging.Log;
     /// <summary>
     /// Stands in for a real handler. It marks remote sessions as registered or closed and answers
     /// nothing else.

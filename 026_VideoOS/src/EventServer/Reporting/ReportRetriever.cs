@@ -18,6 +18,7 @@ using VideoOS.EventServer.Maps.Infrastructure.InterCommunication.Client;
 using VideoOS.Central.Util;
 namespace VideoOS.EventServer.Reporting
 {
+    using Log = VideoOS.EventServer.Common.Infrastructure.Logging.Log;
 	/// <summary>
 	/// Gathers a report from the local database and, through one worker thread per secondary
 	/// server, from every secondary server, then waits until each has delivered one result or the

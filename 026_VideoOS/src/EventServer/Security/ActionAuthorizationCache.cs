@@ -13,6 +13,7 @@ using VideoOS.Platform.Util;
 
 namespace VideoOS.EventServer.Security
 {
+    using Log = VideoOS.EventServer.Common.Infrastructure.Logging.Log;
     /// <summary>
     /// Caches permission results per item, action and user. Cache entries are keyed by the tuple,
     /// so the key's equality depends on how FQID and IUser compare.

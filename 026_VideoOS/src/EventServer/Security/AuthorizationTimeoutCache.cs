@@ -13,6 +13,7 @@ using VideoOS.Platform;
 
 namespace VideoOS.EventServer.Security
 {
+    using Log = VideoOS.EventServer.Common.Infrastructure.Logging.Log;
     /// <summary>
     /// A cache that serves a stale result while a single background recheck runs. At most one query
     /// per key is in flight at a time, tracked in _activeQueries.

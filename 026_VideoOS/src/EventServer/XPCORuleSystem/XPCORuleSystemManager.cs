@@ -31,6 +31,7 @@ using VideoOS.EventServer.XPCORuleSystem.EventTypeUpdate;
 
 namespace VideoOS.EventServer.XPCORuleSystem
 {
+    using Log = VideoOS.EventServer.Common.Infrastructure.Logging.Log;
 	internal class XPCORuleSystemManager : IDisposable
 	{
 		private readonly IEnumerable<IDrarivelEventTypeProvider> _eventTypeProviders;

@@ -11,6 +11,7 @@ using VideoOS.EventServer.AccessControl.Plugin;
 
 namespace VideoOS.Event.Server.AccessControl
 {
+    using Log = VideoOS.Event.Server.Utils.Loggers.Log;
     /// <summary>
     /// This class manages the handling of alarms from access control systems.
     /// </summary>

@@ -6,6 +6,7 @@ using VideoOS.Platform.AccessControl.Alarms;
 
 namespace VideoOS.Event.Server.AccessControl
 {
+    using Log = VideoOS.Event.Server.Utils.Loggers.Log;
     /// <summary>
     /// Forwards alarm queries and updates to AccessControlAlarmManager for one access control
     /// system; nothing is done until both the manager and a non-empty AccessControlSystemId are

@@ -25,6 +25,7 @@ using VideoOS.EventServer.Common.Infrastructure.Session;
 
 namespace VideoOS.Event.Server.AccessControl
 {
+    using Log = VideoOS.Event.Server.Utils.Loggers.Log;
     /// <summary>
     /// Class AccessControlServiceImplementation implements the requests of the access control service.
     /// </summary>

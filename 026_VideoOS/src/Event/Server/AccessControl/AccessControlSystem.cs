@@ -39,6 +39,7 @@ using Strings = VideoOS.Event.Server.Resources.Strings.EventServerResources;
 
 namespace VideoOS.Event.Server.AccessControl
 {
+    using Log = VideoOS.Event.Server.Utils.Loggers.Log;
     using VideoOS.Central.Util;
     using VideoOS.Central.Util.Properties.Annotations;
 

@@ -6,6 +6,7 @@ using VideoOS.Event.Server.Utils.Loggers;
 
 namespace VideoOS.Event.Server.AccessControl
 {
+    using Log = VideoOS.Event.Server.Utils.Loggers.Log;
     internal static class LocalizationHelper
     {
         /// <summary>

@@ -15,6 +15,7 @@ using VideoOS.Management.Common;
 
 namespace VideoOS.Event.Server.ActiveDirectory
 {
+    using Log = VideoOS.EventServer.Common.Infrastructure.Logging.Log;
     /// <summary>
     /// Resolves a Windows account through an Active Directory domain controller, optionally
     /// collecting the members of a group from both memberOf and primary group lookups.

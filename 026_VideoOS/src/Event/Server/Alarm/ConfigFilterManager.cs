@@ -21,13 +21,13 @@ using VideoOS.EventServer.XPCORuleSystem;
 using VideoOS.Platform;
 using VideoOS.Platform.AccessControl.Internal;
 using VideoOS.Platform.Data;
-using Log = VideoOS.EventServer.Common.Infrastructure.Logging.Log;
 using EventType = VideoOS.EventServer.Common.Domain.Config.EventType;
 using VideoOS.EventServer.DRARIVEL.Plugins;
 using Integration::VideoOS.Common.Integration.Definition.Event;
 
 namespace VideoOS.Event.Server.Alarm
 {
+    using Log = VideoOS.EventServer.Common.Infrastructure.Logging.Log;
     /// <summary>
     /// The ConfigFilterManager class loads event types from different XPCO subsystems
     /// and provides access to the event types via methods, such as GetEventTypes, GetEventTypeGroups etc.

@@ -16,6 +16,7 @@ using TimeProfile = VideoOS.EventServer.Util.TimeProfile;
 
 namespace VideoOS.Event.Server.Alarm
 {
+    using Log = VideoOS.Event.Server.Utils.Loggers.Log;
     using Configuration = VideoOS.Event.Server.Config.Configuration;
     using VideoOS.EventServer.Common.Domain;
     /// <summary>

@@ -14,6 +14,7 @@ using VideoOS.Utilities.Database.KeyManagement;
 
 namespace VideoOS.Event.Server.Communication
 {
+    using Log = VideoOS.EventServer.Common.Infrastructure.Logging.Log;
     /// <summary>
     /// Starts the corporate feature fetcher and raises FeatureReceived once the management server
     /// has supplied the feature list.

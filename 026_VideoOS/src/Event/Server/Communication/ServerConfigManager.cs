@@ -11,6 +11,7 @@ using VideoOS.EventServer.Common.Infrastructure.Logging;
 
 namespace VideoOS.Event.Server.Communication
 {
+    using Log = VideoOS.EventServer.Common.Infrastructure.Logging.Log;
     /// <summary>
     /// Manages ConfigHost instance for different Server
     /// </summary>

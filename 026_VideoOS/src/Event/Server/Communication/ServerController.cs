@@ -23,6 +23,7 @@ using VideoOS.Platform.Data;
 
 namespace VideoOS.Event.Server.Communication
 {
+    using Log = VideoOS.EventServer.Common.Infrastructure.Logging.Log;
     public class ServerController: IEventActivatorClientProvider,
                                     IServerSessionTokenProvider,
                                     IDisposable, 

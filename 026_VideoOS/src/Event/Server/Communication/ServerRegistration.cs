@@ -21,6 +21,7 @@ using VideoOS.Common.EnvironmentServices;
 
 namespace VideoOS.Event.Server.Communication
 {
+    using Log = VideoOS.EventServer.Common.Infrastructure.Logging.Log;
     /// <summary>
     /// Registers this Event Server with the management service, keeping one stable instance id
     /// across restarts and publishing its address and version.

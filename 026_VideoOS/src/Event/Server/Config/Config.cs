@@ -20,6 +20,7 @@ using VideoOS.EventServer.Utils;
 
 namespace VideoOS.Event.Server.Config
 {
+    using Log = VideoOS.Event.Server.Utils.Loggers.Log;
     public class Config 
     {
         private readonly EventRetentionConfig _eventRetentionConfig;

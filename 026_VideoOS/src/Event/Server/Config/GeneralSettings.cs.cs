@@ -8,6 +8,7 @@ using VideoOS.EventServer.Events.Domain.Retention;
 
 namespace VideoOS.Event.Server.Config
 {
+    using Log = VideoOS.Event.Server.Utils.Loggers.Log;
     /// <summary>
     /// General retention and trace settings are kept in the "generalSettings" XML node. Event
     /// retention is not held here; it is stored in the injected IEventRetentionConfig.

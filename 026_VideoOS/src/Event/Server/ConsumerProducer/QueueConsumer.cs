@@ -7,6 +7,7 @@ using VideoOS.Event.Server.Utils.Loggers;
 
 namespace VideoOS.Event.Server.ConsumerProducer
 {
+    using Log = VideoOS.Event.Server.Utils.Loggers.Log;
     public interface IQueueConsumer
     {
         void Start();

@@ -6,6 +6,7 @@ using VideoOS.EventServer.Common.Infrastructure.Logging;
 
 namespace VideoOS.Event.Server.DB
 {
+    using Log = VideoOS.EventServer.Common.Infrastructure.Logging.Log;
     /// <summary>
     /// Runs all migrations concurrently under one cancellation token that Close, Dispose or a new
     /// Start cancels.

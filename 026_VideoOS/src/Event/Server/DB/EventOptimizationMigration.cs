@@ -6,6 +6,7 @@ using VideoOS.EventServer.Common.Infrastructure.Repository.Exceptions;
 
 namespace VideoOS.Event.Server.DB
 {
+    using Log = VideoOS.EventServer.Common.Infrastructure.Logging.Log;
     public class EventOptimizationMigration: IDbMigration
     {
         /// <summary>

@@ -10,6 +10,7 @@ using VideoOS.EventServer.Common.Infrastructure.Logging;
 
 namespace VideoOS.Event.Server.Diagnostics
 {
+    using Log = VideoOS.EventServer.Common.Infrastructure.Logging.Log;
     /// <summary>
     /// Every counter starts as the Empty counter and is replaced only when the config section names
     /// it, so callers never receive null.

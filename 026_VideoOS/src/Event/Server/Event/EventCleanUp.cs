@@ -11,6 +11,7 @@ using VideoOS.EventServer.Events.Domain.Retention;
 
 namespace VideoOS.Event.Server.Event
 {
+    using Log = VideoOS.Event.Server.Utils.Loggers.Log;
     /// <summary>
     /// Triggers the delete expired events in intervals.
     /// Calculates the percentage of events which should be deleted.

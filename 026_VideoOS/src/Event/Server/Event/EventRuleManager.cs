@@ -11,6 +11,7 @@ using VideoOS.Platform.Data;
 
 namespace VideoOS.Event.Server.Event
 {
+    using Log = VideoOS.Event.Server.Utils.Loggers.Log;
     /// <summary>
     /// handling all rules in the system
     /// </summary>

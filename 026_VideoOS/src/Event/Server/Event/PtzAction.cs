@@ -12,6 +12,7 @@ using VideoOS.EventServer.Common.Infrastructure.Communication;
 
 namespace VideoOS.Event.Server.Event
 {
+    using Log = VideoOS.Event.Server.Utils.Loggers.Log;
     /// <summary>
     /// Moves cameras to presets after per-preset delays; the action id is fixed per instance so
     /// repeated firings of the same rule keep their claim.

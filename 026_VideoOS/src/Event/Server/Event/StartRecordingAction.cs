@@ -10,6 +10,7 @@ using VideoOS.EventServer.Common.Infrastructure.Communication;
 
 namespace VideoOS.Event.Server.Event
 {
+    using Log = VideoOS.Event.Server.Utils.Loggers.Log;
     public class StartRecordingActionData
     {
         private FQID _cameraId;

@@ -17,6 +17,7 @@ using VideoOS.EventServer.Common.Infrastructure.Communication;
 
 namespace VideoOS.Event.Server.Map
 {
+    using Log = VideoOS.Event.Server.Utils.Loggers.Log;
     /// <summary>
     /// This manager will calculate and cache the status for visual elements when requested through the GetStatus method.
     /// Please note that the concrete visual element manager need to implement the IVisualElementStatusProvider interface

@@ -19,6 +19,7 @@ using VideoOS.EventServer.Common.Domain;
 
 namespace VideoOS.Event.Server.Security
 {
+    using Log = VideoOS.Event.Server.Utils.Loggers.Log;
     public abstract class SecurityCommunication
     {
         public abstract bool CheckAccess(Tuple<string, Guid> device, UserId userId);

@@ -20,6 +20,7 @@ using UserType = VideoOS.Common.UserAuthentication.UserType;
 
 namespace VideoOS.Event.Server.Security
 {
+    using Log = VideoOS.EventServer.Common.Infrastructure.Logging.Log;
     /// <summary>
     /// Base class for the Video Management Operations communication to verify security usage.
     /// </summary>

@@ -8,6 +8,7 @@ using VideoOS.EventServer.Common.Infrastructure.Logging;
 
 namespace VideoOS.Event.Server.Session
 {
+    using Log = VideoOS.EventServer.Common.Infrastructure.Logging.Log;
     internal class AccessControlUserIdTransformer : IUserIdTransformer
     {
         AccessControlManager _accessControlManager;

@@ -12,6 +12,7 @@ using VideoOS.EventServer.Common.Infrastructure.Session;
 
 namespace VideoOS.Event.Server.Session
 {
+    using Log = VideoOS.EventServer.Common.Infrastructure.Logging.Log;
     /// <summary>
     /// Cache of user IDs based on session IDs.
     /// </summary>

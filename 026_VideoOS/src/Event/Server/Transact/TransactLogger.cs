@@ -4,6 +4,7 @@ using VideoOS.Transact.Server.Logging;
 
 namespace VideoOS.Event.Server.Transact
 {
+    using Log = VideoOS.Event.Server.Utils.Loggers.Log;
     /// <summary>
     /// Dummy class, which only exist to bind the Transact logger to the Event Server logger
     /// </summary>

@@ -19,6 +19,7 @@ using VideoOS.EventServer.Common.Domain;
 
 namespace VideoOS.Event.Server.UserValidation
 {
+    using Log = VideoOS.Event.Server.Utils.Loggers.Log;
 	/// <summary>
 	/// Validates "TOKEN#&lt;guid&gt;..." strings by asking the management server, caching each
 	/// accepted token under both its full string and its user name until it expires.

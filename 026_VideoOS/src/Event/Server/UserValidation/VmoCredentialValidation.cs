@@ -22,6 +22,7 @@ using VideoOS.EventServer.Common.Domain;
 
 namespace VideoOS.Event.Server.UserValidation
 {
+    using Log = VideoOS.Event.Server.Utils.Loggers.Log;
 	/// <summary>
 	/// Validates users against the security service with retries, caching the outcome per local
 	/// SID. Entries idle for 5 minutes are dropped and entries not checked for 3 minutes are marked

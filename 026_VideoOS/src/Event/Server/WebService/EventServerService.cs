@@ -9,6 +9,7 @@ using VideoOS.Event.Server.Utils.Loggers;
 
 namespace VideoOS.Event.Server.WebService
 {
+    using Log = VideoOS.Event.Server.Utils.Loggers.Log;
     using ServiceHost = System.ServiceModel.ServiceHost;
     /// <summary>
     /// Base class for services that open, close and dispose a fixed set of WCF hosts. Subclasses

@@ -11,6 +11,7 @@ using VideoOS.EventServer.Common.Infrastructure.Session;
 
 namespace VideoOS.Event.Server.WebService
 {
+    using Log = VideoOS.Event.Server.Utils.Loggers.Log;
     /// <summary>
     /// A version of <see cref="WebServiceCommandBase"/> that allows the command class to create audit logs that are session-aware.
     /// </summary>

@@ -5,6 +5,7 @@ using VideoOS.Event.Server.Utils.Loggers;
 
 namespace VideoOS.Event.Server.WebService
 {
+    using Log = VideoOS.Event.Server.Utils.Loggers.Log;
     /// <summary>
     /// Settings for the mapping WebServices
     /// </summary>

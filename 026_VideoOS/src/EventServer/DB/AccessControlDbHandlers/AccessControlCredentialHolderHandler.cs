@@ -18,6 +18,7 @@ using CredentialHolderUpdateException = VideoOS.Event.Server.DB.AlarmDbHandlers.
 
 namespace VideoOS.EventServer.DB.AccessControlDbHandlers
 {
+    using Log = VideoOS.Event.Server.Utils.Loggers.Log;
     /// <summary>
     /// Handles the access control credential holder queries to the database.
     /// </summary>

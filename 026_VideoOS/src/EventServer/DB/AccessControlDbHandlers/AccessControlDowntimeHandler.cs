@@ -18,6 +18,7 @@ using VideoOS.Platform.AccessControl.Internal.Data;
 
 namespace VideoOS.EventServer.DB.AccessControlDbHandlers
 {
+    using Log = VideoOS.Event.Server.Utils.Loggers.Log;
 
     /// <summary>
     /// Handles access control item downtime registration and retrieval. Encapsulates communication with SQL server.

@@ -20,6 +20,7 @@ using VideoOS.EventServer.WebService.AccessControl;
 
 namespace VideoOS.EventServer.DB.AccessControlDbHandlers
 {
+    using Log = VideoOS.Event.Server.Utils.Loggers.Log;
     /// <summary>
     /// Handles the access control event queries to the database.
     /// </summary>

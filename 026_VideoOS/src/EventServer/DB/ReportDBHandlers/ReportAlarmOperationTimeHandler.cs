@@ -10,6 +10,7 @@ using Inf = VideoOS.EventServer.Common.Infrastructure.Repository.DBConnectionMan
 
 namespace VideoOS.EventServer.DB.ReportDBHandlers
 {
+    using Log = VideoOS.EventServer.Common.Infrastructure.Logging.Log;
     public static class ReportAlarmOperationTimeHandler
     {
         

@@ -13,6 +13,7 @@ using VideoOS.EventServer.DRARIVEL.Plugins;
 
 namespace VideoOS.EventServer.DRARIVEL.XpcoRuleItemProviders
 {
+    using Log = VideoOS.EventServer.Common.Infrastructure.Logging.Log;
     /// <summary>
     /// Adapts one plugin definition into event types, event groups and state groups for rules, and
     /// raises ConfigurationChange when configuration of one of the plugin's item kinds changes.

@@ -13,6 +13,7 @@ using VideoOS.EventServer.DRARIVEL.Plugins;
 
 namespace VideoOS.EventServer.DRARIVEL.XpcoRuleItemProviders
 {
+    using Log = VideoOS.EventServer.Common.Infrastructure.Logging.Log;
     /// <summary>
     /// Builds rule event sources from the plugin's item node tree, keeping only kinds that some
     /// event type or action refers to.

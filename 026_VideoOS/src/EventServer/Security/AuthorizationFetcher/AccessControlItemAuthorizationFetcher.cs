@@ -21,6 +21,7 @@ using VideoOS.Event.Server.DB.UserAndDeviceRightDbHandlers;
 
 namespace VideoOS.EventServer.Security.AuthorizationFetcher
 {
+    using Log = VideoOS.EventServer.Common.Infrastructure.Logging.Log;
     /// <summary>
     /// Keeps the access-control rights of each added directory user current: one fetch per user at
     /// a time, with at most one more queued behind it, and a poll that refetches users whose

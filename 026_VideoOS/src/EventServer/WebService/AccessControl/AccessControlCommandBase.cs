@@ -11,6 +11,7 @@ using VideoOS.EventServer.Common.Infrastructure.Session;
 
 namespace VideoOS.EventServer.WebService.AccessControl
 {
+    using Log = VideoOS.Event.Server.Utils.Loggers.Log;
     /// <summary>
     /// Base for access control web service commands. It holds the credential validator passed in by
     /// the constructor and converts errors into AccessControlServiceFault.

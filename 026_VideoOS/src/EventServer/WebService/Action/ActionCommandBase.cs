@@ -8,6 +8,7 @@ using VideoOS.EventServer.Common.Infrastructure.Logging;
 
 namespace VideoOS.EventServer.WebService.Action
 {
+    using Log = VideoOS.EventServer.Common.Infrastructure.Logging.Log;
 	internal class ActionCommandBase : WebServiceAdminCommandBase
 	{
 		public ActionCommandBase(VmoAdminUserValidation vmoAdminUserValidation)

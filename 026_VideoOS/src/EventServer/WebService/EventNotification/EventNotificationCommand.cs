@@ -14,11 +14,11 @@ using Integration::VideoOS.Event.Server.Utils;
 using VideoOS.Event.Server.WebService;
 using VideoOS.Platform;
 using VideoOS.Platform.Data;
-using Log = VideoOS.Event.Server.Utils.Loggers.Log;
 using VideoOS.EventServer.Events.Domain;
 
 namespace VideoOS.EventServer.WebService.EventNotification
 {
+    using Log = VideoOS.Event.Server.Utils.Loggers.Log;
     /// <summary>
     /// EventNotificationCommandBase is the base class for all services within the Event Notification service
     /// This class contains data and function that all Event Notification service classes should have access to

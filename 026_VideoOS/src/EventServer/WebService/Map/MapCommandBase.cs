@@ -11,6 +11,7 @@ using VideoOS.EventServer.Common.Infrastructure.Session;
 
 namespace VideoOS.EventServer.WebService.Map
 {
+    using Log = VideoOS.Event.Server.Utils.Loggers.Log;
     /// <summary>
     /// Base for map web service commands. Each handler logs the error and returns a WCF fault whose
     /// reason text is the fault's description in invariant culture, with code "Sender".

@@ -11,6 +11,7 @@ using VideoOS.EventServer.Util.Resources;
 
 namespace VideoOS.EventServer.XPCORuleSystem.ActionUpdate
 {
+    using Log = VideoOS.EventServer.Common.Infrastructure.Logging.Log;
     /// <summary>
     /// A class for helping manage DRARIVELAction objects in VMO space
     /// </summary>

@@ -14,6 +14,7 @@ using EventSource = VideoOS.Management.Common.EventSource;
 
 namespace VideoOS.EventServer.XPCORuleSystem.EventTypeUpdate
 {
+    using Log = VideoOS.EventServer.Common.Infrastructure.Logging.Log;
     /// <summary>
     /// Brings the server's plugin event types in line with what providers report, and names them.
     /// </summary>

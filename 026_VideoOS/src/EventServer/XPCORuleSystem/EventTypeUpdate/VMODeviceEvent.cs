@@ -11,6 +11,7 @@ using VideoOS.Platform.Data;
 
 namespace VideoOS.EventServer.XPCORuleSystem.EventTypeUpdate
 {
+    using Log = VideoOS.EventServer.Common.Infrastructure.Logging.Log;
     /// <summary>
     /// Represents an event type in the VMO Controller model comming from system
     /// </summary>

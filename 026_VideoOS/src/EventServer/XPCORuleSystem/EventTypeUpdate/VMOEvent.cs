@@ -11,6 +11,7 @@ using VideoOS.Platform.Data;
 
 namespace VideoOS.EventServer.XPCORuleSystem.EventTypeUpdate
 {
+    using Log = VideoOS.EventServer.Common.Infrastructure.Logging.Log;
     /// <summary>
     /// An VMOEvent class represents device or DRARIVEL event. It is used to update a VMOEvent.
     /// </summary>

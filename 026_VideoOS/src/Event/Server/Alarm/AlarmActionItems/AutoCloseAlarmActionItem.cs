@@ -10,6 +10,7 @@ using VideoOS.Platform.Messaging;
 
 namespace VideoOS.Event.Server.Alarm.AlarmActionItems
 {
+    using Log = VideoOS.Event.Server.Utils.Loggers.Log;
     public class AutoCloseAlarmActionItem : IAlarmActionItem
     {
         private readonly Guid _objectId;

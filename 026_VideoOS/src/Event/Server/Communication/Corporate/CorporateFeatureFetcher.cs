@@ -15,6 +15,7 @@ using VideoOS.Utilities.Validation;
 
 namespace VideoOS.Event.Server.Communication.Corporate
 {
+    using Log = VideoOS.EventServer.Common.Infrastructure.Logging.Log;
     /// <summary>
     /// Retries connecting to the management server every second until it connects once, then
     /// registers this server, starts the master key fetcher and reports the corporate features.

@@ -14,6 +14,7 @@ using VideoOS.EventServer.Common.Infrastructure.Logging;
 
 namespace VideoOS.Event.Server.Communication.Corporate
 {
+    using Log = VideoOS.EventServer.Common.Infrastructure.Logging.Log;
     /// <summary>
     /// Real-time communication class for recorded servers. 
     /// Implements IEventActivator (connect actions to engine).

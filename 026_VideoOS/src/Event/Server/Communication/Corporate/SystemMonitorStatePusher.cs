@@ -11,6 +11,7 @@ using VideoOS.IdentityServer.Common.Handlers;
 
 namespace VideoOS.Event.Server.Communication.Corporate
 {
+    using Log = VideoOS.EventServer.Common.Infrastructure.Logging.Log;
     using Event = VideoOS.EventServer.Events.Domain.Entity.Event;
 
     /// <summary>

@@ -10,6 +10,7 @@ using VideoOS.Event.Server.Utils.Loggers;
 
 namespace VideoOS.Event.Server.DB.AlarmDbHandlers
 {
+    using Log = VideoOS.Event.Server.Utils.Loggers.Log;
     /// <summary>
     /// Static helpers that read access control alarms through stored procedures. Every public
     /// lookup logs any failure and returns an empty sequence instead of throwing, so callers cannot

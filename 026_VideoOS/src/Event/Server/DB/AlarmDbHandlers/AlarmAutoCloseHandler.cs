@@ -9,6 +9,7 @@ using FetchSession = VideoOS.Event.Server.Alarm.FetchSession;
 
 namespace VideoOS.Event.Server.DB.AlarmDbHandlers
 {
+    using Log = VideoOS.Event.Server.Utils.Loggers.Log;
     /// <summary>
     /// Handler for alarm auto close related calls towards the database.
     /// </summary>

@@ -9,6 +9,7 @@ using FetchSession = VideoOS.Event.Server.Alarm.FetchSession;
 
 namespace VideoOS.Event.Server.DB.AlarmDbHandlers
 {
+    using Log = VideoOS.Event.Server.Utils.Loggers.Log;
     /// <summary>
     /// Runs the alarm clean up in steps: mark old alarms with SetToBeDeleted, count them with
     /// GetToBeDeleted, then remove them with CleanUp.

@@ -20,6 +20,7 @@ using VideoOS.Platform.Data;
 
 namespace VideoOS.Event.Server.DB.AlarmDbHandlers
 {
+    using Log = VideoOS.Event.Server.Utils.Loggers.Log;
 	/// <summary>
 	/// Reads single alarms through stored procedures that return the alarm as XML, and validates
 	/// and serialises new alarms before handing them to the XPath import.

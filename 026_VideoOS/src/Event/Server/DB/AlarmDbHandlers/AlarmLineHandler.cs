@@ -12,6 +12,7 @@ using VideoOS.EventServer.Utils;
 
 namespace VideoOS.Event.Server.DB.AlarmDbHandlers
 {
+    using Log = VideoOS.Event.Server.Utils.Loggers.Log;
     /// <summary>
     /// Languages used in the stored procedures and scalar functions: T-SQL
     /// Used database: SQL Server

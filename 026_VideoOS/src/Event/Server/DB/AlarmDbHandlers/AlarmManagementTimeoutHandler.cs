@@ -8,6 +8,7 @@ using VideoOS.Event.Server.WebService.Alarm;
 
 namespace VideoOS.Event.Server.DB.AlarmDbHandlers
 {
+    using Log = VideoOS.Event.Server.Utils.Loggers.Log;
     /// <summary>
     /// Unlike the access control lookups, failures here surface as AlarmServiceFaultException
     /// rather than as empty results.

@@ -9,6 +9,7 @@ using VideoOS.EventServer.Utils;
 
 namespace VideoOS.Event.Server.DB.AlarmDbHandlers
 {
+    using Log = VideoOS.Event.Server.Utils.Loggers.Log;
     /// <summary>
     /// Lists lookup data from the alarm store: event messages, alarm messages, states and
     /// priorities.

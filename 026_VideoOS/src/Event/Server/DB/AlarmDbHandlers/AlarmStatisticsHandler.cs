@@ -8,6 +8,7 @@ using VideoOS.Event.Server.WebService.Alarm;
 
 namespace VideoOS.Event.Server.DB.AlarmDbHandlers
 {
+    using Log = VideoOS.Event.Server.Utils.Loggers.Log;
     /// <summary>
     /// Handler for alarm statistics related calls towards the database.
     /// </summary>

@@ -15,6 +15,7 @@ using VideoOS.EventServer.Events.Domain.Retention;
 
 namespace VideoOS.Event.Server.DB.AlarmDbHandlers
 {
+    using Log = VideoOS.Event.Server.Utils.Loggers.Log;
     /// <summary>
     /// Both entry points run Event_DeleteExpired with different parameter sets. The result is true
     /// only when the procedure reports through its output bit that it deleted something.

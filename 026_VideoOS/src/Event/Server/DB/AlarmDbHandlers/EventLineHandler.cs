@@ -19,6 +19,7 @@ using VideoOS.EventServer.Utils;
 
 namespace VideoOS.Event.Server.DB.AlarmDbHandlers
 {
+    using Log = VideoOS.Event.Server.Utils.Loggers.Log;
     /// <summary>
     /// Reads events from the Central schema stored procedures. Every failure is logged and thrown
     /// as an AlarmServiceFaultException, so callers see a single exception type.

@@ -18,6 +18,7 @@ using VideoOS.Platform.Data;
 
 namespace VideoOS.Event.Server.DB.AlarmDbHandlers
 {
+    using Log = VideoOS.Event.Server.Utils.Loggers.Log;
 	/// <summary>
 	/// Reads a single event header by alarm id or header id, using the same output-XML pattern as
 	/// AlarmHandler.

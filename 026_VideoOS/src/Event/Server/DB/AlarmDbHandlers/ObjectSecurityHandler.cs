@@ -7,6 +7,7 @@ using System.Data;
 
 namespace VideoOS.Event.Server.DB.AlarmDbHandlers
 {
+    using Log = VideoOS.EventServer.Common.Infrastructure.Logging.Log;
 	/// <summary>
 	/// Sets the security flag of one object through a stored procedure.
 	/// </summary>

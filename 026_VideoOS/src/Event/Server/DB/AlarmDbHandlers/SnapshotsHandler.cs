@@ -14,6 +14,7 @@ using VideoOS.Platform.Data;
 
 namespace VideoOS.Event.Server.DB.AlarmDbHandlers
 {
+    using Log = VideoOS.Event.Server.Utils.Loggers.Log;
     /// <summary>
     /// Storage access for alarm snapshots through the Central stored procedures; each call opens
     /// and disposes its own connection, so one instance can be reused.

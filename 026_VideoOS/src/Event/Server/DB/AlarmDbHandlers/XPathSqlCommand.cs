@@ -11,6 +11,7 @@ using VideoOS.Event.Server.Utils.Loggers;
 
 namespace VideoOS.Event.Server.DB.AlarmDbHandlers
 {
+    using Log = VideoOS.Event.Server.Utils.Loggers.Log;
     /// <summary>
     /// Builds one parameterised INSERT from column definitions and executes it, optionally
     /// returning SCOPE_IDENTITY, then runs a prepared follow-up procedure that returns the updated

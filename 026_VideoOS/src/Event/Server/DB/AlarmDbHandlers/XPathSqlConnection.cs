@@ -17,6 +17,7 @@ using VideoOS.Platform.Data;
 
 namespace VideoOS.Event.Server.DB.AlarmDbHandlers
 {
+    using Log = VideoOS.Event.Server.Utils.Loggers.Log;
     /// <summary>
     /// Loads XML event records into the alarm database by mapping each element path to a prebuilt
     /// insert command read from the embedded config at construction.

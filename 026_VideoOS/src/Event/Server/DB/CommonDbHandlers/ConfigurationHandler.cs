@@ -12,6 +12,7 @@ using VideoOS.EventServer.Utils;
 
 namespace VideoOS.Event.Server.DB.CommonDbHandlers
 {
+    using Log = VideoOS.Event.Server.Utils.Loggers.Log;
     /// <summary>
     /// Class that handles the database operations of the event configuration
     /// </summary>

@@ -6,6 +6,7 @@ using VideoOS.EventServer.Utils;
 
 namespace VideoOS.Event.Server.DB.CommonDbHandlers
 {
+    using Log = VideoOS.Event.Server.Utils.Loggers.Log;
     /// <summary>
     /// Retrieve database version
     /// </summary>

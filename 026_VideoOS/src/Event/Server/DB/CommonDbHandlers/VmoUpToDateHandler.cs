@@ -8,6 +8,7 @@ using VideoOS.Utilities.Database;
 
 namespace VideoOS.Event.Server.DB.CommonDbHandlers
 {
+    using Log = VideoOS.EventServer.Common.Infrastructure.Logging.Log;
     /// <summary>
     /// Stores a per-plugin up-to-date flag.
     /// </summary>

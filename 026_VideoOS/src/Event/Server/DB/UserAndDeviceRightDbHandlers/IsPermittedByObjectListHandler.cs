@@ -12,6 +12,7 @@ using VideoOS.EventServer.Utils;
 
 namespace VideoOS.Event.Server.DB.UserAndDeviceRightDbHandlers
 {
+    using Log = VideoOS.Event.Server.Utils.Loggers.Log;
     public class IsPermittedByObjectListHandler
     {
 	    public IsPermittedByObjectListHandler()

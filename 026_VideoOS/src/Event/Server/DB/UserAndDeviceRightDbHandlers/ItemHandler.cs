@@ -15,6 +15,7 @@ using VideoOS.Utilities.Database;
 
 namespace VideoOS.Event.Server.DB.UserAndDeviceRightDbHandlers
 {
+    using Log = VideoOS.EventServer.Common.Infrastructure.Logging.Log;
     /// <summary>
     /// Each public method runs exactly one stored procedure in the Central schema through the
     /// retrying connection manager. Only ReadDisabledDevices hides errors; every other method logs

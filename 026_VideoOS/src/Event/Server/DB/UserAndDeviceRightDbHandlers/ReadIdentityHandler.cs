@@ -11,6 +11,7 @@ using VideoOS.EventServer.Utils;
 
 namespace VideoOS.Event.Server.DB.UserAndDeviceRightDbHandlers
 {
+    using Log = VideoOS.Event.Server.Utils.Loggers.Log;
     public class ReadIdentityHandler
     {
 	    public ReadIdentityHandler()

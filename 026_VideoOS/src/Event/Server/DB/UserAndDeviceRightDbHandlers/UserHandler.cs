@@ -9,6 +9,7 @@ using System.Linq;
 
 namespace VideoOS.Event.Server.DB.UserAndDeviceRightDbHandlers
 {
+    using Log = VideoOS.EventServer.Common.Infrastructure.Logging.Log;
     /// <summary>
     /// Writes enterprise user records and rights from the management server into the event
     /// database. Every method logs a failure and rethrows it, so callers see each database error.

@@ -13,6 +13,7 @@ using VideoOS.EventServer.Utils;
 
 namespace VideoOS.Event.Server.DB.UserAndDeviceRightDbHandlers
 {
+    using Log = VideoOS.Event.Server.Utils.Loggers.Log;
     public class UsersPermittedByHandler
     {
 	    public UsersPermittedByHandler()

@@ -11,6 +11,7 @@ using Kind = VideoOS.Platform.Kind;
 
 namespace VideoOS.Event.Server.DRARIVEL.Environment
 {
+    using Log = VideoOS.EventServer.Common.Infrastructure.Logging.Log;
     /// <summary>
     /// Overrides the Bookmark access functionality using the server command service
     /// </summary>

@@ -19,11 +19,11 @@ using VideoOS.Platform;
 using VideoOS.Platform.Proxy.ConfigApi;
 using VideoOS.Platform.Util;
 using VideoOS.WebService.Common.ServerCommandService;
-using Log = VideoOS.EventServer.Common.Infrastructure.Logging.Log;
 using System.Windows.Forms;
 
 namespace VideoOS.Event.Server.DRARIVEL.Environment
 {
+    using Log = VideoOS.EventServer.Common.Infrastructure.Logging.Log;
     using Configuration = VideoOS.Platform.Configuration;
     /// <summary>
     /// Configuration implementation to be used by the Event Server

@@ -36,6 +36,7 @@ using VideoOS.EventServer.DRARIVEL.Plugins;
 
 namespace VideoOS.Event.Server.DRARIVEL.PlugIn
 {
+    using Log = VideoOS.EventServer.Common.Infrastructure.Logging.Log;
     internal class MapPlugInManager : IMapPlugInManager, IMapPlugInProviderInternal
     {
 

@@ -14,6 +14,7 @@ using VideoOS.Common.UserAuthentication;
 
 namespace VideoOS.Event.Server.DRARIVEL.PlugIn
 {
+    using Log = VideoOS.EventServer.Common.Infrastructure.Logging.Log;
     /// <summary>
     /// Holds the items and icons of one map plug-in type, mirrors add, update and delete calls into
     /// a dictionary keyed by item id, and raises events so listeners see changes. One lock guards

@@ -11,6 +11,7 @@ using VideoOS.Platform.Messaging;
 
 namespace VideoOS.Event.Server.DRARIVEL.PlugIn
 {
+    using Log = VideoOS.Event.Server.Utils.Loggers.Log;
 	using Alarm = VideoOS.Platform.Data.Alarm;
 	/// <summary>
 	/// Singleton that holds the plug-in servers by plug-in id and the item type definitions that

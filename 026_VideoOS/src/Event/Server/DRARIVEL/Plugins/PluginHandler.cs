@@ -24,6 +24,7 @@ using VideoOS.EventServer.DRARIVEL.Plugins;
 
 namespace VideoOS.Event.Server.DRARIVEL.Plugins
 {
+    using Log = VideoOS.EventServer.Common.Infrastructure.Logging.Log;
     internal class PluginHandler : IPluginHandler
     {
         private readonly ICommandServiceProvider _commandServiceProvider;

@@ -6,6 +6,7 @@ using VideoOS.EventServer.DRARIVEL.Plugins;
 
 namespace VideoOS.Event.Server.DRARIVEL.Plugins
 {
+    using Log = VideoOS.EventServer.Common.Infrastructure.Logging.Log;
     /// <summary>
     /// Collects plugin item type definitions keyed by item type Guid, keeping only definitions
     /// whose icon tables hold at least MaxIconIndex entries in every size.

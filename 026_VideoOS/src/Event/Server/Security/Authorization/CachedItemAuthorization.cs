@@ -16,6 +16,7 @@ using System.Globalization;
 
 namespace VideoOS.Event.Server.Security.Authorization
 {
+    using Log = VideoOS.EventServer.Common.Infrastructure.Logging.Log;
     /// <summary>
     /// Caches the authorization results of items per user.
     /// A scheduler thread listens for package handler messages and schedules prefetch jobs for the cached users.

@@ -8,6 +8,7 @@ using VideoOS.Utilities.Validation;
 
 namespace VideoOS.Event.Server.Security.MasterKey
 {
+    using Log = VideoOS.EventServer.Common.Infrastructure.Logging.Log;
     /// <summary>
     /// Blocks the calling thread until an EncryptionService can be built from the key reader, or
     /// until Close is called.

@@ -33,6 +33,7 @@ using Constants = VideoOS.Central.Util.Constants;
 
 namespace VideoOS.Event.Server.WebService.Alarm
 {
+    using Log = VideoOS.EventServer.Common.Infrastructure.Logging.Log;
     /// <summary>
     /// One instance serves every client, and calls can run on it at the same time. Any state kept
     /// in fields is shared by all callers and must stay read-only or be thread-safe. Per-call data

@@ -24,6 +24,7 @@ using VideoOS.EventServer.Alarms.Domain.Dto;
 
 namespace VideoOS.Event.Server.WebService.Alarm
 {
+    using Log = VideoOS.EventServer.Common.Infrastructure.Logging.Log;
     using Alarm = VideoOS.Platform.Data.Alarm;
 
     /// <summary>

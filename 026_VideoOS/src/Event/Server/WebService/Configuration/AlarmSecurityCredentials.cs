@@ -5,10 +5,10 @@ using VideoOS.Event.Server.UserValidation;
 using VideoOS.Event.Server.UserValidation.Data;
 using VideoOS.Event.Server.Utils.Loggers;
 using VideoOS.Management.Common;
-using Log = VideoOS.Event.Server.Utils.Loggers.Log;
 
 namespace VideoOS.Event.Server.WebService.Configuration
 {
+    using Log = VideoOS.Event.Server.Utils.Loggers.Log;
     /// <summary>
     /// Implements the web service interface for authenticated access to the alarm security configuration
     /// </summary>

@@ -15,6 +15,7 @@ using VideoOS.EventServer.Alarms.Domain.Configuration;
 
 namespace VideoOS.Event.Server.WebService.Configuration
 {
+    using Log = VideoOS.EventServer.Common.Infrastructure.Logging.Log;
     /// <summary>
     /// Action = CreateAlarmDefinition
     /// </summary>

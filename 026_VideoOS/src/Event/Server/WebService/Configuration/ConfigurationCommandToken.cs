@@ -19,6 +19,7 @@ using VideoOS.Common.UserAuthentication;
 
 namespace VideoOS.Event.Server.WebService.Configuration
 {
+    using Log = VideoOS.EventServer.Common.Infrastructure.Logging.Log;
 	/// <summary>
 	/// Wcf web service class for 4.x SOAP Api.
 	/// </summary>

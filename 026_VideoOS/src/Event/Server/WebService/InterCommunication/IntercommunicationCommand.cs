@@ -29,6 +29,7 @@ using VideoOS.Event.Server.Communication;
 
 namespace VideoOS.Event.Server.WebService.InterCommunication
 {
+    using Log = VideoOS.EventServer.Common.Infrastructure.Logging.Log;
     [ServiceBehavior(InstanceContextMode = InstanceContextMode.Single, ConcurrencyMode = ConcurrencyMode.Multiple, UseSynchronizationContext = false)]
     internal class InterCommunicationCommand : SessionAwareWebServiceCommandBaseFramework, IInterCommunicationCommand, IInterCommunicationCommandToken, IConfigrationReloadToken
     {

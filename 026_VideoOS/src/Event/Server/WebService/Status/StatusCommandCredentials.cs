@@ -16,6 +16,7 @@ using VideoOS.EventServer.Common.Infrastructure.Session;
 
 namespace VideoOS.Event.Server.WebService.Status
 {
+    using Log = VideoOS.Event.Server.Utils.Loggers.Log;
     /// <summary>
     /// One instance serves all calls concurrently, so any field written after construction is
     /// shared across requests without locking.

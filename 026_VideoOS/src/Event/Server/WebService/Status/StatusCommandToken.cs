@@ -14,6 +14,7 @@ using VideoOS.EventServer.Common.Infrastructure.Session;
 
 namespace VideoOS.Event.Server.WebService.Status
 {
+    using Log = VideoOS.Event.Server.Utils.Loggers.Log;
 	/// <summary>
 	/// A single instance serves all calls concurrently. Every field is therefore shared across
 	/// requests, and per-call data must stay in locals.

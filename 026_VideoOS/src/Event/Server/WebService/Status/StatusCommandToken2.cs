@@ -12,6 +12,7 @@ using VideoOS.EventServer.Common.Infrastructure.Session;
 
 namespace VideoOS.Event.Server.WebService.Status
 {
+    using Log = VideoOS.Event.Server.Utils.Loggers.Log;
     /// <summary>
     /// A single shared instance with concurrent calls; fields must not carry per-request data.
     /// </summary>

@@ -10,6 +10,7 @@ using VideoOS.Platform.ConfigurationItems;
 // ReSharper disable once CheckNamespace -> Projectfile not updated
 namespace VideoOS.Event.Server.XPCORuleSystem.EventTypeUpdate
 {
+    using Log = VideoOS.EventServer.Common.Infrastructure.Logging.Log;
     /// <summary>
     /// Creates or updates state groups in the current site's state group folder so they match the
     /// given definitions.
