@@ -218,7 +218,7 @@ namespace VideoOS.Administration.AddIn
                 return;
             }
 
-            if (e == null || e.State.ResultStatus == TaskResultStatus.NotStarted)
+            if (e == null || e.State.ResultStatus == TaskResultStatus.Undefined)
             {
                 throw new ArgumentException("Invalid TaskEndedEventArgs argument in the TaskManager_TaskEnded event.");
             }
@@ -239,7 +239,7 @@ namespace VideoOS.Administration.AddIn
                     var reportTaskData = e.State.TaskData as ReportTaskData;
 
                     // Show an error dialog that a task has been aborted
-                    if (e.State.TaskType == "Save")
+                    if (e.State.Key == "Save")
                     {
                         dialogText = ConfigReportResources.SaveFileError;
                     }
@@ -258,7 +258,7 @@ namespace VideoOS.Administration.AddIn
             }
 
             // If the cancelled state is reported, then someone has determined that a cancellation is needed
-            if (item.State.ResultStatus == TaskResultStatus.Cancelled)
+            if (item.State.ResultStatus == TaskResultStatus.Aborted)
             {
                 // Close down the system
 
@@ -271,7 +271,7 @@ namespace VideoOS.Administration.AddIn
             }
 
             // If it is success, report that on the screen
-            if (item.State.ResultStatus == TaskResultStatus.Success)
+            if (item.State.ResultStatus == TaskResultStatus.Succeeded)
             {
                 // Remove the section
                 _taskList.Remove(item);

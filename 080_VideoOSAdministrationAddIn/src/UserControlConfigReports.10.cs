@@ -83,7 +83,7 @@ namespace VideoOS.Administration.AddIn
                 configReport.AddText(Res.GroupsNotDefined);
             // This also sends 100 when there are no groups, so the progress always ends complete.
             reportProgress(taskState.TaskID, 100);
-            taskState.ResultStatus = TaskResultStatus.Success;
+            taskState.ResultStatus = TaskResultStatus.Succeeded;
         }
 
         [Obsolete("Speaker is terminology that is no longer supported, and will be removed from the product.")]
@@ -125,7 +125,7 @@ namespace VideoOS.Administration.AddIn
             else
                 configReport.AddText(Res.GroupsNotDefined);
             reportProgress(taskState.TaskID, 100);
-            taskState.ResultStatus = TaskResultStatus.Success;
+            taskState.ResultStatus = TaskResultStatus.Succeeded;
         }
 
         private static void AddMetadataGroupsReport(TaskState taskState, ReportProgress reportProgress, AbortRequested abortRequested)
@@ -166,7 +166,7 @@ namespace VideoOS.Administration.AddIn
             else
                 configReport.AddText(Res.GroupsNotDefined);
             reportProgress(taskState.TaskID, 100);
-            taskState.ResultStatus = TaskResultStatus.Success;
+            taskState.ResultStatus = TaskResultStatus.Succeeded;
         }
 
         private static void AddInputGroupsReport(TaskState taskState, ReportProgress reportProgress, AbortRequested abortRequested)
@@ -207,7 +207,7 @@ namespace VideoOS.Administration.AddIn
             else
                 configReport.AddText(Res.GroupsNotDefined);
             reportProgress(taskState.TaskID, 100);
-            taskState.ResultStatus = TaskResultStatus.Success;
+            taskState.ResultStatus = TaskResultStatus.Succeeded;
         }
 
         static private void AddOutputGroupsReport(TaskState taskState, ReportProgress reportProgress, AbortRequested abortRequested)
@@ -248,7 +248,7 @@ namespace VideoOS.Administration.AddIn
             else
                 configReport.AddText(Res.GroupsNotDefined);
             reportProgress(taskState.TaskID, 100);
-            taskState.ResultStatus = TaskResultStatus.Success;
+            taskState.ResultStatus = TaskResultStatus.Succeeded;
         }
 
         static private void AddViewGroupReport(TaskState taskState, ReportProgress reportProgress, AbortRequested abortRequested)
@@ -304,7 +304,7 @@ namespace VideoOS.Administration.AddIn
                 configReport.AddText(Res.GroupsNotDefined);
             }
             reportProgress(taskState.TaskID, 100);
-            taskState.ResultStatus = TaskResultStatus.Success;
+            taskState.ResultStatus = TaskResultStatus.Succeeded;
         }
 
         static private void AddSmartClientProfilesReport(TaskState taskState, ReportProgress reportProgress, AbortRequested abortRequested)
@@ -424,7 +424,7 @@ namespace VideoOS.Administration.AddIn
             }
 
             reportProgress(taskState.TaskID, 100);
-            taskState.ResultStatus = TaskResultStatus.Success;
+            taskState.ResultStatus = TaskResultStatus.Succeeded;
         }
 
         /// <summary>
@@ -585,7 +585,7 @@ namespace VideoOS.Administration.AddIn
             // Reached when there are no profiles, or after all of them are written. An abort
             // inside the loop returns earlier, so Success is not set in that case.
             reportProgress(taskState.TaskID, 100);
-            taskState.ResultStatus = TaskResultStatus.Success;
+            taskState.ResultStatus = TaskResultStatus.Succeeded;
         }
     }
 }

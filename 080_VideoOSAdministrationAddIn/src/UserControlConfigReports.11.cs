@@ -200,7 +200,7 @@ namespace VideoOS.Administration.AddIn
 
 			// Final update. In any case we are done. But if errors have occurred during process then error is presented to user.
 			reportProgress(taskState.TaskID, 100);
-			taskState.ResultStatus = VideoOS.Common.Integration.Threading.TaskResultStatus.Success;
+			taskState.ResultStatus = VideoOS.Common.Integration.Threading.TaskResultStatus.Succeeded;
 		}
 
 		private static void AddTimeProfileReport(VideoOS.Common.Integration.Threading.TaskState taskState, VideoOS.Common.Integration.Threading.ReportProgress reportProgress, VideoOS.Common.Integration.Threading.AbortRequested abortRequested)
@@ -285,7 +285,7 @@ namespace VideoOS.Administration.AddIn
 
 			// Final update. In any case we are done. But if errors have occurred during process then error is presented to user.
 			reportProgress(taskState.TaskID, 100);
-			taskState.ResultStatus = VideoOS.Common.Integration.Threading.TaskResultStatus.Success;
+			taskState.ResultStatus = VideoOS.Common.Integration.Threading.TaskResultStatus.Succeeded;
 		}
 
         private static void AddNotificationReport(VideoOS.Common.Integration.Threading.TaskState taskState, VideoOS.Common.Integration.Threading.ReportProgress reportProgress, VideoOS.Common.Integration.Threading.AbortRequested abortRequested)
@@ -346,7 +346,7 @@ namespace VideoOS.Administration.AddIn
 
 			// Final update. In any case we are done. But if errors have occurred during process then error is presented to user.
 			reportProgress(taskState.TaskID, 100);
-			taskState.ResultStatus = VideoOS.Common.Integration.Threading.TaskResultStatus.Success;
+			taskState.ResultStatus = VideoOS.Common.Integration.Threading.TaskResultStatus.Succeeded;
         }
 
         private static void AddCustomEventReport(VideoOS.Common.Integration.Threading.TaskState taskState, VideoOS.Common.Integration.Threading.ReportProgress reportProgress, VideoOS.Common.Integration.Threading.AbortRequested abortRequested)
@@ -399,7 +399,7 @@ namespace VideoOS.Administration.AddIn
 
 			// Final update. In any case we are done. But if errors have occurred during process then error is presented to user.
 			reportProgress(taskState.TaskID, 100);
-			taskState.ResultStatus = VideoOS.Common.Integration.Threading.TaskResultStatus.Success;
+			taskState.ResultStatus = VideoOS.Common.Integration.Threading.TaskResultStatus.Succeeded;
         }
 
 		/// <summary>
@@ -566,7 +566,7 @@ namespace VideoOS.Administration.AddIn
 			}
 			// Final update. In any case we are done. But if errors have occurred during process then error is presented to user.
 			reportProgress(taskState.TaskID, 100);
-			taskState.ResultStatus = VideoOS.Common.Integration.Threading.TaskResultStatus.Success;
+			taskState.ResultStatus = VideoOS.Common.Integration.Threading.TaskResultStatus.Succeeded;
 		}
 
 		private static void AddDrarivelSubsectionToReport(Role role,

@@ -519,7 +519,7 @@ namespace VideoOS.Administration.AddIn
             }
             // The final 100 covers an empty loop and any rounding that stopped short of 100.
             reportProgress(taskState.TaskID, 100);
-            taskState.ResultStatus = TaskResultStatus.Normal;
+            taskState.ResultStatus = TaskResultStatus.Succeeded;
         }
         
         private static Dictionary<string, string> GenerateFormatedBasicInfo(List<BasicOwnerInfo> basicInfos)
@@ -609,7 +609,7 @@ namespace VideoOS.Administration.AddIn
             }
 
             reportProgress(taskState.TaskID, 100);
-            taskState.ResultStatus = TaskResultStatus.Normal;
+            taskState.ResultStatus = TaskResultStatus.Succeeded;
         }
 
         private static string GetBasicUserStatus(BasicUserStatus status)
@@ -724,7 +724,7 @@ namespace VideoOS.Administration.AddIn
             }
 
             reportProgress(taskState.TaskID, 100);
-            taskState.ResultStatus = TaskResultStatus.Normal;
+            taskState.ResultStatus = TaskResultStatus.Succeeded;
         }
     }
 }

@@ -131,7 +131,7 @@ namespace VideoOS.Administration.AddIn
             // This forces the bar to reach 100 even when the list is empty or rounding in the loop
             // stopped short of it.
             reportProgress(taskState.TaskID, 100);
-            taskState.ResultStatus = TaskResultStatus.OK;
+            taskState.ResultStatus = TaskResultStatus.Succeeded;
         }
 
         private static void WriteDispatchInfo(ConfigurationReport report)
@@ -218,7 +218,7 @@ namespace VideoOS.Administration.AddIn
             }
 
             reportProgress(taskState.TaskID, 100);
-            taskState.ResultStatus = TaskResultStatus.OK;
+            taskState.ResultStatus = TaskResultStatus.Succeeded;
         }
 
         private void AddDrarivelItemNodeReport(TaskState taskState, ReportProgress reportProgress, AbortRequested abortRequested)
@@ -238,7 +238,7 @@ namespace VideoOS.Administration.AddIn
             if (CheckAbortAndSetResult(taskState, abortRequested)) return;
 
             reportProgress(taskState.TaskID, 100);
-            taskState.ResultStatus = TaskResultStatus.OK;
+            taskState.ResultStatus = TaskResultStatus.Succeeded;
         }
 
         private void AddDrarivelPluginReport(TaskState taskState, ReportProgress reportProgress, AbortRequested abortRequested)
@@ -273,7 +273,7 @@ namespace VideoOS.Administration.AddIn
             }
 
             reportProgress(taskState.TaskID, 100);
-            taskState.ResultStatus = TaskResultStatus.OK;
+            taskState.ResultStatus = TaskResultStatus.Succeeded;
         }
         #endregion
 

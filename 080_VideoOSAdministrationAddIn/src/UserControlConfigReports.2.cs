@@ -391,7 +391,7 @@ namespace VideoOS.Administration.AddIn
             if (_syncContext != null)
                 _syncContext.Send(new SendOrPostCallback(ShowReportUsingUIThread), fileName);
             
-            taskState.ResultStatus = TaskResultStatus.Success;
+            taskState.ResultStatus = TaskResultStatus.Succeeded;
         }
 
         /// <summary>
@@ -449,7 +449,7 @@ namespace VideoOS.Administration.AddIn
             // seen by the caller.
             if (abortRequested())
             {
-                taskState.ResultStatus = TaskResultStatus.Abort;
+                taskState.ResultStatus = TaskResultStatus.Aborted;
                 return true;
             }
             return false;
@@ -504,7 +504,7 @@ namespace VideoOS.Administration.AddIn
 
             // OK we are done with this sub task
             reportProgress(taskState.TaskID, 100);
-            taskState.ResultStatus = TaskResultStatus.Success;
+            taskState.ResultStatus = TaskResultStatus.Succeeded;
         }
     }
 }

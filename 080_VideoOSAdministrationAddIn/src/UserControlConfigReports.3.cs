@@ -321,7 +321,7 @@ namespace VideoOS.Administration.AddIn
                 return;
             }
             reportProgress(taskState.TaskID, 100);
-            taskState.ResultStatus = TaskResultStatus.Success;
+            taskState.ResultStatus = TaskResultStatus.Succeeded;
         }
 
         /// <summary>
@@ -538,7 +538,7 @@ namespace VideoOS.Administration.AddIn
                 return;
             }
             reportProgress(taskState.TaskID, 100);
-            taskState.ResultStatus = TaskResultStatus.Success;
+            taskState.ResultStatus = TaskResultStatus.Succeeded;
         }
 
         /// <summary>

@@ -176,7 +176,7 @@ namespace VideoOS.Administration.AddIn
 
             // This is reported even when no walls exist, so the bar always ends at 100.
             reportProgress(taskState.TaskID, 100);
-            taskState.ResultStatus = TaskResultStatus.Success;
+            taskState.ResultStatus = TaskResultStatus.Succeeded;
         }
 
         private static void AddVideoWallInfo(ConfigurationReport report, VideoWall videoWall)
@@ -433,7 +433,7 @@ namespace VideoOS.Administration.AddIn
             }
 
             reportProgress(taskState.TaskID, 100);
-            taskState.ResultStatus = TaskResultStatus.Success;
+            taskState.ResultStatus = TaskResultStatus.Succeeded;
         }
 
         private static void AddServerDashboardToTable(IEnumerable<IConfigurableEntity> entities, SystemDashboardConfiguration dashboard, ref StandardTable table)

@@ -59,7 +59,7 @@ namespace VideoOS.Administration.AddIn
 			}
 
 			reportProgress.Invoke(taskState.TaskID, 100);
-			taskState.ResultStatus = TaskResultStatus.Success;
+			taskState.ResultStatus = TaskResultStatus.Succeeded;
 		}
 
 		/// <summary>
@@ -291,7 +291,7 @@ namespace VideoOS.Administration.AddIn
 			}
 
 			reportProgress.Invoke(taskState.TaskID, 100);
-			taskState.ResultStatus = TaskResultStatus.Success;
+			taskState.ResultStatus = TaskResultStatus.Succeeded;
 		}
 
 		#endregion
@@ -380,7 +380,7 @@ namespace VideoOS.Administration.AddIn
 			}
 
 			reportProgress.Invoke(taskState.TaskID, 100);
-			taskState.ResultStatus = TaskResultStatus.Success;
+			taskState.ResultStatus = TaskResultStatus.Succeeded;
 		}
 
 		private static void AddNetworkInformationSection(ConfigurationReport report, bool publicAccessEnabled, string publicWebserverHostName, int publicWebserverPort)

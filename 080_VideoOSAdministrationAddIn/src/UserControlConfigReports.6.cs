@@ -306,7 +306,7 @@ namespace VideoOS.Administration.AddIn
             }
 
             reportProgress(taskState.TaskID, 100);
-            taskState.ResultStatus = TaskResultStatus.Succeded;
+            taskState.ResultStatus = TaskResultStatus.Succeeded;
         }
 
         private static void AddHardwareRemoteRetrievalSection(ConfigurationReport report, IPHardware hw)

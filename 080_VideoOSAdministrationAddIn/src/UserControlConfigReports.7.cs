@@ -319,7 +319,7 @@ namespace VideoOS.Administration.AddIn
             if (!configuredData)
                 report.AddText(ConfigReportResources.DevicesNotDefined);
 
-            taskState.ResultStatus = TaskResultStatus.Success;
+            taskState.ResultStatus = TaskResultStatus.Succeeded;
         }
 
         /// <summary>

@@ -583,7 +583,7 @@ public partial class UserControlConfigReports : FrameworkUserControl
 
         // Progress is forced to 100 at the end, whatever the counter reached.
         reportProgress(taskState.TaskID, 100);
-        taskState.ResultStatus = TaskResultStatus.Success;
+        taskState.ResultStatus = TaskResultStatus.Succeeded;
     }
 
     /// <summary>
@@ -728,7 +728,7 @@ public partial class UserControlConfigReports : FrameworkUserControl
             report.AddText(ConfigReportResources.GroupsNotDefined);
         }
         reportProgress(taskState.TaskID, 100);
-        taskState.ResultStatus = TaskResultStatus.Success;
+        taskState.ResultStatus = TaskResultStatus.Succeeded;
     }
     #endregion  
 

@@ -90,6 +90,9 @@ namespace VideoOS.Common.Integration.Threading
         public object TaskData { get; }
 
         public TaskResultStatus ResultStatus { get; set; }
+
+        /// <summary>The exception that ended the task, when it failed.</summary>
+        public Exception TaskException { get; set; }
     }
 
     /// <summary>
