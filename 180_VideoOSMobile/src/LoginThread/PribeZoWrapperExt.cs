@@ -52,6 +52,19 @@ namespace VideoOS.Mobile.LoginThread
             }, clientType);
         }
 
+        public static UserContext LoginDrarivelMultiUserContext(string username, string password, bool isAdUser, out Exception exception)
+        {
+            return LoginDrarivelMultiUserContext(username, password, isAdUser, null, out exception);
+        }
+
+        public static UserContext LoginDrarivelMultiUserContext(string clientId, IIdpTokens tokens, string clientType, out Exception exception)
+        {
+            return LoginDrarivelMultiUserContextExt(out exception, () =>
+            {
+                return MultiUserEnvironment.CreateUserContext(clientId, tokens);
+            }, clientType);
+        }
+
         public static UserContext LoginDrarivelMultiUserContext(string clientId, IIdpTokens tokens, out Exception exception)
         {
             return LoginDrarivelMultiUserContextExt(out exception, () =>

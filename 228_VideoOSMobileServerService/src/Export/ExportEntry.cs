@@ -139,6 +139,11 @@ namespace VideoOS.Mobile.Server.Service.Export
         public Action<bool> OnCompletedExport { get; }
 
         /// <summary>
+        /// The session that asked for the export (none for one read from disk).
+        /// </summary>
+        public SharedRef<ICommChannelUserContext> UserContext => _userContext;
+
+        /// <summary>
         /// The queue's exports: each but a file export (fed by its uploads) and an aggregation (processed
         /// periodically while its sub-exports run).
         /// </summary>
