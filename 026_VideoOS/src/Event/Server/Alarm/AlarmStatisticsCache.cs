@@ -11,6 +11,7 @@ using VideoOS.Event.Server.WebService.Alarm;
 
 namespace VideoOS.Event.Server.Alarm
 {
+    using Loggers = VideoOS.Event.Server.Utils.Loggers;
     /// <summary>
     /// Keeps per-device alarm counts keyed by device id, loaded once from the database and then
     /// adjusted in place by state changes. All access to the dictionary goes through the

@@ -7,6 +7,7 @@ using VideoOS.Event.Server.Utils;
 
 namespace VideoOS.Event.Server.Alarm
 {
+    using Loggers = VideoOS.Event.Server.Utils.Loggers;
     /// <summary>
     /// Queues items from any thread and writes them in batches on a single worker thread. Write
     /// failures marked for retry keep the same batch; any other failure drops it.

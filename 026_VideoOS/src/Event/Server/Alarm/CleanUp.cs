@@ -4,6 +4,7 @@ using VideoOS.Event.Server.Utils;
 
 namespace VideoOS.Event.Server.Alarm
 {
+    using Loggers = VideoOS.Event.Server.Utils.Loggers;
     /// <summary>
     /// Purges expired records at a paced rate. The thread ticks once a second: every
     /// SetDeleteInterval ticks it marks records for deletion, and every cleanUpInterval ticks it

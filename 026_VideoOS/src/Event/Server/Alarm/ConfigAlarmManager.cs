@@ -26,6 +26,7 @@ using VideoOS.Utilities.Validation;
 
 namespace VideoOS.Event.Server.Alarm
 {
+    using Loggers = VideoOS.Event.Server.Utils.Loggers;
     /// <summary>
     /// Alarm Definition xml configuration management.
     /// </summary>

@@ -11,6 +11,7 @@ using VideoOS.Event.Server.Utils;
 
 namespace VideoOS.Event.Server.Alarm
 {
+    using Loggers = VideoOS.Event.Server.Utils.Loggers;
     /// <summary>
     /// While UserInc is above 0, a background thread pushes each device's new and in-progress alarm
     /// counts every 3 seconds to the item status and to the server controller.

@@ -6,6 +6,7 @@ using System.Globalization;
 
 namespace VideoOS.Event.Server.Config
 {
+    using Loggers = VideoOS.Event.Server.Utils.Loggers;
     /// <summary>
     /// Watches one settings file and raises PrimaryHostNameChangedEvent whenever the
     /// primaryHostName element read from it differs from the last value seen.

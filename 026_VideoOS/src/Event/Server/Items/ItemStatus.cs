@@ -22,6 +22,7 @@ using VideoOS.EventServer.Common.Infrastructure.Communication;
 
 namespace VideoOS.Event.Server.Items
 {
+    using Loggers = VideoOS.Event.Server.Utils.Loggers;
     /// <summary>
     /// Thread-safe registry of items, indexed four ways: by string id, by Guid, by parent Guid and
     /// by kind. All four indexes are changed together under the write lock, so an item is in every

@@ -11,6 +11,7 @@ using VideoOS.Event.Server.Utils;
 
 namespace VideoOS.Event.Server.UserValidation
 {
+    using Loggers = VideoOS.Event.Server.Utils.Loggers;
     public class TokenValidationEx : TokenValidation
     {
         public TokenValidationEx(IUserIdCache userIdCache)

@@ -12,6 +12,7 @@ using VideoOS.EventServer.Utils;
 
 namespace VideoOS.Event.Server.DB.AlarmDbHandlers
 {
+    using Loggers = VideoOS.Event.Server.Utils.Loggers;
     /// <summary>
     /// Alarm Updates handler operations
     /// </summary>

@@ -20,6 +20,7 @@ using System.Diagnostics.CodeAnalysis;
 
 namespace VideoOS.Event.Server.DB.AlarmDbHandlers
 {
+    using Loggers = VideoOS.Event.Server.Utils.Loggers;
     public class EventsHandler : IDisposable
     {
         private const string LogGroup = "EventHandler";

@@ -14,6 +14,7 @@ using System.Globalization;
 
 namespace VideoOS.Event.Server.DB.CommonDbHandlers
 {
+    using Loggers = VideoOS.Event.Server.Utils.Loggers;
     public class GetEnterpriseSlavesHandler
     {   public virtual EnterpriseSlave[] GetEnterpriseSlaves(Guid IDRole)
         {
