@@ -29,7 +29,6 @@ namespace VideoOS.Recorder
     internal static class ArchiveStorageCreationFaults
     {
         public const int CannotAccessPath = 41;
-        public const int CreateStorageDatabase = 42;
-        public const int ArchiveStorageNotFound = 43;
+        public const int ArchiveStorageNotFound = 42;
     }
 }
