@@ -35,6 +35,7 @@ namespace VideoOS.Recorder
     using VideoOS.Rules.Adapters;
     using LogLevel = Microsoft.Extensions.Logging.LogLevel;
     using PrivacyMask = VideoOS.Management.Common.PrivacyMask;
+    using Device = VideoOS.Common.Integration.Configuration.Device;
 
     /// <summary>
     /// Class responsible for all configuration dataset operations.
