@@ -1,8 +1,10 @@
+using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.Configuration;
 using System.IO;
 using System.Reflection;
 using System.Xml;
+using VideoOS.Mobile.Management;
 using VideoOS.Mobile.Server.Service.Configuration.Group;
 using VideoOS.Mobile.Server.Service.Configuration.Section;
 using VideoOS.Platform;
@@ -51,6 +53,21 @@ namespace VideoOS.Mobile.Server.Service.Configuration
             _proxyApiGateway ?? (_proxyApiGateway = ConfigurationManager.GetSection("ProxyApiGateway") as ProxyApiGatewaySection ?? new ProxyApiGatewaySection());
 
         private ProxyApiGatewaySection _proxyApiGateway;
+
+        /// <summary>
+        /// The system information account of the mobile server item's settings (set in the admin plug-in).
+        /// </summary>
+        public string SystemInfoUserName { get; private set; }
+
+        public string SystemInfoPassword { get; private set; }
+
+        public void InitFromConfigSettings(Dictionary<string, string> settings)
+        {
+            settings.TryGetValue(Definitions.SystemInfoUserName, out var userName);
+            settings.TryGetValue(Definitions.SystemInfoPassword, out var password);
+            SystemInfoUserName = userName;
+            SystemInfoPassword = password;
+        }
 
         public bool HasHttp => HttpMetaChannel.Address.Enabled;
 
