@@ -7,6 +7,7 @@ using VideoOS.Event.Server.UserValidation.Data;
 using VideoOS.Event.Server.Utils;
 using VideoOS.EventServer.Security;
 using VideoOS.EventServer.Security.Authorization;
+using VideoOS.EventServer.Common.Domain;
 using VideoOS.EventServer.Utils;
 using VideoOS.EventServer.Common.Domain.Security.Action;
 

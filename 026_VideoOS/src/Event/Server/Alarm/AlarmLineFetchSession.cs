@@ -8,6 +8,7 @@ using VideoOS.Event.Server.Alarm.FetchSession;
 using VideoOS.Event.Server.UserValidation.Data;
 using VideoOS.Event.Server.Security;
 using VideoOS.EventServer.Security.Authorization;
+using VideoOS.EventServer.Common.Domain;
 using VideoOS.Platform.AccessControl.Internal;
 using VideoOS.Event.Server.DB.AlarmDbHandlers;
 using VideoOS.Event.Server.AccessControl;

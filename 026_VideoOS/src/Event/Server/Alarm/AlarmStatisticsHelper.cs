@@ -6,6 +6,7 @@ using VideoOS.Event.Server.Security;
 using VideoOS.Event.Server.UserValidation.Data;
 using VideoOS.Event.Server.Utils;
 using VideoOS.EventServer.Security.Authorization;
+using VideoOS.EventServer.Common.Domain;
 using VideoOS.Platform;
 using VideoOS.Platform.AccessControl.Internal;
 using VideoOS.Event.Server.WebService.Alarm;

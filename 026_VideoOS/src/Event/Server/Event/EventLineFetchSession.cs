@@ -9,6 +9,7 @@ using VideoOS.Event.Server.UserValidation.Data;
 using VideoOS.Event.Server.Utils;
 using VideoOS.Event.Server.WebService.Alarm;
 using VideoOS.EventServer.Security.Authorization;
+using VideoOS.EventServer.Common.Domain;
 
 namespace VideoOS.Event.Server.Event
 {

@@ -8,6 +8,7 @@ using System.Text;
 using System.Xml;
 using VideoOS.EventServer.AccessControl.Data;
 using VideoOS.EventServer.Security.Authorization;
+using VideoOS.EventServer.Common.Domain;
 using VideoOS.Event.Server.AccessControl;
 using VideoOS.Event.Server.ConsumerProducer;
 using VideoOS.Event.Server.Security;

@@ -6,6 +6,7 @@ namespace VideoOS.EventServer.GisMap.Environment
     using VideoOS.EventServer.GisMap.Environment.Utilities;
     using VideoOS.EventServer.GisMap.Interface;
     using VideoOS.EventServer.Security.Authorization;
+    using VideoOS.EventServer.Common.Domain;
 
     /// <summary>
     /// Translates the event server's permission check into the map module's own authorization enum.

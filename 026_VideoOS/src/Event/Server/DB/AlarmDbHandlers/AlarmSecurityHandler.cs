@@ -9,6 +9,7 @@ using VideoOS.Event.Server.WebService.Alarm;
 using VideoOS.Event.Server.WebService.Configuration;
 using VideoOS.EventServer.Security;
 using VideoOS.EventServer.Security.Authorization;
+using AuthorizationType = VideoOS.EventServer.Common.Domain.AuthorizationType;
 using VideoOS.EventServer.Utils;
 using VideoOS.Platform;
 using VideoOS.Platform.Util;
