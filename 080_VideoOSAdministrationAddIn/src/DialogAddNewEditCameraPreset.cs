@@ -518,7 +518,7 @@ namespace VideoOS.Administration.AddIn
             activated = true;
         }
 
-        private static Drivers.IPtz PtzDevice(Configuration.Device device)
+        private static Drivers.IPtz PtzDevice(Common.Integration.Configuration.Device device)
         {
             return DeviceProxies.GetDeviceProxyPtz(device);
         }
