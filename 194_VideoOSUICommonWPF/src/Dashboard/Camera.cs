@@ -149,19 +149,19 @@ namespace VideoOS.UI.Common.WPF.Dashboard
             {
                 switch (CameraDetailedState)
                 {
-                    case CameraState.ConnectionBroken:
+                    case VideoOS.Common.Definition.CameraState.ConnectionBroken:
                         return resources.Strings.CameraState_ConnectionBroken;
-                    case CameraState.DatabaseRepair:
+                    case VideoOS.Common.Definition.CameraState.DatabaseRepair:
                         return resources.Strings.CameraState_DbRepair;
-                    case CameraState.LicenseError:
+                    case VideoOS.Common.Definition.CameraState.LicenseError:
                         return resources.Strings.CameraState_LicenseError;
-                    case CameraState.Overflow:
+                    case VideoOS.Common.Definition.CameraState.Overflow:
                         return resources.Strings.CameraState_Overflow;
                     // Generating and Ok are normal states and show no tooltip text.
-                    case CameraState.Generating:
-                    case CameraState.Ok:
+                    case VideoOS.Common.Definition.CameraState.Generating:
+                    case VideoOS.Common.Definition.CameraState.Ok:
                         return string.Empty;
-                    case CameraState.WriteDatabaseError:
+                    case VideoOS.Common.Definition.CameraState.WriteDatabaseError:
                         return resources.Strings.CameraState_WriteDatabaseError;
                     default:
                         return string.Empty;

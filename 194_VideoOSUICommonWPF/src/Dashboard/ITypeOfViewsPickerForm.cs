@@ -14,7 +14,8 @@ namespace VideoOS.UI.Common.WPF.Dashboard
         Camera = 4,
         CameraGroup = 8,
         CameraGrouping = 16,
-        ServerGrouping = 32
+        ServerGrouping = 32,
+        All = Server | ServerType | Camera | CameraGroup | CameraGrouping | ServerGrouping
     }
 
     public interface IConfigurableEntity

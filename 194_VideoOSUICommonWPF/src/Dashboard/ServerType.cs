@@ -1,5 +1,5 @@
 using System;
-using VideoOS.Common.Definition;
+using VideoOS.Common.Services;
 
 namespace VideoOS.UI.Common.WPF.Dashboard
 {
@@ -22,9 +22,9 @@ namespace VideoOS.UI.Common.WPF.Dashboard
         {
             get
             {
-                if (ServerTypeId == RegisteredServiceTypes.RecordingService)
+                if (ServerTypeId == ServiceTypes.ServiceType_RecordingService)
                     return ReportNameRecorderOverview;
-                if (ServerTypeId == RegisteredServiceTypes.FailoverService)
+                if (ServerTypeId == ServiceTypes.ServiceType_FailoverService)
                     return ReportNameFailoverOverview;
                 return ReportNameServerOverview;
             }
@@ -32,7 +32,7 @@ namespace VideoOS.UI.Common.WPF.Dashboard
 
         public bool IsFailoverServer()
         {
-            return ServerTypeId == RegisteredServiceTypes.FailoverService;
+            return ServerTypeId == ServiceTypes.ServiceType_FailoverService;
         }
 
         /// <summary>
