@@ -22,13 +22,13 @@ namespace VideoOS.Mobile.Server.Service.Export.Common
     internal class ChangeFolderAction : ISyncAction
     {
         private readonly Action<string> _setFolder;
-        private readonly List<IEntryManager> _entryManagers;
+        private readonly IEnumerable<IEntryManager> _entryManagers;
         private readonly Dictionary<IEntryManager, Func<string>> _workFolderGetters;
         private readonly ProgressTracker _progressTracker = new ProgressTracker();
         private ChangeFolderParams _params;
         private Dictionary<IEntryManager, List<Guid>> _oldEntries;
 
-        public ChangeFolderAction(Action<string> setFolder, List<IEntryManager> entryManagers,
+        public ChangeFolderAction(Action<string> setFolder, IEnumerable<IEntryManager> entryManagers,
             Dictionary<IEntryManager, Func<string>> workFolderGetters)
         {
             _setFolder = setFolder;

@@ -21,7 +21,7 @@ namespace VideoOS.Mobile.Server.Service.Export.Helpers
             }
         }
 
-        internal static void DeletExports(Func<Guid, Guid, FootageChannelsManager, ErrorCodes> exportDeleter, IEnumerable<Guid> exportIds, Guid investigationId, FootageChannelsManager footageChannlesManager)
+        internal static void DeletExports(Func<Guid, Guid, FootageChannelsManager, ErrorCodes> exportDeleter, IEnumerable<Guid> exportIds, Guid investigationId, FootageChannelsManager footageChannlesManager = null)
         {
             foreach (var exportId in exportIds)
             {
