@@ -23,8 +23,34 @@ namespace Owin
             {
                 throw new ArgumentNullException(nameof(configuration));
             }
+            // Controllers are looked for among the loaded assemblies' types; a type that this runtime
+            // cannot load (a WPF control under Mono) is no controller rather than a failed request.
+            if (configuration.Services.GetHttpControllerTypeResolver()?.GetType() == typeof(System.Web.Http.Dispatcher.DefaultHttpControllerTypeResolver))
+            {
+                configuration.Services.Replace(typeof(System.Web.Http.Dispatcher.IHttpControllerTypeResolver), new LoadableControllerTypeResolver());
+            }
             var invoker = new HttpMessageInvoker(new HttpServer(configuration), true);
             return builder.Use(typeof(WebApiMiddleware), invoker, configuration);
+        }
+
+        private sealed class LoadableControllerTypeResolver : System.Web.Http.Dispatcher.DefaultHttpControllerTypeResolver
+        {
+            public LoadableControllerTypeResolver() : base(IsControllerType)
+            {
+            }
+
+            private static bool IsControllerType(Type type)
+            {
+                try
+                {
+                    return type != null && type.IsClass && type.IsVisible && !type.IsAbstract && typeof(IHttpController).IsAssignableFrom(type)
+                        && type.Name.EndsWith("Controller", StringComparison.OrdinalIgnoreCase);
+                }
+                catch (TypeLoadException)
+                {
+                    return false;
+                }
+            }
         }
 
         private sealed class WebApiMiddleware : OwinMiddleware
