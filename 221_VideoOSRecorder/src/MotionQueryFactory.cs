@@ -7,7 +7,7 @@ using VideoOS.Common.Media;
 
 using VideoOS.Management.Common;
 using VideoOS.Recorder.ObjectModel;
-using PrivacyMaskConfiguration = VideoOS.Recorder.ObjectModel.PrivacyMaskConfiguration;
+using PrivacyMaskConfiguration = VideoOS.Common.Integration.Media.PrivacyMaskConfiguration;
 
 namespace VideoOS.Recorder
 {
@@ -124,7 +124,7 @@ namespace VideoOS.Recorder
                 privacyMaskArea = new FillableGridArea(privacyMask.Mask.NumberOfXCells, privacyMask.Mask.NumberOfYCells);
                 // Only privacy methods that are not included in motion detection contribute
                 // excluded cells.
-                foreach (PrivacyMask.Cell cell in privacyMask.Mask.Methods.Where(m => !m.IncludedInMotionDetection).SelectMany(m => m.Cells))
+                foreach (VideoOS.Management.Common.PrivacyMask.Cell cell in privacyMask.Mask.Methods.Where(m => !m.IncludedInMotionDetection).SelectMany(m => m.Cells))
                 {
                     privacyMaskArea.SetRegion(cell.X, cell.Y, true);
                 }

@@ -13,7 +13,7 @@ using VideoOS.Recorder.ObjectModel;
 using VideoOS.Recorder.WebServer;
 using VideoOS.Vms.Utilities.Diagnostics;
 using Device = VideoOS.Recorder.ObjectModel.Device;
-using PrivacyMaskConfiguration = VideoOS.Recorder.ObjectModel.PrivacyMaskConfiguration;
+using PrivacyMaskConfiguration = VideoOS.Common.Integration.Media.PrivacyMaskConfiguration;
 
 namespace VideoOS.Recorder
 {

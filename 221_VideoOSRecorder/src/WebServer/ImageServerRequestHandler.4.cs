@@ -15,7 +15,7 @@ using System.Xml;
 using System.Globalization;
 using System.Text;
 using VideoOS.Common.Integration.Logging;
-using PrivacyMaskConfiguration = VideoOS.Recorder.ObjectModel.PrivacyMaskConfiguration;
+using PrivacyMaskConfiguration = VideoOS.Common.Integration.Media.PrivacyMaskConfiguration;
 
 namespace VideoOS.Recorder.WebServer
 {
