@@ -149,6 +149,7 @@ using VideoOS.Event.Server.Security.Fips;
 using VideoOS.Event.Server.Session;
 using VideoOS.Event.Server.Utils;
 using VideoOS.Event.Server.Utils.Loggers;
+using LogWrapper = VideoOS.EventServer.Common.Infrastructure.Logging.LogWrapper;
 using VideoOS.Event.Server.Utils.VmsTokenProvider;
 using VideoOS.Event.Server.WebService;
 using VideoOS.Event.Server.WebService.InterCommunication.Client;

@@ -6,7 +6,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using VideoOS.Common.Crypto;
 using VideoOS.Common.EnvironmentServices;
-using VideoOS.Diagnostics.Logging;
+using Microsoft.Extensions.Logging;
 using VideoOS.EventServer.Common.Infrastructure.Authorization;
 using VideoOS.IdentityServer.Common;
 using VideoOS.IdentityServer.Common.Handlers;
@@ -28,14 +28,14 @@ namespace VideoOS.Event.Server.Utils.VmsTokenProvider
         private readonly IFileService _fileService;
         private readonly ITokenCacheFactory _tokenCacheFactory;
         private readonly IVmsAddressResolver _vmsAddressResolver;
-        private readonly ILog _logger;
+        private readonly ILogger _logger;
         private readonly ManualResetEvent _waitForInitialization = new ManualResetEvent(false);
         private readonly CancellationTokenSource _cancellationTokenSource = new CancellationTokenSource();
         private readonly object _tokenCacheLock = new object();
         private Uri _idpAddress;
 
         public VmsTokenProvider(ISecretHandler secretHandler, IDataLocation dataLocation, IFileService fileService,
-            ITokenCacheFactory tokenCacheFactory, IVmsAddressResolver vmsAddressResolver, ILog logger)
+            ITokenCacheFactory tokenCacheFactory, IVmsAddressResolver vmsAddressResolver, ILogger logger)
         {
             _secretHandler = secretHandler ?? throw new ArgumentNullException(nameof(secretHandler));
             _dataLocation = dataLocation ?? throw new ArgumentNullException(nameof(dataLocation));
@@ -96,7 +96,7 @@ namespace VideoOS.Event.Server.Utils.VmsTokenProvider
                     TokenCache = _tokenCacheFactory.Create(_idpAddress, clientRegistrationId, secret, ScopeConstants.ManagementServerScope);
                     ServerLogsTokenCache = _tokenCacheFactory.Create(_idpAddress, clientRegistrationId, secret, ScopeConstants.ServerLogsScope);
                 }
-                _logger.LogInfo("Successfully created/updated token cache");
+                _logger.LogInformation("Successfully created/updated token cache");
             }
             catch (SecretException e)
             {
