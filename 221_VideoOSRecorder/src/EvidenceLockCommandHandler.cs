@@ -200,7 +200,7 @@ namespace VideoOS.Recorder
                 catch (FailedApplyStickerException ex)
                 {
                     Logger.LogWarning("HandleSetStickerMethod - Setting sticker method failed for table: '{0}'. Exception: '{1}'", device, ex);
-                    response.AddFailedDevice(device);
+                    response.AddFailedDevice(device, EvidenceLockResponseCode.MediaDBError);
                     // The response carries a single message, so when several devices fail it ends
                     // up holding the text of the last failure.
                     response.ChangeMessage(ex.Message);
@@ -245,7 +245,7 @@ namespace VideoOS.Recorder
                 catch (FailedApplyStickerException ex)
                 {
                     Logger.LogWarning("HandleRemoveStickerMethod - Removing sticker on table '{0}' failed for group: '{1}'. Exception: '{2}'", device, cmd.Id, ex);
-                    response.AddFailedDevice(device);
+                    response.AddFailedDevice(device, EvidenceLockResponseCode.MediaDBError);
                     response.ChangeMessage(ex.Message);
                 }
             }
@@ -317,7 +317,7 @@ namespace VideoOS.Recorder
                 catch (FailedApplyStickerException ex)
                 {
                     recorderEnvironment.EngineLogger.LogWarning("HandleUpdateStickerMethod - Updating sticker method failed for table: {0}. Exception: {1}", device, ex);
-                    response.AddFailedDevice(device);
+                    response.AddFailedDevice(device, EvidenceLockResponseCode.MediaDBError);
                     response.ChangeMessage(ex.Message);
                 }
             }

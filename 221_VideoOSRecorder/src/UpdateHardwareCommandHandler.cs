@@ -169,7 +169,7 @@ namespace VideoOS.Recorder
 				// If hardware is started, stop the hardware first
 				if (hardware.IsStarted)
 				{
-					responseSink.ProcessSync(new StopHardwareCommand(hardware.Id), callContextInfo);
+					responseSink.ProcessSync(new StopHardwareCommand(hardware.Id, false), callContextInfo);
 				}
 
 				string oldHardwareUri = hardware.Uri.ToString();
@@ -308,7 +308,7 @@ namespace VideoOS.Recorder
 				// If hardware is started, stop the hardware first
 				if (hardware.IsStarted)
 				{
-					responseSink.ProcessSync(new StopHardwareCommand(hardware.Id), callContextInfo);
+					responseSink.ProcessSync(new StopHardwareCommand(hardware.Id, false), callContextInfo);
 				}
 
 				HardwareConfiguration hardwareConfig = ConfigurationLookupProvider.GetHardwareConfiguration(command.HardwareId);
@@ -370,7 +370,7 @@ namespace VideoOS.Recorder
 					if (hardware.IsStarted)
 					{
 						Logger.LogInformation("(UpdateHardwareCommand->UpdateHardwareState) Begin stopping hardware. HardwareId: {0}", hardware.Id);
-						responseSink.ProcessSync(new StopHardwareCommand(hardware.Id), callContextInfo);
+						responseSink.ProcessSync(new StopHardwareCommand(hardware.Id, false), callContextInfo);
 					}
 				}
 				else
