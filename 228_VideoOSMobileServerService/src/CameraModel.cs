@@ -28,7 +28,7 @@ namespace VideoOS.Mobile.Server.Service
         public string Id { get; set; }
 
         // Constructor
-        public CameraModel(ViewGroupTree ViewTree)
+        public CameraModel(IViewGroupTree ViewTree)
         {
             _type = ViewTree.ItemType;
             Name = ViewTree.ItemName;

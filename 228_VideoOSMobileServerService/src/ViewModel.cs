@@ -35,7 +35,7 @@ namespace VideoOS.Mobile.Server.Service
 
         private List<CameraModel> _subItems = new List<CameraModel>();
 
-        public ViewModel(ViewGroupTree ViewTree)
+        public ViewModel(IViewGroupTree ViewTree)
         {
             _type = ViewTree.ItemType;
             Name = ViewTree.ItemName;
@@ -47,7 +47,7 @@ namespace VideoOS.Mobile.Server.Service
         /// <summary>
         /// Depth-first walk: cameras are collected, every other node is searched further.
         /// </summary>
-        private void FindCameras(ViewGroupTree ViewTree)
+        private void FindCameras(IViewGroupTree ViewTree)
         {
             foreach (var tree in ViewTree.GetMembersList())
             {

@@ -30,7 +30,7 @@ namespace VideoOS.Mobile.Server.Service.DataItem
         /// <summary>
         /// Views nested below other views are also added, as the walk goes on past each view.
         /// </summary>
-        private void IterateInViewTrees(ViewGroupTree tree)
+        private void IterateInViewTrees(IViewGroupTree tree)
         {
                 if (tree.ItemType == ViewItemType.View)
                 {
