@@ -390,8 +390,8 @@ namespace VideoOS.UI.Common.WPF.Dashboard.List
                 if (sids == null)
                     return;
                 // Hidden state types are subscribed as well, so their updates reach the items too.
-                var allStates = new List<int>(MonitorStateTypes.AllServerTypes);
-                allStates.AddRange(MonitorStateTypes.HiddenServerTypes);
+                var allStates = new List<int>(PerformanceStateRuleConfigType.ServerTypes);
+                allStates.AddRange(PerformanceStateRuleConfigType.HiddenServerTypes);
                 ProcessInitStatesAsync(new[] { server.Id }, allStates.ToArray(), 0);
             }
             finally
@@ -412,8 +412,8 @@ namespace VideoOS.UI.Common.WPF.Dashboard.List
                 var sids = UpdateSelectedServers(servers.ToArray());
                 if (sids == null)
                     return;
-                var allStates = new List<int>(MonitorStateTypes.AllServerTypes);
-                allStates.AddRange(MonitorStateTypes.HiddenServerTypes);
+                var allStates = new List<int>(PerformanceStateRuleConfigType.ServerTypes);
+                allStates.AddRange(PerformanceStateRuleConfigType.HiddenServerTypes);
                 ProcessInitStatesAsync(sids, allStates.ToArray(), 0);
             }
             finally
@@ -496,8 +496,8 @@ namespace VideoOS.UI.Common.WPF.Dashboard.List
                 var sids = UpdateSelectedCameras(cameras);
                 if (sids == null)
                     return;
-                var allStates = new List<int>(MonitorStateTypes.AllCameraTypes);
-                allStates.AddRange(MonitorStateTypes.HiddenCameraTypes);
+                var allStates = new List<int>(PerformanceStateRuleConfigType.CameraTypes);
+                allStates.AddRange(PerformanceStateRuleConfigType.HiddenCameraTypes);
                 ProcessInitStatesAsync(new[] { camera.Id }, allStates.ToArray(), 1);
             }
             finally
@@ -528,8 +528,8 @@ namespace VideoOS.UI.Common.WPF.Dashboard.List
                 var sids = UpdateSelectedCameras(cameras);
                 if (sids == null)
                     return;
-                var allStates = new List<int>(MonitorStateTypes.AllCameraTypes);
-                allStates.AddRange(MonitorStateTypes.HiddenCameraTypes);
+                var allStates = new List<int>(PerformanceStateRuleConfigType.CameraTypes);
+                allStates.AddRange(PerformanceStateRuleConfigType.HiddenCameraTypes);
                 ProcessInitStatesAsync(sids, allStates.ToArray(), 1);
             }
             finally

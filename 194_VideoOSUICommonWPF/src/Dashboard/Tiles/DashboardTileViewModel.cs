@@ -486,13 +486,13 @@ namespace VideoOS.UI.Common.WPF.Dashboard.Tiles
         private bool StateTypeMatch(IState newStates)
         {
             if (DashboardTile.TileType == DashboardTileType.Camera &&
-                MonitorStateTypes.HiddenCameraTypes.Contains(newStates.StateType))
+                PerformanceStateRuleConfigType.HiddenCameraTypes.Contains(newStates.StateType))
             {
                 return true;
             }
 
             if (DashboardTile.TileType == DashboardTileType.Server &&
-                MonitorStateTypes.HiddenServerTypes.Contains(newStates.StateType))
+                PerformanceStateRuleConfigType.HiddenServerTypes.Contains(newStates.StateType))
             {
                 return true;
             }
@@ -587,8 +587,8 @@ namespace VideoOS.UI.Common.WPF.Dashboard.Tiles
             }
 
             // Hidden types are listed first, followed by all server types.
-            var hiddenServerTypes = new List<int>(MonitorStateTypes.HiddenServerTypes);
-            hiddenServerTypes.AddRange(MonitorStateTypes.AllServerTypes);
+            var hiddenServerTypes = new List<int>(PerformanceStateRuleConfigType.HiddenServerTypes);
+            hiddenServerTypes.AddRange(PerformanceStateRuleConfigType.ServerTypes);
             eventIds = hiddenServerTypes.ToArray();
 
             if (!_allItems)
@@ -619,8 +619,8 @@ namespace VideoOS.UI.Common.WPF.Dashboard.Tiles
                         .ToString());
             }
 
-            var hiddenCameraTypes = new List<int>(MonitorStateTypes.HiddenCameraTypes);
-            hiddenCameraTypes.AddRange(MonitorStateTypes.AllCameraTypes);
+            var hiddenCameraTypes = new List<int>(PerformanceStateRuleConfigType.HiddenCameraTypes);
+            hiddenCameraTypes.AddRange(PerformanceStateRuleConfigType.CameraTypes);
             eventIds = hiddenCameraTypes.ToArray();
 
             if (!_allItems)

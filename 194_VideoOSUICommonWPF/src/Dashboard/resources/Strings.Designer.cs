@@ -87,6 +87,15 @@ namespace VideoOS.UI.Common.WPF.Dashboard.resources {
         }
         
         /// <summary>
+        ///   Looks up a localized string similar to One or more cameras report an error.
+        /// </summary>
+        public static string TooltipCameraStateTileText {
+            get {
+                return ResourceManager.GetString("TooltipCameraStateTileText", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized string similar to The failover server is not authorized on the recording server.
         /// </summary>
         public static string TooltipFailoverServerAuthorizationErrorTextShort {
@@ -119,6 +128,24 @@ namespace VideoOS.UI.Common.WPF.Dashboard.resources {
         public static string TooltipFailoverServerSSLErrorTextShort {
             get {
                 return ResourceManager.GetString("TooltipFailoverServerSSLErrorTextShort", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to No data from one or more servers since {0}.
+        /// </summary>
+        public static string TooltipMultiServerWarningText {
+            get {
+                return ResourceManager.GetString("TooltipMultiServerWarningText", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to One or more services report an error.
+        /// </summary>
+        public static string TooltipMultiServiceErrorTileText {
+            get {
+                return ResourceManager.GetString("TooltipMultiServiceErrorTileText", resourceCulture);
             }
         }
         
