@@ -5,6 +5,7 @@ using Microsoft.Extensions.Logging;
 using VideoOS.Mobile.Helpers;
 using VideoOS.Mobile.ManagementServer;
 using VideoOS.Mobile.MetaChannel;
+using VideoOS.Mobile.Portable;
 using VideoOS.Mobile.Portable.MetaChannel;
 using Command = VideoOS.Mobile.Portable.MetaChannel.Command;
 using VideoOS.Mobile.Portable.MetaChannel.CommEntries;
