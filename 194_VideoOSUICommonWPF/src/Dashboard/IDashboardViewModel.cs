@@ -38,7 +38,7 @@ namespace VideoOS.UI.Common.WPF.Dashboard
 	}
 
 	/// <summary>
-	/// Add is set to 1 explicitly; the entries after it follow as 2, 3 and 4.
+	/// Add is set to 1 explicitly; the entries after it follow as 2, 3, 4 and 5 (All: everything is reloaded).
 	/// </summary>
 	public enum UpdateCategory
 	{
@@ -47,6 +47,7 @@ namespace VideoOS.UI.Common.WPF.Dashboard
 		Edit,
 		Delete,
 		Ordering,
+		All,
 	}
 
 	public interface IDashboardTilesProviderCommon
