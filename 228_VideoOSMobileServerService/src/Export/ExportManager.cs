@@ -334,7 +334,7 @@ namespace VideoOS.Mobile.Server.Service.Export
             {
                 credentials.Username = UserDomainNameHelper.GetUser(credentials.Username);
                 exportParams.CorrectParams();
-                if (!exportParams.CheckForMask(ExportParamsHelper.ParamMask.ExportAddParams))
+                if (!exportParams.CheckForMask(ExportParamsHelper.ParamMask.StartMandatory))
                 {
                     error = ErrorCodes.InvalidParams;
                 }
@@ -423,7 +423,7 @@ namespace VideoOS.Mobile.Server.Service.Export
                     return error;
                 }
 
-                if (!exportEntry.Params.CheckForMask(ExportParamsHelper.ParamMask.Export))
+                if (!exportEntry.Params.CheckForMask(ExportParamsHelper.ParamMask.StartFileExportMandatory))
                 {
                     return ErrorCodes.InvalidParams;
                 }

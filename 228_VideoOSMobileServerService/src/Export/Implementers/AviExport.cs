@@ -26,7 +26,7 @@ namespace VideoOS.Mobile.Server.Service.Export.Implementers
             _aviExporter = new AVIExporter();
             // A codec from the request wins; otherwise the first preferred codec found on this
             // machine is used, which may be null.
-            if (entry.Params.CheckForMask(ExportParamsHelper.ParamMask.Codec))
+            if (entry.Params.CheckForMask(ExportParamsHelper.ParamMask.CodecName))
             {
                 _aviExporter.Codec = entry.Params.CodecName;
             }
