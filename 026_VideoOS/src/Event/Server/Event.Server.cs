@@ -155,6 +155,7 @@ using HttpClient = System.Net.Http.HttpClient;
 using DBConnectionManager = VideoOS.EventServer.Common.Infrastructure.Repository.DBConnectionManager;
 using EventServerCommunicationServiceHostLog = VideoOS.EventServer.Common.Infrastructure.Logging.EventServerCommunicationServiceHostLog;
 using EncryptionService = VideoOS.EventServer.Common.Infrastructure.Security.EncryptionService;
+using AccessControlWebService = VideoOS.EventServer.AccessControl.Plugin.SoapService.AccessControlWebService;
 using VideoOS.Event.Server.Utils.VmsTokenProvider;
 using VideoOS.Event.Server.WebService;
 using VideoOS.Event.Server.WebService.InterCommunication.Client;
