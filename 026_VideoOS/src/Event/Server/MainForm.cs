@@ -19,6 +19,7 @@ using Trace = System.Diagnostics.Trace;
 
 namespace VideoOS.Event.Server
 {
+    using Configuration = VideoOS.Platform.Configuration;
     /// <summary>
     /// Summary description for MainForm.
     /// </summary>

@@ -13,6 +13,7 @@ using VideoOS.Platform.Util;
 
 namespace VideoOS.EventServer.Security
 {
+    using Configuration = VideoOS.Platform.Configuration;
     using Log = VideoOS.EventServer.Common.Infrastructure.Logging.Log;
     /// <summary>
     /// Caches permission results per item, action and user. Cache entries are keyed by the tuple,

@@ -12,6 +12,7 @@ using VideoOS.Platform.Proxy.SecurityApi;
 
 namespace VideoOS.EventServer.Security
 {
+    using Configuration = VideoOS.Platform.Configuration;
     /// <summary>
     /// This caching class only accepts Security Api's Kind with RoleBased support and is also designed to work with Application Kind.
     /// </summary>

@@ -9,6 +9,7 @@ using VideoOS.Common.UserAuthentication;
 
 namespace VideoOS.EventServer.Security.Authorization
 {
+    using Configuration = VideoOS.Platform.Configuration;
     /// <summary>
     /// Checks GENERIC_READ on plugin items per call; nothing is cached, so FetchCache and
     /// ClearCache do nothing.

@@ -5,6 +5,7 @@ using VideoOS.Platform;
 
 namespace VideoOS.Event.Server.DRARIVEL.CommunicationService
 {
+    using Configuration = VideoOS.Platform.Configuration;
     using ServiceHost = System.ServiceModel.ServiceHost;
     /// <summary>
     /// This server WCF webservice is responisble for the message communication facility.

@@ -52,6 +52,7 @@ using VideoOS.EventServer.DRARIVEL.Plugins;
 
 namespace VideoOS.Event.Server.DRARIVEL.Environment
 {
+    using Configuration = VideoOS.Platform.Configuration;
     /// <summary>
     /// The main Environmentmanager used by DRARIVEL initialization.
     /// It holds the basic information about the system, as servername, or login credentials but client certificate, that is used for verification.

@@ -35,6 +35,7 @@ using Message = VideoOS.Platform.Messaging.Message;
 
 namespace VideoOS.Event.Server.DRARIVEL.Environment
 {
+    using Configuration = VideoOS.Platform.Configuration;
     internal partial class ESMessageManager
     {
         /// <summary>
