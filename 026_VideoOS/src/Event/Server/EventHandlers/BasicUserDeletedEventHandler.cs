@@ -1,3 +1,4 @@
+extern alias Integration;
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
@@ -9,6 +10,8 @@ using VideoOS.EventServer.Events.Domain.Entity;
 using VideoOS.EventServer.Events.Domain.Parser;
 using VideoOS.Platform;
 using VideoOS.Platform.EventsData;
+
+using BuiltInEventTypes = Integration::VideoOS.Common.Integration.Definition.Event.BuiltInEventTypes;
 
 namespace VideoOS.Event.Server.EventHandlers
 {
@@ -35,7 +38,7 @@ namespace VideoOS.Event.Server.EventHandlers
 
         private static bool IsSystemConfigurationChangedEvent(EventServer.Events.Domain.Entity.Event @event)
         {
-            return @event.EventType.Id == VideoOS.Common.Integration.Definition.Event.BuiltInEventTypes.EventIDs.SystemConfigurationChanged;
+            return @event.EventType.Id == BuiltInEventTypes.EventIDs.SystemConfigurationChanged;
         }
 
         private bool IsUserRemovedEvent(SystemConfigurationChangedEventData data)

@@ -1,3 +1,4 @@
+extern alias Integration;
 using System;
 using System.Threading.Tasks;
 using VideoOS.EventServer.Common.Cache;
@@ -6,6 +7,8 @@ using VideoOS.EventServer.Events.Domain.Entity;
 using VideoOS.EventServer.Events.Domain.Processor;
 using VideoOS.EventServer.Events.Domain.Utils;
 using VideoOS.Platform.Data;
+
+using BuiltInEventTypes = Integration::VideoOS.Common.Integration.Definition.Event.BuiltInEventTypes;
 
 namespace VideoOS.Event.Server.EventHandlers
 {
@@ -36,7 +39,7 @@ namespace VideoOS.Event.Server.EventHandlers
             // Reacts only to CommunicationStopped events that carry a source FQID; everything else
             // is ignored.
             if (baseEvent?.EventHeader == null ||
-               (baseEvent.EventHeader.MessageId != Common.Integration.Definition.Event.BuiltInEventTypes.EventIDs.CommunicationStopped) ||
+               (baseEvent.EventHeader.MessageId != BuiltInEventTypes.EventIDs.CommunicationStopped) ||
                baseEvent.EventHeader.Source == null ||
                baseEvent.EventHeader.Source.FQID == null)
             {

@@ -1,3 +1,4 @@
+extern alias Integration;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -7,6 +8,8 @@ using VideoOS.EventServer.Common.Domain.Items;
 using VideoOS.EventServer.Communication.Corporate;
 using VideoOS.EventServer.Events.Domain.Entity;
 using VideoOS.EventServer.Events.EventStatusSubscriptionWsApi;
+
+using BuiltInEventTypes = Integration::VideoOS.Common.Integration.Definition.Event.BuiltInEventTypes;
 
 namespace VideoOS.Event.Server.Communication.Corporate
 {
@@ -136,30 +139,30 @@ namespace VideoOS.Event.Server.Communication.Corporate
             // license event.
             if (itemStatus.NotLicensed)
             {
-                return Common.Integration.Definition.Event.BuiltInEventTypes.EventIDs.DeviceLicenseRemoved;
+                return BuiltInEventTypes.EventIDs.DeviceLicenseRemoved;
             }
             if (itemStatus.Error)
             {
                 if (!itemStatus.IsHardware)
                 {
-                    return Common.Integration.Definition.Event.BuiltInEventTypes.EventIDs.CommunicationError;
+                    return BuiltInEventTypes.EventIDs.CommunicationError;
                 }
-                return Common.Integration.Definition.Event.BuiltInEventTypes.EventIDs.HardwareCommunicationError;
+                return BuiltInEventTypes.EventIDs.HardwareCommunicationError;
             }
             if (itemStatus.Started)
             {
                 if (!itemStatus.IsHardware)
                 {
-                    return Common.Integration.Definition.Event.BuiltInEventTypes.EventIDs.CommunicationStarted;
+                    return BuiltInEventTypes.EventIDs.CommunicationStarted;
                 }
-                return Common.Integration.Definition.Event.BuiltInEventTypes.EventIDs.HardwareCommunicationStarted;
+                return BuiltInEventTypes.EventIDs.HardwareCommunicationStarted;
             }
 
             if (!itemStatus.IsHardware)
             {
-                return Common.Integration.Definition.Event.BuiltInEventTypes.EventIDs.CommunicationStopped;
+                return BuiltInEventTypes.EventIDs.CommunicationStopped;
             }
-            return Common.Integration.Definition.Event.BuiltInEventTypes.EventIDs.HardwareCommunicationStopped;
+            return BuiltInEventTypes.EventIDs.HardwareCommunicationStopped;
         }
 
         /// <summary>
@@ -170,9 +173,9 @@ namespace VideoOS.Event.Server.Communication.Corporate
         {
             if (!itemStatus.IsHardware)
             {
-                return Common.Integration.Definition.Event.BuiltInEventTypes.StateGroupIDs.DeviceCommunicationStateGroup;
+                return BuiltInEventTypes.StateGroupIDs.DeviceCommunicationStateGroup;
             }
-            return Common.Integration.Definition.Event.BuiltInEventTypes.StateGroupIDs.HardwareCommunicationStateGroup;
+            return BuiltInEventTypes.StateGroupIDs.HardwareCommunicationStateGroup;
         }
 
         /// <summary> Subscribes an event receiver.</summary>
