@@ -1,0 +1,25 @@
+using System.Collections.Generic;
+using VideoOS.Common.Integration;
+using VideoOS.Server;
+using Xunit;
+
+namespace VideoOS.Tests.ServerEngine
+{
+    public class ServerLogReceiverTests
+    {
+        [Fact]
+        public void OnlyEntriesOfConfiguredAndEnabledLogsAreLogged()
+        {
+            var logs = new Dictionary<LogType, LogDefinition>
+            {
+                [LogType.SystemLog] = new LogDefinition(LogType.SystemLog, "System", null, null, 0, true, true, 60, 5),
+                [LogType.AuditLog] = new LogDefinition(LogType.AuditLog, "Audit", null, null, 0, false, true, 60, 5),
+            };
+            var receiver = new ServerLogReceiver(logs, 100);
+
+            Assert.True(receiver.IsLogged(new LogEntrySystem(LogEntryId.ServerFailed)));
+            Assert.False(receiver.IsLogged(new LogEntryAudit(LogEntryId.ServerFailed)));
+            Assert.False(receiver.IsLogged(new LogEntryRule(LogEntryId.ServerFailed)));
+        }
+    }
+}
