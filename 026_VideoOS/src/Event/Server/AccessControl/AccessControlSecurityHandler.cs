@@ -11,6 +11,7 @@ using VideoOS.EventServer.Common.Domain;
 using VideoOS.EventServer.Utils;
 using VideoOS.EventServer.Common.Domain.Security.Action;
 
+using InternalSID = VideoOS.EventServer.Common.Domain.UserValidation.InternalSID;
 namespace VideoOS.Event.Server.AccessControl
 {
     /// <summary>

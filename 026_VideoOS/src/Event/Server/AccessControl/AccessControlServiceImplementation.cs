@@ -23,6 +23,7 @@ using VideoOS.Platform.Data;
 using VideoOS.EventServer.AccessControl.Plugin;
 using VideoOS.EventServer.Common.Infrastructure.Session;
 
+using InternalSID = VideoOS.EventServer.Common.Domain.UserValidation.InternalSID;
 namespace VideoOS.Event.Server.AccessControl
 {
     using Log = VideoOS.Event.Server.Utils.Loggers.Log;

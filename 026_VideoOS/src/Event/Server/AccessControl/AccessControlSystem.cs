@@ -37,6 +37,7 @@ using VideoOS.Utilities.Validation;
 
 using Strings = VideoOS.Event.Server.Resources.Strings.EventServerResources;
 
+using InternalSID = VideoOS.EventServer.Common.Domain.UserValidation.InternalSID;
 namespace VideoOS.Event.Server.AccessControl
 {
     using Log = VideoOS.Event.Server.Utils.Loggers.Log;
@@ -664,7 +665,7 @@ namespace VideoOS.Event.Server.AccessControl
                 Name = GetInternalAdminUserName(),
                 UserName = GetInternalAdminUserName(),
                 DisplayName = "Internal AC admin user",
-                Sid = VideoOS.Event.Server.Utils.InternalSID.CreateAccessControlInternalSid(GetInternalAdminUserName(), systemId),
+                Sid = InternalSID.CreateAccessControlInternalSid(GetInternalAdminUserName(), systemId),
                 Type = UserIdType.AccessControlUser,
                 SystemId = systemId
             };

@@ -9,6 +9,7 @@ using VideoOS.Event.Server.UserValidation.Data;
 using VideoOS.Event.Server.Communication.Enterprise;
 using VideoOS.Event.Server.Utils;
 
+using InternalSID = VideoOS.EventServer.Common.Domain.UserValidation.InternalSID;
 namespace VideoOS.Event.Server.UserValidation
 {
     using Loggers = VideoOS.Event.Server.Utils.Loggers;

@@ -15,6 +15,7 @@ using VideoOS.Event.Server.UserValidation.Data;
 using VideoOS.Event.Server.Utils;
 using VideoOS.Platform;
 
+using InternalSID = VideoOS.EventServer.Common.Domain.UserValidation.InternalSID;
 namespace VideoOS.Event.Server.Communication.Enterprise
 {
     public class EnterpriseUtils

@@ -15,6 +15,7 @@ using VideoOS.Platform;
 using VideoOS.Platform.Util;
 using VideoOS.EventServer.Common.Domain.Security.Action;
 
+using InternalSID = VideoOS.EventServer.Common.Domain.UserValidation.InternalSID;
 namespace VideoOS.Event.Server.DB.AlarmDbHandlers
 {
     /// <summary>

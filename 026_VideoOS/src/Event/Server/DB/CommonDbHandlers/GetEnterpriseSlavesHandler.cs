@@ -12,6 +12,7 @@ using VideoOS.Event.Server.Utils;
 using System.Text;
 using System.Globalization;
 
+using InternalSID = VideoOS.EventServer.Common.Domain.UserValidation.InternalSID;
 namespace VideoOS.Event.Server.DB.CommonDbHandlers
 {
     using Loggers = VideoOS.Event.Server.Utils.Loggers;
