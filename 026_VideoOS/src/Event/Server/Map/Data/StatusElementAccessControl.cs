@@ -14,6 +14,7 @@ using AccessControlSystem = VideoOS.Platform.AccessControl.Internal.AccessContro
 using VideoOS.Platform.AccessControl.Internal.AccessControlElements;
 using VideoOS.Platform.AccessControl.Internal.Util;
 
+using MapPluginOperationalState = VideoOS.EventServer.Maps.Domain.Drarivel.MapPluginOperationalState;
 namespace VideoOS.Event.Server.Map.Data
 {
     /// <summary>

@@ -4,6 +4,7 @@ using VideoOS.Event.Server.DRARIVEL.PlugIn;
 using VideoOS.EventServer.DRARIVEL.Plugin.Data;
 
 
+using MapPluginOperationalState = VideoOS.EventServer.Maps.Domain.Drarivel.MapPluginOperationalState;
 namespace VideoOS.Event.Server.Map.Data
 {
     public class StatusElementMapPlugIn : StatusElement
