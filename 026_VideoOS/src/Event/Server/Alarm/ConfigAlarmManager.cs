@@ -24,6 +24,7 @@ using VideoOS.EventServer.Util;
 using VideoOS.EventServer.Utils;
 using VideoOS.Utilities.Validation;
 
+using NodeUtil = VideoOS.Event.Server.Config.NodeUtil;
 namespace VideoOS.Event.Server.Alarm
 {
     using Loggers = VideoOS.Event.Server.Utils.Loggers;
