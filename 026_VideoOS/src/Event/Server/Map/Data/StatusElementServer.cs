@@ -21,6 +21,7 @@ using Xml = System.Xml;
 using VideoOS.EventServer.Common.Domain;
 using VideoOS.EventServer.Common.Infrastructure.Communication.Data;
 
+using StatusDetailErrorType = VideoOS.EventServer.Common.Infrastructure.Communication.Data.StatusDetailErrorType;
 namespace VideoOS.Event.Server.Map.Data
 {
     /// <summary>
