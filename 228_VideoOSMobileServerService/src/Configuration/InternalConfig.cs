@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.Configuration;
@@ -21,6 +22,7 @@ namespace VideoOS.Mobile.Server.Service.Configuration
     {
         public InternalConfig()
         {
+            ServerSettingsExt = new ServerSettingsExtConfigGroup(ServerSettings.Identification);
             Instance = this;
         }
 
@@ -40,6 +42,8 @@ namespace VideoOS.Mobile.Server.Service.Configuration
         public HttpSecureMetaChannelConfigGroup HttpSecureMetaChannel { get; } = new HttpSecureMetaChannelConfigGroup();
 
         public ServerSettingsConfigGroup ServerSettings { get; } = new ServerSettingsConfigGroup();
+
+        public ServerSettingsExtConfigGroup ServerSettingsExt { get; }
 
         public GeneralSettingsConfigGroup GeneralSettings { get; } = new GeneralSettingsConfigGroup();
 
@@ -86,22 +90,31 @@ namespace VideoOS.Mobile.Server.Service.Configuration
             {
                 foreach (var section in group.Items)
                 {
-                    var node = document.SelectSingleNode("configuration/" + group.GroupName + "/" + section.SectionName);
-                    if (node == null)
-                    {
-                        continue;
-                    }
-                    var entries = new NameValueCollection();
-                    foreach (XmlNode entry in node.ChildNodes)
-                    {
-                        if (entry.Name == "add" && entry.Attributes?["key"] != null)
-                        {
-                            entries[entry.Attributes["key"].Value] = entry.Attributes["value"]?.Value;
-                        }
-                    }
-                    section.InitFromCollection(entries);
+                    InitSection(document, group.GroupName, section.SectionName, section.InitFromCollection);
                 }
             }
+            foreach (var section in ServerSettingsExt.Items)
+            {
+                InitSection(document, ServerSettingsExt.GroupName, section.SectionName, section.InitFromCollection);
+            }
+        }
+
+        private static void InitSection(XmlDocument document, string groupName, string sectionName, Func<NameValueCollection, bool> initFromCollection)
+        {
+            var node = document.SelectSingleNode("configuration/" + groupName + "/" + sectionName);
+            if (node == null)
+            {
+                return;
+            }
+            var entries = new NameValueCollection();
+            foreach (XmlNode entry in node.ChildNodes)
+            {
+                if (entry.Name == "add" && entry.Attributes?["key"] != null)
+                {
+                    entries[entry.Attributes["key"].Value] = entry.Attributes["value"]?.Value;
+                }
+            }
+            initFromCollection(entries);
         }
     }
 }
