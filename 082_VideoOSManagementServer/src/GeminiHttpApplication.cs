@@ -1,0 +1,34 @@
+using System;
+using System.Web;
+
+namespace VideoOS.Management.Server
+{
+    /// <summary>
+    /// The web application (Global.asax): it stops the application's shared objects when the
+    /// application ends, and shuts the application down after a critical error (the process is
+    /// out of memory), refusing the calls that are still running.
+    /// </summary>
+    public class GeminiHttpApplication : HttpApplication
+    {
+        private static volatile bool s_shutdownReceived;
+
+        internal static void ThrowIfShutdownReceived()
+        {
+            if (s_shutdownReceived)
+                throw new ShutdownException();
+        }
+
+        internal void InitiateShutdownIfNecessary(Exception ex)
+        {
+            if (!(ex is OutOfMemoryException))
+                return;
+            s_shutdownReceived = true;
+            HttpRuntime.UnloadAppDomain();
+        }
+
+        protected void Application_End(object sender, EventArgs e)
+        {
+            GeminiApplicationCore.Stop();
+        }
+    }
+}
