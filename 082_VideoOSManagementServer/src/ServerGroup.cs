@@ -1,0 +1,90 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace VideoOS.Management.Server
+{
+    /// <summary>
+    /// A group of the server's group structures (view groups, view layout groups, failover groups,
+    /// DRARIVEL object groups, access control groups).
+    /// Still missing (see 082-progress.md): the queries, create/update/delete with their
+    /// permission checks, and the structure type conversions.
+    /// </summary>
+    public sealed class ServerGroup
+    {
+        /// <summary>
+        /// The top view group: top-level view groups have it as their parent.
+        /// </summary>
+        public const string SpecialGroupId = "430C2FE2-B233-42DA-B508-1A22EF03383D";
+
+        /// <summary>
+        /// The root that holds each user's private view group.
+        /// </summary>
+        public const string PrivateViewGroupId = "4BF8A8B0-54AB-4E82-994F-98D8E9584176";
+
+        public enum EnumStructureType
+        {
+            ViewGroup,
+            ViewLayoutGroup,
+            FailoverGroup,
+            DRARIVELObjectGroup,
+            AccessControlGroup
+        }
+
+        public String Id { get; set; }
+
+        public String Name { get; set; }
+
+        public String Description { get; set; }
+
+        public String ParentId { get; set; }
+
+        public DateTime CreatedDate { get; set; }
+
+        public DateTime LastModified { get; set; }
+
+        public EnumStructureType StructureType { get; set; }
+
+        /// <summary>
+        /// The ';'-separated ids of the group's relations.
+        /// </summary>
+        public String RelationIds { get; set; }
+
+        public CustomProperty[] CustomProperties { get; set; }
+
+        internal static bool IsSpecialType(string id, string specialGroupId)
+        {
+            return string.Equals(id, specialGroupId, StringComparison.OrdinalIgnoreCase);
+        }
+
+        internal static bool IsPrivateViewGroupRoot(string id)
+        {
+            return IsSpecialType(id, PrivateViewGroupId);
+        }
+
+        internal static bool HasPrivateViewGroupInRelations(IEnumerable<string> relationIds)
+        {
+            return relationIds.Any(IsPrivateViewGroupRoot);
+        }
+
+        internal static bool IsStructureTypeViewGroup(EnumStructureType structureType)
+        {
+            return structureType == EnumStructureType.ViewGroup;
+        }
+
+        internal static bool IsStructureTypeViewLayoutGroup(EnumStructureType structureType)
+        {
+            return structureType == EnumStructureType.ViewLayoutGroup;
+        }
+
+        internal static bool IsStructureTypeFailoverGroup(EnumStructureType structureType)
+        {
+            return structureType == EnumStructureType.FailoverGroup;
+        }
+
+        internal static bool IsStructureTypeDRARIVELObjectGroup(EnumStructureType structureType)
+        {
+            return structureType == EnumStructureType.DRARIVELObjectGroup;
+        }
+    }
+}
