@@ -415,6 +415,8 @@ namespace VideoOS.RemoteClient.Application.Controllers.ControllerManager
             get { return _audioController; }
         }
 
+        Controllers.AudioController.IAudioController IControllerManager.AudioController => AudioController;
+
         /// <summary>
         /// Returns an instance of a WorkSpaceController.
         /// </summary>
@@ -487,6 +489,8 @@ namespace VideoOS.RemoteClient.Application.Controllers.ControllerManager
         {
             get { return _clientMessageController; }
         }
+
+        IClientMessageController IControllerManager.ClientMessageController => ClientMessageController;
 
         public PtzSessionController PtzSessionController
         {

@@ -27,6 +27,7 @@ using VideoOS.Shared;
 using VideoOS.Utilities.Validation;
 using VideoOS.Platform.Client;
 using VideoOS.RemoteViewer.ImageViewerActiveXDotNet;
+using ShapesOverlayRenderParameters = VideoOS.UI.Common.WPF.VideoPlayer.ShapesOverlayRenderParameters;
 
 namespace VideoOS.RemoteClient.Application.Data.ImageViewer.Wpf
 {
