@@ -71,7 +71,7 @@ namespace VideoOS.Recorder
                 doCommand.DatabaseOperationType == DatabaseOperation.VerifyPath || doCommand.DatabaseOperationType == DatabaseOperation.VerifyArchiveOnline || doCommand.DatabaseOperationType == DatabaseOperation.VerifyStorageAndArchiveOnline))
             {
                 // Failover recording server does not support the below commands as there is no database!
-                responseSink.AddResponse(new ErrorResponse((long)DatabaseOperationError.NotSupported, "Failover recording server does not support this command."));
+                responseSink.AddResponse(new ErrorResponse((int)DatabaseOperationError.NotSupported, "Failover recording server does not support this command."));
                 return;
             }
 
@@ -113,7 +113,7 @@ namespace VideoOS.Recorder
         {
             if (string.IsNullOrEmpty(storagePath))
             {
-                return new ErrorResponse((long)DatabaseOperationError.PathError, "Invalid path-length");
+                return new ErrorResponse((int)DatabaseOperationError.PathError, "Invalid path-length");
             }
             try
             {
@@ -122,7 +122,7 @@ namespace VideoOS.Recorder
             }
             catch (DatabaseException ex)
             {
-                return new ErrorResponse((long)DatabaseOperationError.VerifyPathDatabaseException, ex.Message);
+                return new ErrorResponse((int)DatabaseOperationError.VerifyPathDatabaseException, ex.Message);
             }
         }
 
@@ -136,18 +136,18 @@ namespace VideoOS.Recorder
             if (deviceId == Guid.Empty && storageId == Guid.Empty && archiveId == Guid.Empty)
             {
                 if (!MediaDbManager.AreAllStoragesOnline())
-                    return new ErrorResponse((long)DatabaseOperationError.OnlineCheckFailedStorageOffline, "One or more storages are offline");
+                    return new ErrorResponse((int)DatabaseOperationError.OnlineCheckFailedStorageOffline, "One or more storages are offline");
             }
             else
             {
                 if (deviceId != Guid.Empty && !MediaDbManager.IsStorageOnlineForDevice(deviceId))
-                    return new ErrorResponse((long)DatabaseOperationError.OnlineCheckFailedDeviceStorageOffline, "Storage for device is offline");
+                    return new ErrorResponse((int)DatabaseOperationError.OnlineCheckFailedDeviceStorageOffline, "Storage for device is offline");
 
                 if (storageId != Guid.Empty && !MediaDbManager.IsStorageOnline(storageId))
-                    return new ErrorResponse((long)DatabaseOperationError.OnlineCheckFailedStorageOffline, "Storage is offline");
+                    return new ErrorResponse((int)DatabaseOperationError.OnlineCheckFailedStorageOffline, "Storage is offline");
 
                 if (archiveId != Guid.Empty && !MediaDbManager.IsArchiveOnline(archiveId))
-                    return new ErrorResponse((long)DatabaseOperationError.OnlineCheckFailedArchiveOffline, "Archive is offline");
+                    return new ErrorResponse((int)DatabaseOperationError.OnlineCheckFailedArchiveOffline, "Archive is offline");
             }
             return new SuccessResponse();
         }

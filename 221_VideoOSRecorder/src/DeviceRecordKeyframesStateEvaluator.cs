@@ -47,7 +47,7 @@ namespace VideoOS.Recorder
             _logger.LogDebug("Device: {DeviceId}, RemoveSource(). Source: {Source}", _deviceId, source);
             lock (_lock)
             {
-                IEqualityComparer<SourceSpecifier> comparer = new CancelStateSourceSpecifierComparer(detectStateByTransactionId:false); // To handle case where the user changes the setting for the action while recording.
+                IEqualityComparer<SourceSpecifier> comparer = new CancelStateSourceSpecifierComparer(useSecondarySourceIdentifiers: false); // To handle case where the user changes the setting for the action while recording.
                 _startStopEvaluator.RequestFalseState(source, null, comparer);
             }
         }
@@ -87,7 +87,7 @@ namespace VideoOS.Recorder
         {
             lock (_lock)
             {
-                IEqualityComparer<SourceSpecifier> comparer = new CancelStateSourceSpecifierComparer(detectStateByTransactionId: false);
+                IEqualityComparer<SourceSpecifier> comparer = new CancelStateSourceSpecifierComparer(useSecondarySourceIdentifiers: false);
                 _startStopEvaluator.RequestFalseState(sourceSpecifier, null, comparer);
             }
         }

@@ -73,7 +73,7 @@ namespace VideoOS.Recorder
                 // The stop time is the moment of removal, because a source being cleared carries
                 // no end time of its own.
                 DateTime commitTimeStamp = DateTime.UtcNow;
-                IEqualityComparer<SourceSpecifier> comparer = new CancelStateSourceSpecifierComparer(detectStateByTransactionId:false); // To handle case where the user changes the setting for the action while recording.
+                IEqualityComparer<SourceSpecifier> comparer = new CancelStateSourceSpecifierComparer(useSecondarySourceIdentifiers: false); // To handle case where the user changes the setting for the action while recording.
                 startStopEvaluator.RequestFalseState(sourceSpecifier, new RecordingStateEventArgs(commitTimeStamp), comparer);
             }
         }
@@ -115,7 +115,7 @@ namespace VideoOS.Recorder
         {
             lock(this)
             {
-                IEqualityComparer<SourceSpecifier> comparer = new CancelStateSourceSpecifierComparer(detectStateByTransactionId:false);
+                IEqualityComparer<SourceSpecifier> comparer = new CancelStateSourceSpecifierComparer(useSecondarySourceIdentifiers: false);
                 startStopEvaluator.RequestFalseState(sourceSpecifier, new RecordingStateEventArgs(endTimeStamp), comparer);
             }
         }

@@ -34,26 +34,26 @@ namespace VideoOS.Recorder
                 VideoOS.Common.Integration.Security.SecurityToken securityToken = _securityProvider.GetSecurityToken(token, out tokenStatus);
                 if (tokenStatus != VideoOS.Common.Integration.Security.TokenStatus.Ok || securityToken == null)
                 {
-                    return PtzCallbackResult.SecurityInvalid;
+                    return PtzCallbackResult.TokenInvalid;
                 }
 
                 if (!_securityProvider.IsAllowedOnDevice(securityToken, "DEVICEPTZCONTROL", deviceId))
                 {
-                    return PtzCallbackResult.AccessDenied;
+                    return PtzCallbackResult.NotPermitted;
                 }
 
                 object priority = _securityProvider.GetDeviceAttributeValue(typeof(int), securityToken.Identity, "DEVICEPTZPRIORITY", deviceId);
                 if (priority == null)
                 {
-                    return PtzCallbackResult.AccessDenied;
+                    return PtzCallbackResult.NotPermitted;
                 }
 
                 bool result = _ptzProvider.CreateManualSessionWithLockFromExtension(deviceId, (int)priority, securityToken.Identity);
-                return result ? PtzCallbackResult.Success : PtzCallbackResult.UnknownError;
+                return result ? PtzCallbackResult.Ok : PtzCallbackResult.Undefined;
             }
             catch (PtzException)
             {
-                return PtzCallbackResult.PtzDriverError;
+                return PtzCallbackResult.DeviceNotReady;
             }
         }
 
@@ -72,20 +72,20 @@ namespace VideoOS.Recorder
                 VideoOS.Common.Integration.Security.SecurityToken securityToken = _securityProvider.GetSecurityToken(token, out tokenStatus);
                 if (tokenStatus != VideoOS.Common.Integration.Security.TokenStatus.Ok || securityToken == null)
                 {
-                    return PtzCallbackResult.SecurityInvalid;
+                    return PtzCallbackResult.TokenInvalid;
                 }
 
                 if (!_securityProvider.IsAllowedOnDevice(securityToken, "DEVICEPTZCONTROL", deviceId))
                 {
-                    return PtzCallbackResult.AccessDenied;
+                    return PtzCallbackResult.NotPermitted;
                 }
 
                 bool result = _ptzProvider.ReleaseLockedSessionFromExtension(deviceId, securityToken.Identity);
-                return result ? PtzCallbackResult.Success : PtzCallbackResult.UnknownError;
+                return result ? PtzCallbackResult.Ok : PtzCallbackResult.Undefined;
             }
             catch (PtzException)
             {
-                return PtzCallbackResult.PtzDriverError;
+                return PtzCallbackResult.DeviceNotReady;
             }
         }
 
@@ -104,16 +104,16 @@ namespace VideoOS.Recorder
                 VideoOS.Common.Integration.Security.SecurityToken securityToken = _securityProvider.GetSecurityToken(token, out tokenStatus);
                 if (tokenStatus != VideoOS.Common.Integration.Security.TokenStatus.Ok || securityToken == null)
                 {
-                    return PtzCallbackResult.SecurityInvalid;
+                    return PtzCallbackResult.TokenInvalid;
                 }
 
                 // no extra check for permission here, cannot check if the user is allowed to release session even if locked by anonymous -> alternatively force event - lock/unlock with security
                 bool result = _ptzProvider.ForceReleaseLockedSessionFromExtension(deviceId);
-                return result ? PtzCallbackResult.Success : PtzCallbackResult.UnknownError;
+                return result ? PtzCallbackResult.Ok : PtzCallbackResult.Undefined;
             }
             catch (PtzException)
             {
-                return PtzCallbackResult.PtzDriverError;
+                return PtzCallbackResult.DeviceNotReady;
             }
         }
 

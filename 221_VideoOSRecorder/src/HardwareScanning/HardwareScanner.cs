@@ -320,9 +320,9 @@ namespace VideoOS.Recorder.HardwareScanning
 			try
 			{
 				// Convert IPs to unsigned integers
-				ulong ipStart = BitConverter.ToUInt32(IPAddress.Parse(startIpAddr).GetAddressBytes().Reverse().ToArray(), 0);
-				ulong ipEnd = BitConverter.ToUInt32(IPAddress.Parse(endIpAddr).GetAddressBytes().Reverse().ToArray(), 0);
-				ulong ipAddress = BitConverter.ToUInt32(IPAddress.Parse(address).GetAddressBytes().Reverse().ToArray(), 0);
+				ulong ipStart = BitConverter.ToUInt32(IPAddress.Parse(startIpAddr).GetAddressBytes().AsEnumerable().Reverse().ToArray(), 0);
+				ulong ipEnd = BitConverter.ToUInt32(IPAddress.Parse(endIpAddr).GetAddressBytes().AsEnumerable().Reverse().ToArray(), 0);
+				ulong ipAddress = BitConverter.ToUInt32(IPAddress.Parse(address).GetAddressBytes().AsEnumerable().Reverse().ToArray(), 0);
 				return ipAddress >= ipStart && ipAddress <= ipEnd;
 			}
 			catch (FormatException)

@@ -2,6 +2,7 @@ using System;
 using System.Diagnostics.Tracing;
 
 using VideoOS.Common.Integration.Media;
+using VideoOS.Platform.Primitives;
 using VideoOS.Recorder.ObjectModel;
 
 namespace VideoOS.Recorder.Tracing
@@ -186,6 +187,28 @@ namespace VideoOS.Recorder.Tracing
         [Event(EventId.Pipeline1RawFrameReceived, Task = Tasks.Pipeline1Processing, Level = EventLevel.Verbose, Version = 1, Opcode = EventOpcode.Info, Keywords = Keywords.Pipeline1Processing)]
         void Pipeline1_RawFrameReceived(IntPtr rawBufferAddress, UInt64 rawBufferSize, byte[] data)
             => throw new InvalidOperationException("Invalid overload call.");
+
+        /// <summary>
+        /// Writes the version 1 payload: the frame's address, its size and its bytes (a byte[] is
+        /// its length followed by the bytes). A null frame is written as zero and empty.
+        /// </summary>
+        [NonEvent]
+        public unsafe void Pipeline1_RawFrameReceived(ReadOnlySharedBuffer frame)
+        {
+            if (!IsEnabled(EventLevel.Verbose, Keywords.Pipeline1Processing))
+            {
+                return;
+            }
+            IntPtr address = frame == null ? IntPtr.Zero : (IntPtr)frame.Data;
+            ulong size = frame == null ? 0 : frame.Length;
+            int dataLength = (int)size;
+            EventData* payload = stackalloc EventData[4];
+            payload[0] = new EventData { DataPointer = (IntPtr)(&address), Size = IntPtr.Size };
+            payload[1] = new EventData { DataPointer = (IntPtr)(&size), Size = sizeof(ulong) };
+            payload[2] = new EventData { DataPointer = (IntPtr)(&dataLength), Size = sizeof(int) };
+            payload[3] = new EventData { DataPointer = address, Size = dataLength };
+            WriteEventCore(EventId.Pipeline1RawFrameReceived, 4, payload);
+        }
 
         /// <summary>
         /// Parameter order and types must match the WriteEvent argument order exactly, or the

@@ -593,8 +593,8 @@ namespace VideoOS.Recorder.ObjectModel.Processors
                                             currentFrame,
                                             LastKnownAverageFrameSize,
                                             LastKnownActualFps,
-                                            forLive: StreamInfo.LiveDefault,
-                                            forPlayback: StreamInfo.Record));
+                                            livePipe: StreamInfo.LiveDefault,
+                                            recPipe: StreamInfo.Record));
                                 }
                             }
                             else
