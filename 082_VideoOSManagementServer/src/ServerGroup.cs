@@ -7,8 +7,8 @@ namespace VideoOS.Management.Server
     /// <summary>
     /// A group of the server's group structures (view groups, view layout groups, failover groups,
     /// DRARIVEL object groups, access control groups).
-    /// Still missing (see 082-progress.md): the queries, create/update/delete with their
-    /// permission checks, and the structure type conversions.
+    /// Still missing (see 082-progress.md): the queries by structure type, create/update/delete
+    /// with their permission checks, and the structure type conversions.
     /// </summary>
     public sealed class ServerGroup
     {
@@ -51,6 +51,54 @@ namespace VideoOS.Management.Server
         public String RelationIds { get; set; }
 
         public CustomProperty[] CustomProperties { get; set; }
+
+        internal static ServerGroup QueryServerGroupById(IGeminiRequestContext requestContext, string serverGroupId)
+        {
+            using (IServerGroupComponent component = requestContext.CreateServerGroupComponent())
+            {
+                return component.QueryServerGroupById(serverGroupId);
+            }
+        }
+
+        internal static ServerGroup[] QueryServerGroupsByIds(IGeminiRequestContext requestContext, string[] serverGroupIds)
+        {
+            using (IServerGroupComponent component = requestContext.CreateServerGroupComponent())
+            {
+                return component.QueryServerGroupsByIds(serverGroupIds);
+            }
+        }
+
+        internal static ServerGroup QueryServerGroupByParentGroupId(IGeminiRequestContext requestContext, string parentGroupId, string serverGroupId)
+        {
+            using (IServerGroupComponent component = requestContext.CreateServerGroupComponent())
+            {
+                return component.QueryServerGroupByParentGroupId(parentGroupId, serverGroupId);
+            }
+        }
+
+        internal static string GetRootViewGroupId(IGeminiRequestContext requestContext, string viewGroupId)
+        {
+            using (IServerGroupComponent component = requestContext.CreateServerGroupComponent())
+            {
+                return component.FindRootViewGroupId(viewGroupId);
+            }
+        }
+
+        internal static string GetParentServerGroupId(IGeminiRequestContext requestContext, string serverGroupId)
+        {
+            using (IServerGroupComponent component = requestContext.CreateServerGroupComponent())
+            {
+                return component.GetParentServerGroupId(serverGroupId);
+            }
+        }
+
+        internal static string GetItemIdFromServerGroupId(IGeminiRequestContext requestContext, string serverGroupId)
+        {
+            using (IServerGroupComponent component = requestContext.CreateServerGroupComponent())
+            {
+                return component.GetItemFromServerGroupId(serverGroupId);
+            }
+        }
 
         internal static bool IsSpecialType(string id, string specialGroupId)
         {
