@@ -356,10 +356,14 @@ namespace VideoOS.Mobile.Server.Service.Configuration
         /// Add a timeout config item with a specified value.
         /// </summary>
         /// <param name="value">Timeout value</param>
-        public TimeoutConfig(TimeSpan value)
+        /// <param name="sectionName">The name of the configuration section</param>
+        public TimeoutConfig(TimeSpan value, string sectionName = "Timeout")
         {
             Value = value;
+            _sectionName = sectionName;
         }
+
+        private readonly string _sectionName;
 
         /// <summary>
         /// The timeout value.
@@ -371,7 +375,7 @@ namespace VideoOS.Mobile.Server.Service.Configuration
         /// </summary>
         public string SectionName
         {
-            get { return "Timeout"; }
+            get { return _sectionName; }
         }
 
         /// <summary>

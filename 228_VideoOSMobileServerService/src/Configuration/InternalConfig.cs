@@ -6,6 +6,7 @@ using System.IO;
 using System.Reflection;
 using System.Xml;
 using VideoOS.Mobile.Management;
+using VideoOS.Mobile.Portable;
 using VideoOS.Mobile.Server.Service.Configuration.Group;
 using VideoOS.Mobile.Server.Service.Configuration.Section;
 using VideoOS.Platform;
@@ -49,6 +50,10 @@ namespace VideoOS.Mobile.Server.Service.Configuration
 
         public ExportSettingsConfigGroup ExportSettings { get; } = new ExportSettingsConfigGroup();
 
+        public QoSTrackerConfigGroup QoSTracker { get; } = new QoSTrackerConfigGroup();
+
+        public ThumbnailsConfigGroup Thumbnails { get; } = new ThumbnailsConfigGroup();
+
         /// <summary>
         /// The API gateway's routes: the "ProxyApiGateway" section of the configuration file; without one, a
         /// gateway that is off.
@@ -65,12 +70,24 @@ namespace VideoOS.Mobile.Server.Service.Configuration
 
         public string SystemInfoPassword { get; private set; }
 
+        /// <summary>
+        /// Outputs and events may be triggered (the server item's setting).
+        /// </summary>
+        public bool OutputsAndEventsEnabled { get; private set; }
+
+        /// <summary>
+        /// Clients may ask for key frames only (the server item's "KeyFramesOnly", as the admin plug-in's report names it).
+        /// </summary>
+        public bool KeyFramesOnlyEnabled { get; private set; }
+
         public void InitFromConfigSettings(Dictionary<string, string> settings)
         {
             settings.TryGetValue(Definitions.SystemInfoUserName, out var userName);
             settings.TryGetValue(Definitions.SystemInfoPassword, out var password);
             SystemInfoUserName = userName;
             SystemInfoPassword = password;
+            OutputsAndEventsEnabled = settings.TryGetValue(Definitions.OutputsAndEvents, out var outputsAndEvents) && outputsAndEvents.IsTrue();
+            KeyFramesOnlyEnabled = settings.TryGetValue("KeyFramesOnly", out var keyFramesOnly) && keyFramesOnly.IsTrue();
         }
 
         public bool HasHttp => HttpMetaChannel.Address.Enabled;
@@ -86,7 +103,7 @@ namespace VideoOS.Mobile.Server.Service.Configuration
             }
             var document = new XmlDocument();
             document.Load(path);
-            foreach (IConfigGroup group in new IConfigGroup[] { ManagementServer, HttpMetaChannel, HttpSecureMetaChannel, ServerSettings, GeneralSettings, ExportSettings })
+            foreach (IConfigGroup group in new IConfigGroup[] { ManagementServer, HttpMetaChannel, HttpSecureMetaChannel, ServerSettings, GeneralSettings, ExportSettings, QoSTracker, Thumbnails })
             {
                 foreach (var section in group.Items)
                 {
