@@ -4,7 +4,6 @@ using System.Net.NetworkInformation;
 
 using VideoOS.Mobile.CommonUtilities;
 using VideoOS.Mobile.Management;
-using VideoOS.Mobile.Server.Configuration.Data;
 using VideoOS.Mobile.Portable.Encryption;
 using VideoOS.Mobile.Utilities;
 using VideoOS.Mobile.TrayController.Common;
@@ -89,18 +88,18 @@ namespace VideoOS.Mobile.Server.Service.VideoUpload
 
         private void InitFromSettings(Dictionary<string, string> settings, int index)
         {
-            DictionaryHelper.InitFromSettings(ref _username, settings, index, TrayPersistence.VideoUploadUsernamePersistKey, UserDomainNameHelper.GetUser);
-            DictionaryHelper.InitFromSettings(ref _port, settings, index, TrayPersistence.VideoUploadPortPersistKey, int.Parse);
-            DictionaryHelper.InitFromSettings(ref _mac, settings, index, TrayPersistence.VideoUploadMacPersistKey, s => PhysicalAddress.Parse(s).ToString());
-            DictionaryHelper.InitFromSettings(ref _cameraId, settings, index, TrayPersistence.VideoUploadCameraIdPersistKey, s => new Guid(s));
-            DictionaryHelper.InitFromSettings(ref _configId, settings, index, TrayPersistence.VideoUploadConfigIdPersistKey, s => new Guid(s));
+            DictionaryHelper.InitFromSettings(ref _username, settings, index, Definitions.VideoUploadUsername, UserDomainNameHelper.GetUser);
+            DictionaryHelper.InitFromSettings(ref _port, settings, index, Definitions.VideoUploadPort, int.Parse);
+            DictionaryHelper.InitFromSettings(ref _mac, settings, index, Definitions.VideoUploadMac, s => PhysicalAddress.Parse(s).ToString());
+            DictionaryHelper.InitFromSettings(ref _cameraId, settings, index, Definitions.VideoUploadCameraId, s => new Guid(s));
+            DictionaryHelper.InitFromSettings(ref _configId, settings, index, Definitions.VideoUploadConfigId, s => new Guid(s));
 
             // Persisted driver passwords are stored encrypted and are decrypted here with this
             // key, so changing the key makes existing stored passwords unreadable.
             var pbe = new PBE(System.Text.Encoding.UTF8.GetBytes(Instance1SecretKey));
             // The driver password key is shared by all channels, so no index is passed; without
             // the setting the OEM default password stays in use.
-            DictionaryHelper.InitFromSettings(ref _driverPassword, settings, null, ConfigurationConstants.VideoUploadDriverPasswordKey, x => pbe.GetDecryptedValue(x));
+            DictionaryHelper.InitFromSettings(ref _driverPassword, settings, null, Definitions.VideoUploadDriverPassword, x => pbe.GetDecryptedValue(x));
         }
 
         /// <summary>
