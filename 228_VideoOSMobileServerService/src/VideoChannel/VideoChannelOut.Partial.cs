@@ -16,6 +16,7 @@ using VideoOS.Mobile.Server.Service.VideoSource.Controllers;
 using VideoOS.Mobile.TrayController.Common;
 using VideoOS.Platform;
 using VideoOS.Platform.Util;
+using AdaptiveStreaming = VideoOS.Platform.Util.AdaptiveStreaming;
 
 namespace VideoOS.Mobile.Server.Service.VideoChannel
 {
@@ -216,7 +217,7 @@ namespace VideoOS.Mobile.Server.Service.VideoChannel
             }
             // Adaptive resolution is recomputed on every params change, not only when the
             // destination size changed.
-            if (_iRsAdaptiveStreamingVideo?.StreamSelectionParams != null && _iRsAdaptiveStreamingVideo.StreamSelectionParams.StreamSelectionType == AdaptiveStreaming.StreamSelectionType.Resolution)
+            if (_iRsAdaptiveStreamingVideo?.StreamSelectionParams != null && _iRsAdaptiveStreamingVideo.StreamSelectionParams.StreamSelectionType == AdaptiveStreaming.StreamSelectionType.AdaptiveToResolution)
             {
                 var (adaptiveWidth, adaptiveHeight) = CalculateAdaptiveStreamingResolution(newParams.DestWidth, newParams.DestHeight);
                 _iRsAdaptiveStreamingVideo.StreamSelectionParams.SetStreamAdaptiveResolution(adaptiveWidth, adaptiveHeight);
@@ -437,8 +438,8 @@ namespace VideoOS.Mobile.Server.Service.VideoChannel
                 case StreamParamsHelper.SignalType.Live:
                     
                     var adaptiveStreamingType = ServerFeaturesFlags.AdaptiveStreamingEnabled() && loginParams.SupportsAdaptiveStreaming
-                        ? AdaptiveStreaming.StreamSelectionType.Resolution
-                        : AdaptiveStreaming.StreamSelectionType.None;
+                        ? AdaptiveStreaming.StreamSelectionType.AdaptiveToResolution
+                        : AdaptiveStreaming.StreamSelectionType.DefaultStream;
                     switch (streamParams.StreamType)
                     {
                         case StreamParamsHelper.StreamType.Transcoded:

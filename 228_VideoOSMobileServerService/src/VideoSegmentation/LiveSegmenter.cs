@@ -11,6 +11,7 @@ using VideoOS.Mobile.Server.Service.VideoSegmentation.Live;
 using VideoOS.Mobile.VideoSource;
 using VideoOS.Platform;
 using VideoOS.Platform.Live;
+using LiveStatusFlags = VideoOS.Platform.Live.StatusFlags;
 
 namespace VideoOS.Mobile.Server.Service.VideoSegmentation
 {
