@@ -44,7 +44,7 @@ namespace VideoOS.Recorder.ObjectModel.Processors
         private volatile IMediaStream _mediaStream;
         private string _streamName;
 
-        private IFrameGroupConsumer _frameGroupConsumer;
+        private IMediaDbGopConsumer _frameGroupConsumer;
 
         private Thread _workerThreadPart1, _workerThreadPart2; // Thread that cares about media feeding
         private volatile bool _stop;
@@ -255,9 +255,9 @@ namespace VideoOS.Recorder.ObjectModel.Processors
 
         }
 
-        private void _pipelineQueue_OverflowEvent(object sender, OverflowEventArgs e)
+        private void _pipelineQueue_OverflowEvent(object sender, ObjectModel.OverflowEventArgs e)
         {
-            OverflowEvent?.Invoke(this, e);
+            OverflowEvent?.Invoke(this, new OverflowEventArgs(e.StreamHwid, e.Overflow));
         }
 
         /// <summary>
@@ -1163,7 +1163,7 @@ namespace VideoOS.Recorder.ObjectModel.Processors
         /// Set a consumer for frame groups. Only one consumer is allowed, either attach a new one, or remove the existing.
         /// This method is thread safe.
         /// </summary>
-        public void ConsumerSet(IFrameGroupConsumer consumer)
+        public void ConsumerSet(IMediaDbGopConsumer consumer)
         {
             lock (_frameGroupConsumerLock)
             {
