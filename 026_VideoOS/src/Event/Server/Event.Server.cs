@@ -169,6 +169,12 @@ using EventCache = VideoOS.EventServer.Events.Infrastructure.Cache.EventCache;
 using EventLineFetchUpdateController = VideoOS.EventServer.Events.Domain.FetchSession.EventLineFetchUpdateController;
 using EventRetentionManager = VideoOS.EventServer.Events.Domain.Retention.EventRetentionManager;
 using IPropertyCollector = VideoOS.EventServer.Alarms.Domain.PropertyUpdate.IPropertyCollector;
+using AlarmRepository = VideoOS.EventServer.AccessControl.Infrastructure.Repository.AlarmRepository;
+using HttpClientFactory = VideoOS.Common.EnvironmentServices.Web.HttpClientFactory;
+using IConfigurable = VideoOS.EventServer.Common.Domain.Config.IConfigurable;
+using EventMessageCollector = VideoOS.EventServer.Alarms.Infrastructure.PropertyUpdate.EventMessageCollector;
+using ServiceTypes = VideoOS.EventServer.Shared.ServiceTypes;
+using HttpResponseMessage = System.Net.Http.HttpResponseMessage;
 
 namespace VideoOS.Event.Server
 {

@@ -9,6 +9,8 @@ using VideoOS.Platform;
 using VideoOS.SCH.Clients.Generic;
 using VideoOS.Utilities.Security;
 using VideoOS.SCH.Clients.SmartClient;
+using Message = VideoOS.SCH.Clients.Generic.Message;
+using MessageData = VideoOS.SCH.Clients.Generic.MessageData;
 
 namespace VideoOS.Event.Server.DRARIVEL.SmartWallSupport.ServiceChannelWallClient
 {
