@@ -104,7 +104,7 @@ namespace VideoOS.Recorder
                         // The flag is passed in before this call can change it. The send check
                         // below then reads the field again, so a successful pull in this same call
                         // can lead straight to a push.
-                        CheckAndUpdateConfig(_configurationFromServerOk);
+                        CheckAndUpdateConfig(_configurationFromServerOk, 0);
 
                         // Local configuration is pushed only after a pull from the server has
                         // succeeded. This keeps stale local data from overwriting the server's

@@ -98,7 +98,7 @@ namespace VideoOS.Recorder
                     // tolerate being called on a device that is already stopped.
                     Parallel.ForEach(device.Devices, (deviceToStop) =>
                     {
-                        _recorder.Engine.StopDevice(deviceToStop);
+                        _recorder.Engine.StopDevice((Device)deviceToStop);
                     });
                     foreach (Device devicetoStop in device.Devices)
                     {

@@ -54,7 +54,7 @@ namespace VideoOS.Recorder
             // Events are queued one by one as the loop runs. If a later package is not a
             // TriggerCustomEventCommand, the events already queued stay queued, the exception is
             // raised and no success response is sent.
-            foreach (CommandPackage package in cmd.Commands)
+            foreach (var package in cmd.Commands)
             {
                 var custCmd = package.CommandBase as TriggerCustomEventCommand;
                 if (custCmd == null)

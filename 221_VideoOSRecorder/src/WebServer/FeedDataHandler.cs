@@ -5,7 +5,7 @@ using System.Threading;
 using VideoOS.Common.Integration.Drivers;
 using VideoOS.Common.Integration.Media;
 
-using VideoOS.Recorder.ObjectModel.Processors;
+using VideoOS.Recorder.ObjectModel;
 
 namespace VideoOS.Recorder.WebServer
 {

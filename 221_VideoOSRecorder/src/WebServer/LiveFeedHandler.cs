@@ -243,7 +243,7 @@ namespace VideoOS.Recorder.WebServer
                         // Adaptive streaming, select active stream
                         if (_device.IsCamera)
                         {
-                            Recorder.ObjectModel.AdaptiveStreaming adaptiveStreamingSelection = _parent.AdaptiveStreamingSelection;
+                            VideoOS.Recorder.ObjectModel.AdaptiveStreaming adaptiveStreamingSelection = _parent.AdaptiveStreamingSelection;
                             if (adaptiveStreamingSelection != null)
                             {
                                 IMediaFeedHandler selectedMediaFeedHandler = _device.GetAdaptiveMediaFeedHandler(adaptiveStreamingSelection);
