@@ -3392,7 +3392,8 @@ namespace VideoOS.Recorder
                         deviceData,
                         settingsForInitialize.SaveAsXml(),
                         // No events in setup for automatic driver update so cascade not yet needed.
-                        () => { }
+                        () => { },
+                        RecorderEnvironment.Instance.DriverProxyInstanceManager
                         );
 
                 // Changing the product model is refused; only the driver for the same model may be

@@ -112,7 +112,7 @@ namespace VideoOS.Recorder
         {
             DriverReference driverReference = GetDriverReferenceFromDriverNumber(driverNumber);
 
-            IDriver driver = driverReference.CreateSetupNewDriverInstance(uri, userName, password, customDriverData, initialDriverSettings, stillAlive);
+            IDriver driver = driverReference.CreateSetupNewDriverInstance(uri, userName, password, customDriverData, initialDriverSettings, stillAlive, RecorderEnvironment.Instance.DriverProxyInstanceManager);
             return driver;
         }
 
@@ -120,7 +120,7 @@ namespace VideoOS.Recorder
         {
             DriverReference driverReference = GetDriverReferenceFromDriverNumber(driverNumber);
 
-            IDriver driver = driverReference.CreateSetupNewIsolatedDriverInstance(uri, userName, password, customDriverData, initialDriverSettings, isolationIdentifier, stillAlive);
+            IDriver driver = driverReference.CreateSetupNewIsolatedDriverInstance(uri, userName, password, customDriverData, initialDriverSettings, isolationIdentifier, stillAlive, RecorderEnvironment.Instance.DriverProxyInstanceManager);
             return driver;
         }
 
@@ -128,7 +128,7 @@ namespace VideoOS.Recorder
         {
             DriverReference driverReference = GetDriverReferenceFromDriverNumber(driverNumber);
 
-            IDriver driver = driverReference.CreateSetupNewTransientDriverInstance(uri, userName, password, customDriverData, initialDriverSettings);
+            IDriver driver = driverReference.CreateSetupNewTransientDriverInstance(uri, userName, password, customDriverData, initialDriverSettings, RecorderEnvironment.Instance.DriverProxyInstanceManager);
             return driver;
         }
 

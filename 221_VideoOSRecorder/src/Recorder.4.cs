@@ -450,7 +450,7 @@ namespace VideoOS.Recorder
 		public bool AttachRecorder()
 		{
 			Microsoft.Extensions.Logging.LoggerExtensions.LogInformation(Logger, "RecorderModule: AttachRecorder");
-			AttachState state = Instance.CommunicationManager.Start(permanentStart: true);
+			AttachState state = Instance.CommunicationManager.Start(retry: true);
 			if (state != AttachState.Attached)
 				return false;
             // We need to initialize the storage and disk info in the CollectRecorderInfoManager for all tables.
@@ -517,7 +517,7 @@ namespace VideoOS.Recorder
 						{
 							// means that communication with the Management Server is not established - restart the communication
 							Instance.CommunicationManager.Disconnect();
-							Instance.CommunicationManager.Start(permanentStart: true);
+							Instance.CommunicationManager.Start(retry: true);
 							return;
 						}
 						// Each version is compared separately. For example, if only the security
@@ -541,7 +541,7 @@ namespace VideoOS.Recorder
 						// Restarting the communication re-establishes the session, and the next
 						// state change can then trigger a new check.
 						Instance.CommunicationManager.Disconnect();
-						Instance.CommunicationManager.Start(permanentStart: true);
+						Instance.CommunicationManager.Start(retry: true);
 					}
 				}
 			}
