@@ -254,13 +254,13 @@ namespace VideoOS.Mobile.Server.Service.VideoChannel
             {
                 case StreamParamsHelper.SignalType.LiveStream:
                     info.SetConnectionType(UserConnection.ConnectionTypes.Live);
-                    info.SetConnectionState(UserConnection.ConnectionState.Open);
+                    info.SetConnectionState(UserConnection.ConnectionState.Running);
                     break;
                 case StreamParamsHelper.SignalType.Playback:
                     info.SetConnectionType(UserConnection.ConnectionTypes.Playback);
                     // A playback speed of exactly 0 is reported as paused; any other speed,
-                    // including negative values, is reported as open.
-                    info.SetConnectionState(_playbackParams.Speed == 0 ? UserConnection.ConnectionState.Paused : UserConnection.ConnectionState.Open);
+                    // including negative values, is reported as running.
+                    info.SetConnectionState(_playbackParams.Speed == 0 ? UserConnection.ConnectionState.Paused : UserConnection.ConnectionState.Running);
                     break;
                 default:
                     Log.Instance.LogError("BaseDataChannel.GetUserConnection, Unknown SignalType");
