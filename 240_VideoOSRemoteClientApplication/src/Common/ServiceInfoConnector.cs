@@ -11,6 +11,7 @@ using VideoOS.RemoteClient.Application.Common;
 using VideoOS.Shared.ServerAPI;
 using VideoOS.Shared.ServerAPI.Interface;
 using VideoOS.Utilities.Validation;
+using ICommandService = VideoOS.Shared.ServerAPI.Interface.ICommandService;
 
 namespace VideoOS.RemoteClient.Application.Common
 {

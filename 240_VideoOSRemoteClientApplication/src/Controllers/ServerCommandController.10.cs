@@ -31,6 +31,7 @@ using VideoOS.Platform;
 using VideoOS.RemoteClient.Application.Controllers.resources;
 using VideoOS.Utilities.Validation;
 using Task = System.Threading.Tasks.Task;
+using ICommandService = VideoOS.Shared.ServerAPI.Interface.ICommandService;
 
 namespace VideoOS.RemoteClient.Application.Controllers
 {

@@ -50,6 +50,7 @@ using VideoOS.WebService.Common;
 using CanBeNull = VideoOS.UI.Common.WPF.Annotations.CanBeNullAttribute;
 using IServerInfo = VideoOS.Shared.ServerAPI.IServerInfo;
 using SiteTokenCacheStore = VideoOS.Management.VmoClient.SiteTokenCacheStore;
+using ICommandService = VideoOS.Shared.ServerAPI.Interface.ICommandService;
 
 namespace VideoOS.RemoteClient.Application.Controllers
 {

@@ -33,6 +33,7 @@ using VideoOS.IdentityServer.Common;
 using VideoOS.IdentityServer.Common.Authorization;
 using VideoOS.IdentityServer.Common.Handlers;
 using VideoOS.RemoteClient.Universal.Utilities;
+using ICommandService = VideoOS.Shared.ServerAPI.Interface.ICommandService;
 
 namespace VideoOS.RemoteClient.Application.Controllers
 {

@@ -52,6 +52,7 @@ using ProductInfo = VideoOS.Shared.ServerAPI.ProductInfo;
 using CommandAPISSIGeneralNetworkExceptionException = VideoOS.Common.CommandApi.CommandAPISSIGeneralNetworkExceptionException;
 using CommandAPIUnauthorizedException = VideoOS.Common.CommandApi.CommandAPIUnauthorizedException;
 using VideoOS.RemoteClient.Application.Controllers.Helpers;
+using ICommandService = VideoOS.Shared.ServerAPI.Interface.ICommandService;
 
 namespace VideoOS.RemoteClient.Application.Controllers
 {

@@ -20,6 +20,9 @@ using VideoOS.Shared.ServerAPI.WCF;
 using VideoOS.UI.Common.IoC.DoNotUse;
 using VideoOS.WebService.Common;
 using VideoOS.RemoteClient.Common.Interfaces;
+using ICommandService = VideoOS.Shared.ServerAPI.Interface.ICommandService;
+using SetCustomSettingResultType = VideoOS.Shared.ServerAPI.Interface.SetCustomSettingResultType;
+using ISystemDashboard = VideoOS.RemoteClient.Common.Interfaces.ISystemDashboard;
 
 namespace VideoOS.RemoteClient.Application.Controllers
 {

@@ -23,6 +23,7 @@ namespace VideoOS.RemoteClient.Application.Controllers
 	using System.Threading.Tasks;
     using VideoOS.RemoteClient.Common;
     using VideoOS.Platform.SDK.Multicast;
+    using ICommandService = VideoOS.Shared.ServerAPI.Interface.ICommandService;
 
 
     /// <summary>

@@ -8,6 +8,7 @@ using VideoOS.Shared.ServerAPI;
 using VideoOS.Shared.ServerAPI.Interface;
 using System.Threading.Tasks;
 using VideoOS.Common.CommandApi;
+using ICommandService = VideoOS.Shared.ServerAPI.Interface.ICommandService;
 
 namespace VideoOS.RemoteClient.Application.Controllers
 {

@@ -27,6 +27,7 @@ using VideoOS.Shared.ServerAPI.CommandService;
 using VideoOS.Shared.ServerAPI.Interface;
 using VideoOS.Utilities.Validation;
 using VideoOS.Platform.SDK.Multicast;
+using ICommandService = VideoOS.Shared.ServerAPI.Interface.ICommandService;
 
 namespace VideoOS.RemoteClient.Application.Controllers
 {

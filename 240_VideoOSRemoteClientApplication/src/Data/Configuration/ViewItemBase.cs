@@ -39,6 +39,7 @@ using VideoOS.Shared.ServerAPI;
 using VideoOS.Utilities.Validation;
 
 using Point = System.Windows.Point;
+using TimeInterval = VideoOS.Platform.Util.TimeInterval;
 
 namespace VideoOS.RemoteClient.Application.Data.Configuration
 {

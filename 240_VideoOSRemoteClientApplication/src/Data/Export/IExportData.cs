@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Xml;
+using TimeInterval = VideoOS.Platform.Util.TimeInterval;
 
 namespace VideoOS.RemoteClient.Application.Data.Export
 {

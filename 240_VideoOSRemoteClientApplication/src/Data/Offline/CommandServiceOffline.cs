@@ -35,7 +35,7 @@ using VideoOS.RemoteClient.Common.API.CommandApiIDs;
 using VideoOS.Common.Definition;
 using VideoOS.RemoteClient.Common.DTO.Collections;
 using VideoOS.RemoteClient.Common.DTO.Connections;
-using VideoOS.Common.Drivers;
+using VideoOS.RemoteClient.Common.Drivers;
 using VideoOS.Common.Interfaces;
 using VideoOS.RemoteClient.Data;
 using VideoOS.RemoteClient.Data.AuditLog;
@@ -61,6 +61,13 @@ using VideoOS.UI.Common.Data.ConnectionPool;
 
 using Monitor = VideoOS.RemoteClient.Data.VideoWall.Monitor;
 using Preset = VideoOS.Shared.ServerAPI.Preset;
+using SetCustomSettingResultType = VideoOS.Shared.ServerAPI.Interface.SetCustomSettingResultType;
+using SortOrderOption = VideoOS.Shared.ServerAPI.Interface.SortOrderOption;
+using ICommandService = VideoOS.Shared.ServerAPI.Interface.ICommandService;
+using ISystemDashboard = VideoOS.RemoteClient.Common.Interfaces.ISystemDashboard;
+using PluginDefinition = VideoOS.Platform.PluginDefinition;
+using ServiceInfo = VideoOS.Shared.ServerAPI.ServiceInfo;
+using IPTZArgs = VideoOS.Shared.ServerAPI.Interface.IPTZArgs;
 
 namespace VideoOS.RemoteClient.Application.Data.Offline
 {

@@ -1,5 +1,6 @@
 using VideoOS.Platform.Util;
 using VideoOS.RemoteClient.Application.Data.Export;
+using TimeInterval = VideoOS.Platform.Util.TimeInterval;
 
 namespace VideoOS.RemoteClient.Application.Managers.Export
 {

@@ -21,6 +21,7 @@ using VideoOS.RemoteClient.Application.Controllers.WindowManager;
 using VideoOS.Shared;
 using VideoOS.Shared.ServerAPI;
 using VideoOS.Utilities.Validation;
+using TimeInterval = VideoOS.Platform.Util.TimeInterval;
 
 namespace VideoOS.RemoteClient.Application.Managers.Export
 {

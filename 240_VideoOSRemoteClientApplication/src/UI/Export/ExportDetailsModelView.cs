@@ -10,6 +10,7 @@ using VideoOS.UI.Common.WPF.Utils.MessageBox;
 using VideoOS.UI.Common.WPF.Utils.MvvmHelpers;
 using VideoOS.Diagnostics.Logging;
 using VideoOS.RemoteClient.Application.UI.Export.ExportDetailsDialog.resources;
+using ExportResult = VideoOS.RemoteClient.Application.Data.Export.Job.ExportTasks.Common.ExportResult;
 
 namespace VideoOS.RemoteClient.Application.UI.Export
 {

@@ -6,6 +6,7 @@ using VideoOS.RemoteClient.Application.Data.Export;
 using VideoOS.RemoteClient.Application.Data.ContentTypes.CameraContentType;
 using VideoOS.RemoteClient.Application.Controllers.DigitalZoomController;
 using VideoOS.UI.Common.WPF.Utils.MvvmHelpers;
+using TimeInterval = VideoOS.Platform.Util.TimeInterval;
 
 namespace VideoOS.RemoteClient.Application.UI.Export
 {

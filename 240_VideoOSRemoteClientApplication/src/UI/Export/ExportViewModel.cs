@@ -18,6 +18,7 @@ using VideoOS.UI.Common.WPF.Utils.MvvmHelpers;
 using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
 using VideoOS.RemoteClient.Application.UI.Retrievals;
 using Task = System.Threading.Tasks.Task;
+using TimeInterval = VideoOS.Platform.Util.TimeInterval;
 
 namespace VideoOS.RemoteClient.Application.UI.Export
 {

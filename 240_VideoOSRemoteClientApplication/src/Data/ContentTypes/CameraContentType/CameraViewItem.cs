@@ -14,6 +14,7 @@ using VideoOS.RemoteClient.Application.Data.VideoQuality;
 using VideoOS.RemoteClient.Data.Export;
 using VideoOS.Shared.ServerAPI;
 using VideoOS.Platform.Util;
+using TimeInterval = VideoOS.Platform.Util.TimeInterval;
 
 namespace VideoOS.RemoteClient.Application.Data.ContentTypes.CameraContentType
 {

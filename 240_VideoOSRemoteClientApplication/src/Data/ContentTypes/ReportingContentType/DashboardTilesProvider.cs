@@ -9,6 +9,7 @@ using VideoOS.UI.Common.WPF.Dashboard.Interfaces;
 using VideoOS.UI.Common.WPF.Dashboard.Tiles;
 using VideoOS.UI.Common.WPF.Dashboard.Types;
 using VideoOS.RemoteClient.Common.Interfaces;
+using ISystemDashboard = VideoOS.Common.Interfaces.ISystemDashboard;
 
 
 namespace VideoOS.RemoteClient.Application.Data.ContentTypes.ReportingContentType

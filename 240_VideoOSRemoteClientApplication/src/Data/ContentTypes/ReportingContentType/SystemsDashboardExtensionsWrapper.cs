@@ -6,6 +6,7 @@ using VideoOS.UI.Common.WPF.Dashboard.Types;
 using VideoOS.Utilities.Validation;
 using VideoOS.RemoteClient.Common.Interfaces;
 using VideoOS.UI.Common.WPF.Dashboard;
+using ISystemDashboard = VideoOS.Common.Interfaces.ISystemDashboard;
 
 namespace VideoOS.RemoteClient.Application.Data.ContentTypes.ReportingContentType
 {

@@ -50,6 +50,7 @@ using VideoOS.RemoteViewer.ImageViewerActiveXDotNet;
 using Point = System.Windows.Point;
 using Size = System.Drawing.Size;
 using EventArgs = System.EventArgs;
+using ShapesOverlayRenderParameters = VideoOS.UI.Common.WPF.VideoPlayer.ShapesOverlayRenderParameters;
 
 namespace VideoOS.RemoteClient.Application.Data.ImageViewer.Wpf
 {

@@ -34,6 +34,7 @@ using VideoOS.RemoteClient.OpticalMediaRecorder;
 using VideoOS.RemoteClient.Application.UI.Export.GeneralSection.resources;
 using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
 using VideoOS.Platform.Search;
+using TimeInterval = VideoOS.Platform.Util.TimeInterval;
 
 namespace VideoOS.RemoteClient.Application.UI.Export.GeneralSection
 {

@@ -8,6 +8,7 @@ using VideoOS.RemoteClient.Application.UI.Common.ViewMenuItems.ItemEnablers;
 using System.Windows;
 using System.Windows.Media;
 using VideoOS.RemoteClient.Application.Common;
+using View = VideoOS.RemoteClient.Application.Data.Configuration.View;
 
 namespace VideoOS.RemoteClient.Application.UI.Common.ViewMenuItems.WinForms
 {

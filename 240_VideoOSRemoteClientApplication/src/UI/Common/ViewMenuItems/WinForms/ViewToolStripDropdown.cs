@@ -5,6 +5,7 @@ using System.Windows.Forms;
 using VideoOS.RemoteClient.Application.Controllers.Workroom;
 using VideoOS.RemoteClient.Application.Data.Configuration;
 using VideoOS.RemoteClient.Application.UI.Common.ViewMenuItems.ItemEnablers;
+using View = VideoOS.RemoteClient.Application.Data.Configuration.View;
 
 namespace VideoOS.RemoteClient.Application.UI.Common.ViewMenuItems.WinForms
 {
