@@ -7,6 +7,7 @@ using VideoOS.EventServer.Events.Domain.Entity;
 using VideoOS.EventServer.Events.Domain.Processor;
 using VideoOS.EventServer.Events.Domain.Utils;
 using VideoOS.Platform.Data;
+using EventType = VideoOS.EventServer.Events.Domain.Entity.EventType;
 
 using BuiltInEventTypes = Integration::VideoOS.Common.Integration.Definition.Event.BuiltInEventTypes;
 

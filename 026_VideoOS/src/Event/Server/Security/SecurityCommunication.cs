@@ -16,6 +16,7 @@ using VideoOS.Event.Server.UserValidation.Data;
 using VideoOS.Management.VmoClient.Proxy;
 using VideoOS.Platform;
 using VideoOS.EventServer.Common.Domain;
+using ExceptionTools = VideoOS.EventServer.Utils.ExceptionTools;
 
 namespace VideoOS.Event.Server.Security
 {

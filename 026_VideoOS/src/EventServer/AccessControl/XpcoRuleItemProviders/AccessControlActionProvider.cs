@@ -12,6 +12,7 @@ using VideoOS.Platform.AccessControl.Internal;
 using VideoOS.Platform.AccessControl.Internal.AccessControlElements;
 using VideoOS.Platform.AccessControl.Internal.Util;
 using VideoOS.Platform.Admin;
+using Category = VideoOS.Platform.AccessControl.Internal.Category;
 using VideoOS.Platform.Messaging;
 using VideoOS.Platform.RuleAction;
 using Message = VideoOS.Platform.Messaging.Message;
