@@ -888,7 +888,7 @@ namespace VideoOS.Recorder
 
                     Buffer.BlockCopy(_dgHeader.GetBytes(), 0, _datagram, 0,
                         12);
-                    byteData.CopyTo(pos, _datagram, 12UL, byteDataLen);
+                    byteData.CopyTo(pos, _datagram, 12, byteDataLen);
 
                     _multicastServer.Send(_datagram, (int)(byteDataLen + 12),
                         _receiverEndPoint);

@@ -555,7 +555,7 @@ namespace VideoOS.Recorder.ObjectModel
                                 if (frame.IsKeyframe)
                                     _pcKeyFPSPart1.Increment();
 
-                                _pcAvgFrameSize.IncrementBy(frame.FrameDataView.Length);
+                                _pcAvgFrameSize.IncrementBy((long)frame.FrameDataView.Length);
                                 _pcAvgFrameSizeBase.Increment();
                             }
                             else
@@ -574,7 +574,7 @@ namespace VideoOS.Recorder.ObjectModel
                             PipelineEventSource.Instance.Pipeline1_ClearingCompletedFrameGroupStart(gop);
 
                             UpdateStatistics(gop);
-                            _statistics.AddGopInfo(gop.BeginTimestamp, gop.EndTimestamp, (uint)gop.FrameCount, gop.DataSize);
+                            _statistics.AddGopInfo(gop.BeginTimestamp, gop.EndTimestamp, (int)gop.FrameCount, gop.DataSize);
                             // The statistics read the group before this line. After it, the
                             // pipeline holds no reference to the group, so it must not be touched
                             // again.

@@ -262,7 +262,7 @@ namespace VideoOS.Recorder.WebServer
                                 using (jpegData)
                                 {
                                     byte[] localjpegData = new byte[jpegData.Length];
-                                    jpegData.CopyTo(0, localjpegData, 0, localjpegData.Length);
+                                    jpegData.CopyTo(0, localjpegData, 0, (ulong)localjpegData.Length);
                                     base64Data = Convert.ToBase64String(localjpegData, 0, localjpegData.Length);
                                 }
 
@@ -355,7 +355,7 @@ namespace VideoOS.Recorder.WebServer
 
                                 // Convert the jpeg image to base64 string
                                 byte[] localjpegData = new byte[imageBuffer.Length];
-                                imageBuffer.CopyTo(0, localjpegData, 0, localjpegData.Length);
+                                imageBuffer.CopyTo(0, localjpegData, 0, (ulong)localjpegData.Length);
                                 base64Data = Convert.ToBase64String(localjpegData, 0, localjpegData.Length);
 
                                 jpegTime = jpegData.Timestamp;

@@ -649,8 +649,8 @@ namespace VideoOS.Recorder.WebServer
                     // without asking IsMounted.
                     storageStatus.Available = true;
                     storageStatus.Mounted = true;
-                    storageStatus.FreeSpaceInBytes = databaseDiskUsage.AvailableSpace;
-                    storageStatus.UsedSpaceInBytes = databaseDiskUsage.UsedSpace;
+                    storageStatus.FreeSpaceInBytes = (long)databaseDiskUsage.AvailableSpace;
+                    storageStatus.UsedSpaceInBytes = (long)databaseDiskUsage.UsedSpace;
                 }
                 else
                 {

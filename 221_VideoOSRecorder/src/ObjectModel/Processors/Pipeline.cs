@@ -623,7 +623,7 @@ namespace VideoOS.Recorder.ObjectModel.Processors
                                 if (currentFrame.IsKeyframe)
                                     _pcKeyFPSPart1.Increment();
 
-                                _pcAvgFrameSize.IncrementBy(currentFrame.FrameDataView.Length);
+                                _pcAvgFrameSize.IncrementBy((long)currentFrame.FrameDataView.Length);
                                 _pcAvgFrameSizeBase.Increment();
                             }
                             else
