@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Runtime.Serialization;
 
@@ -21,6 +22,8 @@ namespace VideoOS.Mobile.Server.Service.Configuration
         [DataMember]
         public CredentialsConfig Credentials { get; private set; }
 
+        public TimeoutConfig ConnectionTimeout { get; private set; }
+
         /// <summary>
         /// Creates a new configuration file for the MobileServer when the service is connected
         /// to the DRARIVEL system through a management server.
@@ -29,9 +32,10 @@ namespace VideoOS.Mobile.Server.Service.Configuration
         {
             Address = new AddressConfig();
             Credentials = new CredentialsConfig();
-            // Items holds the same instances as Address and Credentials, so loading through Items
+            ConnectionTimeout = new TimeoutConfig(new TimeSpan(0, 0, 2), "ConnectionTimeout");
+            // Items holds the same instances as the properties, so loading through Items
             // updates those properties too.
-            Items = new List<IConfigSection> { Address, Credentials };
+            Items = new List<IConfigSection> { Address, Credentials, ConnectionTimeout };
         }
 
         /// <summary>
