@@ -49,6 +49,7 @@ using VideoOS.Shared.ServerAPI.Interface.ServerAPI;
 using VideoOS.UI.Common;
 using VideoOS.UI.Common.Controllers;
 using VideoOS.UI.Common.IoC.DoNotUse;
+using ChangeType = VideoOS.Platform.Messaging.ChangeType;
 
 namespace VideoOS.RemoteClient.Application.Managers
 {

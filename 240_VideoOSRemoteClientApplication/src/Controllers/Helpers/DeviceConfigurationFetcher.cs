@@ -19,6 +19,7 @@ using VideoOS.Shared.ServerAPI;
 using VideoOS.Shared.ServerAPI.Interface.ServerAPI;
 
 using ConfigurationInfo = VideoOS.Common.Proxy.Server.WCF.ConfigurationInfo;
+using Stream = System.IO.Stream;
 
 // ReSharper disable once CheckNamespace
 namespace VideoOS.RemoteClient.Application.Controllers.Helpers

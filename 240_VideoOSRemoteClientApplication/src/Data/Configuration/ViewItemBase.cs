@@ -40,6 +40,7 @@ using VideoOS.Utilities.Validation;
 
 using Point = System.Windows.Point;
 using TimeInterval = VideoOS.Platform.Util.TimeInterval;
+using BitmapSource = System.Windows.Media.Imaging.BitmapSource;
 
 namespace VideoOS.RemoteClient.Application.Data.Configuration
 {

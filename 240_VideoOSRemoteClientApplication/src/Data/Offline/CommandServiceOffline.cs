@@ -68,6 +68,7 @@ using ISystemDashboard = VideoOS.RemoteClient.Common.Interfaces.ISystemDashboard
 using PluginDefinition = VideoOS.Platform.PluginDefinition;
 using ServiceInfo = VideoOS.Shared.ServerAPI.ServiceInfo;
 using IPTZArgs = VideoOS.Shared.ServerAPI.Interface.IPTZArgs;
+using SmartWallActionPermissionToken = VideoOS.Shared.ServerAPI.Interface.SmartWallActionPermissionToken;
 
 namespace VideoOS.RemoteClient.Application.Data.Offline
 {

@@ -15,6 +15,7 @@ using System.Diagnostics;
 using VideoOS.RemoteClient.Application.Controllers.ApplicationController;
 using VideoOS.RemoteClient.Application.Controllers.BrowseController;
 using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
+using Size = System.Drawing.Size;
 
 namespace VideoOS.RemoteClient.Application.UI.Content.TimeLine
 {

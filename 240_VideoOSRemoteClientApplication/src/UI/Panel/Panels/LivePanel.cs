@@ -7,6 +7,8 @@ using VideoOS.RemoteClient.Application.UI.Panel;
 using VideoOS.RemoteClient.Application.UI.Panel.Controls;
 using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
 using VideoOS.RemoteClient.Application.UI.Panels.Controls;
+using ViewsPanelControl = VideoOS.RemoteClient.Application.UI.Panel.Controls.ViewsPanelControl;
+using EventPanelControl = VideoOS.RemoteClient.Application.UI.Panel.Controls.EventPanelControl;
 
 namespace VideoOS.RemoteClient.Application.UI.Panel.Panels
 {

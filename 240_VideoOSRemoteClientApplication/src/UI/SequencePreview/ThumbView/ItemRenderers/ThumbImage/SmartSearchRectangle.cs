@@ -1,5 +1,6 @@
 using System.Windows;
 using VideoOS.Common.Proxy.Recorder;
+using Size = System.Windows.Size;
 
 namespace VideoOS.RemoteClient.Application.UI.SequencePreview.ThumbView.ItemRenderers.ThumbImage
 {
