@@ -7,6 +7,7 @@ using VideoOS.Common.Integration.Definition;
 using VideoOS.Recorder.ObjectModel;
 using VideoOS.Rules.Interfaces;
 using DeviceState = VideoOS.Recorder.ObjectModel.DeviceState;
+using RegisteredDeviceType = VideoOS.Common.Integration.Configuration.RegisteredDeviceType;
 
 namespace VideoOS.Recorder
 {
