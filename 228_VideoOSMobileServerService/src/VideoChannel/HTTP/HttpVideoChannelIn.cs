@@ -5,6 +5,7 @@ using System.Net;
 using VideoOS.Mobile.Enums;
 using VideoOS.Mobile.Http;
 using VideoOS.Mobile.Portable.Http;
+using VideoOS.Mobile.Portable.Utilities;
 using VideoOS.Mobile.Log;
 using VideoOS.Mobile.MetaChannel;
 using VideoOS.Mobile.Utilities;
