@@ -32,6 +32,7 @@ using static VideoOS.Platform.AccessControl.Message;
 using VideoOS.Platform.AccessControl.Plugin;
 using VideoOS.Platform.Data;
 using VideoOS.Platform.Messaging;
+using Message = VideoOS.Platform.Messaging.Message;
 using VideoOS.Utilities.Database.KeyManagement;
 using VideoOS.Utilities.Validation;
 

@@ -13,6 +13,7 @@ using VideoOS.Platform;
 using VideoOS.Platform.Admin;
 using VideoOS.Platform.AccessControl.Internal.AccessControlElements;
 using VideoOS.Platform.Messaging;
+using Message = VideoOS.Platform.Messaging.Message;
 using Item = VideoOS.Platform.Item;
 using VideoOS.Common.UserAuthentication;
 using VideoOS.Platform.AccessControl.Internal;

@@ -8,6 +8,8 @@ using VideoOS.Management.VmoClient.Proxy;
 using VideoOS.Platform;
 using VideoOS.RemoteClient.Application.Data.Configuration;
 using VideoOS.Management.Client.Proxy;
+using ViewInfo = VideoOS.Management.VmoClient.Proxy.ViewInfo;
+using ViewItemInfo = VideoOS.Management.VmoClient.Proxy.ViewItemInfo;
 
 namespace VideoOS.Event.Server.DRARIVEL.SmartWallSupport
 {

@@ -14,6 +14,8 @@ using VideoOS.SCH.Clients.SmartClient;
 using ConnectionSettings = VideoOS.Event.Server.DRARIVEL.SmartWallSupport.ViewerClientWallClient.ConnectionSettings;
 using ProxyClientBase = VideoOS.Event.Server.DRARIVEL.SmartWallSupport.ViewerClientWallClient.ProxyClientBase;
 using VideoOS.Management.Client.Proxy;
+using IServerService = VideoOS.Management.VmoClient.Proxy.IServerService;
+using EncryptionUtil = VideoOS.Event.Server.DRARIVEL.SmartWallSupport.ViewerClientWallClient.EncryptionUtil;
 
 namespace VideoOS.Event.Server.DRARIVEL.SmartWallSupport.ServiceChannelWallClient
 {

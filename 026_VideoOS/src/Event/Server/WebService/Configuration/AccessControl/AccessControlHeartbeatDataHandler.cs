@@ -9,6 +9,7 @@ using VideoOS.EventServer.UserValidation;
 using System.Diagnostics.CodeAnalysis;
 using VideoOS.Event.Server.Session;
 using VideoOS.Platform.Messaging;
+using Message = VideoOS.Platform.Messaging.Message;
 using System.Globalization;
 using VideoOS.Platform.AccessControl.Internal.Data;
 using static VideoOS.Platform.AccessControl.Internal.Message;
