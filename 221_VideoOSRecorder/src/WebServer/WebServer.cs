@@ -434,11 +434,11 @@ namespace VideoOS.Recorder.WebServer
                     SystemLogManager.AddLogEntry(WebServerLoadCertificateEntryId);
                     _recorderEnvironment.AuditAndSystemLogger.SystemLog(
                         LogLevel.Error,
-                        entryId: WebServerLoadCertificateEntryId,
-                        entityId: _recorderEnvironment.RecorderInfo.RecorderId,
-                        entityName: _recorderEnvironment.RecorderInfo.DisplayName,
+                        logEntryId: WebServerLoadCertificateEntryId,
+                        sourceId: _recorderEnvironment.RecorderInfo.RecorderId,
+                        sourceName: _recorderEnvironment.RecorderInfo.DisplayName,
                         sourceType: RecorderSourceType,
-                        loggerEntry: () => LogDefinitions.WebServerLoadCertificateFailed);
+                        description: () => LogDefinitions.WebServerLoadCertificateFailed);
 
                     throw new VideoOS.Common.Integration.SslInitializationException("Unable to load certificate to use for SSL communication.");
                 }
