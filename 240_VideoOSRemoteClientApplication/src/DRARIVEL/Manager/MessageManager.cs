@@ -40,6 +40,7 @@ using VideoOS.UI.Common.WPF.Utils.Log;
 using VideoOS.UI.Common.WPF.Utils.Threading;
 using VideoOS.Utilities.Validation;
 using VideoOS.Platform.Toast;
+using WorkroomController = VideoOS.RemoteClient.Application.Controllers.WorkroomController;
 
 namespace VideoOS.RemoteClient.Application.DRARIVEL.Manager
 {

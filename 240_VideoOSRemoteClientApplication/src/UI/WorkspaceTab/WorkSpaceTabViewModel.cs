@@ -39,6 +39,7 @@ using VideoOS.Telemetry;
 using VideoOS.Utilities.DateTimeHelper;
 using VideoOS.Utilities.Validation;
 using VideoOS.WebService.Common;
+using WorkroomController = VideoOS.RemoteClient.Application.Controllers.WorkroomController;
 
 namespace VideoOS.RemoteClient.Application.UI.WorkspaceTab
 {
