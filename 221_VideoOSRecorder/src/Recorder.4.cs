@@ -661,7 +661,7 @@ namespace VideoOS.Recorder
 				// The flag is set before the data is applied. An exception while applying the
 				// diffgram still leaves the pull marked as done.
 				_configurationFromServerOk = true;
-				AsyncResponseSink asyncResponseSink = new AsyncResponseSink();
+				AsyncResponseSink asyncResponseSink = new AsyncResponseSink(null);
 				if (completeConfiguration.SystemConfigurationDto != null)
 					_ConfigVersions.ConfigVersion = completeConfiguration.SystemConfigurationDto.LastUpdate;
 				if (completeConfiguration.SecurityConfigurationDto != null)
