@@ -5,6 +5,7 @@ namespace VideoOS.EventServer.XPCORuleSystem
     using VideoOS.EventServer.AccessControl.Domain.EventRuleActions;
     using VideoOS.EventServer.AccessControl.Domain.EventRuleActions.Provider;
     using VideoOS.EventServer.AccessControl.EventServerPluginIntegration;
+    using AccessControlActionManager = VideoOS.EventServer.AccessControl.EventServerPluginIntegration.AccessControlActionManager;
     using VideoOS.EventServer.AccessControl.Plugin;
     using VideoOS.EventServer.Common.Infrastructure.Logging;
     using VideoOS.EventServer.Events.Domain.RuleItems;

@@ -21,6 +21,7 @@ using VideoOS.Platform.AccessControl.Internal.Data;
 using static VideoOS.Platform.AccessControl.Internal.Message;
 using VideoOS.Platform.AccessControl.Internal.Util;
 using static VideoOS.Platform.AccessControl.Message;
+using AccessControlSystem = VideoOS.EventServer.AccessControl.Domain.AccessControlSystem;
 using VideoOS.Platform.Admin;
 using VideoOS.Platform.Background;
 using VideoOS.Platform.Data;

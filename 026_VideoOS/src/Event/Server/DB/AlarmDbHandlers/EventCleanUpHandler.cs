@@ -12,6 +12,7 @@ using VideoOS.Event.Server.Config;
 using VideoOS.Event.Server.WebService.Configuration;
 using VideoOS.EventServer.Common.Domain.Config;
 using VideoOS.EventServer.Events.Domain.Retention;
+using EventRetentions = VideoOS.EventServer.Events.Domain.Retention.EventRetentions;
 
 namespace VideoOS.Event.Server.DB.AlarmDbHandlers
 {
