@@ -21,6 +21,7 @@ using VideoOS.Platform.Util;
 using VideoOS.Transact.Server.DRARIVEL;
 using VideoOS.WebService.Common.ServerCommandService;
 using VideoOS.EventServer.DRARIVEL.Plugins;
+using ESEnvironmentManager = VideoOS.Event.Server.DRARIVEL.Environment.ESEnvironmentManager;
 
 namespace VideoOS.Event.Server.DRARIVEL.Plugins
 {

@@ -6,6 +6,7 @@ using System.Threading;
 using VideoOS.EventServer.Common.Infrastructure.Logging;
 using VideoOS.Platform;
 using VideoOS.Platform.ConfigurationItems;
+using EventUpdateHelper = VideoOS.EventServer.XPCORuleSystem.EventTypeUpdate.EventUpdateHelper;
 
 // ReSharper disable once CheckNamespace -> Projectfile not updated
 namespace VideoOS.Event.Server.XPCORuleSystem.EventTypeUpdate
