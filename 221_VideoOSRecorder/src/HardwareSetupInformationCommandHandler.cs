@@ -150,7 +150,7 @@ namespace VideoOS.Recorder
                             }
                         }
 
-                        string defaultStreamXml = Configuration.Device.GetDefaultStreamXml4NewDevice(deviceDefinition, deviceSettings);
+                        string defaultStreamXml = VideoOS.Common.Integration.Configuration.Device.GetDefaultStreamXml4NewDevice(deviceDefinition, deviceSettings);
 
                         try
                         {

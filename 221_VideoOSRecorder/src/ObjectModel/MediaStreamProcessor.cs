@@ -214,7 +214,7 @@ namespace VideoOS.Recorder.ObjectModel
                 // derived from the device definition and the current settings.
                 if (streamsConfiguration.Count == 0)
                 {
-                    streamsConfigurationXml = VideoOS.Common.Integration.Configuration.Device.GetDefaultStreamXml(deviceDefintion, device.SettingsAsXml);
+                    streamsConfigurationXml = VideoOS.Common.Integration.Configuration.Device.GetDefaultStreamXml4NewDevice(deviceDefintion, device.SettingsAsXml);
                     streamsConfiguration.LoadXml(streamsConfigurationXml);
                 }
 

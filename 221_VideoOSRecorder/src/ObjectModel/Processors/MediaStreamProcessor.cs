@@ -307,7 +307,7 @@ namespace VideoOS.Recorder.ObjectModel.Processors
 				// streams.
 				if (streamsConfig.Count == 0)
 				{
-					streamsDef = VideoOS.Common.Integration.Configuration.Device.GetDefaultStreamXml(this._device.GetDeviceDefinition(), this._device.SettingsAsXml);
+					streamsDef = VideoOS.Common.Integration.Configuration.Device.GetDefaultStreamXml4NewDevice(this._device.GetDeviceDefinition(), this._device.SettingsAsXml);
 					streamsConfig.LoadXml(streamsDef);
 				}
 
