@@ -30,6 +30,7 @@ using VideoOS.Central.Util;
 namespace VideoOS.EventServer.Disable
 {
     using Configuration = VideoOS.Event.Server.Config.Configuration;
+    using AccessControlManager = VideoOS.EventServer.AccessControl.Plugin.AccessControlManager;
     public class DisableManager : IConfigurable, IDisposable
     {
         Thread _cleanupThread;

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using VideoOS.Event.Server.AccessControl;
 using VideoOS.Event.Server.UserValidation.Data;
+using AccessControlManager = VideoOS.EventServer.AccessControl.Plugin.AccessControlManager;
 
 namespace VideoOS.EventServer.Utils
 {

@@ -28,6 +28,7 @@ using NodeUtil = VideoOS.Event.Server.Config.NodeUtil;
 namespace VideoOS.Event.Server.Alarm
 {
     using Loggers = VideoOS.Event.Server.Utils.Loggers;
+    using AccessControlManager = VideoOS.EventServer.AccessControl.Plugin.AccessControlManager;
     /// <summary>
     /// Alarm Definition xml configuration management.
     /// </summary>

@@ -16,6 +16,7 @@ using VideoOS.Event.Server.Alarm;
 using VideoOS.Event.Server.Diagnostics;
 using VideoOS.Event.Server.AccessControl;
 using VideoOS.Event.Server.UserValidation.Data;
+using AccessControlManager = VideoOS.EventServer.AccessControl.Plugin.AccessControlManager;
 
 namespace VideoOS.Event.Server.DB
 {

@@ -12,6 +12,7 @@ using VideoOS.Platform.Data;
 namespace VideoOS.Event.Server.Event
 {
     using Log = VideoOS.Event.Server.Utils.Loggers.Log;
+    using AccessControlManager = VideoOS.EventServer.AccessControl.Plugin.AccessControlManager;
     /// <summary>
     /// handling all rules in the system
     /// </summary>

@@ -28,6 +28,7 @@ namespace VideoOS.Event.Server.Event
     using VideoOS.Analytics.Events.Server;
     using VideoOS.EventServer.Communication.Data;
 using VideoOS.EventServer.Common.Domain;
+using AccessControlManager = VideoOS.EventServer.AccessControl.Plugin.AccessControlManager;
 
     public class RuleEngine : IDisposable, IEventProcessor
     {

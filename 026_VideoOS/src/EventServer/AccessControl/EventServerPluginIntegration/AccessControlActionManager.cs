@@ -18,6 +18,7 @@ using VideoOS.Platform.Data;
 using VideoOS.Platform.Messaging;
 using VideoOS.Platform.RuleAction;
 using Message = VideoOS.Platform.Messaging.Message;
+using AccessControlManager = VideoOS.EventServer.AccessControl.Plugin.AccessControlManager;
 
 namespace VideoOS.EventServer.AccessControl.EventServerPluginIntegration
 {

@@ -13,6 +13,7 @@ using VideoOS.Platform.AccessControl.Internal.Util;
 using VideoOS.Platform.Data;
 
 using AccessControlEventResources = VideoOS.Event.Server.Resources.Strings.EventServerResources;
+using AccessControlManager = VideoOS.EventServer.AccessControl.Plugin.AccessControlManager;
 
 namespace VideoOS.EventServer.AccessControl.EventServerPluginIntegration
 {

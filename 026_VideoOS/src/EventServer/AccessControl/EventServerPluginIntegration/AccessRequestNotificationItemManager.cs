@@ -10,6 +10,7 @@ using VideoOS.Platform.Admin;
 using VideoOS.Platform.AccessControl.Internal.Data.Rule;
 using VideoOS.Platform.Data;
 using VideoOS.Platform.Messaging;
+using AccessControlManager = VideoOS.EventServer.AccessControl.Plugin.AccessControlManager;
 
 namespace VideoOS.EventServer.AccessControl.EventServerPluginIntegration
 {

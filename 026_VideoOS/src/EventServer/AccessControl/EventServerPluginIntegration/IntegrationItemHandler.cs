@@ -31,6 +31,7 @@ using VideoOS.Platform.Messaging;
 namespace VideoOS.EventServer.AccessControl.EventServerPluginIntegration
 {
     using Loggers = VideoOS.Event.Server.Utils.Loggers;
+    using AccessControlManager = VideoOS.EventServer.AccessControl.Plugin.AccessControlManager;
     /// <summary>
     /// Keeps one entry per access control server and unit, keyed by item object id, and answers map
     /// clients from a cached state that is refreshed on state-change messages and marked stale on

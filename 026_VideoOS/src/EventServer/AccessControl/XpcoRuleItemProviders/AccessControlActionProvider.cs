@@ -17,6 +17,7 @@ using VideoOS.Platform.Messaging;
 using VideoOS.Platform.RuleAction;
 using Message = VideoOS.Platform.Messaging.Message;
 using VideoOS.EventServer.Events.Domain.RuleSystem;
+using AccessControlManager = VideoOS.EventServer.AccessControl.Plugin.AccessControlManager;
 
 namespace VideoOS.EventServer.AccessControl.XpcoRuleItemProviders
 {

@@ -12,6 +12,7 @@ using VideoOS.Platform.AccessControl.Internal.Data.Rule;
 using VideoOS.Platform.Admin;
 using VideoOS.Platform.Messaging;
 using Message = VideoOS.Platform.Messaging.Message;
+using AccessControlManager = VideoOS.EventServer.AccessControl.Plugin.AccessControlManager;
 
 namespace VideoOS.EventServer.AccessControl.XpcoRuleItemProviders
 {

@@ -17,6 +17,7 @@ using Message = VideoOS.Platform.Messaging.Message;
 namespace VideoOS.EventServer.AccessControl.XpcoRuleItemProviders
 {
     using Log = VideoOS.Event.Server.Utils.Loggers.Log;
+    using AccessControlManager = VideoOS.EventServer.AccessControl.Plugin.AccessControlManager;
     /// <summary>
     /// Supplies the access control event types and categories to the rule system and tells it to
     /// reload them when an access control server's configuration changes.

@@ -21,6 +21,7 @@ using System.Diagnostics.CodeAnalysis;
 namespace VideoOS.Event.Server.DB.AlarmDbHandlers
 {
     using Loggers = VideoOS.Event.Server.Utils.Loggers;
+    using AccessControlManager = VideoOS.EventServer.AccessControl.Plugin.AccessControlManager;
     public class EventsHandler : IDisposable
     {
         private const string LogGroup = "EventHandler";

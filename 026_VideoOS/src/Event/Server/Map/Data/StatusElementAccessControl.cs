@@ -15,6 +15,7 @@ using VideoOS.Platform.AccessControl.Internal.AccessControlElements;
 using VideoOS.Platform.AccessControl.Internal.Util;
 
 using MapPluginOperationalState = VideoOS.EventServer.Maps.Domain.Drarivel.MapPluginOperationalState;
+using AccessControlManager = VideoOS.EventServer.AccessControl.Plugin.AccessControlManager;
 namespace VideoOS.Event.Server.Map.Data
 {
     /// <summary>
