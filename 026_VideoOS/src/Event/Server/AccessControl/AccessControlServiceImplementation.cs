@@ -24,6 +24,7 @@ using VideoOS.EventServer.AccessControl.Plugin;
 using VideoOS.EventServer.Common.Infrastructure.Session;
 
 using InternalSID = VideoOS.EventServer.Common.Domain.UserValidation.InternalSID;
+using WebServiceCommandFaultException = VideoOS.EventServer.Shared.WebServiceCommandFaultException;
 namespace VideoOS.Event.Server.AccessControl
 {
     using Log = VideoOS.Event.Server.Utils.Loggers.Log;

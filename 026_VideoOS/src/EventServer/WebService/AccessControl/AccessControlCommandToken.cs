@@ -21,6 +21,7 @@ namespace VideoOS.EventServer.WebService.AccessControl
     using VideoOS.Platform.AccessControl.Internal.Data;
     using VideoOS.EventServer.AccessControl.Plugin;
     using VideoOS.EventServer.Common.Infrastructure.Session;
+    using WebServiceCommandFaultException = VideoOS.EventServer.Shared.WebServiceCommandFaultException;
     #endregion Using Directives
 
     /// <summary>
