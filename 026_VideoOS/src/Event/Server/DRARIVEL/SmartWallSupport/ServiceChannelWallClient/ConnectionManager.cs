@@ -15,6 +15,7 @@ using ConnectionSettings = VideoOS.Event.Server.DRARIVEL.SmartWallSupport.Viewer
 using ProxyClientBase = VideoOS.Event.Server.DRARIVEL.SmartWallSupport.ViewerClientWallClient.ProxyClientBase;
 using VideoOS.Management.Client.Proxy;
 using IServerService = VideoOS.Management.VmoClient.Proxy.IServerService;
+using SpnFactory = VideoOS.Management.Common.SpnFactory;
 using EncryptionUtil = VideoOS.Event.Server.DRARIVEL.SmartWallSupport.ViewerClientWallClient.EncryptionUtil;
 
 namespace VideoOS.Event.Server.DRARIVEL.SmartWallSupport.ServiceChannelWallClient
