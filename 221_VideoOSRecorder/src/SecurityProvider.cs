@@ -553,12 +553,12 @@ namespace VideoOS.Recorder
                         // for the device check.
                         switch (_securityManager.HasDevicePermission(securityToken.Identity, securityAttribute, DeviceID, dt, dtNow, (doTimeCheck) ? timeProfileManager : null))
                         {
-                            case VideoOS.Common.Integration.Security.SecurityManager.DevicePermissionResult.OK:
+                            case VideoOS.Common.Integration.Security.SecurityManager.DevicePermissionResult.Allow:
                                 terminateSession = false;
                                 result = true;
                                 break;
 
-                            case VideoOS.Common.Integration.Security.SecurityManager.DevicePermissionResult.ErrorDenied:
+                            case VideoOS.Common.Integration.Security.SecurityManager.DevicePermissionResult.Deny:
                                 terminateSession = false;
                                 result = false;
                                 break;
@@ -599,11 +599,11 @@ namespace VideoOS.Recorder
                     // there is no session termination signal.
                     switch (_securityManager.HasGroupPermission(securityToken.Identity, securityAttribute))
                     {
-                        case VideoOS.Common.Integration.Security.SecurityManager.DevicePermissionResult.OK:
+                        case VideoOS.Common.Integration.Security.SecurityManager.DevicePermissionResult.Allow:
                             result = true;
                             break;
 
-                        case VideoOS.Common.Integration.Security.SecurityManager.DevicePermissionResult.ErrorDenied:
+                        case VideoOS.Common.Integration.Security.SecurityManager.DevicePermissionResult.Deny:
                             result = false;
                             break;
 
