@@ -1,3 +1,4 @@
+using System;
 using VideoOS.Mobile.Server.Service.Utilities;
 
 namespace VideoOS.Mobile.Server.Service.MetaChannel
@@ -20,5 +21,10 @@ namespace VideoOS.Mobile.Server.Service.MetaChannel
         /// The monitor of the server's load, or null when none runs: then no stream limits apply.
         /// </summary>
         public IServiceStateMonitor ServerStatus { get; set; }
+
+        /// <summary>
+        /// How long an HTTP video channel waits for its client's next request before it closes (30 s, as the TCP channel waits).
+        /// </summary>
+        public TimeSpan LiveMessageTimeOut { get; set; } = new TimeSpan(0, 0, 30);
     }
 }

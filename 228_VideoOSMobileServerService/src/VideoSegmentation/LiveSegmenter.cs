@@ -99,7 +99,7 @@ namespace VideoOS.Mobile.Server.Service.VideoSegmentation
 
             // Invalid frames are never aggregated, even when an error handler already sent a
             // segment for them.
-            if (errors == SegmenterErrorCode.Success && FrameToProcess(gbdFrame))
+            if (errors == SegmenterErrorCode.NoError && FrameToProcess(gbdFrame))
                 _framesAggregator.AddFrame(gbdFrame);
         }
 
@@ -121,7 +121,7 @@ namespace VideoOS.Mobile.Server.Service.VideoSegmentation
             }
 
             var err = _segmenter.ValidateFrame(frameData);
-            if (err != SegmenterErrorCode.Success)
+            if (err != SegmenterErrorCode.NoError)
             {
                 // Without a registered handler the error is always reported; with one, the handler
                 // decides, and a false result suppresses the report.
