@@ -68,13 +68,32 @@ namespace VideoOS.Mobile.Server.Service.MetaChannel.Helpers
             onEnd?.Invoke();
         }
 
+        /// <summary>
+        /// The channel of the stream id, or null.
+        /// </summary>
+        public T this[Guid streamId]
+        {
+            get
+            {
+                T channel;
+                lock (_channels)
+                {
+                    _channels.TryGetValue(streamId, out channel);
+                }
+                return channel;
+            }
+        }
+
         public ErrorCodes DoesSupport<TChannel>(Guid streamId, OnSupported<TChannel> callback) where TChannel : class
         {
-            T channel;
-            lock (_channels)
-            {
-                _channels.TryGetValue(streamId, out channel);
-            }
+            return DoesSupport(this[streamId], callback);
+        }
+
+        /// <summary>
+        /// Calls back with the channel when it is a TChannel (a null channel is none).
+        /// </summary>
+        public static ErrorCodes DoesSupport<TChannel>(T channel, OnSupported<TChannel> callback) where TChannel : class
+        {
             var supported = channel as TChannel;
             if (supported == null)
             {
