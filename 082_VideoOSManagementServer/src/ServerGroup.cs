@@ -7,8 +7,8 @@ namespace VideoOS.Management.Server
     /// <summary>
     /// A group of the server's group structures (view groups, view layout groups, failover groups,
     /// DRARIVEL object groups, access control groups).
-    /// Still missing (see 082-progress.md): the queries by structure type, create/update/delete
-    /// with their permission checks, and the structure type conversions.
+    /// Still missing (see 082-progress.md): the permission filter, create/update/delete with their
+    /// permission checks, and the access control group's structure type string.
     /// </summary>
     public sealed class ServerGroup
     {
@@ -74,6 +74,63 @@ namespace VideoOS.Management.Server
             {
                 return component.QueryServerGroupByParentGroupId(parentGroupId, serverGroupId);
             }
+        }
+
+        /// <summary>
+        /// Groups of the structures that HasPermissions names are filtered by the caller's permissions.
+        /// </summary>
+        internal static ServerGroup[] QueryServerGroupsByParentGroupId(IGeminiRequestContext requestContext, EnumStructureType structureType, string parentGroupId)
+        {
+            ServerGroup[] serverGroups = QueryServerGroupsByParentGroupIdNoSecurity(requestContext, structureType, parentGroupId);
+
+            if (HasPermissions(ConvertFromEnumStructureTypeToStringStructureType(structureType)))
+            {
+                serverGroups = serverGroups.Select(serverGroup => FilterServerGroupBasedOnPermissions(requestContext, serverGroup)).Where(serverGroup => serverGroup != null).ToArray();
+            }
+
+            return serverGroups;
+        }
+
+        internal static ServerGroup[] QueryServerGroupsByParentGroupIdNoSecurity(IGeminiRequestContext requestContext, EnumStructureType structureType, string parentGroupId)
+        {
+            using (IServerGroupComponent component = requestContext.CreateServerGroupComponent())
+            {
+                return component.QueryServerGroupsByParentGroupId(ConvertFromEnumStructureTypeToStringStructureType(structureType), parentGroupId);
+            }
+        }
+
+        /// <summary>
+        /// The database's structure type strings (as VideoOS.Management.Common's GroupStructureType holds
+        /// them). The access control group's string stands nowhere yet, so it is not mapped.
+        /// </summary>
+        internal static string ConvertFromEnumStructureTypeToStringStructureType(EnumStructureType structureType)
+        {
+            switch (structureType)
+            {
+                case EnumStructureType.ViewGroup:
+                    return "VIEW_GROUP";
+                case EnumStructureType.ViewLayoutGroup:
+                    return "VIEWLAYOUT_GROUP";
+                case EnumStructureType.FailoverGroup:
+                    return "FAILOVER_GROUP";
+                case EnumStructureType.DRARIVELObjectGroup:
+                    return "MIPOBJECT_GROUP";
+                default:
+                    throw new ArgumentOutOfRangeException(nameof(structureType), structureType, null);
+            }
+        }
+
+        internal static EnumStructureType ConvertFromStringStructureTypeToEnumStructureType(string structureType)
+        {
+            foreach (EnumStructureType value in Enum.GetValues(typeof(EnumStructureType)))
+            {
+                if (value != EnumStructureType.AccessControlGroup && String.Equals(ConvertFromEnumStructureTypeToStringStructureType(value), structureType, StringComparison.OrdinalIgnoreCase))
+                {
+                    return value;
+                }
+            }
+
+            throw new ArgumentOutOfRangeException(nameof(structureType), structureType, null);
         }
 
         internal static string GetRootViewGroupId(IGeminiRequestContext requestContext, string viewGroupId)
