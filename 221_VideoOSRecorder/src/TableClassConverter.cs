@@ -13,11 +13,11 @@ namespace VideoOS.Recorder
         /// </summary>
         public static TableClass ToTableClass(MediaDbTableClass mediaDbTableClass)
         {
-            return mediaDbTableClass;
+            return (TableClass)mediaDbTableClass;
         }
         public static MediaDbTableClass ToMediaDbTableClass(TableClass tableClass)
         {
-            return tableClass;
+            return (MediaDbTableClass)tableClass;
         }
     }
 }
