@@ -265,7 +265,7 @@ namespace VideoOS.Mobile.Server.Service.AccessControl
                         { 
                             // System commands refer to configuration items; an item that cannot be
                             // found produces no command.
-                            var triggerItem = Configuration.Instance.GetItem((command as AccessRequestSystemCommand).ItemId);
+                            var triggerItem = VideoOS.Platform.Configuration.Instance.GetItem((command as AccessRequestSystemCommand).ItemId);
                             if (triggerItem != null)
                             {
                                 // Carries the event id so the trigger can be tied back to this
