@@ -21,7 +21,7 @@ namespace VideoOS.RemoteClient.Application.Managers
     /// </summary>
     public interface IPrivacyMaskManager
     {
-        void Init([Annotations.NotNull] IControllerManager controllerManager, [Annotations.NotNull] Common.ISystemInformation systemInformation);
+        void Init([NotNull] IControllerManager controllerManager, [NotNull] Common.ISystemInformation systemInformation);
 
         void UnliftRemovableMasks();
 

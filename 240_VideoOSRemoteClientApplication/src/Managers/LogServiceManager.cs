@@ -20,6 +20,7 @@ using VideoOS.Shared;
 using VideoOS.Shared.ServerAPI;
 using VideoOS.Utilities.Validation;
 using VideoOS.RemoteClient.Application.Data.Export.Job.ExportTasks.ExportLogging;
+using CombinedExportLogger = VideoOS.Log.SmartClient_en_US.SmartClient.Export.CombinedExportLogger;
 
 namespace VideoOS.RemoteClient.Application.Managers
 {

@@ -68,7 +68,7 @@ namespace VideoOS.RemoteClient.Application.Managers
 			}
 		}
 
-		public void Init([Annotations.NotNull] IControllerManager controllerManager, [Annotations.NotNull] Common.ISystemInformation systemInformation)
+		public void Init([NotNull] IControllerManager controllerManager, [NotNull] Common.ISystemInformation systemInformation)
 		{
 			controllerManager.NullCheck();
 			systemInformation.NullCheck();

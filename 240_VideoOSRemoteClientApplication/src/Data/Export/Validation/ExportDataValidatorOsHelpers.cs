@@ -18,7 +18,7 @@ namespace VideoOS.RemoteClient.Application.Data.Export.Validation
     {
         private readonly RecorderManager _recorderManager;
 
-        public ExportDataValidatorOsHelpers([Annotations.NotNull] RecorderManager recorderManager)
+        public ExportDataValidatorOsHelpers([NotNull] RecorderManager recorderManager)
         {
             recorderManager.NullCheck();
             _recorderManager = recorderManager;

@@ -111,7 +111,7 @@ namespace VideoOS.RemoteClient.Application.Data.Export.Job.ExportTasks.ExportLog
             {
                 if (device is Camera)
                 {
-                    exportDBLogger.ExportMicrophoneCompleted(loginToken, device.DeviceId.ToString(), device.Name, device.Recorder.RecorderId.ToString(), device.Recorder.Name, System.DateTime.Now, LogServiceManager.DateTimeToLogText(_timeInterval.StartTime), LogServiceManager.DateTimeToLogText(_timeInterval.EndTime));
+                    exportDBLogger.ExportCameraCompleted(loginToken, device.DeviceId.ToString(), device.Name, device.Recorder.RecorderId.ToString(), device.Recorder.Name, System.DateTime.Now, LogServiceManager.DateTimeToLogText(_timeInterval.StartTime), LogServiceManager.DateTimeToLogText(_timeInterval.EndTime));
                 }
                 else if (device is Microphone)
                 {
