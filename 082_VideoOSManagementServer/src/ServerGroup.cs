@@ -133,6 +133,29 @@ namespace VideoOS.Management.Server
             throw new ArgumentOutOfRangeException(nameof(structureType), structureType, null);
         }
 
+        /// <summary>
+        /// The reverse of the entity names that ServerGroupGeneric gives each structure type; which
+        /// structure the entity name "ServerGroup" stands for is not known yet, so it is refused.
+        /// </summary>
+        internal static EnumStructureType ConvertFromEntityNameToEnumStructureType(string entityName)
+        {
+            switch (entityName)
+            {
+                case "ViewGroup":
+                case "PublicViewGroup":
+                case "PrivateViewGroup":
+                    return EnumStructureType.ViewGroup;
+                case "ViewLayoutGroup":
+                    return EnumStructureType.ViewLayoutGroup;
+                case "FailoverServerGroup":
+                    return EnumStructureType.FailoverGroup;
+                case "DRARIVELObjectGroup":
+                    return EnumStructureType.DRARIVELObjectGroup;
+                default:
+                    throw new ArgumentException("Unsupported entity name for group: " + entityName, nameof(entityName));
+            }
+        }
+
         internal static string GetRootViewGroupId(IGeminiRequestContext requestContext, string viewGroupId)
         {
             using (IServerGroupComponent component = requestContext.CreateServerGroupComponent())
