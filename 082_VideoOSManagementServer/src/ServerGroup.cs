@@ -156,6 +156,50 @@ namespace VideoOS.Management.Server
             }
         }
 
+        /// <summary>
+        /// The whole hierarchy under the group, in the group's own structure type, unfiltered.
+        /// </summary>
+        internal static ServerGroup[] QueryServerGroupHeriarchyByIdNoSecurity(IGeminiRequestContext requestContext, string serverGroupId)
+        {
+            using (IServerGroupComponent component = requestContext.CreateServerGroupComponent())
+            {
+                ServerGroup serverGroup = component.QueryServerGroupById(serverGroupId);
+                return component.QueryServerGroupHierarchyById(ConvertFromEnumStructureTypeToStringStructureType(serverGroup.StructureType), serverGroupId);
+            }
+        }
+
+        /// <summary>
+        /// The child of the parent group that has the name (ordinal, as the view group name checks
+        /// compare), or null.
+        /// </summary>
+        internal static ServerGroup QueryServerGroupByName(IGeminiRequestContext requestContext, string parentGroupId, string name)
+        {
+            using (IServerGroupComponent component = requestContext.CreateServerGroupComponent())
+            {
+                ServerGroup parentGroup = component.QueryServerGroupById(parentGroupId);
+                return component.QueryServerGroupsByParentGroupId(ConvertFromEnumStructureTypeToStringStructureType(parentGroup.StructureType), parentGroupId)
+                    .FirstOrDefault(serverGroup => serverGroup.Name == name);
+            }
+        }
+
+        /// <summary>
+        /// The user's private view group, which the component creates on first use.
+        /// </summary>
+        internal static ServerGroup QueryPrivateViewGroup(IGeminiRequestContext requestContext, string userSid)
+        {
+            bool created;
+            ServerGroup serverGroup;
+            using (IServerGroupComponent component = requestContext.CreateServerGroupComponent())
+            {
+                serverGroup = component.QueryPrivateViewGroup(userSid, out created);
+            }
+            if (created)
+            {
+                Integration.TryNotifyServerAsync(); // Notify config changed
+            }
+            return serverGroup;
+        }
+
         internal static string GetRootViewGroupId(IGeminiRequestContext requestContext, string viewGroupId)
         {
             using (IServerGroupComponent component = requestContext.CreateServerGroupComponent())
