@@ -116,7 +116,7 @@ namespace VideoOS.Event.Server.AccessControl
             }
             _credentialHolderCache = new ExpireCache<string, AccessControlCredentialHolder>(credentialHolderCacheExpireTimeSpan, credentialHolderCacheNullValueExpireTimeSpan, GetAppConfigSettingAsInt("AccessControlCredentialHolderCacheSize", 100));
 
-            KeyStorage = KeyStorageFactory.CreateKeyStorage(OemResources.CompanyNameShort, VideoOS.EventServer.Utils.DBConnectionManager.ConnectionString, new Event.Server.Utils.Loggers.LogWrapper());
+            KeyStorage = KeyStorageFactory.CreateKeyStorage(OemResources.CompanyNameShort, VideoOS.EventServer.Utils.DBConnectionManager.ConnectionString, new VideoOS.Event.Server.Utils.Loggers.LogWrapper());
             EncryptionService = new EncryptionService(KeyStorage);
         }
 

@@ -231,7 +231,7 @@ namespace VideoOS.Event.Server.DRARIVEL.Environment
 		public List<Item> BuildTopLevelItems()
 		{
 			List<Item> list = new List<Item>();
-			foreach (VideoOS.EventServer.Common.Domain.ConfigHost host in Event.Server.Communication.ServerConfigManager.Instance.GetAllConfigHost())
+			foreach (VideoOS.EventServer.Common.Domain.ConfigHost host in VideoOS.Event.Server.Communication.ServerConfigManager.Instance.GetAllConfigHost())
 			{
 				// Top-level means a host with no parent (GuidParent is Guid.Empty). Management
 				// servers are left out even when they have no parent.
@@ -280,7 +280,7 @@ namespace VideoOS.Event.Server.DRARIVEL.Environment
 			if (fqid.Kind == Kind.Server)
 			{
 				// if it is a known server
-				VideoOS.EventServer.Common.Domain.ConfigHost item = Event.Server.Communication.ServerConfigManager.Instance.GetConfigHost(fqid.ServerId.Id);
+				VideoOS.EventServer.Common.Domain.ConfigHost item = VideoOS.Event.Server.Communication.ServerConfigManager.Instance.GetConfigHost(fqid.ServerId.Id);
 				if (item != null)
 				{
 					// Only Service and RecordingServer hosts count as servers here. Any other host
@@ -325,7 +325,7 @@ namespace VideoOS.Event.Server.DRARIVEL.Environment
 									if (localItem.Type == VideoOS.EventServer.Common.Domain.Items.ItemType.Recorder)
 									{
 										// if it is a known server
-										VideoOS.EventServer.Common.Domain.ConfigHost item = Event.Server.Communication.ServerConfigManager.Instance.GetConfigHost(fqid.ServerId.Id);
+										VideoOS.EventServer.Common.Domain.ConfigHost item = VideoOS.Event.Server.Communication.ServerConfigManager.Instance.GetConfigHost(fqid.ServerId.Id);
 										if (item != null)
 										{
 											if (item.Type == VideoOS.EventServer.Common.Domain.ConfigHost.ServerType.Service ||
@@ -336,7 +336,7 @@ namespace VideoOS.Event.Server.DRARIVEL.Environment
 									// The device is placed under its parent host's server id when
 									// that host is known, and under the fqid's own server id when
 									// it is not.
-									VideoOS.EventServer.Common.Domain.ConfigHost host = Event.Server.Communication.ServerConfigManager.Instance.GetConfigHost(localItem.ParentGuid);
+									VideoOS.EventServer.Common.Domain.ConfigHost host = VideoOS.Event.Server.Communication.ServerConfigManager.Instance.GetConfigHost(localItem.ParentGuid);
 									if (host == null)
 										return new VideoOS.EventServer.Common.Domain.DeviceItem(fqid.ServerId, localItem, VideoOS.EventServer.Common.Cache.ItemRepository.getInstance());
 									return new VideoOS.EventServer.Common.Domain.DeviceItem(TypeConverter.GetServerFQID(host).ServerId, localItem, VideoOS.EventServer.Common.Cache.ItemRepository.getInstance());
@@ -380,7 +380,7 @@ namespace VideoOS.Event.Server.DRARIVEL.Environment
 			if (kind == Kind.Server)
 			{
 				List<Item> list = new List<Item>();
-				foreach (VideoOS.EventServer.Common.Domain.ConfigHost host in Event.Server.Communication.ServerConfigManager.Instance.GetAllConfigHost())
+				foreach (VideoOS.EventServer.Common.Domain.ConfigHost host in VideoOS.Event.Server.Communication.ServerConfigManager.Instance.GetAllConfigHost())
 				{
 					if (host.Type == VideoOS.EventServer.Common.Domain.ConfigHost.ServerType.Service ||
 						host.Type == VideoOS.EventServer.Common.Domain.ConfigHost.ServerType.RecordingServer)
@@ -440,7 +440,7 @@ namespace VideoOS.Event.Server.DRARIVEL.Environment
 				List<Item> list = new List<Item>();
 				try
 				{
-					foreach (VideoOS.EventServer.Common.Domain.ConfigHost host in Event.Server.Communication.ServerConfigManager.Instance.GetAllConfigHost())
+					foreach (VideoOS.EventServer.Common.Domain.ConfigHost host in VideoOS.Event.Server.Communication.ServerConfigManager.Instance.GetAllConfigHost())
 					{
 						if (host.GuidParent == FQID.ServerId.Id)
 						{

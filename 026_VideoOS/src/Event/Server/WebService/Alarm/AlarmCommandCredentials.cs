@@ -219,7 +219,7 @@ namespace VideoOS.Event.Server.WebService.Alarm
             {
                 // The counter is incremented before authentication, so requests that later fail
                 // validation are counted too.
-                Event.Server.Diagnostics.PerformanceCounters.EventRequestsPerSec.Increment();
+                VideoOS.Event.Server.Diagnostics.PerformanceCounters.EventRequestsPerSec.Increment();
                 return CallWithUserValidation(user =>
                 {
                     // No null check is made here. Whatever the repository returns for an unknown
@@ -834,7 +834,7 @@ namespace VideoOS.Event.Server.WebService.Alarm
         {
             try
             {
-                Event.Server.Diagnostics.PerformanceCounters.EventRequestsPerSec.Increment();
+                VideoOS.Event.Server.Diagnostics.PerformanceCounters.EventRequestsPerSec.Increment();
 
                 return CallWithUserValidation(user =>
                 {
@@ -864,7 +864,7 @@ namespace VideoOS.Event.Server.WebService.Alarm
         {
             try
             {
-                Event.Server.Diagnostics.PerformanceCounters.EventRequestsPerSec.Increment();
+                VideoOS.Event.Server.Diagnostics.PerformanceCounters.EventRequestsPerSec.Increment();
 
                 return CallWithUserValidation(user =>
                 {
@@ -1012,7 +1012,7 @@ namespace VideoOS.Event.Server.WebService.Alarm
         {
             try
             {
-                Event.Server.Diagnostics.PerformanceCounters.EventRequestsPerSec.Increment();
+                VideoOS.Event.Server.Diagnostics.PerformanceCounters.EventRequestsPerSec.Increment();
 
                 return CallWithUserValidation(user =>
                 {
@@ -1067,7 +1067,7 @@ namespace VideoOS.Event.Server.WebService.Alarm
                     throw new AlarmServiceFaultException("Invalid parameters", AlarmFaultType.InvalidArgument);
                 }
 
-                Event.Server.Diagnostics.PerformanceCounters.EventRequestsPerSec.Increment();
+                VideoOS.Event.Server.Diagnostics.PerformanceCounters.EventRequestsPerSec.Increment();
 
                 return CallWithUserValidation(user =>
                 {
@@ -1111,7 +1111,7 @@ namespace VideoOS.Event.Server.WebService.Alarm
                     throw new AlarmServiceFaultException("Invalid parameters", AlarmFaultType.InvalidArgument);
                 }
 
-                Event.Server.Diagnostics.PerformanceCounters.EventRequestsPerSec.Increment();
+                VideoOS.Event.Server.Diagnostics.PerformanceCounters.EventRequestsPerSec.Increment();
 
                 return CallWithUserValidation(user =>
                 {
