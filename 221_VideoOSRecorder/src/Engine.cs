@@ -39,6 +39,11 @@ namespace VideoOS.Recorder
         public DriverManager DriverManager { get; }
 
         /// <summary>
+        /// True from Start until Stop.
+        /// </summary>
+        public bool IsStarted { get; private set; }
+
+        /// <summary>
         /// Reads the driver list from the drivers folders and loads the plug-ins.
         /// </summary>
         public void ScanForDriversAndPlugins()
@@ -72,10 +77,12 @@ namespace VideoOS.Recorder
         public void Start()
         {
             DriverManager.Start();
+            IsStarted = true;
         }
 
         public void Stop()
         {
+            IsStarted = false;
             DriverManager.Stop();
         }
 

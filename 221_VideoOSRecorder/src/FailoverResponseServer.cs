@@ -700,7 +700,7 @@ namespace VideoOS.Recorder
                 if (_serverCertificate == null)
                 {
                     Logger.LogError("Unable to load certificate used for SLL communication.");
-                    throw new SslInitializationException("Unable to load certificate to use for SSL communication.");
+                    throw new VideoOS.Recorder.WebServer.SslInitializationException("Unable to load certificate to use for SSL communication.");
                 }
                 return _serverCertificate;
             }

@@ -9,6 +9,7 @@ using VideoOS.Common.Integration.Definition;
 using VideoOS.Common.Integration.Definition.Media;
 using VideoOS.Common.Integration.Drivers;
 using VideoOS.Common.Integration.Media;
+using VideoOS.Common.Integration.Plugins;
 using VideoOS.Common.Media;
 using VideoOS.IO.Drivers;
 using VideoOS.ManagedWrapper.Drivers;

@@ -440,7 +440,7 @@ namespace VideoOS.Recorder.WebServer
                         sourceType: RecorderSourceType,
                         description: () => LogDefinitions.WebServerLoadCertificateFailed);
 
-                    throw new VideoOS.Common.Integration.SslInitializationException("Unable to load certificate to use for SSL communication.");
+                    throw new SslInitializationException("Unable to load certificate to use for SSL communication.");
                 }
 
                 return _serverCertificate;
