@@ -151,7 +151,7 @@ namespace VideoOS.RemoteClient.Application.Data.ImageViewer
 
         private EClientMode _eClientMode = EClientMode.eSTANDARD_CLIENT;
 
-        protected VideoOS.RemoteClient.Application.Controllers.ControllerManager _controllerManager;
+        protected VideoOS.RemoteClient.Application.Controllers.ControllerManager.ControllerManager _controllerManager;
 
         protected bool _selected = false;
         protected bool _isStandalone = false;
@@ -237,12 +237,12 @@ namespace VideoOS.RemoteClient.Application.Data.ImageViewer
             }
         }
 
-        public ImageViewerControl(VideoOS.RemoteClient.Application.Controllers.ControllerManager controllerManager, bool enableDigitalZoom, bool enableIpix)
+        public ImageViewerControl(VideoOS.RemoteClient.Application.Controllers.ControllerManager.ControllerManager controllerManager, bool enableDigitalZoom, bool enableIpix)
             : this(controllerManager, enableDigitalZoom, enableIpix, false)
         {
         }
 
-        public ImageViewerControl(VideoOS.RemoteClient.Application.Controllers.ControllerManager controllerManager, bool enableDigitalZoom, bool enableIpix, bool registerInBrowseController)
+        public ImageViewerControl(VideoOS.RemoteClient.Application.Controllers.ControllerManager.ControllerManager controllerManager, bool enableDigitalZoom, bool enableIpix, bool registerInBrowseController)
         {
             TitleBarSelectedColor = controllerManager.ThemeController.ContentHolderHeaderColor;
 

@@ -231,7 +231,7 @@ namespace VideoOS.RemoteClient.Application.UI.Options
 
         }
 
-        private VideoOS.RemoteClient.Application.Controllers.ControllerManager _controllerManager;
+        private VideoOS.RemoteClient.Application.Controllers.ControllerManager.ControllerManager _controllerManager;
         private OptionGroup _optionGroup;
         private bool _userControlInitialized = false;
 
@@ -239,7 +239,7 @@ namespace VideoOS.RemoteClient.Application.UI.Options
 
         private int _helpId;
 
-        public OptionGridComponent(VideoOS.RemoteClient.Application.Controllers.ControllerManager controllerManager, VideoOS.Common.SharedComponent.Options.OptionGroup optionGroup)
+        public OptionGridComponent(VideoOS.RemoteClient.Application.Controllers.ControllerManager.ControllerManager controllerManager, VideoOS.Common.SharedComponent.Options.OptionGroup optionGroup)
         {
             _controllerManager = controllerManager;
             _optionGroup = optionGroup;

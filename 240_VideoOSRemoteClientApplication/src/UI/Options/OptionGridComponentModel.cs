@@ -18,7 +18,7 @@ namespace VideoOS.RemoteClient.Application.UI.Options
     {
         #region Private fields
         private OptionGroup _optionGroup = null;
-        private Controllers.ControllerManager _controllerManager;
+        private Controllers.ControllerManager.ControllerManager _controllerManager;
         private bool _userControlInitialized = false;
         private string _lastError;
         private int _helpId;
@@ -38,7 +38,7 @@ namespace VideoOS.RemoteClient.Application.UI.Options
         /// <param name="controllerManager">The controller manager</param>
         /// <param name="optionGroup">The option group</param>
         /// <param name="helpId">The help topic id, this is used to look up the corresponding help page</param>
-        public OptionGridComponentModel(Controllers.ControllerManager controllerManager, OptionGroup optionGroup, int helpId)
+        public OptionGridComponentModel(Controllers.ControllerManager.ControllerManager controllerManager, OptionGroup optionGroup, int helpId)
         {
             _controllerManager = controllerManager;
             _optionGroup = optionGroup;
@@ -51,7 +51,7 @@ namespace VideoOS.RemoteClient.Application.UI.Options
         /// <param name="controllerManager">The controller manager</param>
         /// <param name="optionGroup">The option group</param>
         /// <param name="helpTopic">The help topic</param>
-        public OptionGridComponentModel(Controllers.ControllerManager controllerManager, OptionGroup optionGroup, OptionGridHelpTopic helpTopic)
+        public OptionGridComponentModel(Controllers.ControllerManager.ControllerManager controllerManager, OptionGroup optionGroup, OptionGridHelpTopic helpTopic)
             : this(controllerManager, optionGroup, (int)helpTopic)
         {
         }
@@ -61,7 +61,7 @@ namespace VideoOS.RemoteClient.Application.UI.Options
         /// </summary>
         /// <param name="controllerManager">The controller manager</param>
         /// <param name="optionGroup">The option group</param>
-        public OptionGridComponentModel(Controllers.ControllerManager controllerManager, OptionGroup optionGroup)
+        public OptionGridComponentModel(Controllers.ControllerManager.ControllerManager controllerManager, OptionGroup optionGroup)
             : this(controllerManager, optionGroup, OptionGridHelpTopic.None)
         {
         }

@@ -8,9 +8,9 @@ namespace VideoOS.RemoteClient.Application.UI.Timeline
     /// </summary>
     public class MainTimelineForm : UIComponentFormBase
     {
-        private readonly VideoOS.RemoteClient.Application.Controllers.ControllerManager _controllerManager;
+        private readonly VideoOS.RemoteClient.Application.Controllers.ControllerManager.ControllerManager _controllerManager;
 
-        public MainTimelineForm(VideoOS.RemoteClient.Application.Controllers.ControllerManager controllerManager)
+        public MainTimelineForm(VideoOS.RemoteClient.Application.Controllers.ControllerManager.ControllerManager controllerManager)
         {
             _controllerManager = controllerManager;
             InitializeComponent();

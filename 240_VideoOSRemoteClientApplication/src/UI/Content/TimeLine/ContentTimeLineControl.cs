@@ -939,7 +939,7 @@ namespace VideoOS.RemoteClient.Application.UI.Content.TimeLine
 
 		#region Members
 
-		protected VideoOS.RemoteClient.Application.Controllers.ControllerManager _controllerManager;
+		protected VideoOS.RemoteClient.Application.Controllers.ControllerManager.ControllerManager _controllerManager;
 		protected TimeSpan _timeLineSpan;
 		protected int _currentZoomLevel;
 		protected List<DeviceTimeLine> _timeLineBuffer = new List<DeviceTimeLine>();
@@ -967,7 +967,7 @@ namespace VideoOS.RemoteClient.Application.UI.Content.TimeLine
 
 		#endregion
 
-		public ContentTimeLineControl(VideoOS.RemoteClient.Application.Controllers.ControllerManager controllerManager)
+		public ContentTimeLineControl(VideoOS.RemoteClient.Application.Controllers.ControllerManager.ControllerManager controllerManager)
 		{
 			InitializeComponent();
 

@@ -10,7 +10,7 @@ namespace VideoOS.RemoteClient.Application.UI.Export.Formats
     {
         public SmartClientPlayerFormatViewModel ViewModel { get; set; }
 
-        public SmartClientPlayerExportFormat(ExportData exportData, VideoOS.RemoteClient.Application.Controllers.ControllerManager controllerManager)
+        public SmartClientPlayerExportFormat(ExportData exportData, VideoOS.RemoteClient.Application.Controllers.ControllerManager.ControllerManager controllerManager)
         {
             // The view model is assigned to DataContext before InitializeComponent, so bindings
             // resolve against it during load.

@@ -37,7 +37,7 @@ namespace VideoOS.RemoteClient.Application.UI.Panel.Controls
 		private System.Windows.Forms.Panel _progressCompletedPanel;
 		private System.Windows.Forms.Timer _playbackTimer;
 
-		protected VideoOS.RemoteClient.Application.Controllers.ControllerManager _controllerManager;
+		protected VideoOS.RemoteClient.Application.Controllers.ControllerManager.ControllerManager _controllerManager;
 		protected Camera _cameraDevice;
 		protected CameraViewItem _cameraViewItem;
 
@@ -192,7 +192,7 @@ namespace VideoOS.RemoteClient.Application.UI.Panel.Controls
 
 		public Camera CameraDevice { set { _cameraDevice = value; } }
 
-		public VideoOS.RemoteClient.Application.Controllers.ControllerManager ControllerManager { set { _controllerManager = value; } }
+		public VideoOS.RemoteClient.Application.Controllers.ControllerManager.ControllerManager ControllerManager { set { _controllerManager = value; } }
 		public VideoOS.RemoteClient.Application.Data.ContentTypes.CameraContentType.CameraViewItem CameraViewItem { set { _cameraViewItem = value; } }
 
 		protected void ImageViewerConnect()

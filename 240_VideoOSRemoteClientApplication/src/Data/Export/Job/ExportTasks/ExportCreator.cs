@@ -54,7 +54,7 @@ namespace VideoOS.RemoteClient.Application.Data.Export.Job.ExportTasks
             }
         }
 
-        public virtual IFormatExporter GetVideoClipExporter(ExportDeviceInformation deviceInformation, ExportJobData exportJobData, Controllers.ControllerManager controllerManager, ExportResultCollection exportResult)
+        public virtual IFormatExporter GetVideoClipExporter(ExportDeviceInformation deviceInformation, ExportJobData exportJobData, Controllers.ControllerManager.ControllerManager controllerManager, ExportResultCollection exportResult)
         {
             // AVI output and audio-only exports use the plain exporter. Every other combination
             // goes through the toolkit.
@@ -68,12 +68,12 @@ namespace VideoOS.RemoteClient.Application.Data.Export.Job.ExportTasks
             }
         }
 
-        public virtual IFormatExporter GetStillImageExporter(ExportDeviceInformation deviceInformation, ExportJobData exportJobData, Controllers.ControllerManager controllerManager, ExportResultCollection exportResult)
+        public virtual IFormatExporter GetStillImageExporter(ExportDeviceInformation deviceInformation, ExportJobData exportJobData, Controllers.ControllerManager.ControllerManager controllerManager, ExportResultCollection exportResult)
         {
             return new StillImage.Exporter(deviceInformation, exportJobData, controllerManager, exportResult, _toolkitFactory);
         }
 
-        public virtual IFormatExporter GetSmartClientPlayerExporter(ExportJobData exportJobData, SmartClientPlayer.Setting smartClientPlayerSettings, Controllers.ControllerManager controllerManager, ExportResultCollection exportResult)
+        public virtual IFormatExporter GetSmartClientPlayerExporter(ExportJobData exportJobData, SmartClientPlayer.Setting smartClientPlayerSettings, Controllers.ControllerManager.ControllerManager controllerManager, ExportResultCollection exportResult)
         {
             return new SmartClientPlayer.Exporter(exportJobData, smartClientPlayerSettings, controllerManager, exportResult, _toolkitFactory);
         }
@@ -110,7 +110,7 @@ namespace VideoOS.RemoteClient.Application.Data.Export.Job.ExportTasks
             get { return _sizeResult; }
         }
 
-        public override IFormatExporter GetVideoClipExporter(ExportDeviceInformation deviceInformation, ExportJobData exportJobData, Controllers.ControllerManager controllerManager, ExportResultCollection exportResult)
+        public override IFormatExporter GetVideoClipExporter(ExportDeviceInformation deviceInformation, ExportJobData exportJobData, Controllers.ControllerManager.ControllerManager controllerManager, ExportResultCollection exportResult)
         {
             if (exportJobData.ExportData.VideoClipFormatData.SelectedOutputType == VideoClipFormatData.OutputType.AVI || exportJobData.ExportData.VideoClipFormatData.SelectedFormat == VideoClipFormatData.Format.AudioOnly)
             {
@@ -122,12 +122,12 @@ namespace VideoOS.RemoteClient.Application.Data.Export.Job.ExportTasks
             }
         }
 
-        public override IFormatExporter GetStillImageExporter(ExportDeviceInformation deviceInformation, ExportJobData exportJobData, Controllers.ControllerManager controllerManager, ExportResultCollection exportResult)
+        public override IFormatExporter GetStillImageExporter(ExportDeviceInformation deviceInformation, ExportJobData exportJobData, Controllers.ControllerManager.ControllerManager controllerManager, ExportResultCollection exportResult)
         {
             return new StillImage.SizeEstimator(deviceInformation, exportJobData, controllerManager, exportResult, _toolkitFactory, _sizeResult);
         }
 
-        public override IFormatExporter GetSmartClientPlayerExporter(ExportJobData exportJobData, SmartClientPlayer.Setting smartClientPlayerSettings, Controllers.ControllerManager controllerManager, ExportResultCollection exportResult)
+        public override IFormatExporter GetSmartClientPlayerExporter(ExportJobData exportJobData, SmartClientPlayer.Setting smartClientPlayerSettings, Controllers.ControllerManager.ControllerManager controllerManager, ExportResultCollection exportResult)
         {
             return new SmartClientPlayer.SizeEstimator(exportJobData, smartClientPlayerSettings, controllerManager, exportResult, _toolkitFactory, _sizeResult);
         }

@@ -27,7 +27,7 @@ namespace VideoOS.RemoteClient.Application.Data.Export.Job.ExportTasks.SmartClie
         private ExportJobData _exportJobData = null;
         private volatile bool _isCancelled;
         private Setting _smartClientPlayerSettings = null;
-        private Controllers.ControllerManager _controllerManager = null;
+        private Controllers.ControllerManager.ControllerManager _controllerManager = null;
         private ExportResultCollection _exportResult;
         private ToolkitFactory _toolkitFactory = null;
         private VideoOS.Shared.ServerAPI.Device _device;
@@ -74,7 +74,7 @@ namespace VideoOS.RemoteClient.Application.Data.Export.Job.ExportTasks.SmartClie
 
         #region Internal methods
 
-        public Exporter(ExportJobData exportJobData, Setting smartClientPlayerSettings, Controllers.ControllerManager controllerManager, ExportResultCollection exportResult, ToolkitFactory toolkitFactory)
+        public Exporter(ExportJobData exportJobData, Setting smartClientPlayerSettings, Controllers.ControllerManager.ControllerManager controllerManager, ExportResultCollection exportResult, ToolkitFactory toolkitFactory)
         {
             _exportJobData = exportJobData;
             _smartClientPlayerSettings = smartClientPlayerSettings;

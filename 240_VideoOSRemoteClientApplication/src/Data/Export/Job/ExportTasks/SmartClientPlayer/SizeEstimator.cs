@@ -21,7 +21,7 @@ namespace VideoOS.RemoteClient.Application.Data.Export.Job.ExportTasks.SmartClie
 
         #region Internal methods
 
-        public SizeEstimator(ExportJobData exportJobData, Setting smartClientPlayerSettings, Controllers.ControllerManager controllerManager, ExportResultCollection exportResult, ToolkitFactory toolkitFactory, SizeEstimatorTaskResult sizeResult)
+        public SizeEstimator(ExportJobData exportJobData, Setting smartClientPlayerSettings, Controllers.ControllerManager.ControllerManager controllerManager, ExportResultCollection exportResult, ToolkitFactory toolkitFactory, SizeEstimatorTaskResult sizeResult)
             : base(exportJobData, smartClientPlayerSettings, controllerManager, exportResult, toolkitFactory)
         {
             _sizeResult = sizeResult;

@@ -58,7 +58,7 @@ namespace VideoOS.RemoteClient.Application.Data.Export.Job.ExportTasks.VideoClip
 
         #region Internal methods
 
-        public ToolkitTask(ExportJobData exportJobData, Controllers.ControllerManager controllerManager, ExportCreator exporterFactory)
+        public ToolkitTask(ExportJobData exportJobData, Controllers.ControllerManager.ControllerManager controllerManager, ExportCreator exporterFactory)
             : base(exportJobData, controllerManager, exporterFactory)
         {
         }
