@@ -8,6 +8,7 @@ using VideoOS.Common.Integration.Definition;
 using VideoOS.Common.Integration.Logging;
 using VideoOS.Recorder.ObjectModel;
 using LogLevel = Microsoft.Extensions.Logging.LogLevel;
+using Schema = VideoOS.Common.Integration.Definition.Schema;
 
 namespace VideoOS.Recorder
 {
@@ -185,7 +186,7 @@ namespace VideoOS.Recorder
             foreach (CapabilityDefinition capabilityDefinition in serverMainDefinition.HardwareDefinition.Capabilities)
             {
                 // Only read only capabilities and the MAC address capability (which isn't marked as read only due to the special handling)
-                if (capabilityDefinition.TypeDefinition.Access != Schema.access.ReadOnly && capabilityDefinition.TypeDefinition.ReferenceId != TypeReferenceIds.MacAddress)
+                if (capabilityDefinition.TypeDefinition.Access != Schema.access.read && capabilityDefinition.TypeDefinition.ReferenceId != TypeReferenceIds.MacAddress)
                     continue;
 
                 SettingDefinition driverSettingDefinition = driverMainDefinition.HardwareDefinition.Settings[capabilityDefinition.Name];
