@@ -131,7 +131,7 @@ namespace VideoOS.RemoteClient.Application.Actions
         /// <summary>
         /// Method to get all cameras with a shortcuts - sorted by shortcut
         /// </summary>
-        public static List<Camera> GetAllCamerasWithShortcutsSorted(ControllerManager.IControllerManager controllerManager)
+        public static List<Camera> GetAllCamerasWithShortcutsSorted(Controllers.ControllerManager.IControllerManager controllerManager)
         {
             List<Camera> camerasSorted = new List<Camera>();
             foreach (Camera camera in controllerManager.ApplicationController.SystemInformation.ServerConfiguration.AllCameras)

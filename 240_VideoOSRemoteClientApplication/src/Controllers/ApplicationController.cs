@@ -1502,7 +1502,7 @@ namespace VideoOS.RemoteClient.Application.Controllers.ApplicationController
             }
         }
 
-        private void MainBrowseController_PlaybackModeChangedEvent(object sender, BrowseController.PlaybackModeEventArgs e)
+        private void MainBrowseController_PlaybackModeChangedEvent(object sender, Controllers.BrowseController.PlaybackModeEventArgs e)
         {
             // A window that follows no one ignores playback changes from the window it once
             // followed. Handlers stay subscribed after unlinking, so this check is what makes them
@@ -1513,7 +1513,7 @@ namespace VideoOS.RemoteClient.Application.Controllers.ApplicationController
             }
         }
 
-        private void MainBrowseController_PlaybackSpeedChangedEvent(object sender, BrowseController.PlaybackSpeedEventArgs e)
+        private void MainBrowseController_PlaybackSpeedChangedEvent(object sender, Controllers.BrowseController.PlaybackSpeedEventArgs e)
         {
             if (IsLinkedWindow || _parentControllerManagerOfEmbeddedView != null)
             {
@@ -1521,7 +1521,7 @@ namespace VideoOS.RemoteClient.Application.Controllers.ApplicationController
             }
         }
 
-        private void MainBrowseController_browseTimeChangedEvent(object sender, BrowseController.TimeEventArgs e)
+        private void MainBrowseController_browseTimeChangedEvent(object sender, Controllers.BrowseController.TimeEventArgs e)
         {
             // Browse time is only copied while the main window's player is stopped. During
             // playback each window advances on its own timer. The check reads the main window even
@@ -1583,7 +1583,7 @@ namespace VideoOS.RemoteClient.Application.Controllers.ApplicationController
             }
         }
 
-        private void LocalBrowseControllerOnBrowseTimeChangedEvent(object sender, BrowseController.TimeEventArgs timeEventArgs)
+        private void LocalBrowseControllerOnBrowseTimeChangedEvent(object sender, Controllers.BrowseController.TimeEventArgs timeEventArgs)
         {
             // Pushes a time chosen in this window back to the window it follows, but only while
             // this window is stopped.

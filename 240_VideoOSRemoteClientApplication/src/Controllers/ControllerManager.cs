@@ -80,7 +80,7 @@ namespace VideoOS.RemoteClient.Application.Controllers.ControllerManager
         /// </summary>
         /// <param name="sender"></param>
         /// <param name="e"></param>
-        private void BrowseControllerOnPlaybackModeChangedEvent(object sender, BrowseController.PlaybackModeEventArgs e)
+        private void BrowseControllerOnPlaybackModeChangedEvent(object sender, Controllers.BrowseController.PlaybackModeEventArgs e)
         {
             View currentView = GetCurrentView();
             if (currentView.ViewType == View.ViewTypes.SmartWall)
@@ -122,7 +122,7 @@ namespace VideoOS.RemoteClient.Application.Controllers.ControllerManager
         /// </summary>
         /// <param name="sender"></param>
         /// <param name="e"></param>
-        private void BrowseControllerOnHighFrequencyBrowseTimeChangedEvent(object sender, BrowseController.TimeEventArgs e)
+        private void BrowseControllerOnHighFrequencyBrowseTimeChangedEvent(object sender, Controllers.BrowseController.TimeEventArgs e)
         {
             View currentView = GetCurrentView();
             if (currentView.ViewType != View.ViewTypes.SmartWall)

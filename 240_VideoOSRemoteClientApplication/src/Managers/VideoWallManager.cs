@@ -98,7 +98,7 @@ namespace VideoOS.RemoteClient.Application.Managers
 		private static object                             _lockObject = new object();
 		private        ServerCommandController            _serverCommandController;
 		private        IList<VideoWall>                   _videoWalls    = new List<VideoWall>();
-		private        ControllerManager.IControllerManager _controllerManager;
+		private        Controllers.ControllerManager.IControllerManager _controllerManager;
 
         /// <summary>
         /// Needed view entry when activating a SmartWall monitor that isn't contained in any ViewGroup
@@ -117,7 +117,7 @@ namespace VideoOS.RemoteClient.Application.Managers
 		/// <param name="controllerManager">The ControllerManager instance</param>
 		internal VideoWallManager(
 			[NotNull] ServerCommandController serverCommandController,
-			[NotNull] ControllerManager.IControllerManager controllerManager)
+			[NotNull] Controllers.ControllerManager.IControllerManager controllerManager)
 		{
 			serverCommandController.NullCheck(nameof(serverCommandController));
 			controllerManager.NullCheck(nameof(controllerManager));

@@ -228,7 +228,7 @@ namespace VideoOS.RemoteClient.Application.DRARIVEL.Manager
             }
         }
 
-        private void MultiWindowController_EmbeddedWindowChangedEvent(object sender, MultiWindowController.EmbeddedWindowChangedEventArgs e)
+        private void MultiWindowController_EmbeddedWindowChangedEvent(object sender, Controllers.MultiWindowController.EmbeddedWindowChangedEventArgs e)
         {
             if (ClientControl.Instance != null)
             {

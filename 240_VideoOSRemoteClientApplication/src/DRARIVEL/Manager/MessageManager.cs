@@ -208,7 +208,7 @@ namespace VideoOS.RemoteClient.Application.DRARIVEL.Manager
 			}
 		}
 
-		private void MultiWindowController_MainUIWindowManagerCreatedEvent(object sender, MultiWindowController.MainUIWindowManagerCreatedEventArgs e)
+		private void MultiWindowController_MainUIWindowManagerCreatedEvent(object sender, Controllers.MultiWindowController.MainUIWindowManagerCreatedEventArgs e)
 		{
 			e.MainWindowManager.WindowStateChangedEvent += WindowManager_WindowStateChangedEvent;
 			e.MainWindowManager.WorkroomController.SelectedWorkroomChanged += WorkroomController_SelectedWorkroomChanged;
@@ -216,7 +216,7 @@ namespace VideoOS.RemoteClient.Application.DRARIVEL.Manager
 			e.MainWindowManager.WindowViewSelection.SelectedViewItemChangedEvent += ViewSelector_SelectedViewItemChangedEvent;
 		}
 
-		private void MultiWindowController_MainUIWindowManagerDestroyedEvent(object sender, MultiWindowController.MainUIWindowManagerDestroyedEventArgs e)
+		private void MultiWindowController_MainUIWindowManagerDestroyedEvent(object sender, Controllers.MultiWindowController.MainUIWindowManagerDestroyedEventArgs e)
 		{
 			e.MainWindowManager.WindowStateChangedEvent -= WindowManager_WindowStateChangedEvent;
 			e.MainWindowManager.WorkroomController.SelectedWorkroomChanged -= WorkroomController_SelectedWorkroomChanged;
@@ -224,7 +224,7 @@ namespace VideoOS.RemoteClient.Application.DRARIVEL.Manager
 			e.MainWindowManager.WindowViewSelection.SelectedViewItemChangedEvent -= ViewSelector_SelectedViewItemChangedEvent;
 		}
 
-		private void MultiWindowController_EmbeddedWindowChangedEvent(object sender, MultiWindowController.EmbeddedWindowChangedEventArgs e)
+		private void MultiWindowController_EmbeddedWindowChangedEvent(object sender, Controllers.MultiWindowController.EmbeddedWindowChangedEventArgs e)
 		{
 			if (ClientControl.Instance != null && e.Closing)
 			{

@@ -469,7 +469,7 @@ namespace VideoOS.RemoteClient.Application.Data.Metadata.BoundingBoxes
         /// <summary>
         /// Reacts only in Playback mode, because SetBrowseTime returns early otherwise.
         /// </summary>
-        private void BrowseTimeChangedProvider_BrowseTimeChanged(object sender, BrowseController.TimeEventArgs e)
+        private void BrowseTimeChangedProvider_BrowseTimeChanged(object sender, Controllers.BrowseController.TimeEventArgs e)
         {
             SetBrowseTime(e.Time);
         }

@@ -110,7 +110,7 @@ namespace VideoOS.RemoteClient.Application.UI.Content.TimeLine
             UpdateCameraViewItemList();
         }
 
-        void BrowseController_browseTimeChangedEvent(object sender, BrowseController.TimeEventArgs e)
+        void BrowseController_browseTimeChangedEvent(object sender, Controllers.BrowseController.TimeEventArgs e)
         {
             // The browse time event can come from another thread. The call is re-posted to the
             // control's UI thread with the same arguments and returns at once, so the update runs

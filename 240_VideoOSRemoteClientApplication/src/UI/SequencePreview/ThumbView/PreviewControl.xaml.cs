@@ -416,7 +416,7 @@ namespace VideoOS.RemoteClient.Application.UI.SequencePreview.ThumbView
             }
         }
 
-        private void BrowseController_PlaybackModeChangedEvent(object sender, BrowseController.PlaybackModeEventArgs e)
+        private void BrowseController_PlaybackModeChangedEvent(object sender, Controllers.BrowseController.PlaybackModeEventArgs e)
         {
             UpdateLoopState();
         }
