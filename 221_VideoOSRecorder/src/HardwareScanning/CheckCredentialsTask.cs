@@ -166,7 +166,7 @@ namespace VideoOS.Recorder.HardwareScanning
 					{
 						// The first successful credential ends the scan and reports it; the
 						// remaining credentials are not tried.
-						case DetectionResult.Success:
+						case DetectionResult.MatchFound:
 							result = new ScanResult();
                             result.Completed = true;
                             result.Progress = 100;
@@ -175,8 +175,8 @@ namespace VideoOS.Recorder.HardwareScanning
                             result.DiscoveredHardware.Add(Address, Port, HttpsPort.HasValue, httpsPort,  Driver.Number, Driver.Name, Driver.DllName, detectResult.UserName, detectResult.Password, detectResult.MacAddress, detectResult.ProductId, true, detectResult.OutParameters);
 							currentResult = result;
 							return;
-						case DetectionResult.Unknown:
-						case DetectionResult.HostnameLookupFailed:
+						case DetectionResult.Error:
+						case DetectionResult.NoMatchFound:
 						default:
 							break;
 					}
@@ -281,7 +281,7 @@ namespace VideoOS.Recorder.HardwareScanning
 			{
 				// There should not be any Exceptions in AutoDetect, it is supposed to be called in a safe context. If there are, it is a driver problem, hence logging at Error.
 				logger.LogError("Failed CHECKING CREDENTIALS on '{0}'; User: '{1}'; Driver: {2} ({3}); Exception: {4}", Address, currentCredentials.UserName ?? "<null>", Driver.Name, Driver.DllName ?? "<null>", exc);
-				detectOutput = new AutoDetectResult(DetectionResult.Unknown, currentCredentials.UserName, currentCredentials.Password, DiscoveryOutputParameters.Empty);
+				detectOutput = new AutoDetectResult(DetectionResult.Error, currentCredentials.UserName, currentCredentials.Password, DiscoveryOutputParameters.Empty);
 			}
 
 			return detectOutput;

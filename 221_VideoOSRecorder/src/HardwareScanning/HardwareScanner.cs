@@ -229,7 +229,7 @@ namespace VideoOS.Recorder.HardwareScanning
 					try
 					{
 						AutoDetectResult result = _autoDetect.Detect(uri, cred.UserName, cred.Password, driver.DriverAutoDetectionSettings.DriverActivation.Tag, DiscoveryInputParameters.Empty);
-						if (result.Result == DetectionResult.Success)
+						if (result.Result == DetectionResult.MatchFound)
 						{
 							// Success!
 							lock (_discoveryLock)
