@@ -29,7 +29,7 @@ namespace VideoOS.RemoteClient.Application.UI
         private System.Windows.Forms.Label _autoCloseInfoLabel;
         private System.Windows.Forms.Timer _autoCloseTimer;
         private System.Windows.Forms.CheckBox _doNotShowThisAgain;
-        private Panel panel1;
+        private System.Windows.Forms.Panel panel1;
 
         public ConfirmRestoreViewsOnLogonForm()
         {

@@ -116,7 +116,7 @@ namespace VideoOS.RemoteClient.Application.Data.ImageViewer
         protected VideoOS.Shared.ServerAPI.Camera _cameraDevice;
 
         private VideoOS.RemoteClient.Application.Data.ContentTypes.CameraContentType.CameraViewItem _viewItem;
-        private VideoOS.RemoteClient.Application.Controllers.BrowseController _browseController;
+        private VideoOS.RemoteClient.Application.Controllers.BrowseController.BrowseController _browseController;
 
         protected bool _enableDigitalZoom;
         protected bool _suppressUpdateOnMotionOnly;
@@ -497,7 +497,7 @@ namespace VideoOS.RemoteClient.Application.Data.ImageViewer
 
         #region IAbstractControl Members
 
-        protected VideoOS.RemoteClient.Application.Controllers.BrowseController BrowseControllerInBase
+        protected VideoOS.RemoteClient.Application.Controllers.BrowseController.BrowseController BrowseControllerInBase
         {
             get { return _browseController; }
             set

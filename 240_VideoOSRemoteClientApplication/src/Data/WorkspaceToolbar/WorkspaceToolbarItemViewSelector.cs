@@ -30,7 +30,7 @@ namespace VideoOS.RemoteClient.Application.Data.WorkspaceToolbar
         /// Created as the last step of the constructor, so Search returns null while the
         /// constructor is still running. It is disposed and set to null in Dispose.
         /// </summary>
-        private Application.UI.Search.SearchViewModel _searchViewModel;
+        private VideoOS.RemoteClient.Application.UI.Search.SearchViewModel _searchViewModel;
         private readonly LiveInstanceCollection<ISearchRequestedListener> _searchRequestListeners;
 
         public WorkspaceToolBarItemViewSelector([NotNull] ITabWorkroom workroom, [NotNull] ISearchManager searchManager)
@@ -114,7 +114,7 @@ namespace VideoOS.RemoteClient.Application.Data.WorkspaceToolbar
             base.Dispose(disposing);
         }
         
-        public Application.UI.Search.SearchViewModel Search => _searchViewModel;
+        public VideoOS.RemoteClient.Application.UI.Search.SearchViewModel Search => _searchViewModel;
 
         private TreeViewModel _viewTree;
 

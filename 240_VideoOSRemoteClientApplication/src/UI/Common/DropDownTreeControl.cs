@@ -28,7 +28,7 @@ namespace VideoOS.RemoteClient.Application.UI.Common
         /// </summary>
         private UltraTree _treeUltraTree = new UltraTree();        
         private System.ComponentModel.Container components;
-        private Panel panel1;
+        private System.Windows.Forms.Panel panel1;
         private string _defaultText;
 
         /// <summary>

@@ -9,7 +9,7 @@ namespace VideoOS.RemoteClient.Application.UI.Common
     /// <summary>
     /// Specialized Panel with support for Gradient Background;
     /// </summary>
-    public class GradientPanel : Panel
+    public class GradientPanel : System.Windows.Forms.Panel
     {
 
         /// <summary>

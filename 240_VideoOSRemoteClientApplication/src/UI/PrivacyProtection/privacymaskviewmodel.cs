@@ -6,8 +6,8 @@ namespace VideoOS.RemoteClient.Application.UI.PrivacyProtection
     using System.IO;
     using System.Windows.Input;
     using System.Windows.Media.Imaging;
-    using Application.Controllers;
-    using Application.Data.Export;
+    using VideoOS.RemoteClient.Application.Controllers;
+    using VideoOS.RemoteClient.Application.Data.Export;
     using Data.ImageServer;
     using VideoOS.UI.Common.Controllers;
     using VideoOS.UI.Common.WPF.Utils.MvvmHelpers;

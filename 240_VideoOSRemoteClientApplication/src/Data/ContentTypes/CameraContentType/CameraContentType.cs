@@ -52,12 +52,12 @@ namespace VideoOS.RemoteClient.Application.Data.ContentTypes.CameraContentType
             return new CameraViewItem(uniqueIdentifier);
         }
 
-        public override ContentHolderBase GenerateContentHolder(ViewItemBase viewItem, Application.Controllers.Workroom.IWorkroom workroom)
+        public override ContentHolderBase GenerateContentHolder(ViewItemBase viewItem, VideoOS.RemoteClient.Application.Controllers.Workroom.IWorkroom workroom)
         {
             return new CameraContentHolder(viewItem, workroom);
         }
 
-        public override ContentPropertiesControlBase GeneratePropertiesControl(ViewItemBase viewItem, Application.Controllers.Workroom.IWorkroom workroom)
+        public override ContentPropertiesControlBase GeneratePropertiesControl(ViewItemBase viewItem, VideoOS.RemoteClient.Application.Controllers.Workroom.IWorkroom workroom)
         {
             // A null result means the tile offers no type-specific properties control.
             return null;  // CameraContentType doesn't have any special Properties

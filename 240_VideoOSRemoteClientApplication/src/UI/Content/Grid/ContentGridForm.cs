@@ -619,7 +619,7 @@ namespace VideoOS.RemoteClient.Application.UI.Content.Grid
         /// Class which represents a cell in this grid form, which holds
         /// the actual grid control being displayed.
         /// </summary>
-        protected class GridPanel : Panel
+        protected class GridPanel : System.Windows.Forms.Panel
         {
             #region Graphics Loading
             /// <summary>
@@ -681,7 +681,7 @@ namespace VideoOS.RemoteClient.Application.UI.Content.Grid
             /// <summary>
             /// The panel wrapping the control panel.
             /// </summary>
-            protected Panel _controlPanel = new Panel();
+            protected System.Windows.Forms.Panel _controlPanel = new System.Windows.Forms.Panel();
 
             /// <summary>
             /// Indicates whether or not to display the remove button.

@@ -25,7 +25,7 @@ namespace VideoOS.RemoteClient.Application.UI.Content.Grid
     /// this is a WINFORMS panel
     /// change this file to change the look and feel of the grid.
     /// </summary>
-    internal class GridPanelForms : Panel, IGridPanelControl
+    internal class GridPanelForms : System.Windows.Forms.Panel, IGridPanelControl
     {
         #region Statics
 
@@ -41,7 +41,7 @@ namespace VideoOS.RemoteClient.Application.UI.Content.Grid
         /// <summary>
         /// panel for control
         /// </summary>
-        protected Panel _controlPanel = new Panel();
+        protected System.Windows.Forms.Panel _controlPanel = new System.Windows.Forms.Panel();
 
         /// <summary>
         /// RemovedPictureBox

@@ -22,10 +22,10 @@ namespace VideoOS.RemoteClient.Application.UI.Panel.Controls
 
         #endregion
 
-        private Panel _addInPropertiesControlPanel;
+        private System.Windows.Forms.Panel _addInPropertiesControlPanel;
         private ElementHost _addInPropertiesElementHost;
         private Label _infoLabel; 
-        private Panel _propertiesControlPanel;
+        private System.Windows.Forms.Panel _propertiesControlPanel;
         private System.ComponentModel.IContainer components;
 
         #region Public methods

@@ -165,7 +165,7 @@ namespace VideoOS.RemoteClient.Application.UI.Common.VideoWallMenuItems.Wpf
     /// Monitor entry whose submenu draws the monitor's current view layout, with the preview width
     /// chosen from the monitor's aspect ratio.
     /// </summary>
-    class VisualizedMonitorMenuItem : Application.UI.Common.ViewMenuItems.Wpf.VisualizedViewMenuItem
+    class VisualizedMonitorMenuItem : VideoOS.RemoteClient.Application.UI.Common.ViewMenuItems.Wpf.VisualizedViewMenuItem
     {
         private Monitor _monitor;
 
