@@ -3529,7 +3529,7 @@ namespace VideoOS.Recorder
                             }
 
                             bool hasLicense = _recorderEnvironment.LicenseFeatureProvider.IsFeatureLicensed("HardwareAcceleratedVMD");
-                            var accel = hasLicense ? HardwareAccelerationMode.HardwareAccelerationModeType.Auto : HardwareAccelerationMode.HardwareAccelerationModeType.Off;
+                            var accel = hasLicense ? HardwareAccelerationMode.HardwareAccelerationModeType.Automatic : HardwareAccelerationMode.HardwareAccelerationModeType.Off;
 
                             // The -1 timeouts mean the PTZ session defaults from system settings
                             // apply.
