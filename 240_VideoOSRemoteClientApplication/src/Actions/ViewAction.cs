@@ -10,7 +10,7 @@ using VideoOS.RemoteClient.Application.Controllers.Workroom;
 using VideoOS.RemoteClient.Application.Controllers.ViewSelection;
 using VideoOS.RemoteClient.Application.Controllers.WorkSpace;
 using VideoOS.RemoteClient.Application.Data.Configuration;
-using VideoOS.RemoteClient.Application.Managers.VideoWallManager;
+using static VideoOS.RemoteClient.Application.Managers.VideoWallManager;
 using VideoOS.RemoteClient.Application.Common.Plugin;
 
 namespace VideoOS.RemoteClient.Application.Actions

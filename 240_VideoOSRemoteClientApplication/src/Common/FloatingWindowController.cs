@@ -3,7 +3,7 @@ using System.Windows.Threading;
 using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
 using VideoOS.RemoteClient.Application.Controllers.MultiWindowController;
 using VideoOS.RemoteClient.Application.Controllers.WindowManager;
-using VideoOS.RemoteClient.Application.UI.MultiWindow.DetachedViewWindow;
+using static VideoOS.RemoteClient.Application.UI.MultiWindow.DetachedViewWindow;
 using VideoOS.UI.Common.WPF.Annotations;
 using VideoOS.Utilities.Validation;
 using VideoOS.RemoteClient.Application.UI.MultiWindow;

@@ -11,7 +11,7 @@ using VideoOS.Common.Interfaces;
 using VideoOS.Diagnostics.Logging;
 using VideoOS.RemoteClient.Application.Common;
 using VideoOS.RemoteClient.Application.Common.Plugin;
-using VideoOS.RemoteClient.Application.Common.SystemInformation;
+using static VideoOS.RemoteClient.Application.Common.SystemInformation;
 using VideoOS.RemoteClient.Application.Controllers.Helpers;
 using VideoOS.RemoteClient.Application.Controllers.WorkSpace;
 using VideoOS.RemoteClient.Application.Data;

@@ -26,7 +26,7 @@ using VideoOS.RemoteClient.Data.EventArgs;
 using VideoOS.UI.Common.WPF.Annotations;
 using VideoOS.Shared.ServerAPI;
 using VideoOS.Shared.ServerAPI.CommandService;
-using VideoOS.Shared.ServerAPI.ServerInfo;
+using static VideoOS.Shared.ServerAPI.ServerInfo;
 using ErrorOccuredEventArgs = VideoOS.RemoteClient.Data.EventArgs.ErrorOccuredEventArgs;
 using VideoOS.Common.CommandApi;
 using VideoOS.IdentityServer.Common;

@@ -17,7 +17,7 @@ using System.Xml.Linq;
 using VideoOS.RemoteClient.Application.Common;
 using VideoOS.RemoteClient.Application.Controllers;
 using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
-using VideoOS.RemoteClient.Application.Controllers.ServerCommandController;
+using static VideoOS.RemoteClient.Application.Controllers.ServerCommandController;
 using VideoOS.RemoteClient.Application.Controllers.Theme;
 using VideoOS.RemoteClient.Application.Data.Configuration;
 using VideoOS.RemoteClient.Application.Managers.Exceptions;

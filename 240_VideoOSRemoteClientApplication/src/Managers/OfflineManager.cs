@@ -20,7 +20,7 @@ using VideoOS.RemoteClient.Application.Common.Plugin;
 using VideoOS.RemoteClient.Application.Controllers;
 using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
 using VideoOS.RemoteClient.Application.Controllers.MultiWindowController;
-using VideoOS.RemoteClient.Application.Controllers.ServiceChannelController;
+using static VideoOS.RemoteClient.Application.Controllers.ServiceChannelController;
 using VideoOS.RemoteClient.Application.Controllers.ViewSelection;
 using VideoOS.RemoteClient.Application.Controllers.Workroom;
 using VideoOS.RemoteClient.Application.Controllers.WorkroomController;

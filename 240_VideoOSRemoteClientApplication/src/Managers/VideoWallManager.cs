@@ -27,7 +27,7 @@ using VideoOS.RemoteClient.Application.Data.Offline;
 using VideoOS.RemoteClient.Application.Data.PackType;
 using VideoOS.RemoteClient.Application.Managers.AuditLog;
 using VideoOS.RemoteClient.Application.Managers.AuditLog.ServerLogBodies;
-using VideoOS.RemoteClient.Application.Managers.LogServiceManager;
+using static VideoOS.RemoteClient.Application.Managers.LogServiceManager;
 using VideoOS.RemoteClient.Application.DRARIVEL;
 using VideoOS.RemoteClient.Application.UI.Common;
 using VideoOS.RemoteClient.Application.UI.MultiWindow;

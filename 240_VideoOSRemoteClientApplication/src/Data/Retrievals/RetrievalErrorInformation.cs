@@ -1,4 +1,4 @@
-using VideoOS.RemoteClient.Application.Controllers.ServerCommandController;
+using static VideoOS.RemoteClient.Application.Controllers.ServerCommandController;
 
 namespace VideoOS.RemoteClient.Application.Data.Retrievals
 {

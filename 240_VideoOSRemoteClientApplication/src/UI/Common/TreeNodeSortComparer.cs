@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Windows;
-using VideoOS.RemoteClient.Application.UI.Panels.Controls.OverlayButtonsControl;
+using static VideoOS.RemoteClient.Application.UI.Panels.Controls.OverlayButtonsControl;
 using VideoOS.UI.Common.WPF.LoadAndGrowTreeView;
 using VideoOS.Universal.Utilities.Comparison;
 using VideoOS.Shared.ServerAPI;

@@ -8,7 +8,7 @@ using VideoOS.RemoteClient.Application.Controllers.ViewSelection;
 using VideoOS.RemoteClient.Application.Controllers.Workroom;
 using VideoOS.RemoteClient.Application.Controllers.WorkSpace;
 using VideoOS.RemoteClient.Application.Controllers.WindowManager;
-using VideoOS.RemoteClient.Application.Data.Configuration.View;
+using static VideoOS.RemoteClient.Application.Data.Configuration.View;
 using VideoOS.RemoteClient.Application.UI.Content.ClientMessageArea;
 using VideoOS.RemoteClient.Application.UI.Content.Grid;
 using VideoOS.RemoteClient.Application.UI.Content.LivePlayback;

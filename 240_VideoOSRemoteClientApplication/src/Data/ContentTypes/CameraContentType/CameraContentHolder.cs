@@ -21,7 +21,7 @@ using VideoOS.RemoteClient.Application.Controllers.BrowseController;
 using VideoOS.RemoteClient.Application.Controllers.DigitalZoomController;
 using VideoOS.RemoteClient.Application.Controllers.LiveController;
 using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
-using VideoOS.RemoteClient.Application.Controllers.ServerCommandController;
+using static VideoOS.RemoteClient.Application.Controllers.ServerCommandController;
 using VideoOS.RemoteClient.Application.Controllers.WorkSpace;
 using VideoOS.RemoteClient.Application.Controllers.Workroom;
 using VideoOS.RemoteClient.Application.Data.Configuration;

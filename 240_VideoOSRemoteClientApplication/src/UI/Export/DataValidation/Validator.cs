@@ -6,7 +6,7 @@ using System.Text;
 using System.Windows;
 using VideoOS.RemoteClient.Application.Controllers;
 using VideoOS.RemoteClient.Application.Controllers.BookmarkController;
-using VideoOS.RemoteClient.Application.Controllers.ServerCommandController;
+using static VideoOS.RemoteClient.Application.Controllers.ServerCommandController;
 using VideoOS.RemoteClient.Application.Data;
 using VideoOS.RemoteClient.Application.Data.Events;
 using VideoOS.RemoteClient.Application.Data.Export;

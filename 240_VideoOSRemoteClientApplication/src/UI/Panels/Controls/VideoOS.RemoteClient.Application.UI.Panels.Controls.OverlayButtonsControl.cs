@@ -13,7 +13,7 @@ using VideoOS.RemoteClient.Application.Common.Utils;
 using VideoOS.RemoteClient.Application.Controllers;
 using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
 using VideoOS.RemoteClient.Application.Controllers.Workroom;
-using VideoOS.RemoteClient.Application.Data.Configuration.View;
+using static VideoOS.RemoteClient.Application.Data.Configuration.View;
 using VideoOS.RemoteClient.Application.DragDrop;
 using VideoOS.RemoteClient.Application.UI.Common;
 using VideoOS.UI.Common.WPF.LoadAndGrowTreeView;

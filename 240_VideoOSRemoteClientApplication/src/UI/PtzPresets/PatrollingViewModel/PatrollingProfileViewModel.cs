@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 
 using VideoOS.Common.CommandApi;
-using VideoOS.Common.CommandApi.CommandAPIVMOException;
+using static VideoOS.Common.CommandApi.CommandAPIVMOException;
 using VideoOS.RemoteClient.Application.UI.PtzPresets.PatrollingModel;
 using VideoOS.RemoteClient.Data.PTZ;
 using VideoOS.UI.Common.WPF.Utils.MvvmHelpers;
