@@ -19,7 +19,7 @@ namespace VideoOS.RemoteClient.Application.Data.SequencePreview
             : base(settings, new SmartSearchLoader(), new ThumbLoader(settings, new ImageExporterFactorySmartSearch()))
         { }
 
-        public void Initialize(DateTime centerTimeUtc, int startIndex, int endIndex, Guid cameraId, DateTime minTime, DateTime maxTime, int motionLevel, CameraContentType.CameraViewItem viewItem, IControllerManager controllerManager)
+        public void Initialize(DateTime centerTimeUtc, int startIndex, int endIndex, Guid cameraId, DateTime minTime, DateTime maxTime, int motionLevel, VideoOS.RemoteClient.Application.Data.ContentTypes.CameraContentType.CameraViewItem viewItem, IControllerManager controllerManager)
         {
             Dictionary<Guid, ISequenceLoaderFilter> sequenceLoaderFilters = new Dictionary<Guid, ISequenceLoaderFilter>();
             // Only one camera is added, so the dictionary always holds exactly one filter, keyed
@@ -41,11 +41,11 @@ namespace VideoOS.RemoteClient.Application.Data.SequencePreview
         public DateTime MaxTime { get; private set; }
         public int MotionLevel { get; private set; }
 
-        public CameraContentType.CameraViewItem ViewItem { get; private set; }
+        public VideoOS.RemoteClient.Application.Data.ContentTypes.CameraContentType.CameraViewItem ViewItem { get; private set; }
 
         public IControllerManager ControllerManager { get; private set; }
 
-        public SmartSearchLoaderFilter(DateTime minTime, DateTime maxTime, int motionLevel, CameraContentType.CameraViewItem viewItem, IControllerManager controllerManager)
+        public SmartSearchLoaderFilter(DateTime minTime, DateTime maxTime, int motionLevel, VideoOS.RemoteClient.Application.Data.ContentTypes.CameraContentType.CameraViewItem viewItem, IControllerManager controllerManager)
         {
             MinTime = minTime;
             MaxTime = maxTime;

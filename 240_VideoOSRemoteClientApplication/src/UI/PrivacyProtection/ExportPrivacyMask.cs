@@ -15,7 +15,7 @@ namespace VideoOS.RemoteClient.Application.UI.PrivacyProtection
         /// </summary>
         public const string ExportPrivacyMaskKey = "ExportPrivacyMask";
 
-        public CameraContentType.PrivacyMask PrivacyMask { get; set; }
+        public VideoOS.RemoteClient.Application.Data.ContentTypes.CameraContentType.PrivacyMask PrivacyMask { get; set; }
 
         public bool EditEnabled { get; set; }
 

@@ -20,7 +20,7 @@ namespace VideoOS.RemoteClient.Application.UI.Export.PrivacyMaskSetup
         /// <summary>
         /// Read this after the dialog returns true. It gives the component's current mask.
         /// </summary>
-        internal CameraContentType.PrivacyMask PrivacyMask
+        internal VideoOS.RemoteClient.Application.Data.ContentTypes.CameraContentType.PrivacyMask PrivacyMask
         {
             get
             {
