@@ -159,12 +159,12 @@ namespace VideoOS.RemoteClient.Application.Data.ContentTypes.AudioContentType {
         /// <summary>
         /// The lookups may return null for an unknown device id.
         /// </summary>
-        [RemoteClient.UI.Common.WPF.Properties.Annotations.CanBeNullAttribute]
+        [VideoOS.UI.Common.WPF.Annotations.CanBeNullAttribute]
         private Microphone GetMicrophone() {
             return GetServerConfiguration().GetMicrophone(ViewItem.DeviceId);
         }
 
-        [RemoteClient.UI.Common.WPF.Properties.Annotations.CanBeNullAttribute]
+        [VideoOS.UI.Common.WPF.Annotations.CanBeNullAttribute]
         private Speaker GetSpeaker() {
             return GetServerConfiguration().GetSpeaker(ViewItem.DeviceId);
         }

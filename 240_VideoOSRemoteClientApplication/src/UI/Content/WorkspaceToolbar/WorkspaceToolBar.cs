@@ -14,7 +14,7 @@ namespace VideoOS.RemoteClient.Application.UI.Content.WorkspaceToolbar
         
         public ITabWorkroom Workroom { get; }
         
-        public WorkspaceToolBar([UI.Common.WPF.Properties.Annotations.NotNull] ITabWorkroom workroom)
+        public WorkspaceToolBar([VideoOS.UI.Common.WPF.Annotations.NotNull] ITabWorkroom workroom)
         {
             workroom.NullCheck(nameof(workroom));
             Workroom = workroom;

@@ -32,7 +32,7 @@ namespace VideoOS.RemoteClient.Application.UI.Content.WorkspaceToolbar
         /// </summary>
         private List<VideoOSActionBase> _actionListActions;
 
-        public WorkspaceToolbarView([UI.Common.WPF.Properties.Annotations.NotNull]WorkspaceToolbarViewModel model)
+        public WorkspaceToolbarView([VideoOS.UI.Common.WPF.Annotations.NotNull]WorkspaceToolbarViewModel model)
         {
             model.NullCheck(nameof(model));
             Model = model;

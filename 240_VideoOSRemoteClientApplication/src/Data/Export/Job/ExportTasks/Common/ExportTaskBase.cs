@@ -8,7 +8,7 @@ namespace VideoOS.RemoteClient.Application.Data.Export.Job.ExportTasks.Common {
 
     using Microsoft.Extensions.Logging;
 
-    using UI.Common.WPF.Properties.Annotations;
+    using VideoOS.UI.Common.WPF.Annotations;
 
     using VideoOS.Common.Telemetry;
     using VideoOS.RemoteClient.Application.Common;

@@ -14,7 +14,7 @@ namespace VideoOS.RemoteClient.Application.Data.Export.Job.ExportTasks.Common {
 
     using Toolkit;
 
-    using UI.Common.WPF.Properties.Annotations;
+    using VideoOS.UI.Common.WPF.Annotations;
 
     using VideoClip;
 

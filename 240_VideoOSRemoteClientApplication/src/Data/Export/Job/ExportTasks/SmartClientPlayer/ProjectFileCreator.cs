@@ -8,7 +8,7 @@ using ContentTypes.AudioContentType;
 using ContentTypes.CameraContentType;
 using Controllers.ControllerManager;
 using Managers.FileManagers;
-using UI.Common.WPF.Properties.Annotations;
+using VideoOS.UI.Common.WPF.Annotations;
 using Utilities.Validation;
 using VideoOS.Shared.ServerAPI;
 using VideoOS.UI.Common.WPF.Annotations;
