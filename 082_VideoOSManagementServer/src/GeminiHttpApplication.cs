@@ -1,10 +1,11 @@
 using System;
 using System.Web;
+using System.Web.Http;
 
 namespace VideoOS.Management.Server
 {
     /// <summary>
-    /// The web application (Global.asax): it stops the application's shared objects when the
+    /// The web application (Global.asax): it registers the REST API's routes and filters, stops the application's shared objects when the
     /// application ends, and shuts the application down after a critical error (the process is
     /// out of memory), refusing the calls that are still running.
     /// </summary>
@@ -24,6 +25,11 @@ namespace VideoOS.Management.Server
                 return;
             s_shutdownReceived = true;
             HttpRuntime.UnloadAppDomain();
+        }
+
+        protected void Application_Start(object sender, EventArgs e)
+        {
+            GlobalConfiguration.Configure(RestApi.WebApiConfig.Register);
         }
 
         protected void Application_End(object sender, EventArgs e)

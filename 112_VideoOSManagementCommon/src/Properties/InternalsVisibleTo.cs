@@ -8,4 +8,7 @@ using System.Runtime.CompilerServices;
 // VideoOS.Server (the management server) writes and reads its archive task status details through
 // XmlSerializationHelper.
 [assembly: InternalsVisibleTo("VideoOS.Server")]
+// VideoOS.Management.Server (the management web application) reads the patrolling schema classes and
+// the event generator types.
+[assembly: InternalsVisibleTo("VideoOS.Management.Server")]
 [assembly: InternalsVisibleTo("VideoOS.Administration.Controls")]
