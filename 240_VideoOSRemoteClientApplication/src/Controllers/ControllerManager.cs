@@ -15,19 +15,9 @@ using VideoOS.RemoteClient.Application.UserSetup;
 using VideoOS.RemoteClient.Application.UserSetup.Setup;
 using VideoOS.RemoteClient.Data.VideoWall;
 using VideoOS.UI.Common.Forms;
-using VideoOS.RemoteClient.Application.Controllers.ApplicationController;
 
-namespace VideoOS.RemoteClient.Application.Controllers.ControllerManager
+namespace VideoOS.RemoteClient.Application.Controllers
 {
-    using ApplicationController = VideoOS.RemoteClient.Application.Controllers.ApplicationController.ApplicationController;
-    using AudioController = VideoOS.RemoteClient.Application.Controllers.AudioController.AudioController;
-    using BrowseController = VideoOS.RemoteClient.Application.Controllers.BrowseController.BrowseController;
-    using DigitalZoomController = VideoOS.RemoteClient.Application.Controllers.DigitalZoomController.DigitalZoomController;
-    using LiveController = VideoOS.RemoteClient.Application.Controllers.LiveController.LiveController;
-    using MultiWindowController = VideoOS.RemoteClient.Application.Controllers.MultiWindowController.MultiWindowController;
-    using PtzSessionController = VideoOS.RemoteClient.Application.Controllers.PtzSessionController.PtzSessionController;
-    using SmartSearchController = VideoOS.RemoteClient.Application.Controllers.SmartSearchController.SmartSearchController;
-
     /// <summary>
     /// Coordinates the per-window controllers and keeps Smart Wall monitor view state in step with
     /// workspace, playback and view changes. Detached, embedded and export managers share several
@@ -80,7 +70,7 @@ namespace VideoOS.RemoteClient.Application.Controllers.ControllerManager
         /// </summary>
         /// <param name="sender"></param>
         /// <param name="e"></param>
-        private void BrowseControllerOnPlaybackModeChangedEvent(object sender, Controllers.BrowseController.PlaybackModeEventArgs e)
+        private void BrowseControllerOnPlaybackModeChangedEvent(object sender, BrowseController.PlaybackModeEventArgs e)
         {
             View currentView = GetCurrentView();
             if (currentView.ViewType == View.ViewTypes.SmartWall)
@@ -122,7 +112,7 @@ namespace VideoOS.RemoteClient.Application.Controllers.ControllerManager
         /// </summary>
         /// <param name="sender"></param>
         /// <param name="e"></param>
-        private void BrowseControllerOnHighFrequencyBrowseTimeChangedEvent(object sender, Controllers.BrowseController.TimeEventArgs e)
+        private void BrowseControllerOnHighFrequencyBrowseTimeChangedEvent(object sender, BrowseController.TimeEventArgs e)
         {
             View currentView = GetCurrentView();
             if (currentView.ViewType != View.ViewTypes.SmartWall)
@@ -415,8 +405,6 @@ namespace VideoOS.RemoteClient.Application.Controllers.ControllerManager
             get { return _audioController; }
         }
 
-        Controllers.AudioController.IAudioController IControllerManager.AudioController => AudioController;
-
         /// <summary>
         /// Returns an instance of a WorkSpaceController.
         /// </summary>
@@ -489,8 +477,6 @@ namespace VideoOS.RemoteClient.Application.Controllers.ControllerManager
         {
             get { return _clientMessageController; }
         }
-
-        IClientMessageController IControllerManager.ClientMessageController => ClientMessageController;
 
         public PtzSessionController PtzSessionController
         {
@@ -621,7 +607,7 @@ namespace VideoOS.RemoteClient.Application.Controllers.ControllerManager
             // A detached window is treated as already logged in and starts in live mode, whatever
             // mode this window is in.
             detachedApplicationController.LoggedIn = true;
-            detachedApplicationController.ApplicationMode = VideoOS.RemoteClient.Application.Controllers.ApplicationController.ApplicationController.ApplicationModeType.LiveMode;
+            detachedApplicationController.ApplicationMode = VideoOS.RemoteClient.Application.Controllers.ApplicationController.ApplicationModeType.LiveMode;
             // The detached window reads the configuration at build time, so it picks up changes
             // made in this window before the call.
             detachedApplicationController.Configuration = ApplicationController.Configuration; // picks up changed configuration

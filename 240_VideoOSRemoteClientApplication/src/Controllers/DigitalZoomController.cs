@@ -4,13 +4,9 @@ using System.Drawing;
 using VideoOS.RemoteClient.Application.Common;
 using VideoOS.RemoteClient.Application.Data.ContentTypes.CameraContentType;
 using VideoOS.RemoteClient.Application.ExtensionMethods;
-using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
-using VideoOS.Platform.SDK.Config;
 
-namespace VideoOS.RemoteClient.Application.Controllers.DigitalZoomController
+namespace VideoOS.RemoteClient.Application.Controllers
 {
-    using ApplicationController = VideoOS.RemoteClient.Application.Controllers.ApplicationController.ApplicationController;
-
     /// <summary>
     /// Controller for Digital Zoom.
     /// </summary>

@@ -1,7 +1,6 @@
 using VideoOS.Shared.ServerAPI;
-using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
 
-namespace VideoOS.RemoteClient.Application.Controllers.LiveController
+namespace VideoOS.RemoteClient.Application.Controllers
 {
     /// <summary>
     /// Controller for Live

@@ -25,16 +25,13 @@ using VideoOS.RemoteClient.Application.DRARIVEL.Manager;
 using VideoOS.RemoteClient.Application.UI.MultiWindow;
 using VideoOS.Shared.ServerAPI;
 using VideoOS.UI.Common.WPF.Utils;
-using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
 using MultiWindow = VideoOS.UI.Common.WPF.Utils.MvvmHelpers.MultiWindow;
 using View = VideoOS.RemoteClient.Application.Data.Configuration.View;
 using Size = System.Drawing.Size;
 using Point = System.Drawing.Point;
 
-namespace VideoOS.RemoteClient.Application.Controllers.MultiWindowController
+namespace VideoOS.RemoteClient.Application.Controllers
 {
-    using ApplicationController = VideoOS.RemoteClient.Application.Controllers.ApplicationController.ApplicationController;
-
 	/// <summary>
 	/// Controller for handling multiple windows
 	/// </summary>

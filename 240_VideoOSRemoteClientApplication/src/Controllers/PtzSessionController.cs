@@ -1,4 +1,4 @@
-namespace VideoOS.RemoteClient.Application.Controllers.PtzSessionController
+namespace VideoOS.RemoteClient.Application.Controllers
 {
     using System;
     using System.Collections.Generic;
@@ -11,7 +11,6 @@ namespace VideoOS.RemoteClient.Application.Controllers.PtzSessionController
     using VideoOS.RemoteClient.Application.Common;
     using VideoOS.Shared.ServerAPI;
     using VideoOS.UI.Common.Forms;
-    using VideoOS.RemoteClient.Application.Controllers.ApplicationController;
 
     public class PtzSessionController : IDisposable
     {

@@ -6,7 +6,7 @@ using VideoOS.Common.Proxy.Recorder;
 
 using VideoOS.RemoteClient.Application.Data.ContentTypes.CameraContentType;
 
-namespace VideoOS.RemoteClient.Application.Controllers.SmartSearchController
+namespace VideoOS.RemoteClient.Application.Controllers
 {
 	/// <summary>
 	/// Controller for Smart Search.

@@ -3,6 +3,7 @@ using VideoOS.RemoteClient.Application.Common;
 using VideoOS.RemoteClient.Application.Controllers.Workroom;
 using VideoOS.RemoteClient.Application.Data.ContentTypes;
 using VideoOS.RemoteClient.Application.Data.ContentTypes.CameraContentType;
+using VideoOS.Platform.SDK.Config;
 using VideoOS.RemoteClient.Application.Data.Configuration;
 using VideoOS.UI.Common.WPF.Annotations;
 using VideoOS.Utilities.Validation;

@@ -3,7 +3,6 @@ using System;
 using VideoOS.RemoteClient.Application.Common;
 using VideoOS.RemoteClient.Application.Data.ContentTypes;
 using VideoOS.RemoteClient.Application.Data.ContentTypes.CameraContentType;
-using VideoOS.Platform.SDK.Config;
 
 namespace VideoOS.RemoteClient.Application.Controllers.DigitalZoomController
 {

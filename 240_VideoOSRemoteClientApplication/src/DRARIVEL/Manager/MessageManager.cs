@@ -192,7 +192,7 @@ namespace VideoOS.RemoteClient.Application.DRARIVEL.Manager
 			return null;
 		}
 
-		private void MultiWindowController_DetachedViewWindowChangedEvent(object sender, MultiWindowController.DetachedViewWindowChangedEventArgs multiWindowChangedEventArgs)
+		private void MultiWindowController_DetachedViewWindowChangedEvent(object sender, DetachedViewWindowChangedEventArgs multiWindowChangedEventArgs)
 		{
 			if (sender != null && ClientControl.Instance != null)
 			{

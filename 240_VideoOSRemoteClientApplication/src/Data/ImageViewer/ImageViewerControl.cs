@@ -2084,7 +2084,7 @@ namespace VideoOS.RemoteClient.Application.Data.ImageViewer
             }
         }
 
-        private void SmartSearchController_CurrentSmartSearchGridChangedEvent(object sender, VideoOS.RemoteClient.Application.Controllers.SmartSearchController.SmartSearchController.CurrentSmartSearchGridChangedEventArgs e)
+        private void SmartSearchController_CurrentSmartSearchGridChangedEvent(object sender, VideoOS.RemoteClient.Application.Controllers.SmartSearchController.CurrentSmartSearchGridChangedEventArgs e)
         {
             if (e.CameraViewItem == _viewItem)
             {

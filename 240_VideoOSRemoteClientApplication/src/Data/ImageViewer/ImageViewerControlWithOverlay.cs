@@ -535,7 +535,7 @@ namespace VideoOS.RemoteClient.Application.Data.ImageViewer
         /// Tells us if the controlling interval for the digital zoom has changed, in order for us to determine if the
         /// PTZ buttons may be visible.
         /// </summary>
-        private void DigitalZoomController_CurrentDigitalZoomRectangleChangedEvent(object sender, DigitalZoomController.CurrentDigitalZoomRectangleChangedEventArgs e) {
+        private void DigitalZoomController_CurrentDigitalZoomRectangleChangedEvent(object sender, CurrentDigitalZoomRectangleChangedEventArgs e) {
             // This only reacts to zoom changes on this tile's own view item, and only when digital
             // zoom is in use.
             if (e.CameraViewItem == ViewItem && UseDigitalZoom) {

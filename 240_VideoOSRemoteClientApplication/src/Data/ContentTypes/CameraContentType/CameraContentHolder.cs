@@ -271,7 +271,7 @@ namespace VideoOS.RemoteClient.Application.Data.ContentTypes.CameraContentType
             }
         }
 
-        private void PtzSessionController_PtzSessionUserChangedEvent(object sender, EventArgs<PtzSessionController.PtzSessionControllerInfo> e)
+        private void PtzSessionController_PtzSessionUserChangedEvent(object sender, EventArgs<PtzSessionControllerInfo> e)
         {
             // Without a camera, session changes are ignored, including the menu update.
             var cameraId = _cameraDevice == null ? Guid.Empty : _cameraDevice.DeviceId;
@@ -290,7 +290,7 @@ namespace VideoOS.RemoteClient.Application.Data.ContentTypes.CameraContentType
             }
         }
 
-        private void UpdatePtzSessionToolbarIcon(PtzSessionController.PtzSessionControllerInfo ptzSessionControllerInfo)
+        private void UpdatePtzSessionToolbarIcon(PtzSessionControllerInfo ptzSessionControllerInfo)
         {
             if (_toolBarItemPtzControl is ToolbarItemPtzControl ptzToolbarItem)
             {
@@ -917,7 +917,7 @@ namespace VideoOS.RemoteClient.Application.Data.ContentTypes.CameraContentType
             }
         }
 
-        private void LiveController_PtzTogglePatrollingStateEvent(object sender, LiveController.PtzTogglePatrollingStateEventArgs e)
+        private void LiveController_PtzTogglePatrollingStateEvent(object sender, PtzTogglePatrollingStateEventArgs e)
         {
             // These guards leave the toggle to other tiles when this tile has no camera, the
             // camera has no PTZ, or the workspace is not live.
@@ -1458,7 +1458,7 @@ namespace VideoOS.RemoteClient.Application.Data.ContentTypes.CameraContentType
             }
         }
 
-        internal DigitalZoomController.DigitalZoomRectangle GetPanoramicViewpoint()
+        internal DigitalZoomRectangle GetPanoramicViewpoint()
         {
             return _imageViewer.ImageViewerGetDigitalZoomRectangle();
         }

@@ -47,7 +47,7 @@ namespace VideoOS.RemoteClient.Application.UI.Export.GeneralSection
             public DateTime ImageStartTime { get; set; }
             public DateTime ImageEndTime { get; set; }
             public String PrivacyMask { get; set; }
-            public DigitalZoomController.DigitalZoomRectangle DigitalZoomRectangle { get; set; }
+            public DigitalZoomRectangle DigitalZoomRectangle { get; set; }
         }
         /// <summary>
         /// Wakes the loader thread when a new request is queued; Dispose also sets it so the thread
@@ -126,7 +126,7 @@ namespace VideoOS.RemoteClient.Application.UI.Export.GeneralSection
             }
         }
 
-        private void UpdateCameraImage(Guid cameraId, ContentTypes.CameraContentType.PrivacyMask privacyMask, DigitalZoomController.DigitalZoomRectangle digitalZoomRectangle,
+        private void UpdateCameraImage(Guid cameraId, ContentTypes.CameraContentType.PrivacyMask privacyMask, DigitalZoomRectangle digitalZoomRectangle,
                                         DateTime startTime, DateTime endTime)
         {
             // A blank mask string is normalised to null so the image request carries no mask

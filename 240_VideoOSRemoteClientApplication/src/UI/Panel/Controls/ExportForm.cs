@@ -71,7 +71,7 @@ namespace VideoOS.RemoteClient.Application.UI.Panel.Controls
 
         protected ControllerManager _controllerManager;
         protected Camera _cameraDevice;
-        protected DigitalZoomController.DigitalZoomRectangle _digitalZoomRectangle;
+        protected DigitalZoomRectangle _digitalZoomRectangle;
 
         protected DateTime _startDateTime;
         protected DateTime _endDateTime;
@@ -549,7 +549,7 @@ namespace VideoOS.RemoteClient.Application.UI.Panel.Controls
             set { _controllerManager = value; }
         }
 
-        public DigitalZoomController.DigitalZoomRectangle DigitalZoomRectangle
+        public DigitalZoomRectangle DigitalZoomRectangle
         {
             get { return _digitalZoomRectangle; }
             set

@@ -142,7 +142,7 @@ namespace VideoOS.RemoteClient.Application.UI.Panel.Controls
         /// Grid changes on other view items are ignored, because only the selected item affects the
         /// enabled state.
         /// </summary>
-        private void SmartSearchController_CurrentSmartSearchGridChangedEvent(object sender, SmartSearchController.CurrentSmartSearchGridChangedEventArgs e)
+        private void SmartSearchController_CurrentSmartSearchGridChangedEvent(object sender, CurrentSmartSearchGridChangedEventArgs e)
         {
             if (_controllerManager.ApplicationController.SelectedViewItem == e.CameraViewItem)
             {

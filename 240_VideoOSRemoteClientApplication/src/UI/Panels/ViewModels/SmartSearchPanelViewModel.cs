@@ -294,7 +294,7 @@ namespace VideoOS.RemoteClient.Application.UI.Panels.ViewModels
             ShowGrid = ControllerManager.SmartSearchController.ShowGrid;
         }
 
-        private void SmartSearchController_CurrentSmartSearchGridChangedEvent(object sender, SmartSearchController.CurrentSmartSearchGridChangedEventArgs e)
+        private void SmartSearchController_CurrentSmartSearchGridChangedEvent(object sender, CurrentSmartSearchGridChangedEventArgs e)
         {
             // Grid changes on other view items are ignored; only the selected item affects what
             // this panel allows.

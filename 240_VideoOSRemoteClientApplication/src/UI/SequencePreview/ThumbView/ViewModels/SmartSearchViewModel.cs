@@ -899,7 +899,7 @@ namespace VideoOS.RemoteClient.Application.UI.SequencePreview.ThumbView.ViewMode
             ShowGrid = ControllerManager.SmartSearchController.ShowGrid;
         }
 
-        private void SmartSearchController_CurrentSmartSearchGridChangedEvent(object sender, SmartSearchController.CurrentSmartSearchGridChangedEventArgs e)
+        private void SmartSearchController_CurrentSmartSearchGridChangedEvent(object sender, CurrentSmartSearchGridChangedEventArgs e)
         {
             if (CameraViewItem != null)
             {
