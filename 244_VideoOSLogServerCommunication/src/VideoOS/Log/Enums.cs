@@ -23,8 +23,9 @@ namespace VideoOS.Log
     }
 
     // Trace and Active: the names the event server's GIS map audit (235) writes its entries under;
-    // the log server knows no finer level than Debug and no other status than these three.
-    public enum Severity { Error, Warning, Info, Debug, Trace = Debug }
+    // info/closed (a finished operation) and High/Pending: those of the event server's generated log copy (026).
+    // The log server knows no finer level than Debug and no other status than these three.
+    public enum Severity { Error, Warning, Info, Debug, Trace = Debug, info = Info, High = Error }
 
-    public enum Status { StatusQuo = 0, Success = 1, Failure = 2, Active = StatusQuo }
+    public enum Status { StatusQuo = 0, Success = 1, Failure = 2, Active = StatusQuo, closed = Success, Pending = StatusQuo }
 }

@@ -20,6 +20,9 @@ using VideoOS.Utilities.Telemetry;
 
 namespace VideoOS.EventServer.Utils.AuditLog
 {
+    // 102's, over IUser: the older copy over UserId in the enclosing VideoOS.EventServer.Utils would hide it
+    using UserIdUtilities = VideoOS.EventServer.Common.Domain.UserValidation.UserIdUtilities;
+
     /// <summary>
     /// Writes one audit entry per operator change. Each entry goes first to the central log server,
     /// through a short-lived MapLogger, AlarmsLogger, AccessControlLogger or
@@ -176,7 +179,7 @@ namespace VideoOS.EventServer.Utils.AuditLog
                         nameof(EventServerLog.MapCreated),
                         visualElementStorage.Name,
                         _machineName,
-                        ResourceType.Map, AuditType.Management, user, AccessGranted.Yes,
+                        ResourceType.Map, AuditType.Management, user, AccessGranted.Granted,
                         () => EventServerLog.MapCreated,
                         visualElementStorage.Name);
                 }
@@ -216,7 +219,7 @@ namespace VideoOS.EventServer.Utils.AuditLog
                                 nameof(EventServerLog.CameraAdded),
                                 parentName,
                                 _machineName,
-                                ResourceType.Map, AuditType.Management, user, AccessGranted.Yes,
+                                ResourceType.Map, AuditType.Management, user, AccessGranted.Granted,
                                 () => EventServerLog.CameraAdded,
                                 visualElementStorage.Name, parentName);
                         }
@@ -227,7 +230,7 @@ namespace VideoOS.EventServer.Utils.AuditLog
                                 nameof(EventServerLog.MicrophoneAdded),
                                 parentName,
                                 _machineName,
-                                ResourceType.Map, AuditType.Management, user, AccessGranted.Yes,
+                                ResourceType.Map, AuditType.Management, user, AccessGranted.Granted,
                                 () => EventServerLog.MicrophoneAdded,
                                 visualElementStorage.Name, parentName);
                         }
@@ -239,7 +242,7 @@ namespace VideoOS.EventServer.Utils.AuditLog
                                 nameof(EventServerLog.PTZPresetAdded),
                                 parentName,
                                 _machineName,
-                                ResourceType.Map, AuditType.Management, user, AccessGranted.Yes,
+                                ResourceType.Map, AuditType.Management, user, AccessGranted.Granted,
                                 () => EventServerLog.PTZPresetAdded,
                                 visualElementStorage.Name, parentName);
                         }
@@ -250,7 +253,7 @@ namespace VideoOS.EventServer.Utils.AuditLog
                                 nameof(EventServerLog.PTZCameraAdded),
                                 parentName,
                                 _machineName,
-                                ResourceType.Map, AuditType.Management, user, AccessGranted.Yes,
+                                ResourceType.Map, AuditType.Management, user, AccessGranted.Granted,
                                 () => EventServerLog.PTZCameraAdded,
                                 visualElementStorage.Name, parentName);
                         }
@@ -261,7 +264,7 @@ namespace VideoOS.EventServer.Utils.AuditLog
                                 nameof(EventServerLog.ServerAdded),
                                 parentName,
                                 _machineName,
-                                ResourceType.Map, AuditType.Management, user, AccessGranted.Yes,
+                                ResourceType.Map, AuditType.Management, user, AccessGranted.Granted,
                                 () => EventServerLog.ServerAdded,
                                 visualElementStorage.Name, parentName);
                         }
@@ -274,7 +277,7 @@ namespace VideoOS.EventServer.Utils.AuditLog
                                 nameof(EventServerLog.TextAdded),
                                 parentName,
                                 _machineName,
-                                ResourceType.Map, AuditType.Management, user, AccessGranted.Yes,
+                                ResourceType.Map, AuditType.Management, user, AccessGranted.Granted,
                                 () => EventServerLog.TextAdded,
                                 parentName);
                         }
@@ -287,7 +290,7 @@ namespace VideoOS.EventServer.Utils.AuditLog
                                 nameof(EventServerLog.EventAdded),
                                 parentName,
                                 _machineName,
-                                ResourceType.Map, AuditType.Management, user, AccessGranted.Yes,
+                                ResourceType.Map, AuditType.Management, user, AccessGranted.Granted,
                                 () => EventServerLog.EventAdded,
                                 visualElementStorage.Name, parentName);
                         }
@@ -298,7 +301,7 @@ namespace VideoOS.EventServer.Utils.AuditLog
                                 nameof(EventServerLog.OutputAdded),
                                 parentName,
                                 _machineName,
-                                ResourceType.Map, AuditType.Management, user, AccessGranted.Yes,
+                                ResourceType.Map, AuditType.Management, user, AccessGranted.Granted,
                                 () => EventServerLog.OutputAdded,
                                 visualElementStorage.Name, parentName);
                         }
@@ -309,7 +312,7 @@ namespace VideoOS.EventServer.Utils.AuditLog
                                 nameof(EventServerLog.SpeakerAdded),
                                 parentName,
                                 _machineName,
-                                ResourceType.Map, AuditType.Management, user, AccessGranted.Yes,
+                                ResourceType.Map, AuditType.Management, user, AccessGranted.Granted,
                                 () => EventServerLog.SpeakerAdded,
                                 visualElementStorage.Name, parentName);
                         }
@@ -348,7 +351,7 @@ namespace VideoOS.EventServer.Utils.AuditLog
                             nameof(EventServerLog.MapDeleted),
                             visualElementStorage.Name,
                             _machineName,
-                            ResourceType.Map, AuditType.Management, user, AccessGranted.Yes,
+                            ResourceType.Map, AuditType.Management, user, AccessGranted.Granted,
                             () => EventServerLog.MapDeleted,
                             visualElementStorage.Name);
                     }
@@ -380,7 +383,7 @@ namespace VideoOS.EventServer.Utils.AuditLog
                                 nameof(EventServerLog.CameraRemoved),
                                 visualElementStorage.Name,
                                 _machineName,
-                                ResourceType.Map, AuditType.Management, user, AccessGranted.Yes,
+                                ResourceType.Map, AuditType.Management, user, AccessGranted.Granted,
                                 () => EventServerLog.CameraRemoved,
                                 visualElementStorage.Name, parentName);
                         }
@@ -392,7 +395,7 @@ namespace VideoOS.EventServer.Utils.AuditLog
                                 nameof(EventServerLog.MicrophoneRemoved),
                                 visualElementStorage.Name,
                                 _machineName,
-                                ResourceType.Map, AuditType.Management, user, AccessGranted.Yes,
+                                ResourceType.Map, AuditType.Management, user, AccessGranted.Granted,
                                 () => EventServerLog.MicrophoneRemoved,
                                 visualElementStorage.Name, parentName);
                         }
@@ -404,7 +407,7 @@ namespace VideoOS.EventServer.Utils.AuditLog
                                 nameof(EventServerLog.PTZPresetRemoved),
                                 visualElementStorage.Name,
                                 _machineName,
-                                ResourceType.Map, AuditType.Management, user, AccessGranted.Yes,
+                                ResourceType.Map, AuditType.Management, user, AccessGranted.Granted,
                                 () => EventServerLog.PTZPresetRemoved,
                                 visualElementStorage.Name, parentName);
                         }
@@ -415,7 +418,7 @@ namespace VideoOS.EventServer.Utils.AuditLog
                                 nameof(EventServerLog.PTZCameraRemoved),
                                 visualElementStorage.Name,
                                 _machineName,
-                                ResourceType.Map, AuditType.Management, user, AccessGranted.Yes,
+                                ResourceType.Map, AuditType.Management, user, AccessGranted.Granted,
                                 () => EventServerLog.PTZCameraRemoved,
                                 visualElementStorage.Name, parentName);
                         }
@@ -426,7 +429,7 @@ namespace VideoOS.EventServer.Utils.AuditLog
                                 nameof(EventServerLog.ServerRemoved),
                                 visualElementStorage.Name,
                                 _machineName,
-                                ResourceType.Map, AuditType.Management, user, AccessGranted.Yes,
+                                ResourceType.Map, AuditType.Management, user, AccessGranted.Granted,
                                 () => EventServerLog.ServerRemoved,
                                 visualElementStorage.Name, parentName);
                         }
@@ -441,7 +444,7 @@ namespace VideoOS.EventServer.Utils.AuditLog
                                 nameof(EventServerLog.TextRemoved),
                                 visualElementStorage.Name,
                                 _machineName,
-                                ResourceType.Map, AuditType.Management, user, AccessGranted.Yes,
+                                ResourceType.Map, AuditType.Management, user, AccessGranted.Granted,
                                 () => EventServerLog.TextRemoved,
                                 parentName);
                         }
@@ -454,7 +457,7 @@ namespace VideoOS.EventServer.Utils.AuditLog
                                 nameof(EventServerLog.EventRemoved),
                                 visualElementStorage.Name,
                                 _machineName,
-                                ResourceType.Map, AuditType.Management, user, AccessGranted.Yes,
+                                ResourceType.Map, AuditType.Management, user, AccessGranted.Granted,
                                 () => EventServerLog.EventRemoved,
                                 visualElementStorage.Name, parentName);
                         }
@@ -465,7 +468,7 @@ namespace VideoOS.EventServer.Utils.AuditLog
                                 nameof(EventServerLog.OutputRemoved),
                                 visualElementStorage.Name,
                                 _machineName,
-                                ResourceType.Map, AuditType.Management, user, AccessGranted.Yes,
+                                ResourceType.Map, AuditType.Management, user, AccessGranted.Granted,
                                 () => EventServerLog.OutputRemoved,
                                 visualElementStorage.Name, parentName);
                         }
@@ -476,7 +479,7 @@ namespace VideoOS.EventServer.Utils.AuditLog
                                 nameof(EventServerLog.SpeakerRemoved),
                                 visualElementStorage.Name,
                                 _machineName,
-                                ResourceType.Map, AuditType.Management, user, AccessGranted.Yes,
+                                ResourceType.Map, AuditType.Management, user, AccessGranted.Granted,
                                 () => EventServerLog.SpeakerRemoved,
                                 visualElementStorage.Name, parentName);
                         }
@@ -518,7 +521,7 @@ namespace VideoOS.EventServer.Utils.AuditLog
                             nameof(EventServerLog.MapChanged),
                             visualElementStorage.Name,
                             _machineName,
-                            ResourceType.Map, AuditType.Management, user, AccessGranted.Yes,
+                            ResourceType.Map, AuditType.Management, user, AccessGranted.Granted,
                             () => EventServerLog.MapChanged,
                             visualElementStorage.Name);
                     }
@@ -588,7 +591,7 @@ namespace VideoOS.EventServer.Utils.AuditLog
                             nameof(EventServerLog.HotzoneCreated),
                             visualElementStorage.Name,
                             _machineName,
-                            ResourceType.Map, AuditType.Management, user, AccessGranted.Yes,
+                            ResourceType.Map, AuditType.Management, user, AccessGranted.Granted,
                             () => EventServerLog.HotzoneCreated,
                             visualElementStorage.Name, hotzoneName, elementName);
                     }
@@ -650,7 +653,7 @@ namespace VideoOS.EventServer.Utils.AuditLog
                             nameof(EventServerLog.HotzoneDeleted),
                             visualElementStorage.Name,
                             _machineName,
-                            ResourceType.Map, AuditType.Management, user, AccessGranted.Yes,
+                            ResourceType.Map, AuditType.Management, user, AccessGranted.Granted,
                             () => EventServerLog.HotzoneDeleted,
                             visualElementStorage.Name, hotzoneName, elementName);
                     }
@@ -694,7 +697,7 @@ namespace VideoOS.EventServer.Utils.AuditLog
                             nameof(EventServerLog.MapRenamed),
                             visualElementStorage.Name,
                             _machineName,
-                            ResourceType.Map, AuditType.Management, user, AccessGranted.Yes,
+                            ResourceType.Map, AuditType.Management, user, AccessGranted.Granted,
                             () => EventServerLog.MapRenamed,
                             visualElementStorage.Name, newName);
                     }
@@ -734,7 +737,7 @@ namespace VideoOS.EventServer.Utils.AuditLog
                             nameof(EventServerLog.MapDisplayed),
                             visualElementStorage.Name,
                             _machineName,
-                            ResourceType.Map, AuditType.Management, user, AccessGranted.Yes,
+                            ResourceType.Map, AuditType.Management, user, AccessGranted.Granted,
                             () => EventServerLog.MapDisplayed,
                             visualElementStorage.Name);
                     }
@@ -776,7 +779,7 @@ namespace VideoOS.EventServer.Utils.AuditLog
                     nameof(EventServerLog.CreateAlarmDefinition),
                     name,
                     _machineName,
-                    ResourceType.Alarms, AuditType.Management, userIds, AccessGranted.Yes,
+                    ResourceType.Alarms, AuditType.Management, userIds, AccessGranted.Granted,
                     () => EventServerLog.CreateAlarmDefinition,
                     name);
 
@@ -819,7 +822,7 @@ namespace VideoOS.EventServer.Utils.AuditLog
                         nameof(EventServerLog.DeleteAlarmDefinition),
                         name,
                         _machineName,
-                        ResourceType.Alarms, AuditType.Management, userIds, AccessGranted.Yes,
+                        ResourceType.Alarms, AuditType.Management, userIds, AccessGranted.Granted,
                         () => EventServerLog.DeleteAlarmDefinition,
                         name);
                 }
@@ -848,7 +851,7 @@ namespace VideoOS.EventServer.Utils.AuditLog
                         nameof(EventServerLog.EditAlarmDefinition),
                         name,
                         _machineName,
-                        ResourceType.Alarms, AuditType.Management, userIds, AccessGranted.Yes,
+                        ResourceType.Alarms, AuditType.Management, userIds, AccessGranted.Granted,
                         () => EventServerLog.EditAlarmDefinition,
                         name);
                 }
@@ -883,7 +886,7 @@ namespace VideoOS.EventServer.Utils.AuditLog
                     nameof(EventServerLog.RenameAlarmDefinition),
                     oldName,
                     _machineName,
-                    ResourceType.Alarms, AuditType.Management, userIds, AccessGranted.Yes,
+                    ResourceType.Alarms, AuditType.Management, userIds, AccessGranted.Granted,
                     () => EventServerLog.RenameAlarmDefinition,
                     oldName, newName);
             }
@@ -914,7 +917,7 @@ namespace VideoOS.EventServer.Utils.AuditLog
                     nameof(EventServerLog.CreateAlarmTimeProfile),
                     name,
                     _machineName,
-                    ResourceType.Alarm_time_profile, AuditType.Management, userIds, AccessGranted.Yes,
+                    ResourceType.Alarm_time_profile, AuditType.Management, userIds, AccessGranted.Granted,
                     () => EventServerLog.CreateAlarmTimeProfile,
                     name);
             }
@@ -943,7 +946,7 @@ namespace VideoOS.EventServer.Utils.AuditLog
                     nameof(EventServerLog.DeleteAlarmTimeProfile),
                     name,
                     _machineName,
-                    ResourceType.Alarm_time_profile, AuditType.Management, userIds, AccessGranted.Yes,
+                    ResourceType.Alarm_time_profile, AuditType.Management, userIds, AccessGranted.Granted,
                     () => EventServerLog.DeleteAlarmTimeProfile,
                     name);
             }
@@ -972,7 +975,7 @@ namespace VideoOS.EventServer.Utils.AuditLog
                     nameof(EventServerLog.EditAlarmTimeProfile),
                     name,
                     _machineName,
-                    ResourceType.Alarm_time_profile, AuditType.Management, userIds, AccessGranted.Yes,
+                    ResourceType.Alarm_time_profile, AuditType.Management, userIds, AccessGranted.Granted,
                     () => EventServerLog.EditAlarmTimeProfile,
                     name);
             }
@@ -1002,7 +1005,7 @@ namespace VideoOS.EventServer.Utils.AuditLog
                     nameof(EventServerLog.RenameAlarmTimeProfile),
                     oldName,
                     _machineName,
-                    ResourceType.Alarm_time_profile, AuditType.Management, userIds, AccessGranted.Yes,
+                    ResourceType.Alarm_time_profile, AuditType.Management, userIds, AccessGranted.Granted,
                     () => EventServerLog.RenameAlarmTimeProfile,
                     oldName, newName);
             }
@@ -1034,7 +1037,7 @@ namespace VideoOS.EventServer.Utils.AuditLog
                     nameof(EventServerLog.ChangeLogKeepTime),
                     _machineName,
                     _machineName,
-                    ResourceType.Alarms, AuditType.Management, userIds, AccessGranted.Yes,
+                    ResourceType.Alarms, AuditType.Management, userIds, AccessGranted.Granted,
                     () => EventServerLog.ChangeLogKeepTime,
                     days.ToString(CultureInfo.InvariantCulture));
             }
@@ -1066,7 +1069,7 @@ namespace VideoOS.EventServer.Utils.AuditLog
                     nameof(EventServerLog.ChangeClosedAlarmsKeepTime),
                     _machineName,
                     _machineName,
-                    ResourceType.Alarms, AuditType.Management, userIds, AccessGranted.Yes,
+                    ResourceType.Alarms, AuditType.Management, userIds, AccessGranted.Granted,
                     () => EventServerLog.ChangeClosedAlarmsKeepTime,
                     days.ToString(CultureInfo.InvariantCulture));
             }
@@ -1097,7 +1100,7 @@ namespace VideoOS.EventServer.Utils.AuditLog
                     nameof(EventServerLog.ChangeOtherAlarmsKeepTime),
                     _machineName,
                     _machineName,
-                    ResourceType.Alarms, AuditType.Management, userIds, AccessGranted.Yes,
+                    ResourceType.Alarms, AuditType.Management, userIds, AccessGranted.Granted,
                     () => EventServerLog.ChangeOtherAlarmsKeepTime,
                     days.ToString(CultureInfo.InvariantCulture));
             }
@@ -1132,7 +1135,7 @@ namespace VideoOS.EventServer.Utils.AuditLog
                     nameof(EventServerLog.EditAlarmCommentClient),
                     alarmId.ToString(CultureInfo.InvariantCulture),
                     _machineName,
-                    ResourceType.Alarms, AuditType.Management, userIds, AccessGranted.Yes,
+                    ResourceType.Alarms, AuditType.Management, userIds, AccessGranted.Granted,
                     () => EventServerLog.EditAlarmCommentClient);
             }
             catch (Exception exception)
@@ -1164,7 +1167,7 @@ namespace VideoOS.EventServer.Utils.AuditLog
                     nameof(EventServerLog.EditAlarmStateClient),
                     alarmId.ToString(CultureInfo.InvariantCulture),
                     _machineName,
-                    ResourceType.Alarms, AuditType.Management, userIds, AccessGranted.Yes,
+                    ResourceType.Alarms, AuditType.Management, userIds, AccessGranted.Granted,
                     () => EventServerLog.EditAlarmStateClient);
             }
             catch (Exception exception)
@@ -1196,7 +1199,7 @@ namespace VideoOS.EventServer.Utils.AuditLog
                     nameof(EventServerLog.EditAlarmPriorityClient),
                     alarmId.ToString(CultureInfo.InvariantCulture),
                     _machineName,
-                    ResourceType.Alarms, AuditType.Management, userIds, AccessGranted.Yes,
+                    ResourceType.Alarms, AuditType.Management, userIds, AccessGranted.Granted,
                     () => EventServerLog.EditAlarmPriorityClient);
             }
             catch (Exception exception)
@@ -1229,7 +1232,7 @@ namespace VideoOS.EventServer.Utils.AuditLog
                     nameof(EventServerLog.EditAlarmAssignedToClient),
                     alarmId.ToString(CultureInfo.InvariantCulture),
                     _machineName,
-                    ResourceType.Alarms, AuditType.Management, userIds, AccessGranted.Yes,
+                    ResourceType.Alarms, AuditType.Management, userIds, AccessGranted.Granted,
                     () => EventServerLog.EditAlarmAssignedToClient,
                     assignedTo);
             }
@@ -1262,7 +1265,7 @@ namespace VideoOS.EventServer.Utils.AuditLog
                     nameof(EventServerLog.EditAlarmCategoryClient),
                     alarmId.ToString(CultureInfo.InvariantCulture),
                     _machineName,
-                    ResourceType.Alarms, AuditType.Management, userIds, AccessGranted.Yes,
+                    ResourceType.Alarms, AuditType.Management, userIds, AccessGranted.Granted,
                     () => EventServerLog.EditAlarmCategoryClient,
                     category);
             }
@@ -1292,7 +1295,7 @@ namespace VideoOS.EventServer.Utils.AuditLog
                     nameof(EventServerLog.AcknowledgeAlarmClient),
                     alarmId.ToString(CultureInfo.InvariantCulture),
                     _machineName,
-                    ResourceType.Alarms, AuditType.Management, userIds, AccessGranted.Yes,
+                    ResourceType.Alarms, AuditType.Management, userIds, AccessGranted.Granted,
                     () => EventServerLog.AcknowledgeAlarmClient);
             }
             catch (Exception exception)
@@ -1324,7 +1327,7 @@ namespace VideoOS.EventServer.Utils.AuditLog
                     nameof(EventServerLog.AddDisableAlarm),
                     objectName,
                     _machineName,
-                    ResourceType.Alarms, AuditType.Management, userIds, AccessGranted.Yes,
+                    ResourceType.Alarms, AuditType.Management, userIds, AccessGranted.Granted,
                     () => EventServerLog.AddDisableAlarm,
                     description);
             }
@@ -1358,7 +1361,7 @@ namespace VideoOS.EventServer.Utils.AuditLog
                     nameof(EventServerLog.ModifyDisableAlarm),
                     objectName,
                     _machineName,
-                    ResourceType.Alarms, AuditType.Management, userIds, AccessGranted.Yes,
+                    ResourceType.Alarms, AuditType.Management, userIds, AccessGranted.Granted,
                     () => EventServerLog.ModifyDisableAlarm,
                     descriptionOld, descriptionNew);
             }
@@ -1389,7 +1392,7 @@ namespace VideoOS.EventServer.Utils.AuditLog
                     nameof(EventServerLog.DeleteDisableAlarm),
                     objectName,
                     _machineName,
-                    ResourceType.Alarms, AuditType.Management, userIds, AccessGranted.Yes,
+                    ResourceType.Alarms, AuditType.Management, userIds, AccessGranted.Granted,
                     () => EventServerLog.DeleteDisableAlarm,
                     description);
             }
@@ -1420,7 +1423,7 @@ namespace VideoOS.EventServer.Utils.AuditLog
                     nameof(EventServerLog.AddSuppressStatus),
                     objectName,
                     _machineName,
-                    ResourceType.Alarms, AuditType.Management, userIds, AccessGranted.Yes,
+                    ResourceType.Alarms, AuditType.Management, userIds, AccessGranted.Granted,
                     () => EventServerLog.AddSuppressStatus,
                     description);
             }
@@ -1454,7 +1457,7 @@ namespace VideoOS.EventServer.Utils.AuditLog
                     nameof(EventServerLog.ModifySuppressStatus),
                     objectName,
                     _machineName,
-                    ResourceType.Alarms, AuditType.Management, userIds, AccessGranted.Yes,
+                    ResourceType.Alarms, AuditType.Management, userIds, AccessGranted.Granted,
                     () => EventServerLog.ModifySuppressStatus,
                     descriptionOld, descriptionNew);
             }
@@ -1486,7 +1489,7 @@ namespace VideoOS.EventServer.Utils.AuditLog
                     nameof(EventServerLog.DeleteSuppressStatus),
                     objectName,
                     _machineName,
-                    ResourceType.Alarms, AuditType.Management, userIds, AccessGranted.Yes,
+                    ResourceType.Alarms, AuditType.Management, userIds, AccessGranted.Granted,
                     () => EventServerLog.DeleteSuppressStatus,
                     description);
             }
@@ -1518,7 +1521,7 @@ namespace VideoOS.EventServer.Utils.AuditLog
                     nameof(EventServerLog.DeleteSound),
                     name,
                     _machineName,
-                    ResourceType.Alarms, AuditType.Management, userIds, AccessGranted.Yes,
+                    ResourceType.Alarms, AuditType.Management, userIds, AccessGranted.Granted,
                     () => EventServerLog.DeleteSound);
             }
             catch (Exception exception)
@@ -1548,7 +1551,7 @@ namespace VideoOS.EventServer.Utils.AuditLog
                     nameof(EventServerLog.UploadSound),
                     name,
                     _machineName,
-                    ResourceType.Alarms, AuditType.Management, userIds, AccessGranted.Yes,
+                    ResourceType.Alarms, AuditType.Management, userIds, AccessGranted.Granted,
                     () => EventServerLog.UploadSound);
             }
             catch (Exception exception)
@@ -1583,7 +1586,7 @@ namespace VideoOS.EventServer.Utils.AuditLog
                     nameof(EventServerLog.AccessControlSystemCreated),
                     name,
                     _machineName,
-                    ResourceType.Access_control, AuditType.Management, user, AccessGranted.Yes,
+                    ResourceType.Access_control, AuditType.Management, user, AccessGranted.Granted,
                     () => EventServerLog.AccessControlSystemCreated,
                     name);
             }
@@ -1614,7 +1617,7 @@ namespace VideoOS.EventServer.Utils.AuditLog
                     nameof(EventServerLog.AccessControlSystemDeleted),
                     name,
                     _machineName,
-                    ResourceType.Access_control, AuditType.Management, user, AccessGranted.Yes,
+                    ResourceType.Access_control, AuditType.Management, user, AccessGranted.Granted,
                     () => EventServerLog.AccessControlSystemDeleted,
                     name);
             }
@@ -1645,7 +1648,7 @@ namespace VideoOS.EventServer.Utils.AuditLog
                     nameof(EventServerLog.AccessControlSystemConfigurationUpdated),
                     name,
                     _machineName,
-                    ResourceType.Access_control, AuditType.Management, user, AccessGranted.Yes,
+                    ResourceType.Access_control, AuditType.Management, user, AccessGranted.Granted,
                     () => EventServerLog.AccessControlSystemConfigurationUpdated,
                     name);
             }
@@ -1676,7 +1679,7 @@ namespace VideoOS.EventServer.Utils.AuditLog
                     nameof(EventServerLog.AccessControlSystemGlobalSettings),
                     _machineName,
                     _machineName,
-                    ResourceType.Access_control, AuditType.Management, user, AccessGranted.Yes,
+                    ResourceType.Access_control, AuditType.Management, user, AccessGranted.Granted,
                     () => EventServerLog.AccessControlSystemGlobalSettings);
             }
             catch (Exception exception)
@@ -1706,7 +1709,7 @@ namespace VideoOS.EventServer.Utils.AuditLog
                     nameof(EventServerLog.AccessControlSystemUserDefinedCategoriesUpdated),
                     _machineName,
                     _machineName,
-                    ResourceType.Access_control, AuditType.Management, user, AccessGranted.Yes,
+                    ResourceType.Access_control, AuditType.Management, user, AccessGranted.Granted,
                     () => EventServerLog.AccessControlSystemUserDefinedCategoriesUpdated);
             }
             catch (Exception exception)
@@ -1740,7 +1743,7 @@ namespace VideoOS.EventServer.Utils.AuditLog
                     nameof(EventServerLog.AccessControlCommandExecuted),
                     _machineName,
                     _machineName,
-                    ResourceType.Access_control, AuditType.Management, user, AccessGranted.Yes,
+                    ResourceType.Access_control, AuditType.Management, user, AccessGranted.Granted,
                     () => EventServerLog.AccessControlCommandExecuted,
                     name, command, instance);
             }
@@ -1773,7 +1776,7 @@ namespace VideoOS.EventServer.Utils.AuditLog
                     nameof(EventServerLog.RetentionChangedToFollowGroup),
                     groupOrTypeName,
                     _machineName,
-                    ResourceType.Event_retention, AuditType.Management, user, AccessGranted.Yes,
+                    ResourceType.Event_retention, AuditType.Management, user, AccessGranted.Granted,
                     () => EventServerLog.RetentionChangedToFollowGroup,
                     groupOrTypeName);
             }
@@ -1807,7 +1810,7 @@ namespace VideoOS.EventServer.Utils.AuditLog
                     nameof(EventServerLog.RetentionChanged),
                     groupOrTypeName,
                     _machineName,
-                    ResourceType.Event_retention, AuditType.Management, user, AccessGranted.Yes,
+                    ResourceType.Event_retention, AuditType.Management, user, AccessGranted.Granted,
                     () => EventServerLog.RetentionChanged,
                     groupOrTypeName, value.ToString(CultureInfo.InvariantCulture));
             }
