@@ -1225,7 +1225,7 @@ namespace VideoOS.Recorder
                     return new byte[] { };
                 }
 
-                return licenseRow.Data;
+                return System.Text.Encoding.UTF8.GetBytes(licenseRow.Data);
             }
         }
 
@@ -2307,7 +2307,7 @@ namespace VideoOS.Recorder
             {
                 // The first event type for the generator wins; generator ids are compared without
                 // case.
-                var row = _configurationDataSet.EventTypes.FirstOrDefault(etr => etr.IDGenerator.Equals(generatorId.ToString(), StringComparison.OrdinalIgnoreCase));
+                var row = _configurationDataSet.EventTypes.FirstOrDefault(etr => etr.GeneratorID.Equals(generatorId.ToString(), StringComparison.OrdinalIgnoreCase));
                 if (row != null)
                 {
                     eventTypeId = new Guid(row.IDEventType);

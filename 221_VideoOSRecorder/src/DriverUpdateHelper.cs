@@ -109,7 +109,7 @@ namespace VideoOS.Recorder
 
         private void HandleUpdateHardwareSuccess(UpdateHardwareDriverCommand cmd, bool localOnly)
         {
-            var options = localOnly ? UpdateConfigurationDataSetOptions.LocalOnly : UpdateConfigurationDataSetOptions.None;
+            var options = localOnly ? UpdateConfigurationDataSetOptions.LocalUpdateHardware : UpdateConfigurationDataSetOptions.None;
 
             // This cancels out our original change at the server, as the original change anyways will be sent back to us through the normal
             // config changed mechanism.  This also takes care of updating the actual driver software running in the recording server process,

@@ -582,58 +582,58 @@ namespace VideoOS.Recorder
                 if (!Enum.TryParse(commandParts[0], false, out FailoverMessage command))
                 {
                     // parse fails if null is presented.
-                    command = FailoverMessage.Unknown;
+                    command = FailoverMessage.INVALID;
                     Logger.LogWarning("Unknown message recieved {IPText}. Message : {RecievedString}", IPText, receivedString);
                 }
 
                 switch (command)
                 {
-                    case FailoverMessage.Alive: // Alive
+                    case FailoverMessage.ALIVE_MESSAGE: // Alive
                         {
                             HandleAliveMessage(stream, commandParts);
                             break;
                         }
-                    case FailoverMessage.DisconnectServer:
+                    case FailoverMessage.DISCONNECTFROMSERVER_MESSAGE:
                         {
                             HandleDisconnectMessage(stream);
                             break;
                         }
-                    case FailoverMessage.ConnVerify:
+                    case FailoverMessage.CONNECTTOSERVER_MESSAGE:
                         {
                             HandleConnectMessage(stream);
                             break;
                         }
-                    case FailoverMessage.StartingFailoverMode:
+                    case FailoverMessage.FAILOVER_STARTED:
                         {
                             HandleFailoverStarted(stream);
                             break;
                         }
-                    case FailoverMessage.StartedQuery:
+                    case FailoverMessage.FAILOVER_QUERY_STARTED:
                         {
                             HandleQueryStarted(stream);
                             break;
                         }
-                    case FailoverMessage.StartedContinue:
+                    case FailoverMessage.FAILOVER_STARTED_CONTINUE:
                         {
                             HandleStartedContinue(stream);
                             break;
                         }
-                    case FailoverMessage.HotStandbyQuery:  //pc acknowledges presence of hsb method
+                    case FailoverMessage.FAILOVER_QUERY_HOTSTANDBY:  //pc acknowledges presence of hsb method
                         {
                             HandleQueryHotStandby(stream);
                             break;
                         }
-                    case FailoverMessage.HotStandbyStart:  // pc orders hsb to start
+                    case FailoverMessage.FAILOVER_ACTIVATE_HOTSTANDBY:  // pc orders hsb to start
                         {
                             HandleActivateHotStandby(stream);
                             break;
                         }
-                    case FailoverMessage.BanksWithMediaQuery: // pc determines if any banks have media it needs
+                    case FailoverMessage.QUERY_BANKS_WITH_MEDIA: // pc determines if any banks have media it needs
                         {
                             HandleQueryBanksWithMedia(stream);
                             break;
                         }
-                    case FailoverMessage.Unknown:
+                    case FailoverMessage.INVALID:
                         {
                             // Already handled above (un-needed log on top of the warning).
                             break;
@@ -709,7 +709,7 @@ namespace VideoOS.Recorder
         private static void HandleFailoverStarted(SslOrNetworkStream stream)
         {
             Logger.LogInformation("HandleFailoverStarted");
-            SendResponse(stream, FailoverMessage.AliveOk);
+            SendResponse(stream, FailoverMessage.OK_MESSAGE);
         }
 
         /// <summary>
@@ -719,7 +719,7 @@ namespace VideoOS.Recorder
         /// </summary>
         private static void HandleConnectMessage(SslOrNetworkStream stream)
         {
-            SendResponse(stream, FailoverMessage.AliveOk);
+            SendResponse(stream, FailoverMessage.OK_MESSAGE);
             _canRecorderComStart = true;
             // ReSharper disable once UnusedVariable
             var client = Task.Factory.StartNew(() =>
@@ -738,7 +738,7 @@ namespace VideoOS.Recorder
 
         private static void HandleDisconnectMessage(SslOrNetworkStream stream)
         {
-            SendResponse(stream, FailoverMessage.AliveOk);
+            SendResponse(stream, FailoverMessage.OK_MESSAGE);
 
             // Cleared before the task runs, so a connect task still queued on the lock sees false
             // and skips connecting.
@@ -807,13 +807,13 @@ namespace VideoOS.Recorder
                     // Only a server that is not itself a failover server moves media data here
                     HandleMediadataMessage(data);
                 }
-                SendResponse(stream, FailoverMessage.AliveOk);
+                SendResponse(stream, FailoverMessage.OK_MESSAGE);
                 _aliveOkResponseHasBeenSent.Set();
             }
             else
             {
                 Logger.LogInformation("Sending STARTING message (ALIVE response)");
-                SendResponse(stream, FailoverMessage.Starting);
+                SendResponse(stream, FailoverMessage.STARTING_MESSAGE);
             }
         }
 
@@ -822,11 +822,11 @@ namespace VideoOS.Recorder
             Logger.LogInformation("HandleQueryStarted");
             if (_recorder.IsFailoverRecorderInitialized())
             {
-                SendResponse(stream, FailoverMessage.AliveOk);
+                SendResponse(stream, FailoverMessage.OK_MESSAGE);
             }
             else
             {
-                SendResponse(stream, FailoverMessage.Starting);
+                SendResponse(stream, FailoverMessage.STARTING_MESSAGE);
             }
         }
 
@@ -835,11 +835,11 @@ namespace VideoOS.Recorder
             Logger.LogInformation("HandleStartedContinue");
             if (_recorder.SetFailoverRecorderContinue())
             {
-                SendResponse(stream, FailoverMessage.AliveOk);
+                SendResponse(stream, FailoverMessage.OK_MESSAGE);
             }
             else
             {
-                SendResponse(stream, FailoverMessage.Unknown);
+                SendResponse(stream, FailoverMessage.INVALID);
             }
         }
 
@@ -848,11 +848,11 @@ namespace VideoOS.Recorder
             Logger.LogInformation("HandleQueryHotStandby");
             if (_recorder.IsHotStandbyInitialized())
             {
-                SendResponse(stream, FailoverMessage.AliveOk);
+                SendResponse(stream, FailoverMessage.OK_MESSAGE);
             }
             else
             {
-                SendResponse(stream, FailoverMessage.Starting);
+                SendResponse(stream, FailoverMessage.STARTING_MESSAGE);
             }
         }
 
@@ -861,11 +861,11 @@ namespace VideoOS.Recorder
             Logger.LogInformation("HandleActivateHotStandby");
             if (_recorder.ActivateHotStandby())
             {
-                SendResponse(stream, FailoverMessage.AliveOk);
+                SendResponse(stream, FailoverMessage.OK_MESSAGE);
             }
             else
             {
-                SendResponse(stream, FailoverMessage.Unknown);
+                SendResponse(stream, FailoverMessage.INVALID);
             }
         }
 
@@ -887,11 +887,11 @@ namespace VideoOS.Recorder
                     banks = new List<Guid>();
                 }
 
-                SendResponse(stream, FailoverMessage.BanksWithMedia, banks.Select(b => b.ToString()).ToList());
+                SendResponse(stream, FailoverMessage.BANKS_WITH_MEDIA_MESSAGE, banks.Select(b => b.ToString()).ToList());
             }
             else
             {
-                SendResponse(stream, FailoverMessage.Unknown);
+                SendResponse(stream, FailoverMessage.INVALID);
             }
         }
 

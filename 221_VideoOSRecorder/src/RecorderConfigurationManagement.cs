@@ -260,7 +260,7 @@ namespace VideoOS.Recorder
             {
                 Logger.LogInformation("New license received from server");
                 licenseChanged = true;
-                LicenseManager.UpdateLicense(newLicenseRow.Data);
+                LicenseManager.UpdateLicense(System.Text.Encoding.UTF8.GetBytes(newLicenseRow.Data));
             }
             else
             {

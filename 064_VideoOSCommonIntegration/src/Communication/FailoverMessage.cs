@@ -24,6 +24,12 @@ namespace VideoOS.Common.Integration.Communication
        INVALID,
        NO_REPLY,
        SSL_HANDSHAKE_ERROR_ALERT,
-       AUTHORIZATION_ERROR_ALERT
+       AUTHORIZATION_ERROR_ALERT,
+       // Commands and reply of the recording server's failover responder (221): is failover
+       // mode started, continue it, and which storage banks hold media
+       FAILOVER_QUERY_STARTED,
+       FAILOVER_STARTED_CONTINUE,
+       QUERY_BANKS_WITH_MEDIA,
+       BANKS_WITH_MEDIA_MESSAGE
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Data;
 using System.Linq;
 
 namespace VideoOS.Common.Integration.Configuration
@@ -219,6 +220,298 @@ namespace VideoOS.Common.Integration.Configuration
             public DeviceDataDistributionRow[] FindByTrack(Guid track_id)
             {
                 return this.Where(r => r.RowState != System.Data.DataRowState.Deleted && r.track_id == track_id).ToArray();
+            }
+        }
+
+        public partial class RecordingStorageRow
+        {
+            public string pkid {
+                get { return this.IsNull("pkid") ? null : (string)this["pkid"]; }
+                set { this["pkid"] = value; }
+            }
+
+            public string name {
+                get { return this.IsNull("name") ? null : (string)this["name"]; }
+                set { this["name"] = value; }
+            }
+
+            public string path {
+                get { return this.IsNull("path") ? null : (string)this["path"]; }
+                set { this["path"] = value; }
+            }
+
+            public int retain_minutes {
+                get { return this.Field<int>("retain_minutes"); }
+                set { this["retain_minutes"] = value; }
+            }
+
+            public long max_size_mb {
+                get { return this.Field<long>("max_size_mb"); }
+                set { this["max_size_mb"] = value; }
+            }
+
+            public bool signing {
+                get { return this.Field<bool>("signing"); }
+                set { this["signing"] = value; }
+            }
+
+            public string encryption_method {
+                get { return this.IsNull("encryption_method") ? null : (string)this["encryption_method"]; }
+                set { this["encryption_method"] = value; }
+            }
+
+            public string encryption_password {
+                get { return this.IsNull("encryption_password") ? null : (string)this["encryption_password"]; }
+                set { this["encryption_password"] = value; }
+            }
+
+            public string encryption_password_new {
+                get { return this.IsNull("encryption_password_new") ? null : (string)this["encryption_password_new"]; }
+                set { this["encryption_password_new"] = value; }
+            }
+
+            public string recordingserver_id {
+                get { return this.IsNull("recordingserver_id") ? null : (string)this["recordingserver_id"]; }
+                set { this["recordingserver_id"] = value; }
+            }
+
+            public Guid bank_id {
+                get { return this.Field<Guid>("bank_id"); }
+                set { this["bank_id"] = value; }
+            }
+
+            public bool is_default {
+                get { return this.Field<bool>("is_default"); }
+                set { this["is_default"] = value; }
+            }
+        }
+
+        public partial class RecordingStorageDataTable
+        {
+            /// <summary>The storage row of an id, or null.</summary>
+            public RecordingStorageRow FindBypkid(string pkid)
+            {
+                return this.FirstOrDefault(r => r.RowState != System.Data.DataRowState.Deleted && string.Equals(r.pkid, pkid, StringComparison.OrdinalIgnoreCase));
+            }
+        }
+
+        public partial class ArchiveStorageRow
+        {
+            public string pkid {
+                get { return this.IsNull("pkid") ? null : (string)this["pkid"]; }
+                set { this["pkid"] = value; }
+            }
+
+            public string name {
+                get { return this.IsNull("name") ? null : (string)this["name"]; }
+                set { this["name"] = value; }
+            }
+
+            public string path {
+                get { return this.IsNull("path") ? null : (string)this["path"]; }
+                set { this["path"] = value; }
+            }
+
+            public string folder {
+                get { return this.IsNull("folder") ? null : (string)this["folder"]; }
+                set { this["folder"] = value; }
+            }
+
+            public int retain_minutes {
+                get { return this.Field<int>("retain_minutes"); }
+                set { this["retain_minutes"] = value; }
+            }
+
+            public long max_size_mb {
+                get { return this.Field<long>("max_size_mb"); }
+                set { this["max_size_mb"] = value; }
+            }
+
+            public string schedule {
+                get { return this.IsNull("schedule") ? null : (string)this["schedule"]; }
+                set { this["schedule"] = value; }
+            }
+
+            public bool framerate_reduction_enabled {
+                get { return this.Field<bool>("framerate_reduction_enabled"); }
+                set { this["framerate_reduction_enabled"] = value; }
+            }
+
+            public double target_framerate {
+                get { return this.Field<double>("target_framerate"); }
+                set { this["target_framerate"] = value; }
+            }
+
+            public string recordingstorage_id {
+                get { return this.IsNull("recordingstorage_id") ? null : (string)this["recordingstorage_id"]; }
+                set { this["recordingstorage_id"] = value; }
+            }
+
+            public Guid bank_id {
+                get { return this.Field<Guid>("bank_id"); }
+                set { this["bank_id"] = value; }
+            }
+
+            public bool mounted {
+                get { return this.Field<bool>("mounted"); }
+                set { this["mounted"] = value; }
+            }
+        }
+
+        public partial class ArchiveStorageDataTable
+        {
+            /// <summary>The archive row of an id, or null.</summary>
+            public ArchiveStorageRow FindBypkid(string pkid)
+            {
+                return this.FirstOrDefault(r => r.RowState != System.Data.DataRowState.Deleted && string.Equals(r.pkid, pkid, StringComparison.OrdinalIgnoreCase));
+            }
+
+            /// <summary>The archives of one recording storage, in table order.</summary>
+            public ArchiveStorageRow[] FindByRecordingStorageId(string recordingStorageId)
+            {
+                return this.Where(r => r.RowState != System.Data.DataRowState.Deleted && string.Equals(r.recordingstorage_id, recordingStorageId, StringComparison.OrdinalIgnoreCase)).ToArray();
+            }
+        }
+
+        public partial class RecordingStorageDeviceDataTable
+        {
+            /// <summary>The device rows of one recording storage.</summary>
+            public RecordingStorageDeviceRow[] FindByRecordingStorageId(Guid recordingStorageId)
+            {
+                string id = recordingStorageId.ToString();
+                return this.Where(r => r.RowState != System.Data.DataRowState.Deleted && string.Equals(r.recordingstorage_id, id, StringComparison.OrdinalIgnoreCase)).ToArray();
+            }
+        }
+
+        public partial class RecordersDataTable
+        {
+            /// <summary>The row of a recorder, or null.</summary>
+            public RecordersRow FindByIDRecorder(string IDRecorder)
+            {
+                return this.FirstOrDefault(r => r.RowState != System.Data.DataRowState.Deleted && string.Equals(r.IDRecorder, IDRecorder, StringComparison.OrdinalIgnoreCase));
+            }
+        }
+
+        public partial class RecordingServerServiceRecorderDataTable
+        {
+            /// <summary>The service rows of one recorder.</summary>
+            public RecordingServerServiceRecorderRow[] FindByRecorderId(Guid recorderId)
+            {
+                string id = recorderId.ToString();
+                return this.Where(r => r.RowState != System.Data.DataRowState.Deleted && string.Equals(r.recorder_id, id, StringComparison.OrdinalIgnoreCase)).ToArray();
+            }
+        }
+
+        public partial class RecordingServerServiceDataTable
+        {
+            /// <summary>The row of a service, or null.</summary>
+            public RecordingServerServiceRow FindById(Guid id)
+            {
+                return FindBypkid(id.ToString());
+            }
+        }
+
+        public partial class RecordingServerServiceConfigurableRow
+        {
+            /// <summary>The setting in one version of the row (a diffgram's current or original); unset reads as off.</summary>
+            public bool GetShutdownOnStorageFailure(System.Data.DataRowVersion version)
+            {
+                object value = this["ShutdownOnStorageFailure", version];
+                return value != DBNull.Value && (bool)value;
+            }
+        }
+
+        public partial class SystemSettingsDataTable
+        {
+            /// <summary>The setting of a name, or null.</summary>
+            public SystemSettingsRow FindByName(string name)
+            {
+                return this.FirstOrDefault(r => r.RowState != System.Data.DataRowState.Deleted && r.Name == name);
+            }
+
+            /// <summary>As FindByName; a changes table's deleted rows are passed over.</summary>
+            public SystemSettingsRow FindByNameSafe(string name)
+            {
+                return FindByName(name);
+            }
+        }
+
+        public partial class HardwareDataTable
+        {
+            public HardwareRow FindByIDHardware(Guid IDHardware)
+            {
+                return FindByIDHardware(IDHardware.ToString());
+            }
+        }
+
+        public partial class HardwareRow
+        {
+            /// <summary>The hardware definition's key (its C18N digest) in one version of the row.</summary>
+            public string GetDefinitionId(System.Data.DataRowVersion version)
+            {
+                return (string)this["C18NDigest", version];
+            }
+        }
+
+        public partial class LicenseDataTable
+        {
+            public LicenseRow FindByIDLicense(Guid IDLicense)
+            {
+                return FindByIDLicense(IDLicense.ToString());
+            }
+        }
+
+        public partial class DevicesDataTable
+        {
+            public DevicesRow FindByIDDevice(Guid IDDevice)
+            {
+                return FindByIDDevice(IDDevice.ToString());
+            }
+
+            /// <summary>The devices of one hardware.</summary>
+            public DevicesRow[] FindByIDHardware(Guid IDHardware)
+            {
+                string id = IDHardware.ToString();
+                return this.Where(r => r.RowState != System.Data.DataRowState.Deleted && string.Equals(r.IDHardware, id, StringComparison.OrdinalIgnoreCase)).ToArray();
+            }
+        }
+
+        public partial class DeviceLinksDataTable
+        {
+            /// <summary>The links of one device.</summary>
+            public DeviceLinksRow[] FindByDeviceId(Guid deviceId)
+            {
+                string id = deviceId.ToString();
+                return this.Where(r => r.RowState != System.Data.DataRowState.Deleted && string.Equals(r.IDDevice, id, StringComparison.OrdinalIgnoreCase)).ToArray();
+            }
+        }
+
+        public partial class DevicePrivacyMaskDataTable
+        {
+            /// <summary>The privacy masks of one device.</summary>
+            public DevicePrivacyMaskRow[] FindByIDDevice(Guid deviceId)
+            {
+                string id = deviceId.ToString();
+                return this.Where(r => r.RowState != System.Data.DataRowState.Deleted && string.Equals(r.IDDevice, id, StringComparison.OrdinalIgnoreCase)).ToArray();
+            }
+        }
+
+        public partial class AudioMessageRow
+        {
+            /// <summary>The id, read from the original values of a deleted row.</summary>
+            public string GetID()
+            {
+                return (string)this["ID", RowState == System.Data.DataRowState.Deleted ? System.Data.DataRowVersion.Original : System.Data.DataRowVersion.Default];
+            }
+        }
+
+        /// <summary>The data set and its changes as diffgram XML, as it is logged.</summary>
+        public string ToDiffGramXml()
+        {
+            using (var writer = new System.IO.StringWriter(System.Globalization.CultureInfo.InvariantCulture))
+            {
+                WriteXml(writer, System.Data.XmlWriteMode.DiffGram);
+                return writer.ToString();
             }
         }
     }

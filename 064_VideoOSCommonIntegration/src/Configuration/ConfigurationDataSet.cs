@@ -6604,6 +6604,18 @@ namespace VideoOS.Common.Integration.Configuration {
         public partial class RecordingStorageDataTable : TypedTableBase<RecordingStorageRow> {
             public RecordingStorageDataTable() {
                 this.TableName = "RecordingStorage";
+                this.Columns.Add("pkid", typeof(string));
+                this.Columns.Add("name", typeof(string));
+                this.Columns.Add("path", typeof(string));
+                this.Columns.Add("retain_minutes", typeof(int));
+                this.Columns.Add("max_size_mb", typeof(long));
+                this.Columns.Add("signing", typeof(bool));
+                this.Columns.Add("encryption_method", typeof(string));
+                this.Columns.Add("encryption_password", typeof(string));
+                this.Columns.Add("encryption_password_new", typeof(string));
+                this.Columns.Add("recordingserver_id", typeof(string));
+                this.Columns.Add("bank_id", typeof(Guid));
+                this.Columns.Add("is_default", typeof(bool));
             }
 
             public int Count {
@@ -6644,6 +6656,18 @@ namespace VideoOS.Common.Integration.Configuration {
         public partial class ArchiveStorageDataTable : TypedTableBase<ArchiveStorageRow> {
             public ArchiveStorageDataTable() {
                 this.TableName = "ArchiveStorage";
+                this.Columns.Add("pkid", typeof(string));
+                this.Columns.Add("name", typeof(string));
+                this.Columns.Add("path", typeof(string));
+                this.Columns.Add("folder", typeof(string));
+                this.Columns.Add("retain_minutes", typeof(int));
+                this.Columns.Add("max_size_mb", typeof(long));
+                this.Columns.Add("schedule", typeof(string));
+                this.Columns.Add("framerate_reduction_enabled", typeof(bool));
+                this.Columns.Add("target_framerate", typeof(double));
+                this.Columns.Add("recordingstorage_id", typeof(string));
+                this.Columns.Add("bank_id", typeof(Guid));
+                this.Columns.Add("mounted", typeof(bool));
             }
 
             public int Count {
