@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Collections.ObjectModel;
 using System.Windows;
 using System.Windows.Automation.Peers;
 using System.Windows.Controls;
@@ -26,7 +25,7 @@ namespace VideoOS.Platform.UI.Controls
         }
 
         public static readonly DependencyProperty ActionsProperty = DependencyProperty.Register(
-            nameof(Actions), typeof(ICollection<VideoOSActionBase>), typeof(VideoOSMenuButtonBase), new PropertyMetadata(null));
+            nameof(Actions), typeof(List<VideoOSActionBase>), typeof(VideoOSMenuButtonBase), new PropertyMetadata(null));
 
         public static readonly DependencyProperty IconSourceProperty = DependencyProperty.Register(
             nameof(IconSource), typeof(VideoOSIconSourceBase), typeof(VideoOSMenuButtonBase), new PropertyMetadata(null));
@@ -49,13 +48,13 @@ namespace VideoOS.Platform.UI.Controls
 
         internal VideoOSMenuButtonBase()
         {
-            // A collection of its own, so that actions can be added in XAML.
-            SetCurrentValue(ActionsProperty, new ObservableCollection<VideoOSActionBase>());
+            // A list of its own, so that actions can be added in XAML.
+            SetCurrentValue(ActionsProperty, new List<VideoOSActionBase>());
         }
 
-        public ICollection<VideoOSActionBase> Actions
+        public List<VideoOSActionBase> Actions
         {
-            get => (ICollection<VideoOSActionBase>)GetValue(ActionsProperty);
+            get => (List<VideoOSActionBase>)GetValue(ActionsProperty);
             set => SetValue(ActionsProperty, value);
         }
 

@@ -75,6 +75,11 @@ namespace VideoOS.Platform.UI.Controls
         /// </summary>
         public ObservableCollection<DataGridColumn> Columns => _dataGrid.Columns;
 
+        /// <summary>
+        /// The elements of the selected rows.
+        /// </summary>
+        public IList SelectedItems => _dataGrid.SelectedItems;
+
         public IEnumerable ItemsSource
         {
             get => (IEnumerable)GetValue(ItemsSourceProperty);
