@@ -36,6 +36,8 @@ namespace VideoOS.UI.Common.WPF.SmoothScroller
 
         public event EventHandler<ItemEventArgs> LastVisibleItemChangedEvent;
 
+        public event EventHandler<ItemEventArgs> MouseOverItemChangedEvent;
+
         public SmoothScroller()
         {
             ClipToBounds = true;
@@ -94,6 +96,11 @@ namespace VideoOS.UI.Common.WPF.SmoothScroller
         }
 
         /// <summary>
+        /// The item under the mouse, or null.
+        /// </summary>
+        public object MouseOverItem { get; private set; }
+
+        /// <summary>
         /// Sets the indexes that the view can scroll between and shows the first of them.
         /// </summary>
         public void Initialize(int minIndex, int maxIndex)
@@ -124,6 +131,70 @@ namespace VideoOS.UI.Common.WPF.SmoothScroller
             _target = Clamp(Math.Round(_position) + slices);
             _speed = (_target - _position) / Math.Max(duration.TotalSeconds, 0.001);
             StartTimer();
+        }
+
+        /// <summary>
+        /// Scrolls a number of whole views (negative to the left) in the time given.
+        /// </summary>
+        public void ScrollPages(int pages, TimeSpan duration)
+        {
+            ScrollSlices(pages * Math.Max(VisibleSlices - 1, 1), duration);
+        }
+
+        /// <summary>
+        /// Scrolls the item, if it is loaded, just into view in the time given.
+        /// </summary>
+        public void ScrollToVisible(object item, TimeSpan duration)
+        {
+            var index = Array.IndexOf(_items, item);
+            if (index < 0)
+            {
+                return;
+            }
+            index += _firstItemIndex;
+            var first = (int)Math.Ceiling(_position);
+            var last = (int)Math.Floor(_position + ActualWidth / Math.Max(_itemSize.Width, 1)) - 1;
+            if (index < first)
+            {
+                ScrollSlices(index - (int)Math.Round(_position), duration);
+            }
+            else if (index > last)
+            {
+                ScrollSlices(index - last, duration);
+            }
+        }
+
+        /// <summary>
+        /// The bounds of the item's slot in the view, or Rect.Empty when the item is not loaded.
+        /// </summary>
+        public Rect GetItemBounds(object item)
+        {
+            var index = Array.IndexOf(_items, item);
+            return index < 0 ? Rect.Empty : new Rect(new Point((_firstItemIndex + index - _position) * _itemSize.Width, 0), _itemSize);
+        }
+
+        /// <summary>
+        /// Stops scrolling and lets go of the items.
+        /// </summary>
+        public void Close()
+        {
+            StopScroll();
+            _items = new object[0];
+            _firstVisibleItem = _lastVisibleItem = null;
+            SetMouseOverItem(null);
+            CreateRenderers();
+        }
+
+        protected override void OnMouseMove(MouseEventArgs e)
+        {
+            base.OnMouseMove(e);
+            SetMouseOverItem(ItemAt(e.GetPosition(this).X));
+        }
+
+        protected override void OnMouseLeave(MouseEventArgs e)
+        {
+            base.OnMouseLeave(e);
+            SetMouseOverItem(null);
         }
 
         protected override void OnMouseLeftButtonUp(MouseButtonEventArgs e)
@@ -206,6 +277,15 @@ namespace VideoOS.UI.Common.WPF.SmoothScroller
         {
             var index = (int)Math.Floor(_position + x / Math.Max(_itemSize.Width, 1)) - _firstItemIndex;
             return index >= 0 && index < _items.Length ? _items[index] : null;
+        }
+
+        private void SetMouseOverItem(object item)
+        {
+            if (!ReferenceEquals(item, MouseOverItem))
+            {
+                MouseOverItem = item;
+                MouseOverItemChangedEvent?.Invoke(this, new ItemEventArgs(item));
+            }
         }
 
         private void NotifyVisibleItems()
