@@ -14,6 +14,34 @@ namespace VideoOS.Management.Server
         [DataMember] internal string DefinitionXml { get; set; }
         [DataMember] internal ViewItemOldOptions ViewItemOptions { get; set; }
 
+        internal static ViewItemOld[] QueryViewItems(IGeminiRequestContext requestContext, string viewId)
+        {
+            return ConvertToViewItemOlds(View.QueryViewItems(requestContext, viewId));
+        }
+
+        internal static ViewItemOld QueryViewItem(IGeminiRequestContext requestContext, string viewItemId)
+        {
+            return ConvertToViewItemOld(View.QueryViewItem(requestContext, viewItemId));
+        }
+
+        internal static ViewItemOld UpdateViewItem(IGeminiRequestContext requestContext, ViewItemOld viewItemOld)
+        {
+            return ConvertToViewItemOld(ViewItem.UpdateViewItem(requestContext, ConvertToViewItem(viewItemOld)));
+        }
+
+        /// <summary>
+        /// The old service names no Smart Client, as ViewItemGeneric does.
+        /// </summary>
+        internal static ViewItemOld ClearViewItem(IGeminiRequestContext requestContext, string viewItemId)
+        {
+            return ConvertToViewItemOld(ViewItem.ClearViewItem(requestContext, viewItemId, null));
+        }
+
+        internal static void ChangeViewItemId(IGeminiRequestContext requestContext, string existingId, string newId)
+        {
+            ViewItem.ChangeViewItemId(requestContext, existingId, newId);
+        }
+
         /// <summary>
         /// The options object is always a new, empty one, so UserDefinedId and CustomProperties
         /// never go out in this old format.
