@@ -13,6 +13,8 @@ using VideoOS.RemoteClient.Application.Common;
 using VideoOS.RemoteClient.Application.Common.Plugin;
 using static VideoOS.RemoteClient.Application.Common.SystemInformation;
 using VideoOS.RemoteClient.Application.Controllers.Helpers;
+using VideoOS.RemoteClient.Application.Controllers.HotspotController;
+using VideoOS.RemoteClient.Application.Controllers.ViewSelection;
 using VideoOS.RemoteClient.Application.Controllers.WorkSpace;
 using VideoOS.RemoteClient.Application.Data;
 using VideoOS.RemoteClient.Application.Data.Configuration;
@@ -45,7 +47,7 @@ namespace VideoOS.RemoteClient.Application.Controllers.ApplicationController
     /// This is a holding class for remote client api related
     /// data that needs to be shared across dll boundaries.
     /// </summary>
-    public class ApplicationController : IApplicationController
+    public class ApplicationController : IApplicationController, IKeyboardEvents
     {
         #region Reload Configuration
         /// <summary>
@@ -1405,6 +1407,62 @@ namespace VideoOS.RemoteClient.Application.Controllers.ApplicationController
         public ApplicationController(IControllerManager controllerManager)
         {
             _controllerManager = controllerManager;
+            GlobalViewSelection = new ViewSelection.ApplicationViewSelectionObserver(_controllerManager);
+        }
+
+        /// <summary>
+        /// Gets the group for tracking any global changes to the current selected viewitem, window, workroom, etc.
+        /// </summary>
+        public ViewSelection.IApplicationViewSelection GlobalViewSelection { get; }
+
+        internal IGlobalViewSelectionSetter ViewSelectionSetter
+        {
+            get { return ((ViewSelection.ApplicationViewSelectionObserver)GlobalViewSelection).SelectionSetter; }
+        }
+
+        public IGlobalHotspotController GlobalHotspotController { get; } = new GlobalHotspotController();
+
+        public IKeyboardEvents KeyboardEvents { get { return this; } }
+
+        public Managers.Export.IExportManager ExportManager { get; internal set; }
+
+        public VideoOS.UI.Common.WPF.Toast.Data.IToastManager ToastManager { get; internal set; }
+
+        public VideoOS.Telemetry.ITelemetryManager TelemetryManager { get; internal set; }
+
+        public Managers.AuditLog.IAuditLogServiceManager AuditLogServiceManager { get; internal set; }
+
+        IPrivacyMaskManager IApplicationController.PrivacyMaskManager
+        {
+            get { return PrivacyMaskManager; }
+            set { PrivacyMaskManager = (PrivacyMaskManager)value; }
+        }
+
+        IStateManager IApplicationController.StateManager { get { return StateManager; } }
+
+        IManualRecordingManager IApplicationController.ManualRecordingManager { get { return ManualRecordingManager; } }
+
+        System.Windows.Point IApplicationController.ViewAreaLocation { get { return new System.Windows.Point(ViewAreaLocation.X, ViewAreaLocation.Y); } }
+
+        System.Windows.Size IApplicationController.ViewAreaSize { get { return new System.Windows.Size(ViewAreaSize.Width, ViewAreaSize.Height); } }
+
+        void IApplicationController.ShowHelp()
+        {
+            ShowHelp();
+        }
+
+        internal void OnLogin()
+        {
+            _manualRecordingManager = new ManualRecordingManager(_controllerManager);
+        }
+
+        internal void OnLogout()
+        {
+        }
+
+        public void Dispose()
+        {
+            Closed();
         }
 
         #region KeyDown
@@ -2941,15 +2999,6 @@ namespace VideoOS.RemoteClient.Application.Controllers.ApplicationController
             }
         }
 
-        public class ReloadConfigurationEventArgs : EventArgs
-        {
-            public FetchType FetchType { get; private set; }
-
-            public ReloadConfigurationEventArgs(FetchType fetchType)
-            {
-                FetchType = fetchType;
-            }
-        }
 
         internal void ClosePlugins()
         {
@@ -3160,31 +3209,6 @@ namespace VideoOS.RemoteClient.Application.Controllers.ApplicationController
             }
         }
         #endregion ApplicationModeChanged
-        #region LoginStateChanged
-        public delegate void LoginStateChangedEventHandler(object sender, LoginStateChangedEventArgs e);
-
-
-        public class LoginStateChangedEventArgs : EventArgs
-        {
-            protected bool _loginState;
-
-            public LoginStateChangedEventArgs(bool loginState)
-            {
-                _loginState = loginState;
-            }
-            public virtual bool LoggedIn
-            {
-                get
-                {
-                    return _loginState;
-                }
-                set
-                {
-                    _loginState = value;
-                }
-            }
-        }
-        #endregion LoginStateChanged
 
         #region SelectedViewChanged
         public delegate void SelectedViewChangedEventHandler(object sender, SelectedViewChangedEventArgs e);
@@ -3253,33 +3277,6 @@ namespace VideoOS.RemoteClient.Application.Controllers.ApplicationController
             }
         }
         #endregion SelectedGroupChanged
-        #region ReloadConfigurationAsync
-
-        public delegate void ReloadConfigurationAsyncEventHandler(object sender, ReLoadConfigurationAsyncEventArgs e);
-
-        public class ReLoadConfigurationAsyncEventArgs : EventArgs
-        {
-            protected VideoOS.Shared.ServerAPI.Change[] _changes;
-
-            public ReLoadConfigurationAsyncEventArgs(VideoOS.Shared.ServerAPI.Change[] changes)
-            {
-                _changes = changes;
-            }
-
-            public virtual VideoOS.Shared.ServerAPI.Change[] Changes
-            {
-                get
-                {
-                    return _changes;
-                }
-                set
-                {
-                    _changes = value;
-                }
-            }
-        }
-
-        #endregion ReloadConfigurationAsync
         #region ViewItem
 
         internal delegate void SelectedViewItemChangeRequestEventHandler(object sender, ViewItemEventArgs e);
@@ -3379,54 +3376,6 @@ namespace VideoOS.RemoteClient.Application.Controllers.ApplicationController
 
         #endregion ViewItem
 
-        #region ViewGroup
-
-        public delegate void ViewGroupEventHandler(object sender, ViewGroupEventArgs e);
-
-        public delegate void ViewGroupsLoadedEventHandler(object sender, System.EventArgs e);
-
-        public class ViewGroupEventArgs : EventArgs
-        {
-            protected ViewGroup _viewGroup;
-            protected object _customData;
-            /// <summary>
-            /// Each event args instance starts with its own empty list that handlers may fill.
-            /// </summary>
-            protected List<View> _views = new List<View>();
-
-            public ViewGroupEventArgs(ViewGroup viewGroup)
-            {
-                _viewGroup = viewGroup;
-            }
-
-            public virtual ViewGroup ViewGroup
-            {
-                get
-                {
-                    return _viewGroup;
-                }
-                set
-                {
-                    _viewGroup = value;
-                }
-            }
-
-            internal virtual List<View> Views { get { return _views; } }
-
-            public virtual object CustomData
-            {
-                get
-                {
-                    return _customData;
-                }
-                set
-                {
-                    _customData = value;
-                }
-            }
-        }
-
-        #endregion ViewGroup
         #region ChangeSelectedEvent
         public delegate void ChangeSelectedEventEventHandler(object sender, ChangeSelectedEventEventArgs e);
 
@@ -3498,39 +3447,6 @@ namespace VideoOS.RemoteClient.Application.Controllers.ApplicationController
         }
         #endregion ChangeSelectedOutput
 
-        #region Bookmarks
-
-        public class BookmarkChangeEventArgs : EventArgs
-        {
-            public enum ChangeType
-            {
-                Add,
-                Edit,
-                Delete
-            }
-
-            public VideoOS.Shared.ServerAPI.Bookmark Bookmark { get; internal set; }
-            public ChangeType Type { get; internal set; }
-        }
-
-        public delegate void BookmarkChangeEventHandler(object sender, BookmarkChangeEventArgs e);
-
-        /// <summary>
-        /// Contains information of project file name.
-        /// </summary>
-        public class ProjectFileNameChangeEventArgs : EventArgs
-        {
-            public string ProjectFileName { get; internal set; }
-        }
-
-        /// <summary>
-        /// For notifications of project file name changed.
-        /// </summary>
-        /// <param name="sender">The sender.</param>
-        /// <param name="e">The instance containing the event data.</param>
-        public delegate void ProjectFileNameChangeEventHandler(object sender, ProjectFileNameChangeEventArgs e);
-
-        #endregion Bookmarks
 
         #region TimelineSelectionMode
 
@@ -3557,21 +3473,6 @@ namespace VideoOS.RemoteClient.Application.Controllers.ApplicationController
         #endregion TimelineSelectionMode
 
         #region SystemInformationChanged
-        public class SystemInformationChangeEventArgs : EventArgs
-        {
-            public Guid[] ChangedIds { get; private set; }
-
-            public SystemInformationChangeEventArgs()
-            {
-                // Null changed ids mean the whole system information may have changed, not that
-                // nothing changed.
-                this.ChangedIds = null;
-            }
-            public SystemInformationChangeEventArgs(Guid[] changeIds)
-            {
-                this.ChangedIds = changeIds;
-            }
-        }
 
         public class ExportPanelVisibilityChangedEventArgs : EventArgs
         {
@@ -3583,20 +3484,6 @@ namespace VideoOS.RemoteClient.Application.Controllers.ApplicationController
             public bool IsVisible { get; private set; }
         }
         #endregion SystemInformationChanged
-        #region Ptz
-
-        public class PtzOccurredEventArgs : EventArgs
-        {
-            public PtzOccurredEventArgs(bool digitalZoomPtz)
-            {
-                DigitalZoomPtz = digitalZoomPtz;
-            }
-
-            public bool DigitalZoomPtz { get; private set; }
-
-        }
-
-        #endregion Ptz
         #endregion EventArgs
 
         #region PlayerMode

@@ -192,7 +192,7 @@ namespace VideoOS.RemoteClient.Application.Managers
             _monitor.TrackException(ex);
         }
 
-        private void ApplicationController_LoginStateChangedEvent(object sender, ApplicationController.LoginStateChangedEventArgs e)
+        private void ApplicationController_LoginStateChangedEvent(object sender, VideoOS.RemoteClient.Application.Controllers.LoginStateChangedEventArgs e)
         {
             if (e.LoggedIn)
             {

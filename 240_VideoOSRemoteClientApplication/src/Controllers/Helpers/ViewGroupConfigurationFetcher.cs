@@ -63,7 +63,7 @@ namespace VideoOS.RemoteClient.Application.Controllers.Helpers
         }
 
         private void ApplicationControllerOnLoginStateChangedEvent(object sender,
-            ApplicationController.LoginStateChangedEventArgs loginStateChangedEventArgs)
+            VideoOS.RemoteClient.Application.Controllers.LoginStateChangedEventArgs loginStateChangedEventArgs)
         {
             // void the configuration, when the user logs out
             if (!loginStateChangedEventArgs.LoggedIn)

@@ -173,7 +173,7 @@ namespace VideoOS.RemoteClient.Application.UI.Bookmark
                     // do not drop bookmarks that still exist.
                     if (Application.ControllerManager.ServerCommandController.BookmarkDelete(bookmark.ServerId, bookmark.Id, true))
                     {
-                        ((ApplicationController)Application.ControllerManager.ApplicationController).SignalBookmarkChange(bookmark, ApplicationController.BookmarkChangeEventArgs.ChangeType.Delete);
+                        ((ApplicationController)Application.ControllerManager.ApplicationController).SignalBookmarkChange(bookmark, VideoOS.RemoteClient.Application.Controllers.BookmarkChangeEventArgs.ChangeType.Delete);
                     }
                 }
             }

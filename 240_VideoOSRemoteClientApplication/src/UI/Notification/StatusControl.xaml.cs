@@ -78,7 +78,7 @@ namespace VideoOS.RemoteClient.Application.UI.Notification
             TreeImageServerConnected = _growingTree.TryFindResource("ScTreeServerSiteImage") as BitmapImage;
             TreeImageServerDisconnected = _growingTree.TryFindResource("ScTreeServerSiteErrorImage") as BitmapImage;
 
-            _controllerManager.ApplicationController.SystemInformationChangedEvent += new EventHandler<Controllers.ApplicationController.SystemInformationChangeEventArgs>(ApplicationController_SystemInformationChangedEvent);
+            _controllerManager.ApplicationController.SystemInformationChangedEvent += new EventHandler<VideoOS.RemoteClient.Application.Controllers.SystemInformationChangeEventArgs>(ApplicationController_SystemInformationChangedEvent);
 
             lblError.Text = resources.Strings.NoError;
 
@@ -279,7 +279,7 @@ namespace VideoOS.RemoteClient.Application.UI.Notification
             // Unhooks the handlers so the controller manager's event no longer keeps this control
             // alive after the dialog closes.
             _growingTree.ItemHasBeenExpandedSynchronousEvent -= new LoadAndGrowTreeView.ItemHasBeenExpandedHandler(_growingTree_ItemHasBeenExpandedSynchronousEvent);
-            _controllerManager.ApplicationController.SystemInformationChangedEvent -= new EventHandler<Controllers.ApplicationController.SystemInformationChangeEventArgs>(ApplicationController_SystemInformationChangedEvent);
+            _controllerManager.ApplicationController.SystemInformationChangedEvent -= new EventHandler<VideoOS.RemoteClient.Application.Controllers.SystemInformationChangeEventArgs>(ApplicationController_SystemInformationChangedEvent);
 
             // Views are reloaded once on close rather than after each reload, and only when some
             // reload yielded a configuration.

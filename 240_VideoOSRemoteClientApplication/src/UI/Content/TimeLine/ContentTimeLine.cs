@@ -105,7 +105,7 @@ namespace VideoOS.RemoteClient.Application.UI.Content.TimeLine
                 }
             }
         }
-        void ApplicationController_ViewGroupModifiedEvent(object sender, ApplicationController.ViewGroupEventArgs e)
+        void ApplicationController_ViewGroupModifiedEvent(object sender, VideoOS.RemoteClient.Application.Controllers.ViewSelection.ViewGroupEventArgs e)
         {
             UpdateCameraViewItemList();
         }

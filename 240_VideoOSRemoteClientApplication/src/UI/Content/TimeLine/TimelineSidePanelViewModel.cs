@@ -231,7 +231,7 @@ namespace VideoOS.RemoteClient.Application.UI.Content.TimeLine
         /// <summary>
         /// Retrieve visibility also reads SystemInformation but is not notified here.
         /// </summary>
-        private void ApplicationController_SystemInformationChangedEvent(object sender, ApplicationController.SystemInformationChangeEventArgs e)
+        private void ApplicationController_SystemInformationChangedEvent(object sender, VideoOS.RemoteClient.Application.Controllers.SystemInformationChangeEventArgs e)
         {
             OnPropertyChanged("EvidenceLockButtonVisibility");
             OnPropertyChanged("SidePanelVisibility");

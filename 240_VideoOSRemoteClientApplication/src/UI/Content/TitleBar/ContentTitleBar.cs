@@ -140,7 +140,7 @@ namespace VideoOS.RemoteClient.Application.UI.Content.TitleBar
         /// <param name="sender">Sender.</param>
         /// <param name="e">Event arguments.</param>
         private void ApplicationController_ViewGroupModifiedEvent(Object sender,
-                                                                    ApplicationController.ViewGroupEventArgs e)
+                                                                    VideoOS.RemoteClient.Application.Controllers.ViewSelection.ViewGroupEventArgs e)
         {
             // The tree must be rebuilt before the selection is restored, because the rebuild
             // clears every node along with the selection.
@@ -153,7 +153,7 @@ namespace VideoOS.RemoteClient.Application.UI.Content.TitleBar
         /// </summary>
         /// <param name="sender">Sender.</param>
         /// <param name="e">Event arguments.</param>
-        private void ApplicationController_ViewGroupAddedEvent(Object sender, ApplicationController.ViewGroupEventArgs e)
+        private void ApplicationController_ViewGroupAddedEvent(Object sender, VideoOS.RemoteClient.Application.Controllers.ViewSelection.ViewGroupEventArgs e)
         {
             UpdateViewsList();
             SelectViewItemInViewsList(_controllerManager.ApplicationController.SelectedView);
@@ -165,7 +165,7 @@ namespace VideoOS.RemoteClient.Application.UI.Content.TitleBar
         /// <param name="sender">Sender.</param>
         /// <param name="e">Event arguments.</param>
         private void ApplicationController_ViewGroupRemovedEvent(Object sender,
-                                                                    ApplicationController.ViewGroupEventArgs e)
+                                                                    VideoOS.RemoteClient.Application.Controllers.ViewSelection.ViewGroupEventArgs e)
         {
             UpdateViewsList();
             SelectViewItemInViewsList(_controllerManager.ApplicationController.SelectedView);

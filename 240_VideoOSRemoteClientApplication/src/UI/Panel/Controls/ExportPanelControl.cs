@@ -231,7 +231,7 @@ namespace VideoOS.RemoteClient.Application.UI.Panel.Controls
 			SelectSourceItemMatchingSelectedViewItem();
 		}
 
-		void ApplicationController_ViewGroupModifiedEvent(object sender, ApplicationController.ViewGroupEventArgs e)
+		void ApplicationController_ViewGroupModifiedEvent(object sender, VideoOS.RemoteClient.Application.Controllers.ViewSelection.ViewGroupEventArgs e)
 		{
 			UpdateCameraViewItemList();
 			UpdateSourceItemList();

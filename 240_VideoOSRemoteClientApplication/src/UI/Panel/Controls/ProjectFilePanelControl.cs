@@ -109,7 +109,7 @@ namespace VideoOS.RemoteClient.Application.UI.Panel.Controls
         }
 
         // When project file name has changed
-        private void ApplicationController_ProjectFileNameChangeEvent(object sender, ApplicationController.ProjectFileNameChangeEventArgs e)
+        private void ApplicationController_ProjectFileNameChangeEvent(object sender, VideoOS.RemoteClient.Application.Controllers.ProjectFileNameChangeEventArgs e)
         {
             // A null argument is ignored and the previously shown name stays.
             if (e != null)

@@ -128,13 +128,13 @@ namespace VideoOS.RemoteClient.Application.UI.Panel.Controls
             _viewsPanelControl.NodeLabelEditedEvent += new ViewsPanelControlForm.AfterNodeChangedHandler(ViewsPanelControl_NodeLabelEditedEvent);
             _viewsPanelControl.ShortcutChangedEvent += new EventHandler(ViewsPanelControl_ShortcutChangedEvent);
 
-            _controllerManager.ApplicationController.ViewGroupAddedEvent += new ApplicationController.ViewGroupEventHandler(ApplicationController_ViewGroupAddedEvent);
-            _controllerManager.ApplicationController.ViewGroupRemovedEvent += new ApplicationController.ViewGroupEventHandler(ApplicationController_ViewGroupRemovedEvent);
+            _controllerManager.ApplicationController.ViewGroupAddedEvent += new VideoOS.RemoteClient.Application.Controllers.ViewGroupEventHandler(ApplicationController_ViewGroupAddedEvent);
+            _controllerManager.ApplicationController.ViewGroupRemovedEvent += new VideoOS.RemoteClient.Application.Controllers.ViewGroupEventHandler(ApplicationController_ViewGroupRemovedEvent);
             _controllerManager.ApplicationController.ConfigurationChangedEvent += new EventHandler(ApplicationController_ConfigurationChangedEvent);
             _controllerManager.ApplicationController.SelectedViewChangedEvent += new ApplicationController.SelectedViewChangedEventHandler(ApplicationController_SelectedViewChangedEvent);
             _controllerManager.ApplicationController.ViewLayoutsChanged += new EventHandler(ApplicationController_ViewLayoutsChanged);
             _controllerManager.ApplicationController.ViewLayoutGroupsChanged += new EventHandler(ApplicationController_ViewLayoutGroupsChanged);
-            _controllerManager.ApplicationController.LoginStateChangedEvent += new ApplicationController.LoginStateChangedEventHandler(ApplicationController_LoginStateChangedEvent);
+            _controllerManager.ApplicationController.LoginStateChangedEvent += new VideoOS.RemoteClient.Application.Controllers.LoginStateChangedEventHandler(ApplicationController_LoginStateChangedEvent);
 
             MenuItem menuItem = CreateMenuItem(ViewsPanelControlResources.ContextMenuItemRename, ViewsPanelControlForm.ContextMenuImageRename, MenuItem_RenameGroupViewEvent);
             _viewModificationContextMenu.Items.Add(menuItem);
@@ -374,7 +374,7 @@ namespace VideoOS.RemoteClient.Application.UI.Panel.Controls
                                 selectedGroup.Views.Add(view);
 
                                 VideoOS.RemoteClient.Application.Data.Configuration.ViewGroup viewGroup = _controllerManager.ApplicationController.Configuration.ViewGroupManager.GetViewGroupContaining(view);
-                                var viewGroupEventArgs = new VideoOS.RemoteClient.Application.Controllers.ApplicationController.ApplicationController.ViewGroupEventArgs(viewGroup);
+                                var viewGroupEventArgs = new VideoOS.RemoteClient.Application.Controllers.ViewSelection.ViewGroupEventArgs(viewGroup);
                                 _controllerManager.ApplicationController.ViewGroupModified(viewGroupEventArgs);
 
                                 _controllerManager.ApplicationController.SelectedView = view;
@@ -593,7 +593,7 @@ namespace VideoOS.RemoteClient.Application.UI.Panel.Controls
         /// Ignores changes coming from a content grid and changes to view items or monitor views,
         /// since those do not alter the tree's structure.
         /// </summary>
-        private void ApplicationController_ViewGroupModifiedEvent(object sender, VideoOS.RemoteClient.Application.Controllers.ApplicationController.ApplicationController.ViewGroupEventArgs e)
+        private void ApplicationController_ViewGroupModifiedEvent(object sender, VideoOS.RemoteClient.Application.Controllers.ViewSelection.ViewGroupEventArgs e)
         {
             if (e.CustomData is ContentGrid)
                 return;
@@ -608,12 +608,12 @@ namespace VideoOS.RemoteClient.Application.UI.Panel.Controls
             UpdateTree(true, e.ViewGroup);
         }
 
-        private void ApplicationController_ViewGroupAddedEvent(object sender, VideoOS.RemoteClient.Application.Controllers.ApplicationController.ApplicationController.ViewGroupEventArgs e)
+        private void ApplicationController_ViewGroupAddedEvent(object sender, VideoOS.RemoteClient.Application.Controllers.ViewSelection.ViewGroupEventArgs e)
         {
             UpdateTree(true, e.ViewGroup);
         }
 
-        private void ApplicationController_ViewGroupRemovedEvent(object sender, VideoOS.RemoteClient.Application.Controllers.ApplicationController.ApplicationController.ViewGroupEventArgs e)
+        private void ApplicationController_ViewGroupRemovedEvent(object sender, VideoOS.RemoteClient.Application.Controllers.ViewSelection.ViewGroupEventArgs e)
         {
             UpdateTree(true, e.ViewGroup);
         }
@@ -676,7 +676,7 @@ namespace VideoOS.RemoteClient.Application.UI.Panel.Controls
                 UpdateLayoutContextMenu();
         }
 
-        private void ApplicationController_LoginStateChangedEvent(object sender, ApplicationController.LoginStateChangedEventArgs e)
+        private void ApplicationController_LoginStateChangedEvent(object sender, VideoOS.RemoteClient.Application.Controllers.LoginStateChangedEventArgs e)
         {
             UpdateLoggedInState(e.LoggedIn);
         }
@@ -1537,7 +1537,7 @@ namespace VideoOS.RemoteClient.Application.UI.Panel.Controls
                             editedNode.Header = newUniqueDisplayName;
 
                             VideoOS.RemoteClient.Application.Data.Configuration.ViewGroup viewGroup = _controllerManager.ApplicationController.Configuration.ViewGroupManager.GetViewGroupContaining(editedConfigurationItemBase);
-                            var args2 = new VideoOS.RemoteClient.Application.Controllers.ApplicationController.ApplicationController.ViewGroupEventArgs(viewGroup);
+                            var args2 = new VideoOS.RemoteClient.Application.Controllers.ViewSelection.ViewGroupEventArgs(viewGroup);
                             args2.CustomData = this;
                             _controllerManager.ApplicationController.ViewGroupModified(args2);
                         }
@@ -1634,7 +1634,7 @@ namespace VideoOS.RemoteClient.Application.UI.Panel.Controls
                         editedConfigurationItemBase.Shortcut);
 
                     VideoOS.RemoteClient.Application.Data.Configuration.ViewGroup viewGroup = _controllerManager.ApplicationController.Configuration.ViewGroupManager.GetViewGroupContaining(editedConfigurationItemBase);
-                    var vgea = new VideoOS.RemoteClient.Application.Controllers.ApplicationController.ApplicationController.ViewGroupEventArgs(viewGroup);
+                    var vgea = new VideoOS.RemoteClient.Application.Controllers.ViewSelection.ViewGroupEventArgs(viewGroup);
                     vgea.CustomData = this;
                     _controllerManager.ApplicationController.ViewGroupModified(vgea);
                 }
@@ -2042,7 +2042,7 @@ namespace VideoOS.RemoteClient.Application.UI.Panel.Controls
 
                     _groupBeingCreated = group; // the new node does not exist in the new view!
 
-                    var args = new VideoOS.RemoteClient.Application.Controllers.ApplicationController.ApplicationController.ViewGroupEventArgs(viewGroup);
+                    var args = new VideoOS.RemoteClient.Application.Controllers.ViewSelection.ViewGroupEventArgs(viewGroup);
                     args.CustomData = this;
                     _controllerManager.ApplicationController.ViewGroupModified(args);
 
@@ -2142,7 +2142,7 @@ namespace VideoOS.RemoteClient.Application.UI.Panel.Controls
                         _controllerManager.ApplicationController.SelectedView = null;
                 }
                 viewGroup = _controllerManager.ApplicationController.Configuration.ViewGroupManager.GetViewGroupContaining(parent);
-                var args = new VideoOS.RemoteClient.Application.Controllers.ApplicationController.ApplicationController.ViewGroupEventArgs(viewGroup);
+                var args = new VideoOS.RemoteClient.Application.Controllers.ViewSelection.ViewGroupEventArgs(viewGroup);
                 _controllerManager.ApplicationController.ViewGroupModified(args);
 
                 if (parentNode != null)

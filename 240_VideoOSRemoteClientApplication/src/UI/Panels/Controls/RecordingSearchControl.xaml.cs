@@ -70,7 +70,7 @@ namespace VideoOS.RemoteClient.Application.UI.Panels.Controls
             UpdateUI();
         }
 
-        private void ApplicationController_SystemInformationChangedEvent(object sender, ApplicationController.SystemInformationChangeEventArgs e)
+        private void ApplicationController_SystemInformationChangedEvent(object sender, VideoOS.RemoteClient.Application.Controllers.SystemInformationChangeEventArgs e)
         {
             // New system information invalidates cameras and permissions, so results and options
             // are reset to their defaults.
@@ -88,7 +88,7 @@ namespace VideoOS.RemoteClient.Application.UI.Panels.Controls
             UpdateShowDetails();
         }
 
-        private void ApplicationController_ViewGroupModifiedEvent(object sender, ApplicationController.ViewGroupEventArgs e)
+        private void ApplicationController_ViewGroupModifiedEvent(object sender, VideoOS.RemoteClient.Application.Controllers.ViewSelection.ViewGroupEventArgs e)
         {
             UpdateUI();
         }
@@ -103,7 +103,7 @@ namespace VideoOS.RemoteClient.Application.UI.Panels.Controls
             UpdateUI();
         }
 
-        private void ApplicationController_BookmarkChangeEvent(object sender, ApplicationController.BookmarkChangeEventArgs e)
+        private void ApplicationController_BookmarkChangeEvent(object sender, VideoOS.RemoteClient.Application.Controllers.BookmarkChangeEventArgs e)
         {
             // A change to a bookmark on one of the searched cameras reruns the bookmark search.
             // Closing first forces a new retriever, so no stale results mix in.

@@ -628,7 +628,7 @@ namespace VideoOS.RemoteClient.Application.UI.SequencePreview.ThumbView
         /// Reacts only when the changed ids include the previewed camera, so the viewer gets its
         /// new configuration without reconnecting.
         /// </summary>
-        private void ApplicationController_SystemInformationChangedEvent(object sender, ApplicationController.SystemInformationChangeEventArgs e)
+        private void ApplicationController_SystemInformationChangedEvent(object sender, VideoOS.RemoteClient.Application.Controllers.SystemInformationChangeEventArgs e)
         {
             if (_imagerViewerControl != null && _cameraId != Guid.Empty)
             {

@@ -876,12 +876,12 @@ namespace VideoOS.RemoteClient.Application.UI.SequencePreview.ThumbView
             BeginInvokeUpdateViewsNode();
         }
 
-        private void ApplicationController_ViewGroupRemovedEvent(object sender, ApplicationController.ViewGroupEventArgs e)
+        private void ApplicationController_ViewGroupRemovedEvent(object sender, VideoOS.RemoteClient.Application.Controllers.ViewSelection.ViewGroupEventArgs e)
         {
             UpdateViewsNode();
         }
 
-        private void ApplicationController_ViewGroupAddedEvent(object sender, ApplicationController.ViewGroupEventArgs e)
+        private void ApplicationController_ViewGroupAddedEvent(object sender, VideoOS.RemoteClient.Application.Controllers.ViewSelection.ViewGroupEventArgs e)
         {
             UpdateViewsNode();
         }
@@ -890,7 +890,7 @@ namespace VideoOS.RemoteClient.Application.UI.SequencePreview.ThumbView
         /// Changes raised by a content grid, and view item or monitor view changes, leave the
         /// tree's structure as it is, so the Views node is not rebuilt for them.
         /// </summary>
-        private void ApplicationController_ViewGroupModifiedEvent(object sender, ApplicationController.ViewGroupEventArgs e)
+        private void ApplicationController_ViewGroupModifiedEvent(object sender, VideoOS.RemoteClient.Application.Controllers.ViewSelection.ViewGroupEventArgs e)
         {
             if (e.CustomData is ContentGrid)
             {

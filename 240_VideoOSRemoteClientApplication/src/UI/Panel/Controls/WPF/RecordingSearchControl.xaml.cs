@@ -133,7 +133,7 @@ namespace VideoOS.RemoteClient.Application.UI.Panel.Controls.WPF
         /// <param name="e">
         /// Arguments for the event
         /// </param>
-        private void ApplicationController_ViewGroupModifiedEvent(object sender, ApplicationController.ViewGroupEventArgs e)
+        private void ApplicationController_ViewGroupModifiedEvent(object sender, VideoOS.RemoteClient.Application.Controllers.ViewSelection.ViewGroupEventArgs e)
         {
             UpdateUI();
         }
@@ -175,7 +175,7 @@ namespace VideoOS.RemoteClient.Application.UI.Panel.Controls.WPF
         /// <param name="e">
         /// Arguments for the event
         /// </param>
-        private void ApplicationController_BookmarkChangeEvent(object sender, ApplicationController.BookmarkChangeEventArgs e)
+        private void ApplicationController_BookmarkChangeEvent(object sender, VideoOS.RemoteClient.Application.Controllers.BookmarkChangeEventArgs e)
         {
             // Update if we are in bookmark mode and the change intersects with one of our cameras
             if (_bookmarksRadioButton.IsChecked.GetValueOrDefault() && _cameraDictionary.ContainsKey(e.Bookmark.DeviceId))

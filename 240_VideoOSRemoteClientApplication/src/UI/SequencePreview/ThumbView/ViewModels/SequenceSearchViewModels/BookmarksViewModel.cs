@@ -306,7 +306,7 @@ namespace VideoOS.RemoteClient.Application.UI.SequencePreview.ThumbView.ViewMode
             TimeZone = e.NewTimeZone;
         }
 
-        private void ApplicationController_BookmarkChangeEvent(object sender, ApplicationController.BookmarkChangeEventArgs e)
+        private void ApplicationController_BookmarkChangeEvent(object sender, VideoOS.RemoteClient.Application.Controllers.BookmarkChangeEventArgs e)
         {
             Guid bookmarkCameraId = e.Bookmark.DeviceId;
             if (_viewer != null)
