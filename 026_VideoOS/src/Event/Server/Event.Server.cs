@@ -100,6 +100,7 @@ using VideoOS.EventServer.Maps.Infrastructure.Repository;
 using VideoOS.EventServer.Maps.RestApi;
 using VideoOS.EventServer.Maps.Status.SoapApi;
 using VideoOS.EventServer.Maps.SoapApi;
+using VideoOS.EventServer.MessagesV2.WsApi;
 using VideoOS.EventServer.Messages.Domain;
 using VideoOS.EventServer.Messages.Domain.AuthorizationFilters;
 using VideoOS.EventServer.Reporting;

@@ -505,7 +505,7 @@ namespace VideoOS.EventServer.Reporting
 		/// one day, a day for up to 31 days, the first of the month beyond that. Intervals of 60
 		/// minutes or less are not rounded.
 		/// </summary>
-		private static DateTime FloorStartTime(DateTime startTime, int durationInMinutes)
+		internal static DateTime FloorStartTime(DateTime startTime, int durationInMinutes)
 		{
 			if (durationInMinutes > 60 && durationInMinutes <= 24 * 60)
 			{

@@ -214,7 +214,7 @@ namespace VideoOS.Event.Server.ActiveDirectory
             // An entry with no SID, DN or domain is marked Invalid, and the member searches then
             // skip it.
             if (String.IsNullOrEmpty(identity.Sid) || String.IsNullOrEmpty(identity.DistinguishedName) || String.IsNullOrEmpty(identity.Domain))
-                identity.Type = IdentityType.Invalid;
+                identity.Type = IdentityType.InvalidIdentity;
 
             // Display name falls back to the account name, then to the SID when the account name
             // is empty.
@@ -278,7 +278,7 @@ namespace VideoOS.Event.Server.ActiveDirectory
                 identity.DistinguishedName = NormalizeString(searchResult.Properties["distinguishedName"][0]);
 
             if (String.IsNullOrEmpty(identity.Sid) || String.IsNullOrEmpty(identity.DistinguishedName) || String.IsNullOrEmpty(identity.Domain))
-                identity.Type = IdentityType.Invalid;
+                identity.Type = IdentityType.InvalidIdentity;
 
             if (string.IsNullOrEmpty(identity.DisplayName))
                 identity.DisplayName = identity.AccountName.Length == 0 ? identity.Sid : identity.AccountName;
@@ -308,7 +308,7 @@ namespace VideoOS.Event.Server.ActiveDirectory
                             Identity member;
 
                             member = GetIdentityFromSearchResult(result);
-                            if (member != null && member.Type != IdentityType.Invalid)
+                            if (member != null && member.Type != IdentityType.InvalidIdentity)
                             {
                                 identityToProcess(member);
                             }
@@ -349,7 +349,7 @@ namespace VideoOS.Event.Server.ActiveDirectory
                             {
                                 Log.Debug("ActiveDirectoryAccessor", string.Format(CultureInfo.InvariantCulture, "QueryGroupMembersPrimary found member: {0} ", result.Path));
                                 Identity member = GetIdentityFromSearchResult(result);
-                                if (member != null && member.Type != IdentityType.Invalid)
+                                if (member != null && member.Type != IdentityType.InvalidIdentity)
                                 {
                                     identityToProcess(member);
                                 }

@@ -37,7 +37,7 @@ namespace VideoOS.Event.Server.ActiveDirectory
                     identity.Type = IdentityType.WindowsGroup;
                     break;
                 default:
-                    identity.Type = IdentityType.Unknown;
+                    identity.Type = IdentityType.UnknownIdentityType;
                     break;
             }
 

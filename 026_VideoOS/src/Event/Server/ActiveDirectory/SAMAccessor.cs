@@ -34,7 +34,7 @@ namespace VideoOS.Event.Server.ActiveDirectory
                 else if (schemaClassName.Equals("group", StringComparison.OrdinalIgnoreCase))
                     identity.Type = IdentityType.WindowsGroup;
                 else
-                    identity.Type = IdentityType.Unknown;
+                    identity.Type = IdentityType.UnknownIdentityType;
 
                 identity.AccountName = (string)entry.Properties["name"].Value;
 

@@ -13,6 +13,7 @@ using VideoOS.EventServer.Communication.Data;
 using VideoOS.EventServer.Security.Data;
 using VideoOS.EventServer.Utils;
 using VideoOS.Event.Server.UserValidation.Data;
+using VideoOS.Management.Common;
 using VideoOS.Management.VmoClient.Proxy;
 using VideoOS.Platform;
 using VideoOS.EventServer.Common.Domain;
@@ -408,13 +409,13 @@ namespace VideoOS.Event.Server.Security
                 // Types outside the listed ones stay UnknownIdentityType.
                 switch (identity.Type)
                 {
-                    case IdentityType.Invalid:
+                    case IdentityType.InvalidIdentity:
                         userIdType = UserIdType.InvalidIdentity;
                         break;
                     case IdentityType.Role:
                         userIdType = UserIdType.Role;
                         break;
-                    case IdentityType.Unknown:
+                    case IdentityType.UnknownIdentityType:
                         userIdType = UserIdType.UnknownIdentityType;
                         break;
                     case IdentityType.WindowsGroup:

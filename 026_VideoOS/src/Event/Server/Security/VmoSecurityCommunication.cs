@@ -431,7 +431,7 @@ namespace VideoOS.Event.Server.Security
                     try
                     {
                         var response = client.ReadIdentities(SearchFactor.AccountName, new[] { userName },
-                            QueryMembership.Recursive);
+                            QueryMembership.Expanded);
                         // Only the first returned identity is used. No match gives a null user
                         // rather than an exception.
                         if (response != null && response.Length > 0)
@@ -502,7 +502,7 @@ namespace VideoOS.Event.Server.Security
                         IdentityType.WindowsUser => UserType.WindowsUser,
                         IdentityType.BasicUser => UserType.BasicUser,
                         IdentityType.IdentityProviderGroup => UserType.IdentityProviderGroup,
-                        IdentityType.IdentityProviderUser => UserType.IdentityProviderUser,
+                        IdentityType.IdentityProviderUser => UserType.AzureUser,
                         _ => UserType.WindowsUser
                     },
                     Guid = Guid.Empty,

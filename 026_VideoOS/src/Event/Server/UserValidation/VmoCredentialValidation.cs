@@ -448,7 +448,7 @@ namespace VideoOS.Event.Server.UserValidation
 
 				switch (identity.Type)
 				{
-					case IdentityType.Invalid:
+					case IdentityType.InvalidIdentity:
 						{
 							userId.Type = UserIdType.InvalidIdentity;
 							break;
@@ -458,7 +458,7 @@ namespace VideoOS.Event.Server.UserValidation
 							userId.Type = UserIdType.Role;
 							break;
 						}
-					case IdentityType.Unknown:
+					case IdentityType.UnknownIdentityType:
 						{
 							userId.Type = UserIdType.UnknownIdentityType;
 							break;

@@ -6,6 +6,7 @@ using VideoOS.Utilities.Database;
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.Linq;
 using Inf = VideoOS.EventServer.Common.Infrastructure.Repository.DBConnectionManager;
 
 namespace VideoOS.EventServer.DB.ReportDBHandlers
@@ -48,16 +49,16 @@ namespace VideoOS.EventServer.DB.ReportDBHandlers
                         switch (type)
                         {
                             case "In progress":
-                                c.Parameters[5].Value = 4;
+                                c.Parameters.ElementAt(5).Value = 4;
                                 break;
                             case "Closed":
-                                c.Parameters[5].Value = 11;
+                                c.Parameters.ElementAt(5).Value = 11;
                                 break;
                             default:
                                 return null;
                         }
 
-                        c.Parameters[6].Value = isAdmin;
+                        c.Parameters.ElementAt(6).Value = isAdmin;
                         
                         using (var r = c.ExecuteReader())
                         {
@@ -103,7 +104,7 @@ namespace VideoOS.EventServer.DB.ReportDBHandlers
                 // DatabaseError fault. The original exception object is not kept, only its message
                 // is logged.
                 Log.Error(nameof(ReportAlarmPropertyHandler), "Reading alarm property report from database failed. " + "Exception: " + e.Message);
-                throw new AlarmServiceFaultException("Reading alarm property report failed", AlarmFaultType.DatabaseError);
+                throw new AlarmServiceFaultException("Reading alarm property report failed", AlarmFaultType.DbRead);
             }
         }
     }

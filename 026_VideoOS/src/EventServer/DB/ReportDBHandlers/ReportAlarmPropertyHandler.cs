@@ -209,7 +209,7 @@ namespace VideoOS.EventServer.DB.ReportDBHandlers
                 catch (Exception e)
                 {
                     Log.Error(nameof(ReportAlarmPropertyHandler), "Reading alarm property report from database failed. " + "Exception: " + e.Message);
-                    throw new AlarmServiceFaultException("Reading alarm property report failed", AlarmFaultType.DatabaseError);
+                    throw new AlarmServiceFaultException("Reading alarm property report failed", AlarmFaultType.DbRead);
                 }
             }
 
