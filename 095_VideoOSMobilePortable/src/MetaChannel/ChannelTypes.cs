@@ -9,5 +9,6 @@ namespace VideoOS.Mobile.Portable.MetaChannel
         Https,
         /// <summary>Not known yet: the server is being looked up.</summary>
         FindServer,
+        BinaryTcpChannel,
     }
 }

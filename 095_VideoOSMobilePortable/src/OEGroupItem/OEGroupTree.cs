@@ -71,6 +71,14 @@ namespace VideoOS.Mobile.Portable.OEGroupItem
             _list.Add(subTree);
         }
 
+        /// <summary>
+        /// True when a direct member of this tree has the given object id.
+        /// </summary>
+        public bool Contains(Guid objectId)
+        {
+            return _list.Any(x => (x as IOEGroupTree)?.ObjectId == objectId);
+        }
+
         public void ClearSubItems()
         {
             _list.Clear();

@@ -31,6 +31,8 @@ namespace VideoOS.Mobile.Portable.VideoChannel
         /// </summary>
         public RawPlaybackSyncData RawSyncData { get; set; }
 
+        public SegmentedVideoData Segmented { get; set; }
+
         ///<summary>
         /// Get picture height
         /// </summary>

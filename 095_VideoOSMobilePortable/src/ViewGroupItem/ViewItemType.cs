@@ -58,6 +58,21 @@ namespace VideoOS.Mobile.Portable.ViewGroupItem
 
         CaptureProgram = 9,
 
-        MobileServer = 10
+        MobileServer = 10,
+
+        /// <summary>
+        /// A view whose layout the client arranges (no platform kind)
+        /// </summary>
+        FlexView = 11,
+
+        /// <summary>
+        /// A microphone placed in a view item (smart map)
+        /// </summary>
+        MicrophoneInViewItem = 12,
+
+        /// <summary>
+        /// A speaker placed in a view item (smart map)
+        /// </summary>
+        SpeakerInViewItem = 13
     }
 }

@@ -11,6 +11,9 @@ namespace VideoOS.Mobile.TrayIconComm
         /// <summary>The web client's shortcut that the installer puts on the desktop and in the start menu.</summary>
         public const string WEB_CLIENT_SHORTCUT_NAME = "MeltaLio Web client.url";
 
+        /// <summary>The web client's address on this machine: {0} the scheme, {1} the port.</summary>
+        public const string WEB_CLIENT_URL = "{0}://localhost:{1}/";
+
         /// <summary>The company's folder of the common start menu.</summary>
         public const string START_MENU_COMPANY_FOLDER = @"Programs\Contoso";
 

@@ -252,7 +252,7 @@ namespace VideoOS.Mobile.Server.Service.VideoChannel
 
             switch (_streamParams.SignalType)
             {
-                case StreamParamsHelper.SignalType.LiveStream:
+                case StreamParamsHelper.SignalType.Live:
                     info.SetConnectionType(UserConnection.ConnectionTypes.Live);
                     info.SetConnectionState(UserConnection.ConnectionState.Running);
                     break;
@@ -467,8 +467,8 @@ namespace VideoOS.Mobile.Server.Service.VideoChannel
                 _iRsTranscodedVideo.BeginParamsChange();
                 // Quality is applied only when the new params carry the Quality mask and that
                 // field differs from the current one.
-                if (newParams.CheckForMask(StreamParamsHelper.StreamParamMask.Quality)
-                    && oldParams.CompareTo(newParams, (uint)StreamParamsHelper.StreamParamMask.Quality) != 0)
+                if (newParams.CheckForMask(StreamParamsHelper.StreamParamMask.ComprLvl)
+                    && oldParams.CompareTo(newParams, (uint)StreamParamsHelper.StreamParamMask.ComprLvl) != 0)
                 {
                     _iRsTranscodedVideo.SetQuality((int)newParams.CompressionLvl);
                     // After a quality change, a paused stream is seeked to its own current time so
@@ -524,15 +524,15 @@ namespace VideoOS.Mobile.Server.Service.VideoChannel
                 Log.Instance.LogInformation("BaseDataChannel.OnPlaybackParamsChange, SeekType: {SeekType}", newParams.SeekType);
                 switch (newParams.SeekType)
                 {
-                    case PlaybackParamsHelper.SeekType.SeekNextFrame:
-                    case PlaybackParamsHelper.SeekType.SeekPreviousFrame:
+                    case PlaybackParamsHelper.SeekType.FrameNext:
+                    case PlaybackParamsHelper.SeekType.FramePrevious:
                     case PlaybackParamsHelper.SeekType.SeekNextKey:
                     case PlaybackParamsHelper.SeekType.SeekPreviousKey:
                     case PlaybackParamsHelper.SeekType.SeekNextMotion:
                     case PlaybackParamsHelper.SeekType.SeekPreviousMotion:
                         _iPlaybackSeek.DatabaseMove(newParams.SeekType, waiter.OnDone);
                         break;
-                    case PlaybackParamsHelper.SeekType.SeekByTimeAbs:
+                    case PlaybackParamsHelper.SeekType.Time:
                     case PlaybackParamsHelper.SeekType.SeekByTimeRel:
                     case PlaybackParamsHelper.SeekType.SeekByTimeSync:
                     case PlaybackParamsHelper.SeekType.SeekByTimeKey:

@@ -39,7 +39,7 @@ namespace VideoOS.Mobile.Server.Service.VideoChannel
                                                 InternalConfig.Config.KeyFramesOnlyEnabled;
                     switch (videoParams.StreamType)
                     {
-                        case VideoParamsHelper.StreamType.JPEG:
+                        case VideoParamsHelper.StreamType.Transcoded:
                             // Resampling is turned on unless the login asked for extended
                             // resampling.
                             signalSource = new JpegLiveVideoSource(item, !loginParams.ExtendedResampling, 
@@ -65,7 +65,7 @@ namespace VideoOS.Mobile.Server.Service.VideoChannel
 
                     switch (videoParams.StreamType)
                     {
-                        case VideoParamsHelper.StreamType.JPEG:
+                        case VideoParamsHelper.StreamType.Transcoded:
                             // With a playback controller, its current time and a custom seek type
                             // are used, and the start time and seek type from the request are
                             // ignored.

@@ -145,7 +145,7 @@ namespace VideoOS.Mobile.Server.Service.VideoChannel
 
         private void UpdateSrcStridesFirst(VideoParams oldParams, VideoParams newParams)
         {
-            if (newParams.CheckForMask(StreamParamsHelper.VideoParamMask.SrcStride))
+            if (newParams.CheckForMask(StreamParamsHelper.VideoParamMask.SrcStrides))
             {
                 oldParams.SrcStrideX = newParams.SrcStrideX;
                 oldParams.SrcStrideY = newParams.SrcStrideY;
@@ -170,7 +170,7 @@ namespace VideoOS.Mobile.Server.Service.VideoChannel
                 // resolution is known.
                 if (newParams.CheckForMask(StreamParamsHelper.VideoParamMask.SrcRect) &&
                     oldParams.CompareTo(newParams, (uint)StreamParamsHelper.VideoParamMask.SrcRect) != 0 &&
-                    oldParams.CheckForMask(StreamParamsHelper.VideoParamMask.SrcStride) &&
+                    oldParams.CheckForMask(StreamParamsHelper.VideoParamMask.SrcStrides) &&
                     oldParams.SrcStrideX != 0 && oldParams.SrcStrideY != 0)
                 {
                     // Crop rectangle is normalised to the 0..1 range of the source strides.
@@ -186,8 +186,8 @@ namespace VideoOS.Mobile.Server.Service.VideoChannel
                     changed = true;
                 }
 
-                if (newParams.CheckForMask(StreamParamsHelper.VideoParamMask.DestSize)
-                    && oldParams.CompareTo(newParams, (uint)StreamParamsHelper.VideoParamMask.DestSize) != 0)
+                if (newParams.CheckForMask(StreamParamsHelper.VideoParamMask.DstStrides)
+                    && oldParams.CompareTo(newParams, (uint)StreamParamsHelper.VideoParamMask.DstStrides) != 0)
                 {
                     Log.Instance.LogDebug("VideoChannleOut.OnSrteamParamsChange, SetWidthHeight({Width}, {Hight})", newParams.DestWidth, newParams.DestHeight);
                     _iRsTranscodedVideo.SetWidthHeight(newParams.DestWidth, newParams.DestHeight);
@@ -465,7 +465,7 @@ namespace VideoOS.Mobile.Server.Service.VideoChannel
                         if (playbackController != null)
                         {
                             // playback group - channel will init the seek
-                            source = new JpegPlaybackVideoSourceCustom(citem, playbackController, !loginParams.ExtendedResampling, playbackController.GetPlaybackTime(), PlaybackParamsHelper.SeekType.SeekPrevious);
+                            source = new JpegPlaybackVideoSourceCustom(citem, playbackController, !loginParams.ExtendedResampling, playbackController.GetPlaybackTime(), PlaybackParamsHelper.SeekType.FramePrevious);
                         }
                         else
                         {
@@ -483,7 +483,7 @@ namespace VideoOS.Mobile.Server.Service.VideoChannel
 
         private void ProcessNewStreamParamsInternal(VideoParams streamParams)
         {
-            if (streamParams.CheckForMask(StreamParamsHelper.VideoParamMask.DestSize) && _iRsTranscodedVideo != null)
+            if (streamParams.CheckForMask(StreamParamsHelper.VideoParamMask.DstStrides) && _iRsTranscodedVideo != null)
             {
                 var destSize = new JpegLiveCustomData
                 {

@@ -24,11 +24,11 @@ namespace VideoOS.Mobile.Server.Service.VideoChannel
                 // must check for it.
                 switch (channelParams.ChannelType)
                 {
-                    case ChannelTypes.Regular: // HTTP/HTTP PULL
+                    case ChannelTypes.Http: // HTTP/HTTP PULL
                         iTransportChannelVideoOut =
                             new HttpTransportChannelVideoOut(channelParams, clientRequests);
                         break;
-                    case ChannelTypes.Secure: // HTTPS (SSL/TLS)
+                    case ChannelTypes.Https: // HTTPS (SSL/TLS)
                         iTransportChannelVideoOut =
                             new HttpTransportChannelSecureVideoOut(channelParams, clientRequests);
                         break;

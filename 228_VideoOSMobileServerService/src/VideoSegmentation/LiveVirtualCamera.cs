@@ -147,8 +147,8 @@ namespace VideoOS.Mobile.Server.Service.VideoSegmentation
             {
                 case SegmentationFaultCode.CameraConnLost:
                     var argc = new Platform.Live.LiveStatusEventArgs();
-                    argc.ChangedStatusFlags = Platform.Live.StatusFlags.ConnectionLost;
-                    argc.CurrentStatusFlags = Platform.Live.StatusFlags.ConnectionLost;
+                    argc.ChangedStatusFlags = Platform.Live.StatusFlags.CameraConnectionLost;
+                    argc.CurrentStatusFlags = Platform.Live.StatusFlags.CameraConnectionLost;
                     // Connection loss is reported as a status with no playlist, so clients can
                     // tell it from a normal segment.
                     return CreatePlaylistEventArgs(null, argc);

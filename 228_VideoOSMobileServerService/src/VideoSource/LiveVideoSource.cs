@@ -205,8 +205,8 @@ namespace VideoOS.Mobile.Server.Service.VideoSource
                 // OnFail fires only when one of these flags both changed in this event and is
                 // currently set. A flag that clears again, or one that stays set without changing,
                 // does not raise it a second time.
-                if (IsChangedAndSetFlag(args, StatusFlags.ConnectionLost) ||
-                    IsChangedAndSetFlag(args,StatusFlags.CameraOffline) ||
+                if (IsChangedAndSetFlag(args, StatusFlags.CameraConnectionLost) ||
+                    IsChangedAndSetFlag(args,StatusFlags.VideoSourceOffline) ||
                     IsChangedAndSetFlag(args, StatusFlags.PayloadReplaced))
                 {
                     OnFail?.Invoke(args);
@@ -218,8 +218,8 @@ namespace VideoOS.Mobile.Server.Service.VideoSource
         {
             var retVal = new LiveStatusEventArgs
             {
-                ChangedStatusFlags = StatusFlags.ConnectionLost,
-                CurrentStatusFlags = StatusFlags.ConnectionLost
+                ChangedStatusFlags = StatusFlags.CameraConnectionLost,
+                CurrentStatusFlags = StatusFlags.CameraConnectionLost
             };
 
             return retVal;

@@ -158,12 +158,12 @@ namespace VideoOS.Mobile.Server.Service.VideoSource
         {
             switch (command.Command)
             {
-                case PlaybackParamsHelper.SeekType.Begin:
-                case PlaybackParamsHelper.SeekType.End:
-                case PlaybackParamsHelper.SeekType.PreviousSequence:
-                case PlaybackParamsHelper.SeekType.NextSequence:
-                case PlaybackParamsHelper.SeekType.Previous:
-                case PlaybackParamsHelper.SeekType.Next:
+                case PlaybackParamsHelper.SeekType.DatabaseStart:
+                case PlaybackParamsHelper.SeekType.DatabaseEnd:
+                case PlaybackParamsHelper.SeekType.SequencePrevious:
+                case PlaybackParamsHelper.SeekType.SequenceNext:
+                case PlaybackParamsHelper.SeekType.FramePrevious:
+                case PlaybackParamsHelper.SeekType.FrameNext:
                     EnqueuePlaybackCommand(command);
                     break;
                 default:
@@ -188,22 +188,22 @@ namespace VideoOS.Mobile.Server.Service.VideoSource
                 DateTime t;
                 switch (command.Command)
                 {
-                    case PlaybackParamsHelper.SeekType.Begin:
+                    case PlaybackParamsHelper.SeekType.DatabaseStart:
                         videoDatas = _iVideoWrapper.GetBegin();
                         break;
-                    case PlaybackParamsHelper.SeekType.End:
+                    case PlaybackParamsHelper.SeekType.DatabaseEnd:
                         videoDatas = _iVideoWrapper.GetEnd();
                         break;
-                    case PlaybackParamsHelper.SeekType.PreviousSequence:
+                    case PlaybackParamsHelper.SeekType.SequencePrevious:
                         videoDatas = _iVideoWrapper.GetPreviousSequence();
                         break;
-                    case PlaybackParamsHelper.SeekType.NextSequence:
+                    case PlaybackParamsHelper.SeekType.SequenceNext:
                         videoDatas = _iVideoWrapper.GetNextSequence();
                         break;
-                    case PlaybackParamsHelper.SeekType.Previous:
+                    case PlaybackParamsHelper.SeekType.FramePrevious:
                         videoDatas = _iVideoWrapper.GetPrevious();
                         break;
-                    case PlaybackParamsHelper.SeekType.Next:
+                    case PlaybackParamsHelper.SeekType.FrameNext:
                         videoDatas = _iVideoWrapper.GetNext();
                         break;
                     case PlaybackParamsHelper.SeekType.Nearest:
@@ -212,19 +212,19 @@ namespace VideoOS.Mobile.Server.Service.VideoSource
                         t = new DateTime(command.Time.Ticks, DateTimeKind.Utc);
                         videoDatas = _iVideoWrapper.GetNearest(t);
                         break;
-                    case PlaybackParamsHelper.SeekType.AtOrBefore:
+                    case PlaybackParamsHelper.SeekType.TimeOrBefore:
                         t = new DateTime(command.Time.Ticks, DateTimeKind.Utc);
                         videoDatas = _iVideoWrapper.GetAtOrBefore(t);
                         break;
-                    case PlaybackParamsHelper.SeekType.Exact:
+                    case PlaybackParamsHelper.SeekType.Time:
                         t = new DateTime(command.Time.Ticks, DateTimeKind.Utc);
                         videoDatas = _iVideoWrapper.Get(t);
                         break;
-                    case PlaybackParamsHelper.SeekType.JustBefore:
+                    case PlaybackParamsHelper.SeekType.TimeBefore:
                         t = new DateTime(command.Time.Ticks, DateTimeKind.Utc);
                         videoDatas = _iVideoWrapper.GetPrevious(t);
                         break;
-                    case PlaybackParamsHelper.SeekType.JustAfter:
+                    case PlaybackParamsHelper.SeekType.TimeAfter:
                         t = new DateTime(command.Time.Ticks, DateTimeKind.Utc);
                         videoDatas = _iVideoWrapper.GetNext(t);
                         break;
@@ -256,7 +256,7 @@ namespace VideoOS.Mobile.Server.Service.VideoSource
             }
 
             if (command.OnDone != null)
-                command.OnDone(datas != null ? ErrorCodes.OK : ErrorCodes.Failed_General);
+                command.OnDone(datas != null ? ErrorCodes.OK : ErrorCodes.GeneralError);
 
             return datas;
         }

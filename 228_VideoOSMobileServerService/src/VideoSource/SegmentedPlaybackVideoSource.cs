@@ -64,7 +64,7 @@ namespace VideoOS.Mobile.Server.Service.VideoSource
             SegmentedVideoWrapper.PlaybackCamera = _playbackCamera;
             // Stepping back a sequence gets a corrector that drops results which do not lie before
             // the current time.
-            CommandResultCorrectors[(int)PlaybackHelper.SeekType.PrevSequence] = CheckPrevSequenceData;
+            CommandResultCorrectors[(int)PlaybackHelper.SeekType.SequencePrevious] = CheckPrevSequenceData;
         }
 
         public override void Init()
@@ -138,7 +138,7 @@ namespace VideoOS.Mobile.Server.Service.VideoSource
             Action<ErrorCodes> useDone = onCompleted;
 
             // A jump to the next sequence during reverse play reports no completion to the caller.
-            if (type == PlaybackParamsHelper.SeekType.NextSequence && _mode == "Reverse")
+            if (type == PlaybackParamsHelper.SeekType.SequenceNext && _mode == "Reverse")
             {
                 useDone = null;
             }
@@ -191,11 +191,11 @@ namespace VideoOS.Mobile.Server.Service.VideoSource
             {
                 if (_mode == "Reverse")
                 {
-                    DatabaseMove(PlaybackHelper.SeekType.Prev);
+                    DatabaseMove(PlaybackHelper.SeekType.FramePrevious);
                 }
                 else if (_mode == "Forward")
                 {
-                    DatabaseMove(PlaybackHelper.SeekType.Next);
+                    DatabaseMove(PlaybackHelper.SeekType.FrameNext);
                 }
             }
             catch (Exception ex)
@@ -230,15 +230,15 @@ namespace VideoOS.Mobile.Server.Service.VideoSource
         {
             switch (command.Command)
             {
-                case PlaybackHelper.SeekType.Oldest:
+                case PlaybackHelper.SeekType.DatabaseStart:
                     _playbackStatus.SetFlag(PlaybackFlags.Oldest, false);
                     break;
-                case PlaybackHelper.SeekType.Newest:
+                case PlaybackHelper.SeekType.DatabaseEnd:
                     _playbackStatus.SetFlag(PlaybackFlags.Newest, false);
                     break;
                 case PlaybackHelper.SeekType.Any:
-                case PlaybackHelper.SeekType.AtOrBefore:
-                case PlaybackHelper.SeekType.AtOrAfter:
+                case PlaybackHelper.SeekType.TimeOrBefore:
+                case PlaybackHelper.SeekType.TimeOrAfter:
                     // Before Init the database start and end checker cannot answer, so no Oldest
                     // or Newest flags are set.
                     if (_initialized)
@@ -274,36 +274,36 @@ namespace VideoOS.Mobile.Server.Service.VideoSource
             _playbackStatus.SetFlag(PlaybackFlags.Stop, PlaybackFlags.ModeMask);
             switch (command.Command)
             {
-                case PlaybackHelper.SeekType.Oldest:
-                case PlaybackHelper.SeekType.Newest:
+                case PlaybackHelper.SeekType.DatabaseStart:
+                case PlaybackHelper.SeekType.DatabaseEnd:
                 case PlaybackHelper.SeekType.Any:
-                case PlaybackHelper.SeekType.AtOrBefore:
-                case PlaybackHelper.SeekType.AtOrAfter:
+                case PlaybackHelper.SeekType.TimeOrBefore:
+                case PlaybackHelper.SeekType.TimeOrAfter:
                     _playbackStatus.SetFlag(PlaybackFlags.NoData, false);
                     break;
-                case PlaybackHelper.SeekType.PrevSequence:
-                case PlaybackHelper.SeekType.Prev:
+                case PlaybackHelper.SeekType.SequencePrevious:
+                case PlaybackHelper.SeekType.FramePrevious:
                     // A failed single step back in reverse play moves on to the previous sequence
                     // and keeps reverse; otherwise the oldest recording is reached and playback
                     // jumps there.
-                    if (command.Command == PlaybackHelper.SeekType.Prev && mode == "Reverse")
+                    if (command.Command == PlaybackHelper.SeekType.FramePrevious && mode == "Reverse")
                     {
-                        DatabaseMove(PlaybackHelper.SeekType.PrevSequence);
+                        DatabaseMove(PlaybackHelper.SeekType.SequencePrevious);
                         _playbackStatus.SetFlag(PlaybackFlags.Backward, false);
                     }
                     else
                     {
                         // oldest frame reached - no more data
                         _playbackStatus.SetFlag(PlaybackFlags.Oldest, false);
-                        DatabaseMove(PlaybackHelper.SeekType.Oldest);
+                        DatabaseMove(PlaybackHelper.SeekType.DatabaseStart);
                     }
                     break;
-                case PlaybackHelper.SeekType.NextSequence:
-                case PlaybackHelper.SeekType.Next:
+                case PlaybackHelper.SeekType.SequenceNext:
+                case PlaybackHelper.SeekType.FrameNext:
                     // forward mode ended
-                    if (command.Command == PlaybackHelper.SeekType.Next && mode == "Forward")
+                    if (command.Command == PlaybackHelper.SeekType.FrameNext && mode == "Forward")
                     {
-                        DatabaseMove(PlaybackHelper.SeekType.NextSequence);
+                        DatabaseMove(PlaybackHelper.SeekType.SequenceNext);
                         _playbackStatus.SetFlag(PlaybackFlags.Forward, false);
                     }
                     else

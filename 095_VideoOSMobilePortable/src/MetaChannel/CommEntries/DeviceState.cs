@@ -8,5 +8,7 @@ namespace VideoOS.Mobile.Portable.MetaChannel.CommEntries
         Disabled = 0,
         Enabled,
         MarkedForDeletion,
+        Authorized,
+        Discarded,
     }
 }

@@ -8,6 +8,9 @@ namespace VideoOS.Mobile.Portable.MetaChannel.CommEntries {
         [Description("Initial")] Initial = 0,
         [Description("Saving")] Saving = 1,
         [Description("Saved")] Saved = 2,
-        [Description("Locked")] Locked = 3
+        [Description("Locked")] Locked = 3,
+        [Description("Completed")] Completed = 4,
+        [Description("Canceled")] Canceled = 5,
+        [Description("Done")] Done = 6
     }
 }

@@ -11,6 +11,7 @@ namespace VideoOS.Mobile.Portable.MetaChannel.CommEntries {
         [Description("LoggedInMeltaLio")] LoggedInMeltaLio = 2,
         [Description("LoggedInSystemInfo")] LoggedInSystemInfo = 3,
         [Description("LoggedIn")] LoggedIn = 4,
-        [Description("Unauthorized")] Unauthorized = 5
+        [Description("Unauthorized")] Unauthorized = 5,
+        [Description("Validating")] Validating = 6
     }
 }

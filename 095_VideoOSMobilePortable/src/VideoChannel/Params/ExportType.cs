@@ -28,6 +28,8 @@ namespace VideoOS.Mobile.Portable.VideoChannel.Params {
         /// Aggregated (8) is the highest value.
         /// </summary>
         [Description("Aggregated")]
-        Aggregated = 8
+        Aggregated = 8,
+        [Description("VideoAndMetadataSigned")]
+        VideoAndMetadataSigned = 9
     }
 }

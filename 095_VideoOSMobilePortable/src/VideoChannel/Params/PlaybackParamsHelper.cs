@@ -116,6 +116,63 @@ namespace VideoOS.Mobile.Portable.VideoChannel.Params
 
             /// <summary>Time or limit after</summary>
             [Description("TimeAfter")] TimeAfter,
+
+            /// <summary>Frame nearest to a time</summary>
+            [Description("Nearest")] Nearest,
+
+            /// <summary>Any frame at a time (the source picks the nearest)</summary>
+            [Description("Any")] Any,
+
+            /// <summary>Time of a synchronized playback group</summary>
+            [Description("SyncPlayback")] SyncPlayback,
+
+            /// <summary>Sequences after a time</summary>
+            [Description("Forward")] Forward,
+
+            /// <summary>Start of playback in the direction of the speed</summary>
+            [Description("PlaybackStart")] PlaybackStart,
+
+            /// <summary>Start of a forward stream</summary>
+            [Description("StartStream")] StartStream,
+
+            /// <summary>Start of a reverse stream</summary>
+            [Description("StartReverseStream")] StartReverseStream,
+
+            /// <summary>First frame after a time</summary>
+            [Description("SeekAfter")] SeekAfter,
+
+            /// <summary>Last frame before a time</summary>
+            [Description("SeekBefore")] SeekBefore,
+
+            /// <summary>Frame closest to a time</summary>
+            [Description("SeekClosest")] SeekClosest,
+
+            /// <summary>Time of a custom playback controller</summary>
+            [Description("CustomPlaybackController")] CustomPlaybackController,
+
+            /// <summary>Next key frame</summary>
+            [Description("SeekNextKey")] SeekNextKey,
+
+            /// <summary>Previous key frame</summary>
+            [Description("SeekPreviousKey")] SeekPreviousKey,
+
+            /// <summary>Next motion</summary>
+            [Description("SeekNextMotion")] SeekNextMotion,
+
+            /// <summary>Previous motion</summary>
+            [Description("SeekPreviousMotion")] SeekPreviousMotion,
+
+            /// <summary>Time relative to the current one</summary>
+            [Description("SeekByTimeRel")] SeekByTimeRel,
+
+            /// <summary>Time of the synchronized playback</summary>
+            [Description("SeekByTimeSync")] SeekByTimeSync,
+
+            /// <summary>Key frame at a time</summary>
+            [Description("SeekByTimeKey")] SeekByTimeKey,
+
+            /// <summary>Motion at a time</summary>
+            [Description("SeekByTimeMotion")] SeekByTimeMotion,
         }
     }
 }

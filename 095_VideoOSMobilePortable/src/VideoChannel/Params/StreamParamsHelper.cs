@@ -176,6 +176,66 @@ namespace VideoOS.Mobile.Portable.VideoChannel.Params
             /// </summary>
             [Description("FragmentedMP4")]
             FragmentedMP4 = 0x02,
+
+            /// <summary>
+            /// Video stream
+            /// </summary>
+            [Description("Video")]
+            Video = 0x03,
+
+            /// <summary>
+            /// Audio stream
+            /// </summary>
+            [Description("Audio")]
+            Audio = 0x04,
+
+            /// <summary>
+            /// Raw (native) frames of the source
+            /// </summary>
+            [Description("Raw")]
+            Raw = 0x05,
+
+            /// <summary>
+            /// Segmented (playlist) video
+            /// </summary>
+            [Description("Segmented")]
+            Segmented = 0x06,
+
+            /// <summary>
+            /// Direct streaming over HTTP
+            /// </summary>
+            [Description("Http")]
+            Http = 0x07,
+
+            /// <summary>
+            /// Transcoded streaming over HTTPS
+            /// </summary>
+            [Description("HTTPS")]
+            HTTPS = 0x08,
+
+            /// <summary>
+            /// Binary streaming over TCP
+            /// </summary>
+            [Description("Tcp")]
+            Tcp = 0x09,
+
+            /// <summary>
+            /// Main stream of the camera
+            /// </summary>
+            [Description("Main")]
+            Main = 0x0A,
+
+            /// <summary>
+            /// Stream newly set up for the request
+            /// </summary>
+            [Description("New")]
+            New = 0x0B,
+
+            /// <summary>
+            /// H.264/H.265 frames of the source
+            /// </summary>
+            [Description("SourceH26X")]
+            SourceH26X = 0x0C,
         }
         /// <summary>
         /// Describes byte ordering, used for ControlRequest
@@ -223,6 +283,24 @@ namespace VideoOS.Mobile.Portable.VideoChannel.Params
             /// </summary>
             [Description("Pull")]
             Pull = 0x02,
+
+            /// <summary>
+            /// A single frame
+            /// </summary>
+            [Description("Snapshot")]
+            Snapshot = 0x03,
+
+            /// <summary>
+            /// Frames fetched by HTTP GET
+            /// </summary>
+            [Description("Get")]
+            Get = 0x04,
+
+            /// <summary>
+            /// Client polls for frames
+            /// </summary>
+            [Description("Polling")]
+            Polling = 0x05,
         }
 
         /// <summary>
@@ -253,6 +331,30 @@ namespace VideoOS.Mobile.Portable.VideoChannel.Params
             /// </summary>
             [Description("Upload")]
             Upload = 0x03,
+
+            /// <summary>
+            /// Video signal
+            /// </summary>
+            [Description("Video")]
+            Video = 0x04,
+
+            /// <summary>
+            /// Audio signal from the server
+            /// </summary>
+            [Description("Audio")]
+            Audio = 0x05,
+
+            /// <summary>
+            /// Audio signal to the server
+            /// </summary>
+            [Description("AudioIn")]
+            AudioIn = 0x06,
+
+            /// <summary>
+            /// Metadata signal
+            /// </summary>
+            [Description("Metadata")]
+            Metadata = 0x07,
         }
 
         /// <summary>
@@ -306,6 +408,36 @@ namespace VideoOS.Mobile.Portable.VideoChannel.Params
             /// </summary>
             [Description("MetaData")]
             MetaData = 0x03,
+
+            /// <summary>
+            /// Original data of the source
+            /// </summary>
+            [Description("Original")]
+            Original = 0x04,
+
+            /// <summary>
+            /// Original data where the client can play it, else transcoded
+            /// </summary>
+            [Description("Smart")]
+            Smart = 0x05,
+
+            /// <summary>
+            /// Transcoded data
+            /// </summary>
+            [Description("Transcoded")]
+            Transcoded = 0x06,
+
+            /// <summary>
+            /// JPEG frames
+            /// </summary>
+            [Description("Jpeg")]
+            Jpeg = 0x07,
+
+            /// <summary>
+            /// Fragmented MP4 data
+            /// </summary>
+            [Description("Mp4")]
+            Mp4 = 0x08,
         }
 
         /// <summary>

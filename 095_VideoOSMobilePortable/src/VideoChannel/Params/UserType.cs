@@ -13,6 +13,8 @@ namespace VideoOS.Mobile.Portable.VideoChannel.Params {
         [Description("ActiveDirectory")]
         ActiveDirectory = 2,
         [Description("External")]
-        External = 3
+        External = 3,
+        [Description("Token")]
+        Token = 4
     }   
 }

@@ -368,6 +368,19 @@ namespace VideoOS.Mobile.Portable.VideoChannel.Params
         }
 
         /// <summary>
+        /// Reads the parameters from a dictionary of input parameters, as InitFromCommand reads
+        /// those of a command.
+        /// </summary>
+        public void InitFromDict(Dictionary<string, string> dictInputParams, uint unMaskToCheck = (uint)VideoParamMask.All, bool bRequest = true)
+        {
+            var command = new Command();
+            var input = command.GetDictionary(Command.ParamsType.Input);
+            foreach (var pair in dictInputParams)
+                input[pair.Key] = pair.Value;
+            InitFromCommand(command, unMaskToCheck, bRequest);
+        }
+
+        /// <summary>
         /// True only when all bits of tMask are set. For a combined mask such as SrcRect, every
         /// component must be present.
         /// </summary>

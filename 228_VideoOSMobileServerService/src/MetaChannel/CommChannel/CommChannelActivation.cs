@@ -28,8 +28,8 @@ namespace VideoOS.Mobile.Server.Service.MetaChannel.CommChannel
                     error = ErrorCodes.ActivateNotEnabled;
                     return error;
                 }
-                var activateParam = new ActivateParams(tCommand, ActivateParamsHelper.ComParams.ActivateRequestAll);
-                error = activateParam.CheckActivateParams(ActivateParamsHelper.ComParams.ActivateRequestAll);
+                var activateParam = new ActivateParams(tCommand, (uint)ActivateParamsHelper.ParamMask.All);
+                error = activateParam.CheckActivateParams((uint)ActivateParamsHelper.ParamMask.All);
                 if (error == ErrorCodes.OK)
                 {
                     var item = _iContext.UserContext.Configuration.GetItem(

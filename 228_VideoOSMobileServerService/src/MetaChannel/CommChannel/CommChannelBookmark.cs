@@ -364,7 +364,7 @@ namespace VideoOS.Mobile.Server.Service.MetaChannel.CommChannel
         private Bookmark[] SearchBookmarks(BookmarkParams bookmarkParams)
         {
             FQID[] cameraFQIDs = null;
-            if (bookmarkParams.CheckForMask(BookmarkParamsHelper.ParamMask.SearchCameras))
+            if (bookmarkParams.CheckForMask(BookmarkParamsHelper.ParamMask.SearchCameraIds))
             {
                 // Ids are split on commas. An id that does not resolve to a camera makes GetItem
                 // return null, and reading FQID from it then throws.

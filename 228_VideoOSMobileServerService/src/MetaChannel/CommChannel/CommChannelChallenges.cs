@@ -32,7 +32,7 @@ namespace VideoOS.Mobile.Server.Service.MetaChannel.CommChannel
                 var paramsChallenge = new ChallengesParams(command, 7u);
                 // Without the GenerateChallenges flag nothing is generated and NoError is
                 // returned.
-                if (paramsChallenge.CheckForMask(ChallengesParamsHelper.ParamMask.GenerateChallenges))
+                if (paramsChallenge.CheckForMask(ChallengesParamsHelper.ParamMask.NumberChallenges))
                 {
                     onChallengesRequest?.Invoke();
 

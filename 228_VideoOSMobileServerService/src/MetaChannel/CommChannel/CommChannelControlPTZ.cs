@@ -18,8 +18,8 @@ namespace VideoOS.Mobile.Server.Service.MetaChannel.CommChannel
         {
             var error = ErrorCodes.OK;
            
-            var ptzParam = new PtzParams(tCommand, PtzParamsHelper.Params.AllParams);
-            error = ptzParam.CheckForMask(PtzParamsHelper.ParamMask.Functionality) ? ErrorCodes.OK : ErrorCodes.CameraNotFound;
+            var ptzParam = new PtzParams(tCommand, (uint)PtzParamsHelper.ParamMask.All);
+            error = ptzParam.CheckForMask(PtzParamsHelper.ParamMask.CameraId) ? ErrorCodes.OK : ErrorCodes.CameraNotFound;
             if (error == ErrorCodes.OK)
             {
                 var camera = _context.UserContext.Configuration.GetItem(ptzParam.CameraId, Kind.Camera);

@@ -20,8 +20,8 @@ namespace VideoOS.Mobile.Server.Service.MetaChannel.CommChannel
         /// <param name="tCommand">Command</param>
         public ErrorCodes ProcessCommandPauseStream(Command tCommand, string tChannelId, Mobile.MetaChannel.IInputResponse iResponse)
         {
-            VideoParams tVideoParams = new VideoParams(tCommand, VideoParamsHelper.ComParams.VideoId, true);
-            var error = tVideoParams.CheckVideoStreamParams(VideoParamsHelper.ComParams.VideoId);
+            VideoParams tVideoParams = new VideoParams(tCommand, (uint)StreamParamsHelper.StreamParamMask.StreamID, true);
+            var error = tVideoParams.CheckStreamParams((uint)StreamParamsHelper.StreamParamMask.StreamID);
             if (error == ErrorCodes.OK)
             {
                 error = _iVideoChannels.DoesSupport<IVideoOutChannel>(tVideoParams.VideoId, delegate(IVideoOutChannel channel)
@@ -38,8 +38,8 @@ namespace VideoOS.Mobile.Server.Service.MetaChannel.CommChannel
         /// <param name="tCommand">Command</param>
         public ErrorCodes ProcessCommandResumeStream(Command tCommand, string tChannelId, Mobile.MetaChannel.IInputResponse iResponse)
         {
-            VideoParams tVideoParams = new VideoParams(tCommand, VideoParamsHelper.ComParams.VideoId, true);
-            var error = tVideoParams.CheckVideoStreamParams(VideoParamsHelper.ComParams.VideoId);
+            VideoParams tVideoParams = new VideoParams(tCommand, (uint)StreamParamsHelper.StreamParamMask.StreamID, true);
+            var error = tVideoParams.CheckStreamParams((uint)StreamParamsHelper.StreamParamMask.StreamID);
             if (error == ErrorCodes.OK)
             {
                 _iVideoChannels.DoesSupport<IVideoOutChannel>(tVideoParams.VideoId, delegate(IVideoOutChannel channel)
@@ -56,8 +56,8 @@ namespace VideoOS.Mobile.Server.Service.MetaChannel.CommChannel
         /// <param name="tCommand">Command</param>
         public ErrorCodes ProcessCommandNextStreamFrame(Command tCommand, string tChannelId, Mobile.MetaChannel.IInputResponse iResponse)
         {
-            VideoParams tVideoParams = new VideoParams(tCommand, VideoParamsHelper.ComParams.VideoId, true);
-            var error = tVideoParams.CheckVideoStreamParams(VideoParamsHelper.ComParams.VideoId);
+            VideoParams tVideoParams = new VideoParams(tCommand, (uint)StreamParamsHelper.StreamParamMask.StreamID, true);
+            var error = tVideoParams.CheckStreamParams((uint)StreamParamsHelper.StreamParamMask.StreamID);
             if (error == ErrorCodes.OK)
             {
                 _iVideoChannels.DoesSupport<IVideoOutChannel>(tVideoParams.VideoId, delegate(IVideoOutChannel channel)
@@ -75,8 +75,8 @@ namespace VideoOS.Mobile.Server.Service.MetaChannel.CommChannel
         {
             ErrorCodes error, cmd;
             {
-                VideoParams tVideoParams = new VideoParams(tCommand, VideoParamsHelper.ComParams.All - VideoParamsHelper.ComParams.Sample, false);
-                error = tVideoParams.CheckVideoStreamParams(VideoParamsHelper.ComParams.VideoId);
+                VideoParams tVideoParams = new VideoParams(tCommand, (uint)StreamParamsHelper.VideoParamMask.All, false);
+                error = tVideoParams.CheckStreamParams((uint)StreamParamsHelper.StreamParamMask.StreamID);
                 if (error == ErrorCodes.OK)
                 {
                     VideoChannel.IVideoChannel videoChannel = null;
@@ -92,7 +92,7 @@ namespace VideoOS.Mobile.Server.Service.MetaChannel.CommChannel
                         });
                     DataChannelsManager<IVideoChannel>.DoesSupport<VideoChannel.IPtzChannel>(videoChannel, delegate(IPtzChannel ptzChannel)
                         {
-                            ptzChannel.PtzParams = new PtzParams(tCommand, PtzParamsHelper.Params.AllParams);
+                            ptzChannel.PtzParams = new PtzParams(tCommand, (uint)PtzParamsHelper.ParamMask.All);
                         });
 
                     error = cmd;

@@ -54,7 +54,7 @@ namespace VideoOS.Mobile.Server.Service.MetaChannel.Helpers
             {
                 // Any channel that is not VideoChannelOut, or whose params are not VideoParams,
                 // yields null here and is skipped.
-                if (((keyValuePair.Value as VideoChannelOut)?.StreamParams as VideoParams)?.StreamType == StreamParamsHelper.StreamType.FragmentedMp4)
+                if (((keyValuePair.Value as VideoChannelOut)?.StreamParams as VideoParams)?.StreamType == StreamParamsHelper.StreamType.FragmentedMP4)
                 {
                     DeleteDataChannel(keyValuePair.Key);
                 }

@@ -231,7 +231,7 @@ namespace VideoOS.Mobile.Server.Service.VideoChannel.QoSTracker
                                                                           newParams.FPS, newParams.CompressionLvl, newParams.ResamplingTag));
             }
             //  if the param is supplied, create if needed Qos, use it to transverse quality param based on demand
-            if (newParams.CheckForMask(VideoParamsHelper.ParamMask.FPS) && !Math.AreEqual(newParams.FPS, 0.0) && !Math.AreEqual(newParams.FPS, _fpsQualityParam.CurrentValue))
+            if (newParams.CheckForMask(StreamParamsHelper.VideoParamMask.FPS) && !Math.AreEqual(newParams.FPS, 0.0) && !Math.AreEqual(newParams.FPS, _fpsQualityParam.CurrentValue))
             {
                 _qosMethod.OnNewParam(ParamType.FPS, newParams.FPS);
                 // The method may clamp the request, for example to a limit set by
@@ -244,7 +244,7 @@ namespace VideoOS.Mobile.Server.Service.VideoChannel.QoSTracker
                 }
             }
 
-            if (newParams.CheckForMask(VideoParamsHelper.ParamMask.Quality) && !Math.AreEqual(newParams.CompressionLvl, 0.0) && !Math.AreEqual(newParams.CompressionLvl, _jpegQualityParam.CurrentValue))
+            if (newParams.CheckForMask(StreamParamsHelper.StreamParamMask.ComprLvl) && !Math.AreEqual(newParams.CompressionLvl, 0.0) && !Math.AreEqual(newParams.CompressionLvl, _jpegQualityParam.CurrentValue))
             {
                 // Quality is always reported as changed once it differs, even when the method
                 // keeps the requested value.
@@ -253,7 +253,7 @@ namespace VideoOS.Mobile.Server.Service.VideoChannel.QoSTracker
                 updatedParam = false;
             }
 
-            if (newParams.CheckForMask(VideoParamsHelper.ParamMask.Size))
+            if (newParams.CheckForMask(StreamParamsHelper.VideoParamMask.DstStrides))
             {
                 Size requested = new Size(newParams.DestWidth, newParams.DestHeight);
                 Size corrected = new Size();
