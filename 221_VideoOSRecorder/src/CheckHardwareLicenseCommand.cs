@@ -161,7 +161,7 @@ namespace VideoOS.Recorder
 							// devices still report IsStarted.
 							foreach (IDevice dev in hw.Devices.Where(d => d.IsStarted))
 							{
-								recorder.RuleEngine.AddTriggerEvent(new TriggerEvent(dev.Id, BuiltInEventTypes.EventIDs.DeviceLicenseRemoved));
+								recorder.RuleEngine.AddTriggerEvent(new TriggerEvent(dev.Id, VideoOS.Common.Integration.Definition.Event.BuiltInEventTypes.EventIDs.DeviceLicenseRemoved));
 							}
 
 							string hwName = recorder.ConfigurationDatasetHolder.FindHardwareDisplayName(hw.Id);
@@ -210,7 +210,7 @@ namespace VideoOS.Recorder
 							Recorder.Instance.Logger.LogWarning("Device not licensed. Id: {0}; Error: {1}", device.Id, le.Message);
 							recorder.Engine.DriverManager.SetDeviceError(device.Id, true);
 							recorder.Engine.DriverManager.SetDeviceLicensed(device.Id, false);//Must be after error is reported, because error state is NOT a part of IDevice.
-							recorder.RuleEngine.AddTriggerEvent(new TriggerEvent(device.Id, BuiltInEventTypes.EventIDs.DeviceLicenseRemoved));
+							recorder.RuleEngine.AddTriggerEvent(new TriggerEvent(device.Id, VideoOS.Common.Integration.Definition.Event.BuiltInEventTypes.EventIDs.DeviceLicenseRemoved));
 
 							string deviceName = recorder.ConfigurationDatasetHolder.FindDeviceDisplayName(device.Id);
 							RecorderLogManager.Instance.AddLogEntry(LogEntryId.LicenseDeviceUnlicensed, new[] { deviceName });

@@ -60,6 +60,8 @@ namespace VideoOS.Common.Integration.Command
         StorageExists = 13,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         FilterDeviceIdsToThoseWithoutMediaOnRecorder = 14,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        VerifyArchiveOnline = 15,
     }
 
     /// <summary>

@@ -75,6 +75,15 @@ namespace VideoOS.Common.Integration.Configuration
             }
         }
 
+        /// <summary>
+        /// The stream of a reference id, if the configuration holds it.
+        /// </summary>
+        public bool TryGetByReferenceId(Guid streamReferenceId, out StreamInfo streamInfo)
+        {
+            streamInfo = _streams.Find(s => s.StreamReferenceId == streamReferenceId);
+            return streamInfo != null;
+        }
+
         public string SaveXml()
         {
             return _document?.OuterXml ?? string.Empty;
@@ -178,6 +187,11 @@ namespace VideoOS.Common.Integration.Configuration
         /// True when the stream is the device's default live stream ("livedefault").
         /// </summary>
         public bool LiveDefault => IsTrue("livedefault");
+
+        /// <summary>
+        /// True when the stream runs live whether or not it is viewed ("livemode" Always).
+        /// </summary>
+        public bool LiveRunAlways => string.Equals(_element["livemode"]?.InnerText, "Always", StringComparison.OrdinalIgnoreCase);
 
         /// <summary>
         /// True when the stream is the primary recorded track of a hosted device ("primarytrack").

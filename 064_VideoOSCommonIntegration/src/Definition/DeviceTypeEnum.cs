@@ -17,5 +17,12 @@ namespace VideoOS.Common.Integration.Definition
         InputUnit = Input,
         RelayOutput = Output,
         SpeakerChannel = AudioOutput,
+        // Kinds the recording server's (221) image server and pipeline also name: a whole
+        // hardware, any kind, a cluster, and two device types of one make whose audio it delays.
+        All,
+        Hardware,
+        Cluster,
+        iPIX_Megapixel,
+        iPIX_OmniMountSub,
     }
 }

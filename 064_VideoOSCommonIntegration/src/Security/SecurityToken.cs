@@ -161,6 +161,20 @@ namespace VideoOS.Common.Integration.Security
             ManagementClientToken = managementClientToken;
         }
 
+        /// <summary>
+        /// A token whose grant the issuing server could not give (unavailable), as it was handed in.
+        /// </summary>
+        public SecurityToken(string token, bool isUnavailable)
+            : this(null, token, DateTime.UtcNow, new TimeSpan())
+        {
+            IsUnavailable = isUnavailable;
+        }
+
+        /// <summary>
+        /// True for a token that the issuing server could not give.
+        /// </summary>
+        public bool IsUnavailable { get; private set; }
+
         private static string NewToken(string lanAddress, string wanAddress)
         {
             string lan = lanAddress;

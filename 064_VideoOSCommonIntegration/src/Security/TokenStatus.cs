@@ -20,6 +20,10 @@ namespace VideoOS.Common.Integration.Security
         /// <summary>
         /// Token status is unavailable.
         /// </summary>
-        Unavailable
+        Unavailable,
+        /// <summary>
+        /// The token's user is refused here (a standby server's primary rejects it).
+        /// </summary>
+        Forbidden
     }
 }

@@ -337,7 +337,7 @@ namespace VideoOS.Recorder.WebServer
                 return null;
             }
 
-            var index = _currentGopInfo.Gop.FindFrameIndex(requestTime, GopMediaSearchCriteria.NextKeyFrameRecord, true);
+            var index = _currentGopInfo.Gop.FindFrameIndex(requestTime, GopMediaSearchCriteria.After, true);
 
             return SetFrame(index);
         }
@@ -377,7 +377,7 @@ namespace VideoOS.Recorder.WebServer
         public FrameInfo HandleNext(DateTime requestTime, GenericGop gop, TimeSlice dtPrev, TimeSlice dtNext,
             long? sequenceNumber, int? motionLevel)
         {
-            var index = gop.FindFrameIndex(requestTime, GopMediaSearchCriteria.NextKeyFrameRecord, true);
+            var index = gop.FindFrameIndex(requestTime, GopMediaSearchCriteria.After, true);
 
             return SetFrame(index, gop, dtPrev, dtNext, sequenceNumber, motionLevel);
         }
@@ -426,7 +426,7 @@ namespace VideoOS.Recorder.WebServer
                 return null;
             }
 
-            var index = _currentGopInfo.Gop.FindFrameIndex(requestTime, GopMediaSearchCriteria.PreviousKeyFrameRecord, true);
+            var index = _currentGopInfo.Gop.FindFrameIndex(requestTime, GopMediaSearchCriteria.Before, true);
 
             return SetFrame(index);
         }
@@ -465,7 +465,7 @@ namespace VideoOS.Recorder.WebServer
         public FrameInfo HandlePrevious(DateTime requestTime, GenericGop gop, TimeSlice dtPrev, TimeSlice dtNext,
             long? sequenceNumber, int? motionLevel)
         {
-            var index = gop.FindFrameIndex(requestTime, GopMediaSearchCriteria.PreviousKeyFrameRecord, true);
+            var index = gop.FindFrameIndex(requestTime, GopMediaSearchCriteria.Before, true);
 
             return SetFrame(index, gop, dtPrev, dtNext, sequenceNumber, motionLevel);
         }

@@ -162,7 +162,7 @@ namespace VideoOS.Recorder.WebServer
         private Guid _requestedFeedId = Guid.Empty;
         private Guid _requestedStreamId = Guid.Empty;
         private Guid _requestedTrackId = Guid.Empty;
-        private VideoOS.Common.Integration.Definition.DeviceTypeEnum _deviceType = VideoOS.Common.Integration.Definition.DeviceTypeEnum.None;
+        private VideoOS.Common.Integration.Definition.DeviceTypeEnum _deviceType = VideoOS.Common.Integration.Definition.DeviceTypeEnum.Unknown;
         private object _mediaStorageReaderLock = new object();
         private VideoOS.Common.Integration.Media.IMediaStorageReader _mediaStorageReader;
         private IMediaProcessingFactory _mediaProcessingFactory;
@@ -630,7 +630,7 @@ namespace VideoOS.Recorder.WebServer
             {
                 // Reset so that a failed device lookup on a repeated connect cannot keep the
                 // device type of an earlier success. Only the success path sets it again.
-                _deviceType = VideoOS.Common.Integration.Definition.DeviceTypeEnum.None;
+                _deviceType = VideoOS.Common.Integration.Definition.DeviceTypeEnum.Unknown;
                 VideoOS.Recorder.ObjectModel.IDevice device = _recorderEnvironment.DeviceProvider.GetDevice(_requestedFeedId);
 
                 // the three if's below can only be true if device is not null
@@ -667,7 +667,7 @@ namespace VideoOS.Recorder.WebServer
 
                 // _deviceType leaves None only when the device exists, is enabled, has a feed
                 // handler and has a valid track. So this branch is the full success case.
-                if (_deviceType != VideoOS.Common.Integration.Definition.DeviceTypeEnum.None)
+                if (_deviceType != VideoOS.Common.Integration.Definition.DeviceTypeEnum.Unknown)
                 {
                     // Security names must be resolved before the device is initialized, since the
                     // initialization and the later live and browse checks depend on them.
@@ -717,7 +717,7 @@ namespace VideoOS.Recorder.WebServer
                         WriteConnectResponse(requestId, false, "Unknown track", false);
                         return;
                     }
-                    // Reached only when every check passed but the device type maps to None.
+                    // Reached only when every check passed but the device type maps to Unknown.
                     WriteConnectResponse(requestId, false, "Unknown selection", false);
                 }
             }

@@ -909,36 +909,30 @@ namespace VideoOS.Recorder.WebServer
                 switch (mediaStreamInfo.VideoFrameInfo.Codec)
                 {
                     case VI.Media.Codec.Jpeg:
-                    case VI.Media.Codec.Mjpeg:
                         format = "JPEG";
                         break;
-                    case VI.Media.Codec.Mpeg:
-                    // PhotoJpeg is grouped with MPEG here, not with JPEG; clients see the wire
-                    // value "MPEG" for it.
-                    case VI.Media.Codec.PhotoJpeg:
+                    case VI.Media.Codec.Mpeg_1:
+                    case VI.Media.Codec.Mpeg_2:
                         format = "MPEG";
                         break;
-                    case VI.Media.Codec.Mpeg4:
-                    case VI.Media.Codec.MicrosoftMpeg4:
-                    case VI.Media.Codec.MicrosoftMpeg4V2:
-                    case VI.Media.Codec.NvMpeg4:
+                    case VI.Media.Codec.Mpeg_4:
+                    case VI.Media.Codec.Mpeg_4_SH:
+                    case VI.Media.Codec.Mpeg_4_ASP:
+                    case VI.Media.Codec.Mpeg_4_SP:
                         format = "MPEG4";
                         break;
                     case VI.Media.Codec.H263:
-                    case VI.Media.Codec.H263I:
+                    case VI.Media.Codec.H263_PP:
                         format = "H263";
                         break;
                     case VI.Media.Codec.H264:
                         format = "H264";
                         break;
-                    case VI.Media.Codec.Vc1:
+                    case VI.Media.Codec.VC1:
                         format = "VC1";
                         break;
                     case VI.Media.Codec.H265:
                         format = "H265";
-                        break;
-                    case VI.Media.Codec.Av1:
-                        format = "AV1";
                         break;
                 }
             }
