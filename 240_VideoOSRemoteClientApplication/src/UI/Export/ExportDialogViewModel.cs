@@ -287,8 +287,7 @@ namespace VideoOS.RemoteClient.Application.UI.Export {
         void HandleExportStart()
         {
             IOptionManager optionManager = _controllerManager.ApplicationController.OptionManager;
-            OpticalMediaRecorder.RecorderManager recorderManager = _controllerManager.ApplicationController.OpticalMediaRecorderManager;
-            ValidationResult validationResult = _exportDataValidator.ValidateExportData(optionManager, _exportViewModel, recorderManager);
+            ValidationResult validationResult = _exportDataValidator.ValidateExportDataFull(_exportViewModel, optionManager);
             // On a validation failure the dialog stays open and no password is asked for.
             if (validationResult != ValidationResult.OK)
             {

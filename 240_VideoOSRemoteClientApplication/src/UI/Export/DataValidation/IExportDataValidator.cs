@@ -25,8 +25,6 @@ namespace VideoOS.RemoteClient.Application.UI.Export.DataValidation
     /// </summary>
     public interface IExportDataValidator
     {
-        ValidationResult ValidateExportData(IOptionManager optionManager, IExportData exportData, OpticalMediaRecorder.RecorderManager recorderManager);
-
         string GetErrorMessage(ValidationResult validationResult);
 
         ValidationResult ValidateExportPath(IExportData exportData);

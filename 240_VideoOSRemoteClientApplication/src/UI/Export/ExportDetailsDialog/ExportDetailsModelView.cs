@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Windows;
 using VideoOS.RemoteClient.Application.Data.Export.Job;
 using VideoOS.RemoteClient.Application.Data.Export.Job.ExportTasks;
+using VideoOS.RemoteClient.Application.Data.Export.Job.ExportTasks.Common;
 using VideoOS.RemoteClient.Application.UI.Export.ExportDetailsDialog.resources;
 
 namespace VideoOS.RemoteClient.Application.UI.Export.ExportDetailsDialog

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
 using VideoOS.RemoteClient.Application.Data.Export.Job.ExportTasks;
+using VideoOS.RemoteClient.Application.Data.Export.Job.ExportTasks.Common;
 
 namespace VideoOS.RemoteClient.Application.UI.Export.ExportDetailsDialog
 {

@@ -3,7 +3,7 @@ namespace VideoOS.RemoteClient.Application.Data.Export.Job.ExportTasks
     /// <summary>
     /// Higher values mean more severe messages, so levels can be compared by number.
     /// </summary>
-    internal enum MessageLevel
+    public enum MessageLevel
     {
         Info = 1,
         ImportantInfo = 4,

@@ -32,6 +32,11 @@ namespace VideoOS.RemoteClient.Application.Data.Export.Job.ExportTasks.PlatformP
         /// <inheritdoc/>
         public event EventHandler<ProgressEventArgs> ProgressChanged;
 
+        /// <summary>
+        /// The plug-in's own exporter decides what it exports.
+        /// </summary>
+        public bool CanExport => true;
+
         #endregion
     }
 }

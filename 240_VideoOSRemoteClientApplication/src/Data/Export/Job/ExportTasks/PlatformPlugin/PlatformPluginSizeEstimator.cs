@@ -24,6 +24,11 @@ namespace VideoOS.RemoteClient.Application.Data.Export.Job.ExportTasks.PlatformP
         public event EventHandler<ProgressEventArgs> ProgressChanged;
 
         /// <summary>
+        /// The plug-in's own exporter decides what it exports; the estimate covers whatever it hands in.
+        /// </summary>
+        public bool CanExport => true;
+
+        /// <summary>
         /// Cancellation goes to the export manager, since this class keeps no running state of its
         /// own.
         /// </summary>

@@ -46,6 +46,11 @@ internal class SmartClientPlayerExporter : IFormatExporter, IDisposable
 
     public event EventHandler<ProgressEventArgs> ProgressChanged;
 
+    /// <summary>
+    /// The export task creates this exporter only for devices whose database export it has permitted (CanExportDevice).
+    /// </summary>
+    public bool CanExport => true;
+
     public int CurrentProgress
     {
         get
