@@ -36,6 +36,15 @@ namespace VideoOS.RemoteClient.Application.Data.Configuration
         }
 
         /// <summary>
+        /// Update the object based on a provided XmlNode (the client's form: all items, not forced).
+        /// </summary>
+        /// <param name="xmlNode">XmlNode that describes the object.</param>
+        internal virtual void Update(XmlNode xmlNode)
+        {
+            Update(xmlNode, null, false);
+        }
+
+        /// <summary>
         /// Update the object based on a provided XmlNode.
         /// </summary>
         /// <param name="xmlNode">XmlNode that describes the object.</param>
@@ -85,7 +94,7 @@ namespace VideoOS.RemoteClient.Application.Data.Configuration
         /// The check runs one way only. Keys present only in the other object are not looked at, so
         /// a subset compares as equal.
         /// </summary>
-        internal virtual bool CompareContent(PropertyClass property)
+        protected internal virtual bool CompareContent(PropertyClass property)
         {
             foreach (string key in _properties.Keys)
             {

@@ -84,7 +84,7 @@ namespace VideoOS.RemoteClient.Application.Data.Configuration
         /// Items that are not ConfigurationItemBase skip the field checks and go straight to the
         /// base comparison.
         /// </summary>
-        internal override bool CompareContent(PropertyClass item)
+        protected internal override bool CompareContent(PropertyClass item)
         {
             ConfigurationItemBase baseItem = item as ConfigurationItemBase;
             if (baseItem != null)

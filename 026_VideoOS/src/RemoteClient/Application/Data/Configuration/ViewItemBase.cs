@@ -138,7 +138,7 @@ namespace VideoOS.RemoteClient.Application.Data.Configuration
         /// The serialized item XML is compared first, and then the shared properties. The XML check
         /// is skipped when either side serializes to null.
         /// </summary>
-        internal override bool CompareContent(PropertyClass viewItem)
+        protected internal override bool CompareContent(PropertyClass viewItem)
         {
             if (viewItem is ViewItemBase otherViewItem)
             {
