@@ -19,7 +19,7 @@ namespace VideoOS.Common.Integration.Definition
         SpeakerChannel = AudioOutput,
         // Kinds the recording server's (221) image server and pipeline also name: a whole
         // hardware, any kind, a cluster, and two device types of one make whose audio it delays.
-        All,
+        All = Metadata + 1,
         Hardware,
         Cluster,
         iPIX_Megapixel,
