@@ -26,6 +26,7 @@ using VideoOS.RemoteClient.Application.Managers;
 using VideoOS.RemoteClient.Application.Managers.AutomaticRestart;
 using VideoOS.RemoteClient.Application.Managers.FileManagers;
 using VideoOS.RemoteClient.Application.Managers.SearchManagers;
+using VideoOS.RemoteClient.Application.Managers.StateManagers;
 using VideoOS.RemoteClient.Application.Managers.TimeZone;
 using VideoOS.RemoteClient.Application.PerformanceCounters;
 using VideoOS.RemoteClient.Application.resources;
