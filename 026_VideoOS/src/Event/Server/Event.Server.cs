@@ -1016,10 +1016,10 @@ namespace VideoOS.Event.Server
                             _eventIdList, _eventProcessor,
                             _auditLogger, _eventsTypeCache,
                             configRestApiClient, _esConfigurationChangedHandler, _itemRepository, _configFilterManager, ServerConfigManager.Instance,
-                            _eventConverter: commandServiceConverter,
-                            _stateEventConverter: new StateEventConverterWrapper(),
-                            _eventMessageConverter: new EventMessageConverterWrapper(),
-                            _corporateEventConverter: new CorporateEventConverter(),
+                            eventConverter: commandServiceConverter,
+                            stateEventConverter: new StateEventConverterWrapper(),
+                            eventMessageConverter: new EventMessageConverterWrapper(),
+                            corporateEventConverter: new CorporateEventConverter(),
                             logger: new LogWrapper(nameof(StatusAPIHandler)));
 
                     _initialItemStatusStatePusher =
@@ -1064,7 +1064,7 @@ namespace VideoOS.Event.Server
                         _visualElementAccessManager, _visualElementStatusCacheManager, _permissionManager, _itemRepository, new TypeConverterWrapper(), _auditLogger);
                     _visualElementStatusCalculator = new VisualElementStatusCalculator(_visualElementStorageDatabase, _visualElementStatusCacheManager, _visualElementAccessManager, _itemRepository, _serverController, _mapPlugInManager, _permissionManager, alarmClient, _accessControlManager, _moduleAuthorization, new LocalizationResourceWrapper(EventServerResources.ResourceManager), _configFilterManager);
                     //Add listener to sessioncache
-                    _sessionCacheManager.ApplyTransformers(new AccessControlUserIdTransformer(_accessControlManager));
+                    _sessionCacheManager.ApplyTransformers(new[] { new AccessControlUserIdTransformer(_accessControlManager) });
                     _vmoCredentialValidation =
                         new VmoCredentialValidation(userAuthentication, userAuthenticationAsync, userIdProvider);
                     _vmoAdminUserValidation =
@@ -1074,7 +1074,7 @@ namespace VideoOS.Event.Server
                     _reportDBManager =
                         new ReportDBManager(
                             alarmClient);
-                    var remoteReportRetrieverFactory = new RemoteReportRetrieverFactory(
+                    var remoteReportRetrieverFactory = new VideoOS.EventServer.Reporting.InterCommunication.RemoteReportRetrieverFactory(
                         _serverRegisteredServices, _serverChildSites, _intercommunicationCommandClientFactory,
                         _intercommunicationCommandTokenClientFactory, xpcoTokenRetrieverFactory,
                         new LogWrapper(nameof(RemoteReportRetrieverFactory)));
@@ -1122,7 +1122,7 @@ namespace VideoOS.Event.Server
                     var logWrapper = new LogWrapper("ESEnvironmentManager");
                     var esLogger = logWrapper;
                     var fqidProvider = new ServerFqidProvider(_vmsAddressResolver, esLogger);
-                    var registeredServicesHandler = new RegisteredServicesHandler();
+                    var registeredServicesHandler = new VideoOS.EventServer.Common.Domain.Registration.RegisteredServicesHandler();
                     var currentTokenProvider = new CurrentTokenProvider(packetHandlerProvider, fqidProvider);
                     // The domain name passed to EsConfiguration is deliberately empty here, not
                     // the _domainName field.

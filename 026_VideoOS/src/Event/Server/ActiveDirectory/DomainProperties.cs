@@ -6,6 +6,7 @@ using System.Globalization;
 using System.Text;
 
 using VideoOS.EventServer.Common.Infrastructure;
+using VideoOS.EventServer.Common.Infrastructure.ActiveDirectory;
 using System.Security.Principal;
 
 namespace VideoOS.Event.Server.ActiveDirectory

@@ -122,7 +122,7 @@ namespace VideoOS.Event.Server.Security
 
             // Copies the table, so later changes to the caller's dictionary do not affect this
             // instance. A duplicate key would throw.
-            namespaceIds.ForEach(kvp =>
+            namespaceIds.ToList().ForEach(kvp =>
             {
                 _namespaceIds.Add(kvp.Key, kvp.Value);
             });

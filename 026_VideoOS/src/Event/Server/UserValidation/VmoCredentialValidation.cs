@@ -218,7 +218,7 @@ namespace VideoOS.Event.Server.UserValidation
 						try
 						{
 							ActiveDirectoryAccessor accessor = new ActiveDirectoryAccessor(userId.LocalSid, userId.Domain, userId.AccountName,
-								Utils.NativeMethods.AccountType.SidTypeUser);
+								VideoOS.EventServer.Common.Infrastructure.ActiveDirectory.NativeMethods.AccountType.SidTypeUser);
 
 							accessor.QueryIdentity(true);
 						}
@@ -226,14 +226,14 @@ namespace VideoOS.Event.Server.UserValidation
 						{
 							Log.Debug(this, string.Format(CultureInfo.InvariantCulture, "Error getting identity for user: '{0}' using SID. Will attempt to lookup using account name.", userId.Name));
 
-							result = securityClient.ReadIdentities(SearchFactor.Name, new string[] { userId.AccountName }, QueryMembership.Membership);
+							result = securityClient.ReadIdentities(SearchFactor.AccountName, new string[] { userId.AccountName }, QueryMembership.Direct);
 						}
 
 						// Lookup by SID is used only when the name lookup did not run or gave
 						// nothing.
 						if (result == null && !string.IsNullOrEmpty(userId.LocalSid))
 						{
-							result = securityClient.ReadIdentities(SearchFactor.Sid, new string[] { userId.LocalSid }, QueryMembership.Membership);
+							result = securityClient.ReadIdentities(SearchFactor.Sid, new string[] { userId.LocalSid }, QueryMembership.Direct);
 						}
 						if (result != null && result.Length > 0 && result[0] != null)
 						{
