@@ -1,12 +1,8 @@
 using System;
 using VideoOS.RemoteClient.Application.Controllers;
-using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
 
 namespace VideoOS.RemoteClient.Application.Controllers
 {
-    using ApplicationController = VideoOS.RemoteClient.Application.Controllers.ApplicationController.ApplicationController;
-    using BrowseController = VideoOS.RemoteClient.Application.Controllers.BrowseController.BrowseController;
-
     /// <summary>
     /// Browse controller with its own application mode, used for asynchronous playback
     /// </summary>
