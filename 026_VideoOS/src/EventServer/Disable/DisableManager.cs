@@ -355,7 +355,7 @@ namespace VideoOS.EventServer.Disable
             if (baseItem != null)
             {
                 Guid kind = TypeConverter.GetKind(baseItem);
-                AuthorizationType authorization = _permissionManager.CheckPermission(userIds, kind, sourceId.ToString());
+                AuthorizationType authorization = _permissionManager.CheckReadPermission(userIds, kind, sourceId.ToString());
                 if (authorization == AuthorizationType.No || authorization == AuthorizationType.Unknown)
                 {
                     AccessControlUnit unit = null;
@@ -421,7 +421,7 @@ namespace VideoOS.EventServer.Disable
                     BaseItem baseItem1 = ItemStatus.getInstance().Item(sourceId.ToString());
                     if (baseItem1 != null)
                     {
-                        AuthorizationType authorization = _permissionManager.CheckPermission(userIds, TypeConverter.GetKind(baseItem1), baseItem1.Id);
+                        AuthorizationType authorization = _permissionManager.CheckReadPermission(userIds, TypeConverter.GetKind(baseItem1), baseItem1.Id);
                         if (authorization == AuthorizationType.No || authorization == AuthorizationType.Unknown)
                             foreach (DisableAlarmItem disableAlarmItem1 in baseItem1.DisableAlarmsItems)
                             {
@@ -452,7 +452,7 @@ namespace VideoOS.EventServer.Disable
             BaseItem baseItem = ItemStatus.getInstance().Item(sourceId.ToString());
             if (baseItem != null)
             {
-                AuthorizationType authorization = _permissionManager.CheckPermission(userIds, TypeConverter.GetKind(baseItem), baseItem.Id);
+                AuthorizationType authorization = _permissionManager.CheckReadPermission(userIds, TypeConverter.GetKind(baseItem), baseItem.Id);
                 if (authorization == AuthorizationType.No || authorization == AuthorizationType.Unknown)
                     foreach (DisableAlarmItem disableAlarmItem1 in baseItem.DisableAlarmsItems)
                     {
@@ -482,7 +482,7 @@ namespace VideoOS.EventServer.Disable
                     BaseItem baseItem1 = ItemStatus.getInstance().Item(sourceId.ToString());
                     if (baseItem1 != null)
                     {
-                        AuthorizationType authorization = _permissionManager.CheckPermission(userIds, TypeConverter.GetKind(baseItem1), baseItem1.Id);
+                        AuthorizationType authorization = _permissionManager.CheckReadPermission(userIds, TypeConverter.GetKind(baseItem1), baseItem1.Id);
                         if (authorization == AuthorizationType.No || authorization == AuthorizationType.Unknown)
                             foreach (SuppressStatusItem suppressStatusItem1 in baseItem1.SuppressStatusItems)
                             {
@@ -509,7 +509,7 @@ namespace VideoOS.EventServer.Disable
             BaseItem baseItem = ItemStatus.getInstance().Item(sourceId.ToString());
             if (baseItem != null)
             {
-                AuthorizationType authorization = _permissionManager.CheckPermission(userIds, TypeConverter.GetKind(baseItem), baseItem.Id);
+                AuthorizationType authorization = _permissionManager.CheckReadPermission(userIds, TypeConverter.GetKind(baseItem), baseItem.Id);
                 if (authorization == AuthorizationType.No || authorization == AuthorizationType.Unknown)
                     foreach (SuppressStatusItem suppressStatusItem1 in baseItem.SuppressStatusItems)
                     {

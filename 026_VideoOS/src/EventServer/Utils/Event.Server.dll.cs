@@ -20,7 +20,7 @@ namespace VideoOS.EventServer.Utils
             System.Guid kind = eventToCheck.EventSource?.Kind ?? VideoOS.Platform.Kind.TriggerEvent;
             // Access is granted only when CheckPermission returns the default AuthorizationType
             // value. Any other value denies it.
-            return _permissionManager.CheckPermission(user, kind, objectId.ToString(), true) == default(VideoOS.EventServer.Common.Domain.AuthorizationType);
+            return _permissionManager.CheckReadPermission(user, kind, objectId.ToString(), true) == default(VideoOS.EventServer.Common.Domain.AuthorizationType);
         }
     }
 }

@@ -20,19 +20,19 @@ namespace VideoOS.EventServer.Utils
 		{
 			// Each state has a pair of events; either event of the pair maps back to the same
 			// state. Unknown events give null.
-			if (triggeringEvent == EventLineGlobal.MotionDetected || triggeringEvent == EventLineGlobal.MotionStoped)
-				return StateGlobal.StateName_Motion;
+			if (triggeringEvent == EventMessages.MotionStarted || triggeringEvent == EventMessages.MotionStopped)
+				return ItemStates.Motion;
             // Camera and server connection events both map to the same no-connection state.
-            if (triggeringEvent == EventLineGlobal.CameraResponding || triggeringEvent == EventLineGlobal.CameraNotResponding)
-				return StateGlobal.StateName_ErrorNoConnection;
-			if (triggeringEvent == EventLineGlobal.ServerConnectionSuccessful || triggeringEvent == EventLineGlobal.ServerConnectionFailed)
-				return StateGlobal.StateName_ErrorNoConnection;
-			if (triggeringEvent == EventLineGlobal.Enabled || triggeringEvent == EventLineGlobal.Disabled)
-				return StateGlobal.StateName_Enabled;
-			if (triggeringEvent == EventLineGlobal.InputActivated || triggeringEvent == EventLineGlobal.InputDeactivated)
-				return StateGlobal.StateName_IOState;
-			if (triggeringEvent == EventLineGlobal.OutputActivated || triggeringEvent == EventLineGlobal.OutputDeactivated)
-				return StateGlobal.StateName_IOState;
+            if (triggeringEvent == EventMessages.CommunicationStarted || triggeringEvent == EventMessages.CommunicationError)
+				return ItemStates.ErrorNoConnection;
+			if (triggeringEvent == EventMessages.HardwareCommunicationStarted || triggeringEvent == EventMessages.HardwareCommunicationError)
+				return ItemStates.ErrorNoConnection;
+			if (triggeringEvent == EventMessages.Enabled || triggeringEvent == EventMessages.Disabled)
+				return ItemStates.Enabled;
+			if (triggeringEvent == EventMessages.InputActivated || triggeringEvent == EventMessages.InputDeactivated)
+				return ItemStates.IOState;
+			if (triggeringEvent == EventMessages.OutputActivated || triggeringEvent == EventMessages.OutputDeactivated)
+				return ItemStates.IOState;
 
 			return null;
 		}
@@ -60,36 +60,36 @@ namespace VideoOS.EventServer.Utils
 		public static string ConvertToEvent(string state, bool triggered, BaseItem item)
 		{
 			// Motion and enabled states need no item; they map the same for every item type.
-			if (state == StateGlobal.StateName_Motion)
+			if (state == ItemStates.Motion)
 			{
-				return triggered ? EventLineGlobal.MotionDetected : EventLineGlobal.MotionStoped;
+				return triggered ? EventMessages.MotionStarted : EventMessages.MotionStopped;
             }
             // The item type chooses between device and hardware events, so item must not be null
             // here.
-            if (state == StateGlobal.StateName_ErrorNoConnection)
+            if (state == ItemStates.ErrorNoConnection)
 			{
 				if (item == null)
 					throw new ArgumentNullException("item");
                 // All device types report through the camera responding events.
-                if (item.Type == ItemType.Camera || item.Type == ItemType.Microphone || item.Type == ItemType.Speaker || item.Type == ItemType.InputUnit || item.Type == ItemType.OutputUnit || item.Type == ItemType.Metadata)
-                    return triggered ? EventLineGlobal.CameraNotResponding : EventLineGlobal.CameraResponding;
+                if (item.Type == ItemType.Camera || item.Type == ItemType.Microphone || item.Type == ItemType.Speaker || item.Type == ItemType.InputUnit || item.Type == ItemType.OutputUnit || item.Type == ItemType.MetadataDevice)
+                    return triggered ? EventMessages.CommunicationError : EventMessages.CommunicationStarted;
                 if (item.Type == ItemType.Hardware)
-                    return triggered ? EventLineGlobal.ServerConnectionFailed : EventLineGlobal.ServerConnectionSuccessful;
+                    return triggered ? EventMessages.HardwareCommunicationError : EventMessages.HardwareCommunicationStarted;
             }
-            else if (state == StateGlobal.StateName_Enabled)
+            else if (state == ItemStates.Enabled)
 			{
-				return triggered ? EventLineGlobal.Enabled : EventLineGlobal.Disabled;
+				return triggered ? EventMessages.Enabled : EventMessages.Disabled;
 			}
-			else if (state == StateGlobal.StateName_IOState)
+			else if (state == ItemStates.IOState)
 			{
 				// Input and output units map to different events, so the item is required here
 				// too.
 				if (item == null)
 					throw new ArgumentNullException("item");
                 if (item.Type == ItemType.InputUnit)
-                    return triggered ? EventLineGlobal.InputActivated : EventLineGlobal.InputDeactivated;
+                    return triggered ? EventMessages.InputActivated : EventMessages.InputDeactivated;
                 if(item.Type == ItemType.OutputUnit)
-                    return triggered ? EventLineGlobal.OutputActivated : EventLineGlobal.OutputDeactivated;
+                    return triggered ? EventMessages.OutputActivated : EventMessages.OutputDeactivated;
 			}
 
 			// Also reached for a known state with an item type that has no mapping.

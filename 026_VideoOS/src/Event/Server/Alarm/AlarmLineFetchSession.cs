@@ -94,7 +94,7 @@ namespace VideoOS.Event.Server.Alarm
                     {
                         // First check is on the source object itself. Only Ok keeps the line, and
                         // results other than Ok and Error drop it without flagging anything.
-                        AuthorizationType permission = _permissionManager.CheckPermission(_userIds, fqid.Kind, fqid.ObjectId.ToString());
+                        AuthorizationType permission = _permissionManager.CheckReadPermission(_userIds, fqid.Kind, fqid.ObjectId.ToString());
                         if (permission == AuthorizationType.Ok)
                         {
                             AuthorizationType alarmPermission = AuthorizationType.Ok;
@@ -103,7 +103,7 @@ namespace VideoOS.Event.Server.Alarm
                             {
                                 // Access control sources need a second check against the alarm's
                                 // message id.
-                                alarmPermission = _permissionManager.CheckPermission(_userIds, fqid.Kind, updatedAlarmLine.AlarmLine.MessageId.ToString());
+                                alarmPermission = _permissionManager.CheckReadPermission(_userIds, fqid.Kind, updatedAlarmLine.AlarmLine.MessageId.ToString());
                             }
 
                             if (alarmPermission == AuthorizationType.Ok)

@@ -42,7 +42,7 @@ namespace VideoOS.Event.Server.Alarm
                     var fqid = LookupFQID(deviceStatistics.Key);
                     if (fqid != null)
                     {
-                        AuthorizationType permission = _permissionManager.CheckPermission(userIds, fqid.Kind, fqid.ObjectId.ToString());
+                        AuthorizationType permission = _permissionManager.CheckReadPermission(userIds, fqid.Kind, fqid.ObjectId.ToString());
 
                         if (permission == AuthorizationType.Ok)
                         {

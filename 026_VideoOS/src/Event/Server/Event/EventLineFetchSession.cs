@@ -99,7 +99,7 @@ namespace VideoOS.Event.Server.Event
                     VideoOS.Platform.FQID fqid = TypeConverter.GetFQID(entry.SourceId);
                     if (fqid != null)
                     {
-                        AuthorizationType authorization1 = _permissionManager.CheckPermission(_userIds, fqid.Kind,
+                        AuthorizationType authorization1 = _permissionManager.CheckReadPermission(_userIds, fqid.Kind,
                             fqid.ObjectId.ToString());
 
                         if (authorization1 == AuthorizationType.Ok)
@@ -112,7 +112,7 @@ namespace VideoOS.Event.Server.Event
                                 fqid.Kind == Platform.AccessControl.Internal.AccessControlKind.AccessControlEventSourceKind)
                             {
                                 authorization2 =
-                                    _permissionManager.CheckPermission(_userIds, fqid.Kind, entry.MessageId.ToString());
+                                    _permissionManager.CheckReadPermission(_userIds, fqid.Kind, entry.MessageId.ToString());
                             }
                             if (authorization2 == AuthorizationType.Ok)
                             {

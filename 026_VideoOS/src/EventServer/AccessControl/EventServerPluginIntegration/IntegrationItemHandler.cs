@@ -273,11 +273,11 @@ namespace VideoOS.EventServer.AccessControl.EventServerPluginIntegration
                     {
                         if (integrationItemInfo.StatusValid)
                         {
-                            return new Collection<MapAlarmContextMenu>(integrationItemInfo.ContextMenu.Where(x => PermissionManager.CheckPermission(userIds, x.TypeId, x.Id.ToString()) == AuthorizationType.Ok).Cast<MapAlarmContextMenu>().ToList());
+                            return new Collection<MapAlarmContextMenu>(integrationItemInfo.ContextMenu.Where(x => PermissionManager.CheckReadPermission(userIds, x.TypeId, x.Id.ToString()) == AuthorizationType.Ok).Cast<MapAlarmContextMenu>().ToList());
                         }
                         if (UpdateState(integrationItemInfo))
                         {
-                            return new Collection<MapAlarmContextMenu>(integrationItemInfo.ContextMenu.Where(x => PermissionManager.CheckPermission(userIds, x.TypeId, x.Id.ToString()) == AuthorizationType.Ok).Cast<MapAlarmContextMenu>().ToList());
+                            return new Collection<MapAlarmContextMenu>(integrationItemInfo.ContextMenu.Where(x => PermissionManager.CheckReadPermission(userIds, x.TypeId, x.Id.ToString()) == AuthorizationType.Ok).Cast<MapAlarmContextMenu>().ToList());
                         }
                     }
                 }

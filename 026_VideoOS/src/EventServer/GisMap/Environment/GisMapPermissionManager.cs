@@ -35,7 +35,7 @@ namespace VideoOS.EventServer.GisMap.Environment
         /// </summary>
         public override VideoOS.EventServer.GisMap.Services.Security.Data.AuthorizationType CheckAuthorization(Interface.Data.UserId[] userIds, Guid type, string id)
         {
-            AuthorizationType authorizationType = _permissionManager.CheckPermission(GisMapUserIdConverter.ConvertUserId(userIds), type, id);
+            AuthorizationType authorizationType = _permissionManager.CheckReadPermission(GisMapUserIdConverter.ConvertUserId(userIds), type, id);
 
             switch (authorizationType)
             {

@@ -120,7 +120,7 @@ namespace VideoOS.Event.Server.Map.Data
                         // Only children the user is allowed to see and whose status is not
                         // suppressed may raise the state; this filtered sequence is also what the
                         // alarm totals use further down.
-                        children = children.Where(x => _permissionManager.CheckPermission(_userIds, x.PlugInType, x.Id) == Rights.RightType.Allow && !x.HasSuppressStatusItem());
+                        children = children.Where(x => _permissionManager.CheckReadPermission(_userIds, x.PlugInType, x.Id) == Rights.RightType.Allow && !x.HasSuppressStatusItem());
                         foreach (PlugInItem pii in children)
                         {
                             mapPluginState = _mapPluginManager.GetItemOperationalState(pii.PlugInType, pii.Id);

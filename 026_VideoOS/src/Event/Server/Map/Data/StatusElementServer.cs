@@ -180,16 +180,16 @@ namespace VideoOS.Event.Server.Map.Data
                                                     switch (deviceItem.Type)
                                                     {
                                                         case ItemType.Camera:
-                                                            right = _permissionManager.CheckPermission(_userIds, Kind.Camera, deviceId, false);
+                                                            right = _permissionManager.CheckReadPermission(_userIds, Kind.Camera, deviceId, false);
                                                             break;
                                                         case ItemType.Microphone:
-                                                            right = _permissionManager.CheckPermission(_userIds, Kind.Microphone, deviceId, false);
+                                                            right = _permissionManager.CheckReadPermission(_userIds, Kind.Microphone, deviceId, false);
                                                             break;
                                                         case ItemType.Speaker:
-                                                            right = _permissionManager.CheckPermission(_userIds, Kind.Speaker, deviceId, false);
+                                                            right = _permissionManager.CheckReadPermission(_userIds, Kind.Speaker, deviceId, false);
                                                             break;
                                                         case ItemType.Output:
-                                                            right = _permissionManager.CheckPermission(_userIds, Kind.Output, deviceId, false);
+                                                            right = _permissionManager.CheckReadPermission(_userIds, Kind.Output, deviceId, false);
                                                             break;
                                                         default:
                                                             //Don't validate security on other items.

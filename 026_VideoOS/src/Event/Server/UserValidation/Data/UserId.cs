@@ -4,11 +4,12 @@ using System.Security.Principal;
 using System.Net;
 using System.ServiceModel;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace VideoOS.Event.Server.UserValidation.Data
 {
     [Serializable]
-    public class UserId
+    public class UserId : VideoOS.Common.UserAuthentication.IUser
     {
         private string _name;
         private string _sid;
@@ -180,6 +181,13 @@ namespace VideoOS.Event.Server.UserValidation.Data
         public virtual string Password { get; set; }
 
         public virtual Guid SystemId { get; set; }
+
+        // The same identity as the split libraries' IUser (275), which they take where this server hands its users on
+        VideoOS.Common.UserAuthentication.UserType VideoOS.Common.UserAuthentication.IUser.Type { get { return (VideoOS.Common.UserAuthentication.UserType)Type; } set { Type = (UserIdType)value; } }
+
+        string VideoOS.Common.UserAuthentication.IUser.Username { get { return UserName; } set { UserName = value; } }
+
+        bool VideoOS.Common.UserAuthentication.IUser.IsAdministrator => Roles.Contains(VideoOS.Platform.Util.SecurityAccess.AdministratorRoleId);
 
         public override bool Equals(object obj)
         {
