@@ -19,6 +19,8 @@ namespace VideoOS.Common.Integration.Drivers
 
         IDriverDevice[] GetDevicesByType(string deviceType);
 
+        IDriverDevice GetDeviceByHwid(DeviceHwid deviceHwid);
+
         Uri Uri { get; }
 
         string UserName { get; }

@@ -16,6 +16,24 @@ namespace VideoOS.Common.Integration.Drivers
         string SettingsAsXml { get; }
 
         IDeviceMetaDataLookup MetaDataLookup { get; set; }
+
+        // What the recording server (221) does with a driver's device: its log, its events, its
+        // index on the hardware, stopping it, its feed, new settings and custom commands.
+        IDeviceLog Log { get; set; }
+
+        event EventHandler<DriverEventArgs> DeviceDriverEvent;
+
+        int Index { get; }
+
+        void Stop();
+
+        void StartFeed();
+
+        void StopFeed();
+
+        void UpdateSettings(string settingsXml);
+
+        string CustomCommandWithResponse(string command, string parameter);
     }
 
     /// <summary>
