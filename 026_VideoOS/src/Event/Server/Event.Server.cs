@@ -1215,7 +1215,7 @@ namespace VideoOS.Event.Server
                     _systemMonitorStatePusher.Start();
 
 
-                    ClientValidator clientValidation = new ClientValidator(new EventsAndStatusLoggerWrapper(), _vmsAddressResolver, new OpenIdTokenHandlerFactory());
+                    ClientValidator clientValidation = new ClientValidator(new LogWrapper(nameof(ClientValidator)), _vmsAddressResolver, new OpenIdTokenHandlerFactory());
                     CommandServiceClient commandServiceClient = new CommandServiceClient(serverInfoHandler);
                     // The WebSocket server must be created before the ClearStatesForItems handler
                     // is attached; the handler checks for null in case the server is absent.
@@ -1911,7 +1911,7 @@ namespace VideoOS.Event.Server
             _accessControlManager?.AddUser(user);
 
             //Set a unique user id for basic users in order to prevent collisions later on
-            if (userEventArgs.User.Type == UserType.BasicUser || userEventArgs.User.Type == UserType.Claims)
+            if (userEventArgs.User.Type == UserType.BasicUser || userEventArgs.User.Type == UserType.AzureUser)
             {
                 if (userEventArgs.User.Sid != null && userEventArgs.User.Guid == Guid.Empty)
                 {
@@ -2172,7 +2172,7 @@ namespace VideoOS.Event.Server
                                     new VideoOS.EventServer.Common.Domain.ConfigHostAddress(new Uri(string.Format(
                                         CultureInfo.InvariantCulture, "http://{0}:{1}/", parameters.Address,
                                         parameters.Port)))), CredentialCache.DefaultNetworkCredentials,
-                            managementserver.Name, VideoOS.EventServer.Common.Domain.ConfigHost.ServerType.VideoOS);
+                            managementserver.Name, VideoOS.EventServer.Common.Domain.ConfigHost.ServerType.XPServer);
                     Log.Info("Server",
                         OemResources.ProductNameCorporate + " (or similar) detected, Alarm, Map and Access Control feature started");
                     return (true, "Succeeded", configHost);

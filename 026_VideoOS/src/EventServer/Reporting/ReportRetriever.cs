@@ -799,7 +799,7 @@ namespace VideoOS.EventServer.Reporting
 					#region Async slave communication
 					if (!host.GuidHost.Equals(primaryServerId))
 					{
-						if (host.Type.Equals(ConfigHost.ServerType.EventSlaveService))
+						if (host.Type.Equals(ConfigHost.ServerType.XPEventServerSlave))
 						{
 							// Each secondary server gets only its own host entry, so its error
 							// reports name just that server.
