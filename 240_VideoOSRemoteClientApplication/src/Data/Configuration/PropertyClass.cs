@@ -7,7 +7,7 @@ namespace VideoOS.RemoteClient.Application.Data.Configuration
     /// Base class for XmlNodeBased objects that wishes to implement a Key-Value based properties.
     /// Implement custom overloads of SetProperty and GetProperty if you require typed properties.
     /// </summary>
-    public abstract class PropertyClass
+    public abstract partial class PropertyClass
     {
         /// <summary>
         /// Properties collection.

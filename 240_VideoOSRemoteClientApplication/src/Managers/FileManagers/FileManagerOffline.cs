@@ -41,6 +41,7 @@ using VideoOS.Shared;
 using VideoOS.Shared.ServerAPI;
 using VideoOS.Utilities.Validation;
 using VideoOS.UI.Common.WPF.Annotations;
+using Group = VideoOS.RemoteClient.Application.Data.Configuration.Group;
 
 namespace VideoOS.RemoteClient.Application.Managers.FileManagers
 {

@@ -62,6 +62,7 @@ using ServerAPIConsts = VideoOS.Common.CommandApi.ServerAPIConsts;
 namespace VideoOS.RemoteClient.Application.UI.Panels.Controls
 {
     using Utilities = VideoOS.RemoteClient.Application.Common.Utilities;
+using Group = VideoOS.Shared.ServerAPI.Group;
 
     /// <summary>
     /// Interaction logic for SystemPanelControl.xaml
