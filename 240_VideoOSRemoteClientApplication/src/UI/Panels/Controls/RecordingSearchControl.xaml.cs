@@ -15,6 +15,7 @@ namespace VideoOS.RemoteClient.Application.UI.Panels.Controls
     using VideoOS.RemoteClient.Application.UI.Bookmark;
     using VideoOS.RemoteClient.Application.UI.Common.RecordingPreview;
     using VideoOS.RemoteClient.Application.UI.Export;
+    using VideoOS.RemoteClient.Application.UI.Panel.Controls.WPF;
     using VideoOS.Shared.ServerAPI;
     using VideoOS.UI.Common.Data;
     using VideoOS.UI.Common.Data.SequenceRetriever;
