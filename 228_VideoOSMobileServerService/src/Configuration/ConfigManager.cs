@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using VideoOS.Mobile.Log;
-using VideoOS.Mobile.Message;
 using VideoOS.Platform;
 using VideoOS.Platform.Util;
 using Environment = VideoOS.Platform.SDK.Environment;

@@ -54,6 +54,8 @@ namespace VideoOS.Mobile.Server.Service.Configuration
 
         public ThumbnailsConfigGroup Thumbnails { get; } = new ThumbnailsConfigGroup();
 
+        public HttpVideoChannelConfigGroup HttpVideoChannel { get; } = new HttpVideoChannelConfigGroup();
+
         /// <summary>
         /// The API gateway's routes: the "ProxyApiGateway" section of the configuration file; without one, a
         /// gateway that is off.
@@ -103,7 +105,7 @@ namespace VideoOS.Mobile.Server.Service.Configuration
             }
             var document = new XmlDocument();
             document.Load(path);
-            foreach (IConfigGroup group in new IConfigGroup[] { ManagementServer, HttpMetaChannel, HttpSecureMetaChannel, ServerSettings, GeneralSettings, ExportSettings, QoSTracker, Thumbnails })
+            foreach (IConfigGroup group in new IConfigGroup[] { ManagementServer, HttpMetaChannel, HttpSecureMetaChannel, ServerSettings, GeneralSettings, ExportSettings, QoSTracker, Thumbnails, HttpVideoChannel })
             {
                 foreach (var section in group.Items)
                 {

@@ -1,7 +1,6 @@
 using VideoOS.EventServer.Communication;
 using VideoOS.Mobile.Portable;
 using VideoOS.Mobile.Portable.MetaChannel.CommEntries;
-using VSExpections = VideoOS.Mobile.Server.Service.Utilities.Expections;
 
 namespace VideoOS.Mobile.Server.Service.Notifications
 {

@@ -3,8 +3,6 @@ using VideoOS.Mobile.CommonUtilities;
 using VideoOS.Mobile.Portable;
 using VideoOS.Mobile.Portable.MetaChannel;
 using VideoOS.Mobile.TwoStepsVerification.Common;
-using VideoOS.Mobile.TwoStepsVerification.Standard;
-using VSystem = VideoOS.Mobile.Server.Service.Utilities.VSystem;
 
 namespace VideoOS.Mobile.Server.Service.TwoStepsVerification
 {

@@ -2,7 +2,6 @@ using VideoOS.EventServer.Communication;
 using VideoOS.Mobile.Common;
 using VideoOS.Mobile.CommonUtilities;
 using VideoOS.Mobile.Management;
-using VideoOS.Mobile.Server.Service.Telemetry;
 using VideoOS.Common.Telemetry;
 
 namespace VideoOS.Mobile.Server.Service.Utilities

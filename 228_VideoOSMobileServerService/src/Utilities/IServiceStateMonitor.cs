@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using VideoOS.EventServer.Communication.Interfaces;
 using VideoOS.Mobile.Common;
 using VideoOS.Mobile.Management;
 

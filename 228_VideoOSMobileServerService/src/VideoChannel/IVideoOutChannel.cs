@@ -7,5 +7,7 @@ namespace VideoOS.Mobile.Server.Service.VideoChannel
         /// was processed.
         /// </summary>
         bool OnNextFrame (uint unTimeOutMs);
+
+        bool IsPaused { get; set; }
     }
 }

@@ -20,7 +20,7 @@ using AdaptiveStreaming = VideoOS.Platform.Util.AdaptiveStreaming;
 
 namespace VideoOS.Mobile.Server.Service.VideoChannel
 {
-    public class VideoChannelOut : BaseDataChannel<VideoParams, VideoData>, IParametrizedDataChannel<StreamParams>, IVideoOutChannel, IPlaybackChannel, IPtzChannel, IVideoOutChannelCarousel
+    public partial class VideoChannelOut : BaseDataChannel<VideoParams, VideoData>, IParametrizedDataChannel<StreamParams>, IVideoOutChannel, IPlaybackChannel, IPtzChannel, IVideoOutChannelCarousel
     {
         public ICarouselControl CarouselController { get; private set; }
 
@@ -82,6 +82,7 @@ namespace VideoOS.Mobile.Server.Service.VideoChannel
             {
                 _iHasAuditLogContext.AuditLogContext = auditLog;
             }
+            _userContext = auditLog;
 
             _supportExtendedRf = loginParams.ExtendedResampling;
 

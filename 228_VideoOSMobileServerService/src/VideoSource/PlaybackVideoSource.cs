@@ -10,7 +10,6 @@ using VideoOS.Mobile.Portable.MetaChannel.CommEntries;
 using VideoOS.Mobile.Portable.Utilities;
 using VideoOS.Mobile.Portable.VideoChannel;
 using VideoOS.Mobile.Portable.VideoChannel.Params;
-using VideoOS.Mobile.Server.Service.Transactions;
 using VideoOS.Platform.Messaging;
 using VideoOS.Platform.Live;
 using VSItem = VideoOS.Platform.Item;

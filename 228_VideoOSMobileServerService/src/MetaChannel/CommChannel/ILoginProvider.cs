@@ -5,10 +5,8 @@ using VideoOS.Mobile.Portable.MetaChannel.CommEntries;
 using VideoOS.Mobile.Portable.VideoChannel.Params;
 using VideoOS.Mobile.Server.Service.Notifications;
 using VideoOS.Mobile.Server.Service.TwoStepsVerification;
-using VideoOS.Mobile.SessionMembers;
 using VideoOS.Platform;
 using VideoOS.Platform.Login;
-using VLogger = VideoOS.Mobile.Portable.Logger;
 
 namespace VideoOS.Mobile.Server.Service.MetaChannel.CommChannel
 {

@@ -1,10 +1,7 @@
 using System;
 using System.Collections.Generic;
-using VideoOS.Mobile.ConfigurationItems;
 using VideoOS.Mobile.CommonUtilities;
 using VideoOS.Mobile.Portable;
-using VideoOS.Mobile.SDK.ConfigApi.BasicTypes;
-using VideoOS.Mobile.SDK.ConfigApi.MobileServerApi.ItemTypes;
 using VideoOS.Platform;
 
 namespace VideoOS.Mobile.Server.Service.MetaChannel.CommChannel

@@ -3,7 +3,6 @@ using VideoOS.Mobile.Portable;
 using VideoOS.Mobile.Portable.MetaChannel.CommEntries;
 using VideoOS.Mobile.Portable.VideoChannel.Params;
 using VideoOS.Mobile.Server.Service.MetaChannel.CommChannel;
-using VLogger = VideoOS.Mobile.Portable.Logger;
 
 namespace VideoOS.Mobile.Server.Service.MetaChannel.Helpers
 {

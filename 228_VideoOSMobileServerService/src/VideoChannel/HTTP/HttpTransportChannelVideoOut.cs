@@ -6,14 +6,11 @@ using System.Net;
 using VideoOS.Mobile.Server.Service.Configuration;
 using VideoOS.Mobile.Server.Service.Logging;
 using VideoOS.Mobile.TCP;
-using VideoOS.Mobile.Portable.MetaChannel.Commands;
 using VideoOS.Mobile.Portable.VideoChannel.Params;
 using VideoOS.Mobile.Server.Service.MetaChannel;
 using VideoOS.Mobile.Server.Service.VideoChannel;
 using VideoOS.Mobile.Server.Service.VideoChannel.Base;
-using VideoOS.Mobile.Server.Service.VideoChannel.Enums;
 using VideoOS.Mobile.Portable.VideoChannel;
-using VideoOS.Mobile.Stream.Client.Encoders;
 using VideoOS.Mobile.Utilities;
 using VideoOS.Mobile.Server.Service.WebSockets;
 
@@ -24,7 +21,7 @@ namespace VideoOS.Mobile.Server.Service.VideoChannel.HTTP
     /// Implements an http based video channel server side
     /// One instance of this class handles one client request thread and one camera
     /// </summary>
-    class HttpTransportChannelVideoOut : ITransportChannelVideoOut
+    class HttpTransportChannelVideoOut : ITransportChannelVideoOut, ITransportChannelStreamOut<VideoData>
     {
         private ChannelParams _channelParams;
         private ClientRequests _clientRequests;
@@ -52,7 +49,7 @@ namespace VideoOS.Mobile.Server.Service.VideoChannel.HTTP
 
             // Must come after ChannelParams is assigned, since the stream id is read from the
             // field the setter fills.
-            _baseVideoChannelOut = new BaseVideoChannelOut(_channelParams.StreamId, clientRequests, CommunicationManager.Instance.LiveMessageTimeOut);
+            _baseVideoChannelOut = new BaseVideoChannelOut(_channelParams, clientRequests, CommunicationManager.Instance.LiveMessageTimeOut);
             _baseVideoChannelOut.TimeoutCallback = OnTimeout;
 
             // Milliseconds are cast to uint; a configured timeout longer than uint range or
@@ -106,19 +103,24 @@ namespace VideoOS.Mobile.Server.Service.VideoChannel.HTTP
         /// later frames are not written to a dead response; the return value is false whenever an
         /// exception was caught.
         /// </summary>
+        public bool OnStreamData(object sender, IEnumerable<VideoData> streamData, object events)
+        {
+            return OnVideoData(sender, streamData, events);
+        }
+
         public bool OnVideoData(object sender, IEnumerable<VideoData> videoData, object events)
         {
             bool connectionStatus = false;
 
             try
             {            
-                BaseVideoChannelOut.OnData writeData = null;
+                OnData writeData = null;
                 if (_context != null && _context.Response != null)
                 {
                     writeData = _context.Response.WriteData;
                 }
 
-                connectionStatus = _baseVideoChannelOut.OnVideoData(writeData, videoData, events, (unTotalLen) =>
+                connectionStatus = _baseVideoChannelOut.OnStreamData(writeData, videoData, events, (unTotalLen) =>
                 {
                 } 
                 );

@@ -409,7 +409,7 @@ namespace VideoOS.Mobile.Server.Service.VideoChannel.QoSTracker
                 if (HadUpgradesSinceCritical)
                 {
                     var userSessionConnection = _trackedChannelOut.GetUserConnection();
-                    var logInfo = string.Format("User: {1}{0}VideoId: {2}{0}Cam: {3}{0}CPU(%): {4:d}{0}OutBand(KBps): {5:d}{0}ConnUsers: {6:d}", SystemLog.Logger.Separator, _trackedChannelOut.UserName, userSessionConnection.VideoId, _trackedChannelOut.CameraName, CpuMeterS.CpuUsagePercentage, userSessionConnection.OutputBandwidth.BandwidthInKB, 1);
+                    var logInfo = string.Format("User: {1}{0}VideoId: {2}{0}Cam: {3}{0}CPU(%): {4:d}{0}OutBand(KBps): {5:d}{0}ConnUsers: {6:d}", SystemLog.Logger.Separator, _trackedChannelOut.UserName, userSessionConnection.StreamId, _trackedChannelOut.CameraName, CpuMeterS.CpuUsagePercentage, userSessionConnection.OutputBandwidth.BandwidthInKB, 1);
                     SystemLog.LogStateError("Critical", "Critical quality level reached", logInfo);
                     HadUpgradesSinceCritical = false;
                 }

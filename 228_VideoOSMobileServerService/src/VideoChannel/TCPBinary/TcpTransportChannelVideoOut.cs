@@ -12,7 +12,6 @@ using VideoOS.Mobile.Server.Service.MetaChannel;
 using VideoOS.Mobile.Server.Service.Configuration;
 using VideoOS.Mobile.Server.Service.VideoChannel;
 using VideoOS.Mobile.Server.Service.VideoChannel.Base;
-using VideoOS.Mobile.Server.Service.VideoChannel.Enums;
 using VideoOS.Mobile.Server.Service.Logging;
 
 namespace VideoOS.Mobile.Server.Service.VideoChannel.TCPBinary
@@ -21,7 +20,7 @@ namespace VideoOS.Mobile.Server.Service.VideoChannel.TCPBinary
     /// Implements a tcp binary based video channel server side
     /// One instance of this class handles one client request thread and one camera
     /// </summary>
-    class TcpTransportChannelVideoOut : ITransportChannelVideoOut
+    class TcpTransportChannelVideoOut : ITransportChannelVideoOut, ITransportChannelStreamOut<VideoData>
     {
         private readonly TcpListenerExt _tcpListener;
         private ChannelParams _channelParams;
@@ -42,7 +41,7 @@ namespace VideoOS.Mobile.Server.Service.VideoChannel.TCPBinary
             _clientRequests = clientRequests;
             // Uses a fixed 30 second timeout instead of the communication manager value the HTTP
             // channel uses.
-            _baseVideoChannelOut = new BaseVideoChannelOut(_channelParams.StreamId, _clientRequests, new TimeSpan(0, 0, 30));
+            _baseVideoChannelOut = new BaseVideoChannelOut(_channelParams, _clientRequests, new TimeSpan(0, 0, 30));
             _baseVideoChannelOut.TimeoutCallback = OnTimeout;
         }
         
@@ -69,6 +68,11 @@ namespace VideoOS.Mobile.Server.Service.VideoChannel.TCPBinary
 
         public SendNextFrameRequest SendNextFrame { get; set; }
 
+        public bool OnStreamData(object sender, IEnumerable<VideoData> streamData, object events)
+        {
+            return OnVideoData(sender, streamData, events);
+        }
+
         public bool OnVideoData(object sender, IEnumerable<VideoData> videoData, object events)
         {
             bool connectionStatus = false;
@@ -77,7 +81,8 @@ namespace VideoOS.Mobile.Server.Service.VideoChannel.TCPBinary
             {
                 // Before any client connects the stream is null, and the base channel receives it
                 // as is. Exceptions are logged and reported as a false connection status.
-                connectionStatus = _baseVideoChannelOut.OnVideoData(_networkStream, videoData, events, null);
+                connectionStatus = _baseVideoChannelOut.OnStreamData(
+                    _networkStream != null ? (d, s, c, e) => _networkStream.Write(d, s, c) : (OnData)null, videoData, events, null);
             }
             catch (Exception exc)
             {

@@ -19,7 +19,8 @@ namespace VideoOS.Mobile.Server.Service.VideoChannel
     /// Wraps one client stream's transport channel. Frames and events are queued here and sent
     /// either by the sender thread (push) or on each client request (pull).
     /// </summary>
-    public class TransportChannelVideoOutWrapper : IDisposable, ITransportChannelVideoOutWrapper, IControl
+    public class TransportChannelStreamOutWrapper<TData> : IDisposable, ITransportChannelStreamOutWrapper<TData>, IControl
+        where TData : StreamData, new()
     {
         // default value
         private const int DefaultFrameQueueSizePush = 3; // 1 second long.  - HTTP PUSH only
@@ -33,7 +34,7 @@ namespace VideoOS.Mobile.Server.Service.VideoChannel
         private const int EventsQueueSize = 10;
 
         private bool _isPaused;
-        private ITransportChannelVideoOut _iTransportChannelVideoOut;
+        private ITransportChannelStreamOut<TData> _iTransportChannelVideoOut;
 
         private uint _framesReceived;
         private uint _framesSent;
@@ -65,8 +66,8 @@ namespace VideoOS.Mobile.Server.Service.VideoChannel
         /// Each item is one frame made of one or more VideoData parts; dropped items are freed
         /// through DisposeFrame.
         /// </summary>
-        private readonly ThreadSafeFrameQueue<IEnumerable<VideoData>> _framesQueue =
-            new ThreadSafeFrameQueue<IEnumerable<VideoData>>();
+        private readonly ThreadSafeFrameQueue<IEnumerable<TData>> _framesQueue =
+            new ThreadSafeFrameQueue<IEnumerable<TData>>();
 
         private readonly ThreadSafeFrameQueue<object> _eventsQueue = new ThreadSafeFrameQueue<Object>();
         // used by HTTP PULL only channels only
@@ -74,12 +75,12 @@ namespace VideoOS.Mobile.Server.Service.VideoChannel
 
         private ConnectionQualityMeter _outQualityMeter;
 
-        private VideoParams _videoParams;
+        private StreamParams _videoParams;
         private ChannelParams _channelParams;
 
         private bool _disposed;
 
-        public TransportChannelVideoOutWrapper(VideoParams videoParams, ChannelParams channelParams)
+        public TransportChannelStreamOutWrapper(StreamParams videoParams, ChannelParams channelParams)
         {
             // Must run before CreateActualChannel, since the client requests object it initializes
             // is handed to the transport channel.
@@ -90,18 +91,19 @@ namespace VideoOS.Mobile.Server.Service.VideoChannel
 
             // Set last so the sender thread is started or stopped only once the transport channel
             // exists.
-            VideoParams = videoParams;
+            StreamParams = videoParams;
         }
 
-        private void Initialize(VideoParams videoParams)
+        private void Initialize(StreamParams videoParams)
         {
             // guard against NULL check in destructor
-            _videoParams = new VideoParams();
+            _videoParams = new StreamParams();
             // Placeholder so the field is never null; CreateActualChannel replaces it with the
             // transport channel's parameters.
             _channelParams = new ChannelParams();
 
-            _clientRequests.Initialize(videoParams);
+            if (videoParams is VideoParams streamVideoParams)
+                _clientRequests.Initialize(streamVideoParams);
 
             _outQualityMeter = new ConnectionQualityMeter(new TimeSpan(0, 0, 5));
             _fpsMeter = new FpsMeter(new TimeSpan(0, 0, 5));
@@ -117,9 +119,9 @@ namespace VideoOS.Mobile.Server.Service.VideoChannel
             _framesQueueSize = DefaultFrameQueueSizePush;
 
             // The sender thread calls OnSenderThread in a loop but only runs once started, which
-            // the VideoParams setter or Start does for push.
+            // the StreamParams setter or Start does for push.
             _senderThread = new CycleTaskMember(OnSenderThread, null, null, 1);
-            _senderThread.Name = "TransportChannelVideoOutWrapper.OnSenderThread";
+            _senderThread.Name = "TransportChannelStreamOutWrapper.OnSenderThread";
 
             // Initial setting.
             var now = DateTime.UtcNow;
@@ -186,7 +188,7 @@ namespace VideoOS.Mobile.Server.Service.VideoChannel
             get { return _channelParams; }
         }
 
-        public VideoParams VideoParams
+        public StreamParams StreamParams
         {
             get { return _videoParams; }
             set
@@ -206,7 +208,7 @@ namespace VideoOS.Mobile.Server.Service.VideoChannel
                             _senderThread.WaitTaskToStop(1000);
                             break;
                         default:
-                            Log.Error("TransportChannelVideoOutWrapper.VideoParams(set)",
+                            Log.Error("TransportChannelStreamOutWrapper.StreamParams(set)",
                                       "Wrong Method Type : " + _videoParams.MethodType);
                             // An unknown method type is treated as pull, so the sender thread is
                             // stopped.
@@ -274,7 +276,7 @@ namespace VideoOS.Mobile.Server.Service.VideoChannel
             foreach (DisableWatchdogRuleConfig rule in InternalConfig.Config.HttpVideoChannel.Rules)
             {
                 if (!rule.IsActive() ||
-                    rule.VideoParams.CompareTo(VideoParams, rule.VideoParams.ParamMask) != 0)
+                    rule.VideoParams.CompareTo(StreamParams as VideoParams, rule.VideoParams.ParamMask) != 0)
                 {
                     continue;
                 }
@@ -340,7 +342,7 @@ namespace VideoOS.Mobile.Server.Service.VideoChannel
                     _iTransportChannelVideoOut.OnStopStreaming();
                 }
 
-                _senderThread.WaitTaskToStopExt(125);
+                _senderThread.WaitTaskToStop(125, true);
 
                 ClearEventsQueue();
                 ClearFramesQueue();
@@ -404,7 +406,7 @@ namespace VideoOS.Mobile.Server.Service.VideoChannel
         }
 
         /// <param name="data">The data.</param>
-        public int OnVideoData(IEnumerable<VideoData> data)
+        public int OnVideoData(IEnumerable<TData> data)
         {
             int frameCount = 0;
             try
@@ -420,7 +422,12 @@ namespace VideoOS.Mobile.Server.Service.VideoChannel
 
                 if (!_isPaused)
                 {
-                    frameCount = _framesQueue.Add(FramesQueueSize, data);
+                    // A video stream drops, when the queue is full, the frames before its newest
+                    // playable one.
+                    _framesQueue.FrameQueueSize = FramesQueueSize;
+                    frameCount = IsFramePlayabalePredicate != null
+                        ? _framesQueue.Add(data, IsFramePlayabalePredicate)
+                        : _framesQueue.Add(FramesQueueSize, data);
                 }
                 else
                 {
@@ -454,10 +461,10 @@ namespace VideoOS.Mobile.Server.Service.VideoChannel
         private bool CheckSendFunc()
         {
             bool sentFrame = false;
-            IEnumerable<VideoData> currItem = _framesQueue.Remove();
+            IEnumerable<TData> currItem = _framesQueue.Remove();
             if (null != currItem)
             {
-                float fps = _fpsMeter.FPS;
+                double fps = _fpsMeter.FPS;
 
                 if (null != _iTransportChannelVideoOut)
                 {
@@ -481,12 +488,12 @@ namespace VideoOS.Mobile.Server.Service.VideoChannel
             return sentFrame;
         }
 
-        private void DisposeFrame(IEnumerable<VideoData> currItem)
+        private void DisposeFrame(IEnumerable<TData> currItem)
         {
             VideoDataHelper.DisposeFrame(currItem);
         }
 
-        private void SendFrameDown(IEnumerable<VideoData> currItem)
+        private void SendFrameDown(IEnumerable<TData> currItem)
         {
             bool frameSent = false;
             // Any pending event goes with the frame; on failure both are put back in the queue for
@@ -494,7 +501,7 @@ namespace VideoOS.Mobile.Server.Service.VideoChannel
             object evt = _eventsQueue.Remove();
             if (null != _iTransportChannelVideoOut)
             {
-                frameSent = _iTransportChannelVideoOut.OnVideoData(this, currItem, evt);
+                frameSent = _iTransportChannelVideoOut.OnStreamData(this, currItem, evt);
             }
 
             if (frameSent)
@@ -538,15 +545,15 @@ namespace VideoOS.Mobile.Server.Service.VideoChannel
                 {
                     if ((null != currEvent) || ((now - _lastSentEventTimeUtc) >= timeFromLastEvent))
                     {
-                        VideoData videoData  = 
-                            new VideoData
+                        TData videoData  = 
+                            new TData
                                 {
                                     Content = new byte[] {},
                                     BeginTimeUtc = _jpegTimeOfLastSentFrame,
                                     EndTimeUtc = _jpegTimeOfLastSentFrame
                                 };
                         
-                        eventSent = _iTransportChannelVideoOut.OnVideoData(this, new VideoData[] { videoData }, currEvent);
+                        eventSent = _iTransportChannelVideoOut.OnStreamData(this, new TData[] { videoData }, currEvent);
                         // Set even when the send fails, so a failing keep-alive waits out the full
                         // interval before the next try.
                         _lastSentEventTimeUtc = now;
@@ -618,7 +625,7 @@ namespace VideoOS.Mobile.Server.Service.VideoChannel
             {
                 // Failure is only logged, so the transport field may be null after this; the code
                 // elsewhere checks for null.
-                _iTransportChannelVideoOut = VideoChannelOutHelper.CreateTransportChannel(tChParams, _clientRequests);
+                _iTransportChannelVideoOut = VideoChannelOutHelper.CreateTransportChannel(tChParams, _clientRequests) as ITransportChannelStreamOut<TData>;
                 _channelParams = _iTransportChannelVideoOut.ChannelParams;
 
                 _iTransportChannelVideoOut.ConnectionClose = ConnectionClosed;
@@ -633,7 +640,7 @@ namespace VideoOS.Mobile.Server.Service.VideoChannel
         /// <summary>
         /// The finalizer passes true, so it also calls Stop and touches other managed objects.
         /// </summary>
-        ~TransportChannelVideoOutWrapper()
+        ~TransportChannelStreamOutWrapper()
         {
             Dispose(true);
         }
@@ -671,5 +678,11 @@ namespace VideoOS.Mobile.Server.Service.VideoChannel
         public delegate void OnFrameSendDelegate();
 
         public OnFrameSendDelegate OnFrameSend;
+
+        /// <summary>
+        /// True for a frame that the client can play without the frames before it (a video key
+        /// frame); null keeps the newest frames whatever they hold.
+        /// </summary>
+        public Predicate<IEnumerable<TData>> IsFramePlayabalePredicate { get; set; }
     }
 }
