@@ -150,9 +150,9 @@ namespace VideoOS.Event.Server.WebService.Alarm
             {
                 CallWithUserValidation(user =>
                 {
-                    // The event is processed with audit logging enabled. The validated user is not
-                    // passed in.
-                    _eventProcessor.ProcessBaseEvent(baseEvent, logAuditMessage: true);
+                    // The event is processed with XPCO rule support, as the token service does. The
+                    // validated user is not passed in.
+                    _eventProcessor.ProcessBaseEvent(baseEvent, true);
                 });
             }
             catch (AlarmServiceFaultException e)
@@ -188,7 +188,7 @@ namespace VideoOS.Event.Server.WebService.Alarm
                     // The administrator flag is passed as false when there is no user. A missing
                     // alarm becomes a DatabaseMissingData fault rather than a null reply.
                     var result =
-                        _alarmRepository.GetAlarmByIdAsync(id, GetResultingUserIds(user), user?.IsAdministrator == true).GetAwaiter().GetResult();
+                        _alarmRepository.GetAlarmByIdAsync(id, GetResultingUserIds(user), user?.IsAdministrator == true, false).GetAwaiter().GetResult();
                     if (result == null)
                     {
                         throw new AlarmServiceFaultException("Reading alarm failed",
@@ -224,7 +224,7 @@ namespace VideoOS.Event.Server.WebService.Alarm
                 {
                     // No null check is made here. Whatever the repository returns for an unknown
                     // id goes back to the client.
-                    var result = _baseEventRepository.GetEvent(id, GetResultingUserIds(user), user.IsAdministrator);
+                    var result = _baseEventRepository.GetEvent(id, GetResultingUserIds(user), user.IsAdministrator, false);
                     return result;
                 });
             }
@@ -275,7 +275,7 @@ namespace VideoOS.Event.Server.WebService.Alarm
                 {
                     // Start 0 with count int.MaxValue asks for every snapshot of the alarm in one
                     // page.
-                    var result = _alarmSnapshotsRepository.GetSnapshotsAsync(id, 0, int.MaxValue, GetResultingUserIds(user), user.IsAdministrator).GetAwaiter()
+                    var result = _alarmSnapshotsRepository.GetSnapshotsAsync(id, 0, int.MaxValue, GetResultingUserIds(user), user.IsAdministrator, false).GetAwaiter()
                         .GetResult();
                     return result;
                 });
@@ -301,7 +301,7 @@ namespace VideoOS.Event.Server.WebService.Alarm
             {
                 CallWithUserValidation(user =>
                 {
-                    _alarmSnapshotsRepository.AttachSnapshotAsync(id, snapshot, GetResultingUserIds(user), user.IsAdministrator).GetAwaiter().GetResult();
+                    _alarmSnapshotsRepository.AttachSnapshotAsync(id, snapshot, GetResultingUserIds(user), user.IsAdministrator, false).GetAwaiter().GetResult();
                 });
             }
             catch (AlarmServiceFaultException e)
@@ -335,7 +335,7 @@ namespace VideoOS.Event.Server.WebService.Alarm
                     _alarmRepository.UpdateAlarm(id, null, WellKnownAlarmStates.InProgress.Number, 0,
                         DateTime.Now, formatedUserId, formatedUserId,
                         localId => _auditLogger.LogAcknowledgeAlarm(resultingUsers, id, localId),
-                        resultingUsers, user.IsAdministrator);
+                        resultingUsers, user.IsAdministrator, false);
                 });
             }
             catch (AlarmServiceFaultException e)
@@ -374,7 +374,7 @@ namespace VideoOS.Event.Server.WebService.Alarm
                     // another state are left as they are.
                     _alarmRepository.UpdateMultipleAlarmsState(updateObjectIds.ToArray(), WellKnownAlarmStates.New.Number,
                         WellKnownAlarmStates.InProgress.Number, null, DateTime.Now, formatedUserId, formatedUserId,
-                        GetResultingUserIds(user), user.IsAdministrator);
+                        GetResultingUserIds(user), user.IsAdministrator, false);
                 });
             }
             catch (AlarmServiceFaultException e)
@@ -411,7 +411,7 @@ namespace VideoOS.Event.Server.WebService.Alarm
                 {
                     string formatedUserId = UserIdFormatter.FormatUserId(user);
                     _alarmRepository.UpdateAlarm(id, values, formatedUserId, GetResultingUserIds(user),
-                        user.IsAdministrator);
+                        user.IsAdministrator, false);
                 });
             }
             catch (AlarmServiceFaultException e)
@@ -592,7 +592,7 @@ namespace VideoOS.Event.Server.WebService.Alarm
                                 _auditLogger.LogEditAlarmAssignedTo(users, id, localId, assignedTo);
                             if (!String.IsNullOrWhiteSpace(text))
                                 _auditLogger.LogEditAlarmComment(users, id, localId, text);
-                        }, users, user.IsAdministrator);
+                        }, users, user.IsAdministrator, false);
                 });
             }
             catch (AlarmServiceFaultException e)
@@ -627,7 +627,7 @@ namespace VideoOS.Event.Server.WebService.Alarm
                 {
                     string formatedUserId = UserIdFormatter.FormatUserId(user);
                     _alarmRepository.UpdateMultipleAlarmsState(updateObjectIds.ToArray(), oldState, newState,
-                        closeReason, time, assignedTo, formatedUserId, GetResultingUserIds(user), user?.IsAdministrator == true);
+                        closeReason, time, assignedTo, formatedUserId, GetResultingUserIds(user), user?.IsAdministrator == true, false);
                 });
             }
             catch (AlarmServiceFaultException e)
@@ -734,7 +734,7 @@ namespace VideoOS.Event.Server.WebService.Alarm
             {
                 // With no user, the administrator flag is false. Paging uses from and maxCount
                 // directly.
-                return CallWithUserValidation(user => _alarmRepository.GetAlarmsAsync(from, maxCount, filter, GetResultingUserIds(user), user?.IsAdministrator == true).GetAwaiter().GetResult());
+                return CallWithUserValidation(user => _alarmRepository.GetAlarmsAsync(from, maxCount, filter, GetResultingUserIds(user), user?.IsAdministrator == true, false).GetAwaiter().GetResult());
             }
             catch (AlarmServiceFaultException e)
             {
@@ -757,7 +757,7 @@ namespace VideoOS.Event.Server.WebService.Alarm
             {
                 _alarmsPerformanceCounters.AlarmRequestsPerSec.Increment();
                 // The search always starts at offset 0, and only maxCount limits the result.
-                return CallWithUserValidation(user => _alarmRepository.GetAlarmsWithRelatedHardware(0, maxCount, filter, GetResultingUserIds(user), user?.IsAdministrator == true));
+                return CallWithUserValidation(user => _alarmRepository.GetAlarmsWithRelatedHardware(0, maxCount, filter, GetResultingUserIds(user), user?.IsAdministrator == true, false));
             }
             catch (AlarmServiceFaultException e)
             {
@@ -869,7 +869,7 @@ namespace VideoOS.Event.Server.WebService.Alarm
                 return CallWithUserValidation(user =>
                 {
                     user.Location = GetIPAddress();
-                    return _eventLineRepository.GetEventLines(from, maxCount, filter, GetResultingUserIds(user), user?.IsAdministrator == true);
+                    return _eventLineRepository.GetEventLines(from, maxCount, filter, GetResultingUserIds(user), user?.IsAdministrator == true, false);
                 });
             }
             catch (AlarmServiceFaultException e)
@@ -896,7 +896,7 @@ namespace VideoOS.Event.Server.WebService.Alarm
             {
                 // Materialized into a List inside the validated call, so the repository
                 // enumeration finishes before the method returns.
-                return CallWithUserValidation(user => _alarmStatisticsRepository.GetStatistics(GetResultingUserIds(user), user?.IsAdministrator == true)
+                return CallWithUserValidation(user => _alarmStatisticsRepository.GetStatistics(GetResultingUserIds(user), user?.IsAdministrator == true, false)
                     .ToList());
             }
             catch (AlarmServiceFaultException e)
@@ -926,7 +926,7 @@ namespace VideoOS.Event.Server.WebService.Alarm
             try
             {
                 var result = CallWithUserValidation(user => _alarmHistoryRepository.GetAllHistoryAsync(id, GetResultingUserIds(user),
-                    user?.IsAdministrator == true).GetAwaiter().GetResult());
+                    user?.IsAdministrator == true, false).GetAwaiter().GetResult());
 
                 // Copies the history into an array for the contract's return type.
                 return result.ToArray();
@@ -951,7 +951,7 @@ namespace VideoOS.Event.Server.WebService.Alarm
             try
             {
                 var result = CallWithUserValidation(user => _alarmHistoryRepository.GetAllHistoryAsync(id, GetResultingUserIds(user),
-                    user?.IsAdministrator == true).GetAwaiter().GetResult().ToArray());
+                    user?.IsAdministrator == true, false).GetAwaiter().GetResult().ToArray());
 
                 // Each history entry can expand into several AlarmUpdate items. The results are
                 // concatenated in history order.
@@ -1073,7 +1073,7 @@ namespace VideoOS.Event.Server.WebService.Alarm
                 {
                     user.Location = GetIPAddress();
                     var result =
-                        _eventLineRepository.GetEventCount(parameters.SearchGroup, GetResultingUserIds(user), user.IsAdministrator);
+                        _eventLineRepository.GetEventCount(parameters.SearchGroup, GetResultingUserIds(user), user.IsAdministrator, false);
 
                     return result.ToAsync(callback, asyncState);
                 });
@@ -1116,7 +1116,7 @@ namespace VideoOS.Event.Server.WebService.Alarm
                 return CallWithUserValidation(user =>
                 {
                     user.Location = GetIPAddress();
-                    var result = _baseEventRepository.GetEventsAsync(parameters.EventIds, GetResultingUserIds(user), user.IsAdministrator);
+                    var result = _baseEventRepository.GetEventsAsync(parameters.EventIds, GetResultingUserIds(user), user.IsAdministrator, false);
                     return result.ToAsync(callback, asyncState);
                 });
             }

@@ -177,7 +177,7 @@ namespace VideoOS.Event.Server.WebService.Alarm
                     // The event is read through the user's resulting ids and administrator flag,
                     // so a user without rights to it gets what the repository returns for that
                     // case, not a fault from here.
-                    return _baseEventRepository.GetEvent(id, GetResultingUserIds(user), user.IsAdministrator);
+                    return _baseEventRepository.GetEvent(id, GetResultingUserIds(user), user.IsAdministrator, false);
                 }
                 else
                     throw new AlarmServiceFaultException("Invalid authentication", AlarmFaultType.UnreachableAlarmService);
@@ -481,7 +481,7 @@ namespace VideoOS.Event.Server.WebService.Alarm
                     user.Location = GetIPAddress();
                     // The user is known to be non-null in this branch, so the administrator flag
                     // comes straight from the user.
-                    return _eventLineRepository.GetEventLines(from, maxCount, filter, GetResultingUserIds(user), user?.IsAdministrator ?? false);
+                    return _eventLineRepository.GetEventLines(from, maxCount, filter, GetResultingUserIds(user), user?.IsAdministrator ?? false, false);
                 }
                 else
                     throw new AlarmServiceFaultException("Invalid authentication", AlarmFaultType.UnreachableAlarmService);
@@ -567,7 +567,7 @@ namespace VideoOS.Event.Server.WebService.Alarm
                     // catch blocks below; errors inside the running query reach the caller through
                     // EndGetEventLines2.
                     return _eventLineRepository
-                        .GetEventLines(searchFilter, GetResultingUserIds(user), user?.IsAdministrator ?? false)
+                        .GetEventLines(searchFilter, GetResultingUserIds(user), user?.IsAdministrator ?? false, false)
                         .ToAsync(callback, asyncState);
                 }
                 else
@@ -631,7 +631,7 @@ namespace VideoOS.Event.Server.WebService.Alarm
                     // The count uses only the search group from the parameters, filtered by the
                     // user's ids and administrator flag.
                     return _eventLineRepository
-                        .GetEventCount(parameters.SearchGroup, GetResultingUserIds(user), user.IsAdministrator)
+                        .GetEventCount(parameters.SearchGroup, GetResultingUserIds(user), user.IsAdministrator, false)
                         .ToAsync(callback, asyncState);
                 }
                 else
@@ -690,7 +690,7 @@ namespace VideoOS.Event.Server.WebService.Alarm
                     // The events are looked up by the given ids, limited by the user's ids and
                     // administrator flag.
                     return _baseEventRepository
-                        .GetEventsAsync(parameters.EventIds, GetResultingUserIds(user), user.IsAdministrator)
+                        .GetEventsAsync(parameters.EventIds, GetResultingUserIds(user), user.IsAdministrator, false)
                         .ToAsync(callback, asyncState);
                 }
                 else

@@ -232,5 +232,14 @@ namespace VideoOS.Event.Server.WebService.Alarm
         /// </summary>
         [System.Runtime.Serialization.EnumMemberAttribute()]
         InvalidAuthentication = 8,
+
+        // The names the alarm command services beside it use (no contract members: a fault goes out under the value's
+        // name above); InvalidArgument is the type of their "Invalid authentication" fault, as they say.
+        InternalError = Unknown,
+        Internal = Unknown,
+        UnreachableAlarmService = InvalidAuthentication,
+        InvalidArgument = InvalidAuthentication,
+        SessionNotFound = UnknownSession,
+        DatabaseMissingData = DbRead,
     }
 }
