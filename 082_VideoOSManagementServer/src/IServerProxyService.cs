@@ -70,21 +70,21 @@ namespace VideoOS.Management.Server
 		MarkedDataResult[] MarkedDataDelete(string token, Guid[] markedDataIds);
 
 		[OperationContract]
-		MarkedData MarkedDataGet(string token, Guid markedDataId);
+		VideoOS.WebService.Common.ServerCommandService.MarkedData MarkedDataGet(string token, Guid markedDataId);
 
 		/// <summary>
 		/// Results are paged through pageIndex and pageSize, and ordered by sortOrder and
 		/// sortAscending.
 		/// </summary>
 		[OperationContract]
-		MarkedData[] MarkedDataSearch(string token, Guid[] deviceIds, string searchText, string[] users, DateTime createdFromTime, DateTime createdToTime, DateTime markedDataFromTime, DateTime markedDataToTime, DateTime tagTimeFromTime, DateTime tagTimeToTime, DateTime retentionExpireFrom, DateTime retentionExpireTo, int pageIndex, int pageSize, SortOrderOption sortOrder, bool sortAscending);
+		VideoOS.WebService.Common.ServerCommandService.MarkedData[] MarkedDataSearch(string token, Guid[] deviceIds, string searchText, string[] users, DateTime createdFromTime, DateTime createdToTime, DateTime markedDataFromTime, DateTime markedDataToTime, DateTime tagTimeFromTime, DateTime tagTimeToTime, DateTime retentionExpireFrom, DateTime retentionExpireTo, int pageIndex, int pageSize, SortOrderOption sortOrder, bool sortAscending);
 
 		/// <summary>
 		/// Adds flags that choose which fields searchText applies to, plus separate header and
 		/// description filters. MarkedDataSearch stays alongside it so older clients keep working.
 		/// </summary>
 		[OperationContract]
-		MarkedData[] MarkedDataSearch2(string token, Guid[] deviceIds, string searchText, bool searchHeader, bool searchDescription, bool searchReference, bool searchUser, string headerFilter, string descriptionFilter, string[] users, DateTime createdFromTime, DateTime createdToTime, DateTime markedDataFromTime, DateTime markedDataToTime, DateTime tagTimeFromTime, DateTime tagTimeToTime, DateTime retentionExpireFrom, DateTime retentionExpireTo, int pageIndex, int pageSize, SortOrderOption sortOrder, bool sortAscending);
+		VideoOS.WebService.Common.ServerCommandService.MarkedData[] MarkedDataSearch2(string token, Guid[] deviceIds, string searchText, bool searchHeader, bool searchDescription, bool searchReference, bool searchUser, string headerFilter, string descriptionFilter, string[] users, DateTime createdFromTime, DateTime createdToTime, DateTime markedDataFromTime, DateTime markedDataToTime, DateTime tagTimeFromTime, DateTime tagTimeToTime, DateTime retentionExpireFrom, DateTime retentionExpireTo, int pageIndex, int pageSize, SortOrderOption sortOrder, bool sortAscending);
 
 		[OperationContract]
 		bool RecordingServerContainMarkedData(string recordingServerId);
@@ -103,7 +103,7 @@ namespace VideoOS.Management.Server
 		RestrictedMediaResult RestrictedMediaDelete(Guid id);
 
 		[OperationContract]
-		RestrictedMedia[] QueryAll();
+		VideoOS.WebService.Common.ServerCommandService.RestrictedMedia[] QueryAll();
 
 		/// <summary>
 		/// Live restriction calls take only device ids and a start time.

@@ -1354,7 +1354,7 @@ namespace VideoOS.Management.Server
             }
         }
 
-        public MarkedData MarkedDataGet(string token, Guid markedDataId)
+        public VideoOS.WebService.Common.ServerCommandService.MarkedData MarkedDataGet(string token, Guid markedDataId)
         {
             CheckConnect();
             try
@@ -1376,7 +1376,7 @@ namespace VideoOS.Management.Server
         /// The first search version always searches header, description, reference and user, with
         /// no header or description filter. MarkedDataSearch2 exposes these as parameters.
         /// </summary>
-        public MarkedData[] MarkedDataSearch(string token, Guid[] deviceIds, string searchText, string[] users, DateTime createdFromTime, DateTime createdToTime, DateTime markedDataFromTime, DateTime markedDataToTime, DateTime tagTimeFromTime, DateTime tagTimeToTime, DateTime retentionExpireFrom, DateTime retentionExpireTo, int pageIndex, int pageSize, SortOrderOption sortOrder, bool sortAscending)
+        public VideoOS.WebService.Common.ServerCommandService.MarkedData[] MarkedDataSearch(string token, Guid[] deviceIds, string searchText, string[] users, DateTime createdFromTime, DateTime createdToTime, DateTime markedDataFromTime, DateTime markedDataToTime, DateTime tagTimeFromTime, DateTime tagTimeToTime, DateTime retentionExpireFrom, DateTime retentionExpireTo, int pageIndex, int pageSize, SortOrderOption sortOrder, bool sortAscending)
         {
             CheckConnect();
             try
@@ -1408,7 +1408,7 @@ namespace VideoOS.Management.Server
             }
         }
 
-        public MarkedData[] MarkedDataSearch2(string token, Guid[] deviceIds, string searchText, bool searchHeader, bool searchDescription, bool searchReference, bool searchUser, string headerFilter, string descriptionFilter, string[] users, DateTime createdFromTime, DateTime createdToTime, DateTime markedDataFromTime, DateTime markedDataToTime, DateTime tagTimeFromTime, DateTime tagTimeToTime, DateTime retentionExpireFrom, DateTime retentionExpireTo, int pageIndex, int pageSize, SortOrderOption sortOrder, bool sortAscending)
+        public VideoOS.WebService.Common.ServerCommandService.MarkedData[] MarkedDataSearch2(string token, Guid[] deviceIds, string searchText, bool searchHeader, bool searchDescription, bool searchReference, bool searchUser, string headerFilter, string descriptionFilter, string[] users, DateTime createdFromTime, DateTime createdToTime, DateTime markedDataFromTime, DateTime markedDataToTime, DateTime tagTimeFromTime, DateTime tagTimeToTime, DateTime retentionExpireFrom, DateTime retentionExpireTo, int pageIndex, int pageSize, SortOrderOption sortOrder, bool sortAscending)
         {
             CheckConnect();
             try
@@ -1515,7 +1515,7 @@ namespace VideoOS.Management.Server
             }
         }
 
-        public RestrictedMedia[] RestrictedMediaQueryAll()
+        public VideoOS.WebService.Common.ServerCommandService.RestrictedMedia[] RestrictedMediaQueryAll()
         {
             CheckConnect();
             try

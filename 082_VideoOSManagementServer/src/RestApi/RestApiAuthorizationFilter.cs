@@ -9,6 +9,9 @@ using VideoOS.IdentityServer.Common.Handlers;
 
 namespace VideoOS.Management.Server.RestApi
 {
+    // The server's Task class (VideoOS.Management.Server.Task) hides the framework's in this namespace.
+    using Task = System.Threading.Tasks.Task;
+
     /// <summary>
     /// Reads a bearer token from the Authorization header and sets the request principal;
     /// ChallengeAsync adds a Bearer challenge to unauthorized responses.
