@@ -1105,11 +1105,11 @@ namespace VideoOS.Recorder
                         new LogItem(LogResources.Field_ResourceName, logEntry.SourceName),
                         new LogItem(LogResources.Field_Description, VideoOS.Common.Integration.Properties.LogDefinitions.ResourceManager.GetString(logEntryIdString, culture), logEntry.Arguments),
                         new LogItem(LogResources.Field_ResourceLocation, auditEntry.ResourceLocation),
-                        new LogItem(LogResources.Field_ResourceType, auditEntry.ResourceType, VideoOS.Common.Integration.Properties.LogDefinitions.ResourceManager),
+                        new LogItem(LogResources.Field_ResourceType, auditEntry.ResourceTypeValue, VideoOS.Common.Integration.Properties.LogDefinitions.ResourceManager),
                         new LogItem(LogResources.Field_LocationIPAddress, auditEntry.Location),
                         new LogItem(LogResources.Field_UserName, auditEntry.UserCredentials),
-                        new LogItem(LogResources.Field_AuditType, auditEntry.AuditType, VideoOS.Common.Integration.Properties.LogDefinitions.ResourceManager),
-                        new LogItem(LogResources.Field_AccessGranted, auditEntry.AccessGranted, LogResources.ResourceManager)
+                        new LogItem(LogResources.Field_AuditType, auditEntry.AuditTypeValue, VideoOS.Common.Integration.Properties.LogDefinitions.ResourceManager),
+                        new LogItem(LogResources.Field_AccessGranted, auditEntry.AccessGrantedValue, LogResources.ResourceManager)
                     });
 
                 return;
@@ -1128,11 +1128,11 @@ namespace VideoOS.Recorder
                         new LogItem(LogResources.Field_ResourceId, logEntry.SourceId),
                         new LogItem(LogResources.Field_ResourceName, logEntry.SourceName),
                         new LogItem(LogResources.Field_Description, VideoOS.Common.Integration.Properties.LogDefinitions.ResourceManager.GetString(logEntryIdString, culture), logEntry.Arguments),
-                        new LogItem(LogResources.Field_SourceType, ruleEntry.SourceType, VideoOS.Common.Integration.Properties.LogDefinitions.ResourceManager),
+                        new LogItem(LogResources.Field_SourceType, ruleEntry.SourceTypeValue, VideoOS.Common.Integration.Properties.LogDefinitions.ResourceManager),
                         new LogItem(LogResources.Field_EventTypeId, ruleEntry.EventTypeId),
                         new LogItem(LogResources.Field_EventType, ruleEntry.EventType),
                         new LogItem(LogResources.Field_GeneratorId, ruleEntry.GeneratorId),
-                        new LogItem(LogResources.Field_GeneratorType, ruleEntry.GeneratorType, VideoOS.Common.Integration.Properties.LogDefinitions.ResourceManager),
+                        new LogItem(LogResources.Field_GeneratorType, ruleEntry.GeneratorTypeValue, VideoOS.Common.Integration.Properties.LogDefinitions.ResourceManager),
                         new LogItem(LogResources.Field_GeneratorName, ruleEntry.GeneratorName),
                         new LogItem(LogResources.Field_RuleName, ruleEntry.RuleName),
                         new LogItem(LogResources.Field_ServiceName, ruleEntry.ServiceName)
@@ -1154,7 +1154,7 @@ namespace VideoOS.Recorder
                         new LogItem(LogResources.Field_ResourceId, systemEntry.SourceId),
                         new LogItem(LogResources.Field_ResourceName, systemEntry.SourceName),
                         new LogItem(LogResources.Field_Description, VideoOS.Common.Integration.Properties.LogDefinitions.ResourceManager.GetString(logEntryIdString, culture), logEntry.Arguments),
-                        new LogItem(LogResources.Field_SourceType, systemEntry.SourceType, VideoOS.Common.Integration.Properties.LogDefinitions.ResourceManager),
+                        new LogItem(LogResources.Field_SourceType, systemEntry.SourceTypeValue, VideoOS.Common.Integration.Properties.LogDefinitions.ResourceManager),
                         new LogItem(LogResources.Field_EventTypeId, systemEntry.EventTypeId),
                         new LogItem(LogResources.Field_EventType, systemEntry.EventType),
                     });

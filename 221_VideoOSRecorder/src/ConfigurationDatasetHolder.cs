@@ -3125,7 +3125,7 @@ namespace VideoOS.Recorder
             using (_rwLock.ReaderLock)
             {
                 // The plugin id goes straight into a DataTable filter expression.
-                string filter = string.Format(CultureInfo.InvariantCulture, "GeneratorType='{0}' AND IDGenerator='{1}'", EventGeneratorType.RecorderPluginEvent, pluginId);
+                string filter = string.Format(CultureInfo.InvariantCulture, "GeneratorType='{0}' AND GeneratorID='{1}'", EventGeneratorType.RecorderPlugin, pluginId);
                 ConfigurationDataSet.EventTypesRow[] rows = (ConfigurationDataSet.EventTypesRow[])_configurationDataSet.EventTypes.Select(filter);
                 int i = 0;
                 var plugEventList = new Guid[rows.Length];
@@ -3145,7 +3145,7 @@ namespace VideoOS.Recorder
         {
             using (_rwLock.ReaderLock)
             {
-                string filter = string.Format(CultureInfo.InvariantCulture, "GeneratorType='{0}' OR GeneratorType='{1}' OR GeneratorType='{2}'", EventGeneratorType.DeviceEvent, EventGeneratorType.RecorderPluginEvent, EventGeneratorType.HardwareDriverPlugin);
+                string filter = string.Format(CultureInfo.InvariantCulture, "GeneratorType='{0}' OR GeneratorType='{1}' OR GeneratorType='{2}'", EventGeneratorType.Device, EventGeneratorType.RecorderPlugin, EventGeneratorType.DriverHardware);
                 ConfigurationDataSet.EventTypesRow[] rows = (ConfigurationDataSet.EventTypesRow[])_configurationDataSet.EventTypes.Select(filter);
                 int i = 0;
                 var devEventList = new Guid[rows.Length];

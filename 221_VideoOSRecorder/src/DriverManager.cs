@@ -292,9 +292,9 @@ namespace VideoOS.Recorder
             if (e != null && reloadedHardware.Length > 0)
             {
                 string reloadedHardwareList = string.Join(", ", reloadedHardware);
-                RecorderLogManager.Instance.AddLogEntry(4710, Path.GetFileName(e.DriverDllName), reloadedHardwareList);
+                RecorderLogManager.Instance.AddLogEntry(VideoOS.Common.Integration.LogEntryId.DeviceDriverProxyFailure, Path.GetFileName(e.DriverDllName), reloadedHardwareList);
 
-                recorder.AuditAndSystemLogger.SystemLog(Microsoft.Extensions.Logging.LogLevel.Error, 4710,
+                recorder.AuditAndSystemLogger.SystemLog(Microsoft.Extensions.Logging.LogLevel.Error, VideoOS.Common.Integration.LogEntryId.DeviceDriverProxyFailure,
                         recorder.LogRecorderId, recorder.LogRecorderName,
                         VideoOS.Common.Integration.SourceType.Recorder, () => { return LogDefinitions.DeviceDriverProxyFailure; },
                         Path.GetFileName(e.DriverDllName), reloadedHardwareList);

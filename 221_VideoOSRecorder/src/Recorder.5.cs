@@ -262,7 +262,7 @@ namespace VideoOS.Recorder
                 switch (e.StorageType)
                 {
                     case StorageType.RecordingStorage:
-                        CreateStorageAvailabilitySystemLogEntry(LogEntryId.DatabaseDiskAvailable,
+                        CreateStorageAvailabilitySystemLogEntry(LogEntryId.MediaDatabaseStorageAvailable,
                             BuiltInEventTypes.EventIDs.DatabaseDiskAvailable,
                             storage, LogLevel.Information);
 
@@ -271,7 +271,7 @@ namespace VideoOS.Recorder
                             storage);
                         break;
                     case StorageType.ArchiveStorage:
-                        CreateStorageAvailabilitySystemLogEntry(LogEntryId.ArchiveDiskAvailable,
+                        CreateStorageAvailabilitySystemLogEntry(LogEntryId.ArchiveDatabaseStorageAvailable,
                             BuiltInEventTypes.EventIDs.ArchiveDiskAvailable,
                             storage, LogLevel.Information);
 
@@ -290,7 +290,7 @@ namespace VideoOS.Recorder
                 switch (e.StorageType)
                 {
                     case StorageType.RecordingStorage:
-                        CreateStorageAvailabilitySystemLogEntry(LogEntryId.DatabaseDiskUnavailable,
+                        CreateStorageAvailabilitySystemLogEntry(LogEntryId.MediaDatabaseStorageUnavailable,
                             BuiltInEventTypes.EventIDs.DatabaseDiskUnavailable,
                             storage, LogLevel.Error);
 
@@ -299,7 +299,7 @@ namespace VideoOS.Recorder
                             storage);
                         break;
                     case StorageType.ArchiveStorage:
-                        CreateStorageAvailabilitySystemLogEntry(LogEntryId.ArchiveDiskUnavailable,
+                        CreateStorageAvailabilitySystemLogEntry(LogEntryId.ArchiveDatabaseStorageUnavailable,
                             BuiltInEventTypes.EventIDs.ArchiveDiskUnavailable,
                             storage, LogLevel.Error);
 

@@ -638,6 +638,12 @@ namespace VideoOS.Recorder.ObjectModel
 
         public string DriverProxyName { get; private set; }
 
+        /// <summary>
+        /// The driver proxy the hardware's driver runs in, as a proxy failure names it: the
+        /// configured one, as the driver is loaded with it.
+        /// </summary>
+        public string ActualProxyName => DriverProxyName;
+
         public void SendHardwareState()
         {
             // Passing a null old state makes listeners receive the full current state. It also

@@ -63,7 +63,7 @@ namespace VideoOS.Recorder.RuleActions
             if (text.IndexOf("$EventName$", StringComparison.Ordinal) != -1)
             {
                 text = text.Replace("$EventName$", "{" + i.ToString(CultureInfo.InvariantCulture) + "}");
-                al.Add(LogEntryAlias.AliasType.SourceName);
+                al.Add(LogEntryAlias.AliasType.EventName);
                 i++;
             }
             if (text.IndexOf("$DeviceName$", StringComparison.Ordinal) != -1)
@@ -110,7 +110,7 @@ namespace VideoOS.Recorder.RuleActions
             }
 
             // All name lookups and formatting are skipped unless the text log is enabled.
-            if (RecorderLogManager.IsLogEnabled(LogType.TextLog))
+            if (RecorderLogManager.IsLogEnabled(LogType.RuleLog))
             {
                 // An unknown event type falls back to EventConfigurationInfo.None, so the
                 // SourceType and DisplayName reads below are never made on a null value.
@@ -140,7 +140,7 @@ namespace VideoOS.Recorder.RuleActions
                                 // affects the numeric indexes.
                                 parameters.Add(triggerEvent.Time.ToString(CultureInfo.CurrentCulture));
                                 break;
-                            case LogEntryAlias.AliasType.SourceName:
+                            case LogEntryAlias.AliasType.EventName:
                                 parameters.Add(eventConfig.DisplayName);
                                 break;
                             case LogEntryAlias.AliasType.DeviceName:
@@ -168,7 +168,7 @@ namespace VideoOS.Recorder.RuleActions
                 // These defaults are logged when the event has no definition or when its generator
                 // fields are missing or do not parse.
                 Guid generatorId = Guid.Empty;
-                EventGeneratorType generatorType = EventGeneratorType.DRARIVELPlugin;
+                EventGeneratorType generatorType = EventGeneratorType.DRARIVEL;
                 string generatorName = string.Empty;
                 if (triggerEvent.Definition != null)
                 {
@@ -212,7 +212,7 @@ namespace VideoOS.Recorder.RuleActions
                 }
 
                 LogEntryRule logEntry = new LogEntryRule(
-                    LogEntryId.RuleLogEvent,
+                    LogEntryId.GenericRule,
                     _recorder.DisplayName,
                     triggerEvent.SourceId,
                     eventConfig.SourceType,
@@ -230,7 +230,7 @@ namespace VideoOS.Recorder.RuleActions
                 // uses it.
                 RecorderLogManager.Instance.AddLogEntry(logEntry);
                 _auditAndSystemLogger.RuleLog(
-                    LogEntryId.RuleLogEvent,
+                    LogEntryId.GenericRule,
                     triggerEvent.SourceId,
                     sourceName,
                     eventConfig.SourceType,

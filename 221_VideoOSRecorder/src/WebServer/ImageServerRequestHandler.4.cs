@@ -475,7 +475,7 @@ namespace VideoOS.Recorder.WebServer
                 _recorderEnvironment.LogManager.AddLogEntry(logEntry);
 
                 _recorderEnvironment.AuditAndSystemLogger.Log(
-                    LogEntryId.RecordingSequencesAccess,
+                    LogEntryId.AuditRecordingSequencesRequested,
                     _requestedFeedId,
                     _device.Name,
                     RecorderInfo.DisplayName,
