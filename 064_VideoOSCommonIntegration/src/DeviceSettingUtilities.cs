@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using VideoOS.Common.Integration.Definition;
 
 namespace VideoOS.Common.Integration
@@ -17,6 +18,7 @@ namespace VideoOS.Common.Integration
         {
             _driverSettings = settings ?? throw new ArgumentNullException(nameof(settings));
             _section = new DeviceHwid(deviceType, deviceIndex).Text;
+            _ptzSection = new DevicePtzHwid(deviceType, deviceIndex).Text;
         }
 
         /// <summary>
@@ -104,6 +106,27 @@ namespace VideoOS.Common.Integration
             {
                 string xml = GetPtzValue(TypeReferenceIds.PtzPresetConfiguration);
                 return xml != null && DevicePresetConfiguration.LoadXml(xml).Internal?.CanLoadFromDevice == true;
+            }
+        }
+
+        /// <summary>
+        /// The PTZ control settings of the device: those of its PTZ section whose value is a control element.
+        /// </summary>
+        public PtzSetting[] PtzControls
+        {
+            get
+            {
+                var controls = new List<PtzSetting>();
+                if (_ptzSection != null && _driverSettings.HasSection(_ptzSection))
+                {
+                    foreach (string name in _driverSettings.GetSectionSettingNames(_ptzSection))
+                    {
+                        string value = _driverSettings.Get(_ptzSection, name);
+                        if (value != null && value.StartsWith("<control", StringComparison.Ordinal))
+                            controls.Add(new PtzSetting(new Guid(_driverSettings.GetTypeId(_ptzSection, name)), name, value));
+                    }
+                }
+                return controls.ToArray();
             }
         }
 

@@ -18,6 +18,8 @@ namespace Infragistics.Win
 
         public string DisplayText { get; set; }
 
+        public object Tag { get; set; }
+
         public string ForceApplyResources { get; set; }
 
         public override string ToString()

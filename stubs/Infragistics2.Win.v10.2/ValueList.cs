@@ -1,0 +1,115 @@
+// Stand-in for Infragistics.Win.ValueList, ValueListItemsCollection and EditorWithCombo: a list of
+// ValueListItems (values with the texts shown) that a grid column, cell or tree node editor offers,
+// the item chosen in it, and the editor that reports a change of that choice as SelectionChanged.
+using System;
+using System.Collections;
+
+namespace Infragistics.Win
+{
+    public class ValueList
+    {
+        private ValueListItem selectedItem;
+
+        public ValueList()
+        {
+            ValueListItems = new ValueListItemsCollection(new ArrayList());
+        }
+
+        public ValueList(string key)
+            : this()
+        {
+            Key = key;
+        }
+
+        internal event EventHandler SelectedItemChanged;
+
+        public string Key { get; set; }
+
+        public ValueListItemsCollection ValueListItems { get; }
+
+        public ValueListItem SelectedItem
+        {
+            get { return selectedItem; }
+            set
+            {
+                if (selectedItem == value)
+                    return;
+                selectedItem = value;
+                SelectedItemChanged?.Invoke(this, EventArgs.Empty);
+            }
+        }
+
+        public void ResetValueListItems()
+        {
+            ValueListItems.Clear();
+            SelectedItem = null;
+        }
+    }
+
+    public class EditorWithCombo
+    {
+        public EditorWithCombo(ValueList valueList)
+        {
+            ValueList = valueList;
+            valueList.SelectedItemChanged += (sender, e) => SelectionChanged?.Invoke(this, e);
+        }
+
+        public event EventHandler SelectionChanged;
+
+        public ValueList ValueList { get; }
+    }
+
+    public class ValueListItemsCollection : System.Collections.Generic.IEnumerable<ValueListItem>
+    {
+        private readonly IList items;
+
+        public ValueListItemsCollection(IList items)
+        {
+            this.items = items;
+        }
+
+        public int Count
+        {
+            get { return items.Count; }
+        }
+
+        public ValueListItem this[int index]
+        {
+            get { return (ValueListItem)items[index]; }
+        }
+
+        public ValueListItem Add(object dataValue)
+        {
+            var item = dataValue as ValueListItem ?? new ValueListItem(dataValue, dataValue == null ? string.Empty : dataValue.ToString());
+            items.Add(item);
+            return item;
+        }
+
+        public ValueListItem Add(object dataValue, string displayText)
+        {
+            return Add(new ValueListItem(dataValue, displayText));
+        }
+
+        public void AddRange(ValueListItem[] valueListItems)
+        {
+            foreach (var item in valueListItems)
+                items.Add(item);
+        }
+
+        public void Clear()
+        {
+            items.Clear();
+        }
+
+        public System.Collections.Generic.IEnumerator<ValueListItem> GetEnumerator()
+        {
+            for (int i = 0; i < items.Count; i++)
+                yield return this[i];
+        }
+
+        System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator()
+        {
+            return GetEnumerator();
+        }
+    }
+}
