@@ -895,6 +895,22 @@ namespace VideoOS.RemoteClient.Application.Data.Configuration
         }
         #endregion Public Methods
 
+        /// <summary>
+        /// Makes a view item that was created or read ready for use; view items that need nothing more do nothing.
+        /// </summary>
+        public virtual void Initialize()
+        {
+        }
+
+        /// <summary>
+        /// Makes a view item created for a position of a view ready for use; configComplete tells whether its
+        /// configuration is complete now (else its creator completes it).
+        /// </summary>
+        public virtual void Initialize(Guid viewId, int positionInGrid, bool configComplete)
+        {
+            Initialize();
+        }
+
         public virtual bool PreventInclusion => false;
 
         public virtual bool RequiresReloadOnRecorderChange(ISet<Guid> recorderDeviceIds)
