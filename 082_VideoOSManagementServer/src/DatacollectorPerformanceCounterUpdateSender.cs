@@ -4,6 +4,8 @@ using System.Linq;
 using System.Threading.Tasks;
 using VideoOS.Management.Common;
 using VideoOS.WebService.Common.DataCollectorService;
+using CounterStateRulesConfigurationUpdate = VideoOS.WebService.Common.DataCollectorService.CounterStateRulesConfigurationUpdate;
+using CounterStateRuleConfiguration = VideoOS.WebService.Common.DataCollectorService.CounterStateRuleConfiguration;
 
 namespace VideoOS.Management.Server
 {

@@ -12,6 +12,7 @@ using VideoOS.Utilities.Database;
 using VideoOS.Common.Integration.Definition;
 using VideoOS.Common.Integration;
 using VideoOS.Server.Webservice.Shared;
+using EventDefinition = VideoOS.Common.Integration.Definition.EventDefinition;
 
 namespace VideoOS.Management.Server
 {

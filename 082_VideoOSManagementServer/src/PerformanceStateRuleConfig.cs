@@ -5,6 +5,7 @@ using VideoOS.Management.Common;
 using VideoOS.Management.Server.Log;
 using VideoOS.Management.VmoClient;
 using VideoOS.WebService.Common.DataCollectorService;
+using CounterStateChangeData = VideoOS.WebService.Common.DataCollectorService.CounterStateChangeData;
 
 namespace VideoOS.Management.Server
 {

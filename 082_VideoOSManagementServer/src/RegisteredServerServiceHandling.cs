@@ -6,6 +6,7 @@ using VideoOS.Management.Common;
 using VideoOS.Utilities.Network;
 using VideoOS.Vms.Utilities;
 using ServerAddress = VideoOS.Management.Common.ServerAddress;
+using AuthenticationType = VideoOS.Management.Common.AuthenticationType;
 
 namespace VideoOS.Management.Server
 {

@@ -9,6 +9,7 @@ using VideoOS.Management.Server.Log;
 using VideoOS.Management.Server.Properties;
 using VideoOS.Security;
 using VideoOS.Utilities.Database;
+using DeviceType = VideoOS.Management.Common.DeviceType;
 
 namespace VideoOS.Management.Server
 {

@@ -11,6 +11,8 @@ using VideoOS.Management.Common;
 using VideoOS.Management.VmoClient;
 using VideoOS.WebService.Common.DataCollectorService;
 using RuleEventKind = VideoOS.Common.Integration.Definition.RuleEventType;
+using CounterStateChangeData = VideoOS.WebService.Common.DataCollectorService.CounterStateChangeData;
+using CounterState = VideoOS.WebService.Common.DataCollectorService.CounterState;
 
 namespace VideoOS.Management.Server
 {

@@ -9,6 +9,7 @@ using VideoOS.Utilities.Database;
 using VideoOS.WebService.Common.DataCollectorService;
 using idp = VideoOS.Common.Integration.Configuration;
 using Timer = System.Timers.Timer;
+using CounterStateChangeData = VideoOS.WebService.Common.DataCollectorService.CounterStateChangeData;
 
 namespace VideoOS.Management.Server
 {
