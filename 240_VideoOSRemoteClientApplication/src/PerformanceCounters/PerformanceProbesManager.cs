@@ -9,6 +9,9 @@ using VideoOS.Shared;
 using VideoOS.Shared.PerformanceCounters;
 namespace VideoOS.RemoteClient.Application.PerformanceCounters
 {
+    // The namespace VideoOS.Configuration would hide the performance counters' Configuration class here.
+    using Configuration = global::VideoOS.Shared.PerformanceCounters.Configuration;
+
     /// <summary>
     /// With performance counters disabled in the configuration, the collection stays empty and
     /// every lookup returns the dummy probe.

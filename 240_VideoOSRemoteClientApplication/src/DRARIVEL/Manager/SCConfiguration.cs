@@ -34,6 +34,10 @@ using VideoOS.WebService.Common;
 
 namespace VideoOS.RemoteClient.Application.DRARIVEL.Manager
 {
+    // The namespace VideoOS.Configuration would hide the platform's Configuration class here.
+    using Configuration = global::VideoOS.Platform.Configuration;
+    using LoginSettings = global::VideoOS.Platform.Login.LoginSettings;
+
     /// <summary>
     /// Configuration implementation for the desktop client. It only answers while the application
     /// is logged on. UserLoggedIn must run before ServerFQID, the parameterless overloads or
