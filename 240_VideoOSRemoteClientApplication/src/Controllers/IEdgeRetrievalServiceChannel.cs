@@ -18,8 +18,8 @@ namespace VideoOS.RemoteClient.Application.Controllers
     /// <summary>
     /// Implemented by <see cref="ServiceChannelController"/>.
     /// </summary>
-    public interface IEdgeRetrievalServiceChannel
+    internal interface IEdgeRetrievalServiceChannel
     {
-        event RetrievalTaskChangedEventHandler RetrievalTaskChanged;
+        event ServiceChannelController.RetrievalTaskChangedEventHandler RetrievalTaskChanged;
     }
 }

@@ -47,7 +47,6 @@ using VideoOS.Utilities;
 using VideoOS.Utilities.Validation;
 using VideoOS.WebService.Common;
 
-using CanBeNull = VideoOS.UI.Common.WPF.Annotations.CanBeNullAttribute;
 using IServerInfo = VideoOS.Shared.ServerAPI.IServerInfo;
 using SiteTokenCacheStore = VideoOS.Management.VmoClient.SiteTokenCacheStore;
 using ICommandService = VideoOS.Shared.ServerAPI.Interface.ICommandService;

@@ -34,6 +34,11 @@ namespace VideoOS.RemoteClient.Application.Controllers
     public interface IServerCommandControllerInterface
 	{
 		/// <summary>
+		/// Returns a login token for the server with the given id.
+		/// </summary>
+		string GetLoginToken(Guid serverId);
+
+		/// <summary>
 		/// Trigger an event in the system (usefull for starting actions in the system)
 		/// </summary>
 		/// <param name="eventId">The unique id of the event</param>

@@ -462,7 +462,7 @@ namespace VideoOS.RemoteClient.Application.Controllers.MultiWindowController
 		/// </summary>
 		void UpdatePrimaryAndSecondaryScreenInfo();
 
-		(int tag, Guid windowId) RestoreFromMainWindowStateInfo(XmlDocument stateInfoDocument, bool simulate);
+		(int WorkroomsCount, Guid _selectedWorkroomId) RestoreFromMainWindowStateInfo(XmlDocument stateInfoDocument, bool simulate);
 
 		/// <summary>
 		/// With simulate set to true, the state document is evaluated without opening windows; the

@@ -491,5 +491,10 @@ namespace VideoOS.RemoteClient.Application.Controllers.Theme
         {
             AddWinFormControl(form);
         }
+
+        public void PreConfigureDialog(Window window)
+        {
+            AddWpfControl(window, true);
+        }
     }
 }

@@ -18,7 +18,7 @@ namespace VideoOS.RemoteClient.Application.Controllers.WorkroomController
     /// to this controller.
     /// </summary>
     [DebuggerDisplay("WorkroomController: IsEmbedded, WorkroomCount:{_workrooms.Count}, SelectedWorkroom:{SelectedWorkroom}, {WindowManager}")]
-    public class EmbeddedWorkroomController : WorkroomControllerBase<IEmbeddedWorkroom, EmbeddedWorkroom>, IEmbeddedWorkroomController
+    public class EmbeddedWorkroomController : WorkroomControllerBase<IEmbeddedWorkroom, EmbeddedWorkroom>
                                             , IEmbeddedWorkroomController
     {
         protected ViewSelectionSetterBase ViewSelectionSetter { get; }

@@ -65,7 +65,7 @@ public interface IWorkroomController : ILifetimeControl
     /// <summary>
     /// Takes pairs of Guids instead of single ids. The set may not be null.
     /// </summary>
-    bool InitializeWorkrooms([NotNull] ISet<(Guid, Guid)> desiredWorkspaces, Guid initialWorkspaceId = default(Guid), [CanBeNull] IList<string> viewItemStates = null);
+    bool InitializeWorkrooms([NotNull] ISet<(Guid WorkspaceId, Guid WorkroomId)> desiredWorkspaces, Guid initialWorkspaceId = default(Guid), [CanBeNull] IList<string> viewItemStates = null);
 
     /// <summary>
     /// Creates a workroom with a newly chosen id. The overload below takes an explicit id instead,

@@ -135,20 +135,20 @@ namespace VideoOS.RemoteClient.Application.Controllers.WorkroomController
         }
 
         protected override IList<TabWorkroom> CreateWorkroomsByWorkspaceIdsCore(
-            [NotNull] ISet<(Guid workspaceId, Guid workroomId)> desiredWorkspaceIds, [CanBeNull] IList<string> viewItemStates)
+            [NotNull] ISet<(Guid WorkspaceId, Guid WorkroomId)> desiredWorkspaceIds, [CanBeNull] IList<string> viewItemStates)
         {
             List<TabWorkroom> createdWorkrooms = new List<TabWorkroom>();
             List<IWorkSpaceItem> workSpaceItems = new List<IWorkSpaceItem>();
             // An empty set means every workspace is wanted; otherwise only workspaces named in the
             // set are created.
             workSpaceItems.AddRange(WorkSpaceController.CreateWorkSpaceItems(WindowManager.ControllerManager,
-                workspaceId => desiredWorkspaceIds.Count == 0 || desiredWorkspaceIds.Any(x => x.workspaceId == workspaceId)));
+                workspaceId => desiredWorkspaceIds.Count == 0 || desiredWorkspaceIds.Any(x => x.WorkspaceId == workspaceId)));
 
             foreach (var workSpaceItem in workSpaceItems)
             {
                 // If a workspace appears more than once in the set, only the first matching
                 // workroom id is used.
-                Guid workroomId = desiredWorkspaceIds.FirstOrDefault(x => workSpaceItem.Id == x.workspaceId).workroomId;
+                Guid workroomId = desiredWorkspaceIds.FirstOrDefault(x => workSpaceItem.Id == x.WorkspaceId).WorkroomId;
                 if (workroomId == default(Guid))
                     workroomId = Guid.NewGuid();
                 createdWorkrooms.Add(WorkroomFactory(workSpaceItem, workroomId, viewItemStates));

@@ -107,7 +107,7 @@ namespace VideoOS.RemoteClient.Application.Controllers.WorkroomController
         }
 
         public virtual bool InitializeWorkrooms(
-            [NotNull] ISet<(Guid WorkspaceId, Guid ViewId)> desiredWorkspaces,
+            [NotNull] ISet<(Guid WorkspaceId, Guid WorkroomId)> desiredWorkspaces,
             Guid initialWorkspaceId = default(Guid),
             [CanBeNull] IList<string> viewItemStates = null)
         {
@@ -424,10 +424,10 @@ namespace VideoOS.RemoteClient.Application.Controllers.WorkroomController
         protected abstract TItemType WorkroomFactory(IWorkSpaceItem workSpaceItem, Guid workroomId, IList<string> viewItemStates);
         protected abstract void AddWorkroomCore(TItemType workroom);
         protected abstract void SetSelectedWorkroomCore(TItemType workroom);
-        protected abstract IList<TItemType> CreateWorkroomsByWorkspaceIdsCore([NotNull] ISet<(Guid WorkspaceId, Guid ViewId)> desiredWorkspaces, [CanBeNull] IList<string> viewItemStates);
+        protected abstract IList<TItemType> CreateWorkroomsByWorkspaceIdsCore([NotNull] ISet<(Guid WorkspaceId, Guid WorkroomId)> desiredWorkspaces, [CanBeNull] IList<string> viewItemStates);
        
         protected virtual bool InitializeWorkroomsCore(
-             [NotNull] ISet<(Guid WorkspaceId, Guid ViewId)> desiredWorkspaces,
+             [NotNull] ISet<(Guid WorkspaceId, Guid WorkroomId)> desiredWorkspaces,
              Guid initialWorkspaceId,
              [CanBeNull] IList<string> viewItemStates = null,
              bool setSelectedView = true

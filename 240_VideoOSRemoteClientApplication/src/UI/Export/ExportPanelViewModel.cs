@@ -15,7 +15,7 @@ using System.Windows;
 using System.ComponentModel;
 using VideoOS.RemoteClient.Application.Controllers.ApplicationController;
 using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
-using static VideoOS.RemoteClient.Application.Controllers.ApplicationController;
+using static VideoOS.RemoteClient.Application.Controllers.ApplicationController.ApplicationController;
 
 namespace VideoOS.RemoteClient.Application.UI.Export {
     internal class ExportPanelViewModel : ViewModelBase, IDisposable {
