@@ -165,6 +165,14 @@ namespace VideoOS.Common.Integration
         MediaDatabaseUpgradeFailedRetry = 2637,
         MediaDatabaseUpgradeFailedLastRetry = 2638,
         MediaDatabaseUpgradeFailedNoRetry = 2639,
+        // Mounting and unmounting an archive storage (the recorder's archive tasks; LogDefinitions
+        // holds their texts): numbers of this tree, in the storage task range.
+        ArchiveStorageMountBegin = 2640,
+        ArchiveStorageMountSuccess = 2641,
+        ArchiveStorageMountFailed = 2642,
+        ArchiveStorageUnmountBegin = 2643,
+        ArchiveStorageUnmountSuccess = 2644,
+        ArchiveStorageUnmountFailed = 2645,
         DeviceEmptyTableBegin = 2660,               // Start Data deletion
         DeviceEmptyTableSuccess = 2661,             // Success in Data deletion
         DeviceEmptyTableFailedRetry = 2662,         // Data deletion failed, will try again

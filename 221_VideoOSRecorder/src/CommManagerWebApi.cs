@@ -171,7 +171,8 @@ namespace VideoOS.Recorder
             _recorderAccessTokenHandler = new RecorderAccessTokenHandler(_recorderEnviroment.RecorderTokenCache);
             _communicator = _webApiFactory.CreateCommunicator(serverUri, Logger, _recorderAccessTokenHandler, _recorderConfig.WebApi.DecompressionMethod, _recorderConfig.WebApi.ConnectionTimeout);
             _webApiServer = _webApiFactory.CreateWebApiServer(_recorderConfig.WebApi.Port);
-            _logSender = _webApiFactory.CreateBundleMessageProcessor<LogEntry>(SendLogToServer, new FileMessagePersister<LogEntry>(_recorder.LogsCachePath));
+            // The bundle processor keeps the entries for a retry when none was handled (0).
+            _logSender = _webApiFactory.CreateBundleMessageProcessor<LogEntry>(logEntries => SendLogToServer(logEntries) > 0, new FileMessagePersister<LogEntry>(_recorder.LogsCachePath));
             // An out-of-range bundle size (below 1 or above 500) is replaced by 200. The corrected
             // value is written back into the configuration, so later reads see 200.
             if (_recorderConfig.Server.LogBundleMaxCount<1 || _recorderConfig.Server.LogBundleMaxCount>500) _recorderConfig.Server.LogBundleMaxCount = 200;
@@ -405,8 +406,8 @@ namespace VideoOS.Recorder
             if (!_configurationCompatible)
             {
                 Logger.LogWarning("Connected to server - but recording server and Management Server are not fully compatible. Some operation may not be possible until the recording server is upgraded.");
-                _recorderEnviroment.LogManager.AddLogEntry(LogEntryDefinitions.GeneralEventRecorderNotCompatible);
-                _recorderEnviroment.AuditAndSystemLogger.SystemLog(LogLevel.Warning, LogEntryDefinitions.GeneralEventRecorderNotCompatible, _recorderEnviroment.RecorderInfo.RecorderId, _recorderEnviroment.RecorderInfo.DisplayName, SourceType.Recorder, () => VideoOS.Common.Integration.Properties.LogDefinitions.RecorderNotCompatible);
+                _recorderEnviroment.LogManager.AddLogEntry(LogEntryId.RecorderNotCompatible);
+                _recorderEnviroment.AuditAndSystemLogger.SystemLog(LogLevel.Warning, LogEntryId.RecorderNotCompatible, _recorderEnviroment.RecorderInfo.RecorderId, _recorderEnviroment.RecorderInfo.DisplayName, SourceType.Recorder, () => VideoOS.Common.Integration.Properties.LogDefinitions.RecorderNotCompatible);
             }
 
             // The status timeout is updated before pinging starts, so both use the interval
@@ -1068,8 +1069,8 @@ namespace VideoOS.Recorder
             // Legacy 'debug level' was never transferred from the recorder to the Management Server. It was only used to datamine syslogs.
             switch (legacyLogLevel)
             {
-                case Common.Integration.LogLevel.Verbose:
-                    // Verbose maps to None so it is not forwarded. Levels that are not listed map
+                case Common.Integration.LogLevel.Undefined:
+                    // Undefined (the legacy verbose level) maps to None so it is not forwarded. Levels that are not listed map
                     // to Information.
                     return LogLevel.None; 
                 case Common.Integration.LogLevel.Warning:

@@ -31,12 +31,12 @@ namespace VideoOS.Recorder
         /// <summary>
         /// Time interval for logging
         /// </summary>
-        TimeSpan LogBundleInterval { get; }
+        TimeSpan LogBundleInterval { get; set; }
 
         /// <summary>
         /// Max number of log calls for each @see LogBundleInterval.
         /// </summary>
-        int LogBundleMaxCount { get; }
+        int LogBundleMaxCount { get; set; }
         /// <summary>
         /// Interval between status reports sent to the Management Server.
         /// </summary>

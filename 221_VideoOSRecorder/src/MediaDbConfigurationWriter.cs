@@ -227,11 +227,10 @@ namespace VideoOS.Recorder
         {
             switch (vmsFrequencyType)
             {
-                case VideoOS.Common.Integration.FrequencyType.Once:    return VideoOS.Database.Schedule.FrequencyType.Once;
                 case VideoOS.Common.Integration.FrequencyType.Daily:   return VideoOS.Database.Schedule.FrequencyType.Daily;
                 case VideoOS.Common.Integration.FrequencyType.Weekly:  return VideoOS.Database.Schedule.FrequencyType.Weekly;
                 case VideoOS.Common.Integration.FrequencyType.Monthly: return VideoOS.Database.Schedule.FrequencyType.Monthly;
-                case VideoOS.Common.Integration.FrequencyType.None:    return VideoOS.Database.Schedule.FrequencyType.None;
+                case VideoOS.Common.Integration.FrequencyType.Unknown: return VideoOS.Database.Schedule.FrequencyType.None;
                 default:
                     throw new ArgumentOutOfRangeException("FrequencyType", $"Unhandled value {vmsFrequencyType}");
             }
@@ -247,7 +246,7 @@ namespace VideoOS.Recorder
                 case VideoOS.Common.Integration.FrequencyRelativeInterval.Third:      return VideoOS.Database.Schedule.FrequencyRelativeIntervalType.Third;
                 case VideoOS.Common.Integration.FrequencyRelativeInterval.Fourth:     return VideoOS.Database.Schedule.FrequencyRelativeIntervalType.Fourth;
                 case VideoOS.Common.Integration.FrequencyRelativeInterval.Last:       return VideoOS.Database.Schedule.FrequencyRelativeIntervalType.Last;
-                case VideoOS.Common.Integration.FrequencyRelativeInterval.Unassigned: return VideoOS.Database.Schedule.FrequencyRelativeIntervalType.Unassigned;
+                case VideoOS.Common.Integration.FrequencyRelativeInterval.Unknown:    return VideoOS.Database.Schedule.FrequencyRelativeIntervalType.Unassigned;
                 default:
                     throw new ArgumentOutOfRangeException("FrequencyRelativeInterval", $"Unhandled value {vmsFrequencyRelativeInterval}");
             }
@@ -258,9 +257,10 @@ namespace VideoOS.Recorder
         {
             switch (vmsSubDayType)
             {
-                case VideoOS.Common.Integration.FrequencySubDayType.Seconds:    return VideoOS.Database.Schedule.FrequencySubDayType.Seconds;
-                case VideoOS.Common.Integration.FrequencySubDayType.Minutes:    return VideoOS.Database.Schedule.FrequencySubDayType.Minutes;
-                case VideoOS.Common.Integration.FrequencySubDayType.Unassigned: return VideoOS.Database.Schedule.FrequencySubDayType.Unassigned;
+                // 064's schedule repeats within a day by the hour, or runs once a day (no repeat).
+                case VideoOS.Common.Integration.FrequencySubDayType.Hour:       return VideoOS.Database.Schedule.FrequencySubDayType.Hours;
+                case VideoOS.Common.Integration.FrequencySubDayType.Once:
+                case VideoOS.Common.Integration.FrequencySubDayType.Unknown:    return VideoOS.Database.Schedule.FrequencySubDayType.Unassigned;
                 default:
                     throw new ArgumentOutOfRangeException("FrequencySubDayType", $"Unhandled value {vmsSubDayType}");
             }

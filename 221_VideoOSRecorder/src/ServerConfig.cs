@@ -13,8 +13,8 @@ namespace VideoOS.Recorder
         public int WebApiPort { get; private set; }
         public Uri AuthorizationServerAddress { get; private set; }
         public bool LogEnabled { get; private set; }
-        public TimeSpan LogBundleInterval { get; private set; }
-        public int LogBundleMaxCount { get; private set; }
+        public TimeSpan LogBundleInterval { get; set; }
+        public int LogBundleMaxCount { get; set; }
         public TimeSpan SendStatusToServerEvery { get; private set; }
         public TimeSpan ConfigVersionCheckInterval { get; private set; }
 

@@ -506,7 +506,8 @@ namespace VideoOS.Database
         {
             Unassigned,
             Seconds,
-            Minutes
+            Minutes,
+            Hours
         }
 
         public enum FrequencyRelativeIntervalType

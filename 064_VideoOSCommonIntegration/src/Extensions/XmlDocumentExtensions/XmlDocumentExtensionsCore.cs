@@ -240,6 +240,14 @@ namespace VideoOS.Common.Integration.Extensions.XmlDocumentExtensions
         }
 
         /// <summary>
+        /// Reads the value of the supplied child element as a value of the enum T (its name, in any case).
+        /// </summary>
+        public static T ReadChildElementValueAsEnum<T>(this XmlElement xmlElement, string childElementName) where T : struct, Enum
+        {
+            return ReadChildElementValue(xmlElement, childElementName, (string str, out T result) => Enum.TryParse(str, true, out result));
+        }
+
+        /// <summary>
         /// Shared core for the attribute readers. Null arguments throw ArgumentNullException, while
         /// missing or unparsable data throws XmlException.
         /// </summary>

@@ -29,6 +29,23 @@ namespace Microsoft.Win32
             }
         }
 
+        /// <summary>
+        /// Opens an existing sub key of the hive in the 64-bit view or else the 32-bit view; null where it is missing.
+        /// </summary>
+        public RegistryKeyEx OpenSubKey(string subKeyName, bool writable, bool use64BitView)
+        {
+            using (var baseKey = RegistryKey.OpenBaseKey(_hive, use64BitView ? RegistryView.Registry64 : RegistryView.Registry32))
+            {
+                RegistryKey key = baseKey.OpenSubKey(subKeyName, writable);
+                return key == null ? null : new RegistryKeyEx(key);
+            }
+        }
+
+        public object GetValue(string name)
+        {
+            return _key.GetValue(name);
+        }
+
         public void SetValue(string name, object value)
         {
             _key.SetValue(name, value);
