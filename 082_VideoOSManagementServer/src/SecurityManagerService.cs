@@ -11,7 +11,7 @@ using System.Data;
 using VideoOS.Management.Common;
 using VideoOS.Management.Server.Properties;
 using GeminiDatabase;
-using GeminiApplicationCore;
+using static GeminiApplicationCore;
 using VideoOS.Common.Integration.LPR;
 using VideoOS.Common.Integration.Security;
 using VideoOS.Management.Server.Log;

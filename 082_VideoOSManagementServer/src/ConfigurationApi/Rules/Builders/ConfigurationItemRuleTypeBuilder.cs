@@ -5,7 +5,9 @@ using System.Linq;
 using VideoOS.Management.Server.ConfigurationApi.Rules.Backend.Domain;
 using VideoOS.Management.Server.ConfigurationApi.Rules.Proxies;
 using VideoOS.Management.Server.Properties;
-using VideoOS.Rules.Interfaces.ScheduleTypes;
+using SubdayType = VideoOS.Rules.Interfaces.ScheduleTypes.SubdayType;
+using MonthlyRelativeDay = VideoOS.Rules.Interfaces.ScheduleTypes.MonthlyRelativeDay;
+using MonthlyRelativeOffset = VideoOS.Rules.Interfaces.ScheduleTypes.MonthlyRelativeOffset;
 using VideoOS.Utilities.Validation;
 
 namespace VideoOS.Management.Server.ConfigurationApi.Rules.Builders

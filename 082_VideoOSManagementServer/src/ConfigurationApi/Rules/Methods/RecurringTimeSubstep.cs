@@ -5,7 +5,7 @@ using VideoOS.ConfigurationAPI;
 using VideoOS.Management.Server.ConfigurationApi.Rules.Backend.Domain;
 using VideoOS.Management.Server.ConfigurationApi.Rules.Builders;
 using VideoOS.Management.Server.Properties;
-using VideoOS.Rules.Interfaces.ScheduleTypes;
+using SubdayType = VideoOS.Rules.Interfaces.ScheduleTypes.SubdayType;
 
 namespace VideoOS.Management.Server.ConfigurationApi.Rules.Methods
 {

@@ -1,4 +1,4 @@
-using VideoOS.EventServer.Common.RestApi.Client;
+using VideoOS.EventServer.Communication.Rest.Client;
 
 namespace VideoOS.Management.Server.DRARIVEL.Communication.Client;
 

@@ -4,7 +4,9 @@ using System.Linq;
 using VideoOS.ConfigurationAPI;
 using VideoOS.Management.Server.ConfigurationApi.Rules.Backend.Domain;
 using VideoOS.Management.Server.ConfigurationApi.Rules.Builders;
-using VideoOS.Rules.Interfaces.ScheduleTypes;
+using SubdayType = VideoOS.Rules.Interfaces.ScheduleTypes.SubdayType;
+using MonthlyRelativeDay = VideoOS.Rules.Interfaces.ScheduleTypes.MonthlyRelativeDay;
+using MonthlyRelativeOffset = VideoOS.Rules.Interfaces.ScheduleTypes.MonthlyRelativeOffset;
 using VideoOS.Utilities.Validation;
 
 namespace VideoOS.Management.Server.ConfigurationApi.Rules.Backend.Validation
