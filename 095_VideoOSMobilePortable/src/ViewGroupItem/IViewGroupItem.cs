@@ -50,6 +50,11 @@ namespace VideoOS.Mobile.Portable.ViewGroupItem
         List<IViewGroupTree> GetMembersList();
 
         /// <summary>
+        /// Adds a subitem to the group
+        /// </summary>
+        void AddSubItem(IViewGroupTree subTree);
+
+        /// <summary>
         /// Returns a list of all direct descendants of an item.
         /// </summary>
         /// <returns></returns>

@@ -24,6 +24,8 @@ namespace VideoOS.Mobile.Management
         /// Description: Do other export after deleting oldest export
         /// </summary>
         [Description("DeleteOldest")]
-        DeleteOldest
+        DeleteOldest,
+        [Description("Stop")]
+        Stop
     }
 }

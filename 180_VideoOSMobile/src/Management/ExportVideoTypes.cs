@@ -27,6 +27,8 @@ namespace VideoOS.Mobile.Management
         /// Description: Export a .mkv file
         /// </summary>
         [Description("MkvFile")]
-        MkvFile
+        MkvFile,
+        [Description("Jpeg")]
+        Jpeg
     }
 }

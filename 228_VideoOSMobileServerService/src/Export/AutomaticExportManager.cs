@@ -82,8 +82,8 @@ namespace VideoOS.Mobile.Server.Service.Export
         public readonly Dictionary<ExportVideoTypes,ExportType> ExportTypesMap = new Dictionary<ExportVideoTypes, ExportType>
                                                                                      {
                                                                                          {ExportVideoTypes.Jpeg, ExportType.Jpeg},
-                                                                                         {ExportVideoTypes.Avi, ExportType.Avi},
-                                                                                         {ExportVideoTypes.Mkv, ExportType.Mkv}
+                                                                                         {ExportVideoTypes.AviFile, ExportType.Avi},
+                                                                                         {ExportVideoTypes.MkvFile, ExportType.Mkv}
                                                                                      };
 
         /// <summary>
@@ -191,10 +191,10 @@ namespace VideoOS.Mobile.Server.Service.Export
                         {
                             switch (newEntry.ExportRule.MultipleEventsConfig)
                             {
-                                case ExportMultipleEventsConfigTypes.Ignore:
+                                case ExportMultipleEventsConfigTypes.IgnoreMultipleEvents:
                                     addNewEntry = false;
                                     break;
-                                case ExportMultipleEventsConfigTypes.Extend:
+                                case ExportMultipleEventsConfigTypes.CreateSingleExport:
                                     addNewEntry = false;
                                     existingEntry.EndTime = newEntry.EndTime;
                                     break;

@@ -69,7 +69,7 @@ namespace VideoOS.Mobile.Server.Service.MetaChannel
             CheckParams(tCommand.GetDictionary(Command.ParamsType.OUT), item.Authorization, authorStrings);
 
             CopyParams(tCommand.GetDictionary(Command.ParamsType.OUT), Command.Authorization.Playback.ToString(), Command.Authorization.Sequences.ToString());
-            CheckParams(tCommand.GetDictionary(Command.ParamsType.OUT), item.Authorization, Command.Authorization.Sequences.ToString(), Command.ComType.GetSequences.ToString());
+            CheckParams(tCommand.GetDictionary(Command.ParamsType.OUT), item.Authorization, Command.Authorization.Sequences.ToString(), CommunicationCommands.AuthorizationGetSequences);
         }
 
         public static void CheckExportParams(Command tCommand, bool exportEnabled)

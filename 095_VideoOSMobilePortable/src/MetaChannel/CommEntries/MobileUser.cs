@@ -153,7 +153,9 @@ namespace VideoOS.Mobile.Portable.MetaChannel.CommEntries
         {
             [Description("Unknown")] Unknown = 0,
             [Description("Transcoded")] Transcoded = 1,
-            [Description("fMP4")] fMP4 = 2
+            [Description("fMP4")] fMP4 = 2,
+            [Description("Video")] Video = 3,
+            [Description("Audio")] Audio = 4
         }
 
         /// <summary>

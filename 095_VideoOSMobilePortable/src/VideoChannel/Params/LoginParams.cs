@@ -55,6 +55,9 @@ namespace VideoOS.Mobile.Portable.VideoChannel.Params
             [Description("SupportsSmartMap")]
             SupportsSmartMap = 1 << 11,
 
+            [Description("NoNextPlaylistOnDownload")]
+            NoNextPlaylistOnDownload = 1 << 12,
+
             /// <summary>
             /// 0xFFFF covers bits 0 to 15. This is every defined flag plus the bits no flag uses.
             /// </summary>
@@ -80,6 +83,7 @@ namespace VideoOS.Mobile.Portable.VideoChannel.Params
         private bool _supportsSpeakerAudioIn;
         private bool _supportsAdaptiveStreaming;
         private bool _supportsSmartMap;
+        private bool _noNextPlaylistOnDownload;
         private uint _paramMask;
         /// <summary>
         /// Read-only view of the set bits. Only the setters, InternalInit and InitFromCommand
@@ -102,6 +106,7 @@ namespace VideoOS.Mobile.Portable.VideoChannel.Params
         public bool SupportsSpeakerAudioIn { get { return _supportsSpeakerAudioIn; } set { _supportsSpeakerAudioIn = value; _paramMask |= (uint)LoginParamsHelper.ParamMask.SupportsSpeakerAudioIn; } }
         public bool SupportsAdaptiveStreaming { get { return _supportsAdaptiveStreaming; } set { _supportsAdaptiveStreaming = value; _paramMask |= (uint)LoginParamsHelper.ParamMask.SupportsAdaptiveStreaming; } }
         public bool SupportsSmartMap { get { return _supportsSmartMap; } set { _supportsSmartMap = value; _paramMask |= (uint)LoginParamsHelper.ParamMask.SupportsSmartMap; } }
+        public bool NoNextPlaylistOnDownload { get { return _noNextPlaylistOnDownload; } set { _noNextPlaylistOnDownload = value; _paramMask |= (uint)LoginParamsHelper.ParamMask.NoNextPlaylistOnDownload; } }
 
         public LoginParams()
         {
@@ -137,6 +142,7 @@ namespace VideoOS.Mobile.Portable.VideoChannel.Params
             _supportsSpeakerAudioIn = false;
             _supportsAdaptiveStreaming = false;
             _supportsSmartMap = false;
+            _noNextPlaylistOnDownload = false;
         }
 
         /// <summary>
@@ -212,6 +218,10 @@ namespace VideoOS.Mobile.Portable.VideoChannel.Params
                 ConvertParameter<bool>(dictLoginParams, "SupportsSmartMap",
                     ref _supportsSmartMap, LoginParamsHelper.ParamMask.SupportsSmartMap, ParamsHelper.BoolConvertion,
                     unMaskToCheck);
+
+                ConvertParameter<bool>(dictLoginParams, CommunicationCommands.NoNextPlaylistOnDownload,
+                    ref _noNextPlaylistOnDownload, LoginParamsHelper.ParamMask.NoNextPlaylistOnDownload, ParamsHelper.BoolConvertion,
+                    unMaskToCheck);
             }
             catch (System.Exception ex)
             {
@@ -277,6 +287,9 @@ namespace VideoOS.Mobile.Portable.VideoChannel.Params
 
                 ConvertParameterTo<bool>(dictLoginParams, "SupportsSmartMap",
                     _supportsSmartMap, LoginParamsHelper.ParamMask.SupportsSmartMap, ParamsHelper.BoolConvertionTo);
+
+                ConvertParameterTo<bool>(dictLoginParams, CommunicationCommands.NoNextPlaylistOnDownload,
+                    _noNextPlaylistOnDownload, LoginParamsHelper.ParamMask.NoNextPlaylistOnDownload, ParamsHelper.BoolConvertionTo);
 
                 // Converts the filled dictionary back into the command's input. Without this step
                 // the writes above would not reach the command.
