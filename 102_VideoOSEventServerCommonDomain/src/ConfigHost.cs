@@ -322,7 +322,29 @@ namespace VideoOS.EventServer.Common.Domain
             /// </summary>
             Recorder = XPRecorder,
 
-            Mobile = 7
+            Mobile = 7,
+
+            /// <summary>
+            /// The names the event server (026) compares: the management server, recording servers, other
+            /// event servers of the site tree and access control systems.
+            /// </summary>
+            ManagementServer = XPServer,
+
+            VideoOSServer = XPServer,
+
+            RecordingServer = XPRecorder,
+
+            EventServer = XPEventServerSlave,
+
+            SlaveEventServer = XPEventServerSlave,
+
+            CorporateEventServer = XPEventServerSlave,
+
+            AccessControlSystem = XPAccessControlSystem,
+
+            AccessControl = XPAccessControlSystem,
+
+            ACS = XPAccessControlSystem
         }
     }
 }
