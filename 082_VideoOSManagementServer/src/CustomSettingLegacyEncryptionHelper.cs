@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using System.Xml.Linq;
 using VideoOS.Common.Crypto;
+using EncryptionHelper = VideoOS.Common.Utilities.Cryptography.EncryptionHelper;
 
 namespace VideoOS.Management.Server
 {

@@ -332,7 +332,7 @@ namespace VideoOS.Management.Server
             return xDoc.ToString();
         }
 
-        private static VideoOS.Common.Crypto.EncryptionHelper CreateLegacyEncryptionHelper()
+        private static VideoOS.Common.Utilities.Cryptography.EncryptionHelper CreateLegacyEncryptionHelper()
         {
             // this configuration are hardcoded from MC in 19.x
             var encryptionConfiguration =
@@ -344,7 +344,7 @@ namespace VideoOS.Management.Server
                       <Compression>Deflate</Compression>
                   </SymmetricAlgorithmConfiguration>";
 
-            return new VideoOS.Common.Crypto.EncryptionHelper(encryptionConfiguration);
+            return new VideoOS.Common.Utilities.Cryptography.EncryptionHelper(encryptionConfiguration);
         }
         private static string EncryptLegacy(string setting)
         {
