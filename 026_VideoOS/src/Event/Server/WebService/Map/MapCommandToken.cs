@@ -10,6 +10,9 @@ using VideoOS.Event.Server.Map;
 using VideoOS.Event.Server.DRARIVEL.PlugIn;
 using VideoOS.Event.Server.Diagnostics;
 using VideoOS.EventServer.Common.Infrastructure.Session;
+using MapPlugIn = VideoOS.EventServer.Maps.Domain.Dto.MapPlugIn;
+using MapPlugInItem = VideoOS.EventServer.Maps.Domain.Dto.MapPlugInItem;
+using MapPlugInItems = VideoOS.EventServer.Maps.Domain.Dto.MapPlugInItems;
 
 namespace VideoOS.Event.Server.WebService.Map
 {

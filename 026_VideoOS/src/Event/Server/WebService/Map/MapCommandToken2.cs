@@ -17,6 +17,8 @@ using System.ServiceModel;
 using System.Collections.Generic;
 using VideoOS.EventServer.Common.Infrastructure.Session;
 using VideoOS.EventServer.Maps.Domain.Drarivel;
+using MapPlugIn = VideoOS.EventServer.Maps.Domain.Dto.MapPlugIn;
+using MapPlugInItems = VideoOS.EventServer.Maps.Domain.Dto.MapPlugInItems;
 
 namespace VideoOS.Event.Server.WebService.Map
 {

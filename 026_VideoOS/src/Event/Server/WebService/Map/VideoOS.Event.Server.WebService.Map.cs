@@ -110,7 +110,7 @@ namespace VideoOS.Event.Server.WebService.Map {
         
         [System.ServiceModel.OperationContractAttribute()]
         [System.ServiceModel.FaultContractAttribute(typeof(MapServiceFault))]
-        VideoOS.Event.Server.WebService.Map.MapPlugIn[] GetPlugIns();
+        VideoOS.EventServer.Maps.Domain.Dto.MapPlugIn[] GetPlugIns();
         
         /// <summary>
         /// The extended plug-in calls declare MapServiceFault2, not MapServiceFault, so callers
@@ -118,15 +118,15 @@ namespace VideoOS.Event.Server.WebService.Map {
         /// </summary>
         [System.ServiceModel.OperationContractAttribute()]
         [System.ServiceModel.FaultContractAttribute(typeof(MapServiceFault2))]
-        VideoOS.Event.Server.WebService.Map.MapPlugIn[] GetPlugInsExtended(System.Guid[] kinds, string language);
+        VideoOS.EventServer.Maps.Domain.Dto.MapPlugIn[] GetPlugInsExtended(System.Guid[] kinds, string language);
         
         [System.ServiceModel.OperationContractAttribute()]
         [System.ServiceModel.FaultContractAttribute(typeof(MapServiceFault))]
-        VideoOS.Event.Server.WebService.Map.MapPlugInItems GetPlugInItems();
+        VideoOS.EventServer.Maps.Domain.Dto.MapPlugInItems GetPlugInItems();
         
         [System.ServiceModel.OperationContractAttribute()]
         [System.ServiceModel.FaultContractAttribute(typeof(MapServiceFault2))]
-        VideoOS.Event.Server.WebService.Map.MapPlugInItems GetPlugInItemsExtended(System.Guid[] kinds, string language);
+        VideoOS.EventServer.Maps.Domain.Dto.MapPlugInItems GetPlugInItemsExtended(System.Guid[] kinds, string language);
         
         /// <summary>
         /// Change query since timestamp. timeout is passed to the server, and
@@ -134,11 +134,11 @@ namespace VideoOS.Event.Server.WebService.Map {
         /// </summary>
         [System.ServiceModel.OperationContractAttribute()]
         [System.ServiceModel.FaultContractAttribute(typeof(MapServiceFault))]
-        VideoOS.Event.Server.WebService.Map.MapPlugInItems GetPlugInItemChanges(System.DateTime timestamp, int timeout);
+        VideoOS.EventServer.Maps.Domain.Dto.MapPlugInItems GetPlugInItemChanges(System.DateTime timestamp, int timeout);
         
         [System.ServiceModel.OperationContractAttribute()]
         [System.ServiceModel.FaultContractAttribute(typeof(MapServiceFault2))]
-        VideoOS.Event.Server.WebService.Map.MapPlugInItems GetPlugInItemChangesExtended(System.DateTime timestamp, int timeout, System.Guid[] kinds, string language);
+        VideoOS.EventServer.Maps.Domain.Dto.MapPlugInItems GetPlugInItemChangesExtended(System.DateTime timestamp, int timeout, System.Guid[] kinds, string language);
         
         [System.ServiceModel.OperationContractAttribute()]
         [System.ServiceModel.FaultContractAttribute(typeof(MapServiceFault))]
@@ -236,15 +236,15 @@ namespace VideoOS.Event.Server.WebService.Map {
         
         [System.ServiceModel.OperationContractAttribute()]
         [System.ServiceModel.FaultContractAttribute(typeof(MapServiceFault))]
-        VideoOS.Event.Server.WebService.Map.MapPlugIn[] GetPlugIns(string token);
+        VideoOS.EventServer.Maps.Domain.Dto.MapPlugIn[] GetPlugIns(string token);
         
         [System.ServiceModel.OperationContractAttribute()]
         [System.ServiceModel.FaultContractAttribute(typeof(MapServiceFault))]
-        VideoOS.Event.Server.WebService.Map.MapPlugInItems GetPlugInItems(string token);
+        VideoOS.EventServer.Maps.Domain.Dto.MapPlugInItems GetPlugInItems(string token);
         
         [System.ServiceModel.OperationContractAttribute()]
         [System.ServiceModel.FaultContractAttribute(typeof(MapServiceFault))]
-        VideoOS.Event.Server.WebService.Map.MapPlugInItems GetPlugInItemChanges(string token, System.DateTime timestamp, int timeout);
+        VideoOS.EventServer.Maps.Domain.Dto.MapPlugInItems GetPlugInItemChanges(string token, System.DateTime timestamp, int timeout);
         
         [System.ServiceModel.OperationContractAttribute()]
         [System.ServiceModel.FaultContractAttribute(typeof(MapServiceFault))]
@@ -351,27 +351,27 @@ namespace VideoOS.Event.Server.WebService.Map {
         
         [System.ServiceModel.OperationContractAttribute()]
         [System.ServiceModel.FaultContractAttribute(typeof(MapServiceFault))]
-        VideoOS.Event.Server.WebService.Map.MapPlugIn[] GetPlugIns(string token);
+        VideoOS.EventServer.Maps.Domain.Dto.MapPlugIn[] GetPlugIns(string token);
         
         [System.ServiceModel.OperationContractAttribute()]
         [System.ServiceModel.FaultContractAttribute(typeof(MapServiceFault2))]
-        VideoOS.Event.Server.WebService.Map.MapPlugIn[] GetPlugInsExtended(string token, System.Guid[] kinds, string language);
+        VideoOS.EventServer.Maps.Domain.Dto.MapPlugIn[] GetPlugInsExtended(string token, System.Guid[] kinds, string language);
         
         [System.ServiceModel.OperationContractAttribute()]
         [System.ServiceModel.FaultContractAttribute(typeof(MapServiceFault))]
-        VideoOS.Event.Server.WebService.Map.MapPlugInItems GetPlugInItems(string token);
+        VideoOS.EventServer.Maps.Domain.Dto.MapPlugInItems GetPlugInItems(string token);
         
         [System.ServiceModel.OperationContractAttribute()]
         [System.ServiceModel.FaultContractAttribute(typeof(MapServiceFault2))]
-        VideoOS.Event.Server.WebService.Map.MapPlugInItems GetPlugInItemsExtended(string token, System.Guid[] kinds, string language);
+        VideoOS.EventServer.Maps.Domain.Dto.MapPlugInItems GetPlugInItemsExtended(string token, System.Guid[] kinds, string language);
         
         [System.ServiceModel.OperationContractAttribute()]
         [System.ServiceModel.FaultContractAttribute(typeof(MapServiceFault))]
-        VideoOS.Event.Server.WebService.Map.MapPlugInItems GetPlugInItemChanges(string token, System.DateTime timestamp, int timeout);
+        VideoOS.EventServer.Maps.Domain.Dto.MapPlugInItems GetPlugInItemChanges(string token, System.DateTime timestamp, int timeout);
         
         [System.ServiceModel.OperationContractAttribute()]
         [System.ServiceModel.FaultContractAttribute(typeof(MapServiceFault2))]
-        VideoOS.Event.Server.WebService.Map.MapPlugInItems GetPlugInItemChangesExtended(string token, System.DateTime timestamp, int timeout, System.Guid[] kinds, string language);
+        VideoOS.EventServer.Maps.Domain.Dto.MapPlugInItems GetPlugInItemChangesExtended(string token, System.DateTime timestamp, int timeout, System.Guid[] kinds, string language);
         
         [System.ServiceModel.OperationContractAttribute()]
         [System.ServiceModel.FaultContractAttribute(typeof(MapServiceFault))]
