@@ -1,5 +1,12 @@
 namespace VideoOS.RemoteClient.Application.Managers.Offline;
 
+// The usings that an SDK project with implicit usings gives every file, which this file was written against.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
 using System.Diagnostics;
 using System.Security;
 using System.Security.Cryptography;
