@@ -31,3 +31,6 @@ using System.Runtime.CompilerServices;
 
 // The event server's events-and-state WebSocket server (268) reads resource type names through NameConvert.
 [assembly: InternalsVisibleTo("VideoOS.EventServer.Events.EventStatusSubscriptionWsApi")]
+
+// The desktop client (240) hosts platform plug-ins: its client control overrides ClientControl's TelemetryClient and its panels list TaggedItems.
+[assembly: InternalsVisibleTo("VideoOS.RemoteClient.Application")]
