@@ -15,3 +15,6 @@ using System.Runtime.CompilerServices;
 
 // The SDK's exporters (250) install their command service over InternalCommandServiceCommon.
 [assembly: InternalsVisibleTo("VideoOS.Platform.SDK.Export")]
+
+// The desktop client (240) plays audio through the audio player component and installs its command and media services over the common ones.
+[assembly: InternalsVisibleTo("VideoOS.RemoteClient.Application")]
