@@ -11,6 +11,9 @@ using VideoOS.Platform.Client;
 using VideoOS.Shared.ServerAPI;
 using VideoOS.Common.CommandApi;
 using VideoOS.UI.Common.IoC.DoNotUse;
+using AudioPlayer = VideoOS.RemoteClient.Application.ExtensionPlugins.Audio.AudioPlayer;
+using TimeEventArgs = VideoOS.RemoteClient.Application.Controllers.BrowseController.TimeEventArgs;
+using AudioPlayerControl = VideoOS.Platform.Client.AudioPlayerControl;
 
 namespace VideoOS.RemoteClient.Application.DRARIVEL
 {

@@ -11,6 +11,8 @@ using VideoOS.RemoteClient.Application.DRARIVEL.Manager;
 using VideoOS.UI.Common.WPF.Annotations;
 using VideoOS.RemoteClient.Universal.Utilities.Diagnostics;
 using VideoOS.UI.Common.IoC.DoNotUse;
+using AudioPlayer = VideoOS.RemoteClient.Application.ExtensionPlugins.Audio.AudioPlayer;
+using TimeEventArgs = VideoOS.RemoteClient.Application.Controllers.BrowseController.TimeEventArgs;
 
 namespace VideoOS.RemoteClient.Application.DRARIVEL
 {
@@ -245,7 +247,7 @@ namespace VideoOS.RemoteClient.Application.DRARIVEL
         /// <summary>
         /// Triggered event when you have enabled AudioMeterValueChanged.
         /// </summary>
-        public event AudioPlayer.AudioMeterValueChangedHandler AudioMeterValueChangedEvent;
+        public event Platform.Client.AudioPlayer.AudioMeterValueChangedHandler AudioMeterValueChangedEvent;
 
         /// <summary>
         /// Occurs as a result of a connection lost event and you should add an eventhandler to handle whatever is required.
@@ -594,7 +596,7 @@ namespace VideoOS.RemoteClient.Application.DRARIVEL
             }
         }
 
-        public event AudioPlayer.ConnectionStateChangedHandler ConnectionStateChangedEvent;
+        public event Platform.Client.AudioPlayer.ConnectionStateChangedHandler ConnectionStateChangedEvent;
         private void FireConnectStateChanged(ConnectStates state)
         {
             if (ConnectionStateChangedEvent != null)

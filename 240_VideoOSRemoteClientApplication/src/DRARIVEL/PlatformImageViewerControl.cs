@@ -17,6 +17,8 @@ using VideoOS.RemoteClient.Application.Data.ImageViewer.Wpf;
 using VideoOS.RemoteClient.Application.Managers;
 using VideoOS.RemoteClient.Application.DRARIVEL.Manager;
 using VideoOS.UI.Common.WPF.VideoPlayer;
+using ImageViewerControl = VideoOS.Platform.Client.ImageViewerControl;
+using Message = VideoOS.Platform.Messaging.Message;
 
 namespace VideoOS.RemoteClient.Application.DRARIVEL
 {

@@ -41,6 +41,7 @@ using VideoOS.UI.Common.WPF.Utils.Threading;
 using VideoOS.Utilities.Validation;
 using VideoOS.Platform.Toast;
 using WorkroomController = VideoOS.RemoteClient.Application.Controllers.WorkroomController;
+using TimeEventArgs = VideoOS.RemoteClient.Application.Controllers.BrowseController.TimeEventArgs;
 
 namespace VideoOS.RemoteClient.Application.DRARIVEL.Manager
 {

@@ -62,6 +62,7 @@ using VideoOS.RemoteClient.Universal.Utilities.Wpf;
 using Logging = VideoOS.UI.Common.WPF.Log.Logging;
 using VMSCamera = VideoOS.RemoteClient.Application.Data.Configuration.Camera;
 using WorkSpaceItemNS = VideoOS.RemoteClient.Application.Controllers.WorkSpace.WorkSpaceItem;
+using ImageViewerControl = VideoOS.Platform.Client.ImageViewerControl;
 
 namespace VideoOS.RemoteClient.Application.DRARIVEL.Manager
 {

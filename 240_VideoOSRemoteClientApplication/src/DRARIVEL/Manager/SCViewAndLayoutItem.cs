@@ -17,6 +17,7 @@ using VideoOS.RemoteClient.Application.Data.ContentTypes.CameraContentType;
 using VideoOS.RemoteClient.Application.Data.ViewLayouts;
 using VideoOS.RemoteClient.Application.UI.Common;
 using VideoOS.UI.Common.WPF.Utils.Converters;
+using ConfigurationItemBase = VideoOS.RemoteClient.Application.Data.Configuration.ConfigurationItemBase;
 
 namespace VideoOS.RemoteClient.Application.DRARIVEL.Manager
 {

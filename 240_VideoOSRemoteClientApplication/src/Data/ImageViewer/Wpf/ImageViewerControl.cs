@@ -51,6 +51,7 @@ using Point = System.Windows.Point;
 using Size = System.Drawing.Size;
 using EventArgs = System.EventArgs;
 using ShapesOverlayRenderParameters = VideoOS.UI.Common.WPF.VideoPlayer.ShapesOverlayRenderParameters;
+using TimeEventArgs = VideoOS.RemoteClient.Application.Controllers.BrowseController.TimeEventArgs;
 
 namespace VideoOS.RemoteClient.Application.Data.ImageViewer.Wpf
 {
