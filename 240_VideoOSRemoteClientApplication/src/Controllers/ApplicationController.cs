@@ -38,7 +38,6 @@ using VideoOS.UI.Common.WPF.Timeline.InterfaceData;
 using VideoOS.UI.Common.WPF.Utils.MessageBox;
 using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
 using VideoOS.Platform.Search;
-using VideoOS.UI.Common.Managers;
 using View = VideoOS.RemoteClient.Application.Data.Configuration.View;
 namespace VideoOS.RemoteClient.Application.Controllers.ApplicationController
 {
@@ -1408,6 +1407,7 @@ namespace VideoOS.RemoteClient.Application.Controllers.ApplicationController
         public ApplicationController(IControllerManager controllerManager)
         {
             _controllerManager = controllerManager;
+            OptionManager = new Managers.OptionManagers.OptionManager(controllerManager);
             GlobalViewSelection = new ViewSelection.ApplicationViewSelectionObserver(_controllerManager);
         }
 

@@ -9,7 +9,6 @@ using VideoOS.RemoteClient.Application.Controllers;
 using VideoOS.RemoteClient.Application.Data.Options;
 using VideoOS.RemoteClient.Application.Managers.OptionManagers;
 using VideoOS.Common.SharedComponent.Options;
-using VideoOS.UI.Common.Managers;
 
 namespace VideoOS.RemoteClient.Application.Managers
 {

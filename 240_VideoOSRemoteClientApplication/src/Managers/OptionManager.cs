@@ -17,8 +17,6 @@ using System.Diagnostics.CodeAnalysis;
 using VideoOS.UI.Common.IoC.DoNotUse;
 using System.Collections.Concurrent;
 using VideoOS.DrarivelComponents.Report;
-using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
-using VideoOS.UI.Common.Managers;
 
 namespace VideoOS.RemoteClient.Application.Managers
 {

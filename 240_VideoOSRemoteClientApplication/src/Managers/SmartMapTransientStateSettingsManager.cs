@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using VideoOS.RemoteClient.Application.Data.Options;
 using VideoOS.RemoteClient.Application.Managers.OptionManagers;
 using VideoOS.Common.SharedComponent.Options;
-using VideoOS.UI.Common.Managers;
 
 namespace VideoOS.RemoteClient.Application.Managers
 {

@@ -14,7 +14,6 @@ using VideoOS.Shared.ServerAPI;
 using VideoOS.Shared.ServerAPI.Interface.ServerAPI;
 using VideoOS.RemoteClient.Application.Components.EvidenceLock;
 using VideoOS.Shared.Telemetry;
-using VideoOS.UI.Common.Managers;
 
 namespace VideoOS.RemoteClient.Application.Common.Telemetry
 {

@@ -25,7 +25,6 @@ using VideoOS.Shared.ServerAPI;
 
 using VideoOS.Telemetry;
 using VideoOS.Platform.Search;
-using VideoOS.UI.Common.Managers;
 using VideoOS.RemoteClient.Application.Managers.FileManagers;
 
 #pragma warning disable 618

@@ -7,7 +7,6 @@ using VideoOS.RemoteClient.Application.Data.Options;
 using VideoOS.RemoteClient.Application.Managers.Resources;
 using VideoOS.Common.SharedComponent.Options;
 using VideoOS.RemoteClient.DrarivelComponents.Report;
-using VideoOS.UI.Common.Managers;
 
 namespace VideoOS.RemoteClient.Application.Managers.OptionManagers
 {

@@ -20,7 +20,7 @@ using VideoOS.RemoteClient.Application.Data.Options;
 using VideoOS.RemoteClient.Application.Data.StateTriggerData;
 using VideoOS.Common.SharedComponent.Options;
 using VideoOS.Shared.ServerAPI;
-using VideoOS.UI.Common.Managers;
+using OptionChangeReason = VideoOS.UI.Common.Managers.OptionChangeReason;
 
 namespace VideoOS.RemoteClient.Application.Managers.OptionManagers
 {

@@ -22,7 +22,6 @@ using VideoOS.UI.Common.WPF.Annotations;
 using VideoOS.UI.Common.WPF.Utils.Converters;
 using VideoOS.Shared.ServerAPI;
 using VideoOS.Utilities.Validation;
-using VideoOS.UI.Common.Managers;
 
 namespace VideoOS.RemoteClient.Application.Managers.OptionManagers
 {

@@ -9,6 +9,7 @@ using VideoOS.UI.Common.WPF.Annotations;
 using VideoOS.UI.Common.Managers;
 using VideoOS.Utilities.DateTimeHelper;
 using VideoOS.Utilities.Validation;
+using OptionChangedEventArgs = VideoOS.RemoteClient.Application.Data.Options.OptionChangedEventArgs;
 
 #endregion
 

@@ -12,7 +12,6 @@ using VideoOS.RemoteClient.Application.Managers.OptionManagers;
 using VideoOS.Common.SharedComponent.Options;
 using VideoOS.Shared.ServerAPI;
 using VideoOS.RemoteClient.Application.Data.Export.resources;
-using VideoOS.UI.Common.Managers;
 using VideoOS.RemoteClient.Application.UI.Export.DataValidation;
 
 namespace VideoOS.RemoteClient.Application.Data.Export.Validation

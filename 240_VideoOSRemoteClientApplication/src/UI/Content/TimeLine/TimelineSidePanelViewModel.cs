@@ -15,7 +15,6 @@ using VideoOS.RemoteClient.Application.UI.Export;
 using VideoOS.UI.Common.WPF.Utils.MvvmHelpers;
 using VideoOS.RemoteClient.Application.Controllers.ApplicationController;
 using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
-using VideoOS.UI.Common.Managers;
 
 namespace VideoOS.RemoteClient.Application.UI.Content.TimeLine
 {

@@ -16,7 +16,6 @@ using VideoOS.RemoteClient.Application.UI.Export.resources;
 using VideoOS.RemoteClient.OpticalMediaRecorder;
 using VideoOS.Shared.ServerAPI;
 using VideoOS.UI.Common.WPF.VideoText;
-using VideoOS.UI.Common.Managers;
 
 namespace VideoOS.RemoteClient.Application.UI.Export.DataValidation
 {

@@ -14,6 +14,7 @@ using VideoOS.RemoteClient.Application.Data.Export.Validation;
 using VideoOS.RemoteClient.Application.Data.Options;
 using VideoOS.RemoteClient.Application.LogData;
 using VideoOS.RemoteClient.Application.Managers;
+using VideoOS.RemoteClient.Application.Managers.OptionManagers;
 using VideoOS.RemoteClient.Application.ToolsOption;
 using VideoOS.RemoteClient.Application.Util;
 using VideoOS.RemoteClient.ApplicationCore.Interfaces;
