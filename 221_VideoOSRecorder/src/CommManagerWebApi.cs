@@ -9,6 +9,7 @@ using VideoOS.Common.Crypto;
 using VideoOS.Common.Integration;
 using VideoOS.Common.Integration.Command;
 using VideoOS.Common.Integration.Communication;
+using VideoOS.Common.Integration.Logging;
 using VideoOS.Common.Integration.Security;
 using VideoOS.Common.Integration.WebApi;
 using VideoOS.Common.Integration.WebApi.Command;

@@ -146,6 +146,17 @@ namespace VideoOS.Common.Integration.Command
         /// </summary>
         /// <param name="id">The id.</param>
         /// <param name="errorCode">The error code.</param>
+        /// <summary>
+        /// The devices that the lock was applied on, with the generation of their new sticker.
+        /// </summary>
+        [DataMember]
+        public Dictionary<string, long> SucceededDevices { get; private set; } = new Dictionary<string, long>();
+
+        public void AddSucceededDevice(Guid deviceId, long generationId)
+        {
+            SucceededDevices[deviceId.ToString()] = generationId;
+        }
+
         public void AddFailedDevice(string id, EvidenceLockResponseCode errorCode)
         {
             // Setting a device that is already listed replaces its code. Status becomes

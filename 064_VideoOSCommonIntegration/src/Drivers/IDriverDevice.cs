@@ -18,12 +18,14 @@ namespace VideoOS.Common.Integration.Drivers
         IDeviceMetaDataLookup MetaDataLookup { get; set; }
 
         // What the recording server (221) does with a driver's device: its log, its events, its
-        // index on the hardware, stopping it, its feed, new settings and custom commands.
+        // index on the hardware, starting and stopping it, its feed, new settings and custom commands.
         IDeviceLog Log { get; set; }
 
         event EventHandler<DriverEventArgs> DeviceDriverEvent;
 
         int Index { get; }
+
+        void Start();
 
         void Stop();
 

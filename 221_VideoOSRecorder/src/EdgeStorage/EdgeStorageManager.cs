@@ -632,7 +632,7 @@ namespace VideoOS.Recorder.EdgeStorage
                         runningJobsList.Add(edgeJob);
                         allRunningJobsDone.Reset();
 
-                        _ = threadPool.QueueWorkItem<object>(ExecuteJob, edgeJob);
+                        threadPool.QueueWorkItem<object>(ExecuteJob, edgeJob);
                         return true;
                     }
 
@@ -1152,7 +1152,7 @@ namespace VideoOS.Recorder.EdgeStorage
                                     LogDebug("Opening stream");
                                     if (device.EdgeStorageHandler == null)
                                     {
-                                        LogError(string.Format(CultureInfo.InvariantCulture, "{0} is null on the device! If your driver reports {1} as True, check your implementation of {2} returns the result based on {1} property value.", nameof(IDevice.EdgeStorageHandler), nameof(DriverCapability.EdgeStorageSupported), nameof(IDevice.EdgeStorageSupported)));
+                                        LogError(string.Format(CultureInfo.InvariantCulture, "{0} is null on the device! If your driver reports {1} as True, check your implementation of {2} returns the result based on {1} property value.", nameof(IDevice.EdgeStorageHandler), "EdgeStorageSupported", "EdgeStorageSupported"));
                                         return new JobResult() { Status = JobStatus.Failed, TaskIds = TaskIds.ToArray(), Error = null };
                                     }
                                     if (!device.EdgeStorageHandler.OpenStream(this.StreamHwid, CurrentTime, MaxTimeRange.EndTime))

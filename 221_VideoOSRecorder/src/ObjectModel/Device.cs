@@ -879,6 +879,48 @@ namespace VideoOS.Recorder.ObjectModel
         #endregion OnEvents
 
         #region Start/stop
+        /// <summary>
+        /// Starts the driver device and the recording consumers; the mirror of Stop. A started or
+        /// disabled device is left as it is. The feed is started apart (StartFeed).
+        /// </summary>
+        public void Start()
+        {
+            LogMethod(true);
+            try
+            {
+                lock (InternalDeviceSync)
+                {
+                    if (InternalDevice == null)
+                        throw new DriverNotLoadedException("The property 'InternalDevice' was null");
+
+                    lock (Hardware.StateSync)
+                    {
+                        if (IsStarted || !Enabled)
+                            return;
+                        InternalDevice.Start();
+                    }
+
+                    if (MediaDbGopConsumers != null)
+                        MediaDbGopConsumers.Start();
+
+                    lock (Hardware.StateSync)
+                    {
+                        IsStarted = true;
+                    }
+                }
+            }
+            catch (OutOfMemoryException)
+            {
+                throw;
+            }
+            catch (Exception ex)
+            {
+                LogException(ex);
+                throw;
+            }
+            LogMethod(false);
+        }
+
         public void Stop()
         {
             LogMethod(true);

@@ -396,14 +396,14 @@ namespace VideoOS.Recorder.WebServer
         /// <summary>
         /// Writes a header, the data and a footer in one piece (the live feeds' parts).
         /// </summary>
-        public void WriteDataResponseUtf8(string header, byte[] data, string footer)
+        public void WriteDataResponseUtf8(string header, IReadOnlyBuffer data, string footer)
         {
             byte[] head = Encoding.UTF8.GetBytes(header ?? string.Empty);
             byte[] foot = Encoding.UTF8.GetBytes(footer ?? string.Empty);
-            var bytes = new byte[head.Length + (data?.Length ?? 0) + foot.Length];
+            var bytes = new byte[head.Length + (int)(data?.Length ?? 0) + foot.Length];
             Buffer.BlockCopy(head, 0, bytes, 0, head.Length);
             if (data != null)
-                Buffer.BlockCopy(data, 0, bytes, head.Length, data.Length);
+                data.CopyTo(0, bytes, head.Length, data.Length);
             Buffer.BlockCopy(foot, 0, bytes, bytes.Length - foot.Length, foot.Length);
             WriteEncoded(bytes, 0, bytes.Length);
         }
