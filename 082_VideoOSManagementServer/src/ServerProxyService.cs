@@ -5,6 +5,7 @@ using VideoOS.Management.Common;
 using VideoOS.Management.Server.EventPersistence;
 using VideoOS.Management.Server.Licensing.LicenseConfigurationXsd;
 using VideoOS.Server.Webservice.Shared;
+using IServerWebService = VideoOS.Server.IServerWebService;
 using System;
 using System.ServiceModel;
 using System.ServiceModel.Activation;
