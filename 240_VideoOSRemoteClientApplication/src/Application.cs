@@ -83,6 +83,7 @@ using VideoOS.Shared.ServerAPI;
 using VideoOS.Shared.ServerAPI.Interface;
 using VideoOS.Shared.ServerAPI.Interface.ServerAPI;
 using VideoOS.UI.Common.IoC.DoNotUse;
+using WorkSpaceState = VideoOS.RemoteClient.Application.Controllers.WorkSpace.WorkSpaceState;
 
 namespace VideoOS.RemoteClient.Application
 {

@@ -8,6 +8,7 @@ using VideoOS.Shared.Telemetry;
 using VideoOS.Telemetry;
 using VideoOS.UI.Common.Controllers;
 using VideoOS.UI.Common.IoC.DoNotUse;
+using ITelemetryEnabler = VideoOS.Telemetry.ITelemetryEnabler;
 
 namespace VideoOS.RemoteClient.Application.Common.Telemetry
 {

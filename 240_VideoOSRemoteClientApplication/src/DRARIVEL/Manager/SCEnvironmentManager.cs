@@ -46,6 +46,7 @@ using VideoOS.Shared;
 using VideoOS.Shared.MulticastClient;
 using VideoOS.Shared.ServerAPI;
 using VideoOS.Shared.ServerAPI.Interface;
+using PluginDefinition = VideoOS.Platform.PluginDefinition;
 
 namespace VideoOS.RemoteClient.Application.DRARIVEL.Manager
 {

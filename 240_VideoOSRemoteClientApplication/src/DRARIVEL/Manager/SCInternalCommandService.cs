@@ -24,6 +24,10 @@ using VideoOS.Utilities.Validation;
 using VideoOS.RemoteClient.Application.Managers;
 using VideoOS.Platform.Util.ToolkitXmlProviders;
 using VideoOS.Shared.Native.Media.Exceptions;
+using AsyncResultEventArgs = VideoOS.Common.CommandApi.AsyncResultEventArgs;
+using SequenceEntry = VideoOS.Platform.Util.SequenceEntry;
+using SequenceType = VideoOS.Platform.Util.SequenceType;
+using SmartSearchStatus = VideoOS.Platform.Util.SmartSearchStatus;
 
 namespace VideoOS.RemoteClient.Application.DRARIVEL.Manager
 {

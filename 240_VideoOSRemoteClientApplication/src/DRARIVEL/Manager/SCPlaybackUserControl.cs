@@ -19,6 +19,7 @@ using VideoOS.RemoteClient.UI.Common.WPF.Utils.FormIntegration;
 using VideoOS.RemoteClient.Application.Controllers.BrowseController;
 using VideoOS.UI.Common.WPF.Timeline;
 using VideoOS.UI.Common.WPF.Timeline.Events;
+using PlaybackSpeedEventArgs = VideoOS.UI.Common.WPF.Timeline.Events.PlaybackSpeedEventArgs;
 
 namespace VideoOS.RemoteClient.Application.DRARIVEL.Manager
 {

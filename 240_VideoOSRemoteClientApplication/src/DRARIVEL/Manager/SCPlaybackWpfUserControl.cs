@@ -21,6 +21,7 @@ using VideoOS.Shared;
 using VideoOS.RemoteClient.Application.Controllers.BrowseController;
 using VideoOS.UI.Common.WPF.Timeline;
 using VideoOS.UI.Common.WPF.Timeline.Events;
+using PlaybackSpeedEventArgs = VideoOS.UI.Common.WPF.Timeline.Events.PlaybackSpeedEventArgs;
 
 namespace VideoOS.RemoteClient.Application.DRARIVEL.Manager;
 
