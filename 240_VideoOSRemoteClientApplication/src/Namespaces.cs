@@ -1,9 +1,10 @@
 // Namespaces of this assembly that its files import but that no file of the tree declares (imports of other layouts
 // whose types the files do not name, or name under other namespaces). Declared here so that those using directives
-// resolve. Not declared: the ones whose first new name stands as a name in the code of the namespaces above it
-// (Util, Events, Utility, Telemetry, Configuration, ExportManager, ...), which would hide the types of that name.
+// resolve. Not declared: the ones whose first new name stands in the code as a name of its own (Util, Telemetry,
+// Configuration, ExportManager, Utilities, VideoWall, ...), which would hide the types of that name.
 namespace VideoOS.RemoteClient.Application.Adapters.WPFAdapters { }
 namespace VideoOS.RemoteClient.Application.Administration { }
+namespace VideoOS.RemoteClient.Application.Commands { }
 namespace VideoOS.RemoteClient.Application.Common.CallbackMechanism { }
 namespace VideoOS.RemoteClient.Application.Common.Languages { }
 namespace VideoOS.RemoteClient.Application.Common.MediaDB { }
@@ -12,6 +13,9 @@ namespace VideoOS.RemoteClient.Application.Common.Structs { }
 namespace VideoOS.RemoteClient.Application.Common.Utils.RestrictedSessionHelper { }
 namespace VideoOS.RemoteClient.Application.Common.ViewerPlugin { }
 namespace VideoOS.RemoteClient.Application.Common.WorkSpace { }
+namespace VideoOS.RemoteClient.Application.Components.ExtensionMethods { }
+namespace VideoOS.RemoteClient.Application.Components.Logger { }
+namespace VideoOS.RemoteClient.Application.Components.Search.TreeNodes { }
 namespace VideoOS.RemoteClient.Application.Controllers.ApplicationController.Interfaces { }
 namespace VideoOS.RemoteClient.Application.Controllers.BaseControllers { }
 namespace VideoOS.RemoteClient.Application.Controllers.BookmarkController { }
@@ -33,9 +37,12 @@ namespace VideoOS.RemoteClient.Application.CustomComponents { }
 namespace VideoOS.RemoteClient.Application.Data.AlarmObjects { }
 namespace VideoOS.RemoteClient.Application.Data.Caches { }
 namespace VideoOS.RemoteClient.Application.Data.CameraSettings { }
+namespace VideoOS.RemoteClient.Application.Data.Clients { }
 namespace VideoOS.RemoteClient.Application.Data.CommonDataClasses { }
 namespace VideoOS.RemoteClient.Application.Data.CommunicationObjects { }
+namespace VideoOS.RemoteClient.Application.Data.Config.DynamicWindows { }
 namespace VideoOS.RemoteClient.Application.Data.Diagnostics { }
+namespace VideoOS.RemoteClient.Application.Data.Events { }
 namespace VideoOS.RemoteClient.Application.Data.Export.Job.ExportTasks.OpticalMedia { }
 namespace VideoOS.RemoteClient.Application.Data.ImageAdjustments { }
 namespace VideoOS.RemoteClient.Application.Data.Map { }
@@ -48,16 +55,30 @@ namespace VideoOS.RemoteClient.Application.Data.RuntimeData.ConfigurationService
 namespace VideoOS.RemoteClient.Application.Data.StateTriggerData { }
 namespace VideoOS.RemoteClient.Application.Data.Streaming { }
 namespace VideoOS.RemoteClient.Application.Data.UserSetting { }
+namespace VideoOS.RemoteClient.Application.Data.Users { }
 namespace VideoOS.RemoteClient.Application.Data.ViewsToolbar { }
 namespace VideoOS.RemoteClient.Application.Data.WPFHelpers { }
 namespace VideoOS.RemoteClient.Application.DataSerialization.Export { }
+namespace VideoOS.RemoteClient.Application.Definitions { }
 namespace VideoOS.RemoteClient.Application.Entities { }
+namespace VideoOS.RemoteClient.Application.Events { }
+namespace VideoOS.RemoteClient.Application.Events.Interfaces { }
+namespace VideoOS.RemoteClient.Application.Events.Workroom { }
+namespace VideoOS.RemoteClient.Application.Helper { }
+namespace VideoOS.RemoteClient.Application.Helpers { }
+namespace VideoOS.RemoteClient.Application.Interface { }
+namespace VideoOS.RemoteClient.Application.Internal { }
 namespace VideoOS.RemoteClient.Application.LogData { }
+namespace VideoOS.RemoteClient.Application.Logic { }
 namespace VideoOS.RemoteClient.Application.Managers.ContextManagers { }
 namespace VideoOS.RemoteClient.Application.Managers.MainWindowManager { }
 namespace VideoOS.RemoteClient.Application.Managers.OfflineManagers { }
 namespace VideoOS.RemoteClient.Application.Managers.VideoBufferStateManagement { }
 namespace VideoOS.RemoteClient.Application.Models.TelemetryModels { }
+namespace VideoOS.RemoteClient.Application.Notifications { }
+namespace VideoOS.RemoteClient.Application.Services.Cache { }
+namespace VideoOS.RemoteClient.Application.Services.Interface { }
+namespace VideoOS.RemoteClient.Application.Sources.ContentTypeSource { }
 namespace VideoOS.RemoteClient.Application.SubViews { }
 namespace VideoOS.RemoteClient.Application.ToolsOption { }
 namespace VideoOS.RemoteClient.Application.UI.Common.MessageBoxWithList.ViewModels { }
@@ -69,3 +90,7 @@ namespace VideoOS.RemoteClient.Application.UI.Panel.Controls.Theme { }
 namespace VideoOS.RemoteClient.Application.UI.Panel.Elements { }
 namespace VideoOS.RemoteClient.Application.UI.Search.SearchCriteriaImp { }
 namespace VideoOS.RemoteClient.Application.UI.Search.TreeNodes { }
+namespace VideoOS.RemoteClient.Application.Utility { }
+namespace VideoOS.RemoteClient.Application.ViewItems { }
+namespace VideoOS.RemoteClient.Application.Workspace { }
+namespace VideoOS.RemoteClient.Application.Workspace.WorkSpaces.Monitor_1 { }
