@@ -1,9 +1,12 @@
+using System.Collections.Generic;
+
 namespace VideoOS.RemoteClient.Application.PerformanceCounters
 {
     /// <summary>
-    /// Marks the kind; implemented by <see cref="PerformanceProbesCollection"/>.
+    /// The performance probes by name (implemented by <see cref="PerformanceProbesManager.PerformanceProbesCollection"/>).
     /// </summary>
-    public interface IPerformanceProbesCollection
+    public interface IPerformanceProbesCollection : IEnumerable<IPerformanceProbe>
     {
+        IPerformanceProbe this[string key] { get; }
     }
 }

@@ -14,7 +14,7 @@ namespace VideoOS.RemoteClient.Application.UI.Offline.AddSource
     /// <summary>
     /// Implemented by <see cref="PasswordControl"/>.
     /// </summary>
-    public interface ISelectDatabaseUserControl
+    internal interface ISelectDatabaseUserControl
     {
         string WizardBarHeader { get; }
 
