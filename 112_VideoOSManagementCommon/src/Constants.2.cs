@@ -1297,7 +1297,22 @@ namespace VideoOS.Management.Common
         /// A Windows identity at server level (the identity DTOs send it as unknown).
         /// </summary>
         [EnumMember]
-        WindowsServerLevel
+        WindowsServerLevel,
+        /// <summary>
+        /// An internal (system) identity.
+        /// </summary>
+        [EnumMember]
+        Internal,
+        /// <summary>
+        /// A user of an external identity provider.
+        /// </summary>
+        [EnumMember]
+        IdentityProviderUser,
+        /// <summary>
+        /// A group of an external identity provider.
+        /// </summary>
+        [EnumMember]
+        IdentityProviderGroup
     }
 
     /// <summary>

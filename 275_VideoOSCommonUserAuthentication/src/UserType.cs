@@ -64,6 +64,10 @@ namespace VideoOS.Common.UserAuthentication
         /// <summary>
         /// The maps status cache's (153) name of the other user that logs on with a SID beside a basic user: a Windows user
         /// </summary>
-        AdministratorUser = WindowsUser
+        AdministratorUser = WindowsUser,
+        /// <summary>
+        /// A group of an external identity provider (its users are AzureUser)
+        /// </summary>
+        IdentityProviderGroup = AzureUser + 1
     }
 }
