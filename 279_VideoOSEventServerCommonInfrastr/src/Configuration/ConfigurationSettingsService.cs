@@ -141,7 +141,10 @@ namespace VideoOS.EventServer.Common.Infrastructure.Configuration
             }
         }
 
-        public void Close()
+        /// <summary>
+        /// Stops the save thread (the event server's stop, before its last Save).
+        /// </summary>
+        public void Stop()
         {
             _close = true;
             if (_saveThread != null && _saveThread.IsAlive)
@@ -149,7 +152,34 @@ namespace VideoOS.EventServer.Common.Infrastructure.Configuration
                 _saveThread.Join();
                 _saveThread = null;
             }
+        }
+
+        public void Close()
+        {
+            Stop();
             _configurableDataCache.Dispose();
+        }
+
+        /// <summary>
+        /// Saves the configuration now, as the save thread does (the event server's normal stop).
+        /// </summary>
+        public void Save()
+        {
+            lock (Lock)
+            {
+                Domain.Configuration.Configuration configuration = _lastConfiguration;
+                if (configuration == null)
+                {
+                    configuration = PrepareConfig();
+                    _configurableDataCache.AddLiveConfigurationData(configuration.ConfigurationData);
+                    ConfigurableClasses.Values.ToList().ForEach(x => x.ConfigurationSaved());
+                }
+                if (SaveConfiguration(configuration))
+                {
+                    _configurableDataCache.Saved();
+                    _lastConfiguration = null;
+                }
+            }
         }
 
         private void ConfigThread()
