@@ -1,3 +1,4 @@
+using System;
 namespace VideoOS.Common.Telemetry;
 
 using System.Collections.Generic;
@@ -34,6 +35,13 @@ public static class Telemetry
     /// tells how the exporters were configured.
     /// </summary>
     public static ILoggerFactory GetILoggerFactory(string loggerName, string logFolder, ILogger debugLogger, string telemetrySettingsFile, string serviceName)
+        => GetILoggerFactory(loggerName, () => new HttpClient(), logFolder, debugLogger, telemetrySettingsFile, serviceName);
+
+    /// <summary>
+    /// As above, the OpenTelemetry exporters sending through the HTTP clients that the factory
+    /// gives (for example with a token handler).
+    /// </summary>
+    public static ILoggerFactory GetILoggerFactory(string loggerName, Func<HttpClient> httpClientFactory, string logFolder, ILogger debugLogger, string telemetrySettingsFile, string serviceName)
     {
         IConfiguration configuration;
         if (!string.IsNullOrEmpty(telemetrySettingsFile) && File.Exists(telemetrySettingsFile))
@@ -55,7 +63,7 @@ public static class Telemetry
 
         var exporters = new LogExporterConfiguratorManager();
         exporters.AddExporterConfigurator(new NLogConfigurator());
-        exporters.AddExporterConfigurator(new OpenTelemetryConfigurator(() => new HttpClient()));
+        exporters.AddExporterConfigurator(new OpenTelemetryConfigurator(httpClientFactory));
         var logConfiguration = new TelemetryConfiguration(configuration);
         return LoggerFactory.Create(builder =>
         {
