@@ -348,8 +348,8 @@ namespace VideoOS.Administration.AddIn.RecorderAddIn.ChangeHardwarePassword
                                 case AsyncTaskStatus.InProgress:
                                     var progressInfo = new ChangeHardwarePasswordOperationProgressInfo(
                                         job.Operation,
-                                        ChangeHardwarePasswordOperations.NotStarted,
-                                        ChangeHardwarePasswordOperations.ChangingPassword,
+                                        ChangeHardwarePasswordOperations.None,
+                                        ChangeHardwarePasswordOperations.ChangeHardwarePassword,
                                         task.PercentCompleted);
                                     progressHandler.Report(progressInfo);
                                     break;

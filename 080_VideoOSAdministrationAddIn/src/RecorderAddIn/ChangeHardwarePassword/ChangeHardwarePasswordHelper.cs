@@ -193,22 +193,22 @@ namespace VideoOS.Administration.AddIn.RecorderAddIn.ChangeHardwarePassword
             var macAddress = GetMacAddress(hardwareTreeItem);
 
             // The checks run in a fixed order and only the first failure is reported. A disabled
-            // device that also lacks capability reports NotSupportedByHardware.
+            // device that also lacks capability reports DriverUnsupported.
             if (GetPasswordChangeCapability(hardwareTreeItem) == false)
             {
-                return PasswordChangeUnsupportedReason.NotSupportedByHardware;
+                return PasswordChangeUnsupportedReason.DriverUnsupported;
             }
 
             if (hardwareTreeItem.Enabled == false)
             {
-                return PasswordChangeUnsupportedReason.DeviceDisabled;
+                return PasswordChangeUnsupportedReason.HardwareDisabled;
             }
 
             // An empty MAC address counts the same as an absent one. Both mean the device cannot
             // be reached by address for the change.
             if (macAddress == null || macAddress.Length == 0)
             {
-                return PasswordChangeUnsupportedReason.MissingAddress;
+                return PasswordChangeUnsupportedReason.NoMacAddress;
             }
 
             return null;

@@ -121,8 +121,8 @@ namespace VideoOS.Administration.AddIn.RecorderAddIn.FirmwareUpdate
                     {
                         progressHandler.Report(new FirmwareUpdateOperationProgressInfo(
                                                    operation,
-                                                   FirmwareUpdateOperations.UnknownOperation,
-                                                   FirmwareUpdateOperations.PerformUpdate,
+                                                   FirmwareUpdateOperations.None,
+                                                   FirmwareUpdateOperations.FirmwareUpgrade,
                                                    uploadProgressPercentage));
                     }
                     

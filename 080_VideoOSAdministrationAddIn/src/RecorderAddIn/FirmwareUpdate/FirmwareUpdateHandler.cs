@@ -325,8 +325,8 @@ namespace VideoOS.Administration.AddIn.RecorderAddIn.FirmwareUpdate
                                         progressHandler.Report(
                                             new FirmwareUpdateOperationProgressInfo(
                                                 item.Operation,
-                                                FirmwareUpdateOperations.UnknownOperation,
-                                                FirmwareUpdateOperations.PerformUpdate,
+                                                FirmwareUpdateOperations.None,
+                                                FirmwareUpdateOperations.FirmwareUpgrade,
                                                 firmwareUpgradeTask.PercentCompleted));
                                         break;
                                     default:

@@ -148,7 +148,7 @@ namespace VideoOS.Administration.AddIn.RecorderAddIn.FirmwareUpdate
             // supported, then disabled, then no MAC address.
             if (!GetFirmwareUpgradeCapability(hardwareTreeItem))
             {
-                return FirmwareUpdateUnsupportedReason.NotSupported;
+                return FirmwareUpdateUnsupportedReason.DriverUnsupported;
             }
 
             if (!hardwareTreeItem.Enabled)
@@ -158,7 +158,7 @@ namespace VideoOS.Administration.AddIn.RecorderAddIn.FirmwareUpdate
 
             if (string.IsNullOrEmpty(macAddress))
             {
-                return FirmwareUpdateUnsupportedReason.NeedMacAddress;
+                return FirmwareUpdateUnsupportedReason.NoMacAddress;
             }
 
             // Supported
