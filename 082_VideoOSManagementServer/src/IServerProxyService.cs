@@ -49,7 +49,7 @@ namespace VideoOS.Management.Server
 		/// same devices can yield different references for live and recorded use.
 		/// </summary>
 		[OperationContract]
-		MarkedDataReference MarkedDataGetNewReference(string token, Guid[] deviceId, bool live);
+		VideoOS.WebService.Common.ServerCommandService.MarkedDataReference MarkedDataGetNewReference(string token, Guid[] deviceId, bool live);
 
 		/// <summary>
 		/// Three timestamps bound the marked span: start, tag and end. Retention is controlled by

@@ -1240,7 +1240,7 @@ namespace VideoOS.Management.Server
         /// No server state is created here. Every call returns the fixed reference "MarkedDataRef"
         /// stamped with the current UTC time, whatever the device ids or live flag.
         /// </summary>
-        public MarkedDataReference MarkedDataGetNewReference(string token, Guid[] deviceId, bool live)
+        public VideoOS.WebService.Common.ServerCommandService.MarkedDataReference MarkedDataGetNewReference(string token, Guid[] deviceId, bool live)
         {
             CheckConnect();
             try
@@ -1251,7 +1251,7 @@ namespace VideoOS.Management.Server
                 mi.AddParameter("live", live);
                 EnterWebMethod(mi);
 
-                return new MarkedDataReference()
+                return new VideoOS.WebService.Common.ServerCommandService.MarkedDataReference()
                 {
                     Reference = "MarkedDataRef",
                     Time = DateTime.UtcNow
@@ -1623,7 +1623,7 @@ namespace VideoOS.Management.Server
         }
 
         #endregion
-        public ClientProfile GetClientProfile(string token, bool withSettings)
+        public VideoOS.WebService.Common.ServerCommandService.ClientProfile GetClientProfile(string token, bool withSettings)
         {
             CheckConnect();
             try
@@ -1644,7 +1644,7 @@ namespace VideoOS.Management.Server
             }
         }
 
-        public ClientProfile GetClientProfile2(string token, bool withSettings)
+        public VideoOS.WebService.Common.ServerCommandService.ClientProfile GetClientProfile2(string token, bool withSettings)
         {
             CheckConnect();
             try
@@ -1662,7 +1662,7 @@ namespace VideoOS.Management.Server
             }
         }
 
-        public ClientProfile GetClientProfile3(string token, bool withSettings)
+        public VideoOS.WebService.Common.ServerCommandService.ClientProfile GetClientProfile3(string token, bool withSettings)
         {
             CheckConnect();
             try
