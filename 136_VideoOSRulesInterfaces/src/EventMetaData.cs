@@ -274,7 +274,16 @@ namespace VideoOS.Rules.Interfaces
             /// <summary>
             /// The meta data contains (attached) data belonging to the event.
             /// </summary>
-            Data = 2
+            Data = 2,
+            /// <summary>
+            /// The meta data names a secondary source of the event (the recorder's rule actions
+            /// make it a secondary source identifier); written as data.
+            /// </summary>
+            SecondarySourceId = 3,
+            /// <summary>
+            /// The meta data names the web server connection that raised the event; written as data.
+            /// </summary>
+            WebserverConnectionId = 4
         }
         /// <summary>
         /// Only these two strings are recognised by GetMetaTypeEnum.

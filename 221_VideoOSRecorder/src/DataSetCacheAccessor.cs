@@ -1,3 +1,5 @@
+extern alias CommonIntegration;
+
 using System;
 using System.Data;
 using System.IO;
@@ -223,12 +225,12 @@ namespace VideoOS.Recorder
         /// </summary>
         public static string EncryptUsingDataProtection(string data, byte[] salt)
         {
-            return DataProtection.Protect(data);
+            return CommonIntegration::VideoOS.Common.DataProtection.Protect(data);
         }
 
         public static string DecryptUsingDataProtection(string data, byte[] salt)
         {
-            return DataProtection.Unprotect(data);
+            return CommonIntegration::VideoOS.Common.DataProtection.Unprotect(data);
         }
 
         public void DeleteCache()

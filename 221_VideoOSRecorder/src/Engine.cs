@@ -140,5 +140,75 @@ namespace VideoOS.Recorder
                 device.StopFeed();
             }
         }
+
+        /// <summary>
+        /// Writes what the engine holds beyond the configuration into the data set. The engine's
+        /// hardware and devices are loaded from the configuration and hold nothing more, so the
+        /// data set is left as it is.
+        /// </summary>
+        public void GetConfiguration(ConfigurationDataSet configurationDataSet)
+        {
+            if (configurationDataSet == null)
+                throw new ArgumentNullException(nameof(configurationDataSet));
+        }
+
+        /// <summary>
+        /// The event type definitions that the drivers raise and the configuration lacks; none
+        /// (null) here, as the drivers' events are the definitions' own.
+        /// </summary>
+        public string GetDeviceEventChanges(ConfigurationDataSet configurationDataSet)
+        {
+            if (configurationDataSet == null)
+                throw new ArgumentNullException(nameof(configurationDataSet));
+            return null;
+        }
+
+        /// <summary>
+        /// Applies a configuration change to the loaded hardware: removed hardware is unregistered,
+        /// and hardware whose row or devices changed is loaded again from the recorder's
+        /// configuration (a loaded hardware is updated).
+        /// </summary>
+        public void UpdateConfigurationFromDiffGram(ConfigurationDataSet diffGram, bool replaceHardware, bool privacyProtectionLicensingChanged, VideoOS.Common.Integration.Command.IResponseSink responseSink, VideoOS.Common.Integration.ICallContextInfo callContextInfo)
+        {
+            if (diffGram == null)
+                throw new ArgumentNullException(nameof(diffGram));
+
+            var changedHardware = new System.Collections.Generic.HashSet<Guid>();
+            foreach (ConfigurationDataSet.HardwareRow row in diffGram.Hardware)
+            {
+                if (row.RowState == System.Data.DataRowState.Deleted)
+                {
+                    DriverManager.UnregisterHardware(new Guid((string)row["IDHardware", System.Data.DataRowVersion.Original]));
+                    continue;
+                }
+                changedHardware.Add(new Guid(row.IDHardware));
+            }
+            foreach (ConfigurationDataSet.DevicesRow row in diffGram.Devices)
+            {
+                if (row.RowState != System.Data.DataRowState.Deleted && !string.IsNullOrEmpty(row.IDHardware))
+                    changedHardware.Add(new Guid(row.IDHardware));
+            }
+
+            foreach (Guid hardwareId in changedHardware)
+            {
+                HardwareConfiguration hardwareConfiguration = Recorder.ConfigurationDatasetHolder.GetHardwareConfiguration(hardwareId);
+                if (hardwareConfiguration == null)
+                {
+                    continue;
+                }
+                try
+                {
+                    DriverManager.LoadDriver(hardwareConfiguration);
+                }
+                catch (OutOfMemoryException)
+                {
+                    throw;
+                }
+                catch (Exception ex)
+                {
+                    Logger.LogError("Failed to update the driver of a hardware. Hardware id: {HardwareId} Exception: {Exception}", hardwareId, ex);
+                }
+            }
+        }
     }
 }

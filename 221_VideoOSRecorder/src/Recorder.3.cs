@@ -356,9 +356,9 @@ namespace VideoOS.Recorder
             if (attachState == AttachState.Attached)
             {
                 OnStatusMessage(VideoOS.Recorder.Properties.Resources.StatusServerConnected);
-                // Configuration is synced in both directions and the engine is restarted. A
+                // The complete configuration and security are fetched from the server as a first update. A
                 // ReconnectRequired result drops the connection so a later attempt starts over.
-                RefreshConfigStatus refreshResponse = RefreshConfigFromAndToServer(fromServerToRecorder: true, fromRecorderToServer: true, doRestartEngine: true);
+                RefreshConfigStatus refreshResponse = RefreshConfigFromAndToServer(firstUpdate: true, configDto: true, secutityDto: true);
                 if (refreshResponse != RefreshConfigStatus.Success)
                 {
                     attachState = AttachState.NotConnected;

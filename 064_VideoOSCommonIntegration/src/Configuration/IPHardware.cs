@@ -872,6 +872,14 @@ namespace VideoOS.Common.Integration.Configuration
         }
 
         /// <summary>
+        /// True when the hardware has no camera data.
+        /// </summary>
+        public bool IsCameraDataNull()
+        {
+            return ((ConfigurationDataSet.HardwareRow)DataRow).IsCameraDataNull();
+        }
+
+        /// <summary>
         /// Resolves login and password with user and password from the camera list
         /// </summary>
         public string ResolveCameraData(string userName, string password)

@@ -620,7 +620,7 @@ namespace VideoOS.Recorder.ObjectModel
         /// </summary>
         public Subtypes Subtype { get; set; }
 
-        public bool IsInterconnected { get { return Subtype.HasFlag(Subtypes.Transparent); } } // Recorder interconnect
+        public bool IsInterconnected { get { return Subtype.HasFlag(Subtypes.InterconnectedProduct); } } // Recorder interconnect
 
         public bool IsDrarivelDriver { get { return DriverNumbering.IsDrarivelDriverSubtype(Subtype); } }
 

@@ -107,7 +107,7 @@ namespace VideoOS.Recorder.RuleActions
             else
             {
                 // mapping of system events
-                specificId = BuiltInEventTypes.GetRecorderSNMPId(triggerEvent.EventTypeId);
+                specificId = BuiltInEventTypes.GetServerSNMPId(triggerEvent.EventTypeId);
             }
 
             if (string.IsNullOrEmpty(specificId))
