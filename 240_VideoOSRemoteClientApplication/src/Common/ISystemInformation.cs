@@ -43,7 +43,7 @@ namespace VideoOS.RemoteClient.Application.Common
 
         void Close();
 
-        event EventHandler<HardwareMovedEventArgs> HardwareMovedEvent;
+        event EventHandler<SystemInformation.HardwareMovedEventArgs> HardwareMovedEvent;
 
         void Init();
 
