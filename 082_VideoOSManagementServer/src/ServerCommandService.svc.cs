@@ -42,7 +42,7 @@ using VideoOS.Utilities.Network;
 using VideoOS.WebService.Common.ServerCommandService.Common.IServerCommandServiceBeta;
 using ClientConfigurationProvider = VideoOS.Management.Server.GetConfiguration.ClientConfigurationProvider;
 using LoginInfo = VideoOS.WebService.Common.ServerCommandService.LoginInfo;
-using ServerSecurityToken = VideoOS.Management.Server.GetConfiguration.ServerSecurityToken;
+using ServerSecurityToken = VideoOS.Management.Server.ServerSecurityToken;
 using ServerWebServiceClient = VideoOS.Server.Webservice.Shared.ServerWebServiceClient;
 using ServerWebServiceManager = VideoOS.Server.Webservice.Shared.ServerWebServiceManager;
 using GeminiApplicationCore = VideoOS.Management.Server.GeminiApplicationCore;
