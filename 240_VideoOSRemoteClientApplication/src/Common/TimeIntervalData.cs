@@ -8,6 +8,6 @@ namespace VideoOS.RemoteClient.Application.Common
     /// </summary>
     class TimeIntervalData
     {
-        public ApplicationController.DateTimeInterval TimeInterval { get; set; }
+        public VideoOS.Platform.Util.TimeInterval TimeInterval { get; set; }
     }
 }

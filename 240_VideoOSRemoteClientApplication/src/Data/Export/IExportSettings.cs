@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using VideoOS.Platform.Util;
 
 namespace VideoOS.RemoteClient.Application.Data.Export
 {

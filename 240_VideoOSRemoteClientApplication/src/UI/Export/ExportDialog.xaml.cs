@@ -85,7 +85,7 @@ namespace VideoOS.RemoteClient.Application.UI.Export
 
                 viewItems.Add(dps);
             }
-            ShowDialog(viewItems, new ApplicationController.DateTimeInterval(startTime.ToUniversalTime(), endTime.ToUniversalTime()), controllerManager);
+            ShowDialog(viewItems, new VideoOS.Platform.Util.TimeInterval(startTime.ToUniversalTime(), endTime.ToUniversalTime()), controllerManager);
         }
         
         /// <summary>
@@ -93,7 +93,7 @@ namespace VideoOS.RemoteClient.Application.UI.Export
         /// database export switch, then keeps only devices the user may export. The job is queued
         /// and the settings persisted only when the dialog returns true.
         /// </summary>
-        public static void ShowDialog(ObservableCollection<ExportSettings> viewItemExportSettings, ApplicationController.DateTimeInterval timeInterval, ControllerManager controllerManager)
+        public static void ShowDialog(ObservableCollection<ExportSettings> viewItemExportSettings, VideoOS.Platform.Util.TimeInterval timeInterval, ControllerManager controllerManager)
         {
             var applicationController = controllerManager.ApplicationController;
             var exportData = ExportDialogLaunchHelper.LoadExportData();
