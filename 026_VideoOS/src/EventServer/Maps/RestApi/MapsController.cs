@@ -35,13 +35,13 @@ namespace VideoOS.EventServer.Maps.RestApi
         [HttpGet("{id}")]
         public Task<ActionResult<GetMapResponse>> GetByIdAsync(Guid id)
         {
-            return GetAsync(users => new GetMapResponse { Data = VisualElementDto.From(_visualElementManager.GetElement(users, id.ToString(), string.Empty)) });
+            return ReadAsync(users => new GetMapResponse { Data = VisualElementDto.From(_visualElementManager.GetElement(users, id.ToString(), string.Empty)) });
         }
 
         [HttpGet]
         public Task<ActionResult<GetMapsResponse>> GetAsync([FromQuery] GetQueryWithPagination query)
         {
-            return GetAsync(users =>
+            return ReadAsync(users =>
             {
                 var maps = Page(_visualElementManager.GetAllElements(users, string.Empty).Where(e => e.ID.Type == VisualElementObjectTypes.Map), query);
                 return new GetMapsResponse { Array = maps, PaginationLinks = new Pagination { ItemsInCurrentPage = maps.Length, Query = query, Resource = Resource }.Links };
@@ -51,13 +51,13 @@ namespace VideoOS.EventServer.Maps.RestApi
         [HttpGet("{mapId}/visualItems/{itemId}")]
         public Task<ActionResult<GetVisualItemResponse>> GetVisualItemOnMapByIdAsync(Guid mapId, Guid itemId)
         {
-            return GetAsync(users => new GetVisualItemResponse { Data = VisualElementDto.From(_visualElementManager.GetElement(users, itemId.ToString(), mapId.ToString())) });
+            return ReadAsync(users => new GetVisualItemResponse { Data = VisualElementDto.From(_visualElementManager.GetElement(users, itemId.ToString(), mapId.ToString())) });
         }
 
         [HttpGet("{mapId}/visualItems")]
         public Task<ActionResult<GetVisualItemsResponse>> GetVisualItemsOnMapAsync(Guid mapId, [FromQuery] GetQueryWithPagination query)
         {
-            return GetAsync(users =>
+            return ReadAsync(users =>
             {
                 var items = Page(_visualElementManager.GetAllElements(users, mapId.ToString()), query);
                 return new GetVisualItemsResponse { Array = items, PaginationLinks = new Pagination { ItemsInCurrentPage = items.Length, Query = query, Resource = $"{Resource}/{mapId}/visualItems" }.Links };
@@ -69,7 +69,7 @@ namespace VideoOS.EventServer.Maps.RestApi
             return elements.Skip(query.Page * query.Size).Take(query.Size).Select(VisualElementDto.From).ToArray();
         }
 
-        private async Task<ActionResult<T>> GetAsync<T>(Func<IUser[], T> read)
+        private async Task<ActionResult<T>> ReadAsync<T>(Func<IUser[], T> read)
         {
             var users = new[] { await _userAuthorization.GetUserAsync() };
             try
