@@ -44,7 +44,7 @@ namespace VideoOS.Mobile.Server.Service.AudioUpload
             _directSpeakerController.OutgoingAudioTransmitEnableStateChangedEvent += AudioController_OutgoingAudioTransmitEnableStateChangedEvent;
             // The outgoing format uses the client's channel count and sample size but always an
             // 8000 Hz sampling rate.
-            _directSpeakerController.InitOutgoingWaveFormat(streamParams.AudioChannelsNumber, streamParams.AudioBitsPerSample, DefaultSamplingRate);
+            _directSpeakerController.InitOutgoingWaveFormat((int)streamParams.AudioChannelsNumber, (int)streamParams.AudioBitsPerSample, DefaultSamplingRate);
 
             _speaker = speaker;
             // The send task starts at construction, before Start connects; SendData does nothing

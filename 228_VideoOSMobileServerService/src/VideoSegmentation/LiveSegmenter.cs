@@ -195,7 +195,7 @@ namespace VideoOS.Mobile.Server.Service.VideoSegmentation
             // JPEG dimensions can be read.
             var fmp4VideoData = gbdVideoData.GbdHeader.CodecType == 1 || gbdVideoData.GbdHeader.CodecType == 128 ? gbdVideoData.ToVideoData(StreamParamsHelper.StreamType.Main) : EmptyFmp4VideoData();
 
-            var dimensions = fmp4VideoData.Content.GetJpegDimensions();
+            var dimensions = VideoOS.Mobile.Portable.Utilities.JpegHelper.GetJpegDimensions(fmp4VideoData.Content);
             fmp4VideoData.SourceWidth = dimensions?.Item1 ?? 0;
             fmp4VideoData.SourceHeight = dimensions?.Item2 ?? 0;
 

@@ -106,6 +106,7 @@ namespace VideoOS.Mobile.Server.Service.VideoSource
                 // The initial command runs synchronously, before the fetch thread exists, so the
                 // first frame is shown before any queued command runs.
                 ProcessCommand(_initialCommand);
+                InitialCommandExecuted = true;
 
                 _fetchThread = new Thread(VideoFetchThread) { Name = "PlaybackVideoSourceExt.VideoFetchThread" };
                 _fetchThread.Start();
@@ -148,6 +149,11 @@ namespace VideoOS.Mobile.Server.Service.VideoSource
         }
 
         public bool IsRunning { get { return !_stop; } }
+
+        /// <summary>
+        /// The command that Init runs first (the start time and seek type) has been carried out.
+        /// </summary>
+        public bool InitialCommandExecuted { get; private set; }
 
         /// <summary>
         /// Only relative moves are accepted here. Time-based seek types throw and must go through
@@ -353,6 +359,18 @@ namespace VideoOS.Mobile.Server.Service.VideoSource
 
         protected readonly PlaybackStatus _playbackStatus;
 
+        /// <summary>
+        /// Plays the wrapper's video source; a change of the playback status goes out as the
+        /// source's event.
+        /// </summary>
+        public PlaybackVideoSourceBase(IVideoWrapper videoWrapper, DateTime startTime, PlaybackParamsHelper.SeekType seekType)
+            : base(videoWrapper, startTime, seekType)
+        {
+            _playbackVideoSource = videoWrapper.VideoSource as T;
+            _playbackStatus = new PlaybackStatus();
+            _playbackStatus.OnStatusChange += OnPlaybackEvent;
+        }
+
         public virtual double Speed
         {
             get { throw new NotImplementedException(); }
@@ -505,6 +523,15 @@ namespace VideoOS.Mobile.Server.Service.VideoSource
     {
         public RawSegmentedPlaybackVideoSource(Item item, DateTime startTime, PlaybackParamsHelper.SeekType seekType = PlaybackParamsHelper.SeekType.Nearest)
             : base(new RawSegmentedVideoWrapper(item), startTime, seekType) { }
+    }
+
+    /// <summary>
+    /// Raw VideoSource for Playback: the recorded frames as stored
+    /// </summary>
+    internal class RawPlaybackVideoSourceExt : PlaybackVideoSourceExt
+    {
+        public RawPlaybackVideoSourceExt(Item item, DateTime startTime, PlaybackParamsHelper.SeekType seekType = PlaybackParamsHelper.SeekType.Nearest)
+            : base(new RawVideoWrapper(item), startTime, seekType) { }
     }
 
     /// <summary>

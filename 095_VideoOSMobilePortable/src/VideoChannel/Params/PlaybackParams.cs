@@ -381,22 +381,6 @@ namespace VideoOS.Mobile.Portable.VideoChannel.Params
         }
 
         /// <summary>
-        /// The requested start time, or now when the request names none.
-        /// </summary>
-        public DateTime GetStartTimeDefaultValue()
-        {
-            return CheckForMask(PlaybackParamsHelper.ParamMask.Time) ? Time : DateTime.UtcNow;
-        }
-
-        /// <summary>
-        /// The requested seek type, or the frame nearest to the start time when the request names none.
-        /// </summary>
-        public PlaybackParamsHelper.SeekType GetSeekTypeDefaultValue()
-        {
-            return CheckForMask(PlaybackParamsHelper.ParamMask.SeekType) ? SeekType : PlaybackParamsHelper.SeekType.Nearest;
-        }
-
-        /// <summary>
         /// True only if every bit in tMask is set; a combined mask needs all its parts, not just
         /// one.
         /// </summary>

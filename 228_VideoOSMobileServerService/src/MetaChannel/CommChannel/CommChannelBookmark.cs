@@ -278,7 +278,7 @@ namespace VideoOS.Mobile.Server.Service.MetaChannel.CommChannel
                     {
                         Bookmark[] bookmarks = SearchBookmarks(bookmarkParams);
                         // The search results are reversed before they are returned to the client.
-                        tCommand.Items = SerializableBookmark.GetItems(bookmarks.Reverse().Select(ConvertToBookmarkEntry));
+                        tCommand.Items = SerializableBookmark.GetItems(Enumerable.Reverse(bookmarks).Select(ConvertToBookmarkEntry));
                     }
                 }
             }

@@ -145,7 +145,7 @@ namespace VideoOS.Mobile.Server.Service.VideoChannel.HTTP
         {
             // A frame for another video id or without JPEG data is rejected so the caller gets a
             // 400.
-            if (frame.FrameHeader.VideoID != _videoId || !frame.FrameData.IsJpeg())
+            if (frame.FrameHeader.VideoID != _videoId || !VideoOS.Mobile.Portable.Utilities.JpegHelper.IsJpeg(frame.FrameData))
                 throw new InvalidDataException();
 
             if (OnData != null)

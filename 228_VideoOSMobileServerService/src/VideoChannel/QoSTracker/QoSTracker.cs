@@ -4,7 +4,6 @@ using VideoOS.Mobile.Management;
 using VideoOS.Mobile.Portable.Utilities;
 using VideoOS.Mobile.Portable.VideoChannel.Params;
 using VideoOS.Mobile.Server.Service.Configuration;
-using VideoOS.Mobile.Server.Service.Configuration.Model.HttpVideoChannel.QoSTracker;
 using VideoOS.Mobile.Server.Service.Logging;
 using VideoOS.Mobile.Server.Service.MetaChannel;
 using VideoOS.Mobile.Server.Service.Utilities;
