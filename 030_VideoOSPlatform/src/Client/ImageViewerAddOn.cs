@@ -64,6 +64,21 @@ namespace VideoOS.Platform.Client
         public abstract Size Size { get; }
 
         /// <summary>
+        /// Location of the ImageViewerAddOn in its parent user control in Client, in WPF units.
+        /// </summary>
+        public virtual System.Windows.Point LocationWpf => new System.Windows.Point(Location.X, Location.Y);
+
+        /// <summary>
+        /// Size of the ImageViewerAddOn in its parent user control in Client, in WPF units.
+        /// </summary>
+        public virtual System.Windows.Size SizeWpf => new System.Windows.Size(Size.Width, Size.Height);
+
+        /// <summary>
+        /// The stream of the camera that the ImageViewerAddOn shows (Guid.Empty for the camera's default stream).
+        /// </summary>
+        public abstract Guid StreamId { get; set; }
+
+        /// <summary>
         /// An event that gets fired when the size or location of the overlayControl has been changed.
         /// </summary>
         public abstract event EventHandler UserControlSizeOrLocationChangedEvent;
@@ -276,6 +291,20 @@ namespace VideoOS.Platform.Client
         {
             // Base class returns null, so callers must handle a missing image even when video is
             // playing.
+            return null;
+        }
+
+        /// <summary>
+        /// Returns the image which is currently displayed (if exists) as a WPF image.
+        /// </summary>
+        public abstract System.Windows.Media.Imaging.BitmapSource GetCurrentDisplayedImageAsImageSource();
+
+        /// <summary>
+        /// Returns the image which is currently displayed (if exists) as a WPF image.
+        /// </summary>
+        /// <param name="digitalZoomOnly">if true the image must respect Client smart digital zoom settings</param>
+        public virtual System.Windows.Media.Imaging.BitmapSource GetCurrentDisplayedImageAsImageSource(bool digitalZoomOnly)
+        {
             return null;
         }
         #endregion
@@ -524,6 +553,11 @@ namespace VideoOS.Platform.Client
         /// </summary>
         public virtual bool DigitalZoomEnabled { get; set; }
 
+        /// <summary>
+        /// Moves the digital zoom one step ("Up", "Down", "Left", "Right", ...); returns the viewer's result code.
+        /// </summary>
+        public abstract short DigitalZoomMove(string command);
+
         #endregion
 
         #region Video effect
@@ -531,6 +565,11 @@ namespace VideoOS.Platform.Client
         /// Effect applied to the displayed video.
         /// </summary>
         public virtual Effect VideoEffect { get; set; }
+
+        /// <summary>
+        /// The area of the display that shows video, which <see cref="VideoEffect"/> applies to.
+        /// </summary>
+        public abstract Rect VideoEffectArea { get; }
 
         #endregion
     }
