@@ -390,6 +390,46 @@ namespace VideoOS.Common.CommandApi
             return args;
         }
 
+        /// <summary>
+        /// The recorder's PTZ arguments from the drivers' PtzArgs (064) that the event server's PTZ message handlers
+        /// build by movement and speed name (pan, tilt, zoom), pair for pair as above.
+        /// </summary>
+        public static VideoOS.Common.Proxy.Recorder.PTZArgs ConvertPTZArgsToService(VideoOS.Common.Integration.Drivers.PtzArgs ptzArgs)
+        {
+            VideoOS.Common.Proxy.Recorder.PTZArgs args = new VideoOS.Common.Proxy.Recorder.PTZArgs();
+            ArrayList movements = new ArrayList();
+            foreach (VideoOS.Common.Integration.Drivers.PtzPairDouble pair in ptzArgs.GetMovementList())
+                movements.Add(new VideoOS.Common.Proxy.Recorder.PTZPairDouble { name = pair.Name, value = pair.Value });
+            args.movement = (VideoOS.Common.Proxy.Recorder.PTZPairDouble[])movements.ToArray(typeof(VideoOS.Common.Proxy.Recorder.PTZPairDouble));
+            ArrayList speeds = new ArrayList();
+            foreach (VideoOS.Common.Integration.Drivers.PtzPairDouble pair in ptzArgs.GetSpeedList())
+                speeds.Add(new VideoOS.Common.Proxy.Recorder.PTZPairDouble { name = pair.Name, value = pair.Value });
+            args.speed = (VideoOS.Common.Proxy.Recorder.PTZPairDouble[])speeds.ToArray(typeof(VideoOS.Common.Proxy.Recorder.PTZPairDouble));
+            ArrayList automatics = new ArrayList();
+            foreach (VideoOS.Common.Integration.Drivers.PtzPairBoolean pair in ptzArgs.GetAutomaticList())
+                automatics.Add(new VideoOS.Common.Proxy.Recorder.PTZPairBoolean { name = pair.Name, value = pair.Value });
+            args.automatic = (VideoOS.Common.Proxy.Recorder.PTZPairBoolean[])automatics.ToArray(typeof(VideoOS.Common.Proxy.Recorder.PTZPairBoolean));
+            return args;
+        }
+
+        /// <summary>
+        /// The recorder's answer as the drivers' PtzArgs (064), whose Pan, Tilt and Zoom read the pairs by name.
+        /// </summary>
+        public static VideoOS.Common.Integration.Drivers.PtzArgs ConvertPTZArgsFromService(VideoOS.Common.Proxy.Recorder.PTZArgs ptzArgs)
+        {
+            var args = new VideoOS.Common.Integration.Drivers.PtzArgs();
+            if (ptzArgs.movement != null)
+                foreach (VideoOS.Common.Proxy.Recorder.PTZPairDouble pair in ptzArgs.movement)
+                    args.SetMovement(pair.name, pair.value);
+            if (ptzArgs.speed != null)
+                foreach (VideoOS.Common.Proxy.Recorder.PTZPairDouble pair in ptzArgs.speed)
+                    args.SetSpeed(pair.name, pair.value);
+            if (ptzArgs.automatic != null)
+                foreach (VideoOS.Common.Proxy.Recorder.PTZPairBoolean pair in ptzArgs.automatic)
+                    args.SetAuto(pair.name, pair.value);
+            return args;
+        }
+
         private ITimeDuration ConvertToServerTimeDuration(TimeSpan timeSpan)
         {
             ITimeDuration duration = new VideoOS.Common.Proxy.Server.WCF.TimeDuration();

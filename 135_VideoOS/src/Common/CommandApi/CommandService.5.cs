@@ -855,7 +855,7 @@ namespace VideoOS.Common.CommandApi
 			try
 			{
 				ValidateAsyncResponse(e);
-				VideoOS.RemoteClient.Common.Drivers.IPTZArgs result = ConvertPTZArgsFromService(e.Result);
+				VideoOS.RemoteClient.Common.Drivers.IPTZArgs result = ConvertPTZArgsFromService((VideoOS.Shared.ServerAPI.Interface.IPTZArgs)e.Result);
 				FireAsyncResult(result, asyncState.AsyncStateCaller);
 			}
 			catch (Exception ex)

@@ -31,6 +31,7 @@ using VideoOS.Central.Util;
 using CommandService = VideoOS.Common.CommandApi.CommandService;
 using VideoOS.Transact;
 using Integration::VideoOS.Common.Integration.Drivers;
+using PTZArgs = Integration::VideoOS.Common.Integration.Drivers.PtzArgs;
 using Message = VideoOS.Platform.Messaging.Message;
 
 namespace VideoOS.Event.Server.DRARIVEL.Environment
