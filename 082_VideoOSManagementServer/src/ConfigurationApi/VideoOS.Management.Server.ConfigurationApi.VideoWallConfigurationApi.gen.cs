@@ -76,7 +76,7 @@ namespace VideoOS.Management.Server.ConfigurationApi
             throw new global::System.NotSupportedException();
         }
 
-        private static global::VideoOS.ConfigurationAPI.ValidateResult ValidateItemInternal(global::VideoOS.ConfigurationAPI.ConfigurationItem item, global::VideoOS.Management.Server.ConfigurationApi.ConfigurationItemPath path, out string name, out string description, out bool? statusText, out global::VideoOS.Management.Server.ConfigurationApi.TitleBar? titleBar, bool allowNameIsNull = false)
+        private static global::VideoOS.ConfigurationAPI.ValidateResult ValidateItemInternal(global::VideoOS.ConfigurationAPI.ConfigurationItem item, global::VideoOS.Management.Server.ConfigurationApi.ConfigurationItemPath path, out string name, out string description, out bool? statusText, out global::VideoOS.Management.Server.TitleBar? titleBar, bool allowNameIsNull = false)
         {
             name = null;
             description = null;
@@ -351,7 +351,7 @@ namespace VideoOS.Management.Server.ConfigurationApi
             }
         }
 
-        private static global::VideoOS.ConfigurationAPI.ConfigurationItem ConvertToVideoWallConfigurationItem(global::VideoOS.Management.Server.ConfigurationApi.ConfigurationItemPath parentPath, global::VideoOS.Management.Server.ConfigurationApi.VideoWall videoWall)
+        private static global::VideoOS.ConfigurationAPI.ConfigurationItem ConvertToVideoWallConfigurationItem(global::VideoOS.Management.Server.ConfigurationApi.ConfigurationItemPath parentPath, global::VideoOS.Management.Server.VideoWall videoWall)
         {
             var item = new global::VideoOS.ConfigurationAPI.ConfigurationItem();
             item.ItemType = "VideoWall";

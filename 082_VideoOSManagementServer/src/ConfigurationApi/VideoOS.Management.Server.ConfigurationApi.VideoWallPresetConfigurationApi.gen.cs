@@ -299,7 +299,7 @@ namespace VideoOS.Management.Server.ConfigurationApi
             }
         }
 
-        internal static global::VideoOS.ConfigurationAPI.ConfigurationItem ConvertToVideoWallPresetConfigurationItem(global::VideoOS.Management.Server.ConfigurationApi.ConfigurationItemPath parentPath, global::VideoOS.Management.Server.ConfigurationApi.VideoWallPreset preset)
+        internal static global::VideoOS.ConfigurationAPI.ConfigurationItem ConvertToVideoWallPresetConfigurationItem(global::VideoOS.Management.Server.ConfigurationApi.ConfigurationItemPath parentPath, global::VideoOS.Management.Server.VideoWallPreset preset)
         {
             var item = new global::VideoOS.ConfigurationAPI.ConfigurationItem()
             {
