@@ -24,6 +24,12 @@ namespace VideoOS.Common.Integration.Command
 		public int RescheduledTimes { get; set; }
 
 		/// <summary>
+		/// How often the command is run again while the hardware is not started (the recorder retries
+		/// every 5 seconds: a minute in all).
+		/// </summary>
+		public const int MaxReschedule = 12;
+
+		/// <summary>
 		/// Initializes a new instance of the <see cref="GetHardwareNetworkSettingsCommand"/> class.
 		/// </summary>
 		/// <param name="hardwareId">The hardware id.</param>

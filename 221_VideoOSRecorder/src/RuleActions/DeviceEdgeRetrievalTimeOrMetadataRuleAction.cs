@@ -35,7 +35,8 @@ namespace VideoOS.Recorder.RuleActions
             {
                 // Only the times of day from this range are used later. The dates come from each
                 // trigger event's time.
-                timeRange = RuleXmlHelper.TimesRangeToDateTimes(timeRangeNode.InnerText);
+                var times = VideoOS.Common.Integration.Rule.RuleXmlHelper.TimesRangeToDateTimes(timeRangeNode.InnerText);
+                timeRange = new DateTimeRange { StartTime = times.StartTime, EndTime = times.EndTime };
             }
 
             // Read the delay interval
