@@ -15,7 +15,6 @@ using VideoOS.UI.Common.WPF.Utils.MessageBox;
 using VideoOS.Shared;
 using System.Windows;
 using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
-using VideoOS.Platform.UI;
 namespace VideoOS.RemoteClient.Application.Managers
 {
     /// <summary>

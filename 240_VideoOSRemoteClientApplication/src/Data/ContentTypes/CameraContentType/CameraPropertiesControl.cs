@@ -7,7 +7,6 @@ using VideoOS.RemoteClient.Application.Managers;
 using VideoOS.RemoteClient.Application.UI.Common;
 using VideoOS.Shared.ServerAPI;
 using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
-using VideoOS.Platform.UI;
 
 namespace VideoOS.RemoteClient.Application.Data.ContentTypes.CameraContentType
 {
