@@ -32,6 +32,7 @@ using VideoOS.RemoteClient.Application.Controllers.resources;
 using VideoOS.Utilities.Validation;
 using Task = System.Threading.Tasks.Task;
 using ICommandService = VideoOS.Shared.ServerAPI.Interface.ICommandService;
+using AuthenticationType = VideoOS.RemoteClient.Common.Login.AuthenticationType;
 
 namespace VideoOS.RemoteClient.Application.Controllers
 {

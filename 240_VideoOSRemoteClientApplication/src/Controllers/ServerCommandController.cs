@@ -28,6 +28,7 @@ using VideoOS.Shared.ServerAPI.Interface;
 using VideoOS.Utilities.Validation;
 using VideoOS.Platform.SDK.Multicast;
 using ICommandService = VideoOS.Shared.ServerAPI.Interface.ICommandService;
+using AuthenticationType = VideoOS.RemoteClient.Common.Login.AuthenticationType;
 
 namespace VideoOS.RemoteClient.Application.Controllers
 {
