@@ -3,9 +3,10 @@
 global using VideoOS.ConfigurationAPI;
 
 // Namespaces of this assembly that files import but that no file of the tree declares. Declared
-// here so that those using directives resolve. Not declared: VideoOS.Management.Server.Common,
-// .ConfigurationApi.Common and .Actions, which would hide VideoOS.Management.Common (Common.EntityName,
-// Common.MessageParameter) and the Actions class (Actions.Generic.Read) from the files that name them.
+// here so that those using directives resolve. Not declared: VideoOS.Management.Server.Common and
+// .ConfigurationApi.Common, which would hide VideoOS.Management.Common (Common.EntityName,
+// Common.MessageParameter) from the files that name them. VideoOS.Management.Server.Actions holds the
+// security action names (Actions.cs: Actions.Generic.Read ...).
 namespace VideoOS.Management.Server.Access { }
 namespace VideoOS.Management.Server.ApplicationServices { }
 namespace VideoOS.Management.Server.Auditing { }
