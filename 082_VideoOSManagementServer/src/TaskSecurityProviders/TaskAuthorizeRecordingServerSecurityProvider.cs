@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+using System.Linq;
 using VideoOS.Management.Common;
 using VideoOS.Management.Server;
 
@@ -24,6 +26,14 @@ namespace VideoOS.Management.Server.TaskSecurityProviders
             string recordingServerId = task.TaskProperties.GetValue("recordingServerId");
 
             services.CheckObjectPermission(requestContext, SecurityNamespaceIdentifier.RecordingServer, "AUTHORIZE_RECORDING_SERVER", recordingServerId);
+        }
+
+        /// <summary>
+        /// The tasks that the single-task check lets the caller read.
+        /// </summary>
+        IEnumerable<Task> ITaskSecurityProvider.CanRead(IGeminiRequestContext requestContext, IEnumerable<Task> tasks)
+        {
+            return tasks.Where(task => ((ITaskSecurityProvider)this).CanRead(requestContext, task));
         }
 
         void ITaskSecurityProvider.CheckStop(IGeminiRequestContext requestContext, Task task)

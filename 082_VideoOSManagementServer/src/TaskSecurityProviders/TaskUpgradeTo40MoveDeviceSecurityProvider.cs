@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System;
 using System.Linq;
 using VideoOS.Management.Common;
@@ -69,6 +70,14 @@ namespace VideoOS.Management.Server.TaskSecurityProviders
             {
                 throw new NotImplementedException();
             }
+        }
+
+        /// <summary>
+        /// The tasks that the single-task check lets the caller read.
+        /// </summary>
+        IEnumerable<Task> ITaskSecurityProvider.CanRead(IGeminiRequestContext requestContext, IEnumerable<Task> tasks)
+        {
+            return tasks.Where(task => ((ITaskSecurityProvider)this).CanRead(requestContext, task));
         }
 
         void ITaskSecurityProvider.CheckStop(IGeminiRequestContext requestContext, Task task)
