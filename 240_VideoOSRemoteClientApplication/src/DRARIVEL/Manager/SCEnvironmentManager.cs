@@ -39,6 +39,7 @@ using VideoOS.RemoteClient.Application.DRARIVEL.Manager.resources;
 using VideoOS.Common.Definition;
 using VideoOS.Common.Login;
 using VideoOS.RemoteClient.Common.Plugin;
+using VideoOS.UI.Common.WPF.Frontpage;
 using VideoOS.UI.Common.WPF.Frontpage.Common;
 using VideoOS.UI.Common.WPF.Utils.MessageBox;
 using VideoOS.UI.Common.WPF.Utils.Threading;
