@@ -1,6 +1,7 @@
 using System;
 using VideoOS.EventServer.Common.Domain;
 using VideoOS.EventServer.Common.Domain.Items;
+using EventMessages = VideoOS.EventServer.Events.Domain.EventMessages;
 
 namespace VideoOS.EventServer.Utils
 {

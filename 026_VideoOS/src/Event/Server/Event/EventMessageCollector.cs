@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Linq;
 using VideoOS.Event.Server.Alarm;
 using VideoOS.Event.Server.DB.AlarmDbHandlers;
+using EventMessages = VideoOS.EventServer.Events.Domain.EventMessages;
 
 namespace VideoOS.Event.Server.Event
 {

@@ -6,6 +6,7 @@ using System.Data.SqlClient;
 using VideoOS.Event.Server.Utils.Loggers;
 using VideoOS.Event.Server.WebService.Alarm;
 using VideoOS.EventServer.Utils;
+using EventMessages = VideoOS.EventServer.Events.Domain.EventMessages;
 
 namespace VideoOS.Event.Server.DB.AlarmDbHandlers
 {
