@@ -158,7 +158,7 @@ namespace VideoOS.Management.Server
         /// Kind, plug-in id and parent are not passed, so an update cannot move a group or change
         /// its kind.
         /// </summary>
-        public void UpdateServerGroup(string id, string name, string description, string customData, Client.CustomProperty[] customProperties)
+        public void UpdateServerGroup(string id, string name, string description, string customData, CustomProperty[] customProperties)
         {
             Connection.ExecuteRetryable(() =>
             {

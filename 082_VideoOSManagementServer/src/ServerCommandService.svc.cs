@@ -834,7 +834,7 @@ namespace VideoOS.Management.Server
         /// security check confirms it exists for this user. Otherwise the method returns quietly
         /// with no error.
         /// </summary>
-        public void EventTriggerWithMetadata(string token, Guid eventId, KeyValue[] metadata)
+        public void EventTriggerWithMetadata(string token, Guid eventId, VideoOS.WebService.Common.ServerCommandService.KeyValue[] metadata)
         {
             CheckConnect();
             try
