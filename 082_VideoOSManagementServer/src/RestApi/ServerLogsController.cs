@@ -7,6 +7,7 @@ using System.Web.Http;
 using VideoOS.Common.ServerLog;
 using VideoOS.Common.ServerLog.Properties;
 using VideoOS.Common.Telemetry;
+using ILocalizedLogger = VideoOS.Utilities.Telemetry.ILocalizedLogger;
 using VideoOS.Management.Server.Logging;
 using VideoOS.Management.Server.ConfigurationApi;
 using VideoOS.Server.ConfigurationAPI;
