@@ -190,7 +190,7 @@ namespace VideoOS.Mobile.Server.Service.TwoStepsVerification
                 }
                 else if (userConfig.ProviderName ==
                          VideoOS.Mobile.Portable.Utilities.EnumsHelper.GetDescription(
-                             NoneProviderType.UserIsExcluded)) errorCodes = ErrorCodes.TwoStepVerificationIgnored;
+                             NoneProviderType.SkipVerification)) errorCodes = ErrorCodes.TwoStepVerificationIgnored;
             }
             else
             {

@@ -12,6 +12,11 @@ namespace VideoOS.Mobile.VideoChannel.MediaFoundation
         /// <summary>MF_VERSION of the Windows 7 and later SDK.</summary>
         private const uint MF_VERSION = 0x00020070;
 
+        /// <summary>MFStartup flags: Media Foundation without its sockets (1), or all of it (0).</summary>
+        public const uint MFSTARTUP_NOSOCKET = 1;
+
+        public const uint MFSTARTUP_FULL = 0;
+
         [DllImport("mfplat.dll", ExactSpelling = true, EntryPoint = "MFStartup")]
         private static extern int NativeMFStartup(uint version, uint dwFlags);
 
