@@ -1,0 +1,10 @@
+namespace VideoOS.RemoteClient.Application.UI.PrivacyProtection
+{
+    /// <summary>
+    /// What drawing on an export privacy mask does: adding selects the cells drawn over.
+    /// </summary>
+    public enum ExportPrivacyMaskEditMode
+    {
+        Adding
+    }
+}
