@@ -455,6 +455,17 @@ namespace VideoOS.Common.Integration
             return GetSectionSettingNames(section) != null;
         }
 
+        /// <summary>
+        /// Takes over the other settings' sections and values; a setting of the same section and
+        /// name gets the other's value.
+        /// </summary>
+        public void Merge(DriverSettings other)
+        {
+            if (other == null)
+                throw new ArgumentNullException(nameof(other));
+            LoadXml(other.SaveAsXml(), SettingsLoadMethod.Merge);
+        }
+
         /// <summary>A copy of the settings, so changing the copy leaves these alone.</summary>
         public DriverSettings Clone()
         {

@@ -38,6 +38,8 @@ namespace VideoOS.Recorder
 
         IDeviceLog _deviceLogger;
 
+        private string _tableTag = "EDGE";
+
         public string TableName { get; private set; }
 
         public bool LastDataWrittenOk { get; private set; } = true;
@@ -87,6 +89,16 @@ namespace VideoOS.Recorder
         #region Methods
         public bool Initialize(Guid deviceId, Guid trackId, DeviceStorageConfigurationInfo deviceStorageInfo)
         {
+            return Initialize(deviceId, trackId, "EDGE", deviceStorageInfo);
+        }
+
+        /// <summary>
+        /// As Initialize, with the tag that names the tables written and their data group (EDGE for
+        /// edge storage retrieval, SMTP for the images of camera mails).
+        /// </summary>
+        public bool Initialize(Guid deviceId, Guid trackId, string tableTag, DeviceStorageConfigurationInfo deviceStorageInfo)
+        {
+            _tableTag = tableTag;
             _deviceId = deviceId;
             _trackId = trackId;
             _writeStartTime = DateTime.MinValue;
@@ -121,9 +133,9 @@ namespace VideoOS.Recorder
                         var edgeTableValidatorFormat = "{0}_{1}_{2:yyyy-MM-dd_HH-mm-ss}";
                         // Example name: "<trackId>_EDGE_2020-01-31_13-05-09", using local time and
                         // invariant culture, before it is made unique.
-                        string newTableName = string.Format(CultureInfo.InvariantCulture, edgeTableValidatorFormat, _trackId, "EDGE", DateTime.Now);
+                        string newTableName = string.Format(CultureInfo.InvariantCulture, edgeTableValidatorFormat, _trackId, _tableTag, DateTime.Now);
                         TableName = MediaDb.GetUniqueTableNameForTrack(newTableName, rdbc);
-                        MediaDb.CreateAndConfigureTableFull(TableName, "EDGE", true, _deviceStorageInfo, rdbc);
+                        MediaDb.CreateAndConfigureTableFull(TableName, _tableTag, true, _deviceStorageInfo, rdbc);
                         MediaDb.WriteTableMetadataValue(TableName, MetaDataNameTrackId, _trackId.ToString(), rdbc);
                     }
 
@@ -291,6 +303,15 @@ namespace VideoOS.Recorder
                 _deviceLogger.LogException(dbex, "TableDatabaseWriter.MakeTableArchiveOfOtherTable");
             }
             return success;
+        }
+
+        /// <summary>
+        /// Deletes the table this writer created (as when nothing was written to it).
+        /// </summary>
+        public void DeleteTable()
+        {
+            if (TableName != null)
+                MediaDb.DeleteTableIncludingLockedData(TableName);
         }
 
         /// <summary>

@@ -111,6 +111,12 @@ namespace VideoOS.Common.Integration.DeviceDiscovery
         public bool IncludeIPv6 { get; set; }
 
         /// <summary>
+        /// The address schemes of the installed drivers that the scan also covers.
+        /// </summary>
+        [XmlElement("Schemes")]
+        public Schemes Schemes { get; set; }
+
+        /// <summary>
         /// Create a ScanParameters Instance.
         /// </summary>
         public ScanParameters()
@@ -132,6 +138,7 @@ namespace VideoOS.Common.Integration.DeviceDiscovery
             ScanPriorities = new ScanPriorityCollection();
             // Has no DefaultValue attribute, so it is always written to the xml.
             IncludeIPv6 = true;
+            Schemes = new Schemes();
         }
 
         /// <summary>

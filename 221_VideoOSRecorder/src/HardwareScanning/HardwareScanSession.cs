@@ -412,7 +412,7 @@ namespace VideoOS.Recorder.HardwareScanning
                         {
                             ushort? securePort = drarivelResult.UseSecurePort ? drarivelResult.SecurePort : (ushort?)null;
                             CheckCredentialsTask task = new CheckCredentialsTask(driver, drarivelResult.Address, drarivelResult.Port, securePort,
-                            new Credentials(scanParameters.Credentials),
+                            new Credentials { Items = scanParameters.Credentials },
                             scanParameters.TryDefaultCredentials, this.Logger);
                             task.Start();
 

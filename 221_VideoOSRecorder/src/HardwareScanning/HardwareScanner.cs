@@ -267,7 +267,7 @@ namespace VideoOS.Recorder.HardwareScanning
 		public ScanResult GetScanResult()
 		{
 			var result = new ScanResult();
-			result.CurrentPhase = (ushort)Phases.CurrentPhase.DiscoveryComplete;
+			result.CurrentPhase = 4; // discovery complete, as the discovery task's completed result has it
 			result.Phase1Progress = 100;
 			result.Phase2Progress = 100;
 			result.Phase3Progress = 100;
