@@ -28,6 +28,7 @@ using VideoOS.Shared.ServerAPI;
 using VideoOS.Common.Telemetry;
 using Microsoft.Extensions.Logging;
 using VideoOS.RemoteClient.Application.Data.AccessControl.EventExport;
+using Recorder = VideoOS.RemoteClient.OpticalMediaRecorder.Recorder;
 
 namespace VideoOS.RemoteClient.Application.Data.Export.Job
 {
