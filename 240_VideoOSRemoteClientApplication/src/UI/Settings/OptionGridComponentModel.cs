@@ -34,7 +34,7 @@ namespace VideoOS.RemoteClient.Application.UI.Settings
     /// </summary>
     public class OptionGridComponentModel : IOptionsPanelWPFComponent, IAutomationTestVisible, IComponentIdentity
     {
-        private readonly SharedComponent.Options.OptionGroup _optionGroup;
+        private readonly VideoOS.Common.SharedComponent.Options.OptionGroup _optionGroup;
         [NotNull]
         private readonly IControllerManager _controllerManager;
         private bool _userControlInitialized;

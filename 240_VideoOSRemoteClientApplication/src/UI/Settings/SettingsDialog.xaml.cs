@@ -28,7 +28,7 @@ namespace VideoOS.RemoteClient.Application.UI.Settings
         /// </summary>
         /// <param name="controllerManager"></param>
         /// <param name="selectedOptionGroup"></param>
-        public SettingsDialog([NotNull] IControllerManager controllerManager, SharedComponent.Options.OptionGroup selectedOptionGroup) : this(controllerManager, viewModel => viewModel.SelectComponent(selectedOptionGroup))
+        public SettingsDialog([NotNull] IControllerManager controllerManager, VideoOS.Common.SharedComponent.Options.OptionGroup selectedOptionGroup) : this(controllerManager, viewModel => viewModel.SelectComponent(selectedOptionGroup))
         {
             
         }
