@@ -1,5 +1,4 @@
 using Microsoft.Extensions.Logging;
-using resources;
 using System;
 using System.Collections.Generic;
 using System.Globalization;
