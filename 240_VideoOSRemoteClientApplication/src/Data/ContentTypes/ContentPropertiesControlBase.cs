@@ -1,0 +1,25 @@
+using VideoOS.RemoteClient.Application.Controllers.Workroom;
+using VideoOS.RemoteClient.Application.UI.Common;
+using VideoOS.UI.Common.WPF.Annotations;
+
+namespace VideoOS.RemoteClient.Application.Data.ContentTypes
+{
+    /// <summary>
+    /// The properties control that a content type gives for a view item, shown by the properties panel (a WPF control,
+    /// or a WinForms control in a host); the panel closes it when it shows another.
+    /// </summary>
+    public abstract class ContentPropertiesControlBase : UIComponentBase
+    {
+        protected ContentPropertiesControlBase([NotNull] IWorkroom workroom, [NotNull] object uiComponent)
+            : base(workroom, uiComponent)
+        {
+        }
+
+        /// <summary>
+        /// Lets go of what the control holds; the panel calls it before dropping the control.
+        /// </summary>
+        public virtual void Close()
+        {
+        }
+    }
+}
