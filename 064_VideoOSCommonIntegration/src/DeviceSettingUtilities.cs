@@ -162,6 +162,16 @@ namespace VideoOS.Common.Integration
             set { _driverSettings.UpdateByTypeId(_section, TypeReferenceIds.EdgeStorageEnabled.ToString(), value ? "true" : "false"); }
         }
 
+        /// <summary>
+        /// The index of the stream that the device's edge storage records; setting it changes the
+        /// device's setting.
+        /// </summary>
+        public string EdgeStorageIndex
+        {
+            get { return _driverSettings.GetValueByTypeId(_section, TypeReferenceIds.EdgeStorageIndex.ToString()); }
+            set { _driverSettings.UpdateByTypeId(_section, TypeReferenceIds.EdgeStorageIndex.ToString(), value); }
+        }
+
         private bool IsTrue(Guid typeId)
         {
             return string.Equals(_driverSettings.GetValueByTypeId(_section, typeId.ToString()), "true", StringComparison.OrdinalIgnoreCase);
