@@ -558,4 +558,20 @@ namespace VideoOS.Common.SharedComponent.Options
         /// </summary>
         Seconds_30
     }
+
+    /// <summary>
+    /// How much live video the client buffers: the standard buffering, or a buffer from low through five medium
+    /// steps to high.
+    /// </summary>
+    public enum OptionVideoBuffer
+    {
+        Standard,
+        Low,
+        Medium_1,
+        Medium_2,
+        Medium_3,
+        Medium_4,
+        Medium_5,
+        High
+    }
 }
