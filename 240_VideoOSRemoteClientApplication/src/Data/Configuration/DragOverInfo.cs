@@ -1,0 +1,26 @@
+using VideoOS.RemoteClient.Application.Controllers.Workroom;
+
+namespace VideoOS.RemoteClient.Application.Data.Configuration
+{
+    /// <summary>
+    /// What a view item is being dragged over (<see cref="Controllers.MultiWindowController.IMultiWindowController.DragOverInfo"/>):
+    /// the grid position under the pointer.
+    /// </summary>
+    public class DragOverInfo
+    {
+        public int DragOverPosition { get; set; }
+    }
+
+    /// <summary>
+    /// A drag over the view grid of a workroom; a drop there moves or swaps the view item within that workroom.
+    /// </summary>
+    public class DragOverWorkroomInfo : DragOverInfo
+    {
+        public DragOverWorkroomInfo(IWorkroom dragOverWorkroom)
+        {
+            DragOverWorkroom = dragOverWorkroom;
+        }
+
+        public IWorkroom DragOverWorkroom { get; }
+    }
+}
