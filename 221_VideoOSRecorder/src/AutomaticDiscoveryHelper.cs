@@ -19,7 +19,7 @@ namespace VideoOS.Recorder
             // holder is not yet available, so callers must treat empty as "setting unknown".
             if ((Recorder.Instance != null) && (Recorder.Instance.ConfigurationDatasetHolder != null))
             {
-                return Recorder.Instance.ConfigurationDatasetHolder.GetSystemSetting(settingName);
+                return Recorder.Instance.ConfigurationDatasetHolder.GetSystemSetting(settingName.ToString());
             }
 
             return string.Empty;

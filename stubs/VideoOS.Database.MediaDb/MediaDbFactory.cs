@@ -150,7 +150,15 @@ namespace VideoOS.Database
                 return new TableDump();
             }
 
-            public void CloseTableDumpWriter(ITableDumpWriter dumpWriter) => dumpWriter.Dispose();
+            public void CloseTableDumpWriter(ITableDumpWriter dumpWriter, string tableName, bool removeTable)
+            {
+                dumpWriter.Dispose();
+                if (removeTable)
+                {
+                    lock (_server.Tables)
+                        _server.Tables.Remove(tableName);
+                }
+            }
 
             public void StartListeningForEvents(uint queueSize) { }
 

@@ -51,7 +51,7 @@ namespace VideoOS.Database
 
         ITableDumpWriter OpenTableDumpWriter(string tableName);
 
-        void CloseTableDumpWriter(ITableDumpWriter dumpWriter);
+        void CloseTableDumpWriter(ITableDumpWriter dumpWriter, string tableName, bool removeTable);
 
         void StartListeningForEvents(uint queueSize);
 

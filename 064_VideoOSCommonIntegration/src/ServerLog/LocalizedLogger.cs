@@ -67,44 +67,44 @@ namespace VideoOS.Common.ServerLog
                 }
             }
         }
+    }
 
-        /// <summary>
-        /// Writes an entry's items, each value in the logger's culture (a value with a resource
-        /// manager is the resource of that name), as the named properties of one log entry.
-        /// </summary>
-        private sealed class LocalizedLogger : ILocalizedLogger
+    /// <summary>
+    /// Writes an entry's items, each value in the logger's culture (a value with a resource
+    /// manager is the resource of that name), as the named properties of one log entry.
+    /// </summary>
+    public sealed class LocalizedLogger : ILocalizedLogger
+    {
+        public LocalizedLogger(ILogger baseLogger, CultureInfo culture)
         {
-            public LocalizedLogger(ILogger baseLogger, CultureInfo culture)
+            BaseLogger = baseLogger;
+            Culture = culture;
+        }
+
+        public ILogger BaseLogger { get; }
+
+        public CultureInfo Culture { get; }
+
+        public void Log(LogLevel logLevel, Func<CultureInfo, LogItem[]> parameterFunc)
+        {
+            if (!BaseLogger.IsEnabled(logLevel))
             {
-                BaseLogger = baseLogger;
-                Culture = culture;
+                return;
             }
+            List<KeyValuePair<string, object>> items = parameterFunc(Culture)
+                .Select(item => new KeyValuePair<string, object>(item.Name, Localize(item)))
+                .ToList();
+            BaseLogger.Log(logLevel, default(EventId), items, null,
+                (state, exception) => string.Join(", ", state.Select(i => i.Key + "=" + i.Value)));
+        }
 
-            public ILogger BaseLogger { get; }
-
-            public CultureInfo Culture { get; }
-
-            public void Log(LogLevel logLevel, Func<CultureInfo, LogItem[]> parameterFunc)
+        private object Localize(LogItem item)
+        {
+            if (item.ResourceManager == null || item.Value == null)
             {
-                if (!BaseLogger.IsEnabled(logLevel))
-                {
-                    return;
-                }
-                List<KeyValuePair<string, object>> items = parameterFunc(Culture)
-                    .Select(item => new KeyValuePair<string, object>(item.Name, Localize(item)))
-                    .ToList();
-                BaseLogger.Log(logLevel, default(EventId), items, null,
-                    (state, exception) => string.Join(", ", state.Select(i => i.Key + "=" + i.Value)));
+                return item.Value;
             }
-
-            private object Localize(LogItem item)
-            {
-                if (item.ResourceManager == null || item.Value == null)
-                {
-                    return item.Value;
-                }
-                return item.ResourceManager.GetString(item.Value.ToString(), Culture) ?? item.Value;
-            }
+            return item.ResourceManager.GetString(item.Value.ToString(), Culture) ?? item.Value;
         }
     }
 }
