@@ -36,6 +36,9 @@ namespace VideoOS.EventServer.Common.Domain
         // and the maps status elements (153): a refused read, and one refused for want of a
         // permission set.
         Deny = NotOk,
-        DenyByDefault = Unknown
+        DenyByDefault = Unknown,
+        // and the event server (026): a refused check.
+        NotAuthorized = NotOk,
+        No = NotOk
     }
 }
