@@ -19,6 +19,7 @@ using VideoOS.Shared.ServerAPI;
 using VideoOS.UI.Common.Controllers;
 using VideoOS.UI.Common.IoC.DoNotUse;
 using VideoOS.Utilities.Validation;
+using CameraPropertiesPointAndClickMode = VideoOS.RemoteClient.Application.Data.ContentTypes.CameraContentType.CameraViewItem.ViewItemPointAndClickMode;
 
 namespace VideoOS.RemoteClient.Application.UI.Panels.ViewModels.PropertiesPanel
 {
