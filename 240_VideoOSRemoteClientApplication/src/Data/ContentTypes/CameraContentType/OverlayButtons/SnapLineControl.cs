@@ -43,9 +43,11 @@ namespace VideoOS.RemoteClient.Application.Data.ContentTypes.CameraContentType.O
             get { return ShowMode.AlwaysVisible; }
         }
 
-        public UserControl FormControl
+        public UserControl WindowsFormsControl
         {
             get { return this; }
         }
+
+        public System.Windows.Controls.UserControl WpfControl => null;
     }
 }
