@@ -31,18 +31,14 @@ namespace VideoOS.Mobile.Portable.VideoChannel
         /// </summary>
         /// <typeparam name="T">Structure type</typeparam>
         /// <param name="buffer">Source buffer</param>
-        /// <returns>The structure read, or default when the buffer is too small</returns>
+        /// <returns>The structure read</returns>
         public T ReadStruct<T>(byte[] buffer)
         {
-            // Enumerable.Count on an array returns its Length. A null buffer throws here before
-            // the size check runs.
+            // A header on the wire can be shorter than the marshalled structure, which is padded
+            // to its alignment (MainHeader: 36 bytes, 40 marshalled); the missing tail reads as zero.
             if (buffer.Count() < Marshal.SizeOf(typeof(T)))
             {
-                Logger.Instance.Log(LogContent.Error, "BinaryFrameHeaderImplementer.ReadStruct<T>", "Smaller size of the input array", null);
-                // A short buffer gives default(T), which is zeroed fields for a struct and null
-                // for a class, instead of an exception. Callers cannot tell this apart from an
-                // all-zero header.
-                return default;
+                System.Array.Resize(ref buffer, Marshal.SizeOf(typeof(T)));
             }
             // The buffer is pinned so that the garbage collector cannot move it while the
             // unmanaged copy reads from its address.
@@ -63,7 +59,7 @@ namespace VideoOS.Mobile.Portable.VideoChannel
         /// <returns>The bytes of the structure</returns>
         public byte[] WriteStruct<T>(T tObject, int sizeOfT)
         {
-            // The buffer is sized from the marshalled size of T. The sizeOfT argument is not used.
+            // The buffer is sized from the marshalled size of T, then cut to sizeOfT below.
             var buff = new byte[Marshal.SizeOf(typeof(T))];
 
             // The buffer was just allocated at this exact size, so this check never fails.
@@ -77,6 +73,11 @@ namespace VideoOS.Mobile.Portable.VideoChannel
             // a freshly zeroed array this only matters for marshalled reference fields.
             Marshal.StructureToPtr(tObject, handle.AddrOfPinnedObject(), true);
             handle.Free();
+            // The wire size drops the alignment padding at the end of the marshalled structure.
+            if (sizeOfT > 0 && sizeOfT < buff.Length)
+            {
+                System.Array.Resize(ref buff, sizeOfT);
+            }
             return buff;
         }
     }

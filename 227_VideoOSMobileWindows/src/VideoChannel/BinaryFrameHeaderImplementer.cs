@@ -15,12 +15,11 @@ namespace VideoOS.Mobile.Windows.VideoChannel
         }
         public T ReadStruct<T>(byte[] buffer)
         {
-            // A buffer shorter than the marshalled size of T is logged and yields default(T)
-            // instead of reading past its end.
+            // A header on the wire can be shorter than the marshalled structure, which is padded
+            // to its alignment; the missing tail reads as zero.
             if (buffer.Count() < Marshal.SizeOf(typeof(T)))
             {
-                Logger.Instance.Log(LogContent.Error, "BinaryFrameHeaderImplementer.ReadStruct<T>", "Smaller size of the input array");
-                return default(T);
+                Array.Resize(ref buffer, Marshal.SizeOf(typeof(T)));
             }
 
             // The array is pinned so the garbage collector cannot move it while its address is
@@ -33,8 +32,7 @@ namespace VideoOS.Mobile.Windows.VideoChannel
 
         public byte[] WriteStruct<T>(T tObject, int sizeOfT)
         {
-            // The output size always comes from Marshal.SizeOf; sizeOfT is not used, so this size
-            // check never fails.
+            // The marshalled size of T, cut to sizeOfT below; this size check never fails.
             byte[] data = new byte[Marshal.SizeOf(typeof(T))];
             if (data.Count() != Marshal.SizeOf(typeof(T)))
             {
@@ -45,6 +43,11 @@ namespace VideoOS.Mobile.Windows.VideoChannel
             // array those are null.
             Marshal.StructureToPtr(tObject, dataHandle.AddrOfPinnedObject(), true);
             dataHandle.Free();
+            // The wire size drops the alignment padding at the end of the marshalled structure.
+            if (sizeOfT > 0 && sizeOfT < data.Length)
+            {
+                Array.Resize(ref data, sizeOfT);
+            }
             return data;
         }
     }
