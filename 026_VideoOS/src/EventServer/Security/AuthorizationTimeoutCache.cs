@@ -10,6 +10,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using VideoOS.EventServer.Common.Domain.UserValidation;
 using VideoOS.Platform;
+using static VideoOS.EventServer.Utils.TaskExtensions;
 
 namespace VideoOS.EventServer.Security
 {

@@ -9,6 +9,7 @@ using VideoOS.Common.UserAuthentication;
 using VideoOS.EventServer.Common.Domain;
 using VideoOS.EventServer.Common.Infrastructure.Logging;
 using VideoOS.EventServer.Common.Infrastructure.Session;
+using static VideoOS.EventServer.Utils.TaskExtensions;
 
 namespace VideoOS.Event.Server.Session
 {

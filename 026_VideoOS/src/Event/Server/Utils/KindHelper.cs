@@ -12,7 +12,7 @@ namespace VideoOS.Event.Server.Utils
         /// True only for camera, input, microphone, output, speaker and metadata kinds; hardware
         /// and servers are not devices here.
         /// </summary>
-        internal static bool IsDeviceKind(Guid kind)
+        internal static bool IsDeviceKind(this Guid kind)
         {
             if (kind.Equals(Kind.Camera) ||
                 kind.Equals(Kind.InputEvent) ||

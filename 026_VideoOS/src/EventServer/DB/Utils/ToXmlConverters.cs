@@ -19,7 +19,7 @@ namespace VideoOS.EventServer.DB.Utils
         /// </summary>
         /// <param name="sids">List of SIDs</param>
         /// <returns>XmlString</returns>
-        public static string SidsToXml(string[] sids)
+        public static string SidsToXml(this string[] sids)
         {
             // Null input is rejected, while an empty array yields "<SIDs></SIDs>".
             if (sids == null)
@@ -45,7 +45,7 @@ namespace VideoOS.EventServer.DB.Utils
         /// </summary>
         /// <param name="ids">Array of Guids</param>
         /// <returns>XmlString</returns>
-        public static string IdsToXml(Guid[] ids)
+        public static string IdsToXml(this Guid[] ids)
         {
             if (ids == null)
             {
@@ -70,7 +70,7 @@ namespace VideoOS.EventServer.DB.Utils
         /// </summary>
         /// <param name="ids">String representation of guids</param>
         /// <returns>Xml string of the Guids</returns>
-        public static string IdsToXml(string[] ids)
+        public static string IdsToXml(this string[] ids)
         {
             // Null input is rejected, while an empty array yields "<Ids></Ids>".
             if (ids == null)

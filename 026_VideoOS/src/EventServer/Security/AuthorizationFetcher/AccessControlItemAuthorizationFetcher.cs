@@ -18,6 +18,7 @@ using VideoOS.Platform.AccessControl.Internal.AccessControlSystem;
 using VideoOS.Common.UserAuthentication;
 using VideoOS.Platform;
 using VideoOS.Event.Server.DB.UserAndDeviceRightDbHandlers;
+using static VideoOS.EventServer.Utils.TaskExtensions;
 
 namespace VideoOS.EventServer.Security.AuthorizationFetcher
 {

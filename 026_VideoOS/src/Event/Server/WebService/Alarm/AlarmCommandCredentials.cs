@@ -29,6 +29,7 @@ using VideoOS.EventServer.Alarms.Infrastructure.WebService;
 using VideoOS.Platform.Data;
 using VideoOS.Central.Util;
 using VideoOS.Common.UserAuthentication;
+using static VideoOS.EventServer.Utils.TaskExtensions;
 using Constants = VideoOS.Central.Util.Constants;
 
 namespace VideoOS.Event.Server.WebService.Alarm

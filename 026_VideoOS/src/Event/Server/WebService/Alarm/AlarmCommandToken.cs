@@ -21,6 +21,7 @@ using VideoOS.EventServer.Events.Domain.Processor;
 using VideoOS.EventServer.Events.Domain.Repository;
 using VideoOS.EventServer.Alarms.Domain;
 using VideoOS.EventServer.Alarms.Domain.Dto;
+using static VideoOS.EventServer.Utils.TaskExtensions;
 
 namespace VideoOS.Event.Server.WebService.Alarm
 {
