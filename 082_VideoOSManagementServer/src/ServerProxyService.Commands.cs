@@ -93,7 +93,9 @@ namespace VideoOS.Management.Server
 
         /// <summary>
         /// Checks a command that the proxy sends to the server service against the caller's
-        /// permissions; a refused command throws before it is sent.
+        /// permissions; a refused command throws before it is sent. Where the source names no
+        /// per-command permission, a command checks GENERIC_READ when it only queries and
+        /// GENERIC_WRITE when it changes something, on the object it names, else application-wide.
         /// </summary>
         internal partial class SendCommandSecurityVisitor
         {
@@ -146,6 +148,367 @@ namespace VideoOS.Management.Server
                 Visit_UpdateConfigurationManagerCommand_Matrix(updatedConfiguration.Matrix);
                 Visit_UpdateConfigurationManagerCommand_NotificationProfiles(updatedConfiguration.NotificationProfiles);
                 Visit_UpdateConfigurationManagerCommand_NotificationSettings(updatedConfiguration.NotificationSettings);
+            }
+
+            // The source names no permission for the commands below. A command that names its target
+            // checks GENERIC_READ on that object when it only queries and GENERIC_WRITE when it changes
+            // something; a command with no target (or a device of a kind it does not give) checks the
+            // application permission the same way.
+
+            private void CheckObjectPermission(Guid securityNamespace, Guid id, bool changes)
+            {
+                securityManager.CheckObjectPermission(requestContext, securityNamespace, changes ? "GENERIC_WRITE" : "GENERIC_READ", id.ToString());
+            }
+
+            private void CheckApplicationPermission(bool changes)
+            {
+                securityManager.CheckApplicationPermission(requestContext, changes ? "GENERIC_WRITE" : "GENERIC_READ");
+            }
+
+            private static T NotNull<T>(T command) where T : class
+            {
+                return command ?? throw new ArgumentNullException("command");
+            }
+
+            public void Visit(ActivateArchivingCommand command)
+            {
+                CheckApplicationPermission(true);
+            }
+
+            public void Visit(ActivateUserDefinedEventOnRemoteSiteCommand command)
+            {
+                CheckObjectPermission(SecurityNamespaceIdentifier.Site, NotNull(command).SiteId, true);
+            }
+
+            public void Visit(AddBookmarkCommand command)
+            {
+                CheckApplicationPermission(true);
+            }
+
+            public void Visit(AddHardwareUserCommand command)
+            {
+                CheckObjectPermission(SecurityNamespaceIdentifier.Hardware, NotNull(command).HardwareId, true);
+            }
+
+            public void Visit(AnalyzeUpdateSecurityManagerCommand command)
+            {
+                CheckApplicationPermission(false);
+            }
+
+            public void Visit(AuditLogCommand command)
+            {
+                CheckApplicationPermission(true);
+            }
+
+            public void Visit(AutomaticDiscoveryCommand command)
+            {
+                CheckApplicationPermission(false);
+            }
+
+            public void Visit(BackupConfigCommand command)
+            {
+                CheckApplicationPermission(true);
+            }
+
+            public void Visit(ChangeHardwarePasswordCommand command)
+            {
+                CheckObjectPermission(SecurityNamespaceIdentifier.Hardware, NotNull(command).HardwareId, true);
+            }
+
+            public void Visit(ConfigureRulesCommand command)
+            {
+                CheckApplicationPermission(true);
+            }
+
+            public void Visit(DRARIVELAction2ExecuteCommand command)
+            {
+                CheckApplicationPermission(true);
+            }
+
+            public void Visit(DRARIVELActionExecuteCommand command)
+            {
+                CheckApplicationPermission(true);
+            }
+
+            public void Visit(DatabaseOperationCommand command)
+            {
+                CheckObjectPermission(SecurityNamespaceIdentifier.RecordingServer, NotNull(command).RecorderId, !IsQuery(command.DatabaseOperationType));
+            }
+
+            public void Visit(DeleteConfigurationItemCommand command)
+            {
+                CheckApplicationPermission(true);
+            }
+
+            public void Visit(DeleteHardwareUserCommand command)
+            {
+                CheckObjectPermission(SecurityNamespaceIdentifier.Hardware, NotNull(command).HardwareId, true);
+            }
+
+            public void Visit(EdgeJobUpdatedCommand command)
+            {
+                CheckApplicationPermission(true);
+            }
+
+            public void Visit(EventSubscriptionStateChangedCommand command)
+            {
+                CheckApplicationPermission(true);
+            }
+
+            public void Visit(EvidenceLockCommand command)
+            {
+                CheckApplicationPermission(true);
+            }
+
+            public void Visit(ExecuteRuleActionsCommand command)
+            {
+                CheckApplicationPermission(true);
+            }
+
+            public void Visit(FirmwareUpgradeCommand command)
+            {
+                CheckObjectPermission(SecurityNamespaceIdentifier.Hardware, NotNull(command).HardwareId, true);
+            }
+
+            public void Visit(GetAbsolutePtzPositionCommand command)
+            {
+                CheckObjectPermission(SecurityNamespaceIdentifier.Camera, NotNull(command).DeviceId, false);
+            }
+
+            public void Visit(GetHardwareNetworkSettingsCommand command)
+            {
+                CheckObjectPermission(SecurityNamespaceIdentifier.Hardware, NotNull(command).HardwareId, false);
+            }
+
+            public void Visit(GetHardwareUsersCommand command)
+            {
+                CheckObjectPermission(SecurityNamespaceIdentifier.Hardware, NotNull(command).HardwareId, false);
+            }
+
+            public void Visit(HardwareScanCommand command)
+            {
+                CheckObjectPermission(SecurityNamespaceIdentifier.RecordingServer, NotNull(command).RecorderId, false);
+            }
+
+            public void Visit(HardwareSetupInformationCommand command)
+            {
+                CheckObjectPermission(SecurityNamespaceIdentifier.RecordingServer, NotNull(command).RecorderId, false);
+            }
+
+            public void Visit(PingDeviceCommand command)
+            {
+                CheckObjectPermission(SecurityNamespaceIdentifier.RecordingServer, NotNull(command).RecorderId, false);
+            }
+
+            public void Visit(PrepareMoveHardwareCommand command)
+            {
+                CheckObjectPermission(SecurityNamespaceIdentifier.Hardware, NotNull(command).HardwareId, true);
+            }
+
+            public void Visit(PtzReleaseSessionCommand command)
+            {
+                CheckObjectPermission(SecurityNamespaceIdentifier.Camera, NotNull(command).DeviceId, true);
+            }
+
+            public void Visit(PtzReserveSessionCommand command)
+            {
+                CheckObjectPermission(SecurityNamespaceIdentifier.Camera, NotNull(command).DeviceId, true);
+            }
+
+            public void Visit(PtzStopSessionCommand command)
+            {
+                CheckObjectPermission(SecurityNamespaceIdentifier.Camera, NotNull(command).DeviceId, true);
+            }
+
+            public void Visit(RecorderActivateCommand command)
+            {
+                CheckObjectPermission(SecurityNamespaceIdentifier.RecordingServer, NotNull(command).RecorderId, true);
+            }
+
+            public void Visit(RecorderAttachCommand command)
+            {
+                CheckApplicationPermission(true);
+            }
+
+            public void Visit(RecorderStatusCommand command)
+            {
+                CheckApplicationPermission(false);
+            }
+
+            public void Visit(RecorderTaskFailedCommand command)
+            {
+                CheckApplicationPermission(true);
+            }
+
+            public void Visit(RecorderTaskStoppedCommand command)
+            {
+                CheckApplicationPermission(true);
+            }
+
+            public void Visit(RecorderTaskSuccessCommand command)
+            {
+                CheckApplicationPermission(true);
+            }
+
+            public void Visit(RemoveRecorderTaskCommand command)
+            {
+                CheckApplicationPermission(true);
+            }
+
+            public void Visit(ReplaceHardwareCommand command)
+            {
+                CheckObjectPermission(SecurityNamespaceIdentifier.Hardware, NotNull(command).OldHardwareID, true);
+            }
+
+            public void Visit(ReplaceHardwareUpdateSystemConfigurationCommand command)
+            {
+                CheckApplicationPermission(true);
+            }
+
+            public void Visit(ReportManualRecordingStateCommand command)
+            {
+                CheckApplicationPermission(true);
+            }
+
+            public void Visit(ReportMediaCommittedToDatabaseCommand command)
+            {
+                CheckApplicationPermission(true);
+            }
+
+            public void Visit(ReportMediaStatusCommand command)
+            {
+                CheckApplicationPermission(true);
+            }
+
+            public void Visit(RestoreEvidenceLockCommand command)
+            {
+                CheckApplicationPermission(true);
+            }
+
+            public void Visit(SendMultiNotificationCommand command)
+            {
+                CheckApplicationPermission(true);
+            }
+
+            public void Visit(SendNotificationCommand command)
+            {
+                CheckApplicationPermission(true);
+            }
+
+            public void Visit(ServerFileSystemOperationCommand command)
+            {
+                bool changes = NotNull(command).Operation == ServerFileSystemOperation.CreateDirectory;
+                if (command.ServerType == ServerFileSystemServerType.RecordingServer)
+                {
+                    CheckObjectPermission(SecurityNamespaceIdentifier.RecordingServer, command.ServerId, changes);
+                }
+                else
+                {
+                    CheckApplicationPermission(changes);
+                }
+            }
+
+            public void Visit(SetHardwareNetworkSettingsCommand command)
+            {
+                CheckObjectPermission(SecurityNamespaceIdentifier.Hardware, NotNull(command).HardwareId, true);
+            }
+
+            public void Visit(SetMatrixViewCommand command)
+            {
+                CheckObjectPermission(SecurityNamespaceIdentifier.Matrix, NotNull(command).MatrixId, true);
+            }
+
+            public void Visit(SetRecorderShutdownStateCommand command)
+            {
+                CheckObjectPermission(SecurityNamespaceIdentifier.RecordingServer, NotNull(command).RecorderId, true);
+            }
+
+            public void Visit(SetUserSecurityTokenCommand command)
+            {
+                CheckApplicationPermission(true);
+            }
+
+            public void Visit(SetupInitialHardwareUserCommand command)
+            {
+                CheckObjectPermission(SecurityNamespaceIdentifier.RecordingServer, NotNull(command).RecorderId, true);
+            }
+
+            public void Visit(SynchronizeDevicePresetsCommand command)
+            {
+                CheckObjectPermission(SecurityNamespaceIdentifier.Camera, NotNull(command).DeviceId, true);
+            }
+
+            public void Visit(TriggerCustomEventBulkCommand command)
+            {
+                CheckApplicationPermission(true);
+            }
+
+            public void Visit(TriggerCustomEventCommand command)
+            {
+                CheckApplicationPermission(true);
+            }
+
+            public void Visit(TriggerEventAsGlobalCommand command)
+            {
+                CheckApplicationPermission(true);
+            }
+
+            public void Visit(UpdateHardwareDriverCommand command)
+            {
+                CheckApplicationPermission(true);
+            }
+
+            public void Visit(UpdateHardwareReadOnlySettingsCommand command)
+            {
+                CheckObjectPermission(SecurityNamespaceIdentifier.Hardware, NotNull(command).HardwareId, true);
+            }
+
+            public void Visit(UpdateRecorderStatusCommand command)
+            {
+                CheckApplicationPermission(true);
+            }
+
+            public void Visit(UpdateRecorderTaskProgressCommand command)
+            {
+                CheckApplicationPermission(true);
+            }
+
+            public void Visit(UpdateSecurityConfigurationCommand command)
+            {
+                CheckApplicationPermission(true);
+            }
+
+            public void Visit(UpdateSystemConfigurationCommand command)
+            {
+                CheckApplicationPermission(true);
+            }
+
+            public void Visit(UpdateUserSecurityTokensCommand command)
+            {
+                CheckApplicationPermission(true);
+            }
+
+            public void Visit(VideoWallCommand command)
+            {
+                CheckObjectPermission(SecurityNamespaceIdentifier.SmartWall, NotNull(command).VideoWallId, true);
+            }
+
+            private static bool IsQuery(DatabaseOperation operation)
+            {
+                switch (operation)
+                {
+                    case DatabaseOperation.VerifyPath:
+                    case DatabaseOperation.VerifyNewArchivePath:
+                    case DatabaseOperation.DiskUsageInformationTablesPerStorage:
+                    case DatabaseOperation.FilterTrackIdsToThoseWithoutMediaOnRecorder:
+                    case DatabaseOperation.VerifyStorageAndArchiveOnline:
+                    case DatabaseOperation.StorageExists:
+                    case DatabaseOperation.FilterDeviceIdsToThoseWithoutMediaOnRecorder:
+                    case DatabaseOperation.VerifyArchiveOnline:
+                        return true;
+                    default:
+                        return false;
+                }
             }
         }
     }
