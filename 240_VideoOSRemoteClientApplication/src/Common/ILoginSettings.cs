@@ -3,7 +3,7 @@ using System.Net;
 using VideoOS.Common.Login;
 using VideoOS.Shared.ServerAPI;
 using VideoOS.Shared.ServerAPI.Interface;
-using AuthenticationType = VideoOS.Common.AuthenticationType;
+using AuthenticationType = VideoOS.RemoteClient.Common.Login.AuthenticationType;
 
 namespace VideoOS.RemoteClient.Application.Common
 {
