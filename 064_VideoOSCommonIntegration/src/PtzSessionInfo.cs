@@ -27,7 +27,7 @@ namespace VideoOS.Common.Integration
         /// <param name="isLicensed">
         /// True if Ptz actions are licensed for this device.
         /// Fisheye devices are always considered licensed.</param>
-        public PtzSessionInfo(Guid deviceId, Guid patrollingProfileId, Guid manualPatrollingProfileId, Identity ownerIdentity,
+        public PtzSessionInfo(Guid deviceId, Guid patrollingProfileId, Guid manualPatrollingProfileId, VideoOS.Management.Common.Identity ownerIdentity,
             bool isLocked, bool isAnonymous, bool isPaused, bool isActive, int priority, bool isLicensed)
         {
             // Values are stored as given; nothing is checked, for example a null owner while
@@ -68,7 +68,7 @@ namespace VideoOS.Common.Integration
         /// Will be null if no lock is owned.
         /// </summary>
         [DataMember]
-        public Identity OwnerIdentity { get; set; }
+        public VideoOS.Management.Common.Identity OwnerIdentity { get; set; }
 
         /// <summary>
         /// True if current owner has locked the session.

@@ -21,7 +21,7 @@ namespace VideoOS.Common.Integration.WebApi.Models.Server
         public Guid PatrollingProfileId { get; set; }
         public Guid ManualPatrollingProfileId { get; set; }
 
-        public Identity OwnerIdentity { get; set; }
+        public VideoOS.Management.Common.Identity OwnerIdentity { get; set; }
         public bool IsLocked { get; set; }
         public bool IsAnonymous { get; set; }
         public bool IsPaused { get; set; }
