@@ -42,6 +42,8 @@ using VideoOS.Shared.ServerAPI;
 using VideoOS.Utilities.Validation;
 using VideoOS.UI.Common.WPF.Annotations;
 using Group = VideoOS.RemoteClient.Application.Data.Configuration.Group;
+using IViewGroup = VideoOS.Shared.ServerAPI.Interface.IViewGroup;
+using IConfigurationInfo = VideoOS.Shared.ServerAPI.Interface.ServerAPI.IConfigurationInfo;
 
 namespace VideoOS.RemoteClient.Application.Managers.FileManagers
 {
