@@ -1,17 +1,16 @@
 using System;
 using ServiceModel = System.ServiceModel;
 using BusMessageWatch = VideoOS.SCH.Services.Business.Definitions.Custom.MessageWatch;
-using ContractMessage = VideoOS.SCH.Services.Business.Definitions.Custom.Contracts.v1.Message;
+using ContractMessage = VideoOS.Management.Server.SCHmessage;
 using BusMessage = VideoOS.SCH.Services.Business.Definitions.Custom.Message;
-using ContractMsgInfo = VideoOS.SCH.Services.Business.Definitions.Custom.Contracts.v1.MessageInfo;
-using ContractOperationStatus = VideoOS.SCH.Services.Business.Definitions.Custom.Contracts.v1.OperationStatus;
-using ContractOperationStatusEnum = VideoOS.SCH.Services.Business.Definitions.Custom.Contracts.v1.OperationStatusEnum;
-using BeginSessionMsgOut = VideoOS.SCH.Services.Business.Definitions.Custom.Contracts.v1.BeginSessionMsgOut;
-using CheckForMessagesMsgOut = VideoOS.SCH.Services.Business.Definitions.Custom.Contracts.v1.CheckForMessagesMsgOut;
-using AddMatchExpressionsMsgOut = VideoOS.SCH.Services.Business.Definitions.Custom.Contracts.v1.AddMatchExpressionsMsgOut;
-using ContractMatchExpression = VideoOS.SCH.Services.Business.Definitions.Custom.Contracts.v1.MatchExpression;
-using ContractMatchOperator = VideoOS.SCH.Services.Business.Definitions.Custom.Contracts.v1.MatchOperator;
-using ContractSCHwatchItem = VideoOS.SCH.Services.Business.Definitions.Custom.Contracts.v1.SCHwatchItem;
+using ContractOperationStatus = VideoOS.Management.Server.OperationStatus;
+using ContractOperationStatusEnum = VideoOS.Management.Server.OperationStatusEnum;
+using BeginSessionMsgOut = VideoOS.Management.Server.BeginSessionMsgOut;
+using CheckForMessagesMsgOut = VideoOS.Management.Server.CheckForMessagesMsgOut;
+using AddMatchExpressionsMsgOut = VideoOS.Management.Server.AddMatchExpressionsMsgOut;
+using ContractMatchExpression = VideoOS.Management.Server.SCHmatchExpression;
+using ContractMatchOperator = VideoOS.Management.Server.MatchOperator;
+using ContractSCHwatchItem = VideoOS.Management.Server.SCHwatchItem;
 using VideoOS.SCH.Services.Business.Definitions.Custom.Contracts.v1;
 
 namespace VideoOS.Management.Server
@@ -56,7 +55,7 @@ namespace VideoOS.Management.Server
                 // the context become the Error status.
                 if (new SCH.Services.Business.Components.Session().BeginSession(clientName, out sessionID, out recommendedMsgChkIntervalInMs) == false)
                 {
-                    beginSessionMsgOut.CurrentStatus = CreateContractStatus(SCH.Services.ServiceContext.Current.Errors, ContractOperationStatusEnum.Error);
+                    beginSessionMsgOut.CurrentStatus = CreateContractStatus(SCH.Services.ServiceContext.Current.Errors, ContractOperationStatusEnum.Failed);
                     return beginSessionMsgOut;
                 }
 
@@ -67,13 +66,13 @@ namespace VideoOS.Management.Server
                 // Errors recorded during a successful call are still passed into the status next
                 // to Success.
                 beginSessionMsgOut.CurrentStatus = CreateContractStatus(SCH.Services.ServiceContext.Current.Errors
-                    , ContractOperationStatusEnum.Success);
+                    , ContractOperationStatusEnum.Completed);
                 return beginSessionMsgOut;
             }
             catch (Exception exp)
             {
                 AddErrAndLogBusinessException(exp);
-                beginSessionMsgOut.CurrentStatus = CreateContractStatus(SCH.Services.ServiceContext.Current.Errors, ContractOperationStatusEnum.Error);
+                beginSessionMsgOut.CurrentStatus = CreateContractStatus(SCH.Services.ServiceContext.Current.Errors, ContractOperationStatusEnum.Failed);
                 return beginSessionMsgOut;
             }
             finally
@@ -104,7 +103,7 @@ namespace VideoOS.Management.Server
                 {
                     if (new SCH.Services.Business.Components.Session().EndSession(sessionIDguid))
                     {
-                        return CreateContractStatus(SCH.Services.ServiceContext.Current.Errors, ContractOperationStatusEnum.Success);
+                        return CreateContractStatus(SCH.Services.ServiceContext.Current.Errors, ContractOperationStatusEnum.Completed);
                     }
                 }
                 else
@@ -112,17 +111,17 @@ namespace VideoOS.Management.Server
                     SCH.Services.ServiceContext.Current.AddErrAndLog(-204001,
                         "Incoming string ('" + sessionID + "') cannot be converted to a guid.",
                          SCH.Base.LogType.Error);
-                    return CreateContractStatus(SCH.Services.ServiceContext.Current.Errors, ContractOperationStatusEnum.Error);
+                    return CreateContractStatus(SCH.Services.ServiceContext.Current.Errors, ContractOperationStatusEnum.Failed);
                 }
 
                 // This is reached only when the session component returns false. No error is added
                 // here, so the status lists only what that component recorded.
-                return CreateContractStatus(SCH.Services.ServiceContext.Current.Errors, ContractOperationStatusEnum.Error);
+                return CreateContractStatus(SCH.Services.ServiceContext.Current.Errors, ContractOperationStatusEnum.Failed);
             }
             catch (Exception exp)
             {
                 AddErrAndLogBusinessException(exp);
-                return CreateContractStatus(SCH.Services.ServiceContext.Current.Errors, ContractOperationStatusEnum.Error);
+                return CreateContractStatus(SCH.Services.ServiceContext.Current.Errors, ContractOperationStatusEnum.Failed);
             }
             finally
             {
@@ -159,15 +158,15 @@ namespace VideoOS.Management.Server
                     SCH.Services.ServiceContext.Current.AddErrAndLog(-204001,
                         "Incoming string ('" + sessionID + "') cannot be converted to a guid.",
                          SCH.Base.LogType.Error);
-                    return CreateContractStatus(SCH.Services.ServiceContext.Current.Errors, ContractOperationStatusEnum.Error);
+                    return CreateContractStatus(SCH.Services.ServiceContext.Current.Errors, ContractOperationStatusEnum.Failed);
                 }
 
-                return CreateContractStatus(SCH.Services.ServiceContext.Current.Errors, ContractOperationStatusEnum.Success);
+                return CreateContractStatus(SCH.Services.ServiceContext.Current.Errors, ContractOperationStatusEnum.Completed);
             }
             catch (Exception exp)
             {
                 AddErrAndLogBusinessException(exp);
-                return CreateContractStatus(SCH.Services.ServiceContext.Current.Errors, ContractOperationStatusEnum.Error);
+                return CreateContractStatus(SCH.Services.ServiceContext.Current.Errors, ContractOperationStatusEnum.Failed);
             }
             finally
             {
@@ -203,13 +202,13 @@ namespace VideoOS.Management.Server
                         messageWatch.AddMatchExpressions(ConvertToBusMessageWatchers(watchItems));
                 addExpressionsMsgOut.CurrentStatus = CreateContractStatus(
                     SCH.Services.ServiceContext.Current.Errors,
-                    ContractOperationStatusEnum.Success);
+                    ContractOperationStatusEnum.Completed);
                 return addExpressionsMsgOut;
             }
             catch (Exception exp)
             {
                 AddErrAndLogBusinessException(exp);
-                addExpressionsMsgOut.CurrentStatus = CreateContractStatus(SCH.Services.ServiceContext.Current.Errors, ContractOperationStatusEnum.Error);
+                addExpressionsMsgOut.CurrentStatus = CreateContractStatus(SCH.Services.ServiceContext.Current.Errors, ContractOperationStatusEnum.Failed);
                 return addExpressionsMsgOut;
             }
             finally
@@ -244,15 +243,15 @@ namespace VideoOS.Management.Server
                     SCH.Services.ServiceContext.Current.AddErrAndLog(-204001,
                     "Incoming string ('" + sessionID + "') cannot be converted to a guid.",
                      SCH.Base.LogType.Error);
-                    return CreateContractStatus(SCH.Services.ServiceContext.Current.Errors, ContractOperationStatusEnum.Error);
+                    return CreateContractStatus(SCH.Services.ServiceContext.Current.Errors, ContractOperationStatusEnum.Failed);
                 }
 
-                return CreateContractStatus(SCH.Services.ServiceContext.Current.Errors, ContractOperationStatusEnum.Success);
+                return CreateContractStatus(SCH.Services.ServiceContext.Current.Errors, ContractOperationStatusEnum.Completed);
             }
             catch (Exception exp)
             {
                 AddErrAndLogBusinessException(exp);
-                return CreateContractStatus(SCH.Services.ServiceContext.Current.Errors, ContractOperationStatusEnum.Error);
+                return CreateContractStatus(SCH.Services.ServiceContext.Current.Errors, ContractOperationStatusEnum.Failed);
             }
             finally
             {
@@ -281,12 +280,12 @@ namespace VideoOS.Management.Server
                 // Like AddMatchExpressions, this has no session-ID check here. Success means only
                 // that neither conversion nor removal threw.
                 messageWatch.RemoveMatchExpressions(ConvertToBusMessageWatchers(watchItems));
-                return CreateContractStatus(SCH.Services.ServiceContext.Current.Errors, ContractOperationStatusEnum.Success);
+                return CreateContractStatus(SCH.Services.ServiceContext.Current.Errors, ContractOperationStatusEnum.Completed);
             }
             catch (Exception exp)
             {
                 AddErrAndLogBusinessException(exp);
-                return CreateContractStatus(SCH.Services.ServiceContext.Current.Errors, ContractOperationStatusEnum.Error);
+                return CreateContractStatus(SCH.Services.ServiceContext.Current.Errors, ContractOperationStatusEnum.Failed);
             }
             finally
             {
@@ -319,15 +318,15 @@ namespace VideoOS.Management.Server
                     SCH.Services.ServiceContext.Current.AddErrAndLog(-204001,
                         "Incoming string ('" + sessionID + "') cannot be converted to a guid.",
                         SCH.Base.LogType.Error);
-                    return CreateContractStatus(SCH.Services.ServiceContext.Current.Errors, ContractOperationStatusEnum.Error);
+                    return CreateContractStatus(SCH.Services.ServiceContext.Current.Errors, ContractOperationStatusEnum.Failed);
                 }
 
-                return CreateContractStatus(SCH.Services.ServiceContext.Current.Errors, ContractOperationStatusEnum.Success);
+                return CreateContractStatus(SCH.Services.ServiceContext.Current.Errors, ContractOperationStatusEnum.Completed);
             }
             catch (Exception exp)
             {
                 AddErrAndLogBusinessException(exp);
-                return CreateContractStatus(SCH.Services.ServiceContext.Current.Errors, ContractOperationStatusEnum.Error);
+                return CreateContractStatus(SCH.Services.ServiceContext.Current.Errors, ContractOperationStatusEnum.Failed);
             }
             finally
             {
@@ -367,17 +366,17 @@ namespace VideoOS.Management.Server
                     SCH.Services.ServiceContext.Current.AddErrAndLog(-204001,
                         "Incoming string ('" + sessionID + "') cannot be converted to a guid.",
                         SCH.Base.LogType.Error);
-                    checkForMessagesMsgOut.CurrentStatus = CreateContractStatus(SCH.Services.ServiceContext.Current.Errors, ContractOperationStatusEnum.Error);
+                    checkForMessagesMsgOut.CurrentStatus = CreateContractStatus(SCH.Services.ServiceContext.Current.Errors, ContractOperationStatusEnum.Failed);
                     return checkForMessagesMsgOut;
                 }
 
-                checkForMessagesMsgOut.CurrentStatus = CreateContractStatus(SCH.Services.ServiceContext.Current.Errors, ContractOperationStatusEnum.Success);
+                checkForMessagesMsgOut.CurrentStatus = CreateContractStatus(SCH.Services.ServiceContext.Current.Errors, ContractOperationStatusEnum.Completed);
                 return checkForMessagesMsgOut;
             }
             catch (Exception exp)
             {
                 AddErrAndLogBusinessException(exp);
-                checkForMessagesMsgOut.CurrentStatus = CreateContractStatus(SCH.Services.ServiceContext.Current.Errors, ContractOperationStatusEnum.Error);
+                checkForMessagesMsgOut.CurrentStatus = CreateContractStatus(SCH.Services.ServiceContext.Current.Errors, ContractOperationStatusEnum.Failed);
                 return checkForMessagesMsgOut;
             }
             finally

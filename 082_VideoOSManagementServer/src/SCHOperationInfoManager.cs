@@ -1,8 +1,8 @@
 using System;
 using ServiceModel = System.ServiceModel;
-using ContractOperationStatusEnum = VideoOS.SCH.Services.Business.Definitions.Custom.Contracts.v1.OperationStatusEnum;
-using ContractGetConnectedClientsMsgOut = VideoOS.SCH.Services.Business.Definitions.Custom.Contracts.v1.GetConnectedClientsMsgOut;
-using ContractGetAllMatchOperatorsMsgOut = VideoOS.SCH.Services.Business.Definitions.Custom.Contracts.v1.GetAllMatchOperatorsMsgOut;
+using ContractOperationStatusEnum = VideoOS.Management.Server.OperationStatusEnum;
+using ContractGetConnectedClientsMsgOut = VideoOS.Management.Server.GetConnectedClientsMsgOut;
+using ContractGetAllMatchOperatorsMsgOut = VideoOS.Management.Server.GetAllMatchOperatorsMsgOut;
 using VideoOS.SCH.Services.Business.Definitions.Custom.Contracts.v1;
 
 namespace VideoOS.Management.Server
@@ -56,13 +56,13 @@ namespace VideoOS.Management.Server
                 getConnectedClientsMsgOutMsgOut.Clients = ConvertToContractClients(session.GetAllClients());
                 getConnectedClientsMsgOutMsgOut.CurrentStatus = CreateContractStatus(
                                             SCH.Services.ServiceContext.Current.Errors,
-                                            ContractOperationStatusEnum.Success);
+                                            ContractOperationStatusEnum.Completed);
                 return getConnectedClientsMsgOutMsgOut;
             }
             catch (Exception exp)
             {
                 AddErrAndLogBusinessException(exp);
-                getConnectedClientsMsgOutMsgOut.CurrentStatus = CreateContractStatus(SCH.Services.ServiceContext.Current.Errors, ContractOperationStatusEnum.Error);
+                getConnectedClientsMsgOutMsgOut.CurrentStatus = CreateContractStatus(SCH.Services.ServiceContext.Current.Errors, ContractOperationStatusEnum.Failed);
                 return getConnectedClientsMsgOutMsgOut;
             }
             finally
@@ -91,13 +91,13 @@ namespace VideoOS.Management.Server
                 getAllMatchOperatorsMsgOut.MatchOperators = ConvertToContractMatchOperators(messageWatch.GetMatchOperators());
                 getAllMatchOperatorsMsgOut.CurrentStatus = CreateContractStatus(
                                             SCH.Services.ServiceContext.Current.Errors,
-                                            ContractOperationStatusEnum.Success);
+                                            ContractOperationStatusEnum.Completed);
                 return getAllMatchOperatorsMsgOut;
             }
             catch (Exception exp)
             {
                 AddErrAndLogBusinessException(exp);
-                getAllMatchOperatorsMsgOut.CurrentStatus = CreateContractStatus(SCH.Services.ServiceContext.Current.Errors, ContractOperationStatusEnum.Error);
+                getAllMatchOperatorsMsgOut.CurrentStatus = CreateContractStatus(SCH.Services.ServiceContext.Current.Errors, ContractOperationStatusEnum.Failed);
                 return getAllMatchOperatorsMsgOut;
             }
             finally

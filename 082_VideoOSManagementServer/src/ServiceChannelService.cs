@@ -88,15 +88,15 @@ namespace VideoOS.Management.Server
         /// </summary>
         /// <param name="busErrors">Error items too compile into contract items</param>
         /// <returns>Array of contract items corresponding to error item list</returns>
-        protected static VideoOS.SCH.Services.Business.Definitions.Custom.Contracts.ErrorItem[] ConvertToContractErrors(
+        protected static VideoOS.Management.Server.ErrorItem[] ConvertToContractErrors(
             IEnumerable<VideoOS.SCH.Services.Business.Definitions.Custom.ErrorItem> busErrors)
         {
-            var errors = new List<VideoOS.SCH.Services.Business.Definitions.Custom.Contracts.ErrorItem>();
+            var errors = new List<VideoOS.Management.Server.ErrorItem>();
             // Each error's description goes through ErrorUtil.GetErrorDescription with its number,
             // so the result may differ from the business text. The output keeps the input order.
             foreach (var busError in busErrors)
             {
-                var error = new VideoOS.SCH.Services.Business.Definitions.Custom.Contracts.ErrorItem
+                var error = new VideoOS.Management.Server.ErrorItem
                 {
                     ErrorNumber = busError.ErrorNumber,
                     ErrorDescription = ErrorUtil.GetErrorDescription(busError.ErrorNumber,busError.ErrorDescription)
@@ -112,9 +112,9 @@ namespace VideoOS.Management.Server
         /// <param name="errNumber">Error number to compile into the contact item</param>
         /// <param name="errDescription">Error description to be compiled into the contracts item</param>
         /// <returns>Array with one contract item corresponding to input</returns>
-        protected static VideoOS.SCH.Services.Business.Definitions.Custom.Contracts.ErrorItem[] CreateContractErrors(int errNumber, string errDescription)
+        protected static VideoOS.Management.Server.ErrorItem[] CreateContractErrors(int errNumber, string errDescription)
         {
-            var error = new VideoOS.SCH.Services.Business.Definitions.Custom.Contracts.ErrorItem
+            var error = new VideoOS.Management.Server.ErrorItem
             {
                 ErrorNumber = errNumber,
                 ErrorDescription = ErrorUtil.GetErrorDescription(errNumber,errDescription)
@@ -183,7 +183,7 @@ namespace VideoOS.Management.Server
 
                 // Every set-up failure is reported under the one error number -200003 with the
                 // exception message.
-                status = CreateContractStatus(-200003, ex.Message, OperationStatusEnum.Failure);
+                status = CreateContractStatus(-200003, ex.Message, OperationStatusEnum.Failed);
             }
             return status;
         }

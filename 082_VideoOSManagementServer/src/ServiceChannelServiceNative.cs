@@ -37,11 +37,11 @@ namespace VideoOS.Management.Server
         /// Same copy as the overload above, for contract error items. Both overloads are needed
         /// because the two ErrorItem types share no common type here.
         /// </summary>
-        protected static List<ServiceChannelException.ErrorItem> ConvertToExceptionErrors(IEnumerable<VideoOS.SCH.Services.Business.Definitions.Custom.Contracts.ErrorItem> contractErrors)
+        protected static List<ServiceChannelException.ErrorItem> ConvertToExceptionErrors(IEnumerable<VideoOS.Management.Server.ErrorItem> contractErrors)
         {
             List<ServiceChannelException.ErrorItem> excErrors = new List<ServiceChannelException.ErrorItem>();
 
-            foreach (VideoOS.SCH.Services.Business.Definitions.Custom.Contracts.ErrorItem errItem1 in contractErrors)
+            foreach (VideoOS.Management.Server.ErrorItem errItem1 in contractErrors)
             {
                 excErrors.Add(new ServiceChannelException.ErrorItem(errItem1.ErrorNumber, errItem1.ErrorDescription));
             }

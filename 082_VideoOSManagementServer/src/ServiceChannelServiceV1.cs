@@ -6,8 +6,8 @@ using VideoOS.SCH.Services;
 using VideoOS.SCH.Services.Business.Components;
 using VideoOS.SCH.Services.Business.Definitions.Custom;
 using VideoOS.SCH.Services.Business.Definitions.Custom.Contracts.v1;
-using ErrorItem = VideoOS.SCH.Services.Business.Definitions.Custom.Contracts.v1.ErrorItem;
-using OperationStatus = VideoOS.SCH.Services.Business.Definitions.Custom.Contracts.v1.OperationStatus;
+using ErrorItem = VideoOS.Management.Server.ErrorItem;
+using OperationStatus = VideoOS.Management.Server.OperationStatus;
 
 namespace VideoOS.Management.Server
 {
@@ -67,7 +67,7 @@ namespace VideoOS.Management.Server
             return new OperationStatus { Errors = CreateContractErrors(errorNumber, errorDescription), Status = statusCode };
         }
 
-        protected static VideoOS.SCH.Services.Business.Definitions.Custom.Message ConvertToBusMessage(VideoOS.SCH.Services.Business.Definitions.Custom.Contracts.v1.SCHmessage contractMessage)
+        protected static VideoOS.SCH.Services.Business.Definitions.Custom.Message ConvertToBusMessage(VideoOS.Management.Server.SCHmessage contractMessage)
         {
             Dictionary<string, VideoOS.SCH.Services.Business.Definitions.Custom.MessageData> busDataItems = new Dictionary<string, VideoOS.SCH.Services.Business.Definitions.Custom.MessageData>();
 
@@ -90,7 +90,7 @@ namespace VideoOS.Management.Server
         /// A null input passes through as null. Any duplicate-key message aborts the whole batch
         /// with an exception.
         /// </summary>
-        protected static VideoOS.SCH.Services.Business.Definitions.Custom.Message[] ConvertToBusMessages(IEnumerable<VideoOS.SCH.Services.Business.Definitions.Custom.Contracts.v1.SCHmessage> contractMessages)
+        protected static VideoOS.SCH.Services.Business.Definitions.Custom.Message[] ConvertToBusMessages(IEnumerable<VideoOS.Management.Server.SCHmessage> contractMessages)
         {
             if (contractMessages == null)
             {
@@ -98,7 +98,7 @@ namespace VideoOS.Management.Server
             }
 
             List<VideoOS.SCH.Services.Business.Definitions.Custom.Message> busMessages = new List<VideoOS.SCH.Services.Business.Definitions.Custom.Message>();
-            foreach (VideoOS.SCH.Services.Business.Definitions.Custom.Contracts.v1.SCHmessage contractMessage in contractMessages)
+            foreach (VideoOS.Management.Server.SCHmessage contractMessage in contractMessages)
             {
                 busMessages.Add(ConvertToBusMessage(contractMessage));
             }
@@ -106,17 +106,17 @@ namespace VideoOS.Management.Server
             return busMessages.ToArray();
         }
 
-        protected static VideoOS.SCH.Services.Business.Definitions.Custom.Contracts.v1.SCHmessage ConvertToContractMessage(VideoOS.SCH.Services.Business.Definitions.Custom.Message busMessage)
+        protected static VideoOS.Management.Server.SCHmessage ConvertToContractMessage(VideoOS.SCH.Services.Business.Definitions.Custom.Message busMessage)
         {
-            VideoOS.SCH.Services.Business.Definitions.Custom.Contracts.v1.SCHmessage contractMessage = new VideoOS.SCH.Services.Business.Definitions.Custom.Contracts.v1.SCHmessage();
-            VideoOS.SCH.Services.Business.Definitions.Custom.Contracts.v1.SCHmessageDataItem dataItem;
+            VideoOS.Management.Server.SCHmessage contractMessage = new VideoOS.Management.Server.SCHmessage();
+            VideoOS.Management.Server.SCHmessageDataItem dataItem;
 
-            List<VideoOS.SCH.Services.Business.Definitions.Custom.Contracts.v1.SCHmessageDataItem> busDataItems = new List<VideoOS.SCH.Services.Business.Definitions.Custom.Contracts.v1.SCHmessageDataItem>();
+            List<VideoOS.Management.Server.SCHmessageDataItem> busDataItems = new List<VideoOS.Management.Server.SCHmessageDataItem>();
             // Item order follows the dictionary's Values enumeration, which is not guaranteed to
             // match the order the message was received in.
             foreach (MessageData busData in busMessage.Data.Values)
             {
-                dataItem = new VideoOS.SCH.Services.Business.Definitions.Custom.Contracts.v1.SCHmessageDataItem();
+                dataItem = new VideoOS.Management.Server.SCHmessageDataItem();
                 dataItem.Key = busData.Key;
                 dataItem.Value = busData.Value;
 
@@ -130,14 +130,14 @@ namespace VideoOS.Management.Server
 
             return contractMessage;
         }
-        protected static VideoOS.SCH.Services.Business.Definitions.Custom.Contracts.v1.SCHmessage[] ConvertToContractMessages(IEnumerable<VideoOS.SCH.Services.Business.Definitions.Custom.Message> busMessages)
+        protected static VideoOS.Management.Server.SCHmessage[] ConvertToContractMessages(IEnumerable<VideoOS.SCH.Services.Business.Definitions.Custom.Message> busMessages)
         {
             // Null or empty input both return null, not an empty array, so callers must
             // null-check. Count() enumerates the sequence once before the loop enumerates it
             // again.
             if (busMessages != null && busMessages.Count<VideoOS.SCH.Services.Business.Definitions.Custom.Message>() > 0)
             {
-                List<VideoOS.SCH.Services.Business.Definitions.Custom.Contracts.v1.SCHmessage> contractMessages = new List<VideoOS.SCH.Services.Business.Definitions.Custom.Contracts.v1.SCHmessage>();
+                List<VideoOS.Management.Server.SCHmessage> contractMessages = new List<VideoOS.Management.Server.SCHmessage>();
 
                 foreach (VideoOS.SCH.Services.Business.Definitions.Custom.Message busMessage in busMessages)
                 {
@@ -198,9 +198,9 @@ namespace VideoOS.Management.Server
             return busMessageWatchers.ToArray();
         }
 
-        protected static VideoOS.SCH.Services.Business.Definitions.Custom.Contracts.v1.SCHclient ConvertToContractClient(ServiceChannelClient busClient)
+        protected static VideoOS.Management.Server.SCHclient ConvertToContractClient(ServiceChannelClient busClient)
         {
-            VideoOS.SCH.Services.Business.Definitions.Custom.Contracts.v1.SCHclient client = new VideoOS.SCH.Services.Business.Definitions.Custom.Contracts.v1.SCHclient();
+            VideoOS.Management.Server.SCHclient client = new VideoOS.Management.Server.SCHclient();
 
             client.ClientName = busClient.Name;
 
@@ -213,14 +213,14 @@ namespace VideoOS.Management.Server
 
             return client;
         }
-        protected static VideoOS.SCH.Services.Business.Definitions.Custom.Contracts.v1.SCHclient[] ConvertToContractClients(IEnumerable<ServiceChannelClient> busClients)
+        protected static VideoOS.Management.Server.SCHclient[] ConvertToContractClients(IEnumerable<ServiceChannelClient> busClients)
         {
             if (busClients == null)
             {
                 return null;
             }
 
-            List<VideoOS.SCH.Services.Business.Definitions.Custom.Contracts.v1.SCHclient> contractClients = new List<VideoOS.SCH.Services.Business.Definitions.Custom.Contracts.v1.SCHclient>();
+            List<VideoOS.Management.Server.SCHclient> contractClients = new List<VideoOS.Management.Server.SCHclient>();
 
             foreach (ServiceChannelClient client in busClients)
             {
@@ -230,18 +230,18 @@ namespace VideoOS.Management.Server
             return contractClients.ToArray();
         }
 
-        protected static VideoOS.SCH.Services.Business.Definitions.Custom.Contracts.v1.MatchOperator ConvertToContractMatchOperator(VideoOS.SCH.Services.Business.Definitions.Custom.MatchOperator busOperator)
+        protected static VideoOS.Management.Server.MatchOperator ConvertToContractMatchOperator(VideoOS.SCH.Services.Business.Definitions.Custom.MatchOperator busOperator)
         {
-            return new VideoOS.SCH.Services.Business.Definitions.Custom.Contracts.v1.MatchOperator { Name = busOperator.Name, Description = busOperator.Description };
+            return new VideoOS.Management.Server.MatchOperator { Name = busOperator.Name, Description = busOperator.Description };
         }
-        protected static VideoOS.SCH.Services.Business.Definitions.Custom.Contracts.v1.MatchOperator[] ConvertToContractMatchOperators(IEnumerable<VideoOS.SCH.Services.Business.Definitions.Custom.MatchOperator> busOperators)
+        protected static VideoOS.Management.Server.MatchOperator[] ConvertToContractMatchOperators(IEnumerable<VideoOS.SCH.Services.Business.Definitions.Custom.MatchOperator> busOperators)
         {
             if (busOperators == null)
             {
                 return null;
             }
 
-            List<VideoOS.SCH.Services.Business.Definitions.Custom.Contracts.v1.MatchOperator> conOperators = new List<VideoOS.SCH.Services.Business.Definitions.Custom.Contracts.v1.MatchOperator>();
+            List<VideoOS.Management.Server.MatchOperator> conOperators = new List<VideoOS.Management.Server.MatchOperator>();
 
             foreach (VideoOS.SCH.Services.Business.Definitions.Custom.MatchOperator busOperator in busOperators)
             {

@@ -26,7 +26,7 @@ namespace VideoOS.Management.Server
 			// Intervals come from the batch-job definitions. If that call does not succeed, no
 			// timer is started and the service runs with no periodic cleanup.
 			OperationStatus contractStatus = new BatchJob().GetBatchJobDefinitions(out sessionCleanupIntervalInSec, out messageCleanupIntervalInSec, out _, out sessionMsgIndicatorUpdateIntervalInMilSec, out isMessageWatchEnabled);
-			if (contractStatus.Status == OperationStatusEnum.Success)
+			if (contractStatus.Status == OperationStatusEnum.Completed)
 			{
 				// Initialize timer events with the specified intervals
 				sessionCleanupTimer = new Timer(HandleSessionCleanupTimerCallback, null, sessionCleanupIntervalInSec * 1000, sessionCleanupIntervalInSec * 1000);
