@@ -999,13 +999,13 @@ namespace VideoOS.Recorder
         /// </summary>
         private static TaskFailedResponse CreateTaskOperationCanceledResponse(bool isFatal)
         {
-            TaskError error = new TaskError { ErrorCode = 60371, ErrorText = VmoResources.VMO60371 };
+            TaskError error = new TaskError { ErrorCode = 60371, ErrorText = VideoOS.Management.VmoClient.VmoResourcesLookup.GetErrorMessage("VMO60371", CultureInfo.CurrentUICulture) };
             return new TaskFailedResponse(isFatal, error.ErrorText, error);
         }
 
         private static TaskFailedResponse CreateTaskOperationFailedResponse(bool isFatal)
         {
-            TaskError error = new TaskError { ErrorCode = 60372, ErrorText = VmoResources.VMO60372 };
+            TaskError error = new TaskError { ErrorCode = 60372, ErrorText = VideoOS.Management.VmoClient.VmoResourcesLookup.GetErrorMessage("VMO60372", CultureInfo.CurrentUICulture) };
             return new TaskFailedResponse(isFatal, error.ErrorText, error);
         }
 
