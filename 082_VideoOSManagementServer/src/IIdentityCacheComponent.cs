@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 
 using VideoOS.Management.Common;
-using VideoOS.Management.Server.Common;
 
 namespace VideoOS.Management.Server
 {

@@ -1,5 +1,4 @@
 using VideoOS.Common.Integration;
-using Timer = VideoOS.Utilities.Timer;
 using System;
 using VideoOS.Utilities.Database;
 using System.Collections.Generic;

@@ -6,8 +6,6 @@ using VideoOS.Management.Common;
 using VideoOS.Management.Server.Simulator;
 using VideoOS.Management.Server.WebApiExtension;
 using VideoOS.Platform;
-using KeyValuePair = VideoOS.Management.Common.KeyValuePair;
-using DayOfWeek = VideoOS.Management.Common.DayOfWeek;
 
 
 namespace VideoOS.Management.Server

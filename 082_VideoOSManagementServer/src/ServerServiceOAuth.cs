@@ -7,7 +7,6 @@ namespace VideoOS.Management.Server
     using VideoOS.IdentityServer.Common.TokenValidation;
     using VideoOS.IdentityServer.Common.TokenValidation.Interfaces;
     using VideoOS.Management.Common;
-    using VDP = VideoOS.Management.Common.ViewItemManagerServiceDataProtocols;
 
     /// <summary>
     /// Declares no members of its own; all behaviour comes from ServerService.

@@ -8,7 +8,6 @@ using System.Diagnostics;
 using System.Linq;
 using System.Net.Http;
 using VideoOS.Common.Services;
-using VideoOS.Management.Server.Common;
 
 /// <summary>
 /// Finds the Event Server among the registered servers when first needed, and posts events to it
