@@ -48,7 +48,7 @@ namespace VideoOS.Event.Server.WebService
             IAlarmDefinitionsRepository alarmDefinitionsRepository)
             : base(communicationServiceHostLog,
                 new CertificateRepository(OemResources.DataDirectory, new Common.EnvironmentServices.FileService(), communicationServiceHostLog),
-                new WebServiceSettings(communicationServiceHostLog))
+                new VideoOS.ServiceHost.EventServer.WebServiceSettings(communicationServiceHostLog))
         {
             // The credentials command gets the full set of repositories; the token host below uses
             // a smaller set.

@@ -50,7 +50,7 @@ namespace VideoOS.Event.Server.WebService
             IConfigFilterManager configFilterManager)
             : base(communicationServiceHostLog,
                 new CertificateRepository(OemResources.DataDirectory, new Common.EnvironmentServices.FileService(), communicationServiceHostLog),
-                new WebServiceSettings(communicationServiceHostLog))
+                new VideoOS.ServiceHost.EventServer.WebServiceSettings(communicationServiceHostLog))
         {
             ServerId masterSiteServerId = EnvironmentManager.Instance.MasterSite.ServerId;
             var siteAddresses = VideoOS.Platform.Configuration.Instance.GetRegisteredServiceUriInfo(Common.Services.ServiceTypes.ServiceType_AlarmsService, masterSiteServerId);

@@ -42,7 +42,7 @@ namespace VideoOS.Event.Server.WebService
             NoValidation noValidation, VmoTokenValidation vmoTokenValidation, ConfigurationSettingsService config, AlarmConfigurationSettingsService alarmConfigurationSettingsService,
             ISessionCacheManager sessionCacheManager, IModuleAuthorization moduleAuthorization, ILogger logger)
           : base(communicationServiceHostLog, new CertificateRepository(OemResources.DataDirectory, new Common.EnvironmentServices.FileService(), communicationServiceHostLog),
-                 new WebServiceSettings(communicationServiceHostLog))
+                 new VideoOS.ServiceHost.EventServer.WebServiceSettings(communicationServiceHostLog))
         {
             // One instance serves all three hosts, so the intercommunication, token and reload
             // contracts share its state.

@@ -48,7 +48,7 @@ namespace VideoOS.Event.Server.WebService
             : base(
                   communicationServiceHostLog,
                   new CertificateRepository(OemResources.DataDirectory, new FileService(), communicationServiceHostLog),
-                  new WebServiceSettings(communicationServiceHostLog))
+                  new VideoOS.ServiceHost.EventServer.WebServiceSettings(communicationServiceHostLog))
         {
             // Both commands share one credential validator, session cache and the
             // MapRequestsPerSec counter, so status calls are counted together with map calls.

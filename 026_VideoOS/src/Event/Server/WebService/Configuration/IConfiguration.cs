@@ -99,7 +99,13 @@ namespace VideoOS.Event.Server.WebService.Configuration
         [EnumMemberAttribute()]
         ExistingID = 3,
         [EnumMemberAttribute()]
-        InvalidParameter = 4
+        InvalidParameter = 4,
+
+        // The names the configuration command beside it raises (no contract members: a fault goes out under the
+        // value's name above): a removed or failed operation, an unknown item, a missing argument.
+        FatalError = Unknown,
+        ItemNotFound = InvalidID,
+        InvalidArgument = InvalidParameter
     }
 
     /// <summary>
