@@ -13,6 +13,9 @@ using VideoOS.UI.Common.WPF.Annotations;
 using VideoOS.RemoteClient.Application.Data.States;
 using VideoOS.UI.Common.Data.SequenceRetriever;
 using VideoOS.RemoteClient.Application.Data.AccessControl.EventExport;
+using IJob = VideoOS.MergeTool.IJob;
+using JobState = VideoOS.MergeTool.JobState;
+using StateChangedEventArgs = VideoOS.MergeTool.StateChangedEventArgs;
 
 namespace VideoOS.RemoteClient.Application.Data.Export.Job.ExportTasks.MergedVideo
 {
