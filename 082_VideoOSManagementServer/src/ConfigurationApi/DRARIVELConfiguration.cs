@@ -8,7 +8,7 @@ namespace VideoOS.Management.Server.ConfigurationApi
     /// This is a minimal configuration for the SDK: it carries just the server identity and name,
     /// and every item lookup or save throws NotImplementedException.
     /// </summary>
-    public class DRARIVELConfiguration : Configuration
+    public class DRARIVELConfiguration : VideoOS.Platform.Configuration
     {
         private FQID _fqid;
         private string _name;

@@ -8,7 +8,6 @@ using VideoOS.Management.Server;
 using VideoOS.Management.Server.Diagnostics;
 using VideoOS.Utilities.Validation;
 
-using IGeminiRequestContext = VideoOS.Common.Integration.Rest.IRestRequestContext;
 using static VideoOS.Common.SharedComponent.VMOConstants;
 
 namespace VideoOS.Management.Server.ConfigurationApi

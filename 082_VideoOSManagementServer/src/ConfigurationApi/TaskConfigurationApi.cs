@@ -501,7 +501,7 @@ namespace VideoOS.Management.Server.ConfigurationApi
         /// one argument "D" gives "Disk D full". If the placeholders do not match the arguments,
         /// the unformatted message is returned.
         /// </summary>
-        private static string ResolveErrorMessage(string message, int code, VideoOS.Management.Common.Tasks.ArgumentCollection arguments)
+        private static string ResolveErrorMessage(string message, int code, VideoOS.Management.Common.ArgumentCollection arguments)
         {
             if (message == null) throw new ArgumentNullException(nameof(message));
             if (arguments == null) throw new ArgumentNullException(nameof(arguments));
