@@ -149,7 +149,7 @@ namespace VideoOS.Recorder.ObjectModel
 
             // Wraps the caller's array for the duration of the send only; the buffer is disposed
             // once the overload returns.
-            using (TransientReadOnlyBuffer buffer = new TransientReadOnlyBuffer(frame, frame.Length))
+            using (ReadOnlySharedBuffer buffer = new ReadOnlySharedBuffer(frame))
             {
                 return SendFrame(reservationId, buffer);
             }
