@@ -7,7 +7,9 @@ using VideoOS.Mobile.Portable.Interfaces;
 using VideoOS.Mobile.Portable.Utilities;
 using VideoOS.Mobile.Portable.VideoChannel;
 using VideoOS.Mobile.Portable.VideoChannel.Params;
+using VideoOS.Mobile.Server.Service.Configuration;
 using VideoOS.Mobile.Server.Service.VideoSegmentation.Live;
+using VideoOS.Mobile.VideoChannel.Muxing;
 using VideoOS.Mobile.VideoSource;
 using VideoOS.Platform;
 using VideoOS.Platform.Live;
@@ -73,6 +75,11 @@ namespace VideoOS.Mobile.Server.Service.VideoSegmentation
             {
                 {SegmenterErrorCode.UnsupportedCodec, UnsupportedCodecHandler}
             };
+        }
+
+        private IMp4Muxer CreateMp4Muxer()
+        {
+            return InternalConfig.Instance.GeneralSettings.MediaProcessing.MfMp4MuxerEnabled ? new MfMp4Muxer(true, true, _codecImpls) : null;
         }
 
         private IFmp4Fragmenter CreateFmp4Fragmenter()
