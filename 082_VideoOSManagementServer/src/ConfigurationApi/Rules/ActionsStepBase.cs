@@ -5,6 +5,7 @@ using VideoOS.Common.Integration;
 using VideoOS.ConfigurationAPI;
 using VideoOS.Management.Server.ConfigurationApi.Rules.Backend.Definitions;
 using VideoOS.Management.Server.ConfigurationApi.Rules.Backend.Domain;
+using VideoOS.Management.Server.ConfigurationApi.Rules.Methods;
 using VideoOS.Management.Server.ConfigurationApi.Rules.Proxies;
 using VideoOS.Management.Server.Properties;
 

@@ -5,6 +5,7 @@ using VideoOS.ConfigurationAPI;
 using VideoOS.Management.Server.ConfigurationApi.Rules;
 using VideoOS.Management.Server.ConfigurationApi.Rules.Backend.Definitions;
 using VideoOS.Management.Server.ConfigurationApi.Rules.Backend.Domain;
+using VideoOS.Management.Server.ConfigurationApi.Rules.Methods;
 
 namespace VideoOS.Management.Server.ConfigurationApi.Rules
 {
