@@ -16,6 +16,11 @@ namespace VideoOS.UI.Common.WPF.Utils.MessageBox
     {
         private readonly WpfMessageBoxButton _button;
 
+        /// <summary>
+        /// The button the user chose; None while none is chosen (the window closed otherwise).
+        /// </summary>
+        internal WpfMessageBoxResult Result { get; private set; }
+
         public DefaultMessageBoxContent()
         {
             InitializeComponent();
@@ -30,6 +35,7 @@ namespace VideoOS.UI.Common.WPF.Utils.MessageBox
 
             _button = button;
             InitializeComponent();
+            ButtonPanel(button).Visibility = Visibility.Visible;
             var icon = ResolveIcon(image);
             BitmapSource iconBitmap = null;
             if (icon != null)
@@ -55,6 +61,7 @@ namespace VideoOS.UI.Common.WPF.Utils.MessageBox
         {
             _button = button;
             InitializeComponent();
+            ButtonPanel(button).Visibility = Visibility.Visible;
             var icon = ResolveIcon(image);
             BitmapSource iconBitmap = null;
             if (icon != null)
@@ -124,6 +131,44 @@ namespace VideoOS.UI.Common.WPF.Utils.MessageBox
                 _noButton1.Style = _noButton2.Style = configuration.NoButtonStyle;
             if (configuration.RemoveButtonStyle != null)
                 _removeButton1.Style = configuration.RemoveButtonStyle;
+        }
+
+        private StackPanel ButtonPanel(WpfMessageBoxButton button)
+        {
+            switch (button)
+            {
+                case WpfMessageBoxButton.OKCancel:
+                    return _okCancelPanel;
+                case WpfMessageBoxButton.YesNoCancel:
+                    return _yesNoCancelPanel;
+                case WpfMessageBoxButton.YesNo:
+                    return _yesNoPanel;
+                case WpfMessageBoxButton.RemoveCancel:
+                    return _removeCancelPanel;
+                default:
+                    return _okPanel;
+            }
+        }
+
+        /// <summary>
+        /// Keeps the chosen button's result and closes the window by giving it a dialog result.
+        /// </summary>
+        private void _button_OnClick(object sender, RoutedEventArgs e)
+        {
+            if (sender == _okButton1 || sender == _okButton2)
+                Result = WpfMessageBoxResult.OK;
+            else if (sender == _yesButton1 || sender == _yesButton2)
+                Result = WpfMessageBoxResult.Yes;
+            else if (sender == _noButton1 || sender == _noButton2)
+                Result = WpfMessageBoxResult.No;
+            else if (sender == _removeButton1)
+                Result = WpfMessageBoxResult.Remove;
+            else
+                Result = WpfMessageBoxResult.Cancel;
+
+            var window = Window.GetWindow(this);
+            if (window != null)
+                window.DialogResult = Result != WpfMessageBoxResult.Cancel && Result != WpfMessageBoxResult.No;
         }
 
         private void DefaultMessageBoxContent_Loaded(object sender, RoutedEventArgs e)
