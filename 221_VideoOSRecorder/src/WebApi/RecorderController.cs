@@ -94,7 +94,7 @@ namespace VideoOS.Recorder.WebApi
             for (int i = 0; i < model.RuleActionExecutionRequest.Count(); i++)
             {
                 var actionExecutionRequest = requests[i];
-                evaluationRequests[i] = RuleActionExecutionRequestDto.CreateRuleActionExecutionRequest(actionExecutionRequest);
+                evaluationRequests[i] = VideoOS.Rules.Boundary.ToNew(RuleActionExecutionRequestDto.CreateRuleActionExecutionRequest(actionExecutionRequest));
             }
 
             // SenderUtcTime is passed through unchanged from the caller.
