@@ -46,7 +46,7 @@ namespace VideoOS.EventServer.Security
         {
             var s = user.Sid;
 
-            if (user.Type.Equals(UserType.Basic)
+            if (user.Type.Equals(UserType.BasicUser)
                 && InternalSID.IsInternalSid(s))
             {
                 s = user.Guid.ToString();

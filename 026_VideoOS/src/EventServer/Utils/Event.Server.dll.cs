@@ -284,7 +284,7 @@ namespace VideoOS.Event.Server.UserValidation.Data
         {
             if (userIdType.Equals(InvalidIdentityGuid))
             {
-                return VideoOS.Common.UserAuthentication.UserType.Invalid;
+                return VideoOS.Common.UserAuthentication.UserType.InvalidIdentity;
             }
             if (userIdType.Equals(WindowsUserGuid))
             {
@@ -306,7 +306,7 @@ namespace VideoOS.Event.Server.UserValidation.Data
             {
                 return VideoOS.Common.UserAuthentication.UserType.AccessControlUser;
             }
-            return VideoOS.Common.UserAuthentication.UserType.Unknown;
+            return VideoOS.Common.UserAuthentication.UserType.UnknownIdentityType;
         }
 
         /// <summary>
@@ -317,7 +317,7 @@ namespace VideoOS.Event.Server.UserValidation.Data
         {
             switch (userIdType)
             {
-                case VideoOS.Common.UserAuthentication.UserType.Invalid:
+                case VideoOS.Common.UserAuthentication.UserType.InvalidIdentity:
                     return InvalidIdentityGuid;
                 case VideoOS.Common.UserAuthentication.UserType.WindowsUser:
                     return WindowsUserGuid;

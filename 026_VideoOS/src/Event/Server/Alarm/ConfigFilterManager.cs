@@ -179,8 +179,8 @@ namespace VideoOS.Event.Server.Alarm
                 foreach (ConfigFilterDetail eventType in AllFilters)
                 {
                     // System types are added only when the bitmask from GetCurrentServerTypes has
-                    // the CorporateManagementServer bit set.
-                    if ((TargetServerType.CorporateManagementServer & currentTargetServerType) > 0)
+                    // the XPCO (corporate management server) bit set.
+                    if ((TargetServerType.XPCO & currentTargetServerType) > 0)
                     {
                         // The culture is passed here, so these copies are localized. The stored
                         // copies in _eventTypeMapping are built with a null culture.
@@ -512,7 +512,7 @@ namespace VideoOS.Event.Server.Alarm
             {
                 if (configHost.Type == ConfigHost.ServerType.CorporateSmartClient)
                 {
-                    currentTargetServerType |= TargetServerType.CorporateManagementServer;
+                    currentTargetServerType |= TargetServerType.XPCO;
                 }
             }
 
@@ -879,7 +879,7 @@ namespace VideoOS.Event.Server.Alarm
                     string.Empty,
                     new List<Guid>() { deviceKind },
                     deviceKind,
-                    TargetServerType.CorporateManagementServer);
+                    TargetServerType.XPCO);
         }
 
         private static EventType CreateHardwareEventType(Guid id, string message)
@@ -891,12 +891,12 @@ namespace VideoOS.Event.Server.Alarm
                     string.Empty,
                     new List<Guid>() { Kind.Hardware },
                     Kind.Hardware,
-                    TargetServerType.CorporateManagementServer);
+                    TargetServerType.XPCO);
         }
 
         private static EventType CreatePluginEventType(Platform.Data.EventType eventType)
         {
-            return new EventType(eventType.Message, eventType.ID, eventType.GroupID, string.Empty, eventType.SourceKinds, eventType.DefaultSourceKind, TargetServerType.CorporateManagementServer);
+            return new EventType(eventType.Message, eventType.ID, eventType.GroupID, string.Empty, eventType.SourceKinds, eventType.DefaultSourceKind, TargetServerType.XPCO);
         }
 
         /// <summary>

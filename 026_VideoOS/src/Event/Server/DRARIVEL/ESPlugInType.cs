@@ -366,7 +366,7 @@ namespace VideoOS.Event.Server.DRARIVEL
 
                     // Basic users with an internal SID are identified by their Guid instead of the
                     // SID in the sender FQID.
-                    if (vmsUser.Type.Equals(UserType.Basic) && InternalSID.IsInternalSid(userIdString))
+                    if (vmsUser.Type.Equals(UserType.BasicUser) && InternalSID.IsInternalSid(userIdString))
                         userIdString = vmsUser.Guid.ToString();
                     FQID senderIdentification = new FQID(EnvironmentManager.Instance.MasterSite.ServerId, Guid.Empty,
                         userIdString, FolderType.No, Kind.User);

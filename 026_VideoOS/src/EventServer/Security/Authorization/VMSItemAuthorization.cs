@@ -29,7 +29,7 @@ namespace VideoOS.EventServer.Security.Authorization
             if (user == null)
                 throw new ArgumentNullException("user");
 
-            if (user.Type == UserType.Basic || user.Type == UserType.User)
+            if (user.Type == UserType.BasicUser || user.Type == UserType.User)
             {
                 base.FetchCache(user);
             }
