@@ -1,3 +1,4 @@
+using System;
 using Autofac;
 using VideoOS.UI.Common.WPF.Annotations;
 using VideoOS.RemoteClient.Application.Components.Search;
@@ -53,6 +54,12 @@ namespace VideoOS.RemoteClient.Application
         {
             builder.RegisterType<DateTimeCore>().As<IDateTime>().SingleInstance();
             builder.RegisterType<SearchManager>().As<ISearchManager>().SingleInstance();
+            // The search manager reads the server configuration of the moment each time it indexes.
+            builder.Register<Func<IServerConfiguration>>(c =>
+            {
+                var serverConfigurationFactory = c.Resolve<IServerConfigurationFactory>();
+                return () => serverConfigurationFactory.Create();
+            });
 
             builder.RegisterType<DialogController>().As<IDialogController>().SingleInstance();
 

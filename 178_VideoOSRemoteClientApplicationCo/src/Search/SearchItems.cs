@@ -55,7 +55,12 @@ namespace VideoOS.RemoteClient.Application.Components.Search
     /// </summary>
     public interface ISearchCategoryProvider
     {
-        Task<IEnumerable<T>> BuildCategoryIndexAsync<T>(Category<T> category) where T : class;
+        /// <summary>
+        /// The categories to index; raised again when their items change.
+        /// </summary>
+        IEnumerable<Category> Categories { get; }
+        event EventHandler ConfigurationChanged;
+        Task<T[]> BuildCategoryIndexAsync<T>(Category<T> category) where T : class;
     }
 
     internal interface ICategoryResults

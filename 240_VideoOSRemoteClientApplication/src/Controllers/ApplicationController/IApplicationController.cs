@@ -25,6 +25,7 @@ using VideoOS.Shared.ServerAPI;
 
 using VideoOS.Telemetry;
 using VideoOS.Platform.Search;
+using ISearchManager = VideoOS.RemoteClient.Application.Managers.SearchManagers.ISearchManager;
 using VideoOS.RemoteClient.Application.Managers.FileManagers;
 
 #pragma warning disable 618

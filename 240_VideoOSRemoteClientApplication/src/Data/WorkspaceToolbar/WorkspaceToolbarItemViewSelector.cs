@@ -14,7 +14,6 @@ using VideoOS.RemoteClient.Application.UI.Common.ViewTree;
 using VideoOS.UI.Common.WPF.Annotations;
 using VideoOS.UI.Common.WPF.Utils;
 using VideoOS.Utilities.Validation;
-using VideoOS.Platform.Search;
 using VideoOS.RemoteClient.Application.UI.Content.WorkspaceToolbar;
 
 namespace VideoOS.RemoteClient.Application.Data.WorkspaceToolbar

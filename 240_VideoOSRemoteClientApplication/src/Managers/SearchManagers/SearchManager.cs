@@ -1,5 +1,4 @@
 using System;
-using VideoOS.Platform.Search;
 
 namespace VideoOS.RemoteClient.Application.Managers.SearchManagers
 {

@@ -4,7 +4,6 @@ using VideoOS.RemoteClient.Application.Data.Configuration;
 using VideoOS.RemoteClient.Application.UI.Common.ViewTree;
 using VideoOS.Shared.ServerAPI;
 using VideoOS.RemoteClient.Application.UI.Search;
-using VideoOS.Platform.Search;
 
 namespace VideoOS.RemoteClient.Application.UI.Export
 {

@@ -20,7 +20,6 @@ using VideoOS.UI.Common.WPF.Utils.Validation;
 using VideoOS.UI.Common.WPF.Utils.MvvmHelpers;
 using VideoOS.UI.Common.Controllers;
 using VideoOS.Shared.ServerAPI;
-using VideoOS.Platform.Search;
 
 namespace VideoOS.RemoteClient.Application.UI.Retrievals
 {

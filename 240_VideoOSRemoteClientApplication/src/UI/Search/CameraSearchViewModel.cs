@@ -7,7 +7,6 @@ using VideoOS.RemoteClient.Application.Data.Configuration;
 using VideoOS.RemoteClient.Application.DRARIVEL;
 using VideoOS.RemoteClient.Application.UI.Common.ViewTree;
 using VideoOS.Shared.ServerAPI;
-using VideoOS.Platform.Search;
 
 namespace VideoOS.RemoteClient.Application.UI.Search
 {

@@ -15,7 +15,6 @@ using VideoOS.UI.Common.WPF.Utils;
 using VideoOS.UI.Common.WPF.Annotations;
 using VideoOS.Utilities.Validation;
 using VideoOS.Shared.ServerAPI;
-using VideoOS.Platform.Search;
 using VideoOS.RemoteClient.Application.UI.Content.WorkspaceToolbar;
 
 namespace VideoOS.RemoteClient.Application.UI.Search

@@ -15,7 +15,6 @@ using VideoOS.UI.Common.WPF.Annotations;
 using VideoOS.UI.Common.WPF.Utils.MvvmHelpers;
 using VideoOS.Shared;
 using VideoOS.Utilities.Validation;
-using VideoOS.Platform.Search;
 
 namespace VideoOS.RemoteClient.Application.UI.Content.WorkspaceToolbar
 {

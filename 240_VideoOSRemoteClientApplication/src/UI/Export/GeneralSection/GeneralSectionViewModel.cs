@@ -33,7 +33,6 @@ using VideoOS.RemoteClient.Application.Managers;
 using VideoOS.RemoteClient.OpticalMediaRecorder;
 using VideoOS.RemoteClient.Application.UI.Export.GeneralSection.resources;
 using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
-using VideoOS.Platform.Search;
 using TimeInterval = VideoOS.Platform.Util.TimeInterval;
 
 namespace VideoOS.RemoteClient.Application.UI.Export.GeneralSection

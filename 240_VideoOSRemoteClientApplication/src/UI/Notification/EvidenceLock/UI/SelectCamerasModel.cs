@@ -5,7 +5,6 @@ using VideoOS.RemoteClient.Application.Components.Search;
 using VideoOS.RemoteClient.Application.UI.Search;
 using VideoOS.Shared.ServerAPI;
 using VideoOS.UI.Common.WPF.Utils.MvvmHelpers;
-using VideoOS.Platform.Search;
 
 namespace VideoOS.RemoteClient.Application.UI.Notification.EvidenceLock.UI
 {

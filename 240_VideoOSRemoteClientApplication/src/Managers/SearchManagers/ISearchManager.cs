@@ -1,7 +1,6 @@
 using System;
-using VideoOS.RemoteClient.Application.Managers.SearchManagers;
 
-namespace VideoOS.RemoteClient.Application
+namespace VideoOS.RemoteClient.Application.Managers.SearchManagers
 {
     /// <summary>
     /// The client's search settings shared by its search views and the search plug-in (implemented by
