@@ -74,7 +74,7 @@ namespace VideoOS.Mobile.Server.Service.HttpHandler
             WebClientConfiguration webClientConfiguration = new WebClientConfiguration();
             webClientConfiguration.SetWebSocketSupported(OSCapabilities.IsWebSocketsSupported);
             webClientConfiguration.Branding = webClientBranding;
-            webClientConfiguration.Version = Portable.Version.Constants.ServerVersion;
+            webClientConfiguration.Version = VideoOS.Mobile.SDK.Version.Constants.ServerVersion;
             webClientConfiguration.Footages = OemResources.Instance.EnableFootagesFeature;
             // Channel paths are absolute under the communication alias. For example, alias "mob"
             // gives "/mob/Communication", "/mob/Video" and "/mob/Audio".
