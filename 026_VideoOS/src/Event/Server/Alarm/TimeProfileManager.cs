@@ -158,12 +158,12 @@ namespace VideoOS.Event.Server.Alarm
                             {
                                 // Evaluator is added first, so a definition it rejects is logged
                                 // and the profile is skipped rather than stored half-loaded.
-                                _timeProfileEvaluators.AddTimeProfile(timeProfile.Id, timeProfile.Definition, TimeProfileType.Regular);
+                                _timeProfileEvaluators.AddTimeProfile(timeProfile.Id, timeProfile.Definition, TimeProfileType.CalendarProfile);
                                 _timeProfiles.Add(timeProfile.Id, timeProfile);
                             }
                             catch (ArgumentException ae)
                             {
-                                Log.Error("TimeProfileManager", String.Format(CultureInfo.InvariantCulture, "Error loading time profile {0} ({1}): {2}\r\nType: {3}\r\nDefinition: {4}", timeProfile.Name, timeProfile.Id, ae.Message, TimeProfileType.Regular, timeProfile.Definition), ae);
+                                Log.Error("TimeProfileManager", String.Format(CultureInfo.InvariantCulture, "Error loading time profile {0} ({1}): {2}\r\nType: {3}\r\nDefinition: {4}", timeProfile.Name, timeProfile.Id, ae.Message, TimeProfileType.CalendarProfile, timeProfile.Definition), ae);
                             }
                         }
                     }
@@ -396,7 +396,7 @@ namespace VideoOS.Event.Server.Alarm
                             {
                                 // Sun clock profiles need the SunMoon evaluator; all others are
                                 // evaluated as regular profiles.
-                                TimeProfileType tpType = timeProfile is SunClockTimeProfile ? TimeProfileType.SunMoon : TimeProfileType.Regular;
+                                TimeProfileType tpType = timeProfile is SunClockTimeProfile ? TimeProfileType.SunclockProfile : TimeProfileType.CalendarProfile;
 
                                 try
                                 {
@@ -494,11 +494,11 @@ namespace VideoOS.Event.Server.Alarm
                 {
                     // Evaluator is replaced before the stored profile, so a rejected definition
                     // leaves the previous profile and evaluator in effect.
-                    _timeProfileEvaluators.AddTimeProfile(timeProfile.Id, timeProfile.Definition, TimeProfileType.Regular);
+                    _timeProfileEvaluators.AddTimeProfile(timeProfile.Id, timeProfile.Definition, TimeProfileType.CalendarProfile);
                 }
                 catch (ArgumentException ae)
                 {
-                    Log.Error("TimeProfileManager", String.Format(CultureInfo.InvariantCulture, "Error adding or updating time profile {0} ({1}): {2}\r\nType: {3}\r\nDefinition: {4}", timeProfile.Name, timeProfile.Id, ae.Message, TimeProfileType.Regular, timeProfile.Definition), ae);
+                    Log.Error("TimeProfileManager", String.Format(CultureInfo.InvariantCulture, "Error adding or updating time profile {0} ({1}): {2}\r\nType: {3}\r\nDefinition: {4}", timeProfile.Name, timeProfile.Id, ae.Message, TimeProfileType.CalendarProfile, timeProfile.Definition), ae);
                     return;
                 }
 
