@@ -122,7 +122,7 @@ namespace VideoOS.Administration.AddIn
 				break;
 
 				// Start event is a time profile.
-				case RuleType.Time:
+				case RuleType.TimeInterval:
 					RuleXmlHelper.SourceSplitToCommaLists(definitionStartDeviceRelated, ref devices, ref deviceGroups);
 					break;
 

@@ -94,7 +94,7 @@ namespace VideoOS.Administration.AddIn
 							{
 								//If Start Source = Triggering Device we need to get the Device from the MetaData Event instead
 								var et = ((IServerConfiguration)StaticApp.App.ServerManager).OfflineConfigurationManager.EventTypes[new Guid(
-									iSelection.SelectedStopRuleType != RuleType.Time
+									iSelection.SelectedStopRuleType != RuleType.TimeInterval
 										? iSelection.SelectedStopEvent
 										: iSelection.SelectedEvent)];
 								if (et != null)

@@ -68,7 +68,7 @@ namespace VideoOS.Administration.AddIn
 					else //Split selection to defined sources
 						RuleXmlHelper.SourceSplitToCommaLists(triggeringSourceSelection, out deviceIdList, out deviceGroupIdList);
 					break;
-				case RuleType.TimeProfilePeriodic:
+				case RuleType.TimeInterval:
 					RuleXmlHelper.SourceSplitToCommaLists(triggeringSourceSelection, out deviceIdList, out deviceGroupIdList);
 					break;
 				case RuleType.Always:

@@ -97,7 +97,7 @@ namespace VideoOS.Administration.AddIn
 							out deviceGroupIdList);
 					}
 					break;
-				case RuleType.TimeProfilePeriodic:
+				case RuleType.TimeInterval:
 					RuleXmlHelper.SourceSplitToCommaLists(
 						triggeringSourceSelection,
 						out deviceIdList,

@@ -41,6 +41,9 @@ namespace VideoOS.Administration.AddIn
         private readonly Stack<Tuple<DataGridViewCell, string, string>> _pasteChangesStack = new Stack<Tuple<DataGridViewCell, string, string>>();
 
         private bool groupingInitializing = true;
+        private bool namingBlockEvents;
+        private DataGridViewRow _copiedRow;
+        private DataGridViewCell _copiedCell;
         private DeviceGroupValueList valueListCameras = new DeviceGroupValueList();
         private DeviceGroupValueList valueListMicrophones = new DeviceGroupValueList();
         private DeviceGroupValueList valueListSpeakers = new DeviceGroupValueList();

@@ -363,7 +363,7 @@ namespace VideoOS.Administration.AddIn
     public class TypeNoStopAction : WizDefinitionTxtBase
     {
         /// <summary>
-        /// "NoRule" matches RuleType.NoRule, which the setter below assigns as the stop rule type.
+        /// "NoRule" matches RuleType.None, which the setter below assigns as the stop rule type.
         /// </summary>
         public TypeNoStopAction()
         {
@@ -389,7 +389,7 @@ namespace VideoOS.Administration.AddIn
                 base.Selected = value;
                 if (value)
                 {
-                    iSelection.SelectedStopRuleType = RuleType.NoRule;
+                    iSelection.SelectedStopRuleType = RuleType.None;
                     iSelection.SelectedStopEvent = "";
                     iSelection.SelectedStopSources = "";
                 }

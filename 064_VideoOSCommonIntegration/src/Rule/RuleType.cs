@@ -27,6 +27,9 @@ namespace VideoOS.Common.Integration.Rule
         StartStopStopAction = 0x4000 | Event | TimeInterval | Timer | RecurringTime,
         ActionWithConfigurationSupport = 0x8000 | Event | TimeInterval | Timer | RecurringTime,
         MenuCommand = 0x10000 | Event | TimeInterval | Timer | RecurringTime,
-        VideoWall = 0x20000 | Event | TimeInterval | Timer | RecurringTime
+        VideoWall = 0x20000 | Event | TimeInterval | Timer | RecurringTime,
+        // Stop rule types that the admin add-in's stop actions (080) test for; nothing in this version sets them.
+        Always = 0x40000,
+        PeriodStart = 0x80000
     }
 }
