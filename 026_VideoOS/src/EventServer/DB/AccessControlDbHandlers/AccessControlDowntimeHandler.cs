@@ -75,8 +75,8 @@ namespace VideoOS.EventServer.DB.AccessControlDbHandlers
                             parameters[0].Value = guid;
                             // Both timestamps go through the same conversion, so the stored values
                             // match the UTC form used when reading them back.
-                            parameters[1].Value = SQLManager.ConvertToSQLRepresentableUTCValue(timestamp);
-                            parameters[2].Value = SQLManager.ConvertToSQLRepresentableUTCValue(deleteTime);
+                            parameters[1].Value = VideoOS.EventServer.Common.Domain.DateTimeToSQLRepresentableUTCValueConverter.Convert(timestamp);
+                            parameters[2].Value = VideoOS.EventServer.Common.Domain.DateTimeToSQLRepresentableUTCValueConverter.Convert(deleteTime);
 
                             cmd.Parameters.AddRange(parameters);
                             cmd.ExecuteNonQuery();
@@ -134,8 +134,8 @@ namespace VideoOS.EventServer.DB.AccessControlDbHandlers
                         };
 
                             parameters[0].Value = guid;
-                            parameters[1].Value = SQLManager.ConvertToSQLRepresentableUTCValue(timestamp);
-                            parameters[2].Value = SQLManager.ConvertToSQLRepresentableUTCValue(deleteTime);
+                            parameters[1].Value = VideoOS.EventServer.Common.Domain.DateTimeToSQLRepresentableUTCValueConverter.Convert(timestamp);
+                            parameters[2].Value = VideoOS.EventServer.Common.Domain.DateTimeToSQLRepresentableUTCValueConverter.Convert(deleteTime);
 
                             cmd.Parameters.AddRange(parameters);
                             cmd.ExecuteNonQuery();
@@ -351,8 +351,8 @@ namespace VideoOS.EventServer.DB.AccessControlDbHandlers
             builder.Append("</Ids>");
 
             parameters[0].Value = builder.ToString();
-            parameters[1].Value = SQLManager.ConvertToSQLRepresentableUTCValue(start);
-            parameters[2].Value = SQLManager.ConvertToSQLRepresentableUTCValue(end);
+            parameters[1].Value = VideoOS.EventServer.Common.Domain.DateTimeToSQLRepresentableUTCValueConverter.Convert(start);
+            parameters[2].Value = VideoOS.EventServer.Common.Domain.DateTimeToSQLRepresentableUTCValueConverter.Convert(end);
             cmd.Parameters.AddRange(parameters);
         }
 

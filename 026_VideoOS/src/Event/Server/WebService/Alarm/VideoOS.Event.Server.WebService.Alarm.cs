@@ -736,7 +736,7 @@ namespace VideoOS.Event.Server.WebService.Alarm {
         {
             object val = Value;
             if (val is DateTime)
-                val = SQLManager.ConvertToSQLRepresentableUTCValue((DateTime)val);
+                val = VideoOS.EventServer.Common.Domain.DateTimeToSQLRepresentableUTCValueConverter.Convert((DateTime)val);
             else if (val is string)
                 val = ((string)val).Replace("'", "''");
 
