@@ -56,7 +56,7 @@ namespace VideoOS.Mobile.Server.Service.VideoSegmentation
 
         protected override SegmenterBase CreateSegmenter(VideoOS.Platform.Item camera = null)
         {
-            return new LiveSegmenter(camera);
+            return new LiveSegmenter(camera, Segmenter.SegmentType.Gop, new Portable.VideoChannel.Params.VideoParams());
         }
 
 

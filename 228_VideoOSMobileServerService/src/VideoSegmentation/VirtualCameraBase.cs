@@ -48,8 +48,8 @@ namespace VideoOS.Mobile.Server.Service.VideoSegmentation
             CameraId = camera.FQID.ObjectId;
 
             _segmenter = CreateSegmenter(camera);
-            _segmenter.OnSegmentReady = OnSegmentReady;
-            _segmenter.OnSegmentationError = OnSegmentationError;
+            _segmenter.OnSegmentReady = OnSegmenterSegmentReady;
+            _segmenter.OnSegmentationError = error => OnSegmentationError(Enum.TryParse(error.ToString(), out SegmentationFaultCode faultCode) ? faultCode : (SegmentationFaultCode)error);
 
             // Starts stopped, so the first Start call starts the segmenter.
             Stopped = true;
@@ -67,6 +67,31 @@ namespace VideoOS.Mobile.Server.Service.VideoSegmentation
 
                 return Segments.Count;
             }
+        }
+
+        /// <summary>
+        /// The segmenter hands on a segment as video data; a null segment tells of a lost camera
+        /// connection.
+        /// </summary>
+        private void OnSegmenterSegmentReady(VideoData segment, VideoOS.Platform.Live.LiveStatusEventArgs liveStatus)
+        {
+            if (segment == null)
+            {
+                OnSegmentationError(SegmentationFaultCode.CameraConnLost);
+                return;
+            }
+
+            var duration = segment.EndTimeUtc - segment.BeginTimeUtc;
+            var virtualSegment = VirtualSegment.Create(segment.Content, new SegmentInformation
+            {
+                FirstFrameUTC = segment.BeginTimeUtc,
+                Duration = duration.TotalSeconds,
+                DurationMs = (uint)duration.TotalMilliseconds,
+                FileName = segment.BeginTimeUtc.ToMilisecString() + ".mp4",
+                ContainsKeyFrame = segment.ContainsKeyFrame
+            });
+            virtualSegment.LiveStatusEventArgs = liveStatus;
+            OnSegmentReady(virtualSegment);
         }
 
         protected virtual void OnSegmentReady(VirtualSegment segment)

@@ -58,6 +58,16 @@ namespace VideoOS.Mobile.Server.Service.VideoSegmentation
         public RawDataType RawStreamType { get; set; }
 
         /// <summary>
+        /// Where the client downloads the segment; the virtual camera sets it.
+        /// </summary>
+        public string Url;
+
+        /// <summary>
+        /// FirstFrameUTC as the client's time stamp.
+        /// </summary>
+        public long FirstFrameTimestampUTC;
+
+        /// <summary>
         /// Builds the segment record from one group of frames; returns null when anything throws
         /// (an empty list fails at frames[0]), after logging it. Offset and Speed always start at
         /// 0.
