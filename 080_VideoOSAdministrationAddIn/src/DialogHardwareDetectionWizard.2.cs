@@ -42,6 +42,24 @@ namespace VideoOS.Administration.AddIn
 
         private bool groupingInitializing = true;
         private bool namingBlockEvents;
+        private bool _isRowCopy;
+        private bool _isClosing;
+        private bool _requireConfirmCancel;
+        private bool _showHostedOption;
+        // A scan range's port follows its secure flag: the HTTP port, or the HTTPS port when secure.
+        private const string DefaultPort = "80";
+        private const string DefaultSecurePort = "443";
+        private Color cellSeparatorBackgroundColor;
+        private Color cellSeparatorForegroundColor;
+
+        private Guid _recorderId;
+        private IServerCommandResponse _serverCommandResponse;
+        private IServerConfigurationManager _serverConfigurationManager;
+        private ILog _logger;
+        private int _maxAddHardwareItems;
+        private int _setupInfoCollectMaxThreads;
+        private IHostingConfigurationProvider _hostingConfigurationProvider;
+        private ImageList _treeImageList;
         private DataGridViewRow _copiedRow;
         private DataGridViewCell _copiedCell;
         private DeviceGroupValueList valueListCameras = new DeviceGroupValueList();

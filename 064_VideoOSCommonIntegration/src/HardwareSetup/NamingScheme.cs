@@ -40,7 +40,7 @@ namespace VideoOS.Common.Integration.HardwareSetup
                 throw new ArgumentNullException(nameof(device));
 
             int number = device.DeviceHwid.Index + 1;
-            string type = device.DeviceHwid.Type.ToString();
+            string type = FindDeviceTypeString(device.DeviceHwid.Type);
             switch (template)
             {
                 case DeviceNameTemplate.DeviceTypeIndexHardwareName:
@@ -52,6 +52,14 @@ namespace VideoOS.Common.Integration.HardwareSetup
                 default:
                     return string.Format(CultureInfo.InvariantCulture, "{0} - {1} {2}", hardware.Name, type, number);
             }
+        }
+
+        /// <summary>
+        /// The device type as device names show it.
+        /// </summary>
+        public static string FindDeviceTypeString(Definition.DeviceTypeEnum type)
+        {
+            return type.ToString();
         }
     }
 
