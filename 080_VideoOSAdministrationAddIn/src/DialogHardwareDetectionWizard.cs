@@ -34,6 +34,27 @@ namespace VideoOS.Administration.AddIn
             NamingAddHardwareOrDevice(NamingFindDeviceIcon(deviceSetupSettings), systemName, deviceSetupSettings.Enabled, deviceSetupSettings.Name, new NamingRowInfo(hardwareSetupSettings, deviceSetupSettings));
         }
 
+        private static ImageListIndex NamingFindDeviceIcon(DeviceSetupSettings deviceSetupSettings)
+        {
+            switch (deviceSetupSettings.DeviceHwid.Type)
+            {
+                case DeviceTypeEnum.Camera:
+                    return ImageListIndex.Camera;
+                case DeviceTypeEnum.Microphone:
+                    return ImageListIndex.Microphone;
+                case DeviceTypeEnum.Speaker:
+                    return ImageListIndex.Speaker;
+                case DeviceTypeEnum.Input:
+                    return ImageListIndex.Input;
+                case DeviceTypeEnum.Output:
+                    return ImageListIndex.Output;
+                case DeviceTypeEnum.Metadata:
+                    return ImageListIndex.Metadata;
+                default:
+                    return ImageListIndex.Unknown;
+            }
+        }
+
         private void NamingAddHardwareOrDevice(ImageListIndex icon, string systemName, bool enabled, string name, NamingRowInfo rowInfo)
         {
             // Column 0 holds the system name with an icon and is read-only; column 1 is the enable
