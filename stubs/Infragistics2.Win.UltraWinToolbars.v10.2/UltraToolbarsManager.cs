@@ -51,6 +51,15 @@ namespace Infragistics.Win.UltraWinToolbars
         public string ToolTipText { get; set; }
         public bool Enabled { get; set; } = true;
         public Shortcut Shortcut { get; set; }
+        public bool Visible { get; set; } = true;
+        public int MergeOrder { get; set; }
+        public object Tag { get; set; }
+    }
+
+    // The settings of one instance of a tool on a toolbar or menu.
+    public class InstanceProps
+    {
+        public bool IsFirstInGroup { get; set; }
     }
 
     public abstract class ToolBase
@@ -63,6 +72,13 @@ namespace Infragistics.Win.UltraWinToolbars
         public string Key { get; }
 
         public SharedProps SharedProps { get; } = new SharedProps();
+
+        // The designer applies the tool's resources to its shared settings through this name.
+        public SharedProps SharedPropsInternal => SharedProps;
+
+        public string ForceApplyResources { get; set; }
+
+        public InstanceProps InstanceProps { get; } = new InstanceProps();
     }
 
     public class ButtonTool : ToolBase
