@@ -111,6 +111,8 @@ namespace Infragistics.Win.UltraWinGrid
 
         public string ForceApplyResources { get; set; }
 
+        public RowLayoutColumnInfo RowLayoutColumnInfo { get; } = new RowLayoutColumnInfo();
+
         public int Width
         {
             get { return _width; }
@@ -132,6 +134,23 @@ namespace Infragistics.Win.UltraWinGrid
             if (Header.VisiblePosition >= 0 && Header.VisiblePosition < gridColumn.DataGridView.ColumnCount)
                 gridColumn.DisplayIndex = Header.VisiblePosition;
         }
+    }
+
+    // A column's place in the row layout, as the designer sets it (the DataGridView shows one row of cells).
+    public class RowLayoutColumnInfo
+    {
+        public int OriginX { get; set; }
+        public int OriginY { get; set; }
+        public int SpanX { get; set; }
+        public int SpanY { get; set; }
+        public System.Drawing.Size PreferredCellSize { get; set; }
+        public LabelPosition LabelPosition { get; set; }
+    }
+
+    public enum LabelPosition
+    {
+        Default,
+        LabelOnly
     }
 
     public class ColumnHeader
