@@ -21,6 +21,7 @@ using VideoOS.Shared.ServerAPI;
 using VideoOS.UI.Common.Controllers;
 using VideoOS.UI.Common.Managers;
 using VideoOS.Utilities.Validation;
+using IHelpManager = VideoOS.RemoteClient.Application.UI.Help.IHelpManager;
 
 namespace VideoOS.RemoteClient.Application
 {
