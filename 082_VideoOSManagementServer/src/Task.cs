@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
+using VideoOS.Common.Integration;
 using VideoOS.Common.Integration.DeviceDiscovery;
 using VideoOS.IdentityServer.Common;
 using VideoOS.Management.Common;
