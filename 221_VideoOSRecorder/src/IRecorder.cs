@@ -121,6 +121,7 @@ namespace VideoOS.Recorder
         VideoOS.Common.Interfaces.Licensing.ILicenseFeatureProvider LicenseFeatureProvider { get; }
         VideoOS.Common.Interfaces.Licensing.ILicensedHardwareProvider LicensedHardwareProvider { get; }
         IUpdateHardwareDefinitionHelper UpdateHardwareDefinitionHelper { get; }
+        IAutomaticDeviceDiscoveryManager AutomaticDeviceDiscoveryManager { get; }
 
         IRecorderLogManager RecorderLogManager { get; }
         VideoOS.Common.Integration.Command.ILocalCommandProcessor LocalCommandProcessor { get; }

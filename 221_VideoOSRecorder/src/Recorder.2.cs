@@ -199,6 +199,7 @@ namespace VideoOS.Recorder
 
                 ThrowIfRecorderClosing();
                 StartRuleEngine();
+                AutomaticDeviceDiscoveryManager.Start();
 
                 ThrowIfRecorderClosing();
                 // The state-change handler is attached before Start(true), so the first state

@@ -484,6 +484,7 @@ namespace VideoOS.Recorder
             StopWebServer();
             StopFileStorage();
             StopFailoverResponseServer();
+            AutomaticDeviceDiscoveryManager.Stop();
             StopRuleEngine();
             StopPtzManager();
             StopEngine();

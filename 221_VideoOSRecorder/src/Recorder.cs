@@ -174,6 +174,7 @@ namespace VideoOS.Recorder
 
             SecurityProvider = new SecurityProvider(RecorderConfig.Instance.Files.SecurityDataSetCachePath, RuleEngine.TimeProfileConfiguration, RecorderEnvironment.Instance);
             DeviceStateManager = new DeviceStateManager(RecorderEnvironment.Instance, this);
+            AutomaticDeviceDiscoveryManager = new AutomaticDeviceDiscoveryManager(new VideoOS.Utilities.Telemetry.LegacyILogAdapter(Logger));
 
             PtzManager ptzManager = new PtzManager(RecorderEnvironment.Instance, new VideoOS.Vms.Utilities.Scheduler.Scheduler());
             PtzProvider = ptzManager;
@@ -536,6 +537,8 @@ namespace VideoOS.Recorder
         /// Gets the device state manager.
         /// </summary>
         internal DeviceStateManager DeviceStateManager { get; private set; }
+
+        internal AutomaticDeviceDiscoveryManager AutomaticDeviceDiscoveryManager { get; private set; }
 
         internal SecurityProvider SecurityProvider { get; private set; }
 

@@ -441,6 +441,19 @@ namespace VideoOS.Recorder
         }
 
         /// <summary>
+        /// Convenient access to the automatic device discovery manager
+        /// </summary>
+        public IAutomaticDeviceDiscoveryManager AutomaticDeviceDiscoveryManager
+        {
+            get
+            {
+                if (Recorder.Instance == null || Recorder.Instance.AutomaticDeviceDiscoveryManager == null)
+                    throw new System.InvalidOperationException("Use of recorder environment property before recorder is initialized");
+                return Recorder.Instance.AutomaticDeviceDiscoveryManager;
+            }
+        }
+
+        /// <summary>
         /// Convenient access to local command processor. Use this from inside the Recording Server to process commands, such as forwarding them to a
         /// plugin. If running a plugin in a separate process, use the Command Processor Client instead.
         /// </summary>
