@@ -132,6 +132,22 @@ namespace VideoOS.Recorder
             return driver;
         }
 
+        public IDriverAttachmentDecoder CreateDriverAttachmentDecoder()
+        {
+            DriverActivationInformation activation;
+            lock (this)
+            {
+                activation = Drivers.GetAttachmentDecoderActivationInformation();
+                if (activation == null)
+                {
+                    throw new DriverNotFoundApplicationException("Unable to find an attachment decoder in the driver list");
+                }
+            }
+
+            ObjectHandle objectHandle = Activator.CreateInstanceFrom(activation.AssemblyFileLocation, activation.AssemblyClassName, true, BindingFlags.Instance | BindingFlags.Public, null, new Object[] { }, null, null);
+            return (IDriverAttachmentDecoder)objectHandle.Unwrap();
+        }
+
         private DriverReference GetDriverReferenceFromDriverNumber(int driverNumber)
         {
             DriverReference driverReference;

@@ -44,5 +44,7 @@ namespace VideoOS.Recorder
         /// Maps ids to their new driver numbers.
         /// </summary>
         void UpdateDriverNumbers(IDictionary<Guid, int> driverNumberUpdates);
+
+        IDriverAttachmentDecoder CreateDriverAttachmentDecoder();
     }
 }
