@@ -179,7 +179,7 @@ namespace VideoOS.Recorder
                 return;
             }
 
-            string setting = _helper.GetSystemSetting(SettingList.AutoDiscoveryEnabled);
+            string setting = _helper.GetSystemSetting(VideoOS.Vms.Utilities.SystemSettings.SettingList.AutomaticDeviceDetectionActive);
             bool isEnabled = false;
 
             if (string.IsNullOrEmpty(setting))

@@ -13,7 +13,7 @@ namespace VideoOS.Recorder
         /// </summary>
         /// <param name="settingName">The system setting identifier.</param>
         /// <returns></returns>
-        public string GetSystemSetting(SettingList settingName)
+        public string GetSystemSetting(VideoOS.Vms.Utilities.SystemSettings.SettingList settingName)
         {
             // Returns an empty string rather than null when the recorder or its configuration
             // holder is not yet available, so callers must treat empty as "setting unknown".

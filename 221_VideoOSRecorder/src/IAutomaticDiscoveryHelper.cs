@@ -15,6 +15,6 @@ namespace VideoOS.Recorder
         /// </summary>
         /// <param name="settingName"></param>
         /// <returns></returns>
-        string GetSystemSetting(SettingList settingName);
+        string GetSystemSetting(VideoOS.Vms.Utilities.SystemSettings.SettingList settingName);
     }
 }
