@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Microsoft.Extensions.Logging;
 using VideoOS.Mobile.Portable;
+using VideoOS.Mobile.Portable.MetaChannel.CommEntries;
 using VideoOS.Mobile.Portable.Utilities;
 using VideoOS.Mobile.Portable.ViewGroupItem;
 using VideoOS.Mobile.Server.Service.ApiGateway;
@@ -140,6 +141,15 @@ namespace VideoOS.Mobile.Server.Service.ViewGroups
             // for both.
             return new ViewGroupTree(ViewGroupDataHelper.GetViewItemTypeByKind(item.FQID.Kind),
                 item.Name, item.FQID.ObjectId, item.FQID.ObjectId, 0, item.Properties);
+        }
+
+        /// <summary>
+        /// The wire item type of an item by its kind; a kind with no view item type is Unknown.
+        /// </summary>
+        public static SerializableItemTypes ResolveItemType(this Item item)
+        {
+            return ViewGroupDataHelper.KindТоViewItemType.TryGetValue(item.FQID.Kind, out var viewItemType) &&
+                SerializableItemTypesHelper.ViewItemTypeToSerializableItemType.TryGetValue(viewItemType, out var itemType) ? itemType : SerializableItemTypes.Unknown;
         }
     }
 

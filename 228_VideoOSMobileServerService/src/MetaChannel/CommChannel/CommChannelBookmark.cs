@@ -14,6 +14,7 @@ using VideoOS.Mobile.Portable.VideoChannel.Params;
 using VideoOS.Mobile.Server.Service.MetaChannel.Helpers;
 using VideoOS.Mobile.Server.Service.Utilities;
 using VideoOS.Mobile.Server.Service.VideoChannel;
+using VideoOS.Mobile.Server.Service.ViewGroups;
 using VideoOS.Platform;
 using VideoOS.Platform.Data;
 using BookmarkParamsHelper = VideoOS.Mobile.Portable.VideoChannel.Params.BookmarkParamsHelper;
