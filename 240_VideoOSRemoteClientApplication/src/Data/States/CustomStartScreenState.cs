@@ -56,7 +56,7 @@ namespace VideoOS.RemoteClient.Application.Data.States
 	        get { return SerializedType.LocalMachineUser; }
 	    }
 
-	    internal override void Deserialize(XmlNode xmlNode)
+	    public override void Deserialize(XmlNode xmlNode)
 	    {
             try { _mainTabIndex = Convert.ToInt32(xmlNode.Attributes["MainTabIndex"].InnerText); }
             catch (Exception)
@@ -70,7 +70,7 @@ namespace VideoOS.RemoteClient.Application.Data.States
             }
 	    }
 
-	    internal override void Serialize(XmlWriter writer)
+	    public override void Serialize(XmlWriter writer, bool includePropertiesNotPersistedBetweenSessions)
 	    {
             writer.WriteAttributeString("MainTabIndex", Convert.ToString(_mainTabIndex));
             writer.WriteAttributeString("DisplayedForVersion", _displayedForVersion);

@@ -27,6 +27,7 @@ using VideoOS.UI.Common.WPF.Timeline;
 using VideoOS.UI.Common.WPF.Utils.Threading;
 using VideoOS.RemoteClient.Application.Controllers.ApplicationController;
 using VideoOS.RemoteClient.Application.Controllers.BrowseController;
+using VideoOS.RemoteClient.Application.UI.SequencePreview.ThumbView.Bookmarks;
 
 namespace VideoOS.RemoteClient.Application.UI.SequencePreview.ThumbView
 {
@@ -83,7 +84,7 @@ namespace VideoOS.RemoteClient.Application.UI.SequencePreview.ThumbView
         {
             set
             {
-                if (ExtraContent is BookmarkPreviewContent bookmarkPreviewContent)
+                if (ExtraContent is BookmarkLowerLeftContent bookmarkPreviewContent)
                     bookmarkPreviewContent.Bookmark = value;
             }
         }
@@ -211,7 +212,7 @@ namespace VideoOS.RemoteClient.Application.UI.SequencePreview.ThumbView
 
                 // Edit and delete show only while the extra content is a bookmark preview; each is
                 // then enabled by its own right.
-                if (ExtraContent is BookmarkPreviewContent bookmarkPreviewContent)
+                if (ExtraContent is BookmarkLowerLeftContent bookmarkPreviewContent)
                 {
                     bookmarkSuspected = true;    // Regardlesss of option, if a bookmark, allow playback
                     if (camera.CameraAccess.BookmarkDelete)
@@ -458,13 +459,13 @@ namespace VideoOS.RemoteClient.Application.UI.SequencePreview.ThumbView
 
         private void Delete_Click(object sender, RoutedEventArgs e)
         {
-            if (ExtraContent is BookmarkPreviewContent bookmarkPreviewContent && bookmarkPreviewContent.Bookmark != null)
+            if (ExtraContent is BookmarkLowerLeftContent bookmarkPreviewContent && bookmarkPreviewContent.Bookmark != null)
                 BookmarkActionsPanel.HandleDeleteHelper(bookmarkPreviewContent.Bookmark);
         }
 
         private void Edit_Click(object sender, RoutedEventArgs e)
         {
-            if (ExtraContent is BookmarkPreviewContent bookmarkPreviewContent && bookmarkPreviewContent.Bookmark != null)
+            if (ExtraContent is BookmarkLowerLeftContent bookmarkPreviewContent && bookmarkPreviewContent.Bookmark != null)
                 BookmarkActionsPanel.HandleEditHelper(bookmarkPreviewContent.Bookmark);
         }
 

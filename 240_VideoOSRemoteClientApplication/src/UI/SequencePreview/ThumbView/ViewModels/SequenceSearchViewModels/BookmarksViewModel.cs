@@ -36,7 +36,7 @@ namespace VideoOS.RemoteClient.Application.UI.SequencePreview.ThumbView.ViewMode
         private TimeZoneManager _timeZoneManager;
         private IControllerManager _controllerManager;
         private List<SplitButtonItem> _listModeItems = new List<SplitButtonItem>();
-        private BookmarkPreviewContent _previewContent = new BookmarkPreviewContent();
+        private BookmarkLowerLeftContent _previewContent = new BookmarkLowerLeftContent();
         private BookmarkRetriever _bookmarkRetriever;
         private DelegateCommand _mouseOverItemCommand;
         private DelegateCommand _isUserDraggingCommand;
@@ -94,7 +94,7 @@ namespace VideoOS.RemoteClient.Application.UI.SequencePreview.ThumbView.ViewMode
             }
         }
 
-        public BookmarkPreviewContent PreviewContent
+        public BookmarkLowerLeftContent PreviewContent
         {
             get { return _previewContent; }
         }
