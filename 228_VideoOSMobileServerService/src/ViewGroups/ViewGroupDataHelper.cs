@@ -151,6 +151,16 @@ namespace VideoOS.Mobile.Server.Service.ViewGroups
             return ViewGroupDataHelper.KindТоViewItemType.TryGetValue(item.FQID.Kind, out var viewItemType) &&
                 SerializableItemTypesHelper.ViewItemTypeToSerializableItemType.TryGetValue(viewItemType, out var itemType) ? itemType : SerializableItemTypes.Unknown;
         }
+
+        /// <summary>
+        /// Adds the item's description from the cache where it has one.
+        /// </summary>
+        public static void AddDescription(this Dictionary<string, string> properties, Item item, DescriptionCache descriptionCache)
+        {
+            var description = descriptionCache?.GetDescription(item.FQID.ObjectId);
+            if (!string.IsNullOrEmpty(description))
+                properties[VideoOS.Mobile.Portable.MetaChannel.CommunicationCommands.Description] = description;
+        }
     }
 
     internal class ViewGroupData
