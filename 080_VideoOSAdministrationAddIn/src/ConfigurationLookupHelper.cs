@@ -32,14 +32,14 @@ namespace VideoOS.Administration.AddIn
                 var allServers = new List<FailoverServer>();
 
                 // Unlicensed failover returns an empty array rather than null.
-                if (!HandledVmoAccess.Instance.VmoAccess(() => StaticApp.App.FeatureManager.IsFeatureLicensed("RecordingServerFailover")).Result)
+                if (!HandledVmoAccess.Instance.VmoAccess(() => App.FeatureManager.IsFeatureLicensed("RecordingServerFailover")).Result)
                 {
                     // No licensed failover servers
                     return allServers.ToArray();
                 }
 
                 // A failed access is skipped silently, and the groups are still searched.
-                var rsSvrCollectionResult = HandledVmoAccess.Instance.VmoAccess(() => StaticApp.App.VmoClient.ManagementServer.FailoverServers);
+                var rsSvrCollectionResult = HandledVmoAccess.Instance.VmoAccess(() => App.VmoClient.ManagementServer.FailoverServers);
                 if (rsSvrCollectionResult.Success)
                 {
                     foreach (var failoverServer in rsSvrCollectionResult.Result)
@@ -54,7 +54,7 @@ namespace VideoOS.Administration.AddIn
                 }
 
                 var activeServers = new List<FailoverServer>();
-                var rsGroups = HandledVmoAccess.Instance.VmoAccess(() => StaticApp.App.VmoClient.ManagementServer.FailoverServerGroups);
+                var rsGroups = HandledVmoAccess.Instance.VmoAccess(() => App.VmoClient.ManagementServer.FailoverServerGroups);
                 if (rsGroups.Success)
                 {
                     foreach (var failoverServerGroup in rsGroups.Result)

@@ -34,7 +34,7 @@ namespace VideoOS.Administration.AddIn
             {
                 // A setting with no feature is always included; any other only when its feature is
                 // licensed.
-                if (string.IsNullOrEmpty(setting.Feature) || StaticApp.App.FeatureManager.IsFeatureLicensed(setting.Feature))
+                if (string.IsNullOrEmpty(setting.Feature) || App.FeatureManager.IsFeatureLicensed(setting.Feature))
                 {
                     if (setting.IsSeperator)
                     {

@@ -86,7 +86,7 @@ namespace VideoOS.Administration.AddIn
             chkLocked.Checked = PresetLocked;
             
             // Presets are only lockable if the extended PTZ feature is licensed.
-            chkLocked.Visible = StaticApp.App.FeatureManager.IsFeatureLicensed("ExtendedPtz");
+            chkLocked.Visible = App.FeatureManager.IsFeatureLicensed("ExtendedPtz");
 
             // The OK button is refreshed explicitly after txtName is filled. It reflects the
             // initial name even if setting the text raised no change event.

@@ -236,9 +236,9 @@ namespace VideoOS.Administration.AddIn
             Infragistics.Win.UltraWinTabControl.UltraTab TabSites = new Infragistics.Win.UltraWinTabControl.UltraTab();
             Infragistics.Win.UltraWinTree.Override override1 = new Infragistics.Win.UltraWinTree.Override();
             Infragistics.Win.Appearance appearance1 = new Infragistics.Win.Appearance();
-            TreeSortComparer treeSortComparer1 = new TreeSortComparer();
+            VideoOS.Administration.Controls.TreeSortComparer treeSortComparer1 = new VideoOS.Administration.Controls.TreeSortComparer();
             Infragistics.Win.UltraWinTree.Override override2 = new Infragistics.Win.UltraWinTree.Override();
-            TreeSortComparer treeSortComparer2 = new TreeSortComparer();
+            VideoOS.Administration.Controls.TreeSortComparer treeSortComparer2 = new VideoOS.Administration.Controls.TreeSortComparer();
             Infragistics.Win.Appearance appearance6 = new Infragistics.Win.Appearance();
             this.splitContainer1 = new System.Windows.Forms.SplitContainer();
             this.tabCtlTrees = new Infragistics.Win.UltraWinTabControl.UltraTabControl();
