@@ -3,9 +3,10 @@
 global using VideoOS.ConfigurationAPI;
 
 // Namespaces of this assembly that files import but that no file of the tree declares. Declared
-// here so that those using directives resolve. Not declared: VideoOS.Management.Server.Common and
-// .ConfigurationApi.Common, which would hide VideoOS.Management.Common (Common.EntityName,
-// Common.MessageParameter) from the files that name them. VideoOS.Management.Server.Actions holds the
+// here so that those using directives resolve. Not declared: VideoOS.Management.Server.Common, which would
+// hide VideoOS.Management.Common (Common.EntityName, Common.MessageParameter) from the files that name them
+// (.ConfigurationApi.Common holds the rule definitions' constants: the files in the ConfigurationApi
+// namespace name VideoOS.Management.Common as Management.Common). VideoOS.Management.Server.Actions holds the
 // security action names (Actions.cs: Actions.Generic.Read ...).
 namespace VideoOS.Management.Server.Access { }
 namespace VideoOS.Management.Server.ApplicationServices { }

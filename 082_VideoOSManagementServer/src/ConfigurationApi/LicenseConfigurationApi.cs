@@ -14,7 +14,7 @@ using VideoOS.Utilities.Sorting;
 
 namespace VideoOS.Management.Server.ConfigurationApi
 {
-    [Common.EntityName("ConfigAPILicenseInformationFolder"), Common.EntityName("ConfigAPILicenseInformation"), Common.EntityName("ConfigAPILicenseInstalledProductFolder"), Common.EntityName("ConfigAPILicenseOverviewAllFolder"), Common.EntityName("ConfigAPILicenseDetailFolder")]
+    [Management.Common.EntityName("ConfigAPILicenseInformationFolder"), Management.Common.EntityName("ConfigAPILicenseInformation"), Management.Common.EntityName("ConfigAPILicenseInstalledProductFolder"), Management.Common.EntityName("ConfigAPILicenseOverviewAllFolder"), Management.Common.EntityName("ConfigAPILicenseDetailFolder")]
     internal class LicenseConfigurationApi : LicenseConfigurationApiObjectBase
     {
         internal LicenseConfigurationApi(ILicenseDataRepository repository)

@@ -342,9 +342,9 @@ namespace VideoOS.Management.Server.ConfigurationApi
             //Check if ipv4 or ipv6
             if (address.AddressFamily == AddressFamily.InterNetwork)
             {
-                return IPHelper.IPAddressCompare(address, Common.DefaultValues.RecordingServerMulticast.IPv4MulticastAllowedRangeStart) >= 0 && IPHelper.IPAddressCompare(address, Common.DefaultValues.RecordingServerMulticast.IPv4MulticastAllowedRangeEnd) <= 0; 
+                return IPHelper.IPAddressCompare(address, Management.Common.DefaultValues.RecordingServerMulticast.IPv4MulticastAllowedRangeStart) >= 0 && IPHelper.IPAddressCompare(address, Management.Common.DefaultValues.RecordingServerMulticast.IPv4MulticastAllowedRangeEnd) <= 0; 
             }
-            return IPHelper.IPAddressCompare(address, Common.DefaultValues.RecordingServerMulticast.IPv6MulticastAllowedRangeStart) >= 0 && IPHelper.IPAddressCompare(address, Common.DefaultValues.RecordingServerMulticast.IPv6MulticastAllowedRangeEnd) <= 0; 
+            return IPHelper.IPAddressCompare(address, Management.Common.DefaultValues.RecordingServerMulticast.IPv6MulticastAllowedRangeStart) >= 0 && IPHelper.IPAddressCompare(address, Management.Common.DefaultValues.RecordingServerMulticast.IPv6MulticastAllowedRangeEnd) <= 0; 
         }
 
         /// <summary>

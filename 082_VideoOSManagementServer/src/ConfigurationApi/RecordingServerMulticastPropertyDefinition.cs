@@ -33,10 +33,10 @@ namespace VideoOS.Management.Server.ConfigurationApi
             property.TranslationId = ConfigurationPropertyTranslationIds.PropertyRecordingServerMulticastIPAddressStart;
             // Both IPv4 and IPv6 bounds go out as MinValue and MaxValue entries, one pair per
             // family, so a client gets two mins and two maxes and must pick by address family.
-            ValueTypeInfo ipv4MinValueInfo = new ValueTypeInfo(){Name = ConfigurationIntValueTypeInfos.MinValue, Value = Common.DefaultValues.RecordingServerMulticast.IPv4MulticastAllowedRangeStart.ToString()};
-            ValueTypeInfo ipv6MinValueInfo = new ValueTypeInfo(){Name = ConfigurationIntValueTypeInfos.MinValue, Value = Common.DefaultValues.RecordingServerMulticast.IPv6MulticastAllowedRangeStart.ToString()};
-            ValueTypeInfo ipv4MaxValueInfo = new ValueTypeInfo(){Name = ConfigurationIntValueTypeInfos.MaxValue, Value = Common.DefaultValues.RecordingServerMulticast.IPv4MulticastAllowedRangeEnd.ToString()};
-            ValueTypeInfo ipv6MaxValueInfo = new ValueTypeInfo(){Name = ConfigurationIntValueTypeInfos.MaxValue, Value = Common.DefaultValues.RecordingServerMulticast.IPv6MulticastAllowedRangeEnd.ToString()};
+            ValueTypeInfo ipv4MinValueInfo = new ValueTypeInfo(){Name = ConfigurationIntValueTypeInfos.MinValue, Value = Management.Common.DefaultValues.RecordingServerMulticast.IPv4MulticastAllowedRangeStart.ToString()};
+            ValueTypeInfo ipv6MinValueInfo = new ValueTypeInfo(){Name = ConfigurationIntValueTypeInfos.MinValue, Value = Management.Common.DefaultValues.RecordingServerMulticast.IPv6MulticastAllowedRangeStart.ToString()};
+            ValueTypeInfo ipv4MaxValueInfo = new ValueTypeInfo(){Name = ConfigurationIntValueTypeInfos.MaxValue, Value = Management.Common.DefaultValues.RecordingServerMulticast.IPv4MulticastAllowedRangeEnd.ToString()};
+            ValueTypeInfo ipv6MaxValueInfo = new ValueTypeInfo(){Name = ConfigurationIntValueTypeInfos.MaxValue, Value = Management.Common.DefaultValues.RecordingServerMulticast.IPv6MulticastAllowedRangeEnd.ToString()};
             property.ValueTypeInfos = new[] { ipv4MinValueInfo, ipv6MinValueInfo, ipv4MaxValueInfo, ipv6MaxValueInfo };
             return property;
         }
@@ -54,10 +54,10 @@ namespace VideoOS.Management.Server.ConfigurationApi
             property.ItemReference = false;
             property.ServerValidation = false;
             property.TranslationId = ConfigurationPropertyTranslationIds.PropertyRecordingServerMulticastIPAddressEnd;
-            ValueTypeInfo ipv4MinValueInfo = new ValueTypeInfo(){Name = ConfigurationIntValueTypeInfos.MinValue, Value = Common.DefaultValues.RecordingServerMulticast.IPv4MulticastAllowedRangeStart.ToString()};
-            ValueTypeInfo ipv6MinValueInfo = new ValueTypeInfo(){Name = ConfigurationIntValueTypeInfos.MinValue, Value = Common.DefaultValues.RecordingServerMulticast.IPv6MulticastAllowedRangeStart.ToString()};
-            ValueTypeInfo ipv4MaxValueInfo = new ValueTypeInfo(){Name = ConfigurationIntValueTypeInfos.MaxValue, Value = Common.DefaultValues.RecordingServerMulticast.IPv4MulticastAllowedRangeEnd.ToString()};
-            ValueTypeInfo ipv6MaxValueInfo = new ValueTypeInfo(){Name = ConfigurationIntValueTypeInfos.MaxValue, Value = Common.DefaultValues.RecordingServerMulticast.IPv6MulticastAllowedRangeEnd.ToString()};
+            ValueTypeInfo ipv4MinValueInfo = new ValueTypeInfo(){Name = ConfigurationIntValueTypeInfos.MinValue, Value = Management.Common.DefaultValues.RecordingServerMulticast.IPv4MulticastAllowedRangeStart.ToString()};
+            ValueTypeInfo ipv6MinValueInfo = new ValueTypeInfo(){Name = ConfigurationIntValueTypeInfos.MinValue, Value = Management.Common.DefaultValues.RecordingServerMulticast.IPv6MulticastAllowedRangeStart.ToString()};
+            ValueTypeInfo ipv4MaxValueInfo = new ValueTypeInfo(){Name = ConfigurationIntValueTypeInfos.MaxValue, Value = Management.Common.DefaultValues.RecordingServerMulticast.IPv4MulticastAllowedRangeEnd.ToString()};
+            ValueTypeInfo ipv6MaxValueInfo = new ValueTypeInfo(){Name = ConfigurationIntValueTypeInfos.MaxValue, Value = Management.Common.DefaultValues.RecordingServerMulticast.IPv6MulticastAllowedRangeEnd.ToString()};
             property.ValueTypeInfos = new[] { ipv4MinValueInfo, ipv6MinValueInfo, ipv4MaxValueInfo, ipv6MaxValueInfo };                
             return property;
         }
