@@ -2113,7 +2113,7 @@ namespace VideoOS.RemoteClient.Application.Data.Offline
             throw new NotSupportedException();
         }
 
-        public Task<(bool success, Uri serverCommandServiceUrl)> ConnectChildSiteAsync(IServerInfo site, bool allowUnsecureConnection, CancellationToken cancellationToken)
+        public Task<(bool, Uri)> ConnectChildSiteAsync(IServerInfo site, bool allowUnsecureConnection, CancellationToken cancellationToken)
         {
             throw new NotSupportedException();
         }

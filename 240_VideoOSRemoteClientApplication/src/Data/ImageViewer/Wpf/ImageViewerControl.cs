@@ -52,6 +52,7 @@ using Size = System.Drawing.Size;
 using EventArgs = System.EventArgs;
 using ShapesOverlayRenderParameters = VideoOS.UI.Common.WPF.VideoPlayer.ShapesOverlayRenderParameters;
 using TimeEventArgs = VideoOS.RemoteClient.Application.Controllers.BrowseController.TimeEventArgs;
+using BoundingBox = VideoOS.RemoteClient.Application.Data.Metadata.BoundingBoxes.BoundingBox;
 
 namespace VideoOS.RemoteClient.Application.Data.ImageViewer.Wpf
 {

@@ -6,7 +6,7 @@ namespace VideoOS.RemoteClient.Application.Data.Metadata.BoundingBoxes
     /// <summary>
     /// Shows the bounding boxes that a <see cref="BoundingBoxProvider"/> reads from a metadata device.
     /// </summary>
-    public interface IBoundingBoxConsumer
+    internal interface IBoundingBoxConsumer
     {
         void BoundingBoxesUpdated(List<BoundingBox> boundingBoxes, Guid boundingBoxDeviceId);
     }

@@ -9,7 +9,7 @@ namespace VideoOS.RemoteClient.Application.Data.Metadata.BoundingBoxes
     /// <summary>
     /// Implemented by <see cref="MetadataLiveStreamHandler"/>.
     /// </summary>
-    public interface IMetadataLiveStreamHandler
+    internal interface IMetadataLiveStreamHandler
     {
         event EventHandler<MetadataEventArgs> LiveDataRecieved;
 

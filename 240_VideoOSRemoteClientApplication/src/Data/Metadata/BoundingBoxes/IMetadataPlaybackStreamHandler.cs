@@ -11,7 +11,7 @@ namespace VideoOS.RemoteClient.Application.Data.Metadata.BoundingBoxes
     /// <summary>
     /// Implemented by <see cref="MetadataPlaybackStreamHandler"/>.
     /// </summary>
-    public interface IMetadataPlaybackStreamHandler
+    internal interface IMetadataPlaybackStreamHandler
     {
         event EventHandler<MetadataEventArgs> PlaybackDataRecieved;
 

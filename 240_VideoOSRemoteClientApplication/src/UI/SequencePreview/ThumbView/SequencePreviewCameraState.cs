@@ -5,7 +5,7 @@
 
 namespace VideoOS.RemoteClient.Application.UI.SequencePreview.ThumbView
 {
-    internal enum SequencePreviewCameraState
+    public enum SequencePreviewCameraState
     {
         /// <summary>
         /// Values run from fully working to broken; Ok is zero and so is the default.

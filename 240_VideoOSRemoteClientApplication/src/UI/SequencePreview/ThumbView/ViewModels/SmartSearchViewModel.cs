@@ -212,6 +212,11 @@ namespace VideoOS.RemoteClient.Application.UI.SequencePreview.ThumbView.ViewMode
                 return new ObservableCollection<SelectedCamera>() { };
             }
         }
+
+        public ReadOnlyCollection<Guid> GetSelectedCameraIds()
+        {
+            return new ReadOnlyCollection<Guid>(SelectedCameras.Select(selectedCamera => selectedCamera.Id).ToList());
+        }
         
         public SelectedCamera SelectedCamera
         {
