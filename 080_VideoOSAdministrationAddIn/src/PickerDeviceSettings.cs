@@ -182,16 +182,16 @@ namespace VideoOS.Administration.AddIn
                             {
                                 switch (typeContent.ParentTypeDefinition.typename)
                                 {
-                                    case Schema.typename.Enumtype:
+                                    case VideoOS.Common.Integration.Definition.Schema.typename.enumeration:
                                         if (typeContent.IsEnumeration)
                                         {
                                             // Only enumerations are mapped from their stored value
-                                            // to a display name. Bool and other types show the raw
+                                            // to a display name. Data and other types show the raw
                                             // value.
                                             settingvalue = DefinitionUtility.ResolveDisplayNameEnum(typeContent.AsEnumeration.Base, defaultValue);
                                         }
                                         break;
-                                    case Schema.typename.Bool:
+                                    case VideoOS.Common.Integration.Definition.Schema.typename.data:
                                     default:
                                         settingvalue = defaultValue;
                                         break;
