@@ -98,7 +98,7 @@ namespace VideoOS.Administration.AddIn.RecorderAddIn
 
             bool ipIsIpV4 = ipAddress.AddressFamily == AddressFamily.InterNetwork;
             bool ipIsIpV6 = ipAddress.AddressFamily == AddressFamily.InterNetworkV6;
-            var ipAddressType = ipIsIpV4 ? IPAddressType.IPv4 : ipIsIpV6 ? IPAddressType.IPv6 : IPAddressType.Unknown;
+            var ipAddressType = ipIsIpV4 ? IPAddressType.IPv4 : ipIsIpV6 ? IPAddressType.IPv6 : IPAddressType.Other;
 
             // Stores the parsed address's canonical text, not the raw server string: "::0001"
             // becomes "::1".
