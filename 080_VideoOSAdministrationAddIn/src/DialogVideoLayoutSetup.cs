@@ -69,8 +69,8 @@ namespace VideoOS.Administration.AddIn
             // The designer caption is a format string whose placeholder receives the short
             // application name.
             this.Text = string.Format(System.Globalization.CultureInfo.InvariantCulture, this.Text, OemResources.Instance.VideoWall.ApplicationNameShort);
-            cboAspectRatio.Items.Add(new Infragistics.Win.ValueListItem(AspectRatio.r4by3, AddInResources.VideoMonitorAspectRatio4by3));
-            cboAspectRatio.Items.Add(new Infragistics.Win.ValueListItem(AspectRatio.r16by9, AddInResources.VideoMonitorAspectRatio16by9));
+            cboAspectRatio.Items.Add(new Infragistics.Win.ValueListItem(AspectRatio.Aspect4x3, AddInResources.VideoMonitorAspectRatio4by3));
+            cboAspectRatio.Items.Add(new Infragistics.Win.ValueListItem(AspectRatio.Aspect16x9, AddInResources.VideoMonitorAspectRatio16by9));
         }
 
 

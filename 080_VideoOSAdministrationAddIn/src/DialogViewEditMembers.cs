@@ -406,7 +406,7 @@ namespace VideoOS.Administration.AddIn
             // 
             this.ucView.AllowDrop = true;
             resources.ApplyResources(this.ucView, "ucView");
-            this.ucView.AspectRatio = VideoOS.Management.VmoClient.AspectRatio.FourByThree;
+            this.ucView.AspectRatio = VideoOS.Management.VmoClient.AspectRatio.Aspect4x3;
             this.ucView.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
             this.ucView.Name = "ucView";
             // 

@@ -322,7 +322,7 @@ namespace VideoOS.Administration.AddIn
         {
             double result = 0;
             double width = 0;
-            if(monitor.AspectRatio == AspectRatio._4x3)
+            if(monitor.AspectRatio == AspectRatio.Aspect4x3)
             {
                 var diagonal = Math.Sqrt(Math.Pow(3, 2) + Math.Pow(4, 2));
                 width = monitor.MonitorSize * (4/ diagonal);
@@ -356,7 +356,7 @@ namespace VideoOS.Administration.AddIn
         {
             double result = 0;
             double height = 0;
-            if(monitor.AspectRatio == AspectRatio._4x3)
+            if(monitor.AspectRatio == AspectRatio.Aspect4x3)
             {
                 var diagonal = Math.Sqrt(Math.Pow(3, 2) + Math.Pow(4, 2));
                 height = monitor.MonitorSize * (3 / diagonal);

@@ -203,7 +203,7 @@ namespace VideoOS.Administration.AddIn
             // 
             // ucView
             // 
-            this.ucView.AspectRatio = VideoOS.Management.VmoClient.AspectRatio.FourThree;
+            this.ucView.AspectRatio = VideoOS.Management.VmoClient.AspectRatio.Aspect4x3;
             this.ucView.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
             resources.ApplyResources(this.ucView, "ucView");
             this.ucView.Name = "ucView";

@@ -280,10 +280,10 @@ namespace VideoOS.Administration.AddIn
             // below behave the same way.
             switch (monitor.AspectRatio)
             {
-                case AspectRatio.Standard_16_9:
+                case AspectRatio.Aspect16x9:
                     aspectRatioText = ConfigReportResources.SmartWallMonitorAspectRatio16x9;
                     break;
-                case AspectRatio.Standard_4_3:
+                case AspectRatio.Aspect4x3:
                     aspectRatioText = ConfigReportResources.SmartWallMonitorAspectRatio4x3;
                     break;
             }

@@ -35,8 +35,8 @@ namespace VideoOS.Administration.AddIn
         {
             base.Init();
             // Items carry enum values, so ValidateAndSave can cast Value back.
-            cboAspectRatio.Items.Add(new Infragistics.Win.ValueListItem(AspectRatio._43, AddInResources.VideoMonitorAspectRatio4by3));
-            cboAspectRatio.Items.Add(new Infragistics.Win.ValueListItem(AspectRatio._169, AddInResources.VideoMonitorAspectRatio16by9));
+            cboAspectRatio.Items.Add(new Infragistics.Win.ValueListItem(AspectRatio.Aspect4x3, AddInResources.VideoMonitorAspectRatio4by3));
+            cboAspectRatio.Items.Add(new Infragistics.Win.ValueListItem(AspectRatio.Aspect16x9, AddInResources.VideoMonitorAspectRatio16by9));
 
             cboEmptyPreset.Items.Add(new Infragistics.Win.ValueListItem(PresetLayoutMethod.Preserve, AddInResources.VideoMonitorPresetLayoutMethodPreserve));
             cboEmptyPreset.Items.Add(new Infragistics.Win.ValueListItem(PresetLayoutMethod.ClearAll, AddInResources.VideoMonitorPresetLayoutMethodClear));

@@ -26,7 +26,7 @@ namespace VideoOS.Administration.AddIn
         private ViewLayoutRectangles guiLayout;
         private Panel pnlView;
         private IContainer components;
-        private Management.VmoClient.AspectRatio _aspectRatio = VideoOS.Management.VmoClient.AspectRatio._4x3;
+        private Management.VmoClient.AspectRatio _aspectRatio = VideoOS.Management.VmoClient.AspectRatio.Aspect4x3;
 
         private ViewData viewData;
         private BatchResult[] _liveStreamRegistrations;
@@ -171,13 +171,13 @@ namespace VideoOS.Administration.AddIn
             double heightFactor = 0;
             double widthFactor = 0;
 
-            if (AspectRatio == VideoOS.Management.VmoClient.AspectRatio._4x3)
+            if (AspectRatio == VideoOS.Management.VmoClient.AspectRatio.Aspect4x3)
             {
                 widthFactor = 4;
                 heightFactor = 3;
             }
             else
-            if (AspectRatio == VideoOS.Management.VmoClient.AspectRatio._16x9)
+            if (AspectRatio == VideoOS.Management.VmoClient.AspectRatio.Aspect16x9)
             {
                 widthFactor = 16;
                 heightFactor = 9;
