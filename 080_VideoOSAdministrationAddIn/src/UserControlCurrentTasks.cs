@@ -123,7 +123,7 @@ namespace VideoOS.Administration.AddIn
             {
                 // Only tasks below 100 percent that have not failed get a row. A task at exactly
                 // 100 is treated as finished and is skipped even if its status is not final.
-                if (task.PercentCompleted < 100 && task.Status != AsyncTaskStatus.Error)
+                if (task.PercentCompleted < 100 && task.Status != AsyncTaskStatus.Failed)
                 {
                     string estimatedEndTimeString = Properties.Forms.UserControlCurrentTasksNoEstimatedEndTime;
                     // DateTime.MaxValue marks a task with no estimate. It shows the localized "no

@@ -144,7 +144,7 @@ namespace VideoOS.Administration.AddIn.LicensingAddIn
                 // Failed, and cancellation is not checked.
                 while (true)
                 {
-                    if (licenseTask.Status == AsyncTaskStatus.Complete)
+                    if (licenseTask.Status == AsyncTaskStatus.Succeeded)
                     {
                         activationResult.Success = true;
                         activationResult.StatusHeader = OnlineActivationResources.StatusSuccessHeader;

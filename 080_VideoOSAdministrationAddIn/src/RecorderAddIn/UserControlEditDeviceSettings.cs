@@ -385,7 +385,7 @@ namespace VideoOS.Administration.AddIn.RecorderAddIn
                     task.Refresh();
                     switch (task.Status)
                     {
-                        case AsyncTaskStatus.Success:
+                        case AsyncTaskStatus.Succeeded:
                             // SelectedUser returns the entry held in _hardwareUsers, so
                             // CurrentUser now shares that object and setting its password also
                             // updates the bound list entry. Afterwards HasPendingChanges sees
@@ -400,7 +400,7 @@ namespace VideoOS.Administration.AddIn.RecorderAddIn
                             // true is returned.
                             this.Invoke(SaveChanges, null, null, userName, password);
                             return true;
-                        case AsyncTaskStatus.Error:
+                        case AsyncTaskStatus.Failed:
                             // hardware.UserName fills the 66020 message and userName fills the
                             // 66018 one.
                             _responseErrorMessage = string.Format(System.Globalization.CultureInfo.CurrentCulture, EditHardwareResources.HeaderUpdateCredentialsError, GetErrorMessage(task.ErrorResult.ErrorCode, hardware.UserName, userName));
@@ -408,8 +408,8 @@ namespace VideoOS.Administration.AddIn.RecorderAddIn
                         default:
                             _responseErrorMessage = string.Format(System.Globalization.CultureInfo.CurrentCulture, EditHardwareResources.HeaderUpdateCredentialsError, EditHardwareResources.ErrorUnknownError);
                             return false;
-                        case AsyncTaskStatus.Created:
-                        case AsyncTaskStatus.Working:
+                        case AsyncTaskStatus.Inactive:
+                        case AsyncTaskStatus.InProgress:
                             break; // Continue pulling task
                     }
                 }

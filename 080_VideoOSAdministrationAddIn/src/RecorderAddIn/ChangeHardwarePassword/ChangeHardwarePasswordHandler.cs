@@ -343,7 +343,7 @@ namespace VideoOS.Administration.AddIn.RecorderAddIn.ChangeHardwarePassword
                             {
                                 // A queued task reports nothing and is polled again on the next
                                 // pass.
-                                case AsyncTaskStatus.Queued:
+                                case AsyncTaskStatus.Inactive:
                                     break;
                                 case AsyncTaskStatus.InProgress:
                                     var progressInfo = new ChangeHardwarePasswordOperationProgressInfo(
@@ -353,7 +353,7 @@ namespace VideoOS.Administration.AddIn.RecorderAddIn.ChangeHardwarePassword
                                         task.PercentCompleted);
                                     progressHandler.Report(progressInfo);
                                     break;
-                                case AsyncTaskStatus.Success:
+                                case AsyncTaskStatus.Succeeded:
                                     var successInfo =
                                         ChangeHardwarePasswordOperationResult.SuccessResult(job.Operation);
                                     resultHandler.Report(successInfo);
@@ -362,7 +362,7 @@ namespace VideoOS.Administration.AddIn.RecorderAddIn.ChangeHardwarePassword
                                     job.Operation.OperationSucceeded = true;
                                     job.Finish = true;
                                     break;
-                                case AsyncTaskStatus.Error:
+                                case AsyncTaskStatus.Failed:
                                     resultHandler.Report(
                                         ChangeHardwarePasswordOperationResult.ErrorResult(job.Operation,
                                                                                           task.ErrorResult.ErrorText));

@@ -293,11 +293,11 @@ namespace VideoOS.Administration.AddIn.RecorderAddIn.FirmwareUpdate
 
                                 switch (firmwareUpgradeTask.Status)
                                 {
-                                    case AsyncTaskStatus.Fail:
+                                    case AsyncTaskStatus.Failed:
                                         resultHandler.Report(FirmwareUpdateOperationResult.ErrorResult(item.Operation, MapTaskErrorCodeToMessage(firmwareUpgradeTask.ErrorResult.ErrorCode)));
                                         item.Finish = true;
                                         break;
-                                    case AsyncTaskStatus.Success:
+                                    case AsyncTaskStatus.Succeeded:
                                         // A non-zero warning code is reported as a warning and
                                         // marks the operation as not succeeded. The new firmware
                                         // version is still recorded.
@@ -319,9 +319,9 @@ namespace VideoOS.Administration.AddIn.RecorderAddIn.FirmwareUpdate
                                         break;
                                     // The task has not started yet, so nothing is reported and
                                     // polling continues.
-                                    case AsyncTaskStatus.Waiting:
+                                    case AsyncTaskStatus.Inactive:
                                         break;
-                                    case AsyncTaskStatus.Running:
+                                    case AsyncTaskStatus.InProgress:
                                         progressHandler.Report(
                                             new FirmwareUpdateOperationProgressInfo(
                                                 item.Operation,

@@ -307,7 +307,7 @@ namespace VideoOS.Administration.AddIn.RecorderAddIn.MoveHardware
                                     resultHandler.Report(MoveOperationResult.ErrorResult(item.Operation, task.ErrorResult.ErrorText));
                                     item.Finish = true;
                                     break;
-                                case AsyncTaskStatus.Finished:
+                                case AsyncTaskStatus.Succeeded:
                                     MoveOperationResult r = MoveOperationResult.SuccessResult(item.Operation);
                                     foreach (TaskWarning warning in task.SuccessResult.Warnings)
                                     {
@@ -316,11 +316,11 @@ namespace VideoOS.Administration.AddIn.RecorderAddIn.MoveHardware
                                     resultHandler.Report(r);
                                     item.Finish = true;
                                     break;
-                                case AsyncTaskStatus.Running:
+                                case AsyncTaskStatus.InProgress:
                                     progressHandler.Report(new MoveOperationProgressInfo(item.Operation, MoveOperations.MoveHardware, MoveOperations.Last, task.PercentCompleted));
                                     break;
                                 // A waiting task stays in the loop without a progress report.
-                                case AsyncTaskStatus.Waiting:
+                                case AsyncTaskStatus.Inactive:
                                     // ignore
                                     break;
                                 // Any other status is treated as final, so the loop cannot spin
