@@ -704,7 +704,7 @@ namespace VideoOS.RemoteClient.Application.Data.ContentTypes
         /// </summary>
         private void ToolbarExpanderControl_OnExpandRequested(object sender, EventArgs eventArgs)
         {
-            _contentHolderToolbarViewModel.ContentHolder.SetIsToolbarCollapsed(isCollapsed: false);
+            _contentHolderToolbarViewModel.ContentHolder.SetIsToolbarCollapsed(isToolbarCollapsed: false);
         }
 
         /// <summary>
