@@ -601,7 +601,21 @@ namespace VideoOS.EventServer.Reporting
 							try
 							{
 								#region Send request to report client
-								InterCommunicationUserID icID = item.UserIds.ToArray().FindVMSUserId().ToInterCommunicationUserID();
+								// The VMS user in the intercommunication client's own shape, as 153's remote status retriever builds it
+								var vmsUser = UserIdUtilities.FindVMSUserId(item.UserIds.ToArray());
+								InterCommunicationUserID icID = new InterCommunicationUserID
+								{
+									Name = vmsUser.Name,
+									SID = vmsUser.Sid,
+									Location = vmsUser.Location,
+									Deleted = vmsUser.Deleted,
+									Description = vmsUser.Description,
+									DisplayName = vmsUser.DisplayName,
+									DistinguishedName = vmsUser.DistinguishedName,
+									MemberOf = vmsUser.MemberOf,
+									Members = vmsUser.Members,
+									Type = VideoOS.EventServer.Common.Domain.UserValidation.Data.UserTypeConstants.ConvertToConstant(vmsUser.Type)
+								};
 								var request = new VideoOS.EventServer.Maps.Infrastructure.InterCommunication.Client.IntercommunicationReportRequest()
 								{
 									ReportType = item.Request.ReportType,
@@ -816,11 +830,11 @@ namespace VideoOS.EventServer.Reporting
 					// The local query may produce a valid report or an error report. Either way it
 					// adds exactly one result, matching this count.
 					asyncSlaveCommunicationCount += 1;
-					var user = userIds.FindVMSUserId();
+					var user = UserIdUtilities.FindVMSUserId(userIds);
 					var userid = user.Sid;
 					var isAdmin = user.IsAdministrator;
 
-					var userAcIds = userIds.FindACUsers().SelectMany(x => x.AllSids);
+					var userAcIds = UserIdUtilities.FindACUsers(userIds).SelectMany(x => x.AllSids);
 					var response = new global::VideoOS.EventServer.Maps.Infrastructure.InterCommunication.Client.IntercommunicationReport();
 					var valid = false;
 

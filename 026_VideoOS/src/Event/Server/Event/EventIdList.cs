@@ -9,6 +9,7 @@ using VideoOS.EventServer.Events.Domain.Utils;
 using VideoOS.Platform;
 using VideoOS.Shared.ServerAPI;
 using Integration::VideoOS.Shared.ServerAPI;
+using ServerCommandService = VideoOS.WebService.Common.ServerCommandService;
 using VideoOS.Common.EnvironmentServices;
 using VideoOS.WebService.Common;
 

@@ -13,7 +13,7 @@ namespace VideoOS.Event.Server.WebService
     /// </summary>
     public sealed class EventNotificationWebService : EventServerService
     {
-        public EventNotificationWebService(VmoAdminUserValidation vmoCredentialValidation, Event.IEventIdList eventIdList)
+        public EventNotificationWebService(VmoAdminUserValidation vmoCredentialValidation, VideoOS.EventServer.Common.Cache.IEventIdList eventIdList)
         {
             EventNotification.IEventNotificationCommandCredentials receiveEventCommandCredentialsInstance = new EventNotification.EventNotificationCommandCredentials(vmoCredentialValidation, eventIdList);
             _receiveEventServiceHostCredentials = CreateServiceWithCredentials<EventNotification.IEventNotificationCommandCredentials>("http://{0}:{1}/Central/EventNotificationService", "CentralServerEventNotificationCommand", receiveEventCommandCredentialsInstance, false);

@@ -43,7 +43,7 @@ namespace VideoOS.EventServer.GisMap.Environment
 
             // Always limited to GIS-enabled plugins; each plugin type becomes one layer, so a
             // plugin with three types gives three layers.
-            var plugins = _mapPluginManager.GetPlugins(userIds.ConvertUserId(), new[] {MapPluginKinds.DrarivelPluginKind}, language, true);
+            var plugins = _mapPluginManager.GetPlugins(GisMapUserIdConverter.ConvertUserId(userIds), new[] {MapPluginKinds.DrarivelPluginKind}, language, true);
             foreach (var plugin in plugins)
             {
                 foreach (var mapPlugInType in plugin.MapPlugInTypes)
@@ -90,7 +90,7 @@ namespace VideoOS.EventServer.GisMap.Environment
         {
             // A null user list stays null and is passed on as-is, which the parameterless overload
             // relies on.
-            var users = userIds?.ConvertUserId();
+            var users = userIds == null ? null : GisMapUserIdConverter.ConvertUserId(userIds);
             // Deferred query: the plugin manager is queried when the result is enumerated, not
             // when this method returns.
             var plugins = _mapPluginManager.GetPlugins(users, new[] {MapPluginKinds.DrarivelPluginKind}, language, onlyGisMapEnabled)
@@ -121,7 +121,7 @@ namespace VideoOS.EventServer.GisMap.Environment
             }
 
             // Here userIds must not be null, unlike in GetQuadaRo.
-            return ConvertMenu(mapplugInItem.ContextMenu(userIds.ConvertUserId(), language));
+            return ConvertMenu(mapplugInItem.ContextMenu(GisMapUserIdConverter.ConvertUserId(userIds), language));
         }
 
         /// <summary>
@@ -149,7 +149,7 @@ namespace VideoOS.EventServer.GisMap.Environment
 
         public override void ActivatePluginAction(UserId[] userIds, Guid itemId, Guid kind, string actionId)
         {
-            _mapPluginManager.ActivateAction(kind, itemId.ToString(), actionId, userIds.ConvertUserId());
+            _mapPluginManager.ActivateAction(kind, itemId.ToString(), actionId, GisMapUserIdConverter.ConvertUserId(userIds));
         }
     }
 }

@@ -7,6 +7,7 @@ using System.Globalization;
 using System.Runtime.Serialization;
 using System.ServiceModel;
 using VideoOS.Event.Server.Event;
+using VideoOS.EventServer.Common.Cache;
 using VideoOS.Event.Server.Items;
 using VideoOS.Event.Server.UserValidation;
 using VideoOS.Event.Server.Utils;
