@@ -63,7 +63,7 @@ namespace VideoOS.Administration.AddIn.ConfigReports
             // The list holds standard families first, then installed system families, then CJK
             // families. Each item's tag records which group it came from.
             foreach (StandardFontFamily family in Enum.GetValues(typeof(StandardFontFamily)))
-                cbFont.Items.Add(new ComboBoxItem<FontType>(family.ToString(), FontType.Standard));
+                cbFont.Items.Add(new ComboBoxItem<FontType>(family.ToString(), FontType.StandardFont));
 
             foreach (FontFamily family in FontFamily.Families)
             {
@@ -77,11 +77,11 @@ namespace VideoOS.Administration.AddIn.ConfigReports
                    family.IsStyleAvailable(FontStyle.Bold | FontStyle.Underline) &&
                    family.IsStyleAvailable(FontStyle.Italic | FontStyle.Underline) &&
                    family.IsStyleAvailable(FontStyle.Bold | FontStyle.Italic | FontStyle.Underline))
-                    cbFont.Items.Add(new ComboBoxItem<FontType>(family.Name, FontType.System));
+                    cbFont.Items.Add(new ComboBoxItem<FontType>(family.Name, FontType.SystemFont));
             }
 
             foreach (CjkFontFamily family in Enum.GetValues(typeof(CjkFontFamily)))
-                cbFont.Items.Add(new ComboBoxItem<FontType>(family.ToString(), FontType.Cjk));
+                cbFont.Items.Add(new ComboBoxItem<FontType>(family.ToString(), FontType.CjkFont));
 
             cbPageSize.Items.Add(new ComboBoxItem<PageSize>(ConfigReportResources.ReportSettingsPageSizeA4, PageSize.A4));
             cbPageSize.Items.Add(new ComboBoxItem<PageSize>(ConfigReportResources.ReportSettingsPageSizeLetter, PageSize.Letter));
@@ -171,7 +171,7 @@ namespace VideoOS.Administration.AddIn.ConfigReports
             {
                 PageSize = PageSize.A4,
                 MarginSize = MarginSize.Normal,
-                FontType = FontType.Standard,
+                FontType = FontType.StandardFont,
                 FontFamily = StandardFontFamily.Helvetica.ToString()
             };
         }

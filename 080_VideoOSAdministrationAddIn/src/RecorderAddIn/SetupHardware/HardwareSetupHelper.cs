@@ -83,9 +83,9 @@ namespace VideoOS.Administration.AddIn.RecorderAddIn.SetupHardware
         }
         private async Task<HardwareSetupDevice> ConfigureSingleHardwareAsync(ServerManager serverManager, HardwareSetupDevice setupDevice, string newUsername, string newPassword)
         {
-            // Only devices that are Ready or that failed before are sent the command; any other
+            // Only devices that are not configured yet or that failed before are sent the command; any other
             // status returns null, which leaves the device out of the rescan.
-            if(setupDevice.Status != HardwareSetupStatus.Ready && setupDevice.Status != HardwareSetupStatus.Error)
+            if(setupDevice.Status != HardwareSetupStatus.NotConfigured && setupDevice.Status != HardwareSetupStatus.Failed)
             {
                 return null;
             }
@@ -149,7 +149,7 @@ namespace VideoOS.Administration.AddIn.RecorderAddIn.SetupHardware
                 }
                 else
                 {
-                    setupDevice.Status = HardwareSetupStatus.Error;
+                    setupDevice.Status = HardwareSetupStatus.Failed;
                     // Stays empty when the response is neither a timeout nor an error response, so
                     // the warning then shows no text.
                     string errorText = string.Empty;
@@ -229,7 +229,7 @@ namespace VideoOS.Administration.AddIn.RecorderAddIn.SetupHardware
                         {
                             match.DriverNumber = discovery.DriverNumber;
                             match.UpdatedDiscovery = discovery;
-                            match.Status = HardwareSetupStatus.Complete;
+                            match.Status = HardwareSetupStatus.Configured;
                             _viewModel.ReportProgress(match.DeviceId, 100);
                         }
                     }
@@ -284,7 +284,7 @@ namespace VideoOS.Administration.AddIn.RecorderAddIn.SetupHardware
                 // it, so no progress bar is left part-way.
                 foreach(var device in scanDevices)
                 {
-                    device.Status = HardwareSetupStatus.Complete;
+                    device.Status = HardwareSetupStatus.Configured;
                     _viewModel.ReportProgress(device.DeviceId, 100);
                 }
             }
