@@ -626,7 +626,7 @@ namespace VideoOS.EventServer.XPCORuleSystem
 			}
 
 			//Do not update cache for access control events.
-			if (provider.Id != EventServerPluginIntegration.AccessControlPluginDefinition.PluginDefinitionId)
+			if (provider.Id != AccessControl.EventServerPluginIntegration.AccessControlPluginDefinition.PluginDefinitionId)
 				_eventTypeCache.UpdateCache(eventTypes.Select(e => e.EventType), provider.Id);
 
 			Log.Info(this, $"Updating {eventTypes.Count()} event types, {eventGroups.Count} event groups " +
