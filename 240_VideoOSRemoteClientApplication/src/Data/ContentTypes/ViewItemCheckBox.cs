@@ -9,7 +9,7 @@ namespace VideoOS.RemoteClient.Application.Data.ContentTypes
     /// The check box over a view item that includes the item (in an export, for example). The WinForms holder reaches the
     /// inner check box itself; the WPF holder listens to IsCheckedChanged.
     /// </summary>
-    public class ViewItemCheckBox : UserControl
+    public class ViewItemCheckBox : UserControl, IRehomeableOverlayElement
     {
         internal readonly CheckBox checkBox = new CheckBox { HorizontalAlignment = HorizontalAlignment.Center, VerticalAlignment = VerticalAlignment.Center };
 
@@ -27,6 +27,11 @@ namespace VideoOS.RemoteClient.Application.Data.ContentTypes
         {
             get { return checkBox.IsChecked == true; }
             set { checkBox.IsChecked = value; }
+        }
+
+        public void RefreshOverlayLayout()
+        {
+            InvalidateMeasure();
         }
     }
 }

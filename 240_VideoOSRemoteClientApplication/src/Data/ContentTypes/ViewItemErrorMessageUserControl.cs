@@ -8,7 +8,7 @@ namespace VideoOS.RemoteClient.Application.Data.ContentTypes
     /// The error message shown over a view item. An empty message hides it; its holders show or hide their host on
     /// IsErrorMessageShownChanged.
     /// </summary>
-    public class ViewItemErrorMessageUserControl : UserControl
+    public class ViewItemErrorMessageUserControl : UserControl, IRehomeableOverlayElement
     {
         private readonly TextBlock _textBlock = new TextBlock { TextWrapping = TextWrapping.Wrap, TextAlignment = TextAlignment.Center, VerticalAlignment = VerticalAlignment.Center };
 
@@ -32,6 +32,11 @@ namespace VideoOS.RemoteClient.Application.Data.ContentTypes
                 IsErrorMessageShown = shown;
                 IsErrorMessageShownChanged(this, EventArgs.Empty);
             }
+        }
+
+        public void RefreshOverlayLayout()
+        {
+            InvalidateMeasure();
         }
     }
 }

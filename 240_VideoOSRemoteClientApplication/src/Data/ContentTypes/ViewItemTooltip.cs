@@ -8,7 +8,7 @@ namespace VideoOS.RemoteClient.Application.Data.ContentTypes
     /// <summary>
     /// The label over a view item that shows the keyboard shortcut typed for it; clicking it raises Clicked.
     /// </summary>
-    public class ViewItemTooltip : UserControl
+    public class ViewItemTooltip : UserControl, IRehomeableOverlayElement
     {
         private readonly TextBlock _textBlock = new TextBlock { Margin = new Thickness(6, 2, 6, 2) };
 
@@ -24,6 +24,11 @@ namespace VideoOS.RemoteClient.Application.Data.ContentTypes
         {
             get { return _textBlock.Text; }
             set { _textBlock.Text = value; }
+        }
+
+        public void RefreshOverlayLayout()
+        {
+            InvalidateMeasure();
         }
     }
 }

@@ -1,5 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
+using VideoOS.RemoteClient.Application.Data.ContentTypes;
 using VideoOS.RemoteClient.Application.UI.Content.ContentHolder;
 
 namespace VideoOS.RemoteClient.Application.UI.ContentHolderToolbar
@@ -9,7 +10,7 @@ namespace VideoOS.RemoteClient.Application.UI.ContentHolderToolbar
     /// controls in a slide-up panel, or only the expander button while the toolbar is collapsed; the expander asks the
     /// content holder to expand it.
     /// </summary>
-    public class ViewItemToolbar : Grid
+    public class ViewItemToolbar : Grid, IRehomeableOverlayElement
     {
         private readonly ContentHolderToolbarView _contentHolderToolbarView;
         private readonly SlideUpPanel _slideUpPanel = new SlideUpPanel();
@@ -52,6 +53,11 @@ namespace VideoOS.RemoteClient.Application.UI.ContentHolderToolbar
         public void UpdateMoreMenuState()
         {
             _contentHolderToolbarView.UpdateMoreMenuState();
+        }
+
+        public void RefreshOverlayLayout()
+        {
+            _contentHolderToolbarView.RefreshToolbarLayout();
         }
     }
 }
