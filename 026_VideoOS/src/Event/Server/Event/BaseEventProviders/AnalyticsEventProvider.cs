@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using VideoOS.EventServer.Common.Domain.Analytics;
@@ -18,8 +19,8 @@ namespace VideoOS.Event.Server.Event.BaseEventProviders
                 {
                     EventHeader = baseEvent.EventHeader,
                     Description = analyticsData.Description,
-                    StartTime = analyticsData.StartTime == null ? baseEvent.EventHeader.Timestamp : analyticsData.StartTime.GetValueOrDefault(),
-                    EndTime = analyticsData.EndTime == null ? baseEvent.EventHeader.Timestamp : analyticsData.EndTime.GetValueOrDefault(),
+                    StartTime = analyticsData.StartTime == default(DateTime) ? baseEvent.EventHeader.Timestamp : analyticsData.StartTime,
+                    EndTime = analyticsData.EndTime == default(DateTime) ? baseEvent.EventHeader.Timestamp : analyticsData.EndTime,
                     Location = analyticsData.Location,
                     Count = analyticsData.Count,
                     RuleList = CreateRuleList(analyticsData.Rules),
