@@ -107,6 +107,10 @@ namespace VideoOS.RemoteClient.Application.Data.ImageViewer.Wpf
 
         System.Drawing.Bitmap GetCurrentDisplayedImageAsBitmap(bool digitalZoomAreaOnly);
 
+        void AddTopMostOverlayControl(FrameworkElement element);
+
+        void RemoveTopMostOverlayControl(FrameworkElement element);
+
         System.DateTime CurrentImageTime { get; }
     }
 }
