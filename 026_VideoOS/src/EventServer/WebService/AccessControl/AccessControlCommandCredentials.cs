@@ -290,7 +290,7 @@ namespace VideoOS.EventServer.WebService.AccessControl
             // Validation and the null check run synchronously, so a bad caller fails at Begin time
             // and no query task is created. ToAsync wraps the DB task so that WCF receives an
             // IAsyncResult, and the End method casts that handle back.
-            return CallWithUserValidation(parameters, nameof(GetAccessControlEvents), (UserId[] userIds, GetAccessControlEventsParams p) =>
+            return CallWithUserValidation(parameters, "GetAccessControlEvents", (UserId[] userIds, GetAccessControlEventsParams p) =>
                 DB.AccessControlDBManager.GetAccessControlEventLines(new DB.Search.SearchFilter(p.SearchId, p.SearchGroup, p.SearchOrders, p.Page, p.PageSize), userIds).ToAsync(callback, asyncState)
             );
         }
@@ -316,7 +316,7 @@ namespace VideoOS.EventServer.WebService.AccessControl
 
         public IAsyncResult BeginGetAccessControlEventsWithDowntimes(GetAccessControlEventsWithDowntimesParams parameters, AsyncCallback callback, object asyncState)
         {
-            return CallWithUserValidation(parameters, nameof(GetAccessControlEventsWithDowntimes), (UserId[] userIds, GetAccessControlEventsWithDowntimesParams p) =>
+            return CallWithUserValidation(parameters, "GetAccessControlEventsWithDowntimes", (UserId[] userIds, GetAccessControlEventsWithDowntimesParams p) =>
             {
                 // The filter carries the search id, group, orders and paging. Passing the SearchId
                 // from an earlier response lets a client page through the same result set.
@@ -347,7 +347,7 @@ namespace VideoOS.EventServer.WebService.AccessControl
 
         public IAsyncResult BeginGetAccessControlEventPage(GetAccessControlEventPageParams parameters, AsyncCallback callback, object asyncState)
         {
-            return CallWithUserValidation(parameters, nameof(GetAccessControlEventPage), (UserId[] userIds, GetAccessControlEventPageParams p) =>
+            return CallWithUserValidation(parameters, "GetAccessControlEventPage", (UserId[] userIds, GetAccessControlEventPageParams p) =>
             {
                 var filter = new DB.Search.SearchFilter(p.SearchId, p.SearchGroup, p.SearchOrders, p.Page, p.PageSize);
 
@@ -374,7 +374,7 @@ namespace VideoOS.EventServer.WebService.AccessControl
 
         public IAsyncResult BeginGetAccessControlEventPageWithDowntimes(GetAccessControlEventPageWithDowntimesParams parameters, AsyncCallback callback, object asyncState)
         {
-            return CallWithUserValidation(parameters, nameof(GetAccessControlEventPageWithDowntimes), (UserId[] userIds, GetAccessControlEventPageWithDowntimesParams p) =>
+            return CallWithUserValidation(parameters, "GetAccessControlEventPageWithDowntimes", (UserId[] userIds, GetAccessControlEventPageWithDowntimesParams p) =>
             {
                 var filter = new DB.Search.SearchFilter(p.SearchId, p.SearchGroup, p.SearchOrders, p.Page, p.PageSize);
 
@@ -401,7 +401,7 @@ namespace VideoOS.EventServer.WebService.AccessControl
 
         public IAsyncResult BeginGetAccessControlEventCount(GetAccessControlEventCountParams parameters, AsyncCallback callback, object asyncState)
         {
-            return CallWithUserValidation(parameters, nameof(GetAccessControlEventCount), (UserId[] userIds, GetAccessControlEventCountParams p) =>
+            return CallWithUserValidation(parameters, "GetAccessControlEventCount", (UserId[] userIds, GetAccessControlEventCountParams p) =>
             {
                 // Page and PageSize are passed even for a count, because the same SearchFilter
                 // constructor is reused for every search.
