@@ -1,4 +1,4 @@
-namespace VideoOS.RemoteClient.Application.Data.AccessControl.EventExport
+namespace VideoOS.RemoteClient.AccessControl
 {
     /// <summary>
     /// One line of the filter table on an event export's front page: what was filtered on, and its value.
