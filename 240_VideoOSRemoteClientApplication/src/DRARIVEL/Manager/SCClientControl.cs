@@ -52,7 +52,7 @@ using VideoOS.RemoteClient.Application.Managers.TimeZone;
 using VideoOS.RemoteClient.Application.UI.MultiWindow;
 using VideoOS.RemoteClient.Application.UI.ShortcutEditor;
 using VideoOS.Common.SharedComponent.Options;
-using VideoOS.RemoteClient.Common.Data;
+using VideoOS.Common.Data;
 using VideoOS.RemoteClient.Common.Data.Audio;
 using VideoOS.RemoteClient.UI.Common.WPF.Interfaces;
 using VideoOS.UI.Common.WPF.Annotations;

@@ -1,5 +1,5 @@
 using System;
-using VideoOS.RemoteClient.UI.Common.WPF.IO.FolderBrowser;
+using VideoOS.UI.Common.WPF.IO;
 using VideoOS.DatabaseUtility.MediaStorage;
 using System.IO;
 using VideoOS.UI.Common.WPF.IO;

@@ -7,7 +7,7 @@ using System.Windows.Controls;
 using System.Windows.Media;
 
 using VideoOS.RemoteClient.Application.Data.States;
-using VideoOS.RemoteClient.UI.Common.WPF.IO.FolderBrowser;
+using VideoOS.UI.Common.WPF.IO;
 
 using Drawing = System.Drawing;
 using Microsoft.Extensions.Logging;
