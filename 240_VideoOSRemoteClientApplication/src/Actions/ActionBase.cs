@@ -8,7 +8,6 @@ using VideoOS.Common.Telemetry;
 using VideoOS.Platform.UI.Controls;
 using VideoOS.RemoteClient.Application.Common.Plugin;
 using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
-using VideoOS.RemoteClient.Application.Controllers.Message;
 using VideoOS.RemoteClient.Application.Controllers.ViewSelection;
 using VideoOS.RemoteClient.Application.Controllers.WindowManager;
 using VideoOS.RemoteClient.Application.Controllers.Workroom;

@@ -12,7 +12,7 @@ using VideoOS.Platform.UI.Controls;
 using VideoOS.Platform.Client;
 using VideoOS.RemoteClient.Application.DRARIVEL.Manager;
 using VideoOS.RemoteClient.Application.Data.ContentTypes.UnknownContentType;
-using VideoOS.Common.Util;
+using VideoOS.RemoteClient.Common.Util;
 
 namespace VideoOS.RemoteClient.Application.DRARIVEL
 {

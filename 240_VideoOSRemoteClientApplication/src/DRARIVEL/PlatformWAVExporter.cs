@@ -7,7 +7,6 @@ namespace VideoOS.RemoteClient.Application.DRARIVEL
 
     using VideoOS.RemoteClient.Application.Common;
     using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
-    using VideoOS.RemoteClient.Application.Controllers.JobManager;
     using VideoOS.RemoteClient.Application.Data.Export;
     using VideoOS.RemoteClient.Application.Data.Export.Formats;
     using VideoOS.RemoteClient.Application.Data.Export.Job;

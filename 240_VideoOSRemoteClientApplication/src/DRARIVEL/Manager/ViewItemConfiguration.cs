@@ -10,7 +10,6 @@ using VideoOS.RemoteClient.Application.Controllers.MultiWindowController;
 using VideoOS.RemoteClient.Application.Data.Configuration;
 using VideoOS.RemoteClient.Application.Data.ContentTypes;
 using VideoOS.RemoteClient.Application.Data.ContentTypes.CameraContentType;
-using VideoOS.RemoteClient.Application.ViewModel.ViewModelItem;
 
 namespace VideoOS.RemoteClient.Application.DRARIVEL.Manager
 {

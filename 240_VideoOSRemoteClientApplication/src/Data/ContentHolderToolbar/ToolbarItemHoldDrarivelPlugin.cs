@@ -10,7 +10,6 @@ using VideoOS.RemoteClient.Application.UI.ContentHolderToolbar;
 using System.ComponentModel;
 using VideoOS.Platform.Client;
 using VideoOS.RemoteClient.Application.Data.Configuration;
-using VideoOS.RemoteClient.Application.ViewModel;
 using VideoOS.Platform.UI.Controls;
 
 namespace VideoOS.RemoteClient.Application.Data.ContentHolderToolbar

@@ -18,7 +18,7 @@ using VideoOS.RemoteClient.Application.Controllers.WorkSpace;
 using VideoOS.RemoteClient.Application.Data;
 using VideoOS.RemoteClient.Application.Data.Configuration;
 using VideoOS.RemoteClient.Application.Data.Options;
-using VideoOS.RemoteClient.Application.UI.Components;
+using VideoOS.RemoteClient.Application.UI;
 using VideoOS.Common.SharedComponent.Options;
 using VideoOS.UI.Common.WPF.Annotations;
 using VideoOS.RemoteClient.UI.Common.WPF.Utils.WindowExtensions;

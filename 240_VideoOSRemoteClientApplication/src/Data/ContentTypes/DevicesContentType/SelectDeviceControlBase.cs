@@ -13,7 +13,7 @@ using UserControl = System.Windows.Controls.UserControl;
 
 namespace VideoOS.RemoteClient.Application.Data.ContentTypes.DevicesContentType
 {
-	using Application = VideoOS.RemoteClient.Application.Overrides.Application;
+	using Application = VideoOS.RemoteClient.Application.Application;
 
 	public abstract partial class SelectDeviceControlBase<TDevice, TDeviceGroup> : UserControl, IDisposable
 		where TDevice : Device

@@ -6,7 +6,7 @@ using VideoOS.Shared.ServerAPI;
 
 namespace VideoOS.RemoteClient.Application.Data.ContentTypes.DevicesContentType
 {
-	using Application = VideoOS.RemoteClient.Application.Overrides.Application;
+	using Application = VideoOS.RemoteClient.Application.Application;
 
 	/// <summary>
 	/// Interaction logic for SelectOutputControl.xaml

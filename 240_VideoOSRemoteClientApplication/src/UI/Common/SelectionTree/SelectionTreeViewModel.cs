@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Globalization;
 using VideoOS.RemoteClient.Application.Controllers;
-using VideoOS.RemoteClient.Application.Controllers.VideoWallManager;
 using VideoOS.RemoteClient.Application.UI.Common.SelectionTree.resources;
 using VideoOS.RemoteClient.Application.UI.MultiWindow;
 using VideoOS.RemoteClient.Application.UI.Panels.Controls;

@@ -6,7 +6,6 @@ using VideoOS.RemoteClient.Application.UI.Panels.Controls;
 using VideoOS.RemoteClient.Data.VideoWall;
 using VideoOS.Shared.ServerAPI;
 using VideoOS.RemoteClient.Data.Common;
-using VideoOS.RemoteClient.Control.Common.VideoWall.ViewModels;
 using Group = VideoOS.RemoteClient.Application.Data.Configuration.Group;
 
 namespace VideoOS.RemoteClient.Application.UI.Common.ViewTree

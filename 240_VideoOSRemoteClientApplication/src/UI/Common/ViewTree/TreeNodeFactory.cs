@@ -14,7 +14,6 @@ using VideoOS.Shared.ServerAPI;
 using VideoOS.RemoteClient.UI.Common.WPF.ViewModels;
 using VideoOS.RemoteClient.Data.Common;
 using VideoOS.RemoteClient.UI.Common.WPF.ViewModels;
-using VideoOS.RemoteClient.Control.Common.VideoWall.ViewModels;
 using VideoOS.Utilities.Validation;
 using Group = VideoOS.RemoteClient.Application.Data.Configuration.Group;
 

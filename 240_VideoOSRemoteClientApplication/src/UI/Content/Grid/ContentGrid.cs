@@ -37,7 +37,6 @@ using VideoOS.RemoteClient.Application.Managers;
 using VideoOS.RemoteClient.Application.DRARIVEL;
 using VideoOS.RemoteClient.Application.DRARIVEL.Manager;
 using VideoOS.RemoteClient.Application.Properties;
-using VideoOS.RemoteClient.Application.Util;
 using VideoOS.RemoteClient.Data.EventArgs.ServiceChannel;
 using VideoOS.RemoteClient.Data.VideoWall;
 using VideoOS.UI.Common.Data.DragDrop;

@@ -9,7 +9,6 @@ using Image = System.Drawing.Image;
 using System.Runtime.CompilerServices;
 using System.Windows;
 using VideoOS.RemoteClient.Application.Common;
-using VideoOS.RemoteClient.Application.UI.Utilities;
 using VideoOS.UI.Common.WPF.Utils.Converters;
 using VideoOS.Toolkit.Certificates;
 
