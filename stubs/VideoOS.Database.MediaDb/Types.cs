@@ -1,5 +1,5 @@
 // Stand-in for the recorder's media database, namespace VideoOS.Database (native storage; assembly VideoOS.Database.MediaDb): its types as the
-// recording server (221) names them. WIP: members follow from 221's calls.
+// recording server (221) names them: called members only.
 using System;
 using System.Collections.Generic;
 using VideoOS.Platform.Primitives;
@@ -57,6 +57,84 @@ namespace VideoOS.Database
 
         /// <summary>The next event, or null when none came within the timeout.</summary>
         IEvent GetEvent(uint timeoutMilliseconds);
+
+        /// <summary>Attaches the bank in the folder, making the folder and its bank file where it holds none.</summary>
+        void AddBank(string bankPath, string bankId);
+
+        /// <summary>Detaches the bank; removeContent deletes its folder too.</summary>
+        void RemoveBank(string bankPath, bool removeContent);
+
+        /// <summary>Whether the folder holds a bank (its bank file).</summary>
+        bool BankExists(string bankPath);
+
+        /// <summary>The attached banks: their folder, id, whether online, used, locked and free bytes.</summary>
+        DatabaseBankInfo[] ListBanks();
+
+        void SetBankDescription(string bankPath, string description);
+
+        /// <summary>The description of the bank in the folder of that name, or of that path.</summary>
+        string GetBankDescription(string bankFolder);
+
+        void SetBankPassword(string bankPath, string password);
+
+        /// <summary>Applies the limits and archive link of the bank at the configuration's path.</summary>
+        void ApplyStorageConfiguration(StorageConfiguration configuration);
+
+        void ApplyCertificate(string certificateXml);
+
+        /// <summary>Starts moving, in the background, the records that the archive links into the bank at destinationBankPath let go.</summary>
+        void StartArchiving(string destinationBankPath);
+
+        ArchiveLinkProgress[] GetArchiveProgress();
+
+        RepairStatus GetRepairStatus();
+
+        ITable OpenTable(string tableName);
+
+        void ConfigureTable(TableConfiguration configuration);
+
+        /// <summary>The table's bank (path, id, online, free bytes) with the table's own bytes as used space.</summary>
+        DatabaseBankInfo GetTableInfo(string tableName);
+
+        /// <summary>Whether the table or its archives hold records.</summary>
+        bool TableHasRecords(string tableName);
+
+        /// <summary>Moves the table's folder of that name in the source bank (where null: the live table) to the destination bank.</summary>
+        void MoveTable(string tableName, string sourceBankPath, string destinationBankPath);
+
+        /// <summary>Whether a table in the folder (the bank attached or not) holds records.</summary>
+        bool BankHasRecords(string bankPath);
+
+        /// <summary>Deletes the table's records; keepStickerLockedData keeps those that a sticker covers.</summary>
+        void DeleteRecords(string tableName, bool keepStickerLockedData);
+
+        /// <summary>Turns the live table into a local archive of the same name, freeing the name for a new live table.</summary>
+        void CreateLocalArchive(string tableName);
+
+        /// <summary>Makes the table a local archive of the other table (read with it).</summary>
+        void SetArchiveSource(string tableName, string sourceTableName);
+
+        string GetArchiveSource(string tableName);
+
+        void WriteTableMetadataValue(string tableName, string metadataId, string metadataValue);
+
+        string ReadTableMetadataValue(string tableName, string metadataId);
+
+        /// <summary>The recorders that hold parts of the table ("id host:port"); none clears it.</summary>
+        void SetTableDistribution(string tableName, string[] servers);
+
+        /// <summary>Puts the sticker on the tables and returns the stickers' new generation.</summary>
+        long CreateSticker(string[] tableNames, Sticker sticker);
+
+        void RemoveSticker(string[] tableNames, string stickerId);
+
+        /// <summary>Replaces the stickers of all tables with these.</summary>
+        void SetStickers(IEnumerable<ITableStickerData> tables);
+
+        Sticker[] ListStickers(string[] tableNames);
+
+        /// <summary>The bytes of the table's records that the sticker covers.</summary>
+        long GetStickerSize(string tableName, string stickerId);
     }
 
     /// <summary>The attributes with which a connection is opened.</summary>
@@ -92,6 +170,9 @@ namespace VideoOS.Database
         bool IsTableBrowsable(string tableName);
 
         ITableReadCursor OpenTableReadCursor(string[] tableNames);
+
+        /// <summary>The token with which the proxy reaches the servers of distributed tables.</summary>
+        void SetToken(string token);
     }
 
     /// <summary>A database server.</summary>
@@ -209,10 +290,40 @@ namespace VideoOS.Database
     }
 
     /// <summary>The stickers (evidence locks) of a table.</summary>
-    public interface ITableStickerData { }
+    public interface ITableStickerData
+    {
+        string TableName { get; }
 
-    /// <summary>A sticker (evidence lock).</summary>
-    public interface IStickerData { }
+        IEnumerable<IStickerData> Stickers { get; }
+    }
+
+    /// <summary>A sticker (evidence lock): its id and the time it locks.</summary>
+    public interface IStickerData
+    {
+        string Id { get; }
+
+        DateTime StartTime { get; }
+
+        DateTime EndTime { get; }
+    }
+
+    /// <summary>A sticker on a table, with its headline, expiry and who added it.</summary>
+    public class Sticker : IStickerData
+    {
+        public string Id { get; set; }
+
+        public string TableName { get; set; }
+
+        public DateTime StartTime { get; set; }
+
+        public DateTime EndTime { get; set; }
+
+        public DateTime ExpiryTime { get; set; }
+
+        public string Headline { get; set; }
+
+        public string AddedBy { get; set; }
+    }
 
     /// <summary>An event of the database: its type, the bank (storage) and table it concerns.</summary>
     public interface IEvent
@@ -300,10 +411,16 @@ namespace VideoOS.Database
         RecedingEqualAndSkippingDeleted
     }
 
-    /// <summary>The kind of a table.</summary>
+    /// <summary>The kinds of tables a call concerns (flags, the values of the recorder's MediaDbTableClass).</summary>
+    [Flags]
     public enum TableClass
     {
-        Recording
+        Table = 1,
+        LocalArchivesInSameBank = 2,
+        LocalArchivesInOtherBanks = 4,
+        StickerLockedData = 16,
+        /// <summary>A recording: the table with its local archives.</summary>
+        Recording = Table | LocalArchivesInSameBank | LocalArchivesInOtherBanks
     }
 
     /// <summary>The archive pools.</summary>
@@ -367,7 +484,11 @@ namespace VideoOS.Database
 
         public ulong AvailableSpace { get; set; }
 
+        public ulong LockedSpace { get; set; }
+
         public string Path { get; set; }
+
+        public string BankId { get; set; }
 
         public bool IsOnline { get; set; }
 
@@ -412,6 +533,8 @@ namespace VideoOS.Database
         public string Name { get; set; }
 
         public string Description { get; set; }
+
+        public string DataGroupName { get; set; }
 
         public PrebufferSettings Prebuffer { get; set; }
 
