@@ -10,6 +10,7 @@ using System.Text;
 
 using VideoOS.EventServer.Common.Infrastructure;
 using VideoOS.EventServer.Common.Infrastructure.ActiveDirectory;
+using NativeMethods = VideoOS.EventServer.Common.Infrastructure.ActiveDirectory.NativeMethods;
 using VideoOS.EventServer.Common.Infrastructure.Logging;
 using VideoOS.Management.Common;
 

@@ -7,6 +7,7 @@ using System.Text;
 
 using VideoOS.EventServer.Common.Infrastructure;
 using VideoOS.EventServer.Common.Infrastructure.ActiveDirectory;
+using NativeMethods = VideoOS.EventServer.Common.Infrastructure.ActiveDirectory.NativeMethods;
 using System.Security.Principal;
 
 namespace VideoOS.Event.Server.ActiveDirectory

@@ -1,6 +1,7 @@
 using System;
 using VideoOS.EventServer.Common.Infrastructure;
 using VideoOS.EventServer.Common.Infrastructure.ActiveDirectory;
+using NativeMethods = VideoOS.EventServer.Common.Infrastructure.ActiveDirectory.NativeMethods;
 using VideoOS.Management.Common;
 
 namespace VideoOS.Event.Server.ActiveDirectory

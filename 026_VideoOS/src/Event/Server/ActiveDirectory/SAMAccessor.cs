@@ -5,6 +5,7 @@ using System.DirectoryServices;
 using VideoOS.EventServer.Common.Infrastructure;
 using System.Collections;
 using VideoOS.EventServer.Common.Infrastructure.ActiveDirectory;
+using NativeMethods = VideoOS.EventServer.Common.Infrastructure.ActiveDirectory.NativeMethods;
 using VideoOS.Management.Common;
 
 namespace VideoOS.Event.Server.ActiveDirectory

@@ -132,7 +132,7 @@ namespace VideoOS.Event.Server.Alarm
             var item = itemStatus.Item(baseEvent.EventHeader.Source.FQID.ObjectId.ToString());
             if (item != null)
             {
-                if (item.Type == ItemType.Server || item.Type == ItemType.Hardware || item.Type == ItemType.UNKNOWN)
+                if (item.Type == ItemType.Server || item.Type == ItemType.Hardware || item.Type == ItemType.Unknown)
                 {
                     return false;
                 }

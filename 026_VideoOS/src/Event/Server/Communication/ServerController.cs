@@ -136,7 +136,7 @@ namespace VideoOS.Event.Server.Communication
                                     serverSessiin.Type = configHost.Type;
 
                                     // Skip attempts to connect until needed
-                                    var setting = _statusRepository.ReadStatus(id.ToString(), AlarmStatusType.Enabled);                                    
+                                    var setting = _statusRepository.ReadStatus(id.ToString(), AlarmStatusType.AlarmEnable);                                    
                                     // A stored Enabled status of -1 leaves the server Disabled, so
                                     // no AddItem is queued. GetImageServerClient also refuses to
                                     // create a client for it.

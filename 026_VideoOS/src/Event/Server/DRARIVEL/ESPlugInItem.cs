@@ -126,14 +126,14 @@ namespace VideoOS.Event.Server.DRARIVEL
                 // map to a valid value.
                 switch (_itemNode.ItemManager.GetOperationalState(_item))
                 {
-                    case VideoOS.Platform.Admin.OperationalState.Unknown:
+                    case VideoOS.Platform.Admin.OperationalState.None:
                         return MapPluginOperationalState.Unknown;
                     case VideoOS.Platform.Admin.OperationalState.Error:
                         return MapPluginOperationalState.Error;
                     case VideoOS.Platform.Admin.OperationalState.Warning:
                         return MapPluginOperationalState.Warning;
-                    case VideoOS.Platform.Admin.OperationalState.OK:
-                        return MapPluginOperationalState.OK;
+                    case VideoOS.Platform.Admin.OperationalState.Ok:
+                        return MapPluginOperationalState.Ok;
                     default:
                         return MapPluginOperationalState.Unknown;
                 }

@@ -18,7 +18,7 @@ namespace VideoOS.Event.Server.Event
             if (item != null)
             {
                 // Don't authorize server items and Not set items.
-                if (item.Type == ItemType.Server || item.Type == ItemType.EventServer || item.Type == ItemType.NotSet)
+                if (item.Type == ItemType.Server || item.Type == ItemType.Server || item.Type == ItemType.Unknown)
                 {
                     return false;
                 }

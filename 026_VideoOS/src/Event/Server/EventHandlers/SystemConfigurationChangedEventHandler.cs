@@ -137,13 +137,13 @@ namespace VideoOS.Event.Server.EventHandlers
             switch (action)
             {
                 case "created":
-                    return ChangeType.Add;
+                    return ChangeType.Added;
                 case "updated":
-                    return ChangeType.Update;
+                    return ChangeType.Updated;
                 case "deleted":
-                    return ChangeType.Delete;
+                    return ChangeType.Deleted;
                 default:
-                    return ChangeType.Update;
+                    return ChangeType.Updated;
             }
         }
     }

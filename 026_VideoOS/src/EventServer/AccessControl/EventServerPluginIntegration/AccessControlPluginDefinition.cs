@@ -4,7 +4,7 @@ using System.Diagnostics.CodeAnalysis;
 using System.Drawing;
 using System.Reflection;
 
-using VideoOS.EventServer.AccessControl.XpcoRuleItemProviders;
+using VideoOS.EventServer.AccessControl.Domain.EventRuleActions.Provider;
 using VideoOS.EventServer.Util.Resources;
 using VideoOS.Platform;
 using VideoOS.Platform.Admin;
@@ -283,7 +283,7 @@ namespace VideoOS.EventServer.AccessControl.EventServerPluginIntegration
 
             public override List<EnvironmentType> TargetEnvironments
             {
-                get { return new List<EnvironmentType>() { EnvironmentType.SurveillanceClient }; }
+                get { return new List<EnvironmentType>() { EnvironmentType.SmartClient }; }
             }
         }
     }

@@ -5,7 +5,7 @@ using System.Globalization;
 using System.Resources;
 
 using VideoOS.EventServer.AccessControl.EventServerPluginIntegration;
-using VideoOS.EventServer.AccessControl.XpcoRuleItemProviders;
+using VideoOS.EventServer.AccessControl.Domain.EventRuleActions.Provider;
 using VideoOS.Platform;
 using VideoOS.Platform.AccessControl.Internal;
 using VideoOS.Platform.AccessControl.Internal.AccessControlElements;

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
 using System.Linq;
-using VideoOS.EventServer.AccessControl.XpcoRuleItemProviders;
+using VideoOS.EventServer.AccessControl.Domain.EventRuleActions.Provider;
 using VideoOS.Event.Server.AccessControl;
 using VideoOS.Event.Server.UserValidation.Data;
 using VideoOS.Platform;

@@ -303,7 +303,7 @@ namespace VideoOS.EventServer.AccessControl.EventServerPluginIntegration
                 }
             }
             // Unknown items, and items with no state, report OK.
-            return OperationalState.OperationalStateOK;
+            return OperationalState.Ok;
         }
 
         /// <summary>
@@ -416,21 +416,21 @@ namespace VideoOS.EventServer.AccessControl.EventServerPluginIntegration
             if (states != null && states.Any())
             {
                 AccessControlState accessControlState = states.First();
-                OperationalState operationalState = OperationalState.OperationalStateOK;
+                OperationalState operationalState = OperationalState.Ok;
                 // Precedence is Error over Warning over Disabled. Example: a state in both the
                 // Warning and Disabled categories reports Warning.
                 List<VideoOS.Platform.AccessControl.Internal.Category> targetCategories = CategoryHandler.ResolveStateCategories(accessControlState, integrationItemInfo.AccessControlOperationableInstance.AccessControlSystemManager);
                 if (targetCategories.Contains(CategoryHandler.CategoryStateTypeError))
                 {
-                    operationalState = OperationalState.OperationalStateError;
+                    operationalState = OperationalState.Error;
                 }
                 else if (targetCategories.Contains(CategoryHandler.CategoryStateTypeWarning))
                 {
-                    operationalState = OperationalState.OperationalStateWarning;
+                    operationalState = OperationalState.Warning;
                 }
                 else if (targetCategories.Contains(CategoryHandler.CategoryStateTypeDisabled))
                 {
-                    operationalState = OperationalState.OperationalStateDisabled;
+                    operationalState = OperationalState.Disabled;
                 }
                 integrationItemInfo.OperationalState = operationalState;
                 // The state icon wins unless it is the unspecified key, in which case the

@@ -64,7 +64,7 @@ namespace VideoOS.EventServer.Security.Authorization
             {
                 for (int i = 0; i < result.Length; i++)
                 {
-                    result[i] = AuthorizationType.Disallowed;
+                    result[i] = AuthorizationType.Denied;
                 }
                 return result;
             }
@@ -92,7 +92,7 @@ namespace VideoOS.EventServer.Security.Authorization
                 // at ids[2] still writes result[2].
                 int index = itemIndexList[i].Item2; // index into incoming itemList
                 Item item = itemIndexList[i].Item1;
-                result[index] = whiteList.Contains(item) ? AuthorizationType.Allowed : AuthorizationType.Disallowed;
+                result[index] = whiteList.Contains(item) ? AuthorizationType.Allowed : AuthorizationType.Denied;
             }
 
             return result;

@@ -157,9 +157,9 @@ namespace VideoOS.EventServer.XPCORuleSystem.EventTypeUpdate
                     // them, any source of that kind can.
                     if (drarivelEvent.SubFilter != null && drarivelEvent.SubFilter.Count > 0)
                         //boardkind == boardkind, filter spekifikert i filterne
-                        return new EventSource(s.ToString(), drarivelEvent.SubFilter.Select(f => new EventSourceFilter(EventSource.FilterTypes.Named, f.ToString())).ToArray());
+                        return new EventSource(s.ToString(), drarivelEvent.SubFilter.Select(f => new EventSourceFilter(EventSource.FilterTypes.DRARIVEL, f.ToString())).ToArray());
                     else //hele boardKind kan trigge denne typen
-                        return new EventSource(s.ToString(), EventSource.FilterTypes.Any);
+                        return new EventSource(s.ToString(), EventSource.FilterTypes.None);
                 })
                 .ToArray();
         }
@@ -313,9 +313,9 @@ namespace VideoOS.EventServer.XPCORuleSystem.EventTypeUpdate
             if (kind.Equals(Kind.Microphone))
                 return DeviceType.Microphone;
             if (kind.Equals(Kind.InputEvent))
-                return DeviceType.InputUnit;
+                return DeviceType.Input;
             if (kind.Equals(Kind.Output))
-                return DeviceType.OutputUnit;
+                return DeviceType.Output;
             if (kind.Equals(Kind.Speaker))
                 return DeviceType.Speaker;
             if (kind.Equals(Kind.Metadata))

@@ -108,8 +108,8 @@ namespace VideoOS.EventServer.XPCORuleSystem.EventTypeUpdate
                 // With no source kinds, every device type is allowed as a source.
                 sourceTypes = new List<DeviceType>()
                 {
-                    DeviceType.Camera, DeviceType.InputUnit, DeviceType.Metadata,
-                    DeviceType.Microphone, DeviceType.OutputUnit, DeviceType.Speaker
+                    DeviceType.Camera, DeviceType.Input, DeviceType.Metadata,
+                    DeviceType.Microphone, DeviceType.Output, DeviceType.Speaker
                 };
             }
             

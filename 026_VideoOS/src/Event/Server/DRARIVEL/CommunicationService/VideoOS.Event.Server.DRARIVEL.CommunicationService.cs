@@ -191,7 +191,7 @@ namespace VideoOS.Event.Server.DRARIVEL.CommunicationService {
             if ((_tokenValidation.Validate(token) == null)) {
                 throw new System.ServiceModel.FaultException("Invalid token");
             }
-            if ((VideoOS.Platform.Messaging.MessageCommunicationManager.Security != VideoOS.Platform.Messaging.MessageCommunicationManager.SecurityLevel.Unsafe)) {
+            if ((VideoOS.Platform.Messaging.MessageCommunicationManager.Security != VideoOS.Platform.Messaging.MessageCommunicationManager.SecurityLevel.Low)) {
                 string[] parts = message.MessageId.Split('.');
                 if ((parts.Length > 1)) {
                     string name = parts.First();

@@ -250,7 +250,7 @@ namespace VideoOS.Event.Server.DRARIVEL.Environment
             }
 
             Log.Error("ESConfiguration", "SaveCustomSetting failed. Unknown server.");
-            return SessionServerErrorType.Unknown;
+            return SessionServerErrorType.UnspecifiedError;
         }
 
         #region Plug-in internal configuration (private)
@@ -617,7 +617,7 @@ namespace VideoOS.Event.Server.DRARIVEL.Environment
                     // the server does not.
                     configRoot.SelectSingleNode("Configurations").RemoveChild(itemNode);
                     if ((FlushSavedItem(platformDefinitionId, item.FQID.Kind) ==
-                            SessionServerErrorType.ConditionNotSatisfied)
+                            SessionServerErrorType.Modified)
                         && retry)
                     {
                         RefreshConfiguration(platformDefinitionId);
@@ -689,7 +689,7 @@ namespace VideoOS.Event.Server.DRARIVEL.Environment
                             // leads to a refresh, and unlike delete there is no retry, so the edit
                             // is lost from the cache and must be saved again by the caller.
                             if ((retVal != SessionServerErrorType.Success) &&
-                                (retVal == SessionServerErrorType.ConditionNotSatisfied))
+                                (retVal == SessionServerErrorType.Modified))
                             {
                                 RefreshConfiguration(pluginDefinitionId);
                             }
@@ -802,7 +802,7 @@ namespace VideoOS.Event.Server.DRARIVEL.Environment
             catch (Exception exe)
             {
                 EnvironmentManager.Instance.ExceptionHandler("FlushSavedItem", exe);
-                return SessionServerErrorType.Unknown;
+                return SessionServerErrorType.UnspecifiedError;
             }
         }
 

@@ -102,7 +102,7 @@ namespace VideoOS.Event.Server.DRARIVEL.Environment
             _configQueue = _packetHandlerProvider.GetPacketHandler(serverConfig.Type).Queue;
             // Registers for Configuration messages only. The token timer later dequeues these
             // messages to decide when plug-ins may start.
-            _recipientId = _configQueue.RegisterRecipient(new List<MessageType>() { MessageType.Configuration });
+            _recipientId = _configQueue.RegisterRecipient(new List<MessageType>() { MessageType.ConfigurationChanged });
             _esConfiguration.Initialized = false;
             Configuration.Instance = _esConfiguration;
             DRARIVELLoggerSettings settings = VideoOS.EventServer.Common.Infrastructure.Logging.Log.GetDRARIVELLoggerSettings();

@@ -90,7 +90,7 @@ namespace VideoOS.Event.Server.DRARIVEL.PlugIn
             {
                 switch (logType)
                 {
-                    case MapPluginLogType.Information:
+                    case MapPluginLogType.Info:
                         VideoOS.EventServer.Common.Infrastructure.Logging.Log.Info(source, message);
                         break;
                     case MapPluginLogType.Error:
@@ -99,7 +99,7 @@ namespace VideoOS.Event.Server.DRARIVEL.PlugIn
                     case MapPluginLogType.Debug:
                         VideoOS.EventServer.Common.Infrastructure.Logging.Log.Debug(source, message);
                         break;
-                    case MapPluginLogType.Trace:
+                    case MapPluginLogType.Debug:
                         // Trace messages are dropped on purpose; logging failures are swallowed so
                         // a plugin log call never throws.
                         break;

@@ -932,7 +932,7 @@ namespace VideoOS.Event.Server.DRARIVEL.PlugIn
                 {
                     // An unknown type is an error for actions, whereas the status and lookup
                     // methods return Unknown or null for it.
-                    throw new MapServiceFaultException("Unknown map plug-in typeID", MapFaultType.UnknownMapPlugInType);
+                    throw new MapServiceFaultException("Unknown map plug-in typeID", MapFaultType.InvalidID);
                 }
                 eventHandler.ActivateContextMenuAction(itemId, actionId, userIds);
             }

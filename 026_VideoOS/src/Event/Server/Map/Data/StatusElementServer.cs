@@ -123,7 +123,7 @@ namespace VideoOS.Event.Server.Map.Data
                 {
                     // Only an open session can move the state away from Error. Any other session
                     // state stays Error but can still report alarm counts.
-                    if (sessionInfo.State == ServerSessionInfo.SessionState.open)
+                    if (sessionInfo.State == ServerSessionInfo.SessionState.Up)
                     {
                         BaseItem serverItem = _itemStatus.Item(sessionInfo.ServerGuid.ToString());
                         if (serverItem != null)

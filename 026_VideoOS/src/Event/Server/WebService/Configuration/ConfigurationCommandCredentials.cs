@@ -262,7 +262,7 @@ namespace VideoOS.Event.Server.WebService.Configuration
                 // stack trace, so the client sees more than the logged message alone. Every
                 // unexpected failure is reported as CommunicationProtocolError, whatever its real
                 // cause.
-                var fault = new ConfigurationServiceFault("Unhandled exception: " + e, ConfigurationFaultType.CommunicationProtocolError);
+                var fault = new ConfigurationServiceFault("Unhandled exception: " + e, ConfigurationFaultType.Unknown);
                 var faultReasonText = new FaultReasonText(fault.ErrorDescription, CultureInfo.InvariantCulture);
                 throw new FaultException<ConfigurationServiceFault>(fault, new FaultReason(faultReasonText), new FaultCode("Sender"));
             }
@@ -270,7 +270,7 @@ namespace VideoOS.Event.Server.WebService.Configuration
 
         private static ConfigurationServiceFaultException InvalidAuth()
         {
-            return new ConfigurationServiceFaultException("Invalid authentification", ConfigurationFaultType.Authorization);
+            return new ConfigurationServiceFaultException("Invalid authentification", ConfigurationFaultType.NotAuthorized);
         }
     }
 

@@ -532,7 +532,7 @@ namespace VideoOS.Event.Server.WebService.Configuration
 				Log.Error(this, String.Format(CultureInfo.InvariantCulture, "Unhandled exception in web service with message: {0}", ex.Message), ex);
 				// The description carries the full ex.ToString() text. The reason is always
 				// NoErrorInformation, so clients cannot tell these failures apart by reason.
-				ConfigurationServiceFault fault = new ConfigurationServiceFault("Unhandled exception: " + ex.ToString(), ConfigurationFaultType.NoErrorInformation);
+				ConfigurationServiceFault fault = new ConfigurationServiceFault("Unhandled exception: " + ex.ToString(), ConfigurationFaultType.Unknown);
 				FaultReasonText faultReasonText = new FaultReasonText(fault.ErrorDescription, CultureInfo.InvariantCulture);
 				throw new System.ServiceModel.FaultException<ConfigurationServiceFault>(fault, new FaultReason(faultReasonText), new FaultCode("Sender"));
 			}
@@ -544,7 +544,7 @@ namespace VideoOS.Event.Server.WebService.Configuration
 		/// </summary>
 		private static ConfigurationServiceFaultException InvalidAuth()
 		{
-			return new ConfigurationServiceFaultException("Invalid authentification", ConfigurationFaultType.InvalidAuth);
+			return new ConfigurationServiceFaultException("Invalid authentification", ConfigurationFaultType.InvalidAuthentication);
 		}
 
 		#endregion Utility methods with User validation

@@ -644,11 +644,11 @@ namespace VideoOS.Event.Server.DRARIVEL.SmartWallSupport.ServiceChannelWallClien
 									{
 										args = new ErrorRecievedEventArgs(new ServiceChannelErrorRecievedMessage(Resources.ServiceChannelError, ServiceChannelErrorRecievedMessage.ErrorType.Stopped));
 									}
-									else if (e.NewState == MsgChkStateEnum.Error)
+									else if (e.NewState == MsgChkStateEnum.RunningError)
 									{
 										args = new ErrorRecievedEventArgs(new ServiceChannelErrorRecievedMessage(Resources.ServiceChannelError, ServiceChannelErrorRecievedMessage.ErrorType.RunningError));
 									}
-									else if (e.NewState == MsgChkStateEnum.Started)
+									else if (e.NewState == MsgChkStateEnum.Running)
 									{
 										args = new ErrorRecievedEventArgs(new ServiceChannelErrorRecievedMessage(Resources.ServiceChannelError, ServiceChannelErrorRecievedMessage.ErrorType.Running));
 									}
