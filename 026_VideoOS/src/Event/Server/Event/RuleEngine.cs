@@ -840,25 +840,4 @@ using AccessControlManager = VideoOS.EventServer.AccessControl.Plugin.AccessCont
             _items = Configuration.Instance.GetItemConfigurations(AnalyticsPluginId, null, AnalyticsKind);
         }
     }
-
-    /// <summary>
-    /// Base class for actions. Used in rule engine 
-    /// </summary>
-    /// <typeparam name="T"></typeparam>
-    public abstract class RuleActionBase<T>
-    {
-        /// <summary>
-        /// Execute an action
-        /// </summary>
-        /// <param name="data">Dataelement</param>
-        /// <returns>Errors</returns>
-        public abstract ICollection<string> Execute(T data);
-    }
-
-    /// <summary>
-    /// Base class for ActionBase with a BaseEvent as DataType.
-    /// </summary>
-    public abstract class EventRuleActionBase : RuleActionBase<BaseEvent>
-    {
-    }
 }
