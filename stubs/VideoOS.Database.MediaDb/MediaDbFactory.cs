@@ -61,7 +61,7 @@ namespace VideoOS.Database
         }
 
         /// <summary>The in-process server: its attached banks (folder -> id), the storage configurations applied to them,
-        /// its event queue and the stickers' generation.</summary>
+        /// the certificate it signs with, its event queue and the stickers' generation.</summary>
         private sealed class Server : IServer
         {
             public readonly Dictionary<string, string> Banks = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
@@ -80,7 +80,13 @@ namespace VideoOS.Database
 
             public void Start(string configuration, IValidateTokenHandler validateTokenHandler) => Started = true;
 
-            public void Stop() => Started = false;
+            /// <summary>Stops serving; the recorder adds its banks again when it starts the server again.</summary>
+            public void Stop()
+            {
+                Started = false;
+                lock (Banks) Banks.Clear();
+                lock (Configurations) Configurations.Clear();
+            }
 
             public void Dispose() => Stop();
 
