@@ -345,7 +345,8 @@ namespace VideoOS.Database
                             }
                             if (moved.Count == 0)
                                 continue;
-                            string destination = Path.Combine(link.DestinationBank, Path.GetFileName(source));
+                            string destination = _server.TableFolders(link.DestinationBank).FirstOrDefault(f => Store.ReadInfo(f).TryGetValue("archiveof", out var a) && a == tableName)
+                                ?? Path.Combine(link.DestinationBank, tableName + "_" + DateTime.UtcNow.Ticks.ToString(System.Globalization.CultureInfo.InvariantCulture));
                             Directory.CreateDirectory(destination);
                             info["archiveof"] = tableName;
                             Store.WriteInfo(destination, info);
@@ -410,11 +411,13 @@ namespace VideoOS.Database
                     throw new TableException("No such table: " + source);
                 if (string.Equals(Path.GetFullPath(source), Path.GetFullPath(destination), StringComparison.OrdinalIgnoreCase))
                     return;
+                if (Directory.Exists(destination))
+                    throw new TableException("The destination bank holds a table of that name: " + destination);
                 Store.Io(() =>
                 {
                     Directory.CreateDirectory(destination);
                     foreach (string file in Directory.GetFiles(source))
-                        File.Copy(file, Path.Combine(destination, Path.GetFileName(file)), true);
+                        File.Copy(file, Path.Combine(destination, Path.GetFileName(file)));
                     Directory.Delete(source, true);
                 });
             }
