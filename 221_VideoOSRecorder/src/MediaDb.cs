@@ -168,7 +168,7 @@ namespace VideoOS.Recorder
             try
             {
                 channel.Connection.AddBank(bankPath, bankId.ToString());
-                if (config != null)
+                if (config?.RecordingStorage != null)
                 {
                     foreach (var configuration in MediaDbConfigurationWriter.GetDatabaseConfiguration(config.RecordingStorage, config.ArchiveStorages))
                         channel.Connection.ApplyStorageConfiguration(configuration);
