@@ -29,7 +29,7 @@ namespace VideoOS.EventServer.Communication.AccessControl
         /// caller then gets that exception instead of an AggregationResult, even if calls to
         /// earlier servers were already started.
         /// </summary>
-        private AccessControlClient GetClient(ServerId serverId)
+        protected AccessControlClient GetClient(ServerId serverId)
         {
             var client = _manager.GetClient(serverId);
             if (client == null)
@@ -632,7 +632,7 @@ namespace VideoOS.EventServer.Communication.AccessControl
         /// first MoveNext is ignored, so an empty sequence gets past it. Only as many items as
         /// needed are read. For example, for [A, B, C] it stops after reading B.
         /// </summary>
-        private static void CheckAtMostOneServer(IEnumerable<ServerId> serverIds)
+        protected static void CheckAtMostOneServer(IEnumerable<ServerId> serverIds)
         {
             using (var enumerator = serverIds.GetEnumerator())
             {

@@ -86,7 +86,7 @@ namespace VideoOS.EventServer.Communication.AccessControl
             }
         }
 
-        private static AccessControlClient CreateAccessControlClient(ServerId serverId, TimeSpan requestTimeout)
+        private AccessControlClient CreateAccessControlClient(ServerId serverId, TimeSpan requestTimeout)
         {
             VideoOS.Platform.Configuration config = VideoOS.Platform.Configuration.Instance;
 
@@ -104,7 +104,7 @@ namespace VideoOS.EventServer.Communication.AccessControl
                 // The version is passed to the factory along with the address, so the client can
                 // be matched to what that event server runs.
                 Version version = ServerReceiver.GetEventServerVersion2(serviceUriInfos[0]);
-                var client = AccessControlClientFactory.Create(serverId, version, new Uri(serviceUriInfos[0].UriArray[0]), requestTimeout);
+                var client = CreateAccessControlClient(serverId, version, new Uri(serviceUriInfos[0].UriArray[0]), requestTimeout);
                 return client;
             }
             catch (CommunicationDRARIVELException cmipEx)
@@ -113,6 +113,15 @@ namespace VideoOS.EventServer.Communication.AccessControl
                 // ServiceNotRegisteredException, with the original kept as the inner exception.
                 throw new ServiceNotRegisteredException("Error retrieving registered services", cmipEx);
             }
+        }
+
+        /// <summary>
+        /// Creates the client for the event server found at the address; a server process with its own clients (the mobile
+        /// server) overrides it.
+        /// </summary>
+        protected virtual AccessControlClient CreateAccessControlClient(ServerId serverId, Version eventServerVersion, Uri uri, TimeSpan requestTimeout)
+        {
+            return AccessControlClientFactory.Create(serverId, eventServerVersion, uri, requestTimeout);
         }
 
         // Cache of access control clients. ServerId -> (requestTimeout -> AccesssControlClient)
