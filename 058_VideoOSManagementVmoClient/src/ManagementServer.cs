@@ -33,6 +33,7 @@ namespace VideoOS.Management.VmoClient
             _metadataObjectDefinitions = new MetadataObjectDefinitionCollection(LoadMetadataObjectDefinitions, this, false);
             _metadataSearchNamespaces = new MetadataSearchNamespaceCollection(LoadMetadataSearchNamespaces, this, false);
             AudioMessages = new AudioMessageCollection(LoadAudioMessages, this, false);
+            DetectedDeviceInformationObjects = new DetectedDeviceInfoCollection(LoadDetectedDeviceInformationObjects, this, false);
             Rules = new RuleCollection(LoadRules, this, false);
             VideoWalls = new VideoWallCollection(LoadVideoWalls, this, false);
             UserDefinedEvents = new UserDefinedEventCollection(LoadUserDefinedEvents, this, false);
@@ -1384,6 +1385,10 @@ namespace VideoOS.Management.VmoClient
 
         public AudioMessageCollection AudioMessages { get; private set; }
 
+        public DetectedDeviceInfoCollection DetectedDeviceInformationObjects { get; private set; }
+
+        public AutoDetectConfiguration AutoDetectConfiguration => Repositories.GetObjectById<AutoDetectConfiguration>(AutoDetectConfiguration.ConfigurationId);
+
         public VideoWallCollection VideoWalls { get; private set; }
 
         public UserDefinedEventCollection UserDefinedEvents { get; private set; }
@@ -1454,6 +1459,11 @@ namespace VideoOS.Management.VmoClient
         private AudioMessage[] LoadAudioMessages(bool refreshCachedObjects)
         {
             return Repositories.GetObjectsByParentId<ManagementServer, AudioMessage>(Id, refreshCachedObjects);
+        }
+
+        private DetectedDeviceInfo[] LoadDetectedDeviceInformationObjects(bool refreshCachedObjects)
+        {
+            return Repositories.GetObjectsByParentId<ManagementServer, DetectedDeviceInfo>(Id, refreshCachedObjects);
         }
 
         private Rule[] LoadRules(bool refreshCachedObjects)

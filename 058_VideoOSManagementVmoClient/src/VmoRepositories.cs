@@ -176,6 +176,9 @@ namespace VideoOS.Management.VmoClient
             repositories.Add(typeof(MetadataSearchPath), new GenericRepository<MetadataSearchPath>(owner));
             repositories.Add(typeof(MetadataSearchNamespace), new GenericRepository<MetadataSearchNamespace>(owner));
             repositories.Add(typeof(MetadataProperty), new GenericRepository<MetadataProperty>(owner));
+            repositories.Add(typeof(DetectedDeviceInfo), new GenericRepository<DetectedDeviceInfo>(owner));
+            repositories.Add(typeof(AutoDetectConfiguration), new GenericRepository<AutoDetectConfiguration>(owner));
+            repositories.Add(typeof(DetectedDeviceCredentials), new GenericRepository<DetectedDeviceCredentials>(owner));
 
             return repositories;
         }

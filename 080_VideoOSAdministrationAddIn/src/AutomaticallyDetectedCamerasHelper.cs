@@ -16,6 +16,7 @@ using VideoOS.Common.Integration.HardwareSetup;
 using VideoOS.Management.VmoClient;
 using VideoOS.Utilities.Validation;
 using VideoOS.Administration.WpfControls;
+using VideoOS.Administration.WpfControls.Devices.AutomaticallyDetectedDevices;
 
 namespace VideoOS.Administration.AddIn
 {

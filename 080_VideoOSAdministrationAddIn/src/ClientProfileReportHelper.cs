@@ -66,7 +66,7 @@ namespace VideoOS.Administration.AddIn
             var viewItemInfoByViewName = new Dictionary<string, List<string>>();
             
             //reading XML configuration
-            var disabledViewLayoutsId = OptionId.RetiredDisabledViewLayoutsOptionId.ToString();
+            var disabledViewLayoutsId = OptionId.ViewsLayoutsDisabledString.ToString();
             ClientProfileSetting disabledLayouts = null;
             var clientProfileSettings = ClientProfileSettings.GetFromXml(clientProfile.SettingsXml);
 

@@ -3,6 +3,7 @@ using System.Collections.Concurrent;
 using System.Collections.ObjectModel;
 using System.Drawing;
 using System.Linq;
+using VideoOS.Administration.WpfControls.Devices.AutomaticallyDetectedDevices;
 using VideoOS.Management.VmoClient;
 
 namespace VideoOS.Administration.AddIn

@@ -9,6 +9,7 @@ using System.Windows.Forms.Integration;
 using Infragistics.Win.UltraWinDock;
 using VideoOS.Administration.Client;
 using VideoOS.Administration.WpfControls;
+using VideoOS.Administration.WpfControls.Devices.AutomaticallyDetectedDevices;
 using VideoOS.Common.Controls;
 using VideoOS.Common.Integration;
 using VideoOS.Common.Integration.Configuration;

@@ -36,7 +36,7 @@ namespace VideoOS.Administration.AddIn
         /// The setting key is the enum member's name.
         /// </summary>
         private readonly string _viewLayoutDisabledSettingKey =
-            Enum.GetName(typeof(OptionId), OptionId.ViewLayoutDisabled);
+            Enum.GetName(typeof(OptionId), OptionId.ViewsLayoutsDisabledString);
 
         public UserControlClientProfileViewLayouts()
         {

@@ -3,8 +3,8 @@ using VideoOS.Common.Integration.Configuration;
 namespace VideoOS.Administration.Client
 {
 	/// <summary>
-	/// Base of the tab pages of recorders, hardware, devices and device groups; it keeps the devices
-	/// and device groups it was last offered.
+	/// Base of the tab pages of recorders, hardware, devices and device groups; it keeps the devices,
+	/// hardware and device groups it was last offered.
 	/// </summary>
 	public class TabPluginUserControlRecorder : TabPluginUserControl, ITabPluginUserControlRecorder
 	{
@@ -12,11 +12,14 @@ namespace VideoOS.Administration.Client
 
 		public Device[] Devices { get; set; }
 
+		public IPHardware[] Hardware { get; set; }
+
 		public DeviceGroup[] DeviceGroups { get; set; }
 
 		public virtual bool AcceptControls(Device[] devices, IPHardware[] hardware, Recorder[] recorders, DeviceGroup[] deviceGroups)
 		{
 			Devices = devices;
+			Hardware = hardware;
 			DeviceGroups = deviceGroups;
 			return true;
 		}

@@ -241,15 +241,15 @@ namespace VideoOS.Administration.AddIn.RecorderAddIn.ChangeHardwarePassword
             // the content error rather than the length error.
             switch (result)
             {
-                case PasswordValidationResult.NoDigit:
+                case PasswordValidationResult.NeedsDigits:
                     return EditHardware.EditHardwareResources.InlineErrorAtLeastOneDigit;
-                case PasswordValidationResult.NoLowerCase:
+                case PasswordValidationResult.NeedsLowercase:
                     return EditHardware.EditHardwareResources.InlineErrorMustContainLowercase;
-                case PasswordValidationResult.NoUpperCase:
+                case PasswordValidationResult.NeedsUppercase:
                     return EditHardware.EditHardwareResources.InlineErrorMustContainUppercase;
-                case PasswordValidationResult.UnsupportedCharacter:
+                case PasswordValidationResult.UsesForbiddenCharacter:
                     return EditHardware.EditHardwareResources.InlineErrorUnsupportedCharacter;
-                case PasswordValidationResult.NoSpecialCharacter:
+                case PasswordValidationResult.MissingRequiredCharacter:
                     return EditHardware.EditHardwareResources.InlineErrorAtLeastOneSymbol;
                 case PasswordValidationResult.Success:
                 default:
