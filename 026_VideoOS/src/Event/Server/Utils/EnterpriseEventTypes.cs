@@ -101,7 +101,7 @@ namespace VideoOS.Event.Server.Utils
         /// <param name="type">String describing a event type from configuration xml</param>
         /// <param name="subType">Returns a integer for corresponding subtype of returned VMS type</param>
         /// <returns>VMS item type</returns>
-        public static VideoOS.Event.Server.Items.ItemType ConvertToItemType(string type,out int subType)
+        public static VideoOS.EventServer.Common.Domain.Items.ItemType ConvertToItemType(string type,out int subType)
         {
             if (string.IsNullOrEmpty(type))
             {
@@ -116,13 +116,13 @@ namespace VideoOS.Event.Server.Utils
                 // "manual".
                 case "output":
                     subType = 0;
-                    return VideoOS.Event.Server.Items.ItemType.Output;
+                    return VideoOS.EventServer.Common.Domain.Items.ItemType.Output;
                 case "manual":
                     subType = 1;
-                    return VideoOS.Event.Server.Items.ItemType.Input;
+                    return VideoOS.EventServer.Common.Domain.Items.ItemType.Input;
                 default:
                     subType = 0;
-                    return VideoOS.Event.Server.Items.ItemType.Input;
+                    return VideoOS.EventServer.Common.Domain.Items.ItemType.Input;
             }
         }
     }

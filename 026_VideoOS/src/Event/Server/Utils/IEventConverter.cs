@@ -1,7 +1,7 @@
 extern alias Integration;
 using Integration::VideoOS.Event.Server.Utils;
 using System.Collections.Generic;
-using VideoOS.Event.Server.Items;
+using VideoOS.EventServer.Common.Domain.Items;
 using VideoOS.Platform.Data;
 
 namespace VideoOS.Event.Server.Utils

@@ -8,7 +8,7 @@ using System.Runtime.Serialization;
 using System.ServiceModel;
 using VideoOS.Event.Server.Event;
 using VideoOS.EventServer.Common.Cache;
-using VideoOS.Event.Server.Items;
+using VideoOS.EventServer.Common.Domain.Items;
 using VideoOS.Event.Server.UserValidation;
 using VideoOS.Event.Server.Utils;
 using Integration::VideoOS.Event.Server.Utils;
