@@ -3,10 +3,9 @@ using VideoOS.EventServer.Common.Infrastructure;
 using VideoOS.EventServer.Common.Infrastructure.Logging;
 using VideoOS.Platform;
 using VideoOS.Platform.Data;
-using xxBookmark = VideoOS.WebService.Common.ServerCommandService.Bookmark;
-using xxBookmarkReference = VideoOS.WebService.Common.ServerCommandService.BookmarkReference;
-using xxMediaDeviceType = VideoOS.WebService.Common.ServerCommandService.MediaDeviceType;
-using xxTimeDuration = VideoOS.WebService.Common.ServerCommandService.TimeDuration;
+using xxBookmark = VideoOS.Shared.ServerAPI.Bookmark;
+using xxBookmarkReference = VideoOS.Shared.ServerAPI.BookmarkReference;
+using xxMediaDeviceType = VideoOS.Shared.ServerAPI.MediaDeviceType;
 using Kind = VideoOS.Platform.Kind;
 
 namespace VideoOS.Event.Server.DRARIVEL.Environment
@@ -118,9 +117,8 @@ namespace VideoOS.Event.Server.DRARIVEL.Environment
             if (commandService == null)
                 return null;
             xxMediaDeviceType[] xxmdtypes = DeviceType2SMS(kinds);
-            xxTimeDuration timelimit = new xxTimeDuration();
             // The time limit is given in microseconds; 5,000,000 means five seconds.
-            timelimit.MicroSeconds = timeLimitUSec;
+            TimeSpan timelimit = TimeSpan.FromTicks(timeLimitUSec * TimeSpan.TicksPerMillisecond / 1000);
             xxBookmark[] res = commandService.BookmarkSearchTime(time, timelimit, countLimit, xxmdtypes, FQIDToDeviceId(fqids),
                 optUsers, optSearchStr);
             _commandServiceProvider.ReleaseCommandService(serverIdResolved, commandService);
@@ -160,8 +158,7 @@ namespace VideoOS.Event.Server.DRARIVEL.Environment
             if (commandService == null)
                 return null;
             xxMediaDeviceType[] xxmdtypes = DeviceType2SMS(kinds);
-            xxTimeDuration timelimit = new xxTimeDuration();
-            timelimit.MicroSeconds = timeLimitUSec;
+            TimeSpan timelimit = TimeSpan.FromTicks(timeLimitUSec * TimeSpan.TicksPerMillisecond / 1000);
             xxBookmark[] res = commandService.BookmarkSearchTime(time, timelimit, countLimit, xxmdtypes, FQIDToDeviceId(fqids),
                 optUsers, optSearchStr, searchHeader, searchDescription, searchReference, searchUser, headerFilter, descriptionFilter);
             _commandServiceProvider.ReleaseCommandService(serverIdResolved, commandService);
@@ -199,8 +196,7 @@ namespace VideoOS.Event.Server.DRARIVEL.Environment
             if (commandService == null)
                 return null;
             xxMediaDeviceType[] xxmdtypes = DeviceType2SMS(kinds);
-            xxTimeDuration timelimit = new xxTimeDuration();
-            timelimit.MicroSeconds = timeLimitUSec;
+            TimeSpan timelimit = TimeSpan.FromTicks(timeLimitUSec * TimeSpan.TicksPerMillisecond / 1000);
             xxBookmark[] res = commandService.BookmarkSearchFromBookmark(fromBookmarkFQID.ObjectId, timelimit, countLimit, xxmdtypes,
                 FQIDToDeviceId(fqids), optUsers, optSearchStr);
             _commandServiceProvider.ReleaseCommandService(serverId, commandService);
@@ -239,8 +235,7 @@ namespace VideoOS.Event.Server.DRARIVEL.Environment
             if (commandService == null)
                 return null;
             xxMediaDeviceType[] xxmdtypes = DeviceType2SMS(kinds);
-            xxTimeDuration timelimit = new xxTimeDuration();
-            timelimit.MicroSeconds = timeLimitUSec;
+            TimeSpan timelimit = TimeSpan.FromTicks(timeLimitUSec * TimeSpan.TicksPerMillisecond / 1000);
             xxBookmark[] res = commandService.BookmarkSearchFromBookmark(fromBookmarkFQID.ObjectId, timelimit, countLimit, xxmdtypes,
                 FQIDToDeviceId(fqids), optUsers, optSearchStr, searchHeader, searchDescription, searchReference, searchUser, headerFilter, descriptionFilter);
             _commandServiceProvider.ReleaseCommandService(serverId, commandService);
