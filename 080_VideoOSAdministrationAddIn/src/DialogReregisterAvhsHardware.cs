@@ -6,6 +6,7 @@ using System.Globalization;
 using System.IO;
 using System.Threading;
 using System.Windows.Forms;
+using Microsoft.Extensions.Logging;
 using VideoOS.Administration.AddIn.Properties;
 using VideoOS.Administration.Client;
 using VideoOS.Administration.Controls;

@@ -7,6 +7,7 @@ using VideoOS.Common.Integration.Definition;
 using VideoOS.Administration.Client;
 using System.Diagnostics.CodeAnalysis;
 using System.Globalization;
+using Microsoft.Extensions.Logging;
 using Infragistics.Win.UltraWinTree;
 
 namespace VideoOS.Administration.AddIn

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using Microsoft.Extensions.Logging;
 using VideoOS.Administration.Client;
 using VideoOS.Common.Integration.Rule;
 using VideoOS.Management.Common;

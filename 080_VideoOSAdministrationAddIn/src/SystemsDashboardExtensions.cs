@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using Microsoft.Extensions.Logging;
 using VideoOS.Administration.AddIn.Properties;
 using VideoOS.Administration.Controls;
 using VideoOS.Management.Common;

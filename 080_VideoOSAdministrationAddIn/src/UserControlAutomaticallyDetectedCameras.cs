@@ -6,6 +6,7 @@ using System.ComponentModel;
 using System.Data;
 using System.Linq;
 using System.Windows.Forms.Integration;
+using Microsoft.Extensions.Logging;
 using Infragistics.Win.UltraWinDock;
 using VideoOS.Administration.Client;
 using VideoOS.Administration.WpfControls;

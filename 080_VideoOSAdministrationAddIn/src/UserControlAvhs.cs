@@ -24,6 +24,7 @@ using System.ServiceModel.Security;
 using System.Net;
 using System.Threading;
 using System.Threading.Tasks;
+using Microsoft.Extensions.Logging;
 
 namespace VideoOS.Administration.AddIn
 {

@@ -7,6 +7,7 @@ using System.Drawing;
 using System.Globalization;
 using System.Threading;
 using System.Windows.Forms;
+using Microsoft.Extensions.Logging;
 using Infragistics.Win.UltraWinTree;
 using VideoOS.Administration.Client;
 using VideoOS.Common;
@@ -404,7 +405,7 @@ namespace VideoOS.Administration.AddIn
         {
             // The state object is always the file name passed by SaveReport.
             var fileName = (string)o;
-            App.Logger.LogInfo("Call Process.Start(...) to show report: {0}", fileName);
+            App.Logger.LogInformation("Call Process.Start(...) to show report: {0}", fileName);
             try
             {
                 // Passing the file to explorer.exe opens it with whatever program Windows
@@ -421,7 +422,7 @@ namespace VideoOS.Administration.AddIn
                 App.Logger.LogError("Call Process.Start(...) failed: {0}", ex.ToString());
                 throw;
             }
-            App.Logger.LogInfo("Process.Start(...) returned from showing report");
+            App.Logger.LogInformation("Process.Start(...) returned from showing report");
         }
 
         /// <summary>

@@ -10,6 +10,7 @@ using System.Text.RegularExpressions;
 using System.Threading;
 using System.Windows.Forms;
 using System.Security.Cryptography;
+using Microsoft.Extensions.Logging;
 
 using VideoOS.Administration.AddIn.ConfigReports;
 using VideoOS.Administration.AddIn.PlatformAddIn;

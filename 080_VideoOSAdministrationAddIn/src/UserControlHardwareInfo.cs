@@ -6,6 +6,7 @@ using System.Globalization;
 using System.IO;
 using System.Text.RegularExpressions;
 using System.Windows.Forms;
+using Microsoft.Extensions.Logging;
 using Infragistics.Win.Misc;
 using Infragistics.Win.UltraWinEditors;
 using VideoOS.Administration.Client;

@@ -14,6 +14,7 @@ using VideoOS.Common.Controls;
 using VideoOS.Administration.Controls;
 
 using System.Windows.Forms;
+using static Microsoft.Extensions.Logging.LoggerExtensions;
 
 namespace VideoOS.Administration.AddIn
 {

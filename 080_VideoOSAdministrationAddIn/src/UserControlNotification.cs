@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Forms;
+using Microsoft.Extensions.Logging;
 
 using Infragistics.Win.Misc;
 using Infragistics.Win.UltraWinDock;

@@ -4,6 +4,7 @@ using System.Collections.ObjectModel;
 using System.Diagnostics.CodeAnalysis;
 using System.Globalization;
 using System.Windows.Forms;
+using Microsoft.Extensions.Logging;
 using Infragistics.Shared;
 using Infragistics.Win.UltraWinToolbars;
 using Infragistics.Win.UltraWinTree;

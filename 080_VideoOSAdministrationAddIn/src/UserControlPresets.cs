@@ -12,6 +12,7 @@ using System.Drawing;
 using System.Windows.Forms;
 using System.Globalization;
 using System.Web.Services.Protocols;
+using Microsoft.Extensions.Logging;
 using VideoOS.Administration.AddIn.Properties;
 using VideoOS.Common.Integration.Definition;
 using VideoOS.Vms.Utilities;

@@ -13,6 +13,7 @@ using System.Runtime.InteropServices;
 using Infragistics.Win;
 using System.Globalization;
 using System.Security.Cryptography;
+using Microsoft.Extensions.Logging;
 using VideoOS.Common.Controls;
 using VideoOS.Management.VmoClient;
 using VideoOS.Common.Integration.Configuration;

@@ -5,6 +5,7 @@ using System.Drawing;
 using System.Globalization;
 using System.Linq;
 using System.Windows.Forms;
+using Microsoft.Extensions.Logging;
 
 using Infragistics.Win.UltraWinDataSource;
 using Infragistics.Win.UltraWinGrid;

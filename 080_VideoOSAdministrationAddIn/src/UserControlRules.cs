@@ -4,6 +4,7 @@ namespace VideoOS.Administration.AddIn
     using System.ComponentModel;
     using System.Diagnostics.CodeAnalysis;
     using System.Windows.Forms;
+    using Microsoft.Extensions.Logging;
     using Infragistics.Win;
     using Infragistics.Win.UltraWinToolbars;
     using Infragistics.Win.UltraWinTree;

@@ -1,8 +1,9 @@
-// Stand-in for Infragistics.Win.UltraWinToolbars: the toolbars manager with its tools (buttons
-// and popup menus, which share their caption and enabled state by key) and the context menus that
-// it gives controls; a click on a menu item raises ToolClick with the manager's tool of that key, and
-// so does a tool's shortcut key pressed in the manager's container unless BeforeShortcutKeyProcessed
-// cancels it.
+// Stand-in for Infragistics.Win.UltraWinToolbars: the toolbars manager with its tools (buttons,
+// state buttons and popup menus, which share their caption and enabled state by key), its toolbars
+// (shown as tool strips in the dock area of their side), the context menus that it gives controls and
+// the popup menus it shows; a click on a menu item or toolbar button raises ToolClick with the
+// manager's tool of that key (a state button toggles first), and so does a tool's shortcut key pressed
+// in the manager's container unless BeforeShortcutKeyProcessed cancels it.
 using System;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
@@ -42,7 +43,32 @@ namespace Infragistics.Win.UltraWinToolbars
         public ToolBase Tool { get; }
     }
 
-    public class SharedProps
+    public enum ToolDisplayStyle
+    {
+        Default,
+        ImageOnlyOnToolbars,
+        TextOnlyInMenus,
+        TextOnlyAlways,
+        ImageAndText
+    }
+
+    public enum StateButtonMenuDisplayStyle
+    {
+        DisplayCheckmark,
+        DisplayToolImage
+    }
+
+    /// <summary>The small images of a tool.</summary>
+    public class AppearancesSmall
+    {
+        public Infragistics.Win.Appearance Appearance { get; set; }
+    }
+
+    public class SharedProps : ToolPropsBase
+    {
+    }
+
+    public class ToolPropsBase
     {
         public string Caption { get; set; }
         public string Category { get; set; }
@@ -54,12 +80,16 @@ namespace Infragistics.Win.UltraWinToolbars
         public bool Visible { get; set; } = true;
         public int MergeOrder { get; set; }
         public object Tag { get; set; }
+        public AppearancesSmall AppearancesSmall { get; } = new AppearancesSmall();
+        public ToolDisplayStyle DisplayStyle { get; set; }
+        public int Priority { get; set; }
     }
 
     // The settings of one instance of a tool on a toolbar or menu.
     public class InstanceProps
     {
         public bool IsFirstInGroup { get; set; }
+        public bool Visible { get; set; } = true;
     }
 
     public abstract class ToolBase
@@ -88,6 +118,18 @@ namespace Infragistics.Win.UltraWinToolbars
         }
     }
 
+    /// <summary>A button that is checked or not; a click toggles it.</summary>
+    public class StateButtonTool : ButtonTool
+    {
+        public StateButtonTool(string key) : base(key)
+        {
+        }
+
+        public bool Checked { get; set; }
+
+        public StateButtonMenuDisplayStyle MenuDisplayStyle { get; set; }
+    }
+
     public class PopupMenuTool : ToolBase
     {
         public PopupMenuTool(string key) : base(key)
@@ -97,7 +139,11 @@ namespace Infragistics.Win.UltraWinToolbars
         public ToolsCollection Tools { get; } = new ToolsCollection();
     }
 
-    public class ToolsCollection : Collection<ToolBase>
+    public class ToolsCollection : ToolsCollectionBase
+    {
+    }
+
+    public class ToolsCollectionBase : Collection<ToolBase>
     {
         public ToolBase this[string key]
         {
@@ -117,6 +163,34 @@ namespace Infragistics.Win.UltraWinToolbars
         }
     }
 
+    /// <summary>A toolbar: instances of the manager's tools, docked on one side of its container.</summary>
+    public class UltraToolbar
+    {
+        public UltraToolbar(string key)
+        {
+            Key = key;
+        }
+
+        public string Key { get; }
+        public string Text { get; set; }
+        public DockedPosition DockedPosition { get; set; } = DockedPosition.Top;
+        public int DockedColumn { get; set; }
+        public int DockedRow { get; set; }
+        public bool IsMainMenuBar { get; set; }
+        public bool Visible { get; set; } = true;
+        public ToolsCollection NonInheritedTools { get; } = new ToolsCollection();
+        public ToolsCollection Tools => NonInheritedTools;
+    }
+
+    public class ToolbarsCollection : Collection<UltraToolbar>
+    {
+        public void AddRange(UltraToolbar[] toolbars)
+        {
+            foreach (var toolbar in toolbars)
+                Add(toolbar);
+        }
+    }
+
     public class UltraToolbarsManager : Component, ISupportInitialize, IMessageFilter
     {
         private ContainerControl _container;
@@ -131,6 +205,12 @@ namespace Infragistics.Win.UltraWinToolbars
         public event BeforeShortcutKeyProcessedEventHandler BeforeShortcutKeyProcessed;
 
         public ToolsCollection Tools { get; } = new ToolsCollection();
+
+        public ToolbarsCollection Toolbars { get; } = new ToolbarsCollection();
+
+        public string SettingsKey { get; set; }
+
+        public Infragistics.Win.DefaultableBoolean AlwaysShowMenusExpanded { get; set; }
 
         public int DesignerFlags { get; set; }
 
@@ -191,25 +271,68 @@ namespace Infragistics.Win.UltraWinToolbars
         /// </summary>
         public void SetContextMenuUltra(Control control, string popupMenuKey)
         {
+            control.ContextMenuStrip = CreatePopupMenu(popupMenuKey);
+        }
+
+        /// <summary>Shows the popup menu tool with that key at a point of the screen.</summary>
+        public void ShowPopup(string popupMenuKey, System.Drawing.Point point)
+        {
+            CreatePopupMenu(popupMenuKey).Show(point);
+        }
+
+        private ContextMenuStrip CreatePopupMenu(string popupMenuKey)
+        {
             var menu = new ContextMenuStrip();
             menu.Opening += (s, e) =>
             {
                 menu.Items.Clear();
-                var popup = (PopupMenuTool)Tools[popupMenuKey];
-                foreach (var instance in popup.Tools)
-                {
-                    var tool = Tools[instance.Key];
-                    var item = new ToolStripMenuItem(tool.SharedProps.Caption ?? tool.Key)
-                    {
-                        Enabled = tool.SharedProps.Enabled,
-                        ToolTipText = tool.SharedProps.ToolTipText
-                    };
-                    item.Click += (sender, args) => ToolClick?.Invoke(this, new ToolClickEventArgs(tool));
-                    menu.Items.Add(item);
-                }
+                foreach (var instance in ((PopupMenuTool)Tools[popupMenuKey]).Tools)
+                    if (instance.InstanceProps.Visible && Tools[instance.Key].SharedProps.Visible)
+                        menu.Items.Add(CreateItem(instance.Key, true));
                 e.Cancel = menu.Items.Count == 0;
             };
-            control.ContextMenuStrip = menu;
+            return menu;
+        }
+
+        /// <summary>
+        /// A menu item or toolbar button of the manager's tool with that key: a popup menu tool opens
+        /// its tools, a state button shows and toggles its check, the others raise ToolClick.
+        /// </summary>
+        internal ToolStripItem CreateItem(string key, bool inMenu)
+        {
+            var tool = Tools[key];
+            ToolStripItem item;
+            if (tool is PopupMenuTool popup)
+            {
+                var dropDown = inMenu ? (ToolStripDropDownItem)new ToolStripMenuItem() : new ToolStripDropDownButton();
+                foreach (var instance in popup.Tools)
+                    if (instance.InstanceProps.Visible && Tools[instance.Key].SharedProps.Visible)
+                        dropDown.DropDownItems.Add(CreateItem(instance.Key, true));
+                item = dropDown;
+            }
+            else
+            {
+                item = inMenu ? (ToolStripItem)new ToolStripMenuItem() : new ToolStripButton();
+                if (tool is StateButtonTool state)
+                {
+                    if (item is ToolStripMenuItem menuItem) menuItem.Checked = state.Checked;
+                    if (item is ToolStripButton button) button.Checked = state.Checked;
+                }
+                item.Click += (sender, args) =>
+                {
+                    if (tool is StateButtonTool state)
+                        state.Checked = !state.Checked;
+                    ToolClick?.Invoke(this, new ToolClickEventArgs(tool));
+                };
+            }
+            item.Text = tool.SharedProps.Caption ?? tool.Key;
+            item.Enabled = tool.SharedProps.Enabled;
+            item.ToolTipText = tool.SharedProps.ToolTipText;
+            item.Image = tool.SharedProps.AppearancesSmall.Appearance?.Image as System.Drawing.Image;
+            if (!inMenu)
+                item.DisplayStyle = tool.SharedProps.DisplayStyle == ToolDisplayStyle.TextOnlyAlways || item.Image == null ? ToolStripItemDisplayStyle.Text
+                    : tool.SharedProps.DisplayStyle == ToolDisplayStyle.ImageAndText ? ToolStripItemDisplayStyle.ImageAndText : ToolStripItemDisplayStyle.Image;
+            return item;
         }
 
         public void BeginInit()
@@ -222,14 +345,36 @@ namespace Infragistics.Win.UltraWinToolbars
     }
 
     /// <summary>
-    /// The area along one side of the manager's container where toolbars dock; it holds no
-    /// toolbar here, so it takes no room.
+    /// The area along one side of the manager's container where toolbars dock: a tool strip of the
+    /// visible toolbars of its side, built when it is first shown; it takes no room without them.
     /// </summary>
     public class UltraToolbarsDockArea : Control
     {
         private DockedPosition dockedPosition;
 
         public UltraToolbarsManager ToolbarsManager { get; set; }
+
+        protected override void OnCreateControl()
+        {
+            base.OnCreateControl();
+            if (ToolbarsManager == null)
+                return;
+            bool vertical = dockedPosition == DockedPosition.Left || dockedPosition == DockedPosition.Right;
+            var strip = new ToolStrip { Dock = DockStyle.Fill, GripStyle = ToolStripGripStyle.Hidden, LayoutStyle = vertical ? ToolStripLayoutStyle.VerticalStackWithOverflow : ToolStripLayoutStyle.HorizontalStackWithOverflow };
+            foreach (var toolbar in ToolbarsManager.Toolbars)
+                if (toolbar.Visible && toolbar.DockedPosition == dockedPosition)
+                    foreach (var instance in toolbar.NonInheritedTools)
+                        if (instance.InstanceProps.Visible && ToolbarsManager.Tools[instance.Key].SharedProps.Visible)
+                        {
+                            if (instance.InstanceProps.IsFirstInGroup && strip.Items.Count > 0)
+                                strip.Items.Add(new ToolStripSeparator());
+                            strip.Items.Add(ToolbarsManager.CreateItem(instance.Key, false));
+                        }
+            if (strip.Items.Count == 0)
+                return;
+            Controls.Add(strip);
+            Size = vertical ? new System.Drawing.Size(strip.PreferredSize.Width, Height) : new System.Drawing.Size(Width, strip.PreferredSize.Height);
+        }
 
         public DockedPosition DockedPosition
         {

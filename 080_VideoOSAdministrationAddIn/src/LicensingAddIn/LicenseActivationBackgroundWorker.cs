@@ -8,6 +8,7 @@ using System.Text;
 using System.Threading;
 using System.Web.Services.Protocols;
 using System.Xml;
+using Microsoft.Extensions.Logging;
 using VideoOS.Administration.Client;
 using VideoOS.Common.Controls;
 using VideoOS.Common.Integration;

@@ -1,6 +1,7 @@
 using System;
 using System.ComponentModel;
 using System.Windows.Forms;
+using Microsoft.Extensions.Logging;
 using VideoOS.Administration.AddIn.Properties;
 using VideoOS.Administration.Client;
 using VideoOS.Administration.Controls;

@@ -4,6 +4,7 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Forms;
+using Microsoft.Extensions.Logging;
 using VideoOS.Administration.AddIn.RecorderAddIn.ChangeHardwarePassword;
 using VideoOS.Administration.AddIn.RecorderAddIn.EditHardware;
 using VideoOS.Administration.Client;

@@ -1,5 +1,6 @@
 using System;
 using System.Windows.Forms;
+using Microsoft.Extensions.Logging;
 using VideoOS.Administration.AddIn.Properties;
 using VideoOS.Common.Controls;
 using VideoOS.Common.Integration;

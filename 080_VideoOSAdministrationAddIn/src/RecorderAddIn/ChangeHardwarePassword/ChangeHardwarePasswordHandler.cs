@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
+using Microsoft.Extensions.Logging;
 using VideoOS.Administration.WpfControls.Wizards.ChangeHardwarePassword;
 using VideoOS.Common.Integration;
 using VideoOS.Common.Integration.Configuration;
