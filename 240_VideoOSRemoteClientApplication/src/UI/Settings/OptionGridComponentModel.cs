@@ -26,6 +26,14 @@ namespace VideoOS.RemoteClient.Application.UI.Settings
         General = (int)HelpIdentifier.ClientGeneral,
         Playback = (int)HelpIdentifier.ClientPlayback,
         System = (int)HelpIdentifier.ClientSystem,
+        // The option groups' topics that the settings dialog names, with the help ids of the options dialog's
+        // topics of the same names (UI.Options.OptionGridHelpTopic).
+        Application = (int)Options.OptionGridHelpTopic.Application,
+        Panes = (int)Options.OptionGridHelpTopic.Panes,
+        Functions = (int)Options.OptionGridHelpTopic.Functions,
+        Advanced = (int)Options.OptionGridHelpTopic.Advanced,
+        Timeline = (int)Options.OptionGridHelpTopic.Timeline,
+        Export = (int)Options.OptionGridHelpTopic.Export,
     }
 
     /// <summary>

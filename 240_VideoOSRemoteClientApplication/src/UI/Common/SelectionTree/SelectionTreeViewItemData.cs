@@ -48,7 +48,7 @@ namespace VideoOS.RemoteClient.Application.UI.Common.SelectionTree
             }
         }
 
-        internal SelectionTreeViewItemData(object identifier, object header, bool hasPossibleSubItems, TreeViewItemData parent, bool canBeChecked, bool isEnabled)
+        internal SelectionTreeViewItemData(object identifier, string header, bool hasPossibleSubItems, TreeViewItemData parent, bool canBeChecked, bool isEnabled)
             : base(identifier, header, hasPossibleSubItems, parent)
         {
             // The field is assigned directly, so construction raises no CanBeChecked notification.
@@ -67,7 +67,7 @@ namespace VideoOS.RemoteClient.Application.UI.Common.SelectionTree
         /// </summary>
         public View DisplayedView { get; set; }
 
-        internal SelectionTreeViewWindowData(object identifier, object header, bool hasPossibleSubItems, TreeViewItemData parent, bool canBeChecked, bool isEnabled)
+        internal SelectionTreeViewWindowData(object identifier, string header, bool hasPossibleSubItems, TreeViewItemData parent, bool canBeChecked, bool isEnabled)
             : base(identifier, header, hasPossibleSubItems, parent, canBeChecked, isEnabled)
         {
 
