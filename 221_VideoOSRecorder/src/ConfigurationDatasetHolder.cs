@@ -3516,7 +3516,7 @@ namespace VideoOS.Recorder
                             string streams = Device.GetDefaultStreamXml4NewDevice(deviceDefinition, settings);
 
                             DeviceSettingUtilities deviceSettingUtilities = new DeviceSettingUtilities(settings);
-                            string newDeviceName = NamingScheme.FindDeviceName(DeviceNameTemplate.Number, newDevice.Hwid, pHardware.Name, pHardware.Uri, pHardware.IsInterconnectedProduct, deviceSettingUtilities.ICPDeviceName);
+                            string newDeviceName = NamingScheme.FindDeviceName(DeviceNameTemplate.ChannelNumber, newDevice.Hwid, pHardware.Name, pHardware.Uri, pHardware.IsInterconnectedProduct, deviceSettingUtilities.ICPDeviceName);
                             RegisteredDeviceType deviceType = localCm.RegisteredDeviceTypes[newDevice.DeviceType];
                             
                             if (deviceType != null && deviceType.IsRecordingDevice)

@@ -61,7 +61,7 @@ namespace VideoOS.Recorder
                         {
                             // The requested rate is rounded upward to a value the capability
                             // allows, so 12.5 becomes the next supported value at or above it.
-                            string setting = DefinitionUtility.RoundCapabilityValue(DefinitionUtility.RoundingMethod.UpwardsFixedSet, fps, cmd.DesiredFramerate);
+                            string setting = DefinitionUtility.RoundCapabilityValue(DefinitionUtility.RoundingMethod.HigherOrEqual, fps, cmd.DesiredFramerate);
                             driverSettings.CreateOrUpdate(fps.Hwid.Text, fps.Name, setting, TypeReferenceIds.Fps.ToString());
                         }
                         foreach (StreamDefinition sd in devDef.Streams)
@@ -69,7 +69,7 @@ namespace VideoOS.Recorder
                             CapabilityDefinition streamFramerateCapDef = sd.Capabilities.FindByTypeReferenceId(TypeReferenceIds.Fps);
                             if (streamFramerateCapDef != null)
                             {
-                                string setting = DefinitionUtility.RoundCapabilityValue(DefinitionUtility.RoundingMethod.UpwardsFixedSet, streamFramerateCapDef, cmd.DesiredFramerate);
+                                string setting = DefinitionUtility.RoundCapabilityValue(DefinitionUtility.RoundingMethod.HigherOrEqual, streamFramerateCapDef, cmd.DesiredFramerate);
                                 driverSettings.CreateOrUpdate(streamFramerateCapDef.Hwid.Text, streamFramerateCapDef.Name, setting, TypeReferenceIds.Fps.ToString());
                             }
                         }

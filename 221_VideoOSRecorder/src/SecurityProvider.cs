@@ -563,7 +563,7 @@ namespace VideoOS.Recorder
                                 result = false;
                                 break;
 
-                            case VideoOS.Common.Integration.Security.SecurityManager.DevicePermissionResult.ErrorRoleDeleted:
+                            case VideoOS.Common.Integration.Security.SecurityManager.DevicePermissionResult.RoleDeleted:
                                 terminateSession = true;
                                 result = false;
                                 break;
@@ -607,7 +607,7 @@ namespace VideoOS.Recorder
                             result = false;
                             break;
 
-                        case VideoOS.Common.Integration.Security.SecurityManager.DevicePermissionResult.ErrorRoleDeleted:
+                        case VideoOS.Common.Integration.Security.SecurityManager.DevicePermissionResult.RoleDeleted:
                             result = false;
                             break;
                     }

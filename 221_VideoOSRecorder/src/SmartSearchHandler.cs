@@ -3,6 +3,7 @@ using System.Globalization;
 using System.Linq;
 using System.Threading;
 using Microsoft.Extensions.Logging;
+using NmMediaProcessing;
 using VideoOS.Common.Integration;
 using VideoOS.Common.Media;
 using VideoOS.Platform.Primitives;

@@ -8,6 +8,7 @@ using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.Logging;
 using System;
 using System.Net.Http;
+using VideoOS.Common.Telemetry;
 using VideoOS.Diagnostics.Logging.Configuration;
 
 /// <summary>
@@ -89,19 +90,22 @@ public class OpenTelemetryConfigurator : ILogExporterConfigurator
             // it directly.
             debugLogger.LogInformation("Configuring OpenTelemetry exporter '{ExporterKey}' with:\n endpoint '{ExporterEndpoint}'\n protocol 'HttpProtobuf'", logExporterName, openTelemetryExporterrConfiguration.Endpoint);
 
-            // The exporter is registered under the full exporter name, so several OTLP exporters
-            // can exist side by side with separate options.
-            _ = options.AddOtlpExporter(logExporterName, (exporterOptions, processorOptions) =>
+            // Entries forwarded from a queue keep their own time.
+            options.AddProcessor(new TimestampOverrideProcessor());
+
+            // Each exporter has its own options, so several OTLP exporters can exist side by side.
+            // The Uri constructor throws when Endpoint is null or not an absolute URI. It runs when
+            // the options are built, not when they are registered.
+            var exporterOptions = new OtlpExporterOptions
             {
-                // The Simple processor exports each record as it is written instead of batching
-                // them.
-                processorOptions.ExportProcessorType = ExportProcessorType.Simple;
-                // The Uri constructor throws when Endpoint is null or not an absolute URI. It runs
-                // when the options are built, not when they are registered.
-                exporterOptions.Endpoint = new Uri(openTelemetryExporterrConfiguration.Endpoint);
-                exporterOptions.Protocol = OtlpExportProtocol.HttpProtobuf;
-                exporterOptions.HttpClientFactory = httpClientFactory;
-            });
+                Endpoint = new Uri(openTelemetryExporterrConfiguration.Endpoint),
+                Protocol = OtlpExportProtocol.HttpProtobuf,
+                HttpClientFactory = httpClientFactory
+            };
+
+            // The Simple processor exports each record as it is written instead of batching them;
+            // the exporter's result is kept for the callers that stop forwarding when it fails.
+            options.AddProcessor(new SimpleLogRecordExportProcessor(new ErrorAwareExporter(new OtlpLogExporter(exporterOptions))));
         });
     }
 }
