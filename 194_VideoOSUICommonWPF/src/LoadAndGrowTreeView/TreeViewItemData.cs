@@ -15,6 +15,8 @@ namespace VideoOS.UI.Common.WPF.LoadAndGrowTreeView
     {
         private bool _isSelected;
         private bool _isExpanded;
+        private bool _isChecked;
+        private bool _canBeChecked;
 
         public TreeViewItemData(object identifier, string header, bool hasPossibleSubitems, TreeViewItemData parent)
         {
@@ -58,6 +60,21 @@ namespace VideoOS.UI.Common.WPF.LoadAndGrowTreeView
         }
 
         /// <summary>
+        /// Whether the node is checked; a tree with check boxes binds it. Subclasses may keep their own state.
+        /// </summary>
+        public virtual bool IsChecked
+        {
+            get => _isChecked;
+            set => SetField(ref _isChecked, value);
+        }
+
+        public virtual bool CanBeChecked
+        {
+            get => _canBeChecked;
+            protected set => SetField(ref _canBeChecked, value);
+        }
+
+        /// <summary>
         /// Replaces the children, placeholder included, by <paramref name="children"/>.
         /// </summary>
         public void SetChildren(System.Collections.Generic.IEnumerable<TreeViewItemData> children)
@@ -69,6 +86,11 @@ namespace VideoOS.UI.Common.WPF.LoadAndGrowTreeView
             }
 
             ChildrenLoaded = true;
+        }
+
+        protected void NotifyPropertyChanged(string propertyName)
+        {
+            PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
         }
 
         private void SetField(ref bool field, bool value, [CallerMemberName] string propertyName = "")
