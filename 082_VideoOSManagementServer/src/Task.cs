@@ -751,13 +751,13 @@ namespace VideoOS.Management.Server
         {
             switch (result)
             {
-                case PasswordValidationResult.NoSpecialCharacter:
+                case PasswordValidationResult.MissingRequiredCharacter:
                     return VmoResources.VMO66030;
-                case PasswordValidationResult.NoLowerCase:
+                case PasswordValidationResult.NeedsLowercase:
                     return VmoResources.VMO66031;
-                case PasswordValidationResult.NoUpperCase:
+                case PasswordValidationResult.NeedsUppercase:
                     return VmoResources.VMO66032;
-                case PasswordValidationResult.NoDigit:
+                case PasswordValidationResult.NeedsDigits:
                     return VmoResources.VMO66033;
                 default:
                     return VmoResources.VMO66034;

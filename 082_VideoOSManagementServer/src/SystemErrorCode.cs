@@ -1,0 +1,12 @@
+namespace VideoOS.Management.Server
+{
+    /// <summary>
+    /// Error codes that the system procedures raise and the server maps to its exceptions. These codes stand
+    /// nowhere in the tree: 66116 on, the next numbers after the codes of the tree, are this build's own values.
+    /// </summary>
+    internal enum SystemErrorCode
+    {
+        SystemSettingDoesNotExist = 66116,
+        AutomaticActivationUserCredentialsMissing = 66117,
+    }
+}
