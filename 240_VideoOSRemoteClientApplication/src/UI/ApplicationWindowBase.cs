@@ -8,7 +8,7 @@ using VideoOS.RemoteClient.Application.Controllers.WindowManager;
 using VideoOS.RemoteClient.Application.Data.Options;
 using VideoOS.Common.SharedComponent.Options;
 using VideoOS.UI.Common.WPF.Annotations;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils.FormIntegration;
+using VideoOS.UI.Common.WPF.Utils.FormIntegration;
 using VideoOS.UI.Common.WPF.Utils.Threading;
 using VideoOS.Utilities.Validation;
 using KeyEventArgs = System.Windows.Input.KeyEventArgs;

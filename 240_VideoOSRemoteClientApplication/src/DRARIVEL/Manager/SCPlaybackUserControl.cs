@@ -15,7 +15,7 @@ using VideoOS.UI.Common.WPF.Timeline.SequenceRetriever;
 using System.Linq;
 using VideoOS.UI.Common.WPF.Timeline;
 using VideoOS.UI.Common.WPF.Timeline.Events;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils.FormIntegration;
+using VideoOS.UI.Common.WPF.Utils.FormIntegration;
 using VideoOS.RemoteClient.Application.Controllers.BrowseController;
 using VideoOS.UI.Common.WPF.Timeline;
 using VideoOS.UI.Common.WPF.Timeline.Events;

@@ -17,7 +17,6 @@ using VideoOS.UI.Common.WPF.Utils.MvvmHelpers;
 using VideoOS.Shared.ServerAPI;
 using VideoOS.Utilities.Validation;
 using VideoOS.RemoteClient.AccessControl;
-using ConfigurationSearchAdapter = VideoOS.RemoteClient.Application.Components.Search.ConfigurationSearchAdapter;
 using View = VideoOS.RemoteClient.Application.Data.Configuration.View;
 
 namespace VideoOS.RemoteClient.Application.UI.Search

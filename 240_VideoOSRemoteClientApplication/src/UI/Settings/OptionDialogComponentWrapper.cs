@@ -2,7 +2,7 @@ using System;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils.FormIntegration;
+using VideoOS.UI.Common.WPF.Utils.FormIntegration;
 using WinFormsHost = System.Windows.Forms.Integration.WindowsFormsHost;
 
 namespace VideoOS.RemoteClient.Application.UI.Settings
