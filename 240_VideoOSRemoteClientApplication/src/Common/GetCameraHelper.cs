@@ -105,7 +105,7 @@ namespace VideoOS.RemoteClient.Application.Common
         /// <summary>
         /// Gets the type of database.
         /// </summary>
-        public VideoOS.Common.Proxy.Server.WCF.OfflineDatabaseType DatabaseType { get { return _offlineDevice.DatabaseType; } }
+        public VideoOS.Common.Proxy.Server.OfflineDatabaseType DatabaseType { get { return _offlineDevice.DatabaseType; } }
 
         /// <summary>
         /// The base constructor runs before the null check in this body, so a null argument fails

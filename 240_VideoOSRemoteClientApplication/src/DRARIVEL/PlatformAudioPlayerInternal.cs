@@ -294,7 +294,7 @@ namespace VideoOS.RemoteClient.Application.DRARIVEL
             ConnectionLost?.Invoke(this, new EventArgs());
         }
 
-        private void ServerCommandController_LoginTokenChangedEvent(object sender, Common.CommandApi.ServerIdEventArgs e)
+        private void ServerCommandController_LoginTokenChangedEvent(object sender, VideoOS.Common.CommandApi.ServerIdEventArgs e)
         {
             if (_audioPlayerControl == null)
             {

@@ -417,7 +417,7 @@ namespace VideoOS.RemoteClient.Application.DRARIVEL
             return false;
         }
 
-        RemoteClient.UI.Common.WPF.VideoPlayer.ShapesOverlayRenderParameters ConvertRenderParameters(Platform.Client.ShapesOverlayRenderParameters renderParameters)
+        VideoOS.UI.Common.WPF.VideoPlayer.ShapesOverlayRenderParameters ConvertRenderParameters(Platform.Client.ShapesOverlayRenderParameters renderParameters)
         {
             var advancedOverlay = new RemoteClient.UI.Common.WPF.VideoPlayer.ShapesOverlayRenderParameters()
             {

@@ -801,7 +801,7 @@ namespace VideoOS.RemoteClient.Application.DRARIVEL.Manager
 			}
 		}
 
-		private void ServerCommandController_LoginTokenChangedEvent(object sender, Common.CommandApi.ServerIdEventArgs e)
+		private void ServerCommandController_LoginTokenChangedEvent(object sender, VideoOS.Common.CommandApi.ServerIdEventArgs e)
 		{
 			if (_controllerManager.ApplicationController.SystemInformation != null)
 			{
@@ -817,7 +817,7 @@ namespace VideoOS.RemoteClient.Application.DRARIVEL.Manager
 			}
 		}
 
-		private void ServerCommandController_IdentityTokenCacheChangedEvent(object sender, Common.CommandApi.ServerIdEventArgs e)
+		private void ServerCommandController_IdentityTokenCacheChangedEvent(object sender, VideoOS.Common.CommandApi.ServerIdEventArgs e)
 		{
 			if (_controllerManager.ApplicationController.SystemInformation != null)
 			{

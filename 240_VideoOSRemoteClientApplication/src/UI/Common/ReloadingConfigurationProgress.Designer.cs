@@ -1,5 +1,7 @@
 namespace VideoOS.RemoteClient.Application.UI.Common
 {
+    using Login = VideoOS.UI.Common.Forms.Login;
+
     partial class ReloadingConfigurationProgress
     {
         private System.ComponentModel.IContainer components;

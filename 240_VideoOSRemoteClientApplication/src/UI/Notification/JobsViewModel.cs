@@ -206,7 +206,7 @@ namespace VideoOS.RemoteClient.Application.UI.Notification
 
     }
 
-    internal class SubscriberObject : Common.IEdgeRetrievalTaskSubscriber
+    internal class SubscriberObject : IEdgeRetrievalTaskSubscriber
     {
 
     }

@@ -42,9 +42,9 @@ namespace VideoOS.RemoteClient.Application.Data.ImageViewer.Wpf
 
         DateTime CurrentImageTime { get; }
 
-        event AxVideoOS.RemoteViewer.ImageViewerActiveXDotNet._DImageViewerEvents_onRecordedImageDisplayedEventHandler ImageViewerRecordedImageDisplayedEvent;
+        event ImageViewerDelegates.OnRecordedImageDisplayedDelegate ImageViewerRecordedImageDisplayedEvent;
 
-        event AxVideoOS.RemoteViewer.ImageViewerActiveXDotNet._DImageViewerEvents_onLiveInformationStatePackageChangedEventHandler LiveInformationStatePackageChangedEvent;
+        event ImageViewerDelegates.OnLiveInformationStatePackageChangedEventHandler LiveInformationStatePackageChangedEvent;
 
         void UpdateStates();
 
@@ -54,7 +54,7 @@ namespace VideoOS.RemoteClient.Application.Data.ImageViewer.Wpf
 
         string InfoText { get; set; }
 
-        event AxVideoOS.RemoteViewer.ImageViewerActiveXDotNet._DImageViewerEvents_onConnectResponseReceivedEventHandler ImageViewerConnectResponseReceivedEvent;
+        event ImageViewerDelegates.OnConnectResponseReceivedEventHandler ImageViewerConnectResponseReceivedEvent;
 
         event EventHandler ClickEvent;
 
@@ -90,7 +90,7 @@ namespace VideoOS.RemoteClient.Application.Data.ImageViewer.Wpf
 
         event EventHandler AsyncBrowseTimeChangedEvent;
 
-        event AxVideoOS.RemoteViewer.ImageViewerActiveXDotNet._DImageViewerEvents_onVirtualJoystickMoveEventHandler ImageViewerVirtualJoystickMoveEvent;
+        event ImageViewerDelegates.OnVirtualJoystickMoveEventHandler ImageViewerVirtualJoystickMoveEvent;
 
         bool Selectable { get; }
 

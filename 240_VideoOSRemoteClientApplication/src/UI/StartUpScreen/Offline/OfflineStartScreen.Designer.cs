@@ -1,5 +1,7 @@
 namespace VideoOS.RemoteClient.Application.UI.StartUpScreen.Offline
 {
+    using Login = VideoOS.UI.Common.Forms.Login;
+
     partial class OfflineStartScreen
     {
         /// <summary>
