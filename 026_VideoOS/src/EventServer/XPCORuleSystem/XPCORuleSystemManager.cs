@@ -632,7 +632,7 @@ namespace VideoOS.EventServer.XPCORuleSystem
 			Log.Info(this, $"Updating {eventTypes.Count()} event types, {eventGroups.Count} event groups " +
 						   $"and {stateGroups.Count()} state groups from {provider.Name}.");
 
-			CallWithRetry(client =>
+			CallWithRetry<object>(client =>
 			{
 				EventUpdateHelper.UpdateVMOEvents(client, provider, eventTypes, eventGroups,
 					new HashSet<Guid>(_eventTypeProviders.Select(p => p.Id)));
@@ -657,7 +657,7 @@ namespace VideoOS.EventServer.XPCORuleSystem
 
 		private void CleanupEventTypes()
 		{
-			CallWithRetry(client =>
+			CallWithRetry<object>(client =>
 			{
 				EventUpdateHelper.CleanupVMOEvents(client,
 					new HashSet<Guid>(_eventTypeProviders.Select(p => p.Id)));
@@ -685,7 +685,7 @@ namespace VideoOS.EventServer.XPCORuleSystem
 			{
 				Log.Info(this, string.Format(CultureInfo.InvariantCulture, "Updating {0} event sources from {1}.", eventSources.Count(), provider.Name));
 
-				CallWithRetry(client =>
+				CallWithRetry<object>(client =>
 				{
 					SourceUpdateHelper.UpdateVMOSources(client, eventSources, provider.Id,
 						new HashSet<Guid>(_sourceProviders.Select(p => p.Id)),
@@ -702,7 +702,7 @@ namespace VideoOS.EventServer.XPCORuleSystem
 
 		private void CleanupSources()
 		{
-			CallWithRetry(client =>
+			CallWithRetry<object>(client =>
 			{
 				SourceUpdateHelper.CleanupVMOSources(client,
 					new HashSet<Guid>(_sourceProviders.Select(p => p.Id)));
@@ -728,7 +728,7 @@ namespace VideoOS.EventServer.XPCORuleSystem
 			{
 				Log.Info(this, string.Format(CultureInfo.InvariantCulture, "Updating {0} actions from {1}.", actionDefinitions.Count(), provider.Name));
 
-				CallWithRetry(client =>
+				CallWithRetry<object>(client =>
 				{
 					ActionUpdateHelper.UpdateVMOActions(client, provider, actionDefinitions,
 						new HashSet<Guid>(_actionProviders.Select(p => p.Id)));
@@ -744,7 +744,7 @@ namespace VideoOS.EventServer.XPCORuleSystem
 
 		private void CleanupActions()
 		{
-			CallWithRetry(client =>
+			CallWithRetry<object>(client =>
 			{
 				ActionUpdateHelper.CleanupVMOActions(client,
 					new HashSet<Guid>(_actionProviders.Select(p => p.Id)));
