@@ -17,7 +17,6 @@ using VideoOS.RemoteClient.Application.Actions;
 using VideoOS.Common.Login;
 using VideoOS.UI.Common.ext;
 using VideoOS.RemoteClient.Application.Common.Plugin;
-using LinqExtensions = VideoOS.UI.Common.ext.LinqExtensions;
 using AuthenticationType = VideoOS.RemoteClient.Common.Login.AuthenticationType;
 
 namespace VideoOS.RemoteClient.Application.Scripting

@@ -36,7 +36,6 @@ using VideoOS.Shared.ServerAPI;
 using VideoOS.UI.Common.WPF.Annotations;
 using VideoOS.UI.Common.WPF.Timeline.InterfaceData;
 using VideoOS.UI.Common.WPF.Toast.Data;
-using VideoOS.UI.Common.WPF.Utils.Log;
 using VideoOS.UI.Common.WPF.Utils.Threading;
 using VideoOS.Utilities.Validation;
 using VideoOS.Platform.Toast;

@@ -58,8 +58,6 @@ using VideoOS.UI.Common.WPF.Annotations;
 using VideoOS.UI.Common.WPF.Utils.Threading;
 using VideoOS.RemoteClient.UI.Common.WPF.WSJsonApi;
 using VideoOS.RemoteClient.Universal.Utilities.Wpf;
-using Logging = VideoOS.UI.Common.WPF.Log.Logging;
-using VMSCamera = VideoOS.RemoteClient.Application.Data.Configuration.Camera;
 using WorkSpaceItemNS = VideoOS.RemoteClient.Application.Controllers.WorkSpace.WorkSpaceItem;
 using ImageViewerControl = VideoOS.Platform.Client.ImageViewerControl;
 

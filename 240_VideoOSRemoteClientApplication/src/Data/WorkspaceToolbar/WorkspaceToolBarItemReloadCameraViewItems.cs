@@ -13,7 +13,6 @@ using VideoOS.RemoteClient.Application.Data.WorkspaceToolbar.resources;
 using VideoOS.UI.Common.WPF.Annotations;
 using VideoOS.UI.Common.WPF.Theme;
 using SharedOptionId = VideoOS.Common.SharedComponent.Options.OptionId;
-using SharedOptionEnable = VideoOS.Common.SharedComponent.Options.OptionEnable;
 
 namespace VideoOS.RemoteClient.Application.Data.WorkspaceToolbar
 {

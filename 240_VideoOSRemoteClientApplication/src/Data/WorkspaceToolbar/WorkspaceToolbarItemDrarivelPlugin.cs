@@ -10,7 +10,6 @@ using VideoOS.RemoteClient.Application.Controllers.Workroom;
 using VideoOS.RemoteClient.Application.DRARIVEL.Manager;
 using VideoOS.UI.Common.WPF.Annotations;
 using VideoOS.Utilities.Validation;
-using ViewItem = VideoOS.Platform.ViewItem;
 
 namespace VideoOS.RemoteClient.Application.Data.WorkspaceToolbar
 {

@@ -37,7 +37,6 @@ using VideoOS.Common.Definition;
 using VideoOS.RemoteClient.Data.VideoWall;
 using VideoOS.UI.Common.WPF.Annotations;
 using VideoOS.Utilities.Validation;
-using CameraDevice = VideoOS.RemoteClient.Data.Configuration.CameraDevice;
 using CameraViewItem = VideoOS.RemoteClient.Application.Data.ContentTypes.CameraContentType.CameraViewItem;
 using Monitor = VideoOS.RemoteClient.Data.VideoWall.Monitor;
 using Timeline = VideoOS.UI.Common.WPF.Timeline.Timeline;

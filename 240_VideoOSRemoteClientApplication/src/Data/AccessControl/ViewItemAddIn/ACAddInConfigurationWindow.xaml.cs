@@ -20,7 +20,7 @@ using VideoOS.UI.Common.WPF.MultipleSelectComboBoxControl;
 
 namespace VideoOS.RemoteClient.Application.Data.AccessControl.ViewItemAddIn
 {
-    using Application = VideoOS.RemoteClient.Application.Controllers.Controller.Application;
+    using Application = VideoOS.RemoteClient.Application.Application;
 
     /// <summary>
     /// Interaction logic for ACAddInConfigurationWindow.xaml

@@ -14,10 +14,10 @@ using VideoOS.UI.Common.WPF.Dashboard.Interfaces;
 using VideoOS.UI.Common.WPF.Annotations;
 using VideoOS.Utilities.Validation;
 using VideoOS.UI.Common.WPF.Dashboard;
-using ServerType = VideoOS.UI.Common.WPF.Dashboard.Types.ServerType;
-using Camera = VideoOS.UI.Common.WPF.Dashboard.Types.Camera;
-using CameraGroup = VideoOS.UI.Common.WPF.Dashboard.Types.CameraGroup;
-using Server = VideoOS.UI.Common.WPF.Dashboard.Types.Server;
+using ServerType = VideoOS.UI.Common.WPF.Dashboard.ServerType;
+using Camera = VideoOS.UI.Common.WPF.Dashboard.Camera;
+using CameraGroup = VideoOS.UI.Common.WPF.Dashboard.CameraGroup;
+using Server = VideoOS.UI.Common.WPF.Dashboard.Server;
 
 namespace VideoOS.RemoteClient.Application.Data.ContentTypes.ReportingContentType
 {
