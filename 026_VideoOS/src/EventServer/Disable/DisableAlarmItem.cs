@@ -27,7 +27,7 @@ namespace VideoOS.EventServer.Disable
         /// The eventTypes list is stored by reference, so later changes the caller makes to it show
         /// up here.
         /// </summary>
-        public DisableAlarmItem(Guid disableAlarmItemId, Guid sourceId, string sourceName, DateTime time, List<VideoOS.Event.Server.WebService.Configuration.EventType> eventTypes)
+        public DisableAlarmItem(Guid disableAlarmItemId, Guid sourceId, string sourceName, DateTime time, List<VideoOS.EventServer.Common.Domain.Config.EventType> eventTypes)
         {
             DisableAlarmItemId = disableAlarmItemId;
             SourceId = sourceId;
@@ -72,13 +72,13 @@ namespace VideoOS.EventServer.Disable
         /// </summary>
         /// <value>The event types.</value>
         [DataMember]
-        public List<VideoOS.Event.Server.WebService.Configuration.EventType> EventTypes { get; set; }
+        public List<VideoOS.EventServer.Common.Domain.Config.EventType> EventTypes { get; set; }
 
         /// <summary>
         /// Available events for the disabled source.
         /// </summary>
         [DataMember]
-        public List<VideoOS.Event.Server.WebService.Configuration.EventType> AvailableEventTypes { get; set; }
+        public List<VideoOS.EventServer.Common.Domain.Config.EventType> AvailableEventTypes { get; set; }
         /// <summary>
         /// Gets or sets the comment.
         /// </summary>
@@ -102,7 +102,7 @@ namespace VideoOS.EventServer.Disable
             // A null list still writes an empty EventTypes element.
             if (EventTypes != null)
             {
-                foreach (VideoOS.Event.Server.WebService.Configuration.EventType eventType in EventTypes)
+                foreach (VideoOS.EventServer.Common.Domain.Config.EventType eventType in EventTypes)
                 {
                     // Event types without an ID are stored by their Message text, which is the
                     // second key LoadXml matches on.
@@ -163,19 +163,19 @@ namespace VideoOS.EventServer.Disable
             // The list is emptied first so that a reload replaces the previous event types instead
             // of adding to them.
             if (EventTypes == null)
-                EventTypes = new List<VideoOS.Event.Server.WebService.Configuration.EventType>();
+                EventTypes = new List<VideoOS.EventServer.Common.Domain.Config.EventType>();
             else
                 EventTypes.Clear();
 
             // Only event types known to ConfigFilterManager at load time can be restored.
-            VideoOS.Event.Server.WebService.Configuration.EventType[] availableEventTypes =
+            VideoOS.EventServer.Common.Domain.Config.EventType[] availableEventTypes =
                 ConfigFilterManager.Instance.GetEventTypes("en-US");
 
             XmlNodeList eventTypesElements = xmlNode.SelectNodes("EventTypes/EventType");
 
             foreach (XmlElement xmlElement in eventTypesElements.OfType<XmlElement>())
             {
-                foreach (VideoOS.Event.Server.WebService.Configuration.EventType availableEventType in availableEventTypes)
+                foreach (VideoOS.EventServer.Common.Domain.Config.EventType availableEventType in availableEventTypes)
                 {
                     // Each stored entry is matched against the current en-US event type list by ID
                     // or by Message, and the first match wins. An entry that matches neither is

@@ -96,21 +96,21 @@ namespace VideoOS.Event.Server.DRARIVEL.Environment
             EnvironmentManager.Instance.RegisterReceiver((x, y, z) =>
             {
                 EnvironmentManager.Instance.Log(true, nameof(ESMessageManager), $"Server.NewEventAsAlarmHandlerCommand message no longer supported by Event Server. Use Server.NewAlarmCommand instead.");
-                new TrackEventData("Server.NewEventAsAlarmHandlerCommand", true).Send();
+                new TrackEventData("Server.NewEventAsAlarmHandlerCommand", true, null).Send();
                 return null;
             }, new MessageIdFilter("Server.NewEventAsAlarmHandlerCommand"), EnvironmentManager.MessageReceiverHint.OnlyOnAnyTopic);
 
             EnvironmentManager.Instance.RegisterReceiver((x, y, z) =>
             {
                 EnvironmentManager.Instance.Log(true, nameof(ESMessageManager), $"Server.NewAlertAsAlarmHandlerCommand message no longer supported by Event Server. Use Server.NewEventCommand instead.");
-                new TrackEventData("Server.NewAlertAsAlarmHandlerCommand", true).Send();
+                new TrackEventData("Server.NewAlertAsAlarmHandlerCommand", true, null).Send();
                 return null;
             }, new MessageIdFilter("Server.NewAlertAsAlarmHandlerCommand"), EnvironmentManager.MessageReceiverHint.OnlyOnAnyTopic);
 
             EnvironmentManager.Instance.RegisterReceiver((x, y, z) =>
             {
                 EnvironmentManager.Instance.Log(true, nameof(ESMessageManager), $"Server.NewAlarmAsEventCommand message no longer supported by Event Server.  Use Server.NewEventCommand instead.");
-                new TrackEventData("Server.NewAlarmAsEventCommand", true).Send();
+                new TrackEventData("Server.NewAlarmAsEventCommand", true, null).Send();
                 return null;
             }, new MessageIdFilter("Server.NewAlarmAsEventCommand"), EnvironmentManager.MessageReceiverHint.OnlyOnAnyTopic);
 
@@ -991,7 +991,7 @@ namespace VideoOS.Event.Server.DRARIVEL.Environment
                 CommandService commandService = _commandServiceProvider.GetCommandService(dest);
                 if (command == "Home")
                 {
-                    commandService.AsyncPTZMoveHome(dest.ObjectId);
+                    commandService.AsyncPTZMoveHome(dest.ObjectId, null);
                     
                 }
                 else

@@ -270,7 +270,7 @@ namespace VideoOS.Event.Server.WebService.Configuration
 
         private static ConfigurationServiceFaultException InvalidAuth()
         {
-            return new ConfigurationServiceFaultException("Invalid authentification", ConfigurationFaultType.NotAuthorized);
+            return new ConfigurationServiceFaultException("Invalid authentification", ConfigurationFaultType.InvalidAuthentication);
         }
     }
 
