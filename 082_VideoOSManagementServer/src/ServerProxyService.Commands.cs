@@ -2,6 +2,7 @@ using System;
 using VideoOS.Common.Integration;
 using VideoOS.Common.Integration.Command;
 using VideoOS.Common.Integration.Configuration;
+using VideoOS.Management.Common;
 
 namespace VideoOS.Management.Server
 {

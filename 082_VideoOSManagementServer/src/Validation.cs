@@ -1,0 +1,185 @@
+using System;
+using System.Text.RegularExpressions;
+
+namespace VideoOS.Management.Server
+{
+    /// <summary>
+    /// Checks the input of the server's business objects. A missing value throws <see cref="ArgumentNullException"/>
+    /// unless the caller allows it (the update calls pass true: a null value keeps what is stored), a malformed one
+    /// <see cref="ArgumentException"/>, a value out of its range <see cref="ArgumentOutOfRangeException"/>; the
+    /// parameter name is the exception's ParamName. The ref forms leave the normalised value.
+    /// </summary>
+    internal static class Validation
+    {
+        private const string InvalidValue = "Invalid value";
+
+        public static void CheckRequestContext(IGeminiRequestContext requestContext)
+        {
+            if (requestContext == null)
+                throw new ArgumentNullException(nameof(requestContext));
+        }
+
+        /// <summary>
+        /// An object id is a GUID; it is normalised to the GUID's string form.
+        /// </summary>
+        public static void CheckObjectId(ref string id, string parameterName, bool allowEmpty = false)
+        {
+            if (string.IsNullOrEmpty(id))
+            {
+                if (allowEmpty)
+                    return;
+                throw new ArgumentNullException(parameterName);
+            }
+            if (!Guid.TryParse(id, out Guid guid))
+                throw new ArgumentException(InvalidValue, parameterName);
+            id = guid.ToString();
+        }
+
+        public static void CheckObjectId(string id, string parameterName, bool allowEmpty = false)
+        {
+            CheckObjectId(ref id, parameterName, allowEmpty);
+        }
+
+        /// <summary>
+        /// Each id of the array is checked and normalised in place; an empty array is refused unless allowed.
+        /// </summary>
+        public static void CheckObjectIdArray(string[] ids, string parameterName, bool allowEmpty = false, bool allowNull = false)
+        {
+            if (ids == null)
+            {
+                if (allowNull)
+                    return;
+                throw new ArgumentNullException(parameterName);
+            }
+            if (ids.Length == 0 && !allowEmpty)
+                throw new ArgumentException(InvalidValue, parameterName);
+            for (int i = 0; i < ids.Length; i++)
+                CheckObjectId(ref ids[i], parameterName);
+        }
+
+        public static void CheckName(string name, string parameterName, bool allowNull = false)
+        {
+            if (name == null && allowNull)
+                return;
+            if (string.IsNullOrWhiteSpace(name))
+                throw new ArgumentNullException(parameterName);
+        }
+
+        /// <summary>
+        /// Each name of the array must be given.
+        /// </summary>
+        public static void CheckNameArray(string[] names, string parameterName)
+        {
+            if (names == null)
+                throw new ArgumentNullException(parameterName);
+            foreach (var name in names)
+                CheckName(name, parameterName);
+        }
+
+        /// <summary>
+        /// A missing description is an empty one, unless null is allowed (it then keeps what is stored).
+        /// </summary>
+        public static void CheckDescription(ref string description, string parameterName, bool allowNull = false)
+        {
+            if (description == null && !allowNull)
+                description = string.Empty;
+        }
+
+        public static void CheckObjectReference(object value, string parameterName)
+        {
+            if (value == null)
+                throw new ArgumentNullException(parameterName);
+        }
+
+        public static void CheckStringNotNull(string value, string parameterName)
+        {
+            CheckObjectReference(value, parameterName);
+        }
+
+        public static void EnsureStringNotNull(ref string value, string parameterName)
+        {
+            value = value ?? string.Empty;
+        }
+
+        public static void CheckStringNotNullOrWhiteSpace(string value, string parameterName)
+        {
+            CheckObjectReference(value, parameterName);
+            if (string.IsNullOrWhiteSpace(value))
+                throw new ArgumentException(InvalidValue, parameterName);
+        }
+
+        public static void CheckBooleanValue(bool? value, string parameterName, bool allowNull = false)
+        {
+            if (!value.HasValue && !allowNull)
+                throw new ArgumentNullException(parameterName);
+        }
+
+        public static void CheckHasValue<T>(T? value, string parameterName) where T : struct
+        {
+            if (!value.HasValue)
+                throw new ArgumentNullException(parameterName);
+        }
+
+        public static void CheckGuidNotNullOrEmpty(Guid? value, string parameterName)
+        {
+            if (!value.HasValue || value.Value == Guid.Empty)
+                throw new ArgumentNullException(parameterName);
+        }
+
+        public static void CheckIsPositive(int? value, string parameterName)
+        {
+            CheckHasValue(value, parameterName);
+            if (value.Value <= 0)
+                throw new ArgumentOutOfRangeException(parameterName);
+        }
+
+        public static void ValidateDouble(double? value, string parameterName, double minimum, double maximum, bool allowNull)
+        {
+            if (!value.HasValue)
+            {
+                if (allowNull)
+                    return;
+                throw new ArgumentNullException(parameterName);
+            }
+            if (value.Value < minimum || value.Value > maximum)
+                throw new ArgumentOutOfRangeException(parameterName);
+        }
+
+        /// <summary>
+        /// Times before 1900 are refused (the database's date range); the time may be turned to UTC.
+        /// </summary>
+        public static void CheckDateTimeHigherThan1900(ref DateTime time, string parameterName, bool convertToUtc = false)
+        {
+            if (time.Year < 1900)
+                throw new ArgumentOutOfRangeException(parameterName);
+            if (convertToUtc)
+                time = time.ToUniversalTime();
+        }
+
+        /// <summary>
+        /// A host name or address must be given and be a valid DNS name or IP address.
+        /// </summary>
+        public static void CheckHostName(string hostName, string parameterName)
+        {
+            CheckName(hostName, parameterName);
+            if (Uri.CheckHostName(hostName) == UriHostNameType.Unknown)
+                throw new ArgumentException(InvalidValue, parameterName);
+        }
+
+        public static void CheckUri(string uri, string parameterName)
+        {
+            CheckName(uri, parameterName);
+            if (!Uri.IsWellFormedUriString(uri, UriKind.Absolute))
+                throw new ArgumentException(InvalidValue, parameterName);
+        }
+
+        /// <summary>
+        /// A version is four numbers separated by periods (1.0.0.0), as the server service checks it.
+        /// </summary>
+        public static void CheckVersionString(string value, string parameterName)
+        {
+            if (string.IsNullOrEmpty(value) || !Regex.IsMatch(value, "^(\\d+\\.){3}(\\d+)$"))
+                throw new ArgumentException(InvalidValue, parameterName);
+        }
+    }
+}
