@@ -59,14 +59,14 @@ using VideoOS.UI.Common.Data.ConnectionPool;
 
 using Monitor = VideoOS.RemoteClient.Data.VideoWall.Monitor;
 using Preset = VideoOS.Shared.ServerAPI.Preset;
-using SetCustomSettingResultType = VideoOS.Shared.ServerAPI.Interface.SetCustomSettingResultType;
-using SortOrderOption = VideoOS.Shared.ServerAPI.Interface.SortOrderOption;
+using SetCustomSettingResultType = VideoOS.Shared.ServerAPI.SetCustomSettingResultType;
+using SortOrderOption = VideoOS.Shared.ServerAPI.SortOrderOption;
 using ICommandService = VideoOS.Shared.ServerAPI.Interface.ICommandService;
 using ISystemDashboard = VideoOS.RemoteClient.Common.Interfaces.ISystemDashboard;
 using PluginDefinition = VideoOS.Platform.PluginDefinition;
 using ServiceInfo = VideoOS.Shared.ServerAPI.ServiceInfo;
-using IPTZArgs = VideoOS.Shared.ServerAPI.Interface.IPTZArgs;
-using SmartWallActionPermissionToken = VideoOS.Shared.ServerAPI.Interface.SmartWallActionPermissionToken;
+using IPTZArgs = VideoOS.RemoteClient.Common.Drivers.IPTZArgs;
+using SmartWallActionPermissionToken = VideoOS.Shared.ServerAPI.SmartWallActionPermissionToken;
 
 namespace VideoOS.RemoteClient.Application.Data.Offline
 {
@@ -248,7 +248,7 @@ namespace VideoOS.RemoteClient.Application.Data.Offline
             return new CommandAPIOfflineUnknownException("Project file exception", ex);
         }
 
-        public event VideoOS.Shared.ServerAPI.CommandService.Legacy.AsyncResultEventHandler AsyncResult;
+        public event VideoOS.Common.CommandApi.AsyncResultEventHandler AsyncResult;
         public event EventHandler<ServerIdEventArgs> LoginTokenChangedEvent;
         public event EventHandler<RestartEventArgs> RestartEvent;
 
@@ -712,7 +712,7 @@ namespace VideoOS.RemoteClient.Application.Data.Offline
 
         /// <summary>
         /// Success is reported only when the setting is non-null, serializes, and the file manager
-        /// reports the save succeeded. Every other case returns Error.
+        /// reports the save succeeded. Every other case returns UnspecifiedError.
         /// </summary>
         public Task<SetCustomSettingResultType> SetCustomSettingDataGlobalAsync(Guid customSettingsId, CustomSettingData customSettingData, bool forceOverride, CancellationToken cancellationToken)
         {
@@ -730,7 +730,7 @@ namespace VideoOS.RemoteClient.Application.Data.Offline
                 }
             }
 
-            return Task.FromResult(SetCustomSettingResultType.Error);
+            return Task.FromResult(SetCustomSettingResultType.UnspecifiedError);
         }
 
         public Task<SetCustomSettingResultType> SetCustomSettingDataUser2Async(Guid customSettingsId, CustomSettingData customSettingData, bool forceOverride, CancellationToken cancellationToken)
@@ -748,7 +748,7 @@ namespace VideoOS.RemoteClient.Application.Data.Offline
                 }
             }
 
-            return Task.FromResult(SetCustomSettingResultType.Error);
+            return Task.FromResult(SetCustomSettingResultType.UnspecifiedError);
         }
 
         /// <summary>
