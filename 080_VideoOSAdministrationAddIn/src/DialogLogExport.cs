@@ -166,7 +166,7 @@ namespace VideoOS.Administration.AddIn
             StringBuilder stringBuilder = new StringBuilder();
             switch (logType)
             {
-                case LogType.System:
+                case LogType.SystemLog:
                     LogEntrySystem logEntrySystem = logEntry as LogEntrySystem;
                     if (logEntrySystem != null)
                     {
@@ -185,7 +185,7 @@ namespace VideoOS.Administration.AddIn
                     }
                     break;
 
-                case LogType.Audit:
+                case LogType.AuditLog:
                     LogEntryAudit logEntryAudit = logEntry as LogEntryAudit;
                     if (logEntryAudit != null)
                     {
@@ -204,7 +204,7 @@ namespace VideoOS.Administration.AddIn
                     }
                     break;
 
-                case LogType.Rule:
+                case LogType.RuleLog:
                     LogEntryRule logEntryRule = logEntry as LogEntryRule;
                     if (logEntryRule != null)
                     {
@@ -233,7 +233,7 @@ namespace VideoOS.Administration.AddIn
         {
             switch (logType)
             {
-                case LogType.System:
+                case LogType.SystemLog:
                     return Properties.Forms.ResourceManager.GetString("SystemLogLogLevelHeaderCaption", culture) + "\t" +
                             Properties.Forms.ResourceManager.GetString("SystemLogTimeStampUTCHeaderCaption", culture) + "\t" +
                             Properties.Forms.ResourceManager.GetString("SystemLogTimeStampHeaderCaption", culture) + "\t" +
@@ -242,7 +242,7 @@ namespace VideoOS.Administration.AddIn
                             Properties.Forms.ResourceManager.GetString("SystemLogSourceTypeHeaderCaption", culture) + "\t" +
                             Properties.Forms.ResourceManager.GetString("SystemLogSourceNameHeaderCaption", culture) + "\t" +
                             Properties.Forms.ResourceManager.GetString("SystemLogEventTypeHeaderCaption", culture) + Environment.NewLine;
-                case LogType.Audit:
+                case LogType.AuditLog:
                     return Properties.Forms.ResourceManager.GetString("AuditLogLogLevelHeaderCaption", culture) + "\t" +
                             Properties.Forms.ResourceManager.GetString("AuditLogTimeStampUTCHeaderCaption", culture) + "\t" +
                             Properties.Forms.ResourceManager.GetString("AuditLogTimeStampHeaderCaption", culture) + "\t" +
@@ -255,7 +255,7 @@ namespace VideoOS.Administration.AddIn
                             Properties.Forms.ResourceManager.GetString("AuditLogResourceTypeHeaderCaption", culture) + "\t" +
                             Properties.Forms.ResourceManager.GetString("AuditLogResourceNameHeaderCaption", culture) + "\t" +
                             Properties.Forms.ResourceManager.GetString("AuditLogResourceLocationHeaderCaption", culture) + Environment.NewLine;
-                case LogType.Rule:
+                case LogType.RuleLog:
                     return Properties.Forms.ResourceManager.GetString("RuleLogLogLevelHeaderCaption", culture) + "\t" +
                             Properties.Forms.ResourceManager.GetString("RuleLogTimeStampUTCHeaderCaption", culture) + "\t" +
                             Properties.Forms.ResourceManager.GetString("RuleLogTimeStampHeaderCaption", culture) + "\t" +

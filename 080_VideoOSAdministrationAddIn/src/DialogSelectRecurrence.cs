@@ -35,9 +35,9 @@ namespace VideoOS.Administration.AddIn
         internal static readonly Infragistics.Win.UltraWinSchedule.RecurrencePatternOccurrenceOfDayInMonth defaultPatternOccurrenceOfDayInMonth = Infragistics.Win.UltraWinSchedule.RecurrencePatternOccurrenceOfDayInMonth.None;
         internal static readonly DateTime defaultRangeEndDate = DateTime.MinValue;
         internal static readonly DateTime defaultRangeStartDate = DateTime.MinValue;
-        internal static readonly Infragistics.Win.UltraWinSchedule.RecurrenceRangeLimit defaultRangeLimit = Infragistics.Win.UltraWinSchedule.RecurrenceRangeLimit.None;
+        internal static readonly Infragistics.Win.UltraWinSchedule.RecurrenceRangeLimit defaultRangeLimit = Infragistics.Win.UltraWinSchedule.RecurrenceRangeLimit.NoEndDate;
         internal static readonly int defaultRangeMaxOccurrences = 10;
-        internal static readonly Infragistics.Win.UltraWinSchedule.RecurrencePatternType defaultPatternType = Infragistics.Win.UltraWinSchedule.RecurrencePatternType.Explicit;
+        internal static readonly Infragistics.Win.UltraWinSchedule.RecurrencePatternType defaultPatternType = Infragistics.Win.UltraWinSchedule.RecurrencePatternType.ExplicitDayOfMonth;
 
         private Infragistics.Win.UltraWinSchedule.Appointment appointment;
         
@@ -356,7 +356,7 @@ namespace VideoOS.Administration.AddIn
             get
             {
                 // Each frequency keeps its days in its own control, so the result depends on the
-                // current frequency. Daily gives AllDaysOfTheWeek or Weekdays. Weekly gives the
+                // current frequency. Daily gives All or Weekdays. Weekly gives the
                 // union of checked boxes, or None if none are checked. Monthly and Yearly give the
                 // selected combo item, or None without a selection.
                 if (this.PatternFrequency == Infragistics.Win.UltraWinSchedule.RecurrencePatternFrequency.Daily)
@@ -434,7 +434,7 @@ namespace VideoOS.Administration.AddIn
                     }
                     else
                     {
-                        this.optPatternDaysOfWeek_Daily.Value = Infragistics.Win.UltraWinSchedule.RecurrencePatternDaysOfWeek.AllDaysOfTheWeek;
+                        this.optPatternDaysOfWeek_Daily.Value = Infragistics.Win.UltraWinSchedule.RecurrencePatternDaysOfWeek.All;
                     }
                 }
                 else if (this.PatternFrequency == Infragistics.Win.UltraWinSchedule.RecurrencePatternFrequency.Weekly)
@@ -531,7 +531,7 @@ namespace VideoOS.Administration.AddIn
                     case Infragistics.Win.UltraWinSchedule.RecurrencePatternFrequency.Monthly:
                         // Reads only the box of the active monthly type. The other box may hold
                         // different text that is neither validated nor saved.
-                        patternInterval = this.PatternType == Infragistics.Win.UltraWinSchedule.RecurrencePatternType.Explicit ?
+                        patternInterval = this.PatternType == Infragistics.Win.UltraWinSchedule.RecurrencePatternType.ExplicitDayOfMonth ?
                             this.txtPatternIntervalExplicitMonthly.Text : this.txtPatternIntervalCalculatedMonthly.Text;
                         break;
                 }
@@ -704,7 +704,7 @@ namespace VideoOS.Administration.AddIn
                     return DialogSelectRecurrence.defaultPatternMonthOfYear;
                 }
 
-                if (this.PatternType == Infragistics.Win.UltraWinSchedule.RecurrencePatternType.Explicit)
+                if (this.PatternType == Infragistics.Win.UltraWinSchedule.RecurrencePatternType.ExplicitDayOfMonth)
                 {
                     // Item index 0 is January, so the month is index + 1. With no selection the
                     // index is -1 and the result is 0.
@@ -801,9 +801,9 @@ namespace VideoOS.Administration.AddIn
         {
             // The indexes follow the ten items the designer adds to each of the monthly and yearly
             // combos. Adding, removing or reordering items there breaks this mapping.
-            this.cboDayOfWeekMonthly.Items[0].DataValue = Infragistics.Win.UltraWinSchedule.RecurrencePatternDaysOfWeek.AllDaysOfTheWeek;
+            this.cboDayOfWeekMonthly.Items[0].DataValue = Infragistics.Win.UltraWinSchedule.RecurrencePatternDaysOfWeek.All;
             this.cboDayOfWeekMonthly.Items[1].DataValue = Infragistics.Win.UltraWinSchedule.RecurrencePatternDaysOfWeek.Weekdays;
-            this.cboDayOfWeekMonthly.Items[2].DataValue = Infragistics.Win.UltraWinSchedule.RecurrencePatternDaysOfWeek.WeekendDay;
+            this.cboDayOfWeekMonthly.Items[2].DataValue = Infragistics.Win.UltraWinSchedule.RecurrencePatternDaysOfWeek.Weekend;
             this.cboDayOfWeekMonthly.Items[3].DataValue = Infragistics.Win.UltraWinSchedule.RecurrencePatternDaysOfWeek.Sunday;
             this.cboDayOfWeekMonthly.Items[4].DataValue = Infragistics.Win.UltraWinSchedule.RecurrencePatternDaysOfWeek.Monday;
             this.cboDayOfWeekMonthly.Items[5].DataValue = Infragistics.Win.UltraWinSchedule.RecurrencePatternDaysOfWeek.Tuesday;
@@ -812,9 +812,9 @@ namespace VideoOS.Administration.AddIn
             this.cboDayOfWeekMonthly.Items[8].DataValue = Infragistics.Win.UltraWinSchedule.RecurrencePatternDaysOfWeek.Friday;
             this.cboDayOfWeekMonthly.Items[9].DataValue = Infragistics.Win.UltraWinSchedule.RecurrencePatternDaysOfWeek.Saturday;
 
-            this.cboDayOfWeekYearly.Items[0].DataValue = Infragistics.Win.UltraWinSchedule.RecurrencePatternDaysOfWeek.AllDaysOfTheWeek;
+            this.cboDayOfWeekYearly.Items[0].DataValue = Infragistics.Win.UltraWinSchedule.RecurrencePatternDaysOfWeek.All;
             this.cboDayOfWeekYearly.Items[1].DataValue = Infragistics.Win.UltraWinSchedule.RecurrencePatternDaysOfWeek.Weekdays;
-            this.cboDayOfWeekYearly.Items[2].DataValue = Infragistics.Win.UltraWinSchedule.RecurrencePatternDaysOfWeek.WeekendDay;
+            this.cboDayOfWeekYearly.Items[2].DataValue = Infragistics.Win.UltraWinSchedule.RecurrencePatternDaysOfWeek.Weekend;
             this.cboDayOfWeekYearly.Items[3].DataValue = Infragistics.Win.UltraWinSchedule.RecurrencePatternDaysOfWeek.Sunday;
             this.cboDayOfWeekYearly.Items[4].DataValue = Infragistics.Win.UltraWinSchedule.RecurrencePatternDaysOfWeek.Monday;
             this.cboDayOfWeekYearly.Items[5].DataValue = Infragistics.Win.UltraWinSchedule.RecurrencePatternDaysOfWeek.Tuesday;
@@ -856,18 +856,18 @@ namespace VideoOS.Administration.AddIn
             this.optPatternFrequency.Items[2].DataValue = Infragistics.Win.UltraWinSchedule.RecurrencePatternFrequency.Monthly;
             this.optPatternFrequency.Items[3].DataValue = Infragistics.Win.UltraWinSchedule.RecurrencePatternFrequency.Yearly;
 
-            this.optRangeLimit.Items[0].DataValue = Infragistics.Win.UltraWinSchedule.RecurrenceRangeLimit.None;
-            this.optRangeLimit.Items[1].DataValue = Infragistics.Win.UltraWinSchedule.RecurrenceRangeLimit.Count;
-            this.optRangeLimit.Items[2].DataValue = Infragistics.Win.UltraWinSchedule.RecurrenceRangeLimit.EndDate;
+            this.optRangeLimit.Items[0].DataValue = Infragistics.Win.UltraWinSchedule.RecurrenceRangeLimit.NoEndDate;
+            this.optRangeLimit.Items[1].DataValue = Infragistics.Win.UltraWinSchedule.RecurrenceRangeLimit.EndAfter;
+            this.optRangeLimit.Items[2].DataValue = Infragistics.Win.UltraWinSchedule.RecurrenceRangeLimit.EndByDate;
 
-            this.optPatternDaysOfWeek_Daily.Items[0].DataValue = Infragistics.Win.UltraWinSchedule.RecurrencePatternDaysOfWeek.AllDaysOfTheWeek;
+            this.optPatternDaysOfWeek_Daily.Items[0].DataValue = Infragistics.Win.UltraWinSchedule.RecurrencePatternDaysOfWeek.All;
             this.optPatternDaysOfWeek_Daily.Items[1].DataValue = Infragistics.Win.UltraWinSchedule.RecurrencePatternDaysOfWeek.Weekdays;
 
-            this.optPatternType_Monthly.Items[0].DataValue = Infragistics.Win.UltraWinSchedule.RecurrencePatternType.Explicit;
-            this.optPatternType_Monthly.Items[1].DataValue = Infragistics.Win.UltraWinSchedule.RecurrencePatternType.Calculated;
+            this.optPatternType_Monthly.Items[0].DataValue = Infragistics.Win.UltraWinSchedule.RecurrencePatternType.ExplicitDayOfMonth;
+            this.optPatternType_Monthly.Items[1].DataValue = Infragistics.Win.UltraWinSchedule.RecurrencePatternType.CalculatedDayOfMonth;
 
-            this.optPatternType_Yearly.Items[0].DataValue = Infragistics.Win.UltraWinSchedule.RecurrencePatternType.Explicit;
-            this.optPatternType_Yearly.Items[1].DataValue = Infragistics.Win.UltraWinSchedule.RecurrencePatternType.Calculated;
+            this.optPatternType_Yearly.Items[0].DataValue = Infragistics.Win.UltraWinSchedule.RecurrencePatternType.ExplicitDayOfMonth;
+            this.optPatternType_Yearly.Items[1].DataValue = Infragistics.Win.UltraWinSchedule.RecurrencePatternType.CalculatedDayOfMonth;
         }        
 
         /// <summary>
@@ -894,7 +894,7 @@ namespace VideoOS.Administration.AddIn
                     // Weekly starts with only the weekday of the range start checked, for example
                     // only Wednesday when the range starts on a Wednesday.
                     this.PatternDaysOfWeek = this.PatternFrequency == Infragistics.Win.UltraWinSchedule.RecurrencePatternFrequency.Daily ?
-                        Infragistics.Win.UltraWinSchedule.RecurrencePatternDaysOfWeek.AllDaysOfTheWeek :
+                        Infragistics.Win.UltraWinSchedule.RecurrencePatternDaysOfWeek.All :
                         Utilities.GetRecurrencePatternDaysOfWeekFromDayOfWeek(this.RangeStartDate.DayOfWeek);
                     break;
                 case Infragistics.Win.UltraWinSchedule.RecurrencePatternFrequency.Monthly:
@@ -917,7 +917,7 @@ namespace VideoOS.Administration.AddIn
                     // Set last because the writes above flip the type through
                     // txtAndCombo_ValueChanged, and the occurrence and weekday combos leave it on
                     // Calculated.
-                    this.PatternType = Infragistics.Win.UltraWinSchedule.RecurrencePatternType.Explicit;
+                    this.PatternType = Infragistics.Win.UltraWinSchedule.RecurrencePatternType.ExplicitDayOfMonth;
                     break;
             }
         }
@@ -1033,7 +1033,7 @@ namespace VideoOS.Administration.AddIn
                 case Infragistics.Win.UltraWinSchedule.RecurrencePatternFrequency.Daily:
                     // The weekdays option has no interval, so the box is checked only for every N
                     // days, with 1 to 999 allowed.
-                    if ((this.PatternDaysOfWeek == Infragistics.Win.UltraWinSchedule.RecurrencePatternDaysOfWeek.AllDaysOfTheWeek)
+                    if ((this.PatternDaysOfWeek == Infragistics.Win.UltraWinSchedule.RecurrencePatternDaysOfWeek.All)
                         && !Utilities.ValidateInt(this.txtPatternIntervalDaily.Text, 1, 999))
                     {
                         return this.txtPatternIntervalDaily;
@@ -1048,7 +1048,7 @@ namespace VideoOS.Administration.AddIn
                 case Infragistics.Win.UltraWinSchedule.RecurrencePatternFrequency.Monthly:
                     switch (this.PatternType)
                     {
-                        case Infragistics.Win.UltraWinSchedule.RecurrencePatternType.Explicit:
+                        case Infragistics.Win.UltraWinSchedule.RecurrencePatternType.ExplicitDayOfMonth:
                             // Days above 28 pass here. CrossValidateFields warns about them for
                             // Monthly and checks the month length for Yearly.
                             if (!Utilities.ValidateInt(this.txtPatternDayOfMonthMonthly.Text, 1, 31))
@@ -1060,7 +1060,7 @@ namespace VideoOS.Administration.AddIn
                                 return this.txtPatternIntervalExplicitMonthly;
                             }
                             break;
-                        case Infragistics.Win.UltraWinSchedule.RecurrencePatternType.Calculated:
+                        case Infragistics.Win.UltraWinSchedule.RecurrencePatternType.CalculatedDayOfMonth:
                             // Only the box of the chosen type is checked, matching the box the
                             // PatternInterval getter reads.
                             if (!Utilities.ValidateInt(this.txtPatternIntervalCalculatedMonthly.Text, 1, 99))
@@ -1073,7 +1073,7 @@ namespace VideoOS.Administration.AddIn
                 case Infragistics.Win.UltraWinSchedule.RecurrencePatternFrequency.Yearly:
                     // The calculated yearly pattern uses drop-down lists only, so there is no text
                     // to check.
-                    if (this.PatternType == Infragistics.Win.UltraWinSchedule.RecurrencePatternType.Explicit &&
+                    if (this.PatternType == Infragistics.Win.UltraWinSchedule.RecurrencePatternType.ExplicitDayOfMonth &&
                         !Utilities.ValidateInt(this.txtPatternDayOfMonthYearly.Text, 1, 31))
                     {
                         return this.txtPatternDayOfMonthYearly;
@@ -1089,13 +1089,13 @@ namespace VideoOS.Administration.AddIn
             // RangeLimit None needs no further input.
             switch (this.RangeLimit)
             {
-                case Infragistics.Win.UltraWinSchedule.RecurrenceRangeLimit.Count:
+                case Infragistics.Win.UltraWinSchedule.RecurrenceRangeLimit.EndAfter:
                     if (!Utilities.ValidateInt(this.txtRangeMaxOccurrences.Text, 1, 999))
                     {
                         return this.txtRangeMaxOccurrences;
                     }
                     break;
-                case Infragistics.Win.UltraWinSchedule.RecurrenceRangeLimit.EndDate:
+                case Infragistics.Win.UltraWinSchedule.RecurrenceRangeLimit.EndByDate:
                     if (!Utilities.ValidateIsDate(dtpRangeEndDate))
                     {
                         return dtpRangeEndDate;
@@ -1114,7 +1114,7 @@ namespace VideoOS.Administration.AddIn
         private Control CrossValidateFields(ref string errorString)
         {
             // range dates implies constraints
-            if (this.RangeLimit == Infragistics.Win.UltraWinSchedule.RecurrenceRangeLimit.EndDate &&
+            if (this.RangeLimit == Infragistics.Win.UltraWinSchedule.RecurrenceRangeLimit.EndByDate &&
                 DateTime.Compare(this.RangeStartDate, this.RangeEndDate) >= 0)
             {
                 // Compare returns 0 for equal dates, so an end date equal to the start date is
@@ -1132,7 +1132,7 @@ namespace VideoOS.Administration.AddIn
             switch (patternFrequency)
             {
                 case Infragistics.Win.UltraWinSchedule.RecurrencePatternFrequency.Daily:
-                    if (PatternDaysOfWeek == Infragistics.Win.UltraWinSchedule.RecurrencePatternDaysOfWeek.AllDaysOfTheWeek)
+                    if (PatternDaysOfWeek == Infragistics.Win.UltraWinSchedule.RecurrencePatternDaysOfWeek.All)
                     {
                         // Every N days: the gap is N days.
                         minFrequency = new TimeSpan(this.PatternInterval, 0, 0, 0);
@@ -1152,7 +1152,7 @@ namespace VideoOS.Administration.AddIn
                     minFrequency = minFrequency.Add(minDaySpan);
                     break;
                 case Infragistics.Win.UltraWinSchedule.RecurrencePatternFrequency.Monthly:
-                    if (this.PatternType == Infragistics.Win.UltraWinSchedule.RecurrencePatternType.Explicit)
+                    if (this.PatternType == Infragistics.Win.UltraWinSchedule.RecurrencePatternType.ExplicitDayOfMonth)
                     {
                         // 28 days is the shortest month, so every 3 months gives 84 days. Both
                         // types use the same bound.
@@ -1180,7 +1180,7 @@ namespace VideoOS.Administration.AddIn
             // for yearly frequency with explicit day of month, validate that the day of month
             // can safely be represented also for February.
             if (PatternFrequency == Infragistics.Win.UltraWinSchedule.RecurrencePatternFrequency.Yearly &&
-                    this.PatternType == Infragistics.Win.UltraWinSchedule.RecurrencePatternType.Explicit && this.PatternDayOfMonth > 28)
+                    this.PatternType == Infragistics.Win.UltraWinSchedule.RecurrencePatternType.ExplicitDayOfMonth && this.PatternDayOfMonth > 28)
             {
                 // Stays 0 when no month is selected, which makes any day above 28 fail below.
                 int daysInMonth = 0;
@@ -1236,7 +1236,7 @@ namespace VideoOS.Administration.AddIn
 
             // show warning for monthly frequency with explicit day of month if day number is 29, 30 or 31
             if (PatternFrequency == Infragistics.Win.UltraWinSchedule.RecurrencePatternFrequency.Monthly &&
-                this.PatternType == Infragistics.Win.UltraWinSchedule.RecurrencePatternType.Explicit && this.PatternDayOfMonth > 28)
+                this.PatternType == Infragistics.Win.UltraWinSchedule.RecurrencePatternType.ExplicitDayOfMonth && this.PatternDayOfMonth > 28)
             {
                 // Cleared so that ValidateDialogFields shows no second message after this
                 // OK/Cancel prompt. OK continues and saves. Cancel returns the day box so the user
@@ -1314,12 +1314,12 @@ namespace VideoOS.Administration.AddIn
 
                     // The end date and the count are written only for their own limit. The other
                     // one keeps its previous value.
-                    if (this.RangeLimit == Infragistics.Win.UltraWinSchedule.RecurrenceRangeLimit.EndDate)
+                    if (this.RangeLimit == Infragistics.Win.UltraWinSchedule.RecurrenceRangeLimit.EndByDate)
                     {
                         newRecurrence.RangeEndDate = this.RangeEndDate;
                     }
 
-                    if (this.RangeLimit == Infragistics.Win.UltraWinSchedule.RecurrenceRangeLimit.Count)
+                    if (this.RangeLimit == Infragistics.Win.UltraWinSchedule.RecurrenceRangeLimit.EndAfter)
                     {
                         newRecurrence.RangeMaxOccurrences = this.RangeMaxOccurrences;
                     }
@@ -1386,9 +1386,9 @@ namespace VideoOS.Administration.AddIn
             // None disables both the count and the end date. The start date stays enabled for
             // every limit.
             Infragistics.Win.UltraWinSchedule.RecurrenceRangeLimit rangeLimit = (Infragistics.Win.UltraWinSchedule.RecurrenceRangeLimit)optRangeLimit.Value;
-            txtRangeMaxOccurrences.Enabled = (rangeLimit == Infragistics.Win.UltraWinSchedule.RecurrenceRangeLimit.Count);
-            lblRangeMaxOccurrences.Enabled = (rangeLimit == Infragistics.Win.UltraWinSchedule.RecurrenceRangeLimit.Count);
-            dtpRangeEndDate.Enabled = (rangeLimit == Infragistics.Win.UltraWinSchedule.RecurrenceRangeLimit.EndDate);
+            txtRangeMaxOccurrences.Enabled = (rangeLimit == Infragistics.Win.UltraWinSchedule.RecurrenceRangeLimit.EndAfter);
+            lblRangeMaxOccurrences.Enabled = (rangeLimit == Infragistics.Win.UltraWinSchedule.RecurrenceRangeLimit.EndAfter);
+            dtpRangeEndDate.Enabled = (rangeLimit == Infragistics.Win.UltraWinSchedule.RecurrenceRangeLimit.EndByDate);
         }
 
         /// <summary>
@@ -1401,21 +1401,21 @@ namespace VideoOS.Administration.AddIn
         {
             // Daily Pattern frequency.
             if (sender == txtPatternIntervalDaily)
-                PatternDaysOfWeek = Infragistics.Win.UltraWinSchedule.RecurrencePatternDaysOfWeek.AllDaysOfTheWeek;
+                PatternDaysOfWeek = Infragistics.Win.UltraWinSchedule.RecurrencePatternDaysOfWeek.All;
             else if (sender == txtRangeMaxOccurrences)
-                RangeLimit = Infragistics.Win.UltraWinSchedule.RecurrenceRangeLimit.Count;
+                RangeLimit = Infragistics.Win.UltraWinSchedule.RecurrenceRangeLimit.EndAfter;
             else if (sender == dtpRangeEndDate)
-                RangeLimit = Infragistics.Win.UltraWinSchedule.RecurrenceRangeLimit.EndDate;
+                RangeLimit = Infragistics.Win.UltraWinSchedule.RecurrenceRangeLimit.EndByDate;
             // Monthly Pattern frequency.
             else if (sender == txtPatternIntervalExplicitMonthly || sender == txtPatternDayOfMonthMonthly)
-                PatternType = Infragistics.Win.UltraWinSchedule.RecurrencePatternType.Explicit;
+                PatternType = Infragistics.Win.UltraWinSchedule.RecurrencePatternType.ExplicitDayOfMonth;
             else if (sender == cboOccurrenceOfDayInMonthMonthly || sender == cboDayOfWeekMonthly || sender == txtPatternIntervalCalculatedMonthly)
-                PatternType = Infragistics.Win.UltraWinSchedule.RecurrencePatternType.Calculated;
+                PatternType = Infragistics.Win.UltraWinSchedule.RecurrencePatternType.CalculatedDayOfMonth;
             // Yearly Pattern frequency.
             else if (sender == cboMonthOfYearExplicitYearly || sender == txtPatternDayOfMonthYearly)
-                PatternType = Infragistics.Win.UltraWinSchedule.RecurrencePatternType.Explicit;
+                PatternType = Infragistics.Win.UltraWinSchedule.RecurrencePatternType.ExplicitDayOfMonth;
             else if (sender == cboOccurrenceOfDayInMonthYearly || sender == cboDayOfWeekYearly || sender == cboMonthOfYearCalculatedYearly)
-                PatternType = Infragistics.Win.UltraWinSchedule.RecurrencePatternType.Calculated;
+                PatternType = Infragistics.Win.UltraWinSchedule.RecurrencePatternType.CalculatedDayOfMonth;
 
             // Update dependent values:
             if (sender == cboOccurrenceStartTime || sender == cboOccurrenceDuration)
@@ -1506,13 +1506,13 @@ namespace VideoOS.Administration.AddIn
             string stop = String.Empty;
             switch (recurrence.RangeLimit)
             {
-                case Infragistics.Win.UltraWinSchedule.RecurrenceRangeLimit.None:
+                case Infragistics.Win.UltraWinSchedule.RecurrenceRangeLimit.NoEndDate:
                     stop = ConfigReportResources.TimeProfileRecurrenceStopNoEndDate;
                     break;
-                case Infragistics.Win.UltraWinSchedule.RecurrenceRangeLimit.Count:
+                case Infragistics.Win.UltraWinSchedule.RecurrenceRangeLimit.EndAfter:
                     stop = String.Format(CultureInfo.CurrentCulture, ConfigReportResources.TimeProfileRecurrenceStopEndAfter, recurrence.RangeMaxOccurrences);
                     break;
-                case Infragistics.Win.UltraWinSchedule.RecurrenceRangeLimit.EndDate:
+                case Infragistics.Win.UltraWinSchedule.RecurrenceRangeLimit.EndByDate:
                     string endDateText = String.Format(CultureInfo.CurrentCulture, "{0:d}", recurrence.RangeEndDate);
                     stop = String.Format(CultureInfo.CurrentCulture, ConfigReportResources.TimeProfileRecurrenceStopEndBy, endDateText);
                     break;
@@ -1589,7 +1589,7 @@ namespace VideoOS.Administration.AddIn
         /// <returns>The pattern message part.</returns>
         private static string GetMonthlyPatternText(Infragistics.Win.UltraWinSchedule.DateRecurrence recurrence)
         {
-            if (recurrence.PatternType == Infragistics.Win.UltraWinSchedule.RecurrencePatternType.Explicit)
+            if (recurrence.PatternType == Infragistics.Win.UltraWinSchedule.RecurrencePatternType.ExplicitDayOfMonth)
             {
                 // The argument order, day then interval, must match the placeholders in the
                 // resource string.
@@ -1612,7 +1612,7 @@ namespace VideoOS.Administration.AddIn
         private static string GetYearlyPatternText(Infragistics.Win.UltraWinSchedule.DateRecurrence recurrence)
         {
             string month;
-            if (recurrence.PatternType == Infragistics.Win.UltraWinSchedule.RecurrencePatternType.Explicit)
+            if (recurrence.PatternType == Infragistics.Win.UltraWinSchedule.RecurrencePatternType.ExplicitDayOfMonth)
             {
                 // Year 1 only carries the month and day for the "m" month-day pattern. It is not a
                 // leap year, so February 29 or month 0 makes the DateTime constructor throw
@@ -1693,9 +1693,9 @@ namespace VideoOS.Administration.AddIn
                     return dayNames[0];
                 case Infragistics.Win.UltraWinSchedule.RecurrencePatternDaysOfWeek.Weekdays:
                     return ConfigReportResources.TimeProfileRecurrencePatternWeekday;
-                case Infragistics.Win.UltraWinSchedule.RecurrencePatternDaysOfWeek.WeekendDay:
+                case Infragistics.Win.UltraWinSchedule.RecurrencePatternDaysOfWeek.Weekend:
                     return ConfigReportResources.TimeProfileRecurrencePatternWeekendDay;
-                case Infragistics.Win.UltraWinSchedule.RecurrencePatternDaysOfWeek.AllDaysOfTheWeek:
+                case Infragistics.Win.UltraWinSchedule.RecurrencePatternDaysOfWeek.All:
                     return ConfigReportResources.TimeProfileRecurrencePatternAnyDay;
                 default:
                     // Combined days that are not one of the named groups are listed by name.

@@ -21,6 +21,7 @@ using VideoOS.Common.Integration.HardwareSetup;
 using VideoOS.Common.Integration.Definition;
 using VideoOS.Common.Integration.Definition.Schema;
 using VideoOS.Management.VmoClient;
+using Device = VideoOS.Common.Integration.Configuration.Device;
 
 namespace VideoOS.Administration.AddIn
 {

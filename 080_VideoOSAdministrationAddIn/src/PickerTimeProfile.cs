@@ -9,6 +9,7 @@ using VideoOS.Administration.AddIn.Properties;
 using VideoOS.Administration.Client;
 
 using VideoOS.Management.VmoClient;
+using TimeProfile = VideoOS.Management.VmoClient.TimeProfile;
 
 namespace VideoOS.Administration.AddIn
 {

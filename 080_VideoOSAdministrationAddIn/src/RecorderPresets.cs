@@ -12,6 +12,7 @@ using VideoOS.Common.Controls;
 using Infragistics.Win.Misc;
 using System.ComponentModel;
 using VideoOS.Common.Integration;
+using Keys = System.Windows.Forms.Keys;
 
 
 namespace VideoOS.Administration.AddIn

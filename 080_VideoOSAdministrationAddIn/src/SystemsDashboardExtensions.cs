@@ -21,6 +21,7 @@ using VideoOS.Common.Integration;
 using VideoOS.Common.Integration.Configuration;
 using VideoOS.Common.Integration.Rule;
 using VideoOS.Administration.Client;
+using ConnectionManager = VideoOS.Administration.Client.ConnectionManager;
 
 namespace VideoOS.Administration.AddIn
 {

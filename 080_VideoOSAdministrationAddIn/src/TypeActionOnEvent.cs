@@ -153,7 +153,7 @@ namespace VideoOS.Administration.AddIn
                 // from the event's generator type.
                 if (DescriptionLink[SOURCES].IsSelected == false)
                 {
-                    if (et.GeneratorType == EventGeneratorType.Third.ToString())
+                    if (et.GeneratorType == EventGeneratorType.External.ToString())
                     {
                         SourcesHelper sh = new SourcesHelper(new string[] { SourceGuid.External.ToString() }, new string[0]);
                         DescriptionLink[SOURCES].Selection = RuleXmlHelper.SourceListToXml(sh);

@@ -180,7 +180,7 @@ namespace VideoOS.Administration.AddIn
 				else
 				{
 					// New type of query
-					_currentLogQuery = new LogQuery(LogType.Audit, UserControlLogHelper.ShowLogInLanguage, page, pageSize);
+					_currentLogQuery = new LogQuery(LogType.AuditLog, UserControlLogHelper.ShowLogInLanguage, page, pageSize);
 				}
 
 				LogQueryResult result = UserControlLogHelper.LoadFromServer(App.ServerLogging, _currentLogQuery);
@@ -224,7 +224,7 @@ namespace VideoOS.Administration.AddIn
 				int pageSize = UserControlLogHelper.NumberOfRecordsToRequest(((VideoOS.Administration.Client.IServerConfiguration)App.ServerManager).OfflineConfigurationManager);
 
 				// New type of query
-				_currentLogQuery = new LogQuery(LogType.Audit, UserControlLogHelper.ShowLogInLanguage, 1, pageSize);
+				_currentLogQuery = new LogQuery(LogType.AuditLog, UserControlLogHelper.ShowLogInLanguage, 1, pageSize);
 				_currentLogQuery.EndDate = endTime;
 				// This stays in force for later page moves until Refresh sets SqlStatement again.
 				_currentLogQuery.QueryFormat = LogQueryFormat.GobackFrom;
@@ -345,16 +345,16 @@ namespace VideoOS.Administration.AddIn
 		{
 			// Each combo's value and text become one filter on the current query. A combo without
 			// a string value gives a null value.
-			_currentLogQuery.SetFilter(new LogFilter(LogType.Audit, LogFilterEntry.AuditUser, cmbUserName.Value as string, cmbUserName.Text));
-			_currentLogQuery.SetFilter(new LogFilter(LogType.Audit, LogFilterEntry.AuditLocation, cmbLocation.Value as string, cmbLocation.Text));
-			_currentLogQuery.SetFilter(new LogFilter(LogType.Audit, LogFilterEntry.AuditCategory, cmbAuditCategory.Value as string, cmbAuditCategory.Text));
-			_currentLogQuery.SetFilter(new LogFilter(LogType.Audit, LogFilterEntry.AuditCategoryID, cmbAuditID.Value as string, cmbAuditID.Text));
+			_currentLogQuery.SetFilter(new LogFilter(LogType.AuditLog, LogFilterEntry.UserName, cmbUserName.Value as string, cmbUserName.Text));
+			_currentLogQuery.SetFilter(new LogFilter(LogType.AuditLog, LogFilterEntry.Location, cmbLocation.Value as string, cmbLocation.Text));
+			_currentLogQuery.SetFilter(new LogFilter(LogType.AuditLog, LogFilterEntry.AuditCategory, cmbAuditCategory.Value as string, cmbAuditCategory.Text));
+			_currentLogQuery.SetFilter(new LogFilter(LogType.AuditLog, LogFilterEntry.AuditId, cmbAuditID.Value as string, cmbAuditID.Text));
 
-			_currentLogQuery.SetFilter(new LogFilter(LogType.Audit, LogFilterEntry.SourceType, cmbSourceType.Value as string, cmbSourceType.Text));
-			_currentLogQuery.SetFilter(new LogFilter(LogType.Audit, LogFilterEntry.SourceHost, cmbSourceHost.Value as string, cmbSourceHost.Text));
-			_currentLogQuery.SetFilter(new LogFilter(LogType.Audit, LogFilterEntry.Source, cmbSource.Value as string, cmbSource.Text));
+			_currentLogQuery.SetFilter(new LogFilter(LogType.AuditLog, LogFilterEntry.ResourceType, cmbSourceType.Value as string, cmbSourceType.Text));
+			_currentLogQuery.SetFilter(new LogFilter(LogType.AuditLog, LogFilterEntry.ResourceHost, cmbSourceHost.Value as string, cmbSourceHost.Text));
+			_currentLogQuery.SetFilter(new LogFilter(LogType.AuditLog, LogFilterEntry.ResourceName, cmbSource.Value as string, cmbSource.Text));
 
-			_currentLogQuery.SetFilter(new LogFilter(LogType.Audit, LogFilterEntry.AuditPermission, cmbPermission.Value as string, cmbPermission.Text));
+			_currentLogQuery.SetFilter(new LogFilter(LogType.AuditLog, LogFilterEntry.Permission, cmbPermission.Value as string, cmbPermission.Text));
 
 			// Switches back from a go-back-from-time query to plain paging, and the reload starts
 			// again at page 1.
@@ -433,7 +433,7 @@ namespace VideoOS.Administration.AddIn
 		{
 			using (new WaitCursor())
 			{
-				UserControlLogHelper.PopulateFilter(App.ServerLogging, LogType.Audit, LogFilterEntry.AuditUser, cmbUserName);
+				UserControlLogHelper.PopulateFilter(App.ServerLogging, LogType.AuditLog, LogFilterEntry.UserName, cmbUserName);
 			}
 		}
 
@@ -441,7 +441,7 @@ namespace VideoOS.Administration.AddIn
 		{
 			using (new WaitCursor())
 			{
-				UserControlLogHelper.PopulateFilter(App.ServerLogging, LogType.Audit, LogFilterEntry.AuditLocation, cmbLocation);
+				UserControlLogHelper.PopulateFilter(App.ServerLogging, LogType.AuditLog, LogFilterEntry.Location, cmbLocation);
 			}
 		}
 
@@ -449,7 +449,7 @@ namespace VideoOS.Administration.AddIn
 		{
 			using (new WaitCursor())
 			{
-				UserControlLogHelper.PopulateFilter(App.ServerLogging, LogType.Audit, LogFilterEntry.AuditCategoryID, cmbAuditID);
+				UserControlLogHelper.PopulateFilter(App.ServerLogging, LogType.AuditLog, LogFilterEntry.AuditId, cmbAuditID);
 			}
 		}
 
@@ -457,7 +457,7 @@ namespace VideoOS.Administration.AddIn
 		{
 			using (new WaitCursor())
 			{
-				UserControlLogHelper.PopulateFilter(App.ServerLogging, LogType.Audit, LogFilterEntry.AuditCategory, cmbAuditCategory);
+				UserControlLogHelper.PopulateFilter(App.ServerLogging, LogType.AuditLog, LogFilterEntry.AuditCategory, cmbAuditCategory);
 			}
 		}
 
@@ -465,7 +465,7 @@ namespace VideoOS.Administration.AddIn
 		{
 			using (new WaitCursor())
 			{
-				UserControlLogHelper.PopulateFilter(App.ServerLogging, LogType.Audit, LogFilterEntry.AuditPermission, cmbPermission);
+				UserControlLogHelper.PopulateFilter(App.ServerLogging, LogType.AuditLog, LogFilterEntry.Permission, cmbPermission);
 			}
 		}
 
@@ -473,7 +473,7 @@ namespace VideoOS.Administration.AddIn
 		{
 			using (new WaitCursor())
 			{
-				UserControlLogHelper.PopulateFilter(App.ServerLogging, LogType.Audit, LogFilterEntry.Source, cmbSource);
+				UserControlLogHelper.PopulateFilter(App.ServerLogging, LogType.AuditLog, LogFilterEntry.ResourceName, cmbSource);
 			}
 		}
 
@@ -481,7 +481,7 @@ namespace VideoOS.Administration.AddIn
 		{
 			using (new WaitCursor())
 			{
-				UserControlLogHelper.PopulateFilter(App.ServerLogging, LogType.Audit, LogFilterEntry.SourceType, cmbSourceType);
+				UserControlLogHelper.PopulateFilter(App.ServerLogging, LogType.AuditLog, LogFilterEntry.ResourceType, cmbSourceType);
 			}
 		}
 
@@ -489,7 +489,7 @@ namespace VideoOS.Administration.AddIn
 		{
 			using (new WaitCursor())
 			{
-				UserControlLogHelper.PopulateFilter(App.ServerLogging, LogType.Audit, LogFilterEntry.SourceHost, cmbSourceHost);
+				UserControlLogHelper.PopulateFilter(App.ServerLogging, LogType.AuditLog, LogFilterEntry.ResourceHost, cmbSourceHost);
 			}
 		}
 

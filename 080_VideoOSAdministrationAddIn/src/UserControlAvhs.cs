@@ -1080,7 +1080,7 @@ namespace VideoOS.Administration.AddIn
                 if (hardwareInfo.HostedHardware.Exists == false)
                     continue;
 
-                AvhsHardwareStatus status = AvhsHardwareStatus.Undefined;
+                AvhsHardwareStatus status = AvhsHardwareStatus.Unknown;
 
                 // Any camera whose id is not in the "not added" list counts as Added, and that
                 // takes precedence over online or offline. Online or Offline is decided only for
@@ -1092,11 +1092,11 @@ namespace VideoOS.Administration.AddIn
                 {
                     //Check if camera is online
                     if (connectedCameras == null)
-                        status = AvhsHardwareStatus.Undefined;
+                        status = AvhsHardwareStatus.Unknown;
                     else if (connectedCameras.Any(serial => String.Equals(hardwareInfo.HostedHardware.ManufacturerId, serial, StringComparison.OrdinalIgnoreCase)))
-                        status = AvhsHardwareStatus.Online;
+                        status = AvhsHardwareStatus.ConnectedNotAdded;
                     else
-                        status = AvhsHardwareStatus.Offline;
+                        status = AvhsHardwareStatus.NotConnected;
                 }
 
                 if (_isDisposing)

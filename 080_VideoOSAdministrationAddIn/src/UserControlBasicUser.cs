@@ -14,6 +14,7 @@ using VideoOS.Common.Controls;
 using VideoOS.Common.Integration;
 using VideoOS.Management.Common;
 using VideoOS.Management.VmoClient;
+using Keys = System.Windows.Forms.Keys;
 #endregion Using Directives
 
 namespace VideoOS.Administration.AddIn

@@ -22,6 +22,8 @@ using VideoOS.Common.Integration.Threading;
 using VideoOS.Management.VmoClient;
 using VideoOS.Utilities.Sorting;
 using Res = VideoOS.Administration.AddIn.ConfigReports.ConfigReportResources;
+using DeviceGroup = VideoOS.Common.Integration.Configuration.DeviceGroup;
+using ViewGroup = VideoOS.Management.VmoClient.ViewGroup;
 
 
 namespace VideoOS.Administration.AddIn

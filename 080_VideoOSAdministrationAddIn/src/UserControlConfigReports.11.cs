@@ -365,7 +365,7 @@ namespace VideoOS.Administration.AddIn
                 // Only events that are not built in, have a user-defined generator type and have
                 // the normal subtype are listed. The enum names are compared as strings because
                 // the event type stores them as text.
-                if (!eventType.BuiltIn && eventType.GeneratorType == EventGeneratorType.UserDefined.ToString() && eventType.GeneratorSubtype == EventGeneratorSubtype.Normal.ToString())
+                if (!eventType.BuiltIn && eventType.GeneratorType == EventGeneratorType.UserDefinedEvent.ToString() && eventType.GeneratorSubtype == EventGeneratorSubtype.UserDefined.ToString())
                     eventTypes.Add(eventType);
             }
             eventTypes.Sort(delegate(EventType x, EventType y) { return VideoOS.Utilities.Sorting.AlphanumericComparatorFast.CompareStrings(x.DisplaySortKey, y.DisplaySortKey); });

@@ -17,6 +17,9 @@ using VideoOS.Utilities.Sorting;
 using VideoOS.Administration.Client;
 using VideoOS.Common.Integration.Definition;
 using VideoOS.Administration.AddIn.ConfigReports;
+using Device = VideoOS.Common.Integration.Configuration.Device;
+using DeviceGroup = VideoOS.Common.Integration.Configuration.DeviceGroup;
+using ViewGroup = VideoOS.Management.VmoClient.ViewGroup;
 
 namespace VideoOS.Administration.AddIn
 {

@@ -26,6 +26,7 @@ using VideoOS.Platform.Admin;
 using VideoOS.Platform.Login;
 using VideoOS.Utilities.Sorting;
 using Device = VideoOS.Common.Integration.Configuration.Device;
+using TimeProfile = VideoOS.Management.VmoClient.TimeProfile;
 
 namespace VideoOS.Administration.AddIn
 {

@@ -21,6 +21,8 @@ using VideoOS.LogServer.Communication.LogConfigurationServiceReference;
 using VideoOS.Management.VmoClient;
 using VideoOS.Utilities.Globalization;
 using VideoOS.Vms.Utilities.SystemSettings;
+using ConnectionManager = VideoOS.Administration.Client.ConnectionManager;
+using CultureHelper = VideoOS.Administration.Client.CultureHelper;
 
 namespace VideoOS.Administration.AddIn
 {

@@ -14,6 +14,8 @@ using VideoOS.Utilities.Sorting;
 using VideoOS.Management.VmoClient;
 using VideoOS.Administration.AddIn.ConfigReports;
 using VideoOS.Administration.AddIn.Properties;
+using Device = VideoOS.Common.Integration.Configuration.Device;
+using Rule = VideoOS.Common.Integration.Configuration.Rule;
 
 namespace VideoOS.Administration.AddIn
 {

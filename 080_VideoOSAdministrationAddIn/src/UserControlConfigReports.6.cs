@@ -31,6 +31,7 @@ using VideoOS.Utilities.Formatting;
 using VideoOS.Utilities.Sorting;
 using VideoOS.Utilities.Windows;
 using VideoOS.Platform;
+using Device = VideoOS.Common.Integration.Configuration.Device;
 
 namespace VideoOS.Administration.AddIn
 {

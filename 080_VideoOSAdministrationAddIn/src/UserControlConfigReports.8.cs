@@ -42,6 +42,8 @@ using Size = System.Drawing.Size;
 using Task = System.Threading.Tasks.Task;
 using Device = VideoOS.Common.Integration.Configuration.Device;
 using MaskingMethod = VideoOS.Management.Common.MaskingMethod;
+using EventDefinition = VideoOS.Common.Integration.Definition.EventDefinition;
+using PatrollingProfile = VideoOS.Common.Integration.Configuration.PatrollingProfile;
 namespace VideoOS.Administration.AddIn
 {
 	public partial class UserControlConfigReports : FrameworkUserControl

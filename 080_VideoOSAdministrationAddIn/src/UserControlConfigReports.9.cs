@@ -24,6 +24,8 @@ using VideoOS.Management.Common;
 using VideoOS.Management.VmoClient;
 using VideoOS.Utilities.Sorting;
 using Device = VideoOS.Common.Integration.Configuration.Device;
+using DeviceGroup = VideoOS.Common.Integration.Configuration.DeviceGroup;
+using EventDefinition = VideoOS.Common.Integration.Definition.EventDefinition;
 namespace VideoOS.Administration.AddIn
 {
     using System.Collections.Generic;

@@ -19,6 +19,7 @@ using VideoOS.Common.Controls;
 using VideoOS.Common.Integration;
 using VideoOS.Common.Integration.Configuration;
 using VideoOS.Management.Common;
+using Keys = System.Windows.Forms.Keys;
 
 namespace VideoOS.Administration.AddIn
 {

@@ -9,6 +9,7 @@ using VideoOS.Common.Integration.Communication;
 using VideoOS.Common.Integration.Configuration;
 using VideoOS.Common.Integration.Definition;
 using VideoOS.Vms.Utilities.Oem;
+using OemResources = VideoOS.Common.Integration.OemResources;
 
 namespace VideoOS.Administration.AddIn
 {

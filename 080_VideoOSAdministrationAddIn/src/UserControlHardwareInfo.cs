@@ -16,8 +16,10 @@ using VideoOS.Common.Integration.Communication;
 using VideoOS.Common.Integration.Configuration;
 using VideoOS.Common.Integration.Definition;
 using VideoOS.Management.VmoClient;
+using Keys = System.Windows.Forms.Keys;
 using Device = VideoOS.Common.Integration.Configuration.Device;
 using DeviceGroup = VideoOS.Common.Integration.Configuration.DeviceGroup;
+using HostedHardware = VideoOS.Common.Integration.Configuration.HostedHardware;
 
 namespace VideoOS.Administration.AddIn
 {

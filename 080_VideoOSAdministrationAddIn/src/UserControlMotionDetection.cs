@@ -23,6 +23,7 @@ using System.Diagnostics.CodeAnalysis;
 using System.Globalization;
 using Device = VideoOS.Common.Integration.Configuration.Device;
 using DeviceGroup = VideoOS.Common.Integration.Configuration.DeviceGroup;
+using PrivacyMask = VideoOS.Management.Common.PrivacyMask;
 
 namespace VideoOS.Administration.AddIn
 {

@@ -493,9 +493,9 @@ namespace VideoOS.Administration.AddIn
                         selectedItemNode = tag.ItemNode;
                     }
                 }
-                // Limited_To_One_In_System never allows an add here. Limited_To_One_Per_Parent
+                // One (one item in the system) never allows an add here. Limited_To_One_Per_Parent
                 // allows an add only while the selected node has no children.
-                if (_itemNode.ItemsAllowed == ItemsAllowed.Limited_To_One_In_System ||
+                if (_itemNode.ItemsAllowed == ItemsAllowed.One ||
                      (_itemNode.ItemsAllowed == ItemsAllowed.Limited_To_One_Per_Parent && 
                         selectedNode.Nodes.Count > 0))
                    
@@ -1010,7 +1010,7 @@ namespace VideoOS.Administration.AddIn
                     {
                         parentNode = PlatformConfigurationManager.GetParent(_platformDefinition, _parentKind);
                         while (parentNode != null && (parentNode.ParentKind != Guid.Empty &&
-                                                      parentNode.ItemsAllowed == ItemsAllowed.Limited_To_One_In_System))
+                                                      parentNode.ItemsAllowed == ItemsAllowed.One))
                         {
                             pList[ip++] = parentNode;
                             parentNode = PlatformConfigurationManager.GetParent(_platformDefinition, parentNode.ParentKind);

@@ -18,6 +18,7 @@ using VideoOS.Common.Integration.Definition;
 using VideoOS.Vms.Utilities;
 using VideoOS.Management.VmoClient.Properties;
 using VideoOS.Common.Media;
+using Keys = System.Windows.Forms.Keys;
 
 namespace VideoOS.Administration.AddIn
 {
@@ -477,7 +478,7 @@ namespace VideoOS.Administration.AddIn
                 // exist.
                 switch (presetConfig.PresetType)
                 {
-                    case PresetType.UserDefinedExtended:
+                    case PresetType.Both:
                         // Has two sets, preset names residing on the driver and user defined presets
                         deviceCanSyncPresets = presetConfig.Internal.CanLoadFromDevice;
                         deviceCanAddPresets = true;
@@ -494,7 +495,7 @@ namespace VideoOS.Administration.AddIn
                         }
                         break;
 
-                    case PresetType.DevicePredefined:
+                    case PresetType.Internal:
                         // Dervice provides presets
                         deviceCanSyncPresets = presetConfig.Internal.CanLoadFromDevice;
                         deviceCanAddPresets = false;
@@ -503,7 +504,7 @@ namespace VideoOS.Administration.AddIn
                         SetDevicePresetsCheckedWithoutEvent(true);
                         break;
 
-                    case PresetType.UserDefined:
+                    case PresetType.Absolute:
                         // User defines presets
                         deviceCanSyncPresets = false;
                         deviceCanAddPresets = true;

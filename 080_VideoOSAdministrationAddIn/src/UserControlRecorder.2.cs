@@ -21,6 +21,7 @@ using VideoOS.Common.Integration.DeviceDiscovery;
 using VideoOS.Administration.AddIn.RecorderAddIn.EditHardware;
 using VideoOS.Administration.AddIn.RecorderAddIn.ChangeHardwarePassword;
 using VideoOS.Administration.AddIn.RecorderAddIn.FirmwareUpdate;
+using HostedHardware = VideoOS.Common.Integration.Configuration.HostedHardware;
 
 namespace VideoOS.Administration.AddIn
 {

@@ -9,6 +9,7 @@ using static VideoOS.Administration.Client.StaticApp;
 using VideoOS.Common.Integration.Configuration;
 using VideoOS.Administration.AddIn.Properties;
 using VideoOS.Common.Controls;
+using Keys = System.Windows.Forms.Keys;
 using Device = VideoOS.Common.Integration.Configuration.Device;
 using DeviceGroup = VideoOS.Common.Integration.Configuration.DeviceGroup;
 

@@ -14,6 +14,7 @@ using VideoOS.Administration.Controls;
 
 using VideoOS.Common.Controls;
 using VideoOS.Common.Integration.Configuration;
+using Keys = System.Windows.Forms.Keys;
 
 namespace VideoOS.Administration.AddIn
 {

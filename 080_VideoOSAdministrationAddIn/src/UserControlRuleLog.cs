@@ -11,6 +11,7 @@ using Infragistics.Win.UltraWinToolbars;
 
 using VideoOS.Administration.Client;
 using VideoOS.Administration.AddIn.Properties;
+using Keys = System.Windows.Forms.Keys;
 
 namespace VideoOS.Administration.AddIn
 {
@@ -293,10 +294,10 @@ namespace VideoOS.Administration.AddIn
         }
         private void btnRefresh_Click(object sender, EventArgs e)
         {
-            _currentLogQuery.SetFilter(new VideoOS.Common.Integration.LogFilter(VideoOS.Common.Integration.LogType.RuleLog, VideoOS.Common.Integration.LogFilterEntry.Service, (string)cmbServiceName.Value, cmbServiceName.Text, VideoOS.Common.Integration.LogFilterCondition.ExactlyMatch));
-            _currentLogQuery.SetFilter(new VideoOS.Common.Integration.LogFilter(VideoOS.Common.Integration.LogType.RuleLog, VideoOS.Common.Integration.LogFilterEntry.SourceId, (string)cmbSource.Value, cmbSource.Text, VideoOS.Common.Integration.LogFilterCondition.ExactlyMatch));
-            _currentLogQuery.SetFilter(new VideoOS.Common.Integration.LogFilter(VideoOS.Common.Integration.LogType.RuleLog, VideoOS.Common.Integration.LogFilterEntry.EventType, (string)cmbEventType.Value, cmbEventType.Text, VideoOS.Common.Integration.LogFilterCondition.ExactlyMatch));
-            _currentLogQuery.SetFilter(new VideoOS.Common.Integration.LogFilter(VideoOS.Common.Integration.LogType.RuleLog, VideoOS.Common.Integration.LogFilterEntry.RuleNameText, (string)cmbRuleName.Value, cmbRuleName.Text, VideoOS.Common.Integration.LogFilterCondition.ExactlyMatch));
+            _currentLogQuery.SetFilter(new VideoOS.Common.Integration.LogFilter(VideoOS.Common.Integration.LogType.RuleLog, VideoOS.Common.Integration.LogFilterEntry.ServiceName, (string)cmbServiceName.Value, cmbServiceName.Text, VideoOS.Common.Integration.LogFilterCondition.Equal));
+            _currentLogQuery.SetFilter(new VideoOS.Common.Integration.LogFilter(VideoOS.Common.Integration.LogType.RuleLog, VideoOS.Common.Integration.LogFilterEntry.SourceName, (string)cmbSource.Value, cmbSource.Text, VideoOS.Common.Integration.LogFilterCondition.Equal));
+            _currentLogQuery.SetFilter(new VideoOS.Common.Integration.LogFilter(VideoOS.Common.Integration.LogType.RuleLog, VideoOS.Common.Integration.LogFilterEntry.EventName, (string)cmbEventType.Value, cmbEventType.Text, VideoOS.Common.Integration.LogFilterCondition.Equal));
+            _currentLogQuery.SetFilter(new VideoOS.Common.Integration.LogFilter(VideoOS.Common.Integration.LogType.RuleLog, VideoOS.Common.Integration.LogFilterEntry.RuleName, (string)cmbRuleName.Value, cmbRuleName.Text, VideoOS.Common.Integration.LogFilterCondition.Equal));
             // A time search leaves the query in OnlyEndTime format, so Refresh switches it back to
             // paging.
             _currentLogQuery.QueryFormat = VideoOS.Common.Integration.LogQueryFormat.Paging;
@@ -372,7 +373,7 @@ namespace VideoOS.Administration.AddIn
         {
             using (new VideoOS.Common.Controls.WaitCursor())
             {
-                UserControlLogHelper.PopulateFilter(App.ServerLogging, VideoOS.Common.Integration.LogType.RuleLog, VideoOS.Common.Integration.LogFilterEntry.Service, cmbServiceName);
+                UserControlLogHelper.PopulateFilter(App.ServerLogging, VideoOS.Common.Integration.LogType.RuleLog, VideoOS.Common.Integration.LogFilterEntry.ServiceName, cmbServiceName);
             }
         }
 
@@ -380,7 +381,7 @@ namespace VideoOS.Administration.AddIn
         {
             using (new VideoOS.Common.Controls.WaitCursor())
             {
-                UserControlLogHelper.PopulateFilter(App.ServerLogging, VideoOS.Common.Integration.LogType.RuleLog, VideoOS.Common.Integration.LogFilterEntry.SourceId, cmbSource);
+                UserControlLogHelper.PopulateFilter(App.ServerLogging, VideoOS.Common.Integration.LogType.RuleLog, VideoOS.Common.Integration.LogFilterEntry.SourceName, cmbSource);
             }
          }
 
@@ -388,7 +389,7 @@ namespace VideoOS.Administration.AddIn
         {
             using (new VideoOS.Common.Controls.WaitCursor())
             {
-                UserControlLogHelper.PopulateFilter(App.ServerLogging, VideoOS.Common.Integration.LogType.RuleLog, VideoOS.Common.Integration.LogFilterEntry.EventType, cmbEventType);
+                UserControlLogHelper.PopulateFilter(App.ServerLogging, VideoOS.Common.Integration.LogType.RuleLog, VideoOS.Common.Integration.LogFilterEntry.EventName, cmbEventType);
             }
         }
 
@@ -396,7 +397,7 @@ namespace VideoOS.Administration.AddIn
         {
             using (new VideoOS.Common.Controls.WaitCursor())
             {
-                UserControlLogHelper.PopulateFilter(App.ServerLogging, VideoOS.Common.Integration.LogType.RuleLog, VideoOS.Common.Integration.LogFilterEntry.RuleNameText, cmbRuleName);
+                UserControlLogHelper.PopulateFilter(App.ServerLogging, VideoOS.Common.Integration.LogType.RuleLog, VideoOS.Common.Integration.LogFilterEntry.RuleName, cmbRuleName);
             }
         }
 

@@ -17,6 +17,7 @@ using VideoOS.Administration.Client;
 using VideoOS.Administration.Controls;
 using VideoOS.Common.Controls;
 using VideoOS.Common.Integration;
+using Keys = System.Windows.Forms.Keys;
 
 
 namespace VideoOS.Administration.AddIn
@@ -225,7 +226,7 @@ namespace VideoOS.Administration.AddIn
                 }
                 else
                 {
-                    _currentLogQuery = new LogQuery(LogType.System, 
+                    _currentLogQuery = new LogQuery(LogType.SystemLog, 
                                                     UserControlLogHelper.ShowLogInLanguage, 
                                                     page, 
                                                     numberOfRecordsToRequest);
@@ -273,7 +274,7 @@ namespace VideoOS.Administration.AddIn
 
                 // A time jump always builds a fresh query asking for the page of entries before
                 // endTime. Filters set through Refresh are therefore not carried into this query.
-                _currentLogQuery = new LogQuery(LogType.System,
+                _currentLogQuery = new LogQuery(LogType.SystemLog,
                                                 UserControlLogHelper.ShowLogInLanguage,
                                                 1,
                                                 numberOfRecordsToRequest)
@@ -398,9 +399,9 @@ namespace VideoOS.Administration.AddIn
 
         private void btnRefresh_Click(object sender, EventArgs e)
         {
-            _currentLogQuery.SetFilter(new LogFilter(LogType.System, LogFilterEntry.LogLevel, (string)cmbLevel.Value, cmbLevel.Text, LogFilterCondition.Like));
-            _currentLogQuery.SetFilter(new LogFilter(LogType.System, LogFilterEntry.SourceType, (string)cmbSource.Value, cmbSource.Text, LogFilterCondition.Like));
-            _currentLogQuery.SetFilter(new LogFilter(LogType.System, LogFilterEntry.EventType, (string)cmbEventType.Value, cmbEventType.Text, LogFilterCondition.Like));
+            _currentLogQuery.SetFilter(new LogFilter(LogType.SystemLog, LogFilterEntry.Level, (string)cmbLevel.Value, cmbLevel.Text, LogFilterCondition.Like));
+            _currentLogQuery.SetFilter(new LogFilter(LogType.SystemLog, LogFilterEntry.SourceName, (string)cmbSource.Value, cmbSource.Text, LogFilterCondition.Like));
+            _currentLogQuery.SetFilter(new LogFilter(LogType.SystemLog, LogFilterEntry.EventName, (string)cmbEventType.Value, cmbEventType.Text, LogFilterCondition.Like));
             // Switches the query back to page-based fetching. A preceding time jump may have left
             // it in Before mode.
             _currentLogQuery.QueryFormat = LogQueryFormat.Page;
@@ -475,7 +476,7 @@ namespace VideoOS.Administration.AddIn
             {
                 // Filter values are fetched from the server each time the list opens, so they
                 // reflect the current log contents.
-                UserControlLogHelper.PopulateFilter(App.ServerLogging, LogType.System, LogFilterEntry.LogLevel, cmbLevel);
+                UserControlLogHelper.PopulateFilter(App.ServerLogging, LogType.SystemLog, LogFilterEntry.Level, cmbLevel);
             }
         }
 
@@ -484,7 +485,7 @@ namespace VideoOS.Administration.AddIn
         {
             using (new WaitCursor())
             {
-                UserControlLogHelper.PopulateFilter(App.ServerLogging, LogType.System, LogFilterEntry.SourceType, cmbSource);
+                UserControlLogHelper.PopulateFilter(App.ServerLogging, LogType.SystemLog, LogFilterEntry.SourceName, cmbSource);
             }
         }
 
@@ -493,7 +494,7 @@ namespace VideoOS.Administration.AddIn
         {
             using (new WaitCursor())
             {
-                UserControlLogHelper.PopulateFilter(App.ServerLogging, LogType.System, LogFilterEntry.EventType, cmbEventType);
+                UserControlLogHelper.PopulateFilter(App.ServerLogging, LogType.SystemLog, LogFilterEntry.EventName, cmbEventType);
             }
         }
 

@@ -119,7 +119,7 @@ namespace VideoOS.Administration.AddIn
             List<string> theNames = new List<string>();
             foreach (EventType eventType in StaticApp.App.ServerManager.OfflineConfigurationManager.EventTypes.Values)
             {
-                if (eventType.GeneratorType.Equals(EventGeneratorType.UserDefined.ToString(), StringComparison.OrdinalIgnoreCase))
+                if (eventType.GeneratorType.Equals(EventGeneratorType.UserDefinedEvent.ToString(), StringComparison.OrdinalIgnoreCase))
                 {
                     if (theNames.Contains(eventType.Name))
                     {
@@ -247,7 +247,7 @@ namespace VideoOS.Administration.AddIn
                     {
                         if (eventType.Name.Equals(di.Input, StringComparison.OrdinalIgnoreCase))
                         {
-                            if (eventType.GeneratorType.Equals(EventGeneratorType.UserDefined.ToString(), StringComparison.OrdinalIgnoreCase))
+                            if (eventType.GeneratorType.Equals(EventGeneratorType.UserDefinedEvent.ToString(), StringComparison.OrdinalIgnoreCase))
                             {
                                 string msg = string.Format(
                                     CultureInfo.CurrentCulture,
@@ -371,9 +371,9 @@ namespace VideoOS.Administration.AddIn
                 EventDefinition ed = new EventDefinition(
                     et.ID,
                     eventName, eventName, string.Empty, string.Empty, string.Empty,
-                    EventGeneratorType.UserDefined.ToString(),
+                    EventGeneratorType.UserDefinedEvent.ToString(),
                     et.GeneratorSubtype, string.Empty, string.Empty, 
-                    EventGeneratorType.UserDefined.ToString(),
+                    EventGeneratorType.UserDefinedEvent.ToString(),
                     EventSource.FilterTypes.None, true, et.BuiltIn, et.ID);
                 et.Name = eventName;
                 et.Definition = ed;
@@ -398,9 +398,9 @@ namespace VideoOS.Administration.AddIn
                 EventDefinition ed = new EventDefinition(
                     et.ID,
                     et.Name, et.Name, string.Empty, string.Empty, string.Empty,
-                    EventGeneratorType.UserDefined.ToString(),
+                    EventGeneratorType.UserDefinedEvent.ToString(),
                     et.GeneratorSubtype, string.Empty, string.Empty,
-                    EventGeneratorType.UserDefined.ToString(),
+                    EventGeneratorType.UserDefinedEvent.ToString(),
                     EventSource.FilterTypes.None, true, et.BuiltIn, et.ID);
                 et.Definition = ed;
                 treeEvent.UpdateNode(et);

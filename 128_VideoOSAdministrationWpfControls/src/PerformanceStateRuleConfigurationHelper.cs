@@ -3,6 +3,7 @@ namespace VideoOS.Administration.WpfControls
     using System;
     using System.Globalization;
     using VideoOS.Administration.WpfControls.SystemMonitorEventThresholds;
+    using VideoOS.Management.Common;
     using VideoOS.Management.VmoClient;
 
     /// <summary>
@@ -46,24 +47,24 @@ namespace VideoOS.Administration.WpfControls
             switch (vmoRuleConfiguration.RuleType)
             {
                 // Frame rate rules are shown as a percentage, not as frames per second.
-                case VmoRuleTypeConstants.LiveFPS:
-                case VmoRuleTypeConstants.RecordingFPS:
+                case PerformanceStateRuleConfigType.CameraLiveFps:
+                case PerformanceStateRuleConfigType.CameraRecordingFps:
                     return UnitType.Percent;
-                case VmoRuleTypeConstants.UsedSpace:
-                case VmoRuleTypeConstants.FreeSpace:
+                case PerformanceStateRuleConfigType.CameraUsedSpace:
+                case PerformanceStateRuleConfigType.DiskFreeSpace:
                     return UnitType.Bytes;
-                case VmoRuleTypeConstants.CPUUsage:
-                case VmoRuleTypeConstants.GPUDecoding:
-                case VmoRuleTypeConstants.GPURendering:
-                case VmoRuleTypeConstants.GPUMemory:
+                case PerformanceStateRuleConfigType.ServerCpuUsage:
+                case PerformanceStateRuleConfigType.GPUDecoding:
+                case PerformanceStateRuleConfigType.GPURendering:
+                case PerformanceStateRuleConfigType.GPUMemory:
                     return UnitType.Percent;
                 // Memory usage is shown in megabytes, while the disk space rules are shown in
                 // bytes.
-                case VmoRuleTypeConstants.MemoryUsage:
+                case PerformanceStateRuleConfigType.ServerMemoryUsage:
                     return UnitType.MB;
-                case VmoRuleTypeConstants.RetentionTime:
+                case PerformanceStateRuleConfigType.StorageRetentionTime:
                     return UnitType.Day;
-                case VmoRuleTypeConstants.Undefined:
+                case PerformanceStateRuleConfigType.Undefined:
                     return UnitType.Undefined;
                 // Unknown rule types give Undefined and do not throw, so callers must handle
                 // Undefined.
@@ -96,25 +97,25 @@ namespace VideoOS.Administration.WpfControls
         {
             switch (ruleType)
             {
-                case VmoRuleTypeConstants.LiveFPS:
+                case PerformanceStateRuleConfigType.CameraLiveFps:
                     return SystemMonitorEventThresholdsResources.LiveFPS;
-                case VmoRuleTypeConstants.RecordingFPS:
+                case PerformanceStateRuleConfigType.CameraRecordingFps:
                     return SystemMonitorEventThresholdsResources.RecordingFPS;
-                case VmoRuleTypeConstants.UsedSpace:
+                case PerformanceStateRuleConfigType.CameraUsedSpace:
                     return SystemMonitorEventThresholdsResources.UsedSpace;
-                case VmoRuleTypeConstants.FreeSpace:
+                case PerformanceStateRuleConfigType.DiskFreeSpace:
                     return SystemMonitorEventThresholdsResources.FreeSpace;
-                case VmoRuleTypeConstants.CPUUsage:
+                case PerformanceStateRuleConfigType.ServerCpuUsage:
                     return SystemMonitorEventThresholdsResources.CpuUsage;
-                case VmoRuleTypeConstants.MemoryUsage:
+                case PerformanceStateRuleConfigType.ServerMemoryUsage:
                     return SystemMonitorEventThresholdsResources.MemoryUsage;
-                case VmoRuleTypeConstants.RetentionTime:
+                case PerformanceStateRuleConfigType.StorageRetentionTime:
                     return SystemMonitorEventThresholdsResources.RetentionTime;
-                case VmoRuleTypeConstants.GPUDecoding:
+                case PerformanceStateRuleConfigType.GPUDecoding:
                     return SystemMonitorEventThresholdsResources.GPUDecoding;
-                case VmoRuleTypeConstants.GPURendering:
+                case PerformanceStateRuleConfigType.GPURendering:
                     return SystemMonitorEventThresholdsResources.GPURendering;
-                case VmoRuleTypeConstants.GPUMemory:
+                case PerformanceStateRuleConfigType.GPUMemory:
                     return SystemMonitorEventThresholdsResources.GPUMemory;
                 // Unknown rule types give an empty name so it can be appended without a check.
                 // LookupThresholdName throws instead.
@@ -137,21 +138,21 @@ namespace VideoOS.Administration.WpfControls
             // disk space rules.
             switch (vmoRuleConfiguration.RuleType)
             {
-                case VmoRuleTypeConstants.LiveFPS:
-                case VmoRuleTypeConstants.RecordingFPS:
-                case VmoRuleTypeConstants.UsedSpace:
+                case PerformanceStateRuleConfigType.CameraLiveFps:
+                case PerformanceStateRuleConfigType.CameraRecordingFps:
+                case PerformanceStateRuleConfigType.CameraUsedSpace:
                     return SourceType.Camera;
-                case VmoRuleTypeConstants.FreeSpace:
+                case PerformanceStateRuleConfigType.DiskFreeSpace:
                     return SourceType.Disk;
-                case VmoRuleTypeConstants.CPUUsage:
-                case VmoRuleTypeConstants.MemoryUsage:
-                case VmoRuleTypeConstants.GPUDecoding:
-                case VmoRuleTypeConstants.GPURendering:
-                case VmoRuleTypeConstants.GPUMemory:
+                case PerformanceStateRuleConfigType.ServerCpuUsage:
+                case PerformanceStateRuleConfigType.ServerMemoryUsage:
+                case PerformanceStateRuleConfigType.GPUDecoding:
+                case PerformanceStateRuleConfigType.GPURendering:
+                case PerformanceStateRuleConfigType.GPUMemory:
                     return SourceType.Server;
-                case VmoRuleTypeConstants.RetentionTime:
+                case PerformanceStateRuleConfigType.StorageRetentionTime:
                     return SourceType.Storage;
-                case VmoRuleTypeConstants.Undefined:
+                case PerformanceStateRuleConfigType.Undefined:
                     return SourceType.Undefined;
                 default:
                     return SourceType.Undefined;
@@ -195,25 +196,25 @@ namespace VideoOS.Administration.WpfControls
         {
             switch (ruleType)
             {
-                case VmoRuleTypeConstants.LiveFPS:
+                case PerformanceStateRuleConfigType.CameraLiveFps:
                     return SystemMonitorEventThresholdsResources.ThresholdLiveFps;
-                case VmoRuleTypeConstants.RecordingFPS:
+                case PerformanceStateRuleConfigType.CameraRecordingFps:
                     return SystemMonitorEventThresholdsResources.ThresholdRecordingFps;
-                case VmoRuleTypeConstants.UsedSpace:
+                case PerformanceStateRuleConfigType.CameraUsedSpace:
                     return SystemMonitorEventThresholdsResources.ThresholdUsedSpace;
-                case VmoRuleTypeConstants.FreeSpace:
+                case PerformanceStateRuleConfigType.DiskFreeSpace:
                     return SystemMonitorEventThresholdsResources.ThresholdFreeSpace;
-                case VmoRuleTypeConstants.CPUUsage:
+                case PerformanceStateRuleConfigType.ServerCpuUsage:
                     return SystemMonitorEventThresholdsResources.ThresholdCpu;
-                case VmoRuleTypeConstants.MemoryUsage:
+                case PerformanceStateRuleConfigType.ServerMemoryUsage:
                     return SystemMonitorEventThresholdsResources.ThresholdMemory;
-                case VmoRuleTypeConstants.RetentionTime:
+                case PerformanceStateRuleConfigType.StorageRetentionTime:
                     return SystemMonitorEventThresholdsResources.ThresholdRetentionTime;
-                case VmoRuleTypeConstants.GPUDecoding:
+                case PerformanceStateRuleConfigType.GPUDecoding:
                     return SystemMonitorEventThresholdsResources.ThresholdGPUDecoding;
-                case VmoRuleTypeConstants.GPUMemory:
+                case PerformanceStateRuleConfigType.GPUMemory:
                     return SystemMonitorEventThresholdsResources.ThresholdGPUMemory;
-                case VmoRuleTypeConstants.GPURendering:
+                case PerformanceStateRuleConfigType.GPURendering:
                     return SystemMonitorEventThresholdsResources.ThresholdGPURendering;
                 default:
                     // Unlike the other lookups, an unknown rule type throws here. Callers must
@@ -231,17 +232,17 @@ namespace VideoOS.Administration.WpfControls
             // included, uses seconds.
             switch (ruleType)
             {
-                case VmoRuleTypeConstants.CPUUsage:
-                case VmoRuleTypeConstants.MemoryUsage:
-                case VmoRuleTypeConstants.LiveFPS:
-                case VmoRuleTypeConstants.RecordingFPS:
-                case VmoRuleTypeConstants.UsedSpace:
-                case VmoRuleTypeConstants.FreeSpace:
-                case VmoRuleTypeConstants.GPUDecoding:
-                case VmoRuleTypeConstants.GPURendering:
-                case VmoRuleTypeConstants.GPUMemory:
+                case PerformanceStateRuleConfigType.ServerCpuUsage:
+                case PerformanceStateRuleConfigType.ServerMemoryUsage:
+                case PerformanceStateRuleConfigType.CameraLiveFps:
+                case PerformanceStateRuleConfigType.CameraRecordingFps:
+                case PerformanceStateRuleConfigType.CameraUsedSpace:
+                case PerformanceStateRuleConfigType.DiskFreeSpace:
+                case PerformanceStateRuleConfigType.GPUDecoding:
+                case PerformanceStateRuleConfigType.GPURendering:
+                case PerformanceStateRuleConfigType.GPUMemory:
                     return UnitType.Second;
-                case VmoRuleTypeConstants.RetentionTime:
+                case PerformanceStateRuleConfigType.StorageRetentionTime:
                     return UnitType.Day;
                 default:
                     return UnitType.Second;
@@ -257,17 +258,17 @@ namespace VideoOS.Administration.WpfControls
             // seconds by default, or 30 days for retention time.
             switch (ruleType)
             {
-                case VmoRuleTypeConstants.CPUUsage:
-                case VmoRuleTypeConstants.MemoryUsage:
-                case VmoRuleTypeConstants.LiveFPS:
-                case VmoRuleTypeConstants.RecordingFPS:
-                case VmoRuleTypeConstants.UsedSpace:
-                case VmoRuleTypeConstants.FreeSpace:
-                case VmoRuleTypeConstants.GPUDecoding:
-                case VmoRuleTypeConstants.GPURendering:
-                case VmoRuleTypeConstants.GPUMemory:
+                case PerformanceStateRuleConfigType.ServerCpuUsage:
+                case PerformanceStateRuleConfigType.ServerMemoryUsage:
+                case PerformanceStateRuleConfigType.CameraLiveFps:
+                case PerformanceStateRuleConfigType.CameraRecordingFps:
+                case PerformanceStateRuleConfigType.CameraUsedSpace:
+                case PerformanceStateRuleConfigType.DiskFreeSpace:
+                case PerformanceStateRuleConfigType.GPUDecoding:
+                case PerformanceStateRuleConfigType.GPURendering:
+                case PerformanceStateRuleConfigType.GPUMemory:
                     return _defaultMaxCalculationTime;
-                case VmoRuleTypeConstants.RetentionTime:
+                case PerformanceStateRuleConfigType.StorageRetentionTime:
                     return _retentionTimeMaxCalculationTime;
                 default:
                     return _defaultMaxCalculationTime; 
@@ -283,17 +284,17 @@ namespace VideoOS.Administration.WpfControls
             // second, or one day for retention time.
             switch (ruleType)
             {
-                case VmoRuleTypeConstants.CPUUsage:
-                case VmoRuleTypeConstants.MemoryUsage:
-                case VmoRuleTypeConstants.LiveFPS:
-                case VmoRuleTypeConstants.RecordingFPS:
-                case VmoRuleTypeConstants.UsedSpace:
-                case VmoRuleTypeConstants.FreeSpace:
-                case VmoRuleTypeConstants.GPUDecoding:
-                case VmoRuleTypeConstants.GPURendering:
-                case VmoRuleTypeConstants.GPUMemory:
+                case PerformanceStateRuleConfigType.ServerCpuUsage:
+                case PerformanceStateRuleConfigType.ServerMemoryUsage:
+                case PerformanceStateRuleConfigType.CameraLiveFps:
+                case PerformanceStateRuleConfigType.CameraRecordingFps:
+                case PerformanceStateRuleConfigType.CameraUsedSpace:
+                case PerformanceStateRuleConfigType.DiskFreeSpace:
+                case PerformanceStateRuleConfigType.GPUDecoding:
+                case PerformanceStateRuleConfigType.GPURendering:
+                case PerformanceStateRuleConfigType.GPUMemory:
                     return 1; // min time for those rules is one second
-                case VmoRuleTypeConstants.RetentionTime:
+                case PerformanceStateRuleConfigType.StorageRetentionTime:
                     return 1; // min time for those rules is one day
                 default:
                     return 1; // min time for those rules is one second
@@ -310,17 +311,17 @@ namespace VideoOS.Administration.WpfControls
             // unknown types.
             switch (ruleType)
             {
-                case VmoRuleTypeConstants.LiveFPS:
-                case VmoRuleTypeConstants.RecordingFPS:
-                case VmoRuleTypeConstants.UsedSpace:
-                case VmoRuleTypeConstants.CPUUsage:
-                case VmoRuleTypeConstants.GPUDecoding:
-                case VmoRuleTypeConstants.GPURendering:
-                case VmoRuleTypeConstants.GPUMemory:
+                case PerformanceStateRuleConfigType.CameraLiveFps:
+                case PerformanceStateRuleConfigType.CameraRecordingFps:
+                case PerformanceStateRuleConfigType.CameraUsedSpace:
+                case PerformanceStateRuleConfigType.ServerCpuUsage:
+                case PerformanceStateRuleConfigType.GPUDecoding:
+                case PerformanceStateRuleConfigType.GPURendering:
+                case PerformanceStateRuleConfigType.GPUMemory:
                     return true;
-                case VmoRuleTypeConstants.MemoryUsage:
-                case VmoRuleTypeConstants.FreeSpace:
-                case VmoRuleTypeConstants.RetentionTime:
+                case PerformanceStateRuleConfigType.ServerMemoryUsage:
+                case PerformanceStateRuleConfigType.DiskFreeSpace:
+                case PerformanceStateRuleConfigType.StorageRetentionTime:
                     return false;
                 default:
                     return false;
@@ -336,18 +337,18 @@ namespace VideoOS.Administration.WpfControls
             // disable them.
             switch (ruleType)
             {
-                case VmoRuleTypeConstants.CPUUsage:
-                case VmoRuleTypeConstants.MemoryUsage:
-                case VmoRuleTypeConstants.LiveFPS:
-                case VmoRuleTypeConstants.RecordingFPS:
-                case VmoRuleTypeConstants.UsedSpace:
-                case VmoRuleTypeConstants.FreeSpace:
-                case VmoRuleTypeConstants.RetentionTime:
-                case VmoRuleTypeConstants.GPUDecoding:
-                case VmoRuleTypeConstants.GPURendering:
-                case VmoRuleTypeConstants.GPUMemory:
+                case PerformanceStateRuleConfigType.ServerCpuUsage:
+                case PerformanceStateRuleConfigType.ServerMemoryUsage:
+                case PerformanceStateRuleConfigType.CameraLiveFps:
+                case PerformanceStateRuleConfigType.CameraRecordingFps:
+                case PerformanceStateRuleConfigType.CameraUsedSpace:
+                case PerformanceStateRuleConfigType.DiskFreeSpace:
+                case PerformanceStateRuleConfigType.StorageRetentionTime:
+                case PerformanceStateRuleConfigType.GPUDecoding:
+                case PerformanceStateRuleConfigType.GPURendering:
+                case PerformanceStateRuleConfigType.GPUMemory:
                     return true;
-                case VmoRuleTypeConstants.Undefined:
+                case PerformanceStateRuleConfigType.Undefined:
                     return false;
                 default:
                     return false;

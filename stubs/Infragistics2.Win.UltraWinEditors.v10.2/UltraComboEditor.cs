@@ -1,6 +1,7 @@
 // Stand-in for Infragistics.Win.UltraWinEditors.UltraComboEditor: a Windows Forms combo box of
 // ValueListItems (or plain texts) whose Value is the selected item's DataValue; a change of the
-// selection or the typed text is reported as ValueChanged.
+// selection or the typed text is reported as ValueChanged, a change of the selection also as
+// SelectionChanged; BeforeDropDown is raised as the list opens (a handler may fill it, or cancel).
 using System;
 using System.ComponentModel;
 using System.Windows.Forms;
@@ -15,6 +16,10 @@ namespace Infragistics.Win.UltraWinEditors
         }
 
         public event EventHandler ValueChanged;
+
+        public event EventHandler SelectionChanged;
+
+        public event CancelEventHandler BeforeDropDown;
 
         /// <summary>
         /// The items of the list; a plain value added is shown by its text.
@@ -79,6 +84,16 @@ namespace Infragistics.Win.UltraWinEditors
         {
             base.OnSelectedIndexChanged(e);
             ValueChanged?.Invoke(this, e);
+            SelectionChanged?.Invoke(this, e);
+        }
+
+        protected override void OnDropDown(EventArgs e)
+        {
+            var args = new CancelEventArgs();
+            BeforeDropDown?.Invoke(this, args);
+            if (args.Cancel)
+                BeginInvoke((Action)(() => DroppedDown = false));
+            base.OnDropDown(e);
         }
 
         protected override void OnTextUpdate(EventArgs e)

@@ -11,7 +11,26 @@ namespace Infragistics.Win.UltraWinGrid
     {
         private AutoFitStyle _autoFitStyle;
 
-        internal DataGridView Grid { get; set; }
+        private DataGridView _grid;
+
+        internal DataGridView Grid
+        {
+            get { return _grid; }
+            set { _grid = value; Override.Grid = value; }
+        }
+
+        /// <summary>NextControl: the Tab key leaves the grid instead of moving to the next cell.</summary>
+        public TabNavigation TabNavigation
+        {
+            get { return _grid != null && _grid.StandardTab ? TabNavigation.NextControl : TabNavigation.NextCell; }
+            set { if (_grid != null) _grid.StandardTab = value != TabNavigation.NextCell; }
+        }
+
+        public AddNewBox AddNewBox { get; } = new AddNewBox();
+
+        public Appearance CaptionAppearance { get; set; }
+
+        public System.Drawing.Color RowConnectorColor { get; set; }
 
         /// <summary>ResizeAllColumns makes the columns fill the grid's width.</summary>
         public AutoFitStyle AutoFitStyle
@@ -69,6 +88,17 @@ namespace Infragistics.Win.UltraWinGrid
         public string Key { get; }
 
         public ColumnsCollection Columns { get; } = new ColumnsCollection();
+
+        public UltraGridOverride Override { get; } = new UltraGridOverride();
+
+        public RowLayoutStyle RowLayoutStyle { get; set; }
+
+        public int ColHeaderLines { get; set; }
+    }
+
+    public class AddNewBox
+    {
+        public string Prompt { get; set; }
     }
 
     public class ColumnsCollection : Collection<UltraGridColumn>
@@ -113,6 +143,74 @@ namespace Infragistics.Win.UltraWinGrid
 
         public RowLayoutColumnInfo RowLayoutColumnInfo { get; } = new RowLayoutColumnInfo();
 
+        private bool _hidden;
+        private Activation _cellActivation;
+        private int _minWidth;
+        private ColumnAutoSizeMode _autoSizeMode;
+        private SortIndicator _sortIndicator;
+
+        /// <summary>A hidden column is not shown.</summary>
+        public bool Hidden
+        {
+            get { return _hidden; }
+            set { _hidden = value; Apply(); }
+        }
+
+        /// <summary>Cells of a column that is not AllowEdit cannot be edited.</summary>
+        public Activation CellActivation
+        {
+            get { return _cellActivation; }
+            set { _cellActivation = value; Apply(); }
+        }
+
+        public int MinWidth
+        {
+            get { return _minWidth; }
+            set { _minWidth = value; Apply(); }
+        }
+
+        /// <summary>VisibleRows: the column is as wide as the widest cell shown.</summary>
+        public ColumnAutoSizeMode AutoSizeMode
+        {
+            get { return _autoSizeMode; }
+            set { _autoSizeMode = value; Apply(); }
+        }
+
+        /// <summary>The sort glyph of the header; Disabled: the user cannot sort by the column.</summary>
+        public SortIndicator SortIndicator
+        {
+            get { return _sortIndicator; }
+            set { _sortIndicator = value; Apply(); }
+        }
+
+        public int Index => GridColumn?.Index ?? -1;
+
+        public Appearance CellAppearance { get; set; }
+
+        public ButtonDisplayStyle ButtonDisplayStyle { get; set; }
+
+        public ColumnStyle Style { get; set; }
+
+        public CellDisplayStyle CellDisplayStyle { get; set; }
+
+        public bool TabStop { get; set; } = true;
+
+        private void Apply()
+        {
+            if (GridColumn == null)
+                return;
+            GridColumn.Visible = !_hidden;
+            GridColumn.ReadOnly = _cellActivation != Activation.AllowEdit;
+            if (_minWidth > 0)
+                GridColumn.MinimumWidth = _minWidth;
+            GridColumn.AutoSizeMode = _autoSizeMode == ColumnAutoSizeMode.VisibleRows ? DataGridViewAutoSizeColumnMode.DisplayedCells
+                : _autoSizeMode == ColumnAutoSizeMode.AllRowsInBand ? DataGridViewAutoSizeColumnMode.AllCells : DataGridViewAutoSizeColumnMode.NotSet;
+            GridColumn.SortMode = _sortIndicator == SortIndicator.Disabled ? DataGridViewColumnSortMode.NotSortable : DataGridViewColumnSortMode.Automatic;
+            if (_sortIndicator != SortIndicator.Disabled)
+                GridColumn.HeaderCell.SortGlyphDirection = _sortIndicator == SortIndicator.Ascending ? SortOrder.Ascending
+                    : _sortIndicator == SortIndicator.Descending ? SortOrder.Descending : SortOrder.None;
+        }
+
         public int Width
         {
             get { return _width; }
@@ -129,6 +227,7 @@ namespace Infragistics.Win.UltraWinGrid
         internal void Attach(DataGridViewColumn gridColumn)
         {
             GridColumn = gridColumn;
+            Apply();
             Width = _width;
             Header.Caption = Header.Caption;
             if (Header.VisiblePosition >= 0 && Header.VisiblePosition < gridColumn.DataGridView.ColumnCount)
@@ -204,6 +303,75 @@ namespace Infragistics.Win.UltraWinGrid
 
     public class UltraGridOverride
     {
+        private DefaultableBoolean _allowDelete;
+        private DefaultableBoolean _allowUpdate;
+        private AllowAddNew _allowAddNew;
+        private SelectType _selectTypeRow;
+
+        internal DataGridView Grid { get; set; }
+
+        /// <summary>False: the user cannot delete rows.</summary>
+        public DefaultableBoolean AllowDelete
+        {
+            get { return _allowDelete; }
+            set { _allowDelete = value; if (Grid != null) Grid.AllowUserToDeleteRows = value != DefaultableBoolean.False; }
+        }
+
+        /// <summary>False: the cells cannot be edited.</summary>
+        public DefaultableBoolean AllowUpdate
+        {
+            get { return _allowUpdate; }
+            set { _allowUpdate = value; if (Grid != null) Grid.ReadOnly = value == DefaultableBoolean.False; }
+        }
+
+        /// <summary>Yes: the grid has a row where a new row is typed.</summary>
+        public AllowAddNew AllowAddNew
+        {
+            get { return _allowAddNew; }
+            set { _allowAddNew = value; if (Grid != null) Grid.AllowUserToAddRows = value == AllowAddNew.Yes; }
+        }
+
+        /// <summary>How many rows the user selects: none, one, or several (Extended).</summary>
+        public SelectType SelectTypeRow
+        {
+            get { return _selectTypeRow; }
+            set
+            {
+                _selectTypeRow = value;
+                if (Grid == null)
+                    return;
+                Grid.MultiSelect = value == SelectType.Extended || value == SelectType.ExtendedAutoDrag || value == SelectType.Default;
+                if (value != SelectType.None)
+                    Grid.SelectionMode = DataGridViewSelectionMode.FullRowSelect;
+            }
+        }
+
+        public SelectType SelectTypeCol { get; set; }
+
+        public SelectType SelectTypeCell { get; set; }
+
+        public HeaderClickAction HeaderClickAction { get; set; }
+
+        public Appearance SelectedRowAppearance { get; set; }
+
+        public RowSizingArea RowSizingArea { get; set; }
+
+        public HeaderStyle HeaderStyle { get; set; }
+
+        public int MaxSelectedRows { get; set; }
+
+        public DefaultableBoolean WrapHeaderText { get; set; }
+
+        public RowSelectorHeaderStyle RowSelectorHeaderStyle { get; set; }
+
+        public Appearance RowSelectorHeaderAppearance { get; set; }
+
+        public FixedRowIndicator FixedRowIndicator { get; set; }
+
+        public ColumnSizingArea ColumnSizingArea { get; set; }
+
+        public DefaultableBoolean ActiveAppearancesEnabled { get; set; }
+
         public Appearance ActiveCellAppearance { get; set; }
 
         public Appearance ActiveRowAppearance { get; set; }
@@ -269,4 +437,45 @@ namespace Infragistics.Win.UltraWinGrid
     public enum ScrollStyle { Deferred, Immediate }
 
     public enum ViewStyle { MultiBand, SingleBand }
+}
+
+namespace Infragistics.Win.UltraWinGrid
+{
+    public enum TabNavigation { NextCell, NextControl, NextControlOnLastCell }
+
+    public enum ColumnAutoSizeMode { Default, None, VisibleRows, AllRowsInBand }
+
+    public enum SelectType { Default, None, Single, Extended, SingleAutoDrag, ExtendedAutoDrag }
+
+    public enum Activation { AllowEdit, ActivateOnly, NoEdit, Disabled }
+
+    public enum SortIndicator { Default, None, Ascending, Descending, Disabled }
+
+    public enum HeaderClickAction { Default, Select, SortSingle, SortMulti }
+
+    public enum AllowAddNew { Default, No, Yes }
+
+    public enum ButtonDisplayStyle { Default, Always, OnMouseEnter, OnCellActivate, Never }
+
+    public enum ColumnStyle { Default, Edit, DropDown, DropDownList }
+
+    public enum CellDisplayStyle { Default, FullEditorDisplay, FormattedText, PlainText }
+
+    public enum RowSizingArea { Default, RowSelectorsOnly, RowBordersOnly, EntireRow }
+
+    public enum RowLayoutStyle { None, ColumnLayout, GroupLayout }
+
+    public enum RowLayoutColumnInfoContext { Column, Group }
+
+    public enum RowSelectorHeaderStyle { Default, None, ExtendFirstColumn, SeparateElement }
+
+    public enum FixedRowIndicator { Default, None, Button }
+
+    public enum ColumnSizingArea { Default, HeadersOnly, CellsOnly, EntireColumn }
+
+    public enum UpdateMode { Default, OnUpdate, OnCellChange, OnRowChange }
+
+    public enum Nullable { Automatic, Null, EmptyString, Nothing, Disallow }
+
+    public enum RowLayoutSizing { None, Horizontal, Vertical, Both }
 }

@@ -1,9 +1,11 @@
 // Stand-in for Infragistics.Win.UltraWinTabControl: a tab control whose tabs (each with a key and
 // the page control that it shows) are a row of buttons along the top; selecting a tab shows its
 // page and raises SelectedTabChanged (SelectedTabChanging before, which can cancel it). The tab
-// strip is the same control.
+// strip is the same control. The tab row stands on the side that TabOrientation names; a tab's
+// Appearance gives its button an image and text colour.
 using System;
 using System.Collections.ObjectModel;
+using System.Linq;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
@@ -15,7 +17,8 @@ namespace Infragistics.Win.UltraWinTabControl
         Default,
         VisualStudio2005,
         /// <summary>No tab row: the pages are the steps of a wizard, selected by its own buttons.</summary>
-        Wizard
+        Wizard,
+        Flat
     }
 
     public delegate void SelectedTabChangedEventHandler(object sender, SelectedTabChangedEventArgs e);
@@ -54,6 +57,8 @@ namespace Infragistics.Win.UltraWinTabControl
 
         public UltraTab PreviousTab { get; }
 
+        public UltraTab PreviousActiveTab => PreviousTab;
+
         public UltraTab Tab { get; }
     }
 
@@ -75,6 +80,8 @@ namespace Infragistics.Win.UltraWinTabControl
     /// </summary>
     public class UltraTabPageControl : Panel
     {
+        /// <summary>The tab whose page this is.</summary>
+        public UltraTab Tab => (Parent as UltraTabControl)?.Tabs.FirstOrDefault(t => t.TabPage == this);
     }
 
     /// <summary>
@@ -87,6 +94,35 @@ namespace Infragistics.Win.UltraWinTabControl
     public class UltraTab
     {
         private string text;
+
+        public UltraTab()
+        {
+            Appearance.PropertyChanged += (s, e) =>
+            {
+                Button.Image = Appearance.Image as Image;
+                if (!Appearance.ForeColor.IsEmpty)
+                    Button.ForeColor = Appearance.ForeColor;
+            };
+        }
+
+        /// <summary>The image and text colour of the tab's button.</summary>
+        public Infragistics.Win.Appearance Appearance { get; } = new Infragistics.Win.Appearance();
+
+        /// <summary>The active tab is the selected one.</summary>
+        public bool Active
+        {
+            get { return Selected; }
+            set { Selected = value; }
+        }
+
+        public Infragistics.Win.DefaultableBoolean AllowMoving { get; set; }
+
+        /// <summary>Takes the tab out of its control.</summary>
+        public void Dispose()
+        {
+            Owner?.Tabs.Remove(this);
+            Button.Dispose();
+        }
 
         internal UltraTabControl Owner { get; set; }
         internal RadioButton Button { get; } = new RadioButton { Appearance = System.Windows.Forms.Appearance.Button, AutoSize = true };
@@ -192,6 +228,22 @@ namespace Infragistics.Win.UltraWinTabControl
         public UltraTabsCollection Tabs { get; }
 
         public UltraTabSharedControlsPage SharedControlsPage { get; set; }
+
+        private Infragistics.Win.UltraWinTabs.TabOrientation tabOrientation;
+
+        /// <summary>Where the tab row stands: along the top (the default), the bottom, the left or the right.</summary>
+        public Infragistics.Win.UltraWinTabs.TabOrientation TabOrientation
+        {
+            get { return tabOrientation; }
+            set
+            {
+                tabOrientation = value;
+                header.Dock = value == Infragistics.Win.UltraWinTabs.TabOrientation.BottomLeft ? DockStyle.Bottom
+                    : value == Infragistics.Win.UltraWinTabs.TabOrientation.LeftTop ? DockStyle.Left
+                    : value == Infragistics.Win.UltraWinTabs.TabOrientation.RightTop ? DockStyle.Right : DockStyle.Top;
+                header.FlowDirection = header.Dock == DockStyle.Left || header.Dock == DockStyle.Right ? FlowDirection.TopDown : FlowDirection.LeftToRight;
+            }
+        }
 
         public UltraTabControlStyle Style
         {

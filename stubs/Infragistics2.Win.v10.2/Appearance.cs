@@ -1,6 +1,6 @@
 // Stand-in for Infragistics.Win.Appearance: the look of an Infragistics control. Image is an
 // Image or an index into the control's ImageList; FontData and ForceApplyResources are what the
-// designer code hands to ComponentResourceManager.ApplyResources. A change of Image or ForeColor is
+// designer code hands to ComponentResourceManager.ApplyResources. A change of Image, ForeColor or BackColor is
 // raised through PropertyChanged, so that a control showing the appearance applies it again.
 using System.ComponentModel;
 using System.Drawing;
@@ -11,6 +11,7 @@ namespace Infragistics.Win
     {
         private object _image;
         private Color _foreColor;
+        private Color _backColor;
 
         public event PropertyChangedEventHandler PropertyChanged;
 
@@ -36,7 +37,17 @@ namespace Infragistics.Win
 
         public FontData FontData { get; } = new FontData();
 
-        public Color BackColor { get; set; }
+        public Color BackColor
+        {
+            get { return _backColor; }
+            set
+            {
+                _backColor = value;
+                PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(nameof(BackColor)));
+            }
+        }
+
+        public HAlign ImageHAlign { get; set; }
 
         public Color BorderColor { get; set; }
 

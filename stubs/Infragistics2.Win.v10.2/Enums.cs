@@ -22,13 +22,29 @@ namespace Infragistics.Win
         None,
         Solid,
         TabPageControl,
-        Dotted
+        Dotted,
+        Raised,
+        RaisedFlat,
+        Rounded1,
+        Rounded4Fixed,
+        Etched
+    }
+
+    public enum VAlign
+    {
+        Default,
+        Top,
+        Middle,
+        Bottom
     }
 
     public enum UIElementButtonStyle
     {
         Default,
-        VisualStudio2005GradientHotTrack
+        VisualStudio2005GradientHotTrack,
+        FlatBorderless,
+        Borderless,
+        Office2007RibbonTab
     }
 }
 
@@ -39,6 +55,16 @@ namespace Infragistics.Win.UltraWinTabs
     {
         Default,
         None
+    }
+
+    /// <summary>The side of its control where the tab row stands, and where the row starts.</summary>
+    public enum TabOrientation
+    {
+        Default,
+        TopLeft,
+        BottomLeft,
+        LeftTop,
+        RightTop
     }
 }
 

@@ -16,6 +16,7 @@ using VideoOS.Common.Integration.LicenseInfo;
 using VideoOS.Management.Common;
 using VideoOS.Management.VmoClient;
 using VideoOS.Utilities.Globalization;
+using CultureHelper = VideoOS.Administration.Client.CultureHelper;
 
 namespace VideoOS.Administration.AddIn.LicensingAddIn
 {

@@ -416,7 +416,7 @@ namespace VideoOS.Administration.AddIn.PlatformAddIn
         {
             if (itemNode.ItemManager != null)
             {
-                if (itemNode.ItemsAllowed == ItemsAllowed.Multiple)
+                if (itemNode.ItemsAllowed == ItemsAllowed.Many)
                 {
                     // Multiple-item nodes without an item-managing parent list their own items;
                     // otherwise children are enumerated per parent item below.
@@ -437,7 +437,7 @@ namespace VideoOS.Administration.AddIn.PlatformAddIn
                     }
                     else
                     {
-                        if (itemNode.ItemsAllowed == ItemsAllowed.Multiple)
+                        if (itemNode.ItemsAllowed == ItemsAllowed.Many)
                         {
                             List<Item> parentItems = parentNode.ItemManager.GetItems();
                             if (parentItems != null && parentItems.Count > 0)

@@ -5,6 +5,7 @@ using VideoOS.Administration.Client;
 using VideoOS.Common.Controls;
 using VideoOS.Common.Integration;
 using VideoOS.Management.VmoClient;
+using Keys = System.Windows.Forms.Keys;
 
 namespace VideoOS.Administration.AddIn.RecorderFailoverAddIn
 {

@@ -13,6 +13,7 @@ using VideoOS.Common.Integration.Configuration;
 using VideoOS.Management.VmoClient;
 using System.Globalization;
 using System.IO;
+using Keys = System.Windows.Forms.Keys;
 
 namespace VideoOS.Administration.AddIn.RecorderFailoverAddIn
 {

@@ -9,6 +9,7 @@ using VideoOS.Common.Integration.Configuration;
 using VideoOS.Management.Common;
 using VideoOS.Management.Common.Tasks;
 using VideoOS.Management.VmoClient;
+using Device = VideoOS.Common.Integration.Configuration.Device;
 
 namespace VideoOS.Administration.AddIn.RecorderAddIn.MoveHardware
 {
