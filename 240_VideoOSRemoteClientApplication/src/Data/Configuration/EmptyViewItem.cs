@@ -5,7 +5,7 @@ namespace VideoOS.RemoteClient.Application.Data.Configuration
     /// <summary>
     /// A view item with no content; it writes nothing beyond what the base serializes.
     /// </summary>
-    public class EmptyViewItem : ViewItemBase
+    public partial class EmptyViewItem : ViewItemBase
     {
         public EmptyViewItem()
             : base("Empty ViewItem")

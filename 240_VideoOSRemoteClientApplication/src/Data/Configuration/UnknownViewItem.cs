@@ -6,7 +6,7 @@ namespace VideoOS.RemoteClient.Application.Data.Configuration
     /// A ViewItem used to generate an archived version of a ViewItem that 
     /// is not loadable in the client. 
     /// </summary>
-    public class UnknownViewItem : ViewItemBase
+    public partial class UnknownViewItem : ViewItemBase
     {
         /// <summary>
         /// This holds the source node so it can be written back out verbatim. It stays null when
