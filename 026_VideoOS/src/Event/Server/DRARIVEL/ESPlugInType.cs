@@ -339,7 +339,7 @@ namespace VideoOS.Event.Server.DRARIVEL
                 // Access control items are executed through the access control manager with the
                 // full user list; all other items are sent as a TriggerCommand message on behalf
                 // of the VMS user.
-                if (item is AccessControlSystem.AccessControlIntegrationItem)
+                if (item is VideoOS.Platform.AccessControl.Internal.AccessControlSystem.AccessControlIntegrationItem)
                 {
                     IAccessControlSystem aes = VideoOS.EventServer.AccessControl.Plugin.AccessControlManager.Instance.GetAccessControlSystem(item.FQID.ServerId.Id);
                     if(aes != null)
@@ -347,7 +347,7 @@ namespace VideoOS.Event.Server.DRARIVEL
                         AccessControlOperationableInstance instance = aes.GetAccessControlSystemManager().GetAccessControlElement(item.FQID.ObjectId) as AccessControlOperationableInstance;
                         if (instance != null)
                         {
-                            foreach (AccessControlCommandType commandType in instance.AccessControlType.AccessControlCommandTypes)
+                            foreach (AccessControlCommandType commandType in ((AccessControlOperationableType)instance.AccessControlType).AccessControlCommandTypes)
                             {
                                 // Matches the menu id against the command type's Guid string form,
                                 // so the id must be in Guid.ToString() format to match.

@@ -268,7 +268,7 @@ namespace VideoOS.Event.Server.DRARIVEL.Environment
                                 var element = accessControlSystem.GetAccessControlSystemManager().GetAccessControlElement(dest.ObjectId) as AccessControlOperationableInstance;
                                 if (element != null)
                                 {
-                                    foreach (var ct in element.AccessControlType.AccessControlCommandTypes)
+                                    foreach (var ct in ((AccessControlOperationableType)element.AccessControlType).AccessControlCommandTypes)
                                     {
                                         // Command ids are compared as strings, so message data may
                                         // be a Guid or its text; every matching command type is

@@ -378,7 +378,7 @@ namespace VideoOS.Event.Server.WebService.InterCommunication
 
                 try
                 {
-                    this._moduleAuthorization.ThrowIfCannotRead(validatedToken);
+                    this._moduleAuthorization.ThrowIfCannotRead(new VideoOS.Common.UserAuthentication.IUser[] { validatedToken });
                 }
                 catch (AlarmServiceFaultException)
                 {
@@ -441,7 +441,7 @@ namespace VideoOS.Event.Server.WebService.InterCommunication
                 var user = ConvertFromIntercommunicationUserId(userId);
                 try
                 {
-                    this._moduleAuthorization.ThrowIfCannotRead(user);
+                    this._moduleAuthorization.ThrowIfCannotRead(new VideoOS.Common.UserAuthentication.IUser[] { user });
                 }
                 catch (AlarmServiceFaultException)
                 {

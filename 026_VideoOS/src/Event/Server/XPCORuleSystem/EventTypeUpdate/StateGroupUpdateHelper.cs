@@ -89,7 +89,7 @@ namespace VideoOS.Event.Server.XPCORuleSystem.EventTypeUpdate
                 result.UpdateState();
             }
 
-            if (result.State == StateEnum.Success)
+            if (result.State == ServerTask.StateEnum.Success)
             {
                 Log.Info(nameof(EventUpdateHelper), $"New state group created with Id {stateGroup.ID}");
             }
