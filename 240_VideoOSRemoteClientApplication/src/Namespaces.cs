@@ -196,7 +196,6 @@ namespace VideoOS.Common.FluentCommandApi { }
 namespace VideoOS.Common.Licensing { }
 namespace VideoOS.Common.UITelemetry { }
 namespace VideoOS.Common.Utilities.DateTimeHelper { }
-namespace VideoOS.ExportClient { }
 namespace VideoOS.Management.Config { }
 namespace VideoOS.Management.Configuration { }
 namespace VideoOS.Platform.PluginBase { }
