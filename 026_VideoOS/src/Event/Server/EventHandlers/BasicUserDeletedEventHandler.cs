@@ -51,7 +51,7 @@ namespace VideoOS.Event.Server.EventHandlers
 
             // Tries the FQID first and falls back to the kind parsed from the REST path, so a
             // deleted user whose FQID no longer resolves is still recognised.
-            var kind = _resourceConverter.GetFQID(data.RelatedItem.RelatedItemRestResource)?.Kind ?? _resourceConverter.GetKindFromRestResource(data.RelatedItem.RelatedItemRestResource, out _);
+            var kind = _resourceConverter.GetFQID(data.RelatedItem.RelatedItemRestResource)?.Kind ?? _resourceConverter.GetKindFromRestResource(data.RelatedItem.RelatedItemRestResource);
             return kind == VideoOS.Platform.Kind.User;
         }
 

@@ -38,7 +38,7 @@ namespace VideoOS.Event.Server.EventHandlers
             Guid identifier = Guid.Parse(resource.Split('/').Last());
             // The success flag is ignored, so whatever kind comes back is used even when the
             // lookup failed.
-            Guid kind = _resourceConverter.GetKindFromRestResource(resource, out bool success);
+            Guid kind = _resourceConverter.GetKindFromRestResource(resource);
             FQID fqId = new FQID
             {
                 ObjectId = identifier,

@@ -99,7 +99,7 @@ namespace VideoOS.Event.Server.DRARIVEL.PlugIn
                     case MapPluginLogType.Debug:
                         VideoOS.EventServer.Common.Infrastructure.Logging.Log.Debug(source, message);
                         break;
-                    case MapPluginLogType.Debug:
+                    case MapPluginLogType.Trace:
                         // Trace messages are dropped on purpose; logging failures are swallowed so
                         // a plugin log call never throws.
                         break;
