@@ -386,8 +386,8 @@ namespace VideoOS.Administration.AddIn
                 }
             }
 
-            // Unset with false means no grant in the array carried the requested flag.
-            permState = PermissionState.Unset;
+            // Revoke (not set) with false means no grant in the array carried the requested flag.
+            permState = PermissionState.Revoke;
             return false;
         }
 
@@ -401,7 +401,7 @@ namespace VideoOS.Administration.AddIn
         internal static bool TryGetPermissionState(ManagementServerPermissionInfo[] serverPermissions, string permissionValue, out PermissionState permState)
         {
             // Names are matched without regard to case before parsing, so Enum.Parse cannot throw
-            // here; an unknown name returns false with Unset.
+            // here; an unknown name returns false with Revoke (not set).
             var ret = EnumUtil.IsDefined(typeof(ManagementServerPermissionSetValue),
                             permissionValue);
             if (ret)
@@ -413,7 +413,7 @@ namespace VideoOS.Administration.AddIn
                 return PermissionHelper.TryGetPermissionState(serverPermissions, tempValue, out permState);
             }
 
-            permState = PermissionState.Unset;
+            permState = PermissionState.Revoke;
             return false;
         }
 
@@ -485,8 +485,8 @@ namespace VideoOS.Administration.AddIn
                 }
             }
 
-            // Unset with false means no grant carried the requested flag.
-            permState = PermissionState.Unset;
+            // Revoke (not set) with false means no grant carried the requested flag.
+            permState = PermissionState.Revoke;
             return false;
         }
 
@@ -500,7 +500,7 @@ namespace VideoOS.Administration.AddIn
         internal static bool TryGetPermissionState(VideoWallPermissionInfo[] videoWallPermissions, string permissionValue, out PermissionState permState)
         {
             // Case-insensitive name check guards the Enum.Parse call; unknown names give false
-            // with Unset.
+            // with Revoke (not set).
             var ret = EnumUtil.IsDefined(typeof(VideoWallPermissionSetValue),
                             permissionValue);
             if (ret)
@@ -512,7 +512,7 @@ namespace VideoOS.Administration.AddIn
                 return TryGetPermissionState(videoWallPermissions, tempValue, out permState);
             }
 
-            permState = PermissionState.Unset;
+            permState = PermissionState.Revoke;
             return false;
         }
 
@@ -581,7 +581,7 @@ namespace VideoOS.Administration.AddIn
             }
 
             // Reached for a null or empty array or when no grant carries the flag.
-            permState = PermissionState.Unset;
+            permState = PermissionState.Revoke;
             return false;
         }
 
@@ -595,7 +595,7 @@ namespace VideoOS.Administration.AddIn
         internal static bool TryGetPermissionState(PublicViewGroupPermissionInfo[] serverGroupPermissions, string permissionValue, out PermissionState permState)
         {
             // Case-insensitive name check guards the Enum.Parse call; unknown names give false
-            // with Unset.
+            // with Revoke (not set).
             var ret = EnumUtil.IsDefined(typeof(PublicViewGroupPermissionSetValue),
                            permissionValue);
             if (ret)
@@ -607,7 +607,7 @@ namespace VideoOS.Administration.AddIn
                 return TryGetPermissionState(serverGroupPermissions, tempValue, out permState);
             }
 
-            permState = PermissionState.Unset;
+            permState = PermissionState.Revoke;
             return false;
         }
 
@@ -672,8 +672,8 @@ namespace VideoOS.Administration.AddIn
                 }
             }
 
-            // Unset with false means no grant carried the requested flag.
-            permState = PermissionState.Unset;
+            // Revoke (not set) with false means no grant carried the requested flag.
+            permState = PermissionState.Revoke;
             return false;
         }
 
@@ -687,7 +687,7 @@ namespace VideoOS.Administration.AddIn
         internal static bool TryGetPermissionState(UserDefinedEventPermissionInfo[] userDefinedEventPermissions, string permissionValue, out PermissionState permState)
         {
             // Case-insensitive name check guards the Enum.Parse call; unknown names give false
-            // with Unset.
+            // with Revoke (not set).
             var ret = EnumUtil.IsDefined(typeof(UserDefinedEventPermissionSetValue),
                            permissionValue);
             if (ret)
@@ -699,7 +699,7 @@ namespace VideoOS.Administration.AddIn
                 return TryGetPermissionState(userDefinedEventPermissions, tempValue, out permState);
             }
 
-            permState = PermissionState.Unset;
+            permState = PermissionState.Revoke;
             return false;
         }
     }

@@ -35,7 +35,7 @@ namespace VideoOS.Administration.AddIn
 		private static void AddMatrixSubsectionToReport(Role role, SecurityNamespaceInfo[] namespaceInfos,
 			SecurityManager securityManager, ConfigurationReport report)
 		{
-			if (role.RoleType != RoleType.Administrator)
+			if (role.RoleType != RoleType.Adminstrative)
 			{
 				StandardTable theTable = new StandardTable();
 				theTable.SetColumnWidths(new int[] { 3, 2 });
@@ -78,7 +78,7 @@ namespace VideoOS.Administration.AddIn
 		private static void AddServersSubsectionToReport(
 			Role role, ConfigurationReport report)
 		{
-			if (role.RoleType != RoleType.Administrator)
+			if (role.RoleType != RoleType.Adminstrative)
 			{
 				StandardTable theTable = new StandardTable();
 				theTable.SetColumnWidths(new int[] { 2, 3 });
@@ -122,7 +122,7 @@ namespace VideoOS.Administration.AddIn
 		private static void AddViewGroupSubsectionToReport(
 			Role role, SecurityNamespaceInfo[] namespaceInfos, ConfigurationReport report)
 		{
-			if (role.RoleType != RoleType.Administrator)
+			if (role.RoleType != RoleType.Adminstrative)
 			{
 				StandardTable theTable = new StandardTable();
 				// Five widths to match the five headers set below; the name column gets twice the
@@ -170,7 +170,7 @@ namespace VideoOS.Administration.AddIn
 		private static void AddUserDefiedEventsSubsectionToReport(Role role,
 			SecurityNamespaceInfo[] namespaceInfos, ConfigurationReport report)
 		{
-			if (role.RoleType != RoleType.Administrator)
+			if (role.RoleType != RoleType.Adminstrative)
 			{
 				StandardTable theTable = new StandardTable();
 				theTable.SetColumnWidths(new int[] { 3, 2 });
@@ -215,7 +215,7 @@ namespace VideoOS.Administration.AddIn
 		private static void AddRemoteRecordingsSubsectionToReport(Role role,
 		   SecurityNamespaceInfo[] namespaceInfos, SecurityManager securityManager, ConfigurationReport report)
 		{
-			if (role.RoleType != RoleType.Administrator)
+			if (role.RoleType != RoleType.Adminstrative)
 			{
 				StandardTable theTable = new StandardTable();
 				theTable.SetColumnWidths(new int[] { 5, 2 });
@@ -295,7 +295,7 @@ namespace VideoOS.Administration.AddIn
 			SecurityNamespaceInfo[] namespaceInfos, SecurityManager securityManager,
 			ConfigurationReport report)
 		{
-			if (role.RoleType != RoleType.Administrator)
+			if (role.RoleType != RoleType.Adminstrative)
 			{
 				List<DeviceGroup> deviceGroupInfos = new List<DeviceGroup>();
 				foreach (DeviceGroup deviceGroup in StaticApp.App.ServerConfigurationManager.ConfigurationManager.DeviceGroups)
@@ -371,7 +371,7 @@ namespace VideoOS.Administration.AddIn
 		private static void AddPtzSubsectionToReport(Role role, SecurityNamespaceInfo[] namespaceInfos,
 			SecurityManager securityManager, ConfigurationReport report)
 		{
-			if (role.RoleType != RoleType.Administrator)
+			if (role.RoleType != RoleType.Adminstrative)
 			{
 				List<DeviceGroup> deviceGroupInfos = new List<DeviceGroup>();
 				foreach (DeviceGroup deviceGroup in StaticApp.App.ServerConfigurationManager.ConfigurationManager.DeviceGroups)

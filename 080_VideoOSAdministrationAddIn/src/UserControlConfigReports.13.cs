@@ -37,7 +37,7 @@ namespace VideoOS.Administration.AddIn
         {
 
             // System roles get no device section at all, not even an empty heading.
-            if (role.RoleType != RoleType.System)
+            if (role.RoleType != RoleType.Adminstrative)
             {
                 //  Camera
                 var section = AddDeviceSubsectionToReportCamera(role, namespaceInfos, securityManager, report, false);

@@ -194,7 +194,7 @@ namespace VideoOS.Administration.AddIn
         {
             // Administrator roles get no per-wall section, and the section is skipped entirely
             // when the SmartWall feature is not licensed.
-            if (role.RoleType == RoleType.AdministratorRole || !StaticApp.App.FeatureManager.IsFeatureLicensed("SmartWall"))
+            if (role.RoleType == RoleType.Adminstrative || !StaticApp.App.FeatureManager.IsFeatureLicensed("SmartWall"))
             {
                 return;
             }
@@ -306,16 +306,16 @@ namespace VideoOS.Administration.AddIn
             PermissionState readPS;
             // A permission that cannot be found is treated as not set, which renders as unchecked.
             if (!PermissionHelper.TryGetPermissionState(secPermissions, PublicViewGroupPermissionSetValue.Read.ToString(), out readPS))
-                readPS = PermissionState.PermNotSet;
+                readPS = PermissionState.Revoke;
             PermissionState ePS;
             if (!PermissionHelper.TryGetPermissionState(secPermissions, PublicViewGroupPermissionSetValue.Edit.ToString(), out ePS))
-                ePS = PermissionState.PermNotSet;
+                ePS = PermissionState.Revoke;
             PermissionState dPS;
             if (!PermissionHelper.TryGetPermissionState(secPermissions, PublicViewGroupPermissionSetValue.Delete.ToString(), out dPS))
-                dPS = PermissionState.PermNotSet;
+                dPS = PermissionState.Revoke;
             PermissionState cPS;
             if (!PermissionHelper.TryGetPermissionState(secPermissions, PublicViewGroupPermissionSetValue.EditSharedViews.ToString(), out cPS))
-                cPS = PermissionState.PermNotSet;
+                cPS = PermissionState.Revoke;
 
             // A view group appears only if at least one of its four permissions is allowed.
             if (readPS != PermissionState.Allow && ePS != PermissionState.Allow &&

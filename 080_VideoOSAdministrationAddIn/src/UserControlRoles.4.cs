@@ -218,7 +218,7 @@ namespace VideoOS.Administration.AddIn
                 {
                     // The administrators role goes through the last-member, service-account and
                     // signed-in-user checks. Other roles only ask Yes/No, with No as the default.
-                    if (SelectedRole.RoleType == Management.Common.RoleType.Administrator)
+                    if (SelectedRole.RoleType == Management.Common.RoleType.Adminstrative)
                     {
                         RemoveUsersFromAdministratorsRole();
                     }

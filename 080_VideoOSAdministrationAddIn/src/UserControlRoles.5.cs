@@ -51,7 +51,7 @@ namespace VideoOS.Administration.AddIn
             // Admin roles never show the management client profile, the time profiles or dual
             // authorization, whatever the licence allows. The default smart client profile is not
             // hidden here, so it still follows its licence for admin roles.
-            if (role.RoleType == RoleType.AdminRole)
+            if (role.RoleType == RoleType.Adminstrative)
             {
                 lblInfoManagementClientProfile.Visible = false;
                 cboInfoManagementClientProfile.Visible = false;
@@ -231,7 +231,7 @@ namespace VideoOS.Administration.AddIn
                 int selectedIndex;
                 int i;
 
-                if (role.RoleType != RoleType.AdminRole)
+                if (role.RoleType != RoleType.Adminstrative)
                 {
                     // find management client profile
                     ManagementClientProfile newManagementClientProfile = role.AttachedManagementClientProfile;
@@ -265,7 +265,7 @@ namespace VideoOS.Administration.AddIn
                 }
                 cboInfoDefaultClientProfile.SelectedIndex = selectedIndex;
 
-                if (role.RoleType != RoleType.AdminRole)
+                if (role.RoleType != RoleType.Adminstrative)
                 {
                     // find default time profile
                     Guid timeProfileId = GetRelatedTimeProfileId(role.Id);
@@ -507,7 +507,7 @@ namespace VideoOS.Administration.AddIn
         {
             // Admin roles ignore this checkbox even if it is toggled.
             if (SelectedRole.DualAuthorizationRequired == chkDualAuthorizationRequired.Checked ||
-                SelectedRole.RoleType == RoleType.AdminRole)
+                SelectedRole.RoleType == RoleType.Adminstrative)
             {
                 return;
             }

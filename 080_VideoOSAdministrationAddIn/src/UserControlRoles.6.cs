@@ -60,7 +60,7 @@ namespace VideoOS.Administration.AddIn
             TabControl.Enabled = true;
             // Administrator roles get every permission tab disabled. Info, UsersGroups and
             // ExternalIDP are not touched here, so they stay usable.
-            if (role.RoleType == RoleType.Administrator)
+            if (role.RoleType == RoleType.Adminstrative)
             {
                 TabControl.Tabs["OverallSecurity"].Enabled =
                     TabControl.Tabs["Device"].Enabled =

@@ -193,7 +193,7 @@ namespace VideoOS.Administration.AddIn
 
             if (GridRoles.Focused && GridRoles.Selected.Rows.Count > 0)
             {
-                foundActionableItem = SelectedRole != null && SelectedRole.RoleType == RoleType.Standard;
+                foundActionableItem = SelectedRole != null && SelectedRole.RoleType == RoleType.UserDefined;
             }
 
             ToolbarsManager.Tools["ActionRoleRename"].SharedProps.Enabled = foundActionableItem;

@@ -1,6 +1,7 @@
 // Stand-in for Infragistics.Win.UltraWinDataSource.UltraDataSource: rows of values under the
 // columns of its band, kept in a DataTable, which a grid binds to (a column's DataType and
-// DefaultValue give the table's; a cell left empty holds DBNull).
+// DefaultValue give the table's, AllowDBNull and ReadOnly too; a cell left empty holds DBNull). While
+// binding notifications are suspended the table loads its data without notifying the grid.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -35,6 +36,16 @@ namespace Infragistics.Win.UltraWinDataSource
             return _table.DefaultView;
         }
 
+        public void SuspendBindingNotifications()
+        {
+            _table.BeginLoadData();
+        }
+
+        public void ResumeBindingNotifications()
+        {
+            _table.EndLoadData();
+        }
+
         public void BeginInit()
         {
         }
@@ -66,6 +77,10 @@ namespace Infragistics.Win.UltraWinDataSource
         public Type DataType { get; set; } = typeof(string);
 
         public object DefaultValue { get; set; }
+
+        public bool AllowDBNull { get; set; } = true;
+
+        public bool ReadOnly { get; set; }
     }
 
     public class UltraDataColumnsCollection
@@ -82,7 +97,7 @@ namespace Infragistics.Win.UltraWinDataSource
         public void AddRange(object[] columns)
         {
             foreach (UltraDataColumn column in columns)
-                _table.Columns.Add(new DataColumn(column.Key, column.DataType) { DefaultValue = column.DefaultValue ?? DBNull.Value });
+                _table.Columns.Add(new DataColumn(column.Key, column.DataType) { DefaultValue = column.DefaultValue ?? DBNull.Value, AllowDBNull = column.AllowDBNull, ReadOnly = column.ReadOnly });
         }
     }
 
@@ -153,6 +168,15 @@ namespace Infragistics.Win.UltraWinDataSource
         public void RemoveAt(int index)
         {
             _table.Rows.RemoveAt(index);
+        }
+
+        /// <summary>Adds empty rows or removes the last ones until there are that many.</summary>
+        public void SetCount(int count)
+        {
+            while (_table.Rows.Count > count)
+                _table.Rows.RemoveAt(_table.Rows.Count - 1);
+            while (_table.Rows.Count < count)
+                _table.Rows.Add(_table.NewRow());
         }
 
         public void Clear()

@@ -55,7 +55,8 @@ namespace Infragistics.Win.UltraWinToolbars
     public enum StateButtonMenuDisplayStyle
     {
         DisplayCheckmark,
-        DisplayToolImage
+        DisplayToolImage,
+        WithCheckmarkWhenChecked
     }
 
     /// <summary>The small images of a tool.</summary>

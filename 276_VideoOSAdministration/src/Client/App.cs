@@ -220,6 +220,22 @@ namespace VideoOS.Administration.Client
             get { return _serverManager; }
         }
 
+        private VideoOS.Common.Integration.HardwareSetup.HardwareSetupInfoManager _hardwareSetupInfoManager;
+
+        /// <summary>
+        /// The hardware setup tasks that run in the background (adding detected devices); one for the
+        /// client, so that a page opened again sees the tasks still running and those that failed.
+        /// </summary>
+        public VideoOS.Common.Integration.HardwareSetup.HardwareSetupInfoManager HardwareSetupInfoManager
+        {
+            get
+            {
+                if (_hardwareSetupInfoManager == null)
+                    _hardwareSetupInfoManager = new VideoOS.Common.Integration.HardwareSetup.HardwareSetupInfoManager(ServerCommandResponse, ServerConfigurationManager.ConfigurationManager);
+                return _hardwareSetupInfoManager;
+            }
+        }
+
         public IRawConfigurationDataLoader RawConfigurationLoader
         {
             get { return _serverManager; }
