@@ -24,5 +24,10 @@ namespace VideoOS.Common.Crypto
         /// TripleDES
         /// </summary>
         TripleDES = 4,
+
+        /// <summary>
+        /// The machine's configured default symmetric algorithm (the client's view group cache, 240)
+        /// </summary>
+        SystemDefault = 5,
     }
 }

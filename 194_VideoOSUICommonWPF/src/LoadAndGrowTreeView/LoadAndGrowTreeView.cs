@@ -31,7 +31,19 @@ namespace VideoOS.UI.Common.WPF.LoadAndGrowTreeView
             AddHandler(TreeViewItem.ExpandedEvent, new RoutedEventHandler(TreeViewItem_Expanded));
             AddHandler(TreeViewItem.SelectedEvent, new RoutedEventHandler(TreeViewItem_Selected));
             MouseDoubleClick += LoadAndGrowTreeView_MouseDoubleClick;
+            PreviewMouseLeftButtonDown += LoadAndGrowTreeView_PreviewMouseLeftButtonDown;
+            PreviewMouseMove += LoadAndGrowTreeView_PreviewMouseMove;
         }
+
+        public delegate void SelectedItemsDraggedHandler(object sender, SelectedItemsDraggedArgs args);
+
+        /// <summary>
+        /// The mouse has moved a drag distance with the left button down on the tree: the handler starts the
+        /// drag of the selected nodes it is given.
+        /// </summary>
+        public event SelectedItemsDraggedHandler SelectedItemsDraggedEvent;
+
+        private Point? _dragStartPoint;
 
         /// <summary>
         /// Asked, on the UI thread, for the children of a node expanded for the first time.
@@ -89,6 +101,53 @@ namespace VideoOS.UI.Common.WPF.LoadAndGrowTreeView
             if (SelectedItem is TreeViewItemData data)
             {
                 ItemDoubleClickedEvent?.Invoke(this, new ItemDoubleClickedArgs(data));
+            }
+        }
+
+        private void LoadAndGrowTreeView_PreviewMouseLeftButtonDown(object sender, MouseButtonEventArgs e)
+        {
+            _dragStartPoint = e.GetPosition(this);
+        }
+
+        private void LoadAndGrowTreeView_PreviewMouseMove(object sender, MouseEventArgs e)
+        {
+            if (e.LeftButton != MouseButtonState.Pressed || _dragStartPoint == null)
+            {
+                _dragStartPoint = null;
+                return;
+            }
+
+            Vector moved = e.GetPosition(this) - _dragStartPoint.Value;
+            if (Math.Abs(moved.X) < SystemParameters.MinimumHorizontalDragDistance && Math.Abs(moved.Y) < SystemParameters.MinimumVerticalDragDistance)
+            {
+                return;
+            }
+
+            _dragStartPoint = null;
+            var selected = new List<TreeViewItemData>();
+            foreach (object item in Items)
+            {
+                AddSelected(item as TreeViewItemData, selected);
+            }
+            if (selected.Count > 0)
+            {
+                SelectedItemsDraggedEvent?.Invoke(this, new SelectedItemsDraggedArgs(selected));
+            }
+        }
+
+        private static void AddSelected(TreeViewItemData data, List<TreeViewItemData> selected)
+        {
+            if (data == null)
+            {
+                return;
+            }
+            if (data.IsSelected)
+            {
+                selected.Add(data);
+            }
+            foreach (TreeViewItemData child in data.Children)
+            {
+                AddSelected(child, selected);
             }
         }
 

@@ -8,12 +8,10 @@ using VideoOS.RemoteClient.Application.Common;
 using VideoOS.RemoteClient.Application.Controllers.resources;
 using VideoOS.RemoteClient.Application.Events;
 using VideoOS.RemoteClient.Application.Internal;
-using VideoOS.RemoteClient.Application.Util;
 using VideoOS.RemoteClient.Common;
 using VideoOS.RemoteClient.Common.Util;
 using VideoOS.Shared.ServerAPI;
 using VideoOS.Shared.Util;
-using VideoOS.UI.Common.Events;
 
 namespace VideoOS.RemoteClient.Application.Controllers
 {

@@ -1,6 +1,5 @@
 using System;
 using VideoOS.Shared.ServerAPI.Interface;
-using VideoOS.Shared.ServerConfigurationService;
 
 namespace VideoOS.RemoteClient.Application.Controllers
 {

@@ -1,4 +1,3 @@
-using AVIExporterClientMW;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

@@ -6,7 +6,6 @@ using System.Xml;
 using System.Windows;
 using VideoOS.RemoteClient.Application.Controllers;
 using VideoOS.RemoteClient.Application.Data.States;
-using VideoOS.Common.Windows;
 using VideoOS.Shared.ServerAPI;
 using System.Timers;
 using VideoOS.RemoteClient.Application.Data.Offline;

@@ -8,7 +8,6 @@ using VideoOS.RemoteClient.Application.Data.Options;
 using VideoOS.RemoteClient.Application.Managers.Resources;
 using VideoOS.RemoteClient.Application.Managers.VideoBufferStateManagement;
 using VideoOS.RemoteClient.Application.UI.Common;
-using VideoOS.RemoteClient.Application.Util;
 using VideoOS.Common.Definition;
 using VideoOS.Common.SharedComponent.Options;
 using VideoOS.UI.Common.WPF.Utils.MessageBox;

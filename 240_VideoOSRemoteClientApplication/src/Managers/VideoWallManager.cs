@@ -38,7 +38,6 @@ using VideoOS.RemoteClient.Data;
 using VideoOS.RemoteClient.Data.EventArgs;
 using VideoOS.RemoteClient.Data.EventArgs.ServiceChannel;
 using VideoOS.RemoteClient.Data.ServiceChannelData;
-using VideoOS.RemoteClient.Data.ServiceRequest;
 using VideoOS.RemoteClient.Data.VideoWall;
 using VideoOS.UI.Common.WPF.Annotations;
 using VideoOS.UI.Common.WPF.Utils;

@@ -13,7 +13,6 @@ using Microsoft.Extensions.Logging;
 using VideoOS.RemoteClient.Application.Common;
 using VideoOS.RemoteClient.Application.Common.Utils;
 using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
-using VideoOS.RemoteClient.UI.Common.WPF.Common;
 using VideoOS.Shared;
 using VideoOS.Shared.ServerAPI;
 using VideoOS.Shared.ServerAPI.Interface.ServerAPI;
@@ -71,7 +70,7 @@ namespace VideoOS.RemoteClient.Application.Controllers.Helpers
             _controllerManager.ApplicationController.LoginStateChangedEvent += ApplicationControllerOnLoginStateChangedEvent;
         }
 
-        private void ApplicationControllerOnLoginStateChangedEvent(object sender, Data.Login.LoginStateChangedEventArgs loginStateChangedEventArgs)
+        private void ApplicationControllerOnLoginStateChangedEvent(object sender, LoginStateChangedEventArgs loginStateChangedEventArgs)
         {
             // On logout, deferred work stops being run immediately and the running batch is
             // cancelled. The field is cleared before Cancel, so the source is not cancelled twice.

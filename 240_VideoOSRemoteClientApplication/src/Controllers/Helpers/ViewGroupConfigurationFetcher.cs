@@ -8,6 +8,8 @@ using VideoOS.Diagnostics.Logging;
 using VideoOS.RemoteClient.Application.Common;
 using VideoOS.Shared.ServerAPI;
 using VideoOS.Utilities.Cryptography;
+using VideoOS.Common.Utilities.Cryptography;
+using VideoOS.Common.Crypto;
 using System.Threading.Tasks;
 using System.Threading;
 using VideoOS.RemoteClient.Application.Controllers.ApplicationController;

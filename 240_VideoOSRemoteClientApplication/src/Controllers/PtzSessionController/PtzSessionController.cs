@@ -8,7 +8,6 @@ using VideoOS.RemoteClient.Application.Controllers.ApplicationController;
 using VideoOS.RemoteClient.Common;
 using VideoOS.UI.Common.WPF.Annotations;
 using VideoOS.UI.Common.WPF.Utils;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils.SmartClient;
 using VideoOS.Shared.ServerAPI;
 using VideoOS.Utilities.Validation;
 

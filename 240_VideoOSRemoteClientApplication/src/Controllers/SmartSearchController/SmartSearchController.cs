@@ -1,6 +1,5 @@
 using System;
 using System.Drawing;
-using VideoOS.RemoteClient.DrarivelComponents;
 using VideoOS.RemoteClient.Application.Data.ContentTypes.CameraContentType;
 using VideoOS.UI.Common.WPF;
 using VideoOS.Shared.ServerAPI.Interface;

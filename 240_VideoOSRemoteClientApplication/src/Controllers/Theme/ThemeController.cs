@@ -9,7 +9,6 @@ using System.Windows.Threading;
 using VideoOS.Common.UIThemes;
 using VideoOS.RemoteClient.Application.Properties;
 using VideoOS.Common.Interfaces;
-using VideoOS.RemoteClient.DrarivelComponents;
 using VideoOS.UI.Common.WPF.Themes;
 using Color = System.Drawing.Color;
 

@@ -2,7 +2,6 @@ using System;
 using System.Windows;
 
 using VideoOS.UI.Common.WPF.Timeline.InterfaceData;
-using VideoOS.RemoteClient.UI.Common.WPF.Timeline.Serializer;
 using VideoOS.UI.Common.WPF.Annotations;
 
 namespace VideoOS.RemoteClient.Application.Controllers.TimelineState

@@ -1,6 +1,5 @@
 using System;
 using VideoOS.RemoteClient.Application.Components;
-using VideoOS.RemoteClient.DrarivelComponents;
 using VideoOS.UI.Common.WPF.Annotations;
 using VideoOS.UI.Common.WPF.Timeline.InterfaceData;
 

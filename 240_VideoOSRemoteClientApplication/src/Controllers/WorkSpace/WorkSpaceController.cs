@@ -30,17 +30,14 @@ using VideoOS.RemoteClient.Application.DRARIVEL.Manager;
 using VideoOS.RemoteClient.Application.Workspace;
 using VideoOS.RemoteClient.Application.Workspace.WorkSpaces.Monitor_1;
 using VideoOS.RemoteClient.Common;
-using VideoOS.RemoteClient.Common.Events.State;
 using VideoOS.Common.SharedComponent.Options;
 using VideoOS.UI.Common.WPF.Annotations;
 using VideoOS.UI.Common.WPF.Utils.MvvmHelpers;
 using VideoOS.Common.Telemetry;
 using VideoOS.Platform;
 using VideoOS.Platform.Client;
-using VideoOS.Shared.SDK;
 using VideoOS.Shared.ServerAPI;
 using VideoOS.Utilities.Validation;
-using WorkSpace;
 
 namespace VideoOS.RemoteClient.Application.Controllers.WorkSpace
 {

@@ -18,7 +18,6 @@ using VideoOS.RemoteClient.Application.DRARIVEL.Manager;
 using VideoOS.RemoteClient.Application.Workspace;
 using VideoOS.Common.SharedComponent.Options;
 using VideoOS.Utilities.Validation;
-using WorkSpace;
 
 namespace VideoOS.RemoteClient.Application.Controllers.WorkSpace
 {

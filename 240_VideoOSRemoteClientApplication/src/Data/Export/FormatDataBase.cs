@@ -1,7 +1,6 @@
 using System;
 using System.Xml.Serialization;
 using VideoOS.RemoteClient.Application.Data.Export.Formats;
-using VideoOS.RemoteClient.UI.Common.WPF.Security.Cryptography;
 using VideoOS.UI.Common.WPF.Timeline.InterfaceData;
 using VideoOS.UI.Common.WPF.VideoText;
 

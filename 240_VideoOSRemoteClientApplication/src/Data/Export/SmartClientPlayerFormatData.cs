@@ -5,7 +5,6 @@ using System.Linq;
 using System.Xml;
 using System.Xml.Serialization;
 using VideoOS.RemoteClient.Application.Data.Export.resources;
-using VideoOS.RemoteClient.UI.Common.WPF.Security.Cryptography;
 using VideoOS.UI.Common.WPF.Timeline.InterfaceData;
 using VideoOS.UI.Common.WPF.VideoText;
 

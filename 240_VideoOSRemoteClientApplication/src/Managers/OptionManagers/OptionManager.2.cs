@@ -6,7 +6,6 @@ using VideoOS.RemoteClient.Application.Controllers;
 using VideoOS.RemoteClient.Application.Data.Options;
 using VideoOS.RemoteClient.Application.Managers.Resources;
 using VideoOS.Common.SharedComponent.Options;
-using VideoOS.RemoteClient.DrarivelComponents.Report;
 
 namespace VideoOS.RemoteClient.Application.Managers.OptionManagers
 {
@@ -80,51 +79,51 @@ namespace VideoOS.RemoteClient.Application.Managers.OptionManagers
             // Start of the ApplicationSetup group, which runs from here up to the View settings
             // region. Every Add from here to there takes the next index in this one sequence,
             // including the entries under the overlay button and DRARIVEL tab regions.
-            optionsList.Add(new EnumOption(OptionId.ApplicationMaximization, OptionGroup.ApplicationSetup, Strings.OptionApplicationMaximizationTitle, OptionApplicationMaximization.FullScreen, applicationMaximizationOptions, hiddenIndexCounter++)
+            optionsList.Add(new EnumOption(OptionId.ApplicationMaximization, OptionGroup.Application, Strings.OptionApplicationMaximizationTitle, OptionApplicationMaximization.FullScreen, applicationMaximizationOptions, hiddenIndexCounter++)
             {
                 OptionAddedVersion = OptionBase.OptionAddedVersions.To2020R3,
             });
-            optionsList.Add(new EnumOption(OptionId.CamerasErrors, OptionGroup.ApplicationSetup, Strings.OptionCamerasErrorsTitle, OptionCameraErrors.BlackImageWithOverlay, cameraErrorsOptions, hiddenIndexCounter++)
+            optionsList.Add(new EnumOption(OptionId.CamerasErrors, OptionGroup.Application, Strings.OptionCamerasErrorsTitle, OptionCameraErrors.BlackImageWithOverlay, cameraErrorsOptions, hiddenIndexCounter++)
             {
                 OptionAddedVersion = OptionBase.OptionAddedVersions.To2020R3,
             });
-            optionsList.Add(new EnumOption(OptionId.ServerErrors, OptionGroup.ApplicationSetup, Strings.OptionServerErrorsTitle, OptionServerErrors.Hidden, serverErrorsOptions, hiddenIndexCounter++)
+            optionsList.Add(new EnumOption(OptionId.ServerErrors, OptionGroup.Application, Strings.OptionServerErrorsTitle, OptionServerErrors.Hidden, serverErrorsOptions, hiddenIndexCounter++)
             {
                 OptionAddedVersion = OptionBase.OptionAddedVersions.To2020R3,
             });
             // Reuses the camera error choices and default for the camera stopped message. Both
             // options share one label array.
-            optionsList.Add(new EnumOption(OptionId.CameraStoppedMessage, OptionGroup.ApplicationSetup, Strings.OptionCameraStoppedMessage, OptionCameraErrors.BlackImageWithOverlay, cameraErrorsOptions, hiddenIndexCounter++)
+            optionsList.Add(new EnumOption(OptionId.CameraStoppedMessage, OptionGroup.Application, Strings.OptionCameraStoppedMessage, OptionCameraErrors.BlackImageWithOverlay, cameraErrorsOptions, hiddenIndexCounter++)
             {
                 OptionAddedVersion = OptionBase.OptionAddedVersions.From2021R1,
             });
-            optionsList.Add(new EnumOption(OptionId.TitleBar, OptionGroup.ApplicationSetup, Strings.OptionTitleBarTitle, OptionShowHide.Show, showHideOptions, hiddenIndexCounter++)
+            optionsList.Add(new EnumOption(OptionId.TitleBar, OptionGroup.Application, Strings.OptionTitleBarTitle, OptionShowHide.Show, showHideOptions, hiddenIndexCounter++)
             {
                 OptionAddedVersion = OptionBase.OptionAddedVersions.To2020R3,
             });
-            optionsList.Add(new EnumOption(OptionId.TimeInTitlebar, OptionGroup.ApplicationSetup, Strings.OptionTimeInTitlebarTitle, OptionShowHide.Show, showHideOptions, hiddenIndexCounter++)
+            optionsList.Add(new EnumOption(OptionId.TimeInTitlebar, OptionGroup.Application, Strings.OptionTimeInTitlebarTitle, OptionShowHide.Show, showHideOptions, hiddenIndexCounter++)
             {
                 OptionAddedVersion = OptionBase.OptionAddedVersions.To2020R3,
             });
-            optionsList.Add(new EnumOption(OptionId.EmptySpaces, OptionGroup.ApplicationSetup, Strings.OptionEmptySpacesTitle, OptionEmptySpaces.CompanyLogo, emptySpacesOptions, hiddenIndexCounter++)
+            optionsList.Add(new EnumOption(OptionId.EmptySpaces, OptionGroup.Application, Strings.OptionEmptySpacesTitle, OptionEmptySpaces.CompanyLogo, emptySpacesOptions, hiddenIndexCounter++)
             {
                 OptionAddedVersion = OptionBase.OptionAddedVersions.To2020R3,
             });
-            optionsList.Add(new EnumOption(OptionId.ViewGridSpacer, OptionGroup.ApplicationSetup, Strings.OptionViewGridSpacerTitle, OptionViewGridSpacer.Pixel1, viewGridSpacerOptions, hiddenIndexCounter++)
+            optionsList.Add(new EnumOption(OptionId.ViewGridSpacer, OptionGroup.Application, Strings.OptionViewGridSpacerTitle, OptionViewGridSpacer.Pixel1, viewGridSpacerOptions, hiddenIndexCounter++)
             {
                 OptionAddedVersion = OptionBase.OptionAddedVersions.To2020R3,
             });
 
             #region View Video Buffer
 
-            optionsList.Add(new EnumOption(OptionId.DefaultVideoBuffer, OptionGroup.ApplicationSetup, Strings.OptionDefaultVideoBufferTitle, OptionVideoBuffer.Standard, defaultVideoBufferOptions, hiddenIndexCounter++)
+            optionsList.Add(new EnumOption(OptionId.DefaultVideoBuffer, OptionGroup.Application, Strings.OptionDefaultVideoBufferTitle, OptionVideoBuffer.Standard, defaultVideoBufferOptions, hiddenIndexCounter++)
             {
                 OptionAddedVersion = OptionBase.OptionAddedVersions.To2020R3,
             });
 
             #endregion View Video Buffer
 
-            optionsList.Add(new EnumOption(OptionId.DefaultPtzPointAndClickMode, OptionGroup.ApplicationSetup, Strings.OptionDefaultPtzPointAndClickModeTitle, OptionPtzPointAndClickMode.VirtualJoystick, defaultPtzPointAndClickModeOptions, hiddenIndexCounter++)
+            optionsList.Add(new EnumOption(OptionId.DefaultPtzPointAndClickMode, OptionGroup.Application, Strings.OptionDefaultPtzPointAndClickModeTitle, OptionPtzPointAndClickMode.VirtualJoystick, defaultPtzPointAndClickModeOptions, hiddenIndexCounter++)
             {
                 OptionAddedVersion = OptionBase.OptionAddedVersions.To2020R3,
             });
@@ -133,7 +132,7 @@ namespace VideoOS.RemoteClient.Application.Managers.OptionManagers
 
             // Has an empty title, so there is no visible label. The enabled state used by the
             // player is the separate MulticastEnabled option in the ViewPlayer group.
-            optionsList.Add(new EnumOption(OptionId.Multicast, OptionGroup.ApplicationSetup, string.Empty, OptionEnabled.Disabled, enabledDisabledOptions, hiddenIndexCounter++, true, true)
+            optionsList.Add(new EnumOption(OptionId.Multicast, OptionGroup.Application, string.Empty, OptionEnabled.Disabled, enabledDisabledOptions, hiddenIndexCounter++, true, true)
             {
                 OptionAddedVersion = OptionBase.OptionAddedVersions.To2020R3,
             });
@@ -142,11 +141,11 @@ namespace VideoOS.RemoteClient.Application.Managers.OptionManagers
 
             #region Startup
 
-            optionsList.Add(new EnumOption(OptionId.StartMode, OptionGroup.ApplicationSetup, Strings.OptionStartModeTitle, OptionApplicationStartMode.Last, startModeOptions, hiddenIndexCounter++)
+            optionsList.Add(new EnumOption(OptionId.StartMode, OptionGroup.Application, Strings.OptionStartModeTitle, OptionApplicationStartMode.Last, startModeOptions, hiddenIndexCounter++)
             {
                 OptionAddedVersion = OptionBase.OptionAddedVersions.To2020R3,
             });
-            optionsList.Add(new EnumOption(OptionId.StartView, OptionGroup.ApplicationSetup, Strings.OptionStartViewTitle, OptionStartView.Last, startViewOptions, hiddenIndexCounter++)
+            optionsList.Add(new EnumOption(OptionId.StartView, OptionGroup.Application, Strings.OptionStartViewTitle, OptionStartView.Last, startViewOptions, hiddenIndexCounter++)
             {
                 OptionAddedVersion = OptionBase.OptionAddedVersions.To2020R3,
             });
@@ -156,11 +155,11 @@ namespace VideoOS.RemoteClient.Application.Managers.OptionManagers
             #region Pre-defined overlay button activation
 
             // These entries pass an array of one fixed key in place of a localized title.
-            optionsList.Add(new EnumOption(OptionId.KeyboardOverlayButtonAvailable, OptionGroup.ApplicationSetup, new[] { "KeyboardSetup" }, OptionAvailable.Available, availableUnavailableOptions, hiddenIndexCounter++, true, true)
+            optionsList.Add(new EnumOption(OptionId.KeyboardOverlayButtonAvailable, OptionGroup.Application, new[] { "KeyboardSetup" }, OptionAvailable.Available, availableUnavailableOptions, hiddenIndexCounter++, true, true)
             {
                 OptionAddedVersion = OptionBase.OptionAddedVersions.To2020R3,
             });
-            optionsList.Add(new EnumOption(OptionId.JoystickOverlayButtonAvailable, OptionGroup.ApplicationSetup, new[] { "JoystickSetup" }, OptionAvailable.Available, availableUnavailableOptions, hiddenIndexCounter++, true, true)
+            optionsList.Add(new EnumOption(OptionId.JoystickOverlayButtonAvailable, OptionGroup.Application, new[] { "JoystickSetup" }, OptionAvailable.Available, availableUnavailableOptions, hiddenIndexCounter++, true, true)
             {
                 OptionAddedVersion = OptionBase.OptionAddedVersions.To2020R3,
             });
@@ -170,7 +169,7 @@ namespace VideoOS.RemoteClient.Application.Managers.OptionManagers
             #region Timeouts
 
             // Integer option with a default of 0 and no choice list.
-            optionsList.Add(new IntegerOption(OptionId.InactivityTimeout, OptionGroup.ApplicationSetup, new[] { "InactivityTimeout" }, 0, hiddenIndexCounter++, true, true)
+            optionsList.Add(new IntegerOption(OptionId.InactivityTimeout, OptionGroup.Application, new[] { "InactivityTimeout" }, 0, hiddenIndexCounter++, true, true)
             {
                 OptionAddedVersion = OptionBase.OptionAddedVersions.To2020R3,
             });
@@ -178,20 +177,20 @@ namespace VideoOS.RemoteClient.Application.Managers.OptionManagers
             #endregion Timeouts
 
             // Empty text is the default, so having no custom logo is the starting state.
-            optionsList.Add(new StringOption(OptionId.CustomLogoInEmptySpacesString, OptionGroup.ApplicationSetup, new[] { "CustomLogoInEmptySpaces" }, "", hiddenIndexCounter++, true, true)
+            optionsList.Add(new StringOption(OptionId.CustomLogoInEmptySpacesString, OptionGroup.Application, new[] { "CustomLogoInEmptySpaces" }, "", hiddenIndexCounter++, true, true)
             {
                 OptionAddedVersion = OptionBase.OptionAddedVersions.To2020R3,
             });
-            optionsList.Add(new EnumOption(OptionId.ShowRememberPassword, OptionGroup.ApplicationSetup, new[] { "ShowRememberPassword" }, OptionAvailable.Available, availableUnavailableOptions, hiddenIndexCounter++, true, true)
+            optionsList.Add(new EnumOption(OptionId.ShowRememberPassword, OptionGroup.Application, new[] { "ShowRememberPassword" }, OptionAvailable.Available, availableUnavailableOptions, hiddenIndexCounter++, true, true)
             {
                 OptionAddedVersion = OptionBase.OptionAddedVersions.To2020R3,
             });
-            optionsList.Add(new EnumOption(OptionId.ShowAutoLogin, OptionGroup.ApplicationSetup, new[] { "ShowAutoLogin" }, OptionAvailable.Available, availableUnavailableOptions, hiddenIndexCounter++, true, true)
+            optionsList.Add(new EnumOption(OptionId.ShowAutoLogin, OptionGroup.Application, new[] { "ShowAutoLogin" }, OptionAvailable.Available, availableUnavailableOptions, hiddenIndexCounter++, true, true)
             {
                 OptionAddedVersion = OptionBase.OptionAddedVersions.To2020R3,
             });
             // Empty by default, so no views layouts are listed until a value is stored.
-            optionsList.Add(new StringOption(OptionId.ViewsLayoutsDisabledString, OptionGroup.ApplicationSetup, new[] { "ViewsLayoutsDisabled" }, "", hiddenIndexCounter++, true, true)
+            optionsList.Add(new StringOption(OptionId.ViewsLayoutsDisabledString, OptionGroup.Application, new[] { "ViewsLayoutsDisabled" }, "", hiddenIndexCounter++, true, true)
             {
                 OptionAddedVersion = OptionBase.OptionAddedVersions.To2020R3,
             });
@@ -200,31 +199,31 @@ namespace VideoOS.RemoteClient.Application.Managers.OptionManagers
 
             #region Application overlay buttons
 
-            optionsList.Add(new EnumOption(OptionId.OverlayMinimizeButton, OptionGroup.ApplicationSetup, new[] { "MinimizeButton" }, OptionAvailable.Available, availableUnavailableOptions, hiddenIndexCounter++, true, true)
+            optionsList.Add(new EnumOption(OptionId.OverlayMinimizeButton, OptionGroup.Application, new[] { "MinimizeButton" }, OptionAvailable.Available, availableUnavailableOptions, hiddenIndexCounter++, true, true)
             {
                 OptionAddedVersion = OptionBase.OptionAddedVersions.To2020R3,
             });
-            optionsList.Add(new EnumOption(OptionId.OverlayMaximizeButton, OptionGroup.ApplicationSetup, new[] { "MaximizeButton" }, OptionAvailable.Available, availableUnavailableOptions, hiddenIndexCounter++, true, true)
+            optionsList.Add(new EnumOption(OptionId.OverlayMaximizeButton, OptionGroup.Application, new[] { "MaximizeButton" }, OptionAvailable.Available, availableUnavailableOptions, hiddenIndexCounter++, true, true)
             {
                 OptionAddedVersion = OptionBase.OptionAddedVersions.To2020R3,
             });
-            optionsList.Add(new EnumOption(OptionId.OverlayExitButton, OptionGroup.ApplicationSetup, new[] { "ExitButton" }, OptionAvailable.Available, availableUnavailableOptions, hiddenIndexCounter++, true, true)
+            optionsList.Add(new EnumOption(OptionId.OverlayExitButton, OptionGroup.Application, new[] { "ExitButton" }, OptionAvailable.Available, availableUnavailableOptions, hiddenIndexCounter++, true, true)
             {
                 OptionAddedVersion = OptionBase.OptionAddedVersions.To2020R3,
             });
-            optionsList.Add(new EnumOption(OptionId.OverlayOptionsDialogButton, OptionGroup.ApplicationSetup, new[] { "OptionsDialogButton" }, OptionAvailable.Available, availableUnavailableOptions, hiddenIndexCounter++, true, true)
+            optionsList.Add(new EnumOption(OptionId.OverlayOptionsDialogButton, OptionGroup.Application, new[] { "OptionsDialogButton" }, OptionAvailable.Available, availableUnavailableOptions, hiddenIndexCounter++, true, true)
             {
                 OptionAddedVersion = OptionBase.OptionAddedVersions.To2020R3,
             });
-            optionsList.Add(new EnumOption(OptionId.OverlayNotificationButton, OptionGroup.ApplicationSetup, new[] { "NotificationButton" }, OptionAvailable.Available, availableUnavailableOptions, hiddenIndexCounter++, true, true)
+            optionsList.Add(new EnumOption(OptionId.OverlayNotificationButton, OptionGroup.Application, new[] { "NotificationButton" }, OptionAvailable.Available, availableUnavailableOptions, hiddenIndexCounter++, true, true)
             {
                 OptionAddedVersion = OptionBase.OptionAddedVersions.To2020R3,
             });
-            optionsList.Add(new EnumOption(OptionId.OverlayThemeButton, OptionGroup.ApplicationSetup, new[] { "ThemeButton" }, OptionAvailable.Available, availableUnavailableOptions, hiddenIndexCounter++, true, true)
+            optionsList.Add(new EnumOption(OptionId.OverlayThemeButton, OptionGroup.Application, new[] { "ThemeButton" }, OptionAvailable.Available, availableUnavailableOptions, hiddenIndexCounter++, true, true)
             {
                 OptionAddedVersion = OptionBase.OptionAddedVersions.To2020R3,
             });
-            optionsList.Add(new EnumOption(OptionId.OverlayLogoutButton, OptionGroup.ApplicationSetup, new[] { "LogoutButton" }, OptionAvailable.Available, availableUnavailableOptions, hiddenIndexCounter++, true, true)
+            optionsList.Add(new EnumOption(OptionId.OverlayLogoutButton, OptionGroup.Application, new[] { "LogoutButton" }, OptionAvailable.Available, availableUnavailableOptions, hiddenIndexCounter++, true, true)
             {
                 OptionAddedVersion = OptionBase.OptionAddedVersions.To2020R3,
             });
@@ -233,7 +232,7 @@ namespace VideoOS.RemoteClient.Application.Managers.OptionManagers
 
             // Uses the display hide-interval labels. The default is five seconds rather than
             // Disabled.
-            optionsList.Add(new EnumOption(OptionId.HideMousePointerInterval, OptionGroup.ApplicationSetup, Strings.OptionApplicationHideMousePointer, OptionHideMousePointerInterval.Seconds5, displayHideMouseIntervalOptions, hiddenIndexCounter++)
+            optionsList.Add(new EnumOption(OptionId.HideMousePointerInterval, OptionGroup.Application, Strings.OptionApplicationHideMousePointer, OptionHideMousePointerInterval.Seconds_5, displayHideMouseIntervalOptions, hiddenIndexCounter++)
             {
                 OptionAddedVersion = OptionBase.OptionAddedVersions.To2020R3,
             });
@@ -242,23 +241,23 @@ namespace VideoOS.RemoteClient.Application.Managers.OptionManagers
 
             #region View snapshot settings
 
-            optionsList.Add(new EnumOption(OptionId.ApplicationSnapshotAvailable, OptionGroup.ApplicationSetup, Strings.OptionApplicationSnapshotAvailable, OptionAvailable.Available, availableUnavailableOptions, hiddenIndexCounter++)
+            optionsList.Add(new EnumOption(OptionId.ApplicationSnapshotAvailable, OptionGroup.Application, Strings.OptionApplicationSnapshotAvailable, OptionAvailable.Available, availableUnavailableOptions, hiddenIndexCounter++)
             {
                 OptionAddedVersion = OptionBase.OptionAddedVersions.To2020R3,
             });
             // The default is the user's Personal (My Documents) folder, looked up once while the
             // options are built.
-            optionsList.Add(new StringOption(OptionId.ApplicationSnapshotPath, OptionGroup.ApplicationSetup, Strings.OptionApplicationSnapshotPath, Environment.GetFolderPath(Environment.SpecialFolder.Personal), hiddenIndexCounter++)
+            optionsList.Add(new StringOption(OptionId.ApplicationSnapshotPath, OptionGroup.Application, Strings.OptionApplicationSnapshotPath, Environment.GetFolderPath(Environment.SpecialFolder.Personal), hiddenIndexCounter++)
             {
                 OptionAddedVersion = OptionBase.OptionAddedVersions.To2020R3,
             });
             // Snapshots start without a timestamp or camera name. Both are opt-in through these
             // two options.
-            optionsList.Add(new EnumOption(OptionId.ApplicationSnapshotTimestamp, OptionGroup.ApplicationSetup, Strings.OptionApplicationSnapshotTimestamp, OptionShowHide.Hide, showHideOptions, hiddenIndexCounter++)
+            optionsList.Add(new EnumOption(OptionId.ApplicationSnapshotTimestamp, OptionGroup.Application, Strings.OptionApplicationSnapshotTimestamp, OptionShowHide.Hide, showHideOptions, hiddenIndexCounter++)
             {
                 OptionAddedVersion = OptionBase.OptionAddedVersions.To2020R3,
             });
-            optionsList.Add(new EnumOption(OptionId.ApplicationSnapshotCameraName, OptionGroup.ApplicationSetup, Strings.OptionApplicationSnapshotCameraName, OptionShowHide.Hide, showHideOptions, hiddenIndexCounter++)
+            optionsList.Add(new EnumOption(OptionId.ApplicationSnapshotCameraName, OptionGroup.Application, Strings.OptionApplicationSnapshotCameraName, OptionShowHide.Hide, showHideOptions, hiddenIndexCounter++)
             {
                 OptionAddedVersion = OptionBase.OptionAddedVersions.To2020R3,
             });
@@ -268,12 +267,12 @@ namespace VideoOS.RemoteClient.Application.Managers.OptionManagers
             #region Evidence Lock
 
             // Evidence lock is the only option in this region that starts as Unavailable.
-            optionsList.Add(new EnumOption(OptionId.EvidenceLockAvailable, OptionGroup.ApplicationSetup, new[] { "EvidenceLock" }, OptionAvailable.Unavailable, availableUnavailableOptions, hiddenIndexCounter++, true, true)
+            optionsList.Add(new EnumOption(OptionId.EvidenceLockAvailable, OptionGroup.Application, new[] { "EvidenceLock" }, OptionAvailable.Unavailable, availableUnavailableOptions, hiddenIndexCounter++, true, true)
             {
                 OptionAddedVersion = OptionBase.OptionAddedVersions.To2020R3,
             });
             // Passes an empty choice array, so no display labels are supplied for this enum here.
-            optionsList.Add(new EnumOption(OptionId.LiftPrivacyMaskTimeout, OptionGroup.ApplicationSetup, new[] { "LiftPrivacyMaskTimeout" }, OptionLiftPrivacyMaskTimeout.Timeout30Minutes, new string[0], hiddenIndexCounter++, true, true)
+            optionsList.Add(new EnumOption(OptionId.LiftPrivacyMaskTimeout, OptionGroup.Application, new[] { "LiftPrivacyMaskTimeout" }, OptionLiftPrivacyMaskTimeout.Timeout30Minutes, new string[0], hiddenIndexCounter++, true, true)
             {
                 OptionAddedVersion = OptionBase.OptionAddedVersions.To2020R3,
             });
@@ -282,25 +281,25 @@ namespace VideoOS.RemoteClient.Application.Managers.OptionManagers
 
             #region BrowserNavigation
 
-            optionsList.Add(new EnumOption(OptionId.OnlineHelp, OptionGroup.ApplicationSetup, Strings.OptionApplicationOnlineHelp, OptionAvailable.Available, availableUnavailableOptions, hiddenIndexCounter++)
+            optionsList.Add(new EnumOption(OptionId.OnlineHelp, OptionGroup.Application, Strings.OptionApplicationOnlineHelp, OptionAvailable.Available, availableUnavailableOptions, hiddenIndexCounter++)
             {
                 OptionAddedVersion = OptionBase.OptionAddedVersions.To2020R3,
             });
-            optionsList.Add(new EnumOption(OptionId.VideoTutorials, OptionGroup.ApplicationSetup, Strings.OptionApplicationVideoTutorials, OptionAvailable.Available, availableUnavailableOptions, hiddenIndexCounter++)
+            optionsList.Add(new EnumOption(OptionId.VideoTutorials, OptionGroup.Application, Strings.OptionApplicationVideoTutorials, OptionAvailable.Available, availableUnavailableOptions, hiddenIndexCounter++)
             {
                 OptionAddedVersion = OptionBase.OptionAddedVersions.To2020R3,
             });
             // The browser entries have empty titles. They differ from the multicast entry above in
             // passing false as the first trailing flag.
-            optionsList.Add(new EnumOption(OptionId.Browser, OptionGroup.ApplicationSetup, string.Empty, OptionYesNo.No, yesNoOptions, hiddenIndexCounter++, false, true)
+            optionsList.Add(new EnumOption(OptionId.Browser, OptionGroup.Application, string.Empty, OptionYesNo.No, yesNoOptions, hiddenIndexCounter++, false, true)
             {
                 OptionAddedVersion = OptionBase.OptionAddedVersions.To2020R3,
             });
-            optionsList.Add(new EnumOption(OptionId.VideoTutorialsBrowser, OptionGroup.ApplicationSetup, string.Empty, OptionYesNo.No, yesNoOptions, hiddenIndexCounter++, false, true)
+            optionsList.Add(new EnumOption(OptionId.VideoTutorialsBrowser, OptionGroup.Application, string.Empty, OptionYesNo.No, yesNoOptions, hiddenIndexCounter++, false, true)
             {
                 OptionAddedVersion = OptionBase.OptionAddedVersions.From2021R1,
             });
-            optionsList.Add(new EnumOption(OptionId.Browser2, OptionGroup.ApplicationSetup, string.Empty, OptionYesNo.No, yesNoOptions, hiddenIndexCounter++, false, true)
+            optionsList.Add(new EnumOption(OptionId.Browser2, OptionGroup.Application, string.Empty, OptionYesNo.No, yesNoOptions, hiddenIndexCounter++, false, true)
             {
                 OptionAddedVersion = OptionBase.OptionAddedVersions.From2021R1,
             });
@@ -311,35 +310,35 @@ namespace VideoOS.RemoteClient.Application.Managers.OptionManagers
 
             // DRARIVEL tab entries continue the ApplicationSetup index sequence even though the region
             // sits inside the overlay buttons region.
-            optionsList.Add(new EnumOption(OptionId.SimulatedDrarivelTabAvailable, OptionGroup.ApplicationSetup, new[] { "DrarivelTabs" }, OptionAvailable.Available, availableUnavailableOptions, hiddenIndexCounter++, true, true)
+            optionsList.Add(new EnumOption(OptionId.SimulatedDrarivelTabAvailable, OptionGroup.Application, new[] { "DrarivelTabs" }, OptionAvailable.Available, availableUnavailableOptions, hiddenIndexCounter++, true, true)
             {
                 OptionAddedVersion = OptionBase.OptionAddedVersions.To2020R3,
             });
             // These availability entries pass an empty title array, not a key.
-            optionsList.Add(new EnumOption(OptionId.CentralizedSearchTabAvailable, OptionGroup.ApplicationSetup, new string[0], OptionAvailable.Available, availableUnavailableOptions, hiddenIndexCounter++, true, true)
+            optionsList.Add(new EnumOption(OptionId.CentralizedSearchTabAvailable, OptionGroup.Application, new string[0], OptionAvailable.Available, availableUnavailableOptions, hiddenIndexCounter++, true, true)
             {
                 OptionAddedVersion = OptionBase.OptionAddedVersions.To2020R3,
             });
-            optionsList.Add(new EnumOption(OptionId.ExportTabAvailable, OptionGroup.ApplicationSetup, new string[0], OptionAvailable.Available, availableUnavailableOptions, hiddenIndexCounter++, true, true)
+            optionsList.Add(new EnumOption(OptionId.ExportTabAvailable, OptionGroup.Application, new string[0], OptionAvailable.Available, availableUnavailableOptions, hiddenIndexCounter++, true, true)
             {
                 OptionAddedVersion = OptionBase.OptionAddedVersions.To2020R3,
             });
 
             // Takes a plain key string as its title where the entries above take arrays. System
             // monitor is the one tab here that defaults to Unavailable.
-            optionsList.Add(new EnumOption(OptionId.CentralizedSearchTab, OptionGroup.ApplicationSetup, "CentralizedSearchTab", OptionAvailable.Available, availableUnavailableOptions, hiddenIndexCounter++, true, true)
+            optionsList.Add(new EnumOption(OptionId.CentralizedSearchTab, OptionGroup.Application, "CentralizedSearchTab", OptionAvailable.Available, availableUnavailableOptions, hiddenIndexCounter++, true, true)
             {
                 OptionAddedVersion = OptionBase.OptionAddedVersions.To2020R3,
             });
-            optionsList.Add(new EnumOption(OptionId.SystemMonitorTab, OptionGroup.ApplicationSetup, "SystemMonitorTab", OptionAvailable.Unavailable, availableUnavailableOptions, hiddenIndexCounter++, true, true)
+            optionsList.Add(new EnumOption(OptionId.SystemMonitorTab, OptionGroup.Application, "SystemMonitorTab", OptionAvailable.Unavailable, availableUnavailableOptions, hiddenIndexCounter++, true, true)
             {
                 OptionAddedVersion = OptionBase.OptionAddedVersions.To2020R3,
             });
-            optionsList.Add(new EnumOption(OptionId.AlarmManagerTab, OptionGroup.ApplicationSetup, "AlarmManagerTab", OptionAvailable.Available, availableUnavailableOptions, hiddenIndexCounter++, true, true)
+            optionsList.Add(new EnumOption(OptionId.AlarmManagerTab, OptionGroup.Application, "AlarmManagerTab", OptionAvailable.Available, availableUnavailableOptions, hiddenIndexCounter++, true, true)
             {
                 OptionAddedVersion = OptionBase.OptionAddedVersions.To2020R3,
             });
-            optionsList.Add(new EnumOption(OptionId.ApplicationTransactTab, OptionGroup.ApplicationSetup, "ApplicationTransactTab", OptionAvailable.Available, availableUnavailableOptions, hiddenIndexCounter++, true, true)
+            optionsList.Add(new EnumOption(OptionId.ApplicationTransactTab, OptionGroup.Application, "ApplicationTransactTab", OptionAvailable.Available, availableUnavailableOptions, hiddenIndexCounter++, true, true)
             {
                 OptionAddedVersion = OptionBase.OptionAddedVersions.To2020R3,
             });
@@ -369,15 +368,15 @@ namespace VideoOS.RemoteClient.Application.Managers.OptionManagers
             #region Export options Shared
             // The first trailing flags here are true, true, as on the key-titled entries, even
             // though a localized title is passed.
-            optionsList.Add(new EnumOption(OptionId.ExportMediaType, OptionGroup.ViewSetup, Strings.OptionExportTitle, OptionAvailable.Available, availableUnavailableOptions, hiddenIndexCounter++, true, true)
+            optionsList.Add(new EnumOption(OptionId.ExportMediaType, OptionGroup.Export, Strings.OptionExportTitle, OptionAvailable.Available, availableUnavailableOptions, hiddenIndexCounter++, true, true)
             {
                 OptionAddedVersion = OptionBase.OptionAddedVersions.To2020R3,
             });
-            optionsList.Add(new EnumOption(OptionId.ExportDestinationType, OptionGroup.ViewSetup, Strings.OptionExportDestinationType_Title, OptionDestinationTypes.All, exportDestinationTypeOptions, hiddenIndexCounter++)
+            optionsList.Add(new EnumOption(OptionId.ExportDestinationType, OptionGroup.Export, Strings.OptionExportDestinationType_Title, OptionDestinationTypes.All, exportDestinationTypeOptions, hiddenIndexCounter++)
             {
                 OptionAddedVersion = OptionBase.OptionAddedVersions.To2020R3,
             });
-            optionsList.Add(new EnumOption(OptionId.ExportPrivacyMask, OptionGroup.ViewSetup, Strings.OptionExportPrivacyMaskTitle, OptionAvailable.Available, availableUnavailableOptions, hiddenIndexCounter++)
+            optionsList.Add(new EnumOption(OptionId.ExportPrivacyMask, OptionGroup.Export, Strings.OptionExportPrivacyMaskTitle, OptionAvailable.Available, availableUnavailableOptions, hiddenIndexCounter++)
             {
                 OptionAddedVersion = OptionBase.OptionAddedVersions.To2020R3,
             });
@@ -387,49 +386,49 @@ namespace VideoOS.RemoteClient.Application.Managers.OptionManagers
             string exportPlayerHeadlineGroupTitle = string.Format(CultureInfo.CurrentCulture, Strings.OptionExportSmartClientPlayerFormatGroupTitle, OemResourceController.Instance.MeltaLioString);
             // A three-part title: item label, an empty middle part, then the group heading. The
             // player, video clip, merge and still image entries all follow this same layout.
-            optionsList.Add(new EnumOption(OptionId.ExportSmartClientPlayerFormat, OptionGroup.ViewSetup, new[] { Strings.OptionExportSmartClientPlayerFormat, string.Empty, exportPlayerHeadlineGroupTitle }, OptionAvailable.Available, availableUnavailableOptions, hiddenIndexCounter++)
+            optionsList.Add(new EnumOption(OptionId.ExportSmartClientPlayerFormat, OptionGroup.Export, new[] { Strings.OptionExportSmartClientPlayerFormat, string.Empty, exportPlayerHeadlineGroupTitle }, OptionAvailable.Available, availableUnavailableOptions, hiddenIndexCounter++)
             {
                 OptionAddedVersion = OptionBase.OptionAddedVersions.To2020R3,
             });
 
-            optionsList.Add(new EnumOption(OptionId.ExportSmartClientPlayerIncludePlayer, OptionGroup.ViewSetup, "ExportSmartClientPlayerIncludePlayer", OptionYesNo.Yes, exportYesNoOptions, hiddenIndexCounter++, true, true)
+            optionsList.Add(new EnumOption(OptionId.ExportSmartClientPlayerIncludePlayer, OptionGroup.Export, "ExportSmartClientPlayerIncludePlayer", OptionYesNo.Yes, exportYesNoOptions, hiddenIndexCounter++, true, true)
             {
                 OptionAddedVersion = OptionBase.OptionAddedVersions.To2020R3,
             });
-            optionsList.Add(new EnumOption(OptionId.ExportSmartClientPlayerLockForReExport, OptionGroup.ViewSetup, "ExportSmartClientPlayerLockForReExport", OptionYesNo.No, exportYesNoOptions, hiddenIndexCounter++, true, true)
+            optionsList.Add(new EnumOption(OptionId.ExportSmartClientPlayerLockForReExport, OptionGroup.Export, "ExportSmartClientPlayerLockForReExport", OptionYesNo.No, exportYesNoOptions, hiddenIndexCounter++, true, true)
             {
                 OptionAddedVersion = OptionBase.OptionAddedVersions.To2020R3,
             });
-            optionsList.Add(new EnumOption(OptionId.ExportSmartClientPlayerEncryptDatabases, OptionGroup.ViewSetup, "ExportSmartClientPlayerEncryptDatabases", OptionYesNo.No, exportYesNoOptions, hiddenIndexCounter++, true, true)
+            optionsList.Add(new EnumOption(OptionId.ExportSmartClientPlayerEncryptDatabases, OptionGroup.Export, "ExportSmartClientPlayerEncryptDatabases", OptionYesNo.No, exportYesNoOptions, hiddenIndexCounter++, true, true)
             {
                 OptionAddedVersion = OptionBase.OptionAddedVersions.To2020R3,
             });
             // The password starts empty. Whether encryption is applied is the separate
             // EncryptDatabases option above.
-            optionsList.Add(new StringOption(OptionId.ExportSmartClientPlayerEncryptPassword, OptionGroup.ViewSetup, "ExportSmartClientPlayerEncryptPassword", "", hiddenIndexCounter++, true, true)
+            optionsList.Add(new StringOption(OptionId.ExportSmartClientPlayerEncryptPassword, OptionGroup.Export, "ExportSmartClientPlayerEncryptPassword", "", hiddenIndexCounter++, true, true)
             {
                 OptionAddedVersion = OptionBase.OptionAddedVersions.To2020R3,
             });
-            optionsList.Add(new EnumOption(OptionId.ExportSmartClientPlayerEncryptionStrength, OptionGroup.ViewSetup, "ExportSmartClientPlayerEncryptionStrength", OptionEncryptionStrength.AES256, exportEncryptionStrengthSmartClientPlayerFormatOptions, hiddenIndexCounter++, true, true)
+            optionsList.Add(new EnumOption(OptionId.ExportSmartClientPlayerEncryptionStrength, OptionGroup.Export, "ExportSmartClientPlayerEncryptionStrength", OptionEncryptionStrength.AES256, exportEncryptionStrengthSmartClientPlayerFormatOptions, hiddenIndexCounter++, true, true)
             {
                 OptionAddedVersion = OptionBase.OptionAddedVersions.To2020R3,
             });
             // Comments default to Optional from the required, optional or unavailable choices.
-            optionsList.Add(new EnumOption(OptionId.ExportSmartClientPlayerGlobalComments, OptionGroup.ViewSetup, new[] { Strings.OptionExportSmartClientPlayerGlobalCommentsTitle, string.Empty, exportPlayerHeadlineGroupTitle }, OptionRequired.Optional, requiredOptions, hiddenIndexCounter++)
+            optionsList.Add(new EnumOption(OptionId.ExportSmartClientPlayerGlobalComments, OptionGroup.Export, new[] { Strings.OptionExportSmartClientPlayerGlobalCommentsTitle, string.Empty, exportPlayerHeadlineGroupTitle }, OptionRequired.Optional, requiredOptions, hiddenIndexCounter++)
             {
                 OptionAddedVersion = OptionBase.OptionAddedVersions.To2020R3,
             });
-            optionsList.Add(new StringOption(OptionId.ExportSmartClientPlayerGlobalCommentsContent, OptionGroup.ViewSetup, "ExportSmartClientPlayerGlobalCommentsContent", "", hiddenIndexCounter++, true, true)
+            optionsList.Add(new StringOption(OptionId.ExportSmartClientPlayerGlobalCommentsContent, OptionGroup.Export, "ExportSmartClientPlayerGlobalCommentsContent", "", hiddenIndexCounter++, true, true)
             {
                 OptionAddedVersion = OptionBase.OptionAddedVersions.To2020R3,
             });
-            optionsList.Add(new EnumOption(OptionId.ExportSmartClientPlayerIndividualComments, OptionGroup.ViewSetup, new[] { Strings.OptionExportSmartClientPlayerIndividualCommentsTitle, string.Empty, exportPlayerHeadlineGroupTitle }, OptionRequired.Optional, requiredOptions, hiddenIndexCounter++)
+            optionsList.Add(new EnumOption(OptionId.ExportSmartClientPlayerIndividualComments, OptionGroup.Export, new[] { Strings.OptionExportSmartClientPlayerIndividualCommentsTitle, string.Empty, exportPlayerHeadlineGroupTitle }, OptionRequired.Optional, requiredOptions, hiddenIndexCounter++)
             {
                 OptionAddedVersion = OptionBase.OptionAddedVersions.To2020R3,
             });
             // Shares the player group heading with the entries above, so it is shown under the
             // same heading.
-            optionsList.Add(new EnumOption(OptionId.ExportSmartClientPlayerIndividualSignData, OptionGroup.ViewSetup, new[] { Strings.OptionExportSmartClientPlayerSignData, string.Empty, exportPlayerHeadlineGroupTitle }, OptionYesNo.No, exportYesNoOptions, hiddenIndexCounter++, true, true)
+            optionsList.Add(new EnumOption(OptionId.ExportSmartClientPlayerIndividualSignData, OptionGroup.Export, new[] { Strings.OptionExportSmartClientPlayerSignData, string.Empty, exportPlayerHeadlineGroupTitle }, OptionYesNo.No, exportYesNoOptions, hiddenIndexCounter++, true, true)
             {
                 OptionAddedVersion = OptionBase.OptionAddedVersions.To2020R3,
             });
@@ -437,97 +436,97 @@ namespace VideoOS.RemoteClient.Application.Managers.OptionManagers
             #region Export options Dialog
             // Heading shared by the video clip format entries that follow.
             string exportVideoClipHeadlineGroupTitle = Strings.OptionExportVideoClipFormatGroupTitle;
-            optionsList.Add(new EnumOption(OptionId.ExportVideoClipFormat, OptionGroup.ViewSetup, new[] { Strings.OptionExportVideoClipFormatTitle, string.Empty, exportVideoClipHeadlineGroupTitle }, OptionAvailable.Available, availableUnavailableOptions, hiddenIndexCounter++)
+            optionsList.Add(new EnumOption(OptionId.ExportVideoClipFormat, OptionGroup.Export, new[] { Strings.OptionExportVideoClipFormatTitle, string.Empty, exportVideoClipHeadlineGroupTitle }, OptionAvailable.Available, availableUnavailableOptions, hiddenIndexCounter++)
             {
                 OptionAddedVersion = OptionBase.OptionAddedVersions.To2020R3,
             });
             // Defaults to both video and audio in the clip.
-            optionsList.Add(new EnumOption(OptionId.ExportVideoClipIncludeAudio, OptionGroup.ViewSetup, "ExportVideoClipIncludeAudio", OptionExportVideoClipType.Both, exportVideoClipTypeOptions, hiddenIndexCounter++, true, true)
+            optionsList.Add(new EnumOption(OptionId.ExportVideoClipIncludeAudio, OptionGroup.Export, "ExportVideoClipIncludeAudio", OptionExportVideoClipType.Both, exportVideoClipTypeOptions, hiddenIndexCounter++, true, true)
             {
                 OptionAddedVersion = OptionBase.OptionAddedVersions.To2020R3,
             });
-            optionsList.Add(new EnumOption(OptionId.ExportVideoClipOutputType, OptionGroup.ViewSetup, "ExportVideoClipOutputType", OptionExportVideoClipOutputType.AVI, exportVideoClipOutputTypeOptions, hiddenIndexCounter++, true, true)
+            optionsList.Add(new EnumOption(OptionId.ExportVideoClipOutputType, OptionGroup.Export, "ExportVideoClipOutputType", OptionExportVideoClipOutputType.AVI, exportVideoClipOutputTypeOptions, hiddenIndexCounter++, true, true)
             {
                 OptionAddedVersion = OptionBase.OptionAddedVersions.To2020R3,
             });
-            optionsList.Add(new EnumOption(OptionId.ExportVideoClipTimestamp, OptionGroup.ViewSetup, "ExportVideoClipTimestamp", OptionYesNo.No, exportYesNoOptions, hiddenIndexCounter++, true, true)
+            optionsList.Add(new EnumOption(OptionId.ExportVideoClipTimestamp, OptionGroup.Export, "ExportVideoClipTimestamp", OptionYesNo.No, exportYesNoOptions, hiddenIndexCounter++, true, true)
             {
                 OptionAddedVersion = OptionBase.OptionAddedVersions.To2020R3,
             });
-            optionsList.Add(new EnumOption(OptionId.ExportVideoClipFrameRate, OptionGroup.ViewSetup, "ExportVideoClipFrameRate", OptionYesNo.No, exportYesNoOptions, hiddenIndexCounter++, true, true)
+            optionsList.Add(new EnumOption(OptionId.ExportVideoClipFrameRate, OptionGroup.Export, "ExportVideoClipFrameRate", OptionYesNo.No, exportYesNoOptions, hiddenIndexCounter++, true, true)
             {
                 OptionAddedVersion = OptionBase.OptionAddedVersions.To2020R3,
             });
             // Clip texts default to Optional, the same as the player comments.
-            optionsList.Add(new EnumOption(OptionId.ExportVideoClipTexts, OptionGroup.ViewSetup, new[] { Strings.OptionExportVideoClipTextsTitle, string.Empty, exportVideoClipHeadlineGroupTitle }, OptionRequired.Optional, requiredOptions, hiddenIndexCounter++)
+            optionsList.Add(new EnumOption(OptionId.ExportVideoClipTexts, OptionGroup.Export, new[] { Strings.OptionExportVideoClipTextsTitle, string.Empty, exportVideoClipHeadlineGroupTitle }, OptionRequired.Optional, requiredOptions, hiddenIndexCounter++)
             {
                 OptionAddedVersion = OptionBase.OptionAddedVersions.To2020R3,
             });
-            optionsList.Add(new StringOption(OptionId.ExportVideoClipTextsContent, OptionGroup.ViewSetup, "ExportVideoClipTextsContent", "", hiddenIndexCounter++, true, true)
+            optionsList.Add(new StringOption(OptionId.ExportVideoClipTextsContent, OptionGroup.Export, "ExportVideoClipTextsContent", "", hiddenIndexCounter++, true, true)
             {
                 OptionAddedVersion = OptionBase.OptionAddedVersions.To2020R3,
             });
-            optionsList.Add(new EnumOption(OptionId.ExportVideoClipCodecProperties, OptionGroup.ViewSetup, new[] { Strings.OptionExportVideoClipCodecPropertiesTitle, string.Empty, exportVideoClipHeadlineGroupTitle }, OptionAvailable.Available, availableUnavailableOptions, hiddenIndexCounter++)
+            optionsList.Add(new EnumOption(OptionId.ExportVideoClipCodecProperties, OptionGroup.Export, new[] { Strings.OptionExportVideoClipCodecPropertiesTitle, string.Empty, exportVideoClipHeadlineGroupTitle }, OptionAvailable.Available, availableUnavailableOptions, hiddenIndexCounter++)
             {
                 OptionAddedVersion = OptionBase.OptionAddedVersions.To2020R3,
             });
             // Heading shared by the merge entries.
             string exportMergeHeadlineGroupTitle = Strings.OptionExportMergeGroupTitle;
-            optionsList.Add(new EnumOption(OptionId.ExportMergeVideoClip, OptionGroup.ViewSetup, new[] { Strings.OptionExportMergeTitle, string.Empty, exportMergeHeadlineGroupTitle }, OptionAvailable.Available, availableUnavailableOptions, hiddenIndexCounter++)
+            optionsList.Add(new EnumOption(OptionId.ExportMergeVideoClip, OptionGroup.Export, new[] { Strings.OptionExportMergeTitle, string.Empty, exportMergeHeadlineGroupTitle }, OptionAvailable.Available, availableUnavailableOptions, hiddenIndexCounter++)
             {
                 OptionAddedVersion = OptionBase.OptionAddedVersions.From2021R1,
             });
             // The merge entries pass null as their choice list rather than an empty array, so no
             // labels are given for these enums here.
-            optionsList.Add(new EnumOption(OptionId.ExportMergeVideoClipType, OptionGroup.ViewSetup, "ExportMergeVideoClipType", OptionExportVideoClipType.Both, null, hiddenIndexCounter++, true, true)
+            optionsList.Add(new EnumOption(OptionId.ExportMergeVideoClipType, OptionGroup.Export, "ExportMergeVideoClipType", OptionExportVideoClipType.Both, null, hiddenIndexCounter++, true, true)
             {
                 OptionAddedVersion = OptionBase.OptionAddedVersions.From2021R1,
             });
-            optionsList.Add(new EnumOption(OptionId.ExportMergeVideoClipQualityType, OptionGroup.ViewSetup, "ExportMergeQuality", OptionExportMergeQualityType.Smaller, null, hiddenIndexCounter++, true, true)
+            optionsList.Add(new EnumOption(OptionId.ExportMergeVideoClipQualityType, OptionGroup.Export, "ExportMergeQuality", OptionExportMergeQualityType.Smaller, null, hiddenIndexCounter++, true, true)
             {
                 OptionAddedVersion = OptionBase.OptionAddedVersions.From2021R1,
             });
-            optionsList.Add(new EnumOption(OptionId.ExportMergeVideoClipFpsType, OptionGroup.ViewSetup, "ExportMergeFramesPerSecond", OptionExportMergeFpsType.Larger, null, hiddenIndexCounter++, true, true)
+            optionsList.Add(new EnumOption(OptionId.ExportMergeVideoClipFpsType, OptionGroup.Export, "ExportMergeFramesPerSecond", OptionExportMergeFpsType.Larger, null, hiddenIndexCounter++, true, true)
             {
                 OptionAddedVersion = OptionBase.OptionAddedVersions.From2021R1,
             });
             // Passes the merge group title as its title instead of its own key, unlike the other
             // merge entries.
-            optionsList.Add(new EnumOption(OptionId.ExportMergeResolutionType, OptionGroup.ViewSetup, Strings.OptionExportMergeTitle, OptionExportMergeResolutionType.NHD_640_360, null, hiddenIndexCounter++, true, true)
+            optionsList.Add(new EnumOption(OptionId.ExportMergeResolutionType, OptionGroup.Export, Strings.OptionExportMergeTitle, OptionExportMergeResolutionType.NHD_640_360, null, hiddenIndexCounter++, true, true)
             {
                 OptionAddedVersion = OptionBase.OptionAddedVersions.From2021R1,
             });
-            optionsList.Add(new EnumOption(OptionId.ExportMergeFormat, OptionGroup.ViewSetup, "ExportMergeFormat", OptionExportMergeFormatType.AVI, null, hiddenIndexCounter++, true, true)
+            optionsList.Add(new EnumOption(OptionId.ExportMergeFormat, OptionGroup.Export, "ExportMergeFormat", OptionExportMergeFormatType.AVI, null, hiddenIndexCounter++, true, true)
             {
                 OptionAddedVersion = OptionBase.OptionAddedVersions.From2021R1,
             });
-            optionsList.Add(new EnumOption(OptionId.ExportMergePreventUpscaling, OptionGroup.ViewSetup, "ExportMergePreventUpscaling", OptionYesNo.No, null, hiddenIndexCounter++, true, true)
+            optionsList.Add(new EnumOption(OptionId.ExportMergePreventUpscaling, OptionGroup.Export, "ExportMergePreventUpscaling", OptionYesNo.No, null, hiddenIndexCounter++, true, true)
             {
                 OptionAddedVersion = OptionBase.OptionAddedVersions.From2021R1,
             });
-            optionsList.Add(new EnumOption(OptionId.ExportMergeAddPadding, OptionGroup.ViewSetup, "ExportMergeAddPadding", OptionYesNo.No, null, hiddenIndexCounter++, true, true)
+            optionsList.Add(new EnumOption(OptionId.ExportMergeAddPadding, OptionGroup.Export, "ExportMergeAddPadding", OptionYesNo.No, null, hiddenIndexCounter++, true, true)
             {
                 OptionAddedVersion = OptionBase.OptionAddedVersions.From2021R1,
             });
-            optionsList.Add(new EnumOption(OptionId.ExportMergeIncludeCameraNames, OptionGroup.ViewSetup, "ExportMergeIncludeCameraNames", OptionYesNo.No, null, hiddenIndexCounter++, true, true)
+            optionsList.Add(new EnumOption(OptionId.ExportMergeIncludeCameraNames, OptionGroup.Export, "ExportMergeIncludeCameraNames", OptionYesNo.No, null, hiddenIndexCounter++, true, true)
             {
                 OptionAddedVersion = OptionBase.OptionAddedVersions.From2021R1,
             });
-            optionsList.Add(new EnumOption(OptionId.ExportMergeIncludeTimeStamps, OptionGroup.ViewSetup, "ExportMergeIncludeTimeStamps", OptionYesNo.No, null, hiddenIndexCounter++, true, true)
+            optionsList.Add(new EnumOption(OptionId.ExportMergeIncludeTimeStamps, OptionGroup.Export, "ExportMergeIncludeTimeStamps", OptionYesNo.No, null, hiddenIndexCounter++, true, true)
             {
                 OptionAddedVersion = OptionBase.OptionAddedVersions.From2021R1,
             });
-            optionsList.Add(new EnumOption(OptionId.ExportMergeSequenceType, OptionGroup.ViewSetup, "ExportMergeSequenceType", OptionExportMergeSequenceType.Arrange, null, hiddenIndexCounter++, true, true)
+            optionsList.Add(new EnumOption(OptionId.ExportMergeSequenceType, OptionGroup.Export, "ExportMergeSequenceType", OptionExportMergeSequenceType.Arrange, null, hiddenIndexCounter++, true, true)
             {
                 OptionAddedVersion = OptionBase.OptionAddedVersions.From2021R1,
             });
             // Heading shared by the still image entries.
             string exportJpeglHeadlineGroupTitle = Strings.OptionExportStillImageFormatGroupTitle;
-            optionsList.Add(new EnumOption(OptionId.ExportStillImageFormat, OptionGroup.ViewSetup, new[] { Strings.OptionExportStillImageFormatTitle, string.Empty, exportJpeglHeadlineGroupTitle }, OptionAvailable.Available, availableUnavailableOptions, hiddenIndexCounter++)
+            optionsList.Add(new EnumOption(OptionId.ExportStillImageFormat, OptionGroup.Export, new[] { Strings.OptionExportStillImageFormatTitle, string.Empty, exportJpeglHeadlineGroupTitle }, OptionAvailable.Available, availableUnavailableOptions, hiddenIndexCounter++)
             {
                 OptionAddedVersion = OptionBase.OptionAddedVersions.To2020R3,
             });
-            optionsList.Add(new EnumOption(OptionId.ExportStillImageTimestamp, OptionGroup.ViewSetup, "ExportStillImageTimestamp", OptionYesNo.No, exportYesNoOptions, hiddenIndexCounter++, true, true)
+            optionsList.Add(new EnumOption(OptionId.ExportStillImageTimestamp, OptionGroup.Export, "ExportStillImageTimestamp", OptionYesNo.No, exportYesNoOptions, hiddenIndexCounter++, true, true)
             {
                 OptionAddedVersion = OptionBase.OptionAddedVersions.To2020R3,
             });
@@ -538,17 +537,17 @@ namespace VideoOS.RemoteClient.Application.Managers.OptionManagers
 
             // New group ViewPlayback, so indices restart at 0.
             hiddenIndexCounter = 0;
-            optionsList.Add(new EnumOption(OptionId.AutoPlayPreview, OptionGroup.ViewPlayback, Strings.OptionAutoPlayPreview, OptionYesNo.No, yesNoOptions, hiddenIndexCounter++)
+            optionsList.Add(new EnumOption(OptionId.AutoPlayPreview, OptionGroup.Search, Strings.OptionAutoPlayPreview, OptionYesNo.No, yesNoOptions, hiddenIndexCounter++)
             {
                 OptionAddedVersion = OptionBase.OptionAddedVersions.To2020R3,
             });
-            optionsList.Add(new EnumOption(OptionId.LoopVideoClip, OptionGroup.ViewPlayback, Strings.OptionLoopVideoClip, OptionYesNo.No, yesNoOptions, hiddenIndexCounter++)
+            optionsList.Add(new EnumOption(OptionId.LoopVideoClip, OptionGroup.Search, Strings.OptionLoopVideoClip, OptionYesNo.No, yesNoOptions, hiddenIndexCounter++)
             {
                 OptionAddedVersion = OptionBase.OptionAddedVersions.To2020R3,
             });
 
             // Defaults to ten devices and passes an empty choice array.
-            optionsList.Add(new EnumOption(OptionId.CentralizedSearchMaxDeviceCount, OptionGroup.ViewPlayback, "CentralizedSearchMaxDeviceCount", OptionCentralizedSearchMaxDeviceCount.Devices10, new string[0], hiddenIndexCounter++, true, true)
+            optionsList.Add(new EnumOption(OptionId.CentralizedSearchMaxDeviceCount, OptionGroup.Search, "CentralizedSearchMaxDeviceCount", OptionCentralizedSearchMaxDeviceCount.Devices10, new string[0], hiddenIndexCounter++, true, true)
             {
                 OptionAddedVersion = OptionBase.OptionAddedVersions.From2021R1,
             });
@@ -599,76 +598,76 @@ namespace VideoOS.RemoteClient.Application.Managers.OptionManagers
             hiddenIndexCounter = 0;
             // The tab availability entries lead the group with empty titles. The pane entries
             // after them take their titles from the pairs above.
-            optionsList.Add(new EnumOption(OptionId.LiveTabAvailable, OptionGroup.ViewPanes, new string[0], OptionAvailable.Available, availableUnavailableOptions, hiddenIndexCounter++, true, true)
+            optionsList.Add(new EnumOption(OptionId.LiveTabAvailable, OptionGroup.Panes, new string[0], OptionAvailable.Available, availableUnavailableOptions, hiddenIndexCounter++, true, true)
             {
                 OptionAddedVersion = OptionBase.OptionAddedVersions.To2020R3,
             });
-            optionsList.Add(new EnumOption(OptionId.PlaybackTabAvailable, OptionGroup.ViewPanes, new string[0], OptionAvailable.Available, availableUnavailableOptions, hiddenIndexCounter++, true, true)
+            optionsList.Add(new EnumOption(OptionId.PlaybackTabAvailable, OptionGroup.Panes, new string[0], OptionAvailable.Available, availableUnavailableOptions, hiddenIndexCounter++, true, true)
             {
                 OptionAddedVersion = OptionBase.OptionAddedVersions.To2020R3,
             });
-            optionsList.Add(new EnumOption(OptionId.SetupTabAvailable, OptionGroup.ViewPanes, new string[0], OptionAvailable.Available, availableUnavailableOptions, hiddenIndexCounter++, true, true)
+            optionsList.Add(new EnumOption(OptionId.SetupTabAvailable, OptionGroup.Panes, new string[0], OptionAvailable.Available, availableUnavailableOptions, hiddenIndexCounter++, true, true)
             {
                 OptionAddedVersion = OptionBase.OptionAddedVersions.To2020R3,
             });
-            optionsList.Add(new EnumOption(OptionId.LiveViewsPane, OptionGroup.ViewPanes, showHideCameraNameOptions, OptionAvailable.Available, availableUnavailableOptions, hiddenIndexCounter++)
+            optionsList.Add(new EnumOption(OptionId.LiveViewsPane, OptionGroup.Panes, showHideCameraNameOptions, OptionAvailable.Available, availableUnavailableOptions, hiddenIndexCounter++)
             {
                 OptionAddedVersion = OptionBase.OptionAddedVersions.To2020R3,
             });
-            optionsList.Add(new EnumOption(OptionId.LiveCamerasPane, OptionGroup.ViewPanes, showHideCameraListOptions, OptionAvailable.Available, availableUnavailableOptions, hiddenIndexCounter++)
+            optionsList.Add(new EnumOption(OptionId.LiveCamerasPane, OptionGroup.Panes, showHideCameraListOptions, OptionAvailable.Available, availableUnavailableOptions, hiddenIndexCounter++)
             {
                 OptionAddedVersion = OptionBase.OptionAddedVersions.To2020R3,
             });
-            optionsList.Add(new EnumOption(OptionId.LiveAudioPane, OptionGroup.ViewPanes, showHideCameraAudioOptions, OptionAvailable.Available, availableUnavailableOptions, hiddenIndexCounter++)
+            optionsList.Add(new EnumOption(OptionId.LiveAudioPane, OptionGroup.Panes, showHideCameraAudioOptions, OptionAvailable.Available, availableUnavailableOptions, hiddenIndexCounter++)
             {
                 OptionAddedVersion = OptionBase.OptionAddedVersions.To2020R3,
             });
-            optionsList.Add(new EnumOption(OptionId.LiveOutputPane, OptionGroup.ViewPanes, showHideCameraButtonsOptions, OptionAvailable.Available, availableUnavailableOptions, hiddenIndexCounter++)
+            optionsList.Add(new EnumOption(OptionId.LiveOutputPane, OptionGroup.Panes, showHideCameraButtonsOptions, OptionAvailable.Available, availableUnavailableOptions, hiddenIndexCounter++)
             {
                 OptionAddedVersion = OptionBase.OptionAddedVersions.To2020R3,
             });
-            optionsList.Add(new EnumOption(OptionId.LiveEventsPane, OptionGroup.ViewPanes, showHideCameraToolbarOptions, OptionAvailable.Available, availableUnavailableOptions, hiddenIndexCounter++)
+            optionsList.Add(new EnumOption(OptionId.LiveEventsPane, OptionGroup.Panes, showHideCameraToolbarOptions, OptionAvailable.Available, availableUnavailableOptions, hiddenIndexCounter++)
             {
                 OptionAddedVersion = OptionBase.OptionAddedVersions.To2020R3,
             });
-            optionsList.Add(new EnumOption(OptionId.LiveDrarivelPluginPane, OptionGroup.ViewPanes, showHideCameraSideMenuOptions, OptionAvailable.Available, availableUnavailableOptions, hiddenIndexCounter++)
+            optionsList.Add(new EnumOption(OptionId.LiveDrarivelPluginPane, OptionGroup.Panes, showHideCameraSideMenuOptions, OptionAvailable.Available, availableUnavailableOptions, hiddenIndexCounter++)
             {
                 OptionAddedVersion = OptionBase.OptionAddedVersions.To2020R3,
             });
-            optionsList.Add(new EnumOption(OptionId.PlaybackViewsPane, OptionGroup.ViewPanes, showHideCameraPlaybackNameOptions, OptionAvailable.Available, availableUnavailableOptions, hiddenIndexCounter++)
+            optionsList.Add(new EnumOption(OptionId.PlaybackViewsPane, OptionGroup.Panes, showHideCameraPlaybackNameOptions, OptionAvailable.Available, availableUnavailableOptions, hiddenIndexCounter++)
             {
                 OptionAddedVersion = OptionBase.OptionAddedVersions.To2020R3,
             });
-            optionsList.Add(new EnumOption(OptionId.PlaybackCamerasPane, OptionGroup.ViewPanes, showHideCameraPlaybackListOptions, OptionAvailable.Available, availableUnavailableOptions, hiddenIndexCounter++)
+            optionsList.Add(new EnumOption(OptionId.PlaybackCamerasPane, OptionGroup.Panes, showHideCameraPlaybackListOptions, OptionAvailable.Available, availableUnavailableOptions, hiddenIndexCounter++)
             {
                 OptionAddedVersion = OptionBase.OptionAddedVersions.To2020R3,
             });
-            optionsList.Add(new EnumOption(OptionId.PlaybackAudioPane, OptionGroup.ViewPanes, showHideCameraPlaybackAudioOptions, OptionAvailable.Available, availableUnavailableOptions, hiddenIndexCounter++)
+            optionsList.Add(new EnumOption(OptionId.PlaybackAudioPane, OptionGroup.Panes, showHideCameraPlaybackAudioOptions, OptionAvailable.Available, availableUnavailableOptions, hiddenIndexCounter++)
             {
                 OptionAddedVersion = OptionBase.OptionAddedVersions.To2020R3,
             });
-            optionsList.Add(new EnumOption(OptionId.PlaybackDrarivelPluginPane, OptionGroup.ViewPanes, showHideCameraPlaybackSideMenuOptions, OptionAvailable.Available, availableUnavailableOptions, hiddenIndexCounter++)
+            optionsList.Add(new EnumOption(OptionId.PlaybackDrarivelPluginPane, OptionGroup.Panes, showHideCameraPlaybackSideMenuOptions, OptionAvailable.Available, availableUnavailableOptions, hiddenIndexCounter++)
             {
                 OptionAddedVersion = OptionBase.OptionAddedVersions.To2020R3,
             });
-            optionsList.Add(new EnumOption(OptionId.SetupViewsPane, OptionGroup.ViewPanes, showHideModePostrecordingOptions, OptionAvailable.Available, availableUnavailableOptions, hiddenIndexCounter++)
+            optionsList.Add(new EnumOption(OptionId.SetupViewsPane, OptionGroup.Panes, showHideModePostrecordingOptions, OptionAvailable.Available, availableUnavailableOptions, hiddenIndexCounter++)
             {
                 OptionAddedVersion = OptionBase.OptionAddedVersions.To2020R3,
             });
             // Its label follows the offline state captured when the options were built.
-            optionsList.Add(new EnumOption(OptionId.SetupSystemOverviewPane, OptionGroup.ViewPanes, showHideModeSystemOverviewOptions, OptionAvailable.Available, availableUnavailableOptions, hiddenIndexCounter++)
+            optionsList.Add(new EnumOption(OptionId.SetupSystemOverviewPane, OptionGroup.Panes, showHideModeSystemOverviewOptions, OptionAvailable.Available, availableUnavailableOptions, hiddenIndexCounter++)
             {
                 OptionAddedVersion = OptionBase.OptionAddedVersions.To2020R3,
             });
-            optionsList.Add(new EnumOption(OptionId.SetupOverlayButtonsPane, OptionGroup.ViewPanes, showHideModeLiveOptions, OptionAvailable.Available, availableUnavailableOptions, hiddenIndexCounter++)
+            optionsList.Add(new EnumOption(OptionId.SetupOverlayButtonsPane, OptionGroup.Panes, showHideModeLiveOptions, OptionAvailable.Available, availableUnavailableOptions, hiddenIndexCounter++)
             {
                 OptionAddedVersion = OptionBase.OptionAddedVersions.To2020R3,
             });
-            optionsList.Add(new EnumOption(OptionId.SetupPropertiesPane, OptionGroup.ViewPanes, showHideModeCameraMenuOptions, OptionAvailable.Available, availableUnavailableOptions, hiddenIndexCounter++)
+            optionsList.Add(new EnumOption(OptionId.SetupPropertiesPane, OptionGroup.Panes, showHideModeCameraMenuOptions, OptionAvailable.Available, availableUnavailableOptions, hiddenIndexCounter++)
             {
                 OptionAddedVersion = OptionBase.OptionAddedVersions.To2020R3,
             });
-            optionsList.Add(new EnumOption(OptionId.SetupDrarivelPluginPane, OptionGroup.ViewPanes, showHideModeSideMenuOptions, OptionAvailable.Available, availableUnavailableOptions, hiddenIndexCounter++)
+            optionsList.Add(new EnumOption(OptionId.SetupDrarivelPluginPane, OptionGroup.Panes, showHideModeSideMenuOptions, OptionAvailable.Available, availableUnavailableOptions, hiddenIndexCounter++)
             {
                 OptionAddedVersion = OptionBase.OptionAddedVersions.To2020R3,
             });
@@ -679,78 +678,78 @@ namespace VideoOS.RemoteClient.Application.Managers.OptionManagers
 
             // New group ViewFunctions, so indices restart at 0.
             hiddenIndexCounter = 0;
-            optionsList.Add(new EnumOption(OptionId.LiveIndependentPlayback, OptionGroup.ViewFunctions, showHideLiveIndependentPlaybackOptions, OptionAvailable.Available, availableUnavailableOptions, hiddenIndexCounter++)
+            optionsList.Add(new EnumOption(OptionId.LiveIndependentPlayback, OptionGroup.Functions, showHideLiveIndependentPlaybackOptions, OptionAvailable.Available, availableUnavailableOptions, hiddenIndexCounter++)
             {
                 OptionAddedVersion = OptionBase.OptionAddedVersions.To2020R3,
             });
-            optionsList.Add(new EnumOption(OptionId.LiveOverlayButtons, OptionGroup.ViewFunctions, showHideLiveButtonListOptions, OptionAvailable.Available, availableUnavailableOptions, hiddenIndexCounter++)
+            optionsList.Add(new EnumOption(OptionId.LiveOverlayButtons, OptionGroup.Functions, showHideLiveButtonListOptions, OptionAvailable.Available, availableUnavailableOptions, hiddenIndexCounter++)
             {
                 OptionAddedVersion = OptionBase.OptionAddedVersions.To2020R3,
             });
             // Live and playback bookmark modes share one choice array and both default to Quick.
-            optionsList.Add(new EnumOption(OptionId.LiveBookmarkMode, OptionGroup.ViewFunctions, bookmarkModeLiveOptions, OptionBookmarkMode.Quick, bookmarkModeOptions, hiddenIndexCounter++)
+            optionsList.Add(new EnumOption(OptionId.LiveBookmarkMode, OptionGroup.Functions, bookmarkModeLiveOptions, OptionBookmarkMode.Quick, bookmarkModeOptions, hiddenIndexCounter++)
             {
                 OptionAddedVersion = OptionBase.OptionAddedVersions.To2020R3,
             });
-            optionsList.Add(new EnumOption(OptionId.LivePrint, OptionGroup.ViewFunctions, showHideLivePrintOptions, OptionAvailable.Available, availableUnavailableOptions, hiddenIndexCounter++)
+            optionsList.Add(new EnumOption(OptionId.LivePrint, OptionGroup.Functions, showHideLivePrintOptions, OptionAvailable.Available, availableUnavailableOptions, hiddenIndexCounter++)
             {
                 OptionAddedVersion = OptionBase.OptionAddedVersions.To2020R3,
             });
-            optionsList.Add(new EnumOption(OptionId.LiveBoundingBoxes, OptionGroup.ViewFunctions, showHideLiveBoundingBoxesOptions, OptionAvailable.Available, availableUnavailableOptions, hiddenIndexCounter++)
+            optionsList.Add(new EnumOption(OptionId.LiveBoundingBoxes, OptionGroup.Functions, showHideLiveBoundingBoxesOptions, OptionAvailable.Available, availableUnavailableOptions, hiddenIndexCounter++)
             {
                 OptionAddedVersion = OptionBase.OptionAddedVersions.To2020R3,
             });
-            optionsList.Add(new EnumOption(OptionId.PlaybackIndependentPlayback, OptionGroup.ViewFunctions, showHideCameraPlaybackIndependentPlaybackOptions, OptionAvailable.Available, availableUnavailableOptions, hiddenIndexCounter++)
+            optionsList.Add(new EnumOption(OptionId.PlaybackIndependentPlayback, OptionGroup.Functions, showHideCameraPlaybackIndependentPlaybackOptions, OptionAvailable.Available, availableUnavailableOptions, hiddenIndexCounter++)
             {
                 OptionAddedVersion = OptionBase.OptionAddedVersions.To2020R3,
             });
-            optionsList.Add(new EnumOption(OptionId.PlaybackBookmarkMode, OptionGroup.ViewFunctions, bookmarkModePlaybackOptions, OptionBookmarkMode.Quick, bookmarkModeOptions, hiddenIndexCounter++)
+            optionsList.Add(new EnumOption(OptionId.PlaybackBookmarkMode, OptionGroup.Functions, bookmarkModePlaybackOptions, OptionBookmarkMode.Quick, bookmarkModeOptions, hiddenIndexCounter++)
             {
                 OptionAddedVersion = OptionBase.OptionAddedVersions.To2020R3,
             });
-            optionsList.Add(new EnumOption(OptionId.PlaybackPrint, OptionGroup.ViewFunctions, showHidePlaybackPrintOptions, OptionAvailable.Available, availableUnavailableOptions, hiddenIndexCounter++)
+            optionsList.Add(new EnumOption(OptionId.PlaybackPrint, OptionGroup.Functions, showHidePlaybackPrintOptions, OptionAvailable.Available, availableUnavailableOptions, hiddenIndexCounter++)
             {
                 OptionAddedVersion = OptionBase.OptionAddedVersions.To2020R3,
             });
             // The headline mode and the custom text below work as a pair. The custom text is a
             // separate string option.
-            optionsList.Add(new EnumOption(OptionId.PrintReportHeadline, OptionGroup.ViewFunctions, printReportHeadlineTitleOptions, OptionPrintReportHeadline.Default, printReportHeadlineOptions, hiddenIndexCounter++, true, true)
+            optionsList.Add(new EnumOption(OptionId.PrintReportHeadline, OptionGroup.Functions, printReportHeadlineTitleOptions, OptionPrintReportHeadline.Default, printReportHeadlineOptions, hiddenIndexCounter++, true, true)
             {
                 OptionAddedVersion = OptionBase.OptionAddedVersions.To2020R3,
             });
             // The default custom headline includes the product name, formatted with the current
             // culture when the options are built.
-            optionsList.Add(new StringOption(OptionId.PrintReportCustomHeadline, OptionGroup.ViewFunctions, printReportCustomHeadlineTitleOptions, string.Format(CultureInfo.CurrentCulture, Strings.OptionViewPrintReportCustomHeadlineDefault, OemResourceController.Instance.ProductNameString), hiddenIndexCounter++, true, true)
+            optionsList.Add(new StringOption(OptionId.PrintReportCustomHeadline, OptionGroup.Functions, printReportCustomHeadlineTitleOptions, string.Format(CultureInfo.CurrentCulture, Strings.OptionViewPrintReportCustomHeadlineDefault, OemResourceController.Instance.ProductNameString), hiddenIndexCounter++, true, true)
             {
                 OptionAddedVersion = OptionBase.OptionAddedVersions.To2020R3,
             });
-            optionsList.Add(new EnumOption(OptionId.PrintReportUserInformation, OptionGroup.ViewFunctions, showHidePrintReportUserInformationOptions, OptionShowHide.Show, showHideOptions, hiddenIndexCounter++, true, true)
+            optionsList.Add(new EnumOption(OptionId.PrintReportUserInformation, OptionGroup.Functions, showHidePrintReportUserInformationOptions, OptionShowHide.Show, showHideOptions, hiddenIndexCounter++, true, true)
             {
                 OptionAddedVersion = OptionBase.OptionAddedVersions.To2020R3,
             });
-            optionsList.Add(new EnumOption(OptionId.PrintReportCopyRights, OptionGroup.ViewFunctions, showHidePrintReportCopyRightsOptions, OptionShowHide.Show, showHideOptions, hiddenIndexCounter++, true, true)
+            optionsList.Add(new EnumOption(OptionId.PrintReportCopyRights, OptionGroup.Functions, showHidePrintReportCopyRightsOptions, OptionShowHide.Show, showHideOptions, hiddenIndexCounter++, true, true)
             {
                 OptionAddedVersion = OptionBase.OptionAddedVersions.To2020R3,
             });
             // Export path mode, with the custom path stored separately in the next entry.
-            optionsList.Add(new EnumOption(OptionId.ExportPath, OptionGroup.ViewFunctions, exportPathTitleOptions, OptionExportPath.Default, viewExportPathOptions, hiddenIndexCounter++, true, true)
+            optionsList.Add(new EnumOption(OptionId.ExportPath, OptionGroup.Functions, exportPathTitleOptions, OptionExportPath.Default, viewExportPathOptions, hiddenIndexCounter++, true, true)
             {
                 OptionAddedVersion = OptionBase.OptionAddedVersions.To2020R3,
             });
-            optionsList.Add(new StringOption(OptionId.ExportPathCustom, OptionGroup.ViewFunctions, exportPathCustomTitleOptions, Strings.OptionViewExportPathCustomDefaultValue, hiddenIndexCounter++, true, true)
+            optionsList.Add(new StringOption(OptionId.ExportPathCustom, OptionGroup.Functions, exportPathCustomTitleOptions, Strings.OptionViewExportPathCustomDefaultValue, hiddenIndexCounter++, true, true)
             {
                 OptionAddedVersion = OptionBase.OptionAddedVersions.To2020R3,
             });
-            optionsList.Add(new EnumOption(OptionId.PlaybackBoundingBoxes, OptionGroup.ViewFunctions, showHidePlaybackBoundingBoxesOptions, OptionAvailable.Available, availableUnavailableOptions, hiddenIndexCounter++)
+            optionsList.Add(new EnumOption(OptionId.PlaybackBoundingBoxes, OptionGroup.Functions, showHidePlaybackBoundingBoxesOptions, OptionAvailable.Available, availableUnavailableOptions, hiddenIndexCounter++)
             {
                 OptionAddedVersion = OptionBase.OptionAddedVersions.To2020R3,
             });
-            optionsList.Add(new EnumOption(OptionId.SetupOverlayButtons, OptionGroup.ViewFunctions, showHideModePrintButtonsOptions, OptionAvailable.Available, availableUnavailableOptions, hiddenIndexCounter++)
+            optionsList.Add(new EnumOption(OptionId.SetupOverlayButtons, OptionGroup.Functions, showHideModePrintButtonsOptions, OptionAvailable.Available, availableUnavailableOptions, hiddenIndexCounter++)
             {
                 OptionAddedVersion = OptionBase.OptionAddedVersions.To2020R3,
             });
             // Live video buffering is the one entry in this group that defaults to Unavailable.
-            optionsList.Add(new EnumOption(OptionId.SetupLiveVideoBuffering, OptionGroup.ViewFunctions, liveVideobufferingOptions, OptionAvailable.Unavailable, availableUnavailableOptions, hiddenIndexCounter++)
+            optionsList.Add(new EnumOption(OptionId.SetupLiveVideoBuffering, OptionGroup.Functions, liveVideobufferingOptions, OptionAvailable.Unavailable, availableUnavailableOptions, hiddenIndexCounter++)
             {
                 OptionAddedVersion = OptionBase.OptionAddedVersions.To2020R3,
             });
@@ -763,47 +762,47 @@ namespace VideoOS.RemoteClient.Application.Managers.OptionManagers
 
             // New group ViewTimeline, so indices restart at 0.
             hiddenIndexCounter = 0;
-            optionsList.Add(new EnumOption(OptionId.TimelineIncomingAudio, OptionGroup.ViewTimeline, Strings.OptionTimelineIncomingAudioTitle, OptionShowHide.Show, showHideOptions, hiddenIndexCounter++)
+            optionsList.Add(new EnumOption(OptionId.TimelineIncomingAudio, OptionGroup.Timeline, Strings.OptionTimelineIncomingAudioTitle, OptionShowHide.Show, showHideOptions, hiddenIndexCounter++)
             {
                 OptionAddedVersion = OptionBase.OptionAddedVersions.To2020R3,
             });
-            optionsList.Add(new EnumOption(OptionId.TimelineOutgoingAudio, OptionGroup.ViewTimeline, Strings.OptionTimelineOutgoingAudioTitle, OptionShowHide.Show, showHideOptions, hiddenIndexCounter++)
+            optionsList.Add(new EnumOption(OptionId.TimelineOutgoingAudio, OptionGroup.Timeline, Strings.OptionTimelineOutgoingAudioTitle, OptionShowHide.Show, showHideOptions, hiddenIndexCounter++)
             {
                 OptionAddedVersion = OptionBase.OptionAddedVersions.To2020R3,
             });
-            optionsList.Add(new EnumOption(OptionId.TimelineDrarivelData, OptionGroup.ViewTimeline, Strings.OptionTimelineDrarivelDataTitle, OptionShowHide.Hide, showHideOptions, hiddenIndexCounter++)
+            optionsList.Add(new EnumOption(OptionId.TimelineDrarivelData, OptionGroup.Timeline, Strings.OptionTimelineDrarivelDataTitle, OptionShowHide.Hide, showHideOptions, hiddenIndexCounter++)
             {
                 OptionAddedVersion = OptionBase.OptionAddedVersions.To2020R3,
             });
-            optionsList.Add(new EnumOption(OptionId.TimelineDrarivelMarker, OptionGroup.ViewTimeline, Strings.OptionTimelineDrarivelMarkerTitle, OptionShowHide.Hide, showHideOptions, hiddenIndexCounter++)
+            optionsList.Add(new EnumOption(OptionId.TimelineDrarivelMarker, OptionGroup.Timeline, Strings.OptionTimelineDrarivelMarkerTitle, OptionShowHide.Hide, showHideOptions, hiddenIndexCounter++)
             {
                 OptionAddedVersion = OptionBase.OptionAddedVersions.To2020R3,
             });
-            optionsList.Add(new EnumOption(OptionId.TimelineBookmarks, OptionGroup.ViewTimeline, Strings.OptionTimelineBookmarksTitle, OptionShowHide.Show, showHideOptions, hiddenIndexCounter++)
+            optionsList.Add(new EnumOption(OptionId.TimelineBookmarks, OptionGroup.Timeline, Strings.OptionTimelineBookmarksTitle, OptionShowHide.Show, showHideOptions, hiddenIndexCounter++)
             {
                 OptionAddedVersion = OptionBase.OptionAddedVersions.To2020R3,
             });
-            optionsList.Add(new EnumOption(OptionId.TimelineMotion, OptionGroup.ViewTimeline, Strings.OptionTimelineMotionTitle, OptionShowHide.Show, showHideOptions, hiddenIndexCounter++)
+            optionsList.Add(new EnumOption(OptionId.TimelineMotion, OptionGroup.Timeline, Strings.OptionTimelineMotionTitle, OptionShowHide.Show, showHideOptions, hiddenIndexCounter++)
             {
                 OptionAddedVersion = OptionBase.OptionAddedVersions.To2020R3,
             });
-            optionsList.Add(new EnumOption(OptionId.TimelineAllCameras, OptionGroup.ViewTimeline, Strings.OptionTimelineAllCamerasTitle, OptionShowHide.Show, showHideOptions, hiddenIndexCounter++)
+            optionsList.Add(new EnumOption(OptionId.TimelineAllCameras, OptionGroup.Timeline, Strings.OptionTimelineAllCamerasTitle, OptionShowHide.Show, showHideOptions, hiddenIndexCounter++)
             {
                 OptionAddedVersion = OptionBase.OptionAddedVersions.To2020R3,
             });
-            optionsList.Add(new EnumOption(OptionId.TimelineSkipGaps, OptionGroup.ViewTimeline, Strings.OptionTimelineSkipGapsTitle, OptionSkipGaps.DoSkip, skipGapsOptions, hiddenIndexCounter++)
+            optionsList.Add(new EnumOption(OptionId.TimelineSkipGaps, OptionGroup.Timeline, Strings.OptionTimelineSkipGapsTitle, OptionSkipGaps.DoSkip, skipGapsOptions, hiddenIndexCounter++)
             {
                 OptionAddedVersion = OptionBase.OptionAddedVersions.To2020R3,
             });
             // Defaults to Never while using the hide-mouse labels. The values come from a
             // different enum than the labels' source option.
-            optionsList.Add(new EnumOption(OptionId.TimelineHideForNormalViewsTimeout, OptionGroup.ViewTimeline, Strings.OptionTimelineHideForNormalViewsTimeout, OptionTimelineHideForNormalViewsInterval.Never, fullscreenHideMouseIntervalOptions, hiddenIndexCounter++)
+            optionsList.Add(new EnumOption(OptionId.TimelineHideForNormalViewsTimeout, OptionGroup.Timeline, Strings.OptionTimelineHideForNormalViewsTimeout, OptionTimelineHideForNormalViewsInterval.Never, fullscreenHideMouseIntervalOptions, hiddenIndexCounter++)
             {
                 OptionAddedVersion = OptionBase.OptionAddedVersions.From2021R1,
             });
             // The smart wall name is formatted into the title with the current culture. This entry
             // defaults to five seconds.
-            optionsList.Add(new EnumOption(OptionId.TimelineHideForSmartWallViewsTimeout, OptionGroup.ViewTimeline, string.Format(CultureInfo.CurrentCulture, Strings.OptionTimelineHideForSmartWallViewsTimeout, OemResourceController.Instance.SmartWallName), OptionTimelineHideForSmartWallViewsInterval.Seconds5, applicationHideMouseIntervalOptions, hiddenIndexCounter++)
+            optionsList.Add(new EnumOption(OptionId.TimelineHideForSmartWallViewsTimeout, OptionGroup.Timeline, string.Format(CultureInfo.CurrentCulture, Strings.OptionTimelineHideForSmartWallViewsTimeout, OemResourceController.Instance.SmartWallName), OptionTimelineHideForSmartWallViewsInterval.Seconds5, applicationHideMouseIntervalOptions, hiddenIndexCounter++)
             {
                 OptionAddedVersion = OptionBase.OptionAddedVersions.From2021R1,
             });
@@ -826,44 +825,44 @@ namespace VideoOS.RemoteClient.Application.Managers.OptionManagers
                 // There is no reset before the map entries, so they take indices after the last
                 // Timeline index. When this entry is skipped, every later map entry moves down by
                 // one.
-                optionsList.Add(new EnumOption(OptionId.GisMapCompanyMapServerAvailable, OptionGroup.ViewGisMapSetup, OemResourceController.Instance.CompanyGisMapServiceName, OptionAvailable.Unavailable, availableUnavailableOptions, hiddenIndexCounter++)
+                optionsList.Add(new EnumOption(OptionId.GisMapCompanyMapServerAvailable, OptionGroup.GisMap, OemResourceController.Instance.CompanyGisMapServiceName, OptionAvailable.Unavailable, availableUnavailableOptions, hiddenIndexCounter++)
                 {
                     OptionAddedVersion = OptionBase.OptionAddedVersions.To2020R3,
                 });
             }
 
             // An empty server address is the default.
-            optionsList.Add(new StringOption(OptionId.GisMapAlternativeOpenStreetMapServer, OptionGroup.ViewGisMapSetup, Strings.OptionGisMapAlternativeOpenStreetMapServer, string.Empty, hiddenIndexCounter++)
+            optionsList.Add(new StringOption(OptionId.GisMapAlternativeOpenStreetMapServer, OptionGroup.GisMap, Strings.OptionGisMapAlternativeOpenStreetMapServer, string.Empty, hiddenIndexCounter++)
             {
                 OptionAddedVersion = OptionBase.OptionAddedVersions.To2020R3,
             });
-            optionsList.Add(new EnumOption(OptionId.GisMapCreateLocationLayer, OptionGroup.ViewGisMapSetup, Strings.OptionGisCreateLayerLocationTitle, OptionYesNo.No, yesNoOptions, hiddenIndexCounter++)
+            optionsList.Add(new EnumOption(OptionId.GisMapCreateLocationLayer, OptionGroup.GisMap, Strings.OptionGisCreateLayerLocationTitle, OptionYesNo.No, yesNoOptions, hiddenIndexCounter++)
             {
                 OptionAddedVersion = OptionBase.OptionAddedVersions.To2020R3,
             });
-            optionsList.Add(new EnumOption(OptionId.GisMapKeepState, OptionGroup.ViewGisMapSetup, Strings.OptionGisMapKeepStateTitle, OptionGisMapKeepState.Disabled, showHideOptionsByIsNotEmpty, hiddenIndexCounter++)
+            optionsList.Add(new EnumOption(OptionId.GisMapKeepState, OptionGroup.GisMap, Strings.OptionGisMapKeepStateTitle, OptionGisMapKeepState.Disabled, showHideOptionsByIsNotEmpty, hiddenIndexCounter++)
             {
                 OptionAddedVersion = OptionBase.OptionAddedVersions.To2020R3,
             });
             // The map keys and secrets are SecretStringOption entries and start empty.
-            optionsList.Add(new SecretStringOption(OptionId.GisMapBingMapKey, OptionGroup.ViewGisMapSetup, Strings.OptionGisMapBingMapKeyTitle, string.Empty, hiddenIndexCounter++)
+            optionsList.Add(new SecretStringOption(OptionId.GisMapBingMapKey, OptionGroup.GisMap, Strings.OptionGisMapBingMapKeyTitle, string.Empty, hiddenIndexCounter++)
             {
                 OptionAddedVersion = OptionBase.OptionAddedVersions.To2020R3,
             });
-            optionsList.Add(new SecretStringOption(OptionId.GisMapGoogleMapClientId, OptionGroup.ViewGisMapSetup, Strings.OptionGisMapGoogleMapClientIdTitle, string.Empty, hiddenIndexCounter++)
+            optionsList.Add(new SecretStringOption(OptionId.GisMapGoogleMapClientId, OptionGroup.GisMap, Strings.OptionGisMapGoogleMapClientIdTitle, string.Empty, hiddenIndexCounter++)
             {
                 OptionAddedVersion = OptionBase.OptionAddedVersions.To2020R3,
             });
-            optionsList.Add(new SecretStringOption(OptionId.GisMapGoogleMapPrivateKey, OptionGroup.ViewGisMapSetup, Strings.OptionGisMapGoogleMapPrivateKeyTitle, string.Empty, hiddenIndexCounter++)
+            optionsList.Add(new SecretStringOption(OptionId.GisMapGoogleMapPrivateKey, OptionGroup.GisMap, Strings.OptionGisMapGoogleMapPrivateKeyTitle, string.Empty, hiddenIndexCounter++)
             {
                 OptionAddedVersion = OptionBase.OptionAddedVersions.To2020R3,
             });
-            optionsList.Add(new SecretStringOption(OptionId.GisMapGoogleMapSigningSecret, OptionGroup.ViewGisMapSetup, Strings.OptionGisMapGoogleMapSigningSecret, string.Empty, hiddenIndexCounter++)
+            optionsList.Add(new SecretStringOption(OptionId.GisMapGoogleMapSigningSecret, OptionGroup.GisMap, Strings.OptionGisMapGoogleMapSigningSecret, string.Empty, hiddenIndexCounter++)
             {
                 OptionAddedVersion = OptionBase.OptionAddedVersions.From2021R1,
             });
             // Defaults to removing cache entries that are not used.
-            optionsList.Add(new EnumOption(OptionId.GisMapCacheCleanUp, OptionGroup.ViewGisMapSetup, Strings.OptionGisMapCacheCleanUpTitle, OptionGisMapCacheCleanUp.RemoveIfNotUsed, mapCacheCleanUpOptions, hiddenIndexCounter++)
+            optionsList.Add(new EnumOption(OptionId.GisMapCacheCleanUp, OptionGroup.GisMap, Strings.OptionGisMapCacheCleanUpTitle, OptionGisMapCacheCleanUp.RemoveIfNotUsed, mapCacheCleanUpOptions, hiddenIndexCounter++)
             {
                 OptionAddedVersion = OptionBase.OptionAddedVersions.To2020R3,
             });
@@ -896,61 +895,61 @@ namespace VideoOS.RemoteClient.Application.Managers.OptionManagers
 
             // Multicast starts Enabled here, while the untitled ApplicationSetup Multicast entry
             // starts Disabled.
-            optionsList.Add(new EnumOption(OptionId.MulticastEnabled, OptionGroup.ViewPlayer, Strings.OptionMulticastTitle, OptionEnabled.Enabled, enabledDisabledOptions, hiddenIndexCounter++)
+            optionsList.Add(new EnumOption(OptionId.MulticastEnabled, OptionGroup.Advanced, Strings.OptionMulticastTitle, OptionEnabled.Enabled, enabledDisabledOptions, hiddenIndexCounter++)
             {
                 OptionAddedVersion = OptionBase.OptionAddedVersions.To2020R3,
             });
-            optionsList.Add(new EnumOption(OptionId.VideoPlayerHardwareDecodingMode, OptionGroup.ViewPlayer, Strings.OptionVideoPlayerHardwareDecodingModeTitle, OptionVideoPlayerHardwareDecodingMode.Auto, videoPlayerHardwareDecodingModeOptions, hiddenIndexCounter++)
+            optionsList.Add(new EnumOption(OptionId.VideoPlayerHardwareDecodingMode, OptionGroup.Advanced, Strings.OptionVideoPlayerHardwareDecodingModeTitle, OptionVideoPlayerHardwareDecodingMode.Auto, videoPlayerHardwareDecodingModeOptions, hiddenIndexCounter++)
             {
                 OptionAddedVersion = OptionBase.OptionAddedVersions.To2020R3,
             });
             // The renderer labels list Off before Auto, the reverse of the hardware decoding
             // labels above.
-            optionsList.Add(new EnumOption(OptionId.VideoPlayerRendererMode, OptionGroup.ViewPlayer, Strings.OptionImprovedVideoRendererTitle, OptionVideoPlayerRendererMode.Auto, improvedVideoRendererOptions, hiddenIndexCounter++)
+            optionsList.Add(new EnumOption(OptionId.VideoPlayerRendererMode, OptionGroup.Advanced, Strings.OptionImprovedVideoRendererTitle, OptionVideoPlayerRendererMode.Auto, improvedVideoRendererOptions, hiddenIndexCounter++)
             {
                 OptionAddedVersion = OptionBase.OptionAddedVersions.From2021R1,
             });
-            optionsList.Add(new EnumOption(OptionId.MaxDecodingThreads, OptionGroup.ViewPlayer, Strings.OptionMaximumDecodingThreadsTitle, OptionMaxDecodingThreads.Auto, maximumDecodingThreadsOptions, hiddenIndexCounter++)
+            optionsList.Add(new EnumOption(OptionId.MaxDecodingThreads, OptionGroup.Advanced, Strings.OptionMaximumDecodingThreadsTitle, OptionMaxDecodingThreads.Auto, maximumDecodingThreadsOptions, hiddenIndexCounter++)
             {
                 OptionAddedVersion = OptionBase.OptionAddedVersions.To2020R3,
             });
-            optionsList.Add(new EnumOption(OptionId.AdaptiveStreamingEnabled, OptionGroup.ViewPlayer, Strings.OptionAdaptiveStreamingTitle, OptionEnabled.Disabled, enabledDisabledOptions, hiddenIndexCounter++)
+            optionsList.Add(new EnumOption(OptionId.AdaptiveStreamingEnabled, OptionGroup.Advanced, Strings.OptionAdaptiveStreamingTitle, OptionEnabled.Disabled, enabledDisabledOptions, hiddenIndexCounter++)
             {
                 OptionAddedVersion = OptionBase.OptionAddedVersions.To2020R3,
             });
-            optionsList.Add(new EnumOption(OptionId.Deinterlacing, OptionGroup.ViewPlayer, Strings.OptionDeinterlacingTitle, OptionDeinterlacing.Default, deinterlacingOptions, hiddenIndexCounter++)
+            optionsList.Add(new EnumOption(OptionId.Deinterlacing, OptionGroup.Advanced, Strings.OptionDeinterlacingTitle, OptionDeinterlacing.Default, deinterlacingOptions, hiddenIndexCounter++)
             {
                 OptionAddedVersion = OptionBase.OptionAddedVersions.To2020R3,
             });
-            optionsList.Add(new EnumOption(OptionId.VideoPlayerDiagnosticLevel, OptionGroup.ViewPlayer, Strings.OptionVideoPlayerDiagnosticLevelTitle, OptionVideoPlayerDiagnosticLevel.Level0, diagnosticsLevelOptions, hiddenIndexCounter++)
+            optionsList.Add(new EnumOption(OptionId.VideoPlayerDiagnosticLevel, OptionGroup.Advanced, Strings.OptionVideoPlayerDiagnosticLevelTitle, OptionVideoPlayerDiagnosticLevel.Level0, diagnosticsLevelOptions, hiddenIndexCounter++)
             {
                 OptionAddedVersion = OptionBase.OptionAddedVersions.To2020R3,
             });
             // Custom is one of the time zone choices. The actual zone is stored in the next
             // option.
-            optionsList.Add(new EnumOption(OptionId.TimeZone, OptionGroup.ViewPlayer, Strings.OptionTimeZoneTitle, OptionTimeZone.Local, timeZoneOptions, hiddenIndexCounter++)
+            optionsList.Add(new EnumOption(OptionId.TimeZone, OptionGroup.Advanced, Strings.OptionTimeZoneTitle, OptionTimeZone.Local, timeZoneOptions, hiddenIndexCounter++)
             {
                 OptionAddedVersion = OptionBase.OptionAddedVersions.To2020R3,
             });
             // The default is the machine's local time zone as it is when the options are built.
-            optionsList.Add(new CustomTimeZoneOption(OptionId.TimeZoneCustom, OptionGroup.ViewPlayer, Strings.OptionTimeZoneCustomTitle, TimeZoneInfo.Local, hiddenIndexCounter++)
+            optionsList.Add(new CustomTimeZoneOption(OptionId.TimeZoneCustom, OptionGroup.Advanced, Strings.OptionTimeZoneCustomTitle, TimeZoneInfo.Local, hiddenIndexCounter++)
             {
                 OptionAddedVersion = OptionBase.OptionAddedVersions.To2020R3,
             });
             // The default is the first element, so A4 must stay first in reportPageFormatOptions.
-            optionsList.Add(new CustomOption(OptionId.PrintReportSize, OptionGroup.ViewPlayer, Strings.OptionReportFormatTitle, reportPageFormatOptions, reportPageFormatOptions[0], hiddenIndexCounter++)
+            optionsList.Add(new CustomOption(OptionId.PrintReportSize, OptionGroup.Advanced, Strings.OptionReportFormatTitle, reportPageFormatOptions, reportPageFormatOptions[0], hiddenIndexCounter++)
             {
                 OptionAddedVersion = OptionBase.OptionAddedVersions.To2020R3,
             });
             // The object cast makes this a reference comparison. Single throws if ReportFont.Fonts
             // has no entry that is the default font instance, or has it twice.
-            optionsList.Add(new CustomOption(OptionId.PrintReportFont, OptionGroup.ViewPlayer, Strings.OptionReportFontTitle, reportFontOptions, reportFontOptions.Single(x => x.Value == (object)ReportFont.DefaultFont), hiddenIndexCounter++)
+            optionsList.Add(new CustomOption(OptionId.PrintReportFont, OptionGroup.Advanced, Strings.OptionReportFontTitle, reportFontOptions, reportFontOptions.Single(x => x.Value == (object)ReportFont.DefaultFont), hiddenIndexCounter++)
             {
                 OptionAddedVersion = OptionBase.OptionAddedVersions.To2020R3,
             });
 
             // Logging starts Disabled.
-            optionsList.Add(new EnumOption(OptionId.LoggingEnabled, OptionGroup.ViewPlayer, Strings.OptionEnableLogging, OptionEnabled.Disabled, enabledDisabledOptions, hiddenIndexCounter++)
+            optionsList.Add(new EnumOption(OptionId.LoggingEnabled, OptionGroup.Advanced, Strings.OptionEnableLogging, OptionEnabled.Disabled, enabledDisabledOptions, hiddenIndexCounter++)
             {
                 OptionAddedVersion = OptionBase.OptionAddedVersions.To2020R3,
             });

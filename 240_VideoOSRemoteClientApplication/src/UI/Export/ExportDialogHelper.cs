@@ -10,7 +10,6 @@ using VideoOS.RemoteClient.Application.Data.Export.Job.ExportTasks;
 using static VideoOS.RemoteClient.Application.Data.Export.Job.ExportTasks.MediaDataInspector;
 using VideoOS.RemoteClient.Application.Utility;
 using VideoOS.Shared.ServerAPI;
-using VideoOS.Shared.StringTableComponents;
 using VideoOS.UI.Common.WPF.Utils.MessageBox;
 using VideoOS.Common.Definition;
 using VideoOS.RemoteClient.Application.Controllers.ApplicationController;

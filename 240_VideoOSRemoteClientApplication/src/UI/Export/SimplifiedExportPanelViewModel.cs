@@ -17,7 +17,6 @@ using VideoOS.RemoteClient.Application.Data.Export.Validation;
 using VideoOS.RemoteClient.Application.Managers;
 using VideoOS.RemoteClient.Application.UI.Export.DataValidation;
 using VideoOS.RemoteClient.Application.UI.Export.resources;
-using VideoOS.Shared.SDK;
 using VideoOS.Shared.ServerAPI;
 using VideoOS.UI.Common.WPF.Utils.MessageBox;
 using VideoOS.UI.Common.WPF.Utils.MvvmHelpers;

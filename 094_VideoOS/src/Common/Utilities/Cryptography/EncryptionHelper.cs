@@ -90,6 +90,9 @@ namespace VideoOS.Common.Utilities.Cryptography
                 case EncryptionAlgorithms.TripleDES:
                     cryptoServiceProvider = new System.Security.Cryptography.TripleDESCryptoServiceProvider();
                     break;
+                case EncryptionAlgorithms.SystemDefault:
+                    cryptoServiceProvider = SymmetricAlgorithm.Create();
+                    break;
                 default:
                     throw new NotSupportedException("The specified encryption algorithm is not supported");
             }

@@ -1,5 +1,4 @@
 using VideoOS.Platform;
-using VideoOS.RemoteClient.Application.Util;
 
 namespace VideoOS.RemoteClient.Application.Data.Export.Validation
 {

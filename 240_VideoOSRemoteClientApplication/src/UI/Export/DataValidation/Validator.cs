@@ -16,8 +16,6 @@ using VideoOS.RemoteClient.Application.LogData;
 using VideoOS.RemoteClient.Application.Managers;
 using VideoOS.RemoteClient.Application.Managers.OptionManagers;
 using VideoOS.RemoteClient.Application.ToolsOption;
-using VideoOS.RemoteClient.Application.Util;
-using VideoOS.RemoteClient.ApplicationCore.Interfaces;
 using VideoOS.RemoteClient.Application.UI.Export.resources;
 using VideoOS.RemoteClient.Application.Data.Export.Job.ExportTasks.VideoClip;
 using VideoOS.RemoteClient.Application.UI.Export.Formats.resources;

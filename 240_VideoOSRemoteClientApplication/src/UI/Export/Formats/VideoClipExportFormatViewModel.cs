@@ -17,8 +17,6 @@ using VideoOS.Utilities.AviManager;
 using VideoOS.Common.SharedComponent.Options;
 using VideoOS.Common.SharedComponent;
 using VideoOS.RemoteClient.Application.Helpers;
-using VideoOS.UI.Common.Data.OemResources.Classes;
-using VideoOS.UI.Common.WPF.Helpers;
 using VideoOS.UI.Common.Data;
 
 namespace VideoOS.RemoteClient.Application.UI.Export.Formats

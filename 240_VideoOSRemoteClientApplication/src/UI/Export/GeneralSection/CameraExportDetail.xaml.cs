@@ -126,7 +126,7 @@ namespace VideoOS.RemoteClient.Application.UI.Export.GeneralSection
             }
         }
 
-        private void UpdateCameraImage(Guid cameraId, ContentTypes.CameraContentType.PrivacyMask privacyMask, DigitalZoomRectangle digitalZoomRectangle,
+        private void UpdateCameraImage(Guid cameraId, VideoOS.RemoteClient.Application.Data.ContentTypes.CameraContentType.PrivacyMask privacyMask, DigitalZoomRectangle digitalZoomRectangle,
                                         DateTime startTime, DateTime endTime)
         {
             // A blank mask string is normalised to null so the image request carries no mask

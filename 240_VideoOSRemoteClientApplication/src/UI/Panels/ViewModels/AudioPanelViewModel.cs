@@ -17,7 +17,6 @@ using VideoOS.RemoteClient.Application.Data.Configuration;
 using VideoOS.UI.Common.WPF.Annotations;
 using VideoOS.UI.Common.WPF.Utils.MvvmHelpers;
 using VideoOS.UI.Common.WPF.Utils.Threading;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils.Wrappers;
 using VideoOS.Shared;
 using VideoOS.Shared.ServerAPI;
 using VideoOS.UI.Common.Controllers;

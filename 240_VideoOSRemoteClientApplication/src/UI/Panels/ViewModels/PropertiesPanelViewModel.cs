@@ -14,7 +14,7 @@ using VideoOS.RemoteClient.Application.Data.ContentTypes.ReportingType;
 using VideoOS.RemoteClient.Application.Data.ContentTypes.UnknownContentType;
 using VideoOS.RemoteClient.Application.DRARIVEL;
 using VideoOS.RemoteClient.Application.UI.Panels.ViewModels.PropertiesPanel;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils.FormIntegration;
+using VideoOS.UI.Common.WPF.Utils.FormIntegration;
 using VideoOS.Utilities.Validation;
 using System.Windows.Interop;
 using VideoOS.UI.Common.WPF.Annotations;

@@ -4,7 +4,6 @@ using VideoOS.RemoteClient.Application.Controllers;
 using VideoOS.RemoteClient.Application.Data.ViewsToolbar;
 using VideoOS.RemoteClient.Application.Events;
 using VideoOS.RemoteClient.Application.UI.Panels.Controls;
-using VideoOS.RemoteClient.Application.VideoWall;
 using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
 
 namespace VideoOS.RemoteClient.Application.UI.Panels.ViewModels

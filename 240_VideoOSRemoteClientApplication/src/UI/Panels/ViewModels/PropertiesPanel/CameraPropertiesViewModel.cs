@@ -5,7 +5,6 @@ using System.Windows;
 using System.Windows.Input;
 
 using VideoOS.RemoteClient.Application.Common.Utils;
-using VideoOS.RemoteClient.Application.ContentTypes.CameraContentType;
 using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
 using VideoOS.RemoteClient.Application.Controllers.ViewSelection;
 using VideoOS.RemoteClient.Application.Controllers.Workroom;

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
 using VideoOS.RemoteClient.Application.Data.Export.Job.ExportTasks.Common;
-using VideoOS.RemoteClient.Application.Util;
 using VideoOS.UI.Common.WPF.Annotations;
 using VideoOS.Shared.ServerAPI;
 using VideoOS.Utilities.Validation;

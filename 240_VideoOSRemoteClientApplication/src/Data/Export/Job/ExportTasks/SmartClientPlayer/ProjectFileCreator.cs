@@ -3,7 +3,6 @@ namespace VideoOS.RemoteClient.Application.Data.Export.Job.ExportTasks.SmartClie
 using System.Collections.Generic;
 using System.Linq;
 using System.Xml;
-using Common.Plugin;
 using ContentTypes.AudioContentType;
 using ContentTypes.CameraContentType;
 using Controllers.ControllerManager;

@@ -2,7 +2,6 @@ using System.Drawing;
 using System.Drawing.Imaging;
 using System.Windows;
 using System.Windows.Media.Imaging;
-using VideoOS.RemoteClient.UI.Common.Data.Providers;
 using VideoOS.UI.Common.WPF.VideoPlayer;
 using VideoOS.UI.Common.WPF.VideoText;
 

@@ -1,9 +1,0 @@
-namespace VideoOS.RemoteClient.Application.UI.Export
-{
-    /// <summary>
-    /// Marks the kind; implemented by <see cref="ExportLineViewModel"/>.
-    /// </summary>
-    public interface ISelectable
-    {
-    }
-}
