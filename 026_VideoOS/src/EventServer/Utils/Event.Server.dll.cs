@@ -537,14 +537,6 @@ namespace VideoOS.Event.Server.Utils.VmsTokenProvider
     }
 }
 
-namespace VideoOS.Event.Server.WebService.Configuration
-{
-    public interface IHeartbeatDataHandler
-    {
-        void Handle(System.Collections.Generic.IEnumerable<HeartbeatData> heartbeatData, System.Guid sessionId);
-    }
-}
-
 namespace VideoOS.Event.Server.WebService.InterCommunication.Client
 {
     public interface IIntercommunicationCommandClientFactory

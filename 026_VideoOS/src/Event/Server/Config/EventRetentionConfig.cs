@@ -24,7 +24,7 @@ namespace VideoOS.Event.Server.Config
     /// Holds retention days per event group and per event type plus a fallback default; every read
     /// and write of these goes through _configLock.
     /// </summary>
-    internal class EventRetentionConfig : IConfigurable, IEventRetentionConfig
+    internal class EventRetentionConfig : global::VideoOS.EventServer.Common.Domain.Config.IConfigurable, IEventRetentionConfig
     {
         private readonly IAuditLogger _auditLogger;
         private readonly IConfigFilterManager _configFilterManager;
@@ -228,7 +228,7 @@ namespace VideoOS.Event.Server.Config
 
         public string ConfigurationName => ConfigXmlName;
 
-        bool IConfigurable.ShouldSave
+        bool global::VideoOS.EventServer.Common.Domain.Config.IConfigurable.ShouldSave
         {
             get
             {
@@ -237,13 +237,13 @@ namespace VideoOS.Event.Server.Config
             }
         }
 
-        void IConfigurable.CreateDefaultConfiguration()
+        void global::VideoOS.EventServer.Common.Domain.Config.IConfigurable.CreateDefaultConfiguration()
         {
             lock (_configLock)
                 _shouldSave = true;
         }
 
-        void IConfigurable.LoadConfiguration(XmlNode configurationNode)
+        void global::VideoOS.EventServer.Common.Domain.Config.IConfigurable.LoadConfiguration(XmlNode configurationNode)
         {
             lock (_configLock)
             {
@@ -289,7 +289,7 @@ namespace VideoOS.Event.Server.Config
             }
         }
 
-        Configuration IConfigurable.SaveConfiguration()
+        global::VideoOS.EventServer.Common.Domain.Configuration.Configuration global::VideoOS.EventServer.Common.Domain.Config.IConfigurable.SaveConfiguration()
         {
             var sb = new StringBuilder();
             lock (_configLock)
@@ -325,14 +325,14 @@ namespace VideoOS.Event.Server.Config
 
                 _shouldSave = false;
             }
-            return new Configuration(sb.ToString());
+            return new global::VideoOS.EventServer.Common.Domain.Configuration.Configuration(sb.ToString());
         }
 
-        void IConfigurable.SetConfigurationDataCache(ConfigurationDataCache configurationDataCache)
+        void global::VideoOS.EventServer.Common.Domain.Config.IConfigurable.SetConfigurationDataCache(global::VideoOS.EventServer.Common.Domain.Config.Data.ConfigurationDataCache configurationDataCache)
         {
         }
 
-        void IConfigurable.ConfigurationSaved()
+        void global::VideoOS.EventServer.Common.Domain.Config.IConfigurable.ConfigurationSaved()
         {
         }
 

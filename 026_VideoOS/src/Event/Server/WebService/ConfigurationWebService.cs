@@ -43,7 +43,7 @@ namespace VideoOS.Event.Server.WebService
         public ConfigurationWebService(
             int alarmPort, ICommunicationServiceHostLog communicationServiceHostLog, AlarmDataSettingsManager alarmDataSettingsManager,
             VmoCredentialValidation vmoCredentialValidation, VmoTokenValidation tokenValidation, AlarmConfigurationManager alarmConfigurationManager,
-            PropertyManager alarmPropertyManager, ISessionCacheManager sessionCacheManager, IEnumerable<IHeartbeatDataHandler> heartbeatDataHandlers,
+            VideoOS.EventServer.Alarms.Domain.PropertyUpdate.PropertyManager alarmPropertyManager, ISessionCacheManager sessionCacheManager, IEnumerable<IHeartbeatDataHandler> heartbeatDataHandlers,
             IEventRetentionManager eventRetentionManager, IEventRetentionConfig eventRetentionConfig, ISoundManager soundManager,
             IAlarmConfigurationSettingsService eventServerConfig, IDisableAlarmManager disableAlarmManager, ISuppressAlarmManager suppressAlarmManager,
             ItemRepository itemStatus, IPermissionManager permissionManager, IAlarmAuthorization alarmAuthorization,
