@@ -184,7 +184,7 @@ namespace VideoOS.Management.Server
         {
             // The collector call is blocking, so it runs on the thread pool to keep the caller's
             // thread free.
-            await Task.Run(() =>
+            await System.Threading.Tasks.Task.Run(() =>
             {
                 LiveDataCollector.PostUpdatedCounterStateRuleConfigurations(requestContext, hostName, updates.ToArray());
             });

@@ -33,7 +33,7 @@ namespace VideoOS.Management.Server
                 throw new ArgumentException("Identity needs to of type windows group");
             // Runs on a long-running task so the caller returns at once; failures are only traced
             // by the worker, not reported back.
-            Task.Factory.StartNew(()=>
+            System.Threading.Tasks.Task.Factory.StartNew(()=>
              SynchronizeIdentity(identity),
               TaskCreationOptions.LongRunning);
         }

@@ -81,5 +81,11 @@ namespace VideoOS.Management.Server
         /// </summary>
         /// <returns>An instance of ISqlConnectionManager</returns>
         ISqlConnectionManager GetSqlConnectionManager();
+
+        /// <summary>
+        /// The connection string of the management server's database (the data components that open
+        /// their own connections take it).
+        /// </summary>
+        string ConnectionString { get; }
     }
 }

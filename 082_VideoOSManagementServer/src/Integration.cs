@@ -476,7 +476,7 @@ namespace VideoOS.Management.Server
         {
             // Fire-and-forget. The caller returns at once, and LongRunning gives the call its own
             // thread, so blocking retries do not hold a thread-pool thread.
-            Task.Factory.StartNew(() =>
+            System.Threading.Tasks.Task.Factory.StartNew(() =>
             {
                 // These exceptions are ignored by purpose.
                 using (ServerWebServiceManager serverService = new ServerWebServiceManager(int.Parse(Config.Instance.GetAppSetting("ServerPort", "8080"), System.Globalization.CultureInfo.InvariantCulture)))
@@ -505,7 +505,7 @@ namespace VideoOS.Management.Server
         {
             // Runs in the same fire-and-forget pattern as TryNotifyServerAsync: a new client on
             // the configured port, disposed after the call.
-            Task.Factory.StartNew(() =>
+            System.Threading.Tasks.Task.Factory.StartNew(() =>
             {
                 // These exceptions are ignored by purpose.
                 using (ServerWebServiceManager serverService = new ServerWebServiceManager(int.Parse(Config.Instance.GetAppSetting("ServerPort", "8080"), System.Globalization.CultureInfo.InvariantCulture)))
@@ -531,7 +531,7 @@ namespace VideoOS.Management.Server
         {
             // fqid and newPosition are captured by the lambda and read when the task runs, not
             // when this method is called.
-            Task.Factory.StartNew(() =>
+            System.Threading.Tasks.Task.Factory.StartNew(() =>
             {
                 // These exceptions are ignored by purpose.
                 using (ServerWebServiceManager serverService = new ServerWebServiceManager(int.Parse(Config.Instance.GetAppSetting("ServerPort", "8080"), System.Globalization.CultureInfo.InvariantCulture)))
@@ -560,7 +560,7 @@ namespace VideoOS.Management.Server
         {
             // changeType is forwarded unchanged. The documented values are 0 for removed and 1 for
             // update.
-            Task.Factory.StartNew(() =>
+            System.Threading.Tasks.Task.Factory.StartNew(() =>
             {
                 // These exceptions are ignored by purpose.
                 using (ServerWebServiceManager serverService = new ServerWebServiceManager(int.Parse(Config.Instance.GetAppSetting("ServerPort", "8080"), System.Globalization.CultureInfo.InvariantCulture)))
@@ -587,7 +587,7 @@ namespace VideoOS.Management.Server
         /// <param name="action"></param>
         internal static void TryNotifyServerEntityChangedAsync(string restResourceType, Guid id, string objectName, EventAction action)
         {
-            Task.Factory.StartNew(() =>
+            System.Threading.Tasks.Task.Factory.StartNew(() =>
             {
                 // These exceptions are ignored by purpose.
                 using (ServerWebServiceManager serverService = new ServerWebServiceManager(int.Parse(Config.Instance.GetAppSetting("ServerPort", "8080"), System.Globalization.CultureInfo.InvariantCulture)))
@@ -628,7 +628,7 @@ namespace VideoOS.Management.Server
         {
             // Runs in the same fire-and-forget pattern as TryNotifyServerAsync, with the recording
             // server id as the pending-task target.
-            Task.Factory.StartNew(() =>
+            System.Threading.Tasks.Task.Factory.StartNew(() =>
             {
                 // These exceptions are ignored by purpose.
                 using (ServerWebServiceManager serverService = new ServerWebServiceManager(int.Parse(Config.Instance.GetAppSetting("ServerPort", "8080"), System.Globalization.CultureInfo.InvariantCulture)))
@@ -678,7 +678,7 @@ namespace VideoOS.Management.Server
         /// </summary>
         internal static void TryClearIdentityCacheServerAsync()
         {
-            Task.Factory.StartNew(() =>
+            System.Threading.Tasks.Task.Factory.StartNew(() =>
             {
                 // These exceptions are ignored by purpose.
                 using (GeminiRequestContext context = GeminiApplicationCore.RuntimeServiceHost.CreateSystemContext())
@@ -708,7 +708,7 @@ namespace VideoOS.Management.Server
         /// </summary>
         internal static void TryNotifyServerRegistrationChangedAsync()
         {
-            Task.Factory.StartNew(() =>
+            System.Threading.Tasks.Task.Factory.StartNew(() =>
             {
                 // These exceptions are ignored by purpose.
                 using (GeminiRequestContext context = GeminiApplicationCore.RuntimeServiceHost.CreateSystemContext())

@@ -33,9 +33,9 @@ namespace VideoOS.Management.Server
             {
                 try
                 {
-                    // Task.Run moves the async call off the caller's context before blocking on
+                    // System.Threading.Tasks.Task.Run moves the async call off the caller's context before blocking on
                     // Result, so a faulted call surfaces as AggregateException.
-                    return Task.Run(() => handler.GetLogRetentionsAsync()).Result;
+                    return System.Threading.Tasks.Task.Run(() => handler.GetLogRetentionsAsync()).Result;
                 }
                 catch (AggregateException ex)
                 {

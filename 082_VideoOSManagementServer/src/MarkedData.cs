@@ -217,7 +217,7 @@ namespace VideoOS.Management.Server
                 PageSize = pageSize,
                 SortOrder = sortOrder,
                 SortAscending = sortAscending,
-                MarkedDataType = VideoOS.Management.Common.MarkedDataDefinitions.MarkedDataTypes.EvidenceLock,
+                MarkedDataType = VideoOS.Management.Common.MarkedDataDefinitions.MarkedDataTypes.MarkedData,
             };
 
             MarkedDataDataContract[] returnData;
@@ -333,7 +333,7 @@ namespace VideoOS.Management.Server
             List<WarningDevice> warningDevices = new List<WarningDevice>();
 
             // Only evidence locks produce offline warnings. Bookmarks always return an empty list.
-            if (markedData.MarkedDataType == (int) VideoOS.Management.Common.MarkedDataDefinitions.MarkedDataTypes.EvidenceLock)
+            if (markedData.MarkedDataType == (int) VideoOS.Management.Common.MarkedDataDefinitions.MarkedDataTypes.MarkedData)
             {
                 foreach (Guid affectedRecorderId in affectedRecorderIds)
                 {
@@ -381,7 +381,7 @@ namespace VideoOS.Management.Server
             Validation.CheckObjectId(ref markedDataId, nameof(markedDataId), allowEmpty: false);
             deviceIds = ValidateStandardParameters(deviceIds, reference, header, ref description, ref startTime, ref tagTime, ref endTime, useRetention, markedDataTypeChecked, ref retentionExpire);
 
-            if (markedDataTypeChecked == VideoOS.Management.Common.MarkedDataDefinitions.MarkedDataTypes.EvidenceLock)
+            if (markedDataTypeChecked == VideoOS.Management.Common.MarkedDataDefinitions.MarkedDataTypes.MarkedData)
             {
                 ValidateTimeOptionEvidenceLock(requestContext, retentionType, retentionUnits);
             }
@@ -403,7 +403,7 @@ namespace VideoOS.Management.Server
             // A size of -1 for evidence locks and 0 for bookmarks means "no size yet". Each device
             // gets a sticker with the same placeholder, so three devices give three stickers of
             // -1.
-            long noSizeValue = markedDataTypeChecked == VideoOS.Management.Common.MarkedDataDefinitions.MarkedDataTypes.EvidenceLock ? -1 : 0;
+            long noSizeValue = markedDataTypeChecked == VideoOS.Management.Common.MarkedDataDefinitions.MarkedDataTypes.MarkedData ? -1 : 0;
             markedData = new MarkedDataDataContract
             {
                 Id = markedDataId,
@@ -501,7 +501,7 @@ namespace VideoOS.Management.Server
             
             if (notSupportedDevices.Any())
             {
-                if (markedDataTypeInfo.MarkedDataType == VideoOS.Management.Common.MarkedDataDefinitions.MarkedDataTypes.EvidenceLock)
+                if (markedDataTypeInfo.MarkedDataType == VideoOS.Management.Common.MarkedDataDefinitions.MarkedDataTypes.MarkedData)
                 {
                     faultDevices.AddRange(notSupportedDevices
                         .Select(d => new FaultDevice(d.Id, VmoResources.VMO60331, (int)EvidenceLockResponseCode.MarkedDataNotSupported, FaultSource.ManagementServer)));
@@ -518,7 +518,7 @@ namespace VideoOS.Management.Server
 
         private static void FilterRemotePlaybackDevices(List<Device> devices, MarkedDataTypeInfo markedDataTypeInfo, List<FaultDevice> faultDevices)
         {
-            if (markedDataTypeInfo.MarkedDataType == VideoOS.Management.Common.MarkedDataDefinitions.MarkedDataTypes.EvidenceLock)
+            if (markedDataTypeInfo.MarkedDataType == VideoOS.Management.Common.MarkedDataDefinitions.MarkedDataTypes.MarkedData)
             {
                 var edgePlaybackDevices = devices.Where(d => d.EdgeStoragePlayback).ToList();
                 if (edgePlaybackDevices.Any())
@@ -547,7 +547,7 @@ namespace VideoOS.Management.Server
 
         private static void FilterNonSupportedRecorderDevices(List<Device> devices, IGeminiRequestContext requestContext, MarkedDataTypeInfo markedDataTypeInfo, List<FaultDevice> faultDevices)
         {
-            if (checkForOldShemaRecorders && markedDataTypeInfo.MarkedDataType == VideoOS.Management.Common.MarkedDataDefinitions.MarkedDataTypes.EvidenceLock)
+            if (checkForOldShemaRecorders && markedDataTypeInfo.MarkedDataType == VideoOS.Management.Common.MarkedDataDefinitions.MarkedDataTypes.MarkedData)
             {
                 using (var markedDataComponent = requestContext.CreateMarkedDataComponent())
                 {
@@ -596,7 +596,7 @@ namespace VideoOS.Management.Server
                     markedData.RetentionSize, eventId);
             }
 
-            if (markedDataTypeChecked == VideoOS.Management.Common.MarkedDataDefinitions.MarkedDataTypes.EvidenceLock)
+            if (markedDataTypeChecked == VideoOS.Management.Common.MarkedDataDefinitions.MarkedDataTypes.MarkedData)
             {
                 foreach (Guid affectedRecorderId in affectedRecorderIds)
                 {
@@ -610,7 +610,7 @@ namespace VideoOS.Management.Server
             }
 
             // BookmarkCreated and EvidenceLockCreated triggered by database procedure
-            if (markedData.MarkedDataType == (int)VideoOS.Management.Common.MarkedDataDefinitions.MarkedDataTypes.EvidenceLock)
+            if (markedData.MarkedDataType == (int)VideoOS.Management.Common.MarkedDataDefinitions.MarkedDataTypes.MarkedData)
             { // Evidenlock:
                 string builtInId = Definition.BuiltInEventTypes.EventIDs.RecordingsEvidenceLocked.ToString();
                 DateTime time = DateTime.UtcNow;
@@ -688,7 +688,7 @@ namespace VideoOS.Management.Server
             }
             deviceIds = ValidateStandardParameters(deviceIds, reference, header, ref description, ref startTime, ref tagTime, ref endTime, useRetention, markedDataTypeChecked, ref retentionExpire);
 
-            if (markedDataTypeChecked == VideoOS.Management.Common.MarkedDataDefinitions.MarkedDataTypes.EvidenceLock)
+            if (markedDataTypeChecked == VideoOS.Management.Common.MarkedDataDefinitions.MarkedDataTypes.MarkedData)
             {
                 ValidateTimeOptionEvidenceLock(requestContext, retentionType, retentionUnits);
             }
@@ -730,7 +730,7 @@ namespace VideoOS.Management.Server
                 !SequencesAreEquivalent(markedDataBefore.DeviceIds, markedDataAfter.DeviceIds, StringComparer.OrdinalIgnoreCase) ||
                 markedDataBefore.RetentionExpire != markedDataAfter.RetentionExpire)
             {
-                long noSizeValue = markedDataTypeChecked == VideoOS.Management.Common.MarkedDataDefinitions.MarkedDataTypes.EvidenceLock ? -1 : 0;
+                long noSizeValue = markedDataTypeChecked == VideoOS.Management.Common.MarkedDataDefinitions.MarkedDataTypes.MarkedData ? -1 : 0;
                 markedDataAfter.RetentionSize = noSizeValue;
                 markedDataAfter.StickerSizes = deviceIds.Select(id => new StickerSize2(new Guid(id), noSizeValue));
             }
@@ -741,7 +741,7 @@ namespace VideoOS.Management.Server
         {
             switch (markedDataType)
             {
-                case VideoOS.Management.Common.MarkedDataDefinitions.MarkedDataTypes.EvidenceLock:
+                case VideoOS.Management.Common.MarkedDataDefinitions.MarkedDataTypes.MarkedData:
                     var devicesAdded = markedDataAfter.DeviceIds.Except(markedDataBefore.DeviceIds, StringComparer.OrdinalIgnoreCase);
                     var devicesRemoved = markedDataBefore.DeviceIds.Except(markedDataAfter.DeviceIds, StringComparer.OrdinalIgnoreCase);
                     var deviceIdsToCheckForCreatePermission = new HashSet<string>(devicesAdded, StringComparer.OrdinalIgnoreCase);
@@ -844,7 +844,7 @@ namespace VideoOS.Management.Server
                     markedDataAfter.RetentionSize, markedDataAfter.StickerSizes, eventId);
             }
 
-            if (markedDataType == VideoOS.Management.Common.MarkedDataDefinitions.MarkedDataTypes.EvidenceLock)
+            if (markedDataType == VideoOS.Management.Common.MarkedDataDefinitions.MarkedDataTypes.MarkedData)
             {
                 foreach (Guid affectedRecorderId in affectedRecorderIds)
                 {
@@ -858,7 +858,7 @@ namespace VideoOS.Management.Server
             }
 
             // BookmarkUpdated/EvidenceLockUpdated triggered by database procedure
-            if (markedDataAfter.MarkedDataType == (int)VideoOS.Management.Common.MarkedDataDefinitions.MarkedDataTypes.EvidenceLock)
+            if (markedDataAfter.MarkedDataType == (int)VideoOS.Management.Common.MarkedDataDefinitions.MarkedDataTypes.MarkedData)
             { // Evidenlock:
                 string builtInId = Definition.BuiltInEventTypes.EventIDs.EvidenceLockChanged.ToString();
                 DateTime time = DateTime.UtcNow;
@@ -903,7 +903,7 @@ namespace VideoOS.Management.Server
                 affectedRecorderIds = markedDataComponent.DeleteMarkedData(new Guid(markedDataId), eventId);
             }
 
-            if (markedDataType == VideoOS.Management.Common.MarkedDataDefinitions.MarkedDataTypes.EvidenceLock)
+            if (markedDataType == VideoOS.Management.Common.MarkedDataDefinitions.MarkedDataTypes.MarkedData)
             {
                 foreach (Guid affectedRecorderId in affectedRecorderIds)
                 {
@@ -917,7 +917,7 @@ namespace VideoOS.Management.Server
             }
 
             // BookmarkDeleted/EvidenceLockDeleted triggered by database procedure
-            if (markedData.MarkedDataType == (int)VideoOS.Management.Common.MarkedDataDefinitions.MarkedDataTypes.EvidenceLock)
+            if (markedData.MarkedDataType == (int)VideoOS.Management.Common.MarkedDataDefinitions.MarkedDataTypes.MarkedData)
             {
                 string builtInId = Definition.BuiltInEventTypes.EventIDs.RecordingsEvidenceUnlocked.ToString();
                 DateTime time = DateTime.UtcNow;
@@ -995,7 +995,7 @@ namespace VideoOS.Management.Server
                     {
                         // Each expired item goes through the full delete path, with its permission
                         // checks, notifications, audit log and events, under the caller's context.
-                        DeleteMarkedData(requestContext, toDelete.Id, VideoOS.Management.Common.MarkedDataDefinitions.MarkedDataTypes.EvidenceLock);
+                        DeleteMarkedData(requestContext, toDelete.Id, VideoOS.Management.Common.MarkedDataDefinitions.MarkedDataTypes.MarkedData);
                     }
                     catch (MarkedDataNotFoundException)
                     {
@@ -1159,7 +1159,7 @@ namespace VideoOS.Management.Server
             deviceIds = RemoveDuplicates(deviceIds);
 
             // Evidence locks must have retention and bookmarks must not.
-            if ((markedDataType == VideoOS.Management.Common.MarkedDataDefinitions.MarkedDataTypes.EvidenceLock && !useRetention) ||
+            if ((markedDataType == VideoOS.Management.Common.MarkedDataDefinitions.MarkedDataTypes.MarkedData && !useRetention) ||
                 (markedDataType == VideoOS.Management.Common.MarkedDataDefinitions.MarkedDataTypes.Bookmark && useRetention != false))
             {
                 throw new ArgumentException(VmoResources.VMO62001, nameof(useRetention));
@@ -1203,8 +1203,8 @@ namespace VideoOS.Management.Server
         {
             switch (value)
             {
-                case (int)VideoOS.Management.Common.MarkedDataDefinitions.MarkedDataTypes.EvidenceLock:
-                    return VideoOS.Management.Common.MarkedDataDefinitions.MarkedDataTypes.EvidenceLock;
+                case (int)VideoOS.Management.Common.MarkedDataDefinitions.MarkedDataTypes.MarkedData:
+                    return VideoOS.Management.Common.MarkedDataDefinitions.MarkedDataTypes.MarkedData;
                 case (int)VideoOS.Management.Common.MarkedDataDefinitions.MarkedDataTypes.Bookmark:
                     return VideoOS.Management.Common.MarkedDataDefinitions.MarkedDataTypes.Bookmark;
             }

@@ -7,12 +7,22 @@ using VideoOS.Management.Common;
 namespace VideoOS.Management.Server
 {
     /// <summary>
-    /// The base of the security web service; the permission names that the business objects check.
+    /// The permission names that the business objects check.
     /// </summary>
-    internal abstract class SecurityServiceBase : GeminiWebServiceBase
+    internal static class SecurityApplications
     {
         internal const string GENERIC_READ = "GENERIC_READ";
         internal const string GENERIC_WRITE = "GENERIC_WRITE";
+        internal const string VIEW_HARDWARE_PASSWORDS = "VIEW_HARDWARE_PASSWORDS";
+    }
+
+    /// <summary>
+    /// The base of the security web service, with the permission names that the business objects check.
+    /// </summary>
+    internal abstract class SecurityServiceBase : GeminiWebServiceBase
+    {
+        internal const string GENERIC_READ = SecurityApplications.GENERIC_READ;
+        internal const string GENERIC_WRITE = SecurityApplications.GENERIC_WRITE;
     }
 
     /// <summary>

@@ -18,7 +18,7 @@ namespace VideoOS.Management.Server
         {
             try
             {
-                var markedData = MarkedData.QueryMarkedDataReference(requestContext, new[] { deviceId.ToString() }, live, MarkedDataDefinitions.MarkedDataTypes.BookmarkType);
+                var markedData = MarkedData.QueryMarkedDataReference(requestContext, new[] { deviceId.ToString() }, live, MarkedDataDefinitions.MarkedDataTypes.Bookmark);
                 var bookmarkReference = new BookmarkReference { Reference = markedData.Reference, Time = markedData.Time };
                 return bookmarkReference;
             }
@@ -43,7 +43,7 @@ namespace VideoOS.Management.Server
                     reference,
                     header,
                     description,
-                    MarkedDataDefinitions.MarkedDataTypes.BookmarkType,
+                    MarkedDataDefinitions.MarkedDataTypes.Bookmark,
                     timeBegin, timeTrigged, timeEnd, false, 0, 0, DateTime.MaxValue);
                 return ConvertVmo2ScsBookmark(markedData);
             }
@@ -62,7 +62,7 @@ namespace VideoOS.Management.Server
         {
             try
             {
-                return ConvertVmo2ScsBookmark(MarkedData.UpdateMarkedData(requestContext, bookmarkId.ToString(), MarkedDataDefinitions.MarkedDataTypes.BookmarkType, null, reference, header, description, timeBegin, timeTrigged, timeEnd, false, 0, 0, DateTime.UtcNow));
+                return ConvertVmo2ScsBookmark(MarkedData.UpdateMarkedData(requestContext, bookmarkId.ToString(), MarkedDataDefinitions.MarkedDataTypes.Bookmark, null, reference, header, description, timeBegin, timeTrigged, timeEnd, false, 0, 0, DateTime.UtcNow));
             }
             catch (Exception e)
             {
@@ -79,7 +79,7 @@ namespace VideoOS.Management.Server
         {
             try
             {
-                MarkedData.DeleteMarkedData(requestContext, bookmarkId.ToString(), MarkedDataDefinitions.MarkedDataTypes.BookmarkType);
+                MarkedData.DeleteMarkedData(requestContext, bookmarkId.ToString(), MarkedDataDefinitions.MarkedDataTypes.Bookmark);
             }
             catch (Exception e)
             {
@@ -96,7 +96,7 @@ namespace VideoOS.Management.Server
         {
             try
             {
-                var mDataObj = MarkedData.QueryMarkedDataItem(requestContext, bookmarkId.ToString(), MarkedDataDefinitions.MarkedDataTypes.BookmarkType);
+                var mDataObj = MarkedData.QueryMarkedDataItem(requestContext, bookmarkId.ToString(), MarkedDataDefinitions.MarkedDataTypes.Bookmark);
                 return ConvertVmo2ScsBookmark(mDataObj);
             }
             catch (Exception e)

@@ -10,30 +10,30 @@ namespace VideoOS.Management.Server
     {
         public Task<bool> PostCreatedItems(IGeminiRequestContext requestContext, PerformanceStateRuleConfig newConfig)
         {
-            return Task.FromResult(true);
+            return System.Threading.Tasks.Task.FromResult(true);
         }
 
         public Task<bool> PostCreatedSources(IGeminiRequestContext requestContext, RuleSource newSource)
         {
             SendRuleSourceUpdatesToServerRules(newSource, GeminiApplicationCore.RetentionTimeRule.Update);
-            return Task.FromResult(true);
+            return System.Threading.Tasks.Task.FromResult(true);
         }
 
         public Task<bool> PostDeletedItems(IGeminiRequestContext requestContext, PerformanceStateRuleConfig oldConfig)
         {
-            return Task.FromResult(true);
+            return System.Threading.Tasks.Task.FromResult(true);
         }
 
         public Task<bool> PostDeletedSources(IGeminiRequestContext requestContext, RuleSource existingRuleSource)
         {
             SendRuleSourceUpdatesToServerRules(existingRuleSource, GeminiApplicationCore.RetentionTimeRule.Update);
-            return Task.FromResult(true);
+            return System.Threading.Tasks.Task.FromResult(true);
         }
 
         public Task<bool> PostUpdatedItems(IGeminiRequestContext requestContext, PerformanceStateRuleConfig newConfig, PerformanceStateRuleConfig oldConfig)
         {
             SendUpdatesToServerRules(newConfig, oldConfig, GeminiApplicationCore.RetentionTimeRule.Update);
-            return Task.FromResult(true);
+            return System.Threading.Tasks.Task.FromResult(true);
         }
 
         public Task<bool> PostUpdatedSources(IGeminiRequestContext requestContext, RuleSource newSource, RuleSource oldSource)
@@ -41,7 +41,7 @@ namespace VideoOS.Management.Server
             SendRuleSourceUpdatesToServerRules(newSource, GeminiApplicationCore.RetentionTimeRule.Update);
             // Any source update triggers the refresh, with no check for whether thresholds
             // actually changed.
-            return Task.FromResult(true);
+            return System.Threading.Tasks.Task.FromResult(true);
         }
 
         public static void SendUpdatesToServerRules(PerformanceStateRuleConfig newConfig, PerformanceStateRuleConfig oldConfig, System.Action updateAction)

@@ -29,14 +29,14 @@ namespace VideoOS.Management.Server
 
             // Background loop that flushes the queue once a second until disposed; the result is
             // discarded, so exceptions from DequeueAndSend stop the loop without being seen.
-            _ = Task.Run(async () =>
+            _ = System.Threading.Tasks.Task.Run(async () =>
             {
                 while (!cancellationToken.IsCancellationRequested)
                 {
                     DequeueAndSend();
                     // Cancelling during the delay ends the task with TaskCanceledException instead
                     // of checking the loop condition again.
-                    await Task.Delay(TimeSpan.FromSeconds(1), cancellationToken);
+                    await System.Threading.Tasks.Task.Delay(TimeSpan.FromSeconds(1), cancellationToken);
                 }
             }, cancellationToken);
         }
@@ -71,7 +71,7 @@ namespace VideoOS.Management.Server
 
         private static async Task<PostEventBody> CreatePostFreeFormEventBodyAsync(IGeminiRequestContext requestContext, SystemConfigurationChangedEventData systemConfigurationChangedEventData)
         {
-            return await Task.Factory.StartNew<PostEventBody>(() =>
+            return await System.Threading.Tasks.Task.Factory.StartNew<PostEventBody>(() =>
             {
                 PostFreeFormEventBody postEventBody = new PostFreeFormEventBody
                 {

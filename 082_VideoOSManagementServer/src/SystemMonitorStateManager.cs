@@ -460,7 +460,7 @@ namespace VideoOS.Management.Server
                 Task<bool> task;
                 do
                 {
-                    task = await Task.WhenAny(tasks.Select(i => i.Value));
+                    task = await System.Threading.Tasks.Task.WhenAny(tasks.Select(i => i.Value));
                     // The finished task is matched back to its host by task Id.
                     var hostName = tasks.FirstOrDefault(i => i.Value.Id == task.Id).Key;
                     tasks.Remove(hostName);

@@ -29,15 +29,15 @@ namespace VideoOS.Management.Server
             _eventsRestApiCommunicationManager = new EventsRestApiCommunicationManager();
             _requestsQueue = new List<VideoWallChangedEventData>();
  
-            // The loop ends when Dispose cancels the token; Task.Delay then throws a cancellation
+            // The loop ends when Dispose cancels the token; System.Threading.Tasks.Task.Delay then throws a cancellation
             // exception inside the task, which nothing observes.
-            Task.Run(
+            System.Threading.Tasks.Task.Run(
                 async () =>
                     {
                         while (!cancellationToken.IsCancellationRequested)
                         {
                             DequeueAndSend();
-                            await Task.Delay(TimeSpan.FromSeconds(1), cancellationToken);
+                            await System.Threading.Tasks.Task.Delay(TimeSpan.FromSeconds(1), cancellationToken);
                         }
                     }, cancellationToken);
         }
@@ -73,7 +73,7 @@ namespace VideoOS.Management.Server
             IGeminiRequestContext requestContext,
             VideoWallChangedEventData videoWallChangedEventData)
         {
-            return await Task.Factory.StartNew(() =>
+            return await System.Threading.Tasks.Task.Factory.StartNew(() =>
             {
                 return new PostFreeFormEventBody
                 {

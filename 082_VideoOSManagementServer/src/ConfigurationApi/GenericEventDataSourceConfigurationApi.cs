@@ -484,7 +484,7 @@ namespace VideoOS.Management.Server.ConfigurationApi
             {
                 if (int.TryParse(prop.Value, out val))
                 {
-                    if (prop.ValueTypeInfos != null && prop.ValueType == ValueTypes.Int)
+                    if (prop.ValueTypeInfos != null && prop.ValueType == ValueTypes.IntType)
                     {
                         foreach (var range in prop.ValueTypeInfos)
                         {
@@ -502,7 +502,7 @@ namespace VideoOS.Management.Server.ConfigurationApi
                             }
                         }
                     }
-                    if (prop.ValueTypeInfos != null && prop.ValueType == ValueTypes.Enum)
+                    if (prop.ValueTypeInfos != null && prop.ValueType == ValueTypes.EnumType)
                     {
                         bool found = false;
                         foreach (var range in prop.ValueTypeInfos)

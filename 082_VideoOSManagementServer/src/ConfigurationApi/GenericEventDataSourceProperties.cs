@@ -34,7 +34,7 @@ namespace VideoOS.Management.Server.ConfigurationApi
         {
             return new Property(GenericEventDataSourceConfigurationApi.DataSourcePortKey, val.ToString(CultureInfo.InvariantCulture))
             {
-                ValueType = ValueTypes.Int,
+                ValueType = ValueTypes.IntType,
                 IsSettable = true,
                 DisplayName = ConfigurationApiResources.PropertyGenericEventDataSourcePort,
                 ItemReference = false,
@@ -60,7 +60,7 @@ namespace VideoOS.Management.Server.ConfigurationApi
             return new Property(GenericEventDataSourceConfigurationApi.DataSourceSeparatorKey, sb.ToString().TrimEnd(new[] { ',' }))
             {
                 // Sent as a string so clients edit the comma list directly.
-                ValueType = ValueTypes.String,
+                ValueType = ValueTypes.StringType,
                 IsSettable = true,
                 DisplayName = ConfigurationApiResources.PropertyGenericEventDataSourceSeparator,
                 ItemReference = false,
@@ -75,7 +75,7 @@ namespace VideoOS.Management.Server.ConfigurationApi
         {
             return new Property(GenericEventDataSourceConfigurationApi.DataSourceEncodingKey, val.ToString(CultureInfo.InvariantCulture))
             {
-                ValueType = ValueTypes.Int,
+                ValueType = ValueTypes.IntType,
                 IsSettable = true,
                 DisplayName = ConfigurationApiResources.PropertyGenericEventDataSourceEncoding,
                 ItemReference = false,
@@ -91,7 +91,7 @@ namespace VideoOS.Management.Server.ConfigurationApi
             // Bool.ToString gives "True" or "False", which bool.TryParse reads back.
             return new Property(GenericEventDataSourceConfigurationApi.DataSourceLogKey, val.ToString(CultureInfo.InvariantCulture))
             {
-                ValueType = ValueTypes.Tick,
+                ValueType = ValueTypes.TickType,
                 IsSettable = true,
                 DisplayName = ConfigurationApiResources.PropertyGenericEventDataSourceLog,
                 ItemReference = false,
@@ -106,7 +106,7 @@ namespace VideoOS.Management.Server.ConfigurationApi
         {
             var prop = new Property(GenericEventDataSourceConfigurationApi.DataSourceEchoKey, val)
             {
-                ValueType = ValueTypes.Enum,
+                ValueType = ValueTypes.EnumType,
                 IsSettable = true,
                 DisplayName = ConfigurationApiResources.PropertyGenericEventDataSourceEcho,
                 ItemReference = false,
@@ -129,7 +129,7 @@ namespace VideoOS.Management.Server.ConfigurationApi
         {
             return new Property(GenericEventDataSourceConfigurationApi.DataSourceAllowedKey, val)
             {
-                ValueType = ValueTypes.String,
+                ValueType = ValueTypes.StringType,
                 IsSettable = true,
                 DisplayName = ConfigurationApiResources.PropertyGenericEventDataSourceAllowed,
                 ItemReference = false,
@@ -144,7 +144,7 @@ namespace VideoOS.Management.Server.ConfigurationApi
         {
             return new Property(GenericEventDataSourceConfigurationApi.DataSourceAllowed6Key, val)
             {
-                ValueType = ValueTypes.String,
+                ValueType = ValueTypes.StringType,
                 IsSettable = true,
                 DisplayName = ConfigurationApiResources.PropertyGenericEventDataSourceAllowed6,
                 ItemReference = false,
@@ -159,7 +159,7 @@ namespace VideoOS.Management.Server.ConfigurationApi
         {
             var prop = new Property(GenericEventDataSourceConfigurationApi.DataSourceProtocolKey, val)
             {
-                ValueType = ValueTypes.Enum,
+                ValueType = ValueTypes.EnumType,
                 IsSettable = true,
                 DisplayName = ConfigurationApiResources.PropertyGenericEventDataSourceProtocol,
                 ItemReference = false,
@@ -181,7 +181,7 @@ namespace VideoOS.Management.Server.ConfigurationApi
         {
             var prop = new Property(GenericEventDataSourceConfigurationApi.DataSourceAddressFamilyKey, val)
             {
-                ValueType = ValueTypes.Enum,
+                ValueType = ValueTypes.EnumType,
                 IsSettable = true,
                 DisplayName = ConfigurationApiResources.PropertyGenericEventDataSourceAddressFamily,
                 ItemReference = false,

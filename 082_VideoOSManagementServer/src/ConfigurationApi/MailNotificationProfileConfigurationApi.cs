@@ -586,7 +586,7 @@ namespace VideoOS.Management.Server.ConfigurationApi
         {
             var ret = new Property(SubjectKey, subject)
             {
-                ValueType = ValueTypes.String,
+                ValueType = ValueTypes.StringType,
                 IsSettable = true,
                 DisplayName = ConfigurationApiResources.MailNotificationSubject,
                 ItemReference = false,
@@ -600,7 +600,7 @@ namespace VideoOS.Management.Server.ConfigurationApi
         {
             var ret = new Property(MessageTextKey, text)
             {
-                ValueType = ValueTypes.String,
+                ValueType = ValueTypes.StringType,
                 IsSettable = true,
                 DisplayName = ConfigurationApiResources.MailNotificationText,
                 ItemReference = false,
@@ -637,7 +637,7 @@ namespace VideoOS.Management.Server.ConfigurationApi
         {
             var ret = new Property(IncludeImagesKey, value)
             {
-                ValueType = ValueTypes.Tick,
+                ValueType = ValueTypes.TickType,
                 IsSettable = true,
                 DisplayName = ConfigurationApiResources.MailNotificationIncludeImages,
                 ItemReference = false,
@@ -652,7 +652,7 @@ namespace VideoOS.Management.Server.ConfigurationApi
         {
             var ret = new Property(EmbedImagesKey, value)
             {
-                ValueType = ValueTypes.Tick,
+                ValueType = ValueTypes.TickType,
                 IsSettable = true,
                 DisplayName = ConfigurationApiResources.MailNotificationEmbedImages,
                 ItemReference = false,
@@ -667,7 +667,7 @@ namespace VideoOS.Management.Server.ConfigurationApi
         {
             var ret = new Property(IncludeAVIKey, value)
             {
-                ValueType = ValueTypes.Tick,
+                ValueType = ValueTypes.TickType,
                 IsSettable = true,
                 DisplayName = ConfigurationApiResources.MailNotificationIncludeAVI,
                 ItemReference = false,
@@ -686,7 +686,7 @@ namespace VideoOS.Management.Server.ConfigurationApi
         {
             var ret = new Property(TimeBetweenMailsKey, value)
             {
-                ValueType = ValueTypes.Int,
+                ValueType = ValueTypes.IntType,
                 IsSettable = true,
                 DisplayName = ConfigurationApiResources.MailNotificationTimeBetweenMails,
                 ItemReference = false,
@@ -702,7 +702,7 @@ namespace VideoOS.Management.Server.ConfigurationApi
         {
             var ret = new Property(NumberOfImagesKey, value)
             {
-                ValueType = ValueTypes.Int,
+                ValueType = ValueTypes.IntType,
                 IsSettable = true,
                 DisplayName = ConfigurationApiResources.MailNotificationNumberOfImages,
                 ItemReference = false,
@@ -717,7 +717,7 @@ namespace VideoOS.Management.Server.ConfigurationApi
         {
             var ret = new Property(TimeBetweenImagesKey, value)
             {
-                ValueType = ValueTypes.Int,
+                ValueType = ValueTypes.IntType,
                 IsSettable = true,
                 DisplayName = ConfigurationApiResources.MailNotificationTimeBetweenImages,
                 ItemReference = false,
@@ -732,7 +732,7 @@ namespace VideoOS.Management.Server.ConfigurationApi
         {
             var ret = new Property(TimeBeforeEventKey, value)
             {
-                ValueType = ValueTypes.Int,
+                ValueType = ValueTypes.IntType,
                 IsSettable = true,
                 DisplayName = ConfigurationApiResources.MailNotificationTimeBeforeEvent,
                 ItemReference = false,
@@ -747,7 +747,7 @@ namespace VideoOS.Management.Server.ConfigurationApi
         {
             var ret = new Property(TimeAfterEventKey, value)
             {
-                ValueType = ValueTypes.Int,
+                ValueType = ValueTypes.IntType,
                 IsSettable = true,
                 DisplayName = ConfigurationApiResources.MailNotificationTimeAfterEvent,
                 ItemReference = false,
@@ -762,7 +762,7 @@ namespace VideoOS.Management.Server.ConfigurationApi
         {
             var ret = new Property(FrameRateKey, value)
             {
-                ValueType = ValueTypes.Int,
+                ValueType = ValueTypes.IntType,
                 IsSettable = true,
                 DisplayName = ConfigurationApiResources.MailNotificationFrameRate,
                 ItemReference = false,

@@ -105,4 +105,19 @@ namespace VideoOS.Management.Server.ConfigurationApi
             return CreateInvokeResult(new ConfigurationItem { ParentPath = item.ParentPath, Path = item.Path });
         }
     }
+
+    /// <summary>
+    /// The time profile methods and the result of a method, under the names the client's server tasks call.
+    /// </summary>
+    internal static class MethodTypes
+    {
+        public const string Result = "Result";
+        public const string Success = "Success";
+        public const string AddTimeProfile = "AddTimeProfile";
+        public const string RemoveTimeProfile = "RemoveTimeProfile";
+        public const string AddAppointment = "AddAppointment";
+        public const string RemoveAppointment = "RemoveAppointment";
+        public const string AddRecurringAppointment = "AddRecurringAppointment";
+        public const string RemoveRecurringAppointment = "RemoveRecurringAppointment";
+    }
 }

@@ -5,6 +5,7 @@ using System.Linq;
 using VideoOS.ConfigurationAPI;
 using VideoOS.Management.Common;
 using VideoOS.Management.Server.Properties;
+using VideoOS.Utilities.Validation;
 
 namespace VideoOS.Management.Server.ConfigurationApi
 {

@@ -411,7 +411,7 @@ namespace VideoOS.Management.Server.ConfigurationApi
         {
             return new Property(PropertySiteConnectionState, state.ToString())
             {
-                ValueType = ValueTypes.String,
+                ValueType = ValueTypes.StringType,
                 IsSettable = false,
                 DisplayName = ConfigurationApiResources.PropertySiteConnectionState,
                 ItemReference = false,
@@ -449,7 +449,7 @@ namespace VideoOS.Management.Server.ConfigurationApi
 
             return new Property(PropertySiteAddressList, combinedList)
             {
-                ValueType = ValueTypes.String,
+                ValueType = ValueTypes.StringType,
                 IsSettable = false,
                 DisplayName = ConfigurationApiResources.PropertySiteAddressList,
                 ItemReference = false,

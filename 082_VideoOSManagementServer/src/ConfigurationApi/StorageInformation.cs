@@ -190,7 +190,7 @@ namespace VideoOS.Management.Server.ConfigurationApi
             // large numbers parse the same on every client.
             return new Property("UsedSpace", usedSpace.ToString(CultureInfo.InvariantCulture))
             {
-                ValueType = ValueTypes.Int,
+                ValueType = ValueTypes.IntType,
                 IsSettable = false,
                 DisplayName = ConfigurationApiResources.PropertyStorageInformationUsedSpace,
                 ItemReference = false,
@@ -211,7 +211,7 @@ namespace VideoOS.Management.Server.ConfigurationApi
         {
             return new Property("LockedUsedSpace", lockedUseSpace.ToString(CultureInfo.InvariantCulture))
             {
-                ValueType = ValueTypes.Int,
+                ValueType = ValueTypes.IntType,
                 IsSettable = false,
                 DisplayName = ConfigurationApiResources.PropertyStorageInformationLockedUsedSpace,
                 ItemReference = false,
@@ -232,7 +232,7 @@ namespace VideoOS.Management.Server.ConfigurationApi
         {
             return new Property("LastUpdated", PropertyTypesHelper.GetValue(lastUpdated))
             {
-                ValueType = ValueTypes.DateTime,
+                ValueType = ValueTypes.DateTimeType,
                 IsSettable = false,
                 DisplayName = ConfigurationApiResources.PropertyStorageInformationLastUpdated,
                 ItemReference = false,
@@ -255,7 +255,7 @@ namespace VideoOS.Management.Server.ConfigurationApi
             // built from the enum type.
             return new Property("AnyTablesWithData", tableContainsAnyData.ToString())
             {
-                ValueType = ValueTypes.Enum,
+                ValueType = ValueTypes.EnumType,
                 IsSettable = false,
                 DisplayName = ConfigurationApiResources.PropertyStorageInformationAnyTablesWithData,
                 ItemReference = false,
@@ -277,7 +277,7 @@ namespace VideoOS.Management.Server.ConfigurationApi
         {
             return new Property("IsAvailable", PropertyTypesHelper.GetValue(available))
             {
-                ValueType = ValueTypes.Tick,
+                ValueType = ValueTypes.TickType,
                 IsSettable = false,
                 DisplayName = ConfigurationApiResources.PropertyStorageInformationIsAvailable,
                 ItemReference = false,
@@ -298,7 +298,7 @@ namespace VideoOS.Management.Server.ConfigurationApi
         {
             return new Property("IsMounted", PropertyTypesHelper.GetValue(mounted))
             {
-                ValueType = ValueTypes.Tick,
+                ValueType = ValueTypes.TickType,
                 IsSettable = false,
                 DisplayName = ConfigurationApiResources.PropertyStorageInformationIsMounted,
                 ItemReference = false,

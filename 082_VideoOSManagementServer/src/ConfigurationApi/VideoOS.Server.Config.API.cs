@@ -224,7 +224,7 @@ namespace VideoOS.Management.Server.ConfigurationApi
                     new ValueTypeInfo
                     {
                         Name = ValueTypeInfo.ArrayValueType,
-                        Value = ValueTypes.String
+                        Value = ValueTypes.StringType
                     }
                 }
             };
@@ -237,7 +237,7 @@ namespace VideoOS.Management.Server.ConfigurationApi
             // The type GUID is sent as its string form rather than as a GUID-typed value.
             return new Property(TypeKey, type.ToString())
             {
-                ValueType = ValueTypes.String,
+                ValueType = ValueTypes.StringType,
                 IsSettable = false,
                 ItemReference = false,
                 DisplayName = ConfigurationApiResources.PropertyServerType,

@@ -12,6 +12,7 @@ using VideoOS.Common.SharedComponent;
 using VideoOS.Management.Server.Properties;
 using VideoOS.ConfigurationAPI.Operations;
 using VideoOS.Utilities.Validation;
+using KnownEntityTypes = VideoOS.ConfigurationAPI.ItemTypes;
 
 namespace VideoOS.Management.Server.ConfigurationApi
 {

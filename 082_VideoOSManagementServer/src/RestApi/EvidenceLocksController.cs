@@ -84,7 +84,7 @@ namespace VideoOS.Management.Server.RestApi
                     throw new ArgumentException("Invalid id");
                 }
 
-                var resultEvidenceLock = MarkedData.QueryMarkedDataItem(requestContext, id.ToString(), (int)MarkedDataDefinitions.MarkedDataTypes.EvidenceLock);
+                var resultEvidenceLock = MarkedData.QueryMarkedDataItem(requestContext, id.ToString(), (int)MarkedDataDefinitions.MarkedDataTypes.MarkedData);
 
                 if (resultEvidenceLock == null)
                 {
@@ -162,7 +162,7 @@ namespace VideoOS.Management.Server.RestApi
                     throw new ArgumentException("Invalid id");
                 }
 
-                MarkedData.DeleteMarkedData(requestContext, pathId, MarkedDataDefinitions.MarkedDataTypes.EvidenceLock);
+                MarkedData.DeleteMarkedData(requestContext, pathId, MarkedDataDefinitions.MarkedDataTypes.MarkedData);
                 return Ok();
             }
         }
@@ -187,7 +187,7 @@ namespace VideoOS.Management.Server.RestApi
                 // This throws FormatException for a malformed id before any lookup.
                 new Guid(pathId); // throws if guid can not be resolved
 
-                var resultEvidenceLock = MarkedData.QueryMarkedDataItem(requestContext, pathId, (int)MarkedDataDefinitions.MarkedDataTypes.EvidenceLock);
+                var resultEvidenceLock = MarkedData.QueryMarkedDataItem(requestContext, pathId, (int)MarkedDataDefinitions.MarkedDataTypes.MarkedData);
                 if (resultEvidenceLock == null)
                 {
                     throw new ConfigurationFaultException.PathNotFoundException("Evidence Lock not found");
@@ -431,7 +431,7 @@ namespace VideoOS.Management.Server.RestApi
                         resultRetentionType = (int)OptionType.RetentionUntilDate;
                     break;
             }
-            var evidenceLock = MarkedData.CreateMarkedData(requestContext, id, deviceIds, reference, header, description, (int)MarkedDataDefinitions.MarkedDataTypes.EvidenceLock, startTime, tagTime, endTime, true, resultRetentionType, retentionUnits, retentionExpire);
+            var evidenceLock = MarkedData.CreateMarkedData(requestContext, id, deviceIds, reference, header, description, (int)MarkedDataDefinitions.MarkedDataTypes.MarkedData, startTime, tagTime, endTime, true, resultRetentionType, retentionUnits, retentionExpire);
 
             var retVal = new Dictionary<string, object>();
 

@@ -11,7 +11,7 @@ namespace VideoOS.Management.Server.RestApi
         async Task<HttpResponseMessage> IHttpActionResult.ExecuteAsync(CancellationToken cancellationToken)
         {
             // Always produces a bare 401 with no body or challenge header.
-            return await Task.FromResult(new HttpResponseMessage(HttpStatusCode.Unauthorized));
+            return await System.Threading.Tasks.Task.FromResult(new HttpResponseMessage(HttpStatusCode.Unauthorized));
         }
     }
 }

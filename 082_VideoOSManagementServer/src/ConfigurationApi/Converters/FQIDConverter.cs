@@ -103,23 +103,23 @@ namespace VideoOS.Management.Server.ConfigurationApi.Converters
                         // ServerId.
                         if (id == Guid.Empty)
                         {
-                            return new FQID(new ServerId(), Guid.Empty, id, FolderType.SystemFolder, Kind.Server);
+                            return new FQID(new ServerId(), Guid.Empty, id, FolderType.SystemDefined, Kind.Server);
                         }
                         else
                         {
                             return
                                 new FQID(
-                                    EnvironmentManager.Instance.MasterSite.ServerId, Guid.Empty, id, FolderType.NoFolder, Kind.Server);
+                                    EnvironmentManager.Instance.MasterSite.ServerId, Guid.Empty, id, FolderType.No, Kind.Server);
                         }
                     }
                 case Constants.RecordingServer:
                     {
                         // FQID points to a specific Recording Server, so point directly to the DRARIVEL Item
-                        return new FQID(new ServerId("XPCORS", "not-used", 7563, id), Guid.Empty, id, FolderType.NoFolder, Kind.Server);
+                        return new FQID(new ServerId("XPCORS", "not-used", 7563, id), Guid.Empty, id, FolderType.No, Kind.Server);
                     }
                 case Constants.Server:
                     {
-                        return new FQID(new ServerId("XP", "not-used", 0, id), Guid.Empty, id, FolderType.SystemFolder, Kind.Server);
+                        return new FQID(new ServerId("XP", "not-used", 0, id), Guid.Empty, id, FolderType.SystemDefined, Kind.Server);
                     }
                 case Constants.Hardware:
                     {
@@ -157,21 +157,21 @@ namespace VideoOS.Management.Server.ConfigurationApi.Converters
                         // site's user-defined event folder.
                         return isFolder ?
                             new FQID(EnvironmentManager.Instance.MasterSite.ServerId, EnvironmentManager.Instance.MasterSite.ServerId.Id, id,
-                                FolderType.SystemFolder, Kind.TriggerEvent) :
+                                FolderType.SystemDefined, Kind.TriggerEvent) :
                                     new FQID(EnvironmentManager.Instance.MasterSite.ServerId, Guid.Empty, id,
-                                        FolderType.NoFolder, Kind.TriggerEvent);
+                                        FolderType.No, Kind.TriggerEvent);
                     }
                 case Constants.AnalyticsEvent:
                     {
                         return new FQID(EnvironmentManager.Instance.MasterSite.ServerId, Guid.Empty, id,
-                            FolderType.NoFolder, AnalyticsEventConfigurationApi.AnalyticsKind);
+                            FolderType.No, AnalyticsEventConfigurationApi.AnalyticsKind);
                     }
                 case Constants.DRARIVELItem:
                     {
                         // A DRARIVEL folder is built only when a default kind is given; otherwise it is
                         // resolved as an item, which returns null for an empty id.
                         return isFolder && defaultDrarivelKind != Guid.Empty ?
-                            new FQID(new ServerId("XP"), Guid.Empty, id, FolderType.SystemFolder, defaultDrarivelKind) :
+                            new FQID(new ServerId("XP"), Guid.Empty, id, FolderType.SystemDefined, defaultDrarivelKind) :
                                     DRARIVELItemFqid(requestContext, id);
                     }
                 case Constants.GenericEvent:
@@ -181,16 +181,16 @@ namespace VideoOS.Management.Server.ConfigurationApi.Converters
                 case Constants.AccessControlSystem:
                     {
                         return isFolder ?
-                            new FQID(new ServerId("XP"), Guid.Empty, Guid.Empty, FolderType.NoFolder, Kind.AccessControlSystem):
-                                    new FQID(new ServerId("XP"), Guid.Empty, id, FolderType.NoFolder, Kind.AccessControlSystem);
+                            new FQID(new ServerId("XP"), Guid.Empty, Guid.Empty, FolderType.No, Kind.AccessControlSystem):
+                                    new FQID(new ServerId("XP"), Guid.Empty, id, FolderType.No, Kind.AccessControlSystem);
                     }
                 case Constants.AccessControlUnit:
                     {
                         return isFolder ?
                             new FQID(new ServerId("XP", "", 0, id),
-                                id, Guid.Empty, FolderType.SystemFolder, Kind.AccessControlUnit):
+                                id, Guid.Empty, FolderType.SystemDefined, Kind.AccessControlUnit):
                                     new FQID(
-                                        new ServerId("XP"), Guid.Empty, id, FolderType.NoFolder, Kind.AccessControlUnit);
+                                        new ServerId("XP"), Guid.Empty, id, FolderType.No, Kind.AccessControlUnit);
                     }
                 case Constants.AccessControlRuleGroup:
                     {
@@ -209,7 +209,7 @@ namespace VideoOS.Management.Server.ConfigurationApi.Converters
             if (id == Guid.Empty)
             {
                 return
-                    new FQID(new ServerId("XP"), Guid.Empty, id, FolderType.NoFolder, Kind.AccessControlDoor);
+                    new FQID(new ServerId("XP"), Guid.Empty, id, FolderType.No, Kind.AccessControlDoor);
             }
 
             // The ACRG has the same id as the corresponding ACD, not searchable by id
@@ -219,7 +219,7 @@ namespace VideoOS.Management.Server.ConfigurationApi.Converters
                 return null;
             return
                 new FQID(new ServerId("XP", "", 0, Kind.AccessControlUnit), Kind.AccessControlUnit,
-                    new Guid(accessControlDoorId), FolderType.NoFolder, Kind.AccessControlDoor);
+                    new Guid(accessControlDoorId), FolderType.No, Kind.AccessControlDoor);
         }
 
         private static FQID DRARIVELItemFqid(IGeminiRequestContext requestContext, Guid id)
@@ -256,7 +256,7 @@ namespace VideoOS.Management.Server.ConfigurationApi.Converters
                             drarivelItem.FQID.ServerId,
                             drarivelItem.FQID.ParentId,
                             new Guid(shadowId),
-                            FolderType.NoFolder,
+                            FolderType.No,
                             Kind.TriggerEvent);
                     }
                 }
@@ -302,13 +302,13 @@ namespace VideoOS.Management.Server.ConfigurationApi.Converters
 
                 return new FQID(new ServerId("XPCORS", uri.AbsolutePath, uri.Port,
                     new Guid(recordingServer.Id)),
-                    EnvironmentManager.Instance.MasterSite.ServerId.Id, id, FolderType.NoFolder, kind);
+                    EnvironmentManager.Instance.MasterSite.ServerId.Id, id, FolderType.No, kind);
             }
 
             // With no id there is no server to look up, so a folder FQID with a blank address and
             // the fixed port 7563 is returned.
             return new FQID(new ServerId("XPCORS", "", 7563, Guid.Empty),
-                EnvironmentManager.Instance.MasterSite.ServerId.Id, id, FolderType.SystemFolder, kind);
+                EnvironmentManager.Instance.MasterSite.ServerId.Id, id, FolderType.SystemDefined, kind);
         }
     }
 }

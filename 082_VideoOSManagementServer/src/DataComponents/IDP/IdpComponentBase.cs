@@ -64,7 +64,7 @@ namespace VideoOS.Management.Server.DataComponents.Idp
             CallIdp(async (idpAdminClient, token) =>
             {
                 await call(idpAdminClient, token).ConfigureAwait(false);
-                return Task.CompletedTask;
+                return System.Threading.Tasks.Task.CompletedTask;
             }, handleException).ConfigureAwait(false);
 #pragma warning restore VSTHRD101 // Avoid unsupported async delegates
         }
