@@ -2287,7 +2287,7 @@ namespace VideoOS.RemoteClient.Application
 		{
 			if (_restartManager.PreventsLogout)
 			{
-				WpfMessageBox.Show(null, resources.Strings.LogoutPreventedMessage, resources.Strings.LogoutPreventedMessageCaption, WpfMessageBoxButton.OK, WpfMessageBoxImage.Exclamation);
+				WpfMessageBox.Show(null, resources.Strings.LogoutPreventedMessage, resources.Strings.LogoutPreventedMessageCaption, WpfMessageBoxButton.OK, WpfMessageBoxImage.Warning);
 				return false;
 			}
 

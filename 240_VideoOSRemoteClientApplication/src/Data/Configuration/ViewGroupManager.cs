@@ -815,7 +815,7 @@ namespace VideoOS.RemoteClient.Application.Data.Configuration
                 {
                     string message = String.Format(CultureInfo.CurrentCulture, Resources.ViewGroupCopyTooManyLevelsErrorMessageBoxText, MaxLevels);
                     WpfMessageBox.Show(System.Windows.Application.Current.MainWindow, message, Resources.ViewGroupCopyErrorMessageBoxTitle, WpfMessageBoxButton.OK,
-                        WpfMessageBoxImage.Exclamation);
+                        WpfMessageBoxImage.Warning);
                     return;
                 }
                 Group grp = CreateGroupWithNewIds(groupData);
@@ -841,7 +841,7 @@ namespace VideoOS.RemoteClient.Application.Data.Configuration
                 {
                     string message = String.Format(CultureInfo.CurrentCulture, Resources.ViewGroupCopyTooManyLevelsErrorMessageBoxText, MaxLevels);
                     WpfMessageBox.Show(System.Windows.Application.Current.MainWindow, message, Resources.ViewGroupCopyErrorMessageBoxTitle, WpfMessageBoxButton.OK,
-                        WpfMessageBoxImage.Exclamation);
+                        WpfMessageBoxImage.Warning);
                     return;
                 }
                 if (!IsUniqueGroupName(grp, grp.DisplayName, items))

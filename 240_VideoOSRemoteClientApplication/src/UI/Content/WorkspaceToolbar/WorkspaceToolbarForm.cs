@@ -129,7 +129,7 @@ namespace VideoOS.RemoteClient.Application.UI.Content.WorkspaceToolbar
                 {
                     // Tweens Top from -35 (hidden above the parent) to 0 (fully shown); the
                     // dispatcher is the one of the thread reading this property first.
-                    _popInAndOutTween = new BidirectionalTween(System.Windows.Threading.Dispatcher.CurrentDispatcher, -WorkspaceToolBar.PreferredSize.Height, 0, _tweenSpan, _tweenFps, VideoOS.UI.Common.WPF.Tween.TweenType.PowerOut);
+                    _popInAndOutTween = new BidirectionalTween(System.Windows.Threading.Dispatcher.CurrentDispatcher, -WorkspaceToolBar.PreferredSize.Height, 0, _tweenSpan, _tweenFps, VideoOS.UI.Common.WPF.Tween.TweenType.EaseOutQuad);
                     _popInAndOutTween.TweenUpdated += _popInAndOutTween_TweenUpdateEvent;
                     _popInAndOutTween.TweenCompleted += _popInAndOutTween_TweenCompleted;
                 }
