@@ -80,7 +80,10 @@ namespace VideoOS.Common.Integration
         [EnumMember] AnalyticsEvents = 23,
         [EnumMember] SystemDashboardExtension = 24,
         [EnumMember] DRARIVELEvent = 25,
-        [EnumMember] DRARIVELExternalEvent = 26
+        [EnumMember] DRARIVELExternalEvent = 26,
+        // The generator type that the admin client's device output action (080) tests events for; this
+        // build's own value (nothing here generates it).
+        [EnumMember] MetaData = 27
     }
 
     /// <summary>

@@ -56,6 +56,20 @@ namespace VideoOS.Common.Integration
         Location = 11,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         RuleName = 12,
+        // The entries whose values the admin client's log filter lists (080) show in their own way;
+        // this build's own values (no filter of this version asks for them).
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        LogEntryId = 13,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        EventTypeGroup = 14,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        DeviceType = 15,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        License = 16,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Server = 17,
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        CollectionArea = 18,
     }
 
     /// <summary>

@@ -13,5 +13,13 @@ namespace VideoOS.Management.Common
 
         [EnumMember]
         UserDefined = 2,
+
+        // Role types that the admin client's roles screen and reports (080) test roles for; this
+        // build's own values (no role of this version has them).
+        [EnumMember]
+        Basic = 3,
+
+        [EnumMember]
+        CROSS_PRODUCT = 4,
     }
 }
