@@ -7,7 +7,7 @@ using VideoOS.Event.Server.AccessControl;
 using VideoOS.Event.Server.AccessControl.EventRuleActions;
 using VideoOS.Event.Server.UserValidation.Data;
 using VideoOS.EventServer.AccessControl.EventServerPluginIntegration;
-using VideoOS.EventServer.RuleItems;
+using VideoOS.EventServer.Events.Domain.RuleItems;
 using VideoOS.EventServer.XPCORuleSystem;
 using VideoOS.Platform;
 using VideoOS.Platform.AccessControl.Internal;

@@ -92,7 +92,7 @@ namespace VideoOS.EventServer.AccessControl.EventServerPluginIntegration
             categories.AddRange(CategoryHandler.GetBuiltInCategories());
 
             // Now add any plugin defined categories
-            foreach (VideoOS.Event.Server.AccessControl.AccessControlPlugin plugin in VideoOS.Event.Server.AccessControl.AccessControlManager.Instance.GetAccessControlPlugins())
+            foreach (var plugin in AccessControlManager.Instance.GetAccessControlPlugins())
             {
                 categories.AddRange(CategoryHandler.GetAccessControlPluginCategories(plugin.Id));
             }

@@ -83,7 +83,7 @@ namespace VideoOS.EventServer.AccessControl.EventServerPluginIntegration
                             string key;
                             if (detail.Key == StateKey)
                                 key = LocalizationHelper.GetLocalizedString("StatusDetail_StateHeader", cultureInfo, VideoOS.Event.Server.Resources.Strings.EventServerResources.StatusDetail_StateHeader);
-                            else if (detail.Key == TypeCategories.ACBuiltInStateProperties.ServerStatusConnectionMessage)
+                            else if (detail.Key == VideoOS.Platform.AccessControl.TypeCategories.ACBuiltInStateProperties.ServerStatusConnectionMessage)
                                 key = LocalizationHelper.GetLocalizedString("StatusDetail_ConnectionStatusHeader", cultureInfo, VideoOS.Event.Server.Resources.Strings.EventServerResources.StatusDetail_ConnectionStatusHeader);
                             else
                                 key = detail.Key;
