@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.ServiceModel;
 using VideoOS.Event.Server.UserValidation;
+using VmoAdminUserValidation = VideoOS.EventServer.Common.Domain.UserValidation.VmoAdminUserValidation;
 using EventNotification = VideoOS.EventServer.WebService.EventNotification;
 
 namespace VideoOS.Event.Server.WebService

@@ -92,7 +92,7 @@ namespace VideoOS.EventServer.Utils.AuditLog
         {
             // From several identities, one user is chosen for the entry and then logged through
             // the single-user overload.
-            IUser user = UserIdUtilities.FindVMSUserId(userIds);
+            IUser user = VideoOS.EventServer.Common.Domain.UserValidation.UserIdUtilities.FindVMSUserId(userIds);
             Log(logger, logEntryId, resourceName, resourceLocation, resourceType, auditType,
                 user, accessGranted, description, descriptionArgs);
         }

@@ -10,6 +10,7 @@ using VideoOS.Event.Server.Event;
 using VideoOS.EventServer.Common.Cache;
 using VideoOS.EventServer.Common.Domain.Items;
 using VideoOS.Event.Server.UserValidation;
+using VmoAdminUserValidation = VideoOS.EventServer.Common.Domain.UserValidation.VmoAdminUserValidation;
 using VideoOS.Event.Server.Utils;
 using Integration::VideoOS.Event.Server.Utils;
 using VideoOS.Event.Server.WebService;
