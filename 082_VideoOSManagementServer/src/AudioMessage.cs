@@ -88,7 +88,7 @@ namespace VideoOS.Management.Server
         {
             // Every read path checks GENERIC_READ application permission before the database
             // component is created.
-            requestContext.GetSecurityManagerService().CheckApplicationPermission(requestContext, Common.ApplicationPermission.GENERIC_READ);
+            requestContext.GetSecurityManagerService().CheckApplicationPermission(requestContext, Common.GenericSecurityAction.Read);
 
             string[] ids;
             using (var component = requestContext.CreateAudioMessageComponent())
@@ -106,7 +106,7 @@ namespace VideoOS.Management.Server
         /// <returns>All audio.</returns>
         internal static AudioMessage[] QueryAudioMessages(IGeminiRequestContext requestContext)
         {
-            requestContext.GetSecurityManagerService().CheckApplicationPermission(requestContext, Common.ApplicationPermission.GENERIC_READ);
+            requestContext.GetSecurityManagerService().CheckApplicationPermission(requestContext, Common.GenericSecurityAction.Read);
 
             AudioMessage[] audioMessages;
             using (var component = requestContext.CreateAudioMessageComponent())
@@ -125,7 +125,7 @@ namespace VideoOS.Management.Server
         /// <returns>The queried audio message.</returns>
         internal static AudioMessage QueryAudioMessageById(IGeminiRequestContext requestContext, string id)
         {
-            requestContext.GetSecurityManagerService().CheckApplicationPermission(requestContext, Common.ApplicationPermission.GENERIC_READ);
+            requestContext.GetSecurityManagerService().CheckApplicationPermission(requestContext, Common.GenericSecurityAction.Read);
 
             AudioMessage audioMessage;
             using (var component = requestContext.CreateAudioMessageComponent())
@@ -144,7 +144,7 @@ namespace VideoOS.Management.Server
         /// <returns>Audio messages.</returns>
         internal static AudioMessage[] QueryAudioMessagesByIds(IGeminiRequestContext requestContext, string[] ids)
         {
-            requestContext.GetSecurityManagerService().CheckApplicationPermission(requestContext, Common.ApplicationPermission.GENERIC_READ);
+            requestContext.GetSecurityManagerService().CheckApplicationPermission(requestContext, Common.GenericSecurityAction.Read);
 
             AudioMessage[] audioMessages;
             using (var component = requestContext.CreateAudioMessageComponent())
@@ -169,7 +169,7 @@ namespace VideoOS.Management.Server
         {
             // Checks run before any write: permission, id normalization, name, description, then
             // content. Description is passed by ref so the normalized value is the one stored.
-            requestContext.GetSecurityManagerService().CheckApplicationPermission(requestContext, Common.ApplicationPermission.GENERIC_WRITE);
+            requestContext.GetSecurityManagerService().CheckApplicationPermission(requestContext, Common.GenericSecurityAction.Edit);
             // The id is replaced with the value GetGuid returns, and that value is used for the
             // content check, the insert and the read-back.
             id = GeminiResourceComponent.GetGuid(id);
@@ -240,7 +240,7 @@ namespace VideoOS.Management.Server
         /// <param name="description">The description of the audio message to update.</param>
         internal static void UpdateAudioMessageValidation(IGeminiRequestContext requestContext, string id, string name, string description)
         {
-            requestContext.GetSecurityManagerService().CheckApplicationPermission(requestContext, Common.ApplicationPermission.GENERIC_WRITE);
+            requestContext.GetSecurityManagerService().CheckApplicationPermission(requestContext, Common.GenericSecurityAction.Edit);
 
             Validation.CheckObjectId(id, "id", false);
             Validation.CheckName(name, "name");
@@ -255,7 +255,7 @@ namespace VideoOS.Management.Server
         /// <param name="id">The unique identifier of the audio message to delete.</param>
         internal static void DeleteAudioMessage(IGeminiRequestContext requestContext, string id)
         {
-            requestContext.GetSecurityManagerService().CheckApplicationPermission(requestContext, Common.ApplicationPermission.GENERIC_WRITE);
+            requestContext.GetSecurityManagerService().CheckApplicationPermission(requestContext, Common.GenericSecurityAction.Edit);
 
             // The token tags this delete in the database so LogSession can attach the user and
             // remote address to it afterwards.
@@ -314,7 +314,7 @@ namespace VideoOS.Management.Server
         /// <param name="content">New byte content.</param>
         internal static void SetMessageContentValidation(IGeminiRequestContext requestContext, string id, string originalFileName, string contentBase64, out byte[] content)
         {
-            requestContext.GetSecurityManagerService().CheckApplicationPermission(requestContext, Common.ApplicationPermission.GENERIC_WRITE);
+            requestContext.GetSecurityManagerService().CheckApplicationPermission(requestContext, Common.GenericSecurityAction.Edit);
             Validation.CheckObjectId(id, "id", false);
             Validation.CheckName(originalFileName, "originalFileName");
 
@@ -410,7 +410,7 @@ namespace VideoOS.Management.Server
         {
             // Here the id is checked before permission, the reverse of the other methods.
             Validation.CheckObjectId(id, "id", false);
-            requestContext.GetSecurityManagerService().CheckApplicationPermission(requestContext, Common.ApplicationPermission.GENERIC_READ);
+            requestContext.GetSecurityManagerService().CheckApplicationPermission(requestContext, Common.GenericSecurityAction.Read);
 
             using (var component = requestContext.CreateAudioMessageComponent())
             {

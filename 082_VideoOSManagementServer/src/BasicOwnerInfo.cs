@@ -60,7 +60,7 @@ namespace VideoOS.Management.Server
         internal static BasicOwnerInfo CreateBasicOwnerInfo(IGeminiRequestContext requestContext, string id, string name, string property, string order)
         {
             // Check user's permissions
-            requestContext.GetSecurityManagerService().CheckApplicationPermission(requestContext, Common.ApplicationPermission.GENERIC_WRITE);
+            requestContext.GetSecurityManagerService().CheckApplicationPermission(requestContext, Common.GenericSecurityAction.Edit);
 
             // The created row is read back so the audit entry records the values as stored.
             BasicOwnerInfo support;
@@ -90,7 +90,7 @@ namespace VideoOS.Management.Server
         internal static BasicOwnerInfo UpdateBasicOwnerInfo(IGeminiRequestContext requestContext, string id, string name, string property, string order)
         {
             // Check user's permissions
-            requestContext.GetSecurityManagerService().CheckApplicationPermission(requestContext, Common.ApplicationPermission.GENERIC_WRITE);
+            requestContext.GetSecurityManagerService().CheckApplicationPermission(requestContext, Common.GenericSecurityAction.Edit);
 
             // The token tags the database change so LogSession can attach the user and remote
             // address to it afterwards.
@@ -118,7 +118,7 @@ namespace VideoOS.Management.Server
         internal static void DeleteBasicOwnerInfo(IGeminiRequestContext requestContext, string id)
         {
             // Check user's permissions
-            requestContext.GetSecurityManagerService().CheckApplicationPermission(requestContext, Common.ApplicationPermission.GENERIC_WRITE);
+            requestContext.GetSecurityManagerService().CheckApplicationPermission(requestContext, Common.GenericSecurityAction.Edit);
 
             // Same session-token pattern as update: delete first, then log the session against the
             // token.

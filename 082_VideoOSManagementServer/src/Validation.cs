@@ -181,5 +181,55 @@ namespace VideoOS.Management.Server
             if (string.IsNullOrEmpty(value) || !Regex.IsMatch(value, "^(\\d+\\.){3}(\\d+)$"))
                 throw new ArgumentException(InvalidValue, parameterName);
         }
+    
+        /// <summary>
+        /// Recordings are kept at least a minute.
+        /// </summary>
+        public static void CheckRetainMinutes(int retainMinutes, string parameterName)
+        {
+            if (retainMinutes <= 0)
+                throw new ArgumentOutOfRangeException(parameterName);
+        }
+
+        /// <summary>
+        /// A storage holds at least a megabyte.
+        /// </summary>
+        public static void CheckMaxSize(long maxSize, string parameterName)
+        {
+            if (maxSize <= 0)
+                throw new ArgumentOutOfRangeException(parameterName);
+        }
+
+        public static void ValidateInt32(int? value, string parameterName, int minimum, int maximum, bool allowNull)
+        {
+            ValidateDouble(value, parameterName, minimum, maximum, allowNull);
+        }
+
+        /// <summary>
+        /// A network port is 1 to 65535.
+        /// </summary>
+        public static void CheckNetworkPort(int? port, string parameterName, bool allowNull)
+        {
+            ValidateInt32(port, parameterName, 1, ushort.MaxValue, allowNull);
+        }
+
+        /// <summary>
+        /// A path must be given and hold only characters that paths may hold.
+        /// </summary>
+        public static void CheckPath(string path, string parameterName)
+        {
+            CheckName(path, parameterName);
+            if (path.IndexOfAny(System.IO.Path.GetInvalidPathChars()) >= 0)
+                throw new ArgumentException(InvalidValue, parameterName);
+        }
+
+        /// <summary>
+        /// A user name (or its password) must be given unless the default credentials are used.
+        /// </summary>
+        public static void CheckUserName(string userName, string parameterName, bool useDefaultCredentials)
+        {
+            if (!useDefaultCredentials)
+                CheckObjectReference(userName, parameterName);
+        }
     }
 }

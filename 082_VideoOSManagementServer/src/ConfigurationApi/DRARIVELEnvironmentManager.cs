@@ -22,7 +22,7 @@ namespace VideoOS.Management.Server.ConfigurationApi
         {
             // The constructor only logs; the caller must call Initialize before the instance is
             // used.
-            Trace.GeminiTrace.Info(Trace.TraceType.General, "DRARIVEL Environment Initialized");
+            GeminiTrace.Info(TraceType.General, "DRARIVEL Environment Initialized");
         }
 
         #region Abstract functions properties
@@ -76,9 +76,9 @@ namespace VideoOS.Management.Server.ConfigurationApi
             // the log.
             string mesg = string.Format(CultureInfo.InvariantCulture, "{0} ({1})", where, nameOfClass);
             if (error)
-                Trace.GeminiTrace.Error(Trace.TraceType.General, string.Format(CultureInfo.InvariantCulture, "{0} : {1}", mesg, text));
+                GeminiTrace.Error(TraceType.General, string.Format(CultureInfo.InvariantCulture, "{0} : {1}", mesg, text));
             else
-                Trace.GeminiTrace.Info(Trace.TraceType.General, string.Format(CultureInfo.InvariantCulture, "{0} : {1}", mesg, text));
+                GeminiTrace.Info(TraceType.General, string.Format(CultureInfo.InvariantCulture, "{0} : {1}", mesg, text));
         }
 
         /// <summary>
@@ -114,9 +114,9 @@ namespace VideoOS.Management.Server.ConfigurationApi
             // Only the message is logged, not the stack trace or inner exception; a null exception
             // is logged as N/A.
             if (exception != null)
-                Trace.GeminiTrace.Error(Trace.TraceType.General, string.Format(CultureInfo.InvariantCulture, "{0} Exception:{1}", where, exception.Message));
+                GeminiTrace.Error(TraceType.General, string.Format(CultureInfo.InvariantCulture, "{0} Exception:{1}", where, exception.Message));
             else
-                Trace.GeminiTrace.Error(Trace.TraceType.General, string.Format(CultureInfo.InvariantCulture, "{0} Exception (N/A)", where));
+                GeminiTrace.Error(TraceType.General, string.Format(CultureInfo.InvariantCulture, "{0} Exception (N/A)", where));
         }
 
         /// <summary>
@@ -128,9 +128,9 @@ namespace VideoOS.Management.Server.ConfigurationApi
         public override void ExceptionHandler(string nameOfClass, string where, Exception exception)
         {
             if (exception != null)
-                Trace.GeminiTrace.Error(Trace.TraceType.General, string.Format(CultureInfo.InvariantCulture, "{0}:{1} Exception:{2}", nameOfClass, where, exception.Message));
+                GeminiTrace.Error(TraceType.General, string.Format(CultureInfo.InvariantCulture, "{0}:{1} Exception:{2}", nameOfClass, where, exception.Message));
             else
-                Trace.GeminiTrace.Error(Trace.TraceType.General, string.Format(CultureInfo.InvariantCulture, "{0}:{1} Exception (N/A)", nameOfClass, where));
+                GeminiTrace.Error(TraceType.General, string.Format(CultureInfo.InvariantCulture, "{0}:{1} Exception (N/A)", nameOfClass, where));
         }
         /// <summary>
         /// Post a message to a FQID (the message will not wait for the replys)

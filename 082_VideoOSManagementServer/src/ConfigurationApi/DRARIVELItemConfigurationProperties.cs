@@ -62,6 +62,21 @@ namespace VideoOS.Management.Server.ConfigurationApi
         /// </summary>
         internal static string DRARIVELItemDataVersionSumKey = "DRARIVELItemDataVersionSum";
 
+        /// <summary>
+        /// The item types of the DRARIVEL items (257's ItemTypes; an option's item type as its path names it) and
+        /// the keys of the general item properties (as the platform's Item keeps "Enabled" and "Disabled").
+        /// </summary>
+        internal const string DRARIVELKind = VideoOS.ConfigurationAPI.ItemTypes.DRARIVELKind;
+        internal const string DRARIVELKindFolder = VideoOS.ConfigurationAPI.ItemTypes.DRARIVELKindFolder;
+        internal const string DRARIVELItem = VideoOS.ConfigurationAPI.ItemTypes.DRARIVELItem;
+        internal const string DRARIVELItemFolder = VideoOS.ConfigurationAPI.ItemTypes.DRARIVELItemFolder;
+        internal const string DRARIVELOption = "DRARIVELOption";
+        internal const string Id = "Id";
+        internal const string Name = "Name";
+        internal const string Enabled = "Enabled";
+        internal const string Disabled = "Disabled";
+        internal const string LastModified = "LastModified";
+
 
         /// <summary>
         /// Creates kind constant property

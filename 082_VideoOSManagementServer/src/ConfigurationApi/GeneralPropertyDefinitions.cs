@@ -10,6 +10,19 @@ namespace VideoOS.Management.Server.ConfigurationApi
 {
     internal static class GeneralPropertyDefinitions
     {
+        /// <summary>
+        /// The keys of the general properties (as GetNameProperty and GetDescriptionProperty write them).
+        /// </summary>
+        internal static class PropertyNames
+        {
+            public const string Name = "Name";
+            public const string Description = "Description";
+            public const string Path = "Path";
+        }
+
+        public const string NamePropertyKey = PropertyNames.Name;
+        public const string DescriptionPropertyKey = PropertyNames.Description;
+
         public static VideoOS.ConfigurationAPI.Property GetIdPropertyGuid(string id)
         {
             // Throws when the string is not a well-formed GUID.

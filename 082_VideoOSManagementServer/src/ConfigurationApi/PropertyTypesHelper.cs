@@ -62,4 +62,13 @@ namespace VideoOS.Management.Server.ConfigurationApi
             return GetMinMaxRange(GetValue(minimum), GetValue(maximum));
         }
     }
+
+    /// <summary>
+    /// The names of an integer range's value type infos.
+    /// </summary>
+    internal static class ConfigurationIntValueTypeInfos
+    {
+        public const string MinValue = "MinValue";
+        public const string MaxValue = "MaxValue";
+    }
 }

@@ -11,6 +11,7 @@ using VideoOS.Management.Server.Properties;
 using VideoOS.Utilities.Extensions;
 using VideoOS.Utilities.Network;
 using VideoOS.Utilities.Validation;
+using ConfigurationApiItemType = VideoOS.ConfigurationAPI.ItemTypes;
 
 namespace VideoOS.Management.Server.ConfigurationApi
 {
