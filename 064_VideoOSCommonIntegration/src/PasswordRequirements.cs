@@ -155,6 +155,26 @@ namespace VideoOS.Common.Integration
             NeedsLowercaseLetters = needsLowercaseLetters;
             NeedsDigits = needsDigits;
         }
+
+        /// <summary>
+        /// Evaluates a new password: the digit, lowercase and uppercase letter that are needed, then one
+        /// character of each set of required characters (an empty set accepts any), then the forbidden
+        /// characters. The first requirement that the password fails is returned.
+        /// </summary>
+        public PasswordValidationResult ValidatePassword(string password)
+        {
+            if (NeedsDigits && !password.Any(c => c >= '0' && c <= '9'))
+                return PasswordValidationResult.NeedsDigits;
+            if (NeedsLowercaseLetters && !password.Any(c => c >= 'a' && c <= 'z'))
+                return PasswordValidationResult.NeedsLowercase;
+            if (NeedsUppercaseLetters && !password.Any(c => c >= 'A' && c <= 'Z'))
+                return PasswordValidationResult.NeedsUppercase;
+            if (SetsOfRequiredCharacters != null && SetsOfRequiredCharacters.Any(set => set.CharactersList.Count > 0 && !password.Any(set.CharactersList.Contains)))
+                return PasswordValidationResult.MissingRequiredCharacter;
+            if (ForbiddenCharacters != null && password.Any(ForbiddenCharacters.CharactersList.Contains))
+                return PasswordValidationResult.UsesForbiddenCharacter;
+            return PasswordValidationResult.Success;
+        }
     }
 
     /// <summary>

@@ -189,7 +189,12 @@ namespace VideoOS.Management.Common
         /// <summary>
         /// Incidents, which bookmark searches of servers from version 7.0 on can ask for
         /// </summary>
-        Incident = 9
+        Incident = 9,
+        /// <summary>
+        /// No device type: a lookup that does not filter by type, or a device that is not found.
+        /// Values the management server (082) uses.
+        /// </summary>
+        None = -2
     }
     /// <summary>
     /// These are the old DeviceTypes, used only when performing missing restore on 5.x MCone

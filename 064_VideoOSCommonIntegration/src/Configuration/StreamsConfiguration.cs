@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using System.Xml;
 using VideoOS.Common.Integration.Definition;
 
@@ -76,6 +77,51 @@ namespace VideoOS.Common.Integration.Configuration
         }
 
         /// <summary>
+        /// Removes the stream from this configuration.
+        /// </summary>
+        public bool Remove(StreamInfo streamInfo)
+        {
+            if (!_streams.Remove(streamInfo))
+                return false;
+            streamInfo.Element.ParentNode?.RemoveChild(streamInfo.Element);
+            return true;
+        }
+
+        /// <summary>
+        /// Checks the streams against the device's definition (its streams and the stream combinations it
+        /// supports) and the device's tracks; each rule that fails sets its flag of the result.
+        /// </summary>
+        public StreamValidationResult ValidateConfiguration(DeviceDefinition deviceDefinition, IEnumerable<TrackConfiguration> tracks)
+        {
+            var trackList = tracks.ToList();
+            var definitions = _streams.Select(s => deviceDefinition.Streams.FindByReferenceId(s.StreamReferenceId)).ToList();
+            var recorded = _streams.Where(s => s.TrackDefinition.HasValue).ToList();
+            var result = new StreamValidationResult
+            {
+                SameStreamsError = _streams.GroupBy(s => s.StreamReferenceId).Any(g => g.Count() > 1),
+                SameStreamNamesError = _streams.Where(s => !string.IsNullOrWhiteSpace(s.Name)).GroupBy(s => s.Name, StringComparer.Ordinal).Any(g => g.Count() > 1),
+                EmptyStreamNameError = _streams.Exists(s => string.IsNullOrWhiteSpace(s.Name)),
+                EmptySelectionError = _streams.Exists(s => !s.LiveFeed && !s.TrackDefinition.HasValue),
+                InvalidSelectionError = _streams.Exists(s => !s.LiveFeed && s.LiveRunAlways),
+                UnknownStreamError = definitions.Contains(null),
+                OnlyOneStreamAllowedError = _streams.Count > 1 && !deviceDefinition.IsMultipleStreamsSupported(),
+                OnlyOneDefaultLiveStreamError = _streams.Count(s => s.LiveDefault) > 1,
+                MustHaveOneDefaultLiveStreamError = _streams.Count > 0 && !_streams.Exists(s => s.LiveDefault),
+                OnlyOnePrimaryTrackStreamError = recorded.Count(s => s.TrackDefinition == WellKnownDeviceTrackDefinition.Primary) > 1,
+                MustHaveOnePrimaryTrackStreamError = _streams.Count > 0 && !recorded.Exists(s => s.TrackDefinition == WellKnownDeviceTrackDefinition.Primary),
+                TwoOrMoreStreamsWithSameTrackStreamError = recorded.GroupBy(s => s.TrackDefinition).Any(g => g.Count() > 1),
+                UnknownTrackStreamError = recorded.Exists(s => !trackList.Exists(t => t.TrackDefinitionId == s.TrackDefinition)),
+                OnlyOneDefaultPlaybackStreamError = trackList.Count(t => t.DefaultPlayback) > 1,
+                MustHaveOneDefaultPlaybackStreamError = trackList.Count > 0 && !trackList.Exists(t => t.DefaultPlayback),
+            };
+            // A combination supports the streams when it allows as many streams of each stream type.
+            var combinations = deviceDefinition.StreamCombinations;
+            result.StreamCombinationError = !result.UnknownStreamError && combinations.Supported &&
+                !combinations.Any(c => c.Base.allowedconcurrent != null && definitions.GroupBy(d => d.StreamType).All(g => g.Count() <= c.FindStreamMaxCount(g.Key)));
+            return result;
+        }
+
+        /// <summary>
         /// The stream of a reference id, if the configuration holds it.
         /// </summary>
         public bool TryGetByReferenceId(Guid streamReferenceId, out StreamInfo streamInfo)
@@ -137,6 +183,14 @@ namespace VideoOS.Common.Integration.Configuration
             TrackDefinition = trackDefinition;
         }
 
+        /// <summary>
+        /// A stream of a device's definition that is not recorded; shown live when liveFeed is set.
+        /// </summary>
+        public StreamInfo(Guid streamReferenceId, StreamHwid hwid, string name, bool liveFeed, bool liveDefault = false)
+            : this(streamReferenceId, hwid, name, liveFeed, liveDefault, false, null)
+        {
+        }
+
         internal XmlElement Element => _element;
 
         public StreamHwid Hwid
@@ -186,12 +240,20 @@ namespace VideoOS.Common.Integration.Configuration
         /// <summary>
         /// True when the stream is the device's default live stream ("livedefault").
         /// </summary>
-        public bool LiveDefault => IsTrue("livedefault");
+        public bool LiveDefault
+        {
+            get { return IsTrue("livedefault"); }
+            set { SetFlag("livedefault", value); }
+        }
 
         /// <summary>
         /// True when the stream runs live whether or not it is viewed ("livemode" Always).
         /// </summary>
-        public bool LiveRunAlways => string.Equals(_element["livemode"]?.InnerText, "Always", StringComparison.OrdinalIgnoreCase);
+        public bool LiveRunAlways
+        {
+            get { return string.Equals(_element["livemode"]?.InnerText, "Always", StringComparison.OrdinalIgnoreCase); }
+            set { SetValue("livemode", value ? "Always" : null); }
+        }
 
         /// <summary>
         /// True when the stream is the primary recorded track of a hosted device ("primarytrack").
@@ -201,7 +263,11 @@ namespace VideoOS.Common.Integration.Configuration
         /// <summary>
         /// Whether the stream feeds live viewing (livefeed).
         /// </summary>
-        public bool LiveFeed => IsTrue("livefeed");
+        public bool LiveFeed
+        {
+            get { return IsTrue("livefeed"); }
+            set { SetFlag("livefeed", value); }
+        }
 
         /// <summary>
         /// Whether the stream is recorded (record).
@@ -222,5 +288,59 @@ namespace VideoOS.Common.Integration.Configuration
                 name.InnerText = value;
             }
         }
+    }
+
+    /// <summary>
+    /// A track of a device as the streams validation reads it: the track definition, and whether playback uses it by
+    /// default and merges the edge recordings into it.
+    /// </summary>
+    public class TrackConfiguration
+    {
+        public TrackConfiguration(Guid trackDefinitionId, bool defaultPlayback, bool mergeEdge)
+        {
+            TrackDefinitionId = trackDefinitionId;
+            DefaultPlayback = defaultPlayback;
+            MergeEdge = mergeEdge;
+        }
+
+        public Guid TrackDefinitionId { get; private set; }
+        public bool DefaultPlayback { get; private set; }
+        public bool MergeEdge { get; private set; }
+    }
+
+    /// <summary>
+    /// The rules that a streams configuration fails (see <see cref="StreamsConfiguration.ValidateConfiguration"/>).
+    /// </summary>
+    public class StreamValidationResult
+    {
+        public bool HasError =>
+            SameStreamsError || SameStreamNamesError || EmptyStreamNameError || EmptySelectionError || InvalidSelectionError ||
+            StreamCombinationError || OnlyOneStreamAllowedError || OnlyOneDefaultLiveStreamError || MustHaveOneDefaultLiveStreamError ||
+            OnlyOnePrimaryTrackStreamError || MustHaveOnePrimaryTrackStreamError || TwoOrMoreStreamsWithSameTrackStreamError ||
+            UnknownTrackStreamError || UnknownStreamError || OnlyOneDefaultPlaybackStreamError || MustHaveOneDefaultPlaybackStreamError;
+
+        /// <summary>Two streams of the same reference id.</summary>
+        public bool SameStreamsError { get; set; }
+        public bool SameStreamNamesError { get; set; }
+        public bool EmptyStreamNameError { get; set; }
+        /// <summary>A stream neither live nor recorded.</summary>
+        public bool EmptySelectionError { get; set; }
+        /// <summary>A stream not live that is set to run always.</summary>
+        public bool InvalidSelectionError { get; set; }
+        /// <summary>No stream combination of the device allows the streams.</summary>
+        public bool StreamCombinationError { get; set; }
+        /// <summary>More than one stream where the device supports one.</summary>
+        public bool OnlyOneStreamAllowedError { get; set; }
+        public bool OnlyOneDefaultLiveStreamError { get; set; }
+        public bool MustHaveOneDefaultLiveStreamError { get; set; }
+        public bool OnlyOnePrimaryTrackStreamError { get; set; }
+        public bool MustHaveOnePrimaryTrackStreamError { get; set; }
+        public bool TwoOrMoreStreamsWithSameTrackStreamError { get; set; }
+        /// <summary>A stream recorded to a track that the device does not have.</summary>
+        public bool UnknownTrackStreamError { get; set; }
+        /// <summary>A stream that the device's definition does not hold.</summary>
+        public bool UnknownStreamError { get; set; }
+        public bool OnlyOneDefaultPlaybackStreamError { get; set; }
+        public bool MustHaveOneDefaultPlaybackStreamError { get; set; }
     }
 }
