@@ -26,7 +26,7 @@ namespace VideoOS.Mobile.Server.Service.ApiGateway {
 		/// Initializes a new instance of the <see cref="DescriptionCache"/> class.
 		/// </summary>
 		/// <param name="restApiClients">The API clients.</param>
-		public DescriptionCache(IDictionary<ServerId, Platform.Proxy.RestApi.RestApiClient> restApiClients) {
+		internal DescriptionCache(IDictionary<ServerId, Platform.Proxy.RestApi.RestApiClient> restApiClients) {
 			Log.TraceBegin(Log.Instance);
 			// Worker tasks add to this bag concurrently, so it has to be a thread-safe collection
 			// rather than a List.

@@ -32,11 +32,21 @@ namespace VideoOS.Mobile.Server.Service.Configuration
         public static InternalConfig Config => Instance;
 
         /// <summary>
+        /// The key the configuration file's encrypted credentials are written with. The first commit holds no value
+        /// for it (its other keys are placeholders too): a placeholder in their style.
+        /// </summary>
+        internal const string C2GB374C506ED3 = "<CREDENTIALS_KEY_PLACEHOLDER>";
+
+        /// <summary>
         /// The mobile server's own login to the VMS, once it has logged in.
         /// </summary>
         public static UserContext UserContext { get; set; }
 
-        public ManagementServerConfigGroup ManagementServer { get; } = new ManagementServerConfigGroup();
+        /// <summary>
+        /// The management server's address, credentials and timeouts: the common library's group (its address has
+        /// the scheme that tells a secured server); the service's own group of that name is not used.
+        /// </summary>
+        public VideoOS.Mobile.Configuration.Group.ManagementServerConfigGroup ManagementServer { get; } = new VideoOS.Mobile.Configuration.Group.ManagementServerConfigGroup();
 
         public HttpMetaChannelConfigGroup HttpMetaChannel { get; } = new HttpMetaChannelConfigGroup();
 
@@ -105,16 +115,19 @@ namespace VideoOS.Mobile.Server.Service.Configuration
             }
             var document = new XmlDocument();
             document.Load(path);
-            foreach (IConfigGroup group in new IConfigGroup[] { ManagementServer, HttpMetaChannel, HttpSecureMetaChannel, ServerSettings, GeneralSettings, ExportSettings, QoSTracker, Thumbnails, HttpVideoChannel })
+            foreach (IConfigGroup group in new IConfigGroup[] { HttpMetaChannel, HttpSecureMetaChannel, ServerSettings, GeneralSettings, ExportSettings, QoSTracker, Thumbnails, HttpVideoChannel })
             {
                 foreach (var section in group.Items)
                 {
                     InitSection(document, group.GroupName, section.SectionName, section.InitFromCollection);
                 }
             }
-            foreach (var section in ServerSettingsExt.Items)
+            foreach (VideoOS.Mobile.Configuration.Group.IConfigGroup group in new VideoOS.Mobile.Configuration.Group.IConfigGroup[] { ManagementServer, ServerSettingsExt })
             {
-                InitSection(document, ServerSettingsExt.GroupName, section.SectionName, section.InitFromCollection);
+                foreach (var section in group.Items)
+                {
+                    InitSection(document, group.GroupName, section.SectionName, section.InitFromCollection);
+                }
             }
         }
 
