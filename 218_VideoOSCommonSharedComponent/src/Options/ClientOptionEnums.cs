@@ -239,7 +239,10 @@ namespace VideoOS.Common.SharedComponent.Options
         /// <summary>
         /// Unlimited count
         /// </summary>
-        Count_Unlimited
+        Count_Unlimited,
+
+        // A value the desktop client (240) names as its option default; this build's own.
+        Devices10
     }
 
     /// <summary>
@@ -359,7 +362,10 @@ namespace VideoOS.Common.SharedComponent.Options
         /// <summary>
         /// MKV format.
         /// </summary>
-        MKV
+        MKV,
+
+        // A value the desktop client (240) names as its option default; this build's own.
+        AVI
     }
     /// <summary>
     /// Describing default export file frame rate.
@@ -384,7 +390,10 @@ namespace VideoOS.Common.SharedComponent.Options
         /// <summary>
         /// 60 fps.
         /// </summary>
-        Fps60
+        Fps60,
+
+        // A value the desktop client (240) names as its option default; this build's own.
+        Larger
     }
 
     /// <summary>
@@ -410,7 +419,10 @@ namespace VideoOS.Common.SharedComponent.Options
         /// <summary>
         /// UHD4k.
         /// </summary>
-        UHD4K
+        UHD4K,
+
+        // A value the desktop client (240) names as its option default; this build's own.
+        NHD_640_360
     }
 
     /// <summary>
@@ -426,7 +438,10 @@ namespace VideoOS.Common.SharedComponent.Options
         /// <summary>
         /// Adaptive.
         /// </summary>
-        Adaptive
+        Adaptive,
+
+        // A value the desktop client (240) names as its option default; this build's own.
+        Arrange
     }
 
     /// <summary>
@@ -457,7 +472,10 @@ namespace VideoOS.Common.SharedComponent.Options
         /// <summary>
         /// Highest.
         /// </summary>
-        Highest
+        Highest,
+
+        // A value the desktop client (240) names as its option default; this build's own.
+        Smaller
     }
 
     /// <summary>

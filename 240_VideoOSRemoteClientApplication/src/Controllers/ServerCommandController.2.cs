@@ -199,6 +199,47 @@ namespace VideoOS.RemoteClient.Application.Controllers
             return 0;
         }
 
+        /// <summary>
+        /// Every DateTime property of a server's answer (at any depth, and in the items of its
+        /// arrays and lists) that is not local yet is set to local time. Values (an int, a struct) are left as they are.
+        /// </summary>
+        private static void ConvertResultDateTimesToLocalTime(object result)
+        {
+            ConvertDateTimesToLocalTime(result, new System.Runtime.Serialization.ObjectIDGenerator());
+        }
+
+        private static void ConvertDateTimesToLocalTime(object value, System.Runtime.Serialization.ObjectIDGenerator visited)
+        {
+            if (value == null || value is string || value.GetType().IsValueType)
+                return;
+            visited.GetId(value, out bool firstTime);
+            if (!firstTime)
+                return;
+
+            if (value is System.Collections.IEnumerable items)
+            {
+                foreach (object item in items)
+                    ConvertDateTimesToLocalTime(item, visited);
+                return;
+            }
+
+            foreach (var property in value.GetType().GetProperties(System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance))
+            {
+                if (!property.CanRead || property.GetIndexParameters().Length > 0)
+                    continue;
+                if (property.PropertyType == typeof(DateTime))
+                {
+                    var time = (DateTime)property.GetValue(value);
+                    if (property.CanWrite && time.Kind != DateTimeKind.Local)
+                        property.SetValue(value, time.ToLocalTime());
+                }
+                else if (!property.PropertyType.IsValueType)
+                {
+                    ConvertDateTimesToLocalTime(property.GetValue(value), visited);
+                }
+            }
+        }
+
         public async Task<int> GetMasterServerVersionAsync(CancellationToken cancellationToken, bool handleExceptions)
         {
             if (_cachedServerVersions.TryGetValue(MasterServerId, out int hit))

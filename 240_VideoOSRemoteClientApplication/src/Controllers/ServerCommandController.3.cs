@@ -365,7 +365,7 @@ public partial class ServerCommandController : IServerCommandControllerInterface
 
                 // Applying the configuration raises SystemInformationChanged, so it runs on the
                 // WPF dispatcher thread.
-                Application.Current.Dispatcher.InvokeOrCall(() => { ApplySingleConfiguration(configurationThreadInfo.ServerInfo); });
+                System.Windows.Application.Current.Dispatcher.InvokeOrCall(() => { ApplySingleConfiguration(configurationThreadInfo.ServerInfo); });
 
                 // The allowance is stored globally only when the user both allowed the unsecure
                 // connection and asked for the choice to be remembered.

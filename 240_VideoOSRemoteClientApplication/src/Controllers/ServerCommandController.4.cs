@@ -499,7 +499,7 @@ namespace VideoOS.RemoteClient.Application.Controllers
             }
             catch (Exception e)
             {
-                throw new CommandApiViewGroupLoadSaveException(ViewGroupLoadSaveResult.Unknown, string.Empty, string.Empty, e);
+                throw new CommandApiViewGroupLoadSaveException(ViewGroupLoadSaveResult.UnspecifiedError, string.Empty, string.Empty, e);
             }
         }
 
@@ -511,7 +511,7 @@ namespace VideoOS.RemoteClient.Application.Controllers
             }
             catch (Exception e)
             {
-                throw new CommandApiViewGroupLoadSaveException(ViewGroupLoadSaveResult.Unknown, string.Empty, string.Empty, e);
+                throw new CommandApiViewGroupLoadSaveException(ViewGroupLoadSaveResult.UnspecifiedError, string.Empty, string.Empty, e);
             }
         }
 
@@ -523,7 +523,7 @@ namespace VideoOS.RemoteClient.Application.Controllers
             }
             catch (Exception e)
             {
-                throw new CommandApiViewGroupLoadSaveException(ViewGroupLoadSaveResult.Unknown, string.Empty, string.Empty, e);
+                throw new CommandApiViewGroupLoadSaveException(ViewGroupLoadSaveResult.UnspecifiedError, string.Empty, string.Empty, e);
             }
         }
 
@@ -535,7 +535,7 @@ namespace VideoOS.RemoteClient.Application.Controllers
             }
             catch (Exception e)
             {
-                throw new CommandApiViewGroupLoadSaveException(ViewGroupLoadSaveResult.Unknown, string.Empty, string.Empty, e);
+                throw new CommandApiViewGroupLoadSaveException(ViewGroupLoadSaveResult.UnspecifiedError, string.Empty, string.Empty, e);
             }
         }
 
@@ -547,7 +547,7 @@ namespace VideoOS.RemoteClient.Application.Controllers
             }
             catch (Exception e)
             {
-                throw new CommandApiViewGroupLoadSaveException(ViewGroupLoadSaveResult.Unknown, string.Empty, string.Empty, e);
+                throw new CommandApiViewGroupLoadSaveException(ViewGroupLoadSaveResult.UnspecifiedError, string.Empty, string.Empty, e);
             }
         }
 
@@ -559,7 +559,7 @@ namespace VideoOS.RemoteClient.Application.Controllers
             }
             catch (Exception e)
             {
-                throw new CommandApiViewGroupLoadSaveException(ViewGroupLoadSaveResult.Unknown, string.Empty, string.Empty, e);
+                throw new CommandApiViewGroupLoadSaveException(ViewGroupLoadSaveResult.UnspecifiedError, string.Empty, string.Empty, e);
             }
         }
 
@@ -571,7 +571,7 @@ namespace VideoOS.RemoteClient.Application.Controllers
             }
             catch (Exception e)
             {
-                throw new CommandApiViewGroupLoadSaveException(ViewGroupLoadSaveResult.Unknown, string.Empty, string.Empty, e);
+                throw new CommandApiViewGroupLoadSaveException(ViewGroupLoadSaveResult.UnspecifiedError, string.Empty, string.Empty, e);
             }
         }
 
@@ -583,7 +583,7 @@ namespace VideoOS.RemoteClient.Application.Controllers
             }
             catch (Exception e)
             {
-                throw new CommandApiViewGroupLoadSaveException(ViewGroupLoadSaveResult.Unknown, string.Empty, string.Empty, e);
+                throw new CommandApiViewGroupLoadSaveException(ViewGroupLoadSaveResult.UnspecifiedError, string.Empty, string.Empty, e);
             }
         }
 
@@ -595,7 +595,7 @@ namespace VideoOS.RemoteClient.Application.Controllers
             }
             catch (Exception e)
             {
-                throw new CommandApiViewGroupLoadSaveException(ViewGroupLoadSaveResult.Unknown, string.Empty, string.Empty, e);
+                throw new CommandApiViewGroupLoadSaveException(ViewGroupLoadSaveResult.UnspecifiedError, string.Empty, string.Empty, e);
             }
         }
 
@@ -607,7 +607,7 @@ namespace VideoOS.RemoteClient.Application.Controllers
             }
             catch (Exception e)
             {
-                throw new CommandApiViewGroupLoadSaveException(ViewGroupLoadSaveResult.Unknown, string.Empty, string.Empty, e);
+                throw new CommandApiViewGroupLoadSaveException(ViewGroupLoadSaveResult.UnspecifiedError, string.Empty, string.Empty, e);
             }
         }
 
@@ -619,7 +619,7 @@ namespace VideoOS.RemoteClient.Application.Controllers
             }
             catch (Exception e)
             {
-                throw new CommandApiViewGroupLoadSaveException(ViewGroupLoadSaveResult.Unknown, string.Empty, string.Empty, e);
+                throw new CommandApiViewGroupLoadSaveException(ViewGroupLoadSaveResult.UnspecifiedError, string.Empty, string.Empty, e);
             }
         }
 
@@ -631,7 +631,7 @@ namespace VideoOS.RemoteClient.Application.Controllers
             }
             catch (Exception e)
             {
-                throw new CommandApiViewGroupLoadSaveException(ViewGroupLoadSaveResult.Unknown, string.Empty, string.Empty, e);
+                throw new CommandApiViewGroupLoadSaveException(ViewGroupLoadSaveResult.UnspecifiedError, string.Empty, string.Empty, e);
             }
         }
 

@@ -9,6 +9,7 @@ using VideoOS.Common.Drivers;
 using VideoOS.Shared.ServerAPI;
 using VideoOS.Shared.ServerAPI.BusinessData;
 using VideoOS.Shared.ServerAPI.Interface;
+using ICommandService = VideoOS.Shared.ServerAPI.Interface.ICommandService;
 
 namespace VideoOS.RemoteClient.Application.Controllers
 {

@@ -101,7 +101,7 @@ namespace VideoOS.RemoteClient.Application.Managers
                     strVariationFolder: "Client");
 
                 // Init logger for shared telemetry
-                Telemetry.ProcessLoggerFactoryInstance = factory;
+                VideoOS.Common.Telemetry.Telemetry.ProcessLoggerFactoryInstance = factory;
             }
         }
 
@@ -109,10 +109,10 @@ namespace VideoOS.RemoteClient.Application.Managers
         {
             // The null factory is shared and must not be disposed; after disposing, the instance
             // is reset so a second call does nothing.
-            if (Telemetry.ProcessLoggerFactoryInstance != NullLoggerFactory.Instance)
+            if (VideoOS.Common.Telemetry.Telemetry.ProcessLoggerFactoryInstance != NullLoggerFactory.Instance)
             {
-                Telemetry.ProcessLoggerFactoryInstance.Dispose();
-                Telemetry.ProcessLoggerFactoryInstance = NullLoggerFactory.Instance;
+                VideoOS.Common.Telemetry.Telemetry.ProcessLoggerFactoryInstance.Dispose();
+                VideoOS.Common.Telemetry.Telemetry.ProcessLoggerFactoryInstance = NullLoggerFactory.Instance;
             }
         }
     }

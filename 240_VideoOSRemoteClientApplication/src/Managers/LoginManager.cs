@@ -388,7 +388,7 @@ namespace VideoOS.RemoteClient.Application.Managers
                     }
                     catch (LoginCancelledException)
                     {
-                        Application.Current.Dispatcher.InvokeOrCall(() =>
+                        System.Windows.Application.Current.Dispatcher.InvokeOrCall(() =>
                         {
                             ClearAutoLoginInLoginHistory();
                             _frontPageSubModel.AutoLogin = false;
@@ -470,7 +470,7 @@ namespace VideoOS.RemoteClient.Application.Managers
                 catch (Exception) { }
 
                 // Restores the login view in case the dual authorization view was left showing.
-                Application.Current.Dispatcher.InvokeOrCall(() =>
+                System.Windows.Application.Current.Dispatcher.InvokeOrCall(() =>
                 {
                     _frontPageModel.SubViewModel = _frontPageSubModel;
                 });
@@ -490,7 +490,7 @@ namespace VideoOS.RemoteClient.Application.Managers
                 // message.
                 if (exception is UpgradeRequiredLoginFailedException upgradeRequiredLoginFailedException)
                 {
-                    Application.Current.Dispatcher.InvokeOrCall(() =>
+                    System.Windows.Application.Current.Dispatcher.InvokeOrCall(() =>
                     {
                         var window = ResolveParentWindow();
                         List<Inline> uriMessageInlines = BuildUriMessageInlines(upgradeRequiredLoginFailedException.Message);
@@ -512,7 +512,7 @@ namespace VideoOS.RemoteClient.Application.Managers
                 }
                 if (exception is ServerUpgradeRequiredLoginFailedException serverUpgradeRequiredLoginFailedException)
                 {
-                    Application.Current.Dispatcher.InvokeOrCall(() =>
+                    System.Windows.Application.Current.Dispatcher.InvokeOrCall(() =>
                     {
                         var window = ResolveParentWindow();
                         WpfMessageBox.Show(window, serverUpgradeRequiredLoginFailedException.Message, Strings.SupportedServerRequiredTitleText,
@@ -524,7 +524,7 @@ namespace VideoOS.RemoteClient.Application.Managers
                 {
                     var errorMessage = GetIdenticalDeviceErrorMessage(iie);
 
-                    Application.Current.Dispatcher.InvokeOrCall(() =>
+                    System.Windows.Application.Current.Dispatcher.InvokeOrCall(() =>
                     {
                         var window = ResolveParentWindow();
                         WpfMessageBox.Show(window, errorMessage, resources.Strings.IdenticalTitleExceptionMessage,
@@ -1030,11 +1030,11 @@ namespace VideoOS.RemoteClient.Application.Managers
                             WpfMessageBox.Show(window, connectEvent.DialogLoginResult.Message, Strings.NewClientVersionAvailableTitleText,
                             WpfMessageBoxButton.OK, connectEvent.MessageBoxIcon);
                         }
-                        Application.Current.MainWindow.IsVisibleChanged -= showDialog;
+                        System.Windows.Application.Current.MainWindow.IsVisibleChanged -= showDialog;
                     }
                 };
 
-                Application.Current.MainWindow.IsVisibleChanged += showDialog;
+                System.Windows.Application.Current.MainWindow.IsVisibleChanged += showDialog;
             }
         }
 
@@ -1051,7 +1051,7 @@ namespace VideoOS.RemoteClient.Application.Managers
             // opened.
             bool? continueToPasswordChangeWebpage = false;
 
-            Application.Current.Dispatcher.InvokeOrCall(() =>
+            System.Windows.Application.Current.Dispatcher.InvokeOrCall(() =>
             {
                 var resources = new ResourceDictionary();
                 var dark = new ResourceDictionary() { Source = new Uri($"pack://application:,,,/VideoOS.Common.UIThemes;component/Themes/Dark/DefaultDarkClientSkinDictionary.xaml") };
@@ -1083,9 +1083,9 @@ namespace VideoOS.RemoteClient.Application.Managers
         /// </summary>
         private static Window ResolveParentWindow()
         {
-            var result = Application.Current.MainWindow;
+            var result = System.Windows.Application.Current.MainWindow;
 
-            foreach (var window in Application.Current.Windows)
+            foreach (var window in System.Windows.Application.Current.Windows)
             {
                 if (!ReferenceEquals(result, window))
                 {
@@ -1197,7 +1197,7 @@ namespace VideoOS.RemoteClient.Application.Managers
             {
                 // The view model is created and assigned on the dispatcher because it drives the
                 // UI. Wait then runs on the calling thread.
-                Application.Current.Dispatcher.InvokeOrCall(() =>
+                System.Windows.Application.Current.Dispatcher.InvokeOrCall(() =>
                 {
                     var dualAuthenticationModel = dualAuthorizationManager.GetDualAuthenticationModel();
                     _frontPageModel.SubViewModel = dualAuthenticationModel;

@@ -50,13 +50,13 @@ namespace VideoOS.RemoteClient.Application.Controllers.Helpers
                 // Values other than the three listed fall through and change nothing.
                 switch ((OptionGisMapCacheCleanUp)gisOption.Value)
                 {
-                    case OptionGisMapCacheCleanUp.DoNothing:
+                    case OptionGisMapCacheCleanUp.Never:
                         // Do Nothing
                         break;
-                    case OptionGisMapCacheCleanUp.DoLazyCleanUp:
+                    case OptionGisMapCacheCleanUp.OnScClose_IfFileNotUsed:
                         DeleteGisMapCacheFiles(true);
                         break;
-                    case OptionGisMapCacheCleanUp.DoCompleteCleanUp:
+                    case OptionGisMapCacheCleanUp.OnScClose:
                         DeleteGisMapCacheFiles(false);
                         break;
                 }

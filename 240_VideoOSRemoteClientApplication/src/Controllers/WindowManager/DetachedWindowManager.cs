@@ -43,7 +43,7 @@ namespace VideoOS.RemoteClient.Application.Controllers.WindowManager
         {
             // An administrator lock on maximize also blocks full screen, because EnterFullScreen
             // checks the same option.
-            if (GetAppOption(OptionId.LauncherLockMaximizeWindow) == OptionAvailable.Yes)
+            if (GetAppOption(OptionId.LauncherLockMaximizeWindow) == OptionAvailable.Available)
                 return false;
 
             return base.Maximize();
@@ -51,7 +51,7 @@ namespace VideoOS.RemoteClient.Application.Controllers.WindowManager
 
         public override bool EnterFullScreen()
         {
-            if (GetAppOption(OptionId.LauncherLockMaximizeWindow) == OptionAvailable.Yes)
+            if (GetAppOption(OptionId.LauncherLockMaximizeWindow) == OptionAvailable.Available)
                 return false;
 
             return base.EnterFullScreen();
@@ -59,7 +59,7 @@ namespace VideoOS.RemoteClient.Application.Controllers.WindowManager
 
         public override bool Minimize()
         {
-            if (GetAppOption(OptionId.LauncherLockMinimizeWindow) == OptionAvailable.Yes)
+            if (GetAppOption(OptionId.LauncherLockMinimizeWindow) == OptionAvailable.Available)
                 return false;
 
             return base.Minimize();

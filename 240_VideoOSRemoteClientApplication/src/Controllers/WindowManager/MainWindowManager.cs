@@ -32,7 +32,7 @@ namespace VideoOS.RemoteClient.Application.Controllers.WindowManager
         {
             // The same lock as in DetachedWindowManager: the maximize lock blocks both maximize
             // and full screen.
-            if (GetAppOption(OptionId.LauncherLockMaximizeWindow) == OptionAvailable.Yes)
+            if (GetAppOption(OptionId.LauncherLockMaximizeWindow) == OptionAvailable.Available)
                 return false;
 
             return base.Maximize();
@@ -40,7 +40,7 @@ namespace VideoOS.RemoteClient.Application.Controllers.WindowManager
 
         public override bool EnterFullScreen()
         {
-            if (GetAppOption(OptionId.LauncherLockMaximizeWindow) == OptionAvailable.Yes)
+            if (GetAppOption(OptionId.LauncherLockMaximizeWindow) == OptionAvailable.Available)
                 return false;
 
             return base.EnterFullScreen();
@@ -48,7 +48,7 @@ namespace VideoOS.RemoteClient.Application.Controllers.WindowManager
 
         public override bool Minimize()
         {
-            if (GetAppOption(OptionId.LauncherLockMinimizeWindow) == OptionAvailable.Yes)
+            if (GetAppOption(OptionId.LauncherLockMinimizeWindow) == OptionAvailable.Available)
                 return false;
 
             return base.Minimize();

@@ -450,7 +450,7 @@ namespace VideoOS.RemoteClient.Application.Controllers.WorkSpace
 
             if (enumOption?.Value is OptionAvailable optionAvailable)
             {
-                return optionAvailable == OptionAvailable.Yes;
+                return optionAvailable == OptionAvailable.Available;
             }
 
             return true;

@@ -19,7 +19,7 @@ namespace VideoOS.RemoteClient.Application.Controllers.WorkroomController
     public class TabWorkroomController : WorkroomControllerBase<ITabWorkroom, TabWorkroom>, ITabWorkroomController
     {
         private readonly ILogger _logger =
-            Telemetry.ProcessLoggerFactoryInstance.CreateLogger("Client");
+            VideoOS.Common.Telemetry.Telemetry.ProcessLoggerFactoryInstance.CreateLogger("Client");
 
         protected ViewSelectionSetterBase ViewSelectionSetter { get; }
 

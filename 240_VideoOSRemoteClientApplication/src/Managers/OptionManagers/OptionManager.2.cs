@@ -372,7 +372,7 @@ namespace VideoOS.RemoteClient.Application.Managers.OptionManagers
             {
                 OptionAddedVersion = OptionBase.OptionAddedVersions.To2020R3,
             });
-            optionsList.Add(new EnumOption(OptionId.ExportDestinationType, OptionGroup.Export, Strings.OptionExportDestinationType_Title, OptionDestinationTypes.All, exportDestinationTypeOptions, hiddenIndexCounter++)
+            optionsList.Add(new EnumOption(OptionId.ExportDestinationType, OptionGroup.Export, Strings.OptionExportDestinationType_Title, OptionDestinationTypes.Both, exportDestinationTypeOptions, hiddenIndexCounter++)
             {
                 OptionAddedVersion = OptionBase.OptionAddedVersions.To2020R3,
             });
@@ -862,7 +862,7 @@ namespace VideoOS.RemoteClient.Application.Managers.OptionManagers
                 OptionAddedVersion = OptionBase.OptionAddedVersions.From2021R1,
             });
             // Defaults to removing cache entries that are not used.
-            optionsList.Add(new EnumOption(OptionId.GisMapCacheCleanUp, OptionGroup.GisMap, Strings.OptionGisMapCacheCleanUpTitle, OptionGisMapCacheCleanUp.RemoveIfNotUsed, mapCacheCleanUpOptions, hiddenIndexCounter++)
+            optionsList.Add(new EnumOption(OptionId.GisMapCacheCleanUp, OptionGroup.GisMap, Strings.OptionGisMapCacheCleanUpTitle, OptionGisMapCacheCleanUp.OnScClose_IfFileNotUsed, mapCacheCleanUpOptions, hiddenIndexCounter++)
             {
                 OptionAddedVersion = OptionBase.OptionAddedVersions.To2020R3,
             });

@@ -785,7 +785,7 @@ namespace VideoOS.RemoteClient.Application.Managers.OptionManagers
             // Update the value
             if (option.Value is OptionAvailable)
             {
-                option.SetValue(OptionAvailable.Yes);
+                option.SetValue(OptionAvailable.Available);
             }
             else if (option.Value is OptionShowHide)
             {
@@ -797,7 +797,7 @@ namespace VideoOS.RemoteClient.Application.Managers.OptionManagers
             }
             else if (option.Value is OptionGisMapCacheCleanUp)
             {
-                option.SetValue(OptionGisMapCacheCleanUp.Always);
+                option.SetValue(OptionGisMapCacheCleanUp.OnScClose);
             }
             else if (option.Value is OptionGisMapKeepState)
             {

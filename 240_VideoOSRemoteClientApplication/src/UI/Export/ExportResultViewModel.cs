@@ -1,6 +1,7 @@
 using VideoOS.Platform.UI.Controls;
 using VideoOS.Platform.Util;
 using VideoOS.RemoteClient.Application.Controllers;
+using VideoOS.RemoteClient.Application.Data.Export.Job.ExportTasks;
 using VideoOS.RemoteClient.Application.Data.Export.Job.ExportTasks.Common;
 using VideoOS.UI.Common.WPF.Utils.MvvmHelpers;
 

@@ -38,7 +38,7 @@ namespace VideoOS.RemoteClient.Application.Data.Export.Job
     /// </summary>
     public class ExportJob : ExportJobBase, IJob
     {
-        private readonly ILogger _logger = Telemetry.ProcessLoggerFactoryInstance.CreateLogger("Client");
+        private readonly ILogger _logger = VideoOS.Common.Telemetry.Telemetry.ProcessLoggerFactoryInstance.CreateLogger("Client");
 
         private ExportCopier _exportCopier = new ExportCopier();
 

@@ -38,7 +38,7 @@ namespace VideoOS.RemoteClient.Application.Data.Export.Job
         private int _timerInterval = 100;
 
         // Process-level logger
-        private readonly ILogger _logger = Telemetry.ProcessLoggerFactoryInstance.CreateLogger("Client");
+        private readonly ILogger _logger = VideoOS.Common.Telemetry.Telemetry.ProcessLoggerFactoryInstance.CreateLogger("Client");
 
         [NotNull] protected readonly IControllerManager _controllerManager;
 
@@ -55,7 +55,7 @@ namespace VideoOS.RemoteClient.Application.Data.Export.Job
             controllerManager.NullCheck(nameof(controllerManager));
 
             // Get process-level logger factory and create logger
-            _logger = Telemetry.ProcessLoggerFactoryInstance.CreateLogger("Client");
+            _logger = VideoOS.Common.Telemetry.Telemetry.ProcessLoggerFactoryInstance.CreateLogger("Client");
 
             _controllerManager = controllerManager;
             _exportJobData = new ExportJobData(exportData);

@@ -22,7 +22,7 @@ namespace VideoOS.RemoteClient.Application.Managers.Offline.ViewerBuilder
         internal List<ViewerMapping> RemoveAbsoluteDestinationMappings(List<ViewerMapping> mappings)
         {
             List<ViewerMapping> includedMappings = new List<ViewerMapping>();
-            var logger = Telemetry.ProcessLoggerFactoryInstance.CreateLogger(_logName);
+            var logger = VideoOS.Common.Telemetry.Telemetry.ProcessLoggerFactoryInstance.CreateLogger(_logName);
             foreach (ViewerMapping mapping in mappings)
             {
                 // A rooted destination would place files outside the export folder.

@@ -19,7 +19,7 @@ namespace VideoOS.RemoteClient.Application.Managers.Offline.ViewerBuilder
     /// </summary>
     class PluginMappingsBuilder
     {
-        private readonly ILogger _logger = Telemetry.ProcessLoggerFactoryInstance.CreateLogger("Client");
+        private readonly ILogger _logger = VideoOS.Common.Telemetry.Telemetry.ProcessLoggerFactoryInstance.CreateLogger("Client");
 
         internal List<ViewerMapping> GetMappings(DirectoryInfo applicationBaseDir, string relativeSourceBasePath, string relativeNonDrarivelDestinationBasePath, string relativeDrarivelDestinationBasePath, IEnumerable<IFileMappingExporter> mappingExporters)
         {

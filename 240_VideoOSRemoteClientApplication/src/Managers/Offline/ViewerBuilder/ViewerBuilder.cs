@@ -21,7 +21,7 @@ namespace VideoOS.RemoteClient.Application.Managers.Offline.ViewerBuilder
     /// </summary>
     public class ViewerBuilder
     {
-        private readonly ILogger _logger = Telemetry.ProcessLoggerFactoryInstance.CreateLogger("Client");
+        private readonly ILogger _logger = VideoOS.Common.Telemetry.Telemetry.ProcessLoggerFactoryInstance.CreateLogger("Client");
 
         private bool _createZip;
         private bool _includeAutorunInf;

@@ -18,7 +18,7 @@ namespace VideoOS.RemoteClient.Application.Managers.Offline.ViewerBuilder
     /// </summary>
     internal class ViewerCompressor
     {
-        private readonly ILogger _logger = Telemetry.ProcessLoggerFactoryInstance.CreateLogger("Client");
+        private readonly ILogger _logger = VideoOS.Common.Telemetry.Telemetry.ProcessLoggerFactoryInstance.CreateLogger("Client");
 
         private string _rootPath;
         private bool _failed;

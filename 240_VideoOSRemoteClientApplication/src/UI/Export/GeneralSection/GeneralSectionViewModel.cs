@@ -59,7 +59,7 @@ namespace VideoOS.RemoteClient.Application.UI.Export.GeneralSection
             if (enableExportTrimTimeButtonOption != null)
             {
                 // A missing or non-enum option leaves the trim button disabled.
-                enableExportTrimTimeButton = enableExportTrimTimeButtonOption.Value == OptionAvailable.Yes;
+                enableExportTrimTimeButton = enableExportTrimTimeButtonOption.Value == OptionAvailable.Available;
             }
             _exportLineDetails = new ExportLineDetailsViewModel(exportData, dialogController, enableExportTrimTimeButton);
             _cameraSearch = new ExportCameraSearchViewModel(
@@ -428,7 +428,7 @@ namespace VideoOS.RemoteClient.Application.UI.Export.GeneralSection
                 // possible; without a recorder optical export is always turned off.
                 if (IsExportingToForced)
                 {
-                    _exportData.ExportToOptics = ExportTo == OptionDestinationTypes.Optical || ExportTo == OptionDestinationTypes.Both;
+                    _exportData.ExportToOptics = ExportTo == OptionDestinationTypes.ToMediaBurner || ExportTo == OptionDestinationTypes.Both;
                 }
             }
             else
@@ -445,7 +445,7 @@ namespace VideoOS.RemoteClient.Application.UI.Export.GeneralSection
             OpticalRecorderDropDownIsEnabled = OpticalRecordingPrerequisitesAreSatisfied
                                                 && HasRecorders
                                                 && (!IsExportingToForced ||
-                                                (IsExportingToForced && (ExportTo == OptionDestinationTypes.Optical || ExportTo == OptionDestinationTypes.Both)))
+                                                (IsExportingToForced && (ExportTo == OptionDestinationTypes.ToMediaBurner || ExportTo == OptionDestinationTypes.Both)))
                                                 && _exportData.ExportToOptics;
 
 
@@ -454,7 +454,7 @@ namespace VideoOS.RemoteClient.Application.UI.Export.GeneralSection
             ExportToPathCheckBoxIsEnabled = !IsExportingToForced;
             if (IsExportingToForced)
             {
-                _exportData.ExportToPath = ExportTo == OptionDestinationTypes.Path || ExportTo == OptionDestinationTypes.Both;
+                _exportData.ExportToPath = ExportTo == OptionDestinationTypes.ToDisk || ExportTo == OptionDestinationTypes.Both;
             }
 
             ChangingExportPathIsAllowed = !IsCustomExportPathForced && _exportData.ExportToPath;

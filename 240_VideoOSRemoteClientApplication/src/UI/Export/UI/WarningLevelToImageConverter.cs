@@ -1,5 +1,6 @@
 using System;
 using System.Globalization;
+using VideoOS.RemoteClient.Application.Data.Export.Job.ExportTasks;
 using VideoOS.RemoteClient.Application.Data.Export.Job.ExportTasks.Common;
 
 namespace VideoOS.RemoteClient.Application.UI.Export.UI

@@ -46,7 +46,7 @@ namespace VideoOS.RemoteClient.Application.Data.Export.Job.ExportTasks
             }
             catch (Exception e)
             {
-                var logger = Telemetry.ProcessLoggerFactoryInstance.CreateLogger("Client");
+                var logger = VideoOS.Common.Telemetry.Telemetry.ProcessLoggerFactoryInstance.CreateLogger("Client");
                 if (logger != null) {
                     var msg = e.Message;
                     for (var ex = e.InnerException; ex != null; ex = ex.InnerException)

@@ -298,13 +298,13 @@ namespace VideoOS.RemoteClient.Application.Data.Export.Job.ExportTasks.MergedVid
         {
             switch (optionIdEnum)
             {
-                case VideoOS.Common.SharedComponent.Options.OptionExportMergeFpsType.First:
+                case VideoOS.Common.SharedComponent.Options.OptionExportMergeFpsType.Fps15:
                     return FramesPerSecond.fps15;
-                case VideoOS.Common.SharedComponent.Options.OptionExportMergeFpsType.Second:
+                case VideoOS.Common.SharedComponent.Options.OptionExportMergeFpsType.Fps24:
                     return FramesPerSecond.fps24;
-                case VideoOS.Common.SharedComponent.Options.OptionExportMergeFpsType.Third:
+                case VideoOS.Common.SharedComponent.Options.OptionExportMergeFpsType.Fps30:
                     return FramesPerSecond.fps30;
-                case VideoOS.Common.SharedComponent.Options.OptionExportMergeFpsType.Fourth:
+                case VideoOS.Common.SharedComponent.Options.OptionExportMergeFpsType.Fps60:
                     return FramesPerSecond.fps60;
                 default:
                     return FramesPerSecond.fps30; // Default fallback.
@@ -336,7 +336,7 @@ namespace VideoOS.RemoteClient.Application.Data.Export.Job.ExportTasks.MergedVid
                     return Resolutions.HD;
                 case VideoOS.Common.SharedComponent.Options.OptionExportMergeResolutionType.FullHD:
                     return Resolutions.FullHD;
-                case VideoOS.Common.SharedComponent.Options.OptionExportMergeResolutionType.UHD4k:
+                case VideoOS.Common.SharedComponent.Options.OptionExportMergeResolutionType.UHD4K:
                     return Resolutions.UHD4k;
                 default:
                     return Resolutions.FullHD; // Default fallback.

@@ -22,7 +22,7 @@ namespace VideoOS.RemoteClient.Application.Data.Export.Job.ExportTasks.StillImag
     /// </summary>
     internal class StillImageExporter : IFormatExporter, IDisposable
     {
-        private readonly ILogger _logger = Telemetry.ProcessLoggerFactoryInstance.CreateLogger("Client");
+        private readonly ILogger _logger = VideoOS.Common.Telemetry.Telemetry.ProcessLoggerFactoryInstance.CreateLogger("Client");
         private int _currentProgress;
         [NotNull]
         private readonly ToolkitFactory _toolkitFactory;
