@@ -146,7 +146,7 @@ namespace VideoOS.Management.Server
             {
                 // With no device IDs given, access is limited by the user's roles inside the
                 // database query rather than per device here.
-                string[] roleIdStrings = IdentityCache.ReadIdentityFromCache(requestContext, requestContext.AuthenticatedUserSid, QueryMembership.AllMembership)
+                string[] roleIdStrings = IdentityCache.ReadIdentityFromCache(requestContext, requestContext.AuthenticatedUserSid, QueryMembership.Expanded)
                     .MemberOfRoles.Select(f => f.ToString()).ToArray();
 
                 BookmarkSearchParametersNoDeviceFilter filterInfo = new BookmarkSearchParametersNoDeviceFilter
@@ -221,7 +221,7 @@ namespace VideoOS.Management.Server
             };
 
             MarkedDataDataContract[] returnData;
-            string[] roleIds = IdentityCache.ReadIdentityFromCache(requestContext, requestContext.AuthenticatedUserSid, QueryMembership.AllMembership)
+            string[] roleIds = IdentityCache.ReadIdentityFromCache(requestContext, requestContext.AuthenticatedUserSid, QueryMembership.Expanded)
                 .MemberOfRoles.Select(f => f.ToString()).ToArray();
 
             using (var markedDataComponent = requestContext.CreateMarkedDataComponent())

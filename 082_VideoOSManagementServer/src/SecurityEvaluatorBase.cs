@@ -28,7 +28,7 @@ namespace VideoOS.Management.Server
             // Up's typically don't give specific permissions to Admin users, so if the caller cares we do some additional checks
             if (!hasPermission && alwaysAllowAdministrator)
             {
-                var identity = IdentityCache.ReadIdentityFromCache(requestContext, descriptor.Identifier, QueryMembership.ExpandMembership);
+                var identity = IdentityCache.ReadIdentityFromCache(requestContext, descriptor.Identifier, QueryMembership.Expanded);
                 // Any null identity or null role list counts as not an administrator, leaving the
                 // result false.
                 hasPermission = identity != null && identity.MemberOfRoles != null && identity.MemberOfRoles.Any(f => f == VideoOS.Common.Integration.Security.SecurityManager.AdministratorRoleId);

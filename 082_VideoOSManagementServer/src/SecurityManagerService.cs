@@ -698,7 +698,7 @@ internal class SecurityManagerService : ISecurityManagerService, IGeminiServerSe
                         roles.Add(entry.Sid);
                     }
 
-                    VideoOS.Management.Common.Identity[] identities = IdentityCache.ReadIdentitiesFromCache(requestContext, roles.ToArray(), QueryMembership.DirectMemberships);
+                    VideoOS.Management.Common.Identity[] identities = IdentityCache.ReadIdentitiesFromCache(requestContext, roles.ToArray(), QueryMembership.Direct);
                     foreach (var identity in identities)
                     {
                         // Only identities that resolve to roles raise a Role configuration event.
@@ -773,7 +773,7 @@ internal class SecurityManagerService : ISecurityManagerService, IGeminiServerSe
                         roles.Add(entry.Sid);
                     }
 
-                    VideoOS.Management.Common.Identity[] identities = IdentityCache.ReadIdentitiesFromCache(requestContext, roles.ToArray(), QueryMembership.DirectMemberships);
+                    VideoOS.Management.Common.Identity[] identities = IdentityCache.ReadIdentitiesFromCache(requestContext, roles.ToArray(), QueryMembership.Direct);
                     foreach (var identity in identities)
                     {
                         if (identity != null && identity.Type == IdentityType.Role)
@@ -811,7 +811,7 @@ internal class SecurityManagerService : ISecurityManagerService, IGeminiServerSe
         using (ISecurityComponent component = requestContext.CreateSecurityComponent())
         {
 
-            VideoOS.Management.Common.Identity[] account = IdentityCache.ReadIdentitiesFromCache(requestContext, identities.ToArray(), QueryMembership.DirectMemberships);
+            VideoOS.Management.Common.Identity[] account = IdentityCache.ReadIdentitiesFromCache(requestContext, identities.ToArray(), QueryMembership.Direct);
             // Ensure that the enetered users / user groups are unique and resolvable
             for (int i = 0; i < identities.Count; i++)
             {
@@ -1341,7 +1341,7 @@ internal class SecurityManagerService : ISecurityManagerService, IGeminiServerSe
             {
                 log.LogSession(sessionId, requestContext.UserDomainAccountName, requestContext.RemoteIPAddress);
             }
-            VideoOS.Management.Common.Identity account = IdentityCache.ReadIdentityFromCache(requestContext, identity, QueryMembership.DirectMemberships);
+            VideoOS.Management.Common.Identity account = IdentityCache.ReadIdentityFromCache(requestContext, identity, QueryMembership.Direct);
             if (account != null && account.Type == IdentityType.Role)
             {
                 Integration.FireConfigurationChanged(requestContext, "Role", account.Sid, EventAction.Updated, string.Empty);
@@ -1365,7 +1365,7 @@ internal class SecurityManagerService : ISecurityManagerService, IGeminiServerSe
         {
             log.LogSession(sessionId, requestContext.UserDomainAccountName, requestContext.RemoteIPAddress);
         }
-        VideoOS.Management.Common.Identity account = IdentityCache.ReadIdentityFromCache(requestContext, identity, QueryMembership.DirectMemberships);
+        VideoOS.Management.Common.Identity account = IdentityCache.ReadIdentityFromCache(requestContext, identity, QueryMembership.Direct);
         if (account != null && account.Type == IdentityType.Role)
         {
             Integration.FireConfigurationChanged(requestContext, "Role", account.Sid, EventAction.Updated, string.Empty);
@@ -1503,7 +1503,7 @@ internal class SecurityManagerService : ISecurityManagerService, IGeminiServerSe
             // Every role is checked against the same moment, so the results agree with each other.
             evaluationTime = DateTime.UtcNow;
             timeProfileIds = new string[0];
-            VideoOS.Management.Common.Identity user = IdentityCache.ReadIdentityFromCache(requestContext, requestContext.AuthenticatedUserSid, QueryMembership.AllMemberships);
+            VideoOS.Management.Common.Identity user = IdentityCache.ReadIdentityFromCache(requestContext, requestContext.AuthenticatedUserSid, QueryMembership.Expanded);
             // An unknown user, or a user with no roles, is refused login.
             if (user == null)
                 return false;
@@ -1559,7 +1559,7 @@ internal class SecurityManagerService : ISecurityManagerService, IGeminiServerSe
         try
         {
             ValidateRequestContext(requestContext);
-            VideoOS.Management.Common.Identity user = IdentityCache.ReadIdentityFromCache(requestContext, userSid, QueryMembership.DirectMemberships);
+            VideoOS.Management.Common.Identity user = IdentityCache.ReadIdentityFromCache(requestContext, userSid, QueryMembership.Direct);
             using (ISecurityComponent component = requestContext.CreateSecurityComponent())
             {
                 // The user is removed from the database before the caches are cleared, so a failed
@@ -1838,7 +1838,7 @@ internal class SecurityManagerService : ISecurityManagerService, IGeminiServerSe
         requestContext.RequestTracer.TraceEnter(0, _area, _layer, "IsAdministrator");
         try
         {
-            VideoOS.Management.Common.Identity user = IdentityCache.ReadIdentityFromCache(requestContext, requestContext.AuthenticatedUserSid, QueryMembership.AllMemberships);
+            VideoOS.Management.Common.Identity user = IdentityCache.ReadIdentityFromCache(requestContext, requestContext.AuthenticatedUserSid, QueryMembership.Expanded);
 
             // An administrator is a user whose roles, across all memberships, include
             // AdministratorRoleId.

@@ -14,6 +14,8 @@ using VideoOS.Management.Server.Security;
 
 namespace VideoOS.Management.Server.ConfigurationApi
 {
+    using AccessControlConstants = VideoOS.Management.Server.ConfigurationApi.AccessControl.Constants;
+
     [EntityName("ConfigAPIAccessControlGroup")]
     [EntityName("ConfigAPIAccessControlGroupFolder")]
     internal class AccessControlGroupConfigurationApi : SecurityConfigurationApi, IConfigurationApiSupport
@@ -288,9 +290,9 @@ namespace VideoOS.Management.Server.ConfigurationApi
                     if (localIsAdmin == false)
                     {
                         // non-admin users - filter the ones they are allowed to see
-                        string fullPath = requestContext.SecurityObjectMapCache.GetFullPath(requestContext, Constants.AccessControlSecurityNamespace, group.Id);
+                        string fullPath = requestContext.SecurityObjectMapCache.GetFullPath(requestContext, AccessControlConstants.AccessControlSecurityNamespace, group.Id);
 
-                        if (requestContext.GetSecurityManagerService().HasObjectPermission(requestContext, Constants.AccessControlSecurityNamespace,
+                        if (requestContext.GetSecurityManagerService().HasObjectPermission(requestContext, AccessControlConstants.AccessControlSecurityNamespace,
                             "GENERIC_READ", fullPath) == false)
                             continue;
                     }
@@ -377,10 +379,10 @@ namespace VideoOS.Management.Server.ConfigurationApi
                 if (localIsAdmin == false)
                 {
                     string fullPathGroup =
-                        requestContext.SecurityObjectMapCache.GetFullPath(requestContext, Constants.AccessControlSecurityNamespace, groupId);
+                        requestContext.SecurityObjectMapCache.GetFullPath(requestContext, AccessControlConstants.AccessControlSecurityNamespace, groupId);
 
                     if (localIsAdmin == false &&
-                        requestContext.GetSecurityManagerService().HasObjectPermission(requestContext, Constants.AccessControlSecurityNamespace,
+                        requestContext.GetSecurityManagerService().HasObjectPermission(requestContext, AccessControlConstants.AccessControlSecurityNamespace,
                         "GENERIC_READ", fullPathGroup) == false)
                     {
                         throw new ConfigurationFaultException.PathNotFoundException(path.Text);

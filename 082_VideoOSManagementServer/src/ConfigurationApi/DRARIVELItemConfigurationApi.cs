@@ -998,7 +998,7 @@ namespace VideoOS.Management.Server.ConfigurationApi
             var invokeInfo = new ConfigurationItem
             {
                 ItemType = MethodTypesHelper.InvokeInfoItemType,
-                UIHint = UIHints.VerticalLayout,
+                UIHint = UIHints.DirectionVertical,
                 ItemCategory = ItemCategories.Item,
                 DisplayName = ConfigurationApiResources.WizardAddDRARIVELKind,
                 ParentPath = item.ParentPath,
@@ -1190,7 +1190,7 @@ namespace VideoOS.Management.Server.ConfigurationApi
             var invokeInfo = new ConfigurationItem
             {
                 ItemType = MethodTypesHelper.InvokeInfoItemType,
-                UIHint = UIHints.VerticalLayout,
+                UIHint = UIHints.DirectionVertical,
                 ItemCategory = ItemCategories.Item,
                 DisplayName = ConfigurationApiResources.WizardAddDRARIVELItem,
                 ParentPath = item.ParentPath,
@@ -1248,7 +1248,7 @@ namespace VideoOS.Management.Server.ConfigurationApi
             var invokeInfo = new ConfigurationItem
             {
                 ItemType = MethodTypesHelper.InvokeInfoItemType,
-                UIHint = UIHints.VerticalLayout,
+                UIHint = UIHints.DirectionVertical,
                 ItemCategory = ItemCategories.Item,
                 DisplayName = ConfigurationApiResources.WizardGetDRARIVELOptionProperties,
                 ParentPath = item.ParentPath,
@@ -1268,7 +1268,7 @@ namespace VideoOS.Management.Server.ConfigurationApi
             var invokeInfo = new ConfigurationItem
             {
                 ItemType = MethodTypesHelper.InvokeInfoItemType,
-                UIHint = UIHints.VerticalLayout,
+                UIHint = UIHints.DirectionVertical,
                 ItemCategory = ItemCategories.Item,
                 DisplayName = ConfigurationApiResources.WizardSetDRARIVELOptionProperties,
                 ParentPath = item.ParentPath,
@@ -1667,7 +1667,7 @@ namespace VideoOS.Management.Server.ConfigurationApi
             var item = new ConfigurationItem
             {
                 ItemType = DRARIVELItemConfigurationProperties.DRARIVELKind,
-                UIHint = UIHints.HorizontalLayout,
+                UIHint = UIHints.DirectionHorizontal,
                 ItemCategory = ItemCategories.Item,
                 DisplayName = drarivelKind.Name,
                 ParentPath = parentPath.Text
@@ -1701,7 +1701,7 @@ namespace VideoOS.Management.Server.ConfigurationApi
             ConfigurationItem item = new ConfigurationItem();
 
             item.ItemType = MethodTypesHelper.DRARIVELItem;
-            item.UIHint = UIHints.HorizontalLayout;
+            item.UIHint = UIHints.DirectionHorizontal;
             item.ItemCategory = ItemCategories.Item;
             item.DisplayName = drarivelItem.Name;
             item.ParentPath = parentPath.Text;
@@ -1746,7 +1746,7 @@ namespace VideoOS.Management.Server.ConfigurationApi
         {
             var item = new ConfigurationItem();
             item.ItemType = DRARIVELItemConfigurationProperties.DRARIVELItemFolder;
-            item.UIHint = UIHints.HorizontalLayout;
+            item.UIHint = UIHints.DirectionHorizontal;
             item.ItemCategory = ItemCategories.Group;
             item.DisplayName = ConfigurationApiResources.ItemTypeDRARIVELItemFolder;
             item.ParentPath = parentPath.Text;
@@ -1766,7 +1766,7 @@ namespace VideoOS.Management.Server.ConfigurationApi
         {
             var item = new ConfigurationItem();
             item.ItemType = DRARIVELItemConfigurationProperties.DRARIVELItemFolder;
-            item.UIHint = UIHints.HorizontalLayout;
+            item.UIHint = UIHints.DirectionHorizontal;
             item.ItemCategory = ItemCategories.Group;
             item.DisplayName = ConfigurationApiResources.ItemTypeDRARIVELItemFolder;
             item.ParentPath = ConfigurationItemPath.CreateItemPath(path.ParentItemType, path.Id).Text;
@@ -1785,7 +1785,7 @@ namespace VideoOS.Management.Server.ConfigurationApi
         {
             var item = new ConfigurationItem();
             item.ItemType = DRARIVELItemConfigurationProperties.DRARIVELOption;
-            item.UIHint = UIHints.HorizontalLayout;
+            item.UIHint = UIHints.DirectionHorizontal;
             item.ItemCategory = ItemCategories.Item;
             item.DisplayName = ConfigurationApiResources.ItemTypeDRARIVELOptionProperties;
             item.Path = path.Text;
@@ -1810,7 +1810,7 @@ namespace VideoOS.Management.Server.ConfigurationApi
         {
             var item = new ConfigurationItem();
             item.ItemType = MethodTypesHelper.InvokeResultItemType;
-            item.UIHint = UIHints.HorizontalLayout;
+            item.UIHint = UIHints.DirectionHorizontal;
             item.ItemCategory = ItemCategories.Item;
             item.DisplayName = ConfigurationApiResources.PropertyDRARIVELItemDataVersionSum;
             item.Path = path.Text;

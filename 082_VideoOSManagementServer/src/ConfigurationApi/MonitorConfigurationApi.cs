@@ -372,7 +372,7 @@ namespace VideoOS.Management.Server.ConfigurationApi
             ConfigurationItem invokeInfo = new ConfigurationItem();
 
             invokeInfo.ItemType = Constants.ConfigApiInvokeInfoItemType;
-            invokeInfo.UIHint = UIHints.DIRECTION_VERTICAL;
+            invokeInfo.UIHint = UIHints.DirectionVertical;
             invokeInfo.ItemCategory = ItemCategories.Item;
             invokeInfo.DisplayName = ConfigurationApiResources.WizardAddMonitor;
             invokeInfo.ParentPath = item.ParentPath;
@@ -409,7 +409,7 @@ namespace VideoOS.Management.Server.ConfigurationApi
             ConfigurationItem invokeInfo = new ConfigurationItem();
 
             invokeInfo.ItemType = Constants.ConfigApiInvokeInfoItemType;
-            invokeInfo.UIHint = UIHints.DIRECTION_VERTICAL;
+            invokeInfo.UIHint = UIHints.DirectionVertical;
             invokeInfo.ItemCategory = ItemCategories.Item;
             invokeInfo.DisplayName = ConfigurationApiResources.WizardApplyCameras;
             invokeInfo.ParentPath = item.ParentPath;
@@ -430,7 +430,7 @@ namespace VideoOS.Management.Server.ConfigurationApi
             ConfigurationItem invokeInfo = new ConfigurationItem();
 
             invokeInfo.ItemType = Constants.ConfigApiInvokeInfoItemType;
-            invokeInfo.UIHint = UIHints.DIRECTION_VERTICAL;
+            invokeInfo.UIHint = UIHints.DirectionVertical;
             invokeInfo.ItemCategory = ItemCategories.Item;
             invokeInfo.DisplayName = ConfigurationApiResources.WizardApplyCamerasAndLayout;
             invokeInfo.ParentPath = item.ParentPath;
@@ -452,7 +452,7 @@ namespace VideoOS.Management.Server.ConfigurationApi
             ConfigurationItem invokeInfo = new ConfigurationItem();
 
             invokeInfo.ItemType = Constants.ConfigApiInvokeInfoItemType;
-            invokeInfo.UIHint = UIHints.DIRECTION_VERTICAL;
+            invokeInfo.UIHint = UIHints.DirectionVertical;
             invokeInfo.ItemCategory = ItemCategories.Item;
             invokeInfo.DisplayName = ConfigurationApiResources.WizardRemoveCameras;
             invokeInfo.ParentPath = item.ParentPath;
@@ -472,7 +472,7 @@ namespace VideoOS.Management.Server.ConfigurationApi
             ConfigurationItem invokeInfo = new ConfigurationItem();
 
             invokeInfo.ItemType = Constants.ConfigApiInvokeInfoItemType;
-            invokeInfo.UIHint = UIHints.DIRECTION_VERTICAL;
+            invokeInfo.UIHint = UIHints.DirectionVertical;
             invokeInfo.ItemCategory = ItemCategories.Item;
             invokeInfo.DisplayName = ConfigurationApiResources.WizardApplyViewItemsXml;
             invokeInfo.ParentPath = item.ParentPath;
@@ -492,7 +492,7 @@ namespace VideoOS.Management.Server.ConfigurationApi
             ConfigurationItem invokeInfo = new ConfigurationItem();
 
             invokeInfo.ItemType = Constants.ConfigApiInvokeInfoItemType;
-            invokeInfo.UIHint = UIHints.DIRECTION_VERTICAL;
+            invokeInfo.UIHint = UIHints.DirectionVertical;
             invokeInfo.ItemCategory = ItemCategories.Item;
             invokeInfo.DisplayName = ConfigurationApiResources.WizardApplyMonitorState;
             invokeInfo.ParentPath = item.ParentPath;
@@ -511,7 +511,7 @@ namespace VideoOS.Management.Server.ConfigurationApi
             ConfigurationItem invokeInfo = new ConfigurationItem();
 
             invokeInfo.ItemType = Constants.ConfigApiInvokeInfoItemType;
-            invokeInfo.UIHint = UIHints.DIRECTION_VERTICAL;
+            invokeInfo.UIHint = UIHints.DirectionVertical;
             invokeInfo.ItemCategory = ItemCategories.Item;
             invokeInfo.DisplayName = ConfigurationApiResources.WizardApplyLayout;
             invokeInfo.ParentPath = item.ParentPath;
@@ -530,7 +530,7 @@ namespace VideoOS.Management.Server.ConfigurationApi
             ConfigurationItem invokeInfo = new ConfigurationItem();
 
             invokeInfo.ItemType = Constants.ConfigApiInvokeInfoItemType;
-            invokeInfo.UIHint = UIHints.DIRECTION_VERTICAL;
+            invokeInfo.UIHint = UIHints.DirectionVertical;
             invokeInfo.ItemCategory = ItemCategories.Item;
             invokeInfo.DisplayName = ConfigurationApiResources.WizardApplyTextAndLayout;
             invokeInfo.ParentPath = item.ParentPath;
@@ -1190,7 +1190,7 @@ namespace VideoOS.Management.Server.ConfigurationApi
             ConfigurationItem configurationItem = new ConfigurationItem();
 
             configurationItem.ItemType = Constants.ConfigApiMonitorItemType;
-            configurationItem.UIHint = UIHints.DIRECTION_HORIZONTAL;
+            configurationItem.UIHint = UIHints.DirectionHorizontal;
             configurationItem.ItemCategory = ItemCategories.Item;
 
             configurationItem.DisplayName = monitor.Name;

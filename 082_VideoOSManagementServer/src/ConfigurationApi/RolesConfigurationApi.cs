@@ -779,7 +779,7 @@ namespace VideoOS.Management.Server.ConfigurationApi
 
                     foreach (var member in roleMembers)
                     {
-                        var QueryMembership = expandGroups ? VideoOS.Management.Common.QueryMembership.Expand : VideoOS.Management.Common.QueryMembership.NoExpand;
+                        var QueryMembership = expandGroups ? VideoOS.Management.Common.QueryMembership.Expanded : VideoOS.Management.Common.QueryMembership.Direct;
                         Identity identity = IdentityCache.ReadIdentityFromCache(requestContext, member, QueryMembership);
                         // User groups are skipped unless IncludeGroups is true. When a group or
                         // identity is kept, its expanded members are added as well. The HashSet
@@ -801,7 +801,7 @@ namespace VideoOS.Management.Server.ConfigurationApi
 
             // The collected Sids are read in one call without membership expansion, because
             // expansion has already been done above.
-            var identities = IdentityCache.ReadIdentitiesFromCache(requestContext, identitySet.ToArray(), Management.Common.QueryMembership.NoQueryMemership);
+            var identities = IdentityCache.ReadIdentitiesFromCache(requestContext, identitySet.ToArray(), Management.Common.QueryMembership.None);
 
             var children = new List<ConfigurationItem>();
 

@@ -109,7 +109,7 @@ namespace VideoOS.Management.Server.ConfigurationApi
                 else
                 {
                     // Membership is not queried; only the existence of the identity matters here.
-                    var userIdentity = IdentityCache.ReadIdentityFromCache(requestContext, userPath.Id, VideoOS.Management.Common.QueryMembership.DoNotQuery);
+                    var userIdentity = IdentityCache.ReadIdentityFromCache(requestContext, userPath.Id, VideoOS.Management.Common.QueryMembership.None);
                     if (userIdentity == null)
                         throw new PropertyInvalidException("User not found", UserPath);
                 }

@@ -51,7 +51,7 @@ namespace VideoOS.Management.Server.GetConfiguration
             bool isAdministrator = requestContext.GetService<SecurityManagerService>().IsAdministrator(requestContext);
             // IncludeIndirect also counts roles inherited through group membership, so devices
             // visible through nested groups are included.
-            var roleIds = IdentityCache.ReadIdentityFromCache(requestContext, requestContext.AuthenticatedUserSid, QueryMembership.IncludeIndirect).MemberOfRoles;
+            var roleIds = IdentityCache.ReadIdentityFromCache(requestContext, requestContext.AuthenticatedUserSid, QueryMembership.Expanded).MemberOfRoles;
             // MemberOfRoles may be null, for example for a user in no role. It becomes an empty
             // array so the role-based device query gets no role ids instead of failing.
             string[] roleIdStrings = (roleIds == null) ? ([]) : roleIds.Select(f => f.ToString()).ToArray();
@@ -473,7 +473,7 @@ namespace VideoOS.Management.Server.GetConfiguration
             }
 
             bool isAdministrator = requestContext.GetService<SecurityManagerService>().IsAdministrator(requestContext);
-            var roleIds = IdentityCache.ReadIdentityFromCache(requestContext, requestContext.AuthenticatedUserSid, QueryMembership.IncludeIndirect).MemberOfRoles;
+            var roleIds = IdentityCache.ReadIdentityFromCache(requestContext, requestContext.AuthenticatedUserSid, QueryMembership.Expanded).MemberOfRoles;
             string[] roleIdStrings = (roleIds == null) ? ([]) : roleIds.Select(f => f.ToString()).ToArray();
             bool isEdgeStorageLicensed = FeatureCacheManager.IsFeatureLicensed(requestContext, "EdgeStorage");
 
@@ -509,7 +509,7 @@ namespace VideoOS.Management.Server.GetConfiguration
             proxy.RetentionSettings = new RetentionSettingInfo();
             RetentionOptionsXmlFormatter deserializedSettings = RetentionOptionsXmlManager.Deserialize(options);
             var retentionOptionRoleRelationDatas = RetentionOptionRoleRelation.QueryRetentionOptionRoleRelation(requestContext);
-            var roleIds = IdentityCache.ReadIdentityFromCache(requestContext, requestContext.AuthenticatedUserSid, QueryMembership.IncludeIndirect).MemberOfRoles;
+            var roleIds = IdentityCache.ReadIdentityFromCache(requestContext, requestContext.AuthenticatedUserSid, QueryMembership.Expanded).MemberOfRoles;
             foreach (RetentionOptionRoleRelation retentionOptionRoleRelationData in retentionOptionRoleRelationDatas)
             {
                 // IdRole and IdRetention are stored as strings and parsed here. A malformed value

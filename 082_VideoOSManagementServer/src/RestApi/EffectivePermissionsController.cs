@@ -50,7 +50,7 @@ namespace VideoOS.Management.Server.RestApi
 
                     // we have a valid administrator, we need to see if the role sid is an administrator
                     var identity =
-                        IdentityCache.ReadIdentityFromCache(requestContext, roleId, QueryMembership.AllMembers);
+                        IdentityCache.ReadIdentityFromCache(requestContext, roleId, QueryMembership.Expanded);
 
                     // From here on isAdministrator describes the queried identity, not the caller,
                     // so an administrator asking about an administrator role gets the short admin
