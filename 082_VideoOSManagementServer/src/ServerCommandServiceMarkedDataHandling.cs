@@ -30,7 +30,7 @@ namespace VideoOS.Management.Server
                 // Device ids are passed on as strings, and the reference is always requested for
                 // the bookmark type. A null deviceIds array fails in Select before the query runs
                 // and goes through the handler below.
-                var result = MarkedData.QueryMarkedDataReference(requestContext, deviceIds.Select(d => d.ToString()).ToArray(), live, MarkedDataDefinitions.MarkedDataTypes.Bookmark);
+                var result = MarkedData.QueryMarkedDataReference(requestContext, deviceIds.Select(d => d.ToString()).ToArray(), live, VideoOS.Management.Common.MarkedDataDefinitions.MarkedDataTypes.Bookmark);
                 return new ScsMarkedDataReference
                 {
                     Reference = result.Reference,
@@ -76,7 +76,7 @@ namespace VideoOS.Management.Server
 
             // Only bookmarks are accepted. Any other type value is rejected before anything is
             // created.
-            if (markedDataType != (int)MarkedDataDefinitions.MarkedDataTypes.Bookmark)
+            if (markedDataType != (int)VideoOS.Management.Common.MarkedDataDefinitions.MarkedDataTypes.Bookmark)
             {
                 throw new ArgumentException("Invalid value.", "markedDataType");
             }
@@ -96,7 +96,7 @@ namespace VideoOS.Management.Server
                     reference,
                     header,
                     description,
-                    (int)MarkedDataDefinitions.MarkedDataTypes.Bookmark,
+                    (int)VideoOS.Management.Common.MarkedDataDefinitions.MarkedDataTypes.Bookmark,
                     timeStart,
                     timeTag,
                     timeEnd,
@@ -215,7 +215,7 @@ namespace VideoOS.Management.Server
                 throw new ArgumentNullException("retentionOption");
             }
 
-            if (markedDataType != (int)MarkedDataDefinitions.MarkedDataTypes.Bookmark)
+            if (markedDataType != (int)VideoOS.Management.Common.MarkedDataDefinitions.MarkedDataTypes.Bookmark)
             {
                 throw new ArgumentException("Invalid value.", "markedDataType");
             }
@@ -228,7 +228,7 @@ namespace VideoOS.Management.Server
                 // device ids.
                 var vmoMarkedData = MarkedData.UpdateMarkedData(requestContext,
                     markedDataId.ToString(),
-                    (int)MarkedDataDefinitions.MarkedDataTypes.Bookmark,
+                    (int)VideoOS.Management.Common.MarkedDataDefinitions.MarkedDataTypes.Bookmark,
                     deviceIds.Select(d => d.ToString()).ToArray(),
                     reference,
                     header,
@@ -336,7 +336,7 @@ namespace VideoOS.Management.Server
             {
                 // Delete has no per-device outcome, so success carries empty fault and warning
                 // arrays rather than null.
-                MarkedData.DeleteMarkedData(requestContext, markedDataId.ToString(), MarkedDataDefinitions.MarkedDataTypes.Bookmark);
+                MarkedData.DeleteMarkedData(requestContext, markedDataId.ToString(), VideoOS.Management.Common.MarkedDataDefinitions.MarkedDataTypes.Bookmark);
 
                 return new MarkedDataResult
                 {
@@ -389,7 +389,7 @@ namespace VideoOS.Management.Server
             {
                 // Get has no status result. Not found, unlicensed and access failures all surface
                 // as faults through the handler.
-                var vmoMarkedData = MarkedData.QueryMarkedDataItem(requestContext, markedDataId.ToString(), (int)MarkedDataDefinitions.MarkedDataTypes.Bookmark);
+                var vmoMarkedData = MarkedData.QueryMarkedDataItem(requestContext, markedDataId.ToString(), (int)VideoOS.Management.Common.MarkedDataDefinitions.MarkedDataTypes.Bookmark);
                 var scsMarkedData = ConvertVmo2ScsMarkedData(vmoMarkedData);
                 return scsMarkedData;
             }
@@ -499,7 +499,7 @@ namespace VideoOS.Management.Server
                 StartTime = markedData.StartTime,
                 TagTime = markedData.TagTime,
                 EndTime = markedData.EndTime,
-                UseRetention = markedData.MarkedDataType == (int)MarkedDataDefinitions.MarkedDataTypes.Bookmark,
+                UseRetention = markedData.MarkedDataType == (int)VideoOS.Management.Common.MarkedDataDefinitions.MarkedDataTypes.Bookmark,
                 RetentionOption =
                 {
                     RetentionOptionType = (RetentionOptionType)markedData.RetentionType,

@@ -41,6 +41,27 @@ namespace VideoOS.Management.Server
         }
 
         /// <summary>
+        /// An object id that is a number (tasks, claims); it is normalised to the number's invariant form.
+        /// </summary>
+        public static void CheckObjectIdAsInt32(ref string id, string parameterName, bool allowEmpty = false)
+        {
+            if (string.IsNullOrEmpty(id))
+            {
+                if (allowEmpty)
+                    return;
+                throw new ArgumentNullException(parameterName);
+            }
+            if (!int.TryParse(id, System.Globalization.NumberStyles.Integer, System.Globalization.CultureInfo.InvariantCulture, out int number))
+                throw new ArgumentException(InvalidValue, parameterName);
+            id = number.ToString(System.Globalization.CultureInfo.InvariantCulture);
+        }
+
+        public static void CheckObjectIdAsInt32(string id, string parameterName, bool allowEmpty = false)
+        {
+            CheckObjectIdAsInt32(ref id, parameterName, allowEmpty);
+        }
+
+        /// <summary>
         /// Each id of the array is checked and normalised in place; an empty array is refused unless allowed.
         /// </summary>
         public static void CheckObjectIdArray(string[] ids, string parameterName, bool allowEmpty = false, bool allowNull = false)

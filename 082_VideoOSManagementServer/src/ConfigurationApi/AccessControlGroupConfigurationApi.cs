@@ -15,6 +15,8 @@ using VideoOS.Management.Server.Security;
 namespace VideoOS.Management.Server.ConfigurationApi
 {
     using AccessControlConstants = VideoOS.Management.Server.ConfigurationApi.AccessControl.Constants;
+    using ItemUIHints = VideoOS.ConfigurationAPI.UIHints;
+    using MethodIds = VideoOS.Management.Server.ConfigurationApi.AccessControl.ItemTypesConstants;
 
     [EntityName("ConfigAPIAccessControlGroup")]
     [EntityName("ConfigAPIAccessControlGroupFolder")]

@@ -1238,7 +1238,7 @@ namespace VideoOS.Management.Server.ConfigurationApi
         {
             return new Property(CameraPathsKey, "")
             {
-                ValueType = PropertyTypes.PathList,
+                ValueType = ValueTypes.PathList,
                 IsSettable = true,
                 DisplayName = ConfigurationApiResources.PropertyCameraPaths,
                 ItemReference = true,
@@ -1255,7 +1255,7 @@ namespace VideoOS.Management.Server.ConfigurationApi
         {
             return new Property(CameraGroupPathsKey, "")
             {
-                ValueType = PropertyTypes.PathList,
+                ValueType = ValueTypes.PathList,
                 IsSettable = true,
                 DisplayName = ConfigurationApiResources.PropertyCameraGroupPaths,
                 ItemReference = true,
@@ -1274,7 +1274,7 @@ namespace VideoOS.Management.Server.ConfigurationApi
             // before calling Monitor.
             return new Property(BeginPositionKey, PropertyTypesHelper.GetValue(1))
             {
-                ValueType = PropertyTypes.Int,
+                ValueType = ValueTypes.IntType,
                 IsSettable = true,
                 DisplayName = ConfigurationApiResources.PropertyBeginPosition,
                 ItemReference = false,
@@ -1291,7 +1291,7 @@ namespace VideoOS.Management.Server.ConfigurationApi
         {
             return new Property(LayoutPathKey, "")
             {
-                ValueType = PropertyTypes.Path,
+                ValueType = ValueTypes.Path,
                 IsSettable = true,
                 DisplayName = ConfigurationApiResources.PropertyViewLayoutPath,
                 ItemReference = true,
@@ -1308,7 +1308,7 @@ namespace VideoOS.Management.Server.ConfigurationApi
         {
             return new Property(ViewItemsXmlKey, "")
             {
-                ValueType = PropertyTypes.String,
+                ValueType = ValueTypes.StringType,
                 IsSettable = true,
                 DisplayName = ConfigurationApiResources.PropertyViewItemsXml,
                 ItemReference = false,
@@ -1324,7 +1324,7 @@ namespace VideoOS.Management.Server.ConfigurationApi
         {
             return new Property(TextMessageKey, "")
             {
-                ValueType = PropertyTypes.String,
+                ValueType = ValueTypes.StringType,
                 IsSettable = true,
                 DisplayName = ConfigurationApiResources.PropertyTextMessage,
                 ItemReference = false,

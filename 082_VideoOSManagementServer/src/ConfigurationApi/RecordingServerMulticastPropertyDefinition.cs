@@ -25,7 +25,7 @@ namespace VideoOS.Management.Server.ConfigurationApi
         public static Property IPAddressStartProperty(string IPAddressStart)
         {
             Property property = new Property(IPAddressStartKey, IPAddressStart);
-            property.ValueType = ConfigurationValueTypes.String;
+            property.ValueType = ValueTypes.StringType;
             property.IsSettable = true;
             property.DisplayName = ConfigurationApiResources.PropertyRecordingServerMulticastIPAddressStart;
             property.ItemReference = false;
@@ -48,7 +48,7 @@ namespace VideoOS.Management.Server.ConfigurationApi
         public static Property IPAddressEndProperty(string IPAddressEnd)
         {
             Property property = new Property(IPAddressEndKey, IPAddressEnd);
-            property.ValueType = ConfigurationValueTypes.String;
+            property.ValueType = ValueTypes.StringType;
             property.IsSettable = true;
             property.DisplayName = ConfigurationApiResources.PropertyRecordingServerMulticastIPAddressEnd;
             property.ItemReference = false;
@@ -69,7 +69,7 @@ namespace VideoOS.Management.Server.ConfigurationApi
         public static Property PortRangeStartProperty(string portRangeStart)
         {
             Property property = new Property(PortRangeStartKey, portRangeStart);
-            property.ValueType = ConfigurationValueTypes.Int;
+            property.ValueType = ValueTypes.IntType;
             property.IsSettable = true;
             property.DisplayName = ConfigurationApiResources.PropertyRecordingServerMulticastPortRangeStart;
             property.ItemReference = false;
@@ -84,7 +84,7 @@ namespace VideoOS.Management.Server.ConfigurationApi
         public static Property PortRangeEndProperty(string portRangeEnd)
         {
             Property property = new Property(PortRangeEndKey, portRangeEnd);
-            property.ValueType = ConfigurationValueTypes.Int;
+            property.ValueType = ValueTypes.IntType;
             property.IsSettable = true;
             property.DisplayName = ConfigurationApiResources.PropertyRecordingServerMulticastPortRangeEnd;
             property.ItemReference = false;
@@ -103,7 +103,7 @@ namespace VideoOS.Management.Server.ConfigurationApi
         public static Property MTUProperty(string recorderAddress)
         {
             Property property = new Property(MTUKey, recorderAddress);
-            property.ValueType = ConfigurationValueTypes.String;
+            property.ValueType = ValueTypes.StringType;
             property.IsSettable = true;
             property.DisplayName = ConfigurationApiResources.PropertyRecordingServerMulticastMTU;
             property.ItemReference = false;
@@ -120,7 +120,7 @@ namespace VideoOS.Management.Server.ConfigurationApi
         public static Property TTLProperty(string recorderAddress)
         {
             Property property = new Property(TTLKey, recorderAddress);
-            property.ValueType = ConfigurationValueTypes.String;
+            property.ValueType = ValueTypes.StringType;
             property.IsSettable = true;
             property.DisplayName = ConfigurationApiResources.PropertyRecordingServerMulticastTTL;
             property.ItemReference = false;

@@ -21,6 +21,9 @@ using VideoOS.Management.Server.Items;
 
 namespace VideoOS.Management.Server.RestApi
 {
+    using LogResources = VideoOS.Common.Integration.Properties.LogDefinitions;
+    using LogItem = VideoOS.Utilities.Telemetry.LogItem;
+
     [Route("api/serverLogs")]
     public class ServerLogsController : ApiController
     {

@@ -12,6 +12,9 @@ namespace VideoOS.Management.Server.ConfigurationApi.AccessControl
         public const string AddAccessControlGroupMember = "AddAccessControlGroupMember";
         public const string RemoveAccessControlGroupMember = "RemoveAccessControlGroupMember";
         public const string GetInternalUnitPath = "GetInternalUnitPath";
+        public const string AddAccessControlGroup = "AddAccessControlGroup";
+        public const string RemoveAccessControlGroup = "RemoveAccessControlGroup";
+        public const string ChangeSecurityPermissions = MethodTypesHelper.ChangeSecurityPermissions;
     }
 
     /// <summary>
