@@ -39,6 +39,11 @@ namespace VideoOS.EventServer.Common.Domain
         DenyByDefault = Unknown,
         // and the event server (026): a refused check.
         NotAuthorized = NotOk,
-        No = NotOk
+        No = NotOk,
+        // Values the event server (026) uses: a check that timed out, an item that does not exist,
+        // and a right given explicitly.
+        Timeout = 10,
+        NonExisting = 11,
+        Explicit = 12
     }
 }

@@ -344,7 +344,27 @@ namespace VideoOS.EventServer.Common.Domain
 
             AccessControl = XPAccessControlSystem,
 
-            ACS = XPAccessControlSystem
+            ACS = XPAccessControlSystem,
+
+            /// <summary>
+            /// Values the event server (026) uses: the corporate management server (the one the
+            /// start registers, XPServer), and hosts of its older version that no host of this tree
+            /// registers (service hosts, SNMP, HTTP event servers, devices under an event server,
+            /// smart client connections, failover recorders).
+            /// </summary>
+            Corporate = XPServer,
+
+            Service = 8,
+
+            Snmp = 9,
+
+            HttpEventServer = 10,
+
+            Device = 11,
+
+            CorporateSmartClient = 12,
+
+            XpCoreFailoverServer = 13
         }
     }
 }

@@ -68,6 +68,18 @@ namespace VideoOS.Common.UserAuthentication
         /// <summary>
         /// A group of an external identity provider (its users are AzureUser)
         /// </summary>
-        IdentityProviderGroup = AzureUser + 1
+        IdentityProviderGroup = AzureUser + 1,
+        /// <summary>
+        /// Values the event server (026) uses: its VMS user beside the basic user (WindowsUser), its
+        /// access control API user (AccessControlUser), a directory user of an access control system
+        /// and a plug-in application token
+        /// </summary>
+        User = WindowsUser,
+        /// <summary>An access control user (AccessControlUser)</summary>
+        API = AccessControlUser,
+        /// <summary>A directory user of an access control system</summary>
+        UserAD = IdentityProviderGroup + 1,
+        /// <summary>The token of a plug-in application</summary>
+        PluginApplicationToken = UserAD + 1
     }
 }

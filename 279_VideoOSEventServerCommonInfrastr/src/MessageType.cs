@@ -99,6 +99,25 @@ namespace VideoOS.EventServer.Common.Infrastructure
 
         TriggerUpdateConfiguration = OutReloadConfig,
 
-        ShutDown = Shutdown
+        ShutDown = Shutdown,
+
+        /// <summary>
+        /// Values the event server (026) uses: items added to and removed from a server's queue, a
+        /// packet handler's own message, access control configuration and item authorization
+        /// changes, and session requests of the empty packet handler.
+        /// </summary>
+        AddItem = 15,
+
+        RemoveItem = 16,
+
+        PackageHandlerMessage = 17,
+
+        AccessControlConfigurationChanged = 18,
+
+        SignalItemAuthorizationUpdated = 19,
+
+        SessionCreateRequest = 20,
+
+        SessionCloseRequest = 21
     }
 }

@@ -68,6 +68,22 @@ namespace VideoOS.EventServer.Common.Domain.Items
         InputEvent = Input,
 
         Recorder = Server,
+
+        /// <summary>
+        /// Values the event server (026) uses: rules, GIS map items, event types, the event and
+        /// alarm triggers of rules, and devices of an event server host.
+        /// </summary>
+        Rule = 40,
+
+        Gis = 41,
+
+        EventType = 42,
+
+        EventTriggerEvent = 43,
+
+        EventTriggerAlarm = 44,
+
+        Device = 45,
     }
 
     /// <summary>

@@ -322,6 +322,10 @@ namespace VideoOS.EventServer.Maps.Infrastructure.InterCommunication
 
             [EnumMemberAttribute()]
             InvalidRequest = 5,
+            
+            // A value the event server (026) uses: a request that only the primary event server answers.
+            [EnumMemberAttribute()]
+            NotPrimaryEventServer = 6,
         }        
         
         [GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
