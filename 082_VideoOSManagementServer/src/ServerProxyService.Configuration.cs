@@ -403,7 +403,7 @@ namespace VideoOS.Management.Server
             {
                 MethodInformation mi = new MethodInformation("GetSystemInformationXml");
                 EnterWebMethod(mi);
-                RequestContext.GetSecurityManagerService().CheckApplicationPermission(RequestContext, SecurityApplications.GENERIC_READ);
+                ((IGeminiRequestContext)RequestContext).GetSecurityManagerService().CheckApplicationPermission(RequestContext, SecurityApplications.GENERIC_READ);
                 return CallWithRetryExceptionHandling(client => client.GetSystemInformationXml(),
                     () => GeminiTrace.Error(TraceType.Configuration, "Recording Server communication failed: GetSystemInformationXml()"));
             }
@@ -420,7 +420,7 @@ namespace VideoOS.Management.Server
             {
                 MethodInformation mi = new MethodInformation("GetNavigationXml");
                 EnterWebMethod(mi);
-                RequestContext.GetSecurityManagerService().CheckApplicationPermission(RequestContext, SecurityApplications.GENERIC_READ);
+                ((IGeminiRequestContext)RequestContext).GetSecurityManagerService().CheckApplicationPermission(RequestContext, SecurityApplications.GENERIC_READ);
                 return CallWithRetryExceptionHandling(client => client.GetNavigationXml(),
                     () => GeminiTrace.Error(TraceType.Configuration, "Recording Server communication failed: GetNavigationXml()"));
             }
@@ -437,7 +437,7 @@ namespace VideoOS.Management.Server
             {
                 MethodInformation mi = new MethodInformation("GetLicenseInformation");
                 EnterWebMethod(mi);
-                RequestContext.GetSecurityManagerService().CheckApplicationPermission(RequestContext, SecurityApplications.GENERIC_READ);
+                ((IGeminiRequestContext)RequestContext).GetSecurityManagerService().CheckApplicationPermission(RequestContext, SecurityApplications.GENERIC_READ);
                 return CallWithRetryExceptionHandling(client => client.GetLicenseInformation(),
                     () => GeminiTrace.Error(TraceType.Configuration, "Recording Server communication failed: GetLicenseInformation()"));
             }
@@ -454,7 +454,7 @@ namespace VideoOS.Management.Server
             {
                 MethodInformation mi = new MethodInformation("GetInstalledCodecs");
                 EnterWebMethod(mi);
-                RequestContext.GetSecurityManagerService().CheckApplicationPermission(RequestContext, SecurityApplications.GENERIC_READ);
+                ((IGeminiRequestContext)RequestContext).GetSecurityManagerService().CheckApplicationPermission(RequestContext, SecurityApplications.GENERIC_READ);
                 return CallWithRetryExceptionHandling(client => client.GetInstalledCodecs(),
                     () => GeminiTrace.Error(TraceType.Configuration, "Recording Server communication failed: GetInstalledCodecs()"));
             }
@@ -471,7 +471,7 @@ namespace VideoOS.Management.Server
             {
                 MethodInformation mi = new MethodInformation("GetLicenseRequestFromConfiguration");
                 EnterWebMethod(mi);
-                RequestContext.GetSecurityManagerService().CheckApplicationPermission(RequestContext, SecurityApplications.GENERIC_READ);
+                ((IGeminiRequestContext)RequestContext).GetSecurityManagerService().CheckApplicationPermission(RequestContext, SecurityApplications.GENERIC_READ);
                 return CallWithRetryExceptionHandling(client => client.GetLicenseRequestFromConfiguration(),
                     () => GeminiTrace.Error(TraceType.Configuration, "Recording Server communication failed: GetLicenseRequestFromConfiguration()"));
             }

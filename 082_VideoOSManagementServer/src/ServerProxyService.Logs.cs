@@ -59,7 +59,7 @@ namespace VideoOS.Management.Server
             try
             {
                 EnterWebMethod(new MethodInformation(methodName));
-                RequestContext.GetSecurityManagerService().CheckApplicationPermission(RequestContext, permission);
+                ((IGeminiRequestContext)RequestContext).GetSecurityManagerService().CheckApplicationPermission(RequestContext, permission);
                 return CallWithRetryExceptionHandling(call, () => GeminiTrace.Error(TraceType.Configuration, "Recording Server communication failed: {0}", methodName));
             }
             finally
