@@ -262,7 +262,6 @@ namespace VideoOS.Shared.ServerAPI.Internal { }
 namespace VideoOS.Shared.Util { }
 namespace VideoOS.Toolkit.Certificates { }
 namespace VideoOS.UI.Common.IoC.DoNotUse.Services { }
-namespace VideoOS.UI.Common.VideoPlayer.WPF.ImageViewer { }
 namespace VideoOS.UI.Common.ext { }
 namespace VideoOS.UI.Util { }
 namespace VideoOS.Utilities.Extensions { }
