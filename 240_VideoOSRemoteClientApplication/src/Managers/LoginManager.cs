@@ -737,7 +737,7 @@ namespace VideoOS.RemoteClient.Application.Managers
 
             var serverInfo = await _controllerManager.ServerCommandController.GetConfigurationsAsync(
                     loginSettings,
-                    ApplicationController.FetchType.CacheIfPossible,
+                    Controllers.ApplicationController.FetchType.CacheIfPossible,
                     allowUnsecureConnectionManager,
                     VideoOS.RemoteClient.Application.Controllers.Theme.ThemeType.Dark,
                     cancellationToken,

@@ -175,6 +175,31 @@ namespace VideoOS.RemoteClient.Application.Controllers.ApplicationController
         void CloseRequest();
 
         void ShowHelp();
+
+        // The view, selection, timeline and mode state that the built ApplicationController holds and its callers
+        // read through this interface.
+        ApplicationController.ApplicationModeType ApplicationMode { get; set; }
+        event ApplicationController.ApplicationModeChangedEventHandler ApplicationModeChangedEvent;
+        bool IsSimpleMode { get; }
+        bool IsLinkedWindow { get; set; }
+        event EventHandler IsLinkedWindowChangedEvent;
+        bool IsExportPanelVisible { get; set; }
+        event EventHandler<ApplicationController.ExportPanelVisibilityChangedEventArgs> ExportPanelVisibilityChangedEvent;
+        ConfigurationData.View SelectedView { get; set; }
+        event ApplicationController.SelectedViewChangedEventHandler SelectedViewChangedEvent;
+        ViewItemBase SelectedViewItem { get; }
+        event ApplicationController.SelectedViewItemChangedEventHandler SelectedViewItemChangedEvent;
+        ViewItemBase GlobalSelectedViewItem { get; }
+        IEnumerable<ViewItemBase> ViewItemsInSelectedView { get; }
+        VideoOS.UI.Common.WPF.Timeline.InterfaceData.TimeInterval TimelineSelectionInterval { get; set; }
+        event EventHandler<EventArgs> TimelineSelectionIntervalChangedEvent;
+        ApplicationController.TimelineSelectionModeType TimelineSelectionMode { get; set; }
+        event EventHandler<ApplicationController.TimelineSelectionModeChangeEventArgs> TimelineSelectionModeChangeEvent;
+        event EventHandler IncludeViewItemToggledEvent;
+        void SignalIncludeViewItemToggled();
+        void SignalKeyDown(KeyEventArgs e);
+        Control ControlOnUiThread { get; set; }
+        PersistWindowState PersistWindowState { get; }
     }
 
     /// <summary>

@@ -2,6 +2,8 @@ namespace VideoOS.RemoteClient.Application.Managers.Offline;
 
 using Common;
 
+using System;
+using System.IO;
 using System.Diagnostics;
 using System.Globalization;
 

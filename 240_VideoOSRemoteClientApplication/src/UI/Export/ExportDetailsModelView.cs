@@ -194,10 +194,10 @@ namespace VideoOS.RemoteClient.Application.UI.Export
             get
             {
                 // True if any of the five result groups reports an error or important info.
-                if (_exportDetails.ExportResults.GeneralExportResultCollection.HasErrorsOrImportantInfo ||
-                    _exportDetails.ExportResults.SmartClientPlayerExportResultCollection.HasErrorsOrImportantInfo ||
-                    _exportDetails.ExportResults.StillImageExportResultCollection.HasErrorsOrImportantInfo ||
-                    _exportDetails.ExportResults.VideoClipExportResultCollection.HasErrorsOrImportantInfo ||
+                if (_exportDetails.ExportResults.GeneralExportResultCollection.HasErrorsOrWarningsOrImportantInfo ||
+                    _exportDetails.ExportResults.SmartClientPlayerExportResultCollection.HasErrorsOrWarningsOrImportantInfo ||
+                    _exportDetails.ExportResults.StillImageExportResultCollection.HasErrorsOrWarningsOrImportantInfo ||
+                    _exportDetails.ExportResults.VideoClipExportResultCollection.HasErrorsOrWarningsOrImportantInfo ||
                     _exportDetails.ExportResults.DeviceIndependentExportResultCollection.HasErrorsOrImportantInfo)
                 {
                     return true;

@@ -22,7 +22,7 @@ namespace VideoOS.RemoteClient.Application.UI.Export {
 			get {
 				// Looked up again on every read, so the name follows the current server
 				// configuration; an unknown device shows as an empty string.
-				var device = ControllerManager.ApplicationController.SystemInformation.ServerConfiguration.GetDevice(_result.DeviceId);
+				var device = Application.ControllerManager.ApplicationController.SystemInformation.ServerConfiguration.GetDevice(_result.DeviceId);
 				return device != null ? device.Name : string.Empty;
 			}
 		}

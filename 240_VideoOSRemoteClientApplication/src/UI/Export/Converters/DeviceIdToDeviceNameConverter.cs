@@ -14,7 +14,7 @@ namespace VideoOS.RemoteClient.Application.UI.Export.Converters {
 				return null;
 			}
 			Guid deviceId = (Guid)value;
-			var device = ControllerManager.ApplicationController.SystemInformation.ServerConfiguration.GetDevice(deviceId);
+			var device = Application.ControllerManager.ApplicationController.SystemInformation.ServerConfiguration.GetDevice(deviceId);
 			if (device != null) {
 				return device.Name;
 			}

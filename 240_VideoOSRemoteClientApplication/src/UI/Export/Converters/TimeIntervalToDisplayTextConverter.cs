@@ -30,13 +30,13 @@ namespace VideoOS.RemoteClient.Application.UI.Export.Converters {
 		}
 
 		private static string FormatUiDateTime(DateTime input) {
-			var timeZoneManager = ControllerManager.ApplicationController.TimeZoneManager;
+			var timeZoneManager = Application.ControllerManager.ApplicationController.TimeZoneManager;
 			var formatted = DateTimeFormatter.ConvertAndFormat("G", timeZoneManager.SelectedTimeZone, input, false, false);
 			return formatted;
 		}
 
 		private static string FormatUiTime(DateTime input) {
-			var timeZoneManager = ControllerManager.ApplicationController.TimeZoneManager;
+			var timeZoneManager = Application.ControllerManager.ApplicationController.TimeZoneManager;
 			var formatted = DateTimeFormatter.ConvertAndFormat("T", timeZoneManager.SelectedTimeZone, input, false, false);
 			return formatted;
 		}

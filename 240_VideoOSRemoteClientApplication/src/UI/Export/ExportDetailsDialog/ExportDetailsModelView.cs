@@ -235,10 +235,10 @@ namespace VideoOS.RemoteClient.Application.UI.Export.ExportDetailsDialog
             get
             {
                 // True if any of the five result collections reports errors or important info.
-                if (_exportDetails.ExportResults.GeneralExportResultCollection.HasErrorsOrImportantInfo ||
-                    _exportDetails.ExportResults.SmartClientPlayerExportResultCollection.HasErrorsOrImportantInfo ||
-                    _exportDetails.ExportResults.StillImageExportResultCollection.HasErrorsOrImportantInfo ||
-                    _exportDetails.ExportResults.VideoClipExportResultCollection.HasErrorsOrImportantInfo ||
+                if (_exportDetails.ExportResults.GeneralExportResultCollection.HasErrorsOrWarningsOrImportantInfo ||
+                    _exportDetails.ExportResults.SmartClientPlayerExportResultCollection.HasErrorsOrWarningsOrImportantInfo ||
+                    _exportDetails.ExportResults.StillImageExportResultCollection.HasErrorsOrWarningsOrImportantInfo ||
+                    _exportDetails.ExportResults.VideoClipExportResultCollection.HasErrorsOrWarningsOrImportantInfo ||
                     _exportDetails.ExportResults.DeviceIndependentExportResultCollection.HasErrorsOrImportantInfo)
                 {
                     return true;

@@ -30,8 +30,8 @@ namespace VideoOS.RemoteClient.Application.UI.Export.GeneralSection
             // An empty id is allowed, because an empty view item has nothing to export.
             if (deviceId == Guid.Empty)
                 return true; // Just an empty viewitem
-            IServerConfiguration config = ControllerManager.ApplicationController.SystemInformation.ServerConfiguration;
-            if (!ControllerManager.ApplicationController.IsOffline)
+            IServerConfiguration config = Application.ControllerManager.ApplicationController.SystemInformation.ServerConfiguration;
+            if (!Application.ControllerManager.ApplicationController.IsOffline)
             {
                 Camera camera = config.GetCamera(deviceId);
                 if (camera != null)
