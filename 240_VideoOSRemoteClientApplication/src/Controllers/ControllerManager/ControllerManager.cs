@@ -46,6 +46,12 @@ namespace VideoOS.RemoteClient.Application.Controllers.ControllerManager
         [NotNull] public IMonitorViewState MonitorViewState { get; }
         [NotNull] public IGlobalDigitalZoomController GlobalDigitalZoomController { get; }
 
+        public BrowseController.IBrowseController BrowseController => ApplicationController.GlobalViewSelection.SelectedWorkroom?.BrowseController;
+
+        public IWorkSpaceController WorkSpaceController => ApplicationController.GlobalViewSelection.SelectedWorkroom?.WorkSpaceController;
+
+        public SmartSearchController.ISmartSearchController SmartSearchController => ApplicationController.GlobalViewSelection.SelectedWorkroom?.SmartSearchController;
+
         public ControllerManager()
         {
             var multiWindowController = new MultiWindowController.MultiWindowController(this);

@@ -64,4 +64,14 @@ public interface IControllerManager : IDisposable
 
     [NotNull]
     IGlobalDigitalZoomController GlobalDigitalZoomController { get; }
+
+    /// <summary>
+    /// The browse, workspace and smart search controllers of the workroom that the global view selection has
+    /// selected (each workroom has its own; the older layout held one of each here). Null while none is selected.
+    /// </summary>
+    BrowseController.IBrowseController BrowseController { get; }
+
+    IWorkSpaceController WorkSpaceController { get; }
+
+    SmartSearchController.ISmartSearchController SmartSearchController { get; }
 }
