@@ -26,6 +26,7 @@ namespace VideoOS.Central.PlugIn
 		/// </summary>
 		private System.Guid _type;
 		private string _name;
+		private bool _visible = true;
 		/// <summary>
 		/// Highest valid icon index, so an icon array covering indexes zero through three has a
 		/// value of 3 and holds four entries.
@@ -168,6 +169,16 @@ namespace VideoOS.Central.PlugIn
 		{
 			get { return _startStopText; }
 			set { _startStopText = value; }
+		}
+
+		/// <summary>
+		/// False for a type whose items are not shown for selection (the event server (026) sets it from the
+		/// item node's Selectable).
+		/// </summary>
+		public bool Visible
+		{
+			get { return _visible; }
+			set { _visible = value; }
 		}
 	}
 }
