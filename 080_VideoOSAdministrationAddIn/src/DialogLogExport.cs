@@ -88,7 +88,7 @@ namespace VideoOS.Administration.AddIn
             _logQuery.EndDate = (DateTime)dtEnd.Value;
             // The query fixes only the end date, so the server returns entries from the end
             // backwards; the start date is applied on the client below.
-            _logQuery.QueryFormat = LogQueryFormat.Timestamp;
+            _logQuery.QueryFormat = LogQueryFormat.DateEnd;
             // Paging restarts at 1 even if the shared query was left on another page by the log
             // list.
             _logQuery.Page = 1;

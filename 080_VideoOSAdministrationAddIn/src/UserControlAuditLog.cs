@@ -226,8 +226,8 @@ namespace VideoOS.Administration.AddIn
 				// New type of query
 				_currentLogQuery = new LogQuery(LogType.AuditLog, UserControlLogHelper.ShowLogInLanguage, 1, pageSize);
 				_currentLogQuery.EndDate = endTime;
-				// This stays in force for later page moves until Refresh sets SqlStatement again.
-				_currentLogQuery.QueryFormat = LogQueryFormat.GobackFrom;
+				// This stays in force for later page moves until Refresh sets PageSize again.
+				_currentLogQuery.QueryFormat = LogQueryFormat.DateEnd;
 
 				LogQueryResult result = UserControlLogHelper.LoadFromServer(App.ServerLogging, _currentLogQuery);
 				if (null == result)
@@ -358,7 +358,7 @@ namespace VideoOS.Administration.AddIn
 
 			// Switches back from a go-back-from-time query to plain paging, and the reload starts
 			// again at page 1.
-			_currentLogQuery.QueryFormat = LogQueryFormat.SqlStatement;
+			_currentLogQuery.QueryFormat = LogQueryFormat.PageSize;
 
 			int page = 1;
 			LoadFromServer(page);

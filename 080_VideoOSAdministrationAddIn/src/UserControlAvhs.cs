@@ -384,7 +384,7 @@ namespace VideoOS.Administration.AddIn
 
             // The tree is reloaded only when elements changed or forceUpdate is set. Otherwise the
             // current selection is just re-selected.
-            if (refreshState.HasFlag(RefreshStates.Elements) || forceUpdate)
+            if (refreshState.HasFlag(RefreshStates.Full) || forceUpdate)
             {
                 treeAvhs.Load(App.VmoClient.ManagementServer, true);
             }
@@ -1260,13 +1260,13 @@ namespace VideoOS.Administration.AddIn
         {
             // Changes raised while the panels are being filled count as loads, not user edits, so
             // they must not mark the control dirty.
-            if (State != ControlState.Initializing)
+            if (State != ControlState.NotInitialized)
                 SetDirty();
         }
 
         private void userControlHostingServerInfo_DataChangedEvent(object sender, EventArgs e)
         {
-            if (State != ControlState.Initializing)
+            if (State != ControlState.NotInitialized)
             {
                 treeAvhs.UpdateTunnelServerNode(userControlHostingServerInfo.HostingServer.Id);
 
@@ -1276,7 +1276,7 @@ namespace VideoOS.Administration.AddIn
 
         private void userControlHostedHardwareInfo_DataChangedEvent(object sender, EventArgs e)
         {
-            if (State != ControlState.Initializing)
+            if (State != ControlState.NotInitialized)
             {
                 treeAvhs.UpdateHostedHardwareNode(userControlHostedHardwareInfo.HostedHardware.Id);
 

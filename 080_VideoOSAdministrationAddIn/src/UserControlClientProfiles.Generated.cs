@@ -236,7 +236,7 @@ namespace VideoOS.Administration.AddIn
             RefreshStates state = RefreshStateGetAndReset();
             // The tree is fully reloaded only when all states are pending or the caller forces it.
             // Otherwise, reselecting the current node refreshes the tabs through AfterSelect.
-            if (((state & RefreshStates.All) == RefreshStates.All) || forceUpdate)
+            if (((state & RefreshStates.Full) == RefreshStates.Full) || forceUpdate)
             {
                 // all items including the entire tree should be re-initialized 
                 treeClientProfiles.Load(true);

@@ -129,7 +129,7 @@ namespace VideoOS.Administration.AddIn
             // repository refresh was flagged since the last read; otherwise only the selection is
             // restored.
             RefreshStates refreshState = RefreshStateGetAndReset();
-            if (refreshState.HasFlag(RefreshStates.RefreshFromDataRepository))
+            if (refreshState.HasFlag(RefreshStates.Full))
             {
                 //do all
                 currentTasksTree.Load(_configurationManager);

@@ -434,7 +434,7 @@ namespace VideoOS.Administration.AddIn
             // hardware IDs.
             OnTabPluginEvent(this,
                 new TabPluginInEventArgs(BuiltInTabPluginEventTypes.Navigate,
-                    new NavigateFrameworkUserControlEventArgs(NavigateFrameworkUserControlEventArgs.NavigationAction.OpenSelectItem,
+                    new NavigateFrameworkUserControlEventArgs(NavigateFrameworkUserControlEventArgs.NavigationAction.Goto,
                         string.Format(CultureInfo.InvariantCulture, "<navigate><target>Recorder</target><recorderid>{0}</recorderid><hardwareid>{1}</hardwareid></navigate>", hardware.Recorder.ID, hardware.ID))));
         }
 

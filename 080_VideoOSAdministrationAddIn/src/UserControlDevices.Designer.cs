@@ -206,7 +206,7 @@ namespace VideoOS.Administration.AddIn
             // selected data. This method is ONLY to be used from navigation
             VideoOS.Administration.Client.FrameworkUserControl.RefreshStates refreshState = this.RefreshStateGetAndReset();
 
-            if (refreshState.HasFlag(VideoOS.Administration.Client.FrameworkUserControl.RefreshStates.DeletionOccurred))
+            if (refreshState.HasFlag(VideoOS.Administration.Client.FrameworkUserControl.RefreshStates.Full))
             {
                 // Refresh tree - including selection
                 treeDevices.Load(_configurationManager, Item.AddInData);
@@ -321,7 +321,7 @@ namespace VideoOS.Administration.AddIn
                     ipHardware.Recorder.ID.ToString(),
                     ipHardware.ID);
 
-                OnNavigate(this, new VideoOS.Administration.Client.NavigateFrameworkUserControlEventArgs(VideoOS.Administration.Client.NavigateFrameworkUserControlEventArgs.NavigationAction.GoTo, linkString));
+                OnNavigate(this, new VideoOS.Administration.Client.NavigateFrameworkUserControlEventArgs(VideoOS.Administration.Client.NavigateFrameworkUserControlEventArgs.NavigationAction.Goto, linkString));
             }
         }
 
@@ -956,7 +956,7 @@ namespace VideoOS.Administration.AddIn
         {
             try
             {
-                if (State == VideoOS.Administration.Client.FrameworkUserControl.ControlState.Visible)
+                if (State == VideoOS.Administration.Client.FrameworkUserControl.ControlState.InitializedAndActive)
                 {
                     treeDevices.UpdateIconFromDeviceID(e.DeviceID, true, e);
                 }

@@ -123,7 +123,7 @@ namespace VideoOS.Administration.AddIn
         {
             RefreshStates changes = RefreshStateGetAndReset();
 
-            if (changes.HasFlag(RefreshStates.HardwareAddOrDelete) || forceUpdate)
+            if (changes.HasFlag(RefreshStates.Full) || forceUpdate)
             {
                 MatrixTree.Load(_configurationManager, true);
             }

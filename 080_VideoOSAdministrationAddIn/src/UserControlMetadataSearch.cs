@@ -210,7 +210,7 @@ namespace VideoOS.Administration.AddIn
             // validation triggers a full reload; otherwise the current selection is reselected.
             // The flags are read and cleared in one call, so a second refresh without new changes
             // only reselects.
-            if (rfStates.HasFlag(RefreshStates.Changed) || forceUpdate || ! MetadataSearchTree.ValidateTree())
+            if (rfStates.HasFlag(RefreshStates.Full) || forceUpdate || ! MetadataSearchTree.ValidateTree())
             {
                 MetadataSearchTree.Load();
             }

@@ -112,7 +112,7 @@ namespace VideoOS.Administration.AddIn
 			// it. Otherwise the current selection is reselected so the details panel picks up
 			// changed data.
 			RefreshStates refreshState = RefreshStateGetAndReset();
-			if (refreshState.HasFlag(RefreshStates.NavigationData) || forceUpdate)
+			if (refreshState.HasFlag(RefreshStates.Full) || forceUpdate)
 			{
 				notificationTree.Load(_configurationManager, true);
 			}

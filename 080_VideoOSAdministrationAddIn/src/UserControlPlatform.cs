@@ -971,7 +971,7 @@ namespace VideoOS.Administration.AddIn
                 // The refresh state is read and reset in one call, so a Config change that arrives
                 // during this reload is kept for the next call and not lost.
                 RefreshStates stateSummary = RefreshStateGetAndReset();
-                if (stateSummary.HasFlag(RefreshStates.Config) || forceUpdate)
+                if (stateSummary.HasFlag(RefreshStates.Full) || forceUpdate)
                 {
                     _needRefresh = false;
 

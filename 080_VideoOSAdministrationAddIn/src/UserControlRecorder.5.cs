@@ -160,7 +160,7 @@ namespace VideoOS.Administration.AddIn
             {
                 // Status that arrives while the control is not visible is dropped rather than
                 // queued.
-                if (State == ControlState.Visible)
+                if (State == ControlState.InitializedAndActive)
                     this.recorderTreeAndFilter.Tree.UpdateNodeIcon(e.DeviceID, true, e);
             }
             catch

@@ -480,7 +480,7 @@ namespace VideoOS.Administration.AddIn
 			// The tree is reloaded on an environment change, on request, or when it is empty. An
 			// empty tree means first activation or a tree cleared by Deinitialize. In every other
 			// case the current tree is kept.
-			if ((havedata & RefreshStates.Environment) == RefreshStates.Environment || forceUpdate || recorderTreeAndFilter.Tree.Nodes.Count == 0)
+			if ((havedata & RefreshStates.Full) == RefreshStates.Full || forceUpdate || recorderTreeAndFilter.Tree.Nodes.Count == 0)
 			{
 				recorderTreeAndFilter.Tree.Load(
 					_configurationManager,
@@ -758,7 +758,7 @@ namespace VideoOS.Administration.AddIn
 				}
 				OnNavigate(this,
 				           new NavigateFrameworkUserControlEventArgs(
-					           NavigateFrameworkUserControlEventArgs.NavigationAction.RefreshAllData, ""));
+					           NavigateFrameworkUserControlEventArgs.NavigationAction.RefreshApplication, ""));
 			}
 		}
 

@@ -166,7 +166,7 @@ namespace VideoOS.Administration.AddIn
         
         /// <summary>
         /// Loads the newest entries at or before endTime. This always builds a new query, so any
-        /// filters set earlier are dropped. The query stays in OnlyEndTime format until Refresh
+        /// filters set earlier are dropped. The query stays in DateEnd format until Refresh
         /// switches it back to Paging.
         /// </summary>
         private void LoadFromServer(DateTime endTime)
@@ -177,7 +177,7 @@ namespace VideoOS.Administration.AddIn
 
                 _currentLogQuery = new VideoOS.Common.Integration.LogQuery(VideoOS.Common.Integration.LogType.RuleLog, UserControlLogHelper.ShowLogInLanguage, 1, max);
                 _currentLogQuery.EndDate = endTime;
-                _currentLogQuery.QueryFormat = VideoOS.Common.Integration.LogQueryFormat.OnlyEndTime;
+                _currentLogQuery.QueryFormat = VideoOS.Common.Integration.LogQueryFormat.DateEnd;
 
                 VideoOS.Common.Integration.LogQueryResult newresult = UserControlLogHelper.LoadFromServer(App.ServerLogging, _currentLogQuery);
                 if (newresult == null)
@@ -298,9 +298,9 @@ namespace VideoOS.Administration.AddIn
             _currentLogQuery.SetFilter(new VideoOS.Common.Integration.LogFilter(VideoOS.Common.Integration.LogType.RuleLog, VideoOS.Common.Integration.LogFilterEntry.SourceName, (string)cmbSource.Value, cmbSource.Text, VideoOS.Common.Integration.LogFilterCondition.Equal));
             _currentLogQuery.SetFilter(new VideoOS.Common.Integration.LogFilter(VideoOS.Common.Integration.LogType.RuleLog, VideoOS.Common.Integration.LogFilterEntry.EventName, (string)cmbEventType.Value, cmbEventType.Text, VideoOS.Common.Integration.LogFilterCondition.Equal));
             _currentLogQuery.SetFilter(new VideoOS.Common.Integration.LogFilter(VideoOS.Common.Integration.LogType.RuleLog, VideoOS.Common.Integration.LogFilterEntry.RuleName, (string)cmbRuleName.Value, cmbRuleName.Text, VideoOS.Common.Integration.LogFilterCondition.Equal));
-            // A time search leaves the query in OnlyEndTime format, so Refresh switches it back to
+            // A time search leaves the query in DateEnd format, so Refresh switches it back to
             // paging.
-            _currentLogQuery.QueryFormat = VideoOS.Common.Integration.LogQueryFormat.Paging;
+            _currentLogQuery.QueryFormat = VideoOS.Common.Integration.LogQueryFormat.PageSize;
             // always show first page if refresh button
             int pageNumber = 1;
             LoadFromServer(pageNumber);

@@ -144,7 +144,7 @@ namespace VideoOS.Administration.AddIn
             // whatever the flags say.
             RefreshStates refreshState = this.RefreshStateGetAndReset();
 
-            if (refreshState.HasFlag(RefreshStates.ConfigurationChanged) || forceUpdate)
+            if (refreshState.HasFlag(RefreshStates.Full) || forceUpdate)
             {
                 // Update the tree
                 this.treeRules.Load(this.App.ServerManager.OfflineConfigurationManager, true);

@@ -280,7 +280,7 @@ namespace VideoOS.Administration.AddIn
                                                 numberOfRecordsToRequest)
                 {
                     EndDate = endTime,
-                    QueryFormat = LogQueryFormat.Before
+                    QueryFormat = LogQueryFormat.DateEnd
                 };
 
                 LogQueryResult logQueryResult = UserControlLogHelper.LoadFromServer(App.ServerLogging, _currentLogQuery);
@@ -404,7 +404,7 @@ namespace VideoOS.Administration.AddIn
             _currentLogQuery.SetFilter(new LogFilter(LogType.SystemLog, LogFilterEntry.EventName, (string)cmbEventType.Value, cmbEventType.Text, LogFilterCondition.Like));
             // Switches the query back to page-based fetching. A preceding time jump may have left
             // it in Before mode.
-            _currentLogQuery.QueryFormat = LogQueryFormat.Page;
+            _currentLogQuery.QueryFormat = LogQueryFormat.PageSize;
 
             // A new filter changes the result set, so the list restarts at page 1.
             int currentPage = 1;

@@ -153,7 +153,7 @@ namespace VideoOS.Administration.AddIn
         private void RefreshPlugin(bool forceUpdate)
         {
             FrameworkUserControl.RefreshStates refreshState = RefreshStateGetAndReset();
-            if (refreshState.HasFlag(FrameworkUserControl.RefreshStates.ConfigurationItems) || forceUpdate)
+            if (refreshState.HasFlag(FrameworkUserControl.RefreshStates.Full) || forceUpdate)
             {
                 treeTimeProfiles.Load(App.VmoClient.ManagementServer, true);
             }
@@ -679,7 +679,7 @@ namespace VideoOS.Administration.AddIn
         /// </summary>
         private void userControlTimeProfileInfo_DataChangedEvent(object sender, EventArgs e)
         {
-            if (State != ControlState.Loading)
+            if (State != ControlState.NotInitialized)
             {
                 if (treeTimeProfiles.SelectedNodes.Count > 0)
                 {

@@ -270,7 +270,7 @@ namespace VideoOS.Administration.AddIn
             // The profile list is reloaded from the server only when remote data was flagged or
             // the caller forces it, as after add, copy and remove. Otherwise only the current
             // selection is reapplied, which reruns the tab activation.
-            if (refreshState.HasFlag(RefreshStates.RemoteData) || forceUpdate)
+            if (refreshState.HasFlag(RefreshStates.Full) || forceUpdate)
             {
                 // The server collection is refreshed before the tree loads, so the tree is built
                 // from current data and new profiles have nodes to select.

@@ -158,7 +158,7 @@ namespace VideoOS.Administration.AddIn
             // Reading the refresh state also resets it, so a configuration refresh triggers only
             // one reload.
             RefreshStates rs = RefreshStateGetAndReset();
-            if (rs.HasFlag(RefreshStates.ConfigurationRefresh) || forceUpdate)
+            if (rs.HasFlag(RefreshStates.Full) || forceUpdate)
             {
                 treeEvent.Load();
                 return;

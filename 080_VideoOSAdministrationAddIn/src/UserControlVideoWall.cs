@@ -224,7 +224,7 @@ namespace VideoOS.Administration.AddIn
             // A pending RefreshEntireView flag or an explicit request rebuilds the tree from
             // scratch; otherwise reselecting the current node is enough to fire AfterSelect and
             // reactivate the tab.
-            if (rs.HasFlag(RefreshStates.RefreshEntireView) || forceUpdate)
+            if (rs.HasFlag(RefreshStates.Full) || forceUpdate)
             {
                 // full reload!
                 VideoWallTree.Load(VideoOS.Administration.Controls.VideoWallTree.LoadHierarchy.None, true);

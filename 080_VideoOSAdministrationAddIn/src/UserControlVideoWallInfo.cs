@@ -122,10 +122,10 @@ namespace VideoOS.Administration.AddIn
                 // option selected.
                 switch (VideoWall.TitleBar)
                 {
-                    case TitleBar.No:
+                    case TitleBar.None:
                         oSetTitleBar.CheckedIndex = 0;
                         break;
-                    case TitleBar.Yes:
+                    case TitleBar.Caption:
                         oSetTitleBar.CheckedIndex = 1;
                         break;
                     default:
@@ -185,10 +185,10 @@ namespace VideoOS.Administration.AddIn
             switch (oSetTitleBar.CheckedIndex)
             {
                 case 0:
-                    VideoWall.TitleBar = TitleBar.No;
+                    VideoWall.TitleBar = TitleBar.None;
                     break;
                 case 1:
-                    VideoWall.TitleBar = TitleBar.Yes;
+                    VideoWall.TitleBar = TitleBar.Caption;
                     break;
             }
 

@@ -543,7 +543,7 @@ namespace VideoOS.Administration.AddIn
             // The tree is rebuilt only when server data changed, a reload is forced, or the tree
             // fails validation. Otherwise the current selection is reapplied. Reading the state
             // also resets it, so each refresh flag is acted on once.
-            if (state.HasFlag(RefreshStates.ServerDataRefreshed) || forceUpdate || !ViewGroupsTree.ValidateTree())
+            if (state.HasFlag(RefreshStates.Full) || forceUpdate || !ViewGroupsTree.ValidateTree())
             {
                 ViewGroupsTree.Load(true);
             }

@@ -301,7 +301,7 @@ namespace VideoOS.Administration.AddIn.RecorderAddIn
                     case UserHandlingError.HardwareNotStarted:
                         errorMessage = EditHardwareResources.ErrorHardwareNotStarted;
                         break;
-                    case UserHandlingError.HardwareMaxUserReached:
+                    case UserHandlingError.TooManyUsers:
                         errorMessage = EditHardwareResources.ErrorTooManyUsers;
                         break;
                     case UserHandlingError.AccessDenied:
@@ -309,18 +309,18 @@ namespace VideoOS.Administration.AddIn.RecorderAddIn
                         // being added.
                         errorMessage = string.Format(CultureInfo.CurrentCulture, EditHardwareResources.ErrorAccessDenied, CurrentUserName);
                         break;
-                    case UserHandlingError.OperationUnSupported:
+                    case UserHandlingError.OperationUnsupported:
                         errorMessage = EditHardwareResources.ErrorOperationUnsupported;
                         break;
-                    case UserHandlingError.HardwareIsRemoved:
+                    case UserHandlingError.NoHardwareAccess:
                         errorMessage = EditHardwareResources.ErrorNoHardwareAccess;
                         break;
-                    case UserHandlingError.UserNameClash:
+                    case UserHandlingError.UserNameClashError:
                         // The server can still report a clash after the local check, since that
                         // check only covers the users passed to the constructor.
                         errorMessage = string.Format(CultureInfo.CurrentCulture, EditHardwareResources.ErrorUserNameClash, NewUser.UserName);
                         break;
-                    case UserHandlingError.PasswordWeak:
+                    case UserHandlingError.PasswordTooWeak:
                         errorMessage = EditHardwareResources.ErrorPasswordTooWeak;
                         break;
                     case UserHandlingError.PasswordTooLong:

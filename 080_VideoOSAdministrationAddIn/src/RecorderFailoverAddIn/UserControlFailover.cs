@@ -269,7 +269,7 @@ namespace VideoOS.Administration.AddIn.RecorderFailoverAddIn
             RefreshStates states = RefreshStateGetAndReset();
             // A full reload is needed after navigation or outside activation. Otherwise, selecting
             // the current node again is enough to refresh the tabs.
-            if (states.HasFlag(RefreshStates.Navigate) || forceUpdate)   // force update when UserControl is activated from "outside" the tree.
+            if (states.HasFlag(RefreshStates.Full) || forceUpdate)   // force update when UserControl is activated from "outside" the tree.
             {
                 // plugin needs to refresh the data from MS, selection in tree may have been changed
                 treeFailoverServer.Load(true, true, true);
@@ -841,7 +841,7 @@ namespace VideoOS.Administration.AddIn.RecorderFailoverAddIn
                     treeFailoverServer.UpdateNode(newFailoverServer.Id);
                     // Other pages are told about the rename through a Nop navigation carrying an
                     // XML action. The name is inserted without escaping.
-                    OnNavigate(this, new NavigateFrameworkUserControlEventArgs(NavigateFrameworkUserControlEventArgs.NavigationAction.Nop,
+                    OnNavigate(this, new NavigateFrameworkUserControlEventArgs(NavigateFrameworkUserControlEventArgs.NavigationAction.Unknown,
                         string.Format(CultureInfo.InvariantCulture,
                             "<action><target>FailoverServer</target><method>Rename</method><failoverserverid>{0}</failoverserverid><newname>{1}</newname></action>", newFailoverServer.Id, newFailoverServer.Name))); ;
                 }
@@ -849,7 +849,7 @@ namespace VideoOS.Administration.AddIn.RecorderFailoverAddIn
                 {
                     FailoverServerGroup newFailoverServerGroup = (FailoverServerGroup)e.Data;
                     treeFailoverServer.UpdateNode(newFailoverServerGroup.Id);
-                    OnNavigate(this, new NavigateFrameworkUserControlEventArgs(NavigateFrameworkUserControlEventArgs.NavigationAction.Nop,
+                    OnNavigate(this, new NavigateFrameworkUserControlEventArgs(NavigateFrameworkUserControlEventArgs.NavigationAction.Unknown,
                         string.Format(CultureInfo.InvariantCulture,
                             "<action><target>FailoverServerGroup</target><method>Rename</method><failoverservergroupid>{0}</failoverservergroupid><newname>{1}</newname></action>", newFailoverServerGroup.Id, newFailoverServerGroup.Name))); ;
                 }

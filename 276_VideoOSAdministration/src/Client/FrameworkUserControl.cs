@@ -41,7 +41,9 @@ namespace VideoOS.Administration.Client
 			NotInitialized,	//In process or pennding initialization
 			Initialized,	//Initialized
 			InitializedAndActive, // Active
-			Deinitialized	//After deinitialization
+			Deinitialized,	//After deinitialization
+			// A state that the admin add-in (080) tests for; nothing in this version sets it.
+			ReadOnly
 		}
 		public ControlState State { get; private set; }
 

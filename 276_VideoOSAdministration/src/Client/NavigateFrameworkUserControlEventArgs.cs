@@ -73,7 +73,10 @@ namespace VideoOS.Administration.Client
 			/// <summary>
 			/// Specifies that no action is expected in the navigation system when this action is returned as a data change event.
 			/// </summary>
-			Unknown
+			Unknown,
+			// An action that the admin add-in (080) asks for; the navigation of this version does
+			// nothing for it.
+			NavigateBack
 		}
 	}
 }

@@ -192,27 +192,27 @@ namespace VideoOS.Administration.AddIn.RecorderAddIn.EditHardware
                             case UserHandlingError.HardwareNotStarted:
                                 errorMessage = EditHardwareResources.ErrorHardwareNotStarted;
                                 break;
-                            case UserHandlingError.HardwareUserNameNotFound:
+                            case UserHandlingError.UserNameNotRecognized:
                                 errorMessage = string.Format(System.Globalization.CultureInfo.CurrentCulture, EditHardwareResources.ErrorUserNameNotRecognized, cmd.UserName);
                                 break;
-                            case UserHandlingError.HardwareAccessDenied:
+                            case UserHandlingError.AccessDenied:
                                 // Access denied names the signed-in account, while the not-found
                                 // and fixed-user cases name the account being deleted.
                                 errorMessage = string.Format(System.Globalization.CultureInfo.CurrentCulture, EditHardwareResources.ErrorAccessDenied, CurrentUserName);
                                 break;
-                            case UserHandlingError.Unsupported:
+                            case UserHandlingError.OperationUnsupported:
                                 errorMessage = EditHardwareResources.ErrorOperationUnsupported;
                                 break;
                             case UserHandlingError.UnknownError:
                                 errorMessage = EditHardwareResources.ErrorUnknownError;
                                 break;
-                            case UserHandlingError.HardwareNoAccess:
+                            case UserHandlingError.NoHardwareAccess:
                                 errorMessage = EditHardwareResources.ErrorNoHardwareAccess;
                                 break;
-                            case UserHandlingError.HardwareInternalUser:
+                            case UserHandlingError.UserFixed:
                                 errorMessage = string.Format(System.Globalization.CultureInfo.CurrentCulture, EditHardwareResources.ErrorDeleteUserFixed, cmd.UserName);
                                 break;
-                            case UserHandlingError.HardwareVmsUser:
+                            case UserHandlingError.DeleteCurrentUserNotAllowed:
                                 errorMessage = EditHardwareResources.CurrentVmsUserAdditionalText;
                                 break;
                             default:
