@@ -258,7 +258,7 @@ namespace VideoOS.Event.Server.WebService.Configuration
             if (fqid != null)
             {
                 var result = _permissionManager.CheckReadPermission(userIds, fqid);
-                if (result != PermissionCheckResult.Allowed)
+                if (result != VideoOS.EventServer.Common.Domain.AuthorizationType.Allowed)
                 {
                     // Denied read access raises the same authentication fault used by the alarm
                     // checks, not ItemNotFound.
