@@ -5,6 +5,7 @@ using VideoOS.Common.Controls;
 using VideoOS.Common.Integration;
 using VideoOS.Common.Integration.Configuration;
 using VideoOS.Utilities;
+using Character = VideoOS.Common.Utilities.Character;
 
 namespace VideoOS.Administration.AddIn
 {

@@ -898,7 +898,7 @@ namespace VideoOS.Administration.AddIn
                 if (d.Name != e.Name)
                 {
                     // check for illegal characters
-                    if (VideoOS.Utilities.Character.HasIllegalCharacters(e.Name))
+                    if (VideoOS.Common.Utilities.Character.HasIllegalCharacters(e.Name))
                     {
                         VideoOS.Common.Controls.Utils.ShowMessageAsError(OemResources.Instance.Manager.ApplicationName, VideoOS.Administration.AddIn.Properties.AddInResources.MessageBoxIllegalCharacterInName, this);
                         treeDevices.UpdateNodes(d.ID);
@@ -929,7 +929,7 @@ namespace VideoOS.Administration.AddIn
                 if (dg.Name != e.Name)
                 {
                     // check for illegal characters
-                    if (VideoOS.Utilities.Character.HasIllegalCharacters(e.Name))
+                    if (VideoOS.Common.Utilities.Character.HasIllegalCharacters(e.Name))
                     {
                         VideoOS.Common.Controls.Utils.ShowMessageAsError(OemResources.Instance.Manager.ApplicationName, VideoOS.Administration.AddIn.Properties.AddInResources.MessageBoxIllegalCharacterInName, this);
                         treeDevices.UpdateNodes(dg.ID);

@@ -11,6 +11,7 @@ using VideoOS.Common.Integration.Configuration;
 using VideoOS.Utilities;
 
 using VideoOS.Administration.AddIn.Properties;
+using Character = VideoOS.Common.Utilities.Character;
 
 namespace VideoOS.Administration.AddIn
 {
