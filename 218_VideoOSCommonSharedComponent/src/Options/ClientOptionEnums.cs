@@ -592,4 +592,40 @@ namespace VideoOS.Common.SharedComponent.Options
         Medium_5,
         High
     }
+
+    // The desktop client's option values that stand nowhere else (240 reads them; the order is that of the choices its
+    // option list shows, or of its privacy mask manager's timeouts).
+    public enum OptionLiftPrivacyMaskTimeout
+    {
+        OneMinute,
+        TenMinutes,
+        HalfHour,
+        OneHour,
+        TwoHour,
+        Never
+    }
+
+    public enum OptionTimelineHideForNormalViewsInterval
+    {
+        Disabled,
+        _5Seconds,
+        _10Seconds,
+        _20Seconds,
+        _30Seconds
+    }
+
+    public enum OptionTimelineHideForSmartWallViewsInterval
+    {
+        Disabled,
+        _5Seconds,
+        _10Seconds,
+        _20Seconds,
+        _30Seconds
+    }
+
+    public enum OptionVideoPlayerHardwareDecodingMode
+    {
+        Auto,
+        Off
+    }
 }

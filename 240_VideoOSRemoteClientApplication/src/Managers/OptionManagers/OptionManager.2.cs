@@ -272,7 +272,7 @@ namespace VideoOS.RemoteClient.Application.Managers.OptionManagers
                 OptionAddedVersion = OptionBase.OptionAddedVersions.To2020R3,
             });
             // Passes an empty choice array, so no display labels are supplied for this enum here.
-            optionsList.Add(new EnumOption(OptionId.LiftPrivacyMaskTimeout, OptionGroup.Application, new[] { "LiftPrivacyMaskTimeout" }, OptionLiftPrivacyMaskTimeout.Timeout30Minutes, new string[0], hiddenIndexCounter++, true, true)
+            optionsList.Add(new EnumOption(OptionId.LiftPrivacyMaskTimeout, OptionGroup.Application, new[] { "LiftPrivacyMaskTimeout" }, OptionLiftPrivacyMaskTimeout.HalfHour, new string[0], hiddenIndexCounter++, true, true)
             {
                 OptionAddedVersion = OptionBase.OptionAddedVersions.To2020R3,
             });
@@ -796,13 +796,13 @@ namespace VideoOS.RemoteClient.Application.Managers.OptionManagers
             });
             // Defaults to Never while using the hide-mouse labels. The values come from a
             // different enum than the labels' source option.
-            optionsList.Add(new EnumOption(OptionId.TimelineHideForNormalViewsTimeout, OptionGroup.Timeline, Strings.OptionTimelineHideForNormalViewsTimeout, OptionTimelineHideForNormalViewsInterval.Never, fullscreenHideMouseIntervalOptions, hiddenIndexCounter++)
+            optionsList.Add(new EnumOption(OptionId.TimelineHideForNormalViewsTimeout, OptionGroup.Timeline, Strings.OptionTimelineHideForNormalViewsTimeout, OptionTimelineHideForNormalViewsInterval.Disabled, fullscreenHideMouseIntervalOptions, hiddenIndexCounter++)
             {
                 OptionAddedVersion = OptionBase.OptionAddedVersions.From2021R1,
             });
             // The smart wall name is formatted into the title with the current culture. This entry
             // defaults to five seconds.
-            optionsList.Add(new EnumOption(OptionId.TimelineHideForSmartWallViewsTimeout, OptionGroup.Timeline, string.Format(CultureInfo.CurrentCulture, Strings.OptionTimelineHideForSmartWallViewsTimeout, OemResourceController.Instance.SmartWallName), OptionTimelineHideForSmartWallViewsInterval.Seconds5, applicationHideMouseIntervalOptions, hiddenIndexCounter++)
+            optionsList.Add(new EnumOption(OptionId.TimelineHideForSmartWallViewsTimeout, OptionGroup.Timeline, string.Format(CultureInfo.CurrentCulture, Strings.OptionTimelineHideForSmartWallViewsTimeout, OemResourceController.Instance.SmartWallName), OptionTimelineHideForSmartWallViewsInterval._5Seconds, applicationHideMouseIntervalOptions, hiddenIndexCounter++)
             {
                 OptionAddedVersion = OptionBase.OptionAddedVersions.From2021R1,
             });
