@@ -15,10 +15,12 @@ namespace VideoOS.Mobile.ReverseProxy
     /// </summary>
     public class ReverseProxy : IDisposable
     {
-        // Headers that belong to one connection, or that the HTTP client and listener set themselves.
+        // Headers that belong to one connection, or that the HTTP client and listener set themselves (the listener's
+        // response refuses WWW-Authenticate).
         private static readonly HashSet<string> NotForwardedHeaders = new HashSet<string>(StringComparer.OrdinalIgnoreCase)
         {
-            "Host", "Connection", "Keep-Alive", "Transfer-Encoding", "Upgrade", "Proxy-Connection", "TE", "Trailer", "Content-Length"
+            "Host", "Connection", "Keep-Alive", "Transfer-Encoding", "Upgrade", "Proxy-Connection", "TE", "Trailer", "Content-Length",
+            "WWW-Authenticate"
         };
 
         private readonly IServiceDiscovery _serviceDiscovery;
