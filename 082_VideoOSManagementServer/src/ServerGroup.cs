@@ -258,5 +258,56 @@ namespace VideoOS.Management.Server
         {
             return structureType == EnumStructureType.DRARIVELObjectGroup;
         }
+
+        /// <summary>
+        /// Creates the group in its structure (a new id when it has none), then reads it back. The permission
+        /// check (GENERIC_WRITE, as DRARIVELServerGroup has it) is skipped when the server creates a group for
+        /// another object itself (a role's view group).
+        /// </summary>
+        internal static ServerGroup CreateServerGroup(IGeminiRequestContext requestContext, ServerGroup serverGroup, bool checkPermission = true)
+        {
+            if (checkPermission)
+                requestContext.GetSecurityManagerService().CheckApplicationPermission(requestContext, "GENERIC_WRITE");
+            serverGroup.Id = GeminiResourceComponent.GetGuid(serverGroup.Id);
+            using (IServerGroupComponent component = requestContext.CreateServerGroupComponent())
+            {
+                component.CreateServerGroup(serverGroup, ConvertFromEnumStructureTypeToStringStructureType(serverGroup.StructureType), requestContext.AuthenticatedUserSid);
+                serverGroup = component.QueryServerGroupById(serverGroup.Id);
+            }
+            Integration.TryNotifyServerAsync();
+            return serverGroup;
+        }
+
+        internal static ServerGroup UpdateServerGroup(IGeminiRequestContext requestContext, ServerGroup serverGroup)
+        {
+            requestContext.GetSecurityManagerService().CheckApplicationPermission(requestContext, "GENERIC_WRITE");
+            using (IServerGroupComponent component = requestContext.CreateServerGroupComponent())
+            {
+                component.UpdateServerGroup(serverGroup.Id, serverGroup.Name, serverGroup.Description, serverGroup.CustomProperties);
+                serverGroup = component.QueryServerGroupById(serverGroup.Id);
+            }
+            Integration.TryNotifyServerAsync();
+            return serverGroup;
+        }
+
+        internal static void DeleteServerGroup(IGeminiRequestContext requestContext, string serverGroupId)
+        {
+            requestContext.GetSecurityManagerService().CheckApplicationPermission(requestContext, "GENERIC_WRITE");
+            using (IServerGroupComponent component = requestContext.CreateServerGroupComponent())
+            {
+                component.DeleteServerGroup(serverGroupId);
+            }
+            Integration.TryNotifyServerAsync();
+        }
+
+        /// <summary>
+        /// The input of an update: the group's id, and a name and description where given.
+        /// </summary>
+        internal static void UpdateServerGroupValidation(IGeminiRequestContext requestContext, string serverGroupId, string name, string description)
+        {
+            Validation.CheckRequestContext(requestContext);
+            Validation.CheckObjectId(serverGroupId, "id");
+            Validation.CheckName(name, "name", true);
+        }
     }
 }

@@ -252,5 +252,51 @@ namespace VideoOS.Management.Server
             if (!useDefaultCredentials)
                 CheckObjectReference(userName, parameterName);
         }
+    
+        /// <summary>
+        /// The value must be a member of its enumeration.
+        /// </summary>
+        public static void CheckEnumValue<T>(T value, string parameterName) where T : struct, Enum
+        {
+            if (!Enum.IsDefined(typeof(T), value))
+                throw new ArgumentOutOfRangeException(parameterName);
+        }
+
+        public static void CheckAspectRatio<T>(T value, string parameterName) where T : struct, Enum
+        {
+            CheckEnumValue(value, parameterName);
+        }
+
+        public static void CheckElementInsertionMethod<T>(T value, string parameterName) where T : struct, Enum
+        {
+            CheckEnumValue(value, parameterName);
+        }
+
+        public static void CheckPresetLayoutMethod<T>(T value, string parameterName) where T : struct, Enum
+        {
+            CheckEnumValue(value, parameterName);
+        }
+
+        public static void CheckMonitorState<T>(T value, string parameterName) where T : struct, Enum
+        {
+            CheckEnumValue(value, parameterName);
+        }
+
+        /// <summary>
+        /// A frame rate is more than 0 frames a second.
+        /// </summary>
+        public static void CheckTargetFramerate(double framerate, string parameterName)
+        {
+            if (framerate <= 0)
+                throw new ArgumentOutOfRangeException(parameterName);
+        }
+
+        public static void CheckRecordingFramerate(double? framerate, string parameterName, bool allowNull)
+        {
+            if (!framerate.HasValue && allowNull)
+                return;
+            CheckHasValue(framerate, parameterName);
+            CheckTargetFramerate(framerate.Value, parameterName);
+        }
     }
 }
