@@ -20,6 +20,22 @@ namespace VideoOS.DatabaseUtility.MediaStorage
             Name = name;
             Path = path;
         }
+
+        // What the engine reads from a table's header; the stand-in reads none (it creates no tables).
+        public string BankPath { get; set; }
+        public string Description { get; set; }
+        public TimeSlice TimeSlice { get; set; }
+        public bool Exists { get; set; }
+        public bool IsEmpty { get; set; }
+        public bool IsVirtualTable { get; set; }
+        public bool NeedsRepair { get; set; }
+        public bool ReexportPossible { get; set; }
+        public SignStatusType SignStatus { get; set; }
+
+        public string GetMetaDataValue(string key)
+        {
+            return null;
+        }
     }
 
     /// <summary>
@@ -34,6 +50,26 @@ namespace VideoOS.DatabaseUtility.MediaStorage
         public BankInfo(string path)
         {
             Path = path;
+        }
+
+        public BankInfo(string path, string password) : this(path)
+        {
+        }
+
+        /// <summary>
+        /// The stand-in's banks are not encrypted, so no password applies (the engine's own error for that).
+        /// </summary>
+        public static bool IsPasswordValid(string path, string password)
+        {
+            throw new MediaStorageUtilityException(MediaStorageUtilityException.ErrorCode.BankNotEncrypted, "The bank is not encrypted");
+        }
+
+        /// <summary>
+        /// Nothing of an unencrypted bank needs decrypting.
+        /// </summary>
+        public static bool CanDecryptData(string path)
+        {
+            return true;
         }
 
         public void Dispose()

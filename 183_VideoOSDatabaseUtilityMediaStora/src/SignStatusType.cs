@@ -10,5 +10,9 @@ namespace VideoOS.DatabaseUtility.MediaStorage
 	{
 		NotSigned = 0,
 		Signed = 1,
+
+		// The offline client's overall signing states of a table (240); this build's own values.
+		Failed = 2,
+		Verified = 3,
 	}
 }
