@@ -603,7 +603,7 @@ namespace VideoOS.RemoteClient.Application.Controllers
         {
             // deviceIds is enumerated only when the lambda runs inside the caller helper, not when
             // this method is called.
-            return CommonSingleServerApiCaller(recorderId, (commandService, aos)
+            return CommonSingleServerApiCaller<VSIServerAPI.Interface.IManualRecordingInfo[]>(recorderId, (commandService, aos)
                 => commandService.AsyncIsManualRecording(deviceIds.ToArray(), aos));
         }
 
@@ -613,7 +613,7 @@ namespace VideoOS.RemoteClient.Application.Controllers
         {
             // Starting recording is sent to one recorder. Every device id is expected to belong to
             // that recorder.
-            return CommonSingleServerApiCaller(recorderId, (commandService, aos)
+            return CommonSingleServerApiCaller<VSIServerAPI.Interface.IManualRecordingResult[]>(recorderId, (commandService, aos)
                 => commandService.AsyncStartManualRecording(deviceIds.ToArray(), aos));
         }
 
@@ -623,7 +623,7 @@ namespace VideoOS.RemoteClient.Application.Controllers
         {
             // Stopping recording goes to the same single recorder as starting, so the recorderId
             // should match the one used to start.
-            return CommonSingleServerApiCaller(recorderId, (commandService, aos)
+            return CommonSingleServerApiCaller<VSIServerAPI.Interface.IManualRecordingResult[]>(recorderId, (commandService, aos)
                 => commandService.AsyncStopManualRecording(deviceIds.ToArray(), aos));
         }
 
@@ -651,7 +651,7 @@ namespace VideoOS.RemoteClient.Application.Controllers
         {
             // The device and user sequences are copied to arrays when the lambda runs. pageIndex
             // and pageSize pass through without range checks in this class.
-            return CommonSingleServerApiCaller(serverId, (commandService, aos)
+            return CommonSingleServerApiCaller<IEnumerable<VSIServerAPI.MarkedData>>(serverId, (commandService, aos)
                 => commandService.AsyncMarkedDataSearch(deviceIds.ToArray(),
                     searchText,
                     users.ToArray(),
@@ -674,7 +674,7 @@ namespace VideoOS.RemoteClient.Application.Controllers
         {
             // The result comes from the given server only. Bookmarks on other servers are not
             // searched.
-            return CommonSingleServerApiCaller(serverId, (commandService, aos)
+            return CommonSingleServerApiCaller<VSIServerAPI.MarkedData>(serverId, (commandService, aos)
                 => commandService.AsyncMarkedDataGet(markedDataId, aos));
         }
 
@@ -684,7 +684,7 @@ namespace VideoOS.RemoteClient.Application.Controllers
         {
             // The ids are copied to an array when the lambda runs. The result has one entry per
             // requested delete.
-            return CommonSingleServerApiCaller(serverId, (commandService, aos)
+            return CommonSingleServerApiCaller<VSIServerAPI.MarkedDataResult[]>(serverId, (commandService, aos)
                 => commandService.AsyncMarkedDataDelete(markedDataIds.ToArray(), aos));
         }
 
@@ -705,7 +705,7 @@ namespace VideoOS.RemoteClient.Application.Controllers
         {
             // Update and create take the same arguments. The call that is chosen decides whether
             // markedDataId must already exist.
-            return CommonSingleServerApiCaller(serverId, (commandService, aos) =>
+            return CommonSingleServerApiCaller<VSIServerAPI.MarkedDataResult>(serverId, (commandService, aos) =>
                 commandService.AsyncMarkedDataUpdate(markedDataId,
                     deviceIds.ToArray(),
                     timeStart,
@@ -737,7 +737,7 @@ namespace VideoOS.RemoteClient.Application.Controllers
             VSIServerAPI.RetentionOption retentionOption)
         {
             // The caller supplies markedDataId, so the caller chooses the id of the new bookmark.
-            return CommonSingleServerApiCaller(serverId, (commandService, aos) =>
+            return CommonSingleServerApiCaller<VSIServerAPI.MarkedDataResult>(serverId, (commandService, aos) =>
                 commandService.AsyncMarkedDataCreate(markedDataId,
                     deviceIds.ToArray(),
                     timeStart,
@@ -760,7 +760,7 @@ namespace VideoOS.RemoteClient.Application.Controllers
         {
             // The new reference is requested for the given devices. The live flag goes to the
             // server unchanged.
-            return CommonSingleServerApiCaller(serverId, (commandService, aos) =>
+            return CommonSingleServerApiCaller<VSIServerAPI.MarkedDataReference>(serverId, (commandService, aos) =>
                 commandService.AsyncMarkedDataGetNewReference(deviceIds.ToArray(), live, aos));
         }
 
@@ -771,7 +771,7 @@ namespace VideoOS.RemoteClient.Application.Controllers
         public Task<VSIServerAPI.RestrictedMediaResult> RestrictedMediaCreateAsync(Guid serverId, Guid restrictedMediaID, IEnumerable<Guid> deviceIds, string header, string description, DateTime timeStart, DateTime timeEnd)
         {
             // Here the caller supplies the id. The synchronous overload below creates its own id.
-            return CommonSingleServerApiCaller(serverId, (commandService, aos)
+            return CommonSingleServerApiCaller<VSIServerAPI.RestrictedMediaResult>(serverId, (commandService, aos)
                 => commandService.AsyncRestrictedMediaCreate(restrictedMediaID, deviceIds.ToArray(), header, description, timeStart, timeEnd, aos));
         }
 
@@ -801,7 +801,7 @@ namespace VideoOS.RemoteClient.Application.Controllers
 
         public Task<ReadOnlyCollection<VSIServerAPI.RestrictedMedia>> RestrictedMediaQueryAllAsync(Guid serverId)
         {
-            return CommonSingleServerApiCaller(serverId, (commandService, aos)
+            return CommonSingleServerApiCaller<ReadOnlyCollection<VSIServerAPI.RestrictedMedia>>(serverId, (commandService, aos)
                                     => commandService.AsyncRestrictedMediaQueryAll(aos));
         }
 
@@ -828,7 +828,7 @@ namespace VideoOS.RemoteClient.Application.Controllers
         {
             // The add and remove lists are sent separately. Devices not in either list keep their
             // current restriction.
-            return CommonSingleServerApiCaller(serverId, (commandService, aos)
+            return CommonSingleServerApiCaller<VSIServerAPI.RestrictedMediaResult>(serverId, (commandService, aos)
                 => commandService.AsyncRestrictedMediaUpdate(restrictedMediaId, devicesToAdd.ToArray(), devicesToRemove.ToArray(), header, description, timeStart, timeEnd, aos));
         }
 
@@ -857,7 +857,7 @@ namespace VideoOS.RemoteClient.Application.Controllers
         {
             // The delete goes only to the given server, so the restrictedMediaId must belong to
             // that server.
-            return CommonSingleServerApiCaller(serverId, (commandService, aos)
+            return CommonSingleServerApiCaller<VSIServerAPI.RestrictedMediaResult>(serverId, (commandService, aos)
                 => commandService.AsyncRestrictedMediaDelete(restrictedMediaId, aos));
         }
 
