@@ -172,6 +172,14 @@ namespace VideoOS.Common.Integration
             set { _driverSettings.UpdateByTypeId(_section, TypeReferenceIds.EdgeStorageIndex.ToString(), value); }
         }
 
+        /// <summary>
+        /// The name that an interconnected product gives the device (its device name setting), or null.
+        /// </summary>
+        public string ICPDeviceName
+        {
+            get { return _driverSettings.GetValueByTypeId(_section, TypeReferenceIds.DeviceName.ToString()); }
+        }
+
         private bool IsTrue(Guid typeId)
         {
             return string.Equals(_driverSettings.GetValueByTypeId(_section, typeId.ToString()), "true", StringComparison.OrdinalIgnoreCase);

@@ -12,7 +12,7 @@ namespace VideoOS.Recorder
     /// The frame sent in place of media that a user may not see, to clients that do not know data
     /// restriction (the others get an empty frame): for a camera a video packet with a plain JPEG
     /// picture, grey where the user has no access and black where the media is restricted; for
-    /// metadata the restricted metadata packet; for audio an empty frame (silence needs the native
+    /// metadata the restricted metadata packet; for audio the empty frame (silence needs the native
     /// media engine, which is not here).
     /// </summary>
     internal static class RestrictedDataProvider
@@ -31,7 +31,7 @@ namespace VideoOS.Recorder
                 case DeviceTypeEnum.Metadata:
                     return helper.CreateRestrictedMetadataPacket(time, seqNo);
                 default:
-                    return new ReadOnlySharedBuffer(new byte[0]);
+                    return WebServer.ImageServerRequestHandler.LockEmpty;
             }
         }
 

@@ -643,6 +643,32 @@ namespace VideoOS.Common.Integration.Definition
             public static readonly Guid ManagementServerFailoverNodeStarted = new Guid("FB78A562-B1F4-4C39-B68D-05B87488E858");
 
             #endregion
+
+            #region Media database sessions
+
+            // Raised by the recording server (221); the ids stand nowhere in the tree: this build's own values.
+
+            /// <summary>
+            /// Archiving session started
+            /// </summary>
+            public static readonly Guid DatabaseArchivingSessionStarted = new Guid("36CC272D-8FE7-473D-BF13-A39F3DFD83E3");
+
+            /// <summary>
+            /// Archiving session ended
+            /// </summary>
+            public static readonly Guid DatabaseArchivingSessionEnded = new Guid("2949E7C2-AC08-493B-B179-97FE884CAD1D");
+
+            /// <summary>
+            /// Database repair session started
+            /// </summary>
+            public static readonly Guid DatabaseRepairSessionStarted = new Guid("6C64BDAA-63FE-4D75-B0C5-4A0DEDE887A5");
+
+            /// <summary>
+            /// Database repair session ended
+            /// </summary>
+            public static readonly Guid DatabaseRepairSessionEnded = new Guid("6D0C4B55-6CB7-4D43-8A70-021673070B90");
+
+            #endregion
         }
 
         /// <summary>

@@ -257,7 +257,7 @@ namespace VideoOS.Common.Integration.Definition
             return value;
         }
 
-        private static IEnumerable<Schema.capabilitiesType> AllCapabilities(Schema.definition def)
+        internal static IEnumerable<Schema.capabilitiesType> AllCapabilities(Schema.definition def)
         {
             if (def.hardware == null)
                 yield break;
@@ -439,6 +439,144 @@ namespace VideoOS.Common.Integration.Definition
         public static bool IsPtzEnabled(DeviceDefinition definition, DriverSettings settings)
         {
             return new DeviceSettingUtilities(settings, definition.Hwid.Type, definition.Hwid.Index).IsPtzEnabled;
+        }
+
+        /// <summary>
+        /// How <see cref="RoundCapabilityValue"/> picks a value that a capability allows.
+        /// </summary>
+        public enum RoundingMethod
+        {
+            /// <summary>
+            /// The nearest allowed value.
+            /// </summary>
+            Nearest,
+
+            /// <summary>
+            /// The nearest allowed value at or below the desired one, else the lowest.
+            /// </summary>
+            LowerOrEqual,
+
+            /// <summary>
+            /// The nearest allowed value at or above the desired one, else the highest.
+            /// </summary>
+            HigherOrEqual
+        }
+
+        /// <summary>
+        /// The setting value of the capability that <paramref name="method"/> picks for
+        /// <paramref name="desiredValue"/>: of an enumeration, the value whose number fits (its default
+        /// where no value is a number); of an int or double range, a step of its resolution (1 for an
+        /// int without one) from its minimum, within its limits.
+        /// </summary>
+        public static string RoundCapabilityValue(RoundingMethod method, CapabilityDefinition capability, double desiredValue)
+        {
+            TypeContent content = capability.TypeDefinition.GetActiveTypeContent();
+            if (content == null)
+                throw new InvalidDefinitionException("The capability has no active type: " + capability.FullName);
+            if (content.IsEnumeration)
+            {
+                string match = null, lowest = null, highest = null;
+                double matchDifference = double.MaxValue, lowestNumber = double.MaxValue, highestNumber = double.MinValue;
+                foreach (Schema.enumValueType value in content.AsEnumeration.GetActiveEnumerationValues())
+                {
+                    double number;
+                    if (!double.TryParse(value.name, NumberStyles.Float, CultureInfo.InvariantCulture, out number))
+                        continue;
+                    if (number < lowestNumber)
+                    {
+                        lowestNumber = number;
+                        lowest = value.name;
+                    }
+                    if (number > highestNumber)
+                    {
+                        highestNumber = number;
+                        highest = value.name;
+                    }
+                    bool fits = method == RoundingMethod.Nearest || (method == RoundingMethod.LowerOrEqual ? number <= desiredValue : number >= desiredValue);
+                    if (fits && Math.Abs(desiredValue - number) < matchDifference)
+                    {
+                        match = value.name;
+                        matchDifference = Math.Abs(desiredValue - number);
+                    }
+                }
+                return match ?? (method == RoundingMethod.LowerOrEqual ? lowest : highest) ?? content.DefaultValue;
+            }
+            DataContentDefinition data = content.AsData;
+            if (data.DataType != Schema.datatype.@int && data.DataType != Schema.datatype.@double)
+                throw new ArgumentException("Only int and double values can be rounded: " + capability.FullName, nameof(capability));
+            double resolution = data.Base.resolution != null ? double.Parse(data.Base.resolution, CultureInfo.InvariantCulture) : data.DataType == Schema.datatype.@int ? 1 : 0;
+            double result = desiredValue;
+            if (resolution != 0)
+            {
+                string start = data.Base.minvalue ?? data.Base.maxvalue;
+                double origin = start != null ? double.Parse(start, CultureInfo.InvariantCulture) : 0;
+                double steps = (desiredValue - origin) / resolution;
+                steps = method == RoundingMethod.Nearest ? Math.Round(steps) : method == RoundingMethod.LowerOrEqual ? Math.Floor(steps) : Math.Ceiling(steps);
+                result = origin + resolution * steps;
+            }
+            if (data.Base.minvalue != null)
+                result = Math.Max(result, double.Parse(data.Base.minvalue, CultureInfo.InvariantCulture));
+            if (data.Base.maxvalue != null)
+                result = Math.Min(result, double.Parse(data.Base.maxvalue, CultureInfo.InvariantCulture));
+            return data.DataType == Schema.datatype.@int
+                ? Convert.ToInt32(result).ToString(CultureInfo.InvariantCulture)
+                : result.ToString(CultureInfo.InvariantCulture);
+        }
+
+        /// <summary>
+        /// The types of the hardware's settings that tell a device where to send its events: the
+        /// recording server's event listener and its driver services' alert port.
+        /// </summary>
+        private static readonly Guid[] EventServerTypeIds =
+        {
+            TypeReferenceIds.InternalEventServerIP,
+            TypeReferenceIds.InternalEventServerPort,
+            TypeReferenceIds.AlertEventServerIP,
+            TypeReferenceIds.AlertEventServerPort
+        };
+
+        /// <summary>
+        /// Removes from the settings the hardware's event server settings (those that
+        /// <see cref="PrepareEventSettings"/> sets), so that stored addresses are not sent on.
+        /// </summary>
+        public static void RemoveCapabilities(DriverSettings settings, MainDefinition definition)
+        {
+            foreach (Guid typeId in EventServerTypeIds)
+            {
+                CapabilityDefinition capability = definition.HardwareDefinition.Capabilities.FindByTypeReferenceId(typeId);
+                if (capability != null)
+                    settings.Remove(capability.Hwid.Text, capability.Name);
+            }
+        }
+
+        /// <summary>
+        /// The hardware's event server settings that its definition has: the host and port of the
+        /// event listener and the host and alert port of the driver services.
+        /// </summary>
+        public static DriverSettings PrepareEventSettings(MainDefinition definition, int eventServerPort, string hostName, int alertPort)
+        {
+            string[] values = { hostName, eventServerPort.ToString(CultureInfo.InvariantCulture), hostName, alertPort.ToString(CultureInfo.InvariantCulture) };
+            var settings = new DriverSettings();
+            for (int i = 0; i < EventServerTypeIds.Length; i++)
+            {
+                CapabilityDefinition capability = definition.HardwareDefinition.Capabilities.FindByTypeReferenceId(EventServerTypeIds[i]);
+                if (capability != null)
+                    settings.CreateOrUpdate(capability.Hwid.Text, capability.Name, values[i], EventServerTypeIds[i].ToString());
+            }
+            return settings;
+        }
+
+        /// <summary>
+        /// An audio encoding other than AAC that the capabilities' audio codec allows: its default
+        /// where that is not AAC, else its first such value; null when there is none.
+        /// </summary>
+        public static string GetDefaultOrFirstAudioEncodingFromDefinition(CapabilitiesCollection capabilities)
+        {
+            TypeContent content = capabilities.FindByTypeReferenceId(TypeReferenceIds.AudioCodec)?.TypeDefinition.GetActiveTypeContent();
+            if (content == null || !content.IsEnumeration)
+                return null;
+            Schema.enumValueType[] values = content.AsEnumeration.GetActiveEnumerationValues().Where(value => !IsValueTypeAac(value)).ToArray();
+            return (values.FirstOrDefault(value => value.name == content.DefaultValue) ?? values.FirstOrDefault())?.name;
         }
 
         private static string SetDriverAttribute(string definitionXml, string name, string value)

@@ -458,6 +458,29 @@ namespace VideoOS.Common.Integration.Definition
         }
 
         /// <summary>
+        /// Checks what the schema does not: each hardware id stands once, and each capability names a
+        /// type that the definition holds. Throws <see cref="InvalidDefinitionException"/> at the first fault.
+        /// </summary>
+        public void ValidateSemantics()
+        {
+            var hwids = new HashSet<string>(StringComparer.Ordinal);
+            foreach (Schema.capabilitiesType capabilities in DefinitionUtility.AllCapabilities(Base))
+            {
+                if (capabilities == null || capabilities.hwid == null)
+                    continue;
+                if (!hwids.Add(capabilities.hwid))
+                    throw new InvalidDefinitionException(string.Format(CultureInfo.InvariantCulture, "The hardware id '{0}' stands more than once in the definition.", capabilities.hwid));
+                if (capabilities.capability == null)
+                    continue;
+                foreach (Schema.capabilityType capability in capabilities.capability)
+                {
+                    if (Base.FindTypeByName(capability.type) == null)
+                        throw new InvalidDefinitionException(string.Format(CultureInfo.InvariantCulture, "The capability '{0}\\{1}' names the type '{2}', which the definition does not hold.", capabilities.hwid, capability.name, capability.type));
+                }
+            }
+        }
+
+        /// <summary>
         /// Save MainDefinition as XML-string
         /// </summary>
         /// <returns>

@@ -678,5 +678,23 @@ namespace VideoOS.Common.Integration.Definition
 		/// ReferenceID for element that represents the driver event ID from the device. This ID corresponds to the device's original event ID (not MeltaLio event ID, as processed by the RD). The DRARIVEL uses it to separate each driver event type. If the DRARIVEL uses more types of event signals from devices, it might receive more messages from devices. With this value, the DRARIVEL distinguishes between these different message types.
 		/// </summary>
 		public static readonly System.Guid DriverEventId = new System.Guid("9FB39B54-EC2B-4616-9ABC-B6B438C7BBBF");
+
+		// Ids the recording server (221) reads that stand nowhere in the tree: this build's own values,
+		// which a driver definition names for the type of its capability.
+
+		/// <summary>
+		/// ReferenceID for element that represents the resolution of an ICP driver's video stream.
+		/// </summary>
+		public static readonly System.Guid ICPResolution = new System.Guid("BECBF8DF-97C7-4D9D-BC8C-4AF35ACE5409");
+
+		/// <summary>
+		/// ReferenceID for element that represents the resolution of a DRARIVEL driver's video stream.
+		/// </summary>
+		public static readonly System.Guid DRARIVELResolution = new System.Guid("D2881EC1-B91B-4FFF-A5AC-A582D83A4636");
+
+		/// <summary>
+		/// ReferenceID for element that represents the Zipstream frame rate mode of a stream (one of its values is the dynamic frame rate).
+		/// </summary>
+		public static readonly System.Guid ZipstreamFpsMode = new System.Guid("2B578085-900D-481C-8C55-31E4E5A0192F");
 	}
 }

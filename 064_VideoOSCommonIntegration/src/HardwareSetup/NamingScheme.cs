@@ -55,6 +55,19 @@ namespace VideoOS.Common.Integration.HardwareSetup
         }
 
         /// <summary>
+        /// The name of a device of a hardware already added, after the template; a device of an
+        /// interconnected product keeps the name that the product gives it, where it gives one.
+        /// </summary>
+        public static string FindDeviceName(DeviceNameTemplate template, Definition.DeviceHwid deviceHwid, string hardwareName, Uri hardwareAddress,
+            bool isInterconnectedProduct, string interconnectedDeviceName)
+        {
+            var hardware = new HardwareSetupSettings(Guid.Empty, 0, null, hardwareAddress, null, null, null, null, null, null) { Name = hardwareName };
+            var device = new DeviceSetupSettings(hardware, deviceHwid, null, null, null, null) { Name = interconnectedDeviceName };
+            bool interconnectedName = isInterconnectedProduct && !string.IsNullOrEmpty(interconnectedDeviceName);
+            return FindDeviceName(interconnectedName ? DeviceNameTemplate.InterconnectedName : template, hardware, device);
+        }
+
+        /// <summary>
         /// The device type as device names show it.
         /// </summary>
         public static string FindDeviceTypeString(Definition.DeviceTypeEnum type)

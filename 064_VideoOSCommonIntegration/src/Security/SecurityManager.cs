@@ -70,7 +70,14 @@ namespace VideoOS.Common.Integration.Security
             /// <summary>
             /// Deny because of time restriction
             /// </summary>
-            DenyTimeRestricted
+            DenyTimeRestricted,
+
+            // Values the recording server (221) uses; appended so that the numbers above stay.
+
+            /// <summary>
+            /// Deny because the user's role was deleted: the session ends.
+            /// </summary>
+            RoleDeleted
         }
 
         /// <summary>

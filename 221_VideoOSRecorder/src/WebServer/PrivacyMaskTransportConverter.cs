@@ -5,7 +5,7 @@ namespace VideoOS.Recorder.WebServer
 {
     /// <summary>
     /// The privacy mask as the image server and the multicast setup send it to a client (in a header
-    /// line or an element): the mask's XML on one line, or, for a mask with no area, an empty text
+    /// line or an element): the mask's XML on one line, or, for a disabled or empty mask, an empty text
     /// ("none" where asked). Clients announce the version they read (1 or 2, clamped to these). The
     /// texts that tell the two versions apart stand nowhere in the tree (clients hand the text on to
     /// the media toolkit unread), so both versions get the same text.
@@ -23,7 +23,7 @@ namespace VideoOS.Recorder.WebServer
 
         public static string Transform(int version, PrivacyMaskConfiguration mask, bool useNoneText)
         {
-            if (!mask.IsMaskDefined)
+            if (!mask.Enabled || string.IsNullOrEmpty(mask.MaskXml))
             {
                 return useNoneText ? "none" : string.Empty;
             }

@@ -58,11 +58,19 @@ namespace VideoOS.Recorder.Service
         }
 
         /// <summary>
-        /// Starts the recorder when the service runs as a window.
+        /// Starts the recorder when the service runs as a window; a failure is shown and ends the process.
         /// </summary>
         public void StartFromWindow()
         {
-            OnStart(null);
+            try
+            {
+                OnStart(null);
+            }
+            catch (Exception ex) when (!(ex is OutOfMemoryException))
+            {
+                MessageBox.Show(ex.Message);
+                Process.GetCurrentProcess().Kill();
+            }
         }
 
         /// <summary>
