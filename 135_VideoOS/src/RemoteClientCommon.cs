@@ -107,3 +107,16 @@ namespace VideoOS.RemoteClient.Common.Login
         OpenIdTokenExchange,
     }
 }
+
+namespace VideoOS.RemoteClient.Common
+{
+    /// <summary>
+    /// The id of this running client, which it writes into the view items that it saves; the view group manager applies a
+    /// server change of a view item only when another client wrote it. A new id each run (this build's own value: it
+    /// is only written and read by the clients).
+    /// </summary>
+    public static class SmartClientId
+    {
+        public static readonly Guid SmartClientApplicationId = Guid.NewGuid();
+    }
+}
