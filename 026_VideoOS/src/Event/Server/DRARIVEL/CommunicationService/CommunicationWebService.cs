@@ -41,7 +41,7 @@ namespace VideoOS.Event.Server.DRARIVEL.CommunicationService
                     _port += 2;
                 }
             }
-            string url = "net.tcp://" + Environment.MachineName + string.Format(System.Globalization.CultureInfo.InvariantCulture, ":{0}/CommunicationService", _port);
+            string url = "net.tcp://" + System.Environment.MachineName + string.Format(System.Globalization.CultureInfo.InvariantCulture, ":{0}/CommunicationService", _port);
             EnvironmentManager.Instance.Log(false, "CommunicationService:URL", url);
 
             Uri webServiceUri = new Uri(url);
