@@ -275,6 +275,9 @@ namespace VideoOS.UI.Common.WPF.Tween
                     // startValue + valueSpan.
                     return (elapsedTime == totalTime) ? startValue + valueSpan : valueSpan * (-Math.Pow(2, -10 * elapsedTime / totalTime) + 1) + startValue;
 
+                case TweenType.TWEEN_SINUSOIDALINOUT:
+                    return -valueSpan / 2 * (Math.Cos(Math.PI * elapsedTime / totalTime) - 1) + startValue;
+
                 default:
                     return valueSpan * elapsedTime / totalTime + startValue;
             }

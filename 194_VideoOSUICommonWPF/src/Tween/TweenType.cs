@@ -14,6 +14,8 @@ namespace VideoOS.UI.Common.WPF.Tween
         EaseInOutCubic,
         EaseInQuart,
         EaseInExpo,
-        EaseOutExpo
+        EaseOutExpo,
+        // The client (240) slides its title bar with it: sinusoidal ease in and out.
+        TWEEN_SINUSOIDALINOUT
     }
 }
