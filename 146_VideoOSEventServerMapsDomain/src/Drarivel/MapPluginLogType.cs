@@ -8,6 +8,8 @@ namespace VideoOS.EventServer.Maps.Domain.Drarivel
         Info,
         Error,
         Debug,
-        Audit
+        Audit,
+        // A value the event server (026) uses: trace messages, which its map plug-in event handler drops.
+        Trace
     }
 }

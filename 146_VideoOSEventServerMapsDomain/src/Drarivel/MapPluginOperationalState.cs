@@ -8,6 +8,10 @@ namespace VideoOS.EventServer.Maps.Domain.Drarivel
         Ok,
         Warning,
         Disabled,
-        Error
+        Error,
+        // Values the event server (026) uses: an item whose state its plug-in does not give, and
+        // a container item that only holds configured items.
+        Unknown,
+        Configured
     }
 }
