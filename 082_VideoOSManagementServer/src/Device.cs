@@ -98,7 +98,7 @@ namespace VideoOS.Management.Server
                 // loaded before read access can be checked.
                 Guid deviceSecurityNamespaceId = DeviceTypeInformation.DeviceTypeDictionary[device.DeviceType].SecurityNamespace;
 
-                if (!requestContext.GetSecurityManagerService().HasObjectPermission(requestContext, deviceSecurityNamespaceId, SecurityActionIdentifiers.GENERIC_READ, id))
+                if (!requestContext.GetSecurityManagerService().HasObjectPermission(requestContext, deviceSecurityNamespaceId, SecurityApplications.GENERIC_READ, id))
                 {
                     device = null;
                 }
@@ -137,7 +137,7 @@ namespace VideoOS.Management.Server
 
             // Denied read access returns false instead of throwing, so callers cannot tell a
             // hidden device from a missing one.
-            if(!requestContext.GetSecurityManagerService().HasObjectPermission(requestContext, deviceSecurityNamespaceId, SecurityActionIdentifiers.GENERIC_READ, id))
+            if(!requestContext.GetSecurityManagerService().HasObjectPermission(requestContext, deviceSecurityNamespaceId, SecurityApplications.GENERIC_READ, id))
             {
                 // device found and permission was requested: permission denied
                 return false;
@@ -487,7 +487,7 @@ namespace VideoOS.Management.Server
 
             // Write access, not read, is required. This check comes last, so it runs only for a
             // device whose namespace was found.
-            requestContext.GetSecurityManagerService().CheckObjectPermission(requestContext, deviceSecurityNamespaceId, SecurityActionIdentifiers.GENERIC_WRITE, id);
+            requestContext.GetSecurityManagerService().CheckObjectPermission(requestContext, deviceSecurityNamespaceId, SecurityApplications.GENERIC_WRITE, id);
         }
 
         /// <summary>
@@ -599,7 +599,7 @@ namespace VideoOS.Management.Server
 
             // Listing other recording servers that hold this device's media requires write access
             // on the device, not read.
-            requestContext.GetSecurityManagerService().CheckObjectPermission(requestContext, deviceSecurityNamespaceId, SecurityActionIdentifiers.GENERIC_WRITE, deviceId);
+            requestContext.GetSecurityManagerService().CheckObjectPermission(requestContext, deviceSecurityNamespaceId, SecurityApplications.GENERIC_WRITE, deviceId);
 
             string[] recordingServerIds;
             using (IDeviceComponent deviceComponent = requestContext.CreateDeviceComponent())
@@ -618,7 +618,7 @@ namespace VideoOS.Management.Server
             // Read access on the recording server is checked before any device on it is queried.
             // The devices found are then filtered one by one.
             requestContext.GetSecurityManagerService().CheckObjectPermission(requestContext, SecurityNamespaceIdentifier.RecordingServer, 
-                SecurityActionIdentifiers.GENERIC_READ, recordingServerId);
+                SecurityApplications.GENERIC_READ, recordingServerId);
 
             Device[] queried;
 
@@ -680,7 +680,7 @@ namespace VideoOS.Management.Server
                 try
                 {
                     if (!securityService.HasObjectPermission(requestContext, deviceType,
-                                                             SecurityActionIdentifiers.GENERIC_READ, device.id))
+                                                             SecurityApplications.GENERIC_READ, device.id))
                     {
                         lock (invalidIds)
                         {
@@ -711,7 +711,7 @@ namespace VideoOS.Management.Server
         {
             // Each id serves both as the item and as its security object id.
             return SecurityFilterUtilities.FilterItems(requestContext, SecurityNamespaceIdentifier.RecordingServer,
-                SecurityActionIdentifiers.GENERIC_READ, recordingServerIds.Select(r => (r, r))).ToArray();
+                SecurityApplications.GENERIC_READ, recordingServerIds.Select(r => (r, r))).ToArray();
         }
     }
 }

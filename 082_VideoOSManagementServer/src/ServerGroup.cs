@@ -260,6 +260,33 @@ namespace VideoOS.Management.Server
         }
 
         /// <summary>
+        /// View groups are security objects (the ViewGroup security namespace); the other structures' groups are not.
+        /// </summary>
+        internal static bool HasPermissions(string structureType)
+        {
+            return structureType == ConvertFromEnumStructureTypeToStringStructureType(EnumStructureType.ViewGroup);
+        }
+
+        /// <summary>
+        /// The roots of the view groups (the top group and the private groups' root) are no security objects.
+        /// </summary>
+        internal static bool IsNonSecurityGroup(string serverGroupId)
+        {
+            return IsSpecialType(serverGroupId, SpecialGroupId) || IsPrivateViewGroupRoot(serverGroupId);
+        }
+
+        /// <summary>
+        /// The group when the caller may read it (GENERIC_READ on a view group), else null.
+        /// </summary>
+        internal static ServerGroup FilterServerGroupBasedOnPermissions(IGeminiRequestContext requestContext, ServerGroup serverGroup)
+        {
+            if (serverGroup == null || !IsStructureTypeViewGroup(serverGroup.StructureType) || IsNonSecurityGroup(serverGroup.Id))
+                return serverGroup;
+            return requestContext.GetSecurityManagerService().HasObjectPermission(requestContext, VideoOS.Management.Common.SecurityNamespaceIdentifier.ViewGroup, "GENERIC_READ", serverGroup.Id)
+                ? serverGroup : null;
+        }
+
+        /// <summary>
         /// Creates the group in its structure (a new id when it has none), then reads it back. The permission
         /// check (GENERIC_WRITE, as DRARIVELServerGroup has it) is skipped when the server creates a group for
         /// another object itself (a role's view group).

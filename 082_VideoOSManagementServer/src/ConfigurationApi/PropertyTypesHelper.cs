@@ -71,4 +71,19 @@ namespace VideoOS.Management.Server.ConfigurationApi
         public const string MinValue = "MinValue";
         public const string MaxValue = "MaxValue";
     }
+
+    /// <summary>
+    /// The translation ids of the recording server multicast properties (the names of their resources).
+    /// </summary>
+    internal static class ConfigurationPropertyTranslationIds
+    {
+        public const string PropertyRecordingServerMulticastIPAddressStart = "PropertyRecordingServerMulticastIPAddressStart";
+        public const string PropertyRecordingServerMulticastIPAddressEnd = "PropertyRecordingServerMulticastIPAddressEnd";
+        public const string PropertyRecordingServerMulticastPortRangeStart = "PropertyRecordingServerMulticastPortRangeStart";
+        public const string PropertyRecordingServerMulticastPortRangeEnd = "PropertyRecordingServerMulticastPortRangeEnd";
+        public const string PropertyRecordingServerMulticastMTU = "PropertyRecordingServerMulticastMTU";
+        public const string PropertyRecordingServerMulticastMTUTooltip = "PropertyRecordingServerMulticastMTUTooltip";
+        public const string PropertyRecordingServerMulticastTTL = "PropertyRecordingServerMulticastTTL";
+        public const string PropertyRecordingServerMulticastTTLTooltip = "PropertyRecordingServerMulticastTTLTooltip";
+    }
 }
