@@ -304,7 +304,7 @@ namespace VideoOS.RemoteClient.Application.Controllers.BrowseController
             {
                 return;
             }
-            if ((PlaybackMode == PlaybackModeType.ForwardPlay) || (PlaybackMode == PlaybackModeType.Reverse))
+            if ((PlaybackMode == PlaybackModeType.Forward) || (PlaybackMode == PlaybackModeType.Reverse))
             {
                 System.Windows.Application.Current.Dispatcher.InvokeOrCall(new Action(() =>
                     {
@@ -313,7 +313,7 @@ namespace VideoOS.RemoteClient.Application.Controllers.BrowseController
                             return;
                         }
 
-                        if (LifetimeState == LifetimeState.Initialized && this._playbackTimer != null && ((PlaybackMode == PlaybackModeType.ForwardPlay) || (PlaybackMode == PlaybackModeType.Reverse)))
+                        if (LifetimeState == LifetimeState.Initialized && this._playbackTimer != null && ((PlaybackMode == PlaybackModeType.Forward) || (PlaybackMode == PlaybackModeType.Reverse)))
                         {
                             UpdateBrowseTimeOnPlaybackTick(e);
                         }
@@ -350,7 +350,7 @@ namespace VideoOS.RemoteClient.Application.Controllers.BrowseController
                 deltaTicks = PlaybackSpeed * (currentTickCount - _lastPlaybackTimerUpdate);
             }
 
-            double offsetToAddInTicks = ((PlaybackMode == PlaybackModeType.ForwardPlay) ? deltaTicks : -deltaTicks);
+            double offsetToAddInTicks = ((PlaybackMode == PlaybackModeType.Forward) ? deltaTicks : -deltaTicks);
             DateTime newBrowseTime = BrowseTime;
             TimeEventArgs eventDataTemplate = new TimerTimeEventArgs(newBrowseTime, true, false);
             newBrowseTime = newBrowseTime.AddTicks((long)(offsetToAddInTicks * 10000));
@@ -385,7 +385,7 @@ namespace VideoOS.RemoteClient.Application.Controllers.BrowseController
                 _playbackMode = playbackMode;
 
                 FirePlaybackModeChangedEvent(new PlaybackModeEventArgs(_playbackMode, isFromLocalSource));
-                if ((_playbackMode == PlaybackModeType.ForwardPlay) || (_playbackMode == PlaybackModeType.Reverse))
+                if ((_playbackMode == PlaybackModeType.Forward) || (_playbackMode == PlaybackModeType.Reverse))
                 {
                     _lastPlaybackTimerUpdate = TimeConverter.ToDouble(DateTime.UtcNow);
                     SetTimerEnable(true);
@@ -489,7 +489,7 @@ namespace VideoOS.RemoteClient.Application.Controllers.BrowseController
             }
             // Handle the loop playback feature internally when play forward or play reverse - the feature is enabled when the two loop dates are set at the same time                
             bool eventOnlyDueToJumpingThroughPlaybackLoop = false;
-            if (PlaybackMode == PlaybackModeType.ForwardPlay)
+            if (PlaybackMode == PlaybackModeType.Forward)
             {
                 if (utcBrowseTime > _playbackLoopIntervalToTime)
                 {
@@ -715,7 +715,7 @@ namespace VideoOS.RemoteClient.Application.Controllers.BrowseController
 
             // Lets play forward and see if we have a next image inside the gap around requested time
             DateTime nextBrowseTime;
-            if (PlaybackMode == PlaybackModeType.ForwardPlay)
+            if (PlaybackMode == PlaybackModeType.Forward)
             {
                 foreach (BrowseTimeInfo browseTime in _browseImageTimeHashtable.Values)
                 {

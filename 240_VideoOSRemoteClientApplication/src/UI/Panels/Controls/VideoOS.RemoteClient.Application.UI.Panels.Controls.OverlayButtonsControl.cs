@@ -9,6 +9,7 @@ using System.Windows.Media.Imaging;
 using VideoOS.Common.CommandApi;
 using VideoOS.Platform.UI.Controls;
 using VideoOS.RemoteClient.Application.Actions;
+using VideoOS.RemoteClient.Application.Common.Plugin;
 using VideoOS.RemoteClient.Application.Common.Utils;
 using VideoOS.RemoteClient.Application.Controllers;
 using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
