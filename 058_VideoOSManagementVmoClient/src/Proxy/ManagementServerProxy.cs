@@ -395,6 +395,11 @@ namespace VideoOS.Management.VmoClient.Proxy
             Call(() => ServiceClient.TriggerPluginEvent(pluginEventId, sourceId, metadataDeviceIds, metadataDeviceGroupIds, customData));
         }
 
+        internal void TriggerPluginEventBulk(PluginEventInfo[] pluginEvents)
+        {
+            Call(() => ServiceClient.TriggerPluginEventBulk(pluginEvents));
+        }
+
         internal VMOWebserviceObject[] QueryUserDefinedEvents(string parentId)
         {
             return Call(() => ServiceClient.QueryUserDefinedEvents(parentId)).Select(ToWebserviceObject).ToArray();
