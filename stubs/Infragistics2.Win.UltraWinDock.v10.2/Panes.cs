@@ -167,25 +167,21 @@ namespace Infragistics.Win.UltraWinDock
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
     }
 
-    /// <summary>The controls that the designers place: plain panels that know their dock manager.</summary>
-    public class DockableWindow : Panel
+    /// <summary>The controls that the designers place: plain panels that know their dock manager (Owner).</summary>
+    public class DockableWindow : Infragistics.Win.ManagedContainerControlBase
     {
-        public UltraDockManager Owner { get; set; }
     }
 
-    public class WindowDockingArea : Panel
+    public class WindowDockingArea : Infragistics.Win.ManagedContainerControlBase
     {
-        public UltraDockManager Owner { get; set; }
     }
 
-    public class UnpinnedTabArea : Panel
+    public class UnpinnedTabArea : Infragistics.Win.ManagedContainerControlBase
     {
-        public UltraDockManager Owner { get; set; }
     }
 
-    public class AutoHideControl : Panel
+    public class AutoHideControl : Infragistics.Win.ManagedContainerControlBase
     {
-        public UltraDockManager Owner { get; set; }
     }
 
     public class PaneEventArgs : EventArgs

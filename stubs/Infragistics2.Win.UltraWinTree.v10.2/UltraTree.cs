@@ -24,6 +24,10 @@ namespace Infragistics.Win.UltraWinTree
         public new event BeforeNodeSelectEventHandler BeforeSelect;
         public new event AfterNodeSelectEventHandler AfterSelect;
         public event AfterNodeChangedEventHandler AfterActivate;
+        /// <summary>Raised before a node is activated (selected by the user); a handler may cancel.</summary>
+        public event BeforeNodeChangedEventHandler BeforeActivate;
+        /// <summary>Raised when the user starts dragging the selected nodes.</summary>
+        public event EventHandler SelectionDragStart;
         public new event BeforeNodeChangedEventHandler BeforeExpand;
         public new event AfterNodeChangedEventHandler AfterExpand;
         public new event BeforeNodeChangedEventHandler BeforeCollapse;
@@ -193,10 +197,26 @@ namespace Infragistics.Win.UltraWinTree
             return key;
         }
 
+        protected override void OnItemDrag(ItemDragEventArgs e)
+        {
+            base.OnItemDrag(e);
+            SelectionDragStart?.Invoke(this, EventArgs.Empty);
+        }
+
         protected override void OnBeforeSelect(TreeViewCancelEventArgs e)
         {
             base.OnBeforeSelect(e);
             UltraTreeNode node = e.Node as UltraTreeNode;
+            if (node != null && BeforeActivate != null)
+            {
+                var args = new CancelableNodeEventArgs(node);
+                BeforeActivate(this, args);
+                if (args.Cancel)
+                {
+                    e.Cancel = true;
+                    return;
+                }
+            }
             if (node != null && !node.Enabled)
                 e.Cancel = true;
             else if (node != null && !_selected.Contains(node))
