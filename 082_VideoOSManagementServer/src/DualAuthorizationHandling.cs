@@ -126,7 +126,7 @@ namespace VideoOS.Management.Server
                 return String.Empty;
             }
 
-            var authorizationId = AuthorizeCookie.Authorize(context, userToBeAuthorizedSid, AuthorizationActionType.Logon);
+            var authorizationId = AuthorizeCookie.Authorize(context, userToBeAuthorizedSid, AuthorizationActionType.LogOn);
             if (_loggingEnabled)
             {
                 using (var vmoLog = new VmoLogManager(context))

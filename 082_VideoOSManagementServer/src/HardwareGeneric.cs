@@ -15,6 +15,26 @@ namespace VideoOS.Management.Server
     class HardwareGeneric : IGenericObjectSupport2, IGenericFunction
     {
         /// <summary>
+        /// The generic object's property names (the names the VMO client reads).
+        /// </summary>
+        private static class Properties
+        {
+            public const string Address = "Address";
+            public const string CreatedDate = "CreatedDate";
+            public const string Description = "Description";
+            public const string DriverNumber = "DriverNumber";
+            public const string Enabled = "Enabled";
+            public const string HardwareDriverId = "HardwareDriverId";
+            public const string Id = "Id";
+            public const string LastModified = "LastModified";
+            public const string Name = "Name";
+            public const string Password = "Password";
+            public const string ProductId = "ProductId";
+            public const string RecordingServerId = "RecordingServerId";
+            public const string UserName = "UserName";
+        }
+
+        /// <summary>
         /// propertiesToLoad and clientVersion are ignored, so the full property set is always
         /// returned. An id that yields no hardware gives null, not an exception.
         /// </summary>

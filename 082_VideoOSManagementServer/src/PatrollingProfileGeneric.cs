@@ -12,6 +12,19 @@ namespace VideoOS.Management.Server
     [EntityName(EntityKind.PatrollingProfile)]
     class PatrollingProfileGeneric : IGenericObjectSupport2
     {
+        /// <summary>
+        /// The generic object's property names (the names the VMO client reads).
+        /// </summary>
+        private static class Properties
+        {
+            public const string CameraDeviceId = "CameraDeviceId";
+            public const string DefinitionXml = "DefinitionXml";
+            public const string Description = "Description";
+            public const string Id = "Id";
+            public const string LastModified = "LastModified";
+            public const string Name = "Name";
+        }
+
         public GenericObject2 QueryObject2(IGeminiRequestContext requestContext, string entityName, string id, string[] propertiesToLoad, int clientVersion)
         {
             PatrollingProfile[] patrollingProfiles =

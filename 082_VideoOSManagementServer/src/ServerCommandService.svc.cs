@@ -227,7 +227,7 @@ namespace VideoOS.Management.Server
                 {
                     authorizationId = GetAuthorizationIdFromHeader();
                     extendTime = dualAuthorityHandler.CheckDualAuthorization(RequestContext, authorizationId,
-                        AuthorizationActionType.Login);
+                        AuthorizationActionType.LogOn);
                 }
 
                 var isReauthenticate = false;
@@ -299,7 +299,7 @@ namespace VideoOS.Management.Server
                 {
                     var authorizationId = GetAuthorizationIdFromHeader();
                     IDualAuthorizationHandling dualAuthorityHandler = new DualAuthorizationHandling();
-                    dualAuthorityHandler.DeleteCookie(RequestContext, authorizationId, AuthorizationActionType.Login);
+                    dualAuthorityHandler.DeleteCookie(RequestContext, authorizationId, AuthorizationActionType.LogOn);
                 }
             }
             finally
@@ -384,7 +384,7 @@ namespace VideoOS.Management.Server
                     IDualAuthorizationHandling dualAuthorityHandler = new DualAuthorizationHandling();
                     var authorizationId = GetAuthorizationIdFromHeader();
                     dualAuthorityHandler.CheckDualAuthorization(RequestContext, authorizationId,
-                        AuthorizationActionType.Login);
+                        AuthorizationActionType.LogOn);
                 }
                 // The body is deferred into a lambda so any failure inside it passes through
                 // CallWithExceptionHandling and becomes a typed fault.
@@ -423,7 +423,7 @@ namespace VideoOS.Management.Server
                     IDualAuthorizationHandling dualAuthorityHandler = new DualAuthorizationHandling();
                     var authorizationId = GetAuthorizationIdFromHeader();
                     dualAuthorityHandler.CheckDualAuthorization(RequestContext, authorizationId,
-                        AuthorizationActionType.Login);
+                        AuthorizationActionType.LogOn);
                 }
                 Func<RecorderInfo[]> func = () =>
                 {

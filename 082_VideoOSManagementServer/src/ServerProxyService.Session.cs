@@ -29,7 +29,7 @@ namespace VideoOS.Management.Server
                 if (GeminiApplicationCore.FeatureCacheManager.IsFeatureLicensed(RequestContext, "DualAuthorization"))
                 {
                     authorizationId = GetAuthorizationIdFromHeader();
-                    extendTime = dualAuthorityHandler.CheckDualAuthorization(RequestContext, authorizationId, AuthorizationActionType.Login);
+                    extendTime = dualAuthorityHandler.CheckDualAuthorization(RequestContext, authorizationId, AuthorizationActionType.LogOn);
                 }
 
                 var isReauthenticate = false;
@@ -71,7 +71,7 @@ namespace VideoOS.Management.Server
                 if (GeminiApplicationCore.FeatureCacheManager.IsFeatureLicensed(RequestContext, "DualAuthorization"))
                 {
                     IDualAuthorizationHandling dualAuthorityHandler = new DualAuthorizationHandling();
-                    dualAuthorityHandler.DeleteCookie(RequestContext, GetAuthorizationIdFromHeader(), AuthorizationActionType.Login);
+                    dualAuthorityHandler.DeleteCookie(RequestContext, GetAuthorizationIdFromHeader(), AuthorizationActionType.LogOn);
                 }
             }
             finally

@@ -22,7 +22,7 @@ namespace VideoOS.Management.Server.ConfigurationApi
 
             try
             {
-                var videoWall = global::VideoOS.Management.Server.ConfigurationApi.VideoWall.QueryVideoWall(requestContext, path.Id);
+                var videoWall = global::VideoOS.Management.Server.VideoWall.QueryVideoWall(requestContext, path.Id);
                 if (name != null)
                 {
                     videoWall.Name = name;
@@ -42,7 +42,7 @@ namespace VideoOS.Management.Server.ConfigurationApi
                     videoWall.TitleBar = titleBar.Value;
                 }
 
-                videoWall = global::VideoOS.Management.Server.ConfigurationApi.VideoWall.UpdateVideoWall(requestContext, videoWall);
+                videoWall = global::VideoOS.Management.Server.VideoWall.UpdateVideoWall(requestContext, videoWall);
                 var updatedItem = ConvertToVideoWallConfigurationItem(parentPath, videoWall);
 
                 validate = new global::VideoOS.ConfigurationAPI.ValidateResult();
@@ -65,7 +65,7 @@ namespace VideoOS.Management.Server.ConfigurationApi
             ThrowIfPathInvalid(parentPath);
             if (!path.IsFolder)
             {
-                if (global::VideoOS.Management.Server.ConfigurationApi.VideoWall.QueryVideoWall(requestContext, path.Id) == null)
+                if (global::VideoOS.Management.Server.VideoWall.QueryVideoWall(requestContext, path.Id) == null)
                 {
                     throw new global::VideoOS.ConfigurationAPI.ConfigurationFaultException.PathNotFoundException(path.Text);
                 }
@@ -122,8 +122,8 @@ namespace VideoOS.Management.Server.ConfigurationApi
             ThrowIfPathInvalid(path);
             if (path.IsFolder)
             {
-                var ids = global::VideoOS.Management.Server.ConfigurationApi.VideoWall.QueryVideoWallIds(requestContext);
-                var videoWalls = global::VideoOS.Management.Server.ConfigurationApi.VideoWall.QueryVideoWalls(requestContext, ids);
+                var ids = global::VideoOS.Management.Server.VideoWall.QueryVideoWallIds(requestContext);
+                var videoWalls = global::VideoOS.Management.Server.VideoWall.QueryVideoWalls(requestContext, ids);
                 var videoWallConfigurationItems = new global::System.Collections.Generic.List<global::VideoOS.ConfigurationAPI.ConfigurationItem>();
                 foreach (var videoWall in videoWalls)
                 {
@@ -156,7 +156,7 @@ namespace VideoOS.Management.Server.ConfigurationApi
 
             try
             {
-                var videoWall = global::VideoOS.Management.Server.ConfigurationApi.VideoWall.QueryVideoWall(requestContext, path.Id);
+                var videoWall = global::VideoOS.Management.Server.VideoWall.QueryVideoWall(requestContext, path.Id);
                 if (videoWall == null)
                 {
                     throw new global::VideoOS.ConfigurationAPI.ConfigurationFaultException.PathNotFoundException(path.Text);
@@ -248,7 +248,7 @@ namespace VideoOS.Management.Server.ConfigurationApi
                 GeneralPropertyDefinitions.GetNameProperty(string.Empty),
                 GeneralPropertyDefinitions.GetDescriptionProperty(string.Empty),
                 global::VideoOS.Management.Server.ConfigurationApi.VideoWallPropertyDefinition.StatusTextProperty(false),
-                global::VideoOS.Management.Server.ConfigurationApi.VideoWallPropertyDefinition.TitleBarProperty(global::VideoOS.Management.Server.ConfigurationApi.TitleBar.None),
+                global::VideoOS.Management.Server.ConfigurationApi.VideoWallPropertyDefinition.TitleBarProperty(global::VideoOS.Management.Server.TitleBar.None),
             };
 
             return invokeInfoItem;
@@ -270,7 +270,7 @@ namespace VideoOS.Management.Server.ConfigurationApi
             string name = null;
             string description = null;
             bool? statusText = null;
-            global::VideoOS.Management.Server.ConfigurationApi.TitleBar? titleBar = null;
+            global::VideoOS.Management.Server.TitleBar? titleBar = null;
 
             if (item.Properties != null)
             {
@@ -293,14 +293,14 @@ namespace VideoOS.Management.Server.ConfigurationApi
 
             try
             {
-                var createdVideoWall = global::VideoOS.Management.Server.ConfigurationApi.VideoWall.CreateVideoWall(requestContext, new global::VideoOS.Management.Server.ConfigurationApi.VideoWall()
+                var createdVideoWall = global::VideoOS.Management.Server.VideoWall.CreateVideoWall(requestContext, new global::VideoOS.Management.Server.VideoWall()
                 {
                     Name = name,
                     Description = description,
                     Height = 200,
                     Width = 200,
                     StatusText = statusText ?? false,
-                    TitleBar = titleBar ?? global::VideoOS.Management.Server.ConfigurationApi.TitleBar.None
+                    TitleBar = titleBar ?? global::VideoOS.Management.Server.TitleBar.None
                 });
                 var createdItem = ConvertToVideoWallConfigurationItem(path, createdVideoWall);
 
@@ -325,7 +325,7 @@ namespace VideoOS.Management.Server.ConfigurationApi
             var vwPath = global::VideoOS.Management.Server.ConfigurationApi.MethodTypesHelper.GetInvokeMemberItemSelectionPath(item);
             try
             {
-                global::VideoOS.Management.Server.ConfigurationApi.VideoWall.DeleteVideoWall(requestContext, vwPath.Id);
+                global::VideoOS.Management.Server.VideoWall.DeleteVideoWall(requestContext, vwPath.Id);
             }
             catch (global::VideoOS.Management.Server.IMInternalException vnf)
             when (vnf is global::VideoOS.Management.Server.RemoveNonExistingVideoWallException)

@@ -10,8 +10,8 @@ namespace VideoOS.Management.Server.ConfigurationApi
             ThrowIfPathInvalid(path);
             if (path.IsFolder)
             {
-                var ids = global::VideoOS.Management.Server.ConfigurationApi.VideoWallPreset.QueryVideoWallPresetIds(requestContext, path.Id);
-                var videoWallPresets = global::VideoOS.Management.Server.ConfigurationApi.VideoWallPreset.QueryVideoWallPresetsByIds(requestContext, ids);
+                var ids = global::VideoOS.Management.Server.VideoWallPreset.QueryVideoWallPresetIds(requestContext, path.Id);
+                var videoWallPresets = global::VideoOS.Management.Server.VideoWallPreset.QueryVideoWallPresetsByIds(requestContext, ids);
                 var videoWallPresetConfigurationItems = new global::System.Collections.Generic.List<global::VideoOS.ConfigurationAPI.ConfigurationItem>();
                 foreach (var videoWallPreset in videoWallPresets)
                 {
@@ -33,7 +33,7 @@ namespace VideoOS.Management.Server.ConfigurationApi
                 return GroupConfigurationItemFactory.CreateFolderItem("VideoWallPresetFolder", global::VideoOS.Management.Server.ConfigurationApi.ConfigurationItemPath.CreateItemPath("VideoWall", path.Id));
             }
 
-            var id = global::VideoOS.Management.Server.ConfigurationApi.VideoWallPreset.QueryVideoWallPreset(requestContext, path.Id);
+            var id = global::VideoOS.Management.Server.VideoWallPreset.QueryVideoWallPreset(requestContext, path.Id);
             if (id == null)
             {
                 throw new global::VideoOS.ConfigurationAPI.ConfigurationFaultException.PathNotFoundException(path.Text);
@@ -106,7 +106,7 @@ namespace VideoOS.Management.Server.ConfigurationApi
 
             try
             {
-                var preset = global::VideoOS.Management.Server.ConfigurationApi.VideoWallPreset.QueryVideoWallPreset(requestContext, path.Id);
+                var preset = global::VideoOS.Management.Server.VideoWallPreset.QueryVideoWallPreset(requestContext, path.Id);
                 if (name != null)
                 {
                     preset.Name = name;
@@ -117,7 +117,7 @@ namespace VideoOS.Management.Server.ConfigurationApi
                     preset.Description = description;
                 }
 
-                preset = global::VideoOS.Management.Server.ConfigurationApi.VideoWallPreset.UpdateVideoWallPreset(requestContext, preset);
+                preset = global::VideoOS.Management.Server.VideoWallPreset.UpdateVideoWallPreset(requestContext, preset);
                 var updatedItem = ConvertToVideoWallPresetConfigurationItem(parentPath, preset);
 
                 validate = new global::VideoOS.ConfigurationAPI.ValidateResult();
@@ -140,7 +140,7 @@ namespace VideoOS.Management.Server.ConfigurationApi
             ThrowIfPathInvalid(parentPath);
             if (!path.IsFolder)
             {
-                if (global::VideoOS.Management.Server.ConfigurationApi.VideoWallPreset.QueryVideoWallPreset(requestContext, path.Id) == null)
+                if (global::VideoOS.Management.Server.VideoWallPreset.QueryVideoWallPreset(requestContext, path.Id) == null)
                 {
                     throw new global::VideoOS.ConfigurationAPI.ConfigurationFaultException.PathNotFoundException(path.Text);
                 }
@@ -192,7 +192,7 @@ namespace VideoOS.Management.Server.ConfigurationApi
 
             try
             {
-                var createdPreset = global::VideoOS.Management.Server.ConfigurationApi.VideoWallPreset.CreateVideoWallPreset(requestContext, path.Id, new global::VideoOS.Management.Server.ConfigurationApi.VideoWallPreset() { Name = name, Description = description });
+                var createdPreset = global::VideoOS.Management.Server.VideoWallPreset.CreateVideoWallPreset(requestContext, path.Id, new global::VideoOS.Management.Server.VideoWallPreset() { Name = name, Description = description });
                 var createdItem = ConvertToVideoWallPresetConfigurationItem(path, createdPreset);
 
                 return global::VideoOS.Management.Server.ConfigurationApi.MethodTypesHelper.CreateInvokeResult(createdItem, createdItem.Path, "Result", "Success", true);
@@ -216,7 +216,7 @@ namespace VideoOS.Management.Server.ConfigurationApi
             var presetPath = global::VideoOS.Management.Server.ConfigurationApi.MethodTypesHelper.GetInvokeMemberItemSelectionPath(item);
             try
             {
-                global::VideoOS.Management.Server.ConfigurationApi.VideoWallPreset.DeleteVideoWallPreset(requestContext, presetPath.Id);
+                global::VideoOS.Management.Server.VideoWallPreset.DeleteVideoWallPreset(requestContext, presetPath.Id);
             }
             catch (global::VideoOS.Management.Server.IMInternalException rv_)
             when (rv_ is global::VideoOS.Management.Server.RemoveNonExistingVideoWallPresetException)
@@ -238,7 +238,7 @@ namespace VideoOS.Management.Server.ConfigurationApi
 
             try
             {
-                global::VideoOS.Management.Server.ConfigurationApi.VideoWallPreset.ActivateVideoWallPreset(requestContext, path.Id);
+                global::VideoOS.Management.Server.VideoWallPreset.ActivateVideoWallPreset(requestContext, path.Id);
                 return global::VideoOS.Management.Server.ConfigurationApi.MethodTypesHelper.CreateInvokeResult(item, null, "Result", "Success", true);
             }
             catch (global::VideoOS.Management.Server.IMFailureException me) when (me is global::VideoOS.Management.Server.VideoWallPresetNotFoundException)
