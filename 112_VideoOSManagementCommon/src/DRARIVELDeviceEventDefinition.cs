@@ -111,6 +111,36 @@ namespace VideoOS.Management.Common
         }
 
         /// <summary>
+        /// Gets or sets the id of the state group that the event's State belongs to, if any.
+        /// </summary>
+        public Guid? StateGroupId
+        {
+            get
+            {
+                return _eventDefinition.StateGroupId;
+            }
+            set
+            {
+                _eventDefinition.StateGroupId = value;
+            }
+        }
+
+        /// <summary>
+        /// Gets or sets the state that the event sets, if any.
+        /// </summary>
+        public string State
+        {
+            get
+            {
+                return _eventDefinition.State;
+            }
+            set
+            {
+                _eventDefinition.State = value;
+            }
+        }
+
+        /// <summary>
         /// Gets the built in device types that the event applies to.
         /// </summary>
         public Collection<DeviceType> SourceTypes { get; private set; }
@@ -196,6 +226,16 @@ namespace VideoOS.Management.Common
             _eventDefinition = new EventDefinition(Guid.Empty, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, GeneratorType.DRARIVELDevice.ToString(), string.Empty, generatorId.ToString(), generatorName, generatorGroupId, generatorGroupName, string.Empty, EventSource.FilterTypes.None, true, false, Guid.Empty);
 
             SetSourceCollection(sourceTypes);
+        }
+
+        /// <summary>
+        /// Initializes a new instance of the <see cref="DRARIVELDeviceEventDefinition"/> class with the state that the event sets.
+        /// </summary>
+        public DRARIVELDeviceEventDefinition(Guid generatorId, string generatorName, string generatorGroupId, string generatorGroupName, Guid? stateGroupId, string state, params DeviceType[] sourceTypes)
+            : this(generatorId, generatorName, generatorGroupId, generatorGroupName, sourceTypes)
+        {
+            StateGroupId = stateGroupId;
+            State = state;
         }
 
         /// <summary>

@@ -126,6 +126,36 @@ namespace VideoOS.Management.Common
         }
 
         /// <summary>
+        /// Gets or sets the id of the state group that the event's State belongs to, if any.
+        /// </summary>
+        public Guid? StateGroupId
+        {
+            get
+            {
+                return _eventDefinition.StateGroupId;
+            }
+            set
+            {
+                _eventDefinition.StateGroupId = value;
+            }
+        }
+
+        /// <summary>
+        /// Gets or sets the state that the event sets, if any.
+        /// </summary>
+        public string State
+        {
+            get
+            {
+                return _eventDefinition.State;
+            }
+            set
+            {
+                _eventDefinition.State = value;
+            }
+        }
+
+        /// <summary>
         /// Gets the sources the event applies to.
         /// </summary>
         public Collection<EventSource> Sources { get; private set; }
@@ -216,6 +246,16 @@ namespace VideoOS.Management.Common
             _eventDefinition = new EventDefinition(Guid.Empty, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, GeneratorType.DRARIVEL.ToString(), string.Empty, generatorId.ToString(), generatorName, generatorGroupId, generatorGroupName, string.Empty, EventSource.FilterTypes.None, true, false, Guid.Empty);
 
             SetSourceCollection(sources);
+        }
+
+        /// <summary>
+        /// Initializes a new instance of the <see cref="DRARIVELEventDefinition"/> class with the state that the event sets.
+        /// </summary>
+        public DRARIVELEventDefinition(Guid generatorId, string generatorName, string generatorGroupId, string generatorGroupName, Guid? stateGroupId, string state, params EventSource[] sources)
+            : this(generatorId, generatorName, generatorGroupId, generatorGroupName, sources)
+        {
+            StateGroupId = stateGroupId;
+            State = state;
         }
 
         /// <summary>

@@ -101,5 +101,11 @@ namespace VideoOS.Management.Common
         /// Saved Search security namespace identifier
         /// </summary>
         public static readonly Guid SaveSearch = new Guid("D2D396E4-819E-4226-AA7F-AF36896D78BC");
+
+        /// <summary>
+        /// Access control units security namespace identifier, which the event server (026) checks its access control items
+        /// in. The identifier stands nowhere in the tree: this build's own value.
+        /// </summary>
+        public static readonly Guid AccessControlUnits = new Guid("03D9A22B-F0EF-4234-8D71-88D1BF35CBAB");
     }
 }

@@ -58,5 +58,14 @@ namespace VideoOS.WebService.Common.ServerCommandService {
         /// lists as the management server's own (server items).</remarks>
         [System.Runtime.Serialization.EnumMemberAttribute()]
         FIAlert,
+        
+        /// <remarks>Values the event server (026) reads: the sources of configured web service
+        /// event types and of secure recorder event types.</remarks>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        WebService,
+        
+        /// <remarks/>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        RecorderSecure,
     }
 }
