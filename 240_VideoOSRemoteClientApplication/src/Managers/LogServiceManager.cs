@@ -48,6 +48,8 @@ namespace VideoOS.RemoteClient.Application.Managers
         private Dictionary<Guid, LogClientCulture> _logClients = new Dictionary<Guid, LogClientCulture>();
         private Dictionary<Guid, LogEntry<CombinedExportLogger>> _cacheCombined = new Dictionary<Guid, LogEntry<CombinedExportLogger>>();
         private Dictionary<Guid, LogEntry<Drop>> _cacheVideoWall = new Dictionary<Guid, LogEntry<Drop>>();
+        private Dictionary<Guid, LogEntry<AVI_JPEG>> _cacheExportAVIJPEG = new Dictionary<Guid, LogEntry<AVI_JPEG>>();
+        private Dictionary<Guid, LogEntry<DB>> _cacheExportDB = new Dictionary<Guid, LogEntry<DB>>();
         private Dictionary<Guid, LogEntry<Navigation>> _cacheMap = new Dictionary<Guid, LogEntry<Navigation>>();
         private Dictionary<Guid, LogEntry<Manage>> _cachePtzPresetsManage = new Dictionary<Guid, LogEntry<Manage>>();
         private Dictionary<Guid, LogEntry<DoPrint>> _cachePrint = new Dictionary<Guid, LogEntry<DoPrint>>();
@@ -90,6 +92,43 @@ namespace VideoOS.RemoteClient.Application.Managers
                 {
                     logEntry = new LogEntry<CombinedExportLogger>(logClient, new CombinedExportLogger(logClient));
                     _cacheCombined.Add(serverId, logEntry);
+                    return logEntry.Logger;
+                }
+            }
+
+            return null;
+        }
+
+        public AVI_JPEG GetExportAVIJPEGLogger(Guid serverId)
+        {
+            return GetLogger(serverId, _cacheExportAVIJPEG, logClient => new AVI_JPEG(logClient));
+        }
+
+        public DB GetExportDBLogger(Guid serverId)
+        {
+            return GetLogger(serverId, _cacheExportDB, logClient => new DB(logClient));
+        }
+
+        /// <summary>
+        /// As the getters beside it: null when the newer audit log applies, user access logging is off or no log
+        /// client can be made; otherwise the server's cached logger, made on first use.
+        /// </summary>
+        private T GetLogger<T>(Guid serverId, Dictionary<Guid, LogEntry<T>> cache, Func<LogClientCulture, T> create) where T : class
+        {
+            lock (_lockObject)
+            {
+                if (DoNotUseOldLogger(serverId) || !IsLogAuditUserAccessLoggingEnabled(serverId))
+                    return null;
+
+                if (cache.TryGetValue(serverId, out LogEntry<T> logEntry))
+                    return logEntry.Logger;
+
+                var logClient = GetLogClient(serverId);
+                LogServicePing(logClient, serverId);
+                if (logClient != null)
+                {
+                    logEntry = new LogEntry<T>(logClient, create(logClient));
+                    cache.Add(serverId, logEntry);
                     return logEntry.Logger;
                 }
             }
