@@ -76,7 +76,7 @@ namespace VideoOS.Management.VmoClient
             private set { SetPropertyValue("CaseSensitive", value); }
         }
 
-        internal string LoginProviderId
+        public string LoginProviderId
         {
             get { return GetPropertyValue<string>("LoginProviderId"); }
             private set { SetPropertyValue("LoginProviderId", value); }
