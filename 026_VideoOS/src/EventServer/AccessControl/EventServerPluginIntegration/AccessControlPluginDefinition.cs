@@ -28,7 +28,7 @@ namespace VideoOS.EventServer.AccessControl.EventServerPluginIntegration
 
         private static AccessControlPluginDefinition _instance = null;
         private AccessControlActionManager _accessControlActionManager;
-        private VideoOS.Event.Server.Security.PermissionManager _permissionManager;
+        private VideoOS.EventServer.Common.Domain.IPermissionManager _permissionManager;
         private bool _initialized;
         private List<ItemNode> _itemNodes;
         private List<BackgroundPlugin> _backgroundPlugins;
@@ -238,7 +238,7 @@ namespace VideoOS.EventServer.AccessControl.EventServerPluginIntegration
         /// <summary>
         /// Handle changes to the security context.
         /// </summary>
-        public VideoOS.Event.Server.Security.PermissionManager PermissionManager
+        public VideoOS.EventServer.Common.Domain.IPermissionManager PermissionManager
         {
             get
             {

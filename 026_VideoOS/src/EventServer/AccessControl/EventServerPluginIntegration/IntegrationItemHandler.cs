@@ -101,7 +101,7 @@ namespace VideoOS.EventServer.AccessControl.EventServerPluginIntegration
             }
         }
 
-        public PermissionManager PermissionManager { get; set; }
+        public VideoOS.EventServer.Common.Domain.IPermissionManager PermissionManager { get; set; }
 
         private Dictionary<Guid, IntegrationItemInfo> _integrationItemInfoDictionary = new Dictionary<Guid, IntegrationItemInfo>();
         private Dictionary<string, System.Globalization.CultureInfo> _cultureInfos = new Dictionary<string, System.Globalization.CultureInfo>();
@@ -110,7 +110,7 @@ namespace VideoOS.EventServer.AccessControl.EventServerPluginIntegration
         /// <summary>
         /// Constructor
         /// </summary>
-        public IntegrationItemHandler(PermissionManager permissionManager, IQueueProducer queueProducer)
+        public IntegrationItemHandler(VideoOS.EventServer.Common.Domain.IPermissionManager permissionManager, IQueueProducer queueProducer)
         {
             _queueProducer = queueProducer;
             PermissionManager = permissionManager;
