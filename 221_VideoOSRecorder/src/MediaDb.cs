@@ -58,7 +58,8 @@ namespace VideoOS.Recorder
             _tokenHandler = tokenHandler;
             _recorderConfig = recorderConfig;
             _cache = new MediaDbCache(diskUsageInformationBankTimeout, listFileSystemDiskUsageTimeout);
-            _liveTableStorageInfo = new MediaDbLiveTableStorageInfo(filesConfig, installedAsFailoverServer);
+            // A failover recorder keeps no file of its live tables.
+            _liveTableStorageInfo = installedAsFailoverServer ? new MediaDbLiveTableStorageInfo() : new MediaDbLiveTableStorageInfo(filesConfig, false);
         }
 
         public bool Stopped { get; private set; }
