@@ -2099,7 +2099,7 @@ namespace VideoOS.RemoteClient.Application.Controllers.ApplicationController
             }
             if (otherControllerManager.BrowseController != null)
             {
-                otherControllerManager.BrowseController.browseTimeChangedEvent += new BrowseController.BrowseTimeChangedEventHandler(MainBrowseController_browseTimeChangedEvent);
+                otherControllerManager.BrowseController.BrowseTimeChangedEvent += MainBrowseController_browseTimeChangedEvent;
                 otherControllerManager.BrowseController.BrowseNextSequenceEvent += MainBrowseControllerOnBrowseNextSequenceEvent;
                 otherControllerManager.BrowseController.BrowsePreviousSequenceEvent += MainBrowseControllerOnBrowsePreviousSequenceEvent;
                 otherControllerManager.BrowseController.BrowseNextEvent += MainBrowseController_BrowseNextEvent;
@@ -2115,7 +2115,7 @@ namespace VideoOS.RemoteClient.Application.Controllers.ApplicationController
             // the main window subscribes it twice.
             if (_controllerManager.BrowseController != null)
             {
-                _controllerManager.BrowseController.browseTimeChangedEvent += LocalBrowseControllerOnBrowseTimeChangedEvent;
+                _controllerManager.BrowseController.BrowseTimeChangedEvent += LocalBrowseControllerOnBrowseTimeChangedEvent;
             }
         }
 
@@ -2175,7 +2175,7 @@ namespace VideoOS.RemoteClient.Application.Controllers.ApplicationController
             }
             if (main.BrowseController != null)
             {
-                main.BrowseController.browseTimeChangedEvent -= MainBrowseController_browseTimeChangedEvent;
+                main.BrowseController.BrowseTimeChangedEvent -= MainBrowseController_browseTimeChangedEvent;
                 main.BrowseController.BrowseNextSequenceEvent -= MainBrowseControllerOnBrowseNextSequenceEvent;
                 main.BrowseController.BrowsePreviousSequenceEvent -= MainBrowseControllerOnBrowsePreviousSequenceEvent;
                 main.BrowseController.BrowseNextEvent -= MainBrowseController_BrowseNextEvent;
@@ -2188,7 +2188,7 @@ namespace VideoOS.RemoteClient.Application.Controllers.ApplicationController
 
             if (_controllerManager.BrowseController != null)
             {
-                _controllerManager.BrowseController.browseTimeChangedEvent -= LocalBrowseControllerOnBrowseTimeChangedEvent;
+                _controllerManager.BrowseController.BrowseTimeChangedEvent -= LocalBrowseControllerOnBrowseTimeChangedEvent;
             }
 
             _HasConnectedEventsFromToMainWindowToThisWindow = false;
@@ -2209,7 +2209,7 @@ namespace VideoOS.RemoteClient.Application.Controllers.ApplicationController
             }
             if (_parentControllerManagerOfEmbeddedView.BrowseController != null)
             {
-                _parentControllerManagerOfEmbeddedView.BrowseController.browseTimeChangedEvent -= MainBrowseController_browseTimeChangedEvent;
+                _parentControllerManagerOfEmbeddedView.BrowseController.BrowseTimeChangedEvent -= MainBrowseController_browseTimeChangedEvent;
                 _parentControllerManagerOfEmbeddedView.BrowseController.BrowseNextSequenceEvent -= MainBrowseControllerOnBrowseNextSequenceEvent;
                 _parentControllerManagerOfEmbeddedView.BrowseController.BrowsePreviousSequenceEvent -= MainBrowseControllerOnBrowsePreviousSequenceEvent;
                 _parentControllerManagerOfEmbeddedView.BrowseController.BrowseNextEvent -= MainBrowseController_BrowseNextEvent;
@@ -2222,7 +2222,7 @@ namespace VideoOS.RemoteClient.Application.Controllers.ApplicationController
 
             if (_controllerManager.BrowseController != null)
             {
-                _controllerManager.BrowseController.browseTimeChangedEvent -= LocalBrowseControllerOnBrowseTimeChangedEvent;
+                _controllerManager.BrowseController.BrowseTimeChangedEvent -= LocalBrowseControllerOnBrowseTimeChangedEvent;
             }
         }
 
