@@ -364,8 +364,8 @@ namespace VideoOS.Event.Server.DRARIVEL.Environment
         {
             try
             {
-                var eventArgs = new VideoOS.WebService.Common.ServerCommandService.KeyValue[1];
-                eventArgs[0] = new VideoOS.WebService.Common.ServerCommandService.KeyValue();
+                var eventArgs = new VideoOS.Shared.ServerAPI.KeyValue[1];
+                eventArgs[0] = new VideoOS.Shared.ServerAPI.KeyValue();
                 eventArgs[0].Key = "TargetDevices";
                 eventArgs[0].Value = this.BuildEventMetaData(new FQID[] {dest}, null);
 
@@ -389,8 +389,8 @@ namespace VideoOS.Event.Server.DRARIVEL.Environment
         {
             try
             {
-                var eventArgs = new VideoOS.WebService.Common.ServerCommandService.KeyValue[1];
-                eventArgs[0] = new VideoOS.WebService.Common.ServerCommandService.KeyValue();
+                var eventArgs = new VideoOS.Shared.ServerAPI.KeyValue[1];
+                eventArgs[0] = new VideoOS.Shared.ServerAPI.KeyValue();
                 eventArgs[0].Key = "TargetDevices";
                 eventArgs[0].Value = this.BuildEventMetaData(new FQID[] {dest}, null);
 
