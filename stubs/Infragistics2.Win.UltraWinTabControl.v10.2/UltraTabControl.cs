@@ -95,18 +95,33 @@ namespace Infragistics.Win.UltraWinTabControl
     {
         private string text;
 
+        private Infragistics.Win.Appearance appearance;
+
         public UltraTab()
         {
-            Appearance.PropertyChanged += (s, e) =>
-            {
-                Button.Image = Appearance.Image as Image;
-                if (!Appearance.ForeColor.IsEmpty)
-                    Button.ForeColor = Appearance.ForeColor;
-            };
+            Appearance = new Infragistics.Win.Appearance();
         }
 
         /// <summary>The image and text colour of the tab's button.</summary>
-        public Infragistics.Win.Appearance Appearance { get; } = new Infragistics.Win.Appearance();
+        public Infragistics.Win.Appearance Appearance
+        {
+            get { return appearance; }
+            set
+            {
+                appearance = value;
+                value.PropertyChanged += (s, e) => ApplyAppearance(value);
+                ApplyAppearance(value);
+            }
+        }
+
+        private void ApplyAppearance(Infragistics.Win.Appearance value)
+        {
+            if (value != appearance)
+                return;
+            Button.Image = value.Image as Image;
+            if (!value.ForeColor.IsEmpty)
+                Button.ForeColor = value.ForeColor;
+        }
 
         /// <summary>The active tab is the selected one.</summary>
         public bool Active
@@ -254,7 +269,11 @@ namespace Infragistics.Win.UltraWinTabControl
         public Infragistics.Win.UltraWinTabs.TabScrollButtons ScrollButtons { get; set; }
 
         /// <summary>The tab that has the focus: here always the selected one.</summary>
-        public UltraTab ActiveTab => SelectedTab;
+        public UltraTab ActiveTab
+        {
+            get { return SelectedTab; }
+            set { SelectedTab = value; }
+        }
 
         public Infragistics.Win.UIElementButtonStyle TabButtonStyle { get; set; }
 
