@@ -362,12 +362,12 @@ namespace VideoOS.RemoteClient.Application.Managers
             var result = 1;
             // Without an option manager, for example before options are loaded, a single decoding
             // thread is used.
-            if (ApplicationController.OptionManager == null)
+            if (Application.ControllerManager.ApplicationController.OptionManager == null)
             {
                 return 1;
             }
             // Get the number of max decoding threads from settings
-            if (ApplicationController.OptionManager.GetOption(OptionId.MaxDecodingThreads) is EnumOption opt)
+            if (Application.ControllerManager.ApplicationController.OptionManager.GetOption(OptionId.MaxDecodingThreads) is EnumOption opt)
             {
                 // Option values outside the listed cases keep the initial result of 1.
                 switch ((OptionMaxDecodingThreads)opt.Value)
@@ -507,7 +507,7 @@ namespace VideoOS.RemoteClient.Application.Managers
                 // Buffering setup is offered only when the hardware accelerated decoding option is
                 // ENABLED. A missing option or any other value gives false. OptionManager is not
                 // null-checked here, unlike in GetThreadMaxThreads.
-                if (ApplicationController.OptionManager.GetOption(OptionId.HardwareAccelleratedDecodingOption) is EnumOption opt)
+                if (Application.ControllerManager.ApplicationController.OptionManager.GetOption(OptionId.HardwareAccelleratedDecodingOption) is EnumOption opt)
                 {
                     switch ((OptionAvailable)opt.Value)
                     {

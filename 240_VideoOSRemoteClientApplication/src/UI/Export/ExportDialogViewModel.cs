@@ -58,7 +58,7 @@ namespace VideoOS.RemoteClient.Application.UI.Export {
             ExportData exportData = ExportData.GetActiveBasket();
             // The timeline selection, when enabled, wins over the browse position as the default
             // interval for items added without their own intervals.
-            if (controllerManager.ApplicationController.TimelineSelectionMode == ApplicationController.TimelineSelectionModeType.TimelineSelectionModeEnabled)
+            if (controllerManager.ApplicationController.TimelineSelectionMode == Controllers.ApplicationController.ApplicationController.TimelineSelectionModeType.TimelineSelectionModeEnabled)
             {
                 exportData.DefaultTimeInterval = new TimeInterval(controllerManager.ApplicationController.TimelineSelectionInterval.BeginTime,
                     controllerManager.ApplicationController.TimelineSelectionInterval.EndTime);
@@ -221,7 +221,7 @@ namespace VideoOS.RemoteClient.Application.UI.Export {
                 job.Initialize();
                 ((ApplicationController)_controllerManager.ApplicationController).JobManager.AddJob(job);
 
-                _controllerManager.ApplicationController.TimelineSelectionMode = ApplicationController.TimelineSelectionModeType.TimelineSelectionModeDisabled;
+                _controllerManager.ApplicationController.TimelineSelectionMode = Controllers.ApplicationController.ApplicationController.TimelineSelectionModeType.TimelineSelectionModeDisabled;
 
                 new ExportDialogHelper(_controllerManager.ApplicationController).PersistExportData(this.Export);
 

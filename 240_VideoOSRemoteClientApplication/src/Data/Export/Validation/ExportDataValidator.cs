@@ -251,7 +251,7 @@ namespace VideoOS.RemoteClient.Application.Data.Export.Validation
                     {
                         if (setting.ExportDeviceSetting != null)
                         {
-                            Device device = ApplicationController.SystemInformation.ServerConfiguration.GetDevice(setting.ExportDeviceSetting.DeviceId);
+                            Device device = Application.ControllerManager.ApplicationController.SystemInformation.ServerConfiguration.GetDevice(setting.ExportDeviceSetting.DeviceId);
                             // An item counts as audio if its own device is a speaker or
                             // microphone, or if any device related to it is. The loop stops at the
                             // first match. An item whose device is not found in the configuration

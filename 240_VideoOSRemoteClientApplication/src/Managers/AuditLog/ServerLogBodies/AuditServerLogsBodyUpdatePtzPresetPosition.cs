@@ -23,8 +23,8 @@ namespace VideoOS.RemoteClient.Application.Managers.AuditLog.ServerLogBodies
 
             // The description uses the audit-log culture of the given server, not the client's UI
             // culture, so entries read alike for all users of that server.
-            var culture = ApplicationController.AuditLogServiceManager.GetAuditLogCulture(serverId);
-            var description = ApplicationController.AuditLogServiceManager.GetLocalizedString(nameof(Strings.UpdatePtzPresetPosition), culture);
+            var culture = Application.ControllerManager.ApplicationController.AuditLogServiceManager.GetAuditLogCulture(serverId);
+            var description = Application.ControllerManager.ApplicationController.AuditLogServiceManager.GetLocalizedString(nameof(Strings.UpdatePtzPresetPosition), culture);
             // The same culture formats the preset name into the looked-up text's {0} placeholder.
             Description = string.Format(culture, description, ptzPresetName);
         }
