@@ -1,6 +1,6 @@
 using System;
 
-using VideoOS.Common.Integration.Diagnostics;
+using VideoOS.Vms.Utilities.Diagnostics;
 using VideoOS.Recorder;
 
 namespace VideoOS.Failover.Service

@@ -1,7 +1,7 @@
 using System;
 
 
-using VideoOS.Common.Integration.Diagnostics;
+using VideoOS.Vms.Utilities.Diagnostics;
 
 namespace VideoOS.Failover.Service
 {
