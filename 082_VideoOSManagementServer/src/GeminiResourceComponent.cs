@@ -71,6 +71,14 @@ namespace VideoOS.Management.Server
             return String.IsNullOrEmpty(id) ? GetGuid() : new Guid(id).ToString();
         }
 
+        /// <summary>
+        /// A string parameter of the procedures' nvarchar type (null sent as an empty string unless allowed).
+        /// </summary>
+        protected DatabaseParameter BindString(string parameterName, string parameterValue, int maxLength, bool allowNull = false)
+        {
+            return BindString(parameterName, parameterValue, maxLength, allowNull, SqlDbType.NVarChar);
+        }
+
         protected void BeginTransaction(IsolationLevel isolationLevel)
         {
             _transaction = Connection.BeginTransaction(isolationLevel);

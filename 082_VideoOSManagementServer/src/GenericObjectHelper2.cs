@@ -13,7 +13,7 @@ namespace VideoOS.Management.Server
     /// </summary>
     internal static class GenericObjectHelper2
     {
-        internal static bool Contains(ObjectProperty2[] properties, string propertyName)
+        internal static bool Contains(this ObjectProperty2[] properties, string propertyName)
         {
             return Find(properties, propertyName) != null;
         }
@@ -21,7 +21,7 @@ namespace VideoOS.Management.Server
         /// <summary>
         /// The value of the property as T; the default of T when the object has no such property.
         /// </summary>
-        internal static T GetProperty<T>(ObjectProperty2[] properties, string propertyName)
+        internal static T GetProperty<T>(this ObjectProperty2[] properties, string propertyName)
         {
             var property = Find(properties, propertyName);
             if (property?.Value == null)
@@ -34,7 +34,7 @@ namespace VideoOS.Management.Server
         /// <summary>
         /// The properties of a nested collection; empty when the object has none.
         /// </summary>
-        internal static ObjectProperty2[] GetNestedProperties(ObjectProperty2[] properties, string collectionName)
+        internal static ObjectProperty2[] GetNestedProperties(this ObjectProperty2[] properties, string collectionName)
         {
             return ToProperties(Find(properties, NestedPropertyHelper.FormatNestedPropertyName(collectionName))?.Value) ?? new ObjectProperty2[0];
         }

@@ -314,14 +314,14 @@ namespace VideoOS.Management.Server
                 {
                     exceptionMessage = string.Format(CultureInfo.InvariantCulture, "Cannot get server version from master site '{0}'", serverAddress.OriginalString);
                     GeminiTrace.Warning(TraceType.General, "AttachMasterSite: {0}", exceptionMessage);
-                    throw new InvalidServerVersionException(exceptionMessage);
+                    throw new InvalidServerVersionException(exceptionMessage, null);
                 }
                 ServerInformationOld serverInformation = SitesUtil.GetServerInformationFromSite(serverAddress);
                 if (serverInformation == null)
                 {
                     exceptionMessage = string.Format(CultureInfo.InvariantCulture, "Cannot get server information from master site '{0}'", serverAddress.OriginalString);
                     GeminiTrace.Warning(TraceType.General, "AttachMasterSite: {0}", exceptionMessage);
-                    throw new VmoUnauthorizedAccessException(exceptionMessage);
+                    throw new VmoUnauthorizedAccessException(exceptionMessage, null);
                 }
 
                 string serviceAccount = null;
@@ -443,14 +443,14 @@ namespace VideoOS.Management.Server
                 {
                     exceptionMessage = string.Format(CultureInfo.InvariantCulture, "Cannot get server version from home site '{0}'", homeSiteServerAddress.OriginalString);
                     GeminiTrace.Warning(TraceType.General, "AttachSlaveSite: {0}", exceptionMessage);
-                    throw new InvalidServerVersionException(exceptionMessage);
+                    throw new InvalidServerVersionException(exceptionMessage, null);
                 }
                 Version serverVersionObject = SitesUtil.GetServerVersionFromSite(slaveSiteServerAddress);
                 if (serverVersionObject == null)
                 {
                     exceptionMessage = string.Format(CultureInfo.InvariantCulture, "Cannot get server version from slave site '{0}'", slaveSiteServerAddress.OriginalString);
                     GeminiTrace.Warning(TraceType.General, "AttachSlaveSite: {0}", exceptionMessage);
-                    throw new InvalidServerVersionException(exceptionMessage);
+                    throw new InvalidServerVersionException(exceptionMessage, null);
                 }
                 // Verify service accounts
                 ServerInformationOld homeSiteServerInformation = SitesUtil.GetServerInformationFromSite(homeSiteServerAddress);
@@ -458,14 +458,14 @@ namespace VideoOS.Management.Server
                 {
                     exceptionMessage = string.Format(CultureInfo.InvariantCulture, "Cannot get server information from home site '{0}'", homeSiteServerAddress.OriginalString);
                     GeminiTrace.Warning(TraceType.General, "AttachSlaveSite: {0}", exceptionMessage);
-                    throw new VmoUnauthorizedAccessException(exceptionMessage);
+                    throw new VmoUnauthorizedAccessException(exceptionMessage, null);
                 }
                 ServerInformationOld slaveSiteServerInformation = SitesUtil.GetServerInformationFromSite(slaveSiteServerAddress);
                 if (slaveSiteServerInformation == null)
                 {
                     exceptionMessage = string.Format(CultureInfo.InvariantCulture, "Cannot get server information from slave site '{0}'", slaveSiteServerAddress.OriginalString);
                     GeminiTrace.Warning(TraceType.General, "AttachSlaveSite: {0}", exceptionMessage);
-                    throw new VmoUnauthorizedAccessException(exceptionMessage);
+                    throw new VmoUnauthorizedAccessException(exceptionMessage, null);
                 }
 
                 bool isWellKnownHomeAccount = false;
@@ -555,7 +555,7 @@ namespace VideoOS.Management.Server
                     GeminiTrace.Warning(TraceType.General, "                 slaveSiteMachineNSAccount '{0}'", slaveSiteMachineNSAccount);
                     GeminiTrace.Warning(TraceType.General, "                 slaveServiceAccountDomain '{0}'", slaveServiceAccountDomain);
                     GeminiTrace.Warning(TraceType.General, "                 isWellKnownSlaveAccount '{0}'", isWellKnownSlaveAccount);
-                    throw new VmoUnauthorizedAccessException(exceptionMessage);
+                    throw new VmoUnauthorizedAccessException(exceptionMessage, null);
                 }
 
                 if (!SitesUtil.IsIISServerAccountAdminOnSite(slaveSiteServerAddress, computedHomeServiceAccount))
@@ -569,7 +569,7 @@ namespace VideoOS.Management.Server
                     GeminiTrace.Warning(TraceType.General, "                 homeSiteMachineNSAccount '{0}'", homeSiteMachineNSAccount);
                     GeminiTrace.Warning(TraceType.General, "                 homeServiceAccountDomain '{0}'", homeServiceAccountDomain);
                     GeminiTrace.Warning(TraceType.General, "                 isWellKnownHomeAccount '{0}'", isWellKnownHomeAccount);
-                    throw new VmoUnauthorizedAccessException(exceptionMessage);
+                    throw new VmoUnauthorizedAccessException(exceptionMessage, null);
                 }
 
                 // Check slave doesn't have a master
@@ -675,7 +675,7 @@ namespace VideoOS.Management.Server
                     if (siteConnectionResult.HighPriorityException?.ExceptionFound != null)
                         throw siteConnectionResult.HighPriorityException.ExceptionFound;
                     else
-                        throw new SiteToSiteConnectionFailureException(exceptionMessage);
+                        throw new SiteToSiteConnectionFailureException(exceptionMessage, null);
                 }
 
                 return siteConnectionResult;

@@ -69,7 +69,7 @@ namespace VideoOS.Management.Server
                         if (connectionResultHomeSite.HighPriorityException?.ExceptionFound != null)
                             throw connectionResultHomeSite.HighPriorityException.ExceptionFound;
 
-                        throw new SiteToSiteConnectionFailureException(errMsg);
+                        throw new SiteToSiteConnectionFailureException(errMsg, null);
                     }
 
                     // The address that succeeded is the one used for every later version,
@@ -91,7 +91,7 @@ namespace VideoOS.Management.Server
 
                         UpdateSiteHandshakeAndSyncStatus(requestContext, homeSite);
 
-                        throw new InvalidServerVersionException(errMsg);
+                        throw new InvalidServerVersionException(errMsg, null);
                     }
 
                     homeSite.Version = serverVersion.ToString(4);
@@ -114,7 +114,7 @@ namespace VideoOS.Management.Server
 
                         UpdateSiteHandshakeAndSyncStatus(requestContext, homeSite);
 
-                        throw new VmoUnauthorizedAccessException(errMsg);
+                        throw new VmoUnauthorizedAccessException(errMsg, null);
                     }
 
                     // Filled in only when the service account is the Network Service SID. It then
@@ -245,7 +245,7 @@ namespace VideoOS.Management.Server
                         if (connectionResultSlaveSite.HighPriorityException?.ExceptionFound != null)
                             throw connectionResultSlaveSite.HighPriorityException.ExceptionFound;
 
-                        throw new SiteToSiteConnectionFailureException(errMsg);
+                        throw new SiteToSiteConnectionFailureException(errMsg, null);
                     }
 
                     Uri slaveUrl = connectionResultSlaveSite.ServerAddress;
@@ -266,7 +266,7 @@ namespace VideoOS.Management.Server
                         if (connectionResultHomeSite.HighPriorityException?.ExceptionFound != null)
                             throw connectionResultHomeSite.HighPriorityException.ExceptionFound;
 
-                        throw new SiteToSiteConnectionFailureException(errMsg);
+                        throw new SiteToSiteConnectionFailureException(errMsg, null);
                     }
 
                     Uri masterUrl = connectionResultHomeSite.ServerAddress;
@@ -288,7 +288,7 @@ namespace VideoOS.Management.Server
 
                         UpdateSiteHandshakeAndSyncStatus(requestContext, slaveSite);
 
-                        throw new InvalidServerVersionException(errMsg);
+                        throw new InvalidServerVersionException(errMsg, null);
                     }
 
                     Version slaveVersion = SitesUtil.GetServerVersionFromSite(slaveUrl);
@@ -305,7 +305,7 @@ namespace VideoOS.Management.Server
 
                         UpdateSiteHandshakeAndSyncStatus(requestContext, slaveSite);
 
-                        throw new InvalidServerVersionException(errMsg);
+                        throw new InvalidServerVersionException(errMsg, null);
                     }
 
                     // Version.ToString(4) throws when the slave reports fewer than four version
@@ -328,7 +328,7 @@ namespace VideoOS.Management.Server
 
                         UpdateSiteHandshakeAndSyncStatus(requestContext, slaveSite);
 
-                        throw new VmoUnauthorizedAccessException(errMsg);
+                        throw new VmoUnauthorizedAccessException(errMsg, null);
                     }
 
                     ServerInformationOld slaveIisServerInformation = SitesUtil.GetServerInformationFromSite(slaveUrl);
@@ -345,7 +345,7 @@ namespace VideoOS.Management.Server
 
                         UpdateSiteHandshakeAndSyncStatus(requestContext, slaveSite);
 
-                        throw new VmoUnauthorizedAccessException(errMsg);
+                        throw new VmoUnauthorizedAccessException(errMsg, null);
                     }
 
                     // Data to trace if home site account check fails
@@ -502,7 +502,7 @@ namespace VideoOS.Management.Server
                         slaveSite.SynchronizationStatus = 208;
                         UpdateSiteHandshakeAndSyncStatus(requestContext, slaveSite);
 
-                        throw new VmoUnauthorizedAccessException(errMsg);
+                        throw new VmoUnauthorizedAccessException(errMsg, null);
                     }
 
                     if (!SitesUtil.IsIISServerAccountAdminOnSite(slaveUrl, homeModifiedAccount))
@@ -525,7 +525,7 @@ namespace VideoOS.Management.Server
                         slaveSite.SynchronizationStatus = 209;
                         UpdateSiteHandshakeAndSyncStatus(requestContext, slaveSite);
 
-                        throw new VmoUnauthorizedAccessException(errMsg);
+                        throw new VmoUnauthorizedAccessException(errMsg, null);
                     }
 
                     // A slave with no master gets an attach attempt or is deleted, depending on
@@ -973,7 +973,7 @@ namespace VideoOS.Management.Server
                         if (connectionResultMasterOnMasterSite.HighPriorityException?.ExceptionFound != null)
                             throw connectionResultMasterOnMasterSite.HighPriorityException.ExceptionFound;
 
-                        throw new SiteToSiteConnectionFailureException(errMsg);
+                        throw new SiteToSiteConnectionFailureException(errMsg, null);
                     }
 
                     Uri masterUrl = connectionResultMasterOnMasterSite.ServerAddress;
@@ -994,7 +994,7 @@ namespace VideoOS.Management.Server
                         if (connectionResultHomeOnHomeSite.HighPriorityException?.ExceptionFound != null)
                             throw connectionResultHomeOnHomeSite.HighPriorityException.ExceptionFound;
 
-                        throw new SiteToSiteConnectionFailureException(errMsg);
+                        throw new SiteToSiteConnectionFailureException(errMsg, null);
                     }
 
                     Uri homeUrl = connectionResultHomeOnHomeSite.ServerAddress;
@@ -1034,7 +1034,7 @@ namespace VideoOS.Management.Server
 
                         UpdateSiteHandshakeAndSyncStatus(requestContext, masterSite);
 
-                        throw new InvalidServerVersionException(errMsg);
+                        throw new InvalidServerVersionException(errMsg, null);
                     }
 
                     // Version.ToString(4) throws when the master reports fewer than four version
@@ -1057,7 +1057,7 @@ namespace VideoOS.Management.Server
 
                         UpdateSiteHandshakeAndSyncStatus(requestContext, masterSite);
 
-                        throw new VmoUnauthorizedAccessException(errMsg);
+                        throw new VmoUnauthorizedAccessException(errMsg, null);
                     }
 
                     ServerInformationOld masterIisServerInformation = SitesUtil.GetServerInformationFromSite(masterUrl);
@@ -1074,7 +1074,7 @@ namespace VideoOS.Management.Server
 
                         UpdateSiteHandshakeAndSyncStatus(requestContext, masterSite);
 
-                        throw new VmoUnauthorizedAccessException(errMsg);
+                        throw new VmoUnauthorizedAccessException(errMsg, null);
                     }
 
                     // Data to trace if home site account check fails
@@ -1222,7 +1222,7 @@ namespace VideoOS.Management.Server
                         masterSite.SynchronizationStatus = 308;
                         UpdateSiteHandshakeAndSyncStatus(requestContext, masterSite);
 
-                        throw new VmoUnauthorizedAccessException(errMsg);
+                        throw new VmoUnauthorizedAccessException(errMsg, null);
                     }
 
                     if (!SitesUtil.IsIISServerAccountAdminOnSite(masterUrl, homeModifiedAccount))
@@ -1245,7 +1245,7 @@ namespace VideoOS.Management.Server
                         masterSite.SynchronizationStatus = 309;
                         UpdateSiteHandshakeAndSyncStatus(requestContext, masterSite);
 
-                        throw new VmoUnauthorizedAccessException(errMsg);
+                        throw new VmoUnauthorizedAccessException(errMsg, null);
                     }
 
                     bool isHomeConnectedToParent = false;
@@ -1368,7 +1368,7 @@ namespace VideoOS.Management.Server
                             if (connectionResultMasterOnMasterSite.HighPriorityException?.ExceptionFound != null)
                                 throw connectionResultMasterOnMasterSite.HighPriorityException?.ExceptionFound;
 
-                            throw new SiteToSiteConnectionFailureException(errMsg);
+                            throw new SiteToSiteConnectionFailureException(errMsg, null);
                         }
 
                         client = connectionResultMasterOnMasterSite.VmoClient;

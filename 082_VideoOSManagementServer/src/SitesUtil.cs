@@ -280,7 +280,7 @@ namespace VideoOS.Management.Server
                         {
                             throw new SiteToSiteConnectionFailureException(errorMessage, siteConnectionResult.HighPriorityException.ExceptionFound);
                         }
-                        throw new SiteToSiteConnectionFailureException(errorMessage);
+                        throw new SiteToSiteConnectionFailureException(errorMessage, null);
                     }
 
                     masterVmoClient = siteConnectionResult.VmoClient;

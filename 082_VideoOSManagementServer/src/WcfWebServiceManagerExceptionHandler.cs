@@ -19,6 +19,14 @@ namespace VideoOS.Management.Server
     public class WcfWebServiceManagerExceptionHandler : IWebServiceManagerExceptionHandler
     {
         /// <summary>
+        /// Handle and transform the exception, with no trace call of the caller's own.
+        /// </summary>
+        public bool HandleException(Exception ex)
+        {
+            return HandleException(ex, null);
+        }
+
+        /// <summary>
         /// Handle and transform the exception
         /// </summary>
         public bool HandleException(Exception ex, Action exceptionTraceCall)

@@ -117,6 +117,14 @@ namespace VideoOS.Management.Server.ConfigurationApi
             return GetProperty("String", name, displayName, value, translationId, isSettable, 2);
         }
 
+        /// <summary>
+        /// A read-only string property (what its callers show: an event type's generator, a task's type).
+        /// </summary>
+        public static VideoOS.ConfigurationAPI.Property GetStringProperty(string name, string value, string displayName, string translationId)
+        {
+            return GetStringProperty(name, value, displayName, translationId, false);
+        }
+
         public static VideoOS.ConfigurationAPI.Property GetTickProperty(string name, string displayName, string value, string translationId, bool isSettable)
         {
             return GetProperty("Tick", name, displayName, value, translationId, isSettable, UIImportance.Default);
