@@ -953,11 +953,11 @@ namespace VideoOS.RemoteClient.Application.Managers
         {
             // We need to do an int to avoid dependencies are Enum is defined in here as well as in different
             // Remote Client versions.
-            if (_controllerManager.ApplicationController.OptionManager.GetOption(SharedComponent.Options.OptionId.LoginRememberPassword) is VideoOS.RemoteClient.Application.Data.Options.EnumOption option1 && option1.Value is SharedComponent.Options.OptionAvailable optionValue1)
+            if (_controllerManager.ApplicationController.OptionManager.GetOption(VideoOS.Common.SharedComponent.Options.OptionId.LoginRememberPassword) is VideoOS.RemoteClient.Application.Data.Options.EnumOption option1 && option1.Value is VideoOS.Common.SharedComponent.Options.OptionAvailable optionValue1)
             {
                 // Compared as int so that enum values defined separately in other client versions
                 // still match.
-                _uiConnectionInfo.ShowRememberPassword = (int)optionValue1 == (int)SharedComponent.Options.OptionAvailable.Available;
+                _uiConnectionInfo.ShowRememberPassword = (int)optionValue1 == (int)VideoOS.Common.SharedComponent.Options.OptionAvailable.Available;
                 if (_uiConnectionInfo.ShowRememberPassword == false)
                 {
                     _uiConnectionInfo.Password = "";
@@ -970,9 +970,9 @@ namespace VideoOS.RemoteClient.Application.Managers
             else
                 _uiConnectionInfo.ShowRememberPassword = true;
 
-            if (_controllerManager.ApplicationController.OptionManager.GetOption(SharedComponent.Options.OptionId.LoginAutoLogin) is VideoOS.RemoteClient.Application.Data.Options.EnumOption option2 && option2.Value is SharedComponent.Options.OptionAvailable optionValue2)
+            if (_controllerManager.ApplicationController.OptionManager.GetOption(VideoOS.Common.SharedComponent.Options.OptionId.LoginAutoLogin) is VideoOS.RemoteClient.Application.Data.Options.EnumOption option2 && option2.Value is VideoOS.Common.SharedComponent.Options.OptionAvailable optionValue2)
             {
-                _uiConnectionInfo.ShowAutoLogin = (int)optionValue2 == (int)SharedComponent.Options.OptionAvailable.Available;
+                _uiConnectionInfo.ShowAutoLogin = (int)optionValue2 == (int)VideoOS.Common.SharedComponent.Options.OptionAvailable.Available;
             }
             else
                 _uiConnectionInfo.ShowAutoLogin = true;
