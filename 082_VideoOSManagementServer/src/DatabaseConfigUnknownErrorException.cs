@@ -78,8 +78,8 @@ namespace VideoOS.Management.Server
             return String.Format(System.Globalization.CultureInfo.InvariantCulture,
                                  string.Format("{0}: {1}, server: {2}, procedure: {3}, line number:{4},",
                                                Properties.VmoResources.VMO60000,
-                                               Environment.NewLine, databaseError.Server,
-                                               databaseError.Procedure, databaseError.LineNumber) + Environment.NewLine + " message: " + databaseError.Message);
+                                               System.Environment.NewLine, databaseError.Server,
+                                               databaseError.Procedure, databaseError.LineNumber) + System.Environment.NewLine + " message: " + databaseError.Message);
         }
     }
 }

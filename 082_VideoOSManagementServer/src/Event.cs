@@ -59,7 +59,7 @@ namespace VideoOS.Management.Server
             {
                 // Only the stack trace is logged, not the message, and MaxWorkerThreads stays at
                 // DEFAULT_MAX_THREADS.
-                GeminiTrace.Warning(FormattableString.Invariant($"Error setting {CONFIG_KEY_MAX_THREADS}, using default value of {DEFAULT_MAX_THREADS}.{Environment.NewLine}{ex.StackTrace}"));
+                GeminiTrace.Warning(FormattableString.Invariant($"Error setting {CONFIG_KEY_MAX_THREADS}, using default value of {DEFAULT_MAX_THREADS}.{System.Environment.NewLine}{ex.StackTrace}"));
             }
             poolStartInfo.ThreadPriority = System.Threading.ThreadPriority.Normal;
             _eventProcessingHighPriorityThreadPoolThrottle = new SmartThreadPool(poolStartInfo)

@@ -67,10 +67,10 @@ namespace VideoOS.Management.Server
       {
         if (!ClientEncryptionEnabled)
         {
-          return Common.Integration.Communication.UriHandling.CreateHttpUri(WebServerHostName, WebServerPort).AbsoluteUri;
+          return VideoOS.Common.Integration.Communication.UriHandling.CreateHttpUri(WebServerHostName, WebServerPort).AbsoluteUri;
         }
 
-        return Common.Integration.Communication.UriHandling.CreateHttpsUri(WebServerHostName, WebServerPort).AbsoluteUri;
+        return VideoOS.Common.Integration.Communication.UriHandling.CreateHttpsUri(WebServerHostName, WebServerPort).AbsoluteUri;
       }
     }
 
@@ -97,10 +97,10 @@ namespace VideoOS.Management.Server
 
         if (!ClientEncryptionEnabled)
         {
-          return Common.Integration.Communication.UriHandling.CreateHttpUri(PublicWebServerHostName, PublicWebServerPort).AbsoluteUri;
+          return VideoOS.Common.Integration.Communication.UriHandling.CreateHttpUri(PublicWebServerHostName, PublicWebServerPort).AbsoluteUri;
         }
 
-        return Common.Integration.Communication.UriHandling.CreateHttpsUri(PublicWebServerHostName, PublicWebServerPort).AbsoluteUri;
+        return VideoOS.Common.Integration.Communication.UriHandling.CreateHttpsUri(PublicWebServerHostName, PublicWebServerPort).AbsoluteUri;
       }
     }
 

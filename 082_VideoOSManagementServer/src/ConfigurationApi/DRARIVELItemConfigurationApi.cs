@@ -1415,7 +1415,7 @@ namespace VideoOS.Management.Server.ConfigurationApi
             }
             catch (XmlException ex)
             {
-                GeminiTrace.Error($"DRARIVELItemConfigurationApi: Invalid xml found in OptionProperty :{ex.Message}" + Environment.NewLine + $"Length of xml was:{dataXml.Length}, value reset to <properties/>");
+                GeminiTrace.Error($"DRARIVELItemConfigurationApi: Invalid xml found in OptionProperty :{ex.Message}" + System.Environment.NewLine + $"Length of xml was:{dataXml.Length}, value reset to <properties/>");
                 dataXml = "<properties/>";
             }
 

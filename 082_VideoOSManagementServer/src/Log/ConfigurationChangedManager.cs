@@ -44,12 +44,12 @@ namespace VideoOS.Management.Server.Log
                 // Any change action other than Add or Remove is reported as Updated.
                 EventAction eventAction = EventAction.Updated;
 
-                if (configurationEvent.ChangeAction == Common.Integration.ChangeAction.Add)
+                if (configurationEvent.ChangeAction == VideoOS.Common.Integration.ChangeAction.Add)
                 {
                     eventAction = EventAction.Added;
                 }
 
-                if (configurationEvent.ChangeAction == Common.Integration.ChangeAction.Remove)
+                if (configurationEvent.ChangeAction == VideoOS.Common.Integration.ChangeAction.Remove)
                 {
                     eventAction = EventAction.Deleted;
                 }

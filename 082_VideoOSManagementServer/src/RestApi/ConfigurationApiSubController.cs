@@ -291,7 +291,7 @@ namespace VideoOS.Management.Server.RestApi
                     // Just a bit nice to remove it from the output
                     resultItem.Properties = resultItem.Properties.Where(p => p.Key != "UserAccept").ToArray();
                     var serialize = ser.Serialize(context.RestApiRequestParameters);
-                    throw new PropertyInvalidException(NameConvert.PropertyKeyToField(path.ItemType, "UserAccept") + " property must be provided in the query." + Environment.NewLine + serialize);
+                    throw new PropertyInvalidException(NameConvert.PropertyKeyToField(path.ItemType, "UserAccept") + " property must be provided in the query." + System.Environment.NewLine + serialize);
                 }
                 throw new PropertyInvalidException(ser.Serialize(context.RestApiRequestParameters));
             }
