@@ -79,6 +79,15 @@ namespace VideoOS.Platform
             }
         }
 
+        /// <summary>The logins of this user that hold a token (the servers it is logged in to).</summary>
+        public IEnumerable<LoginSettings> ValidLoginSettings()
+        {
+            lock (_lock)
+            {
+                return _loginSettings.Where(l => !string.IsNullOrEmpty(l.Token)).ToList();
+            }
+        }
+
         public LoginSettings GetLoginSettings(Guid serverId)
         {
             lock (_lock)

@@ -19,6 +19,13 @@ namespace VideoOS.Platform.Data
         MetaData = 4,
         Mpeg = 5,
         H265 = 6,
-        Pcm = 7
+        Pcm = 7,
+
+        /// <summary>
+        /// Values the mobile server (228) uses for the JPEG frames of its pushed and initialization video;
+        /// the media provider sends them as image/jpeg.
+        /// </summary>
+        Reference = 8,
+        Video = 9
     }
 }

@@ -2,6 +2,9 @@ using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Globalization;
+using System.IO;
+using System.Text;
+using System.Xml.Serialization;
 using VideoOS.Platform.Data.MediaProviderInternal;
 
 namespace VideoOS.Platform.Data
@@ -91,6 +94,28 @@ namespace VideoOS.Platform.Data
                 {
                     if (queue.Count < _queueLength)
                         queue.Add(mediaData);
+                }
+            }
+        }
+
+        /// <summary>
+        /// Queues a metadata document, as its XML (UTF-8), with its time for the given session, or for every open
+        /// session when the session is null.
+        /// </summary>
+        public void QueueMetadata(VideoOS.Platform.Metadata.MetadataStream metadata, DateTime dateTime, MediaProviderSession session = null)
+        {
+            if (metadata == null)
+                throw new ArgumentNullException(nameof(metadata));
+            var stream = new MemoryStream();
+            using (var writer = new StreamWriter(stream, new UTF8Encoding(false)))
+                new XmlSerializer(metadata.GetType()).Serialize(writer, metadata);
+            var mediaData = new MediaData { Bytes = stream.ToArray(), DateTime = dateTime, MediaContent = MediaContent.MetaData };
+            lock (_sessionQueues)
+            {
+                foreach (var pair in _sessionQueues)
+                {
+                    if ((session == null || pair.Key.MediaProviderSession == session) && pair.Value.Count < _queueLength)
+                        pair.Value.Add(mediaData);
                 }
             }
         }

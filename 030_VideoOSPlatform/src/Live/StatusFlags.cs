@@ -37,6 +37,10 @@ namespace VideoOS.Platform.Live
         /// </summary>
         VideoSourceOffline = 0x2000,
         /// <summary>
+        /// The stream's payload was replaced; a value the mobile server's (228) live sources watch.
+        /// </summary>
+        PayloadReplaced = 0x4000,
+        /// <summary>
         /// All is 0xff, covering the eight bits the image server's status keys set; the flags from
         /// 0x100 up are not included.
         /// </summary>

@@ -139,6 +139,14 @@ namespace VideoOS.Platform.Login
 
         private string _userIdentity;
 
+        /// <summary>
+        /// The groups and roles (by SID or id) the logged-in user is a member of, as the server told; empty when not known.
+        /// </summary>
+        public string[] GroupMemberShip
+        {
+            get { return UserInformation?.MemberOf ?? new string[0]; }
+        }
+
         /// <summary>When the token expires (UTC).</summary>
         public DateTime TokenTimeToLive { get; set; }
 

@@ -34,3 +34,6 @@ using System.Runtime.CompilerServices;
 
 // The desktop client (240) hosts platform plug-ins: its client control overrides ClientControl's TelemetryClient and its panels list TaggedItems.
 [assembly: InternalsVisibleTo("VideoOS.RemoteClient.Application")]
+
+// The mobile server (228) reads device descriptions through RestApiClient.
+[assembly: InternalsVisibleTo("VideoOS.MobileServer.Service")]

@@ -18,3 +18,6 @@ using System.Runtime.CompilerServices;
 
 // The Calbevia video control (285) reads the SDK's configuration, system infos and devices behind its session.
 [assembly: InternalsVisibleTo("Calbevia.AxWrapper")]
+
+// The mobile server (228) leaves the views of servers that ServerOfflineCache holds offline out of its view tree.
+[assembly: InternalsVisibleTo("VideoOS.MobileServer.Service")]

@@ -14,6 +14,8 @@ namespace VideoOS.Mobile.Configuration.Section
 
         public const string NameUserName = "Username";
 
+        public const string NameDomain = "Domain";
+
         [System.Runtime.Serialization.DataMember]
         public bool Encrypted { get; set; } = true;
 
@@ -28,6 +30,12 @@ namespace VideoOS.Mobile.Configuration.Section
 
         [System.Runtime.Serialization.DataMember]
         public string UserName { get; set; } = "";
+
+        /// <summary>
+        /// The domain of a Windows user; the mobile server's automatic exports log in with it.
+        /// </summary>
+        [System.Runtime.Serialization.DataMember]
+        public string Domain { get; private set; } = "";
 
         #region IConfigSection Members
 
@@ -66,6 +74,13 @@ namespace VideoOS.Mobile.Configuration.Section
             try
             {
                 Password = Encrypted ? CharactersSanitizer.Sanitized(section[NamePassWord], "'+/=") : section[NamePassWord];
+            }
+            catch
+            {
+            }
+            try
+            {
+                Domain = section[NameDomain] ?? "";
             }
             catch
             {
