@@ -1,4 +1,5 @@
 using System;
+using System.ComponentModel;
 using System.Diagnostics.CodeAnalysis;
 using VideoOS.Platform;
 using VideoOS.Platform.Util;

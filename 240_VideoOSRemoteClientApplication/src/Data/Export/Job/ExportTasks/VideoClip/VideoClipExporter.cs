@@ -388,7 +388,7 @@ namespace VideoOS.RemoteClient.Application.Data.Export.Job.ExportTasks.VideoClip
         /// </summary>
         internal static string GetFileName(DateTime beginTime)
         {
-            return DateTimeHelper.ConvertAndFormat("G", RemoteClient.Application.ControllerManager.ApplicationController.TimeZoneManager.SelectedTimeZone, beginTime);
+            return DateTimeHelper.ConvertAndFormat("G", Application.ControllerManager.ApplicationController.TimeZoneManager.SelectedTimeZone, beginTime);
         }
 
         /// <summary>
@@ -500,7 +500,7 @@ namespace VideoOS.RemoteClient.Application.Data.Export.Job.ExportTasks.VideoClip
         {
             var dataInformation =
                 MediaDataInspector.GetDataInformation(_controllerManager, _cameraDevice, _cameraInformation.StartTime, _cameraInformation.EndTime);
-            var sys = RemoteClient.Application.ControllerManager.ApplicationController.SystemInformation;
+            var sys = Application.ControllerManager.ApplicationController.SystemInformation;
             var clientToken = _controllerManager.ServerCommandController.GetLoginToken(_cameraDevice.ServerId);
             return sys.BuildCameraConfiguration(_cameraDevice, clientToken, dataInformation.BeginTime, dataInformation.EndTime);
         }
@@ -522,7 +522,7 @@ namespace VideoOS.RemoteClient.Application.Data.Export.Job.ExportTasks.VideoClip
                 //no audio
                 return null;
             }
-            var sys = RemoteClient.Application.ControllerManager.ApplicationController.SystemInformation;
+            var sys = Application.ControllerManager.ApplicationController.SystemInformation;
             var clientToken = _controllerManager.ServerCommandController.GetLoginToken(microphoneDevice.ServerId);
             return sys.BuildMicrophoneConfiguration(microphoneDevice, clientToken, dataInformation.BeginTime, dataInformation.EndTime);
         }
@@ -543,7 +543,7 @@ namespace VideoOS.RemoteClient.Application.Data.Export.Job.ExportTasks.VideoClip
                 //no audio
                 return null;
             }
-            var sys = RemoteClient.Application.ControllerManager.ApplicationController.SystemInformation;
+            var sys = Application.ControllerManager.ApplicationController.SystemInformation;
             var clientToken = _controllerManager.ServerCommandController.GetLoginToken(speakerDevice.ServerId);
             return sys.BuildSpeakerConfiguration(speakerDevice, clientToken, dataInformation.BeginTime, dataInformation.EndTime);
         }
