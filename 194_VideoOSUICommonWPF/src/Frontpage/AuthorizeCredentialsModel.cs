@@ -2,6 +2,7 @@ using System.ComponentModel;
 using System.Collections.Generic;
 using System.Linq;
 using System.Security;
+using VideoOS.Common;
 using VideoOS.Common.Login;
 using VideoOS.Utilities.Security;
 
@@ -27,7 +28,7 @@ namespace VideoOS.UI.Common.WPF.Frontpage
         {
             // First() throws if the generated list is empty. The selection setter then runs while
             // UserName is still null.
-            AuthenticationTypes = DualAuthType.GenerateAuthenticationList();
+            AuthenticationTypes = new DualAuthType(string.Empty).AuthenticationTypes.ToList();
             SelectedAuthenticationInfo = AuthenticationTypes.First();
         }
         
@@ -53,11 +54,11 @@ namespace VideoOS.UI.Common.WPF.Frontpage
                 // Switching to Windows strips the domain from the name, and switching to Basic
                 // writes it back as a "domain\name" prefix. Each assignment recomputes Domain
                 // again through the UserName setter.
-                if (value.Type == VideoOS.Common.Login.AuthenticationType.Windows)
+                if (value.Type == AuthenticationType.Windows)
                 {
                     UserName = ServerLoginModelHelper.RemoveDomainFromUserName(UserName);
                 }
-                else if (value.Type == VideoOS.Common.Login.AuthenticationType.Basic)
+                else if (value.Type == AuthenticationType.Simple)
                 {
                     UserName = $"{ServerLoginModelHelper.GetDomainNameFromUsrName(UserName)}\\{UserName}";
                 }

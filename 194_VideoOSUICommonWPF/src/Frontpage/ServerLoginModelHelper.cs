@@ -1,5 +1,6 @@
 using System;
 using System.Globalization;
+using VideoOS.Common;
 using VideoOS.Common.Login;
 using VideoOS.UI.Common.WPF.Frontpage.resources;
 
@@ -17,7 +18,7 @@ namespace VideoOS.UI.Common.WPF.Frontpage
         {
             // Only Basic and Windows sign-ins get a domain text; every other authentication type
             // gets an empty string.
-            if (authType == AuthenticationType.Basic || authType == AuthenticationType.Windows)
+            if (authType == AuthenticationType.Simple || authType == AuthenticationType.Windows)
             {
                 // The end user uses windows desktop session so it chooses either basic or windows
                 string domainName = GetDomainNameFromUsrName(userName);
