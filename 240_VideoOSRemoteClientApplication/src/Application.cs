@@ -69,7 +69,6 @@ using VideoOS.RemoteClient.Data.VideoWall;
 using VideoOS.Common.SharedComponent.Options;
 using VideoOS.UI.Common.WPF.Frontpage;
 using VideoOS.UI.Common.WPF.Frontpage.Common;
-using VideoOS.RemoteClient.UI.Common.WPF.Frontpage.Splash;
 using VideoOS.UI.Common.WPF.Annotations;
 using VideoOS.UI.Common.WPF.Toast.Data;
 using VideoOS.UI.Common.WPF.Toast.UI;

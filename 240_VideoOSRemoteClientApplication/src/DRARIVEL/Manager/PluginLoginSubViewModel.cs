@@ -1,7 +1,6 @@
 using System;
 using VideoOS.Platform.Client;
 using VideoOS.UI.Common.WPF.Frontpage.Common;
-using VideoOS.RemoteClient.UI.Common.WPF.Frontpage.EventArgs;
 using VideoOS.UI.Common.WPF.Frontpage;
 
 namespace VideoOS.RemoteClient.Application.DRARIVEL.Manager
