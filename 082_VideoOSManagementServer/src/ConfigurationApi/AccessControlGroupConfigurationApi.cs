@@ -874,7 +874,7 @@ namespace VideoOS.Management.Server.ConfigurationApi
             }
 
             bool removeMembers = false;
-            if (configurationItem.Properties.TryGetPropertyValue("RemoveMembers", out var removeMembersStr))
+            if (configurationItem.Properties.TryGetPropertyValue("RemoveMembers", out string removeMembersStr))
             {
                 if (!bool.TryParse(removeMembersStr, out removeMembers))
                 {

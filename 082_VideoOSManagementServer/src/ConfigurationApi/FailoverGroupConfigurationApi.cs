@@ -248,9 +248,9 @@ namespace VideoOS.Management.Server.ConfigurationApi
             var parentGroupId = "6A85FFC3-C134-4338-A072-024817CB5820";
             var newFailoverGroupId = Guid.NewGuid().ToString();
 
-            configurationItem.Properties.TryGetPropertyValue("Name", out var name);
+            configurationItem.Properties.TryGetPropertyValue("Name", out string name);
 
-            configurationItem.Properties.TryGetPropertyValue("Description", out var description);
+            configurationItem.Properties.TryGetPropertyValue("Description", out string description);
 
             // The fresh id matches no existing group, so every root group with the same name
             // counts as a clash.
@@ -359,9 +359,9 @@ namespace VideoOS.Management.Server.ConfigurationApi
             if (!string.Equals(path.ParentItemType, "System", StringComparison.Ordinal))
                 throw new PathInvalidException("Invalid parent. Path: " + path.Text);
 
-            item.Properties.TryGetPropertyValue("FailoverServer", out var failoverRecorderPath);
-            item.Properties.TryGetPropertyValue("FailoverGroup", out var failoverGroupPath);
-            item.Properties.TryGetPropertyValue("Position", out var positionText);
+            item.Properties.TryGetPropertyValue("FailoverServer", out string failoverRecorderPath);
+            item.Properties.TryGetPropertyValue("FailoverGroup", out string failoverGroupPath);
+            item.Properties.TryGetPropertyValue("Position", out string positionText);
             // Position is required to parse even though the form marks it optional with default
             // -1; a blank or non-numeric value fails here before any path is read.
             if (!int.TryParse(positionText, out var position))

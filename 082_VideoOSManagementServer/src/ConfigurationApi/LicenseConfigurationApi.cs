@@ -891,7 +891,7 @@ namespace VideoOS.Management.Server.ConfigurationApi
         {
             // ActivationAutomatic must be "True" or "False" in any casing. A missing or other
             // value is rejected before any setting is changed.
-            configurationItem.Properties.TryGetPropertyValue("ActivationAutomatic", out var value);
+            configurationItem.Properties.TryGetPropertyValue("ActivationAutomatic", out string value);
             if (!bool.TryParse(value, out auto))
             {
                 throw new PropertyInvalidException("Expected True or False value");

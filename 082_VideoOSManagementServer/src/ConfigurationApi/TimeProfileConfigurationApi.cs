@@ -1172,7 +1172,7 @@ namespace VideoOS.Management.Server.ConfigurationApi
             // The recurrence id is read from ItemSelection first, then from AppointmentRootId. A
             // value that is not a GUID makes the Guid constructor throw FormatException, which
             // ValidateItem does not turn into a validation result.
-            if (!item.Properties.TryGetPropertyValue("ItemSelection", out var stringGuid) &&
+            if (!item.Properties.TryGetPropertyValue("ItemSelection", out string stringGuid) &&
                 !item.Properties.TryGetPropertyValue(AppointmentRootIdKey, out stringGuid))
             {
                 throw new ArgumentException("Missing property to recurring appointment");

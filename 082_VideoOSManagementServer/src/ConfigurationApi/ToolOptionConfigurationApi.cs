@@ -362,11 +362,11 @@ namespace VideoOS.Management.Server.ConfigurationApi
 
         private static ValidateResult UpdateRecordingServerOptions(IGeminiRequestContext requestContext, ConfigurationItem item, ConfigurationItemPath path)
         {
-            if (!item.Properties.TryGetPropertyValue("PtzManualSessionTimeoutSec", out var ptzManualSessionTimeoutSec) ||
-                !item.Properties.TryGetPropertyValue("PausePatrollingTimeoutSec", out var pausePatrollingTimeoutSec) ||
-                !item.Properties.TryGetPropertyValue("PtzReservedSessionTimeoutSec", out var ptzReservedSessionTimeoutSec) ||
-                !item.Properties.TryGetPropertyValue("PtzUseDefaultPresetAsPtzHome", out var ptzUseDefaultPresetAsPtzHome) ||
-                !item.Properties.TryGetPropertyValue("DeviceErrorTimeoutSec", out var deviceErrorTimeoutSec))
+            if (!item.Properties.TryGetPropertyValue("PtzManualSessionTimeoutSec", out string ptzManualSessionTimeoutSec) ||
+                !item.Properties.TryGetPropertyValue("PausePatrollingTimeoutSec", out string pausePatrollingTimeoutSec) ||
+                !item.Properties.TryGetPropertyValue("PtzReservedSessionTimeoutSec", out string ptzReservedSessionTimeoutSec) ||
+                !item.Properties.TryGetPropertyValue("PtzUseDefaultPresetAsPtzHome", out string ptzUseDefaultPresetAsPtzHome) ||
+                !item.Properties.TryGetPropertyValue("DeviceErrorTimeoutSec", out string deviceErrorTimeoutSec))
             {
                 throw new PropertyInvalidException("Missing property");
             }
@@ -490,16 +490,16 @@ namespace VideoOS.Management.Server.ConfigurationApi
 
         private static ValidateResult ValidateInternalServerLog(ConfigurationItem item)
         {
-            if (!item.Properties.TryGetPropertyValue("SystemLogEnabled", out var systemLogEnabled) ||
-                !item.Properties.TryGetPropertyValue("SystemLogLevel", out var systemLogLevel) ||
-                !item.Properties.TryGetPropertyValue("SystemDaysToKeep", out var systemDaysToKeep) ||
-                !item.Properties.TryGetPropertyValue("AuditLogEnabled", out var auditLogEnabled) ||
-                !item.Properties.TryGetPropertyValue("AuditDaysToKeep", out var auditDaysToKeep) ||
-                !item.Properties.TryGetPropertyValue("AuditUserAccessLogging", out var auditUserAccessLogging) ||
-                !item.Properties.TryGetPropertyValue("AuditPlaybackSequenceLogLength", out var auditPlaybackSequenceLogLength) ||
-                !item.Properties.TryGetPropertyValue("AuditRecordsSeenBeforeLogging", out var auditRecordsSeenBeforeLogging) ||
-                !item.Properties.TryGetPropertyValue("RuleLogEnabled", out var ruleLogEnabled) ||
-                !item.Properties.TryGetPropertyValue("RuleDaysToKeep", out var ruleDaysToKeep))
+            if (!item.Properties.TryGetPropertyValue("SystemLogEnabled", out string systemLogEnabled) ||
+                !item.Properties.TryGetPropertyValue("SystemLogLevel", out string systemLogLevel) ||
+                !item.Properties.TryGetPropertyValue("SystemDaysToKeep", out string systemDaysToKeep) ||
+                !item.Properties.TryGetPropertyValue("AuditLogEnabled", out string auditLogEnabled) ||
+                !item.Properties.TryGetPropertyValue("AuditDaysToKeep", out string auditDaysToKeep) ||
+                !item.Properties.TryGetPropertyValue("AuditUserAccessLogging", out string auditUserAccessLogging) ||
+                !item.Properties.TryGetPropertyValue("AuditPlaybackSequenceLogLength", out string auditPlaybackSequenceLogLength) ||
+                !item.Properties.TryGetPropertyValue("AuditRecordsSeenBeforeLogging", out string auditRecordsSeenBeforeLogging) ||
+                !item.Properties.TryGetPropertyValue("RuleLogEnabled", out string ruleLogEnabled) ||
+                !item.Properties.TryGetPropertyValue("RuleDaysToKeep", out string ruleDaysToKeep))
             {
                 throw new PropertyInvalidException("Missing property");
             }
@@ -820,9 +820,9 @@ namespace VideoOS.Management.Server.ConfigurationApi
         {
             // No parsing is done here. The range checks come from ValidateInternalBookmark, which
             // SetItem calls first.
-            if (!item.Properties.TryGetPropertyValue("BookmarkIdPrefix", out var bmPrefix) ||
-                !item.Properties.TryGetPropertyValue("BookmarkPreTime", out var bmPre) ||
-                !item.Properties.TryGetPropertyValue("BookmarkPostTime", out var bmPost))
+            if (!item.Properties.TryGetPropertyValue("BookmarkIdPrefix", out string bmPrefix) ||
+                !item.Properties.TryGetPropertyValue("BookmarkPreTime", out string bmPre) ||
+                !item.Properties.TryGetPropertyValue("BookmarkPostTime", out string bmPost))
             {
                 throw new PropertyInvalidException("Missing property");
             }
@@ -834,14 +834,14 @@ namespace VideoOS.Management.Server.ConfigurationApi
 
         private static ValidateResult ValidateInternalPrivacySettings(IGeminiRequestContext requestContext, ConfigurationItem item)
         {
-            if (!item.Properties.TryGetPropertyValue("CollectUsageDataEnabled", out var usageString) || !bool.TryParse(usageString, out var usage))
+            if (!item.Properties.TryGetPropertyValue("CollectUsageDataEnabled", out string usageString) || !bool.TryParse(usageString, out var usage))
             {
                 throw new PropertyInvalidException("", "CollectUsageDataEnabled");
             }
 
             // The telemetry flag is optional. It is checked only when it is sent, and it is also
             // saved only when it is sent.
-            if (item.Properties.TryGetPropertyValue("CollectTelemetryEnabled", out var telemetryString) && !bool.TryParse(telemetryString, out var telemetryBool))
+            if (item.Properties.TryGetPropertyValue("CollectTelemetryEnabled", out string telemetryString) && !bool.TryParse(telemetryString, out var telemetryBool))
             {
                 throw new PropertyInvalidException("", "CollectTelemetryEnabled");
             }
@@ -889,12 +889,12 @@ namespace VideoOS.Management.Server.ConfigurationApi
 
         private static ValidateResult UpdatePrivacySettingsOptions(IGeminiRequestContext requestContext, ConfigurationItem item, ConfigurationItemPath path)
         {
-            if (!item.Properties.TryGetPropertyValue("CollectUsageDataEnabled", out var usage))
+            if (!item.Properties.TryGetPropertyValue("CollectUsageDataEnabled", out string usage))
             {
                 throw new PropertyInvalidException("Missing property");
             }
             SystemSetting.SetSystemSetting(requestContext, CustomSettings.SystemSettingsKey.CollectUsageDataEnabled, usage);
-            if (item.Properties.TryGetPropertyValue("CollectTelemetryEnabled", out var telemetry))
+            if (item.Properties.TryGetPropertyValue("CollectTelemetryEnabled", out string telemetry))
             {
                 SystemSetting.SetSystemSetting(requestContext, CustomSettings.SystemSettingsKey.CollectTelemetryEnabled, telemetry);
             }
@@ -994,7 +994,7 @@ namespace VideoOS.Management.Server.ConfigurationApi
 
         private static ValidateResult ValidateInternalMailServerOptions(IGeminiRequestContext requestContext, ConfigurationItem item)
         {
-            if (!item.Properties.TryGetPropertyValue("SmtpPort", out var smtpPort) ||
+            if (!item.Properties.TryGetPropertyValue("SmtpPort", out string smtpPort) ||
                 !int.TryParse(smtpPort, out var port))
             {
                 throw new PropertyInvalidException("Invalid number", "SmtpPort");
@@ -1007,7 +1007,7 @@ namespace VideoOS.Management.Server.ConfigurationApi
             }
             // The sender is optional. If it is present, it must parse as a MailAddress, and an
             // empty string counts as invalid.
-            if (item.Properties.TryGetPropertyValue("SmtpSender", out var smtpSender) && !ValidateEmailAddress(smtpSender))
+            if (item.Properties.TryGetPropertyValue("SmtpSender", out string smtpSender) && !ValidateEmailAddress(smtpSender))
             {
                 throw new PropertyInvalidException("", "SmtpSender");
             }
@@ -1090,13 +1090,13 @@ namespace VideoOS.Management.Server.ConfigurationApi
 
             // These values may be missing and stay null. SmtpUseSsl and SmtpLogOn then fail to
             // parse below; the others are stored as they are.
-            item.Properties.TryGetPropertyValue("SmtpPort", out var port);
-            item.Properties.TryGetPropertyValue("SmtpSender", out var sender);
-            item.Properties.TryGetPropertyValue("SmtpServer", out var server);
-            item.Properties.TryGetPropertyValue("SmtpUseSsl", out var useSsl);
-            item.Properties.TryGetPropertyValue("SmtpLogOn", out var logOn);
-            item.Properties.TryGetPropertyValue("SmtpUsername", out var username);
-            item.Properties.TryGetPropertyValue("SmtpPassword", out var password);
+            item.Properties.TryGetPropertyValue("SmtpPort", out string port);
+            item.Properties.TryGetPropertyValue("SmtpSender", out string sender);
+            item.Properties.TryGetPropertyValue("SmtpServer", out string server);
+            item.Properties.TryGetPropertyValue("SmtpUseSsl", out string useSsl);
+            item.Properties.TryGetPropertyValue("SmtpLogOn", out string logOn);
+            item.Properties.TryGetPropertyValue("SmtpUsername", out string username);
+            item.Properties.TryGetPropertyValue("SmtpPassword", out string password);
 
             if (!bool.TryParse(useSsl, out _))
             {
@@ -1164,7 +1164,7 @@ namespace VideoOS.Management.Server.ConfigurationApi
 
             // The LAN and WAN addresses are optional, and an empty string is allowed. A non-empty
             // value must be an absolute non-file URI.
-            if (item.Properties.TryGetPropertyValue("ServerLanAddress", out var serverLanAddress))
+            if (item.Properties.TryGetPropertyValue("ServerLanAddress", out string serverLanAddress))
             {
                 if (!string.IsNullOrEmpty(serverLanAddress))
                 {
@@ -1175,7 +1175,7 @@ namespace VideoOS.Management.Server.ConfigurationApi
                 }
             }
 
-            if (item.Properties.TryGetPropertyValue("ServerWanAddress", out var serverWanAddress))
+            if (item.Properties.TryGetPropertyValue("ServerWanAddress", out string serverWanAddress))
             {
                 if (!string.IsNullOrEmpty(serverWanAddress))
                 {
@@ -1273,11 +1273,11 @@ namespace VideoOS.Management.Server.ConfigurationApi
 
             // An address sent as an empty string is stored as empty. One that is not sent at all
             // keeps its stored value.
-            if (item.Properties.TryGetPropertyValue("ServerLanAddress", out var serverLanAddress))
+            if (item.Properties.TryGetPropertyValue("ServerLanAddress", out string serverLanAddress))
             {
                 SystemSetting.SetSystemSetting(requestContext, SupportedSystemSettings.ServerLanAddress, serverLanAddress);
             }
-            if (item.Properties.TryGetPropertyValue("ServerWanAddress", out var serverWanAddress))
+            if (item.Properties.TryGetPropertyValue("ServerWanAddress", out string serverWanAddress))
             {
                 SystemSetting.SetSystemSetting(requestContext, SupportedSystemSettings.ServerWanAddress, serverWanAddress);
             }

@@ -55,7 +55,7 @@ namespace VideoOS.Management.Server.ConfigurationApi.BusinessObjects.LprMatchLis
         {
             // A missing or empty RegistrationNumbers value is rejected before any call is made to
             // the match list client.
-            if (!item.Properties.TryGetPropertyValue("RegistrationNumbers", out var value) || string.IsNullOrEmpty(value))
+            if (!item.Properties.TryGetPropertyValue("RegistrationNumbers", out string value) || string.IsNullOrEmpty(value))
             {
                 throw new ArgumentException(string.Format(CultureInfo.InvariantCulture, "Property not found or value not specified: {0}",
                     "RegistrationNumbers"));

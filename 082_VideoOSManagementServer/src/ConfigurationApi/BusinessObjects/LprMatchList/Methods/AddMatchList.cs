@@ -52,7 +52,7 @@ namespace VideoOS.Management.Server.ConfigurationApi.BusinessObjects.LprMatchLis
 
         private ConfigurationItem InvokeMethod(ConfigurationItem item)
         {
-            if (!item.Properties.TryGetPropertyValue("Name", out var name) || string.IsNullOrEmpty(name))
+            if (!item.Properties.TryGetPropertyValue("Name", out string name) || string.IsNullOrEmpty(name))
             {
                 throw new ArgumentException(string.Format(CultureInfo.InvariantCulture, "Property not found or value not specified: {0}", "Name"));
             }

@@ -60,7 +60,7 @@ internal class GetCustomFieldsForRegistrationNumber : IMethod
     {
         // An absent property and an empty string are both treated as "not specified" and end in
         // the ArgumentException below.
-        if (item.Properties.TryGetPropertyValue("RegistrationNumber", out var number) && !string.IsNullOrEmpty(number))
+        if (item.Properties.TryGetPropertyValue("RegistrationNumber", out string number) && !string.IsNullOrEmpty(number))
         {
             // The client call with this number may return more than the exact plate, so the result
             // is filtered to an exact, case-sensitive match; int.MaxValue and 0 are passed so that

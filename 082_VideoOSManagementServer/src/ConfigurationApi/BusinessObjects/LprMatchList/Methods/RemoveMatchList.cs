@@ -56,7 +56,7 @@ internal class RemoveMatchList : IMethod
     {
         // Missing, empty, non-GUID and all-zero ids are all rejected with the same message before
         // any call to the client.
-        if (!item.Properties.TryGetPropertyValue("Id", out var id) || string.IsNullOrEmpty(id) || !Guid.TryParse(id, out var listId) || listId == Guid.Empty)
+        if (!item.Properties.TryGetPropertyValue("Id", out string id) || string.IsNullOrEmpty(id) || !Guid.TryParse(id, out var listId) || listId == Guid.Empty)
         {
             throw new ArgumentException($"Property not found or the value not specified correctly: {"Id"}");
         }

@@ -38,21 +38,21 @@ namespace VideoOS.Management.Server.ConfigurationApi.BusinessObjects.LprMatchLis
         {
             // An Id that does not parse as a Guid leaves Id null, which the validator reports as
             // "not set".
-            if (properties.TryGetPropertyValue("Id", out var id) && Guid.TryParse(id, out var result))
+            if (properties.TryGetPropertyValue("Id", out string id) && Guid.TryParse(id, out var result))
             {
                 Id = result;
             }
-            if (properties.TryGetPropertyValue("Name", out var text))
+            if (properties.TryGetPropertyValue("Name", out string text))
             {
                 Name = text;
             }
-            if (properties.TryGetPropertyValue("TriggerEventList", out var text2))
+            if (properties.TryGetPropertyValue("TriggerEventList", out string text2))
             {
                 // Splits on commas, trims, and drops empty entries, so " a, ,b," becomes
                 // ["a","b"], and an empty string gives an empty array rather than null.
                 TriggeredEvents = text2.Split(new[] { ','}).Select(s => s.Trim()).Where(s => !string.IsNullOrEmpty(s)).ToArray();
             }
-            if (properties.TryGetPropertyValue("CustomFields", out var value))
+            if (properties.TryGetPropertyValue("CustomFields", out string value))
             {
                 CustomFields = _collectionConverter.StringToArray(value);
             }
