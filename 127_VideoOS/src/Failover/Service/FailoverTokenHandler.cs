@@ -1,0 +1,86 @@
+using System;
+using VideoOS.Database;
+using VideoOS.Common.Integration;
+using VideoOS.Failover.Service.TokenHandlers;
+using VideoOS.IdentityServer.Common;
+using VideoOS.IdentityServer.Common.Handlers;
+
+namespace VideoOS.Failover.Service
+{
+	/// <summary>
+	/// The failover server's tokens: a recorder token for its messages to the recorders, a media
+	/// database token for the database it reaches by socket, both fetched with the service's own
+	/// secret; and the check of the tokens that reach its in-process media database.
+	/// </summary>
+	internal sealed class FailoverTokenHandler : IFailoverTokenHandler, IValidateTokenHandler, IDisposable
+	{
+		private readonly object _sync = new object();
+		private TokenHandler _recorderTokenHandler;
+		private TokenHandler _mediaDbTokenHandler;
+		private OpenIdTokenHandler _openIdTokenHandler;
+
+		/// <summary>
+		/// Creates the secret file in the failover server's secure data folder where it is missing.
+		/// </summary>
+		/// <exception cref="FailoverSecretInitializationException">The secret cannot be read or created.</exception>
+		public void InitializeSecret()
+		{
+			ReadSecret();
+		}
+
+		private static string ReadSecret()
+		{
+			try
+			{
+				return TokenHandler.InitializeSecret(OemResources.Instance.FailoverServer.SecureDataFolder);
+			}
+			catch (SecretInitializationException ex)
+			{
+				throw new FailoverSecretInitializationException(ex.Message, ex);
+			}
+		}
+
+		private TokenHandler GetTokenHandler(ref TokenHandler tokenHandler, string scope)
+		{
+			lock (_sync)
+			{
+				return tokenHandler ?? (tokenHandler = new TokenHandler(scope, ReadSecret(), FailoverConfig.Instance.Failover.ClientRegistrationId.ToString()));
+			}
+		}
+
+		public string RefreshToken() => GetTokenHandler(ref _recorderTokenHandler, ScopeConstants.RecorderScope).RefreshToken();
+
+		public string RefreshMediaDbToken() => GetTokenHandler(ref _mediaDbTokenHandler, ScopeConstants.MediaDbScope).RefreshToken();
+
+		public void DiscardCachedToken()
+		{
+			_recorderTokenHandler?.DiscardCachedToken();
+			_mediaDbTokenHandler?.DiscardCachedToken();
+		}
+
+		public bool ValidateToken(string tokenRawData)
+		{
+			if (string.IsNullOrEmpty(tokenRawData))
+				return false;
+			try
+			{
+				lock (_sync)
+				{
+					if (_openIdTokenHandler == null)
+						_openIdTokenHandler = new OpenIdTokenHandler(FailoverConfig.Instance.Server.AuthorizationServerAddress, new[] { ScopeConstants.MediaDbScope });
+				}
+				return _openIdTokenHandler.ValidateToken(tokenRawData).Result != null;
+			}
+			catch (AggregateException)
+			{
+				return false;
+			}
+		}
+
+		public void Dispose()
+		{
+			_recorderTokenHandler?.Dispose();
+			_mediaDbTokenHandler?.Dispose();
+		}
+	}
+}
