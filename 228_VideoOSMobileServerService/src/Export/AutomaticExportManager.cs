@@ -286,7 +286,7 @@ namespace VideoOS.Mobile.Server.Service.Export
                     FullUserName = string.Empty
                 };
                 _iAddExport.AddExport(exportParams, (id, kind) => VideoOS.Platform.Configuration.Instance.GetItem(id, kind),
-                    exportCredentials, ExportInitType.Automatic, null);
+                    null, exportCredentials, ExportInitType.Automatic, null);
             }
             catch (Exception ex)
             {

@@ -323,7 +323,7 @@ namespace VideoOS.Mobile.Server.Service.Export
             SharedRef<ICommChannelUserContext> userContext,
             ExportCredentials credentials, ExportInitType type, Action<bool> onCompletedExport = null)
         {
-            var error = CheckFeatureIsEnabled(userContext.Reference.UserName);
+            var error = CheckFeatureIsEnabled(userContext?.Reference.UserName);
             if (error == ErrorCodes.NoError && exportParams.Type == ExportType.Binary)
             {
                 Log.Instance.LogError("ExportManager.AddExport, Binary export triggered");
