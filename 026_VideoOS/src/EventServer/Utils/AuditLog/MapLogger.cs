@@ -131,7 +131,7 @@ namespace VideoOS.EventServer.Utils.AuditLog
         /// of the first registered log service on the default host used. Returns null when neither
         /// exists.
         /// </summary>
-        private static string GetLogServerAddress(ServerRegisteredServices serverRegisteredServices)
+        internal static string GetLogServerAddress(ServerRegisteredServices serverRegisteredServices)
         {
             string logServerAddress = ConfigurationManager.AppSettings.Get("LogServerURI");
 
