@@ -83,6 +83,7 @@ using VideoOS.Shared.ServerAPI.Interface;
 using VideoOS.Shared.ServerAPI.Interface.ServerAPI;
 using VideoOS.UI.Common.IoC.DoNotUse;
 using WorkSpaceState = VideoOS.RemoteClient.Application.Controllers.WorkSpace.WorkSpaceState;
+using VideoOS.UI.Common.WPF.Frontpage.ServerLogin;
 
 namespace VideoOS.RemoteClient.Application
 {
@@ -819,7 +820,7 @@ namespace VideoOS.RemoteClient.Application
 				{
 					case PowerModes.Resume:
 						_logger.LogInformation("User resume the system!");
-						IAllowUnsecureConnectionManager allowUnsecureConnectionManager = new AllowUnsecureConnectionManager(UnsecureDialogType.AllowUnsecureConnection);
+						IAllowUnsecureConnectionManager allowUnsecureConnectionManager = new AllowUnsecureConnectionManager(LoginUserActionRequiredDialogType.AllowUnsecureConnection);
 						await _controllerManager.ServerCommandController.LoginAsync(allowUnsecureConnectionManager.DetermineUserAllowsUnsecureConnection(), CancellationToken.None);
 						
 						break;

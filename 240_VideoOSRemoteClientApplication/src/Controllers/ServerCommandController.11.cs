@@ -866,7 +866,7 @@ namespace VideoOS.RemoteClient.Application.Controllers
 
         #region CancelableDummyObject class
 
-        private class CancelableDummyObject : IConnectionInfo
+        private class CancelableDummyObject : VideoOS.Common.IConnectionInfo
         {
             /// <summary>
             /// volatile makes a cancel set on one thread visible to a reader on another thread.

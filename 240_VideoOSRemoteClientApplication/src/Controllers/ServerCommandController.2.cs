@@ -31,6 +31,7 @@ using VideoOS.IdentityServer.Common;
 using VideoOS.IdentityServer.Common.Handlers;
 using VideoOS.RemoteClient.Universal.Utilities;
 using ICommandService = VideoOS.Shared.ServerAPI.Interface.ICommandService;
+using VideoOS.UI.Common.WPF.Frontpage.ServerLogin;
 
 namespace VideoOS.RemoteClient.Application.Controllers
 {
@@ -690,7 +691,7 @@ namespace VideoOS.RemoteClient.Application.Controllers
 
         internal async Task<IServerInfo> GetConfigurationsAsync(ILoginSettings settings, ApplicationController.FetchType fetchType, CancellationToken cancellationToken)
         {
-            var allowUnsecureConnectionManager = new AllowUnsecureConnectionManager(UnsecureDialogType.AllowUnsecureConnection);
+            var allowUnsecureConnectionManager = new AllowUnsecureConnectionManager(LoginUserActionRequiredDialogType.AllowUnsecureConnection);
 
             var masterServerInfo =
                 await GetConfigurationsAsync(settings, fetchType, allowUnsecureConnectionManager, _controllerManager.ThemeController.Theme, cancellationToken);

@@ -41,6 +41,7 @@ using ProductInfo = VideoOS.Shared.ServerAPI.ProductInfo;
 using CommandAPIUnauthorizedException = VideoOS.Common.CommandApi.CommandAPIUnauthorizedException;
 using VideoOS.RemoteClient.Application.Controllers.Helpers;
 using ICommandService = VideoOS.Shared.ServerAPI.Interface.ICommandService;
+using VideoOS.UI.Common.WPF.Frontpage.ServerLogin;
 
 namespace VideoOS.RemoteClient.Application.Controllers
 {
@@ -304,7 +305,7 @@ public partial class ServerCommandController : IServerCommandControllerInterface
         {
             // A fresh manager is used for each call, so the unsecure-connection answer given for
             // this site is asked and applied here only.
-            var unsecAllowManager = new AllowUnsecureConnectionManager(UnsecureDialogType.AllowUnsecureConnectionExplicitApplyToAllServersInfo);
+            var unsecAllowManager = new AllowUnsecureConnectionManager(LoginUserActionRequiredDialogType.AllowUnsecureConnectionExplicitApplyToAllServersInfo);
             var configurationThreadInfo = new ConfigurationThreadInfo(serverInfo, unsecAllowManager);
 
             try

@@ -30,7 +30,6 @@ using VideoOS.Common.Login;
 using VideoOS.UI.Common.WPF;
 using VideoOS.UI.Common.WPF.Frontpage;
 using VideoOS.UI.Common.WPF.Frontpage.Common;
-using VideoOS.RemoteClient.UI.Common.WPF.Frontpage.EventArgs;
 using VideoOS.UI.Common.WPF.Frontpage.ServerLogin;
 using VideoOS.UI.Common.WPF.Themes;
 using VideoOS.UI.Common.WPF.Utils.MessageBox;
@@ -61,7 +60,7 @@ namespace VideoOS.RemoteClient.Application.Managers
         /// </summary>
         internal static Func<bool, bool> PasswordChangeRequiredDialog { get; set; } = ShowPasswordChangeRequiredWindow;
         internal static Action<ProcessStartInfo> StartProcess { get; set; } = (startInfo) => Process.Start(startInfo);
-        internal static Func<UnsecureDialogType, IAllowUnsecureConnectionManager> AllowUnsecureConnectionManagerFactory { get; set; } = unsecureDialogType => new AllowUnsecureConnectionManager(unsecureDialogType);
+        internal static Func<LoginUserActionRequiredDialogType, IAllowUnsecureConnectionManager> AllowUnsecureConnectionManagerFactory { get; set; } = unsecureDialogType => new AllowUnsecureConnectionManager(unsecureDialogType);
 
         /// <summary>
         /// These are static, so they are shared by every LoginManager. They hold the values from
@@ -285,7 +284,7 @@ namespace VideoOS.RemoteClient.Application.Managers
 
                 // Created before the first check so the same consent state reaches the dual
                 // authorization step and the configuration load.
-                var allowUnsecureConnectionManager = AllowUnsecureConnectionManagerFactory(UnsecureDialogType.AllowUnsecureConnection);
+                var allowUnsecureConnectionManager = AllowUnsecureConnectionManagerFactory(LoginUserActionRequiredDialogType.AllowUnsecureConnection);
                 allowUnsecureConnectionManager.RememberUserChoice = IsRememberedUnsecureConnectionAllowed();
 
                 // A failure to secure the connection, or to find the identity provider, only leads
@@ -1046,7 +1045,7 @@ namespace VideoOS.RemoteClient.Application.Managers
 
         private static bool ShowPasswordChangeRequiredWindow(bool authorizingUser)
         {
-            var dialogType = authorizingUser ? LoginUserActionRequiredDialogType.AuthorizerPasswordChangeRequired : LoginUserActionRequiredDialogType.PasswordChangeRequired;
+            var dialogType = authorizingUser ? LoginUserActionRequiredDialogType.PasswordChangeRequiredForAuthorizingUser : LoginUserActionRequiredDialogType.PasswordChangeRequired;
             // A dialog closed without a result (null) counts as false, so the browser is not
             // opened.
             bool? continueToPasswordChangeWebpage = false;

@@ -1,6 +1,6 @@
 namespace VideoOS.RemoteClient.Application.Managers.AutomaticRestart
 {
-    using VideoOS.UI.Common.WPF.Frontpage.Common;
+    using VideoOS.UI.Common.WPF.Frontpage;
 
     /// <summary>
     /// Maps a restart reason to the "RestartedAfter" command-line argument and back, so the
@@ -14,22 +14,22 @@ namespace VideoOS.RemoteClient.Application.Managers.AutomaticRestart
 
         /// <summary>
         /// Matching is case-insensitive; a missing argument or an unrecognised value yields
-        /// DontWarn.
+        /// NoWarning.
         /// </summary>
         internal ShowRestartWarningMode ConvertArgumentToWarningMode()
         {
-            var mode = ShowRestartWarningMode.DontWarn;
+            var mode = ShowRestartWarningMode.NoWarning;
             var argumentValue = Application.Arguments[_argumentName];
 
             if (argumentValue != null)
             {
                 if (argumentValue.Equals(_userInactivity, System.StringComparison.OrdinalIgnoreCase))
                 {
-                    mode = ShowRestartWarningMode.UserInactivity;
+                    mode = ShowRestartWarningMode.RestartedAfterUserInactivity;
                 }
                 else if (argumentValue.Equals(_expiredTimeProfile, System.StringComparison.OrdinalIgnoreCase))
                 {
-                    mode = ShowRestartWarningMode.ExpiredTimeProfile;
+                    mode = ShowRestartWarningMode.RestartedByTimeProfile;
                 }
             }
 

@@ -21,9 +21,6 @@ using Data.Offline;
 
 using VideoOS.UI.Common.WPF.Frontpage;
 using VideoOS.UI.Common.WPF.Frontpage.Common;
-using VideoOS.RemoteClient.UI.Common.WPF.Frontpage.EventArgs;
-using VideoOS.RemoteClient.UI.Common.WPF.Frontpage.ProjectLogin;
-using VideoOS.RemoteClient.UI.Common.WPF.Frontpage.ProjectLogin.Misc;
 using VideoOS.UI.Common.WPF.Utils.Threading;
 
 using VideoOS.Common.Login;
