@@ -8,6 +8,8 @@ namespace VideoOS.Event.Server.WebService.InterCommunication.Client
     using Microsoft.Extensions.Logging;
     using VideoOS.Common.CommandApi;
     using VideoOS.EventServer.Maps.Infrastructure.InterCommunication;
+    using VideoOS.RemoteClient.Common.Login;
+    using VideoOS.Shared.ServerAPI;
 
     /// <summary>
     /// The XpcoTokenRetriever is responsible for obtaining a token from the provided management server address.
@@ -43,7 +45,12 @@ namespace VideoOS.Event.Server.WebService.InterCommunication.Client
 
                 // Logs in with the service process's own Windows credentials, which is why the
                 // warning names the current identity.
-                _commandService = new CommandService(host, port, CredentialCache.DefaultNetworkCredentials);
+                var address = new UriBuilder(Uri.UriSchemeHttp, host, port).Uri;
+                _commandService = new CommandService(false, new ClientCredentials(AuthenticationType.Windows, CredentialCache.DefaultNetworkCredentials), null)
+                {
+                    ServerUrl = new Uri(address, "ManagementServer/ServerCommandService.svc"),
+                    ServerAddress = address
+                };
                 // A fresh Guid is passed on every login attempt.
                 _commandService.Login(Guid.NewGuid());
             }
@@ -56,7 +63,7 @@ namespace VideoOS.Event.Server.WebService.InterCommunication.Client
                     e.Message);
 
                 //clean up
-                _commandService?.Close();
+                _commandService?.Dispose();
                 // Clearing the field makes GetToken return null and Close do nothing on a
                 // retriever whose login failed.
                 _commandService = null;
@@ -68,7 +75,7 @@ namespace VideoOS.Event.Server.WebService.InterCommunication.Client
         /// </summary>
         public void Close()
         {
-            _commandService?.Close();
+            _commandService?.Dispose();
         }
 
         /// <summary>
