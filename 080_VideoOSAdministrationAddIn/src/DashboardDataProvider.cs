@@ -19,6 +19,7 @@ using VideoOS.UI.Common.WPF.Dashboard.Types;
 using VideoOS.Utilities.Validation;
 using Camera = VideoOS.UI.Common.WPF.Dashboard.Camera;
 using Server = VideoOS.UI.Common.WPF.Dashboard.Server;
+using PerformanceStateRuleConfigType = VideoOS.UI.Common.WPF.Dashboard.PerformanceStateRuleConfigType;
 
 
 namespace VideoOS.Administration.AddIn

@@ -78,7 +78,7 @@ namespace VideoOS.Administration.AddIn
             // The same ids filter both camera groups and devices, because a tile's single source
             // id may name either one.
             request.AddFilter(ConfigurableEntityCategory.CameraGroup, filterItems);
-            request.AddFilter(ConfigurableEntityCategory.Device, filterItems);
+            request.AddFilter(ConfigurableEntityCategory.Camera, filterItems);
 
             // Built once and cached. Later calls return the same list until Refresh clears it,
             // even if the collection was set again in between.

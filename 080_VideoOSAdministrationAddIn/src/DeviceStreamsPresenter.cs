@@ -106,9 +106,9 @@ namespace VideoOS.Administration.AddIn
             bool multiStreamEnabled = _model.FeatureManager.IsFeatureLicensed("MultistreamRecording");
             List<KeyValuePair<string, string>> valueList = new List<KeyValuePair<string, string>>()
             {
-                new (LiveMode.WhenNeeded.ToString(), Properties.DeviceStreamsResources.LiveModeRunWhenNeeded),
-                new (LiveMode.Always.ToString(), Properties.DeviceStreamsResources.LiveModeRunAlways),
-                new (LiveMode.Never.ToString(), Properties.DeviceStreamsResources.LiveModeRunNever)
+                new (LiveModeWhenNeeded, Properties.DeviceStreamsResources.LiveModeRunWhenNeeded),
+                new (LiveModeAlways, Properties.DeviceStreamsResources.LiveModeRunAlways),
+                new (LiveModeNever, Properties.DeviceStreamsResources.LiveModeRunNever)
             };
             _view.StreamsGrid.RefreshValueList("LiveModeList", valueList);
 
@@ -388,7 +388,7 @@ namespace VideoOS.Administration.AddIn
                 string streamNameString = s.Name;
                 bool isStreamUsed = s.LiveFeed.Value;
                 bool defaultLiveStream = s.LiveDefault.Value;
-                bool liveDefaultStreamAlways = StringComparer.Ordinal.Equals(s.LiveMode, nameof(LiveMode.Always));
+                bool liveDefaultStreamAlways = StringComparer.Ordinal.Equals(s.LiveMode, LiveModeAlways);
                 Guid? recordTo = StringComparer.Ordinal.Equals(s.RecordTo, "") ? null : new Guid(s.RecordTo);
                 return new StreamInfo(streamReferenceId, null, streamNameString, isStreamUsed, defaultLiveStream, liveDefaultStreamAlways, recordTo);
             }));
@@ -574,8 +574,8 @@ namespace VideoOS.Administration.AddIn
                     {
                         // A default live stream must be live, so it cannot stay in Never mode.
                         changedRow.Cells["LiveFeed"].Value = true;
-                        if ((string)changedRow.Cells["LiveMode"].Value == nameof(LiveMode.Never))
-                            changedRow.Cells["LiveMode"].Value = nameof(LiveMode.WhenNeeded);
+                        if ((string)changedRow.Cells["LiveMode"].Value == LiveModeNever)
+                            changedRow.Cells["LiveMode"].Value = LiveModeWhenNeeded;
                     }
                 }
                 else if (columnName == "LiveFeed")
@@ -586,23 +586,23 @@ namespace VideoOS.Administration.AddIn
                     {
                         row.Cells["LiveFeed"].Value = row.Index == rowIndex;
                         row.Cells["LiveDefault"].Value = row.Index == rowIndex;
-                        row.Cells["LiveMode"].Value = row.Index == rowIndex ? nameof(LiveMode.Always) : nameof(LiveMode.Never);
+                        row.Cells["LiveMode"].Value = row.Index == rowIndex ? LiveModeAlways : LiveModeNever;
                     }
                 }
                 else if (columnName == "LiveMode")
                 {
                     string newValue = (string)changedRow.Cells["LiveMode"].EditorValue;
-                    bool changedFeedLiveValue = newValue != nameof(LiveMode.Never);
+                    bool changedFeedLiveValue = newValue != LiveModeNever;
                     var didChangeDefaultStream = changedRow.Cells["LiveDefault"].Value.AsNullableBool() == true;
                     // Setting the default live stream to Never moves the default to the first
                     // other stream that is not Never; if there is none the change is reverted with
                     // a warning, since one default live stream must remain.
                     if (!changedFeedLiveValue && didChangeDefaultStream)
                     {
-                        var streamWithNewDefault = _view.StreamsGrid.Rows.FirstOrDefault(r => r.Index != changedRow.Index && !StringComparer.Ordinal.Equals((string)r.Cells["LiveMode"].Value, nameof(LiveMode.Never)));
+                        var streamWithNewDefault = _view.StreamsGrid.Rows.FirstOrDefault(r => r.Index != changedRow.Index && !StringComparer.Ordinal.Equals((string)r.Cells["LiveMode"].Value, LiveModeNever));
                         if (streamWithNewDefault is null)
                         {
-                            _view.ShowMessageAsWarning(string.Format(CultureInfo.InvariantCulture, Properties.DeviceStreamsResources.StreamNoLiveStream, nameof(LiveMode.Never)));
+                            _view.ShowMessageAsWarning(string.Format(CultureInfo.InvariantCulture, Properties.DeviceStreamsResources.StreamNoLiveStream, LiveModeNever));
                             Revert(changedRow.Cells["LiveMode"]);
                             return;
                         }
@@ -774,13 +774,13 @@ namespace VideoOS.Administration.AddIn
             if (_model.FeatureManager.IsFeatureLicensed("LiveMultiStreaming"))
             {
                 row.Cells["LiveFeed"].Value = true;
-                row.Cells["LiveMode"].Value = nameof(LiveMode.WhenNeeded);
+                row.Cells["LiveMode"].Value = LiveModeWhenNeeded;
                 row.Cells["LiveDefault"].Value = hasNoAddedStreams;
             }
             else
             {
                 row.Cells["LiveFeed"].Value = hasNoAddedStreams;
-                row.Cells["LiveMode"].Value = hasNoAddedStreams ? nameof(LiveMode.Always) : nameof(LiveMode.Never);
+                row.Cells["LiveMode"].Value = hasNoAddedStreams ? LiveModeAlways : LiveModeNever;
                 row.Cells["LiveDefault"].Value = hasNoAddedStreams;
             }
             row.Cells["RecordEnabled"].Value = hasNoAddedStreams;
@@ -805,8 +805,8 @@ namespace VideoOS.Administration.AddIn
                 {
                     _view.StreamsGrid.Rows[0].Cells["LiveDefault"].Value = true;
                     _view.StreamsGrid.Rows[0].Cells["LiveFeed"].Value = true;
-                    if (!Convert.IsDBNull(_view.StreamsGrid.Rows[0].Cells["LiveMode"].Value) && (string)_view.StreamsGrid.Rows[0].Cells["LiveMode"].Value == nameof(LiveMode.Never))
-                        _view.StreamsGrid.Rows[0].Cells["LiveMode"].Value = nameof(LiveMode.Always);
+                    if (!Convert.IsDBNull(_view.StreamsGrid.Rows[0].Cells["LiveMode"].Value) && (string)_view.StreamsGrid.Rows[0].Cells["LiveMode"].Value == LiveModeNever)
+                        _view.StreamsGrid.Rows[0].Cells["LiveMode"].Value = LiveModeAlways;
                 }
             }
 

@@ -22,6 +22,7 @@ using VideoOS.Common.Integration.Configuration;
 using VideoOS.Common.Integration.Rule;
 using VideoOS.Administration.Client;
 using ConnectionManager = VideoOS.Administration.Client.ConnectionManager;
+using PerformanceStateRuleConfigType = VideoOS.UI.Common.WPF.Dashboard.PerformanceStateRuleConfigType;
 
 namespace VideoOS.Administration.AddIn
 {
@@ -438,36 +439,36 @@ namespace VideoOS.Administration.AddIn
         }
 
         /// <summary>
-        /// Takes an integer value and returnes the corresponding <see cref="EventSourceIdType"/>
+        /// Takes an integer value and returnes the corresponding <see cref="PerformanceStateRuleConfigType"/>
         /// display name.
-        /// <param name="eventSourceId">Represents the <see cref="EventSourceIdType"/> value in int type.</param>
-        /// <returns>Returns a DisplayName corresponding to the <see cref="EventSourceIdType"/> value in int type.</returns>
+        /// <param name="eventSourceId">Represents the <see cref="PerformanceStateRuleConfigType"/> value in int type.</param>
+        /// <returns>Returns a DisplayName corresponding to the <see cref="PerformanceStateRuleConfigType"/> value in int type.</returns>
         /// </summary>
         public static string GetDisplayName(int eventSourceId)
         {
-            // Any id not listed here, including new EventSourceIdType values, maps to Undetermined
+            // Any id not listed here, including new PerformanceStateRuleConfigType values, maps to Undetermined
             // rather than throwing.
             switch (eventSourceId)
             {
-                case (int)EventSourceIdType.CpuUsage:
+                case PerformanceStateRuleConfigType.ServerCpuUsage:
                     return SystemMonitorResources.CpuUsage;
-                case (int)EventSourceIdType.MemoryAvailabile:
+                case PerformanceStateRuleConfigType.ServerMemoryUsage:
                     return SystemMonitorResources.MemoryAvailabele;
-                case (int)EventSourceIdType.FreeSpace:
+                case PerformanceStateRuleConfigType.DiskFreeSpace:
                     return SystemMonitorResources.FreeSpace;
-                case (int)EventSourceIdType.RetentionTime:
+                case PerformanceStateRuleConfigType.StorageRetentionTime:
                     return SystemMonitorResources.RetentionTime;
-                case (int)EventSourceIdType.LiveFps:
+                case PerformanceStateRuleConfigType.CameraLiveFps:
                     return SystemMonitorResources.LiveFPS;
-                case (int)EventSourceIdType.RecordingFps:
+                case PerformanceStateRuleConfigType.CameraRecordingFps:
                     return SystemMonitorResources.RecordingFPS;
-                case (int)EventSourceIdType.UsedSpace:
+                case PerformanceStateRuleConfigType.CameraUsedSpace:
                     return SystemMonitorResources.UsedSpace;
-                case (int)EventSourceIdType.GpuDecoding:
+                case PerformanceStateRuleConfigType.GPUDecoding:
                     return SystemMonitorResources.GPUDecoding;
-                case (int)EventSourceIdType.GpuMemory:
+                case PerformanceStateRuleConfigType.GPUMemory:
                     return SystemMonitorResources.GPUMemory;
-                case (int)EventSourceIdType.GpuRendering:
+                case PerformanceStateRuleConfigType.GPURendering:
                     return SystemMonitorResources.GPURendering;
 
                 default:

@@ -106,7 +106,7 @@ namespace VideoOS.Administration.AddIn
                     bool hasFilters = false;
                     foreach (EventSource eventSource in eventDef.Sources)
                     {
-                        hasFilters |= eventSource.Filter != FilterType.None;
+                        hasFilters |= eventSource.Filter != EventSource.Filters.None;
                     }
                     if (hasFilters)
                     {

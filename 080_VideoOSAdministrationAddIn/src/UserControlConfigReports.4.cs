@@ -411,8 +411,8 @@ namespace VideoOS.Administration.AddIn
             IEnumerable<string> singleStateSourceCameras = cameraTiles.Where(t => !string.IsNullOrEmpty(t.StateSourceType) && !string.IsNullOrEmpty(t.SingleStateSourceId)).Select(t => t.SingleStateSourceId);
             // The same ids go to both the device filter and the device group filter, so a single
             // source may be either a camera or a group.
-            request.AddFilter(Entities.DeviceCategory, singleStateSourceCameras);
-            request.AddFilter(Entities.DeviceGroupCategory, singleStateSourceCameras);
+            request.AddFilter(ConfigurableEntityCategory.Camera, singleStateSourceCameras);
+            request.AddFilter(ConfigurableEntityCategory.CameraGroup, singleStateSourceCameras);
             entities = SystemsDashboardExtensions.EntitySet.GetConfigurableEntities(request);
 
             foreach (SystemDashboardConfiguration dashboard in cameraTiles)

@@ -654,10 +654,9 @@ namespace VideoOS.Administration.AddIn
 
         private static bool HasRecordedData(StorageInformation storageInfo)
         {
-            // A null entry counts as no data. Only the YesRecording and YesNotRecording values
-            // count as recorded data.
+            // A null entry counts as no data. Only ContainsData counts as recorded data.
             return storageInfo != null
-                && (storageInfo.AnyTablesWithData == TableContainsAnyData.YesRecording || storageInfo.AnyTablesWithData == TableContainsAnyData.YesNotRecording);
+                && storageInfo.AnyTablesWithData == TableContainsAnyData.ContainsData;
         }
 
         /// <summary>

@@ -11,6 +11,7 @@ using VideoOS.Administration.AddIn.Properties;
 using VideoOS.Common.Integration;
 using VideoOS.Common.Controls;
 using VideoOS.Management.Common;
+using DefaultValues = VideoOS.Management.Common.DefaultValues;
 using VideoOS.Utilities.Network;
 
 namespace VideoOS.Administration.AddIn {

@@ -16,6 +16,7 @@ using VideoOS.Common.Controls;
 using VideoOS.Common.Integration;
 using VideoOS.Common.Integration.Command;
 using VideoOS.Management.VmoClient;
+using TableContainsAnyData = VideoOS.Management.Common.TableContainsAnyData;
 using VideoOS.Administration.AddIn;
 using VideoOS.Administration.AddIn.Properties;
 using System.ComponentModel;
@@ -954,11 +955,11 @@ namespace VideoOS.Administration.AddIn
 
         private static bool HasRecordedData(StorageInformation storageInfo)
         {
-            // Undetermined is counted as having data, so the stronger confirmation is shown when
+            // Unknown is counted as having data, so the stronger confirmation is shown when
             // in doubt.
             return storageInfo != null && (
-                    storageInfo.AnyTablesWithData == TableContainsAnyData.DataInTable ||
-                    storageInfo.AnyTablesWithData == TableContainsAnyData.Undetermined);
+                    storageInfo.AnyTablesWithData == TableContainsAnyData.ContainsData ||
+                    storageInfo.AnyTablesWithData == TableContainsAnyData.Unknown);
         }
 
         #endregion Static methods
