@@ -119,6 +119,18 @@ namespace VideoOS.Mobile.Server.Service.VideoSource
             return result;
         }
 
+        /// <summary>
+        /// Answers a stream request with the camera's source size, as its last thumbnail has it
+        /// (the default size before one is known).
+        /// </summary>
+        public void FillRequestParams(Guid itemId, Portable.MetaChannel.Command command)
+        {
+            var thumbnail = this[itemId];
+            var output = command.GetDictionary(Portable.MetaChannel.Command.ParamsType.Output);
+            output["SrcWidth"] = thumbnail.Width.ToString();
+            output["SrcHeight"] = thumbnail.Height.ToString();
+        }
+
         public void InitFromInternalConfig(InternalConfig internalConfig)
         {
             Log.Instance.TraceBegin();
