@@ -23,11 +23,11 @@ namespace VideoOS.Failover.Service
         /// Shared single instances; the single-argument constructor leaves AdditionalData null, so
         /// callers must handle null rather than empty.
         /// </summary>
-        public static FailoverMessageResult Invalid { get; } = new FailoverMessageResult(FailoverMessage.Invalid);
+        public static FailoverMessageResult Invalid { get; } = new FailoverMessageResult(FailoverMessage.INVALID);
         /// <summary>
         /// Unassigned carries NoError, not a distinct failure code.
         /// </summary>
-        public static FailoverMessageResult Unassigned { get; } = new FailoverMessageResult(FailoverMessage.NoError);
+        public static FailoverMessageResult Unassigned { get; } = new FailoverMessageResult(FailoverMessage.UNASSIGNED);
     }
 
 }

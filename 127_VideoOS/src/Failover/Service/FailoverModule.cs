@@ -414,12 +414,12 @@ namespace VideoOS.Failover.Service
                                 return () => HandleWaiting(lastUpdateTime);
                             }
 
-                            // Only one HandleFailover request is in flight at a time; a new one is
-                            // sent only after a reply other than FailoverStarted.
+                            // Only one FAILOVER_STARTED_CONTINUE request is in flight at a time; a new one is
+                            // sent only after a reply other than OK_MESSAGE.
                             if (failoverMessageTask == null)
                             {
                                 failoverMessageTask = RecorderMessage.SendMessageAsync(
-                                    FailoverMessage.HandleFailover,
+                                    FailoverMessage.FAILOVER_STARTED_CONTINUE,
                                     recorderPort,
                                     SecureCommunicationEnabled);
 
@@ -437,17 +437,17 @@ namespace VideoOS.Failover.Service
 
                             if (failoverMessageTask.IsCompleted)
                             {
-                                if (failoverMessageTask.Result == FailoverMessage.SslError)
+                                if (failoverMessageTask.Result == FailoverMessage.SSL_HANDSHAKE_ERROR_ALERT)
                                 {
                                     return () => HandleLocalCommunicationErrors();
                                 }
-                                if (failoverMessageTask.Result == FailoverMessage.AuthorizationError)
+                                if (failoverMessageTask.Result == FailoverMessage.AUTHORIZATION_ERROR_ALERT)
                                 {
                                     return () => HandleWaiting(lastUpdateTime);
                                 }
-                                // A FailoverStarted reply keeps the completed task, so no further
-                                // HandleFailover messages are sent for the rest of this takeover.
-                                if (failoverMessageTask.Result == FailoverMessage.FailoverStarted)
+                                // A OK_MESSAGE reply keeps the completed task, so no further
+                                // FAILOVER_STARTED_CONTINUE messages are sent for the rest of this takeover.
+                                if (failoverMessageTask.Result == FailoverMessage.OK_MESSAGE)
                                 {
                                     // When the recorder has answered once, it has created a folder structure for
                                     // the failover, and we will from now on send all other messages to the recorder.
@@ -512,7 +512,7 @@ namespace VideoOS.Failover.Service
                 }
                 finally
                 {
-                    // Stops the startup wait task so it does not go on sending Handover messages
+                    // Stops the startup wait task so it does not go on sending FAILOVER_QUERY_STARTED messages
                     // after the takeover has ended.
                     cancellationTokenSource.Cancel();
                 }
@@ -648,7 +648,7 @@ namespace VideoOS.Failover.Service
                 if (failoverMessageTask == null)
                 {
                     failoverMessageTask = RecorderMessage.SendMessageAsync(
-                        FailoverMessage.QueryHotStandby,
+                        FailoverMessage.FAILOVER_QUERY_HOTSTANDBY,
                         recorderPort,
                         SecureCommunicationEnabled);
 
@@ -658,17 +658,17 @@ namespace VideoOS.Failover.Service
                 if (failoverMessageTask.IsCompleted)
                 {
                     Logger.LogWarning("Recorder replied with '{0}'.", failoverMessageTask.Result);
-                    // Only a FailoverStarted reply moves on to watching. Other replies reset the
+                    // Only a OK_MESSAGE reply moves on to watching. Other replies reset the
                     // task so the query is sent again on the next pass.
-                    if (failoverMessageTask.Result == FailoverMessage.FailoverStarted)
+                    if (failoverMessageTask.Result == FailoverMessage.OK_MESSAGE)
                     {
                         return () => HandleHotStandbyWatching(lastUpdateTime, hotStandbyWatcher, mediaDatabaseLocation);
                     }
-                    if (failoverMessageTask.Result == FailoverMessage.SslError)
+                    if (failoverMessageTask.Result == FailoverMessage.SSL_HANDSHAKE_ERROR_ALERT)
                     {
                         return () => HandleLocalCommunicationErrors();
                     }
-                    if (failoverMessageTask.Result == FailoverMessage.AuthorizationError)
+                    if (failoverMessageTask.Result == FailoverMessage.AUTHORIZATION_ERROR_ALERT)
                     {
                         Logger.LogWarning("An Authorization error occured when communication with local failover recorder. Going into waiting state to fetch a new valid token.");
                         return () => HandleWaiting(lastUpdateTime);
@@ -796,23 +796,23 @@ namespace VideoOS.Failover.Service
                 if (failoverMessageTask == null)
                 {
                     failoverMessageTask = RecorderMessage.SendMessageAsync(
-                        FailoverMessage.HandleActive,
+                        FailoverMessage.FAILOVER_ACTIVATE_HOTSTANDBY,
                         recorderPort,
                         SecureCommunicationEnabled);
                 }
 
                 if (failoverMessageTask.IsCompleted)
                 {
-                    if (failoverMessageTask.Result == FailoverMessage.SslError)
+                    if (failoverMessageTask.Result == FailoverMessage.SSL_HANDSHAKE_ERROR_ALERT)
                     {
                         return () => HandleLocalCommunicationErrors();
                     }
-                    // Resends HandleActive until the recorder confirms with FailoverStarted. After
+                    // Resends FAILOVER_ACTIVATE_HOTSTANDBY until the recorder confirms with OK_MESSAGE. After
                     // that the completed task is kept and nothing more is sent.
-                    if (failoverMessageTask.Result != FailoverMessage.FailoverStarted)
+                    if (failoverMessageTask.Result != FailoverMessage.OK_MESSAGE)
                     {
                         failoverMessageTask = RecorderMessage.SendMessageAsync(
-                            FailoverMessage.HandleActive,
+                            FailoverMessage.FAILOVER_ACTIVATE_HOTSTANDBY,
                             recorderPort,
                             SecureCommunicationEnabled);
                     }
@@ -1301,15 +1301,15 @@ namespace VideoOS.Failover.Service
                     try
                     {
                         failoverResult = RecorderMessage.SendMessageAsync(
-                            FailoverMessage.Handover,
+                            FailoverMessage.FAILOVER_QUERY_STARTED,
                             port,
                             SecureCommunicationEnabled).Result;
 
                         // SSL and authorization errors also count as started, because they prove
                         // the recorder is listening. The caller's next message reports the error.
-                        if (failoverResult != FailoverMessage.FailoverStarted &&
-                            failoverResult != FailoverMessage.SslError &&
-                            failoverResult != FailoverMessage.AuthorizationError)
+                        if (failoverResult != FailoverMessage.OK_MESSAGE &&
+                            failoverResult != FailoverMessage.SSL_HANDSHAKE_ERROR_ALERT &&
+                            failoverResult != FailoverMessage.AUTHORIZATION_ERROR_ALERT)
                         {
                             Logger.LogDebug("\tRecorder not started, re-attempting...");
                             Thread.Sleep(SleepInterval);

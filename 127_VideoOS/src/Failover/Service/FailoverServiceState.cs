@@ -4,6 +4,7 @@ using System.Linq;
 
 using VideoOS.Common.Integration.ServiceController;
 using VideoOS.Management.Common;
+using ServiceStatus = VideoOS.Common.Integration.ServiceController.ServiceStatus;
 
 namespace VideoOS.Failover.Service
 {
@@ -91,7 +92,7 @@ namespace VideoOS.Failover.Service
         {
             FailoverStatusDto status = Instance.State.ToDto();
             uint errors = 0;
-            foreach (RecorderWatchItemDto recorderWatchItem in status.RecorderWatchItems.Where(rw => rw.Errors != RecorderWatchItemErrors.NoError))
+            foreach (RecorderWatchItemDto recorderWatchItem in status.RecorderWatchItems.Where(rw => rw.Errors != RecorderWatchItemErrors.None))
             {
                 errors |= (uint)recorderWatchItem.Errors;
             }

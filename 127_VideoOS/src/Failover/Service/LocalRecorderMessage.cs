@@ -9,6 +9,7 @@ using System.Threading.Tasks;
 using Microsoft.Extensions.Logging;
 using VideoOS.Common.Integration;
 using VideoOS.Common.Integration.Communication;
+using VideoOS.Common.Integration.ServiceController;
 using VideoOS.Common.Integration.Utilities;
 using VideoOS.Common.Integration.Utilities.Logging;
 using VideoOS.Failover.Service.Logging;
@@ -101,7 +102,7 @@ namespace VideoOS.Failover.Service
                         {
                             // A token is fetched for every message; a token failure surfaces as
                             // UnauthorizedAccessException and is handled below.
-                            stream = SslOrNetworkStream.CreateClient(connection, secureCommunicationEnabled, ServerModule.FullHostName, ReceiveTimeout, FailoverModule.Instance.FailoverResponseTokenHandler.RefreshToken());
+                            stream = SslOrNetworkStream.CreateClient(connection, secureCommunicationEnabled, ServerModule.FullHostName, ReceiveTimeout, FailoverModule.Instance.FailoverTokenHandler.RefreshToken());
                             messageResult = SendMessage(stream);
                             // These resets run only after a full send and read succeeded, clearing
                             // error state left by earlier failures.
@@ -115,7 +116,7 @@ namespace VideoOS.Failover.Service
                             SetHasSslErrorState(true);
                             LogLocalSecureConnectionErrorOnce();
                             FailoverModule.Logger.LogWarning("Unable to send message '{0}' to failover recorder. A SslOrNetworkStream could not be established to the failover recorder.", message);
-                            messageResult = new FailoverMessageResult(FailoverMessage.SecureConnectionError);
+                            messageResult = new FailoverMessageResult(FailoverMessage.SSL_HANDSHAKE_ERROR_ALERT);
                         }
                         catch (UnauthorizedAccessException)
                         {
@@ -123,7 +124,7 @@ namespace VideoOS.Failover.Service
                             LogLocalAuthorizationErrorOnce();
                             StatusMessage.Instance.Log(Resource.FailoverServerUnAuthorizedMessage, "local recording server");
                             FailoverModule.Logger.LogWarning("An Authorization error occurred when communicating with the local failover recorder. Going into waiting state to fetch a new valid token.");
-                            messageResult = new FailoverMessageResult(FailoverMessage.AuthorizationError);
+                            messageResult = new FailoverMessageResult(FailoverMessage.AUTHORIZATION_ERROR_ALERT);
                         }
                         catch (System.IO.IOException)
                         {
@@ -211,7 +212,7 @@ namespace VideoOS.Failover.Service
                 if (!Enum.TryParse<FailoverMessage>(fields[0], false, out outMessage))
                 {
                     FailoverModule.Logger.LogWarning("\tInvalid reply received from local recording server: {0}", response);
-                    return new FailoverMessageResult(FailoverMessage.InvalidResponse);
+                    return new FailoverMessageResult(FailoverMessage.INVALID);
                 }
                 var parameters = new List<string>();
                 if (fields.Length > 1)
@@ -226,7 +227,7 @@ namespace VideoOS.Failover.Service
             else
             {
                 FailoverModule.Logger.LogWarning("Failover message '{0}' sent. No reply received from local recorder.", message);
-                return new FailoverMessageResult(FailoverMessage.NoResponse);
+                return new FailoverMessageResult(FailoverMessage.NO_REPLY);
             }
         }
 

@@ -32,7 +32,7 @@ namespace VideoOS.Failover.Service
 			serviceInstaller1.Description = global::VideoOS.Failover.Service.Properties.Resource.RecorderFailoverServiceDescription;
 			// The failure count resets after 600 seconds without failures. The first two failures
 			// each restart the service after 60 seconds; the third does nothing.
-			serviceInstaller1.FailCountResetTime = 600u;
+			serviceInstaller1.FailCountResetTime = 600;
 			serviceInstaller1.FailureActions.Add(new FailureAction(RecoverAction.Restart, 60000));
 			serviceInstaller1.FailureActions.Add(new FailureAction(RecoverAction.Restart, 60000));
 			serviceInstaller1.FailureActions.Add(new FailureAction(RecoverAction.None, 60000));

@@ -99,14 +99,14 @@ namespace VideoOS.Failover.Service
 				{
 					FailoverModule.Logger.LogWarning(
 						"Unable to send failover message '{0}' to Recorder. A connection could not be established to the Recorder.", this.message);
-					return FailoverMessage.FailedToSend;
+					return FailoverMessage.NO_REPLY;
 				}
 
 				SslOrNetworkStream stream = null;
 
 				try
 				{
-                    FailoverMessage retVal = FailoverMessage.Ok;
+                    FailoverMessage retVal = FailoverMessage.OK_MESSAGE;
 
                     // Send a message to recorder over a SSL/Network stream
                     try
@@ -134,7 +134,7 @@ namespace VideoOS.Failover.Service
                         SetHasSslErrorState(true);
                         LogLocalSecureConnectionErrorOnce();
                         FailoverModule.Logger.LogWarning("Unable to send message '{0}' to failover recorder. A SslOrNetworkStream could not be established to the failover recorder.", this.message);
-						retVal = FailoverMessage.SslAuthenticateFailed;
+						retVal = FailoverMessage.SSL_HANDSHAKE_ERROR_ALERT;
 					}
 					catch (UnauthorizedAccessException)
 					{
@@ -144,12 +144,12 @@ namespace VideoOS.Failover.Service
                         // written on every authorization failure.
                         StatusMessage.Instance.Log(Resource.FailoverServerUnAuthorizedMessage, "local recording server");
                         FailoverModule.Logger.LogWarning("An Authorization error occurred when communicating with the local failover recorder. Going into waiting state to fetch a new valid token.");
-						retVal = FailoverMessage.AuthorizationError;
+						retVal = FailoverMessage.AUTHORIZATION_ERROR_ALERT;
 					}
 					catch (IOException)
 					{
 						FailoverModule.Logger.LogWarning("Failure in communicating with the failover recorder.");
-						retVal = FailoverMessage.FailedToSend;
+						retVal = FailoverMessage.NO_REPLY;
 					}
 
 					return retVal;
@@ -231,22 +231,22 @@ namespace VideoOS.Failover.Service
 			FailoverModule.Logger.LogDebug("Processing reply");
 
 			// A connection the recorder closes without a reply reads as empty and is reported as
-			// NoReplyReceived, not as a failure.
+			// NO_REPLY.
 			if (string.IsNullOrEmpty(response))
 			{
 				FailoverModule.Logger.LogWarning("Failover message '{0}' sent. No reply received from local recorder.", this.message);
-				return FailoverMessage.NoReplyReceived;
+				return FailoverMessage.NO_REPLY;
 			}
 
-			var replyMessage = FailoverMessage.NoReplyReceived;
+			var replyMessage = FailoverMessage.NO_REPLY;
 			// The parse is case-sensitive, so the reply must match an enum name exactly. Anything
-			// else is treated as FailedToSend.
+			// else is treated as NO_REPLY.
 			var result = Enum.TryParse(response, false, out replyMessage);
 
 			if (result == false)
 			{
 				FailoverModule.Logger.LogWarning("\tInvalid reply received from local recording server: {0}", response);
-				return FailoverMessage.FailedToSend;
+				return FailoverMessage.NO_REPLY;
 			}
 
 			FailoverModule.Logger.LogDebug("\t{0} received.", response);
@@ -335,7 +335,7 @@ namespace VideoOS.Failover.Service
 		public static Task<FailoverMessage> SendMessageAsync(FailoverMessage message, ushort port, bool secureCommunicationEnabled)
 		{
 			// The task never faults: any exception, including a constructor or connection failure,
-			// becomes FailedToSend.
+			// becomes NO_REPLY.
 			return Task<FailoverMessage>.Factory.StartNew(() =>
 			{
 				try
@@ -345,7 +345,7 @@ namespace VideoOS.Failover.Service
 				}
 				catch
 				{
-					return FailoverMessage.FailedToSend;
+					return FailoverMessage.NO_REPLY;
 				}
 			});
 		}

@@ -340,14 +340,14 @@ namespace VideoOS.Failover.Service
                         else
                         if (isRecovering)
                         {
-                            // Post recovery StartServerCommunication
+                            // Post recovery CONNECTTOSERVER_MESSAGE
                             Logger.LogDebug("StartServerCommunication");
                             // .Result blocks the watcher thread until the local failover recorder
                             // replies.
-                            FailoverMessage responseStart = RecorderMessage.SendMessageAsync(FailoverMessage.StartServerCommunication, FailoverModule.LoadRecorderFailoverPort(), secureCommunicationEnabled).Result;
-                            if (responseStart != FailoverMessage.Ok)
+                            FailoverMessage responseStart = RecorderMessage.SendMessageAsync(FailoverMessage.CONNECTTOSERVER_MESSAGE, FailoverModule.LoadRecorderFailoverPort(), secureCommunicationEnabled).Result;
+                            if (responseStart != FailoverMessage.OK_MESSAGE)
                             {
-                                Logger.LogWarning("Did not get expected reply from failover recording server. Message: {0}; Response {1}", FailoverMessage.StartServerCommunication, responseStart);
+                                Logger.LogWarning("Did not get expected reply from failover recording server. Message: {0}; Response {1}", FailoverMessage.CONNECTTOSERVER_MESSAGE, responseStart);
                             }
 
                             // Change state
@@ -382,16 +382,16 @@ namespace VideoOS.Failover.Service
             if (RecorderInformation.Id == FailoverServiceState.Instance.State.FailingRecorderId)
             {
                 // The recorder answers again. Recording here is stopped through
-                // StopServerCommunication, and the state goes back to Connecting with isRecovering
+                // DISCONNECTFROMSERVER_MESSAGE, and the state goes back to Connecting with isRecovering
                 // set, so the Connecting branch can finish the handback.
                 if (isRecovering == false && ConnectToRecorder())
                 {
-                    // Post recovery StopServerCommunication
+                    // Post recovery DISCONNECTFROMSERVER_MESSAGE
                     Logger.LogDebug("DisconnectServerCommunication");
-                    FailoverMessage responseStart = RecorderMessage.SendMessageAsync(FailoverMessage.StopServerCommunication, FailoverModule.LoadRecorderFailoverPort(), secureCommunicationEnabled).Result;
-                    if (responseStart != FailoverMessage.Ok)
+                    FailoverMessage responseStart = RecorderMessage.SendMessageAsync(FailoverMessage.DISCONNECTFROMSERVER_MESSAGE, FailoverModule.LoadRecorderFailoverPort(), secureCommunicationEnabled).Result;
+                    if (responseStart != FailoverMessage.OK_MESSAGE)
                     {
-                        Logger.LogWarning("Did not get expected reply from failover recording server. Message: {0}; Response {1}", FailoverMessage.StopServerCommunication, responseStart);
+                        Logger.LogWarning("Did not get expected reply from failover recording server. Message: {0}; Response {1}", FailoverMessage.DISCONNECTFROMSERVER_MESSAGE, responseStart);
                     }
                     isRecovering = true;
                     ChangeWatchingStatus(RecorderWatchState.Connecting);
@@ -618,7 +618,7 @@ namespace VideoOS.Failover.Service
         private void SendSetRecorderInformation()
         {
             // The reply is not used.
-            SendAndReceiveMessage(FailoverMessage.StartServerCommunication.ToString(), out _);
+            SendAndReceiveMessage(FailoverMessage.CONNECTTOSERVER_MESSAGE.ToString(), out _);
         }
 
         private RecorderStatus GetRecorderStatus()
@@ -627,14 +627,14 @@ namespace VideoOS.Failover.Service
             string checkAliveMessage = CreateAliveMessageString();
             if (SendAndReceiveMessage(checkAliveMessage, out FailoverMessage commandResult))
             {
-                if (commandResult == FailoverMessage.Ok)
+                if (commandResult == FailoverMessage.OK_MESSAGE)
                 {
                     Logger.LogDebug("Server is running: " + RecorderEndPointString);
                     _mustHaveRecorderReplyBefore = DateTime.MinValue;
                     numberOfUnknowMessages = 0;
                     return RecorderStatus.Ok;
                 }
-                if (commandResult == FailoverMessage.StateStartingCommunication)
+                if (commandResult == FailoverMessage.STARTING_MESSAGE)
                 {
                     Logger.LogDebug("Server starting up: " + RecorderEndPointString);
                     _mustHaveRecorderReplyBefore = DateTime.MinValue;
@@ -664,7 +664,7 @@ namespace VideoOS.Failover.Service
 
         private bool SendAndReceiveMessage(string message, out FailoverMessage result)
         {
-            result = FailoverMessage.NoSuchMessage;
+            result = FailoverMessage.INVALID;
             if (_stream != null && _stream.Connected)
             {
                 string answer = string.Empty;
@@ -682,11 +682,11 @@ namespace VideoOS.Failover.Service
                     return false;
                 }
                 // An empty or unrecognised reply still returns true, since the exchange itself
-                // worked. The result is then NoSuchMessage. False means not connected, or an
+                // worked. The result is then INVALID. False means not connected, or an
                 // IOException, which also closes the stream.
                 if (string.IsNullOrEmpty(answer) || !Enum.TryParse(answer, false, out result))
                 {
-                    result = FailoverMessage.NoSuchMessage;
+                    result = FailoverMessage.INVALID;
                 }
                 return true;
             }
@@ -698,12 +698,12 @@ namespace VideoOS.Failover.Service
             StringBuilder ret = new StringBuilder();
             Logger.LogDebug("Sending ALIVE message to recorder. Recorder:{0}", RecorderEndPointString);
 
-            ret.Append(FailoverMessage.IsServerAlive.ToString());
+            ret.Append(FailoverMessage.ALIVE_MESSAGE.ToString());
             if (FailoverModule.Instance.MediaDatabaseModule != null
                 && FailoverModule.Instance.MediaDatabaseModule.HasMediaDataForRecorder(RecorderInformation.Id))
             {
-                // With media data the message reads IsServerAlive;host;port;database
-                // location;service id. Without it, only IsServerAlive is sent.
+                // With media data the message reads ALIVE_MESSAGE;host;port;database
+                // location;service id. Without it, only ALIVE_MESSAGE is sent.
                 ret.Append(";");
                 ret.Append(ServerModule.HostName);
                 ret.Append(";");

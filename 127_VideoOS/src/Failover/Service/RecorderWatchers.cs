@@ -249,10 +249,10 @@ namespace VideoOS.Failover.Service
 	        RecorderWatchItemErrors errors = RecorderWatchItemErrors.None;
 
             if (recorderWatcher.HasSslError)
-	            errors |= RecorderWatchItemErrors.SslError;
+	            errors |= RecorderWatchItemErrors.SslCommunication;
 
 	        if (recorderWatcher.HasAuthorizationError)
-	            errors |= RecorderWatchItemErrors.AuthorizationError;
+	            errors |= RecorderWatchItemErrors.Authorization;
 
             return errors;
 	    }
