@@ -15,6 +15,7 @@ using VideoOS.EventServer.Common.Infrastructure.Logging;
 namespace VideoOS.Event.Server.Communication.Corporate
 {
     using Log = VideoOS.EventServer.Common.Infrastructure.Logging.Log;
+    using PTZArgs = Integration::VideoOS.Common.Integration.Drivers.PtzArgs;
     /// <summary>
     /// Real-time communication class for recorded servers. 
     /// Implements IEventActivator (connect actions to engine).
@@ -48,7 +49,7 @@ namespace VideoOS.Event.Server.Communication.Corporate
                 ptzArgs.SetMovement("focus", 0.0);
                 ptzArgs.SetSpeed("focus", 0.0);
                 ptzArgs.SetAuto("focus", true);
-                cs.AsyncPTZSendDriverCommand(cameraGuid, ptzArgs, command, null);
+                cs.AsyncPTZSendDriverCommand(cameraGuid, ptzArgs.ToCommandServiceArgs(), command, null);
             }
         }
 
@@ -154,7 +155,7 @@ namespace VideoOS.Event.Server.Communication.Corporate
         public void StartRecordingAsync(Guid cameraGuid, TimeSpan duration)
         {
             CommandService cs = GetSCS();
-            cs?.StartRecordingAsync(cameraGuid, duration);
+            cs?.AsyncStartRecording(cameraGuid, duration.Ticks / 10, null);
         }
         #endregion
 

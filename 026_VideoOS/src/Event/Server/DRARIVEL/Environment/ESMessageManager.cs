@@ -792,7 +792,7 @@ namespace VideoOS.Event.Server.DRARIVEL.Environment
                 ptzArgs.SetMovement("focus", 0.0);
                 ptzArgs.SetSpeed("focus", 0.0);
                 ptzArgs.SetAuto("focus", true);
-                commandService.AsyncPTZSendDriverCommand(dest.ObjectId, ptzArgs, "PTZ_AUX_" + aux.ToString(CultureInfo.InvariantCulture) + onOff, null /*syncObject */);
+                commandService.AsyncPTZSendDriverCommand(dest.ObjectId, ptzArgs.ToCommandServiceArgs(), "PTZ_AUX_" + aux.ToString(CultureInfo.InvariantCulture) + onOff, null /*syncObject */);
             }
             new TrackEventData("Control.PTZAUXCommand").Send();
             return null;
@@ -1048,7 +1048,7 @@ namespace VideoOS.Event.Server.DRARIVEL.Environment
                             ptzArgs.ZoomSpeed = 1.0;
                             break;
                     }
-                    commandService.AsyncPTZMoveRelative(dest.ObjectId, ptzArgs);
+                    commandService.AsyncPTZMoveRelative(dest.ObjectId, ptzArgs.ToCommandServiceArgs(), null);
                 }
             }
             new TrackEventData("Control.PTZMoveCommand").Send(true);
