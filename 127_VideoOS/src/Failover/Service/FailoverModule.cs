@@ -353,8 +353,8 @@ namespace VideoOS.Failover.Service
                 catch (FileNotFoundException)
                 {
                     Logger.LogInfo(Resource.UnableToUpdateTheRecorderGuid);
-                    ServerLog.WriteSystemLogToLogServer(LogEntryId.FailedToUpdateRecorderConfigFile, null);
-                    return () => HandleFatalError(LogEntryId.FailedToUpdateRecorderConfigFile.ToString());
+                    ServerLog.WriteSystemLogToLogServer(LogEntryId.FailoverServerUnableToUpdateTheRecorderGuid, null);
+                    return () => HandleFatalError(LogEntryId.FailoverServerUnableToUpdateTheRecorderGuid.ToString());
                 }
 
                 Logger.LogDebug("Starting Recording server.");
@@ -363,15 +363,15 @@ namespace VideoOS.Failover.Service
                     failedRecorder.RecorderEndPointString);
                 Hashtable logParams = new Hashtable();
                 logParams.Add("arg0", failedRecorder.RecorderInformation.HostName);
-                ServerLog.WriteSystemLogToLogServer(LogEntryId.FurtherRedundancyNotPossible, logParams);
+                ServerLog.WriteSystemLogToLogServer(LogEntryId.FailoverServerTakingOverTheResponsibilityForRecorder, logParams);
 
                 // Every takeover attempt is counted. Too many attempts within the configured time
                 // give up with a fatal error instead of looping through restarts.
                 if (HasLocalRecorderStartupFailures())
                 {
                     FailoverServiceState.Instance.State.LocalRecorderStartupError = true;
-                    ServerLog.WriteSystemLogToLogServer(LogEntryId.FailoverStopping, null);
-                    return () => HandleFatalError(LogEntryId.FailoverStopping.ToString());
+                    ServerLog.WriteSystemLogToLogServer(LogEntryId.FailoverServerRecorderFailedToStart, null);
+                    return () => HandleFatalError(LogEntryId.FailoverServerRecorderFailedToStart.ToString());
                 }
 
                 // Retries until the service starts. The wait between tries uses the stop event, so
@@ -406,7 +406,7 @@ namespace VideoOS.Failover.Service
                         if (waitForRecorderToStartTask.IsCompleted)
                         {
                             // False means the recorder never answered within the attempt limit, or
-                            // the wait was cancelled, or the state turned NotRunning.
+                            // the wait was cancelled, or the state turned FatalError.
                             if (!waitForRecorderToStartTask.Result)
                             {
                                 Logger.LogWarning(
@@ -531,7 +531,7 @@ namespace VideoOS.Failover.Service
 
                 RecorderWatchers.RemoveAllFailoverFiles();
                 Logger.LogInfo(Resource.FailoverServerServiceHasReturnedFromFailoverState);
-                ServerLog.WriteSystemLogToLogServer(LogEntryId.FurtherRedundancyAvailable, null);
+                ServerLog.WriteSystemLogToLogServer(LogEntryId.FailoverServerServiceHasReturnedFromFailoverState, null);
             }
         }
 
@@ -575,7 +575,7 @@ namespace VideoOS.Failover.Service
             RecorderWatcher hotStandbyWatcher,
             string mediaDatabaseLocation)
         {
-            ChangeStatus(VideoOS.Common.Integration.ServiceController.WatchingState.HotStand);
+            ChangeStatus(VideoOS.Common.Integration.ServiceController.WatchingState.HotStandbyStarting);
 
             // Set status to not accepting messages.
             FailoverCommunicator.SetEnabled(false);
@@ -594,8 +594,8 @@ namespace VideoOS.Failover.Service
             catch (FileNotFoundException)
             {
                 Logger.LogInfo(Resource.UnableToUpdateTheRecorderGuid);
-                ServerLog.WriteSystemLogToLogServer(LogEntryId.FailedToUpdateRecorderConfigFile, null);
-                return () => HandleFatalError(LogEntryId.FailedToUpdateRecorderConfigFile.ToString());
+                ServerLog.WriteSystemLogToLogServer(LogEntryId.FailoverServerUnableToUpdateTheRecorderGuid, null);
+                return () => HandleFatalError(LogEntryId.FailoverServerUnableToUpdateTheRecorderGuid.ToString());
             }
 
             Logger.LogInfo(
@@ -603,13 +603,13 @@ namespace VideoOS.Failover.Service
                 hotStandbyWatcher.RecorderEndPointString);
             Hashtable logParams = new Hashtable();
             logParams.Add("arg0", hotStandbyWatcher.RecorderInformation.HostName);
-            ServerLog.WriteSystemLogToLogServer(LogEntryId.HotStandbyStarting, logParams);
+            ServerLog.WriteSystemLogToLogServer(LogEntryId.FailoverServerStartingHotStandby, logParams);
 
             if (HasLocalRecorderStartupFailures())
             {
                 FailoverServiceState.Instance.State.LocalRecorderStartupError = true;
-                ServerLog.WriteSystemLogToLogServer(LogEntryId.FailoverStopping, null);
-                return () => HandleFatalError(LogEntryId.FailoverStopping.ToString());
+                ServerLog.WriteSystemLogToLogServer(LogEntryId.FailoverServerRecorderFailedToStart, null);
+                return () => HandleFatalError(LogEntryId.FailoverServerRecorderFailedToStart.ToString());
             }
 
             while (!RecorderServiceController.Instance.TryStartService(hotStandbyWatcher))
@@ -692,7 +692,7 @@ namespace VideoOS.Failover.Service
         /// </summary>
         private StateAction HandleHotStandbyStopping(RecorderWatcher hotStandbyWatcher)
         {
-            ChangeStatus(VideoOS.Common.Integration.ServiceController.WatchingState.HotStandStop);
+            ChangeStatus(VideoOS.Common.Integration.ServiceController.WatchingState.HotStandbyStopping);
 
             Logger.LogDebug("Stopping hot standby server for {0}", hotStandbyWatcher.RecorderEndPointString);
             while (!RecorderServiceController.Instance.TryStopService())
@@ -705,7 +705,7 @@ namespace VideoOS.Failover.Service
             RecorderWatchers.RemoveAllFailoverFiles();
             Hashtable logParams = new Hashtable();
             logParams.Add("arg0", hotStandbyWatcher.RecorderInformation.HostName);
-            ServerLog.WriteSystemLogToLogServer(LogEntryId.HotStandbyStopping, logParams);
+            ServerLog.WriteSystemLogToLogServer(LogEntryId.FailoverServerStoppingHotStandby, logParams);
 
             // A zero timeout only tests the event, so this never blocks.
             if (_stopRunning.WaitOne(0))
@@ -721,7 +721,7 @@ namespace VideoOS.Failover.Service
             RecorderWatcher hotStandbyWatcher,
             string mediaDatabaseLocation)
         {
-            ChangeStatus(VideoOS.Common.Integration.ServiceController.WatchingState.HotStandWatch);
+            ChangeStatus(VideoOS.Common.Integration.ServiceController.WatchingState.HotStandbyWatching);
 
             // While the standby recorder is active, the media database connects out of process to
             // that recorder's Id instead of running in process.
@@ -773,7 +773,7 @@ namespace VideoOS.Failover.Service
             DateTime lastUpdateTime,
             RecorderWatcher hotStandbyWatcher)
         {
-            ChangeStatus(VideoOS.Common.Integration.ServiceController.WatchingState.HotStandActive, hotStandbyWatcher.RecorderInformation);
+            ChangeStatus(VideoOS.Common.Integration.ServiceController.WatchingState.HotStandbyActive, hotStandbyWatcher.RecorderInformation);
 
             // The out-of-process database connection is dropped when the standby recorder takes
             // over actively.
@@ -785,7 +785,7 @@ namespace VideoOS.Failover.Service
             ushort recorderPort = LoadRecorderFailoverPort();
             Hashtable logParams = new Hashtable();
             logParams.Add("arg0", hotStandbyWatcher.RecorderInformation.HostName);
-            ServerLog.WriteSystemLogToLogServer(LogEntryId.FurtherRedundancyNotPossible, logParams);
+            ServerLog.WriteSystemLogToLogServer(LogEntryId.FailoverServerTakingOverTheResponsibilityForRecorder, logParams);
 
             Task<FailoverMessage> failoverMessageTask = null;
 
@@ -849,11 +849,11 @@ namespace VideoOS.Failover.Service
 
         /// <summary>
         /// Returning null ends the state machine. The service process keeps running, but stays
-        /// NotRunning.
+        /// FatalError.
         /// </summary>
         private static StateAction HandleFatalError(string errorMessage)
         {
-            ChangeStatus(VideoOS.Common.Integration.ServiceController.WatchingState.NotRunning);
+            ChangeStatus(VideoOS.Common.Integration.ServiceController.WatchingState.FatalError);
             Logger.LogWarning(errorMessage);
             RecorderWatchers.RemoveAllFailoverFiles();
 
@@ -866,7 +866,7 @@ namespace VideoOS.Failover.Service
         /// </summary>
         private StateAction HandleLocalCommunicationErrors(Exception exception = null)
         {
-            ChangeStatus(VideoOS.Common.Integration.ServiceController.WatchingState.NotRunning);
+            ChangeStatus(VideoOS.Common.Integration.ServiceController.WatchingState.FatalError);
 
             // A secret initialization failure counts as an authorization error; any other cause is
             // recorded as an SSL error.
@@ -1288,11 +1288,11 @@ namespace VideoOS.Failover.Service
                 // Up to 201 tries, since attempts starts at 0 and the test is <=, with 3 seconds
                 // between tries: about 10 minutes. An exception skips the sleep and the count, so
                 // throwing sends retry at once and without limit until a reply, cancellation or
-                // NotRunning.
+                // FatalError.
                 do
                 {
                     if (token.IsCancellationRequested ||
-                        FailoverServiceState.Instance.State.WatchingState == VideoOS.Common.Integration.ServiceController.WatchingState.NotRunning)
+                        FailoverServiceState.Instance.State.WatchingState == VideoOS.Common.Integration.ServiceController.WatchingState.FatalError)
                     {
                         Logger.LogDebug("\tRecorder not started, no further checks will be made.");
                         return false;
@@ -1368,7 +1368,7 @@ namespace VideoOS.Failover.Service
 
                 // Entering Watching or HotStandWatch clears earlier local SSL and authorization
                 // errors. That also lets RunStateMachine stop forcing the error state.
-                if (status == VideoOS.Common.Integration.ServiceController.WatchingState.Watching || status == VideoOS.Common.Integration.ServiceController.WatchingState.HotStandWatch)
+                if (status == VideoOS.Common.Integration.ServiceController.WatchingState.Watching || status == VideoOS.Common.Integration.ServiceController.WatchingState.HotStandbyWatching)
                 {
                     ResetLocalRecorderErrorsAndPerformanceCounters();
                 }
@@ -1378,7 +1378,7 @@ namespace VideoOS.Failover.Service
                 // Failing recorder details are kept only for the Failover and HotStandActive
                 // states and cleared for every other state.
                 if (status == VideoOS.Common.Integration.ServiceController.WatchingState.Failover
-                    || status == VideoOS.Common.Integration.ServiceController.WatchingState.HotStandActive)
+                    || status == VideoOS.Common.Integration.ServiceController.WatchingState.HotStandbyActive)
                 {
                     if (failingServer != null)
                     {

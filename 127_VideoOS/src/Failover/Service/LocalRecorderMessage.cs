@@ -37,7 +37,7 @@ namespace VideoOS.Failover.Service
             {
                 if (!secureConnectionFailureLogged)
                 {
-                    ServerLog.WriteSystemLogToLogServer(LogEntryId.FailoverRecorderAuthenticationThrewAuthenticationException);
+                    ServerLog.WriteSystemLogToLogServer(LogEntryId.FailoverServerUnableToConnectEncryptedToLocalRecorder);
                     secureConnectionFailureLogged = true;
                 }
             }
@@ -49,7 +49,7 @@ namespace VideoOS.Failover.Service
             {
                 if (!authorizationFailureLogged)
                 {
-                    ServerLog.WriteSystemLogToLogServer(LogEntryId.FailoverRecorderSendMessageThrewUnAuthorizedException);
+                    ServerLog.WriteSystemLogToLogServer(LogEntryId.FailoverServerAuthorizationFailedWithLocalRecorder);
                     authorizationFailureLogged = true;
                     authorizationSuccessLogged = false;
                 }

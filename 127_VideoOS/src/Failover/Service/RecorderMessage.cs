@@ -43,7 +43,7 @@ namespace VideoOS.Failover.Service
 			{
 				if (!secureConnectionFailureLogged)
 				{
-					ServerLog.WriteSystemLogToLogServer(LogEntryId.FailoverLocalServerCommunicationError, null);
+					ServerLog.WriteSystemLogToLogServer(LogEntryId.FailoverServerUnableToConnectEncryptedToLocalRecorder, null);
 					secureConnectionFailureLogged = true;
 				}
 			}
@@ -55,7 +55,7 @@ namespace VideoOS.Failover.Service
 			{
                 if (!authorizationFailureLogged)
                 {
-                    ServerLog.WriteSystemLogToLogServer(LogEntryId.FailoverLocalServerUnAuthorizedMessage, null);
+                    ServerLog.WriteSystemLogToLogServer(LogEntryId.FailoverServerAuthorizationFailedWithLocalRecorder, null);
                     authorizationFailureLogged = true;
                     // Clearing the success flag lets the next success be logged again, so the logs
                     // alternate between failure and success instead of repeating either one.

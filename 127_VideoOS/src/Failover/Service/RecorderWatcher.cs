@@ -550,7 +550,7 @@ namespace VideoOS.Failover.Service
                         // arg0: Recorder connection
                         Hashtable arguments = new Hashtable();
                         arguments.Add("arg0", RecorderInformation.HostName);
-                        ServerLog.WriteSystemLogToLogServer(VideoOS.Common.Integration.LogEntryId.FailoverServerSslConnectionError, arguments);
+                        ServerLog.WriteSystemLogToLogServer(VideoOS.Common.Integration.LogEntryId.FailoverServerUnableToConnectEncryptedToRecorder, arguments);
                     }
                 }
                 catch (UnauthorizedAccessException)
@@ -565,7 +565,7 @@ namespace VideoOS.Failover.Service
                         // arg0 : Recorder connection
                         Hashtable arguments = new Hashtable();
                         arguments.Add("arg0", RecorderInformation.HostName);
-                        ServerLog.WriteSystemLogToLogServer(VideoOS.Common.Integration.LogEntryId.FailoverServerUnauthorizedConnectionError, arguments);
+                        ServerLog.WriteSystemLogToLogServer(VideoOS.Common.Integration.LogEntryId.FailoverServerAuthorizationFailedWithRecorder, arguments);
                     }
                 }
                 catch (IOException)

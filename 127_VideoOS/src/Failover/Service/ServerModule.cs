@@ -217,7 +217,7 @@ namespace VideoOS.Failover.Service
 							{
 								Hashtable hash = new Hashtable();
 								hash.Add("arg0", _currentFailoverServer.Name);
-								ServerLog.WriteSystemLogToLogServer(LogEntryId.FailoverServerRemovedFromSystemConfiguration, hash);
+								ServerLog.WriteSystemLogToLogServer(LogEntryId.FailoverServerRemoveFailoverServer, hash);
 								StatusMessage.Instance.Log(Properties.Resource.RemoveFailoverServer, _currentFailoverServer.Name);
 								lock (_serverLockObject)
 								{
