@@ -40,7 +40,7 @@ namespace VideoOS.Administration.AddIn
 
             // Only the first list goes into the XML; the group list is computed but not written
             // out.
-            RuleXmlHelper.SourceSplitToCommaLists(DescriptionLink[Archives].Selection, out DevicesTmp, out DeviceGroupTmp);
+            RuleXmlHelper.SourceSplitToCommaLists(DescriptionLink[Archives].Selection, ref DevicesTmp, ref DeviceGroupTmp);
             return RuleXmlHelper.MakeActionXml(
                     FunctionName,
                     new[] { "ArchiveIds" },

@@ -131,7 +131,7 @@ namespace VideoOS.Administration.AddIn
             // are written as empty strings.
             if (this.pickerSupport == true)
             {
-                RuleXmlHelper.SourceSplitToCommaLists(DescriptionLink[items].Selection, out EventSourcesIdTemp, out EventSourcesGroupIdTemp);
+                RuleXmlHelper.SourceSplitToCommaLists(DescriptionLink[items].Selection, ref EventSourcesIdTemp, ref EventSourcesGroupIdTemp);
             }
 
             return RuleXmlHelper.MakeActionXml(

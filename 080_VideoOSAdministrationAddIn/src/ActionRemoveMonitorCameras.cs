@@ -62,7 +62,7 @@ namespace VideoOS.Administration.AddIn
 
             // Devices, device groups and site devices go into separate comma lists, since the XML
             // holds three parameters for them.
-            RuleXmlHelper.SourceSplitToCommaLists(DescriptionLink[DEVICES].Selection, out DevicesTmp, out DeviceGroupTmp, out SiteTmp);
+            RuleXmlHelper.SourceSplitToCommaLists(DescriptionLink[DEVICES].Selection, ref DevicesTmp, ref DeviceGroupTmp, ref SiteTmp);
             // The name and value arrays are matched by position and must stay the same length and
             // order.
             return RuleXmlHelper.MakeActionXml(

@@ -83,7 +83,7 @@ namespace VideoOS.Administration.AddIn
             string DevicesTmp, DeviceGroupTmp;
             DevicesTmp = DeviceGroupTmp = "";
 
-            RuleXmlHelper.SourceSplitToCommaLists(DescriptionLink[Devices].Selection, out DevicesTmp, out DeviceGroupTmp);
+            RuleXmlHelper.SourceSplitToCommaLists(DescriptionLink[Devices].Selection, ref DevicesTmp, ref DeviceGroupTmp);
             return RuleXmlHelper.MakeActionXml(
                     FunctionName,
                     new[] { "DeviceIds", "DeviceGroupIds", "TimeRange", "Delay" },

@@ -48,7 +48,7 @@ namespace VideoOS.Administration.AddIn
 
             // This overload gives only devices and device groups, because the picker is limited to
             // camera devices.
-            RuleXmlHelper.SourceSplitToCommaLists(DescriptionLink[Devices].Selection, out DevicesTmp, out DeviceGroupTmp);
+            RuleXmlHelper.SourceSplitToCommaLists(DescriptionLink[Devices].Selection, ref DevicesTmp, ref DeviceGroupTmp);
             // The bookmark picker keeps header, description and time before and after as one
             // settings blob; they are taken apart here because the engine expects each one as its
             // own parameter.

@@ -69,7 +69,7 @@ namespace VideoOS.Administration.AddIn
 
             // Splits the single devices selection into three comma lists (cameras, device groups,
             // site devices) because the engine XML stores them as separate parameters.
-            RuleXmlHelper.SourceSplitToCommaLists(DescriptionLink[Devices].Selection, out DevicesTmp, out DeviceGroupTmp, out SiteTmp);
+            RuleXmlHelper.SourceSplitToCommaLists(DescriptionLink[Devices].Selection, ref DevicesTmp, ref DeviceGroupTmp, ref SiteTmp);
             // The name and value arrays are paired by position, so adding or reordering a
             // parameter means changing both arrays together.
             return RuleXmlHelper.MakeActionXml(

@@ -102,7 +102,7 @@ namespace VideoOS.Administration.AddIn
 		{
 			string deviceIdList = "";
 			string deviceGroupIdList = "";
-			RuleXmlHelper.SourceSplitToCommaLists(DescriptionLink[Devices].Selection, out deviceIdList, out deviceGroupIdList);
+			RuleXmlHelper.SourceSplitToCommaLists(DescriptionLink[Devices].Selection, ref deviceIdList, ref deviceGroupIdList);
 
 			// State is fixed to On; no delay is written for starting a feed.
 			return RuleXmlHelper.MakeActionXml(

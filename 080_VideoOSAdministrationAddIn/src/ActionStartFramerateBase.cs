@@ -100,7 +100,7 @@ namespace VideoOS.Administration.AddIn
 		{
 			string deviceIdList = string.Empty;
 			string deviceGroupIdList = string.Empty;
-			RuleXmlHelper.SourceSplitToCommaLists(DescriptionLink[Devices].Selection, out deviceIdList, out deviceGroupIdList);
+			RuleXmlHelper.SourceSplitToCommaLists(DescriptionLink[Devices].Selection, ref deviceIdList, ref deviceGroupIdList);
 
 			// Five names matched by position with five values; Framerate and Delay are written as
 			// the raw picker strings.

@@ -115,7 +115,7 @@ namespace VideoOS.Administration.AddIn
 		{
 			string deviceIdList = "";
 			string deviceGroupIdList = "";
-			RuleXmlHelper.SourceSplitToCommaLists(DescriptionLink[Devices].Selection, out deviceIdList, out deviceGroupIdList);
+			RuleXmlHelper.SourceSplitToCommaLists(DescriptionLink[Devices].Selection, ref deviceIdList, ref deviceGroupIdList);
 
 			// State is fixed to On; the stop action writes Off under the same function name.
 			return RuleXmlHelper.MakeActionXml(

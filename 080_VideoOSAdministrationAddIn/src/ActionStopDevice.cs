@@ -50,7 +50,7 @@ namespace VideoOS.Administration.AddIn
 			string deviceGroupIdList = string.Empty;
 			// The link contains one or more devices or groups or events or alarms etc. that needs to be sent separately to the server
 			// i.e. gather all involved devices in one string and groups in another and send individually
-			RuleXmlHelper.SourceSplitToCommaLists(DescriptionLink[Devices].Selection, out deviceIdList, out deviceGroupIdList);
+			RuleXmlHelper.SourceSplitToCommaLists(DescriptionLink[Devices].Selection, ref deviceIdList, ref deviceGroupIdList);
 
 			// The helper will combine all into the xml needed.
 			return RuleXmlHelper.MakeActionXml(

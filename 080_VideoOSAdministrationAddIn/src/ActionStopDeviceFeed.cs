@@ -72,8 +72,8 @@ namespace VideoOS.Administration.AddIn
 						{
 							RuleXmlHelper.SourceSplitToCommaLists(
 								triggeringSourceSelection,
-								out deviceIdList,
-								out deviceGroupIdList);
+								ref deviceIdList,
+								ref deviceGroupIdList);
 						}
 						else //Use the triggering events sources
 						{
@@ -81,29 +81,29 @@ namespace VideoOS.Administration.AddIn
 							// explicitly.
 							RuleXmlHelper.SourceSplitToCommaLists(
 								iSelection.SelectedSources,
-								out deviceIdList,
-								out deviceGroupIdList);
+								ref deviceIdList,
+								ref deviceGroupIdList);
 						}
 					}
 					else //Split selection to defined sources
 					{
 						RuleXmlHelper.SourceSplitToCommaLists(
 							triggeringSourceSelection,
-							out deviceIdList,
-							out deviceGroupIdList);
+							ref deviceIdList,
+							ref deviceGroupIdList);
 					}
 					break;
 				case RuleType.TimeInterval:
 					RuleXmlHelper.SourceSplitToCommaLists(
 						triggeringSourceSelection,
-						out deviceIdList,
-						out deviceGroupIdList);
+						ref deviceIdList,
+						ref deviceGroupIdList);
 					break;
 				case RuleType.Always:
 					RuleXmlHelper.SourceSplitToCommaLists(
 						triggeringSourceSelection,
-						out deviceIdList,
-						out deviceGroupIdList);
+						ref deviceIdList,
+						ref deviceGroupIdList);
 					break;
 			}
 

@@ -61,18 +61,18 @@ namespace VideoOS.Administration.AddIn
 					{
 						//If same source-list as selected for start-action then use this
 						if (RuleXmlHelper.SourceXmlIsIdentical(iSelection.SelectedSources, iSelection.SelectedStopSources))
-							RuleXmlHelper.SourceSplitToCommaLists(triggeringSourceSelection, out deviceIdList, out deviceGroupIdList);
+							RuleXmlHelper.SourceSplitToCommaLists(triggeringSourceSelection, ref deviceIdList, ref deviceGroupIdList);
 						else //Use the triggering events sources
-							RuleXmlHelper.SourceSplitToCommaLists(iSelection.SelectedSources, out deviceIdList, out deviceGroupIdList);
+							RuleXmlHelper.SourceSplitToCommaLists(iSelection.SelectedSources, ref deviceIdList, ref deviceGroupIdList);
 					}
 					else //Split selection to defined sources
-						RuleXmlHelper.SourceSplitToCommaLists(triggeringSourceSelection, out deviceIdList, out deviceGroupIdList);
+						RuleXmlHelper.SourceSplitToCommaLists(triggeringSourceSelection, ref deviceIdList, ref deviceGroupIdList);
 					break;
 				case RuleType.TimeInterval:
-					RuleXmlHelper.SourceSplitToCommaLists(triggeringSourceSelection, out deviceIdList, out deviceGroupIdList);
+					RuleXmlHelper.SourceSplitToCommaLists(triggeringSourceSelection, ref deviceIdList, ref deviceGroupIdList);
 					break;
 				case RuleType.Always:
-					RuleXmlHelper.SourceSplitToCommaLists(triggeringSourceSelection, out deviceIdList, out deviceGroupIdList);
+					RuleXmlHelper.SourceSplitToCommaLists(triggeringSourceSelection, ref deviceIdList, ref deviceGroupIdList);
 					break;
 			}
 

@@ -173,11 +173,11 @@ namespace VideoOS.Administration.AddIn
             // unchanged.
             if (progress.CurrentIdentity != null)
             {
-                if (progress.CurrentIdentity.Type == IdentityType.User)
+                if (progress.CurrentIdentity.Type == IdentityType.WindowsUser)
                 {
                     lblIdentity.Text = string.Format(System.Globalization.CultureInfo.InvariantCulture, Properties.AddInResources.AddMemberUser, progress.CurrentIdentity.DomainAccountName);
                 }
-                else if (progress.CurrentIdentity.Type == IdentityType.Group)
+                else if (progress.CurrentIdentity.Type == IdentityType.WindowsGroup)
                 {
                     lblIdentity.Text = string.Format(System.Globalization.CultureInfo.InvariantCulture, Properties.AddInResources.AddMemberGroup, progress.CurrentIdentity.DomainAccountName);
                 }

@@ -189,7 +189,7 @@ namespace VideoOS.Administration.AddIn
 
             var recorderStatus = _app.LiveStream.GetRecorderStatus(recorderId);
             // A missing status is treated the same as a recorder that is not online.
-            if (recorderStatus == null || recorderStatus.ConnectionStatus != RecorderConnectionStatus.OnLine)
+            if (recorderStatus == null || recorderStatus.ConnectionStatus != RecorderConnectionStatus.Online)
             {
                 errorMessage = Properties.Forms.MsgBoxRecordingServerUnavailable;
                 state = DiscoveredDevicesState.RecordingServerUnavailable;

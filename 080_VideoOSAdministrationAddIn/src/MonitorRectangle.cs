@@ -24,7 +24,7 @@ namespace VideoOS.Administration.AddIn
             _label = new UltraLabel();
             _label.Appearance.BackColor = System.Drawing.Color.Aqua;
             _label.Appearance.BackColor2 = System.Drawing.Color.Blue;
-            _label.Appearance.BackGradientStyle = Infragistics.Win.GradientStyle.ForwardDiagonal;
+            _label.Appearance.BackGradientStyle = Infragistics.Win.GradientStyle.DiagonalForward;
             _label.Appearance.TextHAlign = Infragistics.Win.HAlign.Center;
             _label.Appearance.TextVAlign = Infragistics.Win.VAlign.Middle;
             _label.BorderStyleInner = Infragistics.Win.UIElementBorderStyle.RaisedFlat;

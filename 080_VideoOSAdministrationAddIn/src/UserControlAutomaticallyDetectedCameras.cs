@@ -651,7 +651,7 @@ namespace VideoOS.Administration.AddIn
             DockManager.ShowDisabledButtons = false;
             appearance.BackColor = System.Drawing.SystemColors.InactiveCaptionText;
             appearance.BackColor2 = System.Drawing.SystemColors.InactiveCaption;
-            appearance.BackGradientStyle = Infragistics.Win.GradientStyle.ForwardDiagonal;
+            appearance.BackGradientStyle = Infragistics.Win.GradientStyle.DiagonalForward;
             DockManager.SplitterBarAppearance = appearance;
             AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
             AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;

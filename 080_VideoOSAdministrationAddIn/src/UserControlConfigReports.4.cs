@@ -189,13 +189,13 @@ namespace VideoOS.Administration.AddIn
             infoTable.AddRow(ConfigReportResources.SmartWallStatusText, videoWall.StatusText ? ConfigReportResources.Yes : ConfigReportResources.No);
 
             string titleBarText = string.Empty;
-            // Values other than No and Yes leave the title bar cell empty.
+            // Values other than None and Caption leave the title bar cell empty.
             switch (videoWall.TitleBar)
             {
-                case TitleBar.No:
+                case TitleBar.None:
                     titleBarText = ConfigReportResources.No;
                     break;
-                case TitleBar.Yes:
+                case TitleBar.Caption:
                     titleBarText = ConfigReportResources.Yes;
                     break;
             }

@@ -447,13 +447,13 @@ public partial class UserControlConfigReports : FrameworkUserControl
     {
         switch (gridSize)
         {
-            case Management.Common.GridSize.GridSizeType.Eight:
+            case Management.Common.GridSize.GridSizeType.Grid8X8:
                 return ConfigReportResources.MotionGridSize8x8;
-            case Management.Common.GridSize.GridSizeType.Sixteen:
+            case Management.Common.GridSize.GridSizeType.Grid16X16:
                 return ConfigReportResources.MotionGridSize16x16;
-            case Management.Common.GridSize.GridSizeType.ThirtyTwo:
+            case Management.Common.GridSize.GridSizeType.Grid32X32:
                 return ConfigReportResources.MotionGridSize32x32;
-            case Management.Common.GridSize.GridSizeType.SixtyFour:
+            case Management.Common.GridSize.GridSizeType.Grid64X64:
                 return ConfigReportResources.MotionGridSize64x64;
         }
         return ConfigReportResources.Dash;

@@ -123,20 +123,20 @@ namespace VideoOS.Administration.AddIn
                     return false;
                 }
 
-                // Any result other than IllegalCharacters or Invalid is treated as valid.
+                // Any result other than InvalidCharacter or InvalidAddress is treated as valid.
                 switch (IPHelper.ValidateIPorHost(txtAddress.Text))
                 {
-                    case IPHelper.IPValidator.IllegalCharacters:
+                    case IPHelper.IPValidator.InvalidCharacter:
                         Utils.ShowMessageAsWarning(OemResources.Instance.Manager.ApplicationName, AddInResources.MsgBoxMatrixInvalidCharacter, this);
                         txtAddress.Focus();
                         txtAddress.SelectAll();
                         return false;
-                    case IPHelper.IPValidator.Invalid:
+                    case IPHelper.IPValidator.InvalidAddress:
                         Utils.ShowMessageAsWarning(OemResources.Instance.Manager.ApplicationName, AddInResources.MsgBoxMatrixInvalidAddress, this);
                         txtAddress.Focus();
                         txtAddress.SelectAll();
                         return false;
-                    case IPHelper.IPValidator.Valid:
+                    case IPHelper.IPValidator.ipOK:
                     default:
                         // Accepts 0 to 65535, so "65536", "-1" or empty text fail.
                         ushort port;

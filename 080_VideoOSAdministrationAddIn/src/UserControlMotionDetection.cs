@@ -521,8 +521,8 @@ namespace VideoOS.Administration.AddIn
                 // is the step minus one. SetIndeterminateSettings may later insert an empty entry
                 // at the top, which shifts this mapping.
                 OptimizedDetectionCBox.SelectedIndex = motionDetectionPreviewSettings.PixelStep - 1;
-                HARadioButtonOff.Checked = motionDetectionPreviewSettings.HardwareAcceleration == HardwareAccelerationMode.HardwareAccelerationModeType.HardwareAccelerationModeOff;
-                HARadioButtonAutomatic.Checked = motionDetectionPreviewSettings.HardwareAcceleration == HardwareAccelerationMode.HardwareAccelerationModeType.HardwareAccelerationModeAuto;
+                HARadioButtonOff.Checked = motionDetectionPreviewSettings.HardwareAcceleration == HardwareAccelerationMode.HardwareAccelerationModeType.Off;
+                HARadioButtonAutomatic.Checked = motionDetectionPreviewSettings.HardwareAcceleration == HardwareAccelerationMode.HardwareAccelerationModeType.Automatic;
 
                 if (groupMotionOnly)
                 {
@@ -1562,8 +1562,8 @@ namespace VideoOS.Administration.AddIn
             // The unchecked state of Automatic maps to Off, so this one handler covers both
             // choices.
             motionDetectionPreviewSettings.HardwareAcceleration = (HARadioButtonAutomatic.Checked
-                ? HardwareAccelerationMode.HardwareAccelerationModeType.HardwareAccelerationModeAuto
-                : HardwareAccelerationMode.HardwareAccelerationModeType.HardwareAccelerationModeOff);
+                ? HardwareAccelerationMode.HardwareAccelerationModeType.Automatic
+                : HardwareAccelerationMode.HardwareAccelerationModeType.Off);
 
             hardwareAccelerationChanged = true;
             SetDirty();

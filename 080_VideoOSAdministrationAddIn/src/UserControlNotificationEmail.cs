@@ -441,7 +441,7 @@ namespace VideoOS.Administration.AddIn
 			_loading = true;
 
 			// load settings (from server)
-			_settings.LoadXml(settings, SettingsLoadMethod.ReplaceOldSettings);
+			_settings.LoadXml(settings, SettingsLoadMethod.ClearExisting);
 
 			// Controls may still be disabled from ClearData.
 			txtRecipients.Enabled = lblRecipients.Enabled = true;
@@ -789,7 +789,7 @@ namespace VideoOS.Administration.AddIn
 		internal static void GetNotificationSettings(string settingsXml, KeyValueSectionsTable table)
 		{
 			Settings settings = new Settings();
-			settings.LoadXml(settingsXml, SettingsLoadMethod.ReplaceOldSettings);
+			settings.LoadXml(settingsXml, SettingsLoadMethod.ClearExisting);
 
 			table.AddSection(ConfigReportResources.NotificationProfileEmail);
 			// A missing value reports as an empty recipient list.

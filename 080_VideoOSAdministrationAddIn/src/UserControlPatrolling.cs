@@ -1494,7 +1494,7 @@ namespace VideoOS.Administration.AddIn
                     chkCustomTransitions.Checked = false;
 
                     Guid id = Guid.NewGuid();
-                    VideoOS.Management.Common.PatrollingSchema patrollingSchema = new VideoOS.Management.Common.PatrollingSchema(id);
+                    PatrollingSchema patrollingSchema = new PatrollingSchema(id);
                     patrollingSchema.InitialTransition.ExpectedTransitionTime = TimeSpan.FromSeconds(DEFAULT_TRANSITIONTIME_SEC);
                     patrollingSchema.InitialTransition.PanSpeed = DEFAULT_TRANSITIONSPEED_SEC;
                     patrollingSchema.InitialTransition.TiltSpeed = DEFAULT_TRANSITIONSPEED_SEC;

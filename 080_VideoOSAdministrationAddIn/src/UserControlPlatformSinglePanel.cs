@@ -271,7 +271,7 @@ namespace VideoOS.Administration.AddIn
 			this.DockManager.ShowDisabledButtons = false;
 			appearance2.BackColor = System.Drawing.SystemColors.InactiveCaptionText;
 			appearance2.BackColor2 = System.Drawing.SystemColors.InactiveCaption;
-			appearance2.BackGradientStyle = Infragistics.Win.GradientStyle.Diagonal;
+			appearance2.BackGradientStyle = Infragistics.Win.GradientStyle.DiagonalForward;
 			resources.ApplyResources(appearance2.FontData, "appearance2.FontData");
             resources.ApplyResources(appearance2, "appearance2");
             appearance2.ForceApplyResources = "FontData|";

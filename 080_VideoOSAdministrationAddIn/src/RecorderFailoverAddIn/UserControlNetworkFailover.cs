@@ -201,19 +201,19 @@ namespace VideoOS.Administration.AddIn.RecorderFailoverAddIn
                 {
                     switch (IPHelper.ValidateIPorHost(txtPublicAddress.Text))
                     {
-                        // empty
-                        case IPHelper.IPValidator.IP_HOST_EMPTY:
+                        // invalid characters
+                        case IPHelper.IPValidator.InvalidCharacter:
                             Utils.ShowMessageAsError(OemResources.Instance.Manager.ApplicationName, Forms.MsgBoxPublicAddressInvalidCharacter, this);
                             txtPublicAddress.Focus();
                             txtPublicAddress.SelectAll();
                             return false;
                         // invalid IPv4/IPv6
-                        case IPHelper.IPValidator.IP_HOST_INVALID_ADDRESS:
+                        case IPHelper.IPValidator.InvalidAddress:
                             Utils.ShowMessageAsError(OemResources.Instance.Manager.ApplicationName, Forms.MsgBoxPublicAddressInvalidAddress, this);
                             txtPublicAddress.Focus();
                             txtPublicAddress.SelectAll();
                             return false;
-                        case IPHelper.IPValidator.IP_HOST_OK:
+                        case IPHelper.IPValidator.ipOK:
                         default:
                             // The port must parse as an unsigned 16-bit number, so text outside 0
                             // to 65535, a sign or spaces is rejected here.
