@@ -6,6 +6,7 @@ using System.Diagnostics.CodeAnalysis;
 using System.Globalization;
 using System.Runtime.Serialization;
 using System.ServiceModel;
+using VideoOS.Central.Util;
 using VideoOS.Event.Server.Event;
 using VideoOS.EventServer.Common.Cache;
 using VideoOS.EventServer.Common.Domain.Items;
@@ -253,7 +254,7 @@ namespace VideoOS.EventServer.WebService.EventNotification
                     {
                         // Entries that are not EventStatusInfo make this cast throw an
                         // InvalidCastException.
-                        Tuple<BaseItem, string, Guid> itemAndKindAndGuid = _eventConverter.ConvertEventStatusToBaseItem(statusInfo, _eventIdList.WebServiceEventIds);
+                        Tuple<BaseItem, string, Guid> itemAndKindAndGuid = _eventConverter.ConvertEventStatusToBaseItem(statusInfo, new ReadOnlyDictToIDictTryGetValueProxy<Guid, string>(_eventIdList.WebServiceEventIds));
                         BaseItem beIs = itemAndKindAndGuid.Item1;
                         string kind = itemAndKindAndGuid.Item2;
                         Guid itemKnowGuid = itemAndKindAndGuid.Item3;

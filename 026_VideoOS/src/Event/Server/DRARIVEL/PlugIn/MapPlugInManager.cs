@@ -880,7 +880,7 @@ namespace VideoOS.Event.Server.DRARIVEL.PlugIn
         {
             // GetResourceSet with tryParents false returns null for cultures that have no
             // resources of their own. An invalid culture name throws from CultureInfo instead.
-            if (string.IsNullOrEmpty(language) || Resources.Strings.EventServerResources.ResourceManager.GetResourceSet(new CultureInfo(language), true, false) == null)
+            if (string.IsNullOrEmpty(language) || VideoOS.Event.Server.Resources.Strings.EventServerResources.ResourceManager.GetResourceSet(new CultureInfo(language), true, false) == null)
             {
                 language = FallbackCultureString;
             }
