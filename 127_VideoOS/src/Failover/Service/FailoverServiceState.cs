@@ -92,11 +92,11 @@ namespace VideoOS.Failover.Service
         {
             FailoverStatusDto status = Instance.State.ToDto();
             uint errors = 0;
-            foreach (RecorderWatchItemDto recorderWatchItem in status.RecorderWatchItems.Where(rw => rw.Errors != RecorderWatchItemErrors.None))
+            foreach (RecorderWatchItemDto recorderWatchItem in status.RecorderWatchItems.Where(rw => rw.Errors != CommunicationErrors.None))
             {
                 errors |= (uint)recorderWatchItem.Errors;
             }
-            if (status.LocalRecorderCommunicationErrors != CommunicationErrors.NoError)
+            if (status.LocalRecorderCommunicationErrors != CommunicationErrors.None)
             {
                 errors |= (uint)status.LocalRecorderCommunicationErrors << 16;
             }

@@ -37,7 +37,7 @@ namespace VideoOS.Failover.Service
             {
                 if (!secureConnectionFailureLogged)
                 {
-                    ServerLog.WriteSystemLogToLogServer(LogEntryId.FailoverServerUnableToConnectEncryptedToLocalRecorder);
+                    ServerLog.WriteSystemLogToLogServer(LogEntryId.FailoverServerUnableToConnectEncryptedToLocalRecorder, null);
                     secureConnectionFailureLogged = true;
                 }
             }
@@ -49,7 +49,7 @@ namespace VideoOS.Failover.Service
             {
                 if (!authorizationFailureLogged)
                 {
-                    ServerLog.WriteSystemLogToLogServer(LogEntryId.FailoverServerAuthorizationFailedWithLocalRecorder);
+                    ServerLog.WriteSystemLogToLogServer(LogEntryId.FailoverServerAuthorizationFailedWithLocalRecorder, null);
                     authorizationFailureLogged = true;
                     authorizationSuccessLogged = false;
                 }

@@ -4,6 +4,7 @@ using System;
 using VideoOS.Common.Integration.WebApi;
 using VideoOS.Failover.Service;
 using VideoOS.Utilities.Telemetry;
+using VideoOS.Common.Telemetry;
 
 namespace VideoOS.Failover.WebApi
 {

@@ -136,7 +136,7 @@ namespace VideoOS.Failover.Service.Logging
                 string logGroupName = LogGroupNameByLogType(logEntryDefinition.LogEntryType);
 
                 _logClient.LogWrite(null, null, FailoverConfig.Instance.Failover.Guid.ToString(), FailoverConfig.Instance.Failover.DisplayName, null, null, DateTime.UtcNow,
-                    Cultures.Version, _ApplicationName, _ComponentName, null, logGroupName, null, Status.NotSet, severity, logEntryId.ToString(), null,
+                    Cultures.Version, _ApplicationName, _ComponentName, null, logGroupName, null, Status.StatusQuo, severity, logEntryId.ToString(), null,
                     _DefaultCultureName, variables, userFields);
             }
             catch (Exception e)
@@ -147,20 +147,20 @@ namespace VideoOS.Failover.Service.Logging
         }
 
         /// <summary>
-        /// LogLevel values not listed map to Severity.Unknown rather than failing.
+        /// LogLevel values not listed map to Severity.Debug rather than failing.
         /// </summary>
         private static Severity GetSeverityByLogLevel(LogLevel logLevel)
         {
             switch (logLevel)
             {
                 case LogLevel.Warning:
-                    return Severity.Important;
+                    return Severity.Warning;
                 case LogLevel.Error:
-                    return Severity.Fatal;
+                    return Severity.Error;
                 case LogLevel.Info:
-                    return Severity.Information;
+                    return Severity.Info;
                 default:
-                    return Severity.Unknown;
+                    return Severity.Debug;
             }
         }
 
