@@ -32,8 +32,8 @@ namespace VideoOS.Administration.AddIn
 
 			// The registered device types are looked up by each device's DeviceType, so both types
 			// must be registered for the comparison to work.
-			RegisteredDeviceType typeX = App.App.ServerConfigurationManager.ConfigurationManager.RegisteredDeviceTypes[x.DeviceType];
-			RegisteredDeviceType typeY = App.App.ServerConfigurationManager.ConfigurationManager.RegisteredDeviceTypes[y.DeviceType];
+			RegisteredDeviceType typeX = App.ServerConfigurationManager.ConfigurationManager.RegisteredDeviceTypes[x.DeviceType];
+			RegisteredDeviceType typeY = App.ServerConfigurationManager.ConfigurationManager.RegisteredDeviceTypes[y.DeviceType];
 			// Devices are grouped by the SortOrder of their registered type first; a lower
 			// SortOrder sorts earlier.
 			if (typeX.SortOrder != typeY.SortOrder)

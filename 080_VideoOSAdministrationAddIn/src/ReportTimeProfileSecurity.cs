@@ -14,7 +14,7 @@ namespace VideoOS.Administration.AddIn
     {
         public static string GetTimeProfileName(Guid timeProfileId)
         {
-            TimeProfile theTimeProfile = App.App.VmoClient.Repositories.GetObjectById<TimeProfile>(timeProfileId, false);
+            TimeProfile theTimeProfile = App.VmoClient.Repositories.GetObjectById<TimeProfile>(timeProfileId, false);
             // An ID that no longer resolves to a time profile is shown as Always instead of
             // failing.
             if (theTimeProfile == null)

@@ -7,6 +7,7 @@ using System.Globalization;
 using System.Linq;
 using System.Windows.Forms;
 using Infragistics.Win.UltraWinGrid;
+using VideoOS.Administration.WpfControls;
 using VideoOS.Administration.AddIn.Properties;
 using VideoOS.Administration.Client;
 using VideoOS.Administration.Controls;

@@ -442,7 +442,7 @@ namespace VideoOS.Administration.AddIn
             // Each counter's display name is placed on its own line in the counters cell.
             foreach (int eventType in dashboard.EventTypes)
             {
-                performanceCounters.AppendLine(eventType.GetDisplayName());
+                performanceCounters.AppendLine(SystemsDashboardExtensions.GetDisplayName(eventType));
             }
 
             // Any also tests for a null id, so a tile with no single source falls back to the
@@ -458,7 +458,7 @@ namespace VideoOS.Administration.AddIn
             StringBuilder performanceCounters = new StringBuilder();
             foreach (int eventType in dashboard.EventTypes)
             {
-                performanceCounters.AppendLine(eventType.GetDisplayName());
+                performanceCounters.AppendLine(SystemsDashboardExtensions.GetDisplayName(eventType));
             }
 
             // A null StateSourceType makes the switch see null and take the default branch, so the

@@ -12,6 +12,7 @@ using Infragistics.Win.UltraWinGrid;
 using Infragistics.Win.UltraWinToolbars;
 using Infragistics.Win.UltraWinTree;
 
+using VideoOS.Administration.WpfControls;
 using VideoOS.Administration.AddIn.Properties;
 using VideoOS.Administration.AddIn.RecorderAddIn;
 using VideoOS.Administration.AddIn.RecorderAddIn.MoveHardware;

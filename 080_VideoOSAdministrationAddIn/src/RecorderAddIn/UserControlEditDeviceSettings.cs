@@ -5,6 +5,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 using Microsoft.Extensions.Logging;
+using VideoOS.Administration.WpfControls;
 using VideoOS.Administration.AddIn.RecorderAddIn.ChangeHardwarePassword;
 using VideoOS.Administration.AddIn.RecorderAddIn.EditHardware;
 using VideoOS.Administration.Client;
