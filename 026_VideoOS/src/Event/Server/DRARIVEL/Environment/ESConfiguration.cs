@@ -224,7 +224,12 @@ namespace VideoOS.Event.Server.DRARIVEL.Environment
                 {
                     if (_packetHandlerProvider.GetPacketHandler(ConfigHost.ServerType.CorporateEventServer).GetStatusSession(serverId.Id) is StatusSessionServer hubServerEntry && hubServerEntry.Connected)
                     {
-                        customSettingInternal = hubServerEntry.GetCustomSettingDataGlobal(customId);
+                        // The session's command service (135) gives the data as XML; this class keeps it as text.
+                        var customSetting = hubServerEntry.GetCustomSettingDataGlobal(customId);
+                        if (customSetting?.CustomSettingData != null)
+                        {
+                            customSettingInternal = new CustomSettingInternal { CustomSettingData = new CustomSettingInternalData { DataVersion = customSetting.CustomSettingData.DataVersion, CustomSettingDataXml = customSetting.CustomSettingData.CustomSettingDataXml?.OuterXml } };
+                        }
                     }
                 }
             }
@@ -245,7 +250,9 @@ namespace VideoOS.Event.Server.DRARIVEL.Environment
                 if (_packetHandlerProvider.GetPacketHandler(ConfigHost.ServerType.CorporateEventServer)
                     .GetStatusSession(_serverId.Value.Id) is StatusSessionServer hubServerEntry && hubServerEntry.Connected)
                 {
-                    return hubServerEntry.SetCustomSettingDataGlobal(id, customSettingData);
+                    XmlDocument doc = new XmlDocument();
+                    doc.Load(Central.Util.SecureXmlReader.Create(customSettingData.CustomSettingDataXml));
+                    return hubServerEntry.SetCustomSettingDataGlobal(id, new VideoOS.Shared.ServerAPI.CustomSettingData { DataVersion = customSettingData.DataVersion, CustomSettingDataXml = doc.DocumentElement });
                 }
             }
 
