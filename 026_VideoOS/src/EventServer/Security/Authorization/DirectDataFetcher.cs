@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using VideoOS.Common.UserAuthentication;
 using VideoOS.Event.Server.UserValidation.Data;
 using VideoOS.EventServer.Common.Domain;
 using VideoOS.Event.Server.Security.Authorization;
@@ -21,7 +22,7 @@ namespace VideoOS.EventServer.Security.Authorization
         private ISecurityService SecurityService { get; }
         private ITimeService TimeService { get; }
 
-        private UserId UserId { get; }
+        private IUser UserId { get; }
 
         /// <summary>
         /// Holds only in-flight requests; entries are removed once the starting caller finishes, so
@@ -29,7 +30,7 @@ namespace VideoOS.EventServer.Security.Authorization
         /// </summary>
         private Dictionary<string, RequestData> Requests { get; } = new Dictionary<string, RequestData>(100);
 
-        public DirectDataFetcher(UserId userId, ISecurityService securityService, ITimeService timeService)
+        public DirectDataFetcher(IUser userId, ISecurityService securityService, ITimeService timeService)
         {
             SecurityService = securityService;
             TimeService = timeService;
