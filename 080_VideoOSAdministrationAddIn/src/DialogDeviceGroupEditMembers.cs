@@ -192,12 +192,12 @@ namespace VideoOS.Administration.AddIn
 
             if (PtzDevicesOnly)
             {
-                df |= DeviceFilters.PTZ;
+                df |= DeviceFilters.Ptz;
             }
 
             if (EdgeStorageDevicesOnly)
             {
-                df |= DeviceFilters.SupportsEdgeStorage;
+                df |= DeviceFilters.EdgeStorage;
             }
 
             // SingleGroup turns multi-select off in the devices tree.
@@ -207,7 +207,7 @@ namespace VideoOS.Administration.AddIn
             treeDevices.Load(ConfigurationManager, DeviceTypes.ToArray(), df, false, false, showGroups, false, multiSelect);
 
             recorderTreeAndFilter.Tree.ImageList = ImageList;
-            recorderTreeAndFilter.Tree.Load(ConfigurationManager, RecorderTree.LoadHierarchy.CamerasUnderneath, DeviceTypes.ToArray() , df, HardwareFilters.ONLINE, false, false, RecorderTree.CheckedNodeBehavior.None);
+            recorderTreeAndFilter.Tree.Load(ConfigurationManager, RecorderTree.LoadHierarchy.CamerasUnderneath, DeviceTypes.ToArray() , df, HardwareFilters.ONLINE, false, false, RecorderTree.CheckedNodeBehavior.Default);
 
             if (ShowSiteTree)
             {

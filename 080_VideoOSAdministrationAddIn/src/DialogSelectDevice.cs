@@ -73,7 +73,7 @@ namespace VideoOS.Administration.AddIn
 			// Zero means no filter. Each enabled option adds its own flag to the set.
 			VideoOS.Administration.Controls.DeviceFilters filters = 0;
 			if (PtzDevicesOnly)
-				filters |= VideoOS.Administration.Controls.DeviceFilters.PtzDevices;
+				filters |= VideoOS.Administration.Controls.DeviceFilters.Ptz;
 			if (EdgeStorageDevicesOnly)
 				filters |= VideoOS.Administration.Controls.DeviceFilters.EdgeStorage;
 			this.treeDevices.ImageList = imageList;

@@ -54,7 +54,7 @@ namespace VideoOS.Administration.AddIn
 
 
             TreeDeviceGroups.ImageList = imageList;
-            TreeDeviceGroups.Load(_configurationManager, _deviceType, DeviceFilters.Default, false, true, false, true, true);
+            TreeDeviceGroups.Load(_configurationManager, _deviceType, DeviceFilters.None, false, true, false, true, true);
         }
 
         private void cmdOK_Click(object sender, EventArgs e)

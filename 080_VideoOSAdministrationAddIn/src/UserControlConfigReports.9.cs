@@ -259,12 +259,12 @@ public partial class UserControlConfigReports : FrameworkUserControl
 
         switch (devicePresetConfiguration.PresetType)
         {
-            case PresetType.PresetChoice:
+            case PresetType.Both:
                 if (device.Presets.Count > 0)
                 {
                     // Only the first preset is read, because the loop returns on its first pass;
                     // that preset's IsDevicePreset decides the answer for the whole device when
-                    // the preset type is PresetChoice.
+                    // the preset type is Both.
                     foreach (PtzPreset devicePreset in device.Presets)
                     {
                         return devicePreset.IsDevicePreset;
@@ -273,9 +273,9 @@ public partial class UserControlConfigReports : FrameworkUserControl
                 else
                     return false;
                 break;
-            case PresetType.PresetOnDevice:
+            case PresetType.Internal:
                 return true;
-            case PresetType.PresetOnServer:
+            case PresetType.Absolute:
                 return false;
         }
         return false;

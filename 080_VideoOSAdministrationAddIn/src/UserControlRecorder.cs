@@ -491,7 +491,7 @@ namespace VideoOS.Administration.AddIn
 					HardwareFilters.None,
 					true,
 					true,
-					RecorderTree.CheckedNodeBehavior.Simple);
+					RecorderTree.CheckedNodeBehavior.Default);
 
 				// Expanding the selected recorder makes its hardware visible. The Goto below runs
 				// afterwards, so a non-empty saved recorder ID overrides this selection.
