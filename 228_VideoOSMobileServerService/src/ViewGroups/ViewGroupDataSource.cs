@@ -31,6 +31,8 @@ namespace VideoOS.Mobile.Server.Service.ViewGroups
         public ViewGroupsDatas AllViewsAndCameras { get; } = new ViewGroupsDatas();
         public List<Item> AllCarousels { get; } = new List<Item>();
 
+        public const string CarouselInterval = "CarouselInterval";
+
         /// <summary>
         /// Reads the views; items of the excepted types are left out, and with the smart map the cameras
         /// carry their GPS information and their related devices of the smart map's types.
@@ -86,11 +88,17 @@ namespace VideoOS.Mobile.Server.Service.ViewGroups
             foreach (var carousel in PublicViews.ViewTree.Descendants(ViewItemType.Carousel)
                          .Concat(PrivateViews.ViewTree.Descendants(ViewItemType.Carousel)))
             {
-                var cameras = carousel.GetMembersList().Select(camera => GetItem(camera.CameraId, ViewItemType.Camera))
-                    .Where(camera => camera != null).ToList();
+                var members = carousel.GetMembersList().OfType<ViewGroupTree>()
+                    .Select(member => new { member.CameraTimeout, Camera = GetItem(member.CameraId, ViewItemType.Camera) })
+                    .Where(member => member.Camera != null).ToList();
+                var cameras = members.Select(member => member.Camera).ToList();
                 var item = new Item(new FQID(cameras.FirstOrDefault()?.FQID.ServerId, Guid.Empty, carousel.ItemId,
                     FolderType.No, CarouselsManager.CarouselKind), carousel.ItemName);
                 item.SetChildren(cameras);
+                // The carousel's interval and each camera's show time (seconds), for the carousel's video source.
+                item.Properties[CarouselInterval] = (carousel as ViewGroupTree)?.CameraTimeout.ToString();
+                for (var index = 0; index < members.Count; index++)
+                    item.Properties[CarouselInterval + index] = members[index].CameraTimeout.ToString();
                 AllCarousels.Add(item);
             }
         }
