@@ -16,6 +16,11 @@ namespace VideoOS.Mobile.Server.Service.Permissions
         public static readonly Guid AccessControlPluginDefinitionId = new Guid("BB529DE8-608E-4EBB-B796-889504E54670");
 
         /// <summary>
+        /// The alarm plug-in's id, its security namespace (as 164's alarm plug-in definition and 135's alarm permissions name it).
+        /// </summary>
+        public static readonly Guid AlarmPluginDefinitionId = new Guid("46bb0392-fd06-465b-8776-b90ac16639b3");
+
+        /// <summary>
         /// True when the user may perform the action; a denial or a failed check is false.
         /// The device keeps only the user's SID, so no group memberships are handed on.
         /// </summary>
