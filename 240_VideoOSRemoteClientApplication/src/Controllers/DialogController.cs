@@ -60,7 +60,7 @@ namespace VideoOS.RemoteClient.Application.Controllers
         public bool? ShowMessageAsWarning(string caption, string message, IWindowContext context)
         {
             var messageBoxResult = WpfMessageBox.Show(GetWindowFromWindowContext(context),
-                message, caption, WpfMessageBoxButton.OK, WpfMessageBoxImage.Exclamation);
+                message, caption, WpfMessageBoxButton.OK, WpfMessageBoxImage.Warning);
             return TranslateResult(messageBoxResult);
         }
 
@@ -102,7 +102,7 @@ namespace VideoOS.RemoteClient.Application.Controllers
         public bool? ShowMessageAsOkCancel(string caption, string message, IWindowContext context)
         {
             var messageBoxResult = WpfMessageBox.Show(GetWindowFromWindowContext(context),
-                message, caption, WpfMessageBoxButton.OKCancel, WpfMessageBoxImage.Exclamation);
+                message, caption, WpfMessageBoxButton.OKCancel, WpfMessageBoxImage.Warning);
             return TranslateResult(messageBoxResult);
         }
 
@@ -146,7 +146,7 @@ namespace VideoOS.RemoteClient.Application.Controllers
         /// <returns>Either true (Ok), null (Abort) or false (Cancel).</returns>
         public bool? ShowMessageAsWarning(string caption, string message, System.Collections.Generic.IEnumerable<string> items, IWindowContext context)
         {
-            var viewModel = new MessageBoxWithListViewModel(caption, message, items, WpfMessageBoxButton.OK, WpfMessageBoxImage.Exclamation);
+            var viewModel = new MessageBoxWithListViewModel(caption, message, items, WpfMessageBoxButton.OK, WpfMessageBoxImage.Warning);
             return ShowDialog(viewModel, null, context);
         }
 
@@ -187,7 +187,7 @@ namespace VideoOS.RemoteClient.Application.Controllers
         /// <returns>Either true (OK) or false (Cancel).</returns>
         public bool? ShowMessageAsOkCancel(string caption, string message, System.Collections.Generic.IEnumerable<string> items, IWindowContext context)
         {
-            var viewModel = new MessageBoxWithListViewModel(caption, message, items, WpfMessageBoxButton.OKCancel, WpfMessageBoxImage.Exclamation);
+            var viewModel = new MessageBoxWithListViewModel(caption, message, items, WpfMessageBoxButton.OKCancel, WpfMessageBoxImage.Warning);
             return ShowDialog(viewModel, null, context);
         }
 
@@ -211,7 +211,7 @@ namespace VideoOS.RemoteClient.Application.Controllers
         /// </summary>
         public bool? ShowMessageAsRemoveCancel(string caption, string message, System.Collections.Generic.IEnumerable<string> items, IWindowContext context)
         {
-            var viewModel = new MessageBoxWithListViewModel(caption, message, items, WpfMessageBoxButton.RemoveCancel, WpfMessageBoxImage.Exclamation);
+            var viewModel = new MessageBoxWithListViewModel(caption, message, items, WpfMessageBoxButton.RemoveCancel, WpfMessageBoxImage.Warning);
             return ShowDialog(viewModel, null, context);
         }
 

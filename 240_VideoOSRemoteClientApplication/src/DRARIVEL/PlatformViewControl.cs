@@ -9,7 +9,8 @@ namespace VideoOS.RemoteClient.Application.DRARIVEL
 {
     /// <summary>
     /// The view control that the client control generates for plug-ins: their items in their layout, shown live or in
-    /// playback in an embedded window of its own, as PlatformVideoControl shows a list of cameras.
+    /// playback in an embedded window of its own, as PlatformVideoControl shows a list of cameras. A new layout keeps
+    /// the view items that the shown view already holds for the same items.
     /// </summary>
     public sealed class PlatformViewControl : ViewControl
     {
@@ -77,7 +78,7 @@ namespace VideoOS.RemoteClient.Application.DRARIVEL
 
         private void ShowView()
         {
-            var view = Application.ControllerManager.MultiWindowController.CreateCustomView(Items, ViewLayout.ToArray());
+            var view = Application.ControllerManager.MultiWindowController.CreateCustomView(Items, ViewLayout.ToArray(), _workroom.ViewSelector.SelectedView);
             _workroom.ViewSelector.SetSelectedView(view, false, VideoOS.RemoteClient.Application.Controllers.SelectionSetterLevel.Window);
         }
 

@@ -8,7 +8,7 @@ namespace VideoOS.RemoteClient.Application.Managers
     /// </summary>
     public interface IAllowUnsecureConnectionManager
     {
-        bool RememberUserChoice { get; }
+        bool RememberUserChoice { get; set; }
 
         bool DetermineUserAllowsUnsecureConnection();
 

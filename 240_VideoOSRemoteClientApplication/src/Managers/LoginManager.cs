@@ -243,7 +243,7 @@ namespace VideoOS.RemoteClient.Application.Managers
         {
             if (cancellationToken.IsCancellationRequested)
             {
-                throw new LoginFailedException(new DialogLoginResult(LoginResults.Cancel, Strings.LoginErrorCancelled, WpfMessageBoxImage.Critical));
+                throw new LoginFailedException(new DialogLoginResult(LoginResults.Cancel, Strings.LoginErrorCancelled, WpfMessageBoxImage.Error));
             }
         }
 
@@ -309,7 +309,7 @@ namespace VideoOS.RemoteClient.Application.Managers
                     }
                     else
                     {
-                        throw new LoginFailedException(new DialogLoginResult(LoginResults.Cancel, Strings.LoginErrorCancelled, WpfMessageBoxImage.Critical));
+                        throw new LoginFailedException(new DialogLoginResult(LoginResults.Cancel, Strings.LoginErrorCancelled, WpfMessageBoxImage.Error));
                     }
                 }
 
@@ -393,7 +393,7 @@ namespace VideoOS.RemoteClient.Application.Managers
                             _frontPageSubModel.AutoLogin = false;
                             _frontPageModel.SubViewModel = _frontPageSubModel;
                         });
-                        throw new LoginFailedException(new DialogLoginResult(LoginResults.Cancel, Strings.LoginErrorCancelled, WpfMessageBoxImage.Critical));
+                        throw new LoginFailedException(new DialogLoginResult(LoginResults.Cancel, Strings.LoginErrorCancelled, WpfMessageBoxImage.Error));
                     }
 
                     // Logs in again now that the dual authorization id has been set on the
@@ -451,7 +451,7 @@ namespace VideoOS.RemoteClient.Application.Managers
                 // _systemInformation, and the profile load reads it.
                 await ((OptionManager)_controllerManager.ApplicationController.OptionManager).LoadClientProfileAsync(loginSettings.UserName, _systemInformation, cancellationToken);
                 // statusString is either empty or the recommended-upgrade text.
-                return new DialogLoginResult(LoginResults.Ok, statusString, WpfMessageBoxImage.Critical);
+                return new DialogLoginResult(LoginResults.Ok, statusString, WpfMessageBoxImage.Error);
             }
             catch (Exception ex)
             {

@@ -28,7 +28,6 @@ namespace VideoOS.RemoteClient.Application.Data.ContentHolderToolbar
     using VideoOS.RemoteClient.UI.Common.WPF.Utils.WindowExtensions;
     using VideoOS.Shared.ServerAPI;
     using VideoOS.Utilities.Validation;
-    using VideoOS.Platform.EventsAndState;
 
     /// <summary>
     /// Search button for a camera tile. Its click action must be set by whoever creates it; the

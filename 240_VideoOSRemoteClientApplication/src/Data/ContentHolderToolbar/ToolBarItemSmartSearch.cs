@@ -16,7 +16,6 @@ using VideoOS.RemoteClient.Application.UI.ContentHolderToolbar;
 using VideoOS.RemoteClient.Application.UI.SequencePreview.ThumbView.ViewModels;
 using VideoOS.Shared.ServerAPI;
 using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
-using VideoOS.Platform.EventsAndState;
 
 namespace VideoOS.RemoteClient.Application.Data.ContentHolderToolbar
 {

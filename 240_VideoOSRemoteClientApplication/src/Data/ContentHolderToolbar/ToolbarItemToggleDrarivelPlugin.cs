@@ -223,7 +223,7 @@ namespace VideoOS.RemoteClient.Application.Data.ContentHolderToolbar
                 {
                     if (_viewItemToolbarPlugin.ViewItemToolbarPlaceDefinition.WorkSpaceStates.Count == 0 || _viewItemToolbarPlugin.ViewItemToolbarPlaceDefinition.WorkSpaceStates.Contains(SCClientControl.ToPlatformWorkspaceState(workSpaceController.WorkSpaceState)))
                     {
-                        newState = _viewItemToolbarPluginInstance.Enabled ? State.On : State.Off;
+                        newState = _viewItemToolbarPluginInstance.Enabled ? State.Enabled : State.Disabled;
                     }
                 }
             }

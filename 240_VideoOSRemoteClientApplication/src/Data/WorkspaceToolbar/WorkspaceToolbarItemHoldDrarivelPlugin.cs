@@ -10,6 +10,7 @@ using VideoOS.RemoteClient.Application.Controllers.Workroom;
 using VideoOS.RemoteClient.Application.DRARIVEL.Manager;
 using VideoOS.UI.Common.WPF.Annotations;
 using VideoOS.Utilities.Validation;
+using VideoOS.RemoteClient.Application.Data.ToolbarItem;
 
 namespace VideoOS.RemoteClient.Application.Data.WorkspaceToolbar
 {

@@ -15,6 +15,7 @@ using VideoOS.UI.Common.WPF.Annotations;
 using VideoOS.UI.Common.WPF.Utils;
 using VideoOS.Utilities.Validation;
 using VideoOS.RemoteClient.Application.UI.Content.WorkspaceToolbar;
+using VideoOS.RemoteClient.Application.Data.ToolbarItem;
 
 namespace VideoOS.RemoteClient.Application.Data.WorkspaceToolbar
 {

@@ -402,7 +402,7 @@ internal class OfflineLoginManager
         // its previous value is kept otherwise.
         System.Windows.Application.Current.Dispatcher.InvokeOrCall(() =>
         {
-            var result = VideoOS.UI.Common.WPF.Utils.MessageBox.WpfMessageBox.Show(null, UI.Offline.Resources.Strings.RepairDatabaseQuestion, UI.Offline.Resources.Strings.RepairDatabaseTitle, VideoOS.UI.Common.WPF.Utils.MessageBox.WpfMessageBoxButton.YesNo, VideoOS.Common.Definition.WpfMessageBoxImage.Exclamation);
+            var result = VideoOS.UI.Common.WPF.Utils.MessageBox.WpfMessageBox.Show(null, UI.Offline.Resources.Strings.RepairDatabaseQuestion, UI.Offline.Resources.Strings.RepairDatabaseTitle, VideoOS.UI.Common.WPF.Utils.MessageBox.WpfMessageBoxButton.YesNo, VideoOS.Common.Definition.WpfMessageBoxImage.Warning);
             if (result == VideoOS.UI.Common.WPF.Utils.MessageBox.WpfMessageBoxResult.Yes)
             {
                 e.AllowRepair = true;

@@ -416,21 +416,21 @@ namespace VideoOS.RemoteClient.Application.UI.Timeline
             switch (visualAppearance)
             {
                 case VisualAppearance.Motion:
-                    return Application.UI.Timeline.resources.Strings.TimelineLegendRecordingsWithMotion;
+                    return VideoOS.RemoteClient.Application.UI.Timeline.resources.Strings.TimelineLegendRecordingsWithMotion;
                 case VisualAppearance.Recording:
-                    return Application.UI.Timeline.resources.Strings.TimelineLegendRecordings;
+                    return VideoOS.RemoteClient.Application.UI.Timeline.resources.Strings.TimelineLegendRecordings;
                 case VisualAppearance.OutgoingAudio:
-                    return Application.UI.Timeline.resources.Strings.TimelineLegendOutgoingAudio;
+                    return VideoOS.RemoteClient.Application.UI.Timeline.resources.Strings.TimelineLegendOutgoingAudio;
                 case VisualAppearance.IncomingAudio:
-                    return Application.UI.Timeline.resources.Strings.TimelineLegendIncomingAudio;
+                    return VideoOS.RemoteClient.Application.UI.Timeline.resources.Strings.TimelineLegendIncomingAudio;
                 case VisualAppearance.CustomRibbon:
                     return customDataName;
                 case VisualAppearance.Unknown:
-                    return Application.UI.Timeline.resources.Strings.TimelineLegendUnknown;
+                    return VideoOS.RemoteClient.Application.UI.Timeline.resources.Strings.TimelineLegendUnknown;
                 case VisualAppearance.DataRequested:
-                    return Application.UI.Timeline.resources.Strings.TimelineLegendDataRequested;
+                    return VideoOS.RemoteClient.Application.UI.Timeline.resources.Strings.TimelineLegendDataRequested;
                 case VisualAppearance.Bookmark:
-                    return Application.UI.Timeline.resources.Strings.TimelineLegendBookmark;
+                    return VideoOS.RemoteClient.Application.UI.Timeline.resources.Strings.TimelineLegendBookmark;
                 case VisualAppearance.CustomMarker:
                     return customDataName;
                 // Appearances not listed here get an empty display name.

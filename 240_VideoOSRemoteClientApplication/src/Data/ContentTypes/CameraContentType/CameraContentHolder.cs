@@ -57,6 +57,7 @@ using VideoOS.RemoteClient.Application.Common.Plugin;
 using Application = VideoOS.RemoteClient.Application.Application;
 using Image = System.Drawing.Image;
 using Timer = System.Windows.Forms.Timer;
+using State = VideoOS.RemoteClient.Application.Data.ToolbarItem.State;
 
 namespace VideoOS.RemoteClient.Application.Data.ContentTypes.CameraContentType
 {
@@ -1176,7 +1177,7 @@ namespace VideoOS.RemoteClient.Application.Data.ContentTypes.CameraContentType
                             WpfControl,
                             resources.Strings.PrintErrorMessageBoxText,
                             resources.Strings.PrintErrorMessageBoxTitle,
-                            WpfMessageBoxButton.Ok,
+                            WpfMessageBoxButton.OK,
                             WpfMessageBoxImage.Information);
                     }
                     finally
@@ -1191,7 +1192,7 @@ namespace VideoOS.RemoteClient.Application.Data.ContentTypes.CameraContentType
                         WpfControl,
                         resources.Strings.PrintErrorNoImageAvailableMessageBoxText,
                         resources.Strings.PrintErrorMessageBoxTitle,
-                        WpfMessageBoxButton.Ok,
+                        WpfMessageBoxButton.OK,
                         WpfMessageBoxImage.Information);
                 }
             }
@@ -1268,7 +1269,7 @@ namespace VideoOS.RemoteClient.Application.Data.ContentTypes.CameraContentType
                             System.Windows.Application.Current.MainWindow,
                             resources.Strings.SnapshotErrorDialogInvalidPath,
                             resources.Strings.SnapshotErrorDialogTitle,
-                            WpfMessageBoxButton.Ok,
+                            WpfMessageBoxButton.OK,
                             WpfMessageBoxImage.Information);
                     }
                     catch (UnauthorizedAccessException uae)
@@ -1278,7 +1279,7 @@ namespace VideoOS.RemoteClient.Application.Data.ContentTypes.CameraContentType
                             System.Windows.Application.Current.MainWindow,
                             resources.Strings.SnapshotErrorDialogAccessRight,
                             resources.Strings.SnapshotErrorDialogTitle,
-                            WpfMessageBoxButton.Ok,
+                            WpfMessageBoxButton.OK,
                             WpfMessageBoxImage.Information);
                     }
                     catch (PathTooLongException ptlex)
@@ -1288,7 +1289,7 @@ namespace VideoOS.RemoteClient.Application.Data.ContentTypes.CameraContentType
                             System.Windows.Application.Current.MainWindow,
                             resources.Strings.SnapshotErrorDialogPathTooLong,
                             resources.Strings.SnapshotErrorDialogTitle,
-                            WpfMessageBoxButton.Ok,
+                            WpfMessageBoxButton.OK,
                             WpfMessageBoxImage.Information);
                     }
                     catch (DirectoryNotFoundException dnfex)
@@ -1298,7 +1299,7 @@ namespace VideoOS.RemoteClient.Application.Data.ContentTypes.CameraContentType
                             System.Windows.Application.Current.MainWindow,
                             resources.Strings.SnapshotErrorDialogInvalidPath,
                             resources.Strings.SnapshotErrorDialogTitle,
-                            WpfMessageBoxButton.Ok,
+                            WpfMessageBoxButton.OK,
                             WpfMessageBoxImage.Information);
                     }
                     catch (Exception ex)
@@ -1308,7 +1309,7 @@ namespace VideoOS.RemoteClient.Application.Data.ContentTypes.CameraContentType
                             System.Windows.Application.Current.MainWindow,
                             resources.Strings.SnapshotErrorDialogOtherException,
                             resources.Strings.SnapshotErrorDialogTitle,
-                            WpfMessageBoxButton.Ok,
+                            WpfMessageBoxButton.OK,
                             WpfMessageBoxImage.Information);
                     }
                 }
@@ -1319,7 +1320,7 @@ namespace VideoOS.RemoteClient.Application.Data.ContentTypes.CameraContentType
                         System.Windows.Application.Current.MainWindow,
                         resources.Strings.SnapshotErrorDialogNoImage,
                         resources.Strings.SnapshotErrorDialogTitle,
-                        WpfMessageBoxButton.Ok,
+                        WpfMessageBoxButton.OK,
                         WpfMessageBoxImage.Information);
                 }
             }
@@ -2087,7 +2088,7 @@ namespace VideoOS.RemoteClient.Application.Data.ContentTypes.CameraContentType
                         WpfControl,
                         resources.Strings.FailedToCopyImageFromImageViewerText,
                         resources.Strings.FailedToCopyImageFromImageViewerTitle,
-                        WpfMessageBoxButton.Ok,
+                        WpfMessageBoxButton.OK,
                         WpfMessageBoxImage.Information);
                 }
             }

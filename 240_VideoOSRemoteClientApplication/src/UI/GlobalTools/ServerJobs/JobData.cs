@@ -150,10 +150,10 @@ namespace VideoOS.RemoteClient.Application.UI.GlobalTools.ServerJobs
                     {
                         case EdgeRetrievalTaskStates.StoppedByUser: //Stopped
                             StatusSortOrder = 5;
-                            StatusText = Application.UI.GlobalTools.resources.Strings.JobStopped;
+                            StatusText = VideoOS.RemoteClient.Application.UI.GlobalTools.resources.Strings.JobStopped;
                             break;
                         case EdgeRetrievalTaskStates.Done://Completed
-                            StatusText = Application.UI.GlobalTools.resources.Strings.JobCompleted;
+                            StatusText = VideoOS.RemoteClient.Application.UI.GlobalTools.resources.Strings.JobCompleted;
                             break;
                         case EdgeRetrievalTaskStates.StopPending:
                             // Once a stop is pending it cannot be requested again.
@@ -232,29 +232,29 @@ namespace VideoOS.RemoteClient.Application.UI.GlobalTools.ServerJobs
             switch (state)
             {
                 case EdgeRetrievalTaskStates.Failed:
-                    _statusText = Application.UI.GlobalTools.resources.Strings.JobFailed;
+                    _statusText = VideoOS.RemoteClient.Application.UI.GlobalTools.resources.Strings.JobFailed;
                     _statusSortOrder = 1;
                     break;
                 case EdgeRetrievalTaskStates.Running:
                 case EdgeRetrievalTaskStates.Ready:
                     // For 42 percent this gives the running text followed by " - 42%".
-                    _statusText = Application.UI.GlobalTools.resources.Strings.JobRunning + " - " + Convert.ToString(Progress, System.Globalization.CultureInfo.InvariantCulture) + "%";
+                    _statusText = VideoOS.RemoteClient.Application.UI.GlobalTools.resources.Strings.JobRunning + " - " + Convert.ToString(Progress, System.Globalization.CultureInfo.InvariantCulture) + "%";
                     _statusSortOrder = 0;
                     break;
                 case EdgeRetrievalTaskStates.DoneWithErrors:
-                    _statusText = Application.UI.GlobalTools.resources.Strings.JobDoneWithErrors;
+                    _statusText = VideoOS.RemoteClient.Application.UI.GlobalTools.resources.Strings.JobDoneWithErrors;
                     _statusSortOrder = 2;
                     break;
                 case EdgeRetrievalTaskStates.StopPending:
-                    _statusText = Application.UI.GlobalTools.resources.Strings.JobStopping;
+                    _statusText = VideoOS.RemoteClient.Application.UI.GlobalTools.resources.Strings.JobStopping;
                     _statusSortOrder = 4;
                     break;
                 case EdgeRetrievalTaskStates.StoppedByUser:
-                    _statusText = Application.UI.GlobalTools.resources.Strings.JobStopped;
+                    _statusText = VideoOS.RemoteClient.Application.UI.GlobalTools.resources.Strings.JobStopped;
                     _statusSortOrder = 5;
                     break;
                 case EdgeRetrievalTaskStates.Done:
-                    _statusText = Application.UI.GlobalTools.resources.Strings.JobCompleted;
+                    _statusText = VideoOS.RemoteClient.Application.UI.GlobalTools.resources.Strings.JobCompleted;
                     _statusSortOrder = 6;
                     break;
             }

@@ -1699,7 +1699,7 @@ namespace VideoOS.RemoteClient.Application.UI.Panels.Controls
                                 }
 
                                 editedNode.Header = VideoOS.RemoteClient.Application.Common.Utilities.BuildDisplayNameWithShortcut(itemBase.DisplayName, itemBase.Shortcut);
-                                WpfMessageBox.Show((Window)null, messageBoxText, messageBoxCaption, WpfMessageBoxButton.Ok, WpfMessageBoxImage.Warning);
+                                WpfMessageBox.Show((Window)null, messageBoxText, messageBoxCaption, WpfMessageBoxButton.OK, WpfMessageBoxImage.Warning);
                                 RenameNode(editedNode);
                                 return;
                             }
@@ -1763,7 +1763,7 @@ namespace VideoOS.RemoteClient.Application.UI.Panels.Controls
                         if (shortcutAlreadyExist)
                         {
                             WpfMessageBox.Show(this, ViewsPanelControlResources.ShortcutErrorMessageBoxText,
-                                ViewsPanelControlResources.ShortcutErrorMessageBoxTitle, WpfMessageBoxButton.Ok, WpfMessageBoxImage.Warning);
+                                ViewsPanelControlResources.ShortcutErrorMessageBoxTitle, WpfMessageBoxButton.OK, WpfMessageBoxImage.Warning);
 
                             SetShortcutText(string.Empty);
                             return;

@@ -112,7 +112,7 @@ public sealed class ImagePropertiesViewModel : ViewModelBase, IDisposable
         {
             WpfMessageBox.Show((System.Windows.Window)null, ex.Message,
                 resources.Strings.ImageViewItemName,
-                WpfMessageBoxButton.Ok, WpfMessageBoxImage.Warning);
+                WpfMessageBoxButton.OK, WpfMessageBoxImage.Warning);
         }
     }
 
