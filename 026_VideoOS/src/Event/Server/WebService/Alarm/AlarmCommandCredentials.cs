@@ -956,7 +956,7 @@ namespace VideoOS.Event.Server.WebService.Alarm
 
                 // Each history entry can expand into several AlarmUpdate items. The results are
                 // concatenated in history order.
-                return result.SelectMany(x => x.ToAlarmUpdates()).ToArray();
+                return result.SelectMany(x => VideoOS.EventServer.Alarms.Infrastructure.WebService.AlarmHistoryExtension.ToAlarmUpdates(x)).ToArray();
             }
             catch (AlarmServiceFaultException e)
             {
@@ -1022,7 +1022,7 @@ namespace VideoOS.Event.Server.WebService.Alarm
                     // flag. These come back in the response so the next page can be requested.
                     var result =
                         _eventLineRepository.GetEventLines(
-                            new SearchFilter(parameters.SearchId, parameters.SearchGroup, parameters.SearchOrders, parameters.Page, parameters.PageSize, parameters.TruePaging), GetResultingUserIds(user), user?.IsAdministrator == true);
+                            new SearchFilter(parameters.SearchId, parameters.SearchGroup.ToDomain(), parameters.SearchOrders.ToDomain(), parameters.Page, parameters.PageSize, parameters.TruePaging), GetResultingUserIds(user), user?.IsAdministrator == true, false);
 
                     return result.ToAsync(callback, asyncState);
                 });
@@ -1048,7 +1048,7 @@ namespace VideoOS.Event.Server.WebService.Alarm
             // types must match. Reading Result blocks until the task ends and rethrows its failure
             // wrapped in an AggregateException. That exception is not translated into an
             // AlarmServiceFault here.
-            var task = (Task<Tuple<EventLine[], Guid, bool>>)result;
+            var task = (Task<Tuple<VideoOS.EventServer.Events.Domain.EventLine[], Guid, bool>>)result;
             return new GetEventLines2Resp
             {
                 Result = task.Result.Item1,

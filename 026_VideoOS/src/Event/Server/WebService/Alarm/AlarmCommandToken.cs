@@ -563,7 +563,7 @@ namespace VideoOS.Event.Server.WebService.Alarm
                     user.Location = GetIPAddress();
                     // A null parameters object throws NullReferenceException here, which the
                     // general catch reports as an Internal fault, not as "Invalid parameters".
-                    var searchFilter = new SearchFilter(parameters.SearchId, parameters.SearchGroup, parameters.SearchOrders, parameters.Page, parameters.PageSize, parameters.TruePaging);
+                    var searchFilter = new SearchFilter(parameters.SearchId, parameters.SearchGroup.ToDomain(), parameters.SearchOrders.ToDomain(), parameters.Page, parameters.PageSize, parameters.TruePaging);
                     // Only errors raised while building the task are turned into faults by the
                     // catch blocks below; errors inside the running query reach the caller through
                     // EndGetEventLines2.
@@ -598,7 +598,7 @@ namespace VideoOS.Event.Server.WebService.Alarm
             // The cast only holds if the matching Begin call returned the Task<Tuple<EventLine[],
             // Guid, bool>> produced by ToAsync; any other IAsyncResult throws InvalidCastException
             // here.
-            var etask = (System.Threading.Tasks.Task<Tuple<EventLine[], Guid, bool>>)result;
+            var etask = (System.Threading.Tasks.Task<Tuple<VideoOS.EventServer.Events.Domain.EventLine[], Guid, bool>>)result;
             // Result blocks until the task finishes, and a failed task surfaces as an
             // AggregateException here, outside the fault conversion done in the Begin method.
             return new GetEventLines2Resp()
