@@ -2,6 +2,7 @@ using System;
 using System.Reflection;
 using VideoOS.RemoteClient.Application.Common;
 using VideoOS.RemoteClient.Application.Common.Plugin;
+using PtzMoveRelativeTypes = VideoOS.Platform.SDK.Config.PtzMoveRelativeTypes;
 
 namespace VideoOS.RemoteClient.Application.Actions
 {

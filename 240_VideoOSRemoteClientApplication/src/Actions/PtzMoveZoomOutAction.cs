@@ -3,6 +3,7 @@ using System.Diagnostics.CodeAnalysis;
 using System.Reflection;
 using VideoOS.RemoteClient.Application.Common;
 using VideoOS.RemoteClient.Application.Common.Plugin;
+using PtzMoveRelativeTypes = VideoOS.Platform.SDK.Config.PtzMoveRelativeTypes;
 
 namespace VideoOS.RemoteClient.Application.Actions
 {

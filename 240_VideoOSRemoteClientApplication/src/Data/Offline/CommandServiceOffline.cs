@@ -1,3 +1,4 @@
+extern alias Integration;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -67,6 +68,7 @@ using PluginDefinition = VideoOS.Platform.PluginDefinition;
 using ServiceInfo = VideoOS.Shared.ServerAPI.ServiceInfo;
 using IPTZArgs = VideoOS.RemoteClient.Common.Drivers.IPTZArgs;
 using SmartWallActionPermissionToken = VideoOS.Shared.ServerAPI.SmartWallActionPermissionToken;
+using CommandApiIDs = Integration::VideoOS.Common.Integration.CommandApiIDs;
 
 namespace VideoOS.RemoteClient.Application.Data.Offline
 {

@@ -1,9 +1,11 @@
+extern alias Integration;
 using System;
 using System.Collections.Generic;
 using System.Threading;
 using VideoOS.Common.API;
 using VideoOS.Common.Proxy.Recorder;
 using VideoOS.UI.Common.Data.SequenceRetriever;
+using CommandApiIDs = Integration::VideoOS.Common.Integration.CommandApiIDs;
 
 namespace VideoOS.RemoteClient.Application.Data.SequencePreview
 {

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Windows;
 using System.Xml;
+using VideoOS.RemoteClient.Application.Controllers.WorkSpace;
 
 namespace VideoOS.RemoteClient.Application.Data.States
 {

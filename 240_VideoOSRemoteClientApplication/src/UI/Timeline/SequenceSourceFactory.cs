@@ -1,3 +1,4 @@
+extern alias Integration;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -11,6 +12,7 @@ using VideoOS.UI.Common.WPF.Timeline.SequenceRetriever;
 using VideoOS.UI.Common.WPF.Timeline;
 using VideoOS.Shared;
 using VideoOS.Shared.ServerAPI;
+using CommandApiIDs = Integration::VideoOS.Common.Integration.CommandApiIDs;
 
 namespace VideoOS.RemoteClient.Application.UI.Timeline
 {

@@ -19,6 +19,7 @@ using VideoOS.UI.Common.WPF.Utils;
 using VideoOS.Shared.ServerAPI;
 using VideoOS.Utilities.Validation;
 using VideoOS.RemoteClient.Application.Data.ImageViewer.Wpf;
+using PtzMoveRelativeTypes = VideoOS.Platform.SDK.Config.PtzMoveRelativeTypes;
 
 namespace VideoOS.RemoteClient.Application.Data.ContentTypes.CameraContentType
 {

@@ -1,3 +1,4 @@
+extern alias Integration;
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -16,6 +17,7 @@ using VideoOS.RemoteClient.Application.Controllers.ApplicationController;
 using VideoOS.RemoteClient.Application.Controllers.BrowseController;
 using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
 using Size = System.Drawing.Size;
+using CommandApiIDs = Integration::VideoOS.Common.Integration.CommandApiIDs;
 
 namespace VideoOS.RemoteClient.Application.UI.Content.TimeLine
 {

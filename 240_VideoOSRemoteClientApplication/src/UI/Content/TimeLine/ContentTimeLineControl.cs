@@ -1,3 +1,4 @@
+extern alias Integration;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -14,6 +15,7 @@ using VideoOS.Common.Proxy.Recorder;
 using VideoOS.RemoteClient.Application.Controllers;
 using VideoOS.RemoteClient.Application.Data.ContentTypes.CameraContentType;
 using VideoOS.RemoteClient.Application.Data.Configuration;
+using CommandApiIDs = Integration::VideoOS.Common.Integration.CommandApiIDs;
 
 namespace VideoOS.RemoteClient.Application.UI.Content.TimeLine
 {
