@@ -14,6 +14,8 @@ using VideoOS.ServiceHost.Common;
 using VideoOS.ServiceHost.EventServer;
 using VideoOS.EventServer.Util.Resources;
 using VideoOS.Common.EnvironmentServices;
+using VideoOS.Event.Server.WebService.Map;
+using VideoOS.Event.Server.WebService.Status;
 
 namespace VideoOS.Event.Server.WebService
 {
