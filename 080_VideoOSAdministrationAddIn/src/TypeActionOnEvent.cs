@@ -93,7 +93,7 @@ namespace VideoOS.Administration.AddIn
                     {
                         // If any source of the event has a filter, the chosen sources are always
                         // cleared rather than checked one by one.
-                        hasFilters |= eventSource.Filter != EventSource.Filters.None;
+                        hasFilters |= eventSource.Filter != EventSource.FilterTypes.None;
                     }
                     if (hasFilters)
                     {

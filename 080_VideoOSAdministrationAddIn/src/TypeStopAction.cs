@@ -106,7 +106,7 @@ namespace VideoOS.Administration.AddIn
                     bool hasFilters = false;
                     foreach (EventSource eventSource in eventDef.Sources)
                     {
-                        hasFilters |= eventSource.Filter != EventSource.Filters.None;
+                        hasFilters |= eventSource.Filter != EventSource.FilterTypes.None;
                     }
                     if (hasFilters)
                     {

@@ -12,6 +12,7 @@ using VideoOS.Common.Integration.Security;
 
 using VideoOS.Administration.WpfControls;
 using VideoOS.Administration.AddIn.ConfigReports;
+using StaticApp = VideoOS.Administration.Client.StaticApp;
 
 namespace VideoOS.Administration.AddIn
 {
@@ -96,7 +97,7 @@ namespace VideoOS.Administration.AddIn
             }
 
             report.AddHeading1(ConfigReportResources.OverallSecurity);
-            Management.VmoClient.Proxy.SecurityProxy securityClient = App.VmoClient.ServerConnection.GetClientProxy<Management.VmoClient.Proxy.SecurityProxy>();
+            Management.VmoClient.Proxy.SecurityProxy securityClient = StaticApp.App.VmoClient.ServerConnection.GetClientProxy<Management.VmoClient.Proxy.SecurityProxy>();
             SecurityInfoResourceRepository repository = new SecurityInfoResourceRepository(DRARIVELAdminRights.GetDrarivelResources());
             Management.VmoClient.Proxy.SecurityNamespaceInfo[] infos = securityClient.QuerySecurityNamespaces(string.Empty);
             List<string> drarivelNamespaces = DRARIVELAdminRights.GetDrarivelIcons().Keys.ToList();
@@ -265,19 +266,19 @@ namespace VideoOS.Administration.AddIn
             roleInfo.AddRow(ConfigReportResources.DescriptionProperty, role.Description);
 
             // Basic roles never show the management client profile, even when it is licensed.
-            if (role.RoleType != Management.Common.RoleType.Basic && App.FeatureManager.IsFeatureLicensed("ManagementClientProfiles"))
+            if (role.RoleType != Management.Common.RoleType.Basic && StaticApp.App.FeatureManager.IsFeatureLicensed("ManagementClientProfiles"))
             {
                 roleInfo.AddRow(string.Format(CultureInfo.CurrentCulture, ConfigReportResources.UIProfile, OemResources.Instance.Manager.ApplicationNameShort), Administration.Controls.UIProfileTree.GetProfileName(role.AttachedManagementClientProfile));
             }
 
-            if (App.FeatureManager.IsFeatureLicensed("SmartClientProfiles"))
+            if (StaticApp.App.FeatureManager.IsFeatureLicensed("SmartClientProfiles"))
             {
                 roleInfo.AddRow(string.Format(CultureInfo.CurrentCulture, ConfigReportResources.SmartClientProfile, OemResources.Instance.SmartClient.ClientName), Administration.Controls.ClientProfileTree.GetProfileName(role.AttachedSmartClientProfile));
             }
 
-            if (App.FeatureManager.IsFeatureLicensed("EvidenceLock"))
+            if (StaticApp.App.FeatureManager.IsFeatureLicensed("EvidenceLock"))
             {
-                RetentionOptionsXmlFormatter options = RetentionOptionsXmlManager.Deserialize((string)App.ServerConfigurationManager.ConfigurationManager.SystemSettings[VideoOS.Vms.Utilities.SystemSettings.SettingList.RetentionTime].Value);
+                RetentionOptionsXmlFormatter options = RetentionOptionsXmlManager.Deserialize((string)StaticApp.App.ServerConfigurationManager.ConfigurationManager.SystemSettings[VideoOS.Vms.Utilities.SystemSettings.SettingList.RetentionTime].Value);
                 // A role with no stored relation uses the default retention option. Single throws
                 // if the stored id matches no option or several, or if there is not exactly one
                 // default.
@@ -289,13 +290,13 @@ namespace VideoOS.Administration.AddIn
             }
 
             if (role.RoleType != Management.Common.RoleType.Basic &&
-                App.FeatureManager.IsFeatureLicensed("TimeControlledAccessRights"))
+                StaticApp.App.FeatureManager.IsFeatureLicensed("TimeControlledAccessRights"))
             {
                 roleInfo.AddRow(ConfigReportResources.DefaultTimeProfile, ReportTimeProfileSecurity.GetDefaultTimeProfileName(role.Id, securityManager));
             }
 
             if (role.RoleType != Management.Common.RoleType.Basic &&
-                App.FeatureManager.IsFeatureLicensed("TimeControlledAccessRights"))
+                StaticApp.App.FeatureManager.IsFeatureLicensed("TimeControlledAccessRights"))
             {
                 // With no login permission row for the role, login is shown as "always".
                 SecurityDataSet.SecurityPermissionsRow clientLogin = securityManager.DataSet.SecurityPermissions.FindByIDRoleSecurityAttributeID(role.Id.ToString(), "APPLICATIONACCESSCLIENTLOGIN");
@@ -316,7 +317,7 @@ namespace VideoOS.Administration.AddIn
                         Guid timeProfile = new Guid((string)clientLogin["IDTimeProfile"]);
                         // If the stored profile id matches no time profile, no login row is
                         // written.
-                        foreach (Management.VmoClient.TimeProfile timeProfileDisplay in App.VmoClient.ManagementServer.TimeProfiles)
+                        foreach (Management.VmoClient.TimeProfile timeProfileDisplay in StaticApp.App.VmoClient.ManagementServer.TimeProfiles)
                         {
                             if (timeProfileDisplay.Id.Equals(timeProfile))
                             {
@@ -342,13 +343,13 @@ namespace VideoOS.Administration.AddIn
         {
             // Dual authorization required
             if (role.RoleType != Management.Common.RoleType.Basic
-                && App.FeatureManager.IsFeatureLicensed("DualAuthorization"))
+                && StaticApp.App.FeatureManager.IsFeatureLicensed("DualAuthorization"))
             {
                 roleInfoTable.AddRow(ConfigReportResources.RequiresDualAuthorization, role.DualAuthorizationRequired ? ConfigReportResources.Yes : ConfigReportResources.No);
             }
 
             //Allow PTZ reserved at user "Anonymous"
-            if (App.FeatureManager.IsFeatureLicensed("ExtendedPtz"))
+            if (StaticApp.App.FeatureManager.IsFeatureLicensed("ExtendedPtz"))
             {
                 // Shown whenever extended PTZ is licensed, for basic roles too.
                 roleInfoTable.AddRow(ConfigReportResources.ShowPtzSessionUserAsAnonomous, role.ShowPtzReservedNameAsAnonymous ? ConfigReportResources.Yes : ConfigReportResources.No);
@@ -370,7 +371,7 @@ namespace VideoOS.Administration.AddIn
         {
             List<DeviceGroup> sortedDeviceGroups = new List<DeviceGroup>();
 
-            foreach (DeviceGroup dg in App.ServerConfigurationManager.ConfigurationManager.DeviceGroups)
+            foreach (DeviceGroup dg in StaticApp.App.ServerConfigurationManager.ConfigurationManager.DeviceGroups)
             {
                 // Only user-controlled groups are listed.
                 if (dg.IsUserControlled)
@@ -416,7 +417,7 @@ namespace VideoOS.Administration.AddIn
                     {
                         // With time-controlled access rights licensed, live actions show the time
                         // profile name instead of an allowed/denied value.
-                        actionValue = App.FeatureManager.IsFeatureLicensed("TimeControlledAccessRights") ? attributes[buildInAction].TimeProfileName : GetBoolString(attributes[buildInAction].Allow);
+                        actionValue = StaticApp.App.FeatureManager.IsFeatureLicensed("TimeControlledAccessRights") ? attributes[buildInAction].TimeProfileName : GetBoolString(attributes[buildInAction].Allow);
                     }
                     else if (IsRecordedAction(buildInAction))
                     {
@@ -426,7 +427,7 @@ namespace VideoOS.Administration.AddIn
                         // period and the second shows its time profile or allowed value.
                         if (!firstRecordedAction)
                         {
-                            actionValue = App.FeatureManager.IsFeatureLicensed("TimeControlledAccessRights") ? attributes[buildInAction].TimeProfileName : GetBoolString(attributes[buildInAction].Allow);
+                            actionValue = StaticApp.App.FeatureManager.IsFeatureLicensed("TimeControlledAccessRights") ? attributes[buildInAction].TimeProfileName : GetBoolString(attributes[buildInAction].Allow);
                         }
                         else
                         {
