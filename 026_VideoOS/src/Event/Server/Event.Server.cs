@@ -159,7 +159,7 @@ using EventServerCommunicationServiceHostLog = VideoOS.EventServer.Common.Infras
 using EncryptionService = VideoOS.EventServer.Common.Infrastructure.Security.EncryptionService;
 using AccessControlWebService = VideoOS.EventServer.AccessControl.Plugin.SoapService.AccessControlWebService;
 using VideoOS.Event.Server.Utils.VmsTokenProvider;
-using TokenCacheDelegatingHandler = VideoOS.Event.Server.Utils.VmsTokenProvider.TokenCacheDelegatingHandler;
+using TokenCacheDelegatingHandler = VideoOS.Common.Telemetry.TokenCacheDelegatingHandler;
 using VideoOS.Event.Server.WebService;
 using VideoOS.Event.Server.WebService.InterCommunication.Client;
 using ItemType = VideoOS.EventServer.Common.Domain.Items.ItemType;
