@@ -5,6 +5,7 @@ using VideoOS.RemoteClient.Application.Controllers;
 using VideoOS.RemoteClient.Application.Controllers.Workroom;
 using VideoOS.UI.Common.WPF.Annotations;
 using VideoOS.Utilities.Validation;
+using BrowseController = VideoOS.RemoteClient.Application.Controllers.BrowseController;
 
 namespace VideoOS.RemoteClient.Application.Actions
 {

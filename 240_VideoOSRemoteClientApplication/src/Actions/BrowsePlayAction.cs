@@ -2,6 +2,7 @@ using System;
 using System.Reflection;
 using VideoOS.RemoteClient.Application.Common.Plugin;
 using VideoOS.RemoteClient.Application.Controllers;
+using BrowseController = VideoOS.RemoteClient.Application.Controllers.BrowseController;
 
 namespace VideoOS.RemoteClient.Application.Actions
 {

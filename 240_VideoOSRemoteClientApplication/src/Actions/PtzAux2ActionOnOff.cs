@@ -5,6 +5,7 @@ using VideoOS.Common.Drivers;
 using VideoOS.RemoteClient.Application.Controllers;
 using VideoOS.Shared.ServerAPI;
 using VideoOS.RemoteClient.Application.Common.Plugin;
+using ApplicationController = VideoOS.RemoteClient.Application.Controllers.ApplicationController.ApplicationController;
 
 namespace VideoOS.RemoteClient.Application.Actions
 {

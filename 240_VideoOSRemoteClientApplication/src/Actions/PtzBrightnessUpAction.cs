@@ -4,6 +4,7 @@ using System.Drawing;
 
 using VideoOS.Common.Drivers;
 using VideoOS.RemoteClient.Application.Controllers;
+using ApplicationController = VideoOS.RemoteClient.Application.Controllers.ApplicationController.ApplicationController;
 
 namespace VideoOS.RemoteClient.Application.Actions
 {

@@ -1,5 +1,6 @@
 using VideoOS.RemoteClient.Application.Controllers;
 using VideoOS.UI.Common.Managers;
+using ApplicationController = VideoOS.RemoteClient.Application.Controllers.ApplicationController.ApplicationController;
 
 namespace VideoOS.RemoteClient.Application.Managers
 {

@@ -8,6 +8,7 @@ using Microsoft.Extensions.Logging;
 using VideoOS.Common.Telemetry;
 using VideoOS.Platform;
 using VideoOS.Platform.Telemetry;
+using ApplicationController = VideoOS.RemoteClient.Application.Controllers.ApplicationController.ApplicationController;
 
 namespace VideoOS.RemoteClient.Application.DRARIVEL.Manager
 {

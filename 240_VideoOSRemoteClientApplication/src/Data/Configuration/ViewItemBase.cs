@@ -41,6 +41,7 @@ using VideoOS.Utilities.Validation;
 using Point = System.Windows.Point;
 using TimeInterval = VideoOS.Platform.Util.TimeInterval;
 using BitmapSource = System.Windows.Media.Imaging.BitmapSource;
+using ApplicationController = VideoOS.RemoteClient.Application.Controllers.ApplicationController.ApplicationController;
 
 namespace VideoOS.RemoteClient.Application.Data.Configuration
 {

@@ -18,6 +18,7 @@ using VideoOS.RemoteClient.Application.UI.Notification.EvidenceLock;
 using VideoOS.Shared.ServerAPI;
 using VideoOS.UI.Common.WPF.LoadAndGrowTreeView;
 using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
+using ApplicationController = VideoOS.RemoteClient.Application.Controllers.ApplicationController.ApplicationController;
 
 namespace VideoOS.RemoteClient.Application.UI.Notification
 {

@@ -18,6 +18,7 @@ using VideoOS.Common.SharedComponent.Options;
 using VideoOS.Common.SharedComponent;
 using VideoOS.RemoteClient.Application.Helpers;
 using VideoOS.UI.Common.Data;
+using ApplicationController = VideoOS.RemoteClient.Application.Controllers.ApplicationController.ApplicationController;
 
 namespace VideoOS.RemoteClient.Application.UI.Export.Formats
 {

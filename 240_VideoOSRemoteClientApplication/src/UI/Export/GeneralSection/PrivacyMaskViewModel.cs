@@ -11,6 +11,7 @@ using VideoOS.RemoteClient.Application.Data.Export;
 using VideoOS.RemoteClient.Application.UI.Export;
 using VideoOS.UI.Common.Controllers;
 using VideoOS.UI.Common.WPF.Utils.MvvmHelpers;
+using ApplicationController = VideoOS.RemoteClient.Application.Controllers.ApplicationController.ApplicationController;
 
 namespace VideoOS.RemoteClient.Application.UI.Export.GeneralSection
 {

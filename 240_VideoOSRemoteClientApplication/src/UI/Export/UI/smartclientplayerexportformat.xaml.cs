@@ -6,6 +6,7 @@ using System.Windows.Controls;
 using System.Windows.Navigation;
 using VideoOS.RemoteClient.Application.Controllers;
 using VideoOS.RemoteClient.Application.UI.Export.Formats.resources;
+using ApplicationController = VideoOS.RemoteClient.Application.Controllers.ApplicationController.ApplicationController;
 
 namespace VideoOS.RemoteClient.Application.UI.Export.UI
 {

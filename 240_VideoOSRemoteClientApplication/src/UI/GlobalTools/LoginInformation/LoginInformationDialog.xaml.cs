@@ -15,6 +15,7 @@ using VideoOS.RemoteClient.Application.UI.Common;
 using VideoOS.RemoteClient.Application.UI.GlobalTools.resources;
 using VideoOS.Shared.ServerAPI;
 using VideoOS.WebService.Common;
+using ApplicationController = VideoOS.RemoteClient.Application.Controllers.ApplicationController;
 
 namespace VideoOS.RemoteClient.Application.UI.GlobalTools.LoginInformation
 {

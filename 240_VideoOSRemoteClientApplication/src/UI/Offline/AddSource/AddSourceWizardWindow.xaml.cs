@@ -4,6 +4,7 @@ using System.Windows.Controls;
 using VideoOS.RemoteClient.Application.Common;
 using VideoOS.UI.Common.WPF.Utils;
 using VideoOS.RemoteClient.Application.Controllers;
+using ApplicationController = VideoOS.RemoteClient.Application.Controllers.ApplicationController;
 
 namespace VideoOS.RemoteClient.Application.UI.Offline.AddSource
 {

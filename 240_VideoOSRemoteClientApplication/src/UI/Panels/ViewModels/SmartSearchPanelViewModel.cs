@@ -19,6 +19,7 @@ using VideoOS.Utilities.DateTimeHelper;
 using VideoOS.RemoteClient.Application.Controllers.ApplicationController;
 using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
 using VideoOS.RemoteClient.Application.Controllers.SmartSearchController;
+using BrowseController = VideoOS.RemoteClient.Application.Controllers.BrowseController;
 
 namespace VideoOS.RemoteClient.Application.UI.Panels.ViewModels
 {

@@ -29,6 +29,7 @@ using VideoOS.UI.Common.WPF.ContinuousSlider;
 using VideoOS.UI.Common.WPF.SmoothScroller;
 using VideoOS.UI.Common.WPF.Utils.DateTimePicker;
 using VideoOS.UI.Common.WPF.Utils.Threading;
+using ApplicationController = VideoOS.RemoteClient.Application.Controllers.ApplicationController.ApplicationController;
 
 namespace VideoOS.RemoteClient.Application.UI.SequencePreview.ThumbView
 {
