@@ -32,5 +32,9 @@ namespace VideoOS.RemoteClient.Application.Managers
         bool IsRemovableMasksLiftAllowed { get; }
 
         void RequestLiftRemovableMasks();
+
+        event EventHandler RemovableMasksLiftedChanged;
+
+        event EventHandler RemovableMasksLiftPendingChanged;
     }
 }
