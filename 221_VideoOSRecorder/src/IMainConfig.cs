@@ -24,6 +24,14 @@ namespace VideoOS.Recorder
         /// </summary>
         int HardwareStartupMaxDelay { get; }
         /// <summary>
+        /// Gets how many times an output's deactivation is retried (0: no retries)
+        /// </summary>
+        int RetryOutputDeactivationCount { get; }
+        /// <summary>
+        /// Gets the seconds between retries of an output's deactivation (0: no retries)
+        /// </summary>
+        int RetryOutputDeactivationInterval { get; }
+        /// <summary>
         /// Gets the list of ipv4 addresses
         /// </summary>
         Collection<IPAddress> IPAddressesIPv4 { get; }

@@ -32,6 +32,8 @@ namespace VideoOS.Recorder
         public int MinThreadPoolIOCompletionPortThreads { get; private set; }
         public int HardwareStartupMaxDelay { get; private set; }
         public int ShutdownMaxTimeToWait { get; private set; }
+        public int RetryOutputDeactivationCount { get; private set; }
+        public int RetryOutputDeactivationInterval { get; private set; }
         public int MaxVideoStreamsPerProxy { get; private set; }
 
         /// <summary>
@@ -92,6 +94,14 @@ namespace VideoOS.Recorder
 
             var hardwareStartupNode = recorderNode.GetChildElement("hardwarestartup");
             HardwareStartupMaxDelay = hardwareStartupNode.ReadAttributeAsInt32("maxDelay", 0, 10000);
+
+            // Optional: without the element an output's deactivation is not retried.
+            var outputDeactivationNode = recorderNode["outputdeactivation"];
+            if (outputDeactivationNode != null)
+            {
+                RetryOutputDeactivationCount = outputDeactivationNode.ReadAttributeAsInt32("retryCount", 0, int.MaxValue);
+                RetryOutputDeactivationInterval = outputDeactivationNode.ReadAttributeAsInt32("retryInterval", 0, int.MaxValue);
+            }
 
             var shutdownNode = recorderNode.GetChildElement("shutdownProcedure");
             // The lower bound of 1 forbids a zero shutdown wait.
