@@ -23,5 +23,9 @@ namespace VideoOS.RemoteClient.Application.UI.Common.RecordingPreview
         void Close();
 
         IEmbeddedWindowManager EmbeddedWindowManager { get; }
+
+        event EventHandler Closed;
+
+        event MouseEventHandler MouseLeave;
     }
 }
