@@ -101,5 +101,49 @@ namespace VideoOS.RemoteClient.Application.Data.ImageViewer.Wpf
         void RemoveOverlayedControls(ICollection<IOverlayedControl> controls, bool isClose);
 
         void SetOverlayedControls(ICollection<IOverlayedControl> controls);
+
+        ImageViewerEnums.ForceDigitalZoomType ForceDigitalZoom { get; set; }
+
+        void SetOverlay(System.Drawing.Bitmap bitmap, short overlayId, bool keepAspectRatio, bool scaleWithDigitalZoom, bool scaleOverlay, double scaleFactor, System.Windows.Forms.DockStyle verticalDock, System.Windows.Forms.DockStyle horizontalDock, double absolutePosX, double absolutePosY);
+
+        System.Drawing.Size PaintSize { get; }
+
+        double CurrentWidth { get; }
+
+        double CurrentHeight { get; }
+
+        event EventHandler OnImageOrPaintSizeChanged;
+
+        event ImageViewerDelegates.MouseRectangleDelegate MouseRectangleEvent;
+
+        event ImageViewerDelegates.MouseCenterDelegate MouseCenterEvent;
+
+        event EventHandler<DropEventArgs> ImageViewerDropEvent;
+
+        event System.Windows.Forms.MouseEventHandler ScrollWheelEvent;
+
+        event EventHandler MouseOverChangedEvent;
+
+        event EventHandler DragStartedEvent;
+
+        bool EnableMousePtzEmbeddedHandler { get; set; }
+
+        bool EnableImageHeaderLiveIndicator { get; set; }
+
+        Guid ShapesOverlayAdd(List<System.Windows.Shapes.Shape> overlayShapes, ShapesOverlayRenderParameters renderParameters);
+
+        void ShapesOverlayRemove(Guid id);
+
+        void StartSetup();
+
+        void StartLive();
+
+        void StartBrowse();
+
+        void ImageViewerPtzRectangleAbsolute(int refWidth, int refHeight, int left, int top, int right, int bottom);
+
+        DigitalZoomRectangle ImageViewerGetDigitalZoomRectangle();
+
+        void EnableOverlayedTextOnly(VideoOS.RemoteViewer.ImageViewerActiveXDotNet.OverlayedTextIds textIds, bool enable);
     }
 }
