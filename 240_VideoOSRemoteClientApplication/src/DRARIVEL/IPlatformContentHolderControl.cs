@@ -27,5 +27,17 @@ namespace VideoOS.RemoteClient.Application.DRARIVEL
         bool Selectable { get; }
 
         bool Maximizable { get; }
+
+        event EventHandler SelectRequestEvent;
+
+        event EventHandler DeselectRequestEvent;
+
+        event EventHandler MaximizeRequestEvent;
+
+        event EventHandler RestoreRequestEvent;
+
+        event EventHandler ClickEvent;
+
+        event EventHandler DoubleClickEvent;
     }
 }

@@ -63,5 +63,11 @@ namespace VideoOS.RemoteClient.Application.UI.SequencePreview.ThumbView.ViewMode
         ReadOnlyCollection<Guid> GetSelectedCameraIds();
 
         DateTime GetCenterTimeInUtc();
+
+        Guid Id { get; }
+
+        event EventHandler StartOfDatabaseReached;
+
+        event EventHandler EndOfDatabaseReached;
     }
 }
