@@ -2,16 +2,14 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 
-using VideoOS.Common.Integration;
-
-namespace VideoOS.Recorder
+namespace VideoOS.Common.Integration
 {
     /// <summary>
-    /// The disk quota of the recorder's file storage (as the management server's, 059): every storage entry (consumer) reports the size
+    /// The disk quota of a server's file storage (the management server's, 059, and the recorder's, 221): every storage entry (consumer) reports the size
     /// it needs, and a size that would take the sum of all consumers past the limit is refused and
     /// leaves that consumer's usage as it was.
     /// </summary>
-    internal sealed class ServerFileStorageQuota : IServerFileStorageQuota
+    public sealed class ServerFileStorageQuota : IServerFileStorageQuota
     {
         private readonly ulong _limit;
         private readonly Dictionary<Guid, ulong> _usage = new Dictionary<Guid, ulong>();
