@@ -1,5 +1,5 @@
 // Stand-in for Infragistics.Win.UltraWinEditors.UltraTextEditor: a Windows Forms text box that
-// reports each change of its text as ValueChanged.
+// reports each change of its text as ValueChanged, with the buttons at its right (EditorButtons.cs).
 using System;
 using System.ComponentModel;
 using System.Windows.Forms;
@@ -9,6 +9,17 @@ namespace Infragistics.Win.UltraWinEditors
     public class UltraTextEditor : TextEditorControlBase, ISupportInitialize
     {
         public event EventHandler ValueChanged;
+
+        public event BeforeEditorButtonDropDownEventHandler BeforeEditorButtonDropDown;
+
+        public event EditorButtonEventHandler AfterEditorButtonCloseUp;
+
+        public UltraTextEditor()
+        {
+            ButtonsRight = new EditorButtonsCollection(this);
+        }
+
+        public EditorButtonsCollection ButtonsRight { get; }
 
         public bool AlwaysInEditMode { get; set; }
 
@@ -31,6 +42,16 @@ namespace Infragistics.Win.UltraWinEditors
         {
             base.OnTextChanged(e);
             ValueChanged?.Invoke(this, e);
+        }
+
+        internal void OnBeforeEditorButtonDropDown(BeforeEditorButtonDropDownEventArgs e)
+        {
+            BeforeEditorButtonDropDown?.Invoke(this, e);
+        }
+
+        internal void OnAfterEditorButtonCloseUp(EditorButtonEventArgs e)
+        {
+            AfterEditorButtonCloseUp?.Invoke(this, e);
         }
 
         public void BeginInit()
