@@ -45,6 +45,18 @@ namespace VideoOS.Mobile.Portable.VideoChannel.Params
             StreamIdUsed = StreamIdUsed.VideoId;
         }
 
+        /// <summary>
+        /// Correct request parameters that are incorrect: a given source rectangle gets its edges in
+        /// order, as ValidateParams then checks them.
+        /// </summary>
+        public void CorrectRequestParams()
+        {
+            if (CheckForMask(VideoParamMask.SrcRect))
+            {
+                _srcRect.CorrectParams();
+            }
+        }
+
         public ErrorCodes ValidateParams()
         {
             // Negative sizes, rates or strides are rejected, and zero is accepted. An Unknown stream
