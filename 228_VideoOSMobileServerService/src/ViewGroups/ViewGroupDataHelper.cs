@@ -9,6 +9,7 @@ using VideoOS.Mobile.Portable.ViewGroupItem;
 using VideoOS.Mobile.Server.Service.ApiGateway;
 using VideoOS.Mobile.Server.Service.MetaChannel;
 using VideoOS.Platform;
+using CommunicationCommands = VideoOS.Mobile.Portable.MetaChannel.CommunicationCommands;
 
 namespace VideoOS.Mobile.Server.Service.ViewGroups
 {
@@ -150,6 +151,25 @@ namespace VideoOS.Mobile.Server.Service.ViewGroups
         {
             return ViewGroupDataHelper.KindТоViewItemType.TryGetValue(item.FQID.Kind, out var viewItemType) &&
                 SerializableItemTypesHelper.ViewItemTypeToSerializableItemType.TryGetValue(viewItemType, out var itemType) ? itemType : SerializableItemTypes.Unknown;
+        }
+
+        /// <summary>
+        /// Adds what the user may do with the item (its authorization entries: Live, Playback, PTZ, Preset,
+        /// Export*, ..., the keys the client's capabilities read) and, when asked, where it stands (the
+        /// Positioning* keys) when the item has a position.
+        /// </summary>
+        public static void AddCapabilities(this Dictionary<string, string> properties, Item item, bool includeGpsInfo)
+        {
+            item.Authorization?.ToList().ForEach(entry => properties[entry.Key] = entry.Value);
+            var position = includeGpsInfo ? item.PositioningInformation : null;
+            if (position != null && position.IsPointDefined)
+            {
+                properties[CommunicationCommands.PositioningLatitude] = position.Latitude.ToString(System.Globalization.CultureInfo.InvariantCulture);
+                properties[CommunicationCommands.PositioningLongitude] = position.Longitude.ToString(System.Globalization.CultureInfo.InvariantCulture);
+                properties[CommunicationCommands.PositioningCoverageDirection] = position.CoverageDirection.ToString(System.Globalization.CultureInfo.InvariantCulture);
+                properties[CommunicationCommands.PositioningCoverageDepth] = position.CoverageDepth.ToString(System.Globalization.CultureInfo.InvariantCulture);
+                properties[CommunicationCommands.PositioningCoverageFieldOfView] = position.CoverageFieldOfView.ToString(System.Globalization.CultureInfo.InvariantCulture);
+            }
         }
 
         /// <summary>
