@@ -14,7 +14,10 @@ namespace VideoOS.UI.Common.WPF.VideoPlayer
         BeforeDatabaseStart,
         AfterDatabaseEnd,
         InGap,
-        DecodingFailed
+        DecodingFailed,
+        // Values the client (240) uses: a frozen image and a cleared one.
+        Freeze,
+        Clear
     }
 
     /// <summary>

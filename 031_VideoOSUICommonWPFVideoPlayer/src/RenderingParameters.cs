@@ -133,6 +133,13 @@ namespace VideoOS.UI.Common.WPF.VideoPlayer
     {
         public OverlayPlacement Placement { get; set; } = OverlayPlacement.FollowDigitalZoom;
 
+        /// <summary>Whether the shapes follow digital zoom (the client's older name for the placement).</summary>
+        public bool FollowDigitalZoom
+        {
+            get { return Placement == OverlayPlacement.FollowDigitalZoom; }
+            set { Placement = value ? OverlayPlacement.FollowDigitalZoom : OverlayPlacement.FollowImage; }
+        }
+
         public int ZOrder { get; set; }
     }
 
@@ -157,6 +164,17 @@ namespace VideoOS.UI.Common.WPF.VideoPlayer
     {
         Default,
         SoftwareOnly
+    }
+
+    /// <summary>
+    /// How the client (240) asks a player to present its video.
+    /// </summary>
+    public enum RenderingMethod
+    {
+        SoftwareRendering,
+        DigitalZoom,
+        Composite,
+        Direct
     }
 
     /// <summary>

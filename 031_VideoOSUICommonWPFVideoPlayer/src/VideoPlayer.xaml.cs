@@ -1064,6 +1064,11 @@ namespace VideoOS.UI.Common.WPF.VideoPlayer
         }
 
         /// <summary>
+        /// The rendering method the client asks for; the player chooses its renderer through the toolkit's rendering parameters.
+        /// </summary>
+        public RenderingMethod VideoRenderMethod { get; set; }
+
+        /// <summary>
         /// Adds an effect to the live and recorded video (not to the overlays). The effect is only rendered when video is visibile.
         /// </summary>
         /// <remarks>See example in https://docs.microsoft.com/en-us/dotnet/api/system.windows.media.effects.effect?view=net-5.0 </remarks>
