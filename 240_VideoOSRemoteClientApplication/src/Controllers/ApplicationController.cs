@@ -863,7 +863,7 @@ namespace VideoOS.RemoteClient.Application.Controllers.ApplicationController
         /// <param name="type">Add/Edit/Delete</param>
         private void FireBookmarkChangeEvent(VideoOS.Shared.ServerAPI.Bookmark bookmark, BookmarkChangeEventArgs.ChangeType type)
         {
-            BookmarkChangeEvent?.Invoke(this, new BookmarkChangeEventArgs() { Bookmark = bookmark, Type = type });
+            BookmarkChangeEvent?.Invoke(this, new BookmarkChangeEventArgs(bookmark, type));
         }
 
         /// <summary>
@@ -1142,7 +1142,7 @@ namespace VideoOS.RemoteClient.Application.Controllers.ApplicationController
                 EnumOption enumOption = OptionManager.GetOption(VideoOS.Common.SharedComponent.Options.OptionId.ClientMode) as EnumOption;
                 if (enumOption != null)
                 {
-                    vwModeValue = (VideoOS.Common.SharedComponent.Options.OptionSmartClientMode)enumOption.Value == VideoOS.Common.SharedComponent.Options.OptionSmartClientMode.Simple;
+                    vwModeValue = (VideoOS.Common.SharedComponent.Options.OptionSmartClientMode)enumOption.Value == VideoOS.Common.SharedComponent.Options.OptionSmartClientMode.Simplified;
                 }
                 return vwModeValue;
             }
@@ -1586,7 +1586,7 @@ namespace VideoOS.RemoteClient.Application.Controllers.ApplicationController
             // Browse time is only copied while the main window's player is stopped. During
             // playback each window advances on its own timer. The check reads the main window even
             // when the event came from an embedding parent.
-            if (Application.ControllerManager.BrowseController.PlaybackMode == BrowseController.PlaybackModeType.Stop)
+            if (Application.ControllerManager.BrowseController.PlaybackMode == Controllers.BrowseController.PlaybackModeType.Stop)
             {
                 if (IsLinkedWindow || _parentControllerManagerOfEmbeddedView != null)
                 {
@@ -1647,7 +1647,7 @@ namespace VideoOS.RemoteClient.Application.Controllers.ApplicationController
         {
             // Pushes a time chosen in this window back to the window it follows, but only while
             // this window is stopped.
-            if (_controllerManager.BrowseController.PlaybackMode == BrowseController.PlaybackModeType.Stop)
+            if (_controllerManager.BrowseController.PlaybackMode == Controllers.BrowseController.PlaybackModeType.Stop)
             {
                 if (IsLinkedWindow)
                 {

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Xml;
 using TimeInterval = VideoOS.Platform.Util.TimeInterval;
@@ -12,6 +13,8 @@ namespace VideoOS.RemoteClient.Application.Data.Export
 	{
 		string ExportName { get; }
 
+		string BaseExportName { get; }
+
 		string ExportPath { get; }
 
 		string SelectedExportPath { get; }
@@ -24,9 +27,27 @@ namespace VideoOS.RemoteClient.Application.Data.Export
 
 		VideoClipFormatData VideoClipFormatData { get; }
 
+		bool VideoClipFormatIncludedAndAvailable { get; }
+
+		VideoClipMergedFormatData VideoClipMergedFormatData { get; }
+
+		bool VideoClipMergedFormatIncludedAndAvailable { get; }
+
 		StillImageFormatData StillImageFormatData { get; }
 
+		bool StillImageFormatIncludedAndAvailable { get; }
+
 		SmartClientPlayerFormatData SmartClientPlayerFormatData { get; }
+
+		bool SmartClientPlayerFormatIncludedAndAvailable { get; }
+
+		IEnumerable<IExportOrderInformation> ExportDeviceOrder { get; }
+
+		string TelemetryJobId { get; set; }
+
+		int TelemetryReorderTotalMoves { get; set; }
+
+		int TelemetryReorderNumberOfItemsMoved { get; set; }
 
 		IEnumerable<IExportSettings> IncludedViewItemsSettings { get; }
 
@@ -35,6 +56,10 @@ namespace VideoOS.RemoteClient.Application.Data.Export
 		bool ChangingPrivacyMaskIsAllowed { get; }
 
 		TimeInterval GetEntireTimeInterval();
+
+		TimeSpan GetTotalDuration();
+
+		long GetTotalExportSize();
 
 		void WriteXml(XmlWriter writer);
 	}

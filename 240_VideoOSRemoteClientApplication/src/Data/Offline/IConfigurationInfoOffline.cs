@@ -3,9 +3,9 @@
 namespace VideoOS.RemoteClient.Application.Data.Offline
 {
     /// <summary>
-    /// Implemented by <see cref="ConfigurationInfoOffline"/>.
+    /// Implemented by <see cref="ConfigurationInfoOffline"/>: the server's configuration info with its time zone.
     /// </summary>
-    public interface IConfigurationInfoOffline
+    public interface IConfigurationInfoOffline : VideoOS.Shared.ServerAPI.Interface.ServerAPI.IConfigurationInfo
     {
         string ServerTimeZoneId { get; set; }
     }

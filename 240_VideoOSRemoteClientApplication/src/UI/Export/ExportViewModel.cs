@@ -329,6 +329,19 @@ namespace VideoOS.RemoteClient.Application.UI.Export
         {
             get { return _model.IncludedViewItemsSettings; }
         }
+
+        string IExportData.BaseExportName => _model.BaseExportName;
+        bool IExportData.VideoClipFormatIncludedAndAvailable => _model.VideoClipFormatIncludedAndAvailable;
+        VideoClipMergedFormatData IExportData.VideoClipMergedFormatData => _model.VideoClipMergedFormatData;
+        bool IExportData.VideoClipMergedFormatIncludedAndAvailable => _model.VideoClipMergedFormatIncludedAndAvailable;
+        bool IExportData.StillImageFormatIncludedAndAvailable => _model.StillImageFormatIncludedAndAvailable;
+        bool IExportData.SmartClientPlayerFormatIncludedAndAvailable => _model.SmartClientPlayerFormatIncludedAndAvailable;
+        IEnumerable<IExportOrderInformation> IExportData.ExportDeviceOrder => _model.ExportDeviceOrder;
+        string IExportData.TelemetryJobId { get { return _model.TelemetryJobId; } set { _model.TelemetryJobId = value; } }
+        int IExportData.TelemetryReorderTotalMoves { get { return _model.TelemetryReorderTotalMoves; } set { _model.TelemetryReorderTotalMoves = value; } }
+        int IExportData.TelemetryReorderNumberOfItemsMoved { get { return _model.TelemetryReorderNumberOfItemsMoved; } set { _model.TelemetryReorderNumberOfItemsMoved = value; } }
+        TimeSpan IExportData.GetTotalDuration() => _model.GetTotalDuration();
+        long IExportData.GetTotalExportSize() => _model.GetTotalExportSize();
         #endregion IExportData
 
         public void WriteXml(XmlWriter writer)
