@@ -1,15 +1,26 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading.Tasks;
 using VideoOS.Mobile.Http;
 using VideoOS.Mobile.Portable.Interfaces;
 using VideoOS.Mobile.SDK.Portable.Server.Communication;
 using VideoOS.Mobile.Server.Service.Configuration;
+using VideoOS.Mobile.Server.Service.AccessControl;
+using VideoOS.Mobile.Server.Service.ApiGateway;
 using VideoOS.Mobile.Server.Service.HttpHandler;
+using VideoOS.Mobile.Server.Service.IdpReverseProxy;
+using VideoOS.Mobile.Server.Service.MetaChannel;
+using VideoOS.Mobile.Server.Service.Utilities;
+using VideoOS.Mobile.Server.Service.VideoUpload;
 using VideoOS.Mobile.TCP;
 
 namespace VideoOS.Mobile.Server.Service.MainThread
 {
     /// <summary>
     /// The mobile server's work between the service's start and stop: its HTTP server on the
-    /// configured address, with the handlers of its aliases.
+    /// configured address, with the handlers of its aliases; then its own login to the VMS, after which
+    /// it reads its settings from its server item and starts the parts that need the VMS.
     /// </summary>
     internal class MainThread : IControl
     {
@@ -19,9 +30,56 @@ namespace VideoOS.Mobile.Server.Service.MainThread
         {
             var address = InternalConfig.Config.HttpMetaChannel.Address;
             _httpServer = new HttpServer(address.IP, address.Port, null, HttpServer.Type.Http, new HttpListenerAsyncFactory());
+            _httpServer.AddHandler(Aliases.HttpCommunicationAlias, CommunicationManager.Instance.Process);
             _httpServer.AddHandler(Aliases.HttpDeviceConfigurationAlias, new HttpDeviceConfigurationHandler().Process);
             _httpServer.AddHandler(Aliases.HttpExportAlias, HttpExportDownloadHandler.Process);
             _httpServer.Start();
+            Task.Run(() => LogInToVms());
+        }
+
+        /// <summary>
+        /// Logs the server in to the management server of its configuration; without it (a failed login is
+        /// logged by PribeZoWrapper) the clients' logins end in the VMS's error.
+        /// </summary>
+        private void LogInToVms()
+        {
+            try
+            {
+                var server = InternalConfig.Config.ManagementServer;
+                var pribeZo = new PribeZoWrapper(new LoginData
+                {
+                    ServerUri = new UriBuilder(server.Address.Scheme, server.Address.IP, server.Address.Port).Uri,
+                    Username = server.Credentials.UserName,
+                    Password = server.Credentials.Password,
+                    AdUser = server.Credentials.AuthType == "Negotiate",
+                    IsSecured = server.IsSecured
+                });
+                pribeZo.InitializePribeZo();
+                if (!pribeZo.ServerLogIn())
+                {
+                    return;
+                }
+                pribeZo.InitializeDrarivelMultiUser(pribeZo.GetServersUris(pribeZo.GetSiteItem()));
+
+                var settings = pribeZo.GetConfigurations()?.FirstOrDefault()?.Properties ?? new Dictionary<string, string>();
+                InternalConfig.Config.InitFromConfigSettings(settings);
+                DrarivelConfiguration.Instance.InitFromConfigSettings(settings);
+                ServerAccessConfiguration.Instance.InitFromConfigSettings(settings);
+                VideoUploadManager.Instance.InitFromConfigSettings(settings);
+                _ = AccessControlManager.Instance.InitializeAsync();
+
+                if (ServerFeaturesFlags.ProxyApiGatewayEnabled())
+                {
+                    RestApiGateway.Instance.Initialize(CommunicationManager.Instance);
+                    _httpServer?.AddHandler(InternalConfig.Config.ProxyApiGateway.Alias, RestApiGateway.Instance.HandleRequest);
+                }
+                IdpReverseProxy.IdpReverseProxy.Instance.Start();
+                _httpServer?.AddHandler(IdpConfiguration.UriAlias, IdpReverseProxy.IdpReverseProxy.Instance.HandleRequest);
+            }
+            catch (Exception ex)
+            {
+                Log.Error("MainThread.LogInToVms", ex.Message);
+            }
         }
 
         public void Stop()
