@@ -75,11 +75,11 @@ namespace VideoOS.Management.Server
             DateTime? since = null;
             if (!userModel.Active)
             {
-                status = BasicUserStatus.IdpDisabled;
+                status = BasicUserStatus.LockedOutByAdmin;
             }
             else if (userModel.LockoutEnd > DateTimeOffset.UtcNow)
             {
-                status = BasicUserStatus.Locked;
+                status = BasicUserStatus.LockedOutBySystem;
                 // Only a lockout ending in the future counts; the end time is converted to local
                 // time for display.
                 since = userModel.LockoutEnd.Value.LocalDateTime;
@@ -151,7 +151,7 @@ namespace VideoOS.Management.Server
             id = GeminiResourceComponent.GetGuid(id);
             // New accounts can only start enabled or disabled; a locked state is only ever set by
             // the provider.
-            if (status == BasicUserStatus.Locked)
+            if (status == BasicUserStatus.LockedOutBySystem)
                 throw VmoExceptionFactory.VMO60346_VmoServerServiceException();
 
             var createUserModel = new CreateUserModel
@@ -202,13 +202,13 @@ namespace VideoOS.Management.Server
 
                     active = true;
                     break;
-                case BasicUserStatus.IdpDisabled:
+                case BasicUserStatus.LockedOutByAdmin:
                     active = false;
                     break;
-                case BasicUserStatus.Locked:
+                case BasicUserStatus.LockedOutBySystem:
                     // Locked may only be kept, not requested; asking for it on an unlocked user
                     // fails, and lockoutEnd keeps its default.
-                    if (user.Status != BasicUserStatus.Locked)
+                    if (user.Status != BasicUserStatus.LockedOutBySystem)
                     {
                         throw VmoExceptionFactory.VMO60347_VmoServerServiceException();
                     }
@@ -252,7 +252,7 @@ namespace VideoOS.Management.Server
                 {
                     // A change to IdpDisabled is audited as a lockout, and a change to Enabled as
                     // an enable; a change to Locked has no entry of its own.
-                    if (updatedUser.Status == BasicUserStatus.IdpDisabled)
+                    if (updatedUser.Status == BasicUserStatus.LockedOutByAdmin)
                     {
                         logger.LogEntryAuditLogger.AuditBasicUserLockedOut(updatedUser.Id, updatedUser.Name.ToUpperInvariant(), requestContext.UserDomainAccountName, requestContext.RemoteIPAddress);
                     }

@@ -44,16 +44,16 @@ namespace VideoOS.Management.Server
             switch (_accountType)
             {
                 case AccountType.SidTypeUser:
-                    id.Type = IdentityType.User;
+                    id.Type = IdentityType.WindowsUser;
                     break;
                 case AccountType.SidTypeGroup:
                 // Well-known groups are reported as ordinary groups; every other account type,
                 // aliases included, becomes a system-generated identity.
                 case AccountType.SidTypeWellKnownGroup:
-                    id.Type = IdentityType.Group;
+                    id.Type = IdentityType.WindowsGroup;
                     break;
                 default:
-                    id.Type = IdentityType.SystemGeneratedIdentitiy;
+                    id.Type = IdentityType.UnknownIdentityType;
                     break;
             }
             return id;

@@ -34,11 +34,11 @@ namespace VideoOS.Management.Server
 
                 //Determine if this object is a user or a group
                 if (className.Equals("user", StringComparison.OrdinalIgnoreCase))
-                    id.Type = IdentityType.User;
+                    id.Type = IdentityType.WindowsUser;
                 else if (className.Equals("group", StringComparison.OrdinalIgnoreCase))
-                    id.Type = IdentityType.Group;
+                    id.Type = IdentityType.WindowsGroup;
                 else
-                    id.Type = IdentityType.SystemGeneratedIdentitiy;
+                    id.Type = IdentityType.UnknownIdentityType;
 
                 //Retrieve the account name
                 id.AccountName = (string) de.Properties["name"].Value;
@@ -70,7 +70,7 @@ namespace VideoOS.Management.Server
                 id.Domain = _domain;
 
                 //Determine if we should query for the members of this group
-                if (includeMembers && id.Type == IdentityType.Group)
+                if (includeMembers && id.Type == IdentityType.WindowsGroup)
                 {
                     List<string> members = new List<string>(); 
                     // WinNT groups expose members only through the "members" method, which yields

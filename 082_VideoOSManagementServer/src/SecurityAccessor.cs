@@ -194,7 +194,7 @@ namespace VideoOS.Management.Server
                         // Members are only collected for groups; _memberSids is rebuilt for each
                         // query and is keyed by DN, so a member reached by more than one path is
                         // stored once.
-                        if (includeMembers && (_identity != null) && (_identity.Type == IdentityType.Group))
+                        if (includeMembers && (_identity != null) && (_identity.Type == IdentityType.WindowsGroup))
                         {
                             _memberSids = new Dictionary<string, string>();
 
@@ -273,12 +273,12 @@ namespace VideoOS.Management.Server
                     {
                         if (className.Equals("user", StringComparison.OrdinalIgnoreCase))
                         {
-                            identity.Type = IdentityType.User;
+                            identity.Type = IdentityType.WindowsUser;
                             break;
                         }
                         else if (className.Equals("group", StringComparison.OrdinalIgnoreCase))
                         {
-                            identity.Type = IdentityType.Group;
+                            identity.Type = IdentityType.WindowsGroup;
                             break;
                         }
                     }
@@ -395,7 +395,7 @@ namespace VideoOS.Management.Server
                 // An identity without SID, DN or domain is marked None; callers drop such
                 // identities or treat them as foreign.
                 if (string.IsNullOrEmpty(identity.Sid) || string.IsNullOrEmpty(identity.DistinguishedName) || string.IsNullOrEmpty(identity.Domain))
-                    identity.Type = IdentityType.None;
+                    identity.Type = IdentityType.UnknownIdentityType;
 
                 // Falls back to the account name, then the SID; AccountName must not be null here
                 // or this throws.
@@ -426,12 +426,12 @@ namespace VideoOS.Management.Server
                     {
                         if (className.Equals("user", StringComparison.OrdinalIgnoreCase))
                         {
-                            identity.Type = IdentityType.User;
+                            identity.Type = IdentityType.WindowsUser;
                             break;
                         }
                         else if (className.Equals("group", StringComparison.OrdinalIgnoreCase))
                         {
-                            identity.Type = IdentityType.Group;
+                            identity.Type = IdentityType.WindowsGroup;
                             break;
                         }
                     }
@@ -462,7 +462,7 @@ namespace VideoOS.Management.Server
                 identity.DistinguishedName = NormalizeString(searchResult.Properties["distinguishedName"][0]);
 
             if (string.IsNullOrEmpty(identity.Sid) || string.IsNullOrEmpty(identity.DistinguishedName) || string.IsNullOrEmpty(identity.Domain))
-                identity.Type = IdentityType.None;
+                identity.Type = IdentityType.UnknownIdentityType;
 
             if (string.IsNullOrEmpty(identity.DisplayName))
                 identity.DisplayName = identity.AccountName.Length == 0 ? identity.Sid : identity.AccountName;
@@ -497,7 +497,7 @@ namespace VideoOS.Management.Server
                             GeminiTrace.Verbose(TraceType.Security, $"QueryGroupMembersAD found member {res.Path}");
                             Management.Common.Identity memberIdentity = GetIdentityFromSearchResult(res);
 
-                            if (memberIdentity != null && memberIdentity.Type != IdentityType.None)
+                            if (memberIdentity != null && memberIdentity.Type != IdentityType.UnknownIdentityType)
                                 identityToProcess(memberIdentity);
                         }
                     }
@@ -580,10 +580,10 @@ namespace VideoOS.Management.Server
                                                 // domain and belongs to another domain is resolved
                                                 // again through that domain's own accessor, which
                                                 // also collects its members recursively.
-                                                if (memberIdentity.Type == IdentityType.None && memberIdentity.Domain != _domainProperties.DomainName)
+                                                if (memberIdentity.Type == IdentityType.UnknownIdentityType && memberIdentity.Domain != _domainProperties.DomainName)
                                                     memberIdentity = RetrieveForeignIdentity(memberIdentity, identityFound, identityToProcess, failingDomainList);
 
-                                                if (memberIdentity != null && memberIdentity.Type != IdentityType.None)
+                                                if (memberIdentity != null && memberIdentity.Type != IdentityType.UnknownIdentityType)
                                                     identityToProcess(memberIdentity);
                                             }
                                         }
@@ -653,7 +653,7 @@ namespace VideoOS.Management.Server
                             GeminiTrace.Verbose($"QueryGroupMembersPrimary found member {res.Path}");
                             Management.Common.Identity memberIdentity = GetIdentityFromSearchResult(res);
 
-                            if (memberIdentity != null && memberIdentity.Type != IdentityType.None)
+                            if (memberIdentity != null && memberIdentity.Type != IdentityType.UnknownIdentityType)
                                 identityToProcess(memberIdentity);
                         }
                     }
@@ -815,7 +815,7 @@ namespace VideoOS.Management.Server
             _foundDistinguishedNames.Add(identity.DistinguishedName, null);
 
             // Nested groups are queued so their own members can be synchronised in turn.
-            if (identity.Type == Management.Common.IdentityType.Group)
+            if (identity.Type == Management.Common.IdentityType.WindowsGroup)
             {
                 _membersToSync.Add(identity);
             }

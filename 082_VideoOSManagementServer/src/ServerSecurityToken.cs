@@ -31,7 +31,7 @@ namespace VideoOS.Management.Server
             {
                 using (VmoLogManager logManager = new VmoLogManager(requestContext))
                 {
-                    logManager.LogEntryAuditLogger.AuditLoginUnsuccessfullyInsufficientRights(LogEntryAuditLogger.LoginFrom.FromManagementClient, requestContext.UserDomainAccountName, locationIpAddress);
+                    logManager.LogEntryAuditLogger.AuditLoginUnsuccessfullyInsufficientRights(LogEntryAuditLogger.LoginFrom.Administration, requestContext.UserDomainAccountName, locationIpAddress);
                 }
                 throw new UnauthorizedAccessException(VmoResources.VMO61008);
             }
@@ -40,7 +40,7 @@ namespace VideoOS.Management.Server
             {
                 using (VmoLogManager logManager = new VmoLogManager(requestContext))
                 {
-                    logManager.LogEntryAuditLogger.AuditLoginUnsuccessfullyInsufficientRights(LogEntryAuditLogger.LoginFrom.FromManagementClient, requestContext.UserDomainAccountName, locationIpAddress);
+                    logManager.LogEntryAuditLogger.AuditLoginUnsuccessfullyInsufficientRights(LogEntryAuditLogger.LoginFrom.Administration, requestContext.UserDomainAccountName, locationIpAddress);
                 }
                 throw new UnauthorizedAccessException(VmoResources.VMO61008);
             }
@@ -52,7 +52,7 @@ namespace VideoOS.Management.Server
             {
                 using (VmoLogManager logManager = new VmoLogManager(requestContext))
                 {
-                    logManager.LogEntryAuditLogger.AuditLoginUnsuccessfullyInsufficientRights(LogEntryAuditLogger.LoginFrom.FromManagementClient, requestContext.UserDomainAccountName, locationIpAddress);
+                    logManager.LogEntryAuditLogger.AuditLoginUnsuccessfullyInsufficientRights(LogEntryAuditLogger.LoginFrom.Administration, requestContext.UserDomainAccountName, locationIpAddress);
                 }
                 throw new UnauthorizedAccessException(VmoResources.VMO61008);
             }
@@ -83,7 +83,7 @@ namespace VideoOS.Management.Server
             {
                 using (VmoLogManager logManager = new VmoLogManager(requestContext))
                 {
-                    logManager.LogEntryAuditLogger.AuditLoginUnsuccessfullyInsufficientRights(LogEntryAuditLogger.LoginFrom.RestApi, requestContext.UserDomainAccountName, locationIpAddress);
+                    logManager.LogEntryAuditLogger.AuditLoginUnsuccessfullyInsufficientRights(LogEntryAuditLogger.LoginFrom.HttpRequest, requestContext.UserDomainAccountName, locationIpAddress);
                 }
                 throw new UnauthorizedAccessException(VmoResources.VMO61008);
             }
@@ -102,7 +102,7 @@ namespace VideoOS.Management.Server
 
                 using (VmoLogManager logManager = new VmoLogManager(requestContext))
                 {
-                    logManager.LogEntryAuditLogger.AuditLoginUnsuccessfullyInsufficientRights(LogEntryAuditLogger.LoginFrom.RestApi, requestContext.UserDomainAccountName, locationIpAddress);
+                    logManager.LogEntryAuditLogger.AuditLoginUnsuccessfullyInsufficientRights(LogEntryAuditLogger.LoginFrom.HttpRequest, requestContext.UserDomainAccountName, locationIpAddress);
                 }
                 throw new UnauthorizedAccessException(VmoResources.VMO61008);
             }
@@ -155,7 +155,7 @@ namespace VideoOS.Management.Server
             {
                 using (VmoLogManager logManager = new VmoLogManager(requestContext))
                 {
-                    logManager.LogEntryAuditLogger.AuditLoginSuccessfully(LogEntryAuditLogger.LoginFrom.RestApi, requestContext.UserDomainAccountName, locationIpAddress);
+                    logManager.LogEntryAuditLogger.AuditLoginSuccessfully(LogEntryAuditLogger.LoginFrom.HttpRequest, requestContext.UserDomainAccountName, locationIpAddress);
                 }
             }
             return token;
@@ -203,19 +203,15 @@ namespace VideoOS.Management.Server
             TimeProfileManager manager = new TimeProfileManager();
             TimeSpan maxTimeout = TimeSpan.Zero;
 
-            // Any profile type other than Calendar or Undefined aborts and returns the full server
-            // timeout.
+            // Any profile type other than Calendar aborts and returns the full server timeout.
             foreach (TimeProfile timeProfile in timeProfiles)
             {
                 Guid id = new Guid(timeProfile.Id);
-                TimeProfileType type = TimeProfileType.Undefined;
-                if (timeProfile.Type == VideoOS.Management.Common.TimeProfileType.Calendar)
+                // This version's time profiles are Calendar or Sunclock (no undefined/recurring type).
+                VideoOS.Common.SharedTimeProfile.TimeProfileType type;
+                if (timeProfile.Type == TimeProfileType.Calendar)
                 {
-                    type = TimeProfileType.Calendar;
-                }
-                else if (timeProfile.Type == VideoOS.Management.Common.TimeProfileType.Undefined)
-                {
-                    type = TimeProfileType.RecurringTime;
+                    type = VideoOS.Common.SharedTimeProfile.TimeProfileType.CalendarProfile;
                 }
                 else
                 {

@@ -41,7 +41,7 @@ namespace VideoOS.Management.Server
         {
             // Uses ServiceContext.Current, so it needs a context set up earlier by
             // InitiateServiceContext.
-            ServiceContext.Current.AddErrAndLog(ex, "Exception occurred while executing the " + exceptionContext + " business logic", LogType.Exception);
+            ServiceContext.Current.AddErrAndLog(ex, "Exception occurred while executing the " + exceptionContext + " business logic", LogType.Error);
         }
 
         /// <summary>
@@ -179,7 +179,7 @@ namespace VideoOS.Management.Server
                 var logger = new TextLogger("ServiceChannel");
                 // A new logger is made here because the context, and its logger, may not exist
                 // after Create failed.
-                logger.Log(ex, "Exception occurred during service initiation [Authorisation + ServiceContext.Create()] in " + GetCallingMethodName(), LogType.Exception);
+                logger.Log(ex, "Exception occurred during service initiation [Authorisation + ServiceContext.Create()] in " + GetCallingMethodName(), LogType.Error);
 
                 // Every set-up failure is reported under the one error number -200003 with the
                 // exception message.

@@ -8,5 +8,6 @@ namespace VideoOS.Management.Server
     {
         SystemSettingDoesNotExist = 66116,
         AutomaticActivationUserCredentialsMissing = 66117,
+        ViewNotFound = 66118,
     }
 }

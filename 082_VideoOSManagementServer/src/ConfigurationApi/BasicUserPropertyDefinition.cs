@@ -79,8 +79,8 @@ namespace VideoOS.Management.Server.ConfigurationApi
                 ValueTypeInfos = new[]
                 {
                     new ValueTypeInfo(){Name = BasicUserStatus.Enabled.ToString(), Value = BasicUserStatus.Enabled.ToString()},
-                    new ValueTypeInfo(){Name = BasicUserStatus.Disabled.ToString(), Value = BasicUserStatus.Disabled.ToString()},
-                    new ValueTypeInfo(){Name = BasicUserStatus.Locked.ToString(), Value = BasicUserStatus.Locked.ToString()}
+                    new ValueTypeInfo(){Name = BasicUserStatus.LockedOutByAdmin.ToString(), Value = BasicUserStatus.LockedOutByAdmin.ToString()},
+                    new ValueTypeInfo(){Name = BasicUserStatus.LockedOutBySystem.ToString(), Value = BasicUserStatus.LockedOutBySystem.ToString()}
                 }
             };
         }

@@ -128,19 +128,19 @@ namespace VideoOS.Management.Server.ConfigurationApi
              {
                   {
                        DevicePredefined,
-                       new EventTypeGroupResources("EventTypeDevicePredefined", GeneratorType.DevicePredefined, string.Empty)
+                       new EventTypeGroupResources("EventTypeDevicePredefined", GeneratorType.Device, string.Empty)
                   },
                   {
                        DeviceConfigurable,
-                       new EventTypeGroupResources("EventTypeDeviceConfigurable", GeneratorType.DeviceConfigurable, string.Empty)
+                       new EventTypeGroupResources("EventTypeDeviceConfigurable", GeneratorType.DriverDevice, string.Empty)
                   },
                   {
                        HardwareConfigurable,
-                       new EventTypeGroupResources("EventTypeHardwareConfigurable", GeneratorType.HardwareConfigurable, string.Empty)
+                       new EventTypeGroupResources("EventTypeHardwareConfigurable", GeneratorType.DriverHardware, string.Empty)
                   },
                   {
                        HardwarePredefined,
-                       new EventTypeGroupResources("EventTypeHardwarePredefined", GeneratorType.HardwarePredefined, string.Empty)
+                       new EventTypeGroupResources("EventTypeHardwarePredefined", GeneratorType.Hardware, string.Empty)
                   },
                   {
                        ExternalUserDefined,
@@ -156,11 +156,11 @@ namespace VideoOS.Management.Server.ConfigurationApi
                   },
                   {
                        AnalyticsPluginId,
-                       new EventTypeGroupResources("ItemTypeAnalyticFolder", GeneratorType.Plugin, AnalyticsPluginId.ToString())
+                       new EventTypeGroupResources("ItemTypeAnalyticFolder", GeneratorType.DRARIVELDevice, AnalyticsPluginId.ToString())
                   },
                   {
                        RecordingServerEvents,
-                       new EventTypeGroupResources("EventTypeRecordingServerEvents", GeneratorType.RecordingServer, string.Empty)
+                       new EventTypeGroupResources("EventTypeRecordingServerEvents", GeneratorType.Recorder, string.Empty)
                   },
                   {
                        OtherEvents,
@@ -172,31 +172,31 @@ namespace VideoOS.Management.Server.ConfigurationApi
                   },
                   {
                        AccessControlEvents,
-                       new EventTypeGroupResources("EventTypeAccessControlEvents", GeneratorType.AccessControl, string.Empty)
+                       new EventTypeGroupResources("EventTypeAccessControlEvents", GeneratorType.DRARIVEL, string.Empty)
                   },
                   {
                        AccessControlCategories,
-                       new EventTypeGroupResources("EventTypeAccessControlCategories", GeneratorType.AccessControl, string.Empty)
+                       new EventTypeGroupResources("EventTypeAccessControlCategories", GeneratorType.DRARIVEL, string.Empty)
                   },
                   {
                        SystemMonitorDisk,
-                       new EventTypeGroupResources("EventTypeSystemMonitorDisk", GeneratorType.SystemMonitor, "Disk")
+                       new EventTypeGroupResources("EventTypeSystemMonitorDisk", GeneratorType.SystemDashboard, "Disk")
                   },
                   {
                        SystemMonitorCamera,
-                       new EventTypeGroupResources("EventTypeSystemMonitorCamera", GeneratorType.SystemMonitor, "Device")
+                       new EventTypeGroupResources("EventTypeSystemMonitorCamera", GeneratorType.SystemDashboard, "Device")
                   },
                   {
                        SystemMonitorStorage,
-                       new EventTypeGroupResources("EventTypeSystemMonitorStorage", GeneratorType.SystemMonitor, "Storage")
+                       new EventTypeGroupResources("EventTypeSystemMonitorStorage", GeneratorType.SystemDashboard, "Storage")
                   },
                   {
                        SystemMonitorServer,
-                       new EventTypeGroupResources("EventTypeSystemMonitorServer", GeneratorType.SystemMonitor, "Server")
+                       new EventTypeGroupResources("EventTypeSystemMonitorServer", GeneratorType.SystemDashboard, "Server")
                   },
                   {
                        SystemEvents,
-                       new EventTypeGroupResources("EventTypeSystem", GeneratorType.Standard, string.Empty)
+                       new EventTypeGroupResources("EventTypeSystem", GeneratorType.System, string.Empty)
                   },
              };
 
@@ -317,12 +317,12 @@ namespace VideoOS.Management.Server.ConfigurationApi
                                         requestContext,
                                         "EventType",
                                         path,
-                                        GeneratorType.Plugin,
+                                        GeneratorType.DRARIVELDevice,
                                         string.Empty,
                                         path.Id.ToString()));
                             }
                             else if (eventTypeGroups.TryGetValue(groupId, out EventTypeGroupResources eventTypeGroupResource)
-                                && eventTypeGroupResource.GeneratorType != GeneratorType.AccessControl)
+                                && eventTypeGroupResource.GeneratorType != GeneratorType.DRARIVEL)
                             {
                                 configurationList.AddRange(
                                     ConstructItems(
@@ -339,7 +339,7 @@ namespace VideoOS.Management.Server.ConfigurationApi
                                         requestContext,
                                         "EventType",
                                         path,
-                                        GeneratorType.AccessControl,
+                                        GeneratorType.DRARIVEL,
                                         string.Empty,
                                         SourceGuid.AccessControl.ToString(),
                                         AlarmDefinitionConstants.AccessControlEventGroup));
@@ -351,7 +351,7 @@ namespace VideoOS.Management.Server.ConfigurationApi
                                         requestContext,
                                         "EventType",
                                         path,
-                                        GeneratorType.AccessControl,
+                                        GeneratorType.DRARIVEL,
                                         string.Empty,
                                         SourceGuid.AccessControl.ToString(),
                                         AlarmDefinitionConstants.AccessControlCategoryEventGroup));
@@ -378,7 +378,7 @@ namespace VideoOS.Management.Server.ConfigurationApi
                                          path,
                                          new string[]
                                          {
-                                               GeneratorType.AccessControl.ToString(), GeneratorType.Plugin.ToString(),
+                                               GeneratorType.DRARIVEL.ToString(), GeneratorType.DRARIVELDevice.ToString(),
                                          },
                                          string.Empty,
                                          string.Empty,
@@ -609,13 +609,13 @@ namespace VideoOS.Management.Server.ConfigurationApi
             // first one enumerated is used. Access control groups are excluded because their type
             // and subtype are identical.
             var eventType = eventTypeGroups.Where(g => g.Value.GeneratorType.ToString() == eventTypeInfo.GeneratorType &&
-                g.Value.GeneratorType != GeneratorType.AccessControl && g.Value.GeneratorSubType == eventTypeInfo.GeneratorSubType);
+                g.Value.GeneratorType != GeneratorType.DRARIVEL && g.Value.GeneratorSubType == eventTypeInfo.GeneratorSubType);
 
             if (eventType.Any())
             {
                 parentId = eventType.First().Key;
             }
-            else if (eventTypeInfo.GeneratorType == GeneratorType.AccessControl.ToString())
+            else if (eventTypeInfo.GeneratorType == GeneratorType.DRARIVEL.ToString())
             {
                 // Check to see if its a known folder id, if so map it appropriately to the folder Id.
                 var generatorGroupId = new Guid(definition.GeneratorGroupId);
@@ -636,7 +636,7 @@ namespace VideoOS.Management.Server.ConfigurationApi
                     parentId = generatorGroupId;
                 }
             }
-            else if (eventTypeInfo.GeneratorType == GeneratorType.Plugin.ToString())
+            else if (eventTypeInfo.GeneratorType == GeneratorType.DRARIVELDevice.ToString())
             {
                 // Check to see if its LPR, if so use its generator group ID.
                 if (new Guid(definition.GeneratorID) == LprPluginId)
@@ -771,13 +771,13 @@ namespace VideoOS.Management.Server.ConfigurationApi
         {
             string[] generatorList;
 
-            // DevicePredefined also pulls plain Device event types. This mirrors LookupParentId,
-            // which files Device events under DevicePredefined, so listing and lookup agree.
-            if (generator == GeneratorType.DevicePredefined)
+            // The device predefined group (generator Device) also pulls the recorder plugins' event
+            // types, as the rules' event type provider lists them under DevicePredefined.
+            if (generator == GeneratorType.Device)
             {
                 generatorList = new string[]
                 {
-                    GeneratorType.DevicePredefined.ToString(), GeneratorType.Device.ToString(),
+                    GeneratorType.Device.ToString(), GeneratorType.RecorderPlugin.ToString(),
                 };
             }
             else
@@ -906,7 +906,7 @@ namespace VideoOS.Management.Server.ConfigurationApi
 
             EventTypeInfo[] eventTypes = EventType.GetEventTypes(requestContext, new string[]
             {
-                    GeneratorType.AccessControl.ToString(), GeneratorType.Plugin.ToString(),
+                    GeneratorType.DRARIVEL.ToString(), GeneratorType.DRARIVELDevice.ToString(),
             }, null);
 
             foreach (EventTypeInfo eventType in eventTypes)
@@ -1022,7 +1022,7 @@ namespace VideoOS.Management.Server.ConfigurationApi
 
                 // Access control sources are all exposed as DRARIVELItem. The source type becomes the
                 // filter entry, so sources and filters keep one entry each.
-                if (definition.GeneratorType == GeneratorType.AccessControl.ToString())
+                if (definition.GeneratorType == GeneratorType.DRARIVEL.ToString())
                 {
                     sources.Add("DRARIVELItem");
                     filters.Add(
@@ -1122,7 +1122,7 @@ namespace VideoOS.Management.Server.ConfigurationApi
             // reflects the current database contents.
             IEnumerable<EventTypeInfo> allEvents = EventType.GetEventTypes(requestContext, new string[]
             {
-                    GeneratorType.AccessControl.ToString(), GeneratorType.Plugin.ToString(),
+                    GeneratorType.DRARIVEL.ToString(), GeneratorType.DRARIVELDevice.ToString(),
             }, null);
 
             var dictionary = new Dictionary<Guid, string>();
@@ -1155,7 +1155,7 @@ namespace VideoOS.Management.Server.ConfigurationApi
             // The plugin id is passed upper-cased as the generator id filter.
             IEnumerable<EventTypeInfo> eventInfoList = EventType.GetEventTypes(requestContext, new string[]
             {
-                    GeneratorType.AccessControl.ToString(), GeneratorType.Plugin.ToString(),
+                    GeneratorType.DRARIVEL.ToString(), GeneratorType.DRARIVELDevice.ToString(),
             }, pluginId.ToString().ToUpperInvariant());
 
             // Returns the first matching event type or null. Callers treat null as not found.

@@ -359,7 +359,7 @@ namespace VideoOS.Management.Server.ConfigurationApi
                 oldPassword,
                 newPassword);
             }
-            catch (Exceptions.RecordingStorageUpdateException)
+            catch (RecordingStorageUpdateException)
             {
                 throw new PathNotFoundException(path.Text);
             }
@@ -393,7 +393,7 @@ namespace VideoOS.Management.Server.ConfigurationApi
             {
                 result = RecordingStorage.ValidateEncryptionPassword(requestContext, path.Id, password);
             }
-            catch (Exceptions.RecordingStorageConfigureEncryptionException)
+            catch (RecordingStorageConfigureEncryptionException)
             {
                 throw new PathNotFoundException(path.Text);
             }
@@ -590,11 +590,11 @@ namespace VideoOS.Management.Server.ConfigurationApi
                                ResultItem = addedItem
                            };
                 }
-                catch (Exceptions.RecordingStorageUpdateException)
+                catch (RecordingStorageUpdateException)
                 {
                     throw new PathNotFoundException(path.Text);
                 }
-                catch (Exceptions.RecordingStorageRenameException ex)
+                catch (RecordingStorageRenameException ex)
                 {
                     throw new PropertyInvalidException(ex.Message, "Name");
                 }
@@ -1168,7 +1168,7 @@ namespace VideoOS.Management.Server.ConfigurationApi
                 // Return the result
                 return MethodTypesHelper.CreateInvokeResult(addedItem, addedItem.Path, "Result", "Success");
             }
-            catch (Exceptions.RecordingStorageCreationException ex)
+            catch (RecordingStorageCreationException ex)
             {
                 // Creation errors are reported against Name so the client shows them next to the
                 // name field.
@@ -1208,11 +1208,11 @@ namespace VideoOS.Management.Server.ConfigurationApi
                 // A storage id that no longer exists is reported as a missing path.
                 Task.DeleteRecordingStorage(requestContext, itemPath.Id, false);
             }
-            catch (Exceptions.RemoveNonExistingRecordingStorageException)
+            catch (RemoveNonExistingRecordingStorageException)
             {
                 throw new PathNotFoundException(itemPath.Text);
             }
-            catch (Exceptions.RemoveDefaultRecordingStorageException ex)
+            catch (RemoveDefaultRecordingStorageException ex)
             {
                 throw new PropertyInvalidException(ex.Message, "Name");
             }
@@ -1321,7 +1321,7 @@ namespace VideoOS.Management.Server.ConfigurationApi
             {
                 RecordingStorage.SetRecordingStorageAsDefault(requestContext, path.Id);
             }
-            catch (Exceptions.SetNonExistingRecordingStorageAsDefaultException)
+            catch (SetNonExistingRecordingStorageAsDefaultException)
             {
                 throw new PathNotFoundException(path.Text);
             }

@@ -784,7 +784,7 @@ namespace VideoOS.Management.Server.ConfigurationApi
                         // User groups are skipped unless IncludeGroups is true. When a group or
                         // identity is kept, its expanded members are added as well. The HashSet
                         // removes any duplicates across roles.
-                        if (identity != null && (identity.Type != IdentityType.UserGroup || includegroupvalue))
+                        if (identity != null && (identity.Type != IdentityType.WindowsGroup || includegroupvalue))
                         {
                             identitySet.Add(identity.Sid);
                             if (identity.Members != null)

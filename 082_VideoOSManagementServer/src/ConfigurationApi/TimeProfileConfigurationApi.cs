@@ -10,6 +10,7 @@ namespace VideoOS.Management.Server.ConfigurationApi
     using Properties;
     using VideoOS.Management.Common;
     using VideoOS.Common.SharedTimeProfile;
+    using TimeProfileType = VideoOS.Management.Server.TimeProfileType;
 
     /// <summary>
     /// Configuration API wrapper class for TimeProfile.

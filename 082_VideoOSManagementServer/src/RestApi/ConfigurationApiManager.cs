@@ -13,6 +13,7 @@ using VideoOS.Platform.JsonHandling;
 using VideoOS.Platform.Proxy.RestApi;
 using VideoOS.Common;
 using VideoOS.Common.Integration;
+using ServerException = VideoOS.Common.Integration.ServerException;
 
 namespace VideoOS.Management.Server.RestApi
 {
