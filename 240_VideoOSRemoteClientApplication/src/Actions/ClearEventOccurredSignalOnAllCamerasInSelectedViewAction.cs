@@ -96,7 +96,7 @@ namespace VideoOS.RemoteClient.Application.Actions
             {
                 // When no view is given, the selected view of the globally selected window is
                 // used.
-                Controllers.ControllerManager.IControllerManager cm = Controllers.ControllerManager.MultiWindowController.GetGlobalSelectedWindowControllerManager();
+                Controllers.ControllerManager.IControllerManager cm = ControllerManager.MultiWindowController.GetGlobalSelectedWindowControllerManager();
                 view = cm.ApplicationController.SelectedView;
             }
             // The view can still be null when that window has no selected view; nothing is cleared

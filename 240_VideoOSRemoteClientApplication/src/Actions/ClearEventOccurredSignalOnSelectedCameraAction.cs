@@ -95,7 +95,7 @@ namespace VideoOS.RemoteClient.Application.Actions
                 // This default reads the selected item from
                 // ControllerManager.ApplicationController, not from the selected window's
                 // controller manager.
-                viewItem = Controllers.ControllerManager.ApplicationController.GlobalSelectedViewItem;
+                viewItem = ControllerManager.ApplicationController.GlobalSelectedViewItem;
             }
             CameraViewItem item = viewItem as CameraViewItem;
             // A null item, or an item that is not a camera, is ignored.

@@ -85,7 +85,7 @@ namespace VideoOS.RemoteClient.Application.Actions
 
         public void PtzAux2()
         {
-            ControllerManager controllerManager = ControllerManager.MultiWindowController.GetGlobalSelectedWindowControllerManager();
+            Controllers.ControllerManager.IControllerManager controllerManager = ControllerManager.MultiWindowController.GetGlobalSelectedWindowControllerManager();
             Camera camera = controllerManager.ApplicationController.GlobalSelectedCamera;
             // Cameras that use Ipix or a panoramic lens never receive the command.
             if (camera != null && ! camera.IpixSettings.IpixEnabled)
@@ -109,7 +109,7 @@ namespace VideoOS.RemoteClient.Application.Actions
 
         public void PtzAux2Off()
         {
-            ControllerManager controllerManager = ControllerManager.MultiWindowController.GetGlobalSelectedWindowControllerManager();
+            Controllers.ControllerManager.IControllerManager controllerManager = ControllerManager.MultiWindowController.GetGlobalSelectedWindowControllerManager();
             Camera camera = controllerManager.ApplicationController.GlobalSelectedCamera;
             if (camera != null && ! camera.IpixSettings.IpixEnabled)
             {

@@ -129,7 +129,7 @@ namespace VideoOS.RemoteClient.Application.Actions
         {
             // Acts on the camera selected in the globally selected window, not necessarily the
             // window holding the button.
-            VideoOS.RemoteClient.Application.Controllers.ControllerManager cm = ControllerManager.MultiWindowController.GetGlobalSelectedWindowControllerManager();
+            Controllers.ControllerManager.IControllerManager cm = ControllerManager.MultiWindowController.GetGlobalSelectedWindowControllerManager();
             VideoOS.Shared.ServerAPI.Camera camera = cm.ApplicationController.GlobalSelectedCamera;
 
 
@@ -162,7 +162,7 @@ namespace VideoOS.RemoteClient.Application.Actions
         {
             // Mirrors PtzAux3, including all its guards, and differs only in the "_OFF" command
             // suffix.
-            VideoOS.RemoteClient.Application.Controllers.ControllerManager cm = ControllerManager.MultiWindowController.GetGlobalSelectedWindowControllerManager();
+            Controllers.ControllerManager.IControllerManager cm = ControllerManager.MultiWindowController.GetGlobalSelectedWindowControllerManager();
             VideoOS.Shared.ServerAPI.Camera camera = cm.ApplicationController.GlobalSelectedCamera;
 
 

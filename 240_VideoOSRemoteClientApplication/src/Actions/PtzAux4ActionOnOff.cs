@@ -88,7 +88,7 @@ namespace VideoOS.RemoteClient.Application.Actions
         /// </summary>
         public void PtzAux4()
         {
-            ControllerManager oControllerManager = ControllerManager.MultiWindowController.GetGlobalSelectedWindowControllerManager();
+            Controllers.ControllerManager.IControllerManager oControllerManager = ControllerManager.MultiWindowController.GetGlobalSelectedWindowControllerManager();
             Camera oCamera = oControllerManager.ApplicationController.GlobalSelectedCamera;
             if (oCamera != null && oCamera.IpixSettings.IpixEnabled == false)
             {
@@ -110,7 +110,7 @@ namespace VideoOS.RemoteClient.Application.Actions
 
         public void PtzAux4Off()
         {
-            ControllerManager oControllerManager = ControllerManager.MultiWindowController.GetGlobalSelectedWindowControllerManager();
+            Controllers.ControllerManager.IControllerManager oControllerManager = ControllerManager.MultiWindowController.GetGlobalSelectedWindowControllerManager();
             Camera oCamera = oControllerManager.ApplicationController.GlobalSelectedCamera;
             if (oCamera != null && oCamera.IpixSettings.IpixEnabled == false)
             {

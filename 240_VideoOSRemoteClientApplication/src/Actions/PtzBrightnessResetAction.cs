@@ -67,7 +67,7 @@ namespace VideoOS.RemoteClient.Application.Actions
         /// </summary>
         public void PtzBrightnessReset()
         {
-            IControllerManager cm = ControllerManager.MultiWindowController.GetGlobalSelectedWindowControllerManager();
+            Controllers.ControllerManager.IControllerManager cm = ControllerManager.MultiWindowController.GetGlobalSelectedWindowControllerManager();
             VideoOS.Shared.ServerAPI.Camera camera = cm.ApplicationController.GlobalSelectedCamera;
             // The command goes only to a selected camera with neither Ipix nor panoramic lens
             // enabled, and only in live mode. In any other case the call does nothing.

@@ -87,7 +87,7 @@ namespace VideoOS.RemoteClient.Application.Actions
 		public void PtzTogglePatrollingState()
         {
             // Only the controller manager of the globally selected window is consulted.
-            Controllers.ControllerManager.IControllerManager cm = Controllers.ControllerManager.MultiWindowController.GetGlobalSelectedWindowControllerManager();
+            Controllers.ControllerManager.IControllerManager cm = ControllerManager.MultiWindowController.GetGlobalSelectedWindowControllerManager();
 			// Nothing is sent when that window has no selected view item.
 			if (cm.ApplicationController.GlobalSelectedViewItem != null)
 			{

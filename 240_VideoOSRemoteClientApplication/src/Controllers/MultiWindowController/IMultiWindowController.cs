@@ -167,6 +167,11 @@ namespace VideoOS.RemoteClient.Application.Controllers.MultiWindowController
 		IRegularWindowManager GetGlobalSelectedWindowManager();
 
 		/// <summary>
+		/// Gets the controller manager of the global selected window (the older actions reach the selected camera and PTZ through it).
+		/// </summary>
+		ControllerManager.IControllerManager GetGlobalSelectedWindowControllerManager();
+
+		/// <summary>
 		/// Gets the displayed view in the main application window.
 		/// </summary>
 		/// <returns></returns>

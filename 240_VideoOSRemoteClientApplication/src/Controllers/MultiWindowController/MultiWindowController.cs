@@ -236,6 +236,14 @@ namespace VideoOS.RemoteClient.Application.Controllers.MultiWindowController
         }
 
         /// <summary>
+        /// Returns the controller manager of the window that is currently selected (the main window's when none is).
+        /// </summary>
+        public IControllerManager GetGlobalSelectedWindowControllerManager()
+        {
+            return GetGlobalSelectedWindowManager()?.ControllerManager ?? _controllerManager;
+        }
+
+        /// <summary>
         /// Gets all currently open windows that are using linked views
         /// </summary>
         /// <value>The linked windows.</value>

@@ -368,11 +368,11 @@ namespace VideoOS.RemoteClient.Application.Data.Configuration
             {
                 XmlTextWriter writer = new XmlTextWriter(stream, Encoding.UTF8);
                 OfflineSerializationData offlineSerializationData = null;
-                if (ControllerManager.ApplicationController.IsOffline)
+                if (Application.ControllerManager.ApplicationController.IsOffline)
                 {
                     offlineSerializationData = new OfflineSerializationData();
                     offlineSerializationData.ExportDataDirectory =
-                        ControllerManager.ApplicationController.OfflineManager.DataDirectory;
+                        Application.ControllerManager.ApplicationController.OfflineManager.DataDirectory;
                 }
 
                 Serialize(writer, offlineSerializationData);

@@ -100,7 +100,7 @@ namespace VideoOS.RemoteClient.Application.Data.ContentTypes
             _expanderHost.Child = _toolbarExpanderControl;
             typePictureBox.Tag = "DoNotThemeMe";
             typePictureBox.Location = new System.Drawing.Point(Constants.SelectionBorderThickness + 3, Constants.SelectionBorderThickness + 2);
-            typePictureBox.BackColor = ControllerManager.ThemeController.ContentHolderHeaderColor;
+            typePictureBox.BackColor = Application.ControllerManager.ThemeController.ContentHolderHeaderColor;
             ThemeTooltip();
             _panel1.Visible = false;
             _expanderHost.Visible = false;
@@ -878,9 +878,9 @@ namespace VideoOS.RemoteClient.Application.Data.ContentTypes
         /// </summary>
         public void ThemeTooltip()
         {
-            toolTipPanel.BackColor = ControllerManager.ThemeController.SCTooltipBorderColor;
-            tooltipText.BackColor = ControllerManager.ThemeController.SCTooltipBackgroundColor;
-            tooltipText.ForeColor = ControllerManager.ThemeController.SCTooltipForegroundColor;
+            toolTipPanel.BackColor = Application.ControllerManager.ThemeController.SCTooltipBorderColor;
+            tooltipText.BackColor = Application.ControllerManager.ThemeController.SCTooltipBackgroundColor;
+            tooltipText.ForeColor = Application.ControllerManager.ThemeController.SCTooltipForegroundColor;
         }
 
 
@@ -891,7 +891,7 @@ namespace VideoOS.RemoteClient.Application.Data.ContentTypes
         {
             if (_checkBoxHost != null)
             {
-                _checkBoxHost.BackColor = ControllerManager.ThemeController.BackgroundColor;
+                _checkBoxHost.BackColor = Application.ControllerManager.ThemeController.BackgroundColor;
             }
         }
 

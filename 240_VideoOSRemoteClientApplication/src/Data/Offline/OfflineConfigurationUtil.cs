@@ -599,7 +599,7 @@ namespace VideoOS.RemoteClient.Application.Data.Offline
             };
             // The offline project takes the master server's time zone from the running
             // application, so this needs an initialized ApplicationController.
-            configurationInfo.ServerTimeZoneId = VideoOS.RemoteClient.Application.ControllerManager.ApplicationController.TimeZoneManager.MasterServerTimeZone.Id;
+            configurationInfo.ServerTimeZoneId = VideoOS.RemoteClient.Application.Application.ControllerManager.ApplicationController.TimeZoneManager.MasterServerTimeZone.Id;
             return configurationInfo;
         }
 

@@ -765,7 +765,7 @@ title = displayedView.DisplayName;
 }
 else
 {
-title = resources.Strings.TabNameNewViews;
+title = Controllers.resources.Strings.TabNameNewViews;
 }
 }
 

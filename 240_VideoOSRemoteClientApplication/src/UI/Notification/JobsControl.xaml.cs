@@ -131,7 +131,7 @@ namespace VideoOS.RemoteClient.Application.UI.Notification
         /// </summary>
         private void StopButton_OnClick(object sender, RoutedEventArgs e)
         {
-            var result = VideoOS.UI.Common.WPF.Utils.MessageBox.WpfMessageBox.Show(this, resources.Strings.MessageBoxConfirmStop, resources.Strings.MessageBoxConfirmStopTitle,
+            var result = VideoOS.UI.Common.WPF.Utils.MessageBox.WpfMessageBox.Show(this, Data.Retrievals.Strings.MessageBoxConfirmStop, Data.Retrievals.Strings.MessageBoxConfirmStopTitle,
                                             WpfMessageBoxButton.YesNo);
             if (result == WpfMessageBoxResult.Yes)
             {

@@ -85,9 +85,9 @@ namespace VideoOS.RemoteClient.Application.UI.Options
             _flowDirectionOptions.AddRange(new[]
             {
                 new Tuple<FlowDirectionOption, string>(FlowDirectionOption.ObeyCultureInfo,
-                    Strings.LanguageOptionItemFollowLanguage),
+                    UI.Settings.resources.Strings.LanguageOptionItemFollowLanguage),
                 new Tuple<FlowDirectionOption, string>(FlowDirectionOption.LeftToRight,
-                    Strings.LanguageOptionItemForceLeftToRight),
+                    UI.Settings.resources.Strings.LanguageOptionItemForceLeftToRight),
             });
         }
 

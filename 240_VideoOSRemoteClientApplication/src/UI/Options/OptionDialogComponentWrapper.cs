@@ -37,7 +37,7 @@ namespace VideoOS.RemoteClient.Application.UI.Options
             // User control for Windows forms
             System.Windows.Forms.UserControl optionsDialogUserControl = _optionsDialogComponent.GetOptionsUserControl();
             // Themed before it is hosted, so it is already styled when first shown.
-            ControllerManager.ThemeController.ThemeWinFormControl(optionsDialogUserControl);
+            Application.ControllerManager.ThemeController.ThemeWinFormControl(optionsDialogUserControl);
 
             _winFormsHost.Child = optionsDialogUserControl;
 

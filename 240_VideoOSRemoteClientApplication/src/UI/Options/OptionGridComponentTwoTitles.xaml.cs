@@ -20,7 +20,7 @@ namespace VideoOS.RemoteClient.Application.UI.Options
         public OptionGridComponentTwoTitles(OptionGridComponentModel model)
         {
             InitializeComponent();
-            ControllerManager.ThemeController.AddWpfControl(this, recursive: true);
+            Application.ControllerManager.ThemeController.AddWpfControl(this, recursive: true);
 
             this.DataContext = model;
 

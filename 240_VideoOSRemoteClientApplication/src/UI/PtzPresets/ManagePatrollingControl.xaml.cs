@@ -49,7 +49,7 @@ namespace VideoOS.RemoteClient.Application.UI.PtzPresets
 
         public ManagePatrollingControl()
         {
-            VideoOS.RemoteClient.Application.ControllerManager.ThemeController.AddWpfControl(this, true);
+            VideoOS.RemoteClient.Application.Application.ControllerManager.ThemeController.AddWpfControl(this, true);
 
             InitializeComponent();
             this.FlowDirection = LanguageControl.SelectedFlowDirection;
@@ -74,7 +74,7 @@ namespace VideoOS.RemoteClient.Application.UI.PtzPresets
 
             // The camera is looked up once and kept for opening the preset dialog; a null result
             // would fail there when DeviceId is read.
-            _cameraDevice = VideoOS.RemoteClient.Application.ControllerManager.ApplicationController.SystemInformation.ServerConfiguration.GetCamera(_cameraId);
+            _cameraDevice = VideoOS.RemoteClient.Application.Application.ControllerManager.ApplicationController.SystemInformation.ServerConfiguration.GetCamera(_cameraId);
 
             _workroom.WindowManager.ControllerManager.ServerCommandController.DeviceSpecificError += ServerCommandController_DeviceSpecificError;
             // All list bindings in the XAML resolve against this view model, and the
@@ -251,7 +251,7 @@ namespace VideoOS.RemoteClient.Application.UI.PtzPresets
                 cameraViewItem.UseDefaultDisplaySettings = false;
                 cameraViewItem.ShowTitlebar = true;
                 cameraViewItem.UpdateOnMotionOnly = false;
-                _imageViewerControl.CameraDevice = VideoOS.RemoteClient.Application.ControllerManager.ApplicationController.SystemInformation.ServerConfiguration.GetCamera(_cameraId);
+                _imageViewerControl.CameraDevice = VideoOS.RemoteClient.Application.Application.ControllerManager.ApplicationController.SystemInformation.ServerConfiguration.GetCamera(_cameraId);
 
                 this._imageViewerControl.ViewItem = cameraViewItem;
                 // Create, Initialize and Connect are called in that order after ViewItem and

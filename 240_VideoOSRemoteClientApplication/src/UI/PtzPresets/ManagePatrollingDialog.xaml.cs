@@ -15,7 +15,7 @@ namespace VideoOS.RemoteClient.Application.UI.PtzPresets
     {
         public ManagePatrollingDialog()
         {
-            VideoOS.RemoteClient.Application.ControllerManager.ThemeController.AddWpfControl(this, true);
+            VideoOS.RemoteClient.Application.Application.ControllerManager.ThemeController.AddWpfControl(this, true);
 
             InitializeComponent();
             this.FlowDirection = LanguageControl.SelectedFlowDirection;

@@ -18,7 +18,7 @@ namespace VideoOS.RemoteClient.Application.UI.PtzPresets
 	{
 		public ManagePresetDialog()
 		{
-			ControllerManager.ThemeController.AddWpfControl(this, true);
+			Application.ControllerManager.ThemeController.AddWpfControl(this, true);
 			InitializeComponent();
 			FlowDirection = LanguageControl.SelectedFlowDirection;
 		}

@@ -43,7 +43,7 @@ namespace VideoOS.RemoteClient.Application.UI.PtzPresets
 
 		public PresetsList()
 		{
-			ControllerManager.ThemeController.AddWpfControl(this, false);
+			Application.ControllerManager.ThemeController.AddWpfControl(this, false);
 			InitializeComponent();
             _presetList.ItemContainerGenerator.StatusChanged += ItemContainerGenerator_StatusChanged;
 

@@ -14,7 +14,7 @@ namespace VideoOS.RemoteClient.Application.Data.AccessControl.EventExport
         {
             // Theme and icon are applied before InitializeComponent so the XAML loads with the
             // themed resources.
-            ControllerManager.ThemeController.AddWpfControl(this, true);
+            Application.ControllerManager.ThemeController.AddWpfControl(this, true);
             Icon = Controllers.ControllerManager.OemResourceController.ApplicationIcon;
             
             InitializeComponent();

@@ -478,5 +478,53 @@ namespace VideoOS.RemoteClient.Application.UI.Bookmark.resources {
                 return ResourceManager.GetString("FromToTimePickerToLabelText", resourceCulture);
             }
         }
+        
+        public static string BookmarkActionPanelPrintProblemMessageBoxText {
+            get {
+                return ResourceManager.GetString("BookmarkActionPanelPrintProblemMessageBoxText", resourceCulture);
+            }
+        }
+        
+        public static string BookmarkActionPanelPrintProblemMessageBoxTitle {
+            get {
+                return ResourceManager.GetString("BookmarkActionPanelPrintProblemMessageBoxTitle", resourceCulture);
+            }
+        }
+        
+        public static string BookmarkActionsPanelDeleteConfirmationMessageBoxText {
+            get {
+                return ResourceManager.GetString("BookmarkActionsPanelDeleteConfirmationMessageBoxText", resourceCulture);
+            }
+        }
+        
+        public static string BookmarkActionsPanelDeleteConfirmationMessageBoxTitle {
+            get {
+                return ResourceManager.GetString("BookmarkActionsPanelDeleteConfirmationMessageBoxTitle", resourceCulture);
+            }
+        }
+        
+        public static string BookmarkActionsPanelDeleteTooltip {
+            get {
+                return ResourceManager.GetString("BookmarkActionsPanelDeleteTooltip", resourceCulture);
+            }
+        }
+        
+        public static string BookmarkActionsPanelEditTooltip {
+            get {
+                return ResourceManager.GetString("BookmarkActionsPanelEditTooltip", resourceCulture);
+            }
+        }
+        
+        public static string BookmarkEditStatusClose {
+            get {
+                return ResourceManager.GetString("BookmarkEditStatusClose", resourceCulture);
+            }
+        }
+        
+        public static string BookmarkFilterTimeIntervalCustomText {
+            get {
+                return ResourceManager.GetString("BookmarkFilterTimeIntervalCustomText", resourceCulture);
+            }
+        }
     }
 }

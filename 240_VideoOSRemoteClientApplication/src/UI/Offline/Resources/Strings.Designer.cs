@@ -236,5 +236,11 @@ namespace VideoOS.RemoteClient.Application.UI.Offline.Resources {
                 return ResourceManager.GetString("RepairDatabaseTitle", resourceCulture);
             }
         }
+        
+        public static string OnboardTryAdaptiveViewTitle {
+            get {
+                return ResourceManager.GetString("OnboardTryAdaptiveViewTitle", resourceCulture);
+            }
+        }
     }
 }

@@ -87,8 +87,8 @@ namespace VideoOS.RemoteClient.Application.UI.SequencePreview.ThumbView
 				_settings = new SequenceExplorerSettings(VideoOS.UI.Common.Data.Settings.Instance);
 
 				//Register control for themechanger
-				ControllerManager.ThemeController.ThemeChangedEvent += ThemeController_ThemeChangedEvent;
-				ControllerManager.ThemeController.AddWpfControl(this, false);
+				Application.ControllerManager.ThemeController.ThemeChangedEvent += ThemeController_ThemeChangedEvent;
+				Application.ControllerManager.ThemeController.AddWpfControl(this, false);
 
 				InitializeComponent();
 			}
@@ -629,7 +629,7 @@ namespace VideoOS.RemoteClient.Application.UI.SequencePreview.ThumbView
 			_calendarPopup.StaysOpen = false;
 			_calendarPopup.PopupAnimation = PopupAnimation.Slide;
 
-			DateTime time = TimeZoneInfo.ConvertTime(timeToStartFrom, ControllerManager.ApplicationController.TimeZoneManager.SelectedTimeZone);
+			DateTime time = TimeZoneInfo.ConvertTime(timeToStartFrom, Application.ControllerManager.ApplicationController.TimeZoneManager.SelectedTimeZone);
 			_picker.Initialize(time, time);
 			_picker.SelectedTime.Time = new TimeSpan(time.Hour, time.Minute, time.Second);
 			_calendarPopup.Child = _picker;
@@ -666,7 +666,7 @@ namespace VideoOS.RemoteClient.Application.UI.SequencePreview.ThumbView
 		{
 			lock (_initCloseLock)
 			{
-				ControllerManager.ThemeController.ThemeChangedEvent -= ThemeController_ThemeChangedEvent;
+				Application.ControllerManager.ThemeController.ThemeChangedEvent -= ThemeController_ThemeChangedEvent;
 
 				_searchTabs.Close();
 
@@ -713,7 +713,7 @@ namespace VideoOS.RemoteClient.Application.UI.SequencePreview.ThumbView
 		{
 			HideBusyIndicator();
 
-			TimeZoneInfo timeZone = ControllerManager.ApplicationController.TimeZoneManager.SelectedTimeZone;
+			TimeZoneInfo timeZone = Application.ControllerManager.ApplicationController.TimeZoneManager.SelectedTimeZone;
 			foreach (ResultsReadyEventArgs.Result result in e.Results)
 			{
 				Guid cameraId = result.Thumb.CameraId;
@@ -843,7 +843,7 @@ namespace VideoOS.RemoteClient.Application.UI.SequencePreview.ThumbView
 					foreach (var selCam in availableCamerasInSelectedMode)
 					{
 						//Get selected cameras and compare to the specifik camera that is not accessible
-						Camera camera = ControllerManager.ApplicationController.SystemInformation.ServerConfiguration.GetCamera(selCam.Id);
+						Camera camera = Application.ControllerManager.ApplicationController.SystemInformation.ServerConfiguration.GetCamera(selCam.Id);
 						if (camera != null)
 						{
 							if (camera.ServerId == e.EndPointId)
@@ -1128,7 +1128,7 @@ namespace VideoOS.RemoteClient.Application.UI.SequencePreview.ThumbView
 				{
 					_picker.SelectedTime.Style = TryFindResource("ScTimePickerStyle") as Style;
 					DateTime time = _viewModel.NavigateTime;
-					DateTime timeToInit = TimeZoneInfo.ConvertTime(time, ControllerManager.ApplicationController.TimeZoneManager.SelectedTimeZone);
+					DateTime timeToInit = TimeZoneInfo.ConvertTime(time, Application.ControllerManager.ApplicationController.TimeZoneManager.SelectedTimeZone);
 					_picker.Initialize(timeToInit, timeToInit);
 					_picker.SelectedTime.Time = new TimeSpan(timeToInit.Hour, timeToInit.Minute,
 															 timeToInit.Second);
@@ -1170,7 +1170,7 @@ namespace VideoOS.RemoteClient.Application.UI.SequencePreview.ThumbView
 				// Only the date part is taken here. It is treated as a date in the selected time
 				// zone, converted to UTC, and then the picked time of day is added.
 				bool success = DateTime.TryParse(_picker.Calendar.SelectedDate.Value.ToShortDateString(), out time);
-				time = TimeZoneInfo.ConvertTime(time, ControllerManager.ApplicationController.TimeZoneManager.SelectedTimeZone, TimeZoneInfo.Utc);
+				time = TimeZoneInfo.ConvertTime(time, Application.ControllerManager.ApplicationController.TimeZoneManager.SelectedTimeZone, TimeZoneInfo.Utc);
 				if (success)
 				{
 					time = time.Add(_picker.SelectedTime.Time);

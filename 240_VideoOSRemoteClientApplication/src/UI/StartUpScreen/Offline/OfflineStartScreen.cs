@@ -29,13 +29,13 @@ namespace VideoOS.RemoteClient.Application.UI.StartUpScreen.Offline
 
             // The title uses the static OEM controller, not the instance passed in, so it is set
             // before _controllerManager is assigned.
-            Text = ControllerManager.OemResourceController.ProductNameString;
+            Text = OemResourceController.Instance.ProductNameString;
             _controllerManager = controllerManager;
             _stringResourceManager = new ResourceManager(Assembly.GetExecutingAssembly().GetName().Name + ".UI.StartUpScreen.Offline.resources.Strings", Assembly.GetExecutingAssembly());
             _topLogoPictureBox.Image = _controllerManager.ThemeOemResourceController.LoginLogoImage;
 
-            string company = string.Format("{0} {1}", ControllerManager.OemResourceController.CompanyNameString, ControllerManager.OemResourceController.ProductNameString);
-            _infoRichTextBox.Text = string.Format(_stringResourceManager.GetString("OfflineInformation"), company, ControllerManager.OemResourceController.ProductNameString);
+            string company = string.Format("{0} {1}", OemResourceController.Instance.CompanyNameString, OemResourceController.Instance.ProductNameString);
+            _infoRichTextBox.Text = string.Format(_stringResourceManager.GetString("OfflineInformation"), company, OemResourceController.Instance.ProductNameString);
 
             // Must run after _controllerManager is assigned, or the stored choice is never read.
             ReadSettings();

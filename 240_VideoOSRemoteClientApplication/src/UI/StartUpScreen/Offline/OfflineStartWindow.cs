@@ -35,14 +35,14 @@ namespace VideoOS.RemoteClient.Application.UI.StartUpScreen.Offline
 
             _controllerManager.ThemeController.AddWpfControl(this, false);
             
-            Title = ControllerManager.OemResourceController.ProductNameWithVersionDisplayString;
+            Title = OemResourceController.Instance.ProductNameWithVersionDisplayString;
 
-            _topLogo.Source = ControllerManager.OemResourceController.FrontpageProductNameImage;
+            _topLogo.Source = OemResourceController.Instance.FrontpageProductNameImage;
 
 
-            string displayString = string.Format(CultureInfo.CurrentCulture, "{0} {1}", ControllerManager.OemResourceController.CompanyNameString, ControllerManager.OemResourceController.ProductNameString);
+            string displayString = string.Format(CultureInfo.CurrentCulture, "{0} {1}", OemResourceController.Instance.CompanyNameString, OemResourceController.Instance.ProductNameString);
             FlowDocument document = new FlowDocument(new Paragraph(
-                                                                   new Run(string.Format(CultureInfo.CurrentCulture, Strings.OfflineInformation, displayString, ControllerManager.OemResourceController.ProductNameString))));
+                                                                   new Run(string.Format(CultureInfo.CurrentCulture, Strings.OfflineInformation, displayString, OemResourceController.Instance.ProductNameString))));
 
             _textArea.Document = document;
 

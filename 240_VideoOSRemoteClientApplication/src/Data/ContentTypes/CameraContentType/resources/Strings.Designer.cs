@@ -643,5 +643,11 @@ namespace VideoOS.RemoteClient.Application.Data.ContentTypes.CameraContentType.r
                 return ResourceManager.GetString("UnableToPrintText", resourceCulture);
             }
         }
+        
+        public static string SelectCameraDialog_XPECameraGroupName {
+            get {
+                return ResourceManager.GetString("SelectCameraDialog_XPECameraGroupName", resourceCulture);
+            }
+        }
     }
 }
