@@ -489,10 +489,10 @@ namespace VideoOS.Administration.AddIn
                 // changed.
                 foreach (TrackConfiguration track in tracks)
                 {
-                    DeviceTrack? deviceTrack = d.Tracks.FirstOrDefault(t => t.IDTrackDefinition == track.DefinitionId);
+                    DeviceTrack? deviceTrack = d.Tracks.FirstOrDefault(t => t.IDTrackDefinition == track.TrackDefinitionId);
                     if (deviceTrack is null)
                     {
-                        d.Tracks.AddNew(track.DefinitionId, track.DefaultPlayback, track.MergeEdge, true);
+                        d.Tracks.AddNew(track.TrackDefinitionId, track.DefaultPlayback, track.MergeEdge, true);
                         continue;
                     }
 
@@ -508,7 +508,7 @@ namespace VideoOS.Administration.AddIn
 
                 // Tracks no longer targeted are cleared and marked unused, except the edge track,
                 // which this screen never manages.
-                foreach (var deviceTrack in d.Tracks.Where(t1 => t1.IDTrackDefinition != WellKnownDeviceTrackDefinition.Edge && !tracks.Any(t2 => t2.DefinitionId == t1.IDTrackDefinition)))
+                foreach (var deviceTrack in d.Tracks.Where(t1 => t1.IDTrackDefinition != WellKnownDeviceTrackDefinition.Edge && !tracks.Any(t2 => t2.TrackDefinitionId == t1.IDTrackDefinition)))
                 {
                     if (deviceTrack.DefaultPlayback)
                         deviceTrack.DefaultPlayback = false;

@@ -265,7 +265,7 @@ namespace VideoOS.Administration.AddIn
                     string eventName = di.Input;
                     // The new event is added to the offline configuration before it is saved. If
                     // SaveChanges fails, it stays there without a reload or selection.
-                    EventType et = StaticApp.App.ServerManager.OfflineConfigurationManager.EventTypes.AddNewUserDefinedEvent(id, eventName);
+                    EventType et = StaticApp.App.ServerManager.OfflineConfigurationManager.EventTypes.AddNewExternalEvent(id, eventName, EventGeneratorSubtype.UserDefined.ToString());
                     if (SaveChanges(false))
                     {
                         // The tree is reloaded from the configuration and then the new event is
