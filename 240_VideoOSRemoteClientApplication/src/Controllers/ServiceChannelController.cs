@@ -341,11 +341,11 @@ namespace VideoOS.RemoteClient.Application.Controllers
         /// </summary>
         private void _serviceChannelCommandService_ErrorRecievedEvent(object sender, ErrorRecievedEventArgs e)
         {
-            if (e.RecievedMessage.Type == ServiceChannelErrorRecievedMessage.ErrorType.Connected)
+            if (e.RecievedMessage.Type == ServiceChannelErrorRecievedMessage.ErrorType.Running)
             {
                 _controllerManager.ClientMessageController.RemoveMessage(_serviceChannelConnectionErrorId);
             }
-            else if (e.RecievedMessage.Type == ServiceChannelErrorRecievedMessage.ErrorType.Disconnected)
+            else if (e.RecievedMessage.Type == ServiceChannelErrorRecievedMessage.ErrorType.Stopped)
             {
                 _controllerManager.ClientMessageController.AddMessage(e.RecievedMessage.Message, ClientMessagePriority.Normal, _serviceChannelConnectionErrorId, MessageType.Error);
             }
@@ -561,7 +561,7 @@ namespace VideoOS.RemoteClient.Application.Controllers
                         // Only the master server is asked to watch views. If no master service is
                         // connected, nothing is added, yet the counter still rises, so a later
                         // connection does not add the watch by itself.
-                        MasterServiceChannelCommandService?.AddWatch(ServiceChannelCommandService.Watches.ViewsChanged);
+                        MasterServiceChannelCommandService?.AddWatch(ServiceChannelCommandService.Watches.ViewChanged);
                     }
                     catch (Exception e)
                     {
@@ -586,7 +586,7 @@ namespace VideoOS.RemoteClient.Application.Controllers
                 {
                     try
                     {
-                        MasterServiceChannelCommandService?.RemoveWatch(ServiceChannelCommandService.Watches.ViewsChanged);
+                        MasterServiceChannelCommandService?.RemoveWatch(ServiceChannelCommandService.Watches.ViewChanged);
                     }
                     catch (Exception e)
                     {
@@ -612,7 +612,7 @@ namespace VideoOS.RemoteClient.Application.Controllers
                 {
                     try
                     {
-                        MasterServiceChannelCommandService?.AddWatch(ServiceChannelCommandService.Watches.ViewGroupsChanged);
+                        MasterServiceChannelCommandService?.AddWatch(ServiceChannelCommandService.Watches.ViewGroupChanged);
                     }
                     catch (Exception e)
                     {
@@ -632,7 +632,7 @@ namespace VideoOS.RemoteClient.Application.Controllers
                 {
                     try
                     {
-                        MasterServiceChannelCommandService?.RemoveWatch(ServiceChannelCommandService.Watches.ViewGroupsChanged);
+                        MasterServiceChannelCommandService?.RemoveWatch(ServiceChannelCommandService.Watches.ViewGroupChanged);
                     }
                     catch (Exception e)
                     {
@@ -657,7 +657,7 @@ namespace VideoOS.RemoteClient.Application.Controllers
                 {
                     try
                     {
-                        MasterServiceChannelCommandService?.AddWatch(ServiceChannelCommandService.Watches.ViewItemsChanged);
+                        MasterServiceChannelCommandService?.AddWatch(ServiceChannelCommandService.Watches.ViewItemChanged);
                     }
                     catch (Exception e)
                     {
@@ -676,7 +676,7 @@ namespace VideoOS.RemoteClient.Application.Controllers
                 {
                     try
                     {
-                        MasterServiceChannelCommandService?.RemoveWatch(ServiceChannelCommandService.Watches.ViewItemsChanged);
+                        MasterServiceChannelCommandService?.RemoveWatch(ServiceChannelCommandService.Watches.ViewItemChanged);
                     }
                     catch (Exception e)
                     {
@@ -821,7 +821,7 @@ namespace VideoOS.RemoteClient.Application.Controllers
         private event ViewLayoutChangedEventHandler _viewLayoutChanged;
 
         /// <summary>
-        /// Uses <see cref="ServiceChannelCommandService.Watches.ViewLayoutsChanged"/>
+        /// Uses <see cref="ServiceChannelCommandService.Watches.ViewLayoutChanged"/>
         /// </summary>
         internal event ViewLayoutChangedEventHandler ViewLayoutChanged
         {
@@ -831,7 +831,7 @@ namespace VideoOS.RemoteClient.Application.Controllers
                 {
                     try
                     {
-                        MasterServiceChannelCommandService?.AddWatch(ServiceChannelCommandService.Watches.ViewLayoutsChanged);
+                        MasterServiceChannelCommandService?.AddWatch(ServiceChannelCommandService.Watches.ViewLayoutChanged);
                     }
                     catch (Exception e)
                     {
@@ -850,7 +850,7 @@ namespace VideoOS.RemoteClient.Application.Controllers
                 {
                     try
                     {
-                        MasterServiceChannelCommandService?.RemoveWatch(ServiceChannelCommandService.Watches.ViewLayoutsChanged);
+                        MasterServiceChannelCommandService?.RemoveWatch(ServiceChannelCommandService.Watches.ViewLayoutChanged);
                     }
                     catch (Exception e)
                     {
@@ -865,7 +865,7 @@ namespace VideoOS.RemoteClient.Application.Controllers
         private event ViewLayoutGroupChangedEventHandler _viewLayoutGroupChanged;
 
         /// <summary>
-        /// Uses <see cref="ServiceChannelCommandService.Watches.ViewLayoutGroupsChanged"/>
+        /// Uses <see cref="ServiceChannelCommandService.Watches.ViewLayoutGroupChanged"/>
         /// </summary>
         internal event ViewLayoutGroupChangedEventHandler ViewLayoutGroupChanged
         {
@@ -875,7 +875,7 @@ namespace VideoOS.RemoteClient.Application.Controllers
                 {
                     try
                     {
-                        MasterServiceChannelCommandService?.AddWatch(ServiceChannelCommandService.Watches.ViewLayoutGroupsChanged);
+                        MasterServiceChannelCommandService?.AddWatch(ServiceChannelCommandService.Watches.ViewLayoutGroupChanged);
                     }
                     catch (Exception e)
                     {
@@ -894,7 +894,7 @@ namespace VideoOS.RemoteClient.Application.Controllers
                 {
                     try
                     {
-                        MasterServiceChannelCommandService?.RemoveWatch(ServiceChannelCommandService.Watches.ViewLayoutGroupsChanged);
+                        MasterServiceChannelCommandService?.RemoveWatch(ServiceChannelCommandService.Watches.ViewLayoutGroupChanged);
                     }
                     catch (Exception e)
                     {

@@ -18,34 +18,34 @@ namespace VideoOS.RemoteClient.Application.Controllers
             // class, or it will be reported as the base.
             if (ex is CommandAPITimeProfileException)
             {
-                errorType = ServerInfo.ErrorTypes.TimeProfileError;
+                errorType = ServerInfo.ErrorTypes.UnauthorizedAccessDueToTimeProfile;
             }
             else
             if (ex is CommandAPIMaximumClientsReachedException)
             {
-                errorType = ServerInfo.ErrorTypes.MaximumClientsReached;
+                errorType = ServerInfo.ErrorTypes.MaximumClientReached;
             }
             else
             if (ex is CommandAPIUnauthorizedException)
             {
-                errorType = ServerInfo.ErrorTypes.UserPasswordError;
+                errorType = ServerInfo.ErrorTypes.UnauthorizedAccess;
             }
             else
             if (ex is CommandAPIInternalUnreachableServerException)
             {
-                errorType = ServerInfo.ErrorTypes.ServerNotFoundError;
+                errorType = ServerInfo.ErrorTypes.NoServerFound;
             }
             else
             if (ex is LoginCancelledException)
             {
                 // A cancellation is mapped to its own error type so the UI can tell a deliberate
                 // cancel apart from a failure.
-                errorType = ServerInfo.ErrorTypes.UserCancelled;
+                errorType = ServerInfo.ErrorTypes.Cancelled;
             }
             else
             if (ex is CommandAPIVMOConnectException )
             {
-                errorType = ServerInfo.ErrorTypes.VMOConnectError;
+                errorType = ServerInfo.ErrorTypes.VMOConnectFailed;
             }
             else if (ex is CommandApiDualAuthorizationRequiredException)
             {
@@ -90,13 +90,13 @@ namespace VideoOS.RemoteClient.Application.Controllers
                         errorType = ServerInfo.ErrorTypes.UnsecureConnectionNotAllowed;
                         break;
                     case ServerCommandController.InitializeResult.Unauthorized:
-                        errorType = ServerInfo.ErrorTypes.UserPasswordError;
+                        errorType = ServerInfo.ErrorTypes.UnauthorizedAccess;
                         break;
                     // A missing identity provider is shown to the user as a server that could not
                     // be found.
                     case ServerCommandController.InitializeResult.UnableToDetectServer:
                     case ServerCommandController.InitializeResult.UnableToDetectIDPServer:
-                        errorType = ServerInfo.ErrorTypes.ServerNotFoundError;
+                        errorType = ServerInfo.ErrorTypes.NoServerFound;
                         break;
                     // The PasswordChangeRequired variants, AccountLocked, UserCancelled and
                     // UnknownError all collapse into UnknownLoginError here.
