@@ -21,6 +21,11 @@ namespace VideoOS.UI.Common.Controllers
         bool? ShowMessageAsOkCancel(string caption, string message, IWindowContext context);
 
         IWindowContext GetWindowContextFromActiveWindow();
+
+        /// <summary>
+        /// The window of a window context, or null when the context names none.
+        /// </summary>
+        System.Windows.Window GetWindowFromWindowContext(IWindowContext windowContext);
     }
 
     /// <summary>
