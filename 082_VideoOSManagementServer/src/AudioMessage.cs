@@ -9,6 +9,7 @@ using CSCore.Codecs.WAV;
 using VideoOS.Management.Common;
 using VideoOS.Management.Server.Log;
 using VideoOS.Vms.Utilities;
+using SystemSettings = VideoOS.Vms.Utilities.SystemSettings;
 
 namespace VideoOS.Management.Server
 {
@@ -201,7 +202,7 @@ namespace VideoOS.Management.Server
             {
                 log.LogEntryAuditLogger.AuditAudioMessageCreated(audioMessage.Id, audioMessage.Name, requestContext.UserDomainAccountName, requestContext.RemoteIPAddress);
             }
-            Integration.FireConfigurationChanged(requestContext, GeminiEntity.AudioMessage, audioMessage.Id, EventAction.Added, audioMessage.Name);
+            Integration.FireConfigurationChanged(requestContext, EntityName.AudioMessage, audioMessage.Id, EventAction.Added, audioMessage.Name);
             return audioMessage;
         }
 
@@ -226,7 +227,7 @@ namespace VideoOS.Management.Server
                 audioMessage = component.QueryAudioMessageById(id);
             }
             Integration.TryNotifyServerAsync();
-            Integration.FireConfigurationChanged(requestContext, GeminiEntity.AudioMessage, id, EventAction.Updated, name);
+            Integration.FireConfigurationChanged(requestContext, EntityName.AudioMessage, id, EventAction.Updated, name);
 
             return audioMessage;
         }
@@ -271,7 +272,7 @@ namespace VideoOS.Management.Server
             {
                 log.LogSession(sessionToken, requestContext.UserDomainAccountName, requestContext.RemoteIPAddress);
             }
-            Integration.FireConfigurationChanged(requestContext, GeminiEntity.AudioMessage, id, EventAction.Deleted, string.Empty);
+            Integration.FireConfigurationChanged(requestContext, EntityName.AudioMessage, id, EventAction.Deleted, string.Empty);
         }
 
         /// <summary>
@@ -301,7 +302,7 @@ namespace VideoOS.Management.Server
             {
                 log.LogSession(sessionToken, requestContext.UserDomainAccountName, requestContext.RemoteIPAddress);
             }
-            Integration.FireConfigurationChanged(requestContext, GeminiEntity.AudioMessage, id, EventAction.Updated, string.Empty);
+            Integration.FireConfigurationChanged(requestContext, EntityName.AudioMessage, id, EventAction.Updated, string.Empty);
         }
 
         /// <summary>
@@ -430,7 +431,7 @@ namespace VideoOS.Management.Server
             {
                 // The setting is parsed with the invariant culture; a non-numeric value throws
                 // FormatException from this conversion.
-                return Convert.ToInt32(component.GetSystemSetting(SystemSettings.SettingList.MaxMsgBodySize), CultureInfo.InvariantCulture);
+                return Convert.ToInt32(component.GetSystemSetting(SystemSettings.SettingList.AudioMessageMaxBytes), CultureInfo.InvariantCulture);
             }
         }
 
@@ -443,7 +444,7 @@ namespace VideoOS.Management.Server
         {
             using (var component = requestContext.CreateManagementServerComponent())
             {
-                return Convert.ToInt32(component.GetSystemSetting(SystemSettings.SettingList.MaxMessageCount), CultureInfo.InvariantCulture);
+                return Convert.ToInt32(component.GetSystemSetting(SystemSettings.SettingList.AudioMessageMaxCount), CultureInfo.InvariantCulture);
             }
         }
 

@@ -224,7 +224,7 @@ namespace VideoOS.Management.Server
             // Content is never included here; clients fetch it with the GetAudioMessageContent
             // function.
             properties.Add(new ObjectProperty2("OriginalFileName", item.OriginalFileName));
-            return new GenericObject2(item.Id, GeminiEntity.AudioMessage, properties.ToArray(), null);
+            return new GenericObject2(item.Id, EntityName.AudioMessage, properties.ToArray(), null);
         }
 
         /// <summary>

@@ -7,6 +7,7 @@ using VideoOS.Utilities.Database;
 using VideoOS.Management.Common;
 using VideoOS.Management.Server.Properties;
 using VideoOS.Vms.Utilities;
+using SystemSettings = VideoOS.Vms.Utilities.SystemSettings;
 
 namespace VideoOS.Management.Server
 {

@@ -88,7 +88,7 @@ namespace VideoOS.Management.Server
             }
             catch (CustomSettingOutOfSyncException)
             {
-                return SetCustomSettingResultType.OutOfSync;
+                return SetCustomSettingResultType.ModifiedError;
             }
             catch (UnauthorizedAccessException)
             {
@@ -96,7 +96,7 @@ namespace VideoOS.Management.Server
             }
             catch (Exception)
             {
-                return SetCustomSettingResultType.UnknownError;
+                return SetCustomSettingResultType.UnspecifiedError;
             }
         }
 
@@ -136,11 +136,11 @@ namespace VideoOS.Management.Server
             }
             catch (CustomSettingOutOfSyncException)
             {
-                return SetCustomSettingResultType.OutOfSync;
+                return SetCustomSettingResultType.ModifiedError;
             }
             catch (Exception)
             {
-                return SetCustomSettingResultType.UnknownError;
+                return SetCustomSettingResultType.UnspecifiedError;
             }
         }
 

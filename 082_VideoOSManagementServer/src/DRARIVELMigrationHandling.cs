@@ -153,7 +153,7 @@ namespace VideoOS.Management.Server
             // The index is read-only: a write reports success and changes nothing.
             if (pluginId == _configServiceId)
             {
-                result = SetCustomSettingResultType.Succeeded;
+                result = SetCustomSettingResultType.Success;
                 return true;
             }
 
@@ -172,7 +172,7 @@ namespace VideoOS.Management.Server
                     // does on every path of this method.
                     if (root == null)
                     {
-                        result = SetCustomSettingResultType.Succeeded;
+                        result = SetCustomSettingResultType.Success;
                         return false;
                     }
                     foreach (XmlNode node in root.SelectNodes("Configurations"))
@@ -202,13 +202,13 @@ namespace VideoOS.Management.Server
 
                     }
 
-                    result = SetCustomSettingResultType.Succeeded;
+                    result = SetCustomSettingResultType.Success;
                     return true;
                 }
             }
 
             // This is also reached when the plugin has no kinds or no ITEM kind.
-            result = SetCustomSettingResultType.Succeeded;
+            result = SetCustomSettingResultType.Success;
             return false;
         }
 

@@ -37,11 +37,11 @@ namespace VideoOS.Management.Server
 
             // Logs go under CommonApplicationData, then the company name, then the server data
             // folder, then Logs.
-            string logFolder = System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData),
+            string logFolder = System.IO.Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.CommonApplicationData),
                 OemResources.Instance.App.CompanyName,
                 OemResources.Instance.Server.CommonApplicationDataFolder, "Logs");
 
-            string telemetrySettingsFile = System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), OemResources.Instance.App.CompanyName, "TelemetrySettings", "TelemetrySettings.json");
+            string telemetrySettingsFile = System.IO.Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.CommonApplicationData), OemResources.Instance.App.CompanyName, "TelemetrySettings", "TelemetrySettings.json");
 
             _loggerFactory = VideoOS.Common.Telemetry.Telemetry.GetILoggerFactory("ManagementServer", logFolder, NullLogger.Instance, telemetrySettingsFile, "ManagementServerService");
             // The factory is published process-wide, so disposing it here also affects any other

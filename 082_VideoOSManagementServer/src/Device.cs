@@ -273,7 +273,7 @@ namespace VideoOS.Management.Server
 
             // Get the identity of the user that is making the request. It includes
             // the list of roles that the user is in.
-            IdpUserContract userObject = IdentityCache.ReadIdentityFromCache(requestContext, requestContext.AuthenticatedUserSid, QueryMembership.Expanded);
+            VideoOS.Management.Common.Identity userObject = IdentityCache.ReadIdentityFromCache(requestContext, requestContext.AuthenticatedUserSid, QueryMembership.Expanded);
 
             // Extract the ids of all of the Roles in which the user is a member.
             // This is used to determine which devices in this group are visible to the user.
@@ -301,7 +301,7 @@ namespace VideoOS.Management.Server
 
             // Get the identity of the user that is making the request. It includes
             // the list of roles that the user is in.
-            IdpUserContract userObject = IdentityCache.ReadIdentityFromCache(requestContext, requestContext.AuthenticatedUserSid, QueryMembership.Expanded);
+            VideoOS.Management.Common.Identity userObject = IdentityCache.ReadIdentityFromCache(requestContext, requestContext.AuthenticatedUserSid, QueryMembership.Expanded);
 
             // Extract the ids of all of the Roles in which the user is a member.
             // This is used to determine which devices are visible to the user.

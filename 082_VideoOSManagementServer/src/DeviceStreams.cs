@@ -35,7 +35,7 @@ namespace VideoOS.Management.Server
             {
                 throw new DeviceNotFoundException();
             }
-            catch (DatabaseConnectionException)
+            catch (VideoOS.Management.Common.DatabaseConnectionException)
             {
                 throw;
             }
@@ -591,7 +591,7 @@ namespace VideoOS.Management.Server
             {
                 throw new DeviceNotFoundException();
             }
-            catch (DatabaseConnectionException)
+            catch (VideoOS.Management.Common.DatabaseConnectionException)
             {
                 throw;
             }

@@ -153,7 +153,7 @@ namespace VideoOS.Management.Server
             {
                 // Database failures reach callers as DatabaseConnectionException, which
                 // QueryDeviceSecurityNamespaceId passes on unchanged.
-                throw new DatabaseConnectionException(e);
+                throw new DatabaseConnectionException(e.Message, e);
             }
         }
 

@@ -3,6 +3,7 @@ namespace VideoOS.Management.Server
     using System;
     using VideoOS.Management.Common;
     using VideoOS.Vms.Utilities.SystemSettings;
+    using SystemSettings = VideoOS.Vms.Utilities.SystemSettings;
 
     /// <summary>
     /// Handles access to SystemSettings.EnableAutomaticActivation
@@ -44,7 +45,7 @@ namespace VideoOS.Management.Server
                     // At least ensure that credentials to be used for automatic activation has been registered.
                     // It might be incorrect, since this is information reported from the Customer Dashboard,
                     // which might have been manually modified.
-                    if (managementServerComponent.GetSystemSetting(SystemSettings.SettingList.ActivationCustomerDashboardCredentials) == null)
+                    if (managementServerComponent.GetSystemSetting(SystemSettings.SettingList.ActivationCredentials) == null)
                     {
                         throw new AutomaticActivationUserCredentialsMissingException();
                     }

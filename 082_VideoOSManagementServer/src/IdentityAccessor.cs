@@ -20,7 +20,7 @@ namespace VideoOS.Management.Server
         internal static readonly string _LocalToken = "LOCAL://";
 
         private const int ERROR_NONE_MAPPED = 1332;
-        private static readonly string _localMachineName = Environment.MachineName;
+        private static readonly string _localMachineName = System.Environment.MachineName;
 
         protected string _sid;
         protected string _domain;

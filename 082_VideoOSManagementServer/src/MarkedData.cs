@@ -612,7 +612,7 @@ namespace VideoOS.Management.Server
             // BookmarkCreated and EvidenceLockCreated triggered by database procedure
             if (markedData.MarkedDataType == (int)VideoOS.Management.Common.MarkedDataDefinitions.MarkedDataTypes.MarkedData)
             { // Evidenlock:
-                string builtInId = Definition.BuiltInEventTypes.EventIDs.RecordingsEvidenceLocked.ToString();
+                string builtInId = VideoOS.Common.Integration.Definition.BuiltInEventTypes.EventIDs.RecordingsEvidenceLocked.ToString();
                 DateTime time = DateTime.UtcNow;
                 foreach (string deviceId in markedData.DeviceIds)
                 {
@@ -860,7 +860,7 @@ namespace VideoOS.Management.Server
             // BookmarkUpdated/EvidenceLockUpdated triggered by database procedure
             if (markedDataAfter.MarkedDataType == (int)VideoOS.Management.Common.MarkedDataDefinitions.MarkedDataTypes.MarkedData)
             { // Evidenlock:
-                string builtInId = Definition.BuiltInEventTypes.EventIDs.EvidenceLockChanged.ToString();
+                string builtInId = VideoOS.Common.Integration.Definition.BuiltInEventTypes.EventIDs.EvidenceLockChanged.ToString();
                 DateTime time = DateTime.UtcNow;
                 // Change events are raised for the devices the mark had before the update, not
                 // those it has after.
@@ -919,7 +919,7 @@ namespace VideoOS.Management.Server
             // BookmarkDeleted/EvidenceLockDeleted triggered by database procedure
             if (markedData.MarkedDataType == (int)VideoOS.Management.Common.MarkedDataDefinitions.MarkedDataTypes.MarkedData)
             {
-                string builtInId = Definition.BuiltInEventTypes.EventIDs.RecordingsEvidenceUnlocked.ToString();
+                string builtInId = VideoOS.Common.Integration.Definition.BuiltInEventTypes.EventIDs.RecordingsEvidenceUnlocked.ToString();
                 DateTime time = DateTime.UtcNow;
                 foreach (string deviceId in markedData.DeviceIds)
                 {
@@ -952,14 +952,14 @@ namespace VideoOS.Management.Server
             DateTime time = DateTime.UtcNow;
             string counterName = GeneralSequenceCounterName;
             string referencePrefixName = GeneralReferencePrefixName;
-            string builtInId = Definition.BuiltInEventTypes.EventIDs.MarkedDataReferenceRequested.ToString();
+            string builtInId = VideoOS.Common.Integration.Definition.BuiltInEventTypes.EventIDs.MarkedDataReferenceRequested.ToString();
             // The type is tested as a flag, so any value with the bookmark bit set uses the
             // bookmark counter, prefix and event.
             if (markedDataType.HasFlag(VideoOS.Management.Common.MarkedDataDefinitions.MarkedDataTypes.Bookmark))
             {
                 counterName = BookmarkSequenceCounterName;
                 referencePrefixName = BookmarkReferencePrefixName;
-                builtInId = Definition.BuiltInEventTypes.EventIDs.BookmarkReferenceRequested.ToString();
+                builtInId = VideoOS.Common.Integration.Definition.BuiltInEventTypes.EventIDs.BookmarkReferenceRequested.ToString();
 
             }
             // Devices are permission-checked and events raised only for real-time requests.
@@ -1214,7 +1214,7 @@ namespace VideoOS.Management.Server
         private static void ValidateTimeOptionEvidenceLock(IGeminiRequestContext requestContext, int retentionType, int retentionUnits)
         {
             // Get Report Options List
-            var retentionOptionsXmlFormatter = RetentionOptionsXmlManager.Deserialize(ServerInformation.GetSystemSetting(requestContext, VideoOS.Vms.Utilities.SystemSettings.SettingList.RetentionOptionsEntryRef));
+            var retentionOptionsXmlFormatter = RetentionOptionsXmlManager.Deserialize(ServerInformation.GetSystemSetting(requestContext, VideoOS.Vms.Utilities.SystemSettings.SettingList.RetentionOptions));
             // The check passes as soon as any one of the user's roles allows the option. It fails
             // only if no role matches.
             foreach (Role role in Role.FindRolesByMember(requestContext, requestContext.AuthenticatedUserSid))
@@ -1245,8 +1245,8 @@ namespace VideoOS.Management.Server
                     }
 
                     // check custom type
-                    if (retentionTime.Option == OptionType.CUSTOM_TYPE &&
-                        retentionType == (int)OptionType.CUSTOM_TYPE)
+                    if (retentionTime.Option == OptionType.UserDefined &&
+                        retentionType == (int)OptionType.UserDefined)
                     {
                         return;
                     }

@@ -5,6 +5,7 @@ using VideoOS.Common.Integration;
 using VideoOS.Management.Common;
 using VideoOS.Utilities.Network;
 using VideoOS.Vms.Utilities;
+using SystemSettings = VideoOS.Vms.Utilities.SystemSettings;
 using ServerAddress = VideoOS.Management.Common.ServerAddress;
 using AuthenticationType = VideoOS.Management.Common.AuthenticationType;
 
@@ -88,7 +89,7 @@ namespace VideoOS.Management.Server
 
             using (IManagementServerComponent component = requestContext.CreateManagementServerComponent())
             {
-                endpoints = EndpointDefinitionCollection.GetFromXml(component.GetSystemSetting(SystemSettings.SettingList.AcceptAdditionalHeadersEndpointDefinition));
+                endpoints = EndpointDefinitionCollection.GetFromXml(component.GetSystemSetting(SystemSettings.SettingList.ServerEndpointDefinitions));
             }
             
             serviceHandler.instance = new Guid(hh.Id);
@@ -210,7 +211,7 @@ namespace VideoOS.Management.Server
                 string localIPRanges;
                 using (IManagementServerComponent component = requestContext.CreateManagementServerComponent())
                 {
-                    localIPRanges = component.GetSystemSetting(SystemSettings.SettingList.LocalIPRangeList);
+                    localIPRanges = component.GetSystemSetting(SystemSettings.SettingList.LocalIPRanges);
                 }
 
                 if (IPAddressDefinedAsLocal(locationIPAddress, localIPRanges))

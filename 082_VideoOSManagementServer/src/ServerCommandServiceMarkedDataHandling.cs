@@ -121,7 +121,7 @@ namespace VideoOS.Management.Server
                     MarkedData = scsMarkedData,
                     Status = faultyDevicesArray.Length == 0
                         ? ResultStatus.Success
-                        : deviceIds != null && faultyDevicesArray.Length == deviceIds.Length ? ResultStatus.Failed : ResultStatus.Partial
+                        : deviceIds != null && faultyDevicesArray.Length == deviceIds.Length ? ResultStatus.Failed : ResultStatus.PartlySuccess
                 };
             }
             catch (MarkedDataDevicesFailedException)
@@ -141,7 +141,7 @@ namespace VideoOS.Management.Server
                     MarkedData = scsMarkedData,
                     Status = faultyDevicesArray.Length == 0
                         ? ResultStatus.Success
-                        : deviceIds != null && faultyDevicesArray.Length == deviceIds.Length ? ResultStatus.Failed : ResultStatus.Partial
+                        : deviceIds != null && faultyDevicesArray.Length == deviceIds.Length ? ResultStatus.Failed : ResultStatus.PartlySuccess
                 };
             }
             catch (FeatureNotLicensedException)
@@ -252,7 +252,7 @@ namespace VideoOS.Management.Server
                     MarkedData = scsMarkedData,
                     Status = faultyDevicesArray.Length == 0
                         ? ResultStatus.Success
-                        : deviceIds != null && faultyDevicesArray.Length == deviceIds.Length ? ResultStatus.Failed : ResultStatus.Partial
+                        : deviceIds != null && faultyDevicesArray.Length == deviceIds.Length ? ResultStatus.Failed : ResultStatus.PartlySuccess
                 };
             }
             catch (MarkedDataDevicesFailedException)
@@ -270,7 +270,7 @@ namespace VideoOS.Management.Server
                     MarkedData = scsMarkedData,
                     Status = faultyDevicesArray.Length == 0
                         ? ResultStatus.Success
-                        : deviceIds != null && faultyDevicesArray.Length == deviceIds.Length ? ResultStatus.Failed : ResultStatus.Partial
+                        : deviceIds != null && faultyDevicesArray.Length == deviceIds.Length ? ResultStatus.Failed : ResultStatus.PartlySuccess
                 };
             }
             catch (MarkedDataNotFoundException)
@@ -284,7 +284,7 @@ namespace VideoOS.Management.Server
                 return new MarkedDataResult {
                     FaultDevices = null,
                     MarkedData = scsMarkedData,
-                    Status = ResultStatus.NotFound
+                    Status = ResultStatus.MarkedDataNotFound
                 };
             }
             catch (FeatureNotLicensedException)
@@ -350,7 +350,7 @@ namespace VideoOS.Management.Server
             {
                 // NotFound and FeatureNotLicensed return a null fault list, while Unauthorized
                 // below returns an empty one. Callers that read FaultDevices must handle both.
-                return new MarkedDataResult { FaultDevices = null, MarkedData = new ScsMarkedData { Id = markedDataId }, Status = ResultStatus.NotFound };
+                return new MarkedDataResult { FaultDevices = null, MarkedData = new ScsMarkedData { Id = markedDataId }, Status = ResultStatus.MarkedDataNotFound };
             }
             catch (FeatureNotLicensedException)
             {

@@ -189,7 +189,7 @@ namespace VideoOS.Management.Server
                     FaultDevices = null,
                     WarningDevices = null,
                     RestrictedMedia = new WebService.Common.ServerCommandService.RestrictedMedia { Id = id },
-                    Status = RestrictedMediaResultStatus.Unknown
+                    Status = RestrictedMediaResultStatus.Undefined
                 };
             }
             catch (RestrictedMediaDevicesFailedException)
@@ -223,7 +223,7 @@ namespace VideoOS.Management.Server
                     FaultDevices = null,
                     WarningDevices = null,
                     RestrictedMedia = new WebService.Common.ServerCommandService.RestrictedMedia { Id = id },
-                    Status = RestrictedMediaResultStatus.NotLicensed
+                    Status = RestrictedMediaResultStatus.FeatureNotLicensed
                 };
             }
             catch (UnauthorizedAccessException)
@@ -235,7 +235,7 @@ namespace VideoOS.Management.Server
                     FaultDevices = (faultDevices.Count > 0) ? FaultOrWarningDeviceConverter.ToScsFaultDevice(faultDevices) : null,
                     WarningDevices = null,
                     RestrictedMedia = new WebService.Common.ServerCommandService.RestrictedMedia { Id = id },
-                    Status = RestrictedMediaResultStatus.DiscloseRestrictedMediaUnauthorizedAccess
+                    Status = RestrictedMediaResultStatus.Unauthorized
                 };
             }
             catch (Exception ex)
@@ -293,7 +293,7 @@ namespace VideoOS.Management.Server
                     FaultDevices = null,
                     WarningDevices = null,
                     RestrictedMedia = ConvertDeviceIdsToRestrictedMediaLive(deviceIds),
-                    Status = RestrictedMediaResultStatus.Unknown
+                    Status = RestrictedMediaResultStatus.Undefined
                 };
             }
             catch (RestrictedMediaDevicesFailedException)
@@ -313,7 +313,7 @@ namespace VideoOS.Management.Server
                     FaultDevices = null,
                     WarningDevices =null,
                     RestrictedMedia = ConvertDeviceIdsToRestrictedMediaLive(deviceIds),
-                    Status = RestrictedMediaResultStatus.NotLicensed
+                    Status = RestrictedMediaResultStatus.FeatureNotLicensed
                 };
             }
             catch (UnauthorizedAccessException)
@@ -323,7 +323,7 @@ namespace VideoOS.Management.Server
                     FaultDevices = null,
                     WarningDevices = null,
                     RestrictedMedia = ConvertDeviceIdsToRestrictedMediaLive(deviceIds),
-                    Status = RestrictedMediaResultStatus.DiscloseRestrictedMediaUnauthorizedAccess
+                    Status = RestrictedMediaResultStatus.Unauthorized
                 };
             }
             catch (Exception ex)
@@ -356,7 +356,7 @@ namespace VideoOS.Management.Server
             {
                 // Faults are counted, not matched to ids. Two faults for the same device still
                 // count as two.
-                return (deviceIds == null || faultDevices.Count != deviceIds.Distinct().Count()) ? RestrictedMediaResultStatus.PartialSuccess : RestrictedMediaResultStatus.Failed;
+                return (deviceIds == null || faultDevices.Count != deviceIds.Distinct().Count()) ? RestrictedMediaResultStatus.PartlySuccess : RestrictedMediaResultStatus.Failed;
             }
 
             return RestrictedMediaResultStatus.Success;

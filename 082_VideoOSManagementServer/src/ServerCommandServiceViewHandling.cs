@@ -501,20 +501,20 @@ namespace VideoOS.Management.Server
                 setViewGroupDataResultType = VideoOS.Common.SharedComponent.ViewHandling.SetViewGroupData(viewGroupId, newServerViewGroupData, serverViewGroups);
                 SetViewGroupDataResultType retVal;
                 // Maps the shared component's result onto the service's own enum; any value not
-                // listed becomes Unknown.
+                // listed becomes UnspecifiedError.
                 switch (setViewGroupDataResultType)
                 {
                     case VideoOS.Common.SharedComponent.ViewHandling.SetViewGroupDataResultType.VersionNotSupported:
                         retVal = SetViewGroupDataResultType.VersionNotSupported;
                         break;
-                    case VideoOS.Common.SharedComponent.ViewHandling.SetViewGroupDataResultType.Successful:
-                        retVal = SetViewGroupDataResultType.Successful;
+                    case VideoOS.Common.SharedComponent.ViewHandling.SetViewGroupDataResultType.Success:
+                        retVal = SetViewGroupDataResultType.Success;
                         break;
-                    case VideoOS.Common.SharedComponent.ViewHandling.SetViewGroupDataResultType.Unknown:
-                        retVal = SetViewGroupDataResultType.Unknown;
+                    case VideoOS.Common.SharedComponent.ViewHandling.SetViewGroupDataResultType.UnspecifiedError:
+                        retVal = SetViewGroupDataResultType.UnspecifiedError;
                         break;
                     default:
-                        retVal = SetViewGroupDataResultType.Unknown;
+                        retVal = SetViewGroupDataResultType.UnspecifiedError;
                         break;
                 }
 
@@ -522,7 +522,7 @@ namespace VideoOS.Management.Server
             }
             catch
             {
-                return SetViewGroupDataResultType.Unknown;
+                return SetViewGroupDataResultType.UnspecifiedError;
             }
         }
         #endregion ViewHandling interface

@@ -89,7 +89,7 @@ namespace VideoOS.Management.Server
                 // Platform, processor count and memory are always fixed placeholders. Only the
                 // host name, domain, service account and time zone are read live.
                 serverInformation.Platform = "[Not Available]";
-                serverInformation.ComputerName = Environment.MachineName;
+                serverInformation.ComputerName = System.Environment.MachineName;
                 serverInformation.DomainName = IPGlobalProperties.GetIPGlobalProperties().DomainName;
 
                 string serviceAccountName = string.Empty;

@@ -9,5 +9,14 @@ namespace VideoOS.Management.Server
         SystemSettingDoesNotExist = 66116,
         AutomaticActivationUserCredentialsMissing = 66117,
         ViewNotFound = 66118,
+        RemoveNonExistingView = 66119,
+    }
+
+    /// <summary>
+    /// The message parameters of the system exceptions, numbered from 0 as the server's exceptions number them.
+    /// </summary>
+    internal enum SystemMessages
+    {
+        Name = 0,
     }
 }

@@ -86,13 +86,13 @@ namespace VideoOS.Management.Server
 
                     switch (settingList)
                     {
-                        case SettingList.RegisteredServiceUniqueIdAndKey:
+                        case SettingList.ActivationCredentials:
                             using (var logManager = new VmoLogManager(requestContext))
                             {
                                 logManager.LogEntryAuditLogger.AuditAutomaticActivationCredentialsChanged(requestContext.UserDomainAccountName, requestContext.RemoteIPAddress);
                             }
                             break;
-                        case SettingList.AutomaticProductActivation:
+                        case SettingList.EnableAutomaticActivation:
                             using (var logManager = new VmoLogManager(requestContext))
                             {
                                 // Any value other than "true" (case-insensitive) is audited as

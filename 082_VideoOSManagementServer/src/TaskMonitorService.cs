@@ -7,6 +7,7 @@ namespace VideoOS.Management.Server
     using VideoOS.Management.Common;
     using VideoOS.Utilities.Database;
     using VideoOS.Vms.Utilities.SystemSettings;
+    using SystemSettings = VideoOS.Vms.Utilities.SystemSettings;
 
     /// <summary>
     /// This service keeps the tasks table trimmed.  It cleans up expired tasks

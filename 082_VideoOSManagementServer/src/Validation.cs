@@ -298,5 +298,134 @@ namespace VideoOS.Management.Server
             CheckHasValue(framerate, parameterName);
             CheckTargetFramerate(framerate.Value, parameterName);
         }
+
+        /// <summary>
+        /// A web address is an absolute http or https address. (What the flag asked besides stands nowhere: the callers
+        /// pass true for the recording servers', tasks' and trusted issuers' addresses, false for the hosting servers'.)
+        /// </summary>
+        public static void CheckWebAddress(string address, bool checkIsLocal, string parameterName)
+        {
+            CheckUri(address, parameterName);
+            string scheme = new Uri(address).Scheme;
+            if (scheme != Uri.UriSchemeHttp && scheme != Uri.UriSchemeHttps)
+                throw new ArgumentException(InvalidValue, parameterName);
+        }
+
+        /// <summary>
+        /// A secure web address is an absolute https address.
+        /// </summary>
+        public static void CheckSecureWebAddress(string address, string parameterName, bool allowNull)
+        {
+            if (address == null && allowNull)
+                return;
+            CheckUri(address, parameterName);
+            if (new Uri(address).Scheme != Uri.UriSchemeHttps)
+                throw new ArgumentException(InvalidValue, parameterName);
+        }
+
+        /// <summary>
+        /// A public web server address may be empty (no public access); else it is a host name or address.
+        /// </summary>
+        public static void CheckPublicWebAddress(string hostName, string parameterName)
+        {
+            if (!string.IsNullOrEmpty(hostName))
+                CheckHostName(hostName, parameterName);
+        }
+
+        /// <summary>
+        /// A hardware address is an absolute address (http://host:port/).
+        /// </summary>
+        public static void CheckHardwareAddress(string address, string parameterName, bool allowNull)
+        {
+            if (address == null && allowNull)
+                return;
+            CheckUri(address, parameterName);
+        }
+
+        /// <summary>
+        /// A hardware user name may be empty (the device asks for none), not missing unless allowed.
+        /// </summary>
+        public static void CheckHardwareUserName(string userName, string parameterName, bool allowNull)
+        {
+            if (userName == null && allowNull)
+                return;
+            CheckStringNotNull(userName, parameterName);
+        }
+
+        /// <summary>
+        /// A multicast address is an IPv4 (224.0.0.0/4) or IPv6 (ff00::/8) multicast address.
+        /// </summary>
+        public static void ValidateMulticastIP(string address, string parameterName, bool allowNull)
+        {
+            if (string.IsNullOrEmpty(address) && allowNull)
+                return;
+            if (!System.Net.IPAddress.TryParse(address, out System.Net.IPAddress ip))
+                throw new ArgumentException(InvalidValue, parameterName);
+            byte first = ip.GetAddressBytes()[0];
+            if (ip.AddressFamily == System.Net.Sockets.AddressFamily.InterNetworkV6 ? !ip.IsIPv6Multicast : (first & 0xF0) != 0xE0)
+                throw new ArgumentException(InvalidValue, parameterName);
+        }
+
+        /// <summary>
+        /// "true" or "false" (any case). A value that is neither throws when asked, else it reads as false.
+        /// </summary>
+        public static bool? CheckBooleanStringValue(string value, string parameterName, bool throwExceptionOnParseError)
+        {
+            if (bool.TryParse(value, out bool result))
+                return result;
+            if (throwExceptionOnParseError)
+                throw new ArgumentException(InvalidValue, parameterName);
+            return false;
+        }
+
+        public static void CheckShortName(string shortName, string parameterName, bool allowNull)
+        {
+            CheckName(shortName, parameterName, allowNull);
+        }
+
+        public static void CheckGuidValue(string value, string parameterName)
+        {
+            if (!Guid.TryParse(value, out _))
+                throw new ArgumentException(InvalidValue, parameterName);
+        }
+
+        /// <summary>
+        /// Each id of the array is a number; an empty array is refused unless allowed.
+        /// </summary>
+        public static void CheckObjectIdInt32Array(string[] ids, string parameterName, bool allowEmpty)
+        {
+            if (ids == null)
+                throw new ArgumentNullException(parameterName);
+            if (ids.Length == 0 && !allowEmpty)
+                throw new ArgumentException(InvalidValue, parameterName);
+            for (int i = 0; i < ids.Length; i++)
+                CheckObjectIdAsInt32(ref ids[i], parameterName);
+        }
+
+        public static void CheckDateTime(ref DateTime time, string parameterName)
+        {
+            CheckDateTimeHigherThan1900(ref time, parameterName);
+        }
+
+        /// <summary>
+        /// Credentials must be given unless the default credentials are used.
+        /// </summary>
+        public static void CheckCredentialList(object credentials, string parameterName, bool useDefaultCredentials)
+        {
+            if (!useDefaultCredentials)
+                CheckObjectReference(credentials, parameterName);
+        }
+
+        /// <summary>
+        /// A login provider's callback path is a path on this server: it starts with "/".
+        /// </summary>
+        public static void CheckLoginProviderCallbackPath(string callbackPath, string parameterName, bool allowNull = false)
+        {
+            if (callbackPath == null && allowNull)
+                return;
+            CheckName(callbackPath, parameterName);
+            if (!callbackPath.StartsWith("/", StringComparison.Ordinal) || !Uri.IsWellFormedUriString(callbackPath, UriKind.Relative))
+                throw new ArgumentException(InvalidValue, parameterName);
+        }
     }
 }

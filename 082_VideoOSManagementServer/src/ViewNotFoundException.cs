@@ -26,3 +26,30 @@ namespace VideoOS.Management.Server
         }
     }
 }
+
+namespace VideoOS.Management.Server
+{
+    /// <summary>
+    /// Exception that is thrown when failing to remove a view as the view does no longer exist. The VMO client
+    /// maps it by its type name to its own RemoveNonExistingViewException.
+    /// </summary>
+    [System.Serializable]
+    public class RemoveNonExistingViewException : AdministrationSubsystemException
+    {
+        protected override int ErrorCodeDefault
+        {
+            get { return (int)SystemErrorCode.RemoveNonExistingView; }
+        }
+
+        public RemoveNonExistingViewException()
+            : base("The view does not exist.")
+        {
+        }
+
+        [SqlError((int)SystemErrorCode.RemoveNonExistingView)]
+        public RemoveNonExistingViewException(DatabaseException ex, DatabaseError databaseError)
+            : this()
+        {
+        }
+    }
+}

@@ -216,7 +216,7 @@ namespace VideoOS.Management.Server
 
             public RequestDetailsDictionary(int maxRecords, RequestDetailsComparer comparer)
             {
-                int envCount = Environment.ProcessorCount;
+                int envCount = System.Environment.ProcessorCount;
 
                 // NOTE: the concurrency level is intentionally set to three times the processor count to reduce processor contention
                 _queuedRequests = new ConcurrentDictionary<RequestDetails, RequestDetails>(envCount * 3, maxRecords, comparer);

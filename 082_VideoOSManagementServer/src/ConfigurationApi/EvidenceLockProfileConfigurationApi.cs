@@ -423,7 +423,7 @@ namespace VideoOS.Management.Server.ConfigurationApi
                         // and number is a duplicate, and so is any second Unlimited or UserDefined
                         // entry whatever its number. For example, "Unlimited;-1" and "Unlimited;5"
                         // are rejected together, while "Days;7" and "Weeks;1" may both stay.
-                        if ((options[i].Option == options[j].Option && options[i].Unit == options[j].Unit) || (options[i].Option == OptionType.Unlimited && options[j].Option == OptionType.Unlimited) || (options[i].Option == OptionType.UserDefined && options[j].Option == OptionType.UserDefined))
+                        if ((options[i].Option == options[j].Option && options[i].Unit == options[j].Unit) || (options[i].Option == OptionType.Indefinite && options[j].Option == OptionType.Indefinite) || (options[i].Option == OptionType.UserDefined && options[j].Option == OptionType.UserDefined))
                         {
                             throw new PropertyInvalidException("Duplicate options", EvidenceLockProfilePropertyDefinitions.RetentionTimeOptions);
                         }

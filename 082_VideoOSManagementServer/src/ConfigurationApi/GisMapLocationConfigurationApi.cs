@@ -433,7 +433,7 @@ namespace VideoOS.Management.Server.ConfigurationApi
 
             if (!string.Equals(path.ParentItemType, "System", StringComparison.Ordinal))
             {
-                throw new VideoOS.Management.Common.PathInvalidException("Invalid parent. Path: " + path.Text);
+                throw new PathInvalidException("Invalid parent. Path: " + path.Text);
             }
 
             // The location to delete comes from the member chosen in the InvokeInfo item, not from
@@ -469,7 +469,7 @@ namespace VideoOS.Management.Server.ConfigurationApi
             {
                 if (!string.Equals(path.ParentItemType, "System", StringComparison.Ordinal))
                 {
-                    throw new VideoOS.Management.Common.PathInvalidException("Invalid parent. Path: " + path.Text);
+                    throw new PathInvalidException("Invalid parent. Path: " + path.Text);
                 }
             }
             else

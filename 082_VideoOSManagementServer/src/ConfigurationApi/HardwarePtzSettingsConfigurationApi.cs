@@ -334,7 +334,7 @@ namespace VideoOS.Management.Server.ConfigurationApi
             {
                 DriverSettingsBusiness.UpdateDeviceSettings(requestContext, deviceId, updatedDriverSettings);
             }
-            catch (VideoOS.Management.Common.UpdateDriverSettingsException ex)
+            catch (UpdateDriverSettingsException ex)
             {
                 result.Add(SettingsUtil.ConvertException(ex));
             }
@@ -357,7 +357,7 @@ namespace VideoOS.Management.Server.ConfigurationApi
             {
                 DriverSettingsBusiness.ValidateDeviceSettings(requestContext, id, updatedDriverSettings);
             }
-            catch (VideoOS.Management.Common.UpdateDriverSettingsException ex)
+            catch (UpdateDriverSettingsException ex)
             {
                 result.Add(SettingsUtil.ConvertException(ex));
             }

@@ -51,7 +51,7 @@ namespace VideoOS.Management.Server.ConfigurationApi
 
                 return validate;
             }
-            catch (global::VideoOS.Management.Server.IMFailureException vwu)
+            catch (global::VideoOS.Management.Server.AdministrationSubsystemException vwu)
             when (vwu is global::VideoOS.Management.Server.VideoWallUpdateException)
             {
                 throw new global::VideoOS.ConfigurationAPI.ConfigurationFaultException.PathNotFoundException(path.Text);
@@ -166,7 +166,7 @@ namespace VideoOS.Management.Server.ConfigurationApi
                 return ConvertToVideoWallConfigurationItem(resultPath.CreatePath(), videoWall);
 
             }
-            catch (global::VideoOS.Management.Server.IMFailureException vnf) when (vnf is global::VideoOS.Management.Server.VideoWallNotFoundException)
+            catch (global::VideoOS.Management.Server.AdministrationSubsystemException vnf) when (vnf is global::VideoOS.Management.Server.VideoWallNotFoundException)
             {
                 throw new global::VideoOS.ConfigurationAPI.ConfigurationFaultException.PathNotFoundException(path.Text);
             }
@@ -306,7 +306,7 @@ namespace VideoOS.Management.Server.ConfigurationApi
 
                 return global::VideoOS.Management.Server.ConfigurationApi.MethodTypesHelper.CreateInvokeResult(createdItem, createdItem.Path, "Result", "Success", true);
             }
-            catch (global::VideoOS.Management.Server.IMFailureException cfc)
+            catch (global::VideoOS.Management.Server.AdministrationSubsystemException cfc)
             when (cfc is global::VideoOS.Management.Server.VideoWallCreationException)
             {
                 throw new global::VideoOS.Management.Server.ConfigurationApi.PropertyInvalidException(cfc.Message);
@@ -327,7 +327,7 @@ namespace VideoOS.Management.Server.ConfigurationApi
             {
                 global::VideoOS.Management.Server.VideoWall.DeleteVideoWall(requestContext, vwPath.Id);
             }
-            catch (global::VideoOS.Management.Server.IMInternalException vnf)
+            catch (global::VideoOS.Management.Server.AdministrationSubsystemException vnf)
             when (vnf is global::VideoOS.Management.Server.RemoveNonExistingVideoWallException)
             {
                 throw new global::VideoOS.ConfigurationAPI.ConfigurationFaultException.PathNotFoundException(vwPath.Text);

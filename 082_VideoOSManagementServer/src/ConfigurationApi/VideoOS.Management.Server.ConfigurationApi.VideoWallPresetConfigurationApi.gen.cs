@@ -126,7 +126,7 @@ namespace VideoOS.Management.Server.ConfigurationApi
 
                 return validate;
             }
-            catch (global::VideoOS.Management.Server.IMFailureException vppu)
+            catch (global::VideoOS.Management.Server.AdministrationSubsystemException vppu)
             when (vppu is global::VideoOS.Management.Server.VideoWallPresetUpdateException)
             {
                 throw new global::VideoOS.ConfigurationAPI.ConfigurationFaultException.PathNotFoundException(path.Text);
@@ -197,7 +197,7 @@ namespace VideoOS.Management.Server.ConfigurationApi
 
                 return global::VideoOS.Management.Server.ConfigurationApi.MethodTypesHelper.CreateInvokeResult(createdItem, createdItem.Path, "Result", "Success", true);
             }
-            catch (global::VideoOS.Management.Server.IMFailureException cfc)
+            catch (global::VideoOS.Management.Server.AdministrationSubsystemException cfc)
             when (cfc is global::VideoOS.Management.Server.VideoWallPresetCreationException)
             {
                 throw new global::VideoOS.Management.Server.ConfigurationApi.PropertyInvalidException(cfc.Message);
@@ -218,7 +218,7 @@ namespace VideoOS.Management.Server.ConfigurationApi
             {
                 global::VideoOS.Management.Server.VideoWallPreset.DeleteVideoWallPreset(requestContext, presetPath.Id);
             }
-            catch (global::VideoOS.Management.Server.IMInternalException rv_)
+            catch (global::VideoOS.Management.Server.AdministrationSubsystemException rv_)
             when (rv_ is global::VideoOS.Management.Server.RemoveNonExistingVideoWallPresetException)
             {
                 throw new global::VideoOS.ConfigurationAPI.ConfigurationFaultException.PathNotFoundException(presetPath.Text);
@@ -241,7 +241,7 @@ namespace VideoOS.Management.Server.ConfigurationApi
                 global::VideoOS.Management.Server.VideoWallPreset.ActivateVideoWallPreset(requestContext, path.Id);
                 return global::VideoOS.Management.Server.ConfigurationApi.MethodTypesHelper.CreateInvokeResult(item, null, "Result", "Success", true);
             }
-            catch (global::VideoOS.Management.Server.IMFailureException me) when (me is global::VideoOS.Management.Server.VideoWallPresetNotFoundException)
+            catch (global::VideoOS.Management.Server.AdministrationSubsystemException me) when (me is global::VideoOS.Management.Server.VideoWallPresetNotFoundException)
             {
                 throw new global::VideoOS.Management.Server.ConfigurationApi.PathInvalidException("Preset not found.", me);
             }

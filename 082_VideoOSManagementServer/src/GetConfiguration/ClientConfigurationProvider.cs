@@ -16,6 +16,7 @@ using SecurityNamespaceIdentifier = VideoOS.Management.Common.SecurityNamespaceI
 using DeviceType = VideoOS.Management.Common.DeviceType;
 using Invariant = VideoOS.Management.Server.Properties.VmoResources;
 using VideoOS.Common.Integration.Configuration;
+using SettingList = VideoOS.Vms.Utilities.SystemSettings.SettingList;
 using Role = VideoOS.Management.Server.Role;
 using StreamInfo = VideoOS.WebService.Common.ServerCommandService.StreamInfo;
 
@@ -58,7 +59,7 @@ namespace VideoOS.Management.Server.GetConfiguration
             bool isEdgeStorageLicensed = FeatureCacheManager.IsFeatureLicensed(requestContext, "EdgeStorage");
 
             var proxy = new ConfigurationInfo();
-            var whitelistString = ServerInformation.GetSystemSetting(requestContext, SettingList.LocalIpRange);
+            var whitelistString = ServerInformation.GetSystemSetting(requestContext, SettingList.LocalIPRanges);
             // A request marked public but coming from an address inside the configured local IP
             // range is treated as internal. That decides whether FillRecorderInfo replaces the
             // recorder web server URI with the configured external one.
@@ -72,15 +73,15 @@ namespace VideoOS.Management.Server.GetConfiguration
 
             // Read out default pre and post bookmark times
             proxy.BookmarkSettings = new BookmarkSettingInfo();
-            proxy.BookmarkSettings.DefaultPreTimeSec = Convert.ToInt32(ServerInformation.GetSystemSetting(requestContext, SettingList.BookmarkDefaultPreTimeInSec), System.Globalization.CultureInfo.InvariantCulture);
-            proxy.BookmarkSettings.DefaultPostTimeSec = Convert.ToInt32(ServerInformation.GetSystemSetting(requestContext, SettingList.BookmarkDefaultPostTimeInSec), System.Globalization.CultureInfo.InvariantCulture);
+            proxy.BookmarkSettings.DefaultPreTimeSec = Convert.ToInt32(ServerInformation.GetSystemSetting(requestContext, SettingList.BookmarkPreTime), System.Globalization.CultureInfo.InvariantCulture);
+            proxy.BookmarkSettings.DefaultPostTimeSec = Convert.ToInt32(ServerInformation.GetSystemSetting(requestContext, SettingList.BookmarkPostTime), System.Globalization.CultureInfo.InvariantCulture);
 
             proxy.ServerOptions = GetServerOptions(requestContext);
-            var retentionTimeOption = ServerInformation.GetSystemSetting(requestContext, SettingList.RetentionTimeOption);
+            var retentionTimeOption = ServerInformation.GetSystemSetting(requestContext, SettingList.RetentionOptions);
             ReadRetentionOptions(requestContext, proxy, retentionTimeOption);
             proxy.BookmarkSettings = new BookmarkSettingInfo();
-            proxy.BookmarkSettings.DefaultPreTimeSec = Convert.ToInt32(ServerInformation.GetSystemSetting(requestContext, SettingList.BookmarkDefaultPreTimeInSec), System.Globalization.CultureInfo.InvariantCulture);
-            proxy.BookmarkSettings.DefaultPostTimeSec = Convert.ToInt32(ServerInformation.GetSystemSetting(requestContext, SettingList.BookmarkDefaultPostTimeInSec), System.Globalization.CultureInfo.InvariantCulture);
+            proxy.BookmarkSettings.DefaultPreTimeSec = Convert.ToInt32(ServerInformation.GetSystemSetting(requestContext, SettingList.BookmarkPreTime), System.Globalization.CultureInfo.InvariantCulture);
+            proxy.BookmarkSettings.DefaultPostTimeSec = Convert.ToInt32(ServerInformation.GetSystemSetting(requestContext, SettingList.BookmarkPostTime), System.Globalization.CultureInfo.InvariantCulture);
 
             // Runs on the thread pool alongside the recorder reading below. It writes only proxy
             // members that ReadRecorders, ReadDeviceMappings and ReadDeviceGroups do not touch, so
@@ -259,13 +260,13 @@ namespace VideoOS.Management.Server.GetConfiguration
             var serverOptionLogAuditPlaybackWindowSizeInSec = new ServerOption
             {
                 Key = "LogAuditPlaybackWindowSizeInSec",
-                Value = ServerInformation.GetSystemSetting(requestContext, SettingList.StoreLogAuditPlaybackWindowSizeInSec)
+                Value = ServerInformation.GetSystemSetting(requestContext, SettingList.LogAuditPlaybackWindowSizeInSec)
             };
 
             var serverOptionLogAuditPlaybackFramesBeforeLogging = new ServerOption
             {
                 Key = "LogAuditPlaybackFramesBeforeLogging",
-                Value = ServerInformation.GetSystemSetting(requestContext, SettingList.StoreLogAuditPlaybackFramesBeforeLogging)
+                Value = ServerInformation.GetSystemSetting(requestContext, SettingList.LogAuditPlaybackFramesBeforeLogging)
             };
 
             var serverOptionManualRecording = new ServerOption
@@ -394,14 +395,14 @@ namespace VideoOS.Management.Server.GetConfiguration
                 serverOptionSmartWall.Value = bool.FalseString;
             }
 
-            var collectUsageData = Convert.ToBoolean(ServerInformation.GetSystemSetting(requestContext, SettingList.CollectUsageData), System.Globalization.CultureInfo.InvariantCulture);
+            var collectUsageData = Convert.ToBoolean(ServerInformation.GetSystemSetting(requestContext, SettingList.CollectUsageDataEnabled), System.Globalization.CultureInfo.InvariantCulture);
             var serverOptionCollectUsageData = new ServerOption()
             {
                 Key = "CollectUsageData",
                 Value = collectUsageData.ToString()
             };
 
-            var collectTelemetryData = Convert.ToBoolean(ServerInformation.GetSystemSetting(requestContext, SettingList.CollectTelemetryData), System.Globalization.CultureInfo.InvariantCulture);
+            var collectTelemetryData = Convert.ToBoolean(ServerInformation.GetSystemSetting(requestContext, SettingList.CollectTelemetryEnabled), System.Globalization.CultureInfo.InvariantCulture);
             var serverOptionCollectTelemetryData = new ServerOption()
             {
                 Key = "CollectTelemetryData",
@@ -463,7 +464,7 @@ namespace VideoOS.Management.Server.GetConfiguration
 
             bool isLiveMultiStreamingLicensed = FeatureCacheManager.IsFeatureLicensed(requestContext, "LiveMultiStreaming");
             var proxy = new ConfigurationInfo();
-            var whitelistString = ServerInformation.GetSystemSetting(requestContext, SettingList.LocalIpRange);
+            var whitelistString = ServerInformation.GetSystemSetting(requestContext, SettingList.LocalIPRanges);
             if (isPublicRequest)
             {
                 if (LocalIPRangeXmlFormatter.IsInRange(requestContext.RemoteIPAddress, whitelistString))
@@ -892,7 +893,7 @@ namespace VideoOS.Management.Server.GetConfiguration
             {
                 // Read once per request and handed to every recorder task, so the setting is not
                 // queried per camera.
-                var useDefaultPresetAsPtzHome = Convert.ToBoolean(ServerInformation.GetSystemSetting(requestContext, SettingList.ClientApplicationDefaultPresetNumberAsPtzHome), System.Globalization.CultureInfo.InvariantCulture);
+                var useDefaultPresetAsPtzHome = Convert.ToBoolean(ServerInformation.GetSystemSetting(requestContext, SettingList.PtzUseDefaultPresetAsPtzHome), System.Globalization.CultureInfo.InvariantCulture);
                 
                 // Administrators get all enabled devices of each recorder, queried per recorder
                 // inside the tasks. Others get devices filtered by role, queried once for all
@@ -1999,7 +2000,7 @@ namespace VideoOS.Management.Server.GetConfiguration
             var recorder = RecorderData.QueryActiveRecorder(requestContext, recorderId);
             var recorderInfo = new VideoOS.WebService.Common.ServerCommandService.RecorderInfo();
             
-            var whitelistString = ServerInformation.GetSystemSetting(requestContext, SettingList.LocalIpRange);
+            var whitelistString = ServerInformation.GetSystemSetting(requestContext, SettingList.LocalIPRanges);
             // A public request from inside the local IP range counts as internal, so the
             // configured external URI is not used.
             if (isPublicRequest)

@@ -101,7 +101,7 @@ namespace VideoOS.Management.Server.GetConfiguration
                 // text the same on every server locale.
                 var sqlString = string.Format(CultureInfo.InvariantCulture,
                     "SELECT [Setting] AS [StringResult] FROM [SystemSettings] WHERE [Name] = '{0}'",
-                    VideoOS.Common.Integration.Configuration.SettingList.SmartClient);
+                    VideoOS.Common.Integration.Configuration.SettingList.SmartClientSettings);
                 PrepareSqlBatch(sqlString.Length);
                 AddStatement(sqlString);
 

@@ -236,7 +236,7 @@ namespace VideoOS.Management.Server.RestApi
                         // Units are range-checked only when the same body also names a unit-based
                         // type. Units sent alone are stored without this check.
                         if (postContent.retentionOption.retentionType != null)
-                            if (postContent.retentionOption.retentionType != OptionType.RetentionUntilDate.ToString() && postContent.retentionOption.retentionType != OptionType.RetentionForever.ToString())
+                            if (postContent.retentionOption.retentionType != OptionType.UserDefined.ToString() && postContent.retentionOption.retentionType != OptionType.Indefinite.ToString())
                                 if (postContent.retentionOption.retentionUnits < 1)
                                     throw new PropertyInvalidException("RetentionUnits must be 1 or greater", "RetentionUnits");
 
@@ -252,25 +252,25 @@ namespace VideoOS.Management.Server.RestApi
                         // patch never extends the lock beyond what the same option would have
                         // given at creation. With Created on 1 March and 3 weeks, expiry is 22
                         // March.
-                        case (int)OptionType.RetentionInDays:
+                        case (int)OptionType.Days:
                             resultEvidenceLock.RetentionExpire = resultEvidenceLock.Created.AddDays(resultEvidenceLock.RetentionUnits);
                             break;
-                        case (int)OptionType.RetentionInWeeks:
+                        case (int)OptionType.Weeks:
                             resultEvidenceLock.RetentionExpire = resultEvidenceLock.Created.AddDays(resultEvidenceLock.RetentionUnits * 7);
                             break;
-                        case (int)OptionType.RetentionInMonths:
+                        case (int)OptionType.Month:
                             resultEvidenceLock.RetentionExpire = resultEvidenceLock.Created.AddMonths(resultEvidenceLock.RetentionUnits);
                             break;
-                        case (int)OptionType.RetentionInYears:
+                        case (int)OptionType.Years:
                             resultEvidenceLock.RetentionExpire = resultEvidenceLock.Created.AddYears(resultEvidenceLock.RetentionUnits);
                             break;
-                        case (int)OptionType.RetentionForever:
+                        case (int)OptionType.Indefinite:
                             resultEvidenceLock.RetentionExpire = DateTime.MaxValue;
                             // Forever is stored as units -1 with expiry DateTime.MaxValue. This
                             // overrides any units sent in the same body.
                             resultEvidenceLock.RetentionUnits = -1;
                             break;
-                        case (int)OptionType.RetentionUntilDate:
+                        case (int)OptionType.UserDefined:
                             if (postContent.retentionExpire == null)
                             {
                                 throw new PropertyInvalidException("EvidenceLock retentionExpire is missing", nameof(postContent.retentionExpire));
@@ -380,8 +380,8 @@ namespace VideoOS.Management.Server.RestApi
             // Check correct values for different RetentionTypes
             switch (resultRetentionType)
             {
-                case (int)OptionType.RetentionUntilDate:
-                case (int)OptionType.RetentionForever:
+                case (int)OptionType.UserDefined:
+                case (int)OptionType.Indefinite:
                 // 0 means the body gave no retentionType. Like the until-date and forever types,
                 // it needs no positive unit count.
                 case 0:
@@ -398,21 +398,21 @@ namespace VideoOS.Management.Server.RestApi
             retentionExpire = JObjectUtil.GetTimeValue(postContent, "retentionExpire").ToUniversalTime();
             switch (resultRetentionType)
             {
-                case (int)OptionType.RetentionInDays:
+                case (int)OptionType.Days:
                     // On create, unit-based expiry counts from the current UTC time. With units 10
                     // at 1 March 12:00 UTC, expiry is 11 March 12:00 UTC.
                     retentionExpire = utcNow.AddDays(retentionUnits);
                     break;
-                case (int)OptionType.RetentionInWeeks:
+                case (int)OptionType.Weeks:
                     retentionExpire = utcNow.AddDays(retentionUnits * 7);
                     break;
-                case (int)OptionType.RetentionInMonths:
+                case (int)OptionType.Month:
                     retentionExpire = utcNow.AddMonths(retentionUnits);
                     break;
-                case (int)OptionType.RetentionInYears:
+                case (int)OptionType.Years:
                     retentionExpire = utcNow.AddYears(retentionUnits);
                     break;
-                case (int)OptionType.RetentionForever:
+                case (int)OptionType.Indefinite:
                     retentionExpire = DateTime.MaxValue;
                     // Forever is stored as units -1 and expiry MaxValue, the same pair Patch
                     // writes.
@@ -428,7 +428,7 @@ namespace VideoOS.Management.Server.RestApi
                     // A lock created without a retention type is stored as until-date, so a later
                     // read reports a named type instead of 0.
                     if (resultRetentionType == 0)
-                        resultRetentionType = (int)OptionType.RetentionUntilDate;
+                        resultRetentionType = (int)OptionType.UserDefined;
                     break;
             }
             var evidenceLock = MarkedData.CreateMarkedData(requestContext, id, deviceIds, reference, header, description, (int)MarkedDataDefinitions.MarkedDataTypes.MarkedData, startTime, tagTime, endTime, true, resultRetentionType, retentionUnits, retentionExpire);
