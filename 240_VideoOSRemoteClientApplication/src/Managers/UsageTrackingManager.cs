@@ -235,7 +235,7 @@ namespace VideoOS.RemoteClient.Application.Managers
                 _trackingEnabled = true;
                 HandleApplicationModeChanged(Application.ControllerManager.ApplicationController.ApplicationMode);
                     _monitor.TrackFeature(LANGUAGE_GROUP + LanguageControl.SelectedLanguage.Name);
-                _monitor.TrackFeature(BRAND_GROUP + ControllerManager.OemResourceController.BrandString);	// Of interest the Brand used!
+                _monitor.TrackFeature(BRAND_GROUP + Controllers.OemResourceController.Instance.BrandString);	// Of interest the Brand used!
                 }
             }
             else

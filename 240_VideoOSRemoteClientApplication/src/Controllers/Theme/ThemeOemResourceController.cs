@@ -22,11 +22,11 @@ namespace VideoOS.RemoteClient.Application.Controllers.Theme
                 switch (_themeController.Theme)
                 {
                     case ThemeType.Light:
-                        return ControllerManager.OemResourceController.LoginLogoImageLight;
+                        return Controllers.OemResourceController.Instance.LoginLogoImageLight;
                     case ThemeType.Dark:
-                        return ControllerManager.OemResourceController.LoginLogoImageDark;
+                        return Controllers.OemResourceController.Instance.LoginLogoImageDark;
                     default:
-                        return ControllerManager.OemResourceController.LoginLogoImageDark;
+                        return Controllers.OemResourceController.Instance.LoginLogoImageDark;
                 }
             }
         }

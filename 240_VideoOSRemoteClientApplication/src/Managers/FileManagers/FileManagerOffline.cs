@@ -44,6 +44,7 @@ using VideoOS.UI.Common.WPF.Annotations;
 using Group = VideoOS.RemoteClient.Application.Data.Configuration.Group;
 using IViewGroup = VideoOS.Shared.ServerAPI.Interface.IViewGroup;
 using IConfigurationInfo = VideoOS.Shared.ServerAPI.Interface.ServerAPI.IConfigurationInfo;
+using IOfflineViewItem = VideoOS.RemoteClient.Application.Data.ContentTypes.CameraContentType.IOfflineViewItem;
 
 namespace VideoOS.RemoteClient.Application.Managers.FileManagers
 {

@@ -285,7 +285,7 @@ namespace VideoOS.RemoteClient.Application.UI.Export.DataValidation
                     if (projectComment == null || string.IsNullOrWhiteSpace(projectComment.Text))
                     {
                         return new ValidationResultData(
-                            string.Format(CultureInfo.CurrentUICulture, resources.Strings.Validation_ProjectCommentRequired, ControllerManager.OemResourceController.ProductNameOfflineString));
+                            string.Format(CultureInfo.CurrentUICulture, resources.Strings.Validation_ProjectCommentRequired, Controllers.OemResourceController.Instance.ProductNameOfflineString));
                     }
                 }
 
@@ -301,7 +301,7 @@ namespace VideoOS.RemoteClient.Application.UI.Export.DataValidation
                         if (viewItemComment == null || string.IsNullOrWhiteSpace(viewItemComment.Text))
                         {
                             return new ValidationResultData(
-                                string.Format(CultureInfo.CurrentUICulture, resources.Strings.Validation_ViewItemCommentRequired, ControllerManager.OemResourceController.ProductNameOfflineString));
+                                string.Format(CultureInfo.CurrentUICulture, resources.Strings.Validation_ViewItemCommentRequired, Controllers.OemResourceController.Instance.ProductNameOfflineString));
                         }
                     }
                 }

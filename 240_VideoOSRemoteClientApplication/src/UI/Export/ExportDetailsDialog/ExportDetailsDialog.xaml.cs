@@ -13,13 +13,13 @@ namespace VideoOS.RemoteClient.Application.UI.Export.ExportDetailsDialog
     public partial class ExportDetailsDialog : Window
     {
         private ExportDetailsModelView _viewModel;
-        public string SmartClientPlayerDetailsTitle => string.Format(resources.Strings.SmartClientPlayerDetailsTitle, ControllerManager.OemResourceController.MeltaLioString);
+        public string SmartClientPlayerDetailsTitle => string.Format(resources.Strings.SmartClientPlayerDetailsTitle, Controllers.OemResourceController.Instance.MeltaLioString);
 
         public ExportDetailsDialog()
         {
             // The theme is applied before InitializeComponent so the controls are created with it.
             Application.ControllerManager.ThemeController.AddWpfControl(this, true);
-            this.Icon = VideoOS.UI.Common.WPF.Utils.Converters.BitmapConverter.ExtractFrameFromIcon(ControllerManager.OemResourceController.ApplicationIcon, 0);
+            this.Icon = VideoOS.UI.Common.WPF.Utils.Converters.BitmapConverter.ExtractFrameFromIcon(Controllers.OemResourceController.Instance.ApplicationIcon, 0);
             InitializeComponent();
         }
 

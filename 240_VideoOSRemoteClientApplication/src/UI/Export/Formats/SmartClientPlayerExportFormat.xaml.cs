@@ -20,7 +20,7 @@ namespace VideoOS.RemoteClient.Application.UI.Export.Formats
             InitializeComponent();
 
             // The checkbox text is built in code because it depends on the OEM product name.
-            _includePlayer.Content = string.Format(resources.Strings.DatabaseIncludePlayer, Controllers.ControllerManager.OemResourceController.ProductNameOfflineString);
+            _includePlayer.Content = string.Format(resources.Strings.DatabaseIncludePlayer, Controllers.OemResourceController.Instance.ProductNameOfflineString);
         }
 
         public bool IncludeFormat
@@ -32,7 +32,7 @@ namespace VideoOS.RemoteClient.Application.UI.Export.Formats
 
         public static string TitleStatic
         {
-            get { return string.Format(resources.Strings.DatabaseTitle, Controllers.ControllerManager.OemResourceController.MeltaLioString); }
+            get { return string.Format(resources.Strings.DatabaseTitle, Controllers.OemResourceController.Instance.MeltaLioString); }
         }
 
 
@@ -43,7 +43,7 @@ namespace VideoOS.RemoteClient.Application.UI.Export.Formats
 
         public string Description
         {
-            get { return string.Format(resources.Strings.DatabaseDescription, Controllers.ControllerManager.OemResourceController.CompanyNameString, Controllers.ControllerManager.OemResourceController.ProductNameOfflineString); }
+            get { return string.Format(resources.Strings.DatabaseDescription, Controllers.OemResourceController.Instance.CompanyNameString, Controllers.OemResourceController.Instance.ProductNameOfflineString); }
         }
 
         public UserControl UserControl

@@ -10,6 +10,7 @@ using VideoOS.UI.Common.WPF.Utils.Converters;
 using VideoOS.UI.Common.WPF.VideoText;
 using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
 using OnlineHelp = VideoOS.UI.Common.Forms.OnlineHelp;
+using VideoOS.Utilities.AviManager;
 namespace VideoOS.RemoteClient.Application.UI.Export.Formats
 {
     internal partial class VideoClipExportFormat : UserControl, IExportFormatter
@@ -64,7 +65,7 @@ namespace VideoOS.RemoteClient.Application.UI.Export.Formats
             bool readOnly = (ViewModel.SlideEditMode == EditMode.ReadOnly);
             VideoTextWindow videoTextWindow = new VideoTextWindow(preSlide, postSlide, readOnly);
             videoTextWindow.Owner = UI.Common.WindowHelper.GetParentWindow(this);
-            videoTextWindow.Icon = BitmapConverter.ExtractFrameFromIcon(Controllers.ControllerManager.OemResourceController.ApplicationIcon, 0);
+            videoTextWindow.Icon = BitmapConverter.ExtractFrameFromIcon(Controllers.OemResourceController.Instance.ApplicationIcon, 0);
 
             videoTextWindow.HelpButtonVisible = true;
             videoTextWindow.HelpButtonClickedEvent += window_HelpButtonClickedEvent;

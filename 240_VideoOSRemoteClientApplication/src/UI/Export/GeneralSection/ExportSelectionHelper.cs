@@ -4,6 +4,7 @@ using VideoOS.RemoteClient.Application.Controllers;
 using VideoOS.RemoteClient.Application.Data.ContentTypes;
 using VideoOS.RemoteClient.Application.Data.Configuration;
 using VideoOS.Shared.ServerAPI;
+using OfflineSourceInfo = VideoOS.Common.Proxy.Server.WCF.OfflineSourceInfo;
 
 namespace VideoOS.RemoteClient.Application.UI.Export.GeneralSection
 {

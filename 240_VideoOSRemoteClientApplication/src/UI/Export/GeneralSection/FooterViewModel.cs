@@ -6,6 +6,7 @@ using VideoOS.Platform.Util;
 using VideoOS.RemoteClient.Application.UI.Common;
 using VideoOS.UI.Common.WPF.Utils.MvvmHelpers;
 using VideoOS.RemoteClient.Application.UI.Retrievals;
+using VideoOS.UI.Common.WPF.Utils;
 
 namespace VideoOS.RemoteClient.Application.UI.Export.GeneralSection
 {

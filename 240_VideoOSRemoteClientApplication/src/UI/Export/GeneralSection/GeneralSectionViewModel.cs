@@ -30,6 +30,7 @@ using VideoOS.RemoteClient.OpticalMediaRecorder;
 using VideoOS.RemoteClient.Application.UI.Export.GeneralSection.resources;
 using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
 using TimeInterval = VideoOS.Platform.Util.TimeInterval;
+using VideoOS.UI.Common.WPF.Utils;
 
 namespace VideoOS.RemoteClient.Application.UI.Export.GeneralSection
 {

@@ -39,7 +39,7 @@ namespace VideoOS.RemoteClient.Application.UI.Export.Password
 
             _descriptionTextBlock.Text = string.Format(CultureInfo.CurrentUICulture,
                            Strings.PasswordDialog_Description,
-                           ControllerManager.OemResourceController.ProductNameOfflineString);
+                           Controllers.OemResourceController.Instance.ProductNameOfflineString);
         }
 
         /// <summary>

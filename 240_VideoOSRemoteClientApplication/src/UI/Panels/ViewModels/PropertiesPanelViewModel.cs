@@ -18,6 +18,7 @@ using VideoOS.UI.Common.WPF.Utils.FormIntegration;
 using VideoOS.Utilities.Validation;
 using System.Windows.Interop;
 using VideoOS.UI.Common.WPF.Annotations;
+using ScrollableWindowsFormsHost = VideoOS.Platform.UI.ScrollableWindowsFormsHost;
 
 namespace VideoOS.RemoteClient.Application.UI.Panels.ViewModels
 {
