@@ -84,6 +84,7 @@ using VideoOS.Shared.ServerAPI.Interface.ServerAPI;
 using VideoOS.UI.Common.IoC.DoNotUse;
 using WorkSpaceState = VideoOS.RemoteClient.Application.Controllers.WorkSpace.WorkSpaceState;
 using VideoOS.UI.Common.WPF.Frontpage.ServerLogin;
+using PluginDefinition = VideoOS.Platform.PluginDefinition;
 
 namespace VideoOS.RemoteClient.Application
 {

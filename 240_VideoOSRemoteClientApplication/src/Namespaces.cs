@@ -144,16 +144,12 @@ namespace VideoOS.RemoteClient.Application.ToolsOption { }
 namespace VideoOS.RemoteClient.Application.Tree { }
 namespace VideoOS.RemoteClient.Application.Tree.TreeFolders { }
 namespace VideoOS.RemoteClient.Application.Types { }
-namespace VideoOS.RemoteClient.Application.UI.AboutBox.resources { }
-namespace VideoOS.RemoteClient.Application.UI.AppDataWarning.resources { }
 namespace VideoOS.RemoteClient.Application.UI.Caching { }
 namespace VideoOS.RemoteClient.Application.UI.Common.Dialogs.Base { }
 namespace VideoOS.RemoteClient.Application.UI.Common.MessageBoxWithList.ViewModels { }
-namespace VideoOS.RemoteClient.Application.UI.Common.SelectionTree.resources { }
 namespace VideoOS.RemoteClient.Application.UI.Common.Tools { }
 namespace VideoOS.RemoteClient.Application.UI.Common.TreeViewFocus { }
 namespace VideoOS.RemoteClient.Application.UI.ComponentForm { }
-namespace VideoOS.RemoteClient.Application.UI.Content.LivePlayback.resources { }
 namespace VideoOS.RemoteClient.Application.UI.Content.Preview { }
 namespace VideoOS.RemoteClient.Application.UI.Content.WorkAreas { }
 namespace VideoOS.RemoteClient.Application.UI.Expert { }

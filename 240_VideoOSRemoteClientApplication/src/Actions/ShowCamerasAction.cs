@@ -14,6 +14,7 @@ using VideoOS.RemoteClient.Application.Data.ViewLayouts;
 using VideoOS.UI.Common.WPF.Annotations;
 using VideoOS.Shared.ServerAPI;
 using VideoOS.Utilities.Validation;
+using Group = VideoOS.RemoteClient.Application.Data.Configuration.Group;
 
 namespace VideoOS.RemoteClient.Application.Actions
 {

@@ -10,6 +10,7 @@ using VideoOS.RemoteClient.Application.Data.Configuration;
 using VideoOS.UI.Common.WPF.Annotations;
 using VideoOS.Utilities.Validation;
 using VideoOS.Shared.ServerAPI;
+using Group = VideoOS.RemoteClient.Application.Data.Configuration.Group;
 
 namespace VideoOS.RemoteClient.Application.Actions
 {

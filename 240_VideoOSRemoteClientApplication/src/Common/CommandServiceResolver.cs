@@ -12,6 +12,7 @@ using VideoOS.UI.Common.WPF.Annotations;
 using VideoOS.Shared.ServerAPI.CommandService;
 using VideoOS.Shared.ServerAPI.Interface;
 using VideoOS.Utilities.Validation;
+using CommandService = VideoOS.Shared.ServerAPI.CommandService.CommandService;
 namespace VideoOS.RemoteClient.Application.Common
 {
     /// <summary>

@@ -27,6 +27,7 @@ using VideoOS.Shared.ServerAPI;
 using VideoOS.UI.Common.IoC.DoNotUse;
 using VideoOS.RemoteClient.Application.UI.Export.DataValidation;
 using Rectangle = System.Drawing.Rectangle;
+using ErrorCode = VideoOS.AVIExporterClient.ErrorCode;
 
 namespace VideoOS.RemoteClient.Application.DRARIVEL
 {

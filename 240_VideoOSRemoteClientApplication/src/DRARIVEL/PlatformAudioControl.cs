@@ -14,6 +14,7 @@ using VideoOS.UI.Common.IoC.DoNotUse;
 using AudioPlayer = VideoOS.RemoteClient.Application.ExtensionPlugins.Audio.AudioPlayer;
 using TimeEventArgs = VideoOS.RemoteClient.Application.Controllers.BrowseController.TimeEventArgs;
 using AudioPlayerControl = VideoOS.Platform.Client.AudioPlayerControl;
+using WorkSpaceState = VideoOS.RemoteClient.Application.Controllers.WorkSpace.WorkSpaceState;
 
 namespace VideoOS.RemoteClient.Application.DRARIVEL
 {

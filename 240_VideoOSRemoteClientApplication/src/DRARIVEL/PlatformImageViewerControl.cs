@@ -19,6 +19,7 @@ using VideoOS.RemoteClient.Application.DRARIVEL.Manager;
 using VideoOS.UI.Common.WPF.VideoPlayer;
 using ImageViewerControl = VideoOS.Platform.Client.ImageViewerControl;
 using Message = VideoOS.Platform.Messaging.Message;
+using ImageViewerType = VideoOS.RemoteClient.Application.Data.ImageViewer.ImageViewerType;
 
 namespace VideoOS.RemoteClient.Application.DRARIVEL
 {

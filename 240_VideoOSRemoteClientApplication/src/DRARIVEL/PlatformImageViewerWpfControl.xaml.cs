@@ -21,6 +21,7 @@ using VideoOS.RemoteClient.Application.Common;
 using VideoOS.RemoteClient.Application.Data.ContentTypes.CameraContentType;
 using VideoOS.RemoteClient.Application.Data.ImageViewer.Overlay;
 using VideoOS.RemoteClient.Application.Controllers.DigitalZoomController;
+using ImageViewerType = VideoOS.RemoteClient.Application.Data.ImageViewer.ImageViewerType;
 
 namespace VideoOS.RemoteClient.Application.DRARIVEL
 {

@@ -26,6 +26,7 @@ using VideoOS.RemoteClient.UI.Common.WPF.Settings;
 using VideoOS.Shared.LogServer;
 using VideoOS.Shared.ServerAPI;
 using Category = VideoOS.Platform.Admin.Category;
+using EventType = VideoOS.Shared.ServerAPI.EventType;
 
 namespace VideoOS.RemoteClient.Application.DRARIVEL.Manager
 {

@@ -41,6 +41,7 @@ using VideoOS.Utilities.Validation;
 using VideoOS.Platform.Toast;
 using WorkroomController = VideoOS.RemoteClient.Application.Controllers.WorkroomController;
 using TimeEventArgs = VideoOS.RemoteClient.Application.Controllers.BrowseController.TimeEventArgs;
+using WorkSpaceState = VideoOS.RemoteClient.Application.Controllers.WorkSpace.WorkSpaceState;
 
 namespace VideoOS.RemoteClient.Application.DRARIVEL.Manager
 {
@@ -1348,9 +1349,9 @@ namespace VideoOS.RemoteClient.Application.DRARIVEL.Manager
 
 		private object ChangeWorkSpaceStateHandler(Message message, FQID dest, FQID source)
 		{
-			if (message.Data is WorkSpaceState)
+			if (message.Data is VideoOS.Platform.WorkSpaceState)
 			{
-				ClientControl.Instance.WorkSpaceState = (WorkSpaceState)message.Data;
+				ClientControl.Instance.WorkSpaceState = (VideoOS.Platform.WorkSpaceState)message.Data;
 			}
 
 			return null;
@@ -1358,9 +1359,9 @@ namespace VideoOS.RemoteClient.Application.DRARIVEL.Manager
 
 		private object ChangeThemeHandler(Message message, FQID dest, FQID source)
 		{
-			if (message.Data is ThemeType)
+			if (message.Data is VideoOS.Platform.Client.ThemeType)
 			{
-				ClientControl.Instance.Theme.ThemeType = (ThemeType)message.Data;
+				ClientControl.Instance.Theme.ThemeType = (VideoOS.Platform.Client.ThemeType)message.Data;
 			}
 
 			return null;

@@ -60,6 +60,7 @@ using VideoOS.RemoteClient.UI.Common.WPF.WSJsonApi;
 using VideoOS.RemoteClient.Universal.Utilities.Wpf;
 using WorkSpaceItemNS = VideoOS.RemoteClient.Application.Controllers.WorkSpace.WorkSpaceItem;
 using ImageViewerControl = VideoOS.Platform.Client.ImageViewerControl;
+using ViewGroup = VideoOS.RemoteClient.Application.Data.Configuration.ViewGroup;
 
 namespace VideoOS.RemoteClient.Application.DRARIVEL.Manager
 {

@@ -48,6 +48,7 @@ using VideoOS.Shared.MulticastClient;
 using VideoOS.Shared.ServerAPI;
 using VideoOS.Shared.ServerAPI.Interface;
 using PluginDefinition = VideoOS.Platform.PluginDefinition;
+using WorkSpaceState = VideoOS.RemoteClient.Application.Controllers.WorkSpace.WorkSpaceState;
 
 namespace VideoOS.RemoteClient.Application.DRARIVEL.Manager
 {

@@ -18,6 +18,7 @@ using VideoOS.RemoteClient.Application.Data.ViewLayouts;
 using VideoOS.RemoteClient.Application.UI.Common;
 using VideoOS.UI.Common.WPF.Utils.Converters;
 using ConfigurationItemBase = VideoOS.RemoteClient.Application.Data.Configuration.ConfigurationItemBase;
+using ViewGroup = VideoOS.RemoteClient.Application.Data.Configuration.ViewGroup;
 
 namespace VideoOS.RemoteClient.Application.DRARIVEL.Manager
 {

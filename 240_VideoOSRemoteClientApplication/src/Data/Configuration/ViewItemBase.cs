@@ -42,6 +42,7 @@ using Point = System.Windows.Point;
 using TimeInterval = VideoOS.Platform.Util.TimeInterval;
 using BitmapSource = System.Windows.Media.Imaging.BitmapSource;
 using ApplicationController = VideoOS.RemoteClient.Application.Controllers.ApplicationController.ApplicationController;
+using PluginManager = VideoOS.CommonUtility.Plugin.PluginManager;
 
 namespace VideoOS.RemoteClient.Application.Data.Configuration
 {

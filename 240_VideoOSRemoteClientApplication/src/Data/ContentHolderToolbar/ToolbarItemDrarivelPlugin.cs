@@ -10,6 +10,7 @@ using System.ComponentModel;
 using VideoOS.Platform.Client;
 using VideoOS.RemoteClient.Application.Data.Configuration;
 using VideoOS.Platform.UI.Controls;
+using ThemeType = VideoOS.RemoteClient.Application.Controllers.Theme.ThemeType;
 
 namespace VideoOS.RemoteClient.Application.Data.ContentHolderToolbar
 {

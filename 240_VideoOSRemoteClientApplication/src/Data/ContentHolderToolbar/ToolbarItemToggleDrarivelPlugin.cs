@@ -9,6 +9,7 @@ using VideoOS.RemoteClient.Application.DRARIVEL.Manager;
 using VideoOS.RemoteClient.Application.UI.ContentHolderToolbar;
 using VideoOS.RemoteClient.Application.Data.WorkspaceToolbar;
 using VideoOS.RemoteClient.Application.Data.Configuration;
+using ThemeType = VideoOS.RemoteClient.Application.Controllers.Theme.ThemeType;
 
 namespace VideoOS.RemoteClient.Application.Data.ContentHolderToolbar
 {

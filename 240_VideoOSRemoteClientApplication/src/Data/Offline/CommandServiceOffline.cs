@@ -68,6 +68,7 @@ using PluginDefinition = VideoOS.Platform.PluginDefinition;
 using ServiceInfo = VideoOS.Shared.ServerAPI.ServiceInfo;
 using IPTZArgs = VideoOS.RemoteClient.Common.Drivers.IPTZArgs;
 using SmartWallActionPermissionToken = VideoOS.Shared.ServerAPI.SmartWallActionPermissionToken;
+using SequenceType = VideoOS.DatabaseUtility.SequenceType;
 using CommandApiIDs = Integration::VideoOS.Common.Integration.CommandApiIDs;
 
 namespace VideoOS.RemoteClient.Application.Data.Offline

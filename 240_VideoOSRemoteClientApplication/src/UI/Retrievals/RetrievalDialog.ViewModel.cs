@@ -20,6 +20,7 @@ using VideoOS.UI.Common.WPF.Utils.Validation;
 using VideoOS.UI.Common.WPF.Utils.MvvmHelpers;
 using VideoOS.UI.Common.Controllers;
 using VideoOS.Shared.ServerAPI;
+using Strings = VideoOS.RemoteClient.Application.UI.Retrievals.resources.Strings;
 
 namespace VideoOS.RemoteClient.Application.UI.Retrievals
 {

@@ -2,6 +2,7 @@ using System.Linq;
 using VideoOS.RemoteClient.Application.Data.Export.Validation;
 using VideoOS.RemoteClient.Application.Data.Retrievals;
 using VideoOS.RemoteClient.Application.UI.Retrievals.resources;
+using Strings = VideoOS.RemoteClient.Application.UI.Retrievals.resources.Strings;
 
 namespace VideoOS.RemoteClient.Application.UI.Retrievals
 {

@@ -16,6 +16,7 @@ using VideoOS.UI.Common.WPF.Annotations;
 using VideoOS.Utilities.Validation;
 using VideoOS.Shared.ServerAPI;
 using VideoOS.RemoteClient.Application.UI.Content.WorkspaceToolbar;
+using Group = VideoOS.RemoteClient.Application.Data.Configuration.Group;
 
 namespace VideoOS.RemoteClient.Application.UI.Search
 {

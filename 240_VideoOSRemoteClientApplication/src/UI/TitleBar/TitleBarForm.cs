@@ -488,7 +488,7 @@ namespace VideoOS.RemoteClient.Application.UI.TitleBar
             _themeController.ThemeChangedEvent += _themeController_ThemeChangedEvent;
             _logoPictureBox.BackColor = Color.Transparent;
             // ToBitmap creates a new bitmap that the picture box keeps.
-            _logoPictureBox.Image = Controllers.ControllerManager.OemResourceController.ApplicationIcon.ToBitmap();
+            _logoPictureBox.Image = Controllers.OemResourceController.Instance.ApplicationIcon.ToBitmap();
 
             _timeZoneManager = Application.ControllerManager.ApplicationController.TimeZoneManager;
 			// Applies the current theme right away, since the designer colours are only defaults.

@@ -15,7 +15,7 @@ namespace VideoOS.RemoteClient.Application.Data.AccessControl.EventExport
             // Theme and icon are applied before InitializeComponent so the XAML loads with the
             // themed resources.
             Application.ControllerManager.ThemeController.AddWpfControl(this, true);
-            Icon = Controllers.ControllerManager.OemResourceController.ApplicationIcon;
+            Icon = Controllers.OemResourceController.Instance.ApplicationIcon;
             
             InitializeComponent();
         }

@@ -116,7 +116,7 @@ namespace VideoOS.RemoteClient.Application.Data.AccessControl.EventExport
         private static string GetDefaultPath()
         {
             string myDocument = Environment.GetFolderPath(Environment.SpecialFolder.Personal);
-            string companyName = Controllers.ControllerManager.OemResourceController.CompanyNameString;
+            string companyName = Controllers.OemResourceController.Instance.CompanyNameString;
             string folder = Strings.ExportDefaultPath;
             // Example: Documents, the company name and the localized folder name combine into
             // Documents\<company>\<folder>.

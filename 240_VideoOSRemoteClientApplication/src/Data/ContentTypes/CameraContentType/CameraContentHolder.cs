@@ -58,6 +58,7 @@ using Application = VideoOS.RemoteClient.Application.Application;
 using Image = System.Drawing.Image;
 using Timer = System.Windows.Forms.Timer;
 using State = VideoOS.RemoteClient.Application.Data.ToolbarItem.State;
+using WorkSpaceState = VideoOS.RemoteClient.Application.Controllers.WorkSpace.WorkSpaceState;
 
 namespace VideoOS.RemoteClient.Application.Data.ContentTypes.CameraContentType
 {

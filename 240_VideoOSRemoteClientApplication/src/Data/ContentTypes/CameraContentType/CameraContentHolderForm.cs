@@ -431,10 +431,10 @@ namespace VideoOS.RemoteClient.Application.Data.ContentTypes.CameraContentType
                 switch (Application.ControllerManager.ThemeController.Theme)
                 {
                     case ThemeType.Dark:
-                        _cameraNotAvaiablePictureBox.Image = VideoOS.RemoteClient.Application.Controllers.ControllerManager.OemResourceController.UnknownViewItemWatermarkImageDark;
+                        _cameraNotAvaiablePictureBox.Image = VideoOS.RemoteClient.Application.Controllers.OemResourceController.Instance.UnknownViewItemWatermarkImageDark;
                         break;
                     case ThemeType.Light:
-                        _cameraNotAvaiablePictureBox.Image = VideoOS.RemoteClient.Application.Controllers.ControllerManager.OemResourceController.UnknownViewItemWatermarkImageLight;
+                        _cameraNotAvaiablePictureBox.Image = VideoOS.RemoteClient.Application.Controllers.OemResourceController.Instance.UnknownViewItemWatermarkImageLight;
                         break;
                     default:
                         break;

@@ -35,6 +35,7 @@ using VideoOS.UI.Common.WPF.Utils.Threading;
 using VideoOS.RemoteClient.Application.UI.ContentHolderToolbar;
 using VideoOS.Utilities.DateTimeHelper;
 using VideoOS.Utilities.Validation;
+using WorkSpaceState = VideoOS.RemoteClient.Application.Controllers.WorkSpace.WorkSpaceState;
 
 namespace VideoOS.RemoteClient.Application.Data.LPR.ViewItemAddIn
 {

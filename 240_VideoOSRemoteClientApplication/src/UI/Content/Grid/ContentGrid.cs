@@ -49,6 +49,9 @@ using VideoOS.Platform.Client;
 using VideoOS.Platform.Util;
 using VideoOS.Shared.ServerAPI;
 using VideoOS.Utilities.Validation;
+using WorkSpaceState = VideoOS.RemoteClient.Application.Controllers.WorkSpace.WorkSpaceState;
+using ViewGroup = VideoOS.RemoteClient.Application.Data.Configuration.ViewGroup;
+using DraggedContentTypeList = VideoOS.RemoteClient.Application.DragDrop.DraggedContentTypeList;
 
 namespace VideoOS.RemoteClient.Application.UI.Content.Grid
 {

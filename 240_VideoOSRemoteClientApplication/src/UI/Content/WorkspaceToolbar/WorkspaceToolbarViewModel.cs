@@ -15,6 +15,7 @@ using VideoOS.UI.Common.WPF.Annotations;
 using VideoOS.UI.Common.WPF.Utils.MvvmHelpers;
 using VideoOS.Shared;
 using VideoOS.Utilities.Validation;
+using WorkSpaceState = VideoOS.RemoteClient.Application.Controllers.WorkSpace.WorkSpaceState;
 
 namespace VideoOS.RemoteClient.Application.UI.Content.WorkspaceToolbar
 {

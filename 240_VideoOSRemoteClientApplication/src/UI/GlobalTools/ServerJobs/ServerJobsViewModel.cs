@@ -13,6 +13,7 @@ using VideoOS.Shared.ServerAPI;
 using VideoOS.RemoteClient.Application.Controllers;
 using VideoOS.RemoteClient.Application.Controllers.ApplicationController;
 using VideoOS.RemoteClient.Application.UI.Notification;
+using Strings = VideoOS.RemoteClient.Application.UI.GlobalTools.resources.Strings;
 
 namespace VideoOS.RemoteClient.Application.UI.GlobalTools.ServerJobs
 {

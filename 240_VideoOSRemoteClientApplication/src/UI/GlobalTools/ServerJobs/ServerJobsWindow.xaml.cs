@@ -16,6 +16,7 @@ using VideoOS.RemoteClient.Application.Data.Retrievals;
 using VideoOS.RemoteClient.Application.UI.GlobalTools.resources;
 using VideoOS.RemoteClient.Application.Controllers.WindowManager;
 using VideoOS.Shared.ServerAPI;
+using Strings = VideoOS.RemoteClient.Application.UI.GlobalTools.resources.Strings;
 
 namespace VideoOS.RemoteClient.Application.UI.GlobalTools.ServerJobs
 {
