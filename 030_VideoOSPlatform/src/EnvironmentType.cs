@@ -19,5 +19,7 @@ namespace VideoOS.Platform
         SmartWall,
         /// <summary>Running in the mobile server's client environment.</summary>
         MobileClient,
+        /// <summary>Running in the event server (026 uses it).</summary>
+        EventServer,
     }
 }

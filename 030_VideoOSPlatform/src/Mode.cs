@@ -21,5 +21,7 @@ namespace VideoOS.Platform
         Client,
         /// <summary>Not known (a window whose mode is not given).</summary>
         Undefined,
+        /// <summary>Running in the event server (026 uses it).</summary>
+        ServerContext,
     }
 }

@@ -12,5 +12,7 @@ namespace VideoOS.Platform.Admin
         /// <summary>Many items are allowed.</summary>
         Many,
         Single = One,
+        /// <summary>One item of each type is allowed (the event server's access control nodes, 026, use it).</summary>
+        OneType = 3,
     }
 }

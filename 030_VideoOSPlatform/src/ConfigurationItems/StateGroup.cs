@@ -50,6 +50,11 @@ namespace VideoOS.Platform.ConfigurationItems
 
 
         #region public properties
+        /// <summary>
+        /// Gets the id of the state group, which AddStateGroup sets.
+        /// </summary>
+        public Guid Guid => Guid.Parse(Wrapper.GetPropertyValue("Id"));
+
 	    /// <summary>
 		/// the last modification date of state group. Restricted to read-only.
         /// </summary>

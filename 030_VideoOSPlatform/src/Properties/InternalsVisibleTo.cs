@@ -37,3 +37,6 @@ using System.Runtime.CompilerServices;
 
 // The mobile server (228) reads device descriptions through RestApiClient.
 [assembly: InternalsVisibleTo("VideoOS.MobileServer.Service")]
+
+// The event server (026) installs its messaging client factory and events-and-state session factory, and flushes ClientControl's TelemetryClient.
+[assembly: InternalsVisibleTo("VideoOS.Event.Server")]

@@ -120,6 +120,27 @@ namespace VideoOS.Platform.Util
         {
         }
 
+        /// <summary>
+        /// The items on which the identity (a SID) and the groups it is a member of may perform the action,
+        /// each checked as <see cref="CheckPermission(Item, string, string, System.Collections.Generic.IEnumerable{string})"/> does.
+        /// </summary>
+        public static System.Collections.Generic.List<Item> BuildPermissionList(System.Collections.Generic.IEnumerable<Item> items, string actionId, string identity, System.Collections.Generic.IEnumerable<string> memberOf)
+        {
+            var allowed = new System.Collections.Generic.List<Item>();
+            foreach (Item item in items)
+            {
+                try
+                {
+                    CheckPermission(item, actionId, identity, memberOf);
+                    allowed.Add(item);
+                }
+                catch (NotAuthorizedDRARIVELException)
+                {
+                }
+            }
+            return allowed;
+        }
+
         public static void CheckPermission(Item item, PermissionType permissionType)
         {
             CheckPermission(item, permissionType.ToString());
