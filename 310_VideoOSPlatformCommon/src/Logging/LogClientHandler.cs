@@ -55,11 +55,11 @@ namespace VideoOS.Platform.Common.Logging
 
             if (serverId != null)
             {
-                _logClientReader = LogReaderFactory.Create(new Logger(), serverId);
+                _logClientReader = LogReaderFactory.Create(new VideoOS.Platform.SDK.Log.Logger(), serverId);
             }
             else
             {
-                _logClientReader = LogReaderFactory.Create(new Logger());
+                _logClientReader = LogReaderFactory.Create(new VideoOS.Platform.SDK.Log.Logger());
             }
         }
 

@@ -18,3 +18,6 @@ using System.Runtime.CompilerServices;
 
 // The desktop client (240) plays audio through the audio player component and installs its command and media services over the common ones.
 [assembly: InternalsVisibleTo("VideoOS.RemoteClient.Application")]
+
+// The event server (026) installs the messaging client factory over the common one.
+[assembly: InternalsVisibleTo("VideoOS.Event.Server")]
