@@ -134,6 +134,22 @@ namespace VideoOS.Common.CommandApi
         }
 
         /// <summary>
+        /// Support for integrations given as the server command service's data (the event server's
+        /// Transact connectors), each sent with its own AllowIntegrationRegistration.
+        /// </summary>
+        public void RegisterPluginIntegrations(IEnumerable<VideoOS.WebService.Common.ServerCommandService.PluginIntegration> pluginIntegrations)
+        {
+            _serverService.RegisterPluginIntegrations(LoginToken, pluginIntegrations.Select(x => new Common.Proxy.Server.WCF.PluginIntegration
+            {
+                IntegrationId = x.IntegrationId,
+                IntegrationName = x.IntegrationName,
+                IntegrationVersion = x.IntegrationVersion,
+                ManufacturerName = x.ManufacturerName,
+                AllowIntegrationRegistration = x.AllowIntegrationRegistration
+            }).ToArray());
+        }
+
+        /// <summary>
         /// AllowIntegrationRegistration is always sent as false for plugins registered through this
         /// path.
         /// </summary>

@@ -238,6 +238,25 @@ namespace VideoOS.Common.CommandApi
             }
         }
 
+        /// <summary>
+        /// Start recording for the duration and wait for the recorder's answer.
+        /// </summary>
+        public bool StartRecording(Guid deviceId, TimeSpan duration)
+        {
+            try
+            {
+                var recorderService = LookupRecorderFromDeviceId(deviceId);
+                if (recorderService == null)
+                    throw new Exception("No recorder found for deviceID=" + deviceId.ToString());
+                // A TimeSpan tick is 0.1 microsecond.
+                return recorderService.StartRecording(LoginToken, deviceId, duration.Ticks / 10);
+            }
+            catch (Exception exception)
+            {
+                throw HandleException(exception);
+            }
+        }
+
         private void recorderService_StartRecordingCompleted(object sender, Proxy.Recorder.StartRecordingCompletedEventArgs e)
         {
             if (!_isloggedIn)
