@@ -15,7 +15,7 @@ namespace VideoOS.EventServer.AccessControl.Plugin
     /// the <see cref="AccessControlManager"/> runs. A user whose credentials are valid is kept in the
     /// user cache, where the manager finds it again under its internal SID.
     /// </summary>
-    public class AccessControlCredentialValidation : IAccessControlCredentialValidation
+    public class AccessControlCredentialValidation : IAccessControlCredentialValidation, IDisposable
     {
         private readonly NoValidation _noValidation;
         private readonly ILogger _logger;
@@ -57,6 +57,25 @@ namespace VideoOS.EventServer.AccessControl.Plugin
         public ReadOnlyCollection<ACUserCredentialsValidationResult> Validate(IUser[] userIds, Guid[] accessControlSystemIds, bool force)
         {
             return userIds.Select((user, i) => Validate(user, accessControlSystemIds[i], force)).ToList().AsReadOnly();
+        }
+
+        /// <summary>
+        /// Nothing to open: each validation asks the access control manager that runs at that time.
+        /// </summary>
+        public void Start()
+        {
+        }
+
+        /// <summary>
+        /// Nothing to close: the validated users stay in the user cache, which its owner closes.
+        /// </summary>
+        public void Close()
+        {
+        }
+
+        public void Dispose()
+        {
+            Close();
         }
     }
 }
