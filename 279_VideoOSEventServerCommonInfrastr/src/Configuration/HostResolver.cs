@@ -79,6 +79,15 @@ namespace VideoOS.EventServer.Common.Infrastructure.Configuration
             _deviceManager.Refresh();
         }
 
+        /// <summary>
+        /// Fills the device cache once the configuration is loaded; the configured servers' changes refresh
+        /// it from then on. The hosts are looked up in the configuration, not through the packet handlers.
+        /// </summary>
+        public void Start(IPacketHandlerProvider packetHandlerProvider)
+        {
+            _deviceManager.Refresh();
+        }
+
         public void Close()
         {
             _serverConfigManager.ConfigHostAddedEvent -= OnConfigHostChanged;
