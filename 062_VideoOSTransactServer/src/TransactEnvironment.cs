@@ -52,6 +52,11 @@ namespace VideoOS.Transact.Server
 
 
         private readonly List<ConnectorDefinition> _transactConnectors = new List<ConnectorDefinition>();
+
+        /// <summary>
+        /// Raised when Init has loaded the connectors and started the services and sources.
+        /// </summary>
+        public event EventHandler InitializationCompleted;
         private readonly object _connectorLock = new object();
 
         public TransactEnvironment(
@@ -108,6 +113,7 @@ namespace VideoOS.Transact.Server
                 // Registered last, so configuration change messages never reach a source manager
                 // that has not been initialised.
                 _pluginChangedReceiver = EnvironmentManager.Instance.RegisterReceiver(PluginConfigChangedHandler, new MessageIdFilter("Server.ConfigurationChangedIndication"));
+                InitializationCompleted?.Invoke(this, EventArgs.Empty);
             }
             catch (OperationCanceledException)
             {
