@@ -48,6 +48,8 @@ using VideoOS.WebService.Common;
 using IServerInfo = VideoOS.Shared.ServerAPI.IServerInfo;
 using SiteTokenCacheStore = VideoOS.Management.VmoClient.SiteTokenCacheStore;
 using ICommandService = VideoOS.Shared.ServerAPI.Interface.ICommandService;
+using AuthenticationType = VideoOS.RemoteClient.Common.Login.AuthenticationType;
+using CommandService = VideoOS.Shared.ServerAPI.CommandService.CommandService;
 
 namespace VideoOS.RemoteClient.Application.Controllers
 {
@@ -212,7 +214,7 @@ namespace VideoOS.RemoteClient.Application.Controllers
             {
                 if (cG.Name.CompareTo("All Cameras") == 0)
                 {
-                    cG.Name = CameraContentType.resources.Strings.AllCameras;
+                    cG.Name = Data.ContentTypes.CameraContentType.resources.Strings.AllCameras;
                 }
             }
         }

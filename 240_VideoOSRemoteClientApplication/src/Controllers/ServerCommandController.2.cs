@@ -32,6 +32,7 @@ using VideoOS.IdentityServer.Common.Handlers;
 using VideoOS.RemoteClient.Universal.Utilities;
 using ICommandService = VideoOS.Shared.ServerAPI.Interface.ICommandService;
 using VideoOS.UI.Common.WPF.Frontpage.ServerLogin;
+using CommandService = VideoOS.Shared.ServerAPI.CommandService.CommandService;
 
 namespace VideoOS.RemoteClient.Application.Controllers
 {

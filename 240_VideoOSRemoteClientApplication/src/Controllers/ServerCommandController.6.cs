@@ -74,7 +74,7 @@ namespace VideoOS.RemoteClient.Application.Controllers
 
                     if (ensureSelectedViewItem)
                     {
-                        CameraContentType.CameraViewItem cameraViewItem = _controllerManager.ApplicationController.GlobalViewSelection.SelectedViewItem as CameraContentType.CameraViewItem;
+                        Data.ContentTypes.CameraContentType.CameraViewItem cameraViewItem = _controllerManager.ApplicationController.GlobalViewSelection.SelectedViewItem as Data.ContentTypes.CameraContentType.CameraViewItem;
                         if (cameraViewItem == null || cameraViewItem.CameraId != deviceId)
                         {
                             if (Logger.IsEnabled(LogLevel.Debug))

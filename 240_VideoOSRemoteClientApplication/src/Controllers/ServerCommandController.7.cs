@@ -24,6 +24,7 @@ namespace VideoOS.RemoteClient.Application.Controllers
     using VideoOS.RemoteClient.Common;
     using VideoOS.Platform.SDK.Multicast;
     using ICommandService = VideoOS.Shared.ServerAPI.Interface.ICommandService;
+    using TimeDuration = VideoOS.Shared.ServerAPI.BusinessData.TimeDuration;
 
 
     /// <summary>

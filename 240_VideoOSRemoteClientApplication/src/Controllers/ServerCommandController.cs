@@ -29,6 +29,7 @@ using VideoOS.Utilities.Validation;
 using VideoOS.Platform.SDK.Multicast;
 using ICommandService = VideoOS.Shared.ServerAPI.Interface.ICommandService;
 using AuthenticationType = VideoOS.RemoteClient.Common.Login.AuthenticationType;
+using CommandService = VideoOS.Shared.ServerAPI.CommandService.CommandService;
 
 namespace VideoOS.RemoteClient.Application.Controllers
 {

@@ -60,6 +60,7 @@ namespace VideoOS.RemoteClient.Application.UI.Panels.Controls
 {
     using Utilities = VideoOS.RemoteClient.Application.Common.Utilities;
 using Group = VideoOS.Shared.ServerAPI.Group;
+using DraggedContentTypeList = VideoOS.RemoteClient.Application.DragDrop.DraggedContentTypeList;
 
     /// <summary>
     /// Interaction logic for SystemPanelControl.xaml

@@ -235,7 +235,7 @@ namespace VideoOS.RemoteClient.Application.Data.Export.Job.ExportTasks.VideoClip
 
                     // Adding PrivacyMask to the video export source.
                     string privacyMaskData = null;
-                    CameraContentType.PrivacyMask privacyMask = _exportJobData.GetPrivacyMask(_deviceInformation.Device.DeviceId);
+                    Data.ContentTypes.CameraContentType.PrivacyMask privacyMask = _exportJobData.GetPrivacyMask(_deviceInformation.Device.DeviceId);
                     if (privacyMask != null)
                     {
                         // The mask is passed into the export configuration so masked regions are
