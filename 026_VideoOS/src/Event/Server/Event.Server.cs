@@ -1540,7 +1540,7 @@ namespace VideoOS.Event.Server
             {
                 CredentialsAuthenticator credAuth = new CredentialsAuthenticator(_vmoCredentialValidation);
                 TokenAuthenticator tokenAuth = new TokenAuthenticator(_vmoTokenValidation);
-                _transactEnvironment = new TransactEnvironment(_loggerFactory.CreateLogger("Application"), credAuth, tokenAuth, OemResources.DataDirectory);
+                _transactEnvironment = new TransactEnvironment(new TransactLogger(), credAuth, tokenAuth);
                 _transactEnvironment.InitializationCompleted += _transactEnvironment_InitializationCompleted;
                 _transactEnvironment.Init();
                 _transactEnvironmentStarted = true;

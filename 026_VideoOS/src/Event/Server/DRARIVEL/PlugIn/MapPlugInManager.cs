@@ -91,7 +91,7 @@ namespace VideoOS.Event.Server.DRARIVEL.PlugIn
                 CommunicationServiceManager.Init(tokenValidation, messageBroker, new EventServerCommunicationServiceHostLog());
 
                 // To avoid modification of enumeration
-                foreach (PluginDefinition pluginDefinition in (ArrayList)PluginManager.GetPluginDefinitions().Clone())
+                foreach (PluginDefinition pluginDefinition in (ArrayList)VideoOS.Platform.Util.PluginManager.GetPluginDefinitions().Clone())
                 {
                     // A plug-in stays loaded only when at least one of its background plug-ins
                     // targets the Service environment; all others, and any that throw, are
@@ -218,7 +218,7 @@ namespace VideoOS.Event.Server.DRARIVEL.PlugIn
 
                     if (doRemove)
                     {
-                        PluginManager.UnloadPluginDefinition(pluginDefinition);
+                        VideoOS.Platform.Util.PluginManager.UnloadPluginDefinition(pluginDefinition);
                     }
                 }
             }

@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
+using System.Linq;
 using VideoOS.Central.PlugIn;
 using VideoOS.Event.Server.DRARIVEL.PlugIn.Interfaces;
 using VideoOS.Event.Server.Utils.Loggers;
@@ -12,6 +13,8 @@ using VideoOS.Platform.Messaging;
 namespace VideoOS.Event.Server.DRARIVEL.PlugIn
 {
     using Log = VideoOS.Event.Server.Utils.Loggers.Log;
+    // The servers held are ESPluginServers, which implement the event server's plug-in server interface.
+    using IPlugInServer = VideoOS.EventServer.DRARIVEL.Plugins.IPlugInServer;
 	using Alarm = VideoOS.Platform.Data.Alarm;
 	/// <summary>
 	/// Singleton that holds the plug-in servers by plug-in id and the item type definitions that
@@ -69,9 +72,9 @@ namespace VideoOS.Event.Server.DRARIVEL.PlugIn
 					ArrayList typeDefinitions = new ArrayList();
 					foreach (IPlugInServer plugInServer in _plugInServers.Values)
 					{
-						ArrayList types = plugInServer.Types();
+						var types = plugInServer.GetKnownItemTypes();
 						foreach (Guid typeId in types)
-							typeDefinitions.Add(plugInServer.TypeDefinition(typeId));
+							typeDefinitions.Add(plugInServer.GetItemTypeDefinition(typeId));
 					}
 					return typeDefinitions;
 				}
@@ -90,7 +93,7 @@ namespace VideoOS.Event.Server.DRARIVEL.PlugIn
 			if (_plugInServers.ContainsKey(pluginId))
 			{
 				IPlugInServer specificPlugInServer = (IPlugInServer)_plugInServers[pluginId];
-				eventTypes.AddRange(specificPlugInServer.EventTypes(pluginItemId, culture));
+				eventTypes.AddRange(specificPlugInServer.GetEventTypes(pluginItemId, culture));
 			}
 			return eventTypes;
 		}
@@ -100,10 +103,10 @@ namespace VideoOS.Event.Server.DRARIVEL.PlugIn
 			Dictionary<Guid, List<EventType>> eventTypeList = new Dictionary<Guid, List<EventType>>();
 			foreach (IPlugInServer plugInServer in _plugInServers.Values)
 			{
-				ArrayList types = plugInServer.Types();
+				var types = plugInServer.GetKnownItemTypes();
 				foreach (Guid typeId in types)
 				{
-					List<EventType> eventTypes = plugInServer.EventTypes(typeId, culture);
+					List<EventType> eventTypes = plugInServer.GetEventTypes(typeId, culture)?.ToList();
 					if (eventTypes != null && eventTypes.Count > 0)
 					{
 						// Types with no event types are left out; a type id listed twice throws
@@ -121,7 +124,7 @@ namespace VideoOS.Event.Server.DRARIVEL.PlugIn
 			if (_plugInServers.ContainsKey(pluginId))
 			{
 				IPlugInServer specificPlugInServer = (IPlugInServer)_plugInServers[pluginId];
-				eventGroups.AddRange(specificPlugInServer.EventTypeGroups(pluginItemId, culture));
+				eventGroups.AddRange(specificPlugInServer.GetEventTypeGroups(pluginItemId, culture));
 			}
 			return eventGroups;
 		}
@@ -131,10 +134,10 @@ namespace VideoOS.Event.Server.DRARIVEL.PlugIn
 			List<EventGroup> eventGroups = new List<EventGroup>();
 			foreach (IPlugInServer plugInServer in _plugInServers.Values)
 			{
-				ArrayList types = plugInServer.Types();
+				var types = plugInServer.GetKnownItemTypes();
 				foreach (Guid typeId in types)
 				{
-					eventGroups.AddRange(plugInServer.EventTypeGroups(typeId, culture));
+					eventGroups.AddRange(plugInServer.GetEventTypeGroups(typeId, culture));
 				}
 			}
 			return eventGroups;
@@ -147,10 +150,10 @@ namespace VideoOS.Event.Server.DRARIVEL.PlugIn
 				// One failing plug-in stops the loop, and the types not yet checked are not added.
 				foreach (IPlugInServer plugInServer in _plugInServers.Values)
 				{
-					ArrayList types = plugInServer.Types();
+					var types = plugInServer.GetKnownItemTypes();
 					foreach (Guid typeId in types)
 					{
-						PlugInItemTypeDefinition typeDefinition = plugInServer.TypeDefinition(typeId);
+						PlugInItemTypeDefinition typeDefinition = plugInServer.GetItemTypeDefinition(typeId);
 						// Example: with MaxIconIndex 3, each of the three icon tables needs at
 						// least 3 entries, or the type is logged and skipped.
 						if (typeDefinition.MaxIconIndex < 1)

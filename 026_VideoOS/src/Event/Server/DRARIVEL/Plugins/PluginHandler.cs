@@ -52,7 +52,7 @@ namespace VideoOS.Event.Server.DRARIVEL.Plugins
             TransactServerPluginDefinition transactPluginDefinition = new TransactServerPluginDefinition();
             // Constructed for its side effect, which the embedded list below relies on through
             // AccessControlPluginDefinition.Instance; the local variable itself is never read.
-            var accessControlPluginDefinition = new AccessControlPluginDefinition(new ActionHandlerFactory(), new LogWrapper(nameof(AccessControlPluginDefinition)));
+            var accessControlPluginDefinition = AccessControlPluginDefinition.Instance;
             PluginManager.Initialize();
             PluginManager.AddEmbeddedPlugins(new List<PluginDefinition> { AccessControlPluginDefinition.Instance, transactPluginDefinition });
 

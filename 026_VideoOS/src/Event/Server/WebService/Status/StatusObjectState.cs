@@ -1,5 +1,6 @@
 using System.Runtime.Serialization;
 using VideoOS.EventServer.Disable;
+using DisableAlarmItem = VideoOS.EventServer.Common.Domain.Items.DisableAlarmItem;
 
 namespace VideoOS.Event.Server.WebService.Status
 {

@@ -5,7 +5,7 @@ namespace VideoOS.Event.Server.DRARIVEL.CommunicationService.Index
     using VideoOS.Platform.Messaging;
     using VideoOS.Platform.Messaging.Internal;
 
-    class MessageIdFilterIndex : IFilterIndex
+    class MessageIdFilterIndex : VideoOS.Event.Server.DRARIVEL.CommunicationService.IFilterIndex
     {
         private readonly IDictionary<System.Guid, CommunicationFilter> _filters = new Dictionary<System.Guid, CommunicationFilter>();
         private readonly IDictionary<string, int> _messageIdIndex = new Dictionary<string, int>();
