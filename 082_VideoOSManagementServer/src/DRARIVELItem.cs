@@ -100,7 +100,7 @@ namespace VideoOS.Management.Server
         /// </summary>
         internal static List<Item> GetItems(IGeminiRequestContext requestContext, Guid kind)
         {
-            if (kind == Platform.Kind.LprServer)
+            if (kind == VideoOS.LPR.Common.Constants.LprServerKind)
             {
                 return GetLprServerItems(requestContext);
             }
@@ -167,7 +167,7 @@ namespace VideoOS.Management.Server
                     // throws here.
                     Uri url = new Uri(registeredServer.Addresses[0].URL);
                     string name = !string.IsNullOrEmpty(registeredServer.Name) ? registeredServer.Name : url.DnsSafeHost.ToUpperInvariant();
-                    Item lprServer = new Item(new FQID(new ServerId("LPR Server", url.DnsSafeHost, url.Port, registeredServer.IDServer), Guid.Empty, registeredServer.IDServer, FolderType.No, Platform.Kind.LprServer), name);
+                    Item lprServer = new Item(new FQID(new ServerId("LPR Server", url.DnsSafeHost, url.Port, registeredServer.IDServer), Guid.Empty, registeredServer.IDServer, FolderType.No, VideoOS.LPR.Common.Constants.LprServerKind), name);
                     lprServer.Properties["Description"] = registeredServer.Description;
                     lprServer.Properties["ServiceData"] = registeredServer.CustomData;
                     itemList.Add(lprServer);

@@ -33,8 +33,8 @@ namespace VideoOS.Management.Server
             {DeviceType.Camera, new DeviceTypeInformation(DeviceType.Camera, SecurityNamespaceIdentifier.Camera, "Camera")},
             {DeviceType.Microphone, new DeviceTypeInformation(DeviceType.Microphone, SecurityNamespaceIdentifier.Microphone, "AudioInput")},
             {DeviceType.Speaker, new DeviceTypeInformation(DeviceType.Speaker, SecurityNamespaceIdentifier.Speaker, "AudioOutput")},
-            {DeviceType.InputDevice, new DeviceTypeInformation(DeviceType.InputDevice, SecurityNamespaceIdentifier.Input, "Input")},
-            {DeviceType.OutputDevice, new DeviceTypeInformation(DeviceType.OutputDevice, SecurityNamespaceIdentifier.Output, "Output")},
+            {DeviceType.Input, new DeviceTypeInformation(DeviceType.Input, SecurityNamespaceIdentifier.Input, "Input")},
+            {DeviceType.Output, new DeviceTypeInformation(DeviceType.Output, SecurityNamespaceIdentifier.Output, "Output")},
             {DeviceType.Metadata, new DeviceTypeInformation(DeviceType.Metadata, SecurityNamespaceIdentifier.Metadata, "Metadata")}
         };
     }
@@ -84,8 +84,8 @@ namespace VideoOS.Management.Server
             ResolveSecurityAttributes(typeof (VideoOS.Common.Integration.Security.BuiltInPermissions.DeviceSecurity.Microphone), DeviceType.Microphone);
             ResolveSecurityAttributes(typeof (VideoOS.Common.Integration.Security.BuiltInPermissions.DeviceSecurity.Speaker), DeviceType.Speaker);
             ResolveSecurityAttributes(typeof (VideoOS.Common.Integration.Security.BuiltInPermissions.Speak), DeviceType.Speaker);
-            ResolveSecurityAttributes(typeof (VideoOS.Common.Integration.Security.BuiltInPermissions.DeviceSecurity.Input), DeviceType.InputDevice);
-            ResolveSecurityAttributes(typeof (VideoOS.Common.Integration.Security.BuiltInPermissions.DeviceSecurity.Output), DeviceType.OutputDevice);
+            ResolveSecurityAttributes(typeof (VideoOS.Common.Integration.Security.BuiltInPermissions.DeviceSecurity.Input), DeviceType.Input);
+            ResolveSecurityAttributes(typeof (VideoOS.Common.Integration.Security.BuiltInPermissions.DeviceSecurity.Output), DeviceType.Output);
             ResolveSecurityAttributes(typeof (VideoOS.Common.Integration.Security.BuiltInPermissions.DeviceSecurity.Metadata), DeviceType.Metadata);
         }
 

@@ -22,9 +22,9 @@ namespace VideoOS.Management.Server
                     return "Input";
                 case Management.Common.DeviceTypesOld.Output:
                     return "Output";
-                case Management.Common.DeviceTypesOld.AudioInput:
+                case Management.Common.DeviceTypesOld.Microphone:
                     return "AudioInput";
-                case Management.Common.DeviceTypesOld.AudioOutput:
+                case Management.Common.DeviceTypesOld.Speaker:
                     return "AudioOutput";
                 default:
                     return string.Empty;
@@ -50,9 +50,9 @@ namespace VideoOS.Management.Server
                 case "Output":
                     return Management.Common.DeviceTypesOld.Output;
                 case "AudioInput":
-                    return Management.Common.DeviceTypesOld.AudioInput;
+                    return Management.Common.DeviceTypesOld.Microphone;
                 case "AudioOutput":
-                    return Management.Common.DeviceTypesOld.AudioOutput;
+                    return Management.Common.DeviceTypesOld.Speaker;
                 default:
                     return Management.Common.DeviceTypesOld.Unknown;
             }

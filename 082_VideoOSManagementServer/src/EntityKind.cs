@@ -1,3 +1,5 @@
+using EntityName = VideoOS.Management.Common.EntityName;
+
 namespace VideoOS.Management.Server
 {
     /// <summary>
@@ -7,6 +9,8 @@ namespace VideoOS.Management.Server
     {
         internal const string Hardware = "Hardware";
         internal const string PatrollingProfile = "PatrollingProfile";
+        internal const string RecordingServer = EntityName.RecordingServer;
+        internal const string CameraDevice = EntityName.CameraDevice;
     }
 
     /// <summary>

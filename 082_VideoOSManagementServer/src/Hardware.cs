@@ -237,7 +237,7 @@ namespace VideoOS.Management.Server
             }
 
             // Publish configuration events
-            Integration.FireConfigurationChanged(requestContext, ConfigurationItemTypes.Hardware, updatedHardware.Id, EventAction.Updated, updatedHardware.Name);
+            Integration.FireConfigurationChanged(requestContext, ConfigurationApi.ConfigurationItemTypes.Hardware, updatedHardware.Id, EventAction.Updated, updatedHardware.Name);
 
             return updatedHardware;
         }

@@ -50,7 +50,7 @@ namespace VideoOS.Management.Server
             // receive.
             list.Add(new ObjectProperty2("DriverType", hardwareDriver.DriverType.ToString()));
 
-            GenericObject2 result = new GenericObject2(hardwareDriver.Id, ObjectTypeConstants.HardwareDriver, list.ToArray());
+            GenericObject2 result = new GenericObject2(hardwareDriver.Id, VideoOS.Management.Common.EntityName.HardwareDriver, list.ToArray());
 
             return result;
         }

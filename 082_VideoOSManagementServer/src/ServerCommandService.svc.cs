@@ -239,7 +239,7 @@ namespace VideoOS.Management.Server
                     // before the login call.
                     using (var tokenValidator = new TokenValidator(RequestContext))
                     {
-                        isReauthenticate = tokenValidator.CheckToken(currentToken) == TokenStatus.Valid;
+                        isReauthenticate = tokenValidator.CheckToken(currentToken) == TokenStatus.Ok;
                     }
                 }
 

@@ -200,7 +200,7 @@ namespace VideoOS.Management.Server
             if (value)
                 setting.Value = OptionAvailable.Available.ToString();
             else
-                setting.Value = OptionAvailable.NotAvailable.ToString();
+                setting.Value = OptionAvailable.Unavailable.ToString();
         }
 
         /// <summary>
@@ -228,7 +228,7 @@ namespace VideoOS.Management.Server
                     if (profileSetting.Key != OptionId.StartView.ToString()) // Special, StartView is left open to give a chance to user choice if a role is not available and default profile is used
                     {
                         if (string.Compare(profileSetting.Value, OptionAvailable.Available.ToString(), StringComparison.OrdinalIgnoreCase) == 0)
-                            profileSetting.Value = OptionAvailable.NotAvailable.ToString();
+                            profileSetting.Value = OptionAvailable.Unavailable.ToString();
                         if (string.Compare(profileSetting.Value, OptionYesNo.Yes.ToString(), StringComparison.OrdinalIgnoreCase) == 0)
                             profileSetting.Value = OptionYesNo.No.ToString();
                         if (string.Compare(profileSetting.Value, OptionShowHide.Show.ToString(), StringComparison.OrdinalIgnoreCase) == 0)

@@ -84,7 +84,7 @@ namespace VideoOS.Management.Server
                         viewGroupInfo.Id = new Guid(serverGroup.Id);
                         viewGroupInfo.Name = sg.Name;
                         viewGroupInfo.ReadOnly = !updateAllowed;
-                        viewGroupInfo.ViewGroupType = VideoOS.WebService.Common.ServerCommandService.ViewGroupType.SmartClient;
+                        viewGroupInfo.ViewGroupType = VideoOS.WebService.Common.ServerCommandService.ViewGroupType.Normal;
                         // No last-modified user is tracked for these groups, so an empty string is
                         // returned rather than null.
                         viewGroupInfo.LastModifiedUser = string.Empty;
@@ -203,7 +203,7 @@ namespace VideoOS.Management.Server
                     }
                     viewGroupInfo.Name = groupName;
                     viewGroupInfo.ReadOnly = !writable;
-                    viewGroupInfo.ViewGroupType = VideoOS.WebService.Common.ServerCommandService.ViewGroupType.SmartClient;
+                    viewGroupInfo.ViewGroupType = VideoOS.WebService.Common.ServerCommandService.ViewGroupType.Normal;
                     viewGroupInfo.LastModifiedUser = string.Empty;
                     viewGroupInfo.LastModifiedTime = parentGroup.LastModified;
                     viewGroup = new VideoOS.WebService.Common.ServerCommandService.ViewGroup();

@@ -171,7 +171,7 @@ namespace VideoOS.Management.Server
             else
             {
                 string domainAccountName = GenericObjectHelper2.GetProperty<string>(parameter.Properties, "DomainAccountName");
-                userSid = IdentityAccessor.GetSidBySearchFactor(requestContext, SearchFactor.DomainAccountName, domainAccountName);
+                userSid = IdentityAccessor.GetSidBySearchFactor(requestContext, SearchFactor.AccountName, domainAccountName);
             }
 
             allowClientLogOn = Role.AllowClientLogOn(requestContext, userSid, clientType);

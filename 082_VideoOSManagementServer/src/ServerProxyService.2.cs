@@ -414,7 +414,7 @@ namespace VideoOS.Management.Server
                         case DeviceType.Microphone:
                             securityNamespace = requestContext.GetSecurityManagerService().GetSecurityNamespace(requestContext, SecurityNamespaceIdentifier.Microphone);
                             break;
-                        case DeviceType.InputEvent:
+                        case DeviceType.Input:
                             securityNamespace = requestContext.GetSecurityManagerService().GetSecurityNamespace(requestContext, SecurityNamespaceIdentifier.Input);
                             break;
                         case DeviceType.Output:

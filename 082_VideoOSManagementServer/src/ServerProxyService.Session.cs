@@ -37,7 +37,7 @@ namespace VideoOS.Management.Server
                 {
                     using (var tokenValidator = new TokenValidator(RequestContext))
                     {
-                        isReauthenticate = tokenValidator.CheckToken(currentToken) == TokenStatus.Valid;
+                        isReauthenticate = tokenValidator.CheckToken(currentToken) == TokenStatus.Ok;
                     }
                 }
 

@@ -347,7 +347,7 @@ namespace VideoOS.Management.Server
 
                     // Membership is read recursively so admin rights gained through nested groups
                     // are found.
-                    result = CheckIfIdentitiesAreAdmin(channelFactory.CreateChannel().ReadIdentities(SearchFactor.Name, new string[] { username }, QueryMembership.Expanded));
+                    result = CheckIfIdentitiesAreAdmin(channelFactory.CreateChannel().ReadIdentities(SearchFactor.AccountName, new string[] { username }, QueryMembership.Expanded));
                 }
                 catch (EndpointNotFoundException)
                 {
@@ -361,7 +361,7 @@ namespace VideoOS.Management.Server
                         channelFactory.Credentials.Windows.ClientCredential = credential;
                         channelFactory.Credentials.SupportInteractive = false;
 
-                        result = CheckIfIdentitiesAreAdmin(channelFactory.CreateChannel().ReadIdentities(SearchFactor.Name, new string[] { username }, QueryMembership.Expanded));
+                        result = CheckIfIdentitiesAreAdmin(channelFactory.CreateChannel().ReadIdentities(SearchFactor.AccountName, new string[] { username }, QueryMembership.Expanded));
                     }
                     catch (Exception e)
                     {

@@ -471,8 +471,8 @@ namespace VideoOS.Management.Server
                     // yet received it, so new sessions still get the current value.
                     if (foundState.Value != null &&
                         (!AllSessionsUpdated(foundState.Value.SessionsUpdated) ||
-                        (task.Result && foundState.Value.State != WebService.Common.DataCollectorService.CounterState.Available) ||
-                        (!task.Result && foundState.Value.State != WebService.Common.DataCollectorService.CounterState.NotAvailable)))
+                        (task.Result && foundState.Value.State != WebService.Common.DataCollectorService.CounterState.Normal) ||
+                        (!task.Result && foundState.Value.State != WebService.Common.DataCollectorService.CounterState.Undefined)))
                     {
                         // Recorded before sending; the session set is copied at this moment.
                         foundState.Value.SessionsUpdated = new HashSet<int>(_sessions.Keys);
@@ -510,7 +510,7 @@ namespace VideoOS.Management.Server
             foreach (var source in sources)
             {
                 var time = DateTime.UtcNow;
-                var state = result ? WebService.Common.DataCollectorService.CounterState.Available : WebService.Common.DataCollectorService.CounterState.NotAvailable;
+                var state = result ? WebService.Common.DataCollectorService.CounterState.Normal : WebService.Common.DataCollectorService.CounterState.Undefined;
                 var updatedState = new CurrentState(source.Key, source.Value, DataCollectorStatusEventType, state, (int)state, time, dataCollectorId);
                 states.Add(updatedState);
             }
@@ -562,7 +562,7 @@ namespace VideoOS.Management.Server
             public StateCacheHelper()
             {
                 Sources = new ConcurrentDictionary<Guid, Guid>();
-                State = WebService.Common.DataCollectorService.CounterState.Available;
+                State = WebService.Common.DataCollectorService.CounterState.Normal;
                 SessionsUpdated = new HashSet<int>();
             }
         }

@@ -189,12 +189,12 @@ namespace VideoOS.Management.Server.ConfigurationApi
             var isInvokeInfo = string.Equals(item.ItemType, ConfigurationItemTypes.InvokeInfo, StringComparison.Ordinal);
             switch (method)
             {
-                case ConfigurationItemMethodIds.AddAnalyticsEvent:
+                case InvokeMethodIds.AddAnalyticsEvent:
                     // This is a two-step protocol. The first call, on the event item, returns an
                     // InvokeInfo form. The client fills the form and sends it back, and that
                     // second call, typed InvokeInfo, performs the add or remove.
                     return isInvokeInfo ? AddAnalyticsEvent(requestContext, item, path) : CreateInvokeInfoAddAnalyticsEvent(item, method);
-                case ConfigurationItemMethodIds.RemoveAnalyticsEvent:
+                case InvokeMethodIds.RemoveAnalyticsEvent:
                     // The removal form lists the current children of path as its selectable
                     // members, so path is expected to be the folder.
                     return isInvokeInfo ? RemoveAnalyticsEvent(requestContext, item, path) : CreateInvokeInfoRemoveAnalyticsEvent(item, GetChildItems(requestContext, path), method);
@@ -207,7 +207,7 @@ namespace VideoOS.Management.Server.ConfigurationApi
         {
             var invokeInfo = new ConfigurationItem();
             invokeInfo.ItemType = ConfigurationItemTypes.InvokeInfo;
-            invokeInfo.UIHint = ConfigurationUIHints.DirectionVertical;
+            invokeInfo.UIHint = VideoOS.ConfigurationAPI.UIHints.DirectionVertical;
             invokeInfo.ItemCategory = ItemCategories.Item;
             invokeInfo.DisplayName = ConfigurationApiResources.WizardAddAnalyticsEvent;
 
@@ -340,7 +340,7 @@ namespace VideoOS.Management.Server.ConfigurationApi
             var analyticsEventItem = new ConfigurationItem
             {
                 ItemType = ConfigurationItemTypes.AnalyticsEvent,
-                UIHint = ConfigurationUIHints.DirectionHorizontal,
+                UIHint = VideoOS.ConfigurationAPI.UIHints.DirectionHorizontal,
                 ItemCategory = ItemCategories.Item,
                 DisplayName = analyticsItem.Name,
                 ParentPath = parentPath.Text

@@ -65,22 +65,22 @@ namespace VideoOS.Management.Server.ConfigurationApi
                 {
                     switch (device.DeviceType)
                     {
-                        case Management.Common.DeviceType.CameraDevice:
+                        case Management.Common.DeviceType.Camera:
                             return "Camera";
                         
-                        case Management.Common.DeviceType.MetadataDevice:
+                        case Management.Common.DeviceType.Metadata:
                             return "Metadata";
 
-                        case Management.Common.DeviceType.MicrophoneDevice:
+                        case Management.Common.DeviceType.Microphone:
                             return "Microphone";
                         
-                        case Management.Common.DeviceType.SpeakerDevice:
+                        case Management.Common.DeviceType.Speaker:
                             return "Speaker";
                         
-                        case Management.Common.DeviceType.OutputDevice:
+                        case Management.Common.DeviceType.Output:
                             return "Output";
                         
-                        case Management.Common.DeviceType.InputEventDevice:
+                        case Management.Common.DeviceType.Input:
                             return "InputEvent";
                         
                         // A device of any other type fails here and is not then tried as hardware.

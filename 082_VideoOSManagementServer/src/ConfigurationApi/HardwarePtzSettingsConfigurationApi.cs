@@ -440,7 +440,7 @@ namespace VideoOS.Management.Server.ConfigurationApi
                     CapabilityDefinition ptzEnabled = deviceDefinition.PtzSettings.Capabilities.FindByTypeReferenceId(TypeReferenceIds.PtzEnabled);
 
                     // Check capability exists
-                    if (ptzEnabled == null || ptzEnabled.TypeDefinition.ActiveDataType != VideoOS.Common.Integration.Definition.Schema.datatype.BOOLEAN)
+                    if (ptzEnabled == null || ptzEnabled.TypeDefinition.ActiveDataType != VideoOS.Common.Integration.Definition.Schema.datatype.@bool)
                     {
                         // No valid configuration. Skip entry.
                         continue;
@@ -453,7 +453,7 @@ namespace VideoOS.Management.Server.ConfigurationApi
                         ptzDeviceId = deviceDefinition.PtzSettings.Capabilities.FindByTypeReferenceId(TypeReferenceIds.PtzDeviceId);
 
                         // Check capability exists
-                        if (ptzDeviceId == null || ptzDeviceId.TypeDefinition.ActiveDataType != VideoOS.Common.Integration.Definition.Schema.datatype.STRING)
+                        if (ptzDeviceId == null || ptzDeviceId.TypeDefinition.ActiveDataType != VideoOS.Common.Integration.Definition.Schema.datatype.@string)
                         {
                             // No valid configuration. Skip entry.
                             continue;
@@ -463,7 +463,7 @@ namespace VideoOS.Management.Server.ConfigurationApi
                     CapabilityDefinition ptzComPort = deviceDefinition.PtzSettings.Capabilities.FindByTypeReferenceId(TypeReferenceIds.PtzComPort);
 
                     // Check capability exists
-                    if (ptzComPort == null || ptzComPort.TypeDefinition.ActiveDataType != VideoOS.Common.Integration.Definition.Schema.datatype.STRING)
+                    if (ptzComPort == null || ptzComPort.TypeDefinition.ActiveDataType != VideoOS.Common.Integration.Definition.Schema.datatype.@string)
                     {
                         // No valid configuration. Skip entry.
                         continue;
@@ -472,7 +472,7 @@ namespace VideoOS.Management.Server.ConfigurationApi
                     CapabilityDefinition ptzProtocol = deviceDefinition.PtzSettings.Capabilities.FindByTypeReferenceId(TypeReferenceIds.PtzProtocol);
 
                     // Check capability exists
-                    if (ptzProtocol == null || ptzProtocol.TypeDefinition.ActiveDataType != VideoOS.Common.Integration.Definition.Schema.datatype.STRING)
+                    if (ptzProtocol == null || ptzProtocol.TypeDefinition.ActiveDataType != VideoOS.Common.Integration.Definition.Schema.datatype.@string)
                     {
                         // No valid configuration. Skip entry.
                         continue;

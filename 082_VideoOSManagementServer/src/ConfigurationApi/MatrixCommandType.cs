@@ -14,11 +14,14 @@ namespace VideoOS.Management.Server.ConfigurationApi
 namespace VideoOS.Management.Server.ConfigurationApi
 {
     /// <summary>
-    /// The matrix's method ids, as its items list them and the resources name them ("Method" + id).
+    /// Method ids of the Configuration API items (the matrix's, the analytics events folder's), as the items
+    /// list them and the resources name them ("Method" + id).
     /// </summary>
     internal static class InvokeMethodIds
     {
         public const string ChangeSecurityPermissions = "ChangeSecurityPermissions";
         public const string MatrixCommand = "MatrixCommand";
+        public const string AddAnalyticsEvent = "AddAnalyticsEvent";
+        public const string RemoveAnalyticsEvent = "RemoveAnalyticsEvent";
     }
 }

@@ -88,7 +88,7 @@ namespace VideoOS.Management.Server.ConfigurationApi
                 List<ConfigurationItem> children = new List<ConfigurationItem>();
                 foreach (MatrixViewData matrix in items)
                 {
-                    ConfigurationItemPath childPath = ConfigurationItemPath.CreateItemPath(MatrixTypes.Matrix.ToString()
+                    ConfigurationItemPath childPath = ConfigurationItemPath.CreateItemPath(VideoOS.ConfigurationAPI.ItemTypes.Matrix.ToString()
                                                                                           , matrix.Id.ToString());
                     children.Add(ConvertToConfigurationItem(matrix, childPath));
                 }
@@ -202,7 +202,7 @@ namespace VideoOS.Management.Server.ConfigurationApi
                 return new Dictionary<string, List<string>>()
                 {
                     {
-                        MatrixTypes.Matrix.ToString(),
+                        VideoOS.ConfigurationAPI.ItemTypes.Matrix.ToString(),
                         new List<string>()
                         {
                             "GENERIC_WRITE",
@@ -220,7 +220,7 @@ namespace VideoOS.Management.Server.ConfigurationApi
             ConfigurationItem infoItem = new ConfigurationItem()
             {
                 ItemType = ItemTypes.InvokeInfo,
-                UIHint = UIHintTypes.DirectionVertical,
+                UIHint = VideoOS.ConfigurationAPI.UIHints.DirectionVertical,
                 ItemCategory = ItemCategories.Item,
                 DisplayName = Management.Server.Properties.ConfigurationApiResources.WizardAddMatrix,
                 ParentPath = item.ParentPath,
@@ -262,7 +262,7 @@ namespace VideoOS.Management.Server.ConfigurationApi
             }
 
             MatrixViewData matrix = MatrixViewData.CreateMatrix(requestContext, id.ToString(), name, description, address, port.Value, password);
-            ConfigurationItemPath path = ConfigurationItemPath.CreateItemPath(MatrixTypes.Matrix.ToString(), id.ToString());
+            ConfigurationItemPath path = ConfigurationItemPath.CreateItemPath(VideoOS.ConfigurationAPI.ItemTypes.Matrix.ToString(), id.ToString());
             ConfigurationItem createdItem = ConvertToConfigurationItem(matrix, path);
 
             return MethodTypesHelper.CreateInvokeResult<ConfigurationItem>(createdItem
@@ -309,7 +309,7 @@ namespace VideoOS.Management.Server.ConfigurationApi
             ConfigurationItem infoItem = new ConfigurationItem()
             {
                 ItemType = ItemTypes.InvokeInfo,
-                UIHint = UIHintTypes.DirectionVertical,
+                UIHint = VideoOS.ConfigurationAPI.UIHints.DirectionVertical,
                 ItemCategory = ItemCategories.Item,
                 DisplayName = Management.Server.Properties.ConfigurationApiResources.WizardMatrixCommand,
                 ParentPath = item.ParentPath,
@@ -416,7 +416,7 @@ namespace VideoOS.Management.Server.ConfigurationApi
 
             ConfigurationItem item = new ConfigurationItem()
             {
-                UIHint = UIHintTypes.DirectionHorizontal,
+                UIHint = VideoOS.ConfigurationAPI.UIHints.DirectionHorizontal,
                 ItemType = path.ItemType,
                 ItemCategory = ItemCategories.Item,
                 DisplayName = matrix.Name,

@@ -65,7 +65,7 @@ namespace VideoOS.Management.Server.ConfigurationApi
         /// <summary>
         /// The path of the member that the filled-in form selects; null when none is selected.
         /// </summary>
-        public static ConfigurationItemPath GetInvokeMemberItemSelectionPath(ConfigurationItem item)
+        public static ConfigurationItemPath GetInvokeMemberItemSelectionPath(this ConfigurationItem item)
         {
             var value = GetItemSelectionPropertyValue(item);
             return string.IsNullOrEmpty(value) ? null : ConfigurationItemPath.CreatePath(value);

@@ -1247,7 +1247,7 @@ namespace VideoOS.Management.Server.ConfigurationApi
                 TranslationId = "PropertyCameraPaths",
                 UIImportance = UIImportance.Default,
                 SortKey = 100,
-                ValueTypeInfos = new[] {new ValueTypeInfo() { Name = ValueTypeInfoKeyNames.PATH_ITEM_TYPE , Value = Constants.ConfigApiCameraItemType } },
+                ValueTypeInfos = new[] {new ValueTypeInfo() { Name = VideoOS.ConfigurationAPI.ValueTypeInfoNames.PathItemType , Value = Constants.ConfigApiCameraItemType } },
             };
         }
 
@@ -1264,7 +1264,7 @@ namespace VideoOS.Management.Server.ConfigurationApi
                 TranslationId = "PropertyCameraGroupPaths",
                 UIImportance = UIImportance.Default,
                 SortKey = 100,
-                ValueTypeInfos = new[] { new ValueTypeInfo() { Name = ValueTypeInfoKeyNames.PATH_ITEM_TYPE, Value = Constants.ConfigApiCameraGroupItemType } },
+                ValueTypeInfos = new[] { new ValueTypeInfo() { Name = VideoOS.ConfigurationAPI.ValueTypeInfoNames.PathItemType, Value = Constants.ConfigApiCameraGroupItemType } },
             };
         }
 
@@ -1300,7 +1300,7 @@ namespace VideoOS.Management.Server.ConfigurationApi
                 TranslationId = "PropertyViewLayoutPath",
                 UIImportance = UIImportance.Default,
                 SortKey = 100,
-                ValueTypeInfos = new[] { new ValueTypeInfo() { Name = ValueTypeInfoKeyNames.PATH_ITEM_TYPE, Value = Constants.ConfigApiLayoutItemType } },
+                ValueTypeInfos = new[] { new ValueTypeInfo() { Name = VideoOS.ConfigurationAPI.ValueTypeInfoNames.PathItemType, Value = Constants.ConfigApiLayoutItemType } },
             };
         }
 

@@ -75,6 +75,8 @@ namespace VideoOS.Management.Server.ConfigurationApi
                 };
         }
 
+        internal const string MonitorStateKey = "MonitorState";
+
         /// <summary>
         /// The only monitor property whose settable flag is chosen by the caller; every other
         /// factory here always marks its property settable.

@@ -11,7 +11,7 @@ namespace VideoOS.Management.Server.ConfigurationApi
     /// </summary>
     internal static class PropertyTypesHelper
     {
-        public static string GetValue(object value)
+        public static string GetValue(this object value)
         {
             switch (value)
             {
@@ -38,7 +38,7 @@ namespace VideoOS.Management.Server.ConfigurationApi
         /// <summary>
         /// The members of an enumeration, in declaration order, each by its name.
         /// </summary>
-        public static ValueTypeInfo[] GetPropertyValueInfoItems(Type enumType)
+        public static ValueTypeInfo[] GetPropertyValueInfoItems(this Type enumType)
         {
             return Enum.GetNames(enumType).Select(name => new ValueTypeInfo { Name = name, Value = name }).ToArray();
         }

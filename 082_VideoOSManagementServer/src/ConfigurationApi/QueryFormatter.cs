@@ -226,9 +226,7 @@ namespace VideoOS.Management.Server.ConfigurationApi
                     return " = ";
                 case Operator.GreaterThan:
                     return " > ";
-                // LessThen is the enum member's name as declared in the ConfigurationAPI Operator
-                // type.
-                case Operator.LessThen:
+                case Operator.LessThan:
                     return " < ";
                 case Operator.NotEquals:
                     return " != ";

@@ -302,7 +302,7 @@ namespace VideoOS.Management.Server.ConfigurationApi
             var item = new ConfigurationItem();
 
             item.ItemType = ConfigurationItemTypes.RecordingServerFailover;
-            item.UIHint = GeneralUIHints.DirectionHorizontal;
+            item.UIHint = VideoOS.ConfigurationAPI.UIHints.DirectionHorizontal;
             item.ItemCategory = ItemCategories.Item;
             item.DisplayName = ConfigurationApiResources.ItemTypeRecordingServerFailover;
             item.ParentPath = parentPath.Text;

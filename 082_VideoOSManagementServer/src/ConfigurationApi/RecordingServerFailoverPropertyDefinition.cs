@@ -72,7 +72,7 @@ namespace VideoOS.Management.Server.ConfigurationApi
         {
             return new Property(PropertyFailoverPortKey, PropertyTypesHelper.GetValue(value))
             {
-                ValueType = PropertyValueTypes.Int,
+                ValueType = ValueTypes.IntType,
                 IsSettable = true,
                 DisplayName = ConfigurationApiResources.PropertyFailoverPort,
                 ItemReference = false,

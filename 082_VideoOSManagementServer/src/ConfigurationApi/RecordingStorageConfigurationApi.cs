@@ -718,7 +718,7 @@ namespace VideoOS.Management.Server.ConfigurationApi
                                                                             CultureInfo.InvariantCulture,
                                                                             ConfigurationApiResources.ErrorOutOfRange,
                                                                             ConfigurationApiResources.PropertyRecordingStorageRetainMinutes),
-                                                            ErrorTextId = ErrorResult.ErrorOutOfRange
+                                                            ErrorTextId = "ErrorOutOfRange"
                                                         }
                                                 },
                             ValidatedOk = false,
@@ -747,7 +747,7 @@ namespace VideoOS.Management.Server.ConfigurationApi
                                                                             CultureInfo.InvariantCulture,
                                                                             ConfigurationApiResources.ErrorOutOfRange,
                                                                             ConfigurationApiResources.PropertyRecordingStorageMaxSize),
-                                                            ErrorTextId = ErrorResult.ErrorOutOfRange
+                                                            ErrorTextId = "ErrorOutOfRange"
                                                         }
                                                 },
                             ValidatedOk = false,

@@ -607,23 +607,23 @@ namespace VideoOS.Management.Server.GetConfiguration
 
                         if (live != null)
                         {
-                            // Only the exact string form of OptionAvailable.Yes grants the mode.
+                            // Only the exact string form of OptionAvailable.Available grants the mode.
                             // Any other value, including a different case, denies it.
-                            allowLive = live.Value == OptionAvailable.Yes.ToString();
+                            allowLive = live.Value == OptionAvailable.Available.ToString();
                         }
 
                         ClientProfileSetting browse = settings[OptionId.PlaybackMode.ToString()];
 
                         if (browse != null)
                         {
-                            allowBrowse = browse.Value == OptionAvailable.Yes.ToString();
+                            allowBrowse = browse.Value == OptionAvailable.Available.ToString();
                         }
 
                         ClientProfileSetting setup = settings[OptionId.SetupMode.ToString()];
 
                         if (setup != null)
                         {
-                            allowSetup = setup.Value == OptionAvailable.Yes.ToString();
+                            allowSetup = setup.Value == OptionAvailable.Available.ToString();
                         }
                     }
                 }

@@ -509,7 +509,7 @@ namespace VideoOS.Management.Server.RestApi
                 { "lt", Operator.LessThan },
                 { "gt", Operator.GreaterThan },
                 { "contains", Operator.Contains},
-                { "startsWith", Operator.StartsWith},
+                { "startsWith", Operator.BeginsWith},
                 { "notEquals", Operator.NotEquals}
             };
         public VideoOS.ConfigurationAPI.PropertyFilter ConvertParamToFilter(KeyValuePair<string, string> parameter)

@@ -23,7 +23,7 @@ namespace VideoOS.Management.Server.RestApi
         /// Initializes a new instance of the <see cref="CorpJsonBuilder"/> class.
         /// </summary>
         /// <param name="array">True if the builder creates a Json array</param>
-        internal CorpJsonBuilder(bool array) : base(array)
+        internal CorpJsonBuilder(bool array = false) : base(array)
         {
         }
 
@@ -441,7 +441,7 @@ namespace VideoOS.Management.Server.RestApi
             }
         }
 
-        internal void AppendPropertyKeyString(string itemType, string key, string value, string methodId)
+        internal void AppendPropertyKeyString(string itemType, string key, string value, string methodId = null)
         {
             // Find out if it is a text simulating an array e.g. "[1, 2, 3]". It will simplify later analysis protected against this is a failure 
             // that it cannot be recovered so therefore this analysis is done here and every key/value pair is converted.

@@ -47,7 +47,15 @@ namespace VideoOS.Management.Server.RestApi
             throw new PropertyInvalidException("property missing", propertyName);
         }
 
-        internal static string GetStringValue(JObject content, string propertyName, bool allowDefault)
+        /// <summary>
+        /// As above, with DateTime.MinValue for a missing property (the evidence lock's optional times).
+        /// </summary>
+        internal static DateTime GetTimeValue(JObject content, string propertyName)
+        {
+            return GetTimeValue(content, propertyName, DateTime.MinValue);
+        }
+
+        internal static string GetStringValue(JObject content, string propertyName, bool allowDefault = false)
         {
             if (content != null && content.TryGetValue(propertyName, out JToken result))
             {

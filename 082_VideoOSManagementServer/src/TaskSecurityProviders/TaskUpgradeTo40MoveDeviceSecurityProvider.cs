@@ -25,7 +25,7 @@ namespace VideoOS.Management.Server.TaskSecurityProviders
 
             if (device.DeviceType == DeviceType.Camera
                 || device.DeviceType == DeviceType.Microphone
-                || device.DeviceType == DeviceType.AudioOutput
+                || device.DeviceType == DeviceType.Speaker
                 || device.DeviceType == DeviceType.Metadata)
             {
                 Guid securityNamespace = DeviceTypeInformation.DeviceTypes.First(d => d.DeviceType == device.DeviceType).SecurityNamespace;
@@ -60,7 +60,7 @@ namespace VideoOS.Management.Server.TaskSecurityProviders
 
             if (device.DeviceType == DeviceType.Camera
                 || device.DeviceType == DeviceType.Microphone
-                || device.DeviceType == DeviceType.AudioOutput
+                || device.DeviceType == DeviceType.Speaker
                 || device.DeviceType == DeviceType.Metadata)
             {
                 Guid securityNamespace = DeviceTypeInformation.DeviceTypes.First(d => d.DeviceType == device.DeviceType).SecurityNamespace;

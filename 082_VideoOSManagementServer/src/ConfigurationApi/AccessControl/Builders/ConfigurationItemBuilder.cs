@@ -97,7 +97,7 @@ namespace VideoOS.Management.Server.ConfigurationApi.AccessControl.Builders
             {
                 new ValueTypeInfo
                 {
-                    Name = ValueTypeInfoConstants.PathItemType,
+                    Name = VideoOS.ConfigurationAPI.ValueTypeInfoNames.PathItemType,
                     Value = ItemTypesConstants.AccessControlRuleGroup,
                 }
             };

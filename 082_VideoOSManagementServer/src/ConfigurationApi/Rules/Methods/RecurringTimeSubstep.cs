@@ -61,7 +61,7 @@ namespace VideoOS.Management.Server.ConfigurationApi.Rules.Methods
             // Resource keys are built by name, e.g. FrequencyType.Weekly looks up
             // "FrequencyTypeEnumWeekly"; a missing resource yields a null display string rather
             // than an exception.
-            _frequencyTypes = Enum.GetValues(typeof(FrequencyType)).Cast<FrequencyType>().Where(v => v != FrequencyType.Undefined).ToDictionary(t => t.ToString(), t => ConfigurationApiResources.ResourceManager.GetString("FrequencyTypeEnum" + t));
+            _frequencyTypes = Enum.GetValues(typeof(FrequencyType)).Cast<FrequencyType>().Where(v => v != FrequencyType.None).ToDictionary(t => t.ToString(), t => ConfigurationApiResources.ResourceManager.GetString("FrequencyTypeEnum" + t));
             _dailyFrequencyTypes = Enum.GetValues(typeof(SubdayType)).Cast<SubdayType>().Where(v => v != SubdayType.Undefined).ToDictionary(t => t.ToString(), t => ConfigurationApiResources.ResourceManager.GetString("SubDayTypeEnum" + t));
         }
 
@@ -100,7 +100,7 @@ namespace VideoOS.Management.Server.ConfigurationApi.Rules.Methods
 
             // Undefined is treated like an absent value, which keeps _frequencyProperties from
             // being indexed with a key it does not hold.
-            if (item.TryGetPropertyValue("Schedule.Frequency", out FrequencyType frequency) && frequency != FrequencyType.Undefined)
+            if (item.TryGetPropertyValue("Schedule.Frequency", out FrequencyType frequency) && frequency != FrequencyType.None)
             {
                 properties.Add(CreateEnumProperty("Schedule.Frequency", frequency.ToString(), ConfigurationApiResources.PropertyRuleFrequency, nameof(ConfigurationApiResources.PropertyRuleFrequency), _frequencyTypes));
                 lastPropertyKey = "Schedule.Frequency";
@@ -151,7 +151,7 @@ namespace VideoOS.Management.Server.ConfigurationApi.Rules.Methods
             // belonging to the frequency group always appends the "Schedule.DailyFrequency"
             // selector after any remaining frequency properties, even when those are all already
             // filled.
-            if (item.TryGetPropertyValue("Schedule.Frequency", out FrequencyType frequency) && frequency != FrequencyType.Undefined && IsLastPropertyKeyWithinType(lastPropertyKey, "Schedule.Frequency", _frequencyProperties[frequency]))
+            if (item.TryGetPropertyValue("Schedule.Frequency", out FrequencyType frequency) && frequency != FrequencyType.None && IsLastPropertyKeyWithinType(lastPropertyKey, "Schedule.Frequency", _frequencyProperties[frequency]))
             {
                 properties.AddRange(GetNextProperties(_frequencyProperties[frequency], lastPropertyKey));
                 // Added even when GetNextProperties returned nothing, so the selector for the

@@ -28,8 +28,8 @@ namespace VideoOS.Management.Server.ConfigurationApi.Rules.Proxies
 
         public DeviceGroup QueryDeviceGroupById(IGeminiRequestContext requestContext, string id)
         {
-            // Passes DeviceType.Uninitialized as the group type.
-            return DeviceGroup.QueryDeviceGroupById(requestContext, id, DeviceType.Uninitialized);
+            // Passes DeviceType.None (no type filter) as the group type.
+            return DeviceGroup.QueryDeviceGroupById(requestContext, id, DeviceType.None);
         }
 
         public bool DeviceGroupExists(IGeminiRequestContext requestContext, string id)

@@ -178,7 +178,7 @@ namespace VideoOS.Management.Server.ConfigurationApi.Rules.Backend.Builders
 
             switch (type)
             {
-                case SubdayType.None:
+                case SubdayType.Undefined:
                     return false;
                 case SubdayType.Once:
                     return TryParseSubDayTypeOnce(childNode, theRule);

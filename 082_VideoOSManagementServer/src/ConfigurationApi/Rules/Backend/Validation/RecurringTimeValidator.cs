@@ -258,7 +258,7 @@ namespace VideoOS.Management.Server.ConfigurationApi.Rules.Backend.Validation
         private static ValidationError[] ValidateFrequencyModel(FrequencyModel model)
         {
             // Frequencies must have valid frequency types
-            if (model.FrequencyType == FrequencyType.Undefined)
+            if (model.FrequencyType == FrequencyType.None)
             {
                 return new[]
                 {
