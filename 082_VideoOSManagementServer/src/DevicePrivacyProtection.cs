@@ -29,7 +29,7 @@ namespace VideoOS.Management.Server
         {
             // The licence is checked before anything else, so an unlicensed system fails even for
             // invalid ids.
-            FeatureCacheManager.CheckFeatureLicense(requestContext, "ExtendedPrivacyMasking");
+            GeminiApplicationCore.FeatureCacheManager.CheckFeatureLicense(requestContext, "ExtendedPrivacyMasking");
 
             Validation.CheckObjectId(deviceId, "deviceId", false);
 
@@ -148,7 +148,7 @@ namespace VideoOS.Management.Server
                 }
 
                 // Check license
-                FeatureCacheManager.CheckFeatureLicense(requestContext, "ExtendedPrivacyMasking");
+                GeminiApplicationCore.FeatureCacheManager.CheckFeatureLicense(requestContext, "ExtendedPrivacyMasking");
             }
         }
     }

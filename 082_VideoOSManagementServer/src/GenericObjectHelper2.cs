@@ -40,6 +40,14 @@ namespace VideoOS.Management.Server
         }
 
         /// <summary>
+        /// The value of a property of a nested collection as T; the default of T when either is missing.
+        /// </summary>
+        internal static T GetNestedPropertyOrDefault<T>(this ObjectProperty2[] properties, string collectionName, string propertyName)
+        {
+            return properties.GetNestedProperties(collectionName).GetProperty<T>(propertyName);
+        }
+
+        /// <summary>
         /// A copy of the object whose nested collections, sent as keys and values, are properties again.
         /// </summary>
         internal static GenericObject2 DeserializeNestedProperties(GenericObject2 genericObject)

@@ -449,7 +449,7 @@ namespace VideoOS.Management.Server
         /// <summary>
         /// Same behaviour as the overload above, without the parent item arguments.
         /// </summary>
-        internal static void FireConfigurationChanged(IGeminiRequestContext requestContext, string itemType, string id, EventAction action, string objectDisplayName)
+        internal static void FireConfigurationChanged(IGeminiRequestContext requestContext, string itemType, string id, EventAction action, string objectDisplayName = null)
         {
             try
             {

@@ -302,7 +302,7 @@ namespace VideoOS.Management.Server
                 {
                     exceptionMessage = string.Format(CultureInfo.InvariantCulture, "Master site '{0}'' already added to home site", masterSiteId);
                     GeminiTrace.Warning(TraceType.General, "AttachMasterSite: {0}", exceptionMessage);
-                    throw new SiteAlreadyAttachedException(exceptionMessage);
+                    throw new SiteAlreadyAttachedException(exceptionMessage, null);
                 }
 
                 ISiteConnectionResult siteConnectionResult = ConnectToSite(homeSite, remoteSite);
@@ -577,7 +577,7 @@ namespace VideoOS.Management.Server
                 {
                     exceptionMessage = string.Format(CultureInfo.InvariantCulture, "Slave site already has the master site '{0}','{1}'", slaveSiteVmoClient.ManagementServer.MasterSite.Id, slaveSiteVmoClient.ManagementServer.MasterSite.Name);
                     GeminiTrace.Warning(TraceType.General, "AttachSlaveSite: {0}", exceptionMessage);
-                    throw new SiteRemoteSiteHasMasterException(exceptionMessage);
+                    throw new SiteRemoteSiteHasMasterException(exceptionMessage, null);
                 }
                 // Check that the home site does not appear already as child of the slave site!
                 ChildSite slaveSiteHomeSiteChild = null;

@@ -1017,7 +1017,7 @@ namespace VideoOS.Management.Server
                         UpdateSiteHandshakeAndSyncStatus(requestContext, masterSite);
 
                         throw new InvalidServerVersionException(string.Format(CultureInfo.InvariantCulture, "Cannot get server version from home site '{0}'",
-                            homeUrl.OriginalString));
+                            homeUrl.OriginalString), null);
                     }
 
                     Version masterVersion = SitesUtil.GetServerVersionFromSite(masterUrl);

@@ -293,7 +293,7 @@ namespace VideoOS.Management.Server
                         errorMessage = string.Format(CultureInfo.InvariantCulture, "CheckIfMasterHasHomeSite: Master site '{0}' does not have home site '{1}' as its slave site", masterSite.Name, homeSite.Name);
                         // Raised separately from connection failures so callers can tell
                         // "unreachable" from "no longer a child".
-                        throw new SiteMasterSiteDoesNotHaveHomeSiteAsChildException(errorMessage);
+                        throw new SiteMasterSiteDoesNotHaveHomeSiteAsChildException(errorMessage, null);
                     }
                 }
             }

@@ -685,7 +685,7 @@ namespace VideoOS.Management.Server
         private static void ValidatePassword(IGeminiRequestContext requestContext, string hardwareId, string password)
         {
             // Checking password length
-            MainDefinition mainDefinition;
+            VideoOS.Common.Integration.Definition.MainDefinition mainDefinition;
             DriverSettings driverSettings;
             DriverSettingsBusiness.QueryHardwareSettings(requestContext, hardwareId, out mainDefinition, out driverSettings);
             int minPasswordLength;

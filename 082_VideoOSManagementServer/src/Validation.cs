@@ -147,8 +147,10 @@ namespace VideoOS.Management.Server
                 throw new ArgumentNullException(parameterName);
         }
 
-        public static void CheckIsPositive(int? value, string parameterName)
+        public static void CheckIsPositive(int? value, string parameterName, bool allowNull = false)
         {
+            if (!value.HasValue && allowNull)
+                return;
             CheckHasValue(value, parameterName);
             if (value.Value <= 0)
                 throw new ArgumentOutOfRangeException(parameterName);

@@ -17,6 +17,7 @@ using VideoOS.Common.SharedComponent;
 
 namespace VideoOS.Management.Server.ConfigurationApi
 {
+    using static VideoOS.Management.Server.GeminiApplicationCore;
     [EntityName("ConfigAPIClientProfile")]
     [EntityName("ConfigAPIClientProfileFolder")]
     internal class ClientProfileConfigurationApi : ConfigurationApiBase, IConfigurationApiSupport

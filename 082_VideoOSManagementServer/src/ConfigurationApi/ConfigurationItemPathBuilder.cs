@@ -19,6 +19,26 @@ namespace VideoOS.Management.Server.ConfigurationApi
         }
 
         /// <summary>
+        /// The item of the type and id given.
+        /// </summary>
+        public ConfigurationItemPathBuilder(string itemType, string id)
+        {
+            ItemType = itemType;
+            Id = id;
+        }
+
+        /// <summary>
+        /// The folder of the type given under the item (parent type and id) given.
+        /// </summary>
+        public ConfigurationItemPathBuilder(string folderItemType, string parentId, string parentItemType)
+        {
+            IsFolder = true;
+            ItemType = folderItemType;
+            Id = parentId;
+            ParentItemType = parentItemType;
+        }
+
+        /// <summary>
         /// The folder of the type given under the item or system path given.
         /// </summary>
         public ConfigurationItemPathBuilder(ConfigurationItemPath parentPath, string folderItemType)

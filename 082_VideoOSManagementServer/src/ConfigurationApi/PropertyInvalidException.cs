@@ -25,6 +25,12 @@ namespace VideoOS.Management.Server.ConfigurationApi
             PropertyName = propertyName;
         }
 
+        public PropertyInvalidException(string message, string propertyName, Exception innerException)
+            : base(message, innerException)
+        {
+            PropertyName = propertyName;
+        }
+
         /// <summary>
         /// The key of the property, or null.
         /// </summary>

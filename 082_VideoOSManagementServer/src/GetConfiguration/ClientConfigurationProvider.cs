@@ -17,11 +17,14 @@ using DeviceType = VideoOS.Management.Common.DeviceType;
 using Invariant = VideoOS.Management.Server.Properties.VmoResources;
 using VideoOS.Common.Integration.Configuration;
 using SettingList = VideoOS.Vms.Utilities.SystemSettings.SettingList;
+using ClientProfileSettings = VideoOS.Management.Common.ClientProfileSettings;
+using ClientProfileSetting = VideoOS.Management.Common.ClientProfileSetting;
 using Role = VideoOS.Management.Server.Role;
 using StreamInfo = VideoOS.WebService.Common.ServerCommandService.StreamInfo;
 
 namespace VideoOS.Management.Server.GetConfiguration
 {
+    using static VideoOS.Management.Server.GeminiApplicationCore;
     /// <summary>
     /// Provide data for client configuration. In Value the Client Profile 
     /// settings are used if license is present, otherwise Client settings are used.
@@ -1696,7 +1699,7 @@ namespace VideoOS.Management.Server.GetConfiguration
 
             if (threeSixtyPlugin != null)
             {
-                if (threeSixtyPlugin.RecorderPluginId == WellKnownPluginIds.GenericDewarpPlugin)
+                if (threeSixtyPlugin.RecorderPluginId == VideoOS.Common.Integration.Drivers.GlobalIDs.GenericDewarpPluginGuid)
                 {
                     GenericDewarpSettings genericSettings = GenericDewarpSettings.FromXml(threeSixtyPlugin.Settings);
                     if (!genericSettings.Enabled)
@@ -1718,7 +1721,7 @@ namespace VideoOS.Management.Server.GetConfiguration
                         LensProfileFieldOfView = 180
                     };
                 }
-                else if (threeSixtyPlugin.RecorderPluginId == WellKnownPluginIds.ImmerVisionPlugin)
+                else if (threeSixtyPlugin.RecorderPluginId == VideoOS.Common.Integration.Drivers.GlobalIDs.ImmerVisionPlugInGuid)
                 {
                     ImmerVisionSettings ivSettings = ImmerVisionSettings.FromXml(threeSixtyPlugin.Settings);
                     if (ivSettings.Enabled == false)
@@ -1727,10 +1730,10 @@ namespace VideoOS.Management.Server.GetConfiguration
                     // This branch also needs the matching external server plugin, whose data holds
                     // the lens profiles. Without it, or without a matching lens number, the lens
                     // stays disabled.
-                    if (!externalPlugins.ContainsKey(WellKnownPluginIds.ImmerVisionPlugin))
+                    if (!externalPlugins.ContainsKey(VideoOS.Common.Integration.Drivers.GlobalIDs.ImmerVisionPlugInGuid))
                         return;
 
-                    ImmerVisionWrapper wrapper = new ImmerVisionWrapper(externalPlugins[WellKnownPluginIds.ImmerVisionPlugin].Data);
+                    ImmerVisionWrapper wrapper = new ImmerVisionWrapper(externalPlugins[VideoOS.Common.Integration.Drivers.GlobalIDs.ImmerVisionPlugInGuid].Data);
                     if (wrapper.TryGetLensProfile(ivSettings.RegisteredPanomorphLensNumber, out LensProfile foundLensProfile))
                     {
                         panoramicLensInfo.PanoramicLensEnabled = ivSettings.Enabled;
