@@ -25,6 +25,32 @@ namespace VideoOS.RemoteClient.Common.Drivers
         List<PTZPairDouble> movement { get; }
         List<PTZPairDouble> speed { get; }
         List<PTZPairBoolean> automatic { get; }
+
+        // The client's named access to the lists (its PTZ actions and the server command controller): a movement,
+        // speed or automatic switch by name ("pan", "tilt", "zoom", "focus", "iris"...), and pan, tilt and zoom by
+        // property. A value that is not set reads 0 (false for a switch); the is...Available members tell.
+        double Pan { get; set; }
+        double PanSpeed { get; set; }
+        double Tilt { get; set; }
+        double TiltSpeed { get; set; }
+        double Zoom { get; set; }
+        double ZoomSpeed { get; set; }
+        bool isPanAvailable { get; }
+        bool isPanSpeedAvailable { get; }
+        bool isTiltAvailable { get; }
+        bool isTiltSpeedAvailable { get; }
+        bool isZoomAvailable { get; }
+        bool isZoomSpeedAvailable { get; }
+        bool isAvailable(string name);
+        bool isSpeedAvailable(string name);
+        bool isAutoDefined(string name);
+        double GetMovement(string name);
+        double GetSpeed(string name);
+        bool GetAuto(string name);
+        void SetMovement(string name, double value);
+        void SetSpeed(string name, double value);
+        void SetAuto(string name, bool value);
+        void RemoveAuto(string name);
     }
 
     [Serializable]
@@ -33,6 +59,50 @@ namespace VideoOS.RemoteClient.Common.Drivers
         public List<PTZPairDouble> movement { get; } = new List<PTZPairDouble>();
         public List<PTZPairDouble> speed { get; } = new List<PTZPairDouble>();
         public List<PTZPairBoolean> automatic { get; } = new List<PTZPairBoolean>();
+
+        public double Pan { get => GetMovement("pan"); set => SetMovement("pan", value); }
+        public double PanSpeed { get => GetSpeed("pan"); set => SetSpeed("pan", value); }
+        public double Tilt { get => GetMovement("tilt"); set => SetMovement("tilt", value); }
+        public double TiltSpeed { get => GetSpeed("tilt"); set => SetSpeed("tilt", value); }
+        public double Zoom { get => GetMovement("zoom"); set => SetMovement("zoom", value); }
+        public double ZoomSpeed { get => GetSpeed("zoom"); set => SetSpeed("zoom", value); }
+        public bool isPanAvailable => isAvailable("pan");
+        public bool isPanSpeedAvailable => isSpeedAvailable("pan");
+        public bool isTiltAvailable => isAvailable("tilt");
+        public bool isTiltSpeedAvailable => isSpeedAvailable("tilt");
+        public bool isZoomAvailable => isAvailable("zoom");
+        public bool isZoomSpeedAvailable => isSpeedAvailable("zoom");
+
+        public bool isAvailable(string name) => movement.Exists(p => p.Name == name);
+        public bool isSpeedAvailable(string name) => speed.Exists(p => p.Name == name);
+        public bool isAutoDefined(string name) => automatic.Exists(p => p.Name == name);
+        public double GetMovement(string name) => movement.Find(p => p.Name == name)?.Value ?? 0;
+        public double GetSpeed(string name) => speed.Find(p => p.Name == name)?.Value ?? 0;
+        public bool GetAuto(string name) => automatic.Find(p => p.Name == name)?.Value ?? false;
+
+        // A name stands once in each list: setting it again replaces its value.
+        public void SetMovement(string name, double value) => Set(movement, name, value);
+        public void SetSpeed(string name, double value) => Set(speed, name, value);
+
+        public void SetAuto(string name, bool value)
+        {
+            PTZPairBoolean pair = automatic.Find(p => p.Name == name);
+            if (pair == null)
+                automatic.Add(new PTZPairBoolean { Name = name, Value = value });
+            else
+                pair.Value = value;
+        }
+
+        public void RemoveAuto(string name) => automatic.RemoveAll(p => p.Name == name);
+
+        private static void Set(List<PTZPairDouble> list, string name, double value)
+        {
+            PTZPairDouble pair = list.Find(p => p.Name == name);
+            if (pair == null)
+                list.Add(new PTZPairDouble { Name = name, Value = value });
+            else
+                pair.Value = value;
+        }
     }
 
     [Serializable]
