@@ -1,7 +1,7 @@
 using System.Reflection;
 using VideoOS.Platform.UI.Controls;
 using VideoOS.RemoteClient.Application.Properties;
-using VideoOS.Common.Drivers;
+using VideoOS.RemoteClient.Common.Drivers;
 using VideoOS.Shared.ServerAPI;
 using VideoOS.RemoteClient.Application.Common.Plugin;
 

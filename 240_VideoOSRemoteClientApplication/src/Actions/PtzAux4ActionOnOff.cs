@@ -1,7 +1,7 @@
 using System;
 using System.Drawing;
 using System.Reflection;
-using VideoOS.Common.Drivers;
+using VideoOS.RemoteClient.Common.Drivers;
 using VideoOS.RemoteClient.Application.Common.Plugin;
 using VideoOS.RemoteClient.Application.Controllers;
 using VideoOS.Shared.ServerAPI;

@@ -1,7 +1,7 @@
 using System;
 
 using VideoOS.Common.Definition;
-using VideoOS.Common.Drivers;
+using VideoOS.RemoteClient.Common.Drivers;
 using VideoOS.UI.Common.WPF.Dashboard;
 using VideoOS.Shared.ServerAPI;
 using VideoOS.RemoteClient.Application.Common.Plugin;

@@ -2,7 +2,7 @@ using System;
 using System.Reflection;
 using System.Drawing;
 
-using VideoOS.Common.Drivers;
+using VideoOS.RemoteClient.Common.Drivers;
 using VideoOS.RemoteClient.Application.Controllers;
 using ApplicationController = VideoOS.RemoteClient.Application.Controllers.ApplicationController.ApplicationController;
 

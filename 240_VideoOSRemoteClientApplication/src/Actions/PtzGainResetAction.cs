@@ -1,7 +1,7 @@
 using System;
 using System.Reflection;
 using VideoOS.RemoteClient.Application.Controllers.Workroom;
-using VideoOS.Common.Drivers;
+using VideoOS.RemoteClient.Common.Drivers;
 using VideoOS.UI.Common.WPF;
 using VideoOS.Platform.UI.Controls;
 using VideoOS.Shared.ServerAPI;

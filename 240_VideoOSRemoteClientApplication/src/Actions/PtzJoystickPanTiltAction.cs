@@ -3,7 +3,7 @@ using System.Diagnostics;
 using System.Reflection;
 using VideoOS.RemoteClient.Application.Common;
 using VideoOS.RemoteClient.Application.Controllers.Workroom;
-using VideoOS.Common.Drivers;
+using VideoOS.RemoteClient.Common.Drivers;
 using VideoOS.Platform.UI.Controls;
 using VideoOS.Shared.ServerAPI;
 using VideoOS.Utilities.Math;

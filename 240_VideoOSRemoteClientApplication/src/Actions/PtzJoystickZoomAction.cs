@@ -1,7 +1,7 @@
 using System;
 using System.Reflection;
 using VideoOS.Platform.UI.Controls;
-using VideoOS.Common.Drivers;
+using VideoOS.RemoteClient.Common.Drivers;
 using VideoOS.Utilities.Math;
 using VideoOS.RemoteClient.Application.Common.Plugin;
 

@@ -3,7 +3,7 @@ using System.ComponentModel;
 using System.Reflection;
 using VideoOS.Platform.UI.Controls;
 using VideoOS.RemoteClient.Application.Common.Plugin;
-using VideoOS.Common.Drivers;
+using VideoOS.RemoteClient.Common.Drivers;
 using VideoOS.Shared.ServerAPI;
 
 namespace VideoOS.RemoteClient.Application.Actions

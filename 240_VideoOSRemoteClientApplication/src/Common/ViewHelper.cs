@@ -45,7 +45,7 @@ namespace VideoOS.RemoteClient.Application.Common
                 var camera = controllerManager.ApplicationController.SystemInformation.ServerConfiguration.GetCamera(cameraId);
 
                 // Make camera view item
-                var newViewItem = (CameraContentType.CameraViewItem)ContentTypesManager.CameraContentType.GenerateViewItem();
+                var newViewItem = (VideoOS.RemoteClient.Application.Data.ContentTypes.CameraContentType.CameraViewItem)ContentTypesManager.CameraContentType.GenerateViewItem();
                 newViewItem.DefaultCameraId = cameraId;
                 newViewItem.CameraId = cameraId;
 

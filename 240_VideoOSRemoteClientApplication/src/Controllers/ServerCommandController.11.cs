@@ -32,7 +32,7 @@ using VideoOS.RemoteClient.Application.Services.Interface;
 using VideoOS.RemoteClient.Application.ViewItems;
 using VideoOS.RemoteClient.Common;
 using VideoOS.Common.Definition;
-using VideoOS.Common.Drivers;
+using VideoOS.RemoteClient.Common.Drivers;
 using VideoOS.Common.Login;
 using VideoOS.UI.Common.WPF.Annotations;
 using VideoOS.RemoteClient.Universal.Utilities;

@@ -5,7 +5,7 @@ using System.Threading;
 using Microsoft.Extensions.Logging;
 using VideoOS.RemoteClient.Application.Common;
 using VideoOS.RemoteClient.Application.Data.ContentTypes;
-using VideoOS.Common.Drivers;
+using VideoOS.RemoteClient.Common.Drivers;
 using VideoOS.Shared.ServerAPI;
 using VideoOS.Shared.ServerAPI.BusinessData;
 using VideoOS.Shared.ServerAPI.Interface;

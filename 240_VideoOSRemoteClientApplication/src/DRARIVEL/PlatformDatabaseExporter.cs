@@ -14,6 +14,8 @@ using VideoOS.Platform.Data;
 
 namespace VideoOS.RemoteClient.Application.DRARIVEL
 {
+    // The namespace VideoOS.Configuration would hide the platform's Configuration class here.
+    using Configuration = global::VideoOS.Platform.Configuration;
     /// <summary>
     /// Defining plugin interfaces of database exporters.
     /// </summary>

@@ -231,10 +231,10 @@ namespace VideoOS.RemoteClient.Application.UI
         {
             bool itIsAllowed = true;
 
-            var item = WindowManager.ControllerManager.ApplicationController.OptionManager.GetOption(SharedComponent.Options.OptionId.ToggleSetupEnabled) as Data.Options.EnumOption;
-            if (item != null && item.Value is SharedComponent.Options.OptionAvailable)
+            var item = WindowManager.ControllerManager.ApplicationController.OptionManager.GetOption(VideoOS.Common.SharedComponent.Options.OptionId.ToggleSetupEnabled) as Data.Options.EnumOption;
+            if (item != null && item.Value is VideoOS.Common.SharedComponent.Options.OptionAvailable)
             {
-                itIsAllowed = (SharedComponent.Options.OptionAvailable)item.Value == SharedComponent.Options.OptionAvailable.Enabled;
+                itIsAllowed = (VideoOS.Common.SharedComponent.Options.OptionAvailable)item.Value == VideoOS.Common.SharedComponent.Options.OptionAvailable.Available;
             }
 
             return itIsAllowed;

@@ -248,7 +248,7 @@ namespace VideoOS.RemoteClient.Application.Common.Telemetry
             {
                 // The enum value is cast to OptionAvailable, so this option must store that enum
                 // type.
-                return ((OptionAvailable)option.Value == OptionAvailable.Enabled).ToString();
+                return ((OptionAvailable)option.Value == OptionAvailable.Available).ToString();
             }
             return false.ToString();
         }

@@ -190,6 +190,7 @@ namespace VideoOS.RemoteClient.Application.Controllers.ApplicationController
         ViewItemBase SelectedViewItem { get; }
         event ApplicationController.SelectedViewItemChangedEventHandler SelectedViewItemChangedEvent;
         ViewItemBase GlobalSelectedViewItem { get; }
+        VideoOS.Shared.ServerAPI.Camera GlobalSelectedCamera { get; }
         IEnumerable<ViewItemBase> ViewItemsInSelectedView { get; }
         VideoOS.UI.Common.WPF.Timeline.InterfaceData.TimeInterval TimelineSelectionInterval { get; set; }
         event EventHandler<EventArgs> TimelineSelectionIntervalChangedEvent;

@@ -28,7 +28,7 @@ using VideoOS.RemoteClient.Application.DRARIVEL.Manager.resources;
 using VideoOS.RemoteClient.Application.Managers.Export;
 using VideoOS.RemoteClient.Application.UI.Settings;
 using VideoOS.RemoteClient.Common;
-using VideoOS.Common.Drivers;
+using VideoOS.RemoteClient.Common.Drivers;
 using VideoOS.Common.Login;
 using VideoOS.Common.SharedComponent.Options;
 using VideoOS.UI.Common.WPF.Annotations;

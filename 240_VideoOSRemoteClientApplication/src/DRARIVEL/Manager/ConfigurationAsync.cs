@@ -30,6 +30,8 @@ using EventType = VideoOS.Shared.ServerAPI.EventType;
 
 namespace VideoOS.RemoteClient.Application.DRARIVEL.Manager
 {
+    // The namespace VideoOS.Configuration would hide the platform's Configuration class here.
+    using Configuration = global::VideoOS.Platform.Configuration;
     internal class ConfigurationAsync
     {
         private static IControllerManager _controllerManager;

@@ -13,6 +13,8 @@ using VideoOS.Platform.Admin;
 
 namespace VideoOS.RemoteClient.Application.DRARIVEL.Manager
 {
+    // The namespace VideoOS.Configuration would hide the platform's Configuration class here.
+    using Configuration = global::VideoOS.Platform.Configuration;
     /// <summary>
     /// Exports plugin settings as files under CustomSettings in the destination directory. The work
     /// runs on its own thread, and Progress moves from 0 to 100.

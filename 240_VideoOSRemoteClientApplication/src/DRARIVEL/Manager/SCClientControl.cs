@@ -64,6 +64,8 @@ using ViewGroup = VideoOS.RemoteClient.Application.Data.Configuration.ViewGroup;
 
 namespace VideoOS.RemoteClient.Application.DRARIVEL.Manager
 {
+    // The namespace VideoOS.Configuration would hide the platform's Configuration class here.
+    using Configuration = global::VideoOS.Platform.Configuration;
     //Represents a reference to the client control in smart client
     public class SCClientControl : ClientControl
     {

@@ -52,6 +52,8 @@ using WorkSpaceState = VideoOS.RemoteClient.Application.Controllers.WorkSpace.Wo
 
 namespace VideoOS.RemoteClient.Application.DRARIVEL.Manager
 {
+    // The namespace VideoOS.Configuration would hide the platform's Configuration class here.
+    using Configuration = global::VideoOS.Platform.Configuration;
     /// <summary>
     /// The implementation of the EnvironmentManager interface - including Handling DRARIVEL Plugin loading
     /// </summary>

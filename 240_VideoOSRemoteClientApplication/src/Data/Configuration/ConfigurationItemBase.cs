@@ -26,6 +26,17 @@ namespace VideoOS.RemoteClient.Application.Data.Configuration
         private WeakReference _parentConfigurationItemWeekRefference;
 
         /// <summary>
+        /// Raised when a property of the item changes (views and view items raise it from their setters).
+        /// </summary>
+        public event EventHandler PropertyChangedEvent;
+
+        protected virtual void FirePropertyChangedEvent()
+        {
+            if (PropertyChangedEvent != null)
+                PropertyChangedEvent(this, new EventArgs());
+        }
+
+        /// <summary>
         /// Initializes a new instance of the ConfigurationItemBase class with a specified display name.
         /// </summary>
         /// <param name="displayName">The display name of the configuration item.</param>

@@ -669,7 +669,7 @@ namespace VideoOS.RemoteClient.Application.Data.Configuration
                 for (int j = cameraIndex; j < cameras.Count; j++)
                 {
                     Camera camera = cameras[j];
-                    CameraContentType.CameraViewItem viewItem = (CameraContentType.CameraViewItem)ContentTypesManager.CameraContentType.GenerateViewItem();
+                    VideoOS.RemoteClient.Application.Data.ContentTypes.CameraContentType.CameraViewItem viewItem = (VideoOS.RemoteClient.Application.Data.ContentTypes.CameraContentType.CameraViewItem)ContentTypesManager.CameraContentType.GenerateViewItem();
                     // When GenerateViewItem returns null, cameraIndex does not advance and the
                     // camera is retried in the next view.
                     if (viewItem != null)

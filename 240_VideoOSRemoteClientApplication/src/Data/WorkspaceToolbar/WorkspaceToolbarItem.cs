@@ -28,6 +28,11 @@ namespace VideoOS.RemoteClient.Application.Data.WorkspaceToolbar
         protected IControllerManager ControllerManager { get; }
 
         /// <summary>
+        /// View selector of the workroom (its selected view and view item)
+        /// </summary>
+        protected Controllers.ViewSelection.IWorkroomViewSelector ViewSelector => Workroom.ViewSelector;
+
+        /// <summary>
         /// Constructor
         /// </summary>
         /// <param name="workroom">The workroom</param>

@@ -131,7 +131,7 @@ namespace VideoOS.RemoteClient.Application.Data.WorkspaceToolbar
                 State state = State.Hidden;
                 var evidenceLockOption = ControllerManager.ApplicationController.OptionManager.GetOption(OptionId.EvidenceLockUse) as EnumOption;
                 // A missing option, or one that is not an EnumOption, counts as disabled.
-                var isEvidenceLockEnabled = evidenceLockOption != null && (OptionAvailable) evidenceLockOption.Value == OptionAvailable.Enabled;
+                var isEvidenceLockEnabled = evidenceLockOption != null && (OptionAvailable) evidenceLockOption.Value == OptionAvailable.Available;
                 if (!isEvidenceLockEnabled)
                 {
                     State = state;

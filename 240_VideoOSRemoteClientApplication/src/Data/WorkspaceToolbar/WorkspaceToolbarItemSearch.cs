@@ -172,7 +172,7 @@ namespace VideoOS.RemoteClient.Application.Data.WorkspaceToolbar
                 if (ViewSelector.SelectedView != null)
                 {
                     var ids = new HashSet <Guid>();
-                    foreach (CameraContentType.ICameraViewItem viewItem in ViewSelector.SelectedView.ViewItems.OfType <CameraContentType.ICameraViewItem>())
+                    foreach (VideoOS.RemoteClient.Application.Data.ContentTypes.CameraContentType.ICameraViewItem viewItem in ViewSelector.SelectedView.ViewItems.OfType <VideoOS.RemoteClient.Application.Data.ContentTypes.CameraContentType.ICameraViewItem>())
                     {
                         var contentType = ContentTypesManager.GetContentTypeUsingViewItem(viewItem as ViewItemBase);
                         // In playback, carousel items are skipped, so their cameras never enter

@@ -13,6 +13,7 @@ using VideoOS.RemoteClient.Application.UI.Bookmark.resources;
 using VideoOS.RemoteClient.Application.Data.ContentTypes.CameraContentType;
 using VideoOS.RemoteClient.Application.Data.ImageServer;
 using VideoOS.Shared.ServerAPI;
+using ApplicationController = VideoOS.RemoteClient.Application.Controllers.ApplicationController.ApplicationController;
 
 namespace VideoOS.RemoteClient.Application.UI.Bookmark
 {

@@ -281,7 +281,7 @@ namespace VideoOS.RemoteClient.Application.UI.ContextMenuBuilder
             if (viewItem == null && _contextMenuShownForCameraId != Guid.Empty)
             {
                 // No view item, but camera selected in camera list
-                CameraContentType.CameraViewItem cvi = (CameraContentType.CameraViewItem)ContentTypesManager.CameraContentType.GenerateViewItem();
+                VideoOS.RemoteClient.Application.Data.ContentTypes.CameraContentType.CameraViewItem cvi = (VideoOS.RemoteClient.Application.Data.ContentTypes.CameraContentType.CameraViewItem)ContentTypesManager.CameraContentType.GenerateViewItem();
                 cvi.DefaultCameraId = _contextMenuShownForCameraId;
                 cvi.CameraId = _contextMenuShownForCameraId;
                 viewItem = cvi;

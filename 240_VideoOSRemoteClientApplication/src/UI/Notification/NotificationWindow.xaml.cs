@@ -83,7 +83,7 @@ namespace VideoOS.RemoteClient.Application.UI.Notification
 
             // The window is themed via the global controller manager but the list box via the one
             // passed in; both are expected to refer to the same theme controller.
-            Globals.Application.ControllerManager.ThemeController.AddWpfControl(this, false);
+            Application.ControllerManager.ThemeController.AddWpfControl(this, false);
             controllerManager.ThemeController.AddWpfControl(_listBox, true);
 
             // Restoring the size happens before the controls are built, so a saved size of zero in
@@ -215,7 +215,7 @@ namespace VideoOS.RemoteClient.Application.UI.Notification
 
         private void LoadWindowStates()
         {
-            var stateManager = Globals.Application.ControllerManager.ApplicationController.StateManager;
+            var stateManager = Application.ControllerManager.ApplicationController.StateManager;
 
             DialogState state = stateManager.GetState(StateTypes.NotificationDialogState) as DialogState;
             if (state != null)
@@ -232,7 +232,7 @@ namespace VideoOS.RemoteClient.Application.UI.Notification
 
         private void SaveStates(bool allowSaving)
         {
-            var stateManager = Globals.Application.ControllerManager.ApplicationController.StateManager;
+            var stateManager = Application.ControllerManager.ApplicationController.StateManager;
 
             DialogState state = stateManager.GetState(StateTypes.NotificationDialogState) as DialogState;
             if (state != null)

@@ -16,6 +16,7 @@ using VideoOS.Shared.ServerAPI;
 using VideoOS.UI.Common.WPF.LoadAndGrowTreeView;
 using VideoOS.RemoteClient.Application.Managers.Theme;
 using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
+using ApplicationController = VideoOS.RemoteClient.Application.Controllers.ApplicationController.ApplicationController;
 
 namespace VideoOS.RemoteClient.Application.UI.Notification
 {
@@ -285,9 +286,9 @@ namespace VideoOS.RemoteClient.Application.UI.Notification
             // reload yielded a configuration.
             if (_configurationWasLoaded)
             {
-                ApplicationController controller = (ApplicationController)Globals.Application.ControllerManager.ApplicationController;
+                ApplicationController controller = (ApplicationController)Application.ControllerManager.ApplicationController;
                 controller.ReloadView();
-                Globals.Application.ControllerManager.MultiWindowController.ReloadView();
+                Application.ControllerManager.MultiWindowController.ReloadView();
             }
         }
 

@@ -71,25 +71,25 @@ namespace VideoOS.RemoteClient.Application.UI.Offline
             // Inititalize control states
             if (_projectPasswordMode == ProjectPasswordMode.CreatePassword)
             {
-                Title = Resources.Strings.ProjectPasswordCreateTitle;
-                _headerTextBlock.Text = Resources.Strings.ProjectPasswordCreateHeader;
+                Title = Offline.Resources.Strings.ProjectPasswordCreateTitle;
+                _headerTextBlock.Text = Offline.Resources.Strings.ProjectPasswordCreateHeader;
 
                 // Hidden rather than Collapsed so the grid keeps the same layout in both modes.
                 _oldPasswordTextBlock.Visibility = Visibility.Hidden;
                 _oldPasswordPasswordBox.Visibility = Visibility.Hidden;
-                _passwordTextBlock.Text = Resources.Strings.ProjectPasswordPassword;
-                _retypePasswordTextBlock.Text = Resources.Strings.ProjectPasswordRetypePassword;
+                _passwordTextBlock.Text = Offline.Resources.Strings.ProjectPasswordPassword;
+                _retypePasswordTextBlock.Text = Offline.Resources.Strings.ProjectPasswordRetypePassword;
 
                 _passwordPasswordBox.Focus();
             }
             else
             {
-                Title = Resources.Strings.ProjectPasswordChangeTitle;
-                _headerTextBlock.Text = Resources.Strings.ProjectPasswordChangeHeader;
+                Title = Offline.Resources.Strings.ProjectPasswordChangeTitle;
+                _headerTextBlock.Text = Offline.Resources.Strings.ProjectPasswordChangeHeader;
 
-                _oldPasswordTextBlock.Text = Resources.Strings.ProjectPasswordOldPassword;
-                _passwordTextBlock.Text = Resources.Strings.ProjectPasswordNewPassword;
-                _retypePasswordTextBlock.Text = Resources.Strings.ProjectPasswordRetypeNewPassword;
+                _oldPasswordTextBlock.Text = Offline.Resources.Strings.ProjectPasswordOldPassword;
+                _passwordTextBlock.Text = Offline.Resources.Strings.ProjectPasswordNewPassword;
+                _retypePasswordTextBlock.Text = Offline.Resources.Strings.ProjectPasswordRetypeNewPassword;
 
                 _oldPasswordPasswordBox.Focus();
             }
@@ -173,7 +173,7 @@ namespace VideoOS.RemoteClient.Application.UI.Offline
                 if (! _offlineManager.IsProjectPasswordValid(_oldPasswordPasswordBox.Password))
                 {
                     _errorMessageImage.Source = _alertImage;
-                    _errorMessageTextBlock.Text = Resources.Strings.ProjectPasswordErrorOldPwdIncorrect;
+                    _errorMessageTextBlock.Text = Offline.Resources.Strings.ProjectPasswordErrorOldPwdIncorrect;
                     _oldPasswordPasswordBox.Focus();
                     return false;
                 }
@@ -183,7 +183,7 @@ namespace VideoOS.RemoteClient.Application.UI.Offline
             if (_passwordPasswordBox.Password.Length < MinProjectPasswordLength || _passwordPasswordBox.Password.Length > MaxProjectPasswordLength)
             {
                 _errorMessageImage.Source = _alertImage;
-                _errorMessageTextBlock.Text = Resources.Strings.ProjectPasswordErrorWrongLength;
+                _errorMessageTextBlock.Text = Offline.Resources.Strings.ProjectPasswordErrorWrongLength;
                 _passwordPasswordBox.Focus();
                 return false;
             }
@@ -192,7 +192,7 @@ namespace VideoOS.RemoteClient.Application.UI.Offline
             if (_passwordPasswordBox.Password != _retypePasswordPasswordBox.Password)
             {
                 _errorMessageImage.Source = _alertImage;
-                _errorMessageTextBlock.Text = Resources.Strings.ProjectPasswordErrorNoMatch;
+                _errorMessageTextBlock.Text = Offline.Resources.Strings.ProjectPasswordErrorNoMatch;
                 _passwordPasswordBox.Focus();
                 return false;
             }

@@ -676,7 +676,7 @@ private void ServerCommandController_DeviceSpecificError(object sender, ServerCo
 				_imageViewerPresenter.Content = _imageViewerControl.WpfPanel;
 				_imageViewerControl.ShowImageViewer = true;
 
-				var cameraViewItem = new CameraContentType.CameraViewItem
+				var cameraViewItem = new VideoOS.RemoteClient.Application.Data.ContentTypes.CameraContentType.CameraViewItem
 				{
 					DefaultCameraId = _cameraId,
 					CameraId = _cameraId,

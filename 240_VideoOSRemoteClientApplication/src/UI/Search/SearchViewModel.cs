@@ -124,7 +124,7 @@ namespace VideoOS.RemoteClient.Application.UI.Search
                 if (searchItemCamera == null || viewItemIndex >= viewLayout.Size)
                     continue;
 
-                var viewItem = (CameraContentType.CameraViewItem)ContentTypesManager.CameraContentType.GenerateViewItem();
+                var viewItem = (VideoOS.RemoteClient.Application.Data.ContentTypes.CameraContentType.CameraViewItem)ContentTypesManager.CameraContentType.GenerateViewItem();
                 viewItem.DefaultCameraId = searchItemCamera.Item.DeviceId;
                 viewItem.CameraId = searchItemCamera.Item.DeviceId;
                 // The fallback name is stored only when the view item has no display name of its

@@ -244,7 +244,7 @@ namespace VideoOS.RemoteClient.Application.UI.Settings
             var option = _controllerManager.ApplicationController.OptionManager.GetOption(OptionId.SearchEnabled) as EnumOption;
             // Any option that is missing, is not an EnumOption, or holds a value other than
             // Enabled hides the Search page.
-            return option is { Value: OptionAvailable optionAvailable } && optionAvailable == OptionAvailable.Enabled;
+            return option is { Value: OptionAvailable optionAvailable } && optionAvailable == OptionAvailable.Available;
         }
 
         /// <summary>

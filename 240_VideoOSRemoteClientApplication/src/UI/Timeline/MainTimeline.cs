@@ -258,7 +258,7 @@ namespace VideoOS.RemoteClient.Application.UI.Timeline
 
         private void _timeline_SetupClicked(object sender, EventArgs e)
         {
-            var setupDialog = new SettingsDialog(_workroom.WindowManager.ControllerManager, SharedComponent.Options.OptionGroup.Timeline);
+            var setupDialog = new SettingsDialog(_workroom.WindowManager.ControllerManager, VideoOS.Common.SharedComponent.Options.OptionGroup.Timeline);
             setupDialog.ShowDialog();
         }
 
@@ -465,20 +465,20 @@ namespace VideoOS.RemoteClient.Application.UI.Timeline
                 enumOption = _controllerManager.ApplicationController.OptionManager.GetOption(OptionId.TimelineHideForSmartWallViewsInterval) as EnumOption;
                 if(enumOption!=null)
                 {
-                    switch ((SharedComponent.Options.OptionTimelineHideForSmartWallViewsInterval)enumOption.Value)
+                    switch ((VideoOS.Common.SharedComponent.Options.OptionTimelineHideForSmartWallViewsInterval)enumOption.Value)
                     {
-                        case SharedComponent.Options.OptionTimelineHideForSmartWallViewsInterval.Disabled:
+                        case VideoOS.Common.SharedComponent.Options.OptionTimelineHideForSmartWallViewsInterval.Disabled:
                             break;
-                        case SharedComponent.Options.OptionTimelineHideForSmartWallViewsInterval._5Seconds:
+                        case VideoOS.Common.SharedComponent.Options.OptionTimelineHideForSmartWallViewsInterval._5Seconds:
                             _autoHideTimeSpan = TimeSpan.FromSeconds(5);
                             break;
-                        case SharedComponent.Options.OptionTimelineHideForSmartWallViewsInterval._10Seconds:
+                        case VideoOS.Common.SharedComponent.Options.OptionTimelineHideForSmartWallViewsInterval._10Seconds:
                             _autoHideTimeSpan = TimeSpan.FromSeconds(10);
                             break;
-                        case SharedComponent.Options.OptionTimelineHideForSmartWallViewsInterval._20Seconds:
+                        case VideoOS.Common.SharedComponent.Options.OptionTimelineHideForSmartWallViewsInterval._20Seconds:
                             _autoHideTimeSpan = TimeSpan.FromSeconds(20);
                             break;
-                        case SharedComponent.Options.OptionTimelineHideForSmartWallViewsInterval._30Seconds:
+                        case VideoOS.Common.SharedComponent.Options.OptionTimelineHideForSmartWallViewsInterval._30Seconds:
                             _autoHideTimeSpan = TimeSpan.FromSeconds(30);
                             break;
                         default:
@@ -494,20 +494,20 @@ namespace VideoOS.RemoteClient.Application.UI.Timeline
 
                 if (enumOption != null)
                 {
-                    switch ((SharedComponent.Options.OptionTimelineHideForNormalViewsInterval)enumOption.Value)
+                    switch ((VideoOS.Common.SharedComponent.Options.OptionTimelineHideForNormalViewsInterval)enumOption.Value)
                     {
-                        case SharedComponent.Options.OptionTimelineHideForNormalViewsInterval.Disabled:
+                        case VideoOS.Common.SharedComponent.Options.OptionTimelineHideForNormalViewsInterval.Disabled:
                             break;
-                        case SharedComponent.Options.OptionTimelineHideForNormalViewsInterval._5Seconds:
+                        case VideoOS.Common.SharedComponent.Options.OptionTimelineHideForNormalViewsInterval._5Seconds:
                             _autoHideTimeSpan = TimeSpan.FromSeconds(5);
                             break;
-                        case SharedComponent.Options.OptionTimelineHideForNormalViewsInterval._10Seconds:
+                        case VideoOS.Common.SharedComponent.Options.OptionTimelineHideForNormalViewsInterval._10Seconds:
                             _autoHideTimeSpan = TimeSpan.FromSeconds(10);
                             break;
-                        case SharedComponent.Options.OptionTimelineHideForNormalViewsInterval._20Seconds:
+                        case VideoOS.Common.SharedComponent.Options.OptionTimelineHideForNormalViewsInterval._20Seconds:
                             _autoHideTimeSpan = TimeSpan.FromSeconds(20);
                             break;
-                        case SharedComponent.Options.OptionTimelineHideForNormalViewsInterval._30Seconds:
+                        case VideoOS.Common.SharedComponent.Options.OptionTimelineHideForNormalViewsInterval._30Seconds:
                             _autoHideTimeSpan = TimeSpan.FromSeconds(30);
                             break;
                         default:

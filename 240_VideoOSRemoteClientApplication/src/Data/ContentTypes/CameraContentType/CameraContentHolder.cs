@@ -809,7 +809,7 @@ namespace VideoOS.RemoteClient.Application.Data.ContentTypes.CameraContentType
             
             // If suddenly this particular view item is not allowed to use independent playback, make sure any possibly ongoing independent
             // playback is stopped before switching live / playback.
-            if (GetOptionIndependentPlaybackAvailable() == OptionAvailable.Disabled)
+            if (GetOptionIndependentPlaybackAvailable() == OptionAvailable.Unavailable)
             {
                 SetAsyncBrowseMode(false);
             }
@@ -839,7 +839,7 @@ namespace VideoOS.RemoteClient.Application.Data.ContentTypes.CameraContentType
         {
             // If suddenly this particular view item is not allowed to use independent playback, make sure any possibly ongoing independent
             // playback is stopped before switching live / playback.
-            if (GetOptionIndependentPlaybackAvailable() == OptionAvailable.Disabled)
+            if (GetOptionIndependentPlaybackAvailable() == OptionAvailable.Unavailable)
             {
                 SetAsyncBrowseMode(false);
             }
@@ -1355,7 +1355,7 @@ namespace VideoOS.RemoteClient.Application.Data.ContentTypes.CameraContentType
                                     // nothing.
                                     if (optionManager.GetOption(OptionId.DisablePreviewDateOverlay) is EnumOption disablePreviewDateOverlay &&
                                         disablePreviewDateOverlay.Value is OptionAvailable valueDisablePreviewDateOverlay &&
-                                        valueDisablePreviewDateOverlay == OptionAvailable.Enabled)
+                                        valueDisablePreviewDateOverlay == OptionAvailable.Available)
                                     {
                                         var text = Application.ControllerManager.ApplicationController.TimeZoneManager.ConvertAndFormat("G", imageViewer.CurrentImageTime);
                                         var textSize = graphics.MeasureString(text, drawFont);
@@ -1374,7 +1374,7 @@ namespace VideoOS.RemoteClient.Application.Data.ContentTypes.CameraContentType
 
                                     if (optionManager.GetOption(OptionId.DisableCameraNameOverlay) is EnumOption disableCameraNameOverlay &&
                                         disableCameraNameOverlay.Value is OptionAvailable valueDisableCameraNameOverlay &&
-                                        valueDisableCameraNameOverlay == OptionAvailable.Enabled)
+                                        valueDisableCameraNameOverlay == OptionAvailable.Available)
                                     {
                                         // Draw the camera name text
                                         var camera = imageViewer.CameraDevice;
@@ -1588,7 +1588,7 @@ namespace VideoOS.RemoteClient.Application.Data.ContentTypes.CameraContentType
                     return (OptionAvailable)enumOption.Value;
                 }
             }
-            return OptionAvailable.Disabled;
+            return OptionAvailable.Unavailable;
         }
         private bool GetPlaybackTabAvailable()
         {
@@ -1598,7 +1598,7 @@ namespace VideoOS.RemoteClient.Application.Data.ContentTypes.CameraContentType
             EnumOption playbackTabAvailable = _controllerManager.ApplicationController.OptionManager.GetOption(OptionId.AllowPlaybackTab) as EnumOption;
             if (playbackTabAvailable != null && playbackTabAvailable.Value is OptionAvailable)
             {
-                allowPlaybackTabAvailable = (OptionAvailable)playbackTabAvailable.Value == OptionAvailable.Enabled;
+                allowPlaybackTabAvailable = (OptionAvailable)playbackTabAvailable.Value == OptionAvailable.Available;
             }
             // The playback tab needs both the option (default allowed when absent) and the
             // server's browse permission.
@@ -1935,13 +1935,13 @@ namespace VideoOS.RemoteClient.Application.Data.ContentTypes.CameraContentType
             bool enableFishEyeOverlayButtons = false;
             if (_controllerManager.ApplicationController.OptionManager.GetOption(OptionId.EnableOverlayButtons) is EnumOption optionEnableOverlayButtons &&
                 optionEnableOverlayButtons.Value is OptionAvailable valueOptionEnableOverlayButtons &&
-                valueOptionEnableOverlayButtons == OptionAvailable.Enabled)
+                valueOptionEnableOverlayButtons == OptionAvailable.Available)
             {
                 enableOverlayButtons = true;
             }
             if (_controllerManager.ApplicationController.OptionManager.GetOption(OptionId.EnableOverlayPtzControl) is EnumOption optionEnableFishEyeOverlayButtons &&
                 optionEnableFishEyeOverlayButtons.Value is OptionAvailable valueOptionEnableFishEyeOverlayButtons &&
-                valueOptionEnableFishEyeOverlayButtons == OptionAvailable.Enabled)
+                valueOptionEnableFishEyeOverlayButtons == OptionAvailable.Available)
             {
                 enableFishEyeOverlayButtons = true;
             }
@@ -2101,8 +2101,8 @@ namespace VideoOS.RemoteClient.Application.Data.ContentTypes.CameraContentType
             var timeOverlay = Application.ControllerManager?.ApplicationController?.OptionManager?.GetOption(OptionId.DisablePreviewDateOverlay) as EnumOption;
             // A null option counts as false for telemetry, and the values are sent as
             // "True"/"False" strings.
-            bool cameraName = cameraNameOverlay !=null && (OptionAvailable) cameraNameOverlay.Value == OptionAvailable.Enabled;
-            bool time = timeOverlay != null && (OptionAvailable) timeOverlay.Value == OptionAvailable.Enabled;
+            bool cameraName = cameraNameOverlay !=null && (OptionAvailable) cameraNameOverlay.Value == OptionAvailable.Available;
+            bool time = timeOverlay != null && (OptionAvailable) timeOverlay.Value == OptionAvailable.Available;
             VideoOS.Platform.ClientControl.Instance?.TelemetryClient?.TrackEvent(telemetryAction, new Dictionary<string, string>
             {
                 {"Time overlay", time.ToString()},
@@ -2254,7 +2254,7 @@ namespace VideoOS.RemoteClient.Application.Data.ContentTypes.CameraContentType
         {
             if (_toolBarItemToggleIndependentPlayback != null)
             {
-                if (_cameraDevice != null && GetOptionIndependentPlaybackAvailable() != OptionAvailable.Disabled)
+                if (_cameraDevice != null && GetOptionIndependentPlaybackAvailable() != OptionAvailable.Unavailable)
                 {
                     _toolBarItemToggleIndependentPlayback.State = State.Enabled;
                 }

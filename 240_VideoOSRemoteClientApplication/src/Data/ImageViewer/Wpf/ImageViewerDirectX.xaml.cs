@@ -26,6 +26,7 @@ using VideoOS.UI.Common.WPF.VideoPlayer;
 using VideoOS.Shared;
 using VideoOS.Utilities.Validation;
 using VideoOS.Platform.Client;
+using VideoOS.RemoteClient.Application.Data.ImageViewer.Wpf.Header;
 using VideoOS.RemoteViewer.ImageViewerActiveXDotNet;
 using ShapesOverlayRenderParameters = VideoOS.UI.Common.WPF.VideoPlayer.ShapesOverlayRenderParameters;
 
