@@ -23,5 +23,12 @@ namespace VideoOS.Platform
         Undefined,
         /// <summary>Running in the event server (026 uses it).</summary>
         ServerContext,
+        // Values the client's (240) plug-in messages use: no mode change asked, the alarm mode, no mode yet.
+        /// <summary>Client normal mode.</summary>
+        Normal,
+        /// <summary>Client alarm mode.</summary>
+        Alarm,
+        /// <summary>No mode.</summary>
+        NoMode,
     }
 }

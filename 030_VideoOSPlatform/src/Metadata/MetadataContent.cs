@@ -29,6 +29,17 @@ namespace VideoOS.Platform.Metadata
         }
 
         /// <summary>
+        /// The metadata as an ONVIF metadata stream document.
+        /// </summary>
+        public MetadataStream GetMetadataStream()
+        {
+            using (var reader = new System.IO.StringReader(GetMetadataString()))
+            {
+                return (MetadataStream)new System.Xml.Serialization.XmlSerializer(typeof(MetadataStream)).Deserialize(reader);
+            }
+        }
+
+        /// <summary>
         /// The metadata as a string.
         /// </summary>
         public string GetMetadataString()
