@@ -37,6 +37,18 @@ namespace VideoOS.Common.Integration
             /// </summary>
             public static readonly Guid EdgeJobsProcessed
                 = new Guid("D829B7D5-40B4-4A10-96E6-BEFECE93CBE5");
+            // The client's (240) timeline sources of retrieved and still retrieving edge recordings; this build's own
+            // values (the suite sets and reads them only here).
+            /// <summary>
+            /// Completed Retrieval Type Guid
+            /// </summary>
+            public static readonly Guid CompletedRetrieval
+                = new Guid("4E91B58E-2FE3-4B7C-AB3B-65F3E01E55B6");
+            /// <summary>
+            /// In Progress Retrieval Type Guid
+            /// </summary>
+            public static readonly Guid InProgressRetrieval
+                = new Guid("5E192A07-538A-4B89-8BE7-DD028392E380");
         }
 
         /// <summary>
