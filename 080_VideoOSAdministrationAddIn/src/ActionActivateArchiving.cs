@@ -26,7 +26,7 @@ namespace VideoOS.Administration.AddIn
             DescriptionTextLines = new[] { Properties.RuleActions.ActionActivateArchivingDescription };
 
             // parameters defining the link behavior
-            DescriptionLink = new[] { new LinkParameter(PickerType.ArchiveStorages, Properties.RuleActions.PickerDefaultArchives) };
+            DescriptionLink = new[] { new LinkParameter(PickerType.Archives, Properties.RuleActions.PickerDefaultArchives) };
         }
 
         /// <summary>

@@ -25,7 +25,7 @@ namespace VideoOS.Administration.AddIn
             DescriptionTextLines = new string[] { RuleActions.ActionChangeHardwarePasswordDescription };
             DescriptionLink = new LinkParameter[] { 
 				// Link0
-                new LinkParameter(PickerType.HardwareInSite, PickerParameterHardware.ForHardwarePasswordChange, RuleActions.PickerDefaultHardware)
+                new LinkParameter(PickerType.Hardware, PickerParameterHardware.ForHardwarePasswordChange, RuleActions.PickerDefaultHardware)
             };
         }
 

@@ -29,7 +29,7 @@ namespace VideoOS.Administration.AddIn
 				// Link0
                 new LinkParameter(PickerType.Devices, PickerParameterDevices.AllDevices, RuleActions.PickerDefaultDevices ),
                 // Link1
-				new LinkParameter(PickerType.Settings, RuleActions.PickerDefaultSettings, 0, RuleActions.PickerDeviceDependency )
+				new LinkParameter(PickerType.DeviceSettings, RuleActions.PickerDefaultSettings, 0, RuleActions.PickerDeviceDependency )
 			};
         }
 

@@ -42,7 +42,7 @@ namespace VideoOS.Administration.AddIn
             // ActionGotoPreset.
             DescriptionLink = new LinkParameter[] { 
 				// Link0
-				new LinkParameter (PickerType.RelativeTimeProfile, PickerParameterRelativeTime.Positive, RuleActions.PickerDefaultOnTime, "0"),
+				new LinkParameter (PickerType.RelativeTime, PickerParameterRelativeTime.Positive, RuleActions.PickerDefaultOnTime, "0"),
 				// Link1
 				new LinkParameter (PickerType.Devices, PickerParameterDevices.PtzDevices, RuleActions.PickerDefaultDevices),
                 new LinkParameter(PickerType.Integer, new PickerParameterInteger( RuleActions.PickPriority, 1, myPriorityLimit, 0), RuleActions.PickerDefaultPriority ),

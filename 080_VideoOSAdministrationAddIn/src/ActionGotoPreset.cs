@@ -46,8 +46,8 @@ namespace VideoOS.Administration.AddIn
 				// Link0
                 new LinkParameter(PickerType.Devices, PickerParameterDevices.PtzDevice, RuleActions.PickerDefaultDevice ),
                 // Link1
-                new LinkParameter(PickerType.PTZPresets, RuleActions.PickerDefaultPreset, 0, RuleActions.PickerDeviceDependency ),
-                new LinkParameter (PickerType.RelativeTimeProfile, PickerParameterRelativeTime.Positive, RuleActions.PickerDefaultOnTime, "0"),
+                new LinkParameter(PickerType.Preset, RuleActions.PickerDefaultPreset, 0, RuleActions.PickerDeviceDependency ),
+                new LinkParameter (PickerType.RelativeTime, PickerParameterRelativeTime.Positive, RuleActions.PickerDefaultOnTime, "0"),
                 new LinkParameter(PickerType.Integer, new PickerParameterInteger( RuleActions.PickPriority, 1, myPriorityLimit, 0), RuleActions.PickerDefaultPriority )
             };
         }

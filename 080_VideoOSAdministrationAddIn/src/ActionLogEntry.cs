@@ -20,7 +20,7 @@ namespace VideoOS.Administration.AddIn
             DescriptionTextLines = new string[] { RuleActions.ActionLogEntryDescription };
             DescriptionLink = new LinkParameter[] { 
 				// Link0
-                new LinkParameter(PickerType.Text, RuleActions.PickerDefaultLogEntry),
+                new LinkParameter(PickerType.LogEntry, RuleActions.PickerDefaultLogEntry),
             };
         }
 

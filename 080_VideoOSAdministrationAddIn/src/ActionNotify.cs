@@ -27,7 +27,7 @@ namespace VideoOS.Administration.AddIn
             // Order must match the PROFILE and Devices constants used by GetXml and SetXml.
             DescriptionLink = new LinkParameter[] { 
 				// Link0
-                new LinkParameter(PickerType.NotificationProfile, RuleActions.PickerDefaultProfile ),
+                new LinkParameter(PickerType.Notification, RuleActions.PickerDefaultProfile ),
 				// Link1
 				new LinkParameter (PickerType.Devices, PickerParameterDevices.RecordingDevicesAndNone, RuleActions.PickerDefaultRecordingDevice)
 			};

@@ -27,9 +27,9 @@ namespace VideoOS.Administration.AddIn
             SelectionText = VideoOS.Administration.AddIn.Properties.RuleActions.ActionPlaySoundSelection;
             DescriptionTextLines = new string[] { VideoOS.Administration.AddIn.Properties.RuleActions.ActionPlaySoundDescription };
             DescriptionLink = new LinkParameter[] {
-                new LinkParameter(PickerType.PickerMessageButton, PickerParameterMessage.AudioMessagesAndMetadata, VideoOS.Administration.AddIn.Properties.RuleActions.PickerDefaultFile),
-                new LinkParameter(PickerType.PickerDevicesButton, PickerParameterDevices.AudioOutDevices, VideoOS.Administration.AddIn.Properties.RuleActions.PickerDefaultDevices),
-                new LinkParameter(PickerType.PickerIntegerButton, 
+                new LinkParameter(PickerType.AudioMessage, PickerParameterMessage.AudioMessagesAndMetadata, VideoOS.Administration.AddIn.Properties.RuleActions.PickerDefaultFile),
+                new LinkParameter(PickerType.Devices, PickerParameterDevices.AudioOutDevices, VideoOS.Administration.AddIn.Properties.RuleActions.PickerDefaultDevices),
+                new LinkParameter(PickerType.Integer, 
                 new PickerParameterInteger(VideoOS.Administration.AddIn.Properties.RuleActions.PickPriority, 
                     1, 32000, 0), VideoOS.Administration.AddIn.Properties.RuleActions.PickerDefaultPriority) };
         }

@@ -35,8 +35,8 @@ namespace VideoOS.Administration.AddIn
             DescriptionLink = new[] {
                     new LinkParameter(PickerType.VideoWall, string.Format(CultureInfo.InvariantCulture, Properties.RuleActions.PickerDefaultVideoWall, OemResources.Instance.VideoWall.ApplicationNameShort)),
                     new LinkParameter(PickerType.VideoWallMonitor, Properties.RuleActions.PickerDefaultVideoWallMonitor, VIDEOWALL, string.Format(CultureInfo.InvariantCulture, Properties.RuleActions.PickerVideoWallDependency, OemResources.Instance.VideoWall.ApplicationNameShort)),
-                    new LinkParameter(PickerType.ValueDevices, PickerParameterDevices.CameraAndSiteDevices, Properties.RuleActions.PickerDefaultDevices),       /* multi picker with drag'n'drop support */
-                    new LinkParameter(PickerType.ValueRelativeTime, PickerParameterRelativeTime.Positive, Properties.RuleActions.PickerDefaultOnTime, "0")
+                    new LinkParameter(PickerType.Devices, PickerParameterDevices.CameraAndSiteDevices, Properties.RuleActions.PickerDefaultDevices),       /* multi picker with drag'n'drop support */
+                    new LinkParameter(PickerType.RelativeTime, PickerParameterRelativeTime.Positive, Properties.RuleActions.PickerDefaultOnTime, "0")
                 };
         }
 

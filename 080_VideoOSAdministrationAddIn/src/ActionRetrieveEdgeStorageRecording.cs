@@ -39,11 +39,11 @@ namespace VideoOS.Administration.AddIn
             // parameters defining the link behavior
             DescriptionLink = new[]
             {
-                new LinkParameter(PickerType.ValueDevices, PickerParameterDevices.EdgeStorageDevices, Properties.RuleActions.PickerDefaultRecordingDevice),
+                new LinkParameter(PickerType.Devices, PickerParameterDevices.EdgeStorageDevices, Properties.RuleActions.PickerDefaultRecordingDevice),
                 // Delay (seconds)
-                new LinkParameter(PickerType.ValueRelativeTime, PickerParameterRelativeTime.Positive, Properties.RuleActions.PickerDefaultOnTime, "0"),
+                new LinkParameter(PickerType.RelativeTime, PickerParameterRelativeTime.Positive, Properties.RuleActions.PickerDefaultOnTime, "0"),
                 // RetrieveSecondsBefore
-                new LinkParameter(PickerType.ValueRelativeTime, timeType, Properties.RuleActions.PickerDefaultOnTime, "-120"),
+                new LinkParameter(PickerType.RelativeTime, timeType, Properties.RuleActions.PickerDefaultOnTime, "-120"),
             };
         }
 

@@ -34,10 +34,10 @@ namespace VideoOS.Administration.AddIn
             // parameters defining the link behavior
             DescriptionLink = new[]
             {
-                new LinkParameter(PickerType.Time, PickerParameterTimeRange.TimeRangeFromMetadata(), Properties.RuleActions.PickerDefaultTimeRange),
-                new LinkParameter(PickerType.ValueDevices, PickerParameterDevices.EdgeStorageDevices, Properties.RuleActions.PickerDefaultRecordingDevice),
+                new LinkParameter(PickerType.TimeRange, PickerParameterTimeRange.TimeRangeFromMetadata(), Properties.RuleActions.PickerDefaultTimeRange),
+                new LinkParameter(PickerType.Devices, PickerParameterDevices.EdgeStorageDevices, Properties.RuleActions.PickerDefaultRecordingDevice),
                 // Delay (seconds)
-                new LinkParameter(PickerType.ValueRelativeTime, PickerParameterRelativeTime.Positive, Properties.RuleActions.PickerDefaultOnTime, "0"),
+                new LinkParameter(PickerType.RelativeTime, PickerParameterRelativeTime.Positive, Properties.RuleActions.PickerDefaultOnTime, "0"),
             };
         }
 

@@ -30,10 +30,10 @@ namespace VideoOS.Administration.AddIn
             // parameters defining the link behavior
 
             DescriptionLink = new[] {
-                new LinkParameter(PickerType.BookmarkSettings, Properties.RuleActions.PickerDefaultBookmark),
-                new LinkParameter(PickerType.ValueDevices, PickerParameterDevices.CameraDevices, Properties.RuleActions.PickerDefaultDevices),        /* multi picker with drag'n'drop support */
+                new LinkParameter(PickerType.Bookmark, Properties.RuleActions.PickerDefaultBookmark),
+                new LinkParameter(PickerType.Devices, PickerParameterDevices.CameraDevices, Properties.RuleActions.PickerDefaultDevices),        /* multi picker with drag'n'drop support */
                 // Delay (seconds)
-                new LinkParameter(PickerType.ValueRelativeTime, PickerParameterRelativeTime.Positive, Properties.RuleActions.PickerDefaultOnTime, "0")
+                new LinkParameter(PickerType.RelativeTime, PickerParameterRelativeTime.Positive, Properties.RuleActions.PickerDefaultOnTime, "0")
             };
         }
 

@@ -29,7 +29,7 @@ namespace VideoOS.Administration.AddIn
 			};
 			DescriptionLink = new[]
 			{
-				new LinkParameter(PickerType.State, RuleActions.PickerDefaultState),
+				new LinkParameter(PickerType.StateOnOff, RuleActions.PickerDefaultState),
 				new LinkParameter(PickerType.RelativeTime, PickerParameterRelativeTime.Positive, RuleActions.PickerDefaultOnTime, "0"),
 				new LinkParameter(PickerType.Devices, new PickerParameterDevices("Output", true, false, false, false, true, false, false), RuleActions.PickerDefaultDevices)
 			};

@@ -40,10 +40,10 @@ namespace VideoOS.Administration.AddIn
                 new LinkParameter(PickerType.VideoWall, string.Format(CultureInfo.InvariantCulture, Properties.RuleActions.PickerDefaultVideoWall, OemResources.Instance.VideoWall.ApplicationNameShort)),
                 new LinkParameter(PickerType.VideoWallMonitor, Properties.RuleActions.PickerDefaultVideoWallMonitor, VIDEOWALL, string.Format(CultureInfo.InvariantCulture, Properties.RuleActions.PickerVideoWallDependency, OemResources.Instance.VideoWall.ApplicationNameShort)),
                 /* add this parameters to picker direct!!! */
-                new LinkParameter(PickerType.VideoWallLayout, Properties.RuleActions.PickerDefaultLayout,System.Guid.Empty.ToString()),
-                new LinkParameter(PickerType.ValueDevices, PickerParameterDevices.CameraAndSiteDevices, Properties.RuleActions.PickerDefaultDevices),       /* multi picker with drag'n'drop support */
-                new LinkParameter(PickerType.ValueInteger, new PickerParameterInteger(Properties.Pickers.PickPosition, 1, 999, 1), Properties.RuleActions.PickerDefaultPosition,"0"),
-                new LinkParameter(PickerType.ValueRelativeTime, PickerParameterRelativeTime.Positive, Properties.RuleActions.PickerDefaultOnTime, "0")
+                new LinkParameter(PickerType.Layout, Properties.RuleActions.PickerDefaultLayout,System.Guid.Empty.ToString()),
+                new LinkParameter(PickerType.Devices, PickerParameterDevices.CameraAndSiteDevices, Properties.RuleActions.PickerDefaultDevices),       /* multi picker with drag'n'drop support */
+                new LinkParameter(PickerType.Integer, new PickerParameterInteger(Properties.Pickers.PickPosition, 1, 999, 1), Properties.RuleActions.PickerDefaultPosition,"0"),
+                new LinkParameter(PickerType.RelativeTime, PickerParameterRelativeTime.Positive, Properties.RuleActions.PickerDefaultOnTime, "0")
             };
         }
 

@@ -34,19 +34,19 @@ namespace VideoOS.Administration.AddIn
             // Six links in a fixed order; the index constants below must match it, as GetXml and
             // SetXml address the links by those indexes.
             DescriptionLink = new LinkParameter[6];
-            DescriptionLink[0] = new LinkParameter(PickerType.Required,String.Format(CultureInfo.InvariantCulture, RuleActions.PickerDefaultVideoWall, OemResources.Instance.VideoWall.ApplicationNameShort));
+            DescriptionLink[0] = new LinkParameter(PickerType.VideoWall,String.Format(CultureInfo.InvariantCulture, RuleActions.PickerDefaultVideoWall, OemResources.Instance.VideoWall.ApplicationNameShort));
             // The monitor is optional and depends on link 0, the video wall; SelectionChanged
             // clears it when the wall changes.
-            DescriptionLink[1] = new LinkParameter(PickerType.Optional, RuleActions.PickerDefaultVideoWallMonitor, 0, String.Format(CultureInfo.InvariantCulture, RuleActions.PickerVideoWallDependency, OemResources.Instance.VideoWall.ApplicationNameShort));
+            DescriptionLink[1] = new LinkParameter(PickerType.VideoWallMonitor, RuleActions.PickerDefaultVideoWallMonitor, 0, String.Format(CultureInfo.InvariantCulture, RuleActions.PickerVideoWallDependency, OemResources.Instance.VideoWall.ApplicationNameShort));
             // The layout defaults to Guid.Empty as a string.
-            DescriptionLink[2] = new LinkParameter(PickerType.PickLayout, RuleActions.PickerDefaultLayout, Guid.Empty.ToString());
+            DescriptionLink[2] = new LinkParameter(PickerType.Layout, RuleActions.PickerDefaultLayout, Guid.Empty.ToString());
             // The text is a single line of at most 200 characters.
-            DescriptionLink[3] = new LinkParameter(PickerType.EditString, PickerParameterString.SingleLineString(RuleActions.PickerDefaultString,200), RuleActions.PickerDefaultString);
+            DescriptionLink[3] = new LinkParameter(PickerType.String, PickerParameterString.SingleLineString(RuleActions.PickerDefaultString,200), RuleActions.PickerDefaultString);
             // The position accepts 1 to 999 with a default of 1, yet the stored initial selection
             // is "0".
-            DescriptionLink[4] = new LinkParameter(PickerType.PickPosition, new PickerParameterInteger(Pickers.PickPosition, 1, 999, 1), RuleActions.PickerDefaultPosition, "0");
+            DescriptionLink[4] = new LinkParameter(PickerType.Integer, new PickerParameterInteger(Pickers.PickPosition, 1, 999, 1), RuleActions.PickerDefaultPosition, "0");
             // The delay is a positive relative time that starts at "0".
-            DescriptionLink[5] = new LinkParameter(PickerType.PickTime, PickerParameterRelativeTime.Positive, RuleActions.PickerDefaultOnTime, "0");
+            DescriptionLink[5] = new LinkParameter(PickerType.RelativeTime, PickerParameterRelativeTime.Positive, RuleActions.PickerDefaultOnTime, "0");
         }
 
         public override void SelectionChanged(String linkId)

@@ -38,7 +38,7 @@ namespace VideoOS.Administration.AddIn
 			{
 				// what 0, link 0
 				new LinkParameter(
-					PickerType.DeviceOpenDialog,
+					PickerType.Devices,
 					PickerParameterDevices.RecordingDevices,
 					RuleActions.PickerDefaultRecordingDevice)
 			};

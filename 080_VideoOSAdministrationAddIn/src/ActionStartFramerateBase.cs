@@ -42,15 +42,15 @@ namespace VideoOS.Administration.AddIn
 			DescriptionLink = new LinkParameter[]
 			{
 				new LinkParameter(
-					PickerType.DeviceOpenDialog,
+					PickerType.Devices,
 					new PickerParameterDevices("Camera", true, false, false, false, true, false, false),
 					RuleActions.PickerDefaultDevices),
 				new LinkParameter(
-					PickerType.FramerateOpenDialog,
+					PickerType.Framerate,
 					PickerParameterFramerate.Positive,
 					RuleActions.PickerDefaultFramesPerSecond),
 				new LinkParameter(
-					PickerType.RelativeTimeOpenDialog,
+					PickerType.RelativeTime,
 					PickerParameterRelativeTime.Positive,
 					RuleActions.PickerDefaultOnTime,
 					"0")

@@ -42,11 +42,11 @@ namespace VideoOS.Administration.AddIn
 			{
 				// what 0, link 0
 				new LinkParameter(
-					PickerType.DeviceOpenDialog,
+					PickerType.Devices,
 					PickerParameterDevices.RecordingDevices,
 					RuleActions.PickerDefaultRecordingDevice),
 				new LinkParameter(
-					PickerType.RelativeTimeOpenDialog,
+					PickerType.RelativeTime,
 					PickerParameterRelativeTime.Negative,
 					RuleActions.PickerDefaultOnTime,
 					"0")

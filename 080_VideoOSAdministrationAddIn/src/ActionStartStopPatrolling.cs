@@ -38,8 +38,8 @@ namespace VideoOS.Administration.AddIn
 			DescriptionLink = new[]
 			{
 				new LinkParameter(PickerType.Devices, PickerParameterDevices.PtzDevice, RuleActions.PickerDefaultDevice),
-				new LinkParameter(PickerType.PatrolProfile, RuleActions.PickerDefaultProfile, 0, RuleActions.PickerDeviceDependency),
-				new LinkParameter(PickerType.PtzPriority, new PickerParameterInteger(RuleActions.PickPriority, 1, maxValue, 0), RuleActions.PickerDefaultPriority)
+				new LinkParameter(PickerType.PatrollingProfile, RuleActions.PickerDefaultProfile, 0, RuleActions.PickerDeviceDependency),
+				new LinkParameter(PickerType.Integer, new PickerParameterInteger(RuleActions.PickPriority, 1, maxValue, 0), RuleActions.PickerDefaultPriority)
 			};
 
 		}

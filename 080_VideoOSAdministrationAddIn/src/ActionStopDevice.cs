@@ -32,7 +32,7 @@ namespace VideoOS.Administration.AddIn
 			{
 				// what 0, link 0
 				new LinkParameter(
-					PickerType.DeviceOpenDialog,
+					PickerType.Devices,
 					PickerParameterDevices.AllDevices,
 					RuleActions.PickerDefaultDevices)
 			};

@@ -36,7 +36,7 @@ namespace VideoOS.Administration.AddIn
 			{
 				// what 0, link 0
 				new LinkParameter(
-					PickerType.RelativeTimeOpenDialog,
+					PickerType.RelativeTime,
 					PickerParameterRelativeTime.Positive,
 					RuleActions.PickerDefaultOnTime,
 					"0")

@@ -34,11 +34,11 @@ namespace VideoOS.Administration.AddIn
 			{
 				// what 0, link 0
 				new LinkParameter(
-					PickerType.PluginDialog,
+					PickerType.Plugins,
 					RuleActions.PickerDefaultPlugIn),
 				// what 1, link 1
 				new LinkParameter(
-					PickerType.DeviceOpenDialog,
+					PickerType.Devices,
 					PickerParameterDevices.RecordingDevices,
 					RuleActions.PickerDefaultRecordingDevice)
 			};

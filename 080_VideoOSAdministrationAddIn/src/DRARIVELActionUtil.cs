@@ -44,9 +44,9 @@ namespace VideoOS.Administration.AddIn
                     {
                         // Any extension-defined kind forces the Drarivel picker, so it cannot be
                         // combined with any built-in kind.
-                        if (returnPickerType != null && returnPickerType != PickerType.Drarivel)
+                        if (returnPickerType != null && returnPickerType != PickerType.DRARIVEL)
                             throw new DRARIVELException("cannot mix drarivel kinds and built-in device types in same drarivel action definition.");
-                        returnPickerType = PickerType.Drarivel;
+                        returnPickerType = PickerType.DRARIVEL;
                     }
                 }
 
@@ -55,8 +55,8 @@ namespace VideoOS.Administration.AddIn
                 if (returnPickerType == null)
                     throw new DRARIVELException("Unsupported configuration: No kind defined in a drarivel rule action");
 
-                if (returnPickerType == PickerType.Drarivel)
-                    return new LinkParameter(PickerType.Drarivel, new PickerParameterDRARIVEL(drarivelFilters), defaultText);
+                if (returnPickerType == PickerType.DRARIVEL)
+                    return new LinkParameter(PickerType.DRARIVEL, new PickerParameterDRARIVEL(drarivelFilters), defaultText);
 
                 // The same flag turns on non-specific device choices, and its negation turns on
                 // the option in the seventh position.
@@ -72,11 +72,11 @@ namespace VideoOS.Administration.AddIn
                                                 false)
                                              , defaultText);
 
-                if (returnPickerType == PickerType.Servers)
-                    return new LinkParameter(PickerType.Servers, defaultText);
+                if (returnPickerType == PickerType.Server)
+                    return new LinkParameter(PickerType.Server, defaultText);
 
-                if (returnPickerType == PickerType.TriggerEvent)
-                    return new LinkParameter(PickerType.TriggerEvent, defaultText);
+                if (returnPickerType == PickerType.Event)
+                    return new LinkParameter(PickerType.Event, defaultText);
 
                 throw new DRARIVELException("Unsupported DRARIVELFilter defined");
             }
@@ -85,7 +85,7 @@ namespace VideoOS.Administration.AddIn
                 EnvironmentManager.Instance.Log(true, "RuleAction", name + ": " + drarivelException.Message);
                 // Fallback picker with no filters, so the rule is still listed while its
                 // configuration error is logged.
-                return new LinkParameter(PickerType.Drarivel, new PickerParameterDRARIVEL(new DRARIVELFilter[0]), RuleResources.CanNotShowRule);
+                return new LinkParameter(PickerType.DRARIVEL, new PickerParameterDRARIVEL(new DRARIVELFilter[0]), RuleResources.CanNotShowRule);
             }
         }
 
@@ -107,7 +107,7 @@ namespace VideoOS.Administration.AddIn
                 return PickerType.Devices;
 
             if (kind == Kind.Server)
-                return PickerType.Servers;
+                return PickerType.Server;
 
             if (kind == Kind.InputEvent)
                 return PickerType.Devices;
@@ -116,7 +116,7 @@ namespace VideoOS.Administration.AddIn
                 return PickerType.Devices;
 
             if (kind == Kind.TriggerEvent)
-                return PickerType.TriggerEvent;
+                return PickerType.Event;
 
             throw new DRARIVELException("Unsupported built-in kind for rule action");
         }

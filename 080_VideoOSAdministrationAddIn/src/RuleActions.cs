@@ -35,8 +35,8 @@ namespace VideoOS.Administration.AddIn
             DescriptionTextLines = new[] { RuleActions.ConditionTimeBetweenDescription };
             DescriptionLink = new[]
                 {
-                    new LinkParameter(PickerType.Time, RuleActions.PickerDefaultStartTime), 
-                    new LinkParameter(PickerType.Time, RuleActions.PickerDefaultEndTime)
+                    new LinkParameter(PickerType.TimeOfDay, RuleActions.PickerDefaultStartTime), 
+                    new LinkParameter(PickerType.TimeOfDay, RuleActions.PickerDefaultEndTime)
                 };
         }
 
@@ -332,7 +332,7 @@ namespace VideoOS.Administration.AddIn
 
             DescriptionLink = new[] 
                 { 
-                    new LinkParameter(PickerType.TextInputSingle,
+                    new LinkParameter(PickerType.String,
                         PickerParameterString.SingleLineString(RuleActions.ConditionStringSelectMotionWindow), 
                         RuleActions.PickerDefaultMotionWindow)
                 };
@@ -406,8 +406,8 @@ namespace VideoOS.Administration.AddIn
 
             DescriptionLink = new[] 
                 { 
-                    new LinkParameter(PickerType.Variable, RuleActions.PickerDefaultRuleVariable), 
-                    new LinkParameter(PickerType.TextInputSingle, PickerParameterString.SingleLineString(RuleActions.ConditionStringSelectVariableValue), RuleActions.PickerDefaultVariableValue) 
+                    new LinkParameter(PickerType.RuleVariable, RuleActions.PickerDefaultRuleVariable), 
+                    new LinkParameter(PickerType.String, PickerParameterString.SingleLineString(RuleActions.ConditionStringSelectVariableValue), RuleActions.PickerDefaultVariableValue) 
                 };
         }
 

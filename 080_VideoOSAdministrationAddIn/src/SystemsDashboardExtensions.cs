@@ -90,11 +90,11 @@ namespace VideoOS.Administration.AddIn
                 { CommonServiceTypes.ServiceType_FailoverService, ServerTreeSupportedServers.FailoverServer },
                 { CommonServiceTypes.ServiceType_EventServerService, ServerTreeSupportedServers.EventServer },
                 {
-                    CommonServiceTypes.ServiceType_LicensePlateRecognitionService, ServerTreeSupportedServers.LPRServer
+                    CommonServiceTypes.ServiceType_LicensePlateRecognitionService, ServerTreeSupportedServers.LicensePlateRecognitionServer
                 },
                 { CommonServiceTypes.ServiceType_LogService, ServerTreeSupportedServers.LogServer },
-                { CommonServiceTypes.ServiceType_MobileService, ServerTreeSupportedServers.SmartConnect },
-                { CommonServiceTypes.ServiceType_GatewayService, ServerTreeSupportedServers.Gateway }
+                { CommonServiceTypes.ServiceType_MobileService, ServerTreeSupportedServers.MobileServer },
+                { CommonServiceTypes.ServiceType_GatewayService, ServerTreeSupportedServers.GatewayService }
             };
 
         /// <summary>
@@ -514,7 +514,7 @@ namespace VideoOS.Administration.AddIn
             // Returns true if any one of the three flags is fully set, so combined categories also
             // count as camera categories.
             if (((configurableEntityCategory & ConfigurableEntityCategory.CameraGroup) == ConfigurableEntityCategory.CameraGroup)
-                || ((configurableEntityCategory & ConfigurableEntityCategory.DeviceGroup) == ConfigurableEntityCategory.DeviceGroup)
+                || ((configurableEntityCategory & ConfigurableEntityCategory.CameraGroup) == ConfigurableEntityCategory.CameraGroup)
                 || ((configurableEntityCategory & ConfigurableEntityCategory.AllCameras) == ConfigurableEntityCategory.AllCameras))
             {
                 return true;

@@ -34,7 +34,7 @@ namespace VideoOS.Administration.AddIn
             // sources picker depends on the chosen event.
             DescriptionLink = new LinkParameter[]{ 
                     new LinkParameter( PickerType.Event, RuleActions.PickerDefaultEvent),
-                    new LinkParameter( PickerType.Sources, RuleActions.PickerDefaultEventSource, 
+                    new LinkParameter( PickerType.DevicesEventDependent, RuleActions.PickerDefaultEventSource, 
                                         0, RuleActions.PickerEventDependency)
                 };
         }

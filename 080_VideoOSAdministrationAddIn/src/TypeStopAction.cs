@@ -31,7 +31,7 @@ namespace VideoOS.Administration.AddIn
             DescriptionTextLines = new string[] { RuleActions.TypeStopActionOnEventDescription1, RuleActions.TypeStopActionOnEventDescription2 };
             DescriptionLink = new LinkParameter[]{ 
                     new LinkParameter( PickerType.Event, RuleActions.PickerDefaultEvent),
-                    new LinkParameter( PickerType.Sources, RuleActions.PickerDefaultEventSource, 
+                    new LinkParameter( PickerType.DevicesEventDependent, RuleActions.PickerDefaultEventSource, 
                                         0, RuleActions.PickerEventDependency)
                 };
         }
@@ -253,7 +253,7 @@ namespace VideoOS.Administration.AddIn
             SelectionText = RuleActions.TypeStopActionOnTimerSelection;
             DescriptionTextLines = new string[] { RuleActions.TypeStopActionOnTimerDescription };
             DescriptionLink = new LinkParameter[]{ 
-                    new LinkParameter( PickerType.TimePeriod, PickerParameterRelativeTime.PositiveNotZero, RuleActions.PickerDefaultTime),
+                    new LinkParameter( PickerType.RelativeTime, PickerParameterRelativeTime.PositiveNotZero, RuleActions.PickerDefaultTime),
                 };
         }
 

@@ -55,11 +55,11 @@ namespace VideoOS.Administration.AddIn
             surpressUpdateEvent = true;
             VideoOS.Common.Integration.Configuration.SystemSettings settings = Administration.Client.StaticApp.App.ServerManager.OfflineConfigurationManager.SystemSettings;
 
-            txtUserName.Text = settings[SystemSettings.SettingList.AvhsDispatchServerUserName].Value;
+            txtUserName.Text = settings[VideoOS.Vms.Utilities.SystemSettings.SettingList.AVHSUser].Value;
 
-            if (!string.IsNullOrWhiteSpace(settings[SystemSettings.SettingList.AvhsDispatchServerPassword].Value))
+            if (!string.IsNullOrWhiteSpace(settings[VideoOS.Vms.Utilities.SystemSettings.SettingList.AVHSPass].Value))
             {
-                txtPassword.Text = settings[SystemSettings.SettingList.AvhsDispatchServerPassword].Value;
+                txtPassword.Text = settings[VideoOS.Vms.Utilities.SystemSettings.SettingList.AVHSPass].Value;
             }
             else
             {
@@ -92,14 +92,14 @@ namespace VideoOS.Administration.AddIn
             }
             VideoOS.Common.Integration.Configuration.SystemSettings settings = Administration.Client.StaticApp.App.ServerManager.OfflineConfigurationManager.SystemSettings;
 
-            settings[SystemSettings.SettingList.AvhsDispatchServerUserName].Value = txtUserName.Text;
+            settings[VideoOS.Vms.Utilities.SystemSettings.SettingList.AVHSUser].Value = txtUserName.Text;
             if (!string.IsNullOrWhiteSpace(txtPassword.Text))
             {
-                settings[SystemSettings.SettingList.AvhsDispatchServerPassword].Value = txtPassword.Text;
+                settings[VideoOS.Vms.Utilities.SystemSettings.SettingList.AVHSPass].Value = txtPassword.Text;
             }
             else
             {
-                settings[SystemSettings.SettingList.AvhsDispatchServerPassword].Value = string.Empty;
+                settings[VideoOS.Vms.Utilities.SystemSettings.SettingList.AVHSPass].Value = string.Empty;
             }
             return true;
 

@@ -62,10 +62,10 @@ namespace VideoOS.Administration.AddIn
             bool enableLiveMulticast = settings[SettingList.LiveMulticastEnabled].ValueAsBool;
             string language = CultureHelper.GetCultureInfoOrDefaultByName(StaticApp.App.Settings.CurrentCultureSpecName).DisplayName;
             // TimeSpan.ToString gives the invariant "c" form, e.g. 90 seconds shows as "00:01:30".
-            string sessionTimeout = TimeSpan.FromSeconds(settings[SettingList.ManualPtzSessionTimeout].ValueAsInt32).ToString();
-            string sessionTimeoutReserved = TimeSpan.FromSeconds(settings[SettingList.PtzSessionTimeoutReserved].ValueAsInt32).ToString();
-            string sessionTimeoutPause = TimeSpan.FromSeconds(settings[SettingList.PauseSessionTimeout].ValueAsInt32).ToString();
-            bool useDefaultPresetForPtzHomePosition = settings[SettingList.UseDefaultPresetForPtzHomePosition].ValueAsBool;
+            string sessionTimeout = TimeSpan.FromSeconds(settings[SettingList.PtzManualSessionTimeoutSec].ValueAsInt32).ToString();
+            string sessionTimeoutReserved = TimeSpan.FromSeconds(settings[SettingList.PtzReservedSessionTimeoutSec].ValueAsInt32).ToString();
+            string sessionTimeoutPause = TimeSpan.FromSeconds(settings[SettingList.PausePatrollingTimeoutSec].ValueAsInt32).ToString();
+            bool useDefaultPresetForPtzHomePosition = settings[SettingList.PtzUseDefaultPresetAsPtzHome].ValueAsBool;
             string deviceErrorTimeoutText = settings[SettingList.DeviceErrorTimeout].ValueAsInt32.ToString(NumberFormatInfo.CurrentInfo);
             deviceErrorTimeoutText = string.Format(CultureInfo.CurrentCulture, ConfigReportResources.SecondsUnit, deviceErrorTimeoutText);
 
@@ -340,11 +340,11 @@ namespace VideoOS.Administration.AddIn
 
         private static void AddMailServerOptions(ConfigurationReport report, SystemSettings settings)
         {
-            string senderEmailAddress = settings[SettingList.MailServerSendFrom].Value;
-            string serverAddress = settings[SettingList.MailServerSmtpHost].Value;
-            string serverPort = settings[SettingList.MailServerSmtpPort].Value;
-            bool serverUseSsl = settings[SettingList.MailServerSmtpUseSsl].ValueAsBool;
-            bool serverAuth = settings[SettingList.MailServerSmtpAuth].ValueAsBool;
+            string senderEmailAddress = settings[SettingList.SmtpSender].Value;
+            string serverAddress = settings[SettingList.SmtpServer].Value;
+            string serverPort = settings[SettingList.SmtpPort].Value;
+            bool serverUseSsl = settings[SettingList.SmtpUseSsl].ValueAsBool;
+            bool serverAuth = settings[SettingList.SmtpLogOn].ValueAsBool;
 
             KeyValueTable mailTable = new KeyValueTable();
             mailTable.AddRow(ConfigReportResources.OptionsMailSmtpSender, senderEmailAddress);
@@ -354,7 +354,7 @@ namespace VideoOS.Administration.AddIn
             mailTable.AddRow(ConfigReportResources.OptionsMailSmtpLogon, serverAuth ? ConfigReportResources.Yes : ConfigReportResources.No);
             if (serverAuth)
             {
-                string serverUserName = settings[SettingList.MailServerSmtpUserName].Value;
+                string serverUserName = settings[SettingList.SmtpUserName].Value;
                 mailTable.AddRow(ConfigReportResources.OptionsMailSmtpUserName, serverUserName);
             }
 
@@ -368,10 +368,10 @@ namespace VideoOS.Administration.AddIn
 
             // An empty codec setting yields a text line rather than a table, so ValueAsInt32 is
             // never read on it.
-            if (!string.IsNullOrEmpty(settings[SettingList.AviCodec].Value))
+            if (!string.IsNullOrEmpty(settings[SettingList.AVICodec].Value))
             {
                 KeyValueTable aviContainer = new KeyValueTable();
-                int codec = settings[SettingList.AviCodec].ValueAsInt32;
+                int codec = settings[SettingList.AVICodec].ValueAsInt32;
                 List<AviCodec64> codecs = new List<AviCodec64>(StaticApp.App.ServerManager.GetInstalledCodecs());
                 // Only the first installed codec whose Handler matches the stored value is
                 // reported; if none match, an empty table is still added.

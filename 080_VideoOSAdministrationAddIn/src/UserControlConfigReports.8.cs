@@ -84,7 +84,7 @@ namespace VideoOS.Administration.AddIn
 			}
 			else
 			{
-				manualSessionTimeout = TimeSpan.FromSeconds(StaticApp.App.ServerConfigurationManager.ConfigurationManager.SystemSettings[SystemSettings.SettingList.PtzManualSessionTimeout].ValueAsInt32).ToString();
+				manualSessionTimeout = TimeSpan.FromSeconds(StaticApp.App.ServerConfigurationManager.ConfigurationManager.SystemSettings[VideoOS.Vms.Utilities.SystemSettings.SettingList.PtzManualSessionTimeoutSec].ValueAsInt32).ToString();
 			}
 			if (device.PtzReservedSessionTimeout != -1)
 			{
@@ -92,7 +92,7 @@ namespace VideoOS.Administration.AddIn
 			}
 			else
 			{
-				reservedSessionTimeout = TimeSpan.FromSeconds(StaticApp.App.ServerConfigurationManager.ConfigurationManager.SystemSettings[SystemSettings.SettingList.PtzReservedSessionTimeout].ValueAsInt32).ToString();
+				reservedSessionTimeout = TimeSpan.FromSeconds(StaticApp.App.ServerConfigurationManager.ConfigurationManager.SystemSettings[VideoOS.Vms.Utilities.SystemSettings.SettingList.PtzReservedSessionTimeoutSec].ValueAsInt32).ToString();
 			}
 			
 			report.AddHeading2(ConfigReportResources.PtzSessionTimouts);

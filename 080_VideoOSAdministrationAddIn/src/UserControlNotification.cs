@@ -216,7 +216,7 @@ namespace VideoOS.Administration.AddIn
 			{
 				return;
 			}
-			string mailAddress = _configurationManager.SystemSettings[SystemSettings.SettingList.MailServerAddress].Value;
+			string mailAddress = _configurationManager.SystemSettings[VideoOS.Vms.Utilities.SystemSettings.SettingList.SmtpServer].Value;
 			// A null or empty mail server address stops the add with a warning only; nothing is
 			// changed. Profiles send e-mail, so a mail server must exist first.
 			if (mailAddress == null || mailAddress.Length == 0)
@@ -229,7 +229,7 @@ namespace VideoOS.Administration.AddIn
 			{
 				// The dialog is told a codec is selected whenever the CodecInformation setting is
 				// non-empty.
-				dialog.CodecSelected = !String.IsNullOrEmpty( _configurationManager.SystemSettings[SystemSettings.SettingList.CodecInformation].Value );
+				dialog.CodecSelected = !String.IsNullOrEmpty( _configurationManager.SystemSettings[VideoOS.Vms.Utilities.SystemSettings.SettingList.CodecInformation].Value );
 				// Because of the short-circuit, SaveChanges runs only after OK. The tree is
 				// reloaded and the new profile selected only when that save succeeds.
 				if (dialog.ShowDialog() == DialogResult.OK && base.SaveChanges(false))

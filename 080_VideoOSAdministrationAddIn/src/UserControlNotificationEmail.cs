@@ -115,7 +115,7 @@ namespace VideoOS.Administration.AddIn
             if (sender is UltraCheckEditor && cbIncludeAVI.Checked)
             {
                 // Check that there is a codec available
-                if (string.IsNullOrEmpty(this._configurationManager.SystemSettings[SystemSettings.SettingList.AVICodec].Value))
+                if (string.IsNullOrEmpty(this._configurationManager.SystemSettings[VideoOS.Vms.Utilities.SystemSettings.SettingList.AVICodec].Value))
                 {
                     Utils.ShowMessageAsWarning(OemResources.Instance.Manager.ApplicationName, NotificationProfileResources.NoCodecConfigured, this);
                 }
@@ -159,7 +159,7 @@ namespace VideoOS.Administration.AddIn
 		public void SendTestMail()
 		{
 			// mailserver
-			string mailServer = _configurationManager.SystemSettings[SystemSettings.SettingList.EmailServer].Value;
+			string mailServer = _configurationManager.SystemSettings[VideoOS.Vms.Utilities.SystemSettings.SettingList.SmtpServer].Value;
 			// Without a mail server nothing is sent.
 			if ((mailServer == null) || (mailServer.Length == 0))
 			{
@@ -168,7 +168,7 @@ namespace VideoOS.Administration.AddIn
 			}
 
 			// avi codec
-			string codec = _configurationManager.SystemSettings[SystemSettings.SettingList.AVICodec].Value;
+			string codec = _configurationManager.SystemSettings[VideoOS.Vms.Utilities.SystemSettings.SettingList.AVICodec].Value;
 			// A missing codec only warns when video is included. It does not stop the test mail.
 			if ((codec == null) || (codec.Length == 0))
 			{
@@ -186,20 +186,20 @@ namespace VideoOS.Administration.AddIn
 
 			try
 			{
-				string mailServerAddress = _configurationManager.SystemSettings[SystemSettings.SettingList.EmailServer].Value;
+				string mailServerAddress = _configurationManager.SystemSettings[VideoOS.Vms.Utilities.SystemSettings.SettingList.SmtpServer].Value;
 				MailGeneratorData mailData = new MailGeneratorData();
 				mailData.MailServer = mailServerAddress;
 				mailData.Recipients = txtRecipients.Text;
-				mailData.Sender = _configurationManager.SystemSettings[SystemSettings.SettingList.SenderEmailAddress].Value;
+				mailData.Sender = _configurationManager.SystemSettings[VideoOS.Vms.Utilities.SystemSettings.SettingList.SmtpSender].Value;
 				mailData.Subject = txtSubject.Text;
 				mailData.CustomMessage = txtText.Text;
-				mailData.UseSsl = _configurationManager.SystemSettings[SystemSettings.SettingList.EmailUseSsl].ValueAsBool;
-				mailData.Port = _configurationManager.SystemSettings[SystemSettings.SettingList.EmailPort].ValueAsInt32;
+				mailData.UseSsl = _configurationManager.SystemSettings[VideoOS.Vms.Utilities.SystemSettings.SettingList.SmtpUseSsl].ValueAsBool;
+				mailData.Port = _configurationManager.SystemSettings[VideoOS.Vms.Utilities.SystemSettings.SettingList.SmtpPort].ValueAsInt32;
 
-				if (_configurationManager.SystemSettings[SystemSettings.SettingList.EmailUseLogin].ValueAsBool)
+				if (_configurationManager.SystemSettings[VideoOS.Vms.Utilities.SystemSettings.SettingList.SmtpLogOn].ValueAsBool)
 				{
-					string loginname = _configurationManager.SystemSettings[SystemSettings.SettingList.EmailLoginName].Value;
-					string password = _configurationManager.SystemSettings[SystemSettings.SettingList.EmailLoginPassword].Value;
+					string loginname = _configurationManager.SystemSettings[VideoOS.Vms.Utilities.SystemSettings.SettingList.SmtpUserName].Value;
+					string password = _configurationManager.SystemSettings[VideoOS.Vms.Utilities.SystemSettings.SettingList.SmtpPassword].Value;
 					mailData.SetLoginMode(loginname, password);
 				}
 

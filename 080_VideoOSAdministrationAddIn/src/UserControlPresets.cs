@@ -890,17 +890,17 @@ namespace VideoOS.Administration.AddIn
             // shown, and the box and unit controls are disabled.
             bool isDefault = _device.PtzManualSessionTimeout == -1;
             FormatControls(chkTimeoutManual, tbTimeoutManual, cbTimeoutManual, isDefault);
-            int timeout = isDefault ? ss[VideoOS.Vms.Utilities.SystemSettings.SettingList.PtzManualSessionTimeout].ValueAsInt32 : _device.PtzManualSessionTimeout;
+            int timeout = isDefault ? ss[VideoOS.Vms.Utilities.SystemSettings.SettingList.PtzManualSessionTimeoutSec].ValueAsInt32 : _device.PtzManualSessionTimeout;
             FormatTimeoutNumber(tbTimeoutManual, cbTimeoutManual, timeout);
 
             isDefault = _device.PtzExtendedManualSessionTimeout == -1;
             FormatControls(chkTimeoutPause, tbTimeoutPause, cbTimeoutPause, isDefault);
-            timeout = isDefault ? ss[VideoOS.Vms.Utilities.SystemSettings.SettingList.PtzExtendedManualSessionTimeout].ValueAsInt32 : _device.PtzExtendedManualSessionTimeout;
+            timeout = isDefault ? ss[VideoOS.Vms.Utilities.SystemSettings.SettingList.PausePatrollingTimeoutSec].ValueAsInt32 : _device.PtzExtendedManualSessionTimeout;
             FormatTimeoutNumber(tbTimeoutPause, cbTimeoutPause, timeout);
 
             isDefault = _device.PtzReservedSessionTimeout == -1;
             FormatControls(chkTimeoutReserved, tbTimeoutReserved, cbTimeoutReserved, isDefault);
-            timeout = isDefault ? ss[VideoOS.Vms.Utilities.SystemSettings.SettingList.PtzReservedSessionTimeout].ValueAsInt32 : _device.PtzReservedSessionTimeout;
+            timeout = isDefault ? ss[VideoOS.Vms.Utilities.SystemSettings.SettingList.PtzReservedSessionTimeoutSec].ValueAsInt32 : _device.PtzReservedSessionTimeout;
             FormatTimeoutNumber(tbTimeoutReserved, cbTimeoutReserved, timeout);
         }
 
@@ -953,7 +953,7 @@ namespace VideoOS.Administration.AddIn
                 cbTimeoutManual.Enabled = false;
 
                 VideoOS.Common.Integration.Configuration.SystemSettings ss = ((IServerConfiguration)StaticApp.App.ServerManager).OfflineConfigurationManager.SystemSettings;
-                FormatTimeoutNumber(tbTimeoutManual, cbTimeoutManual, ss[VideoOS.Vms.Utilities.SystemSettings.SettingList.PtzManualSessionTimeout].ValueAsInt32);
+                FormatTimeoutNumber(tbTimeoutManual, cbTimeoutManual, ss[VideoOS.Vms.Utilities.SystemSettings.SettingList.PtzManualSessionTimeoutSec].ValueAsInt32);
             }
             // Every checkbox change marks the page dirty, except while loading.
             control_ValueChanged(sender, e);
@@ -972,7 +972,7 @@ namespace VideoOS.Administration.AddIn
                 cbTimeoutPause.Enabled = false;
 
                 VideoOS.Common.Integration.Configuration.SystemSettings ss = ((IServerConfiguration)StaticApp.App.ServerManager).OfflineConfigurationManager.SystemSettings;
-                FormatTimeoutNumber(tbTimeoutPause, cbTimeoutPause, ss[VideoOS.Vms.Utilities.SystemSettings.SettingList.PtzExtendedManualSessionTimeout].ValueAsInt32);
+                FormatTimeoutNumber(tbTimeoutPause, cbTimeoutPause, ss[VideoOS.Vms.Utilities.SystemSettings.SettingList.PausePatrollingTimeoutSec].ValueAsInt32);
             }
             control_ValueChanged(sender, e);
         }
@@ -989,7 +989,7 @@ namespace VideoOS.Administration.AddIn
                 cbTimeoutReserved.Enabled = false;
 
                 VideoOS.Common.Integration.Configuration.SystemSettings ss = ((IServerConfiguration)StaticApp.App.ServerManager).OfflineConfigurationManager.SystemSettings;
-                FormatTimeoutNumber(tbTimeoutReserved, cbTimeoutReserved, ss[VideoOS.Vms.Utilities.SystemSettings.SettingList.PtzReservedSessionTimeout].ValueAsInt32);
+                FormatTimeoutNumber(tbTimeoutReserved, cbTimeoutReserved, ss[VideoOS.Vms.Utilities.SystemSettings.SettingList.PtzReservedSessionTimeoutSec].ValueAsInt32);
             }
             control_ValueChanged(sender, e);
         }

@@ -82,7 +82,7 @@ namespace VideoOS.Administration.AddIn
         {
             if (_roleClientSetting == null)
             {
-                string clientSettingString = _configurationManager.SystemSettings[SystemSettings.SettingList.ClientSetting].Value;
+                string clientSettingString = _configurationManager.SystemSettings[VideoOS.Vms.Utilities.SystemSettings.SettingList.ClientSetting].Value;
                 // When no client setting is stored, the role gets all three rights by default. The
                 // same defaults apply when the stored XML has no entry for this role.
                 if (clientSettingString == null)

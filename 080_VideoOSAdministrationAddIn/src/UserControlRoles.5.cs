@@ -156,7 +156,7 @@ namespace VideoOS.Administration.AddIn
 
                 RetentionOptionsXmlFormatter formatter =
                     RetentionOptionsXmlManager.Deserialize(
-                        _configurationManager.SystemSettings[SystemSettings.SettingList.EvidenceLockOptions].Value);
+                        _configurationManager.SystemSettings[VideoOS.Vms.Utilities.SystemSettings.SettingList.EvidenceLockOptions].Value);
                 // Options are listed by name in current-culture order, not in the order they are
                 // stored.
                 formatter.RetentionOptions.Sort(delegate(RetentionTimeOption rt1, RetentionTimeOption rt2)
@@ -611,7 +611,7 @@ namespace VideoOS.Administration.AddIn
             try
             {
                 clientSettings =
-                    ClientSettings.GetFromXml(_configurationManager.SystemSettings[SystemSettings.SettingList.ClientSettings].Value);
+                    ClientSettings.GetFromXml(_configurationManager.SystemSettings[VideoOS.Vms.Utilities.SystemSettings.SettingList.ClientSettings].Value);
 
                 ClientSetting clientSetting = clientSettings.FirstOrDefault(f => f.RoleId == _roleClientSetting.RoleId);
 
@@ -631,7 +631,7 @@ namespace VideoOS.Administration.AddIn
                 clientSettings = new ClientSettings();
                 clientSettings.Add(_roleClientSetting);
             }
-            _configurationManager.SystemSettings[SystemSettings.SettingList.ClientSettings].Value =
+            _configurationManager.SystemSettings[VideoOS.Vms.Utilities.SystemSettings.SettingList.ClientSettings].Value =
                 ClientSettings.GetAsXml(clientSettings);
             // The pending setting is cleared once written, so it is applied only once.
             _roleClientSetting = null;

@@ -121,7 +121,7 @@ namespace VideoOS.Administration.AddIn
             ClientSettings clientSettings;
             try
             {
-                clientSettings = ClientSettings.GetFromXml(_configurationManager.SystemSettings[SystemSettings.SettingList.ClientSettings].Value);
+                clientSettings = ClientSettings.GetFromXml(_configurationManager.SystemSettings[VideoOS.Vms.Utilities.SystemSettings.SettingList.ClientSettings].Value);
                 var clientSettingToRemove = clientSettings.FirstOrDefault(f => f.RoleId == SelectedRole.Id);
                 if (clientSettingToRemove == null)
                 {
@@ -136,7 +136,7 @@ namespace VideoOS.Administration.AddIn
                 return;
             }
 
-            _configurationManager.SystemSettings[SystemSettings.SettingList.ClientSettings].Value = ClientSettings.GetAsXml(clientSettings);
+            _configurationManager.SystemSettings[VideoOS.Vms.Utilities.SystemSettings.SettingList.ClientSettings].Value = ClientSettings.GetAsXml(clientSettings);
         }
 
         private void CreateNewViewGroup(string roleName)

@@ -151,7 +151,7 @@ namespace VideoOS.Administration.AddIn.PlatformAddIn
                     continue;
                 // Plugins hidden from administration, or without a reporting manager on a
                 // default-placed node, are left out of every group.
-                if (pluginDefinition.AdminPlacementHint == AdminPlacementHint.None || !HasConfigReportItemManager(pluginDefinition.ItemNodes))
+                if (pluginDefinition.AdminPlacementHint == AdminPlacementHint.Hidden || !HasConfigReportItemManager(pluginDefinition.ItemNodes))
                     continue;
 
                 // Plugins that share a node id fall into one group; otherwise each plugin forms

@@ -56,7 +56,7 @@ namespace VideoOS.Administration.AddIn.PlatformAddIn
                 {
                     // The event server plugin and plugins with no admin placement are never
                     // listed.
-                    if (pluginDefinition.Id != PlatformPluginLoad.EventServerId && pluginDefinition.AdminPlacementHint != AdminPlacementHint.None)
+                    if (pluginDefinition.Id != PlatformPluginLoad.EventServerId && pluginDefinition.AdminPlacementHint != AdminPlacementHint.Hidden)
                     {
                         if (pluginDefinition.ItemNodes != null && pluginDefinition.ItemNodes.Count > 0)
                         {
