@@ -100,9 +100,17 @@ namespace VideoOS.Mobile.Http
             }
 
             // The status is written only after all handling, so handlers and file lookups report
-            // it through their return value rather than setting it themselves.
-            response.StatusCode = (int)answerStatus;
-            response.StatusDescription = answerStatus.GetDescription();
+            // it through their return value rather than setting it themselves. A handler that has
+            // written its body has sent the headers with it, and Mono's listener then refuses a
+            // status change: the answer stands as sent.
+            try
+            {
+                response.StatusCode = (int)answerStatus;
+                response.StatusDescription = answerStatus.GetDescription();
+            }
+            catch (InvalidOperationException)
+            {
+            }
             // When this is false the response is left open after the status is set.
             if (_closeConnectionOnResponse)
                 response.Close();
