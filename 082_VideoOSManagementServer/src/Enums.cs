@@ -100,4 +100,15 @@ namespace VideoOS.Management.Server
         Database,
         Configuration
     }
+
+    /// <summary>
+    /// The management server's own status as GetServerStatus reports it (this build's own values: only the
+    /// server reads them back). Online is another version's name of Up: the server service answers.
+    /// </summary>
+    internal enum ServerStatus
+    {
+        Unknown = 0,
+        Up = 1,
+        Online = Up
+    }
 }

@@ -294,8 +294,8 @@ namespace VideoOS.Management.Server
       properties.Add(new ObjectProperty2(@"LastModified", failoverServer.LastModified));
       properties.Add(new ObjectProperty2(@"HotStandbyRecorderId", failoverServer.HotStandbyRecorderId));
       properties.Add(new ObjectProperty2(@"Position", failoverServer.Position));
-      // Status is always reported as Ok; no service state is queried.
-      properties.Add(new ObjectProperty2(@"Status", ServiceStatus.Ok.ToString()));
+      // Status is always reported as Running; no service state is queried.
+      properties.Add(new ObjectProperty2(@"Status", ServiceStatus.Running.ToString()));
       properties.Add(new ObjectProperty2(@"Enabled", failoverServer.Enabled));
       properties.Add(new ObjectProperty2(@"HostName", failoverServer.HostName));
       properties.Add(new ObjectProperty2(@"UdpPort", failoverServer.UdpPort));

@@ -39,6 +39,11 @@ namespace VideoOS.Management.Server
 
         public String ParentId { get; set; }
 
+        /// <summary>
+        /// The group's path as the old group contract carries it (the database gives none).
+        /// </summary>
+        public String Path { get; set; }
+
         public DateTime CreatedDate { get; set; }
 
         public DateTime LastModified { get; set; }

@@ -396,8 +396,8 @@ namespace VideoOS.Management.Server
                     slaveServer.ManagementServer.ChildSites.Refresh(false);
                     List<string> processedSites = new List<string>();
                     // The top node takes its master id, handshake time, version, account and sync
-                    // status from the stored site, and its state is always Active.
-                    Site slaveSiteInformation = SiteComponent.SerializeVmoClientSite(slaveServer.ManagementServer, (int)SiteState.Active, slaveSite.MasterSiteId, slaveSite.LastStatusHandshake, (int)SiteType.Slave, slaveSite.Version, slaveSite.ServiceAccount, slaveSite.SynchronizationStatus);
+                    // status from the stored site, and its state is always Attached.
+                    Site slaveSiteInformation = SiteComponent.SerializeVmoClientSite(slaveServer.ManagementServer, (int)SiteState.Attached, slaveSite.MasterSiteId, slaveSite.LastStatusHandshake, (int)SiteType.Slave, slaveSite.Version, slaveSite.ServiceAccount, slaveSite.SynchronizationStatus);
                     CreateSiteXmlNode(sitesXmlDoc, slaveSiteInformation);
                     processedSites.Add(slaveSiteInformation.Id);
                     // The document is not cleared between passes, so a retried pass appends

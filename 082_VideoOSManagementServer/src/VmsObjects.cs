@@ -266,7 +266,7 @@ namespace VideoOS.Management.Server
 						// rather than No.
 						if (bool.TryParse(storage.GetAttribute("AnyTablesWithData", string.Empty), out anyTablesWithData))
 						{
-							info.AnyTablesWithData = anyTablesWithData ? TableContainsAnyData.Yes : TableContainsAnyData.No;
+							info.AnyTablesWithData = anyTablesWithData ? TableContainsAnyData.ContainsData : TableContainsAnyData.DoesNotContainData;
 						}
 						else
 						{

@@ -1072,7 +1072,7 @@ namespace VideoOS.Management.Server.ConfigurationApi
             string customPropertyXml = customProperty == null ? "" : customProperty.Value;
             return new Property(ViewGroupDataXmlKey, customPropertyXml)
             {
-                ValueType = Property.ValueTypeString,
+                ValueType = ValueTypes.StringType,
                 IsSettable = true,
                 DisplayName = ConfigurationApiResources.PropertyViewGroupDataXml,
                 ItemReference = false,
@@ -1090,7 +1090,7 @@ namespace VideoOS.Management.Server.ConfigurationApi
         {
             Property retProperty = new Property("ItemSelection", string.Empty)
             {
-                ValueType = Property.ValueTypeEnum,
+                ValueType = ValueTypes.EnumType,
                 IsSettable = true,
                 DisplayName = ConfigurationApiResources.PropertySelectMemberToRemove,
                 ItemReference = false,

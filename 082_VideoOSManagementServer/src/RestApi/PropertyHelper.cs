@@ -257,7 +257,7 @@ namespace VideoOS.Management.Server.RestApi
                                 ElementList subEl1;
                                 // An array supplies one object per child by position; a single
                                 // object is applied to every child of that type.
-                                if (listEl.TokenType == TokenType.Array)
+                                if (listEl.TokenType == TokenType.ArrayStart)
                                 {
                                     subEl1 = listEl.Elements.ElementAt(arrayIndex) as ElementList;
                                 }

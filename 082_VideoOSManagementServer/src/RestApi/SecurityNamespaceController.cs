@@ -231,7 +231,7 @@ namespace VideoOS.Management.Server.RestApi
                 Name = name,
                 DisplayName = displayName,
                 Separator = '/', // Default to a separator character
-                Structure = (int)SecurityNamespaceStructure.TreeStructure, // First time implementation only supports SecurityNamespaceStructure.TreeStructure
+                Structure = (int)SecurityNamespaceStructure.Hierarchical, // First time implementation only supports SecurityNamespaceStructure.Hierarchical (a tree)
                 UserDefined = true,
                 Actions = actions
             };

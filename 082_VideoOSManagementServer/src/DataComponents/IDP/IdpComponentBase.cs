@@ -56,7 +56,7 @@ namespace VideoOS.Management.Server.DataComponents.Idp
             }
         }
 
-        protected void CallIdp(Func<IIdpAdministrationClient, string, Task> call, Func<IdpException, Exception> handleException)
+        protected void CallIdp(Func<IIdpAdministrationClient, string, System.Threading.Tasks.Task> call, Func<IdpException, Exception> handleException)
         {
 #pragma warning disable VSTHRD101 // Avoid unsupported async delegates
             // Adapts a result-less call to the generic overload by returning a dummy value, so

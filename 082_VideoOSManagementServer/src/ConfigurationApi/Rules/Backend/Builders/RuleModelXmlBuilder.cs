@@ -54,7 +54,7 @@ namespace VideoOS.Management.Server.ConfigurationApi.Rules.Backend.Builders
 
                 // A stop part with an Undefined trigger writes nothing inside StopRule, so its
                 // actions are dropped. Conditions are never written for the stop part.
-                if (rule.RuleStop.TriggerType != TriggerType.Undefined)
+                if (rule.RuleStop.TriggerType != TriggerType.None)
                 {
                     wr.WriteRaw(_typeBuilder.GetXml(rule.RuleStop));
                     WriteActions(wr, rule.RuleStop.Actions);
