@@ -48,10 +48,26 @@ namespace VideoOS.Event.Server.WebService
 
             users.Add(vmsUserId);
             Guid sessionId = ExtractSessionId();
-            IEnumerable<UserId> cachedUserIds = SessionCacheManager.GetTransformedUserIds(sessionId);
+            IEnumerable<UserId> cachedUserIds = SessionCacheManager.GetTransformedUserIds(sessionId).Select(ToUserId);
             users.AddRange(cachedUserIds);
 
             return users.ToArray();
+        }
+
+        /// <summary>
+        /// The session cache holds the users as IUser (a transformer may put in an access control system's
+        /// user); the commands here take them as UserId, whose types have the same values.
+        /// </summary>
+        private static UserId ToUserId(VideoOS.Common.UserAuthentication.IUser user)
+        {
+            return user as UserId ?? new UserId(user.Name, user.Sid, user.Location, user.Deleted, user.Description, user.DisplayName,
+                user.DistinguishedName, user.MemberOf, user.Members, (UserIdType)user.Type, user.Guid)
+            {
+                LocalSid = user.LocalSid,
+                UserName = user.Username,
+                Password = user.Password,
+                SystemId = user.SystemId
+            };
         }
 
         /// <summary>
