@@ -239,6 +239,14 @@ namespace VideoOS.Database
                 lock (_server.Banks) _server.Banks[Store.Norm(bankPath)] = Store.ReadInfo(bankPath, Store.BankFile)["id"];
             }
 
+            public void AddBank(string bankPath, string bankId, string description)
+            {
+                AddBank(bankPath, bankId);
+                SetBankDescription(bankPath, description);
+            }
+
+            public bool HasTables(string bankPath) => _server.TableFolders(bankPath).Any();
+
             public void RemoveBank(string bankPath, bool removeContent)
             {
                 lock (_server.Banks)

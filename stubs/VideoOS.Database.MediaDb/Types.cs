@@ -61,6 +61,12 @@ namespace VideoOS.Database
         /// <summary>Attaches the bank in the folder, making the folder and its bank file where it holds none.</summary>
         void AddBank(string bankPath, string bankId);
 
+        /// <summary>Attaches the bank as AddBank does and sets its description (the failover service, 127).</summary>
+        void AddBank(string bankPath, string bankId, string description);
+
+        /// <summary>Whether the attached bank in the folder holds tables (the failover service, 127).</summary>
+        bool HasTables(string bankPath);
+
         /// <summary>Detaches the bank; removeContent deletes its folder too.</summary>
         void RemoveBank(string bankPath, bool removeContent);
 

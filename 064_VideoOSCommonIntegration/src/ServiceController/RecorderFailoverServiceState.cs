@@ -1,14 +1,27 @@
 using System;
+using System.ComponentModel;
+using VideoOS.Management.Common;
 
 namespace VideoOS.Common.Integration.ServiceController
 {
     /// <summary>
     /// The state of a recorder's failover service, kept like <see cref="RecorderServiceState"/>:
-    /// each change raises the sequence number.
+    /// each change raises the sequence number and tells the failover service's listeners.
     /// </summary>
     [Serializable]
-    public class RecorderFailoverServiceState : StateObjectBase
+    public class RecorderFailoverServiceState : StateObjectBase, INotifyPropertyChanged
     {
+        /// <summary>
+        /// Not serialized: the listeners stay in the failover service when the state goes out over remoting.
+        /// </summary>
+        [field: NonSerialized]
+        public event PropertyChangedEventHandler PropertyChanged;
+
+        void OnPropertyChanged(string propertyName)
+        {
+            PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
+        }
+
         ServiceStatus _status;
         public ServiceStatus ServiceStatus
         {
@@ -17,6 +30,7 @@ namespace VideoOS.Common.Integration.ServiceController
             {
                 SequenceNumber++;
                 _status = value;
+                OnPropertyChanged(nameof(ServiceStatus));
             }
         }
 
@@ -28,6 +42,7 @@ namespace VideoOS.Common.Integration.ServiceController
             {
                 SequenceNumber++;
                 _connectStatus = value;
+                OnPropertyChanged(nameof(ConnectStatus));
             }
         }
 
@@ -42,6 +57,7 @@ namespace VideoOS.Common.Integration.ServiceController
             {
                 SequenceNumber++;
                 _watchingState = value;
+                OnPropertyChanged(nameof(WatchingState));
             }
         }
 
@@ -56,6 +72,7 @@ namespace VideoOS.Common.Integration.ServiceController
             {
                 SequenceNumber++;
                 _recorderWatchItems = value ?? new RecorderWatchItem[0];
+                OnPropertyChanged(nameof(RecorderWatchItems));
             }
         }
 
@@ -67,6 +84,7 @@ namespace VideoOS.Common.Integration.ServiceController
             {
                 SequenceNumber++;
                 _hasAuthorizationErrorWithLocalRecorder = value;
+                OnPropertyChanged(nameof(HasAuthorizationErrorWithLocalRecorder));
             }
         }
 
@@ -78,6 +96,7 @@ namespace VideoOS.Common.Integration.ServiceController
             {
                 SequenceNumber++;
                 _hasSslErrorWithLocalRecorder = value;
+                OnPropertyChanged(nameof(HasSslErrorWithLocalRecorder));
             }
         }
 
@@ -92,6 +111,7 @@ namespace VideoOS.Common.Integration.ServiceController
             {
                 SequenceNumber++;
                 _localRecorderStartupError = value;
+                OnPropertyChanged(nameof(LocalRecorderStartupError));
             }
         }
 
@@ -106,7 +126,59 @@ namespace VideoOS.Common.Integration.ServiceController
             {
                 SequenceNumber++;
                 _failingRecorderId = value;
+                OnPropertyChanged(nameof(FailingRecorderId));
             }
+        }
+
+        string _failingRecorderHostName;
+        /// <summary>
+        /// The host name of the recorder that the failover server stands in for; empty while it stands in for none.
+        /// </summary>
+        public string FailingRecorderHostName
+        {
+            get { return _failingRecorderHostName; }
+            set
+            {
+                SequenceNumber++;
+                _failingRecorderHostName = value;
+                OnPropertyChanged(nameof(FailingRecorderHostName));
+            }
+        }
+
+        int _failingRecorderHostPort;
+        /// <summary>
+        /// The failover port of the recorder that the failover server stands in for; 0 while it stands in for none.
+        /// </summary>
+        public int FailingRecorderHostPort
+        {
+            get { return _failingRecorderHostPort; }
+            set
+            {
+                SequenceNumber++;
+                _failingRecorderHostPort = value;
+                OnPropertyChanged(nameof(FailingRecorderHostPort));
+            }
+        }
+
+        /// <summary>
+        /// The state as the failover status that the management server polls: the states by name, the local
+        /// recorder's SSL and authorization errors as communication errors.
+        /// </summary>
+        public FailoverStatusDto ToDto()
+        {
+            var localErrors = (HasSslErrorWithLocalRecorder ? RecorderWatchItemErrors.SslCommunication : RecorderWatchItemErrors.None)
+                | (HasAuthorizationErrorWithLocalRecorder ? RecorderWatchItemErrors.Authorization : RecorderWatchItemErrors.None);
+            return new FailoverStatusDto
+            {
+                Status = ServiceStatus.ToString(),
+                ConnectStatus = ConnectStatus.ToString(),
+                WatchingState = WatchingState.ToString(),
+                RecorderWatchItems = Array.ConvertAll(RecorderWatchItems, item => item.ToDto()),
+                LocalRecorderCommunicationErrors = (CommunicationErrors)localErrors,
+                FailingRecorderHostName = FailingRecorderHostName,
+                FailingRecorderHostPort = FailingRecorderHostPort,
+                FailingRecorderId = FailingRecorderId
+            };
         }
     }
 }

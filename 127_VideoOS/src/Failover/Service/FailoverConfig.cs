@@ -208,6 +208,11 @@ namespace VideoOS.Failover.Service
             /// </summary>
             public int ShutdownMaxTimeToWait { get; private set; }
 
+            /// <summary>
+            /// Gets the port of the REST API: the port on which the management server polls the failover status (059 FailoverStatusManager).
+            /// </summary>
+            public int RestApiPort { get; private set; } = 8990;
+
             #endregion Best to put read-only properties here
 
             /// <summary>

@@ -18,6 +18,7 @@ using VideoOS.Common.Integration.Communication;
 using VideoOS.Diagnostics.Logging;
 using VideoOS.Failover.Service.Logging;
 using VideoOS.Failover.Service.Properties;
+using VideoOS.Failover.WebApi;
 using VideoOS.Failover.SyndicationService;
 using VideoOS.Recorder;
 using VideoOS.Vms.Utilities;
@@ -49,6 +50,7 @@ namespace VideoOS.Failover.Service
         private StateProvider _stateProvider;
         private RecorderWatchers _watchers;
         private ServiceHost _webService;
+        private IRestApiServer _restApi;
         private DevicepackMonitor _devicepackMonitor;
 
         #endregion
@@ -1031,7 +1033,7 @@ namespace VideoOS.Failover.Service
             try
             {
                 // Load and force change of recorder configuration singleton properties.
-                VideoOS.Recorder.RecorderConfig.Instance.Logger = Logger;
+                VideoOS.Recorder.RecorderConfig.Instance.Logger = new VideoOS.Utilities.Telemetry.LegacyLogWrapper(Logger);
                 // The recorder config is shared with the recording service, so its base directory
                 // is pointed at that service's bin folder instead of this one's.
                 VideoOS.Recorder.RecorderConfig.Instance.Files.BaseDirectory =
@@ -1153,6 +1155,8 @@ namespace VideoOS.Failover.Service
 
             _webService = new ServiceHost(typeof(FailoverWebService));
             _webService.Open();
+            _restApi = new FailoverRestApi(FailoverConfig.Instance);
+            _restApi.Start();
             StatusMessage.Instance.Log(Resource.WebServiceStarted);
         }
 
@@ -1207,6 +1211,8 @@ namespace VideoOS.Failover.Service
                 _webService.Close();
                 _webService = null;
             }
+            _restApi?.Stop();
+            _restApi = null;
 
             if (MediaDatabaseModule != null)
             {

@@ -3,6 +3,7 @@ using System.Diagnostics;
 using System.ServiceProcess;
 using System.Windows.Forms;
 using VideoOS.Common.Integration;
+using VideoOS.Diagnostics.Logging;
 using VideoOS.Utilities.Service;
 
 namespace VideoOS.Failover.Service
@@ -20,6 +21,8 @@ namespace VideoOS.Failover.Service
         internal static bool _useMediaDatabase = true;
 
         private static bool _runAsWindow;
+
+        private MainForm _mainForm;
 
         public FailoverService()
         {
@@ -41,7 +44,8 @@ namespace VideoOS.Failover.Service
             var service = new FailoverService();
             if (_runAsWindow)
             {
-                Application.Run(new MainForm(service));
+                service._mainForm = new MainForm(service);
+                Application.Run(service._mainForm);
             }
             else
             {
@@ -76,7 +80,26 @@ namespace VideoOS.Failover.Service
         protected override void OnStart(string[] args)
         {
             SetServiceRecoveryOptions(true);
+            FailoverModule.Logger = LogManager.GetLogger("FailoverService");
+            FailoverConfig.Instance.LoadXml();
+            FailoverModule.Instance.Shutdown += FailoverModule_Shutdown;
             FailoverModule.Instance.Start();
+        }
+
+        /// <summary>
+        /// The module ends the service (this failover server was removed from the system, an invalid device
+        /// pack): the window closes, else the service stops.
+        /// </summary>
+        private void FailoverModule_Shutdown(object sender, EventArgs e)
+        {
+            if (_mainForm != null)
+            {
+                _mainForm.CloseSafe();
+            }
+            else
+            {
+                Stop();
+            }
         }
 
         protected override void OnStop()

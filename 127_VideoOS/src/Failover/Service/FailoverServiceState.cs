@@ -54,9 +54,9 @@ namespace VideoOS.Failover.Service
         {
             State = new RecorderFailoverServiceState();
             FailoverStateHandler = new FailoverStateHandler();
-            State.ConnectStatus = ConnectStatus.NoSigns;
+            State.ConnectStatus = ConnectStatus.Disconnected;
             State.ServiceStatus = ServiceStatus.Stopped;
-            State.WatchingState = WatchingState.NotWatching;
+            State.WatchingState = WatchingState.Stopped;
             State.PropertyChanged += LocalState_PropertyChanged;
 
             StatusMessageState = new StatusMessageState(DateTime.UtcNow);

@@ -3,7 +3,9 @@ using VideoOS.Database;
 using VideoOS.Common.Integration;
 using VideoOS.Failover.Service.TokenHandlers;
 using VideoOS.IdentityServer.Common;
-using VideoOS.IdentityServer.Common.Handlers;
+using VideoOS.Diagnostics.Logging;
+using VideoOS.Recorder;
+using VideoOS.Utilities.Telemetry;
 
 namespace VideoOS.Failover.Service
 {
@@ -17,7 +19,7 @@ namespace VideoOS.Failover.Service
 		private readonly object _sync = new object();
 		private TokenHandler _recorderTokenHandler;
 		private TokenHandler _mediaDbTokenHandler;
-		private OpenIdTokenHandler _openIdTokenHandler;
+		private MediaDbTokenValidator _mediaDbTokenValidator;
 
 		/// <summary>
 		/// Creates the secret file in the failover server's secure data folder where it is missing.
@@ -58,29 +60,27 @@ namespace VideoOS.Failover.Service
 			_mediaDbTokenHandler?.DiscardCachedToken();
 		}
 
+		/// <summary>
+		/// The recording server's check of media database tokens (221), started with the first token.
+		/// </summary>
 		public bool ValidateToken(string tokenRawData)
 		{
-			if (string.IsNullOrEmpty(tokenRawData))
-				return false;
-			try
+			lock (_sync)
 			{
-				lock (_sync)
+				if (_mediaDbTokenValidator == null)
 				{
-					if (_openIdTokenHandler == null)
-						_openIdTokenHandler = new OpenIdTokenHandler(FailoverConfig.Instance.Server.AuthorizationServerAddress, new[] { ScopeConstants.MediaDbScope });
+					_mediaDbTokenValidator = new MediaDbTokenValidator(FailoverConfig.Instance.Server.AuthorizationServerAddress, new LegacyLogWrapper(LogManager.GetLogger("MediaDatabase")));
+					_mediaDbTokenValidator.Start();
 				}
-				return _openIdTokenHandler.ValidateToken(tokenRawData).Result != null;
 			}
-			catch (AggregateException)
-			{
-				return false;
-			}
+			return ((IValidateTokenHandler)_mediaDbTokenValidator).ValidateToken(tokenRawData);
 		}
 
 		public void Dispose()
 		{
 			_recorderTokenHandler?.Dispose();
 			_mediaDbTokenHandler?.Dispose();
+			_mediaDbTokenValidator?.Stop();
 		}
 	}
 }

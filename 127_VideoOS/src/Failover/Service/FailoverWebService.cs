@@ -3,6 +3,7 @@ using System.Collections.Concurrent;
 using System.Linq;
 using System.ServiceModel;
 using System.Threading.Tasks;
+using VideoOS.EventServer.Utils;
 using VideoOS.Management.Common;
 using VideoOS.Utilities.Collections;
 

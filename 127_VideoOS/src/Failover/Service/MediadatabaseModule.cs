@@ -138,7 +138,7 @@ namespace VideoOS.Failover.Service
 				}
 				try
 				{
-					_mediaDatabaseServer.Start(FailoverConfig.Instance.Database.ServerXml, _tokenHandler);
+					_mediaDatabaseServer.Start(VideoOS.Recorder.DatabaseConfig.ToXmlString(FailoverConfig.Instance.Database.ServerXml), _tokenHandler);
 				}
 				catch (DatabaseException ex2)
 				{
@@ -439,7 +439,7 @@ namespace VideoOS.Failover.Service
 				string[] databaseBanks;
 				try
 				{
-					databaseBanks = _mediaDatabaseConnection.ListBanks();
+					databaseBanks = _mediaDatabaseConnection.ListBanks().Select(b => b.Path).ToArray();
 				}
 				catch (DatabaseException ex)
 				{
@@ -544,11 +544,11 @@ namespace VideoOS.Failover.Service
 				IConnection mediaDatabaseConnection = _mediaDatabaseConnection;
 				if (mediaDatabaseConnection != null && mediaDatabaseConnection.IsValid)
 				{
-					// The query is deferred. SingleOrDefault below calls ListBankStatus again for
+					// The query is deferred. SingleOrDefault below calls ListBanks again for
 					// every bank, so each check sees the current status. It throws if two banks
-					// share one alternate ID.
-					var databaseBanks = from b in mediaDatabaseConnection.ListBankStatus()
-						select new { Id = new Guid(b.AlternateId), IsOffline = !b.IsOnline, Path = b.Path };
+					// share one bank ID.
+					var databaseBanks = from b in mediaDatabaseConnection.ListBanks()
+						select new { Id = new Guid(b.BankId), IsOffline = !b.IsOnline, Path = b.Path };
 					foreach (var item in databaseBanks)
 					{
 						if (item.IsOffline)

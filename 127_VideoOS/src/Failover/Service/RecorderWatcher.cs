@@ -280,7 +280,7 @@ namespace VideoOS.Failover.Service
                 int position = MyFailoverPosition();
 
                 // Check if the serivce state is watching state, and the FO service position in the HS setting is bigger than 0.
-                if (FailoverServiceState.Instance.State.WatchingState != VideoOS.Common.Integration.ServiceController.WatchingState.NotWatching
+                if (FailoverServiceState.Instance.State.WatchingState != VideoOS.Common.Integration.ServiceController.WatchingState.Stopped
                     && position != 0)
                 {
                     // Check if there are media data in database, will ask RS for checking status and sending FO alive message if tehre are media data. 
@@ -415,7 +415,7 @@ namespace VideoOS.Failover.Service
         private void StartFailoverState()
         {
             // check that this server isn't in failover
-            if (FailoverServiceState.Instance.State.WatchingState == VideoOS.Common.Integration.ServiceController.WatchingState.NotWatching)
+            if (FailoverServiceState.Instance.State.WatchingState == VideoOS.Common.Integration.ServiceController.WatchingState.Stopped)
             {
                 return;
             }

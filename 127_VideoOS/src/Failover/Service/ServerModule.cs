@@ -178,7 +178,7 @@ namespace VideoOS.Failover.Service
 				{
 					// The management server connection indicates the failover service should remove itself
 					// Update state and request that service exits
-					SetConnectStatus(ConnectStatus.ServerConnectionFailed);
+					SetConnectStatus(ConnectStatus.Disconnected);
 					OnShutdownInitiated();
 					_signalStop.Set();
 				}
@@ -253,7 +253,7 @@ namespace VideoOS.Failover.Service
 						catch (VmoUnauthorizedAccessException e)
 						{
 							_logger.LogError("You do not have sufficient permissions to complete the operation. Error: {0}", e.ToString());
-							SetConnectStatus(ConnectStatus.ServerConnectionFailed);
+							SetConnectStatus(ConnectStatus.Disconnected);
 							timeout = TimeSpan.FromSeconds(10);
 							StatusMessage.Instance.Log(Properties.Resource.InsufficientRight);
 							continue;
@@ -261,7 +261,7 @@ namespace VideoOS.Failover.Service
 						catch (VmoException e)
 						{
 							_logger.LogError("Cannot connect to server. Error :" + e.ToString());
-							SetConnectStatus(ConnectStatus.ServerConnectionFailed);
+							SetConnectStatus(ConnectStatus.Disconnected);
 							timeout = TimeSpan.FromSeconds(10);
 							first = true;
 							continue;
@@ -445,7 +445,7 @@ namespace VideoOS.Failover.Service
 					_logger.LogInfo("Changing status. New status: {0}", status);
 					switch (status)
 					{
-						case ConnectStatus.ServerConnectionFailed:
+						case ConnectStatus.Disconnected:
 							StatusMessage.Instance.Log(Properties.Resource.ConnectionToServerFailed);
 							break;
 						case ConnectStatus.Connected:
