@@ -89,4 +89,78 @@ namespace VideoOS.RemoteClient.Application.Common
     }
 
     #endregion Enumerated Type ABE
+
+    #region Class Taskbar
+
+    /// <summary>
+    /// The Windows taskbar as the shell reports it when created (SHAppBarMessage): its edge, bounds and whether it hides itself.
+    /// </summary>
+    public class Taskbar
+    {
+        private const string ClassName = "Shell_TrayWnd";
+
+        public enum TaskbarPosition
+        {
+            Unknown = -1,
+            Left = (int)ABE.Left,
+            Top = (int)ABE.Top,
+            Right = (int)ABE.Right,
+            Bottom = (int)ABE.Bottom,
+        }
+
+        [System.Runtime.InteropServices.StructLayout(System.Runtime.InteropServices.LayoutKind.Sequential)]
+        private struct RECT
+        {
+            public int left;
+            public int top;
+            public int right;
+            public int bottom;
+        }
+
+        [System.Runtime.InteropServices.StructLayout(System.Runtime.InteropServices.LayoutKind.Sequential)]
+        private struct APPBARDATA
+        {
+            public uint cbSize;
+            public IntPtr hWnd;
+            public uint uCallbackMessage;
+            public ABE uEdge;
+            public RECT rc;
+            public int lParam;
+        }
+
+        [System.Runtime.InteropServices.DllImport("shell32.dll")]
+        private static extern IntPtr SHAppBarMessage(ABM dwMessage, ref APPBARDATA pData);
+
+        [System.Runtime.InteropServices.DllImport("user32.dll", CharSet = System.Runtime.InteropServices.CharSet.Unicode)]
+        private static extern IntPtr FindWindow(string lpClassName, string lpWindowName);
+
+        /// <summary>
+        /// Reads the taskbar's position and state.
+        /// </summary>
+        /// <exception cref="InvalidOperationException">There is no taskbar window, or the shell does not give its position.</exception>
+        public Taskbar()
+        {
+            IntPtr taskbarHandle = FindWindow(ClassName, null);
+            if (taskbarHandle == IntPtr.Zero)
+                throw new InvalidOperationException("The taskbar window was not found.");
+
+            var data = new APPBARDATA { cbSize = (uint)System.Runtime.InteropServices.Marshal.SizeOf(typeof(APPBARDATA)), hWnd = taskbarHandle };
+            if (SHAppBarMessage(ABM.GetTaskbarPos, ref data) == IntPtr.Zero)
+                throw new InvalidOperationException("The taskbar position could not be read.");
+
+            Position = data.uEdge <= ABE.Bottom ? (TaskbarPosition)data.uEdge : TaskbarPosition.Unknown;
+            Bounds = System.Drawing.Rectangle.FromLTRB(data.rc.left, data.rc.top, data.rc.right, data.rc.bottom);
+            AutoHide = ((long)SHAppBarMessage(ABM.GetState, ref data) & ABS.Autohide) == ABS.Autohide;
+        }
+
+        public System.Drawing.Rectangle Bounds { get; }
+
+        public TaskbarPosition Position { get; }
+
+        public System.Drawing.Point Location => Bounds.Location;
+
+        public bool AutoHide { get; }
+    }
+
+    #endregion Class Taskbar
 }

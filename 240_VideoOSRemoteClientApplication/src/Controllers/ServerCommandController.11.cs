@@ -50,6 +50,7 @@ using SiteTokenCacheStore = VideoOS.Management.VmoClient.SiteTokenCacheStore;
 using ICommandService = VideoOS.Shared.ServerAPI.Interface.ICommandService;
 using AuthenticationType = VideoOS.RemoteClient.Common.Login.AuthenticationType;
 using CommandService = VideoOS.Shared.ServerAPI.CommandService.CommandService;
+using IPTZArgs = VideoOS.RemoteClient.Common.Drivers.IPTZArgs;
 
 namespace VideoOS.RemoteClient.Application.Controllers
 {

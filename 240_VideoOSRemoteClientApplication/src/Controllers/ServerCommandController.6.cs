@@ -10,6 +10,7 @@ using VideoOS.Shared.ServerAPI;
 using VideoOS.Shared.ServerAPI.BusinessData;
 using VideoOS.Shared.ServerAPI.Interface;
 using ICommandService = VideoOS.Shared.ServerAPI.Interface.ICommandService;
+using IPTZArgs = VideoOS.RemoteClient.Common.Drivers.IPTZArgs;
 
 namespace VideoOS.RemoteClient.Application.Controllers
 {

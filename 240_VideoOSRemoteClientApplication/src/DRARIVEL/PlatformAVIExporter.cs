@@ -179,9 +179,9 @@ namespace VideoOS.RemoteClient.Application.DRARIVEL
             {
                 // Recorders are only detected when none have been found yet, so repeated exports
                 // do not scan the drives again.
-                if (Client.Application.ControllerManager.ApplicationController.OpticalMediaRecorderManager
+                if (Application.ControllerManager.ApplicationController.OpticalMediaRecorderManager
                         .DetectedRecorders.Count == 0)
-                    Client.Application.ControllerManager.ApplicationController.OpticalMediaRecorderManager.DetectRecorders();
+                    Application.ControllerManager.ApplicationController.OpticalMediaRecorderManager.DetectRecorders();
 
                 exportData.OpticalRecorderDriveLetter = MediaBurnerDriverLetter.ToString();
             }
@@ -289,7 +289,7 @@ namespace VideoOS.RemoteClient.Application.DRARIVEL
                 // the call returns false without an error message.
                 if (exportData.ExportToOptics|| exportData.ExportToPath)
                 {
-                    var optionManager = Client.Application.ControllerManager.ApplicationController
+                    var optionManager = Application.ControllerManager.ApplicationController
                         .OptionManager;
 
                     // Fix possible problems in name etc. by trying to correct it automatically
@@ -307,10 +307,10 @@ namespace VideoOS.RemoteClient.Application.DRARIVEL
 
                     // The job is initialized and the progress handler attached before the job goes
                     // to the job manager, so no progress update is missed.
-                    _exportJob = new ExportJob(exportData, Client.Application.ControllerManager);
+                    _exportJob = new ExportJob(exportData, Application.ControllerManager);
                     _exportJob.Initialize();
                     _exportJob.ProgressChanged += _exportJob_ProgressChanged;
-                    ((ApplicationController)Client.Application.ControllerManager.ApplicationController).JobManager.AddJob(_exportJob);
+                    ((ApplicationController)Application.ControllerManager.ApplicationController).JobManager.AddJob(_exportJob);
 
                     return true;
                 }
@@ -602,9 +602,9 @@ namespace VideoOS.RemoteClient.Application.DRARIVEL
 
             // Subscribed before the configurations are built, so a token change during setup is
             // still queued for UpdateToken.
-            Client.Application.ControllerManager.ServerCommandController.LoginTokenChangedWithServerIdEvent += ServerCommandController_LoginTokenChangedWithServerIdEvent;
+            Application.ControllerManager.ServerCommandController.LoginTokenChangedWithServerIdEvent += ServerCommandController_LoginTokenChangedWithServerIdEvent;
 
-            var systemInformation = Client.Application.ControllerManager.ApplicationController.SystemInformation;
+            var systemInformation = Application.ControllerManager.ApplicationController.SystemInformation;
 
             foreach (var exportElement in _exportElements)
             {
@@ -638,7 +638,7 @@ namespace VideoOS.RemoteClient.Application.DRARIVEL
             _aviExportClient.SetIncludeTimeStamp(includeTimestamp);
             _aviExportClient.SetAutoSplitExportFile(autoSplitExportFile);
             _aviExportClient.SetMaxAVIFileSize(maxAVIFileSize);
-            _aviExportClient.RemovableMasksLifted = Client.Application.ControllerManager.ApplicationController.PrivacyMaskManager.IsRemovableMasksLifted;
+            _aviExportClient.RemovableMasksLifted = Application.ControllerManager.ApplicationController.PrivacyMaskManager.IsRemovableMasksLifted;
 
             // The monitor thread starts before StartExport is called on the client.
             _thread = new Thread(ExportMonitor);
@@ -660,7 +660,7 @@ namespace VideoOS.RemoteClient.Application.DRARIVEL
 
                 _aviExportClient.Cancel();
 
-                Client.Application.ControllerManager.ServerCommandController.LoginTokenChangedWithServerIdEvent -= ServerCommandController_LoginTokenChangedWithServerIdEvent;
+                Application.ControllerManager.ServerCommandController.LoginTokenChangedWithServerIdEvent -= ServerCommandController_LoginTokenChangedWithServerIdEvent;
 
                 _aviExportClient.Dispose();
                 _aviExportClient = null;
@@ -675,7 +675,7 @@ namespace VideoOS.RemoteClient.Application.DRARIVEL
             if (_aviExportClient != null)
             {
                 // Unsubscribed first so no new server ids are queued while the client is released.
-                Client.Application.ControllerManager.ServerCommandController.LoginTokenChangedWithServerIdEvent -= ServerCommandController_LoginTokenChangedWithServerIdEvent;
+                Application.ControllerManager.ServerCommandController.LoginTokenChangedWithServerIdEvent -= ServerCommandController_LoginTokenChangedWithServerIdEvent;
 
                 _keepRunning = false;
                 _thread.Join();
@@ -696,8 +696,8 @@ namespace VideoOS.RemoteClient.Application.DRARIVEL
 
         private string GetCameraConfigurationXml(Camera cameraDevice, DateTime startTime, DateTime endTime)
         {
-            var loginToken = Client.Application.ControllerManager.ServerCommandController.GetLoginToken(cameraDevice.ServerId);
-            XmlDocument doc = Client.Application.ControllerManager.ApplicationController.SystemInformation
+            var loginToken = Application.ControllerManager.ServerCommandController.GetLoginToken(cameraDevice.ServerId);
+            XmlDocument doc = Application.ControllerManager.ApplicationController.SystemInformation
                 .BuildCameraConfigurationXml(cameraDevice, loginToken, startTime, endTime);
 
             return doc.OuterXml;
@@ -709,14 +709,14 @@ namespace VideoOS.RemoteClient.Application.DRARIVEL
         /// </summary>
         private CameraConfiguration GetCameraConfiguration(Camera cameraDevice, DateTime startTime, DateTime endTime)
         {
-            var loginToken = Client.Application.ControllerManager.ServerCommandController.GetLoginToken(cameraDevice.ServerId);
-            return Client.Application.ControllerManager.ApplicationController.SystemInformation
+            var loginToken = Application.ControllerManager.ServerCommandController.GetLoginToken(cameraDevice.ServerId);
+            return Application.ControllerManager.ApplicationController.SystemInformation
                 .BuildCameraConfiguration(cameraDevice, loginToken, startTime, endTime);
         }
 
         private bool SetExportConnectionParameters(ExportElement exportElement, ISystemInformation sysInfo)
         {
-            var deviceParameters = MediaDataInspector.GetDataInformation(Client.Application.ControllerManager, exportElement.CameraDevice,
+            var deviceParameters = MediaDataInspector.GetDataInformation(Application.ControllerManager, exportElement.CameraDevice,
                 exportElement.SequenceExportElement.StartTime, exportElement.SequenceExportElement.EndTime);
 
             // False means the camera has no recordings in the requested range. StartExport then
