@@ -220,7 +220,7 @@ namespace VideoOS.Management.Server
                     DisplayName = kindName,
                     Name = kindName,
                     UserDefined = true,
-                    Structure = StructureType.ObjectHierarchyCombinable,
+                    Structure = (int)SecurityNamespaceStructure.Hierarchical,
                     Separator = '/',
                     Actions = namespaceActions
                 };

@@ -119,6 +119,17 @@ namespace VideoOS.Management.Server
             PerformanceStateRuleConfig.DeleteStateDataFromDatacollector(requestContext, datacollectorId, activePaths);
         }
 
+        /// <summary>
+        /// The data collectors' machines with the services on them.
+        /// </summary>
+        internal static System.Collections.Generic.List<DataCollectorParent> GetMachines(IGeminiRequestContext requestContext)
+        {
+            using (IPerformanceStateRuleConfigComponent component = requestContext.CreatePerformanceStateRuleConfigComponent())
+            {
+                return component.GetDataCollectorMachines();
+            }
+        }
+
         internal static HistoricSample[] QueryHistoricSamples(IGeminiRequestContext requestContext, HistoricSampleRequestData data)
         {
             using (DataCollectionComponent component = requestContext.CreateComponent<DataCollectionComponent>())

@@ -79,7 +79,7 @@ namespace VideoOS.Management.Server
         public static Dictionary<int, List<CounterStateRulesConfigurationUpdate>> GetUpdates(IGeminiRequestContext requestContext, PerformanceStateRuleConfig newConfig, PerformanceStateRuleConfig oldConfig)
         {
             var updates = new Dictionary<int, List<CounterStateRulesConfigurationUpdate>>();
-            var machines = DataCollectorService.GetMachines(requestContext);
+            var machines = DataCollector.GetMachines(requestContext);
             // Disabled counts as a rule change here, so toggling it resends the rule itself to
             // every collector, not only to the sources.
             bool rulechanged = Math.Abs(newConfig.CriticalThreshold - oldConfig.CriticalThreshold) > 0.001 ||
@@ -137,7 +137,7 @@ namespace VideoOS.Management.Server
 
         public static Dictionary<int, List<CounterStateRulesConfigurationUpdate>> GetExistingDataCollectorItems(IGeminiRequestContext requestContext, PerformanceStateRuleConfig config, bool deleted)
         {
-            var machines = DataCollectorService.GetMachines(requestContext);
+            var machines = DataCollector.GetMachines(requestContext);
             var updates = new Dictionary<int, List<CounterStateRulesConfigurationUpdate>>();
 
             foreach (var m in machines)

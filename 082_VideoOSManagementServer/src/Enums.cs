@@ -111,4 +111,15 @@ namespace VideoOS.Management.Server
         Up = 1,
         Online = Up
     }
+
+    /// <summary>
+    /// The fault codes of the server command service's access failures, as the clients read them (135's
+    /// CommandApi ErrorCode: 50000 outside the time profile, 51000 user unauthorized; 311's login treats both
+    /// as not authorized).
+    /// </summary>
+    internal enum GeminiApplicationError
+    {
+        OutsideTimeProfile = 50000,
+        NoUserOrAuthenticationFailed = 51000
+    }
 }

@@ -1728,7 +1728,7 @@ internal class SecurityManagerService : ISecurityManagerService, IGeminiServerSe
             description.Name = objectClassId;
             description.DisplayName = objectClassId;
             description.Separator = '/';
-            description.Structure = InheritanceStructure.SingleInheritance;
+            description.Structure = (int)SecurityNamespaceStructure.Hierarchical;
             description.UserDefined = true;
 
             List<ActionDefinition> actions = new List<ActionDefinition>();

@@ -104,7 +104,7 @@ namespace VideoOS.Management.Server.ConfigurationApi
             {
                 // Check Recording server
                 string recordingServerId = path.Id;
-                RecordingServer recordingServer = Api.RecordingServer.QueryRecordingServer(requestContext, recordingServerId);
+                RecordingServer recordingServer = VideoOS.Management.Server.RecordingServer.QueryRecordingServer(requestContext, recordingServerId);
                 if (recordingServer == null)
                 {
                     throw new PathNotFoundException(path.Text);
@@ -1141,7 +1141,7 @@ namespace VideoOS.Management.Server.ConfigurationApi
             string recordingServerId = invokeInfoItemPath.Id;
             // The recording server is looked up before creating, so a wrong server id is reported
             // as a missing path and not as a creation error.
-            RecordingServer recordingServer = Api.RecordingServer.QueryRecordingServer(requestContext, recordingServerId);
+            RecordingServer recordingServer = VideoOS.Management.Server.RecordingServer.QueryRecordingServer(requestContext, recordingServerId);
             if (recordingServer == null)
             {
                 throw new PathNotFoundException(invokeInfoItemPath.Text);

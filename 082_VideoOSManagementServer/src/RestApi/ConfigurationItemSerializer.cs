@@ -796,8 +796,10 @@ namespace VideoOS.Management.Server.RestApi
 
                             break;
                         case "Enum":
-                            var enumJB = SerializeEnum(property);
-                            propertyJB.AppendPropertyKeyValue(Item.ItemType, "options", enumJB.ToJson());
+                            {
+                                var enumJB = SerializeEnum(property);
+                                propertyJB.AppendPropertyKeyValue(Item.ItemType, "options", enumJB.ToJson());
+                            }
                             break;
                         case "Path":
                             SerializePathList(property, propertyJB);

@@ -286,9 +286,9 @@ namespace VideoOS.Management.Server.RestApi
             switch (deviceType)
             {
                 case "cameras":
-                    return MediaDeviceType.Video;
+                    return MediaDeviceType.Camera;
                 case "microphones":
-                    return MediaDeviceType.Audio;
+                    return MediaDeviceType.Microphone;
                 case "speakers":
                     return MediaDeviceType.Speaker;
                 default:
