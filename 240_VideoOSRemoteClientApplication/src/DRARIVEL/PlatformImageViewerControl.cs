@@ -420,7 +420,7 @@ namespace VideoOS.RemoteClient.Application.DRARIVEL
 
         VideoOS.UI.Common.WPF.VideoPlayer.ShapesOverlayRenderParameters ConvertRenderParameters(Platform.Client.ShapesOverlayRenderParameters renderParameters)
         {
-            var advancedOverlay = new RemoteClient.UI.Common.WPF.VideoPlayer.ShapesOverlayRenderParameters()
+            var advancedOverlay = new VideoOS.UI.Common.WPF.VideoPlayer.ShapesOverlayRenderParameters()
             {
                 FollowDigitalZoom = renderParameters.FollowDigitalZoom,
                 ZOrder = renderParameters.ZOrder

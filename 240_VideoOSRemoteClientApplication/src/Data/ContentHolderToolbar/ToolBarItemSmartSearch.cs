@@ -174,11 +174,11 @@ namespace VideoOS.RemoteClient.Application.Data.ContentHolderToolbar
             smartSearchState.SmartSearchPastScope = -24;
             smartSearchState.SmartSearchNavigateTime = DateTime.MinValue;
 
-            if (_deviceControllerManager.ApplicationController.ApplicationMode == Controllers.ApplicationController.ApplicationModeType.BrowseMode)
+            if (_deviceControllerManager.ApplicationController.ApplicationMode == Controllers.ApplicationController.ApplicationController.ApplicationModeType.BrowseMode)
             {
                 smartSearchState.CurrentTime = _deviceControllerManager.BrowseController.BrowseTime;
             }
-            else if (_deviceControllerManager.ApplicationController.ApplicationMode == Controllers.ApplicationController.ApplicationModeType.LiveMode)
+            else if (_deviceControllerManager.ApplicationController.ApplicationMode == Controllers.ApplicationController.ApplicationController.ApplicationModeType.LiveMode)
             {
                 smartSearchState.CurrentTime = DateTime.UtcNow;
             }

@@ -25,7 +25,7 @@ namespace VideoOS.RemoteClient.Application.UI.Common
 
             // The controller keeps this handler until the Closed handler removes it, so the window
             // must be closed to release it.
-            Controllers.Application.ControllerManager.ServerCommandController.ConfigurationProgress +=
+            Application.ControllerManager.ServerCommandController.ConfigurationProgress +=
                 ServerCommandController_ConfigurationProgress;
             _loginProgressBar.Value = LoginProgressStart;
             _loginProgressText.Text = VideoOS.RemoteClient.Application.Managers.Resources.Strings.LoginProgressTextConnect;
@@ -43,7 +43,7 @@ namespace VideoOS.RemoteClient.Application.UI.Common
 
         private void ReloadConfigurationProgressWindow_OnClosed(object sender, System.EventArgs e)
         {
-            Controllers.Application.ControllerManager.ServerCommandController.ConfigurationProgress -=
+            Application.ControllerManager.ServerCommandController.ConfigurationProgress -=
                 ServerCommandController_ConfigurationProgress;
         }
 

@@ -193,9 +193,9 @@ namespace VideoOS.RemoteClient.Application.UI.Offline.AddSource
                 WpfMessageBoxResult result = WpfMessageBox.Show(null,
                     VideoOS.RemoteClient.Application.UI.Offline.Resources.Strings.RepairDatabaseQuestion,
                     VideoOS.RemoteClient.Application.UI.Offline.Resources.Strings.RepairDatabaseTitle,
-                    RemoteClient.UI.Common.WPF.Utils.MessageBox.WpfMessageBoxButton.YesNo,
+                    VideoOS.UI.Common.WPF.Utils.MessageBox.WpfMessageBoxButton.YesNo,
                     RemoteClient.Common.Definition.WpfMessageBoxImage.Warning);
-                if (result == RemoteClient.UI.Common.WPF.Utils.MessageBox.WpfMessageBoxResult.Yes)
+                if (result == VideoOS.UI.Common.WPF.Utils.MessageBox.WpfMessageBoxResult.Yes)
                 {
                     e.AllowRepair = true;
                 }

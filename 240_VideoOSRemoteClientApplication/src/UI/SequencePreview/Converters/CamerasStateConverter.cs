@@ -30,21 +30,21 @@ namespace VideoOS.RemoteClient.Application.UI.SequencePreview.Converters
             {
                 // A non-null value that is not a SequencePreviewCameraState throws
                 // InvalidCastException here; it is not caught.
-                var state = (ThumbView.ViewModels.SequencePreviewCameraState)value;
+                var state = (ThumbView.SequencePreviewCameraState)value;
                 const string baseUri = "pack://application:,,,/VideoOS.RemoteClient.Application;component/UI/SequencePreview/resources/";
                 // Any state not listed below, including values added to the enum later, keeps this
                 // green checkmark as the fallback icon.
                 string file = "Green Checkmark 16.png";
                 switch (state)
                 {
-                    case ThumbView.ViewModels.SequencePreviewCameraState.Ok:
+                    case ThumbView.SequencePreviewCameraState.Ok:
                     // NoSequences shows the same icon as Ok: a camera with no recordings in range
                     // is not treated as faulty.
-                    case ThumbView.ViewModels.SequencePreviewCameraState.NoSequences:
+                    case ThumbView.SequencePreviewCameraState.NoSequences:
                         file = "Green Checkmark 16.png"; break;
-                    case ThumbView.ViewModels.SequencePreviewCameraState.PartlyFunctional:
+                    case ThumbView.SequencePreviewCameraState.PartlyFunctional:
                         file = "Checkmark disabled.png"; break;
-                    case ThumbView.ViewModels.SequencePreviewCameraState.Broken:
+                    case ThumbView.SequencePreviewCameraState.Broken:
                         file = "Error.png"; break;
                 }
 
