@@ -46,6 +46,11 @@ namespace VideoOS.Mobile.Server.Service.MainThread
             try
             {
                 var server = InternalConfig.Config.ManagementServer;
+                if (string.IsNullOrEmpty(server.Address.IP))
+                {
+                    Log.Error("MainThread.LogInToVms", "No management server is configured.");
+                    return;
+                }
                 var pribeZo = new PribeZoWrapper(new LoginData
                 {
                     ServerUri = new UriBuilder(server.Address.Scheme, server.Address.IP, server.Address.Port).Uri,
