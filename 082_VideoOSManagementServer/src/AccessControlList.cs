@@ -18,7 +18,8 @@ namespace VideoOS.Management.Server
         public string Token { get; }
 
         /// <summary>
-        /// Whether the token is a root of a hierarchical namespace (it inherits from no parent).
+        /// As the namespace loader sets it: false for a token of a hierarchical namespace's no-inheritance set (its
+        /// list does not inherit from the parent tokens), true for the other tokens of a hierarchical namespace.
         /// </summary>
         public bool IsRootNamespace { get; }
 

@@ -367,7 +367,7 @@ namespace VideoOS.Management.Server
 		/// </summary>
 		public Guid? GetIdFromhostedHardwareId(int hostedHardwareId)
 		{
-			return Connection.ExecuteRetryable(
+			return Connection.ExecuteRetryable<Guid?>(
 				() =>
 				{
 					PrepareStoredProcedure("query_recording_server_by_hosted_hardware");

@@ -39,6 +39,14 @@ namespace VideoOS.Management.Server
         }
 
         /// <summary>
+        /// The exception for a VMO error message that a device reported (a marked data device fault).
+        /// </summary>
+        public static VmoServerServiceException CreateFromVmoErrorMessage(string message)
+        {
+            return new VmoServerServiceException(message);
+        }
+
+        /// <summary>
         /// Deserialization ctr
         /// </summary>
         protected VmoServerServiceException(SerializationInfo info, StreamingContext context)

@@ -57,6 +57,16 @@ namespace VideoOS.Management.Server.ConfigurationApi
             return CreateInvokeInfo(methodId, displayName, item, selection);
         }
 
+        /// <summary>
+        /// The same form over members given as selection value -> display name (the value the method resolves later).
+        /// </summary>
+        public static ConfigurationItem CreateInvokeMemberSelectionInfo(string methodId, string displayName, string translationId, string propertyDisplayName,
+            ConfigurationItem item, IDictionary<string, string> members)
+        {
+            return CreateInvokeMemberSelectionInfo(methodId, displayName, translationId, propertyDisplayName, item,
+                members.Select(m => new ConfigurationItem { DisplayName = m.Value, Path = m.Key }));
+        }
+
         public static string GetItemSelectionPropertyValue(ConfigurationItem item)
         {
             return item.Properties?.FirstOrDefault(p => p.Key == ItemSelectionKey)?.Value;
@@ -94,6 +104,15 @@ namespace VideoOS.Management.Server.ConfigurationApi
                 Properties = properties.ToArray(),
                 Children = addChildren ? item.Children : null,
             };
+        }
+
+        /// <summary>
+        /// The same result, as the callers that name the item's type call it.
+        /// </summary>
+        public static ConfigurationItem CreateInvokeResult<T>(T item, string resultPath, string resultType, string resultValue, bool addChildren)
+            where T : ConfigurationItem
+        {
+            return CreateInvokeResult((ConfigurationItem)item, resultPath, resultType, resultValue, addChildren);
         }
 
         /// <summary>

@@ -5,6 +5,7 @@ using System.Xml;
 using VideoOS.Common.Integration.Configuration;
 using VideoOS.Management.Server.ConfigurationApi.Rules.Backend.Domain;
 using VideoOS.Management.Server.BusinessObjects.EventTypes;
+using EventType = VideoOS.Management.Server.BusinessObjects.EventTypes.EventType;
 using VideoOS.Management.Server.BusinessObjects.Filtering;
 using VideoOS.Management.Server.Properties;
 using VideoOS.Rules.Interfaces;
