@@ -281,7 +281,7 @@ namespace VideoOS.RemoteClient.Application.UI.Notification
         /// </summary>
         private void SaveStates(bool allowSaving)
         {
-            Managers.StateManager stateManager = Application.ControllerManager.ApplicationController.StateManager;
+            var stateManager = Application.ControllerManager.ApplicationController.StateManager;
             Data.States.DialogState dialogState = stateManager.GetState(Data.States.StateTypes.NotificationDialogState) as Data.States.DialogState;
             if (dialogState != null)
             {

@@ -361,7 +361,7 @@ namespace VideoOS.RemoteClient.Application.UI.Options
 
         private void SaveStates(bool allowSaving)
         {
-            StateManager stateManager = Application.ControllerManager.ApplicationController.StateManager;
+            var stateManager = Application.ControllerManager.ApplicationController.StateManager;
             DialogState state = stateManager.GetState(StateTypes.OptionDialogState) as DialogState;
             if (state != null)
             {
