@@ -3,6 +3,7 @@
 // code sets.
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.Linq;
 using System.Windows.Forms;
 
 namespace Infragistics.Win.UltraWinGrid
@@ -46,6 +47,9 @@ namespace Infragistics.Win.UltraWinGrid
 
         public BandsCollection Bands { get; } = new BandsCollection();
 
+        /// <summary>The value lists that the layout's columns offer, by key.</summary>
+        public ValueListsCollection ValueLists { get; } = new ValueListsCollection();
+
         /// <summary>The bands of the designer's layout.</summary>
         public BandsCollection BandsSerializer => Bands;
 
@@ -76,6 +80,26 @@ namespace Infragistics.Win.UltraWinGrid
 
     public class BandsCollection : Collection<UltraGridBand>
     {
+    }
+
+    public class ValueListsCollection : Collection<ValueList>
+    {
+        /// <summary>The list of the key; null when none has it.</summary>
+        public ValueList this[string key] => this.FirstOrDefault(v => v.Key == key);
+
+        /// <summary>Adds a new, empty list of the key.</summary>
+        public ValueList Add(string key)
+        {
+            var valueList = new ValueList(key);
+            Add(valueList);
+            return valueList;
+        }
+
+        public void AddRange(ValueList[] valueLists)
+        {
+            foreach (ValueList valueList in valueLists)
+                Add(valueList);
+        }
     }
 
     public class UltraGridBand
@@ -132,6 +156,43 @@ namespace Infragistics.Win.UltraWinGrid
             Key = key;
             Header = new ColumnHeader(this);
         }
+
+        /// <summary>The designer's forms: the column's key and its band's index, the list it offers.</summary>
+        public UltraGridColumn(string key, int bandIndex)
+            : this(key)
+        {
+        }
+
+        public UltraGridColumn(string key, int bandIndex, object valueList)
+            : this(key)
+        {
+            ValueList = valueList as ValueList;
+        }
+
+        /// <summary>The designer's form with the sort of the column and whether it is hidden.</summary>
+        public UltraGridColumn(string key, int bandIndex, object valueList, int sortIndex, SortIndicator sortIndicator, bool hidden)
+            : this(key, bandIndex, valueList)
+        {
+            SortIndicator = sortIndicator;
+            Hidden = hidden;
+        }
+
+        /// <summary>The values that the column's cells offer.</summary>
+        public ValueList ValueList { get; set; }
+
+        public object DefaultCellValue { get; set; }
+
+        public object FormulaErrorValue { get; set; }
+
+        public string MaskInput { get; set; }
+
+        public string RegexPattern { get; set; }
+
+        public Nullable Nullable { get; set; }
+
+        public DefaultableBoolean CellMultiLine { get; set; }
+
+        public bool ProportionalResize { get; set; }
 
         public string Key { get; }
 
@@ -276,6 +337,15 @@ namespace Infragistics.Win.UltraWinGrid
         }
 
         public int VisiblePosition { get; set; }
+
+        public Appearance Appearance { get; set; }
+
+        /// <summary>A fixed header's column stays in view when the grid scrolls sideways.</summary>
+        public bool Fixed
+        {
+            get { return _column.GridColumn?.Frozen ?? false; }
+            set { if (_column.GridColumn != null) _column.GridColumn.Frozen = value; }
+        }
     }
 
     public class ColScrollRegion
@@ -299,6 +369,8 @@ namespace Infragistics.Win.UltraWinGrid
         public UIElementBorderStyle BorderStyle { get; set; }
 
         public bool Hidden { get; set; }
+
+        public string Prompt { get; set; }
     }
 
     public class UltraGridOverride
@@ -351,6 +423,8 @@ namespace Infragistics.Win.UltraWinGrid
         public SelectType SelectTypeCell { get; set; }
 
         public HeaderClickAction HeaderClickAction { get; set; }
+
+        public DefaultableBoolean CellMultiLine { get; set; }
 
         public Appearance SelectedRowAppearance { get; set; }
 

@@ -47,7 +47,25 @@ namespace Infragistics.Win
             }
         }
 
+        public Appearance()
+        {
+        }
+
+        /// <summary>An appearance of a control's named appearances (the designer's form).</summary>
+        public Appearance(string key)
+        {
+            Key = key;
+        }
+
+        public string Key { get; }
+
         public HAlign ImageHAlign { get; set; }
+
+        public VAlign ImageVAlign { get; set; }
+
+        public VAlign TextVAlign { get; set; }
+
+        public Color ForeColorDisabled { get; set; }
 
         public Color BorderColor { get; set; }
 

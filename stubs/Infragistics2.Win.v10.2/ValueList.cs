@@ -21,6 +21,27 @@ namespace Infragistics.Win
             Key = key;
         }
 
+        /// <summary>The designer's form: the number is the list's context id, not its key.</summary>
+        public ValueList(int contextId)
+            : this()
+        {
+        }
+
+        public ValueListSortStyle SortStyle { get; set; }
+
+        public System.Drawing.Size PreferredDropDownSize { get; set; }
+
+        /// <summary>The first item of the data value; null when none has it.</summary>
+        public ValueListItem FindByDataValue(object dataValue)
+        {
+            foreach (ValueListItem item in ValueListItems)
+            {
+                if (Equals(item.DataValue, dataValue))
+                    return item;
+            }
+            return null;
+        }
+
         internal event EventHandler SelectedItemChanged;
 
         public string Key { get; set; }
@@ -99,6 +120,11 @@ namespace Infragistics.Win
         public void Clear()
         {
             items.Clear();
+        }
+
+        public void Remove(ValueListItem item)
+        {
+            items.Remove(item);
         }
 
         public System.Collections.Generic.IEnumerator<ValueListItem> GetEnumerator()

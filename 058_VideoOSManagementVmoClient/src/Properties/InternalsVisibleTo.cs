@@ -14,3 +14,7 @@ using System.Runtime.CompilerServices;
 
 // VideoOS.Management.Server (082): its Properties.VmoResources derives from this VmoResources (the same VMO messages).
 [assembly: InternalsVisibleTo("VideoOS.Management.Server")]
+
+// The administration add-in (080) words VMO errors with VmoResources, builds and sets motion
+// exclude-region grids (Grid(string, GridSizeType), Initialize) and compares drivers by HardwareDriver.Id.
+[assembly: InternalsVisibleTo("VideoOS.Administration.Addin")]

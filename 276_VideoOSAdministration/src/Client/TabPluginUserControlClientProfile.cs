@@ -7,7 +7,7 @@ namespace VideoOS.Administration.Client
 	/// </summary>
 	public class TabPluginUserControlClientProfile : TabPluginUserControl, ITabPluginUserControlClientProfile
 	{
-		public SmartClientProfile SmartClientProfile { get; protected set; }
+		public SmartClientProfile SmartClientProfile { get; set; }
 
 		public virtual bool AcceptControls(SmartClientProfile clientProfile)
 		{

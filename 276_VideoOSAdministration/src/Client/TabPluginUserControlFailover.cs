@@ -7,9 +7,9 @@ namespace VideoOS.Administration.Client
 	/// </summary>
 	public class TabPluginUserControlFailover : TabPluginUserControl, ITabPluginUserControlFailover
 	{
-		public FailoverServer FailoverServer { get; protected set; }
+		public FailoverServer FailoverServer { get; set; }
 
-		public FailoverServerGroup FailoverServerGroup { get; protected set; }
+		public FailoverServerGroup FailoverServerGroup { get; set; }
 
 		public virtual bool AcceptControls(FailoverServer failoverRecorder, FailoverServerGroup failoverRecorderGroup)
 		{

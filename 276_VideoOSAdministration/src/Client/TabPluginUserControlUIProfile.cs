@@ -7,7 +7,7 @@ namespace VideoOS.Administration.Client
 	/// </summary>
 	public class TabPluginUserControlUIProfile : TabPluginUserControl, ITabPluginUserControlUIProfile
 	{
-		public ManagementClientProfile ManagementClientProfile { get; protected set; }
+		public ManagementClientProfile ManagementClientProfile { get; set; }
 
 		public virtual bool AcceptControls(ManagementClientProfile managementClientProfile)
 		{

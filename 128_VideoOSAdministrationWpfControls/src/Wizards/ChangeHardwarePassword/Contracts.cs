@@ -32,6 +32,9 @@ public enum PreValidationErrorCode
 
     // The user selected an hardware to change password of which is not under the selected recording server
     SelectedHardwareNotFound,
+
+    // Value the administration add-in (080) uses: a hardware of the wizard's selection that its handler does not hold
+    CouldNotResolveHardware,
 }
 
 /// <summary>
