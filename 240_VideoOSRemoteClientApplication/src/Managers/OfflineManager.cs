@@ -50,6 +50,7 @@ using VideoOS.UI.Common;
 using VideoOS.UI.Common.Controllers;
 using VideoOS.UI.Common.IoC.DoNotUse;
 using ChangeType = VideoOS.Platform.Messaging.ChangeType;
+using WorkSpaceState = VideoOS.RemoteClient.Application.Controllers.WorkSpace.WorkSpaceState;
 
 namespace VideoOS.RemoteClient.Application.Managers
 {

@@ -372,7 +372,7 @@ namespace VideoOS.RemoteClient.Application.Managers
                 // Option values outside the listed cases keep the initial result of 1.
                 switch ((OptionMaxDecodingThreads)opt.Value)
                 {
-                    case OptionMaxDecodingThreads.AUTOMATIC:
+                    case OptionMaxDecodingThreads.Auto:
                         // -1 is the automatic value written into MaxDecodingThreads.
                         result = -1;
                         break;

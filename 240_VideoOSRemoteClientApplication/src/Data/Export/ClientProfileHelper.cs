@@ -232,13 +232,13 @@ public class ClientProfileHelper
 			{
 				switch ((OptionExportVideoClipType)exportOptions.Value)
 				{
-					case OptionExportVideoClipType.VideoOnly:
+					case OptionExportVideoClipType.Video:
 						exportData.VideoClipFormatData.SelectedFormat = VideoClipFormatData.Format.VideoOnly;
 						break;
-					case OptionExportVideoClipType.AudioOnly:
+					case OptionExportVideoClipType.Audio:
 						exportData.VideoClipFormatData.SelectedFormat = VideoClipFormatData.Format.AudioOnly;
 						break;
-					case OptionExportVideoClipType.VideoAndAudio:
+					case OptionExportVideoClipType.Both:
 					// Unknown clip types fall back to video with audio.
 					default:
 						exportData.VideoClipFormatData.SelectedFormat = VideoClipFormatData.Format.VideoAudio;

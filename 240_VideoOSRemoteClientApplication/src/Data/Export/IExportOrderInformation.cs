@@ -1,9 +1,16 @@
+using System;
+
 namespace VideoOS.RemoteClient.Application.Data.Export
 {
     /// <summary>
-    /// Marks the kind; implemented by <see cref="ExportOrderInformation"/>.
+    /// One device's place in the export order, by its time span; implemented by <see cref="ExportOrderInformation"/>.
     /// </summary>
     public interface IExportOrderInformation
     {
+        Guid DeviceId { get; }
+
+        DateTime StartTime { get; }
+
+        DateTime EndTime { get; }
     }
 }

@@ -163,15 +163,15 @@ namespace VideoOS.RemoteClient.Application.Managers.TimeZone
 
             switch (selectedTimeZone)
             {
-                case OptionTimeZone.ServerTimeZone:
+                case OptionTimeZone.MasterServer:
                     SelectedTimeZone = MasterServerTimeZone;
                     break;
 
-                case OptionTimeZone.UtcTimeZone:
+                case OptionTimeZone.Utc:
                     SelectedTimeZone = System.TimeZoneInfo.Utc;
                     break;
 
-                case OptionTimeZone.CustomTimeZone:
+                case OptionTimeZone.Custom:
                     SelectedTimeZone = customTimeZone;
                     break;
 

@@ -267,8 +267,8 @@ namespace VideoOS.RemoteClient.Application.UI.Export
         private static bool IsAvailable(OptionId option)
         {
             var enumOption = ControllerManager.ApplicationController.OptionManager.GetOption(option) as EnumOption;
-            // Only an explicit NotAvailable disables an option.
-            if (enumOption != null && enumOption.Value == OptionAvailable.NotAvailable)
+            // Only an explicit Unavailable disables an option.
+            if (enumOption != null && (OptionAvailable)enumOption.Value == OptionAvailable.Unavailable)
                 return false;
 
             return true;

@@ -11,6 +11,7 @@ using VideoOS.RemoteClient.Application.Data.Export.Job.ExportTasks.VideoClip;
 using VideoOS.UI.Common.WPF.Annotations;
 using VideoOS.RemoteClient.Application.Data.Export.resources;
 using VideoOS.RemoteClient.Application.Common.Plugin;
+using IFileMappingExporter = VideoOS.RemoteClient.Application.DRARIVEL.Manager.IFileMappingExporter;
 
 namespace VideoOS.RemoteClient.Application.Data.Export.Job
 {
@@ -178,7 +179,7 @@ namespace VideoOS.RemoteClient.Application.Data.Export.Job
         VideoClipExportTask videoClipExportTask;
         // Individual clips and audio-only output use the plain clip task; every other clip output
         // goes through the toolkit task.
-        if (exportJobData.ExportData.VideoClipFormatData.SelectedOutputType == VideoClipFormatData.OutputType.IndividualClips ||
+        if (exportJobData.ExportData.VideoClipFormatData.SelectedOutputType == VideoClipFormatData.OutputTypes.AVI ||
             exportJobData.ExportData.VideoClipFormatData.SelectedFormat == VideoClipFormatData.Format.AudioOnly)
         {
           videoClipExportTask = new VideoClipExportTask(exportJobData, _controllerManager, _exporterFactory);

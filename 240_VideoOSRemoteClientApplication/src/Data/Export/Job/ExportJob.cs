@@ -29,6 +29,7 @@ using VideoOS.Common.Telemetry;
 using Microsoft.Extensions.Logging;
 using VideoOS.RemoteClient.Application.Data.AccessControl.EventExport;
 using Recorder = VideoOS.RemoteClient.OpticalMediaRecorder.Recorder;
+using IFileMappingExporter = VideoOS.RemoteClient.Application.DRARIVEL.Manager.IFileMappingExporter;
 
 namespace VideoOS.RemoteClient.Application.Data.Export.Job
 {
@@ -1220,7 +1221,7 @@ namespace VideoOS.RemoteClient.Application.Data.Export.Job
 
                 // Audio-only always uses VideoClipExportTask whatever the output type, because
                 // only that task handles audio-only as AVI.
-                if (exportJobData.ExportData.VideoClipFormatData.SelectedOutputType == VideoClipFormatData.Output.Normal
+                if (exportJobData.ExportData.VideoClipFormatData.SelectedOutputType == VideoClipFormatData.OutputTypes.AVI
                     || exportJobData.ExportData.VideoClipFormatData.SelectedFormat == VideoClipFormatData.Format.AudioOnly)
                 {
                     //Currently the export supports AUDIO only as AVI format.
@@ -1491,7 +1492,7 @@ namespace VideoOS.RemoteClient.Application.Data.Export.Job
                 properties["Media player format"] = e.VideoClipFormatData.IncludeFormat.ToString();
                 properties["Selected format"] = e.VideoClipFormatData.SelectedFormat.ToString();
                 properties["Selected output type"] = e.VideoClipFormatData.SelectedOutputType.ToString();
-                if (e.VideoClipFormatData.SelectedOutputType == VideoClipFormatData.Output.Normal)
+                if (e.VideoClipFormatData.SelectedOutputType == VideoClipFormatData.OutputTypes.AVI)
                 {
                     properties["Pre slides count"] = e.VideoClipFormatData.PreSlides?.Count().ToString(CultureInfo.InvariantCulture);
                     properties["Post slides count"] = e.VideoClipFormatData.PostSlides?.Count().ToString(CultureInfo.InvariantCulture);

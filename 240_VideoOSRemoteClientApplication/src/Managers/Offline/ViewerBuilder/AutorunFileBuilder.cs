@@ -1,5 +1,6 @@
 namespace VideoOS.RemoteClient.Application.Managers.Offline.ViewerBuilder;
 
+using System;
 using System.Globalization;
 using System.IO;
 using System.Text;

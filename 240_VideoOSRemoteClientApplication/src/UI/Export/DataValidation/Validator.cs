@@ -278,7 +278,7 @@ namespace VideoOS.RemoteClient.Application.UI.Export.DataValidation
                 // The option is cast straight to EnumOption and read. A missing option or one of a
                 // different type throws here instead of returning a message.
                 var projectCommentRequired = (OptionRequired)projectCommentRequiredOption.Value;
-                if (projectCommentRequired == OptionRequired.Yes)
+                if (projectCommentRequired == OptionRequired.Required)
                 {
                     // check if project comment available
                     var projectComment = exportData.SmartClientPlayerFormatData.FindFirstComment(CommentDataType.ProjectComment);
@@ -292,7 +292,7 @@ namespace VideoOS.RemoteClient.Application.UI.Export.DataValidation
                 // check if the view item comment is required
                 var viewItemCommentRequiredOption = optionManager.GetOption(OptionIds.ExportViewItemCommentRequired) as EnumOption;
                 var viewItemCommentRequired = (OptionRequired)viewItemCommentRequiredOption.Value;
-                if (viewItemCommentRequired == OptionRequired.Yes)
+                if (viewItemCommentRequired == OptionRequired.Required)
                 {
                     // check if view item comments available
                     foreach (var viewItemSetting in exportData.IncludedViewItemsSettings)
@@ -337,7 +337,7 @@ namespace VideoOS.RemoteClient.Application.UI.Export.DataValidation
                 var preSlidesRequired = (OptionRequired)preSlidesRequiredOption.Value;
                 // When slides are required, one non-blank text in either the pre or the post
                 // slides satisfies the rule. Both lists need not have text.
-                if (preSlidesRequired == OptionRequired.Yes)
+                if (preSlidesRequired == OptionRequired.Required)
                 {
                     // must have one pre or post slide text in an AVI export
                     bool preOrPostSlidesRequired = false;

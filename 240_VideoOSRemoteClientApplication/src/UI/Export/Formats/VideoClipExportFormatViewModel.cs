@@ -408,10 +408,10 @@ namespace VideoOS.RemoteClient.Application.UI.Export.Formats
 
                 if (option != null)
                 {
-                    // The option value is read as OptionAvailable. Only NotAvailable hides the
+                    // The option value is read as OptionAvailable. Only Unavailable hides the
                     // button, and a missing option leaves it visible.
                     OptionAvailable optionRequired = (OptionAvailable)option.Value;
-                    if (optionRequired == OptionAvailable.NotAvailable)
+                    if (optionRequired == OptionAvailable.Unavailable)
                         return Visibility.Collapsed;
                 }
                 return Visibility.Visible;

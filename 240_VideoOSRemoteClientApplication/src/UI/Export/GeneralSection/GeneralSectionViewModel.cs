@@ -352,7 +352,7 @@ namespace VideoOS.RemoteClient.Application.UI.Export.GeneralSection
         {
             // A forced custom path keeps the path field read-only even when exporting to a folder
             // is turned on.
-            bool setPath = ExportPathType == OptionExportPath.CustomPath && IsCustomExportPathForced;
+            bool setPath = ExportPathType == OptionExportPath.Custom && IsCustomExportPathForced;
             ChangingExportPathIsAllowed = !setPath && _exportData.ExportToPath;
         }
 

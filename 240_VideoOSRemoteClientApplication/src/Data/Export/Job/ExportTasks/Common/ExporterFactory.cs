@@ -84,7 +84,7 @@ namespace VideoOS.RemoteClient.Application.Data.Export.Job.ExportTasks.Common {
                                                             [NotNull] ExportResultCollection exportResult) {
             exportJobData.NullCheck(nameof(exportJobData));
 
-            if (exportJobData.ExportData.VideoClipFormatData.SelectedOutputType == VideoClipOutputType.MultipleFiles ||
+            if (exportJobData.ExportData.VideoClipFormatData.SelectedOutputType == VideoClipFormatData.OutputTypes.AVI ||
                 exportJobData.ExportData.VideoClipFormatData.SelectedFormat == VideoClipFormatData.Format.AudioOnly) {
                 // Use binary exporter 
                 return new VideoClipExporter(deviceInformation, exportJobData, controllerManager, exportResult);
@@ -163,7 +163,7 @@ namespace VideoOS.RemoteClient.Application.Data.Export.Job.ExportTasks.Common {
                                                              [NotNull] ExportResultCollection exportResult) {
             exportJobData.NullCheck(nameof(exportJobData));
 
-            if (exportJobData.ExportData.VideoClipFormatData.SelectedOutputType == VideoClipOutputType.MultipleFiles ||
+            if (exportJobData.ExportData.VideoClipFormatData.SelectedOutputType == VideoClipFormatData.OutputTypes.AVI ||
                 exportJobData.ExportData.VideoClipFormatData.SelectedFormat == VideoClipFormatData.Format.AudioOnly) {
                 // Use binary estimator
                 return new VideoClipSizeEstimator(deviceInformation, exportJobData, controllerManager, exportResult, _sizeResult);

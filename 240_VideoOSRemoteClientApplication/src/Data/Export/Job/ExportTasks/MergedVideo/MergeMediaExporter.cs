@@ -365,7 +365,7 @@ namespace VideoOS.RemoteClient.Application.Data.Export.Job.ExportTasks.MergedVid
         public static MergedMediaFormat ConvertOption(VideoOS.Common.SharedComponent.Options.OptionExportVideoClipType optionIdEnum)
         {
             // Anything other than VideoOnly, including unknown values, keeps the audio.
-            if (optionIdEnum == VideoOS.Common.SharedComponent.Options.OptionExportVideoClipType.VideoOnly)
+            if (optionIdEnum == VideoOS.Common.SharedComponent.Options.OptionExportVideoClipType.Video)
             {
                 return MergedMediaFormat.VideoOnly;
             }
