@@ -473,12 +473,30 @@ namespace VideoOS.Common.SharedComponent.Options
 
     public enum OptionMaxDecodingThreads
     {
-        Auto
+        Auto,
+
+        // The desktop client's choices (240's video quality manager reads them; its option lists their
+        // labels in this order: Auto, Normal, 1..8); this build's own values.
+        Normal,
+        SINGLE,
+        TWO,
+        THREE,
+        FOUR,
+        FIVE,
+        SIX,
+        SEVEN,
+        EIGHT
     }
 
     public enum OptionTimeZone
     {
-        Local
+        Local,
+
+        // The desktop client's choices (240's time zone manager and workspace tabs read them; its option
+        // lists their labels in this order: Local, MasterServer, Utc, Custom); this build's own values.
+        MasterServer,
+        Utc,
+        Custom
     }
 
     public enum OptionRequired
