@@ -146,29 +146,25 @@ namespace VideoOS.RemoteClient.Application.UI.Panels.ViewModels.PropertiesPanel
         {
             get
             {
-                Option o = ControllerManager.ApplicationController.OptionManager.GetOption(OptionId.AdaptiveStreaming);
+                OptionBase o = ControllerManager.ApplicationController.OptionManager.GetOption(OptionId.AdaptiveStreaming);
                 EnumOption option = o as EnumOption;
 
                 string defaultStreamName = "PropertiesPanelDefaultStreamName";
 
-                if (option != null && (OptionEnabled)option.Value == OptionEnabled.Off)
+                if (option != null && (OptionEnabled)option.Value == OptionEnabled.Disabled)
                 {
                     defaultStreamName = "PropertiesPanelAdaptiveStreamingStreamName";
                 }
 
                 // The first entry is always the empty id, which stands for "use default"; its
                 // label is a resource key that depends on the adaptive streaming option.
-                yield return new LabeledValue { Value = Guid.Empty, Label = defaultStreamName };
+                yield return new LabeledValue(defaultStreamName, Guid.Empty);
 
                 if (_camera != null && _camera.Streams != null)
                 {
                     foreach (Stream stream in _camera.Streams)
                     {
-                        yield return new LabeledValue
-                        {
-                            Value = stream.StreamId,
-                            Label = stream.Name
-                        };
+                        yield return new LabeledValue(stream.Name, stream.StreamId);
                     }
                 }
             }
