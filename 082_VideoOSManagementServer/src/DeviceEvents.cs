@@ -376,7 +376,7 @@ namespace VideoOS.Management.Server
         {
             // The hwid combines the device type and the device index, so two devices of the same
             // type on one hardware differ only by index.
-            return new DeviceHwid(device.DeviceType, device.DeviceIndex);
+            return new DeviceHwid(device.DeviceType.ToDeviceTypeEnum(), device.DeviceIndex);
         }
 
         /// <summary>

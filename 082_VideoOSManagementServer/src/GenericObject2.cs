@@ -28,7 +28,7 @@ namespace VideoOS.Management.Server
 		/// The id comes before entityName here, but RelationProperty takes entityName first. Both
 		/// are strings, so swapping them still compiles.
 		/// </summary>
-		internal GenericObject2(string id, string entityName, ObjectProperty2[] properties, RelationProperty[] relations = null)
+		internal GenericObject2(string id, string entityName, ObjectProperty2[] properties, params RelationProperty[] relations)
 		{
 			EntityName = entityName;
 			Id = id;

@@ -256,7 +256,7 @@ namespace VideoOS.Management.Server
 
         private static void CheckSecurityPermissionsAndThrow(IGeminiRequestContext requestContext, string securityAction)
         {
-            SecurityManagerService securityManagerService = requestContext.GetSecurityManagerService();
+            ISecurityManagerService securityManagerService = requestContext.GetSecurityManagerService();
             // All dashboard tile permissions are checked against the single root object "\\".
             // There is no per-tile permission.
             if (!securityManagerService.HasObjectPermission(requestContext, SecurityNamespaceIdentifier.SystemMonitor, securityAction, "\\"))

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using VideoOS.Common.Integration;
 using VideoOS.Management.Common;
+using PatrollingSchema = VideoOS.Management.Common.PatrollingSchema;
 
 namespace VideoOS.Management.Server
 {

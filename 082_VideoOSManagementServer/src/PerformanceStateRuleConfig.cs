@@ -6,6 +6,7 @@ using VideoOS.Management.Server.Log;
 using VideoOS.Management.VmoClient;
 using VideoOS.WebService.Common.DataCollectorService;
 using CounterStateChangeData = VideoOS.WebService.Common.DataCollectorService.CounterStateChangeData;
+using PerformanceCounterInstance = VideoOS.WebService.Common.DataCollectorService.PerformanceCounterInstance;
 
 namespace VideoOS.Management.Server
 {

@@ -247,7 +247,7 @@ namespace VideoOS.Management.Server
             IdentityFound identityFound, IdentityToProcess identityToProcess,
             ICollection<string> failingDomainList)
         {
-            ActiveDirectoryAccessor accessor = (ActiveDirectoryAccessor)IdentityAccessor.GetAccessor(identityToResolve);
+            ActiveDirectoryAccessor accessor = (ActiveDirectoryAccessor)IdentityAccessor.GetAccessor(identityToResolve.Sid);
 
             return accessor.QueryIdentity(true, identityFound, identityToProcess, failingDomainList);
         }

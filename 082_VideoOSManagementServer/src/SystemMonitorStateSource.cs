@@ -31,7 +31,7 @@ namespace VideoOS.Management.Server
                 return new SystemMonitorStateSource
                 {
                     SourceId = IDServer.GetGuid(reader),
-                    DataCollectorId = DataCollectorId.GetInt32(reader, true),
+                    DataCollectorId = DataCollectorId.GetInt32(reader, true, 0),
                     ServiceName = ServiceName.GetString(reader, true),
                     Name = ServerName.GetString(reader, true)
                 };

@@ -380,6 +380,21 @@ namespace VideoOS.Management.Server
             return false;
         }
 
+        /// <summary>
+        /// Each server address must be given with an absolute address; a missing array only where allowed.
+        /// </summary>
+        public static void CheckServerAddressArray(VideoOS.Management.Common.ServerAddress[] addresses, string parameterName, bool allowNull)
+        {
+            if (addresses == null && allowNull)
+                return;
+            CheckObjectReference(addresses, parameterName);
+            foreach (var address in addresses)
+            {
+                CheckObjectReference(address, parameterName);
+                CheckUri(address.URL, parameterName);
+            }
+        }
+
         public static void CheckShortName(string shortName, string parameterName, bool allowNull)
         {
             CheckName(shortName, parameterName, allowNull);

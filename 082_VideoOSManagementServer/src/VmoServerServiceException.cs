@@ -39,6 +39,14 @@ namespace VideoOS.Management.Server
         }
 
         /// <summary>
+        /// The exception for a database error that a procedure raised: its number is the error code.
+        /// </summary>
+        protected VmoServerServiceException(VideoOS.Utilities.Database.DatabaseException ex, VideoOS.Utilities.Database.DatabaseError databaseError)
+            : base(ex.Message, databaseError.Number, ex)
+        {
+        }
+
+        /// <summary>
         /// The exception for a VMO error message that a device reported (a marked data device fault).
         /// </summary>
         public static VmoServerServiceException CreateFromVmoErrorMessage(string message)

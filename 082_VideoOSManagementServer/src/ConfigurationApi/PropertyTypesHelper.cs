@@ -52,7 +52,7 @@ namespace VideoOS.Management.Server.ConfigurationApi
             };
         }
 
-        public static ValueTypeInfo[] GetIntegerRange(int minimum, int maximum)
+        public static ValueTypeInfo[] GetIntegerRange(long minimum, long maximum)
         {
             return GetMinMaxRange(GetValue(minimum), GetValue(maximum));
         }

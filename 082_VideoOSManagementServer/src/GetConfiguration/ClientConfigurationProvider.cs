@@ -557,7 +557,7 @@ namespace VideoOS.Management.Server.GetConfiguration
                 }
                 // Each RetentionTime maps to one RetentionOption, in option order and then time
                 // order.
-                return times.Select(i => new RetentionOption() { RetentionOptionType = i.Option, RetentionUnits = i.Unit })
+                return times.Select(i => new RetentionOption() { RetentionOptionType = (RetentionOptionType)i.Option, RetentionUnits = i.Unit })
                 .ToArray();
             }
             return null;
