@@ -26,6 +26,7 @@ namespace VideoOS.UI.Common.WPF.LoadAndGrowTreeView
             var containerStyle = new Style(typeof(TreeViewItem));
             containerStyle.Setters.Add(new Setter(TreeViewItem.IsSelectedProperty, new Binding(nameof(TreeViewItemData.IsSelected)) { Mode = BindingMode.TwoWay }));
             containerStyle.Setters.Add(new Setter(TreeViewItem.IsExpandedProperty, new Binding(nameof(TreeViewItemData.IsExpanded)) { Mode = BindingMode.TwoWay }));
+            containerStyle.Setters.Add(new Setter(System.Windows.Automation.AutomationProperties.AutomationIdProperty, new Binding(nameof(TreeViewItemData.AutomationId))));
             ItemContainerStyle = containerStyle;
 
             AddHandler(TreeViewItem.ExpandedEvent, new RoutedEventHandler(TreeViewItem_Expanded));
@@ -34,6 +35,26 @@ namespace VideoOS.UI.Common.WPF.LoadAndGrowTreeView
             PreviewMouseLeftButtonDown += LoadAndGrowTreeView_PreviewMouseLeftButtonDown;
             PreviewMouseMove += LoadAndGrowTreeView_PreviewMouseMove;
         }
+
+        /// <summary>
+        /// Marks the node that the keyboard has reached while another node stays selected (a theme's item style shows it).
+        /// </summary>
+        public static readonly DependencyProperty IsSecondaryKeyboardSelectionProperty =
+            DependencyProperty.RegisterAttached("IsSecondaryKeyboardSelection", typeof(bool), typeof(LoadAndGrowTreeView), new PropertyMetadata(false));
+
+        public static bool GetIsSecondaryKeyboardSelection(DependencyObject item) => (bool)item.GetValue(IsSecondaryKeyboardSelectionProperty);
+
+        public static void SetIsSecondaryKeyboardSelection(DependencyObject item, bool value) => item.SetValue(IsSecondaryKeyboardSelectionProperty, value);
+
+        /// <summary>
+        /// Marks the node whose context menu is opening (a theme's item style shows it).
+        /// </summary>
+        public static readonly DependencyProperty IsContextMenuOpeningInTreeProperty =
+            DependencyProperty.RegisterAttached("IsContextMenuOpeningInTree", typeof(bool), typeof(LoadAndGrowTreeView), new PropertyMetadata(false));
+
+        public static bool GetIsContextMenuOpeningInTree(DependencyObject item) => (bool)item.GetValue(IsContextMenuOpeningInTreeProperty);
+
+        public static void SetIsContextMenuOpeningInTree(DependencyObject item, bool value) => item.SetValue(IsContextMenuOpeningInTreeProperty, value);
 
         public delegate void SelectedItemsDraggedHandler(object sender, SelectedItemsDraggedArgs args);
 

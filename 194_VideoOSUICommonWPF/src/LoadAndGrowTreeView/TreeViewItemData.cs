@@ -32,15 +32,65 @@ namespace VideoOS.UI.Common.WPF.LoadAndGrowTreeView
             ChildrenLoaded = !hasPossibleSubitems;
         }
 
+        /// <summary>
+        /// A top-level node.
+        /// </summary>
+        public TreeViewItemData(object identifier, string header, bool hasPossibleSubitems)
+            : this(identifier, header, hasPossibleSubitems, null)
+        {
+        }
+
+        /// <summary>
+        /// A node whose container the tree names by <paramref name="automationId"/> for UI automation.
+        /// </summary>
+        public TreeViewItemData(object identifier, object header, bool hasPossibleSubitems, TreeViewItemData parent, string automationId)
+            : this(identifier, header, hasPossibleSubitems, parent)
+        {
+            AutomationId = automationId;
+        }
+
+        /// <summary>
+        /// A node whose header is given as an object; it shows as its text.
+        /// </summary>
+        public TreeViewItemData(object identifier, object header, bool hasPossibleSubitems, TreeViewItemData parent)
+            : this(identifier, header?.ToString(), hasPossibleSubitems, parent)
+        {
+        }
+
         public event PropertyChangedEventHandler PropertyChanged;
 
         public object Identifier { get; }
 
-        public string Header { get; }
+        private string _header;
+
+        /// <summary>
+        /// The node's text; a rename sets it and the tree shows the new text.
+        /// </summary>
+        public string Header
+        {
+            get => _header;
+            set
+            {
+                _header = value;
+                NotifyPropertyChanged(nameof(Header));
+            }
+        }
+
+        public string AutomationId { get; }
+
+        /// <summary>
+        /// The menu that the tree's owner opens for this node (null: none).
+        /// </summary>
+        public System.Windows.Controls.ContextMenu ContextMenu { get; set; }
 
         public TreeViewItemData Parent { get; }
 
         public ObservableCollection<TreeViewItemData> Children { get; }
+
+        /// <summary>
+        /// The children as a list, under the name the client's panels (240) read them by.
+        /// </summary>
+        public System.Collections.Generic.List<TreeViewItemData> SubItems => new System.Collections.Generic.List<TreeViewItemData>(Children);
 
         /// <summary>
         /// Whether the real children have replaced the placeholder.
