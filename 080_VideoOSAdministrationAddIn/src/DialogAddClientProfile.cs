@@ -45,7 +45,7 @@ namespace VideoOS.Administration.AddIn
         /// </summary>
         public DialogAddClientProfile()
         {
-            DialogMode = DialogMode.AddNew;
+            DialogMode = DialogMode.Add;
             InitializeComponent();
         }
 

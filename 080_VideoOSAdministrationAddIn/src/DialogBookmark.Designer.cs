@@ -95,7 +95,7 @@ namespace VideoOS.Administration.AddIn
         }
         private void linkRecName_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
         {
-            AddSystemInfo(Common.Integration.BookmarkEntryAlias.AliasType.RecordingDeviceName);
+            AddSystemInfo(Common.Integration.BookmarkEntryAlias.AliasType.RecorderName);
         }
         private void linkRuleName_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
         {
@@ -107,7 +107,7 @@ namespace VideoOS.Administration.AddIn
         }
         private void linkEventName_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
         {
-            AddSystemInfo(Common.Integration.BookmarkEntryAlias.AliasType.TriggerName);
+            AddSystemInfo(Common.Integration.BookmarkEntryAlias.AliasType.EventName);
         }
 
         /// <summary>

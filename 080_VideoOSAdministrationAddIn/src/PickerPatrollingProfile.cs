@@ -43,7 +43,7 @@ namespace VideoOS.Administration.AddIn
             // The field holds the rule's source XML, and only its first source id is used. The
             // picker therefore always works on a single camera, and an empty source list fails on
             // the index.
-            var helper = RuleXmlHelper.SourceXmlToLists(selectedDevice);
+            var helper = RuleXmlHelper.SourceXmlToLists(this.selectedDevice);
             // This local shadows the field of the same name. From here on, selectedDevice means
             // the resolved Device rather than the XML string.
             Device selectedDevice = null;

@@ -43,7 +43,7 @@ namespace VideoOS.Administration.AddIn
         {
             // Only the first source id in the constructor XML is used, and the same lookup is
             // repeated in GetDisplayString and ValidateSelectionExists.
-            var helper = RuleXmlHelper.SourceXmlToLists(selectedDevice);
+            var helper = RuleXmlHelper.SourceXmlToLists(this.selectedDevice);
             // This local shadows the field holding the source XML.
             Device selectedDevice = null;
             Guid deviceId = helper.SourceListAsGuids[0];
@@ -106,7 +106,7 @@ namespace VideoOS.Administration.AddIn
 
             // The camera is resolved again on every call, so a deleted camera is reported as a
             // deleted device before the preset is looked at.
-            var helper = RuleXmlHelper.SourceXmlToLists(selectedDevice);
+            var helper = RuleXmlHelper.SourceXmlToLists(this.selectedDevice);
             Device selectedDevice = null;
             Guid deviceId = helper.SourceListAsGuids[0];
 
@@ -150,7 +150,7 @@ namespace VideoOS.Administration.AddIn
             bool found = false;
             string presetId = selection;
 
-            var helper = RuleXmlHelper.SourceXmlToLists(selectedDevice);
+            var helper = RuleXmlHelper.SourceXmlToLists(this.selectedDevice);
             Device selectedDevice = null;
             Guid deviceId = helper.SourceListAsGuids[0];
             

@@ -33,7 +33,7 @@ namespace VideoOS.Administration.AddIn
         {
             // Trigger, none and metadata choices are handled in this class. Plain device selection
             // is delegated to PickerDevices.
-            pickerDevices = new PickerDevices(configurationManager, imageList, deviceTypes, ptzDevicesOnly, edgeStorageDevicesOnly, oneDeviceOnly ? SelectionType.OnlyOneDevice : SelectionType.AllowAnyDeviceCount, showChildSites);
+            pickerDevices = new PickerDevices(configurationManager, imageList, deviceTypes, ptzDevicesOnly, edgeStorageDevicesOnly, oneDeviceOnly ? SelectionType.SingleDevice : SelectionType.All, showChildSites);
             this.useTriggerDevice = useTriggerDevice;
             this.useNoneDevice = useNoneDevice;
             this.useDevicesFromMetadata = useDevicesFromMetadata;
