@@ -80,8 +80,9 @@ namespace VideoOS.EventServer.Common.Infrastructure.Configuration
         }
 
         /// <summary>
-        /// Fills the device cache once the configuration is loaded; the configured servers' changes refresh
-        /// it from then on. The hosts are looked up in the configuration, not through the packet handlers.
+        /// Starts from an empty device cache once the configuration is loaded (hosts looked up before, against
+        /// no configuration, are forgotten); the configured servers' changes empty it from then on. The hosts
+        /// are looked up in the configuration, not through the packet handlers.
         /// </summary>
         public void Start(IPacketHandlerProvider packetHandlerProvider)
         {
