@@ -27,7 +27,7 @@ namespace VideoOS.RemoteClient.Application.DRARIVEL
         private bool _initialized;
         private PlatformWindowInformation _platformWindowInformation;
 
-        private Mode _audioPlayerMode = Mode.Setup;
+        private Mode _audioPlayerMode = Mode.ClientSetup;
         private bool _independentPlaybackController;
         private FQID _playbackFQID;
         [CanBeNull]
@@ -329,17 +329,17 @@ namespace VideoOS.RemoteClient.Application.DRARIVEL
                 case PlaybackModeType.Play:
                     // Playback starts at the last browse time seen. Before any BrowseTimeChanged
                     // event, that is the time the control was created.
-                    if (_audioPlayerMode == Mode.Setup)
+                    if (_audioPlayerMode == Mode.ClientSetup)
                     {
                         _audioPlayerControl.StartPlayback(_currentPlaybackTime);
-                        _audioPlayerMode = Mode.Playback;
+                        _audioPlayerMode = Mode.ClientPlayback;
                     }
                     break;
                 default:
-                    if (_audioPlayerMode == Mode.Playback)
+                    if (_audioPlayerMode == Mode.ClientPlayback)
                     {
                         _audioPlayerControl.StopPlayback();
-                        _audioPlayerMode = Mode.Setup;
+                        _audioPlayerMode = Mode.ClientSetup;
                     }
                     break;
             }
@@ -374,7 +374,7 @@ namespace VideoOS.RemoteClient.Application.DRARIVEL
             // With no workroom, the mode is reset to Setup without stopping the player.
             if (workroom == null)
             {
-                _audioPlayerMode = Mode.Setup;
+                _audioPlayerMode = Mode.ClientSetup;
                 return;
             }
 
@@ -398,14 +398,14 @@ namespace VideoOS.RemoteClient.Application.DRARIVEL
                 {
                     if (HasSelectedDevice)
                     {
-                        if (_audioPlayerMode != Mode.Live)
+                        if (_audioPlayerMode != Mode.ClientLive)
                         {
-                            if (_audioPlayerMode == Mode.Playback)
+                            if (_audioPlayerMode == Mode.ClientPlayback)
                             {
                                 _audioPlayerControl.StopPlayback();
                             }
 
-                            _audioPlayerMode = Mode.Live;
+                            _audioPlayerMode = Mode.ClientLive;
                             _audioPlayerControl.StartLive();
                         }
                     }
@@ -418,21 +418,21 @@ namespace VideoOS.RemoteClient.Application.DRARIVEL
             // Playback
             if (_playbackFQID == null && viewItem != WorkSpaceController.WsViewId && viewItem != Guid.Empty) // Hack until correct WorkspaceState is returned.
             {
-                _audioPlayerMode = Mode.Live;
+                _audioPlayerMode = Mode.ClientLive;
                 _audioPlayerControl.StartLive();
                 return;
             }
             // Any other combination stops whatever the player is doing and returns it to Setup.
-            if (_audioPlayerMode == Mode.Live)
+            if (_audioPlayerMode == Mode.ClientLive)
             {
                 _audioPlayerControl.StopLive();
             }
-            else if (_audioPlayerMode == Mode.Playback)
+            else if (_audioPlayerMode == Mode.ClientPlayback)
             {
                 _audioPlayerControl.StopPlayback();
             }
 
-            _audioPlayerMode = Mode.Setup;
+            _audioPlayerMode = Mode.ClientSetup;
         }
 
         public override FQID MicrophoneFQID

@@ -344,12 +344,12 @@ namespace VideoOS.RemoteClient.Application.DRARIVEL
                     if (_audioPlayerMode == Platform.Mode.NoMode)
                     {
                         _audioPlayerControl.StartPlayback(_currentPlaybackTime);
-                        _audioPlayerMode = Platform.Mode.Playback;
+                        _audioPlayerMode = Platform.Mode.ClientPlayback;
                     }
 
                     break;
                 default:
-                    if (_audioPlayerMode == Platform.Mode.Playback)
+                    if (_audioPlayerMode == Platform.Mode.ClientPlayback)
                     {
                         _audioPlayerControl.StopPlayback();
                         _audioPlayerMode = Platform.Mode.NoMode;
@@ -407,15 +407,15 @@ namespace VideoOS.RemoteClient.Application.DRARIVEL
             // Unspecificed, which fails this test.
             if (state == WorkSpaceState.Live && viewLayoutId == WorkSpaceController.WsViewId && workspaceMode == WorkSpaceMode.Live)
             {
-                if (HasSelectedDevice && _audioPlayerMode != Platform.Mode.Live)
+                if (HasSelectedDevice && _audioPlayerMode != Platform.Mode.ClientLive)
                 {
                     // Recorded playback is stopped before live starts, so the two modes never run
                     // together.
-                    if (_audioPlayerMode == Platform.Mode.Playback)
+                    if (_audioPlayerMode == Platform.Mode.ClientPlayback)
                     {
                         _audioPlayerControl.StopPlayback();
                     }
-                    _audioPlayerMode = Platform.Mode.Live;
+                    _audioPlayerMode = Platform.Mode.ClientLive;
                     _audioPlayerControl.StartLive();
                 }
             }
@@ -426,16 +426,16 @@ namespace VideoOS.RemoteClient.Application.DRARIVEL
                 // not count as another view.
                 if (_playbackFQID == null && viewLayoutId != WorkSpaceController.WsViewId && viewLayoutId != Guid.Empty)
                 {
-                    _audioPlayerMode = Platform.Mode.Live;
+                    _audioPlayerMode = Platform.Mode.ClientLive;
                     _audioPlayerControl.StartLive();
                 }
                 else
                 {
-                    if (_audioPlayerMode == Platform.Mode.Live)
+                    if (_audioPlayerMode == Platform.Mode.ClientLive)
                     {
                         _audioPlayerControl.StopLive();
                     }
-                    else if (_audioPlayerMode == Platform.Mode.Playback)
+                    else if (_audioPlayerMode == Platform.Mode.ClientPlayback)
                     {
                         _audioPlayerControl.StopPlayback();
                     }

@@ -1080,7 +1080,7 @@ namespace VideoOS.RemoteClient.Application.Managers
         /// Returns the first entry in Application.Current.Windows that is not the main window, or
         /// the main window when there is none.
         /// </summary>
-        private static Window ResolveParentWindow()
+        internal static Window ResolveParentWindow()
         {
             var result = System.Windows.Application.Current.MainWindow;
 

@@ -1278,7 +1278,7 @@ namespace VideoOS.RemoteClient.Application.DRARIVEL.Manager
 					case Mode.Normal:
 						break;
 
-					case Mode.Live:
+					case Mode.ClientLive:
 						if (_controllerManager.ApplicationController.SystemInformation.ServerConfiguration.MasterServerApplicationAccess.SmartClientSecurity.SmartClientLive && !isDisabled)
 						{
 							ITabWorkroom workroom = windowManager.WorkroomController.SwitchWorkroom(WorkSpaceController.WsViewId);

@@ -12,6 +12,8 @@ using VideoOS.RemoteClient.Application.Data.Options;
 using VideoOS.RemoteClient.Application.UI.Common;
 using VideoOS.Shared.ServerAPI;
 using VideoOS.UI.Common.Forms;
+using VideoOS.Central.ClientControl.Controls.General;
+using VideoOS.Central.ClientControl.Dialogs.Print;
 using VideoOS.Utilities.DateTimeHelper;
 using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
 
