@@ -82,6 +82,38 @@ namespace VideoOS.AVIExporterClient
             return false;
         }
 
+        /// <summary>
+        /// Thrown when the codecs cannot be listed at all.
+        /// </summary>
+        public class FatalCodecEnumerationException : Exception
+        {
+            public FatalCodecEnumerationException(string message) : base(message)
+            {
+            }
+        }
+
+        // The export's time zone, privacy masks, panoramic lens position and slides: kept for an encoder that
+        // this stand-in does not have, so no export starts with them.
+        public void SetTimeZone(string timeZoneId)
+        {
+        }
+
+        public void SetExportPrivacyMask(string privacyMaskXml)
+        {
+        }
+
+        public void SetAbsolutePosition(string panoramicLensPosition)
+        {
+        }
+
+        public void AppendPreImage(Bitmap image, TimeSpan duration)
+        {
+        }
+
+        public void AppendPostImage(Bitmap image, TimeSpan duration)
+        {
+        }
+
         public int GetLastDetailedError()
         {
             return (int)_exportError;

@@ -140,5 +140,22 @@ namespace VideoOS.AVIExporterClient
             EndTime = endTime;
             OverlayText = overlayText;
         }
+
+        /// <summary>
+        /// The video connection of a camera, without a time span or overlay text (the client's clip exporter).
+        /// </summary>
+        public VideoExportConfiguration(CameraConfiguration camera)
+        {
+            Camera = camera;
+        }
+
+        /// <summary>
+        /// The camera's connection, under the name the client's clip exporter reads and sets it by.
+        /// </summary>
+        public CameraConfiguration Configuration
+        {
+            get { return Camera; }
+            set { Camera = value; }
+        }
     }
 }
