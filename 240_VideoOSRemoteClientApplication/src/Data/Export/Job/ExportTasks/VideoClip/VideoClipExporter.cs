@@ -18,6 +18,7 @@ using VideoOS.UI.Common.WPF.VideoText;
 using VideoOS.Shared.ServerAPI;
 using VideoOS.Utilities.Validation;
 using AVICodec = VideoOS.AVIExporterClient.AVICodec;
+using ErrorCode = VideoOS.AVIExporterClient.ErrorCode;
 using AviStrings = VideoOS.RemoteClient.Application.Data.Export.Job.ExportTasks.resources.AviStrings;
 using DateTimeHelper = VideoOS.Utilities.DateTimeHelper.DateTimeFormatter;
 
@@ -261,7 +262,7 @@ namespace VideoOS.RemoteClient.Application.Data.Export.Job.ExportTasks.VideoClip
                     // with 100 % is recorded as a failure, not a success.
                     ErrorCode code = _aviExportClient.GetLastErrorCode();
 
-                    if (code != ErrorCode.NoError)
+                    if (code != ErrorCode.NO_ERROR_OCCURRED)
                     {
                         if (code == ErrorCode.SecurityDenied)
                         {
