@@ -98,6 +98,18 @@ namespace VideoOS.Common.Integration
         }
 
         /// <summary>
+        /// The device's preset configuration; null where it has none.
+        /// </summary>
+        public DevicePresetConfiguration PresetConfiguration
+        {
+            get
+            {
+                string xml = GetPtzValue(TypeReferenceIds.PtzPresetConfiguration);
+                return xml == null ? null : DevicePresetConfiguration.LoadXml(xml);
+            }
+        }
+
+        /// <summary>
         /// Whether the device's internal presets can be loaded from it.
         /// </summary>
         public bool CanLoadPresetsFromDevice

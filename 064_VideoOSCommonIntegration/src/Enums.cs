@@ -396,6 +396,8 @@ namespace VideoOS.Common.Integration
         UpdateOrDelete = 7,
         // Values the management server (059) uses; appended so that the numbers above stay.
         None = 8,
+        // Value the administration add-in (080) uses: only the settings already held are updated.
+        OnlyExisting = 9,
     }
 
     /// <summary>

@@ -321,7 +321,7 @@ namespace VideoOS.Common.Integration
                             if (reportAll || !string.Equals(oldValue, value, StringComparison.Ordinal))
                                 changes.Add(new SettingChangedEventData(SettingChangedAction.Modified, section, entry.Clone(), oldValue, value));
                         }
-                        else
+                        else if (loadMethod != SettingsLoadMethod.OnlyExisting)
                         {
                             entry = new SettingEntry(section, cName.InnerText, value, typeId);
                             sectionTable.Add(entry);

@@ -51,6 +51,11 @@ namespace VideoOS.Administration.Controls
         /// <summary>
         /// Show no servers
         /// </summary>
-        None = 1024
+        None = 1024,
+        /// <summary>
+        /// Value the administration add-in (080) uses: the system monitor data collectors, always among
+        /// the dashboard servers (no tree shows them).
+        /// </summary>
+        DataCollector = 2048
     }
 }

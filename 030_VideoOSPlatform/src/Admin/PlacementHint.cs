@@ -71,5 +71,24 @@ namespace VideoOS.Platform.Admin
         Static_Dynamic,
         [EnumMember(Value = "22")]
         Chart,
+        // The configuration report (080) lists plug-in item nodes of these placements in its sections:
+        // the default item under Devices, and the server information, views, rules, roles, users,
+        // statistics and item collections sections (this build's own values).
+        [EnumMember(Value = "23")]
+        DevicesDefaultItem,
+        [EnumMember(Value = "24")]
+        ServerInfo,
+        [EnumMember(Value = "25")]
+        Views,
+        [EnumMember(Value = "26")]
+        Rules,
+        [EnumMember(Value = "27")]
+        Roles,
+        [EnumMember(Value = "28")]
+        Users,
+        [EnumMember(Value = "29")]
+        Statistics,
+        [EnumMember(Value = "30")]
+        ItemCollections,
     }
 }

@@ -155,10 +155,26 @@ namespace VideoOS.Common.Integration.Configuration
 		public static readonly Type DeviceGroupsDataTable = typeof(ConfigurationDataSet.DeviceGroupsDataTable);
 
 		/// <summary>
+		/// The tables whose changes the administration screens listen to.
+		/// </summary>
+		public static readonly Type DevicesDataTable = typeof(ConfigurationDataSet.DevicesDataTable);
+		public static readonly Type DeviceLinksDataTable = typeof(ConfigurationDataSet.DeviceLinksDataTable);
+		public static readonly Type DeviceGroupMembersDataTable = typeof(ConfigurationDataSet.DeviceGroupMembersDataTable);
+		public static readonly Type MatrixDataTable = typeof(ConfigurationDataSet.MatrixDataTable);
+		public static readonly Type NotificationProfilesDataTable = typeof(ConfigurationDataSet.NotificationProfilesDataTable);
+		public static readonly Type RulesDataTable = typeof(ConfigurationDataSet.RulesDataTable);
+		public static readonly Type RuleVariablesDataTable = typeof(ConfigurationDataSet.RuleVariablesDataTable);
+
+		/// <summary>
 		/// The rows related to the given items that a delete must see; the loader gives whole tables,
 		/// so each loads its table once.
 		/// </summary>
 		public void EnsureHardwareDefinitionLoadedByHardware(IEnumerable<Guid> hardwareIds)
+		{
+			EnsureTableDataLoaded(Dataset.HardwareDefinition);
+		}
+
+		public void EnsureHardwareDefinitionLoadedByDevices(IEnumerable<Device> devices)
 		{
 			EnsureTableDataLoaded(Dataset.HardwareDefinition);
 		}
@@ -246,6 +262,30 @@ namespace VideoOS.Common.Integration.Configuration
 		public HostedHardware FindHostedHardwareById(int hostedHardwareId)
 		{
 			return HostedHardwareItems.GetHostedHardwareById(hostedHardwareId);
+		}
+
+		public HostedHardware[] FindHostedHardwareByIds(int[] hostedHardwareIds)
+		{
+			return HostedHardwareItems.GetHostedHardwareByIds(hostedHardwareIds);
+		}
+
+		public HostingServer FindHostingServerById(int hostingServerId)
+		{
+			return HostingServers.GetHostingServerById(hostingServerId);
+		}
+
+		public IPHardware FindHardwareByHostedHardwareId(int hostedHardwareId)
+		{
+			return HardwareItems.GetHardwareByHostedHardwareId(hostedHardwareId);
+		}
+
+		/// <summary>
+		/// The devices of the ids, loaded when the configuration loads dynamically; with throwIfMissing
+		/// an id that has no device throws, else it is left out.
+		/// </summary>
+		public Device[] FindDevicesByDeviceIds(Guid[] deviceIds, bool throwIfMissing)
+		{
+			return DeviceItems.GetDevicesByDeviceIds(deviceIds, throwIfMissing).ToArray();
 		}
 
 		private Recorders _recorders;
@@ -372,6 +412,12 @@ namespace VideoOS.Common.Integration.Configuration
 		public Rules Rules
 		{
 			get { return _rules ?? (_rules = new Rules(this)); }
+		}
+
+		private RuleVariables _ruleVariables;
+		public RuleVariables RuleVariables
+		{
+			get { return _ruleVariables ?? (_ruleVariables = new RuleVariables(this)); }
 		}
 
 		private RuleGroups _ruleGroups;

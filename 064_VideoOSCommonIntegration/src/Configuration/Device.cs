@@ -348,6 +348,68 @@ namespace VideoOS.Common.Integration.Configuration
         }
 
         /// <summary>
+        /// The device's short name (shown where the name does not fit).
+        /// </summary>
+        public string ShortName
+        {
+            get { return _datarow.ShortName; }
+            set { _datarow.ShortName = value; }
+        }
+
+        public bool MulticastEnabled
+        {
+            get { return _datarow.MulticastEnabled; }
+            set { _datarow.MulticastEnabled = value; }
+        }
+
+        public bool DisableOnFailover
+        {
+            get { return _datarow.DisableOnFailover; }
+            set { _datarow.DisableOnFailover = value; }
+        }
+
+        public bool FailoverLiveOnly
+        {
+            get { return _datarow.FailoverLiveOnly; }
+            set { _datarow.FailoverLiveOnly = value; }
+        }
+
+        /// <summary>
+        /// The PTZ session timeouts of the device in seconds; -1 when the system's setting applies.
+        /// </summary>
+        public int PtzManualSessionTimeout
+        {
+            get { return _datarow.PtzManualSessionTimeout; }
+            set { _datarow.PtzManualSessionTimeout = value; }
+        }
+
+        public int PtzReservedSessionTimeout
+        {
+            get { return _datarow.PtzReservedSessionTimeout; }
+            set { _datarow.PtzReservedSessionTimeout = value; }
+        }
+
+        public int PtzExtendedManualSessionTimeout
+        {
+            get { return _datarow.PtzExtendedManualSessionTimeout; }
+            set { _datarow.PtzExtendedManualSessionTimeout = value; }
+        }
+
+        public bool IsInterconnectedProduct => IPHardware.IsInterconnectedProduct;
+
+        public bool IsIcpOrDrarivelDriver => IPHardware.IsIcpOrDrarivelDriver;
+
+        /// <summary>
+        /// Drops the settings read so far: the next read of Settings parses the row again.
+        /// </summary>
+        public void ClearSettings()
+        {
+            if (_settings != null)
+                _settings.SettingsChanged -= SettingsChanged;
+            _settings = null;
+        }
+
+        /// <summary>
         /// Shortcut of the device
         /// </summary>
         public string Shortcut

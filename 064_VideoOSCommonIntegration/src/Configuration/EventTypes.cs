@@ -32,6 +32,22 @@ namespace VideoOS.Common.Integration.Configuration
 			return Add(id, name, string.Empty, definition.SaveAsXml(), external, false);
 		}
 
+		/// <summary>
+		/// Adds the event types of rows that came into the table after the collection was built
+		/// (the event types that plug-ins register).
+		/// </summary>
+		public void Refresh()
+		{
+			foreach (DataRow row in _table.Rows)
+			{
+				if (row.RowState == DataRowState.Deleted)
+					continue;
+				IConfigurationItem item = GetInstance(row);
+				if (!Contains(item.ID))
+					Dictionary.Add(item.ID, item);
+			}
+		}
+
 		#region CollectionBase Members
 
 		/// <summary>

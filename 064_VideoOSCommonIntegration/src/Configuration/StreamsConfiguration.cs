@@ -18,6 +18,18 @@ namespace VideoOS.Common.Integration.Configuration
 
         public int Count => _streams.Count;
 
+        public StreamsConfiguration()
+        {
+        }
+
+        /// <summary>
+        /// A copy of the configuration: its streams can be changed without changing the original's.
+        /// </summary>
+        public StreamsConfiguration(StreamsConfiguration configuration)
+        {
+            LoadXml(configuration.SaveXml());
+        }
+
         /// <summary>
         /// The streams of a device's streams XML (empty for null or empty XML).
         /// </summary>
@@ -55,6 +67,15 @@ namespace VideoOS.Common.Integration.Configuration
             var element = (XmlElement)_document.ImportNode(streamInfo.Element, true);
             _document.DocumentElement.AppendChild(element);
             _streams.Add(new StreamInfo(element));
+        }
+
+        /// <summary>
+        /// Adds a copy of each stream, in order.
+        /// </summary>
+        public void AddRange(IEnumerable<StreamInfo> streams)
+        {
+            foreach (StreamInfo streamInfo in streams)
+                Add(streamInfo);
         }
 
         /// <summary>

@@ -99,6 +99,16 @@ namespace VideoOS.Common.Integration.Configuration
         }
 
         /// <summary>
+        /// The setting of a name of the settings list that the settings are stored under
+        /// (VideoOS.Vms.Utilities.SystemSettings.SettingList, as the administration add-in names them).
+        /// </summary>
+        /// <exception cref="System.ArgumentOutOfRangeException">if no setting exist by that name</exception>
+        public SystemSetting this[VideoOS.Vms.Utilities.SystemSettings.SettingList settingName]
+        {
+            get { return this[Enum.GetName(typeof(VideoOS.Vms.Utilities.SystemSettings.SettingList), settingName)]; }
+        }
+
+        /// <summary>
         /// SystemSetting setting
         /// </summary>
         /// <param name="name">SystemSetting name</param>

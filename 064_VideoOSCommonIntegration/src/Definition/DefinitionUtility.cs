@@ -38,6 +38,14 @@ namespace VideoOS.Common.Integration.Definition
         }
 
         /// <summary>
+        /// The value as the settings store it: converted to the type, written in the invariant culture.
+        /// </summary>
+        public static string EncodeTypedValue(Schema.datatype type, object value)
+        {
+            return Convert.ToString(DecodeTypedValue(type, value, CultureInfo.InvariantCulture), CultureInfo.InvariantCulture);
+        }
+
+        /// <summary>
         /// The text of the display name <paramref name="referenceId"/> in <paramref name="culture"/>
         /// where the lookup has one, else null.
         /// </summary>
@@ -255,6 +263,18 @@ namespace VideoOS.Common.Integration.Definition
                 }
             }
             return value;
+        }
+
+        /// <summary>
+        /// The current value of the hardware capability whose type has the reference id, else its
+        /// type's default; null when the hardware has no such capability.
+        /// </summary>
+        public static string GetCapabilityValue(HardwareDefinition hardwareDefinition, DriverSettings settings, Guid typeReferenceId)
+        {
+            CapabilityDefinition capability = hardwareDefinition.Capabilities.FindByTypeReferenceId(typeReferenceId);
+            if (capability == null)
+                return null;
+            return settings?.Get(hardwareDefinition.Hwid.Text, capability.Name) ?? capability.TypeDefinition.GetActiveTypeContent()?.DefaultValue;
         }
 
         internal static IEnumerable<Schema.capabilitiesType> AllCapabilities(Schema.definition def)

@@ -1857,6 +1857,230 @@ namespace VideoOS.Common.Integration.Properties {
                 return ResourceManager.GetString("ServerTypeNameBasic", resourceCulture);
             }
         }
-        
+
+        /// <summary>
+        ///   Looks up a localized string similar to All Event Servers.
+        /// </summary>
+        internal static string AllEventServers {
+            get {
+                return ResourceManager.GetString("AllEventServers", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to All Failover Servers.
+        /// </summary>
+        internal static string AllFailoverServers {
+            get {
+                return ResourceManager.GetString("AllFailoverServers", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to All Gateway Services.
+        /// </summary>
+        internal static string AllGatewayServices {
+            get {
+                return ResourceManager.GetString("AllGatewayServices", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to All LPR Servers.
+        /// </summary>
+        internal static string AllLPRServers {
+            get {
+                return ResourceManager.GetString("AllLPRServers", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to All Log Servers.
+        /// </summary>
+        internal static string AllLogServers {
+            get {
+                return ResourceManager.GetString("AllLogServers", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to All Management Servers.
+        /// </summary>
+        internal static string AllManagementServers {
+            get {
+                return ResourceManager.GetString("AllManagementServers", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to All Mobile Servers.
+        /// </summary>
+        internal static string AllMobileServers {
+            get {
+                return ResourceManager.GetString("AllMobileServers", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to All Recording Servers.
+        /// </summary>
+        internal static string AllRecordingServers {
+            get {
+                return ResourceManager.GetString("AllRecordingServers", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to All Registered Servers.
+        /// </summary>
+        internal static string AllRegisteredServers {
+            get {
+                return ResourceManager.GetString("AllRegisteredServers", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to All Report Servers.
+        /// </summary>
+        internal static string AllReportServers {
+            get {
+                return ResourceManager.GetString("AllReportServers", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to All Servers.
+        /// </summary>
+        internal static string AllServers {
+            get {
+                return ResourceManager.GetString("AllServers", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to All Transaction Servers.
+        /// </summary>
+        internal static string AllTransActServers {
+            get {
+                return ResourceManager.GetString("AllTransActServers", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to Event Server.
+        /// </summary>
+        internal static string EventServer {
+            get {
+                return ResourceManager.GetString("EventServer", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to Failover Server.
+        /// </summary>
+        internal static string FailoverServer {
+            get {
+                return ResourceManager.GetString("FailoverServer", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to Gateway Service.
+        /// </summary>
+        internal static string GatewayService {
+            get {
+                return ResourceManager.GetString("GatewayService", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to LPR Server.
+        /// </summary>
+        internal static string LPRServer {
+            get {
+                return ResourceManager.GetString("LPRServer", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to Log Server.
+        /// </summary>
+        internal static string LogServer {
+            get {
+                return ResourceManager.GetString("LogServer", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to Management Server.
+        /// </summary>
+        internal static string ManagementServer {
+            get {
+                return ResourceManager.GetString("ManagementServer", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to Mobile Server.
+        /// </summary>
+        internal static string MobileServer {
+            get {
+                return ResourceManager.GetString("MobileServer", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to Recording Server.
+        /// </summary>
+        internal static string RecordingServer {
+            get {
+                return ResourceManager.GetString("RecordingServer", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to Registered Server.
+        /// </summary>
+        internal static string RegisteredServer {
+            get {
+                return ResourceManager.GetString("RegisteredServer", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to Report Server.
+        /// </summary>
+        internal static string ReportServer {
+            get {
+                return ResourceManager.GetString("ReportServer", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to Single Camera.
+        /// </summary>
+        internal static string SingleCamera {
+            get {
+                return ResourceManager.GetString("SingleCamera", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to Single Camera Group.
+        /// </summary>
+        internal static string SingleCameraGroup {
+            get {
+                return ResourceManager.GetString("SingleCameraGroup", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to Transaction Server.
+        /// </summary>
+        internal static string TransActServer {
+            get {
+                return ResourceManager.GetString("TransActServer", resourceCulture);
+            }
+        }
     }
 }

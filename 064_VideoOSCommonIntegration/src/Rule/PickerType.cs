@@ -40,5 +40,9 @@ namespace VideoOS.Common.Integration.Rule
         File = 31,
         RecurringTime = 32,
         Hardware = 33,
+        /// <summary>
+        /// Value the administration add-in (080) uses: the audio message of a play-sound action.
+        /// </summary>
+        AudioMessage = 34,
     }
 }

@@ -24,6 +24,14 @@ namespace VideoOS.Common.Integration.Threading
             set { _abortRequested = value; }
         }
 
+        /// <summary>
+        /// The tasks begun that have not ended yet.
+        /// </summary>
+        public int NumberOfActiveTasks
+        {
+            get { lock (_lock) return _activeTasks; }
+        }
+
         public void BeginTask(AsyncTask worker, TaskState state)
         {
             lock (_lock)
