@@ -186,7 +186,7 @@ namespace VideoOS.RemoteClient.Application.Controllers
         /// <param name="command">The command to send.</param>
         /// <param name="resultCallbackEventHandler">Result callback.</param>
         /// <param name="handleCallbackException">If false, exception thrown by user callback handlers are not caught, this is default behavior for async calls.</param>
-        public void AsyncPtzSendDriverCommand(Guid deviceId, VideoOS.RemoteClient.Common.Drivers.IPTZArgs ptzArgs, string command, ResultCallbackEventHandler resultCallbackEventHandler, bool handleCallbackException = true)
+        public void AsyncPtzSendDriverCommand(Guid deviceId, VideoOS.RemoteClient.Common.Drivers.IPTZArgs ptzArgs, string command, ResultCallbackEventHandler resultCallbackEventHandler = null, bool handleCallbackException = true)
         {
             var serverId = Guid.Empty; // will be set when available
             try
@@ -679,7 +679,7 @@ namespace VideoOS.RemoteClient.Application.Controllers
         /// <param name="deviceId">The device id of the camera.</param>
         /// <param name="ptzArgs">PTZ arguments depending on the command (eg pan, tilt, zoom).</param>
         /// <param name="resultCallbackEventHandler">Result callback.</param>
-        public void AsyncPtzMoveStart(Guid deviceId, VideoOS.RemoteClient.Common.Drivers.IPTZArgs ptzArgs, ResultCallbackEventHandler resultCallbackEventHandler)
+        public void AsyncPtzMoveStart(Guid deviceId, VideoOS.RemoteClient.Common.Drivers.IPTZArgs ptzArgs, ResultCallbackEventHandler resultCallbackEventHandler = null)
         {
             // Convenience overload with the defaults fixed: forceSend false and callback
             // exceptions caught.

@@ -144,7 +144,7 @@ namespace VideoOS.RemoteClient.Application.Controllers
             }
         }
 
-        public void AsyncPtzMoveStop(Guid deviceId, ResultCallbackEventHandler resultCallbackEventHandler, bool handleCallbackException = true)
+        public void AsyncPtzMoveStop(Guid deviceId, ResultCallbackEventHandler resultCallbackEventHandler = null, bool handleCallbackException = true)
         {
             Camera camera = _lookupServerConfiguration.GetCamera(deviceId);
             if (camera != null)
@@ -193,7 +193,7 @@ namespace VideoOS.RemoteClient.Application.Controllers
         /// <summary>
         /// PTZ relative center-position.
         /// </summary>
-        public void AsyncPtzCenter(Guid deviceId, double refWidth, double refHeight, double centerX, double centerY, double zoom, ResultCallbackEventHandler resultCallbackEventHandler, bool handleCallbackException = true)
+        public void AsyncPtzCenter(Guid deviceId, double refWidth, double refHeight, double centerX, double centerY, double zoom, ResultCallbackEventHandler resultCallbackEventHandler = null, bool handleCallbackException = true)
         {
             Guid serverId = Guid.Empty;
             try
@@ -236,7 +236,7 @@ namespace VideoOS.RemoteClient.Application.Controllers
         /// <summary>
         /// PTZ relative rectangle
         /// </summary>
-        public void AsyncPtzRectangle(Guid deviceId, double refWidth, double refHeight, double left, double top, double right, double bottom, ResultCallbackEventHandler resultCallbackEventHandler, bool handleCallbackException = true)
+        public void AsyncPtzRectangle(Guid deviceId, double refWidth, double refHeight, double left, double top, double right, double bottom, ResultCallbackEventHandler resultCallbackEventHandler = null, bool handleCallbackException = true)
         {
             Guid serverId = Guid.Empty;
             try
@@ -277,7 +277,7 @@ namespace VideoOS.RemoteClient.Application.Controllers
         /// <summary>
         /// PTZ move to PTZ preset
         /// </summary>
-        public void AsyncPtzPresetMoveTo(Guid deviceId, string presetName, ResultCallbackEventHandler resultCallbackEventHandler, bool handleCallbackException = true)
+        public void AsyncPtzPresetMoveTo(Guid deviceId, string presetName, ResultCallbackEventHandler resultCallbackEventHandler = null, bool handleCallbackException = true)
         {
             Guid serverId = Guid.Empty;
             try
@@ -466,7 +466,7 @@ namespace VideoOS.RemoteClient.Application.Controllers
         /// <summary>
         ///Triggers an output (activate, wait, deactivate).
         /// </summary>
-        public void AsyncOutputTrigger(Guid outputDeviceId, ResultCallbackEventHandler resultCallbackEventHandler, bool handleCallbackException = true)
+        public void AsyncOutputTrigger(Guid outputDeviceId, ResultCallbackEventHandler resultCallbackEventHandler = null, bool handleCallbackException = true)
         {
             Guid serverId = Guid.Empty;
             try
@@ -502,7 +502,7 @@ namespace VideoOS.RemoteClient.Application.Controllers
         /// <summary>
         ///Activates an output. Output stays active until Deactivated.
         /// </summary>
-        public void AsyncOutputActivate(Guid outputDeviceId, ResultCallbackEventHandler resultCallbackEventHandler, bool handleCallbackException = true)
+        public void AsyncOutputActivate(Guid outputDeviceId, ResultCallbackEventHandler resultCallbackEventHandler = null, bool handleCallbackException = true)
         {
             Guid serverId = Guid.Empty;
             try
@@ -535,7 +535,7 @@ namespace VideoOS.RemoteClient.Application.Controllers
         /// <summary>
         /// Deactivates an output.
         /// </summary>
-        public void AsyncOutputDeactivate(Guid outputDeviceId, ResultCallbackEventHandler resultCallbackEventHandler, bool handleCallbackException = true)
+        public void AsyncOutputDeactivate(Guid outputDeviceId, ResultCallbackEventHandler resultCallbackEventHandler = null, bool handleCallbackException = true)
         {
             Guid serverId = Guid.Empty;
             try

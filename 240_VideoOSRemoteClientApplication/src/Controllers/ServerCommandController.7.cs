@@ -618,7 +618,7 @@ namespace VideoOS.RemoteClient.Application.Controllers
 			}
 		}
 
-		public void AsyncMatrixMonitorActivateCamera(Guid matrixMonitorId, Guid deviceId, ResultCallbackEventHandler resultCallbackEventHandler, bool handleCallbackException = true)
+		public void AsyncMatrixMonitorActivateCamera(Guid matrixMonitorId, Guid deviceId, ResultCallbackEventHandler resultCallbackEventHandler = null, bool handleCallbackException = true)
 		{
 			Guid serverId = Guid.Empty;
 			try

@@ -20,6 +20,7 @@ using VideoOS.UI.Common.WPF.VideoPlayer;
 using ImageViewerControl = VideoOS.Platform.Client.ImageViewerControl;
 using Message = VideoOS.Platform.Messaging.Message;
 using ImageViewerType = VideoOS.RemoteClient.Application.Data.ImageViewer.ImageViewerType;
+using OverlayedTextIds = VideoOS.RemoteViewer.ImageViewerActiveXDotNet.OverlayedTextIds;
 
 namespace VideoOS.RemoteClient.Application.DRARIVEL
 {

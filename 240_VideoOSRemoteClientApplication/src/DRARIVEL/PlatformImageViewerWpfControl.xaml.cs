@@ -22,6 +22,7 @@ using VideoOS.RemoteClient.Application.Data.ContentTypes.CameraContentType;
 using VideoOS.RemoteClient.Application.Data.ImageViewer.Overlay;
 using VideoOS.RemoteClient.Application.Controllers.DigitalZoomController;
 using ImageViewerType = VideoOS.RemoteClient.Application.Data.ImageViewer.ImageViewerType;
+using OverlayedTextIds = VideoOS.RemoteViewer.ImageViewerActiveXDotNet.OverlayedTextIds;
 
 namespace VideoOS.RemoteClient.Application.DRARIVEL
 {

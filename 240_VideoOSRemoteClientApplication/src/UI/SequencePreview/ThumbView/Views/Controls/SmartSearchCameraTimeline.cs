@@ -14,6 +14,7 @@ using VideoOS.UI.Common.WPF.Timeline;
 using VideoOS.UI.Common.WPF.Timeline.Events;
 using VideoOS.Utilities.Validation;
 using VideoOS.UI.Common.WPF.Timeline.Events;
+using OverlayedTextIds = VideoOS.RemoteViewer.ImageViewerActiveXDotNet.OverlayedTextIds;
 
 namespace VideoOS.RemoteClient.Application.UI.SequencePreview.ThumbView.Views.Controls
 {
