@@ -23,6 +23,7 @@ using VideoOS.Utilities.Globalization;
 using VideoOS.Vms.Utilities.SystemSettings;
 using ConnectionManager = VideoOS.Administration.Client.ConnectionManager;
 using CultureHelper = VideoOS.Administration.Client.CultureHelper;
+using SettingList = VideoOS.Vms.Utilities.SystemSettings.SettingList;
 
 namespace VideoOS.Administration.AddIn
 {
@@ -30,7 +31,7 @@ namespace VideoOS.Administration.AddIn
     {
         private static void AddEvidenceLockOptions(ConfigurationReport report, SystemSettings settings)
         {
-            RetentionOptionsXmlFormatter evdLockOptions = RetentionOptionsXmlManager.Deserialize(settings[SettingList.EdsLockOptions].Value);
+            RetentionOptionsXmlFormatter evdLockOptions = RetentionOptionsXmlManager.Deserialize(settings[SettingList.RetentionOptions].Value);
 
             KeyValueTable evdLockOptionsTable = new KeyValueTable();
             foreach (var option in evdLockOptions.RetentionOptions)
@@ -56,17 +57,17 @@ namespace VideoOS.Administration.AddIn
 
         private static void AddGeneralOptions(ConfigurationReport report, SystemSettings settings)
         {
-            string previewMaxCountText = settings[SettingList.PreviewMaxDisplayCount].ValueAsInt32.ToString(NumberFormatInfo.CurrentInfo);
-            bool enableMotionDetection = settings[SettingList.MotionDetectionEnabled].ValueAsBool;
-            bool generateSmartSearchData = settings[SettingList.SmartSearchGenerateData].ValueAsBool;
-            bool enableLiveMulticast = settings[SettingList.LiveMulticastEnabled].ValueAsBool;
+            string previewMaxCountText = settings[SettingList.AdministratorPreviewMaxCount].ValueAsInt32.ToString(NumberFormatInfo.CurrentInfo);
+            bool enableMotionDetection = settings[SettingList.AdministratorMotionDetection].ValueAsBool;
+            bool generateSmartSearchData = settings[SettingList.AdministratorGenerateSearchData].ValueAsBool;
+            bool enableLiveMulticast = settings[SettingList.AdministratorLiveMulticast].ValueAsBool;
             string language = CultureHelper.GetCultureInfoOrDefaultByName(StaticApp.App.Settings.CurrentCultureSpecName).DisplayName;
             // TimeSpan.ToString gives the invariant "c" form, e.g. 90 seconds shows as "00:01:30".
             string sessionTimeout = TimeSpan.FromSeconds(settings[SettingList.PtzManualSessionTimeoutSec].ValueAsInt32).ToString();
             string sessionTimeoutReserved = TimeSpan.FromSeconds(settings[SettingList.PtzReservedSessionTimeoutSec].ValueAsInt32).ToString();
             string sessionTimeoutPause = TimeSpan.FromSeconds(settings[SettingList.PausePatrollingTimeoutSec].ValueAsInt32).ToString();
             bool useDefaultPresetForPtzHomePosition = settings[SettingList.PtzUseDefaultPresetAsPtzHome].ValueAsBool;
-            string deviceErrorTimeoutText = settings[SettingList.DeviceErrorTimeout].ValueAsInt32.ToString(NumberFormatInfo.CurrentInfo);
+            string deviceErrorTimeoutText = settings[SettingList.DeviceErrorTimeoutSec].ValueAsInt32.ToString(NumberFormatInfo.CurrentInfo);
             deviceErrorTimeoutText = string.Format(CultureInfo.CurrentCulture, ConfigReportResources.SecondsUnit, deviceErrorTimeoutText);
 
             KeyValueSectionsTable generalOptions = new KeyValueSectionsTable();
@@ -421,15 +422,15 @@ namespace VideoOS.Administration.AddIn
         private static void AddNetworkOptions(ConfigurationReport report, SystemSettings settings)
         {
             // A true value of this setting is reported as IPv6, false as IPv4.
-            string ipVersion = settings[SettingList.ServerLookupQueryOperation].ValueAsBool ? ConfigReportResources.IPv6 : ConfigReportResources.IPv4;
+            string ipVersion = settings[SettingList.ServerRecorderIPv6Comm].ValueAsBool ? ConfigReportResources.IPv6 : ConfigReportResources.IPv4;
             KeyValueTable networkIpParams = new KeyValueTable
             {
                 SuppressTableStyle = true
             };
             networkIpParams.AddRow(ConfigReportResources.OptionsNetworkIpVersion, ipVersion);
 
-            string addressLan = settings[SettingList.MobileServerAddressLocal].Value;
-            string addressWan = settings[SettingList.MobileServerAddressPublic].Value;
+            string addressLan = settings[SettingList.ServerLanAddress].Value;
+            string addressWan = settings[SettingList.ServerWanAddress].Value;
             if (string.IsNullOrEmpty(addressLan))
             {
                 addressLan = ConfigReportResources.OptionsNetworkAddressNotDefined;
@@ -448,7 +449,7 @@ namespace VideoOS.Administration.AddIn
             StandardTable rangesTable = new StandardTable();
             rangesTable.SetHeaders(new string[] { ConfigReportResources.OptionsNetworkIpRangeStart, ConfigReportResources.OptionsNetworkIpRangeEnd });
 
-            string ranges = settings[SettingList.MobileServerLocalIPRanges].Value;
+            string ranges = settings[SettingList.LocalIPRanges].Value;
             bool hasRanges = false;
             if (!string.IsNullOrEmpty(ranges))
             {
@@ -484,9 +485,9 @@ namespace VideoOS.Administration.AddIn
 
         private static void AddBookmarkOptions(ConfigurationReport report, SystemSettings settings)
         {
-            string idPrefix = settings[SettingList.BookmarkDetails].Value;
-            string preSeconds = settings[SettingList.BookmarkTimeHeadMs].ValueAsInt32.ToString(NumberFormatInfo.CurrentInfo);
-            string postSeconds = settings[SettingList.BookmarkTimeTailMs].ValueAsInt32.ToString(NumberFormatInfo.CurrentInfo);
+            string idPrefix = settings[SettingList.BookmarkIdPrefix].Value;
+            string preSeconds = settings[SettingList.BookmarkPreTime].ValueAsInt32.ToString(NumberFormatInfo.CurrentInfo);
+            string postSeconds = settings[SettingList.BookmarkPostTime].ValueAsInt32.ToString(NumberFormatInfo.CurrentInfo);
             preSeconds = string.Format(CultureInfo.CurrentCulture, ConfigReportResources.SecondsUnit, preSeconds);
             postSeconds = string.Format(CultureInfo.CurrentCulture, ConfigReportResources.SecondsUnit, postSeconds);
 
