@@ -659,7 +659,7 @@ namespace VideoOS.Management.Server
                                 else // Updating the view item to make use of the information from the preset (position is where the item is found)
                                 {
                                     // Handling the empty view item in the preset
-                                    if (newViewItem.ViewItemData.ViewItemType == ViewItemType.Empty && preset.EmptyViewItems == PresetLayoutMethod.Display)
+                                    if (newViewItem.ViewItemData.ViewItemType == ViewItemType.Empty && preset.EmptyViewItems == PresetLayoutMethod.Preserve)
                                     {
                                         continue; // Doing nothing as the preset has been found to ignore the empty view items.
                                     }
@@ -679,7 +679,7 @@ namespace VideoOS.Management.Server
 
                     // loggingInfo is null when the preset id matches no row, and dereferencing it
                     // here then throws.
-                    this.CreatePendingLog(sessionId, LogEntryId.VideoWallApplyPreset, loggingInfo.RessourceID, loggingInfo.RessourceName, loggingInfo.RessourceHostID, loggingInfo.RessourceHostName, null);
+                    this.CreatePendingLog(sessionId, LogEntryId.AuditVideoWallPresetActivate, loggingInfo.RessourceID, loggingInfo.RessourceName, loggingInfo.RessourceHostID, loggingInfo.RessourceHostName, null);
                 }
                 catch
                 {
@@ -748,7 +748,7 @@ namespace VideoOS.Management.Server
             var layoutName = this.GetLayoutName(layoutId);
 
             var loggingInfo = this.GetMonitorLoggingInfo(monitor.Id);
-            this.CreatePendingLog(sessionId, LogEntryId.VideoWallApplyLayout, loggingInfo.RessourceID, loggingInfo.RessourceName, loggingInfo.RessourceHostID, loggingInfo.RessourceHostName, layoutName);
+            this.CreatePendingLog(sessionId, LogEntryId.AuditVideoWallMonitorLayoutChanged, loggingInfo.RessourceID, loggingInfo.RessourceName, loggingInfo.RessourceHostID, loggingInfo.RessourceHostName, layoutName);
         }
 
         /// <summary>
@@ -893,7 +893,7 @@ namespace VideoOS.Management.Server
                     // step wrote fewer of them.
                     foreach (var c in deviceIdNames)
                     {
-                        this.CreatePendingLog(sessionId, LogEntryId.VideoWallApplyCamera, loggingInfo.RessourceID, loggingInfo.RessourceName, loggingInfo.RessourceHostID, loggingInfo.RessourceHostName, position.ToString(CultureInfo.InvariantCulture), c.Name);
+                        this.CreatePendingLog(sessionId, LogEntryId.AuditVideoWallMonitorLayoutCameraChanged, loggingInfo.RessourceID, loggingInfo.RessourceName, loggingInfo.RessourceHostID, loggingInfo.RessourceHostName, position.ToString(CultureInfo.InvariantCulture), c.Name);
                         position++;
                     }                    
                 }
@@ -958,7 +958,7 @@ namespace VideoOS.Management.Server
                     var loggingInfo = this.GetMonitorLoggingInfo(monitor.Id);
                     foreach (var c in deviceIdNames)
                     {
-                        this.CreatePendingLog(sessionId, LogEntryId.VideoWallApplyCamera, loggingInfo.RessourceID, loggingInfo.RessourceName, loggingInfo.RessourceHostID, loggingInfo.RessourceHostName, position.ToString(CultureInfo.InvariantCulture), c.Name);
+                        this.CreatePendingLog(sessionId, LogEntryId.AuditVideoWallMonitorLayoutCameraChanged, loggingInfo.RessourceID, loggingInfo.RessourceName, loggingInfo.RessourceHostID, loggingInfo.RessourceHostName, position.ToString(CultureInfo.InvariantCulture), c.Name);
                         position++;
                     }
                 }
@@ -1139,7 +1139,7 @@ namespace VideoOS.Management.Server
 
                     // The logged message is the caller's original text, not the truncated one that
                     // was stored.
-                    this.CreatePendingLog(sessionId, LogEntryId.VideoWallApplyText, loggingInfo.RessourceID, loggingInfo.RessourceName, loggingInfo.RessourceHostID, loggingInfo.RessourceHostName, messageToDisplay);
+                    this.CreatePendingLog(sessionId, LogEntryId.AuditVideoWallTextViewItemCreated, loggingInfo.RessourceID, loggingInfo.RessourceName, loggingInfo.RessourceHostID, loggingInfo.RessourceHostName, messageToDisplay);
                 }
                 catch
                 {
@@ -1174,7 +1174,7 @@ namespace VideoOS.Management.Server
                     // logged as 3.
                     var position = (int.Parse(this.GetPosition(viewItemId), CultureInfo.InvariantCulture) + 1).ToString(CultureInfo.InvariantCulture);
 
-                    this.CreatePendingLog(sessionId, LogEntryId.VideoWallClearViewItem, viewItemInfo.RessourceID, viewItemInfo.RessourceName, viewItemInfo.RessourceHostID, viewItemInfo.RessourceHostName, position);
+                    this.CreatePendingLog(sessionId, LogEntryId.AuditVideoWallMonitorLayoutPositionCleared, viewItemInfo.RessourceID, viewItemInfo.RessourceName, viewItemInfo.RessourceHostID, viewItemInfo.RessourceHostName, position);
                 }
             });
         }
@@ -1212,7 +1212,7 @@ namespace VideoOS.Management.Server
 
                 if (viewInfo != null)
                 {
-                    this.CreatePendingLog(sessionId, LogEntryId.VideoWallClearView, viewInfo.RessourceID, viewInfo.RessourceName, viewInfo.RessourceHostID, viewInfo.RessourceHostName, null);
+                    this.CreatePendingLog(sessionId, LogEntryId.AuditVideoWallMonitorLayoutCleared, viewInfo.RessourceID, viewInfo.RessourceName, viewInfo.RessourceHostID, viewInfo.RessourceHostName, null);
                 }
             });
         }
@@ -1278,7 +1278,7 @@ namespace VideoOS.Management.Server
                     {
                         var logPosition = logItem.Item1 + 1;
 
-                        this.CreatePendingLog(sessionId, LogEntryId.VideoWallClearCamera, loggingInfo.RessourceID, loggingInfo.RessourceName, loggingInfo.RessourceHostID, loggingInfo.RessourceHostName, logPosition.ToString(CultureInfo.InvariantCulture), logItem.Item2.Name);
+                        this.CreatePendingLog(sessionId, LogEntryId.AuditVideoWallMonitorCameraRemoved, loggingInfo.RessourceID, loggingInfo.RessourceName, loggingInfo.RessourceHostID, loggingInfo.RessourceHostName, logPosition.ToString(CultureInfo.InvariantCulture), logItem.Item2.Name);
                     }
                 }
                 catch

@@ -829,7 +829,7 @@ namespace VideoOS.Management.Server.ConfigurationApi
         {
             List<ConfigurationItem> configurationList = new List<ConfigurationItem>();
             // idGenerator null means no generator id filter is applied.
-            EventTypeInfo[] types = EventType.GetEventTypes(requestContext, generatorList, idGenerator);
+            EventTypeInfo[] types = EventType.GetEventTypes(requestContext, generatorList, idGenerator).ToArray();
 
             foreach (EventTypeInfo eventType in types)
             {
@@ -874,7 +874,7 @@ namespace VideoOS.Management.Server.ConfigurationApi
                 configuredEventTypeList.Add(item.ToString());
             }
 
-            EventTypeInfo[] types = EventType.GetEventTypes(requestContext, configuredEventTypeList.ToArray(), null);
+            EventTypeInfo[] types = EventType.GetEventTypes(requestContext, configuredEventTypeList.ToArray(), null).ToArray();
 
             foreach (EventTypeInfo eventType in types)
             {
@@ -907,7 +907,7 @@ namespace VideoOS.Management.Server.ConfigurationApi
             EventTypeInfo[] eventTypes = EventType.GetEventTypes(requestContext, new string[]
             {
                     GeneratorType.DRARIVEL.ToString(), GeneratorType.DRARIVELDevice.ToString(),
-            }, null);
+            }, null).ToArray();
 
             foreach (EventTypeInfo eventType in eventTypes)
             {
@@ -1044,7 +1044,7 @@ namespace VideoOS.Management.Server.ConfigurationApi
 
                 foreach (EventSourceFilter filter in source.Filters)
                 {
-                    if (filter.FilterType == EventSource.FilterTypes.Regular)
+                    if (filter.FilterType == EventSource.FilterTypes.None)
                     {
                         // Regular filters contribute only their value. Other filter types are
                         // written as "Type,Value". All filters of one source are joined with no

@@ -130,6 +130,14 @@ namespace VideoOS.Management.Server.ConfigurationApi
             return GetProperty("Tick", name, displayName, value, translationId, isSettable, UIImportance.Default);
         }
 
+        /// <summary>
+        /// A read-only tick property (what its callers show: an event type's built-in and global flags).
+        /// </summary>
+        public static VideoOS.ConfigurationAPI.Property GetTickProperty(string name, string displayName, string value, string translationId)
+        {
+            return GetTickProperty(name, displayName, value, translationId, false);
+        }
+
         public static VideoOS.ConfigurationAPI.Property GetPathProperty(string name, string displayName, string value, IEnumerable<string> itemTypes, string translationId, bool isSettable)
         {
             // GetProperty already uses name as the key. The path property marks the value as a

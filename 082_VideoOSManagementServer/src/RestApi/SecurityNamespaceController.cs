@@ -12,6 +12,7 @@ using VideoOS.Common.Security;
 using VideoOS.Management.Common;
 using VideoOS.Management.Server.Mapi;
 using VideoOS.Management.Server.RestApi.Models;
+using SecurityAction = VideoOS.Management.Server.RestApi.Models.SecurityAction;
 using Newtonsoft.Json.Linq;
 using VideoOS.Management.Server.Logging;
 using VideoOS.Server.ConfigurationAPI;

@@ -496,7 +496,7 @@ namespace VideoOS.Management.Server.ConfigurationApi.BusinessObjects.SearchTempl
                         GeneralPropertyDefinitions.GetNameProperty(""),
                         GeneralPropertyDefinitions.GetDescriptionProperty(""),
                         SearchTemplatePropertyDefinition.SearchQueryProperty(string.Empty),
-                        SearchTemplatePropertyDefinition.AvailabilityProperty(SearchTemplateAvailability.Public, writable: true),
+                        SearchTemplatePropertyDefinition.AvailabilityProperty(SearchTemplateAvailability.Public, isSettable: true),
                         SearchTemplatePropertyDefinition.IncludesScopeItemsProperty(false, true)
                     }
             };
@@ -516,11 +516,11 @@ namespace VideoOS.Management.Server.ConfigurationApi.BusinessObjects.SearchTempl
                 Properties =
                     new Property[]
                     {
-                        SearchTemplatePropertyDefinition.StringProperty(string.Empty, isMandatory: true),
+                        SearchTemplatePropertyDefinition.StringProperty(string.Empty, isSettable: true),
                         GeneralPropertyDefinitions.GetNameProperty(""),
                         GeneralPropertyDefinitions.GetDescriptionProperty(""),
                         SearchTemplatePropertyDefinition.SearchQueryProperty(string.Empty),
-                        SearchTemplatePropertyDefinition.AvailabilityProperty(SearchTemplateAvailability.Public, writable: true),
+                        SearchTemplatePropertyDefinition.AvailabilityProperty(SearchTemplateAvailability.Public, isSettable: true),
                         SearchTemplatePropertyDefinition.IncludesScopeItemsProperty(false, false)
                     }
             };
@@ -540,7 +540,7 @@ namespace VideoOS.Management.Server.ConfigurationApi.BusinessObjects.SearchTempl
                 Properties =
                     new Property[]
                     {
-                        SearchTemplatePropertyDefinition.StringProperty(string.Empty, isMandatory: true),
+                        SearchTemplatePropertyDefinition.StringProperty(string.Empty, isSettable: true),
                     }
             };
         }
@@ -559,7 +559,7 @@ namespace VideoOS.Management.Server.ConfigurationApi.BusinessObjects.SearchTempl
                 Properties =
                     new Property[]
                     {
-                        SearchTemplatePropertyDefinition.StringProperty(string.Empty, isMandatory: true),
+                        SearchTemplatePropertyDefinition.StringProperty(string.Empty, isSettable: true),
                     }
             };
         }
@@ -814,7 +814,7 @@ namespace VideoOS.Management.Server.ConfigurationApi.BusinessObjects.SearchTempl
                         GeneralPropertyDefinitions.GetNameProperty(searchTemplate.Name),
                         GeneralPropertyDefinitions.GetDescriptionProperty(searchTemplate.Description),
                         SearchTemplatePropertyDefinition.SearchQueryProperty(searchTemplate.SearchQuery),
-                        SearchTemplatePropertyDefinition.AvailabilityProperty(searchTemplate.Availability, writable: true),
+                        SearchTemplatePropertyDefinition.AvailabilityProperty(searchTemplate.Availability, isSettable: true),
                         SearchTemplatePropertyDefinition.IncludesScopeItemsProperty(searchTemplate.IncludesScopeItems, false),
                     }
             };
