@@ -4,6 +4,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using VideoOS.Mobile.Http;
 using VideoOS.Mobile.Portable.Interfaces;
+using VideoOS.Mobile.Portable.Upnp;
 using VideoOS.Mobile.SDK.Portable.Server.Communication;
 using VideoOS.Mobile.Server.Service.Configuration;
 using VideoOS.Mobile.Server.Service.AccessControl;
@@ -33,6 +34,8 @@ namespace VideoOS.Mobile.Server.Service.MainThread
             _httpServer.AddHandler(Aliases.HttpCommunicationAlias, CommunicationManager.Instance.Process);
             _httpServer.AddHandler(Aliases.HttpDeviceConfigurationAlias, new HttpDeviceConfigurationHandler().Process);
             _httpServer.AddHandler(Aliases.HttpExportAlias, HttpExportDownloadHandler.Process);
+            _httpServer.AddHandler(MobileServiceDescription.DeviceDescriptionPath.TrimStart('/'), HttpUpnpDeviceDescriptionHandler.Process);
+            _httpServer.AddHandler("Branding/Cobranding", HttpCoBrandingHandler.Process);
             _httpServer.Start();
             Task.Run(() => LogInToVms());
         }

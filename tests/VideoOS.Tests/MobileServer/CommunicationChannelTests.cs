@@ -86,6 +86,15 @@ namespace VideoOS.Tests.MobileServer
         }
 
         [Fact]
+        public void TheServerDescribesItselfAsAUpnpDeviceAndListsItsConnectionMethods()
+        {
+            var client = new WebClient();
+
+            Assert.Contains("<presentationURL>http://127.0.0.1:" + _port + "/</presentationURL>", client.DownloadString("http://127.0.0.1:" + _port + "/deviceDesc.xml"));
+            Assert.Contains("\"ConnectionMethods\":[", client.DownloadString("http://127.0.0.1:" + _port + "/MeltaLioMobile/Configuration"));
+        }
+
+        [Fact]
         public void AMalformedCommandIsAnsweredParserError()
         {
             var answer = Post("<Communication><Command>\r\n\r\n");
