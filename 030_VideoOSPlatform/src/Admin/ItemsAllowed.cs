@@ -14,5 +14,7 @@ namespace VideoOS.Platform.Admin
         Single = One,
         /// <summary>One item of each type is allowed (the event server's access control nodes, 026, use it).</summary>
         OneType = 3,
+        /// <summary>One item below each parent item (value the administration add-in, 080, tests for).</summary>
+        Limited_To_One_Per_Parent = 4,
     }
 }

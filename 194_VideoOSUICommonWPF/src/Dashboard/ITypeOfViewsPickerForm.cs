@@ -15,7 +15,11 @@ namespace VideoOS.UI.Common.WPF.Dashboard
         CameraGroup = 8,
         CameraGrouping = 16,
         ServerGrouping = 32,
-        All = Server | ServerType | Camera | CameraGroup | CameraGrouping | ServerGrouping
+        All = Server | ServerType | Camera | CameraGroup | CameraGrouping | ServerGrouping,
+        // Values the administration add-in (080) uses: the requests for all cameras and for the
+        // other camera devices, whose camera groups it then fetches (this build's own bits).
+        AllCameras = 64,
+        OtherCameraDevices = 128
     }
 
     public interface IConfigurableEntity
