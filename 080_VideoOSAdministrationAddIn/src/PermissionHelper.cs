@@ -185,7 +185,7 @@ namespace VideoOS.Administration.AddIn
                     case VideoWallPermissionSetValue.Read:
                         permission = VideoWallPermission.Read;
                         return true;
-                    case VideoWallPermissionSetValue.Write:
+                    case VideoWallPermissionSetValue.Edit:
                         permission = VideoWallPermission.Write;
                         return true;
                     case VideoWallPermissionSetValue.Delete:
@@ -230,7 +230,7 @@ namespace VideoOS.Administration.AddIn
                     case PublicViewGroupPermissionSetValue.Read:
                         permission = PublicViewGroupPermission.Read;
                         return true;
-                    case PublicViewGroupPermissionSetValue.Write:
+                    case PublicViewGroupPermissionSetValue.Edit:
                         permission = PublicViewGroupPermission.Write;
                         return true;
                     case PublicViewGroupPermissionSetValue.Delete:
@@ -272,7 +272,7 @@ namespace VideoOS.Administration.AddIn
                     case UserDefinedEventPermissionSetValue.Read:
                         permission = UserDefinedEventPermission.Read;
                         return true;
-                    case UserDefinedEventPermissionSetValue.Write:
+                    case UserDefinedEventPermissionSetValue.Edit:
                         permission = UserDefinedEventPermission.Write;
                         return true;
                     case UserDefinedEventPermissionSetValue.Delete:
@@ -440,7 +440,7 @@ namespace VideoOS.Administration.AddIn
                         }
 
                         break;
-                    case VideoWallPermissionSetValue.Write:
+                    case VideoWallPermissionSetValue.Edit:
                         if (permissions.PermissionType.Write)
                         {
                             permState = permissions.PermissionState;
@@ -541,7 +541,7 @@ namespace VideoOS.Administration.AddIn
                             }
 
                             break;
-                        case PublicViewGroupPermissionSetValue.Write:
+                        case PublicViewGroupPermissionSetValue.Edit:
                             // Write is looked up through the Edit flag of the grant type.
                             if (permissions.PermissionType.Edit)
                             {
@@ -634,7 +634,7 @@ namespace VideoOS.Administration.AddIn
                         }
 
                         break;
-                    case UserDefinedEventPermissionSetValue.Write:
+                    case UserDefinedEventPermissionSetValue.Edit:
                         if (permissions.PermissionType.Write)
                         {
                             permState = permissions.PermissionState;

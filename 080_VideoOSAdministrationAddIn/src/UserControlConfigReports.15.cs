@@ -252,7 +252,7 @@ namespace VideoOS.Administration.AddIn
             PermissionState permissionState;
 
             PermissionHelper.TryGetPermissionState(smartWall.EnumPermissions(role.DomainAccountName),
-                                                   VideoWallPermissionSetValue.Generic_Read.ToString(), out permissionState);
+                                                   VideoWallPermissionSetValue.Read.ToString(), out permissionState);
             // Only an explicit Allow adds a row, so this table's read column is always checked.
             if (permissionState == PermissionState.Allow)
             {
@@ -314,7 +314,7 @@ namespace VideoOS.Administration.AddIn
             if (!PermissionHelper.TryGetPermissionState(secPermissions, PublicViewGroupPermissionSetValue.Delete.ToString(), out dPS))
                 dPS = PermissionState.Revoke;
             PermissionState cPS;
-            if (!PermissionHelper.TryGetPermissionState(secPermissions, PublicViewGroupPermissionSetValue.EditSharedViews.ToString(), out cPS))
+            if (!PermissionHelper.TryGetPermissionState(secPermissions, PublicViewGroupPermissionSetValue.Edit.ToString(), out cPS))
                 cPS = PermissionState.Revoke;
 
             // A view group appears only if at least one of its four permissions is allowed.

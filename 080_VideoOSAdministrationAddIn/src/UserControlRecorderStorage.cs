@@ -141,7 +141,7 @@ namespace VideoOS.Administration.AddIn
                         lblFailoverWarning.Visible = true;
                         isInFailover = true;
                     }
-                    else if (rsInfo != null && (rsInfo.AttachStatus != RecorderAttachStatus.AttachSucceeded || rsInfo.ConnectionStatus != RecorderConnectionStatus.Connected))
+                    else if (rsInfo != null && (rsInfo.AttachStatus != RecorderAttachStatus.Attached || rsInfo.ConnectionStatus != RecorderConnectionStatus.Connected))
                     {
                         lblRecorderOffline.Visible = true;
                         lblFailoverWarning.Visible = false;

@@ -84,7 +84,7 @@ namespace VideoOS.Administration.AddIn
             if (lockedOutByAdmin) {
                _basicUser.Status = BasicUserStatus.LockedOutByAdmin;
             } else if (removeSystemLockout) {
-               _basicUser.Status = BasicUserStatus.Active;
+               _basicUser.Status = BasicUserStatus.Enabled;
             }
             _basicUser.Update();
          } finally {
