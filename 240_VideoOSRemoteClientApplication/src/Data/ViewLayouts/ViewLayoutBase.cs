@@ -64,6 +64,15 @@ namespace VideoOS.RemoteClient.Application.Data.ViewLayouts
             get { return DefaultViewLayoutIconSource; }
         }
 
+        /// <summary>
+        /// The layout's icon as an image, which the view trees and the title bar's view menu draw; the square and wide
+        /// layouts give theirs, the others none.
+        /// </summary>
+        public virtual Image Icon
+        {
+            get { return null; }
+        }
+
         private ViewLayoutSource _source;
 
         /// <summary>
