@@ -17,7 +17,7 @@ namespace VideoOS.RemoteClient.Application.Common
         /// <param name="valueName">Name of value to be stored at the end of the string. If null, the
         /// path should lead to a key direcory.</param>
         /// <returns>Full absolute registry key path</returns>
-        public static string BuildApplicationDataRegistryPath(string valueName)
+        public static string BuildApplicationDataRegistryPath(string valueName = null)
         {
             string ret;
 
@@ -49,7 +49,7 @@ namespace VideoOS.RemoteClient.Application.Common
         /// </summary>
         /// <param name="filename"></param>
         /// <returns></returns>
-        public static string BuildApplicationDataFilePath(string filename)
+        public static string BuildApplicationDataFilePath(string filename = null)
         {
             return BuildApplicationDataFilePath(filename, false);
         }
@@ -179,7 +179,7 @@ namespace VideoOS.RemoteClient.Application.Common
         /// </summary>
         /// <param name="pathAdditions">String array containing subpath additions. If some of the elements are empty they are not added to the path.</param>
         /// <returns></returns>
-        public static string BuildCommonApplicationDataFilePath(string[] pathAdditions)
+        public static string BuildCommonApplicationDataFilePath(string[] pathAdditions = null)
         {
             // In an app container without broad file system access, LocalApplicationData is used instead
             // of the machine-wide CommonApplicationData folder.

@@ -10,9 +10,9 @@ using VideoOS.RemoteClient.Application.Controllers.Workroom;
 namespace VideoOS.RemoteClient.Application.Controllers.ViewSelection
 {
     /// <summary>
-    /// Implemented by <see cref="WorkroomViewSelector"/>.
+    /// Implemented by <see cref="WorkroomViewSelector"/>: the view selector (<see cref="IViewSelector"/>) of a workroom.
     /// </summary>
-    public interface IWorkroomViewSelector
+    public interface IWorkroomViewSelector : IViewSelector
     {
         View SelectedView { get; }
 

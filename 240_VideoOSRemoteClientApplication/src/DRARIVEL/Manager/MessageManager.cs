@@ -1233,8 +1233,8 @@ namespace VideoOS.RemoteClient.Application.DRARIVEL.Manager
 
 		private object GetReportSettingsHandler(Message message, FQID dest, FQID source)
 		{
-			CustomOption reportCoverPage = Application.ControllerManager.ApplicationController.OptionManager.GetOption(OptionId.ReportCoverPage) as CustomOption;
-			CustomOption reportFooter = Application.ControllerManager.ApplicationController.OptionManager.GetOption(OptionId.ReportFooter) as CustomOption;
+			CustomOption reportCoverPage = Application.ControllerManager.ApplicationController.OptionManager.GetOption(VideoOS.Common.SharedComponent.Options.OptionId.ReportCoverPage) as CustomOption;
+			CustomOption reportFooter = Application.ControllerManager.ApplicationController.OptionManager.GetOption(VideoOS.Common.SharedComponent.Options.OptionId.ReportFooter) as CustomOption;
 
 			if (reportCoverPage != null && reportFooter != null)
 			{

@@ -35,9 +35,9 @@ namespace VideoOS.RemoteClient.Application.Data.States
 		/// </summary>
 		public override void Serialize(System.Xml.XmlWriter writer, bool includePropertiesNotPersistedBetweenSessions)
         {
-            if (ApplicationController.IsOffline)
+            if (Application.ControllerManager.ApplicationController.IsOffline)
             {
-                if (!ApplicationController.OfflineManager.IsProjectFileLoaded)
+                if (!Application.ControllerManager.ApplicationController.OfflineManager.IsProjectFileLoaded)
                 {
                     writer.WriteAttributeString(_showPanelName, true.ToString());
                 }

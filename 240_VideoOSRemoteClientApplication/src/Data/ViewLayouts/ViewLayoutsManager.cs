@@ -107,7 +107,7 @@ public class ViewLayoutsManager
         List<Guid> disabledViewLayoutIds = new List<Guid>();
 
         // read saved DisabledViewLayoutIds 
-        IOptionManager optionManager = ApplicationController.OptionManager;
+        IOptionManager optionManager = Application.ControllerManager.ApplicationController.OptionManager;
         VideoOS.RemoteClient.Application.Data.Options.StringOption disabledViewLayoutsOptions = optionManager.GetOption(OptionId.DisabledViewLayotuds) as VideoOS.RemoteClient.Application.Data.Options.StringOption;
 
         if (disabledViewLayoutsOptions != null && !string.IsNullOrEmpty(disabledViewLayoutsOptions.Value))
@@ -270,7 +270,7 @@ public class ViewLayoutsManager
     public static ViewLayoutBase GetAvailableViewLayout(int viewItemCount)
     {
         // Get list of viewlayouts from server controlled by admin
-        var layouts = ApplicationController.ViewLayouts
+        var layouts = Application.ControllerManager.ApplicationController.ViewLayouts
             .OfType<ViewLayoutBase>()
             .Where(x =>
                 x.Source == ViewLayoutBase.ViewLayoutSource.Server &&

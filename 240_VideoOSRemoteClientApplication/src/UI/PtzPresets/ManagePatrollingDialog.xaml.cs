@@ -8,6 +8,7 @@ using VideoOS.UI.Common.WPF;
 using VideoOS.UI.Common.WPF.Annotations;
 using VideoOS.UI.Common.WPF.Utils.MessageBox;
 using VideoOS.Utilities.Validation;
+using WpfMessageBoxImage = VideoOS.Common.Definition.WpfMessageBoxImage;
 
 namespace VideoOS.RemoteClient.Application.UI.PtzPresets
 {
