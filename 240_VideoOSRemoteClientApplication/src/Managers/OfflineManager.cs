@@ -54,6 +54,8 @@ using WorkSpaceState = VideoOS.RemoteClient.Application.Controllers.WorkSpace.Wo
 
 namespace VideoOS.RemoteClient.Application.Managers
 {
+  using Configuration = global::VideoOS.Platform.Configuration;
+
   public class OfflineManager
   {
     private static Guid ServerId = Guid.Empty;
