@@ -128,7 +128,7 @@ namespace VideoOS.Management.Server.ConfigurationApi
             // The save comes before the change event, so the event is raised only after the save
             // has returned.
             _model.SaveAlarmDefinition(requestContext, currentAlarmDefinition);
-            _model.FireConfigurationChanged(requestContext, "AlarmDefinition", currentAlarmDefinition.Id.ToString(), VideoOS.Management.Server.Logging.Types.EventAction.Updated, currentAlarmDefinition.Name);
+            _model.FireConfigurationChanged(requestContext, "AlarmDefinition", currentAlarmDefinition.Id.ToString(), VideoOS.Management.Server.EventAction.Updated, currentAlarmDefinition.Name);
 
             // The returned item is rebuilt from the saved definition, with the lists read before
             // validation.

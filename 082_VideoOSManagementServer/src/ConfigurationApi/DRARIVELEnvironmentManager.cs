@@ -31,7 +31,7 @@ namespace VideoOS.Management.Server.ConfigurationApi
         /// </summary>
         public override EnvironmentType EnvironmentType
         {
-            get { return EnvironmentType.DRARIVEL; }
+            get { return VideoOS.Platform.EnvironmentType.ManagementServer; }
         }
 
         /// <summary>
