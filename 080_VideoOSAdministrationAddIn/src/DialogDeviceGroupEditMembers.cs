@@ -207,7 +207,7 @@ namespace VideoOS.Administration.AddIn
             treeDevices.Load(ConfigurationManager, DeviceTypes.ToArray(), df, false, false, showGroups, false, multiSelect);
 
             recorderTreeAndFilter.Tree.ImageList = ImageList;
-            recorderTreeAndFilter.Tree.Load(ConfigurationManager, RecorderTree.LoadHierarchy.CamerasUnderneath, DeviceTypes.ToArray() , df, HardwareFilters.ONLINE, false, false, RecorderTree.CheckedNodeBehavior.Default);
+            recorderTreeAndFilter.Tree.Load(ConfigurationManager, RecorderTree.LoadHierarchy.RecordersDevices, DeviceTypes.ToArray() , df, HardwareFilters.ONLINE, false, false, RecorderTree.CheckedNodeBehavior.Default);
 
             if (ShowSiteTree)
             {

@@ -79,11 +79,11 @@ namespace VideoOS.Administration.AddIn
 			this.treeDevices.ImageList = imageList;
 			// ToArray takes a snapshot, so later changes to AllowedDeviceTypes do not reach the
 			// loaded trees.
-			this.treeDevices.Load(configurationManager, AllowedDeviceTypes.ToArray(), filters);
+			this.treeDevices.Load(configurationManager, AllowedDeviceTypes.ToArray(), filters, false, false, false, false);
 
 			this.recorderTreeAndFilter.Tree.ImageList = imageList;
-			this.recorderTreeAndFilter.Tree.Load(configurationManager, VideoOS.Administration.Controls.RecorderTree.LoadHierarchy.RecorderOrSite, 
-				AllowedDeviceTypes.ToArray(), filters, VideoOS.Administration.Controls.HardwareFilters.None);
+			this.recorderTreeAndFilter.Tree.Load(configurationManager, VideoOS.Administration.Controls.RecorderTree.LoadHierarchy.RecordersDevices, 
+				AllowedDeviceTypes.ToArray(), filters, VideoOS.Administration.Controls.HardwareFilters.None, false, false, VideoOS.Administration.Controls.RecorderTree.CheckedNodeBehavior.Default);
 		}
 
 		private void tabCtlTrees_SelectedTabChanged(object sender, Infragistics.Win.UltraWinTabControl.SelectedTabChangedEventArgs e)

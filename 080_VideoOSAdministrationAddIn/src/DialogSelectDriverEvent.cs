@@ -96,8 +96,8 @@ namespace VideoOS.Administration.AddIn
         private void DialogSelectDriverEvent_Load(object sender, EventArgs e)
         {
             eventTree.ImageList = imagelist;
-            eventTree.Override.NodeAppearance.Image = IconDefinition.Events;
-            eventTree.Override.ExpandedNodeAppearance.Image = IconDefinition.Events;
+            eventTree.Override.NodeAppearance.Image = IconDefinition.Event;
+            eventTree.Override.ExpandedNodeAppearance.Image = IconDefinition.Event;
             // Only events not yet configured are listed at first; configured ones appear when the
             // checkbox is ticked.
             AddEventCollectionToEventTree(NonConfiguredEventList, false);
@@ -313,5 +313,17 @@ namespace VideoOS.Administration.AddIn
         private Infragistics.Win.Misc.UltraButton btnCancel;
         private VideoOS.Administration.Controls.EventTree eventTree;
         private System.Windows.Forms.CheckBox checkBoxShowAlreadyAddedEvents;
+    }
+
+    /// <summary>
+    /// The dialog's texts; its resource designer stands nowhere, so they are literal English (as the
+    /// other dialogs without a designer). btnOK_Click formats AlreadyConfiguredEventText with an
+    /// empty name to strip it again.
+    /// </summary>
+    internal static class DialogSelectDriverEventResources
+    {
+        internal const string AlreadyConfiguredEventText = "{0} (already added)";
+
+        internal const string DriverNameWithPrependedHardwareNameFormat = "{0} - {1}";
     }
 }

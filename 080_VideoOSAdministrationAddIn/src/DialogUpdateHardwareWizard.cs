@@ -84,7 +84,7 @@ namespace VideoOS.Administration.AddIn
             var oldDriver = Parameters.HardwareDrivers.First(x => x.Id == Parameters.OldSelectedDriverId);
             // The detection target is seeded from the stored driver, address and credentials, so
             // the unit at the same address is queried with the same driver.
-            _locals.NewHardwareInfo = new HardwareSetup.HardwareSetupSettings(oldDriver.Id, oldDriver.DriverNumber, "", Parameters.OldIPHardware.Uri, Parameters.OldIPHardware.LoginID, Parameters.OldIPHardware.Password, "", "", "", null);
+            _locals.NewHardwareInfo = new HardwareSetupSettings(oldDriver.Id, oldDriver.DriverNumber, "", Parameters.OldIPHardware.Uri, Parameters.OldIPHardware.LoginID, Parameters.OldIPHardware.Password, "", "", "", null);
             _locals.NewHardwareName = oldDriver.Name;
             _locals.NewAuditHardwareName = string.Format(System.Globalization.CultureInfo.InvariantCulture, ReplaceHardwareResources.AuditHardwareNameFormat, oldDriver.Name, Parameters.OldIPHardware.Uri.DnsSafeHost);
             // Detection starts before the page is shown and finishes through

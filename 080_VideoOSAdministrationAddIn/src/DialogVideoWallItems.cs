@@ -222,14 +222,14 @@ namespace VideoOS.Administration.AddIn
         private void videoWallTree_AfterSelect(object sender, SelectEventArgs e)
         {
             // OK is enabled only for exactly one node whose Tag matches the loaded hierarchy.
-            // AllOfIt accepts either a wall or a monitor.
+            // VideoWallsMonitors accepts either a wall or a monitor.
             if (e.NewSelections.Count == 1)
             {
                 switch (videoWallTree.CurrentHierarchy)
                 {
                     // Hierarchies not listed here leave the OK button in whatever state it already
                     // had.
-                    case VideoOS.Administration.Controls.VideoWallTree.LoadHierarchy.AllOfIt:
+                    case VideoOS.Administration.Controls.VideoWallTree.LoadHierarchy.VideoWallsMonitors:
                         btnOk.Enabled = (e.NewSelections[0].Tag is VideoWallInfoTree) || (e.NewSelections[0].Tag is VideoWallMonitorInfoTree);
                         break;
                     case VideoOS.Administration.Controls.VideoWallTree.LoadHierarchy.VideoWalls:

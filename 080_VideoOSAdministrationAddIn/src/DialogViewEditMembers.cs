@@ -88,11 +88,11 @@ namespace VideoOS.Administration.AddIn
 
             this.treeDevices.ImageList = StaticApp.App.ImageList;
             // Only enabled cameras are listed.
-            treeDevices.Load(StaticApp.App.ServerManager.OfflineConfigurationManager, "Camera", DeviceFilters.Enabled, false, false, false, false, true);
+            treeDevices.Load(StaticApp.App.ServerManager.OfflineConfigurationManager, "Camera", VideoOS.Administration.Controls.DeviceFilters.Enabled, false, false, false, false, true);
 
             //--- Set images on all trees ---
             this.recorderTreeAndFilter.Tree.ImageList = StaticApp.App.ImageList;
-            this.recorderTreeAndFilter.Tree.Load(StaticApp.App.ServerManager.OfflineConfigurationManager, VideoOS.Administration.Controls.RecorderTree.LoadHierarchy.RecorderCamerasMetadataMicsSpeakers, "Camera", DeviceFilters.Enabled, HardwareFilters.Enabled, false, false, VideoOS.Administration.Controls.RecorderTree.CheckedNodeBehavior.Default);
+            this.recorderTreeAndFilter.Tree.Load(StaticApp.App.ServerManager.OfflineConfigurationManager, VideoOS.Administration.Controls.RecorderTree.LoadHierarchy.RecordersDevices, "Camera", VideoOS.Administration.Controls.DeviceFilters.Enabled, VideoOS.Administration.Controls.HardwareFilters.Enabled, false, false, VideoOS.Administration.Controls.RecorderTree.CheckedNodeBehavior.Default);
 
             // The sites tab is hidden when the feature is not licensed. The tree is still loaded
             // below, and a failed load also hides the tab.
