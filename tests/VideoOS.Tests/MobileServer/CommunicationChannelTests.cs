@@ -12,6 +12,7 @@ using VideoOS.Mobile.Portable.VideoChannel.Params;
 using VideoOS.Mobile.SDK.Portable.Server.Base.Connection;
 using Xunit;
 using InternalConfig = MobileServer::VideoOS.Mobile.Server.Service.Configuration.InternalConfig;
+using CommunicationManager = MobileServer::VideoOS.Mobile.Server.Service.MetaChannel.CommunicationManager;
 using MainThread = MobileServer::VideoOS.Mobile.Server.Service.MainThread.MainThread;
 
 namespace VideoOS.Tests.MobileServer
@@ -112,6 +113,25 @@ namespace VideoOS.Tests.MobileServer
             Assert.Equal(ErrorCodes.ProcomErrorLogInFailed, Post(Entry(connectionId, Command.CommandKinds.GetViews)).GetErrorCode());
             Assert.Equal(ErrorCodes.Ok, Post(Entry(connectionId, Command.CommandKinds.Disconnect)).GetErrorCode());
             Assert.Equal(ErrorCodes.WrongConnectionID, Post(Entry(connectionId, Command.CommandKinds.LiveMessage)).GetErrorCode());
+        }
+
+        [Fact]
+        public void AConnectionIdleLongerThanItsTimeoutIsDropped()
+        {
+            var timeout = CommunicationManager.Instance.LiveMessageTimeOut;
+            CommunicationManager.Instance.LiveMessageTimeOut = TimeSpan.FromSeconds(1);
+            try
+            {
+                var connectionId = Post(Entry(null, Command.CommandKinds.Connect)).GetDictionary(Command.ParamsType.Output)["ConnectionId"];
+                Assert.Equal(ErrorCodes.Ok, Post(Entry(connectionId, Command.CommandKinds.LiveMessage)).GetErrorCode());
+                System.Threading.Thread.Sleep(1500);
+
+                Assert.Equal(ErrorCodes.WrongConnectionID, Post(Entry(connectionId, Command.CommandKinds.LiveMessage)).GetErrorCode());
+            }
+            finally
+            {
+                CommunicationManager.Instance.LiveMessageTimeOut = timeout;
+            }
         }
     }
 }
