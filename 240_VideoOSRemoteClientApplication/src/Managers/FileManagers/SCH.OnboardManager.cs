@@ -3,6 +3,7 @@ using System.IO;
 using VideoOS.RemoteClient.Application.Data.Configuration;
 using VideoOS.RemoteClient.Application.UI.Offline.AdaptiveView;
 using VideoOS.UI.Common.WPF.Annotations;
+using Microsoft.Extensions.Logging;
 
 namespace VideoOS.RemoteClient.Application.Managers.FileManagers
 {

@@ -13,6 +13,7 @@ using System.Configuration;
 using VideoOS.Common.Configuration;
 
 using WpfMessageBox = VideoOS.UI.Common.WPF.Utils.MessageBox.WpfMessageBox;
+using Microsoft.Extensions.Logging;
 
 
 namespace VideoOS.RemoteClient.Application.UI.Export.Formats
