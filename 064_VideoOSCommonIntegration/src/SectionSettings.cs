@@ -508,5 +508,35 @@ namespace VideoOS.Common.Integration
             base.Set(section, entry.Name, value);
             return true;
         }
+
+        /// <summary>
+        /// These settings (sections by hardware id, settings by capability name) under the device's
+        /// reference ids (collection: empty for the device, a stream's reference id; setting: its
+        /// type's reference id), as MultiDriverSettings.ConvertToDriverSettings reads them back.
+        /// Sections and settings that the definition does not know are left out.
+        /// </summary>
+        public MultiDriverSettings ConvertToMultiDriverSettings(Definition.DeviceDefinition definition)
+        {
+            Definition.Schema.definition def = definition.MainDefinition.Base;
+            Definition.Schema.deviceType device = definition.Base;
+            var result = new MultiDriverSettings();
+            foreach (string hwid in GetSectionNames())
+            {
+                Definition.Schema.streamType stream = device.capabilities.hwid == hwid ? null
+                    : (device.streams ?? new Definition.Schema.streamType[0]).FirstOrDefault(s => s.capabilities.hwid == hwid);
+                Definition.Schema.capabilitiesType capabilityList = stream != null ? stream.capabilities
+                    : device.capabilities.hwid == hwid ? device.capabilities : null;
+                if (capabilityList == null)
+                    continue;
+                foreach (string capabilityName in GetSectionSettingNames(hwid))
+                {
+                    Definition.Schema.capabilityType capability = capabilityList.FindCapabilityByName(capabilityName);
+                    Definition.Schema.typeType type = capability == null ? null : def.FindTypeByName(capability.type);
+                    if (type != null)
+                        result.Set(stream != null ? stream.referenceid : string.Empty, type.referenceid, Get(hwid, capabilityName));
+                }
+            }
+            return result;
+        }
     }
 }

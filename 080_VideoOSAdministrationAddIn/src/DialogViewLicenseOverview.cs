@@ -308,7 +308,7 @@ namespace VideoOS.Administration.AddIn
                         siteConnector.GetSiteConnection(
                             new SiteConnectionInfo(site,
                                 ServiceContainer.Instance.GetRequiredService<ILocalUserOptions>()
-                                    .AllowInsecureConnections ?? false));
+                                    .AllowInsecureConnections ?? false, CredentialCache.DefaultCredentials));
 
                     if (siteConnectionResult.IsSuccess)
                     {

@@ -15,6 +15,12 @@ namespace VideoOS.Administration.Controls
 
         Ptz = 1,
 
-        EdgeStorage = 2
+        EdgeStorage = 2,
+
+        /// <summary>
+        /// Values the admin client add-in (080) names (its view members dialog: enabled cameras
+        /// only); this build's own value, which no tree filters on.
+        /// </summary>
+        Enabled = 4
     }
 }

@@ -13,6 +13,14 @@ namespace VideoOS.Administration.Controls
         /// </summary>
         None = 0,
 
-        PasswordChange = 1
+        PasswordChange = 1,
+
+        /// <summary>
+        /// Values the admin client add-in (080) names (enabled hardware, hardware online); this
+        /// build's own values, which no tree filters on.
+        /// </summary>
+        Enabled = 2,
+
+        ONLINE = 4
     }
 }

@@ -26,12 +26,26 @@ namespace Infragistics.Win.Misc
             }
         }
 
+        private Size _imageSize;
+
+        /// <summary>The size that the appearance's image is shown at (empty: its own size).</summary>
+        public Size ImageSize
+        {
+            get { return _imageSize; }
+            set
+            {
+                _imageSize = value;
+                if (_appearance != null)
+                    OnAppearanceChanged(_appearance, null);
+            }
+        }
+
         private void OnAppearanceChanged(object sender, PropertyChangedEventArgs e)
         {
             if (_appearance.Image is int index)
                 ImageIndex = index;
             else if (_appearance.Image is Image image)
-                Image = image;
+                Image = ImageSize.IsEmpty || image.Size == ImageSize ? image : new Bitmap(image, ImageSize);
             if (!_appearance.ForeColor.IsEmpty)
                 ForeColor = _appearance.ForeColor;
         }

@@ -48,6 +48,13 @@ namespace Infragistics.Win.UltraWinEditors
             set { Sorted = value == Infragistics.Win.ValueListSortStyle.Ascending; }
         }
 
+        /// <summary>The selected item (null while none, or a plain text, is selected).</summary>
+        public new ValueListItem SelectedItem
+        {
+            get { return base.SelectedItem as ValueListItem; }
+            set { base.SelectedItem = value; }
+        }
+
         public object Value
         {
             get

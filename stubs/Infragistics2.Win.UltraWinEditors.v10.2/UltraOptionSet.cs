@@ -26,6 +26,9 @@ namespace Infragistics.Win.UltraWinEditors
 
         public int ItemSpacingVertical { get; set; }
 
+        /// <summary>Where the first item's button stands.</summary>
+        public Point ItemOrigin { get; set; }
+
         public bool UseMnemonics { get; set; }
 
         public Color BackColorInternal
@@ -81,7 +84,7 @@ namespace Infragistics.Win.UltraWinEditors
                 button.Dispose();
             }
             buttons.Clear();
-            int top = 0;
+            int top = ItemOrigin.Y;
             for (int i = 0; i < Items.Count; i++)
             {
                 int index = i;
@@ -90,7 +93,7 @@ namespace Infragistics.Win.UltraWinEditors
                     Text = Items[i].ToString(),
                     UseMnemonic = UseMnemonics,
                     AutoSize = true,
-                    Location = new Point(0, top),
+                    Location = new Point(ItemOrigin.X, top),
                     Checked = i == checkedIndex
                 };
                 button.CheckedChanged += (s, e) =>

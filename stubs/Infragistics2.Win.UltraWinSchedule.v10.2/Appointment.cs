@@ -32,6 +32,15 @@ namespace Infragistics.Win.UltraWinSchedule
 
         public Appointment RecurringAppointmentRoot { get; internal set; }
 
+        /// <summary>Where an occurrence of a recurrence was made to start (before it was moved).</summary>
+        public DateTime OriginalStartDateTime { get; internal set; }
+
+        /// <summary>An occurrence of a recurrence that was moved from where the recurrence put it.</summary>
+        public bool IsVariance
+        {
+            get { return RecurringAppointmentRoot != null && StartDateTime != OriginalStartDateTime; }
+        }
+
         /// <summary>
         /// The calendar that holds the appointment (for an occurrence, the one that holds its root).
         /// </summary>

@@ -95,7 +95,7 @@ namespace Infragistics.Win.UltraWinSchedule
                 var end = start + OccurrenceDuration;
                 if (end >= rangeStart && start <= rangeEnd)
                 {
-                    result.Add(new Appointment(start, end, false) { RecurringAppointmentRoot = root, Subject = root?.Subject });
+                    result.Add(new Appointment(start, end, false) { RecurringAppointmentRoot = root, Subject = root?.Subject, OriginalStartDateTime = start });
                 }
             }
             return result;

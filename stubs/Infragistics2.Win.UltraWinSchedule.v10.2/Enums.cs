@@ -59,7 +59,8 @@ namespace Infragistics.Win.UltraWinSchedule
     public enum ViewStyle
     {
         Default,
-        Office2007
+        Office2007,
+        Office2003
     }
 
     public enum TimeDisplayStyleEnum

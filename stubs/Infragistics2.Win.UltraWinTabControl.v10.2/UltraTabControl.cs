@@ -102,6 +102,11 @@ namespace Infragistics.Win.UltraWinTabControl
             Appearance = new Infragistics.Win.Appearance();
         }
 
+        /// <summary>The tab that a form designer made (the designers pass true); made as any other.</summary>
+        public UltraTab(bool designerCreated) : this()
+        {
+        }
+
         /// <summary>The image and text colour of the tab's button.</summary>
         public Infragistics.Win.Appearance Appearance
         {

@@ -107,7 +107,9 @@ namespace Infragistics.Win.UltraWinTree
         Default,
         None,
         Ascending,
-        Descending
+        Descending,
+        /// <summary>Descending on every level below too (as each level resolves its parents' override).</summary>
+        DescendingWithHierarchy
     }
 
     public enum ShowExpansionIndicator

@@ -219,6 +219,8 @@ namespace Infragistics.Win.UltraWinTree
         private int SortedIndex(UltraTreeNode node, int index)
         {
             SortType sort = OverrideResolved(o => o.Sort, SortType.Default);
+            if (sort == SortType.DescendingWithHierarchy)
+                sort = SortType.Descending;
             if (sort != SortType.Ascending && sort != SortType.Descending)
                 return Math.Min(index, _nodes.Count);
             IComparer comparer = OverrideResolved<IComparer>(o => o.SortComparer, null) ?? new TextComparer();

@@ -441,5 +441,18 @@ namespace Infragistics.Win.UltraWinTree
         internal SelectedNodesCollection(List<UltraTreeNode> nodes) : base(nodes.ToList())
         {
         }
+
+        /// <summary>
+        /// Selects the nodes, one by one as clicks would, after deselecting those selected before when
+        /// clearExisting (so an empty list with clearExisting selects nothing).
+        /// </summary>
+        public void AddRange(IEnumerable<UltraTreeNode> nodes, bool clearExisting)
+        {
+            if (clearExisting)
+                foreach (UltraTreeNode node in Items)
+                    node.Selected = false;
+            foreach (UltraTreeNode node in nodes)
+                node.Selected = true;
+        }
     }
 }

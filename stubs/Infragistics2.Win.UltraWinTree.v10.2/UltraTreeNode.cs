@@ -7,7 +7,7 @@ using System.Windows.Forms;
 
 namespace Infragistics.Win.UltraWinTree
 {
-    public class UltraTreeNode : TreeNode
+    public class UltraTreeNode : TreeNode, System.IDisposable
     {
         private bool _visible = true;
         private Override _override;
