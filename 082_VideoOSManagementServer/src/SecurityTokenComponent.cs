@@ -116,7 +116,7 @@ namespace VideoOS.Management.Server
 
                 return new SecurityToken(
                     IdentityCache.ReadIdentityFromCache(requestContext, sid,
-                        QueryMembership.Membership),
+                        QueryMembership.Expanded),
                     tokenId,
                     registrationTime,
                     TimeSpan.FromMilliseconds(expires), managementClientToken);

@@ -43,7 +43,7 @@ namespace VideoOS.Management.Server
                     reference,
                     header,
                     description,
-                    MarkedDataDefinitions.MarkedDataTypes.Bookmark,
+                    (int)MarkedDataDefinitions.MarkedDataTypes.Bookmark,
                     timeBegin, timeTrigged, timeEnd, false, 0, 0, DateTime.MaxValue);
                 return ConvertVmo2ScsBookmark(markedData);
             }
@@ -62,7 +62,7 @@ namespace VideoOS.Management.Server
         {
             try
             {
-                return ConvertVmo2ScsBookmark(MarkedData.UpdateMarkedData(requestContext, bookmarkId.ToString(), MarkedDataDefinitions.MarkedDataTypes.Bookmark, null, reference, header, description, timeBegin, timeTrigged, timeEnd, false, 0, 0, DateTime.UtcNow));
+                return ConvertVmo2ScsBookmark(MarkedData.UpdateMarkedData(requestContext, bookmarkId.ToString(), (int)MarkedDataDefinitions.MarkedDataTypes.Bookmark, null, reference, header, description, timeBegin, timeTrigged, timeEnd, false, 0, 0, DateTime.UtcNow));
             }
             catch (Exception e)
             {
@@ -96,7 +96,7 @@ namespace VideoOS.Management.Server
         {
             try
             {
-                var mDataObj = MarkedData.QueryMarkedDataItem(requestContext, bookmarkId.ToString(), MarkedDataDefinitions.MarkedDataTypes.Bookmark);
+                var mDataObj = MarkedData.QueryMarkedDataItem(requestContext, bookmarkId.ToString(), (int)MarkedDataDefinitions.MarkedDataTypes.Bookmark);
                 return ConvertVmo2ScsBookmark(mDataObj);
             }
             catch (Exception e)

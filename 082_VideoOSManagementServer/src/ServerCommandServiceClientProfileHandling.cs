@@ -115,7 +115,7 @@ namespace VideoOS.Management.Server
             var settingValue = ServerInformation.GetSystemSetting(requestContext, "SmartClientSettings");
             if (!string.IsNullOrEmpty(settingValue))
             {
-                var currentUserInfo = IdentityCache.ReadIdentityFromCache(requestContext, requestContext.AuthenticatedUserSid, QueryMembership.NoCredentials);
+                var currentUserInfo = IdentityCache.ReadIdentityFromCache(requestContext, requestContext.AuthenticatedUserSid, QueryMembership.Expanded);
                 bool liveRight = false;
                 bool playbackRight = false;
                 bool setupRight = false;

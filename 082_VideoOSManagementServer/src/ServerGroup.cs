@@ -205,6 +205,15 @@ namespace VideoOS.Management.Server
             return serverGroup;
         }
 
+        /// <summary>
+        /// The id of the account's private view group (created on first use); empty when the account has no SID.
+        /// </summary>
+        internal static string QueryPrivateUserViewGroupId(IGeminiRequestContext requestContext, string accountName)
+        {
+            string sid = IdentityAccessor.GetSidFromAccountName(requestContext, accountName);
+            return string.IsNullOrEmpty(sid) ? string.Empty : QueryPrivateViewGroup(requestContext, sid)?.Id ?? string.Empty;
+        }
+
         internal static string GetRootViewGroupId(IGeminiRequestContext requestContext, string viewGroupId)
         {
             using (IServerGroupComponent component = requestContext.CreateServerGroupComponent())
