@@ -105,6 +105,18 @@ namespace VideoOS.RemoteClient.Common.Drivers
         }
     }
 
+    /// <summary>
+    /// The names of the client's camera settings in PTZ arguments (movement, speed and automatic switch).
+    /// </summary>
+    public static class PTZArgsProperty
+    {
+        public const string Focus = "focus";
+        public const string Iris = "iris";
+        public const string Gain = "gain";
+        public const string Brightness = "brightness";
+        public const string Shutter = "shutter";
+    }
+
     [Serializable]
     public class PTZPairDouble
     {
