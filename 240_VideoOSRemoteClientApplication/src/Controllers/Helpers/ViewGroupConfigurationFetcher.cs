@@ -322,7 +322,7 @@ namespace VideoOS.RemoteClient.Application.Controllers.Helpers
                 }
 
                 using (var fs = fileInfo.Open(System.IO.FileMode.Create))
-                using (var streamWriter = new StreamWriter((Stream)fs))
+                using (var streamWriter = new StreamWriter((System.IO.Stream)fs))
                 {
                     streamWriter.Write(configInfoSerializedStr2);
                 }

@@ -121,7 +121,7 @@ namespace VideoOS.RemoteClient.Application.Data.Export
             		return;
             	}
 
-            	var validFileName = FilePathValidator.ConvertToValidPath(value, isFullPath: false);
+            	var validFileName = FilePathValidator.ConvertToValidPath(value, allowDirectories: false);
             	if (validFileName.Length > ExportConstants.MaxExportNameLength)
         		{
             		validFileName = validFileName.Substring(0, ExportConstants.MaxExportNameLength);

@@ -354,7 +354,7 @@ namespace VideoOS.RemoteClient.Application.Managers.Export
                 // properties are not seen.
                 if (_offlineHideExportWorkspace == null)
                 {
-                    if (ControllerManager.ApplicationController.IsOffline)
+                    if (Application.ControllerManager.ApplicationController.IsOffline)
                     {
                         var exportProperty = _controllerManager.ApplicationController.OfflineManager.GetExportProperty(ExportPropertiesId);
 

@@ -10,6 +10,7 @@ using VideoOS.UI.Common.Managers;
 using VideoOS.Utilities.DateTimeHelper;
 using VideoOS.Utilities.Validation;
 using OptionChangedEventArgs = VideoOS.RemoteClient.Application.Data.Options.OptionChangedEventArgs;
+using EnumOption = VideoOS.RemoteClient.Application.Data.Options.EnumOption;
 
 #endregion
 

@@ -20,6 +20,7 @@ using VideoOS.UI.Common.Controllers;
 using VideoOS.UI.Common.WPF.Utils.MvvmHelpers;
 using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
 using TimeInterval = VideoOS.Platform.Util.TimeInterval;
+using ExportSelectionHelper = VideoOS.RemoteClient.Application.UI.Export.GeneralSection.ExportSelectionHelper;
 
 namespace VideoOS.RemoteClient.Application.UI.Export {
     /// <summary>

@@ -266,7 +266,7 @@ namespace VideoOS.RemoteClient.Application.UI.Export
 
         private static bool IsAvailable(OptionId option)
         {
-            var enumOption = ControllerManager.ApplicationController.OptionManager.GetOption(option) as EnumOption;
+            var enumOption = Application.ControllerManager.ApplicationController.OptionManager.GetOption(option) as EnumOption;
             // Only an explicit Unavailable disables an option.
             if (enumOption != null && (OptionAvailable)enumOption.Value == OptionAvailable.Unavailable)
                 return false;

@@ -240,8 +240,8 @@ namespace VideoOS.RemoteClient.Application.UI.Export
             get
             {
                 var manager = _applicationController.OptionManager;
-                var optionExportPath = manager.GetOption(OptionId.ExportPath) as Application.Data.Options.EnumOption;
-                var optionExportPathServerValue = manager.GetOption(OptionId.ExportPathServerValue) as Application.Data.Options.StringOption;
+                var optionExportPath = manager.GetOption(OptionId.ExportPath) as VideoOS.RemoteClient.Application.Data.Options.EnumOption;
+                var optionExportPathServerValue = manager.GetOption(OptionId.ExportPathServerValue) as VideoOS.RemoteClient.Application.Data.Options.StringOption;
                 if (optionExportPath == null || optionExportPathServerValue == null)
                     return true;
                 // The path field is disabled only when the option is ServerDefined and the server

@@ -24,6 +24,7 @@ using VideoOS.RemoteClient.Application.Common;
 using VideoOS.Common.SharedComponent.Options;
 using VideoOS.UI.Common.WPF.VideoText;
 using VideoOS.Shared.ServerAPI;
+using Recorder = VideoOS.RemoteClient.OpticalMediaRecorder.Recorder;
 
 namespace VideoOS.RemoteClient.Application.UI.Export.DataValidation
 {
