@@ -121,7 +121,7 @@ namespace VideoOS.RemoteClient.Application.Controllers
         /// <param name="ptzArgs">Parameters containing relative PTZ parameters.</param>
         /// <param name="resultCallbackEventHandler">Result callback.</param>
         /// <param name="handleCallbackException">If false, exception thrown by user callback handlers are not caught, this is default behavior for async calls.</param>
-        public void AsyncPtzMoveRelative(Guid deviceId, VideoOS.RemoteClient.Common.Drivers.IPTZArgs ptzArgs, ResultCallbackEventHandler resultCallbackEventHandler, bool handleCallbackException = true)
+        public void AsyncPtzMoveRelative(Guid deviceId, VideoOS.RemoteClient.Common.Drivers.IPTZArgs ptzArgs, ResultCallbackEventHandler resultCallbackEventHandler = null, bool handleCallbackException = true)
         {
             var serverId = Guid.Empty; // will be set when available
             try

@@ -56,6 +56,7 @@ using VideoOS.Common.Login;
 using VideoOS.RemoteClient.Application.Data.ContentTypes.CameraContentType;
 using VideoOS.Platform.UI;
 using VideoOS.RemoteClient.Application.Data.Configuration;
+using WorkSpaceState = VideoOS.RemoteClient.Application.Controllers.WorkSpace.WorkSpaceState;
 
 namespace VideoOS.RemoteClient.Application.DRARIVEL.Manager
 {
@@ -1045,8 +1046,8 @@ namespace VideoOS.RemoteClient.Application.DRARIVEL.Manager
 
         private object GetReportSettingsHandler(VideoOS.Platform.Messaging.Message message, FQID dest, FQID source)
         {
-            CustomOption titleOption = VideoOS.RemoteClient.Application.ControllerManager.ApplicationController.OptionManager.GetOption(OptionId.ReportTitleCustomOption) as CustomOption;
-            CustomOption headerTextOption = VideoOS.RemoteClient.Application.ControllerManager.ApplicationController.OptionManager.GetOption(OptionId.ReportHeaderCustomOption) as CustomOption;
+            CustomOption titleOption = VideoOS.RemoteClient.Application.Application.ControllerManager.ApplicationController.OptionManager.GetOption(OptionId.ReportTitleCustomOption) as CustomOption;
+            CustomOption headerTextOption = VideoOS.RemoteClient.Application.Application.ControllerManager.ApplicationController.OptionManager.GetOption(OptionId.ReportHeaderCustomOption) as CustomOption;
             if (titleOption != null && headerTextOption != null)
             {
                 return new[] { titleOption.Value.Value, headerTextOption.Value.Value };
@@ -1164,9 +1165,9 @@ namespace VideoOS.RemoteClient.Application.DRARIVEL.Manager
 
         private object ChangeWorkSpaceStateHandler(VideoOS.Platform.Messaging.Message message, FQID dest, FQID source)
         {
-            if (message.Data is WorkSpaceState)
+            if (message.Data is VideoOS.Platform.WorkSpaceState)
             {
-                ClientControl.Instance.WorkSpaceState = (WorkSpaceState)message.Data;
+                ClientControl.Instance.WorkSpaceState = (VideoOS.Platform.WorkSpaceState)message.Data;
             }
             new TrackEventData(MessageId.SmartClient.ChangeWorkSpaceStateCommand).Send();
             return null;
@@ -1914,8 +1915,8 @@ namespace VideoOS.RemoteClient.Application.DRARIVEL.Manager
 
             // A non-negative configured fixed duration overrides the duration from the plugin; a
             // negative value means use the plugin's own duration.
-            var duration = ClientApplicationConfiguration.Toast_FixedToastDurationSeconds >= 0
-                ? TimeSpan.FromSeconds(ClientApplicationConfiguration.Toast_FixedToastDurationSeconds)
+            var duration = VideoOS.Shared.ClientApplicationConfiguration.Toast_FixedToastDurationSeconds >= 0
+                ? TimeSpan.FromSeconds(VideoOS.Shared.ClientApplicationConfiguration.Toast_FixedToastDurationSeconds)
                 : toastData.Duration;
 
             // Only text toasts are supported; any other toast data type yields null and nothing is

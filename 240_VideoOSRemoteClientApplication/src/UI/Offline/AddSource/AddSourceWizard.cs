@@ -291,7 +291,7 @@ namespace VideoOS.RemoteClient.Application.UI.Offline.AddSource
                     _selectSourceControlUI = new SelectSourceControl();
                     Application.ControllerManager.ThemeController.AddWpfControl(_selectSourceControlUI);
                     ((AddSourceWizardWindow)_wizardWindow).SetControl(_selectSourceControlUI);
-                    ((AddSourceWizardWindow)_wizardWindow).ShowWizardButtons(AddSourceWizardWindow.WizardButtons.HelpButton | AddSourceWizardWindow.WizardButtons.NextButton | AddSourceWizardWindow.WizardButtons.CancelButton);
+                    ((AddSourceWizardWindow)_wizardWindow).ShowWizardButtons(AddSourceWizardWindow.WizardButtons.Help | AddSourceWizardWindow.WizardButtons.Next | AddSourceWizardWindow.WizardButtons.Cancel);
                     break;
 
                 case State.Password:
@@ -304,7 +304,7 @@ namespace VideoOS.RemoteClient.Application.UI.Offline.AddSource
                         _passwordControl.DisplayProjectPasswordControls = true;
                     }
                     ((AddSourceWizardWindow)_wizardWindow).SetControl(_passwordControl);
-                    ((AddSourceWizardWindow)_wizardWindow).ShowWizardButtons(AddSourceWizardWindow.WizardButtons.HelpButton | AddSourceWizardWindow.WizardButtons.PrevButton | AddSourceWizardWindow.WizardButtons.NextButton | AddSourceWizardWindow.WizardButtons.CancelButton);
+                    ((AddSourceWizardWindow)_wizardWindow).ShowWizardButtons(AddSourceWizardWindow.WizardButtons.Help | AddSourceWizardWindow.WizardButtons.Previous | AddSourceWizardWindow.WizardButtons.Next | AddSourceWizardWindow.WizardButtons.Cancel);
                     break;
 
                 case State.DecryptAndRepair:
@@ -312,7 +312,7 @@ namespace VideoOS.RemoteClient.Application.UI.Offline.AddSource
                     Application.ControllerManager.ThemeController.AddWpfControl(_decryptAndRepairControl);
                     _decryptAndRepairControl.DoneDecryptingAndRepair += _decryptAndRepairControl_DoneDecryptingAndRepair;
                     ((AddSourceWizardWindow)_wizardWindow).SetControl(_decryptAndRepairControl);
-                    ((AddSourceWizardWindow)_wizardWindow).ShowWizardButtons(AddSourceWizardWindow.WizardButtons.HelpButton | AddSourceWizardWindow.WizardButtons.CancelButton);
+                    ((AddSourceWizardWindow)_wizardWindow).ShowWizardButtons(AddSourceWizardWindow.WizardButtons.Help | AddSourceWizardWindow.WizardButtons.Cancel);
                     break;
 
                 case State.Finish:
@@ -320,7 +320,7 @@ namespace VideoOS.RemoteClient.Application.UI.Offline.AddSource
                     _finishControl = new FinishControl(_decryptAndRepairSuccess, _decryptAndRepairStatusText, _signedOfflineSourceHasBeenAdded);
                     Application.ControllerManager.ThemeController.AddWpfControl(_finishControl);
                     ((AddSourceWizardWindow)_wizardWindow).SetControl(_finishControl);
-                    ((AddSourceWizardWindow)_wizardWindow).ShowWizardButtons(AddSourceWizardWindow.WizardButtons.HelpButton | AddSourceWizardWindow.WizardButtons.RestartButton | AddSourceWizardWindow.WizardButtons.CloseButton);
+                    ((AddSourceWizardWindow)_wizardWindow).ShowWizardButtons(AddSourceWizardWindow.WizardButtons.Help | AddSourceWizardWindow.WizardButtons.Restart | AddSourceWizardWindow.WizardButtons.Close);
                     break;
             }
         }
