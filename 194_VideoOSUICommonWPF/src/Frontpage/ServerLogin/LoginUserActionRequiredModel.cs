@@ -22,7 +22,7 @@ namespace VideoOS.UI.Common.WPF.Frontpage.ServerLogin
                 // unsecure-connection branches. The other branches leave it at its earlier value,
                 // which is false on a new model. A type with no branch leaves every text as it
                 // was.
-                if (_dialogType == LoginUserActionRequiredDialogType.AllowUnsecureConnectionWithOnePlusServers)
+                if (_dialogType == LoginUserActionRequiredDialogType.AllowUnsecureConnection)
                 {
                     TitleText = Strings.ServerNotReachableTitle;
                     HeaderText = Strings.AllowUnsecureHeader;

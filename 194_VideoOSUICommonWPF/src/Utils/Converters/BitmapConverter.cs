@@ -48,6 +48,26 @@ namespace VideoOS.UI.Common.WPF.Utils.Converters
         }
 
         /// <summary>
+        /// The image as a frozen WPF bitmap; null for no image.
+        /// </summary>
+        public static BitmapSource ConvertImageToBitmapSource(this System.Drawing.Image image)
+        {
+            return (BitmapSource)ConvertImageToImageSource(image);
+        }
+
+        /// <summary>
+        /// The frame of the icon nearest to <paramref name="size"/> pixels square, as a frozen WPF bitmap.
+        /// </summary>
+        public static BitmapSource ExtractFrameFromIcon(System.Drawing.Icon icon, int size)
+        {
+            using (var frame = new System.Drawing.Icon(icon, size, size))
+            using (var bitmap = frame.ToBitmap())
+            {
+                return ConvertImageToBitmapSource(bitmap);
+            }
+        }
+
+        /// <summary>
         /// Loads the image that <paramref name="uri"/> names (a file or a pack URI of a resource), read in
         /// full and frozen so that any thread can use it.
         /// </summary>
