@@ -29,6 +29,9 @@ namespace Infragistics.Win.UltraWinGrid
 
         public AddNewBox AddNewBox { get; } = new AddNewBox();
 
+        /// <summary>The grid's rows (none before the layout is a grid's).</summary>
+        public RowsCollection Rows => (_grid as UltraGrid)?.Rows ?? new RowsCollection(Enumerable.Empty<UltraGridRow>());
+
         public Appearance CaptionAppearance { get; set; }
 
         public System.Drawing.Color RowConnectorColor { get; set; }
@@ -45,7 +48,12 @@ namespace Infragistics.Win.UltraWinGrid
             }
         }
 
-        public BandsCollection Bands { get; } = new BandsCollection();
+        public BandsCollection Bands => _bands ?? (_bands = new BandsCollection { Layout = this });
+
+        private BandsCollection _bands;
+
+        /// <summary>The grid's area; ElementFromPoint gives the element of the row at a point.</summary>
+        public UIElement UIElement => new GridUIElement((UltraGrid)Grid);
 
         /// <summary>The value lists that the layout's columns offer, by key.</summary>
         public ValueListsCollection ValueLists { get; } = new ValueListsCollection();
@@ -80,6 +88,32 @@ namespace Infragistics.Win.UltraWinGrid
 
     public class BandsCollection : Collection<UltraGridBand>
     {
+        internal UltraGridLayout Layout { get; set; }
+
+        protected override void InsertItem(int index, UltraGridBand item)
+        {
+            item.Layout = Layout;
+            base.InsertItem(index, item);
+        }
+    }
+
+    internal class GridUIElement : UIElement
+    {
+        private readonly UltraGrid _grid;
+
+        internal GridUIElement(UltraGrid grid)
+            : base(grid.ClientRectangle)
+        {
+            _grid = grid;
+        }
+
+        public override UIElement ElementFromPoint(System.Drawing.Point point)
+        {
+            DataGridView.HitTestInfo hit = _grid.HitTest(point.X, point.Y);
+            if (hit.RowIndex < 0 || _grid.Rows.Count <= hit.RowIndex)
+                return base.ElementFromPoint(point);
+            return _grid.Rows[hit.RowIndex].GetUIElement();
+        }
     }
 
     public class ValueListsCollection : Collection<ValueList>
@@ -117,7 +151,50 @@ namespace Infragistics.Win.UltraWinGrid
 
         public RowLayoutStyle RowLayoutStyle { get; set; }
 
+        public int LevelCount { get; set; } = 1;
+
+        internal UltraGridLayout Layout { get; set; }
+
+        /// <summary>Adds a row to the grid of the band (see UltraGrid's AddNewRow).</summary>
+        public UltraGridRow AddNew() => ((UltraGrid)Layout.Grid).AddNewRow();
+
         public int ColHeaderLines { get; set; }
+
+        /// <summary>The band's named row layouts, as the designer saves them (kept, not applied).</summary>
+        public RowLayoutsCollection RowLayouts { get; } = new RowLayoutsCollection();
+    }
+
+    public class RowLayoutsCollection : Collection<RowLayout>
+    {
+        public void AddRange(RowLayout[] rowLayouts)
+        {
+            foreach (RowLayout rowLayout in rowLayouts)
+                Add(rowLayout);
+        }
+    }
+
+    /// <summary>A named row layout: its style and the place of each column.</summary>
+    public class RowLayout
+    {
+        public RowLayout(string key)
+        {
+            Key = key;
+        }
+
+        public string Key { get; }
+
+        public RowLayoutStyle RowLayoutStyle { get; set; }
+
+        public RowLayoutColumnInfosCollection ColumnInfos { get; } = new RowLayoutColumnInfosCollection();
+    }
+
+    public class RowLayoutColumnInfosCollection : Collection<RowLayoutColumnInfo>
+    {
+        public void AddRange(RowLayoutColumnInfo[] columnInfos)
+        {
+            foreach (RowLayoutColumnInfo columnInfo in columnInfos)
+                Add(columnInfo);
+        }
     }
 
     public class AddNewBox
@@ -193,6 +270,8 @@ namespace Infragistics.Win.UltraWinGrid
         public DefaultableBoolean CellMultiLine { get; set; }
 
         public bool ProportionalResize { get; set; }
+
+        public DefaultableBoolean AutoSizeEdit { get; set; }
 
         public string Key { get; }
 
@@ -299,6 +378,22 @@ namespace Infragistics.Win.UltraWinGrid
     // A column's place in the row layout, as the designer sets it (the DataGridView shows one row of cells).
     public class RowLayoutColumnInfo
     {
+        public RowLayoutColumnInfo()
+        {
+        }
+
+        /// <summary>The designer's form: what the info is for and its column's (or group's) key; the
+        /// designer's last two values are not used by the stand-in.</summary>
+        public RowLayoutColumnInfo(RowLayoutColumnInfoContext context, string key, int designerIndex, DefaultableBoolean designerFlag)
+        {
+            Context = context;
+            Key = key;
+        }
+
+        public RowLayoutColumnInfoContext Context { get; }
+
+        public string Key { get; }
+
         public int OriginX { get; set; }
         public int OriginY { get; set; }
         public int SpanX { get; set; }
@@ -324,6 +419,9 @@ namespace Infragistics.Win.UltraWinGrid
         }
 
         public UltraGridColumn Column => _column;
+
+        /// <summary>The header's size as shown: its column's width and the grid's header height.</summary>
+        public System.Drawing.Size SizeResolved => new System.Drawing.Size(_column.GridColumn?.Width ?? 0, _column.GridColumn?.DataGridView?.ColumnHeadersHeight ?? 0);
 
         public string Caption
         {
@@ -423,6 +521,8 @@ namespace Infragistics.Win.UltraWinGrid
         public SelectType SelectTypeCell { get; set; }
 
         public HeaderClickAction HeaderClickAction { get; set; }
+
+        public RowLayoutSizing AllowRowLayoutLabelSizing { get; set; }
 
         public DefaultableBoolean CellMultiLine { get; set; }
 

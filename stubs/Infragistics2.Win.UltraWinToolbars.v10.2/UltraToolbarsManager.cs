@@ -126,6 +126,14 @@ namespace Infragistics.Win.UltraWinToolbars
         {
         }
 
+        /// <summary>A state button of an option set: checking it unchecks the set's other buttons.</summary>
+        public StateButtonTool(string key, string optionSetKey) : base(key)
+        {
+            OptionSetKey = optionSetKey;
+        }
+
+        public string OptionSetKey { get; }
+
         public bool Checked { get; set; }
 
         public StateButtonMenuDisplayStyle MenuDisplayStyle { get; set; }
@@ -322,7 +330,15 @@ namespace Infragistics.Win.UltraWinToolbars
                 item.Click += (sender, args) =>
                 {
                     if (tool is StateButtonTool state)
+                    {
                         state.Checked = !state.Checked;
+                        if (state.Checked && !string.IsNullOrEmpty(state.OptionSetKey))
+                        {
+                            foreach (var other in Tools)
+                                if (other != state && other is StateButtonTool member && member.OptionSetKey == state.OptionSetKey)
+                                    member.Checked = false;
+                        }
+                    }
                     ToolClick?.Invoke(this, new ToolClickEventArgs(tool));
                 };
             }

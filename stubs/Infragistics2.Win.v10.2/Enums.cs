@@ -96,7 +96,8 @@ namespace Infragistics.Win
     {
         Default,
         Standard,
-        XPThemed
+        XPThemed,
+        WindowsXPCommand
     }
 
     /// <summary>How a text that does not fit is cut.</summary>

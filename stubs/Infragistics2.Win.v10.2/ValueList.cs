@@ -6,7 +6,51 @@ using System.Collections;
 
 namespace Infragistics.Win
 {
-    public class ValueList
+    /// <summary>A list of values with their texts, and the one chosen.</summary>
+    public interface IValueList
+    {
+        int ItemCount { get; }
+
+        string GetText(int index);
+
+        int SelectedItemIndex { get; set; }
+    }
+
+    /// <summary>
+    /// The editor of a cell: its value and text while edited, and whether that text is a valid value.
+    /// </summary>
+    public class EmbeddableEditorBase
+    {
+        public EmbeddableEditorBase(object value, string currentEditText, bool isInEditMode, bool isValid)
+        {
+            Value = value;
+            CurrentEditText = currentEditText;
+            IsInEditMode = isInEditMode;
+            IsValid = isValid;
+        }
+
+        public object Value { get; }
+
+        public string CurrentEditText { get; }
+
+        public bool IsInEditMode { get; }
+
+        public bool IsValid { get; }
+    }
+
+    /// <summary>The editor of a check box cell.</summary>
+    public class CheckEditor : EmbeddableEditorBase
+    {
+        public CheckEditor(bool isChecked, bool isInEditMode)
+            : base(isChecked, isChecked.ToString(), isInEditMode, true)
+        {
+            CheckState = isChecked ? System.Windows.Forms.CheckState.Checked : System.Windows.Forms.CheckState.Unchecked;
+        }
+
+        public System.Windows.Forms.CheckState CheckState { get; }
+    }
+
+    public class ValueList : IValueList
     {
         private ValueListItem selectedItem;
 
@@ -58,6 +102,24 @@ namespace Infragistics.Win
                 selectedItem = value;
                 SelectedItemChanged?.Invoke(this, EventArgs.Empty);
             }
+        }
+
+        public int ItemCount => ValueListItems.Count;
+
+        public string GetText(int index) => ValueListItems[index].ToString();
+
+        public int SelectedItemIndex
+        {
+            get
+            {
+                for (int i = 0; i < ValueListItems.Count; i++)
+                {
+                    if (ValueListItems[i] == SelectedItem)
+                        return i;
+                }
+                return -1;
+            }
+            set { SelectedItem = value < 0 ? null : ValueListItems[value]; }
         }
 
         public void ResetValueListItems()
