@@ -79,6 +79,8 @@ namespace VideoOS.Administration.AddIn
         Automated = 1,
         Manual = 2,
         Hosted = 3,
+        // The wizard seeded with the devices that the server detected (the detected devices page).
+        DetectedAutomatically = 4,
     }
 
     public enum ImageListIndex

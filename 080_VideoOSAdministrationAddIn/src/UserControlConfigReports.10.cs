@@ -494,7 +494,7 @@ namespace VideoOS.Administration.AddIn
         {
             string value;
 
-            if (entry.LocalizedSettingValueType == DisplayTextType.SingleLine)
+            if (entry.LocalizedSettingValueType == DisplayTextType.Text)
             {
                 value = entry.LocalizedSettingValue;
             }

@@ -39,9 +39,9 @@ namespace VideoOS.Administration.AddIn
             cboAspectRatio.Items.Add(new Infragistics.Win.ValueListItem(AspectRatio.Aspect16x9, AddInResources.VideoMonitorAspectRatio16by9));
 
             cboEmptyPreset.Items.Add(new Infragistics.Win.ValueListItem(PresetLayoutMethod.Preserve, AddInResources.VideoMonitorPresetLayoutMethodPreserve));
-            cboEmptyPreset.Items.Add(new Infragistics.Win.ValueListItem(PresetLayoutMethod.ClearAll, AddInResources.VideoMonitorPresetLayoutMethodClear));
+            cboEmptyPreset.Items.Add(new Infragistics.Win.ValueListItem(PresetLayoutMethod.Clear, AddInResources.VideoMonitorPresetLayoutMethodClear));
             cboEmptyPresetItems.Items.Add(new Infragistics.Win.ValueListItem(PresetLayoutMethod.Preserve, AddInResources.VideoMonitorPresetLayoutMethodPreserve));
-            cboEmptyPresetItems.Items.Add(new Infragistics.Win.ValueListItem(PresetLayoutMethod.ClearAll, AddInResources.VideoMonitorPresetLayoutMethodClear));
+            cboEmptyPresetItems.Items.Add(new Infragistics.Win.ValueListItem(PresetLayoutMethod.Clear, AddInResources.VideoMonitorPresetLayoutMethodClear));
             cboElementInsertion.Items.Add(new Infragistics.Win.ValueListItem(ElementInsertionMethod.Independent, AddInResources.VideoMonitorElementInsertionMethodIndependent));
             cboElementInsertion.Items.Add(new Infragistics.Win.ValueListItem(ElementInsertionMethod.Linked, AddInResources.VideoMonitorElementInsertionMethodLinked));
         }

@@ -244,7 +244,7 @@ namespace VideoOS.Administration.AddIn
 
             using (DialogOptions optionsDlg = new DialogOptions())
             {
-                optionsDlg.SelectTab(OptionTab.Networking);
+                optionsDlg.SelectTab(OptionTab.Network);
                 if (optionsDlg.ShowDialog(this) == DialogResult.OK)
                 {
                     // Only re-marks the tab when it is already dirty, so confirming the options
