@@ -534,10 +534,10 @@ namespace VideoOS.Administration.AddIn
 					// Only positive int constants of the config type class become rules. Constants
 					// whose name lookup returns null or empty are left out.
 					var configTypeFields = typeof(PerformanceStateRuleConfigType).GetFields().Where(f => f.IsLiteral && f.FieldType == typeof(Int32) && (int)f.GetValue(null) > 0);
-					foreach (var field in configTypeFields)
+					foreach (var @field in configTypeFields)
 					{
-						var id = (int)field.GetValue(null);
-						var name = _configurationHelper.LookupRuleTypeName((int)field.GetValue(null));
+						var id = (int)@field.GetValue(null);
+						var name = _configurationHelper.LookupRuleTypeName((int)@field.GetValue(null));
 						if (!string.IsNullOrEmpty(name))
 						{
 							_performanceStateRules.Add(new PerformanceStateRule {Id = id, Name = name});

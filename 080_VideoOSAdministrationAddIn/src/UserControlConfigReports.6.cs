@@ -62,7 +62,7 @@ namespace VideoOS.Administration.AddIn
                 keyValueTable.AddRow(ConfigReportResources.IsDefaultStorage, recordingStorage.IsDefault ? ConfigReportResources.Yes : ConfigReportResources.No);
                 keyValueTable.AddRow(ConfigReportResources.Path, recordingStorage.Path);
                 
-                keyValueTable.AddRow(ConfigReportResources.RetentionTime, StringFormatting.FormatTimeSpanString(recordingStorage.RetainMinutes));
+                keyValueTable.AddRow(ConfigReportResources.RetentionTime, StringFormatting.FormatTimeSpanString(recordingStorage.RetainMinutes, TimeUnit.Minutes));
 
                 // MaxSize is multiplied up as megabytes into bytes; for example, 500 becomes
                 // 524,288,000. The 1024L literals keep the product in long arithmetic.
@@ -104,7 +104,7 @@ namespace VideoOS.Administration.AddIn
                         keyValueSectionsTable.AddRow(ConfigReportResources.NameProperty, archiveStorage.Name);
                         keyValueSectionsTable.AddRow(ConfigReportResources.Path, archiveStorage.Path);
 
-                        keyValueSectionsTable.AddRow(ConfigReportResources.RetentionTime, StringFormatting.FormatTimeSpanString(archiveStorage.RetainMinutes));
+                        keyValueSectionsTable.AddRow(ConfigReportResources.RetentionTime, StringFormatting.FormatTimeSpanString(archiveStorage.RetainMinutes, TimeUnit.Minutes));
 
                         realMaxSize = archiveStorage.MaxSize * 1024L * 1024L;
                         keyValueSectionsTable.AddRow(ConfigReportResources.MaximumSize, StringFormatting.FormatByteSizeString(realMaxSize));
