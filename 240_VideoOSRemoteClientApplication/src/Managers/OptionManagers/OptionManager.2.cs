@@ -6,6 +6,7 @@ using VideoOS.RemoteClient.Application.Controllers;
 using VideoOS.RemoteClient.Application.Data.Options;
 using VideoOS.RemoteClient.Application.Managers.Resources;
 using VideoOS.Common.SharedComponent.Options;
+using VideoOS.DrarivelComponents.Report;
 
 namespace VideoOS.RemoteClient.Application.Managers.OptionManagers
 {

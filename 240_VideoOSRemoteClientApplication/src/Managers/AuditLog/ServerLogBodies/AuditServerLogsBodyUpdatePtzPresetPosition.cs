@@ -2,6 +2,7 @@ using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
 using VideoOS.RemoteClient.Application.Managers.AuditLog;
 using System;
 using VideoOS.RemoteClient.Application.Managers.AuditLog.resources;
+using VideoOS.Shared.Log;
 
 namespace VideoOS.RemoteClient.Application.Managers.AuditLog.ServerLogBodies
 {
