@@ -21,7 +21,8 @@ namespace VideoOS.Mobile.Server.Service.MetaChannel
     /// <summary>
     /// The /&lt;alias&gt;/Communication handler: each posted entry's command runs in the session its connection
     /// id names (Connect opens one, LogIn logs its user in to the VMS, Disconnect closes it; the other
-    /// commands need a logged-in session), and is answered with its result, error code and outputs, as XML
+    /// commands need a logged-in session: views and cameras, streams, carousels, PTZ, outputs and events,
+    /// bookmarks, banners), and is answered with its result, error code and outputs, as XML
     /// entries each followed by CR LF CR LF. A body that is no command entry is answered ParserError.
     /// </summary>
     internal partial class CommunicationManager : ITokenProvider, IInputResponse
@@ -137,6 +138,26 @@ namespace VideoOS.Mobile.Server.Service.MetaChannel
                     return ErrorCodes.OK;
                 case Command.CommandKinds.GetBanners:
                     return new CommChannelBanners(session).ProcessCommandGetBanners(command, connectionId, this);
+                case Command.CommandKinds.ChangeStream:
+                    return new CommChannelPauseResume(session.StreamChannels).ProcessCommandChangeStream(command, connectionId, this);
+                case Command.CommandKinds.ControlCarousel:
+                    return new CommChannelCarouselControl(session.StreamChannels).ProcessCommandControlCarousel(command, connectionId, this);
+                case Command.CommandKinds.ControlPTZ:
+                    return new CommChannelControlPTZ(session).ProcessCommandControlPTZ(command, connectionId, this);
+                case Command.CommandKinds.RequestActivation:
+                    return new CommChannelActivation(session).ProcessCommandRequestActivation(command, connectionId, this);
+                case Command.CommandKinds.GetOutputsAndEvents:
+                    return new CommChannelOutputsEvents(session).ProcessCommandGetOutputsAndEvents(command, connectionId, this);
+                case Command.CommandKinds.CreateBookmark:
+                    return new CommChannelBookmark(session.StreamChannels, session).ProcessCommandCreateBookmark(command, connectionId, this);
+                case Command.CommandKinds.UpdateBookmark:
+                    return new CommChannelBookmark(session.StreamChannels, session).ProcessCommandUpdateBookmark(command, connectionId, this);
+                case Command.CommandKinds.DeleteBookmark:
+                    return new CommChannelBookmark(session.StreamChannels, session).ProcessCommandDeleteBookmark(command, connectionId, this);
+                case Command.CommandKinds.GetBookmarks:
+                    return new CommChannelBookmark(session.StreamChannels, session).ProcessCommandGetBookmarks(command, connectionId, this);
+                case Command.CommandKinds.RequestBookmarkCreation:
+                    return new CommChannelBookmark(session.StreamChannels, session).ProcessCommandRequestBookmarkCreation(command, connectionId, this);
                 default:
                     return ErrorCodes.BadCommandKind;
             }

@@ -11,7 +11,7 @@ namespace VideoOS.Mobile.Server.Service.MetaChannel.Helpers
     /// The data channels of one session, keyed by their stream id; a channel is disposed when it is
     /// deleted.
     /// </summary>
-    internal class DataChannelsManager<T> : IDataChannels where T : class, IDataChannel
+    internal class DataChannelsManager<T> : IDataChannels, MetaChannel.IDataChannels where T : class, IDataChannel
     {
         private readonly Dictionary<Guid, T> _channels = new Dictionary<Guid, T>();
 
