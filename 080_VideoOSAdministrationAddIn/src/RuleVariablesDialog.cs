@@ -100,7 +100,7 @@ namespace VideoOS.Administration.AddIn
             HashSet<Guid> ids = new HashSet<Guid>();
             // Removal works by set difference: start with every stored id, drop each id still
             // present in the grid, and what is left was deleted by the user.
-            foreach (var v in ruleVariables.Values)
+            foreach (RuleVariable v in ruleVariables.Values)
             {
                 ids.Add(v.ID);
             }

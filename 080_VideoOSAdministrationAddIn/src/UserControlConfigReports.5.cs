@@ -98,7 +98,7 @@ namespace VideoOS.Administration.AddIn
 					// Rule sources belong to a monitor when ParentId matches the monitor Id,
 					// compared ordinally and ignoring case. They are listed directly under their
 					// monitor's row.
-					foreach (RuleSource ruleSource in ruleSources.Where(r => string.Compare(r.ParentId, monitor.Id, StringComparison.OrdinalIgnoreCase) == 0))
+					foreach (RuleSource ruleSource in ruleSources.Where(r => string.Compare(r.ParentId, monitor.Id.ToString(), StringComparison.OrdinalIgnoreCase) == 0))
 					{
 						// Sources that are not configurable are left out of the report.
 						if (!ruleSource.Configurable)
