@@ -246,7 +246,7 @@ namespace VideoOS.Administration.AddIn
             /// Column names match ordinally and case sensitively. First throws
             /// InvalidOperationException when no cell has that column.
             /// </summary>
-            IGridCellView IGridCellCollection.this[string name] => this.First(c => StringComparer.Ordinal.Equals(name, c.ColumnName));
+            IGridCellView IGridCellCollection.this[string name] => this.First<IGridCellView>(c => StringComparer.Ordinal.Equals(name, c.ColumnName));
             IGridCellView IReadOnlyList<IGridCellView>.this[int index] => this[index];
 
             IEnumerator<IGridCellView> IEnumerable<IGridCellView>.GetEnumerator() => GetEnumerator();

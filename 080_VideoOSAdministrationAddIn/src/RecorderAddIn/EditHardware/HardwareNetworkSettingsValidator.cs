@@ -96,7 +96,7 @@ namespace VideoOS.Administration.AddIn.RecorderAddIn.EditHardware
                 return false;
 
             // check mask
-            var bytes = mask.Split('.')
+            var bytes = mask.Split('.').AsEnumerable()
                 .Reverse()
                 .Select(r => byte.TryParse(r, out var parsedByte) ? parsedByte : (byte)0)
                 .ToArray();
