@@ -83,7 +83,7 @@ namespace VideoOS.RemoteClient.Application.UI.Panels.ViewModels
             ControllerManager.ApplicationController.SelectedViewItemChangedEvent += ApplicationController_SelectedViewItemChangedEvent;
             ControllerManager.ApplicationController.ConfigurationChangedEvent += new EventHandler(ApplicationController_ConfigurationChangedEvent);
             ControllerManager.SmartSearchController.ShowGridChangedEvent += new EventHandler(SmartSearchController_ShowGridChangedEvent);
-            ControllerManager.SmartSearchController.CurrentSmartSearchGridChangedEvent += new SmartSearchController.CurrentSmartSearchGridChangedEventHandler(SmartSearchController_CurrentSmartSearchGridChangedEvent);
+            ControllerManager.SmartSearchController.CurrentSmartSearchGridChangedEvent += SmartSearchController_CurrentSmartSearchGridChangedEvent;
 
             // Refreshing on activation picks up any selection change that happened while no
             // handler was attached.
@@ -192,7 +192,7 @@ namespace VideoOS.RemoteClient.Application.UI.Panels.ViewModels
                 {
                     // Checked means search inside the area outside the exclude regions; unchecked
                     // means no region selection.
-                    ControllerManager.SmartSearchController.ExcludeRegionsSelectState = value ? SmartSearchController.ExcludeRegionsSelectStateType.OutsideExcludeRegions : SmartSearchController.ExcludeRegionsSelectStateType.NoSelection;
+                    ControllerManager.SmartSearchController.ExcludeRegionsSelectState = value ? Controllers.SmartSearchController.ExcludeRegionsSelectStateType.OutsideExcludeRegions : Controllers.SmartSearchController.ExcludeRegionsSelectStateType.NoSelection;
                 }
             }
         }
