@@ -77,7 +77,7 @@ namespace VideoOS.Administration.AddIn
 		/// <returns>The number of records to request, according to the configuration.</returns>
 		public static int NumberOfRecordsToRequest(ConfigurationManager configurationManager)
 		{
-			return configurationManager.SystemSettings[SettingList.LogServer].ValueAsInt32;
+			return configurationManager.SystemSettings[SettingList.AdministrationLogPageSize].ValueAsInt32;
 		}
 
 		/// <summary>
@@ -223,7 +223,7 @@ namespace VideoOS.Administration.AddIn
 		private static LogEntryId GetLogEntryId(string entryName)
 		{
 			LogEntryId logEntryId;
-			return Enum.TryParse<LogEntryId>(entryName, true, out logEntryId) ? logEntryId : LogEntryId.General;
+			return Enum.TryParse<LogEntryId>(entryName, true, out logEntryId) ? logEntryId : LogEntryId.Undefined;
 		}
 
 		/// <summary>
@@ -263,7 +263,7 @@ namespace VideoOS.Administration.AddIn
 							case LogLevel.Info:
 								cell.Value = string.Empty;
 								cell.Appearance.ImageHAlign = HAlign.Center;
-								cell.Appearance.Image = IconDefinition.LogInformation;
+								cell.Appearance.Image = IconDefinition.LogInfo;
 								break;
 							default:
 								cell.Value = string.Empty;
