@@ -236,7 +236,6 @@ namespace VideoOS.RemoteClient.UI.Common.WPF.Utilities { }
 namespace VideoOS.RemoteClient.UI.Common.WPF.Utils.Culture { }
 namespace VideoOS.RemoteClient.UI.Common.WPF.Utils.DragDrop { }
 namespace VideoOS.RemoteClient.UI.Common.WPF.Utils.Mvvm { }
-namespace VideoOS.RemoteClient.UI.Common.WPF.Utils.WindowExtensions { }
 namespace VideoOS.RemoteClient.UI.Common.WPF.VideoPlayer.Export { }
 namespace VideoOS.RemoteClient.UI.Common.WPF.VideoPlayer.Playback { }
 namespace VideoOS.RemoteClient.UI.Common.WPF.ViewModels { }

@@ -11,6 +11,7 @@ using VideoOS.RemoteClient.Application.DRARIVEL.Manager;
 using VideoOS.UI.Common.WPF.Annotations;
 using VideoOS.UI.Common.WPF.VideoPlayer.Util;
 using VideoOS.Utilities.Validation;
+using VideoOS.UI.Common.WPF.Utils.WindowExtensions;
 using FrameworkElementsOverlayRenderParameters = VideoOS.UI.Common.WPF.VideoPlayer.FrameworkElementsOverlayRenderParameters;
 using OverlayPlacement = VideoOS.UI.Common.WPF.VideoPlayer.OverlayPlacement;
 using ShapesOverlayRenderParameters = VideoOS.UI.Common.WPF.VideoPlayer.ShapesOverlayRenderParameters;

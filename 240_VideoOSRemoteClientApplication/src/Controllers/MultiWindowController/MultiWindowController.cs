@@ -28,7 +28,7 @@ using VideoOS.RemoteClient.Application.UI.MultiWindow;
 using VideoOS.UI.Common.WPF.Annotations;
 using VideoOS.UI.Common.WPF.Utils;
 using VideoOS.UI.Common.WPF.Utils.MvvmHelpers;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils.WindowExtensions;
+using VideoOS.UI.Common.WPF.Utils.WindowExtensions;
 using VideoOS.Shared;
 using VideoOS.Shared.ServerAPI;
 using VideoOS.Utilities.Validation;

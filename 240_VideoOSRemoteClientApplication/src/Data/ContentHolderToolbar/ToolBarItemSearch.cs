@@ -25,7 +25,7 @@ namespace VideoOS.RemoteClient.Application.Data.ContentHolderToolbar
     using VideoOS.Common.SharedComponent.Options;
     using VideoOS.UI.Common.WPF.Annotations;
     using VideoOS.UI.Common.WPF.Utils.ExtensionMethods;
-    using VideoOS.RemoteClient.UI.Common.WPF.Utils.WindowExtensions;
+    using VideoOS.UI.Common.WPF.Utils.WindowExtensions;
     using VideoOS.Shared.ServerAPI;
     using VideoOS.Utilities.Validation;
 

@@ -14,7 +14,7 @@ using VideoOS.UI.Common.WPF.Tween;
 using VideoOS.UI.Common.WPF.Utils;
 using VideoOS.RemoteClient.UI.Common.WPF.Utils.DragDrop;
 using VideoOS.UI.Common.WPF.Utils.RightToLeft;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils.WindowExtensions;
+using VideoOS.UI.Common.WPF.Utils.WindowExtensions;
 using Cursor = System.Windows.Input.Cursor;
 using Panel = System.Windows.Forms.Panel;
 using PictureBox = System.Windows.Forms.PictureBox;

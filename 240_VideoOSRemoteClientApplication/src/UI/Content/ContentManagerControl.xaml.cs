@@ -9,7 +9,7 @@ using System.Windows.Media;
 using System.Windows.Threading;
 using VideoOS.RemoteClient.Application.Controllers.Workroom;
 using VideoOS.UI.Common.WPF.Annotations;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils.WindowExtensions;
+using VideoOS.UI.Common.WPF.Utils.WindowExtensions;
 using VideoOS.Utilities.Validation;
 
 namespace VideoOS.RemoteClient.Application.UI.Content

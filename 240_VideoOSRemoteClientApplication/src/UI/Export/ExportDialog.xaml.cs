@@ -152,7 +152,7 @@ namespace VideoOS.RemoteClient.Application.UI.Export
             // from that point.
             SourceInitialized += delegate
                                        {
-                                           VideoOS.UI.Common.WPF.Utils.NativeMethods.HideMinimizeAndMaximizeButtons(this);
+                                           VideoOS.UI.Common.WPF.Utils.WindowExtensions.NativeMethods.HideMinimizeAndMaximizeButtons(this);
                                        };  // We have no scrollbars so disable eventual maximize
         }
         #endregion

@@ -21,7 +21,7 @@ using VideoOS.RemoteClient.Application.Data.Options;
 using VideoOS.RemoteClient.Application.UI;
 using VideoOS.Common.SharedComponent.Options;
 using VideoOS.UI.Common.WPF.Annotations;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils.WindowExtensions;
+using VideoOS.UI.Common.WPF.Utils.WindowExtensions;
 using VideoOS.Utilities.Validation;
 using Point = System.Windows.Point;
 using resources=VideoOS.RemoteClient.Application.Controllers.resources;

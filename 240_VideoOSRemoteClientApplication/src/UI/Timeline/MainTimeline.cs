@@ -32,7 +32,7 @@ using VideoOS.UI.Common.WPF.Annotations;
 using VideoOS.UI.Common.WPF.Timeline;
 using VideoOS.UI.Common.WPF.Timeline.Events;
 using VideoOS.UI.Common.WPF.Utils.Threading;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils.WindowExtensions;
+using VideoOS.UI.Common.WPF.Utils.WindowExtensions;
 using VideoOS.Utilities.Mouse;
 using VideoOS.Utilities.Validation;
 

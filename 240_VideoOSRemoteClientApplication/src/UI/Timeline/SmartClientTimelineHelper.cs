@@ -22,7 +22,7 @@ using VideoOS.UI.Common.WPF.Timeline.Events;
 using VideoOS.UI.Common.WPF.Timeline.SequenceRetriever;
 using VideoOS.UI.Common.WPF.Utils.Threading;
 using VideoOS.UI.Common.WPF.Utils.TimePicker;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils.WindowExtensions;
+using VideoOS.UI.Common.WPF.Utils.WindowExtensions;
 using VideoOS.Shared;
 using VideoOS.Shared.ServerAPI;
 using VideoOS.Utilities.Validation;

@@ -6,7 +6,7 @@ using System.Windows;
 using System.Windows.Input;
 using System.Windows.Interop;
 using System.Windows.Media;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils.WindowExtensions;
+using VideoOS.UI.Common.WPF.Utils.WindowExtensions;
 using VideoOS.Utilities.Mouse;
 
 #pragma warning disable CA2211

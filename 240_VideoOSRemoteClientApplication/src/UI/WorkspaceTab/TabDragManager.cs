@@ -10,7 +10,7 @@ using VideoOS.RemoteClient.Application.Data.Offline;
 using VideoOS.RemoteClient.Application.Data.ViewLayouts;
 using VideoOS.RemoteClient.Application.DragDrop;
 using VideoOS.RemoteClient.UI.Common.DragDrop;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils.WindowExtensions;
+using VideoOS.UI.Common.WPF.Utils.WindowExtensions;
 using Point = System.Windows.Point;
 
 namespace VideoOS.RemoteClient.Application.UI.WorkspaceTab

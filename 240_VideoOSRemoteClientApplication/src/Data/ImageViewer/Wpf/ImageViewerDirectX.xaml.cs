@@ -28,6 +28,7 @@ using VideoOS.Utilities.Validation;
 using VideoOS.Platform.Client;
 using VideoOS.RemoteClient.Application.Data.ImageViewer.Wpf.Header;
 using VideoOS.RemoteViewer.ImageViewerActiveXDotNet;
+using VideoOS.UI.Common.WPF.Utils.WindowExtensions;
 using ShapesOverlayRenderParameters = VideoOS.UI.Common.WPF.VideoPlayer.ShapesOverlayRenderParameters;
 
 namespace VideoOS.RemoteClient.Application.Data.ImageViewer.Wpf

@@ -7,7 +7,7 @@ using System.Windows.Input;
 using VideoOS.RemoteClient.Application.Controllers.Theme;
 using VideoOS.RemoteClient.Application.Data.ContentTypes;
 using VideoOS.UI.Common.WPF.Utils.RightToLeft;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils.WindowExtensions;
+using VideoOS.UI.Common.WPF.Utils.WindowExtensions;
 using Control = System.Windows.Forms.Control;
 using DragDropEffects = System.Windows.Forms.DragDropEffects;
 using DragEventArgs = System.Windows.Forms.DragEventArgs;

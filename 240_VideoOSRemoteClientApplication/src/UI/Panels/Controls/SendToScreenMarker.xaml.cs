@@ -1,7 +1,7 @@
 using System.Windows;
 
 using VideoOS.UI.Common.WPF.Annotations;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils.WindowExtensions;
+using VideoOS.UI.Common.WPF.Utils.WindowExtensions;
 using VideoOS.Utilities.Validation;
 
 namespace VideoOS.RemoteClient.Application.UI.Panels.Controls
