@@ -72,8 +72,55 @@ namespace VideoOS.DatabaseUtility.MediaStorage
             return true;
         }
 
+        /// <summary>
+        /// The key table of the device table of that name; the stand-in's bank holds none, so it does not exist.
+        /// </summary>
+        public TableInfo FindKeyTable(string tableName)
+        {
+            return new TableInfo(tableName, Path);
+        }
+
+        public bool TableExists(TableInfo table)
+        {
+            return table != null && table.Exists;
+        }
+
+        /// <summary>
+        /// The tables of the key table that need repair: none in a bank without tables.
+        /// </summary>
+        public IList<TableInfo> GetCorruptedTables(TableInfo keyTable)
+        {
+            return new List<TableInfo>();
+        }
+
+        public SignStatusType GetOverallSigningStatus(TableInfo keyTable)
+        {
+            return keyTable != null ? keyTable.SignStatus : SignStatusType.NotSigned;
+        }
+
         public void Dispose()
         {
+        }
+    }
+
+    /// <summary>
+    /// Repairs the given tables of a bank; without the engine no table is repaired. TotalProgress is in percent.
+    /// </summary>
+    public class MediaStorageRepair
+    {
+        private readonly IList<TableInfo> _tables;
+
+        public MediaStorageRepair(IList<TableInfo> tables)
+        {
+            _tables = tables;
+        }
+
+        public int TotalProgress { get; private set; }
+
+        public void Repair(out IList<TableInfo> repairedTables)
+        {
+            repairedTables = new List<TableInfo>();
+            TotalProgress = 100;
         }
     }
 
