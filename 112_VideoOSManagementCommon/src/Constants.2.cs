@@ -883,6 +883,8 @@ namespace VideoOS.Management.Common
         Hardware = 10,
         DRARIVEL = 11,
         DRARIVELDevice = 12,
+        // The system dashboard's events (the management server's (082) rules name this generator).
+        SystemDashboard = 13,
     }
 
     /// <summary>

@@ -558,6 +558,9 @@ namespace VideoOS.Management.Common
         public static readonly string LogAuditTimeToKeepLogEntries = "LogAuditTimeToKeepLogEntries";
         public static readonly string LogRuleTimeToKeepLogEntries = "LogRuleTimeToKeepLogEntries";
         public static readonly string LogSystemTimeToKeepLogEntries = "LogSystemTimeToKeepLogEntries";
+        // The management server's (082) network options read these (the setting names of 256's SettingList).
+        public static readonly string ServerLanAddress = "ServerLanAddress";
+        public static readonly string ServerWanAddress = "ServerWanAddress";
      }
    
 
