@@ -289,7 +289,7 @@ namespace VideoOS.Administration.AddIn
         /// </returns>
         public static string GetReportServerUrl()
         {
-            foreach (var registeredServer in VmsClientStaticApp.App.ServerManager.OfflineConfigurationManager.RegisteredServers.Values)
+            foreach (RegisteredServer registeredServer in VmsClientStaticApp.App.ServerManager.OfflineConfigurationManager.RegisteredServers.Values)
             {
                 if (registeredServer.Type != CommonServiceTypes.ServiceType_ReportService)
                 {
