@@ -23,6 +23,12 @@ namespace VideoOS.RemoteClient.Application.Controllers
         /// <summary>
         /// Clear selected ViewItem, selected View, selected Workroom and selected Window
         /// </summary>
-        Window = 4
+        Window = 4,
+
+        /// <summary>
+        /// Clear everything Window clears, and the application's selected window as well (the application view
+        /// selection observer reads it).
+        /// </summary>
+        Application = 5
     }
 }

@@ -205,23 +205,23 @@ namespace VideoOS.RemoteClient.Application.Controllers.ViewSelection
 				bool viewCleared = false;
 				bool viewItemCleared = false;
 
-				// Clear levels are cumulative: for example, WindowWorkroom also clears the view
+				// Clear levels are cumulative: for example, Workroom also clears the view
 				// and view item through the cleared flags.
-				if (_host._selectedWorkroom != null && (selectionClearLevel >= SelectionClearLevel.WindowWorkroom))
+				if (_host._selectedWorkroom != null && (selectionClearLevel >= SelectionClearLevel.Workroom))
 				{
 					workroomCleared = true;
 					oldWorkroom = _host._selectedWorkroom;
 					_host._selectedWorkroom = null;
 				}
 
-				if (_host._selectedView != null && (selectionClearLevel >= SelectionClearLevel.WindowView ||  workroomCleared))
+				if (_host._selectedView != null && (selectionClearLevel >= SelectionClearLevel.View ||  workroomCleared))
 				{
 					viewCleared = true;
 					oldView = _host._selectedView;
 					_host._selectedView = null;
 				}
 
-				if (_host._selectedViewItem != null && (selectionClearLevel >= SelectionClearLevel.WindowViewItem ||  viewCleared))
+				if (_host._selectedViewItem != null && (selectionClearLevel >= SelectionClearLevel.ViewItem ||  viewCleared))
 				{
 					viewItemCleared = true;
 					_host._selectedViewItem = null;

@@ -149,14 +149,14 @@ namespace VideoOS.RemoteClient.Application.Controllers.ViewSelection
 			bool viewCleared = false;
 			bool viewItemCleared = false;
 
-			if (_selectedView != null && (selectionClearLevel >= SelectionClearLevel.WindowView))
+			if (_selectedView != null && (selectionClearLevel >= SelectionClearLevel.View))
 			{
 				viewCleared = true;
 				oldView = _selectedView;
 				_selectedView = null;
 			}
 
-			if (_selectedViewItem != null && (selectionClearLevel >= SelectionClearLevel.WindowViewItem || viewCleared))
+			if (_selectedViewItem != null && (selectionClearLevel >= SelectionClearLevel.ViewItem || viewCleared))
 			{
 				viewItemCleared = true;
 				_selectedViewItem = null;
