@@ -74,7 +74,7 @@ namespace VideoOS.Management.Server
                     foreach (TaskTypeInformation taskTypeInfo in TaskTypeInformation.TaskTypesDictionary.Values)
                     {
                         // Task types with any other retention policy are left untouched.
-                        if (taskTypeInfo.RetentionPolicy == TaskTypeInformation.EnumTaskRetentionPolicy.TrimCompletedOnly)
+                        if (taskTypeInfo.RetentionPolicy == Task.RetentionPolicy.Default)
                         {
                             Task.CleanupExpiredTasks(systemContext, taskTypeInfo.TaskType, taskRetentionInt);
                         }
