@@ -5,6 +5,8 @@ using System.Net;
 using System.ServiceModel;
 using System.Threading;
 using System.Threading.Tasks;
+using VideoOS.IdentityServer.Common.Handlers;
+using VideoOS.IdentityServer.Common.ServiceModel;
 using VideoOS.Common.Integration.StateServiceRef;
 using VideoOS.Utilities.Diagnostics.Logging;
 
@@ -15,8 +17,9 @@ namespace VideoOS.Common.State
     /// server's state service reports: between Start and Stop it holds a state session subscribed to
     /// the server and camera states and polls it for changes, opening a new session after an error.
     /// A state already held (same Id and StateType) is replaced, a new one is added.
+    /// An OAuth login reaches the service's OAuth endpoint with the token cache's bearer token.
     /// </summary>
-    public class StateHandler
+    public class StateHandler : IStateHandler
     {
         /// <summary>Held by every reader that copies the collection, and by the handler while it changes it.</summary>
         public static readonly object ObservableStatesCollectionLock = new object();
@@ -30,6 +33,7 @@ namespace VideoOS.Common.State
         private readonly int _authenticationType;
         private readonly NetworkCredential _credential;
         private readonly ILogger _logger;
+        private readonly ITokenCache _tokenCache;
         private CancellationTokenSource _cancellationTokenSource;
 
         public StateHandler(Uri serverUri, int authenticationType, NetworkCredential credential, ILogger logger)
@@ -37,6 +41,13 @@ namespace VideoOS.Common.State
             _serverUri = serverUri;
             _authenticationType = authenticationType;
             _credential = credential;
+            _logger = logger;
+        }
+
+        public StateHandler(Uri serverUri, ITokenCache tokenCache, ILogger logger)
+        {
+            _serverUri = serverUri;
+            _tokenCache = tokenCache;
             _logger = logger;
         }
 
@@ -94,6 +105,14 @@ namespace VideoOS.Common.State
             {
                 MaxReceivedMessageSize = int.MaxValue
             };
+            if (_tokenCache != null)
+            {
+                var oauthClient = new StateServiceClient(new BasicHttpBinding(https ? BasicHttpSecurityMode.Transport : BasicHttpSecurityMode.None) { MaxReceivedMessageSize = int.MaxValue },
+                    new EndpointAddress(new UriBuilder(_serverUri) { Path = "/ManagementServer/StateServiceOAuth.svc" }.Uri));
+                oauthClient.Endpoint.EndpointBehaviors.Add(new BearerTokenBehaviour(_tokenCache));
+                return oauthClient;
+            }
+
             binding.Security.Transport.ClientCredentialType = _authenticationType == SimpleAuthenticationType ? HttpClientCredentialType.Basic : HttpClientCredentialType.Windows;
             var client = new StateServiceClient(binding, new EndpointAddress(new UriBuilder(_serverUri) { Path = "/ManagementServer/StateService.svc" }.Uri));
             if (_authenticationType == SimpleAuthenticationType)
