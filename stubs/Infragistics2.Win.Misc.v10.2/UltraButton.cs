@@ -26,6 +26,27 @@ namespace Infragistics.Win.Misc
             }
         }
 
+        private UIElementButtonStyle _buttonStyle;
+
+        /// <summary>Borderless styles draw the button flat, without a border.</summary>
+        public UIElementButtonStyle ButtonStyle
+        {
+            get { return _buttonStyle; }
+            set
+            {
+                _buttonStyle = value;
+                bool borderless = value == UIElementButtonStyle.FlatBorderless || value == UIElementButtonStyle.Borderless;
+                FlatStyle = borderless ? FlatStyle.Flat : FlatStyle.Standard;
+                FlatAppearance.BorderSize = borderless ? 0 : 1;
+            }
+        }
+
+        public Color BackColorInternal
+        {
+            get { return BackColor; }
+            set { BackColor = value; }
+        }
+
         private Size _imageSize;
 
         /// <summary>The size that the appearance's image is shown at (empty: its own size).</summary>

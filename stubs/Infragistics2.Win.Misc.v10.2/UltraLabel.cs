@@ -30,6 +30,9 @@ namespace Infragistics.Win.Misc
         /// <summary>
         /// A solid outer border draws the label's frame.
         /// </summary>
+        /// <summary>The inner border (the stand-in draws only the outer one).</summary>
+        public UIElementBorderStyle BorderStyleInner { get; set; }
+
         public UIElementBorderStyle BorderStyleOuter
         {
             get { return BorderStyle == BorderStyle.FixedSingle ? UIElementBorderStyle.Solid : UIElementBorderStyle.None; }

@@ -149,6 +149,8 @@ namespace Infragistics.Win.UltraWinTree
     {
         ScrollToLastItem,
         ScrollToFill,
-        None
+        None,
+        Default,
+        NearItem
     }
 }

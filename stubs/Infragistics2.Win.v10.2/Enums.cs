@@ -134,7 +134,8 @@ namespace Infragistics.Win
         None,
         Vertical,
         Horizontal,
-        DiagonalForward
+        DiagonalForward,
+        VerticalReverse
     }
 
     /// <summary>What area a gradient background spans.</summary>

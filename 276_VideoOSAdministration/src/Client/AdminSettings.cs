@@ -246,6 +246,12 @@ namespace VideoOS.Administration.Client
         }
 
         /// <summary>
+        /// The culture name that the logs show their texts in (080's log screens set it to the UI
+        /// language when it is first read).
+        /// </summary>
+        public string LanguageNameShowLogIn { get; set; }
+
+        /// <summary>
         /// Get/Set current culture to support current UI language
         /// </summary>
         public string CurrentCultureSpecName
