@@ -144,13 +144,13 @@ namespace VideoOS.RemoteClient.Application.UI.Panels.ViewModels
             {
                 if (Workroom.WorkSpaceController.WorkSpaceState == WorkSpaceState.Normal)
                 {
-                    searchPlace = SidePanelPluginPlace.LiveViewNormalMode;
+                    searchPlace = SidePanelPluginPlace.LivePanel;
                 }
                 else
                 {
                     if ((Workroom.WorkSpaceController.WorkSpaceState == WorkSpaceState.Setup))
                     {
-                        searchPlace = SidePanelPluginPlace.LiveViewSetupMode;
+                        searchPlace = SidePanelPluginPlace.SetupPanel;
                     }
                 }
             }
@@ -159,15 +159,15 @@ namespace VideoOS.RemoteClient.Application.UI.Panels.ViewModels
             {
                 if (Workroom.WorkSpaceController.WorkSpaceState == WorkSpaceState.Normal)
                 {
-                    searchPlace = SidePanelPluginPlace.PlaybackNormalMode;
+                    searchPlace = SidePanelPluginPlace.PlaybackPanel;
                 }
                 else
                 {
                     if ((Workroom.WorkSpaceController.WorkSpaceState == WorkSpaceState.Setup))
                     {
-                        // Playback setup state searches the live view setup place as well, so
+                        // Playback setup state searches the setup panel place as well, so
                         // setup plug-ins appear in both modes.
-                        searchPlace = SidePanelPluginPlace.LiveViewSetupMode;
+                        searchPlace = SidePanelPluginPlace.SetupPanel;
                     }
                 }
             }
