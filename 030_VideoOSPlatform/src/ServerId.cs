@@ -128,6 +128,14 @@ namespace VideoOS.Platform
         }
 
         /// <summary>
+        /// Create a new ServerId of a server type only (no host, port 0, Guid.Empty)
+        /// </summary>
+        public ServerId(string type) : this()
+        {
+            ServerType = type;
+        }
+
+        /// <summary>
         /// Create a new ServerId
         /// </summary>
         public ServerId(string type, string hostname, int port, Guid id)

@@ -94,6 +94,13 @@ namespace VideoOS.Platform.JsonHandling
             _sb.Append(character);
         }
 
+        /// <summary>Empties the builder so that it is written again from the start.</summary>
+        public void Clear()
+        {
+            _sb.Clear();
+            _first = true;
+        }
+
         /// <summary>The JSON written so far, closed.</summary>
         public string ToJson()
         {

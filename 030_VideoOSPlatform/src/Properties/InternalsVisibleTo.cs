@@ -40,3 +40,6 @@ using System.Runtime.CompilerServices;
 
 // The event server (026) installs its messaging client factory and events-and-state session factory, and flushes ClientControl's TelemetryClient.
 [assembly: InternalsVisibleTo("VideoOS.Event.Server")]
+
+// The management server's REST layer (082) writes and reads resource names through NameConvert.
+[assembly: InternalsVisibleTo("VideoOS.Management.Server")]
