@@ -9,5 +9,11 @@ namespace VideoOS.Platform.Messaging
 	[Serializable]
 	public class MapResponseData
 	{
+		public string Name { get; set; }
+
+		/// <summary>
+		/// The map's appearance as the map element holds it.
+		/// </summary>
+		public string DisplayXml { get; set; }
 	}
 }
