@@ -58,7 +58,7 @@ namespace VideoOS.Event.Server.WebService
         /// The session cache holds the users as IUser (a transformer may put in an access control system's
         /// user); the commands here take them as UserId, whose types have the same values.
         /// </summary>
-        private static UserId ToUserId(VideoOS.Common.UserAuthentication.IUser user)
+        protected static UserId ToUserId(VideoOS.Common.UserAuthentication.IUser user)
         {
             return user as UserId ?? new UserId(user.Name, user.Sid, user.Location, user.Deleted, user.Description, user.DisplayName,
                 user.DistinguishedName, user.MemberOf, user.Members, (UserIdType)user.Type, user.Guid)

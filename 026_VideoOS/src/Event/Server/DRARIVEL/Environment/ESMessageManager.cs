@@ -533,6 +533,19 @@ namespace VideoOS.Event.Server.DRARIVEL.Environment
             return null;
         }
         /// <summary>
+        /// Answers a Server.GetMapRequest with the map element asked for, read as the current
+        /// Windows user (the service), as the access control command above runs; the message
+        /// communication has checked the asking user's authorization before handing the request on.
+        /// </summary>
+        private object GetMapRequestReceiver(Message message, FQID dest, FQID source)
+        {
+            if (!(message.Data is MapRequestData request))
+                return null;
+            var map = _visualElementManager.GetElement(new[] { WindowsUserFactory.Current }, request.MapId, request.VisualOwnerId);
+            return new MapResponseData { Name = map.Name, DisplayXml = map.DisplayXML };
+        }
+
+        /// <summary>
         /// Builds an address for the related item from its scheme, address and port properties,
         /// defaulting the scheme to http.
         /// </summary>

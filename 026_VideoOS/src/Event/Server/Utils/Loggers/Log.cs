@@ -467,16 +467,14 @@ namespace VideoOS.Event.Server.Utils.Loggers
                         // fresh trace file named for the new day, with the same header lines.
                         SetTraceFlag(_traceFlag);
 
-                        int daysAgo;
                         try
                         {
-                            // Retention runs once per rollover, and only when the server
-                            // configuration is already available; until then the exception is
-                            // swallowed and no files are deleted.
-                            if (VideoOS.Event.Server.Server.Instance.getConfig() != null && VideoOS.Event.Server.Server.Instance.getConfig().GetGeneralSettings() != null)
+                            // Retention runs once per rollover, with the days the general settings
+                            // last applied (GeneralSettings.LoadConfiguration calls DeleteLog);
+                            // until they are loaded no files are deleted.
+                            if (_daysToKeepLog.HasValue)
                             {
-                                daysAgo = VideoOS.Event.Server.Server.Instance.getConfig().GetGeneralSettings().DaysToKeepLog;
-                                DeleteLog(daysAgo);
+                                DeleteLog(_daysToKeepLog.Value);
                             }
                         }
                         catch (Exception)
@@ -590,6 +588,8 @@ namespace VideoOS.Event.Server.Utils.Loggers
             }
         }
 
+        private static int? _daysToKeepLog;
+
         /// <summary>
         /// Cleans out old log files
         /// </summary>
@@ -597,6 +597,7 @@ namespace VideoOS.Event.Server.Utils.Loggers
         [SuppressMessage("Microsoft.Design", "CA1031:DoNotCatchGeneralExceptionTypes")]
         internal static void DeleteLog(int daysAgo)
         {
+            _daysToKeepLog = daysAgo;
             try
             {
                 DeleteLogFiles(daysAgo, Path.Combine(_rootPath, "logs"));

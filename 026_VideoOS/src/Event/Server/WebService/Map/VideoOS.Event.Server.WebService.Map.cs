@@ -13,7 +13,7 @@ namespace VideoOS.Event.Server.WebService.Map {
         /// </summary>
         [System.ServiceModel.OperationContractAttribute()]
         [System.ServiceModel.FaultContractAttribute(typeof(MapServiceFault))]
-        VideoOS.Event.Server.WebService.Map.VisualElement CreateObject(VideoOS.Event.Server.WebService.Map.VisualElement visualElement);
+        VideoOS.EventServer.Maps.Domain.Entities.VisualElement CreateObject(VideoOS.EventServer.Maps.Domain.Entities.VisualElement visualElement);
         
         /// <summary>
         /// Batch form of CreateObject. Callers should not assume a one-to-one order between input
@@ -21,7 +21,7 @@ namespace VideoOS.Event.Server.WebService.Map {
         /// </summary>
         [System.ServiceModel.OperationContractAttribute()]
         [System.ServiceModel.FaultContractAttribute(typeof(MapServiceFault))]
-        VideoOS.Event.Server.WebService.Map.VisualElement[] CreateObjects(VideoOS.Event.Server.WebService.Map.VisualElement[] visualElements);
+        VideoOS.EventServer.Maps.Domain.Entities.VisualElement[] CreateObjects(VideoOS.EventServer.Maps.Domain.Entities.VisualElement[] visualElements);
         
         /// <summary>
         /// Returns the new timestamp. Later partial updates that take a timestamp should pass this
@@ -29,14 +29,14 @@ namespace VideoOS.Event.Server.WebService.Map {
         /// </summary>
         [System.ServiceModel.OperationContractAttribute()]
         [System.ServiceModel.FaultContractAttribute(typeof(MapServiceFault))]
-        System.DateTime UpdateObject(VideoOS.Event.Server.WebService.Map.VisualElement visualElement, bool force);
+        System.DateTime UpdateObject(VideoOS.EventServer.Maps.Domain.Entities.VisualElement visualElement, bool force);
         
         /// <summary>
         /// One timestamp per element in the batch.
         /// </summary>
         [System.ServiceModel.OperationContractAttribute()]
         [System.ServiceModel.FaultContractAttribute(typeof(MapServiceFault))]
-        System.DateTime[] UpdateObjects(VideoOS.Event.Server.WebService.Map.VisualElement[] visualElements, bool force);
+        System.DateTime[] UpdateObjects(VideoOS.EventServer.Maps.Domain.Entities.VisualElement[] visualElements, bool force);
         
         /// <summary>
         /// The timestamp argument is the version the caller last saw. MapFaultType.Timestamp is the
@@ -52,7 +52,7 @@ namespace VideoOS.Event.Server.WebService.Map {
         /// </summary>
         [System.ServiceModel.OperationContractAttribute()]
         [System.ServiceModel.FaultContractAttribute(typeof(MapServiceFault))]
-        System.DateTime UpdateBounds(string ID, string visualOwnerID, VideoOS.Event.Server.WebService.Map.Bounds bounds, System.DateTime timestamp, bool force);
+        System.DateTime UpdateBounds(string ID, string visualOwnerID, VideoOS.EventServer.Maps.Domain.Entities.Bounds bounds, System.DateTime timestamp, bool force);
         
         [System.ServiceModel.OperationContractAttribute()]
         [System.ServiceModel.FaultContractAttribute(typeof(MapServiceFault))]
@@ -60,7 +60,7 @@ namespace VideoOS.Event.Server.WebService.Map {
         
         [System.ServiceModel.OperationContractAttribute()]
         [System.ServiceModel.FaultContractAttribute(typeof(MapServiceFault))]
-        VideoOS.Event.Server.WebService.Map.VisualElement GetObject(string ID, string visualOwnerID);
+        VideoOS.EventServer.Maps.Domain.Entities.VisualElement GetObject(string ID, string visualOwnerID);
         
         /// <summary>
         /// maxLevels limits how deep the relation tree is walked from ID, and includeRoot controls
@@ -68,11 +68,11 @@ namespace VideoOS.Event.Server.WebService.Map {
         /// </summary>
         [System.ServiceModel.OperationContractAttribute()]
         [System.ServiceModel.FaultContractAttribute(typeof(MapServiceFault))]
-        VideoOS.Event.Server.WebService.Map.TypeForTree[] GetAllObjectsOfType(System.Guid type, System.Guid relationType, string ID, int maxLevels, bool includeRoot);
+        VideoOS.EventServer.Maps.Domain.Entities.TypeForTree[] GetAllObjectsOfType(System.Guid type, System.Guid relationType, string ID, int maxLevels, bool includeRoot);
         
         [System.ServiceModel.OperationContractAttribute()]
         [System.ServiceModel.FaultContractAttribute(typeof(MapServiceFault))]
-        VideoOS.Event.Server.WebService.Map.VisualElement[] GetAllObjectsOnVisualElement(string ID);
+        VideoOS.EventServer.Maps.Domain.Entities.VisualElement[] GetAllObjectsOnVisualElement(string ID);
         
         /// <summary>
         /// ids is matched against elements of the given type, and the result uses the lighter
@@ -80,26 +80,26 @@ namespace VideoOS.Event.Server.WebService.Map {
         /// </summary>
         [System.ServiceModel.OperationContractAttribute()]
         [System.ServiceModel.FaultContractAttribute(typeof(MapServiceFault))]
-        VideoOS.Event.Server.WebService.Map.SimpleVisualElement[] GetAllObjectsContaining(System.Guid type, string[] ids);
+        VideoOS.EventServer.Maps.Domain.Entities.SimpleVisualElement[] GetAllObjectsContaining(System.Guid type, string[] ids);
         
         [System.ServiceModel.OperationContractAttribute()]
         [System.ServiceModel.FaultContractAttribute(typeof(MapServiceFault))]
-        VideoOS.Event.Server.WebService.Map.VisualElement[] GetObjectsWithinGPSArea(VideoOS.Event.Server.WebService.Map.Bounds area);
+        VideoOS.EventServer.Maps.Domain.Entities.VisualElement[] GetObjectsWithinGPSArea(VideoOS.EventServer.Maps.Domain.Entities.Bounds area);
         
         [System.ServiceModel.OperationContractAttribute()]
         [System.ServiceModel.FaultContractAttribute(typeof(MapServiceFault))]
-        VideoOS.Event.Server.WebService.Map.TypeID[] GetAllObjectIDsOnVisualElement(string ID);
+        VideoOS.EventServer.Maps.Domain.Entities.TypeID[] GetAllObjectIDsOnVisualElement(string ID);
         
         /// <summary>
         /// Returns an array, so one delete can report more than one affected element.
         /// </summary>
         [System.ServiceModel.OperationContractAttribute()]
         [System.ServiceModel.FaultContractAttribute(typeof(MapServiceFault))]
-        VideoOS.Event.Server.WebService.Map.VisualElement[] DeleteObject(VideoOS.Event.Server.WebService.Map.VisualElement visualElement);
+        VideoOS.EventServer.Maps.Domain.Entities.VisualElement[] DeleteObject(VideoOS.EventServer.Maps.Domain.Entities.VisualElement visualElement);
         
         [System.ServiceModel.OperationContractAttribute()]
         [System.ServiceModel.FaultContractAttribute(typeof(MapServiceFault))]
-        VideoOS.Event.Server.WebService.Map.VisualElement[] DeleteObjects(VideoOS.Event.Server.WebService.Map.VisualElement[] elementsToDelete);
+        VideoOS.EventServer.Maps.Domain.Entities.VisualElement[] DeleteObjects(VideoOS.EventServer.Maps.Domain.Entities.VisualElement[] elementsToDelete);
         
         /// <summary>
         /// recursive controls whether nested children are removed as well as direct ones.
@@ -153,7 +153,7 @@ namespace VideoOS.Event.Server.WebService.Map {
         /// </summary>
         [System.ServiceModel.OperationContractAttribute()]
         [System.ServiceModel.FaultContractAttribute(typeof(MapServiceFault))]
-        VideoOS.Event.Server.WebService.Map.TypeChanged GetTypeChanged(System.Guid[] types, System.DateTime timestamp, int timeout);
+        VideoOS.EventServer.Maps.Domain.Entities.TypeChanged GetTypeChanged(System.Guid[] types, System.DateTime timestamp, int timeout);
         
         /// <summary>
         /// ignoreCleanup and includeSubElementChanges widen or narrow what counts as a change under
@@ -161,7 +161,7 @@ namespace VideoOS.Event.Server.WebService.Map {
         /// </summary>
         [System.ServiceModel.OperationContractAttribute()]
         [System.ServiceModel.FaultContractAttribute(typeof(MapServiceFault))]
-        VideoOS.Event.Server.WebService.Map.VisualElementChange[] GetVisualElementChanges(bool includeSubElementChanges, bool ignoreCleanup, string ID, System.DateTime timestamp, int timeout);
+        VideoOS.EventServer.Maps.Domain.Entities.VisualElementChange[] GetVisualElementChanges(bool includeSubElementChanges, bool ignoreCleanup, string ID, System.DateTime timestamp, int timeout);
     }
     
     /// <summary>

@@ -13,6 +13,12 @@ using VideoOS.Event.Server.WebService.Map;
 using MapServiceFault = VideoOS.Event.Server.WebService.Map.MapServiceFault;
 using MapFaultType = VideoOS.Event.Server.WebService.Map.MapFaultType;
 using VideoOS.EventServer.Common.Infrastructure.Session;
+using Microsoft.Extensions.Logging;
+using VideoOS.Common.UserAuthentication;
+using VideoOS.EventServer.Common.Domain.Diagnostics;
+using VideoOS.EventServer.Common.SoapApi;
+using CredentialValidation = VideoOS.EventServer.Common.Domain.UserValidation.CredentialValidation;
+using IVisualElementStatusCalculator = VideoOS.EventServer.Maps.Domain.Repository.IVisualElementStatusCalculator;
 
 namespace VideoOS.Event.Server.WebService.Status
 {
@@ -22,10 +28,11 @@ namespace VideoOS.Event.Server.WebService.Status
     /// shared across requests without locking.
     /// </summary>
     [ServiceBehavior(InstanceContextMode = InstanceContextMode.Single, ConcurrencyMode = ConcurrencyMode.Multiple, UseSynchronizationContext = false)]
-    public class StatusCommandCredentials : SessionAwareWebServiceCommandBase, IStatusCommandCredentials
+    public class StatusCommandCredentials : SessionAwareWebServiceCommandBaseFramework, IStatusCommandCredentials
     {
         private IVisualElementStatusCalculator _visualElementStatusCalculator;
         private CredentialValidation _credentialValidation;
+        private readonly IPerformanceCounter _mapRequestsPerSecPerformanceCounter;
 
         /// <summary>
         /// Minimum milliseconds between fetches of the visualization state while waiting in
@@ -38,33 +45,35 @@ namespace VideoOS.Event.Server.WebService.Status
         /// </summary>
         protected readonly int _sleepIntervalTimer = 50;
 
-        public StatusCommandCredentials(IVisualElementStatusCalculator visualElementStatusCalculator, CredentialValidation credentialValidation, ISessionCacheManager sessionCacheManager)
-            : base(sessionCacheManager)
+        public StatusCommandCredentials(IVisualElementStatusCalculator visualElementStatusCalculator, CredentialValidation credentialValidation, ISessionCacheManager sessionCacheManager,
+            IPerformanceCounter mapRequestsPerSecPerformanceCounter, ILogger logger)
+            : base(sessionCacheManager, logger)
         {
-            _visualElementStatusCalculator = visualElementStatusCalculator;
-            _credentialValidation = credentialValidation;
+            _visualElementStatusCalculator = visualElementStatusCalculator ?? throw new ArgumentNullException(nameof(visualElementStatusCalculator));
+            _credentialValidation = credentialValidation ?? throw new ArgumentNullException(nameof(credentialValidation));
+            _mapRequestsPerSecPerformanceCounter = mapRequestsPerSecPerformanceCounter ?? throw new ArgumentNullException(nameof(mapRequestsPerSecPerformanceCounter));
         }
 
-        public MapObjectState[] GetStatus(string ID)
+        public VideoOS.EventServer.Maps.Domain.Dto.MapObjectState[] GetStatus(string ID)
         {
-            PerformanceCounters.MapRequestsPerSec.Increment();
+            _mapRequestsPerSecPerformanceCounter.Increment();
             // Counts the request here and again inside GetStatusTranslated, so each GetStatus call
             // adds two to the counter.
             return GetStatusTranslated(ID, "en-US");
         }
 
-        public MapObjectState[] GetStatusTranslated(string ID, string language)
+        public VideoOS.EventServer.Maps.Domain.Dto.MapObjectState[] GetStatusTranslated(string ID, string language)
         {
             try
             {
-                PerformanceCounters.MapRequestsPerSec.Increment();
-                // Identity comes from the service security context, not from parameters; only the
-                // caller's address is added before validation.
-                UserId userId = UserId.CurrentServiceIdentityUserId;
-                userId.Location = GetIPAddress();
+                _mapRequestsPerSecPerformanceCounter.Increment();
+                // Identity comes from the service security context, not from parameters; the
+                // caller's address is added to the validated user.
+                IUser userId = _credentialValidation.Validate();
                 // A null result means the credentials were rejected.
-                if (_credentialValidation.Validate(userId) != null)
+                if (userId != null)
                 {
+                    userId.Location = GetIPAddress();
                     return _visualElementStatusCalculator.GetStatus(GetResultingUserIds(userId), ID, language);
                 }
                 else
@@ -80,7 +89,7 @@ namespace VideoOS.Event.Server.WebService.Status
             }
             catch (Exception ex)
             {
-                Log.Error(this, string.Format(CultureInfo.InvariantCulture, "Unhandled exception in web service with message: {0}", ex.Message), ex);
+                Logger.LogError(ex, string.Format(CultureInfo.InvariantCulture, "Unhandled exception in web service with message: {0}", ex.Message));
                 var mapFault = new MapServiceFault("Unhandled exception: " + ex.ToString(), MapFaultType.Unknown);
                 var errorText = new FaultReasonText(mapFault.ErrorDescription, CultureInfo.InvariantCulture);
                 throw new FaultException<MapServiceFault>(mapFault, new FaultReason(errorText), new FaultCode("Sender"));
@@ -116,20 +125,20 @@ namespace VideoOS.Event.Server.WebService.Status
         /// <summary>
         /// Returns an empty array without authenticating when the configured count is 0.
         /// </summary>
-        public MapObjectStateTreeNode[] GetStatusForAllObjectsOfType(string ID, Guid type, Guid relationType, int maxLevels)
+        public VideoOS.EventServer.Maps.Domain.Dto.MapObjectStateTreeNode[] GetStatusForAllObjectsOfType(string ID, Guid type, Guid relationType, int maxLevels)
         {
             if (MaxStatusUpdateObjectsCount == 0)
             {
-                return new MapObjectStateTreeNode[0];
+                return new VideoOS.EventServer.Maps.Domain.Dto.MapObjectStateTreeNode[0];
             }
             try
             {
-                PerformanceCounters.MapRequestsPerSec.Increment();
-                UserId userId = UserId.CurrentServiceIdentityUserId;
-                userId.Location = GetIPAddress();
-                if (_credentialValidation.Validate(userId) != null)
+                _mapRequestsPerSecPerformanceCounter.Increment();
+                IUser userId = _credentialValidation.Validate();
+                if (userId != null)
                 {
-                    MapObjectStateTreeNode[] mapObjectStates = _visualElementStatusCalculator.GetStatusForAllObjectsOfType(GetResultingUserIds(userId), ID, type,
+                    userId.Location = GetIPAddress();
+                    VideoOS.EventServer.Maps.Domain.Dto.MapObjectStateTreeNode[] mapObjectStates = _visualElementStatusCalculator.GetStatusForAllObjectsOfType(GetResultingUserIds(userId), ID, type,
                                                         relationType, maxLevels);
                     return mapObjectStates;
                 }
@@ -146,7 +155,7 @@ namespace VideoOS.Event.Server.WebService.Status
             }
             catch (Exception ex)
             {
-                Log.Error(this, string.Format(CultureInfo.InvariantCulture, "Unhandled exception in web service with message: {0}", ex.Message), ex);
+                Logger.LogError(ex, string.Format(CultureInfo.InvariantCulture, "Unhandled exception in web service with message: {0}", ex.Message));
                 var mapFault = new MapServiceFault("Unhandled exception: " + ex.ToString(), MapFaultType.Unknown);
                 var errorText = new FaultReasonText(mapFault.ErrorDescription, CultureInfo.InvariantCulture);
                 throw new FaultException<MapServiceFault>(mapFault, new FaultReason(errorText), new FaultCode("Sender"));
@@ -157,11 +166,11 @@ namespace VideoOS.Event.Server.WebService.Status
         {
             try
             {
-                PerformanceCounters.MapRequestsPerSec.Increment();
-                UserId userId = UserId.CurrentServiceIdentityUserId;
-                userId.Location = GetIPAddress();
-                if (_credentialValidation.Validate(userId) != null)
+                _mapRequestsPerSecPerformanceCounter.Increment();
+                IUser userId = _credentialValidation.Validate();
+                if (userId != null)
                 {
+                    userId.Location = GetIPAddress();
                     return _visualElementStatusCalculator.GetStatusDetails(GetResultingUserIds(userId), ID, type, language);
                 }
                 else
@@ -177,22 +186,22 @@ namespace VideoOS.Event.Server.WebService.Status
             }
             catch (Exception ex)
             {
-                Log.Error(this, string.Format(CultureInfo.InvariantCulture, "Unhandled exception in web service with message: {0}", ex.Message), ex);
+                Logger.LogError(ex, string.Format(CultureInfo.InvariantCulture, "Unhandled exception in web service with message: {0}", ex.Message));
                 var mapFault = new MapServiceFault("Unhandled exception: " + ex.ToString(), MapFaultType.Unknown);
                 var errorText = new FaultReasonText(mapFault.ErrorDescription, CultureInfo.InvariantCulture);
                 throw new FaultException<MapServiceFault>(mapFault, new FaultReason(errorText), new FaultCode("Sender"));
             }
         }
 
-        public DateTime SetVisualization(VisualizationState visualizationState)
+        public DateTime SetVisualization(VideoOS.EventServer.Maps.Domain.Dto.VisualizationState visualizationState)
         {
             try
             {
-                PerformanceCounters.MapRequestsPerSec.Increment();
-                UserId userId = UserId.CurrentServiceIdentityUserId;
-                userId.Location = GetIPAddress();
-                if (_credentialValidation.Validate(userId) != null)
+                _mapRequestsPerSecPerformanceCounter.Increment();
+                IUser userId = _credentialValidation.Validate();
+                if (userId != null)
                 {
+                    userId.Location = GetIPAddress();
                     return _visualElementStatusCalculator.SetVisualizationState(visualizationState);
                 }
                 else
@@ -208,22 +217,22 @@ namespace VideoOS.Event.Server.WebService.Status
             }
             catch (Exception ex)
             {
-                Log.Error(this, string.Format(CultureInfo.InvariantCulture, "Unhandled exception in web service with message: {0}", ex.Message), ex);
+                Logger.LogError(ex, string.Format(CultureInfo.InvariantCulture, "Unhandled exception in web service with message: {0}", ex.Message));
                 var mapFault = new MapServiceFault("Unhandled exception: " + ex.ToString(), MapFaultType.Unknown);
                 var errorText = new FaultReasonText(mapFault.ErrorDescription, CultureInfo.InvariantCulture);
                 throw new FaultException<MapServiceFault>(mapFault, new FaultReason(errorText), new FaultCode("Sender"));
             }
         }
 
-        public VisualizationState GetVisualization()
+        public VideoOS.EventServer.Maps.Domain.Dto.VisualizationState GetVisualization()
         {
             try
             {
-                PerformanceCounters.MapRequestsPerSec.Increment();
-                UserId userId = UserId.CurrentServiceIdentityUserId;
-                userId.Location = GetIPAddress();
-                if (_credentialValidation.Validate(userId) != null)
+                _mapRequestsPerSecPerformanceCounter.Increment();
+                IUser userId = _credentialValidation.Validate();
+                if (userId != null)
                 {
+                    userId.Location = GetIPAddress();
                     return _visualElementStatusCalculator.GetVisualizationState();
                 }
                 else
@@ -239,18 +248,18 @@ namespace VideoOS.Event.Server.WebService.Status
             }
             catch (Exception ex)
             {
-                Log.Error(this, string.Format(CultureInfo.InvariantCulture, "Unhandled exception in web service with message: {0}", ex.Message), ex);
+                Logger.LogError(ex, string.Format(CultureInfo.InvariantCulture, "Unhandled exception in web service with message: {0}", ex.Message));
                 var mapFault = new MapServiceFault("Unhandled exception: " + ex.ToString(), MapFaultType.Unknown);
                 var errorText = new FaultReasonText(mapFault.ErrorDescription, CultureInfo.InvariantCulture);
                 throw new FaultException<MapServiceFault>(mapFault, new FaultReason(errorText), new FaultCode("Sender"));
             }
         }
 
-        public VisualizationState GetVisualizationChanges(DateTime timestamp, int timeout)
+        public VideoOS.EventServer.Maps.Domain.Dto.VisualizationState GetVisualizationChanges(DateTime timestamp, int timeout)
         {
             try
             {
-                PerformanceCounters.MapRequestsPerSec.Increment();
+                _mapRequestsPerSecPerformanceCounter.Increment();
                 // Captured before validation so the timeout counts from the call's arrival,
                 // including time spent authenticating.
                 DateTime calltime = DateTime.Now;
@@ -259,16 +268,16 @@ namespace VideoOS.Event.Server.WebService.Status
                     throw new StatusServiceFaultException("Negative timeout not allowed", StatusFaultType.InvalidTimeout);
                 }
 
-                UserId userId = UserId.CurrentServiceIdentityUserId;
-                userId.Location = GetIPAddress();
-                if (_credentialValidation.Validate(userId) == null)
+                IUser userId = _credentialValidation.Validate();
+                if (userId == null)
                 {
                     throw new StatusServiceFaultException("Invalid authentication", StatusFaultType.InvalidAuthentication);
                 }
+                userId.Location = GetIPAddress();
 
                 // For example a 5000 ms timeout at 10:00:00.000 makes the deadline 10:00:05.000.
                 DateTime timeoutTimestamp = calltime.AddMilliseconds(timeout);
-                VisualizationState visualizationState = _visualElementStatusCalculator.GetVisualizationState();
+                VideoOS.EventServer.Maps.Domain.Dto.VisualizationState visualizationState = _visualElementStatusCalculator.GetVisualizationState();
                 DateTime lastDbCheckTimestamp = DateTime.Now;
 
                 // Waits while there is no state or the state is not newer than the caller's
@@ -321,7 +330,7 @@ namespace VideoOS.Event.Server.WebService.Status
             }
             catch (Exception ex)
             {
-                Log.Error(this, string.Format(CultureInfo.InvariantCulture, "Unhandled exception in web service with message: {0}", ex.Message), ex);
+                Logger.LogError(ex, string.Format(CultureInfo.InvariantCulture, "Unhandled exception in web service with message: {0}", ex.Message));
                 var mapFault = new MapServiceFault("Unhandled exception: " + ex.ToString(), MapFaultType.Unknown);
                 var errorText = new FaultReasonText(mapFault.ErrorDescription, CultureInfo.InvariantCulture);
                 throw new FaultException<MapServiceFault>(mapFault, new FaultReason(errorText), new FaultCode("Sender"));

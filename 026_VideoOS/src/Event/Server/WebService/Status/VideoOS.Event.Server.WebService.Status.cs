@@ -8,18 +8,18 @@ namespace VideoOS.Event.Server.WebService.Status {
         
         [System.ServiceModel.OperationContractAttribute()]
         [System.ServiceModel.FaultContractAttribute(typeof(VideoOS.Event.Server.WebService.Map.MapServiceFault))]
-        VideoOS.Event.Server.WebService.Status.MapObjectState[] GetStatus(string ID);
+        VideoOS.EventServer.Maps.Domain.Dto.MapObjectState[] GetStatus(string ID);
         
         [System.ServiceModel.OperationContractAttribute()]
         [System.ServiceModel.FaultContractAttribute(typeof(VideoOS.Event.Server.WebService.Map.MapServiceFault))]
-        VideoOS.Event.Server.WebService.Status.MapObjectState[] GetStatusTranslated(string ID, string language);
+        VideoOS.EventServer.Maps.Domain.Dto.MapObjectState[] GetStatusTranslated(string ID, string language);
         
         /// <summary>
         /// Walks relations from ID up to maxLevels deep and returns a tree of states.
         /// </summary>
         [System.ServiceModel.OperationContractAttribute()]
         [System.ServiceModel.FaultContractAttribute(typeof(VideoOS.Event.Server.WebService.Map.MapServiceFault))]
-        VideoOS.Event.Server.WebService.Status.MapObjectStateTreeNode[] GetStatusForAllObjectsOfType(string ID, System.Guid type, System.Guid relationType, int maxLevels);
+        VideoOS.EventServer.Maps.Domain.Dto.MapObjectStateTreeNode[] GetStatusForAllObjectsOfType(string ID, System.Guid type, System.Guid relationType, int maxLevels);
         
         /// <summary>
         /// Returns the details as a single string, localized by language.
@@ -34,18 +34,18 @@ namespace VideoOS.Event.Server.WebService.Status {
         /// </summary>
         [System.ServiceModel.OperationContractAttribute()]
         [System.ServiceModel.FaultContractAttribute(typeof(VideoOS.Event.Server.WebService.Map.MapServiceFault))]
-        System.DateTime SetVisualization(VideoOS.Event.Server.WebService.Status.VisualizationState visualizationState);
+        System.DateTime SetVisualization(VideoOS.EventServer.Maps.Domain.Dto.VisualizationState visualizationState);
         
         [System.ServiceModel.OperationContractAttribute()]
         [System.ServiceModel.FaultContractAttribute(typeof(VideoOS.Event.Server.WebService.Map.MapServiceFault))]
-        VideoOS.Event.Server.WebService.Status.VisualizationState GetVisualization();
+        VideoOS.EventServer.Maps.Domain.Dto.VisualizationState GetVisualization();
         
         /// <summary>
         /// Waits up to timeout for changes after timestamp.
         /// </summary>
         [System.ServiceModel.OperationContractAttribute()]
         [System.ServiceModel.FaultContractAttribute(typeof(VideoOS.Event.Server.WebService.Map.MapServiceFault))]
-        VideoOS.Event.Server.WebService.Status.VisualizationState GetVisualizationChanges(System.DateTime timestamp, int timeout);
+        VideoOS.EventServer.Maps.Domain.Dto.VisualizationState GetVisualizationChanges(System.DateTime timestamp, int timeout);
     }
     
     /// <summary>
