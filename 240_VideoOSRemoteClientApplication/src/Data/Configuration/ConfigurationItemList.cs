@@ -6,7 +6,7 @@ namespace VideoOS.RemoteClient.Application.Data.Configuration
     /// Same a an ArrayList, but has all ConfigurationItems as members, and can
     /// generate events when the members changes.
     /// </summary>
-    public class ConfigurationItemList : ArrayList
+    public partial class ConfigurationItemList : ArrayList
     {
         public delegate void ConfigurationItemListEventHandler(object sender, ConfigurationItemListEventArgs args);
 
@@ -97,10 +97,16 @@ namespace VideoOS.RemoteClient.Application.Data.Configuration
             if (cfb != null)
             {
                 ConfigurationItemBase existing = (ConfigurationItemBase)base[index];
+                OnReplacing(index, existing, cfb);
                 Remove(existing);
                 Insert(index, cfb);
             }
         }
+
+        /// <summary>
+        /// Called before the item at <paramref name="index"/> is replaced (the client keeps the item that a temporary one replaces).
+        /// </summary>
+        partial void OnReplacing(int index, ConfigurationItemBase existing, ConfigurationItemBase replacement);
 
         /// <summary>
         /// The index accessor of the array
