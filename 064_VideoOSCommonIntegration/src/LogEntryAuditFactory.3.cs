@@ -505,5 +505,27 @@ namespace VideoOS.Common.Integration
 
 			return entryAudit;
         }
+
+        /// <summary>
+        /// Creates a management server entry (trusted issuer, matrix) filed under the object's id and name.
+        /// </summary>
+        public static LogEntryAudit AuditManagementObject(LogEntryId id, string objectId, string objectName, string description, string managementServerName, string userCredentials, string locationIPAddress)
+        {
+            var entryAudit = new LogEntryAudit(id, locationIPAddress, SourceType.Server, managementServerName, userCredentials, ResourceType.ManagementServer, objectName, managementServerName, objectId, AuditType.Management, AccessGranted.Granted);
+            entryAudit.Description = string.Format(System.Globalization.CultureInfo.CurrentCulture, description, objectName);
+            entryAudit.Arguments = new string[] { objectName };
+            return entryAudit;
+        }
+
+        /// <summary>
+        /// Creates the entry for a directory created on a recording server.
+        /// </summary>
+        public static LogEntryAudit AuditDirectoryCreatedOnRecorder(System.Guid recorderId, string recorderName, string directory, string userCredentials, string locationIPAddress)
+        {
+            var entryAudit = new LogEntryAudit(LogEntryId.AuditDirectoryCreatedOnRecorder, locationIPAddress, SourceType.Recorder, recorderName, userCredentials, ResourceType.RecordingServers, recorderName, recorderName, recorderId.ToString(), AuditType.Management, AccessGranted.Granted);
+            entryAudit.Description = string.Format(System.Globalization.CultureInfo.CurrentCulture, "Directory '{0}' was created on recording server '{1}'.", directory, recorderName);
+            entryAudit.Arguments = new string[] { directory, recorderName };
+            return entryAudit;
+        }
     }
 }

@@ -3967,6 +3967,62 @@ namespace VideoOS.Common.Integration
             // are logged as given.
             LogEntryAuditLog(LogEntryAuditFactory.AuditFileTransferToRecorderStarted(fileId, recorderName, userCredentials, locationIPAddress));
         }
+
+        /// <summary>
+        /// Trusted issuer was created.
+        /// </summary>
+        public void AuditTrustedIssuerCreated(int id, string name, string userCredentials, string locationIPAddress)
+        {
+            LogEntryAuditLog(LogEntryAuditFactory.AuditManagementObject(LogEntryId.AuditTrustedIssuerCreated, id.ToString(), name, "Trusted issuer '{0}' was created.", _dataAccessor.ManagementServerName(), userCredentials, locationIPAddress));
+        }
+
+        /// <summary>
+        /// Trusted issuer was updated.
+        /// </summary>
+        public void AuditTrustedIssuerUpdated(int id, string name, string userCredentials, string locationIPAddress)
+        {
+            LogEntryAuditLog(LogEntryAuditFactory.AuditManagementObject(LogEntryId.AuditTrustedIssuerUpdated, id.ToString(), name, "Trusted issuer '{0}' was updated.", _dataAccessor.ManagementServerName(), userCredentials, locationIPAddress));
+        }
+
+        /// <summary>
+        /// Trusted issuer was deleted.
+        /// </summary>
+        public void AuditTrustedIssuerDeleted(int id, string name, string userCredentials, string locationIPAddress)
+        {
+            LogEntryAuditLog(LogEntryAuditFactory.AuditManagementObject(LogEntryId.AuditTrustedIssuerDeleted, id.ToString(), name, "Trusted issuer '{0}' was deleted.", _dataAccessor.ManagementServerName(), userCredentials, locationIPAddress));
+        }
+
+        /// <summary>
+        /// Matrix was created.
+        /// </summary>
+        public void AuditMatrixCreated(string id, string name, string userCredentials, string locationIPAddress)
+        {
+            LogEntryAuditLog(LogEntryAuditFactory.AuditManagementObject(LogEntryId.AuditMatrixCreated, id, name, "Matrix '{0}' was created.", _dataAccessor.ManagementServerName(), userCredentials, locationIPAddress));
+        }
+
+        /// <summary>
+        /// Matrix was updated.
+        /// </summary>
+        public void AuditMatrixUpdated(string id, string name, string userCredentials, string locationIPAddress)
+        {
+            LogEntryAuditLog(LogEntryAuditFactory.AuditManagementObject(LogEntryId.AuditMatrixUpdated, id, name, "Matrix '{0}' was updated.", _dataAccessor.ManagementServerName(), userCredentials, locationIPAddress));
+        }
+
+        /// <summary>
+        /// Matrix was deleted.
+        /// </summary>
+        public void AuditMatrixDelete(string id, string name, string userCredentials, string locationIPAddress)
+        {
+            LogEntryAuditLog(LogEntryAuditFactory.AuditManagementObject(LogEntryId.AuditMatrixDeleted, id, name, "Matrix '{0}' was deleted.", _dataAccessor.ManagementServerName(), userCredentials, locationIPAddress));
+        }
+
+        /// <summary>
+        /// Audits a directory created on a recording server.
+        /// </summary>
+        public void AuditDirectoryCreatedOnRecorder(Guid recorderId, string recorderName, string directory, string userCredentials, string locationIPAddress)
+        {
+            LogEntryAuditLog(LogEntryAuditFactory.AuditDirectoryCreatedOnRecorder(recorderId, recorderName, directory, userCredentials, locationIPAddress));
+        }
         #endregion Methods
     }
 }

@@ -426,6 +426,14 @@ namespace VideoOS.Common.Integration
         AuditClaimUpdated = 9101,                                           // Level 1, from generic
         AuditClaimDeleted = 9102,                                           // Level 1, from generic
         AuditClientRedirectUrisSet = 9103,                                  // Level 1, from generic
+        // The management server's (082) trusted issuer, matrix and recorder directory entries: this build's own values.
+        AuditTrustedIssuerCreated = 9104,
+        AuditTrustedIssuerUpdated = 9105,
+        AuditTrustedIssuerDeleted = 9106,
+        AuditMatrixCreated = 9107,
+        AuditMatrixUpdated = 9108,
+        AuditMatrixDeleted = 9109,
+        AuditDirectoryCreatedOnRecorder = 9110,
 
         // VideoWall Management
         AuditVideoWallCreated = 10001,                      // Level 1, from generic

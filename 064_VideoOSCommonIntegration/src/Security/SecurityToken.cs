@@ -175,6 +175,11 @@ namespace VideoOS.Common.Integration.Security
         /// </summary>
         public bool IsUnavailable { get; private set; }
 
+        /// <summary>
+        /// True when the token's lifetime was cut short (the login's time profile ends before the token timeout).
+        /// </summary>
+        public bool ExpireTimeLimited { get; set; }
+
         private static string NewToken(string lanAddress, string wanAddress)
         {
             string lan = lanAddress;
