@@ -15,5 +15,13 @@ namespace VideoOS.RemoteClient.Application
         {
             return bool.TryParse(settings[key], out bool value) ? value : defaultValue;
         }
+
+        /// <summary>
+        /// The setting's text; <paramref name="defaultValue"/> when it is missing.
+        /// </summary>
+        public static string GetStringValueOrDefault(this NameValueCollection settings, string key, string defaultValue)
+        {
+            return settings[key] ?? defaultValue;
+        }
     }
 }

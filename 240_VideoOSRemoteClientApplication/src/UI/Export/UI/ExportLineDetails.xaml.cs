@@ -4,6 +4,7 @@ using System.Windows;
 using System.Windows.Controls;
 using VideoOS.RemoteClient.Application.UI.Content.Grid;
 using VideoOS.RemoteClient.Application.UI.Export.GeneralSection;
+using VideoOS.UI.Common.WPF.Utils.MvvmHelpers;
 
 namespace VideoOS.RemoteClient.Application.UI.Export.UI
 {
