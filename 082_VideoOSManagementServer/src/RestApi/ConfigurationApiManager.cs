@@ -21,7 +21,7 @@ namespace VideoOS.Management.Server.RestApi
     {
         internal static IConfigurationApiWrapper ConfigurationApi { get; set; } = new ConfigurationApiWrapper();
         private static IRestSerializerFactory RestSerializerFactory { get; } = new RestSerializerFactory();
-        public INameConvert NameConvert { get; set; } = new VideoOS.Platform.Proxy.RestApi.NameConvert();
+        public INameConvert NameConvert { get; set; } = new NameConvert();
 
         private static string maxResultsString = Config.Instance.GetAppSetting("RestAPI.MaxReturnedItems", "9999");
 

@@ -112,10 +112,11 @@ namespace VideoOS.Management.Server.RestApi
         /// <summary>
         /// Convert Field into matching ConfigApi Key if any. If NameConvert or case have changed return the convert and not the input
         /// </summary>
-        /// <param name="item">Configuration Item to match</param>
+        /// <param name="itemType">Item type of the configuration item to match</param>
+        /// <param name="methodIds">Method ids of that item</param>
         /// <param name="key">Restapi interpretation of key</param>
-        /// <returns>first configuration api key with same name, else param key as is</returns>
-        string FieldToPropertyKeyNameConvert(VideoOS.ConfigurationAPI.ConfigurationItem item, string key);
+        /// <returns>the configuration api key that the field stands for, else param key as is</returns>
+        string FieldToPropertyKeyNameConvert(string itemType, string[] methodIds, string key);
 
         /// <summary>
         /// Convert PluralName of a "childItem" to the field of the "parent" item.

@@ -74,7 +74,9 @@ namespace VideoOS.Management.Server.RestApi
         /// <param name="optionalProperty">indicates that properties not found on the ConfigurationItem are skipped instead of being created (creating changes the ConfigurationItem)</param>
         /// <param name="noCasing">don't attempt to convert key pascal casing</param>
         /// <returns>List of properties keys that was successfully updated primary by means of the Configuration API property key name (value-type Property).</returns>
-        public static Collection<string> UpdateProperties(ConfigurationItem item, ElementList jsonElement, bool listMustMatch, bool optionalProperty, bool noCasing = false)
+        /// <remarks>The PATCH/PUT form (item and body only) takes the body as a subset of the item's lists, and unknown keys become
+        /// properties, so that the Configuration API's validation of the update answers for them.</remarks>
+        public static Collection<string> UpdateProperties(ConfigurationItem item, ElementList jsonElement, bool listMustMatch = false, bool optionalProperty = false, bool noCasing = false)
         {
             if (item == null)
             {

@@ -12,7 +12,6 @@ using VideoOS.Common.Security;
 using VideoOS.Management.Common;
 using VideoOS.Management.Server.Mapi;
 using VideoOS.Management.Server.RestApi.Models;
-using SecurityAction = VideoOS.Management.Server.RestApi.Models.SecurityAction;
 using Newtonsoft.Json.Linq;
 using VideoOS.Management.Server.Logging;
 using VideoOS.Server.ConfigurationAPI;
@@ -25,6 +24,9 @@ using VideoOS.Management.Server.SecurityModel;
 
 namespace VideoOS.Management.Server.RestApi
 {
+    // Inside the namespace: VideoOS.Management.Server.SecurityAction would otherwise be found first.
+    using SecurityAction = VideoOS.Management.Server.RestApi.Models.SecurityAction;
+
     /// <summary>
     /// Handles both listing and single fetch through the optional pathId.
     /// </summary>
