@@ -471,7 +471,7 @@ namespace VideoOS.Management.Server
         {
             // Returns null when no device definition matches the hwid, and enumerating that null
             // result throws further on.
-            return new HardwareDefinition(MainDefinition.LoadXml(hardwareDefinitionXml))
+            return new VideoOS.Common.Integration.Definition.HardwareDefinition(MainDefinition.LoadXml(hardwareDefinitionXml))
                 .DeviceDefinitions.FirstOrDefault(dev => dev.Hwid.Equals(deviceHwid))?.Events;
         }
 
@@ -484,7 +484,7 @@ namespace VideoOS.Management.Server
         {
             // Only the top-level hardware events are returned; events defined per device are not
             // included.
-            return new HardwareDefinition(MainDefinition.LoadXml(hardwareDefinitionXml)).Events;
+            return new VideoOS.Common.Integration.Definition.HardwareDefinition(MainDefinition.LoadXml(hardwareDefinitionXml)).Events;
         }
 
         /// <summary>

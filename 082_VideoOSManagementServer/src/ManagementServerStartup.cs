@@ -18,7 +18,7 @@ namespace VideoOS.Management.Server
     /// <summary>
     /// Looks up security tokens that have already been stored.
     /// </summary>
-    internal class TokenValidator: TokenHandlerBase
+    internal class TokenValidator: TokenHandlerBase, IDisposable
     {
         private static readonly ILogger Logger = DebugLogging.LoggerFactory.CreateLogger("SecurityTokenHandler");
 
@@ -35,6 +35,14 @@ namespace VideoOS.Management.Server
         protected override void AddToken(SecurityToken securityToken)
         {
             //cannot save a token, as the has already been saved
+        }
+
+        /// <summary>
+        /// Stops the base's token purge timer: a validator lives for one check.
+        /// </summary>
+        public void Dispose()
+        {
+            Close();
         }
 
         protected override SecurityToken FindToken(string tokenId)

@@ -1145,7 +1145,7 @@ namespace VideoOS.Management.Server
 
         private static string[] ValidateStandardParameters(string[] deviceIds, string reference, string header, ref string description, ref DateTime startTime, ref DateTime tagTime, ref DateTime endTime, bool useRetention, VideoOS.Management.Common.MarkedDataDefinitions.MarkedDataTypes markedDataType, ref DateTime retentionExpire)
         {
-            Validation.CheckObjectIdArray(deviceIds, nameof(deviceIds), allowZeroLength: false, allowEmpty: false);
+            Validation.CheckObjectIdArray(deviceIds, nameof(deviceIds), allowEmpty: false);
             Validation.CheckName(reference, nameof(reference));
             Validation.CheckName(header, nameof(header));
             Validation.CheckDescription(ref description, nameof(description));

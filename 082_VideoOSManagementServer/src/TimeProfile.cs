@@ -61,7 +61,7 @@ namespace VideoOS.Management.Server;
 		internal static TimeProfile QueryTimeProfile(IGeminiRequestContext requestContext, string timeProfileId)
 		{
 			TimeProfile timeProfile = null;
-			Validation.CheckObjectId(ref timeProfileId, "timeProfileId", isWildcardsAllowed: false);
+			Validation.CheckObjectId(ref timeProfileId, "timeProfileId");
 			if (!requestContext.GetSecurityManagerService().HasApplicationPermission(requestContext, "GENERIC_READ"))
 			{
 				return null;
@@ -186,7 +186,7 @@ namespace VideoOS.Management.Server;
 		internal static void DeleteTimeProfile(IGeminiRequestContext requestContext, string timeProfileId)
 		{
 			requestContext.GetSecurityManagerService().CheckApplicationPermission(requestContext, "GENERIC_WRITE");
-			Validation.CheckObjectId(ref timeProfileId, "timeProfileId", isWildcardsAllowed: false);
+			Validation.CheckObjectId(ref timeProfileId, "timeProfileId");
 			TimeProfile timeProfile = null;
 			using (ITimeProfileComponent timeProfileComponent = requestContext.CreateTimeProfileComponent())
 			{

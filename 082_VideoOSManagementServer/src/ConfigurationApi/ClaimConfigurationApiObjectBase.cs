@@ -80,9 +80,9 @@ namespace VideoOS.Management.Server.ConfigurationApi
                 ParentPath = parentPath.Text,
                 Properties = new[]
                 {
-                    ClaimPropertyDefinition.LoginProviderIdProperty(claim.LoginProviderId.ToString(), enableField: false),
-                    ClaimPropertyDefinition.ClaimNameProperty(claim.Name, enableField: false),
-                    ClaimPropertyDefinition.ClaimValueProperty(claim.Value, enableField: false)
+                    ClaimPropertyDefinition.LoginProviderIdProperty(claim.LoginProviderId.ToString(), isSettable: false),
+                    ClaimPropertyDefinition.ClaimNameProperty(claim.Name, isSettable: false),
+                    ClaimPropertyDefinition.ClaimValueProperty(claim.Value, isSettable: false)
                 },
                 Path = ConfigurationItemPath.CreateItemPath("Claim", "0").Text,
                 Children = Array.Empty<ConfigurationItem>(),

@@ -109,7 +109,7 @@ namespace VideoOS.Management.Server.ConfigurationApi
                 drarivelItem.Properties.Remove(existingProperty);
             }
             drarivelItem.Enabled = enabled;
-            drarivelItem.PositioningInformation = new PositioningInformation(gisPoint);
+            drarivelItem.PositioningInformation = new PositioningInformation(gisPoint, 0, 0, 0);
             drarivelItem.Name = name;
             drarivelItem.Encrypt = encrypt;
             foreach (Property property in item.Properties)
@@ -1464,7 +1464,7 @@ namespace VideoOS.Management.Server.ConfigurationApi
 
             Item drarivelItem = new Item(new ServerId(serverType, serverScheme, serverHostName, serverPort, serverId), parentId, objectId, name, FolderType.No, kind);
             drarivelItem.Enabled = enabled;
-            drarivelItem.PositioningInformation = new PositioningInformation(gisPoint);
+            drarivelItem.PositioningInformation = new PositioningInformation(gisPoint, 0, 0, 0);
             drarivelItem.Encrypt = encrypt;
             foreach (Property property in item.Properties)
             {

@@ -226,7 +226,7 @@ namespace VideoOS.Management.Server.ConfigurationApi
             var configurationItem = new ConfigurationItem
             {
                 ItemType = "LoginProvider",
-                UIHint = ConfigurationItemPres.DirectionHorizontal,
+                UIHint = VideoOS.ConfigurationAPI.UIHints.DirectionHorizontal,
                 ItemCategory = ItemCategories.Item,
                 DisplayName = loginProvider.Name,
                 Path = ConfigurationItemPath.CreateItemPath("LoginProvider", loginProvider.Id).Text,

@@ -82,7 +82,7 @@ namespace VideoOS.Management.Server.ConfigurationApi
                         new ConfigurationItem
                         {
                             ItemType = "InvokeInfo",
-                            UIHint = ConfigurationItemPres.DirectionVertical,
+                            UIHint = VideoOS.ConfigurationAPI.UIHints.DirectionVertical,
                             ItemCategory = ItemCategories.Item,
                             DisplayName = Properties.ConfigurationApiResources.MethodAddLoginProvider,
                             ParentPath = "/",

@@ -952,7 +952,7 @@ namespace VideoOS.Management.Server.ConfigurationApi
                 DataVersion = newDataVersion
             };
 
-            CustomSetting.SetCustomSettingDataGlobal(requestContext, ToolOptionIds.CustomerDashboardToolOptionId, cusdata);
+            CustomSetting.SetCustomSettingDataGlobal(requestContext, ToolOptionIds.CustomerDashboardToolOptionId, cusdata, false);
             kind.DataVersion = newDataVersion;
             kind.ModifiedUser = requestContext.UserDomainAccountName;
             DRARIVELKind.SaveKind(requestContext,kind);

@@ -28,7 +28,7 @@ namespace VideoOS.Management.Server.TaskSecurityProviders
                 || device.DeviceType == DeviceType.Speaker
                 || device.DeviceType == DeviceType.Metadata)
             {
-                Guid securityNamespace = DeviceTypeInformation.DeviceTypes.First(d => d.DeviceType == device.DeviceType).SecurityNamespace;
+                Guid securityNamespace = DeviceTypeInformation.DeviceTypeDictionary[device.DeviceType].SecurityNamespace;
 
                 if (!services.HasObjectPermission(requestContext, securityNamespace, "GENERIC_READ", deviceId))
                 {
@@ -63,7 +63,7 @@ namespace VideoOS.Management.Server.TaskSecurityProviders
                 || device.DeviceType == DeviceType.Speaker
                 || device.DeviceType == DeviceType.Metadata)
             {
-                Guid securityNamespace = DeviceTypeInformation.DeviceTypes.First(d => d.DeviceType == device.DeviceType).SecurityNamespace;
+                Guid securityNamespace = DeviceTypeInformation.DeviceTypeDictionary[device.DeviceType].SecurityNamespace;
                 services.CheckObjectPermission(requestContext, securityNamespace, "GENERIC_READ", deviceId);
             }
             else

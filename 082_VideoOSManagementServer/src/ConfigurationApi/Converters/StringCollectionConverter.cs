@@ -54,7 +54,7 @@ namespace VideoOS.Management.Server.ConfigurationApi.Converters
 
             // Elements are joined with ';', e.g. {"a", "b,c"} gives "a;" followed by "b,c" with
             // its comma escaped.
-            return _splitter.JoinString(result, Separators[0]);
+            return _splitter.JoinString(result, new[] { Separators[0] });
         }
 
         /// <summary>
@@ -84,7 +84,7 @@ namespace VideoOS.Management.Server.ConfigurationApi.Converters
 
             // Splits on ';' only and unescapes each element, undoing EnumerableToString for a
             // single-level list.
-            return _splitter.SplitString(input, Separators[0]).Cast<string>().Select(s => _splitter.Unescape(s, _separators)).ToArray();
+            return _splitter.SplitString(input, new[] { Separators[0] }).Cast<string>().Select(s => _splitter.Unescape(s, _separators)).ToArray();
         }
 
         /// <summary>

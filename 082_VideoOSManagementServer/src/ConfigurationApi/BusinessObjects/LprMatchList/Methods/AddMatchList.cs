@@ -86,7 +86,7 @@ namespace VideoOS.Management.Server.ConfigurationApi.BusinessObjects.LprMatchLis
 
         private static Property CreateNameProperty()
         {
-            return GeneralPropertyDefinitions.GetNameProperty();
+            return GeneralPropertyDefinitions.GetNameProperty(string.Empty);
         }
 
     }
