@@ -1723,7 +1723,7 @@ namespace VideoOS.Management.Server
                 Guid securityNameSpace = DeviceTypeInformation.DeviceTypeDictionary[device.DeviceType].SecurityNamespace;
                 ISecurityManagerService securityManager = requestContext.GetSecurityManagerService();
                 securityManager.CheckObjectPermission(requestContext, securityNameSpace, "GENERIC_READ", deviceId);
-                securityManager.CheckObjectPermission(requestContext, securityNameSpace, nameof(DeviceRights.Camera.READ_REMOTE_RECORDINGS), deviceId);
+                securityManager.CheckObjectPermission(requestContext, securityNameSpace, "READ_REMOTE_RECORDINGS", deviceId);
             } 
             
             using (ITaskComponent taskComponent = requestContext.CreateTaskComponent())

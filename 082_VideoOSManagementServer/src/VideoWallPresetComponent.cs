@@ -228,7 +228,7 @@ namespace VideoOS.Management.Server
                 videoWallPreset.Name = Name.GetString(reader);
                 // Description is the only column read as nullable. The others are read as
                 // required.
-                videoWallPreset.Description = Description.GetString(reader, nullable: true);
+                videoWallPreset.Description = Description.GetString(reader, allowNulls: true);
                 videoWallPreset.CreatedDate = CreatedDate.GetDateTime(reader);
                 videoWallPreset.LastModified = LastModified.GetDateTime(reader);
                 videoWallPreset.VideoWallId = VideoWallId.GetString(reader);

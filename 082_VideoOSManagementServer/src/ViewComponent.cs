@@ -613,7 +613,7 @@ namespace VideoOS.Management.Server
                 View view = new View();
                 view.Id = ID.GetString(reader);
                 view.Name = Name.GetString(reader);
-                view.Description = Description.GetString(reader, nullable: true);
+                view.Description = Description.GetString(reader, allowNulls: true);
                 view.CreatedDate = CreatedDate.GetDateTime(reader);
                 view.LastModified = LastModified.GetDateTime(reader);
                 view.DefinitionXml = DefinitionXml.GetString(reader);

@@ -164,7 +164,7 @@ namespace VideoOS.Management.Server.ConfigurationApi
                         var configPath = ConfigurationItemPath.CreateItemPath("AccessControlUnit", memberId.ToString());
                         var configFolderPath = ConfigurationItemPath.CreateFolderPath(ConfigurationItemPath.CreateItemPath("AccessControlGroup", lookedUpGroupId.ToString()), "AccessControlUnitFolder");
 
-                        ConfigurationItem item = itemBuilder.BuildAccessControlItem(configPath, configFolderPath, tmp.Name, tmp);
+                        ConfigurationItem item = itemBuilder.BuildAccessControlItem(configPath, configFolderPath, tmp.Name, tmp, new[] { "ChangeSecurityPermissions" });
                         configurationItems.Add(item);
                     }
                 }

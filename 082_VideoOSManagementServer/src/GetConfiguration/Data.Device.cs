@@ -73,7 +73,7 @@ namespace VideoOS.Management.Server.GetConfiguration
                         Description = Description.GetString(reader),
                         Streams = Streams.GetString(reader, true), // nchar(1)
                         Shortcut = Shortcut.GetString(reader),
-                        Settings = Settings.GetString(reader, isXmlColumn: false),
+                        Settings = Settings.GetString(reader),
                         Presets = Presets.GetString(reader, true), // nchar(1)
                         MulticastSettings = MulticastSettings.GetString(reader),
                         HardwareId = IDHardware.GetStringAsGuid(reader),

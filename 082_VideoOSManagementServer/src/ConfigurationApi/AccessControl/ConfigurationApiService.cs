@@ -319,7 +319,7 @@ namespace VideoOS.Management.Server.ConfigurationApi.AccessControl
                 GeneralPropertyDefinitions.GetPathProperty(rulePropertyName, ConfigurationApiResources.PropertyAccessControlRuleGroup,
                     $"{Constants.AccessControlRuleGroupItemType}[{rulePropertyValue}]",
                     new[] { Constants.AccessControlRuleGroupItemType }, nameof(ConfigurationApiResources.PropertyAccessControlRuleGroup),
-                    readWrite: false)
+                    isSettable: false)
             };
 
             return GroupConfigurationItemFactory.CreateFolderItem(

@@ -70,7 +70,7 @@ namespace VideoOS.Management.Server.ConfigurationApi.BusinessObjects.LprMatchLis
         private static Property CreateRegistrationNumbersProperty()
         {
             return GeneralPropertyDefinitions.GetListProperty(string.Empty, "RegistrationNumbers", ConfigurationApiResources.PropertyMatchListRegistrationNumbersDataList,
-                "PropertyMatchListRegistrationNumbersDataList");
+                "PropertyMatchListRegistrationNumbersDataList", true);
         }
     }
 }
