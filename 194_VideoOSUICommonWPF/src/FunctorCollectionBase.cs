@@ -1,8 +1,6 @@
 using System.Windows;
 using VideoOS.UI.Common.WPF.CustomControls;
 using VideoOS.UI.Common.WPF.Dashboard;
-using VideoOS.UI.Common.WPF.Dashboard.Tiles.Common;
-using VideoOS.UI.Common.WPF.Dashboard.Tiles.Common.Generation;
 
 namespace VideoOS.UI.Common.WPF
 {

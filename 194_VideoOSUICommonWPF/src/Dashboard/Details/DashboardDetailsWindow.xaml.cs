@@ -1,6 +1,7 @@
 using System.Windows;
 using System.Windows.Data;
 using VideoOS.Platform.UI.Controls;
+using VideoOS.UI.Common.WPF.Dashboard.List;
 
 namespace VideoOS.UI.Common.WPF.Dashboard.Details
 {
@@ -23,6 +24,7 @@ namespace VideoOS.UI.Common.WPF.Dashboard.Details
             // back to it.
             Binding iconBinding = new Binding("DialogIcon") { Source = _dashboardDetails, Mode = BindingMode.OneWay };
             SetBinding(IconProperty, iconBinding);
+            DetailsWindowWrapper.Add(this);
         }
     }
 }

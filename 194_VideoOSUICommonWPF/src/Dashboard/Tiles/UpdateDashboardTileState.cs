@@ -1,6 +1,5 @@
 using System.Collections.ObjectModel;
 using VideoOS.Common.State;
-using VideoOS.UI.Common.WPF.Dashboard.TiledDashboard.Interfaces;
 
 namespace VideoOS.UI.Common.WPF.Dashboard.Tiles
 {
