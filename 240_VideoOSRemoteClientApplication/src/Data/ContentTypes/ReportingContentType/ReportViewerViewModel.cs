@@ -17,7 +17,6 @@ using VideoOS.Common.State;
 using VideoOS.UI.Common.Data;
 using VideoOS.UI.Common.WPF.CustomControls;
 using VideoOS.UI.Common.WPF.Dashboard;
-using VideoOS.RemoteClient.UI.Common.WPF.Dashboard.Functor;
 using VideoOS.UI.Common.WPF.Dashboard.Interfaces;
 using VideoOS.UI.Common.WPF.Dashboard.List;
 using VideoOS.UI.Common.WPF.Dashboard.Tiles;
@@ -39,7 +38,7 @@ namespace VideoOS.RemoteClient.Application.Data.ContentTypes.ReportingContentTyp
     public class ReportViewerViewModel : ViewModelBase, IDisposable
     {
         private VideoOS.RemoteClient.Application.Controllers.ControllerManager.IControllerManager _controllerManager;
-        private VideoOS.UI.Common.WPF.Dashboard.Interfaces.IFunctorCollectionBase _functorCollection;
+        private VideoOS.UI.Common.WPF.IFunctorCollectionBase _functorCollection;
 
         private StatesHelper _statesHelper;
         private VideoOS.Common.State.IStateHandler _dashboardTileStateHandler;

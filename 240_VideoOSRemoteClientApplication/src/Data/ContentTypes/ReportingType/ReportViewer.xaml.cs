@@ -16,7 +16,7 @@ using VideoOS.RemoteClient.Application.Controllers.ApplicationController;
 using VideoOS.RemoteClient.Application.Data.States;
 using VideoOS.RemoteClient.Application.Data.ContentTypes.ReportingContentType;
 using VideoOS.RemoteClient.Application.Data.ContentTypes.ReportingType.resources;
-using VideoOS.RemoteClient.UI.Common.WPF.Dashboard.Functor;
+using VideoOS.UI.Common.WPF.Dashboard;
 using VideoOS.UI.Common.WPF.Dashboard.Interfaces;
 using VideoOS.UI.Common.WPF.Dashboard.List;
 using VideoOS.Shared.ServerAPI;
