@@ -6,7 +6,7 @@ namespace VideoOS.Common
     /// <summary>
     /// Connection information passed along with a login event
     /// </summary>
-    public class OfflineConnectionInfo : IConnectionInfo
+    public class OfflineConnectionInfo : IConnectionInfo, Login.IOfflineConnectionInfo
     {
         /// <summary>
         /// The login callback
@@ -67,5 +67,19 @@ namespace VideoOS.Common
             // Made here so PasswordSourceInfos is never null.
             _passwordSourceInfos = new List<OfflinePasswordSourceInfo>();
         }
+
+        /// <summary>
+        /// Create a OfflineConnectionInfo that the front page's login worker opens through the given callback
+        /// </summary>
+        public OfflineConnectionInfo(Login.AsyncLoginCallback<Login.IOfflineConnectionInfo> asyncLoginCallback)
+            : this()
+        {
+            AsyncLoginCallback = asyncLoginCallback;
+        }
+
+        /// <summary>
+        /// The login callback of the front page's login worker
+        /// </summary>
+        public Login.AsyncLoginCallback<Login.IOfflineConnectionInfo> AsyncLoginCallback { get; }
     }
 }

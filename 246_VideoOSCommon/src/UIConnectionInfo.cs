@@ -37,6 +37,7 @@ namespace VideoOS.Common
         private Uri _serverAddress;
         private AuthenticationType _authenticationType;
         private Dictionary<string, string> _userNameHistory;
+        private readonly List<string> _unsecureConnectionAllowedUsers = new List<string>();
         private string _userName;
         /// <summary>
         /// Holds only DataProtection output, never clear text. Null and empty both read back as
@@ -58,6 +59,21 @@ namespace VideoOS.Common
         {
             get { return _loginCallback; }
         }
+
+        /// <summary>
+        /// Login callback that the front page's login worker runs off the UI thread.
+        /// </summary>
+        public Login.AsyncLoginCallback<Login.IOnlineConnectionInfo> AsyncLoginCallback { get; }
+
+        /// <summary>
+        /// True when the login is made by a startup script.
+        /// </summary>
+        public bool IsScriptLogin { get; set; }
+
+        /// <summary>
+        /// True when the user has allowed this login to use an unsecure connection.
+        /// </summary>
+        public bool AllowUnsecureConnection { get; set; }
 
         ///<summary>
         /// The logo image to display at the top of the dialog.
@@ -281,6 +297,15 @@ namespace VideoOS.Common
             // only shown for more than one entry.
             _serverTypeCollection = new Collection<ServerType>(new ServerType[] { new UnknownServerType() });
             SetDefaults();
+        }
+
+        /// <summary>
+        /// Creates a <see cref="UIConnectionInfo"/> object for the front page's asynchronous login
+        /// </summary>
+        public UIConnectionInfo(Login.AsyncLoginCallback<Login.IOnlineConnectionInfo> asyncLoginCallback)
+            : this((LoginCallback)null)
+        {
+            AsyncLoginCallback = asyncLoginCallback;
         }
 
         /// <summary>
@@ -513,6 +538,14 @@ namespace VideoOS.Common
             catch
             {
             }
+            foreach (XmlNode userNode in settings.SelectNodes("login/unsecureconnectionallowed/entry"))
+            {
+                XmlAttribute userNameAttribute = userNode.Attributes["username"];
+                if (userNameAttribute != null && !_unsecureConnectionAllowedUsers.Contains(userNameAttribute.InnerText))
+                {
+                    _unsecureConnectionAllowedUsers.Add(userNameAttribute.InnerText);
+                }
+            }
             // Both branches clear the password first. A password is restored from the history only
             // when remember password was stored and the type is not WindowsDefault.
             if (_persistPassword)
@@ -660,11 +693,62 @@ namespace VideoOS.Common
             }
             writer.WriteEndElement();
 
+            writer.WriteStartElement("unsecureconnectionallowed");
+            foreach (string user in _unsecureConnectionAllowedUsers)
+            {
+                writer.WriteStartElement("entry");
+                writer.WriteAttributeString("username", user);
+                writer.WriteEndElement();
+            }
+            writer.WriteEndElement();
+
             writer.WriteEndElement();
             writer.WriteEndDocument();
             writer.Flush();
             // The writer is closed here, so callers cannot write to it after this call.
             writer.Close();
+        }
+
+        private static UIConnectionInfo LoadHistoryFile(string historyFile)
+        {
+            var info = new UIConnectionInfo((LoginCallback)null) { HistoryFile = historyFile };
+            // Without a file the histories are not made yet, and SaveToStream writes both.
+            info._serverAddressHistory = info._serverAddressHistory ?? new List<string>();
+            info._userNameHistory = info._userNameHistory ?? new Dictionary<string, string>();
+            return info;
+        }
+
+        /// <summary>
+        /// Remembers in the history file that the user allows logins over an unsecure connection.
+        /// </summary>
+        public static void SetUnsecureConnectionAllowedForUser(string historyFile, string userName)
+        {
+            var info = LoadHistoryFile(historyFile);
+            if (!info._unsecureConnectionAllowedUsers.Contains(userName))
+            {
+                info._unsecureConnectionAllowedUsers.Add(userName);
+                info.SaveToFile();
+            }
+        }
+
+        /// <summary>
+        /// True when the history file remembers that the user allows logins over an unsecure connection.
+        /// </summary>
+        public static bool IsUnsecureConnectionAllowedForUser(string historyFile, string userName)
+        {
+            return LoadHistoryFile(historyFile)._unsecureConnectionAllowedUsers.Contains(userName);
+        }
+
+        /// <summary>
+        /// Forgets the user's remembered choice to allow logins over an unsecure connection.
+        /// </summary>
+        public static void ClearUnsecureConnectionAllowedForUser(string historyFile, string userName)
+        {
+            var info = LoadHistoryFile(historyFile);
+            if (info._unsecureConnectionAllowedUsers.Remove(userName))
+            {
+                info.SaveToFile();
+            }
         }
 
         private void SetDefaults()

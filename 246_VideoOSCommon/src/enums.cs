@@ -50,6 +50,8 @@ namespace VideoOS.Common.Definition
         Error = 1,
         Question = 4,
         Warning = 6,
-        Information = 8
+        Information = 8,
+        // A value the front page's login (194) uses; a number of its own.
+        Success = 9
     }
 }

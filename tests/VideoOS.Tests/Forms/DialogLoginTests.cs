@@ -4,6 +4,7 @@ using System.Resources;
 using System.Windows.Forms;
 using VideoOS.Common;
 using VideoOS.Common.Login;
+using DialogLoginResult = VideoOS.Common.DialogLoginResult;
 using VideoOS.UI.Common.Forms;
 using Xunit;
 

@@ -9,7 +9,7 @@ namespace VideoOS.Common.Login
     /// Sign-in details for one server; the password is held only in protected form and decrypted on
     /// each read of Password.
     /// </summary>
-    public class ConnectionInfo : IConnectionInfo
+    public class ConnectionInfo : IConnectionInfo, IOnlineConnectionInfo
     {
         // ReSharper disable once InconsistentNaming
         private string _domainName;

@@ -3,5 +3,5 @@ namespace VideoOS.Common.Login
     /// <summary>
     /// Invoked with the connection details to carry out a sign-in and return its result.
     /// </summary>
-    public delegate DialogLoginResult LoginCallback(IConnectionInfo connectionInfo);
+    public delegate VideoOS.Common.DialogLoginResult LoginCallback(IConnectionInfo connectionInfo);
 }
