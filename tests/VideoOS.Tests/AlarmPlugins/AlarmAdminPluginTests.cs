@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using VideoOS.Platform;
+using VideoOS.Platform.Admin;
 using VideoOS.Platform.Messaging;
 using VideoOS.Platform.Util;
 using VideoOS.Tests.EventServerCommunication;
@@ -46,7 +47,7 @@ namespace VideoOS.Tests.AlarmPlugins
             // Init is left out: it builds the options page, a WPF view in an ElementHost, which Mono lacks.
             // Alarm definitions, alarm data settings and sounds, in that order in the tree.
             Assert.Equal(new[] { AlarmDefinitionKind, AlarmDataSettingsKind, SoundSettingsKind }, alarms.ItemNodes.Select(n => n.ItemKind));
-            Assert.Equal(new[] { "Many", "One", "One" }, alarms.ItemNodes.Select(n => n.ItemsAllowed.ToString()));
+            Assert.Equal(new[] { ItemsAllowed.Many, ItemsAllowed.One, ItemsAllowed.One }, alarms.ItemNodes.Select(n => n.ItemsAllowed).ToArray());
             Assert.Equal(new[] { "AlarmDefItemManager", "AlarmDataSettingsItemManager", "SoundSettingsItemManager" }, alarms.ItemNodes.Select(n => n.ItemManager.GetType().Name));
             Assert.Equal(new[] { "GENERIC_WRITE", "GENERIC_READ", "GENERIC_DISABLE", "GENERIC_NOTIFY", "EDIT_ALARM_SETTINGS" }, alarms.SecurityActions.Select(a => a.ActionId));
             alarms.Close();
