@@ -3,7 +3,9 @@ using System.Globalization;
 using System.Threading;
 using System.Threading.Tasks;
 
+using VideoOS.Common;
 using VideoOS.Common.Login;
+using DialogLoginResult = VideoOS.Common.Login.DialogLoginResult;
 using VideoOS.UI.Common.WPF.Frontpage;
 using VideoOS.UI.Common.WPF.Utils.Threading;
 

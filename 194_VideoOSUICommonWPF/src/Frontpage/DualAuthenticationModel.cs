@@ -6,7 +6,9 @@ using System.Security;
 using System.Windows.Controls;
 using System.Windows.Input;
 using VideoOS.Common.Definition;
+using VideoOS.Common;
 using VideoOS.Common.Login;
+using DialogLoginResult = VideoOS.Common.Login.DialogLoginResult;
 using VideoOS.UI.Common.WPF.Frontpage.resources;
 using VideoOS.UI.Common.WPF.Utils;
 using VideoOS.UI.Common.WPF.Utils.MvvmHelpers;
@@ -70,7 +72,7 @@ namespace VideoOS.UI.Common.WPF.Frontpage
             UiConnectionInfo = uiConnectionInfo;
             // The passed connection info is reset so that the previous user name, password,
             // auto-login and password persistence are not reused for the approving user.
-            UiConnectionInfo.AuthenticationType = AuthenticationType.Basic;
+            UiConnectionInfo.AuthenticationType = AuthenticationType.Simple;
             UiConnectionInfo.AutoLogin = false;
             UiConnectionInfo.Password = string.Empty;
             UiConnectionInfo.PersistPassword = false;
@@ -78,7 +80,7 @@ namespace VideoOS.UI.Common.WPF.Frontpage
 
             // Must come after UiConnectionInfo is assigned, because AuthenticationTypes reads
             // ServerTypeCollection[0] from it.
-            SelectAuthenticationType(AuthenticationType.Basic);
+            SelectAuthenticationType(AuthenticationType.Simple);
 
             RequestingUser = requestingUser;
             // Controls start enabled, which overrides the false default of _connectEnabled.
@@ -115,11 +117,11 @@ namespace VideoOS.UI.Common.WPF.Frontpage
                 // name is already there.
                 _selectedAuthenticationInfo = value;
                 Domain = ServerLoginModelHelper.GetDomainNameInfo(UserName, SelectedAuthenticationInfo.Type);
-                if (value.Type == VideoOS.Common.Login.AuthenticationType.Windows)
+                if (value.Type == AuthenticationType.Windows)
                 {
                     UserName = ServerLoginModelHelper.RemoveDomainFromUserName(UserName);
                 }
-                else if (value.Type == VideoOS.Common.Login.AuthenticationType.Basic)
+                else if (value.Type == AuthenticationType.Simple)
                 {
                     UserName = $"{ServerLoginModelHelper.GetDomainNameFromUsrName(UserName)}\\{UserName}";
                 }
@@ -253,7 +255,7 @@ namespace VideoOS.UI.Common.WPF.Frontpage
                 UiConnectionInfo.Password = SecureStringUtil.DecryptSecureString(Password);
                 UiConnectionInfo.LoginProviderId = SelectedAuthenticationInfo.LoginProviderId;
 
-                if (UiConnectionInfo.AuthenticationType == VideoOS.Common.Login.AuthenticationType.Basic)
+                if (UiConnectionInfo.AuthenticationType == AuthenticationType.Simple)
                 {
                     // A name that already holds "\" or "@" is taken as qualified and left
                     // unchanged.
@@ -304,7 +306,7 @@ namespace VideoOS.UI.Common.WPF.Frontpage
             // Built after the fields above are filled in, so it carries this attempt's credentials
             // and provider.
             _loginWorker = new LoginWorker<IOnlineConnectionInfo>(UiConnectionInfo.AsyncLoginCallback,
-                new OnlineConnectionInfo(UiConnectionInfo), theUICulture);
+                new ConnectionInfo(UiConnectionInfo), theUICulture);
             // Handlers are attached before OpenConnection so that no result is missed.
             _loginWorker.Connect += ConnectCompleted_LoginWorker;
             _loginWorker.Error += ErrorOccurred_LoginWorker;
@@ -315,7 +317,7 @@ namespace VideoOS.UI.Common.WPF.Frontpage
         internal void SelectAuthenticationType(AuthenticationType authenticationType)
         {
             // NotDetermined falls back to the first server type's default.
-            if (authenticationType == AuthenticationType.NotDetermined)
+            if (authenticationType == AuthenticationType.Unknown)
             {
                 authenticationType = UiConnectionInfo.ServerTypeCollection[0].DefaultAuthenticationType;
             }

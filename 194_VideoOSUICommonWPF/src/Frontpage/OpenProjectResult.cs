@@ -62,7 +62,7 @@ namespace VideoOS.UI.Common.WPF.Frontpage
         /// <summary>
         /// Gets the Login result
         /// </summary>
-        public override LoginResults LoginResult => Result != ResultType.Successful
+        public override LoginResults LoginResult => Result != ResultType.Success
                                                         ? LoginResults.Failed
                                                         : LoginResults.Successful;
 

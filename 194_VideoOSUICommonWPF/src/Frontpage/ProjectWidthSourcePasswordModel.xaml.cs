@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Windows.Controls;
+using VideoOS.Common;
 using VideoOS.Common.Login;
 
 namespace VideoOS.UI.Common.WPF.Frontpage

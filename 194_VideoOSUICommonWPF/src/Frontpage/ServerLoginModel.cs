@@ -21,6 +21,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using VideoOS.Common.Definition;
+using VideoOS.Common;
 using VideoOS.Common.Login;
 using VideoOS.IdentityServer.Common;
 using VideoOS.IdentityServer.Common.Model.Responses;
@@ -115,7 +116,7 @@ namespace VideoOS.UI.Common.WPF.Frontpage
         public ICommand ChangePasswordCommand { get; set; }
 
         public ServerLoginModel() : this(
-                new UIConnectionInfo(null), null)
+                new UIConnectionInfo((AsyncLoginCallback<IOnlineConnectionInfo>)null), null)
         {
         }
 
@@ -341,7 +342,7 @@ namespace VideoOS.UI.Common.WPF.Frontpage
                             AutoLogin = false;
                             AutoLoginEnabled = true;
                             break;
-                        case AuthenticationType.Basic:
+                        case AuthenticationType.Simple:
                             // The name is reduced by the helper before the lookup, so the stored
                             // password is searched under that form.
                             UserName = ServerLoginModelHelper.RemoveDomainFromUserName(UserName);
@@ -350,7 +351,7 @@ namespace VideoOS.UI.Common.WPF.Frontpage
                             // found.
                             RememberPassword = Password.Length > 0;
                             break;
-                        case AuthenticationType.WindowsAccount:
+                        case AuthenticationType.Windows:
                             Password = SecureStringUtil.EncryptString(UiConnectionInfo.TryFindPassword(UserName, value.Type));
                             RememberPassword = Password.Length > 0;
                             break;
@@ -359,7 +360,7 @@ namespace VideoOS.UI.Common.WPF.Frontpage
                             UserName = String.Empty;
                             Password = null;
                             break;
-                        case AuthenticationType.None:
+                        case AuthenticationType.Unknown:
                             // Not reached through SelectAuthenticationType, which replaces None
                             // with the server default.
                             throw new InvalidOperationException("Unknown");
@@ -369,7 +370,7 @@ namespace VideoOS.UI.Common.WPF.Frontpage
                     PasswordEnabled = value.SupportPassword;
 
                     // The domain is shown for every type except Basic.
-                    DomainVisibility = value.Type == AuthenticationType.Basic ? Visibility.Collapsed : Visibility.Visible;
+                    DomainVisibility = value.Type == AuthenticationType.Simple ? Visibility.Collapsed : Visibility.Visible;
 
                     Domain = ServerLoginModelHelper.GetDomainNameInfo(UserName, SelectedAuthenticationInfo.Type);
 
@@ -669,7 +670,7 @@ namespace VideoOS.UI.Common.WPF.Frontpage
                 UiConnectionInfo.LoginProviderId = SelectedAuthenticationInfo.LoginProviderId;
 
                 // for enduser 
-                if (EnsureDomain && UiConnectionInfo.AuthenticationType == AuthenticationType.WindowsAccount
+                if (EnsureDomain && UiConnectionInfo.AuthenticationType == AuthenticationType.Windows
                             && !UiConnectionInfo.UserName.Contains(@"\") && !UiConnectionInfo.UserName.Contains("@"))
                 {
                     var ensuredDomain = ServerLoginModelHelper.BuildUserNameInput(ServerLoginModelHelper.TryGetDomainName(), UiConnectionInfo.UserName);
@@ -707,7 +708,7 @@ namespace VideoOS.UI.Common.WPF.Frontpage
                 _loginWorker.Dispose();
 
             _loginWorker = new LoginWorker<IOnlineConnectionInfo>(UiConnectionInfo.AsyncLoginCallback,
-                new OnlineConnectionInfo(UiConnectionInfo), culture);
+                new ConnectionInfo(UiConnectionInfo), culture);
 
             _loginWorker.Connect += ConnectCompleted_LoginWorker;
             _loginWorker.Cancel += CancelCompleted_LoginWorker;
@@ -996,7 +997,7 @@ namespace VideoOS.UI.Common.WPF.Frontpage
         /// </summary>
         internal void SelectAuthenticationType(AuthenticationType authenticationType)
         {
-            if (authenticationType == AuthenticationType.None)
+            if (authenticationType == AuthenticationType.Unknown)
             {
                 authenticationType = SelectedServerType.DefaultAuthenticationType;
             }

@@ -39,6 +39,7 @@ using VideoOS.Shared.ServerAPI;
 using VideoOS.Shared.ServerAPI.Interface;
 using VideoOS.UI.Common.IoC.DoNotUse;
 using VideoOS.Common;
+using DialogLoginResult = VideoOS.Common.Login.DialogLoginResult;
 
 namespace VideoOS.RemoteClient.Application.Managers
 {
@@ -152,7 +153,7 @@ namespace VideoOS.RemoteClient.Application.Managers
         {
             // Writes the history file with auto-login off. No callback is needed because nothing
             // is validated.
-            var uiConnectionInfo = new UIConnectionInfo(null) { HistoryFile = LoginDialogHistoryFile, AutoLogin = false };
+            var uiConnectionInfo = new UIConnectionInfo((AsyncLoginCallback<IOnlineConnectionInfo>)null) { HistoryFile = LoginDialogHistoryFile, AutoLogin = false };
             uiConnectionInfo.SaveToFile();
         }
 
@@ -243,7 +244,7 @@ namespace VideoOS.RemoteClient.Application.Managers
         {
             if (cancellationToken.IsCancellationRequested)
             {
-                throw new LoginFailedException(new DialogLoginResult(LoginResults.Cancel, Strings.LoginErrorCancelled, WpfMessageBoxImage.Error));
+                throw new LoginFailedException(new DialogLoginResult(LoginResults.Cancelled, Strings.LoginErrorCancelled, WpfMessageBoxImage.Error));
             }
         }
 
@@ -309,7 +310,7 @@ namespace VideoOS.RemoteClient.Application.Managers
                     }
                     else
                     {
-                        throw new LoginFailedException(new DialogLoginResult(LoginResults.Cancel, Strings.LoginErrorCancelled, WpfMessageBoxImage.Error));
+                        throw new LoginFailedException(new DialogLoginResult(LoginResults.Cancelled, Strings.LoginErrorCancelled, WpfMessageBoxImage.Error));
                     }
                 }
 
@@ -326,7 +327,7 @@ namespace VideoOS.RemoteClient.Application.Managers
                 if (masterServerType == ServerTypes.Unknown)
                 {
                     RemoveProgressEventHandler();
-                    throw new LoginFailedException(new DialogLoginResult(LoginResults.NormalImageCode, Strings.LoginErrorServerNotFound, WpfMessageBoxImage.Warning));
+                    throw new LoginFailedException(new DialogLoginResult(LoginResults.Failed, Strings.LoginErrorServerNotFound, WpfMessageBoxImage.Warning));
                 }
 
                 CheckForCancellation(cancellationToken);
@@ -393,7 +394,7 @@ namespace VideoOS.RemoteClient.Application.Managers
                             _frontPageSubModel.AutoLogin = false;
                             _frontPageModel.SubViewModel = _frontPageSubModel;
                         });
-                        throw new LoginFailedException(new DialogLoginResult(LoginResults.Cancel, Strings.LoginErrorCancelled, WpfMessageBoxImage.Error));
+                        throw new LoginFailedException(new DialogLoginResult(LoginResults.Cancelled, Strings.LoginErrorCancelled, WpfMessageBoxImage.Error));
                     }
 
                     // Logs in again now that the dual authorization id has been set on the
@@ -451,7 +452,7 @@ namespace VideoOS.RemoteClient.Application.Managers
                 // _systemInformation, and the profile load reads it.
                 await ((OptionManager)_controllerManager.ApplicationController.OptionManager).LoadClientProfileAsync(loginSettings.UserName, _systemInformation, cancellationToken);
                 // statusString is either empty or the recommended-upgrade text.
-                return new DialogLoginResult(LoginResults.Ok, statusString, WpfMessageBoxImage.Error);
+                return new DialogLoginResult(LoginResults.Connected, statusString, WpfMessageBoxImage.Error);
             }
             catch (Exception ex)
             {
@@ -478,7 +479,7 @@ namespace VideoOS.RemoteClient.Application.Managers
                 // logged and rethrown wrapped in DetailedLoginFailedException.
                 if (exception is LoginCancelledException || exception is OperationCanceledException)
                 {
-                    return new DialogLoginResult(LoginResults.Cancel);
+                    return new DialogLoginResult(LoginResults.Cancelled);
                 }
                 if (exception is LoginFailedException loginFailedException)
                 {
@@ -507,7 +508,7 @@ namespace VideoOS.RemoteClient.Application.Managers
                     var errorMessage = string.Format(CultureInfo.CurrentCulture, Strings.LoginErrorUpgradeRequired,
                         OemResourceController.Instance.ProductNameString);
 
-                    return new DialogLoginResult(LoginResults.NormalImageCode, errorMessage, WpfMessageBoxImage.Warning);
+                    return new DialogLoginResult(LoginResults.Failed, errorMessage, WpfMessageBoxImage.Warning);
                 }
                 if (exception is ServerUpgradeRequiredLoginFailedException serverUpgradeRequiredLoginFailedException)
                 {
@@ -517,7 +518,7 @@ namespace VideoOS.RemoteClient.Application.Managers
                         WpfMessageBox.Show(window, serverUpgradeRequiredLoginFailedException.Message, Strings.SupportedServerRequiredTitleText,
                             WpfMessageBoxButton.OK, WpfMessageBoxImage.Warning);
                     });
-                    return new DialogLoginResult(LoginResults.NormalImageCode, Strings.LoginErrorContactAdmin, WpfMessageBoxImage.Warning);
+                    return new DialogLoginResult(LoginResults.Failed, Strings.LoginErrorContactAdmin, WpfMessageBoxImage.Warning);
                 }
                 if (exception is IdenticalItemException iie)
                 {
@@ -529,7 +530,7 @@ namespace VideoOS.RemoteClient.Application.Managers
                         WpfMessageBox.Show(window, errorMessage, resources.Strings.IdenticalTitleExceptionMessage,
                         WpfMessageBoxButton.OK, WpfMessageBoxImage.Warning);
                     });
-                    return new DialogLoginResult(LoginResults.NormalImageCode, Strings.LoginErrorFailed, WpfMessageBoxImage.Warning);
+                    return new DialogLoginResult(LoginResults.Failed, Strings.LoginErrorFailed, WpfMessageBoxImage.Warning);
                 }
                 Application.Logger.LogError("{LocalizedText} Exception: {Exception}", Strings.LoginErrorUnknown, exception);
                 throw new DetailedLoginFailedException(Strings.LoginErrorUnknown, exception);
@@ -560,17 +561,17 @@ namespace VideoOS.RemoteClient.Application.Managers
             if (initializeResult == ServerCommandController.InitializeResult.UnableToDetectServer ||
                 initializeResult == ServerCommandController.InitializeResult.UnableToDetectIDPServer)
             {
-                validationResult = new DialogLoginResult(LoginResults.NormalImageCode, Strings.LoginErrorServerNotFound, WpfMessageBoxImage.Warning);
+                validationResult = new DialogLoginResult(LoginResults.Failed, Strings.LoginErrorServerNotFound, WpfMessageBoxImage.Warning);
             }
 
             if (initializeResult == ServerCommandController.InitializeResult.Unauthorized)
             {
-                validationResult = new DialogLoginResult(LoginResults.NormalImageCode, Strings.LoginErrorUserNotOk, WpfMessageBoxImage.Warning);
+                validationResult = new DialogLoginResult(LoginResults.Failed, Strings.LoginErrorUserNotOk, WpfMessageBoxImage.Warning);
             }
 
             if (initializeResult == ServerCommandController.InitializeResult.AccountLocked)
             {
-                validationResult = new DialogLoginResult(LoginResults.NormalImageCode, Strings.LoginErrorAccountLocked, WpfMessageBoxImage.Warning);
+                validationResult = new DialogLoginResult(LoginResults.Failed, Strings.LoginErrorAccountLocked, WpfMessageBoxImage.Warning);
             }
 
             if (initializeResult == ServerCommandController.InitializeResult.PasswordChangeRequiredSecure ||
@@ -590,22 +591,22 @@ namespace VideoOS.RemoteClient.Application.Managers
                     });
                     // An empty message with passwordChangeRequired set tells the dialog that the
                     // browser was opened, and there is no error text to show.
-                    validationResult = new DialogLoginResult(LoginResults.NormalImageCode, string.Empty, WpfMessageBoxImage.None, passwordChangeRequired: true);
+                    validationResult = new DialogLoginResult(LoginResults.Failed, string.Empty, WpfMessageBoxImage.None, passwordChangeRequired: true);
                 }
                 else
                 {
-                    validationResult = new DialogLoginResult(LoginResults.NormalImageCode, Strings.LoginErrorPasswordChangeRequired, WpfMessageBoxImage.Warning);
+                    validationResult = new DialogLoginResult(LoginResults.Failed, Strings.LoginErrorPasswordChangeRequired, WpfMessageBoxImage.Warning);
                 }
             }
 
             if (initializeResult == ServerCommandController.InitializeResult.CannotEstablishSecuredConnection)
             {
-                validationResult = new DialogLoginResult(LoginResults.NormalImageCode, Strings.LoginErrorSecuringServerConnection, WpfMessageBoxImage.Warning);
+                validationResult = new DialogLoginResult(LoginResults.Failed, Strings.LoginErrorSecuringServerConnection, WpfMessageBoxImage.Warning);
             }
 
             if (initializeResult == ServerCommandController.InitializeResult.UnknownError)
             {
-                validationResult = new DialogLoginResult(LoginResults.NormalImageCode, Strings.LoginErrorServerError, WpfMessageBoxImage.Warning);
+                validationResult = new DialogLoginResult(LoginResults.Failed, Strings.LoginErrorServerError, WpfMessageBoxImage.Warning);
             }
 
             if (validationResult != null)
@@ -628,31 +629,31 @@ namespace VideoOS.RemoteClient.Application.Managers
 
                 case ServerCommandController.LoginResult.ServerNotFoundError:
                     RemoveProgressEventHandler();
-                    throw new LoginFailedException(new DialogLoginResult(LoginResults.NormalImageCode, Strings.LoginErrorServerNotFound, WpfMessageBoxImage.Warning));
+                    throw new LoginFailedException(new DialogLoginResult(LoginResults.Failed, Strings.LoginErrorServerNotFound, WpfMessageBoxImage.Warning));
 
                 case ServerCommandController.LoginResult.UserPasswordError:
                     RemoveProgressEventHandler();
-                    throw new LoginFailedException(new DialogLoginResult(LoginResults.NormalImageCode, Strings.LoginErrorUserNotOk, WpfMessageBoxImage.Warning));
+                    throw new LoginFailedException(new DialogLoginResult(LoginResults.Failed, Strings.LoginErrorUserNotOk, WpfMessageBoxImage.Warning));
 
                 case ServerCommandController.LoginResult.MaximumClientsReached:
                     RemoveProgressEventHandler();
-                    throw new LoginFailedException(new DialogLoginResult(LoginResults.NormalImageCode, Strings.LoginErrorMaximumClientsReached, WpfMessageBoxImage.Warning));
+                    throw new LoginFailedException(new DialogLoginResult(LoginResults.Failed, Strings.LoginErrorMaximumClientsReached, WpfMessageBoxImage.Warning));
 
                 case ServerCommandController.LoginResult.TimeProfileError:
                     RemoveProgressEventHandler();
-                    throw new LoginFailedException(new DialogLoginResult(LoginResults.NormalImageCode, Strings.LoginErrorTimeProfile, WpfMessageBoxImage.Warning));
+                    throw new LoginFailedException(new DialogLoginResult(LoginResults.Failed, Strings.LoginErrorTimeProfile, WpfMessageBoxImage.Warning));
 
                 case ServerCommandController.LoginResult.VMOConnectError:
                     RemoveProgressEventHandler();
-                    throw new LoginFailedException(new DialogLoginResult(LoginResults.NormalImageCode, Strings.LoginErrorVMOConnect, WpfMessageBoxImage.Warning));
+                    throw new LoginFailedException(new DialogLoginResult(LoginResults.Failed, Strings.LoginErrorVMOConnect, WpfMessageBoxImage.Warning));
 
                 case ServerCommandController.LoginResult.ServiceNotStarted:
                     RemoveProgressEventHandler();
-                    throw new LoginFailedException(new DialogLoginResult(LoginResults.NormalImageCode, Strings.LoginErrorServiceNotStarted, WpfMessageBoxImage.Warning));
+                    throw new LoginFailedException(new DialogLoginResult(LoginResults.Failed, Strings.LoginErrorServiceNotStarted, WpfMessageBoxImage.Warning));
 
                 default:
                     RemoveProgressEventHandler();
-                    throw new LoginFailedException(new DialogLoginResult(LoginResults.NormalImageCode, Strings.LoginErrorUnspecified, WpfMessageBoxImage.Warning));
+                    throw new LoginFailedException(new DialogLoginResult(LoginResults.Failed, Strings.LoginErrorUnspecified, WpfMessageBoxImage.Warning));
             }
         }
 
@@ -759,7 +760,7 @@ namespace VideoOS.RemoteClient.Application.Managers
             if (!(liveAccess || playbackAccess || setupAccess))
             {
                 // user has no access
-                throw new LoginFailedException(new DialogLoginResult(LoginResults.NormalImageCode, Strings.LoginErrorNoApplicationAccess, WpfMessageBoxImage.Warning));
+                throw new LoginFailedException(new DialogLoginResult(LoginResults.Failed, Strings.LoginErrorNoApplicationAccess, WpfMessageBoxImage.Warning));
             }
 
             _controllerManager.ServerCommandController.SetLookupConfiguration(serverConfiguration);

@@ -1,6 +1,7 @@
 using System;
 using VideoOS.Common.Login;
 using VideoOS.Common;
+using DialogLoginResult = VideoOS.Common.Login.DialogLoginResult;
 
 namespace VideoOS.RemoteClient.Application.Managers.Exceptions
 {

@@ -36,6 +36,7 @@ using VideoOS.Utilities.Security;
 
 using Managers.FileManagers;
 using VideoOS.Common;
+using DialogLoginResult = VideoOS.Common.Login.DialogLoginResult;
 
 using Math = System.Math;
 using Thread = System.Threading.Thread;
@@ -173,7 +174,7 @@ internal class OfflineLoginManager
 
         FireProceedLogin(new ProceedLoginEventArgs
         {
-            LoginSucceeded = e.DialogLoginResult.LoginResult == LoginResults.LoggedIn
+            LoginSucceeded = e.DialogLoginResult.LoginResult == LoginResults.Successful
         });
     }
 
