@@ -345,7 +345,7 @@ namespace VideoOS.Management.Server
             // which means no type restriction.
             deviceTypes = (deviceTypes ?? Array.Empty<string>())
                 .Distinct(StringComparer.OrdinalIgnoreCase)
-                .Where(s => !string.Equals(s, DeviceType.All.ToString(), StringComparison.OrdinalIgnoreCase))
+                .Where(s => !string.Equals(s, "All", StringComparison.OrdinalIgnoreCase))
                 .ToArray();
 
             DeviceBasicInfoContract[] deviceBasicInfoContracts;

@@ -329,8 +329,8 @@ namespace VideoOS.Management.Server
 
                         // Both copies must be updated: currentSettings is what gets stored,
                         // mergedSettings drives the definition reload below.
-                        currentSettings.Update(sectionName, settingName, updateValue);
-                        mergedSettings.Update(sectionName, settingName, updateValue);
+                        currentSettings.Set(sectionName, settingName, updateValue);
+                        mergedSettings.Set(sectionName, settingName, updateValue);
                     }
                 }
             }

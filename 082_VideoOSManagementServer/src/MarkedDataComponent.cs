@@ -305,7 +305,7 @@ namespace VideoOS.Management.Server
                 // This binder reads devices and their sizes from a single XML column. The bookmark
                 // search instead reads them from a separate result set. DeviceIds is derived from
                 // StickerSizes so the two arrays always line up.
-                item.StickerSizes = DatabaseXmlConverter.DeviceXmlToStickerSize(DeviceIds.GetString(reader));
+                item.StickerSizes = DatabaseXmlConverter.DeviceXmlToStickerSize(DeviceIds.GetString(reader)).Select(s => new StickerSize2(s.DeviceId, s.Size)).ToList();
                 item.DeviceIds = item.StickerSizes.Select(d => d.DeviceId.ToString()).ToArray();
                 item.LastModified = DateTime.SpecifyKind(LastModified.GetDateTime(reader), DateTimeKind.Utc);
                 item.Created = DateTime.SpecifyKind(CreatedDate.GetDateTime(reader), DateTimeKind.Utc);

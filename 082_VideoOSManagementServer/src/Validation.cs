@@ -264,6 +264,15 @@ namespace VideoOS.Management.Server
                 throw new ArgumentOutOfRangeException(parameterName);
         }
 
+        /// <summary>
+        /// The name must be one of T's members, exactly as Enum.Parse reads it.
+        /// </summary>
+        public static void CheckEnumValue<T>(string value, string parameterName) where T : struct, Enum
+        {
+            if (value == null || !Enum.IsDefined(typeof(T), value))
+                throw new ArgumentOutOfRangeException(parameterName);
+        }
+
         public static void CheckAspectRatio<T>(T value, string parameterName) where T : struct, Enum
         {
             CheckEnumValue(value, parameterName);

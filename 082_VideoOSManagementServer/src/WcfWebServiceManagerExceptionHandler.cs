@@ -15,8 +15,9 @@ namespace VideoOS.Management.Server
 {
     /// <summary>
     /// The exception handler turns .NET exceptions into ServerServiceException's and wraps them in FaultExceptions
+    /// (for the management common's web service managers and, through the one-argument form, the server service's client).
     /// </summary>
-    public class WcfWebServiceManagerExceptionHandler : IWebServiceManagerExceptionHandler
+    public class WcfWebServiceManagerExceptionHandler : IWebServiceManagerExceptionHandler, VideoOS.WebService.Common.IWebServiceManagerExceptionHandler
     {
         /// <summary>
         /// Handle and transform the exception, with no trace call of the caller's own.
