@@ -170,7 +170,7 @@ namespace VideoOS.Management.Server.ConfigurationApi
                         AlarmDefinitionProperties.EventTypeProperty("", true,
                             new List<VideoOS.EventServer.Communication.Configuration.EventType>()),
                         AlarmDefinitionProperties.SourceListProperty("", true, new List<string>(), true),
-                        AlarmDefinitionProperties.EnableRuleProperty(EnableRule.Unconditional, true),
+                        AlarmDefinitionProperties.EnableRuleProperty(EnableRule.Always, true),
                         AlarmDefinitionProperties.TimeProfileProperty("", true),
                         AlarmDefinitionProperties.EnableEventListProperty("", true),
                         AlarmDefinitionProperties.DisableEventListProperty("", true),

@@ -687,7 +687,7 @@ namespace VideoOS.Management.Server.ConfigurationApi
                     // Errors from reading typed values, such as a MaxSize that cannot be read as a
                     // long, are turned into a failed ValidateResult where the error helper can
                     // match them to a property. Otherwise the exception is rethrown unchanged.
-                    var errorreturn = Resources.ErrorHelper.CreateValidateResult(ex, item.Properties);
+                    var errorreturn = ErrorHelper.CreateValidateResult(ex, item.Properties);
                     if (errorreturn != null) return errorreturn;
                     throw;
                 }
@@ -793,13 +793,13 @@ namespace VideoOS.Management.Server.ConfigurationApi
 
                 catch (ArgumentNullException ex)
                 {
-                    var errorreturn = Resources.ErrorHelper.CreateValidateResult(ex, item.Properties);
+                    var errorreturn = ErrorHelper.CreateValidateResult(ex, item.Properties);
                     if (errorreturn != null) return errorreturn;
                     throw;
                 }
                 catch (ArgumentException ex)
                 {
-                    var errorreturn = Resources.ErrorHelper.CreateValidateResult(ex, item.Properties);
+                    var errorreturn = ErrorHelper.CreateValidateResult(ex, item.Properties);
                     if (errorreturn != null) return errorreturn;
                     throw;
                 }

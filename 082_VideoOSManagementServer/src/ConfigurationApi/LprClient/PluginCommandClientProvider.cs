@@ -54,8 +54,8 @@ namespace VideoOS.Management.Server.ConfigurationApi.LprClient
         private static PluginCommandClientWrapper GetClient()
         {
             ServiceURIInfo? service = null;
-            // A lookup failure is rethrown as ServiceNotAvailable, while a registered service with
-            // no URI is reported below as ServiceDoesNotExist.
+            // A lookup failure is rethrown as EventServerCommunicationError, while a registered service with
+            // no URI is reported below as EventServerNotRegistered.
             try
             {
                 service = FindService(Configuration.Instance.GetRegisteredServiceUriInfo
@@ -63,11 +63,11 @@ namespace VideoOS.Management.Server.ConfigurationApi.LprClient
             }
             catch (CommunicationDRARIVELException ex)
             {
-                throw new ServiceFaultException(ErrorCode.ServiceNotAvailable, "GetRegisteredServiceUriInfo", ex);
+                throw new ServiceFaultException(ErrorCode.EventServerCommunicationError, "GetRegisteredServiceUriInfo", ex);
             }
 
             if (service == null)
-                throw new ServiceFaultException(ErrorCode.ServiceDoesNotExist, "GetRegisteredServiceUriInfo", null);
+                throw new ServiceFaultException(ErrorCode.EventServerNotRegistered, "GetRegisteredServiceUriInfo", null);
             // Only the first URI of the first service that has any is used; FindService guarantees
             // the array is not empty here.
             return new PluginCommandClientWrapper(

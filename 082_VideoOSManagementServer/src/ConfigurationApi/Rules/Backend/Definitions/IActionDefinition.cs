@@ -36,6 +36,8 @@ namespace VideoOS.Management.Server.ConfigurationApi.Rules.Backend.Definitions
     {
         None,
         Start,
-        Stop
+        Stop,
+        // An action that stands in both start and stop lists (ConfigurationItemActionHelper reads it): this build's own value.
+        Both
     }
 }
