@@ -414,7 +414,7 @@ namespace VideoOS.Administration.AddIn
                     {
                         tag.Disabled = PlatformTree.GetPropertyDisableState(PlatformInfo.ItemOnUserControl);
                         PlatformTree.UpdateNode(tag.Item.FQID.ObjectId, PlatformInfo.ItemName);
-                        PlatformTree.UpdateNodeIcon(tag.Item.FQID.ObjectId);
+                        PlatformTree.UpdateNodeIcon(tag.Item.FQID.ObjectId, false, EventArgs.Empty);
                     }
                 }
                 // Once saved, the item is no longer new, so later saves check the edit right.

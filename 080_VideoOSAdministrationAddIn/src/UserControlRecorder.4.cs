@@ -301,7 +301,7 @@ namespace VideoOS.Administration.AddIn
             foreach (UltraTreeNode node in recorderTreeAndFilter.Tree.GetNodesAndSubNodesWithTagOfType(typeof(DeviceInfoTree), e.TreeNode.Nodes, true))
             {
                 // Fake an event to get icon updated when no longer subscribing
-                recorderTreeAndFilter.Tree.UpdateNodeIcon(node, new LiveStreamStatusEventArgs(((DeviceInfoTree)node.Tag).Device.ID));
+                recorderTreeAndFilter.Tree.UpdateNodeIcon(node, new LiveStreamStatusEventArgs(((DeviceInfoTree)node.Tag).Device.ID, null));
             }
 
             RegisterDevicesForStatus(true);
@@ -335,7 +335,7 @@ namespace VideoOS.Administration.AddIn
                 foreach (UltraTreeNode node in visibleNodes)
                 {
                     // Fake an event to get icon updated when no longer subscribing
-                    recorderTreeAndFilter.Tree.UpdateNodeIcon(node, new LiveStreamStatusEventArgs(((DeviceInfoTree)node.Tag).Device.ID));
+                    recorderTreeAndFilter.Tree.UpdateNodeIcon(node, new LiveStreamStatusEventArgs(((DeviceInfoTree)node.Tag).Device.ID, null));
                 }
             }
             _liveStream.Register(LiveStatusRegistration.GetRegistration(includeDevices.ToArray()));

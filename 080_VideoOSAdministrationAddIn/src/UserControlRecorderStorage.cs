@@ -546,7 +546,7 @@ namespace VideoOS.Administration.AddIn
                 recordingStorage.Delete(deleteData);
                 // The cached storage collection is refreshed before the rows are rebuilt, so the
                 // deleted storage no longer appears.
-                RecordingServer.RecordingStorages.Refresh();
+                RecordingServer.RecordingStorages.Refresh(true);
                 RefreshData();
             }
             catch (VmoException ex)
@@ -783,7 +783,7 @@ namespace VideoOS.Administration.AddIn
                 archiveStorage.Delete(deleteData);
                 // The parent's archive list is refreshed so the deleted stage disappears from the
                 // detail pane.
-                recordingStorage.ArchiveStorages.Refresh();
+                recordingStorage.ArchiveStorages.Refresh(false);
                 RefreshData();
             }
             catch (VmoException ex)

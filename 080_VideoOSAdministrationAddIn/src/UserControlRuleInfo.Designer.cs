@@ -59,7 +59,7 @@ namespace VideoOS.Administration.AddIn
         /// </summary>
         /// <param name="rule">The rule.</param>
         /// <param name="doUpdateDefinitionScrollBars">if set to <c>true</c> [do update definition scroll bars].</param>
-        public void SetRule(Rule rule, bool doUpdateDefinitionScrollBars)
+        public void SetRule(Rule rule, bool doUpdateDefinitionScrollBars = true)
         {
             _surpressUpdateEvent = true;
             _saveRule = rule;

@@ -493,7 +493,7 @@ namespace VideoOS.Administration.AddIn
             {
                 // Each save opens, rewrites and saves the application's exe configuration. Any
                 // failure is swallowed and reported only through the false return.
-                Configuration cfg = ConfigurationManager.OpenExeConfiguration(Application.ExecutablePath);
+                System.Configuration.Configuration cfg = ConfigurationManager.OpenExeConfiguration(Application.ExecutablePath);
                 // Remove before Add because Add does not replace an existing key.
                 cfg.AppSettings.Settings.Remove(MAIN_SETTING_NAME + Key);
                 cfg.AppSettings.Settings.Add(MAIN_SETTING_NAME + Key, Value.ToString());
@@ -509,7 +509,7 @@ namespace VideoOS.Administration.AddIn
         object LoadGridSettings(string Key)
         {
             // Returns null when no width has been stored for this key.
-            Configuration cfg = ConfigurationManager.OpenExeConfiguration(Application.ExecutablePath);
+            System.Configuration.Configuration cfg = ConfigurationManager.OpenExeConfiguration(Application.ExecutablePath);
             KeyValueConfigurationElement element = cfg.AppSettings.Settings[MAIN_SETTING_NAME + Key];
             if (element != null)
                 return element.Value;

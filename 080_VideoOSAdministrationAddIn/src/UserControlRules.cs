@@ -191,7 +191,7 @@ namespace VideoOS.Administration.AddIn
                         using (WaitCursor wait = new WaitCursor())
                         {
                             // Update Tree
-                            Rule rule = this.App.ServerManager.OfflineConfigurationManager.Rules.Add(Guid.NewGuid(), copyRuleController.RuleName, copyRuleController.RuleDescription, copyRuleController.RuleXml, copyRuleController.RuleActive);
+                            Rule newRule = this.App.ServerManager.OfflineConfigurationManager.Rules.Add(Guid.NewGuid(), copyRuleController.RuleName, copyRuleController.RuleDescription, copyRuleController.RuleXml, copyRuleController.RuleActive);
 
                             // The rule lives only in the offline configuration until this save. If
                             // the save returns false, the tree is neither reloaded nor reselected.
@@ -200,7 +200,7 @@ namespace VideoOS.Administration.AddIn
                                 // The tree must be reloaded before SelectRuleNode, so the node for
                                 // the new rule exists to be selected.
                                 this.RefreshPlugin(true);
-                                this.treeRules.SelectRuleNode(rule);
+                                this.treeRules.SelectRuleNode(newRule);
                             }
                         }
                     }

@@ -696,14 +696,14 @@ namespace VideoOS.Administration.AddIn
                     // Set visibility of tabs
                     for (int i = 0; i < this.TabControl.Tabs.Count; i++)
                     {
-                        UltraTab tab = this.TabControl.Tabs[i];
-                        Control c = tab.TabPage.Controls[0];
+                        UltraTab ultraTab = this.TabControl.Tabs[i];
+                        Control c = ultraTab.TabPage.Controls[0];
                         ITabPluginUserControlVideoWall tempTab = c as ITabPluginUserControlVideoWall;
                         if (tempTab != null)
                         {
                             // Each plugin decides from the selected wall or monitor whether its
                             // tab applies; a root selection passes null for both.
-                            tab.Visible = tempTab.AcceptControls(selectedVideoWall, selectedVideoMonitor);
+                            ultraTab.Visible = tempTab.AcceptControls(selectedVideoWall, selectedVideoMonitor);
                         }
                     }
 

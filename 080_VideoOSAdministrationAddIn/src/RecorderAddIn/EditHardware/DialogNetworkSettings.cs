@@ -2,6 +2,7 @@ using System;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
+using Microsoft.Extensions.Logging;
 using static VideoOS.Administration.Client.StaticApp;
 using VideoOS.Common.Controls;
 using VideoOS.Common.Integration;
@@ -347,6 +348,42 @@ namespace VideoOS.Administration.AddIn.RecorderAddIn.EditHardware
             }
 
             ProcessSetNetworkSettingsResponse();
+        }
+
+        private void ProcessPingResponse()
+        {
+            // Anything but a SuccessResponse (the server's error or the timeout) is a ping with
+            // errors, whose details go to the log file that the warning points at.
+            if (PingResponse is SuccessResponse)
+            {
+                Utils.ShowMessageAsInformation(EditHardwareResources.PingMessageBoxTitle, EditHardwareResources.PingMessageBoxSuccess, this);
+                return;
+            }
+
+            Client.App.Logger.LogWarning("Ping of {0} failed: {1}", txtIpAddress.Text.Trim(), PingResponse);
+            Utils.ShowMessageAsWarning(EditHardwareResources.PingMessageBoxTitle, EditHardwareResources.PingMessageBoxWarning, this);
+        }
+
+        private void ProcessSetNetworkSettingsResponse()
+        {
+            if (!(SetNetworkSettingsResponse is SuccessResponse))
+            {
+                Utils.ShowMessageAsError(EditHardwareResources.HeaderNetworkConfigurationError, (SetNetworkSettingsResponse as ErrorResponse)?.Message ?? EditHardwareResources.ErrorUnknownError, this);
+                return;
+            }
+
+            // The hardware now answers on the new address: the VMS keeps it through the caller's
+            // SaveChanges (null leaves the name and credentials as they are).
+            var newUri = BuildNewUri(txtIpAddress.Text.Trim());
+            if (SaveChanges != null && !SaveChanges(null, newUri, null, null))
+            {
+                Utils.ShowMessageAsError(EditHardwareResources.NetworkConfigurationResultHeader, EditHardwareResources.SaveNetworkSettingsinVMSError, this);
+                return;
+            }
+
+            UnsavedChanges = false;
+            Utils.ShowMessageAsInformation(EditHardwareResources.NetworkConfigurationResultHeader, EditHardwareResources.NetworkConfigurationSuccess, this);
+            NetworkSettingsChanged?.Invoke(this, new HardwareSettingsChangedEventArgs { NewHardwareUri = newUri });
         }
 
         private void ExecutePing()
