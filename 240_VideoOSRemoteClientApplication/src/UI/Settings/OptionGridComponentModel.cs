@@ -17,15 +17,17 @@ using VideoOS.Utilities.Validation;
 namespace VideoOS.RemoteClient.Application.UI.Settings
 {
     /// <summary>
-    /// Each topic reuses the matching HelpIdentifier number, so a topic casts straight to the int
+    /// Each topic reuses the matching help id, so a topic casts straight to the int
     /// help id. None (-1) is the default when no topic is given.
     /// </summary>
     public enum OptionGridHelpTopic
     {
         None = -1,
-        General = (int)HelpIdentifier.ClientGeneral,
-        Playback = (int)HelpIdentifier.ClientPlayback,
-        System = (int)HelpIdentifier.ClientSystem,
+        // The client's general, playback and system topics (HelpIdentifier, which stands nowhere) take the help ids of the
+        // pages of the same meaning: application, timeline and advanced options.
+        General = (int)Options.OptionGridHelpTopic.Application,
+        Playback = (int)Options.OptionGridHelpTopic.Timeline,
+        System = (int)Options.OptionGridHelpTopic.Advanced,
         // The option groups' topics that the settings dialog names, with the help ids of the options dialog's
         // topics of the same names (UI.Options.OptionGridHelpTopic).
         Application = (int)Options.OptionGridHelpTopic.Application,
@@ -34,6 +36,10 @@ namespace VideoOS.RemoteClient.Application.UI.Settings
         Advanced = (int)Options.OptionGridHelpTopic.Advanced,
         Timeline = (int)Options.OptionGridHelpTopic.Timeline,
         Export = (int)Options.OptionGridHelpTopic.Export,
+        // this build's own: the help's topic number is not in the tree
+        SmartMap = 627,
+        // this build's own: the help's topic number is not in the tree
+        Search = 628,
     }
 
     /// <summary>
