@@ -43,14 +43,14 @@ namespace VideoOS.Administration.AddIn
         {
             var result = new List<CameraGroup>();
             foreach (var g in (CameraDeviceGroupCollection)HandledVmoAccess.Instance.VmoAccess(() => _vmoClient.ManagementServer.DeviceGroupSection.CameraDeviceGroups).Result)
-                result.Add(Convert(g, path: null));
+                result.Add(Convert(g, parentPath: null));
             return result.ToArray();
         }
 
         public CameraGroup GetCameraDeviceGroup(Guid id)
         {
             var result = (CameraDeviceGroup)HandledVmoAccess.Instance.VmoAccess<CameraDeviceGroup>(() => _vmoClient.Repositories.GetObjectById<CameraDeviceGroup>(id)).Result;
-            return Convert(result, path: null);
+            return Convert(result, parentPath: null);
         }
 
         public Camera[] GetCamerasByDeviceGroups(CameraGroup cameraDeviceGroup, bool onlyEnabled)
@@ -111,7 +111,7 @@ namespace VideoOS.Administration.AddIn
             // Failover servers are read as children of one fixed parent group Id. All servers
             // under that group are returned, with no Enabled filter.
             var serverIds =
-                from s in HandledVmoAccess.Instance.VmoAccess(() => _vmoClient.Repositories.GetObjectsByParentId<FailoverServerGroup, FailoverServer>(new Guid("D7BF5260-0B76-45F3-B920-9A4CC56D6CD5")))
+                from s in HandledVmoAccess.Instance.VmoAccess(() => _vmoClient.Repositories.GetObjectsByParentId<FailoverServerGroup, FailoverServer>(new Guid("D7BF5260-0B76-45F3-B920-9A4CC56D6CD5"), false))
                             .Result
                 select s;
             foreach(var f in serverIds)

@@ -209,7 +209,7 @@ namespace VideoOS.Administration.AddIn
             if (refreshState.HasFlag(VideoOS.Administration.Client.FrameworkUserControl.RefreshStates.Full))
             {
                 // Refresh tree - including selection
-                treeDevices.Load(_configurationManager, Item.AddInData);
+                treeDevices.Load(_configurationManager, Item.AddInData, VideoOS.Administration.Controls.DeviceFilters.None, true, true, true, false);
             }
             else
             {

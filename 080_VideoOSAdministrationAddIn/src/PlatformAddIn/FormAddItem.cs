@@ -93,7 +93,7 @@ namespace VideoOS.Administration.AddIn.PlatformAddIn
                 // The resource string takes the exception message as {0} and a line break as {1}.
                 string displayText = string.Format(CultureInfo.CurrentUICulture,
                     DRARIVELResources.AddUserControlInvalidSettings,
-                    validateAndSaveDRARIVELException.Message, Environment.NewLine);
+                    validateAndSaveDRARIVELException.Message, System.Environment.NewLine);
                 Utils.ShowMessageAsWarning(OemResources.Instance.Manager.ApplicationName, displayText, this);
             }
         }
