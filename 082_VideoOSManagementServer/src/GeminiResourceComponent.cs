@@ -1,7 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.Linq;
 using System.Reflection;
+using System.Xml.Linq;
 using VideoOS.Diagnostics.Logging;
 using VideoOS.Management.Common;
 using VideoOS.Utilities.Database;
@@ -77,6 +79,70 @@ namespace VideoOS.Management.Server
         protected DatabaseParameter BindString(string parameterName, string parameterValue, int maxLength, bool allowNull = false)
         {
             return BindString(parameterName, parameterValue, maxLength, allowNull, SqlDbType.NVarChar);
+        }
+
+        // The parameter types below (lengths, XML forms) are this build's own: the procedures
+        // that read them are not in the tree. Each follows the nearest type of 042's base.
+
+        protected void BindShortNameType(string parameterName, string parameterValue, bool allowNull)
+        {
+            BindString(parameterName, parameterValue, 128, allowNull, SqlDbType.NVarChar);
+        }
+
+        /// <summary>
+        /// A device's shortcut (a short name's length).
+        /// </summary>
+        protected void BindShortcutType(string parameterName, string parameterValue, bool allowNull)
+        {
+            BindShortNameType(parameterName, parameterValue, allowNull);
+        }
+
+        /// <summary>
+        /// An internal id such as a device type's database string (an enum name's type).
+        /// </summary>
+        protected void BindInternalIdType(string parameterName, string parameterValue)
+        {
+            BindString(parameterName, parameterValue, 128, false, SqlDbType.VarChar);
+        }
+
+        /// <summary>
+        /// An address of a long name's length.
+        /// </summary>
+        protected void BindUriTypeShort(string parameterName, string parameterValue, bool allowNull = false)
+        {
+            BindString(parameterName, parameterValue, 1024, allowNull, SqlDbType.NVarChar);
+        }
+
+        /// <summary>
+        /// A description as nvarchar(max) that may be null.
+        /// </summary>
+        protected void BindDescription2(string parameterName, string parameterValue)
+        {
+            BindString(parameterName, parameterValue, 1073741823, true, SqlDbType.NVarChar);
+        }
+
+        /// <summary>
+        /// Ids as &lt;Ids&gt;&lt;Id&gt;..&lt;/Id&gt;&lt;/Ids&gt;, as VmoResourceComponent binds them; none binds NULL.
+        /// </summary>
+        protected void BindArrayAsXml(string parameterName, string[] idArray)
+        {
+            if (idArray == null || idArray.Length == 0)
+                BindNullValue(parameterName, SqlDbType.Xml);
+            else
+                BindXml(parameterName, new XElement("Ids", idArray.Select(id => new XElement("Id", id))).ToString(SaveOptions.DisableFormatting), false);
+        }
+
+        /// <summary>
+        /// Custom properties as &lt;CustomProperties&gt;&lt;CustomProperty name=".." value=".."/&gt;..&lt;/CustomProperties&gt;
+        /// (name and value as get_custom_properties returns them); null binds NULL, an empty array an empty list.
+        /// </summary>
+        protected void BindCustomProperties(string parameterName, CustomProperty[] customProperties)
+        {
+            if (customProperties == null)
+                BindNullValue(parameterName, SqlDbType.Xml);
+            else
+                BindXml(parameterName, new XElement("CustomProperties", customProperties.Select(p => new XElement("CustomProperty",
+                    new XAttribute("name", p.Name ?? string.Empty), p.Value == null ? null : new XAttribute("value", p.Value)))).ToString(SaveOptions.DisableFormatting), false);
         }
 
         protected void BeginTransaction(IsolationLevel isolationLevel)
