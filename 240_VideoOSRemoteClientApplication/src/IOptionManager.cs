@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using VideoOS.Common.SharedComponent.Options;
 using VideoOS.RemoteClient.Application.Data.Options;
 
@@ -16,5 +17,9 @@ namespace VideoOS.RemoteClient.Application
         event EventHandler OptionsLoaded;
 
         OptionBase GetOption(OptionId optionId);
+
+        SortedList<int, OptionBase> GetOptions(OptionGroup group);
+
+        bool Save(IList<OptionBase> options, bool sendEvents = true);
     }
 }

@@ -36,5 +36,7 @@ namespace VideoOS.RemoteClient.Application.Managers
         Task ToggleManualRecording(Guid cameraId, bool showConfirmationDialogOnStop);
 
         ManualRecordingState GetManualRecordingState(Guid cameraId);
+
+        event EventHandler<ManualRecordingStatesChangedEventArgs> ManualRecordingStatesChanged;
     }
 }

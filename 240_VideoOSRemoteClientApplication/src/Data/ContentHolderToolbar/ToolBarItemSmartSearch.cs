@@ -42,7 +42,7 @@ namespace VideoOS.RemoteClient.Application.Data.ContentHolderToolbar
         public ToolBarItemSmartSearch(VideoOS.RemoteClient.Application.UI.ContentHolderToolbar.IToolbarAppState appState)
             : base(appState)
         {
-            ToolbarAppState.ControllerManager.ThemeController.ThemeChangedEvent += ThemeController_ThemeChangedEvent;
+            ControllerManager.ThemeController.ThemeChangedEvent += ThemeController_ThemeChangedEvent;
 
             Title = VideoOS.RemoteClient.Application.Data.ContentHolderToolbar.resources.Strings.ToolbarItemSmartSearchTitle;
             Tooltip = VideoOS.RemoteClient.Application.Data.ContentHolderToolbar.resources.Strings.ToolbarItemSmartSearchTooltip;
@@ -69,7 +69,7 @@ namespace VideoOS.RemoteClient.Application.Data.ContentHolderToolbar
 
             // The handler is removed after base disposal. The static theme controller would
             // otherwise keep this item alive.
-            ToolbarAppState.ControllerManager.ThemeController.ThemeChangedEvent -= ThemeController_ThemeChangedEvent;
+            ControllerManager.ThemeController.ThemeChangedEvent -= ThemeController_ThemeChangedEvent;
         }
 
         private void ThemeController_ThemeChangedEvent(object sender, VideoOS.RemoteClient.Application.Controllers.Theme.ThemeChangedEventArgs e)
@@ -79,7 +79,7 @@ namespace VideoOS.RemoteClient.Application.Data.ContentHolderToolbar
 
         private void UpdateIcon()
         {
-            Icon = (ToolbarAppState.ControllerManager.ThemeController.Theme == VideoOS.RemoteClient.Application.Controllers.Theme.ThemeType.Light) ? _lightIcon : _darkIcon;
+            Icon = (ControllerManager.ThemeController.Theme == VideoOS.RemoteClient.Application.Controllers.Theme.ThemeType.Light) ? _lightIcon : _darkIcon;
         }
 
         /// <summary>

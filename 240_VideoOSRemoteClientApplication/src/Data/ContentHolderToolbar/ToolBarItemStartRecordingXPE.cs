@@ -14,7 +14,7 @@ namespace VideoOS.RemoteClient.Application.Data.ContentHolderToolbar
 
         public ToolBarItemStartRecordingXPE(IToolbarAppState appState): base(appState)
         {
-            ToolbarAppState.ControllerManager.ThemeController.ThemeChangedEvent += themeController_ThemeChangedEvent;
+            ControllerManager.ThemeController.ThemeChangedEvent += themeController_ThemeChangedEvent;
             // Sets the initial icon, since the event only fires on later theme changes.
             UpdateIcon();
 
@@ -30,7 +30,7 @@ namespace VideoOS.RemoteClient.Application.Data.ContentHolderToolbar
             base.Dispose(isDisposing);
             // Unsubscribing is required because the theme controller would otherwise keep this
             // item alive and keep updating a disposed item.
-            ToolbarAppState.ControllerManager.ThemeController.ThemeChangedEvent -= themeController_ThemeChangedEvent;
+            ControllerManager.ThemeController.ThemeChangedEvent -= themeController_ThemeChangedEvent;
         }
 
         private void themeController_ThemeChangedEvent(object sender, Controllers.Theme.ThemeChangedEventArgs e)
@@ -41,7 +41,7 @@ namespace VideoOS.RemoteClient.Application.Data.ContentHolderToolbar
         private void UpdateIcon()
         {
             // Any theme other than Light gets the dark icon.
-            Icon = ToolbarAppState.ControllerManager.ThemeController.Theme == Controllers.Theme.ThemeType.Light ? _lightIcon : _darkIcon;
+            Icon = ControllerManager.ThemeController.Theme == Controllers.Theme.ThemeType.Light ? _lightIcon : _darkIcon;
         }
     }
 }

@@ -134,7 +134,7 @@ namespace VideoOS.RemoteClient.Application.Managers.OptionManagers
             }
         }
 
-        internal SortedList<int, OptionBase> GetOptions(OptionGroup group)
+        public SortedList<int, OptionBase> GetOptions(OptionGroup group)
         {
             SortedList<int, OptionBase> options = new();
             foreach (OptionBase option in _options.Values)
@@ -152,7 +152,7 @@ namespace VideoOS.RemoteClient.Application.Managers.OptionManagers
 
         #region Save and read from user database/profile
 
-        internal bool Save(IList<OptionBase> options, bool sendEvents = true)
+        public bool Save(IList<OptionBase> options, bool sendEvents = true)
         {
             // The two flags report changes in the older and newer setting stores separately, so
             // only the stores that changed are written.
