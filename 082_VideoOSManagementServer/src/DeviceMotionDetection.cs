@@ -477,6 +477,15 @@ namespace VideoOS.Management.Server
 
 
         /// <summary>
+        /// The exclude region string's length: one character a cell of the square grid.
+        /// </summary>
+        private static int CalculateGridLength(GridSizeType gridSize)
+        {
+            int size = ConvertGridSizeToInt32(gridSize);
+            return size * size;
+        }
+
+        /// <summary>
         /// Checks write permission first, then range-checks every supplied value; null values are
         /// allowed and skip their checks.
         /// </summary>

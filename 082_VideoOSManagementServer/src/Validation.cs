@@ -273,6 +273,115 @@ namespace VideoOS.Management.Server
                 throw new ArgumentOutOfRangeException(parameterName);
         }
 
+        /// <summary>
+        /// A nullable enum value is a member of its enumeration, or null where allowed.
+        /// </summary>
+        private static void CheckEnumValue<T>(T? value, string parameterName, bool allowNull) where T : struct, Enum
+        {
+            if (value.HasValue)
+                CheckEnumValue(value.Value, parameterName);
+            else if (!allowNull)
+                throw new ArgumentNullException(parameterName);
+        }
+
+        public static void GridSize(VideoOS.Management.Common.GridSize.GridSizeType? value, string parameterName, bool allowNull)
+        {
+            CheckEnumValue(value, parameterName, allowNull);
+        }
+
+        public static void MotionDetectionThresholdMilliseconds(VideoOS.Management.Common.ProcessTime.ProcessTimeType? value, string parameterName, bool allowNull)
+        {
+            CheckEnumValue(value, parameterName, allowNull);
+        }
+
+        public static void MotionDetectionMethod(VideoOS.Management.Common.DetectionMethod.DetectionMethodType? value, string parameterName, bool allowNull)
+        {
+            CheckEnumValue(value, parameterName, allowNull);
+        }
+
+        public static void MotionDetectionHardwareAcceleration(VideoOS.Management.Common.HardwareAccelerationMode.HardwareAccelerationModeType? value, string parameterName, bool allowNull)
+        {
+            CheckEnumValue(value, parameterName, allowNull);
+        }
+
+        /// <summary>
+        /// Motion regions are one '0' or '1' a grid cell, as many as the grid has cells where its size is known.
+        /// </summary>
+        public static void GridRegions(string regions, string parameterName, int? requiredLength)
+        {
+            CheckObjectReference(regions, parameterName);
+            if (requiredLength.HasValue && regions.Length != requiredLength.Value || !Regex.IsMatch(regions, "^[01]*$"))
+                throw new ArgumentException(InvalidValue, parameterName);
+        }
+
+        /// <summary>
+        /// A GIS position is a Well Known Text point, "POINT (x y)".
+        /// </summary>
+        public static void CheckIsWKTPoint(string gisPoint, string parameterName, IGeminiRequestContext requestContext, bool allowNull)
+        {
+            if (string.IsNullOrEmpty(gisPoint) && allowNull)
+                return;
+            CheckObjectReference(gisPoint, parameterName);
+            if (!Regex.IsMatch(gisPoint, @"^\s*POINT\s*\(\s*[-+]?[0-9.]+(E[-+]?[0-9]+)?\s+[-+]?[0-9.]+(E[-+]?[0-9]+)?\s*\)\s*$", RegexOptions.IgnoreCase))
+                throw new ArgumentException(InvalidValue, parameterName);
+        }
+
+        /// <summary>
+        /// A shortcut is a number; empty clears it (as the Configuration API's client settings check it).
+        /// </summary>
+        public static void CheckShortcut(string shortcut, string parameterName, bool allowNull)
+        {
+            if (string.IsNullOrEmpty(shortcut) && allowNull)
+                return;
+            CheckObjectReference(shortcut, parameterName);
+            if (!int.TryParse(shortcut, out _))
+                throw new ArgumentException(InvalidValue, parameterName);
+        }
+
+        /// <summary>
+        /// A definition stored in an xml column must be given and be well-formed XML.
+        /// </summary>
+        private static void CheckXml(string xml, string parameterName)
+        {
+            CheckName(xml, parameterName);
+            try
+            {
+                System.Xml.Linq.XDocument.Parse(xml);
+            }
+            catch (System.Xml.XmlException)
+            {
+                throw new ArgumentException(InvalidValue, parameterName);
+            }
+        }
+
+        public static void CheckSchedule(string scheduleXml, string parameterName)
+        {
+            CheckXml(scheduleXml, parameterName);
+        }
+
+        public static void CheckPatrollingProfileDefinition(string parameterName, string definitionXml)
+        {
+            CheckXml(definitionXml, parameterName);
+        }
+
+        /// <summary>
+        /// A server group structure type must be given (ServerGroup parses it).
+        /// </summary>
+        public static void CheckGroupStructureType(ref string groupStructureType, string parameterName, bool allowNull)
+        {
+            CheckName(groupStructureType, parameterName, allowNull);
+        }
+
+        /// <summary>
+        /// A user-defined event's subtype must be given and fit its varchar(36) column.
+        /// </summary>
+        public static void CheckUserDefinedEvenSubtype(string subtype, string parameterName)
+        {
+            CheckName(subtype, parameterName);
+            if (subtype.Length > 36)
+                throw new ArgumentOutOfRangeException(parameterName);
+        }
+
         public static void CheckAspectRatio<T>(T value, string parameterName) where T : struct, Enum
         {
             CheckEnumValue(value, parameterName);

@@ -4,6 +4,7 @@ using System.Globalization;
 using System.Linq;
 using VideoOS.Management.Server.ConfigurationApi.Rules.Backend.Domain;
 using VideoOS.Rules.Adapters.XmlHelper;
+using VideoOS.Common.Integration.Rule;
 using VideoOS.Utilities.Validation;
 
 namespace VideoOS.Management.Server.ConfigurationApi.Rules.Backend.Builders

@@ -6,6 +6,7 @@ using System.Text;
 using System.Xml;
 using VideoOS.Management.Server.ConfigurationApi.Rules.Backend.Domain;
 using VideoOS.Rules.Adapters.XmlHelper;
+using VideoOS.Common.Integration.Rule;
 
 namespace VideoOS.Management.Server.ConfigurationApi.Rules.Backend.Builders
 {
