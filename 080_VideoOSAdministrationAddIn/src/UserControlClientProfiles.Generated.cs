@@ -808,7 +808,7 @@ namespace VideoOS.Administration.AddIn
         {
             switch (e.EventType)
             {
-                case VideoOS.Administration.Client.BuiltInTabPluginEventTypes.NameChanged:
+                case Guid eventType when eventType == VideoOS.Administration.Client.BuiltInTabPluginEventTypes.NameChanged:
                     // Only profile data updates a node. Other data types are ignored.
                     if (e.Data is SmartClientProfile)
                     {
@@ -817,10 +817,10 @@ namespace VideoOS.Administration.AddIn
                     }
                     break;
 
-                case VideoOS.Administration.Client.BuiltInTabPluginEventTypes.Navigate:
+                case Guid eventType when eventType == VideoOS.Administration.Client.BuiltInTabPluginEventTypes.Navigate:
                     base.OnNavigate(sender, e.Data as VideoOS.Administration.Client.NavigateFrameworkUserControlEventArgs);
                     break;
-                case VideoOS.Administration.Client.BuiltInTabPluginEventTypes.RefreshTree:
+                case Guid eventType when eventType == VideoOS.Administration.Client.BuiltInTabPluginEventTypes.RefreshTree:
                     // A re-sort only, without reloading the tree.
                     treeClientProfiles.SortTree();
                     break;

@@ -285,7 +285,7 @@ namespace VideoOS.Administration.AddIn
 
             PropertyGridHelper helper = new PropertyGridHelper(hardware.Settings);
 
-            helper.SetPropertyGridBag(reportPropertyBag, hardware.Definition);
+            helper.SetPropertyGridBag(reportPropertyBag, hardware.Definition, null);
             return reportPropertyBag;
         }
 
@@ -296,7 +296,7 @@ namespace VideoOS.Administration.AddIn
 
             PropertyGridHelper helper = new PropertyGridHelper(device.Settings);
 
-            helper.SetPropertyGridBag(reportPropertyBag, device.Definition);
+            helper.SetPropertyGridBag(reportPropertyBag, device.Definition, null);
             return reportPropertyBag;
         }
 
@@ -305,7 +305,7 @@ namespace VideoOS.Administration.AddIn
         {
             ReportPropertyBag reportPropertyBag = new ReportPropertyBag();
             PropertyGridHelper helper = new PropertyGridHelper(driverSettings);
-            helper.SetPropertyGridBag(reportPropertyBag, eventDef, eventIndex);
+            helper.SetPropertyGridBag(reportPropertyBag, eventDef, eventIndex, null);
             return reportPropertyBag;
         }
 

@@ -227,7 +227,7 @@ namespace VideoOS.Administration.AddIn
             if (rs.HasFlag(RefreshStates.Full) || forceUpdate)
             {
                 // full reload!
-                VideoWallTree.Load(VideoOS.Administration.Controls.VideoWallTree.LoadHierarchy.None, true);
+                VideoWallTree.Load(VideoOS.Administration.Controls.VideoWallTree.LoadHierarchy.VideoWallsMonitors, true);
             }
             else
             {

@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
@@ -25,7 +26,7 @@ namespace VideoOS.Administration.AddIn.PlatformAddIn
         public static Collection<ToolsOptionsDialogPlugin> FindOptionsDialogPlugins()
         {
             Collection<ToolsOptionsDialogPlugin> optionsDialogPlugins = new Collection<ToolsOptionsDialogPlugin>();
-            Collection<PluginDefinition> pluginDefinitions = PluginManager.GetPluginDefinitions();
+            ArrayList pluginDefinitions = PluginManager.GetPluginDefinitions();
             foreach (PluginDefinition pluginDefinition in pluginDefinitions)
             {
                 List<ToolsOptionsDialogPlugin> tempPluginList = pluginDefinition.ToolsOptionsDialogPlugins;
@@ -56,7 +57,7 @@ namespace VideoOS.Administration.AddIn.PlatformAddIn
         public static Collection<ItemNode> FindConfigReportItemNodes(PlacementHint placement)
         {
             Collection<ItemNode> configReportItemNodes = new Collection<ItemNode>();
-            Collection<PluginDefinition> pluginDefinitions = PluginManager.GetPluginDefinitions();
+            ArrayList pluginDefinitions = PluginManager.GetPluginDefinitions();
             foreach (PluginDefinition pluginDefinition in pluginDefinitions)
                 FindConfigReportItemNodes(pluginDefinition.ItemNodes, placement, configReportItemNodes);
 
@@ -144,7 +145,7 @@ namespace VideoOS.Administration.AddIn.PlatformAddIn
         {
             Dictionary<Guid, Collection<PluginDefinition>> temp = new Dictionary<Guid, Collection<PluginDefinition>>();
 
-            Collection<PluginDefinition> pluginDefinitions = PluginManager.GetPluginDefinitions();
+            ArrayList pluginDefinitions = PluginManager.GetPluginDefinitions();
             foreach (PluginDefinition pluginDefinition in pluginDefinitions)
             {
                 if (!(pluginDefinition is PluginDefinition))

@@ -318,7 +318,7 @@ namespace VideoOS.Administration.AddIn.RecorderAddIn.MoveHardware
                                     item.Finish = true;
                                     break;
                                 case AsyncTaskStatus.InProgress:
-                                    progressHandler.Report(new MoveOperationProgressInfo(item.Operation, MoveOperations.MoveHardware, MoveOperations.Last, task.PercentCompleted));
+                                    progressHandler.Report(new MoveOperationProgressInfo(item.Operation, MoveOperations.MoveHardware, MoveOperations.MoveHardware, task.PercentCompleted));
                                     break;
                                 // A waiting task stays in the loop without a progress report.
                                 case AsyncTaskStatus.Inactive:
