@@ -230,7 +230,7 @@ namespace VideoOS.Administration.AddIn
 				List<DeviceGroup> cameraDeviceGroup = GetSortedDeviceGroups(DeviceTypeEnum.Camera);
 				List<DeviceGroup> microphoneDeviceGroup = GetSortedDeviceGroups(DeviceTypeEnum.Microphone);
 				List<DeviceGroup> speakerDeviceGroup = GetSortedDeviceGroups(DeviceTypeEnum.Speaker);
-				List<DeviceGroup> microphoneDeviceGrouInput = GetSortedDeviceGroups(DeviceTypeEnum.InputEvent);
+				List<DeviceGroup> microphoneDeviceGrouInput = GetSortedDeviceGroups(DeviceTypeEnum.Input);
                 // Order of concatenation fixes the order of sections in the table: camera groups
                 // first, then microphone, speaker and input groups.
                 List<DeviceGroup> devicegroups = cameraDeviceGroup.Concat(microphoneDeviceGroup).Concat(speakerDeviceGroup).Concat(microphoneDeviceGrouInput).ToList();

@@ -177,7 +177,7 @@ namespace VideoOS.Administration.AddIn
                             // text is used both for the camera check and for the "FeedType_"
                             // resource key, so an unrecognised type never looks up a resource name
                             // taken straight from the raw type string.
-                            string effectiveDeviceType = RegisteredDeviceType.GetDeviceTypeEnum(device.DeviceType) == RegisteredDeviceType.UnknownType ? "Unknown" : device.DeviceType;
+                            string effectiveDeviceType = RegisteredDeviceType.GetDeviceTypeEnum(device.DeviceType) == DeviceTypeEnum.Unknown ? "Unknown" : device.DeviceType;
                             if (RegisteredDeviceType.IsCamera(effectiveDeviceType))
                             {
                                 Bitmap img = null;

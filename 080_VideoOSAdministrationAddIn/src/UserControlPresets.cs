@@ -361,8 +361,8 @@ namespace VideoOS.Administration.AddIn
                     case SynchronizeDevicePresetsCommandErrorCode.DeviceCommunicationError:
                         return AddInResources.MsgBoxPresetsSyncDeviceCommunicationError;
 
-                    case SynchronizeDevicePresetsCommandErrorCode.DeviceDoesNotSupportLoadingPresetsFromCamera:
-                    case SynchronizeDevicePresetsCommandErrorCode.HardwareDoesNotSupportLoadingPresetsFromCamera:
+                    case SynchronizeDevicePresetsCommandErrorCode.DeviceNotSupportPresets:
+                    case SynchronizeDevicePresetsCommandErrorCode.DeviceNotImplementIPresetInterface:
                         return AddInResources.MsgBoxPresetsSyncNotSupported;
 
                     default:
