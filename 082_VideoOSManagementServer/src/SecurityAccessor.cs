@@ -356,7 +356,7 @@ namespace VideoOS.Management.Server
                     // checked in the search result.
                     if (directoryEntry.Properties["objectSid"][0] is byte[] sidBytes)
                     {
-                        string externalAdsiPath = DomainProperties.GetDomainProperties(SidUtility.GetDomainSid(sidBytes))
+                        string externalAdsiPath = DomainProperties.GetDomainProperties(IdentityAccessor.GetDomainSid(sidBytes))
                             .ADSIPathFromSID(sidBytes);
 
                         if (DirectoryEntry.Exists(externalAdsiPath))
@@ -677,7 +677,7 @@ namespace VideoOS.Management.Server
             int subAuthorityCount;
             ulong authority;
 
-            uint[] ridArray = SidUtility.DecodeSid(sidBytes, out subAuthorityCount, out authority);
+            uint[] ridArray = IdentityAccessor.DecodeSid(sidBytes, out subAuthorityCount, out authority);
 
             // Only SIDs under authority 5 with exactly five subauthorities have a domain RID at
             // index 4.
@@ -759,7 +759,7 @@ namespace VideoOS.Management.Server
         {
             sid = GetSidFromBinarySid(objectSid);
 
-            DomainProperties domainProperties = DomainProperties.GetDomainProperties(SidUtility.GetDomainSid(objectSid as byte[]));
+            DomainProperties domainProperties = DomainProperties.GetDomainProperties(IdentityAccessor.GetDomainSid(objectSid as byte[]));
 
             domain = domainProperties.DomainName;
         }
