@@ -266,6 +266,11 @@ namespace VideoOS.RemoteClient.Application.Common
         }
 
         /// <summary>
+        /// Gets the language saved in the configuration files, or null when none is saved or it has no resources
+        /// </summary>
+        public static CultureInfo SettingsLanguage => LookupLanguage(ApplicationSettings.ApplicationLanguage);
+
+        /// <summary>
         /// Loads the right-to-left value with default of ObeyCultureInfo.
         /// </summary>
         /// <param name="flowDirection">The flow direction string.</param>

@@ -1,9 +1,12 @@
+using VideoOS.RemoteClient.Application.Controllers.WindowManager;
+
 namespace VideoOS.RemoteClient.Application.UI
 {
     /// <summary>
-    /// Marks the kind; implemented by <see cref="ApplicationWindowBase"/>.
+    /// The client's windows, which their window manager initializes; implemented by <see cref="ApplicationWindowBase"/>.
     /// </summary>
     public interface IApplicationWindow
     {
+        void Initialize(IRegularWindowManager windowManager);
     }
 }

@@ -580,6 +580,14 @@ namespace VideoOS.RemoteClient.Application.Data.Configuration
             return null;
         }
 
+        /// <summary>
+        /// Marks the item changed; the caller reports the view group's change itself (<see cref="NotifyModified"/> does both).
+        /// </summary>
+        public void SetDirty()
+        {
+            IsDirty = true;
+        }
+
         public void NotifyModified()
         {
             IsDirty = true;

@@ -119,8 +119,8 @@ namespace VideoOS.RemoteClient.Application.UI.Notification
                 DetachedViewWindow deatachedWindow = Application.ControllerManager.MultiWindowController.GetWindow(windowId);
                 if (deatachedWindow != null)
                 {
-                    deatachedWindow.DetachedViewControllerManager.ApplicationController.ApplicationMode = Controllers.ApplicationController.ApplicationModeType.BrowseMode;
-                    deatachedWindow.DetachedViewControllerManager.BrowseController.SetBrowseTime(startTime, false);
+                    deatachedWindow.ControllerManager.ApplicationController.ApplicationMode = Controllers.ApplicationController.ApplicationModeType.BrowseMode;
+                    deatachedWindow.ControllerManager.BrowseController.SetBrowseTime(startTime, false);
                 }
             }
         }

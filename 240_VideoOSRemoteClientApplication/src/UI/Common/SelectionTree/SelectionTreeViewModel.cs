@@ -541,8 +541,8 @@ namespace VideoOS.RemoteClient.Application.UI.Common.SelectionTree
                     string floatingWindowString;
                     // A negative window number gives an empty suffix, so the name is the label
                     // followed by a space.
-                    if (window.DetachedViewControllerManager.WindowNumber >= 0)
-                        floatingWindowString = window.DetachedViewControllerManager.WindowNumber.ToString(CultureInfo.CurrentCulture);
+                    if (window.WindowManager.WindowNumber >= 0)
+                        floatingWindowString = window.WindowManager.WindowNumber.ToString(CultureInfo.CurrentCulture);
                     else
                         floatingWindowString = "";
                     string name = string.Format(CultureInfo.CurrentUICulture, "{0} {1}", Strings.GeneralSectionFloatingWindow, floatingWindowString);
