@@ -391,10 +391,10 @@ namespace VideoOS.Administration.AddIn
                 // Switching to metres means the box still holds feet, so the text is parsed as
                 // feet and shown again as metres. For example, 10 ft becomes 3.048 m before the
                 // helper's formatting. If the text does not parse, it is left as typed.
-                if (DeviceCoverageHelper.TryDisplayTextToCoverageDepth(txtCoverageDepth.Text, isDisplayFeet: true,
+                if (DeviceCoverageHelper.TryDisplayTextToCoverageDepth(txtCoverageDepth.Text, fromFeet: true,
                     formatProvider: CultureInfo.CurrentCulture, coverageDepth: out meter))
                 {
-                    txtCoverageDepth.Text = DeviceCoverageHelper.CoverageDepthToDisplayText(meter, isDisplayFeet: false,
+                    txtCoverageDepth.Text = DeviceCoverageHelper.CoverageDepthToDisplayText(meter, toFeet: false,
                         formatProvider: CultureInfo.CurrentCulture);
                 }
             }
@@ -403,10 +403,10 @@ namespace VideoOS.Administration.AddIn
                 double feet;
                 // This is the reverse case: the box still holds metres, so the text is parsed as
                 // metres and shown as feet.
-                if (DeviceCoverageHelper.TryDisplayTextToCoverageDepth(txtCoverageDepth.Text, isDisplayFeet: false,
+                if (DeviceCoverageHelper.TryDisplayTextToCoverageDepth(txtCoverageDepth.Text, fromFeet: false,
                     formatProvider: CultureInfo.CurrentCulture, coverageDepth: out feet))
                 {
-                    txtCoverageDepth.Text = DeviceCoverageHelper.CoverageDepthToDisplayText(feet, isDisplayFeet: true,
+                    txtCoverageDepth.Text = DeviceCoverageHelper.CoverageDepthToDisplayText(feet, toFeet: true,
                         formatProvider: CultureInfo.CurrentCulture);
                 }
             }
