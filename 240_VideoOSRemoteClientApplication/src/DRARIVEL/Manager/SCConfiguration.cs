@@ -27,6 +27,7 @@ using VideoOS.Shared.ServerAPI;
 using VideoOS.Utilities.Validation;
 
 using VideoOS.Common.Crypto;
+using VideoOS.Common.Utilities.Cryptography;
 using VideoOS.IdentityServer.Common.Handlers;
 using VideoOS.Platform.Util;
 using VideoOS.Shared.ServerAPI.Interface;

@@ -43,6 +43,7 @@ using TimeInterval = VideoOS.Platform.Util.TimeInterval;
 using BitmapSource = System.Windows.Media.Imaging.BitmapSource;
 using ApplicationController = VideoOS.RemoteClient.Application.Controllers.ApplicationController.ApplicationController;
 using PluginManager = VideoOS.CommonUtility.Plugin.PluginManager;
+using IOfflineViewItem = VideoOS.RemoteClient.Application.Data.ContentTypes.CameraContentType.IOfflineViewItem;
 
 namespace VideoOS.RemoteClient.Application.Data.Configuration
 {

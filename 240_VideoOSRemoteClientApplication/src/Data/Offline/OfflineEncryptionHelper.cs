@@ -1,4 +1,5 @@
 using VideoOS.Common.Crypto;
+using VideoOS.Common.Utilities.Cryptography;
 using VideoOS.RemoteClient.Application.Data.Export;
 using VideoOS.RemoteClient.Application.Data.Export.Validation;
 
