@@ -397,11 +397,12 @@ namespace VideoOS.Administration.AddIn
 
                 List<Guid> deleteDeviceIDs = new List<Guid>();
 
-                StaticApp.App.ServerConfigurationManager.ConfigurationManager.Dataset.Devices.ForEach(device =>
+                // The recorder's devices: its hardware's (device rows hold only their hardware's id).
+                foreach (IPHardware hardware in configurationItem.Hardware)
                 {
-                    if (((VideoOS.Common.Integration.Configuration.ConfigurationDataSet.DevicesRow)device).RecordingServerID == configurationItem.ID)
-                        deleteDeviceIDs.Add(((VideoOS.Common.Integration.Configuration.ConfigurationDataSet.DevicesRow)device).ID);
-                });
+                    foreach (VideoOS.Common.Integration.Configuration.Device device in hardware.Devices)
+                        deleteDeviceIDs.Add(device.ID);
+                }
 
                 // Each item is either deleted outright (no device IDs) or updated. The first
                 // VmoException shows an error and abandons the removal. Items handled before it

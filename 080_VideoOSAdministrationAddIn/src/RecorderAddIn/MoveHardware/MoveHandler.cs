@@ -144,7 +144,7 @@ namespace VideoOS.Administration.AddIn.RecorderAddIn.MoveHardware
 
                 Hardware hardware = _vmoClient.Repositories.GetObjectById<Hardware>(hardwareId, false);
 
-                foreach (Device device in hardware.Devices.Where(d =>RegisteredDeviceType.IsRecordingDeviceType(d.DeviceType.ToBuiltInDeviceType())))
+                foreach (VideoOS.Management.VmoClient.Device device in hardware.Devices.Where(d =>RegisteredDeviceType.IsRecordingDeviceType(d.DeviceType.ToBuiltInDeviceType())))
                 {
                     PlaybackSequence[] sequences = recorderApiProxy.SequencesGet(device.Id, sequenceType, DateTime.MinValue, DateTime.MaxValue, 1);
                     if (0 < sequences.Length)
