@@ -326,7 +326,7 @@ namespace VideoOS.RemoteClient.Application.UI.Export {
             // form; otherwise the user types one from scratch.
             if (passwordOption.FollowServer != OptionBase.FollowServerType.None && !string.IsNullOrWhiteSpace(passwordOption.Value))
             {
-                var encryptionHelper = new VideoOS.Utilities.Cryptography.EncryptionHelper(Common.SharedComponent.EncryptionConfigurationHelper.PasswordEncryptionConfiguration);
+                var encryptionHelper = new VideoOS.Common.Utilities.Cryptography.EncryptionHelper(Common.SharedComponent.EncryptionConfigurationHelper.PasswordEncryptionConfiguration);
                 serverStoredPassword = encryptionHelper.DecryptStringData(Convert.FromBase64String(passwordOption.Value));
                 // A forced server password is applied silently, without showing the dialog.
                 if (passwordOption.FollowServer == OptionBase.FollowServerType.Forced)
