@@ -63,7 +63,7 @@ namespace VideoOS.Administration.AddIn
                 viewData = ViewHandling.CreateViewDataFromViewLayout(sourceXml, name);
             }
             else
-            if (sourceType == XmlSource.PositionStates)
+            if (sourceType == XmlSource.View)
             {
                 viewData = ViewData.CreateFromXMLDefinition(sourceXml);
             }
@@ -707,7 +707,7 @@ namespace VideoOS.Administration.AddIn
                         SizeAndLocation sizeAndLocation = viewItemInfo.SizeAndLocation;
                         var itemData = viewItemInfo.ViewItemData;
                         Guid deviceId = Guid.Empty;
-                        ViewItemType viewItemType = ViewItemType.Undefined;
+                        ViewItemType viewItemType = ViewItemType.Unknown;
                         Guid saveId;
                         ViewHandling.GetViewItemInformation(viewItemInfo.ViewItemData.PartialXML, out viewItemType, out saveId, out deviceId);
                         ViewItemRectangle viewItemRectangle;
