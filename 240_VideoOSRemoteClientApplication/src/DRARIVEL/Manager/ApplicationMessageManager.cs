@@ -1717,7 +1717,7 @@ namespace VideoOS.RemoteClient.Application.DRARIVEL.Manager
 
         private object PTZMoveCommandHandler(VideoOS.Platform.Messaging.Message message, FQID dest, FQID source)
         {
-            VideoOS.RemoteClient.Application.Actions.IAction action = null;
+            VideoOS.RemoteClient.Application.Common.Plugin.IAction action = null;
             switch (message.Data as string)
             {
                 case "Down":

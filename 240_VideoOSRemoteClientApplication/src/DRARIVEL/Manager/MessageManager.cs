@@ -12,6 +12,7 @@ using VideoOS.Platform.Login;
 using VideoOS.Platform.Messaging;
 using VideoOS.Platform.OAuth;
 using VideoOS.RemoteClient.Application.Actions;
+using IAction = VideoOS.RemoteClient.Application.Common.Plugin.IAction;
 using VideoOS.RemoteClient.Application.Controllers;
 using VideoOS.RemoteClient.Application.Controllers.ApplicationController;
 using VideoOS.RemoteClient.Application.Controllers.BrowseController;

@@ -15,6 +15,7 @@ using System.Windows.Threading;
 using System.Threading;
 using System.Globalization;
 using VideoOS.RemoteClient.Application.Actions;
+using IAction = VideoOS.RemoteClient.Application.Common.Plugin.IAction;
 using VideoOS.RemoteClient.Application.Common;
 using VideoOS.RemoteClient.Application.Common.Utils;
 using VideoOS.RemoteClient.Application.Controllers.BrowseController;
