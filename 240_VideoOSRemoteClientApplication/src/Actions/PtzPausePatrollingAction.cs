@@ -89,7 +89,7 @@ namespace VideoOS.RemoteClient.Application.Actions
 			if (ControllerManager.ApplicationController.SystemInformation != null)
 				cam = ControllerManager.ApplicationController.SystemInformation.ServerConfiguration.GetCamera(cameraId);
 			// Without PTZ session info nothing is sent, because the pause state cannot be known.
-			PtzSessionController.PtzSessionControllerInfo info = cam != null ? ControllerManager.PtzSessionController.GetPtzSessionInfo(cam.DeviceId) : null;
+			Controllers.PtzSessionController.PtzSessionControllerInfo info = cam != null ? ControllerManager.PtzSessionController.GetPtzSessionInfo(cam.DeviceId) : null;
 			if (cam != null && info != null)
 			{
 				// A paused camera is resumed by releasing its session. Otherwise patrolling is

@@ -616,8 +616,8 @@ private void ServerCommandController_DeviceSpecificError(object sender, ServerCo
 			if (_cameraId == e.DeviceId)
 			{
 				string controlledBy = null;
-				PtzSessionController.PtzSessionControllerInfo ptzSessionInfo = _controllerManager.PtzSessionController.GetPtzSessionInfo(_cameraId);
-				if (ptzSessionInfo.SessionUserType == PtzSessionController.PtzSessionUserType.Patrolling)
+				Controllers.PtzSessionController.PtzSessionControllerInfo ptzSessionInfo = _controllerManager.PtzSessionController.GetPtzSessionInfo(_cameraId);
+				if (ptzSessionInfo.SessionUserType == Controllers.PtzSessionController.PtzSessionUserType.Patrolling)
 				{
 					controlledBy = Strings.CameraPtzSessionStatusPatrolling;
 				}
