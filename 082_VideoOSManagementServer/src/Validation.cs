@@ -365,6 +365,31 @@ namespace VideoOS.Management.Server
         }
 
         /// <summary>
+        /// A time profile's definition must be given and well-formed XML (the profile's type selects the stored type).
+        /// </summary>
+        public static void CheckTimeProfileDefinitionXml(string definitionXml, VideoOS.Management.Server.TimeProfileType type, string parameterName)
+        {
+            CheckXml(definitionXml, parameterName);
+        }
+
+        /// <summary>
+        /// Scan ranges: ip addresses and ranges of addresses ("first-last"), separated by ';'.
+        /// </summary>
+        public static void CheckAddressIntervals(string addressIntervals, string parameterName, bool allowNull)
+        {
+            if (string.IsNullOrEmpty(addressIntervals) && allowNull)
+                return;
+            CheckName(addressIntervals, parameterName);
+            foreach (string interval in addressIntervals.Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries))
+            {
+                string[] addresses = interval.Split('-');
+                System.Net.IPAddress ipAddress;
+                if (addresses.Length > 2 || Array.Exists(addresses, address => !System.Net.IPAddress.TryParse(address.Trim(), out ipAddress)))
+                    throw new ArgumentException(InvalidValue, parameterName);
+            }
+        }
+
+        /// <summary>
         /// A server group structure type must be given (ServerGroup parses it).
         /// </summary>
         public static void CheckGroupStructureType(ref string groupStructureType, string parameterName, bool allowNull)

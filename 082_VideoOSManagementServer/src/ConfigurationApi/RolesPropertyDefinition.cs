@@ -71,7 +71,7 @@ namespace VideoOS.Management.Server.ConfigurationApi
 			return new Property(actionId, PropertyTypesHelper.GetValue(value)) {
 				ValueType = "Enum",
 				IsSettable = isSettable,
-				DisplayName = ConfigurationApiService.InsertOemNames(resourceMgr.GetString(translationId)),
+				DisplayName = RestApi.RestApiCache.ConfigurationApiManager.InsertOemNames(resourceMgr.GetString(translationId)),
 				ItemReference = false,
 				ServerValidation = false,
 				TranslationId = translationId,

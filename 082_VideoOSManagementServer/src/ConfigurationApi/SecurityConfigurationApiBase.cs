@@ -304,7 +304,7 @@ namespace VideoOS.Management.Server.ConfigurationApi
             result.IsSettable = isSettable;
             // For example, with no resource for the action, configuredDisplayName is shown with
             // OEM names inserted.
-            result.DisplayName = ConfigurationApiService.InsertOemNames(displayName ?? configuredDisplayName);
+            result.DisplayName = RestApi.RestApiCache.ConfigurationApiManager.InsertOemNames(displayName ?? configuredDisplayName);
             result.ItemReference = false;
             result.ServerValidation = false;
             result.TranslationId = resourceKeyAction;
@@ -325,7 +325,7 @@ namespace VideoOS.Management.Server.ConfigurationApi
             result.IsSettable = isSettable;
             // No fallback here, so a missing resource leaves the display name null before OEM
             // insertion.
-            result.DisplayName = ConfigurationApiService.InsertOemNames(displayName);
+            result.DisplayName = RestApi.RestApiCache.ConfigurationApiManager.InsertOemNames(displayName);
             result.ItemReference = false;
             result.ServerValidation = false;
             result.TranslationId = resourceKeyAction;
