@@ -214,16 +214,16 @@ namespace VideoOS.RemoteClient.Application.DRARIVEL.Manager
 		{
 			e.MainWindowManager.WindowStateChangedEvent += WindowManager_WindowStateChangedEvent;
 			e.MainWindowManager.WorkroomController.SelectedWorkroomChanged += WorkroomController_SelectedWorkroomChanged;
-			e.MainWindowManager.WindowViewSelection.SelectedViewChangedEvent += ViewSelector_SelectedViewChangedEvent;
-			e.MainWindowManager.WindowViewSelection.SelectedViewItemChangedEvent += ViewSelector_SelectedViewItemChangedEvent;
+			e.MainWindowManager.WindowViewSelection.SelectedViewChanged += ViewSelector_SelectedViewChangedEvent;
+			e.MainWindowManager.WindowViewSelection.SelectedViewItemChanged += ViewSelector_SelectedViewItemChangedEvent;
 		}
 
 		private void MultiWindowController_MainUIWindowManagerDestroyedEvent(object sender, Controllers.MultiWindowController.MainUIWindowManagerDestroyedEventArgs e)
 		{
 			e.MainWindowManager.WindowStateChangedEvent -= WindowManager_WindowStateChangedEvent;
 			e.MainWindowManager.WorkroomController.SelectedWorkroomChanged -= WorkroomController_SelectedWorkroomChanged;
-			e.MainWindowManager.WindowViewSelection.SelectedViewChangedEvent -= ViewSelector_SelectedViewChangedEvent;
-			e.MainWindowManager.WindowViewSelection.SelectedViewItemChangedEvent -= ViewSelector_SelectedViewItemChangedEvent;
+			e.MainWindowManager.WindowViewSelection.SelectedViewChanged -= ViewSelector_SelectedViewChangedEvent;
+			e.MainWindowManager.WindowViewSelection.SelectedViewItemChanged -= ViewSelector_SelectedViewItemChangedEvent;
 		}
 
 		private void MultiWindowController_EmbeddedWindowChangedEvent(object sender, Controllers.MultiWindowController.EmbeddedWindowChangedEventArgs e)

@@ -79,8 +79,8 @@ namespace VideoOS.RemoteClient.Application.DRARIVEL.Manager
         internal void Init()
         {
             _controllerManager.MultiWindowController.SelectedWindowChangedEvent += MultiWindowController_SelectedWindowChangedEvent;
-            ViewSelection.SelectedViewChangedEvent += ViewSelector_SelectedViewChangedEvent;
-            ViewSelection.SelectedViewItemChangedEvent += ViewSelector_SelectedViewItemChangedEvent;
+            ViewSelection.SelectedViewChanged += ViewSelector_SelectedViewChangedEvent;
+            ViewSelection.SelectedViewItemChanged += ViewSelector_SelectedViewItemChangedEvent;
 
             _windowManager.WorkroomController.SelectedWorkroomChanged += WorkroomController_SelectedWorkroomChanged;
             if (ViewSelection.SelectedView != null)
@@ -250,8 +250,8 @@ namespace VideoOS.RemoteClient.Application.DRARIVEL.Manager
             }
 
             _controllerManager.MultiWindowController.SelectedWindowChangedEvent -= MultiWindowController_SelectedWindowChangedEvent;
-            ViewSelection.SelectedViewChangedEvent -= ViewSelector_SelectedViewChangedEvent;
-            ViewSelection.SelectedViewItemChangedEvent -= ViewSelector_SelectedViewItemChangedEvent;
+            ViewSelection.SelectedViewChanged -= ViewSelector_SelectedViewChangedEvent;
+            ViewSelection.SelectedViewItemChanged -= ViewSelector_SelectedViewItemChangedEvent;
 
             _windowManager.WorkroomController.SelectedWorkroomChanged -= WorkroomController_SelectedWorkroomChanged;
             // Passing null as the new workroom only unsubscribes from the current one and clears

@@ -112,7 +112,7 @@ namespace VideoOS.RemoteClient.Application.Data.AccessControl.ViewItemAddIn
             LoadConfiguration();
 
             // Register for global view item selection event.
-            _controllerManager.ApplicationController.GlobalViewSelection.SelectedViewItemChangedEvent += GlobalViewSelection_SelectedViewItemChangedEvent;
+            _controllerManager.ApplicationController.GlobalViewSelection.SelectedViewItemChanged += GlobalViewSelection_SelectedViewItemChangedEvent;
             // Register for event browse mode change.
             _cameraContentHolder.AsyncBrowseModeChangedEvent += _cameraContentHolder_AsyncBrowseModeChangedEvent;
 
@@ -138,7 +138,7 @@ namespace VideoOS.RemoteClient.Application.Data.AccessControl.ViewItemAddIn
         public override void Close()
         {
             // Unregister for global view item selection event.
-            _controllerManager.ApplicationController.GlobalViewSelection.SelectedViewItemChangedEvent -= GlobalViewSelection_SelectedViewItemChangedEvent;
+            _controllerManager.ApplicationController.GlobalViewSelection.SelectedViewItemChanged -= GlobalViewSelection_SelectedViewItemChangedEvent;
             // Unregister for event browse mode change.
             _cameraContentHolder.AsyncBrowseModeChangedEvent -= _cameraContentHolder_AsyncBrowseModeChangedEvent;
 

@@ -112,5 +112,7 @@ namespace VideoOS.RemoteClient.Application.Data.ImageViewer.Wpf
         void RemoveTopMostOverlayControl(FrameworkElement element);
 
         System.DateTime CurrentImageTime { get; }
+
+        bool DisableBoundingBoxLayersFromDRARIVEL { get; set; }
     }
 }

@@ -126,6 +126,12 @@ namespace VideoOS.RemoteClient.Application.Data.ImageViewer.Wpf
 
         event EventHandler DragStartedEvent;
 
+        event EventHandler<VideoImageEventArgs> VideoImageEvent;
+
+        event EventHandler MouseHoverEvent;
+
+        void CameraConfigurationChanged();
+
         bool EnableMousePtzEmbeddedHandler { get; set; }
 
         bool EnableImageHeaderLiveIndicator { get; set; }
