@@ -616,7 +616,7 @@ namespace VideoOS.Administration.AddIn
             foreach (ptzcomportType comPort in hw.Definition.PtzSettings.Base.comports)
             {
                 if (comPort.value == comPortValue)
-                    return comPort.displayname.Resolve();
+                    return comPort.name;
             }
             return string.Empty;
         }

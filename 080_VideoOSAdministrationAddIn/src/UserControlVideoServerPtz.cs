@@ -395,7 +395,7 @@ namespace VideoOS.Administration.AddIn
 
             foreach (var guiDefinedPort in _hardware.Definition.PtzSettings.Base.comports)
             {
-                comPortValueList.ValueListItems.Add(Convert.ToInt32(guiDefinedPort.value, CultureInfo.InvariantCulture), guiDefinedPort.displayname.Resolve()).Tag = guiDefinedPort;
+                comPortValueList.ValueListItems.Add(Convert.ToInt32(guiDefinedPort.value, CultureInfo.InvariantCulture), guiDefinedPort.name).Tag = guiDefinedPort;
             }
         }
 
@@ -441,23 +441,23 @@ namespace VideoOS.Administration.AddIn
                         continue;
 
                     CapabilityDefinition ptzEnabledCapability = theDevice.Definition.PtzSettings.Capabilities.FindByTypeReferenceId(TypeReferenceIds.PtzEnabled);
-                    if (ptzEnabledCapability == null || ptzEnabledCapability.TypeDefinition.ActiveDataType != Schema.datatype.Item1)
+                    if (ptzEnabledCapability == null || ptzEnabledCapability.TypeDefinition.ActiveDataType != Schema.datatype.@bool)
                         continue;
                     
                     CapabilityDefinition ptzDeviceIdCapability = null;
                     if(_usePtzDeviceId)
                     {
                         ptzDeviceIdCapability = theDevice.Definition.PtzSettings.Capabilities.FindByTypeReferenceId(TypeReferenceIds.PtzDeviceId);
-                        if (ptzDeviceIdCapability == null || ptzDeviceIdCapability.TypeDefinition.ActiveDataType != Schema.datatype.Item2)
+                        if (ptzDeviceIdCapability == null || ptzDeviceIdCapability.TypeDefinition.ActiveDataType != Schema.datatype.@int)
                             continue;
                     }
 
                     CapabilityDefinition ptzCOMPortCapability = theDevice.Definition.PtzSettings.Capabilities.FindByTypeReferenceId(TypeReferenceIds.PtzComPort);
-                    if (ptzCOMPortCapability == null || ptzCOMPortCapability.TypeDefinition.ActiveDataType != Schema.datatype.Item2)
+                    if (ptzCOMPortCapability == null || ptzCOMPortCapability.TypeDefinition.ActiveDataType != Schema.datatype.@int)
                         continue;
 
                     CapabilityDefinition ptzProtocolCapabilityDefinition = theDevice.Definition.PtzSettings.Capabilities.FindByTypeReferenceId(TypeReferenceIds.PtzProtocol);
-                    if (ptzProtocolCapabilityDefinition == null || ptzProtocolCapabilityDefinition.TypeDefinition.ActiveDataType != Schema.datatype.Item2)
+                    if (ptzProtocolCapabilityDefinition == null || ptzProtocolCapabilityDefinition.TypeDefinition.ActiveDataType != Schema.datatype.@int)
                         continue;
                     
                     UltraDataRow row = deviceGridDataSource.Rows.Add();
