@@ -28,5 +28,9 @@ namespace VideoOS.RemoteClient.Application.DRARIVEL
         string LastErrorMessage { get; }
 
         void ExportComplete(int result);
+
+        int Progress { get; }
+
+        List<ExportProperties> ExportProperties { get; }
     }
 }

@@ -308,7 +308,7 @@ namespace VideoOS.RemoteClient.Application.Data.LPR
             foreach (var baseEvent in events)
             {
                 var analyticsEvent = baseEvent as AnalyticsEvent;
-                if (analyticsEvent == null || analyticsEvent.EventHeader.Type != Constants.LPREventType)
+                if (analyticsEvent == null || analyticsEvent.EventHeader.Type != Common.Constants.LPREventType)
                     continue;
 
                 var lprVideoSourceId = Guid.Empty;
@@ -316,7 +316,7 @@ namespace VideoOS.RemoteClient.Application.Data.LPR
                 {
                     foreach (Rule rule in analyticsEvent.RuleList)
                     {
-                        if (rule.Type == Constants.LPRSourceType)
+                        if (rule.Type == Common.Constants.LPRSourceType)
                         {
                             lprVideoSourceId = rule.ID;
                             break;

@@ -354,7 +354,7 @@ namespace VideoOS.RemoteClient.Application.Data.LPR.ViewItemAddIn
                 Item serverItem = VideoOS.Platform.Configuration.Instance.GetItem(_lprAddInConfiguration.VideoSourceSiteId, Kind.Server);
                 if (serverItem != null)
                 {
-                    SecurityAccess.CheckPermission(Constants.LPRPluginDefinitionId, "GENERIC_WRITE", serverItem.FQID.ServerId);
+                    SecurityAccess.CheckPermission(Common.Constants.LPRPluginDefinitionId, "GENERIC_WRITE", serverItem.FQID.ServerId);
                     _hasListWriteAccess = true;
                     return;
                 }
@@ -436,7 +436,7 @@ namespace VideoOS.RemoteClient.Application.Data.LPR.ViewItemAddIn
                 {
                     foreach (AnalyticsObject licensePlate in lprEvent.AnalyticsEvent.ObjectList)
                     {
-                        if (licensePlate.Type == Constants.LPRPlateObjectType)
+                        if (licensePlate.Type == Common.Constants.LPRPlateObjectType)
                         {
                             licencePlate = licensePlate.Name;
                             break;
@@ -450,7 +450,7 @@ namespace VideoOS.RemoteClient.Application.Data.LPR.ViewItemAddIn
                 {
                     foreach (Rule rule in lprEvent.AnalyticsEvent.RuleList)
                     {
-                        if (rule.Type == Constants.LPRListType)
+                        if (rule.Type == Common.Constants.LPRListType)
                         {
                             listName = rule.Name;
                             listId = rule.ID;
@@ -479,7 +479,7 @@ namespace VideoOS.RemoteClient.Application.Data.LPR.ViewItemAddIn
                 // Unlisted plates can be added to a list and listed plates can be removed from
                 // one, but both buttons are shown only with GENERIC_WRITE access on the source's
                 // server.
-                if (listId == Constants.UnlistedLicensePlateListId)
+                if (listId == Common.Constants.UnlistedLicensePlateListId)
                 {
                     licensePlateInfo.List = Strings.ListUnlisted;
 

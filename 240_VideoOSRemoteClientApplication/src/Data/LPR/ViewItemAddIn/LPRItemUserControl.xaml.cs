@@ -64,7 +64,7 @@ namespace VideoOS.RemoteClient.Application.Data.LPR.ViewItemAddIn
                 if (data.ShowListProperties)
                 {
                     // Unlisted plates have no list, so there are no properties to show.
-                    if (data.ListId != Constants.UnlistedLicensePlateListId) //Show list props if the item is not unlisted
+                    if (data.ListId != Common.Constants.UnlistedLicensePlateListId) //Show list props if the item is not unlisted
                     {
                         // Fetched properties are cached on the event, so an item that is loaded
                         // again does not query a second time.
@@ -114,7 +114,7 @@ namespace VideoOS.RemoteClient.Application.Data.LPR.ViewItemAddIn
             {
                 // The same handler serves both images. The item's list decides the action: add
                 // when unlisted, remove otherwise.
-                if (data.ListId == Constants.UnlistedLicensePlateListId) //Add to list
+                if (data.ListId == Common.Constants.UnlistedLicensePlateListId) //Add to list
                 {
                     LPRManager.AddToList(data.LicensePlate);
                 }

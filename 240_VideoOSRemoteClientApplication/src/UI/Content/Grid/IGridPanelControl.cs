@@ -26,6 +26,10 @@ namespace VideoOS.RemoteClient.Application.UI.Content.Grid
 
         event EventHandler RemoveButtonClickedEvent;
 
+        event EventHandler<DragDropEventArgs> GridPanelDragDrop;
+
+        event EventHandler<DragEnterEventArgs> GridPanelDragEnter;
+
         void Close();
     }
 }
