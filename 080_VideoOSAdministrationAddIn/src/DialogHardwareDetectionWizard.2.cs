@@ -55,7 +55,7 @@ namespace VideoOS.Administration.AddIn
         private Guid _recorderId;
         private IServerCommandResponse _serverCommandResponse;
         private IServerConfigurationManager _serverConfigurationManager;
-        private ILog _logger;
+        private Microsoft.Extensions.Logging.ILogger _logger;
         private int _maxAddHardwareItems;
         private int _setupInfoCollectMaxThreads;
         private IHostingConfigurationProvider _hostingConfigurationProvider;
@@ -81,7 +81,7 @@ namespace VideoOS.Administration.AddIn
             cellSeparatorForegroundColor = OemResources.Instance.Manager.GridSeparatorForegroundColor;
         }
 
-        public void Initialize(Guid recorderId, IServerCommandResponse serverCommandResponse, IServerConfigurationManager serverConfigurationManager, ILog logger, HardwareDetectionWizardMode wizardMode,
+        public void Initialize(Guid recorderId, IServerCommandResponse serverCommandResponse, IServerConfigurationManager serverConfigurationManager, Microsoft.Extensions.Logging.ILogger logger, HardwareDetectionWizardMode wizardMode,
             CredentialSelections credentialSelections, DriverSelections driverSelections, AddressIntervalSelections addressIntervalSelections, DeviceGroupSelections deviceGroupSelections,
             int maxAddHardwareItems, int setupInfoCollectMaxThreads, IHostingConfigurationProvider hostingConfigurationProvider, ImageList treeImageList)
         {

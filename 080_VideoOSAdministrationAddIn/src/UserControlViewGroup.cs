@@ -805,7 +805,7 @@ namespace VideoOS.Administration.AddIn
             // do only something when name really changed
             if (e.Obj is VideoOS.Administration.Controls.ViewGroupInfoTree && ((ViewGroupInfoTree)e.Obj).ViewGroup.Name != e.Name)
             {
-                ViewGroup viewGroup = (e.Obj as ViewGroupInfoTree).ViewGroup;
+                PublicViewGroup viewGroup = (e.Obj as ViewGroupInfoTree).ViewGroup;
 
                 // The new label is saved at once. If saving fails, Undo restores the previous
                 // name, and the tree text and panel are reset to it.
