@@ -10,6 +10,7 @@ namespace VideoOS.Management.Server
         AutomaticActivationUserCredentialsMissing = 66117,
         ViewNotFound = 66118,
         RemoveNonExistingView = 66119,
+        CustomPropertyNotFound = 66120,
     }
 
     /// <summary>
