@@ -56,7 +56,7 @@ namespace VideoOS.RemoteClient.Application.UI.SequencePreview.ThumbView.ViewMode
 
         DateTime NavigateTime { get; set; }
 
-        DateTime StartTime { get; }
+        DateTime StartTime { get; set; }
 
         void RestartSearch(bool restartNow, bool isNavigateSearch);
 
@@ -69,5 +69,23 @@ namespace VideoOS.RemoteClient.Application.UI.SequencePreview.ThumbView.ViewMode
         event EventHandler StartOfDatabaseReached;
 
         event EventHandler EndOfDatabaseReached;
+
+        void ApplyState(SequencePreviewState state);
+
+        void GetState(ref SequencePreviewState state);
+
+        string GetCameraName(Guid cameraId);
+
+        void UpdateNavigateTime(DateTime time);
+
+        bool IsStartOfDatabase();
+
+        bool IsEndOfDatabase();
+
+        bool TimeWithinScope(DateTime time);
+
+        void ExpandScopeToInclude(DateTime time);
+
+        void Dispose();
     }
 }

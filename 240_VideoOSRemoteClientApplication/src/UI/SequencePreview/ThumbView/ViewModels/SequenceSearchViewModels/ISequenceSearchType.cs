@@ -27,5 +27,15 @@ namespace VideoOS.RemoteClient.Application.UI.SequencePreview.ThumbView.ViewMode
         void GetState(ref SequencePreviewState state);
 
         void Dispose();
+
+        ICommand MouseOverItemCommand { get; }
+
+        ICommand IsUserDraggingCommand { get; }
+
+        VideoOS.UI.Common.Data.SequenceRetriever.SequenceRetriever SequenceRetriever { get; }
+
+        bool InitializeSequenceRetriever(int beginIndex, int endIndex, DateTime scopeBegin, DateTime scopeEnd);
+
+        void Suspend();
     }
 }
