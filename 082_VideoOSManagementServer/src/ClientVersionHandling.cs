@@ -65,7 +65,7 @@ namespace VideoOS.Management.Server
                     result.ForceUpgrade = true;
                     break;
                 }
-                if (forceUpgrade.Type == ForceType.Higher && requestedVersion <= forceUpgrade.Version)
+                if (forceUpgrade.Type == ForceType.Below && requestedVersion <= forceUpgrade.Version)
                 {
                     result.ForceUpgrade = true;
                     break;

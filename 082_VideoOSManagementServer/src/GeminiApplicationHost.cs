@@ -41,7 +41,7 @@ namespace VideoOS.Management.Server
                 return CreateSystemContext();
             if (hostRequestType == HostRequestType.RestApi)
                 return new RestApiRequestContext(this, httpRequest);
-            return new WebServiceRequestContext(this);
+            return new WcfRequestContext(this);
         }
 
         public void Dispose()
@@ -56,23 +56,23 @@ namespace VideoOS.Management.Server
                 _services.Clear();
             }
         }
+    }
 
-        /// <summary>
-        /// The context of a WCF call: the user from the call's access token, the addresses from
-        /// the ASP.NET request that carries it.
-        /// </summary>
-        private sealed class WebServiceRequestContext : GeminiRequestContext
+    /// <summary>
+    /// The context of a WCF call: the user from the call's access token, the addresses from
+    /// the ASP.NET request that carries it.
+    /// </summary>
+    internal sealed class WcfRequestContext : GeminiRequestContext
+    {
+        internal WcfRequestContext(GeminiApplicationHost applicationHost) : base(applicationHost, RequestContextType.UserContext)
         {
-            internal WebServiceRequestContext(GeminiApplicationHost applicationHost) : base(applicationHost, RequestContextType.UserContext)
+            SetAuthenticationPropertiesUsingAccessToken();
+            var request = System.Web.HttpContext.Current?.Request;
+            if (request != null)
             {
-                SetAuthenticationPropertiesUsingAccessToken();
-                var request = System.Web.HttpContext.Current?.Request;
-                if (request != null)
-                {
-                    RemotePort = request.ServerVariables["REMOTE_PORT"];
-                    RemoteIPAddress = request.ServerVariables["REMOTE_ADDR"];
-                    LocalIPAddress = request.ServerVariables["LOCAL_ADDR"];
-                }
+                RemotePort = request.ServerVariables["REMOTE_PORT"];
+                RemoteIPAddress = request.ServerVariables["REMOTE_ADDR"];
+                LocalIPAddress = request.ServerVariables["LOCAL_ADDR"];
             }
         }
     }

@@ -1,7 +1,8 @@
 namespace VideoOS.Management.Server
 {
     /// <summary>
-    /// Values are implicit: All is 0, OnError 1 and None 2. Reordering the members changes them.
+    /// Values are implicit: All is 0, OnError 1, None 2 and DetailedLogging 3 (All with the WCF calls' SQL calls).
+    /// Reordering the members changes them.
     /// </summary>
     internal enum GeminiWebRequestLoggingLevel
     {
@@ -9,6 +10,8 @@ namespace VideoOS.Management.Server
 
         OnError,
 
-        None
+        None,
+
+        DetailedLogging
     }
 }
