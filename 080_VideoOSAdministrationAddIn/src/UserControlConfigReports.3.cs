@@ -215,7 +215,7 @@ namespace VideoOS.Administration.AddIn
                             foreach (VideoOS.Platform.License.LicenseInformation license in pluginLicenses)
                             {
                                 if (license != null &&
-                                    UserControlLicenseInformation.ShouldShowLicenseInfo(license))
+                                    ShouldShowLicenseInfo(license))
                                 {
                                     // Each plugin license request that passes the filter adds its
                                     // own row to the shared table, after the core, hardware and
