@@ -234,7 +234,7 @@ namespace VideoOS.Management.Server.ConfigurationApi
             };
 
             // A provider with no enabled state gets no enable property rather than a default one.
-            configurationItem.EnableProperty = loginProvider.Enabled == null ? null : GeneralPropertyDefinitions.GetEnabledProperty(loginProvider.Enabled.Value);
+            configurationItem.EnableProperty = loginProvider.Enabled == null ? null : GeneralPropertyDefinitions.GetEnabledProperty(loginProvider.Enabled.Value, false);
             // Children are left empty and marked unfilled so clients fetch them through
             // GetChildItems.
             configurationItem.Children = Array.Empty<ConfigurationItem>();
