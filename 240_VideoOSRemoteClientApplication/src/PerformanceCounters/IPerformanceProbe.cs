@@ -6,7 +6,7 @@ namespace VideoOS.RemoteClient.Application.PerformanceCounters
     /// <summary>
     /// Implemented by <see cref="PerformanceProbeBase"/>.
     /// </summary>
-    public interface IPerformanceProbe
+    public interface IPerformanceProbe : IDisposable
     {
         bool Start();
 

@@ -13,7 +13,7 @@ namespace VideoOS.RemoteClient.Application.Managers.PtzManagers
     /// <summary>
     /// Implemented by <see cref="PtzManager"/>.
     /// </summary>
-    public interface IPtzManager
+    public interface IPtzManager : IDisposable
     {
         void FirePtzCommandOccurred();
 

@@ -25,6 +25,7 @@ using VideoOS.Common.SharedComponent.Options;
 using VideoOS.UI.Common.WPF.VideoText;
 using VideoOS.Shared.ServerAPI;
 using Recorder = VideoOS.RemoteClient.OpticalMediaRecorder.Recorder;
+using ExportStrings = VideoOS.RemoteClient.Application.Data.Export.resources.Strings;
 
 namespace VideoOS.RemoteClient.Application.UI.Export.DataValidation
 {
@@ -42,7 +43,7 @@ namespace VideoOS.RemoteClient.Application.UI.Export.DataValidation
             // check export name
             if (string.IsNullOrWhiteSpace(exportData.ExportName))
             {
-                return new ValidationResultData(resources.Strings.Validation_ExportNameRequired);
+                return new ValidationResultData(ExportStrings.Validation_ExportNameRequired);
             }
 
             // The list of characters shown to the user is only message text. What is actually
@@ -52,19 +53,19 @@ namespace VideoOS.RemoteClient.Application.UI.Export.DataValidation
                 return
                     new ValidationResultData(
                         string.Format(CultureInfo.CurrentUICulture,
-                            resources.Strings.Validation_InvalidCharactersInExportName, @" / : * ? "" < > |"));
+                            ExportStrings.Validation_InvalidCharactersInExportName, @" / : * ? "" < > |"));
             }
 
             // export destination
             if (!exportData.ExportToPath && !exportData.ExportToOptics)
             {
-                return new ValidationResultData(resources.Strings.Validation_DestinationRequired);
+                return new ValidationResultData(ExportStrings.Validation_DestinationRequired);
             }
 
             // view items
             if (!exportData.IncludedViewItemsSettings.Any())
             {
-                return new ValidationResultData(resources.Strings.Validation_ViewItemRequired);
+                return new ValidationResultData(ExportStrings.Validation_ViewItemRequired);
             }
 
             // export path
@@ -78,12 +79,12 @@ namespace VideoOS.RemoteClient.Application.UI.Export.DataValidation
                     // treated the same as a false result.
                     if (!FilePathValidator.IsFilePathValid(exportData.SelectedExportPath))
                     {
-                        return new ValidationResultData(resources.Strings.Validation_ExportPathIsInvalid);
+                        return new ValidationResultData(ExportStrings.Validation_ExportPathIsInvalid);
                     }
                 }
                 catch (ArgumentException)
                 {
-                    return new ValidationResultData(resources.Strings.Validation_ExportPathIsInvalid);
+                    return new ValidationResultData(ExportStrings.Validation_ExportPathIsInvalid);
                 }
 
 
@@ -98,14 +99,14 @@ namespace VideoOS.RemoteClient.Application.UI.Export.DataValidation
                     // create a folder on it.
                     if (dirInfo == null || dirInfo.Root == null || !dirInfo.Root.Exists)
                     {
-                        return new ValidationResultData(resources.Strings.Validation_ExportPathIsInvalid);
+                        return new ValidationResultData(ExportStrings.Validation_ExportPathIsInvalid);
                     }
 
                     // The system and startup checks use ExportPath, while the root and length
                     // checks use SelectedExportPath.
                     if (IsKnownSystemFolder(exportData.ExportPath))
                     {
-                        return new ValidationResultData(resources.Strings.Validation_ExportFolderIsIllegal);
+                        return new ValidationResultData(ExportStrings.Validation_ExportFolderIsIllegal);
                     }
 
                     // This call creates the export folder if it is missing and writes a test file.
@@ -113,7 +114,7 @@ namespace VideoOS.RemoteClient.Application.UI.Export.DataValidation
                     // fails.
                     if (!CheckDirectoryAccess(exportData.ExportPath))
                     {
-                        return new ValidationResultData(resources.Strings.Validation_ExportFolderIsIllegal);
+                        return new ValidationResultData(ExportStrings.Validation_ExportFolderIsIllegal);
                     }
 
                     // Check max path length for the files to be created
@@ -133,7 +134,7 @@ namespace VideoOS.RemoteClient.Application.UI.Export.DataValidation
                         // fails.
                         if (exportData.SelectedExportPath.Length + loadItselfBufferLength > MAX_LENGTH)
                         {
-                            return new ValidationResultData(resources.Strings.Validation_ExportPathIsTooLong);
+                            return new ValidationResultData(ExportStrings.Validation_ExportPathIsTooLong);
                         }
                     }
 
@@ -171,7 +172,7 @@ namespace VideoOS.RemoteClient.Application.UI.Export.DataValidation
                             // 4 = 252 passes.
                             if (exportData.SelectedExportPath.Length + folder2Lenth + maxLengthOfViewItems + fileNameEnd.Length + 4 > MAX_LENGTH)
                             {
-                                return new ValidationResultData(resources.Strings.Validation_ExportPathIsTooLong);
+                                return new ValidationResultData(ExportStrings.Validation_ExportPathIsTooLong);
                             }
                         }
 
@@ -186,7 +187,7 @@ namespace VideoOS.RemoteClient.Application.UI.Export.DataValidation
                             int extraChars = 30;
                             if (exportData.SelectedExportPath.Length + folder2Length + maxLengthOfViewItems + extraChars > MAX_LENGTH)
                             {
-                                return new ValidationResultData(resources.Strings.Validation_ExportPathIsTooLong);
+                                return new ValidationResultData(ExportStrings.Validation_ExportPathIsTooLong);
                             }
 
                         }
@@ -195,21 +196,21 @@ namespace VideoOS.RemoteClient.Application.UI.Export.DataValidation
                 }
                 catch (System.Security.SecurityException)
                 {
-                    return new ValidationResultData(resources.Strings.Validation_ExportPathIsInvalid);
+                    return new ValidationResultData(ExportStrings.Validation_ExportPathIsInvalid);
                 }
                 catch (ArgumentException)
                 {
-                    return new ValidationResultData(resources.Strings.Validation_ExportPathIsInvalid);
+                    return new ValidationResultData(ExportStrings.Validation_ExportPathIsInvalid);
                 }
                 catch (NotSupportedException)
                 {
-                    return new ValidationResultData(resources.Strings.Validation_ExportPathIsInvalid);
+                    return new ValidationResultData(ExportStrings.Validation_ExportPathIsInvalid);
                 }
                 catch (PathTooLongException)
                 {
                     // PathTooLongException derives from IOException, not ArgumentException, so it
                     // is caught on its own and reported as too long rather than invalid.
-                    return new ValidationResultData(resources.Strings.Validation_ExportPathIsTooLong);
+                    return new ValidationResultData(ExportStrings.Validation_ExportPathIsTooLong);
                 }
 
                 // find a new name if the export name already exists
@@ -243,17 +244,17 @@ namespace VideoOS.RemoteClient.Application.UI.Export.DataValidation
                     {
                         if (mediaInfo.MediaIsPresent == false)
                         {
-                            return new ValidationResultData(resources.Strings.Validation_NoMediaInOpticalRecorder); 
+                            return new ValidationResultData(ExportStrings.Validation_NoMediaInOpticalRecorder); 
                         }
                         if (mediaInfo.MediaIsSupported == false)
                         {
-                            return new ValidationResultData(resources.Strings.Validation_OpticalMediaIsInvalid); 
+                            return new ValidationResultData(ExportStrings.Validation_OpticalMediaIsInvalid); 
                         }
                         // Only blank media is accepted. Present and supported but already written
                         // media is rejected.
                         if(mediaInfo.MediaIsBlank == false)
                         {
-                            return new ValidationResultData(resources.Strings.Validation_OpticalMediaIsNotBlank); 
+                            return new ValidationResultData(ExportStrings.Validation_OpticalMediaIsNotBlank); 
                         }
                     }
                 }
@@ -268,7 +269,7 @@ namespace VideoOS.RemoteClient.Application.UI.Export.DataValidation
             // export formats should be included
             if (!(exportData.SmartClientPlayerFormatData.IncludeFormat || exportData.VideoClipFormatData.IncludeFormat || exportData.StillImageFormatData.IncludeFormat))
             {
-                return new ValidationResultData(resources.Strings.Validation_ExportFormatRequired);
+                return new ValidationResultData(ExportStrings.Validation_ExportFormatRequired);
             }
 
             // SmartClientPlayer player format settings
@@ -286,7 +287,7 @@ namespace VideoOS.RemoteClient.Application.UI.Export.DataValidation
                     if (projectComment == null || string.IsNullOrWhiteSpace(projectComment.Text))
                     {
                         return new ValidationResultData(
-                            string.Format(CultureInfo.CurrentUICulture, resources.Strings.Validation_ProjectCommentRequired, Controllers.OemResourceController.Instance.ProductNameOfflineString));
+                            string.Format(CultureInfo.CurrentUICulture, ExportStrings.Validation_ProjectCommentRequired, Controllers.OemResourceController.Instance.ProductNameOfflineString));
                     }
                 }
 
@@ -302,7 +303,7 @@ namespace VideoOS.RemoteClient.Application.UI.Export.DataValidation
                         if (viewItemComment == null || string.IsNullOrWhiteSpace(viewItemComment.Text))
                         {
                             return new ValidationResultData(
-                                string.Format(CultureInfo.CurrentUICulture, resources.Strings.Validation_ViewItemCommentRequired, Controllers.OemResourceController.Instance.ProductNameOfflineString));
+                                string.Format(CultureInfo.CurrentUICulture, ExportStrings.Validation_ViewItemCommentRequired, Controllers.OemResourceController.Instance.ProductNameOfflineString));
                         }
                     }
                 }
@@ -361,7 +362,7 @@ namespace VideoOS.RemoteClient.Application.UI.Export.DataValidation
 
                     if (!preOrPostSlidesRequired)
                     {
-                        return new ValidationResultData(resources.Strings.Validation_PrePostTextsRequired);
+                        return new ValidationResultData(ExportStrings.Validation_PrePostTextsRequired);
                     }
                 }
             }

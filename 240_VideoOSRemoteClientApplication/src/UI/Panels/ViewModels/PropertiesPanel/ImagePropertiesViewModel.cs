@@ -6,7 +6,7 @@ using VideoOS.Common.Definition;
 using VideoOS.RemoteClient.Application.Data.ContentTypes.ImageContentType;
 using VideoOS.UI.Common.WPF.Utils.MessageBox;
 using VideoOS.UI.Common.WPF.Utils.MvvmHelpers;
-using resources = VideoOS.RemoteClient.Application.Data.ContentTypes.ImageContentType.resources;
+using ImageContentTypeStrings = VideoOS.RemoteClient.Application.Data.ContentTypes.ImageContentType.resources.Strings;
 
 namespace VideoOS.RemoteClient.Application.UI.Panels.ViewModels.PropertiesPanel;
 
@@ -61,7 +61,7 @@ public sealed class ImagePropertiesViewModel : ViewModelBase, IDisposable
 
     public string EmbeddedImageFileName => Path.GetFileName(_imageFileName);
 
-    public string ToolTipText => resources.Strings.EmbedToolTip;
+    public string ToolTipText => ImageContentTypeStrings.EmbedToolTip;
 
     public ICommand SelectImageCommand => new DelegateCommand(_ =>
     {
@@ -111,7 +111,7 @@ public sealed class ImagePropertiesViewModel : ViewModelBase, IDisposable
         catch (ArgumentException ex)
         {
             WpfMessageBox.Show((System.Windows.Window)null, ex.Message,
-                resources.Strings.ImageViewItemName,
+                ImageContentTypeStrings.ImageViewItemName,
                 WpfMessageBoxButton.OK, WpfMessageBoxImage.Warning);
         }
     }
