@@ -179,7 +179,7 @@ namespace VideoOS.Management.Server
                     // Notify the recording servers that use this hosting server about the new settings
                     foreach (Guid recordingServerId in recordingServerComponent.GetIdsFromHostingServerId(hostingServer.Id))
                     {
-                        Integration.Integration.TryNotifyRecordingServerAsync(recordingServerId);
+                        Integration.TryNotifyRecordingServerAsync(recordingServerId);
                     }
                 }
             }

@@ -81,7 +81,7 @@ namespace VideoOS.Management.Server
                     Type = VideoOS.Common.Integration.Definition.BuiltInEventTypes.EventIDs.SmartWallChanged,
                     Data = new SmartWallEventChangedData
                     {
-                        Action = videoWallChangedEventData.Action == EventAction.Created ? "created" : videoWallChangedEventData.Action == EventAction.Deleted ? "deleted" : "updated",
+                        Action = videoWallChangedEventData.Action == EventAction.Added ? "created" : videoWallChangedEventData.Action == EventAction.Deleted ? "deleted" : "updated",
                         RelatedItem = new SmartWallChangedEventDataRelatedItem
                         {
                             Id = videoWallChangedEventData.ObjectId,
