@@ -8,6 +8,8 @@ namespace VideoOS.RemoteClient.Application.Data.Export
     /// </summary>
     public interface IExportSettings
     {
+        string Id { get; }
+
         IExportDeviceSetting ExportDeviceSetting { get; }
 
         IExportViewItemSetting ExportViewItemSetting { get; }

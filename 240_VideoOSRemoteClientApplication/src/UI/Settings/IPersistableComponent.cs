@@ -1,9 +1,12 @@
 namespace VideoOS.RemoteClient.Application.UI.Settings
 {
     /// <summary>
-    /// Marks the kind; implemented by <see cref="SettingsDialogViewModel"/>.
+    /// The settings navigation saves the shown page and selects another through it; implemented by <see cref="SettingsDialogViewModel"/>.
     /// </summary>
     public interface IPersistableComponent
     {
+        bool TrySaveChanges(out string errorMessage);
+
+        void SetSelectedComponent(System.Guid componentId);
     }
 }

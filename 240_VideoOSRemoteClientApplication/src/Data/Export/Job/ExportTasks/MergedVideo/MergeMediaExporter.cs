@@ -178,7 +178,7 @@ namespace VideoOS.RemoteClient.Application.Data.Export.Job.ExportTasks.MergedVid
                             {
                                 // Input path is working folder, then the localized AVI title
                                 // folder, then the file name with ".mkv" appended.
-                                var fileName = Path.Combine(_exportJobData.WorkingPath, resources.Strings.AVITitle, file.FileName + ".mkv");
+                                var fileName = Path.Combine(_exportJobData.WorkingPath, VideoOS.RemoteClient.Application.Data.Export.resources.Strings.AVITitle, file.FileName + ".mkv");
                                 var s = new SourceFile(new FileInfo(fileName))
                                 {
                                     Tag = eci.Device.DeviceId,
