@@ -35,6 +35,8 @@ namespace VideoOS.Management.Server.ConfigurationApi
         internal static string FQIDPortKey = "FQID.Port";
         internal static string FQIDTypeKey = "FQID.Type";
         internal static string GisPointKey = "GisPoint";
+        // The marker of an item whose Enabled is stored in a special format (DRARIVELMigrationHandling reads it).
+        internal static string EnabledPropertySpecialFormat = "EnabledPropertySpecialFormat";
         /// <summary>
         /// The leading double underscore is part of the key and must be kept exactly as written.
         /// </summary>

@@ -58,7 +58,7 @@ namespace VideoOS.Management.Server.ConfigurationApi.LprClient
             // no URI is reported below as EventServerNotRegistered.
             try
             {
-                service = FindService(Configuration.Instance.GetRegisteredServiceUriInfo
+                service = FindService(VideoOS.Platform.Configuration.Instance.GetRegisteredServiceUriInfo
                     (EventServerServiceType, EnvironmentManager.Instance.CurrentSite.ServerId));
             }
             catch (CommunicationDRARIVELException ex)
