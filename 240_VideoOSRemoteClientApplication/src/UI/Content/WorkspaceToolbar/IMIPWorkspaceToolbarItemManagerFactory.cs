@@ -1,9 +1,10 @@
 namespace VideoOS.RemoteClient.Application.UI.Content.WorkspaceToolbar
 {
     /// <summary>
-    /// Marks the kind; implemented by <see cref="DRARIVELWorkspaceToolbarItemManagerFactory"/>.
+    /// Creates a workroom's plug-in toolbar item manager; implemented by <see cref="DRARIVELWorkspaceToolbarItemManagerFactory"/>.
     /// </summary>
     public interface IMIPWorkspaceToolbarItemManagerFactory
     {
+        IMIPWorkspaceToolbarItemManager Create(VideoOS.RemoteClient.Application.Controllers.Workroom.ITabWorkroom workroom);
     }
 }
