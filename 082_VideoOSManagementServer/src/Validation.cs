@@ -422,9 +422,14 @@ namespace VideoOS.Management.Server
             CheckEnumValue(value, parameterName);
         }
 
-        public static void CheckMonitorState<T>(T value, string parameterName) where T : struct, Enum
+        /// <summary>
+        /// A monitor's state is its XML, as UpdateMonitorState stores it: given, well-formed, at most MonitorStateMaxLength.
+        /// </summary>
+        public static void CheckMonitorState(string xmlState, string parameterName)
         {
-            CheckEnumValue(value, parameterName);
+            CheckXml(xmlState, parameterName);
+            if (xmlState.Length > MonitorComponent.MonitorStateMaxLength)
+                throw new ArgumentOutOfRangeException(parameterName);
         }
 
         /// <summary>
