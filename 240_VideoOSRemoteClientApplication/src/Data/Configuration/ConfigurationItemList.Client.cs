@@ -62,5 +62,14 @@ namespace VideoOS.RemoteClient.Application.Data.Configuration
             foreach (int index in _originalViewItems.Keys.ToList())
                 RemoveTemporaryViewItem(index);
         }
+
+        /// <summary>
+        /// Removes every item with the id <paramref name="id"/> (a video wall's monitor view), each through Remove so the events fire.
+        /// </summary>
+        public void RemoveAllById(System.Guid id)
+        {
+            foreach (ConfigurationItemBase item in this.OfType<ConfigurationItemBase>().Where(i => i.Id == id).ToList())
+                Remove(item);
+        }
     }
 }
