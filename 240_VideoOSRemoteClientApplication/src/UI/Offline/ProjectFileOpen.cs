@@ -29,7 +29,7 @@ namespace VideoOS.RemoteClient.Application.UI.Offline
             // Falls back to the desktop unless an offline project file is already open, in which
             // case its folder is used.
             string initialDirectory = System.Environment.GetFolderPath(System.Environment.SpecialFolder.DesktopDirectory);
-            Managers.FileManagers.FileManagerOffline fileManager = Controllers.ApplicationController.ApplicationController.ControllerManager.ApplicationController.FileManager as Managers.FileManagers.FileManagerOffline;
+            Managers.FileManagers.FileManagerOffline fileManager = Application.ControllerManager.ApplicationController.FileManager as Managers.FileManagers.FileManagerOffline;
             if (fileManager != null && ! string.IsNullOrEmpty(fileManager.ProjectFileName))
             {
                 initialDirectory = Path.GetDirectoryName(fileManager.ProjectFileName);

@@ -31,7 +31,7 @@ namespace VideoOS.RemoteClient.Application.UI.Offline
         {
             // Starts in the folder of the open offline project, else the desktop.
             string initialDirectory = System.Environment.GetFolderPath(System.Environment.SpecialFolder.DesktopDirectory);
-            Managers.FileManagers.FileManagerOffline fileManager = Controllers.ApplicationController.ApplicationController.ControllerManager.ApplicationController.FileManager as Managers.FileManagers.FileManagerOffline;
+            Managers.FileManagers.FileManagerOffline fileManager = Application.ControllerManager.ApplicationController.FileManager as Managers.FileManagers.FileManagerOffline;
             if (fileManager != null && ! string.IsNullOrEmpty(fileManager.ProjectFileName))
             {
                 initialDirectory = Path.GetDirectoryName(fileManager.ProjectFileName);
