@@ -513,13 +513,13 @@ namespace VideoOS.Management.Server
         /// <exception cref="T:VideoOS.Management.Common.ArgumentMissingException">If Id or Name is missing.</exception>
         /// <exception cref="T:VideoOS.Management.Common.DeviceUpdateException">If the device is not found</exception>
         /// <exception cref="T:VideoOS.Management.Common.ArgumentOutOfRangeException">If an argument has a value that is invalid.</exception>
-        public static Device UpdateDevice(IGeminiRequestContext requestContext, string id, string name, string description,
-            bool? enabled, bool? prebufferEnabled, bool? prebufferInMemory, int? prebufferSeconds, bool? recordingEnabled,
-            double? recordingFramerate, bool? edgeStorageEnabled, bool? edgeStoragePlaybackEnabled, bool? recordKeyframesOnly,
-            bool? manualTimeoutEnabled, int? manualTimeoutMinutes, bool? recordOnRelatedDevices,
-            string gisPoint, string shortName, int? icon, double? coverageDirection, double? coverageDepth, double? coverageFieldOfView, CustomProperty[] customProperties, string shortcut, 
-            bool? multicastEnabled, int? ptzManualSessionTimeout, int? ptzReservedSessionTimeout, int? ptzExtendedManualSessionTimeout, bool? failoverLiveOnly,
-            bool? failoverDisabled)
+        public static Device UpdateDevice(IGeminiRequestContext requestContext, string id, string name = null, string description = null,
+            bool? enabled = null, bool? prebufferEnabled = null, bool? prebufferInMemory = null, int? prebufferSeconds = null, bool? recordingEnabled = null,
+            double? recordingFramerate = null, bool? edgeStorageEnabled = null, bool? edgeStoragePlaybackEnabled = null, bool? recordKeyframesOnly = null,
+            bool? manualTimeoutEnabled = null, int? manualTimeoutMinutes = null, bool? recordOnRelatedDevices = null,
+            string gisPoint = null, string shortName = null, int? icon = null, double? coverageDirection = null, double? coverageDepth = null, double? coverageFieldOfView = null, CustomProperty[] customProperties = null, string shortcut = null, 
+            bool? multicastEnabled = null, int? ptzManualSessionTimeout = null, int? ptzReservedSessionTimeout = null, int? ptzExtendedManualSessionTimeout = null, bool? failoverLiveOnly = null,
+            bool? failoverDisabled = null)
         {
             Device device;
 
