@@ -13,6 +13,7 @@ using VideoOS.RemoteClient.Application.Managers;
 using VideoOS.RemoteClient.Application.UI.Common.ViewTree;
 using VideoOS.UI.Common.WPF.Annotations;
 using VideoOS.UI.Common.WPF.Utils;
+using VideoOS.UI.Common.WPF.Utils.MvvmHelpers;
 using VideoOS.Utilities.Validation;
 using VideoOS.RemoteClient.Application.UI.Content.WorkspaceToolbar;
 using VideoOS.RemoteClient.Application.Data.ToolbarItem;
