@@ -6,6 +6,7 @@ using VideoOS.Diagnostics.Logging;
 using VideoOS.DirectXMW.DirectSound;
 using VideoOS.Platform;
 using VideoOS.Platform.Data;
+using VideoOS.RemoteClient.Application.Common;
 
 namespace VideoOS.RemoteClient.Application.DRARIVEL
 {
