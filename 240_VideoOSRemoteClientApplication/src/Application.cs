@@ -85,6 +85,7 @@ using VideoOS.UI.Common.IoC.DoNotUse;
 using WorkSpaceState = VideoOS.RemoteClient.Application.Controllers.WorkSpace.WorkSpaceState;
 using VideoOS.UI.Common.WPF.Frontpage.ServerLogin;
 using PluginDefinition = VideoOS.Platform.PluginDefinition;
+using AuthenticationType = VideoOS.Common.AuthenticationType;
 
 namespace VideoOS.RemoteClient.Application
 {
@@ -935,7 +936,7 @@ namespace VideoOS.RemoteClient.Application
 				string message;
 				switch (videoPlayerValidationResult.Type)
 				{
-					case VideoPlayerValidationResult.ResultType.NotSupported:
+					case VideoPlayerValidationResult.ResultType.NotSupportedError:
 						message = string.Format(CultureInfo.CurrentCulture, resources.Strings.VideoPlayerValidationErrorNotSupportedError, Controllers.OemResourceController.Instance.ProductNameString);
 						break;
 					default:
@@ -976,7 +977,7 @@ namespace VideoOS.RemoteClient.Application
 			EnumOption recordingControlOption = _controllerManager.ApplicationController.OptionManager.GetOption(OptionId.ApplicationRecordingControlState) as EnumOption;
 			if (recordingControlOption != null)
 			{
-				if ((OptionAvailable)recordingControlOption.Value == OptionAvailable.Yes)
+				if ((OptionAvailable)recordingControlOption.Value == OptionAvailable.Available)
 				{
 					e.Cancel = true;
 					return;
@@ -1234,7 +1235,7 @@ namespace VideoOS.RemoteClient.Application
 				LoginManager loginManager = new LoginManager(_controllerManager, _frontPageModel, firstLogin);
 				loginManager.LoginCompleted += LoginManager_LoginCompleted;
 
-				AuthenticationType authenticationType = AuthenticationType.WindowsAuthentication;
+				AuthenticationType authenticationType = AuthenticationType.WindowsDefault;
 				string serverAddress = Arguments["ServerAddress"];
 				string userName = Arguments["UserName"];
 				string password = Arguments["Password"];
@@ -1296,7 +1297,7 @@ namespace VideoOS.RemoteClient.Application
 
 				// Preset values are used only on the first login, and only if at least one was
 				// supplied. A later login, or one after cancelling, always shows the plain login.
-				if (firstLogin && (ServerAddressUri != null || userName != null || password != null || authenticationType != AuthenticationType.WindowsAuthentication))
+				if (firstLogin && (ServerAddressUri != null || userName != null || password != null || authenticationType != AuthenticationType.WindowsDefault))
 				{
 					loginManager.Login(ServerAddressUri, authenticationType, userName, password, AutoLogin, hasPreloadedPassword);
 				}
@@ -2172,7 +2173,7 @@ namespace VideoOS.RemoteClient.Application
 			{
 				return false;
 			}
-			foreach (var viewItem in view.ViewItems)
+			foreach (ViewItemBase viewItem in view.ViewItems)
 			{
 				if (viewItem.RequiresReloadOnRecorderChange(recorderDeviceIds))
 				{
@@ -2467,9 +2468,9 @@ namespace VideoOS.RemoteClient.Application
 			var body = new VideoOS.RemoteClient.Application.Managers.AuditLog.ServerLogBodies.AuditServerLogsBody(
 				"AuditUserLoggedOut",
 				Managers.AuditLog.LogLevel.Info,
-				AuditType.UserLogOut,
+				VideoOS.Shared.Log.AuditType.Logout,
 				ResourceType.Server,
-				AccessGranted.Granted,
+				VideoOS.Shared.Log.AccessGranted.Granted,
 				serverId);
 			_controllerManager.ApplicationController.AuditLogServiceManager.LogMessage(body);
 		}
@@ -2733,7 +2734,7 @@ namespace VideoOS.RemoteClient.Application
 			{
 				switch ((OptionApplicationStartMode)applicationStartModeOption.Value)
 				{
-					case OptionApplicationStartMode.Fullscreen:
+					case OptionApplicationStartMode.FullScreen:
 						MainWindowManager.EnterFullScreen();
 						break;
 
@@ -2741,7 +2742,7 @@ namespace VideoOS.RemoteClient.Application
 						MainWindowManager.Maximize();
 						break;
 
-					case OptionApplicationStartMode.PersistWindowState:
+					case OptionApplicationStartMode.Last:
 						SetPersistedWindowState();
 						break;
 				}
@@ -2854,21 +2855,21 @@ namespace VideoOS.RemoteClient.Application
 			{
 				// Only TLS OAuth is logged as "secure". Windows and Anonymous both show as "Legacy
 				// Windows".
-				var oauthSecure = clientCredentials.ServerAuthentication == WebService.Common.ServerAuthentication.HTTPOAuthTLS ? "secure" : "unsecure";
+				var oauthSecure = clientCredentials.ServerAuthentication == WebService.Common.ServerAuthentication.OAuthSecure ? "secure" : "unsecure";
 				string scope;
 				switch (clientCredentials.ServerAuthentication)
 				{
-					case WebService.Common.ServerAuthentication.HTTPOAuthTLS:
+					case WebService.Common.ServerAuthentication.OAuthSecure:
 						scope = "TLS OAuth";
 						break;
-					case WebService.Common.ServerAuthentication.HTTPOAuth:
+					case WebService.Common.ServerAuthentication.OAuthUnsecure:
 						scope = "HTTP OAuth";
 						break;
-					case WebService.Common.ServerAuthentication.Basic:
+					case WebService.Common.ServerAuthentication.LegacyBasic:
 						scope = "Legacy Basic";
 						break;
-					case WebService.Common.ServerAuthentication.Windows:
-					case WebService.Common.ServerAuthentication.Anonymous:
+					case WebService.Common.ServerAuthentication.LegacyWindows:
+					case WebService.Common.ServerAuthentication.LegacyWindowsCurrentUser:
 						scope = "Legacy Windows";
 						break;
 					default:

@@ -14,6 +14,7 @@ using VideoOS.RemoteClient.Application.UI.Content.WorkspaceToolbar;
 using VideoOS.RemoteClient.Application.Components;
 using VideoOS.RemoteClient.Application.UI.Help;
 using VideoOS.RemoteClient.Application.UI.Search;
+using VideoOS.RemoteClient.Application.UI.Export.DataValidation;
 using VideoOS.Common.SharedComponent;
 using VideoOS.UI.Common.WPF.Toast.Data;
 using VideoOS.UI.Common.WPF.Toast.UI;

@@ -75,7 +75,7 @@ namespace VideoOS.RemoteClient.Application.Actions
             
             // The speed defaults to 0, so outside normal playback any axis input stops navigation.
             double navspeed = 0;
-            if (SelectedWorkroom.WorkSpaceController.IsPlayback && SelectedWorkroom.WorkSpaceController.WorkSpaceState == WorkSpaceState.Normal)
+            if (SelectedWorkroom.WorkSpaceController.IsPlayback && SelectedWorkroom.WorkSpaceController.WorkSpaceState == Controllers.WorkSpace.WorkSpaceState.Normal)
             {
                 // The axis value is mapped onto the range -1 to 1, so with a range of 100 a value
                 // of 50 gives 0.5.

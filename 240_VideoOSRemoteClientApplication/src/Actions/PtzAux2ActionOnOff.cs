@@ -66,7 +66,7 @@ namespace VideoOS.RemoteClient.Application.Actions
                 // Corporate servers pass the license check without asking the base class. All
                 // other server types defer to it.
                 if ((Application.ControllerManager.ApplicationController.SystemInformation != null) &&
-                   (Application.ControllerManager.ApplicationController.SystemInformation.LoginSettings.ServerType == ServerType.MeltaLioCorporateServerType))
+                   (Application.ControllerManager.ApplicationController.SystemInformation.LoginSettings.ServerType == VideoOS.Shared.ServerAPI.ServerTypes.Corporate))
                     return true;
 
                 return base.PluginLicenseOk;
@@ -96,7 +96,7 @@ namespace VideoOS.RemoteClient.Application.Actions
                 // The command is only sent in live mode. In any other mode the call does nothing.
                 if (controllerManager.ApplicationController.ApplicationMode == ApplicationController.ApplicationModeType.LiveMode)
                 {
-                    VideoOS.Common.Drivers.PTZArgs ptzArgs = new VideoOS.Common.Drivers.PTZArgs();
+                    VideoOS.RemoteClient.Common.Drivers.PTZArgs ptzArgs = new VideoOS.RemoteClient.Common.Drivers.PTZArgs();
                     ptzArgs.SetMovement("focus", 0);
                     ptzArgs.SetSpeed("focus", 0.0);
                     ptzArgs.SetAuto("focus", true);
@@ -118,7 +118,7 @@ namespace VideoOS.RemoteClient.Application.Actions
 
                 if (controllerManager.ApplicationController.ApplicationMode == ApplicationController.ApplicationModeType.LiveMode)
                 {
-                    VideoOS.Common.Drivers.PTZArgs ptzArgs = new VideoOS.Common.Drivers.PTZArgs();
+                    VideoOS.RemoteClient.Common.Drivers.PTZArgs ptzArgs = new VideoOS.RemoteClient.Common.Drivers.PTZArgs();
                     ptzArgs.SetMovement("focus", 0);
                     ptzArgs.SetSpeed("focus", 0.0);
                     ptzArgs.SetAuto("focus", true);

@@ -83,7 +83,7 @@ namespace VideoOS.RemoteClient.Application.Actions
                 // MeltaLioCorporate logins always see the button; SystemInformation is checked for
                 // null first because it can be missing before login completes.
                 if (ControllerManager.ApplicationController.SystemInformation != null &&
-                   ControllerManager.ApplicationController.SystemInformation.LoginSettings.ServerType == VideoOS.RemoteClient.Application.Controllers.LoginSettings.ServerTypes.MeltaLioCorporate)
+                   ControllerManager.ApplicationController.SystemInformation.LoginSettings.ServerType == VideoOS.Shared.ServerAPI.ServerTypes.Corporate)
                     return true;
                 return base.PluginLicenseOk;
             }
@@ -144,7 +144,7 @@ namespace VideoOS.RemoteClient.Application.Actions
                 {
                     // The focus settings (no movement, zero speed, auto focus) travel with the aux
                     // command on every call; only the command string differs between on and off.
-                    VideoOS.Common.Drivers.PTZArgs ptzArgs = new VideoOS.Common.Drivers.PTZArgs();
+                    VideoOS.RemoteClient.Common.Drivers.PTZArgs ptzArgs = new VideoOS.RemoteClient.Common.Drivers.PTZArgs();
                     ptzArgs.SetMovement("focus", 0d);
                     ptzArgs.SetSpeed("focus", 0d);
                     ptzArgs.SetAuto("focus", true);
@@ -173,7 +173,7 @@ namespace VideoOS.RemoteClient.Application.Actions
 
                 if (cm.ApplicationController.ApplicationMode == VideoOS.RemoteClient.Application.Controllers.ApplicationController.ApplicationController.ApplicationModeType.LiveMode)
                 {
-                    VideoOS.Common.Drivers.PTZArgs ptzArgs = new VideoOS.Common.Drivers.PTZArgs();
+                    VideoOS.RemoteClient.Common.Drivers.PTZArgs ptzArgs = new VideoOS.RemoteClient.Common.Drivers.PTZArgs();
                     ptzArgs.SetMovement("focus", 0d);
                     ptzArgs.SetSpeed("focus", 0d);
                     ptzArgs.SetAuto("focus", true);

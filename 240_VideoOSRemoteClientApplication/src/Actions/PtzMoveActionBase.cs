@@ -175,7 +175,7 @@ namespace VideoOS.RemoteClient.Application.Actions
 
             // Directions are unit values. Tilt -1 is up, Pan 1 is right, Zoom 1 is in, and every
             // speed is fixed at 1. A type with no case leaves the args at their defaults.
-            IPTZArgs ptzArgs = new PTZArgs();
+            IPTZArgs ptzArgs = new VideoOS.RemoteClient.Common.Drivers.PTZArgs();
             switch (ptzMoveType)
             {
                 case PtzMoveRelativeTypes.Up:

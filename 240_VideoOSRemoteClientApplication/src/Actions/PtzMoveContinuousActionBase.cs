@@ -207,7 +207,7 @@ namespace VideoOS.RemoteClient.Application.Actions
         {
             // Stop sends all-zero args through the same start command, which ends a running
             // continuous move.
-            IPTZArgs ptzArgs = new PTZArgs();
+            IPTZArgs ptzArgs = new VideoOS.RemoteClient.Common.Drivers.PTZArgs();
             switch (ptzMoveType)
             {
                 case PtzMoveContinuousTypes.Up:

@@ -55,7 +55,7 @@ namespace VideoOS.RemoteClient.Application.Actions
 				// Activate Live Playback Selector if supported
 				if (mainTab &&
 					targetWorkRoom.WorkSpaceItem.IsLivePlaybackSelectorSupported &&
-					targetWorkRoom.WorkSpaceController.WorkSpaceState == WorkSpaceState.Live)
+					targetWorkRoom.WorkSpaceController.IsLive)
 				{
 					// Only the main tab switches, and only from live, so a tab already in another
 					// state is left as it is.

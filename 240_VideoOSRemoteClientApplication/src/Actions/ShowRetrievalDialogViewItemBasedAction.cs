@@ -132,7 +132,7 @@ namespace VideoOS.RemoteClient.Application.Actions
                     var viewItems = kvp.Value.ViewItems;
                     if (viewItems != null)
                     {
-                        foreach (var viewItem in viewItems)
+                        foreach (Data.Configuration.ViewItemBase viewItem in viewItems)
                         {
                             if (viewItem != null)
                             {

@@ -142,7 +142,7 @@ namespace VideoOS.RemoteClient.Application.Actions
                     var snapshotOption = aCtrl.ApplicationController.OptionManager.GetOption(OptionId.EnableSnapshotCreation) as EnumOption;
                     // The option is read defensively because it may not be an EnumOption; a
                     // missing option means snapshots are off.
-                    if (snapshotOption != null && (OptionAvailable)snapshotOption.Value == OptionAvailable.On) // Not null check is special because we have just released this option (the new Easy Mode concept)
+                    if (snapshotOption != null && (OptionAvailable)snapshotOption.Value == OptionAvailable.Available) // Not null check is special because we have just released this option (the new Easy Mode concept)
                         return true;
                 }
             }

@@ -28,7 +28,7 @@ namespace VideoOS.RemoteClient.Application.Common
             // Reset so a second resolve call can adopt a new address; without it every attempt
             // after the first would only log "already connected".
             _serverUrlResolved = 0;
-            var logger = Telemetry.ProcessLoggerFactoryInstance.CreateLogger(nameof(LoggerCategory.Client));
+            var logger = VideoOS.Common.Telemetry.Telemetry.ProcessLoggerFactoryInstance.CreateLogger("Client");
             IDictionary<Task, Uri> tasks = new Dictionary<Task, Uri>();
             foreach (var address in serverCommandServiceUrls)
             {
@@ -98,7 +98,7 @@ namespace VideoOS.RemoteClient.Application.Common
             commandService.NullCheck("commandService");
             apiGatewayServiceBaseUrls.NullCheck("apiGatewayServiceBaseUrls");
             _apiGatewayResolved = 0;
-            var logger = Telemetry.ProcessLoggerFactoryInstance.CreateLogger(nameof(LoggerCategory.Client));
+            var logger = VideoOS.Common.Telemetry.Telemetry.ProcessLoggerFactoryInstance.CreateLogger("Client");
             IDictionary<Task, Uri> tasks = new Dictionary<Task, Uri>();
             foreach (var baseUrl in apiGatewayServiceBaseUrls)
             {

@@ -65,7 +65,15 @@ namespace VideoOS.RemoteClient.Application.Common
 
         XmlDocument BuildCameraConfigurationXml(Camera device, string securityToken);
 
+        XmlDocument BuildCameraConfigurationXml(Camera device, string securityToken, Guid streamId);
+
+        XmlDocument BuildCameraConfigurationXml(Camera device, string securityToken, bool forceNoIpix);
+
+        XmlDocument BuildCameraConfigurationXml(Camera device, string securityToken, DateTime startTimeRestrictionUtc, DateTime endTimeRestrictionUtc);
+
         CameraConfiguration BuildCameraConfiguration(Camera cameraDevice, string securityToken);
+
+        CameraConfiguration BuildCameraConfiguration(Camera device, string securityToken, DateTime startTimeRestrictionUtc, DateTime endTimeRestrictionUtc);
 
         string BuildDeviceStillImageExportXmlString(Camera device, string securityToken, StillImageExportConfiguration exportConfiguration, bool removableMaskLifted);
 
@@ -74,6 +82,14 @@ namespace VideoOS.RemoteClient.Application.Common
         AudioDeviceConfiguration BuildSpeakerConfiguration(Speaker device, string securityToken);
 
         AudioDeviceConfiguration BuildMicrophoneConfiguration(Microphone device, string securityToken);
+
+        AudioDeviceConfiguration BuildSpeakerConfiguration(Speaker device, string securityToken, DateTime startTimeRestrictionUtc, DateTime endTimeRestrictionUtc);
+
+        AudioDeviceConfiguration BuildMicrophoneConfiguration(Microphone device, string securityToken, DateTime startTimeRestrictionUtc, DateTime endTimeRestrictionUtc);
+
+        XmlDocument BuildSpeakerConfigurationXml(Speaker device, string securityToken);
+
+        XmlDocument BuildMicrophoneConfigurationXml(Microphone device, string securityToken);
 
         string BuildDeviceExportXmlString(MediaDevice device, string trackId, string securityToken, SmartClientPlayerExportConfiguration exportConfiguration, bool removableMaskLifted);
     }

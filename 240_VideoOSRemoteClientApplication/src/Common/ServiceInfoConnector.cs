@@ -25,7 +25,7 @@ namespace VideoOS.RemoteClient.Application.Common
         {
             commandService.NullCheck(nameof(commandService));
             // The factory may yield no logger, so every log call below is null-conditional.
-            var logger = Telemetry.ProcessLoggerFactoryInstance.CreateLogger("Client");
+            var logger = VideoOS.Common.Telemetry.Telemetry.ProcessLoggerFactoryInstance.CreateLogger("Client");
             try
             {
                 logger?.LogDebug("Requesting for serviceregistration on {ServiceRegistrationServiceUrl}", commandService.ServiceRegistrationServiceUrl);

@@ -198,6 +198,22 @@ namespace VideoOS.RemoteClient.Application.Common
             return microphoneConfiguration;
         }
 
+        /// <summary>
+        /// Returns a xml document that describes the microphone (null for a microphone without a recorder).
+        /// </summary>
+        public XmlDocument BuildMicrophoneConfigurationXml(Microphone device, string securityToken)
+        {
+            return BuildMicrophoneConfiguration(device, securityToken)?.CreateDeviceXml();
+        }
+
+        /// <summary>
+        /// Returns a xml document that describes the speaker (null for a speaker without a recorder).
+        /// </summary>
+        public XmlDocument BuildSpeakerConfigurationXml(Speaker device, string securityToken)
+        {
+            return BuildSpeakerConfiguration(device, securityToken)?.CreateDeviceXml();
+        }
+
         public AudioDeviceConfiguration BuildSpeakerConfiguration(Speaker device, string securityToken)
         {
             // Same bounds as the microphone overload: start and end are both DateTime.MinValue
@@ -465,7 +481,7 @@ namespace VideoOS.RemoteClient.Application.Common
                 switch (device.PanoramicLensSettings.PanoramicLensType)
                 {
                     case VideoOS.Shared.ServerAPI.PanoramicLensType.Undefined:
-                    case VideoOS.Shared.ServerAPI.PanoramicLensType.Immervision:
+                    case VideoOS.Shared.ServerAPI.PanoramicLensType.ImmerVision:
                         type = PanoramicLensType.Immervision;
                         break;
                 }
@@ -473,7 +489,7 @@ namespace VideoOS.RemoteClient.Application.Common
                 MountType mount;
                 switch (device.PanoramicLensSettings.CameraMount)
                 {
-                    case CameraMountType.Floor:
+                    case CameraMountType.Ground:
                         mount = MountType.Floor;
                         break;
                     case CameraMountType.Wall:

@@ -288,12 +288,12 @@ namespace VideoOS.RemoteClient.Application.Controllers.ApplicationController
                 }
 
                 var controller = _controllerManager.WorkSpaceController;
-                var workspace = controller.WorkSpace;
+                var workspace = controller.WorkSpaceItem;
 
                 if (_applicationMode != value ||
-                        (value == ApplicationModeType.LiveMode && workspace != null && workspace.Id != WorkSpaceController.WsLiveId) ||
-                        (value == ApplicationModeType.BrowseMode && workspace != null && workspace.Id != WorkSpaceController.WsPlaybackId) ||
-                        (value == ApplicationModeType.SetupMode && workspace != null && workspace.Id != WorkSpaceController.WsLiveId))
+                        (value == ApplicationModeType.LiveMode && workspace != null && !workspace.IsLiveWorkspace) ||
+                        (value == ApplicationModeType.BrowseMode && workspace != null && !workspace.IsPlaybackWorkspace) ||
+                        (value == ApplicationModeType.SetupMode && workspace != null && !workspace.IsLiveWorkspace))
                 {
                     if (SystemInformation == null)
                         return;
@@ -304,7 +304,7 @@ namespace VideoOS.RemoteClient.Application.Controllers.ApplicationController
                     if (value == ApplicationModeType.SetupMode && !SystemInformation.ServerConfiguration.MasterServerApplicationAccess.SmartClientSecurity.SmartClientSetup)
                         return;
 
-                    controller.WorkSpaceToAppModeMapper.RequestNewApplicationMode(value);
+                    new WorkSpaceToApplicationModeMapper(this, controller).RequestNewApplicationMode(value);
                 }
             }
         }
@@ -1518,22 +1518,22 @@ namespace VideoOS.RemoteClient.Application.Controllers.ApplicationController
             }
         }
 
-        void WorkSpaceController_WorkSpaceChangedEvent(object sender, Controllers.WorkSpace.WorkSpaceItemEventArgs e)
+        void WorkSpaceController_WorkSpaceChangedEvent(object sender, Controllers.WorkSpace.WorkSpaceModeChangeEventArgs e)
         {
             // Only the live and playback workspaces are mirrored to a following window. Other
             // workspaces chosen in the followed window leave this window where it is.
             if (IsLinkedWindow && e.WorkSpaceItem != null)
             {
-                if (e.WorkSpaceItem.Id == WorkSpaceController.WsLiveId || e.WorkSpaceItem.Id == WorkSpaceController.WsPlaybackId)
+                if (e.WorkSpaceItem.IsLiveWorkspace || e.WorkSpaceItem.IsPlaybackWorkspace)
                 {
-                    _controllerManager.WorkSpaceController.SetWorkSpace(e.WorkSpaceItem.Id, true, true);
+                    _controllerManager.WorkSpaceController.SetViewWorkSpaceMode(e.WorkSpaceItem.WorkSpaceMode);
                 }
             }
             else if (_parentControllerManagerOfEmbeddedView != null && e.WorkSpaceItem != null)
             {
-                if (e.WorkSpaceItem.Id == WorkSpaceController.WsLiveId || e.WorkSpaceItem.Id == WorkSpaceController.WsPlaybackId)
+                if (e.WorkSpaceItem.IsLiveWorkspace || e.WorkSpaceItem.IsPlaybackWorkspace)
                 {
-                    _controllerManager.WorkSpaceController.SetWorkSpace(e.WorkSpaceItem.Id, true, true);
+                    _controllerManager.WorkSpaceController.SetViewWorkSpaceMode(e.WorkSpaceItem.WorkSpaceMode);
                 }
             }
         }
@@ -2090,7 +2090,7 @@ namespace VideoOS.RemoteClient.Application.Controllers.ApplicationController
 
             if (otherControllerManager.WorkSpaceController != null)
             {
-                otherControllerManager.WorkSpaceController.WorkSpaceChangedEvent += new EventHandler<Controllers.WorkSpace.WorkSpaceItemEventArgs>(WorkSpaceController_WorkSpaceChangedEvent);
+                otherControllerManager.WorkSpaceController.WorkSpaceModeChanged += WorkSpaceController_WorkSpaceChangedEvent;
             }
             if (otherControllerManager.ApplicationController != null)
             {
@@ -2137,7 +2137,7 @@ namespace VideoOS.RemoteClient.Application.Controllers.ApplicationController
             main.BrowseController.UnregisterBrowseController(_controllerManager.BrowseController);
         }
 
-        private void RegisterLocalBrowseControllerOnOtherBrowseController(BrowseController otherBrowseController)
+        private void RegisterLocalBrowseControllerOnOtherBrowseController(Controllers.BrowseController.IBrowseController otherBrowseController)
         {
             if (otherBrowseController == null)
                 return;
@@ -2145,7 +2145,7 @@ namespace VideoOS.RemoteClient.Application.Controllers.ApplicationController
             otherBrowseController.RegisterBrowseController(_controllerManager.BrowseController);
         }
 
-        private void UnregisterLocalBrowseControllerOnOtherBrowseController(BrowseController otherBrowseController)
+        private void UnregisterLocalBrowseControllerOnOtherBrowseController(Controllers.BrowseController.IBrowseController otherBrowseController)
         {
             if (otherBrowseController == null)
                 return;
@@ -2166,7 +2166,7 @@ namespace VideoOS.RemoteClient.Application.Controllers.ApplicationController
 
             if (main.WorkSpaceController != null)
             {
-                main.WorkSpaceController.WorkSpaceChangedEvent -= new EventHandler<WorkSpaceItemEventArgs>(WorkSpaceController_WorkSpaceChangedEvent);
+                main.WorkSpaceController.WorkSpaceModeChanged -= WorkSpaceController_WorkSpaceChangedEvent;
             }
             if (main.ApplicationController != null)
             {
@@ -2200,7 +2200,7 @@ namespace VideoOS.RemoteClient.Application.Controllers.ApplicationController
 
             if (_parentControllerManagerOfEmbeddedView.WorkSpaceController != null)
             {
-                _parentControllerManagerOfEmbeddedView.WorkSpaceController.WorkSpaceChangedEvent -= new EventHandler<WorkSpaceItemEventArgs>(WorkSpaceController_WorkSpaceChangedEvent);
+                _parentControllerManagerOfEmbeddedView.WorkSpaceController.WorkSpaceModeChanged -= WorkSpaceController_WorkSpaceChangedEvent;
             }
             if (_parentControllerManagerOfEmbeddedView.ApplicationController != null)
             {
@@ -2236,14 +2236,14 @@ namespace VideoOS.RemoteClient.Application.Controllers.ApplicationController
             {
                 // Any main window workspace other than playback maps to live for this window,
                 // including setup and plug-in workspaces.
-                Guid workSpaceItemId = main.WorkSpaceController.WorkSpace.Id;
-                if (workSpaceItemId == WorkSpaceController.WsPlaybackId)
+                IWorkSpaceItem workSpaceItem = main.WorkSpaceController.WorkSpaceItem;
+                if (workSpaceItem.IsPlaybackWorkspace)
                 {
-                    _controllerManager.WorkSpaceController.SetWorkSpace(workSpaceItemId, true, true);
+                    _controllerManager.WorkSpaceController.SetViewWorkSpaceMode(WorkSpaceMode.Playback);
                 }
                 else
                 {
-                    _controllerManager.WorkSpaceController.SetWorkSpace(WorkSpaceController.WsLiveId, true, true);
+                    _controllerManager.WorkSpaceController.SetViewWorkSpaceMode(WorkSpaceMode.Live);
                 }
             }
             if (main.ApplicationController != null)
@@ -2270,14 +2270,14 @@ namespace VideoOS.RemoteClient.Application.Controllers.ApplicationController
 
             if (parentControllerManager.WorkSpaceController != null)
             {
-                Guid workSpaceItemId = parentControllerManager.WorkSpaceController.WorkSpace.Id;
-                if (workSpaceItemId == WorkSpaceController.WsPlaybackId)
+                IWorkSpaceItem workSpaceItem = parentControllerManager.WorkSpaceController.WorkSpaceItem;
+                if (workSpaceItem.IsPlaybackWorkspace)
                 {
-                    _controllerManager.WorkSpaceController.SetWorkSpace(workSpaceItemId, true, true);
+                    _controllerManager.WorkSpaceController.SetViewWorkSpaceMode(WorkSpaceMode.Playback);
                 }
                 else
                 {
-                    _controllerManager.WorkSpaceController.SetWorkSpace(WorkSpaceController.WsLiveId, true, true);
+                    _controllerManager.WorkSpaceController.SetViewWorkSpaceMode(WorkSpaceMode.Live);
                 }
             }
             if (parentControllerManager.ApplicationController != null)
@@ -2852,7 +2852,7 @@ namespace VideoOS.RemoteClient.Application.Controllers.ApplicationController
                 else
                     helpTagID = 29;
             }
-            else if(Application.ControllerManager.WorkSpaceController.WorkSpace.Id == WorkSpaceController.WsLiveId)
+            else if(Application.ControllerManager.WorkSpaceController.WorkSpaceItem.IsLiveWorkspace)
             {
                 if (isOffline)
                     helpTagID = 30;
@@ -2861,7 +2861,7 @@ namespace VideoOS.RemoteClient.Application.Controllers.ApplicationController
                 else
                     helpTagID = 37;
             }
-            else if (Application.ControllerManager.WorkSpaceController.WorkSpace.Id == WorkSpaceController.WsPlaybackId)
+            else if (Application.ControllerManager.WorkSpaceController.WorkSpaceItem.IsPlaybackWorkspace)
             {
                 if (isOffline)
                     helpTagID = 30;
@@ -2870,24 +2870,24 @@ namespace VideoOS.RemoteClient.Application.Controllers.ApplicationController
                 else
                     helpTagID =45;
             }
-            else if (Application.ControllerManager.WorkSpaceController.WorkSpace.Id == WorkSpaceController.WsSequenceExplorerId)
+            else if (Application.ControllerManager.WorkSpaceController.WorkSpaceItem.Id == WorkSpaceController.WsSequenceExplorerId)
             {
                 if (isOffline)
                     helpTagID = 30;
                 else
                     helpTagID = 40;
             }
-            else if (Application.ControllerManager.WorkSpaceController.WorkSpace.Id == WorkSpaceController.AlarmManagementWorkSpaceId)
+            else if (Application.ControllerManager.WorkSpaceController.WorkSpaceItem.Id == WorkSpaceController.AlarmManagementWorkSpaceId)
                helpTagID = 41;
-            else if (Application.ControllerManager.WorkSpaceController.WorkSpace.Id == WorkSpaceController.WsReportingId) 
+            else if (Application.ControllerManager.WorkSpaceController.WorkSpaceItem.Id == WorkSpaceController.WsReportingId) 
                 helpTagID = 43;
-            else if (Application.ControllerManager.WorkSpaceController.WorkSpace.Id == WorkSpaceController.AccessControlWorkSpaceId)
+            else if (Application.ControllerManager.WorkSpaceController.WorkSpaceItem.Id == WorkSpaceController.AccessControlWorkSpaceId)
                 helpTagID = 44;
-            else if (Application.ControllerManager.WorkSpaceController.WorkSpace.Id == WorkSpaceController.LPRWorkSpaceId)
+            else if (Application.ControllerManager.WorkSpaceController.WorkSpaceItem.Id == WorkSpaceController.LPRWorkSpaceId)
                 helpTagID = 46;
-            else if (Application.ControllerManager.WorkSpaceController.WorkSpace.Id == WorkSpaceController.TransactWorkSpaceId)
+            else if (Application.ControllerManager.WorkSpaceController.WorkSpaceItem.Id == WorkSpaceController.TransactWorkSpaceId)
                 helpTagID = 42;
-            else if (Application.ControllerManager.WorkSpaceController.WorkSpace.Id == WorkSpaceController.WsCentralizedSearchId)
+            else if (Application.ControllerManager.WorkSpaceController.WorkSpaceItem.Id == WorkSpaceController.WsCentralizedSearchId)
                 helpTagID = 53;
             else
                 helpTagID = 0;
@@ -3049,12 +3049,12 @@ namespace VideoOS.RemoteClient.Application.Controllers.ApplicationController
             switch (runtimeState.Mode)
             {
                 // A monitor with no mode changes nothing and reports false.
-                case MonitorMode.None:
+                case MonitorMode.Stop:
                     return false;
                 case MonitorMode.Live:
                     // The workspace switch runs inside a frozen update of the monitor view state,
                     // so the intermediate state is not applied while it changes.
-                    return controllerManager.MonitorViewState.FrozenUpdateExecute(() => controllerManager.WorkSpaceController.SetWorkSpace(WorkSpaceController.WsLiveId, true, false));
+                    return controllerManager.MonitorViewState.FrozenUpdateExecute(() => controllerManager.WorkSpaceController.SetViewWorkSpaceMode(WorkSpaceMode.Live) != null);
                 case MonitorMode.Playback:
                     {
                         MonitorPlaybackState rtPlaybackState = (MonitorPlaybackState)runtimeState;
@@ -3063,7 +3063,7 @@ namespace VideoOS.RemoteClient.Application.Controllers.ApplicationController
                             // Time, speed and mode are applied only when the playback workspace
                             // was actually set. The result of the switch is what this method
                             // returns.
-                            bool workSpaceSet = controllerManager.WorkSpaceController.SetWorkSpace(WorkSpaceController.WsPlaybackId, true, false);
+                            bool workSpaceSet = controllerManager.WorkSpaceController.SetViewWorkSpaceMode(WorkSpaceMode.Playback) != null;
                             if (workSpaceSet)
                             {
                                 // Time is set first and without the flag the other calls pass,
@@ -3071,7 +3071,7 @@ namespace VideoOS.RemoteClient.Application.Controllers.ApplicationController
                                 // seek time and speed.
                                 controllerManager.BrowseController.SetBrowseTime(rtPlaybackState.SeekTime, false);
                                 controllerManager.BrowseController.SetPlaybackSpeed(rtPlaybackState.PlaySpeed, true);
-                                controllerManager.BrowseController.SetPlaybackMode(rtPlaybackState.PlaybackMode, true);
+                                controllerManager.BrowseController.SetPlaybackMode((global::VideoOS.RemoteClient.Application.Controllers.BrowseController.PlaybackModeType)rtPlaybackState.PlaybackMode, true);
                             }
                             return workSpaceSet;
                         });

@@ -14,6 +14,11 @@ namespace VideoOS.RemoteClient.Application.Controllers
         // Task has been canceled
         Canceled,
         // Task has failed
-        Failed
+        Failed,
+
+        // Values the plug-in message managers set for plug-in messages: no task, the task finishing
+        None,
+
+        Finalizing
     }
 }

@@ -31,7 +31,7 @@ namespace VideoOS.RemoteClient.Application.Controllers
         public bool? ShowDialog(IDialogViewModel content, string viewLocatorContext, int stateType, IWindowContext windowContext)
         {
             var window = new DialogWindow(this, content, viewLocatorContext, stateType, windowContext);
-            ControllerManager.ThemeController.AddWpfControl(window, true);
+            Application.ControllerManager.ThemeController.AddWpfControl(window, true);
             window.FlowDirection = Common.LanguageControl.SelectedFlowDirection;
             return window.ShowDialog();
         }
@@ -133,7 +133,7 @@ namespace VideoOS.RemoteClient.Application.Controllers
             var viewModel = new MessageBoxWithListViewModel(caption, message, items, WpfMessageBoxButton.OK, WpfMessageBoxImage.Error);
             // List variants show a MessageBoxWithList view model as a normal dialog, so their
             // result is the dialog window's DialogResult, not a translated message box result.
-            return ShowDialog(viewModel, null, context);
+            return ShowDialog(viewModel, null, -1, context);
         }
 
         /// <summary>
@@ -147,7 +147,7 @@ namespace VideoOS.RemoteClient.Application.Controllers
         public bool? ShowMessageAsWarning(string caption, string message, System.Collections.Generic.IEnumerable<string> items, IWindowContext context)
         {
             var viewModel = new MessageBoxWithListViewModel(caption, message, items, WpfMessageBoxButton.OK, WpfMessageBoxImage.Warning);
-            return ShowDialog(viewModel, null, context);
+            return ShowDialog(viewModel, null, -1, context);
         }
 
         /// <summary>
@@ -161,7 +161,7 @@ namespace VideoOS.RemoteClient.Application.Controllers
         public bool? ShowMessageAsInfo(string caption, string message, System.Collections.Generic.IEnumerable<string> items, IWindowContext context)
         {
             var viewModel = new MessageBoxWithListViewModel(caption, message, items, WpfMessageBoxButton.OK, WpfMessageBoxImage.Information);
-            return ShowDialog(viewModel, null, context);
+            return ShowDialog(viewModel, null, -1, context);
         }
         /// <summary>
         /// Shows a message box with a given caption and text as a yes/no question with a list of items.
@@ -174,7 +174,7 @@ namespace VideoOS.RemoteClient.Application.Controllers
         public bool? ShowMessageAsYesNoQuestion(string caption, string message, System.Collections.Generic.IEnumerable<string> items, IWindowContext context)
         {
             var viewModel = new MessageBoxWithListViewModel(caption, message, items, WpfMessageBoxButton.YesNo, WpfMessageBoxImage.Question);
-            return ShowDialog(viewModel, null, context);
+            return ShowDialog(viewModel, null, -1, context);
         }
 
         /// <summary>
@@ -188,7 +188,7 @@ namespace VideoOS.RemoteClient.Application.Controllers
         public bool? ShowMessageAsOkCancel(string caption, string message, System.Collections.Generic.IEnumerable<string> items, IWindowContext context)
         {
             var viewModel = new MessageBoxWithListViewModel(caption, message, items, WpfMessageBoxButton.OKCancel, WpfMessageBoxImage.Warning);
-            return ShowDialog(viewModel, null, context);
+            return ShowDialog(viewModel, null, -1, context);
         }
 
         /// <summary>
@@ -202,7 +202,7 @@ namespace VideoOS.RemoteClient.Application.Controllers
         public bool? ShowMessageAsYesNoCancelQuestion(string caption, string message, System.Collections.Generic.IEnumerable<string> items, IWindowContext context)
         {
             var viewModel = new MessageBoxWithListViewModel(caption, message, items, WpfMessageBoxButton.YesNoCancel, WpfMessageBoxImage.Question);
-            return ShowDialog(viewModel, null, context);
+            return ShowDialog(viewModel, null, -1, context);
         }
 
         /// <summary>
@@ -212,7 +212,7 @@ namespace VideoOS.RemoteClient.Application.Controllers
         public bool? ShowMessageAsRemoveCancel(string caption, string message, System.Collections.Generic.IEnumerable<string> items, IWindowContext context)
         {
             var viewModel = new MessageBoxWithListViewModel(caption, message, items, WpfMessageBoxButton.RemoveCancel, WpfMessageBoxImage.Warning);
-            return ShowDialog(viewModel, null, context);
+            return ShowDialog(viewModel, null, -1, context);
         }
 
         public IWindowContext GetWindowContextFromMainWindow()
@@ -316,7 +316,7 @@ namespace VideoOS.RemoteClient.Application.Controllers
 
             public static IWindowContext FromSelectedWindow()
             {
-                IRegularWindowManager windowManager = ControllerManager.MultiWindowController.GetGlobalSelectedWindowManager();
+                IRegularWindowManager windowManager = Application.ControllerManager.MultiWindowController.GetGlobalSelectedWindowManager();
                 // With no selected window manager, or one without a window id, the main window is
                 // the fallback owner.
                 if (windowManager == null)
@@ -330,7 +330,7 @@ namespace VideoOS.RemoteClient.Application.Controllers
                     return FromMainWindow();
                 }
 
-                DetachedViewWindow selectedWindow = ControllerManager.MultiWindowController.GetWindow(windowId);
+                DetachedViewWindow selectedWindow = Application.ControllerManager.MultiWindowController.GetWindow(windowId);
 
                 return new WindowContext(selectedWindow);
             }

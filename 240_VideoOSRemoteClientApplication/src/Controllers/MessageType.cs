@@ -16,6 +16,11 @@ namespace VideoOS.RemoteClient.Application.Controllers
         /// <summary>
         /// Message used when confirmation is required from the user.
         /// </summary>
-        Confirmation
+        Confirmation,
+
+        // Values the plug-in message managers set for plug-in messages
+        Info,
+
+        ConnnectionProblem
     }
 }

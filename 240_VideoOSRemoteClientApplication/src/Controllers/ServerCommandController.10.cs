@@ -309,7 +309,7 @@ namespace VideoOS.RemoteClient.Application.Controllers
         /// either way and cannot use null to detect a failure. A cancellation still surfaces as an
         /// exception.
         /// </summary>
-        public async Task<ClientProfile> GetClientProfileAsync(bool withSetting, CancellationToken cancellationToken, bool handleExceptions)
+        public async Task<ClientProfile> GetClientProfileAsync(bool withSetting, CancellationToken cancellationToken, bool handleExceptions = true)
         {
             try
             {

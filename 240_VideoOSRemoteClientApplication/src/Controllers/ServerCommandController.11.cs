@@ -294,7 +294,7 @@ namespace VideoOS.RemoteClient.Application.Controllers
             {
                 // Missing credentials are reported as a rejection for wrong credentials rather
                 // than as an argument error.
-                throw new CommandApiDualAuthorizationRejectedException(DualAuthorizationRejectReasonType.AuthorizationFailedInWrongCredential);
+                throw new CommandApiDualAuthorizationRejectedException(DualAuthorizationRejectReasonType.NoValidCredentials);
             }
             
         }
@@ -304,7 +304,7 @@ namespace VideoOS.RemoteClient.Application.Controllers
         /// IdpInfo. The token cache can be null when GetIdentityTokenAsync was cancelled.
         /// </summary>
         [CanBeNull]
-        static async Task<(ITokenCache, bool, IdpInfo)> AttemptLoginToIdentityServerAsync(IClientCredentials clientCredentials, Uri url, bool allowUnsecure, string loginProviderId, bool useCache, CancellationToken cancellationToken)
+        static async Task<(ITokenCache, bool, IdpInfo)> AttemptLoginToIdentityServerAsync(IClientCredentials clientCredentials, Uri url, bool allowUnsecure, string loginProviderId, bool useCache = false, CancellationToken cancellationToken = default)
         {
             if (useCache)
             {
@@ -459,7 +459,7 @@ namespace VideoOS.RemoteClient.Application.Controllers
                     case AuthenticationType.WindowsDefault:
                         tokenHandler = new IdentityServerWindowsTokenHandler(clientCredentials, new IdentityServerClientSettings(urlBuilder.Uri, clientId, "windows_credentials"));
                         break;
-                    case AuthenticationType.Previous:
+                    case AuthenticationType.ExternalIDP:
                         tokenHandler = new ExternalTokenHandler(loginProviderId, new IdentityServerClientSettings(urlBuilder.Uri, clientId, "refresh_token"), scopesSupported);
                         break;
                     default:

@@ -311,7 +311,7 @@ namespace VideoOS.RemoteClient.Application.Controllers
                 return serverInfo.Error;
             }
             // An unknown id is reported as BadId instead of throwing.
-            return ServerInfo.ErrorTypes.BadId;
+            return ServerInfo.ErrorTypes.NoServerFoundWithCorrectId;
         }
 
         internal async Task<ProductInfo> GetProductInfoAsync(bool handleExceptions, CancellationToken cancellationToken)
@@ -401,7 +401,7 @@ namespace VideoOS.RemoteClient.Application.Controllers
         public ServerTypes GetMasterServerType()
         {
             if (_masterCommandService == null)
-                return ServerTypes.None;
+                return ServerTypes.Unknown;
 
             switch (_masterCommandService.ServerType)
             {
@@ -415,7 +415,7 @@ namespace VideoOS.RemoteClient.Application.Controllers
                     }
             }
 
-            return ServerTypes.None;
+            return ServerTypes.Unknown;
         }
 
         internal async Task<ServerSmartClientVersionInfo> GetMasterSmartClientVersionInfoAsync(CancellationToken cancellationToken)

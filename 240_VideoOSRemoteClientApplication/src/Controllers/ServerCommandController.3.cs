@@ -288,7 +288,7 @@ public partial class ServerCommandController : IServerCommandControllerInterface
         }
         catch (Exception ex)
         {
-            HandleCommandExceptionIfNessesary(ex, handleExceptions);
+            HandleCommandExceptionIfNessesary(ex, handleExceptions, MasterServerId, new ConfigurationErrorInformation());
         }
         return null;
     }
@@ -423,7 +423,7 @@ public partial class ServerCommandController : IServerCommandControllerInterface
             {
                 // site we need to connect to the service
 
-                if (configurationThreadInfo.ServerInfo.ServerType != ServerTypes.XpCorporate)
+                if (configurationThreadInfo.ServerInfo.ServerType != ServerTypes.Corporate)
                 {
                     throw new InvalidOperationException("ServerType not retrieved from GetMasterSlaveStructure");
                 }
@@ -439,7 +439,7 @@ public partial class ServerCommandController : IServerCommandControllerInterface
                 var commandService = CreateChildSiteCommandService(configurationThreadInfo.ServerInfo, clientCredentials);
                 try
                 {
-                    commandService.ServerType = ServerTypes.XpCorporate; //This needs to come before Initialzie
+                    commandService.ServerType = ServerTypes.Corporate; //This needs to come before Initialzie
                     await commandService.InitializeAsync(cancellationToken).ConfigureAwait(false);
 
                     if (cancellationToken.IsCancellationRequested)
@@ -493,20 +493,20 @@ public partial class ServerCommandController : IServerCommandControllerInterface
                             // a credentials mismatch.
                             if (tex.Result == InitializeResult.AccountLocked)
                             {
-                                throw new CommandApiDualAuthorizationRejectedException(DualAuthorizationRejectReasonType.AuthorizationUserLockedOut);
+                                throw new CommandApiDualAuthorizationRejectedException(DualAuthorizationRejectReasonType.AccountLocked);
                             }
                             else if (tex.Result == InitializeResult.PasswordChangeRequiredInsecure || tex.Result == InitializeResult.PasswordChangeRequiredSecure)
                             {
-                                throw new CommandApiDualAuthorizationRejectedException(DualAuthorizationRejectReasonType.AuthorizationUserPasswordChangeIsRequired);
+                                throw new CommandApiDualAuthorizationRejectedException(DualAuthorizationRejectReasonType.PasswordChangeRequired);
                             }
                             else
                             {
-                                throw new CommandApiDualAuthorizationRejectedException(DualAuthorizationRejectReasonType.AuthorizationUserCredentialsMismatch);
+                                throw new CommandApiDualAuthorizationRejectedException(DualAuthorizationRejectReasonType.NoValidCredentials);
                             }
                         }
                         catch (CommandAPIUnauthorizedException unauthEx)
                         {
-                            throw new CommandApiDualAuthorizationRejectedException(DualAuthorizationRejectReasonType.AuthorizationUserCredentialsMismatch);
+                            throw new CommandApiDualAuthorizationRejectedException(DualAuthorizationRejectReasonType.NoValidCredentials);
                         }
 
                         await InternalLoginAsync(commandService, configurationThreadInfo.ServerInfo, allowUnsecureConnection, cancellationToken);
@@ -538,7 +538,7 @@ public partial class ServerCommandController : IServerCommandControllerInterface
             // Only IS and corporate servers are supported. Anything else fails this site through
             // the general catch.
             if (configurationThreadInfo.CommandService.ServerType != ServerTypes.IS &&
-                configurationThreadInfo.CommandService.ServerType != ServerTypes.XpCorporate)
+                configurationThreadInfo.CommandService.ServerType != ServerTypes.Corporate)
             {
                 throw new Exception("Unknown server type.");
             }
@@ -636,7 +636,7 @@ public partial class ServerCommandController : IServerCommandControllerInterface
     private static bool IsCorporateLiveSite(ConfigurationThreadInfo configurationThreadInfo)
     {
         // Also requires an address, because the debug logs read its Host.
-        return configurationThreadInfo.CommandService.ServerType == ServerTypes.XpCorporate
+        return configurationThreadInfo.CommandService.ServerType == ServerTypes.Corporate
             && configurationThreadInfo.CommandService.ServerAddress != null;
     }
 }

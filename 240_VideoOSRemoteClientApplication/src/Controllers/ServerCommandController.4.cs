@@ -752,7 +752,7 @@ namespace VideoOS.RemoteClient.Application.Controllers
                 HandleCommandExceptionIfNessesary(ex, true, serverId, new ConfigurationErrorInformation());
             }
 
-            return SetCustomSettingResultType.Unknown;
+            return SetCustomSettingResultType.UnspecifiedError;
         }
 
         public async Task<SetCustomSettingResultType> SetCustomSettingDataUser2Async(Guid customSettingsId,
@@ -780,7 +780,7 @@ namespace VideoOS.RemoteClient.Application.Controllers
                 HandleCommandExceptionIfNessesary(ex, handleException, serverId, new ConfigurationErrorInformation());
             }
 
-            return SetCustomSettingResultType.Unknown;
+            return SetCustomSettingResultType.UnspecifiedError;
         }
 
         /// <summary>

@@ -70,8 +70,8 @@ namespace VideoOS.RemoteClient.Application.Controllers
                             // networkCredential stays null and the ClientCredentials object
                             // carries only the authentication type.
                             goto case AuthenticationType.ExternalIDP;
-                        case AuthenticationType.CurrentWindowsUser:
-                        case AuthenticationType.AnotherWindowsUser: // Negotiate
+                        case AuthenticationType.WindowsDefault:
+                        case AuthenticationType.Windows: // Negotiate
                             // The Windows types ask the credentials for the "Negotiate" scheme,
                             // while Basic asks for "Basic". The chosen scheme decides which
                             // NetworkCredential the command service gets.

@@ -349,7 +349,7 @@ namespace VideoOS.RemoteClient.Application.Controllers
             {
                 _controllerManager.ClientMessageController.AddMessage(e.RecievedMessage.Message, ClientMessagePriority.Normal, _serviceChannelConnectionErrorId, MessageType.Error);
             }
-            else if (e.RecievedMessage.Type == ServiceChannelErrorRecievedMessage.ErrorType.AdEventsNotFunctioning)
+            else if (e.RecievedMessage.Type == ServiceChannelErrorRecievedMessage.ErrorType.RunningError)
             {
                 _controllerManager.ClientMessageController.AddMessage(e.RecievedMessage.Message, ClientMessagePriority.Normal, _serviceChannelConnectionErrorId, MessageType.Error);
             }
@@ -472,7 +472,7 @@ namespace VideoOS.RemoteClient.Application.Controllers
                     // unparsable.
                     int serverProductMajorVersion = 0;
                     int serverProductMinorVersion = 0;
-                    if (serverInfo.ServerType == ServerTypes.Masterserver)
+                    if (serverInfo.ServerType == ServerTypes.Master)
                     {
                         if (serverInfo.ServerProductInfo != null)
                         {

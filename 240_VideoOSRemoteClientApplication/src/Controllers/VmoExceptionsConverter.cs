@@ -12,8 +12,8 @@ namespace VideoOS.RemoteClient.Application.Controllers
     {
         internal static ServerInfo.ErrorTypes ParseExceptionToServerInfoError(System.Exception ex)
         {
-            // Any exception that matches no branch, null included, yields UnknownLoginError.
-            var errorType = ServerInfo.ErrorTypes.UnknownLoginError;
+            // Any exception that matches no branch, null included, yields Unknown.
+            var errorType = ServerInfo.ErrorTypes.Unknown;
             // Checks run in order and the first match wins; a subclass has to come before its base
             // class, or it will be reported as the base.
             if (ex is CommandAPITimeProfileException)
@@ -53,7 +53,7 @@ namespace VideoOS.RemoteClient.Application.Controllers
             }
             else if (ex is CommandApiDualAuthorizationRejectedException dualAuthorizationRejectedException)
             {
-                // A rejection reason not listed here leaves errorType at UnknownLoginError,
+                // A rejection reason not listed here leaves errorType at Unknown,
                 // because the switch has no default.
                 switch (dualAuthorizationRejectedException.Reason)
                 {
@@ -63,8 +63,8 @@ namespace VideoOS.RemoteClient.Application.Controllers
                     case DualAuthorizationRejectReasonType.PasswordMismatch:
                         errorType = ServerInfo.ErrorTypes.DualAuthorizationPasswordMismatch;
                         break;
-                    case DualAuthorizationRejectReasonType.UnknownUserOrPassword:
-                        errorType = ServerInfo.ErrorTypes.DualAuthorizationInvalidLogin;
+                    case DualAuthorizationRejectReasonType.NoValidCredentials:
+                        errorType = ServerInfo.ErrorTypes.DualAuthorizerNoCredentials;
                         break;
                     case DualAuthorizationRejectReasonType.SessionNotFound:
                         errorType = ServerInfo.ErrorTypes.DualAuthorizationSessionNotFound;
@@ -99,9 +99,9 @@ namespace VideoOS.RemoteClient.Application.Controllers
                         errorType = ServerInfo.ErrorTypes.NoServerFound;
                         break;
                     // The PasswordChangeRequired variants, AccountLocked, UserCancelled and
-                    // UnknownError all collapse into UnknownLoginError here.
+                    // UnknownError all collapse into Unknown here.
                     default:
-                        errorType = ServerInfo.ErrorTypes.UnknownLoginError;
+                        errorType = ServerInfo.ErrorTypes.Unknown;
                         break;
                 }
             }

@@ -422,7 +422,7 @@ namespace VideoOS.RemoteClient.Application.DRARIVEL
                         VideoOS.RemoteClient.Application.Data.Export.Job.ExportTasks.IExportResults exportResults = _exportJob.ExportDetails.ExportResults;
                         foreach (VideoOS.RemoteClient.Application.Data.Export.Job.ExportTasks.Common.ExportResult exportResult in exportResults.DeviceIndependentExportResultCollection.ExportResults)
                         {
-                            if (exportResult.MessageLevel == VideoOS.RemoteClient.Application.Data.Export.Job.ExportTasks.Common.MessageLevel.Error)
+                            if (exportResult.MessageLevel == VideoOS.RemoteClient.Application.Data.Export.Job.ExportTasks.MessageLevel.Error)
                                 return exportResult.Message;
                         }
                         foreach (VideoOS.RemoteClient.Application.Data.Export.Job.ExportTasks.ExportDeviceInformation deviceInformation in exportResults.ExportDeviceInformations)
@@ -430,13 +430,13 @@ namespace VideoOS.RemoteClient.Application.DRARIVEL
                             if (exportResults.GeneralExportResultCollection[deviceInformation] != null)
                                 foreach (VideoOS.RemoteClient.Application.Data.Export.Job.ExportTasks.Common.ExportResult exportResult in exportResults.GeneralExportResultCollection[deviceInformation])
                                 {
-                                    if (exportResult.MessageLevel == VideoOS.RemoteClient.Application.Data.Export.Job.ExportTasks.Common.MessageLevel.Error)
+                                    if (exportResult.MessageLevel == VideoOS.RemoteClient.Application.Data.Export.Job.ExportTasks.MessageLevel.Error)
                                         return exportResult.Message;
                                 }
                             if (exportResults.SmartClientPlayerExportResultCollection[deviceInformation] != null)
                                 foreach (VideoOS.RemoteClient.Application.Data.Export.Job.ExportTasks.Common.ExportResult exportResult in exportResults.SmartClientPlayerExportResultCollection[deviceInformation])
                                 {
-                                    if (exportResult.MessageLevel == VideoOS.RemoteClient.Application.Data.Export.Job.ExportTasks.Common.MessageLevel.Error)
+                                    if (exportResult.MessageLevel == VideoOS.RemoteClient.Application.Data.Export.Job.ExportTasks.MessageLevel.Error)
                                         return exportResult.Message;
                                 }
                         }

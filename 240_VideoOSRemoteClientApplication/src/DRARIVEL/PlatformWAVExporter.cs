@@ -361,7 +361,7 @@ namespace VideoOS.RemoteClient.Application.DRARIVEL
                         var exportResults = _exportJob.ExportDetails.ExportResults;
                         foreach (VideoOS.RemoteClient.Application.Data.Export.Job.ExportTasks.Common.ExportResult result in exportResults.DeviceIndependentExportResultCollection.ExportResults)
                         {
-                            if (result.MessageLevel == VideoOS.RemoteClient.Application.Data.Export.Job.ExportTasks.Common.MessageLevel.Error)
+                            if (result.MessageLevel == VideoOS.RemoteClient.Application.Data.Export.Job.ExportTasks.MessageLevel.Error)
                             {
                                 return result.Message;
                             }
@@ -373,7 +373,7 @@ namespace VideoOS.RemoteClient.Application.DRARIVEL
                             {
                                 foreach (VideoOS.RemoteClient.Application.Data.Export.Job.ExportTasks.Common.ExportResult result in exportResults.GeneralExportResultCollection[ei])
                                 {
-                                    if (result.MessageLevel == VideoOS.RemoteClient.Application.Data.Export.Job.ExportTasks.Common.MessageLevel.Error)
+                                    if (result.MessageLevel == VideoOS.RemoteClient.Application.Data.Export.Job.ExportTasks.MessageLevel.Error)
                                     {
                                         return result.Message;
                                     }
@@ -384,7 +384,7 @@ namespace VideoOS.RemoteClient.Application.DRARIVEL
                             {
                                 foreach (VideoOS.RemoteClient.Application.Data.Export.Job.ExportTasks.Common.ExportResult result in exportResults.VideoClipExportResultCollection[ei])
                                 {
-                                    if (result.MessageLevel == VideoOS.RemoteClient.Application.Data.Export.Job.ExportTasks.Common.MessageLevel.Error)
+                                    if (result.MessageLevel == VideoOS.RemoteClient.Application.Data.Export.Job.ExportTasks.MessageLevel.Error)
                                     {
                                         return result.Message;
                                     }

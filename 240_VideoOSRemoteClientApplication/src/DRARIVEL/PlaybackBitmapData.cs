@@ -34,7 +34,7 @@ namespace VideoOS.RemoteClient.Application.DRARIVEL
                     case IImage.ImageColorSpaceDetail.BT2020Hlg:
                         return BitmapColorSpace.Yuv2020HLG;
                     case IImage.ImageColorSpaceDetail.Bt709:
-                        return BitmapColorSpace.Bt709;
+                        return BitmapColorSpace.BT709;
                 }
 
                 return BitmapColorSpace.Rgb;
@@ -50,7 +50,7 @@ namespace VideoOS.RemoteClient.Application.DRARIVEL
                 switch (_image.Format)
                 {
                     case IImage.ImageFormat.Yuv420p:
-                        return BitmapFormat.Yuv420p;
+                        return BitmapFormat.I420;
                     case IImage.ImageFormat.BGR:
                         return BitmapFormat.BGR;
                     case IImage.ImageFormat.Yuv420p10:
@@ -64,7 +64,7 @@ namespace VideoOS.RemoteClient.Application.DRARIVEL
                     case IImage.ImageFormat.BGRA10X22:
                         return BitmapFormat.BGRA10X22;
                     case IImage.ImageFormat.Nv12:
-                        return BitmapFormat.Nv12;
+                        return BitmapFormat.NV12;
                     case IImage.ImageFormat.P010:
                         return BitmapFormat.P010;
                     case IImage.ImageFormat.P016:

@@ -223,8 +223,8 @@ namespace VideoOS.RemoteClient.Application.Managers
                         // Failed tasks are wrapped without subscribing. They are not in the map,
                         // get no channel updates, and their related tasks are not added.
                         if (edgeRetrievalTask.State == EdgeRetrievalTaskStates.NoAccess ||
-                            edgeRetrievalTask.State == EdgeRetrievalTaskStates.Error ||
-                            edgeRetrievalTask.State == EdgeRetrievalTaskStates.Cancelled)
+                            edgeRetrievalTask.State == EdgeRetrievalTaskStates.Failed ||
+                            edgeRetrievalTask.State == EdgeRetrievalTaskStates.Stopped)
                         {
                             var failedTask = new RetrievalTaskDecorator(edgeRetrievalTask, _edgeRetrievalServerCommunication.VMODomainAndUser);
                             tasks.Add(failedTask);
@@ -323,7 +323,7 @@ namespace VideoOS.RemoteClient.Application.Managers
                             else
                             {
                                 // user can't stop expired or cancelled
-                                if (task.State != EdgeRetrievalTaskStates.Expired && task.State != EdgeRetrievalTaskStates.Cancelled)
+                                if (task.State != EdgeRetrievalTaskStates.Expired && task.State != EdgeRetrievalTaskStates.Stopped)
                                 {
                                     await _edgeRetrievalServerCommunication.StopEdgeRetrievalTaskAsync(task.TaskId, device.ServerId, false, cancellationToken);
                                 }

@@ -40,7 +40,7 @@ namespace VideoOS.RemoteClient.Application.Managers
 
         [NotNull]
         private readonly IControllerManager _controllerManager;
-        private readonly Guid _logServiceId = RegisteredServiceTypes.LogService;
+        private readonly Guid _logServiceId = global::VideoOS.Common.Services.ServiceTypes.ServiceType_LogService;
         private readonly string _logCulture = "en-US";
         private object _lockObject = new object();
         private HashSet<Guid> _preparingLogClients = new HashSet<Guid>();
@@ -514,7 +514,7 @@ namespace VideoOS.RemoteClient.Application.Managers
 
                     // Basic users get a "[BASIC]\" prefix and are upper-cased with the en-US
                     // culture. With no token cache the name is just the prefix.
-                    if (clientCredentials.AuthenticationType == VideoOS.Common.Login.AuthenticationType.BasicUser)
+                    if (clientCredentials.AuthenticationType == global::VideoOS.RemoteClient.Common.Login.AuthenticationType.Basic)
                     {
                         var idTokenCache = _controllerManager.ServerCommandController.GetIdentityTokenCache(serverId);
                         var userName = "[BASIC]\\" + idTokenCache?.UserName;

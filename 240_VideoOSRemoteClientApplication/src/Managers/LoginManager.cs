@@ -231,7 +231,28 @@ namespace VideoOS.RemoteClient.Application.Managers
             {
                 _frontPageModel.Progress = progress;
                 _frontPageModel.Message = text;
-                _frontPageModel.StatusMessageType = StatusMessageType.Progress;
+                _frontPageModel.StatusMessageType = StatusMessageType.None;
+            }
+        }
+
+        /// <summary>
+        /// The server command controller's authentication type for the front page's choice (its Basic is Simple,
+        /// its ExternalIDP is External).
+        /// </summary>
+        private static VideoOS.RemoteClient.Common.Login.AuthenticationType ToServerAuthenticationType(AuthenticationType authenticationType)
+        {
+            switch (authenticationType)
+            {
+                case AuthenticationType.WindowsDefault:
+                    return VideoOS.RemoteClient.Common.Login.AuthenticationType.WindowsDefault;
+                case AuthenticationType.Windows:
+                    return VideoOS.RemoteClient.Common.Login.AuthenticationType.Windows;
+                case AuthenticationType.Simple:
+                    return VideoOS.RemoteClient.Common.Login.AuthenticationType.Basic;
+                case AuthenticationType.External:
+                    return VideoOS.RemoteClient.Common.Login.AuthenticationType.ExternalIDP;
+                default:
+                    return VideoOS.RemoteClient.Common.Login.AuthenticationType.Unknown;
             }
         }
 
@@ -278,7 +299,7 @@ namespace VideoOS.RemoteClient.Application.Managers
                     connectionInfo.Credentials,
                     connectionInfo.ServerAddress,
                     false,
-                    connectionInfo.AuthenticationType,
+                    ToServerAuthenticationType(connectionInfo.AuthenticationType),
                     _uiConnectionInfo.AllowUnsecureConnection,
                     connectionInfo.LoginProviderId,
                     cancellationToken);
@@ -303,7 +324,7 @@ namespace VideoOS.RemoteClient.Application.Managers
                             connectionInfo.Credentials,
                             connectionInfo.ServerAddress,
                             false,
-                            connectionInfo.AuthenticationType,
+                            ToServerAuthenticationType(connectionInfo.AuthenticationType),
                             authorizeUnsecureConnection,
                             connectionInfo.LoginProviderId,
                             cancellationToken);
@@ -336,7 +357,7 @@ namespace VideoOS.RemoteClient.Application.Managers
 
                 // For IdP logins the name comes from the identity token cache, not from the
                 // dialog. GetExternalIdentityUserName throws when that cache is null.
-                if (connectionInfo.AuthenticationType == AuthenticationType.IdpIssued)
+                if (connectionInfo.AuthenticationType == AuthenticationType.External)
                 {
                     loggedInUsername = GetExternalIdentityUserName();
                 }
@@ -357,8 +378,8 @@ namespace VideoOS.RemoteClient.Application.Managers
                         var userItems = tempUserName.Split('\\');
                         if (userItems.Length == 1)
                         {
-                            if (connectionInfo.AuthenticationType == AuthenticationType.BasicUser ||
-                                connectionInfo.AuthenticationType == AuthenticationType.IdpIssued)
+                            if (connectionInfo.AuthenticationType == AuthenticationType.Simple ||
+                                connectionInfo.AuthenticationType == AuthenticationType.External)
                             {
                                 tempUserName = $"[BASIC]\\{tempUserName}";
                             }
@@ -422,14 +443,14 @@ namespace VideoOS.RemoteClient.Application.Managers
                 // The password is only carried on for basic users. Other authentication types pass
                 // an empty string.
                 string basicPassword = string.Empty;
-                if (connectionInfo.AuthenticationType == AuthenticationType.BasicUser)
+                if (connectionInfo.AuthenticationType == AuthenticationType.Simple)
                 {
                     basicPassword = connectionInfo.Password;
                 }
 
                 IClientCredentials serverCredential = _controllerManager.ServerCommandController.Credentials;
                 var loginSettings = new LoginSettings(masterServerType, serverCredential, connectionInfo.ServerAddress,
-                                        loggedInUsername, basicPassword, connectionInfo.AuthenticationType, authorizerCredential);
+                                        loggedInUsername, basicPassword, ToServerAuthenticationType(connectionInfo.AuthenticationType), authorizerCredential);
 
                 var isUnsecureAllowed = await LoadConfigurationParallelAsync(loginSettings, allowUnsecureConnectionManager, cancellationToken);
                 // A remembered consent is copied into the connection info so that it is written to

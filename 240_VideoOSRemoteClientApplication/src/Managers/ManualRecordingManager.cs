@@ -410,11 +410,11 @@ namespace VideoOS.RemoteClient.Application.Managers
         /// <param name="e"><see cref="MessageManualRecordingStateChangedEventArgs">Eventdata</see></param>
         private void ServiceChannelController_ManualRecordingStateChanged(object sender, MessageManualRecordingStateChangedEventArgs e)
         {
-            // Every state other than Started, including any value added later to the enum, is
+            // Every state other than Active, including any value added later to the enum, is
             // treated as Stopped.
             switch (e.Data.ManualRecordingState)
             {
-                case ManualRecordingStateEnum.Started:
+                case ManualRecordingStateEnum.Active:
                     SetManualRecordingState(new ManualRecordingState(e.Data.Id, ManualRecordingStateValue.Started));
                     break;
                 default:

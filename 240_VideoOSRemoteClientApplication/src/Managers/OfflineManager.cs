@@ -1429,7 +1429,7 @@ namespace VideoOS.RemoteClient.Application.Managers
         ReloadAffectedViews(deviceId);
       }
 
-      NotifyDeviceChanges(ChangeType.Removed, item);
+      NotifyDeviceChanges(ChangeType.Deleted, item);
     }
 
     private void ReloadAffectedViews(Guid deviceId)
@@ -1491,7 +1491,7 @@ namespace VideoOS.RemoteClient.Application.Managers
 
       ReloadAffectedViews(deviceId);
 
-      NotifyDeviceChanges(ChangeType.Modified, item);
+      NotifyDeviceChanges(ChangeType.Updated, item);
     }
 
     internal void FireSystemInformationChangedEvent()

@@ -207,7 +207,7 @@ namespace VideoOS.RemoteClient.Application.Managers
 			}
 
 			/* audit log entry */
-			var auditServerLogsBody = new AuditServerLogsBody("AuditPrivacyProtectionApplied", LogLevel.Info, AuditType.PrivacyMasking, ResourceType.Camera, AccessGranted.Granted, serverId);
+			var auditServerLogsBody = new AuditServerLogsBody("AuditPrivacyProtectionApplied", LogLevel.Info, global::VideoOS.Shared.Log.AuditType.PrivacyMasking, ResourceType.Camera, global::VideoOS.Shared.Log.AccessGranted.Granted, serverId);
 			_controllerManager.ApplicationController.AuditLogServiceManager.LogMessage(auditServerLogsBody);
 		}
 

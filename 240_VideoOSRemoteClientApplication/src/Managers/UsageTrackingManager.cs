@@ -280,9 +280,10 @@ namespace VideoOS.RemoteClient.Application.Managers
 
         private void OptionManager_OptionChanged(object sender, OptionChangedEventArgs e)
         {
-            if (!_trackingEnabled || e.Reason != OptionChangeReason.UserChange) return;
+            if (!_trackingEnabled || e.Reason != global::VideoOS.UI.Common.Managers.OptionChangeReason.UserChange) return;
 
-            _monitor.TrackFeature(OPTION_GROUP + e.OptionId.ToString());
+            foreach (var optionId in e.OptionIds)
+                _monitor.TrackFeature(OPTION_GROUP + optionId.ToString());
         }
 
         private void OnlineHelp_ShowHelpEvent(object sender, OnlineHelp.ShowHelpEventArgs e)

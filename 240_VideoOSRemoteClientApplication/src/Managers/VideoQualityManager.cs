@@ -511,10 +511,10 @@ namespace VideoOS.RemoteClient.Application.Managers
                 {
                     switch ((OptionAvailable)opt.Value)
                     {
-                        case OptionAvailable.ENABLED:
+                        case OptionAvailable.Available:
                             result = true;
                             break;
-                        case OptionAvailable.DISABLED:
+                        case OptionAvailable.Unavailable:
                         default:
                             result = false;
                             break;

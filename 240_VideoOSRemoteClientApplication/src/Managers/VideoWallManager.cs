@@ -930,7 +930,7 @@ namespace VideoOS.RemoteClient.Application.Managers
 
 			bool changed = false;
 			switch (e.Data.Action) {
-				case Action.Removed: {
+				case Action.Deleted: {
 					// The lookup returns a copy, so removal goes by id on the cached wall, not by
 					// reference.
 					Monitor monitorToBeRemoved = this.GetMonitorById(e.Data.Id);
@@ -1424,7 +1424,7 @@ namespace VideoOS.RemoteClient.Application.Managers
 		{
             switch (e.Data.Action)
 			{
-                case Action.Removed:
+                case Action.Deleted:
                     {
                         lock (_lockObject)
                         {
@@ -1621,7 +1621,7 @@ namespace VideoOS.RemoteClient.Application.Managers
 
 			switch (e.Data.Action)
 			{
-				case Action.Removed:
+				case Action.Deleted:
 					{
 						Preset removedPreset = null;
 						VideoWall videoWall = null;

@@ -11,5 +11,7 @@ namespace VideoOS.RemoteClient.Application.PerformanceCounters
         bool Start();
 
         void Finish();
+
+        void Start(Action methodBlockToMeasure, Action performanceExitAction);
     }
 }

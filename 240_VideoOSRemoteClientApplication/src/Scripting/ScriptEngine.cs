@@ -17,7 +17,7 @@ using VideoOS.RemoteClient.Application.Actions;
 using VideoOS.Common.Login;
 using VideoOS.UI.Common.ext;
 using VideoOS.RemoteClient.Application.Common.Plugin;
-using AuthenticationType = VideoOS.RemoteClient.Common.Login.AuthenticationType;
+using AuthenticationType = VideoOS.Common.AuthenticationType;
 
 namespace VideoOS.RemoteClient.Application.Scripting
 {

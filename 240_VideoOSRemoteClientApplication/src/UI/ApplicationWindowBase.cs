@@ -172,7 +172,7 @@ namespace VideoOS.RemoteClient.Application.UI
                     case WindowStates.Maximized:
                         bool applicationMaximization = false;
                         EnumOption option = (EnumOption)ControllerManager.ApplicationController.OptionManager.GetOption(OptionId.ApplicationMaximization);
-                        if ((OptionApplicationMaximization)option.Value == OptionApplicationMaximization.SizeToExtendTaskbar)
+                        if ((OptionApplicationMaximization)option.Value == OptionApplicationMaximization.FullScreen)
                         {
                             applicationMaximization = true;
                         }
@@ -203,7 +203,7 @@ namespace VideoOS.RemoteClient.Application.UI
             {
                 bool applicationMaximization = false;
                 EnumOption option = (EnumOption)ControllerManager.ApplicationController.OptionManager.GetOption(OptionId.ApplicationMaximization);
-                if ((OptionApplicationMaximization)option.Value == OptionApplicationMaximization.SizeToExtendTaskbar)
+                if ((OptionApplicationMaximization)option.Value == OptionApplicationMaximization.FullScreen)
                 {
                     applicationMaximization = true;
                 }

@@ -24,7 +24,7 @@ namespace VideoOS.RemoteClient.Application.Common.HelpManager
 				? DefaultOfflineHelpPath
 				: ClientApplicationConfiguration.LocalHelpPath;
 				
-			var logger = Telemetry.ProcessLoggerFactoryInstance.CreateLogger("Client");
+			var logger = VideoOS.Common.Telemetry.Telemetry.ProcessLoggerFactoryInstance.CreateLogger("Client");
 			var onlineHelpUrl = OemResourceController.Instance.SmartClientHelpUrl;
 
 			// The app.config can override the online help URL

@@ -126,7 +126,7 @@ namespace VideoOS.RemoteClient.Application.Common.Telemetry
                 // Application name
                 {
                     "Application name",
-                    systemInformation.LoginSettings.ServerType.Equals(ServerTypes.MeltaLioCorporate)
+                    systemInformation.LoginSettings.ServerType.Equals(ServerTypes.Corporate)
                         ? "Smart Client"
                         : "Smart Client Player"
                 },

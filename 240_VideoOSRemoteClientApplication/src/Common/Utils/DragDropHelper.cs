@@ -44,7 +44,7 @@ namespace VideoOS.RemoteClient.Application.Common.Utils
 		{
 			try
 			{
-				return DragDrop.DoDragDrop(dragSource, data, allowedEffects);
+				return System.Windows.DragDrop.DoDragDrop(dragSource, data, allowedEffects);
 			}
 			catch (System.Runtime.InteropServices.COMException)
 			{

@@ -66,7 +66,7 @@ namespace VideoOS.RemoteClient.Application.Common.Utils
                 // Standard has no priority of its own. Only PropertyPane maps it to 0; the default
                 // usage throws.
                 case OptionVideoBuffer.Standard:
-                    if (usage == FindBufferPriorityUsage.VideoOSDefault)
+                    if (usage == FindBufferPriorityUsage.ImageViewer)
                     {
                         throw new ArgumentOutOfRangeException(nameof(option), "Standard value not supported as priority for buffering.");
                     }

@@ -37,7 +37,7 @@ namespace VideoOS.RemoteClient.Application.Controllers.Helpers
         {
             // Returns null when the option is missing or is not an EnumOption. CleanGisMapCache
             // then does nothing.
-            return Controller.Application.ControllerManager.ApplicationController.OptionManager.GetOption(OptionId.GisMapCacheCleanUp) as EnumOption;
+            return Application.ControllerManager.ApplicationController.OptionManager.GetOption(OptionId.GisMapCacheCleanUp) as EnumOption;
         }
 
         /// <summary>

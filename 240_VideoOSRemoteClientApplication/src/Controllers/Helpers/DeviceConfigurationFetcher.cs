@@ -358,7 +358,7 @@ namespace VideoOS.RemoteClient.Application.Controllers.Helpers
                 sha1 = BitConverter.ToString(sha.ComputeHash(Encoding.UTF8.GetBytes(loginSettings.UserName.Replace("\\", "")))).Replace("-", "");
             }
 
-            var fileName = $"{CacheFolderName}\\{DeviceCacheName}{Controller.Application.Version.Version}{(loginSettings.AuthenticationType == VideoOS.Common.Login.AuthenticationType.EnvironmentSimple || loginSettings.AuthenticationType == VideoOS.Common.Login.AuthenticationType.Simple ? "Simple" : "Windows")}{serverInfo.Uri.Host}{serverInfo.Uri.Port}{sha1}.xml";
+            var fileName = $"{CacheFolderName}\\{DeviceCacheName}{Application.Version.Version}{(loginSettings.AuthenticationType == global::VideoOS.RemoteClient.Common.Login.AuthenticationType.Basic ? "Simple" : "Windows")}{serverInfo.Uri.Host}{serverInfo.Uri.Port}{sha1}.xml";
             return ApplicationDataPath.BuildApplicationDataFilePath(fileName);
         }
 

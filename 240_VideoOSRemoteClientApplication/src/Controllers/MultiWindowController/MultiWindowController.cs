@@ -1391,7 +1391,7 @@ namespace VideoOS.RemoteClient.Application.Controllers.MultiWindowController
         /// <returns>The window id of the created window</returns>
         public Guid ShowCamerasInFloatingWindow(IEnumerable<Guid> cameraIds, DetachedWindowStartupOptions startupOptions = null)
         {
-            View view = ViewHelper.CreateView(_controllerManager, cameraIds);
+            View view = global::VideoOS.RemoteClient.Application.Common.ViewHelper.CreateView(_controllerManager, cameraIds);
 
             Rect windowLocationAndSize = LocationAndSizeFloatingWindow();
             var floatingWindow = OpenFloatingWindow(view, WorkSpace.WorkSpaceController.WsViewId, WorkSpaceMode.Unspecificed, windowLocationAndSize, null, false, false, startupOptions == null ? false : startupOptions.Maximize);

@@ -286,6 +286,10 @@ namespace VideoOS.RemoteClient.Application.Controllers.ViewSelection
 					return null;
 				}
 			}
+
+			private void DebugTrace(string message)
+			{
+			}
 		}
 
 		/// <summary>

@@ -124,5 +124,14 @@ namespace VideoOS.RemoteClient.Application.Controllers.WorkSpace
 		/// Updates the state of the workspace.
 		/// </summary>
 		void UpdateWorkspaceState();
+
+		/// <summary>
+		/// Shows the view workspace in live or playback mode (the older layout's separate live and
+		/// playback workspaces).
+		/// </summary>
+		/// <param name="workSpaceMode">Live or playback.</param>
+		/// <returns>The controller of the workroom that shows it; null when no view workspace can be shown.</returns>
+		[CanBeNull]
+		IWorkSpaceController SetViewWorkSpaceMode(WorkSpaceMode workSpaceMode);
     }
 }

@@ -11,6 +11,7 @@ using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
 using VideoOS.RemoteClient.Application.Controllers.HomeController;
 using VideoOS.RemoteClient.Application.Controllers.WindowManager;
 using VideoOS.RemoteClient.Application.Controllers.Workroom;
+using VideoOS.RemoteClient.Application.Controllers.WorkroomController;
 using VideoOS.RemoteClient.Application.Controllers.WorkSpace;
 using VideoOS.RemoteClient.Application.Data.Configuration;
 using VideoOS.RemoteClient.Application.Common;
@@ -275,6 +276,23 @@ namespace VideoOS.RemoteClient.Application.Controllers.WorkSpace
             }
 
             return (WsViewId, WorkSpaceMode.Live);
+        }
+
+        /// <inheritdoc />
+        public IWorkSpaceController SetViewWorkSpaceMode(WorkSpaceMode workSpaceMode)
+        {
+            // A tab workroom on another workspace first switches to the view workspace's master
+            // workroom, as the show live action does.
+            IWorkroom workroom = Workroom;
+            if (WorkSpaceItem?.Id != WsViewId && workroom is ITabWorkroom && workroom.WindowManager is IRegularWindowManager windowManager)
+            {
+                workroom = windowManager.WorkroomController.TrySwitchMasterWorkroom(WsViewId);
+            }
+            if (workroom?.WorkSpaceItem == null || workroom.WorkSpaceItem.Id != WsViewId)
+                return null;
+
+            workroom.WorkSpaceItem.SwitchMode(workSpaceMode, true);
+            return workroom.WorkSpaceController;
         }
         public void UpdateWorkspaceState()
         {

@@ -37,7 +37,9 @@ namespace VideoOS.RemoteClient.Application.Controllers.WorkSpace
         public static Guid IncidentManagerWorkSpaceId = new Guid("4d137a81-0c3d-4c29-8643-399c2171fdfc");
         public static Guid TransactWorkSpaceId = new Guid("952F54A2-08EE-44F7-B010-86DCA20BA2B2");
         public static Guid WsExportWorkSpaceId = new Guid("7DB87263-F9AB-426D-B641-91D9E4BD7B86");
-
+        // The sequence explorer workspace of the older layout (help topic, smart search toolbar item): this
+        // build's own value; no workspace of this build carries it.
+        public static Guid WsSequenceExplorerId = new Guid("63591DC4-96D1-4673-8090-6E1A38F9E271");
         /// <summary>
         /// Each OptionId stores a panel's collapsed state. Live and Playback share pane-state keys
         /// but keep separate options (the Pb suffix).
@@ -288,7 +290,7 @@ namespace VideoOS.RemoteClient.Application.Controllers.WorkSpace
                      {
                          AlarmManagementWorkSpaceId, IncidentManagerWorkSpaceId, LPRWorkSpaceId,
                          TransactWorkSpaceId, AccessControlWorkSpaceId
-                     }.Reverse())
+                     }.AsEnumerable().Reverse())
             {
                 // SingleOrDefault throws if two plug-in workspaces share one of these ids.
                 var item = res.SingleOrDefault(x => x.Id == workspaceId);

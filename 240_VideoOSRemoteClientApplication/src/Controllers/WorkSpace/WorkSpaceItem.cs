@@ -423,7 +423,7 @@ namespace VideoOS.RemoteClient.Application.Controllers.WorkSpace
         {
             // Static, so it depends on SystemInformation having its server configuration loaded.
             // Live needs both the client option and the server security setting to allow it.
-            ISystemInformation systemInformation = ApplicationController.SystemInformation;
+            ISystemInformation systemInformation = Application.ControllerManager.ApplicationController.SystemInformation;
 
             var securitySettings = systemInformation.ServerConfiguration.MasterServerApplicationAccess.SmartClientSecurity;
 
@@ -435,7 +435,7 @@ namespace VideoOS.RemoteClient.Application.Controllers.WorkSpace
         /// </summary>
         public static bool IsPlaybackModeAvailable()
         {
-            ISystemInformation systemInformation = ApplicationController.SystemInformation;
+            ISystemInformation systemInformation = Application.ControllerManager.ApplicationController.SystemInformation;
 
             var securitySettings = systemInformation.ServerConfiguration.MasterServerApplicationAccess.SmartClientSecurity;
 
@@ -446,7 +446,7 @@ namespace VideoOS.RemoteClient.Application.Controllers.WorkSpace
         {
             // A missing option, a non-EnumOption, or a value that is not OptionAvailable counts as
             // allowed. Only an OptionAvailable value other than Yes denies.
-            var enumOption = ApplicationController.OptionManager.GetOption(optionId) as EnumOption;
+            var enumOption = Application.ControllerManager.ApplicationController.OptionManager.GetOption(optionId) as EnumOption;
 
             if (enumOption?.Value is OptionAvailable optionAvailable)
             {

@@ -14,14 +14,14 @@ namespace VideoOS.RemoteClient.Application.Controllers.WorkSpace
     {
         private ApplicationController _appController;
 
-        private WorkSpaceController _wsController;
+        private IWorkSpaceController _wsController;
 
         /// <summary>
         /// Constructor for the WorkSpaceToApplicationModeMapper.
         /// </summary>
         /// <param name="applicationController"></param>
         /// <param name="workSpaceController"></param>
-        public WorkSpaceToApplicationModeMapper(IApplicationController applicationController, WorkSpaceController workSpaceController)
+        public WorkSpaceToApplicationModeMapper(IApplicationController applicationController, IWorkSpaceController workSpaceController)
         {
             // The cast needs the concrete ApplicationController; any other IApplicationController
             // implementation throws InvalidCastException here.
@@ -43,34 +43,39 @@ namespace VideoOS.RemoteClient.Application.Controllers.WorkSpace
                 case ApplicationController.ApplicationModeType.LiveMode:
                     // The setup state is left only if the switch succeeded; on failure both the
                     // workspace state and the mode stay unchanged.
-                    applicationUpdated = _wsController.SetWorkSpace(WorkSpaceController.WsLiveId, true, true);
+                    // The live workspace is the view workspace in live mode.
+                    IWorkSpaceController liveController = _wsController.SetViewWorkSpaceMode(WorkSpaceMode.Live);
+                    applicationUpdated = liveController != null;
                     if (applicationUpdated)
                     {
                         // jump out of setup if in setup mode
-                        _wsController.WorkSpaceState = WorkSpaceState.Normal;
+                        liveController.WorkSpaceState = WorkSpaceState.Normal;
                     }
                     break;
                 case ApplicationController.ApplicationModeType.BrowseMode:
-                    applicationUpdated = _wsController.SetWorkSpace(WorkSpaceController.WsPlaybackId, true, true);
+                    IWorkSpaceController playbackController = _wsController.SetViewWorkSpaceMode(WorkSpaceMode.Playback);
+                    applicationUpdated = playbackController != null;
                     if (applicationUpdated)
                     {
                         // jump out of setup if in setup mode
-                        _wsController.WorkSpaceState = WorkSpaceState.Normal;
+                        playbackController.WorkSpaceState = WorkSpaceState.Normal;
                     }
                     break;
                 case ApplicationController.ApplicationModeType.SetupMode:
                     // With no current workspace this is Guid.Empty, which matches neither id, so
                     // setup mode first switches to live.
-                    Guid workspaceId = _wsController.WorkSpace != null ? _wsController.WorkSpace.Id : Guid.Empty;
-                    if (workspaceId != WorkSpaceController.WsLiveId && workspaceId != WorkSpaceController.WsPlaybackId)
+                    Guid workspaceId = _wsController.WorkSpaceItem != null ? _wsController.WorkSpaceItem.Id : Guid.Empty;
+                    IWorkSpaceController setupController = _wsController;
+                    if (workspaceId != WorkSpaceController.WsViewId)
                     {
                         // do not allow setup mode for other views than playback and live
-                        applicationUpdated = _wsController.SetWorkSpace(WorkSpaceController.WsLiveId, true, true);
+                        setupController = _wsController.SetViewWorkSpaceMode(WorkSpaceMode.Live);
+                        applicationUpdated = setupController != null;
                     }
                     if (applicationUpdated)
                     {
                         // Setup state is entered only once the workspace is live or playback.
-                        _wsController.WorkSpaceState = WorkSpaceState.Setup;
+                        setupController.WorkSpaceState = WorkSpaceState.Setup;
                     }
                     break;
             }
@@ -90,7 +95,7 @@ namespace VideoOS.RemoteClient.Application.Controllers.WorkSpace
         {
             // Only the playback workspace maps to browse mode; null and every other workspace map
             // to live mode.
-            if (workSpace != null && workSpace.Id == WorkSpaceController.WsPlaybackId)
+            if (workSpace != null && workSpace.IsPlaybackWorkspace)
             {
                 _appController.SetNewApplicationModeFromMapper(ApplicationController.ApplicationModeType.BrowseMode);
             }
@@ -107,7 +112,7 @@ namespace VideoOS.RemoteClient.Application.Controllers.WorkSpace
         internal void NewWorkSpaceState(WorkSpaceState state)
         {
             // With no workspace selected the application mode is left unchanged.
-            if (_wsController.WorkSpace == null)
+            if (_wsController.WorkSpaceItem == null)
             {
                 return;
             }
@@ -115,7 +120,7 @@ namespace VideoOS.RemoteClient.Application.Controllers.WorkSpace
             {
                 _appController.SetNewApplicationModeFromMapper(ApplicationController.ApplicationModeType.SetupMode);
             }
-            else if (_wsController.WorkSpace.Id == WorkSpaceController.WsPlaybackId)
+            else if (_wsController.WorkSpaceItem.IsPlaybackWorkspace)
             {
                 _appController.SetNewApplicationModeFromMapper(ApplicationController.ApplicationModeType.BrowseMode);
             }

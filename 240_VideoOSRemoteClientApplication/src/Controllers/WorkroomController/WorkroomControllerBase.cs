@@ -15,7 +15,7 @@ namespace VideoOS.RemoteClient.Application.Controllers.WorkroomController
     /// the list.
     /// </summary>
     [System.Diagnostics.DebuggerDisplay("{WindowManager}")]
-    public abstract class WorkroomControllerBase<T, TItemType> : IWorkroomController<T> where T : IWorkroom where TItemType : Workroom.Workroom
+    public abstract class WorkroomControllerBase<T, TItemType> : IWorkroomController<T> where T : class, IWorkroom where TItemType : Workroom.Workroom
     {
         #region Fields
 

@@ -371,7 +371,7 @@ namespace VideoOS.RemoteClient.Application.DRARIVEL.Manager
             EnvironmentManager.Instance.RegisterReceiver(PTZAUXCommandHandler, new MessageIdFilter(MessageId.Control.PTZAUXCommand));
             EnvironmentManager.Instance.RegisterReceiver(LensCommandHandler, new MessageIdFilter(MessageId.Control.LensCommand));
             EnvironmentManager.Instance.RegisterReceiver(ClientPlaybackCommandHandler, new MessageIdFilter(MessageId.SmartClient.PlaybackCommand));
-            EnvironmentManager.Instance.RegisterReceiver(PlaybackTimeInformationHandler, new MessageIdFilter(MessageId.SmartClient.PlaybackDeviceInformation));
+            EnvironmentManager.Instance.RegisterReceiver(PlaybackTimeInformationHandler, new MessageIdFilter(MessageId.SmartClient.PlaybackTimeInformation));
             EnvironmentManager.Instance.RegisterReceiver(GetCurrentPlaybackTimeRequestHandler, new MessageIdFilter(MessageId.SmartClient.GetCurrentPlaybackTimeRequest));
             EnvironmentManager.Instance.RegisterReceiver(ClearIndicatorCommandHandler, new MessageIdFilter(MessageId.SmartClient.ClearIndicatorCommand));
             EnvironmentManager.Instance.RegisterReceiver(ApplicationControlCommandHandler, new MessageIdFilter(MessageId.SmartClient.ApplicationControlCommand));
@@ -843,17 +843,17 @@ namespace VideoOS.RemoteClient.Application.DRARIVEL.Manager
                                : (smc.MessageType == SmartClientMessageDataType.Error
                                   ? MessageType.Error
                                   : (smc.MessageType == SmartClientMessageDataType.Task
-                                     ? MessageType.Task : MessageType.Default)));
+                                     ? MessageType.Task : MessageType.None)));
 
                     clientMessage.TaskState =
                         smc.TaskState == SmartClientMessageDataTaskState.Running
                             ? ClientMessageTaskState.Running
-                            : (smc.TaskState == SmartClientMessageDataTaskState.Stopped
-                                ? ClientMessageTaskState.Stopped
+                            : (smc.TaskState == SmartClientMessageDataTaskState.Canceled
+                                ? ClientMessageTaskState.Canceled
                                 : (smc.TaskState == SmartClientMessageDataTaskState.Failed
                                     ? ClientMessageTaskState.Failed
-                                    : (smc.TaskState == SmartClientMessageDataTaskState.Succeeded
-                                        ? ClientMessageTaskState.Succeeded : ClientMessageTaskState.None)));
+                                    : (smc.TaskState == SmartClientMessageDataTaskState.Complete
+                                        ? ClientMessageTaskState.Complete : ClientMessageTaskState.None)));
 
                     // TaskProgress is a fraction; 0.42 becomes 42. Casting truncates, so 0.999
                     // becomes 99.
@@ -2101,7 +2101,7 @@ namespace VideoOS.RemoteClient.Application.DRARIVEL.Manager
                 using (MemoryStream ms = new MemoryStream())
                 {
                     XmlTextWriter xmlw = new XmlTextWriter(ms, Encoding.UTF8);
-                    bool isCorporate = _controllerManager.ApplicationController.SystemInformation.LoginSettings.ServerType == VideoOS.Shared.ServerAPI.ServerTypes.CorporateManagement;
+                    bool isCorporate = _controllerManager.ApplicationController.SystemInformation.LoginSettings.ServerType == VideoOS.Shared.ServerAPI.ServerTypes.Corporate;
 
                     xmlw.WriteStartDocument(true);
                     xmlw.WriteStartElement("rootUnused");

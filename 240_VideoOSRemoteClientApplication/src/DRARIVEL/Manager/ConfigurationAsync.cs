@@ -435,7 +435,7 @@ namespace VideoOS.RemoteClient.Application.DRARIVEL.Manager
                         IServerInfo slaveServerInfo = _controllerManager.ServerCommandController.GetServerInfo(fqid.ObjectId);
                         // Slaves reporting an error are not turned into items, so the lookup falls
                         // through to the later checks.
-                        if (slaveServerInfo != null && slaveServerInfo.Error == ServerInfo.ErrorTypes.None)
+                        if (slaveServerInfo != null && slaveServerInfo.Error == ServerInfo.ErrorTypes.NoError)
                         {
                             return new ServerItem(ServerIdFactory.Create("XPCO", slaveServerInfo.Uri.DnsSafeHost, slaveServerInfo.Uri.Port, slaveServerInfo.Id), slaveServerInfo.Name, slaveServerInfo, ItemHierarchy.Both, Guid.Empty);
                         }
@@ -536,7 +536,7 @@ namespace VideoOS.RemoteClient.Application.DRARIVEL.Manager
             if (_controllerManager.ServerCommandController.MasterServerInfo.Slaves != null)
             {
                 IServerInfo slaveServerInfo = _controllerManager.ServerCommandController.GetServerInfo(id);
-                if (slaveServerInfo != null && slaveServerInfo.Error == ServerInfo.ErrorTypes.None)
+                if (slaveServerInfo != null && slaveServerInfo.Error == ServerInfo.ErrorTypes.NoError)
                 {
                     ServerId slaveServerId = ServerIdFactory.Create("XPCO", slaveServerInfo.Uri.DnsSafeHost, slaveServerInfo.Uri.Port, slaveServerInfo.Id);
                     return new SiteServerItem(slaveServerId, slaveServerInfo);
@@ -663,7 +663,7 @@ namespace VideoOS.RemoteClient.Application.DRARIVEL.Manager
                     // Slaves reporting an error give null rather than a partial item.
                     if (slaveServerInfo != null)
                     {
-                        if (slaveServerInfo.Error == ServerInfo.ErrorTypes.None)
+                        if (slaveServerInfo.Error == ServerInfo.ErrorTypes.NoError)
                         {
                             return new ServerItem(ServerIdFactory.Create("XPCO", slaveServerInfo.Uri.DnsSafeHost, slaveServerInfo.Uri.Port, slaveServerInfo.Id), slaveServerInfo.Name, slaveServerInfo, ItemHierarchy.Both, Guid.Empty);
                         }
@@ -969,9 +969,9 @@ namespace VideoOS.RemoteClient.Application.DRARIVEL.Manager
                     {
                         // Only recorder-type slaves without errors become nested server items, and
                         // they inherit this item's hierarchy and filter.
-                        foreach (ServerInfo slaveInfo in  _serverInfo.Slaves.Where(x=>x.Error == ServerInfo.ErrorTypes.None))
+                        foreach (ServerInfo slaveInfo in  _serverInfo.Slaves.Where(x=>x.Error == ServerInfo.ErrorTypes.NoError))
                         {
-                            if (slaveInfo.ServerType == ServerTypes.Recorder)
+                            if (slaveInfo.ServerType == ServerTypes.RecordingServer)
                             {
                                 items.Add(new ServerItem(ServerIdFactory.Create("XPCO", slaveInfo.Uri.DnsSafeHost, slaveInfo.Uri.Port, slaveInfo.Id), slaveInfo.Name, slaveInfo, _itemHierarchy, _filterKind));
                             }
@@ -1028,7 +1028,7 @@ namespace VideoOS.RemoteClient.Application.DRARIVEL.Manager
                 // A null Slaves collection yields no children, as does missing configuration.
                 if (_serverInfo != null && _serverInfo.HasConfiguration && _serverInfo.ConfigurationInfo != null && _serverInfo.Slaves != null)
                 {
-                    foreach (IServerInfo slaveInfo in _serverInfo.Slaves.Where(x => x.Error == ServerInfo.ErrorTypes.None))
+                    foreach (IServerInfo slaveInfo in _serverInfo.Slaves.Where(x => x.Error == ServerInfo.ErrorTypes.NoError))
                     {
                         items.Add(new SiteServerItem(ServerIdFactory.Create("XPCO", slaveInfo.Uri.DnsSafeHost, slaveInfo.Uri.Port, slaveInfo.Id), slaveInfo));
                     }
@@ -2010,10 +2010,10 @@ namespace VideoOS.RemoteClient.Application.DRARIVEL.Manager
 
         private static void WritePanoramicLensInnerXml(XmlTextWriter xmlTextWriter, PanoramicLens panoramicLens)
         {
-            // Lens types other than None and ImmerVision write no type element.
+            // Lens types other than Undefined and ImmerVision write no type element.
             switch (panoramicLens.PanoramicLensType)
             {
-                case PanoramicLensType.None:
+                case PanoramicLensType.Undefined:
                 case PanoramicLensType.ImmerVision:
                     xmlTextWriter.WriteElementString("type", "immervision");
                     break;
@@ -2031,7 +2031,7 @@ namespace VideoOS.RemoteClient.Application.DRARIVEL.Manager
                     xmlTextWriter.WriteElementString("cameramount", "ceiling");
                     break;
                 // An unset or unknown mount is written as ceiling.
-                case CameraMountType.None:
+                case CameraMountType.Undefined:
                 default:
                     xmlTextWriter.WriteElementString("cameramount", "ceiling");
                     break;
@@ -2140,12 +2140,12 @@ namespace VideoOS.RemoteClient.Application.DRARIVEL.Manager
 
                 // This pass finds a direct child without recursing. The next loop descends only
                 // when no direct child matched.
-                foreach (ServerInfo si in serverInfo.Slaves.Where(x => x.Error == ServerInfo.ErrorTypes.None))
+                foreach (ServerInfo si in serverInfo.Slaves.Where(x => x.Error == ServerInfo.ErrorTypes.NoError))
                 {
                     if (si.Id == serverGuid)
                         return si;
                 }
-                foreach (IServerInfo si in serverInfo.Slaves.Where(x => x.Error == ServerInfo.ErrorTypes.None))
+                foreach (IServerInfo si in serverInfo.Slaves.Where(x => x.Error == ServerInfo.ErrorTypes.NoError))
                 {
                     IServerInfo tmpSi = FindServerInfo(si, serverGuid);
                     if (tmpSi != null)

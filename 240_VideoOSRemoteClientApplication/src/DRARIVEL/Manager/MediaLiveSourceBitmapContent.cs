@@ -58,15 +58,15 @@ namespace VideoOS.RemoteClient.Application.DRARIVEL.Manager
                 switch (_image.Format)
                 {
                     case ImageFormat.YcbCr420Nv12:
-                        return BitmapFormat.Nv12;
+                        return BitmapFormat.NV12;
                     case ImageFormat.Rgb24:
-                        return BitmapFormat.Rgb24;
+                        return BitmapFormat.RGB24;
                     case ImageFormat.Rgb565:
                         return BitmapFormat.Rgb565;
                     case ImageFormat.Rgb555:
                         return BitmapFormat.Rgb555;
                     case ImageFormat.Rgb32:
-                        return BitmapFormat.Rgb32;
+                        return BitmapFormat.RGB32;
                     case ImageFormat.YcbCr420Yv12:
                         return BitmapFormat.Yv12;
                     case ImageFormat.YcbCr420Yv12Hw:
@@ -78,7 +78,7 @@ namespace VideoOS.RemoteClient.Application.DRARIVEL.Manager
                     case ImageFormat.Uyvy422:
                         return BitmapFormat.Uyvy422;
                     default:
-                        return BitmapFormat.Rgb24;
+                        return BitmapFormat.RGB24;
                 }
             }
         }

@@ -64,7 +64,7 @@ namespace VideoOS.RemoteClient.Application.DRARIVEL.Manager
 			_controllerManager = controllerManager;
 
 			_controllerManager.ApplicationController.ViewGroupModifiedEvent += ApplicationController_ViewGroupModifiedEvent;
-			((ApplicationController.ApplicationController) _controllerManager.ApplicationController).ViewGroupsLoadedEvent += ApplicationController_ViewGroupsLoadedEvent;
+			((Controllers.ApplicationController.ApplicationController) _controllerManager.ApplicationController).ViewGroupsLoadedEvent += ApplicationController_ViewGroupsLoadedEvent;
 			_controllerManager.ApplicationController.SystemInformationChangedEvent += ApplicationController_SystemInformationChangedEvent;
 			_controllerManager.ThemeController.ThemeChangedEvent += ThemeController_ThemeChangedEvent;
 			_controllerManager.ServerCommandController.LoginTokenChangedWithServerIdEvent += ServerCommandController_LoginTokenChangedEvent;
@@ -91,7 +91,7 @@ namespace VideoOS.RemoteClient.Application.DRARIVEL.Manager
 		internal void Close()
 		{
 			_controllerManager.ApplicationController.ViewGroupModifiedEvent -= ApplicationController_ViewGroupModifiedEvent;
-			((ApplicationController.ApplicationController)_controllerManager.ApplicationController).ViewGroupsLoadedEvent -= ApplicationController_ViewGroupsLoadedEvent;
+			((Controllers.ApplicationController.ApplicationController)_controllerManager.ApplicationController).ViewGroupsLoadedEvent -= ApplicationController_ViewGroupsLoadedEvent;
 			_controllerManager.ApplicationController.SystemInformationChangedEvent -= ApplicationController_SystemInformationChangedEvent;
 			_controllerManager.ThemeController.ThemeChangedEvent -= ThemeController_ThemeChangedEvent;
 			_controllerManager.ServerCommandController.LoginTokenChangedWithServerIdEvent -= ServerCommandController_LoginTokenChangedEvent;
@@ -1043,12 +1043,12 @@ namespace VideoOS.RemoteClient.Application.DRARIVEL.Manager
                     clientMessage.MessageType = smartClientMessageData.MessageType == Platform.Messaging.SmartClientMessageDataType.ConnectionProblems ? Controllers.MessageType.ConnnectionProblem :
                         smartClientMessageData.MessageType == Platform.Messaging.SmartClientMessageDataType.Task ? Controllers.MessageType.Task :
                         smartClientMessageData.MessageType == Platform.Messaging.SmartClientMessageDataType.Warning ? Controllers.MessageType.Warning :
-                        smartClientMessageData.MessageType == Platform.Messaging.SmartClientMessageDataType.Information ? Controllers.MessageType.Information :
+                        smartClientMessageData.MessageType == Platform.Messaging.SmartClientMessageDataType.Info ? Controllers.MessageType.Info :
                         Controllers.MessageType.None;
                     clientMessage.TaskState = smartClientMessageData.TaskState == Platform.Messaging.SmartClientMessageDataTaskState.Running? Controllers.ClientMessageTaskState.Running :
                         smartClientMessageData.TaskState == Platform.Messaging.SmartClientMessageDataTaskState.Finalizing ? Controllers.ClientMessageTaskState.Finalizing :
-                        smartClientMessageData.TaskState == Platform.Messaging.SmartClientMessageDataTaskState.Done ? Controllers.ClientMessageTaskState.Done :
-                        smartClientMessageData.TaskState == Platform.Messaging.SmartClientMessageDataTaskState.Cancelled ? Controllers.ClientMessageTaskState.Cancelled :
+                        smartClientMessageData.TaskState == Platform.Messaging.SmartClientMessageDataTaskState.Complete ? Controllers.ClientMessageTaskState.Complete :
+                        smartClientMessageData.TaskState == Platform.Messaging.SmartClientMessageDataTaskState.Canceled ? Controllers.ClientMessageTaskState.Canceled :
                         Controllers.ClientMessageTaskState.None;
                     // TaskProgress is a fraction that is scaled to a percentage and truncated, so
                     // 0.456 becomes 45. Values above 1 are not clamped.
@@ -1770,7 +1770,7 @@ namespace VideoOS.RemoteClient.Application.DRARIVEL.Manager
 
 								if ((data.Window == null) || (data.Window.ObjectId == Kind.Window) || (data.Window.ObjectId == Guid.Empty))
 								{
-									ApplicationController.IApplicationController ac = Application.ControllerManager.ApplicationController;
+									Controllers.ApplicationController.IApplicationController ac = Application.ControllerManager.ApplicationController;
 									View view = ac.Configuration.ViewGroupManager.GetView(data.View.ObjectId.ToString());
 									if (view != null)
 									{
@@ -2327,7 +2327,7 @@ namespace VideoOS.RemoteClient.Application.DRARIVEL.Manager
 			if (message.RelatedFQID != null)
 			{
 				Guid[] camIds = new Guid[] { message.RelatedFQID.ObjectId };
-				((ApplicationController.ApplicationController)_controllerManager.ApplicationController).FireSystemInformationChangedEvent(camIds);
+				((Controllers.ApplicationController.ApplicationController)_controllerManager.ApplicationController).FireSystemInformationChangedEvent(camIds);
 			}
 
 			return null;

@@ -167,12 +167,12 @@ namespace VideoOS.RemoteClient.Application.DRARIVEL.Manager
                     // and port must match what the recorder reports; the camera's device id
                     // becomes the object id and the recorder id the parent.
                     var result = new FQID(
-                        new ServerId(ConfigurationAsync.IdentifyRecorderType(recorder), recorder.WebServerUri.Scheme, recorder.WebServerUri.Host, recorder.WebServerUri.Port, recorder.RecorderId)
+                        new ServerId(ConfigurationAsync.IdentifyRecorderType(recorder), recorder.WebServerUri.Scheme, recorder.WebServerUri.Host, recorder.WebServerUri.Port, recorder.RecorderId))
                         {
                             ObjectId = camera.DeviceId,
                             ParentId = recorder.RecorderId,
                             Kind = Kind.Camera
-                        });
+                        };
                     return result;
                 }
             }

@@ -113,7 +113,7 @@ namespace VideoOS.RemoteClient.Application.DRARIVEL.Manager
                 {
                     Progress = _loginUserControl.Progress,
                     Message = _loginUserControl.ProgressMessage,
-                    StatusMessageType = StatusMessageType.Info
+                    StatusMessageType = StatusMessageType.None
                 });
             }
         }

@@ -583,11 +583,11 @@ namespace VideoOS.RemoteClient.Application.DRARIVEL.Manager
             {
                 // Any kind other than microphone or speaker maps to camera.
                 if (types[n] == Kind.Microphone)
-                    mediaDeviceType[n] = MediaDeviceType.microphone;
+                    mediaDeviceType[n] = MediaDeviceType.Microphone;
                 else if (types[n] == Kind.Speaker)
-                    mediaDeviceType[n] = MediaDeviceType.speaker;
+                    mediaDeviceType[n] = MediaDeviceType.Speaker;
                 else
-                    mediaDeviceType[n] = MediaDeviceType.camera;
+                    mediaDeviceType[n] = MediaDeviceType.Camera;
             }
             return mediaDeviceType;
         }

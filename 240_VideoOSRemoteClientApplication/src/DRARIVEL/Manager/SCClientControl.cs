@@ -352,7 +352,7 @@ namespace VideoOS.RemoteClient.Application.DRARIVEL.Manager
                             imageViewerType = VideoOS.Platform.Client.ImageViewerType.ManagePresets;
                             break;
                         case Data.ImageViewer.ImageViewerType.CentralizedSearchPreview:
-                            imageViewerType = VideoOS.Platform.Client.ImageViewerType.CentralizedSearchPreview;
+                            imageViewerType = VideoOS.Platform.Client.ImageViewerType.SearchResultPreview;
                             break;
                         case Data.ImageViewer.ImageViewerType.SmartSearchSelection:
                             imageViewerType = VideoOS.Platform.Client.ImageViewerType.SmartSearchSelection;

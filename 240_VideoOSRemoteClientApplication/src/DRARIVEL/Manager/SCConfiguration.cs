@@ -952,7 +952,7 @@ namespace VideoOS.RemoteClient.Application.DRARIVEL.Manager
         {
             // Only child servers that report OK get login settings. The recursion also covers the
             // children of those children.
-            foreach (var childServerInfo in serverInfo.Slaves.Where(x => x.Error == ServerInfo.ErrorTypes.OK))
+            foreach (var childServerInfo in serverInfo.Slaves.Where(x => x.Error == ServerInfo.ErrorTypes.NoError))
             {
                 AddPlatformLoginSettings(childServerInfo, userContext);
             }

@@ -152,7 +152,7 @@ namespace VideoOS.RemoteClient.Application.DRARIVEL.Manager
                     case SmartSearchStatusType.SearchEndTimeReached:
                         statusStr = SmartSearchStatus.StatusSearchEndTimeReached;
                         break;
-                    case SmartSearchStatusType.SearchCanceled :
+                    case SmartSearchStatusType.SearchCancelled :
                         statusStr = SmartSearchStatus.StatusSearchCanceled;
                         break;
                     case SmartSearchStatusType.UnspecifiedError:

@@ -475,15 +475,15 @@ namespace VideoOS.RemoteClient.Application.DRARIVEL.Manager
             var playbackSkipModeData = (PlaybackSkipModeData)message.Data;
             switch (playbackSkipModeData)
             {
-                case PlaybackSkipModeData.SkipDisabled:
+                case PlaybackSkipModeData.Noskip:
                     SkipGapsWhenPlaying = false;
                     break;
-                case PlaybackSkipModeData.SkipEnabled:
+                case PlaybackSkipModeData.Skip:
                     SkipGapsWhenPlaying = true;
                     break;
-                // The assistant mode plays through gaps just like SkipDisabled as far as this
+                // Stopping at the sequence end plays through gaps just like Noskip as far as this
                 // controller is concerned.
-                case PlaybackSkipModeData.SkipAssistant:
+                case PlaybackSkipModeData.StopAtSequenceEnd:
                     SkipGapsWhenPlaying = false;
                     break;
             }

@@ -313,18 +313,18 @@ namespace VideoOS.RemoteClient.Application.DRARIVEL.Manager
         {
             switch (e.PlaybackMode)
             {
-                case SCPlaybackController.PlaybackModeType.Browse:
-                    _timeline.PlaybackState = PlaybackState.Paused;
+                case SCPlaybackController.PlaybackModeType.Stop:
+                    _timeline.PlaybackState = PlaybackState.Stopped;
                     break;
-                case SCPlaybackController.PlaybackModeType.Playing:
-                    _timeline.PlaybackState = PlaybackState.Playing;
+                case SCPlaybackController.PlaybackModeType.Forward:
+                    _timeline.PlaybackState = PlaybackState.Forward;
                     break;
                 case SCPlaybackController.PlaybackModeType.SmartSearch:
                     _timeline.PlaybackState = PlaybackState.SmartSearch;
                     break;
                 // Any mode not listed is shown as Playing.
                 default:
-                    _timeline.PlaybackState = PlaybackState.Playing;
+                    _timeline.PlaybackState = PlaybackState.Forward;
                     break;
             }
         }
@@ -350,26 +350,26 @@ namespace VideoOS.RemoteClient.Application.DRARIVEL.Manager
         {
             // Every navigation first switches the controller to Playing. A navigation type not
             // listed below changes only the mode.
-            _playbackController.PlaybackMode = SCPlaybackController.PlaybackModeType.Playing;
+            _playbackController.PlaybackMode = SCPlaybackController.PlaybackModeType.Forward;
 
             switch (e.PlaybackNavigation)
             {
-                case PlaybackNavigationEventArgs.PlaybackNavigationType.Begin:
+                case PlaybackNavigationEventArgs.PlaybackNavigationType.First:
                     _playbackController.BrowseBegin();
                     break;
-                case PlaybackNavigationEventArgs.PlaybackNavigationType.PreviousGap:
+                case PlaybackNavigationEventArgs.PlaybackNavigationType.PreviousSequence:
                     _playbackController.BrowsePreviousSequence();
                     break;
-                case PlaybackNavigationEventArgs.PlaybackNavigationType.PreviousFrame:
+                case PlaybackNavigationEventArgs.PlaybackNavigationType.Previous:
                     _playbackController.BrowsePrevious();
                     break;
-                case PlaybackNavigationEventArgs.PlaybackNavigationType.NextFrame:
+                case PlaybackNavigationEventArgs.PlaybackNavigationType.Next:
                     _playbackController.BrowseNext();
                     break;
-                case PlaybackNavigationEventArgs.PlaybackNavigationType.NextGap:
+                case PlaybackNavigationEventArgs.PlaybackNavigationType.NextSequence:
                     _playbackController.BrowseNextSequence();
                     break;
-                case PlaybackNavigationEventArgs.PlaybackNavigationType.End:
+                case PlaybackNavigationEventArgs.PlaybackNavigationType.Last:
                     _playbackController.BrowseEnd();
                     break;
             }
@@ -377,16 +377,16 @@ namespace VideoOS.RemoteClient.Application.DRARIVEL.Manager
 
         private void _timeline_PlaybackStateChanged(object sender, PlaybackStateEventArgs e)
         {
-            if (e.PlaybackState == PlaybackState.Playing)
+            if (e.PlaybackState == PlaybackState.Forward)
             {
-                _playbackController.PlaybackMode = SCPlaybackController.PlaybackModeType.Playing;
+                _playbackController.PlaybackMode = SCPlaybackController.PlaybackModeType.Forward;
             }
             else
             {
                 // The selection becomes the loop only if the browse time lies inside it, with both
                 // ends inclusive. For a selection of 10:00–10:05, a browse time of exactly 10:05
                 // still sets the loop.
-                if (_timeline.SelectionState == SelectionState.My &&
+                if (_timeline.SelectionState == SelectionState.Enabled &&
                     _playbackController.BrowseTime >= _timeline.SelectionFromTime &&
                     _playbackController.BrowseTime <= _timeline.SelectionToTime)
                 {
@@ -394,8 +394,8 @@ namespace VideoOS.RemoteClient.Application.DRARIVEL.Manager
                 }
 
                 // Any state other than Playing and Paused maps to SmartSearch.
-                if (e.PlaybackState == PlaybackState.Paused)
-                    _playbackController.PlaybackMode = SCPlaybackController.PlaybackModeType.Browse;
+                if (e.PlaybackState == PlaybackState.Stopped)
+                    _playbackController.PlaybackMode = SCPlaybackController.PlaybackModeType.Stop;
                 else
                     _playbackController.PlaybackMode = SCPlaybackController.PlaybackModeType.SmartSearch;
             }
@@ -410,7 +410,7 @@ namespace VideoOS.RemoteClient.Application.DRARIVEL.Manager
         {
             // Any selection state other than None turns the current selection into the playback
             // loop.
-            if (_timeline.SelectionState == SelectionState.None)
+            if (_timeline.SelectionState == SelectionState.Disabled)
                 _playbackController.ClearPlaybackLoopInterval();
             else
                 _playbackController.SetPlaybackLoopInterval(_timeline.SelectionFromTime, _timeline.SelectionToTime);

@@ -302,14 +302,14 @@ internal class SCPlaybackWpfUserControl : PlaybackWpfUserControlInternal, ICompo
 	{
 		switch (e.PlaybackMode)
 		{
-		case PlaybackController.PlaybackModeType.Normal:
+		case PlaybackController.PlaybackModeType.Forward:
 			_timeline.PlaybackState = PlaybackState.Forward;
 			break;
-		case PlaybackController.PlaybackModeType.Shuttle:
-			_timeline.PlaybackState = PlaybackState.Reverse;
+		case PlaybackController.PlaybackModeType.Reverse:
+			_timeline.PlaybackState = PlaybackState.Backward;
 			break;
 		default:
-			_timeline.PlaybackState = PlaybackState.Pause;
+			_timeline.PlaybackState = PlaybackState.Stopped;
 			break;
 		}
 	}
@@ -335,13 +335,13 @@ internal class SCPlaybackWpfUserControl : PlaybackWpfUserControlInternal, ICompo
 
 	private void _timeline_PlaybackNavigationOccurred(object sender, PlaybackNavigationEventArgs e)
 	{
-		_playbackController.PlaybackMode = PlaybackController.PlaybackModeType.Navigation;
+		_playbackController.PlaybackMode = PlaybackController.PlaybackModeType.Stop;
 		switch (e.PlaybackNavigation)
 		{
-		case PlaybackNavigationEventArgs.PlaybackNavigationType.Begin:
+		case PlaybackNavigationEventArgs.PlaybackNavigationType.First:
 			_playbackController.BrowseBegin();
 			break;
-		case PlaybackNavigationEventArgs.PlaybackNavigationType.PrevSequence:
+		case PlaybackNavigationEventArgs.PlaybackNavigationType.PreviousSequence:
 			_playbackController.BrowsePreviousSequence();
 			break;
 		case PlaybackNavigationEventArgs.PlaybackNavigationType.Previous:
@@ -353,7 +353,7 @@ internal class SCPlaybackWpfUserControl : PlaybackWpfUserControlInternal, ICompo
 		case PlaybackNavigationEventArgs.PlaybackNavigationType.NextSequence:
 			_playbackController.BrowseNextSequence();
 			break;
-		case PlaybackNavigationEventArgs.PlaybackNavigationType.End:
+		case PlaybackNavigationEventArgs.PlaybackNavigationType.Last:
 			_playbackController.BrowseEnd();
 			break;
 		}
@@ -361,22 +361,22 @@ internal class SCPlaybackWpfUserControl : PlaybackWpfUserControlInternal, ICompo
 
 	private void _timeline_PlaybackStateChanged(object sender, PlaybackStateEventArgs e)
 	{
-		if (e.PlaybackState == PlaybackState.Pause)
+		if (e.PlaybackState == PlaybackState.Stopped)
 		{
-			_playbackController.PlaybackMode = PlaybackController.PlaybackModeType.Navigation;
+			_playbackController.PlaybackMode = PlaybackController.PlaybackModeType.Stop;
 			return;
 		}
-		if (_timeline.SelectionState == SelectionState.Visible && _playbackController.BrowseTime >= _timeline.SelectionFromTime && _playbackController.BrowseTime <= _timeline.SelectionToTime)
+		if (_timeline.SelectionState == SelectionState.Enabled && _playbackController.BrowseTime >= _timeline.SelectionFromTime && _playbackController.BrowseTime <= _timeline.SelectionToTime)
 		{
 			_playbackController.SetPlaybackLoopInterval(_timeline.SelectionFromTime, _timeline.SelectionToTime);
 		}
 		if (e.PlaybackState == PlaybackState.Forward)
 		{
-			_playbackController.PlaybackMode = PlaybackController.PlaybackModeType.Normal;
+			_playbackController.PlaybackMode = PlaybackController.PlaybackModeType.Forward;
 		}
 		else
 		{
-			_playbackController.PlaybackMode = PlaybackController.PlaybackModeType.Shuttle;
+			_playbackController.PlaybackMode = PlaybackController.PlaybackModeType.Reverse;
 		}
 	}
 
@@ -387,7 +387,7 @@ internal class SCPlaybackWpfUserControl : PlaybackWpfUserControlInternal, ICompo
 
 	private void _timeline_SelectionStateChanged(object sender, EventArgs e)
 	{
-		if (_timeline.SelectionState == SelectionState.NotVisible)
+		if (_timeline.SelectionState == SelectionState.Disabled)
 		{
 			_playbackController.ClearPlaybackLoopInterval();
 		}

@@ -41,7 +41,7 @@ namespace VideoOS.RemoteClient.Application.Data.Configuration
                 cfb.Parent = _parentConfigurationItem;
                 int listIndex = base.Add(obj);
                 if (AddItem != null)
-                    AddItem(this, new ConfigurationItemListEventArgs(cfb));
+                    AddItem(this, new ConfigurationItemListEventArgs(cfb, _parentConfigurationItem));
                 return listIndex;
             }
             else
@@ -62,7 +62,7 @@ namespace VideoOS.RemoteClient.Application.Data.Configuration
                 cfb.Parent = null;
                 base.Remove(cfb);
                 if (RemoveItem != null)
-                    RemoveItem(this, new ConfigurationItemListEventArgs(cfb));
+                    RemoveItem(this, new ConfigurationItemListEventArgs(cfb, _parentConfigurationItem));
             }
         }
 
@@ -80,7 +80,7 @@ namespace VideoOS.RemoteClient.Application.Data.Configuration
                 cfb.Parent = _parentConfigurationItem;
                 base.Insert(index, cfb);
                 if (AddItem != null)
-                    AddItem(this, new ConfigurationItemListEventArgs(cfb));
+                    AddItem(this, new ConfigurationItemListEventArgs(cfb, _parentConfigurationItem));
             }
         }
 
@@ -138,10 +138,17 @@ namespace VideoOS.RemoteClient.Application.Data.Configuration
             /// Creates a new instance of the object
             /// </summary>
             /// <param name="configurationItem">the configurationItem related to the event.</param>
-            public ConfigurationItemListEventArgs(ConfigurationItemBase configurationItem)
+            /// <param name="parentConfigurationItem">the item that owns the list (none: an empty ParentId).</param>
+            public ConfigurationItemListEventArgs(ConfigurationItemBase configurationItem, ConfigurationItemBase parentConfigurationItem = null)
             {
                 _configurationItem = configurationItem;
+                ParentId = parentConfigurationItem?.Id ?? System.Guid.Empty;
             }
+
+            /// <summary>
+            /// The Id of the item that owns the list.
+            /// </summary>
+            public System.Guid ParentId { get; }
 
             /// <summary>
             /// Retrieves the ConfigurationItem related to the event.

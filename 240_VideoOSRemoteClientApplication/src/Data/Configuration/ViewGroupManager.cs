@@ -1163,7 +1163,7 @@ namespace VideoOS.RemoteClient.Application.Data.Configuration
                                                   ViewGroup.ViewGroupTypes.Normal,
                                                   viewGroupInfo.Data.Description,
                                                   viewGroupInfo.Data.ReadOnly,
-                                                  viewGroupInfo.Data.LastModified);
+                                                  viewGroupInfo.Data.LastModified, 0);
                             List<Group> groups = ReadSubGroups(viewGroupInfo.Groups);
                             foreach (Group group in groups)
                             {
@@ -1624,7 +1624,7 @@ namespace VideoOS.RemoteClient.Application.Data.Configuration
                                 saveRequest.ViewGroup.DisplayName);
                             switch (e.SaveResult)
                             {
-                                case ViewGroupLoadSaveResult.Dirty:
+                                case ViewGroupLoadSaveResult.ModifiedError:
                                     if (string.IsNullOrWhiteSpace(e.LastModifyingUser))
                                     {
                                         errorMessage = string.Format(CultureInfo.CurrentCulture,
@@ -1640,12 +1640,12 @@ namespace VideoOS.RemoteClient.Application.Data.Configuration
                                     }
 
                                     break;
-                                case ViewGroupLoadSaveResult.ReadOnly:
+                                case ViewGroupLoadSaveResult.ReadOnlyError:
                                     errorMessage = string.Format(CultureInfo.CurrentCulture,
                                         ResourcesManagers.SaveViewGroupErrorReadOnly,
                                         saveRequest.ViewGroup.DisplayName);
                                     break;
-                                case ViewGroupLoadSaveResult.Failed:
+                                case ViewGroupLoadSaveResult.UnspecifiedError:
                                     // A Failed result is shown as the generic save error only
                                     // while the master server is reachable; otherwise the
                                     // connection-failure text is shown instead. This requires
@@ -1855,7 +1855,7 @@ namespace VideoOS.RemoteClient.Application.Data.Configuration
                     {
                         switch (data.Action)
                         {
-                            case Action.Add:
+                            case Action.Added:
 
                                 // .Result blocks until the fetch completes. A failure comes as an
                                 // AggregateException, which the catch below unwraps and rethrows
@@ -1875,14 +1875,14 @@ namespace VideoOS.RemoteClient.Application.Data.Configuration
                                                                       ViewGroup.ViewGroupTypes.Normal,
                                                                       addedViewGroupData.Description,
                                                                       addedViewGroupData.ReadOnly,
-                                                                      addedViewGroupData.LastModified);
+                                                                      addedViewGroupData.LastModified, 0);
                                     viewGroup.Groups.AddItem += ItemAdded;
                                     viewGroup.Groups.RemoveItem += ItemRemoved;
                                     _viewGroups.Add(viewGroup);
                                 });
                                 break;
 
-                            case Action.Remove:
+                            case Action.Deleted:
                                 System.Windows.Application.Current.Dispatcher.InvokeOrCall(() =>
                                 {
                                     if (!_running) { return; }
@@ -1903,7 +1903,7 @@ namespace VideoOS.RemoteClient.Application.Data.Configuration
 
                                 break;
 
-                            case Action.Update:
+                            case Action.Updated:
                                 var updatedViewGroupData = Task.Run(async () =>
                                 {
                                     ViewGroupData viewGroupData = await _viewServerCommunication.GetViewGroupAsync(data.Id, CancellationToken.None);
@@ -1923,7 +1923,7 @@ namespace VideoOS.RemoteClient.Application.Data.Configuration
                                                          ViewGroup.ViewGroupTypes.Normal,
                                                          updatedViewGroupData.Description,
                                                          updatedViewGroupData.ReadOnly,
-                                                         updatedViewGroupData.LastModified);
+                                                         updatedViewGroupData.LastModified, viewGroup.DataVersion);
                                         NotifyViewGroupModified(viewGroup, ViewChangeType.ViewGroupChange);
                                     }
                                 });
@@ -1934,7 +1934,7 @@ namespace VideoOS.RemoteClient.Application.Data.Configuration
                     {
                         switch (data.Action)
                         {
-                            case Action.Add:
+                            case Action.Added:
                                 var addedGroupData = Task.Run(async () =>
                                 {
                                     GroupData groupData = await _viewServerCommunication.GetGroupAsync(data.Id, CancellationToken.None);
@@ -2000,7 +2000,7 @@ namespace VideoOS.RemoteClient.Application.Data.Configuration
                                 });
                                 break;
 
-                            case Action.Remove:
+                            case Action.Deleted:
                                 System.Windows.Application.Current.Dispatcher.InvokeOrCall(() =>
                                 {
                                     if (!_running) { return; }
@@ -2042,7 +2042,7 @@ namespace VideoOS.RemoteClient.Application.Data.Configuration
                                 });
                                 break;
 
-                            case Action.Update:
+                            case Action.Updated:
                                 var updatedGroupData = Task.Run(async () =>
                                 {
                                     GroupData groupData = await _viewServerCommunication.GetGroupAsync(data.Id, CancellationToken.None);
@@ -2086,7 +2086,7 @@ namespace VideoOS.RemoteClient.Application.Data.Configuration
                 {
                     switch (data.Action)
                     {
-                        case Action.Add:
+                        case Action.Added:
 
                             var addedViewData = Task.Run(async () =>
                             {
@@ -2132,7 +2132,7 @@ namespace VideoOS.RemoteClient.Application.Data.Configuration
                             });
                             break;
 
-                        case Action.Remove:
+                        case Action.Deleted:
                             System.Windows.Application.Current.Dispatcher.InvokeOrCall(() =>
                             {
                                 if (!_running) { return; }
@@ -2161,7 +2161,7 @@ namespace VideoOS.RemoteClient.Application.Data.Configuration
                             });
                             break;
 
-                        case Action.Update:
+                        case Action.Updated:
                             var updatedViewData = Task.Run(async () =>
                             {
                                 ViewData viewData = await _viewServerCommunication.GetViewAsync(data.Id, CancellationToken.None);
@@ -2253,7 +2253,7 @@ namespace VideoOS.RemoteClient.Application.Data.Configuration
                 {
                     switch (data.Action)
                     {
-                        case Action.Update:
+                        case Action.Updated:
                             var updatedViewData = Task.Run(async () =>
                             {
                                 ViewData viewData = await _viewServerCommunication.GetViewAsync(data.ParentId, CancellationToken.None);

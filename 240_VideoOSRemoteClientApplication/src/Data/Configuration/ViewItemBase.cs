@@ -582,6 +582,34 @@ namespace VideoOS.RemoteClient.Application.Data.Configuration
         }
 
         /// <summary>
+        /// Sets a property; raises <see cref="ConfigurationItemBase.PropertyChangedEvent"/> when asked.
+        /// </summary>
+        public void SetProperty(string key, string value, bool firePropertyChangedEvent)
+        {
+            SetProperty(key, value);
+            if (firePropertyChangedEvent)
+                FirePropertyChangedEvent();
+        }
+
+        /// <summary>
+        /// Sets a temporary property; raises <see cref="ConfigurationItemBase.PropertyChangedEvent"/> when asked.
+        /// </summary>
+        public void SetTemporaryProperty(string key, object value, bool firePropertyChangedEvent)
+        {
+            SetTemporaryProperty(key, value);
+            if (firePropertyChangedEvent)
+                FirePropertyChangedEvent();
+        }
+
+        /// <summary>
+        /// Raises <see cref="ConfigurationItemBase.PropertyChangedEvent"/> for a change of the named property.
+        /// </summary>
+        protected void FirePropertyChangedEvent(string propertyName)
+        {
+            FirePropertyChangedEvent();
+        }
+
+        /// <summary>
         /// Marks the item changed; the caller reports the view group's change itself (<see cref="NotifyModified"/> does both).
         /// </summary>
         public void SetDirty()

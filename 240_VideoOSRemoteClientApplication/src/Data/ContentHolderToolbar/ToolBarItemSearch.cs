@@ -182,7 +182,7 @@ namespace VideoOS.RemoteClient.Application.Data.ContentHolderToolbar
             // Assumes the option exists and is an EnumOption; otherwise the cast yields null and
             // the next line throws.
             var enumOption = controllerManager.ApplicationController.OptionManager.GetOption(OptionId.CentralizedSearchAvailable) as EnumOption;
-            var enabled = (OptionAvailable)enumOption.Value == OptionAvailable.Yes;
+            var enabled = (OptionAvailable)enumOption.Value == OptionAvailable.Available;
             // The search also needs a master workroom for the search workspace; a missing window
             // manager makes the result false.
             return enabled && controllerManager.MultiWindowController.MainUIWindowManager?.

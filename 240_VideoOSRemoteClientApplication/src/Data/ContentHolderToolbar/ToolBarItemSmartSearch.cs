@@ -144,11 +144,11 @@ namespace VideoOS.RemoteClient.Application.Data.ContentHolderToolbar
             // remain unchanged.
             if (controllerManager != null && camera != null && camera.CameraAccess.SmartSearch)
             {
-                LoginSettings.ServerTypes serverType = controllerManager.ServerCommandController.GetMasterServerType();
+                ServerTypes serverType = controllerManager.ServerCommandController.GetMasterServerType();
                 int masterProtocolVersion = controllerManager.ServerCommandController.GetMasterServerProtocolVersion();
 
                 // if we are in playback mode
-                if (serverType == LoginSettings.ServerTypes.Corporate  && masterProtocolVersion > 7 && controllerManager.WorkSpaceController.WorkSpaceState == WorkSpaceController.WorkSpaceStates.PlaybackSingle)
+                if (serverType == ServerTypes.Corporate  && masterProtocolVersion > 7 && controllerManager.WorkSpaceController.WorkSpaceState == WorkSpaceController.WorkSpaceStates.PlaybackSingle)
                 {
                     // This caches the manager and device for SmartSearchAction, so the action
                     // always targets the camera from the last Enabled check.

@@ -183,12 +183,12 @@ namespace VideoOS.RemoteClient.Application.Data.ContentTypes
             get
             {
                 if (WpfControl != null) {
-                    return WpfControl;
+                    return (IContentHolderControlBase)WpfControl;
                 }
 
                 if (FormControl != null)
                 {
-                    return FormControl;
+                    return (IContentHolderControlBase)FormControl;
                 }
 
                 return null;
@@ -480,7 +480,7 @@ namespace VideoOS.RemoteClient.Application.Data.ContentTypes
 
                 if (path != null)
                 {
-                    if (enabled == null || (OptionAvailable)enabled.Value == OptionAvailable.Enable)
+                    if (enabled == null || (OptionAvailable)enabled.Value == OptionAvailable.Available)
                     {
                         CreateSnapshot(path.Value);
                     }

@@ -271,6 +271,11 @@ namespace VideoOS.RemoteClient.Application.Data.Export
 			return false;
 		}
 
+		public void ClearExportSettings()
+		{
+			_exportSettings.Clear();
+		}
+
 		private ExportSettings GetOrAdd(ExportSettings settings)
 		{
 			ExportSettings existingSettings;

@@ -77,11 +77,19 @@ namespace VideoOS.RemoteClient.Application.Data.ImageViewer
 
         bool ShapesOverlayUpdate(Guid id, List<Shape> overlayShapes);
 
+        bool ShapesOverlayUpdate(Guid id, ShapesOverlayRenderParameters renderParameters);
+
+        bool ShapesOverlayUpdate(Guid id, List<Shape> overlayShapes, ShapesOverlayRenderParameters renderParameters);
+
         void ShapesOverlayRemove(Guid id);
 
         Guid FrameworkElementsOverlayAdd(IEnumerable<FrameworkElement> frameworkElements, FrameworkElementsOverlayRenderParameters renderParameters);
 
         bool FrameworkElementsOverlayUpdate(Guid id, IEnumerable<FrameworkElement> frameworkElements, FrameworkElementsOverlayRenderParameters renderParameters);
+
+        bool FrameworkElementsOverlayUpdate(Guid id, IEnumerable<FrameworkElement> frameworkElements);
+
+        bool FrameworkElementsOverlayUpdate(Guid id, FrameworkElementsOverlayRenderParameters renderParameters);
 
         void FrameworkElementsOverlayRemove(Guid id);
 

@@ -213,8 +213,8 @@ namespace VideoOS.RemoteClient.Application.Data.ImageViewer
                     keepAspectRatio ? (short)1 : (short)0,
                     scaleWithDigitalZoom ? (short)1 : (short)0,
                     scaleOverlay ? (short)1 : (short)0, scaleFactor, 
-                    OverlayPositionVertical.OverlayPositionVertical_Middle,
-                    OverlayPositionHorizontal.OverlayPositionHorizontal_Middle, 
+                    OverlayPositionVertical.ContainerVCenter,
+                    OverlayPositionHorizontal.ContainerHCenter, 
                     0, 0);
                 Invalidate();
                 return;
@@ -230,18 +230,18 @@ namespace VideoOS.RemoteClient.Application.Data.ImageViewer
             switch (horizontalDock)
             {
                 case DockStyle.Left:
-                    hPos = OverlayPositionHorizontal.OverlayPositionHorizontal_Left;
+                    hPos = OverlayPositionHorizontal.ContainerLeft;
                     break;
                 case DockStyle.Right:
-                    hPos = OverlayPositionHorizontal.OverlayPositionHorizontal_Right;
+                    hPos = OverlayPositionHorizontal.ContainerRight;
                     break;
                 default:
                     // Absolute placement is only chosen when an offset is given; a zero offset
                     // with no dock means centered.
                     if (absolutePosX == 0)
-                        hPos = OverlayPositionHorizontal.OverlayPositionHorizontal_Middle;
+                        hPos = OverlayPositionHorizontal.ContainerHCenter;
                     else
-                        hPos = OverlayPositionHorizontal.OverlayPositionHorizontal_Absolute;
+                        hPos = OverlayPositionHorizontal.AbsolutePosition;
                     break;
             }
 
@@ -249,16 +249,16 @@ namespace VideoOS.RemoteClient.Application.Data.ImageViewer
             switch (verticalDock)
             {
                 case DockStyle.Top:
-                    vPos = OverlayPositionVertical.OverlayPositionVertical_Top;
+                    vPos = OverlayPositionVertical.ContainerTop;
                     break;
                 case DockStyle.Bottom:
-                    vPos = OverlayPositionVertical.OverlayPositionVertical_Bottom;
+                    vPos = OverlayPositionVertical.ContainerBottom;
                     break;
                 default:
                     if (absolutePosY == 0)
-                        vPos = OverlayPositionVertical.OverlayPositionVertical_Middle;
+                        vPos = OverlayPositionVertical.ContainerVCenter;
                     else
-                        vPos = OverlayPositionVertical.OverlayPositionVertical_Absolute;
+                        vPos = OverlayPositionVertical.AbsolutePosition;
                     break;
             }
 

@@ -1,9 +1,10 @@
+extern alias lpr;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
 using System.Threading.Tasks;
-using VideoOS.LPRPlugin.Communication;
+using lpr::VideoOS.LPRPlugin.Communication;
 using VideoOS.Platform;
 using VideoOS.Platform.Data;
 using VideoOS.Platform.Messaging;

@@ -22,7 +22,7 @@ namespace VideoOS.RemoteClient.Application.Data.Offline
     {
         private readonly IControllerManager _controllerManager;
 
-        private readonly ILogger _logger = Common.Telemetry.Telemetry.ProcessLoggerFactoryInstance.CreateLogger("Client");
+        private readonly ILogger _logger = VideoOS.Common.Telemetry.Telemetry.ProcessLoggerFactoryInstance.CreateLogger("Client");
 
         // A lock object to protect access to _cache and _loadedDevices.
         private readonly object _accessLock = new object();

@@ -7,6 +7,7 @@ using VideoOS.Common.Proxy.Server.WCF;
 using VideoOS.RemoteClient.Application.Common.Plugin;
 using VideoOS.RemoteClient.Application.Data.Export;
 using VideoOS.RemoteClient.Application.DRARIVEL.Manager;
+using VideoOS.Common.Proxy.Server;
 
 namespace VideoOS.RemoteClient.Application.Data.Offline
 {
@@ -428,7 +429,7 @@ namespace VideoOS.RemoteClient.Application.Data.Offline
                     // Bank path, table names and archive flag are written only for Recorder
                     // sources. For other types the reader leaves these properties at their
                     // defaults.
-                    if (offlineSourceInfo.DatabaseType == OfflineDatabaseType.Recorder)
+                    if (offlineSourceInfo.DatabaseType == OfflineDatabaseType.MediaStorage)
                     {
                         writer.WriteElementString("BankPath", GetRelativeOrAbsolutePath(offlineSourceInfo.BankPath, dataDirectory));
                         // Table names are joined with commas and split on commas when read, so a
@@ -3345,7 +3346,7 @@ namespace VideoOS.RemoteClient.Application.Data.Offline
             OfflineSourceInfo result = new OfflineSourceInfo();
             // Files without a DatabaseType element, or with one that does not parse, are treated
             // as Recorder sources.
-            result.DatabaseType = OfflineDatabaseType.Recorder;
+            result.DatabaseType = OfflineDatabaseType.MediaStorage;
 
             do
             {

@@ -317,7 +317,7 @@ namespace VideoOS.RemoteClient.Application.Data.Offline
                     sourceInfo.SourceId = Guid.NewGuid();
                     sourceInfo.EncryptedPassword = "";
                     sourceInfo.SourcePaths = FindSourcePaths(databasePath);
-                    sourceInfo.DatabaseType = OfflineDatabaseType.Mm025;
+                    sourceInfo.DatabaseType = OfflineDatabaseType.MM025;
 
                     var cameraInfo = new OfflineCameraInfo();
                     cameraInfo.BrowsableStream = false;
@@ -401,7 +401,7 @@ namespace VideoOS.RemoteClient.Application.Data.Offline
                 sourceInfo.SourceId = Guid.NewGuid();
                 sourceInfo.EncryptedPassword = "";
                 sourceInfo.SourcePaths = FindSourcePaths(databasePath);
-                sourceInfo.DatabaseType = OfflineDatabaseType.Mm025;
+                sourceInfo.DatabaseType = OfflineDatabaseType.MM025;
 
                 var microphoneInfo = new OfflineMicrophoneInfo();
                 microphoneInfo.DeviceId = Guid.NewGuid();
@@ -435,7 +435,7 @@ namespace VideoOS.RemoteClient.Application.Data.Offline
                 sourceInfo.SourceId = Guid.NewGuid();
                 sourceInfo.EncryptedPassword = "";
                 sourceInfo.SourcePaths = FindSourcePaths(databasePath);
-                sourceInfo.DatabaseType = OfflineDatabaseType.Mm025;
+                sourceInfo.DatabaseType = OfflineDatabaseType.MM025;
 
                 var speakerInfo = new OfflineSpeakerInfo();
                 speakerInfo.DeviceId = Guid.NewGuid();

@@ -16,12 +16,12 @@ namespace VideoOS.RemoteClient.Application.Data.Offline
         public ErrorCodes ErrorCode { get; private set; }
 
         /// <summary>
-        /// Type of database (always <see cref="VideoOS.Common.Proxy.Server.OfflineDatabaseType.Mm025"/>
+        /// Type of database (always <see cref="VideoOS.Common.Proxy.Server.OfflineDatabaseType.MM025"/>
         /// for this implementation
         /// </summary>
         public override OfflineDatabaseType DatabaseType
         {
-            get { return OfflineDatabaseType.Mm025; }
+            get { return OfflineDatabaseType.MM025; }
         }
 
         /// <summary>

@@ -28,9 +28,9 @@ namespace VideoOS.RemoteClient.Application.Data.Offline
                 MM025Decryption decryption = new MM025Decryption(indexFiles);
                 var encryption = decryption.GetEncryptionType();
 
-                // Both partial and full encryption count as encrypted; any other encryption type
-                // returns false.
-                if (encryption == MM025Decryption.EncryptionType.Partial || encryption == MM025Decryption.EncryptionType.Full)
+                // Both encrypted kinds (with and without compression) count as encrypted; any other
+                // encryption type returns false.
+                if (encryption == MM025Decryption.EncryptionType.Encrypted || encryption == MM025Decryption.EncryptionType.EncryptedAndCompressed)
                     return true;
             }
             return false;
@@ -54,7 +54,7 @@ namespace VideoOS.RemoteClient.Application.Data.Offline
 
                 // Time bounds are read only from unencrypted databases; any other encryption type
                 // falls through to the failure result.
-                if (encryption == MM025Decryption.EncryptionType.None)
+                if (encryption == MM025Decryption.EncryptionType.NotEncrypted)
                 {
                     return MM025Database.GetDatabaseTimeSlice(indexFile, out beginTime, out endTime);
                 }
@@ -68,24 +68,24 @@ namespace VideoOS.RemoteClient.Application.Data.Offline
         }
 
         /// <summary>
-        /// Throws MM025UtilityException with IllegalFilename on a null array, any null or missing
+        /// Throws MM025UtilityException with MissingIndexFile on a null array, any null or missing
         /// file, or an empty array.
         /// </summary>
         internal static void CheckFilesExists(string[] files)
         {
             if (files == null)
-                throw new MM025UtilityException("Colud not find the source files", MM025UtilityException.ErrorCode.IllegalFilename);
+                throw new MM025UtilityException("Colud not find the source files", MM025UtilityException.ErrorCode.MissingIndexFile);
 
             foreach (var file in files)
             {
                 if ((file == null) || (!File.Exists(file)))
-                    throw new MM025UtilityException("File does not exists", MM025UtilityException.ErrorCode.IllegalFilename);
+                    throw new MM025UtilityException("File does not exists", MM025UtilityException.ErrorCode.MissingIndexFile);
             }
 
             // The empty check runs after the loop; on an empty array the loop does nothing, so
             // this line still catches it.
             if (files.Length == 0)
-                throw new MM025UtilityException("No source files specified", MM025UtilityException.ErrorCode.IllegalFilename);
+                throw new MM025UtilityException("No source files specified", MM025UtilityException.ErrorCode.MissingIndexFile);
         }
     }
 }

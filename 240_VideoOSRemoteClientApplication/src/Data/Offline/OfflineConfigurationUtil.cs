@@ -11,6 +11,7 @@ using VideoOS.RemoteClient.Application.Common.Plugin;
 using VideoOS.RemoteClient.Application.Data.Export;
 using VideoOS.RemoteClient.Application.ExtensionPlugins.Audio;
 using VideoOS.RemoteClient.Application.Data.Offline.resources;
+using VideoOS.Common.Proxy.Server;
 
 namespace VideoOS.RemoteClient.Application.Data.Offline
 {
@@ -355,13 +356,13 @@ namespace VideoOS.RemoteClient.Application.Data.Offline
                         // falls back to "ceiling".
                         switch (cameraInfo.Camera.PanoramicLensSettings.CameraMount)
                         {
-                            case CameraMountType.WallMount:
+                            case CameraMountType.Wall:
                                 camera.PanoramicLensSettings.CameraMount = "wall";
                                 break;
-                            case CameraMountType.GroundMount:
+                            case CameraMountType.Ground:
                                 camera.PanoramicLensSettings.CameraMount = "ground";
                                 break;
-                            case CameraMountType.CeilingMount:
+                            case CameraMountType.Ceiling:
                                 camera.PanoramicLensSettings.CameraMount = "ceiling";
                                 break;
                             default:

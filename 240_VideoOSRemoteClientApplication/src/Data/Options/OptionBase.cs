@@ -82,7 +82,7 @@ namespace VideoOS.RemoteClient.Application.Data.Options
         /// Wraps the single title in a one-element array so that DisplayTitle is always an array,
         /// whichever constructor is used.
         /// </summary>
-        public OptionBase(OptionId optionId, OptionGroup optionGroup, string displayTitle, int order, bool readOnly, bool hideInOptionsDialog, bool availableOnServer, FollowServerType followServer)
+        public OptionBase(OptionId optionId, OptionGroup optionGroup, string displayTitle, int order, bool readOnly = false, bool hideInOptionsDialog = false, bool availableOnServer = false, FollowServerType followServer = FollowServerType.Enabled)
         {
             _order = order;
             _optionId = optionId;
@@ -98,7 +98,7 @@ namespace VideoOS.RemoteClient.Application.Data.Options
         /// Keeps the caller's array itself rather than a copy, so later changes to that array show
         /// up in DisplayTitle.
         /// </summary>
-        public OptionBase(OptionId optionId, OptionGroup optionGroup, string[] displayTitle, int order, bool readOnly, bool hideInOptionsDialog, bool availableOnServer, FollowServerType followServer)
+        public OptionBase(OptionId optionId, OptionGroup optionGroup, string[] displayTitle, int order, bool readOnly = false, bool hideInOptionsDialog = false, bool availableOnServer = false, FollowServerType followServer = FollowServerType.Enabled)
         {
             _order = order;
             _optionId = optionId;

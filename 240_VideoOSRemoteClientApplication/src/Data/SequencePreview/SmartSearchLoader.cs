@@ -149,13 +149,13 @@ namespace VideoOS.RemoteClient.Application.Data.SequencePreview
                             {
                                 switch (smartSearchStatus.Status)
                                 {
-                                    case SmartSearchStatusType.Stopped:
+                                    case SmartSearchStatusType.SearchCancelled:
                                         hasFailed = true;
                                         break;
-                                    case SmartSearchStatusType.Paused:
+                                    case SmartSearchStatusType.SearchEndTimeReached:
                                         hasFailed = true;
                                         break;
-                                    case SmartSearchStatusType.Ready:
+                                    case SmartSearchStatusType.SearchResultReady:
                                         // Each Ready status fetches exactly one result. A null
                                         // result is added here and skipped later in WrapResults.
                                         resultList.Add(serverCommandController.SmartSearchGetResult(deviceId, searchId, partlyReady, true));

@@ -106,7 +106,7 @@ namespace VideoOS.RemoteClient.Application.Data.WorkspaceToolbar
             {
                 var details = systemInformation.ServerConfiguration;
                 var withSigning = details.AllOfflineSources.Where(source =>
-                    source.SigningStatus == OfflineSourceSigningStatus.Original && source.SourceIsReady);
+                    source.SigningStatus == VideoOS.Common.Proxy.Server.OfflineSourceSigningStatus.Signed && source.SourceIsReady);
                 available = withSigning.Any();
             }
 

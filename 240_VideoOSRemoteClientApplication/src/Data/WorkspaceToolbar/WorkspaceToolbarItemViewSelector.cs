@@ -67,13 +67,13 @@ namespace VideoOS.RemoteClient.Application.Data.WorkspaceToolbar
             }
 
             Title = string.Empty;
-            Tooltip = Application.Data.WorkspaceToolbar.resources.Strings.ViewSelectorTooltip;
+            Tooltip = VideoOS.RemoteClient.Application.Data.WorkspaceToolbar.resources.Strings.ViewSelectorTooltip;
 
             // The state and the tree are built after all handlers are attached. This is the first
             // tree, so UpdateViewsList does not try to select a view here.
             UpdateState();
             UpdateViewsList();
-            _searchViewModel = new Application.UI.Search.SearchViewModel(searchManager, Workroom, true);
+            _searchViewModel = new VideoOS.RemoteClient.Application.UI.Search.SearchViewModel(searchManager, Workroom, true);
         }
 
         private bool _disposed;
@@ -450,7 +450,7 @@ namespace VideoOS.RemoteClient.Application.Data.WorkspaceToolbar
             {
                 // Only camera views and smart wall views get a path. Any other view type leaves
                 // the stack empty, so nothing is drilled into.
-                if (view.ViewType == View.ViewTypes.CameraView)
+                if (view.ViewType == View.ViewTypes.Normal)
                 {
                     var viewParent = view.Parent;
                     _parentStack.Push(view);

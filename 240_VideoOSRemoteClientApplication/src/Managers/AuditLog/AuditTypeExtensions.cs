@@ -39,7 +39,7 @@ namespace VideoOS.RemoteClient.Application.Managers.AuditLog
                     return auditLogServiceManager.GetLocalizedString("Enum_AuditType_PtzPresets", culture);
                 case AuditType.Search:
                     return auditLogServiceManager.GetLocalizedString("Enum_AuditType_Search", culture);
-                case AuditType.UserLogOut:
+                case AuditType.Logout:
                     return auditLogServiceManager.GetLocalizedString("Enum_AuditType_UserLogOut", culture);
                 case AuditType.VideoWallControl:
                     // The localized template takes the video wall product name as argument {0}, so

@@ -331,7 +331,7 @@ namespace VideoOS.RemoteClient.Application.Managers.Export
         private bool IsAvailable(OptionId optionId)
         {
             EnumOption option = _controllerManager.ApplicationController.OptionManager.GetOption(optionId) as EnumOption;
-            if (option != null && (OptionAvailable)option.Value == OptionAvailable.Disabled) return false;
+            if (option != null && (OptionAvailable)option.Value == OptionAvailable.Unavailable) return false;
             return true;
         }
 

@@ -27,6 +27,7 @@ using VideoOS.Common.Login;
 using Microsoft.Extensions.Logging;
 
 using VideoOS.Common.Proxy.Server.WCF;
+using VideoOS.Common.Proxy.Server;
 
 using VideoOS.Shared.ServerAPI;
 
@@ -196,7 +197,7 @@ internal class OfflineLoginManager
             {
                 // Dictionary.Add throws on a duplicate source id, so each source may appear only
                 // once in PasswordSourceInfos.
-                pdict.Add(sourceInfo.SourceId, sourceInfo.SourcePassword);
+                pdict.Add(sourceInfo.SourceId, sourceInfo.SourcePassword.EncryptString());
             }
 
             if (pdict.Count > 0)
@@ -210,7 +211,7 @@ internal class OfflineLoginManager
             {
                 if (!_offlineManager.IsProjectPasswordValid(httpConnectionInfo.ProjectPassword))
                 {
-                    result.Result = ResultType.InvalidCredentials;
+                    result.Result = ResultType.WrongProjectPassword;
                     return Task.FromResult<DialogLoginResult>(result);
                 }
 
@@ -281,9 +282,9 @@ internal class OfflineLoginManager
         // One non-recoverable error is enough to mark the whole result as not recoverable.
         result.Result = databaseErrors
             ? result.DatabaseErrors.Any(e => !e.IsRecoverable)
-                ? ResultType.DatabaseErrorsNotRecoverable
-                : ResultType.DatabaseErrorsRecoverable
-            : ResultType.Successfull;
+                ? ResultType.UnrecoverableError
+                : ResultType.Error
+            : ResultType.Success;
 
         return Task.FromResult<DialogLoginResult>(result);
     }
@@ -380,12 +381,11 @@ internal class OfflineLoginManager
 
     private void CheckForSignedSources()
     {
-        IEnumerable<OfflineSourceInfo> signedSources = _serverConfig.AllOfflineSources.Where(knownSource => knownSource.SigningStatus == OfflineSourceSigningStatus.Locked && knownSource.SourceIsReady);
+        IEnumerable<OfflineSourceInfo> signedSources = _serverConfig.AllOfflineSources.Where(knownSource => knownSource.SigningStatus == OfflineSourceSigningStatus.Signed && knownSource.SourceIsReady);
         if (signedSources.Any())
         {
-            // The fixed Guid identifies this message to the message controller; the returned task
-            // is discarded on purpose.
-            _ = _controllerManager.ClientMessageController.AddMessage(Resources.Strings.ProjectContainsSignedSources, ClientMessagePriority.Normal, new Guid("5E33EE20-9F1B-4926-BB29-73EBBC155278"), MessageType.None);
+            // The fixed Guid identifies this message to the message controller.
+            _controllerManager.ClientMessageController.AddMessage(Resources.Strings.ProjectContainsSignedSources, ClientMessagePriority.Normal, new Guid("5E33EE20-9F1B-4926-BB29-73EBBC155278"), MessageType.None);
         }
     }
 

@@ -889,7 +889,7 @@ namespace VideoOS.RemoteClient.Application.Managers.OptionManagers
             };
             // ToArray materializes the values once. The default picked below must be one of these
             // same instances, and a deferred Select would create new objects on each enumeration.
-            var reportFontOptions = ReportFont.Fonts.Select(x => new CustomOptionValue() { Value = x, DisplayName = x.DisplayName, ValueId = x.Id}).ToArray();
+            var reportFontOptions = ReportFont.Fonts.Select(x => new CustomOptionValue() { Value = x, DisplayName = x.DisplayName, ValueId = x.Id.ToString()}).ToArray();
 
             // New group ViewPlayer, so indices restart at 0.
             hiddenIndexCounter = 0;

@@ -133,7 +133,7 @@ namespace VideoOS.RemoteClient.Application.Managers.OptionManagers
             if (saveUserOptionsTo2020R3)
             {
                 result = await _controllerManager.ServerCommandController.SetCustomSettingDataUser2Async(_optionSettingsGuidTo2020R3, userOptions2020R3, true, cancellationToken, false);
-                if (result == SetCustomSettingResultType.Ok)
+                if (result == SetCustomSettingResultType.Success)
                 {
                     ClearDirtyFlags(OptionBase.OptionAddedVersions.To2020R3);
                 }
@@ -146,7 +146,7 @@ namespace VideoOS.RemoteClient.Application.Managers.OptionManagers
             if (saveUserOptionsFrom2021R1)
             {
                 result = await _controllerManager.ServerCommandController.SetCustomSettingDataUser2Async(_optionSettingsGuidFrom2021R1, userOptionsFrom2021R1CustomSettingData, true, cancellationToken, false);
-                if (result == SetCustomSettingResultType.Ok)
+                if (result == SetCustomSettingResultType.Success)
                 {
                     ClearDirtyFlags(OptionBase.OptionAddedVersions.From2021R1);
                 }
@@ -811,7 +811,7 @@ namespace VideoOS.RemoteClient.Application.Managers.OptionManagers
             else if (option.Value is OptionEnabled)
             {
                 // To suppress and keep option enabled
-                option.SetValue(OptionEnabled.Yes);
+                option.SetValue(OptionEnabled.Enabled);
             }
 
             // Hide option in the option dialog

@@ -268,7 +268,7 @@ namespace VideoOS.RemoteClient.Application.Managers.OptionManagers
                 if (_options.TryGetValue(OptionId.WhatToViewInEmptyPreviewPanes, out OptionBase whatToViewInEmptySpacesOption))
                     ((EnumOption)whatToViewInEmptySpacesOption).DisabledUIOptionEnums =
                         new List<Enum>
-                            {OptionEmptySpaces.CustomLogoImage};
+                            {OptionEmptySpaces.CustomLogo};
             }
 
             // Subscribers are told options are loaded before the language setting below is forced,

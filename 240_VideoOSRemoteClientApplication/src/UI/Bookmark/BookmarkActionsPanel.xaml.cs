@@ -215,7 +215,7 @@ namespace VideoOS.RemoteClient.Application.UI.Bookmark
         internal static void HandleEditHelper(VideoOS.Shared.ServerAPI.Bookmark bookmark)
         {
             BookmarkEdit BookmarkEdit = new BookmarkEdit();
-            BookmarkEdit.Initialize(Application.ControllerManager);
+            BookmarkEdit.Initialize(Application.MainWindowManager.WorkroomController.SelectedWorkroom);
             // Lets the WPF edit window get keyboard input while hosted alongside the Windows Forms
             // message loop.
             ElementHost.EnableModelessKeyboardInterop(BookmarkEdit);

@@ -124,7 +124,7 @@ namespace VideoOS.RemoteClient.Application.UI.Bookmark
             }
             else
             {
-                Owner = Application.Current.MainWindow;
+                Owner = System.Windows.Application.Current.MainWindow;
             }
 
             _controllerManager.ThemeController.AddWpfControl(this, true);
@@ -246,8 +246,8 @@ namespace VideoOS.RemoteClient.Application.UI.Bookmark
                 _selectedBookmarkData = value;
                 if (_selectedBookmarkData != null)
                 {
-                    _timeline.SelectionMode = VideoOS.UI.Common.WPF.Timeline.SelectionMode.Interval;
-                    _timeline.SelectionState = VideoOS.UI.Common.WPF.Timeline.SelectionState.Active;
+                    _timeline.SelectionMode = VideoOS.UI.Common.WPF.Timeline.SelectionMode.FromCenterTo;
+                    _timeline.SelectionState = VideoOS.UI.Common.WPF.Timeline.SelectionState.Enabled;
                     _timeline.SelectionFromTime = _selectedBookmarkData.TimeBegin.ToLocalTime();
                     _timeline.SelectionCenterTime = _selectedBookmarkData.TimeTrigged.ToLocalTime();
                     _timeline.SelectionToTime = _selectedBookmarkData.TimeEnd.ToLocalTime();
@@ -854,7 +854,7 @@ namespace VideoOS.RemoteClient.Application.UI.Bookmark
         /// </summary>
         private void _timeline_SelectionActiveMarkerChanging(object sender, VideoOS.UI.Common.WPF.Timeline.Events.SelectionActiveMarkerChangeEventArgs e)
         {
-            if (e.OldSelectionMarker == VideoOS.UI.Common.WPF.Timeline.SelectionMarker.TriggerTime)
+            if (e.OldSelectionMarker == VideoOS.UI.Common.WPF.Timeline.SelectionMarker.Center)
             {
                 // Save the image viewer time before the trigger marker change.
                 _imageViewerImageTimeBeforeMarkerDeselect = _imagerViewerControl.CurrentImageTime;
@@ -869,15 +869,15 @@ namespace VideoOS.RemoteClient.Application.UI.Bookmark
             // Handles marker selection change if missed by other code.
             switch (e.OldSelectionMarker)
             {
-                case VideoOS.UI.Common.WPF.Timeline.SelectionMarker.TriggerTime:
+                case VideoOS.UI.Common.WPF.Timeline.SelectionMarker.Center:
                     // When deselecting the trigger marker the timeline sets the SelectionCenterTime to MinValue. Use the image viewer last image time instead.
                     _timeline.SelectionCenterTime = _imageViewerImageTimeBeforeMarkerDeselect;
                     SelectedBookmark.TimeTrigged = _imageViewerImageTimeBeforeMarkerDeselect;
                     break;
-                case VideoOS.UI.Common.WPF.Timeline.SelectionMarker.BeginTime:
+                case VideoOS.UI.Common.WPF.Timeline.SelectionMarker.From:
                     SelectedBookmark.TimeBegin = _timeline.SelectionFromTime;
                     break;
-                case VideoOS.UI.Common.WPF.Timeline.SelectionMarker.EndTime:
+                case VideoOS.UI.Common.WPF.Timeline.SelectionMarker.To:
                     SelectedBookmark.TimeEnd = _timeline.SelectionToTime;
                     break;
             }
@@ -1329,9 +1329,9 @@ namespace VideoOS.RemoteClient.Application.UI.Bookmark
                 if (_controllerManager.ApplicationController.VideoWallManager.HasVideoWallAndMonitors)
                 {
                     List<VideoWall> videoWalls = _controllerManager.ApplicationController.VideoWallManager.GetVideoWalls();
-                    foreach (VideoWall videoWall in videoWalls.Where(i => i.Permission.HasFlag(Permission.Execute)))
+                    foreach (VideoWall videoWall in videoWalls.Where(i => i.Permission.HasFlag(Permission.Operate)))
                     {
-                        if (videoWall.Monitors.Any(i => i.Permission.HasFlag(Permission.Execute)))
+                        if (videoWall.Monitors.Any(i => i.Permission.HasFlag(Permission.Operate)))
                             return true;
                     }
                 }

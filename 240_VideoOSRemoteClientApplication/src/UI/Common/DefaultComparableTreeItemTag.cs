@@ -18,7 +18,7 @@ namespace VideoOS.RemoteClient.Application.UI.Common
         /// <param name="displayName">Displayed name</param>
         /// <param name="shortcut">Optional shortcut number</param>        
         /// </summary>
-        public DefaultComparableTreeItemTag(object tag, string displayName, string shortcut)
+        public DefaultComparableTreeItemTag(object tag, string displayName, string shortcut = null)
         {
             _tag = tag;
             _displayName = displayName;

@@ -16,7 +16,7 @@ namespace VideoOS.RemoteClient.Application.UI.Common
         /// Read once per instance; a later change of the selected time zone does not reach an
         /// existing control.
         /// </summary>
-        private System.TimeZoneInfo _timeZone = Controllers.Application.ControllerManager.ApplicationController.TimeZoneManager.SelectedTimeZone;
+        private System.TimeZoneInfo _timeZone = Application.ControllerManager.ApplicationController.TimeZoneManager.SelectedTimeZone;
         private DateTime _displayedDateTime;
         private bool _updatingFromCode;
         private bool _useSimpleModeStyle = false;

@@ -324,6 +324,14 @@ namespace VideoOS.RemoteClient.Application.UI.Common
         }
 
         /// <summary>
+        /// Sets the node image from a bitmap (the older callers' form)
+        /// </summary>
+        public static void SetNodeImage(DependencyObject depObj, System.Windows.Media.ImageSource value)
+        {
+            SetNodeImage(depObj, new Platform.UI.Controls.VideoOSIconBitmapSource { BitmapSource = value as System.Windows.Media.Imaging.BitmapSource });
+        }
+
+        /// <summary>
         /// Node expanded image
         /// </summary>
         public static readonly DependencyProperty NodeExpandedImageProperty =

@@ -27,7 +27,7 @@ namespace VideoOS.RemoteClient.Application.UI.ContentHolderToolbar
 
         private static Cursor LoadDragHandCursor()
         {
-            var sri = Application.GetResourceStream(new Uri(DragHandCursorResourceUri, UriKind.Absolute));
+            var sri = System.Windows.Application.GetResourceStream(new Uri(DragHandCursorResourceUri, UriKind.Absolute));
             using (Stream stream = sri.Stream)
             {
                 return new Cursor(stream);
@@ -363,7 +363,7 @@ namespace VideoOS.RemoteClient.Application.UI.ContentHolderToolbar
                 {
                     model.Visibility = Visibility.Visible;
                 }
-                var toolBarItemPanel = _toolBar.Template.FindName("PART_ToolBarPanel", _toolBar) as Panel;
+                var toolBarItemPanel = _toolBar.Template.FindName("PART_ToolBarPanel", _toolBar) as System.Windows.Controls.Panel;
                 foreach (UIElement child in toolBarItemPanel.Children)
                 {
                     var presenter = child as ContentPresenter;

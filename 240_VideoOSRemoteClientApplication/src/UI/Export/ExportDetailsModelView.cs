@@ -180,7 +180,7 @@ namespace VideoOS.RemoteClient.Application.UI.Export
                 // Any failure to open the folder is shown to the user and logged instead of being
                 // thrown, because it runs from a UI command.
                 WpfMessageBox.Show(System.Windows.Application.Current.MainWindow, Strings.ExportLocationError,
-                    Strings.ExportLocation, WpfMessageBoxButton.OK, Common.Definition.WpfMessageBoxImage.Error);
+                    Strings.ExportLocation, WpfMessageBoxButton.OK, VideoOS.Common.Definition.WpfMessageBoxImage.Error);
 
                 ILog log = LogManager.GetLogger("ClientLogger");
                 // log is checked with ?., so a missing logger does not raise a second exception

@@ -161,7 +161,7 @@ namespace VideoOS.RemoteClient.Application.UI.Export
 
         private void Initialize()
         {
-            Icon = BitmapConverter.ExtractFrameFromIcon(Controllers.OemResourceController.Instance.ApplicationIcon, 0);
+            Icon = Controllers.OemResourceController.Instance.ApplicationIcon;
             // Runs before the format containers are built so the default choice is already set
             // when they read the export data.
             IncludeFormatByDefault();

@@ -19,6 +19,8 @@ using VideoOS.Shared.ServerAPI;
 using VideoOS.UI.Common.Controllers;
 using VideoOS.UI.Common.WPF.Utils.MvvmHelpers;
 using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
+using VideoOS.RemoteClient.Application.Controllers.ApplicationController;
+using ApplicationController = VideoOS.RemoteClient.Application.Controllers.ApplicationController.ApplicationController;
 using TimeInterval = VideoOS.Platform.Util.TimeInterval;
 using ExportSelectionHelper = VideoOS.RemoteClient.Application.UI.Export.GeneralSection.ExportSelectionHelper;
 
@@ -319,14 +321,14 @@ namespace VideoOS.RemoteClient.Application.UI.Export {
             // Password may have been HIDDEN by the server
             IOptionManager optionManager = _controllerManager.ApplicationController.OptionManager;
 
-            StringOption passwordOption  = optionManager.GetOption(Common.SharedComponent.Options.OptionId.Password) as StringOption;
+            StringOption passwordOption  = optionManager.GetOption(global::VideoOS.Common.SharedComponent.Options.OptionId.Password) as StringOption;
             string serverStoredPassword = "";
             PasswordDialogViewModel viewModel = null;
             // A password that follows the server and is not blank is decrypted from its Base64
             // form; otherwise the user types one from scratch.
             if (passwordOption.FollowServer != OptionBase.FollowServerType.None && !string.IsNullOrWhiteSpace(passwordOption.Value))
             {
-                var encryptionHelper = new VideoOS.Common.Utilities.Cryptography.EncryptionHelper(Common.SharedComponent.EncryptionConfigurationHelper.PasswordEncryptionConfiguration);
+                var encryptionHelper = new VideoOS.Common.Utilities.Cryptography.EncryptionHelper(global::VideoOS.Common.SharedComponent.EncryptionConfigurationHelper.PasswordEncryptionConfiguration);
                 serverStoredPassword = encryptionHelper.DecryptStringData(Convert.FromBase64String(passwordOption.Value));
                 // A forced server password is applied silently, without showing the dialog.
                 if (passwordOption.FollowServer == OptionBase.FollowServerType.Forced)

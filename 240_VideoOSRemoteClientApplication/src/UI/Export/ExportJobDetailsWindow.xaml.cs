@@ -12,10 +12,10 @@ namespace VideoOS.RemoteClient.Application.UI.Export
 		/// </summary>
 		private ExportJobDetailsViewModel _viewModel;
 		readonly VideoOSIconBuiltInSource _expanderShowIcon = new VideoOSIconBuiltInSource {
-			Icon = VideoOSIconBuiltInSource.Icons.ChevronDown
+			Icon = VideoOSIconBuiltInSource.Icons.Chevron_Down
 		};
 		readonly VideoOSIconBuiltInSource _expanderHideIcon = new VideoOSIconBuiltInSource {
-			Icon = VideoOSIconBuiltInSource.Icons.ChevronUp
+			Icon = VideoOSIconBuiltInSource.Icons.Chevron_Up
 		};
 
 		

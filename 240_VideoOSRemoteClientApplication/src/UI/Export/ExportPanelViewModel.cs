@@ -173,7 +173,7 @@ namespace VideoOS.RemoteClient.Application.UI.Export {
 
         private void ShowMessageBoxAndCancelEventIfNeeded(CancelEventArgs e) {
             WpfMessageBoxResult result = WpfMessageBox.Show(System.Windows.Application.Current.MainWindow, Strings.LeaveExportPanel_Text, Strings.LeaveExportPanel_Title,
-                WpfMessageBoxButton.YesNo, Common.Definition.WpfMessageBoxImage.Warning);
+                WpfMessageBoxButton.YesNo, VideoOS.Common.Definition.WpfMessageBoxImage.Warning);
             if (result == WpfMessageBoxResult.No) {
                 // Only an explicit No vetoes the change; Yes lets it go ahead.
                 e.Cancel = true;

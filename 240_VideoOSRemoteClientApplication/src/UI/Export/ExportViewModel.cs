@@ -110,7 +110,7 @@ namespace VideoOS.RemoteClient.Application.UI.Export
         public string ExportName
         {
             get { return _model.ExportName; }
-            set { SetProperty(() => _model.ExportName, val => _model.ExportName = val, value); }
+            set { SetProperty(() => _model.ExportName, val => _model.SetExportName(val), value); }
         }
 
         public bool ExportToPath

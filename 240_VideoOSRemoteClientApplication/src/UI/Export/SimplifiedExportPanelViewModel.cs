@@ -226,7 +226,7 @@ namespace VideoOS.RemoteClient.Application.UI.Export
             get { return _exportData.ExportName; }
             set
             {
-                if (SetProperty(() => _exportData.ExportName, val => _exportData.ExportName = val, value))
+                if (SetProperty(() => _exportData.ExportName, val => _exportData.SetExportName(val), value))
                 {
                     // Editing the name or path clears any shown path error until the next
                     // Revalidate. The stale error does not linger while the user types.

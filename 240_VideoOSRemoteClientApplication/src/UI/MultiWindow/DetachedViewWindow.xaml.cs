@@ -797,13 +797,13 @@ int windowStyle = NativeMethods.GetWindowLong(hwnd, NativeMethods.GWL_STYLE);
 EnumOption minimizeEnabledOption = (EnumOption)ControllerManager.ApplicationController.OptionManager.GetOption(OptionId.MinimizeButton);
 // A button is removed only for NoAccess; any other option value leaves the current style bit as it
 // is.
-if((OptionAvailable)minimizeEnabledOption.Value == OptionAvailable.NoAccess)
+if((OptionAvailable)minimizeEnabledOption.Value == OptionAvailable.Unavailable)
 {
 windowStyle &= ~NativeMethods.WS_MINIMIZEBOX; // Disable the minimize button
 }
 
 EnumOption maximizeEnabledOption = (EnumOption)ControllerManager.ApplicationController.OptionManager.GetOption(OptionId.MaximizeButton);
-if((OptionAvailable)maximizeEnabledOption.Value == OptionAvailable.NoAccess)
+if((OptionAvailable)maximizeEnabledOption.Value == OptionAvailable.Unavailable)
 {
 windowStyle &= ~NativeMethods.WS_MAXIMIZEBOX; // Disable the maximize button
 }

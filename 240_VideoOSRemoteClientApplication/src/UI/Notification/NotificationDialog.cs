@@ -25,7 +25,7 @@ namespace VideoOS.RemoteClient.Application.UI.Notification
         private NotificationTreeView _notificationTreeView;
         private VideoOS.UI.Common.WPF.LoadAndGrowTreeView.LoadAndGrowTreeView _growingTree;
 
-        private Shared.ServerAPI.ServerInfo _serverInfo;
+        private Shared.ServerAPI.IServerInfo _serverInfo;
         private System.Windows.Controls.ListBox _listBox;
 
         private Common.ReloadingConfigurationProgress _progressFrm;
@@ -123,7 +123,7 @@ namespace VideoOS.RemoteClient.Application.UI.Notification
             if (selectedItem != null && selectedItem.Identifier is Guid)
             {
                 var serverId = (Guid)selectedItem.Identifier;
-                VideoOS.Shared.ServerAPI.ServerInfo serverInfo = _controllerManager.ServerCommandController.GetServerInfo(serverId);
+                VideoOS.Shared.ServerAPI.IServerInfo serverInfo = _controllerManager.ServerCommandController.GetServerInfo(serverId);
 
                 if (serverInfo != null)
                 {
@@ -146,7 +146,7 @@ namespace VideoOS.RemoteClient.Application.UI.Notification
                         case Shared.ServerAPI.ServerInfo.ErrorTypes.ConfigurationUpgradeFailed:
                             lblError.Text = resources.Strings.ServerNotSupported;
                             break;
-                        case Shared.ServerAPI.ServerInfo.ErrorTypes.MaximumClientsReached:
+                        case Shared.ServerAPI.ServerInfo.ErrorTypes.MaximumClientReached:
                             lblError.Text = resources.Strings.MaximumClientReached;
                             break;
                         case Shared.ServerAPI.ServerInfo.ErrorTypes.NoServerFound:
@@ -158,13 +158,13 @@ namespace VideoOS.RemoteClient.Application.UI.Notification
                         case Shared.ServerAPI.ServerInfo.ErrorTypes.UnauthorizedAccess:
                             lblError.Text = resources.Strings.UnauthorizedAccess;
                             break;
-                        case Shared.ServerAPI.ServerInfo.ErrorTypes.LockedDueToTimeProfile:
+                        case Shared.ServerAPI.ServerInfo.ErrorTypes.UnauthorizedAccessDueToTimeProfile:
                             lblError.Text = resources.Strings.UnauthorizedAccessDueToTimeProfile;
                             break;
-                        case Shared.ServerAPI.ServerInfo.ErrorTypes.VmoConnectFailed:
+                        case Shared.ServerAPI.ServerInfo.ErrorTypes.VMOConnectFailed:
                             lblError.Text = resources.Strings.VMOConnectFailed;
                             break;
-                        case Shared.ServerAPI.ServerInfo.ErrorTypes.UnKnownError:
+                        case Shared.ServerAPI.ServerInfo.ErrorTypes.Unknown:
                             lblError.Text = resources.Strings.Unknown;
                             break;
                         // Any other error value, including none, counts as healthy: nothing to
@@ -205,12 +205,12 @@ namespace VideoOS.RemoteClient.Application.UI.Notification
                 if (parentNode.Identifier is Guid)
                 {
                     var serverId = (Guid)parentNode.Identifier;
-                    VideoOS.Shared.ServerAPI.ServerInfo serverInfo = _controllerManager.ServerCommandController.GetServerInfo(serverId);
+                    VideoOS.Shared.ServerAPI.IServerInfo serverInfo = _controllerManager.ServerCommandController.GetServerInfo(serverId);
 
                     if (serverInfo != null)
                     {
                         System.Windows.Media.ImageSource wpfIcon;
-                        foreach (VideoOS.Shared.ServerAPI.ServerInfo slave in serverInfo.Slaves)
+                        foreach (VideoOS.Shared.ServerAPI.IServerInfo slave in serverInfo.Slaves)
                         {
                             if (slave.HasConfiguration)
                                 wpfIcon = TreeImageServerConnected;
@@ -373,7 +373,7 @@ namespace VideoOS.RemoteClient.Application.UI.Notification
             if (selectedItem != null && selectedItem.Identifier is Guid)
             {
                 var serverId = (Guid)selectedItem.Identifier;
-                VideoOS.Shared.ServerAPI.ServerInfo serverInfo = _controllerManager.ServerCommandController.GetServerInfo(serverId);
+                VideoOS.Shared.ServerAPI.IServerInfo serverInfo = _controllerManager.ServerCommandController.GetServerInfo(serverId);
 
 
                 // The _progressFrm check blocks a second reload while one is running.
@@ -409,7 +409,7 @@ namespace VideoOS.RemoteClient.Application.UI.Notification
 
                     _controllerManager.ServerCommandController.LoadSingleConfiguration(serverId);
 
-                    VideoOS.Shared.ServerAPI.ServerInfo serverInfo = _controllerManager.ServerCommandController.GetServerInfo(serverId);
+                    VideoOS.Shared.ServerAPI.IServerInfo serverInfo = _controllerManager.ServerCommandController.GetServerInfo(serverId);
 
                     // Only a reload that really produced a configuration makes OnClosed reload the
                     // views.

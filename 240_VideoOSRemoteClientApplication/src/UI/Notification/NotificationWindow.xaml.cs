@@ -99,7 +99,7 @@ namespace VideoOS.RemoteClient.Application.UI.Notification
             EnumOption option = _controllerManager.ApplicationController.OptionManager.GetOption(VideoOS.Common.SharedComponent.Options.OptionId.MultipleServerSupport) as EnumOption;
             // Evidence Lock is only considered when the multiple server option is present and set
             // to On; otherwise _evidenceLockSearchControl stays null and no node is added.
-            if (option != null && (VideoOS.Common.SharedComponent.Options.OptionAvailable)option.Value == VideoOS.Common.SharedComponent.Options.OptionAvailable.On)
+            if (option != null && (VideoOS.Common.SharedComponent.Options.OptionAvailable)option.Value == VideoOS.Common.SharedComponent.Options.OptionAvailable.Available)
             {
                 foreach (Guid server in _controllerManager.ServerCommandController.ConnectedServerIds)
                 {

@@ -113,7 +113,7 @@ namespace VideoOS.RemoteClient.Application.UI.Notification
             {
                 Guid serverId = (Guid)treeItem.Identifier;
 
-                ServerInfo serverInfo = _controllerManager.ServerCommandController.GetServerInfo(serverId);
+                IServerInfo serverInfo = _controllerManager.ServerCommandController.GetServerInfo(serverId);
                 if (serverInfo != null)
                 {
                     // Remembered before the master check so the selection survives a tree rebuild
@@ -135,12 +135,12 @@ namespace VideoOS.RemoteClient.Application.UI.Notification
                             btnReloadServer.IsEnabled = false;
                             break;
 
-                        case VideoOS.Shared.ServerAPI.ServerInfo.ErrorTypes.AuthorizationFailedNoCredentials:
+                        case VideoOS.Shared.ServerAPI.ServerInfo.ErrorTypes.DualAuthorizerNoCredentials:
                             lblError.Text = resources.Strings.AuthorizationFailedNoCredentials;
                             btnReloadServer.IsEnabled = false;
                             break;
 
-                        case VideoOS.Shared.ServerAPI.ServerInfo.ErrorTypes.AuthorizationFailedNotMember:
+                        case VideoOS.Shared.ServerAPI.ServerInfo.ErrorTypes.DualAuthorizerNotMemberOfAuthorizerRole:
                             lblError.Text = resources.Strings.AuthorizationFailedNotMember;
                             btnReloadServer.IsEnabled = false;
                             break;
@@ -151,7 +151,7 @@ namespace VideoOS.RemoteClient.Application.UI.Notification
                             btnReloadServer.IsEnabled = false;
                             break;
 
-                        case VideoOS.Shared.ServerAPI.ServerInfo.ErrorTypes.MasterServerNotSupported:
+                        case VideoOS.Shared.ServerAPI.ServerInfo.ErrorTypes.MasterSlaveNotSupported:
                             lblError.Text = resources.Strings.ServerNotSupported;
                             break;
 
@@ -171,11 +171,11 @@ namespace VideoOS.RemoteClient.Application.UI.Notification
                             lblError.Text = resources.Strings.ServerNotSupported;
                             break;
 
-                        case VideoOS.Shared.ServerAPI.ServerInfo.ErrorTypes.NotAuthorized:
+                        case VideoOS.Shared.ServerAPI.ServerInfo.ErrorTypes.UnauthorizedAccess:
                             lblError.Text = resources.Strings.UnauthorizedAccess;
                             break;
 
-                        case VideoOS.Shared.ServerAPI.ServerInfo.ErrorTypes.TimeProfileNotAuthorized:
+                        case VideoOS.Shared.ServerAPI.ServerInfo.ErrorTypes.UnauthorizedAccessDueToTimeProfile:
                             lblError.Text = resources.Strings.UnauthorizedAccessDueToTimeProfile;
                             break;
 
@@ -218,11 +218,11 @@ namespace VideoOS.RemoteClient.Application.UI.Notification
                 {
                     Guid serverId = (Guid)parentItem.Identifier;
 
-                    ServerInfo serverInfo = _controllerManager.ServerCommandController.GetServerInfo(serverId);
+                    IServerInfo serverInfo = _controllerManager.ServerCommandController.GetServerInfo(serverId);
                     if (serverInfo != null)
                     {
                         //Add sub items
-                        foreach (ServerInfo slaveInfo in serverInfo.Slaves)
+                        foreach (IServerInfo slaveInfo in serverInfo.Slaves)
                         {
                             ImageSource image;
                             if (slaveInfo.HasConfiguration)
@@ -255,7 +255,7 @@ namespace VideoOS.RemoteClient.Application.UI.Notification
             {
                 Guid serverId = (Guid)nodeData.Identifier;
 
-                ServerInfo serverInfo = _controllerManager.ServerCommandController.GetServerInfo(serverId);
+                IServerInfo serverInfo = _controllerManager.ServerCommandController.GetServerInfo(serverId);
                 if (serverInfo != null)
                 {
                     // A non null _progressFrm means a reload is still running; it is cleared only
@@ -314,7 +314,7 @@ namespace VideoOS.RemoteClient.Application.UI.Notification
                     // unchanged and only the tree is refreshed.
                     _controllerManager.ServerCommandController.LoadSingleConfiguration(serverId);
 
-                    ServerInfo info = _controllerManager.ServerCommandController.GetServerInfo(serverId);
+                    IServerInfo info = _controllerManager.ServerCommandController.GetServerInfo(serverId);
                     if (info != null && info.HasConfiguration)
                     {
                         _configurationWasLoaded = true;

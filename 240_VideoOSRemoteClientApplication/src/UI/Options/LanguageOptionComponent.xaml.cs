@@ -23,7 +23,7 @@ namespace VideoOS.RemoteClient.Application.UI.Options
         public LanguageOptionComponent()
         {
             InitializeComponent();
-            Application.ControllerManager.ThemeController.AddWpfControl(this, recursive: true);
+            Application.ControllerManager.ThemeController.AddWpfControl(this, true);
         }
 
         #region IOptionsDialogWPFComponent Members

@@ -20,7 +20,7 @@ namespace VideoOS.RemoteClient.Application.UI.Options
         public OptionGridComponentOneTitle(OptionGridComponentModel model)
         {
             InitializeComponent();
-            Application.ControllerManager.ThemeController.AddWpfControl(this, recursive: true);
+            Application.ControllerManager.ThemeController.AddWpfControl(this, true);
 
             this.DataContext = model;
 

@@ -108,7 +108,7 @@ namespace VideoOS.RemoteClient.Application.UI.Search
             {
                 // The old temporary view is replaced, not added to, so each selector keeps at most
                 // one view in the shared group.
-                _tempViewGroup.Groups[0].Views.Remove(_activeViewSelectors[ViewSelector]);
+                ((Group)_tempViewGroup.Groups[0]).Views.Remove(_activeViewSelectors[ViewSelector]);
                 _activeViewSelectors[ViewSelector] = view;
             }
             else
@@ -150,7 +150,7 @@ namespace VideoOS.RemoteClient.Application.UI.Search
             }
             else
             {
-                _tempViewGroup.Groups[0].Views.Add(view);
+                ((Group)_tempViewGroup.Groups[0]).Views.Add(view);
                 // The existing group changed in place, so listeners are told and the change is
                 // flagged as temporary. A new group is instead announced by being added to
                 // ViewGroups.
@@ -216,7 +216,7 @@ namespace VideoOS.RemoteClient.Application.UI.Search
                 }
                 else if (viewToRemove != null)
                 {
-                    _tempViewGroup.Groups[0].Views.Remove(viewToRemove);
+                    ((Group)_tempViewGroup.Groups[0]).Views.Remove(viewToRemove);
                     _controllerManager.ApplicationController.ViewGroupModified(new ViewGroupEventArgs(_tempViewGroup));
                 }
 

@@ -117,14 +117,14 @@ namespace VideoOS.RemoteClient.Application.UI.Timeline
                 case Platform.Client.TimelineMode.LiveTimeline:
                     _timeline.TimelineAreaDisplayMode = TimelineAreaDisplayMode.LiveIndicationArea;
                     _timeline.ShowTimelineAreaPlaybackControl = true;
-                    _timeline.ShowControlsArea = false;
+                    _timeline.ShowControlsAreaUpper = _timeline.ShowControlsAreaLower = false;
                     _timeline.ShowSetupControl = false;
                     _timeline.UserSelectionControlEnabled = false;
                     break;
                 case Platform.Client.TimelineMode.PlaybackTimeline:
                     _timeline.TimelineAreaDisplayMode = TimelineAreaDisplayMode.PlaybackControlsArea;
                     _timeline.ShowTimelineAreaPlaybackControl = false;
-                    _timeline.ShowControlsArea = true;
+                    _timeline.ShowControlsAreaUpper = _timeline.ShowControlsAreaLower = true;
                     _timeline.ShowSetupControl = false;
                     _timeline.UserSelectionControlEnabled = true;
                     break;
@@ -154,7 +154,7 @@ namespace VideoOS.RemoteClient.Application.UI.Timeline
             _timeline.SelectionToTime = to;
             // Both bounds are set before the state, so the selection becomes active with the new
             // range.
-            _timeline.SelectionState = SelectionState.Set;
+            _timeline.SelectionState = SelectionState.Enabled;
         }
 
         public void Close()

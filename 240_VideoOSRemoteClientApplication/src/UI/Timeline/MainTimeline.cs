@@ -112,8 +112,8 @@ namespace VideoOS.RemoteClient.Application.UI.Timeline
             _timeline.ShowSecondaryNavigationControl = true;
             _timeline.ShowSpanControl = true;
             _timeline.UserSelectionControlEnabled = true;
-            _timeline.AddContextMenuItem(_exportMenuItem);
-            _timeline.AddContextMenuItem(_addToExportMenuItem);
+            _timeline.AddContextMenuItem(_exportMenuItem, ContextMenuMode.TimelineAll);
+            _timeline.AddContextMenuItem(_addToExportMenuItem, ContextMenuMode.TimelineAll);
             _timeline.ShowLegend = true;
             _timeline.NoDataDisplayText = resources.Strings.TimelineLegendNoRecordings;
 
@@ -171,7 +171,7 @@ namespace VideoOS.RemoteClient.Application.UI.Timeline
             // construction; later configuration changes do not add or remove it.
             if (_controllerManager.ApplicationController.SystemInformation.ServerConfiguration.HasRetrieveEdgeRecordingsDevices)
             {
-                _timeline.AddContextMenuItem(_retrievalMenuItem);
+                _timeline.AddContextMenuItem(_retrievalMenuItem, ContextMenuMode.TimelineAll);
             }
 
             UpdateExportMenuItems();
@@ -609,10 +609,10 @@ namespace VideoOS.RemoteClient.Application.UI.Timeline
             switch (timelineSelectionMode)
             {
                 case TimelineSelectionModeType.TimelineSelectionModeEnabled:
-                    _timeline.SelectionState = SelectionState.Selected;
+                    _timeline.SelectionState = SelectionState.Enabled;
                     break;
                 case TimelineSelectionModeType.TimelineSelectionModeDisabled:
-                    _timeline.SelectionState = SelectionState.NotSelected;
+                    _timeline.SelectionState = SelectionState.Disabled;
                     break;
                 default:
                     break;
@@ -653,7 +653,7 @@ namespace VideoOS.RemoteClient.Application.UI.Timeline
         {
             if (_controllerManager != null && _controllerManager.ApplicationController != null)
             {
-                if (_timeline.SelectionState == SelectionState.Selected)
+                if (_timeline.SelectionState == SelectionState.Enabled)
                 {
                     _workroom.TimelineState.Mode = TimelineSelectionModeType.TimelineSelectionModeEnabled;
                 }
@@ -859,7 +859,7 @@ namespace VideoOS.RemoteClient.Application.UI.Timeline
                 var viewItems = view.ViewItems;
                 if (viewItems != null)
                 {
-                    foreach (var viewItemBase in viewItems)
+                    foreach (ViewItemBase viewItemBase in viewItems)
                     {
                         var contentHolder = viewItemBase?.GetContentHolder(workroom);
                         if (contentHolder?.Included == true)

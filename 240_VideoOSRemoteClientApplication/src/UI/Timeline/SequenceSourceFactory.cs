@@ -82,11 +82,11 @@ namespace VideoOS.RemoteClient.Application.UI.Timeline
         /// </summary>
         internal static IEnumerable<ISequenceSource> CreateSequenceSourceFromCamera(IControllerManager controllerManager, Guid cameraId, bool includeMotion, bool includeIncomingAudio, bool includeOutgoingAudio, bool includeBookmarks, bool includeUnknownRetrivals, bool includeInProgressRetrivals)
         {
-            // Partial mock still builds the real source list from the server configuration. Only
+            // Partial mock (MockServerData) still builds the real source list from the server configuration. Only
             // the retriever choice then differs, because the Get*Retriever methods hand out real
-            // retrievers only when mocking is Disabled. So Partial means real layout with mock or
+            // retrievers only when mocking is Disabled (RealData). So Partial means real layout with mock or
             // empty data.
-            if (TimelineFactory.MockLevel == TimelineMockLevel.Disabled || TimelineFactory.MockLevel == TimelineMockLevel.Partial)
+            if (TimelineFactory.MockLevel == TimelineMockLevel.RealData || TimelineFactory.MockLevel == TimelineMockLevel.MockServerData)
                 return CreateRealSequenceSourceFromCamera(controllerManager, cameraId, includeMotion, includeIncomingAudio, includeOutgoingAudio, includeBookmarks, includeUnknownRetrivals, includeInProgressRetrivals);
             return CreateMockSequenceSourceFromCamera(controllerManager, cameraId, includeMotion, includeIncomingAudio, includeOutgoingAudio, includeBookmarks);
         }
@@ -139,7 +139,7 @@ namespace VideoOS.RemoteClient.Application.UI.Timeline
                     if (serverOptions.Bookmark && camera.CameraAccess.BookmarkView)
                     {
                         var bookmarkRetriever = GetBookmarkRetriever(controllerManager, camera.ServerId);
-                        yield return CreateSequenceSource(camera.Name, VisualAppearance.Bookmark, group, camera.DeviceId, BookmarkGuid, bookmarkRetriever);
+                        yield return CreateSequenceSource(camera.Name, VisualAppearance.Marker, group, camera.DeviceId, BookmarkGuid, bookmarkRetriever);
                     }
                 }
             }
@@ -154,7 +154,7 @@ namespace VideoOS.RemoteClient.Application.UI.Timeline
         /// </summary>
         internal static IEnumerable<ISequenceSource> CreateSequenceSourceFromAudio(IControllerManager controllerManager, Guid deviceId, bool includeIncomingAudio, bool includeOutgoingAudio)
         {
-            if (TimelineFactory.MockLevel == TimelineMockLevel.Disabled || TimelineFactory.MockLevel == TimelineMockLevel.Partial)
+            if (TimelineFactory.MockLevel == TimelineMockLevel.RealData || TimelineFactory.MockLevel == TimelineMockLevel.MockServerData)
                 return CreateRealSequenceSourceFromAudio(controllerManager, deviceId, includeIncomingAudio, includeOutgoingAudio);
             return CreateMockSequenceSourceFromAudio(controllerManager, deviceId, includeIncomingAudio, includeOutgoingAudio);
         }
@@ -185,7 +185,7 @@ namespace VideoOS.RemoteClient.Application.UI.Timeline
         /// </summary>
         internal static ISequenceSource CreateSequenceSourceFromDrarivel(IControllerManager controllerManager, TimelineSequenceSource platformSequenceSource)
         {
-            if (TimelineFactory.MockLevel == TimelineMockLevel.Disabled || TimelineFactory.MockLevel == TimelineMockLevel.Partial)
+            if (TimelineFactory.MockLevel == TimelineMockLevel.RealData || TimelineFactory.MockLevel == TimelineMockLevel.MockServerData)
                 return CreateRealSequenceSourceFromDrarivel(platformSequenceSource);
             return CreateMockSequenceSourceFromDrarivel(platformSequenceSource);
         }
@@ -196,8 +196,8 @@ namespace VideoOS.RemoteClient.Application.UI.Timeline
             var source = CreateSequenceSource(
                 platformSequenceSource.Title,
                 platformSequenceSource.SourceType == TimelineSequenceSource.TimelineSequenceSourceType.Ribbon
-                    ? VisualAppearance.CustomRibbon
-                    : VisualAppearance.CustomMarker,
+                    ? VisualAppearance.FillCustomDataLine
+                    : VisualAppearance.CustomDataMarker,
                 null,
                 platformSequenceSource.Id,
                 DrarivelGuid,
@@ -219,7 +219,7 @@ namespace VideoOS.RemoteClient.Application.UI.Timeline
             }
             // Only a real DrarivelDataRetriever gets a back reference to its source. The empty and mock
             // retrievers returned by GetDrarivelRetriever are shared and are left untouched.
-            var drarivelDataRetriever = retriever as Application.Data.TimelineControl.DrarivelDataRetriever;
+            var drarivelDataRetriever = retriever as DrarivelDataRetriever;
             if (drarivelDataRetriever != null)
                 drarivelDataRetriever.Source = source;
             return source;
@@ -239,11 +239,11 @@ namespace VideoOS.RemoteClient.Application.UI.Timeline
         {
 
             var sequenceApiRetriever = GetSequenceApiRetriever(controllerManager, camera.ServerId);
-            yield return CreateSequenceSource(camera.Name, VisualAppearance.Recording, group, camera.DeviceId, CommandApiIDs.SequenceTypeGuids.RecordingSequence, sequenceApiRetriever);
+            yield return CreateSequenceSource(camera.Name, VisualAppearance.FillTopLineLowZOrder, group, camera.DeviceId, CommandApiIDs.SequenceTypeGuids.RecordingSequence, sequenceApiRetriever);
 
             if (includeMotion)
             {
-                yield return CreateSequenceSource(camera.Name, VisualAppearance.Motion, group, camera.DeviceId, CommandApiIDs.SequenceTypeGuids.MotionSequence, sequenceApiRetriever);
+                yield return CreateSequenceSource(camera.Name, VisualAppearance.FillTopLineHighZOrder, group, camera.DeviceId, CommandApiIDs.SequenceTypeGuids.MotionSequence, sequenceApiRetriever);
             }
 
             if (includeIncomingAudio || includeOutgoingAudio)
@@ -269,17 +269,17 @@ namespace VideoOS.RemoteClient.Application.UI.Timeline
                         if ((speaker != null && includeOutgoingAudio) || 
                             (mic != null && includeIncomingAudio))
                         {
-                            // Bookmark is only a placeholder value here. The condition above
+                            // Marker (the bookmark row) is only a placeholder value here. The condition above
                             // guarantees the device is a microphone or a speaker, so it is always
                             // replaced before use.
-                            var appearance = VisualAppearance.Bookmark;
+                            var appearance = VisualAppearance.Marker;
                             if (mic != null)
                             {
-                                appearance = VisualAppearance.IncomingAudio;
+                                appearance = VisualAppearance.FillBottomLineLowZOrder;
                             }
                             else if (speaker != null)
                             {
-                                appearance = VisualAppearance.OutgoingAudio;
+                                appearance = VisualAppearance.FillBottomLineHighZOrder;
                             }
                             // An audio row queries recordings by the audio device's own id. It
                             // reuses the camera server's retriever and shares the camera's group.
@@ -292,29 +292,29 @@ namespace VideoOS.RemoteClient.Application.UI.Timeline
             // Completed and in-progress retrievals use the camera's id with their own sequence
             // type ids on the same retriever.
             if (includeUnknownRetrivals)
-                yield return CreateSequenceSource(camera.Name, VisualAppearance.Unknown, group, camera.DeviceId, CommandApiIDs.SequenceTypeGuids.CompletedRetrieval, sequenceApiRetriever);
+                yield return CreateSequenceSource(camera.Name, VisualAppearance.FillExtraZOrder1, group, camera.DeviceId, CommandApiIDs.SequenceTypeGuids.CompletedRetrieval, sequenceApiRetriever);
 
             if (includeInProgressRetrivals)
-                yield return CreateSequenceSource(camera.Name, VisualAppearance.DataRequested, group, camera.DeviceId, CommandApiIDs.SequenceTypeGuids.InProgressRetrieval, sequenceApiRetriever);
+                yield return CreateSequenceSource(camera.Name, VisualAppearance.FillExtraZOrder2, group, camera.DeviceId, CommandApiIDs.SequenceTypeGuids.InProgressRetrieval, sequenceApiRetriever);
         }
 
         private static IEnumerable<ISequenceSource> CreateRealSequenceSourceFromAudioCorporate(IControllerManager controllerManager, bool includeIncomingAudio, bool includeOutgoingAudio, object group, Device device)
         {
-            // Bookmark acts as the "nothing to show" value. It stays set when the device is
+            // Marker (the bookmark row) acts as the "nothing to show" value. It stays set when the device is
             // neither a wanted microphone nor a wanted speaker, and then no source is yielded.
-            var appearance = VisualAppearance.Bookmark;
+            var appearance = VisualAppearance.Marker;
             if (device is Microphone && includeIncomingAudio)
             {
-                appearance = VisualAppearance.IncomingAudio;
+                appearance = VisualAppearance.FillBottomLineLowZOrder;
             }
             else if (device is Speaker && includeOutgoingAudio)
             {
-                appearance = VisualAppearance.OutgoingAudio;
+                appearance = VisualAppearance.FillBottomLineHighZOrder;
             }
 
             // A retriever is only fetched, and possibly created, when a source will actually be
             // produced.
-            if (appearance != VisualAppearance.Bookmark)
+            if (appearance != VisualAppearance.Marker)
             {
                 var sequenceApiRetriever = GetSequenceApiRetriever(controllerManager, device.ServerId);
                 yield return CreateSequenceSource(device.Name, appearance, group, device.DeviceId, CommandApiIDs.SequenceTypeGuids.RecordingSequence, sequenceApiRetriever);
@@ -335,26 +335,26 @@ namespace VideoOS.RemoteClient.Application.UI.Timeline
             }
             var group = new object();
             var retriever = GetMockRetriever();
-            yield return CreateSequenceSource("Recording (" + groupName + ")", VisualAppearance.Recording, group, cameraId, MockGuidRecording, retriever);
+            yield return CreateSequenceSource("Recording (" + groupName + ")", VisualAppearance.FillTopLineLowZOrder, group, cameraId, MockGuidRecording, retriever);
             
             if (includeMotion)
             {
-                yield return CreateSequenceSource("Motion (" + groupName + ")", VisualAppearance.Motion, group, cameraId, MockGuidMotion, retriever);
+                yield return CreateSequenceSource("Motion (" + groupName + ")", VisualAppearance.FillTopLineHighZOrder, group, cameraId, MockGuidMotion, retriever);
             }
 
             if (includeOutgoingAudio)
             {
-                yield return CreateSequenceSource("Outgoing audio (" + groupName + ")", VisualAppearance.IncomingAudio, group, cameraId, MockGuidOutgoingAudio, retriever);
+                yield return CreateSequenceSource("Outgoing audio (" + groupName + ")", VisualAppearance.FillBottomLineLowZOrder, group, cameraId, MockGuidOutgoingAudio, retriever);
             }
 
             if (includeIncomingAudio)
             {
-                yield return CreateSequenceSource("Incoming audio (" + groupName + ")", VisualAppearance.OutgoingAudio, group, cameraId, MockGuidIncomingAudio, retriever);
+                yield return CreateSequenceSource("Incoming audio (" + groupName + ")", VisualAppearance.FillBottomLineHighZOrder, group, cameraId, MockGuidIncomingAudio, retriever);
             }
 
             if (includeBookmarks)
             {
-                yield return CreateSequenceSource("Bookmark (" + groupName + ")", VisualAppearance.Bookmark, group, cameraId, MockGuidBookmark, retriever);
+                yield return CreateSequenceSource("Bookmark (" + groupName + ")", VisualAppearance.Marker, group, cameraId, MockGuidBookmark, retriever);
             }
         }
 
@@ -370,12 +370,12 @@ namespace VideoOS.RemoteClient.Application.UI.Timeline
             var retriever = GetMockRetriever();
             if (includeOutgoingAudio)
             {
-                yield return CreateSequenceSource("Outgoing audio (" + groupName + ")", VisualAppearance.IncomingAudio, group, cameraId, MockGuidOutgoingAudio, retriever);
+                yield return CreateSequenceSource("Outgoing audio (" + groupName + ")", VisualAppearance.FillBottomLineLowZOrder, group, cameraId, MockGuidOutgoingAudio, retriever);
             }
 
             if (includeIncomingAudio)
             {
-                yield return CreateSequenceSource("Incoming audio (" + groupName + ")", VisualAppearance.OutgoingAudio, group, cameraId, MockGuidIncomingAudio, retriever);
+                yield return CreateSequenceSource("Incoming audio (" + groupName + ")", VisualAppearance.FillBottomLineHighZOrder, group, cameraId, MockGuidIncomingAudio, retriever);
             }
         }
 
@@ -385,8 +385,8 @@ namespace VideoOS.RemoteClient.Application.UI.Timeline
             var source = CreateSequenceSource(
                 platformSequenceSource.Title,
                 platformSequenceSource.SourceType == TimelineSequenceSource.TimelineSequenceSourceType.Ribbon
-                    ? VisualAppearance.CustomRibbon
-                    : VisualAppearance.CustomMarker,
+                    ? VisualAppearance.FillCustomDataLine
+                    : VisualAppearance.CustomDataMarker,
                 null,
                 platformSequenceSource.Id,
                 MockGuidDrarivel,
@@ -398,7 +398,7 @@ namespace VideoOS.RemoteClient.Application.UI.Timeline
         /// DisplayName is derived from the appearance. Only custom ribbons and markers show the
         /// given name; other rows use localized legend strings.
         /// </summary>
-        private static ISequenceSource CreateSequenceSource(string name, VisualAppearance visualAppearance, object group, Guid sourceId, Guid informationId, ISequenceRetriever retriever)
+        private static SequenceSource CreateSequenceSource(string name, VisualAppearance visualAppearance, object group, Guid sourceId, Guid informationId, ISequenceRetriever retriever)
         {
             var source = new SequenceSource
             {
@@ -417,23 +417,23 @@ namespace VideoOS.RemoteClient.Application.UI.Timeline
         {
             switch (visualAppearance)
             {
-                case VisualAppearance.Motion:
+                case VisualAppearance.FillTopLineHighZOrder:
                     return VideoOS.RemoteClient.Application.UI.Timeline.resources.Strings.TimelineLegendRecordingsWithMotion;
-                case VisualAppearance.Recording:
+                case VisualAppearance.FillTopLineLowZOrder:
                     return VideoOS.RemoteClient.Application.UI.Timeline.resources.Strings.TimelineLegendRecordings;
-                case VisualAppearance.OutgoingAudio:
+                case VisualAppearance.FillBottomLineHighZOrder:
                     return VideoOS.RemoteClient.Application.UI.Timeline.resources.Strings.TimelineLegendOutgoingAudio;
-                case VisualAppearance.IncomingAudio:
+                case VisualAppearance.FillBottomLineLowZOrder:
                     return VideoOS.RemoteClient.Application.UI.Timeline.resources.Strings.TimelineLegendIncomingAudio;
-                case VisualAppearance.CustomRibbon:
+                case VisualAppearance.FillCustomDataLine:
                     return customDataName;
-                case VisualAppearance.Unknown:
+                case VisualAppearance.FillExtraZOrder1:
                     return VideoOS.RemoteClient.Application.UI.Timeline.resources.Strings.TimelineLegendUnknown;
-                case VisualAppearance.DataRequested:
+                case VisualAppearance.FillExtraZOrder2:
                     return VideoOS.RemoteClient.Application.UI.Timeline.resources.Strings.TimelineLegendDataRequested;
-                case VisualAppearance.Bookmark:
+                case VisualAppearance.Marker:
                     return VideoOS.RemoteClient.Application.UI.Timeline.resources.Strings.TimelineLegendBookmark;
-                case VisualAppearance.CustomMarker:
+                case VisualAppearance.CustomDataMarker:
                     return customDataName;
                 // Appearances not listed here get an empty display name.
                 default:
@@ -449,7 +449,7 @@ namespace VideoOS.RemoteClient.Application.UI.Timeline
         {
             if (_disableDataFetchingCompletely)
                 return GetEmptyRetriever();
-            if (TimelineFactory.MockLevel == TimelineMockLevel.Disabled)
+            if (TimelineFactory.MockLevel == TimelineMockLevel.RealData)
                 return GetRealSequenceApiRetriever(controllerManager, serverId);
             return GetMockRetriever();
         }
@@ -458,7 +458,7 @@ namespace VideoOS.RemoteClient.Application.UI.Timeline
         {
             if (_disableDataFetchingCompletely)
                 return GetEmptyRetriever();
-            if (TimelineFactory.MockLevel == TimelineMockLevel.Disabled)
+            if (TimelineFactory.MockLevel == TimelineMockLevel.RealData)
                 return GetRealBookmarkRetriever(controllerManager, serverId);
             return GetMockRetriever();
         }
@@ -471,9 +471,9 @@ namespace VideoOS.RemoteClient.Application.UI.Timeline
         {
             if (_disableDataFetchingCompletely)
                 return GetEmptyRetriever();
-            if (TimelineFactory.MockLevel == TimelineMockLevel.Disabled)
+            if (TimelineFactory.MockLevel == TimelineMockLevel.RealData)
             {
-                return new Application.Data.TimelineControl.DrarivelDataRetriever(platformSequenceSource);
+                return new DrarivelDataRetriever(platformSequenceSource);
             }
             return GetMockRetriever();
         }

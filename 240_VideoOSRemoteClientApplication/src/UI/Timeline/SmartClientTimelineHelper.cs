@@ -197,7 +197,7 @@ namespace VideoOS.RemoteClient.Application.UI.Timeline
                 timeline.Resources.Add("TimelineCalendarStyle",
                     new System.Windows.Style(typeof(System.Windows.Controls.Calendar), (System.Windows.Style)timeline.FindResource("ScCalendarStyle")));
                 timeline.Resources.Add("TimelineTimePickerStyle",
-                    new System.Windows.Style(typeof(TimePickerBase), (System.Windows.Style)timeline.FindResource("ScTimePickerStyle")));
+                    new System.Windows.Style(typeof(TimePickerTime), (System.Windows.Style)timeline.FindResource("ScTimePickerStyle")));
             }
         }
 
@@ -393,11 +393,11 @@ namespace VideoOS.RemoteClient.Application.UI.Timeline
                     _timeline.PlaybackState = PlaybackState.Forward;
                     break;
                 case PlaybackModeType.Reverse:
-                    _timeline.PlaybackState = PlaybackState.Reverse;
+                    _timeline.PlaybackState = PlaybackState.Backward;
                     break;
                 // Any mode other than Forward or Reverse, Stop included, shows as paused.
                 default:
-                    _timeline.PlaybackState = PlaybackState.Pause;
+                    _timeline.PlaybackState = PlaybackState.Stopped;
                     break;
             }
         }
@@ -419,7 +419,7 @@ namespace VideoOS.RemoteClient.Application.UI.Timeline
             // set the time again and loop.
             if (e.DateTime != _browseController.BrowseTime.ToUniversalTime())
             {
-                _browseController.SetBrowseTime(e.DateTime);
+                _browseController.SetBrowseTime(e.DateTime, true);
             }
         }
 
@@ -432,22 +432,22 @@ namespace VideoOS.RemoteClient.Application.UI.Timeline
             _browseController.SetPlaybackMode(PlaybackModeType.Stop);
             switch (e.PlaybackNavigation)
             {
-                case PlaybackNavigationEventArgs.PlaybackNavigationType.Start:
+                case PlaybackNavigationEventArgs.PlaybackNavigationType.First:
                     _browseController.BrowseBegin();
                     break;
                 case PlaybackNavigationEventArgs.PlaybackNavigationType.PreviousSequence:
                     _browseController.BrowsePreviousSequence();
                     break;
-                case PlaybackNavigationEventArgs.PlaybackNavigationType.PreviousFrame:
+                case PlaybackNavigationEventArgs.PlaybackNavigationType.Previous:
                     _browseController.BrowsePrevious();
                     break;
-                case PlaybackNavigationEventArgs.PlaybackNavigationType.NextFrame:
+                case PlaybackNavigationEventArgs.PlaybackNavigationType.Next:
                     _browseController.BrowseNext();
                     break;
                 case PlaybackNavigationEventArgs.PlaybackNavigationType.NextSequence:
                     _browseController.BrowseNextSequence();
                     break;
-                case PlaybackNavigationEventArgs.PlaybackNavigationType.End:
+                case PlaybackNavigationEventArgs.PlaybackNavigationType.Last:
                     _browseController.BrowseEnd();
                     break;
             }
@@ -456,7 +456,7 @@ namespace VideoOS.RemoteClient.Application.UI.Timeline
         private void _timeline_PlaybackStateChanged(object sender, PlaybackStateEventArgs e)
         {
             _logger.LogDebug("Timeline for window id {WindowId} playback state changed: {PlaybackState}", _windowManager.WindowId, e.PlaybackState);
-            if (e.PlaybackState == PlaybackState.Pause)
+            if (e.PlaybackState == PlaybackState.Stopped)
             {
                 // Pausing also clears the loop interval, so the next play uses the current
                 // selection again.
@@ -468,7 +468,7 @@ namespace VideoOS.RemoteClient.Application.UI.Timeline
                 // A loop interval is set only when an interval is selected and the current browse
                 // time lies inside it, both ends inclusive. Starting playback outside the
                 // selection leaves the loop as it is.
-                if (_timeline.SelectionState == SelectionState.Interval &&
+                if (_timeline.SelectionState == SelectionState.Enabled &&
                     _browseController.BrowseTime >= _timeline.SelectionFromTime &&
                     _browseController.BrowseTime <= _timeline.SelectionToTime)
                 {
@@ -496,7 +496,7 @@ namespace VideoOS.RemoteClient.Application.UI.Timeline
         {
             _logger.LogDebug("Timeline for window id {WindowId} selection state changed: {SelectionState}", _windowManager.WindowId, _timeline.SelectionState);
             // Any selection state other than None sets the loop from the selection bounds.
-            if (_timeline.SelectionState == SelectionState.None)
+            if (_timeline.SelectionState == SelectionState.Disabled)
             {
                 _browseController.ClearPlaybackLoopInterval();
             }
@@ -676,7 +676,7 @@ namespace VideoOS.RemoteClient.Application.UI.Timeline
                     // Each plug-in source is added only if its own type, Marker or Data, is
                     // enabled. Sources of any other type are never added.
                     if ((drarivelSequenceSource.SourceType == TimelineSequenceSource.TimelineSequenceSourceType.Marker && showDrarivelMarker) ||
-                        (drarivelSequenceSource.SourceType == TimelineSequenceSource.TimelineSequenceSourceType.Data && showDrarivelData))
+                        (drarivelSequenceSource.SourceType == TimelineSequenceSource.TimelineSequenceSourceType.Ribbon && showDrarivelData))
                     {
                         upperSequenceSources.Add(SequenceSourceFactory.CreateSequenceSourceFromDrarivel(_controllerManager,drarivelSequenceSource));
                     }
@@ -687,7 +687,7 @@ namespace VideoOS.RemoteClient.Application.UI.Timeline
                     foreach (var drarivelSequenceSource in _lowerDrarivelSequenceSources)
                     {
                         if ((drarivelSequenceSource.SourceType == TimelineSequenceSource.TimelineSequenceSourceType.Marker && showDrarivelMarker) ||
-                            (drarivelSequenceSource.SourceType == TimelineSequenceSource.TimelineSequenceSourceType.Data && showDrarivelData))
+                            (drarivelSequenceSource.SourceType == TimelineSequenceSource.TimelineSequenceSourceType.Ribbon && showDrarivelData))
                         {
                             lowerSequenceSources.Add(SequenceSourceFactory.CreateSequenceSourceFromDrarivel(_controllerManager,drarivelSequenceSource));
                         }

@@ -193,7 +193,7 @@ namespace VideoOS.RemoteClient.Application.UI.Timeline
                 timeline.Resources.Add("TimelineControlsAreaButtonStyle", new Style(typeof(System.Windows.Controls.Button), (Style)((FrameworkElement)timeline).FindResource("ScToolbarButton")));
                 timeline.Resources.Add("TimelineControlsAreaToggleButtonStyle", new Style(typeof(System.Windows.Controls.Primitives.ToggleButton), (Style)((FrameworkElement)timeline).FindResource("ScToolbarToggleButton")));
                 timeline.Resources.Add("TimelineCalendarStyle", new Style(typeof(System.Windows.Controls.Calendar), (Style)((FrameworkElement)timeline).FindResource("ScCalendarStyle")));
-                timeline.Resources.Add("TimelineTimePickerStyle", new Style(typeof(VideoOS.UI.Common.WPF.Utils.TimePicker.TimePickerBase), (Style)((FrameworkElement)timeline).FindResource("ScTimePickerStyle")));
+                timeline.Resources.Add("TimelineTimePickerStyle", new Style(typeof(VideoOS.UI.Common.WPF.Utils.TimePicker.TimePickerTime), (Style)((FrameworkElement)timeline).FindResource("ScTimePickerStyle")));
                 timeline.Resources.Add("TimelineMenuItemStyle", new Style(typeof(System.Windows.Controls.MenuItem), (Style)((FrameworkElement)timeline).FindResource("ScMenuItem")));
                 timeline.Resources.Add("TimelineContextMenuStyle", new Style(typeof(System.Windows.Controls.ContextMenu), (Style)((FrameworkElement)timeline).FindResource("ScContextMenu")));
 
@@ -437,10 +437,10 @@ namespace VideoOS.RemoteClient.Application.UI.Timeline
                     _timeline.PlaybackState = VideoOS.UI.Common.WPF.Timeline.PlaybackState.Forward;
                     break;
                 case PlaybackModeType.Reverse:
-                    _timeline.PlaybackState = VideoOS.UI.Common.WPF.Timeline.PlaybackState.Reverse;
+                    _timeline.PlaybackState = VideoOS.UI.Common.WPF.Timeline.PlaybackState.Backward;
                     break;
                 default:
-                    _timeline.PlaybackState = VideoOS.UI.Common.WPF.Timeline.PlaybackState.Stop;
+                    _timeline.PlaybackState = VideoOS.UI.Common.WPF.Timeline.PlaybackState.Stopped;
                     break;
             }
         }
@@ -476,7 +476,7 @@ namespace VideoOS.RemoteClient.Application.UI.Timeline
 
             switch (e.PlaybackNavigation)
             {
-                case PlaybackNavigationEventArgs.PlaybackNavigationType.StartOfDatabase:
+                case PlaybackNavigationEventArgs.PlaybackNavigationType.First:
                     _browseController.BrowseBegin();
                     break;
                 case PlaybackNavigationEventArgs.PlaybackNavigationType.PreviousSequence:
@@ -491,7 +491,7 @@ namespace VideoOS.RemoteClient.Application.UI.Timeline
                 case PlaybackNavigationEventArgs.PlaybackNavigationType.NextSequence:
                     _browseController.BrowseNextSequence();
                     break;
-                case PlaybackNavigationEventArgs.PlaybackNavigationType.EndOfDatabase:
+                case PlaybackNavigationEventArgs.PlaybackNavigationType.Last:
                     _browseController.BrowseEnd();
                     break;
             }
@@ -503,7 +503,7 @@ namespace VideoOS.RemoteClient.Application.UI.Timeline
 
             // Stop clears the loop interval before stopping, so a later playback does not resume
             // an old loop.
-            if (e.PlaybackState == VideoOS.UI.Common.WPF.Timeline.PlaybackState.Stop)
+            if (e.PlaybackState == VideoOS.UI.Common.WPF.Timeline.PlaybackState.Stopped)
             {
                 _browseController.ClearPlaybackLoopInterval();
                 _browseController.SetPlaybackMode(PlaybackModeType.Stop, true);
@@ -513,7 +513,7 @@ namespace VideoOS.RemoteClient.Application.UI.Timeline
                 // The loop interval is set only when the current browse time lies inside the
                 // visible selection, bounds included. Playback started outside the selection is
                 // not forced into a loop.
-                if (_timeline.SelectionState == SelectionState.Show && _browseController.BrowseTime >= _timeline.SelectionFromTime && _browseController.BrowseTime <= _timeline.SelectionToTime)
+                if (_timeline.SelectionState == SelectionState.Enabled && _browseController.BrowseTime >= _timeline.SelectionFromTime && _browseController.BrowseTime <= _timeline.SelectionToTime)
                 {
                     _browseController.SetPlaybackLoopInterval(_timeline.SelectionFromTime, _timeline.SelectionToTime);
                 }
@@ -539,7 +539,7 @@ namespace VideoOS.RemoteClient.Application.UI.Timeline
         {
             _logger.LogDebug("Timeline for window id {WindowId} selection state changed: {SelectionState}", _windowManager.WindowId, _timeline.SelectionState);
 
-            if (_timeline.SelectionState == VideoOS.UI.Common.WPF.Timeline.SelectionState.Hide)
+            if (_timeline.SelectionState == VideoOS.UI.Common.WPF.Timeline.SelectionState.Disabled)
             {
                 _browseController.ClearPlaybackLoopInterval();
             }
@@ -700,8 +700,8 @@ namespace VideoOS.RemoteClient.Application.UI.Timeline
                 {
                     // Marker sources follow the marker feature, and plot line sources follow the
                     // data feature, each on its own. Sources of any other type are never added.
-                    if ((drarivelTimelineSequence.SourceType == VideoOS.Platform.Client.TimelineSequenceSource.TimelineSequenceSourceType.DrarivelMarkers && drarivelMarkerEnabled) ||
-                        (drarivelTimelineSequence.SourceType == VideoOS.Platform.Client.TimelineSequenceSource.TimelineSequenceSourceType.PlotLines && drarivelEnabled))
+                    if ((drarivelTimelineSequence.SourceType == VideoOS.Platform.Client.TimelineSequenceSource.TimelineSequenceSourceType.Marker && drarivelMarkerEnabled) ||
+                        (drarivelTimelineSequence.SourceType == VideoOS.Platform.Client.TimelineSequenceSource.TimelineSequenceSourceType.Ribbon && drarivelEnabled))
                     {
                         upperSequenceSources.Add(SequenceSourceFactory.CreateSequenceSourceFromDrarivel(_controllerManager, drarivelTimelineSequence));
                     }
@@ -711,8 +711,8 @@ namespace VideoOS.RemoteClient.Application.UI.Timeline
                 {
                     foreach (VideoOS.Platform.Client.TimelineSequenceSource drarivelTimelineSequence in _lowerDrarivelSequenceSources)
                     {
-                        if ((drarivelTimelineSequence.SourceType == VideoOS.Platform.Client.TimelineSequenceSource.TimelineSequenceSourceType.DrarivelMarkers && drarivelMarkerEnabled) ||
-                            (drarivelTimelineSequence.SourceType == VideoOS.Platform.Client.TimelineSequenceSource.TimelineSequenceSourceType.PlotLines && drarivelEnabled))
+                        if ((drarivelTimelineSequence.SourceType == VideoOS.Platform.Client.TimelineSequenceSource.TimelineSequenceSourceType.Marker && drarivelMarkerEnabled) ||
+                            (drarivelTimelineSequence.SourceType == VideoOS.Platform.Client.TimelineSequenceSource.TimelineSequenceSourceType.Ribbon && drarivelEnabled))
                         {
                             lowerSequenceSources.Add(SequenceSourceFactory.CreateSequenceSourceFromDrarivel(_controllerManager, drarivelTimelineSequence));
                         }

@@ -17,7 +17,7 @@ namespace VideoOS.RemoteClient.Application.UI.WorkspaceTab
 {
     internal class TabDragManager
     {
-        private readonly ILogger _logger = Telemetry.ProcessLoggerFactoryInstance.CreateLogger("Client");
+        private readonly ILogger _logger = VideoOS.Common.Telemetry.Telemetry.ProcessLoggerFactoryInstance.CreateLogger("Client");
         private DragoutFrame _dragOutFrame;
 
         internal DragDropEffects TabDragDropEffects { get; set; }

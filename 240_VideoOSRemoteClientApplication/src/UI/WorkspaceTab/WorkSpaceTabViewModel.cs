@@ -992,11 +992,11 @@ namespace VideoOS.RemoteClient.Application.UI.WorkspaceTab
 
         internal void ToggleTheme()
         {
-            // Any theme other than Bright switches to Bright.
+            // Any theme other than Light switches to Light.
             _windowManager.ControllerManager.ThemeController.Theme =
-                _windowManager.ControllerManager.ThemeController.Theme == ThemeType.Bright
+                _windowManager.ControllerManager.ThemeController.Theme == ThemeType.Light
                     ? ThemeType.Dark
-                    : ThemeType.Bright;
+                    : ThemeType.Light;
         }
 
         /// <summary>

@@ -33,7 +33,7 @@ namespace VideoOS.RemoteClient.Application.Data.AccessControl.EventExport
                     _document.PageSettings.Size = PdfPageSize.A4;
                     break;
 
-                case VideoOS.Common.SharedComponent.Options.OptionAccessReportFormat.ISOLetter:
+                case VideoOS.Common.SharedComponent.Options.OptionAccessReportFormat.Letter:
                     _document.PageSettings.Size = PdfPageSize.Letter;
                     break;
 

@@ -103,8 +103,8 @@ namespace VideoOS.RemoteClient.Application.Data.AccessControl.EventExport
             _exportClientMessage.Text = _exportSettings.FileName;
             _exportClientMessage.ProgressText = status.ProgressText;
             _exportClientMessage.Progress = status.Progress;
-            // Idle counts as cancellable, so the job can be stopped before it starts.
-            if (status.State == ExportState.Idle || status.State == ExportState.InProgress)
+            // Not started counts as cancellable, so the job can be stopped before it starts.
+            if (status.State == ExportState.NotStarted || status.State == ExportState.InProgress)
             {
                 _exportClientMessage.VisibleButton = ExportClientMessage.ButtonType.Cancel;
             }

@@ -580,8 +580,8 @@ namespace VideoOS.RemoteClient.Application.Data.AccessControl.ViewItemAddIn
 
                 // All source filters sit in one OR group, so an event from any of the door's units
                 // matches; with an empty _sourceIdFilter the group has no elements.
-                groups.Add(new SearchGroup() { GroupOperator = LogicalOperator.OR, SearchElements = filters.ToArray() });
-                SearchGroup group = new SearchGroup() { GroupOperator = LogicalOperator.AND, SearchGroups = groups.ToArray() };
+                groups.Add(new SearchGroup() { GroupOperator = LogicalOperator.Or, SearchElements = filters.ToArray() });
+                SearchGroup group = new SearchGroup() { GroupOperator = LogicalOperator.And, SearchGroups = groups.ToArray() };
                 SearchOrders order = new SearchOrders { Orders = new SearchOrder[] { new SearchOrder { Direction = Direction.Descending, Target = "Time" } } };
 
                 // A new search id is used every time; the page starts at 0 and takes at most

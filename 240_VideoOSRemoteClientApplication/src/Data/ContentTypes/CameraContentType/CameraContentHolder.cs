@@ -1564,7 +1564,7 @@ namespace VideoOS.RemoteClient.Application.Data.ContentTypes.CameraContentType
             {
                 return (OptionBookmarkMode)enumOption.Value;
             }
-            return OptionBookmarkMode.OptionDisabled;
+            return OptionBookmarkMode.Unavailable;
         }
 
         private OptionAvailable GetOptionIndependentPlaybackAvailable()
@@ -2284,7 +2284,7 @@ namespace VideoOS.RemoteClient.Application.Data.ContentTypes.CameraContentType
         {
             if (_toolBarItemBookmark != null)
             {
-                if (!HideToolBarItemBookmark && _cameraDevice != null && GetOptionBookmarkMode() != OptionBookmarkMode.OptionDisabled &&
+                if (!HideToolBarItemBookmark && _cameraDevice != null && GetOptionBookmarkMode() != OptionBookmarkMode.Unavailable &&
                     _workroom.WorkSpaceController.WorkSpaceState == WorkSpaceState.Normal)
                 {
                     _toolBarItemBookmark.State = State.Enabled;
@@ -2299,7 +2299,7 @@ namespace VideoOS.RemoteClient.Application.Data.ContentTypes.CameraContentType
         public void ToolBarItemBookmarkProviderAction()
         {
             bool quickBookmark = false;
-            if (GetOptionBookmarkMode() == OptionBookmarkMode.OptionQuickBookmark)
+            if (GetOptionBookmarkMode() == OptionBookmarkMode.Quick)
             {
                 quickBookmark = true;
             }
@@ -2602,8 +2602,8 @@ namespace VideoOS.RemoteClient.Application.Data.ContentTypes.CameraContentType
                     {
                         // Mute is enabled only when sound plays on motion or on event. Otherwise
                         // it is shown disabled on the live view workspace.
-                        if (ViewItem.SoundOnMotion != CameraViewItem.SoundOnDetection.Off ||
-                            ViewItem.SoundOnEvent != CameraViewItem.SoundOnDetection.Off)
+                        if (ViewItem.SoundOnMotion != 0 ||
+                            ViewItem.SoundOnEvent != 0)
                         {
                             _toolBarItemSoundNotification.State = State.Enabled;
                             return;

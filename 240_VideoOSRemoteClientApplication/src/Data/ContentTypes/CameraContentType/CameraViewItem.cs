@@ -52,6 +52,8 @@ namespace VideoOS.RemoteClient.Application.Data.ContentTypes.CameraContentType
             /// bitwise OR. All sets every bit, so it also covers any signal added later.
             /// </summary>
             MotionOccurred = 0x00000001,
+            // The event signal the clear-event-signal actions take off (this build's own value).
+            EventOccurred = 0x00000002,
             All = 0xFFFFFFFF
         }
         internal const string DisabledMetadataDeviceIdPropertyKey = "DisabledMetadataDeviceIds";

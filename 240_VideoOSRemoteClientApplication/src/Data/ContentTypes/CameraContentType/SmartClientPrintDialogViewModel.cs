@@ -177,7 +177,7 @@ namespace VideoOS.RemoteClient.Application.Data.ContentTypes.CameraContentType
         /// <summary>
         /// Hidden rather than Collapsed, so the text box still takes up its space.
         /// </summary>
-        public Visibility HeadlineTextBoxVisibility => _headlineOption != OptionPrintReportHeadline.NoHeadlineInReport ? Visibility.Visible : Visibility.Hidden;
+        public Visibility HeadlineTextBoxVisibility => _headlineOption != OptionPrintReportHeadline.RemovedFromPrintout ? Visibility.Visible : Visibility.Hidden;
 
         /// <summary>
         /// When the server forces the headline option, the user cannot edit it.
@@ -680,12 +680,12 @@ namespace VideoOS.RemoteClient.Application.Data.ContentTypes.CameraContentType
             string result = string.Empty;
             switch (_headlineOption)
             {
-                case OptionPrintReportHeadline.NoHeadlineInReport:
+                case OptionPrintReportHeadline.RemovedFromPrintout:
                     break;
-                case OptionPrintReportHeadline.DefaultHeadline:
+                case OptionPrintReportHeadline.Default:
                     result = string.Format(CultureInfo.CurrentCulture, Strings.DefaultPrintHeadline, _productName);
                     break;
-                case OptionPrintReportHeadline.CustomHeadline:
+                case OptionPrintReportHeadline.UserDefinedText:
                     // An empty or missing custom headline falls back to the default headline.
                     if (_controllerManager.ApplicationController.OptionManager.GetOption(OptionId.PrintReportHeadlineContent) is StringOption currentValue && !string.IsNullOrEmpty(currentValue.Value))
                     {

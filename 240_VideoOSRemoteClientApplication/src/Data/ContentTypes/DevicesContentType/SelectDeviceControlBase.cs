@@ -78,6 +78,34 @@ namespace VideoOS.RemoteClient.Application.Data.ContentTypes.DevicesContentType
 		protected abstract LoadAndGrowTreeView DeviceTreeView { get; }
 
 		/// <summary>
+		/// Fills an expanded group node with its subgroups and devices, as the derived control adds them.
+		/// </summary>
+		protected void ItemHasBeenExpandedAddDeviceGroupTreeNodes(ItemHasBeenExpandedSynchronousArgs args)
+		{
+			if (args.Data.Identifier is TDeviceGroup deviceGroup)
+			{
+				var treeViewItemsData = new System.Collections.Generic.List<TreeViewItemData>();
+				AddDeviceGroupTreeNodes(deviceGroup, args.Data, treeViewItemsData);
+				args.ChildItemDatas = treeViewItemsData;
+			}
+		}
+
+		/// <summary>
+		/// Drags the selected devices by their ids, as the system pane does; group nodes are not dragged.
+		/// </summary>
+		private void DeviceTreeViewOnSelectedItemsDraggedEvent(object sender, SelectedItemsDraggedArgs args)
+		{
+			var draggedDeviceIdList = new VideoOS.RemoteClient.Application.DragDrop.DraggedDeviceIdList();
+			draggedDeviceIdList.AddRange(args.DraggedData.Select(data => data.Identifier).OfType<TDevice>().Select(device => device.DeviceId));
+			if (draggedDeviceIdList.Count == 0)
+				return;
+
+			var dataObject = new System.Windows.Forms.DataObject();
+			dataObject.SetData(typeof(VideoOS.RemoteClient.Application.DragDrop.DraggedDeviceIdList), draggedDeviceIdList);
+			VideoOS.RemoteClient.Application.Common.Utils.DragDropHelper.DoDragDropSafe(this, dataObject, DragDropEffects.Copy);
+		}
+
+		/// <summary>
 		/// Handles Give Feeback.
 		/// </summary>
 		private void OnGiveFeedback(object sender, GiveFeedbackEventArgs e)

@@ -23,19 +23,19 @@ namespace VideoOS.RemoteClient.Application.Data.ContentTypes.ReportingContentTyp
             { CameraGroupings.SingleCameraGroup, new LocalizedTypeNames { CategoryName = Strings.SingleCameraGroup, ServerTypeName = Strings.SingleCameraGroup } },
 
             { VideoOS.EventServer.Communication.ServiceTypes.ServiceType_EventServerService, new LocalizedTypeNames { CategoryName = Strings.AllEventServers, ServerTypeName = Strings.EventServer } },
-            { Common.Definition.RegisteredServiceTypes.LegacyLogService, new LocalizedTypeNames { CategoryName = Strings.AllLogServers, ServerTypeName = Strings.LogServer } },
-            { VideoOS.EventServer.Communication.ServiceTypes.ServiceType_LicensePlateRecognitionService, new LocalizedTypeNames { CategoryName = Strings.AllLprServers, ServerTypeName = Strings.LprServer } },
-            { Common.Definition.RegisteredServiceTypes.LogService, new LocalizedTypeNames { CategoryName = Strings.AllLogServers, ServerTypeName = Strings.LogServer } },
-            { Common.Definition.RegisteredServiceTypes.GatewayService, new LocalizedTypeNames { CategoryName = Strings.AllGatewayServices, ServerTypeName = Strings.GatewayService } },
-            { Common.Definition.RegisteredServiceTypes.ManagementService, new LocalizedTypeNames { CategoryName = Strings.AllManagementServers, ServerTypeName = Strings.ManagementServer } },
-            { Common.Definition.RegisteredServiceTypes.MobileService, new LocalizedTypeNames { CategoryName = Strings.AllMobileServers, ServerTypeName = Strings.MobileServer } },
-            { Common.Definition.RegisteredServiceTypes.RecordingService, new LocalizedTypeNames { CategoryName = Strings.AllRecordingServers, ServerTypeName = Strings.RecordingServer } },
-            { Common.Definition.RegisteredServiceTypes.FailoverService, new LocalizedTypeNames { CategoryName = Strings.AllFailoverServers, ServerTypeName = Strings.FailoverServer } },
+            { VideoOS.Common.Services.ServiceTypes.ServiceType_LegacyLogService, new LocalizedTypeNames { CategoryName = Strings.AllLogServers, ServerTypeName = Strings.LogServer } },
+            { VideoOS.Common.Services.ServiceTypes.ServiceType_LicensePlateRecognitionService, new LocalizedTypeNames { CategoryName = Strings.AllLprServers, ServerTypeName = Strings.LprServer } },
+            { VideoOS.Common.Services.ServiceTypes.ServiceType_LogService, new LocalizedTypeNames { CategoryName = Strings.AllLogServers, ServerTypeName = Strings.LogServer } },
+            { VideoOS.Common.Services.ServiceTypes.ServiceType_GatewayService, new LocalizedTypeNames { CategoryName = Strings.AllGatewayServices, ServerTypeName = Strings.GatewayService } },
+            { VideoOS.Common.Services.ServiceTypes.ServiceType_ManagementService, new LocalizedTypeNames { CategoryName = Strings.AllManagementServers, ServerTypeName = Strings.ManagementServer } },
+            { VideoOS.Common.Services.ServiceTypes.ServiceType_MobileService, new LocalizedTypeNames { CategoryName = Strings.AllMobileServers, ServerTypeName = Strings.MobileServer } },
+            { VideoOS.Common.Services.ServiceTypes.ServiceType_RecordingService, new LocalizedTypeNames { CategoryName = Strings.AllRecordingServers, ServerTypeName = Strings.RecordingServer } },
+            { VideoOS.Common.Services.ServiceTypes.ServiceType_FailoverService, new LocalizedTypeNames { CategoryName = Strings.AllFailoverServers, ServerTypeName = Strings.FailoverServer } },
             { VideoOS.EventServer.Communication.ServiceTypes.ServiceType_ServiceChannel, new LocalizedTypeNames { CategoryName = Strings.AllServiceChannelServers, ServerTypeName = Strings.ServiceChannelServer } },
             { VideoOS.EventServer.Communication.ServiceTypes.ServiceType_TransactService, new LocalizedTypeNames { CategoryName = Strings.AllTransactionServers, ServerTypeName = Strings.TransactionServer } },
             { new Guid("A9F27A6A-9488-44E3-AC0B-0CB1C86CCD2A"), new LocalizedTypeNames { CategoryName = Strings.AllReportServers, ServerTypeName = Strings.ReportServer} },
 
-            { VideoOS.EventServer.Communication.ServiceTypes.ServiceType_AlarmsService, new LocalizedTypeNames { CategoryName = Strings.AllAlarmsServices, ServerTypeName = Strings.AlarmsService } },
+            { VideoOS.Common.Services.ServiceTypes.ServiceType_AlarmsService, new LocalizedTypeNames { CategoryName = Strings.AllAlarmsServices, ServerTypeName = Strings.AlarmsService } },
 
             { ServerGroupings.AllServers, new LocalizedTypeNames { CategoryName = Strings.AllServers, ServerTypeName = Strings.AllServers } }
         };
@@ -84,10 +84,10 @@ namespace VideoOS.RemoteClient.Application.Data.ContentTypes.ReportingContentTyp
             // or the Reportable flag. Otherwise the value is null, and the later camera steps
             // receive a null array. Filter strings must parse as GUIDs, or the Guid constructor
             // throws. Repeated filter values are collapsed before the query.
-            var cameraGroups = ((int) request.Category & (int) DashboardCategories.CameraGroupings) ==
-                               (int) DashboardCategories.CameraGroupings ||
-                               ((int) request.Category & (int) DashboardCategories.Reportable) ==
-                               (int) DashboardCategories.Reportable
+            var cameraGroups = ((int) request.Category & (int) ConfigurableEntityCategory.CameraGrouping) ==
+                               (int) ConfigurableEntityCategory.CameraGrouping ||
+                               ((int) request.Category & (int) ConfigurableEntityCategory.Reportable) ==
+                               (int) ConfigurableEntityCategory.Reportable
                 ? DashboardDataProvider.GetCameraGroups(
                     filterList?.Select(i => new Guid(i)).Distinct().ToArray())
                 : null;

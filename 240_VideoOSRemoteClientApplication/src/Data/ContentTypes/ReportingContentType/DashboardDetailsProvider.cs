@@ -14,6 +14,8 @@ using VideoOS.UI.Common.WPF.Dashboard.Interfaces;
 using VideoOS.UI.Common.WPF.Annotations;
 using VideoOS.Utilities.Validation;
 using VideoOS.UI.Common.WPF.Dashboard;
+using VideoOS.UI.Common.WPF;
+using VideoOS.RemoteClient.Common.Interfaces;
 using ServerType = VideoOS.UI.Common.WPF.Dashboard.ServerType;
 using Camera = VideoOS.UI.Common.WPF.Dashboard.Camera;
 using CameraGroup = VideoOS.UI.Common.WPF.Dashboard.CameraGroup;
@@ -233,23 +235,23 @@ namespace VideoOS.RemoteClient.Application.Data.ContentTypes.ReportingContentTyp
                 );
 
             var logSources = _dashboardCommunication.GetSystemMonitorStateSourcesByTypes(_selectedServerId,
-                                 new[] { RegisteredServiceTypes.LogService.ToString() }) ??
+                                 new[] { VideoOS.Common.Services.ServiceTypes.ServiceType_LogService.ToString() }) ??
                              new List<ISystemDashboardStateSource>();
             // When the server reports any LogService source, the legacy log service type is
             // dropped; when it reports none, LogService is dropped instead, so only one of the two
             // log types is offered.
             if (logSources.Any())
             {
-                entities.RemoveAll(i => i.TypeId == RegisteredServiceTypes.LegacyLogService);
+                entities.RemoveAll(i => i.TypeId == VideoOS.Common.Services.ServiceTypes.ServiceType_LegacyLogService);
             }
             else
             {
-                entities.RemoveAll(i => i.TypeId == RegisteredServiceTypes.LogService);
+                entities.RemoveAll(i => i.TypeId == VideoOS.Common.Services.ServiceTypes.ServiceType_LogService);
             }
 
             var all = new ConfigurableEntity(false)
             {
-                Category = ConfigurableEntityCategory.ServerInstance,
+                Category = ConfigurableEntityCategory.Server,
                 DisplayName = string.Empty,
                 InstanceId = Guid.Empty,
                 PickerChoice = new PickerChoice(),
@@ -313,16 +315,16 @@ namespace VideoOS.RemoteClient.Application.Data.ContentTypes.ReportingContentTyp
                                          _selectedServerId,
                                          new[]
                                          {
-                                             RegisteredServiceTypes.LogService.ToString()
+                                             VideoOS.Common.Services.ServiceTypes.ServiceType_LogService.ToString()
                                          }) ??
                                      new List<ISystemDashboardStateSource>();
                     if (logSources.Any())
                     {
-                        types.RemoveAll(i => i.ServerTypeId == RegisteredServiceTypes.LegacyLogService);
+                        types.RemoveAll(i => i.ServerTypeId == VideoOS.Common.Services.ServiceTypes.ServiceType_LegacyLogService);
                     }
                     else
                     {
-                        types.RemoveAll(i => i.ServerTypeId == RegisteredServiceTypes.LogService);
+                        types.RemoveAll(i => i.ServerTypeId == VideoOS.Common.Services.ServiceTypes.ServiceType_LogService);
                     }
                 }
                 else
@@ -342,7 +344,7 @@ namespace VideoOS.RemoteClient.Application.Data.ContentTypes.ReportingContentTyp
 
             var request = new ConfigurableEntityRequest(ConfigurableEntityCategory.ServerType |
                                                         ConfigurableEntityCategory
-                                                            .ServerInstance);
+                                                            .Server);
             var entities =
                 _entitySet.GetConfigurableEntities(request);
 

@@ -12,6 +12,8 @@ using VideoOS.Shared.ServerAPI;
 using VideoOS.Common.Definition;
 using VideoOS.UI.Common.WPF.Annotations;
 using VideoOS.Utilities.Validation;
+using Camera = VideoOS.Shared.ServerAPI.Camera;
+using CameraGroup = VideoOS.Shared.ServerAPI.CameraGroup;
 
 namespace VideoOS.RemoteClient.Application.Data.ContentTypes.ReportingContentType
 {
@@ -86,26 +88,26 @@ namespace VideoOS.RemoteClient.Application.Data.ContentTypes.ReportingContentTyp
             {
                 servers = new Guid[] { serverId };
             }
-            else if (RegisteredServiceTypes.EventServerService.ToString().Equals(serverType, StringComparison.OrdinalIgnoreCase) ||
-              RegisteredServiceTypes.LogService.ToString().Equals(serverType, StringComparison.OrdinalIgnoreCase) ||
-              RegisteredServiceTypes.LicensePlateRecognitionService.ToString().Equals(serverType, StringComparison.OrdinalIgnoreCase) ||
-              RegisteredServiceTypes.MobileService.ToString().Equals(serverType, StringComparison.OrdinalIgnoreCase) ||
-              RegisteredServiceTypes.ServiceChannel.ToString().Equals(serverType, StringComparison.OrdinalIgnoreCase) ||
-              RegisteredServiceTypes.GatewayService.ToString().Equals(serverType, StringComparison.OrdinalIgnoreCase))
+            else if (VideoOS.Common.Services.ServiceTypes.ServiceType_EventServerService.ToString().Equals(serverType, StringComparison.OrdinalIgnoreCase) ||
+              VideoOS.Common.Services.ServiceTypes.ServiceType_LogService.ToString().Equals(serverType, StringComparison.OrdinalIgnoreCase) ||
+              VideoOS.Common.Services.ServiceTypes.ServiceType_LicensePlateRecognitionService.ToString().Equals(serverType, StringComparison.OrdinalIgnoreCase) ||
+              VideoOS.Common.Services.ServiceTypes.ServiceType_MobileService.ToString().Equals(serverType, StringComparison.OrdinalIgnoreCase) ||
+              VideoOS.EventServer.Communication.ServiceTypes.ServiceType_ServiceChannel.ToString().Equals(serverType, StringComparison.OrdinalIgnoreCase) ||
+              VideoOS.Common.Services.ServiceTypes.ServiceType_GatewayService.ToString().Equals(serverType, StringComparison.OrdinalIgnoreCase))
             {
                 servers = GetRegisteredService(serverType);
             }
-            else if (RegisteredServiceTypes.RecordingService.ToString().Equals(serverType, StringComparison.OrdinalIgnoreCase))
+            else if (VideoOS.Common.Services.ServiceTypes.ServiceType_RecordingService.ToString().Equals(serverType, StringComparison.OrdinalIgnoreCase))
             {
                 servers = GetAllRecorders();
             }
-            else if (RegisteredServiceTypes.ManagementService.ToString().Equals(serverType, StringComparison.OrdinalIgnoreCase))
+            else if (VideoOS.Common.Services.ServiceTypes.ServiceType_ManagementService.ToString().Equals(serverType, StringComparison.OrdinalIgnoreCase))
             {
                 // The management service is treated as the selected server itself, so its id
                 // doubles as the server id.
                 servers = new Guid[] { _selectedServerId };
             }
-            else if (RegisteredServiceTypes.FailoverService.ToString().Equals(serverType, StringComparison.OrdinalIgnoreCase))
+            else if (VideoOS.Common.Services.ServiceTypes.ServiceType_FailoverService.ToString().Equals(serverType, StringComparison.OrdinalIgnoreCase))
             {
                 servers = GetAllFailoverServers();
             }

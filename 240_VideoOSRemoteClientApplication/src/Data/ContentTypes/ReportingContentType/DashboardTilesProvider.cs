@@ -9,7 +9,7 @@ using VideoOS.UI.Common.WPF.Dashboard.Interfaces;
 using VideoOS.UI.Common.WPF.Dashboard.Tiles;
 using VideoOS.UI.Common.WPF.Dashboard.Types;
 using VideoOS.RemoteClient.Common.Interfaces;
-using ISystemDashboard = VideoOS.Common.Interfaces.ISystemDashboard;
+using ISystemDashboard = VideoOS.RemoteClient.Common.Interfaces.ISystemDashboard;
 
 
 namespace VideoOS.RemoteClient.Application.Data.ContentTypes.ReportingContentType
@@ -70,7 +70,7 @@ namespace VideoOS.RemoteClient.Application.Data.ContentTypes.ReportingContentTyp
         public IEnumerable<DashboardTile> GetCamerasTiles()
         {
             ConfigurableEntityRequest request = new ConfigurableEntityRequest(
-                ConfigurableEntityCategory.SystemCamera | ConfigurableEntityCategory.SystemCameraGroup);
+                ConfigurableEntityCategory.Camera | ConfigurableEntityCategory.CameraGroup);
             IEnumerable<ISystemDashboard> systemDashboards = SystemDashboard.Where(i => i.IsCamera());
             //All instances that has single state
             IEnumerable<string> stateIds =
@@ -94,7 +94,7 @@ namespace VideoOS.RemoteClient.Application.Data.ContentTypes.ReportingContentTyp
         
         public IEnumerable<DashboardTile> GetServerTiles()
         {
-            ConfigurableEntityRequest request = new ConfigurableEntityRequest(ConfigurableEntityCategory.SystemServiceGroup);
+            ConfigurableEntityRequest request = new ConfigurableEntityRequest(ConfigurableEntityCategory.Server);
 
             if (_serverTiles == null)
             {
@@ -113,8 +113,8 @@ namespace VideoOS.RemoteClient.Application.Data.ContentTypes.ReportingContentTyp
 
         public void RaiseRefresh()
         {
-            // The sender is null and the category is always Configuration.
-            OnRefresh?.Invoke(null, new RefreshEventArgs(UpdateCategory.Configuration));
+            // The sender is null and the category is always All (a configuration change reloads every tile).
+            OnRefresh?.Invoke(null, new RefreshEventArgs(UpdateCategory.All));
         }
     }
 }

@@ -94,7 +94,7 @@ namespace VideoOS.RemoteClient.Application.Data.ContentTypes.ReportingContentTyp
 
 			InitializeComponent();
 
-			textStatusMessage.Text = UI.Common.WPF.Resources.Strings.TreeViewItemLoading;
+			textStatusMessage.Text = VideoOS.UI.Common.WPF.Resources.Strings.TreeViewItemLoading;
 
 			titlebar1.HomeButton.Click += new RoutedEventHandler(HomeButton_Click);
 			titlebar1.PrevButton.Click += new RoutedEventHandler(PrevButton_Click);

@@ -28,6 +28,8 @@ using VideoOS.Shared.ServerAPI;
 using VideoOS.Shared.ServerAPI.Interface;
 using VideoOS.Utilities.Validation;
 using VideoOS.UI.Common.WPF;
+using Camera = VideoOS.UI.Common.WPF.Dashboard.Camera;
+using CameraGroup = VideoOS.UI.Common.WPF.Dashboard.CameraGroup;
 
 namespace VideoOS.RemoteClient.Application.Data.ContentTypes.ReportingContentType
 {

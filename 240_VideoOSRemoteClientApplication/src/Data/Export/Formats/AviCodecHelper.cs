@@ -94,7 +94,7 @@ namespace VideoOS.RemoteClient.Application.Data.Export.Formats {
 
                 WpfMessageBox.Show(System.Windows.Application.Current.MainWindow, msg, resources.Strings.AVICodecFaultTitle,
                     WpfMessageBoxButton.OK, WpfMessageBoxImage.Error);
-                global::Application.Logger.LogError("{ErrorMessage}", msg);
+                global::VideoOS.RemoteClient.Application.Application.Logger.LogError("{ErrorMessage}", msg);
                 // A fatal enumeration error ends the process with exit code 1 after the message is
                 // shown and logged.
                 Environment.Exit(1);

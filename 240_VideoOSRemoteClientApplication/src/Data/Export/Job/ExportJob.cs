@@ -769,7 +769,7 @@ namespace VideoOS.RemoteClient.Application.Data.Export.Job
             // unsupported disc makes the loop show a prompt instead of writing.
             var mediaIsPresent = currentMediaInfo.MediaIsPresent && currentMediaInfo.MediaIsSupported;
 
-            if (previousResult == WriteResult.MediaIsSmallerThanData)
+            if (previousResult == WriteResult.InsufficientSpaceOnMedia)
             {
                 if (previousMediaInfo == null)
                 {
@@ -871,21 +871,21 @@ namespace VideoOS.RemoteClient.Application.Data.Export.Job
 
             switch (result)
             {
-                case WriteResult.MediaIsSmallerThanData:
+                case WriteResult.InsufficientSpaceOnMedia:
                     {
                         ProgressText = resources.Strings.ExportJobPleaseInsertLargerMedia;
                         AssignExportStateAndFireStateChangedEvent(ExportStates.Waiting);
                         break;
                     }
 
-                case WriteResult.MediaNotSupported:
+                case WriteResult.InvalidMedia:
                     {
                         ProgressText = resources.Strings.ExportJobPleaseInsertValidMedia;
                         AssignExportStateAndFireStateChangedEvent(ExportStates.Waiting);
                         break;
                     }
 
-                case WriteResult.NoMediaPresent:
+                case WriteResult.NoMediaInRecorder:
                     {
                         ProgressText = resources.Strings.ExportJobPleaseInsertBlankMedia;
                         AssignExportStateAndFireStateChangedEvent(ExportStates.Waiting);
@@ -927,7 +927,7 @@ namespace VideoOS.RemoteClient.Application.Data.Export.Job
 
                 case WriteResult.DataIsSmallerThanMedia:
                 case WriteResult.DataIsSavedWithoutDirectoryStructure:
-                case WriteResult.Cancelled:
+                case WriteResult.Canceled:
                     {
                         break;
                     }
@@ -963,7 +963,7 @@ namespace VideoOS.RemoteClient.Application.Data.Export.Job
                         break;
                     }
 
-                case WriteAction.WritingToOpticalMedia:
+                case WriteAction.WritingData:
                     {
                         ProgressText = resources.Strings.ExportJobWritingToOpticalMedia;
                         break;

@@ -8,10 +8,10 @@ namespace VideoOS.RemoteClient.Application.Data.Export.Validation
     public class ValidationResultData
     {
         /// <summary>
-        /// Gets the description (why this validation result) 
+        /// Gets or sets the description (why this validation result) 
         /// </summary>
         /// <value>The description.</value>
-        public string Description { get; private set; }
+        public string Description { get; set; }
 
         /// <summary>
         /// Initializes a new instance of the <see cref="ValidationResultData"/> class.

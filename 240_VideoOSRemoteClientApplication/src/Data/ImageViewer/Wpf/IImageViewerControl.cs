@@ -101,7 +101,11 @@ namespace VideoOS.RemoteClient.Application.Data.ImageViewer.Wpf
 
         void EnableOverlayedText(OverlayedTextIds textIds, bool enable, bool blank);
 
+        void EnableOverlayedText(bool enable, bool blank);
+
         bool ShapesOverlayUpdate(Guid id, List<Shape> overlayShapes);
+
+        bool ShapesOverlayUpdate(Guid id, List<Shape> overlayShapes, VideoOS.UI.Common.WPF.VideoPlayer.ShapesOverlayRenderParameters renderParameters);
 
         Size ImageSize { get; }
 

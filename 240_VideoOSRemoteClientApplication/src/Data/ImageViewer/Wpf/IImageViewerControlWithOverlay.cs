@@ -151,5 +151,11 @@ namespace VideoOS.RemoteClient.Application.Data.ImageViewer.Wpf
         DigitalZoomRectangle ImageViewerGetDigitalZoomRectangle();
 
         void EnableOverlayedTextOnly(VideoOS.RemoteViewer.ImageViewerActiveXDotNet.OverlayedTextIds textIds, bool enable);
+
+        bool MouseOver { get; }
+
+        IImageViewer ImageViewer { get; }
+
+        string ImageViewerGetPanoramicLensPosition();
     }
 }

@@ -3274,13 +3274,13 @@ namespace VideoOS.RemoteClient.Application.Data.ImageViewer.Wpf
             {
                 switch ((OptionDeinterlacing)deinterlacingOption.Value)
                 {
-                    case OptionDeinterlacing.TopField:
+                    case OptionDeinterlacing.Bob_Top:
                         deinterlacingMethod = "BOB_TOP";
                         break;
-                    case OptionDeinterlacing.BottomField:
+                    case OptionDeinterlacing.Bob_Bottom:
                         deinterlacingMethod = "BOB_BOTTOM";
                         break;
-                    case OptionDeinterlacing.ContentAdaptive:
+                    case OptionDeinterlacing.Content_Adaptive_Vertical_Temporal:
                         deinterlacingMethod = "CONTENT_ADAPTIVE_VERTICAL_TEMPORAL";
                         break;
                     default:
@@ -3400,8 +3400,8 @@ namespace VideoOS.RemoteClient.Application.Data.ImageViewer.Wpf
             {
                 if (_viewItem.Context == CameraViewItem.ViewItemContext.Normal)
                 {
-                    EnableServerErrorOverlayedTexts((OptionServerErrors)_optionServerErrorMessages.Value != OptionServerErrors.Hide);
-                    EnableCameraErrorOverlayedTexts((OptionCameraErrors)_optionCameraErrorMessages.Value != OptionCameraErrors.Hide, (OptionCameraErrors)_optionCameraErrorMessages.Value == OptionCameraErrors.BlackImage);
+                    EnableServerErrorOverlayedTexts((OptionServerErrors)_optionServerErrorMessages.Value != OptionServerErrors.Hidden);
+                    EnableCameraErrorOverlayedTexts((OptionCameraErrors)_optionCameraErrorMessages.Value != OptionCameraErrors.Hidden, (OptionCameraErrors)_optionCameraErrorMessages.Value == OptionCameraErrors.BlackImageWithOverlay);
                     // With no feed-stopped option, the text is shown on a blank image.
                     if (_optionCameraFeedStoppedMessage == null)
                     {
@@ -3409,7 +3409,7 @@ namespace VideoOS.RemoteClient.Application.Data.ImageViewer.Wpf
                     }
                     else
                     {
-                        EnableCameraFeedStoppedOverlayedText((OptionCameraErrors)_optionCameraFeedStoppedMessage.Value != OptionCameraErrors.Hide, (OptionCameraErrors)_optionCameraFeedStoppedMessage.Value == OptionCameraErrors.BlackImage);
+                        EnableCameraFeedStoppedOverlayedText((OptionCameraErrors)_optionCameraFeedStoppedMessage.Value != OptionCameraErrors.Hidden, (OptionCameraErrors)_optionCameraFeedStoppedMessage.Value == OptionCameraErrors.BlackImageWithOverlay);
                     }
                 }
                 else if (_viewItem.Context == CameraViewItem.ViewItemContext.SmartWall)

@@ -318,13 +318,13 @@ namespace VideoOS.RemoteClient.Application.Data.ImageViewer.Wpf
             // state texts are hidden while a reconnect is under way.
             foreach (StateTextId textId in Enum.GetValues(typeof(StateTextId)))
             {
-                if (textId == StateTextId.BeforeDatabaseStart || textId == StateTextId.AfterDatabaseEnd || textId == StateTextId.InGap || textId == StateTextId.LiveFeedStoppedCausedByNoMotion)
+                if (textId == StateTextId.BeforeDatabaseStart || textId == StateTextId.AfterDatabaseEnd || textId == StateTextId.InGap || textId == StateTextId.ClientLiveFeedStopped)
                 {
-                    _smartClientVideoPlayer.SetStateTextAppearance(textId, StateTextAppearance.NeverBlank);
+                    _smartClientVideoPlayer.SetStateTextAppearance(textId, StateTextAppearance.ShowOnFadedImage);
                 }
                 else
                 {
-                    _smartClientVideoPlayer.SetStateTextAppearance(textId, StateTextAppearance.DisabledIfReconnect);
+                    _smartClientVideoPlayer.SetStateTextAppearance(textId, StateTextAppearance.ShowOnFadedImage);
                 }
             }
         }
@@ -606,28 +606,28 @@ namespace VideoOS.RemoteClient.Application.Data.ImageViewer.Wpf
                     stateTextId = StateTextId.ConnectionLost;
                     break;
                 case OverlayedTextIds.NoImagesInDatabase:
-                    stateTextId = StateTextId.NoImages;
+                    stateTextId = StateTextId.DatabaseEmpty;
                     break;
                 case OverlayedTextIds.RunningOutOfDiskSpace:
-                    stateTextId = StateTextId.RunningOutOfDiskSpace;
+                    stateTextId = StateTextId.ServerRunningOutOfDiskSpace;
                     break;
                 case OverlayedTextIds.CameraConnectionLost:
                     stateTextId = StateTextId.CameraConnectionLost;
                     break;
                 case OverlayedTextIds.DatabaseFailed:
-                    stateTextId = StateTextId.DatabaseFailed;
+                    stateTextId = StateTextId.CameraDatabaseFail;
                     break;
                 case OverlayedTextIds.LiveFeedStoppedCausedByNoMotion:
-                    stateTextId = StateTextId.LiveFeedStoppedCausedByNoMotion;
+                    stateTextId = StateTextId.ClientLiveFeedStopped;
                     break;
                 case OverlayedTextIds.ImmerVisionEnabledButFailedToInitialize:
-                    stateTextId = StateTextId.ImmerVisionEnabledButFailedToInitialize;
+                    stateTextId = StateTextId.PanoramicDewarpFailed;
                     break;
                 case OverlayedTextIds.InGap:
                     stateTextId = StateTextId.InGap;
                     break;
                 case OverlayedTextIds.CameraFeedStopped:
-                    stateTextId = StateTextId.CameraFeedStopped;
+                    stateTextId = StateTextId.CameraLiveFeedStopped;
                     break;
                 // These ids have no matching state text and are accepted without any effect.
                 case OverlayedTextIds.NotInitialized:
@@ -637,17 +637,17 @@ namespace VideoOS.RemoteClient.Application.Data.ImageViewer.Wpf
             }
             if (stateTextId.HasValue)
             {
-                var stateTextAppearance = StateTextAppearance.Disabled;
+                var stateTextAppearance = StateTextAppearance.Hidden;
                 if (bEnable != 0)
                 {
                     // Blank takes priority over the per-state default. Without it, this applies
                     // the same appearance the constructor set up.
                     if (bBlank != 0)
-                        stateTextAppearance = StateTextAppearance.Blank;
-                    else if (stateTextId.Value == StateTextId.BeforeDatabaseStart || stateTextId.Value == StateTextId.AfterDatabaseEnd || stateTextId.Value == StateTextId.InGap || stateTextId.Value == StateTextId.LiveFeedStoppedCausedByNoMotion)
-                        stateTextAppearance = StateTextAppearance.NeverBlank;
+                        stateTextAppearance = StateTextAppearance.ShowOnBlank;
+                    else if (stateTextId.Value == StateTextId.BeforeDatabaseStart || stateTextId.Value == StateTextId.AfterDatabaseEnd || stateTextId.Value == StateTextId.InGap || stateTextId.Value == StateTextId.ClientLiveFeedStopped)
+                        stateTextAppearance = StateTextAppearance.ShowOnFadedImage;
                     else
-                        stateTextAppearance = StateTextAppearance.DisabledIfReconnect;
+                        stateTextAppearance = StateTextAppearance.ShowOnFadedImage;
                 }
                 _smartClientVideoPlayer.SetStateTextAppearance(stateTextId.Value, stateTextAppearance);
             }
@@ -1215,11 +1215,11 @@ namespace VideoOS.RemoteClient.Application.Data.ImageViewer.Wpf
         {
             if (_panoramicLens)
             {
-                _smartClientVideoPlayer.PanoramicLensMove(PtzMoveAction.ZoomIn);
+                _smartClientVideoPlayer.PanoramicLensMove(PtzMoveAction.In);
             }
             else if (_digitalZoomEnabledStatus && _smartClientVideoPlayer.VideoImageInfo.ImageAvailabilityStatus != ImageAvailabilityStatus.Clear && _smartClientVideoPlayer.VideoImageInfo.ImageAvailabilityStatus != ImageAvailabilityStatus.Freeze)
             {
-                _smartClientVideoPlayer.DigitalZoomMove(PtzMoveAction.ZoomIn);
+                _smartClientVideoPlayer.DigitalZoomMove(PtzMoveAction.In);
             }
             else
             {
@@ -1232,11 +1232,11 @@ namespace VideoOS.RemoteClient.Application.Data.ImageViewer.Wpf
         {
             if (_panoramicLens)
             {
-                _smartClientVideoPlayer.PanoramicLensMove(PtzMoveAction.ZoomOut);
+                _smartClientVideoPlayer.PanoramicLensMove(PtzMoveAction.Out);
             }
             else if (_digitalZoomEnabledStatus && _smartClientVideoPlayer.VideoImageInfo.ImageAvailabilityStatus != ImageAvailabilityStatus.Clear && _smartClientVideoPlayer.VideoImageInfo.ImageAvailabilityStatus != ImageAvailabilityStatus.Freeze)
             {
-                _smartClientVideoPlayer.DigitalZoomMove(PtzMoveAction.ZoomOut);
+                _smartClientVideoPlayer.DigitalZoomMove(PtzMoveAction.Out);
             }
             else
             {
@@ -2126,13 +2126,13 @@ namespace VideoOS.RemoteClient.Application.Data.ImageViewer.Wpf
                 switch ((OptionVideoPlayerDiagnosticLevel)levelOption.Value)
                 {
                     case OptionVideoPlayerDiagnosticLevel.DiagnosticsPlusStream:
-                        _smartClientVideoPlayer.VideoDiagnosticInfoLevel = VideoDiagnosticInfoLevel.DiagnosticsPlusStream;
+                        _smartClientVideoPlayer.VideoDiagnosticInfoLevel = VideoDiagnosticInfoLevel.Level3;
                         break;
                     case OptionVideoPlayerDiagnosticLevel.Diagnostics:
-                        _smartClientVideoPlayer.VideoDiagnosticInfoLevel = VideoDiagnosticInfoLevel.Diagnostics;
+                        _smartClientVideoPlayer.VideoDiagnosticInfoLevel = VideoDiagnosticInfoLevel.Level2;
                         break;
                     case OptionVideoPlayerDiagnosticLevel.Stream:
-                        _smartClientVideoPlayer.VideoDiagnosticInfoLevel = VideoDiagnosticInfoLevel.Stream;
+                        _smartClientVideoPlayer.VideoDiagnosticInfoLevel = VideoDiagnosticInfoLevel.Level1;
                         break;
                     case OptionVideoPlayerDiagnosticLevel.None:
                         _smartClientVideoPlayer.VideoDiagnosticInfoLevel = VideoDiagnosticInfoLevel.None;
@@ -2146,33 +2146,33 @@ namespace VideoOS.RemoteClient.Application.Data.ImageViewer.Wpf
             // The mode precedence is digital zoom first, then panoramic lens, then camera PTZ by
             // capability. Shift switches each path to its alternate mode. Unselected viewers with
             // camera PTZ get NoClick.
-            PtzMode ptzMode = PtzMode.None;
+            PtzMode ptzMode = PtzMode.Off;
             if (_allowMouseControlledPtzStatus)
             {
                 if (_digitalZoomEnabledStatus)
                 {
                     if (!_shiftPressed)
                     {
-                        ptzMode = PtzMode.CameraPtz;
+                        ptzMode = PtzMode.DigitalZoomRectangle;
                     }
                     else
                     {
-                        ptzMode = PtzMode.CameraPtzOutsideRectangle;
+                        ptzMode = PtzMode.ManualScaleZoom;
                     }
                 }
                 else if (_panoramicLens)
                 {
                     if (_virtualJoystickEnabledStatus && !_shiftPressed)
                     {
-                        ptzMode = PtzMode.VirtualJoystickPtz;
+                        ptzMode = PtzMode.PanoramicVirtualJoystick;
                     }
                     else if (!_shiftPressed)
                     {
-                        ptzMode = PtzMode.PanoramicLensPtz;
+                        ptzMode = PtzMode.PanoramicRectangle;
                     }
                     else
                     {
-                        ptzMode = PtzMode.PanoramicLensPtzAdditionalMode;
+                        ptzMode = PtzMode.PanoramicCenter;
                     }
                 }
                 else
@@ -2181,19 +2181,19 @@ namespace VideoOS.RemoteClient.Application.Data.ImageViewer.Wpf
                     // connected configuration. After Disconnect, all of them read as unsupported.
                     if (_virtualJoystickEnabledStatus && IsPtzVirtualJoystickSupported() && !_shiftPressed)
                     {
-                        ptzMode = IsSelected ? PtzMode.CameraVirtualJoystickPtz : PtzMode.NoClick;
+                        ptzMode = IsSelected ? PtzMode.ManualVirtualJoystick : PtzMode.Off;
                     }
                     else if (IsPtzRectangleSupported() && !_shiftPressed)
                     {
-                        ptzMode = IsSelected ? PtzMode.CameraPtz : PtzMode.NoClick;
+                        ptzMode = IsSelected ? PtzMode.ManualRectangle : PtzMode.Off;
                     }
                     else if (IsPtzScaleZoomSupported())
                     {
-                        ptzMode = IsSelected ? PtzMode.CameraPtzOutsideRectangle : PtzMode.NoClick;
+                        ptzMode = IsSelected ? PtzMode.ManualScaleZoom : PtzMode.Off;
                     }
                     else if (IsPtzCenterSupported())
                     {
-                        ptzMode = IsSelected ? PtzMode.CameraPtzAdditionalMode : PtzMode.NoClick;
+                        ptzMode = IsSelected ? PtzMode.ManualCenter : PtzMode.Off;
                     }
                 }
             }
@@ -2304,7 +2304,7 @@ namespace VideoOS.RemoteClient.Application.Data.ImageViewer.Wpf
                 var sendInitialImage = "no";
                 // An initial image is requested from the server unless the camera-error option is
                 // set to black screen. A missing option also means no initial image.
-                if (_optionCameraFeedStoppedMessage != null && (OptionCameraErrors)_optionCameraFeedStoppedMessage.Value != OptionCameraErrors.BlackScreen)
+                if (_optionCameraFeedStoppedMessage != null && (OptionCameraErrors)_optionCameraFeedStoppedMessage.Value != OptionCameraErrors.BlackImageWithOverlay)
                 {
                     sendInitialImage = "yes";
                 }

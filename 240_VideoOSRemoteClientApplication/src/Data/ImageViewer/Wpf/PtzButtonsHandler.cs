@@ -57,9 +57,9 @@ namespace VideoOS.RemoteClient.Application.Data.ImageViewer.Wpf
             }
 
             // Every button group starts hidden, so any condition not met below leaves it hidden.
-            PtzButtonsMode ptzPanButtonsMode = PtzButtonsMode.Hidden;
-            PtzButtonsMode ptzTiltButtonsMode = PtzButtonsMode.Hidden;
-            PtzButtonsMode ptzZoomButtonsMode = PtzButtonsMode.Hidden;
+            PtzButtonsMode ptzPanButtonsMode = PtzButtonsMode.Disabled;
+            PtzButtonsMode ptzTiltButtonsMode = PtzButtonsMode.Disabled;
+            PtzButtonsMode ptzZoomButtonsMode = PtzButtonsMode.Disabled;
 
             // No buttons show without a camera, with overlay PTZ off, with that Ipix setting on or
             // while the virtual joystick is active.
@@ -88,8 +88,8 @@ namespace VideoOS.RemoteClient.Application.Data.ImageViewer.Wpf
                         // counts as zoomed in and enables them.
                         if (dzRect != null && dzRect.ZoomedAllOut)
                         {
-                            ptzPanButtonsMode = PtzButtonsMode.Hidden;
-                            ptzTiltButtonsMode = PtzButtonsMode.Hidden;
+                            ptzPanButtonsMode = PtzButtonsMode.Disabled;
+                            ptzTiltButtonsMode = PtzButtonsMode.Disabled;
                         }
                         else
                         {
@@ -103,7 +103,7 @@ namespace VideoOS.RemoteClient.Application.Data.ImageViewer.Wpf
                         }
                         else
                         {
-                            ptzZoomButtonsMode = PtzButtonsMode.Hidden;
+                            ptzZoomButtonsMode = PtzButtonsMode.Disabled;
                         }
                     }
                     else if (!_workroom.WorkSpaceController.IsPlayback && _imageViewerControl.ImageViewerState != ImageViewerEnums.ImageViewerState.AsyncPlayback)
@@ -203,27 +203,27 @@ namespace VideoOS.RemoteClient.Application.Data.ImageViewer.Wpf
         {
             switch (moveAction)
             {
-                case PtzMoveAction.PtzMoveUp:
+                case PtzMoveAction.Up:
                     return PtzTypes.Up;
-                case PtzMoveAction.PtzMoveUpLeft:
+                case PtzMoveAction.UpLeft:
                     return PtzTypes.UpLeft;
-                case PtzMoveAction.PtzMoveLeft:
+                case PtzMoveAction.Left:
                     return PtzTypes.Left;
-                case PtzMoveAction.PtzMoveDownLeft:
+                case PtzMoveAction.DownLeft:
                     return PtzTypes.DownLeft;
-                case PtzMoveAction.PtzMoveDown:
+                case PtzMoveAction.Down:
                     return PtzTypes.Down;
-                case PtzMoveAction.PtzMoveDownRight:
+                case PtzMoveAction.DownRight:
                     return PtzTypes.DownRight;
-                case PtzMoveAction.PtzMoveRight:
+                case PtzMoveAction.Right:
                     return PtzTypes.Right;
-                case PtzMoveAction.PtzMoveUpRight:
+                case PtzMoveAction.UpRight:
                     return PtzTypes.UpRight;
-                case PtzMoveAction.PtzMoveZoomIn:
+                case PtzMoveAction.In:
                     return PtzTypes.ZoomIn;
-                case PtzMoveAction.PtzMoveZoomOut:
+                case PtzMoveAction.Out:
                     return PtzTypes.ZoomOut;
-                case PtzMoveAction.PtzHome:
+                case PtzMoveAction.Home:
                     return PtzTypes.Home;
             }
 

@@ -1,3 +1,4 @@
+extern alias lpr;
 using System;
 using System.Collections.Generic;
 using System.Windows;
@@ -11,7 +12,7 @@ using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Threading;
 using VideoOS.UI.Common.WPF.Annotations;
-using VideoOS.LPRPlugin.Communication;
+using lpr::VideoOS.LPRPlugin.Communication;
 using VideoOS.Platform;
 using VideoOS.Platform.Data;
 using VideoOS.Platform.Util;

@@ -1,8 +1,9 @@
+extern alias lpr;
 using System;
 using System.Collections.Generic;
 using System.Windows;
 using C5;
-using VideoOS.LPRPlugin.Communication;
+using lpr::VideoOS.LPRPlugin.Communication;
 using VideoOS.Platform.UI.Controls;
 using VideoOS.RemoteClient.Application.Data.LPR.ViewItemAddIn.Resources;
 using VideoOS.RemoteClient.Application.UI.Common;

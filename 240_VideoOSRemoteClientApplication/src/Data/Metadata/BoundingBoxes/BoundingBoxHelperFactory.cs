@@ -75,7 +75,7 @@ namespace VideoOS.RemoteClient.Application.Data.Metadata.BoundingBoxes
         /// </summary>
         public virtual TimeSpan GetValidTime()
         {
-            MetadataType type = _metadataDevice.GetMetadataType(MetadataTypeType.Object);
+            MetadataType type = _metadataDevice.GetMetadataType(MetadataTypeType.BoundingBox);
             if (type != null)
                 return new TimeSpan(0, 0, 0, type.ValidTime);
 

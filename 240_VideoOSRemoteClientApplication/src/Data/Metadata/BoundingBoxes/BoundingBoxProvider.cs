@@ -587,7 +587,7 @@ namespace VideoOS.RemoteClient.Application.Data.Metadata.BoundingBoxes
             {
                 if (Application.ControllerManager.ApplicationController.OptionManager?.GetOption(OptionId.ShowLiveMetadataBoundingBoxes) is EnumOption ShowLiveMetadataBoundingBoxes)
                 {
-                    if ((OptionAvailable)ShowLiveMetadataBoundingBoxes.Value == OptionAvailable.False)
+                    if ((OptionAvailable)ShowLiveMetadataBoundingBoxes.Value == OptionAvailable.Unavailable)
                     {
                         // Administrator has chosen to turn off client bounding boxes
                         return false;
@@ -609,7 +609,7 @@ namespace VideoOS.RemoteClient.Application.Data.Metadata.BoundingBoxes
 
                 if (Application.ControllerManager.ApplicationController.OptionManager?.GetOption(OptionId.ShowPlaybackMetadataBoundingBoxes) is EnumOption ShowPlaybackMetadataBoundingBoxes)
                 {
-                    if ((OptionAvailable)ShowPlaybackMetadataBoundingBoxes.Value == OptionAvailable.False)
+                    if ((OptionAvailable)ShowPlaybackMetadataBoundingBoxes.Value == OptionAvailable.Unavailable)
                     {
                         // Administrator has chosen to turn off client bounding boxes
                         return false;
@@ -692,7 +692,7 @@ namespace VideoOS.RemoteClient.Application.Data.Metadata.BoundingBoxes
                 {
                     foreach (MetadataDevice metadataDevice in devices)
                     {
-                        if (metadataDevice.SupportsMetadataType(MetadataTypeType.AnalyticsMetadata))
+                        if (metadataDevice.SupportsMetadataType(MetadataTypeType.BoundingBox))
                         {
                             BoundingBoxProvider provider = new BoundingBoxProvider(metadataDevice.DeviceId, _consumer,
                                 _liveTimeChangedProvider, _browseTimeChangedProvider,

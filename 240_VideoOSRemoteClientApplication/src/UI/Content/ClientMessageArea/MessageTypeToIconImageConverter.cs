@@ -24,7 +24,7 @@ namespace VideoOS.RemoteClient.Application.UI.Content.ClientMessageArea
             // Images are looked up from the main window, so they resolve through its resources and
             // then application resources. TryFindResource gives null for a missing key instead of
             // throwing.
-            FrameworkElement first = Application.Current.MainWindow;
+            FrameworkElement first = System.Windows.Application.Current.MainWindow;
             switch (messageType)
             {                
                 case MessageType.Error:

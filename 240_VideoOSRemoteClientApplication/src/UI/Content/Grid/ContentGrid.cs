@@ -565,7 +565,7 @@ namespace VideoOS.RemoteClient.Application.UI.Content.Grid
             {
                 Monitor monitor = ControllerManager.ApplicationController.VideoWallManager.GetMonitorByViewId(view.Id) ??
                                   Monitor.NotAnObject;
-                isAllowed = monitor.Permission.HasFlag(Permission.Interactive);
+                isAllowed = monitor.Permission.HasFlag(Permission.Operate);
             }
 
             return isAllowed;
@@ -914,7 +914,7 @@ namespace VideoOS.RemoteClient.Application.UI.Content.Grid
                 Guid currentViewId = ViewSelector.SelectedView.Id;
 
                 Monitor currentMonitor = videoWallManager.GetMonitorByViewId(currentViewId);
-                if (currentMonitor != null && currentMonitor.Permission.HasFlag(Permission.Interactive))
+                if (currentMonitor != null && currentMonitor.Permission.HasFlag(Permission.Operate))
                 {
                     videoWallManager.SetView(currentMonitor.Parent.Id, currentMonitor, draggedViewId);
                 }
@@ -1623,27 +1623,27 @@ namespace VideoOS.RemoteClient.Application.UI.Content.Grid
             {
                 switch ((global::VideoOS.Common.SharedComponent.Options.OptionViewGridSpacer) option.Value)
                 {
-                    case global::VideoOS.Common.SharedComponent.Options.OptionViewGridSpacer.None:
+                    case global::VideoOS.Common.SharedComponent.Options.OptionViewGridSpacer.Hide:
                     {
                         this._contentGridWpf.UpdateGridBorderWidth(0);
                     }
                         break;
-                    case global::VideoOS.Common.SharedComponent.Options.OptionViewGridSpacer.Small:
+                    case global::VideoOS.Common.SharedComponent.Options.OptionViewGridSpacer.Pixel1:
                     {
                         this._contentGridWpf.UpdateGridBorderWidth(1);
                     }
                         break;
-                    case global::VideoOS.Common.SharedComponent.Options.OptionViewGridSpacer.Medium:
+                    case global::VideoOS.Common.SharedComponent.Options.OptionViewGridSpacer.Pixel2:
                     {
                         this._contentGridWpf.UpdateGridBorderWidth(2);
                     }
                         break;
-                    case global::VideoOS.Common.SharedComponent.Options.OptionViewGridSpacer.Large:
+                    case global::VideoOS.Common.SharedComponent.Options.OptionViewGridSpacer.Pixel3:
                     {
                         this._contentGridWpf.UpdateGridBorderWidth(3);
                     }
                         break;
-                    case global::VideoOS.Common.SharedComponent.Options.OptionViewGridSpacer.ExtraLarge:
+                    case global::VideoOS.Common.SharedComponent.Options.OptionViewGridSpacer.Pixel4:
                     {
                         this._contentGridWpf.UpdateGridBorderWidth(4);
                     }

@@ -173,7 +173,7 @@ namespace VideoOS.RemoteClient.Application.UI.Content.Grid
 
                 // Every child is cast to Panel here, so anything other than a Panel added to
                 // Controls would throw.
-                foreach (Panel p in Controls)
+                foreach (System.Windows.Forms.Panel p in Controls)
                 {
                     GridPanel gridPanel = p as GridPanel;
                     if (gridPanel != null)
@@ -200,7 +200,7 @@ namespace VideoOS.RemoteClient.Application.UI.Content.Grid
             // every cell clears the global mark on all of them.
             set
             {
-                foreach (Panel p in Controls)
+                foreach (System.Windows.Forms.Panel p in Controls)
                 {
                     GridPanel gridPanel = p as GridPanel;
                     if (gridPanel != null)
@@ -243,7 +243,7 @@ namespace VideoOS.RemoteClient.Application.UI.Content.Grid
         {
             set
             {
-                foreach (Panel p in Controls)
+                foreach (System.Windows.Forms.Panel p in Controls)
                 {
                     GridPanel gridPanel = p as GridPanel;
                     if (gridPanel != null)

@@ -138,7 +138,7 @@ namespace VideoOS.RemoteClient.Application.UI.Content.LivePlayback
             EnumOption showLiveTabs = Workroom.WindowManager.ControllerManager.ApplicationController.OptionManager.GetOption(optionId) as EnumOption;
             if (showLiveTabs?.Value is OptionAvailable b)
             {
-                return b == OptionAvailable.True;
+                return b == OptionAvailable.Available;
             }
             return true;
         }

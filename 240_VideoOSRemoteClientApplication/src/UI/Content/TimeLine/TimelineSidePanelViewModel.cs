@@ -182,7 +182,7 @@ namespace VideoOS.RemoteClient.Application.UI.Content.TimeLine
                 var showEvidenceLockOption = _optionManager.GetOption(OptionId.ViewItemBasedEvidenceLockShowAction) as EnumOption;
                 var isBrowseMode = _applicationController.ApplicationMode == ApplicationController.ApplicationModeType.BrowseMode;
                 var isSingleWindow = !_applicationController.IsLinkedWindow;
-                var isOptionEnabled = showEvidenceLockOption != null && (OptionAvailable)showEvidenceLockOption.Value == OptionAvailable.Yes;
+                var isOptionEnabled = showEvidenceLockOption != null && (OptionAvailable)showEvidenceLockOption.Value == OptionAvailable.Available;
                 if (isOptionEnabled && _applicationController.SystemInformation != null)
                 {
                     // Show button if any connected server supports evidence locks
@@ -344,7 +344,7 @@ namespace VideoOS.RemoteClient.Application.UI.Content.TimeLine
             {
                 var popup = new WorkspaceToolBarItemPopup(Strings.ToolbarItemRetrievalPopupInstruction, ShowRetrievalDialogViewItemBasedAction.ActionType);
                 // The popup is registered with the theme controller before it is opened.
-                _controllerManager.ThemeController.AddWpfControl(popup);
+                _controllerManager.ThemeController.AddWpfControl(popup, true);
                 popup.Placement = PlacementMode.Mouse;
                 popup.IsOpen = true;
             }
@@ -359,7 +359,7 @@ namespace VideoOS.RemoteClient.Application.UI.Content.TimeLine
             else
             {
                 var popup = new WorkspaceToolBarItemPopup(Strings.ToolbarItemExportPopupInstruction, AddToExportViewItemBasedAction.ActionType);
-                _controllerManager.ThemeController.AddWpfControl(popup);
+                _controllerManager.ThemeController.AddWpfControl(popup, true);
                 popup.Placement = PlacementMode.Mouse;
                 popup.IsOpen = true;
             }
@@ -389,7 +389,7 @@ namespace VideoOS.RemoteClient.Application.UI.Content.TimeLine
             else
             {
                 var popup = new WorkspaceToolBarItemPopup(Strings.ToolbarItemEvidenceLockPopupInstructionMissingInterval, ShowEvidenceLockDialogViewItemBasedAction.ActionType);
-                _controllerManager.ThemeController.AddWpfControl(popup);
+                _controllerManager.ThemeController.AddWpfControl(popup, true);
                 popup.Placement = PlacementMode.Mouse;
                 // Unlike the other popups, this one is opened with Open() instead of by setting
                 // IsOpen.

@@ -291,7 +291,7 @@ namespace VideoOS.RemoteClient.Application.UI.Content.TitleBar
                 }
                 else
                 {
-                    viewTreeNode.Text = Application.Common.Utilities.BuildDisplayNameWithShortcut(view.DisplayName, view.Shortcut);
+                    viewTreeNode.Text = VideoOS.RemoteClient.Application.Common.Utilities.BuildDisplayNameWithShortcut(view.DisplayName, view.Shortcut);
                 }
                 viewTreeNode.Override.NodeAppearance.Image = view.ViewLayout.Icon;
                 viewTreeNode.Override.ExpandedNodeAppearance.Image = view.ViewLayout.Icon;

@@ -21,7 +21,7 @@ namespace VideoOS.RemoteClient.Application.UI.Export.DataValidation
         /// <summary>
         /// Built again from the application icon on each read, using frame 0.
         /// </summary>
-        public static ImageSource WindowIcon => VideoOS.UI.Common.WPF.Utils.Converters.BitmapConverter.ExtractFrameFromIcon(Controllers.OemResourceController.Instance.ApplicationIcon, 0);
+        public static ImageSource WindowIcon => Controllers.OemResourceController.Instance.ApplicationIcon;
 
         public ObservableCollection<ValidationResultViewModel> ValidationResults { get; private set; }
 

@@ -276,7 +276,7 @@ namespace VideoOS.RemoteClient.Application.UI.Export.DataValidation
             if (exportData.SmartClientPlayerFormatData.IncludeFormat)
             {
                 // check if the project comment is required
-                var projectCommentRequiredOption = optionManager.GetOption(OptionIds.ExportProjectCommentRequired) as EnumOption;
+                var projectCommentRequiredOption = optionManager.GetOption(OptionId.SaveAsProjectComment) as EnumOption;
                 // The option is cast straight to EnumOption and read. A missing option or one of a
                 // different type throws here instead of returning a message.
                 var projectCommentRequired = (OptionRequired)projectCommentRequiredOption.Value;
@@ -292,7 +292,7 @@ namespace VideoOS.RemoteClient.Application.UI.Export.DataValidation
                 }
 
                 // check if the view item comment is required
-                var viewItemCommentRequiredOption = optionManager.GetOption(OptionIds.ExportViewItemCommentRequired) as EnumOption;
+                var viewItemCommentRequiredOption = optionManager.GetOption(OptionId.ClipExportRecorderComment) as EnumOption;
                 var viewItemCommentRequired = (OptionRequired)viewItemCommentRequiredOption.Value;
                 if (viewItemCommentRequired == OptionRequired.Required)
                 {
@@ -335,7 +335,7 @@ namespace VideoOS.RemoteClient.Application.UI.Export.DataValidation
                     if (!audioDevicesFound)
                         return new ValidationResultData(VideoOS.RemoteClient.Application.Data.Export.resources.Strings.ExportJobNoDataAvailable);
                 }
-                var preSlidesRequiredOption = optionManager.GetOption(OptionIds.ExportPreSlidesRequired) as EnumOption;
+                var preSlidesRequiredOption = optionManager.GetOption(OptionId.VideoClipSlidedShow) as EnumOption;
                 var preSlidesRequired = (OptionRequired)preSlidesRequiredOption.Value;
                 // When slides are required, one non-blank text in either the pre or the post
                 // slides satisfies the rule. Both lists need not have text.

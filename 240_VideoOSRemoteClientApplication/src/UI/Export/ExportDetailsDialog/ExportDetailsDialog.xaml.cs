@@ -19,7 +19,7 @@ namespace VideoOS.RemoteClient.Application.UI.Export.ExportDetailsDialog
         {
             // The theme is applied before InitializeComponent so the controls are created with it.
             Application.ControllerManager.ThemeController.AddWpfControl(this, true);
-            this.Icon = VideoOS.UI.Common.WPF.Utils.Converters.BitmapConverter.ExtractFrameFromIcon(Controllers.OemResourceController.Instance.ApplicationIcon, 0);
+            this.Icon = Controllers.OemResourceController.Instance.ApplicationIcon;
             InitializeComponent();
         }
 

@@ -160,13 +160,13 @@ namespace VideoOS.RemoteClient.Application.UI.Export.Formats
             // unchanged.
             switch ((OptionRequired)option.Value)
             {
-                case OptionRequired.Allowed:
+                case OptionRequired.Optional:
                     editMode = EditMode.Optional;
                     break;
                 case OptionRequired.Required:
                     editMode = EditMode.Required;
                     break;
-                case OptionRequired.NotAllowed:
+                case OptionRequired.NotRequired:
                     editMode = EditMode.ReadOnly;
                     break;
             }

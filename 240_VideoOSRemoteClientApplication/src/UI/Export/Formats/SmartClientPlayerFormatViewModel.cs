@@ -210,12 +210,12 @@ namespace VideoOS.RemoteClient.Application.UI.Export.Formats
                 bool projectCommentVisible = true;
                 bool deviceCommentVisible = true;
                 var optionProjectComment = Application.ControllerManager.ApplicationController.OptionManager.GetOption(OptionId.ProjectComment) as EnumOption;
-                if ((VideoOS.Common.SharedComponent.Options.OptionRequired)optionProjectComment.Value == VideoOS.Common.SharedComponent.Options.OptionRequired.MustNever)
+                if ((VideoOS.Common.SharedComponent.Options.OptionRequired)optionProjectComment.Value == VideoOS.Common.SharedComponent.Options.OptionRequired.NotRequired)
                 {
                     projectCommentVisible = false;
                 }
                 var optionDeviceComments = Application.ControllerManager.ApplicationController.OptionManager.GetOption(OptionId.DeviceComments) as EnumOption;
-                if ((VideoOS.Common.SharedComponent.Options.OptionRequired)optionDeviceComments.Value == VideoOS.Common.SharedComponent.Options.OptionRequired.MustNever)
+                if ((VideoOS.Common.SharedComponent.Options.OptionRequired)optionDeviceComments.Value == VideoOS.Common.SharedComponent.Options.OptionRequired.NotRequired)
                 {
                     deviceCommentVisible = false;
                 }

@@ -35,7 +35,7 @@ namespace VideoOS.RemoteClient.Application.UI.Export.Formats
         /// </summary>
         public static string TitleStatic
         {
-            get { return UI.Export.Formats.resources.Strings.JPEGTitle; }
+            get { return resources.Strings.JPEGTitle; }
         }
 
         public string Title
@@ -45,7 +45,7 @@ namespace VideoOS.RemoteClient.Application.UI.Export.Formats
 
         public string Description
         {
-            get { return UI.Export.Formats.resources.Strings.JPEGDescription; }
+            get { return resources.Strings.JPEGDescription; }
         }
 
         public UserControl UserControl

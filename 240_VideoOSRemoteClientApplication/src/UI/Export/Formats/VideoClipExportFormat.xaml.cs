@@ -35,7 +35,7 @@ namespace VideoOS.RemoteClient.Application.UI.Export.Formats
 
         public static string TitleStatic
         {
-            get { return UI.Export.Formats.resources.Strings.AVITitle; }
+            get { return resources.Strings.AVITitle; }
         }
 
         public string Title
@@ -45,7 +45,7 @@ namespace VideoOS.RemoteClient.Application.UI.Export.Formats
 
         public string Description
         {
-            get { return UI.Export.Formats.resources.Strings.AVIDescription; }
+            get { return resources.Strings.AVIDescription; }
         }
 
         public UserControl UserControl
@@ -64,8 +64,8 @@ namespace VideoOS.RemoteClient.Application.UI.Export.Formats
 
             bool readOnly = (ViewModel.SlideEditMode == EditMode.ReadOnly);
             VideoTextWindow videoTextWindow = new VideoTextWindow(preSlide, postSlide, readOnly);
-            videoTextWindow.Owner = UI.Common.WindowHelper.GetParentWindow(this);
-            videoTextWindow.Icon = BitmapConverter.ExtractFrameFromIcon(Controllers.OemResourceController.Instance.ApplicationIcon, 0);
+            videoTextWindow.Owner = WindowHelper.GetParentWindow(this);
+            videoTextWindow.Icon = Controllers.OemResourceController.Instance.ApplicationIcon;
 
             videoTextWindow.HelpButtonVisible = true;
             videoTextWindow.HelpButtonClickedEvent += window_HelpButtonClickedEvent;
@@ -103,7 +103,7 @@ namespace VideoOS.RemoteClient.Application.UI.Export.Formats
 
         void window_HelpButtonClickedEvent(object sender, EventArgs e)
         {
-            OnlineHelp.ShowHelp(1132, null, Common.LanguageControl.SelectedLanguage.Name);
+            OnlineHelp.ShowHelp(1132, null, global::VideoOS.RemoteClient.Application.Common.LanguageControl.SelectedLanguage.Name);
         }
 
         /// <summary>

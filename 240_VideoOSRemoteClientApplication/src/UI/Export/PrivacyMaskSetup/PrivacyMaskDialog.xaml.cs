@@ -32,8 +32,8 @@ namespace VideoOS.RemoteClient.Application.UI.Export.PrivacyMaskSetup
         {
             // The window is registered with the theme controller before InitializeComponent builds
             // the controls.
-            VideoOS.RemoteClient.Application.Controllers.ControllerManager.ThemeController.AddWpfControl(this, true);
-            this.Icon = BitmapConverter.ExtractFrameFromIcon(Controllers.OemResourceController.Instance.ApplicationIcon, 0);
+            Application.ControllerManager.ThemeController.AddWpfControl(this, true);
+            this.Icon = Controllers.OemResourceController.Instance.ApplicationIcon;
 
             InitializeComponent();
 

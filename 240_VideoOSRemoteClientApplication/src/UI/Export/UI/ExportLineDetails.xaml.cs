@@ -59,7 +59,7 @@ namespace VideoOS.RemoteClient.Application.UI.Export.UI
                     {
                         _contentGrid = new ContentGrid(_model.LocalControllerManager) { ContentHolderToolBarEnabled = false };
                         _viewControl.Content = _contentGrid.WpfControl;
-                        _contentGrid.RefreshGrid();
+                        _contentGrid.RefreshGrid(false);
                     }
                 }
             }

@@ -239,5 +239,104 @@ namespace VideoOS.RemoteClient.Application.UI.Export.resources {
                 return ResourceManager.GetString("VideoClipMergedDetailsTitle", resourceCulture);
             }
         }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Do you want to cancel the export?.
+        /// </summary>
+        public static string ExportDialogCancelQuestion {
+            get {
+                return ResourceManager.GetString("ExportDialogCancelQuestion", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Export.
+        /// </summary>
+        public static string ExportDialogTitle {
+            get {
+                return ResourceManager.GetString("ExportDialogTitle", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Do you want to leave the export?.
+        /// </summary>
+        public static string LeaveExportPanel_Text {
+            get {
+                return ResourceManager.GetString("LeaveExportPanel_Text", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Leave export.
+        /// </summary>
+        public static string LeaveExportPanel_Title {
+            get {
+                return ResourceManager.GetString("LeaveExportPanel_Title", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to This password will be used to encrypt the exported data for {0}..
+        /// </summary>
+        public static string PasswordDialog_Description {
+            get {
+                return ResourceManager.GetString("PasswordDialog_Description", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Password mismatch.
+        /// </summary>
+        public static string PasswordValidation_Mismatch {
+            get {
+                return ResourceManager.GetString("PasswordValidation_Mismatch", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to OK.
+        /// </summary>
+        public static string PasswordValidation_Ok {
+            get {
+                return ResourceManager.GetString("PasswordValidation_Ok", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Password too short. Should be at least {0} characters..
+        /// </summary>
+        public static string PasswordValidation_TooShort {
+            get {
+                return ResourceManager.GetString("PasswordValidation_TooShort", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Export.
+        /// </summary>
+        public static string SimplifiedExportPanel_ExportMessageBoxTitle {
+            get {
+                return ResourceManager.GetString("SimplifiedExportPanel_ExportMessageBoxTitle", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to No items have data.
+        /// </summary>
+        public static string SimplifiedExportPanel_NoItemsHaveDataErrorText {
+            get {
+                return ResourceManager.GetString("SimplifiedExportPanel_NoItemsHaveDataErrorText", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to One or more items do not have data.
+        /// </summary>
+        public static string SimplifiedExportPanel_OneOrMoreItemsDoNotHaveDataWarningText {
+            get {
+                return ResourceManager.GetString("SimplifiedExportPanel_OneOrMoreItemsDoNotHaveDataWarningText", resourceCulture);
+            }
+        }
     }
 }

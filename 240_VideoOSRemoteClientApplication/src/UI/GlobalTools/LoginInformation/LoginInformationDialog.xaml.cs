@@ -163,7 +163,7 @@ namespace VideoOS.RemoteClient.Application.UI.GlobalTools.LoginInformation
             _connectButton.IsEnabled = true;
             switch (serverInfo.Error)
             {
-                case ServerInfo.ErrorTypes.VersionNotSupported:
+                case ServerInfo.ErrorTypes.MasterSlaveNotSupported:
                     _errorLabel.Text = Strings.LoginInformationServerNotSupported;
                     break;
 
@@ -171,11 +171,11 @@ namespace VideoOS.RemoteClient.Application.UI.GlobalTools.LoginInformation
                     _errorLabel.Text = Strings.LoginInformationServerNotSupported;
                     break;
 
-                case ServerInfo.ErrorTypes.NoLicense:
+                case ServerInfo.ErrorTypes.MaximumClientReached:
                     _errorLabel.Text = Strings.LoginInformationMaximumClientReached;
                     break;
 
-                case ServerInfo.ErrorTypes.ServerNotResponding:
+                case ServerInfo.ErrorTypes.NoServerFound:
                     _errorLabel.Text = Strings.LoginInformationNoServerFound;
                     break;
 
@@ -191,7 +191,7 @@ namespace VideoOS.RemoteClient.Application.UI.GlobalTools.LoginInformation
                     _errorLabel.Text = Strings.LoginInformationUnauthorizedAccessDueToTimeProfile;
                     break;
 
-                case ServerInfo.ErrorTypes.VmoConnectFailed:
+                case ServerInfo.ErrorTypes.VMOConnectFailed:
                     _errorLabel.Text = Strings.LoginInformationVMOConnectFailed;
                     break;
 
@@ -404,7 +404,7 @@ namespace VideoOS.RemoteClient.Application.UI.GlobalTools.LoginInformation
                 var credentials = Application.ControllerManager.ServerCommandController.GetCredentials(serverInfo.Id);
                 // Only OS default protocol authentication counts as secure; missing credentials
                 // count as insecure.
-                template = credentials != null && credentials.ServerAuthentication == ServerAuthentication.OsDefaultProtocol
+                template = credentials != null && credentials.ServerAuthentication == ServerAuthentication.OAuthSecure
                     ? Strings.LoginInformationSecureServerNodeText
                     : Strings.LoginInformationUnsecureServerNodeText;
             }

@@ -619,15 +619,15 @@ namespace VideoOS.RemoteClient.Application.UI.Notification.EvidenceLock
       }
 
       // Any sort target not matched below falls back to sorting by creation time.
-      SortOrderOption sortOrder = SortOrderOption.Created;
-      if (SortTarget == EvidenceLockSortTargets.Headline) { sortOrder = SortOrderOption.Headline; }
+      SortOrderOption sortOrder = SortOrderOption.CreateTime;
+      if (SortTarget == EvidenceLockSortTargets.Headline) { sortOrder = SortOrderOption.Header; }
       if (SortTarget == EvidenceLockSortTargets.Description) { sortOrder = SortOrderOption.Description; }
-      if (SortTarget == EvidenceLockSortTargets.From) { sortOrder = SortOrderOption.DataFromTime; }
-      if (SortTarget == EvidenceLockSortTargets.To) { sortOrder = SortOrderOption.DataToTime; }
-      if (SortTarget == EvidenceLockSortTargets.Created) { sortOrder = SortOrderOption.Created; }
-      if (SortTarget == EvidenceLockSortTargets.Expires) { sortOrder = SortOrderOption.RetentionTime; }
-      if (SortTarget == EvidenceLockSortTargets.User) { sortOrder = SortOrderOption.MarkedByUserNameTrimmed; }
-      if (SortTarget == EvidenceLockSortTargets.Size) { sortOrder = SortOrderOption.RetentionSize; }
+      if (SortTarget == EvidenceLockSortTargets.From) { sortOrder = SortOrderOption.StartTime; }
+      if (SortTarget == EvidenceLockSortTargets.To) { sortOrder = SortOrderOption.EndTime; }
+      if (SortTarget == EvidenceLockSortTargets.Created) { sortOrder = SortOrderOption.CreateTime; }
+      if (SortTarget == EvidenceLockSortTargets.Expires) { sortOrder = SortOrderOption.RetentionExpireTime; }
+      if (SortTarget == EvidenceLockSortTargets.User) { sortOrder = SortOrderOption.UserName; }
+      if (SortTarget == EvidenceLockSortTargets.Size) { sortOrder = SortOrderOption.Size; }
 
       // The searcher returns an id for this request. Only the completion with this id is shown.
       _currentSearchId = _evidenceLockSearcher.Search(SearchText, _searchLockFromDateTime, _searchLockToDateTime,
@@ -674,7 +674,7 @@ namespace VideoOS.RemoteClient.Application.UI.Notification.EvidenceLock
         return;
       }
 
-      SearchTreeNodeFactory treeNodeFactory = new SearchTreeNodeFactory(Application.ControllerManager);
+      SearchTreeNodeFactory treeNodeFactory = new SearchTreeNodeFactory(Application.MainWindowManager.WorkroomController.SelectedWorkroom);
       var searchManager = NotRecommendedIoCUtils.ResolveDependency<ISearchManager>(true);
 
       bool evidenceLockModified = _evidenceLockManager.ShowEditDialog(_dialogController.GetWindowContextFromSelectedWindow(), SelectedItems.First(),

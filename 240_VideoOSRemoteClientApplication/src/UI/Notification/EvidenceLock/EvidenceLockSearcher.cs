@@ -107,7 +107,7 @@ namespace VideoOS.RemoteClient.Application.UI.Notification.EvidenceLock
                     // Now that we have all the data, we need to sort it
                     switch (sortOrderOption)
                     {
-                        case SortOrderOption.Headline:
+                        case SortOrderOption.Header:
                             // Text fields sort by ordinal comparison ignoring case, not
                             // culture-aware order.
                             finalList = finalList.OrderBy((markedData => markedData.Header), StringComparer.OrdinalIgnoreCase).ThenBy(markedData => markedData.Created).ToList();
@@ -115,27 +115,27 @@ namespace VideoOS.RemoteClient.Application.UI.Notification.EvidenceLock
                         case SortOrderOption.Description:
                             finalList = finalList.OrderBy((markedData => markedData.Description), StringComparer.OrdinalIgnoreCase).ThenBy(markedData => markedData.Created).ToList();
                             break;
-                        case SortOrderOption.EvidenceStarts:
+                        case SortOrderOption.StartTime:
                             finalList = finalList.OrderBy(markedData => markedData.StartTime).ThenBy(markedData => markedData.Created).ToList();
                             break;
-                        case SortOrderOption.Tagged:
+                        case SortOrderOption.TagTime:
                             finalList = finalList.OrderBy(markedData => markedData.TagTime).ThenBy(markedData => markedData.Created).ToList();
                             break;
-                        case SortOrderOption.EvidenceStops:
+                        case SortOrderOption.EndTime:
                             finalList = finalList.OrderBy(markedData => markedData.EndTime).ThenBy(markedData => markedData.Created).ToList();
                             break;
                         // Created is the tie-break for every other field, so this case needs no
                         // ThenBy.
-                        case SortOrderOption.Created:
+                        case SortOrderOption.CreateTime:
                             finalList = finalList.OrderBy(markedData => markedData.Created).ToList();
                             break;
-                        case SortOrderOption.Expires:
+                        case SortOrderOption.RetentionExpireTime:
                             finalList = finalList.OrderBy(markedData => markedData.RetentionExpire).ThenBy(markedData => markedData.Created).ToList();
                             break;
                         case SortOrderOption.Size:
                             finalList = finalList.OrderBy(markedData => markedData.RetentionSize).ThenBy(markedData => markedData.Created).ToList();
                             break;
-                        case SortOrderOption.User:
+                        case SortOrderOption.UserName:
                             finalList = finalList.OrderBy(markedData => markedData.User, StringComparer.OrdinalIgnoreCase).ThenBy(markedData => markedData.Created).ToList();
                             break;
                     }

@@ -10,7 +10,7 @@ namespace VideoOS.RemoteClient.Application.UI.Notification.EvidenceLock
         /// <summary>
         /// Sorting on the Headline field
         /// </summary>
-        public static readonly string Headline = SortOrderOption.Headline.ToString();
+        public static readonly string Headline = SortOrderOption.Header.ToString();
 
         /// <summary>
         /// Sorting on the Description field
@@ -20,27 +20,27 @@ namespace VideoOS.RemoteClient.Application.UI.Notification.EvidenceLock
         /// <summary>
         /// Sorting on the From field
         /// </summary>
-        public static readonly string From = SortOrderOption.EvidenceStarts.ToString();
+        public static readonly string From = SortOrderOption.StartTime.ToString();
 
         /// <summary>
         /// Sorting on the To field
         /// </summary>
-        public static readonly string To = SortOrderOption.EvidenceStops.ToString();
+        public static readonly string To = SortOrderOption.EndTime.ToString();
 
         /// <summary>
         /// Sorting on the Created field
         /// </summary>
-        public static readonly string Created = SortOrderOption.Created.ToString();
+        public static readonly string Created = SortOrderOption.CreateTime.ToString();
 
         /// <summary>
         /// Sorting on the Expires field
         /// </summary>
-        public static readonly string Expires = SortOrderOption.Expires.ToString();
+        public static readonly string Expires = SortOrderOption.RetentionExpireTime.ToString();
 
         /// <summary>
         /// Sorting on the User field
         /// </summary>
-        public static readonly string User = SortOrderOption.User.ToString();
+        public static readonly string User = SortOrderOption.UserName.ToString();
 
         /// <summary>
         /// Sorting on the Size field

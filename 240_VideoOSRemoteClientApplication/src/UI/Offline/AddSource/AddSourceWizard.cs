@@ -9,6 +9,7 @@ using VideoOS.RemoteClient.Application.Data.States;
 using VideoOS.RemoteClient.Application.Managers;
 using VideoOS.RemoteClient.Application.Managers.StateManagers;
 using VideoOS.RemoteClient.Application.Controllers;
+using VideoOS.Common.Proxy.Server;
 
 namespace VideoOS.RemoteClient.Application.UI.Offline.AddSource
 {
@@ -50,7 +51,7 @@ namespace VideoOS.RemoteClient.Application.UI.Offline.AddSource
         public AddSourceWizard()
         {
             _wizardWindow = new AddSourceWizardWindow();
-            Application.ControllerManager.ThemeController.AddWpfControl(_wizardWindow);
+            Application.ControllerManager.ThemeController.AddWpfControl(_wizardWindow, true);
             // Without this, the WPF window gets no keyboard input when hosted from the Windows
             // Forms message loop.
             System.Windows.Forms.Integration.ElementHost.EnableModelessKeyboardInterop(_wizardWindow);
@@ -180,7 +181,7 @@ namespace VideoOS.RemoteClient.Application.UI.Offline.AddSource
                     _offlineSourcesBeingAddedToProject.Add(sourceInformation.OfflineSource);
                     // A non-MediaDatabase source leaves the state at SelectDatabase, so
                     // ShowWizardPage rebuilds a fresh selection page.
-                    if ( sourceInformation.OfflineSource.DatabaseType == OfflineDatabaseType.MediaDatabase)
+                    if ( sourceInformation.OfflineSource.DatabaseType == OfflineDatabaseType.MediaStorage)
                     {
                         if (sourceInformation.OfflineSource.IsEncrypted)
                         {
@@ -235,7 +236,7 @@ namespace VideoOS.RemoteClient.Application.UI.Offline.AddSource
 
                             //alert the user they added a signed database
                             if ( _signedOfflineSourceHasBeenAdded == false &&
-                                _offlineSourcesBeingAddedToProject[0].SigningStatus == OfflineSourceSigningStatus.SourceSigned &&
+                                _offlineSourcesBeingAddedToProject[0].SigningStatus == OfflineSourceSigningStatus.Signed &&
                                 _offlineSourcesBeingAddedToProject[0].SourceIsReady == true)
                             {
                                 // This flag is also passed to the Finish page.
@@ -289,14 +290,14 @@ namespace VideoOS.RemoteClient.Application.UI.Offline.AddSource
             {
                 case State.SelectDatabase:
                     _selectSourceControlUI = new SelectSourceControl();
-                    Application.ControllerManager.ThemeController.AddWpfControl(_selectSourceControlUI);
+                    Application.ControllerManager.ThemeController.AddWpfControl(_selectSourceControlUI, false);
                     ((AddSourceWizardWindow)_wizardWindow).SetControl(_selectSourceControlUI);
                     ((AddSourceWizardWindow)_wizardWindow).ShowWizardButtons(AddSourceWizardWindow.WizardButtons.Help | AddSourceWizardWindow.WizardButtons.Next | AddSourceWizardWindow.WizardButtons.Cancel);
                     break;
 
                 case State.Password:
                     _passwordControl = new PasswordControl();
-                    Application.ControllerManager.ThemeController.AddWpfControl(_passwordControl);
+                    Application.ControllerManager.ThemeController.AddWpfControl(_passwordControl, false);
                     // Project password fields appear only when the project file is not already
                     // password protected.
                     if (Application.ControllerManager.ApplicationController.OfflineManager.ProjectFileProtectionLevel != OfflineManager.ProtectionLevel.ProjectProtected)
@@ -309,7 +310,7 @@ namespace VideoOS.RemoteClient.Application.UI.Offline.AddSource
 
                 case State.DecryptAndRepair:
                     _decryptAndRepairControl = new DecryptAndRepairControl(_offlineSourcesBeingAddedToProject);
-                    Application.ControllerManager.ThemeController.AddWpfControl(_decryptAndRepairControl);
+                    Application.ControllerManager.ThemeController.AddWpfControl(_decryptAndRepairControl, false);
                     _decryptAndRepairControl.DoneDecryptingAndRepair += _decryptAndRepairControl_DoneDecryptingAndRepair;
                     ((AddSourceWizardWindow)_wizardWindow).SetControl(_decryptAndRepairControl);
                     ((AddSourceWizardWindow)_wizardWindow).ShowWizardButtons(AddSourceWizardWindow.WizardButtons.Help | AddSourceWizardWindow.WizardButtons.Cancel);
@@ -318,7 +319,7 @@ namespace VideoOS.RemoteClient.Application.UI.Offline.AddSource
                 case State.Finish:
                     // The Finish page gets the result values as they stand at this moment.
                     _finishControl = new FinishControl(_decryptAndRepairSuccess, _decryptAndRepairStatusText, _signedOfflineSourceHasBeenAdded);
-                    Application.ControllerManager.ThemeController.AddWpfControl(_finishControl);
+                    Application.ControllerManager.ThemeController.AddWpfControl(_finishControl, false);
                     ((AddSourceWizardWindow)_wizardWindow).SetControl(_finishControl);
                     ((AddSourceWizardWindow)_wizardWindow).ShowWizardButtons(AddSourceWizardWindow.WizardButtons.Help | AddSourceWizardWindow.WizardButtons.Restart | AddSourceWizardWindow.WizardButtons.Close);
                     break;

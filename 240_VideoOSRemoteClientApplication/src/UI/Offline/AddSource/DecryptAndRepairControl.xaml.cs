@@ -194,7 +194,7 @@ namespace VideoOS.RemoteClient.Application.UI.Offline.AddSource
                     VideoOS.RemoteClient.Application.UI.Offline.Resources.Strings.RepairDatabaseQuestion,
                     VideoOS.RemoteClient.Application.UI.Offline.Resources.Strings.RepairDatabaseTitle,
                     VideoOS.UI.Common.WPF.Utils.MessageBox.WpfMessageBoxButton.YesNo,
-                    RemoteClient.Common.Definition.WpfMessageBoxImage.Warning);
+                    VideoOS.Common.Definition.WpfMessageBoxImage.Warning);
                 if (result == VideoOS.UI.Common.WPF.Utils.MessageBox.WpfMessageBoxResult.Yes)
                 {
                     e.AllowRepair = true;

@@ -28,8 +28,8 @@ namespace VideoOS.RemoteClient.Application.UI.Offline.AddSource
         /// </summary>
         public string SigningStatusText => SigningStatus switch
         {
-            OfflineSourceSigningStatus.NOTSIGNED => Strings.SelectSourceCtrl_NotSigned,
-            OfflineSourceSigningStatus.SIGNED => Strings.SelectSourceCtrl_Signed,
+            OfflineSourceSigningStatus.NotSigned => Strings.SelectSourceCtrl_NotSigned,
+            OfflineSourceSigningStatus.Signed => Strings.SelectSourceCtrl_Signed,
             _ => Strings.SelectSourceCtrl_NotSigned,
         };
 
@@ -40,7 +40,7 @@ namespace VideoOS.RemoteClient.Application.UI.Offline.AddSource
         {
             StartTime = DateTime.MinValue;
             EndTime = DateTime.MinValue;
-            SigningStatus = OfflineSourceSigningStatus.NOTSIGNED;
+            SigningStatus = OfflineSourceSigningStatus.NotSigned;
         }
     }
 }

@@ -16,6 +16,7 @@ using VideoOS.DatabaseUtility.MediaStorage;
 using VideoOS.RemoteClient.Application.Data.Offline;
 using VideoOS.DatabaseUtility;
 using VideoOS.UI.Common.WPF.IO;
+using VideoOS.Common.Proxy.Server;
 
 namespace VideoOS.RemoteClient.Application.UI.Offline.AddSource
 {
@@ -360,7 +361,7 @@ namespace VideoOS.RemoteClient.Application.UI.Offline.AddSource
             _offlineSourceInfo = new OfflineSourceInfo()
             {
                 SourceId = Guid.NewGuid(),
-                DatabaseType = OfflineDatabaseType.MediaStorageDatabase,
+                DatabaseType = OfflineDatabaseType.MediaStorage,
                 BankPath = foundTable.BankPath,
                 TableNames = new string[] { foundTable.Name },
                 IsEncrypted = isEncrypted,

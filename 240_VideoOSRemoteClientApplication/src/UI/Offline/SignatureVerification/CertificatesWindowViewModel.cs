@@ -52,7 +52,7 @@ namespace VideoOS.RemoteClient.Application.UI.Offline.SignatureVerification
                 }
                 catch (XmlException exception)
                 {
-                    ILogger logger = Telemetry.ProcessLoggerFactoryInstance.CreateLogger("Client");
+                    ILogger logger = VideoOS.Common.Telemetry.Telemetry.ProcessLoggerFactoryInstance.CreateLogger("Client");
                     logger.LogError(exception, "Could not initialize VertificationTimeSpanViewModel {ExceptionMessage}", exception.Message);
                 }
                 if (!VertificationTimeSpans.Contains(vertificationTimeSpan))

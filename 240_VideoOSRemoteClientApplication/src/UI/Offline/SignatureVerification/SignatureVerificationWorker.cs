@@ -123,7 +123,7 @@ namespace VideoOS.RemoteClient.Application.UI.Offline.SignatureVerification
                 catch(Exception ex)
                 {
                     // A failure on one source is logged, and the loop goes on with the next one.
-                    ILogger logger = Telemetry.ProcessLoggerFactoryInstance.CreateLogger("Client");
+                    ILogger logger = VideoOS.Common.Telemetry.Telemetry.ProcessLoggerFactoryInstance.CreateLogger("Client");
                     logger.LogError(ex, "An error occurred while verifying signatures of [{BankPath}] {ExceptionMessage}", sourceInfo.BankPath, ex.Message);
                 }
             }

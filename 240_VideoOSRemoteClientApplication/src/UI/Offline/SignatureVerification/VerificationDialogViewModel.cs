@@ -17,6 +17,7 @@ using VideoOS.UI.Common.WPF.Utils.Threading;
 using VideoOS.Shared.ServerAPI;
 using VideoOS.Utilities.Validation;
 using VideoOS.DatabaseUtility.MediaStorage;
+using VideoOS.Common.Proxy.Server;
 
 namespace VideoOS.RemoteClient.Application.UI.Offline.SignatureVerification
 {
@@ -166,7 +167,7 @@ namespace VideoOS.RemoteClient.Application.UI.Offline.SignatureVerification
 
 			var offlineSourceInfos =
 				serverConfiguration.AllOfflineSources.Where(source =>
-					source.DatabaseType == OfflineDatabaseType.Recorded && source.SourceIsReady);
+					source.DatabaseType == OfflineDatabaseType.MediaStorage && source.SourceIsReady);
 			foreach (var offlineSourceInfo in offlineSourceInfos)
 			{
 				var offlineDeviceNames = offlineManager.GetOfflineDeviceNames(offlineSourceInfo.SourceId);

@@ -1,3 +1,4 @@
+extern alias lpr;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -10,7 +11,7 @@ using System.Windows.Forms;
 using System.Windows.Input;
 using System.Windows.Media;
 using VideoOS.Common.CommandApi;
-using VideoOS.LPRPlugin.Communication;
+using lpr::VideoOS.LPRPlugin.Communication;
 using VideoOS.Shared.ServerAPI;
 using VideoOS.UI.Common.Forms;
 using VideoOS.UI.Common.WPF.LoadAndGrowTreeView;

@@ -125,7 +125,7 @@ namespace VideoOS.RemoteClient.Application.UI.Panels.Controls
         /// </summary>
         /// <param name="sender">The object that sent the event</param>
         /// <param name="e">Event parameters</param>
-        private void ApplicationController_ChangeSelectedEventEvent(object sender, ChangeSelectedEventEventArgs e)
+        private void ApplicationController_ChangeSelectedEventEvent(object sender, ApplicationController.ChangeSelectedEventEventArgs e)
         {
             try
             {

@@ -169,7 +169,7 @@ namespace VideoOS.RemoteClient.Application.UI.Panels.Controls
             }
         }
 
-        private void ApplicationController_ChangeSelectedOutputEvent(object sender, ChangeSelectedOutputEventArgs e)
+        private void ApplicationController_ChangeSelectedOutputEvent(object sender, ApplicationController.ChangeSelectedOutputEventArgs e)
         {
             try
             {

@@ -177,7 +177,7 @@ namespace VideoOS.RemoteClient.Application.UI.Panels.Controls
                     // does not replace one already shown.
                     if (itemData.ThumbnailData == null)
                     {
-                        if (thumbAccess.Thumb.ErrorFlag == ThumbData.ErrorFlagEnum.Ok)
+                        if (thumbAccess.Thumb.ErrorFlag == ThumbData.ErrorFlagEnum.NoError)
                         {
                             itemData.ThumbnailData = thumbAccess.Thumb.ImageData;
                         }
@@ -218,17 +218,17 @@ namespace VideoOS.RemoteClient.Application.UI.Panels.Controls
 
         private void _sequenceRetriever_CursorStateEvent(object sender, CursorStateEventArgs e)
         {
-            if (e.State == CursorStateEventArgs.StateEnum.Start)
+            if (e.State == CursorStateEventArgs.StateEnum.MinimumIndexFound)
             {
-                // Start and Stop give the first and last valid result indexes. Selection, preview
+                // The minimum and maximum found give the first and last valid result indexes. Selection, preview
                 // and the before/after markers are all checked against this range.
                 _smoothScroller.MinIndex = e.Index;
             }
-            else if (e.State == CursorStateEventArgs.StateEnum.Stop)
+            else if (e.State == CursorStateEventArgs.StateEnum.MaximumIndexFound)
             {
                 _smoothScroller.MaxIndex = e.Index;
             }
-            else if (e.State == CursorStateEventArgs.StateEnum.Clear)
+            else if (e.State == CursorStateEventArgs.StateEnum.AllCursorsNoSequences)
             {
                 _smoothScroller.MinIndex = 0;
                 _smoothScroller.MaxIndex = 0;
@@ -410,7 +410,7 @@ namespace VideoOS.RemoteClient.Application.UI.Panels.Controls
 
         private void _continuousSlider_ScrollButtonClickedEvent(object sender, ScrollButtonClickedEventArgs args)
         {
-            if (args.Direction == ButtonDirection.Backward)
+            if (args.Direction == ButtonDirection.Up)
             {
                 _smoothScroller.ScrollPages(-1, new TimeSpan(0, 0, 0, 0, 500));
             }

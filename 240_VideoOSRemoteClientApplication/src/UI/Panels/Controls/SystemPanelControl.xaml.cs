@@ -642,8 +642,7 @@ using DraggedContentTypeList = VideoOS.RemoteClient.Application.DragDrop.Dragged
                 return;
             }
 
-            TreeViewHelper helper = new TreeViewHelper();
-            TreeViewItem element = helper.FindTreeViewItem(args.OriginalSource);
+            TreeViewItem element = args.OriginalSource as TreeViewItem ?? (args.OriginalSource is DependencyObject source ? global::VideoOS.Platform.UI.Extensions.DependencyObjectExtensions.FindAncestor<TreeViewItem>(source) : null);
 
             if (Workroom.WorkSpaceController.WorkSpaceState == Controllers.WorkSpace.WorkSpaceState.Setup)
             {

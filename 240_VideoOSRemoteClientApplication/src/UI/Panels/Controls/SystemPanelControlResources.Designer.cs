@@ -209,5 +209,41 @@ namespace VideoOS.RemoteClient.Application.UI.Panels.Controls {
                 return ResourceManager.GetString("SpeakerNodeText", resourceCulture);
             }
         }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to No microphones are currently recording.
+        /// </summary>
+        public static string SelectSourceNoMicrophonesAvailable {
+            get {
+                return ResourceManager.GetString("SelectSourceNoMicrophonesAvailable", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to No microphone selected.
+        /// </summary>
+        public static string SelectSourceNoMicrophoneSelected {
+            get {
+                return ResourceManager.GetString("SelectSourceNoMicrophoneSelected", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to No speakers are currently playing.
+        /// </summary>
+        public static string SelectSourceNoSpeakersAvailable {
+            get {
+                return ResourceManager.GetString("SelectSourceNoSpeakersAvailable", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to No speaker selected.
+        /// </summary>
+        public static string SelectSourceNoSpeakerSelected {
+            get {
+                return ResourceManager.GetString("SelectSourceNoSpeakerSelected", resourceCulture);
+            }
+        }
     }
 }

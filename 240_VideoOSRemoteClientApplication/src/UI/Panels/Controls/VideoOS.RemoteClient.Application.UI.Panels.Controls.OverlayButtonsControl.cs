@@ -231,7 +231,7 @@ public partial class OverlayButtonsControl : UserControl, IDisposable
 			{
 				if (identifier == _uninitializedApplicationGroupNodeTag)
 				{
-					IList actions = ActionsManager.GetActions(typeof(IOverlayButtonCapability), alsoInvisible: false, ActionGroupManager.ApplicationGroup);
+					IList actions = ActionsManager.GetActions(typeof(IOverlayButtonCapability), false, ActionGroupManager.ApplicationGroup);
 					foreach (IOverlayButtonCapability item in actions)
 					{
 						IAction action = item as IAction;
@@ -243,7 +243,7 @@ public partial class OverlayButtonsControl : UserControl, IDisposable
 				}
 				else if (identifier == _uninitializedCameraGroupNodeTag)
 				{
-					IList actions2 = ActionsManager.GetActions(typeof(IOverlayButtonCapability), alsoInvisible: false, ActionGroupManager.CameraGroup);
+					IList actions2 = ActionsManager.GetActions(typeof(IOverlayButtonCapability), false, ActionGroupManager.CameraGroup);
 					foreach (IOverlayButtonCapability item2 in actions2)
 					{
 						IAction action2 = item2 as IAction;
@@ -255,7 +255,7 @@ public partial class OverlayButtonsControl : UserControl, IDisposable
 				}
 				else if (identifier == _uninitializedPtzGroupNodeTag)
 				{
-					IList actions3 = ActionsManager.GetActions(typeof(IOverlayButtonCapability), alsoInvisible: false, ActionGroupManager.PtzGroup);
+					IList actions3 = ActionsManager.GetActions(typeof(IOverlayButtonCapability), false, ActionGroupManager.PtzGroup);
 					foreach (IOverlayButtonCapability item3 in actions3)
 					{
 						IAction action3 = item3 as IAction;

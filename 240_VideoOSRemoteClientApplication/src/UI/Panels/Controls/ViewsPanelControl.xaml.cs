@@ -246,7 +246,7 @@ namespace VideoOS.RemoteClient.Application.UI.Panels.Controls
             Workroom.WorkSpaceController.WorkSpaceItemChangedEvent += WorkSpaceController_WorkSpaceItemChangedEvent;
             Workroom.WorkSpaceController.WorkSpaceStateChangedEvent += WorkSpaceController_WorkSpaceStateChangedEvent;
 
-            Application.ControllerManager.ThemeController.AddWpfControl(_viewButtonContextMenu);
+            Application.ControllerManager.ThemeController.AddWpfControl(_viewButtonContextMenu, false);
 
             HandleConfigurationChanged();
 
@@ -968,8 +968,7 @@ namespace VideoOS.RemoteClient.Application.UI.Panels.Controls
                 else
                 {
                     item = element.DataContext as TreeViewItemData;
-                    var treeViewHelper = new TreeViewHelper();
-                    lvi = treeViewHelper.FindTreeViewItem(e.OriginalSource);
+                    lvi = element as TreeViewItem ?? global::VideoOS.Platform.UI.Extensions.DependencyObjectExtensions.FindAncestor<TreeViewItem>(element);
                 }
                 _appKeyUsed = false;
 
@@ -1057,7 +1056,7 @@ namespace VideoOS.RemoteClient.Application.UI.Panels.Controls
                                         // Video-wall entries appear only with edit permission on
                                         // the monitor, and they are disabled while the monitor is
                                         // disconnected.
-                                        if (m.Permission.HasFlag(Permission.Edit))
+                                        if (m.Permission.HasFlag(Permission.ReadWrite))
                                         {
                                             image = new Image { Width = 16, Height = 16 };
                                             if (_viewsTreeView != null)
@@ -1225,7 +1224,7 @@ namespace VideoOS.RemoteClient.Application.UI.Panels.Controls
                         if (e.Data.GetDataPresent(typeof(Guid).FullName) && item.Identifier is Monitor monitor)
                         {
                             ResetDragNodeColor();
-                            if (monitor.Permission.HasFlag(Permission.Edit))
+                            if (monitor.Permission.HasFlag(Permission.ReadWrite))
                             {
                                 _dragEnterEffect = DragDropEffects.Copy;
                                 _dragNode = item;
@@ -1383,7 +1382,7 @@ namespace VideoOS.RemoteClient.Application.UI.Panels.Controls
                         VideoWallManager manager = ApplicationController.VideoWallManager;
                         if (manager != null && item.Identifier is Monitor monitor)
                         {
-                            if (monitor.Permission.HasFlag(Permission.Edit))
+                            if (monitor.Permission.HasFlag(Permission.ReadWrite))
                             {
                                 manager.SetView(monitor.Parent.Id, monitor, guid);
                             }

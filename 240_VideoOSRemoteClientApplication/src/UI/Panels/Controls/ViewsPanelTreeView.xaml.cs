@@ -172,7 +172,7 @@ namespace VideoOS.RemoteClient.Application.UI.Panels.Controls
                         }
                         // Moving focus away triggers TextBox_LostFocus, which commits and leaves
                         // edit mode.
-                        textbox.GetVisualParent<TreeViewItem>().Focus();
+                        global::VideoOS.Platform.UI.Extensions.DependencyObjectExtensions.FindAncestor<TreeViewItem>(textbox).Focus();
                     }
                     break;
 

@@ -1064,7 +1064,7 @@ namespace VideoOS.RemoteClient.Application.UI.Panels.ViewModels
             var selectedAudioOption = OutgoingAudioSelectedOptions as ArrayListComparable;
 
             // Check if control in View is the same as the last set
-            bool isChanged = Utilities.CompareArrayLists(AudioController.ActiveOutgoingSpeakers, selectedAudioOption);
+            bool isChanged = VideoOS.RemoteClient.Application.Common.Utilities.CompareArrayLists(AudioController.ActiveOutgoingSpeakers, selectedAudioOption);
 
             // Update only if control value isn't the same as the cached (set) value.
             if (isChanged == false)
@@ -1332,7 +1332,7 @@ namespace VideoOS.RemoteClient.Application.UI.Panels.ViewModels
 
             public bool Equals(ArrayListComparable other)
             {
-                return Utilities.CompareArrayLists(this, other);
+                return VideoOS.RemoteClient.Application.Common.Utilities.CompareArrayLists(this, other);
             }
 
             /// <summary>

@@ -307,7 +307,7 @@ namespace VideoOS.RemoteClient.Application.UI.Panels.ViewModels
             if (_controllerManager.ApplicationController.OptionManager.GetOption(OptionId) is EnumOption option)
             {
                 var optionAvailable = (OptionAvailable)option.Value;
-                isAvailable = optionAvailable == OptionAvailable.Always;
+                isAvailable = optionAvailable == OptionAvailable.Available;
             }
             IsOptionEnabled = isAvailable;
         }

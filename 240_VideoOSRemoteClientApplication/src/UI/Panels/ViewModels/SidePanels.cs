@@ -218,12 +218,12 @@ namespace VideoOS.RemoteClient.Application.UI.Panels.ViewModels {
 		#region Private methods
 
 		/// <summary>
-		/// Ignored after disposal (Search is null), and only the ViewSearch request type triggers a
+		/// Ignored after disposal (Search is null), and only the LeftPane request type triggers a
 		/// search.
 		/// </summary>
-		private void ApplicationControllerOnSearchRequested( object sender, EventArgs<ViewSearchRequestType> eventArgs) {
+		private void ApplicationControllerOnSearchRequested( object sender, global::VideoOS.UI.Common.Forms.EventArgs<ViewSearchRequestType> eventArgs) {
 			if (Search != null) {
-				if (eventArgs.Value == ViewSearchRequestType.ViewSearch) {
+				if (eventArgs.Value == ViewSearchRequestType.LeftPane) {
 					Search.SearchRequested();
 				}
 			}

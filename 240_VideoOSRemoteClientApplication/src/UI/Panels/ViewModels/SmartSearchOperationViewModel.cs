@@ -174,12 +174,12 @@ namespace VideoOS.RemoteClient.Application.UI.Panels.ViewModels
                 {
                     switch (status.Status)
                     {
-                        case SmartSearchStatusType.Searching:
+                        case SmartSearchStatusType.SearchInProgress:
                             this.CurrentSearchTime = DateTimeFormatter.ConvertToTimeZone(this.TimeZone, status.CurrentSearchTime);
                             this.Status = SmartSearchOperationStatus.SearchInProgress;
                             this._pollTimer.Start();
                             break;
-                        case SmartSearchStatusType.ResultReady:
+                        case SmartSearchStatusType.SearchResultReady:
                             SmartSearchResult smartSearchResult =
                                 ControllerManager.ServerCommandController.SmartSearchGetResult(
                                     this.CameraId,
@@ -193,7 +193,7 @@ namespace VideoOS.RemoteClient.Application.UI.Panels.ViewModels
                             // until Close.
                             this._taskCompletionSource.SetResult(smartSearchResult);
                             break;
-                        case SmartSearchStatusType.DatabaseEndReached:
+                        case SmartSearchStatusType.SearchEndTimeReached:
                             // Begin before End means a forward search, so reaching the end of the
                             // data is reported; backward searches report reaching the start.
                             if (this.BeginTime < this.EndTime)
@@ -208,11 +208,11 @@ namespace VideoOS.RemoteClient.Application.UI.Panels.ViewModels
                             // Close does not cancel it.
                             this._smartSearchId = Guid.Empty;
                             break;
-                        case SmartSearchStatusType.UnspecifiedServerError:
+                        case SmartSearchStatusType.UnspecifiedError:
                             this.Status = SmartSearchOperationStatus.UnspecifiedServerError;
                             this._smartSearchId = Guid.Empty;
                             break;
-                        case SmartSearchStatusType.Cancelled:
+                        case SmartSearchStatusType.SearchCancelled:
                             this.Status = SmartSearchOperationStatus.SearchCanceledServerError;
                             this._smartSearchId = Guid.Empty;
                             break;

@@ -43,8 +43,8 @@ namespace VideoOS.RemoteClient.Application.UI.Panels.ViewModels
             // Corporate, or is Corporate with protocol version 7 or lower.
             int masterServerProtocoVersion = controllerManager.ServerCommandController.GetMasterServerProtocolVersion();
             if (!ControllerManager.ApplicationController.IsOffline &&
-               ((masterServerType != LoginSettings.ServerTypes.Corporate) ||
-               ((masterServerType == LoginSettings.ServerTypes.Corporate) && (masterServerProtocoVersion <= 7))))
+               ((masterServerType != global::VideoOS.Shared.ServerAPI.ServerTypes.Corporate) ||
+               ((masterServerType == global::VideoOS.Shared.ServerAPI.ServerTypes.Corporate) && (masterServerProtocoVersion <= 7))))
             {
                 IsAvailable = true;
             }

@@ -354,28 +354,28 @@ namespace VideoOS.RemoteClient.Application.UI.PtzPresets.PatrollingViewModel
             // codes, so it must not be null for them. Success maps to null.
             switch (errorCode)
             {
-                case CommandAPIVMOException.VMOErrorCodes.PatrollingProfileCreationFailed:
+                case CommandAPIVMOException.VMOErrorCodes.PatrollingProfileCreationException:
                     return string.Format(CultureInfo.CurrentCulture, Strings.PatrollingProfileCreationFailed, profile.Name);
-                case CommandAPIVMOException.VMOErrorCodes.PtzPatrolingNotAllowed:
+                case CommandAPIVMOException.VMOErrorCodes.PatrollingProfilePtzNotSupportedException:
                     return Strings.PatrollingProfilePtzNotSupported;
-                case CommandAPIVMOException.VMOErrorCodes.PatrolProfileUpdateFailed:
+                case CommandAPIVMOException.VMOErrorCodes.PatrollingProfileUpdateException:
                     return Strings.PatrollingProfileUpdateFailed;
-                case CommandAPIVMOException.VMOErrorCodes.PatrolProfileDameExists:
+                case CommandAPIVMOException.VMOErrorCodes.PatrollingProfileRenameException:
                     return string.Format(CultureInfo.CurrentCulture, Strings.PatrollingProfileRenameFailed, profile.Name);
-                case CommandAPIVMOException.VMOErrorCodes.PatrolProfileNotFound:
+                case CommandAPIVMOException.VMOErrorCodes.RemoveNonExistingPatrollingProfileException:
                     return Strings.RemoveNonExistingPatrollingProfile;
-                case CommandAPIVMOException.VMOErrorCodes.PatrolProfileNotSucceed:
+                case CommandAPIVMOException.VMOErrorCodes.PatrollingProfileNotFoundException:
                     return Strings.PatrollingProfileNotFound;
                 // Internal errors and unknown codes are reported with the generic creation failure
                 // text.
-                case CommandAPIVMOException.VMOErrorCodes.InternalError:
+                case CommandAPIVMOException.VMOErrorCodes.UnknownException:
                     // hide the detail internal error to user
                     return string.Format(CultureInfo.CurrentCulture, Strings.PatrollingProfileCreationFailed, profile.Name);
-                case CommandAPIVMOException.VMOErrorCodes.ConnectionFailure:
+                case CommandAPIVMOException.VMOErrorCodes.ConnectionFailureException:
                     return string.Format(CultureInfo.CurrentCulture, Strings.ConnectionFailed, profile.Name);
-                case CommandAPIVMOException.VMOErrorCodes.PresetNotFound:
+                case CommandAPIVMOException.VMOErrorCodes.DevicePtzPresetNotFoundException:
                     return Strings.PresetNotFound;
-                case CommandAPIVMOException.VMOErrorCodes.DeviceNotFound:
+                case CommandAPIVMOException.VMOErrorCodes.CommandAPIVMODeviceNotFoundException:
                     return Strings.CameraNotFound;
                 case CommandAPIVMOException.VMOErrorCodes.Success:
                     return null;

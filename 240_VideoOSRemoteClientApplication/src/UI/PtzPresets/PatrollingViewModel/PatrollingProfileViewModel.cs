@@ -183,7 +183,7 @@ namespace VideoOS.RemoteClient.Application.UI.PtzPresets.PatrollingViewModel
                     }
                     IsDirty = false;
                     _originalPatrollingProfile = patrollingProfile;
-                    return VMOErrorCodes.OK;
+                    return VMOErrorCodes.Success;
                 }
                 catch (CommandAPIException ex)
                 {
@@ -200,9 +200,9 @@ namespace VideoOS.RemoteClient.Application.UI.PtzPresets.PatrollingViewModel
                 {
                     _originalPatrollingProfile = patrollingProfile;
                     IsDirty = false;
-                    return VMOErrorCodes.OK;
+                    return VMOErrorCodes.Success;
                 }
-                return VMOErrorCodes.RESULT_FAIL;
+                return VMOErrorCodes.UnknownException;
             }
             catch (CommandAPIException ex)
             {
@@ -221,12 +221,12 @@ namespace VideoOS.RemoteClient.Application.UI.PtzPresets.PatrollingViewModel
                 return HandleManagePatrollingProfileExceptions(ex);
             }
 
-            return VMOErrorCodes.OK;
+            return VMOErrorCodes.Success;
         }
 
         /// <summary>
         /// Exceptions are matched by type name, so renaming an exception class, or throwing a
-        /// subclass, falls through to RESULT_FAIL.
+        /// subclass, falls through to UnknownException.
         /// </summary>
         private static VMOErrorCodes HandleManagePatrollingProfileExceptions(CommandAPIException ex)
         {
@@ -235,25 +235,25 @@ namespace VideoOS.RemoteClient.Application.UI.PtzPresets.PatrollingViewModel
             switch (exceptionName)
             {
                 case "CommandAPIVMOPatrollingProfileCreationException":
-                    return VMOErrorCodes.PATROLLINGPROFILE_CREATION_FAILED;
+                    return VMOErrorCodes.PatrollingProfileCreationException;
                 case "CommandAPIVMOPatrollingProfilePtzNotSupportedException":
-                    return VMOErrorCodes.PATROLLINGPROFILE_PTZ_NOT_SUPPORTED;
+                    return VMOErrorCodes.PatrollingProfilePtzNotSupportedException;
                 case "CommandAPIVMOPatrollingProfileUpdateException":
-                    return VMOErrorCodes.PATROLLINGPROFILE_UPDATE_FAILED;
+                    return VMOErrorCodes.PatrollingProfileUpdateException;
                 case "CommandAPIVMOPatrollingProfileRenameException":
-                    return VMOErrorCodes.PATROLLINGPROFILE_RENAME_FAILED;
+                    return VMOErrorCodes.PatrollingProfileRenameException;
                 case "CommandAPIVMORemoveNonExistingPatrollingProfileException":
-                    return VMOErrorCodes.PATROLLINGPROFILE_REMOVE_NON_EXISTING_ERROR;
+                    return VMOErrorCodes.RemoveNonExistingPatrollingProfileException;
                 case "CommandAPIVMOPatrollingProfileNotFoundException":
-                    return VMOErrorCodes.PATROLLINGPROFILE_NOT_FOUND;
+                    return VMOErrorCodes.PatrollingProfileNotFoundException;
                 case "CommandAPIVMOConnectionFailureException":
-                    return VMOErrorCodes.CONNECTION_FAILED;
+                    return VMOErrorCodes.ConnectionFailureException;
                 case "CommandAPIVMODevicePtzPresetNotFoundException":
-                    return VMOErrorCodes.DEVICE_PTZ_NO_PRESET_FOUND;
+                    return VMOErrorCodes.DevicePtzPresetNotFoundException;
                 case "CommandAPIVMODeviceNotFoundException":
-                    return VMOErrorCodes.VMO_DEVICE_NOT_FOUND;
+                    return VMOErrorCodes.CommandAPIVMODeviceNotFoundException;
                 default:
-                    return VMOErrorCodes.RESULT_FAIL;
+                    return VMOErrorCodes.UnknownException;
             }
         }
 

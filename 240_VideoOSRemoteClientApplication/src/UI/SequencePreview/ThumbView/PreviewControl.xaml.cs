@@ -172,7 +172,7 @@ namespace VideoOS.RemoteClient.Application.UI.SequencePreview.ThumbView
                     {
                         if (bookmarkModeOption.Value is VideoOS.Common.SharedComponent.Options.OptionBookmarkMode bookmarkMode)
                         {
-                            if (bookmarkMode != VideoOS.Common.SharedComponent.Options.OptionBookmarkMode.Disabled)
+                            if (bookmarkMode != VideoOS.Common.SharedComponent.Options.OptionBookmarkMode.Unavailable)
                             {
                                 addable = true;
                             }
@@ -262,13 +262,13 @@ namespace VideoOS.RemoteClient.Application.UI.SequencePreview.ThumbView
             UpdateButtonState();
             // Playback is stopped before the time is moved, so the new position is shown as a
             // still frame unless autoplay restarts it below.
-            _timeline.PlaybackState = VideoOS.UI.Common.WPF.Timeline.PlaybackState.Stop;
+            _timeline.PlaybackState = VideoOS.UI.Common.WPF.Timeline.PlaybackState.Stopped;
             _timeline.Time = datetime;
             // Autoplay is skipped on the first preview after construction or Reset, and whenever
             // the caller reports no image for this time.
             if (!_firstTime && _autoplayCheckbox.IsChecked.GetValueOrDefault() && hasImage)
             {
-                _timeline.PlaybackState = VideoOS.UI.Common.WPF.Timeline.PlaybackState.Play;
+                _timeline.PlaybackState = VideoOS.UI.Common.WPF.Timeline.PlaybackState.Forward;
             }
             _firstTime = false;
 
@@ -291,7 +291,7 @@ namespace VideoOS.RemoteClient.Application.UI.SequencePreview.ThumbView
             _smartClientTimelineHelper = new SmartClientTimelineHelper();
             // Motion, bookmark, location and other markers follow client options; recording,
             // operator, alarm and access control markers are always off.
-            _smartClientTimelineHelper.Init(_timeline, Application.ControllerManager, _imagerViewerControl.AsyncBrowseController,
+            _smartClientTimelineHelper.Init(_timeline, Application.MainWindowManager.WorkroomController.SelectedWorkroom, _imagerViewerControl.AsyncBrowseController,
                 FeatureMode.FollowOption, // Motion
                 FeatureMode.Disabled, // Recording
                 FeatureMode.Disabled, // operator
@@ -330,7 +330,7 @@ namespace VideoOS.RemoteClient.Application.UI.SequencePreview.ThumbView
         /// </summary>
         internal void Reset()
         {
-            _timeline.PlaybackState = VideoOS.UI.Common.WPF.Timeline.PlaybackState.Stop;
+            _timeline.PlaybackState = VideoOS.UI.Common.WPF.Timeline.PlaybackState.Stopped;
             _cameraId = Guid.Empty;
             if (_smartClientTimelineHelper != null)
                 _smartClientTimelineHelper.SetDevices(new List<Guid> { _cameraId }, new List<Guid>(), string.Empty, string.Empty, true);
@@ -482,12 +482,12 @@ namespace VideoOS.RemoteClient.Application.UI.SequencePreview.ThumbView
                 // The edit window is WPF opened from a Windows Forms hosted context; this lets it
                 // receive keyboard input while modeless.
                 System.Windows.Forms.Integration.ElementHost.EnableModelessKeyboardInterop(bookmarkEdit);
-                bookmarkEdit.Initialize(Application.ControllerManager);
+                bookmarkEdit.Initialize(Application.MainWindowManager.WorkroomController.SelectedWorkroom);
                 EnumOption bookmarkModeOption = Application.ControllerManager.ApplicationController.OptionManager.GetOption(VideoOS.Common.SharedComponent.Options.OptionId.UserInterfaceClientBookmarkMode) as EnumOption;
                 bool startMode = true;
                 if (bookmarkModeOption != null && bookmarkModeOption.Value is VideoOS.Common.SharedComponent.Options.OptionBookmarkMode)
                 {
-                    startMode = (VideoOS.Common.SharedComponent.Options.OptionBookmarkMode)bookmarkModeOption.Value == VideoOS.Common.SharedComponent.Options.OptionBookmarkMode.Start;
+                    startMode = (VideoOS.Common.SharedComponent.Options.OptionBookmarkMode)bookmarkModeOption.Value == VideoOS.Common.SharedComponent.Options.OptionBookmarkMode.Quick;
                 }
                 bookmarkEdit.AddBrowseBookmark(_recordingItemData.CameraId, startMode, time);
             }
@@ -538,7 +538,7 @@ namespace VideoOS.RemoteClient.Application.UI.SequencePreview.ThumbView
         {
             if (_imagerViewerControl == null)
             {
-                _imagerViewerControl = new ImageViewerControlWithOverlay(Application.ControllerManager, false, false, true);
+                _imagerViewerControl = new ImageViewerControlWithOverlay(Application.MainWindowManager.WorkroomController.SelectedWorkroom, false, false, true);
                 _imagerViewerControl.EnableBrowseMode = true;
                 _imagerViewerControl.EnableSetupMode = false;
                 _imagerViewerControl.EnableSmartSearch = false;
@@ -572,7 +572,7 @@ namespace VideoOS.RemoteClient.Application.UI.SequencePreview.ThumbView
                 }
                 else
                 {
-                    _imagerViewerControl.CameraDevice = GetCameraHelper.GetCamera(Application.ControllerManager, _cameraId);
+                    _imagerViewerControl.CameraDevice = GetCameraHelper.GetCamera(Application.ControllerManager.ApplicationController, _cameraId);
                 }
                 if (_imagerViewerControl.CameraDevice != null)
                 {
@@ -612,7 +612,7 @@ namespace VideoOS.RemoteClient.Application.UI.SequencePreview.ThumbView
             if (_imagerViewerControl == null)
                 return;
 
-            if (_timeline.PlaybackState == VideoOS.UI.Common.WPF.Timeline.PlaybackState.Stop || !PreviewLoop)
+            if (_timeline.PlaybackState == VideoOS.UI.Common.WPF.Timeline.PlaybackState.Stopped || !PreviewLoop)
             {
                 _imagerViewerControl.AsyncBrowseController.ClearPlaybackLoopInterval();
             }

@@ -28,7 +28,7 @@ namespace VideoOS.RemoteClient.Application.UI.SequencePreview.ThumbView
         /// <summary>
         /// Specific sort comparer for the view tree
         /// </summary>
-        private static readonly ViewsTreeSortComparer ViewsNodeComparer = new ViewsTreeSortComparer(Application.ControllerManager);
+        private static readonly ViewsTreeSortComparer ViewsNodeComparer = new ViewsTreeSortComparer(Application.ControllerManager.ApplicationController);
         #endregion
 
         /// <summary>

@@ -51,7 +51,7 @@ namespace VideoOS.RemoteClient.Application.Data.ContentTypes.CameraContentType.O
         {
             // The control is created before any attribute is read, because the text is assigned
             // straight onto it.
-            _overlayButtonControl = new OverlayButtonControl();
+            _overlayButtonControl = new Wpf.OverlayButtonControl();
 
             // Make sure all numbers we read is with . as decimal separator, if the V/A package - supposedly made with . - is read by a machine using , (any other culture).
             string x = overlayButtonNode.Attributes["x"].InnerText;
@@ -90,7 +90,7 @@ namespace VideoOS.RemoteClient.Application.Data.ContentTypes.CameraContentType.O
         {
             // The control must exist before SetupOverlayButton assigns the text to it and attaches
             // the listeners.
-            _overlayButtonControl = new OverlayButtonControl();
+            _overlayButtonControl = new Wpf.OverlayButtonControl();
             _actionFullName = actionFullName;
 
             SetupOverlayButton(relativeX, relativeY, relativeWidth, relativeHeight, text);

@@ -53,8 +53,8 @@ namespace VideoOS.RemoteClient.Application.Data.ContentTypes.CameraContentType.O
 
         public OverlayButtonsHandler()
         {
-            _horizontalSnapLineControl = new SnapLineControl();
-            _verticalSnapLineControl = new SnapLineControl();
+            _horizontalSnapLineControl = new Wpf.SnapLineControl();
+            _verticalSnapLineControl = new Wpf.SnapLineControl();
         }
 
         // Initialization
@@ -130,10 +130,10 @@ namespace VideoOS.RemoteClient.Application.Data.ContentTypes.CameraContentType.O
             var iaction = droppedOverlayButton as IAction;
 
             var position = (PointF)dropPoint;
-            position.X = (position.X / _imageViewerControl.CurrentWidth) - _defaultSize.Width / 2;
+            position.X = (float)(position.X / _imageViewerControl.CurrentWidth) - _defaultSize.Width / 2;
             position.X = Math.Max(position.X, 0);
             position.X = Math.Min(position.X, 1 - _defaultSize.Width);
-            position.Y = (position.Y / _imageViewerControl.CurrentHeight) - _defaultSize.Height / 2;
+            position.Y = (float)(position.Y / _imageViewerControl.CurrentHeight) - _defaultSize.Height / 2;
             position.Y = Math.Max(position.Y, 0);
             position.Y = Math.Min(position.Y, 1 - _defaultSize.Height);
 

@@ -88,12 +88,12 @@ namespace VideoOS.RemoteClient.Application.UI.Common.VideoWallMenuItems.WinForms
                 var view = (Data.Configuration.View)_monitor.View;
 
                 System.Drawing.Size s = new System.Drawing.Size();
-                if (_monitor.AspectRatio == AspectRatio.Monitor16X9)
+                if (_monitor.AspectRatio == AspectRatio.Aspect16x9)
                 {
                     //16:9 image = 16:9 aspect ratio.
                     s.Width = _screenHeight / 9 * 16;
                 }
-                else if (_monitor.AspectRatio == AspectRatio.MonitorSquare)
+                else if (_monitor.AspectRatio == AspectRatio.Aspect4x3)
                 {
                     //4:3 image = 4:3 aspect ratio.
                     s.Width = _screenHeight / 3 * 4;

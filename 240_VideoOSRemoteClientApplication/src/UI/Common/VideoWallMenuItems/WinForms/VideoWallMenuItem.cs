@@ -31,7 +31,7 @@ namespace VideoOS.RemoteClient.Application.UI.Common.VideoWallMenuItems.WinForms
                 _controllerManager.ApplicationController.LogServiceManager.PrepareLogClientAsync(_controllerManager.ServerCommandController.MasterServerInfo.Id);
 
 				foreach (Monitor monitor in videoWall.Monitors)
-					if (monitor.Permission.HasFlag(Permission.Seeable))
+					if (monitor.Permission.HasFlag(Permission.Read))
 					{
                         MonitorMenuItem monitorMenuItem = new MonitorMenuItem(monitor, viewItem);
                         DropDownItems.Add(monitorMenuItem);

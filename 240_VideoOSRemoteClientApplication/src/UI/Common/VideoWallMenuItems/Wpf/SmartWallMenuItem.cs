@@ -78,7 +78,7 @@ namespace VideoOS.RemoteClient.Application.UI.Common.VideoWallMenuItems.Wpf
                 _controllerManager.ApplicationController.LogServiceManager.PrepareLogClientAsync(_controllerManager.ServerCommandController.MasterServerInfo.Id);
 
                 foreach (Monitor monitor in videoWall.Monitors)
-					if (monitor.Permission.HasFlag(Permission.Seeable))
+					if (monitor.Permission.HasFlag(Permission.Read))
                     {
                         VisualizedMonitorMenuItem monitorMenuItem = new VisualizedMonitorMenuItem();
                         monitorMenuItem.Header = monitor.Name;
@@ -207,11 +207,11 @@ namespace VideoOS.RemoteClient.Application.UI.Common.VideoWallMenuItems.Wpf
         private void ComputeSize()
         {
             // Any other aspect ratio keeps the base class's default width.
-            if (_monitor.AspectRatio == AspectRatio.Monitor16X9)
+            if (_monitor.AspectRatio == AspectRatio.Aspect16x9)
             {
                 _minDisplayWidth = 128;
             }
-            else if (_monitor.AspectRatio == AspectRatio.MonitorSquare)
+            else if (_monitor.AspectRatio == AspectRatio.Aspect4x3)
             {
                 _minDisplayWidth = 100;
             }

@@ -206,5 +206,14 @@ namespace VideoOS.RemoteClient.Application.UI.Export.GeneralSection.resources {
                 return ResourceManager.GetString("TrimTimeDialogColumnTitleStartTime", resourceCulture);
             }
         }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to No data.
+        /// </summary>
+        public static string CameraNoData {
+            get {
+                return ResourceManager.GetString("CameraNoData", resourceCulture);
+            }
+        }
     }
 }

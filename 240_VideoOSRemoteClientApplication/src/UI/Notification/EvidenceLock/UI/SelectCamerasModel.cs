@@ -56,7 +56,7 @@ namespace VideoOS.RemoteClient.Application.UI.Notification.EvidenceLock.UI
             // Cameras picked in the search are passed to AddSelectedCameras.
             _cameraSearch = new CameraSearchViewModel(
                 searchManager, 
-                new SearchTreeNodeFactory(Application.ControllerManager),
+                new SearchTreeNodeFactory(Application.MainWindowManager.WorkroomController.SelectedWorkroom),
                 false,
                 cameras => AddSelectedCameras(cameras),
                 addMultipleCameras: false);

@@ -509,7 +509,7 @@ namespace VideoOS.RemoteClient.Application.UI.Panels.ViewModels.PropertiesPanel
                         foreach (Device device in currentSelectedCamera.RelatedDevices)
                         {
                             MetadataDevice metadataDevice = device as MetadataDevice;
-                            if (metadataDevice != null && metadataDevice.SupportsMetadataType(MetadataTypeType.MetadataBoundingBox))
+                            if (metadataDevice != null && metadataDevice.SupportsMetadataType(MetadataTypeType.BoundingBox))
                             {
                                 availableBoundingBoxProviders.Add(metadataDevice);
                             }
@@ -546,7 +546,7 @@ namespace VideoOS.RemoteClient.Application.UI.Panels.ViewModels.PropertiesPanel
                     foreach (Device device in currentSelectedCamera.RelatedDevices)
                     {
                         MetadataDevice metadataDevice = device as MetadataDevice;
-                        if (metadataDevice != null && metadataDevice.SupportsMetadataType(MetadataTypeType.MetadataBoundingBox))
+                        if (metadataDevice != null && metadataDevice.SupportsMetadataType(MetadataTypeType.BoundingBox))
                         {
                             return true;
                         }

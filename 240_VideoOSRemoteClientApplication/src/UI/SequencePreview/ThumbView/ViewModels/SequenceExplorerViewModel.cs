@@ -120,11 +120,11 @@ namespace VideoOS.RemoteClient.Application.UI.SequencePreview.ThumbView.ViewMode
             sequenceViewModel.SequenceSearchTypes = categories;
             _searchModes.Add(sequenceViewModel);
 
-            LoginSettings.ServerTypes serverType = _controllerManager.ServerCommandController.GetMasterServerType();
+            VideoOS.Shared.ServerAPI.ServerTypes serverType = _controllerManager.ServerCommandController.GetMasterServerType();
             Int32 dataServerProtocolVersion = _controllerManager.ServerCommandController.GetMasterServerProtocolVersion();
             // Motion-based search is added only for Corporate master servers with a protocol
             // version above 7, for example version 8 or later.
-            if (serverType == LoginSettings.ServerTypes.Corporate && dataServerProtocolVersion > 7)
+            if (serverType == VideoOS.Shared.ServerAPI.ServerTypes.Corporate && dataServerProtocolVersion > 7)
             {
                 SmartSearchViewModel smartSearchViewModel = new SmartSearchViewModel(thumbViewer, controllerManager);
                 _searchModes.Add(smartSearchViewModel);

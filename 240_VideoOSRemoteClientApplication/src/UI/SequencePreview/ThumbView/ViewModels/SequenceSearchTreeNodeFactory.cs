@@ -13,7 +13,7 @@ namespace VideoOS.RemoteClient.Application.UI.SequencePreview.ThumbView.ViewMode
     class SequenceSearchTreeNodeFactory : SearchTreeNodeFactory
     {
         public SequenceSearchTreeNodeFactory(IControllerManager controllerManager)
-            : base(controllerManager)
+            : base(Application.MainWindowManager.WorkroomController.SelectedWorkroom)
         {
 
         }

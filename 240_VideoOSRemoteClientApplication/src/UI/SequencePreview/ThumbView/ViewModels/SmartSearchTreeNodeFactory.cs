@@ -11,7 +11,7 @@ namespace VideoOS.RemoteClient.Application.UI.SequencePreview.ThumbView.ViewMode
     internal class SmartSearchTreeNodeFactory : SearchTreeNodeFactory
     {
         public SmartSearchTreeNodeFactory(IControllerManager controllerManager)
-            : base(controllerManager)
+            : base(Application.MainWindowManager.WorkroomController.SelectedWorkroom)
         {
         }
 

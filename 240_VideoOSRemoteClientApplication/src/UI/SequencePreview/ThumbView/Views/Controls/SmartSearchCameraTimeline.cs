@@ -134,7 +134,8 @@ namespace VideoOS.RemoteClient.Application.UI.SequencePreview.ThumbView.Views.Co
             InitializeImageViewer();
             _timeline = new VideoOS.UI.Common.WPF.Timeline.Timeline
             {
-                ShowControlsArea = false,
+                ShowControlsAreaUpper = false,
+                ShowControlsAreaLower = false,
                 UserPlaybackNavigationControlEnabled = true,
                 ShowTimelineAreaPlaybackControl = true,
                 TimelineAreaDisplayMode = TimelineAreaDisplayMode.PlaybackOnly,
