@@ -84,8 +84,8 @@ namespace VideoOS.Administration.AddIn
             // even if the collection was set again in between.
             return _cameraTiles ?? (_cameraTiles = _dashboardCollection
                 .Where(s => s.IsCamera())
-                .Select(s => new { ss = s, dashboard = new SystemDashboard { EventTypes = s.EventTypes, Id = s.DashboardId, Name = s.Name, Position = s.Position, SingleStateSourceId = s.SingleStateSourceId, StateSourceType = s.StateSourceType } })
-                .Select(a => CreateTile(a.ss, request))
+                .Select(s => new { ss = s, dashboard = new VideoOS.RemoteClient.Common.Types.SystemDashboard { EventTypes = s.EventTypes, Id = s.DashboardId, Name = s.Name, Position = s.Position, SingleStateSourceId = s.SingleStateSourceId, StateSourceType = s.StateSourceType } })
+                .Select(a => CreateTile(a.dashboard, request))
                 .ToList());
         }
 
@@ -94,8 +94,8 @@ namespace VideoOS.Administration.AddIn
             ConfigurableEntityRequest request = new ConfigurableEntityRequest(ConfigurableEntityCategory.Server);
             return _serverTiles ?? (_serverTiles = _dashboardCollection
                 .Where(s => s.IsServer())
-                .Select(s => new { ss = s, dashboard = new SystemDashboard { EventTypes = s.EventTypes, Id = s.DashboardId, Name = s.Name, Position = s.Position, SingleStateSourceId = s.SingleStateSourceId, StateSourceType = s.StateSourceType } })
-                .Select(a => CreateTile(a.ss, request))
+                .Select(s => new { ss = s, dashboard = new VideoOS.RemoteClient.Common.Types.SystemDashboard { EventTypes = s.EventTypes, Id = s.DashboardId, Name = s.Name, Position = s.Position, SingleStateSourceId = s.SingleStateSourceId, StateSourceType = s.StateSourceType } })
+                .Select(a => CreateTile(a.dashboard, request))
                 .ToList());
         }
 

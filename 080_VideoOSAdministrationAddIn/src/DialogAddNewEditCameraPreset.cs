@@ -212,9 +212,9 @@ namespace VideoOS.Administration.AddIn
 
             // Handlers are registered before the position timer is enabled at the end of Load, so
             // the first polled command has a UI-thread handler.
-            CommandProcessor.Register(typeof(PtzCommand), new PtzCommandHandler(), ExecutorType.UserInterface);
-            CommandProcessor.Register(typeof(PtzCenterCommand), new PtzCommandHandler(), ExecutorType.UserInterface);
-            CommandProcessor.Register(typeof(PtzCommandGetAbsolutePosition), new PtzCommandHandler(), ExecutorType.UserInterface);
+            CommandProcessor.Register(typeof(PtzCommand), new PtzCommandHandler(), ExecutorType.Direct);
+            CommandProcessor.Register(typeof(PtzCenterCommand), new PtzCommandHandler(), ExecutorType.Direct);
+            CommandProcessor.Register(typeof(PtzCommandGetAbsolutePosition), new PtzCommandHandler(), ExecutorType.Direct);
 
             switch (Parameters.DialogMode)
             {

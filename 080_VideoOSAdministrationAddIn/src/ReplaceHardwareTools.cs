@@ -491,10 +491,10 @@ namespace VideoOS.Administration.AddIn
             if (StaticApp.App.LiveStream != null) //Don't break if using old core
             {
                 RecorderStatusInfo recorderInfo = StaticApp.App.LiveStream.GetRecorderStatus(hardware.IDRecorder);
-                // The recorder must report exactly OK, and unless its connection is Limited it
-                // must also be flagged RemoteConnected; a missing status also blocks the wizard.
-                if (recorderInfo == null || (!recorderInfo.Status.Equals(RecorderStatuses.OK) ||
-                                             (recorderInfo.ConnectionStatus != RecorderConnectionStatus.Limited && !recorderInfo.Status.HasFlag(RecorderStatuses.RemoteConnected))))
+                // The recorder must report no status flag, and unless its connection is Limited it
+                // must also be connected; a missing status also blocks the wizard.
+                if (recorderInfo == null || (!recorderInfo.Status.Equals(RecorderStatuses.None) ||
+                                             (recorderInfo.ConnectionStatus != RecorderConnectionStatus.Limited && recorderInfo.ConnectionStatus != RecorderConnectionStatus.Connected)))
                 {
                     string errString = string.Format(CultureInfo.CurrentCulture, ReplaceHardwareResources.MsgBoxUpdateHardware_NoRecordingServer, hardware.Name);
                     Utils.ShowMessageAsError(OemResources.Instance.Manager.ApplicationName, errString, owner);

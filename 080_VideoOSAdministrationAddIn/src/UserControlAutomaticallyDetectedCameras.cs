@@ -392,6 +392,8 @@ namespace VideoOS.Administration.AddIn
                 device.RecordingServerId,
                 device.IPAddress,
                 device.Port,
+                false,
+                0,
                 device.UserName,
                 device.Password,
                 string.Empty,
@@ -477,7 +479,7 @@ namespace VideoOS.Administration.AddIn
             // time.
             lock (_addDeviceLock)
             {
-                if (status == HardwareSetupInfoTaskState.Ready)
+                if (status == HardwareSetupInfoTaskState.Succeeded)
                 {
                     // Add hardware
                     var result = AddHardware(_managementServer.RecordingServers[e.Task.RecorderId],

@@ -261,7 +261,7 @@ namespace VideoOS.Administration.AddIn
 			{
 				// A malformed address may throw ArgumentException instead of returning false; both
 				// cases count as invalid.
-				internalAddressValid = VideoOS.Utilities.Network.AddressValidation.ValidateWebAddress(InternalAddress, false);
+				internalAddressValid = VideoOS.Common.Utilities.Network.AddressValidation.ValidateWebAddress(InternalAddress, false);
 			}
 			catch (ArgumentException)
 			{
@@ -278,7 +278,7 @@ namespace VideoOS.Administration.AddIn
 			bool externalAddressValid;
 			try
 			{
-				externalAddressValid = VideoOS.Utilities.Network.AddressValidation.ValidateWebAddress(ExternalAddress, false);
+				externalAddressValid = VideoOS.Common.Utilities.Network.AddressValidation.ValidateWebAddress(ExternalAddress, false);
 			}
 			catch (ArgumentException)
 			{

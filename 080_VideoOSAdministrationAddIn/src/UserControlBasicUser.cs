@@ -507,11 +507,11 @@ namespace VideoOS.Administration.AddIn
 					// External users get a formatted suffix on their displayed name. The Id is
 					// stored as an upper-case string and parsed back with new Guid wherever a row
 					// is read.
-					DataSourceGridBasicUser.Rows.Add(basicUser.Id.ToString().ToUpper(CultureInfo.CurrentCulture), string.Format(CultureInfo.CurrentCulture, AddInResources.ExternalSuffix, basicUser.Name));
+					DataSourceGridBasicUser.Rows.Add(new object[] { basicUser.Id.ToString().ToUpper(CultureInfo.CurrentCulture), string.Format(CultureInfo.CurrentCulture, AddInResources.ExternalSuffix, basicUser.Name) });
 				}
 				else
 				{
-					DataSourceGridBasicUser.Rows.Add(basicUser.Id.ToString().ToUpper(CultureInfo.CurrentCulture), basicUser.Name);
+					DataSourceGridBasicUser.Rows.Add(new object[] { basicUser.Id.ToString().ToUpper(CultureInfo.CurrentCulture), basicUser.Name });
 				}
 			});
 

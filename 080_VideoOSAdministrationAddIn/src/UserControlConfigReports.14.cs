@@ -116,7 +116,7 @@ namespace VideoOS.Administration.AddIn
 
         private static void AddAccessControlEntries(Management.VmoClient.Role role, ConfigurationReport report, Management.VmoClient.Proxy.SecurityProxy securityClient, Management.VmoClient.Proxy.SecurityNamespaceInfo info)
         {
-            IEnumerable<Management.VmoClient.Proxy.AccessControlEntry> entries = securityClient.QueryPermissions(info.NamespaceId, "/", role.Id.ToString());
+            IEnumerable<Management.Client.Proxy.AccessControlEntry> entries = securityClient.QueryPermissions(info.NamespaceId, "/", role.Id.ToString());
             KeyValueTable table = new KeyValueTable();
             table.SetColumnWidths(2, 3);
 
@@ -180,7 +180,7 @@ namespace VideoOS.Administration.AddIn
             {
                 foreach (Management.Common.Identity identity in originalIdentites)
                 {
-                    if (identity is null || identity.Type == Management.Common.IdentityType.None)
+                    if (identity is null || identity.Type == Management.Common.IdentityType.InvalidIdentity)
                     {
                         continue;
                     }
@@ -278,7 +278,7 @@ namespace VideoOS.Administration.AddIn
 
             if (StaticApp.App.FeatureManager.IsFeatureLicensed("EvidenceLock"))
             {
-                RetentionOptionsXmlFormatter options = RetentionOptionsXmlManager.Deserialize((string)StaticApp.App.ServerConfigurationManager.ConfigurationManager.SystemSettings[VideoOS.Vms.Utilities.SystemSettings.SettingList.RetentionTime].Value);
+                RetentionOptionsXmlFormatter options = RetentionOptionsXmlManager.Deserialize((string)StaticApp.App.ServerConfigurationManager.ConfigurationManager.SystemSettings[VideoOS.Vms.Utilities.SystemSettings.SettingList.RetentionOptions].Value);
                 // A role with no stored relation uses the default retention option. Single throws
                 // if the stored id matches no option or several, or if there is not exactly one
                 // default.

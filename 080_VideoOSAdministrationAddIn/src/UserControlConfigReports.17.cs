@@ -136,7 +136,7 @@ namespace VideoOS.Administration.AddIn
 
         private static void WriteDispatchInfo(ConfigurationReport report)
         {
-            var userName = ((IServerConfiguration)StaticApp.App.ServerManager).OfflineConfigurationManager.SystemSettings[VideoOS.Vms.Utilities.SystemSettings.SettingList.AXISDispatchServerLastUsedUser].Value;
+            var userName = ((IServerConfiguration)StaticApp.App.ServerManager).OfflineConfigurationManager.SystemSettings[VideoOS.Vms.Utilities.SystemSettings.SettingList.AVHSUser].Value;
             if (!string.IsNullOrWhiteSpace(userName))
             {
                 KeyValueSectionsTable table = new KeyValueSectionsTable();

@@ -123,7 +123,7 @@ namespace VideoOS.Administration.AddIn
                 SystemSettings systemSetting = StaticApp.App.ServerConfigurationManager.ConfigurationManager.SystemSettings;
                 report.AddHeading2(ConfigReportResources.LicenseAutomaticActivation);
                 // A missing or false activation setting both produce the "disabled" text.
-                if (Convert.ToBoolean(systemSetting[VideoOS.Vms.Utilities.SystemSettings.SettingList.ActivationEnabled].ValueAsBool))
+                if (Convert.ToBoolean(systemSetting[VideoOS.Vms.Utilities.SystemSettings.SettingList.EnableAutomaticActivation].ValueAsBool))
                 {
                     report.AddText(ConfigReportResources.LicenseAutomaticactivationEnabled);
                 }

@@ -331,7 +331,7 @@ namespace VideoOS.Administration.AddIn
             Bitmap img = null;
             try
             {
-                DeviceProxyCamera dpc = DeviceProxies.GetDeviceProxyCamera(device);
+                CameraDeviceProxy dpc = DeviceProxies.GetDeviceProxyCamera(device);
                 img = dpc.JpegGetLive(200, 150);
             }
             catch
@@ -491,13 +491,13 @@ namespace VideoOS.Administration.AddIn
             GenericDewarpSettings genericSettings;
             // When a plugin is not attached, default settings are created for it. This lets the
             // Enabled checks below run without null tests.
-            if (device.DeviceRecorderPlugins.Contains(WellKnownPluginIds.GenericDewarpPlugin))
-                genericSettings = GenericDewarpSettings.FromXml(device.DeviceRecorderPlugins[WellKnownPluginIds.GenericDewarpPlugin].Settings);
+            if (device.DeviceRecorderPlugins.Contains(VideoOS.Common.Integration.Drivers.GlobalIDs.GenericDewarpPluginGuid))
+                genericSettings = GenericDewarpSettings.FromXml(device.DeviceRecorderPlugins[VideoOS.Common.Integration.Drivers.GlobalIDs.GenericDewarpPluginGuid].Settings);
             else
                 genericSettings = new GenericDewarpSettings();
             ImmerVisionSettings immerSettings = null;
-            if (device.DeviceRecorderPlugins.Contains(WellKnownPluginIds.ImmerVisionPlugin))
-                immerSettings = ImmerVisionSettings.FromXml(device.DeviceRecorderPlugins[WellKnownPluginIds.ImmerVisionPlugin].Settings);
+            if (device.DeviceRecorderPlugins.Contains(VideoOS.Common.Integration.Drivers.GlobalIDs.ImmerVisionPlugInGuid))
+                immerSettings = ImmerVisionSettings.FromXml(device.DeviceRecorderPlugins[VideoOS.Common.Integration.Drivers.GlobalIDs.ImmerVisionPlugInGuid].Settings);
             else
                 immerSettings = new ImmerVisionSettings();
 

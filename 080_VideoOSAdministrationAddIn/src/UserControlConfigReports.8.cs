@@ -44,6 +44,9 @@ using Device = VideoOS.Common.Integration.Configuration.Device;
 using MaskingMethod = VideoOS.Management.Common.MaskingMethod;
 using EventDefinition = VideoOS.Common.Integration.Definition.EventDefinition;
 using PatrollingProfile = VideoOS.Common.Integration.Configuration.PatrollingProfile;
+using PatrollingEdge = VideoOS.Common.Integration.PatrollingEdge;
+using PatrollingSchema = VideoOS.Common.Integration.PatrollingSchema;
+
 namespace VideoOS.Administration.AddIn
 {
 	public partial class UserControlConfigReports : FrameworkUserControl

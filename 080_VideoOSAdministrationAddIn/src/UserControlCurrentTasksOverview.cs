@@ -356,7 +356,7 @@ namespace VideoOS.Administration.AddIn
             this.components = new System.ComponentModel.Container();
             System.Windows.Forms.Panel panelMain;
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(UserControlCurrentTasksOverview));
-            VideoOS.Common.Controls.LogoBannerResizable logoBannerResizable;
+            VideoOS.Common.Controls.LogoHorizontalResizable logoBannerResizable;
             Infragistics.Win.UltraWinTree.Override override1 = new Infragistics.Win.UltraWinTree.Override();
             Infragistics.Win.Appearance appearance1 = new Infragistics.Win.Appearance();
             VideoOS.Administration.Controls.TreeSortComparer treeSortComparer1 = new VideoOS.Administration.Controls.TreeSortComparer();
@@ -411,7 +411,7 @@ namespace VideoOS.Administration.AddIn
             this.windowDockingArea2 = new Infragistics.Win.UltraWinDock.WindowDockingArea();
             this.windowDockingArea4 = new Infragistics.Win.UltraWinDock.WindowDockingArea();
             panelMain = new System.Windows.Forms.Panel();
-            logoBannerResizable = new VideoOS.Common.Controls.LogoBannerResizable();
+            logoBannerResizable = new VideoOS.Common.Controls.LogoHorizontalResizable();
             panelMain.SuspendLayout();
             this.tableLayoutPanel1.SuspendLayout();
             ((System.ComponentModel.ISupportInitialize)(this.currentTasksTree)).BeginInit();

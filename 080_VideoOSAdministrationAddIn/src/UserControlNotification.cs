@@ -229,7 +229,7 @@ namespace VideoOS.Administration.AddIn
 			{
 				// The dialog is told a codec is selected whenever the CodecInformation setting is
 				// non-empty.
-				dialog.CodecSelected = !String.IsNullOrEmpty( _configurationManager.SystemSettings[VideoOS.Vms.Utilities.SystemSettings.SettingList.CodecInformation].Value );
+				dialog.CodecSelected = !String.IsNullOrEmpty( _configurationManager.SystemSettings[VideoOS.Vms.Utilities.SystemSettings.SettingList.AVICodec].Value );
 				// Because of the short-circuit, SaveChanges runs only after OK. The tree is
 				// reloaded and the new profile selected only when that save succeeds.
 				if (dialog.ShowDialog() == DialogResult.OK && base.SaveChanges(false))

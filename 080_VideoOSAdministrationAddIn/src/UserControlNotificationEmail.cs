@@ -673,7 +673,7 @@ namespace VideoOS.Administration.AddIn
 
 		private void linkRecName_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
 		{
-			AddSystemInfo(AliasType.CameraName);
+			AddSystemInfo(AliasType.RecorderName);
 		}
 
 		private void linkHardwareName_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
@@ -683,12 +683,12 @@ namespace VideoOS.Administration.AddIn
 
 		private void linkDevName_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
 		{
-			AddSystemInfo(AliasType.DeviceTypeName);
+			AddSystemInfo(AliasType.DeviceName);
 		}
 
 		private void linkRuleName_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
 		{
-			AddSystemInfo(AliasType.EventType);
+			AddSystemInfo(AliasType.RuleName);
 		}
 
 		private void linkTriggerTime_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)

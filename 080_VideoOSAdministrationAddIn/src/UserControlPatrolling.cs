@@ -19,6 +19,9 @@ using VideoOS.Common.Integration.Configuration;
 using VideoOS.Common.Integration.Definition;
 using VideoOS.Common.Integration.Exceptions;
 using VideoOS.Management.Common;
+using PatrollingEdge = VideoOS.Common.Integration.PatrollingEdge;
+using PatrollingSchema = VideoOS.Common.Integration.PatrollingSchema;
+using PatrollingTransition = VideoOS.Common.Integration.PatrollingTransition;
 
 namespace VideoOS.Administration.AddIn
 {
@@ -1712,35 +1715,35 @@ namespace VideoOS.Administration.AddIn
                     RecorderApiSoapException rex = RecorderApiSoapException.DecodeSoapException(ex);
                     // The recorder reports a failed start with a general PTZ error and places the
                     // real cause in a sub-error.
-                    if ((int)rex.ErrorNumber == (int)VideoOS.RecorderWebservice.Shared.PtzErrors.FailedToStartPatrol)
+                    if ((int)rex.ErrorNumber == (int)VideoOS.Platform.Messaging.RecorderWebInterfaceErrorCode.PtzError)
                     {
                         // The RecorderWebservice presently uses suberrors to indicate what went wrong
                         // details can be found in the table PtzErrorsPatrolling. 
-                        if (rex.SubErrorNumber == (int)VideoOS.RecorderWebservice.Shared.PatrollingErrors.AccountMissingPermissions)
+                        if (rex.SubErrorNumber == (int)VideoOS.Platform.Messaging.PtzErrorDetail.InsufficientPermission)
                         {
                             Utils.ShowMessageAsError(OemResources.Instance.Manager.ApplicationName, AddInResources.MsgBoxAccountMissingPermissions, this);
                         }
-                        else if (rex.SubErrorNumber == (int)VideoOS.RecorderWebservice.Shared.PatrollingErrors.SessionIsReserved)
+                        else if (rex.SubErrorNumber == (int)VideoOS.Platform.Messaging.PtzErrorDetail.PtzSessionIsReserved)
                         {
                             Utils.ShowMessageAsError(OemResources.Instance.Manager.ApplicationName, AddInResources.MsgboxPresetsSessionIsReserved, this);
                         }
-                        else if (rex.SubErrorNumber == (int)VideoOS.RecorderWebservice.Shared.PatrollingErrors.MiscDriverError)
+                        else if (rex.SubErrorNumber == (int)VideoOS.Platform.Messaging.PtzErrorDetail.MiscDriverError)
                         {
                             Utils.ShowMessageAsError(OemResources.Instance.Manager.ApplicationName, AddInResources.MsgBoxPresetsUnableToContactDevice, this);
                         }
-                        else if (rex.SubErrorNumber == (int)VideoOS.RecorderWebservice.Shared.PatrollingErrors.NotSupported)
+                        else if (rex.SubErrorNumber == (int)VideoOS.Platform.Messaging.PtzErrorDetail.PtzNotSupported)
                         {
                             Utils.ShowMessageAsError(OemResources.Instance.Manager.ApplicationName, AddInResources.MsgBoxPresetsNotSupported, this);
                         }
-                        else if (rex.SubErrorNumber == (int)VideoOS.RecorderWebservice.Shared.PatrollingErrors.DeviceNotStarted)
+                        else if (rex.SubErrorNumber == (int)VideoOS.Platform.Messaging.PtzErrorDetail.DeviceNotReady)
                         {
                             Utils.ShowMessageAsError(OemResources.Instance.Manager.ApplicationName, AddInResources.MsgBoxDeviceNotStarted, this);
                         }
-                        else if (rex.SubErrorNumber == (int)VideoOS.RecorderWebservice.Shared.PatrollingErrors.InsufficientPriority)
+                        else if (rex.SubErrorNumber == (int)VideoOS.Platform.Messaging.PtzErrorDetail.PtzRequestPriorityTooLow)
                         {
                             Utils.ShowMessageAsError(OemResources.Instance.Manager.ApplicationName, AddInResources.MsgBoxPresetsInsufficientPriority, this);
                         }
-                        else if (rex.SubErrorNumber == (int)VideoOS.RecorderWebservice.Shared.PatrollingErrors.HigherPriorityUserControl)
+                        else if (rex.SubErrorNumber == (int)VideoOS.Platform.Messaging.PtzErrorDetail.PatrollingSessionHasHigherPriority)
                         {
                             Utils.ShowMessageAsError(OemResources.Instance.Manager.ApplicationName, AddInResources.MsgBoxPresetsPatrollingSessionHasHigherPriority, this);
                         }
@@ -1749,7 +1752,7 @@ namespace VideoOS.Administration.AddIn
                             Utils.ShowMessageAsError(OemResources.Instance.Manager.ApplicationName, AddInResources.MsgBoxPatrollingStartTimeout, this);
                         }
                     }
-                    else if ((int)rex.ErrorNumber == (int)VideoOS.RecorderWebservice.Shared.Errors.NotSupported)
+                    else if ((int)rex.ErrorNumber == (int)VideoOS.Platform.Messaging.RecorderWebInterfaceErrorCode.NotSupported)
                     {
                         Utils.ShowMessageAsError(OemResources.Instance.Manager.ApplicationName, AddInResources.MsgBoxPatrollingStartRecorderNotSupported, this);
                     }
@@ -1829,53 +1832,53 @@ namespace VideoOS.Administration.AddIn
                     RecorderApiSoapException rex = RecorderApiSoapException.DecodeSoapException(ex);
                     // Stop failures use the same error code as start failures, so the sub-errors
                     // are handled the same way.
-                    if ((int)rex.ErrorNumber == (int)VideoOS.RecorderWebservice.Shared.PtzErrors.FailedToStartPatrol)
+                    if ((int)rex.ErrorNumber == (int)VideoOS.Platform.Messaging.RecorderWebInterfaceErrorCode.PtzError)
                     {
                         // The RecorderWebservice presently uses suberrors to indicate what went wrong
                         // details can be found in the table PtzErrorsPatrolling. 
-                        if (rex.SubErrorNumber == (int)VideoOS.RecorderWebservice.Shared.PatrollingErrors.AccountMissingPermissions)
+                        if (rex.SubErrorNumber == (int)VideoOS.Platform.Messaging.PtzErrorDetail.InsufficientPermission)
                         {
                             Utils.ShowMessageAsError(
                                 OemResources.Instance.Manager.ApplicationName,
                                 AddInResources.MsgBoxAccountMissingPermissions,
                                 this);
                         }
-                        else if (rex.SubErrorNumber == (int)VideoOS.RecorderWebservice.Shared.PatrollingErrors.SessionIsReserved)
+                        else if (rex.SubErrorNumber == (int)VideoOS.Platform.Messaging.PtzErrorDetail.PtzSessionIsReserved)
                         {
                             Utils.ShowMessageAsError(
                                 OemResources.Instance.Manager.ApplicationName,
                                 AddInResources.MsgboxPresetsSessionIsReserved,
                                 this);
                         }
-                        else if (rex.SubErrorNumber == (int)VideoOS.RecorderWebservice.Shared.PatrollingErrors.MiscDriverError)
+                        else if (rex.SubErrorNumber == (int)VideoOS.Platform.Messaging.PtzErrorDetail.MiscDriverError)
                         {
                             Utils.ShowMessageAsError(
                                 OemResources.Instance.Manager.ApplicationName,
                                 AddInResources.MsgBoxPresetsUnableToContactDevice,
                                 this);
                         }
-                        else if (rex.SubErrorNumber == (int)VideoOS.RecorderWebservice.Shared.PatrollingErrors.NotSupported)
+                        else if (rex.SubErrorNumber == (int)VideoOS.Platform.Messaging.PtzErrorDetail.PtzNotSupported)
                         {
                             Utils.ShowMessageAsError(
                                 OemResources.Instance.Manager.ApplicationName,
                                 AddInResources.MsgBoxPresetsNotSupported,
                                 this);
                         }
-                        else if (rex.SubErrorNumber == (int)VideoOS.RecorderWebservice.Shared.PatrollingErrors.DeviceNotStarted)
+                        else if (rex.SubErrorNumber == (int)VideoOS.Platform.Messaging.PtzErrorDetail.DeviceNotReady)
                         {
                             Utils.ShowMessageAsError(
                                 OemResources.Instance.Manager.ApplicationName,
                                 AddInResources.MsgBoxDeviceNotStarted,
                                 this);
                         }
-                        else if (rex.SubErrorNumber == (int)VideoOS.RecorderWebservice.Shared.PatrollingErrors.InsufficientPriority)
+                        else if (rex.SubErrorNumber == (int)VideoOS.Platform.Messaging.PtzErrorDetail.PtzRequestPriorityTooLow)
                         {
                             Utils.ShowMessageAsError(
                                 OemResources.Instance.Manager.ApplicationName,
                                 AddInResources.MsgBoxPresetsInsufficientPriority,
                                 this);
                         }
-                        else if (rex.SubErrorNumber == (int)VideoOS.RecorderWebservice.Shared.PatrollingErrors.HigherPriorityUserControl)
+                        else if (rex.SubErrorNumber == (int)VideoOS.Platform.Messaging.PtzErrorDetail.PatrollingSessionHasHigherPriority)
                         {
                             Utils.ShowMessageAsError(
                                 OemResources.Instance.Manager.ApplicationName,
@@ -1890,7 +1893,7 @@ namespace VideoOS.Administration.AddIn
                                 this);
                         }
                     }
-                    else if ((int)rex.ErrorNumber == (int)VideoOS.RecorderWebservice.Shared.Errors.NotSupported)
+                    else if ((int)rex.ErrorNumber == (int)VideoOS.Platform.Messaging.RecorderWebInterfaceErrorCode.NotSupported)
                     {
                         Utils.ShowMessageAsError(
                             OemResources.Instance.Manager.ApplicationName,

@@ -137,9 +137,9 @@ namespace VideoOS.Administration.AddIn
         {
             ListViewItem item = new ListViewItem(preset.Name);
             if (preset.Locked)
-                item.ImageIndex = preset.IsDefault ? ((int)VideoOS.Administration.Client.MasterImageListEnum.PtzPresetOverrideDefault) : ((int)VideoOS.Administration.Client.MasterImageListEnum.PtzPresetOverride);
+                item.ImageIndex = preset.IsDefault ? ((int)VideoOS.Administration.WpfControls.IconDefinition.PresetDefaultLocked) : ((int)VideoOS.Administration.WpfControls.IconDefinition.PresetLocked);
             else
-                item.ImageIndex = preset.IsDefault ? ((int)VideoOS.Administration.Client.MasterImageListEnum.PtzPresetDefault) : (int)MasterImageListEnum.PtzPreset;
+                item.ImageIndex = preset.IsDefault ? ((int)VideoOS.Administration.WpfControls.IconDefinition.PresetDefault) : (int)VideoOS.Administration.WpfControls.IconDefinition.Preset;
             item.Tag = preset;
             lstPresets.Items.Add(item);
         }

@@ -151,7 +151,7 @@ namespace VideoOS.Administration.AddIn
 
                 if (Hardware != null)
                 {
-                    ConfigurationManager.EnsureHardwareDefinitionLoadedByHardware(Hardware);
+                    ConfigurationManager.EnsureHardwareDefinitionLoadedByHardware(System.Linq.Enumerable.Select(Hardware, hardware => hardware.ID));
 
                     for (int i = 0; i < Hardware.Length; i++)
                     {

@@ -103,7 +103,7 @@ namespace VideoOS.Administration.AddIn
 
                 // The status must equal Idle exactly. Any other value, including Idle combined
                 // with other flags, refuses the action.
-                if (!recorderServerStatus.Status.Equals(RecorderStatuses.Idle))
+                if (!recorderServerStatus.Status.Equals(RecorderStatuses.None))
                 {
                     return false;
                 }

@@ -484,7 +484,7 @@ namespace VideoOS.Administration.AddIn
 			{
 				recorderTreeAndFilter.Tree.Load(
 					_configurationManager,
-					RecorderTree.LoadHierarchy.HardwareTransferMultiple,
+					RecorderTree.LoadHierarchy.RecordersHardwareDevices,
 					// We need everything. We allow hiding of non wanted devices with the filter checkbox and with the TreeBase.NodeVisible property.
 					VideoOS.Common.Integration.Configuration.RegisteredDeviceType.BuiltInTypes.GetAllKnownTypes(),
 					DeviceFilters.None,

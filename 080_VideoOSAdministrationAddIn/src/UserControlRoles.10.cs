@@ -173,11 +173,11 @@ namespace VideoOS.Administration.AddIn
                 // Note: In the current implementation we can not change the permission state here 
                 // to the previous state since the timeProfile is shown to the user directly even
                 // for disabled channels.
-                vmoObjectPermissionChanges.Actions[permissionKey] = new PermissionChanges(PermissionState.Granted, new TimeBasedSecurityChanges(timeProfileId, isDefaultTimeProfile));
+                vmoObjectPermissionChanges.Actions[permissionKey] = new PermissionChanges(PermissionState.Allow, new TimeBasedSecurityChanges(timeProfileId, isDefaultTimeProfile));
             }
             else
             {
-                vmoObjectPermissionChanges.Actions.Add(permissionKey, new PermissionChanges(PermissionState.Granted, new TimeBasedSecurityChanges(timeProfileId, isDefaultTimeProfile)));
+                vmoObjectPermissionChanges.Actions.Add(permissionKey, new PermissionChanges(PermissionState.Allow, new TimeBasedSecurityChanges(timeProfileId, isDefaultTimeProfile)));
             }
             SetDirty();
         }
@@ -245,11 +245,11 @@ namespace VideoOS.Administration.AddIn
                 PermissionChanges permissionChanges;
                 if (isTimeProfileRelevant)
                 {
-                    permissionChanges = new PermissionChanges(PermissionState.Granted, new TimeBasedSecurityChanges(dbTimeProfileId, isDefaultTimeProfile));
+                    permissionChanges = new PermissionChanges(PermissionState.Allow, new TimeBasedSecurityChanges(dbTimeProfileId, isDefaultTimeProfile));
                 }
                 else
                 {
-                    permissionChanges = new PermissionChanges(PermissionState.Granted);
+                    permissionChanges = new PermissionChanges(PermissionState.Allow);
                 }
                 
                 if (vmoObjectPermissionChanges.Actions.ContainsKey(permissionNode.Key))
@@ -269,11 +269,11 @@ namespace VideoOS.Administration.AddIn
                 {
                     // Denied replaces the whole action, so a time profile queued earlier for this
                     // key is dropped.
-                    vmoObjectPermissionChanges.Actions[permissionNode.Key] = new PermissionChanges(PermissionState.Denied);
+                    vmoObjectPermissionChanges.Actions[permissionNode.Key] = new PermissionChanges(PermissionState.Deny);
                 }
                 else
                 {
-                    vmoObjectPermissionChanges.Actions.Add(permissionNode.Key, new PermissionChanges(PermissionState.Denied));
+                    vmoObjectPermissionChanges.Actions.Add(permissionNode.Key, new PermissionChanges(PermissionState.Deny));
                 }
             }
 
@@ -614,14 +614,14 @@ namespace VideoOS.Administration.AddIn
                         {
                             switch (action.Value.PermissionState)
                             {
-                                case PermissionState.Granted:
+                                case PermissionState.Allow:
                                     server.SecuritySection.Allow(mgtPermission, domainAccountName);
                                     // An action is removed only after its Allow or Revoke call
                                     // returns. If a call throws, the final Clear is skipped and
                                     // the unwritten actions stay buffered.
                                     vmoObjectPermissionChanges.Actions.Remove(action.Key);
                                     break;
-                                case PermissionState.Denied:
+                                case PermissionState.Deny:
                                     server.SecuritySection.Revoke(mgtPermission, domainAccountName);
                                     vmoObjectPermissionChanges.Actions.Remove(action.Key);
                                     break;
@@ -641,11 +641,11 @@ namespace VideoOS.Administration.AddIn
                             {
                                 switch (action.Value.PermissionState)
                                 {
-                                    case PermissionState.Granted:
+                                    case PermissionState.Allow:
                                         videoWall.Allow(videoWallPermission, domainAccountName);
                                         vmoObjectPermissionChanges.Actions.Remove(action.Key);
                                         break;
-                                    case PermissionState.Denied:
+                                    case PermissionState.Deny:
                                         videoWall.Revoke(videoWallPermission, domainAccountName);
                                         vmoObjectPermissionChanges.Actions.Remove(action.Key);
                                         break;
@@ -681,11 +681,11 @@ namespace VideoOS.Administration.AddIn
                         {
                             switch (action.Value.PermissionState)
                             {
-                                case PermissionState.Granted:
+                                case PermissionState.Allow:
                                     publicViewGroup.Allow(publicViewGroupPermission, domainAccountName);
                                     vmoObjectPermissionChanges.Actions.Remove(action.Key);
                                     break;
-                                case PermissionState.Denied:
+                                case PermissionState.Deny:
                                     publicViewGroup.Revoke(publicViewGroupPermission, domainAccountName);
                                     vmoObjectPermissionChanges.Actions.Remove(action.Key);
                                     break;
@@ -706,11 +706,11 @@ namespace VideoOS.Administration.AddIn
                             {
                                 switch (action.Value.PermissionState)
                                 {
-                                    case PermissionState.Granted:
+                                    case PermissionState.Allow:
                                         userDefinedEvent.Allow(userDefinedEventPermission, domainAccountName);
                                         vmoObjectPermissionChanges.Actions.Remove(action.Key);
                                         break;
-                                    case PermissionState.Denied:
+                                    case PermissionState.Deny:
                                         userDefinedEvent.Revoke(userDefinedEventPermission, domainAccountName);
                                         vmoObjectPermissionChanges.Actions.Remove(action.Key);
                                         break;

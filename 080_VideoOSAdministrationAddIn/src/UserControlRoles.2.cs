@@ -714,7 +714,7 @@ namespace VideoOS.Administration.AddIn
         {
             try
             {
-                treeVideoWalls.Load(VideoOS.Administration.Controls.VideoWallTree.LoadHierarchy.TreeLoadSites, false);
+                treeVideoWalls.Load(VideoOS.Administration.Controls.VideoWallTree.LoadHierarchy.VideoWalls, false);
                 // Reloading the tree discards pending video wall edits, since buffered changes may
                 // refer to nodes that are no longer loaded.
                 _unsavedVideoWallData.Clear();

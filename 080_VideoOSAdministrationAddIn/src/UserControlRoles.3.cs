@@ -1,4 +1,5 @@
 using System;
+using Microsoft.Extensions.Logging;
 using System.Collections.Generic;
 using System.Data;
 using System.Globalization;
@@ -16,6 +17,7 @@ using VideoOS.Common.Integration.Security;
 using VideoOS.Management.Common;
 using VideoOS.Management.VmoClient;
 using VideoOS.Vms.Utilities;
+using Device = VideoOS.Common.Integration.Configuration.Device;
 
 namespace VideoOS.Administration.AddIn
 {
@@ -82,7 +84,7 @@ namespace VideoOS.Administration.AddIn
         {
             if (_roleClientSetting == null)
             {
-                string clientSettingString = _configurationManager.SystemSettings[VideoOS.Vms.Utilities.SystemSettings.SettingList.ClientSetting].Value;
+                string clientSettingString = _configurationManager.SystemSettings[VideoOS.Vms.Utilities.SystemSettings.SettingList.SmartClientSettings].Value;
                 // When no client setting is stored, the role gets all three rights by default. The
                 // same defaults apply when the stored XML has no entry for this role.
                 if (clientSettingString == null)
@@ -774,7 +776,7 @@ namespace VideoOS.Administration.AddIn
                 foreach (Identity identity in identities)
                 {
                     // Null entries and identities without a type are skipped.
-                    if (identity == null || identity.Type == IdentityType.None)
+                    if (identity == null || identity.Type == IdentityType.InvalidIdentity)
                     {
                         continue;
                     }

@@ -4,6 +4,8 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Linq;
 using System.Runtime.InteropServices;
+using System.Security.Principal;
+using System.Text;
 using System.Windows.Forms;
 
 using Infragistics.Win;
@@ -16,11 +18,9 @@ using VideoOS.Common.Controls;
 using VideoOS.Common.Integration;
 using VideoOS.Management.Common;
 using VideoOS.Management.VmoClient;
+using Win32Api = VideoOS.Utilities.Security.Win32Api;
 
-using ADsPathType = VideoOS.Common.Controls.ADsPathType;
-using DirectoryLocations = VideoOS.Common.Controls.DirectoryLocations;
 using DirectoryObject = VideoOS.Common.Controls.DirectoryObject;
-using DirectoryObjectTypes = VideoOS.Common.Controls.DirectoryObjectTypes;
 
 namespace VideoOS.Administration.AddIn
 {
@@ -28,26 +28,16 @@ namespace VideoOS.Administration.AddIn
     {
         private void AddWindowsUser(object sender, EventArgs e)
         {
-            var dlg = new ObjectPickerEx
-            {
-                AllowedTypes = DirectoryObjectTypes.User | DirectoryObjectTypes.Group | DirectoryObjectTypes.Computer |
-                               DirectoryObjectTypes.Compatible,
-                AllowedLocations = DirectoryLocations.Domain | DirectoryLocations.Entire |
-                                   DirectoryLocations.Compatible,
-                DefaultLocations = DirectoryLocations.JoinedDomain,
-                DefaultTypes = DirectoryObjectTypes.User | DirectoryObjectTypes.Group,
-                TargetComputer = StaticApp.App.VmoClient.ManagementServer.ComputerName,
-                AllowedBuiltInPricipals =
-                    BuiltInPrincipals.SelfPrincipal | 
-                    BuiltInPrincipals.AuthenticatedUserPrincipal,
-                MultiSelect = true,
-                PathType = ADsPathType.Compatible
-            };
+            // 110's picker: a user of this computer or its domain; null when none was picked. Names
+            // are resolved on the management server's computer.
+            string targetComputer = StaticApp.App.VmoClient.ManagementServer.ComputerName;
+            DirectoryObject[] selectedObjects;
             try
             {
                 // Cancelling, or a null or empty selection, returns without a message. A
                 // COMException raised by the picker shows the invalid-identities error instead.
-                if (dlg.ShowDialog() != DialogResult.OK || (dlg.SelectedObjects == null) || dlg.SelectedObjects.Length == 0)
+                selectedObjects = ObjectPickerEx.ShowUserObjectPicker(this);
+                if (selectedObjects == null || selectedObjects.Length == 0)
                 {
                     return;
                 }
@@ -62,11 +52,12 @@ namespace VideoOS.Administration.AddIn
             {
                 Cursor = Cursors.WaitCursor;
                 var identitiesToAdd = new List<Identity>();
-                foreach (DirectoryObject obj in dlg.SelectedObjects)
+                foreach (DirectoryObject obj in selectedObjects)
                 {
-                    // An object without a binary SID is reported on its own and skipped, and the
-                    // rest of the selection is still added.
-                    if (obj.BinarySid == null)
+                    // An object whose name resolves to no SID is reported on its own and skipped,
+                    // and the rest of the selection is still added.
+                    byte[] binarySid = LookupAccount(targetComputer, obj.Name, out string domain, out Win32Api.SID_NAME_USE accountType);
+                    if (binarySid == null)
                     {
                         string nameErrorMessage = string.Format(System.Globalization.CultureInfo.InvariantCulture, Properties.Forms.InvalidIdentity, obj.Name);
                         Utils.ShowMessageAsError(OemResources.Instance.Manager.ApplicationName, nameErrorMessage, this);
@@ -76,36 +67,22 @@ namespace VideoOS.Administration.AddIn
                         var identity = new Identity();
                         if (obj.ClassName.Equals("group", StringComparison.OrdinalIgnoreCase))
                         {
-                            identity.Type = IdentityType.Group;
+                            identity.Type = IdentityType.WindowsGroup;
                         }
                         else
                         {
-                            identity.Type = IdentityType.User;
+                            identity.Type = IdentityType.WindowsUser;
                         }
-                        VideoOS.Utilities.Security.AccountType accountType = VideoOS.Utilities.Security.AccountType.Unknown;
-                        string domain = null;
-                        string name = null;
-                        try
-                        {
-                            name = VideoOS.Utilities.Security.NativeMethods.SidToName(obj.BinarySid, out domain, out accountType);
-                        }
-                        catch (Win32Exception ex)
-                        {
-                            string nameErrorMessage = string.Format(System.Globalization.CultureInfo.InvariantCulture, Properties.Forms.InvalidIdentity, obj.Name);
-                            Utils.ShowMessageAsError(OemResources.Instance.Manager.ApplicationName, nameErrorMessage, ex, this);
-                            // A SID that cannot be resolved to a name skips only this object.
-                            continue;
-                        }
+                        string name = obj.Name;
                         // Well-known groups get no Sid. Their name comes from the picker, and
                         // their domain is set to "NT AUTHORITY".
-                        if (accountType == VideoOS.Utilities.Security.AccountType.WellKnownGroup)
+                        if (accountType == Win32Api.SID_NAME_USE.SidTypeWellKnownGroup)
                         {
-                            name = obj.Name;
                             domain = "NT AUTHORITY";
                         }
                         else
                         {
-                            identity.Sid = obj.Sid;
+                            identity.Sid = new SecurityIdentifier(binarySid, 0).Value;
                         }
 
                         identity.Domain = domain;
@@ -335,13 +312,28 @@ namespace VideoOS.Administration.AddIn
         }
 
 
+        /// <summary>
+        /// The binary SID, domain and account type of an account name as the given computer resolves
+        /// it (105's LookupAccountName); null when it resolves none.
+        /// </summary>
+        private static byte[] LookupAccount(string computerName, string accountName, out string domain, out Win32Api.SID_NAME_USE accountType)
+        {
+            uint sidSize = 0, domainSize = 0;
+            Win32Api.LookupAccountName(computerName, accountName, null, ref sidSize, null, ref domainSize, out accountType);
+            var sid = new byte[sidSize];
+            var domainName = new StringBuilder((int)domainSize);
+            bool found = sidSize != 0 && Win32Api.LookupAccountName(computerName, accountName, sid, ref sidSize, domainName, ref domainSize, out accountType);
+            domain = found ? domainName.ToString() : null;
+            return found ? sid : null;
+        }
+
         private bool ShowMessageIfRemovingUser()
         {
-            // Recursive membership is used so that nested groups are included. Only group
+            // Expanded membership is used so that nested groups are included. Only group
             // identities are kept, and a null role gives null.
-            var identities = SelectedRole?.EnumMembers(QueryMembership.Recursive);
+            var identities = SelectedRole?.EnumMembers(QueryMembership.Expanded);
 
-            var groupIdentities = identities?.Where(i => i != null && i.Type == IdentityType.Group).ToArray();
+            var groupIdentities = identities?.Where(i => i != null && i.Type == IdentityType.WindowsGroup).ToArray();
 
             var notSelectedItems = GetNotSelectedItems();
             return (ShowMessageIfRemovingServiceUser(groupIdentities, notSelectedItems) ||
@@ -530,7 +522,7 @@ namespace VideoOS.Administration.AddIn
                 }
 
                 UltraListViewItem listItem = null;
-                if (roleIdentity.Type == IdentityType.User)
+                if (roleIdentity.Type == IdentityType.WindowsUser)
                 {
                     listItem = new UltraListViewItem($"{roleIdentity.Domain}\\{roleIdentity.AccountName}", new object[] { roleIdentity.Description });
                     listItem.Key = roleIdentity.Sid;
@@ -548,7 +540,7 @@ namespace VideoOS.Administration.AddIn
                     // A non-null Tag marks this row as a directory user rather than a basic user.
                     listItem.Tag = listItem.Key;
                 }
-                else if (roleIdentity.Type == IdentityType.Group)
+                else if (roleIdentity.Type == IdentityType.WindowsGroup)
                 {
                     listItem = new UltraListViewItem($"{roleIdentity.Domain}\\{roleIdentity.AccountName}", new object[] { roleIdentity.Description });
                     listItem.Key = roleIdentity.Sid;

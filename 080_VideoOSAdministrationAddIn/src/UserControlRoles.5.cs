@@ -156,7 +156,7 @@ namespace VideoOS.Administration.AddIn
 
                 RetentionOptionsXmlFormatter formatter =
                     RetentionOptionsXmlManager.Deserialize(
-                        _configurationManager.SystemSettings[VideoOS.Vms.Utilities.SystemSettings.SettingList.EvidenceLockOptions].Value);
+                        _configurationManager.SystemSettings[VideoOS.Vms.Utilities.SystemSettings.SettingList.RetentionOptions].Value);
                 // Options are listed by name in current-culture order, not in the order they are
                 // stored.
                 formatter.RetentionOptions.Sort(delegate(RetentionTimeOption rt1, RetentionTimeOption rt2)
@@ -398,16 +398,14 @@ namespace VideoOS.Administration.AddIn
                     return;
                 }
 
-                // Create new row
+                // Create new row (the row itself grants the permission, as 064's own rows do)
                 SecurityManagerByRole.DataSet.SecurityPermissions.AddSecurityPermissionsRow(
                     DateTime.UtcNow,
                     SelectedRole.Id.ToString(),
                     "APPLICATIONACCESSCLIENTLOGIN",
-                    "True",
                     !(timeProfileId.Value.Equals(AlwaysTimeProfileId) | timeProfileId.Value.Equals(DefaultTimeProfileId))
                         ? timeProfileId.Value.ToString()
-                        : null,
-                    timeProfileId.Value.Equals(DefaultTimeProfileId));
+                        : null).IsDefaultTimeProfile = timeProfileId.Value.Equals(DefaultTimeProfileId);
             }
             else
             {
@@ -611,7 +609,7 @@ namespace VideoOS.Administration.AddIn
             try
             {
                 clientSettings =
-                    ClientSettings.GetFromXml(_configurationManager.SystemSettings[VideoOS.Vms.Utilities.SystemSettings.SettingList.ClientSettings].Value);
+                    ClientSettings.GetFromXml(_configurationManager.SystemSettings[VideoOS.Vms.Utilities.SystemSettings.SettingList.SmartClientSettings].Value);
 
                 ClientSetting clientSetting = clientSettings.FirstOrDefault(f => f.RoleId == _roleClientSetting.RoleId);
 
@@ -631,7 +629,7 @@ namespace VideoOS.Administration.AddIn
                 clientSettings = new ClientSettings();
                 clientSettings.Add(_roleClientSetting);
             }
-            _configurationManager.SystemSettings[VideoOS.Vms.Utilities.SystemSettings.SettingList.ClientSettings].Value =
+            _configurationManager.SystemSettings[VideoOS.Vms.Utilities.SystemSettings.SettingList.SmartClientSettings].Value =
                 ClientSettings.GetAsXml(clientSettings);
             // The pending setting is cleared once written, so it is applied only once.
             _roleClientSetting = null;

@@ -245,7 +245,7 @@ namespace VideoOS.Administration.AddIn
         private void IncidentManagerTabSetup()
         {
             // A null result means no license, and the tab stays hidden.
-            VideoOS.Platform.License.LicenseInformation li = VideoOS.Platform.EnvironmentManager.Instance.LicenseManager.GetLicense(PlatformPluginLoad.IncidentManagerPluginId, "XPIM");
+            VideoOS.Platform.License.LicenseInformation li = VideoOS.Platform.EnvironmentManager.Instance.LicenseManager.GetLicense(VideoOS.IM.Common.GlobalDefinitions.Utilities.Constants.IncidentManagerPluginId, "XPIM");
             // Hidden first, so every path that lacks a current license ends with the tab hidden.
             TabControl.Tabs["DRARIVELIncidentManager"].Visible = false;
             if (li != null)

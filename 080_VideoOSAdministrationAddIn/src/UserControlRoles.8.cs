@@ -15,6 +15,7 @@ using VideoOS.Common.Integration;
 using VideoOS.Common.Integration.Configuration;
 using VideoOS.Common.Integration.Security;
 using VideoOS.Management.VmoClient;
+using Keys = System.Windows.Forms.Keys;
 
 namespace VideoOS.Administration.AddIn
 {
@@ -148,9 +149,9 @@ namespace VideoOS.Administration.AddIn
                 videoWallPermissionsArray = new[]
                 {
                     VideoWallPermissionSetValue.Read.ToString(),
-                    VideoWallPermissionSetValue.Update.ToString(),
+                    VideoWallPermissionSetValue.Edit.ToString(),
                     VideoWallPermissionSetValue.Delete.ToString(),
-                    VideoWallPermissionSetValue.Administer.ToString(),
+                    VideoWallPermissionSetValue.AdministrateSecurity.ToString(),
                     VideoWallPermissionSetValue.Operate.ToString(),
                 };
             }
@@ -159,7 +160,7 @@ namespace VideoOS.Administration.AddIn
                 videoWallPermissionsArray = new[]
                 {
                     VideoWallPermissionSetValue.Read.ToString(),
-                    VideoWallPermissionSetValue.Administer.ToString(),
+                    VideoWallPermissionSetValue.AdministrateSecurity.ToString(),
                     VideoWallPermissionSetValue.Operate.ToString(),
                 };
             }
@@ -169,7 +170,7 @@ namespace VideoOS.Administration.AddIn
                 new VmoPermissionSettingGroup(new[]
                 {
                     PublicViewGroupPermissionSetValue.Read.ToString(),
-                    PublicViewGroupPermissionSetValue.Update.ToString(),
+                    PublicViewGroupPermissionSetValue.Edit.ToString(),
                     PublicViewGroupPermissionSetValue.Delete.ToString(),
                     PublicViewGroupPermissionSetValue.ManageHierarchy.ToString()
                 }));
@@ -183,9 +184,9 @@ namespace VideoOS.Administration.AddIn
                 userDefinedEventsPermissionsArray = new[]
                 {
                  UserDefinedEventPermissionSetValue.Read.ToString(),
-                 UserDefinedEventPermissionSetValue.Update.ToString(),
-                 UserDefinedEventPermissionSetValue.Remove.ToString(),
-                 UserDefinedEventPermissionSetValue.Administer.ToString()
+                 UserDefinedEventPermissionSetValue.Edit.ToString(),
+                 UserDefinedEventPermissionSetValue.Delete.ToString(),
+                 UserDefinedEventPermissionSetValue.AdministrateSecurity.ToString()
                 };
             }
             else
@@ -193,7 +194,7 @@ namespace VideoOS.Administration.AddIn
                 userDefinedEventsPermissionsArray= new[]
                 {
                  UserDefinedEventPermissionSetValue.Read.ToString(),
-                 UserDefinedEventPermissionSetValue.Administer.ToString()
+                 UserDefinedEventPermissionSetValue.AdministrateSecurity.ToString()
                 };
             }
            

@@ -21,6 +21,7 @@ using VideoOS.IdentityServer.Common;
 using VideoOS.Management.Common;
 using VideoOS.Management.VmoClient;
 using VideoOS.Vms.Utilities;
+using Device = VideoOS.Common.Integration.Configuration.Device;
 
 namespace VideoOS.Administration.AddIn
 {
@@ -121,7 +122,7 @@ namespace VideoOS.Administration.AddIn
             ClientSettings clientSettings;
             try
             {
-                clientSettings = ClientSettings.GetFromXml(_configurationManager.SystemSettings[VideoOS.Vms.Utilities.SystemSettings.SettingList.ClientSettings].Value);
+                clientSettings = ClientSettings.GetFromXml(_configurationManager.SystemSettings[VideoOS.Vms.Utilities.SystemSettings.SettingList.SmartClientSettings].Value);
                 var clientSettingToRemove = clientSettings.FirstOrDefault(f => f.RoleId == SelectedRole.Id);
                 if (clientSettingToRemove == null)
                 {
@@ -136,7 +137,7 @@ namespace VideoOS.Administration.AddIn
                 return;
             }
 
-            _configurationManager.SystemSettings[VideoOS.Vms.Utilities.SystemSettings.SettingList.ClientSettings].Value = ClientSettings.GetAsXml(clientSettings);
+            _configurationManager.SystemSettings[VideoOS.Vms.Utilities.SystemSettings.SettingList.SmartClientSettings].Value = ClientSettings.GetAsXml(clientSettings);
         }
 
         private void CreateNewViewGroup(string roleName)
@@ -311,7 +312,6 @@ namespace VideoOS.Administration.AddIn
                     bool timeProfileChanged = false;
                     string newTimeProfileId = null;
                     bool newTimeProfileIsDefault = false;
-                    bool numericalChanged = false;
                     bool timeBackwardChanged = false;
                     int newTimeBackward = 0;
                     bool ptzPriorityChanged = false;
@@ -320,8 +320,8 @@ namespace VideoOS.Administration.AddIn
                     int speakPriority = DefaultSpeakPriority;
 
                     GetGenericComboNumericValue(true, node, attributeId, ref timeProfileChanged, ref newTimeProfileId, ref newTimeProfileIsDefault, 
-                        ref numericalChanged, ref newTimeBackward, ref timeBackwardChanged, ref ptzPriority, ref ptzPriorityChanged,
-                        ref speakPriority, ref speakPriorityChanged);
+                        ref timeBackwardChanged, ref newTimeBackward, ref ptzPriorityChanged, ref ptzPriority,
+                        ref speakPriorityChanged, ref speakPriority);
 
                     if (devicesTree.SelectedNodes.Count <= 0)
                         return;

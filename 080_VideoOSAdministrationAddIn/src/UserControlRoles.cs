@@ -386,8 +386,8 @@ namespace VideoOS.Administration.AddIn
                 //Fill grid table with role claims enhanced with display name from loginproviders
                 var claimsWithDisplayNames =
                     from claim in claims
-                    let registeredClaim = FindRegisteredClaim(registeredClaims, claim.LoginProviderId, claim.ClaimName,
-                                                              claim.ClaimValue)
+                    let registeredClaim = FindRegisteredClaim(registeredClaims, claim.LoginProviderId, claim.Name,
+                                                              claim.Value)
                     select new
                             {
                                 // When no registered claim matches, the raw provider ID and claim
@@ -395,13 +395,13 @@ namespace VideoOS.Administration.AddIn
                                 // it sorts by those raw strings.
                                 claim.LoginProviderId,
                                 LoginProviderDisplayName = registeredClaim != null
-                                    ? registeredClaim.LoginProvider.DisplayName
+                                    ? registeredClaim.LoginProvider.Name
                                     : claim.LoginProviderId,
-                                ClaimName = claim.ClaimName,
+                                ClaimName = claim.Name,
                                 ClaimDisplayName = registeredClaim != null
                                     ? registeredClaim.DisplayName
-                                    : claim.ClaimName,
-                                claim.ClaimValue
+                                    : claim.Name,
+                                ClaimValue = claim.Value
                             }
                     into claimWithDisplayName
                     orderby
@@ -463,6 +463,17 @@ namespace VideoOS.Administration.AddIn
                     UpdateClaimsInGrid(SelectedRole);                    
                 }
             }
+        }
+
+        /// <summary>
+        /// The registered claim of the login provider with the claim's name (compared as the registered
+        /// claim says: with or without case); null when the provider registers none. A registered claim
+        /// has no value of its own, so the claim's value does not take part.
+        /// </summary>
+        private static RegisteredClaim FindRegisteredClaim(RegisteredClaim[] registeredClaims, string loginProviderId, string claimName, string claimValue)
+        {
+            return registeredClaims?.FirstOrDefault(r => string.Equals(r.LoginProviderId, loginProviderId, StringComparison.OrdinalIgnoreCase) &&
+                string.Equals(r.Name, claimName, r.CaseSensitive ? StringComparison.Ordinal : StringComparison.OrdinalIgnoreCase));
         }
 
         /// <summary>

@@ -113,7 +113,7 @@ namespace VideoOS.Administration.AddIn
                 ViewItemData viewItemData = null;
                 if (vitem.DeviceId == Guid.Empty)
                 {
-                    viewItemData = ViewHandling.CreateViewItem(ViewItemType.VideoWallItem, Guid.NewGuid(), Properties.AddInResources.VideoWallViewItemEmpty, Guid.Empty, string.Empty);
+                    viewItemData = ViewHandling.CreateViewItem(ViewItemType.Empty, Guid.NewGuid(), Properties.AddInResources.VideoWallViewItemEmpty, Guid.Empty, string.Empty);
                 }
                 else
                 {
@@ -712,7 +712,7 @@ namespace VideoOS.Administration.AddIn
                         ViewHandling.GetViewItemInformation(viewItemInfo.ViewItemData.PartialXML, out viewItemType, out saveId, out deviceId);
                         ViewItemRectangle viewItemRectangle;
                         Bitmap connectingImage;
-                        if (viewItemType == ViewItemType.VideoWallItem)
+                        if (viewItemType == ViewItemType.Empty)
                         {
                             // Video wall items are labelled with the empty-preset text rather than
                             // an item name.
@@ -808,7 +808,7 @@ namespace VideoOS.Administration.AddIn
                 }
 
                 g.FillRectangle(Brushes.Black, 0, 0, width, height);
-                if ((itemType == ViewItemType.VideoWallItem) & !showText)
+                if ((itemType == ViewItemType.Empty) & !showText)
                 {
                     using (Font font3 = new Font("Verdana", 20.0f))
                     {

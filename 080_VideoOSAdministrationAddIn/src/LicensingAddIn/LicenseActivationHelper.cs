@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Windows.Forms;
 using System.Xml.XPath;
+using Microsoft.Extensions.Logging;
 using Microsoft.Win32;
 using VideoOS.Administration.AddIn.Properties;
 using VideoOS.Administration.Client;
@@ -12,6 +13,8 @@ using VideoOS.Licensing;
 using VideoOS.Management.Common;
 using VideoOS.Management.VmoClient;
 using VideoOS.Administration.WpfControls.LicenseActivationDialog;
+using OpenFileDialog = System.Windows.Forms.OpenFileDialog;
+using SaveFileDialog = System.Windows.Forms.SaveFileDialog;
 
 namespace VideoOS.Administration.AddIn.LicensingAddIn
 {

@@ -181,7 +181,7 @@ namespace VideoOS.Administration.AddIn.PlatformAddIn
                         if (_internalContentId == "DRARIVELIncidentManager")
                         {
                             // only load the Incident Manager "integration"
-                            include = PlatformPluginLoad.IncidentManagerPluginId.Equals(pluginDefinition.Id);
+                            include = VideoOS.IM.Common.GlobalDefinitions.Utilities.Constants.IncidentManagerPluginId.Equals(pluginDefinition.Id);
                         }
                         if (_internalContentId == "DRARIVELHealthcare")
                         {

@@ -467,6 +467,15 @@ namespace VideoOS.Administration.AddIn.Properties {
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Do you want to remove the recording server {0}?.
+        /// </summary>
+        internal static string MsgBoxConfirmRemoveRecorderServer {
+            get {
+                return ResourceManager.GetString("MsgBoxConfirmRemoveRecorderServer", resourceCulture);
+            }
+        }
+        
         internal static string MsgBoxDeleteAllRecordings {
             get {
                 return ResourceManager.GetString("MsgBoxDeleteAllRecordings", resourceCulture);

@@ -146,7 +146,7 @@ namespace VideoOS.Administration.AddIn.RecorderAddIn.MoveHardware
 
                 foreach (VideoOS.Management.VmoClient.Device device in hardware.Devices.Where(d =>RegisteredDeviceType.IsRecordingDeviceType(d.DeviceType.ToBuiltInDeviceType())))
                 {
-                    PlaybackSequence[] sequences = recorderApiProxy.SequencesGet(device.Id, sequenceType, DateTime.MinValue, DateTime.MaxValue, 1);
+                    VideoOS.RecorderWebservice.Shared.SequenceEntry[] sequences = recorderApiProxy.SequencesGet(device.Id, sequenceType, DateTime.MinValue, DateTime.MaxValue, 1);
                     if (0 < sequences.Length)
                     {
                         return true;

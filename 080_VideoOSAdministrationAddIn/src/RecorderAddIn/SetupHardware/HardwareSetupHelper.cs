@@ -46,8 +46,8 @@ namespace VideoOS.Administration.AddIn.RecorderAddIn.SetupHardware
                     {
                         var connectionInfo = Client.StaticApp.App.HomeSiteConnectionInfo;
                         serverManager.Connect(connectionInfo);
-                        serverManager.Start(_viewModel.HardwareSetupWindow);
-                        _viewModel.Mode = HardwareSetupDialogViewModel.DialogMode.Progress;
+                        serverManager.Start(new VideoOS.Administration.WpfControls.Interop.Win32Window(_viewModel.HardwareSetupWindow));
+                        _viewModel.Mode = HardwareSetupDialogViewModel.DialogMode.ApplyingChanges;
                         // ToArray starts every selected device's command at once. Deferred
                         // evaluation would start them again each time the sequence was enumerated.
                         var downloadTasks = Devices
@@ -76,7 +76,7 @@ namespace VideoOS.Administration.AddIn.RecorderAddIn.SetupHardware
             }
             finally
             {
-                _viewModel.Mode = HardwareSetupDialogViewModel.DialogMode.Ready;
+                _viewModel.Mode = HardwareSetupDialogViewModel.DialogMode.EditCredentials;
                 _viewModel.PageTitleText = HardwareSetupStringResources.TextTitle;
                 _viewModel.ProgressBarVisible = false;
             }
@@ -193,7 +193,7 @@ namespace VideoOS.Administration.AddIn.RecorderAddIn.SetupHardware
                     }
                     // The command captures errorText, so the message is fixed when the device
                     // fails and shown only when the user asks for it.
-                    setupDevice.ShowErrorCommand = new VideoOS.Administration.WpfControls.DelegateCommand(param => Common.Controls.Utils.ShowMessageAsWarning(OemResources.Instance.Manager.ApplicationName, errorText, _owner));
+                    setupDevice.ShowErrorCommand = new VideoOS.Administration.WpfControls.Mvvm.DelegateCommand(param => Common.Controls.Utils.ShowMessageAsWarning(OemResources.Instance.Manager.ApplicationName, errorText, _owner));
                 }
                 return returnResult;
             }
