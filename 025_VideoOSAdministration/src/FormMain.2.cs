@@ -15,6 +15,8 @@ using VideoOS.Common.Interfaces.Licensing;
 using VideoOS.Management.Common;
 using VideoOS.Management.VmoClient;
 using UltraWinDock = Infragistics.Win.UltraWinDock;
+using ConnectionManager = VideoOS.Administration.Client.ConnectionManager;
+using IVmoClientFactory = VideoOS.Common.Integration.Vmo.IVmoClientFactory;
 
 namespace VideoOS.Administration
 {
@@ -65,7 +67,7 @@ namespace VideoOS.Administration
             StaticApp.App.LogOnUserName = StaticApp.App.VmoClient.ServerConnection.LogOnName;
             // Identity lookup includes group membership so permission checks later in this method
             // see the user's roles.
-            StaticApp.App.LogOnUserIdentity = StaticApp.App.VmoClient.ManagementServer.SecuritySection.ReadIdentity(SearchFactor.UserName, StaticApp.App.LogOnUserName, QueryMembership.Yes);
+            StaticApp.App.LogOnUserIdentity = StaticApp.App.VmoClient.ManagementServer.SecuritySection.ReadIdentity(SearchFactor.AccountName, StaticApp.App.LogOnUserName, QueryMembership.Direct);
 
             CorporateHelp.Instance.Initialize(StaticApp.App.VmoClient.ServerConnection.ServerName, StaticApp.App.IisHttpPort, tmpCSID);
 
@@ -203,7 +205,7 @@ namespace VideoOS.Administration
             {
                 // Only an activated or initialized control is deactivated; other states skip
                 // straight to hiding it.
-                if (_saveCtrl.State == FrameworkUserControl.ControlState.Activated || (_saveCtrl.State == FrameworkUserControl.ControlState.Initialized))
+                if (_saveCtrl.State == FrameworkUserControl.ControlState.InitializedAndActive || (_saveCtrl.State == FrameworkUserControl.ControlState.Initialized))
                     _saveCtrl.Deactivate();
 
                 _saveCtrl.Visible = false;
@@ -236,7 +238,7 @@ namespace VideoOS.Administration
             foreach (Client.AddIn addIn in addInsWithInstantiatedControls.Values)
             {
                 // Closed instances are not deinitialized twice, but every instance is deleted.
-                if (addIn.Instance.State != FrameworkUserControl.ControlState.Closed)
+                if (addIn.Instance.State != FrameworkUserControl.ControlState.Deinitialized)
                     addIn.Instance.Deinitialize();
                 addIn.DeleteInstance();
             }

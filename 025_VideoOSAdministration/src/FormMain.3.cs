@@ -291,7 +291,7 @@ namespace VideoOS.Administration
                             // UI settings are stored per add-in instance under "<control
                             // name>-<instance id>", so two instances of one add-in keep separate
                             // layouts.
-                            _App.Settings.LoadUISettings(control.DockMan, e.Item.AddIn.Instance.Name + "-" + e.Item.AddIn.InstanceId.ToString());
+                            _App.Settings.LoadUISettings(control.DockMan as UltraDockManager, e.Item.AddIn.Instance.Name + "-" + e.Item.AddIn.InstanceId.ToString());
 
                             // Make sure that the control is hidden after restoring _App.Settings.LoadUISettings
                             control.Visible = false;
@@ -301,7 +301,7 @@ namespace VideoOS.Administration
                         {
                             // The add-in toolbar is not merged automatically. It is attached as
                             // the active MDI child manager when its control is shown.
-                            control.ToolbarManager.MdiMergeable = false;
+                            ((UltraToolbarsManager)control.ToolbarManager).MdiMergeable = false;
                         }
 
                         // used for tab transitions, saving and restoring settings etc.
@@ -348,7 +348,7 @@ namespace VideoOS.Administration
                     {
                         // Only Initialized or Activated controls can be deactivated. A failure is
                         // shown but does not stop the switch to the new control.
-                        if (_saveCtrl.State == FrameworkUserControl.ControlState.Initialized || _saveCtrl.State == FrameworkUserControl.ControlState.Activated)
+                        if (_saveCtrl.State == FrameworkUserControl.ControlState.Initialized || _saveCtrl.State == FrameworkUserControl.ControlState.InitializedAndActive)
                             _saveCtrl.Deactivate();
                     }
                     catch (Exception ex2)
@@ -423,7 +423,7 @@ namespace VideoOS.Administration
                     if (_saveCtrl != null)
                     {
                         // After the activate we are capable of deactivating the user control
-                        if (_saveCtrl.State == FrameworkUserControl.ControlState.Initialized || _saveCtrl.State == FrameworkUserControl.ControlState.Activated)
+                        if (_saveCtrl.State == FrameworkUserControl.ControlState.Initialized || _saveCtrl.State == FrameworkUserControl.ControlState.InitializedAndActive)
                         {
                             control.Deactivate();
                             control.Deinitialize();

@@ -54,12 +54,12 @@ using VideoOS.Management.VmoClient.Vmo.Views;
 using VideoOS.Management.VmoClient.Vmo.MobileEvents;
 using VideoOS.Management.VmoClient.Vmo.EdgeStorage;
 using VideoOS.Management.VmoClient.Vmo.EdgeDevice;
-using ClusterNode = VideoOS.Management.VmoClient.Vmo.IT.ClusterNode;
-using EventGuaranteed = VideoOS.Management.VmoClient.Vmo.Rules.EventGuaranteed;
 using Infragistics.Win;
 using Infragistics.Win.UltraWinToolbars;
 using Infragistics.Win.UltraWinTree;
 using Microsoft.Extensions.DependencyInjection;
+using ClientTokenSettings = VideoOS.Common.Integration.ClientTokenSettings;
+using IVmoClientFactory = VideoOS.Common.Integration.Vmo.IVmoClientFactory;
 
 namespace VideoOS.Administration
 {
@@ -153,8 +153,8 @@ namespace VideoOS.Administration
             // the site.
             connector.CheckForProtocolAllowed(serverAddress.Scheme, allowNonSecureConnection);
             IdpDiscoveryType discoveryType = serverAddress.Scheme.Equals(Uri.UriSchemeHttps)
-                ? IdpDiscoveryType.Https
-                : IdpDiscoveryType.Http;
+                ? IdpDiscoveryType.Secure
+                : IdpDiscoveryType.Unsecure;
             var idpServer = new IdpServerValidation(new HttpGet(), connector.DiscoveryTimeout, discoveryType);
             // Discovery runs synchronously on the calling thread; ConfigureAwait(false) keeps the
             // continuation off the UI context, so blocking here does not deadlock the form.
@@ -244,7 +244,7 @@ namespace VideoOS.Administration
                         // before deciding whether authorization actions are offered.
                         StaticApp.App.VmoClient.ManagementServer.MasterSite.Refresh();
                         if (StaticApp.App.VmoClient.ManagementServer.MasterSite.ConnectionState ==
-                            ConnectionState.Authorized)
+                            ConnectionState.Attached)
                         {
                             masterSiteAuthorized = true;
                         }
@@ -760,12 +760,12 @@ namespace VideoOS.Administration
             // text.
             switch (siteTreeState)
             {
-                case SiteTreeState.NotAttached:
-                case SiteTreeState.AttachedNotConnected:
+                case SiteTreeState.None:
+                case SiteTreeState.PossiblyUnavailable:
                     msg = string.Format(CultureInfo.CurrentCulture, Properties.Main.MsgBoxSiteNotAttached, siteName);
                     break;
-                case SiteTreeState.AttachedConnectNotAuthorized:
-                case SiteTreeState.AttachedConnectNotAuthorizedSecureConnection:
+                case SiteTreeState.Unauthorized:
+                case SiteTreeState.WaitRemoteAuthorize:
                     msg = string.Format(CultureInfo.CurrentCulture, Properties.Main.MsgBoxSiteConnectNeedAuthorization,
                         siteName);
                     break;

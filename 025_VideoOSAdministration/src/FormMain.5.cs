@@ -187,7 +187,7 @@ namespace VideoOS.Administration
                 catch (Exception ex)
                 {
                     // try again to have updated slave sites
-                    _siteUserControl.WaitForSiteStatus(new Guid(siteNode.Key), SiteTreeState.Running, _siteWaitTimeout);
+                    _siteUserControl.WaitForSiteStatus(new Guid(siteNode.Key), SiteTreeState.Attached, _siteWaitTimeout);
                     _siteUserControl.UpdateHomeSiteSlaveCollection();
                     UpdateTreeNavigationRootNodeIcon();
 
@@ -200,11 +200,11 @@ namespace VideoOS.Administration
                 App.Logger.LogInfo("  got connected Management Server to master site '{0}'", masterSiteName);
 
                 // The wait on the local tree state runs only if the master itself reports the
-                // slave as Running within the timeout.
-                if (_siteUserControl.WaitForSiteStatus(masterSiteConnection.ManagementServer, new Guid(siteNode.Key), SiteTreeState.Running, _siteWaitTimeout))
+                // slave as Attached within the timeout.
+                if (_siteUserControl.WaitForSiteStatus(masterSiteConnection.ManagementServer, new Guid(siteNode.Key), SiteTreeState.Attached, _siteWaitTimeout))
                 {
                     // Wait for the slave site connected to the master site changed state to running
-                    _siteUserControl.WaitForSiteStatus(new Guid(siteNode.Key), SiteTreeState.Running, _siteWaitTimeout);
+                    _siteUserControl.WaitForSiteStatus(new Guid(siteNode.Key), SiteTreeState.Attached, _siteWaitTimeout);
                 }
 
                 _siteUserControl.UpdateHomeSiteSlaveCollection();
@@ -222,10 +222,10 @@ namespace VideoOS.Administration
                 }
 
                 // If slave site state changed to paused (Authorized) but home state did not change to running bring it back to paused (Authorized) state
-                if (SitesUserControl.GetSlaveSiteStatus(masterSiteConnection, new Guid(siteNode.Key)) == SiteTreeState.Running &&
-                    SitesUserControl.GetSlaveSiteStatus(StaticApp.App.VmoClient, new Guid(siteNode.Key)) == SiteTreeState.PausedMasterNotContacted)
+                if (SitesUserControl.GetSlaveSiteStatus(masterSiteConnection, new Guid(siteNode.Key)) == SiteTreeState.Attached &&
+                    SitesUserControl.GetSlaveSiteStatus(StaticApp.App.VmoClient, new Guid(siteNode.Key)) == SiteTreeState.AttachPending)
                 {
-                    _siteUserControl.UpdateSlaveSiteState(siteNode.Key, SiteTreeState.PausedAuthorized);
+                    _siteUserControl.UpdateSlaveSiteState(siteNode.Key, SiteTreeState.Unauthorized);
                 }
 
                 Enabled = true;
@@ -591,10 +591,10 @@ namespace VideoOS.Administration
                 }
 
                 // The expected sequence is: the home site sees the new site as
-                // PausedMasterNotContacted, the new site is refreshed to see its master, the
-                // master is authorized, and both sides then reach Running. If the first wait times
+                // AttachPending, the new site is refreshed to see its master, the
+                // master is authorized, and both sides then reach Attached. If the first wait times
                 // out, authorization is not attempted.
-                if (_siteUserControl.WaitForSiteStatus(homeSiteManagementServer.ManagementServer, newSiteId, SiteTreeState.PausedMasterNotContacted, _siteWaitTimeout))
+                if (_siteUserControl.WaitForSiteStatus(homeSiteManagementServer.ManagementServer, newSiteId, SiteTreeState.AttachPending, _siteWaitTimeout))
                 {
                     // since the status indicates that the slave site is not authorized, refreshing site properties navigate to the next authorization step
                     // This is necessary, since it is unknown if the MasterSite property has been refreshed before the send attach command.
@@ -606,10 +606,10 @@ namespace VideoOS.Administration
                         try
                         {
                             newSiteManagementServer.ManagementServer.MasterSite.Authorize();
-                            if (_siteUserControl.WaitForSiteStatus(homeSiteManagementServer.ManagementServer, newSiteId, SiteTreeState.Running, _siteWaitTimeout))
+                            if (_siteUserControl.WaitForSiteStatus(homeSiteManagementServer.ManagementServer, newSiteId, SiteTreeState.Attached, _siteWaitTimeout))
                             {
                                 // Wait for the slave site connected to the master site changed state to running
-                                _siteUserControl.WaitForSiteStatus(newSiteId, SiteTreeState.Running, _siteWaitTimeout);
+                                _siteUserControl.WaitForSiteStatus(newSiteId, SiteTreeState.Attached, _siteWaitTimeout);
                             }
                         }
                         catch
@@ -622,8 +622,8 @@ namespace VideoOS.Administration
                     else
                     {
                         // If no master is visible yet but the new site itself reports
-                        // PausedMasterNotContacted, authorization is left for later.
-                        if (_siteUserControl.WaitForSiteStatus(newSiteId, SiteTreeState.PausedMasterNotContacted, _siteWaitTimeout))
+                        // AttachPending, authorization is left for later.
+                        if (_siteUserControl.WaitForSiteStatus(newSiteId, SiteTreeState.AttachPending, _siteWaitTimeout))
                         {
                             delayedAuthorize = true;
                         }

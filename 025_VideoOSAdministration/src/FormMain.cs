@@ -29,6 +29,8 @@ using VideoOS.IdentityServer.Common.Exceptions;
 using VideoOS.IdentityServer.Common.Handlers;
 using VideoOS.Management.VmoClient;
 using VideoOS.Utilities.Validation;
+using ConnectionManager = VideoOS.Administration.Client.ConnectionManager;
+using UnauthorizedException = VideoOS.Common.Integration.UnauthorizedException;
 
 namespace VideoOS.Administration
 {
@@ -122,7 +124,7 @@ namespace VideoOS.Administration
 
             _serviceContainer = serviceContainer ?? throw new ArgumentNullException(nameof(serviceContainer));
             _siteEventHandler = _serviceContainer.GetRequiredService<ISiteEventsHandler>();
-            AddIn.Clear();
+            Client.AddIn.Clear();
             _App = app;
 
             InitializeComponent();
@@ -203,7 +205,7 @@ namespace VideoOS.Administration
             OnAuthenticate(this, authenticateEventArgs);
 
             NetworkCredential credential;
-            if (connectionInfo.AuthenticationType == ConnectionAuthenticationType.IntegratedAuthentication)
+            if (connectionInfo.AuthenticationType == ConnectionAuthenticationType.WindowsDefault)
             {
                 credential = (NetworkCredential)CredentialCache.DefaultCredentials;
             }
@@ -298,7 +300,7 @@ namespace VideoOS.Administration
             if (!string.IsNullOrEmpty(_App.CommandLineArgs.GetUserName))
             {
                 var userNameWithDomain = string.Empty;
-                if (uiConnectionInfo.AuthenticationType == ConnectionAuthenticationType.WindowsDomain && !string.IsNullOrEmpty(_App.CommandLineArgs.GetDomain))
+                if (uiConnectionInfo.AuthenticationType == ConnectionAuthenticationType.Windows && !string.IsNullOrEmpty(_App.CommandLineArgs.GetDomain))
                 {
                     userNameWithDomain = _App.CommandLineArgs.GetDomain + @"\";
                 }
@@ -307,8 +309,8 @@ namespace VideoOS.Administration
             }
 
             var needAuthentication =
-                uiConnectionInfo.AuthenticationType == ConnectionAuthenticationType.BasicUser ||
-                uiConnectionInfo.AuthenticationType == ConnectionAuthenticationType.WindowsDomain;
+                uiConnectionInfo.AuthenticationType == ConnectionAuthenticationType.Basic ||
+                uiConnectionInfo.AuthenticationType == ConnectionAuthenticationType.Windows;
 
             var password = _App.CommandLineArgs.GetPassword;
 
@@ -336,7 +338,7 @@ namespace VideoOS.Administration
                 default:
                     break;
 
-                case ServerVersionCompareResult.VersionUnknown:
+                case ServerVersionCompareResult.Unknown:
                     try
                     {
                         serverVersion = VersionDetector.LoadServerVersion(e.ConnectionInfo);
@@ -371,10 +373,10 @@ namespace VideoOS.Administration
                     e.LaunchClientEventArgs.AuthenticateEventArgs = e;
                     break;
 
-                case ServerVersionCompareResult.EqualVersion:
+                case ServerVersionCompareResult.EqualToClient:
                     e.IsCurrentVersion = true;
                     break;
-                case ServerVersionCompareResult.NewerVersion:
+                case ServerVersionCompareResult.NewerThanClient:
                     // serverVersion here comes only from the identity provider configuration, so
                     // this message assumes that configuration reported a version.
                     string errorMessage = string.Format(CultureInfo.CurrentCulture,
@@ -385,7 +387,7 @@ namespace VideoOS.Administration
                     HandleLoginError(e);
                     e.AuthenticationSucceeded = false;
                     break;
-                case ServerVersionCompareResult.OlderVersion:
+                case ServerVersionCompareResult.OlderThanClient:
                     // A server version with no revision part has Revision == -1; it is turned into
                     // Major.Minor.0.1, so 21.2 becomes 21.2.0.1. Otherwise the build is dropped
                     // from the version.
@@ -432,7 +434,7 @@ namespace VideoOS.Administration
                     VideoOS.Administration.Client.App.Logger.LogInfo("  Token obtained successfully");
                     // An OpenID sign-in can move focus to an external sign-in window, so the
                     // connection dialog is brought back to the front afterwards.
-                    if (connectionInfo.AuthenticationType == ConnectionAuthenticationType.OpenIDAuthentication)
+                    if (connectionInfo.AuthenticationType == ConnectionAuthenticationType.OpenIdLogin)
                     {
                         BringAppToForeground();
                     }
@@ -711,13 +713,13 @@ namespace VideoOS.Administration
 
                     switch (e.ConnectionInfo.AuthenticationType)
                     {
-                        case ConnectionAuthenticationType.BasicUser:
-                        case ConnectionAuthenticationType.WindowsDomain:
-                        case ConnectionAuthenticationType.IntegratedAuthentication:
+                        case ConnectionAuthenticationType.Basic:
+                        case ConnectionAuthenticationType.Windows:
+                        case ConnectionAuthenticationType.WindowsDefault:
                             credential = new NetworkCredential(e.LaunchClientEventArgs.Credentials.UserName,
                                 e.LaunchClientEventArgs.Credentials.Password,
                                 e.LaunchClientEventArgs.Credentials.Domain);
-                            if (e.ConnectionInfo.AuthenticationType == ConnectionAuthenticationType.BasicUser)
+                            if (e.ConnectionInfo.AuthenticationType == ConnectionAuthenticationType.Basic)
                             {
                                 // The "[BASIC]" domain marks basic-user credentials for the
                                 // launched client.
@@ -725,7 +727,7 @@ namespace VideoOS.Administration
                             }
 
                             break;
-                        case ConnectionAuthenticationType.OpenIDAuthentication:
+                        case ConnectionAuthenticationType.OpenIdLogin:
                             loginProviderId = e.ConnectionInfo.LoginProviderId;
                             break;
                         default:

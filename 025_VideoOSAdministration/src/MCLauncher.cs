@@ -54,9 +54,9 @@ namespace VideoOS.Administration
         {
             // Every login type except ExternalIdp needs credentials, and ExternalIdp must not get
             // any.
-            if (authenticationType != ConnectionAuthenticationType.ExternalIdp && credentials == null)
+            if (authenticationType != ConnectionAuthenticationType.External && credentials == null)
                 throw new ArgumentNullException("credentials");
-            if (authenticationType == ConnectionAuthenticationType.ExternalIdp && credentials != null)
+            if (authenticationType == ConnectionAuthenticationType.External && credentials != null)
                 throw new ArgumentException("Credentials must be null if authenticationType is External", "authenticationType");
 
             string path = GetExecutablePath(mcVersion);
@@ -128,12 +128,12 @@ namespace VideoOS.Administration
             argList.AppendFormat(System.Globalization.CultureInfo.InvariantCulture, NameEqualsParamFormat, "AuthenticationType", authenticationType.ToString());
 
             // ExternalIdp without a provider name adds no login parameters at all.
-            if (authenticationType == ConnectionAuthenticationType.ExternalIdp
+            if (authenticationType == ConnectionAuthenticationType.External
                 && !string.IsNullOrEmpty(externalProviderName))
             {
                 argList.AppendFormat(System.Globalization.CultureInfo.InvariantCulture, NameEqualsParamFormat, "LoginProviderId", externalProviderName);
             }
-            else if (authenticationType != VideoOS.Common.Interfaces.ConnectionAuthenticationType.ExternalIdp
+            else if (authenticationType != VideoOS.Common.Interfaces.ConnectionAuthenticationType.External
                 && credentials != null && !string.IsNullOrEmpty(credentials.UserName))
             {
                 // AuthorizationId is only written in the credential branch and is written even

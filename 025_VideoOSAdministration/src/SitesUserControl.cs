@@ -385,12 +385,12 @@ namespace VideoOS.Administration
             {
                 if (contextNode != HomeSiteNode)
                 {
-                    // Other sites count as disconnected only in the DisconnectedMaster state.
+                    // Other sites count as disconnected only in the PossiblyUnavailable state.
                     // masterExists stays false for them, so Remove Master Site is shown only while
                     // the home node is the context.
                     if (contextNode.Tag is SiteInfo info)
                     {
-                        if (info.State == SiteTreeState.DisconnectedMaster)
+                        if (info.State == SiteTreeState.PossiblyUnavailable)
                         {
                             contextDisconnected = true;
                         }
@@ -409,7 +409,7 @@ namespace VideoOS.Administration
 
                     if (StaticApp.App.VmoClient.ManagementServer.MasterSite != null &&
                         StaticApp.App.VmoClient.ManagementServer.MasterSite.ConnectionState ==
-                        ConnectionState.AuthenticationFailed)
+                        ConnectionState.Unauthorized)
                     {
                         contextDisconnected = true;
                     }
@@ -639,12 +639,12 @@ namespace VideoOS.Administration
             ChildSite childSite = masterSite.Repositories.GetObjectById<ChildSite>(slaveSiteId, false);
             if (childSite == null)
             {
-                return SiteTreeState.UnknownStatus;
+                return SiteTreeState.None;
             }
 
             // The cast relies on ConnectionState and SiteTreeState having the same numeric values.
             // Changing either enum changes the status shown here. A site not found in the
-            // repository reports UnknownStatus.
+            // repository reports None.
             return (SiteTreeState)childSite.ConnectionState;
         }
         /// <summary>
@@ -1127,9 +1127,9 @@ namespace VideoOS.Administration
                         {
                             SiteInfo site = TreeSites.GetSiteInfoFromNode(id);
                             // A site no longer reported by the server stays in the tree while its
-                            // state is UnknownStatus. Sites with no SiteInfo on their node are
+                            // state is None. Sites with no SiteInfo on their node are
                             // also kept.
-                            if (site != null && site.State != SiteTreeState.UnknownStatus)
+                            if (site != null && site.State != SiteTreeState.None)
                             {
                                 TreeSites.RemoveSite(id, false);
                             }

@@ -43,12 +43,12 @@ namespace VideoOS.Administration.Handlers
 
             if (userException is EndpointNotFoundException)
             {
-                userMessage = new LogOnErrorArgs(string.Format(CultureInfo.CurrentCulture, Main.ServerNotAvailable, userException.Message), LogOnDialogControl.Server);
+                userMessage = new LogOnErrorArgs(string.Format(CultureInfo.CurrentCulture, Main.ServerNotAvailable, userException.Message), LogOnDialogControl.ServerAddress);
             }
             else if (userException is ConnectionFailureException)
             {
                 // Line breaks are stripped so that the message fits on one line in the dialog.
-                userMessage = new LogOnErrorArgs(userException.Message.Replace("\r", string.Empty).Replace("\n", string.Empty), LogOnDialogControl.Server);
+                userMessage = new LogOnErrorArgs(userException.Message.Replace("\r", string.Empty).Replace("\n", string.Empty), LogOnDialogControl.ServerAddress);
             }
             else if (userException is UserNamePasswordException)
             {
@@ -56,23 +56,23 @@ namespace VideoOS.Administration.Handlers
             }
             else if (userException is VideoOS.Common.Integration.UnauthorizedException || userException is UnauthorizedAccessException || userException is VmoUnauthorizedAccessException)
             {
-                userMessage = new LogOnErrorArgs(Main.MsgBoxUserNotAuthorized, LogOnDialogControl.Login);
+                userMessage = new LogOnErrorArgs(Main.MsgBoxUserNotAuthorized, LogOnDialogControl.UserName);
             }
             else if (userException is ServerException || userException is ConnectionException || userException is ServerCommunicationException)
             {
-                userMessage = new LogOnErrorArgs(string.Format(CultureInfo.CurrentCulture, Main.FailedToConnect, userException.Message), LogOnDialogControl.Login);
+                userMessage = new LogOnErrorArgs(string.Format(CultureInfo.CurrentCulture, Main.FailedToConnect, userException.Message), LogOnDialogControl.UserName);
             }
             else if (userException is InvalidVersionException)
             {
-                userMessage = new LogOnErrorArgs(userException.Message, LogOnDialogControl.Server);
+                userMessage = new LogOnErrorArgs(userException.Message, LogOnDialogControl.ServerAddress);
             }
             else if (userException is SelfAuthorizationException)
             {
-                userMessage = new LogOnErrorArgs(Main.MsgBoxSelfAuthorizationError, LogOnDialogControl.Login);
+                userMessage = new LogOnErrorArgs(Main.MsgBoxSelfAuthorizationError, LogOnDialogControl.UserName);
             }
             else if (userException is NotMemberOfAuthorizationRoleException)
             {
-                userMessage = new LogOnErrorArgs(Main.MsgBoxNotMemberOfAuthorizeRole, LogOnDialogControl.Login);
+                userMessage = new LogOnErrorArgs(Main.MsgBoxNotMemberOfAuthorizeRole, LogOnDialogControl.UserName);
             }
             else
             {
@@ -93,7 +93,7 @@ namespace VideoOS.Administration.Handlers
             LogOnErrorArgs userMessage = null;
             if (userException is IdpServerException)
             {
-                userMessage = new LogOnErrorArgs(userException.Message.Replace("\r", string.Empty).Replace("\n", string.Empty), LogOnDialogControl.Server);
+                userMessage = new LogOnErrorArgs(userException.Message.Replace("\r", string.Empty).Replace("\n", string.Empty), LogOnDialogControl.ServerAddress);
             }
             else if (userException is VideoOS.IdentityServer.Common.Exceptions.UnauthorizedException)
             {
@@ -114,7 +114,7 @@ namespace VideoOS.Administration.Handlers
             {
                 // The OAuth invalid_grant error points to the password field; any other OAuth
                 // error is treated as a general login failure.
-                if (error.Error == OAuthErrorInvalidGrant)
+                if (error.ErrorResponse == OAuthErrorInvalidGrant)
                 {
                     userMessage = new LogOnErrorArgs(string.Format(CultureInfo.CurrentCulture, Main.FailedToConnect, userException.Message), LogOnDialogControl.Password);
                 }

@@ -4,7 +4,7 @@ using VideoOS.Administration.Client;
 using VideoOS.Common.Integration;
 using VideoOS.Management.VmoClient;
 using VideoOS.Common.Interfaces;
-using StaticApp = VideoOS.Administration.Client.StaticApp.App;
+using StaticApp = VideoOS.Administration.Client.StaticApp;
 
 namespace VideoOS.Administration.Handlers
 {
@@ -46,7 +46,7 @@ namespace VideoOS.Administration.Handlers
             {
                 case ConnectionAuthenticationType.Windows:
                     App.Logger.LogInfo("  trying to get Management Server to site '{0}' using Windows default", siteName);
-                    return siteConnector.GetSiteConnection(new SiteConnectionInfo(site, GetAllowNonSecureConnection));
+                    return siteConnector.GetSiteConnection(new SiteConnectionInfo(site, GetAllowNonSecureConnection, CredentialCache.DefaultCredentials));
                 case ConnectionAuthenticationType.Basic:
                     App.Logger.LogInfo("  trying to get Management Server to site '{0}' using Windows user '{1}'", siteName, connectionInfo.UserDomainName);
                     return siteConnector.GetSiteConnection(new SiteConnectionInfo(site, GetAllowNonSecureConnection, connectionInfo.Credentials));
@@ -68,7 +68,7 @@ namespace VideoOS.Administration.Handlers
 
             ICredentials CreateBasicUserCredentials()
             {
-                return new NetworkCredential(StaticApp.HomeSiteConnectionInfo.UserName, StaticApp.HomeSiteConnectionInfo.Password, StaticApp.HomeSiteConnectionInfo.DomainName);
+                return new NetworkCredential(StaticApp.App.HomeSiteConnectionInfo.UserName, StaticApp.App.HomeSiteConnectionInfo.Password, StaticApp.App.HomeSiteConnectionInfo.DomainName);
             }
 
         }
@@ -78,7 +78,7 @@ namespace VideoOS.Administration.Handlers
         /// </summary>
         public ISiteConnectionResult GetSiteConnectionResult(ISite site, string siteName)
         {
-            return GetSiteConnectionResult(site, siteName, StaticApp.HomeSiteConnectionInfo);
+            return GetSiteConnectionResult(site, siteName, StaticApp.App.HomeSiteConnectionInfo);
         }
     }
 }
