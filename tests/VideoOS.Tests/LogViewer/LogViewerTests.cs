@@ -131,7 +131,7 @@ namespace VideoOS.Tests.LogViewer
 
             // Ticking a value applies the selection once the ticks have settled (half a second).
             levels.FilterItems.Single(i => i.Value == "Error").IsSelected = true;
-            await WaitFor(() => reader.Queries.Count == 2 && tab.Loglines.Count == 2);
+            await WaitFor(() => reader.Queries.Count == 2 && !tab.IsLoading);
 
             var filter = Assert.Single(reader.Queries.Last().Filters);
             Assert.Equal(FilterType.LogLevel, filter.FilterType);
@@ -141,14 +141,14 @@ namespace VideoOS.Tests.LogViewer
             Assert.Equal(1, levels.NumberOfAppliedFilters);
 
             foreach (var item in levels.FilterItems) item.IsSelected = true;
-            await WaitFor(() => reader.Queries.Count == 3 && tab.Loglines.Count == 2);
+            await WaitFor(() => reader.Queries.Count == 3 && !tab.IsLoading);
             Assert.Null(reader.Queries.Last().Filters);
             Assert.Equal(5, tab.TotalLoglinesCount);
 
             // Clearing one value while all are shown (no filter stored) keeps the others as filters.
             levels.ClearFilterCommand.Execute(levels.FilterItems.Single(i => i.Value == "Info"));
             Assert.Equal(new[] { "Error", "Warning" }, tab.Filters.Select(f => f.Value).OrderBy(v => v));
-            await WaitFor(() => reader.Queries.Count == 4 && tab.Loglines.Count == 2);
+            await WaitFor(() => reader.Queries.Count == 4 && !tab.IsLoading);
             Assert.Equal(4, tab.TotalLoglinesCount);
         }
 
