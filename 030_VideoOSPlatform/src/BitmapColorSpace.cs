@@ -23,5 +23,14 @@ namespace VideoOS.Platform
         PRIMARY,
         SECONDARY,
         LEFT,
+        // The colour spaces that the client's plug-in host (240 DRARIVEL) reports for its live and
+        // playback bitmaps.
+        Undefined,
+        Normal,
+        Rgb,
+        Lower_Bt709Tv,
+        Full_Bt709Tv,
+        Yuv2020PQ,
+        Yuv2020HLG,
     }
 }

@@ -48,5 +48,21 @@ namespace VideoOS.Platform
         YUV_440,
         YUV_444,
         YUV_411,
+        // The decoded picture formats that the client's plug-in host (240 DRARIVEL) reports for its
+        // live and playback bitmaps.
+        BGR,
+        BGR10,
+        BGRA10,
+        BGRA10X22,
+        P010,
+        P016,
+        Rgb555,
+        Rgb565,
+        Uyvy422,
+        YCbCr420HwOpaque,
+        Yuj420p,
+        Yv12,
+        Yv12Hw,
+        _Yuv420p10,
     }
 }

@@ -15,9 +15,11 @@ namespace VideoOS.UI.Common.WPF.VideoPlayer
         AfterDatabaseEnd,
         InGap,
         DecodingFailed,
-        // Values the client (240) uses: a frozen image and a cleared one.
+        // Values the client (240) uses: a frozen image and a cleared one; no image for a server or a connection problem.
         Freeze,
-        Clear
+        Clear,
+        NotAvailableServerIssue,
+        NotAvailableConnectionIssue
     }
 
     /// <summary>

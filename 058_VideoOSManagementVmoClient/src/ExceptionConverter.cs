@@ -337,6 +337,8 @@ namespace VideoOS.Management.VmoClient
                     return new FeatureNotInstalledException(message, faultEx);
                 case "SiteRemoteSiteHasMasterException":
                     return new SiteRemoteSiteHasMasterException(message, faultEx);
+                case "SiteRemoteSiteHasSiteAsChildException":
+                    return new SiteRemoteSiteHasSiteAsChildException(message, faultEx);
                 case "SiteAlreadyAttachedException":
                     return new SiteAlreadyAttachedException(message, faultEx);
                 case "SiteToSiteConnectionFailureException":

@@ -3,7 +3,7 @@ using System.Net;
 
 namespace VideoOS.Management.VmoClient
 {
-    public class SiteConnectionInfoWindows : SiteConnectionInfoBase, ISiteConnectionInfoWindows
+    public class SiteConnectionInfoWindows : SiteConnectionInfoBase, ISiteConnectionInfoWindows, ISiteConnectionInfo
     {
         /// <summary>
         /// Without explicit credentials, the current process user's default credentials are used.
@@ -31,5 +31,10 @@ namespace VideoOS.Management.VmoClient
         /// </summary>
         public ICredentials Credentials { get; }
         public bool ForceLegacy { get; }
+
+        /// <summary>
+        /// A Windows login hands no token for token exchange (the site connector's ISiteConnectionInfo).
+        /// </summary>
+        string ISiteConnectionInfo.TrustedJwtAccessToken => null;
     }
 }

@@ -686,6 +686,12 @@ namespace VideoOS.Management.VmoClient
     }
 
     [Serializable]
+    public class SiteRemoteSiteHasSiteAsChildException : VmoException
+    {
+        public SiteRemoteSiteHasSiteAsChildException(string message, Exception innerException) : base(message, innerException) { }
+    }
+
+    [Serializable]
     public class SiteToSiteConnectionFailureException : VmoException
     {
         public SiteToSiteConnectionFailureException(string message, Exception innerException) : base(message, innerException) { }

@@ -192,6 +192,17 @@ namespace VideoOS.Common.Integration
             get { return _driverSettings.GetValueByTypeId(_section, TypeReferenceIds.DeviceName.ToString()); }
         }
 
+        /// <summary>
+        /// The valid time in seconds of a metadata item of a device (its ValidTime setting, in the
+        /// item's section), or 0.
+        /// </summary>
+        public int GetValidTime(int deviceIndex, int metadataItemIndex)
+        {
+            string section = new MetadataItemHwid(DeviceTypeEnum.Metadata, deviceIndex, metadataItemIndex).Text;
+            int.TryParse(_driverSettings.GetValueByTypeId(section, TypeReferenceIds.ValidTime.ToString()), out int seconds);
+            return seconds;
+        }
+
         private bool IsTrue(Guid typeId)
         {
             return string.Equals(_driverSettings.GetValueByTypeId(_section, typeId.ToString()), "true", StringComparison.OrdinalIgnoreCase);

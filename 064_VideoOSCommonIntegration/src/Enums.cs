@@ -160,6 +160,8 @@ namespace VideoOS.Common.Integration
         Years = 4,
         UserDefined = 5,
         Indefinite = 6,
+        // A value the management server (082) reads in a retention option's list: any type and count; this build's own value.
+        System = 7,
     }
 
     /// <summary>

@@ -361,6 +361,14 @@ namespace VideoOS.Common.Integration
         }
 
         /// <summary>
+        /// Gets all the license properties of the license document
+        /// </summary>
+        public IEnumerable<ILicenseProperty> AllLicenseProperties
+        {
+            get { return _licenseDocument is null ? new ILicenseProperty[] { } : _licenseDocument.AllLicenseProperties; }
+        }
+
+        /// <summary>
         /// Try to get the camera license count
         /// </summary>
         /// <param name="count">license count value</param>

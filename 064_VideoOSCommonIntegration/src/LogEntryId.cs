@@ -451,6 +451,7 @@ namespace VideoOS.Common.Integration
         AuditVideoWallMonitorLayoutMonitorApplied = 10114,  // Level 1, from generic
         AuditVideoWallMonitorLayoutViewApplied = 10115,     // Level 1, from generic
         AuditVideoWallMonitorLayoutMonitorAppliedTimeBased = 10116,     // Level 1, from generic
+        VideoWallApplySmartMap = 10117,                     // The management server (082): a smart map applied to a monitor; this build's own value
         AuditVideoWallEdited = 10119,           // Level 1, from generic
         AuditVideoWallTextViewItemCreated = 10130,          // Level 1, from generic
         AuditVideoWallPresetAdded = 10201,                  // Level 1, from generic

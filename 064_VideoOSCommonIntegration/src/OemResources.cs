@@ -203,6 +203,14 @@ namespace VideoOS.Common.Integration
         }
 
         /// <summary>
+        /// Access the vendor's resource objects of the shared instance.
+        /// </summary>
+        public static VendorResources Vendor
+        {
+            get { return new VendorResources(Instance.XPCOResourcePackage); }
+        }
+
+        /// <summary>
         /// Access App-specific resource objects.
         /// </summary>
         public AppResources App

@@ -1,8 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using VideoOS.Common.Integration.Logging;
 using VideoOS.Platform;
 using VideoOS.Utilities.Database;
+using VideoOS.Utilities.Telemetry;
 
 namespace VideoOS.Common.Integration
 {
@@ -50,6 +52,54 @@ namespace VideoOS.Common.Integration
             // When true, every role security record is skipped in LogSession but still deleted.
             // The shorter constructor passes false, so permission auditing is on by default.
             _disablePermissionAuditLog = disablePermissionAuditLog;
+        }
+
+        /// <summary>
+        /// Constructs a new instance of the class over the database of a connection manager; each audit entry is also
+        /// written to the audit and system log (the server log of the management server).
+        /// </summary>
+        /// <param name="connectionManager">The connection manager of the database</param>
+        /// <param name="managementServerId">serverid</param>
+        /// <param name="managementServerName">server name</param>
+        /// <param name="disablePermissionAuditLog">Disables permission audit logging</param>
+        /// <param name="auditAndSystemLogger">The audit and system log</param>
+        public SqlLogProcessor(ISqlConnectionManager connectionManager, Guid managementServerId, string managementServerName, bool disablePermissionAuditLog, ILocalizedLogger auditAndSystemLogger)
+            : this(new SqlConnectionInMemoryStorage(ReadConnectionString(connectionManager)), managementServerId, managementServerName, disablePermissionAuditLog)
+        {
+            LogEntryAuditLogger = new LogEntryAuditLogger(new AuditAndSystemLogForwarder(_vmoDataFilter, auditAndSystemLogger), new SqlInfoCollector(managementServerId, managementServerName));
+        }
+
+        private static string ReadConnectionString(ISqlConnectionManager connectionManager)
+        {
+            using (DatabaseConnection connection = connectionManager.GetSqlConnection())
+            {
+                return connection.ConnectionString;
+            }
+        }
+
+        /// <summary>
+        /// Hands each audit entry to the database and writes it to the audit and system log.
+        /// </summary>
+        private sealed class AuditAndSystemLogForwarder : ILogAuditLogger
+        {
+            private readonly ILogAuditLogger _databaseLogger;
+            private readonly ILocalizedLogger _auditAndSystemLogger;
+
+            public AuditAndSystemLogForwarder(ILogAuditLogger databaseLogger, ILocalizedLogger auditAndSystemLogger)
+            {
+                _databaseLogger = databaseLogger;
+                _auditAndSystemLogger = auditAndSystemLogger;
+            }
+
+            public void AddAuditLogEntry(LogEntryAudit logEntryAudit)
+            {
+                _databaseLogger.AddAuditLogEntry(logEntryAudit);
+                SourceType sourceType;
+                Enum.TryParse(logEntryAudit.SourceTypeValue, true, out sourceType);
+                _auditAndSystemLogger?.Log((LogEntryId)logEntryAudit.LogId, logEntryAudit.ResourceID, logEntryAudit.ResourceName, logEntryAudit.ResourceLocation,
+                    LogEntryAudit.GetResourceType(logEntryAudit.ResourceTypeValue), sourceType, logEntryAudit.Location, logEntryAudit.UserCredentials,
+                    LogEntryAudit.GetAuditType(logEntryAudit.AuditTypeValue), LogEntryAudit.GetAccessGranted(logEntryAudit.AccessGrantedValue), () => logEntryAudit.Description);
+            }
         }
 
         private SqlDataAccessor _vmoDataAccessor;

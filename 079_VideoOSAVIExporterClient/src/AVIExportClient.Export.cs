@@ -114,9 +114,12 @@ namespace VideoOS.AVIExporterClient
         {
         }
 
-        public int GetLastDetailedError()
+        /// <summary>
+        /// Without the encoder no export gets as far as a detailed reason: the error code and its description tell.
+        /// </summary>
+        public DetailedError GetLastDetailedError()
         {
-            return (int)_exportError;
+            return DetailedError.None;
         }
 
         public string GetLastErrorDescription()

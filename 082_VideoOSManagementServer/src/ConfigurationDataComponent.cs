@@ -91,7 +91,7 @@ namespace VideoOS.Management.Server
         public string GetClientSettingsXml()
         {
             string sql = string.Format(CultureInfo.InvariantCulture, "SELECT [Setting] AS [StringResult] FROM [SystemSettings] WHERE [Name] = '{0}'",
-                SystemSettings.SettingList.LicenseOverviewSaved);
+                SystemSettings.SettingList.SmartClientSettings);
             // The whole delegate is rerun on retry, so it builds its batch from scratch each time.
             return Connection.ExecuteRetryable(delegate
             {

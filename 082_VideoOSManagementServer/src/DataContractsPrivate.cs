@@ -35,7 +35,7 @@ namespace VideoOS.Management.Server
         /// Stores every argument as given, without checks, so a null deviceId or an empty trackId
         /// is kept as it is.
         /// </summary>
-        public DeviceTrackContract(string deviceId, Guid trackId, Guid trackDefinitionId, bool defaultPlayback, bool mergeEdge, bool inUse, DateTime? onlyUseMediaAfter)
+        public DeviceTrackContract(string deviceId, Guid trackId, Guid trackDefinitionId, bool defaultPlayback, bool mergeEdge, bool inUse, DateTime? onlyUseMediaAfter = null)
         {
             DeviceId = deviceId;
             TrackId = trackId;

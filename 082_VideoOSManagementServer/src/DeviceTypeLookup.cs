@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using System.Reflection;
+using System.Linq;
 using System.Runtime.Caching;
 using VideoOS.Management.Common;
 using VideoOS.Utilities.Database;
@@ -73,50 +73,24 @@ namespace VideoOS.Management.Server
         /// cached until the cache is disposed.
         /// </summary>
         private MemoryCache deviceTypeCache = new MemoryCache("DeviceTypeCache");
-        private Dictionary<string, DeviceType> deviceSecurityAttributeDeviceTypeMap = new Dictionary<string, DeviceType>();
-
         public DeviceTypeLookup()
         {
-            ResolveSecurityAttributes(typeof(VideoOS.Common.Integration.Security.BuiltInPermissions.DeviceSecurity.Camera), DeviceType.Camera);
-            // PTZ and speak permission keys map to the camera and speaker types alongside the
-            // device permission keys.
-            ResolveSecurityAttributes(typeof(VideoOS.Common.Integration.Security.BuiltInPermissions.Ptz), DeviceType.Camera);
-            ResolveSecurityAttributes(typeof (VideoOS.Common.Integration.Security.BuiltInPermissions.DeviceSecurity.Microphone), DeviceType.Microphone);
-            ResolveSecurityAttributes(typeof (VideoOS.Common.Integration.Security.BuiltInPermissions.DeviceSecurity.Speaker), DeviceType.Speaker);
-            ResolveSecurityAttributes(typeof (VideoOS.Common.Integration.Security.BuiltInPermissions.Speak), DeviceType.Speaker);
-            ResolveSecurityAttributes(typeof (VideoOS.Common.Integration.Security.BuiltInPermissions.DeviceSecurity.Input), DeviceType.Input);
-            ResolveSecurityAttributes(typeof (VideoOS.Common.Integration.Security.BuiltInPermissions.DeviceSecurity.Output), DeviceType.Output);
-            ResolveSecurityAttributes(typeof (VideoOS.Common.Integration.Security.BuiltInPermissions.DeviceSecurity.Metadata), DeviceType.Metadata);
         }
 
-        private void ResolveSecurityAttributes(Type type, DeviceType deviceType)
-        {
-            // FlattenHierarchy with Static also returns public static fields inherited from base
-            // types. Only string values are used.
-            foreach (FieldInfo field in type.GetFields(BindingFlags.Public | BindingFlags.Static | BindingFlags.FlattenHierarchy))
-            {
-                var key = field.GetValue(null) as string;
-                if (key != null)
-                {
-                    // Dictionary.Add throws on a duplicate, so the same key string in two
-                    // permission classes makes the constructor fail.
-                    deviceSecurityAttributeDeviceTypeMap.Add(key, deviceType);
-                }
-            }
-        }
-
+        /// <summary>
+        /// The device permission keys (the PTZ and speak keys included) are the "Device" attributes of the legacy attribute
+        /// mapper (064), each in the security namespace of its device type.
+        /// </summary>
         public DeviceType QueryDeviceTypeFromSecurityAttributeValue(string securityAttributeValue)
         {
-            DeviceType dt;
-            // A null value makes TryGetValue throw ArgumentNullException.
-            if (!deviceSecurityAttributeDeviceTypeMap.TryGetValue(securityAttributeValue, out dt))
-            {
-                // -1 is the sentinel for an unknown key. No member of DeviceType is known to hold
-                // it, so callers compare against (DeviceType)(-1).
-                dt = (DeviceType)(-1);
-            }
+            // A null value makes the mapper's TryGetValue throw ArgumentNullException.
+            var information = VideoOS.Common.Integration.Security.LegacySecurityAttributeMapper.Instance.GetSecurityActionInformation(securityAttributeValue);
+            var deviceType = information == null || information.LegacySecurityArea != "Device"
+                ? null
+                : DeviceTypeInformation.DeviceTypeDictionary.Values.FirstOrDefault(d => d.SecurityNamespace == information.NamespaceId);
 
-            return dt;
+            // -1 (DeviceType.Unknown) for a key of no device type.
+            return deviceType?.DeviceType ?? (DeviceType)(-1);
         }
 
         public DeviceType QueryDeviceTypeFromDeviceId(IGeminiRequestContext requestContext, string deviceId)

@@ -23,27 +23,30 @@ namespace VideoOS.Management.Server
         {
             return _settings ?? (_settings = new DatabaseSettings(new DatabaseConnectionInfoFromStorage(SqlConnectionServerType.ManagementServer)));
         }
+    }
 
-        private sealed class DatabaseSettings : IDatabaseSettings
+    /// <summary>
+    /// The management server's database settings (VmoLogManager reads them under this name).
+    /// </summary>
+    internal sealed class DatabaseSettings : IDatabaseSettings
+    {
+        private readonly IDatabaseConnectionInfo _connectionInfo;
+
+        public DatabaseSettings(IDatabaseConnectionInfo connectionInfo)
         {
-            private readonly IDatabaseConnectionInfo _connectionInfo;
+            _connectionInfo = connectionInfo;
+        }
 
-            public DatabaseSettings(IDatabaseConnectionInfo connectionInfo)
-            {
-                _connectionInfo = connectionInfo;
-            }
+        public int ConnectionTimeout { get; set; } = 15000;
+        public int DeadlockPause { get; set; } = 1;
+        public int DeadlockRetries { get; set; } = 3;
+        public TimeSpan ExecutionTimeThreshold { get; set; } = TimeSpan.FromSeconds(30);
+        public int RequestTimeout { get; set; } = 30000;
+        public string ConnectionString => _connectionInfo.ConnectionString;
 
-            public int ConnectionTimeout { get; set; } = 15000;
-            public int DeadlockPause { get; set; } = 1;
-            public int DeadlockRetries { get; set; } = 3;
-            public TimeSpan ExecutionTimeThreshold { get; set; } = TimeSpan.FromSeconds(30);
-            public int RequestTimeout { get; set; } = 30000;
-            public string ConnectionString => _connectionInfo.ConnectionString;
-
-            public ISqlConnectionManager GetSqlConnectionManager()
-            {
-                return new SqlConnectionManager(_connectionInfo);
-            }
+        public ISqlConnectionManager GetSqlConnectionManager()
+        {
+            return new SqlConnectionManager(_connectionInfo);
         }
     }
 }

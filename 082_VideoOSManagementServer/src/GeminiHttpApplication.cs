@@ -5,7 +5,7 @@ using System.Web.Http;
 namespace VideoOS.Management.Server
 {
     /// <summary>
-    /// The web application (Global.asax): it registers the REST API's routes and filters, stops the application's shared objects when the
+    /// The web application (Global.asax): it registers the REST API's routes and filters, starts the application's periodic work, stops the application's shared objects when the
     /// application ends, and shuts the application down after a critical error (the process is
     /// out of memory), refusing the calls that are still running.
     /// </summary>
@@ -30,6 +30,7 @@ namespace VideoOS.Management.Server
         protected void Application_Start(object sender, EventArgs e)
         {
             GlobalConfiguration.Configure(RestApi.WebApiConfig.Register);
+            GeminiApplicationCore.Start();
         }
 
         protected void Application_End(object sender, EventArgs e)

@@ -48,6 +48,25 @@ namespace VideoOS.Management.Server
             }
         }
 
+        /// <summary>
+        /// The id of the host's data collector, as the collector answers it.
+        /// </summary>
+        internal static async Task<int> GetDataCollectorId(string hostName)
+        {
+            ChannelFactory<ILiveDataCollection> factory = CreateFactory(hostName);
+            try
+            {
+                int id = await factory.CreateChannel().GetDataCollectorId();
+                factory.Close();
+                return id;
+            }
+            catch (Exception)
+            {
+                factory.Abort();
+                throw;
+            }
+        }
+
         private static ChannelFactory<ILiveDataCollection> CreateFactory(string hostName)
         {
             // hostName could be a host name or ip address, so use Uri to build the address

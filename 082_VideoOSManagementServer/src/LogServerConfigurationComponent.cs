@@ -20,7 +20,7 @@ namespace VideoOS.Management.Server
                 // Only the first server's first address is used; an empty Addresses array throws
                 // here rather than returning null.
                 string uri = registeredServers[0].Addresses[0].URL;
-                return LogConfigurationHandlerFactory.Create(DebugLogging.LoggerFactory.CreateLogger("Application"), new Uri(uri));
+                return LogConfigurationHandlerFactory.Create(new VideoOS.Utilities.Telemetry.LegacyILogAdapter(DebugLogging.LoggerFactory.CreateLogger("Application")), new Uri(uri));
             }
             return null;
         }

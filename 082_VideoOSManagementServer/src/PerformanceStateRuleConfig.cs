@@ -278,7 +278,7 @@ namespace VideoOS.Management.Server
             if(!existingRule.Disabled && result.Disabled)
             {
                 //Cleanup if disabling
-                List<CounterStateChangeData> cscd = SystemMonitorManager.SetStatesByRule(requestContext, existingRule.CounterRuleId, 0);
+                List<CounterStateChangeData> cscd = SystemMonitorManager.SetStatesByRule(requestContext, existingRule.CounterRuleId, 0).ToList();
                 foreach(CounterStateChangeData stateChange in cscd)
                 {
                     var type = SystemMonitorManager.GetRuleEventType(stateChange);
@@ -439,9 +439,9 @@ namespace VideoOS.Management.Server
                     return;
                 }
                 EventSources = SystemMonitorManager.FilterSources(data, EventSources, type);
-                // A change to Clear raises no event, but it is still recorded so the active state
+                // A change to Clear (Undefined, the state a rule's cleanup sets) raises no event, but it is still recorded so the active state
                 // is removed.
-                if (data.State != CounterState.Clear)
+                if (data.State != (int)VideoOS.WebService.Common.DataCollectorService.CounterState.Undefined)
                 {
                     SystemMonitorManager.TriggerEvent(requestContext, EventSources, type);
                 }

@@ -27,7 +27,7 @@ namespace VideoOS.Management.Server
             {
                 // Each URL must be absolute, otherwise the Uri constructor throws and no site is
                 // built.
-                readOnlyAddressCollection.Add(new ReadOnlyAddress(new Uri(address.URL), address.Type));
+                readOnlyAddressCollection.Add(new ReadOnlyAddress(new Uri(address.URL), (VideoOS.Management.VmoClient.AddressType)address.Type));
             }
             Addresses = readOnlyAddressCollection;
             SiteVersion = siteVersion;

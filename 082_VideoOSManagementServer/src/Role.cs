@@ -404,7 +404,7 @@ namespace VideoOS.Management.Server
             // user with no roles gets an empty array and therefore false.
             switch (clientType)
             {
-                case VideoOS.Management.Common.ClientType.Mobile:
+                case VideoOS.Management.Common.ClientType.MobileClient:
                     return roles.Any(f => f.AllowMobileClientLogOn);
                 case VideoOS.Management.Common.ClientType.WebClient:
                     return roles.Any(f => f.AllowWebClientLogOn);

@@ -842,7 +842,7 @@ namespace VideoOS.Management.Server
                 MethodInformation mi = new MethodInformation(MethodBase.GetCurrentMethod().Name);
                 mi.AddParameter("token", token);
                 mi.AddParameter("eventId", eventId);
-                mi.AddArrayParameter<KeyValue>("metadata", metadata);
+                mi.AddArrayParameter<VideoOS.WebService.Common.ServerCommandService.KeyValue>("metadata", metadata);
                 EnterWebMethod(mi);
                 // The flag is written inside a lambda. If the call throws, the flag must still
                 // hold a defined false so the early return below behaves correctly.
@@ -893,7 +893,7 @@ namespace VideoOS.Management.Server
         /// match is exact and case-sensitive. Null metadata and blank values are left untouched,
         /// and other keys are never changed.
         /// </summary>
-        private static void FixLegacyTargetDevicesError(KeyValue[] metadata)
+        private static void FixLegacyTargetDevicesError(VideoOS.WebService.Common.ServerCommandService.KeyValue[] metadata)
         {
             if (metadata != null)
             {

@@ -190,10 +190,10 @@ namespace VideoOS.Management.Server
 
         private static void MergeClientSettings(ClientProfileSettings settings, bool live, bool playback, bool setup)
         {
-            SetClientProfileSetting(settings[OptionId.Live.ToString()], live);
-            SetClientProfileSetting(settings[OptionId.Playback.ToString()], playback);
+            SetClientProfileSetting(settings[OptionId.AllowLive.ToString()], live);
+            SetClientProfileSetting(settings[OptionId.AllowPlayback.ToString()], playback);
             SetClientProfileSetting(settings[OptionId.BookmarkTab.ToString()], playback);
-            SetClientProfileSetting(settings[OptionId.Setup.ToString()], setup);
+            SetClientProfileSetting(settings[OptionId.ToggleSetupEnabled.ToString()], setup);
         }
         private static void SetClientProfileSetting(ClientProfileSetting setting, bool value)
         {

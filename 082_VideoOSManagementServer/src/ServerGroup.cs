@@ -96,6 +96,27 @@ namespace VideoOS.Management.Server
             return serverGroups;
         }
 
+        /// <summary>
+        /// Every group of the structure (the hierarchy under its root), filtered by the caller's permissions where
+        /// HasPermissions names the structure, as QueryServerGroupsByParentGroupId filters one level.
+        /// </summary>
+        internal static ServerGroup[] QueryServerGroupAllChecked(IGeminiRequestContext requestContext, EnumStructureType structureType)
+        {
+            string structure = ConvertFromEnumStructureTypeToStringStructureType(structureType);
+            ServerGroup[] serverGroups;
+            using (IServerGroupComponent component = requestContext.CreateServerGroupComponent())
+            {
+                serverGroups = component.QueryServerGroupHierarchyById(structure, component.QueryServerGroupRoot(structure));
+            }
+
+            if (HasPermissions(structure))
+            {
+                serverGroups = serverGroups.Select(serverGroup => FilterServerGroupBasedOnPermissions(requestContext, serverGroup)).Where(serverGroup => serverGroup != null).ToArray();
+            }
+
+            return serverGroups;
+        }
+
         internal static ServerGroup[] QueryServerGroupsByParentGroupIdNoSecurity(IGeminiRequestContext requestContext, EnumStructureType structureType, string parentGroupId)
         {
             using (IServerGroupComponent component = requestContext.CreateServerGroupComponent())
@@ -106,7 +127,8 @@ namespace VideoOS.Management.Server
 
         /// <summary>
         /// The database's structure type strings (as VideoOS.Management.Common's GroupStructureType holds
-        /// them). The access control group's string stands nowhere yet, so it is not mapped.
+        /// them). The access control group's string stands nowhere in the tree: "ACCESSCONTROL_GROUP" is this build's own
+        /// value (only this server writes and reads it).
         /// </summary>
         internal static string ConvertFromEnumStructureTypeToStringStructureType(EnumStructureType structureType)
         {
@@ -120,6 +142,8 @@ namespace VideoOS.Management.Server
                     return "FAILOVER_GROUP";
                 case EnumStructureType.DRARIVELObjectGroup:
                     return "MIPOBJECT_GROUP";
+                case EnumStructureType.AccessControlGroup:
+                    return "ACCESSCONTROL_GROUP";
                 default:
                     throw new ArgumentOutOfRangeException(nameof(structureType), structureType, null);
             }
@@ -129,7 +153,7 @@ namespace VideoOS.Management.Server
         {
             foreach (EnumStructureType value in Enum.GetValues(typeof(EnumStructureType)))
             {
-                if (value != EnumStructureType.AccessControlGroup && String.Equals(ConvertFromEnumStructureTypeToStringStructureType(value), structureType, StringComparison.OrdinalIgnoreCase))
+                if (String.Equals(ConvertFromEnumStructureTypeToStringStructureType(value), structureType, StringComparison.OrdinalIgnoreCase))
                 {
                     return value;
                 }

@@ -102,6 +102,7 @@ namespace VideoOS.Management.Server
         {
             private readonly IGeminiRequestContext requestContext;
             private readonly ISecurityManagerService securityManager;
+            private readonly DeviceTypeLookup deviceTypeLookup = DeviceTypeLookup.Instance;
 
             public SendCommandSecurityVisitor(IGeminiRequestContext requestContext)
             {

@@ -368,7 +368,7 @@ namespace VideoOS.Management.Server
                 List<ServerAddress> addressList = new List<ServerAddress>();
                 foreach (Address address in masterSiteVmoClient.ManagementServer.Addresses)
                 {
-                    addressList.Add(new ServerAddress(address.ServerUrl.OriginalString, address.AddressType));
+                    addressList.Add(new ServerAddress(address.ServerUrl.OriginalString, (ServerAddressType)address.AddressType));
                 }
                 masterSite.Addresses = addressList.ToArray();
 
@@ -596,7 +596,7 @@ namespace VideoOS.Management.Server
                 {
                     exceptionMessage = string.Format(CultureInfo.InvariantCulture, "Slave site '{0}' already has the home site '{1}' in its hierarchy", slaveSiteVmoClient.ManagementServer.Name, homeSite.Name);
                     GeminiTrace.Warning(TraceType.General, "AttachSlaveSite: {0}", exceptionMessage);
-                    throw new SiteRemoteSiteHasSiteAsChildException(exceptionMessage);
+                    throw new SiteRemoteSiteHasSiteAsChildException(exceptionMessage, null);
                 }
                 // Create the slave site
                 slaveSite = new Site
@@ -612,7 +612,7 @@ namespace VideoOS.Management.Server
                 List<ServerAddress> addressList = new List<ServerAddress>();
                 foreach (Address address in slaveSiteVmoClient.ManagementServer.Addresses)
                 {
-                    addressList.Add(new ServerAddress(address.ServerUrl.OriginalString, address.AddressType));
+                    addressList.Add(new ServerAddress(address.ServerUrl.OriginalString, (ServerAddressType)address.AddressType));
                 }
                 slaveSite.Addresses = addressList.ToArray();
 

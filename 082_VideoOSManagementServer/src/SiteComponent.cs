@@ -520,7 +520,7 @@ namespace VideoOS.Management.Server
             {
                 ServerAddress sa = new ServerAddress();
                 sa.URL = vmoaddress.ServerUrl.OriginalString;
-                sa.Type = vmoaddress.AddressType;
+                sa.Type = (ServerAddressType)vmoaddress.AddressType;
                 addresses.Add(sa);
             }
             retSite.Addresses = addresses.ToArray();

@@ -679,7 +679,7 @@ namespace VideoOS.Management.Server
                     // and valid. That exception ends the attach before anything is sent.
                     foreach (ServerAddress sa in homeSite.Addresses)
                     {
-                        addrCol.Add(new Address(new Uri(sa.URL), sa.Type));
+                        addrCol.Add(new Address(new Uri(sa.URL), (VideoOS.Management.VmoClient.AddressType)sa.Type));
                     }
                     try
                     {

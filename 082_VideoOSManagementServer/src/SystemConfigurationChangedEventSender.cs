@@ -81,7 +81,7 @@ namespace VideoOS.Management.Server
                         Action = GetActionName(systemConfigurationChangedEventData.Action), // change actions from BuiltIn to 'created, updated, deleted'
                         RelatedItem = systemConfigurationChangedEventData.RelatedItem
                     },
-                    Type = BuiltInEventTypes.EventIDs.SystemConfigurationChanged,
+                    Type = VideoOS.Common.Integration.Definition.Event.BuiltInEventTypes.EventIDs.SystemConfigurationChanged,
                     Time = DateTimeOffset.UtcNow
                 };
                 return postEventBody;

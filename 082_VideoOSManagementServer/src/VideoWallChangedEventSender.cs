@@ -78,7 +78,7 @@ namespace VideoOS.Management.Server
                 return new PostFreeFormEventBody
                 {
                     Source = GeminiApplicationCore.SiteManager.HomeSiteId.ToString(),
-                    Type = VideoOS.Common.Integration.Definition.BuiltInEventTypes.EventIDs.SmartWallChanged,
+                    Type = VideoOS.Common.Integration.Definition.Event.BuiltInEventTypes.EventIDs.SmartWallChanged,
                     Data = new SmartWallEventChangedData
                     {
                         Action = videoWallChangedEventData.Action == EventAction.Added ? "created" : videoWallChangedEventData.Action == EventAction.Deleted ? "deleted" : "updated",

@@ -803,7 +803,7 @@ namespace VideoOS.Management.Server
             var maxPosition = monitorViewItemIds.Count - 1;
 
             // InsertionMethod defines {not inserted overwrites} {inserted moves the lesser fills the following is done before the view items are updated.
-            if (monitor.InsertionMethod == VideoWallInsertionMethod.Inserted)
+            if (monitor.InsertionMethod == ElementInsertionMethod.Linked)
             {
                 // Need to influence more than the new items already occupying the position
                 // fromPosition will deal elsewhere with inserted items and the change there.

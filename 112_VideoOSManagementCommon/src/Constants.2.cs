@@ -194,7 +194,15 @@ namespace VideoOS.Management.Common
         /// No device type: a lookup that does not filter by type, or a device that is not found.
         /// Values the management server (082) uses.
         /// </summary>
-        None = -2
+        None = -2,
+        /// <summary>
+        /// Device types of other versions that the management server (082) names; no device of
+        /// these types stands in this version. This build's own values.
+        /// </summary>
+        Event = 10,
+        TriggerEvent = 11,
+        ImageServer = 12,
+        MediaDevice = 13
     }
     /// <summary>
     /// These are the old DeviceTypes, used only when performing missing restore on 5.x MCone

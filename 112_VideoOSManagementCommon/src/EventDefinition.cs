@@ -101,6 +101,17 @@ namespace VideoOS.Management.Common
         /// </summary>
         /// <value>The sources.</value>
         public EventSource[] Sources { get; set; }
+
+        /// <summary>
+        /// The built-in events of kind "external" (recording started and stopped, 064's
+        /// BuiltInEventTypes), which stand among the user-defined events. The management server (082)
+        /// leaves them out of a user-defined event namespace's objects.
+        /// </summary>
+        public static readonly ICollection<Guid> _external_System_events = new HashSet<Guid>
+        {
+            new Guid("4577F552-765A-438C-BC7D-E5FF1F754BC3"),
+            new Guid("79A94F89-92DE-4FCA-8A43-5561D407423D")
+        };
         #endregion
 
         #region Public Constructors

@@ -143,6 +143,16 @@ namespace VideoOS.Management.Common
         }
 
         /// <summary>
+        /// The identity's description without the characters that XML cannot hold (a directory description may hold
+        /// control characters, and identities are stored and sent as XML); null when it has none.
+        /// </summary>
+        public static string GetFilteredDescription(Identity identity)
+        {
+            string description = identity?.Description;
+            return description == null ? null : new string(description.Where(c => System.Xml.XmlConvert.IsXmlChar(c) || char.IsSurrogate(c)).ToArray());
+        }
+
+        /// <summary>
         /// Groups and Roles Identity belongs to
         /// NT AccountNames and Guids is used in this array
         /// </summary>

@@ -107,5 +107,15 @@ namespace VideoOS.Management.Common
         /// in. The identifier stands nowhere in the tree: this build's own value.
         /// </summary>
         public static readonly Guid AccessControlUnits = new Guid("03D9A22B-F0EF-4234-8D71-88D1BF35CBAB");
+
+        /// <summary>
+        /// Alarms security namespace identifier (the alarm definitions' namespace, as 276's admin rights and 170 name it)
+        /// </summary>
+        public static readonly Guid Alarms = new Guid("9807CA8A-46C2-45ED-9446-6423DAE2CD88");
+
+        /// <summary>
+        /// Metadata search security namespace identifier (as the management server's (082) REST namespace list names it)
+        /// </summary>
+        public static readonly Guid MetadataSearch = new Guid("55BF1320-0224-48C7-8F57-BD41090576C8");
     }
 }

@@ -15,7 +15,7 @@ namespace VideoOS.Administration.WpfControls
     /// A view model for one metadata search category and its filters. An instance built from null
     /// is the tree's root node: it has no Name, no Filters and ignores IsChecked.
     /// </summary>
-    public class MetadataSearchCategoryViewModel : ViewModelBase, IMetadataSearchCategoryViewModel, IDisposable
+    public class MetadataSearchCategoryViewModel : VideoOS.UI.Common.WPF.Utils.MvvmHelpers.ViewModelBase, IMetadataSearchCategoryViewModel, IDisposable
     {
         private readonly MetadataCategory _metadataCategory;
         private bool _isChecked;

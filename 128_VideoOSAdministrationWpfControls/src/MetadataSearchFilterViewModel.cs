@@ -9,7 +9,7 @@ namespace VideoOS.Administration.WpfControls
     /// A view model for one metadata filter. Setting IsChecked writes straight through to the
     /// filter's Visibility.
     /// </summary>
-    public class MetadataSearchFilterViewModel : ViewModelBase, IMetadataSearchFilterViewModel
+    public class MetadataSearchFilterViewModel : VideoOS.UI.Common.WPF.Utils.MvvmHelpers.ViewModelBase, IMetadataSearchFilterViewModel
     {
         private readonly MetadataFilter _metadataFilter;
         private bool _isChecked;

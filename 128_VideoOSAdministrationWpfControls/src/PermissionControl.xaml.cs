@@ -124,29 +124,31 @@ namespace VideoOS.Administration.WpfControls
         private static int GetImageIndex(string namespaceName)
         {
             // The switch is case-sensitive. Unknown names return -1, which excludes the namespace
-            // from the list.
+            // from the list. The indexes are the admin client's image list's (IconDefinition), as
+            // its trees show these objects (management server: Computer; log server: the registered
+            // servers' Servers; saved searches: the search icon, MetadataSearch).
             switch (namespaceName)
             {
-                case "ManagementServer": return (int)ServerTreeImageList.Server;
-                case "RecordingServer": return (int)ServerTreeImageList.RecordingServer;
-                case "FailoverServer": return (int)ServerTreeImageList.FailoverServer;
-                case "Hardware": return (int)ServerTreeImageList.HardwareDevice;
-                case "Camera": return (int)ServerTreeImageList.HardCamera;
-                case "Microphone": return (int)ServerTreeImageList.AudioInput;
-                case "Speaker": return (int)ServerTreeImageList.AudioOutput;
-                case "Metadata": return (int)ServerTreeImageList.Metadata;
-                case "Input": return (int)ServerTreeImageList.Input;
-                case "Output": return (int)ServerTreeImageList.Output;
-                case "SmartWall": return (int)ServerTreeImageList.SmartWall;
-                case "Matrix": return (int)ServerTreeImageList.Matrix;
-                case "ViewGroup": return (int)ServerTreeImageList.View_Group;
-                case "UserDefinedEvent": return (int)ServerTreeImageList.UserDefinedEvent;
-                case "Rule": return (int)ServerTreeImageList.Rule;
-                case "Site": return (int)ServerTreeImageList.Site;
-                case "SystemMonitor": return (int)ServerTreeImageList.SystemMonitor;
-                case "LogServer": return (int)ServerTreeImageList.LogServer;
-                case "SaveSearch": return (int)ServerTreeImageList.SaveSearch;
-                case "MetadataSearch": return (int)ServerTreeImageList.MetadataSearch;
+                case "ManagementServer": return (int)IconDefinition.Computer;
+                case "RecordingServer": return (int)IconDefinition.Recorder;
+                case "FailoverServer": return (int)IconDefinition.FailoverServer;
+                case "Hardware": return (int)IconDefinition.Hardware;
+                case "Camera": return (int)IconDefinition.Camera;
+                case "Microphone": return (int)IconDefinition.Microphone;
+                case "Speaker": return (int)IconDefinition.Speaker;
+                case "Metadata": return (int)IconDefinition.Metadata;
+                case "Input": return (int)IconDefinition.Input;
+                case "Output": return (int)IconDefinition.Output;
+                case "SmartWall": return (int)IconDefinition.VideoWall;
+                case "Matrix": return (int)IconDefinition.MatrixVisible;
+                case "ViewGroup": return (int)IconDefinition.ViewGroupVisible;
+                case "UserDefinedEvent": return (int)IconDefinition.Event;
+                case "Rule": return (int)IconDefinition.Rule;
+                case "Site": return (int)IconDefinition.Sites;
+                case "SystemMonitor": return (int)IconDefinition.SystemDashboard;
+                case "LogServer": return (int)IconDefinition.Servers;
+                case "SaveSearch": return (int)IconDefinition.MetadataSearch;
+                case "MetadataSearch": return (int)IconDefinition.MetadataSearch;
                 default:
                     return -1;
             }

@@ -28,5 +28,8 @@ namespace VideoOS.Common.Interfaces
         UseCurrentWindowsToken,
         WindowsUserHttp,
         WindowsUserHttps,
+        // Value the admin client's licence overview (080) uses for a home site logged in with a token
+        // (its child sites are connected without credentials); appended with a value of its own.
+        OAuth,
     }
 }

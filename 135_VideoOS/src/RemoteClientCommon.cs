@@ -134,8 +134,9 @@ namespace VideoOS.RemoteClient.Common.Drivers
 
 namespace VideoOS.RemoteClient.Common.Interfaces
 {
-    /// <summary>A system dashboard (system monitor) tile configuration.</summary>
-    public interface ISystemDashboard
+    /// <summary>A system dashboard (system monitor) tile configuration: the stored tile contract (129) that the dashboard's
+    /// tiles provider builds its tiles from, with the tile's name.</summary>
+    public interface ISystemDashboard : VideoOS.Common.Interfaces.ISystemDashboard
     {
         int Id { get; }
         string Name { get; }
@@ -187,6 +188,8 @@ namespace VideoOS.RemoteClient.Common.Login
         Basic,
         Guest,
         OpenIdTokenExchange,
+        // The login through an external identity provider, which the client's (240) server command controller makes
+        ExternalIDP,
     }
 }
 

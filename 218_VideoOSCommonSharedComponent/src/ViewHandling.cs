@@ -927,6 +927,9 @@ namespace VideoOS.Common.SharedComponent
             Success,
 
             ReadOnlyError,
+
+            // A value the management server (082) maps onto its service's result; appended.
+            VersionNotSupported,
         }
     }
 }

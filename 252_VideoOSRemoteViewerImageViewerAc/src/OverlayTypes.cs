@@ -6,7 +6,10 @@ namespace VideoOS.RemoteViewer.ImageViewerActiveXDotNet
 	/// </summary>
 	public enum ColorFormat
 	{
-		PIXELFORMAT_32BPP_ARGB
+		PIXELFORMAT_32BPP_ARGB,
+
+		// The format the client's (240) ActiveX image viewer hands with its overlays.
+		ColorFormat_Modify
 	}
 
 	/// <summary>

@@ -87,6 +87,16 @@ namespace VideoOS.ConfigurationAPI
             DisplayName = displayName;
         }
 
+        /// <summary>
+        /// A property whose value is an array of strings (ValueType Array; the management server's
+        /// (082) array properties).
+        /// </summary>
+        public Property(string key, string[] valueArray)
+        {
+            Key = key;
+            ValueArray = valueArray;
+        }
+
         [DataMember]
         public string DisplayName { get; set; }
 

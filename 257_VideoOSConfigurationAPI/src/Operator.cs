@@ -23,5 +23,11 @@ namespace VideoOS.ConfigurationAPI
         Contains,
         [EnumMember]
         BeginsWith,
+        // Values the management server's (082) query filters use (SQL LIKE / NOT LIKE); appended so
+        // that the numbers above stay.
+        [EnumMember]
+        Like,
+        [EnumMember]
+        NotLike,
     }
 }

@@ -25,5 +25,10 @@ namespace VideoOS.ConfigurationAPI
         /// Used for the Array/List type, to state it is a list of items and the Command will move items in a column with and - and + buttons 
         /// </summary>
         public const string ColumnVertical = "ColumnVertical";
+
+        /// <summary>
+        /// Used for an invoke result that a client shows as a message box (the management server's (082) task results)
+        /// </summary>
+        public const string MessageBox = "MessageBox";
     }
 }

@@ -21,6 +21,15 @@ namespace VideoOS.Administration.Controls
         /// Values the admin client add-in (080) names (its view members dialog: enabled cameras
         /// only); this build's own value, which no tree filters on.
         /// </summary>
-        Enabled = 4
+        Enabled = 4,
+
+        /// <summary>
+        /// Values the roles screen of the admin client add-in (080) names (its PTZ tab: cameras that
+        /// are not offline; its edge tab: physical devices only); this build's own values, which no
+        /// tree filters on.
+        /// </summary>
+        WithoutOfflineCameras = 8,
+
+        PhysicalDeviceOnly = 16
     }
 }

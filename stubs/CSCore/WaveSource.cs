@@ -15,8 +15,9 @@ namespace CSCore
     /// <summary>The format of wave audio.</summary>
     public class WaveFormat
     {
-        public WaveFormat(int sampleRate, int bitsPerSample, int channels, int bytesPerSecond)
+        public WaveFormat(int sampleRate, int bitsPerSample, int channels, int bytesPerSecond, AudioEncoding waveFormatTag = AudioEncoding.Pcm)
         {
+            WaveFormatTag = waveFormatTag;
             SampleRate = sampleRate;
             BitsPerSample = bitsPerSample;
             Channels = channels;
@@ -30,5 +31,14 @@ namespace CSCore
         public int Channels { get; private set; }
 
         public int BytesPerSecond { get; private set; }
+
+        /// <summary>The encoding (the WAVE format tag).</summary>
+        public AudioEncoding WaveFormatTag { get; private set; }
+    }
+
+    /// <summary>The encoding of wave audio, by its WAVE format tag.</summary>
+    public enum AudioEncoding
+    {
+        Pcm = 1
     }
 }

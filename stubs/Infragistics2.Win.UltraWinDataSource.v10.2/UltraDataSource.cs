@@ -78,9 +78,11 @@ namespace Infragistics.Win.UltraWinDataSource
 
         public object DefaultValue { get; set; }
 
-        public bool AllowDBNull { get; set; } = true;
+        /// <summary>Whether a cell may be empty (DBNull); Default: it may.</summary>
+        public Infragistics.Win.DefaultableBoolean AllowDBNull { get; set; }
 
-        public bool ReadOnly { get; set; }
+        /// <summary>Whether the cells are read-only; Default: they are not.</summary>
+        public Infragistics.Win.DefaultableBoolean ReadOnly { get; set; }
     }
 
     public class UltraDataColumnsCollection
@@ -97,7 +99,7 @@ namespace Infragistics.Win.UltraWinDataSource
         public void AddRange(object[] columns)
         {
             foreach (UltraDataColumn column in columns)
-                _table.Columns.Add(new DataColumn(column.Key, column.DataType) { DefaultValue = column.DefaultValue ?? DBNull.Value, AllowDBNull = column.AllowDBNull, ReadOnly = column.ReadOnly });
+                _table.Columns.Add(new DataColumn(column.Key, column.DataType) { DefaultValue = column.DefaultValue ?? DBNull.Value, AllowDBNull = column.AllowDBNull != Infragistics.Win.DefaultableBoolean.False, ReadOnly = column.ReadOnly == Infragistics.Win.DefaultableBoolean.True });
         }
     }
 
@@ -105,9 +107,19 @@ namespace Infragistics.Win.UltraWinDataSource
     {
         private readonly DataRow _row;
 
+        /// <summary>The objects the rows keep (a row is wrapped anew on each access).</summary>
+        private static readonly System.Runtime.CompilerServices.ConditionalWeakTable<DataRow, object> Tags = new System.Runtime.CompilerServices.ConditionalWeakTable<DataRow, object>();
+
         internal UltraDataRow(DataRow row)
         {
             _row = row;
+        }
+
+        /// <summary>An object the row keeps beside its cell values.</summary>
+        public object Tag
+        {
+            get { object tag; return Tags.TryGetValue(_row, out tag) ? tag : null; }
+            set { Tags.Remove(_row); if (value != null) Tags.Add(_row, value); }
         }
 
         public int Index => _row.Table.Rows.IndexOf(_row);

@@ -20,6 +20,25 @@ namespace Infragistics.Win.UltraWinEditors
             set { BackColor = value; }
         }
 
+        /// <summary>Raised before a click changes the check state; a handler's Cancel keeps it.</summary>
+        public event CheckEditor.BeforeCheckStateChangedHandler BeforeCheckStateChanged;
+
+        public event System.EventHandler CheckedValueChanged;
+
+        protected override void OnClick(System.EventArgs e)
+        {
+            var args = new CancelEventArgs();
+            BeforeCheckStateChanged?.Invoke(this, args);
+            if (!args.Cancel)
+                base.OnClick(e);
+        }
+
+        protected override void OnCheckedChanged(System.EventArgs e)
+        {
+            base.OnCheckedChanged(e);
+            CheckedValueChanged?.Invoke(this, e);
+        }
+
         public void BeginInit()
         {
         }

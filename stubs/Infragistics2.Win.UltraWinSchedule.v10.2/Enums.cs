@@ -66,7 +66,9 @@ namespace Infragistics.Win.UltraWinSchedule
     public enum TimeDisplayStyleEnum
     {
         None,
-        Time
+        Time,
+        /// <summary>The time in a corner of the appointment (the time profile views' designers).</summary>
+        TimeInCorner
     }
 
     public enum TimeSlotInterval

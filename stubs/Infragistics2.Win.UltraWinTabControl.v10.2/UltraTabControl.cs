@@ -159,6 +159,13 @@ namespace Infragistics.Win.UltraWinTabControl
 
         public string ToolTipText { get; set; }
 
+        /// <summary>A disabled tab's button cannot be chosen.</summary>
+        public bool Enabled
+        {
+            get { return Button.Enabled; }
+            set { Button.Enabled = value; }
+        }
+
         /// <summary>A hidden tab has no button in the tab row.</summary>
         public bool Visible
         {
@@ -344,6 +351,17 @@ namespace Infragistics.Win.UltraWinTabControl
 
         public void BeginInit()
         {
+        }
+
+        /// <summary>Stops drawing while the caller changes several tabs.</summary>
+        public void BeginUpdate()
+        {
+            SuspendLayout();
+        }
+
+        public void EndUpdate()
+        {
+            ResumeLayout();
         }
 
         public void EndInit()

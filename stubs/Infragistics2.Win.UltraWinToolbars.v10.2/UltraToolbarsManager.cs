@@ -1,7 +1,7 @@
 // Stand-in for Infragistics.Win.UltraWinToolbars: the toolbars manager with its tools (buttons,
 // state buttons and popup menus, which share their caption and enabled state by key), its toolbars
 // (shown as tool strips in the dock area of their side), the context menus that it gives controls and
-// the popup menus it shows; a click on a menu item or toolbar button raises ToolClick with the
+// the popup menus it shows (BeforeToolDropdown as one opens); a click on a menu item or toolbar button raises ToolClick with the
 // manager's tool of that key (a state button toggles first), and so does a tool's shortcut key pressed
 // in the manager's container unless BeforeShortcutKeyProcessed cancels it.
 using System;
@@ -26,6 +26,18 @@ namespace Infragistics.Win.UltraWinToolbars
     public class BeforeShortcutKeyProcessedEventArgs : CancelEventArgs
     {
         public BeforeShortcutKeyProcessedEventArgs(ToolBase tool)
+        {
+            Tool = tool;
+        }
+
+        public ToolBase Tool { get; }
+    }
+
+    public delegate void BeforeToolDropdownEventHandler(object sender, BeforeToolDropdownEventArgs e);
+
+    public class BeforeToolDropdownEventArgs : CancelEventArgs
+    {
+        public BeforeToolDropdownEventArgs(ToolBase tool)
         {
             Tool = tool;
         }
@@ -90,7 +102,8 @@ namespace Infragistics.Win.UltraWinToolbars
     public class InstanceProps
     {
         public bool IsFirstInGroup { get; set; }
-        public bool Visible { get; set; } = true;
+        /// <summary>Whether the tool shows in this toolbar or menu; Default: it does (as its shared Visible says).</summary>
+        public Infragistics.Win.DefaultableBoolean Visible { get; set; }
     }
 
     public abstract class ToolBase
@@ -213,6 +226,8 @@ namespace Infragistics.Win.UltraWinToolbars
 
         public event BeforeShortcutKeyProcessedEventHandler BeforeShortcutKeyProcessed;
 
+        public event BeforeToolDropdownEventHandler BeforeToolDropdown;
+
         public ToolsCollection Tools { get; } = new ToolsCollection();
 
         public ToolbarsCollection Toolbars { get; } = new ToolbarsCollection();
@@ -296,7 +311,7 @@ namespace Infragistics.Win.UltraWinToolbars
             {
                 menu.Items.Clear();
                 foreach (var instance in ((PopupMenuTool)Tools[popupMenuKey]).Tools)
-                    if (instance.InstanceProps.Visible && Tools[instance.Key].SharedProps.Visible)
+                    if (instance.InstanceProps.Visible != Infragistics.Win.DefaultableBoolean.False && Tools[instance.Key].SharedProps.Visible)
                         menu.Items.Add(CreateItem(instance.Key, true));
                 e.Cancel = menu.Items.Count == 0;
             };
@@ -314,8 +329,9 @@ namespace Infragistics.Win.UltraWinToolbars
             if (tool is PopupMenuTool popup)
             {
                 var dropDown = inMenu ? (ToolStripDropDownItem)new ToolStripMenuItem() : new ToolStripDropDownButton();
+                dropDown.DropDownOpening += (sender, args) => BeforeToolDropdown?.Invoke(this, new BeforeToolDropdownEventArgs(tool));
                 foreach (var instance in popup.Tools)
-                    if (instance.InstanceProps.Visible && Tools[instance.Key].SharedProps.Visible)
+                    if (instance.InstanceProps.Visible != Infragistics.Win.DefaultableBoolean.False && Tools[instance.Key].SharedProps.Visible)
                         dropDown.DropDownItems.Add(CreateItem(instance.Key, true));
                 item = dropDown;
             }
@@ -381,7 +397,7 @@ namespace Infragistics.Win.UltraWinToolbars
             foreach (var toolbar in ToolbarsManager.Toolbars)
                 if (toolbar.Visible && toolbar.DockedPosition == dockedPosition)
                     foreach (var instance in toolbar.NonInheritedTools)
-                        if (instance.InstanceProps.Visible && ToolbarsManager.Tools[instance.Key].SharedProps.Visible)
+                        if (instance.InstanceProps.Visible != Infragistics.Win.DefaultableBoolean.False && ToolbarsManager.Tools[instance.Key].SharedProps.Visible)
                         {
                             if (instance.InstanceProps.IsFirstInGroup && strip.Items.Count > 0)
                                 strip.Items.Add(new ToolStripSeparator());

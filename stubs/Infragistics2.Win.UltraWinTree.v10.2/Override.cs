@@ -1,6 +1,7 @@
 // Stand-in for Infragistics.Win.UltraWinTree.Override: settings of a tree, of a node collection or of
 // a node; a setting left at Default takes the one above it. A change is handed to the owner, which
-// sorts its nodes again, or shows check boxes, label editing and expansion indicators.
+// sorts its nodes again, or shows check boxes, label editing and expansion indicators. A node's
+// editor (UseEditor, Editor) is offered when the node is clicked.
 using System;
 using System.Collections;
 
@@ -79,6 +80,21 @@ namespace Infragistics.Win.UltraWinTree
             set { Set(ref _labelEdit, value, nameof(LabelEdit)); }
         }
 
+        /// <summary>Whether the node's value is edited through Editor (on a click of the node).</summary>
+        public DefaultableBoolean UseEditor { get; set; }
+
+        public ShowEditorButtons ShowEditorButtons { get; set; }
+
+        /// <summary>The node's editor: an EditorWithCombo offers its value list on a click of the node.</summary>
+        public object Editor { get; set; }
+
+        public DefaultableBoolean ReserveCheckBoxSpace { get; set; }
+
+        /// <summary>Releases nothing: the settings hold no resources.</summary>
+        public void Dispose()
+        {
+        }
+
         public void ResetSort()
         {
             _sortComparer = null;
@@ -109,7 +125,17 @@ namespace Infragistics.Win.UltraWinTree
         Ascending,
         Descending,
         /// <summary>Descending on every level below too (as each level resolves its parents' override).</summary>
-        DescendingWithHierarchy
+        DescendingWithHierarchy,
+        /// <summary>In the order the nodes were added (not sorted).</summary>
+        DisplayOrder
+    }
+
+    public enum ShowEditorButtons
+    {
+        Default,
+        Always,
+        ForSelectedNodeOnly,
+        Never
     }
 
     public enum ShowExpansionIndicator
@@ -132,7 +158,11 @@ namespace Infragistics.Win.UltraWinTree
     {
         Default,
         Standard,
-        CheckBox
+        CheckBox,
+        /// <summary>A check box with a third, indeterminate state (shown as a check box here).</summary>
+        CheckBoxTriState,
+        /// <summary>No check box: the node only expands.</summary>
+        ExpandOnly
     }
 
     public enum SelectType

@@ -197,6 +197,29 @@ namespace Infragistics.Win.UltraWinTree
             return key;
         }
 
+        /// <summary>
+        /// A click on an enabled node whose editor is an EditorWithCombo offers the editor's value
+        /// list; the item chosen becomes the list's selected item (the editor's SelectionChanged)
+        /// and the node's text.
+        /// </summary>
+        protected override void OnNodeMouseClick(TreeNodeMouseClickEventArgs e)
+        {
+            base.OnNodeMouseClick(e);
+            if (!(e.Node is UltraTreeNode node) || !node.Enabled || !(node.EditorResolved is EditorWithCombo editor))
+                return;
+            var menu = new ContextMenuStrip();
+            foreach (ValueListItem item in editor.ValueList.ValueListItems)
+            {
+                ValueListItem chosen = item;
+                menu.Items.Add(item.ToString(), null, (sender, args) =>
+                {
+                    editor.ValueList.SelectedItem = chosen;
+                    node.Text = chosen.ToString();
+                });
+            }
+            menu.Show(this, new Point(node.Bounds.Left, node.Bounds.Bottom));
+        }
+
         protected override void OnItemDrag(ItemDragEventArgs e)
         {
             base.OnItemDrag(e);
@@ -248,7 +271,7 @@ namespace Infragistics.Win.UltraWinTree
             if (setting == nameof(Override.Sort))
                 Nodes.Sort();
             else if (setting == nameof(Override.NodeStyle))
-                CheckBoxes = Override.NodeStyle == NodeStyle.CheckBox;
+                CheckBoxes = Override.NodeStyle == NodeStyle.CheckBox || Override.NodeStyle == NodeStyle.CheckBoxTriState;
             else if (setting == nameof(Override.LabelEdit))
                 LabelEdit = Override.LabelEdit == DefaultableBoolean.True;
             else

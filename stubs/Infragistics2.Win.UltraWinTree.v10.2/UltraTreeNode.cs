@@ -129,6 +129,18 @@ namespace Infragistics.Win.UltraWinTree
             nodes.Add(this);
         }
 
+        /// <summary>Moves the node into a collection at the index.</summary>
+        public void Reposition(TreeNodesCollection nodes, int index)
+        {
+            nodes.Insert(index, this);
+        }
+
+        /// <summary>The node's own editor when it uses one; else null.</summary>
+        public object EditorResolved => _override != null && _override.UseEditor == DefaultableBoolean.True ? _override.Editor : null;
+
+        /// <summary>The width of the node's text.</summary>
+        public int TextWidth => TextRenderer.MeasureText(Text ?? string.Empty, NodeFont ?? TreeView?.Font ?? System.Windows.Forms.Control.DefaultFont).Width;
+
         public NodeStyle NodeStyleResolved
         {
             get
@@ -178,6 +190,8 @@ namespace Infragistics.Win.UltraWinTree
         public TreeNodeUIElement UIElement => new TreeNodeUIElement(this);
 
         public new UltraTreeNode NextVisibleNode => base.NextVisibleNode as UltraTreeNode;
+
+        public new UltraTreeNode PrevVisibleNode => base.PrevVisibleNode as UltraTreeNode;
 
         public UltraTreeNode GetSibling(NodePosition position)
         {

@@ -1,6 +1,7 @@
 // Stand-in for Infragistics.Win.ValueList, ValueListItemsCollection and EditorWithCombo: a list of
 // ValueListItems (values with the texts shown) that a grid column, cell or tree node editor offers,
-// the item chosen in it, and the editor that reports a change of that choice as SelectionChanged.
+// the item chosen in it, and the editor that reports a change of that choice as SelectionChanged;
+// an editor may stand over an owner (EmbeddableEditorOwnerBase) that keeps its value and list.
 using System;
 using System.Collections;
 
@@ -48,6 +49,9 @@ namespace Infragistics.Win
         }
 
         public System.Windows.Forms.CheckState CheckState { get; }
+
+        /// <summary>Raised before a check box's state changes; Cancel keeps it.</summary>
+        public delegate void BeforeCheckStateChangedHandler(object sender, System.ComponentModel.CancelEventArgs e);
     }
 
     public class ValueList : IValueList
@@ -137,9 +141,46 @@ namespace Infragistics.Win
             valueList.SelectedItemChanged += (sender, e) => SelectionChanged?.Invoke(this, e);
         }
 
+        /// <summary>An editor over the value list of its owner, which keeps the chosen value.</summary>
+        public EditorWithCombo(EmbeddableEditorOwnerBase defaultOwner)
+            : this(defaultOwner.GetValueList(null))
+        {
+            DefaultOwner = defaultOwner;
+        }
+
         public event EventHandler SelectionChanged;
 
         public ValueList ValueList { get; }
+
+        public EmbeddableEditorOwnerBase DefaultOwner { get; }
+
+        /// <summary>The index of the chosen item in the value list; -1 when none is chosen.</summary>
+        public int SelectedIndex => ValueList.SelectedItemIndex;
+    }
+
+    /// <summary>An editor of text, over its owner, which keeps the value.</summary>
+    public class EditorWithText
+    {
+        public EditorWithText(EmbeddableEditorOwnerBase defaultOwner)
+        {
+            DefaultOwner = defaultOwner;
+        }
+
+        public EmbeddableEditorOwnerBase DefaultOwner { get; }
+    }
+
+    /// <summary>
+    /// What an editor edits: the owner keeps the value (GetValue) and offers the items of a combo
+    /// editor (GetValueList); the context names the edited object (null: the owner's own value).
+    /// </summary>
+    public abstract class EmbeddableEditorOwnerBase
+    {
+        public abstract object GetValue(object ownerContext);
+
+        public virtual ValueList GetValueList(object ownerContext)
+        {
+            return new ValueList();
+        }
     }
 
     public class ValueListItemsCollection : System.Collections.Generic.IEnumerable<ValueListItem>

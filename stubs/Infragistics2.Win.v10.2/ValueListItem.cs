@@ -8,6 +8,12 @@ namespace Infragistics.Win
         {
         }
 
+        /// <summary>An item shown as its value's text.</summary>
+        public ValueListItem(object dataValue)
+        {
+            DataValue = dataValue;
+        }
+
         public ValueListItem(object dataValue, string displayText)
         {
             DataValue = dataValue;

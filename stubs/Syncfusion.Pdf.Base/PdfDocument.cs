@@ -66,7 +66,7 @@ namespace Syncfusion.Pdf
 
         public float Width => Orientation == PdfPageOrientation.Landscape ? Size.Height : Size.Width;
 
-        internal float Height => Orientation == PdfPageOrientation.Landscape ? Size.Width : Size.Height;
+        public float Height => Orientation == PdfPageOrientation.Landscape ? Size.Width : Size.Height;
     }
 
     public class PdfDocumentTemplate

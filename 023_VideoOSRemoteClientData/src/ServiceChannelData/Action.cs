@@ -26,5 +26,13 @@ namespace VideoOS.RemoteClient.Data.ServiceChannelData
         /// Deleted
         /// </summary>
         Deleted,
+
+        // Values the desktop client (240) reads in its video wall, manual recording and configuration
+        // change handlers
+        Invalidate,
+
+        Deactivated,
+
+        EnableItem,
     }
 }

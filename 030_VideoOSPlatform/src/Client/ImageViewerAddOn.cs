@@ -425,6 +425,16 @@ namespace VideoOS.Platform.Client
         /// </summary>
 		public event System.Windows.Forms.MouseEventHandler MouseMoveEvent;
 
+        /// <summary>
+        /// Occurs when the mouse enters the ImageViewer
+        /// </summary>
+		public event System.EventHandler MouseEnterEvent;
+
+        /// <summary>
+        /// Occurs when the mouse leaves the ImageViewer
+        /// </summary>
+		public event System.EventHandler MouseLeaveEvent;
+
         #endregion
 
         #region Protected stuff/Image processing
@@ -443,6 +453,21 @@ namespace VideoOS.Platform.Client
         /// Location of the ImageViewerAddOn
         /// </summary>
         public Point PaintLocation { get; set; }
+
+        /// <summary>
+        /// Image size in the ImageViewer, in WPF units
+        /// </summary>
+        public System.Windows.Size ImageSizeWpf { get; set; }
+
+        /// <summary>
+        /// Size of the ImageViewerAddOn, in WPF units
+        /// </summary>
+        public System.Windows.Size PaintSizeWpf { get; set; }
+
+        /// <summary>
+        /// Location of the ImageViewerAddOn, in WPF units
+        /// </summary>
+        public System.Windows.Point PaintLocationWpf { get; set; }
 
         /// <summary>
         /// Converts from a 2D point in the user control to a 2D point relative to the paint location of the image.
@@ -537,6 +562,22 @@ namespace VideoOS.Platform.Client
             {
                 MouseMoveEvent(this, e);
             }
+        }
+
+        /// <summary>
+        /// Fire a "mouse enter event" in ImageViewer
+        /// </summary>
+        protected virtual void FireMouseEnterEvent(System.EventArgs e)
+        {
+            MouseEnterEvent?.Invoke(this, e);
+        }
+
+        /// <summary>
+        /// Fire a "mouse leave event" in ImageViewer
+        /// </summary>
+        protected virtual void FireMouseLeaveEvent(System.EventArgs e)
+        {
+            MouseLeaveEvent?.Invoke(this, e);
         }
 
         #endregion

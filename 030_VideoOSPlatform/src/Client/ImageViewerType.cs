@@ -83,5 +83,8 @@ namespace VideoOS.Platform.Client
         /// The image viewer is used to select cameras in a smart search.
         /// </summary>
         SmartSearchSelection,
+        // Values the client's (240) plug-in viewers report: a playback viewer, any other viewer
+        Playback,
+        General,
     }
 }

@@ -78,6 +78,34 @@ namespace VideoOS.Platform.Client
 
         public virtual Image MarkerIcon => null;
 
+        /// <summary>
+        /// <see cref="RibbonContentColor"/> as a WPF brush (the WPF timeline draws ribbons with it).
+        /// </summary>
+        public virtual System.Windows.Media.Brush RibbonContentColorBrush =>
+            new System.Windows.Media.SolidColorBrush(System.Windows.Media.Color.FromArgb(RibbonContentColor.A, RibbonContentColor.R, RibbonContentColor.G, RibbonContentColor.B));
+
+        /// <summary>
+        /// <see cref="MarkerIcon"/> as a WPF image (null without an icon).
+        /// </summary>
+        public virtual System.Windows.Media.ImageSource MarkerIconSource
+        {
+            get
+            {
+                var icon = MarkerIcon;
+                if (icon == null)
+                    return null;
+                var stream = new System.IO.MemoryStream();
+                icon.Save(stream, System.Drawing.Imaging.ImageFormat.Png);
+                stream.Position = 0;
+                var image = new System.Windows.Media.Imaging.BitmapImage();
+                image.BeginInit();
+                image.CacheOption = System.Windows.Media.Imaging.BitmapCacheOption.OnLoad;
+                image.StreamSource = stream;
+                image.EndInit();
+                return image;
+            }
+        }
+
         /// <param name="dataId"></param>
         /// <returns></returns>
         public virtual System.Windows.Forms.UserControl GetPreviewUserControl(object dataId)

@@ -13,6 +13,7 @@ namespace VideoOS.Platform.Client
         private string _title = String.Empty;
         private string _tooltip = String.Empty;
         private Image _icon;
+        private VideoOS.Platform.UI.Controls.VideoOSIconSourceBase _iconSource;
         private bool _visible = true;
         private bool _enabled = true;
         private bool _isChecked;
@@ -48,6 +49,7 @@ namespace VideoOS.Platform.Client
         public static readonly String PropertyNameTitle = "Title";
         public static readonly String PropertyNameTooltip = "Tooltip";
         public static readonly String PropertyNameIcon = "Icon";
+        public static readonly String PropertyNameIconSource = "IconSource";
         public static readonly String PropertyNameVisible = "Visible";
         public static readonly String PropertyNameEnabled = "Enabled";
         public static readonly String PropertyNameIsChecked = "IsChecked";
@@ -92,6 +94,22 @@ namespace VideoOS.Platform.Client
                 {
                     _icon = value;
                     FireToolbarPropertyChanged(PropertyNameIcon);
+                }
+            }
+        }
+
+        /// <summary>
+        /// The icon as an icon source (the WPF toolbars show it; null: the toolbar's default icon).
+        /// </summary>
+        public VideoOS.Platform.UI.Controls.VideoOSIconSourceBase IconSource
+        {
+            get { return _iconSource; }
+            protected set
+            {
+                if (_iconSource != value)
+                {
+                    _iconSource = value;
+                    FireToolbarPropertyChanged(PropertyNameIconSource);
                 }
             }
         }

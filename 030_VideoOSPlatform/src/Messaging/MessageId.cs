@@ -178,6 +178,17 @@ namespace VideoOS.Platform.Messaging
             /// </summary>
             internal const string RestrictedMediaIsCreateRestrictionAllowedRequest = "SmartClient.RestrictedMediaIsCreateRestrictionAllowedRequest";
             internal const string RestrictedMediaCreateRestrictionCommand = "SmartClient.RestrictedMediaCreateRestrictionCommand";
+            // The requests the client (240) answers: the selected view item, the settings dialog (this build's own ids)
+            public const string GetSelectedViewItemRequest = "SmartClient.GetSelectedViewItemRequest";
+            public const string ShowSettingsDialogCommand = "SmartClient.ShowSettingsDialogCommand";
+        }
+
+        /// <summary>
+        /// Messages of the client's embedded front-end host (this build's own ids)
+        /// </summary>
+        public class MfeHost
+        {
+            public const string TelemetryTrackEvent = "MfeHost.TelemetryTrackEvent";
         }
 
         /// <summary>

@@ -108,6 +108,12 @@ namespace VideoOS.Platform.Messaging
         /// <summary>
         /// Patrolling session released as there is a manual PTZ request with the same priority coming from a different client.
         /// </summary>
-        OtherUserManualSessionAttemptedReleased = 90
+        OtherUserManualSessionAttemptedReleased = 90,
+
+        /// <summary>
+        /// A driver error while starting patrolling, which the admin add-in's patrolling tab (080) tests for;
+        /// this build's own value: nothing in this version (the recorder, 221) sends it.
+        /// </summary>
+        MiscDriverError = 100
     }
 }

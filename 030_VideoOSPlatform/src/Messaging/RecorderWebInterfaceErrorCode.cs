@@ -48,6 +48,12 @@ namespace VideoOS.Platform.Messaging
         /// <summary>
         /// Ptz error
         /// </summary>
-        PtzError = 40295
+        PtzError = 40295,
+
+        /// <summary>
+        /// The recorder does not support the request (patrolling), which the admin add-in's patrolling tab (080)
+        /// tests for; this build's own value: nothing in this version (the recorder, 221) sends it.
+        /// </summary>
+        NotSupported = 40296
     }
 }

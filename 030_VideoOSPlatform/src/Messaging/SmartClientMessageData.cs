@@ -47,7 +47,9 @@ namespace VideoOS.Platform.Messaging
         /// <summary>
         /// Notification
         /// </summary>
-        Notification = 7
+        Notification = 7,
+        // Values the client's (240) plug-in message manager reads
+        ConnectionProblems
 #pragma warning restore CA1720 // Identifier contains type name
     }
 
@@ -79,7 +81,9 @@ namespace VideoOS.Platform.Messaging
         /// <summary>
         /// Failed
         /// </summary>
-        Failed = 4
+        Failed = 4,
+        // Values the client's (240) plug-in message manager reads
+        Finalizing
     }
 
     /// <summary>
@@ -111,7 +115,9 @@ namespace VideoOS.Platform.Messaging
         /// <summary>
         /// An error, shown as high
         /// </summary>
-        Error = 4
+        Error = 4,
+        // Values the client's (240) plug-in message manager reads
+        Warning
     }
 
     /// <summary>
@@ -144,5 +150,10 @@ namespace VideoOS.Platform.Messaging
 
         /// <summary>The text beside a task's progress.</summary>
         public string TaskText { get; set; }
+
+        /// <summary>
+        /// The text of the message's button, where it has one.
+        /// </summary>
+        public string ButtonText { get; set; }
     }
 }

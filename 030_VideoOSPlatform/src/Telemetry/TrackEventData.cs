@@ -28,7 +28,7 @@ namespace VideoOS.Platform.Telemetry
         /// <summary>
         /// An event that marks, where deprecated is true, the use of a deprecated message or command.
         /// </summary>
-        public TrackEventData(string eventName, bool deprecated, string info) : this(eventName, info)
+        public TrackEventData(string eventName, bool deprecated, string info = null) : this(eventName, info)
         {
             if (deprecated)
             {

@@ -1,4 +1,5 @@
 using System;
+using VideoOS.Platform.Admin;
 
 namespace VideoOS.Platform.Util
 {
@@ -110,6 +111,8 @@ namespace VideoOS.Platform.Util
         public static void Logoff()
         {
             Dirty = false;
+            lock (PermittedActions)
+                PermittedActions.Clear();
         }
 
         /// <summary>
@@ -144,6 +147,92 @@ namespace VideoOS.Platform.Util
         public static void CheckPermission(Item item, PermissionType permissionType)
         {
             CheckPermission(item, permissionType.ToString());
+        }
+
+        /// <summary>
+        /// The actions granted to roles here (SetPermittedAction), by role and object: a plug-in, an item kind
+        /// under its parent item, or an item. No security service of a site is connected here, so these are
+        /// the only granted actions; they stay until Logoff.
+        /// </summary>
+        private static readonly System.Collections.Generic.Dictionary<string, System.Collections.Generic.HashSet<string>> PermittedActions =
+            new System.Collections.Generic.Dictionary<string, System.Collections.Generic.HashSet<string>>(StringComparer.OrdinalIgnoreCase);
+
+        /// <summary>The actions of a plug-in's security namespace that the role (its id) is granted.</summary>
+        public static System.Collections.Generic.List<string> GetPermittedActionList(string roleId, PluginDefinition pluginDefinition)
+        {
+            return GetPermittedActions(roleId, pluginDefinition.Id.ToString());
+        }
+
+        /// <summary>The actions on the items of a kind under the parent item (null: at the top) that the role is granted.</summary>
+        public static System.Collections.Generic.List<string> GetPermittedActionList(string roleId, ItemNode itemNode, Item parent)
+        {
+            return GetPermittedActions(roleId, itemNode.ItemKind + "/" + parent?.FQID?.ObjectId);
+        }
+
+        /// <summary>The actions on the item that the role is granted.</summary>
+        public static System.Collections.Generic.List<string> GetPermittedActionList(string roleId, Item item)
+        {
+            return GetPermittedActions(roleId, item.FQID.ObjectId.ToString());
+        }
+
+        /// <summary>
+        /// The actions of a plug-in that the role is granted through its overall security; those are the site's
+        /// security service's, and none is connected here: none.
+        /// </summary>
+        public static System.Collections.Generic.List<string> GetOverallPermittedActionList(string roleId, PluginDefinition pluginDefinition)
+        {
+            return new System.Collections.Generic.List<string>();
+        }
+
+        /// <summary>The actions on a kind of items that the role is granted through its overall security: none, as above.</summary>
+        public static System.Collections.Generic.List<string> GetOverallPermittedActionList(string roleId, ItemNode itemNode)
+        {
+            return new System.Collections.Generic.List<string>();
+        }
+
+        /// <summary>Grants (value true) or takes back the action of a plug-in's security namespace for the role.</summary>
+        public static void SetPermittedAction(string roleId, PluginDefinition pluginDefinition, string actionId, bool value)
+        {
+            SetPermittedAction(roleId, pluginDefinition.Id.ToString(), actionId, value);
+        }
+
+        /// <summary>Grants or takes back the action on the item for the role.</summary>
+        public static void SetPermittedAction(string roleId, Item item, string actionId, bool value)
+        {
+            SetPermittedAction(roleId, item.FQID.ObjectId.ToString(), actionId, value);
+        }
+
+        /// <summary>Grants or takes back the action on the items of a kind under the parent item for the role.</summary>
+        public static void SetPermittedAction(string roleId, ItemNode itemNode, Item parent, string actionId, bool value)
+        {
+            SetPermittedAction(roleId, itemNode.ItemKind + "/" + parent?.FQID?.ObjectId, actionId, value);
+        }
+
+        private static System.Collections.Generic.List<string> GetPermittedActions(string roleId, string objectKey)
+        {
+            lock (PermittedActions)
+            {
+                System.Collections.Generic.HashSet<string> actions;
+                return PermittedActions.TryGetValue(roleId + "|" + objectKey, out actions)
+                    ? new System.Collections.Generic.List<string>(actions)
+                    : new System.Collections.Generic.List<string>();
+            }
+        }
+
+        /// <summary>A change is kept here and marks the permissions Dirty (to be written back).</summary>
+        private static void SetPermittedAction(string roleId, string objectKey, string actionId, bool value)
+        {
+            lock (PermittedActions)
+            {
+                System.Collections.Generic.HashSet<string> actions;
+                if (!PermittedActions.TryGetValue(roleId + "|" + objectKey, out actions))
+                    PermittedActions[roleId + "|" + objectKey] = actions = new System.Collections.Generic.HashSet<string>(StringComparer.OrdinalIgnoreCase);
+                if (value)
+                    actions.Add(actionId);
+                else
+                    actions.Remove(actionId);
+            }
+            Dirty = true;
         }
     }
 }

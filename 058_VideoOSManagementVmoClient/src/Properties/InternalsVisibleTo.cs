@@ -18,3 +18,7 @@ using System.Runtime.CompilerServices;
 // The administration add-in (080) words VMO errors with VmoResources, builds and sets motion
 // exclude-region grids (Grid(string, GridSizeType), Initialize) and compares drivers by HardwareDriver.Id.
 [assembly: InternalsVisibleTo("VideoOS.Administration.Addin")]
+
+// The administration WPF controls (128) read and write a role's overall security through the
+// security service's permission calls (SecurityCache: QueryPermissions, AddRemovePermissions).
+[assembly: InternalsVisibleTo("VideoOS.Administration.WpfControls")]

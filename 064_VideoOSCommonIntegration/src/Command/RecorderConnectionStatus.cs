@@ -23,5 +23,10 @@ namespace VideoOS.Common.Integration.Command
         /// The name under which the server's recorder entries ask whether a recorder is connected.
         /// </summary>
         Online = Connected,
+        /// <summary>
+        /// A limited connection, which the admin add-in's hardware update check (080) accepts; appended with a value of
+        /// its own (after Unknown), nothing in this version reports it.
+        /// </summary>
+        Limited = 4,
     }
 }

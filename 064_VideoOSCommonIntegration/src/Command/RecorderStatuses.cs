@@ -28,6 +28,10 @@ namespace VideoOS.Common.Integration.Command
         // Values the recording server (221) uses; appended so that the numbers above stay.
         RecordingDisabled = 128,
         ArchivingInactive = 256,
-        ArchiveStorageUnmounted = 512
+        ArchiveStorageUnmounted = 512,
+        // Flags the admin add-in (080) tests for (a recorder offline, its registration service not running); appended
+        // with values of their own, nothing in this version sets them.
+        Offline = 1024,
+        RecregservNotRunning = 2048
     }
 }

@@ -2436,6 +2436,9 @@ namespace VideoOS.Common.Integration.Configuration {
                 this.Columns.Add("GeneratorID", typeof(string));
                 this.Columns.Add("BuiltIn", typeof(bool));
                 this.Columns.Add("Name", typeof(string));
+                // The event type's generator subtype (the EventTypes table's GeneratorSubType, e.g. user defined), as the
+                // management server's proxy checks it (082).
+                this.Columns.Add("GeneratorSubType", typeof(string));
                 this.PrimaryKey = new DataColumn[] { this.Columns["IDEventType"] };
             }
 
@@ -2544,6 +2547,11 @@ namespace VideoOS.Common.Integration.Configuration {
             public string Name {
                 get { return this.IsNull("Name") ? null : (string)this["Name"]; }
                 set { this["Name"] = value; }
+            }
+
+            public string GeneratorSubType {
+                get { return this.IsNull("GeneratorSubType") ? null : (string)this["GeneratorSubType"]; }
+                set { this["GeneratorSubType"] = value; }
             }
 
         }

@@ -78,12 +78,16 @@ namespace VideoOS.Common.Integration.Configuration
 			get { return _configurationDataSetLoader; }
 		}
 
+		private bool _dynamicLoadSuspended;
+
 		/// <summary>
-		/// Whether tables and items are loaded from the loader when they are first needed.
+		/// Whether tables and items are loaded from the loader when they are first needed. The admin client sets it
+		/// false while it drops items and accepts the changes, and true again afterwards.
 		/// </summary>
 		public bool UseDynamicLoad
 		{
-			get { return !(_configurationDataSetLoader is NoDynamicLoadDatasetLoader); }
+			get { return !(_configurationDataSetLoader is NoDynamicLoadDatasetLoader) && !_dynamicLoadSuspended; }
+			set { _dynamicLoadSuspended = !value; }
 		}
 
 		/// <summary>
@@ -164,6 +168,9 @@ namespace VideoOS.Common.Integration.Configuration
 		public static readonly Type NotificationProfilesDataTable = typeof(ConfigurationDataSet.NotificationProfilesDataTable);
 		public static readonly Type RulesDataTable = typeof(ConfigurationDataSet.RulesDataTable);
 		public static readonly Type RuleVariablesDataTable = typeof(ConfigurationDataSet.RuleVariablesDataTable);
+		public static readonly Type EventTypesDataTable = typeof(ConfigurationDataSet.EventTypesDataTable);
+		public static readonly Type TimeProfileDataTable = typeof(ConfigurationDataSet.TimeProfileDataTable);
+		public static readonly Type SystemSettingsDataTable = typeof(ConfigurationDataSet.SystemSettingsDataTable);
 
 		/// <summary>
 		/// The rows related to the given items that a delete must see; the loader gives whole tables,

@@ -119,16 +119,27 @@ namespace VideoOS.Common.Integration.Configuration
         public double CoverageDirection
         {
             get { return _datarow.CoverageDirection; }
+            set { _datarow.CoverageDirection = value; }
         }
 
         public double CoverageDepth
         {
             get { return _datarow.CoverageDepth; }
+            set { _datarow.CoverageDepth = value; }
         }
 
         public double CoverageFieldOfView
         {
             get { return _datarow.CoverageFieldOfView; }
+            set { _datarow.CoverageFieldOfView = value; }
+        }
+
+        /// <summary>
+        /// The number of the device's icon (its row keeps it as text; 0 when none is set).
+        /// </summary>
+        public int Icon
+        {
+            get { return string.IsNullOrEmpty(_datarow.Icon) ? 0 : int.Parse(_datarow.Icon, System.Globalization.CultureInfo.InvariantCulture); }
         }
 
         /// <summary>
@@ -143,11 +154,11 @@ namespace VideoOS.Common.Integration.Configuration
         /// <summary>
         /// The device's recorded tracks, as the configuration's DeviceTrack rows hold them.
         /// </summary>
-        public System.Collections.Generic.IEnumerable<DeviceTrack> Tracks
+        public DeviceTracks Tracks
         {
             get
             {
-                var tracks = new System.Collections.Generic.List<DeviceTrack>();
+                var tracks = new DeviceTracks(_configurationManager, ID);
                 foreach (ConfigurationDataSet.DeviceTrackRow row in _configurationManager.Dataset.DeviceTrack)
                 {
                     if (row.RowState != DataRowState.Deleted && string.Equals(row.IDDevice, ID.ToString(), StringComparison.OrdinalIgnoreCase))

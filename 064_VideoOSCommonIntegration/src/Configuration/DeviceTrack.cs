@@ -50,5 +50,36 @@ namespace VideoOS.Common.Integration.Configuration
             get { return _row.InUse; }
             set { _row.InUse = value; }
         }
+
+        /// <summary>
+        /// Media recorded to the track before the time is not used any more.
+        /// </summary>
+        public void SetStartOfMedia(DateTime start)
+        {
+            _row.OnlyUseMediaAfter = start;
+        }
+    }
+
+    /// <summary>
+    /// A device's tracks; a track added here is a new DeviceTrack row of the device.
+    /// </summary>
+    public class DeviceTracks : System.Collections.Generic.List<DeviceTrack>
+    {
+        private readonly ConfigurationManager _configurationManager;
+        private readonly Guid _deviceId;
+
+        internal DeviceTracks(ConfigurationManager configurationManager, Guid deviceId)
+        {
+            _configurationManager = configurationManager;
+            _deviceId = deviceId;
+        }
+
+        public DeviceTrack AddNew(Guid trackDefinitionId, bool defaultPlayback, bool mergeEdge, bool inUse)
+        {
+            DeviceTrack track = new DeviceTrack(_configurationManager.Dataset.DeviceTrack.AddDeviceTrackRow(Guid.NewGuid(), _deviceId.ToString(),
+                trackDefinitionId, defaultPlayback, mergeEdge, inUse, DateTime.MinValue, DateTime.UtcNow));
+            Add(track);
+            return track;
+        }
     }
 }

@@ -28,6 +28,8 @@ namespace VideoOS.Common.Integration.HardwareSetup
         // Values the management server (059) uses; appended so that the numbers above stay.
         DirectionalityModelName,
         HardwareNameLowerCase,
-        IPAddress
+        IPAddress,
+        // Value the admin add-in's hardware replacement (080) names the new hardware with; appended.
+        MacAddress
     }
 }

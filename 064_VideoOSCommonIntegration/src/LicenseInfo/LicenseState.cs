@@ -28,6 +28,11 @@ namespace VideoOS.Common.Integration.LicenseInfo
         /// <summary>
         /// License file is corrupted.
         /// </summary>
-        ParseError
+        ParseError,
+        // A value the management server's Configuration API (082) uses; appended so that the numbers above stay.
+        /// <summary>
+        /// License is activated and not in its grace period.
+        /// </summary>
+        ActivatedNotInGrace
     };
 }

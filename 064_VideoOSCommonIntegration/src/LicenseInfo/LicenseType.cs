@@ -18,6 +18,8 @@ namespace VideoOS.Common.Integration.LicenseInfo
         /// </summary>
         Channel,
         // Values the management server (059) uses; appended so that the numbers above stay.
-        SLS3
+        SLS3,
+        // A value the management server's Configuration API (082) uses: a licence of hardware and feeds.
+        HardwareAndLocations
     };
 }

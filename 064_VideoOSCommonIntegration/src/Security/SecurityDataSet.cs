@@ -713,6 +713,13 @@ namespace VideoOS.Common.Integration.Security {
                 return row;
             }
 
+            public SecurityPermissionsDeviceRow AddSecurityPermissionsDeviceRow(DateTime LastModified, string SecurityAttributeID, string IDRole, string IDDevice, string Value, string IDTimeProfile, int TimeBackward, bool IsDefaultTimeProfile) {
+                SecurityPermissionsDeviceRow row = this.NewSecurityPermissionsDeviceRow();
+                row.ItemArray = new object[] { LastModified, SecurityAttributeID, IDRole, IDDevice, Value, IDTimeProfile, IsDefaultTimeProfile, TimeBackward };
+                this.Rows.Add(row);
+                return row;
+            }
+
             public void RemoveSecurityPermissionsDeviceRow(SecurityPermissionsDeviceRow row) {
                 this.Rows.Remove(row);
             }
@@ -991,6 +998,12 @@ namespace VideoOS.Common.Integration.Security {
         public partial class SecurityPermissionsMatrixDataTable : TypedTableBase<SecurityPermissionsMatrixRow> {
             public SecurityPermissionsMatrixDataTable() {
                 this.TableName = "SecurityPermissionsMatrix";
+                this.Columns.Add("LastModified", typeof(DateTime));
+                this.Columns.Add("SecurityAttributeID", typeof(string));
+                this.Columns.Add("IDRole", typeof(string));
+                this.Columns.Add("IDMatrix", typeof(string));
+                this.Columns.Add("Value", typeof(string));
+                this.PrimaryKey = new DataColumn[] { this.Columns["SecurityAttributeID"], this.Columns["IDRole"], this.Columns["IDMatrix"] };
             }
 
             public int Count {
@@ -1009,6 +1022,17 @@ namespace VideoOS.Common.Integration.Security {
                 this.Rows.Add(row);
             }
 
+            public SecurityPermissionsMatrixRow AddSecurityPermissionsMatrixRow(DateTime LastModified, string SecurityAttributeID, string IDRole, string IDMatrix, string Value) {
+                SecurityPermissionsMatrixRow row = this.NewSecurityPermissionsMatrixRow();
+                row.ItemArray = new object[] { LastModified, SecurityAttributeID, IDRole, IDMatrix, Value };
+                this.Rows.Add(row);
+                return row;
+            }
+
+            public SecurityPermissionsMatrixRow FindBySecurityAttributeIDIDRoleIDMatrix(string SecurityAttributeID, string IDRole, string IDMatrix) {
+                return (SecurityPermissionsMatrixRow)this.Rows.Find(new object[] { SecurityAttributeID, IDRole, IDMatrix });
+            }
+
             public void RemoveSecurityPermissionsMatrixRow(SecurityPermissionsMatrixRow row) {
                 this.Rows.Remove(row);
             }
@@ -1024,6 +1048,26 @@ namespace VideoOS.Common.Integration.Security {
 
         public partial class SecurityPermissionsMatrixRow : DataRow {
             internal SecurityPermissionsMatrixRow(DataRowBuilder rb) : base(rb) {
+            }
+
+            public string SecurityAttributeID {
+                get { return this.IsNull("SecurityAttributeID") ? null : (string)this["SecurityAttributeID"]; }
+                set { this["SecurityAttributeID"] = value; }
+            }
+
+            public string IDRole {
+                get { return this.IsNull("IDRole") ? null : (string)this["IDRole"]; }
+                set { this["IDRole"] = value; }
+            }
+
+            public string IDMatrix {
+                get { return this.IsNull("IDMatrix") ? null : (string)this["IDMatrix"]; }
+                set { this["IDMatrix"] = value; }
+            }
+
+            public string Value {
+                get { return this.IsNull("Value") ? null : (string)this["Value"]; }
+                set { this["Value"] = value; }
             }
 
         }
@@ -1261,6 +1305,15 @@ namespace VideoOS.Common.Integration.Security {
 
             public void AddTimeProfileDefaultRoleRelationRow(TimeProfileDefaultRoleRelationRow row) {
                 this.Rows.Add(row);
+            }
+
+            /// <summary>The role's default time profile (the roles screen names the time profile first).</summary>
+            public TimeProfileDefaultRoleRelationRow AddTimeProfileDefaultRoleRelationRow(string IDTimeProfile, string IDRole) {
+                TimeProfileDefaultRoleRelationRow row = (TimeProfileDefaultRoleRelationRow)this.NewRow();
+                row["IDTimeProfile"] = IDTimeProfile;
+                row["IDRole"] = IDRole;
+                this.Rows.Add(row);
+                return row;
             }
 
             public void RemoveTimeProfileDefaultRoleRelationRow(TimeProfileDefaultRoleRelationRow row) {

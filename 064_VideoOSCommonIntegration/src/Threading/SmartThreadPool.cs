@@ -106,6 +106,7 @@ namespace VideoOS.Common.Integration.Threading
         private int _threads;
         private int _waitingThreads;
         private int _running;
+        private readonly HashSet<Thread> _runningThreads = new HashSet<Thread>();
         private bool _disposed;
 
         public SmartThreadPool()
@@ -217,6 +218,7 @@ namespace VideoOS.Common.Integration.Threading
                     }
                     workItem = _queue.Dequeue();
                     _running++;
+                    _runningThreads.Add(Thread.CurrentThread);
                 }
                 try
                 {
@@ -231,6 +233,7 @@ namespace VideoOS.Common.Integration.Threading
                     lock (_queue)
                     {
                         _running--;
+                        _runningThreads.Remove(Thread.CurrentThread);
                         if (_queue.Count == 0 && _running == 0)
                         {
                             _idle.Set();
@@ -256,6 +259,24 @@ namespace VideoOS.Common.Integration.Threading
                 if (_running == 0)
                 {
                     _idle.Set();
+                }
+            }
+        }
+
+        /// <summary>
+        /// Drops the work items that have not started and, with abortExecution, aborts the ones that are running.
+        /// </summary>
+        public void Cancel(bool abortExecution)
+        {
+            Cancel();
+            if (abortExecution)
+            {
+                lock (_queue)
+                {
+                    foreach (Thread thread in _runningThreads)
+                    {
+                        thread.Abort();
+                    }
                 }
             }
         }

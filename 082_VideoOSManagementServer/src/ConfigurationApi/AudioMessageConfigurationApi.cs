@@ -193,11 +193,11 @@ namespace VideoOS.Management.Server.ConfigurationApi
 
 				return MethodTypesHelper.CreateInvokeResult(convertedItem, null, "Result", "Success");
 			}
-			catch (ObjectNotFoundException e)
+			catch (ObjectNotFoundException)
 			{
-				// A not-found error from either the store or the re-query becomes a path fault,
-				// with the original exception kept as the inner exception.
-				throw new ConfigurationFaultException.PathNotFoundException("Item path not found : " + path.Text, e);
+				// A not-found error from either the store or the re-query becomes a path fault
+				// (a fault carries its message only).
+				throw new ConfigurationFaultException.PathNotFoundException("Item path not found : " + path.Text);
 			}
 		}
 

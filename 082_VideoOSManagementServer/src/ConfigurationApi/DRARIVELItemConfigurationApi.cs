@@ -940,7 +940,7 @@ namespace VideoOS.Management.Server.ConfigurationApi
             {
                 try
                 {
-                    var e = new EncryptionHelper(Keys.SymmetricAlgorithmConfigurationXml).EncryptStringData(item.Properties[propertyName]);
+                    var e = new VideoOS.Common.Utilities.Cryptography.EncryptionHelper(Keys.SymmetricAlgorithmConfigurationXml).EncryptStringData(item.Properties[propertyName]);
                     item.Properties[propertyName] = Convert.ToBase64String(e);
                 }
                 catch (Exception ex) when (ex is InvalidOperationException || ex is System.Security.Cryptography.CryptographicException)

@@ -312,7 +312,7 @@ namespace VideoOS.Management.Server.ConfigurationApi
             {
                 if (ServerReceiver.GetEventServerVersion(EnvironmentManager.Instance.CurrentSite.ServerId) >= 3)
                 {
-                    return new List<EventType>(client.GetEventTypesTranslated(culture));
+                    return new List<EventType>(client.GetEventTypes(culture));
                 }
                 else
                     return new List<EventType>();

@@ -223,7 +223,7 @@ namespace VideoOS.Management.Server.ConfigurationApi
                 {
                     new ValueTypeInfo
                     {
-                        Name = ValueTypeInfo.ArrayValueType,
+                        Name = ValueTypeInfoNames.ArrayValueType,
                         Value = ValueTypes.StringType
                     }
                 }

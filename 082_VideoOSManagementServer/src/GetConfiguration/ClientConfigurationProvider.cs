@@ -225,7 +225,7 @@ namespace VideoOS.Management.Server.GetConfiguration
             var serverOptionPrivacyMaskUsed = new ServerOption
             {
                 Key = "PrivacyMaskUsed",
-                Value = FeatureCacheManager.IsFeatureLicensed(requestContext, "ExtendedPrivacyMasking") && ConfigurationDataManager.FindPrivacyMaskUsed(requestContext) ? bool.TrueString : bool.FalseString
+                Value = FeatureCacheManager.IsFeatureLicensed(requestContext, "ExtendedPrivacyMasking") && VideoOS.Management.Server.ConfigurationDataManager.FindPrivacyMaskUsed(requestContext) ? bool.TrueString : bool.FalseString
             };
 
             var serverOptionClientProfile = new ServerOption
@@ -253,7 +253,7 @@ namespace VideoOS.Management.Server.GetConfiguration
 
             // A setting value that bool cannot parse throws FormatException and aborts the
             // request.
-            var storeSystemLog = Convert.ToBoolean(ServerInformation.GetSystemSetting(requestContext, SettingList.StoreSystemLog), System.Globalization.CultureInfo.InvariantCulture);
+            var storeSystemLog = Convert.ToBoolean(ServerInformation.GetSystemSetting(requestContext, SettingList.LogAuditEnableUserAccessLogging), System.Globalization.CultureInfo.InvariantCulture);
             var serverOptionLogAuditUserAccessLogging = new ServerOption
             {
                 Key = "LogAuditUserAccessLogging",
@@ -606,7 +606,7 @@ namespace VideoOS.Management.Server.GetConfiguration
 
                     if (settings != null)
                     {
-                        ClientProfileSetting live = settings[OptionId.LiveMode.ToString()];
+                        ClientProfileSetting live = settings[OptionId.AllowLive.ToString()];
 
                         if (live != null)
                         {
@@ -615,14 +615,14 @@ namespace VideoOS.Management.Server.GetConfiguration
                             allowLive = live.Value == OptionAvailable.Available.ToString();
                         }
 
-                        ClientProfileSetting browse = settings[OptionId.PlaybackMode.ToString()];
+                        ClientProfileSetting browse = settings[OptionId.AllowPlayback.ToString()];
 
                         if (browse != null)
                         {
                             allowBrowse = browse.Value == OptionAvailable.Available.ToString();
                         }
 
-                        ClientProfileSetting setup = settings[OptionId.SetupMode.ToString()];
+                        ClientProfileSetting setup = settings[OptionId.ToggleSetupEnabled.ToString()];
 
                         if (setup != null)
                         {
@@ -796,7 +796,7 @@ namespace VideoOS.Management.Server.GetConfiguration
                         break;
 
                     default:
-                        sysEvent.EventSource = VideoOS.WebService.Common.ServerCommandService.EventSource.None;
+                        sysEvent.EventSource = VideoOS.WebService.Common.ServerCommandService.EventSource.Undefined;
                         break;
                 }
 

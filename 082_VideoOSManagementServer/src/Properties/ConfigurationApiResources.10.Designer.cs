@@ -925,6 +925,12 @@ namespace VideoOS.Management.Server.Properties {
             }
         }
         
+        internal static string RuleActionSaveImageAttachments {
+            get {
+                return ResourceManager.GetString("RuleActionSaveImageAttachments", resourceCulture);
+            }
+        }
+        
         internal static string RuleActionSetBookmark {
             get {
                 return ResourceManager.GetString("RuleActionSetBookmark", resourceCulture);

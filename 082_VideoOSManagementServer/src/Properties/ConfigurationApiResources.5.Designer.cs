@@ -1051,6 +1051,18 @@ namespace VideoOS.Management.Server.Properties {
             }
         }
         
+        internal static string PropertyPrivacyMaskGridSize {
+            get {
+                return ResourceManager.GetString("PropertyPrivacyMaskGridSize", resourceCulture);
+            }
+        }
+        
+        internal static string PropertyPrivacyMaskRegions {
+            get {
+                return ResourceManager.GetString("PropertyPrivacyMaskRegions", resourceCulture);
+            }
+        }
+        
         internal static string PropertyPrivacyMaskXml {
             get {
                 return ResourceManager.GetString("PropertyPrivacyMaskXml", resourceCulture);

@@ -459,7 +459,7 @@ namespace VideoOS.Management.Server.RestApi
                     }
                 }
 
-                var resourceSetDriver = DriverResources.DriverResourcesLookup.getResourceManager().GetResourceSet(culture, true, true);
+                var resourceSetDriver = VideoOS.Common.DriverResources.DriverResourcesLookup.getResourceManager().GetResourceSet(culture, true, true);
 
                 if (resourceSetDriver != null)
                 {

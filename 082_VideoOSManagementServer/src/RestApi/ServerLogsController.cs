@@ -8,6 +8,7 @@ using VideoOS.Common.ServerLog;
 using VideoOS.Common.ServerLog.Properties;
 using VideoOS.Common.Telemetry;
 using ILocalizedLogger = VideoOS.Utilities.Telemetry.ILocalizedLogger;
+using static VideoOS.Utilities.Telemetry.ILoggerExtensions;
 using VideoOS.Management.Server.Logging;
 using VideoOS.Management.Server.ConfigurationApi;
 using VideoOS.Server.ConfigurationAPI;

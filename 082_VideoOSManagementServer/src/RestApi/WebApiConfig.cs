@@ -2,6 +2,8 @@ using System;
 using System.Linq;
 using System.Net.Http.Formatting;
 using System.Web.Http;
+using System.Web.Http.Controllers;
+using System.Web.Http.Dispatcher;
 using System.Web.Http.ExceptionHandling;
 
 namespace VideoOS.Management.Server.RestApi
@@ -14,6 +16,10 @@ namespace VideoOS.Management.Server.RestApi
             {
                 throw new ArgumentNullException("config");
             }
+
+            // A type that the runtime cannot load (a field of a type it lacks) is no controller,
+            // instead of failing the controller search.
+            config.Services.Replace(typeof(IHttpControllerTypeResolver), new DefaultHttpControllerTypeResolver(IsControllerType));
 
             // Attribute routes must be mapped for the route attributes on controllers to be
             // reachable.
@@ -34,6 +40,19 @@ namespace VideoOS.Management.Server.RestApi
 
             // swallow exceptions for logging
             config.Services.Replace(typeof(IExceptionHandler), new RestApiExceptionHandler());
+        }
+
+        private static bool IsControllerType(Type type)
+        {
+            try
+            {
+                return type != null && type.IsClass && type.IsVisible && !type.IsAbstract && typeof(IHttpController).IsAssignableFrom(type)
+                    && type.Name.EndsWith(DefaultHttpControllerSelector.ControllerSuffix, StringComparison.OrdinalIgnoreCase);
+            }
+            catch (TypeLoadException)
+            {
+                return false;
+            }
         }
     }
 }

@@ -12,3 +12,6 @@ using System.Runtime.CompilerServices;
 // the event generator types.
 [assembly: InternalsVisibleTo("VideoOS.Management.Server")]
 [assembly: InternalsVisibleTo("VideoOS.Administration.Controls")]
+// VideoOS.Administration.Addin (the admin client's screens) reads a device type's built-in name (DeviceTypes.ToBuiltInDeviceType) when
+// it moves hardware.
+[assembly: InternalsVisibleTo("VideoOS.Administration.Addin")]

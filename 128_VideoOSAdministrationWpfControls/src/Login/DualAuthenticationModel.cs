@@ -111,10 +111,10 @@ namespace VideoOS.Administration.WpfControls.Login
             {
                 List<AuthenticationInfo> collection = new List<AuthenticationInfo>(UICredentialsProvider.ServerTypeCollection[0].AuthenticationTypes);
 
-                var authenticationType = collection.FirstOrDefault(e => e.ConnectionType == ConnectionAuthenticationType.IdentityProvider);
+                var authenticationType = collection.FirstOrDefault(e => e.ConnectionType == ConnectionAuthenticationType.OAuth);
                 collection.Remove(authenticationType);
 
-                var externalAuthenticationType = collection.FirstOrDefault(e => e.ConnectionType == ConnectionAuthenticationType.ExternalIdp);
+                var externalAuthenticationType = collection.FirstOrDefault(e => e.ConnectionType == ConnectionAuthenticationType.External);
                 collection.Remove(externalAuthenticationType);
 
                 return new ReadOnlyCollection<AuthenticationInfo>(collection);
@@ -456,7 +456,7 @@ namespace VideoOS.Administration.WpfControls.Login
         internal void SelectAuthenticationType(ConnectionAuthenticationType authenticationType)
         {
             // None stands for the server type's default.
-            if (authenticationType == ConnectionAuthenticationType.None)
+            if (authenticationType == ConnectionAuthenticationType.NotSet)
             {
                 authenticationType = UICredentialsProvider.ServerTypeCollection[0].DefaultAuthenticationType;
             }

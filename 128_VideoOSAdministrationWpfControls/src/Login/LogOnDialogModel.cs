@@ -18,6 +18,8 @@ public enum LogOnDialogMode
     Normal,
     SmartClient,
     Authorize,
+    // Value the admin program (025) logs in with (its own value; nothing here reads it yet).
+    Administartion,
 }
 
 /// <summary>
@@ -37,6 +39,9 @@ public enum LogOnDialogControl
 
     // Reasons from password collected
     Password,
+
+    // Value the admin program's login errors (025) name for a failed or locked-out login (its own value).
+    LogInMethod,
 }
 
 /// <summary>

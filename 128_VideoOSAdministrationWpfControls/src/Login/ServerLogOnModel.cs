@@ -565,7 +565,7 @@ namespace VideoOS.Administration.WpfControls.Login
                         (!_firstSet
                          && _selectedAuthenticationInfo != null
                          && _currentAuthenticationType != value.ConnectionType
-                         && value.ConnectionType == ConnectionAuthenticationType.WindowsSpecified))
+                         && value.ConnectionType == ConnectionAuthenticationType.Windows))
                     {
                         UserName = WindowsIdentity.GetCurrent().Name;
                         Password = string.Empty;
@@ -916,7 +916,7 @@ namespace VideoOS.Administration.WpfControls.Login
                 // prefix built from TryGetDomainName.
                 string domain = null;
                 if (EnsureDomain &&
-                    UICredentialsProvider.AuthenticationType == ConnectionAuthenticationType.WindowsSpecified &&
+                    UICredentialsProvider.AuthenticationType == ConnectionAuthenticationType.Windows &&
                     !UICredentialsProvider.UserName.Contains(@"\"))
                 {
                     domain = ServerLoginModelHelper.TryGetDomainName();
@@ -1096,7 +1096,7 @@ namespace VideoOS.Administration.WpfControls.Login
         /// </summary>
         internal void SelectAuthenticationType(ConnectionAuthenticationType authenticationType)
         {
-            if (authenticationType == ConnectionAuthenticationType.Default)
+            if (authenticationType == ConnectionAuthenticationType.NotSet)
             {
                 authenticationType = SelectedServerType.DefaultAuthenticationType;
             }

@@ -13,6 +13,7 @@ using VideoOS.Common.Integration.Communication;
 using VideoOS.Common.Interfaces;
 using System.Security.Principal;
 using ServerType = VideoOS.Common.Integration.ServerType;
+using CorporateServerType = VideoOS.Common.Integration.CorporateServerType;
 
 namespace VideoOS.Administration.WpfControls.Login
 {

@@ -262,6 +262,11 @@ namespace VideoOS.WebService.Common.ServerCommandService {
         /// <remarks/>
         [System.Runtime.Serialization.EnumMemberAttribute()]
         ModifiedError,
+        
+        // A value the management server (082) answers with; appended, as the client sees it by name.
+        /// <remarks/>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        VersionNotSupported,
     }
     
     /// <summary>

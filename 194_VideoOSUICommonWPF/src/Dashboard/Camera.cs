@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using VideoOS.Common.Definition;
 using VideoOS.UI.Common.WPF.Utils.MvvmHelpers;
 
@@ -173,6 +174,16 @@ namespace VideoOS.UI.Common.WPF.Dashboard
         /// When was performance data lastly updated?
         /// </summary>
         public DateTime UpdateTime { get; set; }
+
+        /// <summary>
+        /// The worst of the camera's states (Error 3 above Warning 2 above Ok 1); states above Error are not counted.
+        /// The list shows the cameras with the highest priority first.
+        /// </summary>
+        public int GetPriority()
+        {
+            return new[] { LiveFps, RecordingFps, UsedSpace, ServerOnline, CameraState }
+                .Where(s => s <= State.Error).Select(s => (int)s).DefaultIfEmpty().Max();
+        }
 
         /// <summary>
         /// Text for tooltip

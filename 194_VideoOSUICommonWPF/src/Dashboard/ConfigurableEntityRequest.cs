@@ -42,6 +42,14 @@ namespace VideoOS.UI.Common.WPF.Dashboard
             FilteredItemsIds[filterCategory] = result;
         }
 
+        /// <summary>
+        /// Adds one id to the category's filter.
+        /// </summary>
+        public void AddFilter(ConfigurableEntityCategory filterCategory, string filterId)
+        {
+            AddFilter(filterCategory, new[] { filterId });
+        }
+
         public IEnumerable<string> GetFilterList()
         {
             if (FilteredItemsIds == null)

@@ -1,5 +1,4 @@
 using System.Collections.ObjectModel;
-using VideoOS.Common.Management;
 using VideoOS.UI.Common.WPF.Dashboard.Customize;
 using VideoOS.UI.Common.WPF.Dashboard.Types;
 using VideoOS.UI.Common.WPF.Utils.MvvmHelpers;

@@ -19,7 +19,14 @@ namespace VideoOS.UI.Common.WPF.Dashboard
         // Values the administration add-in (080) uses: the requests for all cameras and for the
         // other camera devices, whose camera groups it then fetches (this build's own bits).
         AllCameras = 64,
-        OtherCameraDevices = 128
+        OtherCameraDevices = 128,
+        // Value the client's report viewer (240) uses: a request for the reportable entities, whose camera
+        // groups it fetches as for the camera groupings (this build's own bit).
+        Reportable = 256,
+        // Values the client's report viewer (240) uses: the schedule-based and event-based state sources that its camera
+        // tiles' requests filter by (this build's own bits).
+        SystemScheduleBasedState = 512,
+        SystemEventBasedState = 1024
     }
 
     public interface IConfigurableEntity

@@ -165,6 +165,16 @@ namespace VideoOS.UI.Common.WPF.Dashboard
             }
         }
 
+        /// <summary>
+        /// The worst of the server's states (Error 3 above Warning 2 above Ok 1); states above Error are not counted.
+        /// The list shows the servers with the highest priority first.
+        /// </summary>
+        public int GetPriority()
+        {
+            return new[] { CpuUsage, GPUDecoding, GPUMemory, GPURendering, MemoryAvailable, FreeSpace, RetentionTime, ServerOnline, ErrorState }
+                .Where(s => s <= State.Error).Select(s => (int)s).DefaultIfEmpty().Max();
+        }
+
         public string Report
         {
             get { return ServerType.Report; }

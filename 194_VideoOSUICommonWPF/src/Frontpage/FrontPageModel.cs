@@ -142,6 +142,11 @@ namespace VideoOS.UI.Common.WPF.Frontpage
       }
     }
 
+    /// <summary>
+    /// The build details that go with the build number, as text for the clipboard.
+    /// </summary>
+    public string BuildInfoClipboardText { get; set; }
+
     public string Title
     {
       get

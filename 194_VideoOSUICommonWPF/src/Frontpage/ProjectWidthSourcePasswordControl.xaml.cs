@@ -1,6 +1,7 @@
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
+using VideoOS.Common;
 
 namespace VideoOS.UI.Common.WPF.Frontpage
 {
@@ -50,6 +51,16 @@ namespace VideoOS.UI.Common.WPF.Frontpage
                 // Clearing the selection means that returning to the same cell changes the
                 // selection again and starts an edit.
                 dg.UnselectAllCells();
+            }
+        }
+
+        private void PasswordBox_PasswordChanged(object sender, RoutedEventArgs e)
+        {
+            // The password of the row's source, which the model's Connect hands on.
+            var passwordBox = (PasswordBox)sender;
+            if (passwordBox.DataContext is OfflinePasswordSourceInfo source)
+            {
+                source.SourcePassword = passwordBox.Password;
             }
         }
 

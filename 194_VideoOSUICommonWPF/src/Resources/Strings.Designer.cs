@@ -42,6 +42,15 @@ namespace VideoOS.UI.Common.WPF.Resources {
         }
         
         /// <summary>
+        ///   Looks up a localized string similar to Copied to clipboard.
+        /// </summary>
+        public static string ClipboardCopiedTooltip {
+            get {
+                return ResourceManager.GetString("ClipboardCopiedTooltip", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized string similar to From:.
         /// </summary>
         public static string FromToTimePickerFromToModeFromLabelText {
@@ -326,6 +335,15 @@ namespace VideoOS.UI.Common.WPF.Resources {
         public static string SuppressStatusTitle {
             get {
                 return ResourceManager.GetString("SuppressStatusTitle", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Loading....
+        /// </summary>
+        public static string TreeViewItemLoading {
+            get {
+                return ResourceManager.GetString("TreeViewItemLoading", resourceCulture);
             }
         }
     }

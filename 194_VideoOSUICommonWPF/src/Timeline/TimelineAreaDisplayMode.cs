@@ -13,6 +13,11 @@ namespace VideoOS.UI.Common.WPF.Timeline
         /// <summary>
         /// Narrow size of left and right panels
         /// </summary>
-        Narrow
+        Narrow,
+
+        // Values the client (240) sets on its embedded, live and smart search timelines.
+        LiveIndicationArea,
+        PlaybackControlsArea,
+        PlaybackOnly
     }
 }

@@ -384,6 +384,8 @@ namespace VideoOS.EventServer.Communication.Configuration
         public abstract bool UpdateTimeProfileDefinition(TimeProfileDefinition UpdateTimeProfileDefinition);
         public abstract bool DeleteTimeProfileDefinition(Guid timeprofileDefinitionId);
         public abstract GeneralSettings GetGeneralSettings();
+        // Both clients write the general settings (the management server's (082) Configuration API calls it here).
+        public abstract bool SetGeneralSettings(GeneralSettings generalSettings);
         public abstract EventType[] GetEventTypes();
         public abstract EventType[] GetEventTypes(System.Globalization.CultureInfo culture);
         public abstract EventTypeGroup[] GetEventTypeGroups();

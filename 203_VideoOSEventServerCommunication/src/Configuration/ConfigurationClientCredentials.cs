@@ -363,7 +363,7 @@ namespace VideoOS.EventServer.Communication.Configuration
         /// </summary>
         /// <param name="generalSettings"></param>
         /// <returns></returns>
-        public bool SetGeneralSettings(GeneralSettings generalSettings)
+        public override bool SetGeneralSettings(GeneralSettings generalSettings)
         {
             int retriesLeft = 3;
             while (retriesLeft-- > 0)

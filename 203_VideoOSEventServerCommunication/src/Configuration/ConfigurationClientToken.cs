@@ -314,7 +314,7 @@ namespace VideoOS.EventServer.Communication.Configuration
             return null;
         }
 
-        public bool SetGeneralSettings(GeneralSettings generalSettings)
+        public override bool SetGeneralSettings(GeneralSettings generalSettings)
         {
             for (int attempts = 3; attempts-- > 0; )
             {

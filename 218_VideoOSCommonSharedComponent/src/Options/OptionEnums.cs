@@ -414,7 +414,13 @@ namespace VideoOS.Common.SharedComponent.Options
         PasswordPrintPreviews = 529,
         PasswordSavingViewLayouts = 530,
         PasswordSavingPrivateViews = 531,
-        PasswordSetupForcedBookmarks = 532
+        PasswordSetupForcedBookmarks = 532,
+
+        // Settings the management server (082) reads and writes by name: the disabled view layouts of a
+        // profile, and the bookmark tab that a merged smart client profile allows with playback. They
+        // stand nowhere else in the tree: this build's own numbers, from the next free one.
+        ClientProfileViewLayoutProfile = 533,
+        BookmarkTab = 534
     }
 
     public enum OptionShowHide
@@ -460,7 +466,12 @@ namespace VideoOS.Common.SharedComponent.Options
         Last,
         LiveView,
         PlaybackView,
-        OnVMSServerLoadLastSavedView
+        OnVMSServerLoadLastSavedView,
+
+        // Values the client (240) reads from its restore-views-at-log-on option: restore without asking, ask, do not restore.
+        DontAsk_Restore,
+        Ask,
+        DontAsk_DoNotRestore
     }
 
     public enum OptionPrintReportHeadline

@@ -70,6 +70,11 @@ namespace VideoOS.Common.Login
         public bool PasswordChangeRequired { get; }
 
         /// <summary>
+        /// Whether the failure asks the front page to empty the password box (nothing sets it: false).
+        /// </summary>
+        public bool ClearPassword { get; set; }
+
+        /// <summary>
         /// The exception the login worker reports for a failed result: the front page shows its message.
         /// Each read builds a new one.
         /// </summary>

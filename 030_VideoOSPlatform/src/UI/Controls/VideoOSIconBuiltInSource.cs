@@ -28,7 +28,13 @@ namespace VideoOS.Platform.UI.Controls
             Motion,
             Bookmarked,
             Alarm,
-            SearchLocation
+            SearchLocation,
+            // The export details expander and the export result warnings of the client (240).
+            Chevron_Up,
+            Alert,
+            // The login information dialog's server nodes (240): configuration loaded, no connection.
+            Logininformation,
+            NoConnection
         }
 
         /// <summary>
@@ -99,6 +105,18 @@ namespace VideoOS.Platform.UI.Controls
             {
                 case Icons.Chevron_Down:
                     data = "M3,5.5 L4.5,4 8,7.5 11.5,4 13,5.5 8,10.5 Z";
+                    break;
+                case Icons.Chevron_Up:
+                    data = "M3,10.5 L4.5,12 8,8.5 11.5,12 13,10.5 8,5.5 Z";
+                    break;
+                case Icons.Alert:
+                    data = "M8,1 L15,14.5 1,14.5 Z M7.25,5.5 L8.75,5.5 8.5,10.5 7.5,10.5 Z M7.25,11.5 L8.75,11.5 8.75,13 7.25,13 Z";
+                    break;
+                case Icons.Logininformation:
+                    data = "M1,8 A7,7 0 1 1 15,8 A7,7 0 1 1 1,8 Z M7.25,7 L8.75,7 8.75,12 7.25,12 Z M7.25,4 L8.75,4 8.75,5.5 7.25,5.5 Z";
+                    break;
+                case Icons.NoConnection:
+                    data = "M1,8 A7,7 0 1 1 15,8 A7,7 0 1 1 1,8 Z M3.5,4.5 L4.5,3.5 12.5,11.5 11.5,12.5 Z";
                     break;
                 case Icons.Chevron_Left:
                     data = "M10.5,3 L12,4.5 8.5,8 12,11.5 10.5,13 5.5,8 Z";

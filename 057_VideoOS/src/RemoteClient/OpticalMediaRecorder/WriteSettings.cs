@@ -33,7 +33,9 @@ namespace VideoOS.RemoteClient.OpticalMediaRecorder
 	{
 		None,
 		Quick,
-		Full
+		Full,
+		// The value the client's (240) export sets
+		ReadVerification
 	}
 
 	public enum WriteResult
@@ -48,7 +50,13 @@ namespace VideoOS.RemoteClient.OpticalMediaRecorder
 		InsufficientSpaceOnMedia,
 		InvalidVolumeName,
 		InvalidSourcePath,
-		UnhandledError
+		UnhandledError,
+		// Values the client's (240) export reads: the disc is large enough, the image was only
+		// prepared, the written data left room on the disc, the data was written without its folders
+		MediaSizeOk,
+		MediaPreparedButWritingIsSkipped,
+		DataIsSmallerThanMedia,
+		DataIsSavedWithoutDirectoryStructure
 	}
 
 	public enum WriteAction

@@ -22,6 +22,11 @@ namespace VideoOS.Management.Server.ConfigurationApi.MethodHandling
             _methods = methods.ToDictionary(m => m.Id);
         } 
 
+        public MethodProvider(params IMethod[] methods)
+            : this((IEnumerable<IMethod>)methods)
+        {
+        }
+
         public string[] GetIds()
         {
             return _methods.Keys.ToArray();

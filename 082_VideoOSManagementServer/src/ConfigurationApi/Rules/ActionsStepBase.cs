@@ -212,7 +212,7 @@ namespace VideoOS.Management.Server.ConfigurationApi.Rules
             return GeneralPropertyDefinitions.GetListProperty(actionsPropertyValue, actionsPropertyKey,
                 isStart ? ConfigurationApiResources.PropertyRuleStartActions : ConfigurationApiResources.PropertyRuleStopActions,
                 isStart ? nameof(ConfigurationApiResources.PropertyRuleStartActions) : nameof(ConfigurationApiResources.PropertyRuleStopActions), 
-                allowEmpty: true, predefinedList: actions);
+                isSettable: true, valueTypeInfos: actions);
         }
 
         // Add parameterproperties and set the last property key

@@ -137,7 +137,7 @@ namespace VideoOS.Utilities.CommandLine
             get { return (Parameters[parameter]); }
         }
 
-        public string BuildCommandLineArgs(IList includeOnlyKeys, IList excludeKeys)
+        public string BuildCommandLineArgs(IList includeOnlyKeys = null, IList excludeArguments = null)
         {
             List<string> includeKeys = new List<string>();
             if(includeOnlyKeys != null)
@@ -148,8 +148,8 @@ namespace VideoOS.Utilities.CommandLine
             }
             List<string> notIncluded = new List<string>();
 
-            if(excludeKeys != null)
-            foreach (string s in excludeKeys)
+            if(excludeArguments != null)
+            foreach (string s in excludeArguments)
                 notIncluded.Add(s.ToLower());
 
             StringBuilder sb = new StringBuilder("");

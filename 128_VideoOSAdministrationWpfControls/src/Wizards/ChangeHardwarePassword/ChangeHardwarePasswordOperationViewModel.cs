@@ -140,9 +140,9 @@ namespace VideoOS.Administration.WpfControls.Wizards.ChangeHardwarePassword
                 // Once a result is stored, later progress reports are ignored, so a late report
                 // cannot overwrite the final state.
                 if (Result != null) return false;
-                // SettingPassword only when all ChangeHardwarePassword bits are set in
-                // CurrentOperation; any other combination maps to Idle.
-                changedProperties |= SetStatus((progress.CurrentOperation & ChangeHardwarePasswordOperations.ChangeHardwarePassword) == ChangeHardwarePasswordOperations.ChangeHardwarePassword ? ChangeHardwarePasswordTaskStatus.SettingPassword : ChangeHardwarePasswordTaskStatus.Idle);
+                // ChangingPassword only when all ChangeHardwarePassword bits are set in
+                // CurrentOperation; any other combination leaves it Pending.
+                changedProperties |= SetStatus((progress.CurrentOperation & ChangeHardwarePasswordOperations.ChangeHardwarePassword) == ChangeHardwarePasswordOperations.ChangeHardwarePassword ? ChangeHardwarePasswordTaskStatus.ChangingPassword : ChangeHardwarePasswordTaskStatus.Pending);
 
                 changedProperties |= SetProgress(progress.ProgressValue);
             }

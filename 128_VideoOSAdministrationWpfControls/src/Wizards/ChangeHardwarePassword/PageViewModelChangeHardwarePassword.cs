@@ -254,19 +254,19 @@ namespace VideoOS.Administration.WpfControls.Wizards.ChangeHardwarePassword
 
             switch (requirements.ValidatePassword(newPassword))
             {
-                case PasswordValidationResult.MissingDigits:
+                case PasswordValidationResult.NeedsDigits:
                     errorText = Resources.Page_SetPassword_ValidationNeedsDigits;
                     return false;
-                case PasswordValidationResult.MissingLowerCaseLetter:
+                case PasswordValidationResult.NeedsLowercase:
                     errorText = Resources.Page_SetPassword_ValidationNeedsLowercase;
                     return false;
-                case PasswordValidationResult.MissingUpperCaseLetter:
+                case PasswordValidationResult.NeedsUppercase:
                     errorText = Resources.Page_SetPassword_ValidationNeedsUppercase;
                     return false;
                 case PasswordValidationResult.MissingRequiredCharacter:
                     errorText = Resources.Page_SetPassword_ValidationMissingRequiredCharacter;
                     return false;
-                case PasswordValidationResult.ContainsForbiddenCharacter:
+                case PasswordValidationResult.UsesForbiddenCharacter:
                     errorText = Resources.Page_SetPassword_ValidationPresentForbiddenCharacter;
                     return false;
                 default:

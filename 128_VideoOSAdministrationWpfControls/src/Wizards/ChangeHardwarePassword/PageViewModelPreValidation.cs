@@ -1,4 +1,5 @@
 using System;
+using JetBrains.Annotations;
 using System.Diagnostics.CodeAnalysis;
 
 namespace VideoOS.Administration.WpfControls.Wizards.ChangeHardwarePassword

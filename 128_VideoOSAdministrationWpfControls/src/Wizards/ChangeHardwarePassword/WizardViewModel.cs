@@ -1,4 +1,5 @@
 using System;
+using JetBrains.Annotations;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Diagnostics.CodeAnalysis;
@@ -15,7 +16,7 @@ namespace VideoOS.Administration.WpfControls.Wizards.ChangeHardwarePassword
     /// </summary>
     internal sealed class WizardViewModel : WizardBaseViewModel
     {
-        private static readonly WizardPageMetadata PagePreValidation = new WizardPageMetadata((int)ChangeHardwarePasswordWizardPage.PreValidation);
+        private static readonly WizardPageMetadata PagePreValidation = new WizardPageMetadata((int)ChangeHardwarePasswordWizardPage.PreValidate);
         private static readonly WizardPageMetadata PageSelectHardware = new WizardPageMetadata
         (
             (int)ChangeHardwarePasswordWizardPage.SelectHardware,
@@ -23,13 +24,13 @@ namespace VideoOS.Administration.WpfControls.Wizards.ChangeHardwarePassword
         );
         private static readonly WizardPageMetadata PageEnterPasswordSkipInBackNavigation = new WizardPageMetadata
         (
-            (int)ChangeHardwarePasswordWizardPage.ChangePassword,
+            (int)ChangeHardwarePasswordWizardPage.EnterPassword,
             PageSpecialFunctions.SkipInBackNavigation,
             PageSpecialAction.Retry
         );
         private static readonly WizardPageMetadata PageEnterPasswordNoReturn = new WizardPageMetadata
         (
-            (int)ChangeHardwarePasswordWizardPage.ChangePassword,
+            (int)ChangeHardwarePasswordWizardPage.EnterPassword,
             PageSpecialFunctions.NoReturnPoint,
             PageSpecialAction.Retry
         );

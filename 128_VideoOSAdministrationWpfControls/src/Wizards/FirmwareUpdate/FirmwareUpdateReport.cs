@@ -48,7 +48,7 @@ namespace VideoOS.Administration.WpfControls.Wizards.FirmwareUpdate
             var settings = new PageSettings() { PageSize = PageSize.A4, MarginSize = MarginSize.Normal };
             // CJK text uses a built-in font family picked for the UI culture; other languages
             // embed Helvetica.
-            settings.FontType = isReportLanguageCjk ? FontType.BuiltIn : FontType.Embedded;
+            settings.FontType = isReportLanguageCjk ? FontType.CjkFont : FontType.StandardFont;
             settings.FontFamily = isReportLanguageCjk ? FontsHelper.GetCjkFontFamily(CultureInfo.CurrentUICulture) : StandardFontFamily.Helvetica.ToString();
             
 

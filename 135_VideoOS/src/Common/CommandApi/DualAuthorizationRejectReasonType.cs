@@ -28,6 +28,12 @@ namespace VideoOS.Common.CommandApi
         /// <summary>
         /// User account password change required
         /// </summary>
-        PasswordChangeRequired
+        PasswordChangeRequired,
+
+        // Values the desktop client's (240) login error mapping reads
+        AuthorizationNotEnabled,
+        PasswordMismatch,
+        SessionNotFound,
+        RequestHasExpired
     }
 }

@@ -17,7 +17,16 @@ namespace VideoOS.Shared.Log
 		Login,
 		Logout,
 		ResourceAccess,
-		DatabaseAccess
+		DatabaseAccess,
+		// Values the desktop client (240) writes in its audit log entries (sent by their display names)
+		PrivacyMasking,
+		CameraSnapshot,
+		Export,
+		MapControl,
+		Print,
+		PTZPresets,
+		Search,
+		VideoWallControl
 	}
 
 	public enum EventGeneratorType

@@ -498,7 +498,12 @@ namespace VideoOS.Shared.ServerAPI
         /// <summary>
         /// Task failed.
         /// </summary>
-        Failed
+        Failed,
+
+        // Values the client's (240) edge retrieval task manager reads
+        NoAccess,
+
+        Expired
     }
 
     /// <summary>

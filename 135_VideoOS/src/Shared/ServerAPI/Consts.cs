@@ -114,6 +114,17 @@ namespace VideoOS.Shared.ServerAPI
         /// Offline server types.
         /// </summary>
         Offline = 2,
+
+        // Values the desktop client (240) uses for the servers it logs in to; this build's own values.
+        Axis,
+        Calbevia,
+        IS,
+        CentralizedFailoverServer,
+        Master,
+        RecordingServer,
+        LocalServer,
+        MobileServer,
+        MeltaLioExpert,
     }
 
     /// <summary>

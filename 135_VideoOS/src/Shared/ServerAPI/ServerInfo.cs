@@ -229,6 +229,31 @@ namespace VideoOS.Shared.ServerAPI
             /// Cannot establish secured connection. 
             /// </summary>
             CannotEstablishSecuredConnection,
+            // Values the desktop client (240) reports for its logins
+            DualAuthorizationNotEnabled,
+            DualAuthorizationPasswordMismatch,
+            DualAuthorizationSessionNotFound,
+            DualAuthorizationLoginExpired,
+            UnsecureConnectionNotAllowed,
+            UserNotConfirmed,
+            // Values the desktop client's (240) login information shows for a server (this build's own values)
+            VersionTooOld,
+            NotSupported,
+            LoginNotAccepted,
+            LoginNotRequired,
+            NotMemberOfSupportedUserGroup,
+            NotMatchingUserGroup,
+            CompactAccountLocked,
+            CompactAccountPasswordChangeRequired,
+            ClientLimitReachedWaitingForExpiry,
+            // Values the desktop client's (240) server status views read
+            ConfigurationNotSupported,
+            ConfigurationUpgradeFailed,
+            ProductNotSupported,
+            AuthorizationFailedNotAccepted,
+            AuthorizationFailedNotAuthorized,
+            MasterServerIsMulticastSender,
+            ServerNotConfiguredAsMulticastMember,
         }
 
         /// <summary>

@@ -150,7 +150,7 @@ namespace VideoOS.UI.Common.WPF.Dashboard.Customize
         private void UpdateListBox()
         {
             IEnumerable<DashboardTile> newListBoxDashboardTiles;
-            if (_typesOfEntity.TileTypeFromEntity() == TileType.Camera)
+            if (_typesOfEntity.TileTypeFromEntity() == DashboardTileType.Camera)
             {
                 newListBoxDashboardTiles = _dashboardConfigurationProvider.GetCamerasTiles();
             }

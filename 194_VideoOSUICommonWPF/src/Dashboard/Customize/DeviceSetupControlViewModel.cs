@@ -7,7 +7,6 @@ using System.Windows.Controls;
 using VideoOS.UI.Common.WPF;
 using VideoOS.UI.Common.WPF.Dashboard.resources;
 using VideoOS.UI.Common.WPF.Dashboard.Tiles;
-using VideoOS.UI.Common.WPF.Extensions.Dictionary;
 using VideoOS.UI.Common.WPF.Utils.Validation;
 using VideoOS.Utilities.Validation;
 

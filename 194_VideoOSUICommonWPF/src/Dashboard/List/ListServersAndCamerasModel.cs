@@ -16,7 +16,7 @@ using VideoOS.UI.Common.WPF.Dashboard.Types;
 using VideoOS.UI.Common.WPF.Utils.MvvmHelpers;
 using VideoOS.Utilities.Validation;
 using Definition = VideoOS.Common.Definition;
-using Server = VideoOS.UI.Common.WPF.Dashboard.Types.Server;
+using Server = VideoOS.UI.Common.WPF.Dashboard.Server;
 
 namespace VideoOS.UI.Common.WPF.Dashboard.List
 {
@@ -130,7 +130,15 @@ namespace VideoOS.UI.Common.WPF.Dashboard.List
         private Visibility _serverTabLoadingVisibility;
 
         public ListServersAndCamerasModel(IDashboardDataProviderCommon dataProvider, IUpdateTileState updateTileState,
-            bool showClientTab)
+            bool showClientTab) : this(dataProvider, updateTileState, new NvidiaGPUInfoWrapper(), showClientTab)
+        {
+        }
+
+        /// <summary>
+        /// The client tab's GPU figures come from the given wrapper (the client passes its own).
+        /// </summary>
+        public ListServersAndCamerasModel(IDashboardDataProviderCommon dataProvider, IUpdateTileState updateTileState,
+            IGPUInfoWrapper gpuInfoWrapper, bool showClientTab)
         {
             _showClientTab = showClientTab;
             _dataProvider = dataProvider;
@@ -150,7 +158,7 @@ namespace VideoOS.UI.Common.WPF.Dashboard.List
             CameraItems = new ObservableCollection<Camera>();
             GpuItems = new ObservableCollection<GpuInformation>();
             _observableStatesCollection = updateTileState.ObservableStatesCollection;
-            _clientDataGatherer = new ClientDataGatherer(this, new NvidiaGPUInfoWrapper());
+            _clientDataGatherer = new ClientDataGatherer(this, gpuInfoWrapper);
         }
 
         public SearchBoxModel SearchViewModel
@@ -830,13 +838,13 @@ namespace VideoOS.UI.Common.WPF.Dashboard.List
         private void UpdateListBasedOnTile(IDashboardTileViewModel tile)
         {
             CurrentStates = tile.CurrentStates;
-            if (tile.ServerType.ServerTypeId.Equals(Definition.CameraGroupings.SingleCamera))
+            if (tile.ServerType.ServerTypeId.Equals(VideoOS.Common.Integration.Configuration.CameraGroupings.SingleCamera))
                 Camera = new Camera
                 {
                     Id = tile.ServerType.ServerInstanceId ?? Guid.Empty,
                     Name = tile.ServerType.Name
                 };
-            else if (tile.ServerType.ServerTypeId.Equals(Definition.CameraGroupings.SingleCameraGroup))
+            else if (tile.ServerType.ServerTypeId.Equals(VideoOS.Common.Integration.Configuration.CameraGroupings.SingleCameraGroup))
                 CameraGroup = new CameraGroup
                 {
                     Id = tile.ServerType.ServerInstanceId ?? Guid.Empty,

@@ -1,6 +1,5 @@
 using System;
 using System.Windows.Controls;
-using VideoOS.UI.Common.WPF.Dashboard.TiledDashboard.Interfaces;
 using VideoOS.Utilities.Validation;
 
 namespace VideoOS.UI.Common.WPF.Dashboard.Tiles

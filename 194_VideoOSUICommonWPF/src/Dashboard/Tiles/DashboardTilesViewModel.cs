@@ -14,23 +14,13 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using VideoOS.Common.Login;
-using VideoOS.Common.Login.WPF.Windows.Connecting;
 using VideoOS.Platform;
-using VideoOS.UI.Common.WPF.Controls.Dashboard;
-using VideoOS.UI.Common.WPF.Controls.Layout;
 using VideoOS.UI.Common.WPF.Dashboard.Customize;
-using VideoOS.UI.Common.WPF.Dashboard.Extensibility;
 using VideoOS.UI.Common.WPF.Dashboard.List;
-using VideoOS.UI.Common.WPF.Models;
 using VideoOS.UI.Common.WPF.Utils;
 using VideoOS.UI.Common.WPF.Utils.ExtensionMethods;
 using VideoOS.UI.Common.WPF.Utils.MvvmHelpers;
-using VideoOS.UI.Common.WPF.Models.State.FluxAction;
-using VideoOS.UI.Common.WPF.Models.State.FluxModels;
-using VideoOS.UI.Common.WPF.Models.State.MVVM;
-using VideoOS.UI.Common.WPF.Models.State.StateContainers;
 using VideoOS.UI.Common.WPF.Dashboard.Interfaces;
-using VideoOS.Utilities.Common.ExtensionMethods;
 using VideoOS.Utilities.Validation;
 
 
@@ -244,7 +234,7 @@ namespace VideoOS.UI.Common.WPF.Dashboard.Tiles
                     return;
                 }
 
-                IEnumerable<Viewbox> viewBoxElements = items.GetChildren<Viewbox>();
+                IEnumerable<Viewbox> viewBoxElements = items.GetDescendants<Viewbox>();
                 if (viewBoxElements != null && viewBoxElements.Any())
                 {
                     Viewbox serverStyleTile = viewBoxElements.FirstOrDefault();
@@ -253,7 +243,7 @@ namespace VideoOS.UI.Common.WPF.Dashboard.Tiles
                         // Only the first Viewbox's tile window is inspected. Its ToolTipVisible
                         // decides for that tile alone. First() throws if the Viewbox holds no
                         // DashboardTileWindow.
-                        DashboardTileWindow containerUIElement = serverStyleTile.GetChildren<DashboardTileWindow>().First();
+                        DashboardTileWindow containerUIElement = serverStyleTile.GetDescendants<DashboardTileWindow>().First();
                         if (containerUIElement != null)
                         {
                             DashboardTileViewModel currentTile = containerUIElement.DataContext as DashboardTileViewModel;

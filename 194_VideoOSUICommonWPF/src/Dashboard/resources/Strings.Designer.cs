@@ -202,5 +202,158 @@ namespace VideoOS.UI.Common.WPF.Dashboard.resources {
                 return ResourceManager.GetString("TooltipSingleServerWarningTextShort", resourceCulture);
             }
         }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Camera.
+        /// </summary>
+        public static string CameraNewEditTileComboTitle {
+            get {
+                return ResourceManager.GetString("CameraNewEditTileComboTitle", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Customize dashboard.
+        /// </summary>
+        public static string CustomizeDashboardWindowTitle {
+            get {
+                return ResourceManager.GetString("CustomizeDashboardWindowTitle", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Camera tiles.
+        /// </summary>
+        public static string CustomizeWindowCameraTilesListBoxHeading {
+            get {
+                return ResourceManager.GetString("CustomizeWindowCameraTilesListBoxHeading", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Server tiles.
+        /// </summary>
+        public static string CustomizeWindowServerTilesListBoxHeading {
+            get {
+                return ResourceManager.GetString("CustomizeWindowServerTilesListBoxHeading", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Edit camera tile.
+        /// </summary>
+        public static string EditTileWindowTitleCamera {
+            get {
+                return ResourceManager.GetString("EditTileWindowTitleCamera", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Edit server tile.
+        /// </summary>
+        public static string EditTileWindowTitleServer {
+            get {
+                return ResourceManager.GetString("EditTileWindowTitleServer", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to {0} min.
+        /// </summary>
+        public static string MinutesShort {
+            get {
+                return ResourceManager.GetString("MinutesShort", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Monitoring parameters.
+        /// </summary>
+        public static string NewTileTickBoxTitle {
+            get {
+                return ResourceManager.GetString("NewTileTickBoxTitle", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to New camera tile.
+        /// </summary>
+        public static string NewTileWindowTitleCamera {
+            get {
+                return ResourceManager.GetString("NewTileWindowTitleCamera", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to New server tile.
+        /// </summary>
+        public static string NewTileWindowTitleServer {
+            get {
+                return ResourceManager.GetString("NewTileWindowTitleServer", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Search camera groups.
+        /// </summary>
+        public static string SearchCameraGroupWatermark {
+            get {
+                return ResourceManager.GetString("SearchCameraGroupWatermark", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to No camera groups found.
+        /// </summary>
+        public static string SearchNoCameraGroupsFound {
+            get {
+                return ResourceManager.GetString("SearchNoCameraGroupsFound", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to {0} sec.
+        /// </summary>
+        public static string SecondsShort {
+            get {
+                return ResourceManager.GetString("SecondsShort", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Select a camera....
+        /// </summary>
+        public static string SelectCamera {
+            get {
+                return ResourceManager.GetString("SelectCamera", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Select a server....
+        /// </summary>
+        public static string SelectServer {
+            get {
+                return ResourceManager.GetString("SelectServer", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Server.
+        /// </summary>
+        public static string ServerNewEditTileComboTitle {
+            get {
+                return ResourceManager.GetString("ServerNewEditTileComboTitle", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Single Server.
+        /// </summary>
+        public static string SingleServer {
+            get {
+                return ResourceManager.GetString("SingleServer", resourceCulture);
+            }
+        }
     }
 }

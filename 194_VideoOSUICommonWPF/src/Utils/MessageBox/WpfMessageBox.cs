@@ -1,4 +1,6 @@
+using System.Collections.Generic;
 using System.Windows;
+using System.Windows.Documents;
 using VideoOS.Common.Definition;
 
 namespace VideoOS.UI.Common.WPF.Utils.MessageBox
@@ -12,7 +14,20 @@ namespace VideoOS.UI.Common.WPF.Utils.MessageBox
         public static WpfMessageBoxResult Show(DependencyObject owner, string text, string caption,
             WpfMessageBoxButton button = WpfMessageBoxButton.OK, WpfMessageBoxImage image = WpfMessageBoxImage.None)
         {
-            var content = new DefaultMessageBoxContent(text, null, button, image, null);
+            return Show(owner, new DefaultMessageBoxContent(text, null, button, image, null), caption);
+        }
+
+        /// <summary>
+        /// A message whose text is made of inlines (the client's login shows its download link as one).
+        /// </summary>
+        public static WpfMessageBoxResult Show(DependencyObject owner, List<Inline> textInlines, string caption,
+            WpfMessageBoxButton button = WpfMessageBoxButton.OK, WpfMessageBoxImage image = WpfMessageBoxImage.None)
+        {
+            return Show(owner, new DefaultMessageBoxContent(textInlines, null, button, image, null), caption);
+        }
+
+        private static WpfMessageBoxResult Show(DependencyObject owner, DefaultMessageBoxContent content, string caption)
+        {
             var window = new WpfMessageBoxWindow
             {
                 Title = caption,

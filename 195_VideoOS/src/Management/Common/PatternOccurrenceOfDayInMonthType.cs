@@ -20,6 +20,9 @@ namespace VideoOS.Management.Common
             [EnumMember]
             Fourth = 4,
             [EnumMember]
-			Last = 5
+			Last = 5,
+            // A value the management server's Configuration API (082) gives a new time profile; this build's own value.
+            [EnumMember]
+            OnDay = 6
     }
 }

@@ -11,6 +11,9 @@ namespace VideoOS.Management.Common
         [EnumMember]
         Explicit = 0,
         [EnumMember]
-        Calculated = 1
+        Calculated = 1,
+        // A value the management server's Configuration API (082) gives a new time profile; this build's own value.
+        [EnumMember]
+        Weekly = 2
     }
 }

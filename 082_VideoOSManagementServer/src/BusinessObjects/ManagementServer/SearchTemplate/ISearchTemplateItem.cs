@@ -23,5 +23,8 @@ namespace VideoOS.Management.Server.BusinessObjects.ManagementServer.SearchTempl
     {
         Private,
         Public,
+        // Not the same as Private: the Configuration API coerces None (and any value other than
+        // Public) to Public. Appended with a value of its own.
+        None,
     }
 }

@@ -201,18 +201,18 @@ namespace VideoOS.Management.Server.ConfigurationApi.Rules.Methods
         {
             // Argument order differs from CreateEnumProperty: display name comes before value
             // here; members are ignored.
-            return GeneralPropertyDefinitions.GetIntProperty(propertyName, displayName, value, translationId, nullable: true);
+            return GeneralPropertyDefinitions.GetIntProperty(propertyName, displayName, value, translationId, isSettable: true);
         }
 
         private static Property CreateTimeProperty(string propertyName, string value, string displayName, string translationId, IDictionary<string, string> members)
         {
-            return GeneralPropertyDefinitions.GetTimeProperty(propertyName, displayName, value, translationId, nullable: true);
+            return GeneralPropertyDefinitions.GetTimeProperty(propertyName, displayName, value, translationId, isSettable: true);
         }
 
         private static Property CreateListProperty(string propertyName, string values, string displayName, string translationId, IDictionary<string, string> members)
         {
             // The value comes first for list properties; members supply the selectable days.
-            return GeneralPropertyDefinitions.GetListProperty(values, propertyName, displayName, translationId, nullable: true, members: members);
+            return GeneralPropertyDefinitions.GetListProperty(values, propertyName, displayName, translationId, isSettable: true, valueTypeInfos: members);
         }
 
         /// <summary>

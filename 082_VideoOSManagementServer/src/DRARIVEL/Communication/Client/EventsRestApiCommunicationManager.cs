@@ -8,6 +8,7 @@ using System.Diagnostics;
 using System.Linq;
 using System.Net.Http;
 using VideoOS.Common.Services;
+using ClientWithBearerToken = VideoOS.EventServer.Communication.EventsRestApiClient.ClientWithBearerToken;
 
 /// <summary>
 /// Finds the Event Server among the registered servers when first needed, and posts events to it

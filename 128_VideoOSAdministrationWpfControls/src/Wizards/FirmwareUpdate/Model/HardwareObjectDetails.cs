@@ -37,5 +37,8 @@ namespace VideoOS.Administration.WpfControls.Wizards.FirmwareUpdate.Model
         public string UserId { get; }
         public string FirmwareFilePath { get; set; }
         public FirmwareUpdateUnsupportedReason? FirmwareUpdateUnsupportedReason { get; }
+
+        /// <summary>Set once the hardware's firmware was updated in this wizard (a new selection leaves it out).</summary>
+        public bool FirmwareUpdateSucceeded { get; set; }
     }
 }

@@ -79,15 +79,15 @@ namespace VideoOS.Administration.WpfControls.Wizards.FirmwareUpdate.View
                 case FirmwareUpdateStatus status:
                     switch (status)
                     {
-                        case FirmwareUpdateStatus.Executing:
+                        case FirmwareUpdateStatus.Running:
                             result = WizardFirmwareUpdateResource.Page_FirmwareProgress_StatusExecuting;
                             break;
-                        // Every terminal state, whether success, stop, failure or cancel, shows
-                        // the same finished header.
-                        case FirmwareUpdateStatus.Finished:
-                        case FirmwareUpdateStatus.Stopped:
-                        case FirmwareUpdateStatus.Failed:
-                        case FirmwareUpdateStatus.Cancelled:
+                        // Every terminal state, whether success, success with warnings, mixed or
+                        // failure, shows the same finished header.
+                        case FirmwareUpdateStatus.Ok:
+                        case FirmwareUpdateStatus.OkWithWarnings:
+                        case FirmwareUpdateStatus.Mixed:
+                        case FirmwareUpdateStatus.Error:
                             result = WizardFirmwareUpdateResource.Page_FirmwareProgress_PageHeader_OperationsFinished;
                             break;
                         // An unlisted enum value throws rather than showing blank text.

@@ -190,11 +190,11 @@ namespace VideoOS.Administration.WpfControls.Wizards.FirmwareUpdate.ViewModel
                     // A result already exists, so the progress report is outdated.
                     return false;
                 }
-                // Status is Executing only when the FirmwareUpgrade bit is set in
-                // CurrentOperation; any other combination counts as pre-validation.
+                // Status is UpdatingFirmware only when the FirmwareUpgrade bit is set in
+                // CurrentOperation; any other combination (pre-validation) leaves it Pending.
                 notification |= SetStatus(
                     (progress.CurrentOperation & FirmwareUpdateOperations.FirmwareUpgrade) == FirmwareUpdateOperations.FirmwareUpgrade 
-                        ? FirmwareUpdateTaskStatus.Executing : FirmwareUpdateTaskStatus.ExecutingPreValidation);
+                        ? FirmwareUpdateTaskStatus.UpdatingFirmware : FirmwareUpdateTaskStatus.Pending);
 
                 notification |= SetProgress(progress.ProgressValue);
             }

@@ -15,6 +15,7 @@ using VideoOS.Administration.WpfControls.Wizards.FirmwareUpdate.Model;
 using VideoOS.Administration.WpfControls.Wizards.FirmwareUpdate.View;
 using VideoOS.UI.Common.WPF.Utils.MvvmHelpers;
 using VideoOS.Utilities.Sorting;
+using DelegateCommand = VideoOS.Administration.WpfControls.Mvvm.DelegateCommand;
 
 namespace VideoOS.Administration.WpfControls.Wizards.FirmwareUpdate.ViewModel
 {

@@ -93,9 +93,9 @@ namespace VideoOS.Administration.WpfControls.Wizards.FirmwareUpdate.ViewModel
                         new ObjectDetailsFirmwareViewModel(hardware, ObjectDetailsFirmwareViewModel.ObjectType.Hardware));
             }
 
-            // With no supported hardware the page is hidden. Otherwise its state stays open until
-            // a firmware file is chosen.
-            CurrentStatus = Items.Count == 0 ? PageStatus.Hidden : PageStatus.Undetermined;
+            // With no supported hardware the page cannot go on. Otherwise it can, and Validate
+            // holds it until a firmware file is chosen.
+            CurrentStatus = Items.Count == 0 ? PageStatus.Invalid : PageStatus.Valid;
         }
 
         protected internal override void NavigatingAway(WizardNavigatingArgs args)

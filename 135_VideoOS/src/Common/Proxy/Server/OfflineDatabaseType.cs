@@ -11,5 +11,8 @@ namespace VideoOS.Common.Proxy.Server
 
 		/// <remarks/>
 		MediaStorage = 2,
+
+		// A value the desktop client (240) sets on offline sources that hold only sequences (this build's own value).
+		SequenceOnly = 3,
     }
 }

@@ -18,7 +18,10 @@ namespace VideoOS.Shared.ServerAPI.BusinessData
     /// </summary>
     public enum ViewGroupType
     {
-        Normal = 0
+        Normal = 0,
+
+        // A value the desktop client (240) gives its offline project's root view group (this build's own value).
+        Root = 1
     }
 
     /// <summary>

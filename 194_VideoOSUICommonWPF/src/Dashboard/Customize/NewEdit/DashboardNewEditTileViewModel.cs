@@ -38,14 +38,14 @@ namespace VideoOS.UI.Common.WPF.Dashboard.Customize.NewEdit
 			var titleString = string.Empty;
 			if (selectedTile == null)
 			{
-				titleString = typesOfEntity.TileTypeFromEntity() == DisplayMode.Camera
+				titleString = typesOfEntity.TileTypeFromEntity() == DashboardTileType.Camera
 					? resources.Strings.NewTileWindowTitleCamera
 					: resources.Strings.NewTileWindowTitleServer;
 			}
 			else
 			{
 				titleString = string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0} - {1}",
-					typesOfEntity.TileTypeFromEntity() == DisplayMode.Camera
+					typesOfEntity.TileTypeFromEntity() == DashboardTileType.Camera
 						? resources.Strings.EditTileWindowTitleCamera
 						: resources.Strings.EditTileWindowTitleServer, _selectedTile.DisplayHeader);
 			}

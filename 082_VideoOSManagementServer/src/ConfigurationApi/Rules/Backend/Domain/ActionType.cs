@@ -44,6 +44,9 @@ namespace VideoOS.Management.Server.ConfigurationApi.Rules.Backend.Domain
         StopPatrolling,
         PausePatrolling,
         ResumePatrolling,
-        SetMatrixView
+        SetMatrixView,
+        // The rule action that SaveImageAttachmentsActionDefinition names (080's admin client:
+        // "VideoOS.SaveImageAttachments"); appended.
+        SaveImageAttachments
     }
 }
