@@ -61,7 +61,7 @@ namespace VideoOS.RemoteClient.Application.DRARIVEL.Manager
             // Throws InvalidCastException if ClientControl.Instance is not an SCClientControl.
             _playbackController = ((SCClientControl)ClientControl.Instance).GetBrowseController(playbackControllerFQID);
             _timeline = new Timeline();
-            SmartClientTimelineLegacyHelper.InitTheme(_controllerManager, _timeline);
+            SmartClientTimelineHelper.InitTheme(_controllerManager, _timeline);
             // The initial time is assigned before RegisterEvents, so this assignment is not
             // forwarded back to the controller.
             _timeline.Time = _playbackController.BrowseTime;

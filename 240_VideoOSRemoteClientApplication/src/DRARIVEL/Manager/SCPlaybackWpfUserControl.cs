@@ -163,7 +163,7 @@ internal class SCPlaybackWpfUserControl : PlaybackWpfUserControlInternal, ICompo
 	{
 		_playbackController = ((SCClientControl)ClientControl.Instance).GetBrowseController(playbackControllerFQID);
 		_timeline = new Timeline();
-		VideoOS.RemoteClient.Application.UI.Timeline.SmartClientTimelineLegacyHelper.InitTheme(_controllerManager, _timeline);
+		VideoOS.RemoteClient.Application.UI.Timeline.SmartClientTimelineHelper.InitTheme(_controllerManager, _timeline);
 		_timeline.Time = _playbackController.BrowseTime;
 		_timeline.TimeZone = _controllerManager.ApplicationController.TimeZoneManager.SelectedTimeZone;
 		RegisterEvents();

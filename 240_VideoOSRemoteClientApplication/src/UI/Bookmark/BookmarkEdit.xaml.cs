@@ -171,7 +171,7 @@ namespace VideoOS.RemoteClient.Application.UI.Bookmark
         private DateTime _imageViewerImageTimeBeforeMarkerDeselect;
         private readonly Dictionary<Guid, BookmarkTimeRange> _originalTimeRanges = new Dictionary<Guid, BookmarkTimeRange>();
 
-        private SmartClientTimelineLegacyHelper _smartClientTimelineHelper;
+        private SmartClientTimelineHelper _smartClientTimelineHelper;
 
         /// <summary>
         /// Written from server callback threads and read on the UI thread.
@@ -643,7 +643,7 @@ namespace VideoOS.RemoteClient.Application.UI.Bookmark
         /// </summary>
         private void InitializeTimeline(Guid cameraId)
         {
-            _smartClientTimelineHelper = new SmartClientTimelineLegacyHelper();
+            _smartClientTimelineHelper = new SmartClientTimelineHelper();
             _smartClientTimelineHelper.Init(_timeline, _workroom, _imagerViewerControl.AsyncBrowseController,
                 FeatureMode.FollowOption, FeatureMode.Disabled, FeatureMode.Disabled, FeatureMode.Disabled,
                 FeatureMode.Disabled, FeatureMode.FollowOption, FeatureMode.Disabled, FeatureMode.Disabled);

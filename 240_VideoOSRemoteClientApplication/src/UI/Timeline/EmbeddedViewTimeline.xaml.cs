@@ -18,7 +18,7 @@ namespace VideoOS.RemoteClient.Application.UI.Timeline
     public partial class EmbeddedViewTimeline
     {
         private VideoOS.Platform.Client.TimelineMode _timelineMode;
-        private SmartClientTimelineLegacyHelper _smartClientTimelineHelper;
+        private SmartClientTimelineHelper _smartClientTimelineHelper;
 
         public VideoOS.Platform.Client.TimelineMode TimelineMode
         {
@@ -68,7 +68,7 @@ namespace VideoOS.RemoteClient.Application.UI.Timeline
         {
             workroom.NullCheck();
 
-            _smartClientTimelineHelper = new SmartClientTimelineLegacyHelper();
+            _smartClientTimelineHelper = new SmartClientTimelineHelper();
             // Disabled features stay off whatever the options say; FollowOption ones follow the
             // user's settings.
             _smartClientTimelineHelper.Init(_timeline, workroom, workroom.BrowseController, FeatureMode.FollowOption, FeatureMode.Disabled, FeatureMode.Disabled,

@@ -13,7 +13,7 @@ namespace VideoOS.RemoteClient.Application.UI.Timeline
     /// </summary>
     public partial class IndependentPlaybackTimeline
     {
-        private SmartClientTimelineLegacyHelper _smartClientTimelineHelper;
+        private SmartClientTimelineHelper _smartClientTimelineHelper;
 
         public IndependentPlaybackTimeline()
         {
@@ -29,7 +29,7 @@ namespace VideoOS.RemoteClient.Application.UI.Timeline
             workroom.NullCheck();
             browseController.NullCheck();
 
-            _smartClientTimelineHelper = new SmartClientTimelineLegacyHelper();
+            _smartClientTimelineHelper = new SmartClientTimelineHelper();
             _smartClientTimelineHelper.Init(_timeline, workroom, browseController, FeatureMode.FollowOption, FeatureMode.Disabled, FeatureMode.Disabled, FeatureMode.FollowOption,
                 FeatureMode.Disabled, FeatureMode.FollowOption, FeatureMode.Disabled, FeatureMode.FollowOption);
             // With no other devices and empty labels, only this camera is shown.

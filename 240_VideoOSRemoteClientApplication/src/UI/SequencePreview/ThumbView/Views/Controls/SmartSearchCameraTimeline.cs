@@ -26,7 +26,7 @@ namespace VideoOS.RemoteClient.Application.UI.SequencePreview.ThumbView.Views.Co
     {
         private VideoOS.UI.Common.WPF.Timeline.Timeline _timeline;
         private IImageViewerControlWithOverlay _imagerViewerControl;
-        private SmartClientTimelineLegacyHelper _smartClientTimelineHelper;
+        private SmartClientTimelineHelper _smartClientTimelineHelper;
 
         [NotNull]
         private readonly IWorkroom _workroom;
@@ -160,7 +160,7 @@ namespace VideoOS.RemoteClient.Application.UI.SequencePreview.ThumbView.Views.Co
             // Starts the browse controller at the same time the timeline shows.
             _imagerViewerControl.AsyncBrowseController.SetBrowseTime(Time, true, true);
 
-            _smartClientTimelineHelper = new SmartClientTimelineLegacyHelper();
+            _smartClientTimelineHelper = new SmartClientTimelineHelper();
             _smartClientTimelineHelper.Init(_timeline, _workroom,
                                       _imagerViewerControl.AsyncBrowseController,
                                       FeatureMode.FollowOption,
