@@ -34,7 +34,25 @@ namespace VideoOS.Platform.UI.Controls
             Alert,
             // The login information dialog's server nodes (240): configuration loaded, no connection.
             Logininformation,
-            NoConnection
+            NoConnection,
+            // The client's (240) workspace and view item toolbars, workspace tabs, reporting view item and message area.
+            FullScreenOn,
+            FullScreenOff,
+            Reload,
+            IconEdgeStorageSmall,
+            IconEvidenceLockTimeline,
+            IconExportAdd,
+            TimelineSearch,
+            SelectAll,
+            VideoWallConnected,
+            Close,
+            Status1a,
+            Status1c,
+            ThemeSwitcher,
+            ToggleHide,
+            ToggleShow,
+            Report,
+            warning_right
         }
 
         /// <summary>
@@ -47,7 +65,9 @@ namespace VideoOS.Platform.UI.Controls
             Pencil,
             Normal,
             Default,
-            LightBlue
+            LightBlue,
+            // The client's (240) login information menu item when the connection is lost.
+            Critical
         }
 
         private Appearances __appearance;

@@ -71,6 +71,10 @@ namespace VideoOS.Platform.UI.Controls
             /// Selection is applied when the left button is released.
             /// </summary>
             LeftButtonUp,
+            /// <summary>
+            /// Selection stays enabled while an item is dragged (the client's (240) workspace tabs).
+            /// </summary>
+            NoDisabledOnDrag,
         }
 
         /// <summary>

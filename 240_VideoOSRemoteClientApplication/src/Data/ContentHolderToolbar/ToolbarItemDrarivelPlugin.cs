@@ -75,7 +75,7 @@ namespace VideoOS.RemoteClient.Application.Data.ContentHolderToolbar
                     // toolbar.
                     OverflowNumericalValue = int.MaxValue;
                     break;
-                case ToolbarPluginOverflowMode.AlwaysOutsideOverflow:
+                case ToolbarPluginOverflowMode.NeverInOverflow:
                     OverflowNumericalValue = int.MinValue;
                     break;
                 default:
@@ -189,10 +189,10 @@ namespace VideoOS.RemoteClient.Application.Data.ContentHolderToolbar
             // click.
             switch (_viewItemToolbarPlugin.ToolbarPluginType)
             {
-                case ToolbarPluginType.ActivationPlugin:
+                case ToolbarPluginType.Action:
                     _viewItemToolbarPluginInstance.Activate();
                     break;
-                case ToolbarPluginType.PopoverPlugin:
+                case ToolbarPluginType.UserControl:
                     PopoverUserControl = _viewItemToolbarPluginInstance.GenerateWpfUserControl();
                     break;
                 default:

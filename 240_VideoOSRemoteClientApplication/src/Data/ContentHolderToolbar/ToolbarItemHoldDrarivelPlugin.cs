@@ -78,7 +78,7 @@ namespace VideoOS.RemoteClient.Application.Data.ContentHolderToolbar
                     // space.
                     OverflowNumericalValue = int.MaxValue;
                     break;
-                case ToolbarPluginOverflowMode.AlwaysOutsideOverflow:
+                case ToolbarPluginOverflowMode.NeverInOverflow:
                     // int.MinValue keeps the item on the visible toolbar regardless of available
                     // space.
                     OverflowNumericalValue = int.MinValue;

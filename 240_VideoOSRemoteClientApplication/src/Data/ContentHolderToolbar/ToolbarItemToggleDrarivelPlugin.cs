@@ -73,14 +73,14 @@ namespace VideoOS.RemoteClient.Application.Data.ContentHolderToolbar
             ControllerManager.ApplicationController.OptionManager.OptionChanged += OptionManager_OptionChanged;
             BindingModel.PropertyChanged += BindingModel_PropertyChanged;
 
-            // High sorts the button last (Int32.MaxValue) and Low first (Int32.MinValue); any
+            // AlwaysInOverflow sorts the button last (Int32.MaxValue) and NeverInOverflow first (Int32.MinValue); any
             // other mode uses 1.
             switch (_viewItemToolbarPlugin.ToolbarPluginOverflowMode)
             {
-                case ToolbarPluginOverflowMode.High:
+                case ToolbarPluginOverflowMode.AlwaysInOverflow:
                     OverflowNumericalValue = Int32.MaxValue;
                     break;
-                case ToolbarPluginOverflowMode.Low:
+                case ToolbarPluginOverflowMode.NeverInOverflow:
                     OverflowNumericalValue = Int32.MinValue;
                     break;
                 default:

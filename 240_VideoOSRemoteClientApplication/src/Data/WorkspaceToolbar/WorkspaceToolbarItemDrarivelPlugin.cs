@@ -92,13 +92,13 @@ namespace VideoOS.RemoteClient.Application.Data.WorkspaceToolbar
 
         private void ToolbarItemAction()
         {
-            // Any plug-in type other than Action or Popover throws on click.
+            // Any plug-in type other than Action or UserControl (a popover) throws on click.
             switch (_workSpaceToolbarPlugin.ToolbarPluginType)
             {
                 case ToolbarPluginType.Action:
                     _workSpaceToolbarPluginInstance.Activate();
                     break;
-                case ToolbarPluginType.Popover:
+                case ToolbarPluginType.UserControl:
                     // Each popover click builds a new WPF control from the instance.
                     PopoverUserControl = _workSpaceToolbarPluginInstance.GenerateWpfUserControl();
                     break;

@@ -91,11 +91,11 @@ namespace VideoOS.RemoteClient.Application.UI.ContentHolderToolbar
                                 ContentHolderToolbarItemBase item;
                                 // Toggle and hold plugins get their own item types. Any other type
                                 // falls back to the plain plugin item.
-                                if (plugin.ToolbarPluginType == ToolbarPluginType.ToggleButton)
+                                if (plugin.ToolbarPluginType == ToolbarPluginType.Toggle)
                                 {
                                     item = new ToolbarItemToggleDrarivelPlugin(this, plugin);
                                 }
-                                else if (plugin.ToolbarPluginType == ToolbarPluginType.HoldButton)
+                                else if (plugin.ToolbarPluginType == ToolbarPluginType.Hold)
                                 {
                                     item = new ToolbarItemHoldDrarivelPlugin(this, plugin);
                                 }
