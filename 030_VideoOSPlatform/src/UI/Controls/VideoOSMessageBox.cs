@@ -14,7 +14,10 @@ namespace VideoOS.Platform.UI.Controls
         /// </summary>
         public enum Buttons
         {
-            OKCancel
+            OKCancel,
+
+            // The client's (240) confirmations: Yes and No
+            YesNo
         }
 
         /// <summary>
@@ -23,7 +26,21 @@ namespace VideoOS.Platform.UI.Controls
         public enum ResultButtons
         {
             OK,
-            Cancel
+            Cancel,
+
+            // The buttons of YesNo
+            Yes,
+            No
+        }
+
+        /// <summary>
+        /// How a button of the message box looks.
+        /// </summary>
+        public enum ButtonAppearances
+        {
+            Normal,
+            Emphasized,
+            Warning
         }
 
         /// <summary>
@@ -32,6 +49,12 @@ namespace VideoOS.Platform.UI.Controls
         public class Options
         {
             public string OKButtonText { get; set; }
+
+            public string YesButtonText { get; set; }
+
+            public string NoButtonText { get; set; }
+
+            public ButtonAppearances YesButtonAppearance { get; set; }
         }
 
         /// <summary>
@@ -53,6 +76,16 @@ namespace VideoOS.Platform.UI.Controls
         public static Result Show(Window owner, string title, string header, string message, Buttons buttons,
             ResultButtons defaultResult, VideoOSIconSourceBase icon = null, Options options = null)
         {
+            return Show(owner, title, header, message, buttons, defaultResult, icon, false, options);
+        }
+
+        /// <summary>
+        /// Shows the message box over <paramref name="owner"/>, above all other windows when <paramref name="topmost"/> is set,
+        /// and returns when it is closed.
+        /// </summary>
+        public static Result Show(Window owner, string title, string header, string message, Buttons buttons,
+            ResultButtons defaultResult, VideoOSIconSourceBase icon, bool topmost, Options options = null)
+        {
             var result = defaultResult;
             var window = new VideoOSWindow
             {
@@ -60,11 +93,12 @@ namespace VideoOS.Platform.UI.Controls
                 Owner = owner,
                 SizeToContent = SizeToContent.WidthAndHeight,
                 ResizeMode = ResizeMode.NoResize,
-                WindowStartupLocation = owner != null ? WindowStartupLocation.CenterOwner : WindowStartupLocation.CenterScreen
+                WindowStartupLocation = owner != null ? WindowStartupLocation.CenterOwner : WindowStartupLocation.CenterScreen,
+                Topmost = topmost
             };
 
             var buttonPanel = new StackPanel { Orientation = Orientation.Horizontal, HorizontalAlignment = HorizontalAlignment.Right };
-            void AddButton(string caption, ResultButtons resultButton, bool isDefault, bool isCancel)
+            Button AddButton(string caption, ResultButtons resultButton, bool isDefault, bool isCancel)
             {
                 var button = new Button { Content = caption, IsDefault = isDefault, IsCancel = isCancel, MinWidth = 75, Margin = new Thickness(8, 0, 0, 0) };
                 button.Click += (sender, e) =>
@@ -73,12 +107,22 @@ namespace VideoOS.Platform.UI.Controls
                     window.Close();
                 };
                 buttonPanel.Children.Add(button);
+                return button;
             }
 
             if (buttons == Buttons.OKCancel)
             {
                 AddButton(options?.OKButtonText ?? "OK", ResultButtons.OK, true, false);
                 AddButton("Cancel", ResultButtons.Cancel, false, true);
+            }
+            else if (buttons == Buttons.YesNo)
+            {
+                var yesButton = AddButton(options?.YesButtonText ?? "Yes", ResultButtons.Yes, defaultResult == ResultButtons.Yes, false);
+                AddButton(options?.NoButtonText ?? "No", ResultButtons.No, defaultResult != ResultButtons.Yes, true);
+                if (options?.YesButtonAppearance == ButtonAppearances.Emphasized)
+                    yesButton.FontWeight = FontWeights.SemiBold;
+                else if (options?.YesButtonAppearance == ButtonAppearances.Warning)
+                    yesButton.Foreground = System.Windows.Media.Brushes.DarkRed;
             }
 
             var content = new StackPanel { Margin = new Thickness(16) };

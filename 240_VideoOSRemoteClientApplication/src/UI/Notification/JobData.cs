@@ -155,7 +155,7 @@ namespace VideoOS.RemoteClient.Application.UI.Notification
                     _state = value;
                     // Entering Error turns AllowStop off, and leaving Error never turns it back
                     // on. A job that has once failed keeps the Stop button disabled.
-                    if (_state == EdgeRetrievalTaskStates.Error)
+                    if (_state == EdgeRetrievalTaskStates.Failed)
                     {
                         AllowStop = false;
                     }

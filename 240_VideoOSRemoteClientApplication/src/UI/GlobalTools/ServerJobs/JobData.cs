@@ -119,7 +119,7 @@ namespace VideoOS.RemoteClient.Application.UI.GlobalTools.ServerJobs
             get
             {
                 // A job is active until 100 percent or until a stop is requested or done.
-                return Progress < 100 && State != EdgeRetrievalTaskStates.StoppedByUser && State != EdgeRetrievalTaskStates.StopPending;
+                return Progress < 100 && State != EdgeRetrievalTaskStates.Canceled && State != EdgeRetrievalTaskStates.Stopping;
             }
         }
 
@@ -148,14 +148,14 @@ namespace VideoOS.RemoteClient.Application.UI.GlobalTools.ServerJobs
                     SetProperty(ref _state, value);
                     switch (_state)
                     {
-                        case EdgeRetrievalTaskStates.StoppedByUser: //Stopped
+                        case EdgeRetrievalTaskStates.Canceled: //Stopped
                             StatusSortOrder = 5;
                             StatusText = VideoOS.RemoteClient.Application.UI.GlobalTools.resources.Strings.JobStopped;
                             break;
-                        case EdgeRetrievalTaskStates.Done://Completed
+                        case EdgeRetrievalTaskStates.Succeeded://Completed
                             StatusText = VideoOS.RemoteClient.Application.UI.GlobalTools.resources.Strings.JobCompleted;
                             break;
-                        case EdgeRetrievalTaskStates.StopPending:
+                        case EdgeRetrievalTaskStates.Stopping:
                             // Once a stop is pending it cannot be requested again.
                             AllowStop = false;
                             break;
@@ -235,25 +235,25 @@ namespace VideoOS.RemoteClient.Application.UI.GlobalTools.ServerJobs
                     _statusText = VideoOS.RemoteClient.Application.UI.GlobalTools.resources.Strings.JobFailed;
                     _statusSortOrder = 1;
                     break;
-                case EdgeRetrievalTaskStates.Running:
-                case EdgeRetrievalTaskStates.Ready:
+                case EdgeRetrievalTaskStates.InProgress:
+                case EdgeRetrievalTaskStates.Waiting:
                     // For 42 percent this gives the running text followed by " - 42%".
                     _statusText = VideoOS.RemoteClient.Application.UI.GlobalTools.resources.Strings.JobRunning + " - " + Convert.ToString(Progress, System.Globalization.CultureInfo.InvariantCulture) + "%";
                     _statusSortOrder = 0;
                     break;
-                case EdgeRetrievalTaskStates.DoneWithErrors:
+                case EdgeRetrievalTaskStates.SucceededWithDeleteError:
                     _statusText = VideoOS.RemoteClient.Application.UI.GlobalTools.resources.Strings.JobDoneWithErrors;
                     _statusSortOrder = 2;
                     break;
-                case EdgeRetrievalTaskStates.StopPending:
+                case EdgeRetrievalTaskStates.Stopping:
                     _statusText = VideoOS.RemoteClient.Application.UI.GlobalTools.resources.Strings.JobStopping;
                     _statusSortOrder = 4;
                     break;
-                case EdgeRetrievalTaskStates.StoppedByUser:
+                case EdgeRetrievalTaskStates.Canceled:
                     _statusText = VideoOS.RemoteClient.Application.UI.GlobalTools.resources.Strings.JobStopped;
                     _statusSortOrder = 5;
                     break;
-                case EdgeRetrievalTaskStates.Done:
+                case EdgeRetrievalTaskStates.Succeeded:
                     _statusText = VideoOS.RemoteClient.Application.UI.GlobalTools.resources.Strings.JobCompleted;
                     _statusSortOrder = 6;
                     break;

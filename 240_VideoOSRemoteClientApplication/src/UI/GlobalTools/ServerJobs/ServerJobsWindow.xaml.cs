@@ -263,11 +263,11 @@ namespace VideoOS.RemoteClient.Application.UI.GlobalTools.ServerJobs
 							CancellationToken.None));
 					// Briefly set to the cancel state, then reset to invisible once the selection
 					// is cleared, which leaves both buttons disabled until a new row is selected.
-					_model.SelectedItemState = EdgeRetrievalTaskStates.STATES_CANCEL;
+					_model.SelectedItemState = EdgeRetrievalTaskStates.Canceled;
 					_model.Refresh();
 					JobsTable.SelectedItem = null;
 					_model.SelectedEntry = null;
-					_model.SelectedItemState = EdgeRetrievalTaskStates.STATES_INVISIBLE;
+					_model.SelectedItemState = EdgeRetrievalTaskStates.None;
 				}
 			}
 		}
@@ -284,16 +284,16 @@ namespace VideoOS.RemoteClient.Application.UI.GlobalTools.ServerJobs
 					// strings, so each button's Content must stay bound to exactly these strings.
 					if (content.Equals(Strings.ServerJobsGotoButton))
 					{
-						if (state == EdgeRetrievalTaskStates.STATES_COMPLETE ||
-							state == EdgeRetrievalTaskStates.STATES_CANCEL)
+						if (state == EdgeRetrievalTaskStates.Succeeded ||
+							state == EdgeRetrievalTaskStates.Canceled)
 						{ 
 							return true;
 						}
 					}
 					else if (content.Equals(Strings.ServerJobsStopButton))
 					{
-						if (state == EdgeRetrievalTaskStates.STATES_STARTED ||
-							state == EdgeRetrievalTaskStates.STATES_CANCELLATION_REQUESTED)
+						if (state == EdgeRetrievalTaskStates.InProgress ||
+							state == EdgeRetrievalTaskStates.Stopping)
 						{
 							return true;
 						}
