@@ -82,7 +82,12 @@ namespace VideoOS.Common.SharedComponent.Options
         /// <summary>
         /// Hide from the user interface
         /// </summary>
-        Unavailable
+        Unavailable,
+
+        /// <summary>
+        /// Left to the client's own setting (240's option manager gives it to the system language option when the server does not)
+        /// </summary>
+        ClientSetting
     }
 
     /// <summary>
@@ -161,7 +166,12 @@ namespace VideoOS.Common.SharedComponent.Options
         /// <summary>
         /// No bookmark fields to display.
         /// </summary>
-        Unavailable
+        Unavailable,
+
+        /// <summary>
+        /// The value 240's option manager gives a suppressed bookmark mode option (simple mode); own value
+        /// </summary>
+        Automatic
     }
 
     /// <summary>
@@ -627,5 +637,36 @@ namespace VideoOS.Common.SharedComponent.Options
     {
         Auto,
         Off
+    }
+
+    /// <summary>
+    /// The client's (240) improved video renderer option; its choices are listed Off, Auto
+    /// </summary>
+    public enum OptionVideoPlayerRendererMode
+    {
+        Off,
+        Auto,
+
+        /// <summary>
+        /// The name the client's image viewer control reads the improved renderer by
+        /// </summary>
+        Improved = Auto
+    }
+
+    /// <summary>
+    /// The client's (240) video player diagnostics option; its choices are listed level 0 to 3
+    /// </summary>
+    public enum OptionVideoPlayerDiagnosticLevel
+    {
+        Level0,
+        Level1,
+        Level2,
+        Level3,
+
+        // The names the client's video viewer reads the levels by.
+        None = Level0,
+        Stream = Level1,
+        Diagnostics = Level2,
+        DiagnosticsPlusStream = Level3
     }
 }

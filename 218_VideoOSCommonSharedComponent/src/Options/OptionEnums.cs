@@ -420,7 +420,10 @@ namespace VideoOS.Common.SharedComponent.Options
         // profile, and the bookmark tab that a merged smart client profile allows with playback. They
         // stand nowhere else in the tree: this build's own numbers, from the next free one.
         ClientProfileViewLayoutProfile = 533,
-        BookmarkTab = 534
+        BookmarkTab = 534,
+
+        // Whether the workspace toolbar is shown (240's full screen toolbar item reads it); this build's own number.
+        Toolbar = 535
     }
 
     public enum OptionShowHide

@@ -12,6 +12,8 @@ namespace VideoOS.RemoteClient.Application.Controllers.PtzSessionController
 		OtherUser = 1,
 		Patrolling = 2,
 		CurrentUser = 3,
-		Idle = 4
+		Idle = 4,
+		// The PTZ toolbar item (ToolbarItemPtzControl) shows a virtual client's session as another user's; own value.
+		VirtualClient = 5
 	}
 }

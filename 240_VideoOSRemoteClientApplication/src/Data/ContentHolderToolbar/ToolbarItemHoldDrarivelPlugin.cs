@@ -199,7 +199,7 @@ namespace VideoOS.RemoteClient.Application.Data.ContentHolderToolbar
             switch (e.PropertyName)
             {
                 // Only IsHeld is forwarded; other binding model changes are ignored.
-                case nameof(ContentHolderToolbarItemBindingModel.IsHeld):
+                case nameof(ToolbarItemBindingModel.IsHeld):
                     _viewItemToolbarPluginInstance.IsHeld = IsHeld;
                     break;
             }

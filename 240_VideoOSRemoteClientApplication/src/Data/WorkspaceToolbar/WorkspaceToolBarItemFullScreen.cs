@@ -8,7 +8,7 @@ using VideoOS.RemoteClient.Application.Data.Option;
 using VideoOS.RemoteClient.Application.Data.Options;
 using VideoOS.RemoteClient.Application.Data.WorkspaceToolbar.resources;
 using SharedOptionId = VideoOS.Common.SharedComponent.Options.OptionId;
-using SharedOptionAvailable = VideoOS.Common.SharedComponent.Options.OptionAvailable;
+using OptionShowHide = VideoOS.Common.SharedComponent.Options.OptionShowHide;
 using VideoOS.UI.Common.WPF.Annotations;
 using VideoOS.UI.Common.WPF.Theme;
 namespace VideoOS.RemoteClient.Application.Data.WorkspaceToolbar
@@ -85,7 +85,7 @@ namespace VideoOS.RemoteClient.Application.Data.WorkspaceToolbar
 				var toolBarOption = ControllerManager.ApplicationController.OptionManager.GetOption(SharedOptionId.Toolbar) as EnumOption;
 				// The button is enabled only when the toolbar option exists as an EnumOption and
 				// is set to Show.
-				if (toolBarOption != null && toolBarOption.Value == (uint)SharedOptionAvailable.Show) // show
+				if (toolBarOption != null && (OptionShowHide)toolBarOption.Value == OptionShowHide.Show)
 					toolbarItemState = ToolbarItem.State.Enabled;
 			}
 			State = toolbarItemState;

@@ -131,7 +131,7 @@ namespace VideoOS.RemoteClient.Application.UI.Options
                     return true;
                 }
 
-                LanguageControl.SelectedLanguage = newLanguage;
+                ApplicationSettings.ApplicationLanguage = newLanguage.Name;
             }
 
             return true;

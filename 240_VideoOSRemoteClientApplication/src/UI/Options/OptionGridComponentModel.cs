@@ -5,6 +5,7 @@ using VideoOS.Common.SharedComponent.Options;
 using VideoOS.RemoteClient.Application.Controllers;
 using VideoOS.RemoteClient.Application.Data.Options;
 using VideoOS.RemoteClient.Application.Managers;
+using VideoOS.RemoteClient.Application.Managers.OptionManagers;
 using VideoOS.RemoteClient.Application.Common;
 using VideoOS.RemoteClient.Application.UI.Options.resources;
 using VideoOS.UI.Common.Forms;
@@ -17,7 +18,7 @@ namespace VideoOS.RemoteClient.Application.UI.Options
     public class OptionGridComponentModel : IOptionsDialogWPFComponent
     {
         #region Private fields
-        private OptionGroup _optionGroup = null;
+        private OptionGroup _optionGroup;
         private Controllers.ControllerManager.ControllerManager _controllerManager;
         private bool _userControlInitialized = false;
         private string _lastError;

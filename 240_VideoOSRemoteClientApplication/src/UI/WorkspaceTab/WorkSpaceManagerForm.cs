@@ -23,8 +23,7 @@ namespace VideoOS.RemoteClient.Application.UI.WorkspaceTab
         {
             InitializeComponent();
 
-            // The WPF view is handed this form so it can reach its WinForms host.
-            elementHost1.Child = new WorkSpaceTabView(model, this);
+            elementHost1.Child = new WorkSpaceTabView(model);
 
             // Done after the child is set so keyboard handling covers the hosted WPF view.
             SCFormWPFKeyboardHandling.Handle(controllerManager, elementHost1);
