@@ -40,7 +40,8 @@ namespace VideoOS.Administration
 
             StaticApp.App.ServerManager.RefreshOfflineManagers();
 
-            StaticApp.App.CreateHardwareSetupManager();
+            // Another version created a hardware setup manager here; in this one the screens that set
+            // hardware up create 080's HardwareSetupHelper themselves, and App holds no such manager.
 
             StaticApp.App.HomeSiteConnectionInfo = connectionInfo;
 
@@ -89,7 +90,7 @@ namespace VideoOS.Administration
             // users are configured and no admin server running even client type permissions
             // are transferred to the machine starting VideoOS.Recorder.Service running as Network Service.
             // This is needed to make sure the client type flag is transferred
-            VideoOS.Utilities.Cryptography.Keys.SiteSpecificPrivatePublicKey = StaticApp.App.VmoClient.ManagementServer.GetSystemSetting("LicenseRsaKey");
+            VideoOS.Common.Crypto.Keys.SiteSpecificPrivatePublicKey = StaticApp.App.VmoClient.ManagementServer.GetSystemSetting("LicenseRsaKey");
 
             // remember home site URL and logon credentials
             StaticApp.App.HomeSiteConnectionInfo = connectionInfo;

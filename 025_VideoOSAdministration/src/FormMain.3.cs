@@ -378,7 +378,7 @@ namespace VideoOS.Administration
                             _siteUserControl.DisableActionMenu();
                         }
 
-                        ToolbarsManager.ActiveMdiChildManager = newToolbarsManager;
+                        ToolbarsManager.ActiveMdiChildManager = (UltraToolbarsManager)newToolbarsManager;
                     }
                 }
 

@@ -97,7 +97,7 @@ namespace VideoOS.Administration
                     // Only Basic and Integrated Windows sign-in can reach a federated site; any
                     // other home-site sign-in type fails at once instead of creating a client.
                     if (type == ConnectionAuthenticationType.Basic ||
-                        type == ConnectionAuthenticationType.IntegratedWindowsAuthentication)
+                        type == ConnectionAuthenticationType.Windows)
                     {
                         client =
                             GetVmoClientForSite(serverUrl);
@@ -151,11 +151,11 @@ namespace VideoOS.Administration
             var connector = VideoOS.Common.Integration.ServiceContainer.Instance.GetRequiredService<ISiteConnectorFactory>().Create();
             // Runs before discovery, so a disallowed scheme is rejected before any request reaches
             // the site.
-            connector.CheckForProtocolAllowed(serverAddress.Scheme, allowNonSecureConnection);
+            SiteConnector.ThrowExceptionIfProtocolIsNotAllowed(serverAddress.Scheme, allowNonSecureConnection);
             IdpDiscoveryType discoveryType = serverAddress.Scheme.Equals(Uri.UriSchemeHttps)
                 ? IdpDiscoveryType.Secure
                 : IdpDiscoveryType.Unsecure;
-            var idpServer = new IdpServerValidation(new HttpGet(), connector.DiscoveryTimeout, discoveryType);
+            var idpServer = new IdpServerValidation(new HttpGet(), SiteConnector.IdpDiscoveryTimeout, discoveryType);
             // Discovery runs synchronously on the calling thread; ConfigureAwait(false) keeps the
             // continuation off the UI context, so blocking here does not deadlock the form.
             var retValue = idpServer.ValidateIdpServerAsync(serverAddress).ConfigureAwait(false).GetAwaiter().GetResult();
@@ -221,7 +221,7 @@ namespace VideoOS.Administration
             // User can edit the Management server only when using basic or IDP authentication
             var canEditServer = StaticApp.App.HomeSiteConnectionInfo.AuthenticationType == ConnectionAuthenticationType.Basic
                                 || StaticApp.App.HomeSiteConnectionInfo.AuthenticationType ==
-                                ConnectionAuthenticationType.IntegratedWindowsAuthentication;
+                                ConnectionAuthenticationType.Windows;
             if (homeSiteSelected)
             {
                 if (StaticApp.App != null && StaticApp.App.VmoClient.ManagementServer != null)

@@ -161,7 +161,7 @@ namespace VideoOS.Administration
                 // Node keys are upper-case GUID strings, so the server ID is upper-cased before it
                 // is compared. A mismatch means the tree's home node and the slave's master
                 // differ.
-                if (homeSiteId != ((KeyedSubObjectBase)_siteUserControl.HomeSiteNode).Key)
+                if (homeSiteId != _siteUserControl.HomeSiteNode.Key)
                 {
                     MarkInconsistent(homeSiteId);
                 }
@@ -585,7 +585,7 @@ namespace VideoOS.Administration
 
                 // Get the manager ID (home site).
                 var homeSiteId = ((VmoObjectGuidBased)homeSiteManagementServer.ManagementServer).Id.ToString().ToUpperInvariant();
-                if (homeSiteId != ((KeyedSubObjectBase)_siteUserControl.HomeSiteNode).Key)
+                if (homeSiteId != _siteUserControl.HomeSiteNode.Key)
                 {
                     MarkInconsistent(homeSiteId);
                 }

@@ -1,4 +1,5 @@
 using System;
+using System.Data;
 using System.Drawing;
 using System.Globalization;
 using System.Windows.Forms;
@@ -233,6 +234,27 @@ namespace VideoOS.Administration
             _isDirty = false;
             ToolbarsManager.Tools["FileSave"].SharedProps.Enabled = false;
             ToolbarsManager.Tools["EditUndo"].SharedProps.Enabled = false;
+        }
+
+        /// <summary>
+        /// A changed row of the server manager's configuration is unsaved work: it enables save and undo.
+        /// </summary>
+        private void ServerManager_DataChangedEventHandler(object sender, DataRowChangeEventArgs e)
+        {
+            if (InvokeRequired)
+            {
+                BeginInvoke(new EventHandler<DataRowChangeEventArgs>(ServerManager_DataChangedEventHandler), sender, e);
+                return;
+            }
+            OnDirty(sender, e);
+        }
+
+        /// <summary>
+        /// A configuration read anew from the server replaces the unsaved changes, as a saved one does.
+        /// </summary>
+        private void ServerManager_DataLoadedEvent(object sender, EventArgs e)
+        {
+            ServerManager_DataSavedEventHandler(sender, e);
         }
 
         /// <summary>

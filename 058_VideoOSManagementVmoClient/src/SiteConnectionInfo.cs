@@ -44,6 +44,30 @@ namespace VideoOS.Management.VmoClient
             Credentials = credentials ?? throw new ArgumentNullException(nameof(credentials));
         }
 
+        /// <summary>
+        /// A site reached with credentials; forceLegacy takes the legacy (non-OAuth) login.
+        /// </summary>
+        public SiteConnectionInfo(ISite site, bool allowUnsecure, ICredentials credentials, bool forceLegacy)
+            : this(site, allowUnsecure, credentials)
+        {
+            ForceLegacy = forceLegacy;
+        }
+
+        /// <summary>
+        /// A site reached with the signed-in user's token: the token cache's access token is the one the site exchanges.
+        /// </summary>
+        public SiteConnectionInfo(ISite site, bool allowUnsecure, VideoOS.IdentityServer.Common.Handlers.ITokenCache tokenCache)
+        {
+            if (tokenCache == null)
+            {
+                throw new ArgumentNullException(nameof(tokenCache));
+            }
+
+            AllowUnsecure = allowUnsecure;
+            Site = site ?? throw new ArgumentNullException(nameof(site));
+            TrustedJwtAccessToken = tokenCache.RefreshToken().ConfigureAwait(false).GetAwaiter().GetResult().RawData;
+        }
+
         public ISite Site { get; }
 
         /// <summary>

@@ -126,6 +126,8 @@ public enum IconDefinition
     PadlockLocked = 163,
     MetadataSearch = 165,
     BasicUserExternal = 168,
+    // The admin client's main window (025) starts its status icon at this one.
+    StatusOk = 169,
 }
 
 /// <summary>

@@ -31,5 +31,8 @@ namespace VideoOS.Common.Interfaces
         // Value the admin client's licence overview (080) uses for a home site logged in with a token
         // (its child sites are connected without credentials); appended with a value of its own.
         OAuth,
+        // The admin client's site connections (025) name a basic user reached over the legacy login
+        // so; its switch holds Basic already, with the connection's own credentials.
+        NewBasic,
     }
 }

@@ -94,6 +94,19 @@ namespace Infragistics.Win.UltraWinDock
 
         public bool Maximized { get; set; }
 
+        /// <summary>Opens a closed pane again.</summary>
+        public void Show()
+        {
+            Closed = false;
+        }
+
+        /// <summary>Shows the pane and gives its control the focus.</summary>
+        public void Activate()
+        {
+            Show();
+            _control?.Focus();
+        }
+
         protected override void OnClosedChanged()
         {
             Control window = _control?.Parent is DockableWindow ? _control.Parent : _control;

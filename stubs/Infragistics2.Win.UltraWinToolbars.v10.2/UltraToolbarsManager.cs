@@ -290,6 +290,15 @@ namespace Infragistics.Win.UltraWinToolbars
 
         public int ShowFullMenusDelay { get; set; }
 
+        /// <summary>Whether a parent manager merges this manager's toolbars into its own.</summary>
+        public bool MdiMergeable { get; set; } = true;
+
+        /// <summary>
+        /// The child manager attached to this one. A mergeable child's toolbars would be merged into this
+        /// manager's; the stand-in merges none (its callers' children are not mergeable), each keeps its own.
+        /// </summary>
+        public UltraToolbarsManager ActiveMdiChildManager { get; set; }
+
         /// <summary>
         /// Gives the control a context menu of the items of the popup menu tool with that key.
         /// </summary>

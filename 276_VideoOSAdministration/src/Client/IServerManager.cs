@@ -75,5 +75,10 @@ namespace VideoOS.Administration.Client
         /// </summary>
         /// <param name="owner">Owner window of the connect dialog that will raise (popup a input dialog if required)</param>
         void Start(IWin32Window owner);
+
+        /// <summary>
+        /// The configuration was read anew (the offline managers were refreshed); the main window listens.
+        /// </summary>
+        event EventHandler<EventArgs> DataLoadedEvent;
     }
 }

@@ -56,6 +56,11 @@ namespace VideoOS.Administration.Client
         /// </summary>
         public event EventHandler<EventArgs>? DataSavedEvent;
 
+        /// <summary>
+        /// The event that is launched when the offline managers are refreshed, so the configuration is read anew.
+        /// </summary>
+        public event EventHandler<EventArgs>? DataLoadedEvent;
+
         private IConnectionInfo? _connectionInfo;//Recording Server or Management Server?
         private readonly object connectionLock = new object();
         private Guid _instanceId;
@@ -1089,6 +1094,7 @@ namespace VideoOS.Administration.Client
             _configurationManager.DataSaved += OnDataSaved;
             // Security managers are released as well, so none of them survives the refresh.
             ReleaseAllSecurityManagers();
+            DataLoadedEvent?.Invoke(this, EventArgs.Empty);
         }
 
         /// <summary>
