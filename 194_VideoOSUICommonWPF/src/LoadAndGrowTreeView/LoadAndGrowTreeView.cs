@@ -56,6 +56,21 @@ namespace VideoOS.UI.Common.WPF.LoadAndGrowTreeView
 
         public static void SetIsContextMenuOpeningInTree(DependencyObject item, bool value) => item.SetValue(IsContextMenuOpeningInTreeProperty, value);
 
+        /// <summary>
+        /// Marks the node that dragged nodes would be dropped on (a theme's item style shows it).
+        /// </summary>
+        public static readonly DependencyProperty IsDragTargetInTreeProperty =
+            DependencyProperty.RegisterAttached("IsDragTargetInTree", typeof(bool), typeof(LoadAndGrowTreeView), new PropertyMetadata(false));
+
+        public static bool GetIsDragTargetInTree(DependencyObject item) => (bool)item.GetValue(IsDragTargetInTreeProperty);
+
+        public static void SetIsDragTargetInTree(DependencyObject item, bool value) => item.SetValue(IsDragTargetInTreeProperty, value);
+
+        /// <summary>
+        /// While set, the mouse starts no drag of the selected nodes (text is being selected in a node's edit box).
+        /// </summary>
+        public bool IgnoreMouseDrag { get; set; }
+
         public delegate void SelectedItemsDraggedHandler(object sender, SelectedItemsDraggedArgs args);
 
         /// <summary>
@@ -132,7 +147,7 @@ namespace VideoOS.UI.Common.WPF.LoadAndGrowTreeView
 
         private void LoadAndGrowTreeView_PreviewMouseMove(object sender, MouseEventArgs e)
         {
-            if (e.LeftButton != MouseButtonState.Pressed || _dragStartPoint == null)
+            if (e.LeftButton != MouseButtonState.Pressed || _dragStartPoint == null || IgnoreMouseDrag)
             {
                 _dragStartPoint = null;
                 return;

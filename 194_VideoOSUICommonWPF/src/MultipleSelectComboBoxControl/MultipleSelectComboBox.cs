@@ -22,6 +22,7 @@ namespace VideoOS.UI.Common.WPF.MultipleSelectComboBoxControl
         public event EventHandler<CustomItemEventArgs> CustomItemSelected = delegate { };
 
         private IList<CustomItem> _customItems;
+        private string _customLabel;
 
         public MultipleSelectComboBox()
         {
@@ -57,6 +58,24 @@ namespace VideoOS.UI.Common.WPF.MultipleSelectComboBoxControl
             }
         }
 
+        /// <summary>
+        /// At least one item stays checked: clearing the last checked item checks it again.
+        /// </summary>
+        public bool SelectionRequired { get; set; }
+
+        /// <summary>
+        /// Shown in the closed box instead of the checked texts while set (a choice made elsewhere, for example).
+        /// </summary>
+        public string CustomLabel
+        {
+            get { return _customLabel; }
+            set
+            {
+                _customLabel = value;
+                Update();
+            }
+        }
+
         private IEnumerable<Item> ChoiceItems
         {
             get { return Items.OfType<Item>().Where(item => !(item is CustomItem)); }
@@ -65,7 +84,7 @@ namespace VideoOS.UI.Common.WPF.MultipleSelectComboBoxControl
         /// <summary>Shows the checked texts again after the items were changed in code.</summary>
         public void Update()
         {
-            Text = IsAllItemsSelected ? "All" : string.Join(", ", SelectedItems.Select(item => item.Text));
+            Text = CustomLabel ?? (IsAllItemsSelected ? "All" : string.Join(", ", SelectedItems.Select(item => item.Text)));
         }
 
         protected override void OnItemsSourceChanged(IEnumerable oldValue, IEnumerable newValue)
@@ -92,8 +111,12 @@ namespace VideoOS.UI.Common.WPF.MultipleSelectComboBoxControl
                 IsDropDownOpen = false;
                 CustomItemSelected.Invoke(this, new CustomItemEventArgs(customItem));
             }
-            else if (e.OriginalSource is CheckBox)
+            else if (e.OriginalSource is CheckBox clicked)
             {
+                if (SelectionRequired && !SelectedItems.Any() && clicked.DataContext is Item item)
+                {
+                    item.IsSelected = true;
+                }
                 Update();
                 SelectedItemsChanged.Invoke(this, EventArgs.Empty);
             }

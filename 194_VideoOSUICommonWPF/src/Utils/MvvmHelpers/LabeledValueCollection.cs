@@ -20,5 +20,16 @@ namespace VideoOS.UI.Common.WPF.Utils.MvvmHelpers
             }
             return collection;
         }
+
+        /// <summary>
+        /// Adds the values at the end, in their order.
+        /// </summary>
+        public void AddRange(System.Collections.Generic.IEnumerable<LabeledValue> values)
+        {
+            foreach (var value in values)
+            {
+                Add(value);
+            }
+        }
     }
 }
