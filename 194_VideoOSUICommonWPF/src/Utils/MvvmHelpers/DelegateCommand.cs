@@ -18,6 +18,13 @@ namespace VideoOS.UI.Common.WPF.Utils.MvvmHelpers
             _canExecute = canExecute;
         }
 
+        /// <summary>
+        /// Shared instance, disabled at creation, whose Execute does nothing (the client's (240) rows without options).
+        /// </summary>
+        private static readonly DelegateCommand _empty = new DelegateCommand(o => { }) { Enabled = false };
+
+        public static DelegateCommand Empty { get { return _empty; } }
+
         public event EventHandler CanExecuteChanged
         {
             add { CommandManager.RequerySuggested += value; }

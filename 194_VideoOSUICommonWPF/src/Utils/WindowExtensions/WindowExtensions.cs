@@ -73,6 +73,31 @@ namespace VideoOS.UI.Common.WPF.Utils.WindowExtensions
             return (int)(control.Height * SystemScale().Y);
         }
 
+        /// <summary>The screen that holds the largest part of the window.</summary>
+        public static Screen GetScreen(this Window window)
+        {
+            return Screen.FromHandle(new WindowInteropHelper(window).Handle);
+        }
+
+        /// <summary>The window's bounds on the screen in device pixels (the unit of the mouse position).</summary>
+        public static Rect UnscaledScreenBounds(this Window window)
+        {
+            GetWindowRect(new WindowInteropHelper(window).Handle, out NativeRect rect);
+            return new Rect(rect.Left, rect.Top, rect.Right - rect.Left, rect.Bottom - rect.Top);
+        }
+
+        [StructLayout(LayoutKind.Sequential)]
+        private struct NativeRect
+        {
+            public int Left;
+            public int Top;
+            public int Right;
+            public int Bottom;
+        }
+
+        [DllImport("user32.dll")]
+        private static extern bool GetWindowRect(IntPtr hWnd, out NativeRect lpRect);
+
         private static Vector SystemScale()
         {
             using (var graphics = System.Drawing.Graphics.FromHwnd(IntPtr.Zero))
