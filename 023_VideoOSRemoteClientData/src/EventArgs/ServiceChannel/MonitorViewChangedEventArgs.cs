@@ -27,5 +27,21 @@ namespace VideoOS.RemoteClient.Data.EventArgs.ServiceChannel
             // Null is stored as given.
             _data = data;
         }
+
+        /// <summary>
+        /// Create a new instance of the <see cref="MonitorViewChangedEventArgs"/> class for a change that the receiver
+        /// applies at once, past any delay it puts on a burst of changes (the client's own invalidation of a reconnected
+        /// monitor)
+        /// </summary>
+        public MonitorViewChangedEventArgs(MonitorViewChangedData data, bool forceChange)
+            : this(data)
+        {
+            ForceChange = forceChange;
+        }
+
+        /// <summary>
+        /// The change is applied at once, not delayed with a burst of changes
+        /// </summary>
+        public bool ForceChange { get; }
     }
 }
