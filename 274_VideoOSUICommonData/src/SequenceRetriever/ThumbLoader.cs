@@ -32,6 +32,15 @@ namespace VideoOS.UI.Common.Data.SequenceRetriever
                 logger);
         }
 
+        /// <summary>
+        /// The client's (240) retrievers: the settings hold no thumb loader values, so the default
+        /// thumb size and connection limits apply, and the pool logs to the sequence retriever's logger.
+        /// </summary>
+        public ThumbLoader(ISettings settings, IImageExporterFactory imageExporterFactory)
+            : this(imageExporterFactory, SequenceRetriever.Logger)
+        {
+        }
+
         public void Close()
         {
             // The flag is set before the pool closes, so requests arriving during and after the
