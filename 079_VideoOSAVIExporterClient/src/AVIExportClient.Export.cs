@@ -83,6 +83,23 @@ namespace VideoOS.AVIExporterClient
         }
 
         /// <summary>
+        /// Starts estimating the size of an export of the interval with the codec: without the encoder none starts.
+        /// </summary>
+        public bool StartEstimation(AVICodec codec, DateTime start, DateTime end)
+        {
+            _exportError = ErrorCode.ERROR_STARTING_AVI_ENCODER;
+            return false;
+        }
+
+        /// <summary>
+        /// The size in bytes that the finished estimation gave: nothing is estimated without the encoder.
+        /// </summary>
+        public ulong GetEstimatedSize()
+        {
+            return 0;
+        }
+
+        /// <summary>
         /// Thrown when the codecs cannot be listed at all.
         /// </summary>
         public class FatalCodecEnumerationException : Exception

@@ -18,5 +18,8 @@ namespace VideoOS.AVIExporterClient
         ERROR_OPENING_IMAGE_STREAM = 1,
         NO_ERROR_OCCURRED = 0,
         Success = NO_ERROR_OCCURRED,
+
+        // The client's (240) video clip exporter reports this one as denied by security; own value.
+        SecurityDenied = 11,
     }
 }

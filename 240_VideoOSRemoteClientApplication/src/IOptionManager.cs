@@ -21,5 +21,8 @@ namespace VideoOS.RemoteClient.Application
         SortedList<int, OptionBase> GetOptions(OptionGroup group);
 
         bool Save(IList<OptionBase> options, bool sendEvents = true);
+
+        void ExportOptionSettings(out Guid customSettingsIdTo2020R3, out VideoOS.Shared.ServerAPI.CustomSettingData customSettingDataTo2020R3,
+            out Guid customSettingsIdFrom2021R1, out VideoOS.Shared.ServerAPI.CustomSettingData customSettingDataFrom2021R1);
     }
 }

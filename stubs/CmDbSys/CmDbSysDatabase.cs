@@ -36,6 +36,16 @@ public struct CmDbSysDatabase
 	{
 		throw new InvalidOperationException("The MM025 database is not open.");
 	}
+
+	/// <summary>
+	/// The first and last time of the recordings of a single time-slice database: false, as no database opens here.
+	/// </summary>
+	public bool GetTimeSlice(out DateTime beginTime, out DateTime endTime)
+	{
+		beginTime = DateTime.MinValue;
+		endTime = DateTime.MinValue;
+		return false;
+	}
 }
 
 /// <summary>

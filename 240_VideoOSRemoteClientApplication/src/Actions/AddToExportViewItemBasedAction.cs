@@ -16,10 +16,9 @@ namespace VideoOS.RemoteClient.Application.Actions
         public override Guid Id => new Guid("44553435-B40F-49A9-8B9E-A72C5AA87DFA");
 
         /// <summary>
-        /// The method is taken from an expression tree, so it stays correct if AddToExport is
-        /// renamed.
+        /// The method is found by its nameof, so it stays correct if AddToExport is renamed.
         /// </summary>
-        public override System.Reflection.MethodInfo MethodInfo => System.Reflection.Reflection.GetMethodInfo(() => AddToExport());
+        public override System.Reflection.MethodInfo MethodInfo => GetType().GetMethod(nameof(AddToExport));
 
         public override IActionGroup Group => ActionGroupManager.ApplicationGroup;
 
@@ -43,8 +42,8 @@ namespace VideoOS.RemoteClient.Application.Actions
                 var results = ControllerManager.ApplicationController.ExportManager.AddSelectedViewItemsToExport(workroom, false);
                 // The same result set goes to all three helpers, so each one shows its own
                 // category (successes, items already added, permission denied).
-                ExportResultsNotificationHelper.ShowSuccessToasts(results, ControllerManager, navigateAction: ControllerManager.ApplicationController.ExportManager.NavigateToExportWorkSpace);
-                ExportResultsNotificationHelper.ShowAlreadyAddedToasts(results, ControllerManager, navigateAction: ControllerManager.ApplicationController.ExportManager.NavigateToExportWorkSpace);
+                ExportResultsNotificationHelper.ShowSuccessToasts(results, ControllerManager, activated: ControllerManager.ApplicationController.ExportManager.NavigateToExportWorkSpace);
+                ExportResultsNotificationHelper.ShowAlreadyAddedToasts(results, ControllerManager, activated: ControllerManager.ApplicationController.ExportManager.NavigateToExportWorkSpace);
                 ExportResultsNotificationHelper.HandlePermissionDeniedResults(results, ControllerManager);
             }
         }

@@ -23,12 +23,12 @@ namespace VideoOS.RemoteClient.Application.Actions
 
         internal static void AttachEvents()
         {
-            ControllerManager.ApplicationController.DrarivelSmartClientLoggedOnOffEvent += ApplicationController_DrarivelSmartClientLoggedOnOffEvent;
+            Application.ControllerManager.ApplicationController.DrarivelSmartClientLoggedOnOffEvent += ApplicationController_DrarivelSmartClientLoggedOnOffEvent;
         }
 
         internal static void DetachEvents()
         {
-            ControllerManager.ApplicationController.DrarivelSmartClientLoggedOnOffEvent -= ApplicationController_DrarivelSmartClientLoggedOnOffEvent;
+            Application.ControllerManager.ApplicationController.DrarivelSmartClientLoggedOnOffEvent -= ApplicationController_DrarivelSmartClientLoggedOnOffEvent;
         }
 
         private static void ApplicationController_DrarivelSmartClientLoggedOnOffEvent(object sender, EventArgs e)

@@ -147,7 +147,7 @@ namespace VideoOS.RemoteClient.Application.Actions
         {
             if (x is TaggedItem && y is TaggedItem)
             {
-                return Universal.Utilities.Comparison.StringLogicalComparer.Compare(x.ToString(), y.ToString());
+                return VideoOS.Universal.Utilities.Comparison.StringLogicalComparer.Compare(x.ToString(), y.ToString());
             }
             return 0;
         }

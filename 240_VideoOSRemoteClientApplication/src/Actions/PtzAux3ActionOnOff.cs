@@ -134,9 +134,9 @@ namespace VideoOS.RemoteClient.Application.Actions
 
 
             // Nothing is sent when no camera is selected or when Ipix is enabled on the device.
-            if (camera != null && !((VideoOS.Shared.ServerAPI.Device)camera).IpixSettings.IpixEnabled)
+            if (camera != null && !camera.IpixSettings.IpixEnabled)
             {
-                if (((VideoOS.Shared.ServerAPI.Device)camera).PanoramicLensSettings.PanoramicLensEnabled == true)
+                if (camera.PanoramicLensSettings.PanoramicLensEnabled == true)
                     return; // PanoramicLens devices do not have pan/tilt/zoom capabilities.
 
                 // The command is only sent in live mode; in any other mode the call does nothing.
@@ -166,9 +166,9 @@ namespace VideoOS.RemoteClient.Application.Actions
             VideoOS.Shared.ServerAPI.Camera camera = cm.ApplicationController.GlobalSelectedCamera;
 
 
-            if (camera != null && !((VideoOS.Shared.ServerAPI.Device)camera).IpixSettings.IpixEnabled)
+            if (camera != null && !camera.IpixSettings.IpixEnabled)
             {
-                if (((VideoOS.Shared.ServerAPI.Device)camera).PanoramicLensSettings.PanoramicLensEnabled == true)
+                if (camera.PanoramicLensSettings.PanoramicLensEnabled == true)
                     return; // PanoramicLens devices do not have pan/tilt/zoom capabilities.
 
                 if (cm.ApplicationController.ApplicationMode == VideoOS.RemoteClient.Application.Controllers.ApplicationController.ApplicationController.ApplicationModeType.LiveMode)

@@ -65,7 +65,7 @@ namespace VideoOS.RemoteClient.Application.Actions
             {
                 // A SmartClient server type is licensed outright; otherwise the base license check
                 // decides.
-                if (Application.ControllerManager.ApplicationController.SystemInformation != null && Application.ControllerManager.ApplicationController.SystemInformation.LoginSettings.ServerType == ServerType.SmartClient)
+                if (Application.ControllerManager.ApplicationController.SystemInformation != null && Application.ControllerManager.ApplicationController.SystemInformation.LoginSettings.ServerType == VideoOS.Shared.ServerAPI.ServerTypes.Corporate)
                     return true;
 
                 return base.PluginLicenseOk;

@@ -206,12 +206,12 @@ namespace VideoOS.RemoteClient.Application.Actions
                             {
                                 // Absolute zoom
                                 var ptzArgs = new PTZArgs();
-                                // An absolute axis maps its whole range onto a zoom position. With
-                                // acceptOnOverlap, a new position can be sent while the previous
-                                // command is still in progress.
+                                // An absolute axis maps its whole range onto a zoom position. A new
+                                // position given while the previous command is still in progress is
+                                // cached by the controller and sent after it.
                                 ptzArgs.Zoom = Normalization.NormalizeValue(axisValue, 0, 1, 0, axisRange);
                                 ptzArgs.ZoomSpeed = 1;
-                                ControllerManager.ServerCommandController.AsyncPtzMoveAbsolute(cameraDevice.DeviceId, ptzArgs, false, null, acceptOnOverlap: true);
+                                ControllerManager.ServerCommandController.AsyncPtzMoveAbsolute(cameraDevice.DeviceId, ptzArgs, false, null);
 
                                 System.Diagnostics.Trace.WriteLine("PtzMoveAbsolute command send to cam. PtzArgs.Zoom: " + ptzArgs.Zoom + ", ptzArgs.ZoomSpeed: " + ptzArgs.ZoomSpeed);
                             }

@@ -293,8 +293,7 @@ namespace VideoOS.RemoteClient.Application.Actions
                     // DigitalZoomPtz runs on the UI dispatcher because the tick arrives on a
                     // thread-pool thread.
                     System.Windows.Application.Current.Dispatcher.BeginInvokeOrCall(
-                        new Action(() => workroom.DigitalZoomController.DigitalZoomPtz(_digitalZoomPtzMoveType)),
-                        Array.Empty<object>());
+                        () => workroom.DigitalZoomController.DigitalZoomPtz(_digitalZoomPtzMoveType));
                 }
             }
         }

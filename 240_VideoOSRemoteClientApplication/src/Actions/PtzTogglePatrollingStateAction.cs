@@ -91,7 +91,8 @@ namespace VideoOS.RemoteClient.Application.Actions
 			// Nothing is sent when that window has no selected view item.
 			if (cm.ApplicationController.GlobalSelectedViewItem != null)
 			{
-				cm.LiveController.PtzTogglePatrollingState(null);
+				// The live controller is the selected workroom's, in the same globally selected window.
+				SelectedWorkroom.LiveController.PtzTogglePatrollingState(null);
 			}
         }
     }

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Reflection;
 using System.Windows;
 using VideoOS.RemoteClient.Application.Common.Plugin;
-using VideoOS.RemoteClient.Application.UI.GlobalTools.EvidenceLock.UI;
+using VideoOS.RemoteClient.Application.UI.Notification.EvidenceLock.UI;
 using VideoOS.UI.Common.Controllers;
 using VideoOS.UI.Common.IoC.DoNotUse;
 
@@ -41,7 +41,7 @@ namespace VideoOS.RemoteClient.Application.Actions
 			Window window = dialogController.GetWindowFromWindowContext(dialogController.GetWindowContextFromActiveWindow());
 			// Returns null when the user cancels, so callers must check for it before using the
 			// cameras.
-			return SelectCamerasDialog.DoShowDialog(searchCameras, window, SelectedWorkroom);
+			return SelectCamerasDialog.DoShowDialog(searchCameras, window);
 		}
 
 		/// <inheritdoc />

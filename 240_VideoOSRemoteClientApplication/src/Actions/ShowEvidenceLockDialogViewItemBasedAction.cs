@@ -102,7 +102,7 @@ namespace VideoOS.RemoteClient.Application.Actions
                 // The dialog is offered only when a time selection is active on the timeline; in
                 // any other mode the call does nothing.
                 if (workroom.TimelineState.Mode ==
-                    Controllers.TimelineState.TimelineSelectionModeType.TimelineSelectionModeTimeEnabled)
+                    Controllers.TimelineState.TimelineSelectionModeType.TimelineSelectionModeEnabled)
                 {
                     // This yields at most one entry, for the current window and its selected view,
                     // because the repeat count is 1 only when a view is selected.
@@ -143,15 +143,14 @@ namespace VideoOS.RemoteClient.Application.Actions
                     // The dialog is parented to the selected window. The search callback lets the
                     // user add more cameras, with multiple selection allowed.
                     if (evidenceLockManager.ShowCreateDialog(
-                            dialogController.GetWindowFromWindowContext(
-                                dialogController.GetWindowContextFromSelectedWindow()),
+                            dialogController.GetWindowContextFromSelectedWindow(),
                             selectedInterval.BeginTime, selectedInterval.EndTime,
                             (addItemAction) => CameraSearchViewModel.Create<VideoOS.Shared.ServerAPI.Camera>(
                                 searchManager,
                                 treeNodeFactory,
-                                forceSingleSelection: false,
-                                cameraSelector: c => c,
-                                onDeviceClick: cameras => addItemAction(cameras),
+                                false,
+                                c => c,
+                                cameras => addItemAction(cameras),
                                 false),
                             dialogSelectedCamsResult))
                     {

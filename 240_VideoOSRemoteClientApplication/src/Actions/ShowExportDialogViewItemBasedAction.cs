@@ -24,9 +24,8 @@ namespace VideoOS.RemoteClient.Application.Actions
         {
             get
             {
-                // The method is resolved from an expression, so a rename is checked at compile
-                // time.
-                return Reflection.GetMethodInfo(() => ShowExportDialogViewItem());
+                // The method is found by its nameof, so a rename is checked at compile time.
+                return GetType().GetMethod(nameof(ShowExportDialogViewItem));
             }
         }
 
@@ -77,7 +76,7 @@ namespace VideoOS.RemoteClient.Application.Actions
                 IExportManager exportManager = ControllerManager.ApplicationController.ExportManager;
 
                 // Adds the selected view items of the current workroom to the export.
-                var exportsAdded = exportManager.AddSelectedViewItemsToExport(workroom);
+                var exportsAdded = exportManager.AddSelectedViewItemsToExport(workroom, true);
                 // Denied items are reported before the navigation decision.
                 ExportResultsNotificationHelper.HandlePermissionDeniedResults(exportsAdded,
                     ControllerManager);

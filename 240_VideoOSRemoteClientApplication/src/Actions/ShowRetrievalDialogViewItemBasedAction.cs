@@ -99,7 +99,7 @@ namespace VideoOS.RemoteClient.Application.Actions
                 );
 
                 bool? wasDataBeingSaved = dialogController.ShowDialog(retrievalDialogViewModel,
-                    VideoOS.RemoteClient.Application.Properties.Resources.ShowRetrievalDialogViewItemBasedAction,
+                    nameof(ShowRetrievalDialogViewItemBasedAction),
                     windowContext: dialogController.GetWindowContextFromMainWindow());
 
                 // The result is a nullable bool, so a null or false result, for example when the
@@ -124,7 +124,7 @@ namespace VideoOS.RemoteClient.Application.Actions
         /// </summary>
         private IEnumerable<Camera> EnumerateSelectedCameras(Controllers.Workroom.IWorkroom workroom, IServerConfiguration serverConfiguration)
         {
-            if (workroom != null && workroom.TimelineState.Mode == Controllers.TimelineState.TimelineSelectionModeType.TimelineSelectionModeTimeEnabled)
+            if (workroom != null && workroom.TimelineState.Mode == Controllers.TimelineState.TimelineSelectionModeType.TimelineSelectionModeEnabled)
             {
                 var dictionary = MultiWindowController.GetWorkroomsAndViews(workroom.WindowManager);
                 foreach (var kvp in dictionary)

@@ -17,7 +17,7 @@ namespace VideoOS.RemoteClient.Application.DRARIVEL
     /// <summary>
     /// Implemented by <see cref="PlatformDatabaseExporter"/>.
     /// </summary>
-    public interface IDataExporter
+    public interface IDataExporter : Common.Plugin.IExporter
     {
         void ExportStarting();
 

@@ -11,6 +11,7 @@ using VideoOS.RemoteClient.Application.Common.Plugin;
 using VideoOS.RemoteClient.Application.Data.Export;
 using VideoOS.RemoteClient.Application.DRARIVEL.Manager;
 using VideoOS.Platform.Data;
+using IExporter = VideoOS.RemoteClient.Application.Common.Plugin.IExporter;
 
 namespace VideoOS.RemoteClient.Application.DRARIVEL
 {

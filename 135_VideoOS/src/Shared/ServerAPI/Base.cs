@@ -503,7 +503,17 @@ namespace VideoOS.Shared.ServerAPI
         // Values the client's (240) edge retrieval task manager reads
         NoAccess,
 
-        Expired
+        Expired,
+
+        // States of the client's (240) retrieval aggregation (Data/Retrievals/StateResolver), which ORs the task
+        // states together: own values, each a bit of its own.
+        Waiting = 0x100,
+
+        Queued = 0x200,
+
+        Canceled = 0x400,
+
+        SucceededWithDeleteError = 0x800
     }
 
     /// <summary>

@@ -125,6 +125,12 @@ namespace VideoOS.Shared.ServerAPI
         LocalServer,
         MobileServer,
         MeltaLioExpert,
+
+        // The client's (240) output actions add "All Outputs" names for a load-balanced login; own value.
+        LoadBalancing,
+
+        // The client's (240) search toolbar item offers the search for a master server of this type; own value.
+        CentralOrLocal,
     }
 
     /// <summary>

@@ -49,6 +49,25 @@ namespace VideoOS.DatabaseUtility.MM025
             return true;
         }
 
+        /// <summary>
+        /// The first and last time of a single time-slice index file (the client's offline sources read it); false when
+        /// the database does not open.
+        /// </summary>
+        public static bool GetDatabaseTimeSlice(string indexFile, out DateTime beginTime, out DateTime endTime)
+        {
+            beginTime = DateTime.MinValue;
+            endTime = DateTime.MinValue;
+            var database = new MM025Database(new System.Collections.Generic.List<string> { indexFile });
+            try
+            {
+                return database.Open() && database.m_pVideoDatabase->GetTimeSlice(out beginTime, out endTime);
+            }
+            finally
+            {
+                database.Close();
+            }
+        }
+
         public SequencesResponse[] SequencesGetAroundWithSpan(SequenceType sequenceType, DateTime centerTime, TimeSpan maxTimeBefore, int maxCountBefore, TimeSpan maxTimeAfter, int maxCountAfter)
         {
             CheckOpen();

@@ -14,7 +14,7 @@ namespace VideoOS.RemoteClient.Application.DRARIVEL.Manager
     /// <summary>
     /// Implemented by <see cref="PlatformDatabaseExporterFiles"/>.
     /// </summary>
-    public interface IFileMappingExporter
+    public interface IFileMappingExporter : Common.Plugin.IExporter
     {
         List<ViewerMapping> GetExportFileMappings(DirectoryInfo sourceBaseDir);
     }

@@ -45,7 +45,7 @@ public class ClientProfileHelper
 		{
 			switch ((OptionExportPath)optionExportPathSelection.Value)
 			{
-				case OptionExportPath.Server:
+				case OptionExportPath.Custom:
 					// A forced setting always wins; an unforced one only seeds the value when
 					// nothing was loaded from cache, so a user's cached choice survives.
 					if (optionExportPath != null && 
@@ -53,7 +53,7 @@ public class ClientProfileHelper
 					     !exportData.LoadedFromCache))
 						exportData.ExportPath = optionExportPath.Value; // Use the path specified in the Option
 					break;
-				case OptionExportPath.Client:
+				case OptionExportPath.Default:
 				// Any unknown selection value falls back to the local default path, under the same
 				// forced-or-not-cached rule.
 				default:

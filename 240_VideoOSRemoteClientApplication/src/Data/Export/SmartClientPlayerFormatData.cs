@@ -213,7 +213,7 @@ namespace VideoOS.RemoteClient.Application.Data.Export
                 else if (reader.LocalName == EncryptDataXmlName)
                     EncryptData = bool.Parse(reader.Value);
                 else if (reader.LocalName == EncryptionStrengthXmlName)
-                    EncryptionStrength = Enum.TryParse(reader.Value, true, out EncryptionStrength result) ? result : EncryptionStrength.FIPSCompliant;
+                    EncryptionStrength = Enum.TryParse(reader.Value, true, out EncryptionStrength result) ? result : EncryptionStrength.AES256;
                 else if (reader.LocalName == SignDataXmlName)
                     SignData = bool.Parse(reader.Value);
             } while (reader.MoveToNextAttribute());

@@ -9,7 +9,7 @@ using Microsoft.Extensions.Logging;
 using VideoOS.Common.Proxy.Server.WCF;
 using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
 using VideoOS.Shared.ServerAPI;
-using Bookmark = VideoOS.Shared.ServerAPI.Bookmark;
+using Bookmark = VideoOS.Common.Proxy.Server.WCF.Bookmark;
 using MediaDeviceType = VideoOS.Shared.ServerAPI.MediaDeviceType;
 
 namespace VideoOS.RemoteClient.Application.Data.Offline

@@ -222,7 +222,7 @@ namespace VideoOS.RemoteClient.Application.Data.Offline
                 var events = serverController.BookmarkSearchTime(serverId, beginTime,
                     offset,
                     ClientApplicationConfiguration.BookmarkExportWriter_MaxChunkSize,
-                    _cameraDeviceType, devices);
+                    _cameraDeviceType, devices, new string[0], string.Empty, false);
                 bookmarks.AddRange(events);
 
                 // A full chunk means more bookmarks may follow, so paging continues from the last
@@ -237,7 +237,7 @@ namespace VideoOS.RemoteClient.Application.Data.Offline
                     CheckIfCancelled();
                     events = serverController.BookmarkSearchFromBookmark(serverId, last.Id, offset,
                         ClientApplicationConfiguration.BookmarkExportWriter_MaxChunkSize,
-                        _cameraDeviceType, devices);
+                        _cameraDeviceType, devices, new string[0], string.Empty, false);
                     bookmarks.AddRange(events);
                 }
 

@@ -5,7 +5,6 @@ using System.Xml;
 using VideoOS.RemoteClient.Application.Common.Plugin;
 using VideoOS.RemoteClient.Application;
 using VideoOS.Common.SharedComponent.Options;
-using VideoOS.Platform.Data;
 using VideoOS.RemoteClient.Application.DRARIVEL;
 
 namespace VideoOS.RemoteClient.Application.Data.Offline

@@ -1948,18 +1948,18 @@ namespace VideoOS.RemoteClient.Application.Data.Offline
                 {
                     SequenceType sequenceTypeToDatabase;
                     // Motion and recording sequence GUIDs map to their database types. Any other
-                    // GUID, including Guid.Empty, falls back to FileInQueueSequence.
+                    // GUID, including Guid.Empty, falls back to the database's third sequence type.
                     if (sequencesGetData.SequenceType.Equals(CommandApiIDs.SequenceTypeGuids.MotionSequence))
                     {
                         sequenceTypeToDatabase = SequenceType.MotionSequence;
                     }
                     else if (sequencesGetData.SequenceType.Equals(CommandApiIDs.SequenceTypeGuids.RecordingSequence))
                     {
-                        sequenceTypeToDatabase = SequenceType.RecordingsSequence;
+                        sequenceTypeToDatabase = SequenceType.RecordingSequence;
                     }
                     else
                     {
-                        sequenceTypeToDatabase = SequenceType.FileInQueueSequence;
+                        sequenceTypeToDatabase = SequenceType.RecordingWithTriggerSequence;
                     }
 
                     SequencesResponse[] sequences = dbConnection.SequencesGetAroundWithSpan(sequenceTypeToDatabase, sequencesGetData.CenterTime,

@@ -12,7 +12,7 @@ namespace VideoOS.RemoteClient.Application.Data.Offline
         /// </summary>
         public override ConnectionBase Create(int poolId, System.Guid sourceId)
         {
-            var si = ApplicationController.SystemInformation.ServerConfiguration.GetOfflineSource(sourceId);
+            var si = Application.ControllerManager.ApplicationController.SystemInformation.ServerConfiguration.GetOfflineSource(sourceId);
 
             return new DatabaseConnection(poolId, sourceId, si);
         }

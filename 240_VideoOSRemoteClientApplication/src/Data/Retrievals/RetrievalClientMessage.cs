@@ -142,25 +142,25 @@ namespace VideoOS.RemoteClient.Application.Data.Retrievals
         /// </summary>
         private void UpdateProgressTextAndStopButton()
         {
-            if (State == EdgeRetrievalTaskStates.STOPPED)
+            if (State == EdgeRetrievalTaskStates.Stopped)
             {
                 ProgressText = Strings.ProgressTextStopped;
                 EnableStop = false;
             }
-            else if (State == EdgeRetrievalTaskStates.STOPPING)
+            else if (State == EdgeRetrievalTaskStates.Stopping)
             {
                 ProgressText = Strings.ProgressTextStopping;
             }
-            else if (State == EdgeRetrievalTaskStates.STARTED)
+            else if (State == EdgeRetrievalTaskStates.InProgress)
             {
                 ProgressText = Strings.ProgressTextInProgress;
             }
-            else if (State == EdgeRetrievalTaskStates.DONESOMETHINGWRONG)
+            else if (State == EdgeRetrievalTaskStates.SucceededWithDeleteError)
             {
                 ProgressText = Export.resources.Strings.ExportJobDoneWithErrors;
                 EnableStop = false;
             }
-            else if (State == EdgeRetrievalTaskStates.ERROR)
+            else if (State == EdgeRetrievalTaskStates.Failed)
             {
                 ProgressText = Export.resources.Strings.ExportJobFailed;
                 MessageType = MessageType.Error;

@@ -176,12 +176,12 @@ namespace VideoOS.RemoteClient.Application.Data.Retrievals
             {
                 if (_tasks != null)
                 {
-                    // An empty list still goes to the resolver; NONE is returned only for a null
+                    // An empty list still goes to the resolver; None is returned only for a null
                     // list.
                     return StateResolver.ResolveState(_tasks);
                 }
 
-                return EdgeRetrievalTaskStates.NONE;
+                return EdgeRetrievalTaskStates.None;
             }
         }
 

@@ -37,6 +37,8 @@ namespace VideoOS.RemoteClient.Application.Managers.Export
 
         IEnumerable<AddToExportResult> AddToExport([NotNull] IList<Device> devices, DateTime startTime, DateTime endTime);
 
+        IEnumerable<AddToExportResult> AddToExport([NotNull] IList<(Device, TimeInterval)> itemsToExport);
+
         void NavigateToExportWorkSpace();
 
         void ShowExportJobDetailsDialog(ExportDetails exportDetails, bool showRestoreExportList, Func<bool> restoreExportListFunc, System.Windows.Window ownerWindow);
@@ -46,5 +48,7 @@ namespace VideoOS.RemoteClient.Application.Managers.Export
         IEnumerable<AddToExportResult> AddSelectedViewItemsToExport([NotNull] IWorkroom workroom, bool keepSelected);
 
         AddToExportResult TryAddInterval(ExportSettings settings, TimeInterval interval);
+
+        ExportData GetExportData();
     }
 }

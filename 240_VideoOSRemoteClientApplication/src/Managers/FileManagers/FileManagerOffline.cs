@@ -238,7 +238,7 @@ namespace VideoOS.RemoteClient.Application.Managers.FileManagers
                         {
                             // Only MediaDB sources whose bank folder exists are checked. A missing
                             // folder is treated as not protected instead of failing.
-                            if (source.DatabaseType == OfflineDatabaseType.MediaDB && Directory.Exists(source.BankPath))
+                            if (source.DatabaseType == VideoOS.Common.Proxy.Server.OfflineDatabaseType.MediaStorage && Directory.Exists(source.BankPath))
                             {
                                 var bank = new DatabaseUtility.MediaStorage.BankInfo(source.BankPath);
                                 if (bank != null && bank.Encrypted)
@@ -1123,10 +1123,10 @@ namespace VideoOS.RemoteClient.Application.Managers.FileManagers
                 var tamperingInfo = tamperingManager.DetectTampering(xmlDocument);
                 // A pre-FIPS project with no tampering key is accepted as untampered; a newer
                 // project with no key counts as tampered, because newer saves always write one.
-                IsProjectTampered = (tamperingInfo == TamperingValidation.Unattempted && _projectVersion > PreFipsVersion) || tamperingInfo == TamperingValidation.Tampered;
+                IsProjectTampered = (tamperingInfo == TamperingValidation.NotPossible && _projectVersion > PreFipsVersion) || tamperingInfo == TamperingValidation.Tampered;
                 // Validation is reported impossible only for pre-FIPS files that carry no
                 // tampering key.
-                IsProjectTamperingValidationPossible = _projectVersion > PreFipsVersion || tamperingInfo != TamperingValidation.Unattempted;
+                IsProjectTamperingValidationPossible = _projectVersion > PreFipsVersion || tamperingInfo != TamperingValidation.NotPossible;
             }
             catch (Exception ex)
             {
@@ -1538,12 +1538,12 @@ namespace VideoOS.RemoteClient.Application.Managers.FileManagers
             xmlDocument.LoadXml("<viewgroup xmlns=\"\"><groups /><properties /></viewgroup>");
 
             var viewGroups = new List<IViewGroup>();
-            IViewGroup viewGroup = new ViewGroup();
-            viewGroup.ViewGroupData = new ViewGroupData();
+            IViewGroup viewGroup = new VideoOS.Shared.ServerAPI.BusinessData.ViewGroup();
+            viewGroup.ViewGroupData = new VideoOS.Shared.ServerAPI.BusinessData.ViewGroupData();
             viewGroup.ViewGroupData.ViewGroupDataXml = xmlDocument.FirstChild;
-            viewGroup.ViewGroupInfo = new ViewGroupInfo();
+            viewGroup.ViewGroupInfo = new VideoOS.Shared.ServerAPI.BusinessData.ViewGroupInfo();
             viewGroup.ViewGroupInfo.Id = ViewGroupManager.OfflineRootViewGroupId;
-            viewGroup.ViewGroupInfo.ViewGroupType = ViewGroupType.Hierarchical;
+            viewGroup.ViewGroupInfo.ViewGroupType = VideoOS.Shared.ServerAPI.BusinessData.ViewGroupType.Root;
             viewGroups.Add(viewGroup);
 
             var viewGroupSerializationController = new ViewGroupSerializationController(viewGroups);
@@ -1606,14 +1606,15 @@ namespace VideoOS.RemoteClient.Application.Managers.FileManagers
             }
 
             var viewLayout = new ViewLayoutCustom{IsAllowedForNewViews = false, Source = ViewLayoutBase.ViewLayoutSource.NonServer};
-            var bitmapSource = BitmapConverter.ImageSourceFromUri(new Uri("pack://application:,,,/VideoOS.RemoteClient.Application;component/Data/ViewLayouts/resources/Adaptive_View.png"));
+            // The layout's icon is a BitmapSource, so the image is read as a frame (in full, as the converter does).
+            var bitmapSource = BitmapFrame.Create(new Uri("pack://application:,,,/VideoOS.RemoteClient.Application;component/Data/ViewLayouts/resources/Adaptive_View.png"), BitmapCreateOptions.None, BitmapCacheOption.OnLoad);
             var viewLayoutRect = new ViewLayout { Icon = bitmapSource, ViewItems = new List<VideoOS.RemoteClient.Data.ViewLayout.ViewItem>() };
-            var singleViewItem = new Data.ViewLayout.ViewItem();
+            var singleViewItem = new VideoOS.RemoteClient.Data.ViewLayout.ViewItem();
             // A single 999x999 item fills the whole custom layout.
             singleViewItem.Size = new Size(999, 999);
             viewLayoutRect.ViewItems.Add(singleViewItem);
 
-            var viewLayoutGroup = new ViewLayoutGroup();
+            var viewLayoutGroup = new VideoOS.RemoteClient.Data.ViewLayout.ViewLayoutGroup();
             var viewLayoutData = new ViewLayoutData(new VideoOSIconBitmapSource {BitmapSource = bitmapSource}, Strings.AdaptiveViewExportViewName, viewLayoutRect, viewLayoutGroup);
             viewLayout.SetLayoutProperties(viewLayoutData);
 
@@ -1733,20 +1734,20 @@ namespace VideoOS.RemoteClient.Application.Managers.FileManagers
         /// </summary>
         private void GenerateAdaptiveViewOnNewProject()
         {
-            IList<IViewGroup> viewGroups = new List<IViewGroup>();
+            var viewGroups = new List<IViewGroup>();
             var vgGroup = _controllerManager.ApplicationController.Configuration.ViewGroupManager.GetViewGroup(ViewGroupManager.OfflineRootViewGroupId);
-            var viewGroup = new ViewGroup()
+            var viewGroup = new VideoOS.Shared.ServerAPI.BusinessData.ViewGroup()
             {
-                ViewGroupData = new ViewGroupData()
+                ViewGroupData = new VideoOS.Shared.ServerAPI.BusinessData.ViewGroupData()
                 {
                     DataVersion = vgGroup.DataVersion,
                     ViewGroupDataXml = LoadViewGroupData(vgGroup.Id)
                 },
-                ViewGroupInfo = new ViewGroupInfo()
+                ViewGroupInfo = new VideoOS.Shared.ServerAPI.BusinessData.ViewGroupInfo()
                 {
                     Id = vgGroup.Id,
                     Name = vgGroup.DisplayName,
-                    ViewGroupType = ViewGroupType.Hierarchical,
+                    ViewGroupType = VideoOS.Shared.ServerAPI.BusinessData.ViewGroupType.Root,
                     ReadOnly = vgGroup.ReadOnly
                 }
             };
@@ -1759,8 +1760,8 @@ namespace VideoOS.RemoteClient.Application.Managers.FileManagers
             offlineSerializationData.IsExporting = true;
 
             // This depends on a group with the localized default export name already existing in
-            // the offline root group. FindIndex returns -1 otherwise, and the indexer would throw.
-            var group = vgGroup.Groups[vgGroup.Groups.FindIndex(x => (x as Group).DisplayName == Strings.ExportDefaultViewGroupName)] as Group;
+            // the offline root group; otherwise First throws.
+            var group = vgGroup.Groups.OfType<Group>().First(x => x.DisplayName == Strings.ExportDefaultViewGroupName);
             var adaptiveView = TryGenerateAdaptiveView();
             if (adaptiveView != null)
             {

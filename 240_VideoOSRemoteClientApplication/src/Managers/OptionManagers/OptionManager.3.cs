@@ -159,6 +159,21 @@ namespace VideoOS.RemoteClient.Application.Managers.OptionManagers
             return retVal;
         }
 
+        /// <summary>
+        /// The user options of both stores as the custom settings that an exported (offline) project keeps under the stores'
+        /// own ids, so that the project loads them as the server's; secret options stay out, as in an offline save.
+        /// </summary>
+        public void ExportOptionSettings(out Guid customSettingsIdTo2020R3, out CustomSettingData customSettingDataTo2020R3,
+            out Guid customSettingsIdFrom2021R1, out CustomSettingData customSettingDataFrom2021R1)
+        {
+            (XmlDocument userOptionsTo2020R3, XmlDocument userOptionsFrom2021R1) = GenerateOptionDocuments(includeUnknownOptions: true, includeSecretOptions: false);
+
+            customSettingsIdTo2020R3 = _optionSettingsGuidTo2020R3;
+            customSettingDataTo2020R3 = new CustomSettingData { CustomSettingDataXml = userOptionsTo2020R3.SelectSingleNode("Options"), DataVersion = _optionSettingVersion };
+            customSettingsIdFrom2021R1 = _optionSettingsGuidFrom2021R1;
+            customSettingDataFrom2021R1 = new CustomSettingData { CustomSettingDataXml = userOptionsFrom2021R1.SelectSingleNode("Options"), DataVersion = _optionSettingVersion };
+        }
+
         private (XmlDocument userOptionsTo2020R3, XmlDocument userOptionsFrom2021R1) GenerateOptionDocuments(bool includeUnknownOptions, bool includeSecretOptions)
         {
             // The 2020 R3 document never receives unknown server options, whatever the caller
@@ -330,7 +345,7 @@ namespace VideoOS.RemoteClient.Application.Managers.OptionManagers
                     else if (option is CustomOption)
                     {
                         CustomOption o = (option as CustomOption);
-                        o.SetServerValue(value: s.Value, updateValue: true);
+                        o.SetServerValue(s.Value, true);
                     }
 
                     // Option has been locked by Management Client

@@ -246,7 +246,7 @@ namespace VideoOS.RemoteClient.Application.UI.Export
                     return true;
                 // The path field is disabled only when the option is ServerDefined and the server
                 // value is Forced. If either option is missing, the field stays editable.
-                return (((VideoOS.Common.SharedComponent.Options.OptionExportPath)optionExportPath.Value) != VideoOS.Common.SharedComponent.Options.OptionExportPath.ServerDefined
+                return (((VideoOS.Common.SharedComponent.Options.OptionExportPath)optionExportPath.Value) != VideoOS.Common.SharedComponent.Options.OptionExportPath.Custom
                         || !(optionExportPathServerValue.FollowServer == VideoOS.RemoteClient.Application.Data.Options.OptionBase.FollowServerType.Forced));    //lock down
             }
         }

@@ -86,4 +86,14 @@ namespace VideoOS.Toolkit
 		{
 		}
 	}
+
+	/// <summary>
+	/// The signature of exported data could not be verified (the client's player-format export catches it).
+	/// </summary>
+	public class SigningException : ToolkitException
+	{
+		public SigningException(string message) : base(message)
+		{
+		}
+	}
 }

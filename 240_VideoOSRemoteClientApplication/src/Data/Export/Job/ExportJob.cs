@@ -376,7 +376,7 @@ namespace VideoOS.RemoteClient.Application.Data.Export.Job
 
                     // The ClientFolderName folder inside the export files directory is kept off
                     // the disc even though it stays in the working directory.
-                    excludePaths.Add(Path.Combine(_exportJobData.ExportMeltaLioFilesDirectory, ViewerBuilder.ViewerConstants.ClientFolderName));
+                    excludePaths.Add(Path.Combine(_exportJobData.ExportMeltaLioFilesDirectory, Managers.Offline.ViewerBuilder.ViewerConstants.ClientFolderName));
 
                     if (_isCancelled)
                     {
@@ -414,7 +414,7 @@ namespace VideoOS.RemoteClient.Application.Data.Export.Job
                                         // directory is left out of the folder copy, while the
                                         // ClientFolderName folder is left out of the disc image;
                                         // the two exclusions differ.
-                                        excludePaths.Add(Path.Combine(_exportJobData.ExportMeltaLioFilesDirectory, ViewerBuilder.ViewerConstants.DestinationFolderName));
+                                        excludePaths.Add(Path.Combine(_exportJobData.ExportMeltaLioFilesDirectory, Managers.Offline.ViewerBuilder.ViewerConstants.DestinationFolderName));
                                     }
                                 }
                             }
@@ -680,11 +680,10 @@ namespace VideoOS.RemoteClient.Application.Data.Export.Job
             {
                 var manager = _controllerManager.ApplicationController.OpticalMediaRecorderManager;
                 var settings = CreateOpticalMediaRecorderSettings(temporaryPath, excludePaths);
-                var recorderId = manager.GetRecorderId(_exportJobData.ExportData.OpticalRecorderDriveLetter);
+                recorder = manager.FindRecorderByDriveLetter(_exportJobData.ExportData.OpticalRecorderDriveLetter);
 
-                if (!string.IsNullOrWhiteSpace(recorderId))
+                if (recorder != null)
                 {
-                    recorder = new Recorder(recorderId, _logger);
                     _currentOpticalMediaRecorder = recorder;
 
                     recorder.WriteProgressChanged += Recorder_WriteProgress;
@@ -1309,7 +1308,8 @@ namespace VideoOS.RemoteClient.Application.Data.Export.Job
         {
             var data = _exportJobData.ExportData;
 
-            foreach (var exportDeviceSetting in data.IncludedViewItemsSettings)
+            // As in the estimate job, the included settings are the export data's ExportSettings.
+            foreach (ExportSettings exportDeviceSetting in data.IncludedViewItemsSettings)
             {
                 // Entries without a device setting or with an empty device id are skipped.
                 if (exportDeviceSetting.ExportDeviceSetting != null && exportDeviceSetting.ExportDeviceSetting.DeviceId != Guid.Empty)

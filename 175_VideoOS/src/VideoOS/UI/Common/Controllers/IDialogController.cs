@@ -26,6 +26,13 @@ namespace VideoOS.UI.Common.Controllers
         /// The window of a window context, or null when the context names none.
         /// </summary>
         System.Windows.Window GetWindowFromWindowContext(IWindowContext windowContext);
+
+        // Used by the desktop client (240), whose dialog controller implements them.
+        bool? ShowMessageAsYesNoCancelQuestion(string caption, string message, IWindowContext context);
+
+        IWindowContext GetWindowContextFromMainWindow();
+
+        IWindowContext GetWindowContextFromSelectedWindow();
     }
 
     /// <summary>
@@ -41,6 +48,11 @@ namespace VideoOS.UI.Common.Controllers
         public static bool? ShowDialog(this IDialogController dialogController, IDialogViewModel content, string viewLocatorContext, IWindowContext windowContext)
         {
             return dialogController.ShowDialog(content, viewLocatorContext, -1, windowContext);
+        }
+
+        public static bool? ShowDialog(this IDialogController dialogController, IDialogViewModel content, int stateType, IWindowContext windowContext)
+        {
+            return dialogController.ShowDialog(content, null, stateType, windowContext);
         }
     }
 }

@@ -6,5 +6,9 @@ namespace VideoOS.UI.Common.Controllers
     /// </summary>
     public interface IWindowContext
     {
+        /// <summary>
+        /// The handle of the window behind the context (for native dialogs that need an owner).
+        /// </summary>
+        System.IntPtr WindowHandle { get; }
     }
 }

@@ -23,6 +23,12 @@ namespace VideoOS.RemoteClient.Application.Data.Export.Job.ExportTasks.SmartClie
 
 internal class SmartClientPlayerExporter : IFormatExporter, IDisposable
 {
+    /// <summary>
+    /// Only an authorization failure of this toolkit error type is reported as SecurityDenied, as in the video clip
+    /// exporter.
+    /// </summary>
+    private const int AuthorizationErrorType = 3;
+
     private readonly ILogger _logger = VideoOS.Common.Telemetry.Telemetry.ProcessLoggerFactoryInstance.CreateLogger("Client");
     private volatile int _currentProgress;
     private volatile int _trackCount;
@@ -284,7 +290,7 @@ internal class SmartClientPlayerExporter : IFormatExporter, IDisposable
             // exported before the failure.
             CleanUpOnError(_device.DeviceId, path);
         }
-        catch (AuthorizationException e) when (e.ErrorType == AuthorizationException.AuthorizationExceptionType.Security)
+        catch (AuthorizationException e) when (e.ErrorType == AuthorizationErrorType)
         {
             _exportResult.Add(_smartClientPlayerSettings.ExportDeviceInformation, Strings.SecurityDenied, MessageLevel.Error);
             _logger.LogError(e, "SmartClientPlayer - Could not export device '{DeviceName}' because export is not allowed. Message: {ExceptionMessage}", _device.Name, e.CompleteErrorMessage);

@@ -160,7 +160,7 @@ namespace VideoOS.RemoteClient.Application.Data.Export.Job.ExportTasks.StillImag
                 // A privacy mask is applied only when the job defines one for this device.
                 if (privacyMask != null)
                 {
-                    photoConfig.PrivacyMask = privacyMask.GetPrivacyMask(true);
+                    photoConfig.PrivacyMask = privacyMask.GetPrivacyMask(true, privacyMask.GridSize);
                 }
 
                 // The login token is read here. If it changes during the export, the token handler

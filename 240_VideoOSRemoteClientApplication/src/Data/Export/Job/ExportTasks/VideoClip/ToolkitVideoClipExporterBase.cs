@@ -240,7 +240,7 @@ namespace VideoOS.RemoteClient.Application.Data.Export.Job.ExportTasks.VideoClip
                     {
                         // The mask is passed into the export configuration so masked regions are
                         // applied in the written clip.
-                        privacyMaskData = privacyMask.GetPrivacyMask(true);
+                        privacyMaskData = privacyMask.GetPrivacyMask(true, privacyMask.GridSize);
                     }
                     string videoConfig = _controllerManager.ApplicationController.SystemInformation.BuildDeviceMKVExportXmlString(
                         _currentCamera, _currentMicrophone, _currentSpeaker,

@@ -25,7 +25,7 @@ namespace VideoOS.RemoteClient.Application.Data.Export.Job.ExportTasks.VideoClip
         public ToolkitVideoClipMergedExporter([NotNull] ExportDeviceInformation deviceInformation, [NotNull] ExportJobData exportJobData, [NotNull] IControllerManager controllerManager, [NotNull] ExportResultCollection exportResult, [NotNull] ToolkitFactory toolkitFactory)
             : base(deviceInformation, exportJobData, controllerManager, exportResult, toolkitFactory)
         {
-            if (_exportJobData.ExportData.VideoClipMergedFormatData.SelectedFormat != ExportFormat.NotSelected)
+            if (_exportJobData.ExportData.VideoClipMergedFormatData.SelectedFormat != MergedMediaFormat.NotSelected)
             {
                 FindDeviceRelatedMicrophoneAndSpeaker();
                 ValidatePermissions();

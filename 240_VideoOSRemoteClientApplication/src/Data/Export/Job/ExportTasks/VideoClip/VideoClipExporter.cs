@@ -777,7 +777,7 @@ namespace VideoOS.RemoteClient.Application.Data.Export.Job.ExportTasks.VideoClip
             }
             else
             {
-                if (!_aviExportClient.OpenVideoStream(frameRate, _videoConnectionExportConfiguration?.Configuration))
+                if (!_aviExportClient.OpenVideoStream((uint)frameRate, 0, 0, _videoConnectionExportConfiguration?.Configuration))
                 {
                     return false;
                 }

@@ -53,7 +53,7 @@ namespace VideoOS.RemoteClient.Application.Data.Export.Job.ExportTasks.VideoClip
                     AVIExporterClient.ErrorCode errorCode = _aviExportClient.GetLastErrorCode();
                     // The error code is checked before progress on every pass. An estimation that
                     // fails partway adds an error entry and no size.
-                    if (errorCode != AVIExporterClient.ErrorCode.OperationSucceeded)
+                    if (errorCode != AVIExporterClient.ErrorCode.Success)
                     {
                         _exportResultCollection.Add(_cameraInformation, AviExportClientLastErrorMessage(), MessageLevel.Error);
                         break;
