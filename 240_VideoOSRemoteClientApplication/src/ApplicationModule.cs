@@ -65,13 +65,19 @@ namespace VideoOS.RemoteClient.Application
 
             builder.RegisterType<DialogController>().As<IDialogController>().SingleInstance();
 
+            // The dialogs find their views through the "TheViewLocator" resource; components add their views to it.
+            var viewLocator = new ViewLocator();
+            builder.RegisterInstance(viewLocator).As<IViewLocatorController>();
+            if (System.Windows.Application.Current != null)
+                System.Windows.Application.Current.Resources["TheViewLocator"] = viewLocator;
+
             // Built when Load runs, so ApplicationController and its OpticalMediaRecorderManager
             // must already be available at that point.
             builder.RegisterInstance(new ExportDataValidatorOsHelpers(_controllerManager.ApplicationController.OpticalMediaRecorderManager)).As<IExportDataValidatorOsHelpers>();
             builder.RegisterType<ExportDataValidator>().As<IExportDataValidator>().SingleInstance();
 
             // Without SingleInstance, Autofac's default gives a new instance on every resolve.
-            builder.RegisterType<EvidenceLockManager>().As<IEvidenceLockManager>();
+            builder.RegisterModule<ApplicationComponentsModule>();
             // The cast makes the interface the registered service, because RegisterInstance
             // registers the argument's static type.
             builder.RegisterInstance((IOemResourceController)new Controllers.OemResourceController.OemResourceControllerAdapter(Controllers.OemResourceController.Instance));
@@ -95,6 +101,7 @@ namespace VideoOS.RemoteClient.Application
             builder.RegisterInstance((ITimeZoneManager)new TimeZoneManager.TimeZoneManagerAdapter(_timeZoneManager));
 
             builder.RegisterType<PrivacyMaskManager>().As<IPrivacyMaskManager>().SingleInstance();
+            builder.RegisterType<UI.Notification.NotificationControllerProxy>().AsSelf().As<VideoOS.UI.Common.Controllers.INotificationController>().SingleInstance();
             // The same controller object is returned for the concrete type and for the interface.
             builder.RegisterInstance(new AudioPlayerController(_controllerManager)).As<AudioPlayerController>().As<IAudioPlayerController>();
             builder.RegisterType<OutgoingAudioRelayProxy>().As<IOutgoingAudioRelay>();

@@ -9,6 +9,19 @@ namespace VideoOS.RemoteClient.Application
     internal static class EnumerableExtensions
     {
         /// <summary>
+        /// The elements of the sequence, in order, without those whose key an earlier element had.
+        /// </summary>
+        public static IEnumerable<TSource> DistinctBy<TSource, TKey>(this IEnumerable<TSource> source, Func<TSource, TKey> keySelector)
+        {
+            var keys = new HashSet<TKey>();
+            foreach (TSource element in source)
+            {
+                if (keys.Add(keySelector(element)))
+                    yield return element;
+            }
+        }
+
+        /// <summary>
         /// Runs the action on each element of the sequence, in order.
         /// </summary>
         public static void ForEach<T>(this IEnumerable<T> source, Action<T> action)

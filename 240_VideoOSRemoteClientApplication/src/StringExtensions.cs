@@ -27,5 +27,17 @@ namespace VideoOS.RemoteClient.Application
 
             return result;
         }
+
+        /// <summary>
+        /// The size that the text takes when WPF draws it on one line in the given font.
+        /// </summary>
+        public static System.Windows.Size MeasureString(this string text, System.Windows.Media.FontFamily fontFamily, System.Windows.FontStyle fontStyle,
+            System.Windows.FontWeight fontWeight, System.Windows.FontStretch fontStretch, double fontSize)
+        {
+            var formattedText = new System.Windows.Media.FormattedText(text ?? string.Empty, System.Globalization.CultureInfo.CurrentUICulture,
+                System.Windows.FlowDirection.LeftToRight, new System.Windows.Media.Typeface(fontFamily, fontStyle, fontWeight, fontStretch),
+                fontSize, System.Windows.Media.Brushes.Black);
+            return new System.Windows.Size(formattedText.WidthIncludingTrailingWhitespace, formattedText.Height);
+        }
     }
 }

@@ -42,12 +42,29 @@ namespace Infragistics.Win.UltraWinTree
 
         public UltraTree()
         {
-            Nodes = new TreeNodesCollection(this);
+            _nodes = new TreeNodesCollection(this);
             _override = new Override(OnOverrideChanged);
             HideSelection = false;
         }
 
-        public new TreeNodesCollection Nodes { get; }
+        /// <summary>
+        /// The root nodes; setting it moves the given collection's nodes into the tree (as a designer does).
+        /// </summary>
+        public new TreeNodesCollection Nodes
+        {
+            get { return _nodes; }
+            set
+            {
+                if (value == null || ReferenceEquals(value, _nodes))
+                    return;
+                UltraTreeNode[] nodes = value.ToArray();
+                value.Clear();
+                _nodes.Clear();
+                _nodes.AddRange(nodes);
+            }
+        }
+
+        private readonly TreeNodesCollection _nodes;
 
         public Override Override
         {

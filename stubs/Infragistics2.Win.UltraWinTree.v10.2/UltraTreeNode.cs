@@ -139,6 +139,20 @@ namespace Infragistics.Win.UltraWinTree
         public object EditorResolved => _override != null && _override.UseEditor == DefaultableBoolean.True ? _override.Editor : null;
 
         /// <summary>The width of the node's text.</summary>
+        /// <summary>The size of the image the node shows (empty without one).</summary>
+        public Size ImageSizeResolved
+        {
+            get
+            {
+                object image = LeftImages.Count > 0 ? LeftImages[0] : _override?.NodeAppearance.Image;
+                if (image is Image)
+                    return ((Image)image).Size;
+                if (image is int && Control?.ImageList != null)
+                    return Control.ImageList.ImageSize;
+                return Size.Empty;
+            }
+        }
+
         public int TextWidth => TextRenderer.MeasureText(Text ?? string.Empty, NodeFont ?? TreeView?.Font ?? System.Windows.Forms.Control.DefaultFont).Width;
 
         public NodeStyle NodeStyleResolved

@@ -22,6 +22,7 @@ namespace VideoOS.Platform.Data
         private static ThumbnailQueue _instance;
 
         private readonly ItemRequestQueue _queue;
+        private readonly System.Collections.Concurrent.ConcurrentDictionary<ThumbnailRequest, bool> _waiting = new System.Collections.Concurrent.ConcurrentDictionary<ThumbnailRequest, bool>();
         private bool _disposed;
 
         private ThumbnailQueue()
@@ -65,11 +66,13 @@ namespace VideoOS.Platform.Data
                 throw new ObjectDisposedException(GetType().Name);
 
             var request = new ThumbnailRequest();
+            _waiting[request] = true;
             int width = size.IsEmpty || double.IsNaN(size.Width) ? 0 : (int)Math.Round(size.Width);
             int height = size.IsEmpty || double.IsNaN(size.Height) ? 0 : (int)Math.Round(size.Height);
 
             _queue.Enqueue(item, () =>
             {
+                _waiting.TryRemove(request, out _);
                 if (request.Canceled)
                     return;
                 BitmapDataResult result = GetImage(item, time, width, height);
@@ -94,6 +97,18 @@ namespace VideoOS.Platform.Data
             if (bitmapData == null)
                 throw new ArgumentNullException("bitmapData");
             return Task.Run(() => bitmapData.ConvertToBitmapSource());
+        }
+
+        /// <summary>
+        /// Cancels the requests still waiting (the client does so when the user logs out); later requests run as usual.
+        /// </summary>
+        public void Clear()
+        {
+            foreach (ThumbnailRequest request in _waiting.Keys)
+            {
+                request.Canceled = true;
+                _waiting.TryRemove(request, out _);
+            }
         }
 
         /// <summary>

@@ -67,6 +67,16 @@ namespace VideoOS.UI.Common.WPF.LoadAndGrowTreeView
         public static void SetIsDragTargetInTree(DependencyObject item, bool value) => item.SetValue(IsDragTargetInTreeProperty, value);
 
         /// <summary>
+        /// Marks a node whose selection is not allowed (the client's pane trees mark the rejected node; a theme's item style shows it).
+        /// </summary>
+        public static readonly DependencyProperty IsInvalidSelectionProperty =
+            DependencyProperty.RegisterAttached("IsInvalidSelection", typeof(bool), typeof(LoadAndGrowTreeView), new PropertyMetadata(false));
+
+        public static bool GetIsInvalidSelection(DependencyObject item) => (bool)item.GetValue(IsInvalidSelectionProperty);
+
+        public static void SetIsInvalidSelection(DependencyObject item, bool value) => item.SetValue(IsInvalidSelectionProperty, value);
+
+        /// <summary>
         /// While set, the mouse starts no drag of the selected nodes (text is being selected in a node's edit box).
         /// </summary>
         public bool IgnoreMouseDrag { get; set; }

@@ -238,7 +238,7 @@ namespace VideoOS.RemoteClient.Application.Common
         /// </summary>
         /// <param name="pathAdditions">String array containing subpath additions. If some of the elements are empty they are not added to the path.</param>
         /// <returns></returns>
-        public static string BuildTemporaryFilePath(string[] pathAdditions)
+        public static string BuildTemporaryFilePath(params string[] pathAdditions)
         {
             // Sits under the user's temp folder plus company and product names, so different
             // products do not share temp directories.

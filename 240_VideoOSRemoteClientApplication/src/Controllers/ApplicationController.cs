@@ -1058,8 +1058,8 @@ namespace VideoOS.RemoteClient.Application.Controllers.ApplicationController
         private static RecorderManager CreateOpticalMediaRecorderManager()
         {
             // Every optical media recorder manager logs to the shared client logger.
-            ILog dump = LogManager.GetLogger("ClientLogger");
-            RecorderManager opticalMediaRecorderManager = new RecorderManager(dump);
+            Microsoft.Extensions.Logging.ILogger logger = VideoOS.Common.Telemetry.Telemetry.ProcessLoggerFactoryInstance.CreateLogger("ClientLogger");
+            RecorderManager opticalMediaRecorderManager = new RecorderManager(logger);
             return opticalMediaRecorderManager;
         }
 
@@ -2696,9 +2696,10 @@ namespace VideoOS.RemoteClient.Application.Controllers.ApplicationController
         /// </summary>
         internal void GlobalSelectedWindowInternalOnly(IControllerManager controllerManager)
         {
-            // The window id is looked up through this controller's multi window controller, even
-            // when the manager passed in belongs to another window.
-            _controllerManager.MultiWindowController.GlobalSelectedWindowId = _controllerManager.MultiWindowController.GetWindowIdForControllerManager(controllerManager);
+            // One controller manager serves all windows: the window selected is the one of the globally
+            // selected workroom.
+            if (controllerManager.ApplicationController.GlobalViewSelection.SelectedWorkroom?.WindowManager is VideoOS.RemoteClient.Application.Controllers.WindowManager.IRegularWindowManager windowManager)
+                _controllerManager.MultiWindowController.SelectWindow(windowManager);
         }
 
         public virtual ViewItemBase GlobalSelectedViewItem
@@ -2933,6 +2934,14 @@ namespace VideoOS.RemoteClient.Application.Controllers.ApplicationController
         }
 
         /// <summary>
+        /// Called when the bookmarks of a device within a time range have changed (no bookmark object at hand).
+        /// </summary>
+        internal void SignalBookmarkChange(Guid deviceId, DateTime timeBegin, DateTime timeEnd, BookmarkChangeEventArgs.ChangeType type)
+        {
+            BookmarkChangeEvent?.Invoke(this, new BookmarkChangeEventArgs(deviceId, timeBegin, timeEnd, type, null, null));
+        }
+
+        /// <summary>
         /// Called when a project has been opened.
         /// </summary>
         internal void SignalProjectFileNameChange(string projectFileName)
@@ -3001,6 +3010,19 @@ namespace VideoOS.RemoteClient.Application.Controllers.ApplicationController
             }
         }
 
+
+        internal void CloseExtensionPlugins()
+        {
+            foreach (IExtensionPlugin extension in VideoOS.CommonUtility.Plugin.PluginManager.GetPluginsOfType(typeof(IExtensionPlugin), false))
+            {
+                extension.Close();
+            }
+        }
+
+        internal void CloseAllLoggers()
+        {
+            LogSettingsManager.CloseLoggers();
+        }
 
         internal void ClosePlugins()
         {
@@ -3117,12 +3139,14 @@ namespace VideoOS.RemoteClient.Application.Controllers.ApplicationController
             if (monitor == null)
                 return;
 
-            IControllerManager[] controllerManagers = _controllerManager.MultiWindowController.GetAllControllerManagers()
-                .Where(cm =>
+            // Each window's workrooms have their own browse controller.
+            VideoOS.RemoteClient.Application.Controllers.Workroom.IWorkroom[] workrooms = _controllerManager.MultiWindowController.GetAllWindowManagers()
+                .SelectMany(windowManager => windowManager.WorkroomController.Workrooms)
+                .Where(workroom =>
                 {
-                    // Windows with no selected view are compared through a placeholder view, so
+                    // Workrooms with no selected view are compared through a placeholder view, so
                     // they never match the monitor.
-                    View selectedView = cm.ApplicationController.SelectedView ?? View.NotAnObject;
+                    View selectedView = workroom.ViewSelector.SelectedView ?? View.NotAnObject;
                     return (monitor.View as View).Id == selectedView.Id;
                 })
                 .ToArray();
@@ -3130,14 +3154,14 @@ namespace VideoOS.RemoteClient.Application.Controllers.ApplicationController
             // Exactly one window showing the monitor's view keeps its browse timer, namely the
             // first in enumeration order. All others are stopped, so shared playback is driven
             // once.
-            if (controllerManagers.Any())
-                controllerManagers.First().BrowseController.EnableBrowseTimer();
+            if (workrooms.Any())
+                workrooms.First().BrowseController.EnableBrowseTimer();
 
-            if (controllerManagers.Length > 1)
+            if (workrooms.Length > 1)
             {
-                foreach (IControllerManager otherControllerManager in controllerManagers.Skip(1))
+                foreach (VideoOS.RemoteClient.Application.Controllers.Workroom.IWorkroom otherWorkroom in workrooms.Skip(1))
                 {
-                    otherControllerManager.BrowseController.DisableBrowseTimer();
+                    otherWorkroom.BrowseController.DisableBrowseTimer();
                 }
             }
         }

@@ -489,10 +489,10 @@ namespace VideoOS.RemoteClient.Application.Controllers
 
         private static void ValidateCredentials(IClientCredentials clientCredentials)
         {
-            // Only Simple and OAuth authentication require a user name and password. Windows
-            // credentials may be empty.
-            if(clientCredentials.ServerAuthentication == ServerAuthentication.Simple ||
-               clientCredentials.ServerAuthentication == ServerAuthentication.OAuth)
+            // Only basic users (over the legacy endpoint or OAuth) require a user name and password.
+            // Windows credentials may be empty.
+            if(clientCredentials.ServerAuthentication == ServerAuthentication.LegacyBasic ||
+               clientCredentials.AuthenticationType == VideoOS.RemoteClient.Common.Login.AuthenticationType.Basic)
             {
                 if (String.IsNullOrEmpty(clientCredentials.UserName) || String.IsNullOrEmpty(clientCredentials.Password))
                 {

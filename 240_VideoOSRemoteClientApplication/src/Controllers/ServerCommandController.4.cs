@@ -21,7 +21,7 @@ using VideoOS.UI.Common.IoC.DoNotUse;
 using VideoOS.WebService.Common;
 using VideoOS.RemoteClient.Common.Interfaces;
 using ICommandService = VideoOS.Shared.ServerAPI.Interface.ICommandService;
-using SetCustomSettingResultType = VideoOS.Shared.ServerAPI.Interface.SetCustomSettingResultType;
+using SetCustomSettingResultType = VideoOS.Shared.ServerAPI.SetCustomSettingResultType;
 using ISystemDashboard = VideoOS.RemoteClient.Common.Interfaces.ISystemDashboard;
 
 namespace VideoOS.RemoteClient.Application.Controllers
@@ -98,7 +98,7 @@ namespace VideoOS.RemoteClient.Application.Controllers
             int port = uri.Port;
 
             // If a management server is to be accessed via OpenID Connect, we force the use of HTTPS
-            if (commandService.Credentials.ServerAuthentication == ServerAuthentication.OidcEia
+            if (commandService.Credentials.AuthenticationType == VideoOS.RemoteClient.Common.Login.AuthenticationType.ExternalIDP
                 && uri.Scheme != Uri.UriSchemeHttps)
             {
                 scheme = Uri.UriSchemeHttps;

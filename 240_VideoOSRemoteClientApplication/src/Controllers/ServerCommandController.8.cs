@@ -511,7 +511,7 @@ namespace VideoOS.RemoteClient.Application.Controllers
 
         public async Task<bool> IsPermittedTimeBasedActionAsync(
             Guid videoWallId,
-            VSIServerAPI.Interface.SmartWallActionPermissionToken action,
+            VSIServerAPI.SmartWallActionPermissionToken action,
             CancellationToken cancellationToken)
         {
             try

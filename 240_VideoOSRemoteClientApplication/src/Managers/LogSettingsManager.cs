@@ -93,12 +93,12 @@ namespace VideoOS.RemoteClient.Application.Managers
                     OemResourceController.Instance.ProductNameString);
 
                 // Create ILogger
-                var factory = Telemetry.GetILoggerFactory(
+                var factory = VideoOS.Common.Telemetry.Telemetry.GetILoggerFactory(
                     "VideoOS.RemoteClient.MainApp",
                     logDirectory,
                     NullLogger.Instance,
                     Path.Combine(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location), "LogSettings.json"),
-                    strVariationFolder: "Client");
+                    serviceName: "Client");
 
                 // Init logger for shared telemetry
                 VideoOS.Common.Telemetry.Telemetry.ProcessLoggerFactoryInstance = factory;

@@ -94,7 +94,7 @@ namespace VideoOS.RemoteClient.Application.Managers
 
             bool startContinuous = false;
             // Check digital zoom state
-            if (_controllerManager.DigitalZoomController.SelectedDigitalZoomEnabled || camera.PanoramicLensSettings.PanoramicLensEnabled)
+            if (_controllerManager.ApplicationController.GlobalViewSelection.SelectedWorkroom?.DigitalZoomController.SelectedDigitalZoomEnabled == true || camera.PanoramicLensSettings.PanoramicLensEnabled)
             {
                 // Ignore the PTZ settings when in digital zoom mode - always use continuous mode
                 startContinuous = true;

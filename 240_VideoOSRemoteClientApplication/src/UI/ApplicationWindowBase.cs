@@ -129,6 +129,18 @@ namespace VideoOS.RemoteClient.Application.UI
             _regularWindowManager.WindowStateChangedEvent += ApplicationController_WindowStateChangedEvent;
         }
 
+        public Window ApplicationWindow => this;
+
+        public Thickness ContentMargin
+        {
+            get => (Content as FrameworkElement)?.Margin ?? new Thickness(0);
+            set
+            {
+                if (Content is FrameworkElement content)
+                    content.Margin = value;
+            }
+        }
+
         /// <summary>
         /// Gets the restore bounds of this window.
         /// </summary>

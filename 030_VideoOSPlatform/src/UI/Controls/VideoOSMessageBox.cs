@@ -17,7 +17,10 @@ namespace VideoOS.Platform.UI.Controls
             OKCancel,
 
             // The client's (240) confirmations: Yes and No
-            YesNo
+            YesNo,
+
+            // The client's (240) notices: one OK button
+            Ok
         }
 
         /// <summary>
@@ -114,6 +117,10 @@ namespace VideoOS.Platform.UI.Controls
             {
                 AddButton(options?.OKButtonText ?? "OK", ResultButtons.OK, true, false);
                 AddButton("Cancel", ResultButtons.Cancel, false, true);
+            }
+            else if (buttons == Buttons.Ok)
+            {
+                AddButton(options?.OKButtonText ?? "OK", ResultButtons.OK, true, true);
             }
             else if (buttons == Buttons.YesNo)
             {

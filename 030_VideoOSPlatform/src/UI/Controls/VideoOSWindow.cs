@@ -9,6 +9,88 @@ namespace VideoOS.Platform.UI.Controls
     /// </summary>
     public class VideoOSWindow : Window
     {
+        /// <summary>
+        /// How the window fills the screen while it is maximized.
+        /// </summary>
+        public enum MaximizeModes
+        {
+            NoMaximize,
+            WorkAreaNoTaskBar,
+            TotalVirtualScreen,
+            FullScreen,
+            FullScreenOnScreen
+        }
+
+        public static readonly DependencyProperty MaximizeModeProperty = DependencyProperty.Register(
+            nameof(MaximizeMode), typeof(MaximizeModes), typeof(VideoOSWindow),
+            new PropertyMetadata(MaximizeModes.NoMaximize, (d, e) => ((VideoOSWindow)d).ApplyMaximizeMode((MaximizeModes)e.OldValue, (MaximizeModes)e.NewValue)));
+
+        private Rect? _boundsBeforeMaximize;
+        private WindowStyle _windowStyleBeforeFullScreen;
+        private ResizeMode _resizeModeBeforeFullScreen;
+
+        /// <summary>
+        /// Maximizes the window in the given way (full screen: without border and above the task bar); NoMaximize
+        /// restores it to the bounds it had before.
+        /// </summary>
+        public MaximizeModes MaximizeMode
+        {
+            get => (MaximizeModes)GetValue(MaximizeModeProperty);
+            set => SetValue(MaximizeModeProperty, value);
+        }
+
+        /// <summary>
+        /// The bounds the window returns to when it is no longer maximized.
+        /// </summary>
+        public Rect GetProperRestoreBounds()
+        {
+            if (_boundsBeforeMaximize.HasValue)
+                return _boundsBeforeMaximize.Value;
+            if (!RestoreBounds.IsEmpty)
+                return RestoreBounds;
+            return new Rect(Left, Top, Width, Height);
+        }
+
+        private void ApplyMaximizeMode(MaximizeModes oldMode, MaximizeModes newMode)
+        {
+            bool wasFullScreen = oldMode == MaximizeModes.FullScreen || oldMode == MaximizeModes.FullScreenOnScreen;
+            bool isFullScreen = newMode == MaximizeModes.FullScreen || newMode == MaximizeModes.FullScreenOnScreen;
+            if (oldMode == MaximizeModes.NoMaximize && newMode != MaximizeModes.NoMaximize)
+                _boundsBeforeMaximize = GetProperRestoreBounds();
+            if (isFullScreen && !wasFullScreen)
+            {
+                _windowStyleBeforeFullScreen = WindowStyle;
+                _resizeModeBeforeFullScreen = ResizeMode;
+                // A borderless maximized window covers its whole screen, the task bar too.
+                WindowState = WindowState.Normal;
+                WindowStyle = WindowStyle.None;
+                ResizeMode = ResizeMode.NoResize;
+            }
+            else if (wasFullScreen && !isFullScreen)
+            {
+                WindowStyle = _windowStyleBeforeFullScreen;
+                ResizeMode = _resizeModeBeforeFullScreen;
+            }
+
+            if (newMode == MaximizeModes.NoMaximize)
+            {
+                WindowState = WindowState.Normal;
+                if (_boundsBeforeMaximize.HasValue)
+                {
+                    Rect bounds = _boundsBeforeMaximize.Value;
+                    Left = bounds.Left;
+                    Top = bounds.Top;
+                    Width = bounds.Width;
+                    Height = bounds.Height;
+                    _boundsBeforeMaximize = null;
+                }
+            }
+            else
+            {
+                WindowState = WindowState.Maximized;
+            }
+        }
+
         protected override AutomationPeer OnCreateAutomationPeer()
         {
             return new VideoOSWindowAutomationPeer(this);

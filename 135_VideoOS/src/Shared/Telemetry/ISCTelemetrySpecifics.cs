@@ -15,5 +15,9 @@ namespace VideoOS.Shared.Telemetry
         string ProductDisplayVersion { get; }
         string SLC { get; }
         string SKU { get; }
+        /// <summary>
+        /// Hardware facts of the machine (processor, graphics), added to the session's properties.
+        /// </summary>
+        System.Collections.Generic.IDictionary<string, string> HWInfo();
     }
 }

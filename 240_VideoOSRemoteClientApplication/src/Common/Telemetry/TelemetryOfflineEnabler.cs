@@ -160,7 +160,7 @@ namespace VideoOS.RemoteClient.Application.Common.Telemetry
                         VideoOSMessageBox.Show(_dialogController.GetWindowFromWindowContext(_dialogController.GetWindowContextFromActiveWindow()),
                             OemResourceController.Instance.ProductNameOfflineString,
                             resources.Strings.TelemetryWarningTitle,
-                            messageForUser, VideoOSMessageBox.Buttons.Ok);
+                            messageForUser, VideoOSMessageBox.Buttons.Ok, VideoOSMessageBox.ResultButtons.OK);
 
                         return;
                     }

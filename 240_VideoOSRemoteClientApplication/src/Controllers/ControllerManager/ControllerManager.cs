@@ -52,6 +52,12 @@ namespace VideoOS.RemoteClient.Application.Controllers.ControllerManager
 
         public SmartSearchController.ISmartSearchController SmartSearchController => ApplicationController.GlobalViewSelection.SelectedWorkroom?.SmartSearchController;
 
+        public bool IsMainControllerManager => true;
+
+        public bool IsDetachedControllerManager => false;
+
+        public bool IsSingleWorkspaceController => false;
+
         public ControllerManager()
         {
             var multiWindowController = new MultiWindowController.MultiWindowController(this);

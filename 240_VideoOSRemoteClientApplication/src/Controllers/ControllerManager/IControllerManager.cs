@@ -74,4 +74,14 @@ public interface IControllerManager : IDisposable
     IWorkSpaceController WorkSpaceController { get; }
 
     SmartSearchController.ISmartSearchController SmartSearchController { get; }
+
+    /// <summary>
+    /// One controller manager serves the main window and the detached windows (the older layout had one a window):
+    /// it is the main window's, never a detached window's nor one of a single-workspace window.
+    /// </summary>
+    bool IsMainControllerManager { get; }
+
+    bool IsDetachedControllerManager { get; }
+
+    bool IsSingleWorkspaceController { get; }
 }

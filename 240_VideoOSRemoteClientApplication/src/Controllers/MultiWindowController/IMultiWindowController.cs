@@ -134,6 +134,11 @@ namespace VideoOS.RemoteClient.Application.Controllers.MultiWindowController
 		Guid[] GetAllWindowIds();
 
 		/// <summary>
+		/// Gets all currently open windows that are using linked views.
+		/// </summary>
+		System.Collections.ObjectModel.ReadOnlyCollection<DetachedViewWindow> LinkedWindows { get; }
+
+		/// <summary>
 		/// Gets the current window.
 		/// </summary>
 		/// <returns></returns>

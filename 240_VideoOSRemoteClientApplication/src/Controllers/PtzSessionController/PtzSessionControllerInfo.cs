@@ -5,6 +5,7 @@ namespace VideoOS.RemoteClient.Application.Controllers.PtzSessionController
     using VideoOS.RemoteClient.Application.Common;
     using VideoOS.Common.Login;
     using VideoOS.Shared.ServerAPI.Interface;
+    using AuthenticationType = VideoOS.RemoteClient.Common.Login.AuthenticationType;
 
     /// <summary>
     /// Snapshot of a PTZ session for one camera, compared field by field to decide which change

@@ -103,5 +103,8 @@ public enum WorkSpaceState
 {
     Normal,
 
-    Setup
+    Setup,
+
+    // Another version's selection state, which the remembered workspace mode (Data/States/WorkspaceModeState) skips
+    Selection
 }

@@ -246,7 +246,7 @@ namespace VideoOS.RemoteClient.Application.Controllers.WorkSpace
                 // Builds the state of every view item that has a main-window content holder, so
                 // the floating window opens showing the same content. This assumes AttachedView is
                 // not null.
-                foreach (var viewItem in WorkSpaceItem.AttachedView.ViewItems)
+                foreach (ViewItemBase viewItem in WorkSpaceItem.AttachedView.ViewItems)
                 {
                     ContentHolderBase mainHolder = viewItem.GetMainWindowContentHolder();
                     if (mainHolder != null)
@@ -475,7 +475,7 @@ namespace VideoOS.RemoteClient.Application.Controllers.WorkSpace
             // selection, not just the first.
             if (e.IsSelected && WorkSpaceItem?.AttachedView != null)
             {
-                Workroom.ViewSelector.SetSelectedView(WorkSpaceItem.AttachedView, initialViewItemStates: _initialViewItemStates);
+                Workroom.ViewSelector.SetSelectedView(WorkSpaceItem.AttachedView, false, true, _initialViewItemStates);
             }
         }
 

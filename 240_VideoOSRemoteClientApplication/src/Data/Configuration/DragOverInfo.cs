@@ -22,5 +22,10 @@ namespace VideoOS.RemoteClient.Application.Data.Configuration
         }
 
         public IWorkroom DragOverWorkroom { get; }
+
+        /// <summary>
+        /// Whether the workroom shows a smart wall view (a drop there replaces the monitor's view item).
+        /// </summary>
+        public bool DragOverIsInsideSmartWall => DragOverWorkroom?.ViewSelector.SelectedView?.ViewType == View.ViewTypes.SmartWall;
     }
 }

@@ -2234,7 +2234,7 @@ namespace VideoOS.RemoteClient.Application.Data.Configuration
         {
             if (viewItem != null)
             {
-                viewItem.ConfigCompleteInit(viewId, index);
+                viewItem.Initialize(viewId, index, true);
             }
         }
 

@@ -1,3 +1,4 @@
+extern alias Integration;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -125,7 +126,7 @@ namespace VideoOS.RemoteClient.Application.Data.TimelineControl
 
                 // For this type the entries are replaced by the gaps between them. The
                 // completeness checks below then count gaps, which number N+1 for N entries.
-                if (source.InformationId == VideoOS.RemoteClient.Common.API.CommandApiIDs.SequenceTypeGuids.CompletedRetrieval)
+                if (source.InformationId == Integration::VideoOS.Common.Integration.CommandApiIDs.SequenceTypeGuids.CompletedRetrieval)
                 {
                     result = InvertEntries(result, centerTime, maxTimeBefore, maxTimeAfter);
                 }

@@ -82,7 +82,7 @@ namespace VideoOS.RemoteClient.Application.Data.TimelineControl
                 GetSourceInformation(Queries, out firstBeginTime, out lastEndTime, out informationIds);
                 var totalTimeInterval = new TimeInterval(firstBeginTime, lastEndTime);
 
-                TimeLineInformationData[] response = _controllerManager.ServerCommandController.TimeLineInformationGet(firstQuery.Source.SourceId, informationIds, totalTimeInterval.BeginTime.ToUniversalTime(), _oneMinute, (int)Math.Ceiling(totalTimeInterval.TimeSpan.TotalMinutes), act: false, doIndex: true);
+                var response = _controllerManager.ServerCommandController.TimeLineInformationGet(firstQuery.Source.SourceId, informationIds, totalTimeInterval.BeginTime.ToUniversalTime(), _oneMinute, (int)Math.Ceiling(totalTimeInterval.TimeSpan.TotalMinutes), handleExceptions: false, resultInLocalTime: true);
 
                 foreach (var timeLineInformationData in response)
                 {

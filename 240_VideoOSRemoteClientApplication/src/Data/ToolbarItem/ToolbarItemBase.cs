@@ -181,7 +181,7 @@ public abstract class ToolbarItemBase : INotifyPropertyChanged, IDisposable
     /// <param name="resourceName"></param>
     internal static BitmapSource LoadImage(string resourceName)
     {
-        return Utilities.LoadImage(resourceName);
+        return global::VideoOS.RemoteClient.Application.Common.Utilities.LoadImage(resourceName);
     }
 
     /// <summary>
@@ -191,7 +191,7 @@ public abstract class ToolbarItemBase : INotifyPropertyChanged, IDisposable
     /// <param name="resourceName"></param>
     public static System.Windows.Media.ImageSource LoadImage(Assembly assembly, string resourceName)
     {
-        return Utilities.LoadImage(assembly, resourceName);
+        return global::VideoOS.RemoteClient.Application.Common.Utilities.LoadImage(assembly, resourceName);
     }
 
     /// <summary>

@@ -228,7 +228,7 @@ namespace VideoOS.RemoteClient.Application.Managers.AuditLog
         {
             IClientCredentials clientCredentials = Application.ControllerManager.ApplicationController.SystemInformation.LoginSettings.Credentials;
 
-            if (clientCredentials.AuthenticationType == RemoteClient.Common.Login.AuthenticationType.OIDC_Authentication)
+            if (clientCredentials.AuthenticationType == RemoteClient.Common.Login.AuthenticationType.ExternalIDP)
             {
                 //In Basic Authentication, aggregated server is trusted and user name is available in the identity token. Other linked servers do not have user name available in the identity token. So use names from identity token cache.
                 string userName = "[BASIC]\\" + Application.ControllerManager.ServerCommandController.GetIdentityTokenCache(serverId)?.UserName;

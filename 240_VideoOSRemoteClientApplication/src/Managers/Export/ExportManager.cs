@@ -158,7 +158,7 @@ namespace VideoOS.RemoteClient.Application.Managers.Export
             // Throws if GetExportData has not yet created the export data, or it was cleared.
             _exportData.NullCheck();
 
-            if (workroom.TimelineState.Mode == TimelineMode.Playback)
+            if (workroom.TimelineState.Mode == global::VideoOS.RemoteClient.Application.Controllers.TimelineState.TimelineSelectionModeType.TimelineSelectionModeEnabled)
             {
                 // In playback the default interval copies the timeline selection.
                 _exportData.DefaultTimeInterval = new TimeInterval(workroom.TimelineState.Interval.BeginTime, workroom.TimelineState.Interval.EndTime);
@@ -251,7 +251,7 @@ namespace VideoOS.RemoteClient.Application.Managers.Export
 
                 // Only playback has an interval to add; in any other mode, or with no selected
                 // window, an empty list comes back.
-                if (workroom.TimelineState.Mode == TimelineMode.Playback)
+                if (workroom.TimelineState.Mode == global::VideoOS.RemoteClient.Application.Controllers.TimelineState.TimelineSelectionModeType.TimelineSelectionModeEnabled)
                 {
                     // The timeline interval is converted to UTC before it is compared with or
                     // added to the export list.

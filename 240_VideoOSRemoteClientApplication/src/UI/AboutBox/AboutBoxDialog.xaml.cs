@@ -35,7 +35,7 @@ namespace VideoOS.RemoteClient.Application.UI.AboutBox
             // notifications, so the dialog shows a snapshot taken when it opens.
             DataContext = new AboutBoxModel();
             FlowDirection = LanguageControl.SelectedFlowDirection;
-            VideoOSTheming.SetTheme(this, ThemeType.Default);
+            VideoOSTheming.SetTheme(this, ThemeType.Dark);
         }
 
         /// <summary>

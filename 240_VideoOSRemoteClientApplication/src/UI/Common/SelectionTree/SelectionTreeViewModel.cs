@@ -50,7 +50,7 @@ namespace VideoOS.RemoteClient.Application.UI.Common.SelectionTree
             _validator = validator;
             RootNodes = new ObservableCollection<TreeViewItemData>();
             _controllerManager = controllerManager;
-            _viewNodeComparer = new ViewsTreeSortComparer(controllerManager);
+            _viewNodeComparer = new ViewsTreeSortComparer(controllerManager.ApplicationController);
         }
 
         /// <summary>
@@ -614,7 +614,7 @@ namespace VideoOS.RemoteClient.Application.UI.Common.SelectionTree
 
             // The built-in cameras group name is swapped for the localized cameras text; other
             // group names show as they are.
-            if (name.Equals(VideoOS.Common.CommandApi.DataConvert.CamerasConstant))
+            if (name.Equals(VideoOS.Common.CommandApi.ServerAPIConsts.CamerasConstant))
                 name = SystemPanelControlResources.CamerasNodeText;
 
             SelectionTreeViewItemData cameraGroupNode = new SelectionTreeViewItemData(group, name, true, parentNode, false, true);

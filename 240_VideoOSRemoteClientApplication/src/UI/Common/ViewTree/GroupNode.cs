@@ -50,7 +50,7 @@ namespace VideoOS.RemoteClient.Application.UI.Common.ViewTree
             }
 
             // Views
-            foreach (var view in _group.Views)
+            foreach (View view in _group.Views)
             {
                 yield return NodeFactory.CreateViewNode(ParentTree, view.DisplayName, view);
             }

@@ -1,0 +1,93 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows;
+using System.Windows.Controls;
+using VideoOS.UI.Common.Controllers;
+
+namespace VideoOS.RemoteClient.Application.Controllers
+{
+    /// <summary>
+    /// Picks the view of a view model (the dialogs' "TheViewLocator" resource): an entry that a component added for the
+    /// view model's type (or a base type), first for the context set on the element (<see cref="SetContext"/>), then
+    /// for none; else the view of the same name without "ViewModel" (plain, or ending in View, Dialog or Window) in the
+    /// view model's assembly.
+    /// </summary>
+    public class ViewLocator : DataTemplateSelector, IViewLocatorController
+    {
+        public static readonly DependencyProperty ContextProperty = DependencyProperty.RegisterAttached(
+            "Context", typeof(string), typeof(ViewLocator), new FrameworkPropertyMetadata(null, FrameworkPropertyMetadataOptions.Inherits));
+
+        private readonly Dictionary<(Type ViewModelType, string Context), Type> _entries = new Dictionary<(Type, string), Type>();
+        private readonly Dictionary<Type, DataTemplate> _templates = new Dictionary<Type, DataTemplate>();
+
+        public static void SetContext(DependencyObject element, string context)
+        {
+            element.SetValue(ContextProperty, context);
+        }
+
+        public static string GetContext(DependencyObject element)
+        {
+            return (string)element.GetValue(ContextProperty);
+        }
+
+        public void AddEntry(Type viewModelType, Type viewType)
+        {
+            AddEntry(viewModelType, viewType, null);
+        }
+
+        public void AddEntry(Type viewModelType, Type viewType, string context)
+        {
+            lock (_entries)
+                _entries[(viewModelType, context)] = viewType;
+        }
+
+        public override DataTemplate SelectTemplate(object item, DependencyObject container)
+        {
+            if (item == null)
+                return null;
+            Type viewType = FindViewType(item.GetType(), container == null ? null : GetContext(container));
+            if (viewType == null)
+                return base.SelectTemplate(item, container);
+            lock (_templates)
+            {
+                if (!_templates.TryGetValue(viewType, out DataTemplate template))
+                {
+                    template = new DataTemplate { VisualTree = new FrameworkElementFactory(viewType) };
+                    template.Seal();
+                    _templates[viewType] = template;
+                }
+                return template;
+            }
+        }
+
+        private Type FindViewType(Type viewModelType, string context)
+        {
+            lock (_entries)
+            {
+                for (Type type = viewModelType; type != null; type = type.BaseType)
+                {
+                    if (context != null && _entries.TryGetValue((type, context), out Type contextViewType))
+                        return contextViewType;
+                    if (_entries.TryGetValue((type, null), out Type viewType))
+                        return viewType;
+                }
+            }
+
+            string name = viewModelType.FullName ?? string.Empty;
+            if (!name.EndsWith("ViewModel", StringComparison.Ordinal))
+                return null;
+            string baseName = name.Substring(0, name.Length - "ViewModel".Length);
+            string shortName = baseName.Substring(baseName.LastIndexOf('.') + 1);
+            var candidates = new[] { baseName, baseName + "View", baseName + "Dialog", baseName + "Window" };
+            Type[] types = viewModelType.Assembly.GetTypes();
+            return candidates.Select(candidate => viewModelType.Assembly.GetType(candidate)).FirstOrDefault(IsView)
+                ?? types.Where(type => type.Name == shortName || type.Name == shortName + "View" || type.Name == shortName + "Dialog" || type.Name == shortName + "Window").FirstOrDefault(IsView);
+        }
+
+        private static bool IsView(Type type)
+        {
+            return type != null && typeof(FrameworkElement).IsAssignableFrom(type) && !typeof(Window).IsAssignableFrom(type);
+        }
+    }
+}
