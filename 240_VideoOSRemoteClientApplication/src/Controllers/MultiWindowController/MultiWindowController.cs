@@ -1526,7 +1526,7 @@ namespace VideoOS.RemoteClient.Application.Controllers.MultiWindowController
             IDetachedWindowInfo foundWindowInfo = GetDetachedWindowInfo(windowId);
             if (foundWindowInfo != null)
             {
-                foundWindowInfo.DetachedViewWindow.SetDisplayedView(view, revertToDefaultCameras);
+                foundWindowInfo.DetachedViewWindow.SetDisplayedView(view, revertToDefaultCameras, null);
                 return true;
             }
             return false;

@@ -127,7 +127,7 @@ if(workSpaceId == Guid.Empty)
 workSpaceId = WorkSpaceController.WsViewId;
 
 // The workspace view has no default mode, so Live is used to start with.
-if(workSpaceId == WorkSpaceController.WsViewId && workSpaceMode == WorkSpaceMode.Undefined)
+if(workSpaceId == WorkSpaceController.WsViewId && workSpaceMode == WorkSpaceMode.Unspecificed)
 {
 // For workspaces we do not have a (default) mode, it is used for view groups, so we need an initial value
 workSpaceMode = WorkSpaceMode.Live;

@@ -324,7 +324,7 @@ namespace VideoOS.RemoteClient.Application.UI.MultiWindow
                 // Workrooms are grouped by the monitor's view id, not by the view object passed
                 // in, so tabs showing the same wall view are matched even if they hold different
                 // view instances.
-                return monitorInfo.View.Id == workroomView.Id;
+                return (monitorInfo.View as View).Id == workroomView.Id;
             }).ToArray();
 
             // At most one timer may drive playback per wall view; the first selected related
@@ -347,6 +347,24 @@ namespace VideoOS.RemoteClient.Application.UI.MultiWindow
         }
 
         /// <summary>
+        /// The wall's playback mode as the browse controller's mode of the same name.
+        /// </summary>
+        private static PlaybackModeType ToBrowsePlaybackMode(MonitorPlaybackState.PlaybackModeType playbackMode)
+        {
+            switch (playbackMode)
+            {
+                case MonitorPlaybackState.PlaybackModeType.Forward:
+                    return PlaybackModeType.Forward;
+                case MonitorPlaybackState.PlaybackModeType.Reverse:
+                    return PlaybackModeType.Reverse;
+                case MonitorPlaybackState.PlaybackModeType.Custom:
+                    return PlaybackModeType.Custom;
+                default:
+                    return PlaybackModeType.Stop;
+            }
+        }
+
+        /// <summary>
         /// Returns whether the the monitor state is able to be applied to the current WorkSpace.
         /// </summary>
         private bool ApplySmartWallMonitorStateFrom(Monitor monitorInfo)
@@ -354,7 +372,7 @@ namespace VideoOS.RemoteClient.Application.UI.MultiWindow
             MonitorState monitorState = monitorInfo.RuntimeState;
             switch (monitorState.Mode)
             {
-                case MonitorMode.Stopped:
+                case MonitorMode.Stop:
                     return false;
                 case MonitorMode.Live:
                     // Runs inside FrozenUpdateExecute so the local mode switch is applied as state
@@ -374,7 +392,7 @@ namespace VideoOS.RemoteClient.Application.UI.MultiWindow
                             var isSwitchedToPlayback = WorkSpaceItem.SwitchMode(WorkSpaceMode.Playback, true);
                             Workroom.BrowseController.SetBrowseTime(rtPlaybackState.SeekTime, false, true);
                             Workroom.BrowseController.SetPlaybackSpeed(rtPlaybackState.PlaySpeed, true);
-                            Workroom.BrowseController.SetPlaybackMode(rtPlaybackState.PlaybackMode, true);
+                            Workroom.BrowseController.SetPlaybackMode(ToBrowsePlaybackMode(rtPlaybackState.PlaybackMode), true);
 
                             return isSwitchedToPlayback;
                         }

@@ -80,7 +80,7 @@ namespace VideoOS.RemoteClient.Application.UI.Notification
                     if (data != null)
                     {
                         startTime = data.StartTime;
-                        windowId = _controllerManager.MultiWindowController.ShowCameraInFloatingWindow(data.DeviceId, null);
+                        windowId = _controllerManager.MultiWindowController.ShowCameraInFloatingWindow(data.DeviceId, null, Guid.Empty, Controllers.WorkSpace.WorkSpaceMode.Unspecificed);
                     }
                 }
                 else if (_jobDataGrid.SelectedItems.Count > 1)
@@ -111,7 +111,7 @@ namespace VideoOS.RemoteClient.Application.UI.Notification
                     }
 
                     View myView = _controllerManager.MultiWindowController.CreateView(cameraList, true);
-                    windowId = _controllerManager.MultiWindowController.OpenFloatingWindow(myView, Guid.Empty, false);
+                    windowId = _controllerManager.MultiWindowController.OpenFloatingWindow(myView, Guid.Empty, Controllers.WorkSpace.WorkSpaceMode.Unspecificed);
                 }
 
                 // windowId stays Guid.Empty if the single selected item is not a JobData. In that
@@ -119,7 +119,7 @@ namespace VideoOS.RemoteClient.Application.UI.Notification
                 DetachedViewWindow deatachedWindow = Application.ControllerManager.MultiWindowController.GetWindow(windowId);
                 if (deatachedWindow != null)
                 {
-                    deatachedWindow.ControllerManager.ApplicationController.ApplicationMode = Controllers.ApplicationController.ApplicationModeType.BrowseMode;
+                    deatachedWindow.ControllerManager.ApplicationController.ApplicationMode = Controllers.ApplicationController.ApplicationController.ApplicationModeType.BrowseMode;
                     deatachedWindow.ControllerManager.BrowseController.SetBrowseTime(startTime, false);
                 }
             }
@@ -147,7 +147,7 @@ namespace VideoOS.RemoteClient.Application.UI.Notification
                         }
                     }
 
-                    ((Controllers.ApplicationController)_controllerManager.ApplicationController).EdgeRetrievalTaskManager.StopRetrieval(tasks);
+                    System.Threading.Tasks.Task.Run(async () => await ((Controllers.ApplicationController.ApplicationController)_controllerManager.ApplicationController).EdgeRetrievalTaskManager.StopRetrievalAsync(tasks, System.Threading.CancellationToken.None));
                 }
             }
         }

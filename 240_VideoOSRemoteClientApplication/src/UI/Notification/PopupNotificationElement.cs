@@ -31,7 +31,7 @@ namespace VideoOS.RemoteClient.Application.UI.Notification
     {
       this._notificationList = new ObservableCollection<PopupNotificationViewModel>();
       // Bound to the header's overflow menu button in the window.
-      this._closeOlderThanFiveCommand = (ICommand) new DelegateCommand((Action<object>) (o => this.CloseOlderThanFive()), (object) null, (Func<object, bool>) null);
+      this._closeOlderThanFiveCommand = (ICommand) new DelegateCommand((Action<object>) (o => this.CloseOlderThanFive()));
       this._timeZoneManager = NotRecommendedIoCUtils.ResolveDependency<ITimeZoneManager>(true);
       NotificationControllerProxy notificationControllerProxy = NotRecommendedIoCUtils.ResolveDependency<NotificationControllerProxy>(true);
       // Registering in the constructor means alerts can arrive before Loaded. They are queued but
@@ -71,7 +71,7 @@ namespace VideoOS.RemoteClient.Application.UI.Notification
         // absent item is a no-op, so a second close is harmless.
         notificationViewModel.Closed += (EventHandler) ((s, e) => this._notificationList.Remove(notificationViewModel));
         this._notificationList.Add(notificationViewModel);
-      }), Array.Empty<object?>());
+      }));
     }
 
     private void ApplicationController_LoginStateChangedEvent(

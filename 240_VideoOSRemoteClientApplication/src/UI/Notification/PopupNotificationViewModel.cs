@@ -38,7 +38,7 @@ namespace VideoOS.RemoteClient.Application.UI.Notification
       this.UpdateTimeStampText();
       // Forwards the source alert's close so the element removes this row.
       original.Closed += (EventHandler) ((s, e) => this.Closed((object) this, EventArgs.Empty));
-      this.CloseCommand = (ICommand) new DelegateCommand((Action<object>) (o => this.Closed((object) this, EventArgs.Empty)), (object) null, (Func<object, bool>) null);
+      this.CloseCommand = (ICommand) new DelegateCommand((Action<object>) (o => this.Closed((object) this, EventArgs.Empty)));
     }
 
     public DateTime TimeStamp { get; }

@@ -84,7 +84,7 @@ namespace VideoOS.RemoteClient.Application.UI.Notification
     private void PopupNotificationWindow_Loaded(object sender, RoutedEventArgs e)
     {
       this._notificationList.SelectedIndex = 0;
-      this.Icon = BitmapConverter.ConvertImageToBitmapSource(OemResourceController.Instance.NotificationPopupIcon);
+      this.Icon = OemResourceController.Instance.ApplicationIcon;
       this.Title = string.Format((IFormatProvider) CultureInfo.CurrentCulture, Strings.NotificationWindowTitleFormat, (object) OemResourceController.Instance.CompanyNameString, (object) OemResourceController.Instance.PanelSectionHeader);
     }
 
@@ -244,6 +244,37 @@ namespace VideoOS.RemoteClient.Application.UI.Notification
     {
       Controllers.ApplicationController.ApplicationController.ShowHelp(31);
       e.Handled = true;
+    }
+
+    /// <summary>
+    /// Flashes the window's task bar button until the window comes to the foreground.
+    /// </summary>
+    internal void Flash()
+    {
+      var flashInfo = new FLASHWINFO
+      {
+        cbSize = (uint) System.Runtime.InteropServices.Marshal.SizeOf(typeof (FLASHWINFO)),
+        hwnd = new System.Windows.Interop.WindowInteropHelper(this).Handle,
+        dwFlags = FLASHW_ALL | FLASHW_TIMERNOFG,
+        uCount = uint.MaxValue,
+        dwTimeout = 0
+      };
+      FlashWindowEx(ref flashInfo);
+    }
+
+    private const uint FLASHW_ALL = 3;
+    private const uint FLASHW_TIMERNOFG = 12;
+
+    [System.Runtime.InteropServices.DllImport("user32.dll")]
+    private static extern bool FlashWindowEx(ref FLASHWINFO pwfi);
+
+    private struct FLASHWINFO
+    {
+      public uint cbSize;
+      public IntPtr hwnd;
+      public uint dwFlags;
+      public uint uCount;
+      public uint dwTimeout;
     }
 
     private struct StartupLocation

@@ -312,7 +312,7 @@ namespace VideoOS.RemoteClient.Application.UI.Notification
 
                     // Any exception from the load is swallowed below; the flag then stays
                     // unchanged and only the tree is refreshed.
-                    _controllerManager.ServerCommandController.LoadSingleConfiguration(serverId);
+                    _controllerManager.ServerCommandController.LoadSingleConfigurationAsync(serverId, System.Threading.CancellationToken.None).GetAwaiter().GetResult();
 
                     IServerInfo info = _controllerManager.ServerCommandController.GetServerInfo(serverId);
                     if (info != null && info.HasConfiguration)

@@ -108,20 +108,20 @@ namespace VideoOS.RemoteClient.Application.UI.Timeline
         }
 
         /// <summary>
-        /// Any mode other than live or playback leaves the timeline settings as they were.
+        /// Minimal is the live timeline and Full the playback timeline; any other mode leaves the timeline settings as they were.
         /// </summary>
         private void UpdateTimeline()
         {
             switch (TimelineMode)
             {
-                case Platform.Client.TimelineMode.LiveTimeline:
+                case Platform.Client.TimelineMode.Minimal:
                     _timeline.TimelineAreaDisplayMode = TimelineAreaDisplayMode.LiveIndicationArea;
                     _timeline.ShowTimelineAreaPlaybackControl = true;
                     _timeline.ShowControlsAreaUpper = _timeline.ShowControlsAreaLower = false;
                     _timeline.ShowSetupControl = false;
                     _timeline.UserSelectionControlEnabled = false;
                     break;
-                case Platform.Client.TimelineMode.PlaybackTimeline:
+                case Platform.Client.TimelineMode.Full:
                     _timeline.TimelineAreaDisplayMode = TimelineAreaDisplayMode.PlaybackControlsArea;
                     _timeline.ShowTimelineAreaPlaybackControl = false;
                     _timeline.ShowControlsAreaUpper = _timeline.ShowControlsAreaLower = true;
@@ -149,7 +149,7 @@ namespace VideoOS.RemoteClient.Application.UI.Timeline
         public void SetTimeSelection(DateTime from, DateTime to)
         {
             // In live mode the call is ignored, because user selection is disabled there.
-            if (_timelineMode != Platform.Client.TimelineMode.PlaybackTimeline) return;
+            if (_timelineMode != Platform.Client.TimelineMode.Full) return;
             _timeline.SelectionFromTime = from;
             _timeline.SelectionToTime = to;
             // Both bounds are set before the state, so the selection becomes active with the new

@@ -797,7 +797,7 @@ namespace VideoOS.RemoteClient.Application.UI.Notification.EvidenceLock
         ShowCamerasInFloatingWindowData floatingData = new ShowCamerasInFloatingWindowData();
         // Platform items are looked up by device id for the floating playback window. Playback
         // starts at the lock's start time.
-        floatingData.Cameras = searchResultCameras.Select(markedDataCamera => Configuration.Instance.GetItem(markedDataCamera.DeviceId, Kind.Camera)).ToList();
+        floatingData.Cameras = searchResultCameras.Select(markedDataCamera => VideoOS.Platform.Configuration.Instance.GetItem(markedDataCamera.DeviceId, Kind.Camera)).ToList();
         floatingData.Mode = Mode.ClientPlayback;
         floatingData.BrowseTime = SelectedItems.First().StartTime;
 

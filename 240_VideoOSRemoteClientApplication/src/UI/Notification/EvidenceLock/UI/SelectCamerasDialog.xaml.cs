@@ -70,7 +70,7 @@ namespace VideoOS.RemoteClient.Application.UI.Notification.EvidenceLock.UI
             SelectCamerasModel model = (SelectCamerasModel)DataContext;
             foreach (Camera camera in model.SelectedCameras)
             {
-                allCameras.Add(Configuration.Instance.GetItem(camera.DeviceId, Kind.Camera));
+                allCameras.Add(VideoOS.Platform.Configuration.Instance.GetItem(camera.DeviceId, Kind.Camera));
             }
         }
 

@@ -59,7 +59,7 @@ namespace VideoOS.RemoteClient.Application.UI.Notification.EvidenceLock.UI
                 new SearchTreeNodeFactory(Application.MainWindowManager.WorkroomController.SelectedWorkroom),
                 false,
                 cameras => AddSelectedCameras(cameras),
-                addMultipleCameras: false);
+                enableOpenSmartMapCommand: false);
         }
 
         private void OnDeselectCameraCommand(Camera camera)
