@@ -944,7 +944,13 @@ namespace VideoOS.Shared.ServerAPI
         /// <summary>
         /// Token permitting start of playback
         /// </summary>
-        Playback = 1 << 0
+        Playback = 1 << 0,
+
+        /// <summary>
+        /// Token permitting a view to be connected to a smart wall monitor (the client's (240) connect button asks for it);
+        /// own value. The command services have no permission name for it, so its check ends refused.
+        /// </summary>
+        SmartWallMonitor = 1 << 1
     }
 }
 namespace VideoOS.Shared.ServerAPI.Interface
